@@ -68,6 +68,7 @@ namespace Syrofen.Domain
         CheckSuccessfulCloseFlag = 9,
         IsGeospatialEnabled = 14, DBConversionEnabled = 15, EngineeringLibraryConnection = 16, // set by the converter (196)
         IsBinaryFormat = 17, // set by the user-data-extension editor (214)
+        CreateOnFailedLoad = 21, FixDataAsNeeded = 22, // set by the dynamic products' schema updaters (137) when they open an older model
         ReadOnlyFlag = 10, OwnershipFlag = 11, TransactionFailure = 12, CloseNotClean = 13,
 		CacheConnection = 18,
 		Location = 19,

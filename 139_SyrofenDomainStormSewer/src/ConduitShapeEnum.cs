@@ -100,5 +100,7 @@ public enum ConduitShapeEnum
 	// irregular channel.
 	Undefined = -1, IrregularChannel = 23,
 	// Culvert barrels of their own (the H&H culvert loader, 088): an arch, and an elliptical pipe that the solver does not take.
-	Arch = 24, EllipticalPipe = 25
+	Arch = 24, EllipticalPipe = 25,
+	// Culvert shapes of the SUDA models that the dynamic products' updater (137) converts.
+	Ellipse, ArchFrenchedCasing, LowProfileArch, HighProfileArch, Pipe_Arch_18, Pipe_Arch_25, Pipe_Arch_31, Pipe_Arch_38,
 }

@@ -7,12 +7,6 @@ namespace Syrofen.Domain.StormSewer
         Rational_Urbanized = 1
     }
 
-    /// <summary>The roughness of an irregular channel: constant (0) or by left bank, channel and right bank.</summary>
-    public enum RoughnessTypeEnum
-    {
-        eBankChannel = 1
-    }
-
     /// <summary>Whether a composite outlet structure's interconnected-pond tailwater is linked to a pond or outfall.</summary>
     public enum InterconnectedPondTypeEnum
     {
@@ -42,9 +36,10 @@ namespace Syrofen.Domain.StormSewer
         LowerBoundary = 4
     }
 
-    /// <summary>The orientation of an area orifice (0 vertical, perpendicular to the flow; 1 horizontal).</summary>
+    /// <summary>The orientation of an area orifice to the flow (the one copy built of 137's and 202's).</summary>
     public enum OrificeOrientationEnum
     {
-        Perpendicular = 0
+        ParallelOrificeType = 0,
+        PerpendicularOrificeType = 1
     }
 }

@@ -140,7 +140,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
         results.Add(RIGHTX, sem.SupportElementField("IrregularChannelType_RightBankStation") as IUnitizedField);
 
         RoughnessTypeEnum roughnessType = (RoughnessTypeEnum)sem.SupportElementField("CatalogConduitRoughnessType").GetValue(catalogConduitID);
-        if (roughnessType == RoughnessTypeEnum.eBankChannel)
+        if (roughnessType == RoughnessTypeEnum.BankChannel_RoughnessType)
         {
           results.Add(LEFTN, sem.SupportElementField("BankChannelType_LeftManningsN") as IUnitizedField);
           results.Add(IRREGMANNINGSN, sem.SupportElementField("BankChannelType_ChannelManningsN") as IUnitizedField);
@@ -163,7 +163,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
         results.Add(RIGHTX, dem.DomainElementField("IrregularChannelType_RightBankStation", "Physical") as IUnitizedField);
 
         RoughnessTypeEnum roughnessType = (RoughnessTypeEnum)dem.DomainElementField("RoughnessType", "Physical").GetValue(ID);
-        if (roughnessType == RoughnessTypeEnum.eBankChannel)
+        if (roughnessType == RoughnessTypeEnum.BankChannel_RoughnessType)
         {
           results.Add(LEFTN, dem.DomainElementField("BankChannelType_LeftManningsN", "Physical") as IUnitizedField);
           results.Add(IRREGMANNINGSN, dem.DomainElementField("BankChannelType_ChannelManningsN", "Physical") as IUnitizedField);

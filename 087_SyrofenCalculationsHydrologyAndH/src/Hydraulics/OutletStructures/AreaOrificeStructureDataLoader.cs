@@ -67,7 +67,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                     new Unit[] { Unit.SquareFeet, Unit.SquareFeet },
                     new string[] { "area", "area" });
             }
-            if (area.Orientation == (int)OrificeOrientationEnum.Perpendicular)
+            if (area.Orientation == (int)OrificeOrientationEnum.PerpendicularOrificeType)
             {
                 // A datum exactly at the invert is allowed, whereas the top must be strictly above
                 // the invert.

@@ -5,13 +5,9 @@ using System.Globalization;
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Domain.DataObjects.Dao;
-using Syrofen.Domain.Dynamic.DataObjects;
-using Syrofen.Domain.Dynamic.ModelingObjects;
-using Syrofen.Domain.LibraryObjects.Calculations;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.DaoInterop;
-using Syrofen.DataObjects.Dao;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Calculations.HHSolver.Domain;
@@ -261,7 +257,7 @@ namespace Syrofen.DataObjects.Dynamic.Dao
             }
             catch (Exception x)
             {
-               TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
+               TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
             }
          }
       }
@@ -348,7 +344,7 @@ namespace Syrofen.DataObjects.Dynamic.Dao
         }
         catch (Exception x)
         {
-          TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
+          TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
         }
       } 
       // pass through logic to fix missing records and records that
@@ -379,7 +375,7 @@ namespace Syrofen.DataObjects.Dynamic.Dao
                }
                catch (Exception x)
                {
-                  TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
+                  TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
                }
                try
                {
@@ -388,13 +384,13 @@ namespace Syrofen.DataObjects.Dynamic.Dao
                }
                catch (Exception x)
                {
-                  TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
+                  TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
                }
             }
          }
          catch (Exception x)
          {
-            TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
+            TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
          }
 
          //check catchment_landuse table for needed percent landuse area column
@@ -418,13 +414,13 @@ namespace Syrofen.DataObjects.Dynamic.Dao
                }
                catch (Exception x)
                {
-                  TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
+                  TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
                }
             }
          }
          catch (Exception x)
          {
-            TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
+            TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
          }
          // check the conduit physical elevation width curve table
          try
@@ -447,7 +443,7 @@ namespace Syrofen.DataObjects.Dynamic.Dao
                }
                catch (Exception x)
                {
-                  TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
+                  TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
                }
                //create missing irregular closed width column
                try
@@ -456,13 +452,13 @@ namespace Syrofen.DataObjects.Dynamic.Dao
                }
                catch (Exception x)
                {
-                  TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
+                  TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
                }
             }
          }
          catch (Exception x)
          {
-            TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
+            TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
          }
       }
       /// <summary>
@@ -532,7 +528,7 @@ namespace Syrofen.DataObjects.Dynamic.Dao
          int actualCount = 0;
          using (var countQuery = Database.CreateQueryDef("SELECT COUNT(*) FROM HMIAlternative INNER JOIN HMIModelingElement ON HMIAlternative.AlternativeID = HMIModelingElement.ElementID WHERE AlternativeTypeID = 12 AND HMIModelingElement.IsDeleted = False;"))
          {
-            using (var countRs = countQuery.OpenRecordset(RecordsetType.Snapshot))
+            using (var countRs = countQuery.OpenRecordset(RecordsetType.OpenSnapshot))
             {
                actualCount = countRs.GetInt32FieldValue(0);
             }

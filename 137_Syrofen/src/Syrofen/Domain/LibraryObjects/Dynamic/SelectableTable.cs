@@ -110,7 +110,7 @@ namespace Syrofen.Domain.LibraryObjects.Dynamic
                     LoadDataRowFor(dataTable, dc, field, ids);
                 }
 
-                if (field.FieldDataType == FieldDataType.eEnum)
+                if (field.FieldDataType == FieldDataType.Enumerated)
                 {             
                     // A computed text column maps each enum value to its display text, so enums
                     // sort by label rather than by numeric value. AddSortText names this same
@@ -288,14 +288,14 @@ namespace Syrofen.Domain.LibraryObjects.Dynamic
 
                         switch (filterContext.ComparisonOperator)
                         {
-                            case ComparisonOperator.Equal:
+                            case ComparisonOperator.EqualTo:
                                 sb.Append(
                                     string.Format(System.Globalization.CultureInfo.InvariantCulture
                                         , "({1} <= {0} AND {0} <= {2})"
                                         , filterContext.Field.Name, minValue, maxValue)
                                         );
                                 break;
-                            case ComparisonOperator.NotEqual:
+                            case ComparisonOperator.NotEqualTo:
                                 sb.Append(
                                     string.Format(System.Globalization.CultureInfo.InvariantCulture
                                         , "({0} < {1} OR {0} > {2})"
@@ -321,7 +321,7 @@ namespace Syrofen.Domain.LibraryObjects.Dynamic
                                         );
                                 break;
 
-                            case ComparisonOperator.LessThanOrEqual:
+                            case ComparisonOperator.LessThanOrEqualTo:
                                 sb.Append(
                                     string.Format(System.Globalization.CultureInfo.InvariantCulture
                                         , "({0} <= {1})"
@@ -329,7 +329,7 @@ namespace Syrofen.Domain.LibraryObjects.Dynamic
                                         );
                                 break;
 
-                            case ComparisonOperator.GreaterThanOrEqual:
+                            case ComparisonOperator.GreaterThanOrEqualTo:
                                 sb.Append(
                                     string.Format(System.Globalization.CultureInfo.InvariantCulture
                                         , "({0} >= {1})"
@@ -340,19 +340,19 @@ namespace Syrofen.Domain.LibraryObjects.Dynamic
                                 break;
                         }
                     }
-                    else if (filterContext.Field.FieldDataType == FieldDataType.eBool)
+                    else if (filterContext.Field.FieldDataType == FieldDataType.Boolean)
                     {
                         sb.Append(
                             string.Format(System.Globalization.CultureInfo.InvariantCulture
-                                , " IsNull({0}, 0) {1} {2}", filterContext.Field.Name, DataLibrary.ComparisonOperatorText(filterContext.ComparisonOperator), compareValue)
+                                , " IsNull({0}, 0) {1} {2}", filterContext.Field.Name, Syrofen.Domain.DataObjects.DataLibrary.ComparisonOperatorText(filterContext.ComparisonOperator), compareValue)
                                 );
                     }
                     else
                     {
                         sb.Append(filterContext.Field.Name);
-                        sb.Append(DataLibrary.ComparisonOperatorText(filterContext.ComparisonOperator));
+                        sb.Append(Syrofen.Domain.DataObjects.DataLibrary.ComparisonOperatorText(filterContext.ComparisonOperator));
 
-                        if (filterContext.Field.FieldDataType == FieldDataType.eText)
+                        if (filterContext.Field.FieldDataType == FieldDataType.Text)
                         {
                             sb.Append(
                                 string.Format(System.Globalization.CultureInfo.InvariantCulture
@@ -410,7 +410,7 @@ namespace Syrofen.Domain.LibraryObjects.Dynamic
 
                 IField field = sortContext.Field;
 
-                if (field.FieldDataType == FieldDataType.eEnum)
+                if (field.FieldDataType == FieldDataType.Enumerated)
                 {
                     sb.Append(field.Name + "_EnumMap");
                 }

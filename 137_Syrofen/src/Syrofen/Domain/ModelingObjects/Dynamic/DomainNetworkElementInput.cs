@@ -36,7 +36,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			{
 				// Initialize assigns the matching field as a side effect, so the field is non-null
 				// once this returns.
-				Initialize(DomainElementType.Manhole);
+				Initialize(DomainElementType.ManholeElementManager);
 			}
 			return manholeelementinput;
 		}
@@ -45,7 +45,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			if(catchbasinelementinput == null || (catchbasinelementinput != null && catchbasinelementinput.IsDisposed))
 			{
-				Initialize(DomainElementType.CatchBasin);
+				Initialize(DomainElementType.CatchBasinElementManager);
 			}
 			return catchbasinelementinput;
 		}
@@ -54,7 +54,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			if(conduitelementinput == null || (conduitelementinput != null && conduitelementinput.IsDisposed))
 			{
-				Initialize(DomainElementType.Conduit);
+				Initialize(DomainElementType.ConduitElementManager);
 			}
 			return conduitelementinput;
 		}
@@ -64,7 +64,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			if( channelelementinput == null || (channelelementinput != null && channelelementinput.IsDisposed))
 			{
-				Initialize(DomainElementType.Channel);
+				Initialize(DomainElementType.ChannelElementManager);
 			}
 			return channelelementinput;
 		}
@@ -73,7 +73,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			if(outfallelementinput == null || (outfallelementinput != null && outfallelementinput.IsDisposed))
 			{
-				Initialize(DomainElementType.Outfall);
+				Initialize(DomainElementType.OutfallElementManager);
 			}
 			return outfallelementinput;
 		}
@@ -82,7 +82,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			if(catchmentelementinput == null || (catchmentelementinput != null && catchmentelementinput.IsDisposed))
 			{
-				Initialize(DomainElementType.Catchment);
+				Initialize(DomainElementType.CatchmentElementManager);
 			}
 			return catchmentelementinput;
 		}
@@ -91,7 +91,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			if(pondelementinput == null || (pondelementinput != null && pondelementinput.IsDisposed))
 			{
-				Initialize(DomainElementType.Pond);
+				Initialize(DomainElementType.PondElementManager);
 			}
 			return pondelementinput;
 		}
@@ -101,7 +101,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			if(pondoutletstructureelementinput == null || (pondoutletstructureelementinput != null && pondoutletstructureelementinput.IsDisposed))
 			{
-				Initialize(DomainElementType.PondOutletStructure);
+				Initialize(DomainElementType.PondOutletStructureElementManager);
 			}
 			return pondoutletstructureelementinput;
 		}
@@ -112,7 +112,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			if(crosssectionnodeelementinput == null || (crosssectionnodeelementinput != null && crosssectionnodeelementinput.IsDisposed))
 			{
 				// CrossSection is the element type that fills crosssectionnodeelementinput.
-				Initialize(DomainElementType.CrossSection);
+				Initialize(DomainElementType.CrossSectionNodeElementManager);
 			}
 			return crosssectionnodeelementinput;
 		}
@@ -121,7 +121,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			if(gutterlinkelementinput == null || (gutterlinkelementinput != null && gutterlinkelementinput.IsDisposed))
 			{
-				Initialize(DomainElementType.GutterLink);
+				Initialize(DomainElementType.GutterLinkElementManager);
 			}
 			return gutterlinkelementinput;
 		}
@@ -130,7 +130,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			if(standardpumpelementinput == null || (standardpumpelementinput != null && standardpumpelementinput.IsDisposed))
 			{
-				Initialize(DomainElementType.StandardPump);
+				Initialize(DomainElementType.StandardPumpElementManager);
 			}
 			return standardpumpelementinput;
 		}
@@ -139,7 +139,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			if(wetwellelementinput == null || (wetwellelementinput != null && wetwellelementinput.IsDisposed))
 			{
-				Initialize(DomainElementType.WetWell);
+				Initialize(DomainElementType.WetWellElementManager);
 			}
 			return wetwellelementinput;
 		}
@@ -148,7 +148,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			if(physicallinkelementinput == null || (physicallinkelementinput != null && physicallinkelementinput.IsDisposed))
 			{
-				Initialize(DomainElementType.PhysicalLink);
+				Initialize(DomainElementType.PhysicalLinkElementManager);
 			}
 			return physicallinkelementinput;
 		}
@@ -158,7 +158,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			// Same rebuild-on-dispose rule as the getters above, written in shorter form.
 			if(gravitynodeinput == null || gravitynodeinput.IsDisposed)
 			{
-				Initialize(DomainElementType.GravityNode);
+				Initialize(DomainElementType.GravityNodeElementManager);
 			}
 			return gravitynodeinput;
 		}
@@ -167,7 +167,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			if(basenodeinput == null || basenodeinput.IsDisposed)
 			{
-				Initialize(DomainElementType.BaseNode);
+				Initialize(DomainElementType.BaseNodeElementManager);
 			}
 			return basenodeinput;
 		}
@@ -176,7 +176,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			if(gravitysurfacestructureinput == null || gravitysurfacestructureinput.IsDisposed)
 			{
-				Initialize(DomainElementType.GravitySurfaceStructure);
+				Initialize(DomainElementType.GravitySurfaceStructureElementManager);
 			}
 			return gravitysurfacestructureinput;
 		}
@@ -185,7 +185,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			if(gravitystructureinput == null || gravitystructureinput.IsDisposed)
 			{
-				Initialize(DomainElementType.GravityStructure);
+				Initialize(DomainElementType.GravityStructureElementManager);
 			}
 			return gravitystructureinput;
 		}
@@ -194,7 +194,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			if(baselinkinput == null || baselinkinput.IsDisposed)
 			{
-				Initialize(DomainElementType.BaseLink);
+				Initialize(DomainElementType.BaseLinkElementManager);
 			}
 			return baselinkinput;
 		}
@@ -203,7 +203,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			if(gravitylinkinput == null || gravitylinkinput.IsDisposed)
 			{
-				Initialize(DomainElementType.GravityLink);
+				Initialize(DomainElementType.GravityLinkElementManager);
 			}
 			return gravitylinkinput;
 		}
@@ -213,7 +213,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			if (basedirectednodeinput == null || basedirectednodeinput.IsDisposed)
 			{
-				Initialize(DomainElementType.BaseDirectedNode);
+				Initialize(DomainElementType.BaseDirectedNodeElementManager);
 			}
 			return basedirectednodeinput;
 		}
@@ -254,79 +254,79 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			// the scenario that is active at that moment.
 			switch(DomainElementType)
 			{
-				case DomainElementType.Manhole:
+				case DomainElementType.ManholeElementManager:
 					manholeelementinput = new ManholeElementInput();
 					manholeelementinput.Initialize(dataset);
 					break;
-				case DomainElementType.CatchBasin:
+				case DomainElementType.CatchBasinElementManager:
 					catchbasinelementinput = new CatchBasinElementInput();
 					catchbasinelementinput.Initialize(dataset);
 					break;
-				case DomainElementType.Conduit:
+				case DomainElementType.ConduitElementManager:
 					conduitelementinput = new ConduitElementInput();
 					conduitelementinput.Initialize(dataset);
 					break;
-				case DomainElementType.Channel:
+				case DomainElementType.ChannelElementManager:
 					channelelementinput = new ChannelElementInput();
 					channelelementinput.Initialize(dataset);
 					break;
-				case DomainElementType.Outfall:
+				case DomainElementType.OutfallElementManager:
 					outfallelementinput = new OutfallElementInput();
 					outfallelementinput.Initialize(dataset);
 					break;
-				case DomainElementType.Catchment:
+				case DomainElementType.CatchmentElementManager:
 					catchmentelementinput = new CatchmentElementInput();
 					catchmentelementinput.Initialize(dataset);
 					break;
-				case DomainElementType.Pond:
+				case DomainElementType.PondElementManager:
 					pondelementinput = new PondElementInput();
 					pondelementinput.Initialize(dataset);
 					break;
-				case DomainElementType.PondOutletStructure:
+				case DomainElementType.PondOutletStructureElementManager:
 					pondoutletstructureelementinput = new PondOutletStructureElementInput();
 					pondoutletstructureelementinput.Initialize(dataset);
 					break;
-				case DomainElementType.CrossSection:
+				case DomainElementType.CrossSectionNodeElementManager:
 					crosssectionnodeelementinput = new CrossSectionNodeElementInput();
 					crosssectionnodeelementinput.Initialize(dataset);
 					break;
-				case DomainElementType.GutterLink:
+				case DomainElementType.GutterLinkElementManager:
 					gutterlinkelementinput = new GutterLinkElementInput();
 					gutterlinkelementinput.Initialize(dataset);
 					break;
-				case DomainElementType.StandardPump:
+				case DomainElementType.StandardPumpElementManager:
 					standardpumpelementinput = new StandardPumpElementInput();
 					standardpumpelementinput.Initialize(dataset);
 					break;
-				case DomainElementType.WetWell:
+				case DomainElementType.WetWellElementManager:
 					wetwellelementinput = new WetWellElementInput();
 					wetwellelementinput.Initialize(dataset);
 					break;
-				case DomainElementType.PhysicalLink:
+				case DomainElementType.PhysicalLinkElementManager:
 					physicallinkelementinput = new PhysicalLinkInput();
 					physicallinkelementinput.Initialize(dataset);
 					break;
-				case DomainElementType.GravityNode:
+				case DomainElementType.GravityNodeElementManager:
 					gravitynodeinput = new GravityNodeInput();
 					gravitynodeinput.Initialize(dataset);
 					break;
-				case DomainElementType.BaseNode:
+				case DomainElementType.BaseNodeElementManager:
 					basenodeinput = new BaseNodeInput();
 					basenodeinput.Initialize(dataset);
 					break;
-				case DomainElementType.GravitySurfaceStructure:
+				case DomainElementType.GravitySurfaceStructureElementManager:
 					gravitysurfacestructureinput = new GravitySurfaceStructureInput();
 					gravitysurfacestructureinput.Initialize(dataset);
 					break;
-				case DomainElementType.GravityStructure:
+				case DomainElementType.GravityStructureElementManager:
 					gravitystructureinput = new GravityStructureInput();
 					gravitystructureinput.Initialize(dataset);
 					break;
-				case DomainElementType.BaseLink:
+				case DomainElementType.BaseLinkElementManager:
 					baselinkinput = new BaseLinkInput();
 					baselinkinput.Initialize(dataset);
 					break;
-				case DomainElementType.GravityLink:
+				case DomainElementType.GravityLinkElementManager:
 					gravitylinkinput = new GravityLinkInput();
 					gravitylinkinput.Initialize(dataset);
 					break;
@@ -334,7 +334,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 					basepumpinput = new BasePumpInput();
 					basepumpinput.Initialize(dataset);
 					break;
-				case DomainElementType.BaseDirectedNode:
+				case DomainElementType.BaseDirectedNodeElementManager:
 					basedirectednodeinput = new BaseDirectedNodeInput();
 					basedirectednodeinput.Initialize(dataset);
 					break;
@@ -444,64 +444,64 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			IDisposable iDisposable = null;
 			switch(elementTypeId)
 			{
-				case (int)DomainElementType.Conduit:
+				case (int)DomainElementType.ConduitElementManager:
 					iDisposable = conduitelementinput;
 					break;
-				case (int)DomainElementType.Channel:
+				case (int)DomainElementType.ChannelElementManager:
 					iDisposable = channelelementinput;
 					break;
-				case (int)DomainElementType.GutterLink:
+				case (int)DomainElementType.GutterLinkElementManager:
 					iDisposable = gutterlinkelementinput;
 					break;
-				case (int)DomainElementType.Manhole:
+				case (int)DomainElementType.ManholeElementManager:
 					iDisposable = manholeelementinput;
 					break;
-				case (int)DomainElementType.CatchBasin:
+				case (int)DomainElementType.CatchBasinElementManager:
 					iDisposable = catchbasinelementinput;
 					break;
-				case (int)DomainElementType.Outfall:
+				case (int)DomainElementType.OutfallElementManager:
 					iDisposable = outfallelementinput;
 					break;
-				case (int)DomainElementType.PondOutletStructure:
+				case (int)DomainElementType.PondOutletStructureElementManager:
 					iDisposable = pondoutletstructureelementinput;
 					break;
-				case (int)DomainElementType.CrossSection:
+				case (int)DomainElementType.CrossSectionNodeElementManager:
 					iDisposable = crosssectionnodeelementinput;
 					break;
-				case (int)DomainElementType.StandardPump:
+				case (int)DomainElementType.StandardPumpElementManager:
 					iDisposable = standardpumpelementinput;
 					break;
-				case (int)DomainElementType.WetWell:
+				case (int)DomainElementType.WetWellElementManager:
 					iDisposable = wetwellelementinput;
 					break;
-				case (int)DomainElementType.Catchment:
+				case (int)DomainElementType.CatchmentElementManager:
 					iDisposable = catchmentelementinput;
 					break;
-				case (int)DomainElementType.Pond:
+				case (int)DomainElementType.PondElementManager:
 					iDisposable = pondelementinput;
 					break;
-				case (int)DomainElementType.BaseNode:
+				case (int)DomainElementType.BaseNodeElementManager:
 					iDisposable = basenodeinput;
 					break;
-				case (int)DomainElementType.BaseDirectedNode:
+				case (int)DomainElementType.BaseDirectedNodeElementManager:
 					iDisposable = basedirectednodeinput;
 					break;
-				case (int)DomainElementType.BaseLink:
+				case (int)DomainElementType.BaseLinkElementManager:
 					iDisposable = baselinkinput;
 					break;
-				case (int)DomainElementType.PhysicalLink:
+				case (int)DomainElementType.PhysicalLinkElementManager:
 					iDisposable = physicallinkelementinput;
 					break;
-				case (int)DomainElementType.GravityStructure:
+				case (int)DomainElementType.GravityStructureElementManager:
 					iDisposable = gravitystructureinput;
 					break;
-				case (int)DomainElementType.GravitySurfaceStructure:
+				case (int)DomainElementType.GravitySurfaceStructureElementManager:
 					iDisposable = gravitysurfacestructureinput;
 					break;
-				case (int)DomainElementType.GravityNode:
+				case (int)DomainElementType.GravityNodeElementManager:
 					iDisposable = gravitynodeinput;
 					break;
-				case (int)DomainElementType.GravityLink:
+				case (int)DomainElementType.GravityLinkElementManager:
 					iDisposable = gravitylinkinput;
 					break;
 				case (int)DomainElementType.BasePump:

@@ -52,6 +52,54 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
     }
 
     protected abstract bool WillPerformNanjingSchemaUpdate(string dataSetTypeName, Version preUpdatedSchemaVersion);
+
+    /// <summary>
+    /// The name under which this part's assembly embeds the product's schema table (its engine),
+    /// read before the dynamic types when a new data set type is made.
+    /// </summary>
+    protected abstract string ProductSchemaResourceName
+    {
+      get;
+    }
+
+    /// <summary>
+    /// The schema version of a new model of the product: the newest that this part's updaters and
+    /// checks know, so that a new model is taken as current rather than as an older model to update.
+    /// </summary>
+    protected abstract Version NewModelSchemaVersion
+    {
+      get;
+    }
+    #endregion
+
+    #region new data set types
+    /// <summary>
+    /// As 136's initialized data set: a base scenario just made is made active, so that the
+    /// alternative fields of a new model can be read and set.
+    /// </summary>
+    protected override void VerifyInitializedDataSet(IDomainDataSet domainDataSet, string defaultEngineTypeName)
+    {
+      base.VerifyInitializedDataSet(domainDataSet, defaultEngineTypeName);
+      if (domainDataSet.ScenarioManager.ActiveScenarioID == 0 && domainDataSet.ScenarioManager.Count > 0)
+      {
+        domainDataSet.ScenarioManager.ActiveScenarioID = domainDataSet.ScenarioManager.ElementIDs()[0];
+      }
+    }
+
+    /// <summary>
+    /// A new data set type gets the product's engine (its schema table) and then the dynamic
+    /// types (DynamicSchema.txt), both read by 136's DomainDataSetTypeSchema, and the product's
+    /// current schema version.
+    /// </summary>
+    protected override void AddStandardTypesImpl(IDomainDataSetType domainDataSetType)
+    {
+      base.AddStandardTypesImpl(domainDataSetType);
+      DomainDataSetTypeSchema.AddTypes(domainDataSetType, typeof(DynamicDataSource).Assembly, ProductSchemaResourceName,
+        DataConnection.SupportElementFieldTypeDataBroker);
+      DomainDataSetTypeSchema.AddTypes(domainDataSetType, typeof(DynamicDataSource).Assembly, "Syrofen.Domain.ModelingObjects.Dynamic.DynamicSchema.txt",
+        DataConnection.SupportElementFieldTypeDataBroker);
+      domainDataSetType.SetSchemaVersion(NewModelSchemaVersion);
+    }
     #endregion
 
     #region constructors
@@ -73,6 +121,10 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
     /// </summary>
     public override void Open()
     {
+      // As the base open does, an open source (as Create leaves it) is closed first; here before
+      // the file is read for its schema version, so that no second connection reads it meanwhile.
+      if (IsOpen())
+        Close();
       InitializePreNanjingDataSet();
       try
       {
@@ -107,7 +159,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
     /// </summary>
     public int GetNewElementIdForOldElementId(int elementTypeId, int oldElementId)
     {
-      if (elementTypeId == (int)DomainElementType.Pump && NanjingOldPumpIDToNewPumpID != null &&
+      if (elementTypeId == (int)DomainElementType.PumpElementManager && NanjingOldPumpIDToNewPumpID != null &&
           NanjingOldPumpIDToNewPumpID.ContainsKey(oldElementId))
       {
         return NanjingOldPumpIDToNewPumpID[oldElementId];
@@ -196,7 +248,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
       string pathToUpdater = Path.Combine(schemaUpdateDirectory, "Syrofen.CivilStormSS1Updater.exe");
       if (!File.Exists(pathToUpdater))
       {
-        TraceLibrary.WriteLine(HmTraceLevel.Error, pathToUpdater + " not found");
+        TraceLibrary.WriteLine(HmTraceLevel.Release, pathToUpdater + " not found");
         return;
       }
 
@@ -211,7 +263,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
       ProcessLibrary.WaitForExit(updateProcess);
       if (updateProcess.ExitCode != 0)
       {
-        TraceLibrary.WriteLine(HmTraceLevel.Error, "External Schema Update failed with error code "+updateProcess.ExitCode);
+        TraceLibrary.WriteLine(HmTraceLevel.Release, "External Schema Update failed with error code "+updateProcess.ExitCode);
       }
     }
 
@@ -219,9 +271,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
     {
       // Result connections are closed only for a live, open source outside unit tests. Each engine
       // is tried on its own, so one failure is traced and the other engines are still closed.
-      if (disposing && !TestUnitPermission.IsTestUnitRunning() && IsOpen())
+      // The engines are those of the product's data set that this source handed out (the first
+      // data set of the store need not have the standard id 1); none was handed out, none is open.
+      if (disposing && !TestUnitPermission.IsTestUnitRunning() && IsOpen() && m_currentdataset != null)
       {
-        IDomainDataSet domainDataSet = DomainDataSetManager.DomainDataSet((int)Syrofen.Domain.DomainDataSetType.Standard);
+        IDomainDataSet domainDataSet = m_currentdataset;
         NumericalEngineTypeCollection numericalEngineTypes = domainDataSet.DomainDataSetType().NumericalEngineTypes();
         for (int count = 0; count < numericalEngineTypes.Count; count++)
         {
@@ -237,7 +291,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           }
           catch
           {
-            TraceLibrary.WriteLine(HmTraceLevel.Error, this, "Dispose", "Attempted to close SCADA connections but failed to retrieve one or more engines.");
+            TraceLibrary.WriteLine(HmTraceLevel.Release, this, "Dispose", "Attempted to close SCADA connections but failed to retrieve one or more engines.");
           }
         }
       }
@@ -262,13 +316,13 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 
       // Build into DomainElementType Collection List
       HmIDCollection domainElementTypeList = new HmIDCollection();
-      domainElementTypeList.Add((int)DomainElementType.CatchBasin);
-      domainElementTypeList.Add((int)DomainElementType.Catchment);
-      domainElementTypeList.Add((int)DomainElementType.Node);
-      domainElementTypeList.Add((int)DomainElementType.Outfall);
-      domainElementTypeList.Add((int)DomainElementType.DetentionBasin);
-      domainElementTypeList.Add((int)DomainElementType.Manhole);
-      domainElementTypeList.Add((int)DomainElementType.PumpStation);
+      domainElementTypeList.Add((int)DomainElementType.CatchBasinElementManager);
+      domainElementTypeList.Add((int)DomainElementType.CatchmentElementManager);
+      domainElementTypeList.Add((int)DomainElementType.BaseNodeElementManager);
+      domainElementTypeList.Add((int)DomainElementType.OutfallElementManager);
+      domainElementTypeList.Add((int)DomainElementType.PondElementManager);
+      domainElementTypeList.Add((int)DomainElementType.ManholeElementManager);
+      domainElementTypeList.Add((int)DomainElementType.PumpStationElementManager);
 
       for (int domainCount = 0; domainCount < domainElementTypeList.Count; domainCount++)
       {
@@ -316,7 +370,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           for (int alternativeIdCount = 0; alternativeIdCount < inflowAlternativeIds.Count; alternativeIdCount++)
           {
             IField isLocalField =
-              (IField)domainDataSet.FieldManager.AlternativeField(StandardFieldName.IsLocal, "InfiltrationAndInflow", domainElementTypeName, inflowAlternativeIds[alternativeIdCount]);
+              (IField)domainDataSet.FieldManager.AlternativeField("IsLocal", "InfiltrationAndInflow", domainElementTypeName, inflowAlternativeIds[alternativeIdCount]);
 
             for (int elementIdCount = 0; elementIdCount < elementIdsForDomainElementType.Count; elementIdCount++)
             {
@@ -359,18 +413,18 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
                     // second. The values are then copied in one unit and keep their physical
                     // meaning.
                     IField oldHydrographTimeField = inflowHydrographList.Field("HydrographLoadList_HydrographTime");
-                    (oldHydrographTimeField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.time_second;
+                    (oldHydrographTimeField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
                     IField oldHydrographFlowField = inflowHydrographList.Field("HydrographLoadList_HydrographFlow");
-                    (oldHydrographFlowField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.flow_meter_cubed_per_second;
+                    (oldHydrographFlowField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
 
                     IEditField newHydrographTimeField =
                       (IEditField)inflowHydrographListValues.Field("InflowHydrographList_HydrographTime");
-                    (newHydrographTimeField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.time_second;
+                    (newHydrographTimeField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
                     IEditField newHydrographFlowField =
                       (IEditField)inflowHydrographListValues.Field("InflowHydrographList_HydrographFlow");
-                    (newHydrographFlowField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.flow_meter_cubed_per_second;
+                    (newHydrographFlowField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
 
                     // Add the ICollectionFieldListManager row to Inflow's hydrograph.
 
@@ -410,20 +464,20 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
     protected void StoreOldInflowCollection(SchemaVersion currentSchemaVersion)
     {
       IDomainDataSet domainDataSet = this.DynamicDomainDataSet;
-      DomainFieldManager fieldManager = domainDataSet.FieldManager;
+      IFieldManager fieldManager = domainDataSet.FieldManager;
       try
       {
         ((GarvivikFieldManager)fieldManager).IsSchemaUpdating = true;
         // Build into DomainElementType Collection List
         HmIDCollection domainElementTypeIdList = new HmIDCollection();
-        domainElementTypeIdList.Add((int)DomainElementType.Node);
-        domainElementTypeIdList.Add((int)DomainElementType.CatchBasin);
-        domainElementTypeIdList.Add((int)DomainElementType.Manhole);
-        domainElementTypeIdList.Add((int)DomainElementType.Outfall);
-        domainElementTypeIdList.Add((int)DomainElementType.PumpStation);
-        domainElementTypeIdList.Add((int)DomainElementType.Catchment);
-        domainElementTypeIdList.Add((int)DomainElementType.DetentionBasin);
-        domainElementTypeIdList.Add((int)DomainElementType.WetWell);
+        domainElementTypeIdList.Add((int)DomainElementType.BaseNodeElementManager);
+        domainElementTypeIdList.Add((int)DomainElementType.CatchBasinElementManager);
+        domainElementTypeIdList.Add((int)DomainElementType.ManholeElementManager);
+        domainElementTypeIdList.Add((int)DomainElementType.OutfallElementManager);
+        domainElementTypeIdList.Add((int)DomainElementType.PumpStationElementManager);
+        domainElementTypeIdList.Add((int)DomainElementType.CatchmentElementManager);
+        domainElementTypeIdList.Add((int)DomainElementType.PondElementManager);
+        domainElementTypeIdList.Add((int)DomainElementType.WetWellElementManager);
 
         // The same fixed name in the user's temp folder is used on every run, so a second run
         // replaces the first run's file.
@@ -448,7 +502,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           for (int dryLoadScenarioIdCount = 0; dryLoadScenarioIdCount < dryLoadScenariosID.Count; dryLoadScenarioIdCount++)
           {
             int dryLoadAlternativeId = dryLoadScenariosID[dryLoadScenarioIdCount];
-            IField isLocalField = fieldManager.AlternativeField(StandardFieldName.IsLocal, "DryLoad", domainElementTypeName, dryLoadAlternativeId);
+            IField isLocalField = fieldManager.AlternativeField("IsLocal", "DryLoad", domainElementTypeName, dryLoadAlternativeId);
             IField dryloadInflowListField = fieldManager.AlternativeField("InflowList", "DryLoad", domainElementTypeName, dryLoadAlternativeId);
             IField dryloadInflowListCountField = fieldManager.AlternativeField("InflowListCount", "DryLoad", domainElementTypeName, dryLoadAlternativeId);
             FilterContextCollection filterContext = new FilterContextCollection();
@@ -553,7 +607,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         // exist, and the reader returns early.
         if (storageManagerInflowList.Count > 0)
         {
-          storageManagerInflowList.Write(new StorageWriteContext((int)StorageManagerId.StorageManagerInflowList,
+          storageManagerInflowList.Write(new StorageWriteContext((int)HmiProductBeta.Ixsalio,
             new Version(currentSchemaVersion.Major, currentSchemaVersion.Minor, currentSchemaVersion.Revision, currentSchemaVersion.Build),
             String.Empty));
         }
@@ -629,12 +683,12 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
     /// </summary>
     protected void UpdateRenameIsUserDefinedField(IDomainDataSetType domainDataSetType, SchemaVersion currentSchema)
     {
-      int physicalAlternativeId = (int)StandardAlternativeName.Physical;
+      int physicalAlternativeId = (int)AlternativeType.PhysicalAlternative;
       if (currentSchema.Major == 1 && currentSchema.Minor == 0)
       {
         // was on this tag but not on branch
         if (currentSchema.Build < 138)
-          physicalAlternativeId = (int)StandardAlternativeName.Physical2;
+          physicalAlternativeId = domainDataSetType.AlternativeType("Physical2").Id;
       }
       if (domainDataSetType.AlternativeType(physicalAlternativeId).FieldTypeExists("Physical_IsUserDefined"))
       {
@@ -667,7 +721,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
       }
       if (currentSchema.Major == 1 && currentSchema.Minor == 0 && currentSchema.Build < 103)
       {
-        NumericalEngineTypeCollection neTypeCollection = currentSchema.MetaDataCache.NumericalEngineType;
+        MetaDataCache.NumericalEngineTypeDataTable neTypeCollection = currentSchema.MetaDataCache.NumericalEngineType;
         // Only a cache holding exactly two engine types is changed, and both are deleted.
         if (neTypeCollection.Count == 2)
         {
@@ -959,13 +1013,13 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
     {
       IDomainDataSet domainDataSet = DomainDataSetManager.DomainDataSet((int)Syrofen.Domain.DomainDataSetType.Standard);
       IScenario activeScenario = (IScenario)domainDataSet.ScenarioManager.Elements()[0];
-      int alternativeId = activeScenario.AlternativeID((int)StandardAlternativeName.Base);
+      int alternativeId = activeScenario.AlternativeID((int)AlternativeType.HmiDataSetGeometryAlternative);
 
       IAlternativeField geometryField =
         (IAlternativeField)domainDataSet.FieldManager.AlternativeField("HMIGeometry",
-                                  (int)StandardAlternativeName.Base, (int)DomainElementType.BaseLink, alternativeId);
+                                  (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.BaseLinkElementManager, alternativeId);
 
-      HmIDCollection conduitIds = domainDataSet.DomainElementManager((int)DomainElementType.Conduit).ElementIDs();
+      HmIDCollection conduitIds = domainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).ElementIDs();
       for (int count = 0; count < conduitIds.Count; count++)
       {
         int conduitId = conduitIds[count];
@@ -997,7 +1051,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
       for (int count = 0; count < allScenarios.Count; count++)
       {
         IScenario scenario = (IScenario)allScenarios[count];
-        if (scenario.AlternativeID((int)StandardAlternativeName.WaterQuality) == 0)
+        if (scenario.AlternativeID((int)AlternativeType.WaterQualityAlternative) == 0)
         {
           if (newWaterQualityAlternativeID == 0)
           {
@@ -1005,7 +1059,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             IEditField labelField = (IEditField)waterQualityAlternativeManager.ModelingElementField("Label");
             labelField.SetValue(newWaterQualityAlternativeID, TextManager.Current["basealternativename"]);
           }
-          scenario.AlternativeID((int)StandardAlternativeName.WaterQuality, newWaterQualityAlternativeID);
+          scenario.AlternativeID((int)AlternativeType.WaterQualityAlternative, newWaterQualityAlternativeID);
         }
       }
     }
@@ -1050,9 +1104,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         HmIDCollection catchmentIDs = dataSet.DomainElementManager("Catchment").ElementIDs();
 
         IAlternativeField stormEventTypeField = (IAlternativeField)rainfallAlternativeManager.AlternativeField("RainfallRunoff_StormEventID",
-            (int)DomainElementType.Catchment, 0);
+            (int)DomainElementType.CatchmentElementManager, 0);
         IAlternativeField rainfallTypeField = (IAlternativeField)rainfallAlternativeManager.AlternativeField("RainfallRunoff_RainfallCurveID",
-            (int)DomainElementType.Catchment, 0);
+            (int)DomainElementType.CatchmentElementManager, 0);
 
         for (int i = 0; i < rainfallAlternativeIDs.Count; i++)
         {
@@ -1096,11 +1150,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
       IDomainDataSet dataSet = dataSets[0];
       IAlternativeType physicalAlternativeType = dataSet.DomainDataSetType().AlternativeType("Physical");
       IDomainElementType outfallType = dataSet.DomainDataSetType().DomainElementType("Outfall");
-      IAlternativeField invertElevationField = (IAlternativeField)dataSet.FieldManager.AlternativeField(StandardFieldName.Physical_OutfallInvertElevation, physicalAlternativeType.Id, outfallType.Id, 0);
-      IAlternativeField groundElevationField = (IAlternativeField)dataSet.FieldManager.AlternativeField(StandardFieldName.Physical_GroundElevation, physicalAlternativeType.Id, outfallType.Id, 0);
+      IAlternativeField invertElevationField = (IAlternativeField)dataSet.FieldManager.AlternativeField("Physical_OutfallInvertElevation", physicalAlternativeType.Id, outfallType.Id, 0);
+      IAlternativeField groundElevationField = (IAlternativeField)dataSet.FieldManager.AlternativeField("Physical_GroundElevation", physicalAlternativeType.Id, outfallType.Id, 0);
 
       HmIDCollection alternativeIds = dataSet.AlternativeManager(physicalAlternativeType.Id).ElementIDs();
-      IDomainElementManager elementManager = dataSet.DomainElementManager((int)DomainElementType.Outfall);
+      IDomainElementManager elementManager = dataSet.DomainElementManager((int)DomainElementType.OutfallElementManager);
       HmIDCollection ids = elementManager.ElementIDs();
       for (int i = 0; i < ids.Count; i++)
       {
@@ -1165,11 +1219,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         double depthSmallFactor = 1.0d;
         double depthLargeFactor = 1.0d;
 
-        UnitConversionManager.UnitIndex depthUnitIndex = UnitConversionManager.UnitIndex.length_inch;
+        UnitConversionManager.UnitIndex depthUnitIndex = UnitConversionManager.UnitIndex.Inches;
         IField curveTypeField = rainfallCurveMgr.SupportElementField("RainfallCurveType");
         int curveType = (int)curveTypeField.GetValue(rainfallCurveID);
 
-        StormEventDataType dataType = StormEventDataType.Depth;
+        StormEventDataType dataType = StormEventDataType.DepthStormEvent;
         // Only curve types 0 to 3 are mapped. Type 3 copies intensities into the intensity list
         // rather than depths.
         switch (curveType)
@@ -1194,7 +1248,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             listFieldIndex = "DimensionlessDepthCurveList";
             numberFieldIndex = "DimensionlessDepthCurveList_DepthFraction";
             depthLargeFactor = (double)factorDepthFld.GetValue(ownerId);
-            depthUnitIndex = UnitConversionManager.UnitIndex.dimensionlessRatio;
+            depthUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
             break;
           case 2:
             startTimeField = rainfallCurveMgr.SupportElementField("DimensionlessTimeDimensionlessDepthType_StartTimeFraction");
@@ -1204,8 +1258,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             numberFieldIndex = "DimensionlessTimeDimensionlessDepthList_DepthFraction";
             depthLargeFactor = (double)factorDepthFld.GetValue(ownerId);
             depthSmallFactor = (double)factorDurationFld.GetValue(ownerId);
-            depthUnitIndex = UnitConversionManager.UnitIndex.dimensionlessRatio;
-            (startTimeField as IUnitizedField).WorkingUnitIndex = (incrementField as IUnitizedField).WorkingUnitIndex = (endTimeField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.dimensionlessRatio;
+            depthUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
+            (startTimeField as IUnitizedField).WorkingUnitIndex = (incrementField as IUnitizedField).WorkingUnitIndex = (endTimeField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
             break;
           case 3:
             startTimeField = rainfallCurveMgr.SupportElementField("TimeIntensityType_TimeIntensityStartTime");
@@ -1216,8 +1270,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             numberFieldIndex = "TimeIntensityCurve_Intensity";
             depthListFieldIndex = "StormEventIntensities";
             depthNumberFieldIndex = "StormEventIntensities_StormEventIntensity";
-            depthUnitIndex = UnitConversionManager.UnitIndex.rainfallIntensity_inch_per_hour;
-            dataType = StormEventDataType.Intensity;
+            depthUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
+            dataType = StormEventDataType.IntensityStormEvent;
             break;
         }
 
@@ -1330,8 +1384,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           IDictionary culvertDescriptionMap = new Hashtable(3);
           IField boxCulvertField = dataSet.FieldManager.AlternativeField("BoxApplyCulvertType_BoxInletDescription", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField circleCulvertField = dataSet.FieldManager.AlternativeField("CircleApplyCulvertType_circleInletDescription", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
-          culvertDescriptionMap.Add((int)CulvertEnum.Box, boxCulvertField);
-          culvertDescriptionMap.Add((int)CulvertEnum.Circular, circleCulvertField);
+          culvertDescriptionMap.Add((int)ConduitShapeEnum.BoxConduitType, boxCulvertField);
+          culvertDescriptionMap.Add((int)ConduitShapeEnum.CircularConduitType, circleCulvertField);
           DataSetTypeSchemaMigrationLibrary.UpdateDomainElementEnumFieldIntoSharedField(conduitShapeField,
             (IEditField)dataSet.FieldManager.AlternativeField("InletDescription", physicalAlternativeType.Id, conduitElementType.Id, alternativeId),
             culvertDescriptionMap);
@@ -1342,9 +1396,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           IField pipeCatCulvertField = dataSet.FieldManager.AlternativeField("CatPipeApplyCulvertType_PipeCatK", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField boxCulvertField = dataSet.FieldManager.AlternativeField("BoxApplyCulvertType_boxK", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField circleCulvertField = dataSet.FieldManager.AlternativeField("CircleApplyCulvertType_circleK", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
-          culvert_K_Map.Add((int)PipeCatalogCulvertType.Custom, pipeCatCulvertField);
-          culvert_K_Map.Add((int)CulvertEnum.Box, boxCulvertField);
-          culvert_K_Map.Add((int)CulvertEnum.Circular, circleCulvertField);
+          culvert_K_Map.Add((int)ConduitShapeEnum.PipeCatalogConduitType, pipeCatCulvertField);
+          culvert_K_Map.Add((int)ConduitShapeEnum.BoxConduitType, boxCulvertField);
+          culvert_K_Map.Add((int)ConduitShapeEnum.CircularConduitType, circleCulvertField);
           DataSetTypeSchemaMigrationLibrary.UpdateDomainElementEnumFieldIntoSharedField(conduitShapeField,
             (IEditField)dataSet.FieldManager.AlternativeField("CulvertK", physicalAlternativeType.Id, conduitElementType.Id, alternativeId),
             culvert_K_Map);
@@ -1354,9 +1408,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           IField pipeCatCulvertField = dataSet.FieldManager.AlternativeField("CatPipeApplyCulvertType_PipeCatC", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField boxCulvertField = dataSet.FieldManager.AlternativeField("BoxApplyCulvertType_boxC", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField circleCulvertField = dataSet.FieldManager.AlternativeField("CircleApplyCulvertType_circleC", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
-          culvert_C_Map.Add((int)PipeCatalogCulvertType.Custom, pipeCatCulvertField);
-          culvert_C_Map.Add((int)CulvertEnum.Box, boxCulvertField);
-          culvert_C_Map.Add((int)CulvertEnum.Circular, circleCulvertField);
+          culvert_C_Map.Add((int)ConduitShapeEnum.PipeCatalogConduitType, pipeCatCulvertField);
+          culvert_C_Map.Add((int)ConduitShapeEnum.BoxConduitType, boxCulvertField);
+          culvert_C_Map.Add((int)ConduitShapeEnum.CircularConduitType, circleCulvertField);
           DataSetTypeSchemaMigrationLibrary.UpdateDomainElementEnumFieldIntoSharedField(conduitShapeField,
             (IEditField)dataSet.FieldManager.AlternativeField("CulvertC", physicalAlternativeType.Id, conduitElementType.Id, alternativeId),
             culvert_C_Map);
@@ -1366,9 +1420,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           IField pipeCatCulvertField = dataSet.FieldManager.AlternativeField("CatPipeApplyCulvertType_PipeCatM", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField boxCulvertField = dataSet.FieldManager.AlternativeField("BoxApplyCulvertType_boxM", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField circleCulvertField = dataSet.FieldManager.AlternativeField("CircleApplyCulvertType_circleM", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
-          culvert_M_Map.Add((int)PipeCatalogCulvertType.Custom, pipeCatCulvertField);
-          culvert_M_Map.Add((int)CulvertEnum.Box, boxCulvertField);
-          culvert_M_Map.Add((int)CulvertEnum.Circular, circleCulvertField);
+          culvert_M_Map.Add((int)ConduitShapeEnum.PipeCatalogConduitType, pipeCatCulvertField);
+          culvert_M_Map.Add((int)ConduitShapeEnum.BoxConduitType, boxCulvertField);
+          culvert_M_Map.Add((int)ConduitShapeEnum.CircularConduitType, circleCulvertField);
           DataSetTypeSchemaMigrationLibrary.UpdateDomainElementEnumFieldIntoSharedField(conduitShapeField,
             (IEditField)dataSet.FieldManager.AlternativeField("CulvertM", physicalAlternativeType.Id, conduitElementType.Id, alternativeId),
             culvert_M_Map);
@@ -1378,9 +1432,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           IField pipeCatCulvertField = dataSet.FieldManager.AlternativeField("CatPipeApplyCulvertType_PipeCatY", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField boxCulvertField = dataSet.FieldManager.AlternativeField("BoxApplyCulvertType_boxY", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField circleCulvertField = dataSet.FieldManager.AlternativeField("CircleApplyCulvertType_circleY", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
-          culvert_Y_Map.Add((int)PipeCatalogCulvertType.Custom, pipeCatCulvertField);
-          culvert_Y_Map.Add((int)CulvertEnum.Box, boxCulvertField);
-          culvert_Y_Map.Add((int)CulvertEnum.Circular, circleCulvertField);
+          culvert_Y_Map.Add((int)ConduitShapeEnum.PipeCatalogConduitType, pipeCatCulvertField);
+          culvert_Y_Map.Add((int)ConduitShapeEnum.BoxConduitType, boxCulvertField);
+          culvert_Y_Map.Add((int)ConduitShapeEnum.CircularConduitType, circleCulvertField);
           DataSetTypeSchemaMigrationLibrary.UpdateDomainElementEnumFieldIntoSharedField(conduitShapeField,
             (IEditField)dataSet.FieldManager.AlternativeField("CulvertY", physicalAlternativeType.Id, conduitElementType.Id, alternativeId),
             culvert_Y_Map);
@@ -1389,8 +1443,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           IDictionary culvert_slopeCorrection_Map = new Hashtable(3);
           IField boxCulvertField = dataSet.FieldManager.AlternativeField("BoxApplyCulvertType_boxSlopeCorrection", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField circleCulvertField = dataSet.FieldManager.AlternativeField("CircleApplyCulvertType_circleSlopeCorrection", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
-          culvert_slopeCorrection_Map.Add((int)CulvertEnum.Box, boxCulvertField);
-          culvert_slopeCorrection_Map.Add((int)CulvertEnum.Circular, circleCulvertField);
+          culvert_slopeCorrection_Map.Add((int)ConduitShapeEnum.BoxConduitType, boxCulvertField);
+          culvert_slopeCorrection_Map.Add((int)ConduitShapeEnum.CircularConduitType, circleCulvertField);
           DataSetTypeSchemaMigrationLibrary.UpdateDomainElementEnumFieldIntoSharedField(conduitShapeField,
             (IEditField)dataSet.FieldManager.AlternativeField("CulvertSlopeCorrection", physicalAlternativeType.Id, conduitElementType.Id, alternativeId),
             culvert_slopeCorrection_Map);
@@ -1400,9 +1454,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           IField pipeCatCulvertField = dataSet.FieldManager.AlternativeField("CatPipeApplyCulvertType_PipeCatKe", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField boxCulvertField = dataSet.FieldManager.AlternativeField("BoxApplyCulvertType_boxKe", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField circleCulvertField = dataSet.FieldManager.AlternativeField("CircleApplyCulvertType_circleKe", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
-          culvert_Ke_Map.Add((int)PipeCatalogCulvertType.Custom, pipeCatCulvertField);
-          culvert_Ke_Map.Add((int)CulvertEnum.Box, boxCulvertField);
-          culvert_Ke_Map.Add((int)CulvertEnum.Circular, circleCulvertField);
+          culvert_Ke_Map.Add((int)ConduitShapeEnum.PipeCatalogConduitType, pipeCatCulvertField);
+          culvert_Ke_Map.Add((int)ConduitShapeEnum.BoxConduitType, boxCulvertField);
+          culvert_Ke_Map.Add((int)ConduitShapeEnum.CircularConduitType, circleCulvertField);
           DataSetTypeSchemaMigrationLibrary.UpdateDomainElementEnumFieldIntoSharedField(conduitShapeField,
             (IEditField)dataSet.FieldManager.AlternativeField("CulvertKe", physicalAlternativeType.Id, conduitElementType.Id, alternativeId),
             culvert_Ke_Map);
@@ -1412,9 +1466,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           IField pipeCatCulvertField = dataSet.FieldManager.AlternativeField("CatPipeApplyCulvertType_PipeCatKr", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField boxCulvertField = dataSet.FieldManager.AlternativeField("BoxApplyCulvertType_boxKr", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField circleCulvertField = dataSet.FieldManager.AlternativeField("CircleApplyCulvertType_circleKr", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
-          culvert_Kr_Map.Add((int)PipeCatalogCulvertType.Custom, pipeCatCulvertField);
-          culvert_Kr_Map.Add((int)CulvertEnum.Box, boxCulvertField);
-          culvert_Kr_Map.Add((int)CulvertEnum.Circular, circleCulvertField);
+          culvert_Kr_Map.Add((int)ConduitShapeEnum.PipeCatalogConduitType, pipeCatCulvertField);
+          culvert_Kr_Map.Add((int)ConduitShapeEnum.BoxConduitType, boxCulvertField);
+          culvert_Kr_Map.Add((int)ConduitShapeEnum.CircularConduitType, circleCulvertField);
           DataSetTypeSchemaMigrationLibrary.UpdateDomainElementEnumFieldIntoSharedField(conduitShapeField,
             (IEditField)dataSet.FieldManager.AlternativeField("CulvertKr", physicalAlternativeType.Id, conduitElementType.Id, alternativeId),
             culvert_Kr_Map);
@@ -1425,9 +1479,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           IField boxCulvert = dataSet.FieldManager.AlternativeField("BoxApplyCulvertData", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField circleCulvert = dataSet.FieldManager.AlternativeField("CircleApplyCulvertData", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
 
-          isCulvertMap.Add((int)PipeCatalogCulvertType.Custom, pipeCatCulvert);
-          isCulvertMap.Add((int)CulvertEnum.Box, boxCulvert);
-          isCulvertMap.Add((int)CulvertEnum.Circular, circleCulvert);
+          isCulvertMap.Add((int)ConduitShapeEnum.PipeCatalogConduitType, pipeCatCulvert);
+          isCulvertMap.Add((int)ConduitShapeEnum.BoxConduitType, boxCulvert);
+          isCulvertMap.Add((int)ConduitShapeEnum.CircularConduitType, circleCulvert);
           DataSetTypeSchemaMigrationLibrary.UpdateDomainElementEnumFieldIntoSharedField(conduitShapeField,
             (IEditField)dataSet.FieldManager.AlternativeField("isCulvert", physicalAlternativeType.Id, conduitElementType.Id, alternativeId),
             isCulvertMap, new DataTransformationHandler(UpdateSchema207ApplyCulvertDataToIsCulvertTransformation));
@@ -1437,9 +1491,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           IField boxCulvertField = dataSet.FieldManager.AlternativeField("circleEquationForm", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField circleCulvertField = dataSet.FieldManager.AlternativeField("boxEquationForm", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IDictionary culvertEquationFormMap = new Hashtable(3);
-          culvertEquationFormMap[(int)PipeCatalogCulvertType.Custom] = pipeCatCulvertField;
-          culvertEquationFormMap[(int)CulvertEnum.Circular] = boxCulvertField;
-          culvertEquationFormMap[(int)CulvertEnum.Box] = circleCulvertField;
+          culvertEquationFormMap[(int)ConduitShapeEnum.PipeCatalogConduitType] = pipeCatCulvertField;
+          culvertEquationFormMap[(int)ConduitShapeEnum.CircularConduitType] = boxCulvertField;
+          culvertEquationFormMap[(int)ConduitShapeEnum.BoxConduitType] = circleCulvertField;
           DataSetTypeSchemaMigrationLibrary.UpdateDomainElementEnumFieldIntoSharedField(conduitShapeField,
             (IEditField)dataSet.FieldManager.AlternativeField("CulvertEquationForm", physicalAlternativeType.Id, conduitElementType.Id, alternativeId),
             culvertEquationFormMap);
@@ -1581,7 +1635,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
     private void DeleteMetaDataFieldType(MetaDataCache metaDataCache, int fieldTypeId)
     {
       MetaDataCache.FieldTypeRow fieldTypeRow = metaDataCache.FieldType.FindByFieldTypeID(fieldTypeId);
-      if (fieldTypeRow.FieldDataType == (int)DataType.Enumerated)
+      if (fieldTypeRow.FieldDataType == (int)FieldDataType.Enumerated)
       {
         MetaDataCache.EnumeratedTypeMemberRow[] enumeratedTypeRows = fieldTypeRow.GetEnumeratedTypeMemberRows();
 
@@ -1605,11 +1659,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
     /// </summary>
     private void UpdateWeirCoefficients()
     {
-      int csWeirStructureTypeId = (int)StandardDomainType.ControlStructure.WeirControlStructure;
+      int csWeirStructureTypeId = (int)CsControlStructureEnum.CsWeirStructureType;
 
-      HmIDCollection csIdCollection = DynamicDomainDataSet.SupportElementManager(StandardSupportElementName.ConduitIndex).ElementIDs();
-      IEditField controlStructureListField = (IEditField)DynamicDomainDataSet.FieldManager.SupportElementField("ConduitControlStructureListField", StandardSupportElementName.ConduitIndex);
-      IField controlStructureListCountField = DynamicDomainDataSet.FieldManager.SupportElementField("ConduitControlStructureListCountField", StandardSupportElementName.ConduitIndex);
+      HmIDCollection csIdCollection = DynamicDomainDataSet.SupportElementManager((int)SupportElementType.ControlStructureElementElementManager).ElementIDs();
+      IEditField controlStructureListField = (IEditField)DynamicDomainDataSet.FieldManager.SupportElementField("ConduitControlStructureListField", (int)SupportElementType.ControlStructureElementElementManager);
+      IField controlStructureListCountField = DynamicDomainDataSet.FieldManager.SupportElementField("ConduitControlStructureListCountField", (int)SupportElementType.ControlStructureElementElementManager);
       for (int csIdCounter = 0; csIdCounter < csIdCollection.Count; csIdCounter++)
       {
         int csId = csIdCollection[csIdCounter];
@@ -1646,7 +1700,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
                 DomainElementField("Physical_SetRimToGroundElevation",
                 "Physical");
       FilterContextCollection filterContext = new FilterContextCollection();
-      filterContext.Add(rimIsSetToGroundField, ComparisonOperator.Equals, true);
+      filterContext.Add(rimIsSetToGroundField, ComparisonOperator.EqualTo, true);
 
       HmIDCollection elementIds = (HmIDCollection)elementManager.SelectElementIDs(new SortContextCollection(), filterContext);
 
@@ -1682,7 +1736,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
                 "Physical");
       filterContext = new FilterContextCollection();
 
-      filterContext.Add(rimIsSetToGroundField, ComparisonOperator.Equals, true);
+      filterContext.Add(rimIsSetToGroundField, ComparisonOperator.EqualTo, true);
 
       elementIds = (HmIDCollection)elementManager.SelectElementIDs(new SortContextCollection(),
                                                      filterContext);
@@ -1723,10 +1777,10 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
     /// </summary>
     protected void UpdateTcMethodTypeValues(IDomainDataSet domainDataSet)
     {
-      IDomainElementManager domainElementCatchment = domainDataSet.DomainElementManager((int)DomainElementType.Catchment);
+      IDomainElementManager domainElementCatchment = domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
       if (domainElementCatchment.Count > 0)
       {
-        IAlternativeManager alternativeManager = domainDataSet.AlternativeManager((int)StandardAlternativeName.Hydrologic);
+        IAlternativeManager alternativeManager = domainDataSet.AlternativeManager((int)AlternativeType.HydrologicAlternative);
         HmIDCollection alternativeIds = alternativeManager.ElementIDs();
         for (int alternativeCount = 0; alternativeCount < alternativeIds.Count; alternativeCount++)
         {
@@ -1756,7 +1810,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
                 newValue = TcMethodTypeEnum.SlopedAreaFAArunwayCoeffB;
                 break;
               case 7:
-                newValue = TcMethodTypeEnum.BransbyWilliams;
+                newValue = TcMethodTypeEnum.Bransby;
                 break;
               case 8:
                 newValue = TcMethodTypeEnum.RedundantBransbyWilliams;
@@ -1800,7 +1854,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
       {
         IAlternativeManager alternativeManager = domainDataSet.AlternativeManager("Hydrologic");
         HmIDCollection alternativeIds = alternativeManager.ElementIDs();
-        IDomainElementManager elementManager = domainDataSet.DomainElementManager((int)DomainElementType.Catchment);
+        IDomainElementManager elementManager = domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 
         IField runoffMethodTypeField = domainDataSet.FieldManager.AlternativeField("RunoffMethodType", "Hydrologic",
                 "Catchment", 0);
@@ -1814,7 +1868,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         for (int alternativeCount = 0; alternativeCount < alternativeIds.Count; alternativeCount++)
         {
           IAlternative alternative = alternativeManager.Element(alternativeIds[alternativeCount]) as IAlternative;
-          IAlternativeRecord elementRecord = alternative.AlternativeRecord((int)DomainElementType.Catchment);
+          IAlternativeRecord elementRecord = alternative.AlternativeRecord((int)DomainElementType.CatchmentElementManager);
 
           FilterContextCollection filterContext = new FilterContextCollection();
 
@@ -1823,11 +1877,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           (ilsaxSoilValueField as IAlternativeField).ActiveAlternativeID = alternativeIds[alternativeCount];
           
           filterContext.Add(
-              runoffMethodTypeField, ComparisonOperator.Equals, (int)RunoffMethodTypeEnum.Mod_Rat_ILSAX
+              runoffMethodTypeField, ComparisonOperator.EqualTo, (int)RunoffMethodTypeEnum.ILSAX
               );
 
           filterContext.Add(
-          pervioudDefinitionField, ComparisonOperator.Equals, (int)PervCoverDefinition.CN
+          pervioudDefinitionField, ComparisonOperator.EqualTo, (int)ILSAXPerviousCoverDefinitionTypeEnum.CN
           );
 
           HmIDCollection elementIds = null;
@@ -1919,10 +1973,10 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
     /// </summary>
     protected void InitializePreNanjingDataSet()
     {
-      if ((ConnectionType)GetConnectionProperty(ConnectionProperty.ConnectionType) != ConnectionType.FlatFile)
+      if ((ConnectionType)GetConnectionProperty(ConnectionProperty.ConnectionType) != ConnectionType.Sqlite)
         return;
 
-      string filename = (string)GetConnectionProperty(ConnectionProperty.Location);
+      string filename = (string)GetConnectionProperty(ConnectionProperty.FileName);
       string originalFileName = Path.GetFileName(filename);
 
       Version preUpdatedSchemaVersion = new Version();
@@ -1933,13 +1987,18 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 
       using (GenericDataSource genericDataSource = new GenericDataSource())
       {
-        genericDataSource.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.FlatFile);
-        genericDataSource.SetConnectionProperty(ConnectionProperty.ShowSchemaUpdater, false);
-        genericDataSource.SetConnectionProperty(ConnectionProperty.Location, filename);
-        genericDataSource.SetConnectionProperty(ConnectionProperty.ReadOnly, false);
-        genericDataSource.SetConnectionProperty(ConnectionProperty.PerformGhostSchemaUpdateWithoutUI, false);
+        genericDataSource.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
+        genericDataSource.SetConnectionProperty(ConnectionProperty.EnableSchemaUpdate, false);
+        genericDataSource.SetConnectionProperty(ConnectionProperty.FileName, filename);
+        genericDataSource.SetConnectionProperty(ConnectionProperty.ReadOnlyFlag, false);
+        genericDataSource.SetConnectionProperty(ConnectionProperty.EnableSchemaUpdate, false);
         
         genericDataSource.Open();
+
+        // A new store holds no data set type yet (the product's is added after the open), so
+        // there is nothing to update.
+        if (genericDataSource.SupportedDataSetTypes().Count == 0)
+          return;
 
         dataSetTypeName = genericDataSource.ExpectedDomainDataSetTypeName;
         userFileVersionObtained = true;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.Generated;
 using Syrofen.Domain.ModelingObjects;
 
 namespace Syrofen.Domain.ModelingObjects.Dynamic
@@ -19,7 +18,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		
 
 		public PhysicalLinkInput()
-			: base( DomainElementType.PhysicalLink ) // 240
+			: base( DomainElementType.PhysicalLinkElementManager ) // 240
 		{
 		}
 		

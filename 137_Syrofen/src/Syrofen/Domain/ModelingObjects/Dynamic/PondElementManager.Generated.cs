@@ -11,7 +11,6 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 	using Syrofen.Domain.ModelingObjects;
 	using Syrofen.Domain.ModelingObjects.Dynamic;
 	using Syrofen.Domain.StormSewer;
-	using Syrofen.Domain.Water;
 	using Syrofen.Support.Support;
 
 	#endregion
@@ -251,7 +250,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			#region InflowList
 			if(fieldTypeName == "InflowList")
 			{
-				return new Syrofen.Domain.StormSewer.InflowListCrossElementFieldListManager(this.DomainDataSet, fieldType, ((IDomainField)DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.Node, 0)).FieldType, broker, this.ElementTypeID);
+				return new Syrofen.Domain.StormSewer.InflowListCrossElementFieldListManager(this.DomainDataSet, fieldType, ((IDomainField)DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.DomainElement, 0)).FieldType, broker, this.ElementTypeID);
 			}
 			#endregion
 

@@ -54,14 +54,14 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
             switch (((DomainElementType)domainElementTypeId))
             {
                 //Don't cache this because they involve set calls into support mgrs.
-                case DomainElementType.Manhole:
+                case DomainElementType.ManholeElementManager:
                 // Each call for these types builds a fresh manager and never stores it, so two
                 // calls return two distinct instances. The typed properties below keep their own
                 // lazily created copies instead.
-                case DomainElementType.Conduit:
-                case DomainElementType.PressurePipe:
-                case DomainElementType.PressureJunction:
-                case DomainElementType.JunctionChamber:
+                case DomainElementType.ConduitElementManager:
+                case DomainElementType.PressurePipeElementManager:
+                case DomainElementType.PressureJunctionElementManager:
+                case DomainElementType.JunctionChamberElementManager:
                     // Manhole and Conduit are also reached through the cached
                     // ManholeElementManager and ConduitElementManager properties, so callers of
                     // this method and of those properties may hold different instances.
@@ -90,7 +90,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
                 // assumes NewSupportElementManager returns an IdahoPatternElementManager for this
                 // type id, which the switch below guarantees.
                 if (m_managerIdahoPattern == null)
-                    m_managerIdahoPattern = ((IdahoPatternElementManager)NewSupportElementManager((int)IxsalioSweElementType.IdahoPattern));
+                    m_managerIdahoPattern = ((IdahoPatternElementManager)NewSupportElementManager((int)SupportElementType.IdahoPatternElementManager));
                 return m_managerIdahoPattern;
             }
         }
@@ -106,7 +106,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
                 // Lazy creation as above; the cast relies on the ExtremeFlowFactor case in
                 // NewSupportElementManager.
                 if (m_managerExtreamFlowFactor == null)
-                    m_managerExtreamFlowFactor = ((ExtremeFlowFactorElementManager)NewSupportElementManager((int)IxsalioSweElementType.ExtremeFlowFactor));
+                    m_managerExtreamFlowFactor = ((ExtremeFlowFactorElementManager)NewSupportElementManager((int)SupportElementType.ExtremeFlowFactorElementManager));
                 return m_managerExtreamFlowFactor;
             }
         }
@@ -122,7 +122,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
                 // Lazy creation; the cast relies on the UnitSanitaryLoad case in
                 // NewSupportElementManager.
                 if (m_managerUnitSanitaryLoad == null)
-                    m_managerUnitSanitaryLoad = ((UnitSanitaryLoadElementManager)NewSupportElementManager((int)IxsalioSweElementType.UnitSanitaryLoad));
+                    m_managerUnitSanitaryLoad = ((UnitSanitaryLoadElementManager)NewSupportElementManager((int)SupportElementType.UnitSanitaryLoadElementManager));
                 return m_managerUnitSanitaryLoad;
             }
         }
@@ -138,7 +138,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
                 // Lazy creation; the cast relies on the ExtremeFlowSetup case in
                 // NewSupportElementManager.
                 if (m_managerExtremeFlowSetup == null)
-                    m_managerExtremeFlowSetup = ((ExtremeFlowSetupElementManager)NewSupportElementManager((int)IxsalioSweElementType.ExtremeFlowSetup));
+                    m_managerExtremeFlowSetup = ((ExtremeFlowSetupElementManager)NewSupportElementManager((int)SupportElementType.ExtremeFlowSetupElementManager));
                 return m_managerExtremeFlowSetup;
             }
         }
@@ -154,7 +154,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
                 // Lazy creation; the cast relies on the PatternSetup case in
                 // NewSupportElementManager.
                 if (m_managerPatternSetup == null)
-                    m_managerPatternSetup = ((PatternSetupElementManager)NewSupportElementManager((int)IxsalioSweElementType.PatternSetup));
+                    m_managerPatternSetup = ((PatternSetupElementManager)NewSupportElementManager((int)SupportElementType.PatternSetupElementManager));
                 return m_managerPatternSetup;
             }
         }
@@ -171,7 +171,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
                 // Conduit on each call. The cast to the Ixsalio type holds only while
                 // NewDomainElementManager builds a IxsalioConduitElementManager for this id.
                 if (m_managerConduit == null)
-                    m_managerConduit = ((IxsalioConduitElementManager)NewDomainElementManager((int)DomainElementType.Conduit));
+                    m_managerConduit = ((IxsalioConduitElementManager)NewDomainElementManager((int)DomainElementType.ConduitElementManager));
                 return m_managerConduit;
             }
         }
@@ -187,7 +187,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
                 // Lazy creation; this instance is separate from the uncached ones
                 // GetDomainElementManager hands out for PressurePipe.
                 if (m_managerPressurePipe == null)
-                    m_managerPressurePipe = ((PressurePipeElementManager)NewDomainElementManager((int)DomainElementType.PressurePipe));
+                    m_managerPressurePipe = ((PressurePipeElementManager)NewDomainElementManager((int)DomainElementType.PressurePipeElementManager));
                 return m_managerPressurePipe;
             }
         }
@@ -204,7 +204,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
                 // if the Manhole case in NewDomainElementManager stops returning a
                 // IxsalioManholeElementManager.
                 if (m_managerManhole == null)
-                    m_managerManhole = ((IxsalioManholeElementManager)NewDomainElementManager((int)DomainElementType.Manhole));
+                    m_managerManhole = ((IxsalioManholeElementManager)NewDomainElementManager((int)DomainElementType.ManholeElementManager));
                 return m_managerManhole;
             }
         }
@@ -220,7 +220,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
                 // The cast relies on the WetWell case in NewDomainElementManager returning
                 // IxsalioWetWellElementManager.
                 if (m_managerWetWell == null)
-                    m_managerWetWell = ((IxsalioWetWellElementManager)NewDomainElementManager((int)DomainElementType.WetWell));
+                    m_managerWetWell = ((IxsalioWetWellElementManager)NewDomainElementManager((int)DomainElementType.WetWellElementManager));
                 return m_managerWetWell;
             }
         }
@@ -236,7 +236,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
                 // Lazy creation; separate from the uncached instances GetDomainElementManager
                 // returns for PressureJunction.
                 if (m_managerPressureJunction == null)
-                    m_managerPressureJunction = ((PressureJunctionElementManager)NewDomainElementManager((int)DomainElementType.PressureJunction));
+                    m_managerPressureJunction = ((PressureJunctionElementManager)NewDomainElementManager((int)DomainElementType.PressureJunctionElementManager));
                 return m_managerPressureJunction;
             }
         }
@@ -252,7 +252,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
                 // Lazy creation; separate from the uncached instances GetDomainElementManager
                 // returns for JunctionChamber.
                 if (m_managerJunctionChamber == null)
-                    m_managerJunctionChamber = ((JunctionChamberElementManager)NewDomainElementManager((int)DomainElementType.JunctionChamber));
+                    m_managerJunctionChamber = ((JunctionChamberElementManager)NewDomainElementManager((int)DomainElementType.JunctionChamberElementManager));
                 return m_managerJunctionChamber;
             }
         }
@@ -269,7 +269,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
                 // Lazy creation; the cast relies on the PumpStation case in
                 // NewDomainElementManager.
                 if (m_managerPumpStation == null)
-                    m_managerPumpStation = ((PumpStationElementManager)NewDomainElementManager((int)DomainElementType.PumpStation));
+                    m_managerPumpStation = ((PumpStationElementManager)NewDomainElementManager((int)DomainElementType.PumpStationElementManager));
                 return m_managerPumpStation;
             }
         }
@@ -280,9 +280,9 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
         /// <summary>
         /// Gets the Product.
         /// </summary>
-        public override ZalvebexProductBeta Product
+        public override HmiProductBeta Product
         {
-            get { return ZalvebexProductBeta.Ixsalio; }
+            get { return HmiProductBeta.Ixsalio; }
         }
 
         #endregion
@@ -299,23 +299,23 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
             // the same type id, so the manager and its broker always agree on the element type.
             switch ((DomainElementType)domainElementTypeID)
             {
-                case DomainElementType.Catchbasin:
+                case DomainElementType.CatchBasinElementManager:
                     return new IxsalioCatchbasinElementManager(this, domainElementTypeID, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
-                case DomainElementType.Manhole:
+                case DomainElementType.ManholeElementManager:
                     return new IxsalioManholeElementManager(this, domainElementTypeID, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
-                case DomainElementType.Conduit:
+                case DomainElementType.ConduitElementManager:
                     return new IxsalioConduitElementManager(this, domainElementTypeID, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
-                case DomainElementType.PressureJunction:
+                case DomainElementType.PressureJunctionElementManager:
                     return new PressureJunctionElementManager(this, domainElementTypeID, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
-                case DomainElementType.PressurePipe:
+                case DomainElementType.PressurePipeElementManager:
                     return new PressurePipeElementManager(this, domainElementTypeID, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
-                case DomainElementType.JunctionChamber:
+                case DomainElementType.JunctionChamberElementManager:
                     return new JunctionChamberElementManager(this, domainElementTypeID, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
-                case DomainElementType.WetWell:
+                case DomainElementType.WetWellElementManager:
                     return new IxsalioWetWellElementManager(this, domainElementTypeID, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
-                case DomainElementType.PumpStation:
+                case DomainElementType.PumpStationElementManager:
                     return new PumpStationElementManager(this, domainElementTypeID, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
-                case DomainElementType.Lid:
+                case DomainElementType.LIDElementManager:
                     return new LIDElementManager(this, domainElementTypeID, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
                 default:
                     // Types without a Ixsalio-specific manager are built by the base data set.
@@ -331,30 +331,30 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
         {
             // The incoming id is read as a Ixsalio support element type; ids not listed here are
             // passed on unchanged to the base factory.
-            switch ((IxsalioSweElementType)supportElementTypeID)
+            switch ((SupportElementType)supportElementTypeID)
             {
-                case IxsalioSweElementType.IdahoPattern:
+                case SupportElementType.IdahoPatternElementManager:
                     return new IdahoPatternElementManager(this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
-                case IxsalioSweElementType.UnitSanitaryLoad:
+                case SupportElementType.UnitSanitaryLoadElementManager:
                     return new UnitSanitaryLoadElementManager(this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
-                case IxsalioSweElementType.ExtremeFlowFactor:
+                case SupportElementType.ExtremeFlowFactorElementManager:
                     return new ExtremeFlowFactorElementManager(this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
-                case IxsalioSweElementType.ExtremeFlowSetup:
+                case SupportElementType.ExtremeFlowSetupElementManager:
                     return new ExtremeFlowSetupElementManager(this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
-                case IxsalioSweElementType.PatternSetup:
+                case SupportElementType.PatternSetupElementManager:
                     return new PatternSetupElementManager(this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
-                case IxsalioSweElementType.CatalogGutter:
+                case SupportElementType.CatalogGutter:
                     return new CatalogGutterElementManager(this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
 
 
                 //Idaho Control
-                case IxsalioSweElementType.IdahoControl:
+                case SupportElementType.IdahoControlElementManager:
                     // The explicit interface cast picks the constructor overload that takes an
                     // IDomainDataSet.
                     return new IdahoControlElementManager((IDomainDataSet)this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
-                case IxsalioSweElementType.IdahoControlCondition:
+                case SupportElementType.IdahoControlConditionElementManager:
                     return new IdahoControlConditionElementManager(this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
-                case IxsalioSweElementType.IdahoControlAction:
+                case SupportElementType.IdahoControlActionElementManager:
                     return new IdahoControlActionElementManager(this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
                 default:
                     // Ids unknown to this product fall back to the base factory.

@@ -74,7 +74,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
         {
             m_boolIsDisposed = false;
 
-            int elementTypeId = (int)DomainElementType.JunctionChamber;
+            int elementTypeId = (int)DomainElementType.JunctionChamberElementManager;
             // The active scenario decides which alternative of each type is read, so a scenario
             // change needs a new Initialize.
             IScenario activeScenario = (IScenario)adomainDataSet.ScenarioManager.Element(adomainDataSet.ScenarioManager.ActiveScenarioID);
@@ -106,7 +106,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
                     // If two alternative types declare the same field name, the type read later
                     // wins the mapping.
                     FieldToAlternativeType[alternativeFields[j].Name] = alternativeType.Name;
-                    if (alternativeFields[j].FieldDataType() != FieldDataType.StringType)
+                    if (alternativeFields[j].FieldDataType() != FieldDataType.Text)
                     {
                         NameToField[alternativeFields[j].Name] = alternativeFields[j].DefaultValue();
                     }

@@ -107,7 +107,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
                 // null.
                 int suctionID = (int)data.GetSuctionElementID();
                 DomainElementType suctionType = (DomainElementType)DataSet.DomainElementTypeID(suctionID);
-                if (suctionType == DomainElementType.Pond)
+                if (suctionType == DomainElementType.PondElementManager)
                 {
                     newNode = new SurrogateNodePondOutlet(data, DataSet, suctionID);
                 }
@@ -165,7 +165,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
 
         private void InitializeSupportElementManager()
         {
-            _PumpStationManager = _DataSet.SupportElementManager((int)DomainElementType.PumpStation);
+            _PumpStationManager = _DataSet.SupportElementManager((int)DomainElementType.PumpStationElementManager);
         }
 
         private Dictionary<int, int> ConstructOperationalAlternatives()
@@ -173,9 +173,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
             IList<int> newAlternativeIDs;
 
             Dictionary<int, int> physicalAlternativeIDToOperationalMap = SchemaUpdateHelper.BuildAlternativesFromSourceAlternatives(
-                _DataSet, AlternativeType.Physical, AlternativeType.Operational, "Operational", out newAlternativeIDs);
+                _DataSet, AlternativeType.PhysicalAlternative, AlternativeType.OperationalAlternative, "Operational", out newAlternativeIDs);
 
-            SchemaUpdateHelper.ApplyAlternativesForAlternatives(AlternativeType.Physical, AlternativeType.Operational,
+            SchemaUpdateHelper.ApplyAlternativesForAlternatives(AlternativeType.PhysicalAlternative, AlternativeType.OperationalAlternative,
                 physicalAlternativeIDToOperationalMap, _DataSet.ScenarioManager);
 
             return physicalAlternativeIDToOperationalMap;
@@ -183,7 +183,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
 
         private void ConstructInitialSettingsAlternatives()
         {
-            _Splitter = new AlternativeSplitter(_DataSet, AlternativeType.Physical, AlternativeType.InitialSettings);
+            _Splitter = new AlternativeSplitter(_DataSet, AlternativeType.PhysicalAlternative, AlternativeType.InitialSettingsAlternative);
             _Splitter.SplitAlternatives();
         }
 
@@ -281,12 +281,12 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
 
                 // A pond suction still needs its own surrogate node when none of the incoming
                 // links touches the pond.
-                if(!incomingLinkIsConnectedToSuctionElement && sucionElementType == DomainElementType.Pond)
+                if(!incomingLinkIsConnectedToSuctionElement && sucionElementType == DomainElementType.PondElementManager)
                 {
                     group.SourceStation.IncomingSurrogateNode = GetNewSurrogateNode(-1, group.SourceStation, true);
                 }                
             }
-            else if (sucionElementType == DomainElementType.Pond)
+            else if (sucionElementType == DomainElementType.PondElementManager)
             {
                 group.SourceStation.IncomingSurrogateNode = GetNewSurrogateNode(-1, group.SourceStation, true);
             }                
@@ -345,7 +345,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
                             DomainElementType sucionElementType = (DomainElementType)DataSet.DomainElementTypeID(suctionElementID);
 
                             GeometryPoint[] points = null;
-                            if (sucionElementType == DomainElementType.Pond)
+                            if (sucionElementType == DomainElementType.PondElementManager)
                             {
                                 SurrogateNode surrogate = GetNewSurrogateNode(-1, group.SourceStation, true);
                                 group.SourceStation.IncomingSurrogateNode = surrogate;
@@ -379,7 +379,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
                 DomainElementType type = (DomainElementType)DataSet.DomainElementTypeID((int)suctionElement);
                 // Manholes and storm sewer inlets always count as connected without checking
                 // links. Only other suction types, such as ponds, are matched against link ends.
-                if (type == DomainElementType.Manhole || type == DomainElementType.StormSewerSystemInlet)
+                if (type == DomainElementType.ManholeElementManager || type == DomainElementType.CatchBasinElementManager)
                 {
                     return true;
                 }
@@ -422,10 +422,10 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
 
         private void InitializeLinkTopologyFields(IDomainDataSet dataSet)
         {
-            _StartNodeIDField = (IEditField)dataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.Topology, (int)DomainElementType.Conduit);
-            _StopNodeIDField = (IEditField)dataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)AlternativeType.Topology, (int)DomainElementType.Conduit);            
-            _PumpDownstreamLinkField = (IEditField)dataSet.FieldManager.DomainElementField("HMITopologyDownstreamLinkID", (int)AlternativeType.Topology, 68);
-            _LinkGeometryField = dataSet.FieldManager.DomainElementField("HMIGeometry", (int)AlternativeType.Geometry, (int)DomainElementType.Conduit);
+            _StartNodeIDField = (IEditField)dataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ConduitElementManager);
+            _StopNodeIDField = (IEditField)dataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ConduitElementManager);            
+            _PumpDownstreamLinkField = (IEditField)dataSet.FieldManager.DomainElementField("HMITopologyDownstreamLinkID", (int)AlternativeType.HMIDataSetTopologyAlternative, 68);
+            _LinkGeometryField = dataSet.FieldManager.DomainElementField("HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.ConduitElementManager);
         }
 
         /// <summary>
@@ -542,7 +542,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
                                 stopID = pump.ID;
                                 GeometryPoint[] bridgePoints = null;
                                 DomainElementType suctionElementType = (DomainElementType)DataSet.DomainElementTypeID(startID);
-                                if (suctionElementType == DomainElementType.Pond)
+                                if (suctionElementType == DomainElementType.PondElementManager)
                                 {
                                     bridgePoints = new GeometryPoint[] { group.SourceStation.IncomingSurrogateNode.GeometryPoint, pump.Geometry };
                                     startID = group.SourceStation.IncomingSurrogateNode.ID;
@@ -566,7 +566,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
                             int pumpID = pump.ID;
                             GeometryPoint[] gps = null;
                             DomainElementType suctionElementType = (DomainElementType)DataSet.DomainElementTypeID(suctionElementID);
-                            if (suctionElementType == DomainElementType.Pond)
+                            if (suctionElementType == DomainElementType.PondElementManager)
                             {
                                 gps = new GeometryPoint[] { group.SourceStation.IncomingSurrogateNode.GeometryPoint, pump.Geometry };
                                 suctionElementID = group.SourceStation.IncomingSurrogateNode.ID;
@@ -610,7 +610,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
         {
             // Node geometry is always read through the manhole field, whatever the element type of
             // the node.
-            IField geometryField = DataSet.FieldManager.DomainElementField("HMIGeometry", (int)AlternativeType.Geometry, (int)DomainElementType.StormSewerSystemManhole);
+            IField geometryField = DataSet.FieldManager.DomainElementField("HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.ManholeElementManager);
             return (GeometryPoint)geometryField.GetValue(nodeID);
         }
 
@@ -652,9 +652,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
             foreach (int scenarioID in scenarioIDs)
             {
                 IScenario scenario = (IScenario)scenarioManager.Element(scenarioID);
-                int physAltID = scenario.AlternativeID((int)AlternativeType.Physical);
+                int physAltID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
 
-                int hydAltID = scenario.AlternativeID((int)AlternativeType.Hydraulic);
+                int hydAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
                 int activeTopAltID = 0;
                 Dictionary<int, int> sourceTopIDActiveTopID = null;
                 // The cache is keyed by physical alternative, then by the scenario's original
@@ -671,7 +671,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
                 {
                     // On a cache hit the child's pumps were already switched off when it was
                     // created, so the scenario is only pointed at it.
-                    scenario.AlternativeID((int)AlternativeType.Hydraulic, activeTopAltID);
+                    scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative, activeTopAltID);
                 }
                 else
                 {
@@ -693,7 +693,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
                         // hit for this pair takes the other branch.
                         sourceTopIDActiveTopID.Add(sourceActiveTopologyAlternativeID, activeTopAltID);
 
-                        scenario.AlternativeID((int)AlternativeType.Hydraulic, activeTopAltID);
+                        scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative, activeTopAltID);
                         foreach (PumpGroup group in groupsWithVariablePumpCounts)
                         {
                             TurnOffUnusedPumps(activeTopAltID, physAltID, group);                            
@@ -721,10 +721,10 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
 
         private int CreateActiveTopologyAlternative(int parentID, int sourcePhysAltID)
         {
-            IAlternativeManager physicalAltManager = _DataSet.AlternativeManager((int)AlternativeType.Physical);
+            IAlternativeManager physicalAltManager = _DataSet.AlternativeManager((int)AlternativeType.PhysicalAlternative);
             IAlternative physicalAlt = (IAlternative)physicalAltManager.Element(sourcePhysAltID);
 
-            IAlternativeManager activeTopologyAltManager = _DataSet.AlternativeManager((int)AlternativeType.Hydraulic);
+            IAlternativeManager activeTopologyAltManager = _DataSet.AlternativeManager((int)AlternativeType.HMIActiveTopologyAlternative);
             int childID = activeTopologyAltManager.Add(parentID);
             IAlternative childAlternative = (IAlternative)activeTopologyAltManager.Element(childID);
             // The label text comes from the text manager, with the physical alternative's label
@@ -742,10 +742,10 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
             int count = group.PhysAltIDToCount[physAltID];
 
             IAlternativeField isActiveField = (IAlternativeField)_DataSet.FieldManager.AlternativeField(
-                "HMIActiveTopologyIsActive", (int)AlternativeType.Hydraulic, (int)DomainElementType.Conduit, activeTopologyAlternativeID);
+                "HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.ConduitElementManager, activeTopologyAlternativeID);
 
             IAlternativeField isProductiveField = (IAlternativeField)_DataSet.FieldManager.AlternativeField(
-                "HMIActiveTopologyIsActive", (int)AlternativeType.Hydraulic, 68, activeTopologyAlternativeID);
+                "HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, 68, activeTopologyAlternativeID);
 
             // Pumps at indices below the count stay as inherited. With count 2 and four pumps,
             // only Pumps[2] and Pumps[3] are switched off in this alternative.
@@ -760,7 +760,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
                     {
                         isActiveField.AlternativeRecord().MakeLocal(lead.InomingLinkID);
                     }
-                    isActiveField.SetValue(lead.InomingLinkID, false);
+                    ((IEditField)isActiveField).SetValue(lead.InomingLinkID, false);
 
                     foreach (int linkID in lead.AdditionalIncomingLinks)
                     {
@@ -768,7 +768,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
                         {
                             isActiveField.AlternativeRecord().MakeLocal(linkID);
                         }
-                        isActiveField.SetValue(linkID, false);       
+                        ((IEditField)isActiveField).SetValue(linkID, false);       
                     }
                 }
 
@@ -777,14 +777,14 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
                     isProductiveField.AlternativeRecord().MakeLocal(lead.ID);
                 }
 
-                isProductiveField.SetValue(lead.ID, false);
+                ((IEditField)isProductiveField).SetValue(lead.ID, false);
                 if (lead.DownstreamID != null)
                 {
                     if (!isActiveField.AlternativeRecord().IsLocal((int)lead.DownstreamID))
                     {
                         isActiveField.AlternativeRecord().MakeLocal((int)lead.DownstreamID);
                     }
-                    isActiveField.SetValue((int)lead.DownstreamID, false);
+                    ((IEditField)isActiveField).SetValue((int)lead.DownstreamID, false);
                 }
             }
         }        

@@ -8,7 +8,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters
         #region Constructor
 
         public PressurePipeVirtualEnforcer(IDomainDataSet dataSet)
-            : base(dataSet, DomainElementType.PressurePipe)
+            : base(dataSet, DomainElementType.PressurePipeElementManager)
         { }
 
         #endregion // Constructor
@@ -21,8 +21,8 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters
         /// </summary>
         protected override void InitializeAlternativeFields()
         {
-            AddSetter("Physical_IsVirtual", AlternativeType.SimulationAlternative, true);
-            AddSetter("Physical_IsUserDefinedLength", AlternativeType.SimulationAlternative, true);
+            AddSetter("Physical_IsVirtual", AlternativeType.PhysicalAlternative, true);
+            AddSetter("Physical_IsUserDefinedLength", AlternativeType.PhysicalAlternative, true);
         }
 
         #endregion // Overrides

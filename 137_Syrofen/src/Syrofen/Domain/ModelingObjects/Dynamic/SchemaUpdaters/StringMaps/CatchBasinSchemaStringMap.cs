@@ -11,7 +11,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.StringMaps
     {
         public override int DomElementType
         {
-            get { return (int)DomainElementType.CatchBasin; }
+            get { return (int)DomainElementType.CatchBasinElementManager; }
         }
 
         protected override void InitializeMap()

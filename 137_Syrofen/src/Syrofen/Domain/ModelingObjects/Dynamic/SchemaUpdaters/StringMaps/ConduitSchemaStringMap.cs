@@ -66,7 +66,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.StringMaps
 
         public override int DomElementType
         {
-            get { return (int)DomainElementType.Conduit; }
+            get { return (int)DomainElementType.ConduitElementManager; }
         }
     }
 }

@@ -11,7 +11,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.StringMaps
     {
         public override int DomElementType
         {
-            get { return (int)DomainElementType.Manhole; }
+            get { return (int)DomainElementType.ManholeElementManager; }
         }
 
         protected override void InitializeMap()

@@ -1,5 +1,4 @@
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.StormSewer;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
 
@@ -9,7 +8,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
     {
         public ConduitCloner(IDomainDataSet dataSet)
             :
-            base(dataSet, DomainElementType.Conduit)
+            base(dataSet, DomainElementType.ConduitElementManager)
         {
         }
 
@@ -18,11 +17,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
             base.InitializeAlternativeFields();
             // Adds the active-topology flag. Cloned conduits also get both invert-setting flags
             // set to true, and fixed conduit type and shape codes.
-            AddField(@"HMIActiveTopologyIsActive", AlternativeType.ActiveTopology);
-            AddSetter(@"Physical_SetInvertToDownstream", AlternativeType.Physical, true);
-            AddSetter(@"Physical_SetInvertToUpstream", AlternativeType.Physical, true);
-            AddSetter(@"ConduitType", AlternativeType.Physical, 0);            
-            AddSetter(@"ConduitShape", AlternativeType.Physical, 11);
+            AddField(@"HMIActiveTopologyIsActive", AlternativeType.HMIActiveTopologyAlternative);
+            AddSetter(@"Physical_SetInvertToDownstream", AlternativeType.PhysicalAlternative, true);
+            AddSetter(@"Physical_SetInvertToUpstream", AlternativeType.PhysicalAlternative, true);
+            AddSetter(@"ConduitType", AlternativeType.PhysicalAlternative, 0);            
+            AddSetter(@"ConduitShape", AlternativeType.PhysicalAlternative, 11);
         }
     }
 }

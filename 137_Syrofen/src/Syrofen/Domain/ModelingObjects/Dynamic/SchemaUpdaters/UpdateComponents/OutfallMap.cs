@@ -14,7 +14,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
 		DynamicAlternatorFieldMap _SetInvertToGroundElevation;
 
 		public OutfallMap(IDomainDataSetType dataSetType, List<DynamicAlternator> alternators, IProgressIndicator progressIndicator, IDomainDataSet preNanjingDataSet)
-			: base((int)ModelingObjectType.OutfallPoint, (int)DomainElementType.Outfall, dataSetType, progressIndicator, preNanjingDataSet)
+			: base((int)DomainElementType.OutfallElementManager, (int)DomainElementType.OutfallElementManager, dataSetType, progressIndicator, preNanjingDataSet)
 		{
 			Alternators.AddRange(alternators);
 		}
@@ -24,8 +24,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
 			base.InitializeAlternators();
 			_FakeAlternator = new DynamicAlternator(
 					DataSet,
-					(int)Syrofen.Domain.AlternativeType.Physical,
-					(int)Syrofen.Domain.AlternativeType.Physical,
+					(int)Syrofen.Domain.AlternativeType.PhysicalAlternative,
+					(int)Syrofen.Domain.AlternativeType.PhysicalAlternative,
 					ProgressIndicator,
 					"Outfall Physical");
 

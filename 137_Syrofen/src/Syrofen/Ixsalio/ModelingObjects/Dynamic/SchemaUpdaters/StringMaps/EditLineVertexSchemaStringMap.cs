@@ -3,7 +3,6 @@ using Syrofen.Domain.DataObjects;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.StringMaps;
-using Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers.DirectMaps;
 using Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers.StringMaps;
 
 namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.StringMaps
@@ -31,7 +30,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.StringMaps
     {
         public override int DomElementType
         {
-            get { return (int)DomainElementType.JunctionChamber; }
+            get { return (int)DomainElementType.JunctionChamberElementManager; }
         }
 
         protected override void InitializeMap()
@@ -90,7 +89,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.StringMaps
 
         public override int DomElementType
         {
-            get { return (int)DomainElementType.PressurePipe; }
+            get { return (int)DomainElementType.PressurePipeElementManager; }
         }
     }
 
@@ -98,7 +97,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.StringMaps
     {
         public override int DomElementType
         {
-            get { return (int)DomainElementType.PressureJunction; }
+            get { return (int)DomainElementType.PressureJunctionElementManager; }
         }
 
         protected override void InitializeMap()

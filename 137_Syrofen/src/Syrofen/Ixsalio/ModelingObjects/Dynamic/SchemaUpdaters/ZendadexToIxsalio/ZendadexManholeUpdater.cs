@@ -1,6 +1,5 @@
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Domain.ModelingObjects.Components;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support;
 using Syrofen.Support.Support;
@@ -66,7 +65,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
             _WetWellMap = new ZendadexWetWellMap( DataSetType, ProgressIndicator, _SS2DomainDataSet );
             _WetWellMap.RunPreUpdate( dataSet );
 
-            _PressureJunctionMap = new ZendadexInflowNodeMap( DataSetType, DomainElementType.PressureJunction, ProgressIndicator, _SS2DomainDataSet );
+            _PressureJunctionMap = new ZendadexInflowNodeMap( DataSetType, DomainElementType.PressureJunctionElementManager, ProgressIndicator, _SS2DomainDataSet );
             _PressureJunctionMap.RunPreUpdate( dataSet );
 
             _OutfallMap = new ZendadexOutfallMap( DataSetType, ProgressIndicator );
@@ -74,15 +73,15 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
 
             // These fields are deleted only once every map above has copied their values into the
             // new fields.
-            DeleteFieldType( AlternativeType.PressureJunction, "InflowList" );
-            DeleteFieldType( AlternativeType.PressureJunction, "InflowListCount" );
-            DeleteFieldType( AlternativeType.Manhole, "Physical_TopElevation" );
-            DeleteFieldType( AlternativeType.Outfall, "UserDefinedTailwaterType_UserDefinedTailwaterElevation" );
-            DeleteFieldType( AlternativeType.Outfall, "BoundaryElevationFlowCurve" );
-            DeleteFieldType( AlternativeType.Outfall, "BoundaryConditionType" );
+            DeleteFieldType( AlternativeType.DryLoadAlternative, "InflowList" );
+            DeleteFieldType( AlternativeType.DryLoadAlternative, "InflowListCount" );
+            DeleteFieldType( AlternativeType.PhysicalAlternative, "Physical_TopElevation" );
+            DeleteFieldType( AlternativeType.BoundaryConditionAlternative, "UserDefinedTailwaterType_UserDefinedTailwaterElevation" );
+            DeleteFieldType( AlternativeType.BoundaryConditionAlternative, "BoundaryElevationFlowCurve" );
+            DeleteFieldType( AlternativeType.BoundaryConditionAlternative, "BoundaryConditionType" );
 
             // Update necessary types
-            IDomainElementType manType = DataSetType.DomainElementType( (int) DomainElementType.Manhole );
+            IDomainElementType manType = DataSetType.DomainElementType( (int) DomainElementType.ManholeElementManager );
             ( (IElementTypeUpdatable) manType ).SetName( "Manhole" );
         }
 

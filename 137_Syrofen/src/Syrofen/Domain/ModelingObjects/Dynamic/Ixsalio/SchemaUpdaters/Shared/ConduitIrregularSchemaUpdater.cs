@@ -3,7 +3,6 @@ using Syrofen.Domain.DataObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.Shared;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support;
-using Syrofen.Domain.ModelingObjects.Dynamic.StormSewer;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 
@@ -16,7 +15,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.Shared
    public class StmcAndSwrIrregularConduitMap : DomainElementMap
    {
       public StmcAndSwrIrregularConduitMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator, IDomainDataSet oldDataset)
-         : base((int)DataTypeConstants.Conduit_Irregular, (int)ReflectivityConstants.Conduit_Irregular, dataSetType, progressIndicator, oldDataset)
+         : base((int)DomainElementType.ConduitElementManager, (int)DomainElementType.ConduitElementManager, dataSetType, progressIndicator, oldDataset)
       {
       }
 
@@ -24,7 +23,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.Shared
       {
          // Uses the non-cached alternator, which reads its values from the old data set given to
          // it.
-         DynamicAlternatorNonCached alternator = new DynamicAlternatorNonCached(DataSet, (int)AlternativeType.Physical, (int)AlternativeType.Physical, ProgressIndicator, "Irregular Conduit Physical", OldDataSet);
+         DynamicAlternatorNonCached alternator = new DynamicAlternatorNonCached(DataSet, (int)AlternativeType.PhysicalAlternative, (int)AlternativeType.PhysicalAlternative, ProgressIndicator, "Irregular Conduit Physical", OldDataSet);
          alternator.AddFieldMap("IrregularChannelType_LeftBankStation");
          alternator.AddFieldMap("IrregularChannelType_RightBankStation");
          alternator.AddFieldMap("OpenChannelWeightingMethod");
@@ -84,13 +83,13 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.Shared
       /// </summary>
       protected virtual void DeleteFields()
       {
-         DeleteFieldType(AlternativeType.Physical, "IrregularChannelType_LeftBankStation");
-         DeleteFieldType(AlternativeType.Physical, "IrregularChannelType_RightBankStation");
-         DeleteFieldType(AlternativeType.Physical, "IrregularChannelType_StationsModifier");
-         DeleteFieldType(AlternativeType.Physical, "IrregularChannelType_ElevationsModifier");
-         DeleteFieldType(AlternativeType.Physical, "IrregularChannelCollection");
-         DeleteFieldType(AlternativeType.Physical, "IrregularChannelCollectionCount");
-         DeleteFieldType(AlternativeType.Physical, "OpenChannelWeightingMethod");
+         DeleteFieldType(AlternativeType.PhysicalAlternative, "IrregularChannelType_LeftBankStation");
+         DeleteFieldType(AlternativeType.PhysicalAlternative, "IrregularChannelType_RightBankStation");
+         DeleteFieldType(AlternativeType.PhysicalAlternative, "IrregularChannelType_StationsModifier");
+         DeleteFieldType(AlternativeType.PhysicalAlternative, "IrregularChannelType_ElevationsModifier");
+         DeleteFieldType(AlternativeType.PhysicalAlternative, "IrregularChannelCollection");
+         DeleteFieldType(AlternativeType.PhysicalAlternative, "IrregularChannelCollectionCount");
+         DeleteFieldType(AlternativeType.PhysicalAlternative, "OpenChannelWeightingMethod");
       }
 
       public override void RunPostUpdate(IDomainDataSet dataSet)
