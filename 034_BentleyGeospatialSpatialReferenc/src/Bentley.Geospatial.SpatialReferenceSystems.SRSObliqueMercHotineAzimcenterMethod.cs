@@ -141,7 +141,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			bool defaultParameters)
 		{
 			// Create methid with the appropriate 'tuples' (of filled or empty fields as needed).
-			method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Oblique_Mercator_Azimuth_Center);
+			method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.ObliqueMercator_HotineAzimuthCenter);
 
 			// OGC 01-009: Oblique Mercator is forward and inverse
 			method.SetReversible(true);
@@ -164,13 +164,13 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			IOgcCartographicProjectionParameterType obliqueMercLatitudeOfCenterParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
 				paramTypeProvider,
 				objectFactory,
-                IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_projection_center);
+                IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_projection_centre);
 			method.AddParameterType(obliqueMercLatitudeOfCenterParameterType);
 
 			IOgcCartographicProjectionParameterType obliqueMercLongitudeOfCenterParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
 				paramTypeProvider,
 				objectFactory,
-                IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_projection_center);
+                IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_projection_centre);
 			method.AddParameterType(obliqueMercLongitudeOfCenterParameterType);
 
 			IOgcCartographicProjectionParameterType obliqueMercAzimuthOfInitialLineParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(

@@ -145,7 +145,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			bool defaultParameters)
 		{
 			// Create methid with the appropriate 'tuples' (of filled or empty fields as needed).
-			method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Oblique_Mercator);
+			method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.ObliqueMercator_Hotine);
 
 			// OGC 01-009: Oblique Mercator is forward and inverse
 			method.SetReversible(true);
@@ -169,7 +169,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			IOgcCartographicProjectionParameterType obliqueMercFalseEastingParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
 				paramTypeProvider,
 				objectFactory,
-				IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Easting_at_projection_center);
+				IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Easting_at_projection_centre);
 			// The type here is Easting_at_projection_center, even though the variable is named for
 			// false easting.
 			method.AddParameterType(obliqueMercFalseEastingParameterType);
@@ -177,13 +177,13 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			IOgcCartographicProjectionParameterType obliqueMercLatitudeOfCenterParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
 				paramTypeProvider,
 				objectFactory,
-                IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_projection_center);
+                IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_projection_centre);
 			method.AddParameterType(obliqueMercLatitudeOfCenterParameterType);
 
 			IOgcCartographicProjectionParameterType obliqueMercLongitudeOfCenterParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
 				paramTypeProvider,
 				objectFactory,
-                IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_projection_center);
+                IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_projection_centre);
 			method.AddParameterType(obliqueMercLongitudeOfCenterParameterType);
 
 			IOgcCartographicProjectionParameterType obliqueMercAzimuthOfInitialLineParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
@@ -203,7 +203,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			IOgcCartographicProjectionParameterType obliqueMercScaleFactorParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
 				paramTypeProvider,
 				objectFactory,
-                IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor);
+                IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_on_initial_line);
 			method.AddParameterType(obliqueMercScaleFactorParameterType);
 
 			// Add default parameters

@@ -141,7 +141,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			bool defaultParameters)
 		{
 			// Create methid with the appropriate 'tuples' (of filled or empty fields as needed).
-			method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Skewed_Orthomorphic_Natural_Origin);
+			method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.RectifiedSkewOrthomorphicIntersectOrigin);
 
 			// OGC 01-009: Oblique Mercator is forward and inverse
 			method.SetReversible(true);
@@ -164,20 +164,20 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			IOgcCartographicProjectionParameterType obliqueMercFalseEastingParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
 				paramTypeProvider,
 				objectFactory,
-				IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Easting_at_projection_center);
+				IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Easting_at_projection_centre);
 			// Easting_at_projection_center is registered in the false easting slot.
 			method.AddParameterType(obliqueMercFalseEastingParameterType);
 
 			IOgcCartographicProjectionParameterType obliqueMercLatitudeOfCenterParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
 				paramTypeProvider,
 				objectFactory,
-                IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_projection_center);
+                IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_projection_centre);
 			method.AddParameterType(obliqueMercLatitudeOfCenterParameterType);
 
 			IOgcCartographicProjectionParameterType obliqueMercLongitudeOfCenterParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
 				paramTypeProvider,
 				objectFactory,
-                IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_projection_center);
+                IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_projection_centre);
 			method.AddParameterType(obliqueMercLongitudeOfCenterParameterType);
 
 			IOgcCartographicProjectionParameterType obliqueMercAzimuthOfInitialLineParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
@@ -197,7 +197,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			IOgcCartographicProjectionParameterType obliqueMercScaleFactorParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
 				paramTypeProvider,
 				objectFactory,
-                IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor);
+                IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_on_initial_line);
 			method.AddParameterType(obliqueMercScaleFactorParameterType);
 
 			// Add default parameters

@@ -142,7 +142,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			bool defaultParameters)
 		{
 			// Create methid with the appropriate 'tuples' (of filled or empty fields as needed).
-			method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Transverse_Mercator_Complex);
+			method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.TransverseMercatorComplex);
 
 			// OGC 01-009: Transverse Mercator is forward and inverse
 			method.SetReversible(true);

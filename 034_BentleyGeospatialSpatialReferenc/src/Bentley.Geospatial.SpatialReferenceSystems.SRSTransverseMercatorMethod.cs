@@ -7,7 +7,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 	/// <summary>
 	/// Implements the Transverse Mercator projection method.
 	/// </summary>
-	public class SRSTransverseMercatorMethod : SRSCartographicProjectionMethod
+	public partial class SRSTransverseMercatorMethod : SRSCartographicProjectionMethod
 	{
         /// <summary>
         /// Passing null for the provider and factory leaves AuthorityIndependentCalls to choose how
@@ -145,7 +145,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			bool defaultParameters)
 		{
 			// Create methid with the appropriate 'tuples' (of filled or empty fields as needed).
-			method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Transverse_Mercator);
+			method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.TransverseMercator);
 
 			// OGC 01-009: Transverse Mercator is forward and inverse
 			method.SetReversible(true);

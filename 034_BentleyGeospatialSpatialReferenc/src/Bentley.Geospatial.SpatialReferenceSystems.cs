@@ -70,13 +70,13 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override string GetDictionaryName ()  {
+    public virtual string GetDictionaryName ()  {
 
       return m_dictionaryName;
 
     }
 
-    public override bool Open (string searchPath)  {
+    public virtual bool Open (string searchPath)  {
 
       // A second Open on an opened store does nothing, so its search path is ignored; call Close
       // first to load from another path.
@@ -104,7 +104,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override bool Close ()  {
+    public virtual bool Close ()  {
 
       if (IsOpened ())  {
 
@@ -126,13 +126,13 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override bool IsOpened ()  {
+    public virtual bool IsOpened ()  {
 
       return m_Opened;
 
     }
 
-    public override Bentley.Ogc.SpatialReferenceSystems.IOgcProjectedCoordinateReferenceSystem GetProjectedCoordinateReferenceSystem (string pi_Key)  {
+    public virtual Bentley.Ogc.SpatialReferenceSystems.IOgcProjectedCoordinateReferenceSystem GetProjectedCoordinateReferenceSystem (string pi_Key)  {
 
       // SortedList returns null for an absent key, so an unknown code gives null here, but a null
       // key throws ArgumentNullException.
@@ -140,19 +140,19 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override Bentley.Ogc.SpatialReferenceSystems.IOgcGeographicCoordinateReferenceSystem GetGeographicCoordinateReferenceSystem (string pi_Code)  {
+    public virtual Bentley.Ogc.SpatialReferenceSystems.IOgcGeographicCoordinateReferenceSystem GetGeographicCoordinateReferenceSystem (string pi_Code)  {
 
       return (Bentley.Ogc.SpatialReferenceSystems.IOgcGeographicCoordinateReferenceSystem)(m_GeographicCache [pi_Code]);
 
     }
 
-    public override Bentley.Ogc.SpatialReferenceSystems.IOgcLocalCoordinateReferenceSystem GetLocalCoordinateReferenceSystem (string key)  {
+    public virtual Bentley.Ogc.SpatialReferenceSystems.IOgcLocalCoordinateReferenceSystem GetLocalCoordinateReferenceSystem (string key)  {
 
       return (Bentley.Ogc.SpatialReferenceSystems.IOgcLocalCoordinateReferenceSystem)(m_LocalCache [key]);
 
     }
 
-    public override Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjection GetProjection (string pi_Code)  {
+    public virtual Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjection GetProjection (string pi_Code)  {
 
       // With no converter attached, this and the other delegated lookups return null, false or
       // zero instead of throwing, so callers cannot tell "no converter" from "unknown code".
@@ -167,7 +167,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionMethod GetProjectionMethod (string pi_Code)  {
+    public virtual Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionMethod GetProjectionMethod (string pi_Code)  {
 
       if (GetWKTConverter () != null)  {
 
@@ -180,7 +180,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType GetProjectionParameterType (string pi_Code)  {
+    public virtual Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType GetProjectionParameterType (string pi_Code)  {
 
       if (GetWKTConverter () != null)  {
 
@@ -193,7 +193,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override Bentley.Ogc.SpatialReferenceSystems.IOgcHorizontalDatum GetHorizontalDatum (string pi_Code)  {
+    public virtual Bentley.Ogc.SpatialReferenceSystems.IOgcHorizontalDatum GetHorizontalDatum (string pi_Code)  {
 
       if (GetWKTConverter () != null)  {
 
@@ -206,7 +206,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override Bentley.Ogc.SpatialReferenceSystems.IOgcLocalDatum GetLocalDatum (string key)  {
+    public virtual Bentley.Ogc.SpatialReferenceSystems.IOgcLocalDatum GetLocalDatum (string key)  {
 
       if (GetWKTConverter () != null)  {
 
@@ -219,7 +219,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override Bentley.Ogc.SpatialReferenceSystems.IOgcEllipsoid GetEllipsoid (string pi_Code)  {
+    public virtual Bentley.Ogc.SpatialReferenceSystems.IOgcEllipsoid GetEllipsoid (string pi_Code)  {
 
       if (GetWKTConverter () != null)  {
 
@@ -232,7 +232,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override Bentley.Ogc.SpatialReferenceSystems.IOgcMeridian GetPrimeMeridian (string pi_Code)  {
+    public virtual Bentley.Ogc.SpatialReferenceSystems.IOgcMeridian GetPrimeMeridian (string pi_Code)  {
 
       if (GetWKTConverter () != null)  {
 
@@ -245,7 +245,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override Bentley.Ogc.IOgcUnit GetUnit (string pi_Code)  {
+    public virtual Bentley.Ogc.IOgcUnit GetUnit (string pi_Code)  {
 
       if (GetWKTConverter () != null)  {
 
@@ -258,7 +258,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override Bentley.Ogc.SpatialReferenceSystems.IOgcCartesianDomain GetCartesianDomain (string pi_Code)  {
+    public virtual Bentley.Ogc.SpatialReferenceSystems.IOgcCartesianDomain GetCartesianDomain (string pi_Code)  {
 
       if (GetWKTConverter () != null)  {
 
@@ -271,7 +271,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override Bentley.Ogc.SpatialReferenceSystems.IOgcGeographicDomain GetGeographicDomain (string pi_Code)  {
+    public virtual Bentley.Ogc.SpatialReferenceSystems.IOgcGeographicDomain GetGeographicDomain (string pi_Code)  {
 
       if (GetWKTConverter () != null)  {
 
@@ -284,7 +284,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override Bentley.Ogc.SpatialReferenceSystems.IOgcCoordinateSystemAxis GetCoordinateSystemAxis (string pi_Code)  {
+    public virtual Bentley.Ogc.SpatialReferenceSystems.IOgcCoordinateSystemAxis GetCoordinateSystemAxis (string pi_Code)  {
 
       if (GetWKTConverter () != null)  {
 
@@ -297,7 +297,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override Bentley.Ogc.SpatialReferenceSystems.IOgcCoordinateSystemKind GetCoordinateSystemKind (string pi_Code)  {
+    public virtual Bentley.Ogc.SpatialReferenceSystems.IOgcCoordinateSystemKind GetCoordinateSystemKind (string pi_Code)  {
 
       if (GetWKTConverter () != null)  {
 
@@ -310,7 +310,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override Bentley.Ogc.SpatialReferenceSystems.IOgcHorizontalDatumTransformation GetHorizontalDatumTransformation (string pi_Code)  {
+    public virtual Bentley.Ogc.SpatialReferenceSystems.IOgcHorizontalDatumTransformation GetHorizontalDatumTransformation (string pi_Code)  {
 
       if (GetWKTConverter () != null)  {
 
@@ -323,7 +323,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override Bentley.Ogc.SpatialReferenceSystems.IOgcHorizontalDatumTransformationMethod GetHorizontalDatumTransformationMethod (string pi_Code)  {
+    public virtual Bentley.Ogc.SpatialReferenceSystems.IOgcHorizontalDatumTransformationMethod GetHorizontalDatumTransformationMethod (string pi_Code)  {
 
       if (GetWKTConverter () != null)  {
 
@@ -336,7 +336,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override Bentley.Ogc.SpatialReferenceSystems.IOgcHorizontalDatumTransformationParameterType GetHorizontalDatumTransformationParameterType (string pi_Code)  {
+    public virtual Bentley.Ogc.SpatialReferenceSystems.IOgcHorizontalDatumTransformationParameterType GetHorizontalDatumTransformationParameterType (string pi_Code)  {
 
       if (GetWKTConverter () != null)  {
 
@@ -349,7 +349,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionMethod GetProjectionMethodByAuthorityIndependentID (Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID methodID)  {
+    public virtual Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionMethod GetProjectionMethodByAuthorityIndependentID (Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID methodID)  {
 
       if (GetWKTConverter () != null)  {
 
@@ -361,7 +361,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType GetProjectionParameterTypeByAuthorityIndependentID (Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID paramID)  {
+    public virtual Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType GetProjectionParameterTypeByAuthorityIndependentID (Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID paramID)  {
 
       if (GetWKTConverter () != null)  {
 
@@ -373,7 +373,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override bool IsDatumKnown (string datumCode)  {
+    public virtual bool IsDatumKnown (string datumCode)  {
 
       if (GetWKTConverter () != null)
       {
@@ -386,7 +386,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override string PrimaryAuthorityName ()  {
+    public virtual string PrimaryAuthorityName ()  {
 
       if (GetWKTConverter () != null)  {
 
@@ -398,7 +398,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override bool GetEquivalentEllipsoids (System.Collections.ArrayList po_pEquivalentEllipsoids, Bentley.Ogc.SpatialReferenceSystems.IOgcEllipsoid ellipsoid)  {
+    public virtual bool GetEquivalentEllipsoids (System.Collections.ArrayList po_pEquivalentEllipsoids, Bentley.Ogc.SpatialReferenceSystems.IOgcEllipsoid ellipsoid)  {
 
       if (GetWKTConverter () != null)  {
 
@@ -410,7 +410,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override bool GetEquivalentUnits (System.Collections.ArrayList po_pEquivalentUnits, Bentley.Ogc.IOgcUnit unit)  {
+    public virtual bool GetEquivalentUnits (System.Collections.ArrayList po_pEquivalentUnits, Bentley.Ogc.IOgcUnit unit)  {
 
       // Matches are appended to the caller's list, which is not cleared first; the result is true
       // when at least one was added. A null unit throws on the first pass, but when the attached
@@ -470,7 +470,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override Bentley.Ogc.SpatialReferenceSystems.IOgcCoordinateReferenceSystem GetCoordinateReferenceSystem (string pi_Key)  {
+    public virtual Bentley.Ogc.SpatialReferenceSystems.IOgcCoordinateReferenceSystem GetCoordinateReferenceSystem (string pi_Key)  {
 
       // Projected systems are searched first, then geographic, then local, so a key present in
       // more than one cache resolves to the projected one.
@@ -492,25 +492,25 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override uint GetNumberOfProjected ()  {
+    public virtual uint GetNumberOfProjected ()  {
 
       return (uint)(m_ProjectedCache.Count);
 
     }
 
-    public override uint GetNumberOfGeographic ()  {
+    public virtual uint GetNumberOfGeographic ()  {
 
       return  (uint)(m_GeographicCache.Count);
 
     }
 
-    public override uint GetNumberOfLocal ()  {
+    public virtual uint GetNumberOfLocal ()  {
 
       return  (uint)(m_LocalCache.Count);
 
     }
 
-    public override uint GetNumberOfProjectionMethods ()  {
+    public virtual uint GetNumberOfProjectionMethods ()  {
 
       if (GetWKTConverter () != null)  {
 
@@ -522,7 +522,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override uint GetNumberOfUnits ()  {
+    public virtual uint GetNumberOfUnits ()  {
 
       if (GetWKTConverter () != null)  {
 
@@ -534,7 +534,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override uint GetNumberOfProjectionParameterTypes ()  {
+    public virtual uint GetNumberOfProjectionParameterTypes ()  {
 
       if (GetWKTConverter () != null)  {
 
@@ -546,7 +546,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override Bentley.Ogc.SpatialReferenceSystems.IOgcProjectedCoordinateReferenceSystem GetProjectedByIndex (uint pi_Index)  {
+    public virtual Bentley.Ogc.SpatialReferenceSystems.IOgcProjectedCoordinateReferenceSystem GetProjectedByIndex (uint pi_Index)  {
 
       // The index follows SortedList key order, not insertion order. Values above int.MaxValue
       // wrap to negative on the cast, and any index not below the count throws
@@ -555,19 +555,19 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override Bentley.Ogc.SpatialReferenceSystems.IOgcGeographicCoordinateReferenceSystem GetGeographicByIndex (uint pi_Index)  {
+    public virtual Bentley.Ogc.SpatialReferenceSystems.IOgcGeographicCoordinateReferenceSystem GetGeographicByIndex (uint pi_Index)  {
 
       return (Bentley.Ogc.SpatialReferenceSystems.IOgcGeographicCoordinateReferenceSystem)m_GeographicCache.GetByIndex ((int)pi_Index); 
 
     }
 
-    public override Bentley.Ogc.SpatialReferenceSystems.IOgcLocalCoordinateReferenceSystem GetLocalByIndex (uint pi_Index)  {
+    public virtual Bentley.Ogc.SpatialReferenceSystems.IOgcLocalCoordinateReferenceSystem GetLocalByIndex (uint pi_Index)  {
 
       return (Bentley.Ogc.SpatialReferenceSystems.IOgcLocalCoordinateReferenceSystem)m_LocalCache.GetByIndex ((int)pi_Index); 
 
     }
 
-    public override Bentley.Ogc.IOgcUnit GetUnitByIndex (uint pi_Index)  {
+    public virtual Bentley.Ogc.IOgcUnit GetUnitByIndex (uint pi_Index)  {
 
       if (GetWKTConverter () != null)  {
 
@@ -579,7 +579,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override uint GetNumberOfHorizontalDatums ()  {
+    public virtual uint GetNumberOfHorizontalDatums ()  {
 
       if (GetWKTConverter () != null)  {
 
@@ -591,7 +591,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override Bentley.Ogc.SpatialReferenceSystems.IOgcHorizontalDatum GetHorizontalDatumByIndex (uint index)  {
+    public virtual Bentley.Ogc.SpatialReferenceSystems.IOgcHorizontalDatum GetHorizontalDatumByIndex (uint index)  {
 
       if (GetWKTConverter () != null)  {
 
@@ -603,7 +603,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override uint GetNumberOfEllipsoids ()  {
+    public virtual uint GetNumberOfEllipsoids ()  {
 
       if (GetWKTConverter () != null)  {
 
@@ -615,7 +615,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
     }
 
-    public override Bentley.Ogc.SpatialReferenceSystems.IOgcEllipsoid GetEllipsoidByIndex (uint index)  {
+    public virtual Bentley.Ogc.SpatialReferenceSystems.IOgcEllipsoid GetEllipsoidByIndex (uint index)  {
 
       if (GetWKTConverter () != null)  {
 

@@ -49,22 +49,22 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 
             // Parameter types are added in this order; each default below reuses the type object
             // fetched here so the default and its type match.
-            IOgcCartographicProjectionParameterType standardParallel1Type = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.StandardParallel1);
+            IOgcCartographicProjectionParameterType standardParallel1Type = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_1st_standard_parallel);
             method.AddParameterType(standardParallel1Type);
 
-            IOgcCartographicProjectionParameterType standardParallel2Type = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.StandardParallel2);
+            IOgcCartographicProjectionParameterType standardParallel2Type = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_2nd_standard_parallel);
             method.AddParameterType(standardParallel2Type);
 
-            IOgcCartographicProjectionParameterType eastingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EastingAtFalseOrigin);
+            IOgcCartographicProjectionParameterType eastingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Easting_at_false_origin);
             method.AddParameterType(eastingType);
 
-            IOgcCartographicProjectionParameterType northingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.NorthingAtFalseOrigin);
+            IOgcCartographicProjectionParameterType northingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Northing_at_false_origin);
             method.AddParameterType(northingType);
 
-            IOgcCartographicProjectionParameterType longitudeType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LongitudeOfFalseOrigin);
+            IOgcCartographicProjectionParameterType longitudeType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_false_origin);
             method.AddParameterType(longitudeType);
 
-            IOgcCartographicProjectionParameterType latitudeType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOfFalseOrigin);
+            IOgcCartographicProjectionParameterType latitudeType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_false_origin);
             method.AddParameterType(latitudeType);
 
             // Every default is zero, including both standard parallels and the false origin

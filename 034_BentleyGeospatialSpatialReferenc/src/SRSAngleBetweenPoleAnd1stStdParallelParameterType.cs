@@ -13,7 +13,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Must match the ID in the parameterless constructor, so factory-built and
         /// reflection-built instances agree.
         /// </summary>
-        public SRSAngleBetweenPoleAnd1stStdParallelParameterType (IOgcSRSObjectFactory objectFactory) : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.AngleBetweenPoleAnd1stStdParallel, objectFactory)
+        public SRSAngleBetweenPoleAnd1stStdParallelParameterType (IOgcSRSObjectFactory objectFactory) : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Angle_between_pole_and_1st_std_parallel, objectFactory)
             {
             }
 
@@ -23,7 +23,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// supplied to allow instantiation from factories and other uses of reflection
         /// that depend upon explicit instantiation of a "default" instance of a class.
         /// </summary>
-        public SRSAngleBetweenPoleAnd1stStdParallelParameterType () : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.AngleBetweenPoleAnd1stStdParallel)
+        public SRSAngleBetweenPoleAnd1stStdParallelParameterType () : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Angle_between_pole_and_1st_std_parallel)
             {
             }
         }

@@ -13,7 +13,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Must match the ID in the parameterless constructor, so factory-built and
         /// reflection-built instances agree.
         /// </summary>
-        public SRSAngleBetweenPoleAnd2ndStdParallelParameterType (IOgcSRSObjectFactory objectFactory) : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.AngleBetweenPoleAnd2ndStdParallel, objectFactory)
+        public SRSAngleBetweenPoleAnd2ndStdParallelParameterType (IOgcSRSObjectFactory objectFactory) : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Angle_between_pole_and_2nd_std_parallel, objectFactory)
             {
             }
 
@@ -23,7 +23,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// supplied to allow instantiation from factories and other uses of reflection
         /// that depend upon explicit instantiation of a "default" instance of a class.
         /// </summary>
-        public SRSAngleBetweenPoleAnd2ndStdParallelParameterType () : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.AngleBetweenPoleAnd2ndStdParallel)
+        public SRSAngleBetweenPoleAnd2ndStdParallelParameterType () : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Angle_between_pole_and_2nd_std_parallel)
             {
             }
         }

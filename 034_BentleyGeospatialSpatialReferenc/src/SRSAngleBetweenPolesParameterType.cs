@@ -13,7 +13,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Must match the ID in the parameterless constructor, so factory-built and
         /// reflection-built instances agree.
         /// </summary>
-        public SRSAngleBetweenPolesParameterType (IOgcSRSObjectFactory objectFactory) : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.AngleBetweenPoles, objectFactory)
+        public SRSAngleBetweenPolesParameterType (IOgcSRSObjectFactory objectFactory) : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Angle_between_poles, objectFactory)
             {
             }
 
@@ -23,7 +23,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// supplied to allow instantiation from factories and other uses of reflection
         /// that depend upon explicit instantiation of a "default" instance of a class.
         /// </summary>
-        public SRSAngleBetweenPolesParameterType () : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.AngleBetweenPoles)
+        public SRSAngleBetweenPolesParameterType () : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Angle_between_poles)
             {
             }
         }

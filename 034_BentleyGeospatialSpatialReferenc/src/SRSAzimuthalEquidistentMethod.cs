@@ -178,7 +178,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             bool                                           defaultParameters
         )
         {
-            method.SetAuthorityIndependentID (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Azimuthal_Equidistant);
+            method.SetAuthorityIndependentID (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.AzimuthalEquidistent);
             method.SetReversible (true);
 
             //   Get / Create the parameter types.
@@ -191,17 +191,17 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             IOgcCartographicProjectionParameterType     paramTypeAzimuth = null;
             // The types are kept in locals so the default block can build each default from the
             // same type object that was declared.
-            paramTypeOrigin_Lat = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Origin_Latitude); ;
+            paramTypeOrigin_Lat = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin); ;
             method.AddParameterType (paramTypeOrigin_Lat);
-            paramTypeOrigin_Long = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Origin_Longitude); ;
+            paramTypeOrigin_Long = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin); ;
             method.AddParameterType (paramTypeOrigin_Long);
-            paramTypeFalse_Easting = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_Easting); ;
+            paramTypeFalse_Easting = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting); ;
             method.AddParameterType (paramTypeFalse_Easting);
-            paramTypeFalse_Northing = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_Northing); ;
+            paramTypeFalse_Northing = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing); ;
             method.AddParameterType (paramTypeFalse_Northing);
 
             // Azimuth is declared after the four shared types, so it is the fifth type added.
-            paramTypeAzimuth = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Azimuth); ;
+            paramTypeAzimuth = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Azimuth_of_initial_line); ;
             method.AddParameterType (paramTypeAzimuth);
 
             // When false, only the five types are declared and no default parameter is created.

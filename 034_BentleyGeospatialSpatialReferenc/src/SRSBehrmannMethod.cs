@@ -131,7 +131,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             IOgcSRSObjectFactory objectFactory, Boolean defaultParameters
             )
             {
-            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.BEHRMANN);
+            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Behrmann);
             ((IOgcTransformationMethod)(method)).SetReversible(true);
 
             // call Base Class Add Parameter types

@@ -53,70 +53,70 @@ public class SRSBipolarConicMethod : SRSCartographicProjectionMethod
                                   IOgcSRSObjectFactory objectFactory, bool defaultParameters)
         {
         // The identifier is set first and reversibility after, before any parameter is added.
-        method.SetAuthorityIndependentID (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.EPSG_9818);
+        method.SetAuthorityIndependentID (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.BipolarConic);
 
         ((IOgcTransformationMethod) method).SetReversible (true);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 4
         IOgcCartographicProjectionParameterType latitudeOfNaturalOriginParameterType = Module1.CreateCartographicProjectionParameterType (
-            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8801);
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
 
         method.AddParameterType (latitudeOfNaturalOriginParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 3
         IOgcCartographicProjectionParameterType longitudeOfNaturalOriginParameterType = Module1.CreateCartographicProjectionParameterType (
-            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8802);
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
     
         method.AddParameterType (longitudeOfNaturalOriginParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 47
         IOgcCartographicProjectionParameterType azimuthAngleParameterType = Module1.CreateCartographicProjectionParameterType (
-            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8813);
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Azimuth_of_initial_line);
     
         method.AddParameterType (azimuthAngleParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 48
         IOgcCartographicProjectionParameterType angleFromRectifiedToSkewGridParameterType = Module1.CreateCartographicProjectionParameterType (
-            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8814);
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Angle_from_Rectified_to_Skew_Grid);
     
         method.AddParameterType (angleFromRectifiedToSkewGridParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 49
         IOgcCartographicProjectionParameterType standardParallel1ParameterType = Module1.CreateCartographicProjectionParameterType (
-            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8823);
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_1st_standard_parallel);
     
         method.AddParameterType (standardParallel1ParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 50
         IOgcCartographicProjectionParameterType standardParallel2ParameterType = Module1.CreateCartographicProjectionParameterType (
-            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8824);
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_2nd_standard_parallel);
     
         method.AddParameterType (standardParallel2ParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 51
         IOgcCartographicProjectionParameterType eastingAtProjectionCentreParameterType = Module1.CreateCartographicProjectionParameterType (
-            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8816);
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Easting_at_projection_centre);
     
         method.AddParameterType (eastingAtProjectionCentreParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 52
         IOgcCartographicProjectionParameterType northingAtProjectionCentreParameterType = Module1.CreateCartographicProjectionParameterType (
-            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8817);
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Northing_at_projection_centre);
     
         method.AddParameterType (northingAtProjectionCentreParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 53
         IOgcCartographicProjectionParameterType scaleFactorOnPseudoStandardParallelParameterType = Module1.CreateCartographicProjectionParameterType (
-            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8819);
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_on_pseudo_standard_parallel);
     
         method.AddParameterType (scaleFactorOnPseudoStandardParallelParameterType);
 

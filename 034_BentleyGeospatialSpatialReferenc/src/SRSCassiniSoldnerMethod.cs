@@ -52,7 +52,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			// this order: standard parallel, latitude of origin, longitude of origin, azimuth of
 			// initial line.
 			method.SetAuthorityIndependentID(
-		                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Cassini_Cassini_Soldner);
+		                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.CassiniSoldner);
             method.SetReversible(true);
             //---
             Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType euro1, euro2, euro3;
@@ -60,19 +60,19 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             //----
             Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType trueso =
                     GetOrCreateCartographicPrjParamType(paramTypeProvider, objectFactory, 
-                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_StandardParallel);
+                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_standard_parallel);
 			method.AddParameterType(trueso);
             //---
             euro3 = GetOrCreateCartographicPrjParamType(paramTypeProvider, objectFactory, 
-                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_Origin);
+                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
 			method.AddParameterType(euro3);
             //---
             euro2 = GetOrCreateCartographicPrjParamType(paramTypeProvider, objectFactory, 
-                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_Origin);
+                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
 			method.AddParameterType(euro2);
             //---
             euro1 = GetOrCreateCartographicPrjParamType(paramTypeProvider, objectFactory, 
-                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Azimuth_of_InitialLine_X);
+                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Azimuth_of_initial_line);
 			method.AddParameterType(euro1);
             //----
             if (defaultParameters == true)

@@ -8,7 +8,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
     /// Dictionary that answers each lookup by asking its registered dictionaries in the order they
     /// were added and returning the first non-null result.
     /// </summary>
-    public abstract class SRSComplexDictionary : CDescribedObject, 
+    public abstract partial class SRSComplexDictionary : CDescribedObject, 
                                                  ISRSDictionary, 
                                                  ISRSCartographicProjectionParameterTypeProvider
     {
@@ -42,7 +42,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// <summary>
         /// Null until a subclass calls SetDictionaryName.
         /// </summary>
-        public override string GetDictionaryName ()
+        public virtual string GetDictionaryName ()
         {
             return m_dictionaryName;
         }//  GetDictionaryName
@@ -51,7 +51,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Kinds are tried in fixed order: projected, then geographic, then local. A key present
         /// under more than one kind resolves to the projected system first.
         /// </summary>
-        public override IOgcCoordinateReferenceSystem GetCoordinateReferenceSystem (string pi_Key)
+        public virtual IOgcCoordinateReferenceSystem GetCoordinateReferenceSystem (string pi_Key)
         {
             IOgcCoordinateReferenceSystem  crs = GetProjectedCoordinateReferenceSystem (pi_Key);
 
@@ -71,7 +71,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// The argument is ignored; this only marks the object as opened and does not open the
         /// registered dictionaries.
         /// </summary>
-        public override bool Open (string pi_Dictionary)
+        public virtual bool Open (string pi_Dictionary)
         {
             SetOpened (true);
             return IsOpened ();
@@ -80,13 +80,13 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// <summary>
         /// Only clears the flag; registered dictionaries are left as they are.
         /// </summary>
-        public override bool Close ()
+        public virtual bool Close ()
         {
             SetOpened (false);
             return ! IsOpened ();    
         }//  Close
 
-        public override bool IsOpened ()
+        public virtual bool IsOpened ()
         {
             return m_Opened;
         }//  IsOpened
@@ -94,7 +94,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// <summary>
         /// With no dictionaries registered, or no match found, returns null.
         /// </summary>
-        public override IOgcProjectedCoordinateReferenceSystem  GetProjectedCoordinateReferenceSystem (string pi_Key)
+        public virtual IOgcProjectedCoordinateReferenceSystem  GetProjectedCoordinateReferenceSystem (string pi_Key)
         {
             IOgcProjectedCoordinateReferenceSystem key = null;
            
@@ -114,7 +114,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// <summary>
         /// First non-null match in registration order; null when none match.
         /// </summary>
-        public override IOgcGeographicCoordinateReferenceSystem GetGeographicCoordinateReferenceSystem (string pi_Code)
+        public virtual IOgcGeographicCoordinateReferenceSystem GetGeographicCoordinateReferenceSystem (string pi_Code)
         {
             IOgcGeographicCoordinateReferenceSystem key = null;
 
@@ -131,7 +131,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// <summary>
         /// First non-null match in registration order; null when none match.
         /// </summary>
-        public override IOgcLocalCoordinateReferenceSystem GetLocalCoordinateReferenceSystem (string key)
+        public virtual IOgcLocalCoordinateReferenceSystem GetLocalCoordinateReferenceSystem (string key)
         {
             IOgcLocalCoordinateReferenceSystem value = null;
             for (int j=0; j<m_dictionaries.Count; j++)
@@ -148,7 +148,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// <summary>
         /// First non-null match in registration order; null when none match.
         /// </summary>
-        public override IOgcCartographicProjection  GetProjection (string pi_Code)
+        public virtual IOgcCartographicProjection  GetProjection (string pi_Code)
         {
             IOgcCartographicProjection key = null;
 
@@ -166,7 +166,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// <summary>
         /// First non-null match in registration order; null when none match.
         /// </summary>
-        public override IOgcCartographicProjectionMethod  GetProjectionMethod (string pi_Code)
+        public virtual IOgcCartographicProjectionMethod  GetProjectionMethod (string pi_Code)
         {
             IOgcCartographicProjectionMethod key = null;
 
@@ -186,7 +186,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// projection method built with this object as provider resolves parameter types in the
         /// same order.
         /// </summary>
-        public override IOgcCartographicProjectionParameterType  GetProjectionParameterType (string pi_Code)
+        public virtual IOgcCartographicProjectionParameterType  GetProjectionParameterType (string pi_Code)
         {
             IOgcCartographicProjectionParameterType key = null;
 
@@ -206,7 +206,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// <summary>
         /// First non-null match in registration order; null when none match.
         /// </summary>
-        public override IOgcHorizontalDatum GetHorizontalDatum (string pi_Code)
+        public virtual IOgcHorizontalDatum GetHorizontalDatum (string pi_Code)
         {
             IOgcHorizontalDatum key = null;
 
@@ -224,7 +224,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// <summary>
         /// First non-null match in registration order; null when none match.
         /// </summary>
-        public override IOgcLocalDatum GetLocalDatum (string key)
+        public virtual IOgcLocalDatum GetLocalDatum (string key)
         {
             IOgcLocalDatum value = null;
             for (int j=0; j<m_dictionaries.Count; j++)
@@ -243,7 +243,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// <summary>
         /// First non-null match in registration order; null when none match.
         /// </summary>
-        public override IOgcEllipsoid GetEllipsoid (string pi_Code)
+        public virtual IOgcEllipsoid GetEllipsoid (string pi_Code)
         {
             IOgcEllipsoid key = null;
 
@@ -263,7 +263,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// <summary>
         /// First non-null match in registration order; null when none match.
         /// </summary>
-        public override IOgcMeridian GetPrimeMeridian (string pi_Code)
+        public virtual IOgcMeridian GetPrimeMeridian (string pi_Code)
         {
             IOgcMeridian key = null;
 
@@ -283,7 +283,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// <summary>
         /// First non-null match in registration order; null when none match.
         /// </summary>
-        public override IOgcUnit GetUnit (string pi_Code)
+        public virtual IOgcUnit GetUnit (string pi_Code)
         {
             IOgcUnit key = null;
 
@@ -301,7 +301,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// <summary>
         /// First non-null match in registration order; null when none match.
         /// </summary>
-        public override IOgcCartesianDomain GetCartesianDomain (string pi_Code)
+        public virtual IOgcCartesianDomain GetCartesianDomain (string pi_Code)
         {
             IOgcCartesianDomain key = null;
 
@@ -319,7 +319,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// <summary>
         /// First non-null match in registration order; null when none match.
         /// </summary>
-        public override IOgcGeographicDomain GetGeographicDomain (string pi_Code)
+        public virtual IOgcGeographicDomain GetGeographicDomain (string pi_Code)
         {
             IOgcGeographicDomain key = null;
 
@@ -339,7 +339,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// <summary>
         /// First non-null match in registration order; null when none match.
         /// </summary>
-        public override IOgcCoordinateSystemAxis GetCoordinateSystemAxis (string pi_Code)
+        public virtual IOgcCoordinateSystemAxis GetCoordinateSystemAxis (string pi_Code)
         {
             IOgcCoordinateSystemAxis key = null;
 
@@ -359,7 +359,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// <summary>
         /// First non-null match in registration order; null when none match.
         /// </summary>
-        public override IOgcCoordinateSystemKind GetCoordinateSystemKind (string pi_Code)
+        public virtual IOgcCoordinateSystemKind GetCoordinateSystemKind (string pi_Code)
         {
             IOgcCoordinateSystemKind key = null;
 
@@ -379,7 +379,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// <summary>
         /// First non-null match in registration order; null when none match.
         /// </summary>
-        public override IOgcHorizontalDatumTransformation GetHorizontalDatumTransformation (string pi_Code)
+        public virtual IOgcHorizontalDatumTransformation GetHorizontalDatumTransformation (string pi_Code)
         {
             IOgcHorizontalDatumTransformation key = null;
 
@@ -397,7 +397,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// <summary>
         /// First non-null match in registration order; null when none match.
         /// </summary>
-        public override IOgcHorizontalDatumTransformationMethod GetHorizontalDatumTransformationMethod (string pi_Code)
+        public virtual IOgcHorizontalDatumTransformationMethod GetHorizontalDatumTransformationMethod (string pi_Code)
         {
             IOgcHorizontalDatumTransformationMethod key = null;
 
@@ -415,7 +415,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// <summary>
         /// First non-null match in registration order; null when none match.
         /// </summary>
-        public override IOgcHorizontalDatumTransformationParameterType GetHorizontalDatumTransformationParameterType (string pi_Code)
+        public virtual IOgcHorizontalDatumTransformationParameterType GetHorizontalDatumTransformationParameterType (string pi_Code)
         {
             IOgcHorizontalDatumTransformationParameterType key = null;
 

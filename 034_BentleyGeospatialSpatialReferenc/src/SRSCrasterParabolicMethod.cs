@@ -131,7 +131,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             IOgcSRSObjectFactory objectFactory, Boolean defaultParameters
             )
             {
-            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.CRASTER_PARABOLIC);
+            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.CrasterParabolic);
             ((IOgcTransformationMethod)(method)).SetReversible(true);
 
             // call Base Class Add Parameter types

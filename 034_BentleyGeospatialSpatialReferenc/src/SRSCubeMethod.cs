@@ -133,7 +133,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             IOgcSRSObjectFactory objectFactory, Boolean defaultParameters
             )
             {
-            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.CUBE);
+            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Cube);
             ((IOgcTransformationMethod)(method)).SetReversible(true);
 
             // NOTE: Cube requires Latitude of centerline parameter, so do not call base class Add Params, but do all separately in this order
@@ -145,17 +145,17 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 
             // Each parameter type is created first and then registered on the method, and the
             // returned type is kept so its default value can refer to it.
-            latOrigin = SRSCartographicProjectionFactory.AddStandardCartographicParameter(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LATITUDE_OF_NATURAL_ORIGIN);
+            latOrigin = SRSCartographicProjectionFactory.AddStandardCartographicParameter(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
             method.AddParameterType(latOrigin);
 
-            lonCentralMeridian = SRSCartographicProjectionFactory.AddStandardCartographicParameter(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LONGITUDE_OF_CENTRAL_MERIDIAN);
+            lonCentralMeridian = SRSCartographicProjectionFactory.AddStandardCartographicParameter(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType(lonCentralMeridian);
 
-            scaleFactor = SRSCartographicProjectionFactory.AddStandardCartographicParameter(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.SCALE_FACTOR_AT_NATURAL_ORIGIN);
+            scaleFactor = SRSCartographicProjectionFactory.AddStandardCartographicParameter(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
             method.AddParameterType(scaleFactor);
 
             // This is the extra parameter that keeps Cube from using the base class parameter set.
-            latCenterLine = SRSCartographicProjectionFactory.AddStandardCartographicParameter( paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LATITUDE_OF_CENTERLINE );
+            latCenterLine = SRSCartographicProjectionFactory.AddStandardCartographicParameter( paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_projection_centre );
             method.AddParameterType(latCenterLine);
 
             // add default params

@@ -51,7 +51,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			// Construct can set up any IOgcCartographicProjectionMethod. It registers standard
 			// parallel, latitude of origin and longitude of origin, in that order.
 			method.SetAuthorityIndependentID(
-		                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Eckert_IV);
+		                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Eckert_4);
             method.SetReversible(true);
             //---
             Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType euro1, euro2;
@@ -59,15 +59,15 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             //----
             Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType trueso =
                     GetOrCreateCartographicPrjParamType(paramTypeProvider, objectFactory, 
-                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_StandardParallel);
+                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_standard_parallel);
 			method.AddParameterType(trueso);
             //---
             euro2 = GetOrCreateCartographicPrjParamType(paramTypeProvider, objectFactory, 
-                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_Origin);
+                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
 			method.AddParameterType(euro2);
             //---
             euro1 = GetOrCreateCartographicPrjParamType(paramTypeProvider, objectFactory, 
-                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_Origin);
+                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
 			method.AddParameterType(euro1);
             //----
             if (defaultParameters == true)

@@ -52,7 +52,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			// methods, this one registers four types, in this order: standard parallel, latitude
 			// of origin, longitude of origin, scale factor.
 			method.SetAuthorityIndependentID(
-		                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Cylindrical_Equal_Area);
+		                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.EqualAreaCylindrical);
             method.SetReversible(true);
             //---
             Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType euro1, euro2, euro3;
@@ -60,19 +60,19 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             //----
             Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType trueso =
                     GetOrCreateCartographicPrjParamType(paramTypeProvider, objectFactory, 
-                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_StandardParallel);
+                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_standard_parallel);
 			method.AddParameterType(trueso);
             //---
             euro3 = GetOrCreateCartographicPrjParamType(paramTypeProvider, objectFactory, 
-                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_Origin);
+                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
 			method.AddParameterType(euro3);
             //---
             euro2 = GetOrCreateCartographicPrjParamType(paramTypeProvider, objectFactory, 
-                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_Origin);
+                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
 			method.AddParameterType(euro2);
             //---
             euro1 = GetOrCreateCartographicPrjParamType(paramTypeProvider, objectFactory, 
-                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.ScaleFactor_at_ReferencePoint_or_CentralMeridian);
+                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
 			method.AddParameterType(euro1);
             //----
             if (defaultParameters == true)

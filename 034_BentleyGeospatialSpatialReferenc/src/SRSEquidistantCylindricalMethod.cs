@@ -49,35 +49,35 @@ public class SRSEquidistantCylindricalMethod : SRSCartographicProjectionMethod
         {
         // The identifier is set before parameters are added, and the method is marked reversible
         // for every instance.
-        method.SetAuthorityIndependentID (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.EPSG_9842);
+        method.SetAuthorityIndependentID (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.EquidistantCylindrical);
 
         ((IOgcTransformationMethod) method).SetReversible (true);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 4
         IOgcCartographicProjectionParameterType latitudeOfNaturalOriginParameterType = Module1.CreateCartographicProjectionParameterType (
-            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8801);
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
 
         method.AddParameterType (latitudeOfNaturalOriginParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 3
         IOgcCartographicProjectionParameterType longitudeOfNaturalOriginParameterType = Module1.CreateCartographicProjectionParameterType (
-            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8802);
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
 
         method.AddParameterType (longitudeOfNaturalOriginParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 1
         IOgcCartographicProjectionParameterType falseEastingParameterType = Module1.CreateCartographicProjectionParameterType (
-            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8806);
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
     
         method.AddParameterType (falseEastingParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 16
         IOgcCartographicProjectionParameterType standardParallel1ParameterType = Module1.CreateCartographicProjectionParameterType (
-            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8832);
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_standard_parallel);
     
         method.AddParameterType (standardParallel1ParameterType);
 

@@ -178,7 +178,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             bool                                           defaultParameters
         )
         {
-            method.SetAuthorityIndependentID (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Equidistant_Conic);
+            method.SetAuthorityIndependentID (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.EquidistentConic);
             method.SetReversible (true);
 
             //   Get / Create the parameter types.
@@ -192,20 +192,20 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             IOgcCartographicProjectionParameterType     paramType_2nd_Parallel = null;
             // Each type is held in a local because the default block below must build its defaults
             // from these same objects.
-            paramTypeOrigin_Lat = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Origin_Latitude); ;
+            paramTypeOrigin_Lat = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin); ;
             method.AddParameterType (paramTypeOrigin_Lat);
-            paramTypeOrigin_Long = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Origin_Longitude); ;
+            paramTypeOrigin_Long = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin); ;
             method.AddParameterType (paramTypeOrigin_Long);
-            paramTypeFalse_Easting = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_Easting); ;
+            paramTypeFalse_Easting = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting); ;
             method.AddParameterType (paramTypeFalse_Easting);
-            paramTypeFalse_Northing = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_Northing); ;
+            paramTypeFalse_Northing = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing); ;
             method.AddParameterType (paramTypeFalse_Northing);
 
             // The standard parallels are declared after the four shared types, first parallel
             // before second. The types are fifth and sixth in the order added.
-            paramType_1st_Parallel = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Std_Parallel_1); ;
+            paramType_1st_Parallel = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_1st_standard_parallel); ;
             method.AddParameterType (paramType_1st_Parallel);
-            paramType_2nd_Parallel = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Std_Parallel_2); ;
+            paramType_2nd_Parallel = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_2nd_standard_parallel); ;
             method.AddParameterType (paramType_2nd_Parallel);
 
             // When false, only the six types are declared and no default parameter is created.

@@ -42,14 +42,14 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
     /// </summary>
     public static void    Construct (SRSProv.IOgcCartographicProjectionMethod method, ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, SRSProv.IOgcSRSObjectFactory objectFactory, [MarshalAs(UnmanagedType.U1)] bool defaultParameters)
     {
-    method.SetAuthorityIndependentID (SRSProv.IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.GallProjection);
+    method.SetAuthorityIndependentID (SRSProv.IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Gall);
     ((SRSProv.IOgcTransformationMethod)method).SetReversible( true );
-    SRSProv.IOgcCartographicProjectionParameterType falseNorthingType           = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseNorthing);
+    SRSProv.IOgcCartographicProjectionParameterType falseNorthingType           = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
     method.AddParameterType( falseNorthingType );
-    SRSProv.IOgcCartographicProjectionParameterType falseEastingType           = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseEasting);
+    SRSProv.IOgcCartographicProjectionParameterType falseEastingType           = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
     method.AddParameterType( falseEastingType );
     // The central meridian uses the generic OriginLongitude type ID.
-    SRSProv.IOgcCartographicProjectionParameterType centralMeridianType        = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.OriginLongitude);
+    SRSProv.IOgcCartographicProjectionParameterType centralMeridianType        = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
     method.AddParameterType( centralMeridianType );
     // The three defaults are all 0.0, and they follow the order of the registered types.
     if (defaultParameters == true)

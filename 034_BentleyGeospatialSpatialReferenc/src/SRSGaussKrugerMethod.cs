@@ -117,7 +117,7 @@ public partial class SRSGaussKrugerMethod : SRSCartographicProjectionMethod {
     public static void Construct(IOgcCartographicProjectionMethod method, ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory, bool defaultParameters) {
         // This ID is what CompareProjections tests to route Gauss-Kruger against Transverse
         // Mercator comparisons.
-        method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.eGaussKruger);
+        method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.GaussKruger);
         ((IOgcTransformationMethod)method).SetReversible(true);
 
         IOgcCartographicProjectionParameterType falseEastingType, falseNorthingType, centralMeridianType, latitudeOfOriginType, scaleFactorType;

@@ -63,10 +63,10 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             parameterType.SetAuthorityIndependentID ( id );
 
             // Set valuetype to double.
-            parameterType.SetValueType ( IOgcPropertyType.PropertyValueType.VALUE_TYPE_DOUBLE );
+            parameterType.SetValueType ( IOgcPropertyType.PropertyValueType.VT_DOUBLE );
 
             // Set unit type
-            parameterType.SetUnitType ( IOgcUnit.OgcUnitType.UNIT_TYPE_LENGTH );
+            parameterType.SetUnitType ( IOgcUnit.OgcUnitType.Linear );
         }
         #endregion
 
@@ -141,10 +141,10 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             parameterType.SetAuthorityIndependentID ( id );
 
             // Set valuetype to double.
-            parameterType.SetValueType ( IOgcPropertyType.PropertyValueType.VALUE_TYPE_DOUBLE );
+            parameterType.SetValueType ( IOgcPropertyType.PropertyValueType.VT_DOUBLE );
 
             // Set unit type
-            parameterType.SetUnitType ( IOgcUnit.OgcUnitType.UNIT_TYPE_LENGTH );
+            parameterType.SetUnitType ( IOgcUnit.OgcUnitType.Linear );
         }
         #endregion
 
@@ -216,10 +216,10 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             parameterType.SetAuthorityIndependentID ( id );
 
             // Set valuetype to double.
-            parameterType.SetValueType ( IOgcPropertyType.PropertyValueType.VALUE_TYPE_DOUBLE );
+            parameterType.SetValueType ( IOgcPropertyType.PropertyValueType.VT_DOUBLE );
 
             // Set unit type
-            parameterType.SetUnitType ( IOgcUnit.OgcUnitType.UNIT_TYPE_SCALE );
+            parameterType.SetUnitType ( IOgcUnit.OgcUnitType.Scalar );
 
             // Set a limitation, created by the object factory when one is given
             IOgcScaleValueLimitation e;
@@ -314,10 +314,10 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             parameterType.SetAuthorityIndependentID ( id );
 
             // Set valuetype to double.
-            parameterType.SetValueType ( IOgcPropertyType.PropertyValueType.VALUE_TYPE_DOUBLE );
+            parameterType.SetValueType ( IOgcPropertyType.PropertyValueType.VT_DOUBLE );
 
             // Set unit type
-            parameterType.SetUnitType ( IOgcUnit.OgcUnitType.UNIT_TYPE_ANGLE );
+            parameterType.SetUnitType ( IOgcUnit.OgcUnitType.Angular );
 
             // Set a limitation
             parameterType.SetValueLimitation ((IOgcValueLimitation) SRSGlobalFunctions.CreateAngleRangeValueLimitation ( objectFactory, -Math.PI / 2, Math.PI / 2 ));
@@ -393,10 +393,10 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             parameterType.SetAuthorityIndependentID ( id );
 
             // Set valuetype to double.
-            parameterType.SetValueType ( IOgcPropertyType.PropertyValueType.VALUE_TYPE_DOUBLE );
+            parameterType.SetValueType ( IOgcPropertyType.PropertyValueType.VT_DOUBLE );
 
             // Set unit type
-            parameterType.SetUnitType ( IOgcUnit.OgcUnitType.UNIT_TYPE_ANGLE );
+            parameterType.SetUnitType ( IOgcUnit.OgcUnitType.Angular );
 
             // Set a limitation
             parameterType.SetValueLimitation ( (IOgcValueLimitation) SRSGlobalFunctions.CreateAngleRangeValueLimitation ( objectFactory, -Math.PI, Math.PI ) );
@@ -469,10 +469,10 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             parameterType.SetAuthorityIndependentID ( id );
 
             // Set valuetype to double.
-            parameterType.SetValueType ( IOgcPropertyType.PropertyValueType.VALUE_TYPE_DOUBLE );
+            parameterType.SetValueType ( IOgcPropertyType.PropertyValueType.VT_DOUBLE );
 
             // Set unit type
-            parameterType.SetUnitType ( IOgcUnit.OgcUnitType.UNIT_TYPE_ANGLE );
+            parameterType.SetUnitType ( IOgcUnit.OgcUnitType.Angular );
         }
         #endregion
 
@@ -542,10 +542,10 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             parameterType.SetAuthorityIndependentID ( id );
 
             // Set valuetype to double.
-            parameterType.SetValueType ( IOgcPropertyType.PropertyValueType.VALUE_TYPE_DOUBLE );
+            parameterType.SetValueType ( IOgcPropertyType.PropertyValueType.VT_DOUBLE );
 
             // Set unit type
-            parameterType.SetUnitType ( IOgcUnit.OgcUnitType.UNIT_TYPE_NONE ); 
+            parameterType.SetUnitType ( IOgcUnit.OgcUnitType.NotAType ); 
         }
         #endregion
 
@@ -615,10 +615,10 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             parameterType.SetAuthorityIndependentID ( id );
 
             // Set valuetype to double.
-            parameterType.SetValueType ( IOgcPropertyType.PropertyValueType.VALUE_TYPE_DOUBLE );
+            parameterType.SetValueType ( IOgcPropertyType.PropertyValueType.VT_DOUBLE );
 
             // Set unit type
-            parameterType.SetUnitType ( IOgcUnit.OgcUnitType.UNIT_TYPE_LENGTH );
+            parameterType.SetUnitType ( IOgcUnit.OgcUnitType.Linear );
         }
         #endregion
 
@@ -646,7 +646,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSLatitudeOfNaturalOriginParameterType ( IOgcSRSObjectFactory objectFactory )
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_LATITUDE_OF_NATURAL_ORIGIN, objectFactory )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin, objectFactory )
         {
         }
 
@@ -654,7 +654,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSLatitudeOfNaturalOriginParameterType ()
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_LATITUDE_OF_NATURAL_ORIGIN )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin )
         {
         }
         #endregion
@@ -684,7 +684,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSLongitudeOfNaturalOriginParameterType ( IOgcSRSObjectFactory objectFactory )
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_LONGITUDE_OF_NATURAL_ORIGIN, objectFactory )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin, objectFactory )
         {
         }
 
@@ -692,7 +692,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSLongitudeOfNaturalOriginParameterType ()
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_LONGITUDE_OF_NATURAL_ORIGIN )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin )
         {
         }
         #endregion
@@ -721,7 +721,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSScaleFactorAtNaturalOriginParameterType ( IOgcSRSObjectFactory objectFactory )
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_SCALE_FACTOR_AT_NATURAL_ORIGIN, objectFactory )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin, objectFactory )
         {
         }
 
@@ -729,7 +729,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSScaleFactorAtNaturalOriginParameterType ()
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_SCALE_FACTOR_AT_NATURAL_ORIGIN )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin )
         {
         }
         #endregion
@@ -758,7 +758,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSFalseEastingParameterType ( IOgcSRSObjectFactory objectFactory )
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_FALSE_EASTING, objectFactory )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting, objectFactory )
         {
         }
 
@@ -766,7 +766,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSFalseEastingParameterType ()
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_FALSE_EASTING )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting )
         {
         }
         #endregion
@@ -795,7 +795,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSFalseNorthingParameterType ( IOgcSRSObjectFactory objectFactory )
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_FALSE_NORTHING, objectFactory )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing, objectFactory )
         {
         }
 
@@ -803,7 +803,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSFalseNorthingParameterType ()
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_FALSE_NORTHING )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing )
         {
         }
         #endregion
@@ -832,7 +832,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSLatitudeOfProjectionCentreParameterType ( IOgcSRSObjectFactory objectFactory )
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_LATITUDE_OF_PROJECTION_CENTRE, objectFactory )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_projection_centre, objectFactory )
         {
         }
 
@@ -840,7 +840,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSLatitudeOfProjectionCentreParameterType ()
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_LATITUDE_OF_PROJECTION_CENTRE )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_projection_centre )
         {
         }
         #endregion
@@ -869,7 +869,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSLongitudeOfProjectionCentreParameterType ( IOgcSRSObjectFactory objectFactory )
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_LONGITUDE_OF_PROJECTION_CENTRE, objectFactory )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_projection_centre, objectFactory )
         {
         }
 
@@ -877,7 +877,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSLongitudeOfProjectionCentreParameterType ()
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_LONGITUDE_OF_PROJECTION_CENTRE )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_projection_centre )
         {
         }
         #endregion
@@ -906,7 +906,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSAzimuthOfInitialLineParameterType ( IOgcSRSObjectFactory objectFactory )
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_AZIMUTH_OF_INITIAL_LINE, objectFactory )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Azimuth_of_initial_line, objectFactory )
         {
         }
 
@@ -914,7 +914,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSAzimuthOfInitialLineParameterType ()
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_AZIMUTH_OF_INITIAL_LINE )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Azimuth_of_initial_line )
         {
         }
         #endregion
@@ -943,7 +943,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSAngleFromRectifiedToSkewGridParameterType ( IOgcSRSObjectFactory objectFactory )
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_ANGLE_FROM_RECTIFIED_TO_SKEW_GRID, objectFactory )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Angle_from_Rectified_to_Skew_Grid, objectFactory )
         {
         }
 
@@ -951,7 +951,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSAngleFromRectifiedToSkewGridParameterType ()
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_ANGLE_FROM_RECTIFIED_TO_SKEW_GRID )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Angle_from_Rectified_to_Skew_Grid )
         {
         }
         #endregion
@@ -980,7 +980,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSScaleFactorOnInitialLineParameterType ( IOgcSRSObjectFactory objectFactory )
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_SCALE_FACTOR_ON_INITIAL_LINE, objectFactory )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_on_initial_line, objectFactory )
         {
         }
 
@@ -988,7 +988,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSScaleFactorOnInitialLineParameterType ()
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_SCALE_FACTOR_ON_INITIAL_LINE )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_on_initial_line )
         {
         }
         #endregion
@@ -1017,7 +1017,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSEastingAtProjectionCentreParameterType ( IOgcSRSObjectFactory objectFactory )
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_EASTING_AT_PROJECTION_CENTRE, objectFactory )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Easting_at_projection_centre, objectFactory )
         {
         }
 
@@ -1025,7 +1025,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSEastingAtProjectionCentreParameterType ()
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_EASTING_AT_PROJECTION_CENTRE )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Easting_at_projection_centre )
         {
         }
         #endregion
@@ -1054,7 +1054,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSNorthingAtProjectionCentreParameterType ( IOgcSRSObjectFactory objectFactory )
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_NORTHING_AT_PROJECTION_CENTRE, objectFactory )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Northing_at_projection_centre, objectFactory )
         {
         }
 
@@ -1062,7 +1062,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSNorthingAtProjectionCentreParameterType ()
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_NORTHING_AT_PROJECTION_CENTRE )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Northing_at_projection_centre )
         {
         }
         #endregion
@@ -1091,7 +1091,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSLatitudeOfPseudoStandardParallelParameterType ( IOgcSRSObjectFactory objectFactory )
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_LATITUDE_OF_PSEUDO_STANDARD_PARALLEL, objectFactory )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_pseudo_standard_parallel, objectFactory )
         {
         }
 
@@ -1099,7 +1099,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSLatitudeOfPseudoStandardParallelParameterType ()
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_LATITUDE_OF_PSEUDO_STANDARD_PARALLEL )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_pseudo_standard_parallel )
         {
         }
         #endregion
@@ -1128,7 +1128,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSScaleFactorOnPseudoStandardParallelParameterType ( IOgcSRSObjectFactory objectFactory )
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_SCALE_FACTOR_ON_PSEUDO_STANDARD_PARALLEL, objectFactory )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_on_pseudo_standard_parallel, objectFactory )
         {
         }
 
@@ -1136,7 +1136,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSScaleFactorOnPseudoStandardParallelParameterType ()
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_SCALE_FACTOR_ON_PSEUDO_STANDARD_PARALLEL )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_on_pseudo_standard_parallel )
         {
         }
         #endregion
@@ -1165,7 +1165,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSLatitudeOfFalseOriginParameterType ( IOgcSRSObjectFactory objectFactory )
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_LATITUDE_OF_FALSE_ORIGIN, objectFactory )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_false_origin, objectFactory )
         {
         }
 
@@ -1173,7 +1173,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSLatitudeOfFalseOriginParameterType ()
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_LATITUDE_OF_FALSE_ORIGIN )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_false_origin )
         {
         }
         #endregion
@@ -1202,7 +1202,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSLongitudeOfFalseOriginParameterType ( IOgcSRSObjectFactory objectFactory )
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_LONGITUDE_OF_FALSE_ORIGIN, objectFactory )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_false_origin, objectFactory )
         {
         }
 
@@ -1210,7 +1210,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSLongitudeOfFalseOriginParameterType ()
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_LONGITUDE_OF_FALSE_ORIGIN )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_false_origin )
         {
         }
         #endregion
@@ -1239,7 +1239,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSLatitudeOf1stStandardParallelParameterType ( IOgcSRSObjectFactory objectFactory )
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_LATITUDE_OF_1ST_STANDARD_PARALLEL, objectFactory )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_1st_standard_parallel, objectFactory )
         {
         }
 
@@ -1247,7 +1247,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSLatitudeOf1stStandardParallelParameterType ()
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_LATITUDE_OF_1ST_STANDARD_PARALLEL )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_1st_standard_parallel )
         {
         }
         #endregion
@@ -1276,7 +1276,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSLatitudeOf2ndStandardParallelParameterType ( IOgcSRSObjectFactory objectFactory )
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_LATITUDE_OF_2ND_STANDARD_PARALLEL, objectFactory )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_2nd_standard_parallel, objectFactory )
         {
         }
 
@@ -1284,7 +1284,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSLatitudeOf2ndStandardParallelParameterType ()
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_LATITUDE_OF_2ND_STANDARD_PARALLEL )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_2nd_standard_parallel )
         {
         }
         #endregion
@@ -1313,7 +1313,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSEastingAtFalseOriginParameterType ( IOgcSRSObjectFactory objectFactory )
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_EASTING_AT_FALSE_ORIGIN, objectFactory )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Easting_at_false_origin, objectFactory )
         {
         }
 
@@ -1321,7 +1321,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSEastingAtFalseOriginParameterType ()
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_EASTING_AT_FALSE_ORIGIN )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Easting_at_false_origin )
         {
         }
         #endregion
@@ -1350,7 +1350,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSNorthingAtFalseOriginParameterType ( IOgcSRSObjectFactory objectFactory )
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_NORTHING_AT_FALSE_ORIGIN, objectFactory )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Northing_at_false_origin, objectFactory )
         {
         }
 
@@ -1358,7 +1358,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSNorthingAtFalseOriginParameterType ()
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_NORTHING_AT_FALSE_ORIGIN )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Northing_at_false_origin )
         {
         }
         #endregion
@@ -1387,7 +1387,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSSphericalLatitudeOfOriginParameterType ( IOgcSRSObjectFactory objectFactory )
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_SPHERICAL_LATITUDE_OF_ORIGIN, objectFactory )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Spherical_latitude_of_origin, objectFactory )
         {
         }
 
@@ -1395,7 +1395,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSSphericalLatitudeOfOriginParameterType ()
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_SPHERICAL_LATITUDE_OF_ORIGIN )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Spherical_latitude_of_origin )
         {
         }
         #endregion
@@ -1424,7 +1424,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSSphericalLongitudeOfOriginParameterType ( IOgcSRSObjectFactory objectFactory )
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_SPHERICAL_LONGITUDE_OF_ORIGIN, objectFactory )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Spherical_longitude_of_origin, objectFactory )
         {
         }
 
@@ -1432,7 +1432,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSSphericalLongitudeOfOriginParameterType ()
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_SPHERICAL_LONGITUDE_OF_ORIGIN )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Spherical_longitude_of_origin )
         {
         }
         #endregion
@@ -1460,7 +1460,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSInitialLongitudeParameterType ( IOgcSRSObjectFactory objectFactory )
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_INITIAL_LONGITUDE, objectFactory )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Initial_longitude, objectFactory )
         {
         }
 
@@ -1468,7 +1468,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Default constructors.
         /// </summary>
         public SRSInitialLongitudeParameterType ()
-            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CARTOGRAPHIC_PROJECTION_PARAMETER_TYPE_INITIAL_LONGITUDE )
+            : base ( IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Initial_longitude )
         {
         }
         #endregion

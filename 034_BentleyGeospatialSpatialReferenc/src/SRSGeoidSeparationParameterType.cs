@@ -13,7 +13,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Pass the same GeoidSeparation ID as the parameterless constructor, so factory-built and
         /// reflection-built instances match.
         /// </summary>
-        public SRSGeoidSeparationParameterType (IOgcSRSObjectFactory objectFactory) : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.GeoidSeparation, objectFactory)
+        public SRSGeoidSeparationParameterType (IOgcSRSObjectFactory objectFactory) : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Geoid_separation, objectFactory)
             {
             }
 
@@ -23,7 +23,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// supplied to allow instantiation from factories and other uses of reflection
         /// that depend upon explicit instantiation of a "default" instance of a class.
         /// </summary>
-        public SRSGeoidSeparationParameterType () : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.GeoidSeparation)
+        public SRSGeoidSeparationParameterType () : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Geoid_separation)
             {
             }
         }

@@ -49,35 +49,35 @@ public class SRSHomolsineMethod : SRSCartographicProjectionMethod
                                   IOgcSRSObjectFactory objectFactory, bool defaultParameters)
         {
         // The identifier is set before parameters are added, and the method is marked reversible.
-        method.SetAuthorityIndependentID (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.EPSG_9832);
+        method.SetAuthorityIndependentID (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Homolsine);
 
         ((IOgcTransformationMethod) method).SetReversible (true);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 4
         IOgcCartographicProjectionParameterType latitudeOfNaturalOriginParameterType = Module1.CreateCartographicProjectionParameterType (
-            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8801);
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
 
         method.AddParameterType (latitudeOfNaturalOriginParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 3
         IOgcCartographicProjectionParameterType longitudeOfNaturalOriginParameterType = Module1.CreateCartographicProjectionParameterType (
-            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8802);
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
     
         method.AddParameterType (longitudeOfNaturalOriginParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 1
         IOgcCartographicProjectionParameterType falseEastingParameterType = Module1.CreateCartographicProjectionParameterType (
-            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8806);
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
     
         method.AddParameterType (falseEastingParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 82
         IOgcCartographicProjectionParameterType scaleFactorAtNaturalOriginParameterType = Module1.CreateCartographicProjectionParameterType (
-            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8805);
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
     
         method.AddParameterType (scaleFactorAtNaturalOriginParameterType);
 

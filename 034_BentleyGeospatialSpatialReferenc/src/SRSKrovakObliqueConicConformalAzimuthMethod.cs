@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Bentley.Ogc.SpatialReferenceSystems;
-using Bentley.Ogc.Base;
-using Bentley.Geospatial.Base;
 
 namespace Bentley.Geospatial.SpatialReferenceSystems
     {
@@ -54,28 +52,28 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 
             // Types are held in locals because the default block reuses the same type objects when
             // it creates parameters.
-            IOgcCartographicProjectionParameterType centralMeridianType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CentralMeridian);
+            IOgcCartographicProjectionParameterType centralMeridianType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_origin);
             method.AddParameterType (centralMeridianType);
 
-            IOgcCartographicProjectionParameterType falseEastingType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseEasting);
+            IOgcCartographicProjectionParameterType falseEastingType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType (falseEastingType);
 
-            IOgcCartographicProjectionParameterType rotationAngleType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.RotationAngle);
+            IOgcCartographicProjectionParameterType rotationAngleType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Azimuth_of_initial_line);
             method.AddParameterType (rotationAngleType);
 
-            IOgcCartographicProjectionParameterType falseNorthingType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseNorthing);
+            IOgcCartographicProjectionParameterType falseNorthingType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType (falseNorthingType);
 
-            IOgcCartographicProjectionParameterType projectionCenterLatitudeType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.ProjectionCenterLatitude);
+            IOgcCartographicProjectionParameterType projectionCenterLatitudeType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_projection_centre);
             method.AddParameterType (projectionCenterLatitudeType);
 
-            IOgcCartographicProjectionParameterType polarLatitudeType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.PolarLatitudeOfConformalCone);
+            IOgcCartographicProjectionParameterType polarLatitudeType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Polar_latitude_of_conformal_cone);
             method.AddParameterType (polarLatitudeType);
 
-            IOgcCartographicProjectionParameterType scaleFactorType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.ScaleFactor);
+            IOgcCartographicProjectionParameterType scaleFactorType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_on_pseudo_standard_parallel);
             method.AddParameterType (scaleFactorType);
 
-            IOgcCartographicProjectionParameterType pseudoStandardParallelType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.PseudoStandardParallel1);
+            IOgcCartographicProjectionParameterType pseudoStandardParallelType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_pseudo_standard_parallel);
             method.AddParameterType (pseudoStandardParallelType);
 
             // Defaults in this block follow the registration order. ScaleFactor defaults to 1.0

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Bentley.Ogc.SpatialReferenceSystems;
-using Bentley.Ogc.Base;
-using Bentley.Geospatial.Base;
 
 namespace Bentley.Geospatial.SpatialReferenceSystems
     {
@@ -56,34 +54,34 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             // below builds its parameters from these same type objects. Registering a type and
             // building its default from two separate lookups could pair a default with a different
             // type instance.
-            IOgcCartographicProjectionParameterType centralMeridianType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CentralMeridian);
+            IOgcCartographicProjectionParameterType centralMeridianType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_origin);
             method.AddParameterType (centralMeridianType);
 
-            IOgcCartographicProjectionParameterType falseEastingType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseEasting);
+            IOgcCartographicProjectionParameterType falseEastingType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType (falseEastingType);
 
-            IOgcCartographicProjectionParameterType azimuthCenterLatitudeType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.AzimuthCenterLatitude);
+            IOgcCartographicProjectionParameterType azimuthCenterLatitudeType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_projection_centre);
             method.AddParameterType (azimuthCenterLatitudeType);
 
-            IOgcCartographicProjectionParameterType azimuthCenterLongitudeType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.AzimuthCenterLongitude);
+            IOgcCartographicProjectionParameterType azimuthCenterLongitudeType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_projection_centre);
             method.AddParameterType (azimuthCenterLongitudeType);
 
-            IOgcCartographicProjectionParameterType falseNorthingType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseNorthing);
+            IOgcCartographicProjectionParameterType falseNorthingType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType (falseNorthingType);
 
-            IOgcCartographicProjectionParameterType projectionCenterLatitudeType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.ProjectionCenterLatitude);
+            IOgcCartographicProjectionParameterType projectionCenterLatitudeType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_projection_centre);
             method.AddParameterType (projectionCenterLatitudeType);
 
             // PolarLatitudeOfConformalCone is one of the two parameters this variant has in place
             // of RotationAngle. AzimuthCenterLatitude and AzimuthCenterLongitude above are the
             // other two.
-            IOgcCartographicProjectionParameterType polarLatitudeType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.PolarLatitudeOfConformalCone);
+            IOgcCartographicProjectionParameterType polarLatitudeType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Polar_latitude_of_conformal_cone);
             method.AddParameterType (polarLatitudeType);
 
-            IOgcCartographicProjectionParameterType scaleFactorType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.ScaleFactor);
+            IOgcCartographicProjectionParameterType scaleFactorType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_on_pseudo_standard_parallel);
             method.AddParameterType (scaleFactorType);
 
-            IOgcCartographicProjectionParameterType pseudoStandardParallelType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.PseudoStandardParallel1);
+            IOgcCartographicProjectionParameterType pseudoStandardParallelType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_pseudo_standard_parallel);
             method.AddParameterType (pseudoStandardParallelType);
 
             // Defaults in this block are created only on request and follow the registration

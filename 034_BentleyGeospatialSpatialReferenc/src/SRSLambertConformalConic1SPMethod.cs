@@ -59,7 +59,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             // The west-oriented and near-conformal Lambert methods and the south-oriented
             // Transverse Mercator method register exactly these five parameter types and defaults.
             // This ID is what distinguishes them.
-            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.LambertConformalConic1SP);
+            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.LambertConformalConic_1SP);
 
             ((IOgcTransformationMethod)method).SetReversible(true); 
 
@@ -69,27 +69,27 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             IOgcCartographicProjectionParameterType falseNorthingParameterType;
             // Uses a natural origin with false easting and northing plus a scale factor, rather
             // than the false-origin and two-parallel set of the 2SP methods.
-            falseNorthingParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseNorthingParameter);
+            falseNorthingParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType(falseNorthingParameterType);
 
             // false easting parameter
             IOgcCartographicProjectionParameterType falseEastingParameterType;
-            falseEastingParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseEastingParameter);
+            falseEastingParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType(falseEastingParameterType);
 
             // longitude of natural origin parameter
             IOgcCartographicProjectionParameterType longitudeOfNaturalOriginParameterType;
-            longitudeOfNaturalOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LongitudeOfNaturalOriginParameter);
+            longitudeOfNaturalOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType(longitudeOfNaturalOriginParameterType);
 
             // latitude of natural origin parameter
             IOgcCartographicProjectionParameterType latitudeOfNaturalOriginParameterType;
-            latitudeOfNaturalOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOfNaturalOriginParameter);
+            latitudeOfNaturalOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
             method.AddParameterType(latitudeOfNaturalOriginParameterType);
 
             // scale factor parameter
             IOgcCartographicProjectionParameterType scaleFactorParameterType;
-            scaleFactorParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.ScalingFactorParameter);
+            scaleFactorParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
             method.AddParameterType(scaleFactorParameterType);
 
             // default parameters

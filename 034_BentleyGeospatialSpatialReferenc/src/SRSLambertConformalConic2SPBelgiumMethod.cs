@@ -61,7 +61,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             // The parameter types and defaults below are the same as those of the plain
             // two-parallel method. This ID is the only thing that marks the Belgian variant, so it
             // must stay distinct.
-            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.LambertConformalConic2SPBelgium);
+            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.LambertConformalConic_2SP_Belgium);
 
             ((IOgcTransformationMethod)method).SetReversible(true); 
 
@@ -72,32 +72,32 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             // Uses the false-origin set (easting and northing at the false origin) plus two
             // standard parallels, with no scale factor. Each type is kept in a local so that its
             // default below is built on the same instance that was registered.
-            northingAtFalseOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.NorthingAtFalseOriginParameter);
+            northingAtFalseOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Northing_at_false_origin);
             method.AddParameterType(northingAtFalseOriginParameterType);
 
             // easting at false origin parameter
             IOgcCartographicProjectionParameterType eastingAtFalseOriginParameterType;
-            eastingAtFalseOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EastingAtFalseOriginParameter);
+            eastingAtFalseOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Easting_at_false_origin);
             method.AddParameterType(eastingAtFalseOriginParameterType);
 
             // longitude of false origin parameter
             IOgcCartographicProjectionParameterType longitudeOfFalseOriginParameterType;
-            longitudeOfFalseOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LongitudeOfFalseOriginParameter);
+            longitudeOfFalseOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_false_origin);
             method.AddParameterType(longitudeOfFalseOriginParameterType);
 
             // latitude of false origin parameter
             IOgcCartographicProjectionParameterType latitudeOfFalseOriginParameterType;
-            latitudeOfFalseOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOfFalseOriginParameter);
+            latitudeOfFalseOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_false_origin);
             method.AddParameterType(latitudeOfFalseOriginParameterType);
 
             // latitude Of 1st standard parallel parameter
             IOgcCartographicProjectionParameterType latitudeOfFirstStdParallelParameterType;
-            latitudeOfFirstStdParallelParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOf1stStdParallelParameter);
+            latitudeOfFirstStdParallelParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_1st_standard_parallel);
             method.AddParameterType(latitudeOfFirstStdParallelParameterType);
 
             // latitude Of 2nd standard parallel parameter
             IOgcCartographicProjectionParameterType latitudeOfSecondStdParallelParameterType;
-            latitudeOfSecondStdParallelParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOf2ndStdParallelParameter);
+            latitudeOfSecondStdParallelParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_2nd_standard_parallel);
             method.AddParameterType(latitudeOfSecondStdParallelParameterType);
 
             // default parameters

@@ -62,7 +62,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             // The ID is the only thing that tells this method apart from the Belgian two-parallel
             // variant. That variant registers the same six parameter types with the same zero
             // defaults.
-            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.LambertConformalConic2SP);
+            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.LambertConformalConic_2SP);
 
             ((IOgcTransformationMethod)method).SetReversible(true); 
 
@@ -74,32 +74,32 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             // plus two standard parallels. The one-parallel methods instead use a natural origin
             // and a scale factor. Each type is kept in a local so that the matching default below
             // is built on the same instance that was registered.
-            northingAtFalseOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.NorthingAtFalseOriginParameter);
+            northingAtFalseOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Northing_at_false_origin);
             method.AddParameterType(northingAtFalseOriginParameterType);
 
             // easting at false origin parameter
             IOgcCartographicProjectionParameterType eastingAtFalseOriginParameterType;
-            eastingAtFalseOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EastingAtFalseOriginParameter);
+            eastingAtFalseOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Easting_at_false_origin);
             method.AddParameterType(eastingAtFalseOriginParameterType);
 
             // longitude of false origin parameter
             IOgcCartographicProjectionParameterType longitudeOfFalseOriginParameterType;
-            longitudeOfFalseOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LongitudeOfFalseOriginParameter);
+            longitudeOfFalseOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_false_origin);
             method.AddParameterType(longitudeOfFalseOriginParameterType);
 
             // latitude of false origin parameter
             IOgcCartographicProjectionParameterType latitudeOfFalseOriginParameterType;
-            latitudeOfFalseOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOfFalseOriginParameter);
+            latitudeOfFalseOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_false_origin);
             method.AddParameterType(latitudeOfFalseOriginParameterType);
 
             // latitude Of 1st standard parallel parameter
             IOgcCartographicProjectionParameterType latitudeOfFirstStdParallelParameterType;
-            latitudeOfFirstStdParallelParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOf1stStdParallelParameter);
+            latitudeOfFirstStdParallelParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_1st_standard_parallel);
             method.AddParameterType(latitudeOfFirstStdParallelParameterType);
 
             // latitude Of 2nd standard parallel parameter
             IOgcCartographicProjectionParameterType latitudeOfSecondStdParallelParameterType;
-            latitudeOfSecondStdParallelParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOf2ndStdParallelParameter);
+            latitudeOfSecondStdParallelParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_2nd_standard_parallel);
             method.AddParameterType(latitudeOfSecondStdParallelParameterType);
 
             // default parameters

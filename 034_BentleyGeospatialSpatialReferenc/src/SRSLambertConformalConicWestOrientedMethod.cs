@@ -59,7 +59,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             // The parameter types and defaults here match the one-parallel Lambert method exactly.
             // The ID alone carries the west orientation, so it must not be changed to a shared
             // value.
-            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.LambertConformalConicWestOriented);
+            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.LambertConformalConic_WestOriented);
 
             ((IOgcTransformationMethod)method).SetReversible(true); 
 
@@ -69,27 +69,27 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             IOgcCartographicProjectionParameterType falseNorthingParameterType;
             // Each type is kept in a local so that the default built for it below refers to the
             // same instance that was added to the method.
-            falseNorthingParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseNorthingParameter);
+            falseNorthingParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType(falseNorthingParameterType);
 
             // false easting parameter
             IOgcCartographicProjectionParameterType falseEastingParameterType;
-            falseEastingParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseEastingParameter);
+            falseEastingParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType(falseEastingParameterType);
 
             // longitude of natural origin parameter
             IOgcCartographicProjectionParameterType longitudeOfNaturalOriginParameterType;
-            longitudeOfNaturalOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LongitudeOfNaturalOriginParameter);
+            longitudeOfNaturalOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType(longitudeOfNaturalOriginParameterType);
 
             // latitude of natural origin parameter
             IOgcCartographicProjectionParameterType latitudeOfNaturalOriginParameterType;
-            latitudeOfNaturalOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOfNaturalOriginParameter);
+            latitudeOfNaturalOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
             method.AddParameterType(latitudeOfNaturalOriginParameterType);
 
             // scale factor parameter
             IOgcCartographicProjectionParameterType scaleFactorParameterType;
-            scaleFactorParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.ScalingFactorParameter);
+            scaleFactorParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
             method.AddParameterType(scaleFactorParameterType);
 
             // default parameters

@@ -68,27 +68,27 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             // Natural-origin parameter set: false easting and northing, the origin latitude and
             // longitude, and a scale factor. Each type is held in a local so that its default
             // below uses the registered instance.
-            falseNorthingParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseNorthingParameter);
+            falseNorthingParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType(falseNorthingParameterType);
 
             // false easting parameter
             IOgcCartographicProjectionParameterType falseEastingParameterType;
-            falseEastingParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseEastingParameter);
+            falseEastingParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType(falseEastingParameterType);
 
             // longitude of natural origin parameter
             IOgcCartographicProjectionParameterType longitudeOfNaturalOriginParameterType;
-            longitudeOfNaturalOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LongitudeOfNaturalOriginParameter);
+            longitudeOfNaturalOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType(longitudeOfNaturalOriginParameterType);
 
             // latitude of natural origin parameter
             IOgcCartographicProjectionParameterType latitudeOfNaturalOriginParameterType;
-            latitudeOfNaturalOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOfNaturalOriginParameter);
+            latitudeOfNaturalOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
             method.AddParameterType(latitudeOfNaturalOriginParameterType);
 
             // scale factor parameter
             IOgcCartographicProjectionParameterType scaleFactorParameterType;
-            scaleFactorParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.ScalingFactorParameter);
+            scaleFactorParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
             method.AddParameterType(scaleFactorParameterType);
 
             // default parameters

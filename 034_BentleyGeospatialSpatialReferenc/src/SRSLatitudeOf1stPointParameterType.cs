@@ -13,7 +13,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Use the same ID as the parameterless constructor, so factory-built and reflection-built
         /// instances match.
         /// </summary>
-        public SRSLatitudeOf1stPointParameterType (IOgcSRSObjectFactory objectFactory) : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOf1stPoint, objectFactory)
+        public SRSLatitudeOf1stPointParameterType (IOgcSRSObjectFactory objectFactory) : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_1st_point, objectFactory)
             {
             }
 
@@ -23,7 +23,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// supplied to allow instantiation from factories and other uses of reflection
         /// that depend upon explicit instantiation of a "default" instance of a class.
         /// </summary>
-        public SRSLatitudeOf1stPointParameterType () : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOf1stPoint)
+        public SRSLatitudeOf1stPointParameterType () : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_1st_point)
             {
             }
         }

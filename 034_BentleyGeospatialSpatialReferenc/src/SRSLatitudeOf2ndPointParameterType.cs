@@ -13,7 +13,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Use the same ID as the parameterless constructor, so factory-built and reflection-built
         /// instances match.
         /// </summary>
-        public SRSLatitudeOf2ndPointParameterType (IOgcSRSObjectFactory objectFactory) : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOf2ndPoint, objectFactory)
+        public SRSLatitudeOf2ndPointParameterType (IOgcSRSObjectFactory objectFactory) : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_2nd_point, objectFactory)
             {
             }
 
@@ -23,7 +23,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// supplied to allow instantiation from factories and other uses of reflection
         /// that depend upon explicit instantiation of a "default" instance of a class.
         /// </summary>
-        public SRSLatitudeOf2ndPointParameterType () : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOf2ndPoint)
+        public SRSLatitudeOf2ndPointParameterType () : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_2nd_point)
             {
             }
         }

@@ -13,7 +13,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Keep this ID identical to the one in the parameterless constructor, or the two creation
         /// paths will produce different parameters.
         /// </summary>
-        public SRSLatitudeOfStandardParallelParameterType (IOgcSRSObjectFactory objectFactory) : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOfStandardParallel, objectFactory)
+        public SRSLatitudeOfStandardParallelParameterType (IOgcSRSObjectFactory objectFactory) : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_standard_parallel, objectFactory)
             {
             }
 
@@ -23,7 +23,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// supplied to allow instantiation from factories and other uses of reflection
         /// that depend upon explicit instantiation of a "default" instance of a class.
         /// </summary>
-        public SRSLatitudeOfStandardParallelParameterType () : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOfStandardParallel)
+        public SRSLatitudeOfStandardParallelParameterType () : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_standard_parallel)
             {
             }
         }

@@ -13,7 +13,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Use the same ID as the parameterless constructor, so factory-built and reflection-built
         /// instances match.
         /// </summary>
-        public SRSLongitudeOf2ndPointParameterType (IOgcSRSObjectFactory objectFactory) : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LongitudeOf2ndPoint, objectFactory)
+        public SRSLongitudeOf2ndPointParameterType (IOgcSRSObjectFactory objectFactory) : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_2nd_point, objectFactory)
             {
             }
 
@@ -23,7 +23,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// supplied to allow instantiation from factories and other uses of reflection
         /// that depend upon explicit instantiation of a "default" instance of a class.
         /// </summary>
-        public SRSLongitudeOf2ndPointParameterType () : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LongitudeOf2ndPoint)
+        public SRSLongitudeOf2ndPointParameterType () : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_2nd_point)
             {
             }
         }

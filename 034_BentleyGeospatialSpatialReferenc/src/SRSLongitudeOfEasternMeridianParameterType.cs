@@ -11,7 +11,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
     public class SRSLongitudeOfEasternMeridianParameterType : SRSGenericLongitudeParameterType
     {
         public SRSLongitudeOfEasternMeridianParameterType(IOgcSRSObjectFactory objectFactory)
-            : base(OgcCartographicProjectionParameterTypeID.PT_Longitude_of_Eastern_Meridian, objectFactory)
+            : base(OgcCartographicProjectionParameterTypeID.Longitude_of_eastern_meridian, objectFactory)
         {
         }
 
@@ -19,7 +19,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Without a factory the base class is given only the parameter ID.
         /// </summary>
         public SRSLongitudeOfEasternMeridianParameterType()
-            : base(OgcCartographicProjectionParameterTypeID.PT_Longitude_of_Eastern_Meridian)
+            : base(OgcCartographicProjectionParameterTypeID.Longitude_of_eastern_meridian)
         {
         }
 

@@ -13,7 +13,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Must pass the same LongitudeOfOrigin ID as the parameterless constructor, so both
         /// creation paths agree.
         /// </summary>
-        public SRSLongitudeOfOriginParameterType (IOgcSRSObjectFactory objectFactory) : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LongitudeOfOrigin, objectFactory)
+        public SRSLongitudeOfOriginParameterType (IOgcSRSObjectFactory objectFactory) : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_origin, objectFactory)
             {
             }
 
@@ -23,7 +23,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// supplied to allow instantiation from factories and other uses of reflection
         /// that depend upon explicit instantiation of a "default" instance of a class.
         /// </summary>
-        public SRSLongitudeOfOriginParameterType () : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LongitudeOfOrigin)
+        public SRSLongitudeOfOriginParameterType () : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_origin)
             {
             }
         }

@@ -11,7 +11,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
     public class SRSMSTRO10ParameterType : SRSGenericDoubleParameterType
     {
         public SRSMSTRO10ParameterType(IOgcSRSObjectFactory objectFactory)
-            : base(OgcCartographicProjectionParameterTypeID.PT_Stereographic_North_Pole_False_Easting, objectFactory)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO10, objectFactory)
         {
         }
 
@@ -19,7 +19,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Without a factory the base class is given only the parameter ID.
         /// </summary>
         public SRSMSTRO10ParameterType()
-            : base(OgcCartographicProjectionParameterTypeID.PT_Stereographic_North_Pole_False_Easting)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO10)
         {
         }
 

@@ -11,7 +11,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
     public class SRSMSTRO11ParameterType : SRSGenericDoubleParameterType
     {
         public SRSMSTRO11ParameterType(IOgcSRSObjectFactory objectFactory)
-            : base(OgcCartographicProjectionParameterTypeID.PT_Stereographic_North_Pole_False_Northing, objectFactory)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO11, objectFactory)
         {
         }
 
@@ -19,7 +19,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Without a factory the base class is given only the parameter ID.
         /// </summary>
         public SRSMSTRO11ParameterType()
-            : base(OgcCartographicProjectionParameterTypeID.PT_Stereographic_North_Pole_False_Northing)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO11)
         {
         }
 

@@ -11,7 +11,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
     public class SRSMSTRO12ParameterType : SRSGenericDoubleParameterType
     {
         public SRSMSTRO12ParameterType(IOgcSRSObjectFactory objectFactory)
-            : base(OgcCartographicProjectionParameterTypeID.PT_Stereographic_South_Pole_Scale_Factor_k0, objectFactory)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO12, objectFactory)
         {
         }
 
@@ -19,7 +19,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Without a factory the base class is given only the parameter ID.
         /// </summary>
         public SRSMSTRO12ParameterType()
-            : base(OgcCartographicProjectionParameterTypeID.PT_Stereographic_South_Pole_Scale_Factor_k0)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO12)
         {
         }
 

@@ -11,7 +11,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
     public class SRSMSTRO13ParameterType : SRSGenericDoubleParameterType
     {
         public SRSMSTRO13ParameterType(IOgcSRSObjectFactory objectFactory)
-            : base(OgcCartographicProjectionParameterTypeID.PT_Stereographic_South_Pole_False_Easting, objectFactory)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO13, objectFactory)
         {
         }
 
@@ -19,7 +19,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Without a factory the base class is given only the parameter ID.
         /// </summary>
         public SRSMSTRO13ParameterType()
-            : base(OgcCartographicProjectionParameterTypeID.PT_Stereographic_South_Pole_False_Easting)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO13)
         {
         }
 

@@ -11,7 +11,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
     public class SRSMSTRO14ParameterType : SRSGenericDoubleParameterType
     {
         public SRSMSTRO14ParameterType(IOgcSRSObjectFactory objectFactory)
-            : base(OgcCartographicProjectionParameterTypeID.PT_Stereographic_South_Pole_False_Northing, objectFactory)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO14, objectFactory)
         {
         }
 
@@ -19,7 +19,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Without a factory the base class is given only the parameter ID.
         /// </summary>
         public SRSMSTRO14ParameterType()
-            : base(OgcCartographicProjectionParameterTypeID.PT_Stereographic_South_Pole_False_Northing)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO14)
         {
         }
 

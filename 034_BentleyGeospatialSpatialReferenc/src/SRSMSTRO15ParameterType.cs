@@ -11,7 +11,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
     public class SRSMSTRO15ParameterType : SRSGenericDoubleParameterType
     {
         public SRSMSTRO15ParameterType(IOgcSRSObjectFactory objectFactory)
-            : base(OgcCartographicProjectionParameterTypeID.PT_Stereographic_South_Pole_Standard_Parallel, objectFactory)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO15, objectFactory)
         {
         }
 
@@ -19,7 +19,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Without a factory the base class is given only the parameter ID.
         /// </summary>
         public SRSMSTRO15ParameterType()
-            : base(OgcCartographicProjectionParameterTypeID.PT_Stereographic_South_Pole_Standard_Parallel)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO15)
         {
         }
 

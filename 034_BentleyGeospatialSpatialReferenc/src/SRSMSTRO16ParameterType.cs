@@ -11,7 +11,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
     public class SRSMSTRO16ParameterType : SRSGenericDoubleParameterType
     {
         public SRSMSTRO16ParameterType(IOgcSRSObjectFactory objectFactory)
-            : base(OgcCartographicProjectionParameterTypeID.PT_Mercator_Latitude_of_Opposite_Scale, objectFactory)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO16, objectFactory)
         {
         }
 
@@ -19,7 +19,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Without a factory the base class is given only the parameter ID.
         /// </summary>
         public SRSMSTRO16ParameterType()
-            : base(OgcCartographicProjectionParameterTypeID.PT_Mercator_Latitude_of_Opposite_Scale)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO16)
         {
         }
 

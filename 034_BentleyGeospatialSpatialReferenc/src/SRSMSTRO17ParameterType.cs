@@ -11,7 +11,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
     public class SRSMSTRO17ParameterType : SRSGenericDoubleParameterType
     {
         public SRSMSTRO17ParameterType(IOgcSRSObjectFactory objectFactory)
-            : base(OgcCartographicProjectionParameterTypeID.PT_Albers_Conical_Equal_Area_Origin_Latitude, objectFactory)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO17, objectFactory)
         {
         }
 
@@ -19,7 +19,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Without a factory the base class is given only the parameter ID.
         /// </summary>
         public SRSMSTRO17ParameterType()
-            : base(OgcCartographicProjectionParameterTypeID.PT_Albers_Conical_Equal_Area_Origin_Latitude)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO17)
         {
         }
 

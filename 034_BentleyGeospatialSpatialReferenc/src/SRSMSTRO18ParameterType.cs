@@ -11,7 +11,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
     public class SRSMSTRO18ParameterType : SRSGenericDoubleParameterType
     {
         public SRSMSTRO18ParameterType(IOgcSRSObjectFactory objectFactory)
-            : base(OgcCartographicProjectionParameterTypeID.PT_Cassini_Soldner_Latitude_Of_Natural_Origin, objectFactory)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO18, objectFactory)
         {
         }
 
@@ -19,7 +19,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Without a factory the base class is given only the parameter ID.
         /// </summary>
         public SRSMSTRO18ParameterType()
-            : base(OgcCartographicProjectionParameterTypeID.PT_Cassini_Soldner_Latitude_Of_Natural_Origin)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO18)
         {
         }
 

@@ -11,7 +11,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
     public class SRSMSTRO19ParameterType : SRSGenericDoubleParameterType
     {
         public SRSMSTRO19ParameterType(IOgcSRSObjectFactory objectFactory)
-            : base(OgcCartographicProjectionParameterTypeID.PT_Cassini_Soldner_Longitude_Of_Natural_Origin, objectFactory)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO19, objectFactory)
         {
         }
 
@@ -19,7 +19,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Without a factory the base class is given only the parameter ID.
         /// </summary>
         public SRSMSTRO19ParameterType()
-            : base(OgcCartographicProjectionParameterTypeID.PT_Cassini_Soldner_Longitude_Of_Natural_Origin)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO19)
         {
         }
 

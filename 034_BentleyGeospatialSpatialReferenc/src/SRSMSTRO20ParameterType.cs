@@ -11,7 +11,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
     public class SRSMSTRO20ParameterType : SRSGenericDoubleParameterType
     {
         public SRSMSTRO20ParameterType(IOgcSRSObjectFactory objectFactory)
-            : base(OgcCartographicProjectionParameterTypeID.PT_Cassini_Soldner_False_Easting, objectFactory)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO20, objectFactory)
         {
         }
 
@@ -19,7 +19,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Without a factory the base class is given only the parameter ID.
         /// </summary>
         public SRSMSTRO20ParameterType()
-            : base(OgcCartographicProjectionParameterTypeID.PT_Cassini_Soldner_False_Easting)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO20)
         {
         }
 

@@ -11,7 +11,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
     public class SRSMSTRO21ParameterType : SRSGenericDoubleParameterType
     {
         public SRSMSTRO21ParameterType(IOgcSRSObjectFactory objectFactory)
-            : base(OgcCartographicProjectionParameterTypeID.PT_Cassini_Soldner_False_Northing, objectFactory)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO21, objectFactory)
         {
         }
 
@@ -19,7 +19,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Without a factory the base class is given only the parameter ID.
         /// </summary>
         public SRSMSTRO21ParameterType()
-            : base(OgcCartographicProjectionParameterTypeID.PT_Cassini_Soldner_False_Northing)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO21)
         {
         }
 

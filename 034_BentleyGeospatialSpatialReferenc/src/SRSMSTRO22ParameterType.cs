@@ -11,7 +11,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
     public class SRSMSTRO22ParameterType : SRSGenericDoubleParameterType
     {
         public SRSMSTRO22ParameterType(IOgcSRSObjectFactory objectFactory)
-            : base(OgcCartographicProjectionParameterTypeID.PT_Van_der_Grinten_Longitude_Of_Natural_Origin, objectFactory)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO22, objectFactory)
         {
         }
 
@@ -19,7 +19,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Without a factory the base class is given only the parameter ID.
         /// </summary>
         public SRSMSTRO22ParameterType()
-            : base(OgcCartographicProjectionParameterTypeID.PT_Van_der_Grinten_Longitude_Of_Natural_Origin)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO22)
         {
         }
 

@@ -11,7 +11,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
     public class SRSMSTRO23ParameterType : SRSGenericDoubleParameterType
     {
         public SRSMSTRO23ParameterType(IOgcSRSObjectFactory objectFactory)
-            : base(OgcCartographicProjectionParameterTypeID.PT_Van_der_Grinten_False_Easting, objectFactory)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO23, objectFactory)
         {
         }
 
@@ -19,7 +19,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Without a factory the base class is given only the parameter ID.
         /// </summary>
         public SRSMSTRO23ParameterType()
-            : base(OgcCartographicProjectionParameterTypeID.PT_Van_der_Grinten_False_Easting)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO23)
         {
         }
 

@@ -11,7 +11,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
     public class SRSMSTRO24ParameterType : SRSGenericDoubleParameterType
     {
         public SRSMSTRO24ParameterType(IOgcSRSObjectFactory objectFactory)
-            : base(OgcCartographicProjectionParameterTypeID.PT_Van_der_Grinten_False_Northing, objectFactory)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO24, objectFactory)
         {
         }
 
@@ -19,7 +19,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Without a factory the base class is given only the parameter ID.
         /// </summary>
         public SRSMSTRO24ParameterType()
-            : base(OgcCartographicProjectionParameterTypeID.PT_Van_der_Grinten_False_Northing)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO24)
         {
         }
 

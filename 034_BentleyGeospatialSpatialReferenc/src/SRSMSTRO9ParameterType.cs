@@ -11,7 +11,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
     public class SRSMSTRO9ParameterType : SRSGenericDoubleParameterType
     {
         public SRSMSTRO9ParameterType(IOgcSRSObjectFactory objectFactory)
-            : base(OgcCartographicProjectionParameterTypeID.PT_Stereographic_North_Pole_Scale_Factor_k0, objectFactory)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO9, objectFactory)
         {
         }
 
@@ -19,7 +19,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Without a factory the base class is given only the parameter ID.
         /// </summary>
         public SRSMSTRO9ParameterType()
-            : base(OgcCartographicProjectionParameterTypeID.PT_Stereographic_North_Pole_Scale_Factor_k0)
+            : base(OgcCartographicProjectionParameterTypeID.MSTRO9)
         {
         }
 

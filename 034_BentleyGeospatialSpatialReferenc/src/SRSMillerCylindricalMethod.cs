@@ -52,7 +52,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			// configure objects other than this class. Parameter types are registered in this
 			// order: standard parallel, latitude of origin, longitude of origin.
 			method.SetAuthorityIndependentID(
-		                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Miller_Cylindrical);
+		                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.MillerCylindrical);
             method.SetReversible(true);
             //---
             Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType euro1, euro2;
@@ -60,15 +60,15 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             //----
             Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType trueso =
                     GetOrCreateCartographicPrjParamType(paramTypeProvider, objectFactory, 
-                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_StandardParallel);
+                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_standard_parallel);
 			method.AddParameterType(trueso);
             //---
             euro2 = GetOrCreateCartographicPrjParamType(paramTypeProvider, objectFactory, 
-                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_Origin);
+                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
 			method.AddParameterType(euro2);
             //---
             euro1 = GetOrCreateCartographicPrjParamType(paramTypeProvider, objectFactory, 
-                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_Origin);
+                            Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
 			method.AddParameterType(euro1);
             //----
             if (defaultParameters == true)

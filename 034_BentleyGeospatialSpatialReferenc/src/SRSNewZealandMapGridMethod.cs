@@ -54,35 +54,35 @@ public class SRSNewZealandMapGridMethod : SRSCartographicProjectionMethod
         {
         // The EPSG_9811 identifier is what distinguishes this method from the others here, which
         // register the same four types.
-        method.SetAuthorityIndependentID (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.EPSG_9811);
+        method.SetAuthorityIndependentID (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.NewZealandMapGrid);
 
         ((IOgcTransformationMethod) method).SetReversible (true);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 4
         IOgcCartographicProjectionParameterType latitudeOfNaturalOriginParameterType = Module1.CreateCartographicProjectionParameterType (
-            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8801);
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
 
         method.AddParameterType (latitudeOfNaturalOriginParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 3
         IOgcCartographicProjectionParameterType longitudeOfNaturalOriginParameterType = Module1.CreateCartographicProjectionParameterType (
-            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8802);
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
     
         method.AddParameterType (longitudeOfNaturalOriginParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 1
         IOgcCartographicProjectionParameterType falseEastingParameterType = Module1.CreateCartographicProjectionParameterType (
-            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8806);
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
     
         method.AddParameterType (falseEastingParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 0
         IOgcCartographicProjectionParameterType falseNorthingParameterType = Module1.CreateCartographicProjectionParameterType (
-            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8807);
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
     
         method.AddParameterType (falseNorthingParameterType);
 

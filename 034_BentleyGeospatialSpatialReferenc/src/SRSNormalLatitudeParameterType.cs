@@ -13,7 +13,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Must match the ID in the parameterless constructor, so factory-built and
         /// reflection-built instances agree.
         /// </summary>
-        public SRSNormalLatitudeParameterType (IOgcSRSObjectFactory objectFactory) : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.NormalLatitude, objectFactory)
+        public SRSNormalLatitudeParameterType (IOgcSRSObjectFactory objectFactory) : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Normal_latitude, objectFactory)
             {
             }
 
@@ -23,7 +23,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// supplied to allow instantiation from factories and other uses of reflection
         /// that depend upon explicit instantiation of a "default" instance of a class.
         /// </summary>
-        public SRSNormalLatitudeParameterType () : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.NormalLatitude)
+        public SRSNormalLatitudeParameterType () : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Normal_latitude)
             {
             }
         }

@@ -63,7 +63,7 @@ public class SRSObliqueMercator2Method : SRSCartographicProjectionMethod
                              bool defaultParameters
                             )
         {
-        method.SetAuthorityIndependentID (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.ObliqueMercator2);
+        method.SetAuthorityIndependentID (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.ObliqueMercator_2);
         ((IOgcTransformationMethod)method).SetReversible (true);
         // now add the mathod parameters
         IOgcCartographicProjectionParameterType scaleFactorParameterType;
@@ -77,31 +77,31 @@ public class SRSObliqueMercator2Method : SRSCartographicProjectionMethod
         IOgcCartographicProjectionParameterType quadrantParameterType;
         // order is same as order in original c implimentation, because that could matter
         scaleFactorParameterType =
-             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.ScaleFactor);
+             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_on_initial_line);
         method.AddParameterType (scaleFactorParameterType);
    
         latitudeCenterParameterType = 
-             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOfProjectionCenter);
+             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_projection_centre);
         method.AddParameterType (latitudeCenterParameterType);
 
         longitudeCenterParameterType = 
-             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LongitudeOfProjectionCenter);
+             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_projection_centre);
         method.AddParameterType (longitudeCenterParameterType);
 
         azimuthOfInitialLineType = 
-             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.AzimuthOfInitialLine);
+             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Azimuth_of_initial_line);
         method.AddParameterType (azimuthOfInitialLineType);
 
         angleFromRectifiedToSkewGridType = 
-             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.AngleFromRectifiedToSkewGrid);
+             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Angle_from_Rectified_to_Skew_Grid);
         method.AddParameterType (angleFromRectifiedToSkewGridType);
 
         eastingAtProjectionCenterType = 
-             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EastingAtProjectionCenter);
+             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Easting_at_projection_centre);
         method.AddParameterType (eastingAtProjectionCenterType);
    
         northingAtProjectionCenterType =
-             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.NorthingAtProjectionCenter);
+             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Northing_at_projection_centre);
         method.AddParameterType (northingAtProjectionCenterType);
    
         xyPlaneRotationParameterType =
@@ -153,7 +153,7 @@ public static IOgcGeographicDomain  CalculateGeographicDomain (IOgcCartographicP
     public void Dispose()
         {
         System.GC.SuppressFinalize(this);
-        Finalize();
+        Destroy();
         }
 #endregion
 

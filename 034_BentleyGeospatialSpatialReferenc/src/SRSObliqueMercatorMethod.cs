@@ -77,27 +77,27 @@ public class SRSObliqueMercatorMethod : SRSCartographicProjectionMethod
         IOgcCartographicProjectionParameterType quadrantParameterType;
         // order is same as order in original c implimentation, because that could matter
         latitudeCenterParameterType = 
-             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOfProjectionCenter);
+             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_projection_centre);
         method.AddParameterType (latitudeCenterParameterType);
 
         azimuthOfInitialLineType = 
-             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.AzimuthOfInitialLine);
+             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Azimuth_of_initial_line);
         method.AddParameterType (azimuthOfInitialLineType);
 
         longitudeCenterParameterType = 
-             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LongitudeOfProjectionCenter);
+             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_projection_centre);
         method.AddParameterType (longitudeCenterParameterType);
 
         falseEastingParameterType = 
-             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseEasting);
+             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
         method.AddParameterType (falseEastingParameterType);
    
         falseNorthingParameterType = 
-             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseNorthing);
+             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
         method.AddParameterType (falseNorthingParameterType);
 
         scaleFactorParameterType =
-             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.ScaleFactor);
+             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_on_initial_line);
         method.AddParameterType (scaleFactorParameterType);
    
         xyPlaneRotationParameterType =
@@ -149,7 +149,7 @@ public static IOgcGeographicDomain  CalculateGeographicDomain (IOgcCartographicP
     public void Dispose()
         {
         System.GC.SuppressFinalize(this);
-        Finalize();
+        Destroy();
         }
 #endregion
     

@@ -28,12 +28,12 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// </summary>
         public static void Construct(IOgcCartographicProjectionParameterType parameterType, IOgcSRSObjectFactory objectFactory)
         {
-            parameterType.SetAuthorityIndependentID(OgcCartographicProjectionParameterTypeID.PT_Option);
+            parameterType.SetAuthorityIndependentID(OgcCartographicProjectionParameterTypeID.Option);
 
             parameterType.SetValueType(PropertyValueType.VT_Integer);
 
             // Marked unknown because an on/off flag carries no unit.
-            parameterType.SetUnitType(IOgcUnit.OgcUnitType.OGC_TYPE_Unknown);
+            parameterType.SetUnitType(IOgcUnit.OgcUnitType.NotAType);
 
             // The limitation allows only 0 and 1; the factory must be non-null here.
             IOgcIntegerValueLimitation minimunLimitation = objectFactory.CreateIntegerValueLimitation(0, 1);

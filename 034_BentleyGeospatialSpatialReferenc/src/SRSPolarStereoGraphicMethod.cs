@@ -62,7 +62,7 @@ public class SRSPolarStereoGraphicMethod : SRSCartographicProjectionMethod
                              bool defaultParameters
                             )
         {
-        method.SetAuthorityIndependentID (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.PolarStereographicVariantA);
+        method.SetAuthorityIndependentID (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.PolarStereoGraphic);
         ((IOgcTransformationMethod)method).SetReversible (true);
         // now add the mathod parameters
         IOgcCartographicProjectionParameterType scaleFactorParameterType;
@@ -72,23 +72,23 @@ public class SRSPolarStereoGraphicMethod : SRSCartographicProjectionMethod
         IOgcCartographicProjectionParameterType northingAtProjectionCenterType;
         // order is same as order in original c implimentation, because that could matter
         scaleFactorParameterType =
-             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.ScaleFactor);
+             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
         method.AddParameterType (scaleFactorParameterType);
    
         latitudeCenterParameterType =
-             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOfProjectionCenter);
+             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_projection_centre);
         method.AddParameterType (latitudeCenterParameterType);
 
         longitudeCenterParameterType = 
-             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LongitudeOfProjectionCenter);
+             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_projection_centre);
         method.AddParameterType (longitudeCenterParameterType);
 
         eastingAtProjectionCenterType = 
-             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EastingAtProjectionCenter);
+             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Easting_at_projection_centre);
         method.AddParameterType (eastingAtProjectionCenterType);
    
         northingAtProjectionCenterType = 
-             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.NorthingAtProjectionCenter);
+             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Northing_at_projection_centre);
         method.AddParameterType (northingAtProjectionCenterType);
 
         // add the default values if required
@@ -125,7 +125,7 @@ public static IOgcGeographicDomain  CalculateGeographicDomain (IOgcCartographicP
 public void Dispose()
     {
     System.GC.SuppressFinalize(this);
-    Finalize();
+    Destroy();
     }
 #endregion
 

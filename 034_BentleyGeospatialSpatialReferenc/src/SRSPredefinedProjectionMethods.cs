@@ -262,30 +262,30 @@ public class SRSPredefinedProjectionMethods {
             IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID methodID2 = secondProjection.GetProjectionMethod().GetAuthorityIndependentID();
             // Same-method pairs such as Gauss-Kruger with Gauss-Kruger are not special and fall
             // through to the general test.
-            if (methodID1 == IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.eGaussKruger) {
-                if (methodID2 == IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.eTransverseMercator) {
+            if (methodID1 == IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.GaussKruger) {
+                if (methodID2 == IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.TransverseMercator) {
                     // The Transverse Mercator comparer is always given the Transverse Mercator
                     // projection first, so the arguments are swapped here.
                     bResult = SRSTransverseMercatorMethod.CompareProjections(secondProjection, firstProjection, pio_pErrors);
                     bCheckCompatiblity = false;
                 }
-            } else if (methodID1 == IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.eTransverseMercator) {
+            } else if (methodID1 == IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.TransverseMercator) {
                 // Transverse Mercator can match either Gauss-Kruger or UTM, so both are checked on
                 // the same first method.
-                if (methodID2 == IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.eGaussKruger) {
+                if (methodID2 == IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.GaussKruger) {
                     // The argument order is already Transverse Mercator first, so no swap is
                     // needed.
                     bResult = SRSTransverseMercatorMethod.CompareProjections(firstProjection, secondProjection, pio_pErrors);
                     bCheckCompatiblity = false;
                 }
-                if (methodID2 == IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.eUTMZonedSystem) {
+                if (methodID2 == IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.UTMZonedSystem) {
                     // The UTM comparer takes the UTM projection first, so the arguments are
                     // swapped to match the order used at the UTM-first branch below.
                     bResult = SRSUTMZonedSystemMethod.CompareProjections(secondProjection, firstProjection, pio_pErrors);
                     bCheckCompatiblity = false;
                 }
-            } else if (methodID1 == IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.eUTMZonedSystem) {
-                if (methodID2 == IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.eTransverseMercator) {
+            } else if (methodID1 == IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.UTMZonedSystem) {
+                if (methodID2 == IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.TransverseMercator) {
                     // Same comparer and argument order as the swapped call above, here with UTM
                     // already first.
                     bResult = SRSUTMZonedSystemMethod.CompareProjections(firstProjection, secondProjection, pio_pErrors);

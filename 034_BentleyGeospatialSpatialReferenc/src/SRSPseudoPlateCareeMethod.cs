@@ -131,7 +131,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             IOgcSRSObjectFactory objectFactory, Boolean defaultParameters 
             )
             {
-            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.PSEUDO_PLATE_CARREE);
+            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.PseudoPlateCaree);
             ((IOgcTransformationMethod)(method)).SetReversible(true);
 
             // call Base Class Add Parameter types

@@ -40,19 +40,19 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         public static void Construct (IOgcCartographicProjectionMethod method, ISRSCartographicProjectionParameterTypeProvider paramTypeProvider,
                                       IOgcSRSObjectFactory objectFactory, bool defaultParameters)
         {
-            method.SetAuthorityIndependentID (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Quartic_Authalic);
+            method.SetAuthorityIndependentID (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.QuarticAuthalic);
             method.SetReversible (true);
 
             IOgcCartographicProjectionParameterType falseEasting = SRSDictionaryMacros.AddProjectionParameterType (paramTypeProvider, objectFactory, 
-                                                                        IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_Easting);
+                                                                        IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType (falseEasting);
 
             IOgcCartographicProjectionParameterType falseNorthing = SRSDictionaryMacros.AddProjectionParameterType (paramTypeProvider, objectFactory, 
-                                                                        IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_Northing);
+                                                                        IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType (falseNorthing);
 
             IOgcCartographicProjectionParameterType centralMeridian = SRSDictionaryMacros.AddProjectionParameterType (paramTypeProvider, objectFactory, 
-                                                                        IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Central_Meridian);
+                                                                        IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType (centralMeridian);
 
             // Defaults are added only when asked for; otherwise the method carries parameter types

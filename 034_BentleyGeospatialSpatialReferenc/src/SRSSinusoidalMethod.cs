@@ -44,13 +44,13 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 
             (method as IOgcTransformationMethod).SetReversible(true);
 
-            IOgcCartographicProjectionParameterType falseEastingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseEasting);
+            IOgcCartographicProjectionParameterType falseEastingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType(falseEastingType);
 
-            IOgcCartographicProjectionParameterType falseNorthingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseNorthing);
+            IOgcCartographicProjectionParameterType falseNorthingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType(falseNorthingType);
 
-            IOgcCartographicProjectionParameterType centralMeridianType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CentralMeridian);
+            IOgcCartographicProjectionParameterType centralMeridianType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType(centralMeridianType);
 
             // With the flag false, no default parameters are added at all.

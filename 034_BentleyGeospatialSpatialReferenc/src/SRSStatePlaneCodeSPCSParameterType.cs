@@ -37,8 +37,8 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             {
             // Construct is public and static and takes the interface, so it can configure any
             // parameter type object, not only this class.
-            parameterType.SetAuthorityIndependentID (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.StatePlaneCodeSPCS);
-            parameterType.SetValueType (IOgcPropertyType.PropertyValueType.LongInteger);
+            parameterType.SetAuthorityIndependentID (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.StatePlaneCode_SPCS);
+            parameterType.SetValueType (IOgcPropertyType.PropertyValueType.VT_Integer);
             parameterType.SetUnitType (IOgcUnit.OgcUnitType.NotAType);
             }
         }

@@ -57,7 +57,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         {
             // The parameter types and defaults match the one-parallel Lambert methods exactly. The
             // south orientation is carried only by this ID.
-            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.TransverseMercatorSouthOriented);
+            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.TransverseMercator_SouthOriented);
 
             ((IOgcTransformationMethod)method).SetReversible(true); 
 
@@ -67,27 +67,27 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             IOgcCartographicProjectionParameterType falseNorthingParameterType;
             // Natural-origin parameter set with a scale factor. Each type is held in a local so
             // that the default built for it below refers to the registered instance.
-            falseNorthingParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseNorthingParameter);
+            falseNorthingParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType(falseNorthingParameterType);
 
             // false easting parameter
             IOgcCartographicProjectionParameterType falseEastingParameterType;
-            falseEastingParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseEastingParameter);
+            falseEastingParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType(falseEastingParameterType);
 
             // longitude of natural origin parameter
             IOgcCartographicProjectionParameterType longitudeOfNaturalOriginParameterType;
-            longitudeOfNaturalOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LongitudeOfNaturalOriginParameter);
+            longitudeOfNaturalOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType(longitudeOfNaturalOriginParameterType);
 
             // latitude of natural origin parameter
             IOgcCartographicProjectionParameterType latitudeOfNaturalOriginParameterType;
-            latitudeOfNaturalOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOfNaturalOriginParameter);
+            latitudeOfNaturalOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
             method.AddParameterType(latitudeOfNaturalOriginParameterType);
 
             // scale factor parameter
             IOgcCartographicProjectionParameterType scaleFactorParameterType;
-            scaleFactorParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.ScalingFactorParameter);
+            scaleFactorParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
             method.AddParameterType(scaleFactorParameterType);
 
             // default parameters

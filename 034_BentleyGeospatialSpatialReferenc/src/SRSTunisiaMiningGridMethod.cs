@@ -49,14 +49,14 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
     // The false northing, false easting and skew orientation use Dou-specific type IDs, so they
     // stay distinct from the generic FalseNorthing and FalseEasting types used by the other
     // methods.
-    SRSProv.IOgcCartographicProjectionParameterType falseNorthingType           = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.DouFalseNorthing);
+    SRSProv.IOgcCartographicProjectionParameterType falseNorthingType           = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
     method.AddParameterType( falseNorthingType );
-    SRSProv.IOgcCartographicProjectionParameterType falseEastingType            = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.DouFalseEasting);
+    SRSProv.IOgcCartographicProjectionParameterType falseEastingType            = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
     method.AddParameterType( falseEastingType );
-    SRSProv.IOgcCartographicProjectionParameterType skewOrientationType         = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.DouSkewOrientation);
+    SRSProv.IOgcCartographicProjectionParameterType skewOrientationType         = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Azimuth_of_initial_line);
     method.AddParameterType( skewOrientationType );
     // Only one check point parameter is registered, under the TunisiaCheckPointNorthings ID.
-    SRSProv.IOgcCartographicProjectionParameterType checkPoint01NorthingType    = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.TunisiaCheckPointNorthings);
+    SRSProv.IOgcCartographicProjectionParameterType checkPoint01NorthingType    = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Tunisia_check_point_northings);
     method.AddParameterType( checkPoint01NorthingType );
     // Every default here is 0.0, including the skew orientation and the check point northing.
     if (defaultParameters == true)

@@ -75,27 +75,27 @@ public class SRSTwoPointEquidistantMethod : SRSCartographicProjectionMethod
         IOgcCartographicProjectionParameterType northingAtProjectionCenterType;
         // order is same as order in original c implimentation, because that could matter
         latitudeFirstPointType = 
-             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOfFirstPoint);
+             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_1st_point);
         method.AddParameterType (latitudeFirstPointType);
 
         longitudeFirstPointType = 
-             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LongitudeOfFirstPoint);
+             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_1st_point);
         method.AddParameterType (longitudeFirstPointType);
 
         latitudeSecondPointType = 
-             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOfSecondPoint);
+             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_2nd_point);
         method.AddParameterType (latitudeSecondPointType);
 
         longitudeSecondPointType = 
-             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LongitudeOfSecondPoint);
+             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_2nd_point);
         method.AddParameterType (longitudeSecondPointType);
 
         eastingAtProjectionCenterType = 
-             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EastingAtProjectionCenter);
+             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Easting_at_projection_centre);
         method.AddParameterType (eastingAtProjectionCenterType);
    
         northingAtProjectionCenterType =
-             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.NorthingAtProjectionCenter);
+             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Northing_at_projection_centre);
         method.AddParameterType (northingAtProjectionCenterType);
 
         // add the default values if required
@@ -134,7 +134,7 @@ public static IOgcGeographicDomain  CalculateGeographicDomain (IOgcCartographicP
     public void Dispose()
         {
         System.GC.SuppressFinalize(this);
-        Finalize();
+        Destroy();
         }
 #endregion
 

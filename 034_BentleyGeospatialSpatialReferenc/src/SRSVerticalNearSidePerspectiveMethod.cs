@@ -40,27 +40,27 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         public static void Construct (IOgcCartographicProjectionMethod method, ISRSCartographicProjectionParameterTypeProvider paramTypeProvider,
                                       IOgcSRSObjectFactory objectFactory, bool defaultParameters)
         {
-            method.SetAuthorityIndependentID (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Vertical_Perspective);
+            method.SetAuthorityIndependentID (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.VerticalNearSidePerspective);
             method.SetReversible (true);
 
             IOgcCartographicProjectionParameterType falseEasting = SRSDictionaryMacros.AddProjectionParameterType (paramTypeProvider, objectFactory, 
-                                                                        IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_Easting);
+                                                                        IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType (falseEasting);
 
             IOgcCartographicProjectionParameterType falseNorthing = SRSDictionaryMacros.AddProjectionParameterType (paramTypeProvider, objectFactory, 
-                                                                        IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_Northing);
+                                                                        IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType (falseNorthing);
 
             IOgcCartographicProjectionParameterType latitudeOfOrigin = SRSDictionaryMacros.AddProjectionParameterType (paramTypeProvider, objectFactory, 
-                                                                        IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_Of_Origin);
+                                                                        IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
             method.AddParameterType (latitudeOfOrigin);
 
             IOgcCartographicProjectionParameterType longitudeOfOrigin = SRSDictionaryMacros.AddProjectionParameterType (paramTypeProvider, objectFactory, 
-                                                                        IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_Of_Origin);
+                                                                        IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType (longitudeOfOrigin);
 
             IOgcCartographicProjectionParameterType height = SRSDictionaryMacros.AddProjectionParameterType (paramTypeProvider, objectFactory, 
-                                                                        IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Viewpoint_Height);
+                                                                        IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Viewpoint_height);
             method.AddParameterType (height);
 
             // Without this flag only parameter types are registered and no default values are

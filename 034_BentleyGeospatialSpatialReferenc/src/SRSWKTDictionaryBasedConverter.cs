@@ -729,11 +729,11 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
                     // with the same value and unit. For example, a latitude of origin of 0 degrees
                     // yields a standard parallel of 0 degrees. Nothing is added when both are
                     // present or both are missing.
-                    IOgcCartographicProjectionParameterType parameterType = projection.GetProjectionMethod().GetParameterType(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOfStandardParallel);
-                    if (!projection.HasParameterOfType(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOfStandardParallel) && 
-                        projection.HasParameterOfType(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOfOrigin)) 
+                    IOgcCartographicProjectionParameterType parameterType = projection.GetProjectionMethod().GetParameterType(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_standard_parallel);
+                    if (!projection.HasParameterOfType(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_standard_parallel) && 
+                        projection.HasParameterOfType(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin)) 
                     {
-                        IOgcCartographicProjectionParameter originLatitudeParameter = projection.GetParameterOfType(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOfOrigin);
+                        IOgcCartographicProjectionParameter originLatitudeParameter = projection.GetParameterOfType(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
                         if (originLatitudeParameter != null)
                         {
                             IOgcCartographicProjectionParameter parameter = GetFactory().CreateCartographicProjectionParameter();

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Bentley.Ogc.SpatialReferenceSystems;
-using Bentley.Ogc.Base;
-using Bentley.Geospatial.Base;
 
 namespace Bentley.Geospatial.SpatialReferenceSystems
     {
@@ -42,22 +40,22 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         public static void Construct (IOgcCartographicProjectionMethod method, ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory, bool defaultParameters)
             {
             // setup method
-            method.SetAuthorityIndependentID (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.WinkelI);
+            method.SetAuthorityIndependentID (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Winkel_I);
             method.SetReversible (true);
 
             // setup the mandatory method parameters
-            IOgcCartographicProjectionParameterType centralMeridianType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CentralMeridian);
+            IOgcCartographicProjectionParameterType centralMeridianType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType (centralMeridianType);
 
-            IOgcCartographicProjectionParameterType falseEastingType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseEasting);
+            IOgcCartographicProjectionParameterType falseEastingType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType (falseEastingType);
 
             // StandardParallel1 is the only shape parameter registered here. The other three set
             // the origin and offsets.
-            IOgcCartographicProjectionParameterType standardParallelType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.StandardParallel1);
+            IOgcCartographicProjectionParameterType standardParallelType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_1st_standard_parallel);
             method.AddParameterType (standardParallelType);
 
-            IOgcCartographicProjectionParameterType falseNorthingType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseNorthing);
+            IOgcCartographicProjectionParameterType falseNorthingType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType (falseNorthingType);
 
             // All four defaults are 0.0, created in registration order from the same type objects

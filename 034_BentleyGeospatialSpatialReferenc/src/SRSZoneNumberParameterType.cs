@@ -36,7 +36,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         public static void Construct (IOgcCartographicProjectionParameterType parameterType, IOgcSRSObjectFactory objectFactory)
             {
             parameterType.SetAuthorityIndependentID (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.ZoneNumber);
-            parameterType.SetValueType (IOgcPropertyType.PropertyValueType.LongInteger);
+            parameterType.SetValueType (IOgcPropertyType.PropertyValueType.VT_Integer);
             // A zone number is a plain count, so it carries no unit.
             parameterType.SetUnitType (IOgcUnit.OgcUnitType.NotAType);
 

@@ -13,7 +13,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// Pass the same ZoneWidth ID as the parameterless constructor, so factory-built and
         /// reflection-built instances describe one parameter.
         /// </summary>
-        public SRSZoneWidthParameterType (IOgcSRSObjectFactory objectFactory) : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.ZoneWidth, objectFactory)
+        public SRSZoneWidthParameterType (IOgcSRSObjectFactory objectFactory) : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Zone_width, objectFactory)
             {
             }
 
@@ -23,7 +23,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// supplied to allow instantiation from factories and other uses of reflection
         /// that depend upon explicit instantiation of a "default" instance of a class.
         /// </summary>
-        public SRSZoneWidthParameterType () : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.ZoneWidth)
+        public SRSZoneWidthParameterType () : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Zone_width)
             {
             }
         }

@@ -1,6 +1,4 @@
 using System.Resources;
-using Bentley.Geospatial.Base;
-using Bentley.Ogc.Base;
 using Bentley.Ogc.SpatialReferenceSystems;
 
 namespace Bentley.Geospatial.SpatialReferenceSystems
@@ -60,19 +58,19 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// </summary>
         public static void Construct(IOgcCartographicProjectionMethod method, ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory, bool defaultParameters)
         {
-            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.OGC_CP_PlateCarree);
+            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.PlateCarree);
 
             method.SetReversible(true);
 
             // paramType holds the third parameter type so the optional default below can be built
             // against the same type object that was registered, rather than creating a second one.
             IOgcCartographicProjectionParameterType paramType;
-            IOgcCartographicProjectionParameterType paramFalseEasting = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.OGC_CP_FalseEasting);
+            IOgcCartographicProjectionParameterType paramFalseEasting = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType(paramFalseEasting);
-            IOgcCartographicProjectionParameterType paramFalseNorthing = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.OGC_CP_FalseNorthing);
+            IOgcCartographicProjectionParameterType paramFalseNorthing = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType(paramFalseNorthing);
 
-            paramType = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.OGC_CP_StandardParallel1);
+            paramType = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_1st_standard_parallel);
             method.AddParameterType(paramType);
             
             // Defaults are added only on request, and each is built from the type object
@@ -149,17 +147,17 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// </summary>
         public static void Construct(IOgcCartographicProjectionMethod method, ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory, bool defaultParameters)
         {
-            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.OGC_CP_Fuller);
+            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Fuller);
 
             method.SetReversible(true);
 
             IOgcCartographicProjectionParameterType paramType;
-            IOgcCartographicProjectionParameterType paramFalseEasting = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.OGC_CP_FalseEasting);
+            IOgcCartographicProjectionParameterType paramFalseEasting = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType(paramFalseEasting);
-            IOgcCartographicProjectionParameterType paramFalseNorthing = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.OGC_CP_FalseNorthing);
+            IOgcCartographicProjectionParameterType paramFalseNorthing = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType(paramFalseNorthing);
 
-            paramType = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.OGC_CP_Diameter);
+            paramType = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Diameter);
             method.AddParameterType(paramType);
 
 
@@ -236,18 +234,18 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// </summary>
         public static void Construct(IOgcCartographicProjectionMethod method, ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory, bool defaultParameters)
         {
-            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.OGC_CP_Eckert1);
+            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Eckert_1);
 
 
             method.SetReversible(true);
 
             IOgcCartographicProjectionParameterType paramType;
-            IOgcCartographicProjectionParameterType paramFalseEasting = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.OGC_CP_FalseEasting);
+            IOgcCartographicProjectionParameterType paramFalseEasting = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType(paramFalseEasting);
-            IOgcCartographicProjectionParameterType paramFalseNorthing = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.OGC_CP_FalseNorthing);
+            IOgcCartographicProjectionParameterType paramFalseNorthing = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType(paramFalseNorthing);
 
-            paramType = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.OGC_CP_CentralMeridian);
+            paramType = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType(paramType);
             
 
@@ -325,18 +323,18 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// </summary>
         public static void Construct(IOgcCartographicProjectionMethod method, ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory, bool defaultParameters)
         {
-            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.OGC_CP_Eckert2);
+            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Eckert_2);
 
 
             method.SetReversible(true);
 
             IOgcCartographicProjectionParameterType paramType;
-            IOgcCartographicProjectionParameterType paramFalseEasting = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.OGC_CP_FalseEasting);
+            IOgcCartographicProjectionParameterType paramFalseEasting = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType(paramFalseEasting);
-            IOgcCartographicProjectionParameterType paramFalseNorthing = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.OGC_CP_FalseNorthing);
+            IOgcCartographicProjectionParameterType paramFalseNorthing = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType(paramFalseNorthing);
 
-            paramType = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.OGC_CP_CentralMeridian);
+            paramType = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType(paramType);
             
             if (defaultParameters)
@@ -410,18 +408,18 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// </summary>
         public static void Construct(IOgcCartographicProjectionMethod method, ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory, bool defaultParameters)
         {
-            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.OGC_CP_Eckert3);
+            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Eckert_3);
 
 
             method.SetReversible(true);
 
             IOgcCartographicProjectionParameterType paramType;
-            IOgcCartographicProjectionParameterType paramFalseEasting = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.OGC_CP_FalseEasting);
+            IOgcCartographicProjectionParameterType paramFalseEasting = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType(paramFalseEasting);
-            IOgcCartographicProjectionParameterType paramFalseNorthing = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.OGC_CP_FalseNorthing);
+            IOgcCartographicProjectionParameterType paramFalseNorthing = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType(paramFalseNorthing);
 
-            paramType = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.OGC_CP_CentralMeridian);
+            paramType = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType(paramType);
             
             if (defaultParameters)
@@ -495,18 +493,18 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// </summary>
         public static void Construct(IOgcCartographicProjectionMethod method, ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory, bool defaultParameters)
         {
-            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.OGC_CP_Eckert5);
+            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Eckert_5);
 
 
             method.SetReversible(true);
 
             IOgcCartographicProjectionParameterType paramType;
-            IOgcCartographicProjectionParameterType paramFalseEasting = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.OGC_CP_FalseEasting);
+            IOgcCartographicProjectionParameterType paramFalseEasting = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType(paramFalseEasting);
-            IOgcCartographicProjectionParameterType paramFalseNorthing = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.OGC_CP_FalseNorthing);
+            IOgcCartographicProjectionParameterType paramFalseNorthing = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType(paramFalseNorthing);
 
-            paramType = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.OGC_CP_CentralMeridian);
+            paramType = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType(paramType);
             
             if (defaultParameters)
@@ -580,17 +578,17 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         /// </summary>
         public static void Construct(IOgcCartographicProjectionMethod method, ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory, bool defaultParameters)
         {
-            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.OGC_CP_FlatPolarQuartic);
+            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.FlatPolarQuartic);
 
             method.SetReversible(true);
 
             IOgcCartographicProjectionParameterType paramType;
-            IOgcCartographicProjectionParameterType paramFalseEasting = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.OGC_CP_FalseEasting);
+            IOgcCartographicProjectionParameterType paramFalseEasting = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType(paramFalseEasting);
-            IOgcCartographicProjectionParameterType paramFalseNorthing = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.OGC_CP_FalseNorthing);
+            IOgcCartographicProjectionParameterType paramFalseNorthing = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType(paramFalseNorthing);
 
-            paramType = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.OGC_CP_CentralMeridian);
+            paramType = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType(paramType);
             
             if (defaultParameters)

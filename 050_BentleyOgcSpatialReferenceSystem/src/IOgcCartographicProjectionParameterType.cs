@@ -170,7 +170,12 @@ namespace Bentley.Ogc.SpatialReferenceSystems
             /// UNDEFINED is last, so its numeric value grows whenever a member is added before it;
             /// compare by name, not by number.
             /// </summary>
-            UNDEFINED
+            UNDEFINED,
+            Quadrant,
+            Tunisia_check_point_northings,
+            Viewpoint_height,
+            Diameter,
+            Polar_latitude_of_conformal_cone
         }
     }
 }
