@@ -13,7 +13,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
     /// <summary>
     /// A cartographic projection: a projection method with its parameters. As a coordinate transformation it
     /// takes longitude and latitude (degrees) on the ellipsoid of its source geographic system to easting and
-    /// northing; the projection math is handed on to ProjNET.
+    /// northing; the projection math is handed on to ProjNET. Its angle parameters are in radians.
     /// </summary>
     public class SRSCartographicProjection : CDescribedObject, IOgcCartographicProjection
     {
@@ -117,7 +117,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             foreach (IOgcCartographicProjectionParameter parameter in other.GetParameters())
                 if (!HasParameterOfType(parameter.GetParameterType()))
                     AddParameter(parameter);
-            if (GetName() == null)
+            if (string.IsNullOrEmpty(GetName()))
                 SetName(other.GetName());
             return true;
         }
@@ -279,19 +279,24 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
                 foreach (IOgcCartographicProjectionParameterType type in m_method.GetParameterTypes())
                 {
                     string name;
-                    if (s_projNetParameters.TryGetValue(type.GetAuthorityIndependentID(), out name) && !parameters.Exists(p => p.Name == name))
-                        parameters.Add(new ProjectionParameter(name, GetNumericValueOf(type.GetAuthorityIndependentID())));
+                    if (!s_projNetParameters.TryGetValue(type.GetAuthorityIndependentID(), out name) || parameters.Exists(p => p.Name == name))
+                        continue;
+                    double value = GetNumericValueOf(type.GetAuthorityIndependentID());
+                    // Angles are kept in radians (the master base of the angle parameter types' limits); ProjNET takes degrees.
+                    if (type.GetUnitType() == IOgcUnit.OgcUnitType.Angular)
+                        value = value * 180.0 / Math.PI;
+                    parameters.Add(new ProjectionParameter(name, value));
                 }
             }
 
             CoordinateSystemFactory factory = new CoordinateSystemFactory();
             double inverseFlattening = ellipsoid.GetInverseFlattening();
-            Ellipsoid projNetEllipsoid = factory.CreateFlattenedSphere(ellipsoid.GetName() ?? "ellipsoid", ellipsoid.GetSemiMajorAxis(),
+            Ellipsoid projNetEllipsoid = factory.CreateFlattenedSphere(string.IsNullOrEmpty(ellipsoid.GetName()) ? "ellipsoid" : ellipsoid.GetName(), ellipsoid.GetSemiMajorAxis(),
                 double.IsInfinity(inverseFlattening) ? 0.0 : inverseFlattening, LinearUnit.Metre);
             HorizontalDatum datum = factory.CreateHorizontalDatum("datum", DatumType.HD_Geocentric, projNetEllipsoid, null);
             GeographicCoordinateSystem gcs = factory.CreateGeographicCoordinateSystem("geographic", AngularUnit.Degrees, datum, PrimeMeridian.Greenwich,
                 new AxisInfo("Lon", AxisOrientationEnum.East), new AxisInfo("Lat", AxisOrientationEnum.North));
-            IProjection projection = factory.CreateProjection(GetName() ?? className, className, parameters);
+            IProjection projection = factory.CreateProjection(string.IsNullOrEmpty(GetName()) ? className : GetName(), className, parameters);
             ProjectedCoordinateSystem pcs = factory.CreateProjectedCoordinateSystem("projected", gcs, projection, LinearUnit.Metre,
                 new AxisInfo("East", AxisOrientationEnum.East), new AxisInfo("North", AxisOrientationEnum.North));
             try

@@ -93,7 +93,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         public virtual bool SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID methodID)
         {
             m_id = methodID;
-            if (GetName() == null)
+            if (string.IsNullOrEmpty(GetName()))
                 SetName(methodID.ToString());
             return true;
         }
@@ -246,7 +246,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
                     errors.Add("Projection methods differ: " + m_id + " and " + other.GetAuthorityIndependentID());
                 return false;
             }
-            if (GetName() == null)
+            if (string.IsNullOrEmpty(GetName()))
                 SetName(other.GetName());
             if (!m_reversibleSet && other.IsReversibleSet())
                 SetReversible(other.IsReversible());

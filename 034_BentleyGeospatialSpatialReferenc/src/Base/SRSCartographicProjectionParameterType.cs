@@ -36,7 +36,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         public virtual bool SetAuthorityIndependentID(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID authorityIndependentID)
         {
             m_id = authorityIndependentID;
-            if (GetName() == null)
+            if (string.IsNullOrEmpty(GetName()))
                 SetName(authorityIndependentID.ToString());
             return true;
         }

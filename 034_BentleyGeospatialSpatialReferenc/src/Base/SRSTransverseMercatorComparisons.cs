@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using Bentley.Ogc.SpatialReferenceSystems;
 using ParamTypeID = Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID;
@@ -34,7 +35,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 
     /// <summary>
     /// UTM: a transverse Mercator projection whose zone (1 to 60) and hemisphere (1 north, -1 south) give its central
-    /// meridian (6 * zone - 183 degrees), scale 0.9996, false easting 500000 m and false northing (0, or 10000000 m
+    /// meridian (6 * zone - 183 degrees, kept in radians), scale 0.9996, false easting 500000 m and false northing (0, or 10000000 m
     /// in the south).
     /// </summary>
     public partial class SRSUTMZonedSystemMethod
@@ -59,7 +60,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         {
             double zone = utm.GetNumericValueOf(ParamTypeID.ZoneNumber);
             bool south = utm.GetNumericValueOf(ParamTypeID.Hemisphere) < 0;
-            double[] expected = { 0.0, zone * 6.0 - 183.0, 0.9996, 500000.0, south ? 10000000.0 : 0.0 };
+            double[] expected = { 0.0, (zone * 6.0 - 183.0) * Math.PI / 180.0, 0.9996, 500000.0, south ? 10000000.0 : 0.0 };
             ParamTypeID[] ids = { ParamTypeID.Latitude_of_natural_origin, ParamTypeID.Longitude_of_natural_origin, ParamTypeID.Scale_factor_at_natural_origin,
                 ParamTypeID.False_easting, ParamTypeID.False_northing };
             bool same = true;
