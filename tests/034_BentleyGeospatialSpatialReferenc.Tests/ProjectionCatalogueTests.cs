@@ -68,5 +68,37 @@ namespace Bentley.Geospatial.SpatialReferenceSystems.Tests
 			Assert.False(tm.IsEquivalentTo(tmOtherScale, errors));
 			Assert.Contains("Scale_factor_at_natural_origin", (string)Assert.Single(errors));
 		}
-	}
+	
+		/// <summary>
+		/// Points on WGS 84 go through the UTM zone 33 north projection (ProjNET doing the math) and back: the
+		/// central meridian on the equator is the false origin, and at 45 degrees north the northing is 0.9996 times
+		/// the meridian arc (4984944.378 m); a method ProjNET does not compute refuses.
+		/// </summary>
+		[Fact]
+		public void ProjectsGeographicPointsToUtmZone33()
+		{
+			SRSGeographicCoordinateReferenceSystem wgs84 = new SRSGeographicCoordinateReferenceSystem();
+			SRSHorizontalDatum datum = new SRSHorizontalDatum();
+			datum.SetEllipsoid(new SRSEllipsoid("WGS 84", 6378137.0, 298.257223563));
+			wgs84.SetDatum(datum);
+			SRSCartographicProjection utm33 = Projection(new SRSUTMZonedSystemMethod(true), ParamTypeID.ZoneNumber, 33.0, ParamTypeID.Hemisphere, 1.0);
+			utm33.SetSource(wgs84);
+
+			SRSCoordinate onEquator = new SRSCoordinate(15.0, 0.0, 0.0);
+			Assert.True(utm33.Convert(onEquator));
+			Assert.Equal(500000.0, onEquator.GetX(), 3);
+			Assert.Equal(0.0, onEquator.GetY(), 3);
+
+			SRSCoordinate at45 = new SRSCoordinate(15.0, 45.0, 0.0);
+			Assert.True(utm33.Convert(at45));
+			Assert.Equal(500000.0, at45.GetX(), 3);
+			Assert.Equal(0.9996 * 4984944.378, at45.GetY(), 1);
+			Assert.True(utm33.ConvertInverse(at45));
+			Assert.Equal(45.0, at45.GetY(), 9);
+
+			SRSCartographicProjection robinson = Projection(new SRSRobinsonMethod(true));
+			robinson.SetSource(wgs84);
+			Assert.False(robinson.Convert(new SRSCoordinate(15.0, 45.0, 0.0)));
+		}
+}
 }
