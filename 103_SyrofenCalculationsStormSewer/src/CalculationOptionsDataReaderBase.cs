@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Data;
 
 using Syrofen.Support.Support;
-using Syrofen.Support.Logging;
 using Syrofen.Support.Units;
 
 using Syrofen.Domain;
@@ -168,13 +167,13 @@ namespace Syrofen.Calculations.StormSewer
             if (maxTraversals < 1)
             {
                 string errormsg = TextManager.Current["MaxNetworkTraveralInCalcOption"];
-                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
 
             if (convergence < SMALLVALUE)
             {
                 string errormsg = TextManager.Current["FlowConvergenceTestInCalcOption"];
-                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
         }
 
@@ -196,14 +195,14 @@ namespace Syrofen.Calculations.StormSewer
 
             // The unit is set before the read on line 165 so that the tolerance reaches the solver
             // in feet.
-            HydraulicGradeConvergenceTest.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Foot;
+            HydraulicGradeConvergenceTest.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             // Steps below 1 raise a critical notice, but the count is still assigned to
             // ProfileSteps.
             if (numberOfSteps < 1)
             {
                 string errormsg = TextManager.Current["NumOfFlowProfileSteps"];
-                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
 
             double hradeConvergence = HydraulicGradeConvergenceTest.GetDoubleValue(this.CalculationOptionsID);
@@ -212,19 +211,19 @@ namespace Syrofen.Calculations.StormSewer
             if (hradeConvergence < -1e-13)
             {
                 string errormsg = TextManager.Current["HydraulicGradeConvergenceTest"];
-                EngineDataReader.StandardValidation.CreateValueNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
 
             AverageVelocityMethodEnum avevelMethod = (AverageVelocityMethodEnum)AverageVelocityMethodField.GetValue(this.CalculationOptionsID);
 
             // The unit is set before the read so that the minimum head loss is in feet. It uses
             // the same rounding margin as the tolerance above, so zero is allowed.
-            MinimumStructureHeadloss.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Foot;
+            MinimumStructureHeadloss.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             double minHeadloss = MinimumStructureHeadloss.GetDoubleValue(this.CalculationOptionsID);
             if (minHeadloss < -1e-13)
             {
                 string errormsg = TextManager.Current["MinimumStructureHeadlossInCalcOption"];
-                EngineDataReader.StandardValidation.CreateValueNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
 
             calcOptions.ProfileSteps = numberOfSteps;
@@ -300,7 +299,7 @@ namespace Syrofen.Calculations.StormSewer
                 if (m_KinematicViscosity <= 0)
                 {
                     string errormsg = TextManager.Current["DarcyWeisbachType_KinematicViscosity"];
-                    EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                    EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
                 }
             }
             // Only 0 and 1 are mapped. Any other value leaves ConsecutiveSuperMethod unchanged.
@@ -321,7 +320,7 @@ namespace Syrofen.Calculations.StormSewer
         /// </summary>
         protected virtual void LoadHydrologyOptions(GVFCalOptions calcOptions, bool isValidating)
         {
-            MinimumTimeOfConcentrationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_Minute;
+            MinimumTimeOfConcentrationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
             // Setting the unit through the property on the line before also makes sure the field
             // is created before this direct use of the backing member.
             double mintc = m_minimumTimeOfConcentrationField.GetDoubleValue(this.CalculationOptionsID);
@@ -346,14 +345,14 @@ namespace Syrofen.Calculations.StormSewer
         protected virtual void LoadHEC22Options(GVFCalOptions calcOptions, bool isValidating)
         {
             // HEC22
-            ElevationEqualWithin.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Foot;
+            ElevationEqualWithin.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             // The elevation tolerance is read in feet, because the unit is set on the line above.
             // It must be positive.
             double elevConsiderEqualWithin = ElevationEqualWithin.GetDoubleValue(this.CalculationOptionsID);
             if (elevConsiderEqualWithin < SMALLVALUE)
             {
                 string errormsg = TextManager.Current["ElevationConsiderEqualWithin"];
-                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
 
             bool b_nonpipePlunging = (bool)NonPipePlungingFlow.GetValue(this.CalculationOptionsID);
@@ -373,70 +372,70 @@ namespace Syrofen.Calculations.StormSewer
             if (flatSubmergedFactor < SMALLVALUE)
             {
                 string errormsg = TextManager.Current["FlatSubmergedFactor"];
-                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
 
             double flatUnSubmergedFactor = FlatUnsubmergedFactor.GetDoubleValue(this.CalculationOptionsID);
             if (flatUnSubmergedFactor < SMALLVALUE)
             {
                 string errormsg = TextManager.Current["FlatUnsubmergedFactor"];
-                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
 
             double depressedSubmergedFactor1 = DepressedSubmergedFactor.GetDoubleValue(this.CalculationOptionsID);
             if (depressedSubmergedFactor1 < SMALLVALUE)
             {
                 string errormsg = TextManager.Current["DepressedSubmergedFactor"];
-                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
 
             double depressedUnsSubmergedFactor1 = DepressedUnsubmergedFactor.GetDoubleValue(this.CalculationOptionsID);
             if (depressedUnsSubmergedFactor1 < SMALLVALUE)
             {
                 string errormsg = TextManager.Current["DepressedUnsubmergedFactor"];
-                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
 
             double halfBenchSubmergedFactor = HalfBenchSubmergedFactor.GetDoubleValue(this.CalculationOptionsID);
             if (halfBenchSubmergedFactor < SMALLVALUE)
             {
                 string errormsg = TextManager.Current["HalfBenchSubmergedFactor"];
-                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
 
             double halfBenchUnSubmergedFactor = HalfBenchUnsubmergedFactor.GetDoubleValue(this.CalculationOptionsID);
             if (halfBenchUnSubmergedFactor < SMALLVALUE)
             {
                 string errormsg = TextManager.Current["HalfBenchUnsubmergedFactor"];
-                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
 
             double fullBenchSubmergedFactor = FullBenchSubmergedFactor.GetDoubleValue(this.CalculationOptionsID);
             if (fullBenchSubmergedFactor < SMALLVALUE)
             {
                 string errormsg = TextManager.Current["FullBenchSubmergedFactor"];
-                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
 
             double fullBenchUnSubmergedFactor = FullBenchUnsubmergedFactor.GetDoubleValue(this.CalculationOptionsID);
             if (fullBenchUnSubmergedFactor < SMALLVALUE)
             {
                 string errormsg = TextManager.Current["FullBenchUnsubmergedFactor"];
-                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
 
             double impBenchSubmergedFactor = ImprovedBenchSubmergedFactor.GetDoubleValue(this.CalculationOptionsID);
             if (impBenchSubmergedFactor < SMALLVALUE)
             {
                 string errormsg = TextManager.Current["ImprovedBenchSubmergedFactor"];
-                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
 
             double impBenchUnSubmergedFactor = ImprovedBenchUnsubmergedFactor.GetDoubleValue(this.CalculationOptionsID);
             if (impBenchUnSubmergedFactor < SMALLVALUE)
             {
                 string errormsg = TextManager.Current["ImprovedBenchUnsubmergedFactor"];
-                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
 
             double flatSubmergedCoefficient1 = FlatSubmergedCoefficient.GetDoubleValue(this.CalculationOptionsID);
@@ -445,70 +444,70 @@ namespace Syrofen.Calculations.StormSewer
             if (flatSubmergedCoefficient1 > 0.0)
             {
                 string errormsg = TextManager.Current["FlatSubmergedCoefficient"];
-                EngineDataReader.StandardValidation.CreateValueShouldBeZeroOrNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueShouldBeZeroOrNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
 
             double flatUnSubmergedCoefficient1 = FlatUnsubmergedCoefficient.GetDoubleValue(this.CalculationOptionsID);
             if (flatUnSubmergedCoefficient1 > 0.0)
             {
                 string errormsg = TextManager.Current["FlatUnsubmergedCoefficient"];
-                EngineDataReader.StandardValidation.CreateValueShouldBeZeroOrNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueShouldBeZeroOrNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
 
             double depressedSubmergedCoefficient1 = DepressedSubmergedCoefficient.GetDoubleValue(this.CalculationOptionsID);
             if (depressedSubmergedCoefficient1 > 0.0)
             {
                 string errormsg = TextManager.Current["DepressedSubmergedCoefficient"];
-                EngineDataReader.StandardValidation.CreateValueShouldBeZeroOrNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueShouldBeZeroOrNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
 
             double depressedUnSubmergedCoefficient1 = DepressedUnsubmergedCoefficient.GetDoubleValue(this.CalculationOptionsID);
             if (depressedUnSubmergedCoefficient1 > 0.0)
             {
                 string errormsg = TextManager.Current["DepressedUnsubmergedCoefficient"];
-                EngineDataReader.StandardValidation.CreateValueShouldBeZeroOrNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueShouldBeZeroOrNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
 
             double halfBenchSubmergedCoefficient1 = HalfBenchSubmergedCoefficient.GetDoubleValue(this.CalculationOptionsID);
             if (halfBenchSubmergedCoefficient1 > 0.0)
             {
                 string errormsg = TextManager.Current["HalfBenchSubmergedCoefficient"];
-                EngineDataReader.StandardValidation.CreateValueShouldBeZeroOrNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueShouldBeZeroOrNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
 
             double halfBenchUnSubmergedCoefficient1 = HalfBenchUnsubmergedCoefficient.GetDoubleValue(this.CalculationOptionsID);
             if (halfBenchUnSubmergedCoefficient1 > 0.0)
             {
                 string errormsg = TextManager.Current["HalfBenchUnsubmergedFactor"];
-                EngineDataReader.StandardValidation.CreateValueShouldBeZeroOrNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueShouldBeZeroOrNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
 
             double fullBenchSubmergedCoefficient1 = FullBenchSubmergedCoefficient.GetDoubleValue(this.CalculationOptionsID);
             if (fullBenchSubmergedCoefficient1 > 0.0)
             {
                 string errormsg = TextManager.Current["FullBenchSubmergedCoefficient"];
-                EngineDataReader.StandardValidation.CreateValueShouldBeZeroOrNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueShouldBeZeroOrNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
 
             double fullBenchUnSubmergedCoefficient1 = FullBenchUnsubmergedCoefficient.GetDoubleValue(this.CalculationOptionsID);
             if (fullBenchUnSubmergedCoefficient1 > 0.0)
             {
                 string errormsg = TextManager.Current["FullBenchUnsubmergedCoefficient"];
-                EngineDataReader.StandardValidation.CreateValueShouldBeZeroOrNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueShouldBeZeroOrNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
 
             double impBenchSubmergedCoefficient1 = ImprovedBenchSubmergedCoefficient.GetDoubleValue(this.CalculationOptionsID);
             if (impBenchSubmergedCoefficient1 > 0.0)
             {
                 string errormsg = TextManager.Current["ImprovedBenchSubmergedCoefficient"];
-                EngineDataReader.StandardValidation.CreateValueShouldBeZeroOrNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueShouldBeZeroOrNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
 
             double impBenchUnSubmergedCoefficient1 = ImprovedBenchUnsubmergedCoefficient.GetDoubleValue(this.CalculationOptionsID);
             if (impBenchUnSubmergedCoefficient1 > 0.0)
             {
                 string errormsg = TextManager.Current["ImprovedBenchUnsubmergedCoefficient"];
-                EngineDataReader.StandardValidation.CreateValueShouldBeZeroOrNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueShouldBeZeroOrNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
 
             // The slot order is a contract with the solver. Slot 0 is the elevation tolerance and
@@ -558,25 +557,25 @@ namespace Syrofen.Calculations.StormSewer
             if (expansionFactor < SMALLVALUE)
             {
                 string errormsg = TextManager.Current["ExpansionCoeff"];
-                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
 
             if (contractFactor < SMALLVALUE)
             {
                 string errormsg = TextManager.Current["ContractionCoeff"];
-                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
 
             if (shapingAdjustment < SMALLVALUE)
             {
                 string errormsg = TextManager.Current["ShapingAdjustment"];
-                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
 
             if (pipedFlowAdjustment < SMALLVALUE)
             {
                 string errormsg = TextManager.Current["NonPipeFlowAdjustment"];
-                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Critical, CalculationOptionsID, errormsg, isValidating);
+                EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, CalculationOptionsID, errormsg, isValidating);
             }
 
             // The order is positional for the solver and must stay as expansion, contraction,
@@ -604,14 +603,14 @@ namespace Syrofen.Calculations.StormSewer
             string descriptionString = TextManager.Current["BendAngle-BendLoss"];
             // The table checks are given 0 in place of the options ID. They need at least 2 rows,
             // angles in ascending order and no negative angle or coefficient.
-            EngineDataReader.StandardValidation.ValidateNumberOfItemsInTable(NotificationLevel.Critical, 0, descriptionString, 2, bendAngleInformation, isValidating);
+            EngineDataReader.StandardValidation.ValidateNumberOfItemsInTable(NotificationLevel.Error, 0, descriptionString, 2, bendAngleInformation, isValidating);
 
             string bendAngleString = TextManager.Current["BendAngle"];
-            EngineDataReader.StandardValidation.ValidateDataInAscendingOrder(NotificationLevel.Critical, 0, bendAngleString, descriptionString, bendAngleInformation, isValidating);
-            EngineDataReader.StandardValidation.ValidateDataNonNegative(NotificationLevel.Critical, 0, bendAngleString, descriptionString, bendAngleInformation, isValidating);
+            EngineDataReader.StandardValidation.ValidateDataInAscendingOrder(NotificationLevel.Error, 0, bendAngleString, descriptionString, bendAngleInformation, isValidating);
+            EngineDataReader.StandardValidation.ValidateDataNonNegative(NotificationLevel.Error, 0, bendAngleString, descriptionString, bendAngleInformation, isValidating);
 
             string bendCoefString = TextManager.Current["BendLossCoeff"];
-            EngineDataReader.StandardValidation.ValidateDataNonNegative(NotificationLevel.Critical, 0, bendCoefString, descriptionString, bendCoefInformation, isValidating);
+            EngineDataReader.StandardValidation.ValidateDataNonNegative(NotificationLevel.Error, 0, bendCoefString, descriptionString, bendCoefInformation, isValidating);
 
             // Rows are looked up by integer keys 0 to count-1, and each value is unboxed as a
             // double. A missing key or a value of another type throws here, whatever the notices

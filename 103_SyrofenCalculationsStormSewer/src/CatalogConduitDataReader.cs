@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.Enumerations;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -138,7 +137,7 @@ namespace Syrofen.Calculations.StormSewer
             var wallThicknessField = classSizeCollectionListManager.Field("ClassSizeCollection_WallWidth") as IUnitizedField;
             // Set the working unit before reading, so the wall thickness comes back in inches
             // whatever unit the user displays.
-            wallThicknessField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Inches;
+            wallThicknessField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
             // For Irregular Channels, the Wall Thickness or ClassSizeCollection_WallWidth values are not assigned because the FilterContext with BankChannelType
             // is not found
 
@@ -301,13 +300,13 @@ namespace Syrofen.Calculations.StormSewer
                     // further down, when the section is built.
                     fullAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Area_Inches;
                     var bottomDistance = classSizeCollectionListManager.Field("ClassSizeCollection_BottomDistance") as IUnitizedField;
-                    bottomDistance.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Inches;
+                    bottomDistance.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
                     var bottomRadius = classSizeCollectionListManager.Field("ClassSizeCollection_BottomRadius") as IUnitizedField;
-                    bottomRadius.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Inches;
+                    bottomRadius.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
                     var cornerRadius = classSizeCollectionListManager.Field("ClassSizeCollection_CornerRadius") as IUnitizedField;
-                    cornerRadius.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Inches;
+                    cornerRadius.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
                     var topRadius = classSizeCollectionListManager.Field("ClassSizeCollection_TopRadius") as IUnitizedField;
-                    topRadius.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Inches;
+                    topRadius.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
                     double fullArea = fullAreaField.GetDoubleValue(rowID);
                     double tempBottomDistance = bottomDistance.GetDoubleValue(rowID);
@@ -364,24 +363,24 @@ namespace Syrofen.Calculations.StormSewer
                         if (tempBottomDistance <= tempCornerRadius)
                         {
                             // raise warning if bottomDistance <= cornerRadius
-                            CatalogConduitValidater.CreatePipeArchSizeMismatchUserNotification(NotificationLevel.Alert, catalogConduitId, strTableLabel, strBottomDistance, strCornerRadius, IsValidating);
+                            CatalogConduitValidater.CreatePipeArchSizeMismatchUserNotification(NotificationLevel.Warning, catalogConduitId, strTableLabel, strBottomDistance, strCornerRadius, IsValidating);
                         }
 
                         if (tempBottomRadius <= tempBottomDistance)
                         {
                             // raise warning if bottomRadius <= bottomDistance
-                            CatalogConduitValidater.CreatePipeArchSizeMismatchUserNotification(NotificationLevel.Alert, catalogConduitId, strTableLabel, strBottomRadius, strBottomDistance, IsValidating);
+                            CatalogConduitValidater.CreatePipeArchSizeMismatchUserNotification(NotificationLevel.Warning, catalogConduitId, strTableLabel, strBottomRadius, strBottomDistance, IsValidating);
                         }
 
                         if (tempTopRadius <= tempCornerRadius)
                         {
                             // raise warning if topRadius <= cornerRadius
-                            CatalogConduitValidater.CreatePipeArchSizeMismatchUserNotification(NotificationLevel.Alert, catalogConduitId, strTableLabel, strTopRadius, strCornerRadius, IsValidating);
+                            CatalogConduitValidater.CreatePipeArchSizeMismatchUserNotification(NotificationLevel.Warning, catalogConduitId, strTableLabel, strTopRadius, strCornerRadius, IsValidating);
                         }
 
                         if (rise <= tempTopRadius)
                         {
-                            CatalogConduitValidater.CreatePipeArchSizeMismatchUserNotification(NotificationLevel.Alert, catalogConduitId, strTableLabel, strConduitVariableRise, strTopRadius, IsValidating);
+                            CatalogConduitValidater.CreatePipeArchSizeMismatchUserNotification(NotificationLevel.Warning, catalogConduitId, strTableLabel, strConduitVariableRise, strTopRadius, IsValidating);
                         }
 
                         // The top radius must exceed half the span. For example, with a span of 6
@@ -389,7 +388,7 @@ namespace Syrofen.Calculations.StormSewer
                         if (tempTopRadius <= span / 2)
                         {
                             string strHalfSpan = TextManager.Current["halfconduitspan"];
-                            CatalogConduitValidater.CreatePipeArchSizeMismatchUserNotification(NotificationLevel.Alert, catalogConduitId, strTableLabel, strTopRadius, strHalfSpan, IsValidating);
+                            CatalogConduitValidater.CreatePipeArchSizeMismatchUserNotification(NotificationLevel.Warning, catalogConduitId, strTableLabel, strTopRadius, strHalfSpan, IsValidating);
                         }
 
                         // These bounds bracket the full area between a circle of diameter rise and
@@ -406,7 +405,7 @@ namespace Syrofen.Calculations.StormSewer
                             IField field = CatalogConduitManager.SupportElementField("PipeArchType_FullArea");
                             var formatter = ((IDomainField)field).FieldType.NumericFormatterName;
                             CatalogConduitValidater.CreatePipeArchAreaMustBeInRangeUserNotification
-                                (NotificationLevel.Alert, catalogConduitId, strTableLabel, steelPipeAreaMin, steelPipeAreaMax, formatter, IsValidating);
+                                (NotificationLevel.Warning, catalogConduitId, strTableLabel, steelPipeAreaMin, steelPipeAreaMax, formatter, IsValidating);
                         }
 
                         if (rise > span)
@@ -512,7 +511,7 @@ namespace Syrofen.Calculations.StormSewer
                     var fieldRectTriangularTriangleHeight = classSizeCollectionListManager.Field("ClassSizeCollection_RectTriangleTriangleHeight") as IUnitizedField;
                     // The triangle height is read in inches, and its rule against rise lives in
                     // ValidateRectTriangular.
-                    fieldRectTriangularTriangleHeight.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Inches;
+                    fieldRectTriangularTriangleHeight.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
                     var rectTriangularTriangularHeight = fieldRectTriangularTriangleHeight.GetDoubleValue(rowID);
                     newHydraulicsSection = new UniformFlowSections.RectangularTriangularBottomSection(rise, span, rectTriangularTriangularHeight);
@@ -776,7 +775,7 @@ namespace Syrofen.Calculations.StormSewer
             // listed leave the names empty.
             switch (hmFrictionMethod)
             {
-                case HmFrictionMethodEnum.Manning:
+                case HmFrictionMethodEnum.Mannings:
                     switch (catalogConduitRoughnessType)
                     {
                         case CatalogConduitRoughnessTypeEnum.Constant:
@@ -826,7 +825,7 @@ namespace Syrofen.Calculations.StormSewer
                             break;
                     }
                     break;
-                case HmFrictionMethodEnum.Kutter:
+                case HmFrictionMethodEnum.Kutters:
                     switch (catalogConduitRoughnessType)
                     {
                         case CatalogConduitRoughnessTypeEnum.Constant:
@@ -1069,7 +1068,7 @@ namespace Syrofen.Calculations.StormSewer
             {
                 if (m_dblDiameter == null)
                 {
-                    m_dblDiameter = GetDoubleValues("CatalogConduitDiameter", UnitConversionManager.UnitIndex.Length_Inches);
+                    m_dblDiameter = GetDoubleValues("CatalogConduitDiameter", UnitConversionManager.UnitIndex.Inches);
                 }
                 return m_dblDiameter;
             }
@@ -1081,7 +1080,7 @@ namespace Syrofen.Calculations.StormSewer
             {
                 if (m_dblRise == null)
                 {
-                    m_dblRise = GetDoubleValues("CatalogConduitRise", UnitConversionManager.UnitIndex.Length_Inches);
+                    m_dblRise = GetDoubleValues("CatalogConduitRise", UnitConversionManager.UnitIndex.Inches);
                 }
                 return m_dblRise;
             }
@@ -1093,7 +1092,7 @@ namespace Syrofen.Calculations.StormSewer
             {
                 if (m_dblSpan == null)
                 {
-                    m_dblSpan = GetDoubleValues("CatalogConduitSpan", UnitConversionManager.UnitIndex.Length_Inches);
+                    m_dblSpan = GetDoubleValues("CatalogConduitSpan", UnitConversionManager.UnitIndex.Inches);
                 }
                 return m_dblSpan;
             }
@@ -1117,7 +1116,7 @@ namespace Syrofen.Calculations.StormSewer
             {
                 if (m_RectRoundBottomRadius == null)
                 {
-                    m_RectRoundBottomRadius = GetDoubleValues("RectRoundChannelType_RectBottomRadius", UnitConversionManager.UnitIndex.Length_Inches);
+                    m_RectRoundBottomRadius = GetDoubleValues("RectRoundChannelType_RectBottomRadius", UnitConversionManager.UnitIndex.Inches);
                 }
                 return m_RectRoundBottomRadius;
             }
@@ -1129,7 +1128,7 @@ namespace Syrofen.Calculations.StormSewer
             {
                 if (m_dblBottomWidth == null)
                 {
-                    m_dblBottomWidth = GetDoubleValues("TrapezoidalChannelType_BottomWidth", UnitConversionManager.UnitIndex.Length_Inches);
+                    m_dblBottomWidth = GetDoubleValues("TrapezoidalChannelType_BottomWidth", UnitConversionManager.UnitIndex.Inches);
                 }
                 return m_dblBottomWidth;
             }
@@ -1177,7 +1176,7 @@ namespace Syrofen.Calculations.StormSewer
             {
                 if (m_dblArchBottomRadius == null)
                 {
-                    m_dblArchBottomRadius = GetDoubleValues("PipeArchType_BottomRadius", UnitConversionManager.UnitIndex.Length_Inches);
+                    m_dblArchBottomRadius = GetDoubleValues("PipeArchType_BottomRadius", UnitConversionManager.UnitIndex.Inches);
                 }
                 return m_dblArchBottomRadius;
             }
@@ -1189,7 +1188,7 @@ namespace Syrofen.Calculations.StormSewer
             {
                 if (m_dblArchCornerRadius == null)
                 {
-                    m_dblArchCornerRadius = GetDoubleValues("PipeArchType_CornerRadius", UnitConversionManager.UnitIndex.Length_Inches);
+                    m_dblArchCornerRadius = GetDoubleValues("PipeArchType_CornerRadius", UnitConversionManager.UnitIndex.Inches);
                 }
                 return m_dblArchCornerRadius;
             }
@@ -1201,7 +1200,7 @@ namespace Syrofen.Calculations.StormSewer
             {
                 if (m_dblArchTopRadius == null)
                 {
-                    m_dblArchTopRadius = GetDoubleValues("PipeArchType_TopRadius", UnitConversionManager.UnitIndex.Length_Inches);
+                    m_dblArchTopRadius = GetDoubleValues("PipeArchType_TopRadius", UnitConversionManager.UnitIndex.Inches);
                 }
                 return m_dblArchTopRadius;
             }
@@ -1213,7 +1212,7 @@ namespace Syrofen.Calculations.StormSewer
             {
                 if (m_dblArchBottomDistance == null)
                 {
-                    m_dblArchBottomDistance = GetDoubleValues("PipeArchType_BottomDistance", UnitConversionManager.UnitIndex.Length_Inches);
+                    m_dblArchBottomDistance = GetDoubleValues("PipeArchType_BottomDistance", UnitConversionManager.UnitIndex.Inches);
                 }
                 return m_dblArchBottomDistance;
             }
@@ -1261,7 +1260,7 @@ namespace Syrofen.Calculations.StormSewer
             {
                 if (m_dblDarcyWeisbachE == null)
                 {
-                    m_dblDarcyWeisbachE = GetDoubleValues("ConstantRoughnessType_DarcyWeisbachE", UnitConversionManager.UnitIndex.Length_Inches);
+                    m_dblDarcyWeisbachE = GetDoubleValues("ConstantRoughnessType_DarcyWeisbachE", UnitConversionManager.UnitIndex.Inches);
                 }
                 return m_dblDarcyWeisbachE;
             }
@@ -1302,7 +1301,7 @@ namespace Syrofen.Calculations.StormSewer
             string fieldName = string.Empty;
             switch (africtionMethod)
             {
-                case HmFrictionMethodEnum.Manning:
+                case HmFrictionMethodEnum.Mannings:
                     if (isIrregular)
                     {
                         adRoughnessValue = ManningsN[aiCatalogConduitID];
@@ -1341,7 +1340,7 @@ namespace Syrofen.Calculations.StormSewer
                         fieldName = "ClassSizeCollection_HazenWilliamsC";
                     } 
                     break;
-                case HmFrictionMethodEnum.Kutter:
+                case HmFrictionMethodEnum.Kutters:
                     if (isIrregular)
                     {
                         adRoughnessValue = KuttersN[aiCatalogConduitID];

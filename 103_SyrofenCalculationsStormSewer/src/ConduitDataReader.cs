@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Syrofen.Support.Extensions;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
@@ -14,7 +13,6 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.Library;
 using Syrofen.Support.NumericalMethods;
-using Syrofen.Domain.ModelingObjects.Enumerations;
 using Syrofen.Calculations;
 using Syrofen.Calculations.GVFSolver;
 using Syrofen.Calculations.GVFSolver.Design;
@@ -71,7 +69,7 @@ namespace Syrofen.Calculations.StormSewer
 				IDictionary labelDic = labelField.GetValues( conduitsInScenarioHmiIds );
                 IHmIDToDoubleDictionary roughnessMap;
                 IFrictionMethod frictionMethod;
-                ReadRoughnessData( out roughnessMap, out frictionMethod, DomainElementType.Conduit );
+                ReadRoughnessData( out roughnessMap, out frictionMethod, DomainElementType.ConduitElementManager );
 
                 #region Loading Conduit Data
 
@@ -95,13 +93,13 @@ namespace Syrofen.Calculations.StormSewer
 
                 #endregion
 
-                IField isDivertedLinkField = GetAlternativeField( "Physical_IsDivertedLink", AlternativeType.ActiveTopologyAlternative, ElementTypeId );
+                IField isDivertedLinkField = GetAlternativeField( "Physical_IsDivertedLink", AlternativeType.HMIActiveTopologyAlternative, ElementTypeId );
                 IHmIDToObjectDictionary isDivertedLinkMap = (IHmIDToObjectDictionary)isDivertedLinkField.GetValues( conduitsInScenarioHmiIds );
-                IField isBendAngleLinkField = GetAlternativeField( "Physical_HasUserDefinedBendAngle", AlternativeType.ActiveTopologyAlternative, ElementTypeId );
+                IField isBendAngleLinkField = GetAlternativeField( "Physical_HasUserDefinedBendAngle", AlternativeType.HMIActiveTopologyAlternative, ElementTypeId );
                 IHmIDToObjectDictionary isBendAngleMap = (IHmIDToObjectDictionary)isBendAngleLinkField.GetValues( conduitsInScenarioHmiIds );
-                IField userDefinedBendAngleField = GetAlternativeField( "Physical_UserDefinedBendAngle", AlternativeType.ActiveTopologyAlternative, ElementTypeId );
+                IField userDefinedBendAngleField = GetAlternativeField( "Physical_UserDefinedBendAngle", AlternativeType.HMIActiveTopologyAlternative, ElementTypeId );
                 IHmIDToDoubleDictionary userDefinedBendAngleMap = (IHmIDToDoubleDictionary)userDefinedBendAngleField.GetValues( conduitsInScenarioHmiIds );
-                IField conduitTypeField = GetAlternativeField( "ConduitType", AlternativeType.ActiveTopologyAlternative, ElementTypeId );
+                IField conduitTypeField = GetAlternativeField( "ConduitType", AlternativeType.HMIActiveTopologyAlternative, ElementTypeId );
                 IHmIDToObjectDictionary conduitTypeMap = (IHmIDToObjectDictionary)conduitTypeField.GetValues( conduitsInScenarioHmiIds );
 
                 conduitList = new ArrayList( conduitsInScenarioHmiIds.Count );
@@ -118,7 +116,7 @@ namespace Syrofen.Calculations.StormSewer
 					{
 						// A channel-type link starting at a node that has a cross section is
 						// reported here. Open channels are built by ReadChannelLinkData instead.
-						case DomainElementType.CrossSection:
+						case DomainElementType.CrossSectionNodeElementManager:
 						{
 							bool hasStartCrossSection = (bool)( (ICrossSectionDataReader)EngineDataReader.ManholeDataReader ).HasCrossSectionMap[startNodeId];
 							if ( hasStartCrossSection )
@@ -173,7 +171,7 @@ namespace Syrofen.Calculations.StormSewer
 					if ( !(bool)EngineDataReader.ActiveNodeMap[startNodeId] || !(bool)EngineDataReader.ActiveNodeMap[stopNodeId] )
 					{
 						ConduitValidater.CreateUserNotification(
-							NotificationLevel.Fatal,
+							NotificationLevel.Error,
 							conduitId,
 							MessageKeys.UpstreamNodeIsInactive.ToString(),
 							isValidating );
@@ -199,7 +197,7 @@ namespace Syrofen.Calculations.StormSewer
 						if ( !hasParentPipe )
 						{
 							ConduitValidater.CreateUserNotification(
-								NotificationLevel.Fatal,
+								NotificationLevel.Error,
 								conduitId,
 								MessageKeys.DiversionLinkHasNoParallelLink.ToString(),
 								isValidating );
@@ -247,7 +245,7 @@ namespace Syrofen.Calculations.StormSewer
 									conduitId,
 									uniformFlowSectionShapeTypeMap,
 									ref newConduit,
-									DomainElementType.Conduit,
+									DomainElementType.ConduitElementManager,
                                     frictionMethod, isValidating );
 							needToValidateSingleRoughness = false;
 							break;
@@ -285,7 +283,7 @@ namespace Syrofen.Calculations.StormSewer
 							}
 
 							EngineDataReader.StandardValidation.CreateUserNotification(
-								NotificationLevel.Fatal,
+								NotificationLevel.Error,
 								conduitId,
 								"RoughnessValueInvalid",
 								string.Empty,
@@ -421,7 +419,7 @@ namespace Syrofen.Calculations.StormSewer
 
 			// The result has two entries, keyed by the Conduit and DiversionLink type IDs, and
 			// each holds an IList.
-			resultDic[(int)DomainElementType.Conduit] = conduitList;
+			resultDic[(int)DomainElementType.ConduitElementManager] = conduitList;
 			resultDic[(int)DomainElementType.DiversionLink] = diversionLinkList;
 			return resultDic;
 		}
@@ -564,7 +562,7 @@ namespace Syrofen.Calculations.StormSewer
 				if ( m_readerCatalogConduit == null )
 				{
 					m_readerCatalogConduit = new CatalogConduitDataReader(
-                        EngineDataReader, EngineInput, (int)DomainElementType.CatalogConduit );
+                        EngineDataReader, EngineInput, (int)SupportElementType.CatalogConduit );
 				}
 				return m_readerCatalogConduit;
 			}
@@ -721,9 +719,9 @@ namespace Syrofen.Calculations.StormSewer
             if ( conduit.StartNodeID > 0 && EngineInput.DomainDataSet.Exists( conduit.StartNodeID ) )
             {
                 int realStartID = conduit.StartNodeID;
-                if ( EngineInput.DomainDataSet.DomainElementTypeID( conduit.StartNodeID ) == (int)DomainElementType.Pond )
+                if ( EngineInput.DomainDataSet.DomainElementTypeID( conduit.StartNodeID ) == (int)DomainElementType.PondElementManager )
                 {
-                    IField field = EngineInput.DomainDataSet.DomainElementManager( (int)DomainElementType.Conduit ).DomainElementField( "HMITopologyStartNodeID", "HMIDataSetTopology" );
+                    IField field = EngineInput.DomainDataSet.DomainElementManager( (int)DomainElementType.ConduitElementManager ).DomainElementField( "HMITopologyStartNodeID", "HMIDataSetTopology" );
                     realStartID = (int)field.GetValue( conduit.HmiID );
                 }
                 if ( EngineInput.DomainDataSet.DomainElementTypeID( realStartID ) ==
@@ -779,14 +777,14 @@ namespace Syrofen.Calculations.StormSewer
 		{
 			switch ( EngineInput.DomainDataSet.DomainElementTypeID( id ) )
 			{
-				case (int)DomainElementType.Junction:
-				case (int)DomainElementType.Manhole:
+				case (int)DomainElementType.IdahoJunctionElementManager:
+				case (int)DomainElementType.ManholeElementManager:
 					return EngineDataReader.ManholeDataReader.PhysicalNodeInvertElevationMap[id];
 
 				case (int)DomainElementType.ChamberModel_Junction:
 					return EngineDataReader.JunctionChamberDataReader.PhysicalNodeInvertElevationMap[id];
 
-				case (int)DomainElementType.Outfall:
+				case (int)DomainElementType.OutfallElementManager:
 					return EngineDataReader.OutfallDataReader.PhysicalNodeInvertElevationMap[id];
 			}
 			return double.NaN;
@@ -797,7 +795,7 @@ namespace Syrofen.Calculations.StormSewer
 			// Material and shape are only gathered for conduits the design engine is allowed to
 			// resize. A virtual conduit has design switched off instead, because it has no real
 			// section.
-			if ( EngineDataReader.GvfCalculationType == GVFCalculationType.DesignEngine && conduit.LocalConstraint.DesignConduit )
+			if ( EngineDataReader.GvfCalculationType == GVFCalculationType.Design && conduit.LocalConstraint.DesignConduit )
 			{
 				if ( conduit.ConduitShape == ConduitShapeEnum.VirtualConduit )
 				{
@@ -848,11 +846,11 @@ namespace Syrofen.Calculations.StormSewer
 			//perform catalog pipe validations
 			//catalogID
 			object ID = null;
-			if ( domainElementType == DomainElementType.Conduit )
+			if ( domainElementType == DomainElementType.ConduitElementManager )
 			{
 				ID = CatalogConduitIdDic[id];
 			}
-			else if ( domainElementType == DomainElementType.CrossSection )
+			else if ( domainElementType == DomainElementType.CrossSectionNodeElementManager )
 			{
 				ID = ( (ICrossSectionDataReader)EngineDataReader.ManholeDataReader ).CatalogCrossSectionType_CatalogConduitIDMap[id];
 			}
@@ -863,11 +861,11 @@ namespace Syrofen.Calculations.StormSewer
 
 			//Size
 			string Size = string.Empty;
-			if ( domainElementType == DomainElementType.Conduit )
+			if ( domainElementType == DomainElementType.ConduitElementManager )
 			{
 				Size = (string)CatalogConduitConduitSizeDic[id];
 			}
-			else if ( domainElementType == DomainElementType.CrossSection )
+			else if ( domainElementType == DomainElementType.CrossSectionNodeElementManager )
 			{
 				Size = (string)CatalogConduitXsecSizeDic[id];
 			}
@@ -906,7 +904,7 @@ namespace Syrofen.Calculations.StormSewer
 				}
 				// The mismatch warning is raised only when the ID belongs to a conduit, not to a
 				// cross-section or headwall node.
-				if ( EngineInput.DomainDataSet.DomainElementTypeID( id ) == (int)DomainElementType.Conduit )
+				if ( EngineInput.DomainDataSet.DomainElementTypeID( id ) == (int)DomainElementType.ConduitElementManager )
 				{
 				    // Materials are compared without case or surrounding spaces, so " PVC" and
 				    // "pvc" match.
@@ -980,7 +978,7 @@ namespace Syrofen.Calculations.StormSewer
 		/// </summary>
 		protected virtual bool CheckIfItNeedsToValidateRiseSpan( GVFConduit conduit )
 		{
-			if ( EngineDataReader.GvfCalculationType == GVFCalculationType.DesignEngine
+			if ( EngineDataReader.GvfCalculationType == GVFCalculationType.Design
 					&& conduit.LocalConstraint.DesignConduit )
 				return false;
 			return true;
@@ -1084,7 +1082,7 @@ namespace Syrofen.Calculations.StormSewer
 
 					//User-defined Channel (user defines the conduit shape)
 					case ConduitShapeEnum.IrregularOpen:
-						ReadConduitIrregularChannelData( conduit, roughnessType, roughnessMap, isValidating, ref needToValidateSingleRoughness, DomainElementType.Conduit );
+						ReadConduitIrregularChannelData( conduit, roughnessType, roughnessMap, isValidating, ref needToValidateSingleRoughness, DomainElementType.ConduitElementManager );
 						needsToValidateRise = false;
 						needsToValidateSpan = false;
 						break;
@@ -1147,12 +1145,12 @@ namespace Syrofen.Calculations.StormSewer
 						{
                             txtRectRoundBottomRadius = TextManager.Current["RectRoundChannelType_RectBottomRadius"];
 							ConduitValidater.CreateValueZeroOrNegativeNotification(
-                                    NotificationLevel.Fatal, id, txtRectRoundBottomRadius, isValidating );
+                                    NotificationLevel.Error, id, txtRectRoundBottomRadius, isValidating );
 						}
                         else if (RectRoundBottomRadius <= rise || RectRoundBottomRadius <= 0.5*span)
 						{
 							ConduitValidater.CreateUserNotification(
-                                    NotificationLevel.Fatal, id, MessageKeys.RectRoundBottomRadiusInvalid.ToString(),
+                                    NotificationLevel.Error, id, MessageKeys.RectRoundBottomRadiusInvalid.ToString(),
 									isValidating );
 						}
 
@@ -1210,7 +1208,7 @@ namespace Syrofen.Calculations.StormSewer
 						{
                             string trapezoidalBottomWidth = TextManager.Current["TrapezoidalBottomWidth"];
 							ConduitValidater.CreateValueNegativeNotification(
-									NotificationLevel.Fatal, id, trapezoidalBottomWidth, isValidating );
+									NotificationLevel.Error, id, trapezoidalBottomWidth, isValidating );
 						}
 						else if ( baseWidth < SMALLVALUE )
 						{
@@ -1249,7 +1247,7 @@ namespace Syrofen.Calculations.StormSewer
 						if ( !conduit.IsDiversion )
 						{
 							ConduitValidater.CreateUserNotification(
-									NotificationLevel.Fatal,
+									NotificationLevel.Error,
 									id,
 									MessageKeys.VirtualConduitNotOnDiversion.ToString(),
 									isValidating );
@@ -1271,7 +1269,7 @@ namespace Syrofen.Calculations.StormSewer
 					// An unknown shape is fatal and the conduit is skipped by Load.
 					default:
 						ConduitValidater.CreateUserNotification(
-								NotificationLevel.Fatal,
+								NotificationLevel.Error,
 								id,
 								MessageKeys.InvalidShapeType.ToString(),
 								isValidating );
@@ -1320,68 +1318,68 @@ namespace Syrofen.Calculations.StormSewer
 
 					// Range checks only matter to the design engine, so other runs keep
 					// out-of-range values without any notification.
-					if ( designPercentFull < SMALLVALUE && EngineDataReader.GvfCalculationType == GVFCalculationType.DesignEngine )
+					if ( designPercentFull < SMALLVALUE && EngineDataReader.GvfCalculationType == GVFCalculationType.Design )
 					{
 						string txtPercentageFull = TextManager.Current["PercentageFull"];
 						ConduitValidater.CreateValueZeroOrNegativeNotification(
-								NotificationLevel.Fatal, id, txtPercentageFull, isValidating );
+								NotificationLevel.Error, id, txtPercentageFull, isValidating );
 					}
 
 					// The percent full must be within 0 to 100, for example 80 for a section
 					// designed to run 80 percent full.
-					if ( designPercentFull > 100 && EngineDataReader.GvfCalculationType == GVFCalculationType.DesignEngine )
+					if ( designPercentFull > 100 && EngineDataReader.GvfCalculationType == GVFCalculationType.Design )
 					{
 						string txtPercentageFull = TextManager.Current["PercentageFull"];
-						ConduitValidater.CreateUserNotification( NotificationLevel.Fatal, id, MessageKeys.UpperBoundReached.ToString(), string.Empty, new object[] { txtPercentageFull, 100 }, isValidating );
+						ConduitValidater.CreateUserNotification( NotificationLevel.Error, id, MessageKeys.UpperBoundReached.ToString(), string.Empty, new object[] { txtPercentageFull, 100 }, isValidating );
 					}
 				}
 
 				localConstraint.MinCover = LocalMinCoverMap[id];
-				if ( localConstraint.MinCover <= SMALLVALUE && EngineDataReader.GvfCalculationType == GVFCalculationType.DesignEngine )
+				if ( localConstraint.MinCover <= SMALLVALUE && EngineDataReader.GvfCalculationType == GVFCalculationType.Design )
 				{
 					string txtMinCover = TextManager.Current["MinumumCover"];
 					ConduitValidater.CreateValueNegativeNotification(
-							NotificationLevel.Fatal, id, txtMinCover, isValidating );
+							NotificationLevel.Error, id, txtMinCover, isValidating );
 				}
 
 				localConstraint.MaxCover = LocalMaxCoverMap[id];
-				if ( localConstraint.MinCover > localConstraint.MaxCover && EngineDataReader.GvfCalculationType == GVFCalculationType.DesignEngine )
+				if ( localConstraint.MinCover > localConstraint.MaxCover && EngineDataReader.GvfCalculationType == GVFCalculationType.Design )
 				{
 					string txtMinCover = TextManager.Current["MinumumCover"];
 					string txtMaxCover = TextManager.Current["MaximumCover"];
-					ConduitValidater.CreateUserNotification( NotificationLevel.Fatal, id, MessageKeys.UpperBoundReached.ToString(), string.Empty, new object[] { txtMinCover, txtMaxCover }, isValidating );
+					ConduitValidater.CreateUserNotification( NotificationLevel.Error, id, MessageKeys.UpperBoundReached.ToString(), string.Empty, new object[] { txtMinCover, txtMaxCover }, isValidating );
 				}
 
 				localConstraint.MinSlope = LocalMinSlopeMap[id];
-				if ( localConstraint.MinSlope < SMALLVALUE && EngineDataReader.GvfCalculationType == GVFCalculationType.DesignEngine )
+				if ( localConstraint.MinSlope < SMALLVALUE && EngineDataReader.GvfCalculationType == GVFCalculationType.Design )
 				{
 					string txtMinSlope = TextManager.Current["MinumumSlope"];
 					ConduitValidater.CreateValueZeroOrNegativeNotification(
-							NotificationLevel.Fatal, id, txtMinSlope, isValidating );
+							NotificationLevel.Error, id, txtMinSlope, isValidating );
 				}
 
 				localConstraint.MaxSlope = LocalMaxSlopeMap[id];
-				if ( localConstraint.MinSlope > localConstraint.MaxSlope && EngineDataReader.GvfCalculationType == GVFCalculationType.DesignEngine )
+				if ( localConstraint.MinSlope > localConstraint.MaxSlope && EngineDataReader.GvfCalculationType == GVFCalculationType.Design )
 				{
 					string txtMinSlope = TextManager.Current["MinumumSlope"];
 					string txtMaxSlope = TextManager.Current["MaximumSlope"];
-					ConduitValidater.CreateUserNotification( NotificationLevel.Fatal, id, MessageKeys.UpperBoundReached.ToString(), string.Empty, new object[] { txtMinSlope, txtMaxSlope }, isValidating );
+					ConduitValidater.CreateUserNotification( NotificationLevel.Error, id, MessageKeys.UpperBoundReached.ToString(), string.Empty, new object[] { txtMinSlope, txtMaxSlope }, isValidating );
 				}
 
 				localConstraint.MinVelocity = LocalMinVelocityMap[id];
-				if ( localConstraint.MinVelocity < -1e-13 && EngineDataReader.GvfCalculationType == GVFCalculationType.DesignEngine )
+				if ( localConstraint.MinVelocity < -1e-13 && EngineDataReader.GvfCalculationType == GVFCalculationType.Design )
 				{
 					string txtMinVelocity = TextManager.Current["MinumumVelocity"];
 					ConduitValidater.CreateValueNegativeNotification(
-							NotificationLevel.Fatal, id, txtMinVelocity, isValidating );
+							NotificationLevel.Error, id, txtMinVelocity, isValidating );
 				}
 
 				localConstraint.MaxVelocity = LocalMaxVelocityMap[id];
-				if ( localConstraint.MinVelocity > localConstraint.MaxVelocity && EngineDataReader.GvfCalculationType == GVFCalculationType.DesignEngine )
+				if ( localConstraint.MinVelocity > localConstraint.MaxVelocity && EngineDataReader.GvfCalculationType == GVFCalculationType.Design )
 				{
 					string txtMinVelocity = TextManager.Current["MinumumVelocity"];
 					string txtMaxVelocity = TextManager.Current["MaximumVelocity"];
-					ConduitValidater.CreateUserNotification( NotificationLevel.Fatal, id, MessageKeys.UpperBoundReached.ToString(), string.Empty, new object[] { txtMinVelocity, txtMaxVelocity }, isValidating );
+					ConduitValidater.CreateUserNotification( NotificationLevel.Error, id, MessageKeys.UpperBoundReached.ToString(), string.Empty, new object[] { txtMinVelocity, txtMaxVelocity }, isValidating );
 
 				}
 
@@ -1391,10 +1389,10 @@ namespace Syrofen.Calculations.StormSewer
 				{
 					localConstraint.MaxNumOfSections = (int)LocalMaxBarrelsMap[id];
 					// At least one barrel is required when multiple barrels are allowed.
-					if ( localConstraint.MaxNumOfSections < 1 && EngineDataReader.GvfCalculationType == GVFCalculationType.DesignEngine )
+					if ( localConstraint.MaxNumOfSections < 1 && EngineDataReader.GvfCalculationType == GVFCalculationType.Design )
 					{
 						string txtMaxNumOfBarrels = TextManager.Current["MaxNumOfBarrels"];
-						ConduitValidater.CreateValueZeroOrNegativeNotification( NotificationLevel.Fatal, id, txtMaxNumOfBarrels, isValidating );
+						ConduitValidater.CreateValueZeroOrNegativeNotification( NotificationLevel.Error, id, txtMaxNumOfBarrels, isValidating );
 					}
 				}
 
@@ -1403,11 +1401,11 @@ namespace Syrofen.Calculations.StormSewer
 				if ( localConstraint.LimitSectionSize )
 				{
 					localConstraint.MaxSectionRise = LocalMaxRiseMap[id];
-					if ( localConstraint.MaxSectionRise < SMALLVALUE && EngineDataReader.GvfCalculationType == GVFCalculationType.DesignEngine )
+					if ( localConstraint.MaxSectionRise < SMALLVALUE && EngineDataReader.GvfCalculationType == GVFCalculationType.Design )
 					{
 						string txtMaximumRise = TextManager.Current["MaximumRise"];
 						ConduitValidater.CreateValueZeroOrNegativeNotification(
-								NotificationLevel.Fatal, id, txtMaximumRise, isValidating );
+								NotificationLevel.Error, id, txtMaximumRise, isValidating );
 					}
 				}
 
@@ -1444,7 +1442,7 @@ namespace Syrofen.Calculations.StormSewer
 			if ( DiversionTypeEnum( id ) == DiversionType.Cutoff )
 			{
 				IField diversionRatingCurveField = GetAlternativeField(
-						"CutoffType_CutoffFlow", AlternativeType.ActiveTopologyAlternative,
+						"CutoffType_CutoffFlow", AlternativeType.HMIActiveTopologyAlternative,
 					ElementTypeId );
 				double cutOffFlow = (double)diversionRatingCurveField.GetValue( id );
 				// Point is reused for all three additions, so the code relies on Add storing a
@@ -1469,7 +1467,7 @@ namespace Syrofen.Calculations.StormSewer
 				{
 					string txtCutoff = TextManager.Current["CutoffType_CutoffFlow"];
 					ConduitValidater.CreateValueZeroOrNegativeNotification(
-							NotificationLevel.Fatal, id, txtCutoff, isValidating );
+							NotificationLevel.Error, id, txtCutoff, isValidating );
 				}
 
 				//Always return, no matter whether the cutoff is an zero or negative value. Since that the cut off flow does
@@ -1478,7 +1476,7 @@ namespace Syrofen.Calculations.StormSewer
 			}
 
 			IField divertedFlowField = GetAlternativeField(
-					"DiversionRatingCurve", AlternativeType.ActiveTopologyAlternative,
+					"DiversionRatingCurve", AlternativeType.HMIActiveTopologyAlternative,
 				ElementTypeId );
 			ICollectionFieldListManager manager = (ICollectionFieldListManager)divertedFlowField.GetValue( id );
 			IField systemFlowField = manager.Field( "DiversionRatingCurve_SystemFlow" );
@@ -1492,22 +1490,22 @@ namespace Syrofen.Calculations.StormSewer
 			String txtUpstreamFlow = TextManager.Current["UpstreamFlow"];
 
 			ConduitValidater.ValidateNumberOfItemsInTable(
-					NotificationLevel.Fatal, id,
+					NotificationLevel.Error, id,
 					txtDiversionCurveSystemFlow,
 					MINIMUMNUMBEROFITEMSINRATINGCURVE, systemFlowArray,
 					isValidating );
 			ConduitValidater.ValidateDataInAscendingOrder(
-					NotificationLevel.Fatal, id, txtUpstreamFlow,
+					NotificationLevel.Error, id, txtUpstreamFlow,
 					txtDiversionCurveSystemFlow, systemFlowArray,
 					isValidating );
 
 			string txtDivertedFlow = TextManager.Current["DivertedFlow"];
 
 			ConduitValidater.ValidateDataNonNegative(
-					NotificationLevel.Fatal, id, txtDivertedFlow,
+					NotificationLevel.Error, id, txtDivertedFlow,
 					txtDiversionCurveSystemFlow, divertedFlowArray, isValidating );
 			ConduitValidater.ValidateDataInAscendingOrderWithDupes(
-					NotificationLevel.Fatal, id, txtDivertedFlow,
+					NotificationLevel.Error, id, txtDivertedFlow,
 					txtDiversionCurveSystemFlow, divertedFlowArray,
 					isValidating );
 
@@ -1525,7 +1523,7 @@ namespace Syrofen.Calculations.StormSewer
 				if ( ( systemFlow + SMALLVALUE ) < divertedFlow )
 				{
 					ConduitValidater.CreateUserNotification(
-							NotificationLevel.Fatal,
+							NotificationLevel.Error,
 							id,
 							MessageKeys.DivertedFlowShouldLessThanTotalFlow.ToString(),
 							string.Empty,
@@ -1580,7 +1578,7 @@ namespace Syrofen.Calculations.StormSewer
 				subDomainName = "PhysicalLink";
 			}
 
-            if (domainElementType == DomainElementType.CrossSection)
+            if (domainElementType == DomainElementType.CrossSectionNodeElementManager)
             {
                 ICrossSectionDataReader crossSectionDataReader = (ICrossSectionDataReader)EngineDataReader.ManholeDataReader;
                 HmFrictionMethodEnum frictionMethodEnum = GetFrictionMethod();
@@ -1806,7 +1804,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				m_leftBankManningsNFields[domainElementType] =
 						(IUnitizedField)GetAlternativeField( "BankChannelType_LeftManningsN",
-						                     AlternativeType.ActiveTopologyAlternative,
+						                     AlternativeType.HMIActiveTopologyAlternative,
 						                     domainElementType );
 			}
 			return (IUnitizedField)m_leftBankManningsNFields[domainElementType];
@@ -1818,7 +1816,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				m_channelManningsNFields[domainElementType] =
 						(IUnitizedField)GetAlternativeField( "BankChannelType_ChannelManningsN",
-						                     AlternativeType.ActiveTopologyAlternative,
+						                     AlternativeType.HMIActiveTopologyAlternative,
 						                     domainElementType );
 			}
 			return (IUnitizedField)m_channelManningsNFields[domainElementType];
@@ -1830,7 +1828,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				m_rightBankManningsNFields[domainElementType] =
 						(IUnitizedField)GetAlternativeField( "BankChannelType_RightManningsN",
-						                     AlternativeType.ActiveTopologyAlternative,
+						                     AlternativeType.HMIActiveTopologyAlternative,
 						                     domainElementType );
 			}
 			return (IUnitizedField)m_rightBankManningsNFields[domainElementType];
@@ -1842,7 +1840,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				m_leftBankHazenWilliamsCFields[domainElementType] =
 						(IUnitizedField)GetAlternativeField( "BankChannelType_LeftHazenWilliamsC",
-						                     AlternativeType.ActiveTopologyAlternative,
+						                     AlternativeType.HMIActiveTopologyAlternative,
 						                     domainElementType );
 			}
 			return (IUnitizedField)m_leftBankHazenWilliamsCFields[domainElementType];
@@ -1854,7 +1852,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				m_channelHazenWilliamsCFields[domainElementType] =
 						(IUnitizedField)GetAlternativeField( "BankChannelType_ChannelHazenWilliamsC",
-						                     AlternativeType.ActiveTopologyAlternative,
+						                     AlternativeType.HMIActiveTopologyAlternative,
 						                     domainElementType );
 			}
 			return (IUnitizedField)m_channelHazenWilliamsCFields[domainElementType];
@@ -1866,7 +1864,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				m_rightBankHazenWilliamsCFields[domainElementType] =
 						(IUnitizedField)GetAlternativeField( "BankChannelType_RightHazenWilliamsC",
-						                     AlternativeType.ActiveTopologyAlternative,
+						                     AlternativeType.HMIActiveTopologyAlternative,
 						                     domainElementType );
 			}
 			return (IUnitizedField)m_rightBankHazenWilliamsCFields[domainElementType];
@@ -1878,7 +1876,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				m_leftBankDarcyWeisbachEFields[domainElementType] =
 						(IUnitizedField)GetAlternativeField( "BankChannelType_LeftDarcyWeisbachE",
-						                     AlternativeType.ActiveTopologyAlternative,
+						                     AlternativeType.HMIActiveTopologyAlternative,
 						                     domainElementType );
 			}
 			return (IUnitizedField)m_leftBankDarcyWeisbachEFields[domainElementType];
@@ -1890,7 +1888,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				m_channelDarcyWeisbachEFields[domainElementType] =
 						(IUnitizedField)GetAlternativeField( "BankChannelType_ChannelDarcyWeisbachE",
-						                     AlternativeType.ActiveTopologyAlternative,
+						                     AlternativeType.HMIActiveTopologyAlternative,
 						                     domainElementType );
 			}
 			return (IUnitizedField)m_channelDarcyWeisbachEFields[domainElementType];
@@ -1902,7 +1900,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				m_rightBankDarcyWeisbachEFields[domainElementType] =
 						(IUnitizedField)GetAlternativeField( "BankChannelType_RightDarcyWeisbachE",
-						                     AlternativeType.ActiveTopologyAlternative,
+						                     AlternativeType.HMIActiveTopologyAlternative,
 						                     domainElementType );
 			}
 			return (IUnitizedField)m_rightBankDarcyWeisbachEFields[domainElementType];
@@ -1914,7 +1912,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				m_leftBankKuttersNFields[domainElementType] =
 						(IUnitizedField)GetAlternativeField( "BankChannelType_LeftKuttersN",
-						                     AlternativeType.ActiveTopologyAlternative,
+						                     AlternativeType.HMIActiveTopologyAlternative,
 						                     domainElementType );
 			}
 			return (IUnitizedField)m_leftBankKuttersNFields[domainElementType];
@@ -1926,7 +1924,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				m_channelKuttersNFields[domainElementType] =
 						(IUnitizedField)GetAlternativeField( "BankChannelType_ChannelKuttersN",
-						                     AlternativeType.ActiveTopologyAlternative,
+						                     AlternativeType.HMIActiveTopologyAlternative,
 						                     domainElementType );
 			}
 			return (IUnitizedField)m_channelKuttersNFields[domainElementType];
@@ -1938,7 +1936,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				m_rightBankKuttersNFields[domainElementType] =
 						(IUnitizedField)GetAlternativeField( "BankChannelType_RightKuttersN",
-						                     AlternativeType.ActiveTopologyAlternative,
+						                     AlternativeType.HMIActiveTopologyAlternative,
 						                     domainElementType );
 			}
 			return (IUnitizedField)m_rightBankKuttersNFields[domainElementType];
@@ -1950,7 +1948,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				m_WeightingRoughnessTypeFields[domainElementType] =
 						GetAlternativeField( "OpenChannelWeightingMethod",
-											 AlternativeType.ActiveTopologyAlternative,
+											 AlternativeType.HMIActiveTopologyAlternative,
 											 domainElementType );
 			}
 			return (IField)m_WeightingRoughnessTypeFields[domainElementType];
@@ -1962,7 +1960,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				m_leftBankStationFields[domainElementType] =
 						(IUnitizedField)GetAlternativeField( "IrregularChannelType_LeftBankStation",
-						                     AlternativeType.ActiveTopologyAlternative,
+						                     AlternativeType.HMIActiveTopologyAlternative,
 						                     domainElementType );
 			}
 			return (IUnitizedField)m_leftBankStationFields[domainElementType];
@@ -1974,7 +1972,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				m_rightBankStationFields[domainElementType] =
 						(IUnitizedField)GetAlternativeField( "IrregularChannelType_RightBankStation",
-						                     AlternativeType.ActiveTopologyAlternative,
+						                     AlternativeType.HMIActiveTopologyAlternative,
 						                     domainElementType );
 			}
 			return (IUnitizedField)m_rightBankStationFields[domainElementType];
@@ -1984,8 +1982,8 @@ namespace Syrofen.Calculations.StormSewer
 		{
 			IField field = GetAlternativeField(
 					"RectRoundChannelType_RectBottomRadius",
-					AlternativeType.ActiveTopologyAlternative,
-					DomainElementType.Conduit );
+					AlternativeType.HMIActiveTopologyAlternative,
+					DomainElementType.ConduitElementManager );
 			double radius = (double)field.GetValue( conduit.HmiID );
 			return radius;
 		}
@@ -1994,8 +1992,8 @@ namespace Syrofen.Calculations.StormSewer
 		{
 			IField field = GetAlternativeField(
 					"RectTriangleChannelType_RectTriangleTriangleHeight",
-					AlternativeType.ActiveTopologyAlternative,
-					DomainElementType.Conduit );
+					AlternativeType.HMIActiveTopologyAlternative,
+					DomainElementType.ConduitElementManager );
 			double height = (double)field.GetValue( conduit.HmiID );
 			return height;
 		}
@@ -2004,8 +2002,8 @@ namespace Syrofen.Calculations.StormSewer
 		{
 			IField field = GetAlternativeField(
 					"PowerChannelType_PowerExponenet",
-					AlternativeType.ActiveTopologyAlternative,
-					DomainElementType.Conduit );
+					AlternativeType.HMIActiveTopologyAlternative,
+					DomainElementType.ConduitElementManager );
 			double exponent = (double)field.GetValue( conduit.HmiID );
 			return exponent;
 		}
@@ -2048,7 +2046,7 @@ namespace Syrofen.Calculations.StormSewer
 		protected void ReadConduitIrregularClosedData( GVFConduit conduit, bool isValidating )
 		{
 			int id = conduit.HmiID;
-			IField elevationWidthField = GetAlternativeField("ElevationWidthCurve", AlternativeType.ActiveTopologyAlternative, DomainElementType.Conduit);
+			IField elevationWidthField = GetAlternativeField("ElevationWidthCurve", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.ConduitElementManager);
 			ICollectionFieldListManager collectionFieldListManager = (ICollectionFieldListManager)elevationWidthField.GetValue(id);
 			IField inverterElevationField = collectionFieldListManager.Field("ElevationWidthCurve_IrregClosedElevation");
 			IField widthField = collectionFieldListManager.Field("ElevationWidthCurve_IrregClosedWidth");
@@ -2061,12 +2059,12 @@ namespace Syrofen.Calculations.StormSewer
 			string txtInverterElevationTableNotEnoughItems = TextManager.Current["ElevationWidthCurve_IrregClosedElevation"];
 			string txtElevationWidthCurve = TextManager.Current["ElevationWidthCurve"];
 			ConduitValidater.ValidateNumberOfItemsInTable(
-					NotificationLevel.Fatal, id,
+					NotificationLevel.Error, id,
 					txtElevationWidthCurve,
 					MINIMUMNUMBEROFITEMSINSTATIONELEVATIONTABLE, inverterElevationDic,
 					isValidating );
 			ConduitValidater.ValidateDataInAscendingOrder(
-					NotificationLevel.Fatal, id,
+					NotificationLevel.Error, id,
 					txtInverterElevationTableNotEnoughItems,
 					txtElevationWidthCurve,
 					inverterElevationDic,
@@ -2105,31 +2103,31 @@ namespace Syrofen.Calculations.StormSewer
 		/// </summary>
 		protected void ReadChannelLinkData( ArrayList conduitList, bool isValidating )
 		{
-			HmIDCollection channelIds = EngineInput.GetElementIDs( ModelingElementType.Link, (int)DomainElementType.Channel );
+			HmIDCollection channelIds = EngineInput.GetElementIDs( ModelingElementType.Link, (int)DomainElementType.ChannelElementManager );
 			if ( channelIds.Count == 0 )
 				return;
 
 			ICrossSectionDataReader crossSectionDataReader = (ICrossSectionDataReader)EngineDataReader.ManholeDataReader;
 			IHeadwallCrossSectionDataReader headwallDataReader = (IHeadwallCrossSectionDataReader)EngineDataReader.ManholeDataReader;
 
-			IField labelField = EngineInput.DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.Link, (int)DomainElementType.Channel );
+			IField labelField = EngineInput.DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.Link, (int)DomainElementType.ChannelElementManager );
 			IDictionary labelDic = labelField.GetValues();
 
-			IField upstreamInvertField = GetAlternativeField( "Physical_UpstreamInvert", AlternativeType.ActiveTopologyAlternative, DomainElementType.Channel );
+			IField upstreamInvertField = GetAlternativeField( "Physical_UpstreamInvert", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.ChannelElementManager );
 			( (IUnitizedField)upstreamInvertField ).WorkingUnitIndex = Unit.Foot.UnifiedUnitIndex;
 			IHmIDToDoubleDictionary upstreamInvertMap = (IHmIDToDoubleDictionary)upstreamInvertField.GetValues();
-			IField setInvertToUpstreamField = GetAlternativeField( "Physical_SetInvertToUpstream", AlternativeType.ActiveTopologyAlternative, DomainElementType.Channel );
+			IField setInvertToUpstreamField = GetAlternativeField( "Physical_SetInvertToUpstream", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.ChannelElementManager );
 			IDictionary setInvertToUpstreamMap = setInvertToUpstreamField.GetValues();
 
-			IField downstreamInvertField = GetAlternativeField( "Physical_DownstreamInvert", AlternativeType.ActiveTopologyAlternative, DomainElementType.Channel );
+			IField downstreamInvertField = GetAlternativeField( "Physical_DownstreamInvert", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.ChannelElementManager );
 			( (IUnitizedField)downstreamInvertField ).WorkingUnitIndex = Unit.Foot.UnifiedUnitIndex;
 			IHmIDToDoubleDictionary downstreamInvertMap = (IHmIDToDoubleDictionary)downstreamInvertField.GetValues();
-			IField setInvertToDownstreamField = GetAlternativeField( "Physical_SetInvertToDownstream", AlternativeType.ActiveTopologyAlternative, DomainElementType.Channel );
+			IField setInvertToDownstreamField = GetAlternativeField( "Physical_SetInvertToDownstream", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.ChannelElementManager );
 			IDictionary setInvertToDownstreamMap = setInvertToDownstreamField.GetValues();
 
-			IField startNodeField = GetAlternativeField( "HMITopologyStartNodeID", AlternativeType.TopologyAlternative, DomainElementType.Channel );
+			IField startNodeField = GetAlternativeField( "HMITopologyStartNodeID", AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.ChannelElementManager );
 			IDictionary startNodeMap = startNodeField.GetValues();
-			IField stopNodeField = GetAlternativeField( "HMITopologyStopNodeID", AlternativeType.TopologyAlternative, DomainElementType.Channel );
+			IField stopNodeField = GetAlternativeField( "HMITopologyStopNodeID", AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.ChannelElementManager );
 			IDictionary stopNodeMap = stopNodeField.GetValues();
 
 			IField lengthField = EngineInput.DomainDataSet.FieldManager.ResultField( "DerivedLinkResults_UnifiedLength", "GravityDerivedEngine", "DerivedLinkResults" );
@@ -2149,7 +2147,7 @@ namespace Syrofen.Calculations.StormSewer
 				if ( ( BaseNodeIsActiveMap.Contains( startNodeId ) && !(bool)BaseNodeIsActiveMap[startNodeId] )
 					|| ( BaseDirectedNodeIsActiveMap.Contains( startNodeId ) && !(bool)BaseDirectedNodeIsActiveMap[startNodeId] ) )
 				{
-					ConduitValidater.CreateUserNotification( NotificationLevel.Fatal, channelId, MessageKeys.EndNodeIsInactive.ToString(),
+					ConduitValidater.CreateUserNotification( NotificationLevel.Error, channelId, MessageKeys.EndNodeIsInactive.ToString(),
 						string.Empty, new object[] { TextManager.Current["Start"] }, isValidating );
 				}
 
@@ -2158,7 +2156,7 @@ namespace Syrofen.Calculations.StormSewer
 				if ( ( BaseNodeIsActiveMap.Contains( stopNodeId ) && !(bool)BaseNodeIsActiveMap[stopNodeId] )
 					|| ( BaseDirectedNodeIsActiveMap.Contains( stopNodeId ) && !(bool)BaseDirectedNodeIsActiveMap[stopNodeId] ) )
 				{
-					ConduitValidater.CreateUserNotification( NotificationLevel.Fatal, channelId, MessageKeys.EndNodeIsInactive.ToString(),
+					ConduitValidater.CreateUserNotification( NotificationLevel.Error, channelId, MessageKeys.EndNodeIsInactive.ToString(),
 						string.Empty, new object[] { TextManager.Current["Stop"] }, isValidating );
 				}
 
@@ -2184,7 +2182,7 @@ namespace Syrofen.Calculations.StormSewer
 					// With the set-to-node flag, a cross-section or headwall invert takes priority
 					// over the generic node invert. Any other node type falls back to the entered
 					// upstream invert.
-					if ( EngineInput.DomainDataSet.DomainElementTypeID( startNodeId ) == (int)DomainElementType.CrossSection )
+					if ( EngineInput.DomainDataSet.DomainElementTypeID( startNodeId ) == (int)DomainElementType.CrossSectionNodeElementManager )
 					{
 						startInvert = (double)crossSectionDataReader.CrossSectionInvertMap[startNodeId];
 					}
@@ -2213,17 +2211,17 @@ namespace Syrofen.Calculations.StormSewer
 							stopInvert = (double)headwallDataReader.HeadwallCrossSectionInvertMap[stopNodeId];
 							break;
 
-						case (int)DomainElementType.CrossSection:
+						case (int)DomainElementType.CrossSectionNodeElementManager:
 							stopInvert = (double)crossSectionDataReader.CrossSectionInvertMap[stopNodeId];
 							break;
 
-						case (int)DomainElementType.Junction:
-						case (int)DomainElementType.Manhole:
+						case (int)DomainElementType.IdahoJunctionElementManager:
+						case (int)DomainElementType.ManholeElementManager:
 						case (int)DomainElementType.ChamberModel_Junction:
 							stopInvert = (double)EngineDataReader.ManholeDataReader.PhysicalNodeInvertElevationMap[stopNodeId];
 							break;
 
-						case (int)DomainElementType.Outfall:
+						case (int)DomainElementType.OutfallElementManager:
 							stopInvert = (double)EngineDataReader.OutfallDataReader.PhysicalNodeInvertElevationMap[stopNodeId];
 							break;
 
@@ -2296,7 +2294,7 @@ namespace Syrofen.Calculations.StormSewer
 				// cross-section node.
 				if ( !isStartCrossSectionNode || !startHasCrossSection )
 				{
-					if ( EngineInput.DomainDataSet.DomainElementTypeID( stopNodeId ) == (int)DomainElementType.CrossSection )
+					if ( EngineInput.DomainDataSet.DomainElementTypeID( stopNodeId ) == (int)DomainElementType.CrossSectionNodeElementManager )
 					{
 						crossSectionNodeId = stopNodeId;
 						if ( crossSectionDataReader.HasCrossSectionMap.Contains( stopNodeId ) )
@@ -2318,7 +2316,7 @@ namespace Syrofen.Calculations.StormSewer
 
 					if ( !isStopCrossSectionNode && !isStartCrossSectionNode )
 					{
-						ConduitValidater.CreateUserNotification( NotificationLevel.Fatal, channel.HmiID,
+						ConduitValidater.CreateUserNotification( NotificationLevel.Error, channel.HmiID,
 							"hcdi.error.CrossSectionInputCreatorBaseChannelElementNotConnectedToCrossSectionNode", isValidating );
 						continue;
 					}
@@ -2327,14 +2325,14 @@ namespace Syrofen.Calculations.StormSewer
 					{
 						if ( !stopHasCrossSection )
 						{
-							ConduitValidater.CreateUserNotification( NotificationLevel.Fatal, stopNodeId,
+							ConduitValidater.CreateUserNotification( NotificationLevel.Error, stopNodeId,
 								"hcdi.error.CrossSectionInputCreatorBaseChannelElementNotConnectedToHasCrossSectionNode", isValidating );
 							continue;
 						}
 					}
 					else if ( isStartCrossSectionNode && !startHasCrossSection )
 					{
-						ConduitValidater.CreateUserNotification( NotificationLevel.Fatal, startNodeId,
+						ConduitValidater.CreateUserNotification( NotificationLevel.Error, startNodeId,
 							"hcdi.error.CrossSectionInputCreatorBaseChannelElementNotConnectedToHasCrossSectionNode", isValidating );
 						continue;
 					}
@@ -2372,7 +2370,7 @@ namespace Syrofen.Calculations.StormSewer
 					else
 					{
 						IHmIDToObjectDictionary crossSectionShapeMap = (IHmIDToObjectDictionary)crossSectionDataReader.CrossSectionCxDataTypeMap;
-						ReadCatalogConduit( crossSectionNodeId, crossSectionShapeMap, ref channel, DomainElementType.CrossSection, frictionMethod, isValidating );
+						ReadCatalogConduit( crossSectionNodeId, crossSectionShapeMap, ref channel, DomainElementType.CrossSectionNodeElementManager, frictionMethod, isValidating );
 					}
 				}
 				else if ( headwallCrossSectionType == 0 )
@@ -2401,18 +2399,18 @@ namespace Syrofen.Calculations.StormSewer
 					string startNodeInfo = string.Empty;
 					string stopNodeInfo = string.Empty;
 					Validation.ConduitValidation.GetLoopedLinkStartAndStopNodeInfoString( EngineInput.DomainDataSet, channelId, startNodeId, stopNodeId, ref startNodeInfo, ref stopNodeInfo );
-					ConduitValidater.CreateUserNotification( NotificationLevel.Fatal, channelId, MessageKeys.LoopedLink.ToString(), string.Empty,
+					ConduitValidater.CreateUserNotification( NotificationLevel.Error, channelId, MessageKeys.LoopedLink.ToString(), string.Empty,
 						new object[] { startNodeInfo, stopNodeInfo }, isValidating,
 						new Unit[] { Unit.None, Unit.None },
 						new string[] { string.Empty, string.Empty } );
 				}
 				else
 				{
-					if ( channel.StartNodeID > 0 && EngineInput.DomainDataSet.DomainElementTypeID( channel.StartNodeID ) == (int)DomainElementType.Pond )
+					if ( channel.StartNodeID > 0 && EngineInput.DomainDataSet.DomainElementTypeID( channel.StartNodeID ) == (int)DomainElementType.PondElementManager )
 					{
 						pondSideNodeId = channel.StopNodeID;
 					}
-					else if ( channel.StopNodeID > 0 && EngineInput.DomainDataSet.DomainElementTypeID( channel.StopNodeID ) == (int)DomainElementType.Pond )
+					else if ( channel.StopNodeID > 0 && EngineInput.DomainDataSet.DomainElementTypeID( channel.StopNodeID ) == (int)DomainElementType.PondElementManager )
 					{
 						pondSideNodeId = channel.StartNodeID;
 					}
@@ -2427,7 +2425,7 @@ namespace Syrofen.Calculations.StormSewer
 
 						// A channel running from a pond to that pond's own active outlet structure
 						// or headwall also forms a loop, so it is reported and skipped.
-						if ( pondSideNodeType == (int)DomainElementType.PondOutletStructure || pondSideNodeType == (int)DomainElementType.Headwall )
+						if ( pondSideNodeType == (int)DomainElementType.PondOutletStructureElementManager || pondSideNodeType == (int)DomainElementType.Headwall )
 						{
 							IField pondIdField = ModelingElementManager.DomainDataSet.DomainElementManager( pondSideNodeType ).DomainElementField( "Physical_UpstreamPondID", "Physical" );
 							IField pondIsActiveField = ModelingElementManager.DomainDataSet.FieldManager.DomainElementField( "HMIActiveTopologyIsActive", "HMIActiveTopology", "Pond" );
@@ -2443,7 +2441,7 @@ namespace Syrofen.Calculations.StormSewer
 										string startNodeInfo = string.Empty;
 										string stopNodeInfo = string.Empty;
 										Validation.ConduitValidation.GetLoopedLinkStartAndStopNodeInfoString( EngineInput.DomainDataSet, channelId, startNodeId, stopNodeId, ref startNodeInfo, ref stopNodeInfo );
-										ConduitValidater.CreateUserNotification( NotificationLevel.Fatal, channelId, MessageKeys.LoopedLink.ToString(), string.Empty,
+										ConduitValidater.CreateUserNotification( NotificationLevel.Error, channelId, MessageKeys.LoopedLink.ToString(), string.Empty,
 											new object[] { startNodeInfo, stopNodeInfo }, isValidating,
 											new Unit[] { Unit.None, Unit.None },
 											new string[] { string.Empty, string.Empty } );
@@ -2467,17 +2465,17 @@ namespace Syrofen.Calculations.StormSewer
 		protected void ReadLateralLinkData( IList conduitList, IDictionary<int, GVFConduit> conduitMap, bool isValidating,
 			IDictionary conduitStartNodeIdMap, IDictionary conduitStopNodeIdMap, IDictionary isConduitDiversionLinkMap, IDictionary isCulvertMap )
 		{
-			HmIDCollection lateralIds = EngineInput.GetElementIDs( ModelingElementType.Link, (int)DomainElementType.Lateral );
+			HmIDCollection lateralIds = EngineInput.GetElementIDs( ModelingElementType.Link, (int)DomainElementType.LateralLinkElementManager );
 			if ( lateralIds.Count == 0 )
 				return;
 
-			IField labelField = EngineInput.DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.Link, (int)DomainElementType.Lateral );
+			IField labelField = EngineInput.DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.Link, (int)DomainElementType.LateralLinkElementManager );
 			IDictionary labelDic = labelField.GetValues();
-			IField startNodeField = GetAlternativeField( "HMITopologyStartNodeID", AlternativeType.TopologyAlternative, DomainElementType.Lateral );
+			IField startNodeField = GetAlternativeField( "HMITopologyStartNodeID", AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.LateralLinkElementManager );
 			IDictionary startNodeMap = startNodeField.GetValues();
-			IField stopNodeField = GetAlternativeField( "HMITopologyStopNodeID", AlternativeType.TopologyAlternative, DomainElementType.Lateral );
+			IField stopNodeField = GetAlternativeField( "HMITopologyStopNodeID", AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.LateralLinkElementManager );
 			IDictionary stopNodeMap = stopNodeField.GetValues();
-			IUnitizedField diameterField = (IUnitizedField)GetAlternativeField( "Physical_LateralDiameter", AlternativeType.ActiveTopologyAlternative, DomainElementType.Lateral );
+			IUnitizedField diameterField = (IUnitizedField)GetAlternativeField( "Physical_LateralDiameter", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.LateralLinkElementManager );
 			diameterField.WorkingUnitIndex = Unit.Foot.UnifiedUnitIndex;
 			IDictionary diameterMap = ( (IField)diameterField ).GetValues();
 
@@ -2492,11 +2490,11 @@ namespace Syrofen.Calculations.StormSewer
 				// also reported as isolated.
 				if ( !LateralValidator.ValidateLateral( lateralId, startNodeId, stopNodeId, isValidating ) )
 				{
-					if ( EngineInput.DomainDataSet.DomainElementTypeID( startNodeId ) == (int)DomainElementType.TapNode && !HandledTapNodeMap.Contains( startNodeId ) )
+					if ( EngineInput.DomainDataSet.DomainElementTypeID( startNodeId ) == (int)DomainElementType.TapNodeElementManager && !HandledTapNodeMap.Contains( startNodeId ) )
 					{
 						HandledTapNodeMap.Add( startNodeId, true );
 					}
-					if ( EngineInput.DomainDataSet.DomainElementTypeID( stopNodeId ) == (int)DomainElementType.TapNode && !HandledTapNodeMap.Contains( stopNodeId ) )
+					if ( EngineInput.DomainDataSet.DomainElementTypeID( stopNodeId ) == (int)DomainElementType.TapNodeElementManager && !HandledTapNodeMap.Contains( stopNodeId ) )
 					{
 						HandledTapNodeMap.Add( stopNodeId, true );
 					}
@@ -2508,7 +2506,7 @@ namespace Syrofen.Calculations.StormSewer
 					|| ( BaseDirectedNodeIsActiveMap.Contains( startNodeId ) && !(bool)BaseDirectedNodeIsActiveMap[startNodeId] )
 					|| ( TapNodeIsActiveMap.Contains( startNodeId ) && !(bool)TapNodeIsActiveMap[startNodeId] ) )
 				{
-					ConduitValidater.CreateUserNotification( NotificationLevel.Fatal, lateralId, MessageKeys.EndNodeIsInactive.ToString(),
+					ConduitValidater.CreateUserNotification( NotificationLevel.Error, lateralId, MessageKeys.EndNodeIsInactive.ToString(),
 						string.Empty, new object[] { TextManager.Current["Start"] }, isValidating );
 				}
 
@@ -2526,7 +2524,7 @@ namespace Syrofen.Calculations.StormSewer
 					|| ( BaseDirectedNodeIsActiveMap.Contains( stopNodeId ) && !(bool)BaseDirectedNodeIsActiveMap[stopNodeId] )
 					|| ( TapNodeIsActiveMap.Contains( stopNodeId ) && !(bool)TapNodeIsActiveMap[stopNodeId] ) )
 				{
-					ConduitValidater.CreateUserNotification( NotificationLevel.Fatal, lateralId, MessageKeys.EndNodeIsInactive.ToString(),
+					ConduitValidater.CreateUserNotification( NotificationLevel.Error, lateralId, MessageKeys.EndNodeIsInactive.ToString(),
 						string.Empty, new object[] { TextManager.Current["Stop"] }, isValidating );
 				}
 
@@ -2641,7 +2639,7 @@ namespace Syrofen.Calculations.StormSewer
 
 			int nodeId = conduit.StartNodeID;
 			int nodeType = EngineInput.DomainDataSet.DomainElementTypeID( nodeId );
-			bool isCrossSectionNode = nodeType == (int)DomainElementType.CrossSection;
+			bool isCrossSectionNode = nodeType == (int)DomainElementType.CrossSectionNodeElementManager;
 
 			bool hasCrossSection = crossSectionDataReader.CrossSectionRoughnessTypeMap.Contains( nodeId )
 				|| headwallDataReader.HeadwallCrossSectionRoughnessTypeMap.Contains( nodeId );
@@ -2661,7 +2659,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				nodeId = conduit.StopNodeID;
 				nodeType = EngineInput.DomainDataSet.DomainElementTypeID( conduit.StopNodeID );
-				isCrossSectionNode = nodeType == (int)DomainElementType.CrossSection;
+				isCrossSectionNode = nodeType == (int)DomainElementType.CrossSectionNodeElementManager;
 			}
 
 			bool needToValidateSingleRoughness = true;
@@ -2714,7 +2712,7 @@ namespace Syrofen.Calculations.StormSewer
 				if ( bottomWidth < -1e-13 )
 				{
 					txtBottomWidth = TextManager.Current["TrapizoidalCxType_CxBottomWidth"];
-					ConduitValidater.CreateValueNegativeNotification( NotificationLevel.Fatal, nodeId, txtBottomWidth, isValidating );
+					ConduitValidater.CreateValueNegativeNotification( NotificationLevel.Error, nodeId, txtBottomWidth, isValidating );
 				}
 				else if ( bottomWidth < SMALLVALUE )
 				{
@@ -2804,16 +2802,16 @@ namespace Syrofen.Calculations.StormSewer
 			// end node is a cross section or headwall, trying the start node first. If neither end
 			// qualifies, tableId stays 0 after the fatal notification.
 			int tableId = 0;
-            if (domainElementType == DomainElementType.Conduit)
+            if (domainElementType == DomainElementType.ConduitElementManager)
             {
                 tableId = conduit.HmiID;
             }
-            else if (EngineInput.DomainDataSet.DomainElementTypeID(conduit.StartNodeID) == (int)DomainElementType.CrossSection ||
+            else if (EngineInput.DomainDataSet.DomainElementTypeID(conduit.StartNodeID) == (int)DomainElementType.CrossSectionNodeElementManager ||
                     EngineInput.DomainDataSet.DomainElementTypeID(conduit.StartNodeID) == (int)DomainElementType.Headwall)
             {
                 tableId = conduit.StartNodeID;
             }
-            else if (EngineInput.DomainDataSet.DomainElementTypeID(conduit.StopNodeID) == (int)DomainElementType.CrossSection ||
+            else if (EngineInput.DomainDataSet.DomainElementTypeID(conduit.StopNodeID) == (int)DomainElementType.CrossSectionNodeElementManager ||
                     EngineInput.DomainDataSet.DomainElementTypeID(conduit.StopNodeID) == (int)DomainElementType.Headwall)
             {
                 tableId = conduit.StopNodeID;
@@ -2821,12 +2819,12 @@ namespace Syrofen.Calculations.StormSewer
             else
             {
                 ConduitValidater.CreateUserNotification(
-                   NotificationLevel.Fatal,
+                   NotificationLevel.Error,
                    conduit.HmiID,
                    "hcdi.error.CrossSectionInputCreatorBaseChannelElementNotConnectedToCrossSectionNode",
                    isValidating );
             }
-			IField st_Eleveation_Field = GetAlternativeField( "IrregularChannelCollection", AlternativeType.ActiveTopologyAlternative, domainElementType );
+			IField st_Eleveation_Field = GetAlternativeField( "IrregularChannelCollection", AlternativeType.HMIActiveTopologyAlternative, domainElementType );
 			ICollectionFieldListManager collectionFieldListManager = (ICollectionFieldListManager)st_Eleveation_Field.GetValue( tableId );
 			IField stationField = collectionFieldListManager.Field( "IrregularChannelCollection_Station" );
 			IField elevationField = collectionFieldListManager.Field( "IrregularChannelCollection_Elevation" );
@@ -2841,8 +2839,8 @@ namespace Syrofen.Calculations.StormSewer
 			IDictionary stationDic = stationField.GetValues();
 			string txtStationTableNotEnoughItems = TextManager.Current["IrregularChannelCollection_Station"];
 			string txtIrregularChannelTable = TextManager.Current["IrregularChannelCollection"];
-			ConduitValidater.ValidateNumberOfItemsInTable( NotificationLevel.Fatal, tableId, txtIrregularChannelTable, MINIMUMNUMBEROFITEMSINSTATIONELEVATIONTABLE, stationDic, isValidating );
-			ConduitValidater.ValidateDataInAscendingOrder( NotificationLevel.Fatal, tableId, txtStationTableNotEnoughItems, txtIrregularChannelTable, stationDic, isValidating );
+			ConduitValidater.ValidateNumberOfItemsInTable( NotificationLevel.Error, tableId, txtIrregularChannelTable, MINIMUMNUMBEROFITEMSINSTATIONELEVATIONTABLE, stationDic, isValidating );
+			ConduitValidater.ValidateDataInAscendingOrder( NotificationLevel.Error, tableId, txtStationTableNotEnoughItems, txtIrregularChannelTable, stationDic, isValidating );
 
 			IDictionary elevationDic = elevationField.GetValues();
 			// Same spacing rule as the closed table: stations closer than SMALLVALUE are pushed to
@@ -2886,21 +2884,21 @@ namespace Syrofen.Calculations.StormSewer
 						if ( leftBankRoughness < SMALLVALUE )
 						{
 							string name = TextManager.Current["Left bank"] + " " + TextManager.Current["Mannings"];
-							ConduitValidater.CreateValueZeroOrNegativeNotification( NotificationLevel.Fatal, tableId, name, isValidating );
+							ConduitValidater.CreateValueZeroOrNegativeNotification( NotificationLevel.Error, tableId, name, isValidating );
 						}
 
 						channelRoughness = ChannelManningsNField( domainElementType ).GetDoubleValue( tableId );
 						if ( channelRoughness < SMALLVALUE )
 						{
 							string name = TextManager.Current["CapitalChannel"] + " " + TextManager.Current["Mannings"];
-							ConduitValidater.CreateValueZeroOrNegativeNotification( NotificationLevel.Fatal, tableId, name, isValidating );
+							ConduitValidater.CreateValueZeroOrNegativeNotification( NotificationLevel.Error, tableId, name, isValidating );
 						}
 
 						rightBankRoughness = RightBankManningsNField( domainElementType ).GetDoubleValue( tableId );
 						if ( rightBankRoughness < SMALLVALUE )
 						{
 							string name = TextManager.Current["Right bank"] + " " + TextManager.Current["Mannings"];
-							ConduitValidater.CreateValueZeroOrNegativeNotification( NotificationLevel.Fatal, tableId, name, isValidating );
+							ConduitValidater.CreateValueZeroOrNegativeNotification( NotificationLevel.Error, tableId, name, isValidating );
 						}
 
 						// Bank-and-channel roughness is always three values, ordered left bank,
@@ -2932,19 +2930,19 @@ namespace Syrofen.Calculations.StormSewer
 						if ( leftBankRoughness < SMALLVALUE )
 						{
 							string name = TextManager.Current["Left bank"] + " " + TextManager.Current["HazenWilliams"];
-							ConduitValidater.CreateValueZeroOrNegativeNotification( NotificationLevel.Fatal, tableId, name, isValidating );
+							ConduitValidater.CreateValueZeroOrNegativeNotification( NotificationLevel.Error, tableId, name, isValidating );
 						}
 
 						if ( rightBankRoughness < SMALLVALUE )
 						{
 							string name = TextManager.Current["Right bank"] + " " + TextManager.Current["HazenWilliams"];
-							ConduitValidater.CreateValueZeroOrNegativeNotification( NotificationLevel.Fatal, tableId, name, isValidating );
+							ConduitValidater.CreateValueZeroOrNegativeNotification( NotificationLevel.Error, tableId, name, isValidating );
 						}
 
 						if ( channelRoughness < SMALLVALUE )
 						{
 							string name = TextManager.Current["CapitalChannel"] + " " + TextManager.Current["HazenWilliams"];
-							ConduitValidater.CreateValueZeroOrNegativeNotification( NotificationLevel.Fatal, tableId, name, isValidating );
+							ConduitValidater.CreateValueZeroOrNegativeNotification( NotificationLevel.Error, tableId, name, isValidating );
 						}
 
 						roughnesses = new double[3] { leftBankRoughness, channelRoughness, rightBankRoughness };
@@ -2974,19 +2972,19 @@ namespace Syrofen.Calculations.StormSewer
 						if ( leftBankRoughness < SMALLVALUE )
 						{
 							string name = TextManager.Current["Left bank"] + " " + TextManager.Current["DarcyWeisbach"];
-							ConduitValidater.CreateValueZeroOrNegativeNotification( NotificationLevel.Fatal, tableId, name, isValidating );
+							ConduitValidater.CreateValueZeroOrNegativeNotification( NotificationLevel.Error, tableId, name, isValidating );
 						}
 
 						if ( rightBankRoughness < SMALLVALUE )
 						{
 							string name = TextManager.Current["Right bank"] + " " + TextManager.Current["DarcyWeisbach"];
-							ConduitValidater.CreateValueZeroOrNegativeNotification( NotificationLevel.Fatal, tableId, name, isValidating );
+							ConduitValidater.CreateValueZeroOrNegativeNotification( NotificationLevel.Error, tableId, name, isValidating );
 						}
 
 						if ( channelRoughness < SMALLVALUE )
 						{
 							string name = TextManager.Current["CapitalChannel"] + " " + TextManager.Current["DarcyWeisbach"];
-							ConduitValidater.CreateValueZeroOrNegativeNotification( NotificationLevel.Fatal, tableId, name, isValidating );
+							ConduitValidater.CreateValueZeroOrNegativeNotification( NotificationLevel.Error, tableId, name, isValidating );
 						}
 
 						roughnesses = new double[3] { leftBankRoughness, channelRoughness, rightBankRoughness };
@@ -3016,19 +3014,19 @@ namespace Syrofen.Calculations.StormSewer
 						if ( leftBankRoughness < SMALLVALUE )
 						{
 							string name = TextManager.Current["Left bank"] + " " + TextManager.Current["Kutters"];
-							ConduitValidater.CreateValueZeroOrNegativeNotification( NotificationLevel.Fatal, tableId, name, isValidating );
+							ConduitValidater.CreateValueZeroOrNegativeNotification( NotificationLevel.Error, tableId, name, isValidating );
 						}
 
 						if ( rightBankRoughness < SMALLVALUE )
 						{
 							string name = TextManager.Current["Right bank"] + " " + TextManager.Current["Kutters"];
-							ConduitValidater.CreateValueZeroOrNegativeNotification( NotificationLevel.Fatal, tableId, name, isValidating );
+							ConduitValidater.CreateValueZeroOrNegativeNotification( NotificationLevel.Error, tableId, name, isValidating );
 						}
 
 						if ( channelRoughness < SMALLVALUE )
 						{
 							string name = TextManager.Current["CapitalChannel"] + " " + TextManager.Current["Kutters"];
-							ConduitValidater.CreateValueZeroOrNegativeNotification( NotificationLevel.Fatal, tableId, name, isValidating );
+							ConduitValidater.CreateValueZeroOrNegativeNotification( NotificationLevel.Error, tableId, name, isValidating );
 						}
 						roughnesses = new double[3] { leftBankRoughness, channelRoughness, rightBankRoughness };
 					}
@@ -3074,7 +3072,7 @@ namespace Syrofen.Calculations.StormSewer
 					if ( Bandk_station1Index < 0 || Bandk_station2Index < 0
 					                             || Bandk_station1Index == Bandk_station2Index )
 					{
-						ConduitValidater.CreateUserNotification( NotificationLevel.Fatal,	tableId, "BankChannelRoughnessNotProperlyDefined",
+						ConduitValidater.CreateUserNotification( NotificationLevel.Error,	tableId, "BankChannelRoughnessNotProperlyDefined",
 						                                         string.Empty,
 						                                         new object[]{TextManager.Current["Conduit"], LabelField.GetValue(tableId)},
 						                                         isValidating,
@@ -3105,7 +3103,7 @@ namespace Syrofen.Calculations.StormSewer
 				// because of the early return.
 				case RoughnessTypeEnum.Depth:
 					ConduitValidater.CreateUserNotification(
-							NotificationLevel.Fatal,
+							NotificationLevel.Error,
 							tableId, "RoughnessDepthNotSupported",
 							string.Empty,
 							new object[] { "RoughnessType", 100 },
@@ -3114,7 +3112,7 @@ namespace Syrofen.Calculations.StormSewer
 
 				case RoughnessTypeEnum.Flow:
 					ConduitValidater.CreateUserNotification(
-							NotificationLevel.Fatal,
+							NotificationLevel.Error,
 							tableId, "RoughnessFlowNotSupported",
 							string.Empty,
 							new object[] { "RoughnessType", 100 },
@@ -3167,7 +3165,7 @@ namespace Syrofen.Calculations.StormSewer
 
 				}
 				ConduitValidater.CreateValueZeroOrNegativeNotification(
-				NotificationLevel.Fatal, tableId, str, isValidating );
+				NotificationLevel.Error, tableId, str, isValidating );
 			}
 
 		    // Pavlovskii is the default weighting, and it stays in use for single roughness and
@@ -3175,7 +3173,7 @@ namespace Syrofen.Calculations.StormSewer
 		    WeightedRoughnessMethodBase weightedRoughnessMethod = Pavlovskii.Instance;
 			if ( roughnessType == RoughnessTypeEnum.BanksAndChannel || roughnessType == RoughnessTypeEnum.MultipleRoughness )
 			{
-				IField weightingRoughnessTypeField = GetAlternativeField( "OpenChannelWeightingMethod", AlternativeType.ActiveTopologyAlternative, domainElementType );
+				IField weightingRoughnessTypeField = GetAlternativeField( "OpenChannelWeightingMethod", AlternativeType.HMIActiveTopologyAlternative, domainElementType );
 				var weightingRoughnessType = (WeightingRoughnessMethod)weightingRoughnessTypeField.GetValue( tableId );
 				switch ( weightingRoughnessType )
 				{
@@ -3234,7 +3232,7 @@ namespace Syrofen.Calculations.StormSewer
 			// An outfall, or a headwall acting as a network boundary, with a specified boundary
 			// condition is redirected to the boundary element it names. With any other condition
 			// type the node keeps its own ID.
-			if ( type == (int)DomainElementType.Outfall || ( type == (int)DomainElementType.Headwall && (int)nodeBoundaryTypeField.GetValue( nodeId ) == (int)HeadwallNetworkBoundaryType.NetworkBoundary ) )
+			if ( type == (int)DomainElementType.OutfallElementManager || ( type == (int)DomainElementType.Headwall && (int)nodeBoundaryTypeField.GetValue( nodeId ) == (int)HeadwallNetworkBoundaryType.NetworkBoundary ) )
 			{
 				IField field = GetAlternativeField(
 						"BoundaryConditionType",
@@ -3248,7 +3246,7 @@ namespace Syrofen.Calculations.StormSewer
 					if ( idObj == null || !EngineInput.DomainDataSet.Exists( (int)idObj ) )
 					{
 						ConduitValidater.CreateUserNotification(
-								NotificationLevel.Fatal,
+								NotificationLevel.Error,
 								nodeId,
 								MessageKeys.NoNetworkBoundaryDefinedOnBoundaryCondition.ToString(),
 								isValidating );
@@ -3263,7 +3261,7 @@ namespace Syrofen.Calculations.StormSewer
 					else
 					{
 						ConduitValidater.CreateUserNotification(
-								NotificationLevel.Fatal,
+								NotificationLevel.Error,
 								nodeId,
 								MessageKeys.InactiveNetworkBoundaryDefinedOnBoundaryCondition.ToString(),
 								isValidating );
@@ -3279,16 +3277,16 @@ namespace Syrofen.Calculations.StormSewer
 			// A pond outlet structure, or a headwall whose derived boundary type marks it as a
 			// pond outlet, is replaced by its upstream pond, so the solver connects the link to
 			// the pond rather than to the structure.
-			if ( type == (int)DomainElementType.PondOutletStructure || ( type == (int)DomainElementType.Headwall && (int)nodeBoundaryTypeField.GetValue( nodeId ) == (int)HeadwallNetworkBoundaryType.PondOutletStructure ) )
+			if ( type == (int)DomainElementType.PondOutletStructureElementManager || ( type == (int)DomainElementType.Headwall && (int)nodeBoundaryTypeField.GetValue( nodeId ) == (int)HeadwallNetworkBoundaryType.PondOutletStructure ) )
             {
 				IField upstreamPondIdFiled = GetAlternativeField(
-                        "Physical_UpstreamPondID", AlternativeType.ActiveTopologyAlternative, type );
+                        "Physical_UpstreamPondID", AlternativeType.HMIActiveTopologyAlternative, type );
 
 				object obj = upstreamPondIdFiled.GetValue( nodeId );
 				if ( obj == null || !EngineInput.DomainDataSet.Exists( (int)obj ) )
 				{
 					ConduitValidater.CreateUserNotification(
-							NotificationLevel.Fatal,
+							NotificationLevel.Error,
 							nodeId,
 							MessageKeys.NoPondDefinedOnPondBoundaryCondition.ToString(),
 							"PreCalculationSource", new object[] {}, isValidating );
@@ -3298,7 +3296,7 @@ namespace Syrofen.Calculations.StormSewer
 				IField pondIsActiveField = ModelingElementManager.DomainDataSet.FieldManager.DomainElementField(
 						"HMIActiveTopologyIsActive",
 						(int)ModelingElementType.Link,
-						(int)DomainElementType.Pond );
+						(int)DomainElementType.PondElementManager );
 				if ( (bool)pondIsActiveField.GetValue( pondId ) )
 				{
 					// Counts only outgoing and incoming links that are active in the
@@ -3339,7 +3337,7 @@ namespace Syrofen.Calculations.StormSewer
 							if ( startSide )
 							{
 								ConduitValidater.CreateUserNotification(
-										NotificationLevel.Fatal,
+										NotificationLevel.Error,
 										nodeId,
 										MessageKeys.PrecalculationPondBCLinkCount.ToString(),
 										isValidating );
@@ -3347,7 +3345,7 @@ namespace Syrofen.Calculations.StormSewer
 							else
 							{
 								ConduitValidater.CreateUserNotification(
-										NotificationLevel.Fatal,
+										NotificationLevel.Error,
 										nodeId,
 										MessageKeys.PrecalculationPondBCLinkCount1.ToString(),
 										isValidating );
@@ -3359,7 +3357,7 @@ namespace Syrofen.Calculations.StormSewer
 				else
 				{
 					ConduitValidater.CreateUserNotification(
-							NotificationLevel.Fatal,
+							NotificationLevel.Error,
 							nodeId,
 							MessageKeys.InactivePondDefinedOnPondBoundaryCondition.ToString(),
 							isValidating );
@@ -3419,7 +3417,7 @@ namespace Syrofen.Calculations.StormSewer
                             if ( startSide )
                             {
                                 ConduitValidater.CreateUserNotification(
-                                        NotificationLevel.Fatal,
+                                        NotificationLevel.Error,
                                         nodeId,
                                         MessageKeys.PrecalculationPondBCLinkCount.ToString(),
                                         isValidating );
@@ -3427,7 +3425,7 @@ namespace Syrofen.Calculations.StormSewer
                             else
                             {
                                 ConduitValidater.CreateUserNotification(
-                                        NotificationLevel.Fatal,
+                                        NotificationLevel.Error,
                                         nodeId,
                                         MessageKeys.PrecalculationPondBCLinkCount1.ToString(),
                                         isValidating );
@@ -3440,7 +3438,7 @@ namespace Syrofen.Calculations.StormSewer
 
                 return nodeId;
 			}
-			else if ( type == (int)DomainElementType.TapNode )
+			else if ( type == (int)DomainElementType.TapNodeElementManager )
 			{
 				// Every tap node visited here is recorded so that the isolated-tap check at the
 				// end of the lateral read does not report it.
@@ -3459,7 +3457,7 @@ namespace Syrofen.Calculations.StormSewer
 				int type1 = ModelingElementManager.DomainDataSet.DomainElementTypeID( refId );
                 // A tap referencing a pressure pipe or gutter is rejected only when the tap itself
                 // is active.
-                if ( type1 == (int)DomainElementType.PressurePipe || type1 == (int)DomainElementType.Gutter )
+                if ( type1 == (int)DomainElementType.PressurePipeElementManager || type1 == (int)DomainElementType.GutterLinkElementManager )
 				{
 					IField isActiveField = ModelingElementManager.DomainDataSet.FieldManager.DomainElementField(
 							"HMIActiveTopologyIsActive",
@@ -3471,7 +3469,7 @@ namespace Syrofen.Calculations.StormSewer
 						return 0;
 					}
 				}
-				else if ( type1 == (int)DomainElementType.Conduit )
+				else if ( type1 == (int)DomainElementType.ConduitElementManager )
 				{
 					if ( !( isConduitDiversionLinkMap == null ) && ( isConduitDiversionLinkMap.Contains( refId ) )
 						&& ( (bool)isConduitDiversionLinkMap[refId] ) )
@@ -3606,7 +3604,7 @@ namespace Syrofen.Calculations.StormSewer
 				// group of two or more is fatal.
 				if ( DiversionTypeEnum( conduitId ) == DiversionType.Cutoff ) //if it is cutoff link, it should be single diversion.
 				{
-					ConduitValidater.CreateUserNotification( NotificationLevel.Fatal, conduitId, MessageKeys.CutOffOnlyCanHaveOneLink.ToString(), isValidating );
+					ConduitValidater.CreateUserNotification( NotificationLevel.Error, conduitId, MessageKeys.CutOffOnlyCanHaveOneLink.ToString(), isValidating );
 				}
 				else
 				{
@@ -3638,7 +3636,7 @@ namespace Syrofen.Calculations.StormSewer
 						{
 							IField field = GetAlternativeField(
 									"DiversionRatingCurve",
-									AlternativeType.ActiveTopologyAlternative,
+									AlternativeType.HMIActiveTopologyAlternative,
 									ElementTypeId );
 							ICollectionFieldListManager manager = (ICollectionFieldListManager)field.GetValue( (int)pipeIdList[i] );
 							IField systemFlowField = manager.Field( "DiversionRatingCurve_SystemFlow" );
@@ -3646,7 +3644,7 @@ namespace Syrofen.Calculations.StormSewer
 							// reported values are shown with the same numeric format.
 							string numericFormatterName = ( (IDomainField)systemFlowField ).FieldType.NumericFormatterName;
 
-							ConduitValidater.CreateUserNotification( NotificationLevel.Fatal, (int)pipeIdList[i], MessageKeys.TotalDivertedFlowMayExceedSystemFlow.ToString(), string.Empty, new object[] { systemFlow, totalDivertedFlow }, isValidating, new Unit[] { Unit.CFS, Unit.CFS }, new string[] { numericFormatterName, numericFormatterName } );
+							ConduitValidater.CreateUserNotification( NotificationLevel.Error, (int)pipeIdList[i], MessageKeys.TotalDivertedFlowMayExceedSystemFlow.ToString(), string.Empty, new object[] { systemFlow, totalDivertedFlow }, isValidating, new Unit[] { Unit.CFS, Unit.CFS }, new string[] { numericFormatterName, numericFormatterName } );
 						}
 					}
 				}
@@ -3656,13 +3654,13 @@ namespace Syrofen.Calculations.StormSewer
 		protected void ValidateDiversionToDownstreamOutlet( int conduitId, int outfallId, bool isValidating )
 		{
 			int type = ModelingElementManager.DomainDataSet.DomainElementTypeID( outfallId );
-			if ( type == (int)DomainElementType.Outfall || type == (int)DomainElementType.Headwall )
+			if ( type == (int)DomainElementType.OutfallElementManager || type == (int)DomainElementType.Headwall )
 			{
 				IField field = GetAlternativeField( "BoundaryConditionType", AlternativeType.PhysicalAnalysisAlternative, type );
 				if ( (BoundaryConditionTypeEnum)field.GetValue( outfallId ) == BoundaryConditionTypeEnum.Specify )
 				{
 					ConduitValidater.CreateUserNotification(
-							NotificationLevel.Fatal,
+							NotificationLevel.Error,
 							conduitId,
 							MessageKeys.DownstreamNodeAssignedWithBoundaryConditionSpec.ToString(),
 							isValidating );
@@ -3676,10 +3674,10 @@ namespace Syrofen.Calculations.StormSewer
 							isValidating );
 				}
 			}
-			if ( type == (int)DomainElementType.PondOutletStructure )
+			if ( type == (int)DomainElementType.PondOutletStructureElementManager )
 			{
 				ConduitValidater.CreateUserNotification(
-						NotificationLevel.Fatal,
+						NotificationLevel.Error,
 						conduitId,
 						MessageKeys.DownstreamNodeAssignedWithPondBoundaryCondition.ToString(),
 						isValidating );
@@ -3692,7 +3690,7 @@ namespace Syrofen.Calculations.StormSewer
                 if ( type1 == HeadwallNetworkBoundaryType.PondOutletStructure )
                 {
                     ConduitValidater.CreateUserNotification(
-					    NotificationLevel.Fatal,
+					    NotificationLevel.Error,
 					    conduitId,
 					    MessageKeys.DownstreamNodeAssignedWithPondBoundaryCondition.ToString(),
 					    isValidating );
@@ -3714,7 +3712,7 @@ namespace Syrofen.Calculations.StormSewer
                         if ( isPondActive )
                         {
                             ConduitValidater.CreateUserNotification(
-                                NotificationLevel.Fatal,
+                                NotificationLevel.Error,
                                 conduitId,
                                 MessageKeys.DownstreamNodeAssignedWithPondBoundaryCondition.ToString(),
                                 isValidating );
@@ -3728,8 +3726,8 @@ namespace Syrofen.Calculations.StormSewer
 		protected int GetDiversionType( int conduitId )
 		{
 			IField field = GetAlternativeField( "DiversionType",
-				AlternativeType.ActiveTopologyAlternative,
-				DomainElementType.Conduit );
+				AlternativeType.HMIActiveTopologyAlternative,
+				DomainElementType.ConduitElementManager );
 			return (int)field.GetValue( conduitId );
 		}
 
@@ -3739,8 +3737,8 @@ namespace Syrofen.Calculations.StormSewer
 		protected DiversionType DiversionTypeEnum( int conduitId )
 		{
 		    IField field = GetAlternativeField( "DiversionType",
-		                                        AlternativeType.ActiveTopologyAlternative,
-		                                        DomainElementType.Conduit );
+		                                        AlternativeType.HMIActiveTopologyAlternative,
+		                                        DomainElementType.ConduitElementManager );
 			return (DiversionType)field.GetValue( conduitId );
 		}
 
@@ -3762,8 +3760,8 @@ namespace Syrofen.Calculations.StormSewer
                 if (m_baseWidthField == null)
                 {
                     m_baseWidthField = (IUnitizedField)GetAlternativeField("TrapezoidalChannelType_BaseWidth",
-                                                                           AlternativeType.ActiveTopologyAlternative,
-                                                                           DomainElementType.Conduit);
+                                                                           AlternativeType.HMIActiveTopologyAlternative,
+                                                                           DomainElementType.ConduitElementManager);
                     m_baseWidthField.WorkingUnitIndex = Unit.Foot.UnifiedUnitIndex;
                 }
 				return m_baseWidthField;
@@ -3777,8 +3775,8 @@ namespace Syrofen.Calculations.StormSewer
                 if (m_rightSideSlopeField == null)
                 {
                     m_rightSideSlopeField = (IUnitizedField)GetAlternativeField("TrapezoidalChannelType_RightSideSlope",
-                                                                           AlternativeType.ActiveTopologyAlternative,
-                                                                           DomainElementType.Conduit);
+                                                                           AlternativeType.HMIActiveTopologyAlternative,
+                                                                           DomainElementType.ConduitElementManager);
                     m_rightSideSlopeField.WorkingUnitIndex = Unit.Slope.UnifiedUnitIndex;
                 }
 				return m_rightSideSlopeField;
@@ -3792,8 +3790,8 @@ namespace Syrofen.Calculations.StormSewer
                 if (m_leftSideSlopeField == null)
                 {
                     m_leftSideSlopeField =(IUnitizedField)GetAlternativeField("TrapezoidalChannelType_LeftSideSlope",
-                                                                           AlternativeType.ActiveTopologyAlternative,
-                                                                           DomainElementType.Conduit);
+                                                                           AlternativeType.HMIActiveTopologyAlternative,
+                                                                           DomainElementType.ConduitElementManager);
                     m_leftSideSlopeField.WorkingUnitIndex = Unit.Slope.UnifiedUnitIndex;
                 }
 				return m_leftSideSlopeField;
@@ -4009,7 +4007,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				if ( m_catalogConduitIdDic == null )
 				{
-					IField catalogConduitIdField = GetAlternativeField( "CatalogPipeType_CatalogPipeID", AlternativeType.ActiveTopologyAlternative, DomainElementType.Conduit );
+					IField catalogConduitIdField = GetAlternativeField( "CatalogPipeType_CatalogPipeID", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.ConduitElementManager );
 					m_catalogConduitIdDic = (IHmIDToObjectDictionary)catalogConduitIdField.GetValues();
 				}
 				return m_catalogConduitIdDic;
@@ -4022,7 +4020,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				if ( m_catalogConduitConduitSizeDic == null )
 				{
-					IField catalogConduitSizeField = GetAlternativeField( "CatalogPipeType_CatalogPipeSize", AlternativeType.ActiveTopologyAlternative, DomainElementType.Conduit );
+					IField catalogConduitSizeField = GetAlternativeField( "CatalogPipeType_CatalogPipeSize", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.ConduitElementManager );
 					m_catalogConduitConduitSizeDic = (IHmIDToObjectDictionary)catalogConduitSizeField.GetValues();
 				}
 				return m_catalogConduitConduitSizeDic;
@@ -4035,7 +4033,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				if ( m_catalogConduitXsecSizeDic == null )
 				{
-					IField catalogConduitSizeField = GetAlternativeField( "CatalogCrossSectionType_CatalogConduitSIze", AlternativeType.ActiveTopologyAlternative, DomainElementType.CrossSection );
+					IField catalogConduitSizeField = GetAlternativeField( "CatalogCrossSectionType_CatalogConduitSIze", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.CrossSectionNodeElementManager );
 					m_catalogConduitXsecSizeDic = (IHmIDToObjectDictionary)catalogConduitSizeField.GetValues();
 				}
 				return m_catalogConduitXsecSizeDic;
@@ -4048,7 +4046,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				if ( m_catalogConduitHeadwallSecSizeDic == null )
 				{
-					IField catalogConduitSizeField = GetAlternativeField( "CatalogCrossSectionType_CatalogConduitSIze", AlternativeType.ActiveTopologyAlternative, DomainElementType.Headwall );
+					IField catalogConduitSizeField = GetAlternativeField( "CatalogCrossSectionType_CatalogConduitSIze", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.Headwall );
 					m_catalogConduitHeadwallSecSizeDic = (IHmIDToObjectDictionary)catalogConduitSizeField.GetValues();
 				}
 				return m_catalogConduitHeadwallSecSizeDic;
@@ -4064,7 +4062,7 @@ namespace Syrofen.Calculations.StormSewer
 					IField hasStartControlField = ModelingElementManager.DomainDataSet.FieldManager.DomainElementField(
 							"Physical_HasStartControlStructure",
 							(int)HydraulicsCategoryEnum.PhysicalAnalysisAlternative,
-							(int)DomainElementType.Conduit );
+							(int)DomainElementType.ConduitElementManager );
 					m_hasStartControlMap = hasStartControlField.GetValues();
 				}
 				return m_hasStartControlMap;
@@ -4080,7 +4078,7 @@ namespace Syrofen.Calculations.StormSewer
 					IField hasStopControlField = ModelingElementManager.DomainDataSet.FieldManager.DomainElementField(
 							"Physical_HasStopControlStructure",
 							(int)HydraulicsCategoryEnum.PhysicalAnalysisAlternative,
-							(int)DomainElementType.Conduit );
+							(int)DomainElementType.ConduitElementManager );
 					m_hasStopControlMap = hasStopControlField.GetValues();
 				}
 				return m_hasStopControlMap;
@@ -4096,7 +4094,7 @@ namespace Syrofen.Calculations.StormSewer
 					IField isCulvertField = ModelingElementManager.DomainDataSet.FieldManager.DomainElementField(
 							"isCulvert",
 							(int)HydraulicsCategoryEnum.PhysicalAnalysisAlternative,
-							(int)DomainElementType.Conduit );
+							(int)DomainElementType.ConduitElementManager );
 					m_isCulvertMap = isCulvertField.GetValues();
 				}
 				return m_isCulvertMap;
@@ -4112,7 +4110,7 @@ namespace Syrofen.Calculations.StormSewer
 					IField culvertHeadwallDefField = ModelingElementManager.DomainDataSet.FieldManager.DomainElementField(
 							"UpstreamHeadwallDefinitionType",
 							(int)HydraulicsCategoryEnum.PhysicalAnalysisAlternative,
-							(int)DomainElementType.Conduit );
+							(int)DomainElementType.ConduitElementManager );
 					m_CulvertHeadwallDefTypeMap = (IHmIDToObjectDictionary)culvertHeadwallDefField.GetValues();
 				}
 				return m_CulvertHeadwallDefTypeMap;
@@ -4128,7 +4126,7 @@ namespace Syrofen.Calculations.StormSewer
 					IField culvertKeField = ModelingElementManager.DomainDataSet.FieldManager.DomainElementField(
 							"CulvertKe",
 							(int)HydraulicsCategoryEnum.PhysicalAnalysisAlternative,
-							(int)DomainElementType.Conduit );
+							(int)DomainElementType.ConduitElementManager );
 					m_CulvertKeMap = culvertKeField.GetValues();
 				}
 				return m_CulvertKeMap;
@@ -4157,7 +4155,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				if ( m_mapInfiltrationLoadType == null )
 				{
-					IField infiltrationLoadType = ModelingElementManager.DomainDataSet.FieldManager.DomainElementField( "InfiltrationLoadType", (int)HydraulicsCategoryEnum.Infiltration, (int)DomainElementType.Conduit );
+					IField infiltrationLoadType = ModelingElementManager.DomainDataSet.FieldManager.DomainElementField( "InfiltrationLoadType", (int)HydraulicsCategoryEnum.Infiltration, (int)DomainElementType.ConduitElementManager );
 					m_mapInfiltrationLoadType = (IHmIDToObjectDictionary)infiltrationLoadType.GetValues();
 				}
 				return m_mapInfiltrationLoadType;
@@ -4171,7 +4169,7 @@ namespace Syrofen.Calculations.StormSewer
 				if ( m_baseNodeIsActiveMap == null )
 				{
 					IField isActive = EngineInput.DomainDataSet.FieldManager.DomainElementField( "HMIActiveTopologyIsActive", (int)ModelingElementType.Link,
-							(int)DomainElementType.BaseNode );
+							(int)DomainElementType.BaseNodeElementManager );
 					m_baseNodeIsActiveMap = isActive.GetValues();
 				}
 				return m_baseNodeIsActiveMap;
@@ -4185,7 +4183,7 @@ namespace Syrofen.Calculations.StormSewer
 				if ( m_baseDirectedNodeIsActiveMap == null )
 				{
 					IField isActive = EngineInput.DomainDataSet.FieldManager.DomainElementField( "HMIActiveTopologyIsActive", (int)ModelingElementType.Link,
-							(int)DomainElementType.BaseDirectedNode );
+							(int)DomainElementType.BaseDirectedNodeElementManager );
 					m_baseDirectedNodeIsActiveMap = isActive.GetValues();
 				}
 				return m_baseDirectedNodeIsActiveMap;
@@ -4199,7 +4197,7 @@ namespace Syrofen.Calculations.StormSewer
 				if ( m_tapNodeIsActiveMap == null )
 				{
 					IField isActive = EngineInput.DomainDataSet.FieldManager.DomainElementField( "HMIActiveTopologyIsActive", (int)ModelingElementType.Link,
-							(int)DomainElementType.TapNode );
+							(int)DomainElementType.TapNodeElementManager );
 					m_tapNodeIsActiveMap = isActive.GetValues();
 				}
 				return m_tapNodeIsActiveMap;
@@ -4213,7 +4211,7 @@ namespace Syrofen.Calculations.StormSewer
 				if ( m_propConnectionIsActiveMap == null )
 				{
 					IField isActive = EngineInput.DomainDataSet.FieldManager.DomainElementField( "HMIActiveTopologyIsActive", (int)ModelingElementType.Link,
-							(int)DomainElementType.PropConnection );
+							(int)DomainElementType.PropertyConnectionElementManager );
 					m_propConnectionIsActiveMap = isActive.GetValues();
 				}
 				return m_propConnectionIsActiveMap;
@@ -4227,7 +4225,7 @@ namespace Syrofen.Calculations.StormSewer
 				if ( m_pondIsActiveMap == null )
 				{
                     IField isActive = EngineInput.DomainDataSet.FieldManager.DomainElementField( "HMIActiveTopologyIsActive", (int)ModelingElementType.Link,
-							(int)DomainElementType.Pond );
+							(int)DomainElementType.PondElementManager );
 					m_pondIsActiveMap = isActive.GetValues();
 				}
 				return m_pondIsActiveMap;
@@ -4241,8 +4239,8 @@ namespace Syrofen.Calculations.StormSewer
 				if ( m_tapNodeReferencedElementMap == null )
 				{
 					IField referencedElementField = GetAlternativeField(
-							"HMITopologyReferenceNodeLinkID", AlternativeType.TopologyAlternative,
-							DomainElementType.TapNode );
+							"HMITopologyReferenceNodeLinkID", AlternativeType.HMIDataSetTopologyAlternative,
+							DomainElementType.TapNodeElementManager );
 					m_tapNodeReferencedElementMap = referencedElementField.GetValues();
 				}
 				return m_tapNodeReferencedElementMap;
@@ -4271,7 +4269,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				if ( m_isConduitDiversionMap == null )
 				{
-					IField isDiversionField = GetAlternativeField( "Physical_IsDivertedLink", AlternativeType.ActiveTopologyAlternative, DomainElementType.Conduit );
+					IField isDiversionField = GetAlternativeField( "Physical_IsDivertedLink", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.ConduitElementManager );
 					m_isConduitDiversionMap = isDiversionField.GetValues();
 				}
 				return m_isConduitDiversionMap;
@@ -4294,7 +4292,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				if ( m_fieldIsUserDefinedLength == null )
 				{
-					m_fieldIsUserDefinedLength = EngineInput.DomainDataSet.DomainElementManager( (int)DomainElementType.Conduit ).DomainElementField(
+					m_fieldIsUserDefinedLength = EngineInput.DomainDataSet.DomainElementManager( (int)DomainElementType.ConduitElementManager ).DomainElementField(
 							"Physical_IsUserDefinedLength", "Physical" );
 				}
 				return m_fieldIsUserDefinedLength;
@@ -4307,7 +4305,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				if ( m_fieldLateralIsUserDefinedLength == null )
 				{
-					m_fieldLateralIsUserDefinedLength = EngineInput.DomainDataSet.DomainElementManager( (int)DomainElementType.Lateral ).DomainElementField(
+					m_fieldLateralIsUserDefinedLength = EngineInput.DomainDataSet.DomainElementManager( (int)DomainElementType.LateralLinkElementManager ).DomainElementField(
 							"Physical_IsUserDefinedLength", "Physical" );
 				}
 				return m_fieldLateralIsUserDefinedLength;
@@ -4320,7 +4318,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				if ( m_fieldUserDefinedLength == null )
 				{
-					m_fieldUserDefinedLength = EngineInput.DomainDataSet.DomainElementManager( (int)DomainElementType.Conduit ).DomainElementField(
+					m_fieldUserDefinedLength = EngineInput.DomainDataSet.DomainElementManager( (int)DomainElementType.ConduitElementManager ).DomainElementField(
 							"Physical_UserDefinedLength", "Physical" );
 				}
 				return m_fieldUserDefinedLength;
@@ -4333,7 +4331,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				if ( m_fieldLateralUserDefinedLength == null )
 				{
-					m_fieldLateralUserDefinedLength = EngineInput.DomainDataSet.DomainElementManager( (int)DomainElementType.Lateral ).DomainElementField(
+					m_fieldLateralUserDefinedLength = EngineInput.DomainDataSet.DomainElementManager( (int)DomainElementType.LateralLinkElementManager ).DomainElementField(
 							"Physical_UserDefinedLength", "Physical" );
 				}
 				return m_fieldLateralUserDefinedLength;
@@ -4346,7 +4344,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				if ( m_fieldIsHMIGeometryScaledLength == null )
 				{
-					m_fieldIsHMIGeometryScaledLength = EngineInput.DomainDataSet.DomainElementManager( (int)DomainElementType.Conduit ).DomainElementField(
+					m_fieldIsHMIGeometryScaledLength = EngineInput.DomainDataSet.DomainElementManager( (int)DomainElementType.ConduitElementManager ).DomainElementField(
 						"HMIGeometryScaledLength", "HmiDataSetGeometry" );
 
 				}
@@ -4360,7 +4358,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				if ( m_fieldLateralIsHMIGeometryScaledLength == null )
 				{
-					m_fieldLateralIsHMIGeometryScaledLength = EngineInput.DomainDataSet.DomainElementManager( (int)DomainElementType.Lateral ).DomainElementField(
+					m_fieldLateralIsHMIGeometryScaledLength = EngineInput.DomainDataSet.DomainElementManager( (int)DomainElementType.LateralLinkElementManager ).DomainElementField(
 						"HMIGeometryScaledLength", "HmiDataSetGeometry" );
 
 				}

@@ -5,7 +5,6 @@ using Syrofen.Calculations.HydrologyAndHydraulics;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
-using Syrofen.Framework.Support.ToolkitDataManager;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 
@@ -181,7 +180,7 @@ namespace Syrofen.Calculations.StormSewer
         {
           m_fieldLabel = EngineInput.DomainDataSet.FieldManager.ModelingElementField(
             "Label",
-            ModelingElementType.Definition, // Type
+            ModelingElementType.DomainElement, // Type
             0); //DomainElementTypeId
         }
         return m_fieldLabel;

@@ -3,8 +3,6 @@ using System.Collections;
 
 using Syrofen.Calculations.GVFSolver;
 using Syrofen.Calculations.GVFSolver.Design;
-using Syrofen.Calculations.GVFSolver.Domain;
-using Syrofen.Calculations.GVFSolver.Hydraulics;
 using Syrofen.Calculations.StormSewer.Validation;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
@@ -14,7 +12,6 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Support.Utility;
 
 namespace Syrofen.Calculations.StormSewer
 {
@@ -230,7 +227,7 @@ namespace Syrofen.Calculations.StormSewer
       {
         IUserNotification nf =
           (IUserNotification)ValidationUserNotifications[i];
-        if (nf.Level == NotificationLevel.Fatal)
+        if (nf.Level == NotificationLevel.Error)
         {
           return true;
         }
@@ -287,7 +284,7 @@ namespace Syrofen.Calculations.StormSewer
             // The only case built here, as a form warning tied to hydraulic results rather than an
             // error.
             unCalculationNotification = new CalculationUserNotification(0,
-              NotificationLevel.FormWarning, MessageKeys.DesignProfileBelowCritical.ToString(),
+              NotificationLevel.Warning, MessageKeys.DesignProfileBelowCritical.ToString(),
               "HydraulicResults", id, string.Empty, EngineInput.ActiveScenario);
             break;
           case DesignWarningType.TractiveStressBelowCriticalDepth:
@@ -415,7 +412,7 @@ namespace Syrofen.Calculations.StormSewer
             EngineInput.ActiveScenario,
             ValidationUserNotifications,
             EngineInput.DomainDataSet.DomainElementManager(
-              (int)DomainElementType.Conduit));
+              (int)DomainElementType.ConduitElementManager));
         }
         return m_validatioNetwork;
       }

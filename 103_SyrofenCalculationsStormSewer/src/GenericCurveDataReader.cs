@@ -40,9 +40,9 @@ namespace Syrofen.Calculations.StormSewer
       IUnitizedField flowField = (IUnitizedField)dynamicManager.Field("GenericFlowHeadlossCurve_Flow");
       // Set the working units before the values are read at 44-45 and 62-63, so flows and
       // headlosses come back in the flow-rate and headloss units the calculation uses.
-      flowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowRate;
+      flowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
       IUnitizedField headlossField = (IUnitizedField)dynamicManager.Field("GenericFlowHeadlossCurve_Headloss");
-      headlossField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Headloss;
+      headlossField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
       IDictionary flows = flowField.GetValues();
       IDictionary headlosses = headlossField.GetValues();
 

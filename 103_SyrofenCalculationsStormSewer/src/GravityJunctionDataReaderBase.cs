@@ -1,6 +1,3 @@
-using Syrofen.Calculations.GVFSolver.Hydraulics;
-using Syrofen.Calculations.GVFSolver.Network;
-using Syrofen.Calculations.GVFSolver.Domain;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
 using Syrofen.Support.Support;

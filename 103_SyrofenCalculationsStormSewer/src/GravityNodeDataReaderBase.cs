@@ -1,8 +1,5 @@
 using Syrofen.Calculations.GVFSolver;
 using Syrofen.Calculations.GVFSolver.Design;
-using Syrofen.Calculations.GVFSolver.Hydraulics;
-using Syrofen.Calculations.GVFSolver.Domain;
-using Syrofen.Calculations.GVFSolver.Network;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
 using Syrofen.Support.User;
@@ -55,7 +52,7 @@ namespace Syrofen.Calculations.StormSewer
             4,
             ElementTypeId);
           ((IUnitizedField)fieldGroundElevation).WorkingUnitIndex =
-            UnitConversionManager.UnitIndex.Length_m;
+            UnitConversionManager.UnitIndex.Meters;
 
           m_gravityNodeGroundElevMap =
             (IHmIDToDoubleDictionary)fieldGroundElevation.GetValues();
@@ -198,7 +195,7 @@ namespace Syrofen.Calculations.StormSewer
         DesignStructureElevationMap = (IHmIDToObjectDictionary)
 					fieldReader.GetValues("Design_DesignStructureElevation");
         DesiredSumpDepthMap = (IHmIDToDoubleDictionary)
-					fieldReader.GetValues("Design_DesiredSumpDepth",UnitConversionManager.UnitIndex.Length_m);
+					fieldReader.GetValues("Design_DesiredSumpDepth",UnitConversionManager.UnitIndex.Meters);
         LocalPipeMatchTypeMap = (IHmIDToObjectDictionary)
 					fieldReader.GetValues("LocalPipeMatching");
     }
@@ -269,11 +266,11 @@ namespace Syrofen.Calculations.StormSewer
       // drops it silently.
       switch ((DomainElementType)ElementTypeId)
       {
-        case DomainElementType.GravityNode:
-        case DomainElementType.GravityJunction:
+        case DomainElementType.ManholeElementManager:
+        case DomainElementType.JunctionChamberElementManager:
           ((GVFManhole)nodeApplicable).NodeConstraint = nodeLocalConstraint;
           break;
-        case DomainElementType.GravityBoundary:
+        case DomainElementType.OutfallElementManager:
           ((GVFBoundary)nodeApplicable).NodeConstraint = nodeLocalConstraint;
           break;
       }

@@ -45,7 +45,7 @@ namespace Syrofen.Calculations.StormSewer
       {
         if (m_headlossMethodMap == null)
         {
-          IField alternativeField = GetAlternativeField("HeadlossMethod", AlternativeType.Headloss, 203);
+          IField alternativeField = GetAlternativeField("HeadlossMethod", AlternativeType.HeadlossAlternative, 203);
           m_headlossMethodMap = alternativeField.GetValues();
         }
         return m_headlossMethodMap;
@@ -60,8 +60,8 @@ namespace Syrofen.Calculations.StormSewer
         {
           // Values are converted to the working length unit before caching, so absolute headloss
           // is held as a length.
-          IField alternativeField = GetAlternativeField("AbsoluteType_AbsoluteHeadloss", AlternativeType.Headloss, 203);
-          ((IUnitizedField) alternativeField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.LengthI;
+          IField alternativeField = GetAlternativeField("AbsoluteType_AbsoluteHeadloss", AlternativeType.HeadlossAlternative, 203);
+          ((IUnitizedField) alternativeField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
           m_absoluteHeadlossMap = ((IHmIDToDoubleDictionary) alternativeField.GetValues());
         }
         return m_absoluteHeadlossMap;
@@ -74,7 +74,7 @@ namespace Syrofen.Calculations.StormSewer
       {
         if (m_hec22BenchingMethodMap == null)
         {
-          IField alternativeField = GetAlternativeField("Hec22BenchingMethod", AlternativeType.Headloss, 203);
+          IField alternativeField = GetAlternativeField("Hec22BenchingMethod", AlternativeType.HeadlossAlternative, 203);
           m_hec22BenchingMethodMap = alternativeField.GetValues();
         }
         return m_hec22BenchingMethodMap;
@@ -87,7 +87,7 @@ namespace Syrofen.Calculations.StormSewer
       {
         if (m_downstreamHeadlossCoeffMap == null)
         {
-          IField alternativeField = GetAlternativeField("GenericType_DownstreamHeadlossCoefficient", AlternativeType.Headloss, 203);
+          IField alternativeField = GetAlternativeField("GenericType_DownstreamHeadlossCoefficient", AlternativeType.HeadlossAlternative, 203);
           m_downstreamHeadlossCoeffMap = ((IHmIDToDoubleDictionary) alternativeField.GetValues());
         }
         return m_downstreamHeadlossCoeffMap;
@@ -100,7 +100,7 @@ namespace Syrofen.Calculations.StormSewer
       {
         if (m_upstreamHeadlossCoeffMap == null)
         {
-          IField alternativeField = GetAlternativeField("GenericType_UpstreamHeadlossCoefficient", AlternativeType.Headloss, 203);
+          IField alternativeField = GetAlternativeField("GenericType_UpstreamHeadlossCoefficient", AlternativeType.HeadlossAlternative, 203);
           m_upstreamHeadlossCoeffMap = ((IHmIDToDoubleDictionary) alternativeField.GetValues());
         }
         return m_upstreamHeadlossCoeffMap;
@@ -113,7 +113,7 @@ namespace Syrofen.Calculations.StormSewer
       {
         if (m_standardHeadlossCoeffMap == null)
         {
-          IField alternativeField = GetAlternativeField("StandardType_StandardHeadlossCoefficient", AlternativeType.Headloss, 203);
+          IField alternativeField = GetAlternativeField("StandardType_StandardHeadlossCoefficient", AlternativeType.HeadlossAlternative, 203);
           m_standardHeadlossCoeffMap = ((IHmIDToDoubleDictionary) alternativeField.GetValues());
         }
         return m_standardHeadlossCoeffMap;
@@ -126,7 +126,7 @@ namespace Syrofen.Calculations.StormSewer
       {
         if (m_aashtoShapingMethodMap == null)
         {
-          IField alternativeField = GetAlternativeField("AashtoShapingMethod", AlternativeType.Headloss, 203);
+          IField alternativeField = GetAlternativeField("AashtoShapingMethod", AlternativeType.HeadlossAlternative, 203);
           m_aashtoShapingMethodMap = alternativeField.GetValues();
         }
         return m_aashtoShapingMethodMap;
@@ -222,7 +222,7 @@ namespace Syrofen.Calculations.StormSewer
           break;
         case HeadlossMethodType.Rendatia:
           headlossNode.HeadLossType = 5;
-          IField alternativeField = GetAlternativeField("HeadlossFlowCurveType_GenericHeadlossElementID", AlternativeType.Headloss, DomainElementType.HeadlossElement);
+          IField alternativeField = GetAlternativeField("HeadlossFlowCurveType_GenericHeadlossElementID", AlternativeType.HeadlossAlternative, DomainElementType.HeadlossElement);
           object obj = alternativeField.GetValue(id);
           // A null element id is treated as 0, which then fails the check below and reports the
           // curve as undefined.

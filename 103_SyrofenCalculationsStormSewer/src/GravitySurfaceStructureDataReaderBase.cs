@@ -4,6 +4,7 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
+using Syrofen.Support.User;
 using System;
 using System.Collections;
 
@@ -31,7 +32,7 @@ namespace Syrofen.Calculations.StormSewer
       {
         if (this.m_structureTypeMap == null)
         {
-          IField alternativeField = this.GetAlternativeField("GravityStructureType", AlternativeType.Physical, DomainElementType.GravityStructureElement);
+          IField alternativeField = this.GetAlternativeField("GravityStructureType", AlternativeType.PhysicalAlternative, DomainElementType.GravitySurfaceStructureElementManager);
           this.m_structureTypeMap = alternativeField.GetValues();
         }
         return this.m_structureTypeMap;
@@ -44,8 +45,8 @@ namespace Syrofen.Calculations.StormSewer
       {
         if (this.m_structureDiameterMap == null)
         {
-          IField alternativeField = this.GetAlternativeField("CircularStructureType_Diameter", AlternativeType.Physical, DomainElementType.GravityStructureElement);
-          ((IUnitizedField) alternativeField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.LengthI;
+          IField alternativeField = this.GetAlternativeField("CircularStructureType_Diameter", AlternativeType.PhysicalAlternative, DomainElementType.GravitySurfaceStructureElementManager);
+          ((IUnitizedField) alternativeField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
           this.m_structureDiameterMap = ((IHmIDToDoubleDictionary) alternativeField.GetValues());
         }
         return this.m_structureDiameterMap;
@@ -58,8 +59,8 @@ namespace Syrofen.Calculations.StormSewer
       {
         if (this.m_structureLengthMap == null)
         {
-          IField alternativeField = this.GetAlternativeField("BoxStructureType_Length", AlternativeType.Physical, DomainElementType.GravityStructureElement);
-          ((IUnitizedField) alternativeField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.LengthI;
+          IField alternativeField = this.GetAlternativeField("BoxStructureType_Length", AlternativeType.PhysicalAlternative, DomainElementType.GravitySurfaceStructureElementManager);
+          ((IUnitizedField) alternativeField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
           this.m_structureLengthMap = ((IHmIDToDoubleDictionary) alternativeField.GetValues());
         }
         return this.m_structureLengthMap;
@@ -72,8 +73,8 @@ namespace Syrofen.Calculations.StormSewer
       {
         if (this.m_structureWidthMap == null)
         {
-          IField alternativeField = this.GetAlternativeField("BoxStructureType_Width", AlternativeType.Physical, DomainElementType.GravityStructureElement);
-          ((IUnitizedField) alternativeField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.LengthI;
+          IField alternativeField = this.GetAlternativeField("BoxStructureType_Width", AlternativeType.PhysicalAlternative, DomainElementType.GravitySurfaceStructureElementManager);
+          ((IUnitizedField) alternativeField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
           this.m_structureWidthMap = ((IHmIDToDoubleDictionary) alternativeField.GetValues());
         }
         return this.m_structureWidthMap;
@@ -94,7 +95,7 @@ namespace Syrofen.Calculations.StormSewer
         "Physical_SetRimToGroundElevation"
       });
       // Rim elevations are converted to the working length unit.
-      this.ElementIdRimElevationMap = ((IHmIDToDoubleDictionary) collectionDataReader.GetValues("Physical_RimElevation", Syrofen.Support.Units.UnitConversionManager.UnitIndex.LengthI));
+      this.ElementIdRimElevationMap = ((IHmIDToDoubleDictionary) collectionDataReader.GetValues("Physical_RimElevation", Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet));
       this.m_setRimToGroundElevMap = collectionDataReader.GetValues("Physical_SetRimToGroundElevation");
       this.RimElevationsInitialized = true;
     }

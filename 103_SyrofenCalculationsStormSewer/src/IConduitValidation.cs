@@ -1,6 +1,5 @@
 using System.Collections;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.StormSewer.FieldLimits;
 
 namespace Syrofen.Calculations.StormSewer
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.StormSewer.Library.Shapes;
-using Syrofen.Domain.StormSewer.Library.Structures;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Calculations.StormSewer

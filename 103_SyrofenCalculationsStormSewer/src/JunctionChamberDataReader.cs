@@ -26,15 +26,15 @@ namespace Syrofen.Calculations.StormSewer
     public override IHmIDToObjectDictionary Load(bool isValidating)
     {
       IHmIDToObjectDictionary idToObjectDictionary1 = (IHmIDToObjectDictionary) this.ModelingElementManager.ModelingElementField("Label").GetValues();
-      IField alternativeField1 = this.GetAlternativeField("Physical_TopElevation", AlternativeType.Physical, this.ElementTypeId);
-      ((IUnitizedField) alternativeField1).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthI;
+      IField alternativeField1 = this.GetAlternativeField("Physical_TopElevation", AlternativeType.PhysicalAlternative, this.ElementTypeId);
+      ((IUnitizedField) alternativeField1).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
       IHmIDToDoubleDictionary idToDoubleDictionary1 = (IHmIDToDoubleDictionary) alternativeField1.GetValues();
-      IField alternativeField2 = this.GetAlternativeField("Physical_SetTopToGroundElevation", AlternativeType.Physical, this.ElementTypeId);
+      IField alternativeField2 = this.GetAlternativeField("Physical_SetTopToGroundElevation", AlternativeType.PhysicalAlternative, this.ElementTypeId);
       IDictionary values = alternativeField2.GetValues();
-      IField alternativeField3 = this.GetAlternativeField("Physical_TransitionLength", AlternativeType.Physical, this.ElementTypeId);
-      ((IUnitizedField) alternativeField3).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthI;
+      IField alternativeField3 = this.GetAlternativeField("Physical_TransitionLength", AlternativeType.PhysicalAlternative, this.ElementTypeId);
+      ((IUnitizedField) alternativeField3).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
       IHmIDToDoubleDictionary idToDoubleDictionary2 = (IHmIDToDoubleDictionary) alternativeField3.GetValues();
-      HmIDCollection elementIds = this.EngineInput.GetElementIDs(ModelingElementType.Node, this.ElementTypeId);
+      HmIDCollection elementIds = this.EngineInput.GetElementIDs(ModelingElementType.DomainElement, this.ElementTypeId);
       IList idCollection = (IList) new ArrayList(elementIds.Count);
       for (int index = 0; index < elementIds.Count; ++index)
       {

@@ -26,9 +26,9 @@ public abstract class NodeDataReaderBase : ElementDataReaderBase, INodeDataReade
         {
             if (m_physicalNodeInvertElevMap == null)
             {
-                var field = GetAlternativeField("Physical_InvertElevation", (int)AlternativeType.Physical, ElementTypeId);
-                ((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
-                m_physicalNodeInvertElevMap = (IHmIDToDoubleDictionary)field.GetValues();
+                var @field = GetAlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, ElementTypeId);
+                ((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+                m_physicalNodeInvertElevMap = (IHmIDToDoubleDictionary)@field.GetValues();
             }
             return m_physicalNodeInvertElevMap;
         }

@@ -38,7 +38,7 @@ public class OutfallDataReader : GravityNodeDataReaderBase, IOutfallDataReader
         // in length units.
         string field = this.EngineDataReader.IsRunningSewerGEMS ? "UserDefinedTwType_UserDefinedTailwater" : "UserDefinedTailwaterType_UserDefinedTailwaterElevation";
         IField tailwaterElevField = GetAlternativeField(field, AlternativeType.HydrologyAndHydraulics, ElementTypeId);
-        ((IUnitizedField)tailwaterElevField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+        ((IUnitizedField)tailwaterElevField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
         IHmIDToDoubleDictionary boundaryTailwaterMap = (IHmIDToDoubleDictionary)tailwaterElevField.GetValues();
 
         ReferenceField boundaryElementTypeFieldReader = new ReferenceField(GetAlternativeField("BoundaryElementType_ElementID",
@@ -76,7 +76,7 @@ public class OutfallDataReader : GravityNodeDataReaderBase, IOutfallDataReader
                     int typeID = EngineInput.DomainDataSet.DomainElementTypeID(downstreamNodeId);
                     if (!domainElementIsActive.ContainsKey(typeID))
                     {
-                        domainElementIsActive.Add(typeID, GetAlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.ActiveTopology, typeID));
+                        domainElementIsActive.Add(typeID, GetAlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, typeID));
                     }
                     if (!(bool)domainElementIsActive[typeID].GetValue(downstreamNodeId))
                     {
@@ -193,7 +193,7 @@ public class OutfallDataReader : GravityNodeDataReaderBase, IOutfallDataReader
         IField boundaryElevationFlowCurveField = GetAlternativeField(stageFlowFieldID,AlternativeType.HydrologyAndHydraulics,ElementTypeId);
         ICollectionFieldListManager boundaryCurveManager = (ICollectionFieldListManager) boundaryElevationFlowCurveField.GetValue(id);
         IField elevationField = boundaryCurveManager.Field(elevationFieldID);
-        ((IUnitizedField)elevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+        ((IUnitizedField)elevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
         IField flowField = boundaryCurveManager.Field(flowFieldID);
         ((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
         IDictionary elevationValues = elevationField.GetValues();

@@ -243,6 +243,8 @@ namespace Syrofen.Domain.StormSewer
 		SCSTrReturnFrequency2Yr_2H,
 		SCSTrReturnFrequency10Yr_10H,
 		SCSTrReturnFrequency100Yr_100H,
+		// The Chicago storm applied through the modified rational method (103's catchment outflow results).
+		ChicagoModifiedRational,
 	}
 
 	public enum UnitHydrographMethodTypeEnum

@@ -38,6 +38,14 @@ namespace Syrofen.Support.Library
 		}
 
 		/// <summary>
+		/// True when the two values differ by at most a millionth of the larger one.
+		/// </summary>
+		public static bool EqualsWithinRelativeTolerance(double adouble1, double adouble2)
+		{
+			return Math.Abs(adouble1 - adouble2) <= Math.Max(Math.Abs(adouble1), Math.Abs(adouble2)) * 1e-6;
+		}
+
+		/// <summary>
 		/// True when the two values agree to the given number of decimal places.
 		/// </summary>
 		public static bool EqualsWithinPrecision(double adouble1, double adouble2, int aintDecimalPlaces)

@@ -70,7 +70,7 @@ namespace Syrofen.Calculations.StormSewer.Design
             ProgressIndicator.AddTask(TextManager.Current["WriteConduitDesignResults"]);
             ProgressIndicator.IncrementTask();
 			ProgressIndicator.BeginTask(m_network.PipeList.Count);
-            Domain.IDomainElementManager conduitElementMngr = m_domainDataSet.DomainElementManager((int)Domain.DomainElementType.Conduit);
+            Domain.IDomainElementManager conduitElementMngr = m_domainDataSet.DomainElementManager((int)Domain.DomainElementType.ConduitElementManager);
 
             IEditField designStartInvertField = (IEditField)conduitElementMngr.DomainElementField("Physical_SetInvertToUpstream", "Physical");
             IEditField designStartElevationField = (IEditField)conduitElementMngr.DomainElementField("Physical_UpstreamInvert", "Physical");
@@ -186,7 +186,7 @@ namespace Syrofen.Calculations.StormSewer.Design
             ProgressIndicator.AddTask(TextManager.Current["WriteInletDesignResults"]);
             ProgressIndicator.IncrementTask();
             ProgressIndicator.BeginTask(m_network.InletList.Count);
-            Domain.IDomainElementManager inletElementMngr = m_domainDataSet.DomainElementManager((int)Domain.DomainElementType.Inlet);
+            Domain.IDomainElementManager inletElementMngr = m_domainDataSet.DomainElementManager((int)Domain.DomainElementType.CatchBasinElementManager);
             IEditField curbLengthField = (IEditField) inletElementMngr.DomainElementField("Physical_CurbOpeningLength", "Physical");
             IEditField slotLengthField = (IEditField) inletElementMngr.DomainElementField("Physical_SlotLength", "Physical");
             IEditField grateLengthField = (IEditField) inletElementMngr.DomainElementField("Physical_GrateLength", "Physical");

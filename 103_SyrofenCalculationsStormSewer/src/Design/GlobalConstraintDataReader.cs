@@ -71,9 +71,9 @@ namespace Syrofen.Calculations.StormSewer.Design
         {
             globalCons.NodeGlobalConstraint.AllowDropStructure = (bool)EngineInput.GetSystemRecordValue("Design", "Design_SystemAllowDropStructure");
             globalCons.NodeGlobalConstraint.UseDropStructureToMinimizeCover = (bool)EngineInput.GetSystemRecordValue("Design", "Design_SystemUseDropStructureToMinimizeCover");
-            globalCons.NodeGlobalConstraint.MinimumDropDepth = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMinimumDropDepth", Units.UnitConversionManager.UnitIndex.Length);
+            globalCons.NodeGlobalConstraint.MinimumDropDepth = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMinimumDropDepth", Units.UnitConversionManager.UnitIndex.Feet);
 
-            double matchlineOffset = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMatchlineOffset", Units.UnitConversionManager.UnitIndex.Length);
+            double matchlineOffset = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMatchlineOffset", Units.UnitConversionManager.UnitIndex.Feet);
             // A negative matchline offset only warns in design runs and is then replaced by zero,
             // so the stored offset is never negative when the calculation type is Design; other
             // runs keep the value as read.
@@ -93,7 +93,7 @@ namespace Syrofen.Calculations.StormSewer.Design
         /// </summary>
         void ReadInletGlobalConstraint(GlobalConstraint globalCons, bool isValidating)
         {
-            double maxSpreadInSag = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMaximumSpreadInSag", Units.UnitConversionManager.UnitIndex.Length);
+            double maxSpreadInSag = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMaximumSpreadInSag", Units.UnitConversionManager.UnitIndex.Feet);
             globalCons.InletGlobalConstraint.MaxSpreadInSag = maxSpreadInSag;
             // Zero or negative spread is an error in design runs, but the value is still stored as
             // read; the notification does not stop the load or clamp the value.
@@ -103,7 +103,7 @@ namespace Syrofen.Calculations.StormSewer.Design
                 EngineDataReader.StandardValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, -1, name, isValidating);
             }
 
-            double maxDepthInSag = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMaximumDepthInSag", Units.UnitConversionManager.UnitIndex.Length);
+            double maxDepthInSag = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMaximumDepthInSag", Units.UnitConversionManager.UnitIndex.Feet);
             globalCons.InletGlobalConstraint.MaxDepthInSag = maxDepthInSag;
             if (maxDepthInSag < SMALLVALUE && EngineDataReader.GvfCalculationType == GVFCalculationType.Design)
             {
@@ -137,7 +137,7 @@ namespace Syrofen.Calculations.StormSewer.Design
             if (globalCons.ConduitGlobalConstraint.VelocityConstraintsType == ConstraintType.SingleValue)
             {
                 //read in the single min velocity value
-                double minVelocity = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMinVelocity", Units.UnitConversionManager.UnitIndex.Velocity);
+                double minVelocity = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMinVelocity", Units.UnitConversionManager.UnitIndex.VelocityFeetPerSecond);
                 globalCons.ConduitGlobalConstraint.MinVelocity = minVelocity;
                 // The small negative tolerance lets a minimum velocity of exactly zero, or one
                 // that rounds just below it after unit conversion, pass without an error.
@@ -148,7 +148,7 @@ namespace Syrofen.Calculations.StormSewer.Design
                 }
 
                 //read in the single max velocity value
-                double maxVelocity = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMaxVelocity", Units.UnitConversionManager.UnitIndex.Velocity);
+                double maxVelocity = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMaxVelocity", Units.UnitConversionManager.UnitIndex.VelocityFeetPerSecond);
                 globalCons.ConduitGlobalConstraint.MaxVelocity = maxVelocity;
                 // Equal minimum and maximum velocity are accepted; only a minimum strictly above
                 // the maximum is reported.
@@ -179,7 +179,7 @@ namespace Syrofen.Calculations.StormSewer.Design
             {
 
                 //read in the single min cover value
-                double minCover = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMinCover", Units.UnitConversionManager.UnitIndex.Length);
+                double minCover = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMinCover", Units.UnitConversionManager.UnitIndex.Feet);
                 globalCons.ConduitGlobalConstraint.MinCover = minCover;
                 // Unlike the velocity check there is no tolerance here, so any negative cover,
                 // however small, is reported; zero is allowed.
@@ -190,7 +190,7 @@ namespace Syrofen.Calculations.StormSewer.Design
                 }
 
                 //read in the single max cover value
-                double maxCover = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMaxCover", Units.UnitConversionManager.UnitIndex.Length);
+                double maxCover = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMaxCover", Units.UnitConversionManager.UnitIndex.Feet);
                 globalCons.ConduitGlobalConstraint.MaxCover = maxCover;
                 if (minCover > maxCover && EngineDataReader.GvfCalculationType == GVFCalculationType.Design)
                 {
@@ -213,7 +213,7 @@ namespace Syrofen.Calculations.StormSewer.Design
             globalCons.ConduitGlobalConstraint.SlopeConstraintsType = (ConstraintType)EngineInput.GetSystemRecordValue("Design", "SystemSlopeConstraintType");
             if (globalCons.ConduitGlobalConstraint.SlopeConstraintsType == ConstraintType.SingleValue)
             {
-                double minSlope = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMinSlope", Units.UnitConversionManager.UnitIndex.Slope);
+                double minSlope = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMinSlope", Units.UnitConversionManager.UnitIndex.FootPerFoot);
                 globalCons.ConduitGlobalConstraint.MinSlope = minSlope;
                 // Zero minimum slope is allowed; only negative values are reported.
                 if (minSlope < 0 && EngineDataReader.GvfCalculationType == GVFCalculationType.Design)
@@ -222,7 +222,7 @@ namespace Syrofen.Calculations.StormSewer.Design
                     EngineDataReader.StandardValidation.CreateValueNegativeNotification(NotificationLevel.Error, -1, name, isValidating);
                 }
 
-                double maxSlope = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMaxSlope", Units.UnitConversionManager.UnitIndex.Slope);
+                double maxSlope = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMaxSlope", Units.UnitConversionManager.UnitIndex.FootPerFoot);
                 globalCons.ConduitGlobalConstraint.MaxSlope = maxSlope;
                 if (minSlope > maxSlope && EngineDataReader.GvfCalculationType == GVFCalculationType.Design)
                 {
@@ -293,7 +293,7 @@ namespace Syrofen.Calculations.StormSewer.Design
 
             // The maximum rise is always read and stored, but only validated when section rise
             // limiting is turned on, so a zero value is accepted while the limit is off.
-            double maxSectionRise = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMaxRise", Units.UnitConversionManager.UnitIndex.Length);
+            double maxSectionRise = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMaxRise", Units.UnitConversionManager.UnitIndex.Feet);
             globalCons.ConduitGlobalConstraint.MaxSectionRise = maxSectionRise;
             if (limitSectionRise)
             {
@@ -332,21 +332,21 @@ namespace Syrofen.Calculations.StormSewer.Design
             int count = fieldList.Count;
 
             //set the rise unit is length
-            ((IUnitizedField)riseField).WorkingUnitIndex = Units.UnitConversionManager.UnitIndex.Length;
+            ((IUnitizedField)riseField).WorkingUnitIndex = Units.UnitConversionManager.UnitIndex.Feet;
             //set the minimum/maximum values' unit
             switch (listTableManagerName)
             {
                 case "SystemVelocityVersusRiseTable":
-                    ((IUnitizedField)minValueField).WorkingUnitIndex = Units.UnitConversionManager.UnitIndex.Velocity;
-                    ((IUnitizedField)maxValueField).WorkingUnitIndex = Units.UnitConversionManager.UnitIndex.Velocity;
+                    ((IUnitizedField)minValueField).WorkingUnitIndex = Units.UnitConversionManager.UnitIndex.VelocityFeetPerSecond;
+                    ((IUnitizedField)maxValueField).WorkingUnitIndex = Units.UnitConversionManager.UnitIndex.VelocityFeetPerSecond;
                     break;
                 case "SystemCoverVersusRiseTable":
-                    ((IUnitizedField)minValueField).WorkingUnitIndex = Units.UnitConversionManager.UnitIndex.Length;
-                    ((IUnitizedField)maxValueField).WorkingUnitIndex = Units.UnitConversionManager.UnitIndex.Length;
+                    ((IUnitizedField)minValueField).WorkingUnitIndex = Units.UnitConversionManager.UnitIndex.Feet;
+                    ((IUnitizedField)maxValueField).WorkingUnitIndex = Units.UnitConversionManager.UnitIndex.Feet;
                     break;
                 case "SystemSlopeVersusRiseTable":
-                    ((IUnitizedField)minValueField).WorkingUnitIndex = Units.UnitConversionManager.UnitIndex.Slope;
-                    ((IUnitizedField)maxValueField).WorkingUnitIndex = Units.UnitConversionManager.UnitIndex.Slope;
+                    ((IUnitizedField)minValueField).WorkingUnitIndex = Units.UnitConversionManager.UnitIndex.FootPerFoot;
+                    ((IUnitizedField)maxValueField).WorkingUnitIndex = Units.UnitConversionManager.UnitIndex.FootPerFoot;
                     break;
             }
 
@@ -463,7 +463,7 @@ namespace Syrofen.Calculations.StormSewer.Design
             IField percentFullField = fieldList.Field("SystemPercentFullVersusRiseTable_PercentFull");
             int count = fieldList.Count;
 
-            ((IUnitizedField)riseField).WorkingUnitIndex = Units.UnitConversionManager.UnitIndex.Length;
+            ((IUnitizedField)riseField).WorkingUnitIndex = Units.UnitConversionManager.UnitIndex.Feet;
 
             IDictionary riseSortedList = riseField.GetValues();
             IDictionary percentFullValueSortedList = percentFullField.GetValues();

@@ -1,6 +1,5 @@
 using System;
 using Syrofen.Calculations.Support;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;

@@ -32,7 +32,7 @@ namespace Syrofen.Calculations.StormSewer.Library
             IField startNodeField = domainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", 2, 3);
             IDictionary startNodeIds = startNodeField.GetValues();
 
-            IField isActiveField = domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)Domain.DomainElementType.ConduitLink, 3);
+            IField isActiveField = domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)Domain.DomainElementType.ConduitElementManager, 3);
             IDictionary isActives = isActiveField.GetValues();
 
 
@@ -53,7 +53,7 @@ namespace Syrofen.Calculations.StormSewer.Library
                     {
                         int startNodeId = (int)startNodeIds[elemID];
 
-                        if ((int)elemTypeIDCache[startNodeId] != (int)Domain.DomainElementType.ManHole)
+                        if ((int)elemTypeIDCache[startNodeId] != (int)Domain.DomainElementType.ManholeElementManager)
                         {
                             IUserNotification actualNotification = new CalculationUserNotification(0, NotificationLevel.Warning,
                                         ((MessageKeys)(int)MessageKeys.DiversionLinkIntakeIsNotManholeNode).ToString(),
@@ -87,14 +87,14 @@ namespace Syrofen.Calculations.StormSewer.Library
                 int outgoingLinkElemIndex = 0;
                 // Only conduit or orifice IDs are looked up in this dictionary, because the isLink
                 // check is evaluated first.
-                IDictionary isActives = domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)Domain.DomainElementType.ConduitLink, 21).GetValues();
+                IDictionary isActives = domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)Domain.DomainElementType.ConduitElementManager, 21).GetValues();
 
                 while (outgoingLinkElemIndex < outgoingLinkElems.Count && !divertedLinkHasParallelLink)
                 {
                     int outgoingLinkElemID = outgoingLinkElems[outgoingLinkElemIndex];
 
-                    bool isLink = domainDataSet.DomainElementTypeID(outgoingLinkElemID) == (int)Domain.DomainElementType.ConduitLink ||
-                                  domainDataSet.DomainElementTypeID(outgoingLinkElemID) == (int)Domain.DomainElementType.Orifice;
+                    bool isLink = domainDataSet.DomainElementTypeID(outgoingLinkElemID) == (int)Domain.DomainElementType.ConduitElementManager ||
+                                  domainDataSet.DomainElementTypeID(outgoingLinkElemID) == (int)Domain.DomainElementType.BaseOrifice;
 
 
                     if (isLink && (bool)isActives[outgoingLinkElemID] && outgoingLinkElemID != diversionLinkID)

@@ -222,7 +222,7 @@ namespace Syrofen.Calculations.StormSewer.Support
                               "Physical_UpstreamInvert",
                               4,
                               3);
-                         ((IUnitizedField)m_startInvertField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Unit63_Feet_Feet;
+                         ((IUnitizedField)m_startInvertField).WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
                     }
                     return m_startInvertField;
                }
@@ -238,7 +238,7 @@ namespace Syrofen.Calculations.StormSewer.Support
                               "Physical_DownstreamInvert",
                               4,
                               3);
-                         ((IUnitizedField)m_stopInvertField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Unit63_Feet_Feet;
+                         ((IUnitizedField)m_stopInvertField).WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
                     }
                     return m_stopInvertField;
                }

@@ -48,7 +48,7 @@ namespace Syrofen.Calculations.StormSewer.Support
 		{
 			m_DomainDataSet     = project;
 			m_FieldCache   = new FieldCache(project.FieldManager);
-			INFLOW_COLLECTION_FLD    = m_FieldCache.AddField("InflowList", AlternativeType.Loading, DomainElementType.InletElement);
+			INFLOW_COLLECTION_FLD    = m_FieldCache.AddField("InflowList", AlternativeType.Loading, DomainElementType.CatchBasinElementManager);
 		}
 		#endregion Construction
 

@@ -5,7 +5,6 @@ using Syrofen.Domain;
 using Syrofen.Support.Library;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
-using Syrofen.Support.Types;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Domain.ModelingObjects.Dynamic;

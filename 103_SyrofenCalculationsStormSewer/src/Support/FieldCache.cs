@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using Syrofen.Domain;
+using Syrofen.Support.Units;
+using Syrofen.Support.Support;
 
 namespace Syrofen.Calculations.StormSewer.Support
 {

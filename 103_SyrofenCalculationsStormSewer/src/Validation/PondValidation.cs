@@ -5,8 +5,6 @@ using System.Globalization;
 
 // Local
 
-using Syrofen.Calculations.Support.DisplayStrings;
-using Syrofen.Calculations.Support.Erros;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -77,7 +75,7 @@ namespace Syrofen.Calculations.StormSewer.Validation
                 "Pond") as IUnitizedField;
             // The working unit is set before reading so the 0 to 100 bounds apply to a percent
             // value, not a fraction.
-            voidSpaceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Unit207_Percent_Percent;
+            voidSpaceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
             // The cast assumes the field always yields a boxed bool for a pond node.
             bool useVoidSpace = (bool)useVoidSpaceField.GetValue(pondNodeId);

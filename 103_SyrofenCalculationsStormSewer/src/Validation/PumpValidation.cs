@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 
-using Syrofen.Calculations.Support.DisplayStrings;
-using Syrofen.Calculations.Support.Erros;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;

@@ -44,21 +44,21 @@ namespace Syrofen.Calculations.StormSewer.Validation
                         {
                                 CreateUserNotification( NotificationLevel.Error, lateralId, MessageKeys.SupplyBranchCannotConnectToPressurePipe.ToString(), isValidating );
                         }
-                        else if( upTypeID == (int) DomainElementType.SewerHeadwall )
+                        else if( upTypeID == (int) DomainElementType.Headwall )
                         {
                                 if( IsHeadwallEndNodeLikeAnOutfall( startId ) )
                                 {
                                         CreateUserNotification( NotificationLevel.Error, lateralId, MessageKeys.SupplyBranchCannotConnectOutfall.ToString(), isValidating );
                                 }
                         }
-                        else if( downTypeID == (int) DomainElementType.SewerHeadwall )
+                        else if( downTypeID == (int) DomainElementType.Headwall )
                         {
                                 if( IsHeadwallEndNodeLikeAnOutfall( stopId ) )
                                 {
                                         CreateUserNotification( NotificationLevel.Error, lateralId, MessageKeys.SupplyBranchCannotConnectOutfall.ToString(), isValidating );
                                 }
                         }
-                        else if( upTypeID == (int)DomainElementType.SewerOutfall || downTypeID == (int)DomainElementType.SewerOutfall )
+                        else if( upTypeID == (int)DomainElementType.OutfallElementManager || downTypeID == (int)DomainElementType.OutfallElementManager )
                         {
                                 CreateUserNotification( NotificationLevel.Error, lateralId, MessageKeys.SupplyBranchCannotConnectOutfall.ToString(), isValidating );
                         }
@@ -118,10 +118,10 @@ namespace Syrofen.Calculations.StormSewer.Validation
 
                                         switch( linkConnectedtype )
                                         {
-                                                case DomainElementType.SewerGutter:
+                                                case DomainElementType.GutterLinkElementManager:
                                                         gutterCount++;
                                                         break;
-                                                case DomainElementType.SewerLateral:
+                                                case DomainElementType.LateralLinkElementManager:
                                                         lateralCount++;
                                                         break;
                                                 default:
@@ -182,7 +182,7 @@ namespace Syrofen.Calculations.StormSewer.Validation
                                 if( (bool)LinkActiveDic[id] ) //active
                                 {
                                         int type = DomainDataSet.DomainElementTypeID( id );
-                                        if( type == (int)DomainElementType.SewerGutter ) //gutter
+                                        if( type == (int)DomainElementType.GutterLinkElementManager ) //gutter
                                                 continue; //this supports old and new data
 
                                         activeLinkNumber++;
@@ -197,7 +197,7 @@ namespace Syrofen.Calculations.StormSewer.Validation
 
                 private bool IsHeadwallEndNodeLikeAnOutfall( int endNodeID )
                 {
-                        IField boundaryTypeField = DomainDataSet.DomainElementManager( (int)DomainElementType.SewerHeadwall ).ResultField( "HeadwallBoundaryType", "HeadwallNodeDerivedResults" );
+                        IField boundaryTypeField = DomainDataSet.DomainElementManager( (int)DomainElementType.Headwall ).ResultField( "HeadwallBoundaryType", "HeadwallNodeDerivedResults" );
 
                         // The result field value is cast directly to the boundary enum, so it must
                         // hold a valid enum value for the node.
@@ -218,10 +218,10 @@ namespace Syrofen.Calculations.StormSewer.Validation
                 private bool IsPressureElementType( DomainElementType elementType )
                 {
                         //NOTE SewerClack included defensively at some point - should currently not occur (model no longer visible)
-                        if( ( elementType == DomainElementType.SewerPressurePipe ) ||
-                                ( elementType == DomainElementType.Pump ) ||
+                        if( ( elementType == DomainElementType.PressurePipeElementManager ) ||
+                                ( elementType == DomainElementType.PumpElementManager ) ||
                                 ( elementType == DomainElementType.SewerClackValve ) ||
-                                ( elementType == DomainElementType.SewerPressureJunction ) ||
+                                ( elementType == DomainElementType.PressureJunctionElementManager ) ||
                                 ( elementType == DomainElementType.DischargeClass3 ) )
                                 return true;
 

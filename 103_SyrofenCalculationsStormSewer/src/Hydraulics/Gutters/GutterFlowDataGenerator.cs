@@ -73,10 +73,10 @@ namespace Syrofen.Calculations.StormSewer.Hydraulics.Gutters
             Syrofen.Domain.DomainElementType stopElementType = (Domain.DomainElementType)_DataSet.DomainElementTypeID(gutter.StopID);
             switch (stopElementType)
             {
-                case Domain.DomainElementType.CatchBasin:
+                case Domain.DomainElementType.CatchBasinElementManager:
                     return GetSurfaceFlow(gutter.StopID);
 
-                case Domain.DomainElementType.Outfall:
+                case Domain.DomainElementType.OutfallElementManager:
                     return GetOutfallFlow(gutter.StopID);
                 default:
                     throw new ArgumentOutOfRangeException();

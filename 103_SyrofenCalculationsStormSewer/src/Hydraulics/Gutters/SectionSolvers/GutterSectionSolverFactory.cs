@@ -13,23 +13,23 @@ namespace Syrofen.Calculations.StormSewer.Hydraulics.Gutters.SectionSolvers
         {
             switch (gutterShape)
             {
-                case GutterShapeTypeEnum.IRREGULAR:
+                case GutterShapeTypeEnum.IrregularGutter:
                 {
                     return new IrregularGutterSectionSolver();
                 }
-                case GutterShapeTypeEnum.CONVENTIONAL:
+                case GutterShapeTypeEnum.ConventionalGutter:
                 {
                         return new ConventionalGutterSectionSolver();
                 }
-                case GutterShapeTypeEnum.V_SHAPED:
+                case GutterShapeTypeEnum.VShapedGutter:
                 {
                         return new VShapedGutterSectionSolver();
                 }
-                case GutterShapeTypeEnum.TRAPEZOIDAL:
+                case GutterShapeTypeEnum.TrapezoidalGutter:
                 {
                     return new TrapezoidalGutterSectionSolver();
                 }
-                case GutterShapeTypeEnum.PARABOLIC:
+                case GutterShapeTypeEnum.ParabolicGutter:
                 {
                     return new ParabolicSectionSolver();
                 }

@@ -33,7 +33,7 @@ namespace Syrofen.Calculations.StormSewer.Hydraulics.Gutters.SectionSolvers
         {
             var parabolicSect = section as IParabolicGutterSection;
 
-            return _GutterSolver.CalculateSpreadUsingDepth(depth, parabolicSect.Height, parabolicSect.Width);
+            return _GutterSolver.CalculateSpreadUsingDepth(depth, parabolicSect.Height, parabolicSect.Width, 0, 0);
         }
 
         public double ComputeSpreadFromFlow(IGutterSectionData section, double flow)

@@ -31,7 +31,7 @@ namespace Syrofen.Calculations.StormSewer.Hydraulics.Gutters.SectionSolvers
         {
             var vShapedSect = section as IVShapedGutterSection;
             return _GutterSolver.CalculateSpreadUsingDepth(depth, vShapedSect.GutterWidth, vShapedSect.CurbCrossSlope,
-                                                           vShapedSect.RoadCrossSlope, vShapedSect.GutterCrossSlope);
+                                                           vShapedSect.RoadCrossSlope, vShapedSect.GutterCrossSlope, 0, 0);
 
         }
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using DMdomainmanager = Syrofen.Domain.ICollectionFieldListManager;
-using DMstormsewertype = Syrofen.Domain.StormSewer.VolumeTypeEnum;
+using DMstormsewertype = VolumeTypeEnum;
 using Syrofen.Support.Units;
 using Syrofen.Domain;
 using Syrofen.Support.User;
@@ -125,11 +125,11 @@ namespace Syrofen.Hydraulics.Volume
 
             // message if transform switches from landuse method to library method
             if (VolumeType == DMstormsewertype.ParkingLot)
-                _Notifications.Add(GetUserNotification(_ElementID, _ScenarioID, MessageKeys.PreComputedElevAreaMsg.ToString(), NotificationLevel.Medium));
+                _Notifications.Add(GetUserNotification(_ElementID, _ScenarioID, MessageKeys.PreComputedElevAreaMsg.ToString(), NotificationLevel.Warning));
 
             // see if first volume is non-zero
             if (volumes.Length > 1 && Math.Abs(volumes[0] - 0.0) > 0.001)
-                _Notifications.Add(GetUserNotification(_ElementID, _ScenarioID, MessageKeys.PreComputedElevAreaZeroMsg.ToString(), NotificationLevel.Medium));
+                _Notifications.Add(GetUserNotification(_ElementID, _ScenarioID, MessageKeys.PreComputedElevAreaZeroMsg.ToString(), NotificationLevel.Warning));
 
         }
 

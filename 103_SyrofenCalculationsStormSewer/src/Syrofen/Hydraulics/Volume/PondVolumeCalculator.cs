@@ -1,5 +1,5 @@
 using DMdomainmanager = Syrofen.Domain.ICollectionFieldListManager;
-using DMstormsewertype = Syrofen.Domain.StormSewer.VolumeTypeEnum;
+using DMstormsewertype = VolumeTypeEnum;
 
 
 namespace Syrofen.Hydraulics.Volume

@@ -2,7 +2,6 @@ using System;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
-using Syrofen.Support.Conversion;
 using UnitConversionManager = Syrofen.Support.Units.UnitConversionManager;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 
@@ -35,10 +34,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 case DomainElementType.StructureElement:
                     GetTopAndBottomOfGravityNode(el, out bottom, out top);
                     break;
-                case DomainElementType.PondElement:
+                case DomainElementType.PondElementManager:
                     GetTopAndBottomOfPond(el, out bottom, out top);
                     break;
-                case DomainElementType.OutfallElement:
+                case DomainElementType.OutfallElementManager:
                     // Only the bottom is found; the top is set equal to it, so the outfall has
                     // zero height.
                     GetBottomOfOutfall(nodeID, dataSet, out bottom); //the ground elevation
@@ -47,10 +46,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 case DomainElementType.UserDefinedIrregularChannelElement:
                     GetTopAndBottomOfCrossSection(el, out bottom, out top);
                     break;
-                case DomainElementType.HeadwallElement:
+                case DomainElementType.Headwall:
                     GetTopAndBottomOfHeadwall(el, out bottom, out top);
                     break;
-                case DomainElementType.PondOutletStructureElement:
+                case DomainElementType.PondOutletStructureElementManager:
                     //get upstream pond elevation
                     PondOutletStructureElement ele = el as PondOutletStructureElement;
                     // The outlet structure has no elevations of its own and takes them from its
@@ -64,10 +63,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                         break;
                     }
 
-                    PondElement pond = dataSet.DomainElementManager((int)DomainElementType.PondElement).Element(id) as PondElement;
+                    PondElement pond = dataSet.DomainElementManager((int)DomainElementType.PondElementManager).Element(id) as PondElement;
                     GetTopAndBottomOfPond(pond, out bottom, out top);
                     break;
-                case DomainElementType.StandardPumpElement:
+                case DomainElementType.StandardPumpElementManager:
                     GetTopAndBottomOfPump(el, out bottom, out top);
                     break;
                 default:
@@ -142,7 +141,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
         private static void GetBottomOfOutfall(int nodeID, IDomainDataSet dataSet, out double bottom) 
         {
-            IModelingElementManager manager = dataSet.DomainElementManager((int)DomainElementType.OutfallElement);
+            IModelingElementManager manager = dataSet.DomainElementManager((int)DomainElementType.OutfallElementManager);
             OutfallElement element = manager.Element(nodeID) as OutfallElement;
             BoundaryConditionTypeEnum type = element.BoundaryConditionType;
 
@@ -352,7 +351,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             int elementType = domainDataSet.DomainElementTypeID(elementID);
             // Only junctions, structures and irregular channels return a stored invert; all other
             // types give 0.
-            if (elementType == (int)DomainElementType.OutfallElement || elementType == (int)DomainElementType.PondOutletStructureElement)
+            if (elementType == (int)DomainElementType.OutfallElementManager || elementType == (int)DomainElementType.PondOutletStructureElementManager)
             {
                 return 0.0;
             }
@@ -391,7 +390,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     // barrels come from the conduit itself.
                     ConduitTypeObject_CatalogConduitType id = el.ConduitTypeObject() as ConduitTypeObject_CatalogConduitType;
                     int pipeID = id.CatalogPipeType_CatalogPipeID;
-                    CatalogConduitElement pipe = el.Manager.DomainDataSet.SupportElementManager((int)DomainElementType.CatalogConduitElement).Element(pipeID) as CatalogConduitElement;
+                    CatalogConduitElement pipe = el.Manager.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduit).Element(pipeID) as CatalogConduitElement;
                     GetRiseAndSpanForCatalogPipe(pipe, classSize, out rise, out span);
                     // this is okay, there is no point in getting the rise and span again
                     numberOfBarrels = el.Physical_NumberOfBarrels;
