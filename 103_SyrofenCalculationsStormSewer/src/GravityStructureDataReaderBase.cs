@@ -170,19 +170,19 @@ namespace Syrofen.Calculations.StormSewer
               // These returns leave the method early; nothing follows the switch, so the effect
               // matches a break. An unknown code leaves the benching type unchanged.
               case 0:
-                headlossNode.Hec22BenchingType = Hec22BenchingType.FlatInvert;
+                headlossNode.Hec22BenchingType = Hec22BenchingType.FlatFloor;
                 return;
               case 1:
-                headlossNode.Hec22BenchingType = Hec22BenchingType.HalfCircle;
+                headlossNode.Hec22BenchingType = Hec22BenchingType.HalfBench;
                 return;
               case 2:
-                headlossNode.Hec22BenchingType = Hec22BenchingType.QuarterCircle;
+                headlossNode.Hec22BenchingType = Hec22BenchingType.DepressedFloor;
                 return;
               case 3:
-                headlossNode.Hec22BenchingType = Hec22BenchingType.TwoLevel;
+                headlossNode.Hec22BenchingType = Hec22BenchingType.FullBench;
                 return;
               case 4:
-                headlossNode.Hec22BenchingType = Hec22BenchingType.STand;
+                headlossNode.Hec22BenchingType = Hec22BenchingType.Improved;
                 return;
               default:
                 return;
@@ -190,7 +190,7 @@ namespace Syrofen.Calculations.StormSewer
           }
           else
           {
-            headlossNode.Hec22BenchingType = Hec22BenchingType.FlatInvert;
+            headlossNode.Hec22BenchingType = Hec22BenchingType.FlatFloor;
             break;
           }
         // Both coefficients are read with no Contains check, unlike the absolute case.
@@ -222,7 +222,7 @@ namespace Syrofen.Calculations.StormSewer
           break;
         case HeadlossMethodType.Rendatia:
           headlossNode.HeadLossType = 5;
-          IField alternativeField = GetAlternativeField("HeadlossFlowCurveType_GenericHeadlossElementID", AlternativeType.HeadlossAlternative, DomainElementType.HeadlossElement);
+          IField alternativeField = GetAlternativeField("HeadlossFlowCurveType_GenericHeadlossElementID", AlternativeType.HeadlossAlternative, (DomainElementType)ElementTypeId);
           object obj = alternativeField.GetValue(id);
           // A null element id is treated as 0, which then fails the check below and reports the
           // curve as undefined.

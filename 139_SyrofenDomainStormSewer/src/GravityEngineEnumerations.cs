@@ -43,4 +43,19 @@ namespace Syrofen.Domain.StormSewer
 		Cutoff,
 		ManualRatingCurve
 	}
+
+	// A structure's headloss method; the values are the headloss type codes of the GVF solver's
+	// manholes (084's StructureHeadlossMethod), which the structure reader hands on for the HEC-22
+	// methods.
+	public enum HeadlossMethodType
+	{
+		Absolute = 0,
+		Manhole_HEC22 = 1,
+		UserDefined = 2,
+		Standard = 3,
+		AASHTO = 4,
+		Rendatia = 5,
+		Manhole_HEC22Energy = 7,
+		HEC22MinorLossNode = 8
+	}
 }

@@ -134,7 +134,7 @@ namespace Syrofen.Calculations.StormSewer.Design
         void ReadConduitGlobalConstraint(GlobalConstraint globalCons, bool isValidating)
         {
             globalCons.ConduitGlobalConstraint.VelocityConstraintsType = (ConstraintType)EngineInput.GetSystemRecordValue("Design", "SystemVelocityConstraintsType");
-            if (globalCons.ConduitGlobalConstraint.VelocityConstraintsType == ConstraintType.SingleValue)
+            if (globalCons.ConduitGlobalConstraint.VelocityConstraintsType == ConstraintType.Simple)
             {
                 //read in the single min velocity value
                 double minVelocity = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMinVelocity", Units.UnitConversionManager.UnitIndex.VelocityFeetPerSecond);
@@ -175,7 +175,7 @@ namespace Syrofen.Calculations.StormSewer.Design
 
             #region cover
             globalCons.ConduitGlobalConstraint.CoverConstraintsType = (ConstraintType)EngineInput.GetSystemRecordValue("Design", "SystemCoverConstraintsType");
-            if (globalCons.ConduitGlobalConstraint.CoverConstraintsType == ConstraintType.SingleValue)
+            if (globalCons.ConduitGlobalConstraint.CoverConstraintsType == ConstraintType.Simple)
             {
 
                 //read in the single min cover value
@@ -211,7 +211,7 @@ namespace Syrofen.Calculations.StormSewer.Design
 
             #region slope
             globalCons.ConduitGlobalConstraint.SlopeConstraintsType = (ConstraintType)EngineInput.GetSystemRecordValue("Design", "SystemSlopeConstraintType");
-            if (globalCons.ConduitGlobalConstraint.SlopeConstraintsType == ConstraintType.SingleValue)
+            if (globalCons.ConduitGlobalConstraint.SlopeConstraintsType == ConstraintType.Simple)
             {
                 double minSlope = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMinSlope", Units.UnitConversionManager.UnitIndex.FootPerFoot);
                 globalCons.ConduitGlobalConstraint.MinSlope = minSlope;
@@ -248,7 +248,7 @@ namespace Syrofen.Calculations.StormSewer.Design
             globalCons.ConduitGlobalConstraint.IsPartFullDesign = isPartFullDesign;
 
             globalCons.ConduitGlobalConstraint.PercentFullConstraintType = (ConstraintType)EngineInput.GetSystemRecordValue("Design", "SystemPercentFullConstraintType");
-            if (globalCons.ConduitGlobalConstraint.PercentFullConstraintType == ConstraintType.SingleValue)
+            if (globalCons.ConduitGlobalConstraint.PercentFullConstraintType == ConstraintType.Simple)
             {
                 double percentageFull = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemPercentageFull");
                 globalCons.ConduitGlobalConstraint.PercentageFull = percentageFull;
