@@ -42,7 +42,7 @@ namespace Syrofen.Calculations.StormSewer.Library
             pumpDefType = pumpElement.PumpDefinitionType;
             switch (pumpDefType)
             {
-                case PumpDefinitionTypeEnum.DesignPointFlow:
+                case PumpDefinitionTypeEnum.VolumeFlow:
 					Domain.ICollectionFieldListManager pumpDefPointCollection = pumpElement.PumpFlowVolumeCurve;
 					IField volumeField = pumpDefPointCollection.Field("PumpFlowVolumeCurve_Volume");
 					IField flowField = pumpDefPointCollection.Field("PumpFlowVolumeCurve_Flow");
@@ -55,8 +55,8 @@ namespace Syrofen.Calculations.StormSewer.Library
                     break;
                 // Flap gates with an internal orifice share the depth-flow curve with standard
                 // pumps.
-                case PumpDefinitionTypeEnum.FlapGateWithInternalOrifice:
-                case PumpDefinitionTypeEnum.StandardPump:
+                case PumpDefinitionTypeEnum.DepthFlowVariableSpeed:
+                case PumpDefinitionTypeEnum.DepthFlow:
 					Domain.ICollectionFieldListManager pumpDefDepthCollection = pumpElement.PumpFlowDepthCurve;
 					IField depthField = pumpDefDepthCollection.Field("PumpFlowDepthCurve_Depth");
 					IField depthFlowField = pumpDefDepthCollection.Field("PumpFlowDepthCurve_Flow");
@@ -69,7 +69,7 @@ namespace Syrofen.Calculations.StormSewer.Library
                     break;
                 // Head is in feet and discharge in cfs, matching the curves that GetHeadsUndFlows
                 // produces for the generated types below.
-                case PumpDefinitionTypeEnum.UserSuppliedPumpCurve:
+                case PumpDefinitionTypeEnum.MultiplePointType:
 					Domain.ICollectionFieldListManager headPumpProgressiveCurve = pumpElement.PumpCurve;
 					IField headField = headPumpProgressiveCurve.Field("PumpCurve_Head");
 					IField flowPumpField = headPumpProgressiveCurve.Field("PumpCurve_Discharge");
@@ -80,18 +80,18 @@ namespace Syrofen.Calculations.StormSewer.Library
 					volumeDepthOrHead = Garvivik.Validation.ValidationUtility.GetValuesFromHashtable(headValues);
 					flows = Garvivik.Validation.ValidationUtility.GetValuesFromHashtable(pumpFlowValues);
                     break;
-                case PumpDefinitionTypeEnum.SimplifiedType:
-                case PumpDefinitionTypeEnum.PowerBasedType:
-                case PumpDefinitionTypeEnum.FixedPumpAndDryWell:
-                case PumpDefinitionTypeEnum.VaryingPumpAndDryWell:
-                case PumpDefinitionTypeEnum.ConstantFlow:
+                case PumpDefinitionTypeEnum.ConstantPowerType:
+                case PumpDefinitionTypeEnum.DesignPointType:
+                case PumpDefinitionTypeEnum.StandardType:
+                case PumpDefinitionTypeEnum.StandardExtendedType:
+                case PumpDefinitionTypeEnum.CustomExtendedType:
                     {
                         // These types have no stored point table; a curve is generated from their
                         // parameters instead.
                         GetHeadsUndFlows(pumpDefId, pumpDefType, out volumeDepthOrHead, out flows);
                         // The type is reported as a user-supplied curve because the caller now
                         // receives a plain head-flow table.
-                        pumpDefType = PumpDefinitionTypeEnum.UserSuppliedPumpCurve;
+                        pumpDefType = PumpDefinitionTypeEnum.MultiplePointType;
                         break;
                     }
                 default:

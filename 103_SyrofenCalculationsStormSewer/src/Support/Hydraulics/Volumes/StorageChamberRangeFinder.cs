@@ -31,7 +31,7 @@ namespace Syrofen.Calculations.StormSewer.Support.Hydraulics.Volumes
             // The finally block disposes the caches even when reading the chamber fails.
             try
             {
-                engineInput.SetActiveScenario(domainDataSet.ScenarioManager.ActiveScenarioID);
+                engineInput.SetActiveScenario(domainDataSet.ScenarioManager.ActiveScenarioID, null);
                 var chamberLoader = new StormSewerStorageChamberVolumeDataLoader(elementID,
                                                                                  elementID,
                                                                                  domainDataSet,
@@ -62,7 +62,7 @@ namespace Syrofen.Calculations.StormSewer.Support.Hydraulics.Volumes
 
             try
             {
-                engineInput.SetActiveScenario(scenarioID);
+                engineInput.SetActiveScenario(scenarioID, null);
                 var chamberLoader = new StormSewerStorageChamberVolumeDataLoader(elementID,
                                                                                  elementID,
                                                                                  domainDataSet,
@@ -111,7 +111,7 @@ namespace Syrofen.Calculations.StormSewer.Support.Hydraulics.Volumes
 
             try
             {
-                engineInput.SetActiveScenario(scenarioID);
+                engineInput.SetActiveScenario(scenarioID, null);
                 var chamberLoader = new StormSewerStorageChamberVolumeDataLoader(elementID,
                                                                                  elementID,
                                                                                  domainDataSet,
@@ -177,7 +177,7 @@ namespace Syrofen.Calculations.StormSewer.Support.Hydraulics.Volumes
 
             try
             {
-                engineInput.SetActiveScenario(scenarioID);
+                engineInput.SetActiveScenario(scenarioID, null);
                 var chamberLoader = new StormSewerStorageChamberVolumeDataLoader(elementID,
                                                                                  elementID,
                                                                                  domainDataSet,
@@ -410,7 +410,7 @@ namespace Syrofen.Calculations.StormSewer.Support.Hydraulics.Volumes
                     chamberComponent = GetPipeArchStorageVolume(storageChamber, storageChamberInvert);
                     break;
 
-                case StorageChamberType.VolumePerUnitLength:
+                case StorageChamberType.VolumerPerLength:
                     chamberComponent = GetVolumePerUnitLength(storageChamber, storageChamberInvert);
                     break;
             }

@@ -88,15 +88,15 @@ namespace Syrofen.Calculations.Support.PumpHelper
             
             switch (pumpType)
             {
-                case PumpDefinitionTypeEnum.ThreePoint:
+                case PumpDefinitionTypeEnum.StandardType:
                     return ThreePointCalculator;
-                case PumpDefinitionTypeEnum.DesignPoint:
+                case PumpDefinitionTypeEnum.DesignPointType:
                     return DesignPointCalculator;
-                case PumpDefinitionTypeEnum.ConstantPower:
+                case PumpDefinitionTypeEnum.ConstantPowerType:
                     return ConstantPowerCalculator;
-                case PumpDefinitionTypeEnum.CustomExtended:
+                case PumpDefinitionTypeEnum.CustomExtendedType:
                     return CustomExtendedCalculator;
-                case PumpDefinitionTypeEnum.StandardExtended:
+                case PumpDefinitionTypeEnum.StandardExtendedType:
                     return StandardExtendedCalculator;
             }
             return null;
