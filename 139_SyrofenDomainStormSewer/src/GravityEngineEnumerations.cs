@@ -1,0 +1,61 @@
+namespace Syrofen.Domain.StormSewer
+{
+	// Enumerated values of the storm-sewer data set's calculation options and conduits that the
+	// gravity engines' data readers (103 and the engines built on it) read by casting the field's
+	// stored value. The values are the positions of the members.
+
+	public enum GVFCalculationType
+	{
+		SteadyState,
+		Design
+	}
+
+	public enum GVFStructureLossMode
+	{
+		Simple,
+		ExcludeEnergyLosses
+	}
+
+	public enum GVFPressureCalculationType
+	{
+		GVF,
+		GVFAndHH
+	}
+
+	public enum HmFrictionMethodEnum
+	{
+		Mannings,
+		HazenWilliams,
+		DarcyWeisbach,
+		Kutters,
+		NoFriction
+	}
+
+	public enum DarcyFrictionFactorMethodEnum
+	{
+		ColeB,
+		SwameeJain,
+		Dumb01
+	}
+
+	public enum DiversionType
+	{
+		Cutoff,
+		ManualRatingCurve
+	}
+
+	// A structure's headloss method; the values are the headloss type codes of the GVF solver's
+	// manholes (084's StructureHeadlossMethod), which the structure reader hands on for the HEC-22
+	// methods.
+	public enum HeadlossMethodType
+	{
+		Absolute = 0,
+		Manhole_HEC22 = 1,
+		UserDefined = 2,
+		Standard = 3,
+		AASHTO = 4,
+		Rendatia = 5,
+		Manhole_HEC22Energy = 7,
+		HEC22MinorLossNode = 8
+	}
+}
