@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Support;
+using Syrofen.FlowMaster.Adapting.ProjectExplorer;
 using Syrofen.FlowMaster.Application;
 using Syrofen.FlowMaster.Domain;
 using Syrofen.FlowMaster.Forms.Components;
@@ -167,6 +168,11 @@ namespace Syrofen.FlowMaster.Forms
 
 		private void HandleProjectRemoved(object aobject, ProjectEventArgs apea)
 		{
+			// The windows of the closed project (its worksheets and the windows opened from them)
+			// close with it.
+			foreach (Form child in MdiChildren)
+				if (child is FlowMasterForm && ((ProjectExplorerTreeNodeModel)((FlowMasterForm)child).ProjectExplorerTreeNodeModel).Project == apea.Project)
+					child.Close();
 			// Only the removal of the last open project turns project controls and the library
 			// off; while any project stays open they remain enabled.
 			if (FlowMasterParentFormModel.FlowMasterApplicationModel.ProjectManager.Count == 0)

@@ -13,9 +13,9 @@ namespace Syrofen.FlowMaster.Adapting
 	/// <summary>
 	/// Editor model of the irregular section worksheets: besides the worksheet's fields, the
 	/// tables its section editor edits (the section's points, and the segments between them with
-	/// their roughness).
+	/// their roughness). The irregular worksheets' tabular report creates it as it is.
 	/// </summary>
-	public abstract class IrregularElementEditorModelBase : FlowMasterElementEditorModel
+	public class IrregularElementEditorModelBase : FlowMasterElementEditorModel
 	{
 		private IrregularChannelEditorSectionDefinitionModel m_sectionDefinitionModel;
 		private IrregularChannelEditorSegmentDefinitionModel m_segmentDefinitionModel;
@@ -26,7 +26,7 @@ namespace Syrofen.FlowMaster.Adapting
 		{
 		}
 
-		protected IrregularElementEditorModelBase(string name, int elementTypeID, IModelingElementManager manager, NumericPresentationManager npm,
+		public IrregularElementEditorModelBase(string name, int elementTypeID, IModelingElementManager manager, NumericPresentationManager npm,
 			DomainElementEventChannel channel, UndoManager undoManager, FlowMasterProject project, IApplicationModel applicationModel, bool isReportTable)
 			: base(name, elementTypeID, manager, npm, channel, undoManager, project, applicationModel, isReportTable)
 		{

@@ -4,6 +4,7 @@ using System.IO;
 
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
+using Syrofen.Framework.Manager;
 using Syrofen.ProjectWiseFacade;
 
 namespace Syrofen.FlowMaster.Application
@@ -22,6 +23,12 @@ namespace Syrofen.FlowMaster.Application
 		public FlowMasterApplicationModel(object[] args)
 			: base(args)
 		{
+			// The factory attribute tables (one table a worksheet type, read by the tabular reports)
+			// ship beside the program and are installed where the FlexTable manager reads them.
+			string factoryTables = Path.Combine(m_description.AppFilesDirectory, SharedFlexTableManager.AttributeFlexTableFileName);
+			string installedTables = Path.Combine(m_description.CommonApplicationSettingsDirectory, SharedFlexTableManager.AttributeFlexTableFileName);
+			if (File.Exists(factoryTables) && (!File.Exists(installedTables) || File.GetLastWriteTimeUtc(installedTables) < File.GetLastWriteTimeUtc(factoryTables)))
+				File.Copy(factoryTables, installedTables, true);
 		}
 
 		public override IApplicationDescription Description

@@ -130,6 +130,10 @@ namespace Syrofen.Framework.Windows.Forms.Application
 
         internal static bool TryWriteDump(string dumpPath, MinidumpType dumpType)
         {
+            // Mono has no minidump writer (DbgHelp and kernel32 are Windows' own, and Mono does not
+            // give the exception pointers): no dump is written there.
+            if (Type.GetType("Mono.Runtime") != null)
+                return false;
             // The arguments go through static fields because ThreadStart takes no parameters. Two
             // concurrent calls would overwrite each other's path, type and result.
             m_dumpArgs.path = dumpPath;

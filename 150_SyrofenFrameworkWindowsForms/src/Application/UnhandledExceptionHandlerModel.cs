@@ -181,6 +181,13 @@ namespace Syrofen.Framework.Windows.Forms.Application
 
 		protected virtual void ShowDialog()
 		{
+			// Mono has no HTML application host (mshta, a Windows program) to run the crash
+			// script: the message, the error and the log it is kept in are shown in a message box.
+			if (Type.GetType("Mono.Runtime") != null)
+			{
+				MessageBox.Show(Message + Environment.NewLine + Environment.NewLine + m_exceptionLast.Message + Environment.NewLine + Environment.NewLine + LogFilePath, Label, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return;
+			}
 			Process p = new Process();
 			
 			p.StartInfo.FileName = Path.Combine(System.Environment.SystemDirectory, "mshta.exe");
