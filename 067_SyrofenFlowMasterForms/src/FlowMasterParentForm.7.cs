@@ -667,17 +667,29 @@ namespace Syrofen.FlowMaster.Forms
 
         void menuButtonItemHelpBentleyServices_Click( object sender, EventArgs e )
         {
-            Process.Start( "http://www.vendor.example/en-US/Services/Professional+Services/" );
+            OpenWebPage( "http://www.vendor.example/en-US/Services/Professional+Services/" );
         }
 
         void menuButtonItemHelpBentleyInstituteTraining_Click( object sender, EventArgs e )
         {
-            Process.Start( "http://www.vendor.example/en-US/Training/" );
+            OpenWebPage( "http://www.vendor.example/en-US/Training/" );
         }
 
         void menuButtonItemHelpOnlineSupport_Click( object sender, EventArgs e )
         {
-            Process.Start( "http://selectservices.vendor.example/" );
+            OpenWebPage( "http://selectservices.vendor.example/" );
+        }
+
+        /// <summary>
+        /// Opens the page in the user's browser. Mono's shell execute hands no web address on to
+        /// the desktop's opener, so under Mono the page is handed to xdg-open itself.
+        /// </summary>
+        private static void OpenWebPage( string url )
+        {
+            if( Type.GetType( "Mono.Runtime" ) != null )
+                Process.Start( "xdg-open", url );
+            else
+                Process.Start( url );
         }
 
         #endregion Help Menu

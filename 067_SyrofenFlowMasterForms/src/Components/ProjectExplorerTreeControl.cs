@@ -502,10 +502,10 @@ namespace Syrofen.FlowMaster.Forms.Components
                             if (((WorksheetForm)mdiChild).Identifier == (int)treeNodeModel.Identifier
                                 && formProject == tempTreeEditorModel.ProjectApplicationModel.ProjectManager.CurrentProject)
                             {
-                                // A minimized window is restored first, so that Focus brings it
-                                // into view.
+                                // A minimized window is restored first, so that Activate brings
+                                // it into view as the active window (Print reads it from there).
                                 if (((WorksheetForm)mdiChild).WindowState == FormWindowState.Minimized) ((WorksheetForm)mdiChild).WindowState = FormWindowState.Normal;
-                                ((WorksheetForm)mdiChild).Focus();
+                                ((WorksheetForm)mdiChild).Activate();
                                 // Stopping here keeps a second window from being opened for a
                                 // worksheet that is already open.
                                 return;
