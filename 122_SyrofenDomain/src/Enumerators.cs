@@ -75,6 +75,8 @@ namespace Syrofen.Domain
         MinorLossCoefficient = MinorLossCoefficientElementManager, UnitCarbonEmission = UnitCarbonEmissions,
         PumpDefinitionData = IdahoControlElementManager, TankData = IdahoControlActionElementManager, TankHeightData = IdahoControlConditionElementManager,
         IsolationValveData = (int)DomainElementType.PressureIsolationValveElementManager,
+        // Kinds the EPANET import (215) names that no water data set here has: curves and reaction options kept as support elements.
+        CurveManager = -1443, ReactionOptionsManager = -1444,
 
         // From CalculatorElementManagers.cs
         MinorLossCoefficientElementManager = 101,
@@ -123,6 +125,8 @@ namespace Syrofen.Domain
         
         // Professional Edition Support Types
         PressureZoneStudyGroupElementManager        = 200,
+        // Other names the H&H solver (085) uses.
+        OverlayHydrographStorageEst = PeakFlowEstimatedStorage, USER_DEFINED_STRUCTURE = CompositeOutletStructureElementManager,
         PressureZoneStudyElementManager             = 201,
         UnitCarbonEmissions                         = 202,
         PowerMeter                                  = 203,

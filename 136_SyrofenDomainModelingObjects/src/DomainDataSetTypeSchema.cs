@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 
+using Syrofen.Domain.DataObjects;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 
@@ -14,27 +15,33 @@ namespace Syrofen.Domain.ModelingObjects
 	///   standard Name                  a standard alternative type (geometry and topology of the elements)
 	///   element Name Id Shape [Parent] a domain element type, under its parent element type if one is named
 	///   support Name Id                a support element type
-	///   engine Name                    the main numerical engine type
+	///   engine Name [assembly=A class=C]
+	///                                  a numerical engine type, calculated by class C of assembly A if
+	///                                  named; the first engine of the table is the main one
 	///   alternative Name Id            an alternative type
-	/// The lines indented under an alternative type are its fields:
-	///   Name DataType [default=v] [unit=UnitIndex] [members=Name:value,...] [ref=ElementType] : ElementType ...
+	/// Each level of indent is four spaces. The lines indented under an alternative type are its fields:
+	///   Name DataType [default=v] [unit=UnitIndex] [format=Formatter] [members=Name:value,...] [ref=ElementType] : ElementType ...
 	///   system Name DataType [options]   (a field of the alternative itself)
-	/// the lines indented under a support element type its fields, and those under the engine its
-	/// calculation options ("Name DataType [options]"). Lines indented deeper under a Collection field
-	/// are the fields of each of its rows. A field without a default takes 0, false or "" (a reference
-	/// or date none).
+	/// the lines indented under a support element type its fields, and those under an engine its
+	/// calculation options ("Name DataType [options]"). The lines indented one level deeper under a
+	/// Collection field are the fields of each of its rows; a support type's collection may hold
+	/// collections of its own in the same way. A field without a default takes 0, false or "" (a
+	/// reference or date none; a collection has no default).
 	/// </summary>
 	public static class DomainDataSetTypeSchema
 	{
 		/// <summary>
 		/// Adds the types of the schema table embedded under resourceName in assembly to a new
-		/// data set type. Must be called while the data source is in schema edit.
+		/// data set type. Must be called while the data source is in schema edit. A collection
+		/// inside a support type's collection is added through supportElementFieldTypes.
 		/// </summary>
-		public static void AddTypes(IDomainDataSetType domainDataSetType, Assembly assembly, string resourceName)
+		public static void AddTypes(IDomainDataSetType domainDataSetType, Assembly assembly, string resourceName, ISupportElementFieldTypeDataBroker supportElementFieldTypes)
 		{
 			object owner = null;
-			IFieldType collection = null;
-			int collectionIndent = 0;
+			bool hasMainEngine = false;
+			// The collection field that the lines of each indent level add their fields to (level 1
+			// adds to the owner type).
+			IFieldType[] collections = new IFieldType[4];
 			using (Stream stream = assembly.GetManifestResourceStream(resourceName))
 			using (StreamReader reader = new StreamReader(stream))
 			{
@@ -47,21 +54,13 @@ namespace Syrofen.Domain.ModelingObjects
 					}
 
 					string[] parts = line.Trim().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-					int indent = line.Length - line.TrimStart().Length;
-					if (indent > 0 && collection != null && indent > collectionIndent)
+					int level = (line.Length - line.TrimStart().Length) / 4;
+					if (level > 0)
 					{
-						AddField(domainDataSetType, collection, parts);
-						continue;
-					}
-					if (indent > 0)
-					{
-						IFieldType fieldType = AddField(domainDataSetType, owner, parts);
-						collection = fieldType.FieldDataType() == FieldDataType.Collection ? fieldType : null;
-						collectionIndent = indent;
+						collections[level] = AddField(domainDataSetType, owner, level > 1 ? collections[level - 1] : null, supportElementFieldTypes, parts);
 						continue;
 					}
 
-					collection = null;
 					switch (parts[0])
 					{
 						case "standard":
@@ -79,13 +78,32 @@ namespace Syrofen.Domain.ModelingObjects
 							owner = domainDataSetType.SupportElementType(parts[1]);
 							break;
 						case "engine":
-							owner = domainDataSetType.AddNumericalEngineType(parts[1]);
-							domainDataSetType.SetMainNumericalEngineTypeName(parts[1]);
+							INumericalEngineType engineType = domainDataSetType.AddNumericalEngineType(parts[1]);
+							engineType.Label = parts[1];
+							for (int i = 2; i < parts.Length; i++)
+							{
+								if (parts[i].StartsWith("assembly="))
+								{
+									engineType.CalculationAssemblyName = parts[i].Substring("assembly=".Length);
+								}
+								else if (parts[i].StartsWith("class="))
+								{
+									engineType.CalculationClassName = parts[i].Substring("class=".Length);
+								}
+							}
+							if (!hasMainEngine)
+							{
+								domainDataSetType.SetMainNumericalEngineTypeName(parts[1]);
+								hasMainEngine = true;
+							}
+							owner = engineType;
 							break;
 						case "alternative":
 							IAlternativeType alternativeType = domainDataSetType.AddAlternativeType(parts[1]);
 							((IElementTypeUpdatable)alternativeType).SetId(int.Parse(parts[2], CultureInfo.InvariantCulture));
 							owner = domainDataSetType.AlternativeType(parts[1]);
+							// Like a field's, an alternative type's and an engine's label (shown in the scenario comparison's tree) is its name.
+							((IAlternativeType)owner).Label = parts[1];
 							break;
 					}
 				}
@@ -95,17 +113,26 @@ namespace Syrofen.Domain.ModelingObjects
 		/// <summary>
 		/// Of an alternative type, "Name DataType [options] : ElementType ..." adds a field of the
 		/// element types and "system Name DataType [options]" a field of the alternative type
-		/// itself; of a support element type, an engine or a collection field, "Name DataType
-		/// [options]" adds its field.
+		/// itself; of a support element type, an engine or (where collection is given) a
+		/// collection field, "Name DataType [options]" adds its field.
 		/// </summary>
-		private static IFieldType AddField(IDomainDataSetType domainDataSetType, object owner, string[] parts)
+		private static IFieldType AddField(IDomainDataSetType domainDataSetType, object owner, IFieldType collection,
+			ISupportElementFieldTypeDataBroker supportElementFieldTypes, string[] parts)
 		{
 			bool isSystem = parts[0] == "system";
 			int first = isSystem ? 1 : 0;
 			FieldDataType dataType = (FieldDataType)Enum.Parse(typeof(FieldDataType), parts[first + 1]);
 
 			IFieldType fieldType;
-			if (owner is IAlternativeType)
+			if (collection != null)
+			{
+				// A field type adds no collection to its own collection; the support type's field
+				// type broker stores one.
+				fieldType = dataType == FieldDataType.Collection
+					? collection.CollectionFieldType(supportElementFieldTypes.AddFieldTypeForCollection(parts[first], ((ISupportElementType)owner).Id, dataType, collection.Id))
+					: collection.AddCollectionFieldType(parts[first], dataType);
+			}
+			else if (owner is IAlternativeType)
 			{
 				fieldType = isSystem
 					? (IFieldType)((IAlternativeType)owner).AddSystemRecordFieldType(parts[first], dataType)
@@ -115,14 +142,12 @@ namespace Syrofen.Domain.ModelingObjects
 			{
 				fieldType = ((ISupportElementType)owner).AddFieldType(parts[first], dataType);
 			}
-			else if (owner is INumericalEngineType)
+			else
 			{
 				fieldType = ((INumericalEngineType)owner).AddCalculationOptionsFieldType(parts[first], dataType);
 			}
-			else
-			{
-				fieldType = ((IFieldType)owner).AddCollectionFieldType(parts[first], dataType);
-			}
+			// A field's label (the text key that edits are logged and shown under) is its name.
+			fieldType.Label = parts[first];
 
 			string defaultValue = null;
 			int i = first + 2;
@@ -136,6 +161,17 @@ namespace Syrofen.Domain.ModelingObjects
 				else if (option.StartsWith("unit="))
 				{
 					fieldType.StorageUnit((UnitConversionManager.UnitIndex)Enum.Parse(typeof(UnitConversionManager.UnitIndex), option.Substring("unit=".Length)));
+				}
+				else if (option.StartsWith("format="))
+				{
+					// The numeric formatter (by name) that a number is shown with, added to the
+					// data set type when it is not there yet.
+					string name = option.Substring("format=".Length);
+					if (!domainDataSetType.NumericFormatters().Contains(name))
+					{
+						domainDataSetType.AddNumericFormatter(name);
+					}
+					fieldType.NumericFormatterName = name;
 				}
 				else if (option.StartsWith("ref="))
 				{

@@ -214,6 +214,17 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 		{
 		}
 
+		/// <summary>
+		/// Binds and wires the form as Load does, for forms whose controls are made again, or
+		/// bound only, after Load; their callers run InitializeVisually and InitializeText themselves.
+		/// </summary>
+		protected virtual void InitializeForm()
+		{
+			InitializeBindings();
+			InitializeEvents();
+			RefreshBoundControls(this, EventArgs.Empty);
+		}
+
 		protected virtual void DisposeEvents()
 		{
 		}
@@ -238,13 +249,21 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 			Enabled = aenabled;
 		}
 
+		/// <summary>
+		/// The kind of the lock that holds the application while LockDownForm(false) runs; None once
+		/// unlocked.
+		/// </summary>
+		protected ApplicationLockType ApplicationLockType { get; private set; }
+
 		protected virtual void HandleApplicationLock(object sender, ApplicationLockEventArgs e)
 		{
+			ApplicationLockType = e.ApplicationLockType;
 			LockDownForm(false);
 		}
 
 		protected virtual void HandleApplicationUnlock(object sender, ApplicationLockEventArgs e)
 		{
+			ApplicationLockType = ApplicationLockType.None;
 			LockDownForm(true);
 		}
 

@@ -42,14 +42,14 @@ namespace Syrofen.Calculations.HHSolver.Output.Network
             // otherwise GlobalStormGroupID keeps its earlier value.
             if (Engine.Current.ComputeNetwork && (Engine.Current.Network.HYGFileOnly == 0) )
             {
-                IDataHeader dataHeader = new DataHeader(DataType.NetworkStorms, 0, 0, string.Empty, string.Empty);
+                IDataHeader dataHeader = new DataHeader(DataType.OUTERR, 0, 0, string.Empty, string.Empty);
                 IHHDataLoader loader = Engine.Current.DataReader.GetDataLoader(dataHeader, false, Guid.Empty);
                 // A failed cast here leaves stormEvent null and the next line throws.
                 IStormEvent stormEvent = loader.ReadData() as IStormEvent;
                 GlobalStormGroupID = stormEvent.ID;
             }
 
-            IComputeNetwork computeNetwork = Engine.Current.Network.ComputeNet.Network;
+            IDataHeader computeNetwork = Engine.Current.Network.ComputeNet.Network;
             ScenarioLabel = computeNetwork.Label;
             OutputIncrement = Engine.Current.ppk.HYGprintIncr;
             Duration = Engine.Current.EngineConfiguration.CalculationSettings.SimulationDuration;
