@@ -26,7 +26,12 @@ namespace Syrofen.Domain
         // and ePolyline as links; annotation and custom drawing points are shapes no element type has.
         Pull = DirectedNode, Anyshape = ReferenceNode, Push = Polyline, Link = Polyline, ePolyline = Polyline, AnnotationPoint = 40, CustomDrawingPoint = 41,
         // Another name the storm-sewer profiles (139) use: a junction is a point.
-        Junction = Point
+        Junction = Point,
+		Branch = 42,
+		Labeled_Point_Icon = 43,
+		PointUndirected = 44,
+		Point_With_Code = 45,
+		Reservoir = 46,
     }
 
     /// <summary>
@@ -214,6 +219,9 @@ namespace Syrofen.Domain
         StormWaterNode = 3016,
         StormWaterSegment = 3017,
         ReferenceElement = 3018,
+        // Kinds the H&H loader (087) names that no data set here has (virtual links, LID composite
+        // devices), and the parent id of a top-level element type.
+        StormVirtualLink = 3019, StormLIDCompositeDevice = 3020, DomainDataSetRoot = 0,
         // Other names the dynamic-wave network parser builder (145) uses for the sewer model's
         // active-topology element types, which the sewer network builder (183) reads by the names above.
         Element_HMIActiveTopologyBaseNode = BaseNodeElementManager, Element_HMIActiveTopologyBaseLink = BaseLinkElementManager, Element_HMITopologyDirectedNodeBase = BaseDirectedNodeElementManager, Element_HMIActiveTopologyPipeLink = ConduitElementManager, Element_HMIActiveTopologyChannel = ChannelElementManager, Element_HMIActiveTopologyManhole = ManholeElementManager, Element_HMIActiveTopologyHoleNode = SosManhole, Element_HMIActiveTopologySingleConnection = Regulator, Element_HMIActiveTopologyStorageNode = WetWellElementManager, Element_HMIActiveTopologyOutfall = OutfallElementManager, Element_HMIActiveTopologyWaterSupplyJunction = PressureJunctionElementManager, Element_HMIActiveTopologyPressurePipeStructure = PumpElementManager, Element_HMIActiveTopologyPressurePipeCollection = VariableSpeedPumpBatteryElementManager,
@@ -351,7 +359,26 @@ namespace Syrofen.Domain
         // Element types the drawing domain (142) names that no data set here has (its weir is 086's).
         Diversion = -1409, Profile = -1410, CoveredWaterCourse = -1411, Feature = -1412, FeatureMap = -1413, FeatureMapLayer = -1414, WaterPumpControlStationData = -1415, MeterZone = -1416, FireFlowResultField = -1417, ProtectionAgentLocation = -1418,
         Subcatchment = -1419, GravityCatchment = -1420, LinearAssetStructural = -1421, LinearAssetNode = -1422, Pipehead = -1423, PressureSewerNode = -1424, Typical = -1425, System = -1426, PipeJunction = -1427, DrainageLink = -1428,
-        Hydrologic = -1429, Callout = -1430, IdahoControl = -1431, CirclePolygon = -1432, Plot = -1433, Interlink = -1434, Parabolic = -1435, Subpath = -1436
+        Hydrologic = -1429, Callout = -1430, IdahoControl = -1431, CirclePolygon = -1432, Plot = -1433, Interlink = -1434, Parabolic = -1435, Subpath = -1436,
+        D2A = 3103,
+        DETAPSLink = 3104,
+        DETAPSNode = 3105,
+        FMHMIConnectionNode = 3106,
+        FMHMIDistributionSystemJunction = 3107,
+        FMHMIDistributionSystemLink = 3108,
+        FMHMILink = 3109,
+        FMHMILinkMatrix = 3110,
+        FMHMINode = 3111,
+        FMHMIPipeElement = 3112,
+        FMHMIPipeSystemLink = 3113,
+        FMHMIPipeSystemNode = 3114,
+        FMHMISystemValveLink = 3115,
+        FlushingArea = 3116,
+        IrregularCrossSectionProperties = 3117,
+        Null = 3118,
+        ProfileAttribute = 3119,
+        ProjectOptions = 3120,
+        PumpCurve = 3121,
     }
 
 

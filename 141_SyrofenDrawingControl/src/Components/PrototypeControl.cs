@@ -1,14 +1,11 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Syrofen.Framework.Windows.Forms.Components;
 using System.Diagnostics.CodeAnalysis;
 using Syrofen.Framework.Application;
 using System.Drawing;
-using Syrofen.Support.Diagnostics;
-using Syrofen.Support.ExceptionHandling;
 using System.Windows.Forms;
-using Syrofen.Drawing.Control.Editors;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Adapting;
@@ -506,9 +503,10 @@ namespace Syrofen.Drawing.Control.Components
             if (PrototypeUserControlModel.CurrentProject != e.Project) return;
 
             TreeViewNodeTraverser nodeTraverser = new TreeViewNodeTraverser();
+            // The traverser visits only the nodes already loaded (children of nodes never opened
+            // are dummies and are skipped), which is all that can show a status.
             nodeTraverser.Traverse(treeViewControl,
-                new TreeNodeAvailabilityStatusVisitor(e),
-                ProjectItemCollectorStyle.OpenOnly);
+                new TreeNodeAvailabilityStatusVisitor(e));
         }
 
         private void SetupToolbarState()
@@ -595,7 +593,7 @@ namespace Syrofen.Drawing.Control.Components
                 e.ContextMenu.MenuItems.Add(TextManager.Current["toolBarButtonMakeCurrent"], new EventHandler(this.HandleMakePrototypeCurrent));
             }
             // Here a null selection throws, because nothing checks it before the cast.
-            if(((PrototypeTreeNodeModel)PrototypeUserControlModel.PrototypeTreeEditorModel.SelectedNodeModel).PrototypeTreeNodeType == PrototypeTreeNodeType.PrototypeElementNode)
+            if(((PrototypeTreeNodeModel)PrototypeUserControlModel.PrototypeTreeEditorModel.SelectedNodeModel).PrototypeTreeNodeType == PrototypeTreeNodeType.Element)
             {
                 e.ContextMenu.MenuItems.Add(new MenuItem("-"));
                 e.ContextMenu.MenuItems.Add(TextManager.Current["TreeViewProperties"], new EventHandler(this.HandleEditPrototype));

@@ -1,28 +1,25 @@
-using System;
+﻿using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 using Syrofen.Domain;
-using Syrofen.Domain.DataExchange.DesignSync;
+//WAITUSING using Syrofen.Domain.DataExchange.DesignSync;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Control.Components;
-using Syrofen.Drawing.Control.Forms.Dialogs;
 using Syrofen.Drawing.Domain;
-using Syrofen.Drawing.Mapping.Domain;
-using Syrofen.Drawing.Windows.Forms.Application;
 using Syrofen.Drawing.Windows.Forms.Components;
-using Syrofen.Drawing.Windows.Forms.Gui;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Maps.Domain;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Support.Support;
 using Syrofen.Support.Win32Api;
 using TD.SandDock;
+using Syrofen.Framework.Windows.Forms.Divil.Library;
+using Syrofen.Support.Library;
 using DockControl = TD.SandDock.DockControl;
 using LayoutControllerBase =Syrofen.Drawing.Domain.LayoutControllerBase;
 
@@ -39,6 +36,24 @@ namespace Syrofen.Drawing.Control.Forms
             ToolbarsInitialized = false;
             InitializeDefaultMenus();            
             InitializeDefaultToolbars();
+        }
+
+        /// <summary>
+        /// Lays the docked panels out as the text resource "DefaultGraphicalDockLayout" holds
+        /// them (a SandDock layout, as the flow calculator's window keeps its own). Without that
+        /// resource the panels stay where the designer code put them.
+        /// </summary>
+        protected virtual void SetDefaultLayout()
+        {
+            string layoutData = TextManager.Current["DefaultGraphicalDockLayout"];
+            if (!string.IsNullOrEmpty(layoutData) && !layoutData.StartsWith("#"))
+            {
+                SandDockLibrary.LoadLayout(sandDockManager, layoutData);
+            }
+            else
+            {
+                TraceLibrary.WriteLine(HmTraceLevel.Info, this, "SetDefaultLayout", "DefaultGraphicalDockLayout not found.");
+            }
         }
 
         #endregion

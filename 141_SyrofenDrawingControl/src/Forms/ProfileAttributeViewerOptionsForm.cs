@@ -2,19 +2,12 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;
 using Syrofen.Domain;
-using Syrofen.Drawing.Control.Windows;
 using Syrofen.Drawing.Domain;
-using Syrofen.Drawing.Details;
-using Syrofen.Mapping.Domain;
 using Syrofen.Framework;
-using Syrofen.Framework.View;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Framework.Windows.Forms.Tree;
-using Syrofen.Framework.Windows.Forms.Grid.Tree;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
-using Syrofen.Drawing.ProfileAttribute.Details;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Application;
 using Syrofen.Domain.ModelingObjects;
@@ -48,7 +41,7 @@ namespace Syrofen.Drawing.Control.Forms
             // rather than being overwritten.
             base.InitializeVisually();
 
-            Icon = (Icon)Support.GraphicResourceManager.Current["profile"];
+            Icon = (Icon)Syrofen.Support.Support.GraphicResourceManager.Current["profile"];
             // Profiles offer no element choice for series labels, so that item is removed from the
             // menu once the base setup has run.
             contextMenuSeriesLabelFormat.MenuItems.Remove(menuItemElement);
@@ -59,8 +52,8 @@ namespace Syrofen.Drawing.Control.Forms
             // Base text is applied first; the profile title and checkbox label then overwrite it.
             base.InitializeText();
             
-            Text = Support.TextManager.Current[@"hdcf.ProfileAttributeViewerOptionsForm.FormTitle.ProfileSeriesOptions"];
-            checkBoxShowOnCreation.Text = Support.TextManager.Current[@"hdcf.ProfileAttributeViewerOptionsForm.checkBoxShowOnCreation.ShowOnProfileCreation"];
+            Text = Syrofen.Support.Support.TextManager.Current[@"hdcf.ProfileAttributeViewerOptionsForm.FormTitle.ProfileSeriesOptions"];
+            checkBoxShowOnCreation.Text = Syrofen.Support.Support.TextManager.Current[@"hdcf.ProfileAttributeViewerOptionsForm.checkBoxShowOnCreation.ShowOnProfileCreation"];
         }
 
         protected override void Dispose(bool disposing)

@@ -936,7 +936,14 @@ namespace Syrofen.Framework.Support
         // Other names the drawing domain (142) uses: the stand-alone program's own drawing.
         BasicDrawingCore = StandAlone, Mapping = StandAlone, BentleyMicroStation = Microstation,
         // The platform of the profile-drawing window's canvas (115).
-        TabletPC = 8
+        TabletPC = 8,
+        Desktop = 15,
+        Enterprise = 9,
+        Extended = 10,
+        FreeView = 11,
+        Headless = 12,
+        InventoryMgmtUI = 13,
+        SpatialView = 14, // the spatial viewer the drawing window (141) tells apart
     }
 
     public delegate void PropertyGridFieldsRequestedHandler(object sender, PropertyGridFieldsRequestedEventArgs e);
@@ -986,7 +993,25 @@ namespace Syrofen.Framework.Support
         TimeIncrementChanged = 16,
         CalculationOptionsChanged = 17, Current = SetCurrent, Results = Computed, NewCalcProcessOut = 18, RemoveCalcProcessOut = 19, Obsolete = 20, ClearResults = 21, StatusMessage = 22, FXUpdateControlValues = 23, ActiveTimeIncrementChanged = TimeIncrementChanged, ActiveTimeStepsChanged = TimeStepChanged, StartScenario = Compute, FinishScenario = Computed, ActiveTimeStepsComparisonChanged = 24, NumericalResultsInFile = 25,
         // Other names the mapping part (173) uses.
-        ActiveScenarioChanged = SetCurrent, ActiveScenarioChange = SetCurrent, ActiveScenarioAlternativeChanged = AlternativeUpdated, ActiveScenarioLabelChanged = Renamed, ActiveScenarioPreviousChanged = CurrentReset, ElementValueChange = AlternativeUpdated, ScenarioComputed = Computed, Removed = Deleted, Changed = AlternativesChanged, Clear = HierarchyReset, TimeSteps = TimeIncrementChanged, ActiveTimeStepChanged = TimeStepChanged
+        ActiveScenarioChanged = SetCurrent, ActiveScenarioChange = SetCurrent, ActiveScenarioAlternativeChanged = AlternativeUpdated, ActiveScenarioLabelChanged = Renamed, ActiveScenarioPreviousChanged = CurrentReset, ElementValueChange = AlternativeUpdated, ScenarioComputed = Computed, Removed = Deleted, Changed = AlternativesChanged, Clear = HierarchyReset, TimeSteps = TimeIncrementChanged, ActiveTimeStepChanged = TimeStepChanged,
+        ActiveComparisonChanged = 26,
+        ActiveScenarioDataChanged = 27,
+        ActivelyCalculateScenario = 28,
+        ComparedScenarioChanged = 29,
+        Deactivation = 30,
+        Edit = 31,
+        Generic = 32,
+        Index = 33,
+        Offset = 34,
+        ParentChanged = 35,
+        Restore = 36,
+        ResultsCreated = 37,
+        ScenarioModifiedInMemory = 38,
+        ScenarioSelectorBeingReloaded = 39,
+        ScenariosDataChanged = 40,
+        SteadyStateHydraulicModelOutputDataTimeStep = 41,
+        New = 42,
+        ScenarioNameChangedInDomainDataSet = 43,
     }
 
     public delegate void ScenarioManagerChangeHandler(object sender, ScenarioChangedEventArgs e);
@@ -1000,7 +1025,8 @@ namespace Syrofen.Framework.Support
         /// <summary>
         /// This enum holds a single value, so every request of this type asks for the profile form.
         /// </summary>
-        ShowProfileForm = 0
+        ShowProfileForm = 0,
+        CreateTempProfileElementRequested = 1,
     }
 
     public delegate void ShowFormRequestedHandler(object sender, ShowFormRequestedEventArgs e);
@@ -1168,7 +1194,12 @@ namespace Syrofen.Framework.Support
         // Formatters the profile-drawing window (115) names: ground profile distances and
         // elevations, the status bar's cursor position, rotations, areas, line widths and the text
         // height multiplier.
-        DistanceVertical = 307, ElevationVertical = 308, StatusBarTravel = 309, Trunc = 310, FixedDecimal = 311, Length0 = 312, Length3 = 313, Multiplier = 314
+        DistanceVertical = 307, ElevationVertical = 308, StatusBarTravel = 309, Trunc = 310, FixedDecimal = 311, Length0 = 312, Length3 = 313, Multiplier = 314,
+        ClassificationNumber = 315,
+        DXF_Export = 316,
+        ModeledArea = 317,
+        Real6DPrecisionNumericFormatter = 318,
+        UnitlessNumberDefault = 319,
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);

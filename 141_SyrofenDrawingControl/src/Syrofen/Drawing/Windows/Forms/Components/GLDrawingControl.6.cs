@@ -230,7 +230,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 					                                           numberPoints, activeTopologyBytePointer,
 					                                           selectionStatesBytePointer, geometryTypesBytePointer, false, false);
 				}
-				else if (layer.Symbol == DrawingSymbol.Line)
+				else if (layer.Symbol == DrawingSymbol.LineSymbol)
 				{
 					// Polygon layers with the Line symbol draw each ring as a closed loop.
 					if (layer.ShapeType == ShapeType.Polygon)
@@ -605,7 +605,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 				//Restore selection offset
 				device.PrimitiveDrawing.SetSelectionOffset(x, y);
 			}
- 			else if (drawingObjectData.Symbol == DrawingSymbol.Line)
+ 			else if (drawingObjectData.Symbol == DrawingSymbol.LineSymbol)
 				device.PrimitiveDrawing.DrawPolylines(positionsBytePointer, lengthsBytePointer, rotationsBytePointer, numberPoints,
 				                                      activeTopologyBytePointer, colorsBytePointer, selectionStatesBytePointer,
 				                                      geometryTypesBytePointer);
@@ -993,7 +993,15 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 				xScale = xScale * (worldWidth / worldSymbolSize.X);
                 yScale = yScale * (worldHeight / worldSymbolSize.Y);
 				device.LineDetails.LineWidth = customShapeThickness[i];
-				device.PrimitiveDrawing.DrawElements(drawingSymbolId, pos, clr, numberOfPoints, customActiveTopologyBytePointer, xScale, yScale, customSelectionStatesBytePointer);
+				// The device reads the arrays in place, so they stay pinned while it draws.
+				unsafe
+				{
+					fixed (GeometryPoint* positions = pos)
+					fixed (DrawingColor* colors = clr)
+					fixed (bool* actives = customActiveTopologyBytePointer)
+					fixed (byte* selections = customSelectionStatesBytePointer)
+						device.PrimitiveDrawing.DrawElements(drawingSymbolId, (IntPtr)positions, (IntPtr)colors, numberOfPoints, (IntPtr)actives, xScale, yScale, (IntPtr)selections);
+				}
 			}
 		}
 

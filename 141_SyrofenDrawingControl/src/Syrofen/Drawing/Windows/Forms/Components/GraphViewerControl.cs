@@ -18,23 +18,17 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 	using Syrofen.Support.Library;
 	using Syrofen.Support.Support;
 	using Syrofen.Support.Units;
-	using Syrofen.Support.Analysis;
-	using Syrofen.Support.ChangeLog;
-	using Syrofen.Support.AddInFramework;
 	
 	using Syrofen.Domain;
 	using Syrofen.Domain.LibraryObjects;
 	using Syrofen.Domain.ModelingObjects;
-	using Syrofen.Domain.DataExchange.Serialization.ResultDataObjects.V2;
 
 	using Syrofen.Framework.Manager;
 	using Syrofen.Framework.Adapting;
 	using Syrofen.Framework.Support;
 	using Syrofen.Framework.Application;
 	using Syrofen.Framework.EditorModel;
-	using Syrofen.Framework.Forms.Shared;
-	using Syrofen.Framework.ChangeLog.Application;
-	using Syrofen.Framework.BusinessLayer.Modules.GraphicsLibrary;
+	//WAITUSING using Syrofen.Framework.ChangeLog.Application;
 	using Syrofen.Framework.Windows.Forms.Forms;
 	using Syrofen.Framework.Windows.Forms.Library;
 	using Syrofen.Framework.Windows.Forms.Support;
@@ -44,13 +38,15 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 	using Syrofen.Framework.Windows.Forms.Reporting.EditorModel;
 	using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 	using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
-	using Syrofen.Framework.ChangeLog;
-	using Syrofen.Framework.ChangeLog.EditorModel;
-	using Syrofen.Framework.ChangeLog.Forms;
-	using Syrofen.Framework.ChangeLog.Support;
+	//WAITUSING using Syrofen.Framework.ChangeLog;
+	//WAITUSING using Syrofen.Framework.ChangeLog.EditorModel;
+	//WAITUSING using Syrofen.Framework.ChangeLog.Forms;
+	//WAITUSING using Syrofen.Framework.ChangeLog.Support;
 
 	using Syrofen.Drawing.Control.Application;
 	using Syrofen.Drawing.Resources;
+	using Syrofen.Drawing.Control.Forms;
+	using Syrofen.Mapping.Support;
 
 
 	public delegate void AddElementRequestedEventHandler(object sender, AddElementRequestedEventArgs e);
@@ -202,13 +198,13 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 
 			if (forceRefresh){
 
-				GraphViewerControlModel.AppModel.ProjectManager.CurrentProject.MakeDirty();
+				((ProjectBase)GraphViewerControlModel.AppModel.ProjectManager.CurrentProject).MakeDirty();
 
 				GraphModel.Update();
 				scenarioAnimationToolbarControl.SetEnabled(ScenarioAnimationOptionsControlModel.HasTimeSteps(GraphModel.ScenarioIDs));
 				scenarioAnimationToolbarControl.Refresh();
-				flexGridControl.TableModel.Update();
-				flexGridControl.TableModel.FullRefresh();
+				((GraphTableEditorModelBase)flexGridControl.TableModel).Update();
+				((GraphTableEditorModelBase)flexGridControl.TableModel).FullRefresh();
 				flexGridControl.FullRefresh();
 				chartControl.Refresh();
 				UpdateSeries();
@@ -321,7 +317,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 		public void OpenOptionsForm (){
 			IDomainApplicationModel appModel = m_usercontrolmodel.AppModel;
 
-			GraphOptionsScenarioPickerTreeEditorModel scenarioTreeModel = new GraphOptionsScenarioPickerTreeEditorModel ((ITreeElementManager) ((IDomainProject) appModel.ProjectManager.CurrentProject).DomainDataSet.ScenarioManager, GraphViewerControlModel, (IScenarioEventChannel) appModel.ScenarioEventChannel, appModel.ProjectManager, appModel.ModelingElementEventChannel, appModel, appModel.FeatureManager);
+			GraphOptionsScenarioPickerTreeEditorModel scenarioTreeModel = new GraphOptionsScenarioPickerTreeEditorModel ((ITreeElementManager) ((IDomainProject) appModel.ProjectManager.CurrentProject).DomainDataSet.ScenarioManager, GraphViewerControlModel, (IScenarioEventChannel) appModel.ScenarioEventChannel, appModel.ProjectManager, appModel.ModelingElementEventChannel, appModel, ((IMappingApplicationModel)appModel).FeatureManager);
 			scenarioTreeModel.InitializeSelectedScenarioIDs (GraphModel.ScenarioIDs);
 			scenarioTreeModel.InitializeGraphElement (GraphModel.GraphElement);
 			GraphOptionsTreeEditorModelBase elementTreeModel = NewGraphOptionsElementsPickerTreeEditorModel();
@@ -330,7 +326,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 			fieldTreeModel.InitializeGraphElement (GraphModel.GraphElement);
 			GraphOptionsFormModel aformmodel = GraphViewerControlModel.NewGraphOptionsFormModel(GraphModel.GraphElement);
 			System.Windows.Forms.Form form;
-			if ((GraphModel.GraphElement.ChartType == ChartType.XYScatter))
+			if ((GraphModel.GraphElement.ChartType == ChartType.Scatter))
 			{
 				form = new ScatterGraphViewerOptionsForm(aformmodel, scenarioTreeModel, elementTreeModel, fieldTreeModel);
 			}
@@ -339,13 +335,13 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 				form = NewGraphViewerOptionsForm(aformmodel, scenarioTreeModel, elementTreeModel, fieldTreeModel);
 			}
 			if(FormLibrary.ShowDialog(form, this, true) == DialogResult.Cancel){
-				GraphViewerControlModel.AppModel.ProjectManager.CurrentProject.MakeDirty();
+				((ProjectBase)GraphViewerControlModel.AppModel.ProjectManager.CurrentProject).MakeDirty();
 				
 				GraphModel.Update();
 				scenarioAnimationToolbarControl.SetEnabled(ScenarioAnimationOptionsControlModel.HasTimeSteps(GraphModel.ScenarioIDs));
 				scenarioAnimationToolbarControl.Refresh();
-				flexGridControl.TableModel.Update();
-				flexGridControl.TableModel.FullRefresh();
+				((GraphTableEditorModelBase)flexGridControl.TableModel).Update();
+				((GraphTableEditorModelBase)flexGridControl.TableModel).FullRefresh();
 				flexGridControl.FullRefresh();
 				chartControl.Refresh();
 				UpdateSeries();
@@ -577,7 +573,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 		}
 
 		protected virtual GraphOptionsTreeEditorModelBase NewGraphOptionsElementsPickerTreeEditorModel() {
-			return new GraphOptionsElementsPickerTreeEditorModel(GraphViewerControlModel, GraphViewerControlModel.AppModel.CommonGraphFieldsManager);
+			return new GraphOptionsElementsPickerTreeEditorModel(GraphViewerControlModel, ((DomainApplicationModel)GraphViewerControlModel.AppModel).CommonGraphFieldsManager);
 		}
 
 		protected virtual GraphViewerOptionsForm NewGraphViewerOptionsForm(GraphOptionsFormModel aformmodel, GraphOptionsScenarioPickerTreeEditorModel scenarioTreeModel, GraphOptionsTreeEditorModelBase elementTreeModel, GraphOptionsFieldsPickerTreeEditorModel fieldTreeModel) {
@@ -1310,7 +1306,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 					scenarioAnimationToolbarControl.Location = aPoint;
 					chartControl.Chart.Legend.Visible=false;
 					break;
-				case ChartType.XYScatter: //Scatter
+				case ChartType.Scatter: //Scatter
 					chartControl = new Syrofen.Framework.Windows.Forms.Steema.Components.ScatterChartControl(chartcontrolmodel);
 					contextMenuSettings.MenuItems.RemoveAt(1);
 					contextMenuSettings.MenuItems.Add(1, menuItemSettingsDetailedLabels);
@@ -1445,14 +1441,14 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 			ObservedDataForm observedDataForm = new ObservedDataForm(observedDataFormModel);
 			FormLibrary.ShowDialog(observedDataForm, this, false);
 			GraphModel.Update();
-			flexGridControl.TableModel.Update();
-			flexGridControl.TableModel.FullRefresh();
+			((GraphTableEditorModelBase)flexGridControl.TableModel).Update();
+			((GraphTableEditorModelBase)flexGridControl.TableModel).FullRefresh();
 			flexGridControl.FullRefresh();
 			chartControl.UpdateObservedDataSeriesType();
 			UpdateSeries();
 			chartControl.Refresh();
 			observedDataForm.Dispose();
-			GraphViewerControlModel.AppModel.ProjectManager.CurrentProject.MakeDirty();
+			((ProjectBase)GraphViewerControlModel.AppModel.ProjectManager.CurrentProject).MakeDirty();
 		}
 
 		private void OpenChartOptionsForm (){
@@ -1657,13 +1653,13 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 					HandleTimeStepChanged(e.TimeStepIdentifier.Index);
 					UpdateAnimationProgressLineValue(e.TimeStepIdentifier.Index);
 					break;
-				case ScenarioChangeType.ResultsDeleted:
+				case ScenarioChangeType.ClearResults:
 				case ScenarioChangeType.ResultsCreated:
 					// Result changes refresh the step times before the grid, progress line and
 					// chart are rebuilt, so that the indicator uses the new steps.
 					if (ScenarioManager.Exists (ScenarioManager.ActiveScenarioID)) UpdateWithNewTimeSteps(ScenarioManager.ActiveScenarioID);
-					flexGridControl.TableModel.Update();
-					flexGridControl.TableModel.FullRefresh();
+					((GraphTableEditorModelBase)flexGridControl.TableModel).Update();
+					((GraphTableEditorModelBase)flexGridControl.TableModel).FullRefresh();
 					InitializeAnimationIndicator();
 					flexGridControl.FullRefresh();
 					GraphModel.Update();
@@ -1671,7 +1667,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 					UpdateSeries();
 					UpdateSeriesLabels();
 					break;
-				case ScenarioChangeType.ActiveTimeComparisonChanged:
+				case ScenarioChangeType.ActiveTimeStepsComparisonChanged:
 				case ScenarioChangeType.ActiveComparisonChanged:
                     break;
 				case ScenarioChangeType.ComparedScenarioChanged:
@@ -1681,8 +1677,8 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 					if (ScenarioManager.Exists (ScenarioManager.ActiveScenarioID)) {
 						UpdateWithNewTimeSteps (ScenarioManager.ActiveScenarioID);
 						((DomainGraphModel) chartControl.GraphModel).Update();
-						flexGridControl.TableModel.Update();
-						flexGridControl.TableModel.FullRefresh();
+						((GraphTableEditorModelBase)flexGridControl.TableModel).Update();
+						((GraphTableEditorModelBase)flexGridControl.TableModel).FullRefresh();
 						InitializeAnimationIndicator();
 						flexGridControl.FullRefresh();
 						chartControl.Refresh();
@@ -1692,8 +1688,8 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 						GraphModel.Update();
 						scenarioAnimationToolbarControl.SetEnabled(ScenarioAnimationOptionsControlModel.HasTimeSteps(GraphModel.ScenarioIDs));
 						scenarioAnimationToolbarControl.Refresh();
-						flexGridControl.TableModel.Update();
-						flexGridControl.TableModel.FullRefresh();
+						((GraphTableEditorModelBase)flexGridControl.TableModel).Update();
+						((GraphTableEditorModelBase)flexGridControl.TableModel).FullRefresh();
 						flexGridControl.FullRefresh();
 						chartControl.Refresh();
 						UpdateSeries();
@@ -1707,9 +1703,9 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 		/// </summary>
 		private void SupportEventChannel_ElementChanged(object sender, DomainElementsChangedEventArgs e) {
 			if (e.Project != Project) return;
-			if (e.ElementTypeID != (int) LibraryElementsID.ObservedData) return;
+			if (e.ElementTypeID != (int) Syrofen.Domain.SupportElementType.ObservedData) return;
 			switch (e.ElementChangeType) {
-				case ElementChangeType.Add:
+				case ElementChangeType.Added:
 				case ElementChangeType.Update:
 					GraphModel.Update();
 					chartControl.Refresh();
@@ -1954,8 +1950,8 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 						break;
 					case "Refresh":
 						((DomainGraphModel)chartControl.GraphModel).Update();
-						flexGridControl.TableModel.Update();
-						flexGridControl.TableModel.FullRefresh();
+						((GraphTableEditorModelBase)flexGridControl.TableModel).Update();
+						((GraphTableEditorModelBase)flexGridControl.TableModel).FullRefresh();
 						flexGridControl.FullRefresh();
 						chartControl.Refresh();
 						UpdateSeries();
@@ -2077,6 +2073,15 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 			menuItemSettingsDetailedLabels_G.Checked = !menuItemChartControlDetailedLabels.Checked;
 			GraphModel.GraphElement.IsDetailedLabels = menuItemSettingsDetailedLabels.Checked;
 			chartControl.IsDetailedLabels = GraphModel.GraphElement.IsDetailedLabels;
+			UpdateSeriesLabels();
+		}
+
+		/// <summary>
+		/// Builds the chart's series again from the graph model and labels them.
+		/// </summary>
+		private void UpdateSeries() {
+			if (chartControl == null || GraphModel == null) return;
+			chartControl.Refresh();
 			UpdateSeriesLabels();
 		}
 
@@ -2426,7 +2431,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 			if (GraphModel.GraphElement.ChartType == ChartType.XYLine){
 				((Syrofen.Framework.Windows.Forms.Steema.Components.ChartControl)chart).Chart.Legend.Visible = menuItemSettingsLegend.Checked;
 			}else if ((GraphModel.GraphElement.ChartType == ChartType.Hyetograph) ||
-				(GraphModel.GraphElement.ChartType == ChartType.XYScatter)){
+				(GraphModel.GraphElement.ChartType == ChartType.Scatter)){
 				((Syrofen.Framework.Windows.Forms.Steema.Components.ChartControl)chart).Chart.Legend.Visible = menuItemSettingsLegend.Checked;
 				UpdateSeriesLabels();
 			}
@@ -2448,8 +2453,8 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 			// and move the progress line.
 			for (int counter = 0; counter < afea.NumericFormatters.Count; counter++) {
 				if (afea.NumericFormatters[counter] is DateTimeFormatter) {
-					flexGridControl.TableModel.Update();
-					flexGridControl.TableModel.FullRefresh();
+					((GraphTableEditorModelBase)flexGridControl.TableModel).Update();
+					((GraphTableEditorModelBase)flexGridControl.TableModel).FullRefresh();
 					flexGridControl.FullRefresh();
 					IScenario activeScenario = (IScenario) Project.ScenarioManager.Element (Project.ScenarioManager.ActiveScenarioID);
 					UpdateAnimationProgressLineValue(activeScenario.ActiveTimeStep);
