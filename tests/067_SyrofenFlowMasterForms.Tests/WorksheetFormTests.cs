@@ -180,6 +180,20 @@ namespace Syrofen.FlowMaster.Forms.Tests
             }
         }
 
+        /// <summary>
+        /// The detailed report (File > Print, Analysis > Report) files the worksheet's fields,
+        /// which have no category, under "General": a section with no name has no data set.
+        /// </summary>
+        [Fact]
+        public void DetailedReportFilesTheFieldsUnderGeneral()
+        {
+            TrapezoidalWorksheetForm worksheet = Open<TrapezoidalWorksheetForm>(ProjectExplorerTreeNodeType.TrapezoidalChannel);
+
+            var sections = worksheet.Print("Trapezoidal").ReportSections.Cast<Syrofen.Framework.Windows.Forms.Reporting.Support.ReportSectionBase>();
+
+            Assert.Contains("General", sections.Select(section => section.Name));
+        }
+
         [Fact]
         public void EmptyRequiredFieldGivesTheMessage()
         {

@@ -542,11 +542,11 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
                 m_listSortedCategories = new ArrayList(fields.Count);
                 foreach(IFieldDefinition fieldDefinition in fields)
                 {
-                    // Null categories are added as null in this branch, while AddCategory files
-                    // them under "General", so CategoryList[null] would not be found later.
-                    if (!SortedCategories.Contains(fieldDefinition.Category))
+                    // A null or empty category is filed under "General", as AddCategory files it.
+                    string category = string.IsNullOrEmpty(fieldDefinition.Category) ? TextManager.Current["hfwfda.General"] : fieldDefinition.Category;
+                    if (!SortedCategories.Contains(category))
                     {
-                        SortedCategories.Add(fieldDefinition.Category);
+                        SortedCategories.Add(category);
                     }
                 }
             }
@@ -558,12 +558,12 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
             }
         }
         /// <summary>
-        /// Adds a field index to its category list, creating the list the first time. A null
-        /// category is filed under the localized "General" name.
+        /// Adds a field index to its category list, creating the list the first time. A null or
+        /// empty category is filed under the localized "General" name.
         /// </summary>
         private static void AddCategory( string astringCategory, int aintIndex, IList fields)
 		{
-            if (astringCategory == null)
+            if (string.IsNullOrEmpty(astringCategory))
             {
                 astringCategory = TextManager.Current["hfwfda.General"];
             }
