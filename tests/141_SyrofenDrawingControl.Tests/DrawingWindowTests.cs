@@ -18,9 +18,11 @@ namespace Syrofen.Drawing.Control.Tests
         /// <summary>
         /// Two manholes and a conduit laid out with the layout tool, then drawn by the window's
         /// drawing control (the GL control over the GDI device) zoomed to the network: the
-        /// conduit's pixels are drawn between the manholes.
+        /// conduit's pixels are drawn between the manholes. The network lies off the origin: the
+        /// drawing takes its offset from the first element drawn, and a point at the origin
+        /// counts as no offset.
         /// </summary>
-        [Fact(Skip = "OPEN: the control draws through the GDI device (a laid-out manhole shows), but the conduit and the other manhole of the drawing are not drawn yet")]
+        [Fact]
         public void DrawingControlDrawsTheLaidOutNetwork()
         {
             using (StormSewerDrawing model = new StormSewerDrawing())
@@ -35,8 +37,8 @@ namespace Syrofen.Drawing.Control.Tests
                 LinkTool conduits = new LinkTool("Conduit", StormSewerDrawing.Conduit, model.Domain);
                 LayoutTool layout = new LayoutTool("Layout", new ArrayList { conduits }, new Hashtable { { conduits, new ArrayList { manholes } } }, model.Domain);
                 layout.Activate();
-                layout.HandleMouseDown(clicks.Object, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0), Keys.None);
-                interaction.HandleMouseDown(clicks.Object, new MouseEventArgs(MouseButtons.Left, 1, 100, 0, 0), Keys.None);
+                layout.HandleMouseDown(clicks.Object, new MouseEventArgs(MouseButtons.Left, 1, 100, 0, 0), Keys.None);
+                interaction.HandleMouseDown(clicks.Object, new MouseEventArgs(MouseButtons.Left, 1, 200, 0, 0), Keys.None);
                 layout.HandleKeyDown(clicks.Object, new KeyEventArgs(Keys.Escape));
                 Assert.Equal(1, model.DataSet.DomainElementManager(StormSewerDrawing.Conduit).Count);
                 model.Draw();

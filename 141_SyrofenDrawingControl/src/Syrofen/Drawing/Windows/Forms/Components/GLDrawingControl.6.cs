@@ -230,7 +230,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 					                                           numberPoints, activeTopologyBytePointer,
 					                                           selectionStatesBytePointer, geometryTypesBytePointer, false, false);
 				}
-				else if (layer.Symbol == DrawingSymbol.LineSymbol)
+				else if (layer.Symbol == DrawingSymbol.Polyline)
 				{
 					// Polygon layers with the Line symbol draw each ring as a closed loop.
 					if (layer.ShapeType == ShapeType.Polygon)
@@ -605,7 +605,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 				//Restore selection offset
 				device.PrimitiveDrawing.SetSelectionOffset(x, y);
 			}
- 			else if (drawingObjectData.Symbol == DrawingSymbol.LineSymbol)
+ 			else if (drawingObjectData.Symbol == DrawingSymbol.Polyline)
 				device.PrimitiveDrawing.DrawPolylines(positionsBytePointer, lengthsBytePointer, rotationsBytePointer, numberPoints,
 				                                      activeTopologyBytePointer, colorsBytePointer, selectionStatesBytePointer,
 				                                      geometryTypesBytePointer);

@@ -309,7 +309,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
                     GLDevice.PrimitiveDrawing.SelectElements( globalPointArray, numberOfShapes, offsetArray, fontSymbolArray,
                         sizeMultiplier * symbolXRatio , sizeMultiplier * symbolYRatio, xInPixels, yInPixels, out selectedIndices );
                 }
-                else if( layerDefinition.Symbol == DrawingSymbol.LineSymbol )
+                else if( layerDefinition.Symbol == DrawingSymbol.Polyline )
                 {
                     // The last argument is true only for arcs; multipatch and all other line
                     // shapes pass false.
