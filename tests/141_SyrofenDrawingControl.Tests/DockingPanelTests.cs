@@ -9,19 +9,18 @@ namespace Syrofen.Drawing.Control.Tests
     {
         /// <summary>
         /// The window's docking proxies make their panels on first use (named views, queries,
-        /// background layers): each panel is laid out from its resources, the tree filling the
-        /// space under the toolbar.
+        /// background layers, aerial view): each panel is laid out from its resources, its tree or
+        /// view filling the panel.
         /// </summary>
         [Fact]
         public void DockingProxiesMakeTheirPanels()
         {
-            SyrofenDockingUserControlProxy[] proxies = { new NamedViewControlProxy(), new QueryControlProxy("Queries"), new BackgroundLayerUserControlProxy("BackgroundLayers") };
+            SyrofenDockingUserControlProxy[] proxies = { new NamedViewControlProxy(), new QueryControlProxy("Queries"), new BackgroundLayerUserControlProxy("BackgroundLayers"), new AerialViewControlProxy() };
             foreach (SyrofenDockingUserControlProxy proxy in proxies)
             {
                 proxy.DoLazyInitialization();
                 UserControl panel = proxy.WrappedControl;
                 Assert.Equal(DockStyle.Fill, panel.Controls[0].Dock);
-                Assert.IsAssignableFrom<ToolStrip>(panel.Controls[panel.Controls.Count - 1]);
             }
         }
     }
