@@ -25,7 +25,7 @@ namespace Syrofen.Drawing.Control.Tests
         public override IApplicationDescription Description { get { return m_description; } }
         public override bool SupportsVariousDrawingStyles { get { return false; } }
         public override bool SupportsMultipleViewIndependence { get { return false; } }
-        public override IProject InstantiateProject() { return null; }
+        public override IProject InstantiateProject() { return new TestProject(ProjectMode.File, ProjectManagerBase); }
         public override IProjectCloseQuestionHandler CreateProjectWiseClosePrompt() { return null; }
         public override IEditorModelFactory EditorModelFactory { get { return null; } }
         public override IReportFormModelFactory ReportFormModelFactory { get { return null; } }
