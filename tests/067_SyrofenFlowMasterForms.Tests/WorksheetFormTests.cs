@@ -192,7 +192,7 @@ namespace Syrofen.FlowMaster.Forms.Tests
         [Fact]
         public void DetailedReportFilesTheFieldsUnderGeneral()
         {
-            TrapezoidalWorksheetForm worksheet = Open<TrapezoidalWorksheetForm>(ProjectExplorerTreeNodeType.TrapezoidalChannel);
+            TrapezoidalWorksheetForm worksheet = Open<TrapezoidalWorksheetForm>(ProjectExplorerTreeNodeType.TrapezoidalWorksheet);
 
             var sections = worksheet.Print("Trapezoidal").ReportSections.Cast<Syrofen.Framework.Windows.Forms.Reporting.Support.ReportSectionBase>();
 
