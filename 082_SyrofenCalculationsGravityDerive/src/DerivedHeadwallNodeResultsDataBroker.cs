@@ -47,14 +47,14 @@ namespace Syrofen.Calculations.GravityDerived
         /// </summary>
         protected override void InitializeFieldMap()
         {
-            AddAlternativeField("Hydrologic_OutflowNode", DomainElementType.SubcatchmentAnalysisPoint, AlternativeType.Hydrologic);
-            AddAlternativeField("HMITopologyStartNodeID", DomainElementType.Link, AlternativeType.Topology);
-            AddAlternativeField("HMITopologyStopNodeID", DomainElementType.Link, AlternativeType.Topology);
-            AddAlternativeField("Physical_UpstreamPondID", DomainElementType.Pond, AlternativeType.Physical);
-            AddAlternativeField("isCulvert", DomainElementType.Conduit, AlternativeType.Physical);
-            AddAlternativeField("ConduitShape", DomainElementType.Conduit, AlternativeType.Physical);
-            AddAlternativeField("BoundaryElementType_ElementID", DomainElementType.Pond, AlternativeType.Conditions);
-            AddAlternativeField("BoundaryConditionType", DomainElementType.Pond, AlternativeType.Conditions);
+            AddAlternativeField("Hydrologic_OutflowNode", DomainElementType.SubcatchmentAnalysisPoint, AlternativeType.HydrologicAlternative);
+            AddAlternativeField("HMITopologyStartNodeID", DomainElementType.BaseLinkElementManager, AlternativeType.HMIDataSetTopologyAlternative);
+            AddAlternativeField("HMITopologyStopNodeID", DomainElementType.BaseLinkElementManager, AlternativeType.HMIDataSetTopologyAlternative);
+            AddAlternativeField("Physical_UpstreamPondID", DomainElementType.PondElementManager, AlternativeType.PhysicalAlternative);
+            AddAlternativeField("isCulvert", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
+            AddAlternativeField("ConduitShape", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
+            AddAlternativeField("BoundaryElementType_ElementID", DomainElementType.PondElementManager, AlternativeType.Conditions);
+            AddAlternativeField("BoundaryConditionType", DomainElementType.PondElementManager, AlternativeType.Conditions);
         }
 
         #endregion
@@ -99,7 +99,7 @@ namespace Syrofen.Calculations.GravityDerived
 
             if (connectedLinkID > 0)
             {
-                int physicalAlternativeID = GetAlternativeID(scenarioID, AlternativeType.Physical);
+                int physicalAlternativeID = GetAlternativeID(scenarioID, AlternativeType.PhysicalAlternative);
                 ConduitShapeTypeEnum conditionShapeTypeEnum = (ConduitShapeTypeEnum)GetFieldValue("ConduitShape", connectedLinkID, physicalAlternativeID);
 
                 // Builds a text key from the enum name. For example, CircularPipe becomes
@@ -144,9 +144,9 @@ namespace Syrofen.Calculations.GravityDerived
 
                 // The type check comes before the field read because "isCulvert" is registered for
                 // conduits only.
-                if (connectedLinkID > 0 && ResultDataConnection.DomainDataSet.DomainElementTypeID(connectedLinkID) == (int)DomainElementType.Conduit)
+                if (connectedLinkID > 0 && ResultDataConnection.DomainDataSet.DomainElementTypeID(connectedLinkID) == (int)DomainElementType.ConduitElementManager)
                 {
-                    int physicalAlternativeID = GetAlternativeID(scenarioID, AlternativeType.Physical);
+                    int physicalAlternativeID = GetAlternativeID(scenarioID, AlternativeType.PhysicalAlternative);
 
                     return (bool)GetFieldValue("isCulvert", connectedLinkID, physicalAlternativeID);
                 }
@@ -168,9 +168,9 @@ namespace Syrofen.Calculations.GravityDerived
             {
                 connectedLinkID = connectedLinks[0];
 
-                if (connectedLinkID > 0 && ResultDataConnection.DomainDataSet.DomainElementTypeID(connectedLinkID) == (int)DomainElementType.Conduit)
+                if (connectedLinkID > 0 && ResultDataConnection.DomainDataSet.DomainElementTypeID(connectedLinkID) == (int)DomainElementType.ConduitElementManager)
                 {
-                    int physicalAlternativeID = GetAlternativeID(scenarioID, AlternativeType.Physical);
+                    int physicalAlternativeID = GetAlternativeID(scenarioID, AlternativeType.PhysicalAlternative);
 
                     return (bool)GetFieldValue("isCulvert", connectedLinkID, physicalAlternativeID);
                 }

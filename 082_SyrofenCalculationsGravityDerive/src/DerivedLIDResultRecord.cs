@@ -150,23 +150,23 @@ namespace Syrofen.Calculations.GravityDerived
             // FixUpAltIDs.
             _UseScaledAreaField =
                 (IAlternativeField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
-                "Hydrologic_UseScaledArea", (int)AlternativeType.Hydrologic, (int)DomainElementType.SubcatchmentAnalysisPoint, 0);
+                "Hydrologic_UseScaledArea", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.SubcatchmentAnalysisPoint, 0);
 
             _UserDefinedAreaField =
                 (IAlternativeField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
-                "Hydrologic_Area", (int)AlternativeType.Hydrologic, (int)DomainElementType.SubcatchmentAnalysisPoint, 0);
+                "Hydrologic_Area", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.SubcatchmentAnalysisPoint, 0);
             ((IUnitizedField)_UserDefinedAreaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.HydrologicArea;
 
             // The scaled area belongs to the Geometry alternative and the other areas to
             // Hydrologic. FixUpAltIDs has to keep this split.
             _ScaledAreaField =
                 (IAlternativeField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
-                "HMIGeometryScaledArea", (int)AlternativeType.Geometry, (int)DomainElementType.SubcatchmentAnalysisPoint, 0);
+                "HMIGeometryScaledArea", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.SubcatchmentAnalysisPoint, 0);
             ((IUnitizedField)_ScaledAreaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.HydrologicArea;
 
             _NumberOfUnitsField =
                 (IAlternativeField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
-                "Hydrologic_LIDControlNumber", (int)AlternativeType.Hydrologic, (int)DomainElementType.LowImpactDevelopment, 0);
+                "Hydrologic_LIDControlNumber", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.LowImpactDevelopment, 0);
 
             // The parent link is a plain element field with no alternative, so FixUpAltIDs does
             // not touch it.
@@ -176,11 +176,11 @@ namespace Syrofen.Calculations.GravityDerived
 
             _FillsUpWholeCatchmentField =
                 (IAlternativeField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
-                "Hydrologic_OccupiesFullSubcatchment", (int)AlternativeType.Hydrologic, (int)DomainElementType.LowImpactDevelopment, 0);
+                "Hydrologic_OccupiesFullSubcatchment", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.LowImpactDevelopment, 0);
 
             _UserDefinedAreaPerLID =
                 (IAlternativeField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
-                "Hydrologic_LIDControlArea", (int)AlternativeType.Hydrologic, (int)DomainElementType.LowImpactDevelopment, 0);
+                "Hydrologic_LIDControlArea", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.LowImpactDevelopment, 0);
             ((IUnitizedField)_UserDefinedAreaPerLID).WorkingUnitIndex = UnitConversionManager.UnitIndex.HydrologicArea;
         }
 
@@ -190,8 +190,8 @@ namespace Syrofen.Calculations.GravityDerived
         /// </summary>
         private void FixUpAltIDs(int scenarioID)
         {
-            int hydroID = GetAlternativeID(scenarioID, AlternativeType.Hydrologic);
-            int geomID = GetAlternativeID(scenarioID, AlternativeType.Geometry);
+            int hydroID = GetAlternativeID(scenarioID, AlternativeType.HydrologicAlternative);
+            int geomID = GetAlternativeID(scenarioID, AlternativeType.HmiDataSetGeometryAlternative);
 
             _UseScaledAreaField.ActiveAlternativeID = hydroID;
             _UserDefinedAreaField.ActiveAlternativeID = hydroID;

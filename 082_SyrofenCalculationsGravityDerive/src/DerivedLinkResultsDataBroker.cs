@@ -1,13 +1,9 @@
 using System;
 
-using Syrofen.Calculations.Domain;
-using Syrofen.Calculations.ResultData;
 using Syrofen.Calculations.GravityDerived;
-using Syrofen.Calculations.GravityDerived.Results;
 using Syrofen.Calculations.GravityDerived.Support;
 using Syrofen.Domain;
 using Syrofen.Support.Units;
-using Syrofen.Support.Utility;
 
 namespace Syrofen.Calculations.GravityDerived
 {
@@ -76,17 +72,17 @@ namespace Syrofen.Calculations.GravityDerived
 		{
 			switch ((DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID))
 			{
-				case DomainElementType.pressurePipe :
+				case DomainElementType.PressurePipeElementManager :
 					return PressurePipe;
-				case DomainElementType.conduit :
+				case DomainElementType.ConduitElementManager :
 					return Conduit;
-				case DomainElementType.gutter :
+				case DomainElementType.GutterLinkElementManager :
 					return GutterHelper;
-				case DomainElementType.channel :
+				case DomainElementType.ChannelElementManager :
 					return ChannelHelper;
 				case DomainElementType.pondLink :
 					return PondLinkHelper;
-				case DomainElementType.LateralLink :
+				case DomainElementType.LateralLinkElementManager :
 					return LateralLinkHelper;
 				default :
 					return null;

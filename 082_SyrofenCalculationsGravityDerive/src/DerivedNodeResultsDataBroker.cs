@@ -20,7 +20,7 @@ namespace Syrofen.Calculations.GravityDerived
             {
                 case "DerivedNodeResults_StructureDepth":
                     {
-                        int physAltID = GetAlternativeID(scenarioID, AlternativeType.Physical);
+                        int physAltID = GetAlternativeID(scenarioID, AlternativeType.PhysicalAlternative);
 
                         double invertElevation = (double)GetFieldValue(
                             "Physical_InvertElevation", elementID, physAltID);
@@ -42,8 +42,8 @@ namespace Syrofen.Calculations.GravityDerived
 
         protected override void InitializeFieldMap()
         {
-            AddAlternativeField("Physical_InvertElevation", DomainElementType.JunctionNode, AlternativeType.Physical);
-            AddAlternativeField("Physical_GroundElevation", DomainElementType.JunctionNode, AlternativeType.Physical);
+            AddAlternativeField("Physical_InvertElevation", DomainElementType.JunctionNode, AlternativeType.PhysicalAlternative);
+            AddAlternativeField("Physical_GroundElevation", DomainElementType.JunctionNode, AlternativeType.PhysicalAlternative);
         }
         #endregion
     }

@@ -41,10 +41,10 @@ namespace Syrofen.Calculations.GravityDerived
             // empty.
             switch ((DomainElementType)elementTypeID)
             {
-                case DomainElementType.Pump:
+                case DomainElementType.PumpElementManager:
                     fieldname = "Physical_PumpDefinitionID";
                     break;
-                case DomainElementType.VariableSpeedPumpBattery:
+                case DomainElementType.VariableSpeedPumpBatteryElementManager:
                     fieldname = "Physical_VspbDefinition";
                     break;
             }
@@ -56,7 +56,7 @@ namespace Syrofen.Calculations.GravityDerived
                 // AlternativeType value.
                 int physAltID = scenario.AlternativeID("Physical");
 
-                IField field = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(fieldname, (int)AlternativeType.Physical, elementTypeID, physAltID);
+                IField field = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(fieldname, (int)AlternativeType.PhysicalAlternative, elementTypeID, physAltID);
                 ReferenceField referenceField = new ReferenceField(field as IEditField);
 
                 int pumpDefinitionID = (int)referenceField.GetValue(elementID);

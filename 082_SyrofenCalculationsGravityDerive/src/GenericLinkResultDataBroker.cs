@@ -1,10 +1,8 @@
 using System;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
-using Syrofen.Domain.MapLayout;
 using Syrofen.Support.Units;
 using Syrofen.Support.Library;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Calculations.GravityDerived.Support;
 
 namespace Syrofen.Calculations.GravityDerived
@@ -93,34 +91,34 @@ namespace Syrofen.Calculations.GravityDerived
             DomainElementType BaseLinkType = DerivedEngineLibrary.Instance(ResultDataConnection.DomainDataSet).BaseLink;
 
             m_scaledLengthField = (IUnitizedField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
-                "HMIGeometryScaledLength", (int)AlternativeType.Geometry, (int)DomainElementType.Link, 0);
+                "HMIGeometryScaledLength", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.BaseLinkElementManager, 0);
 
             m_isUserDefinedField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
-                "Physical_IsUserDefinedLength", (int)AlternativeType.Physical, (int)BaseLinkType, 0);
+                "Physical_IsUserDefinedLength", (int)AlternativeType.PhysicalAlternative, (int)BaseLinkType, 0);
 
             m_userDefinedLengthField = (IUnitizedField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
-                "Physical_UserDefinedLength", (int)AlternativeType.Physical, (int)BaseLinkType, 0);
+                "Physical_UserDefinedLength", (int)AlternativeType.PhysicalAlternative, (int)BaseLinkType, 0);
 
             m_startNodeField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
-                "HMITopologyStartNodeID", (int)AlternativeType.Topology, (int)DomainElementType.Link, 0);
+                "HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.BaseLinkElementManager, 0);
 
             m_stopNodeField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
-                "HMITopologyStopNodeID", (int)AlternativeType.Topology, (int)DomainElementType.Link, 0);
+                "HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.BaseLinkElementManager, 0);
 
             m_geometryField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
-                "HMIGeometry", (int)AlternativeType.Geometry, (int)DomainElementType.Link, 0);
+                "HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.BaseLinkElementManager, 0);
 
             m_SetInvertToUpstreamField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
-                "Physical_SetInvertToUpstream", (int)AlternativeType.Physical, InvertLinkElementTypeID, 0);
+                "Physical_SetInvertToUpstream", (int)AlternativeType.PhysicalAlternative, InvertLinkElementTypeID, 0);
 
             m_SetInverToDownstreamField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
-                "Physical_SetInvertToDownstream", (int)AlternativeType.Physical, InvertLinkElementTypeID, 0);
+                "Physical_SetInvertToDownstream", (int)AlternativeType.PhysicalAlternative, InvertLinkElementTypeID, 0);
 
             m_UpstreamInvertField= (IUnitizedField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
-                "Physical_UpstreamInvert", (int)AlternativeType.Physical, InvertLinkElementTypeID, 0);
+                "Physical_UpstreamInvert", (int)AlternativeType.PhysicalAlternative, InvertLinkElementTypeID, 0);
 
             m_DownstreamInvertField = (IUnitizedField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
-                "Physical_DownstreamInvert", (int)AlternativeType.Physical, InvertLinkElementTypeID, 0);
+                "Physical_DownstreamInvert", (int)AlternativeType.PhysicalAlternative, InvertLinkElementTypeID, 0);
         }
 
         protected virtual void InitializeFields()
@@ -143,10 +141,10 @@ namespace Syrofen.Calculations.GravityDerived
         protected void InitializeAlternativeIDs(int scenarioID)
         {
             IScenario scenario = ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID) as IScenario;
-            m_intPhysAltID = scenario.AlternativeID((int)AlternativeType.Physical);
-            m_intGeomAltID = scenario.AlternativeID((int)AlternativeType.Geometry);
-            m_intTopolgyAltID = scenario.AlternativeID((int)AlternativeType.Topology);
-            m_intDesignAltID = scenario.AlternativeID((int)AlternativeType.Design);
+            m_intPhysAltID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
+            m_intGeomAltID = scenario.AlternativeID((int)AlternativeType.HmiDataSetGeometryAlternative);
+            m_intTopolgyAltID = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
+            m_intDesignAltID = scenario.AlternativeID((int)AlternativeType.DesignAlternative);
         }
 
         /// <summary>
@@ -160,7 +158,7 @@ namespace Syrofen.Calculations.GravityDerived
 
             bool isUserDefined = false;
 
-            if (elementType == DomainElementType.Conduit || elementType == DomainElementType.Pipe)
+            if (elementType == DomainElementType.ConduitElementManager || elementType == DomainElementType.IdahoPipeElementManager)
             {
                 ((IAlternativeField)m_isUserDefinedField).ActiveAlternativeID = m_intPhysAltID;
                 isUserDefined = (bool)m_isUserDefinedField.GetValue(elementID);
@@ -307,10 +305,10 @@ namespace Syrofen.Calculations.GravityDerived
         protected virtual void InitializeNodeFields()
         {
             m_groundElevationField = (IUnitizedField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
-                        "Physical_GroundElevation", (int)AlternativeType.Physical, (int)DomainElementType.JunctionNode, 0);
+                        "Physical_GroundElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.JunctionNode, 0);
 
             m_invertElevationField = (IUnitizedField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
-                "Physical_InvertElevation", (int)AlternativeType.Physical, (int)DomainElementType.JunctionNode, 0);
+                "Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.JunctionNode, 0);
         }
 
         protected int CurrentPhysicalAlternativeID

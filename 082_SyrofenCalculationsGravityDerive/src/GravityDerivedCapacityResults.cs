@@ -6,6 +6,7 @@ using Syrofen.Calculations.GravityDerived.Support;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Framework.Support;
 using Syrofen.Domain.StormSewer;
+using ConduitShapeType = Syrofen.Framework.Support.ConduitShapeType;
 
 namespace Syrofen.Calculations.GravityDerived
 {

@@ -1,6 +1,7 @@
 using System;
 using Syrofen.Domain;
 using Syrofen.Framework.Support;
+using ConduitShapeType = Syrofen.Framework.Support.ConduitShapeType;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 

@@ -31,12 +31,12 @@ namespace Syrofen.Calculations.GravityDerived
 
         protected override void InitializeFieldMap()
         {
-            AddAlternativeField("RationalMethodType_RationalCCoefficient",     DomainElementType.Catchment, AlternativeType.Hydrologic);
-            AddAlternativeField("AreaDefinitionType", DomainElementType.Catchment, AlternativeType.Hydrologic);
-            AddAlternativeField("Hydrologic_Area",     DomainElementType.Catchment, AlternativeType.Hydrologic);
-            AddAlternativeField("HMIGeometryScaledArea", DomainElementType.Catchment, AlternativeType.Topology, UnitConversionManager.UnitIndex.Acres);
-            AddAlternativeField("Hydrologic_OutflowNode", DomainElementType.Catchment, AlternativeType.Hydrologic);
-            AddAlternativeField("Hydrologic_UseScaledArea", DomainElementType.Catchment, AlternativeType.Hydrologic);
+            AddAlternativeField("RationalMethodType_RationalCCoefficient",     DomainElementType.CatchmentElementManager, AlternativeType.HydrologicAlternative);
+            AddAlternativeField("AreaDefinitionType", DomainElementType.CatchmentElementManager, AlternativeType.HydrologicAlternative);
+            AddAlternativeField("Hydrologic_Area",     DomainElementType.CatchmentElementManager, AlternativeType.HydrologicAlternative);
+            AddAlternativeField("HMIGeometryScaledArea", DomainElementType.CatchmentElementManager, AlternativeType.HMIDataSetTopologyAlternative, UnitConversionManager.UnitIndex.Acres);
+            AddAlternativeField("Hydrologic_OutflowNode", DomainElementType.CatchmentElementManager, AlternativeType.HydrologicAlternative);
+            AddAlternativeField("Hydrologic_UseScaledArea", DomainElementType.CatchmentElementManager, AlternativeType.HydrologicAlternative);
         }
 
         /// <summary>
@@ -47,13 +47,13 @@ namespace Syrofen.Calculations.GravityDerived
         {
             //The scenario specifies a Hyrologic alternative and a Topology Alternative.  However, on the inlets it is the Outflow Node that we need
             //to ensure is linked in the Hydrologic proper.
-            int hydroAlt = GetAlternativeID(scenarioID, AlternativeType.Hydrologic);
-            int topoAlt = GetAlternativeID(scenarioID, AlternativeType.Topology);
+            int hydroAlt = GetAlternativeID(scenarioID, AlternativeType.HydrologicAlternative);
+            int topoAlt = GetAlternativeID(scenarioID, AlternativeType.HMIDataSetTopologyAlternative);
 
             var nodesinCatchment = GetField("Hydrologic_OutflowNode");
             ((IAlternativeField)nodesinCatchment).ActiveAlternativeID = hydroAlt;
 
-            var catchmentsManager = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Catchment);
+            var catchmentsManager = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
             var activeInCurrentTopologyField = catchmentsManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
 
 
@@ -101,17 +101,17 @@ namespace Syrofen.Calculations.GravityDerived
         {
             //The scenario specifies a Hyrologic alternative and a Topology Alternative.  However, on the inlets it is the Outflow Node that we need
             //to ensure is linked in the Hydrologic proper.
-            int hydroAlt = GetAlternativeID(scenarioID, AlternativeType.Hydrologic);
-            int topoAlt = GetAlternativeID(scenarioID, AlternativeType.Topology);
+            int hydroAlt = GetAlternativeID(scenarioID, AlternativeType.HydrologicAlternative);
+            int topoAlt = GetAlternativeID(scenarioID, AlternativeType.HMIDataSetTopologyAlternative);
 
             var nodesinCatchment = GetField("Hydrologic_OutflowNode");
             ((IAlternativeField)nodesinCatchment).ActiveAlternativeID = hydroAlt;
             
-            var catchmentsManager = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Catchment);
+            var catchmentsManager = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 
             var activeInCurrentTopologyField = catchmentsManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             
-            var totalArea1 = (IUnitizedField)ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Catchment).ResultField("GravityDerivedPolygonResults_UnifiedArea", "GravityDerivedPolygonResults");
+            var totalArea1 = (IUnitizedField)ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager).ResultField("GravityDerivedPolygonResults_UnifiedArea", "GravityDerivedPolygonResults");
             // Areas are read in acres, the same unit used for the composite subarea areas.
             totalArea1.WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
             

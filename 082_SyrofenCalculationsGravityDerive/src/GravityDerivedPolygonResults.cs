@@ -35,8 +35,8 @@ namespace Syrofen.Calculations.GravityDerived
         /// </summary>
         private double GetUnifiedArea(int scenarioID, int elementID)
         {
-            int topoAlternativeID = GetAlternativeID(scenarioID, AlternativeType.Topology);
-            int hydrologicAlternativeID = GetAlternativeID(scenarioID, AlternativeType.Hydrologic);
+            int topoAlternativeID = GetAlternativeID(scenarioID, AlternativeType.HMIDataSetTopologyAlternative);
+            int hydrologicAlternativeID = GetAlternativeID(scenarioID, AlternativeType.HydrologicAlternative);
 
             ((IAlternativeField)m_UseScaledAreaField).ActiveAlternativeID = hydrologicAlternativeID;
             ((IAlternativeField)m_UserDefinedAreaField).ActiveAlternativeID = hydrologicAlternativeID;

@@ -1,5 +1,6 @@
 using System;
 using Syrofen.Domain;
+using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Support;
 using System.Collections;
 using Syrofen.Support.Units;

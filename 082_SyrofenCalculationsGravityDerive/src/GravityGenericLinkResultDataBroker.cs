@@ -46,7 +46,7 @@ namespace Syrofen.Calculations.GravityDerived
 
             // Gutters carry no invert data, so their slope is taken from the ground elevations of
             // the two end nodes, while every other link type uses inverts.
-            if (linkType == DomainElementType.StormSewerGutter)
+            if (linkType == DomainElementType.GutterLinkElementManager)
             {
                 field = GroundElevationField;
                 //Then set the alternatives for the node fields

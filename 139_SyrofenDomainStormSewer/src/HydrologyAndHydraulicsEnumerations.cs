@@ -108,6 +108,8 @@ namespace Syrofen.Domain.StormSewer
 		Prismoidal,
 		Conic,
 		Grid,
+		// The pond volume kinds of the gravity-derived engine's pond links (082).
+		SurfaceAreaGeometry, MassEquations,
 	}
 
 	/// <summary>

@@ -18,8 +18,8 @@ namespace Syrofen.Calculations.GravityDerived.Support
 
         protected override void InitializeFields()
         {
-            AddField(_FieldName, AlternativeType.Physical, _domType);
-            AddField("Physical_GroundElevation", AlternativeType.Physical, _domType);
+            AddField(_FieldName, AlternativeType.PhysicalAlternative, _domType);
+            AddField("Physical_GroundElevation", AlternativeType.PhysicalAlternative, _domType);
         }
 
         public override double GetInvert(int elementID, int physAltID)

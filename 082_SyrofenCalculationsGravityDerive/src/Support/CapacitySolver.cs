@@ -11,6 +11,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
   using Syrofen.Support.Library;
   using Syrofen.Support.Support;
   using Syrofen.Support.User;
+  using ConduitShapeType = Syrofen.Framework.Support.ConduitShapeType;
 
   /// <summary>
   /// Builds a uniform flow section from a shape type and its parameter array and computes full area
@@ -137,48 +138,48 @@ namespace Syrofen.Calculations.GravityDerived.Support
         // shapes that need them.
         switch (condshape)
       {
-        case ConduitShapeType.ArbitraryTable:
+        case ConduitShapeType.Arch:
           section = new GenericArchTableBasedSection((double)rise, (double)channelParameters[1]);
           break;
-        case ConduitShapeType.BasketHandle:
+        case ConduitShapeType.BasketHandlePipeType:
           section = new BasketHandleSection((double)rise);
           break;
-        case ConduitShapeType.Box:
+        case ConduitShapeType.BoxPipeType:
           section = new BoxSection((double)channelParameters[1], (double)rise); //dWidth
           break;
-        case ConduitShapeType.Catenary:
+        case ConduitShapeType.CatenaryPipeType:
           section = new CatenaryArchTableBasedSection((double)rise);
           break;
-        case ConduitShapeType.Circular:
+        case ConduitShapeType.CircularPipeType:
           section = new CircularSection((double) rise);
           break;
-        case ConduitShapeType.Egg:
+        case ConduitShapeType.EggPipeType:
           section = new EggTableBasedSection((double)rise);
           break;
-        case ConduitShapeType.Ellipse:
+        case ConduitShapeType.EllipticalPipeType:
           section = new EllipseSection((double)channelParameters[1], (double)rise);
           break;
-        case ConduitShapeType.Gothic:
+        case ConduitShapeType.GothicPipeType:
           section = new GothicTableBasedSection((double)rise);
           break;
-        case ConduitShapeType.Horseshoe:
+        case ConduitShapeType.HorseshoePipeType:
           section = new HorseshoeArchSection((double)rise);
           break;
-        case ConduitShapeType.Invalid:
+        case ConduitShapeType.VirtualType:
           section = null;
           break;
-        case ConduitShapeType.Irregular:
+        case ConduitShapeType.IrregularChannelType:
           section = null; //They should be using the full flow area function that takes in arrays.
           break;
-        case ConduitShapeType.ModifiedBasketHandle:
+        case ConduitShapeType.ModBasketHandlePipeType:
           section = new ModifiedBasketHandleSection();
           ((ModifiedBasketHandleSection)section).Rise = (double)rise;
           ((ModifiedBasketHandleSection)section).Span = (double)channelParameters[1];
           break;
-        case ConduitShapeType.Parabolic:
+        case ConduitShapeType.ParabolicChannel:
           section = new ParabolicSection((double)rise, (double)channelParameters[1]);
           break;
-        case ConduitShapeType.PipeArch:
+        case ConduitShapeType.PipeArchType:
           // Width and rise are multiplied by 12 before the pipe-arch section is built, and indices
           // 3 to 7 must be present.
           double dWidth = (double)channelParameters[1] * Convert.ToDouble(12);
@@ -188,36 +189,36 @@ namespace Syrofen.Calculations.GravityDerived.Support
           break;
         
 
-        case ConduitShapeType.PowerFunction:
+        case ConduitShapeType.PowerChannelType:
           section = new PowerFunctionSection((double)rise, (double)channelParameters[1], (double)channelParameters[3]);
           break;
-        case ConduitShapeType.Rectangular:
+        case ConduitShapeType.RectangularChannel:
           // The rectangular box height is twice the rise.
           section = new BoxSection((double)channelParameters[1], ((double)rise * Convert.ToDouble(2)));
           break;
-        case ConduitShapeType.RectangularRoundBottom:
+        case ConduitShapeType.RectRoundChannelType:
           section = new RectangularRoundBottomSection((double)rise, (double)channelParameters[1], (double)channelParameters[3]);
           break;
-        case ConduitShapeType.RectangularTriangularBottom:
+        case ConduitShapeType.RectTriangleChannelType:
           section = new RectangularTriangularBottomSection((double)rise, (double)channelParameters[1], (double)channelParameters[3]);
           break;
-        case ConduitShapeType.SemiCircular:
+        case ConduitShapeType.SemiCircularPipeType:
           section = new SemiCircularTableBasedSection((double)rise);
           break;
-        case ConduitShapeType.SemiElliptical:
+        case ConduitShapeType.SemiEllipsePipeType:
           section = new SemiEllipticalTableBasedSection((double)rise);
           break;
-        case ConduitShapeType.Trapezoidal:
+        case ConduitShapeType.TrapezoidalChannel:
           section = new TrapezoidalSection((double)channelParameters[3], (double)channelParameters[5], (double)channelParameters[4]);
           break;
-        case ConduitShapeType.Triangular:
+        case ConduitShapeType.TriangularChannel:
           double dSpan = (double)channelParameters[1];
           // The side slope is half the span over the rise, so a span of 4 and a rise of 1 give 2
           // horizontal per vertical on each side, with a zero bottom width.
           double dTheta = 0.5 * dSpan / (double)rise;
           section = new TrapezoidalSection(0, dTheta, dTheta);
           break;
-        case ConduitShapeType.User:
+        case ConduitShapeType.IrregularClosedSectionType:
           section = null;
           break;
         default:
@@ -250,7 +251,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
       // was.
       switch (frictionMethod)
       {
-        case FrictionMethodTypeEnum.DarcyWeisbachChezy:
+        case FrictionMethodTypeEnum.DarcyWeisbach:
           // Any factor method other than Colebrook-White falls back to Swamee-Jain.
           if (darcyFrictionFactorMethod != DarcyFrictionFactorMethodEnum.ColebrookWhite)
             section.FrictionMethod = new DarcyWeisbach(new SwameeJain(section.SectionType));
@@ -260,13 +261,13 @@ namespace Syrofen.Calculations.GravityDerived.Support
           // is solved for that method.
           section.KinematicViscosity = this.KinematicViscosity;
           break;
-        case FrictionMethodTypeEnum.Mannings:
+        case FrictionMethodTypeEnum.Manning:
           section.FrictionMethod = Mannings.Instance;
           break;
         case FrictionMethodTypeEnum.HazenWilliams:
           section.FrictionMethod = HazenWilliams.Instance;
           break;
-        case FrictionMethodTypeEnum.Kutters:
+        case FrictionMethodTypeEnum.Kutter:
           section.FrictionMethod = Kutters.Instance;
           break;
       }

@@ -135,12 +135,12 @@ namespace Syrofen.Calculations.GravityDerived.Support
     /// </summary>
     protected override void InitializeFields()
     {
-      this.AddField("InletGutterType", AlternativeType.Physical, this.LinkType);
-      this.AddField("GutterShape", AlternativeType.Physical, this.LinkType);
-      this.AddField("Physical_MaximumGutterDepth", AlternativeType.Physical, this.LinkType);
-      this.AddField("IrregularGutterCrossSection", AlternativeType.Physical, this.LinkType);
-      this.AddField("ParabolicGutterType_Height", AlternativeType.Physical, this.LinkType);
-      this.AddField("CatalogGutterType_CatalogGutterID", AlternativeType.Physical, this.LinkType);
+      this.AddField("InletGutterType", AlternativeType.PhysicalAlternative, this.LinkType);
+      this.AddField("GutterShape", AlternativeType.PhysicalAlternative, this.LinkType);
+      this.AddField("Physical_MaximumGutterDepth", AlternativeType.PhysicalAlternative, this.LinkType);
+      this.AddField("IrregularGutterCrossSection", AlternativeType.PhysicalAlternative, this.LinkType);
+      this.AddField("ParabolicGutterType_Height", AlternativeType.PhysicalAlternative, this.LinkType);
+      this.AddField("CatalogGutterType_CatalogGutterID", AlternativeType.PhysicalAlternative, this.LinkType);
     }
 
     #region Protected/Private Properties
@@ -152,7 +152,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
     {
       get
       {
-        return DomainElementType.StormSewerCatchbasin;
+        return DomainElementType.CatchBasinElementManager;
       }
     }
 

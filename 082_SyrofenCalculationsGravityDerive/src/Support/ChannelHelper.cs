@@ -52,9 +52,9 @@ namespace Syrofen.Calculations.GravityDerived.Support
       int startNodeId = (int)GetValue(elementID, "HMITopologyStartNodeID", currentTopologyAlternativeId);
       int startNodeType = DataSet.DomainElementTypeID(startNodeId);
 
-      if (startNodeType == (int)DomainElementType.StormSewerCrossSection)
+      if (startNodeType == (int)DomainElementType.CrossSectionNodeElementManager)
       {
-        crossSectionConnectedToChannelField = DataSet.DomainElementManager((int)DomainElementType.StormSewerCrossSection).DomainElementField("Physical_CrossSectionHasCrossSection", "Physical");
+        crossSectionConnectedToChannelField = DataSet.DomainElementManager((int)DomainElementType.CrossSectionNodeElementManager).DomainElementField("Physical_CrossSectionHasCrossSection", "Physical");
       }
       else if (startNodeType == (int)DomainElementType.GravityHeadwall)
       {
@@ -71,11 +71,11 @@ namespace Syrofen.Calculations.GravityDerived.Support
       // The stop node is tried only when the start node gives no connected cross-section; if
       // neither does, the rise stays NaN.
       if (startNodeId > 0 &&
-          (startNodeType == (int)DomainElementType.StormSewerCrossSection ||
+          (startNodeType == (int)DomainElementType.CrossSectionNodeElementManager ||
            startNodeType == (int)DomainElementType.GravityHeadwall) &&
           isCrossSectionConnectedInTopology)
       {
-        if (startNodeType == (int)DomainElementType.StormSewerCrossSection)
+        if (startNodeType == (int)DomainElementType.CrossSectionNodeElementManager)
         {
           rise = CrossSectionHelper.GetLinkRise(startNodeId, physID, scenarioID);
         }
@@ -95,9 +95,9 @@ namespace Syrofen.Calculations.GravityDerived.Support
         int stopNodeId = (int)GetValue(elementID, "HMITopologyStopNodeID", currentTopologyAlternativeId);
         int stopNodeType = DataSet.DomainElementTypeID(stopNodeId);
 
-        if (stopNodeType == (int)DomainElementType.StormSewerCrossSection)
+        if (stopNodeType == (int)DomainElementType.CrossSectionNodeElementManager)
         {
-          crossSectionConnectedToChannelField2 = DataSet.DomainElementManager((int)DomainElementType.StormSewerCrossSection).DomainElementField("Physical_CrossSectionHasCrossSection", "Physical");
+          crossSectionConnectedToChannelField2 = DataSet.DomainElementManager((int)DomainElementType.CrossSectionNodeElementManager).DomainElementField("Physical_CrossSectionHasCrossSection", "Physical");
         }
         else if (stopNodeType == (int)DomainElementType.GravityHeadwall)
         {
@@ -110,11 +110,11 @@ namespace Syrofen.Calculations.GravityDerived.Support
         }
 
         if (stopNodeId > 0 &&
-            (stopNodeType == (int)DomainElementType.StormSewerCrossSection ||
+            (stopNodeType == (int)DomainElementType.CrossSectionNodeElementManager ||
              stopNodeType == (int)DomainElementType.GravityHeadwall) &&
              isCrossSectionConnectedInTopology2)
         {
-          if (stopNodeType == (int)DomainElementType.StormSewerCrossSection)
+          if (stopNodeType == (int)DomainElementType.CrossSectionNodeElementManager)
           {
             rise = CrossSectionHelper.GetLinkRise(stopNodeId, physID, scenarioID);
           }
@@ -149,7 +149,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
     {
       get
       {
-        return DomainElementType.StormSewerChannel;
+        return DomainElementType.ChannelElementManager;
       }
     }
 

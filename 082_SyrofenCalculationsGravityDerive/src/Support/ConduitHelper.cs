@@ -4,6 +4,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
   using Syrofen.Domain;
   using Syrofen.Domain.StormSewer;
   using Syrofen.Framework.Support;
+  using ConduitShapeType = Syrofen.Framework.Support.ConduitShapeType;
   using Syrofen.Hydraulics.UniformFlowSections;
   using Syrofen.Support.Support;
 
@@ -47,7 +48,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
     protected override void InitializeFields()
     {
       base.InitializeFields();
-      AddField("Physical_NumberOfBarrels", AlternativeType.Physical, DomainElementType.StormSewerConduit);
+      AddField("Physical_NumberOfBarrels", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
     }
 
     /// <summary>
@@ -88,7 +89,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 
       // Irregular shapes have no parametric section, so their area comes from the depth and width
       // lists instead.
-      if (shapetype == ConduitShapeType.Irregular)
+      if (shapetype == ConduitShapeType.IrregularChannelType)
       {
         GenericPair<List<double>, List<double>> irregularData = library.GetIrregularClosedSectionData(elementID, physID);
         return numberOfBarrels * _capSolver.SolveFullAreaForIrregularClosed(irregularData.First.ToArray(), irregularData.Second.ToArray());
@@ -127,7 +128,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 
     protected override DomainElementType LinkType
     {
-      get { return DomainElementType.StormSewerConduit; }
+      get { return DomainElementType.ConduitElementManager; }
     }
 
 

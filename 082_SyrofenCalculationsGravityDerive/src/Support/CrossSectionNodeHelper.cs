@@ -121,11 +121,11 @@ namespace Syrofen.Calculations.GravityDerived.Support
     /// </summary>
     protected override void InitializeFields()
     {
-      AddField("CxDataType", AlternativeType.Physical, LinkType);
-      AddField("CrossSectionType", AlternativeType.Physical, LinkType);
-      AddField("TrapizoidalCxType_CxChannelDepth", AlternativeType.Physical, LinkType);
-      AddField("IrregularChannelCollection", AlternativeType.Physical, LinkType);
-      AddField("CatalogCrossSectionType_CatalogConduitID", AlternativeType.Physical, LinkType);
+      AddField("CxDataType", AlternativeType.PhysicalAlternative, LinkType);
+      AddField("CrossSectionType", AlternativeType.PhysicalAlternative, LinkType);
+      AddField("TrapizoidalCxType_CxChannelDepth", AlternativeType.PhysicalAlternative, LinkType);
+      AddField("IrregularChannelCollection", AlternativeType.PhysicalAlternative, LinkType);
+      AddField("CatalogCrossSectionType_CatalogConduitID", AlternativeType.PhysicalAlternative, LinkType);
     }
 
     #region Protected/Private Properties
@@ -137,7 +137,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
     {
       get
       {
-        return DomainElementType.StormSewerCrossSection;
+        return DomainElementType.CrossSectionNodeElementManager;
       }
     }
 

@@ -8,6 +8,7 @@ using Syrofen.Domain.StormSewer.Library;
 using Syrofen.Domain.StormSewer.Library.DataLoaders;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Units;
+using ConduitShapeType = Syrofen.Framework.Support.ConduitShapeType;
 
 namespace Syrofen.Calculations.GravityDerived.Support
 {
@@ -164,7 +165,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
             foreach(int nextupstream in idCollection)
             {
                 DomainElementType dType = (DomainElementType)m_DataSet.DomainElementTypeID(nextupstream);
-                if (dType == DomainElementType.Conduit)
+                if (dType == DomainElementType.ConduitElementManager)
                 {
                     bool isDiverted = (bool)m_hasDiversionField.GetValue(nextupstream);
                     if (!isDiverted)
@@ -273,29 +274,31 @@ namespace Syrofen.Calculations.GravityDerived.Support
 
             switch (conduitShape)
             {
-                case ConduitShapeType.Irregular:
-                case ConduitShapeType.Circle:
-                case ConduitShapeType.Rectangle:
+                case ConduitShapeType.IrregularChannelType:
+                case ConduitShapeType.CircularPipeType:
+                case ConduitShapeType.RectangularChannel:
                 case ConduitShapeType.Arch:
-                case ConduitShapeType.Ellispe:
-                case ConduitShapeType.Unknown:
-                case ConduitShapeType.Trapezoid:
-                case ConduitShapeType.Ellipse:
-                case ConduitShapeType.Square:
-                case ConduitShapeType.Parabola:
-                case ConduitShapeType.CatalogCulvert:
-                case ConduitShapeType.Custom:
-                case ConduitShapeType.RoundedRectangle:
-                case ConduitShapeType.RoundedTriangle:
-                case ConduitShapeType.InvertedRounded:
-                case ConduitShapeType.InvertedParabola:
-                case ConduitShapeType.Triangle:
-                case ConduitShapeType.HorizontalEllipse:
-                case ConduitShapeType.Horseshoe:
-                case ConduitShapeType.EggOvoid:
-                case ConduitShapeType.Closed:
+                case ConduitShapeType.BoxPipeType:
+                case ConduitShapeType.VirtualType:
+                case ConduitShapeType.TrapezoidalChannel:
+                case ConduitShapeType.EllipticalPipeType:
+                case ConduitShapeType.GothicPipeType:
+                case ConduitShapeType.SemiEllipsePipeType:
+                case ConduitShapeType.PipeArchType:
+                case ConduitShapeType.IrregularClosedSectionType:
+                case ConduitShapeType.RectRoundChannelType:
+                case ConduitShapeType.RectTriangleChannelType:
+                case ConduitShapeType.SemiCircularPipeType:
+                case ConduitShapeType.PowerChannelType:
+                case ConduitShapeType.TriangularChannel:
+                case ConduitShapeType.ModBasketHandlePipeType:
+                case ConduitShapeType.HorseshoePipeType:
+                case ConduitShapeType.EggPipeType:
+                case ConduitShapeType.CatenaryPipeType:
+                case ConduitShapeType.BasketHandlePipeType:
+                case ConduitShapeType.ParabolicChannel:
                     return conduitShape;
-                case ConduitShapeType.CatalogConduit:
+                case ConduitShapeType.CatalogPipeType:
                     Object value = m_ConduitCatalogConduitField.GetValue(elementID);
                     if (value != null)
                     {
@@ -305,7 +308,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
                     }
                     else
                     {
-                        return ConduitShapeType.Custom;
+                        return ConduitShapeType.IrregularClosedSectionType;
                     }
                 default:
                     // A shape value outside the listed cases throws here, unlike
@@ -316,7 +319,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 
         private ConduitShapeType CatalogConduitShape(int supportElementID)
         {
-            return ConduitShapeType.Custom;
+            return ConduitShapeType.IrregularClosedSectionType;
         }
 
         static string GetActiveSolverName(IDomainDataSet domainDataSet)
@@ -367,8 +370,8 @@ namespace Syrofen.Calculations.GravityDerived.Support
             switch (condshape)
             {
                 case ConduitShapeType.Arch:
-                case ConduitShapeType.Ellipse:
-                case ConduitShapeType.Ellispe:
+                case ConduitShapeType.EllipticalPipeType:
+                case ConduitShapeType.BoxPipeType:
                     SetAlternative(m_ConduitRiseField, physicalID);
                     SetAlternative(m_ConduitSpanField, physicalID);
                     SetAlternative(m_ConduitThicknessField, physicalID);
@@ -379,10 +382,10 @@ namespace Syrofen.Calculations.GravityDerived.Support
                     // below reads the thickness field's alternative but stores 0 in slot 2.
                     result.Insert(2, (double)m_ConduitThicknessField.GetValue(elementID));
                     return result.ToArray();
-                case ConduitShapeType.EggOvoid:
-                case ConduitShapeType.Horseshoe:
-                case ConduitShapeType.HorizontalEllipse:
-                case ConduitShapeType.VerticalEllipse:
+                case ConduitShapeType.EggPipeType:
+                case ConduitShapeType.HorseshoePipeType:
+                case ConduitShapeType.ModBasketHandlePipeType:
+                case ConduitShapeType.ParabolicChannel:
                     SetAlternative(m_ConduitRiseField, physicalID);
                     SetAlternative(m_ConduitSpanField, physicalID);
                     SetAlternative(m_ConduitThicknessField, physicalID);
@@ -392,7 +395,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
                     // Thickness slot kept as 0 so the extras below still sit at index 3 and later.
                     result.Insert(2, 0);
                     return result.ToArray();
-                case ConduitShapeType.InvertedParabola:
+                case ConduitShapeType.PowerChannelType:
                     SetAlternative(m_ConduitRiseField, physicalID);
                     SetAlternative(m_ConduitSpanField, physicalID);
                     SetAlternative(m_ConduitPowerExponentField, physicalID);
@@ -404,7 +407,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
                     // Lands at POWER_EXPONENT (3).
                     result.Insert(3, (double)m_ConduitPowerExponentField.GetValue(elementID));
                     return result.ToArray();
-                case ConduitShapeType.RoundedRectangle:
+                case ConduitShapeType.RectRoundChannelType:
                     SetAlternative(m_ConduitRiseField, physicalID);
                     SetAlternative(m_ConduitSpanField, physicalID);
                     SetAlternative(m_ConduitRectBottomRadiusField, physicalID);
@@ -416,7 +419,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
                     // Lands at RECT_ROUND_BOTTOM_RADIUS (3).
                     result.Insert(3, (double)m_ConduitRectBottomRadiusField.GetValue(elementID));
                     return result.ToArray();
-                case ConduitShapeType.RoundedTriangle:
+                case ConduitShapeType.RectTriangleChannelType:
                     SetAlternative(m_ConduitRiseField, physicalID);
                     SetAlternative(m_ConduitSpanField, physicalID);
                     SetAlternative(m_ConduitRectTriangleTriangleHeightField, physicalID);
@@ -428,13 +431,13 @@ namespace Syrofen.Calculations.GravityDerived.Support
                     // Lands at RECT_TRIANG_TRIANG_HEIGHT (3).
                     result.Insert(3, (double)m_ConduitRectTriangleTriangleHeightField.GetValue(elementID));
                     return result.ToArray();
-                case ConduitShapeType.Parabola:
-                case ConduitShapeType.Rectangle:
-                case ConduitShapeType.InvertedRounded:
-                case ConduitShapeType.Square:
-                case ConduitShapeType.Closed:
-                case ConduitShapeType.Triangle:
-                case ConduitShapeType.Unknown:
+                case ConduitShapeType.SemiEllipsePipeType:
+                case ConduitShapeType.RectangularChannel:
+                case ConduitShapeType.SemiCircularPipeType:
+                case ConduitShapeType.GothicPipeType:
+                case ConduitShapeType.CatenaryPipeType:
+                case ConduitShapeType.TriangularChannel:
+                case ConduitShapeType.VirtualType:
                     SetAlternative(m_ConduitRiseField, physicalID);
                     SetAlternative(m_ConduitThicknessField, physicalID);
 
@@ -443,7 +446,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
                     result.Insert(1, 0);
                     result.Insert(2, (double)m_ConduitThicknessField.GetValue(elementID));
                     return result.ToArray();
-                case ConduitShapeType.Circle:
+                case ConduitShapeType.CircularPipeType:
                     SetAlternative(m_ConduitDiameterField, physicalID);
                     SetAlternative(m_ConduitThicknessField, physicalID);
 
@@ -453,7 +456,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
                     result.Insert(1, 0);
                     result.Insert(2, (double)m_ConduitThicknessField.GetValue(elementID));
                     return result.ToArray();
-                case ConduitShapeType.Trapezoid:
+                case ConduitShapeType.TrapezoidalChannel:
                     SetAlternative(m_ConduitRiseField, physicalID);
                     SetAlternative(m_ConduitBaseWidthField, physicalID);
                     SetAlternative(m_ConduitRightSideSlopeField, physicalID);
@@ -471,15 +474,15 @@ namespace Syrofen.Calculations.GravityDerived.Support
                     result.Insert(5, (double)m_ConduitLeftSideSlopeField.GetValue(elementID));
                     
                     return result.ToArray();
-                case ConduitShapeType.Irregular:
+                case ConduitShapeType.IrregularChannelType:
                     // Irregular returns a one-element array: the channel depth, or NaN when it
                     // cannot be computed.
                     return GetIrregularShapeParameters(elementID, physicalID, userDefined).ToArray();
-                case ConduitShapeType.CatalogConduit:
+                case ConduitShapeType.CatalogPipeType:
                     // CatalogConduit and Custom return an empty array, so callers must not index
                     // into the result without checking its length.
                     return result.ToArray();
-                case ConduitShapeType.CatalogCulvert:
+                case ConduitShapeType.PipeArchType:
                     SetAlternative(m_ConduitCatalogConduitField, physicalID);
                     SetAlternative(m_ConduitCatalogPipeType_CatalogPipeSizeField, physicalID);
 
@@ -510,7 +513,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
                     }
 
                     return result.ToArray();
-                case ConduitShapeType.Custom:
+                case ConduitShapeType.IrregularClosedSectionType:
                     return result.ToArray();
             }
         
@@ -526,7 +529,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
         /// </summary>
         private List<double> GetCatalogConduitShapeParameters(int supportElementID, String classSize, out ConduitShapeType condshape)
         {
-            condshape = ConduitShapeType.Custom;
+            condshape = ConduitShapeType.IrregularClosedSectionType;
 
             CatalogConduitShapeEnum shape = (CatalogConduitShapeEnum)m_SupportElementShapeField.GetValue(supportElementID);
             List<double> result = new List<double>();
@@ -545,9 +548,9 @@ namespace Syrofen.Calculations.GravityDerived.Support
             if (indices.Count > 0)
             {
                 int index = indices[0];
-                if (shape == CatalogConduitShapeEnum.Pipe)
+                if (shape == CatalogConduitShapeEnum.PipeArch)
                 {
-                    condshape = ConduitShapeType.CatalogCulvert;
+                    condshape = ConduitShapeType.PipeArchType;
                     IUnitizedField rise = supportCollection.Field("ClassSizeCollection_Rise") as IUnitizedField;
                     // Rise, span and wall are forced into feet so the dimensions share one unit no
                     // matter what the working unit is. The area and radius fields are read in
@@ -586,7 +589,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
             {
                 case ConduitTypeEnum.UserDefined:
                     return GetUserDefinedIrregularShapeParameters(elementID, physAltID);
-                case ConduitTypeEnum.Catalog:
+                case ConduitTypeEnum.CatalogConduit:
                     return GetCatalogIrregularChannelShapeParameters(elementID, physAltID);
                 default:
                     // Any conduit type other than UserDefined or Catalog yields a single NaN, so
@@ -694,40 +697,40 @@ namespace Syrofen.Calculations.GravityDerived.Support
 
         private void InitializeDomainElementFields()
         {
-            InitializeAlternativeField(out m_ConduitConduitShapeField, "ConduitShape", DomainElementType.Conduit, AlternativeType.ConduitStormSolutionBase);
+            InitializeAlternativeField(out m_ConduitConduitShapeField, "ConduitShape", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
 
-            InitializeAlternativeField(out m_ConduitRiseField, "ConduitRise", DomainElementType.Conduit, AlternativeType.ConduitStormSolutionBase);
-            InitializeAlternativeField(out m_ConduitSpanField, "ConduitSpan", DomainElementType.Conduit, AlternativeType.ConduitStormSolutionBase);
-            InitializeAlternativeField(out m_ConduitThicknessField, "ConduitThickness", DomainElementType.Conduit, AlternativeType.ConduitStormSolutionBase);
-            InitializeAlternativeField(out m_ConduitDiameterField, "ConduitDiameter", DomainElementType.Conduit, AlternativeType.ConduitStormSolutionBase);
+            InitializeAlternativeField(out m_ConduitRiseField, "ConduitRise", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
+            InitializeAlternativeField(out m_ConduitSpanField, "ConduitSpan", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
+            InitializeAlternativeField(out m_ConduitThicknessField, "ConduitThickness", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
+            InitializeAlternativeField(out m_ConduitDiameterField, "ConduitDiameter", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
 
-            InitializeAlternativeField(out m_ConduitIrregularChannelField, "IrregularChannelCollection", DomainElementType.Conduit, AlternativeType.ConduitStormSolutionBase);
-            InitializeAlternativeField(out m_ConduitIrregularChannelCountField, "IrregularChannelCollectionCount", DomainElementType.Conduit, AlternativeType.ConduitStormSolutionBase);
-            InitializeAlternativeField(out m_ConduitIrregularClosedField, "ElevationWidthCurve", DomainElementType.Conduit, AlternativeType.ConduitStormSolutionBase);
+            InitializeAlternativeField(out m_ConduitIrregularChannelField, "IrregularChannelCollection", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
+            InitializeAlternativeField(out m_ConduitIrregularChannelCountField, "IrregularChannelCollectionCount", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
+            InitializeAlternativeField(out m_ConduitIrregularClosedField, "ElevationWidthCurve", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
 
-            InitializeAlternativeField(out m_ConduitCatalogConduitField, "CatalogPipeType_CatalogPipeID", DomainElementType.Conduit, AlternativeType.ConduitStormSolutionBase);
-            InitializeAlternativeField(out m_ConduitCatalogPipeType_CatalogPipeSizeField, "CatalogPipeType_CatalogPipeSize", DomainElementType.Conduit, AlternativeType.ConduitStormSolutionBase);
+            InitializeAlternativeField(out m_ConduitCatalogConduitField, "CatalogPipeType_CatalogPipeID", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
+            InitializeAlternativeField(out m_ConduitCatalogPipeType_CatalogPipeSizeField, "CatalogPipeType_CatalogPipeSize", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
 
-            InitializeAlternativeField(out m_ConduitPowerExponentField, "PowerChannelType_PowerExponenet", DomainElementType.Conduit, AlternativeType.ConduitStormSolutionBase);
+            InitializeAlternativeField(out m_ConduitPowerExponentField, "PowerChannelType_PowerExponenet", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
 
-            InitializeAlternativeField(out m_ConduitRectBottomRadiusField, "RectRoundChannelType_RectBottomRadius", DomainElementType.Conduit, AlternativeType.ConduitStormSolutionBase);
-            InitializeAlternativeField(out m_ConduitRectTriangleTriangleHeightField, "RectTriangleChannelType_RectTriangleTriangleHeight", DomainElementType.Conduit, AlternativeType.ConduitStormSolutionBase);
+            InitializeAlternativeField(out m_ConduitRectBottomRadiusField, "RectRoundChannelType_RectBottomRadius", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
+            InitializeAlternativeField(out m_ConduitRectTriangleTriangleHeightField, "RectTriangleChannelType_RectTriangleTriangleHeight", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
 
-            InitializeAlternativeField(out m_ConduitBaseWidthField, "TrapezoidalChannelType_BaseWidth", DomainElementType.Conduit, AlternativeType.ConduitStormSolutionBase);
-            InitializeAlternativeField(out m_ConduitRightSideSlopeField, "TrapezoidalChannelType_RightSideSlope", DomainElementType.Conduit, AlternativeType.ConduitStormSolutionBase);
-            InitializeAlternativeField(out m_ConduitLeftSideSlopeField, "TrapezoidalChannelType_LeftSideSlope", DomainElementType.Conduit, AlternativeType.ConduitStormSolutionBase);
+            InitializeAlternativeField(out m_ConduitBaseWidthField, "TrapezoidalChannelType_BaseWidth", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
+            InitializeAlternativeField(out m_ConduitRightSideSlopeField, "TrapezoidalChannelType_RightSideSlope", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
+            InitializeAlternativeField(out m_ConduitLeftSideSlopeField, "TrapezoidalChannelType_LeftSideSlope", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
 
-            InitializeAlternativeField(out m_hasDiversionField, "Physical_IsDivertedLink", DomainElementType.Conduit, AlternativeType.ConduitStormSolutionBase);
+            InitializeAlternativeField(out m_hasDiversionField, "Physical_IsDivertedLink", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
 
             // Topology node IDs belong to the Link element type and the ConduitSectionID
             // alternative, unlike the conduit fields above.
-            InitializeAlternativeField(out m_StartNodeField, "HMITopologyStartNodeID", DomainElementType.Link, AlternativeType.ConduitSectionID);
-            InitializeAlternativeField(out m_StopNodeField, "HMITopologyStopNodeID", DomainElementType.Link, AlternativeType.ConduitSectionID);
+            InitializeAlternativeField(out m_StartNodeField, "HMITopologyStartNodeID", DomainElementType.BaseLinkElementManager, AlternativeType.ConduitSectionID);
+            InitializeAlternativeField(out m_StopNodeField, "HMITopologyStopNodeID", DomainElementType.BaseLinkElementManager, AlternativeType.ConduitSectionID);
 
-            InitializeAlternativeField(out m_ConduitTypeField, "ConduitType", DomainElementType.Conduit, AlternativeType.ConduitStormSolutionBase);
+            InitializeAlternativeField(out m_ConduitTypeField, "ConduitType", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
 
-            InitializeAlternativeField(out m_ConduitLocalConstraintsField, "Design_SpecifyLocalConduitConstraint", DomainElementType.Conduit, AlternativeType.ConduitDesign);
-            InitializeAlternativeField(out m_ConduitMeasureCoverToField, "LocalMeasureCoverType", DomainElementType.Conduit, AlternativeType.ConduitDesign);
+            InitializeAlternativeField(out m_ConduitLocalConstraintsField, "Design_SpecifyLocalConduitConstraint", DomainElementType.ConduitElementManager, AlternativeType.ConduitDesign);
+            InitializeAlternativeField(out m_ConduitMeasureCoverToField, "LocalMeasureCoverType", DomainElementType.ConduitElementManager, AlternativeType.ConduitDesign);
             m_SystemMeasureCoverToField = m_DataSet.FieldManager.SystemRecordField( "SystemMeasureCoverType", (int)AlternativeType.ConduitDesign );
         }
 

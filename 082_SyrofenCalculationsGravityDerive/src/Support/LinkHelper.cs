@@ -1,6 +1,7 @@
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Support;
+using ConduitShapeType = Syrofen.Framework.Support.ConduitShapeType;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -38,19 +39,19 @@ namespace Syrofen.Calculations.GravityDerived.Support
         protected override void InitializeFields()
         {
             AddField( "HMITopologyStartNodeID", 
-                AlternativeType.Topology, DomainElementType.BaseLink ); 
+                AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.BaseLinkElementManager ); 
             AddField( "HMITopologyStopNodeID", 
-                AlternativeType.Topology, DomainElementType.BaseLink ); 
+                AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.BaseLinkElementManager ); 
             AddField( "HMIGeometryScaledLength", 
-                AlternativeType.Geometry, DomainElementType.BaseLink );
+                AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.BaseLinkElementManager );
             AddField( "HMIGeometry",
-                    AlternativeType.Geometry, DomainElementType.BaseLink );
-            AddField( "Physical_UpstreamInvert", AlternativeType.Physical, LinkType );
-            AddField( "Physical_DownstreamInvert", AlternativeType.Physical, LinkType );
-            AddField( "Physical_SetInvertToUpstream", AlternativeType.Physical, LinkType );
-            AddField( "Physical_SetInvertToDownstream", AlternativeType.Physical, LinkType );
-            AddField( "Physical_IsUserDefinedLength", AlternativeType.Physical, LinkType );
-            AddField( "Physical_UserDefinedLength", AlternativeType.Physical, LinkType );
+                    AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.BaseLinkElementManager );
+            AddField( "Physical_UpstreamInvert", AlternativeType.PhysicalAlternative, LinkType );
+            AddField( "Physical_DownstreamInvert", AlternativeType.PhysicalAlternative, LinkType );
+            AddField( "Physical_SetInvertToUpstream", AlternativeType.PhysicalAlternative, LinkType );
+            AddField( "Physical_SetInvertToDownstream", AlternativeType.PhysicalAlternative, LinkType );
+            AddField( "Physical_IsUserDefinedLength", AlternativeType.PhysicalAlternative, LinkType );
+            AddField( "Physical_UserDefinedLength", AlternativeType.PhysicalAlternative, LinkType );
 
             // Rounding step and 3D-length switch are data-set-wide values, read with DataSet.Id
             // rather than per element or alternative.
@@ -65,9 +66,9 @@ namespace Syrofen.Calculations.GravityDerived.Support
         public void GetBoundingInverts(int elementID, out double startInvert, out double stopInvert )
         {
             IScenario activeScenario = (Syrofen.Domain.IScenario)DataSet.ScenarioManager.Element( DataSet.ScenarioManager.ActiveScenarioID );
-            int topologyAltId = activeScenario.AlternativeID( (int)AlternativeType.Topology );
-            int physicalAltId = activeScenario.AlternativeID( (int)AlternativeType.Physical );
-            int geometryAltId = activeScenario.AlternativeID( (int)AlternativeType.Geometry );
+            int topologyAltId = activeScenario.AlternativeID( (int)AlternativeType.HMIDataSetTopologyAlternative );
+            int physicalAltId = activeScenario.AlternativeID( (int)AlternativeType.PhysicalAlternative );
+            int geometryAltId = activeScenario.AlternativeID( (int)AlternativeType.HmiDataSetGeometryAlternative );
             GetBoundingInverts( elementID, physicalAltId, topologyAltId, out startInvert, out stopInvert );
         }
 
@@ -78,9 +79,9 @@ namespace Syrofen.Calculations.GravityDerived.Support
         public virtual double GetSlope(int elementID, int scenarioID)
         {
             IScenario scenario = (IScenario)DataSet.ScenarioManager.Element( scenarioID );
-            int topologyAltId = scenario.AlternativeID( (int)AlternativeType.Topology );
-            int physicalAltId = scenario.AlternativeID( (int)AlternativeType.Physical );
-            int geometryAltId = scenario.AlternativeID( (int)AlternativeType.Geometry );
+            int topologyAltId = scenario.AlternativeID( (int)AlternativeType.HMIDataSetTopologyAlternative );
+            int physicalAltId = scenario.AlternativeID( (int)AlternativeType.PhysicalAlternative );
+            int geometryAltId = scenario.AlternativeID( (int)AlternativeType.HmiDataSetGeometryAlternative );
 
             // Virtual conduits have no meaningful slope, so NaN is returned before any invert
             // lookup.
@@ -235,9 +236,9 @@ namespace Syrofen.Calculations.GravityDerived.Support
         protected bool IsVirtualLink( int linkID )
         {
             bool isVirtual = false;
-            if( DataSet.DomainElementTypeID( linkID ) == (int)DomainElementType.Conduit )
+            if( DataSet.DomainElementTypeID( linkID ) == (int)DomainElementType.ConduitElementManager )
             {
-                isVirtual = (ConduitShapeType.Virtual == ( ConduitShapeType )(DataSet.DomainElementManager( (int)DomainElementType.Conduit ).DomainElementField( "ConduitShape", "Physical" ).GetValue( linkID )));
+                isVirtual = (ConduitShapeType.VirtualType == ( ConduitShapeType )(DataSet.DomainElementManager( (int)DomainElementType.ConduitElementManager ).DomainElementField( "ConduitShape", "Physical" ).GetValue( linkID )));
             }
 
             return isVirtual;
@@ -252,17 +253,17 @@ namespace Syrofen.Calculations.GravityDerived.Support
         {
             switch( (DomainElementType)DataSet.DomainElementTypeID( nodeID ) )
             {
-                case DomainElementType.PressureJunction:
+                case DomainElementType.PressureJunctionElementManager:
                 case DomainElementType.Gsr:
                 case DomainElementType.YardDrain:
                     return true;
 
-                case DomainElementType.Junction:
-                case DomainElementType.Manhole:
-                case DomainElementType.Outfall:
-                case DomainElementType.WetWell:
+                case DomainElementType.IdahoJunctionElementManager:
+                case DomainElementType.ManholeElementManager:
+                case DomainElementType.OutfallElementManager:
+                case DomainElementType.WetWellElementManager:
                 case DomainElementType.DividingWeir:
-                case DomainElementType.Tap:
+                case DomainElementType.TapNodeElementManager:
                 case DomainElementType.UserDefinedGripElement:
                     return (bool)GetValue( linkID, field, physID );
 
@@ -280,11 +281,11 @@ namespace Syrofen.Calculations.GravityDerived.Support
             NodeHelper nodeHelper = null;
             switch (domType)
             {
-                case DomainElementType.Junction:
-                case DomainElementType.Manhole:
-                case DomainElementType.Outfall:
+                case DomainElementType.IdahoJunctionElementManager:
+                case DomainElementType.ManholeElementManager:
+                case DomainElementType.OutfallElementManager:
                 case DomainElementType.DividingWeir:
-                    nodeHelper = new BasicNodeHelper(DataSet, "Physical_InvertElevation", DomainElementType.BaseNode);
+                    nodeHelper = new BasicNodeHelper(DataSet, "Physical_InvertElevation", DomainElementType.BaseNodeElementManager);
                     break;
                 case DomainElementType.UserDefinedGripElement:
                     nodeHelper = new BasicNodeHelper(DataSet, "Physical_InvertElevation", DomainElementType.UserDefinedGripElement);
@@ -296,20 +297,20 @@ namespace Syrofen.Calculations.GravityDerived.Support
                     // Sanitary inflows are read through the StormInflow element type.
                     nodeHelper = new BasicNodeHelper(DataSet, "Physical_InvertElevation", DomainElementType.StormInflow);
                     break;
-                case DomainElementType.AirValve:
-                    nodeHelper = new BasicNodeHelper(DataSet, "Physical_AirValveElevation", DomainElementType.AirValve);
+                case DomainElementType.AirValveElementManager:
+                    nodeHelper = new BasicNodeHelper(DataSet, "Physical_AirValveElevation", DomainElementType.AirValveElementManager);
                     break;
-                case DomainElementType.PressureJunction:
-                    nodeHelper = new BasicNodeHelper(DataSet, "Physical_PressureJunctionElevation", DomainElementType.PressureJunction);
+                case DomainElementType.PressureJunctionElementManager:
+                    nodeHelper = new BasicNodeHelper(DataSet, "Physical_PressureJunctionElevation", DomainElementType.PressureJunctionElementManager);
                     break;
                 case DomainElementType.Gsr:
                 case DomainElementType.YardDrain:
                     nodeHelper = new BasicNodeHelper(DataSet, "Physical_InvertElevation", DomainElementType.InletNode);
                     break;
-                case DomainElementType.WetWell:
+                case DomainElementType.WetWellElementManager:
                     nodeHelper = new WetWellNodeHelper( DataSet );
                     break;
-                case DomainElementType.Tap:
+                case DomainElementType.TapNodeElementManager:
                     nodeHelper = new TapNodeHelper(DataSet);
                     break;
             }

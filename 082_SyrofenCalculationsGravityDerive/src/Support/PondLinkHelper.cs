@@ -4,7 +4,6 @@ using Syrofen.Support.Units;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
-using Syrofen.Support.HmTable;
 
 namespace Syrofen.Calculations.GravityDerived.Support
 {
@@ -20,7 +19,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 
 		protected override DomainElementType LinkType
 		{
-			get { return DomainElementType.Pond; }
+			get { return DomainElementType.PondElementManager; }
 		}
 
 		/// <summary>
@@ -45,21 +44,21 @@ namespace Syrofen.Calculations.GravityDerived.Support
 		/// </summary>
 		protected override void InitializeFields()
 		{
-			AddField("PipeVolumeType_Length", AlternativeType.Equation, DomainElementType.Pond);
-			AddField("VolumeType", AlternativeType.Equation, DomainElementType.Pond);
-			AddField("ElevationAreaListItem", AlternativeType.Equation, DomainElementType.Pond);
-			AddField("VolumeFunctionType_PondMaxDepth", AlternativeType.Equation, DomainElementType.Pond);
-			AddField("ElevationVolumeListItem", AlternativeType.Equation, DomainElementType.Pond);
-			AddField("PipeVolumeType_PipeDiameter", AlternativeType.Equation, DomainElementType.Pond);
+			AddField("PipeVolumeType_Length", AlternativeType.Equation, DomainElementType.PondElementManager);
+			AddField("VolumeType", AlternativeType.Equation, DomainElementType.PondElementManager);
+			AddField("ElevationAreaListItem", AlternativeType.Equation, DomainElementType.PondElementManager);
+			AddField("VolumeFunctionType_PondMaxDepth", AlternativeType.Equation, DomainElementType.PondElementManager);
+			AddField("ElevationVolumeListItem", AlternativeType.Equation, DomainElementType.PondElementManager);
+			AddField("PipeVolumeType_PipeDiameter", AlternativeType.Equation, DomainElementType.PondElementManager);
 		}
 
-		protected Syrofen.Domain.StormSewer.VolumeTypeEnum GetVolumeType(int elementID)
+		protected Syrofen.Domain.StormSewer.VolumeType GetVolumeType(int elementID)
 		{
 			// Uses the active scenario's equation alternative, not an alternative passed in by the
 			// caller.
 			IScenario scenario = (IScenario)((IModelingElementManager)this.DataSet.ScenarioManager).Element(this.DataSet.ScenarioManager.ActiveScenarioID);
 			int activeAlternativeID = scenario.AlternativeID((int)AlternativeType.Equation);
-			VolumeTypeEnum volumeType = (VolumeTypeEnum)GetValue(elementID, "VolumeType", activeAlternativeID);
+			VolumeType volumeType = (VolumeType)GetValue(elementID, "VolumeType", activeAlternativeID);
 			return volumeType;
 		}
 
@@ -76,9 +75,9 @@ namespace Syrofen.Calculations.GravityDerived.Support
 			int activeAlternativeID = scenario.AlternativeID((int)AlternativeType.Equation);
 
 			// Check Rules
-			VolumeTypeEnum volumeType = GetVolumeType(pondID);
+			VolumeType volumeType = GetVolumeType(pondID);
 
-			if (volumeType == VolumeTypeEnum.ElevationArea)
+			if (volumeType == VolumeType.ElevationArea)
 			{
 				// Get Pond ElevationArea List
 				ICollectionFieldListManager elevAreaListManager = (ICollectionFieldListManager)
@@ -97,7 +96,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 				return 0.0;
 			}
 
-			else if (volumeType == VolumeTypeEnum.ElevationVolume)
+			else if (volumeType == VolumeType.ElevationVolume)
 			{
 				ICollectionFieldListManager elevVolListManager = (ICollectionFieldListManager)
 					 (GetValue(pondID, "ElevationVolumeListItem", activeAlternativeID));
@@ -111,7 +110,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 				return 0.0;
 			}
 
-			else if (volumeType == VolumeTypeEnum.SurfaceAreaGeometry || volumeType == VolumeTypeEnum.MassEquations)
+			else if (volumeType == VolumeType.SurfaceAreaGeometry || volumeType == VolumeType.MassEquations)
 			{
 				// the pond invert for the pond is the start node
 				double pondInvert = GetBoundingNodeInvert(pondID, activeAlternativeID);
@@ -122,7 +121,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 				return topElevation;
 			}
 
-			else if (volumeType == VolumeTypeEnum.Pipe)
+			else if (volumeType == VolumeType.Pipe)
 			{
 				double pondInvert = GetBoundingNodeInvert(pondID, activeAlternativeID);
 
@@ -149,7 +148,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 
 			// GetVolumeType reads through the active scenario's alternative, while the fields
 			// below read the Physical alternative.
-			if (this.GetVolumeType(elementID) == VolumeTypeEnum.ElevationArea)
+			if (this.GetVolumeType(elementID) == VolumeType.ElevationArea)
 			{
 				IField tempField = deManager.DomainElementField("ElevationAreaListItem", "Physical");
                 ICollectionFieldListManager elevListManager = (ICollectionFieldListManager)tempField.GetValue(elementID);
@@ -160,7 +159,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 				// An empty elevation table gives a start invert of 0.0, not NaN.
 				startInvert = double.IsNaN(minEl) ? 0.0 : minEl;
 			}
-			else if (this.GetVolumeType(elementID) == VolumeTypeEnum.ElevationVolume)
+			else if (this.GetVolumeType(elementID) == VolumeType.ElevationVolume)
 			{
                 IField tempField = deManager.DomainElementField("ElevationVolumeListItem", "Physical");
                 ICollectionFieldListManager elevListManager = (ICollectionFieldListManager)tempField.GetValue(elementID);
@@ -170,14 +169,14 @@ namespace Syrofen.Calculations.GravityDerived.Support
 					 "ElevationVolumeListItem_PondElevation", index, out minEl);
 				startInvert = double.IsNaN(minEl) ? 0.0 : minEl;
 			}
-			else if (GetVolumeType(elementID) == VolumeTypeEnum.SurfaceAreaGeometry || GetVolumeType(elementID) == VolumeTypeEnum.MassEquations)
+			else if (GetVolumeType(elementID) == VolumeType.SurfaceAreaGeometry || GetVolumeType(elementID) == VolumeType.MassEquations)
 			{
 				IUnitizedField invertField = (IUnitizedField)
                 deManager.DomainElementField("VolumeFunctionType_PondInvertElevation", "Physical");
 
 				startInvert = invertField.GetDoubleValue(elementID);
 			}
-			else if (this.GetVolumeType(elementID) == VolumeTypeEnum.Pipe)
+			else if (this.GetVolumeType(elementID) == VolumeType.Pipe)
 			{
 				IUnitizedField pipeUpInvertField = (IUnitizedField)
 					 deManager.DomainElementField("PipeVolumeType_UpstreamInvert", "Physical");
@@ -188,7 +187,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 
 
 			// set stop invert--only pipe matters
-			if (this.GetVolumeType(elementID) == VolumeTypeEnum.Pipe)
+			if (this.GetVolumeType(elementID) == VolumeType.Pipe)
 			{
 				IUnitizedField pipeDownInvertField = (IUnitizedField)
 					 deManager.DomainElementField("PipeVolumeType_DownstreamInvert", "Physical");

@@ -22,12 +22,12 @@ namespace Syrofen.Calculations.GravityDerived.Support
         {
             base.InitializeFields();
 
-            AddField("Physical_PipeDiameter", AlternativeType.Physical, DomainElementType.PressurePipe);
+            AddField("Physical_PipeDiameter", AlternativeType.PhysicalAlternative, DomainElementType.PressurePipeElementManager);
         }
 
         protected override DomainElementType LinkType
         {
-            get { return DomainElementType.PressurePipe; }    
+            get { return DomainElementType.PressurePipeElementManager; }    
         }
 
         public override double GetLinkRise(int elementID, int physID, int scenarioID)

@@ -43,7 +43,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 			}
 
 			// The headwater range is calculated using the pond.
-			if (stopNodeType == DomainElementType.Channel || stopNodeType == DomainElementType.Culvert)
+			if (stopNodeType == DomainElementType.ChannelElementManager || stopNodeType == DomainElementType.Culvert)
 			{
 				// With no pond, the maximum falls back to 0.0. The minimum is always replaced just
 				// below.
@@ -63,7 +63,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 				// whatever the pond gave. Only the maximum comes from the pond.
 				minimum = invertField.GetDoubleValue(topology.StopNodeID);
 			}
-			else if (stopNodeType == DomainElementType.Pond)
+			else if (stopNodeType == DomainElementType.PondElementManager)
 			{
 				GetHeadwaterRangeImpl(domainDataSet, new ProfilingFieldAccessorFromPond(domainDataSet), topology.StopNodeID, out minimum, out maximum);
 			}
@@ -71,7 +71,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 			{
 				DomainElementType upstreamType = topology.LinkType;
 
-				if (stopNodeType == DomainElementType.Pond)
+				if (stopNodeType == DomainElementType.PondElementManager)
 				{
 					GetHeadwaterRangeImpl(domainDataSet, new ProfilingFieldAccessorFromPond(domainDataSet), topology.StopNodeID, out minimum, out maximum);
 				}
@@ -138,19 +138,19 @@ namespace Syrofen.Calculations.GravityDerived.Support
 			maximum = double.NaN;
 
 			IField volumeType = pondFieldAccessor.GetField("VolumeType", "Physical");
-			switch ((VolumeTypeEnum)(volumeType.GetValue(elementID)))
+			switch ((VolumeType)(volumeType.GetValue(elementID)))
 			{
-				case VolumeTypeEnum.ElevationArea:
+				case VolumeType.ElevationArea:
 					GetElevationAreaMinMax(pondFieldAccessor, elementID, out minimum, out maximum);
 					break;
-				case VolumeTypeEnum.ElevationVolume:
+				case VolumeType.ElevationVolume:
 					GetElevationVolumeMinMax(pondFieldAccessor, elementID, out minimum, out maximum);
 					break;
-				case VolumeTypeEnum.Pipe:
+				case VolumeType.Pipe:
 					GetPipeMinMax(pondFieldAccessor, elementID, out minimum, out maximum);
 					break;
-				case VolumeTypeEnum.SurfaceAreaGeometry:
-				case VolumeTypeEnum.MassEquations:
+				case VolumeType.SurfaceAreaGeometry:
+				case VolumeType.MassEquations:
 					GetVolumeFunctionMinMax(pondFieldAccessor, elementID, out minimum, out maximum);
 					break;
 				default:

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Syrofen.Domain;
-using Syrofen.Support.HmTable;
 using ObjectModel = Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Support;
 using Syrofen.Domain.StormSewer.Library.Gutters;
@@ -161,7 +160,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 
 		protected override DomainElementType LinkType
 		{
-			get { return DomainElementType.Gutter; }
+			get { return DomainElementType.GutterLinkElementManager; }
 		}
 
 

@@ -17,15 +17,15 @@ namespace Syrofen.Calculations.GravityDerived.Support
         protected override void InitializeFields()
         {
             AddField("Physical_TankBaseElevation", 
-                AlternativeType.Physical, DomainElementType.WetWell);
+                AlternativeType.PhysicalAlternative, DomainElementType.WetWellElementManager);
             AddField("Physical_TankMinimumElevation", 
-                AlternativeType.Physical, DomainElementType.WetWell);
+                AlternativeType.PhysicalAlternative, DomainElementType.WetWellElementManager);
             AddField("Physical_TankMinimumLevel", 
-                AlternativeType.Physical, DomainElementType.WetWell);
+                AlternativeType.PhysicalAlternative, DomainElementType.WetWellElementManager);
             AddField("OperatingRangeType", 
-                AlternativeType.Physical, DomainElementType.WetWell);
+                AlternativeType.PhysicalAlternative, DomainElementType.WetWellElementManager);
             AddField("Physical_GroundElevation", 
-                AlternativeType.Physical, DomainElementType.WetWell);
+                AlternativeType.PhysicalAlternative, DomainElementType.WetWellElementManager);
         }
 
         public override double GetInvert(int elementID, int physID)

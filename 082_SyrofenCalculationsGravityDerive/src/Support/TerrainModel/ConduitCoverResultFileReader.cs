@@ -6,7 +6,6 @@ using Syrofen.Domain;
 
 namespace Syrofen.Calculations.GravityDerived.Support.TerrainModel
 {
-    public enum CoverResultTypeEnum { MinimumCover, MinimumCoverLocation, AverageCover };
 
     /// <summary>
     /// Reads a .cov file laid out as magic, version, count, count IDs, count×3 doubles, then magic
