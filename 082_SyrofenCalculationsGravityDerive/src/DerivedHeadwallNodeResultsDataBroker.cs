@@ -47,14 +47,14 @@ namespace Syrofen.Calculations.GravityDerived
         /// </summary>
         protected override void InitializeFieldMap()
         {
-            AddAlternativeField("Hydrologic_OutflowNode", DomainElementType.SubcatchmentAnalysisPoint, AlternativeType.HydrologicAlternative);
+            AddAlternativeField("Hydrologic_OutflowNode", DomainElementType.CatchmentElementManager, AlternativeType.HydrologicAlternative);
             AddAlternativeField("HMITopologyStartNodeID", DomainElementType.BaseLinkElementManager, AlternativeType.HMIDataSetTopologyAlternative);
             AddAlternativeField("HMITopologyStopNodeID", DomainElementType.BaseLinkElementManager, AlternativeType.HMIDataSetTopologyAlternative);
             AddAlternativeField("Physical_UpstreamPondID", DomainElementType.PondElementManager, AlternativeType.PhysicalAlternative);
             AddAlternativeField("isCulvert", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
             AddAlternativeField("ConduitShape", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
-            AddAlternativeField("BoundaryElementType_ElementID", DomainElementType.PondElementManager, AlternativeType.Conditions);
-            AddAlternativeField("BoundaryConditionType", DomainElementType.PondElementManager, AlternativeType.Conditions);
+            AddAlternativeField("BoundaryElementType_ElementID", DomainElementType.PondElementManager, AlternativeType.BoundaryConditionAlternative);
+            AddAlternativeField("BoundaryConditionType", DomainElementType.PondElementManager, AlternativeType.BoundaryConditionAlternative);
         }
 
         #endregion

@@ -150,38 +150,38 @@ namespace Syrofen.Calculations.GravityDerived
             // FixUpAltIDs.
             _UseScaledAreaField =
                 (IAlternativeField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
-                "Hydrologic_UseScaledArea", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.SubcatchmentAnalysisPoint, 0);
+                "Hydrologic_UseScaledArea", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.CatchmentElementManager, 0);
 
             _UserDefinedAreaField =
                 (IAlternativeField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
-                "Hydrologic_Area", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.SubcatchmentAnalysisPoint, 0);
-            ((IUnitizedField)_UserDefinedAreaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.HydrologicArea;
+                "Hydrologic_Area", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.CatchmentElementManager, 0);
+            ((IUnitizedField)_UserDefinedAreaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
 
             // The scaled area belongs to the Geometry alternative and the other areas to
             // Hydrologic. FixUpAltIDs has to keep this split.
             _ScaledAreaField =
                 (IAlternativeField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
-                "HMIGeometryScaledArea", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.SubcatchmentAnalysisPoint, 0);
-            ((IUnitizedField)_ScaledAreaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.HydrologicArea;
+                "HMIGeometryScaledArea", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.CatchmentElementManager, 0);
+            ((IUnitizedField)_ScaledAreaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
 
             _NumberOfUnitsField =
                 (IAlternativeField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
-                "Hydrologic_LIDControlNumber", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.LowImpactDevelopment, 0);
+                "Hydrologic_LIDControlNumber", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.LIDElementManager, 0);
 
             // The parent link is a plain element field with no alternative, so FixUpAltIDs does
             // not touch it.
             _ParentCatchmentField =
                 ResultDataConnection.DomainDataSet.FieldManager.DomainElementField(
-                "LID_ParentCatchment", (int)DomainElementType.LowImpactDevelopment);
+                "LID_ParentCatchment", (int)DomainElementType.LIDElementManager);
 
             _FillsUpWholeCatchmentField =
                 (IAlternativeField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
-                "Hydrologic_OccupiesFullSubcatchment", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.LowImpactDevelopment, 0);
+                "Hydrologic_OccupiesFullSubcatchment", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.LIDElementManager, 0);
 
             _UserDefinedAreaPerLID =
                 (IAlternativeField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
-                "Hydrologic_LIDControlArea", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.LowImpactDevelopment, 0);
-            ((IUnitizedField)_UserDefinedAreaPerLID).WorkingUnitIndex = UnitConversionManager.UnitIndex.HydrologicArea;
+                "Hydrologic_LIDControlArea", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.LIDElementManager, 0);
+            ((IUnitizedField)_UserDefinedAreaPerLID).WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
         }
 
         /// <summary>

@@ -80,7 +80,7 @@ namespace Syrofen.Calculations.GravityDerived
 					return GutterHelper;
 				case DomainElementType.ChannelElementManager :
 					return ChannelHelper;
-				case DomainElementType.pondLink :
+				case DomainElementType.PondRouteElementManager :
 					return PondLinkHelper;
 				case DomainElementType.LateralLinkElementManager :
 					return LateralLinkHelper;

@@ -42,8 +42,8 @@ namespace Syrofen.Calculations.GravityDerived
 
         protected override void InitializeFieldMap()
         {
-            AddAlternativeField("Physical_InvertElevation", DomainElementType.JunctionNode, AlternativeType.PhysicalAlternative);
-            AddAlternativeField("Physical_GroundElevation", DomainElementType.JunctionNode, AlternativeType.PhysicalAlternative);
+            AddAlternativeField("Physical_InvertElevation", DomainElementType.ManholeElementManager, AlternativeType.PhysicalAlternative);
+            AddAlternativeField("Physical_GroundElevation", DomainElementType.ManholeElementManager, AlternativeType.PhysicalAlternative);
         }
         #endregion
     }

@@ -66,7 +66,7 @@ namespace Syrofen.Calculations.GravityDerived
                 if (pumpDefinitionID > 0 && ResultDataConnection.DomainDataSet.Exists(pumpDefinitionID))
                 {
                     ISupportElementManager supportElementManager =
-                        ResultDataConnection.DomainDataSet.SupportElementManager((int)SupportElementType.Pump);
+                        ResultDataConnection.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager);
 
                     IField defField = supportElementManager.SupportElementField("PumpDefinitionType");
                     return defField.GetValue(pumpDefinitionID);

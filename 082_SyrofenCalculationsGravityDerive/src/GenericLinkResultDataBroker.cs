@@ -184,7 +184,7 @@ namespace Syrofen.Calculations.GravityDerived
                 }
 
                 // this needs to be in working units
-                m_roundLengthToNearestField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PipeLength;
+                m_roundLengthToNearestField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
                 double roundValue = m_roundLengthToNearestField.GetDoubleValue(ResultDataConnection.DomainDataSet.Id);
 
@@ -305,10 +305,10 @@ namespace Syrofen.Calculations.GravityDerived
         protected virtual void InitializeNodeFields()
         {
             m_groundElevationField = (IUnitizedField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
-                        "Physical_GroundElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.JunctionNode, 0);
+                        "Physical_GroundElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ManholeElementManager, 0);
 
             m_invertElevationField = (IUnitizedField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
-                "Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.JunctionNode, 0);
+                "Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ManholeElementManager, 0);
         }
 
         protected int CurrentPhysicalAlternativeID

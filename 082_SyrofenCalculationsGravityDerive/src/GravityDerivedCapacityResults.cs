@@ -215,7 +215,7 @@ namespace Syrofen.Calculations.GravityDerived
 					double[] shapedata = userdata.GetShapeParameters(elementID, rghalt, out shapetype);
 
 					//skip invalid element
-					if (shapetype == ConduitShapeType.InvalidShape)
+					if (shapetype == ConduitShapeType.VirtualType)
 					{
 						// A conduit whose shape cannot be resolved has no design capacity.
 						return double.NaN;
@@ -237,11 +237,11 @@ namespace Syrofen.Calculations.GravityDerived
 						double slope = GetSlope(elementID, scenarioID);
 						// Irregular sections are solved from their point data and are not
 						// multiplied by the barrel count.
-						if (shapetype == ConduitShapeType.IrregularChannel)
+						if (shapetype == ConduitShapeType.IrregularChannelType)
 						{
 							return GetIrregularChannelCapacity(elementID, rghalt, roughnessVal, roughness, slope, fraction / 100);
 						}
-						else if (shapetype == ConduitShapeType.IrregularClosedSection)
+						else if (shapetype == ConduitShapeType.IrregularClosedSectionType)
 						{
 							return GetIrregularClosedChannelCapacity(userdata, elementID, scenarioID, rghalt, roughnessVal, roughness, slope, fraction / 100);
 						}
@@ -277,11 +277,11 @@ namespace Syrofen.Calculations.GravityDerived
 			double[] shapedata = userdata.GetShapeParameters(elementID, rghalt, out shapetype);
 			double slope = GetSlope(elementID, scenarioID);
 
-			if (shapetype == ConduitShapeType.IrregularChannel)
+			if (shapetype == ConduitShapeType.IrregularChannelType)
 			{
 				return GetIrregularChannelCapacity(elementID, rghalt, roughnessVal, roughness, slope, 1);
 			}
-			else if (shapetype == ConduitShapeType.IrregularClosedSection)
+			else if (shapetype == ConduitShapeType.IrregularClosedSectionType)
 			{
 				return GetIrregularClosedChannelCapacity(userdata, elementID, scenarioID, rghalt, roughnessVal, roughness, slope, 1);
 			}
@@ -377,13 +377,13 @@ namespace Syrofen.Calculations.GravityDerived
 				avgHeight = maxEl - minEl;
 
 				// for single roughness values regions, we need to create one R value.
-				RoughnessType userrh;
-				userrh = (RoughnessType)m_roughnessTypeField.GetValue(elementID);
+				RoughnessTypeEnum userrh;
+				userrh = (RoughnessTypeEnum)m_roughnessTypeField.GetValue(elementID);
 				// For these roughness types, one roughness entry is built from point index 0, the
 				// last index count - 1, and the element roughness value.
-				if ((userrh == RoughnessType.Single) ||
-					(userrh == RoughnessType.TabularRoughness) ||
-					(userrh == RoughnessType.TableTop))
+				if ((userrh == RoughnessTypeEnum.Single_RoughnessType) ||
+					(userrh == RoughnessTypeEnum.RoughnessDepth_RoughnessType) ||
+					(userrh == RoughnessTypeEnum.RoughnessFlow_RoughnessType))
 				{
 					roughness.Add(System.Convert.ToDouble(0));
 					starts.Add(System.Convert.ToDouble(count - 1));
@@ -530,26 +530,26 @@ namespace Syrofen.Calculations.GravityDerived
 		private void InitializeFields()
 		{
 
-			InitializeAlternativeField(out m_darcyWeisbachField, "Physical_DarcyWeisbachE", DomainElementType.UserConduit, AlternativeType.PhysicalAlternative);
-			InitializeAlternativeField(out m_hazenWilliamsField, "Physical_HazenWilliamsC", DomainElementType.UserConduit, AlternativeType.PhysicalAlternative);
-			InitializeAlternativeField(out m_manningsField, "Physical_ManningsN", DomainElementType.UserConduit, AlternativeType.PhysicalAlternative);
-			InitializeAlternativeField(out m_kuttersField, "Physical_KuttersN", DomainElementType.UserConduit, AlternativeType.PhysicalAlternative);
+			InitializeAlternativeField(out m_darcyWeisbachField, "Physical_DarcyWeisbachE", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
+			InitializeAlternativeField(out m_hazenWilliamsField, "Physical_HazenWilliamsC", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
+			InitializeAlternativeField(out m_manningsField, "Physical_ManningsN", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
+			InitializeAlternativeField(out m_kuttersField, "Physical_KuttersN", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
 			//ShapeFields
-			InitializeAlternativeField(out m_barrelCountField, "Physical_NumberOfBarrels", DomainElementType.UserConduit, AlternativeType.PhysicalAlternative);
-			InitializeAlternativeField(out m_IrregularClosedSectionField, "ElevationWidthCurve", DomainElementType.UserConduit, AlternativeType.PhysicalAlternative);
-			InitializeAlternativeField(out m_ChannelCurveField, "IrregularChannelCollection", DomainElementType.UserConduit, AlternativeType.PhysicalAlternative);
-			InitializeAlternativeField(out m_ChannelCurveCountField, "IrregularChannelCollectionCount", DomainElementType.UserConduit, AlternativeType.PhysicalAlternative);
-			InitializeAlternativeField(out m_roughnessTypeField, "RoughnessType", DomainElementType.UserConduit, AlternativeType.PhysicalAlternative);
-			InitializeAlternativeField(out m_CompositeRoughnessMethodTypeField, "OpenChannelWeightingMethod", DomainElementType.UserConduit, AlternativeType.PhysicalAlternative);
+			InitializeAlternativeField(out m_barrelCountField, "Physical_NumberOfBarrels", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
+			InitializeAlternativeField(out m_IrregularClosedSectionField, "ElevationWidthCurve", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
+			InitializeAlternativeField(out m_ChannelCurveField, "IrregularChannelCollection", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
+			InitializeAlternativeField(out m_ChannelCurveCountField, "IrregularChannelCollectionCount", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
+			InitializeAlternativeField(out m_roughnessTypeField, "RoughnessType", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
+			InitializeAlternativeField(out m_CompositeRoughnessMethodTypeField, "OpenChannelWeightingMethod", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
 
-			InitializeAlternativeField(out m_ConduitTypeField, "ConduitType", DomainElementType.UserConduit, AlternativeType.PhysicalAlternative);
-			InitializeAlternativeField(out m_CatalogClassIDField, "CatalogPipeType_CatalogPipeID", DomainElementType.UserConduit, AlternativeType.PhysicalAlternative);
-			InitializeAlternativeField(out m_CatalogClassSizeField, "CatalogPipeType_CatalogPipeSize", DomainElementType.UserConduit, AlternativeType.PhysicalAlternative);
+			InitializeAlternativeField(out m_ConduitTypeField, "ConduitType", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
+			InitializeAlternativeField(out m_CatalogClassIDField, "CatalogPipeType_CatalogPipeID", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
+			InitializeAlternativeField(out m_CatalogClassSizeField, "CatalogPipeType_CatalogPipeSize", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
 			//Design fields
-			InitializeAlternativeField(out m_DesignPercentField, "Design_LocalDesignPercentFull", DomainElementType.UserConduit, AlternativeType.DesignAlternative);
-			InitializeAlternativeField(out m_designConduitField, "Design_DesignConduit", DomainElementType.UserConduit, AlternativeType.DesignAlternative);
-			InitializeAlternativeField(out m_specifcyLocalConstraintsField, "Design_SpecifyLocalConduitConstraint", DomainElementType.UserConduit, AlternativeType.DesignAlternative);
-			InitializeAlternativeField(out m_partFullDesignContraintsField, "Design_LocalPerformPartFullDesign", DomainElementType.UserConduit, AlternativeType.DesignAlternative);
+			InitializeAlternativeField(out m_DesignPercentField, "Design_LocalDesignPercentFull", DomainElementType.ConduitElementManager, AlternativeType.DesignAlternative);
+			InitializeAlternativeField(out m_designConduitField, "Design_DesignConduit", DomainElementType.ConduitElementManager, AlternativeType.DesignAlternative);
+			InitializeAlternativeField(out m_specifcyLocalConstraintsField, "Design_SpecifyLocalConduitConstraint", DomainElementType.ConduitElementManager, AlternativeType.DesignAlternative);
+			InitializeAlternativeField(out m_partFullDesignContraintsField, "Design_LocalPerformPartFullDesign", DomainElementType.ConduitElementManager, AlternativeType.DesignAlternative);
 			// System-level design settings are fields of the design alternative, not per-element
 			// fields.
 			m_globalPerformPartFullField = ResultDataConnection.DomainDataSet.FieldManager.SystemRecordField("Design_SystemIsPartFullDesign", (int)AlternativeType.DesignAlternative);

@@ -155,7 +155,7 @@ namespace Syrofen.Calculations.GravityDerived
         double GetRationalCByAreaType(int catchmentId, int hydID, double totalAreaAcres)
         {
             AreaDefinitionTypeEnum areaDefType = (AreaDefinitionTypeEnum)GetFieldValue("AreaDefinitionType", catchmentId, hydID);
-            if (areaDefType == AreaDefinitionTypeEnum.Homogeneous)
+            if (areaDefType == AreaDefinitionTypeEnum.Basic)
                 return (double)GetFieldValue("RationalMethodType_RationalCCoefficient", catchmentId, hydID);
             else
                 return GetCompositeC(catchmentId, hydID, totalAreaAcres);
@@ -172,7 +172,7 @@ namespace Syrofen.Calculations.GravityDerived
             var collectionOfSubareas = (ICollectionFieldListManager)subareaCollectionField.GetValue(catchmentId);
 
             var pctOfTotalAreaField = collectionOfSubareas.Field("SubareaCollection_PercentOfTotalArea") as IUnitizedField;
-            pctOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Decimal_PieParts;
+            pctOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
             var runoffCoefficientField = collectionOfSubareas.Field("SubareaCollection_RunoffCoefficient") as IUnitizedField;
             
             double sumOfSubareaRunoff = 0.0;

@@ -78,7 +78,7 @@ namespace Syrofen.Calculations.GravityDerived
 
                     // A new factory is needed for each scenario because the loader is bound to
                     // that scenario's ID.
-                    DataLoaderFactory factory = new DataLoaderFactory(DomainDataSet, scenarioID, LoaderReadMethod.AllUpstream);
+                    DataLoaderFactory factory = new DataLoaderFactory(DomainDataSet, scenarioID, LoaderReadMethod.All);
 
                     ConduitDataLoader conduitDataLoader = factory.GetConduitDataLoader(DTMSurfaceReader);
 
@@ -91,7 +91,7 @@ namespace Syrofen.Calculations.GravityDerived
                     {
                         // All gravity conduit IDs in the data set are passed, not a per-scenario
                         // subset.
-                        HmIDCollection conduitToComputeCoverCollection = DomainDataSet.DomainElementManager(DomainElementTypes.GravityConduit).ElementIDs();
+                        HmIDCollection conduitToComputeCoverCollection = DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).ElementIDs();
                         coverDatas = conduitDataLoader.GetConduitCoverDatas(conduitToComputeCoverCollection);
 
                         // The file must be written before it is opened, so the open sees this
@@ -126,7 +126,7 @@ namespace Syrofen.Calculations.GravityDerived
                     {
                         // Any scenario that is not already a TapScenario is wrapped as a full
                         // recompute of every tap.
-                        UpdateTapData(new TapScenario(scenario.Id, TapScenario.TapScenarioUpdateType.AllTaps));
+                        UpdateTapData(new TapScenario(scenario.Id, TapScenario.TapScenarioUpdateType.ComputeAllElevations));
                     }
                 }
             }
@@ -142,10 +142,10 @@ namespace Syrofen.Calculations.GravityDerived
 
             switch (scen.UpdateType)
             {
-                case TapScenario.TapScenarioUpdateType.AllTaps:
+                case TapScenario.TapScenarioUpdateType.ComputeAllElevations:
                     reopenData = ComputeAllElevations(scen);
                     break;
-                case TapScenario.TapScenarioUpdateType.UpdateManyConduitCovers:
+                case TapScenario.TapScenarioUpdateType.ManuallyUpdateElevations:
                     reopenData = ManuallyUpdateElevations(scen);
                     break;
                 default:
@@ -163,7 +163,7 @@ namespace Syrofen.Calculations.GravityDerived
 
         private bool ComputeAllElevations(TapScenario scen)
         {
-            DataLoaderFactory factory = new DataLoaderFactory(DomainDataSet, scen.ScenarioID, LoaderReadMethod.AllUpstream);
+            DataLoaderFactory factory = new DataLoaderFactory(DomainDataSet, scen.ScenarioID, LoaderReadMethod.All);
 
             TapNodeDataLoader tapNodeDataLoader = factory.GetTapNodeDataLoader();
 

@@ -102,7 +102,7 @@ namespace Syrofen.Calculations.GravityDerived
         {
             HmIDCollection scenarioIDs = ResultConnectionIDs();
 
-            string fileNameAndPathNoExtension = ConnectionPropertyHelper.GetFileNameWithNoDatabaseExtension(databasePathAndFileName, ConnectionType.ResultDataConnection);
+            string fileNameAndPathNoExtension = ConnectionPropertyHelper.GetFileNameWithNoDatabaseExtension(databasePathAndFileName, ConnectionType.Sqlite);
 
             return _ResultsFileManager.GetResultFilePathsIfTheyExist(fileNameAndPathNoExtension, DomainDataSet.Id, scenarioIDs);
         }

@@ -50,8 +50,8 @@ namespace Syrofen.Calculations.GravityDerived
             {
                 field = GroundElevationField;
                 //Then set the alternatives for the node fields
-                StartNodeField.ActiveAlternativeID = CurrentTopologyAlternativeID;
-                StopNodeField.ActiveAlternativeID = CurrentTopologyAlternativeID;
+                ((IAlternativeField)StartNodeField).ActiveAlternativeID = CurrentTopologyAlternativeID;
+                ((IAlternativeField)StopNodeField).ActiveAlternativeID = CurrentTopologyAlternativeID;
 
                 int startNodeId = GetStartNodeID(elementID);
 
@@ -63,7 +63,7 @@ namespace Syrofen.Calculations.GravityDerived
                 {
                     // Ground elevation is a physical property, so it is read under the physical
                     // alternative rather than the topology one.
-                    GroundElevationField.ActiveAlternativeID = CurrentPhysicalAlternativeID;
+                    ((IAlternativeField)GroundElevationField).ActiveAlternativeID = CurrentPhysicalAlternativeID;
                     double startElevation = (double)GroundElevationField.GetValue(startNodeId);
 
                     double stopElevation = (double)GroundElevationField.GetValue(stopNodeId);

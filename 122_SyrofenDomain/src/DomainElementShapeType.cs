@@ -279,6 +279,8 @@ namespace Syrofen.Domain
         None = -1443,
         // Element types the storm-sewer hydrograph import (202) takes loads on that no data set here has.
         StructureWeir = -1444, SanitaryOutletStructureWeir = -1445, StorageNode = -1446,
+        // Node types the gravity-derived engine (082) reads inverts of that no data set here has.
+        Gsr = -1447, YardDrain = -1448, DividingWeir = -1449, UserDefinedGripElement = -1450, StormInflow = -1451, SanitaryInflow = -1452,
     }
 
 

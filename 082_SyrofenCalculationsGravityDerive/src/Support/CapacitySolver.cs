@@ -222,7 +222,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
           section = null;
           break;
         default:
-          TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetNewSection", "ConduitShapeType undefined");
+          TraceLibrary.WriteLine(HmTraceLevel.NonCriticalError, this, "GetNewSection", "ConduitShapeType undefined");
           section = null;
           break;
       }

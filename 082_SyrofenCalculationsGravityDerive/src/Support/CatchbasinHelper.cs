@@ -44,20 +44,20 @@ namespace Syrofen.Calculations.GravityDerived.Support
     {
       double rise = double.NaN;
       // Both casts assume the stored values are the listed enum types; a null here throws.
-      InletGutterType gutterType = (InletGutterType)GetValue(elementID, "InletGutterType", physID);
+      GutterLinkGutterType gutterType = (GutterLinkGutterType)GetValue(elementID, "InletGutterType", physID);
       GutterShapeTypeEnum gutterShapeType = (GutterShapeTypeEnum)GetValue(elementID, "GutterShape", physID);
       ICollectionFieldListManager irregularManager = null;
       IUnitizedField unitField = null;
 
       switch (gutterType)
       {
-        case InletGutterType.Normal://Use the geometry shape of the catchbasin and obtain the rise
+        case GutterLinkGutterType.UserDefined://Use the geometry shape of the catchbasin and obtain the rise
           switch (gutterShapeType)
           {
-            case GutterShapeTypeEnum.Irregular:
+            case GutterShapeTypeEnum.IrregularGutter:
               irregularManager = (ICollectionFieldListManager)GetValue(elementID, "IrregularGutterCrossSection", physID);
               break;
-            case GutterShapeTypeEnum.Parabolic:
+            case GutterShapeTypeEnum.ParabolicGutter:
               unitField = GetField("ParabolicGutterType_Height") as IUnitizedField;
               break;
             default:
@@ -66,7 +66,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
           }
           break;
 
-        case InletGutterType.Catalog: //Use the catalog cross section we associate this catchbasin with to get our rise
+        case GutterLinkGutterType.CatalogGutter: //Use the catalog cross section we associate this catchbasin with to get our rise
           int catalogID = (int)GetValue(elementID, "CatalogCrossSectionType_CatalogConduitID", physID);
           // The catalog ID is used only when it is positive and exists in the data set; otherwise
           // the rise stays NaN.
@@ -74,12 +74,12 @@ namespace Syrofen.Calculations.GravityDerived.Support
           {
             switch (gutterShapeType) //use the catchbasin gutter shape type
             {
-              case GutterShapeTypeEnum.Irregular: //Obtain the irregular section data caching while saving.
+              case GutterShapeTypeEnum.IrregularGutter: //Obtain the irregular section data caching while saving.
                 // The irregular section comes from the catalog element, but parabolic and depth
                 // fields are still read from the catchbasin itself.
-                irregularManager = (ICollectionFieldListManager)GetValue(catalogID, "IrregularGutterCrossSection", SupportElementType.StormSewerGutterCatalog);
+                irregularManager = (ICollectionFieldListManager)GetValue(catalogID, "IrregularGutterCrossSection", SupportElementType.CatalogGutter);
                 break;
-              case GutterShapeTypeEnum.Parabolic:
+              case GutterShapeTypeEnum.ParabolicGutter:
                 unitField = GetField("ParabolicGutterType_Height") as IUnitizedField;
                 break;
               default:
@@ -113,7 +113,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 
           // Select elements using sorted context.
           //
-          HmIDCollection idCollection = (HmIDCollection)irregularManager.SelectElementIDs(sortContext, new FilterContextCollection());
+          HmIDCollection idCollection = (HmIDCollection)((ISelectableManager)irregularManager).SelectElementIDs(sortContext, new FilterContextCollection());
 
           rise = (double)elevationField.GetValue(idCollection[0]);
         }

@@ -56,9 +56,9 @@ namespace Syrofen.Calculations.GravityDerived.Support
       {
         crossSectionConnectedToChannelField = DataSet.DomainElementManager((int)DomainElementType.CrossSectionNodeElementManager).DomainElementField("Physical_CrossSectionHasCrossSection", "Physical");
       }
-      else if (startNodeType == (int)DomainElementType.GravityHeadwall)
+      else if (startNodeType == (int)DomainElementType.Headwall)
       {
-        crossSectionConnectedToChannelField = DataSet.DomainElementManager((int)DomainElementType.GravityHeadwall).DomainElementField("Physical_HeadwallHasCrossSection", "Physical");
+        crossSectionConnectedToChannelField = DataSet.DomainElementManager((int)DomainElementType.Headwall).DomainElementField("Physical_HeadwallHasCrossSection", "Physical");
       }
 
       // Only cross-section and headwall nodes have a has-cross-section flag; any other node type
@@ -72,7 +72,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
       // neither does, the rise stays NaN.
       if (startNodeId > 0 &&
           (startNodeType == (int)DomainElementType.CrossSectionNodeElementManager ||
-           startNodeType == (int)DomainElementType.GravityHeadwall) &&
+           startNodeType == (int)DomainElementType.Headwall) &&
           isCrossSectionConnectedInTopology)
       {
         if (startNodeType == (int)DomainElementType.CrossSectionNodeElementManager)
@@ -99,9 +99,9 @@ namespace Syrofen.Calculations.GravityDerived.Support
         {
           crossSectionConnectedToChannelField2 = DataSet.DomainElementManager((int)DomainElementType.CrossSectionNodeElementManager).DomainElementField("Physical_CrossSectionHasCrossSection", "Physical");
         }
-        else if (stopNodeType == (int)DomainElementType.GravityHeadwall)
+        else if (stopNodeType == (int)DomainElementType.Headwall)
         {
-          crossSectionConnectedToChannelField2 = DataSet.DomainElementManager((int)DomainElementType.GravityHeadwall).DomainElementField("Physical_HeadwallHasCrossSection", "Physical");
+          crossSectionConnectedToChannelField2 = DataSet.DomainElementManager((int)DomainElementType.Headwall).DomainElementField("Physical_HeadwallHasCrossSection", "Physical");
         }
 
         if (crossSectionConnectedToChannelField2 != null)
@@ -111,7 +111,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 
         if (stopNodeId > 0 &&
             (stopNodeType == (int)DomainElementType.CrossSectionNodeElementManager ||
-             stopNodeType == (int)DomainElementType.GravityHeadwall) &&
+             stopNodeType == (int)DomainElementType.Headwall) &&
              isCrossSectionConnectedInTopology2)
         {
           if (stopNodeType == (int)DomainElementType.CrossSectionNodeElementManager)

@@ -57,11 +57,11 @@ namespace Syrofen.Calculations.GravityDerived.Support
         case 0://trapezoidal
           switch (cxDataType)
           {
-            case CxDataTypeEnum.Depth: //Get the depth from the Channel Depth Cross-sectional Parameter.
+            case CxDataTypeEnum.TrapizoidalCxType: //Get the depth from the Channel Depth Cross-sectional Parameter.
               rise = (double)GetValue(elementID, "TrapizoidalCxType_CxChannelDepth", physID);
               break;
 
-            case CxDataTypeEnum.XandYPoints://Get the depth from the irregular collection, sorting by the highest to the lowest.
+            case CxDataTypeEnum.GenericCxType://Get the depth from the irregular collection, sorting by the highest to the lowest.
               channelSectionCollectionManager = (ICollectionFieldListManager)GetValue(elementID, "IrregularChannelCollection", physID);
               break;
 
@@ -76,14 +76,14 @@ namespace Syrofen.Calculations.GravityDerived.Support
           if (catalogID > 0 && this.DataSet.Exists(catalogID))//check our ID
           {
             //Since the rise of the catalog cross section is based on the ConduitShape we select.
-            switch ((CatalogConduitShapeEnum)GetValue(catalogID, "CatalogConduitShape", SupportElementType.StormSewerCrossSectionCatalog))
+            switch ((CatalogConduitShapeEnum)GetValue(catalogID, "CatalogConduitShape", SupportElementType.CatalogConduitElementManager))
             {
-              case CatalogConduitShapeEnum.Circular: //Get the diameter of this circular catalog.
-                rise = (double)GetValue(catalogID, "CatalogConduitRise", SupportElementType.StormSewerCrossSectionCatalog);
+              case CatalogConduitShapeEnum.CircularPipe: //Get the diameter of this circular catalog.
+                rise = (double)GetValue(catalogID, "CatalogConduitRise", SupportElementType.CatalogConduitElementManager);
                 break;
 
-              case CatalogConduitShapeEnum.Irregular: //Obtain the irregular section data caching while saving.
-                channelSectionCollectionManager = (ICollectionFieldListManager)GetValue(catalogID, "IrregularChannelCollection", SupportElementType.StormSewerCrossSectionCatalog);
+              case CatalogConduitShapeEnum.IrregularChannel: //Obtain the irregular section data caching while saving.
+                channelSectionCollectionManager = (ICollectionFieldListManager)GetValue(catalogID, "IrregularChannelCollection", SupportElementType.CatalogConduitElementManager);
                 break;
             }
           }
@@ -107,7 +107,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 
         // Select elements using sorted context.
         //
-        HmIDCollection idCollection = (HmIDCollection)channelSectionCollectionManager.SelectElementIDs(sortContext, new FilterContextCollection());
+        HmIDCollection idCollection = (HmIDCollection)((ISelectableManager)channelSectionCollectionManager).SelectElementIDs(sortContext, new FilterContextCollection());
 
         rise = (double)elevationField.GetValue(idCollection[0]);
       }

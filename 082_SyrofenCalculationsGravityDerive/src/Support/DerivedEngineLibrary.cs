@@ -538,7 +538,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
             IField field = supportCollection.Field("ClassSizeCollection_Guid");
 
             FilterContextCollection filters = new FilterContextCollection();
-            filters.Add(field, ComparisonOperator.Equal, classSize);
+            filters.Add(field, ComparisonOperator.EqualTo, classSize);
 
             // The class-size rows are filtered by their Guid column against the size string; only
             // the first match is used.
@@ -555,11 +555,11 @@ namespace Syrofen.Calculations.GravityDerived.Support
                     // Rise, span and wall are forced into feet so the dimensions share one unit no
                     // matter what the working unit is. The area and radius fields are read in
                     // whatever unit they already carry.
-                    rise.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+                    rise.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                     IUnitizedField span = supportCollection.Field("ClassSizeCollection_Span") as IUnitizedField;
-                    span.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+                    span.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                     IUnitizedField wall = supportCollection.Field("ClassSizeCollection_WallWidth") as IUnitizedField;
-                    wall.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+                    wall.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
                     IUnitizedField area = supportCollection.Field("ClassSizeCollection_FullArea") as IUnitizedField;
                     IUnitizedField cover = supportCollection.Field("ClassSizeCollection_BottomDistance") as IUnitizedField;
@@ -689,49 +689,49 @@ namespace Syrofen.Calculations.GravityDerived.Support
 
         private void InitializeSupportElementFields()
         {
-            InitializeSupportElementField(out m_SupportChannelCountField, "IrregularChannelCollectionCount", SupportElementType.StormSewerCatalogPipeType);
-            InitializeSupportElementField(out m_SupportChannelField, "IrregularChannelCollection", SupportElementType.StormSewerCatalogPipeType);
-            InitializeSupportElementField(out m_SupportClassSizeCollectionField, "ClassSizeCollection", SupportElementType.StormSewerCatalogPipeType);
-            InitializeSupportElementField(out m_SupportElementShapeField, "CatalogConduitShape", SupportElementType.StormSewerCatalogPipeType);
+            InitializeSupportElementField(out m_SupportChannelCountField, "IrregularChannelCollectionCount", SupportElementType.CatalogConduitElementManager);
+            InitializeSupportElementField(out m_SupportChannelField, "IrregularChannelCollection", SupportElementType.CatalogConduitElementManager);
+            InitializeSupportElementField(out m_SupportClassSizeCollectionField, "ClassSizeCollection", SupportElementType.CatalogConduitElementManager);
+            InitializeSupportElementField(out m_SupportElementShapeField, "CatalogConduitShape", SupportElementType.CatalogConduitElementManager);
         }
 
         private void InitializeDomainElementFields()
         {
-            InitializeAlternativeField(out m_ConduitConduitShapeField, "ConduitShape", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
+            InitializeAlternativeField(out m_ConduitConduitShapeField, "ConduitShape", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
 
-            InitializeAlternativeField(out m_ConduitRiseField, "ConduitRise", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
-            InitializeAlternativeField(out m_ConduitSpanField, "ConduitSpan", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
-            InitializeAlternativeField(out m_ConduitThicknessField, "ConduitThickness", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
-            InitializeAlternativeField(out m_ConduitDiameterField, "ConduitDiameter", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
+            InitializeAlternativeField(out m_ConduitRiseField, "ConduitRise", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
+            InitializeAlternativeField(out m_ConduitSpanField, "ConduitSpan", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
+            InitializeAlternativeField(out m_ConduitThicknessField, "ConduitThickness", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
+            InitializeAlternativeField(out m_ConduitDiameterField, "ConduitDiameter", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
 
-            InitializeAlternativeField(out m_ConduitIrregularChannelField, "IrregularChannelCollection", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
-            InitializeAlternativeField(out m_ConduitIrregularChannelCountField, "IrregularChannelCollectionCount", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
-            InitializeAlternativeField(out m_ConduitIrregularClosedField, "ElevationWidthCurve", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
+            InitializeAlternativeField(out m_ConduitIrregularChannelField, "IrregularChannelCollection", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
+            InitializeAlternativeField(out m_ConduitIrregularChannelCountField, "IrregularChannelCollectionCount", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
+            InitializeAlternativeField(out m_ConduitIrregularClosedField, "ElevationWidthCurve", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
 
-            InitializeAlternativeField(out m_ConduitCatalogConduitField, "CatalogPipeType_CatalogPipeID", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
-            InitializeAlternativeField(out m_ConduitCatalogPipeType_CatalogPipeSizeField, "CatalogPipeType_CatalogPipeSize", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
+            InitializeAlternativeField(out m_ConduitCatalogConduitField, "CatalogPipeType_CatalogPipeID", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
+            InitializeAlternativeField(out m_ConduitCatalogPipeType_CatalogPipeSizeField, "CatalogPipeType_CatalogPipeSize", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
 
-            InitializeAlternativeField(out m_ConduitPowerExponentField, "PowerChannelType_PowerExponenet", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
+            InitializeAlternativeField(out m_ConduitPowerExponentField, "PowerChannelType_PowerExponenet", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
 
-            InitializeAlternativeField(out m_ConduitRectBottomRadiusField, "RectRoundChannelType_RectBottomRadius", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
-            InitializeAlternativeField(out m_ConduitRectTriangleTriangleHeightField, "RectTriangleChannelType_RectTriangleTriangleHeight", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
+            InitializeAlternativeField(out m_ConduitRectBottomRadiusField, "RectRoundChannelType_RectBottomRadius", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
+            InitializeAlternativeField(out m_ConduitRectTriangleTriangleHeightField, "RectTriangleChannelType_RectTriangleTriangleHeight", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
 
-            InitializeAlternativeField(out m_ConduitBaseWidthField, "TrapezoidalChannelType_BaseWidth", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
-            InitializeAlternativeField(out m_ConduitRightSideSlopeField, "TrapezoidalChannelType_RightSideSlope", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
-            InitializeAlternativeField(out m_ConduitLeftSideSlopeField, "TrapezoidalChannelType_LeftSideSlope", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
+            InitializeAlternativeField(out m_ConduitBaseWidthField, "TrapezoidalChannelType_BaseWidth", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
+            InitializeAlternativeField(out m_ConduitRightSideSlopeField, "TrapezoidalChannelType_RightSideSlope", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
+            InitializeAlternativeField(out m_ConduitLeftSideSlopeField, "TrapezoidalChannelType_LeftSideSlope", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
 
-            InitializeAlternativeField(out m_hasDiversionField, "Physical_IsDivertedLink", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
+            InitializeAlternativeField(out m_hasDiversionField, "Physical_IsDivertedLink", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
 
             // Topology node IDs belong to the Link element type and the ConduitSectionID
             // alternative, unlike the conduit fields above.
-            InitializeAlternativeField(out m_StartNodeField, "HMITopologyStartNodeID", DomainElementType.BaseLinkElementManager, AlternativeType.ConduitSectionID);
-            InitializeAlternativeField(out m_StopNodeField, "HMITopologyStopNodeID", DomainElementType.BaseLinkElementManager, AlternativeType.ConduitSectionID);
+            InitializeAlternativeField(out m_StartNodeField, "HMITopologyStartNodeID", DomainElementType.BaseLinkElementManager, AlternativeType.HMIDataSetTopologyAlternative);
+            InitializeAlternativeField(out m_StopNodeField, "HMITopologyStopNodeID", DomainElementType.BaseLinkElementManager, AlternativeType.HMIDataSetTopologyAlternative);
 
-            InitializeAlternativeField(out m_ConduitTypeField, "ConduitType", DomainElementType.ConduitElementManager, AlternativeType.ConduitStormSolutionBase);
+            InitializeAlternativeField(out m_ConduitTypeField, "ConduitType", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative);
 
-            InitializeAlternativeField(out m_ConduitLocalConstraintsField, "Design_SpecifyLocalConduitConstraint", DomainElementType.ConduitElementManager, AlternativeType.ConduitDesign);
-            InitializeAlternativeField(out m_ConduitMeasureCoverToField, "LocalMeasureCoverType", DomainElementType.ConduitElementManager, AlternativeType.ConduitDesign);
-            m_SystemMeasureCoverToField = m_DataSet.FieldManager.SystemRecordField( "SystemMeasureCoverType", (int)AlternativeType.ConduitDesign );
+            InitializeAlternativeField(out m_ConduitLocalConstraintsField, "Design_SpecifyLocalConduitConstraint", DomainElementType.ConduitElementManager, AlternativeType.DesignAlternative);
+            InitializeAlternativeField(out m_ConduitMeasureCoverToField, "LocalMeasureCoverType", DomainElementType.ConduitElementManager, AlternativeType.DesignAlternative);
+            m_SystemMeasureCoverToField = m_DataSet.FieldManager.SystemRecordField( "SystemMeasureCoverType", (int)AlternativeType.DesignAlternative );
         }
 
         private void InitializeAlternativeField(out IField field, String fieldName, DomainElementType domType, AlternativeType altType)
@@ -759,7 +759,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
             {
                 if (_DataLoaderFactory == null)
                 {
-                    _DataLoaderFactory = new DataLoaderFactory(m_DataSet, m_DataSet.ScenarioManager.ActiveScenarioID, LoaderReadMethod.Document);
+                    _DataLoaderFactory = new DataLoaderFactory(m_DataSet, m_DataSet.ScenarioManager.ActiveScenarioID, LoaderReadMethod.All);
                 }
                 return _DataLoaderFactory;
             }

@@ -24,7 +24,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
         /// </summary>
         protected override DomainElementType LinkType
         {
-            get { return DomainElementType.GVHeadwall; }
+            get { return DomainElementType.Headwall; }
         }
 
     }

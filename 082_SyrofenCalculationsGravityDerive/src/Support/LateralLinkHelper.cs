@@ -14,7 +14,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 
 		protected override DomainElementType LinkType
 		{
-			get { return DomainElementType.Lateral; }
+			get { return DomainElementType.LateralLinkElementManager; }
 		}
 
 		/// <summary>

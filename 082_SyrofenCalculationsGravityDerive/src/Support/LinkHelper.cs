@@ -305,7 +305,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
                     break;
                 case DomainElementType.Gsr:
                 case DomainElementType.YardDrain:
-                    nodeHelper = new BasicNodeHelper(DataSet, "Physical_InvertElevation", DomainElementType.InletNode);
+                    nodeHelper = new BasicNodeHelper(DataSet, "Physical_InvertElevation", DomainElementType.CatchBasinElementManager);
                     break;
                 case DomainElementType.WetWellElementManager:
                     nodeHelper = new WetWellNodeHelper( DataSet );

@@ -44,12 +44,12 @@ namespace Syrofen.Calculations.GravityDerived.Support
 		/// </summary>
 		protected override void InitializeFields()
 		{
-			AddField("PipeVolumeType_Length", AlternativeType.Equation, DomainElementType.PondElementManager);
-			AddField("VolumeType", AlternativeType.Equation, DomainElementType.PondElementManager);
-			AddField("ElevationAreaListItem", AlternativeType.Equation, DomainElementType.PondElementManager);
-			AddField("VolumeFunctionType_PondMaxDepth", AlternativeType.Equation, DomainElementType.PondElementManager);
-			AddField("ElevationVolumeListItem", AlternativeType.Equation, DomainElementType.PondElementManager);
-			AddField("PipeVolumeType_PipeDiameter", AlternativeType.Equation, DomainElementType.PondElementManager);
+			AddField("PipeVolumeType_Length", AlternativeType.PhysicalAlternative, DomainElementType.PondElementManager);
+			AddField("VolumeType", AlternativeType.PhysicalAlternative, DomainElementType.PondElementManager);
+			AddField("ElevationAreaListItem", AlternativeType.PhysicalAlternative, DomainElementType.PondElementManager);
+			AddField("VolumeFunctionType_PondMaxDepth", AlternativeType.PhysicalAlternative, DomainElementType.PondElementManager);
+			AddField("ElevationVolumeListItem", AlternativeType.PhysicalAlternative, DomainElementType.PondElementManager);
+			AddField("PipeVolumeType_PipeDiameter", AlternativeType.PhysicalAlternative, DomainElementType.PondElementManager);
 		}
 
 		protected Syrofen.Domain.StormSewer.VolumeType GetVolumeType(int elementID)
@@ -57,7 +57,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 			// Uses the active scenario's equation alternative, not an alternative passed in by the
 			// caller.
 			IScenario scenario = (IScenario)((IModelingElementManager)this.DataSet.ScenarioManager).Element(this.DataSet.ScenarioManager.ActiveScenarioID);
-			int activeAlternativeID = scenario.AlternativeID((int)AlternativeType.Equation);
+			int activeAlternativeID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
 			VolumeType volumeType = (VolumeType)GetValue(elementID, "VolumeType", activeAlternativeID);
 			return volumeType;
 		}
@@ -72,7 +72,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 			double topElevation;
 
 			IScenario scenario = (IScenario)((IModelingElementManager)this.DataSet.ScenarioManager).Element(this.DataSet.ScenarioManager.ActiveScenarioID);
-			int activeAlternativeID = scenario.AlternativeID((int)AlternativeType.Equation);
+			int activeAlternativeID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
 
 			// Check Rules
 			VolumeType volumeType = GetVolumeType(pondID);
@@ -86,7 +86,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 				// The id argument of -1 is ignored by GetMaximumTableValue. Values come back in
 				// PondElevation units.
 				ProfileHeadwaterTailwaterRangeLibrary.GetMaximumTableValue(-1,
-					 elevAreaListManager, "ElevationAreaListItem_PondElevation", UnitConversionManager.UnitIndex.PondElevation,
+					 elevAreaListManager, "ElevationAreaListItem_PondElevation", UnitConversionManager.UnitIndex.Feet,
 					 out topElevation);
 
 				// An empty table gives NaN, which is turned into 0.0 here so callers get a number.
@@ -102,7 +102,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 					 (GetValue(pondID, "ElevationVolumeListItem", activeAlternativeID));
 
 				ProfileHeadwaterTailwaterRangeLibrary.GetMaximumTableValue(-1,
-					 elevVolListManager, "ElevationVolumeListItem_PondElevation", UnitConversionManager.UnitIndex.PondElevation, out topElevation);
+					 elevVolListManager, "ElevationVolumeListItem_PondElevation", UnitConversionManager.UnitIndex.Feet, out topElevation);
 
 				if (!Double.IsNaN(topElevation))
 					return topElevation;

@@ -20,7 +20,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 
 		protected override void InitializeFields()
 		{
-			AddField("Physical_UpstreamPondID", AlternativeType.Equation, DomainElementType.PondOutletStructureElementManager);
+			AddField("Physical_UpstreamPondID", AlternativeType.PhysicalAlternative, DomainElementType.PondOutletStructureElementManager);
 		}
 
 		public override double GetInvert(int elementID, int physID)

@@ -90,7 +90,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 			// Do the sort.
 			SortContextCollection sortContextCollection = new SortContextCollection();
 			sortContextCollection.Add(minimumField, SortOrder.Ascending);
-			HmIDCollection minimumCollection = cflm.SelectElementIDs(sortContextCollection, new FilterContextCollection());
+			HmIDCollection minimumCollection = (HmIDCollection)((ISelectableManager)cflm).SelectElementIDs(sortContextCollection, new FilterContextCollection());
 
 			if (minimumCollection.Count > 0)
 			{
@@ -116,7 +116,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 			// Do the sort.
 			SortContextCollection sortContextCollection = new SortContextCollection();
 			sortContextCollection.Add(maximumField, SortOrder.Descending);
-			HmIDCollection maximumCollection = cflm.SelectElementIDs(sortContextCollection, new FilterContextCollection());
+			HmIDCollection maximumCollection = (HmIDCollection)((ISelectableManager)cflm).SelectElementIDs(sortContextCollection, new FilterContextCollection());
 
 			if (maximumCollection.Count > 0)
 			{
@@ -177,7 +177,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 			IUnitizedField elevationField = clfManager.Field("ElevationAreaListItem_PondElevation") as IUnitizedField;
 			SortContextCollection sortContextCollection = new SortContextCollection();
 			sortContextCollection.Add(elevationField, SortOrder.Ascending);
-			HmIDCollection sortedElements = clfManager.SelectElementIDs(sortContextCollection, new FilterContextCollection());
+			HmIDCollection sortedElements = (HmIDCollection)((ISelectableManager)clfManager).SelectElementIDs(sortContextCollection, new FilterContextCollection());
 
 			// Get the min and max.
 			minimum = elevationField.GetDoubleValue(sortedElements[0]);
@@ -206,7 +206,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 			IUnitizedField elevationField = clfManager.Field("ElevationVolumeListItem_PondElevation") as IUnitizedField;
 			SortContextCollection sortContextCollection = new SortContextCollection();
 			sortContextCollection.Add(elevationField, SortOrder.Ascending);
-			HmIDCollection sortedElements = clfManager.SelectElementIDs(sortContextCollection, new FilterContextCollection());
+			HmIDCollection sortedElements = (HmIDCollection)((ISelectableManager)clfManager).SelectElementIDs(sortContextCollection, new FilterContextCollection());
 
 			// Get the min and max.
 			minimum = elevationField.GetDoubleValue(sortedElements[0]);
@@ -233,8 +233,8 @@ namespace Syrofen.Calculations.GravityDerived.Support
 			IUnitizedField invertField = pondFieldAccessor.GetField("PipeVolumeType_UpstreamInvert", "Physical") as IUnitizedField;
 			IUnitizedField pipeDiameterField = pondFieldAccessor.GetField("PipeVolumeType_PipeDiameter", "Physical") as IUnitizedField;
 			// The diameter is read in elevation units, so it can be added straight to the invert.
-			invertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PondElevation;
-			pipeDiameterField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PondElevation;
+			invertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+			pipeDiameterField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			minimum = invertField.GetDoubleValue(pondID);
 			maximum = minimum + pipeDiameterField.GetDoubleValue(pondID);

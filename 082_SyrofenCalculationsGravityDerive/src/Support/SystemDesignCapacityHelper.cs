@@ -151,7 +151,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 			_SystemIsPartFullDesignField = GetField("Design_SystemIsPartFullDesign");
 
 			_SystemPercentFullField = GetField("Design_SystemPercentageFull");
-         ((IUnitizedField)_SystemPercentFullField).WorkingUnitIndex = UnitConversionManager.UnitIndex.InvertElevation;
+         ((IUnitizedField)_SystemPercentFullField).WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
 			_SystemPercentFullConstraintTypeField = GetField("SystemPercentFullConstraintType");
 
@@ -162,7 +162,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 
 		private IField GetField(string field)
 		{
-			return _DataSet.FieldManager.SystemRecordField(field, (int)SupportElementType.Design);
+			return _DataSet.FieldManager.SystemRecordField(field, (int)AlternativeType.DesignAlternative);
 		}
 
 		#endregion Methods 
