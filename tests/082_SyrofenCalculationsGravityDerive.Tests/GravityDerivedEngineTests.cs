@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Syrofen.Calculations.GravityDerived;
+using Syrofen.Calculations.GravityDerived.Support.TerrainModel;
+using Syrofen.Domain;
+using Syrofen.Domain.StormSewer;
+using Syrofen.Domain.StormSewer.Library.DataLoaders;
+using Syrofen.Domain.StormSewer.Library.TapNode;
+using Syrofen.Support.NumericalMethods;
+using Xunit;
+
+namespace Syrofen.Calculations.GravityDerived.Tests
+{
+    /// <summary>
+    /// The gravity-derived engine of a storm-sewer model on SQLite, made through its data source as
+    /// the program does: the storm-sewer schema names the engine. Lengths in metres.
+    /// </summary>
+    public class GravityDerivedEngineTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "082-" + Guid.NewGuid().ToString("N"));
+        private StormSewerDataSource source;
+
+        public void Dispose()
+        {
+            if (source != null && source.IsOpen())
+                source.Close();
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
+        }
+
+        private IDomainDataSet NewModel()
+        {
+            Directory.CreateDirectory(folder);
+            source = new StormSewerDataSource();
+            source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(folder, "model082.sqlite"));
+            source.Create();
+            source.Open();
+            source.BeginSchemaEdit();
+            source.AddDomainDataSetType(StormSewerDataSource.DataSetTypeName);
+            source.EndSchemaEdit();
+            return source.StormSewerDomainDataSet;
+        }
+
+        /// <summary>The ground along the conduit, as a terrain model gives it: distance, elevation.</summary>
+        private sealed class MadeGround : IDTMSurfaceReader
+        {
+            public int Conduit;
+            public IList<Point> ReadLinkSurfaceElevations(int linkId)
+            {
+                return linkId == Conduit ? new List<Point> { new Point(0, 103.0), new Point(25, 101.9), new Point(50, 101.8) } : null;
+            }
+
+            public bool HasValidDTMData { get; set; } = true;
+            public IList<int> LinkIDs { get { return new List<int> { Conduit }; } }
+            public string TerrainModelLabel { get { return "Made ground"; } }
+        }
+
+        [Fact]
+        public void ConduitCoverAgainstMadeGroundIsKeptInTheScenarioFileAndReadBack()
+        {
+            IDomainDataSet dataSet = NewModel();
+            int conduit = dataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).Add();
+            GravityDerivedNumericalEngine engine = Assert.IsType<GravityDerivedNumericalEngine>(dataSet.NumericalEngine("GravityDerivedEngine"));
+            int scenario = dataSet.ScenarioManager.ActiveScenarioID;
+            Assert.False(engine.HasPersistedTapDataForScenario(scenario));
+
+            // A 50 m conduit from invert 100 to 99, 0.6 m rise and 0.05 m walls: cover to the crown
+            // is 2.4 at the start, 1.8 at 25 m and 2.2 at the end.
+            ConduitCoverCalculator calculator = new ConduitCoverCalculator(new MadeGround { Conduit = conduit });
+            IConduitCoverData cover = calculator.GetConduitCoverData(conduit, 100.0, 99.0, 0.6, 0.05, MeasureCoverType.PipeSoffit);
+            new ConduitCoverResultFileWriter(scenario, dataSet).Write(new List<IConduitCoverData> { cover });
+            engine.GravityDerivedResultDataConnection.OpenConduitCoverFile(scenario);
+
+            Assert.True(engine.HasPersistedTapDataForScenario(scenario));
+            ConduitCoverResultFileReader covers = engine.GravityDerivedResultDataConnection.ConduitCoverResultReader(scenario);
+            Assert.Equal(1.8, covers.GetResult(conduit, CoverResultTypeEnum.MinimumCover), 6);
+            Assert.Equal(25.0, covers.GetResult(conduit, CoverResultTypeEnum.MinimumCoverDistanceFromStart), 6);
+            Assert.Equal(2.05, covers.GetResult(conduit, CoverResultTypeEnum.AverageCover), 6);
+        }
+    }
+}
