@@ -46,12 +46,12 @@ namespace Syrofen.Calculations.GravityDerived
 
             // Gutters carry no invert data, so their slope is taken from the ground elevations of
             // the two end nodes, while every other link type uses inverts.
-            if (linkType == DomainElementType.StormSewerGutter)
+            if (linkType == DomainElementType.GutterLinkElementManager)
             {
                 field = GroundElevationField;
                 //Then set the alternatives for the node fields
-                StartNodeField.ActiveAlternativeID = CurrentTopologyAlternativeID;
-                StopNodeField.ActiveAlternativeID = CurrentTopologyAlternativeID;
+                ((IAlternativeField)StartNodeField).ActiveAlternativeID = CurrentTopologyAlternativeID;
+                ((IAlternativeField)StopNodeField).ActiveAlternativeID = CurrentTopologyAlternativeID;
 
                 int startNodeId = GetStartNodeID(elementID);
 
@@ -63,7 +63,7 @@ namespace Syrofen.Calculations.GravityDerived
                 {
                     // Ground elevation is a physical property, so it is read under the physical
                     // alternative rather than the topology one.
-                    GroundElevationField.ActiveAlternativeID = CurrentPhysicalAlternativeID;
+                    ((IAlternativeField)GroundElevationField).ActiveAlternativeID = CurrentPhysicalAlternativeID;
                     double startElevation = (double)GroundElevationField.GetValue(startNodeId);
 
                     double stopElevation = (double)GroundElevationField.GetValue(stopNodeId);

@@ -43,7 +43,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 			}
 
 			// The headwater range is calculated using the pond.
-			if (stopNodeType == DomainElementType.Channel || stopNodeType == DomainElementType.Culvert)
+			if (stopNodeType == DomainElementType.ChannelElementManager || stopNodeType == DomainElementType.Culvert)
 			{
 				// With no pond, the maximum falls back to 0.0. The minimum is always replaced just
 				// below.
@@ -63,7 +63,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 				// whatever the pond gave. Only the maximum comes from the pond.
 				minimum = invertField.GetDoubleValue(topology.StopNodeID);
 			}
-			else if (stopNodeType == DomainElementType.Pond)
+			else if (stopNodeType == DomainElementType.PondElementManager)
 			{
 				GetHeadwaterRangeImpl(domainDataSet, new ProfilingFieldAccessorFromPond(domainDataSet), topology.StopNodeID, out minimum, out maximum);
 			}
@@ -71,7 +71,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 			{
 				DomainElementType upstreamType = topology.LinkType;
 
-				if (stopNodeType == DomainElementType.Pond)
+				if (stopNodeType == DomainElementType.PondElementManager)
 				{
 					GetHeadwaterRangeImpl(domainDataSet, new ProfilingFieldAccessorFromPond(domainDataSet), topology.StopNodeID, out minimum, out maximum);
 				}
@@ -90,7 +90,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 			// Do the sort.
 			SortContextCollection sortContextCollection = new SortContextCollection();
 			sortContextCollection.Add(minimumField, SortOrder.Ascending);
-			HmIDCollection minimumCollection = cflm.SelectElementIDs(sortContextCollection, new FilterContextCollection());
+			HmIDCollection minimumCollection = (HmIDCollection)((ISelectableManager)cflm).SelectElementIDs(sortContextCollection, new FilterContextCollection());
 
 			if (minimumCollection.Count > 0)
 			{
@@ -116,7 +116,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 			// Do the sort.
 			SortContextCollection sortContextCollection = new SortContextCollection();
 			sortContextCollection.Add(maximumField, SortOrder.Descending);
-			HmIDCollection maximumCollection = cflm.SelectElementIDs(sortContextCollection, new FilterContextCollection());
+			HmIDCollection maximumCollection = (HmIDCollection)((ISelectableManager)cflm).SelectElementIDs(sortContextCollection, new FilterContextCollection());
 
 			if (maximumCollection.Count > 0)
 			{
@@ -138,19 +138,19 @@ namespace Syrofen.Calculations.GravityDerived.Support
 			maximum = double.NaN;
 
 			IField volumeType = pondFieldAccessor.GetField("VolumeType", "Physical");
-			switch ((VolumeTypeEnum)(volumeType.GetValue(elementID)))
+			switch ((VolumeType)(volumeType.GetValue(elementID)))
 			{
-				case VolumeTypeEnum.ElevationArea:
+				case VolumeType.ElevationArea:
 					GetElevationAreaMinMax(pondFieldAccessor, elementID, out minimum, out maximum);
 					break;
-				case VolumeTypeEnum.ElevationVolume:
+				case VolumeType.ElevationVolume:
 					GetElevationVolumeMinMax(pondFieldAccessor, elementID, out minimum, out maximum);
 					break;
-				case VolumeTypeEnum.Pipe:
+				case VolumeType.Pipe:
 					GetPipeMinMax(pondFieldAccessor, elementID, out minimum, out maximum);
 					break;
-				case VolumeTypeEnum.SurfaceAreaGeometry:
-				case VolumeTypeEnum.MassEquations:
+				case VolumeType.SurfaceAreaGeometry:
+				case VolumeType.MassEquations:
 					GetVolumeFunctionMinMax(pondFieldAccessor, elementID, out minimum, out maximum);
 					break;
 				default:
@@ -177,7 +177,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 			IUnitizedField elevationField = clfManager.Field("ElevationAreaListItem_PondElevation") as IUnitizedField;
 			SortContextCollection sortContextCollection = new SortContextCollection();
 			sortContextCollection.Add(elevationField, SortOrder.Ascending);
-			HmIDCollection sortedElements = clfManager.SelectElementIDs(sortContextCollection, new FilterContextCollection());
+			HmIDCollection sortedElements = (HmIDCollection)((ISelectableManager)clfManager).SelectElementIDs(sortContextCollection, new FilterContextCollection());
 
 			// Get the min and max.
 			minimum = elevationField.GetDoubleValue(sortedElements[0]);
@@ -206,7 +206,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 			IUnitizedField elevationField = clfManager.Field("ElevationVolumeListItem_PondElevation") as IUnitizedField;
 			SortContextCollection sortContextCollection = new SortContextCollection();
 			sortContextCollection.Add(elevationField, SortOrder.Ascending);
-			HmIDCollection sortedElements = clfManager.SelectElementIDs(sortContextCollection, new FilterContextCollection());
+			HmIDCollection sortedElements = (HmIDCollection)((ISelectableManager)clfManager).SelectElementIDs(sortContextCollection, new FilterContextCollection());
 
 			// Get the min and max.
 			minimum = elevationField.GetDoubleValue(sortedElements[0]);
@@ -233,8 +233,8 @@ namespace Syrofen.Calculations.GravityDerived.Support
 			IUnitizedField invertField = pondFieldAccessor.GetField("PipeVolumeType_UpstreamInvert", "Physical") as IUnitizedField;
 			IUnitizedField pipeDiameterField = pondFieldAccessor.GetField("PipeVolumeType_PipeDiameter", "Physical") as IUnitizedField;
 			// The diameter is read in elevation units, so it can be added straight to the invert.
-			invertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PondElevation;
-			pipeDiameterField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PondElevation;
+			invertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+			pipeDiameterField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			minimum = invertField.GetDoubleValue(pondID);
 			maximum = minimum + pipeDiameterField.GetDoubleValue(pondID);

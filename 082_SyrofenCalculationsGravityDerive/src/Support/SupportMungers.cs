@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Syrofen.Domain;
-using Syrofen.Support.HmTable;
 using ObjectModel = Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Support;
 using Syrofen.Domain.StormSewer.Library.Gutters;
@@ -82,7 +81,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 			IAlternativeField field = (IAlternativeField)_dataSet.FieldManager.AlternativeField(fieldName, (int)altType, (int)domType, 0);
 
 			if (field is IEditField
-				&& ((IField)field).FieldDataType == FieldDataType.fdtReference)
+				&& ((IField)field).FieldDataType == FieldDataType.Referenced)
 			{
 				field = new ObjectModel.DomainReferenceField(field as IEditField);
 			}
@@ -161,7 +160,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 
 		protected override DomainElementType LinkType
 		{
-			get { return DomainElementType.Gutter; }
+			get { return DomainElementType.GutterLinkElementManager; }
 		}
 
 
