@@ -434,7 +434,7 @@ namespace Syrofen.Framework.Adapting
 		/// Keeps the order of the given values and does not sort. Labels use the same key rule as
 		/// the Type overload.
 		/// </summary>
-		public static System.Collections.IList NewFactoryChoiceList<TEnum>(TEnum[] enumValues)
+		public static System.Collections.IList NewFactoryChoiceList<TEnum>(params TEnum[] enumValues)
 		{
 			// convert enum value to string
 			string[] aastrName = new string[enumValues.Length];

@@ -26,5 +26,8 @@ namespace Syrofen.Framework.Windows.Forms.Application
 	/// </summary>
 	public interface IWizardPageControlModel : IDisposable
 	{
+		string Title { get; }
+
+		string Description { get; }
 	}
 }

@@ -142,7 +142,7 @@ namespace Syrofen.LoadBuilder.Adapting
             }
             // Flow fields may be numeric or text, while boundary fields may be text or integer, so
             // one field can appear in both lists.
-            m_listFlowFields = LoadBuilderLibrary.Fields(layerName, new FieldDataType[] { FieldDataType.Numeric, FieldDataType.Text }, Context.ActiveEnumDataset);
+            m_listFlowFields = LoadBuilderLibrary.Fields(layerName, new FieldDataType[] { FieldDataType.Real, FieldDataType.Text }, Context.ActiveEnumDataset);
             m_listBoundaryFields = LoadBuilderLibrary.Fields(layerName, new FieldDataType[] { FieldDataType.Text, FieldDataType.Integer }, Context.ActiveEnumDataset);
             // An empty list is stored as null so that the choice delegates offer the single "None"
             // entry instead of an empty list.

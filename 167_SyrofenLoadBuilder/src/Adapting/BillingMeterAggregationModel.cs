@@ -142,7 +142,7 @@ namespace Syrofen.LoadBuilder.Adapting
                 }
                 if (BillingMeterLayer != string.Empty)
                 {
-                    UsageField = LoadBuilderLibrary.FirstFieldForLayer(BillingMeterLayer, FieldDataType.Numeric, this.Context.ActiveEnumDataset);
+                    UsageField = LoadBuilderLibrary.FirstFieldForLayer(BillingMeterLayer, FieldDataType.Real, this.Context.ActiveEnumDataset);
                 }
             }
             else
@@ -259,7 +259,7 @@ namespace Syrofen.LoadBuilder.Adapting
             }
             // This replaces the list made above, so the empty-list branch adds "None" to the list
             // that Fields returned.
-            ilist = LoadBuilderLibrary.Fields(layerName, new FieldDataType[] { FieldDataType.Text, FieldDataType.Numeric }, this.Context.ActiveEnumDataset);
+            ilist = LoadBuilderLibrary.Fields(layerName, new FieldDataType[] { FieldDataType.Text, FieldDataType.Real }, this.Context.ActiveEnumDataset);
             if (ilist.Count == 0)
             {
                 ilist.Add(TextManager.Current["None"]);

@@ -101,7 +101,7 @@ namespace Syrofen.LoadBuilder.Adapting
             // The multiplier is unitless, shown with generic significant digits and defaults to
             // 1.0, which leaves demands unchanged.
             IField fieldGlobalMultiplier = new ObjectAttributeModel(
-                new DisconnectedAttributeDefinition("GlobalMultiplier", typeof(double), StandardNumericFormatters.GenericSignificantDigits.ToString().ToLowerInvariant(), Unit.UnitlessUnit, null, string.Empty, string.Empty, string.Empty, 1.0),
+                new DisconnectedAttributeDefinition("GlobalMultiplier", typeof(double), StandardNumericFormatters.Number.ToString().ToLowerInvariant(), Unit.UnitlessUnit, null, string.Empty, string.Empty, string.Empty, 1.0),
                 this, "GlobalMultiplier");
             FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, fieldGlobalMultiplier));
         }

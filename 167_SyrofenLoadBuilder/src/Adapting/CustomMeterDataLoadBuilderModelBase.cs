@@ -193,7 +193,7 @@ namespace Syrofen.LoadBuilder.Adapting
         return;
       }
 
-      m_listLoadTypeFields = LoadBuilderLibrary.Fields( aLayerName, new FieldDataType[] { FieldDataType.String }, Context.ActiveEnumDataset );
+      m_listLoadTypeFields = LoadBuilderLibrary.Fields( aLayerName, new FieldDataType[] { FieldDataType.Text }, Context.ActiveEnumDataset );
       // "None" is appended after the string fields, so this list is never empty here and the Count
       // check below does not clear it.
       m_listLoadTypeFields.Add( TextManager.Current["None"] );

@@ -88,7 +88,7 @@ namespace Syrofen.LoadBuilder.Adapting {
 			// no node layer both ID fields stay unset.
 			if (Data == null) {
 				ServiceAreaLayerField =
-					LoadBuilderLibrary.FirstLayerByType(DomainElementShapeType.Node,
+					LoadBuilderLibrary.FirstLayerByType(DomainElementShapeType.Point,
 						Context.ActiveEnumDataset);
 				if (ServiceAreaLayerField != string.Empty) {
 					ServiceAreaNodeIDField =
@@ -96,7 +96,7 @@ namespace Syrofen.LoadBuilder.Adapting {
 							"ElementId", Context.ActiveEnumDataset);
 				}
 				CustomerNodeLayerField =
-					LoadBuilderLibrary.FirstLayerByType(DomainElementShapeType.Node,
+					LoadBuilderLibrary.FirstLayerByType(DomainElementShapeType.Point,
 						Context.ActiveEnumDataset);
 				if (CustomerNodeLayerField != string.Empty) {
 					CustomerNodeIDField =

@@ -85,7 +85,7 @@ namespace Syrofen.LoadBuilder.Adapting {
 		protected override void InitializeDefaultValues() {
 			if (Data == null) {
 				NodesLayerField =
-					LoadBuilderLibrary.FirstLayerByType(DomainElementShapeType.Node,
+					LoadBuilderLibrary.FirstLayerByType(DomainElementShapeType.Point,
 						Context.ActiveEnumDataset);
 				if (NodesLayerField != string.Empty) {
 					NodesIDField =
@@ -93,7 +93,7 @@ namespace Syrofen.LoadBuilder.Adapting {
 							"ElementId", Context.ActiveEnumDataset);
 				}
 				CustomerNodeLayerField =
-					LoadBuilderLibrary.FirstLayerByType(DomainElementShapeType.Node,
+					LoadBuilderLibrary.FirstLayerByType(DomainElementShapeType.Point,
 						Context.ActiveEnumDataset);
 				if (CustomerNodeLayerField != string.Empty) {
 					CustomerNodeIDField =

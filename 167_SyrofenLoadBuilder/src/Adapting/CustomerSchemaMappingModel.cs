@@ -65,7 +65,7 @@ namespace Syrofen.LoadBuilder.Adapting
 			foreach( IField field in commonCustomerFields ){
 				// Only editable, non-shape fields are offered, and the field that holds the
 				// customer's associated node ID is left out when that field type is set.
-				if( field is IEditField && field.FieldDataType != FieldDataType.Shape ){
+				if( field is IEditField && field.FieldDataType != FieldDataType.Geometry ){
 					if( null == this.Context.CustomerAssociatedNodeIDFieldType || 
                                field.Name != this.Context.CustomerAssociatedNodeIDFieldType.Name){
 						filteredCustomerFields.Add(field);

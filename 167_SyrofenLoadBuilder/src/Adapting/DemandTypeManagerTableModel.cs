@@ -144,10 +144,10 @@ namespace Syrofen.LoadBuilder.Adapting
       IField demandName = (IField)FieldList[DemandTypeManagerFieldNames.DemandTypeName];
       FieldDefinitions.Add( FieldDefinition.NewFieldDefinition( this, demandName ) );
       // Name and consumption are display-only; only the multiplier and pattern can be edited.
-      FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+      ((IBindingFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
       IField consumption = (IField)FieldList[DemandTypeManagerFieldNames.Consumption];
       FieldDefinitions.Add( FieldDefinition.NewFieldDefinition( this, consumption ) );
-      FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+      ((IBindingFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
       IField multiplier = (IField)FieldList[DemandTypeManagerFieldNames.Multiplier];
       FieldDefinitions.Add( FieldDefinition.NewFieldDefinition( this, multiplier ) );
 
@@ -164,7 +164,7 @@ namespace Syrofen.LoadBuilder.Adapting
       // The pattern list gets an extra "Fixed Pattern" entry with value 0, shown by its label.
       ModelingElementManagerWrapper wrapper = new ModelingElementManagerWrapper( sem, true,
           new DictionaryEntryEx( TextManager.Current["FixedPattern"], 0 ),
-          ElementIdentifierFormat.Label );
+          ElementIdentifierFormat.LabelOnly );
       wrapper.CacheList = true;
       FieldDefinitions.Add( ChoiceFieldDefinitionFactory.New
           ( DemandTypeManagerFieldNames.PatternID, this, pattern,

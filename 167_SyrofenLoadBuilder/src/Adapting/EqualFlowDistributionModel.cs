@@ -130,7 +130,7 @@ namespace Syrofen.LoadBuilder.Adapting
         // For a new object the manholes come from the first point layer and the flow boundary from
         // the first area layer.
         ManholesLayer = LoadBuilderLibrary.FirstLayerByType( DomainElementShapeType.Point, Context.ActiveEnumDataset );
-        FlowBoundaryLayer = LoadBuilderLibrary.FirstLayerByType( DomainElementShapeType.Area, Context.ActiveEnumDataset );
+        FlowBoundaryLayer = LoadBuilderLibrary.FirstLayerByType( DomainElementShapeType.Polygon, Context.ActiveEnumDataset );
         if (ManholesLayer != string.Empty) {
           // The manhole field must be an integer field; a field named "ElementId" is the one
           // passed as preferred.

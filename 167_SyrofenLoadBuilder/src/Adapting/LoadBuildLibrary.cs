@@ -71,7 +71,7 @@ namespace Syrofen.LoadBuilder.Adapting
       if(oAssociatedElementID != null && oAssociatedElementID is int)
       {
         int iAssociatedElementID = (int)oAssociatedElementID;
-        isAssignedCustomer = (domainDataSet.Exists(iAssociatedElementID) && domainDataSet.ModelingElementType(iAssociatedElementID) == ModelingElementType.Customer);
+        isAssignedCustomer = (domainDataSet.Exists(iAssociatedElementID) && domainDataSet.ModelingElementType(iAssociatedElementID) == ModelingElementType.DomainElement);
       }
       return !isAssignedCustomer;
     }

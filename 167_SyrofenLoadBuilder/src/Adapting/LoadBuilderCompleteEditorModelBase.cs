@@ -204,7 +204,7 @@ namespace Syrofen.LoadBuilder.Adapting
 			string stringTitle = String.Empty;
 			// Adds a "None" entry with value 0 at the head of each list, so an id of 0 means no
 			// alternative is chosen.
-			DictionaryEntryEx entryUnassigned = new DictionaryEntryEx(TextManager.Current["None"], 0, DictionaryEntryExStringType.DictionaryEntryText);
+			DictionaryEntryEx entryUnassigned = new DictionaryEntryEx(TextManager.Current["None"], 0, DictionaryEntryExStringType.Key);
 			// Each field gets its own wrapper, and none caches its list, so alternatives added
 			// after the editor opened still show up.
 			ModelingElementManagerWrapper wrapperOverride = new ModelingElementManagerWrapper(elementManager, true, entryUnassigned, ElementIdentifierFormat.LabelOnly);

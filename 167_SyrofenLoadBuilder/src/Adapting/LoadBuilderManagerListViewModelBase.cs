@@ -71,7 +71,7 @@ namespace Syrofen.LoadBuilder.Adapting
 
         public void Refresh()
         {
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.RefreshRequired, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
 		public bool HasResults()

@@ -47,7 +47,7 @@ namespace Syrofen.LoadBuilder.Adapting
           ElementManager.Add(new object[]{demandTypes.GetValue(i),0d});
       }
 
-      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.DataReplaced,new ArrayList()));
+      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset,new ArrayList()));
     }
 
     /// <summary>
@@ -82,7 +82,7 @@ namespace Syrofen.LoadBuilder.Adapting
           index++;
         }
 
-        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.DataReplaced,new ArrayList()));
+        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset,new ArrayList()));
         return;
       }
 

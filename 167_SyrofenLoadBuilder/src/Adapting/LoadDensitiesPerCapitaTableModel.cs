@@ -46,7 +46,7 @@ namespace Syrofen.LoadBuilder.Adapting
           ElementManager.Add(new object[]{demandTypes.GetValue(i),0d});
       }
 
-      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.DataReplaced,new ArrayList()));
+      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset,new ArrayList()));
     }
 
     /// <summary>
@@ -81,7 +81,7 @@ namespace Syrofen.LoadBuilder.Adapting
           index++;
         }
 
-        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.DataReplaced,new ArrayList()));
+        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset,new ArrayList()));
         return;
       }
 

@@ -145,7 +145,7 @@ namespace Syrofen.LoadBuilder.Adapting
 
         if(BillingMeterLayer != string.Empty)
         {
-          UsageField = LoadBuilderLibrary.FirstFieldForLayer(BillingMeterLayer, FieldDataType.NonInteger, Context.ActiveEnumDataset);
+          UsageField = LoadBuilderLibrary.FirstFieldForLayer(BillingMeterLayer, FieldDataType.Real, Context.ActiveEnumDataset);
         }
       }
       else

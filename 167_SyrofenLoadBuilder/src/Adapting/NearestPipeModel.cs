@@ -149,25 +149,25 @@ namespace Syrofen.LoadBuilder.Adapting
             // start out as the same layer until the user changes one.
             if (Data == null)
             {
-                PipesLayer = LoadBuilderLibrary.FirstLayerByType(Syrofen.Domain.DomainElementShapeType.LinearElement, Context.ActiveEnumDataset);
-                NodesLayer = LoadBuilderLibrary.FirstLayerByType(Syrofen.Domain.DomainElementShapeType.PointElement, Context.ActiveEnumDataset);
-                BillingMeterLayer = LoadBuilderLibrary.FirstLayerByType(Syrofen.Domain.DomainElementShapeType.PointElement, Context.ActiveEnumDataset);
+                PipesLayer = LoadBuilderLibrary.FirstLayerByType(Syrofen.Domain.DomainElementShapeType.Polyline, Context.ActiveEnumDataset);
+                NodesLayer = LoadBuilderLibrary.FirstLayerByType(Syrofen.Domain.DomainElementShapeType.Point, Context.ActiveEnumDataset);
+                BillingMeterLayer = LoadBuilderLibrary.FirstLayerByType(Syrofen.Domain.DomainElementShapeType.Point, Context.ActiveEnumDataset);
 
                 // FirstLayerByType is compared with String.Empty, so an empty result skips the
                 // field lookup and leaves the ID field at its empty default.
                 if (PipesLayer != String.Empty)
                 {
-                    PipeIDField = LoadBuilderLibrary.FirstFieldForLayer(PipesLayer, FieldDataType.String, "ElementId", Context.ActiveEnumDataset);
+                    PipeIDField = LoadBuilderLibrary.FirstFieldForLayer(PipesLayer, FieldDataType.Text, "ElementId", Context.ActiveEnumDataset);
                 }
 
                 if (NodesLayer != String.Empty)
                 {
-                    NodeIDField = LoadBuilderLibrary.FirstFieldForLayer(NodesLayer, FieldDataType.String, Context.ActiveEnumDataset);
+                    NodeIDField = LoadBuilderLibrary.FirstFieldForLayer(NodesLayer, FieldDataType.Text, Context.ActiveEnumDataset);
                 }
 
                 if (BillingMeterLayer != String.Empty)
                 {
-                    UsageField = LoadBuilderLibrary.FirstFieldForLayer(BillingMeterLayer, FieldDataType.Numeric, Context.ActiveEnumDataset);
+                    UsageField = LoadBuilderLibrary.FirstFieldForLayer(BillingMeterLayer, FieldDataType.Real, Context.ActiveEnumDataset);
                 }
 
                 DemandAssignmentStrategy = 1;
@@ -319,7 +319,7 @@ namespace Syrofen.LoadBuilder.Adapting
                 return fieldList;
             }
 
-            IList fields = LoadBuilderLibrary.Fields(layerName, new FieldDataType[] { FieldDataType.String }, Context.ActiveEnumDataset);
+            IList fields = LoadBuilderLibrary.Fields(layerName, new FieldDataType[] { FieldDataType.Text }, Context.ActiveEnumDataset);
 
             if (fields.Count == 0) { fields.Add(TextManager.Current["None"]); }
             else if (PipeIDField == String.Empty || PipeIDField == null) { PipeIDField = (string)fields[0]; }
@@ -345,7 +345,7 @@ namespace Syrofen.LoadBuilder.Adapting
                 return fieldList;
             }
 
-            IList fields = LoadBuilderLibrary.Fields(layerName, new FieldDataType[] { FieldDataType.String }, Context.ActiveEnumDataset);
+            IList fields = LoadBuilderLibrary.Fields(layerName, new FieldDataType[] { FieldDataType.Text }, Context.ActiveEnumDataset);
 
             if (fields.Count == 0) { fields.Add(TextManager.Current["None"]); }
             else if (NodeIDField == String.Empty || NodeIDField == null) { NodeIDField = (string)fields[0]; }
@@ -371,7 +371,7 @@ namespace Syrofen.LoadBuilder.Adapting
                 return fieldList;
             }
 
-            IList fields = LoadBuilderLibrary.Fields(layerName, new FieldDataType[] { FieldDataType.String }, Context.ActiveEnumDataset);
+            IList fields = LoadBuilderLibrary.Fields(layerName, new FieldDataType[] { FieldDataType.Text }, Context.ActiveEnumDataset);
 
             if (fields.Count == 0) { fields.Add(TextManager.Current["None"]); }
             else if (BillingMeterIDField == String.Empty || BillingMeterIDField == null) { BillingMeterIDField = (string)fields[0]; }

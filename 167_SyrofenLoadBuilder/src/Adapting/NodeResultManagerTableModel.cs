@@ -130,19 +130,19 @@ namespace Syrofen.LoadBuilder.Adapting
          ((ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceValueMember = "Value";
          ((ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate
             = new ChoicesDelegate(GetNodeIDLabel);
-         ((ElementEditorModelBase)this).FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+         ((IBindingFieldDefinition)((ElementEditorModelBase)this).FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
          // demand
          IField idDemand = (IField)FieldList[NodeResultsManagerFieldNames.Demand];
          FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, idDemand));
-         ((ElementEditorModelBase)this).FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+         ((IBindingFieldDefinition)((ElementEditorModelBase)this).FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
          // demand type
          IField fieldDemandTypeLabel = (IField)FieldList[NodeResultsManagerFieldNames.DemandTypeIndex];
          // Wraps the stored demand-type index so the cell shows a label taken from m_demandtypes.
          IField fieldForDemandTypeDisplay = new DemandTypeLabelField(fieldDemandTypeLabel, m_demandtypes);
          FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, fieldForDemandTypeDisplay));
-         ((ElementEditorModelBase)this).FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+         ((IBindingFieldDefinition)((ElementEditorModelBase)this).FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
          // pattern
          IField fieldPatternId = (IField)FieldList[NodeResultsManagerFieldNames.PatternID];
@@ -150,19 +150,19 @@ namespace Syrofen.LoadBuilder.Adapting
          ISupportElementManager aisupportelementmanager = null;
          // Use the FdHmPattern manager when the dataset type has it, and the standard pattern
          // manager otherwise.
-         if(Context.ActiveDomainDataSet.DomainDataSetType().SupportElementTypeExists(EnumDomainLink.eDomainElementType.FdHmPattern))
+         if(Context.ActiveDomainDataSet.DomainDataSetType().SupportElementTypeExists((int)SupportElementType.IdahoPatternElementManager))
          {
-            aisupportelementmanager = Context.ActiveDomainDataSet.SupportElementManager(EnumDomainLink.eDomainElementType.FdHmPattern);
+            aisupportelementmanager = Context.ActiveDomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager);
          }
          else
          {
             // could be Standard Pattern which has no FdHmPattern
-            aisupportelementmanager = Context.ActiveDomainDataSet.SupportElementManager(EnumDomainLink.eDomainElementType.FdHmPatternStd);
+            aisupportelementmanager = Context.ActiveDomainDataSet.SupportElementManager((int)SupportElementType.PatternElementManager);
          }
 
          // The extra entry puts a fixed-pattern choice with value 0 at the top of the pattern
          // list.
-         ModelingElementManagerWrapper model = new ModelingElementManagerWrapper(aisupportelementmanager, true, new DictionaryEntryEx(TextManager.Current["FixedPattern"], 0), ElementIdentifierFormat.Label);
+         ModelingElementManagerWrapper model = new ModelingElementManagerWrapper(aisupportelementmanager, true, new DictionaryEntryEx(TextManager.Current["FixedPattern"], 0), ElementIdentifierFormat.LabelOnly);
          // The pattern list is cached because every row asks for the same choices.
          model.CacheList = true;
 
@@ -186,7 +186,7 @@ namespace Syrofen.LoadBuilder.Adapting
             var label_field = elem_manager.ModelingElementField("Label");
             var model = new ModelingElementManagerWrapper(
                new HmIDCollection(new int[] { node_id }),
-               elem_manager, true, null);
+               elem_manager, true, null, ElementIdentifierFormat.LabelOnly);
             // Builds a one-element choice list so the node cell shows that element's Label.
             return model.GetChoices(fd, id, label_field);
 

@@ -4,6 +4,7 @@ namespace Syrofen.LoadBuilder.Adapting
    using System.Collections;
    using Syrofen.Support.Support;
    using Syrofen.Support.Units;
+   using Syrofen.Domain;
    using Syrofen.Framework.Support;
    using Syrofen.Framework.Adapting;
    using Syrofen.Framework.Manager;
@@ -174,12 +175,12 @@ namespace Syrofen.LoadBuilder.Adapting
             // field default is looked up.
             if (ServiceAreaLayer != string.Empty)
             {
-               ManholeField = LoadBuilderLibrary.FirstFieldForLayer(ServiceAreaLayer, FieldDataType.IntegerType, Context.ActiveEnumDataset);
+               ManholeField = LoadBuilderLibrary.FirstFieldForLayer(ServiceAreaLayer, FieldDataType.Integer, Context.ActiveEnumDataset);
             }
 
             if (LandUseLayer != string.Empty)
             {
-               LandTypeField = LoadBuilderLibrary.FirstFieldForLayer(LandUseLayer, FieldDataType.StringType, Context.ActiveEnumDataset);
+               LandTypeField = LoadBuilderLibrary.FirstFieldForLayer(LandUseLayer, FieldDataType.Text, Context.ActiveEnumDataset);
             }
 
             RefreshTable = true;
@@ -277,7 +278,7 @@ namespace Syrofen.LoadBuilder.Adapting
          }
 
          IList fields = LoadBuilderLibrary.Fields(
-            layerName, new FieldDataType[] { FieldDataType.IntegerType, FieldDataType.DoubleType },
+            layerName, new FieldDataType[] { FieldDataType.Integer, FieldDataType.Real },
             Context.ActiveEnumDataset);
          if (fields.Count == 0)
          {
@@ -302,7 +303,7 @@ namespace Syrofen.LoadBuilder.Adapting
             listNoneOnly.Add(TextManager.Current["None"]);
             return listNoneOnly;
          }
-         IList fields = LoadBuilderLibrary.Fields(layerName, new FieldDataType[] { FieldDataType.StringType, FieldDataType.IntegerType, FieldDataType.DoubleType }, Context.ActiveEnumDataset);
+         IList fields = LoadBuilderLibrary.Fields(layerName, new FieldDataType[] { FieldDataType.Text, FieldDataType.Integer, FieldDataType.Real }, Context.ActiveEnumDataset);
          if (fields.Count > 0)
          {
             if (!m_landTypeFieldSet)

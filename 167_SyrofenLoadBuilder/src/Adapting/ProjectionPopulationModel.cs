@@ -256,14 +256,14 @@ namespace Syrofen.LoadBuilder.Adapting
 
         if (ServiceAreaLayer != String.Empty)
           ManholeField = LoadBuilderLibrary.FirstFieldForLayer(ServiceAreaLayer
-            , FieldDataType.String, Context.ActiveEnumDataset);
+            , FieldDataType.Text, Context.ActiveEnumDataset);
 
         if (PopulationLayer != String.Empty)
         {
           PopulationDensityTypeField = LoadBuilderLibrary.FirstFieldForLayer(PopulationLayer
-            , FieldDataType.DemandCollectionIndex, Context.ActiveEnumDataset);
+            , FieldDataType.Integer, Context.ActiveEnumDataset);
           PopulationDensityField = LoadBuilderLibrary.FirstFieldForLayer(PopulationLayer
-            , FieldDataType.Double, Context.ActiveEnumDataset);
+            , FieldDataType.Real, Context.ActiveEnumDataset);
         }
 
         RefreshTable = true;
@@ -387,7 +387,7 @@ namespace Syrofen.LoadBuilder.Adapting
       // String and double fields are both offered, though the default picked at start-up is a
       // string field.
       IList list = LoadBuilderLibrary.Fields(strLayer, new FieldDataType[]
-        { FieldDataType.String, FieldDataType.Double }, Context.ActiveEnumDataset);
+        { FieldDataType.Text, FieldDataType.Real }, Context.ActiveEnumDataset);
 
       // Reading the choices also picks the first field when none is selected. This getter
       // therefore has the side effect of changing ManholeField.
@@ -409,7 +409,7 @@ namespace Syrofen.LoadBuilder.Adapting
       try
       {
         m_listPopulationDensityField = LoadBuilderLibrary.Fields(strPopulationLayer, new FieldDataType[]
-        { FieldDataType.Double, FieldDataType.String }, Context.ActiveEnumDataset);
+        { FieldDataType.Real, FieldDataType.Text }, Context.ActiveEnumDataset);
       }
       catch
       {
@@ -418,7 +418,7 @@ namespace Syrofen.LoadBuilder.Adapting
       try
       {
         m_listPopulationDensityTypeField = LoadBuilderLibrary.Fields(strPopulationLayer
-          , new FieldDataType[]{ FieldDataType.DemandCollectionIndex }
+          , new FieldDataType[]{ FieldDataType.Integer }
           , Context.ActiveEnumDataset);
       }
       catch

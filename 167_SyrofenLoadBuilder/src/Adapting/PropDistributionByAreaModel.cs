@@ -155,14 +155,14 @@ namespace Syrofen.LoadBuilder.Adapting
 
         if (ServiceAreaLayer != String.Empty)
           ManholeField = LoadBuilderLibrary.FirstFieldForLayer(ServiceAreaLayer
-            , FieldDataType.String, Context.ActiveEnumDataset);
+            , FieldDataType.Text, Context.ActiveEnumDataset);
 
         if (FlowBoundaryLayer != String.Empty)
         {
           FlowField = LoadBuilderLibrary.FirstFieldForLayer(FlowBoundaryLayer
-            , FieldDataType.Double, Context.ActiveEnumDataset);
+            , FieldDataType.Real, Context.ActiveEnumDataset);
           BoundaryField = LoadBuilderLibrary.FirstFieldForLayer(FlowBoundaryLayer
-            , FieldDataType.String, Context.ActiveEnumDataset);
+            , FieldDataType.Text, Context.ActiveEnumDataset);
         }
       }
       else
@@ -253,7 +253,7 @@ namespace Syrofen.LoadBuilder.Adapting
       }
 
       IList list = LoadBuilderLibrary.Fields(strLayer, new FieldDataType[]
-        { FieldDataType.String, FieldDataType.Double }, Context.ActiveEnumDataset);
+        { FieldDataType.Text, FieldDataType.Real }, Context.ActiveEnumDataset);
 
       // Reading the choices can also assign the first field when none is chosen, so showing the
       // list may change ManholeField.

@@ -143,23 +143,23 @@ namespace Syrofen.LoadBuilder.Adapting
         if (ServiceAreaLayer != string.Empty)
         {
           ManholeField = LoadBuilderLibrary.FirstFieldForLayer(
-            ServiceAreaLayer, FieldDataType.Identifier, Context.ActiveEnumDataset);
+            ServiceAreaLayer, FieldDataType.Integer, Context.ActiveEnumDataset);
         }
         if (FlowBoundaryLayer != string.Empty)
         {
           FlowField = LoadBuilderLibrary.FirstFieldForLayer(
-            FlowBoundaryLayer, FieldDataType.Identifier, Context.ActiveEnumDataset);
+            FlowBoundaryLayer, FieldDataType.Integer, Context.ActiveEnumDataset);
           BoundaryField = LoadBuilderLibrary.FirstFieldForLayer(
-            FlowBoundaryLayer, FieldDataType.Identifier, Context.ActiveEnumDataset);
+            FlowBoundaryLayer, FieldDataType.Integer, Context.ActiveEnumDataset);
         }
         if (PopulationLayer != string.Empty)
         {
           PopulationIDField = LoadBuilderLibrary.FirstFieldForLayer(
-            PopulationLayer, FieldDataType.Identifier, Context.ActiveEnumDataset);
+            PopulationLayer, FieldDataType.Integer, Context.ActiveEnumDataset);
           // Land type defaults to the first string field, not an identifier field, because it
           // holds a category label.
           LandTypeField = LoadBuilderLibrary.FirstFieldForLayer(
-            PopulationLayer, FieldDataType.String, Context.ActiveEnumDataset);
+            PopulationLayer, FieldDataType.Text, Context.ActiveEnumDataset);
         }
       }
       else
@@ -305,7 +305,7 @@ namespace Syrofen.LoadBuilder.Adapting
         return errorMessage;
       }
       IList list = LoadBuilderLibrary.Fields(strLayerName,
-        new FieldDataType[] { LataDataType, MUIDDataType }, Context.ActiveEnumDataset);
+        new FieldDataType[] { FieldDataType.Integer, FieldDataType.Text }, Context.ActiveEnumDataset);
       if (list.Count == 0)
       {
         list.Add(TextManager.Current["None"]);
@@ -329,11 +329,11 @@ namespace Syrofen.LoadBuilder.Adapting
         return;
       }
       m_listPopulationIDField = LoadBuilderLibrary.Fields(strLayerName,
-        new FieldDataType[] { LataDataType }, Context.ActiveEnumDataset);
+        new FieldDataType[] { FieldDataType.Integer }, Context.ActiveEnumDataset);
 
       // Land type accepts string and identifier-typed fields.
       m_listLandTypeField = LoadBuilderLibrary.Fields(strLayerName,
-        new FieldDataType[] { FieldDataType.String, LataDataType }, Context.ActiveEnumDataset);
+        new FieldDataType[] { FieldDataType.Text, FieldDataType.Integer }, Context.ActiveEnumDataset);
 
       if (m_listPopulationIDField.Count == 0)
       {

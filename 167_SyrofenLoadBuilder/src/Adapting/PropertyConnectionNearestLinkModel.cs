@@ -111,13 +111,13 @@ namespace Syrofen.LoadBuilder.Adapting
       if (Data == null)
       {
         LinkLayerField = LoadBuilderLibrary.FirstLayerByType(
-          DomainElementShapeType.Line, Context.ActiveEnumDataset);
+          DomainElementShapeType.Polyline, Context.ActiveEnumDataset);
 
         if (LinkLayerField != String.Empty)
         {
           // Prefers a field named "ElementId" when picking the default identifier on both layers.
           LinkIDField = LoadBuilderLibrary.FirstFieldForLayer(
-            LinkLayerField, FieldDataType.Identifier, "ElementId", Context.ActiveEnumDataset);
+            LinkLayerField, FieldDataType.Integer, "ElementId", Context.ActiveEnumDataset);
         }
 
         PropertyConnectionNodeLayerField = LoadBuilderLibrary.FirstLayerByType(
@@ -126,7 +126,7 @@ namespace Syrofen.LoadBuilder.Adapting
         if (PropertyConnectionNodeLayerField != String.Empty)
         {
           PropertyConnectionNodeIDField = LoadBuilderLibrary.FirstFieldForLayer(
-            PropertyConnectionNodeLayerField, FieldDataType.Identifier, "ElementId", Context.ActiveEnumDataset);
+            PropertyConnectionNodeLayerField, FieldDataType.Integer, "ElementId", Context.ActiveEnumDataset);
         }
       }
       else
@@ -156,7 +156,7 @@ namespace Syrofen.LoadBuilder.Adapting
         return errorMessage;
       }
       IList list = LoadBuilderLibrary.Fields(strLayerName,
-        new FieldDataType[] { LataDataType }, Context.ActiveEnumDataset);
+        new FieldDataType[] { FieldDataType.Integer }, Context.ActiveEnumDataset);
       if (list.Count == 0)
       {
         list.Add(TextManager.Current["None"]);
@@ -183,7 +183,7 @@ namespace Syrofen.LoadBuilder.Adapting
       // Link IDs use MultipleLayerFields, unlike the point layer, presumably because the link
       // layer name may span several layers.
       IList list = LoadBuilderLibrary.MultipleLayerFields(strLayerName,
-        new FieldDataType[] { LataDataType }, Context.ActiveEnumDataset);
+        new FieldDataType[] { FieldDataType.Integer }, Context.ActiveEnumDataset);
       if (list.Count == 0)
       {
         list.Add(TextManager.Current["None"]);

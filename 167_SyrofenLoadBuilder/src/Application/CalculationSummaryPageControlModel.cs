@@ -111,7 +111,7 @@ namespace Syrofen.LoadBuilder.Application
 
         private LoadBuildResult OnLoadBuildResultChanged()
         {
-            return LoadBuilderListViewEditorModel.LoadBuildResults;
+            return ((LoadBuilderManagerListViewModelBase)LoadBuilderListViewEditorModel).LoadBuildResults;
         }
 
         #endregion Event Handlers

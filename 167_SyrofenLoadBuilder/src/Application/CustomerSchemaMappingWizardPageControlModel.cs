@@ -34,7 +34,7 @@ namespace Syrofen.LoadBuilder.Application
         /// LoadBuildMeterMethodBase arrives as null.
         /// </summary>
         public CustomerSchemaMappingWizardPageControlModel(IMessageHandler ahandler, IListViewEditorModel alistviewmodel, InputDataContext acontext, IDisconnectedElementManager amanager, NumericPresentationManager anpm)
-            :this(ahandler, amanager.ElementAt(alistviewmodel.Position) as LoadBuildMeterMethodBase, alistviewmodel, acontext, amanager, anpm)
+            :this(ahandler, ((LoadBuilderManagerBase)amanager).ElementAt(alistviewmodel.Position) as LoadBuildMeterMethodBase, alistviewmodel, acontext, amanager, anpm)
         {
         }
 

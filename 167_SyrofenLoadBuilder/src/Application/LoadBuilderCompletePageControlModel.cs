@@ -108,7 +108,7 @@ namespace Syrofen.LoadBuilder.Application
 		{
 			//*********************************************
 			//Get the load builder method that we're editing, and configure it.
-			LoadBuildMethodBase loadBuilderMethod = (LoadBuildMethodBase) ((IDisconnectedElementManager)LoadBuilderManager).Elements() [LoadBuilderListViewEditorModel.Position];
+			LoadBuildMethodBase loadBuilderMethod = (LoadBuildMethodBase) LoadBuilderManager.Elements() [LoadBuilderListViewEditorModel.Position];
 				
 			loadBuilderMethod.Label = LoadBuilderCompleteModel.LoadBuilderMethodLabel;
 			loadBuilderMethod.TargetAlternativeType = LoadBuilderCompleteModel.ExportType;

@@ -118,9 +118,9 @@ namespace Syrofen.LoadBuilder.Application
 			get { return m_context; }
 		}
 
-		public IDisconnectedElementManager LoadBuilderManager
+		public Syrofen.LoadBuilder.Domain.LoadBuilderManagerBase LoadBuilderManager
 		{
-			get { return m_manager; }
+			get { return (Syrofen.LoadBuilder.Domain.LoadBuilderManagerBase)m_manager; }
 		}
 
 

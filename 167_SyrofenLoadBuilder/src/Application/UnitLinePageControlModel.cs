@@ -146,11 +146,11 @@ namespace Syrofen.LoadBuilder.Application
         {
           currentFieldName = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}{1}", fieldName, i++);
         }
-        Syrofen.Domain.IFieldType fieldType = alternativeType.AddFieldType(currentFieldName, FieldDataType.DOUBLE);
+        Syrofen.Domain.IFieldType fieldType = alternativeType.AddFieldType(currentFieldName, FieldDataType.Real);
         fieldType.Label = currentFieldName;
-        fieldType.NumericFormatterName = Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.GenericNumber2to8Decimals);
+        fieldType.NumericFormatterName = Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Number);
         // The storage unit is set to the per-day unit, and new elements take defaultValue.
-        fieldType.StorageUnit(Syrofen.Support.Units.UnitConversionManager.Current.UnitIndexFor(Syrofen.Support.Units.StandardUnitTypes.PerDay));
+        fieldType.StorageUnit(Syrofen.Support.Units.UnitConversionManager.Current.UnitIndexFor(Syrofen.Support.Units.Unit.PerDay));
         fieldType.DefaultValue(defaultValue);
 
 

@@ -94,7 +94,7 @@ namespace Syrofen.LoadBuilder.Domain
 		{
 			var serviceAreaAggregationEngine = new BillingMeterAggregationEngine();
 
-			IDomainElementManager domainElementManager = context.ActiveDomainDataSet.DomainElementManager((int)DomainElementTypes.Demand);
+			IDomainElementManager domainElementManager = context.ActiveDomainDataSet.DomainElementManager((int)DomainElementType.CustomerNodeElementManager);
 			// Resolved once here so the per-customer delegate below does not look it up again for
 			// every row.
 			IField associatedElementField = domainElementManager.DomainElementField(DemandDomainElement.AssociatedElementFieldName, DemandDomainElement.ClassType);
@@ -106,7 +106,7 @@ namespace Syrofen.LoadBuilder.Domain
 			IDataLayer targetBillingMeters = context.ActiveEnumDataset.DataLayer(CustomerNodeLayerField);
 			// The two nulls and Index0 pass no demand field and no unit conversion to the engine
 			// at this point.
-			serviceAreaAggregationEngine.InitializeBillingMeter(targetBillingMeters, CustomerIDField, null, null, UnitConversionManager.UnitIndex.Index0);
+			serviceAreaAggregationEngine.InitializeBillingMeter(targetBillingMeters, CustomerIDField, null, null, UnitConversionManager.UnitIndex.None);
 			if (ProcessUnassignedCustomerOnly)
 			{
 				// Reset before attaching the filter so that the count reflects only this run. It

@@ -52,7 +52,7 @@ namespace Syrofen.LoadBuilder.Domain
 							LoadBuilderFieldNames.CustomerFieldMapping_FieldUnitIndex, typeof(int), null,
 							Unit.None, null,
 							LoadBuilderFieldNames.CustomerFieldMapping_FieldUnitIndex, null, null,
-							UnitConversionManager.UnitIndex.Index0),
+							UnitConversionManager.UnitIndex.None),
 						this, LoadBuilderFieldNames.CustomerFieldMapping_FieldUnitIndex);
 				m_collectionFields.Add(unitIndexField);
 
@@ -184,12 +184,12 @@ namespace Syrofen.LoadBuilder.Domain
 				}
 				else
 				{
-					FieldUnitIndex = UnitConversionManager.UnitIndex.Index0;
+					FieldUnitIndex = UnitConversionManager.UnitIndex.None;
 				}
 			}
 		}
 
-		UnitConversionManager.UnitIndex unit = UnitConversionManager.UnitIndex.Index0;
+		UnitConversionManager.UnitIndex unit = UnitConversionManager.UnitIndex.None;
 		public UnitConversionManager.UnitIndex FieldUnitIndex
 		{
 			get

@@ -65,13 +65,13 @@ namespace Syrofen.LoadBuilder.Domain
 		{
 			var nearestNodeEngine = new NearestNodeEngine();
 
-			IDomainElementManager domainElementManager = context.ActiveDomainDataSet.DomainElementManager((int)DomainElementTypes.Demand);
+			IDomainElementManager domainElementManager = context.ActiveDomainDataSet.DomainElementManager((int)DomainElementType.CustomerNodeElementManager);
 			IField associatedElementField = domainElementManager.DomainElementField(DemandDomainElement.AssociatedElementFieldName, DemandDomainElement.ClassType);
 
 			IDataLayer dataLayer = context.ActiveEnumDataset.DataLayer(CustomerNodeLayerField);
 			// Nulls and Index0 mean no demand field or unit conversion is given at this point. The
 			// final false is a flag whose meaning is defined by the engine.
-			nearestNodeEngine.InitializeBillingMeterLayer(dataLayer, CustomerIDField, null, null, UnitConversionManager.UnitIndex.Index0, false);
+			nearestNodeEngine.InitializeBillingMeterLayer(dataLayer, CustomerIDField, null, null, UnitConversionManager.UnitIndex.None, false);
 			if (ProcessUnassignedCustomerOnly)
 			{
 				// Reset for this run. The count holds customers skipped because they are already

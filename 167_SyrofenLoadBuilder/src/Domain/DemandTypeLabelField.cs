@@ -18,7 +18,7 @@ namespace Syrofen.LoadBuilder.Domain
     /// demand type index in the array passed to the constructor. Setters and bulk reads throw
     /// NotSupportedException.
     /// </summary>
-    public class DemandTypeLabelField : IAttributeDefinition
+    public class DemandTypeLabelField : IAttributeDefinition, IField
     {
         #region IAttributeDefinition Members
 
@@ -81,7 +81,7 @@ namespace Syrofen.LoadBuilder.Domain
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.String; }
+            get { return FieldDataType.Text; }
         }
 
         public string Category

@@ -86,7 +86,7 @@ namespace Syrofen.LoadBuilder.Domain
         {
             base.Initialize(ds, dr);
 
-            InputDataContext context = Manager.Context;
+            InputDataContext context = ((LoadBuilderManagerBase)Manager).Context;
             // No need to initialize unless there is an active domain.
             if (context == null || context.CustomerType == null)
                 return;

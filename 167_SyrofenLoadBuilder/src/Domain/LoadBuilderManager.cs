@@ -58,8 +58,8 @@ namespace Syrofen.LoadBuilder.Domain
                     // A new NearestPipe defaults to length-based assignment, with points treated
                     // as transient meters.
                     newElement = new NearestPipe(id, this);
-                    (newElement as NearestPipe).DemandAssignmentStrategy = DemandAssignmentStrategy.Length;
-                    (newElement as NearestPipe).PolylineDistributionMethod = PolylineDistributionMethod.PointAsMeterTransient;
+                    (newElement as NearestPipe).DemandAssignmentStrategy = DemandAssignmentStrategy.DistanceWeighted;
+                    (newElement as NearestPipe).PolylineDistributionMethod = PolylineDistributionMethod.EqualDistribution;
                     break;
                 case LoadBuilderMethods.EqualFlowDistribution:
                     newElement = new EqualFlowDistribution(id, this);
@@ -92,7 +92,7 @@ namespace Syrofen.LoadBuilder.Domain
                     // A new CustomerNearestPipe defaults to length-based pipe assignment. Loading
                     // a saved method replaces this value in Initialize.
                     newElement = new CustomerNearestPipe(id, this);
-                    (newElement as CustomerNearestPipe).PipeAssignmentStrategy = DemandAssignmentStrategy.Length;
+                    (newElement as CustomerNearestPipe).PipeAssignmentStrategy = DemandAssignmentStrategy.DistanceWeighted;
                     break;
                 case LoadBuilderMethods.PropertyConnectionNearestLink:
                     newElement = new PropertyConnectionNearestLink(id, this);

@@ -93,7 +93,7 @@ namespace Syrofen.LoadBuilder.Domain
 
         private IField NewLabelAttributeModel()
         {
-            return new LoadBuildMethodFieldAccessor("Label", FieldDataType.String, this);
+            return new LoadBuildMethodFieldAccessor("Label", FieldDataType.Text, this);
         }
 
         /// <summary>
@@ -148,9 +148,9 @@ namespace Syrofen.LoadBuilder.Domain
                     IDictionary<string, string> settings = methodRun.GetLoadBuilderSettings();
                     // Tracking is started with this method's settings just before the engine runs,
                     // and it is stopped after the engine returns.
-                    context.ApplicationModel.LicensedFeatureSet.StartFeatureTracking(context.ApplicationModel.ProjectManager.CurrentProject, FeatureTrackingGUIDs.LoadBuilderRun, settings);
+                    context.ApplicationModel.LicensedFeatureSet.StartFeatureTracking(((IProjectApplicationModel)context.ApplicationModel).ProjectManager.CurrentProject, FeatureTrackingGUIDs.LoadBuilderRun, settings);
                     engine.Run(results);
-                    context.ApplicationModel.LicensedFeatureSet.StopFeatureTracking(context.ApplicationModel.ProjectManager.CurrentProject, FeatureTrackingGUIDs.LoadBuilderRun);
+                    context.ApplicationModel.LicensedFeatureSet.StopFeatureTracking(((IProjectApplicationModel)context.ApplicationModel).ProjectManager.CurrentProject, FeatureTrackingGUIDs.LoadBuilderRun);
                 }
             }
             finally

@@ -47,7 +47,7 @@ namespace Syrofen.LoadBuilder.Domain
         private string m_strNodeIDField = string.Empty;
         private string m_strBillingMeterIDField = string.Empty;
         private DemandAssignmentStrategy m_AssignmentStrategy;
-        private PolylineDistributionMethod m_pdmethod = PolylineDistributionMethod.ViaLength;
+        private PolylineDistributionMethod m_pdmethod = PolylineDistributionMethod.ProportionalDistribution;
         private bool m_UsePreviousRun;
         private string m_billingMeterLayerPersistenceString = string.Empty;
         private IFileProxy m_billingLayerProxy;

@@ -23,7 +23,7 @@ namespace Syrofen.LoadBuilder.Domain
         // *** Demand Density per land type table ***
         private double[] m_DemandDensities;
         private UnitConversionManager.UnitIndex m_demandDensitiesPerAreaUnit =
-            UnitConversionManager.UnitIndex.Load_SquareAreaDemand;
+            UnitConversionManager.UnitIndex.GPDPerAcres;
 
         #endregion
 
@@ -124,7 +124,7 @@ namespace Syrofen.LoadBuilder.Domain
         /// </summary>
         public override UnitConversionManager.UnitIndex FlowResultUnit
         {
-            get { return UnitConversionManager.UnitIndex.Flow_CubicFeetPerSecond; }
+            get { return UnitConversionManager.UnitIndex.CubicFeetPerSecond; }
         }
 
         public string ServiceAreaLayerPWPersistenceString

@@ -27,9 +27,9 @@ namespace Syrofen.LoadBuilder.Domain
         /// unit is saved. The per-capita unit is not written by Save.
         /// </summary>
         private UnitConversionManager.UnitIndex m_demandDensitiesPerCapitaUnit =
-            UnitConversionManager.UnitIndex.Load_PerCapitaDemand;
+            UnitConversionManager.UnitIndex.GPDPerCapita;
         private UnitConversionManager.UnitIndex m_PopulationDensityUnit =
-            UnitConversionManager.UnitIndex.Load_CapitaPerAcre;
+            UnitConversionManager.UnitIndex.PersonsPerAcre;
 
         #endregion
 
@@ -138,7 +138,7 @@ namespace Syrofen.LoadBuilder.Domain
         /// </summary>
         public override UnitConversionManager.UnitIndex FlowResultUnit
         {
-            get { return UnitConversionManager.UnitIndex.Flow_CubicFeetPerSecond; }
+            get { return UnitConversionManager.UnitIndex.CubicFeetPerSecond; }
         }
 
         public string ServiceAreaLayerPWPersistenceString

@@ -108,7 +108,7 @@ namespace Syrofen.LoadBuilder.Domain
 		{
 			get
 			{
-				return UnitConversionManager.UnitIndex.FlowB;
+				return UnitConversionManager.UnitIndex.GallonsPerMinute;
 			}
 		}
 

@@ -85,7 +85,7 @@ namespace Syrofen.LoadBuilder.Domain
                 // Demand is a double shown in GPM. It is validated as positive and defaults to
                 // 0.0.
                 attributeDefinition = new DisconnectedAttributeDefinition(LoadBuilderFieldNames.UnaccountedForDemand_Demand,
-                    typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DecimalWithSigFigs), Unit.GPM,
+                    typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Number), Unit.GPM,
                     NumericRangeValidater.Positive(), LoadBuilderFieldNames.UnaccountedForDemand_Demand, null, null, 0.0);
 
                 IField fieldDemand = new Syrofen.Framework.Manager.ObjectListAttributeModel(

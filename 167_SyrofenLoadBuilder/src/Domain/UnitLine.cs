@@ -35,7 +35,7 @@ namespace Syrofen.LoadBuilder.Domain
 
         public override UnitConversionManager.UnitIndex FlowResultUnit
         {
-            get { return UnitConversionManager.UnitIndex.uiGPM; }
+            get { return UnitConversionManager.UnitIndex.GallonsPerMinute; }
         }
 
         public override LoadBuilderMethods LoadBuilderMethod
@@ -132,8 +132,8 @@ namespace Syrofen.LoadBuilder.Domain
             engine.InitializeDataSet(context.ActiveDomainDataSet, IncludeKnownDemandsInResults);
             engine.InitializeDemandData(DemandAlternativeID, nodeDomainElementTypeIDs, m_selectionSetIDs,
                 m_demands, this.FlowResultUnit);
-            engine.InitializeLinkData(69, new FieldDescriptor(DomainFieldType.pdtReal,
-                    KFactorFieldName, "HMIUserDefinedExtensions", "IdahoPipe"), new FieldDescriptor(DomainFieldType.pdtRealResult,
+            engine.InitializeLinkData(69, new FieldDescriptor(DomainFieldType.DomainElementField,
+                    KFactorFieldName, "HMIUserDefinedExtensions", "IdahoPipe"), new FieldDescriptor(DomainFieldType.ResultField,
                     "IdahoPipeLengthResults_PipeUnifiedLength", "EpaNetEngine", "IdahoPipeLengthResults"));
             return engine;
         }
@@ -168,7 +168,7 @@ namespace Syrofen.LoadBuilder.Domain
                 demands[i] = childRows[i]["UnaccountedForDemand"] is double ? (double)childRows[i]["UnaccountedForDemand"] : 0.0;
                 // Entries are added to the manager and never cleared here, so calling Initialize
                 // twice would append duplicate entries.
-                this.UnaccountedForDemandsManager.Add(new object[] { new DictionaryEntryEx(i, selectionSetIDs[i], DictionaryEntryExStringType.Name), demands[i] });
+                this.UnaccountedForDemandsManager.Add(new object[] { new DictionaryEntryEx(i, selectionSetIDs[i], DictionaryEntryExStringType.Key), demands[i] });
             }
             SetUnaccountedForDemands(selectionSetIDs, demands);
 

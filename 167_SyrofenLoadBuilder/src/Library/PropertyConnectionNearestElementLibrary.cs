@@ -122,7 +122,7 @@ namespace Syrofen.LoadBuilder.Library
                         IDomainElementManager linkDomainElemManager = domainDataSet.DomainElementManager(linkTypeID);
                         IField startNodeField = linkDomainElemManager.DomainElementField(
                                 fieldName: "HMITopologyStartNodeID",
-                                groupName: "HMIDataSetTopology"
+                                alternativeTypeName: "HMIDataSetTopology"
                                 );
                         // int type cast here as field returns objects. 
                         int startNodeID = (int)startNodeField.GetValue(linkId);
@@ -130,14 +130,14 @@ namespace Syrofen.LoadBuilder.Library
                         int nodeTypeStartId = domainDataSet.DomainElementTypeID(startNodeID);
                         IField nodeatStartIsActive = domainDataSet.DomainElementManager(nodeTypeStartId).DomainElementField(
                             fieldName: "HMIActiveTopologyIsActive",
-                            groupName: "HMIActiveTopology");
+                            alternativeTypeName: "HMIActiveTopology");
                         if ((bool)nodeatStartIsActive.GetValue(startNodeID) == false)
                         {
                             return false;
                         }
                         IField stopNodeField = linkDomainElemManager.DomainElementField(
                                 fieldName: "HMITopologyStopNodeID",
-                                groupName: "HMIDataSetTopology"
+                                alternativeTypeName: "HMIDataSetTopology"
                                 );
                         // int type cast here as field returns objects. 
                         int stopNodeID = (int)stopNodeField.GetValue(linkId);
@@ -145,7 +145,7 @@ namespace Syrofen.LoadBuilder.Library
                         int nodeTypeStopId = domainDataSet.DomainElementTypeID(stopNodeID);
                         IField nodeIsActiveAtStop = domainDataSet.DomainElementManager(nodeTypeStopId).DomainElementField(
                             fieldName: "HMIActiveTopologyIsActive",
-                            groupName: "HMIActiveTopology");
+                            alternativeTypeName: "HMIActiveTopology");
                         if ((bool)nodeIsActiveAtStop.GetValue(stopNodeID) == false)
                         {
                             return false;
@@ -508,12 +508,12 @@ namespace Syrofen.LoadBuilder.Library
             // set start node topology field.
             IEditField fieldTopologyStartNodeID = (IEditField)elementManager.DomainElementField(
                 fieldName: "HMITopologyStartNodeID",
-                groupName: "HMIDataSetTopology"
+                alternativeTypeName: "HMIDataSetTopology"
                 );
             // set stop node topology field.
             IEditField fieldTopologyStopNodeID = (IEditField)elementManager.DomainElementField(
                 fieldName: "HMITopologyStopNodeID",
-                groupName: "HMIDataSetTopology"
+                alternativeTypeName: "HMIDataSetTopology"
                 );
             fieldTopologyStartNodeID.SetValue(newElementID, propConnId);
             fieldTopologyStopNodeID.SetValue(newElementID, nodeId);
@@ -521,7 +521,7 @@ namespace Syrofen.LoadBuilder.Library
             // set geometry
             IEditField fieldGeometry = (IEditField)elementManager.DomainElementField(
                 fieldName: "HMIGeometry",
-                groupName: "HmiDataSetGeometry"
+                alternativeTypeName: "HmiDataSetGeometry"
                 );
             GeometryPoint[] geometryPointArray = new GeometryPoint[2];
             geometryPointArray[0] = geometryPointPropConn;
@@ -539,7 +539,7 @@ namespace Syrofen.LoadBuilder.Library
             // add element to active topology.
             IEditField fieldActiveTopology = (IEditField)elementManager.DomainElementField(
                 fieldName: "HMIActiveTopologyIsActive",
-                groupName: "HMIActiveTopology");
+                alternativeTypeName: "HMIActiveTopology");
             fieldActiveTopology.SetValue(newElementID, true);
         }
         #endregion
@@ -559,7 +559,7 @@ namespace Syrofen.LoadBuilder.Library
             // set geometry
             IEditField fieldGeometry = (IEditField)elementManager.DomainElementField(
                 fieldName: "HMIGeometry",
-                groupName: "HmiDataSetGeometry"
+                alternativeTypeName: "HmiDataSetGeometry"
                 );
             fieldGeometry.SetValue(newElementId, geometryPointTap);
 
@@ -574,14 +574,14 @@ namespace Syrofen.LoadBuilder.Library
             // add element to active topology. 
             IEditField fieldActiveTopology = (IEditField)elementManager.DomainElementField(
                 fieldName: "HMIActiveTopologyIsActive",
-                groupName: "HMIActiveTopology");
+                alternativeTypeName: "HMIActiveTopology");
 
             fieldActiveTopology.SetValue(newElementId, true);
 
             // set tap element to link.
             IEditField fieldTopology = (IEditField)elementManager.DomainElementField(
                 fieldName: "HMITopologyReferenceNodeLinkID",
-                groupName: "HMIDataSetTopology");
+                alternativeTypeName: "HMIDataSetTopology");
             fieldTopology.SetValue(newElementId, linkId);
             return newElementId;
         }
@@ -597,13 +597,13 @@ namespace Syrofen.LoadBuilder.Library
             IDomainElementManager elemManager = domainDataSet.DomainElementManager(LateralElementTypeID);
             IField fieldStartNodeID = elemManager.DomainElementField(
                 fieldName: "HMITopologyStartNodeID",
-                groupName: "HMIDataSetTopology"
+                alternativeTypeName: "HMIDataSetTopology"
                 );
             System.Collections.IDictionary dictStartNodeIDPropertyConn = fieldStartNodeID.GetValues();
 
             IField fieldStopNodeID = elemManager.DomainElementField(
                 fieldName: "HMITopologyStopNodeID",
-                groupName: "HMIDataSetTopology"
+                alternativeTypeName: "HMIDataSetTopology"
                 );
             System.Collections.IDictionary dictStopNodeIDPropertyConn = fieldStopNodeID.GetValues();
 
@@ -650,10 +650,10 @@ namespace Syrofen.LoadBuilder.Library
             // set filter on the active topology field
             IField fieldActive = elemManager.DomainElementField(
                 fieldName: "HMIActiveTopologyIsActive",
-                groupName: "HMIActiveTopology");
+                alternativeTypeName: "HMIActiveTopology");
 
             FilterContextCollection filterContextCollection = new FilterContextCollection();
-            filterContextCollection.Add(fieldActive, ComparisonOperator.Equals, false);
+            filterContextCollection.Add(fieldActive, ComparisonOperator.EqualTo, false);
 
             // The selection is a delayed collection; its IDs are copied into memory and it is
             // disposed, so the returned collection no longer depends on it.

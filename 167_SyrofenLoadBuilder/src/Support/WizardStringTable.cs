@@ -204,6 +204,8 @@ namespace Syrofen.LoadBuilder.Support
         public static string CustomerNodeLabel = "CustomerNodeLabel";
         public static string CustomerNodeLayerField = "CustomerNodeLayerField";
         public static string CustomerNodeIDField = "CustomerNodeIDField";
+        // The ID field of a customer-meter layer made from the model: the element ID.
+        public static string CustomerNodeFeatureClass_ElementIDFieldName = "ElementID";
         public static string ProcessUnassignedCustomerOnly = "ProcessUnassignedCustomerOnly";
         public static string ShouldCreateTapsAndLaterals = "ShouldCreateTapsAndLaterals";
         public static string CustomerBillingMeterAggregationTitle = "CustomerBillingMeterAggregationTitle";

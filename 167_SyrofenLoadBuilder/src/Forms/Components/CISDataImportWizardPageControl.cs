@@ -190,7 +190,7 @@ namespace Syrofen.LoadBuilder.Forms.Components
         return;
       }
 
-      OpenFileProxy openFileProxy = openFileDialog.FileProxy;
+      IFileProxy openFileProxy = openFileDialog.FileProxy;
 
       // The local path and the proxy are stored together so the two model properties always
       // describe the same selection; the text box is read-only, so this is the only way to set

@@ -206,7 +206,7 @@ namespace Syrofen.LoadBuilder.Forms.Components
             // string when no proxy is stored yet, and only offers polygon layers.
             featureClassBrowserServiceAreaLayer.InitializeInstance(
                 this, 
-                StandardDialogCaptions.Select,
+                "...",
                 NearestNode.BillingMeterAggregationModel.ServiceAreaFileProxy == null ? string.Empty : NearestNode.BillingMeterAggregationModel.ServiceAreaFileProxy.ToString(),
                 new[] { DomainElementShapeType.Polygon },
                 null);
@@ -215,7 +215,7 @@ namespace Syrofen.LoadBuilder.Forms.Components
             // context's customer element managers.
             featureClassBrowserCustomerNodeLayer.InitializeInstance(
                 this,
-                StandardDialogCaptions.Select,
+                "...",
                 NearestNode.BillingMeterAggregationModel.CustomerNodeLayerField,
                 new DomainElementShapeType[ 1 ],
                 NearestNode.Context.CustomerDomainElementManagers() );
@@ -223,13 +223,13 @@ namespace Syrofen.LoadBuilder.Forms.Components
             // Each field control is bound to the model's definition of the same name, so
             // RefreshBoundControls later redraws it from the model's current value.
             var fieldDefinition = NearestNode.BillingMeterAggregationModel.FieldDefinitionNamed(LoadBuilderFieldNames.ServiceAreaNodeIDField);
-            fieldDefinitionControlServiceAreaNodeIDField.FieldDefinition = fieldDefinition;                              
+            fieldDefinitionControlServiceAreaNodeIDField.FieldDefinition = (Syrofen.Framework.Adapting.IBindingFieldDefinition)fieldDefinition;                              
 
             fieldDefinition = NearestNode.BillingMeterAggregationModel.FieldDefinitionNamed(LoadBuilderFieldNames.CustomerNodeIDField);
-            fieldDefinitionControlCustomerNodeIDField.FieldDefinition = fieldDefinition;            
+            fieldDefinitionControlCustomerNodeIDField.FieldDefinition = (Syrofen.Framework.Adapting.IBindingFieldDefinition)fieldDefinition;            
 
             fieldDefinition = NearestNode.BillingMeterAggregationModel.FieldDefinitionNamed(LoadBuilderFieldNames.ProcessUnassignedCustomerOnly);
-            fieldDefinitionProcessUnassignedCustomersField.FieldDefinition = fieldDefinition;            
+            fieldDefinitionProcessUnassignedCustomersField.FieldDefinition = (Syrofen.Framework.Adapting.IBindingFieldDefinition)fieldDefinition;            
         }
 
         /// <summary>

@@ -207,7 +207,7 @@ namespace Syrofen.LoadBuilder.Forms.Components
             // context's customer node element managers.
             featureClassBrowserNodeLayer.InitializeInstance(
                 this,
-                StandardDialogCaptions.Select,
+                "...",
                 NearestNode.CustomerNearestNodeModel.NodesLayerField,
                 new DomainElementShapeType[ 1 ],
                 NearestNode.Context.CustomerNodeDomainElementManagers() );
@@ -215,7 +215,7 @@ namespace Syrofen.LoadBuilder.Forms.Components
             // The customer layer browser is limited to the context's customer element managers.
             featureClassBrowserCustomerNodeLayer.InitializeInstance(
                 this,
-                StandardDialogCaptions.Select,
+                "...",
                 NearestNode.CustomerNearestNodeModel.CustomerNodeLayerField,
                 new DomainElementShapeType[ 1 ],
                 NearestNode.Context.CustomerDomainElementManagers() );
@@ -223,13 +223,13 @@ namespace Syrofen.LoadBuilder.Forms.Components
             // Each field control is bound to the model's definition of the same name, so
             // refreshing redraws it from the model.
             var fieldDefinition = NearestNode.CustomerNearestNodeModel.FieldDefinitionNamed(LoadBuilderFieldNames.NodesIDField);
-            fieldDefinitionControlNodeIDField.FieldDefinition = fieldDefinition;                              
+            fieldDefinitionControlNodeIDField.FieldDefinition = (Syrofen.Framework.Adapting.IBindingFieldDefinition)fieldDefinition;                              
 
             fieldDefinition = NearestNode.CustomerNearestNodeModel.FieldDefinitionNamed(LoadBuilderFieldNames.CustomerNodeIDField);
-            fieldDefinitionControlCustomerNodeIDField.FieldDefinition = fieldDefinition;
+            fieldDefinitionControlCustomerNodeIDField.FieldDefinition = (Syrofen.Framework.Adapting.IBindingFieldDefinition)fieldDefinition;
 
             fieldDefinition = NearestNode.CustomerNearestNodeModel.FieldDefinitionNamed(LoadBuilderFieldNames.ProcessUnassignedCustomerOnly);
-            fieldDefinitionProcessUnassignedCustomersField.FieldDefinition = fieldDefinition;                        
+            fieldDefinitionProcessUnassignedCustomersField.FieldDefinition = (Syrofen.Framework.Adapting.IBindingFieldDefinition)fieldDefinition;                        
         }
 
         /// <summary>

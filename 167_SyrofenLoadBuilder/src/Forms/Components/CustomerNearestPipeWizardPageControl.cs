@@ -326,7 +326,7 @@ namespace Syrofen.LoadBuilder.Forms.Components
 			featureClassBrowserPipeLayer.InitializeInstance(
 				this, "...",
 				NearestPipe.CustomerNearestPipeModel.PipesLayerField,
-				new DomainElementShapeType[] { DomainElementShapeType.Line },
+				new DomainElementShapeType[] { DomainElementShapeType.Polyline },
 				NearestPipe.Context.LinkDomainElementManagers());
 
 			featureClassBrowserNodeLayer.InitializeInstance(

@@ -206,7 +206,7 @@ namespace Syrofen.LoadBuilder.Forms.Components
         protected override void InitializeBindings()
         {
             //initialize manholes layer browser.
-            featureClassBrowserManholesLayer.InitializeInstance(this, "...", EqualFlowDistribution.EqualFlowDistribution.ManholesLayer, new DomainElementShapeType[] { DomainElementShapeType.Node }, EqualFlowDistribution.Context.NodeDomainElementManagers());
+            featureClassBrowserManholesLayer.InitializeInstance(this, "...", EqualFlowDistribution.EqualFlowDistribution.ManholesLayer, new DomainElementShapeType[] { DomainElementShapeType.Point }, EqualFlowDistribution.Context.NodeDomainElementManagers());
 
             //initialize flow boundary layer browser.
             featureClassBrowserFlowBoundaryLayer.InitializeInstance(this, "...", EqualFlowDistribution.EqualFlowDistribution.FlowBoundaryLayerProxy == null ? EqualFlowDistribution.EqualFlowDistribution.FlowBoundaryLayer : EqualFlowDistribution.EqualFlowDistribution.FlowBoundaryLayerProxy.ToString(), new DomainElementShapeType[] { DomainElementShapeType.Polygon }, null);

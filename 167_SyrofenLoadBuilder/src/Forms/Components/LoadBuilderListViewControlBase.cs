@@ -279,7 +279,7 @@ namespace Syrofen.LoadBuilder.Forms.Components
 			}
 
 			TraceLibrary.WriteLine( TraceLibrary.CurrentTraceLevel, this, "LoadBuilderWizard_WizardPageChanging" );
-			if(atypeDirection == DirectionType.Previous)
+			if(atypeDirection == DirectionType.Back)
 			{
 				((LoadBuilderWizardPageBase)awizardPageNew).Dispose();
 				return;
@@ -353,7 +353,7 @@ namespace Syrofen.LoadBuilder.Forms.Components
 					}
 					break;
 				case "Help":
-					HtmlHelp.ShowHelp(this, HelpWindowType.Contents, HelpId);
+					HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TOC, HelpId);
 					break;
 			}
 		}

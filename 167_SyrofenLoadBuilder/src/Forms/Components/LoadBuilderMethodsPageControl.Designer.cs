@@ -229,18 +229,18 @@ namespace Syrofen.LoadBuilder.Forms.Components
 				this.groupHeaderUserControlInternalData.Visible = false;
 			
 			//Images
-			this.imageListLoadBuildTypes.Images.Add (GraphicResourceManager.Current["loadtype1"]);
-			this.imageListLoadBuildTypes.Images.Add(GraphicResourceManager.Current["loadtype2"]);
-			this.imageListLoadBuildTypes.Images.Add(GraphicResourceManager.Current["loadtype3"]);
-			this.imageListLoadBuildTypes.Images.Add(GraphicResourceManager.Current["loadtype5"]);
-			this.imageListLoadBuildTypes.Images.Add(GraphicResourceManager.Current["loadtype6"]);
-			this.imageListLoadBuildTypes.Images.Add(GraphicResourceManager.Current["loadtype7"]);
-			this.imageListLoadBuildTypes.Images.Add(GraphicResourceManager.Current["loadtype8"]);
-			this.imageListLoadBuildTypes.Images.Add(GraphicResourceManager.Current["loadtype9"]);
-			this.imageListLoadBuildTypes.Images.Add(GraphicResourceManager.Current["loadtype10"]);
-			this.imageListLoadBuildTypes.Images.Add(GraphicResourceManager.Current["loadtype11"]);
-			this.imageListLoadBuildTypes.Images.Add(GraphicResourceManager.Current["loadtype12"]);
-			this.imageListLoadBuildTypes.Images.Add(GraphicResourceManager.Current["loadtype13"]);
+			this.imageListLoadBuildTypes.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["loadtype1"]);
+			this.imageListLoadBuildTypes.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["loadtype2"]);
+			this.imageListLoadBuildTypes.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["loadtype3"]);
+			this.imageListLoadBuildTypes.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["loadtype5"]);
+			this.imageListLoadBuildTypes.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["loadtype6"]);
+			this.imageListLoadBuildTypes.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["loadtype7"]);
+			this.imageListLoadBuildTypes.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["loadtype8"]);
+			this.imageListLoadBuildTypes.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["loadtype9"]);
+			this.imageListLoadBuildTypes.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["loadtype10"]);
+			this.imageListLoadBuildTypes.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["loadtype11"]);
+			this.imageListLoadBuildTypes.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["loadtype12"]);
+			this.imageListLoadBuildTypes.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["loadtype13"]);
 			this.listViewLoadBuildTypes.LargeImageList = this.imageListLoadBuildTypes;
 		}
 

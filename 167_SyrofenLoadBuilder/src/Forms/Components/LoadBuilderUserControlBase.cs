@@ -246,7 +246,7 @@ namespace Syrofen.LoadBuilder.Forms.Components
 				toolBarButtonDelete.Enabled = LoadBuilderUserControlModel.LoadBuilderListViewEditorModel.Count > 0 && listViewLoadBuilderManager.ListViewModel.Position != 0;
 				toolBarButtonRename.Enabled = LoadBuilderUserControlModel.LoadBuilderListViewEditorModel.Count > 0 && listViewLoadBuilderManager.ListViewModel.Position != 0;
                 
-				if (e.ItemChangeType == ItemChangeType.Updated) 
+				if (e.ItemChangeType == ItemChangeType.ItemsModified) 
 				{
 					NotifyActiveSelectionChanged();
 				}
@@ -303,7 +303,7 @@ namespace Syrofen.LoadBuilder.Forms.Components
 					break;
 
 				case "Help":
-					HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Content, 33101);
+					HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TOC, 33101);
 				break;
 			}
 		}

@@ -37,7 +37,7 @@ namespace Syrofen.LoadBuilder.Forms.Components
             featureClassBrowserBillingMeterLayer.InitializeInstance(this,
                                         "...",
                                         NearestNode.NearestNodeModel.BillingMeterLayerProxy == null ? String.Empty : NearestNode.NearestNodeModel.BillingMeterLayerProxy.ToString(),
-                                        new[] { DomainElementShapeType.Undefined, DomainElementShapeType.Sliver },
+                                        new[] { DomainElementShapeType.Undefined, DomainElementShapeType.Point },
                                         (IDomainElementManager[])null);
 
             IBindingFieldDefinition fieldDefinition = null;

@@ -172,7 +172,7 @@ namespace Syrofen.LoadBuilder.Forms.Components
             this.flexGridControlDemandDensities.CausesValidation = false;
             this.flexGridControlDemandDensities.IsDockingWindow = false;
             this.flexGridControlDemandDensities.Name = "flexGridControlDemandDensities";
-            this.flexGridControlDemandDensities.QueryModelingElementType = Syrofen.Domain.ModelingElementType.LumpedNode;
+            this.flexGridControlDemandDensities.QueryModelingElementType = Syrofen.Domain.ModelingElementType.SupportElement;
             this.flexGridControlDemandDensities.RefreshAfterGlobalEdit = false;
             this.flexGridControlDemandDensities.SupportsColumnTooltips = false;
             this.flexGridControlDemandDensities.TableModel = null;
@@ -210,7 +210,7 @@ namespace Syrofen.LoadBuilder.Forms.Components
 
         protected override void InitializeText()
         {
-            labelNotVisible.Text = LoadBuilderStrings.SpacesLabel;
+            labelNotVisible.Text = " ";
         }
 
         protected override void InitializeBindings()
@@ -236,10 +236,10 @@ namespace Syrofen.LoadBuilder.Forms.Components
             Syrofen.Framework.Adapting.IBindingFieldDefinition fieldDef = null;
             // Both field controls bind to field definitions looked up by name on the model, so the
             // names in LoadBuilderFieldNames must match what the model exposes.
-            fieldDef = ProjectionLandUse.ProjectionLandUse.FieldDefinitionNamed(LoadBuilderFieldNames.ManholeField);
+            fieldDef = (Syrofen.Framework.Adapting.IBindingFieldDefinition)ProjectionLandUse.ProjectionLandUse.FieldDefinitionNamed(LoadBuilderFieldNames.ManholeField);
             this.fieldDefinitionControlManholeIDField.FieldDefinition = fieldDef;
 
-            fieldDef = ProjectionLandUse.ProjectionLandUse.FieldDefinitionNamed(LoadBuilderFieldNames.LandTypeField);
+            fieldDef = (Syrofen.Framework.Adapting.IBindingFieldDefinition)ProjectionLandUse.ProjectionLandUse.FieldDefinitionNamed(LoadBuilderFieldNames.LandTypeField);
             this.fieldDefinitionControlLandTypeField.FieldDefinition = fieldDef;
 
             this.flexGridControlDemandDensities.TableModel = ProjectionLandUse.ProjectionLandUse.LoadDensitiesPerAreaTable;

@@ -213,7 +213,7 @@ namespace Syrofen.LoadBuilder.Forms.Components
       this.flexGridControlDemandDensities.CausesValidation = false;
       this.flexGridControlDemandDensities.IsDockingWindow = false;
       this.flexGridControlDemandDensities.Name = "flexGridControlDemandDensities";
-      this.flexGridControlDemandDensities.QueryModelingElementType = Syrofen.Domain.ModelingElementType.ManningsSection;
+      this.flexGridControlDemandDensities.QueryModelingElementType = Syrofen.Domain.ModelingElementType.SupportElement;
       this.flexGridControlDemandDensities.RefreshAfterGlobalEdit = false;
       this.flexGridControlDemandDensities.SupportsColumnTooltips = false;
       this.flexGridControlDemandDensities.TableModel = null;

@@ -46,9 +46,9 @@ namespace Syrofen.LoadBuilder.Forms.Components
 
 		#region Private Variables
 
-		private PropDistributionByAreaWizardPageControlModel PropDistributionByArea
+		private Syrofen.LoadBuilder.Adapting.PropDistributionByAreaModel PropDistributionByArea
 		{
-            get { return (PropDistributionByAreaWizardPageControlModel)LoadBuilderPageControlModel; }
+            get { return ((PropDistributionByAreaWizardPageControlModel)LoadBuilderPageControlModel).PropDistributionByArea; }
 		}
 
 
@@ -121,11 +121,11 @@ namespace Syrofen.LoadBuilder.Forms.Components
 			// offered, because flows are split by area.
 			featureClassBrowserServiceAreaLayer.InitializeInstance(
 				this, "...", PropDistributionByArea.ServiceAreaLayerProxy == null ? String.Empty : PropDistributionByArea.ServiceAreaLayerProxy.ToString(),
-				new DomainElementShapeType[] { DomainElementShapeType.Polygon });
+				new DomainElementShapeType[] { DomainElementShapeType.Polygon }, null);
 
 			featureClassBrowserFlowBoundaryLayer.InitializeInstance(
 				this, "...", PropDistributionByArea.FlowBoundaryLayerProxy == null ? String.Empty : PropDistributionByArea.FlowBoundaryLayerProxy.ToString(),
-				new DomainElementShapeType[] { DomainElementShapeType.Polygon });
+				new DomainElementShapeType[] { DomainElementShapeType.Polygon }, null);
 
 			// Each control gets the field definition the model holds under its name. The controls
 			// keep null definitions until this runs.

@@ -208,7 +208,7 @@ namespace Syrofen.LoadBuilder.Forms.Components
                 this,
                 "...",
                 this.PropertyConnectionWizardPageControlModel.PropertyConnectionNearestLinkModel.LinkLayerField,
-                new Syrofen.Domain.DomainElementShapeType[] { Syrofen.Domain.DomainElementShapeType.Line },
+                new Syrofen.Domain.DomainElementShapeType[] { Syrofen.Domain.DomainElementShapeType.Polyline },
                 this.PropertyConnectionWizardPageControlModel.Context.PropertyConnectionLinkDomainElementManagers(),
                 true);
 

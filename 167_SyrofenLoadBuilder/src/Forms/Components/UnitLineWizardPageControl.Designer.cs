@@ -139,7 +139,7 @@ namespace Syrofen.LoadBuilder.Forms.Components
         	this.flexGridControlUnaccountedForDemands.CausesValidation = false;
         	this.flexGridControlUnaccountedForDemands.IsDockingWindow = false;
         	this.flexGridControlUnaccountedForDemands.Name = "flexGridControlUnaccountedForDemands";
-        	this.flexGridControlUnaccountedForDemands.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Node;
+        	this.flexGridControlUnaccountedForDemands.QueryModelingElementType = Syrofen.Domain.ModelingElementType.SupportElement;
         	this.flexGridControlUnaccountedForDemands.RefreshAfterGlobalEdit = false;
         	this.flexGridControlUnaccountedForDemands.SupportsColumnTooltips = false;
         	this.flexGridControlUnaccountedForDemands.TableModel = null;
