@@ -101,6 +101,12 @@ namespace Syrofen.LoadBuilder.Tests
                     System.Threading.Thread.Sleep(30000);
                 LoadBuildDemandResult result = (LoadBuildDemandResult)list.LoadBuildResults;
                 Assert.Equal(new[] { 2.0, 3, 4, 1 }, lb.Junctions.Select(j => result.NodeDemandResults.Where(p => p.NodeID == j).Sum(p => p.Demand)));
+                // The preview page lists the nodes given demands, and the complete page follows.
+                wizard.Next();
+                Assert.Equal(3, wizard.ActivePageIndex);
+                wizard.Next();
+                Assert.Equal(4, wizard.ActivePageIndex);
+                Assert.Empty(m_warnings);
                 wizard.Close();
             }
         }

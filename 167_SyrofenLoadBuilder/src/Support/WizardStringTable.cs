@@ -254,12 +254,12 @@ namespace Syrofen.LoadBuilder.Support
     }
 
     /// <summary>
-    /// Column keys for the node results grid; Demand maps to "DemandResults".
+    /// Column keys for the node results grid; Demand is the name that the node result list (168) gives its demand field.
     /// </summary>
     public struct NodeResultsManagerFieldNames
     {
         public static string NodeID = "NodeID";
-        public static string Demand = "DemandResults";
+        public static string Demand = "Demand";
         public static string DemandTypeIndex = "DemandTypeIndex";
         public static string DemandTypeIndexLabel = "DemandTypeIndexLabel";
         public static string PatternID = "PatternID"; 
