@@ -97,8 +97,6 @@ namespace Syrofen.LoadBuilder.Tests
                 wizard.Next();
                 Assert.Empty(m_warnings);
                 Assert.Equal(2, wizard.ActivePageIndex);
-                if (Environment.GetEnvironmentVariable("LB167_SCREENSHOT") != null)
-                    System.Threading.Thread.Sleep(30000);
                 LoadBuildDemandResult result = (LoadBuildDemandResult)list.LoadBuildResults;
                 Assert.Equal(new[] { 2.0, 3, 4, 1 }, lb.Junctions.Select(j => result.NodeDemandResults.Where(p => p.NodeID == j).Sum(p => p.Demand)));
                 // The preview page lists the nodes given demands, and the complete page follows.
