@@ -204,6 +204,8 @@ namespace Syrofen.LoadBuilder.Support
         public static string CustomerNodeLabel = "CustomerNodeLabel";
         public static string CustomerNodeLayerField = "CustomerNodeLayerField";
         public static string CustomerNodeIDField = "CustomerNodeIDField";
+        // The ID field of a customer-meter layer made from the model: the element ID.
+        public static string CustomerNodeFeatureClass_ElementIDFieldName = "ElementID";
         public static string ProcessUnassignedCustomerOnly = "ProcessUnassignedCustomerOnly";
         public static string ShouldCreateTapsAndLaterals = "ShouldCreateTapsAndLaterals";
         public static string CustomerBillingMeterAggregationTitle = "CustomerBillingMeterAggregationTitle";
@@ -252,12 +254,12 @@ namespace Syrofen.LoadBuilder.Support
     }
 
     /// <summary>
-    /// Column keys for the node results grid; Demand maps to "DemandResults".
+    /// Column keys for the node results grid; Demand is the name that the node result list (168) gives its demand field.
     /// </summary>
     public struct NodeResultsManagerFieldNames
     {
         public static string NodeID = "NodeID";
-        public static string Demand = "DemandResults";
+        public static string Demand = "Demand";
         public static string DemandTypeIndex = "DemandTypeIndex";
         public static string DemandTypeIndexLabel = "DemandTypeIndexLabel";
         public static string PatternID = "PatternID"; 
