@@ -2,22 +2,14 @@ namespace Syrofen.Domain.StormSewer
 {
 	/// <summary>
 	/// The friction method of a storm-sewer scenario's gravity conduits (the calculation option
-	/// HmFrictionMethod), which the gravity-derived engine (082) solves capacities with.
+	/// HmFrictionMethod), which the gravity-derived engine (082) solves capacities with; numbered as
+	/// HmFrictionMethodEnum and the dynamic engine's friction methods number them.
 	/// </summary>
 	public enum FrictionMethodTypeEnum
 	{
 		Manning,
-		DarcyWeisbach,
 		HazenWilliams,
+		DarcyWeisbach,
 		Kutter
-	}
-
-	/// <summary>
-	/// How a Darcy-Weisbach friction factor is found (the calculation option DarcyFrictionFactorMethod).
-	/// </summary>
-	public enum DarcyFrictionFactorMethodEnum
-	{
-		SwameeJain,
-		ColebrookWhite
 	}
 }

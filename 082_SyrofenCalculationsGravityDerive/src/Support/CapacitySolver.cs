@@ -253,7 +253,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
       {
         case FrictionMethodTypeEnum.DarcyWeisbach:
           // Any factor method other than Colebrook-White falls back to Swamee-Jain.
-          if (darcyFrictionFactorMethod != DarcyFrictionFactorMethodEnum.ColebrookWhite)
+          if (darcyFrictionFactorMethod != DarcyFrictionFactorMethodEnum.ColeB)
             section.FrictionMethod = new DarcyWeisbach(new SwameeJain(section.SectionType));
           else
             section.FrictionMethod = new DarcyWeisbach(new ColeBrookWhite(true));
