@@ -3,7 +3,6 @@ using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Adapting;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
-using Syrofen.Domain.Reporting;
 using Syrofen.Domain;
 using Syrofen.Water.Forms.EditorModel.Components;
 

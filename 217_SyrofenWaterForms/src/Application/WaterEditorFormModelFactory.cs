@@ -1,25 +1,20 @@
 using System.Collections;
 using System.Windows.Forms;
 
-using Syrofen.Drawing.Application;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Support.Application;
-using Syrofen.Support.Licensing;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Calculations.Pressure.Domain;
-using Syrofen.Support.Unit;
 using Syrofen.Calculations.EnergyCost.Domain;
 using Syrofen.Domain;
 using Syrofen.Water.Forms.Support.Components.Curves;
 using Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance;
 using Syrofen.Water.Forms.Application.Components;
 using Syrofen.Water.Forms.Application.Components.Curves;
-using Syrofen.Water.Forms.Application.Components.Curves.PumpCurveGraph;
 using Syrofen.Water.Forms.Application.Components.Curves.PumpDefinitions;
 using Syrofen.Water.Forms.Application.Components.Curves.PumpPerformance;
 using Syrofen.Water.Forms.Application.Components.Patterns;

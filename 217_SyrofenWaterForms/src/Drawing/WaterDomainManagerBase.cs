@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Globalization;
 using System.Windows.Forms;
-using Syrofen.Calculations.Pressure.Domain.Hydraulics;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Water;
@@ -16,11 +15,8 @@ using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Water.Criticality.SelectionFliters;
 using Syrofen.Water.DataExchange.Controls;
-using Syrofen.Water.Forms.SelectionFilters;
 using Syrofen.Water.Forms.Support.Drawing;
-using Syrofen.Framework.IO;
 
 namespace Syrofen.Water.Forms.Drawing
 {

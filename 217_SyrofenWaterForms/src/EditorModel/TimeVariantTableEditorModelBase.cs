@@ -6,7 +6,6 @@ using Syrofen.Framework.Manager;
 using Syrofen.Reporting.Presentation.Forms;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
-using Syrofen.Water.Forms.Scenarios;
 
 namespace Syrofen.Water.Forms.EditorModel
 {

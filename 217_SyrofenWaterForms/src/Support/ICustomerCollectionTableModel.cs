@@ -4,9 +4,7 @@ namespace Syrofen.Water.Forms.Support
 
 
 	using Syrofen.Domain;
-	using Syrofen.Domain.ModelingObjects.DataObjects;
 	using Syrofen.Framework.Adapting;
-	using Syrofen.Support.Milestones;
 	using Syrofen.Support.Support;
 	using Syrofen.Support.Units;
 	using System.ComponentModel;

@@ -4,7 +4,6 @@ using Syrofen.Domain;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Domain.ModelingObjects.Water;
-using Syrofen.Framework.Support.EventChannel;
 
 namespace Syrofen.Water.Forms.Support
 {

@@ -1,7 +1,6 @@
 #region Using directives
 
 using Syrofen.Domain;
-using Syrofen.Domain.LibraryObjects.Water;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Control.EditorModel;

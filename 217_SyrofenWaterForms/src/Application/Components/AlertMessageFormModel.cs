@@ -1,6 +1,5 @@
 using Syrofen.Water.Forms.EditorModel.Components;
 using Syrofen.Framework.Application;
-using Syrofen.Domain.SupportObjects;
 using Syrofen.Domain;
 
 namespace Syrofen.Water.Forms.Application.Components

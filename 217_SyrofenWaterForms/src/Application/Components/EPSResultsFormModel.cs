@@ -4,7 +4,6 @@
 
 using Syrofen.Domain;
 using Syrofen.Drawing;
-using Syrofen.Drawing.Window.ViewModes.Modes.Functions;
 using Syrofen.Framework.Adapting;
 using Syrofen.Water.Forms.EditorModel.Components;
 using Syrofen.Support.Support;
@@ -12,7 +11,6 @@ using Syrofen.Water.Forms.Support.Components;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
-using Syrofen.Framework.Reporting;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Units;
 using Syrofen.Reporting;

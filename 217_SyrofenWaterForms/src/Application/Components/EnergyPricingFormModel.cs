@@ -4,7 +4,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Water;
-using Syrofen.Domain.CalculationObjects;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Water.Forms.Application.Components

@@ -4,9 +4,7 @@
 
 using Syrofen.Domain;
 using Syrofen.Drawing;
-using Syrofen.Drawing.Presentation.Adapting.Natural3.ElementEditorWrappers;
 using Syrofen.Framework.Adapting;
-using Syrofen.Water.Forms.Application.EditorModel;
 using Syrofen.Water.Forms.EditorModel.Collections.Components;
 using Syrofen.Water.Forms.EditorModel.Components;
 using Syrofen.Water.Forms.Support.Components;
@@ -22,8 +20,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Water.Forms.Application;
 using Syrofen.Reporting;
-using Syrofen.Framework.Reporting;
-using Syrofen.Water.Forms.Application.GraphComponents;
 using Syrofen.Support.Support;
 
 #endregion

@@ -7,7 +7,6 @@ using System.Globalization;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Library;
-using Syrofen.Support.Diagnostics;
 
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Windows.Forms.Adapting;
@@ -19,7 +18,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.LibraryObjects;
 
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Support.User;
 using Syrofen.Water.Forms.Application.EngineeringLibraries;
 
 namespace Syrofen.Water.Forms.Application.Components

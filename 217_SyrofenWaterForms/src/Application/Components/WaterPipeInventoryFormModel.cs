@@ -10,7 +10,6 @@ using Syrofen.Drawing;
 using Syrofen.Reporting;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
-using Syrofen.Framework.Reporting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 
@@ -18,7 +17,6 @@ using Syrofen.Framework.Support;
 
 #region .NET namespaces
 
-using Syrofen.Support.Utilities;
 
 #endregion
 

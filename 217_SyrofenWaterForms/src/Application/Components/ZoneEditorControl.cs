@@ -5,18 +5,12 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Support.Support;
 using Syrofen.Water.Forms.EditorModel.Components;
 using System.Windows.Forms;
-using Syrofen.Framework.Support.User;
 using System.ComponentModel;
 using Syrofen.Framework.Support;
 using Syrofen.Domain;
-using Syrofen.Framework.Support.Windows.Forms;
-using Syrofen.Framework.Support.Time;
-using Syrofen.Support.ExceptionHandling.Forms;
 using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.Support.Environment;
 using Syrofen.Support.Units;
-using Syrofen.Framework.Windows.Forms.ElementUserControls;
 using Syrofen.Support.Library;
 
 namespace Syrofen.Water.Forms.Application.Components

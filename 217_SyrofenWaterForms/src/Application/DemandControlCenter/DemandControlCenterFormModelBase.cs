@@ -8,7 +8,6 @@ using Syrofen.Drawing.Domain;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.DataExchange;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Support.Support;
@@ -18,24 +17,18 @@ using Syrofen.Support.Units;
 using Syrofen.Framework.Windows.Forms.Reporting.EditorModel;
 using Syrofen.Framework.Windows.Forms.XtraReports;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.Water.Forms.Application.Properties;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
 using Syrofen.Mapping.Adapting;
 using Syrofen.Mapping.Application;
-using Syrofen.Support.Drawing;
-using Syrofen.Support.Support.Text;
 using Syrofen.Framework.Support;
 using Syrofen.Mapping.Support;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Framework.Windows;
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 using Syrofen.Water.Forms.EditorModel.DemandControlCenter;
-using Syrofen.Framework.Application.Presentation;
-using Syrofen.Water.Support;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Water.Forms.Application;
-using Syrofen.Water.Forms.Properties;
 
 
 namespace Syrofen.Water.Forms.Application.DemandControlCenter

@@ -1,16 +1,13 @@
 using System.Windows.Forms;
 using Syrofen.Drawing.Control;
 using Syrofen.Drawing.Control.Application;
-using Syrofen.Framework.Windows.Forms.Grid.PropertyGrid;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows;
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Framework.Reporting;
 using Syrofen.Framework.Windows.Forms.Reporting;
 using DevExpress.XtraReports.UserDesigner;
 using Syrofen.Framework.Adapting;
 using Syrofen.Domain;
-using Syrofen.Framework.Application.Domain;
 
 namespace Syrofen.Water.Forms.Application.Domain
 {

@@ -8,7 +8,6 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Water.Support;
 using Syrofen.Water.Forms;
 using Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes;
 using Syrofen.Drawing.Control.EditorModel.Domain;

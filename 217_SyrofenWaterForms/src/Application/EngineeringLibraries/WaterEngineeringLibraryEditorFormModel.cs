@@ -2,12 +2,10 @@ using Syrofen.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Factories;
 using Syrofen.Framework.Windows.Forms.Adapting;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Support.User;
 using Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions;
-using Syrofen.Water.Forms.Support.EngineeringLibraries;
 
 namespace Syrofen.Water.Forms.Application.EngineeringLibraries
 {

@@ -1,10 +1,6 @@
 using System.Windows.Forms;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Conditions;
-using Syrofen.Framework.Conditions.Domain;
-using Syrofen.Framework.Logging;
-using Syrofen.Support.OperationCancellation;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;

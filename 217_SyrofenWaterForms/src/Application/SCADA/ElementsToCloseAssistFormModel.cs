@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Syrofen.Domain;
-using Syrofen.Domain.Library;
-using Syrofen.Domain.ModelingObjects.Library;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
@@ -11,7 +9,6 @@ using Syrofen.Mapping.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Water.Forms.Library.SCADA;
-using Syrofen.Water.Forms.Library.Selection;
 
 namespace Syrofen.Water.Forms.Application.SCADA
 {

@@ -1,6 +1,4 @@
 using Syrofen.Domain;
-using Syrofen.Domain.Library;
-using Syrofen.Domain.ModelingObjects.Library;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
@@ -9,7 +7,6 @@ using Syrofen.Mapping.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Water.Forms.Drawing.SCADA;
-using Syrofen.Water.Forms.Library.Selection;
 using Syrofen.Water.Forms.Library.SCADA;
 
 namespace Syrofen.Water.Forms.Application.SCADA

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Syrofen.Domain;
-using Syrofen.Domain.Library;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Library;

@@ -1,5 +1,4 @@
 using Syrofen.Domain;
-using Syrofen.Domain.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
@@ -8,7 +7,6 @@ using Syrofen.Support.Support;
 using Syrofen.Water.Forms.Drawing.SCADA;
 using Syrofen.Water.Forms.EditorModel.Collections.SCADA;
 using Syrofen.Water.Forms.Library.SCADA;
-using Syrofen.Support.UserInterface;
 
 namespace Syrofen.Water.Forms.Application.SCADA
 {

@@ -1,12 +1,10 @@
 using Syrofen.Domain;
-using Syrofen.Domain.Support;
 using Syrofen.Drawing.Control.EditorModel.Collection;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
-using Syrofen.Support.UserInterface;
 using Syrofen.Water.Forms.Drawing.SCADA;
 using Syrofen.Water.Forms.EditorModel.Collections.SCADA;
 using Syrofen.Water.Forms.Library.SCADA;

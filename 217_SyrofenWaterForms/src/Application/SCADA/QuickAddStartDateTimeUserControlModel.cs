@@ -1,7 +1,6 @@
 using System;
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
-using Syrofen.Water.Domain.ModelingObjects;
 using Syrofen.Support.User;
 
 namespace Syrofen.Water.Forms.Application.SCADA

@@ -10,7 +10,6 @@ using Syrofen.Support.User;
 
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Water;
-using Syrofen.Framework.SubjectObserver;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Domain.LibraryObjects;
@@ -23,13 +22,6 @@ using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows;
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Framework.Windows.Forms.Docking;
-using Syrofen.Framework.Windows.Forms.UI;
-using Syrofen.Framework.Windows.Forms.UI.Elements;
-using Syrofen.Domain.Collections.HierarchicalStructures;
-using Syrofen.Domain.DataObjects.ModelingObjects;
-using Syrofen.Support.Exceptions;
-using Syrofen.Support.Collections;
 
 namespace Syrofen.Water.Forms.Application.SCADA
 {

@@ -7,13 +7,9 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Cache;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Water.ModelingElements;
-using Syrofen.Water.ModelingElements.InfoTreeElements;
-using Syrofen.Water.EditorModel.WaterElementEditors;
 using Syrofen.Water.Forms.EditorModel.Scenarios;
 using Syrofen.Water.Forms.Application.Scenarios;
 

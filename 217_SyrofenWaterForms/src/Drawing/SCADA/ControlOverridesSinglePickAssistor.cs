@@ -8,7 +8,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Support.Support;
 using Syrofen.Water.Forms.EditorModel.Collections.SCADA;
-using Syrofen.Water.Forms.Editors;
 
 namespace Syrofen.Water.Forms.Drawing.SCADA
 {

@@ -9,7 +9,6 @@ using Syrofen.Mapping.Forms;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
 using Syrofen.Water.Forms.EditorModel.Collections.SCADA;
-using Syrofen.Water.Forms.Editors;
 using Syrofen.Water.Forms.Library.SCADA;
 
 namespace Syrofen.Water.Forms.Drawing.SCADA

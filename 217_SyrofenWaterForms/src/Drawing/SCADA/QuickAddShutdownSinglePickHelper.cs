@@ -8,7 +8,6 @@ using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Mapping;
 using Syrofen.Mapping.Support;
 using Syrofen.SCADA.Domain.Application;
-using Syrofen.SCADA.Domain.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Water.Forms.EditorModel.Collections.SCADA;

@@ -2,10 +2,8 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 
-using Syrofen.Adapting;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.SupportElements.Alerts;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;

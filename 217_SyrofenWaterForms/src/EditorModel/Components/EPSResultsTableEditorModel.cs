@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Syrofen.Domain;
-using Syrofen.Domain.LibraryObjects.Water;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.EditorModel;

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Globalization;
 using Syrofen.Domain;
-using Syrofen.Domain.LibraryObjects.Water;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;

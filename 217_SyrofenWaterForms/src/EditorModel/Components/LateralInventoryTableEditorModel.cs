@@ -11,9 +11,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Support;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Windows.Forms.EditorModel;
-using Syrofen.Framework.Windows.Forms.EditorModel.Components;
-using Syrofen.Framework.Windows.Forms.Views;
 using Syrofen.Water.Forms.Support.Components;
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 

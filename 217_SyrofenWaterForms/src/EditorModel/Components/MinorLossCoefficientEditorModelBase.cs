@@ -1,24 +1,16 @@
 using Syrofen.Support.Support;
-using Syrofen.Support.Diagnostics;
-using Syrofen.Support.Conversion;
-using Syrofen.Support.Collections;
-using Syrofen.Support.LibraryInterface;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.Support.NumericalMethods;
 
 using Syrofen.Domain;
-using Syrofen.Domain.Support;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Drawing.Domain;
 using Syrofen.Domain.LibraryObjects;
 
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Media;
-using Syrofen.Framework.Drawing;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Annotating;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Grid;
@@ -27,7 +19,6 @@ using Syrofen.Framework.Windows.Forms.Adapting;
 using Syrofen.Drawing.Control.EditorModel;
 using Syrofen.Drawing.Control.Adapting;
 using Syrofen.Calculations.Pressure.Domain;
-using Syrofen.Calculations.Pressure.Adapting;
 
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 

@@ -6,30 +6,19 @@ using System.ComponentModel;
 using System.Linq;
 
 using Syrofen.Support.Support;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Domain;
-using Syrofen.Domain.Support;
 using Syrofen.Framework.Support;
-using Syrofen.Support.Conversion;
-using Syrofen.Support.Collections;
-using Syrofen.Support.LibraryInterface;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
-using Syrofen.Domain.ModelingObjects.Support;
 
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 
 using Syrofen.Support.Units;
-using Syrofen.Calculations.PressureZoneManager;
 using Syrofen.Water.Forms.Support.Components;
-using Syrofen.Domain.PipeNetwork.Hydraulic.LowLevel.ModelingElements;
-using Syrofen.Water.Forms.Grids.DomainModel;
 using Syrofen.Water.Forms.Support;
-using Syrofen.Support.LibraryUserInterface.LibrarySelection.SelectorControl;
 using Syrofen.Domain.LibraryObjects;
-using Syrofen.Domain.PipeNetwork.Hydraulic.LowLevel.DataPersistence.ModelingElements;
 
 namespace Syrofen.Water.Forms.EditorModel.Components
 {

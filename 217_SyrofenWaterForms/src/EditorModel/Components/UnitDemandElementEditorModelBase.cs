@@ -12,14 +12,10 @@ using Syrofen.Framework.Windows.Forms.Adapting;
 using Syrofen.Drawing.Control;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Units.Swing;
-using Syrofen.Water.Reporting;
 using Syrofen.Drawing.Control.EditorModel;
 using Syrofen.Drawing.Control.EditorModel.Domain;
-using Syrofen.Drawing.Control.UiGraphicsStylesManagement;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Framework;
-using Syrofen.Framework.Reporting;
 using Syrofen.Water.Forms.Library;
 
 

@@ -13,7 +13,6 @@ using Syrofen.Support.Units;
 using Syrofen.Drawing.Control;
 using Syrofen.Framework.Manager;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Framework.Windows.Forms.Adapting.Support;
 
 #endregion
 

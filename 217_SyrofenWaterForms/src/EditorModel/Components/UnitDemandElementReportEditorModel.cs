@@ -7,15 +7,11 @@ using System.ComponentModel;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Reporting;
 using Syrofen.Framework.Support;
 using Syrofen.Domain;
 using Syrofen.Support;
 using Syrofen.Support.Support;
-using Syrofen.Support.Collections;
 using Syrofen.Support.Units;
-using Syrofen.Support.Units.Swing;
-using Syrofen.Water.Reporting;
 using Syrofen.Water.Forms.Library;
 #endregion
 

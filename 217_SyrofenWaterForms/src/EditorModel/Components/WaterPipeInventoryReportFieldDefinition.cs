@@ -1,6 +1,5 @@
 using Syrofen.Support.Units;
 using Syrofen.Domain.LibraryObjects;
-using Syrofen.Framework.WinControls;
 using Syrofen.Framework.Adapting;
 using Syrofen.Support.Support;
 

@@ -8,13 +8,10 @@ using Syrofen.Domain;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Water.Reporting;
 using Syrofen.Drawing.Control.EditorModel.Domain;
 using Syrofen.Water.Forms.Library;
-using Syrofen.Support.Environment;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Drawing.Domain;
-using Syrofen.Framework.Adapting.Support;
 using Syrofen.Drawing.Control;
 #endregion
 

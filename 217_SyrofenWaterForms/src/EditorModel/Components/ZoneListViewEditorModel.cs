@@ -13,10 +13,6 @@ using Syrofen.Support.Units;
 using Syrofen.Drawing.Control;
 using Syrofen.Framework.Manager;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Framework.Windows.Forms.Adapting.Support;
-using Syrofen.Water.Forms.Library.Properties;
-using Syrofen.Water.Reporting;
-using Syrofen.Water.Forms.EditorModel.Dialog;
 #endregion
 
 namespace Syrofen.Water.Forms.EditorModel.Components

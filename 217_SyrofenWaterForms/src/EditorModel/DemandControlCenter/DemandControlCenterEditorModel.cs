@@ -1,5 +1,4 @@
 using Syrofen.Domain;
-using Syrofen.Domain.Collection;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
@@ -8,7 +7,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 
 using Syrofen.Water.Forms.Adapting.Scenarios;
-using Syrofen.Water.Forms.Support.DcCenter;
 using Syrofen.Water.Forms.Support.DemandControlCenter;
 
 namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter

@@ -15,8 +15,6 @@ using Syrofen.Water.Forms.Application.Components.Patterns;
 using Syrofen.Framework.Windows;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Water.Forms.Forms.Utility;
-using Syrofen.Framework.Windows.Forms.Theme;
 using System.Windows.Forms;
 
 namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter

@@ -16,8 +16,6 @@ using Syrofen.Water.Forms.Forms.Components;
 using Syrofen.Framework.Windows;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.Water.Forms.Forms.Utility;
-using Syrofen.Framework.Windows.Forms.Theme;
 using System.Windows.Forms;
 
 namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter

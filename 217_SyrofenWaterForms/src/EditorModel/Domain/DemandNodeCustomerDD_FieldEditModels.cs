@@ -9,11 +9,9 @@ using Syrofen.Drawing.Control;
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Types;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Adapting;
-using Syrofen.Framework.Windows.Forms.MdiChild;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 

@@ -20,17 +20,13 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Measurements;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Drawing.Domain;
 using Syrofen.Reporting;
 using Syrofen.Water.Forms.Adapting.SCADA;
 using Syrofen.Water.Forms.EditorModel.Domain;
 using Syrofen.Water.Forms.Library;
-using Syrofen.Water.Forms.Support.Types;
-using Syrofen.Water.Forms.Support.Toolbars;
 using Syrofen.Water.Forms.Support.Actions;
-using Syrofen.Water.Forms.Support.Views;
 
 #endregion Using Directives
 

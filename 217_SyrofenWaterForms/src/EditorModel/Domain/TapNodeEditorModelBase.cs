@@ -8,7 +8,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Domain;
-using Syrofen.Support.Agents;
 using Syrofen.Support.Support;
 using Syrofen.Water.Forms.Application.Components;
 using Syrofen.Water.Forms.Forms.Components;

@@ -3,7 +3,6 @@ using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Utilities;
 using Syrofen.Mapping.Adapting;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;

@@ -7,8 +7,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Units;
-using Syrofen.Framework.Support.Measurement;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Support.Support;
 using Syrofen.Domain;

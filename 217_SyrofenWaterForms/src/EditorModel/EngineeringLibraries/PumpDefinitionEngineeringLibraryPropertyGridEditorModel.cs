@@ -12,7 +12,6 @@ using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions;
 using Syrofen.Domain;
-using Syrofen.Water.Forms.Support.Base;
 using HE = Syrofen.Domain.ModelingObjects.Water;
 
 namespace Syrofen.Water.Forms.EditorModel.EngineeringLibraries

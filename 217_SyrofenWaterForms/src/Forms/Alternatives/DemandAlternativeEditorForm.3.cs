@@ -6,24 +6,14 @@ using System.Windows.Forms;
 
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Domain.LibraryObjects.FixtureUnitLibrary;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Application.Forms.Base;
-using Syrofen.Framework.ApplicationServices;
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Framework.Windows.Forms.Adapters;
-using Syrofen.Framework.Windows.Forms.Adapters.TableEditorModelWrappers;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
-using Syrofen.Framework.Windows.Forms.Grid.Components.Columns;
 using Syrofen.Framework.Windows.Forms.Grid.Forms;
-using Syrofen.Support.Extensions;
-using Syrofen.Support.Library.PartiallyManaged.Drawing;
 using Syrofen.Support.Support;
-using Syrofen.Support.UserInterface.Forms;
 using Syrofen.Water.Forms.Components;
-using Syrofen.Water.Forms.Events;
 
 namespace Syrofen.Water.Forms.Forms.Alternatives
 {

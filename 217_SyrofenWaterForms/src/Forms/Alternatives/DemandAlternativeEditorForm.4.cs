@@ -1,14 +1,11 @@
 namespace Syrofen.Water.Forms.Forms.Alternatives
 {
 	using Syrofen.Framework.Adapting;
-	using Syrofen.Framework.DrawingTool;
 	using Syrofen.Framework.EditorModel;
 	using Syrofen.Framework.Support;
-	using Syrofen.Framework.Support.Diagnostics;
 	using Syrofen.Framework.Windows.Forms.Grid.Components;
 	using Syrofen.Framework.Windows.Forms.Grid.Forms;
 	using Syrofen.Framework.Windows.Forms.Support;
-	using Syrofen.Support.Diagnostics;
 	using Syrofen.Support.Support;
 	using Syrofen.Water.Forms.Application.Alternatives;
 	using System;

@@ -3,24 +3,15 @@ using System.Windows.Forms;
 using Syrofen.Domain;
 using Syrofen.Framework.Windows.Forms.Grid;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Windows.Forms.Grid.Models.Alternatives;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Windows.Forms.Grid.Forms;
-using Syrofen.Water.Applications.Scenarios;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Framework.Windows.Forms.Grid.Events;
-using Syrofen.Framework.Windows.Forms.Grid.Renderers;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.Domain.ModelingObjects.Water;
-using Syrofen.Domain.Application;
-using Syrofen.Water.Applications;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Reporting;
-using Syrofen.Framework.Windows.Reporting.Model;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Application.Services;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Grid;
 using Syrofen.Framework.Windows.Forms.Components;
 
 namespace Syrofen.Water.Forms.Forms.Alternatives

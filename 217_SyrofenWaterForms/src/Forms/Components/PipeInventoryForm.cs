@@ -8,7 +8,6 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.Framework.Windows.Forms.RadControls;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Water.Forms.Application.Components;

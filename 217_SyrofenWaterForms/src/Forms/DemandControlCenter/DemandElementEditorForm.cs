@@ -11,11 +11,7 @@ using Syrofen.Framework.Support;
 using Syrofen.Support.User;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Support.Support;
-using Syrofen.Water.Forms.Application.CommandRepository;
 using Syrofen.Water.Forms.Application.DemandControlCenter;
-using Syrofen.Water.Forms.Controls.DemandControlCenter;
-using Syrofen.Water.Forms.Controls.Pressure;
-using Syrofen.Water.Forms.Properties;
 
 namespace Syrofen.Water.Forms.Forms.DemandControlCenter
 {

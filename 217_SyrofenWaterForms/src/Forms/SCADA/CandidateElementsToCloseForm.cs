@@ -16,7 +16,6 @@ using Syrofen.Framework.Adapting;
 
 using Syrofen.Mapping.Adapting;
 using Syrofen.Mapping.Support;
-using Syrofen.Mapping.ApplicationLogic;
 using Syrofen.Mapping.Application;
 
 using Syrofen.Water.Forms.Application.SCADA;

@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.Framework.Windows.Forms.Drawing;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Windows.Forms.Command;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Water.Forms.Application.SCADA;
 

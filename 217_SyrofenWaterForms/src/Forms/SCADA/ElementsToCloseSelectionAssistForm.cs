@@ -12,7 +12,6 @@ using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Grid.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Mapping.Support;
-using Syrofen.Support.Application;
 using Syrofen.Support.Support;
 using Syrofen.Water.Forms.Application.SCADA;
 

@@ -6,7 +6,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Support.Support;
-using Syrofen.Framework.Text;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.Framework.Windows.Forms.Library;

@@ -7,7 +7,6 @@ using Syrofen.Water.Forms.UserControls.SCADA;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Text;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Application;
 using Syrofen.Water.Forms.Application;
@@ -15,9 +14,7 @@ using Syrofen.Water.Forms.Application.SCADA;
 using Syrofen.Water.Forms.EditorModel.Collections.SCADA;
 using Syrofen.Framework.Windows.Forms.Grid;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
-using Syrofen.Framework.Windows.Forms.Library.ControlLibrary;
 using Syrofen.Domain;
-using Syrofen.Framework.Windows.Forms.UserControls;
 
 namespace Syrofen.Water.Forms.Forms.SCADA
 {

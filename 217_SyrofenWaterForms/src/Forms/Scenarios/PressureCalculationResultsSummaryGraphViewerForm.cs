@@ -14,7 +14,6 @@ using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Water.Forms.Application.Scenarios;
-using Syrofen.Water.Forms.Application.Library;
 using Syrofen.Water.Forms.EditorModel.Scenarios;
 using Syrofen.Drawing.Resources;
 using Steema.TeeChart;

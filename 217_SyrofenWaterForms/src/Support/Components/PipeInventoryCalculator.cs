@@ -3,7 +3,6 @@ using System.Collections;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Units.UnitConversionManager;
 
 namespace Syrofen.Water.Forms.Support.Components
 {

@@ -3,9 +3,7 @@ using System;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Drawing.Control.Controls;
 using Syrofen.Drawing.Control.Support;
-using Syrofen.Drawing.Manager;
 using Syrofen.Drawing.Domain;
 
 namespace Syrofen.Water.Forms.Support.Drawing

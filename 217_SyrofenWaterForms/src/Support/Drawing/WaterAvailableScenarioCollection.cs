@@ -1,11 +1,7 @@
 using Syrofen.Framework.Application;
-using Syrofen.Drawing.Control.Controls;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Domain;
-using Syrofen.Drawing.Manager;
 using Syrofen.Drawing.Domain;
-using Syrofen.Manager.MapperManager;
-using Syrofen.Support.Application;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Support;
 

@@ -6,7 +6,6 @@ using Syrofen.Support.Units;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Forms;
 using Syrofen.Support.User;
 using Syrofen.Water.Forms.Support;
 

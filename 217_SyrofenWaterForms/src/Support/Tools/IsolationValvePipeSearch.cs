@@ -11,7 +11,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
 using Syrofen.Support.Mixed.Geometry;
-using Syrofen.Framework.Support.Array;
 
 #endregion
 

@@ -1,7 +1,5 @@
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.ApplicationFramework;
-using Syrofen.Support.Manager;
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
 

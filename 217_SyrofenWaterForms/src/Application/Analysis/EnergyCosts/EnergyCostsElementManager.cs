@@ -2,13 +2,10 @@ using System;
 using System.Collections;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.ApplicationFramework;
-using Syrofen.Support.Application;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Support.Manager;
 using Syrofen.Domain;
 
 

@@ -10,10 +10,8 @@ using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Water.Forms.Support;
 using Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts;
-using Syrofen.Water.Forms.Forms.EnergyCosts.Controls;
 using Syrofen.Water.Forms.Support.Support;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Framework.Windows.Forms.Support.TypeWrapper;
 
 #endregion
 

@@ -1,6 +1,5 @@
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Reporting.Application;
 using Syrofen.Framework.Windows.Forms.Reporting.Application;
 using Syrofen.Framework.Windows.Forms.Support;
 

@@ -1,12 +1,8 @@
 using System.Collections.Generic;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.Water.CalculationOptions;
-using Syrofen.Domain.ModelingObjects.Water.Specialized.RuleBased;
-using Syrofen.Domain.ModelingObjects.Water.Specialized.Storage;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.EditorModel;
-using Syrofen.Framework.Forms;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Forms;

@@ -3,7 +3,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Water.Forms.EditorModel.Components.Curves;
 using Syrofen.Water.Forms.Support.Components.Curves;
-using Syrofen.Framework.Application.Support.Activation;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Support.User;
 using Syrofen.Mapping.Support;

@@ -3,7 +3,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support.Actions;
-using Syrofen.Framework.Support.ProjectPersistence;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.User;
@@ -11,7 +10,6 @@ using Syrofen.Support.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Water.Forms.EditorModel.Components.Curves;
 using System.Windows;
-using Syrofen.Framework.Application.Presentation;
 
 namespace Syrofen.Water.Forms.Application.Components.Curves {
 	/// <summary>

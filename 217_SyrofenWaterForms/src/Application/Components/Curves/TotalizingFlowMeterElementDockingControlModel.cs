@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Presentation;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Mapping.Support;
 using Syrofen.Water.Forms.EditorModel.Components.Curves;
@@ -14,16 +13,8 @@ using Syrofen.Support.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Water.Forms.Support.Components.Curves;
 using Syrofen.Framework.Support;
-using Syrofen.Water.Forms.EditorModel.WaterGlobal;
-using Syrofen.Framework.Support.Units;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Mapping.Application;
-using Syrofen.Water.Forms.Application.Components.ModelingElements;
-using Syrofen.Framework.Windows.Application;
-using Syrofen.Framework.Support.ProjectPersistence;
-using Syrofen.Framework.Windows.Forms.Rendatia.Components;
-using Syrofen.Water.Forms.EditorModel.ModelingElements.Support.Components;
-using Syrofen.Water.Forms.EditorModel.Components.Analysis.General;
 
 namespace Syrofen.Water.Forms.Application.Components.Curves {
 	/// <summary>

@@ -4,11 +4,9 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls {
 	using System;
 
 	using Syrofen.Domain;
-	using Syrofen.Domain.LibraryObjects.PumpStation;
 	using Syrofen.Domain.ModelingObjects.Water;
 	using Syrofen.Framework.Adapting;
 	using Syrofen.Framework.Application;
-	using Syrofen.Support.Extensions;
 	using Syrofen.Water.Forms.Support.Components.LogicalControls;
 	using Syrofen.Water.Forms.EditorModel.Components.LogicalControls;
     using Syrofen.Domain.ModelingObjects;

@@ -5,7 +5,6 @@ using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Domain.LibraryObjects;
-using Syrofen.Domain.Results;
 
 namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 {

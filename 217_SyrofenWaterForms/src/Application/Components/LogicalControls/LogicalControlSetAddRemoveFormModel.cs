@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
 using Syrofen.Support.Support;
-using Syrofen.Water.Forms.Svc;
 using Syrofen.Water.Forms.Support.Components.LogicalControls;
 using Syrofen.Water.Forms.EditorModel.Collections.Components.LogicalControls;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
-using Syrofen.Water.Forms.Svc;
 using Syrofen.Water.Forms.EditorModel.Collections.Components.LogicalControls;
 using Syrofen.Water.Forms.Support.Components.LogicalControls;
 using Syrofen.Framework.Support;

@@ -1,7 +1,6 @@
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Support.UI;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Forms;

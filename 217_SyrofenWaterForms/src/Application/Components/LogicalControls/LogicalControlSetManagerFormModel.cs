@@ -5,7 +5,6 @@ using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Water.Forms.Application;
-using Syrofen.Water.Forms.Collections;
 using Syrofen.Water.Forms.EditorModel.Collections.Components.LogicalControls;
 using Syrofen.Water.Forms.Support.Components.LogicalControls;
 

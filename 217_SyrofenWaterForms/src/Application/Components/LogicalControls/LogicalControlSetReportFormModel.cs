@@ -1,7 +1,6 @@
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Forms;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.XtraReports;
 using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;

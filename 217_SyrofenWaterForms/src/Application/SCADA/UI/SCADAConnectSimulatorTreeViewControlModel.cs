@@ -3,19 +3,15 @@ using Syrofen.Domain.LibraryObjects;
 
 using Syrofen.Water.Forms.EditorModel.SCADA.UI;
 using Syrofen.Water.Forms.EditorModel.Collections.SCADA;
-using Syrofen.Water.Forms.Editors.Collections.SCADA;
 using Syrofen.Water.Forms.EditorModel.SCADA;
 
 using Syrofen.Mapping.Support;
 
-using Syrofen.Support.Application;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Collections;
-using Syrofen.Framework.SubjectObserver;
 
 namespace Syrofen.Water.Forms.Application.SCADA.UI
 {

@@ -1,30 +1,22 @@
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Domain;
 
-using Syrofen.Water.Forms.EditorModel.Reporting.UI;
 using Syrofen.Water.Forms.EditorModel.SCADA;
 using Syrofen.Water.Forms.EditorModel.SCADA.UI;
 using Syrofen.Water.Forms.EditorModel.Collections.SCADA;
 using Syrofen.Framework.Application;
-using Syrofen.Support.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Adapting;
-using Syrofen.Support.Collections;
 using Syrofen.Water.Forms.EditorModel;
 using Syrofen.Framework.EditorModel;
-using Syrofen.Support.Optimization;
 
 using System.Windows.Forms;
-using Syrofen.Framework.SubjectObserver;
-using Syrofen.Framework.Collections;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Support.Support;
 using Syrofen.Mapping.Support;
 using Syrofen.ProjectWiseFacade;
-using Syrofen.Water.Forms.ProjectFileManagement;
 using Syrofen.SCADA.Domain.Application;
-using Syrofen.Water.Forms.Editors.Collections.SCADA;
 using Syrofen.Support.User;
 
 namespace Syrofen.Water.Forms.Application.SCADA.UI

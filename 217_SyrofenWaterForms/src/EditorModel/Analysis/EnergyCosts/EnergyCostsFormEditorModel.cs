@@ -4,7 +4,6 @@ using System.Collections;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Water;
-using Syrofen.Domain.ResultsReporting.Water;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;

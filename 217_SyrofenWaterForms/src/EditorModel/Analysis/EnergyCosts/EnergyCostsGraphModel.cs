@@ -7,7 +7,6 @@ using Syrofen.Framework.Manager;
 using Syrofen.Reporting.Presentation.Forms;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Units.WaterCalculations;
 using Syrofen.Water.Forms.Application;
 
 

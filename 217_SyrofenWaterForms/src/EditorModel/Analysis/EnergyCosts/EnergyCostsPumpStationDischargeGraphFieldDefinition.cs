@@ -4,7 +4,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Units.WaterCalculations;
 using Syrofen.Water.Forms.EditorModel.Support;
 using Syrofen.Water.Forms.Support.Support;
 

@@ -7,7 +7,6 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Water.ModelingObjects;
 
 namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
 {

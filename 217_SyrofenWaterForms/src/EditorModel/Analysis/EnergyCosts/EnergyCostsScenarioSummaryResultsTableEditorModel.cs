@@ -3,14 +3,11 @@ using System.Collections.Generic;
 
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingObjects.EnergyCosts;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Water.ModelingObjects;
-using Syrofen.Support.MessageLog;
 using Syrofen.Support.Library;
 using Syrofen.Water.Forms.Support.Support;
 

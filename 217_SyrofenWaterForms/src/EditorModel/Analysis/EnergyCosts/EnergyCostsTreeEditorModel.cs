@@ -6,22 +6,16 @@ using System.Collections;
 
 
 using Syrofen.Domain;
-using Syrofen.Domain.Support;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingObjects.Support;
 using Syrofen.Domain.ModelingObjects.Water;
 
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Forms;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Attributes;
-using Syrofen.Framework.Support.Threading;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Steema;
 
-using Syrofen.Support.IO;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
@@ -31,7 +25,6 @@ using Syrofen.Support.User;
 using Syrofen.Water.Forms.Application.Analysis.EnergyCosts;
 using Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts;
 using Syrofen.Water.Forms.Support;
-using Syrofen.Water.Forms.Dialogs;
 
 namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
 {

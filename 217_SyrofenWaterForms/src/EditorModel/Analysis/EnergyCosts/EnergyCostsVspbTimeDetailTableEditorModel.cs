@@ -4,7 +4,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
-using Syrofen.Water.Forms.Calculations.EnergyCosts;
 using Syrofen.Support.User;
 using Syrofen.Water.Forms.Support.Support;
 

@@ -5,7 +5,6 @@ using Syrofen.Domain;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
-using Syrofen.Water.Forms.Calculations.EnergyCosts;
 using Syrofen.Support.User;
 
 namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts

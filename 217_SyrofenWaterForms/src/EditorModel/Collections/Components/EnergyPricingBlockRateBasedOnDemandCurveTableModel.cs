@@ -3,7 +3,6 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Drawing.UnitizedPainting;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
 

@@ -7,7 +7,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
 using Syrofen.Water.Forms.Application.Components;
-using Syrofen.Framework.Windows.Library;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Water.Forms.Forms.Components;
 using Syrofen.Water.Forms.Support;

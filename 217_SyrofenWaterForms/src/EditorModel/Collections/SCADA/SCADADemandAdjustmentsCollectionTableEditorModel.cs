@@ -4,7 +4,6 @@ using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Water.Forms.EditorModel.Collections.Scenarios;
-using Syrofen.Domain.ModelingObjects.Water.Scada;
 using Syrofen.Framework.Adapting;
 using Syrofen.Domain.ModelingObjects.Water;
 

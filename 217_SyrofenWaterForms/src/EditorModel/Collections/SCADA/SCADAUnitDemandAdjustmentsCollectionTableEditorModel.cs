@@ -4,7 +4,6 @@ using Syrofen.Support.Support;
 using Syrofen.Framework.Manager;
 using Syrofen.Water.Forms.EditorModel.Collections.Scenarios;
 using Syrofen.Framework.Application;
-using Syrofen.Domain.ModelingObjects.Water.Scada;
 using Syrofen.Framework.Adapting;
 
 namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Adapting.ElementManager;
-using Syrofen.Framework.Adapting.Primitives;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;

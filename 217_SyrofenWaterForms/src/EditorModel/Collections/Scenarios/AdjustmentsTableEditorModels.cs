@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Syrofen.Domain;
-using Syrofen.Domain.Collection;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;

@@ -8,13 +8,9 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
-using Syrofen.Framework.Adapting.ElementManager;
 using Syrofen.Water.Forms.Adapting.Scenarios;
-using Syrofen.Water.Forms.Framework;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Customization.UserData;
-using Syrofen.Framework.PreferenceSettings;
 using Syrofen.Support.Library;
 
 namespace Syrofen.Water.Forms.EditorModel.Collections.Scenarios

@@ -4,14 +4,11 @@ using System.Collections;
 using Syrofen.Domain;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Security;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Water.Forms.Support.Components.Curves;
-using Syrofen.Framework.Support.Security;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.ElementDraw;
 
 #endregion
 

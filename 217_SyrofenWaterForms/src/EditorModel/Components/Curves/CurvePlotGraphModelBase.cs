@@ -9,7 +9,6 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
     using Syrofen.Framework.Adapting;
     using Syrofen.Framework.Application;
     using Syrofen.Water.Forms.Application;
-    using Syrofen.Support.Extensions;
     using Syrofen.Water.Forms.Support.Components.Curves;
     using Syrofen.Support.User;
 

@@ -7,13 +7,10 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Storage;
 using Syrofen.Support.Support;
-using Syrofen.Framework.Support.Utilities;
 using Syrofen.Support.Units;
 using Syrofen.Water.Forms.Application;
 using Syrofen.Water.Forms.Support.Components.Curves;
-using Syrofen.Water.Forms.Support.Manager;
 
 namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 {

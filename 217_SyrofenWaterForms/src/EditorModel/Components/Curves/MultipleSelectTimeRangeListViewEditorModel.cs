@@ -9,11 +9,9 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.SignalingObject;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Water.Forms.Support.Components.Curves;
-using Syrofen.Water.Forms.Support.Manager;
 using Syrofen.Support.Library;
 
 namespace Syrofen.Water.Forms.EditorModel.Components.Curves

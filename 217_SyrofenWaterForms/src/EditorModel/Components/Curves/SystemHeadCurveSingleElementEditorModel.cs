@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Syrofen.Domain;
-using Syrofen.Domain.SupportElements;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;

@@ -12,7 +12,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.EditorModel;
-using Syrofen.Framework.Modeling;
 using Syrofen.Water.Forms.Support;
 using Syrofen.Water.Forms.Support.Components.Curves;
 

@@ -2,7 +2,6 @@ using System;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Modeling;
 using Syrofen.Support.Library;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Support.Support;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Extensions;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Domain;
@@ -12,7 +11,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Water.Forms.Support.Components.Curves;
 using Syrofen.Water.Forms.EditorModel.Collections.Components.Curves;
-using Syrofen.Support.Support.Collections;
 
 namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 {

@@ -9,7 +9,6 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Water.Forms.EditorModel.Components.Reporting;
 using Syrofen.Water.Forms.Support.Components.LogicalControls;
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 

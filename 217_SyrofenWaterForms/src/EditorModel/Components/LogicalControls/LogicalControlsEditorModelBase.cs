@@ -8,7 +8,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Forms;
 using Syrofen.Support.Library;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Drawing.Domain;

@@ -5,10 +5,8 @@ using Syrofen.Domain;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Collections;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.User;
 
 using Syrofen.Water.Forms.Support.Components.Patterns;

@@ -6,7 +6,6 @@ using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 
-using Syrofen.Framework.TreeGrid;
 using Syrofen.Water.Forms.EditorModel.Components.Patterns;
 
 using EditorContext = Syrofen.Water.Forms.EditorModel.Domain.EditorContext;

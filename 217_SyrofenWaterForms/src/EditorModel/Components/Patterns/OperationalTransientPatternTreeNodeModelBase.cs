@@ -2,7 +2,6 @@ using DM = Syrofen.Domain;
 using LO = Syrofen.Domain.LibraryObjects;
 using MO = Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Water;
-using Syrofen.Framework.TreeGrid;
 using Syrofen.Water.Forms.EditorModel.Components.Patterns;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;

@@ -9,7 +9,6 @@ using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Application;
-using Syrofen.Domain.ModelingObjects.Water.PressureZoneSystemsModel;
 
 namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 {

@@ -10,7 +10,6 @@ using Syrofen.Water.Forms.EditorModel.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Water.Forms.Support.Domain;
-using Syrofen.Water.Forms.EditorModel.Support.WaterResults;
 using Syrofen.Framework.Windows.Forms.Reporting.EditorModel;
 
 namespace Syrofen.Water.Forms.EditorModel.Domain.Polygons {

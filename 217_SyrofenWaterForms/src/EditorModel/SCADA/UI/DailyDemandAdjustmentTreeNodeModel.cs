@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
-using Syrofen.Water.Domain.ModelingObjects;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 

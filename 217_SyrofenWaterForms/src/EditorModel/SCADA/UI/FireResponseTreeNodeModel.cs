@@ -1,7 +1,6 @@
 using System;
 using Syrofen.Framework.Adapting;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Calculations.Pressure.Domain.ModelingObjects;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Water.Forms.EditorModel.Collections.SCADA;

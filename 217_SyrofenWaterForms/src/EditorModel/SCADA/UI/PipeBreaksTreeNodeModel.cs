@@ -5,7 +5,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Support;
-using Syrofen.Water.Domain.ModelingObjects;
 using Syrofen.Water.Forms.EditorModel.Collections.SCADA;
 
 namespace Syrofen.Water.Forms.EditorModel.SCADA.UI

@@ -2,20 +2,17 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Syrofen.Domain;
-using Syrofen.Domain.Interop;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Units;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Water.Forms.Application;
 using Syrofen.Water.Forms.Application.SCADA;
 using Syrofen.Water.Forms.EditorModel.Collections.SCADA;
 using Syrofen.Water.Forms.Support.SCADA.UI;
-using Syrofen.Support.Diagnostics;
 
 namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 {

@@ -2,8 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Syrofen.Domain.ModelingObjects.Water.PumpStations;
-using Syrofen.Domain.Water;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;

@@ -5,22 +5,17 @@ using System.Windows.Forms;
 
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Support.Application;
 using Syrofen.Support.Support;
 using Syrofen.Framework;
-using Syrofen.Support.User_Interface;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Domain.ModelingObjects.Water;
-using Syrofen.Framework.Charting.TeeChart;
 using Syrofen.Support.Mixed;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Support.Support;
-using Syrofen.Engine.Pressure;
 using Syrofen.Calculations.Pressure.Domain;
-using Syrofen.Domain.ModelingObjects.Water.PressurePipes;
 using Syrofen.Support.NumericalMethods;
 
 using C = Syrofen.Water.Forms.ForCommenting;

@@ -4,8 +4,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Mapping.Support;
-using Syrofen.Water.Criticality.Application;
-using Syrofen.Water.Criticality.Forms;
 using System.Windows.Forms;
 
 namespace Syrofen.Water.Forms.Support.Actions.Analysis

@@ -8,7 +8,6 @@ using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
-using Syrofen.Support.Support.Reporting;
 using Syrofen.Water.Forms.Application.Tools;
 using Syrofen.Water.Forms.Forms.Tools;
 using Syrofen.Water.Forms.Support.Tools;

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 
-using Syrofen.Domain.CurveSupport;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 

@@ -9,7 +9,6 @@ using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Domain;
-using Syrofen.Support.Address;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Support.User;
 using Syrofen.Framework.Support;

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 
 using Syrofen.Domain;
-using Syrofen.Domain.EditFormData;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;

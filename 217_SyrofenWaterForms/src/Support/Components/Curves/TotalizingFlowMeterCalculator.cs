@@ -9,7 +9,6 @@ using Syrofen.Support.Units;
 using Syrofen.Framework;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Domain.Calculations;
 
 
 namespace Syrofen.Water.Forms.Support.Components.Curves

@@ -5,7 +5,6 @@ using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Framework;
 using Syrofen.Support.Units;
-using Syrofen.Domain.Calculations;
 using Syrofen.Domain.ModelingObjects;
 
 

@@ -1,11 +1,9 @@
 using System;
-using Syrofen.Support.Application;
 using Syrofen.Support.Library;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.WaterSummary;
 
 namespace Syrofen.Water.Forms.Support.Components.Curves
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
-using Syrofen.Support.Units.UnitConversionManager;
 
 namespace Syrofen.Water.Forms.Support.Components.Patterns
 {

@@ -11,7 +11,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
 using Syrofen.Mapping.Application;
 using Syrofen.Mapping.Forms;
 using Syrofen.Support.Support;

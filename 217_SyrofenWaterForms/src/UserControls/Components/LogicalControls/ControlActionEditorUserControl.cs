@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Domain.LibraryObjects.Water;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Data;
 using System.ComponentModel;
 
-using Syrofen.Algorithms;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
@@ -14,7 +13,6 @@ using Syrofen.Support.Support;
 using Syrofen.Support.User;
 
 using Syrofen.Water.Forms.Application.Components.LogicalControls;
-using Syrofen.Support.UserInterface;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
 
 namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls

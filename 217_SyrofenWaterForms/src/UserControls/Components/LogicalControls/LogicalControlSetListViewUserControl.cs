@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
 
-using Syrofen.Framework.Windows.Forms.Controls;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Support.Support;
 using System.Windows.Forms;
 using Syrofen.Framework.Support;
 using Syrofen.Water.Forms.Application.Components.LogicalControls;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
 
 namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 {

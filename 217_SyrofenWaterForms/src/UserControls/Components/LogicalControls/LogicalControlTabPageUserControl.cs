@@ -7,18 +7,10 @@ using System.Linq;
 
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.DialogInformation;
-using Syrofen.Framework.Diagnostics;
-using Syrofen.Framework.Events;
-using Syrofen.Framework.Validation;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Framework.Windows.Forms.Controllers;
 using Syrofen.Framework.Windows.Forms.Grid;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Reporting;
-using Syrofen.Framework.Windows.Forms.Support.ContextHelp;
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
-using Syrofen.Framework.Windows.Forms.ListView;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Support.Support;
@@ -33,8 +25,6 @@ using Syrofen.Water.Forms.Forms.Components.LogicalControls;
 using Syrofen.Water.Forms.Support.Components.LogicalControls;
 using Syrofen.Water.Forms.Application.Components;
 using Syrofen.Water.Forms.Application.Components.LogicalControls;
-using Syrofen.Water.Forms.Reports.LogicalControls;
-using Syrofen.Support.ConcurrentTasks;
 
 
 namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls

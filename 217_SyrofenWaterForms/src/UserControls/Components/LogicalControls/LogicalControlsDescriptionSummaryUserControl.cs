@@ -9,14 +9,11 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.Library;
 using Syrofen.Calculations.Pressure.Domain;
-using Syrofen.Support.Calculations;
 using Syrofen.Domain;
 using Syrofen.Calculations.Support;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Application;
-using Syrofen.Support.Units.References;
 using Syrofen.Water.Forms.Application.Components.LogicalControls;
-using Syrofen.Domain.ModelingObjects.ManagedWater;
 using Syrofen.Water.Forms.Support.Components.LogicalControls;
 
 namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls

@@ -4,17 +4,12 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using Syrofen.Defaults.Domain;
-using Syrofen.Drawing.Domain.LibraryObjects.Patterns;
 using Syrofen.Framework.Adapting;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Water.Forms.EditorModel.Components.Patterns;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingElements;
-using Syrofen.Domain.ModelingElements.LibraryObjects.Patterns;
-using Syrofen.Drawing.Domain.LibraryObjects;
 using Syrofen.Framework.Windows.Forms.Steema.Components;
 
 using Steema.TeeChart.Drawing;

@@ -7,7 +7,6 @@ namespace Syrofen.Water.Forms.Adapting.Components.Curves.PumpPerformance
 	using Syrofen.Domain;
 	using Syrofen.Domain.LibraryObjects;
 	using Syrofen.Framework.Adapting;
-	using Syrofen.Framework.Signals;
 	using Syrofen.Support.Support;
 	using Syrofen.Support.Units;
 

@@ -7,7 +7,6 @@ namespace Syrofen.Water.Forms.Adapting.Components.Curves.PumpPerformance
 	using Syrofen.Domain;
 	using Syrofen.Support.Support;
 	using Syrofen.Support.Units;
-	using Syrofen.Framework.Signals;
 	using Syrofen.Framework.Manager;
 	using Syrofen.Water.Forms.Support.Components.Curves;
 

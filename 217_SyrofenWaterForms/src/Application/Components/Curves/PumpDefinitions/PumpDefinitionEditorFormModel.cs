@@ -1,12 +1,10 @@
 using System;
 using Syrofen.Domain;
-using Syrofen.Domain.EngineeringLibrary;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Water.ApplicationFramework.Execution;
 using Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions;
 using Syrofen.Water.Forms.Application.EngineeringLibraries;
 using Syrofen.Framework.Support;

@@ -9,7 +9,6 @@ using Syrofen.Support.Support;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Exceptions;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Library;

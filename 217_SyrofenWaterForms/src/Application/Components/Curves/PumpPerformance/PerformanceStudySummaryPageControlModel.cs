@@ -3,7 +3,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Support.Support;
-using Syrofen.Framework.Support.Exceptions;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Application;

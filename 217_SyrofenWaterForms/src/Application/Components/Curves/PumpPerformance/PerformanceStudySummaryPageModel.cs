@@ -1,10 +1,4 @@
-using Syrofen.Drawing.Control.Graph;
-using Syrofen.Drawing.Control.Graph.Components;
 using Syrofen.Domain.ModelingObjects.Water;
-using Syrofen.Framework.Windows.Forms.Graph;
-using Syrofen.Framework.Windows.Forms.Pipeline.Search.ItemManager;
-using Syrofen.Water.Forms.Pipeline.Search.ManagedFactory.Curves;
-using Syrofen.Water.Forms.Pipeline.Search.ManagedItem.Curves;
 using Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance;
 using Syrofen.Framework.Application;
 using Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance;

@@ -4,19 +4,15 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Undo;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.LicensingFacade;
 using Syrofen.Mapping.Support;
-using Syrofen.Support.Mixed.Unit;
 using Syrofen.Water.Forms.EditorModel.Components.Curves;
 using Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance;
-using Syrofen.Water.Forms.Pipeline.Search.ManagedItem.Curves;
 using Syrofen.Water.Forms.Support;
 using Syrofen.Water.Forms.Support.Components.Curves;
 using Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance;
-using Syrofen.Water.Support.Components.Curves;
 using Syrofen.Support.NumericalMethods;
 
 namespace Syrofen.Water.Forms.Application.Components.Curves.PumpPerformance

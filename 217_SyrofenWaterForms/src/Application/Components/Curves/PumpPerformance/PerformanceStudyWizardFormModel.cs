@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Water;
-using Syrofen.Framework.Support.Exceptions;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;

@@ -2,7 +2,6 @@ using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Framework.Adapting;
-using Syrofen.Support.Hydraulics;
 using Syrofen.Support.Mixed;
 using Syrofen.Framework.Manager;
 

@@ -1,12 +1,10 @@
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Windows.Forms.Components.GridView;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.Mixed;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Events;
 using Syrofen.Support.User;
 using Syrofen.Water.Forms.Support.Components.LogicalControls;
 

@@ -1,16 +1,12 @@
 using Syrofen.Calculations.Pressure.Domain;
 using Syrofen.Domain;
-using Syrofen.Domain.LibraryObjects.PressureObjects;
 using Syrofen.Domain.ModelingObjects.Water;
-using Syrofen.Domain.ModelingObjects.Water.PressureObjects.Pump;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Manager;
 using Syrofen.Drawing.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Supporting;
-using Syrofen.Water.Forms.EditorModel.Elements.Components.Patterns;
 using Syrofen.Water.Forms.Support.Components;
 
 namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns

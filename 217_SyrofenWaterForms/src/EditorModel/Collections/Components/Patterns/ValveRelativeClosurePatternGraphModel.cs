@@ -2,14 +2,11 @@ using System;
 
 using Syrofen.Calculations.Pressure.Domain;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Manager;
-using Syrofen.Support.Supporting;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Water.Forms.ApplicationModel.Support.Components;
 using Syrofen.Water.Forms.EditorModel.Components;
 
 namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Water;
-using Syrofen.Drawing.Control.ApplicationLibrary;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
@@ -12,8 +11,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Drawing.Control.Application;
-using Syrofen.Domain.ModelingObjects.Water.LibraryObjects;
-using Syrofen.Water.Criticality;
 using Syrofen.Water.Forms.Application;
 
 namespace Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes

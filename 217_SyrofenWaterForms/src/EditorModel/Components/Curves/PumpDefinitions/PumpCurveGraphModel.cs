@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Syrofen.Calculations.Pressure;
 using Syrofen.Calculations.Pressure.NumericalEngine;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.Persistence.Support;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions;
 using Syrofen.Framework.Application;
@@ -15,7 +14,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
-using Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions.Properties;
 using Syrofen.Water.Forms.Support.Components.Curves;
 using Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions;
 

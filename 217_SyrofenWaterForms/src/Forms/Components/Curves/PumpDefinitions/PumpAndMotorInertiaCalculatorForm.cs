@@ -8,18 +8,15 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves.PumpDefinitions
     using System.Windows.Forms;
 
     using Syrofen.Support.User;
-    using Syrofen.Support.Threading;
     using Syrofen.Domain;
     using Syrofen.Domain.ModelingObjects;
     using Syrofen.Framework.Windows.Forms.Forms;
     using Syrofen.Framework.Windows.Forms.Components;
     using Syrofen.Water.Forms.Application.Components.Curves.PumpDefinitions;
     using Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions;
-    using Syrofen.Support.Application;
     using Syrofen.Support.Support;
     using Syrofen.Support.Units;
     using Syrofen.Framework.Support;
-    using Syrofen.Framework.Support.FilePaths;
     using Syrofen.Framework.Application;
     using Syrofen.Framework.Adapting;
 

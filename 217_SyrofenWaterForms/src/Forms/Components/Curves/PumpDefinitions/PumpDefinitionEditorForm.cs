@@ -8,7 +8,6 @@ using System.Windows.Forms;
 
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Domain;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Forms;
@@ -17,7 +16,6 @@ using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions;
-using Syrofen.Water.Forms.EditorModel.Graphing;
 using Buttons = System.Windows.Forms.MessageBoxButtons;
 using Font = System.Drawing.Font;
 using Icon = System.Drawing.Icon;

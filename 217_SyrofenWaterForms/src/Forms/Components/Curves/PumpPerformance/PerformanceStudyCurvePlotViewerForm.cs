@@ -10,7 +10,6 @@ using Syrofen.Water.Forms.Support.Components.Curves;
 
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.DrawingSurface;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Forms;

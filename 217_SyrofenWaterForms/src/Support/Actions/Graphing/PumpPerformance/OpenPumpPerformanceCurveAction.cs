@@ -10,7 +10,6 @@ using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.User.TimeAndTimeIntervals;
 
 using Syrofen.Water.Forms.Application;
 using Syrofen.Water.Forms.Application.Components.Curves;

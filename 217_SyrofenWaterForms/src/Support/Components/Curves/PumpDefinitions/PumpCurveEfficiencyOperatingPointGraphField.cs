@@ -5,7 +5,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Utilities;
 
 namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
 {

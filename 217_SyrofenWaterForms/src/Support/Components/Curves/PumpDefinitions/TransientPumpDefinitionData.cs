@@ -7,7 +7,6 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
 	using Syrofen.Domain;
 	using Syrofen.Domain.LibraryObjects;
 	using Syrofen.Framework.Application;
-	using Syrofen.Framework.Signals;
 	using Syrofen.Support.Support;
 	using Syrofen.Support.User;
 

@@ -9,7 +9,6 @@ using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Water.Domain.WaterCalcLibraryObjects;
 using Syrofen.Water.Forms.Application.Components.Curves.PumpPerformance;
 
 namespace Syrofen.Water.Forms.UserControls.Components.Curves.PumpPerformance

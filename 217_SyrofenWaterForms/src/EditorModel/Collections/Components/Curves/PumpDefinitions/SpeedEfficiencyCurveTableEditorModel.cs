@@ -6,15 +6,9 @@ using Syrofen.Support.NumericalMethods;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Graphing;
 using Syrofen.Framework.Windows.Forms.Grid;
-using Syrofen.Framework.Windows.Forms.Extensibility;
 
-using Syrofen.Water.Adapting;
-using Syrofen.Water.Forms.Framework;
-using Syrofen.Water.Forms.Adapting.UnitConverter;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.PreferenceSettings;
 
 namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Curves.PumpDefinitions
 {
