@@ -8,7 +8,6 @@ using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Calculations.Pressure.Domain;
 using Syrofen.Calculations.EnergyCost.Domain;
 using Syrofen.Domain;
 using Syrofen.Water.Forms.Support.Components.Curves;

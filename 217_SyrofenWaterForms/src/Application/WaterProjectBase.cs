@@ -18,7 +18,6 @@ using Syrofen.Water.Forms.Support.SCADA;
 using Syrofen.Drawing.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Windows.Forms.Application;
-using Syrofen.Calculations.Pressure.Domain;
 using Syrofen.Reporting.Presentation.Forms.Manager;
 using Syrofen.TerrainExtractor.Application;
 using Syrofen.LicensingFacade;

@@ -18,7 +18,6 @@ using Syrofen.Framework.Windows.Forms.Adapting;
 
 using Syrofen.Drawing.Control.EditorModel;
 using Syrofen.Drawing.Control.Adapting;
-using Syrofen.Calculations.Pressure.Domain;
 
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Syrofen.Calculations.Pressure.Domain;
 using Syrofen.Domain;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Drawing.Control.Application;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Collections;
 
-using Syrofen.Calculations.Pressure.Domain;
 using Syrofen.Domain;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Adapting;

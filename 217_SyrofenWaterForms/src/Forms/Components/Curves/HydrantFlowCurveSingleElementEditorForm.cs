@@ -15,7 +15,6 @@ using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Support.Mixed;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Support.Support;
-using Syrofen.Calculations.Pressure.Domain;
 using Syrofen.Support.NumericalMethods;
 
 using C = Syrofen.Water.Forms.ForCommenting;

@@ -8,7 +8,6 @@ using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.Library;
-using Syrofen.Calculations.Pressure.Domain;
 using Syrofen.Domain;
 using Syrofen.Calculations.Support;
 using Syrofen.Framework.Windows.Forms.Library;

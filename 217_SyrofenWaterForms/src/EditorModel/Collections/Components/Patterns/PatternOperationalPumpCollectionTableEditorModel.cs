@@ -1,4 +1,3 @@
-using Syrofen.Calculations.Pressure.Domain;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Framework.Adapting;

@@ -1,6 +1,5 @@
 using System;
 
-using Syrofen.Calculations.Pressure.Domain;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
