@@ -3,6 +3,7 @@
 using Syrofen.Framework.Application;
 using Syrofen.Support.User;
 using Syrofen.Drawing.Control.Application;
+using Syrofen.Water.Forms.Application;
 
 #endregion
 

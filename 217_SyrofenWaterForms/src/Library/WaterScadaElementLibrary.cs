@@ -5,6 +5,7 @@ using Syrofen.Domain;
 using System.Collections;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
 
 namespace Syrofen.Water.Forms.Library
 {

@@ -15,6 +15,7 @@ using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
+using Syrofen.Framework.Support;
 using DomainElementEventChannel = Syrofen.Framework.Support.DomainElementEventChannel;
 using EditorModelHelper = Syrofen.Framework.Adapting.EditorModelHelper;
 

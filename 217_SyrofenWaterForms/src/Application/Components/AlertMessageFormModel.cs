@@ -1,6 +1,7 @@
 using Syrofen.Water.Forms.EditorModel.Components;
 using Syrofen.Framework.Application;
 using Syrofen.Domain;
+using Syrofen.Framework.Adapting;
 
 namespace Syrofen.Water.Forms.Application.Components
 {

@@ -5,6 +5,7 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Support.Support;
+using Syrofen.Water.Forms.Application;
 
 namespace Syrofen.Water.Forms.Application.Components
 {

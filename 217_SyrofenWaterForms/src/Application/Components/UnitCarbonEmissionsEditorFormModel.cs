@@ -1,5 +1,6 @@
 using Syrofen.Water.Forms.EditorModel.Components;
 using Syrofen.Framework.Application;
+using Syrofen.Water.Forms.Application.Components;
 
 namespace Syrofen.Water.Forms.Application.Components
 {

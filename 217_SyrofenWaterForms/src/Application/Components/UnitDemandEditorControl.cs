@@ -10,6 +10,7 @@ using Syrofen.Support.Units;
 using Syrofen.Water.Forms.Support;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Support.User;
+using Syrofen.Water.Forms.Application;
 
 namespace Syrofen.Water.Forms.Application.Components
 {

@@ -12,6 +12,7 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
+using Syrofen.Water.Forms.Application.Components;
 
 #endregion
 

@@ -12,6 +12,7 @@ using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Support.Units;
 using Syrofen.Support.Library;
+using Syrofen.Water.Forms.Application;
 
 namespace Syrofen.Water.Forms.Application.Components
 {

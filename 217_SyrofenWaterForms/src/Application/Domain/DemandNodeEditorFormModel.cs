@@ -12,6 +12,7 @@ using Syrofen.Water.Forms;
 using Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes;
 using Syrofen.Drawing.Control.EditorModel.Domain;
 using Syrofen.Drawing.Domain;
+using Syrofen.Water.Forms.Application.Domain;
 
 namespace Syrofen.Water.Forms.Application.Domain
 {

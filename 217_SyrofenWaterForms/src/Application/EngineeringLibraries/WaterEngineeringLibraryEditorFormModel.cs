@@ -6,6 +6,7 @@ using Syrofen.Framework.Windows.Forms.Adapting;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Support.User;
 using Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions;
+using Syrofen.Water.Forms.Application.EngineeringLibraries;
 
 namespace Syrofen.Water.Forms.Application.EngineeringLibraries
 {

@@ -4,6 +4,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
+using Syrofen.Framework.Dialogs;
 
 namespace Syrofen.Water.Forms.Application.SCADA
 {

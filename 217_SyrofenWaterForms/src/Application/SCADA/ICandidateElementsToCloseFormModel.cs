@@ -14,6 +14,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
 	using Syrofen.Support.Support;
 	using Syrofen.Support.User;
 	using Syrofen.Water.Forms.EditorModel.SCADA;
+	using Syrofen.Water.Forms.Application.SCADA;
 
 	#endregion
 

@@ -6,6 +6,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
+using Syrofen.Water.Forms.Application.SCADA;
 
 namespace Syrofen.Water.Forms.Application.SCADA
 {

@@ -5,6 +5,7 @@ using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
+using Syrofen.Water.Forms.EditorModel.Components;
 
 namespace Syrofen.Water.Forms.EditorModel.Components
 {

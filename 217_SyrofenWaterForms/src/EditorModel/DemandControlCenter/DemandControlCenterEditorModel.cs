@@ -8,6 +8,7 @@ using Syrofen.Support.Support;
 
 using Syrofen.Water.Forms.Adapting.Scenarios;
 using Syrofen.Water.Forms.Support.DemandControlCenter;
+using Syrofen.Water.Forms.EditorModel.DemandControlCenter;
 
 namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 {

@@ -16,6 +16,7 @@ using Syrofen.Framework.Windows;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Windows.Forms;
 using System.Windows.Forms;
+using Syrofen.Water.Forms.EditorModel.DemandControlCenter;
 
 namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 {

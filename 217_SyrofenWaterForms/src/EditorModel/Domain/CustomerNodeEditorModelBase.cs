@@ -22,6 +22,7 @@ using Syrofen.Support.User;
 using Syrofen.Water.Forms.Application;
 using Syrofen.Water.Forms.Application.Components;
 using Syrofen.Water.Forms.Forms.Components;
+using Syrofen.Water.Forms.EditorModel.Domain;
 
 namespace Syrofen.Water.Forms.EditorModel.Domain
 {

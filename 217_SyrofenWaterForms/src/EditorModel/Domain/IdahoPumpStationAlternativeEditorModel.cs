@@ -3,6 +3,9 @@ using Syrofen.Domain;
 using Syrofen.Framework.Support;
 using System.Collections;
 using Syrofen.Drawing.Domain;
+using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
+using Syrofen.Framework.Manager;
 
 namespace Syrofen.Water.Forms.EditorModel.Domain
 {

@@ -12,6 +12,7 @@ using Syrofen.Support.Support;
 using Syrofen.Water.Forms.Application.Components;
 using Syrofen.Water.Forms.Forms.Components;
 using Syrofen.Drawing.Domain;
+using Syrofen.Water.Forms.EditorModel.Domain;
 
 namespace Syrofen.Water.Forms.EditorModel.Domain
 {

@@ -10,6 +10,7 @@ using Syrofen.Support.Support;
 using System.Collections;
 using System.ComponentModel;
 using System.Globalization;
+using Syrofen.Water.Forms.EditorModel.ElementSymbology;
 
 namespace Syrofen.Water.Forms.EditorModel.ElementSymbology
 {

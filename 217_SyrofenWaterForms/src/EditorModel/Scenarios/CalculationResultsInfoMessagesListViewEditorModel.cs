@@ -4,6 +4,7 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.User;
 using Syrofen.Water.Forms.Support.Scenarios;
+using Syrofen.Water.Forms.EditorModel.Scenarios;
 
 namespace Syrofen.Water.Forms.EditorModel.Scenarios
 {

@@ -9,6 +9,7 @@ using Syrofen.Support.Support;
 using Syrofen.Framework.Support;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Units;
+using Syrofen.Water.Forms.EditorModel.Scenarios;
 
 
 

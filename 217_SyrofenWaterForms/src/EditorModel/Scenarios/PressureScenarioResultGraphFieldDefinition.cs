@@ -2,6 +2,7 @@ using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Support.Units;
 using System;
+using Syrofen.Water.Forms.EditorModel.Scenarios;
 
 namespace Syrofen.Water.Forms.EditorModel.Scenarios
 {

@@ -8,6 +8,7 @@ using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Grid;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.Framework.Windows.Forms.Grid.Forms;
+using Syrofen.Drawing.Control.Forms;
 
 namespace Syrofen.Water.Forms.Forms.Scenarios {
 	public partial class ReportingTimeStepsCollectionEditorForm : GenericCollectionEditorForm {

@@ -1,6 +1,7 @@
 using System;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
+using Syrofen.Water.Forms.Support.Components;
 
 namespace Syrofen.Water.Forms.Support.Components
 {

@@ -6,6 +6,7 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
+using Syrofen.Water.Forms.Support.Domain;
 
 namespace Syrofen.Water.Forms.Support.Domain
 {

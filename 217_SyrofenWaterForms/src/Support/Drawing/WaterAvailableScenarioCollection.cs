@@ -4,6 +4,7 @@ using Syrofen.Domain;
 using Syrofen.Drawing.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Support;
+using Syrofen.Water.Forms.Support.Drawing;
 
 namespace Syrofen.Water.Forms.Support.Drawing
 {

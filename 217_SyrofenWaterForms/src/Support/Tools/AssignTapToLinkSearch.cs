@@ -7,6 +7,7 @@ using Syrofen.Framework.Support;
 using Syrofen.Support.Mixed.Geometry;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
+using Syrofen.Water.Forms.Support.Tools;
 
 namespace Syrofen.Water.Forms.Support.Tools
 {

@@ -11,6 +11,7 @@ using Syrofen.Framework.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
 using Syrofen.Support.Mixed.Geometry;
+using Syrofen.Water.Forms.Support.Tools;
 
 #endregion
 

@@ -15,6 +15,7 @@ using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Domain;
 using Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts;
 using Syrofen.Water.Forms.Application.Components;
+using Syrofen.Water.Forms.Application;
 
 
 namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts

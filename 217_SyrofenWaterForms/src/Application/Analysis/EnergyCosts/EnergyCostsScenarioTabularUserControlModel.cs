@@ -12,6 +12,7 @@ using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts;
 using Syrofen.Water.Forms.Support.Support;
+using Syrofen.Water.Forms.Application;
 
 namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
 {

@@ -6,6 +6,7 @@ using Syrofen.Water.Forms.Support.Components.Curves;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Support.User;
 using Syrofen.Mapping.Support;
+using Syrofen.Water.Forms.Application.Components.Curves;
 
 namespace Syrofen.Water.Forms.Application.Components.Curves
 {

@@ -8,6 +8,7 @@ using Syrofen.Support.User;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Mapping.Support;
+using Syrofen.Water.Forms.Application.Components.Curves;
 
 namespace Syrofen.Water.Forms.Application.Components.Curves
 {

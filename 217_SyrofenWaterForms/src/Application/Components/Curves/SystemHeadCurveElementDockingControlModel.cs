@@ -10,6 +10,7 @@ using Syrofen.Support.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Water.Forms.EditorModel.Components.Curves;
 using System.Windows;
+using Syrofen.Water.Forms.Application.Components.Curves;
 
 namespace Syrofen.Water.Forms.Application.Components.Curves {
 	/// <summary>

@@ -18,6 +18,7 @@ using Syrofen.Water.Forms.EditorModel.Components.Curves;
 using Syrofen.Support.Mixed;
 using Syrofen.Water.Forms.Support.Components.Curves;
 using System.Windows;
+using Syrofen.Water.Forms.Application.Components.Curves;
 
 namespace Syrofen.Water.Forms.Application.Components.Curves
 {

@@ -15,6 +15,7 @@ using Syrofen.Water.Forms.Support.Components.Curves;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Mapping.Application;
+using Syrofen.Water.Forms.Application.Components.Curves;
 
 namespace Syrofen.Water.Forms.Application.Components.Curves {
 	/// <summary>

@@ -30,6 +30,9 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 	using Framework.Application.Support;
 	using Domain.ModelingObjects.Water;
 	using Support.Forms.Components.Curves;
+	using Syrofen.Domain;
+	using Syrofen.Support.User;
+	using Syrofen.Water.Forms.Support.Components.Curves;
 
 	/// <summary>
 	/// Form model for one totalizing flow meter: edits its label, start and stop time indexes and

@@ -2,6 +2,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
 
 using Syrofen.Framework.Windows.Forms.Reporting.Application;
+using Syrofen.Water.Forms.Application;
 
 namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 {

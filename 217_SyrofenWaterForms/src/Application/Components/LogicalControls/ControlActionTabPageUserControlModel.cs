@@ -5,6 +5,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Forms;
 
 using Syrofen.Drawing.Control.Application;
+using Syrofen.Water.Forms.Application.Components.LogicalControls;
 
 namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 {

@@ -6,6 +6,7 @@ using Syrofen.Water.Forms.Application.Components.LogicalControls;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Reporting.Application;
+using Syrofen.Water.Forms.Application;
 
 
 namespace Syrofen.Water.Forms.Application.Components.LogicalControls {

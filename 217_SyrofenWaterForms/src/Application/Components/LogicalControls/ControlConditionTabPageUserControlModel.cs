@@ -7,6 +7,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls {
 
 	using Syrofen.Support.Support;
 	using Syrofen.Water.Forms.EditorModel.Components.LogicalControls;
+	using Syrofen.Water.Forms.Application.Components.LogicalControls;
 
 	#endregion
 	/// <summary>

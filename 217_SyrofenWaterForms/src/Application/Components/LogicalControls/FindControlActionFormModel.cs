@@ -8,6 +8,7 @@ using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Water.DataExchange.Controls;
 using Syrofen.Water.Forms.EditorModel.Components.LogicalControls;
+using Syrofen.Water.Forms.Application.Components.LogicalControls;
 
 #endregion
 

@@ -4,6 +4,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Adapting;
+using Syrofen.Water.Forms.Application.Components.LogicalControls;
 
 namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 {

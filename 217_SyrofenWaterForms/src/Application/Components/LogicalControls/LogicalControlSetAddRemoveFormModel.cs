@@ -5,6 +5,7 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Support.Support;
 using Syrofen.Water.Forms.Support.Components.LogicalControls;
 using Syrofen.Water.Forms.EditorModel.Collections.Components.LogicalControls;
+using Syrofen.Water.Forms.Application;
 
 namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 {

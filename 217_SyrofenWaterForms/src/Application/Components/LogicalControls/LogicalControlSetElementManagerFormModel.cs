@@ -6,6 +6,7 @@ using Syrofen.Water.Forms.EditorModel.Collections.Components.LogicalControls;
 using Syrofen.Water.Forms.Support.Components.LogicalControls;
 using Syrofen.Framework.Support;
 using Syrofen.Water.Forms.EditorModel.Components.LogicalControls;
+using Syrofen.Water.Forms.Application;
 
 namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 {

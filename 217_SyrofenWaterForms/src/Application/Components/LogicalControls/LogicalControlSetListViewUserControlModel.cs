@@ -12,6 +12,7 @@ using Syrofen.Support.User;
 using Syrofen.Water.Forms.EditorModel.Collections.Components.LogicalControls;
 using Syrofen.Water.Forms.EditorModel.Components.LogicalControls;
 using Syrofen.Water.Forms.Support.Components.LogicalControls;
+using Syrofen.Water.Forms.Application;
 namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 {
 	#region LogicalControlSetUserControlModel

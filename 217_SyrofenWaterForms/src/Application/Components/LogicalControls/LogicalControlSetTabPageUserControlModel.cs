@@ -3,6 +3,7 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Water.Forms.EditorModel.Collections.Components.LogicalControls;
 using Syrofen.Water.Forms.Application.Components.LogicalControls;
+using Syrofen.Water.Forms.Application;
 namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 {
 	#region ControlSetTabPageUserControlModel

@@ -14,6 +14,7 @@ using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Water.Forms.Support.Components.LogicalControls;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
+using Syrofen.Water.Forms.Application.Components.LogicalControls;
 
 namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 {

@@ -13,6 +13,7 @@ using Syrofen.Calculations.Pressure;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Framework.Support;
 using Syrofen.Domain;
+using Syrofen.Water.Forms.Application.Components.LogicalControls;
 
 namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 {

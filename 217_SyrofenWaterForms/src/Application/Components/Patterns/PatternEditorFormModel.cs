@@ -9,6 +9,7 @@ using Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns;
 using Syrofen.Water.Forms.EditorModel.Components.Patterns;
 using Syrofen.Domain;
 using Syrofen.Support.Library;
+using Syrofen.Water.Forms.Application.Components.Patterns;
 
 namespace Syrofen.Water.Forms.Application.Components.Patterns
 {

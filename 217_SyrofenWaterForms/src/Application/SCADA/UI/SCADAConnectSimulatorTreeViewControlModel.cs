@@ -12,6 +12,7 @@ using Syrofen.Support.User;
 
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
+using Syrofen.Water.Forms.Application.SCADA;
 
 namespace Syrofen.Water.Forms.Application.SCADA.UI
 {

@@ -18,6 +18,7 @@ using Syrofen.Mapping.Support;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.SCADA.Domain.Application;
 using Syrofen.Support.User;
+using Syrofen.Water.Forms.Application.SCADA;
 
 namespace Syrofen.Water.Forms.Application.SCADA.UI
 {

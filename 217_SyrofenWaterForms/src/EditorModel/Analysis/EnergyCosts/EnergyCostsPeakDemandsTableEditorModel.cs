@@ -8,6 +8,7 @@ using Syrofen.Support.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Manager;
+using Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts;
 
 namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
 {

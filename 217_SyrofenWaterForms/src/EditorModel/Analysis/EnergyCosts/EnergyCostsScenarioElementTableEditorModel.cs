@@ -9,6 +9,7 @@ using Syrofen.Support.Support;
 using Syrofen.Water.Forms.Application.Components;
 using Syrofen.Water.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Library;
+using Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts;
 
 namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
 {

@@ -6,6 +6,7 @@ using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
 using Syrofen.Water.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Library;
+using Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts;
 
 namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
 {

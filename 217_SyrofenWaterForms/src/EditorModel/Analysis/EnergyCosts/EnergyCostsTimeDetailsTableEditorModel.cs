@@ -5,6 +5,7 @@ using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
 using Syrofen.Water.Forms.Support.Support;
 using System.Collections;
+using Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts;
 
 namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
 {

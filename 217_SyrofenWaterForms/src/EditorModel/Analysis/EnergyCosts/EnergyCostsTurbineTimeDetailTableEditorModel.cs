@@ -9,6 +9,7 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 
 using Syrofen.Water.Forms.Support.Support;
+using Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts;
 
 namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
 {

@@ -6,6 +6,7 @@ using Syrofen.Framework.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
+using Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts;
 
 namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
 {

@@ -5,6 +5,7 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
+using Syrofen.Water.Forms.EditorModel.Collections;
 
 namespace Syrofen.Water.Forms.EditorModel.Collections.Components
 {

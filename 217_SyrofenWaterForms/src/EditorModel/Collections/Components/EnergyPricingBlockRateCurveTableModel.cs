@@ -2,6 +2,7 @@ using Syrofen.Domain;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Adapting;
+using Syrofen.Water.Forms.EditorModel.Collections;
 
 namespace Syrofen.Water.Forms.EditorModel.Collections.Components
 {

@@ -9,6 +9,7 @@ using Syrofen.Support.Units;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Support.Support;
 using Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns;
+using Syrofen.Framework.Manager;
 
 namespace Syrofen.Water.Forms.EditorModel.Collections.Components
 {

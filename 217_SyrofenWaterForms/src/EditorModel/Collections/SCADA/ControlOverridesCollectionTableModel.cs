@@ -23,6 +23,7 @@ using Syrofen.Water.Forms.Application.SCADA;
 using Syrofen.Water.Forms.Library;
 using Syrofen.Water.Forms.Library.SCADA;
 using Syrofen.Water.Forms.Support.SCADA;
+using Syrofen.Mapping.Support;
 using DomainConstants=Syrofen.Water.Forms.Support.DomainConstants;
 using SyrofenSupport = Syrofen.Support.Support;
 

@@ -1,5 +1,6 @@
 using Syrofen.Mapping.Support;
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
 
 namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
 {

@@ -11,6 +11,7 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Water.Forms.Application;
 using Syrofen.Water.Forms.Support.Components.Curves;
+using Syrofen.Domain;
 
 namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 {

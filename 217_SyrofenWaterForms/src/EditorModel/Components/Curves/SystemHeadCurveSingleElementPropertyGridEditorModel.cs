@@ -2,6 +2,7 @@ using System.ComponentModel;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
+using Syrofen.Water.Forms.EditorModel.Components.Curves;
 
 namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 {

@@ -7,6 +7,7 @@ using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Water.Forms.Support.Components.Curves;
+using Syrofen.Water.Forms.EditorModel.Components.Curves;
 
 namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 {

@@ -24,6 +24,7 @@ using Syrofen.Water.Forms.Library;
 using Syrofen.Water.Forms.Library.Components.LogicalControls;
 using Syrofen.Water.Forms.Support;
 using Syrofen.Water.Forms.Support.Components.LogicalControls;
+using Syrofen.Water.Forms.EditorModel.Components.LogicalControls;
 
 #region Using Directives
 

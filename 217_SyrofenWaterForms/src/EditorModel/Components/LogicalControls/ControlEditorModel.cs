@@ -15,6 +15,7 @@ using Syrofen.Support.Support;
 using Syrofen.Water.Forms.Library;
 using Syrofen.Water.Forms.Library.Components.LogicalControls;
 using Syrofen.Water.Forms.Support.Components.LogicalControls;
+using Syrofen.Water.Forms.EditorModel.Components.LogicalControls;
 
 namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 {

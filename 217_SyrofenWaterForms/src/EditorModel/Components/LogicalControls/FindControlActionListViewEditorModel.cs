@@ -5,6 +5,7 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Mapping.Support;
 using Syrofen.Water.Forms.Support.Components.LogicalControls;
+using Syrofen.Water.Forms.EditorModel.Components.LogicalControls;
 
 namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 {

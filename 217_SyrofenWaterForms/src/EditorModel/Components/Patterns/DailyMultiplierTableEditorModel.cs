@@ -3,6 +3,7 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
 using Syrofen.Water.Forms.Support.Components.Patterns;
+using Syrofen.Water.Forms.EditorModel.Components.Patterns;
 
 namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 {

@@ -1,6 +1,7 @@
 using Syrofen.Domain;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Framework.Adapting;
+using Syrofen.Water.Forms.EditorModel.Components.Patterns;
 
 namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 {

@@ -14,6 +14,7 @@ using Syrofen.Water.Forms.Support.Components.Patterns;
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
+using Syrofen.Water.Forms.EditorModel.Components.Patterns;
 
 namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 {

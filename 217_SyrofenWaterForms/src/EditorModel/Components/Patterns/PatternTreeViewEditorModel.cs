@@ -9,6 +9,7 @@ using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Application;
+using Syrofen.Water.Forms.EditorModel.Components.Patterns;
 
 namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 {

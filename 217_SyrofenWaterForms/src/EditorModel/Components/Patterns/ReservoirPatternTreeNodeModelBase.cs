@@ -4,6 +4,7 @@ using Syrofen.Domain;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
+using Syrofen.Water.Forms.EditorModel.Components.Patterns;
 
 #endregion
 

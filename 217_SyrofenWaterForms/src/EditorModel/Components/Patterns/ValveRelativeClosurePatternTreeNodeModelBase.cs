@@ -2,6 +2,7 @@
 
 using Syrofen.Domain;
 using Syrofen.Domain.LibraryObjects;
+using Syrofen.Water.Forms.EditorModel.Components.Patterns;
 
 #endregion
 

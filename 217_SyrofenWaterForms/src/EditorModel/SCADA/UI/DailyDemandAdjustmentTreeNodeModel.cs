@@ -4,6 +4,7 @@ using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
+using Syrofen.Water.Forms.EditorModel.SCADA.UI;
 
 namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 {

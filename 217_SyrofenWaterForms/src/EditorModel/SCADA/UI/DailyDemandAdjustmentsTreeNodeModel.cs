@@ -5,6 +5,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Water.Forms.EditorModel.Collections.SCADA;
+using Syrofen.Water.Forms.EditorModel.SCADA.UI;
 
 namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 {

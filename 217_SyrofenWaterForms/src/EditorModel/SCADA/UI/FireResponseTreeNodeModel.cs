@@ -4,6 +4,7 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Water.Forms.EditorModel.Collections.SCADA;
+using Syrofen.Water.Forms.EditorModel.SCADA.UI;
 
 namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 {

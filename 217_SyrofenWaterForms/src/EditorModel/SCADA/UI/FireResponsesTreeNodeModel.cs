@@ -7,6 +7,7 @@ using Syrofen.Support.Support;
 using Syrofen.Framework.Support;
 using Syrofen.Water.Forms.EditorModel.Collections.SCADA;
 using Syrofen.Framework.Application;
+using Syrofen.Water.Forms.EditorModel.SCADA.UI;
 
 namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 {

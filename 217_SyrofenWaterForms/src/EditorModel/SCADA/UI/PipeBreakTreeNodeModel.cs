@@ -7,6 +7,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
     using Syrofen.Support.Library;
     using Syrofen.Support.Support;
     using Syrofen.Water.Forms.EditorModel.Collections.SCADA;
+    using Syrofen.Water.Forms.EditorModel.SCADA.UI;
 
     /// <summary>
     /// Tree row for one pipe break; it reads and writes its row of the parent's pipe break table by

@@ -8,6 +8,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
     using Syrofen.Mapping.Support;
     using Syrofen.Support.Support;
     using Syrofen.Water.Forms.EditorModel.Collections.SCADA;
+    using Syrofen.Water.Forms.EditorModel.SCADA.UI;
 
     /// <summary>
     /// Tree row for one power outage, addressed by CollectionRowID in the parent's outage table.

@@ -7,6 +7,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
     using Syrofen.Support.Support;
     using Syrofen.Water.Forms.EditorModel.Collections.SCADA;
     using System.Collections.Generic;
+    using Syrofen.Water.Forms.EditorModel.SCADA.UI;
 
     /// <summary>
     /// Parent node holding all power outages; its table model comes from the PowerOutageCollection

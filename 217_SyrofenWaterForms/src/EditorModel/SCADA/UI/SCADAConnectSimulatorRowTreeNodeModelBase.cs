@@ -4,6 +4,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
     using Syrofen.Framework.Application;
     using Syrofen.Framework.Support;
     using System.Drawing;
+    using Syrofen.Water.Forms.EditorModel.SCADA.UI;
 
     /// <summary>
     /// Base for one row of a parent collection table; CollectionRowID is the row index and must be

@@ -13,6 +13,7 @@ using Syrofen.Water.Forms.Application;
 using Syrofen.Water.Forms.Application.SCADA;
 using Syrofen.Water.Forms.EditorModel.Collections.SCADA;
 using Syrofen.Water.Forms.Support.SCADA.UI;
+using Syrofen.Water.Forms.EditorModel.SCADA;
 
 namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 {

@@ -8,6 +8,7 @@ using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Grid;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
+using Syrofen.Water.Forms.EditorModel.SCADA.UI;
 
 
 namespace Syrofen.Water.Forms.EditorModel.SCADA.UI

@@ -2,6 +2,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Adapting;
+using Syrofen.Water.Forms.EditorModel.SCADA.UI;
 
 namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 {

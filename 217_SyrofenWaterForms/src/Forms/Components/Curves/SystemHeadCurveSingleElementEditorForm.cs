@@ -9,6 +9,7 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Windows.Forms.Steema.Components;
 using Syrofen.Water.Forms.Application.Components.Curves;
 using Syrofen.Water.Forms.Support.Components.Curves;
+using Syrofen.Water.Forms.Forms.Components.Curves;
 
 namespace Syrofen.Water.Forms.Forms.Components.Curves
 {

@@ -1,6 +1,7 @@
 using System;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
+using Syrofen.Water.Forms.Forms.Components.Patterns;
 
 namespace Syrofen.Water.Forms.Forms.Components.Patterns
 {

@@ -1,6 +1,7 @@
 using Syrofen.Calculations;
 using Syrofen.Domain;
 using Syrofen.Support.Storage;
+using Syrofen.Water.Forms.Support.Components.Curves;
 
 namespace Syrofen.Water.Forms.Support.Components.Curves
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
+using Syrofen.Water.Forms.Support.Components.Curves;
 
 namespace Syrofen.Water.Forms.Support.Components.Curves
 {

@@ -7,6 +7,7 @@ using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Support;
+using Syrofen.Water.Forms.Support.Components.Curves;
 
 namespace Syrofen.Water.Forms.Support.Components.Curves
 {

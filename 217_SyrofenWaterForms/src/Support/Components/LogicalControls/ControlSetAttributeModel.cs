@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
+using Syrofen.Water.Forms.Support.Components.LogicalControls;
 
 namespace Syrofen.Water.Forms.Support.Components.LogicalControls
 {

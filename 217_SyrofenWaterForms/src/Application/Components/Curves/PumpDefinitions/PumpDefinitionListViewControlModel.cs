@@ -17,6 +17,7 @@ using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions;
 using Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions;
+using Syrofen.Water.Forms.Application;
 
 namespace Syrofen.Water.Forms.Application.Components.Curves.PumpDefinitions {
 

@@ -14,6 +14,7 @@ using Syrofen.Water.Forms.Support;
 using Syrofen.Water.Forms.Support.Components.Curves;
 using Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance;
 using Syrofen.Support.NumericalMethods;
+using Syrofen.Water.Forms.Application.Components.Curves;
 
 namespace Syrofen.Water.Forms.Application.Components.Curves.PumpPerformance
 {

@@ -9,6 +9,7 @@ using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Support.Library;
 using Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance;
 using Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance;
+using Syrofen.Framework.Windows.Forms.Support.Wizard;
 
 namespace Syrofen.Water.Forms.Application.Components.Curves.PumpPerformance
 {

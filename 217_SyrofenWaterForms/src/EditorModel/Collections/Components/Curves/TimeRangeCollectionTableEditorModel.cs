@@ -4,6 +4,7 @@ using Syrofen.Support.User;
 using Syrofen.Framework.Adapting;
 using Syrofen.Support.Mixed;
 using Syrofen.Framework.Manager;
+using Syrofen.Water.Forms.EditorModel.Collections;
 
 namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Curves
 {

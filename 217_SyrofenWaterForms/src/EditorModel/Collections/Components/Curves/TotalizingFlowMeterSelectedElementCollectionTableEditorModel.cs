@@ -4,6 +4,7 @@ using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
+using Syrofen.Water.Forms.EditorModel.Collections;
 
 #endregion
 

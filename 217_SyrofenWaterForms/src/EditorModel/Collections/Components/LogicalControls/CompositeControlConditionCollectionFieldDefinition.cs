@@ -4,6 +4,7 @@ using Syrofen.Support.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
+using Syrofen.Water.Forms.EditorModel.Collections.Components.LogicalControls;
 
 namespace Syrofen.Water.Forms.EditorModel.Collections.Components.LogicalControls
 {

@@ -3,6 +3,7 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Manager;
 using Syrofen.Domain;
+using Syrofen.Water.Forms.EditorModel.Collections.Components.LogicalControls;
 
 namespace Syrofen.Water.Forms.EditorModel.Collections.Components.LogicalControls
 {

@@ -1,5 +1,6 @@
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
+using Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns;
 
 namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns
 {

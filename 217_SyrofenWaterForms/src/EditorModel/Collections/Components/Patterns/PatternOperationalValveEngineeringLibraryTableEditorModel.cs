@@ -7,6 +7,7 @@ using Syrofen.Drawing.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Water.Forms.Support.Components;
+using Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns;
 
 
 namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns

@@ -4,6 +4,7 @@ using IField = Syrofen.Support.Support.IField;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
+using Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes;
 
 namespace Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes
 {

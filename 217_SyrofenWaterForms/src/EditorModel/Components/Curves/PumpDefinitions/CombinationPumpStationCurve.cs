@@ -7,6 +7,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 	using Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions;
 	using Syrofen.Support.Support;
 	using Syrofen.Support.Units;
+	using Syrofen.Water.Forms.EditorModel.Components.Curves;
 
 	/// <summary>
 	/// Calculates the composed curves for a combination of pumps

@@ -1,6 +1,7 @@
 namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 {
 	using Syrofen.Support.Support;
+	using Syrofen.Water.Forms.EditorModel.Components.Curves;
 
 	/// <summary>
 	/// The efficiency series of the pump curve, with efficiency and flow as its two field

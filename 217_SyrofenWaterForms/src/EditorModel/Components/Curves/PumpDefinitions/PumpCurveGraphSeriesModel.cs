@@ -4,6 +4,7 @@
 using Syrofen.Support.Support;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions;
+using Syrofen.Water.Forms.EditorModel.Components.Curves;
 
 #endregion
 

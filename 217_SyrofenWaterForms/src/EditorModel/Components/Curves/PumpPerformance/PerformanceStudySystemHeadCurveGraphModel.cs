@@ -2,6 +2,7 @@ using Syrofen.Domain;
 using Syrofen.Framework.Manager;
 using Syrofen.Water.Forms.Support.Components.Curves;
 using Syrofen.LicensingFacade;
+using Syrofen.Water.Forms.EditorModel.Components.Curves;
 
 namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
 {

@@ -3,6 +3,7 @@ using System.Collections;
 using Syrofen.Domain;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
+using Syrofen.Water.Forms.Support.Collections.Domain.Nodes;
 
 namespace Syrofen.Water.Forms.Support.Collections.Domain.Nodes
 {

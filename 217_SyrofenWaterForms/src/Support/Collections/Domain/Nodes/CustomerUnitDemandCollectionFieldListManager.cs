@@ -1,6 +1,7 @@
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Water.Forms.Support.Collections.Library;
+using Syrofen.Water.Forms.Support.Collections.Domain.Nodes;
 
 namespace Syrofen.Water.Forms.Support.Collections.Domain.Nodes
 {

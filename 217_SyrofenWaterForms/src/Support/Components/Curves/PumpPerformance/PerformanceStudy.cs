@@ -10,6 +10,7 @@ using System.Collections;
 using Syrofen.Support.NumericalMethods;
 using System.Collections.Generic;
 using Syrofen.Domain.ModelingObjects;
+using Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance;
 
 namespace Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
+using Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance;
 
 namespace Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance
 {

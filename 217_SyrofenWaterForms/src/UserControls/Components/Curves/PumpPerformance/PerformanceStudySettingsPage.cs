@@ -2,6 +2,7 @@ using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Support.Support;
+using Syrofen.Water.Forms.UserControls.Components.Curves.PumpPerformance;
 
 namespace Syrofen.Water.Forms.UserControls.Components.Curves.PumpPerformance
 {

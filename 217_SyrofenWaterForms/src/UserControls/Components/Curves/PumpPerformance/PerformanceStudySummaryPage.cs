@@ -2,6 +2,7 @@ using System.ComponentModel;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Components;
+using Syrofen.Water.Forms.UserControls.Components.Curves.PumpPerformance;
 
 namespace Syrofen.Water.Forms.UserControls.Components.Curves.PumpPerformance
 {

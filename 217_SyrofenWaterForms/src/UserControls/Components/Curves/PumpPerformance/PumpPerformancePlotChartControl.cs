@@ -9,6 +9,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Curves.PumpPerformance
 
 	using Syrofen.Support.Library;
 	using Syrofen.Water.Forms.Support.Components.Curves;
+	using Syrofen.Water.Forms.UserControls.Components.Curves;
 
 	public class PumpPerformancePlotChartControl : CurvePlotChartControl
 	{

@@ -3,6 +3,7 @@
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
+using Syrofen.Water.Forms.EditorModel.Collections.Components.Curves.PumpDefinitions;
 
 #endregion
 
