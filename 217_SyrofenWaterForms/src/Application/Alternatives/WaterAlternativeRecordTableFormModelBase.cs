@@ -1,7 +1,6 @@
 #region Using directives
 
 using Syrofen.Domain;
-using Syrofen.Domain.LibraryObjects.Water;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Control.EditorModel;
@@ -16,6 +15,7 @@ using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
+using Syrofen.Framework.Support;
 using DomainElementEventChannel = Syrofen.Framework.Support.DomainElementEventChannel;
 using EditorModelHelper = Syrofen.Framework.Adapting.EditorModelHelper;
 

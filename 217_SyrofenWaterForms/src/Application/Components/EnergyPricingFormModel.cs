@@ -4,8 +4,8 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Water;
-using Syrofen.Domain.CalculationObjects;
 using Syrofen.Support.Support;
+using Syrofen.Water.Forms.Application;
 
 namespace Syrofen.Water.Forms.Application.Components
 {

@@ -10,15 +10,14 @@ using Syrofen.Drawing;
 using Syrofen.Reporting;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
-using Syrofen.Framework.Reporting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
+using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 
 #endregion
 
 #region .NET namespaces
 
-using Syrofen.Support.Utilities;
 
 #endregion
 

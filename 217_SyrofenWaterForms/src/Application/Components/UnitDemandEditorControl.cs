@@ -2,21 +2,15 @@ using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Time;
-using Syrofen.Framework.Support.User;
-using Syrofen.Framework.Support.Windows.Forms;
-using Syrofen.Framework.Windows.Forms.ElementUserControls;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
-using Syrofen.Support.Addin;
-using Syrofen.Support.Environment;
-using Syrofen.Support.ExceptionHandling.Forms;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Water.Forms.Support;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Support.User;
+using Syrofen.Water.Forms.Application;
 
 namespace Syrofen.Water.Forms.Application.Components
 {

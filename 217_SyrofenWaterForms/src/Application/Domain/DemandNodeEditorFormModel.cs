@@ -8,11 +8,11 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Water.Support;
 using Syrofen.Water.Forms;
 using Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes;
 using Syrofen.Drawing.Control.EditorModel.Domain;
 using Syrofen.Drawing.Domain;
+using Syrofen.Water.Forms.Application.Domain;
 
 namespace Syrofen.Water.Forms.Application.Domain
 {

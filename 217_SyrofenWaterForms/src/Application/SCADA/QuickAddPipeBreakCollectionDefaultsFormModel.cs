@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using Syrofen.Domain;
-using Syrofen.Domain.Library;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
+using Syrofen.Water.Forms.Application.SCADA;
 
 namespace Syrofen.Water.Forms.Application.SCADA
 {

@@ -8,11 +8,11 @@ using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Domain;
-using Syrofen.Support.Agents;
 using Syrofen.Support.Support;
 using Syrofen.Water.Forms.Application.Components;
 using Syrofen.Water.Forms.Forms.Components;
 using Syrofen.Drawing.Domain;
+using Syrofen.Water.Forms.EditorModel.Domain;
 
 namespace Syrofen.Water.Forms.EditorModel.Domain
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using Syrofen.Support.Application;
-using Syrofen.Support.Arrays;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
@@ -17,6 +15,7 @@ using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Domain;
 using Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts;
 using Syrofen.Water.Forms.Application.Components;
+using Syrofen.Water.Forms.Application;
 
 
 namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts

@@ -1,12 +1,8 @@
 using System.Collections.Generic;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.Water.CalculationOptions;
-using Syrofen.Domain.ModelingObjects.Water.Specialized.RuleBased;
-using Syrofen.Domain.ModelingObjects.Water.Specialized.Storage;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.EditorModel;
-using Syrofen.Framework.Forms;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Forms;
@@ -16,6 +12,7 @@ using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts;
 using Syrofen.Water.Forms.Support.Support;
+using Syrofen.Water.Forms.Application;
 
 namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
 {

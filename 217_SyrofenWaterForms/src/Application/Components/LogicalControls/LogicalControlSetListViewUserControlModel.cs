@@ -1,7 +1,6 @@
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Support.UI;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Forms;
@@ -13,6 +12,7 @@ using Syrofen.Support.User;
 using Syrofen.Water.Forms.EditorModel.Collections.Components.LogicalControls;
 using Syrofen.Water.Forms.EditorModel.Components.LogicalControls;
 using Syrofen.Water.Forms.Support.Components.LogicalControls;
+using Syrofen.Water.Forms.Application;
 namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 {
 	#region LogicalControlSetUserControlModel

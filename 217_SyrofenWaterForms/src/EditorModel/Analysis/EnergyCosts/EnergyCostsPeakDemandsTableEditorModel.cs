@@ -3,14 +3,12 @@ using System.Collections;
 using Syrofen.Domain;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Domain.ModelingObjects.Water;
-using Syrofen.Domain.LibraryData.Water;
-using Syrofen.Domain.LibraryObjects.Water;
-using Syrofen.Domain.ResultsReporting.Water;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Manager;
+using Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts;
 
 namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
 {

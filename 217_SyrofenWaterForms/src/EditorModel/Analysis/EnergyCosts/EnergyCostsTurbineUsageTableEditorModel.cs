@@ -5,8 +5,8 @@ using Syrofen.Domain;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
-using Syrofen.Water.Forms.Calculations.EnergyCosts;
 using Syrofen.Support.User;
+using Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts;
 
 namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
 {

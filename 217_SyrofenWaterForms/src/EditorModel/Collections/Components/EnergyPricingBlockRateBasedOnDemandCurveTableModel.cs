@@ -3,9 +3,9 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Drawing.UnitizedPainting;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
+using Syrofen.Water.Forms.EditorModel.Collections;
 
 namespace Syrofen.Water.Forms.EditorModel.Collections.Components
 {

@@ -7,13 +7,11 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Storage;
 using Syrofen.Support.Support;
-using Syrofen.Framework.Support.Utilities;
 using Syrofen.Support.Units;
 using Syrofen.Water.Forms.Application;
 using Syrofen.Water.Forms.Support.Components.Curves;
-using Syrofen.Water.Forms.Support.Manager;
+using Syrofen.Domain;
 
 namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 {

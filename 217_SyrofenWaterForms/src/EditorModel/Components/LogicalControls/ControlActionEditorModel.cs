@@ -11,7 +11,6 @@ using Syrofen.Drawing;
 using Syrofen.Framework;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Collections;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms;
@@ -21,11 +20,11 @@ using Syrofen.Mapping.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Water.Forms.EditorModel.Collections.Components.LogicalControls;
-using Syrofen.Water.Forms.EditorModel.Components.LogicalControls.LogicalConditions;
 using Syrofen.Water.Forms.Library;
 using Syrofen.Water.Forms.Library.Components.LogicalControls;
 using Syrofen.Water.Forms.Support;
 using Syrofen.Water.Forms.Support.Components.LogicalControls;
+using Syrofen.Water.Forms.EditorModel.Components.LogicalControls;
 
 #region Using Directives
 

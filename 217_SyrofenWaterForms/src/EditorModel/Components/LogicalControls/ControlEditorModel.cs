@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Globalization;
 using System.IO;
-using Syrofen.Calculations.Pressure.Domain;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Water;
@@ -16,6 +15,7 @@ using Syrofen.Support.Support;
 using Syrofen.Water.Forms.Library;
 using Syrofen.Water.Forms.Library.Components.LogicalControls;
 using Syrofen.Water.Forms.Support.Components.LogicalControls;
+using Syrofen.Water.Forms.EditorModel.Components.LogicalControls;
 
 namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 {

@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
-using Syrofen.Water.Domain.ModelingObjects;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
+using Syrofen.Water.Forms.EditorModel.SCADA.UI;
 
 namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 {

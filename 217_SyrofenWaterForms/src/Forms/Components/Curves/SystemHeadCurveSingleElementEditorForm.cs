@@ -4,14 +4,12 @@ using System.Windows.Forms;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Framework.Windows.Forms.GraphicLibrary;
 using Syrofen.Framework.Application;
-using Syrofen.Support.Extensions;
-using Syrofen.Framework.Support.Extensions;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Windows.Forms.Steema.Components;
 using Syrofen.Water.Forms.Application.Components.Curves;
 using Syrofen.Water.Forms.Support.Components.Curves;
+using Syrofen.Water.Forms.Forms.Components.Curves;
 
 namespace Syrofen.Water.Forms.Forms.Components.Curves
 {

@@ -4,22 +4,20 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Support.Execution;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Adapting;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Water.Forms.EditorModel.Collections.Components.Curves.PumpDefinitions;
 using Syrofen.Water.Forms.Application.EngineeringLibraries;
 using Syrofen.Framework.Windows.Forms.Steema.Components;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Drawing.Control.Application;
-using Syrofen.Water.ApplicationFramework.Execution;
 using Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions;
 using Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions;
+using Syrofen.Water.Forms.Application;
 
 namespace Syrofen.Water.Forms.Application.Components.Curves.PumpDefinitions {
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Water;
-using Syrofen.Framework.Support.Exceptions;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
@@ -10,6 +9,7 @@ using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Support.Library;
 using Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance;
 using Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance;
+using Syrofen.Framework.Windows.Forms.Support.Wizard;
 
 namespace Syrofen.Water.Forms.Application.Components.Curves.PumpPerformance
 {

@@ -2,9 +2,9 @@ using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Framework.Adapting;
-using Syrofen.Support.Hydraulics;
 using Syrofen.Support.Mixed;
 using Syrofen.Framework.Manager;
+using Syrofen.Water.Forms.EditorModel.Collections;
 
 namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Curves
 {
