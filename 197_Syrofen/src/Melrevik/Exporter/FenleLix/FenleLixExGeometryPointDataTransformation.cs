@@ -18,11 +18,16 @@ namespace Syrofen.Melrevik.Exporter.FenleLix
 		/// <summary>
 		/// The geometry values are treated as feet, with no explicit transformation of their own.
 		/// </summary>
-		public override Syrofen.Support.Units.Unit GetDisplayUnit()
+		public Syrofen.Support.Units.Unit GetDisplayUnit()
 		{
             return Unit.Feet;
 		}
 
 		#endregion
+
+		protected override object TransformValueImpl(DataTransformationContext context, object sourceValue)
+		{
+			return sourceValue;
+		}
 	}
 }

@@ -20,9 +20,9 @@ namespace Syrofen.Melrevik.Exporter.FenleLix
 		private IDictionary m_dicGravityJunctionIDToElementMap;
 		private IDictionary m_dicOutfallToElementMap;
 		private IDictionary m_dicCatchmentOutFlowIDToElementMap;
-		private Exporter m_exporter ;
+		private Domain.DataExchange.Exporter m_exporter ;
 
-		public FenleLixFileWriter( Exporter aexporter, string astrFileName )
+		public FenleLixFileWriter( Domain.DataExchange.Exporter aexporter, string astrFileName )
 		{
 			m_strFileName = astrFileName;
 			m_streamWriter = new StreamWriter( astrFileName );

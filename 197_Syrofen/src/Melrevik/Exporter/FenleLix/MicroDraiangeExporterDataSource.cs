@@ -59,6 +59,11 @@ namespace Syrofen.Melrevik.Exporter.FenleLix
 			return null;
 		}
 
+		protected override string MapDriverResourceName
+		{
+			get { return "Syrofen.Storm.DataExchange.FenleLixExporter.MapDriver.xml"; }
+		}
+
 		#endregion
 
 	}

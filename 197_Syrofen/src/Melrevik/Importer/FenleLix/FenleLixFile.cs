@@ -23,9 +23,9 @@ namespace Syrofen.Melrevik.Importer.FenleLix
 		private IDictionary m_dictionaryElementsToArrayList;
 
 		ArrayList m_arraylistPipeOrder ;
-		Exporter m_exporter ;
+		Domain.DataExchange.Exporter m_exporter ;
 
-		public FenleLixFile( Exporter aexporter, ArrayList aarrayListPipeOrder )
+		public FenleLixFile( Domain.DataExchange.Exporter aexporter, ArrayList aarrayListPipeOrder )
 		{
 			m_dictionaryElementsToArrayList = new Hashtable() ;
 			m_arraylistPipeOrder = aarrayListPipeOrder ;

@@ -128,7 +128,7 @@ namespace Syrofen.Melrevik.Importer.FenleLix
 			{
 				name = ((Pipe)m_fenleLixFile.PipesList[i]).PipeLabel;
 
-				if (domainElementType == DomainElementType.Conduit)
+				if (domainElementType == DomainElementType.ConduitElementManager)
 				{
 					string nodeId = ((Pipe)m_fenleLixFile.PipesList[i]).Conduit.NodeID;
 					// Label and node ID are concatenated without a separator, so "P1"+"0" and
@@ -138,7 +138,7 @@ namespace Syrofen.Melrevik.Importer.FenleLix
 					m_dictionaryHashcodeToElements.Add(hashcode, ((Pipe)m_fenleLixFile.PipesList[i]).Conduit);
 					collectionDomainElementIDs.Add(hashcode);
 				}
-				else if (domainElementType == DomainElementType.GravityJunction)
+				else if (domainElementType == DomainElementType.ManholeElementManager)
 				{
 					string id;
 					string strX;
@@ -159,7 +159,7 @@ namespace Syrofen.Melrevik.Importer.FenleLix
 
 					collectionDomainElementIDs.Add(hashCodeIndentify);
 				}
-				else if (domainElementType == DomainElementType.FenleLixOutfallNode)
+				else if (domainElementType == DomainElementType.OutfallElementManager)
 				{
 					// Pipes without an outfall are skipped, which keeps this count in step with
 					// GetDomainElementTypeCount for outfalls.
@@ -183,7 +183,7 @@ namespace Syrofen.Melrevik.Importer.FenleLix
 						collectionDomainElementIDs.Add(hashCodeIndentify);
 					}	
 				}
-				else if (domainElementType == DomainElementType.FenleLixCatchment)
+				else if (domainElementType == DomainElementType.CatchmentElementManager)
 				{
 					if(((Pipe)m_fenleLixFile.PipesList[i]).HasCatchment())
 					{
@@ -292,7 +292,7 @@ namespace Syrofen.Melrevik.Importer.FenleLix
 				iCountNodes;
 			iCountPipes = m_fenleLixFile.PipesList.Count;
 
-			if(adomainElementType == DomainElementType.FenleLixOutfallNode)
+			if(adomainElementType == DomainElementType.OutfallElementManager)
 			{
 				iCountOut = 0;
 				for (x = 0; x < iCountPipes; x++)
@@ -305,7 +305,7 @@ namespace Syrofen.Melrevik.Importer.FenleLix
 
 				return iCountOut;
 			}
-			else if(adomainElementType == DomainElementType.Junction)
+			else if(adomainElementType == DomainElementType.ManholeElementManager)
 			{
 				iCountNodes = 0;
 				for (x = 0; x < iCountPipes; x++)
