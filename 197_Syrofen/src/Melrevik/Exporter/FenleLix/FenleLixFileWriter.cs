@@ -8,6 +8,7 @@ using Syrofen.Support.Units;
 using System;
 using System.IO;
 using System.Collections;
+using System.Globalization;
 
 namespace Syrofen.Melrevik.Exporter.FenleLix
 {
@@ -30,6 +31,113 @@ namespace Syrofen.Melrevik.Exporter.FenleLix
 			m_dicOutfallToElementMap = new Hashtable();
 			m_dicCatchmentOutFlowIDToElementMap = new Hashtable();
 			m_exporter = aexporter ;
+		}
+
+		/// <summary>
+		/// The header block as HeaderBlock.ReadBlock reads it: the hard copy date, three title
+		/// lines, the method record (program name and version) and the Msc record (country).
+		/// </summary>
+		public void WriteHeaderBlock( Importer.FenleLix.HeaderBlock aheaderBlock )
+		{
+			m_streamWriter.WriteLine( "HARD COPY" );
+			m_streamWriter.WriteLine( aheaderBlock.Date.ToString( "dddd, MMM d yyyy", CultureInfo.CurrentCulture ) );
+			m_streamWriter.WriteLine( aheaderBlock.VersionFlag );
+			m_streamWriter.WriteLine( aheaderBlock.TitleFirst );
+			m_streamWriter.WriteLine( aheaderBlock.TitleSecond );
+			m_streamWriter.WriteLine( aheaderBlock.TitleThird );
+			m_streamWriter.WriteLine( "METHOD" );
+			m_streamWriter.WriteLine( aheaderBlock.ProgramName + ", " + aheaderBlock.Version );
+			m_streamWriter.WriteLine( Importer.FenleLix.FenleLixConstants.Country );
+		}
+
+		/// <summary>
+		/// The 21 lines of global variables; the model holds none of them, so all are zero (the
+		/// fourteenth, the runoff line, carries the CV coefficient as its third value).
+		/// </summary>
+		public void WriteGlobalVariables()
+		{
+			for( int line = 0; line < 21; line++ )
+			{
+				m_streamWriter.WriteLine( line == 13 ? "0 0 0 0 0" : "0" );
+			}
+		}
+
+		/// <summary>
+		/// One record of 102 lines per conduit, in the pipe order: the conduit, the manhole at its
+		/// upstream end and the catchment that drains to it (Pipe.InitializeElements reads them
+		/// back). The last conduit runs to the outfall.
+		/// </summary>
+		public void WritePipes( IDictionary adictionaryElements )
+		{
+			ArrayList gravityJunctions = (ArrayList)adictionaryElements[ "GravityJunction" ] ?? new ArrayList();
+			ArrayList outfalls = (ArrayList)adictionaryElements[ "Outfall" ] ?? new ArrayList();
+			InitializeMapping( gravityJunctions, outfalls, (ArrayList)adictionaryElements[ "Catchment" ] );
+
+			foreach( Importer.FenleLix.Conduit conduit in (ArrayList)adictionaryElements[ "Conduit" ] )
+			{
+				SetGeomertyFieldsOfConduit( conduit, gravityJunctions, outfalls );
+				string[] fields = new string[ 102 ];
+				for( int i = 0; i < fields.Length; i++ )
+				{
+					fields[ i ] = "0";
+				}
+				fields[ (int)Importer.FenleLix.PipeFieldsType.PipeLabel ] = conduit.NodeID;
+				fields[ (int)Importer.FenleLix.PipeFieldsType.Length ] = Text( conduit.Length );
+				fields[ (int)Importer.FenleLix.PipeFieldsType.Diameter ] = Text( conduit.Diameter );
+				fields[ (int)Importer.FenleLix.PipeFieldsType.ManningsN ] = Text( conduit.ManningsN );
+				fields[ (int)Importer.FenleLix.PipeFieldsType.UpstreamInvertLevel ] = Text( conduit.UpstreamInvert );
+				fields[ (int)Importer.FenleLix.PipeFieldsType.DownstreamInvertLevel ] = Text( conduit.DownstreamInvert );
+				fields[ (int)Importer.FenleLix.PipeFieldsType.UpstreamEasting ] = Text( conduit.UpstreamEasting );
+				fields[ (int)Importer.FenleLix.PipeFieldsType.UpstreamNorthing ] = Text( conduit.UpstreamNorthing );
+				fields[ (int)Importer.FenleLix.PipeFieldsType.DownstreamEasting ] = Text( conduit.DownstreamEasting );
+				fields[ (int)Importer.FenleLix.PipeFieldsType.DownstreamNorthing ] = Text( conduit.DownstreamNorthing );
+				fields[ (int)Importer.FenleLix.PipeFieldsType.UpstreamManholeNumber ] = NodeLabel( conduit.StartNodeID );
+				fields[ (int)Importer.FenleLix.PipeFieldsType.DownstreamManholeNumber ] = NodeLabel( conduit.EndNodeID );
+
+				Importer.FenleLix.GravityJunction manhole = (Importer.FenleLix.GravityJunction)m_dicGravityJunctionIDToElementMap[ int.Parse( conduit.StartNodeID ) ];
+				if( manhole != null )
+				{
+					fields[ (int)Importer.FenleLix.PipeFieldsType.UpstreamCoverLevel ] = Text( manhole.CoverLevel );
+					fields[ (int)Importer.FenleLix.PipeFieldsType.UpstreamManholeDiameter ] = Text( manhole.Diameter );
+					fields[ (int)Importer.FenleLix.PipeFieldsType.UpstreamManholeWidth ] = Text( manhole.Width );
+					fields[ (int)Importer.FenleLix.PipeFieldsType.ManholeSumpDepth ] = Text( manhole.SumpDepth );
+				}
+				Importer.FenleLix.Outfall outfall = (Importer.FenleLix.Outfall)m_dicOutfallToElementMap[ int.Parse( conduit.EndNodeID ) ];
+				if( outfall != null )
+				{
+					fields[ (int)Importer.FenleLix.PipeFieldsType.DownstreamCoverLevel ] = Text( outfall.CoverLevel );
+				}
+				Importer.FenleLix.Catchment catchment = GetCatchmentForManhole( int.Parse( conduit.StartNodeID ) );
+				if( catchment != null )
+				{
+					fields[ (int)Importer.FenleLix.PipeFieldsType.Area ] = Text( catchment.Area );
+				}
+
+				foreach( string field in fields )
+				{
+					m_streamWriter.WriteLine( field );
+				}
+			}
+		}
+
+		private static string Text( double avalue )
+		{
+			return avalue.ToString( CultureInfo.InvariantCulture );
+		}
+
+		/// <summary>
+		/// The label of the manhole or outfall of that ID (the file names nodes by label).
+		/// </summary>
+		private string NodeLabel( string astrNodeID )
+		{
+			int id = int.Parse( astrNodeID );
+			object node = m_dicGravityJunctionIDToElementMap[ id ];
+			if( node != null )
+			{
+				return ((Importer.FenleLix.GravityJunction)node).NodeID;
+			}
+			node = m_dicOutfallToElementMap[ id ];
+			return node != null ? ((Importer.FenleLix.Outfall)node).NodeID : astrNodeID;
 		}
 
 		public void CloseFile()
@@ -129,9 +237,8 @@ namespace Syrofen.Melrevik.Exporter.FenleLix
 
 				if( catchment.Area == 0 )
 				{
-					m_exporter.AddWarningUserNotification( CalculationEngineType.StormCAD, 
-																catchment.HmiID, 
-																MessageKeys.FenleLix_ZeroCatchmentArea.ToString(),
+					m_exporter.AddWarningUserNotification( catchment.HmiID, 
+																MessageKeys.STMUKCatchmentHasZeroArea.ToString(),
 																string.Empty );
 				}
 
@@ -186,9 +293,8 @@ namespace Syrofen.Melrevik.Exporter.FenleLix
 						int typeID = m_exporter.DomainDataSet.DomainElementTypeID( outFlowRefID ) ;
 						string label = (string)((IModelingElementManager)m_exporter.DomainDataSet.DomainElementManager( typeID )).ModelingElementField( "Label" ).GetValue( outFlowRefID ) ;
 						string[] strings = { label };
-						m_exporter.AddWarningUserNotification( CalculationEngineType.StormCAD, 
-							catchment.HmiID, 
-							MessageKeys.FenleLixExport_MultipleCatchmentAssociatedWithSameNode.ToString(),
+						m_exporter.AddWarningUserNotification( catchment.HmiID, 
+							MessageKeys.STMUKMultipleCatchmentsCantNotExport.ToString(),
 							strings,
 							string.Empty );
 					}					

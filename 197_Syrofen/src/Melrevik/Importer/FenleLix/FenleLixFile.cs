@@ -7,6 +7,7 @@ using Syrofen.Domain;
 using Syrofen.Domain.DataExchange;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
+using Syrofen.Framework.Application;
 
 namespace Syrofen.Melrevik.Importer.FenleLix
 {
@@ -138,13 +139,39 @@ namespace Syrofen.Melrevik.Importer.FenleLix
 				if( !sortedConduits.Contains( conduits[i] ) )
 				{
                     Conduit conduit = (Conduit)conduits[i];
-					m_exporter.AddWarningUserNotification( CalculationEngineType.SewerCAD, conduit.HmiID, MessageKeys.FenleLixExport_ConduitIDNotPipeline.ToString() ,string.Empty );
+					m_exporter.AddWarningUserNotification( conduit.HmiID, MessageKeys.STMUKConduitIgnored.ToString() ,string.Empty );
 				}
 			}
 
 			// The key is removed first because Hashtable.Add throws on a duplicate key.
 			m_dictionaryElementsToArrayList.Remove( "Conduit" );
 			m_dictionaryElementsToArrayList.Add( "Conduit", sortedConduits );
+		}
+
+		/// <summary>
+		/// The file's hard copy date and titles become the project's date, title and notes.
+		/// </summary>
+		public void ImportHeaderBlock( DomainProjectBase adomainProjectBase )
+		{
+			adomainProjectBase.Options.Date = FileHeaderBlock.Date;
+			adomainProjectBase.Options.Title = FileHeaderBlock.TitleFirst;
+			adomainProjectBase.Options.Notes = FileHeaderBlock.TitleSecond + Environment.NewLine + FileHeaderBlock.TitleThird;
+		}
+
+		/// <summary>
+		/// The header of the file to write: the project's date, title and notes (its first two
+		/// lines), and this program's name, version and country.
+		/// </summary>
+		public void ExportHeaderBlock( DomainProjectBase adomainProjectBase )
+		{
+			string[] notes = ( adomainProjectBase.Options.Notes ?? string.Empty ).Split( new string[] { Environment.NewLine, "\n" }, StringSplitOptions.None );
+			FileHeaderBlock.Date = adomainProjectBase.Options.Date;
+			FileHeaderBlock.TitleFirst = adomainProjectBase.Options.Title;
+			FileHeaderBlock.TitleSecond = notes[0];
+			FileHeaderBlock.TitleThird = notes.Length > 1 ? notes[1] : string.Empty;
+			FileHeaderBlock.ProgramName = FenleLixConstants.ProgramName;
+			FileHeaderBlock.Version = FenleLixConstants.Version;
+			FileHeaderBlock.Country = FenleLixConstants.Country;
 		}
 
 		private IList GetArrayListForElement( string astrElementType )

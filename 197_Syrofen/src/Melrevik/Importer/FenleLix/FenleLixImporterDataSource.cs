@@ -233,7 +233,7 @@ namespace Syrofen.Melrevik.Importer.FenleLix
 				}
 				case ModelingElementType.SelectionSet :
 					return DomainDataSet.SelectionSetManager.ElementIDs();
-				case ModelingElementType.EssoHost	:
+				case ModelingElementType.EmbeddedStickyObject	:
 					return DomainDataSet.EmbeddedStickyObjectManager.ElementIDs();
 			}
 			// Any modeling element type not handled above throws.
@@ -338,6 +338,39 @@ namespace Syrofen.Melrevik.Importer.FenleLix
 			}
 			return modelingElement;
 
+		}
+
+		/// <summary>
+		/// The value of the element's field that the map names (sourcefield), or the values of its
+		/// sourcefield1 to sourcefieldN (multiplesourcefields, sourcefieldtotal) as an object array.
+		/// A conduit's end node (StartNodeID, EndNodeID) is given as the ID of the manhole or outfall
+		/// of that label at that end's coordinates.
+		/// </summary>
+		private object GetValueForBasic(int sourceElementID, IDictionary fieldAttributes)
+		{
+			object element = m_dictionaryHashcodeToElements[sourceElementID];
+			if (fieldAttributes["multiplesourcefields"] != null)
+			{
+				int count = Convert.ToInt32((string)fieldAttributes["sourcefieldtotal"]);
+				object[] values = new object[count];
+				for (int i = 0; i < count; i++)
+				{
+					values[i] = element.GetType().GetField((string)fieldAttributes["sourcefield" + (i + 1)]).GetValue(element);
+				}
+				return values;
+			}
+
+			string fieldName = (string)fieldAttributes["sourcefield"];
+			Conduit conduit = element as Conduit;
+			if (conduit != null && fieldName == "StartNodeID")
+			{
+				return m_dictionaryElementNodeLabelToHash[conduit.StartNodeID + Convert.ToString(conduit.UpstreamEasting) + Convert.ToString(conduit.UpstreamNorthing)];
+			}
+			if (conduit != null && fieldName == "EndNodeID")
+			{
+				return m_dictionaryElementNodeLabelToHash[conduit.EndNodeID + Convert.ToString(conduit.DownstreamEasting) + Convert.ToString(conduit.DownstreamNorthing)];
+			}
+			return element.GetType().GetField(fieldName).GetValue(element);
 		}
 
 		private IDomainDataSet DomainDataSet

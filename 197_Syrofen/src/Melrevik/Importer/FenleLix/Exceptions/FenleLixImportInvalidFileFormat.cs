@@ -22,6 +22,10 @@ namespace Syrofen.Melrevik.Importer.FenleLix.Exceptions
 		{
 		}
 
+		public FenleLixImportInvalidFileFormat() : this( "Invalid file format." )
+		{
+		}
+
 		public override string Message
 		{
 			get
