@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Reflection;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -7,6 +9,8 @@ using Syrofen.Domain;
 using Syrofen.Domain.DataExchange;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Framework.Application;
+using Syrofen.Framework.Manager;
+using Syrofen.Melrevik.Exporter.FenleLix;
 using Syrofen.Melrevik.Importer.FenleLix;
 using Syrofen.Melrevik.Importer.FenleLix.Exceptions;
 using Syrofen.Support.Support;
@@ -47,6 +51,7 @@ namespace Syrofen.Storm.DataExchange.Submodels.Tests
             {
                 ModelProject project = (ModelProject)FormatterServices.GetUninitializedObject(typeof(ModelProject));
                 project.m_dataSet = dataSet;
+                typeof(ModelProject).GetField("m_options", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(project, new ProjectOptionsBase());
                 return project;
             }
 
@@ -54,6 +59,9 @@ namespace Syrofen.Storm.DataExchange.Submodels.Tests
             protected override void InitializeNumericPresentationManager() { }
             protected override IProjectFile NewLeadProjectFile(ProjectFileProperties apfp) { return null; }
             public override bool IsDirty { get { return false; } }
+            public override bool IsOpen { get { return true; } }
+            public override IProjectOptions Options { get { return m_options; } }
+            private readonly IProjectOptions m_options = new ProjectOptionsBase();
             public override void MakeClean() { }
             public override void MakeDirty() { }
         }
@@ -94,13 +102,14 @@ namespace Syrofen.Storm.DataExchange.Submodels.Tests
         }
 
         [Fact]
-        public void PipesBecomeManholesConduitsAnOutfallAndACatchment()
+        public void PipesBecomeManholesConduitsAnOutfallAndACatchmentAndAreExportedBack()
         {
             string file = WriteFile(Record("1.000", "MH1", "MH2", 0, 30.48, 0.5), Record("1.001", "MH2", "OUT", 30.48, 60.96, 0));
             using (DynamicModel model = new DynamicModel(m_directory))
             {
                 IDomainDataSet dataSet = model.Create();
-                FenleLixImporterDataSource source = new FenleLixImporterDataSource(ModelProject.On(dataSet));
+                ModelProject project = ModelProject.On(dataSet);
+                FenleLixImporterDataSource source = new FenleLixImporterDataSource(project);
                 source.Open(file);
                 Importer importer = new Importer(source, dataSet, (IProject)null, false);
                 importer.CleanUpDataSet();
@@ -122,6 +131,29 @@ namespace Syrofen.Storm.DataExchange.Submodels.Tests
                 Assert.Equal(1.0, Convert.ToDouble(conduits.DomainElementField("ConduitDiameter", "Physical").GetValue(first)), 6);
                 Assert.Equal(10.0, Convert.ToDouble(conduits.DomainElementField("Physical_UpstreamInvert", "Physical").GetValue(first)), 6);
                 Assert.Equal(new[] { "1.000" }, catchments.ElementIDs().ToArray().Select(id => ((ILabeled)catchments.Element(id)).Label));
+
+                // Back into a file, as the storm product's export runs it: the pipes in the order
+                // and with the labels that it gives.
+                string firstLabel = "1.000", secondLabel = "1.001";
+                Hashtable labels = new Hashtable { { first, firstLabel }, { second, secondLabel } };
+                FenleLixExporterDataTarget target = new FenleLixExporterDataTarget(labels, new ArrayList { firstLabel, secondLabel }, project);
+                string exported = Path.Combine(m_directory, "exported.mdx");
+                target.Open(exported);
+                new Exporter(new MicroDraiangeExporterDataSource(dataSet), target, dataSet, new NumericPresentationManager()).Execute();
+                target.ApplyFenlelixLabels();
+                target.WriteFenleLixFile();
+                target.Close();
+
+                FenleLixFile read = new FenleLixFile();
+                read.Open(exported);
+                Pipe[] pipes = read.PipesList.Cast<Pipe>().ToArray();
+                Assert.Equal(new[] { "1.000", "1.001" }, pipes.Select(p => p.PipeLabel));
+                Assert.Equal(new[] { "MH1", "MH2" }, pipes.Select(p => p.GravityJunction.NodeID));
+                Assert.Equal("MH2", pipes[0].Conduit.EndNodeID);
+                Assert.True(pipes[1].HasOutfall());
+                Assert.Equal(304.8, pipes[0].Conduit.Diameter, 6);
+                Assert.Equal(3.048, pipes[0].Conduit.UpstreamInvert, 6);
+                Assert.Equal(0.5, pipes[0].Catchment.Area, 6);
             }
         }
 

@@ -25,9 +25,13 @@ namespace Syrofen.Melrevik.Exporter.FenleLix
 
 		#endregion
 
+		/// <summary>
+		/// The point's easting and northing, in that order (the target's GeometryX and GeometryY).
+		/// </summary>
 		protected override object TransformValueImpl(DataTransformationContext context, object sourceValue)
 		{
-			return sourceValue;
+			GeometryPoint point = (GeometryPoint)sourceValue;
+			return new object[] { point.X, point.Y };
 		}
 	}
 }

@@ -71,6 +71,8 @@ namespace Syrofen.Melrevik.Importer.FenleLix
 			m_catchment.GeometryX = m_conduit.UpstreamEasting;
 			m_catchment.GeometryY = m_conduit.UpstreamNorthing;
 			m_catchment.Area = Number(PipeFieldsType.Area);
+			// It drains to the record's manhole, by the ID that FenleLixImporterDataSource gives it.
+			m_catchment.OutFlowRefNode = (PipeLabel + upstream).GetHashCode();
 		}
 
 		private string Field(PipeFieldsType field)
