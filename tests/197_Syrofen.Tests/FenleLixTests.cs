@@ -172,10 +172,10 @@ namespace Syrofen.Storm.DataExchange.Submodels.Tests
     {
         private readonly GarvivikDataSource m_source = new GarvivikDataSource();
 
-        public DynamicModel(string directory)
+        public DynamicModel(string directory, string name = "dynamic.sqlite")
         {
             m_source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
-            m_source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(directory, "dynamic.sqlite"));
+            m_source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(directory, name));
         }
 
         public IDomainDataSet Create()
