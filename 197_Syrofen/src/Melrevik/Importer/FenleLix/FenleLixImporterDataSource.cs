@@ -281,8 +281,8 @@ namespace Syrofen.Melrevik.Importer.FenleLix
 		#endregion
 
 		/// <summary>
-		/// Only outfalls and Junction are counted per pipe; every other type, including
-		/// GravityJunction, falls back to one per pipe.
+		/// Only outfalls and manholes are counted per pipe; every other type falls back to one per
+		/// pipe.
 		/// </summary>
 		public int GetDomainElementTypeCount(DomainElementType adomainElementType)
 		{
