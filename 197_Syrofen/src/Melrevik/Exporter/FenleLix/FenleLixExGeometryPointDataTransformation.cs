@@ -18,11 +18,20 @@ namespace Syrofen.Melrevik.Exporter.FenleLix
 		/// <summary>
 		/// The geometry values are treated as feet, with no explicit transformation of their own.
 		/// </summary>
-		public override Syrofen.Support.Units.Unit GetDisplayUnit()
+		public Syrofen.Support.Units.Unit GetDisplayUnit()
 		{
             return Unit.Feet;
 		}
 
 		#endregion
+
+		/// <summary>
+		/// The point's easting and northing, in that order (the target's GeometryX and GeometryY).
+		/// </summary>
+		protected override object TransformValueImpl(DataTransformationContext context, object sourceValue)
+		{
+			GeometryPoint point = (GeometryPoint)sourceValue;
+			return new object[] { point.X, point.Y };
+		}
 	}
 }

@@ -128,7 +128,7 @@ namespace Syrofen.Melrevik.Importer.FenleLix
 			{
 				name = ((Pipe)m_fenleLixFile.PipesList[i]).PipeLabel;
 
-				if (domainElementType == DomainElementType.Conduit)
+				if (domainElementType == DomainElementType.ConduitElementManager)
 				{
 					string nodeId = ((Pipe)m_fenleLixFile.PipesList[i]).Conduit.NodeID;
 					// Label and node ID are concatenated without a separator, so "P1"+"0" and
@@ -138,7 +138,7 @@ namespace Syrofen.Melrevik.Importer.FenleLix
 					m_dictionaryHashcodeToElements.Add(hashcode, ((Pipe)m_fenleLixFile.PipesList[i]).Conduit);
 					collectionDomainElementIDs.Add(hashcode);
 				}
-				else if (domainElementType == DomainElementType.GravityJunction)
+				else if (domainElementType == DomainElementType.ManholeElementManager)
 				{
 					string id;
 					string strX;
@@ -159,7 +159,7 @@ namespace Syrofen.Melrevik.Importer.FenleLix
 
 					collectionDomainElementIDs.Add(hashCodeIndentify);
 				}
-				else if (domainElementType == DomainElementType.FenleLixOutfallNode)
+				else if (domainElementType == DomainElementType.OutfallElementManager)
 				{
 					// Pipes without an outfall are skipped, which keeps this count in step with
 					// GetDomainElementTypeCount for outfalls.
@@ -183,7 +183,7 @@ namespace Syrofen.Melrevik.Importer.FenleLix
 						collectionDomainElementIDs.Add(hashCodeIndentify);
 					}	
 				}
-				else if (domainElementType == DomainElementType.FenleLixCatchment)
+				else if (domainElementType == DomainElementType.CatchmentElementManager)
 				{
 					if(((Pipe)m_fenleLixFile.PipesList[i]).HasCatchment())
 					{
@@ -233,7 +233,7 @@ namespace Syrofen.Melrevik.Importer.FenleLix
 				}
 				case ModelingElementType.SelectionSet :
 					return DomainDataSet.SelectionSetManager.ElementIDs();
-				case ModelingElementType.EssoHost	:
+				case ModelingElementType.EmbeddedStickyObject	:
 					return DomainDataSet.EmbeddedStickyObjectManager.ElementIDs();
 			}
 			// Any modeling element type not handled above throws.
@@ -281,8 +281,8 @@ namespace Syrofen.Melrevik.Importer.FenleLix
 		#endregion
 
 		/// <summary>
-		/// Only outfalls and Junction are counted per pipe; every other type, including
-		/// GravityJunction, falls back to one per pipe.
+		/// Only outfalls and manholes are counted per pipe; every other type falls back to one per
+		/// pipe.
 		/// </summary>
 		public int GetDomainElementTypeCount(DomainElementType adomainElementType)
 		{
@@ -292,7 +292,7 @@ namespace Syrofen.Melrevik.Importer.FenleLix
 				iCountNodes;
 			iCountPipes = m_fenleLixFile.PipesList.Count;
 
-			if(adomainElementType == DomainElementType.FenleLixOutfallNode)
+			if(adomainElementType == DomainElementType.OutfallElementManager)
 			{
 				iCountOut = 0;
 				for (x = 0; x < iCountPipes; x++)
@@ -305,7 +305,7 @@ namespace Syrofen.Melrevik.Importer.FenleLix
 
 				return iCountOut;
 			}
-			else if(adomainElementType == DomainElementType.Junction)
+			else if(adomainElementType == DomainElementType.ManholeElementManager)
 			{
 				iCountNodes = 0;
 				for (x = 0; x < iCountPipes; x++)
@@ -338,6 +338,39 @@ namespace Syrofen.Melrevik.Importer.FenleLix
 			}
 			return modelingElement;
 
+		}
+
+		/// <summary>
+		/// The value of the element's field that the map names (sourcefield), or the values of its
+		/// sourcefield1 to sourcefieldN (multiplesourcefields, sourcefieldtotal) as an object array.
+		/// A conduit's end node (StartNodeID, EndNodeID) is given as the ID of the manhole or outfall
+		/// of that label at that end's coordinates.
+		/// </summary>
+		private object GetValueForBasic(int sourceElementID, IDictionary fieldAttributes)
+		{
+			object element = m_dictionaryHashcodeToElements[sourceElementID];
+			if (fieldAttributes["multiplesourcefields"] != null)
+			{
+				int count = Convert.ToInt32((string)fieldAttributes["sourcefieldtotal"]);
+				object[] values = new object[count];
+				for (int i = 0; i < count; i++)
+				{
+					values[i] = element.GetType().GetField((string)fieldAttributes["sourcefield" + (i + 1)]).GetValue(element);
+				}
+				return values;
+			}
+
+			string fieldName = (string)fieldAttributes["sourcefield"];
+			Conduit conduit = element as Conduit;
+			if (conduit != null && fieldName == "StartNodeID")
+			{
+				return m_dictionaryElementNodeLabelToHash[conduit.StartNodeID + Convert.ToString(conduit.UpstreamEasting) + Convert.ToString(conduit.UpstreamNorthing)];
+			}
+			if (conduit != null && fieldName == "EndNodeID")
+			{
+				return m_dictionaryElementNodeLabelToHash[conduit.EndNodeID + Convert.ToString(conduit.DownstreamEasting) + Convert.ToString(conduit.DownstreamNorthing)];
+			}
+			return element.GetType().GetField(fieldName).GetValue(element);
 		}
 
 		private IDomainDataSet DomainDataSet
