@@ -217,7 +217,9 @@ namespace Syrofen.Domain.ModelingObjects.Water
         FireNode_FireFlow = 121,
         LinkNetFlow = 122,
         NodeEFH = 123,
-        NodeGroundWaterHead = 124
+        NodeGroundWaterHead = 124,
+        // A valve's fixed setting, a target of its own that the SCADA override import (190) labels.
+        Valve_FixedSetting = 125
     }
 
     

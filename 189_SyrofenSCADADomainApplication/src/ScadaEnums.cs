@@ -7,7 +7,9 @@ namespace Syrofen.SCADA.Domain.Application
 		Citect,
 		Database,
 		OPCHistorical,
-		OPCRealTime
+		OPCRealTime,
+		// A file source, a kind of its own that the SCADA forms (190) tell apart (its value follows the tree's signal node).
+		File = 5
 	}
 
 	public enum RelationalOperator

@@ -60,6 +60,8 @@ namespace Syrofen.Support.Support
       ElementID = 88,
       ElementIdentifierLabel = 89,
       Measurement = 90,
+      // A file path, a text type of its own that the SCADA data source form (190) compares as text.
+      FilePath = 91,
       };
 
    }

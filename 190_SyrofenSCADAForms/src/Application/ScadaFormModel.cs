@@ -120,7 +120,7 @@ namespace Syrofen.SCADA.Forms.Application
 			// before the editor opened.
 			if (!this.WasProjectDirty)
 			{
-				this.CurrentProject.MakeClean();
+				((ProjectBase)this.CurrentProject).MakeClean();
 			}
 			base.Cancel();
 		}
@@ -417,7 +417,7 @@ namespace Syrofen.SCADA.Forms.Application
 				 Unit.Hours,
 				 Unit.Hours,
 				 new BaseDateTimeDelegate(this.GetStartDateTime));
-			dateTimeHourFormatter.SetDateTimeFormat(DateTimeFormats.shortDate);
+			dateTimeHourFormatter.SetDateTimeFormat(DateTimeFormats.ShortDate);
 			this.SCADANumericPresentationManager.AddFormatter(dateTimeHourFormatter);
 		}
 

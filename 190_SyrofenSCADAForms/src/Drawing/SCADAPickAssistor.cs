@@ -103,7 +103,7 @@ namespace Syrofen.SCADA.Forms.Drawing
 				}
 
 				//Bring dialog to the front after pick
-				dialog.BringToFrontAndFocus();
+				FormLibrary.BringToFrontAndFocus(dialog);
 				if (SelectionEnded != null)
 				{
 					SelectionEnded(sender, e);
@@ -111,16 +111,16 @@ namespace Syrofen.SCADA.Forms.Drawing
 
 				// Sent after SelectionEnded so listeners are notified once the row is updated,
 				// then the owner window is disabled again.
-				ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.DomainDataSet);
+				ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ProjectDataChanged);
 
-                OwnerWindow.DisableOwnerWindow();
+                FormLibrary.DisableOwnerWindow(OwnerWindow);
 			};
 
 			// The owner window is enabled only for the length of the pick; both completion
 			// handlers disable it again.
-			OwnerWindow.EnableOwnerWindow();
+			FormLibrary.EnableOwnerWindow(OwnerWindow);
 			//Notify that we are about to do a single pick
-			ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.PrepareForDelegation);
+			ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.StartDrawingSelection);
 
 			FeatureManager.DoSinglePick(singlePick, false, TextManager.Current["SinglePickSelectionLabel"]);
 
@@ -147,7 +147,7 @@ namespace Syrofen.SCADA.Forms.Drawing
 				new MultiPickAssistWithQueriesFormModel(FeatureManager, multipleSelect, new HmIDCollection(ValidElementTypeIDs));
 
 			MultiPickAssistWithQueriesForm form = new MultiPickAssistWithQueriesForm(model);
-			form.Show(OwnerWindow);
+			form.Show(OwnerWindow as System.Windows.Forms.IWin32Window);
 
 			// The finally block makes sure BatchAddEnded is raised, the animation stopped and the
 			// selection cleared even if adding or committing throws.
@@ -194,11 +194,11 @@ namespace Syrofen.SCADA.Forms.Drawing
 
 				//Bring dialog to the front after pick
                 //
-                dialog.BringToFrontAndFocus();
+                FormLibrary.BringToFrontAndFocus(dialog);
 
-				ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.DomainDataSet);
+				ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ProjectDataChanged);
 
-                OwnerWindow.DisableOwnerWindow();
+                FormLibrary.DisableOwnerWindow(OwnerWindow);
 
 				//Get rid of the multiple pick form if it is still open.
 				if (form != null && !form.IsDisposed)
@@ -207,8 +207,8 @@ namespace Syrofen.SCADA.Forms.Drawing
 				}
 			};
 
-			OwnerWindow.EnableOwnerWindow();
-			ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.PrepareForDelegation);
+			FormLibrary.EnableOwnerWindow(OwnerWindow);
+			ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.StartDrawingSelection);
 
 			FeatureManager.DoMultipleSelect(
 				multipleSelect, 

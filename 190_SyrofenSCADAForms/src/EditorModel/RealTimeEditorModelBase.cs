@@ -120,7 +120,7 @@ namespace Syrofen.SCADA.Forms.EditorModel
             field = new SCADA.Forms.Domain.Signals.SignalRealTimeValueUnitizedField();
 			// The returned index is kept so GetSignalRawValue can find this column later; the
 			// default of NaN marks a value that could not be unitized.
-			RealtimeValueFieldIndex = FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, Double.NaN, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HydraulicGroupedFormatter)]));
+			RealtimeValueFieldIndex = FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, Double.NaN, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SCADAValueFormatter)]));
 			((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count-1]).SetSupportsSetValues(false);
 			((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count-1]).ReadOnly = true;
 

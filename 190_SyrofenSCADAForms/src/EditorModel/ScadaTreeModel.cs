@@ -428,7 +428,7 @@ namespace Syrofen.SCADA.Forms.EditorModel
 		{
 			// Deletes made elsewhere trigger a refresh of the whole tree, which the empty path
 			// requests. Deletes started by RemoveElementBasic are skipped.
-			if ( e.ItemChangeType == ItemChangeType.Delete && !DoingAction )
+			if ( e.ItemChangeType == ItemChangeType.ItemsRemoved && !DoingAction )
 			{
 				OnTreeNodeChanged( new ITreeNodeModel[] { }, TreeNodeChangedType.Reset );
 			}

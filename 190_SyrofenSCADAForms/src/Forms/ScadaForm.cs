@@ -82,7 +82,7 @@ namespace Syrofen.SCADA.Forms.Forms
 
             ScadaTreeNodeModelBase previousSelection = ScadaFormModel.ScadaTreeViewControlModel.ScadaTreeModel.SelectedNodeModel as ScadaTreeNodeModelBase;
             IScadaDatasourceTreeNodeModel datasourceNodeModel = (IScadaDatasourceTreeNodeModel)node;
-            ScadaDatasourceFormModelBase model = ScadaFormModel.NewDatasourceFormModel(datasourceNodeModel, ((ScadaDatasourceType)node.Type), node.Identifier, isNew);
+            ScadaDatasourceFormModelBase model = ScadaFormModel.NewDatasourceFormModel(datasourceNodeModel, ((ScadaDatasourceType)node.Type), (int)node.Identifier, isNew);
             ScadaDataSourceFormBase form = SCADAFormsLibrary.NewScadaDatasourceForm((ScadaDatasourceType)node.Type, model);
 
             form.Load += DataSourceEditor_Load;
@@ -300,7 +300,7 @@ namespace Syrofen.SCADA.Forms.Forms
             ITreeNodeModel nodeModel = e.TreeNodeModel;
 
             // Editing a signal edits its parent data source.
-            if(nodeModel.Type == (int)ScadaDatasourceType.Signal)
+            if(nodeModel.Type == (int)ScadaTreeNodeType.Signal)
             {
                 nodeModel = ((TreeNodeModelBaseEx)nodeModel).Parent;
             }

@@ -15,14 +15,14 @@ namespace Syrofen.SCADA.Forms.Library
       public static IList GetAttributesFor(IEnumeratedField field, string domainElementTypeName)
       {
          IList attributes = new ArrayList();
-         IEnumeratedTypeMember[] typeMembers = field.FieldType.GetEnumeratedTypeMembers();
+         IEnumeratedTypeMember[] typeMembers = ((IDomainField)field).FieldType.GetEnumeratedTypeMembers();
 
          // With no element type, the first member is always added, then every member with a
          // negative enumeration value; if the first member is itself negative it appears twice. An
          // empty member array throws here.
          if (String.IsNullOrEmpty(domainElementTypeName))
          {
-            attributes.Add(new DictionaryEntryEx(typeMembers[0].Label, typeMembers[0].EnumerationValue, DictionaryEntryExStringType.Label));
+            attributes.Add(new DictionaryEntryEx(typeMembers[0].Label, typeMembers[0].EnumerationValue, DictionaryEntryExStringType.Key));
 
             for (int i = 0; i < typeMembers.Length; i++)
             {
@@ -30,7 +30,7 @@ namespace Syrofen.SCADA.Forms.Library
 
                if (typeMember.EnumerationValue < 0)
                {
-                  attributes.Add(new DictionaryEntryEx(typeMember.Label, typeMember.EnumerationValue, DictionaryEntryExStringType.Label));
+                  attributes.Add(new DictionaryEntryEx(typeMember.Label, typeMember.EnumerationValue, DictionaryEntryExStringType.Key));
                }
             }
          }
@@ -45,7 +45,7 @@ namespace Syrofen.SCADA.Forms.Library
 
                if (supportedElementTypes != null && Array.IndexOf(supportedElementTypes, domainElementTypeName) > -1)
                {
-                  attributes.Add(new DictionaryEntryEx(typeMember.Label, typeMember.EnumerationValue, DictionaryEntryExStringType.Label));
+                  attributes.Add(new DictionaryEntryEx(typeMember.Label, typeMember.EnumerationValue, DictionaryEntryExStringType.Key));
                }
             }
          }

@@ -145,7 +145,7 @@ namespace Syrofen.SCADA.Forms.Library
     public static bool GetIsWaterProduct(IApplicationDescription applicationDescription)
     {
       ProductId productId = applicationDescription.ProductId;
-      return (productId == ProductId.Wte || productId == ProductId.Wmt || productId == ProductId.Wter);
+      return (productId == ProductId.Bentley_WaterCAD || productId == ProductId.Bentley_WaterGEMS || productId == ProductId.Bentley_HAMMER);
     }
 
     //Get date time defaults from the given scenario

@@ -62,7 +62,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
 
         private DatasourceHistoricalTimeValuesTableModel NewSignalRealTimeValueTableModel()
         {
-            ISupportElementManager tableResultsManager = CurrentProject.DomainDataSet.SupportElementManager(ElementType.ScadaDataSourceRealTimeValue);
+            ISupportElementManager tableResultsManager = CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaSignal);
             // Passes delegates rather than values, so the table reads the current data source id
             // and source each time it needs them.
             return new DatasourceHistoricalTimeValuesTableModel((ElementIdDelegate) (GetDatasourceID), new ScadaSourceDelegate(GetScadaSource), tableResultsManager, CurrentNumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, UndoManager, CurrentProject);

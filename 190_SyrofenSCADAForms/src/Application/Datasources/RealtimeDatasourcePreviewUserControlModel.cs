@@ -72,7 +72,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
         /// </summary>
         private DatasourceRealTimeValuesTableModel NewSignalRealTimeValueTableModel()
         {
-            ISupportElementManager tableResultsManager = CurrentProject.DomainDataSet.SupportElementManager(ElementType.ScadaDataSourceRealTimeValue);
+            ISupportElementManager tableResultsManager = CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaSignal);
             // Delegates let the table follow changes to the selected data source.
             return new DatasourceRealTimeValuesTableModel((ElementIdDelegate)(GetDatasourceID), new ScadaSourceDelegate(GetScadaSource), tableResultsManager, CurrentNumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, UndoManager, CurrentProject);
         }

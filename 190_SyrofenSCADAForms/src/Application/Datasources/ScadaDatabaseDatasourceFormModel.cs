@@ -839,7 +839,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
     {
       switch (fieldDataType)
       {
-        case FieldDataType.String:
+        case FieldDataType.Text:
         case FieldDataType.FilePath:
           return (string)beforeValue != (string)afterValue;
 

@@ -309,12 +309,12 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
 
         public bool GetHistorical()
         {
-            return (bool)ScadaDatasourceEditorModel.FieldDefinitionNamed("ScadaDataSource_SupportsHistoricalData").GetValue(DataSourceID);
+            return (bool)((IDomainFieldDefinition)ScadaDatasourceEditorModel.FieldDefinitionNamed("ScadaDataSource_SupportsHistoricalData")).GetValue(DataSourceID);
         }
 
         public bool GetRealTime()
         {
-            return (bool)ScadaDatasourceEditorModel.FieldDefinitionNamed("ScadaDataSource_SupportsRealtimeData").GetValue(DataSourceID);
+            return (bool)((IDomainFieldDefinition)ScadaDatasourceEditorModel.FieldDefinitionNamed("ScadaDataSource_SupportsRealtimeData")).GetValue(DataSourceID);
         }
 
         public abstract bool Validate(IMessageHandler messageHandler);

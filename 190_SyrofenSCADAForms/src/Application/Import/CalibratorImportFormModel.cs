@@ -28,7 +28,7 @@ namespace Syrofen.SCADA.Forms.Application.Import
 
         protected override ImportElementBase NewImportElement()
         {
-           return new CalibratorImportElement(AssociatedProject, this.ApplicationDescription, StudyId);
+           return new CalibratorImportElement((IDomainProject)AssociatedProject, this.ApplicationDescription, StudyId);
         }
 
         /// <summary>
@@ -45,7 +45,7 @@ namespace Syrofen.SCADA.Forms.Application.Import
             Syrofen.Support.Support.HmIDCollection calibratorDataSnapshotIdCollection = new Syrofen.Support.Support.HmIDCollection(1);
             calibratorDataSnapshotIdCollection.Add(calibratorImportElement.CalibrationFieldDataSnapshotId);
 
-            DomainApplicationModel.SupportElementEventChannel.NotifyElementsAdded(calibratorDataSnapshotElementTypeId, calibratorDataSnapshotIdCollection, this.AssociatedProject);
+            DomainApplicationModel.SupportElementEventChannel.NotifyElementsAdded(calibratorDataSnapshotElementTypeId, calibratorDataSnapshotIdCollection, (IDomainProject)this.AssociatedProject);
         }
 
         public CalibratorImportEditorModel CalibratorImportEditorModel

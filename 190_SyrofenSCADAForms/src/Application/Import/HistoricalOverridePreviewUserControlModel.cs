@@ -42,7 +42,7 @@ namespace Syrofen.SCADA.Forms.Application.Import
                                                                                     this.OverrideElement,
                                                                                     this.DomainDataSet,
                                                                                     !IncludeQuestionableValues,
-                                                                                    CurrentProject.GraphElementManager
+                                                                                    ((ProjectBase)CurrentProject).GraphElementManager
                                                                                    );
             }
             return null;

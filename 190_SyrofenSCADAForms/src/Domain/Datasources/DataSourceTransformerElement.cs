@@ -90,7 +90,7 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
       /// </summary>
       void LoadData(IDomainDataSet domainDataSet, int dataSourceID, TransformTargetElementType targetElementType)
       {
-         IField signalTransformsField = domainDataSet.FieldManager.SupportElementField("SignalTransforms", "ScadaDataSource");
+         IEditField signalTransformsField = (IEditField)domainDataSet.FieldManager.SupportElementField("SignalTransforms", "ScadaDataSource");
          ICollectionFieldListManager collectionFlm = (ICollectionFieldListManager)signalTransformsField.GetValue(dataSourceID);
 
          if (collectionFlm.Count == 0)
@@ -103,7 +103,7 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
          IField targetElementTypeField = collectionFlm.Field("TransformTargetElementType");
          FilterContextCollection fcc = new FilterContextCollection();
          fcc.Add(targetElementTypeField, ComparisonOperator.EqualTo, (int)targetElementType);
-         HmIDCollection indices = collectionFlm.SelectElementIDs(new SortContextCollection(), fcc);
+         HmIDCollection indices = (HmIDCollection)((ISelectableManager)collectionFlm).SelectElementIDs(new SortContextCollection(), fcc);
 
          if (indices.Count == 0)
          {
@@ -113,7 +113,7 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
             targetElementTypeField = collectionFlm.Field("TransformTargetElementType");
             fcc = new FilterContextCollection();
             fcc.Add(targetElementTypeField, ComparisonOperator.EqualTo, (int)targetElementType);
-            indices = collectionFlm.SelectElementIDs(new SortContextCollection(), fcc);
+            indices = (HmIDCollection)((ISelectableManager)collectionFlm).SelectElementIDs(new SortContextCollection(), fcc);
          }
 
          switch (targetElementType)
@@ -339,7 +339,7 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
       /// must match the one in the constructor and in CommitData, or the valve load would find no
       /// rows.
       /// </summary>
-      void InitializeCollection(IField signalTransformsField, int dataSourceID, ICollectionFieldListManager cflm)
+      void InitializeCollection(IEditField signalTransformsField, int dataSourceID, ICollectionFieldListManager cflm)
       {
          InitializeCollection(cflm, TransformTargetElementType.Pipe, dataSourceID);
          InitializeCollection(cflm, TransformTargetElementType.Pump, dataSourceID);
@@ -414,7 +414,7 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
       /// </summary>
       void CommitData(int targetDataSourceId)
       {
-         IField signalTransformsField = DomainDataSet.FieldManager.SupportElementField("SignalTransforms", "ScadaDataSource");
+         IEditField signalTransformsField = (IEditField)DomainDataSet.FieldManager.SupportElementField("SignalTransforms", "ScadaDataSource");
          ICollectionFieldListManager cflm = (ICollectionFieldListManager)signalTransformsField.GetValue(DataSourceID);
 
 
@@ -437,7 +437,7 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
          IField targetElementTypeField = cflm.Field("TransformTargetElementType");
          FilterContextCollection fcc = new FilterContextCollection();
          fcc.Add(targetElementTypeField, ComparisonOperator.EqualTo, (int)targetElementType);
-         return cflm.SelectElementIDs(new SortContextCollection(), fcc);
+         return (HmIDCollection)((ISelectableManager)cflm).SelectElementIDs(new SortContextCollection(), fcc);
       }
       IDomainDataSet DomainDataSet { get; set; }
       int DataSourceID { get; set; }

@@ -222,7 +222,7 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
                 // taken from the presentation settings is used instead and is saved on the next
                 // commit.
                 int unitValue = (int)unitFields[i].GetValue(dataSourceID);
-                if (unitValue == (int)Unit.None) // If no value exists, use default to load and save.
+                if (unitValue == (int)Unit.None.UnitIndex) // If no value exists, use default to load and save.
                 {
                     unitValue = GetDefaultUnitForAttribute(unitFields[i].Name);
                 }
@@ -239,7 +239,7 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
         {
             // Stays Unit.None for an unknown name or when the presentation manager has no
             // formatter of that name.
-            int returnValue = (int)Unit.None;
+            int returnValue = (int)Unit.None.UnitIndex;
             string formatterName = string.Empty;
 
             // Those categories rely on the scada category in Units.xml.

@@ -93,7 +93,7 @@ namespace Syrofen.SCADA.Forms.Domain.Import
             // named after the target attribute rather than the fixed signal value field.
             if (dc.ColumnName == SignalValueFieldName)
             {
-               attr = new DisconnectedAttributeDefinition(dc.ColumnName, typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ContextSpecific),
+               attr = new DisconnectedAttributeDefinition(dc.ColumnName, typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SCADAValueFormatter),
                   Unit.UnitlessUnit, ChoiceValidaterFactory.Current.None());
                if (OverrideElement != null)
                {

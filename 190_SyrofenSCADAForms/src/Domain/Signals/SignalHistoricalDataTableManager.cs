@@ -114,7 +114,7 @@ namespace Syrofen.SCADA.Forms.Domain.Signals
 					aiad = new DisconnectedAttributeDefinition(
 						dataColumn.ColumnName,
 						typeof(double),
-						Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SCADA_SignalValues),
+						Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SCADAValueFormatter),
 						Unit.UnitlessUnit,
 						Syrofen.Framework.Support.ChoiceValidaterFactory.Current.None());
 					aiad.Label = TextManager.Current["SignalValue"];

@@ -15,7 +15,7 @@ namespace Syrofen.SCADA.Forms.Domain.Signals
 
 		public SignalRealTimeDateTimeField()
 		{
-			this.FieldDataType = Syrofen.Support.Support.FieldDataType.Date;
+			this.FieldDataType = Syrofen.Support.Support.FieldDataType.DateTime;
 			this.Values = new Dictionary<int, DateTime>();
 		}
 

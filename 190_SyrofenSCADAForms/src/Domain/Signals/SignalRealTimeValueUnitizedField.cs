@@ -84,7 +84,7 @@ namespace Syrofen.SCADA.Forms.Domain.Signals
 
 		public Syrofen.Support.Support.FieldDataType FieldDataType
 		{
-			get { return Syrofen.Support.Support.FieldDataType.Double; }
+			get { return Syrofen.Support.Support.FieldDataType.Real; }
 		}
 
 		public string Label
@@ -114,7 +114,7 @@ namespace Syrofen.SCADA.Forms.Domain.Signals
 		{
 			get
 			{
-				return Syrofen.Framework.Application.Layers.Domain.DomainLayer.SpecialValueUnits.Unitless;
+				return Syrofen.Support.Units.UnitConversionManager.UnitIndex.None;
 			}
 		}
 

@@ -16,7 +16,7 @@ namespace Syrofen.SCADA.Forms.Domain.Signals
 		#region Constructors
 		public SignalRealtimeRawValueField()
 		{
-			this.FieldDataType = Syrofen.Support.Support.FieldDataType.String;
+			this.FieldDataType = Syrofen.Support.Support.FieldDataType.Text;
 			this.Values = new Dictionary<int, string>();
 		}
 		#endregion

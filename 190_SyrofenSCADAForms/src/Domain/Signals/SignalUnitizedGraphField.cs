@@ -197,7 +197,7 @@ namespace Syrofen.SCADA.Forms.Domain.Signals
 
 		public Syrofen.Support.Support.FieldDataType FieldDataType
 		{
-			get { return Syrofen.Support.Support.FieldDataType.Double; }
+			get { return Syrofen.Support.Support.FieldDataType.Real; }
 		}
 
 		public string Category

@@ -40,7 +40,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
                 IField signalDSID = (Manager as ISupportElementManager).SupportElementField("ScadaSignal_ScadaDatasourceID");
                 IField sortField = Manager.ModelingElementField("Label");
                 FilterContextCollection filters = new FilterContextCollection();
-                filters.Add(signalDSID, ComparisonOperator.Equal, DatasourceID);
+                filters.Add(signalDSID, ComparisonOperator.EqualTo, DatasourceID);
                 SortContextCollection sortContexts = new SortContextCollection();
                 sortContexts.Add(sortField, SortOrder.Ascending);
                 // The cast with "as" gives a null ElementIds if the manager returns another

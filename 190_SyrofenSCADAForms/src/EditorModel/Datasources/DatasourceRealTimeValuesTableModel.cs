@@ -67,7 +67,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 				sortContexts.Add(signalSortField, SortOrder.Ascending);
 				// Signals are filtered to this datasource and sorted by label, so row order
 				// follows the labels.
-				base.ElementIds = Manager.SelectElementIDs(sortContexts, filterContexts);
+				base.ElementIds = (HmIDCollection)((ISelectableManager)Manager).SelectElementIDs(sortContexts, filterContexts);
 				IField labelsField = ((ISupportElementManager)Manager).SupportElementField(ScadaSupportElementFields.ScadaSignal_SignalLabel);
 				// The labels are keyed by signal ID and give the names used to read the values.
 				Labels = labelsField.GetValues(ElementIds);

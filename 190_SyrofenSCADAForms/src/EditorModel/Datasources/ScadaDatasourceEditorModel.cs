@@ -218,7 +218,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
         /// </summary>
         protected override void InitializeNewElement(int id)
         {
-            IEditField f = Manager.ModelingElementField(FieldKeys.Label) as IEditField;
+            IEditField f = Manager.ModelingElementField(ModelingElementFields.Label) as IEditField;
             string newLabel = UntitledNameLibrary.NewElementLabel(TextManager.Current[DatasourceKeys.ScadaDataSource], Manager);
             f.SetValue(id, newLabel);
 
@@ -233,7 +233,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
             {
                 realtimeField.SetValue(id, true);
             }
-            else if (NewDatasourceType == ScadaDatasourceType.ODBC)
+            else if (NewDatasourceType == ScadaDatasourceType.Database)
             {
                 realtimeField.SetValue(id, false);
                 historicalField.SetValue(id, true);

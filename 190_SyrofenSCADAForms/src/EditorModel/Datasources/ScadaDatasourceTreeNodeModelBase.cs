@@ -149,7 +149,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 					DatasourceElementTypeID,
 					TreeModel.Project.DomainDataSet.SupportElementManager(DatasourceElementTypeID), (int)Identifier,
 					value,
-					TreeModel.Project.ProjectManager.ApplicationModel.SupportElementEventChannel,
+					((IDomainApplicationModel)TreeModel.Project.ProjectManager.ApplicationModel).SupportElementEventChannel,
 					TreeModel.Project
 					);
 				action.DoAction(TreeModel.UndoManager);
@@ -241,7 +241,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 			HmIDCollection ids = null;
 			try
 				{
-				ids = manager.SelectElementIDs(sortContexts, filterContexts);
+				ids = (HmIDCollection)manager.SelectElementIDs(sortContexts, filterContexts);
 				return new HmIDCollection(ids);
 				}
 			finally

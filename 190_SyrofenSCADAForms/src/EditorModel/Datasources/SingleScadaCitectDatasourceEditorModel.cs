@@ -91,7 +91,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources {
       // changed, so it redraws from the reset source.
       if( ElementId > -1 ) {
         ScadaSource.ResetConnection();
-        OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.Add, new System.Collections.ArrayList( new int[] { Position } ) ) );
+        OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemsAdded, new System.Collections.ArrayList( new int[] { Position } ) ) );
       }
     }
 
@@ -191,7 +191,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources {
         if( IsEditStatusModified() ) {
           Commit();
         } else {
-          OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.Add, new System.Collections.ArrayList( new int[] { Position } ) ) );
+          OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemsAdded, new System.Collections.ArrayList( new int[] { Position } ) ) );
         }
         // Reopening comes last, so it uses the connection that was just reset.
         OpenDatasource();

@@ -80,7 +80,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 
             //DBDataSource_DataSourceType
             fieldInfo = EditableSupportElementField("DatabaseDatasourceType");
-            FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(fieldInfo.Name, this, fieldInfo, true));
+            FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(fieldInfo.Name, this, (IEnumeratedField)fieldInfo, true));
 
             //DBDataSource_DataSourcePath
             fieldInfo = EditableSupportElementField("DatabaseType_Datasource");
@@ -113,7 +113,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
             //It also need to change the relationship between itself and TableName.
             this.FieldDefinitions.Remove(this.FieldDefinitionNamed("SourceFormat"));
             fieldInfo = EditableSupportElementField("SourceFormat");
-            this.FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(fieldInfo.Name, this, fieldInfo, true));
+            this.FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(fieldInfo.Name, this, (IEnumeratedField)fieldInfo, true));
             ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ValueSet += new EventHandler(SourceFormat_ValueSet);
             ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnlyDelegate = delegate(IFieldDefinition c, int d)
             {
@@ -282,7 +282,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
             if (ElementId > -1)
             {
                 ScadaSource.ResetConnection();
-                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Update, new ArrayList(new int[] { Position })));
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList(new int[] { Position })));
             }
         }
 
@@ -420,7 +420,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
                     }
                     else if (isSignal)
                     {
-                        if (Columns[i].ColumnDataType != ColumnDataType.Unknown)
+                        if (Columns[i].ColumnDataType != ColumnDataType.Unusable)
                         {
                             choices.Add(new DictionaryEntryEx(Columns[i].ColumnName, Columns[i].ColumnName, DictionaryEntryExStringType.Key));
                         }
@@ -558,7 +558,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
             // afterwards.
             IDatabaseDataSourceConnection originalConnection = GetConnection();
 
-            ScadaDatabaseConnectionFormModel model = new ScadaDatabaseConnectionFormModel(Project.ProjectManager.ApplicationModel, ScadaSource, ElementId, UndoManager, UndoActionCountDelegate);
+            ScadaDatabaseConnectionFormModel model = new ScadaDatabaseConnectionFormModel(Project.ProjectManager.ApplicationModel, ScadaSource, ElementId, (UndoManager)UndoManager, UndoActionCountDelegate);
             ScadaDatabaseConnectionForm form = new ScadaDatabaseConnectionForm(model);
 
             if(FormLibrary.ShowDialog(form, Project.ProjectManager.ApplicationModel.UserInterface.OwnerWindow, true)==DialogResult.OK)
@@ -592,7 +592,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
                     }
                     else
                     {
-                        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Update, new ArrayList(new int[] { Position })));
+                        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList(new int[] { Position })));
                     }
                 }
                 else
@@ -610,7 +610,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
                         LoadDatasource(false);
                         LoadColumns();
                         TableNames = null;
-                        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Update, new ArrayList(new int[] { Position })));
+                        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList(new int[] { Position })));
                     }
                 }
             }

@@ -49,7 +49,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 			// The refresh command clears the host cache so the next list request queries the host
 			// list again, then signals that the current row changed.
 			host.ExtraEditCommands.Add(new CommandItem(TextManager.Current["refresh"],
-				new SimpleCommand(delegate
+				new SimpleCommand((CommandDelegate)delegate
 				{
 				HostNames = null;
 				OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList(

@@ -194,7 +194,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Import
             {
                fieldDefinition = new UnitizedFieldDefinition(this,
                   field, field.Name,
-                  NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.forElementTable)]);
+                  NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SCADAValueFormatter)]);
             }
             else if (field.Name == HistoricalOverrideElementInfo.SignalDateTimeField)
             {
@@ -218,7 +218,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Import
             if (fieldDefinition != null)
             {
                // Every definition is read-only, which keeps the table view-only.
-               fieldDefinition.ReadOnly = true;
+               ((FieldDefinitionBase)fieldDefinition).ReadOnly = true;
                FieldDefinitions.Add(fieldDefinition);
             }
         }//for int index=0;...

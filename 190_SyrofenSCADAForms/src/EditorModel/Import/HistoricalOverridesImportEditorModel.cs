@@ -132,7 +132,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Import
          // The tolerance is a double shown as a unitless percent, formatted with the named
          // formatter the library returns for forTimeSpanNotes.
          return new DisconnectedAttributeDefinition(RELATIVE_CHANGE_TOLERANCE
-            , typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.forTimeSpanNotes), Unit.UnitlessPercent
+            , typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.UnitlessPercent), Unit.UnitlessPercent
             , ChoiceValidaterFactory.Current.None(), string.Empty
             , TextManager.Current["domainStandardFieldsCategory"]
             , null, 0);

@@ -23,7 +23,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.OPCPublishing
    {
       #region Constructors
       public SCADAConnectSimulatorEditorModel(int dataSourceID, IModelingElementManager manager, NumericPresentationManager npm, DomainElementEventChannel channel, UndoManager undomanager, IDomainProject project, object ownerWindow)
-         : base("SCADAConnectSimulator", SupportElementType.SCADAConnectSimulator, manager, npm, channel, undomanager, project)
+         : base("SCADAConnectSimulator", (int)SupportElementType.SCADAConnectSimulator, manager, npm, channel, undomanager, project)
       {
          // The editor works on exactly the datasource ID given here.
          ElementIds.Add(dataSourceID);
@@ -94,7 +94,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.OPCPublishing
          (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).PickOnly = false;
          ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(ComputerName_ValueSet);
          (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoicesDelegate = new ChoicesDelegate(GetHostnames);
-         (FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate (GetHostReadOnly);
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate (GetHostReadOnly);
 
         CommandItem editComputerCommand = new CommandItem("edit", 
           new SimpleCommand(() =>
@@ -118,7 +118,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.OPCPublishing
                }
 
                // Set change so the host dropdown is rebuilt from the new list.
-               OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Set, new ArrayList()));
+               OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
             }
           }));
 
@@ -127,7 +127,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.OPCPublishing
           return !HostListInitialized;
         });
 
-        (FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(editComputerCommand);
+        ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(editComputerCommand);
 
          editField = EditableSupportElementField("SCADAConnectSimulator_Server");
          // Pick only: the server must come from the list queried from the chosen host.
@@ -147,7 +147,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.OPCPublishing
       /// <returns></returns>
       IEditField EditableSupportElementField(string name)
       {
-         return Manager.SupportElementField(name) as IEditField;
+         return ((ISupportElementManager)Manager).SupportElementField(name) as IEditField;
       }
 
       /// <summary>
@@ -301,7 +301,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.OPCPublishing
          finally
          {
             // Refreshes views rather than committing, unlike the UseLocalMachine handler.
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Update, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
             IsCommitting = false;
          }
       }

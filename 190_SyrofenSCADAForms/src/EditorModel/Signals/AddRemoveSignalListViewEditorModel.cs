@@ -38,7 +38,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Signals
 		/// <returns></returns>
 		public override string GetRowLabelAt( int aindex )
 		{
-			return ( string )FieldDefinitions[0].GetValueAt( aindex );
+			return ( string )((FieldDefinitionBase)FieldDefinitions[0]).GetValueAt( aindex );
 		}
 
 		/// <summary>
@@ -80,7 +80,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Signals
 		/// <returns></returns>
 		public bool SetRowLabelAt( int aposition, string alabel )
 		{
-			FieldDefinitions[ 0 ].SetValueAt( aposition, alabel );
+			((FieldDefinitionBase)FieldDefinitions[ 0 ]).SetValueAt( aposition, alabel );
 			return true;
 		}
 
@@ -97,10 +97,10 @@ namespace Syrofen.SCADA.Forms.EditorModel.Signals
 			// position in that source.
 			SignalElement newElement = ( ( AddRemoveSignalListViewEditorModel )source ).ElementAt( index ) as SignalElement;
 
-			AddNewElement( newElement );
+			AddNewElement( new object[] { newElement } );
 
 			if ( !BatchAdd )
-				OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.Add, new ArrayList( new int[] { Count - 1 } ) ) );
+				OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemsAdded, new ArrayList( new int[] { Count - 1 } ) ) );
 		}
 
 		/// <summary>
@@ -135,7 +135,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Signals
 				// reported.
 				BatchAdd = false;
 
-				OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.Add, changedIds ) );
+				OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemsAdded, changedIds ) );
 			}
 		}
 
@@ -150,7 +150,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Signals
 			MakeDirty();
 
 			if ( !BatchAdd )
-				OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.Delete, new ArrayList( new int[] { index } ) ) );
+				OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemsRemoved, new ArrayList( new int[] { index } ) ) );
 		}
 
 		/// <summary>
@@ -213,7 +213,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Signals
 		/// </summary>
 		protected override void InitializeColumnDefinitions()
 		{
-			ColumnDefinitions.Add( new ColumnDefinition( FieldDefinitions[ 0 ], 25 ) );
+			ColumnDefinitions.Add( new ColumnDefinition( (IFieldDefinition)FieldDefinitions[ 0 ], 25 ) );
 		}
 		#endregion
 

@@ -168,6 +168,27 @@ namespace Syrofen.SCADA.Forms.EditorModel.Signals
 			values	= valueResult.ToArray();
 		}
 
+		/// <summary>
+		/// Charts the signal's readings: one line of the values against the hours after the
+		/// data source's historical start.
+		/// </summary>
+		private void Initialize()
+		{
+			double[] times;
+			double[] values;
+			LoadData( GetStartDateTime(), out times, out values );
+
+			IGraphFieldDefinition[] fieldDefinitions = new IGraphFieldDefinition[]
+			{
+				new SignalValuesGraphFieldDefinition( AxisType.Time, this, "Time", times ),
+				new SignalValuesGraphFieldDefinition( AxisType.LeftAxis, this, "Value", values )
+			};
+			SetFieldDefinitions( fieldDefinitions );
+
+			string label = ( string )DomainDataSet.SupportElementManager( ( int )SupportElementType.ScadaSignal ).ModelingElementField( "Label" ).GetValue( SignalID );
+			GraphSeriesModels.Add( new GraphSeriesModel( SignalID, label, ChartType.Line, fieldDefinitions ) );
+		}
+
 		private DateTime GetStartDateTime()
 		{
 			DateTime start						= DateTime.Now;

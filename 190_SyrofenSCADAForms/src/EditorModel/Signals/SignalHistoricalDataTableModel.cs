@@ -32,7 +32,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Signals
             // setup is called so definitions exist first.
             ColumnDefinitions = new ArrayList();    
 
-            base.InitializeFieldDefinitions();
+            InitializeFieldDefinitions();
             InitializeColumnDefinitions();
            
         }
@@ -168,7 +168,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Signals
 				else if ( field.Name == ScadaSource.SignalDateTimeField )
                 {
                     fieldDef = new DateTimeFieldDefinition(this, field, field.Name);
-                    (( DateTimeFieldDefinition )fieldDef).Format = DateTimeFormat.CustomDate;
+                    (( DateTimeFieldDefinition )fieldDef).Format = DateTimeFormat.Custom;
                     (( DateTimeFieldDefinition )fieldDef).CustomFormat = CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern + " " +
                         CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern;
                 }

@@ -36,7 +36,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Signals
       {
          // Raises an update with an empty item list so bound views re-read every row; the reset
          // flag is not used.
-         OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Update, new ArrayList()));
+         OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
       }
       #endregion Public Methods
 
@@ -100,7 +100,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Signals
       {
           IScadaSourceAdapter scadaSource = ScadaSourceDelegate();
 
-         IField signalLabelField = Manager.SupportElementField("ScadaSignal_SignalLabel");
+         IField signalLabelField = ((ISupportElementManager)Manager).SupportElementField("ScadaSignal_SignalLabel");
          string signalName = (string)signalLabelField.GetValue(id);
 
          // The direct cast throws if the attribute behind this definition is not a

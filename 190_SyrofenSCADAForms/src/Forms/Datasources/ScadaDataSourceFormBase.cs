@@ -117,7 +117,7 @@ namespace Syrofen.SCADA.Forms.Forms.Datasources
             if (control == null)
                 return;
             control.Validated += handler;
-            control.FieldDefinition.ValueSet += HandleTriggerValidationEvent;
+            ((FieldDefinitionBase)control.FieldDefinition).ValueSet += HandleTriggerValidationEvent;
         }
 
         //Remove the event handler when field definition control is created after initialize event
@@ -126,7 +126,7 @@ namespace Syrofen.SCADA.Forms.Forms.Datasources
             if (control == null)
                 return;
             control.Validated -= handler;
-            control.FieldDefinition.ValueSet-= HandleTriggerValidationEvent;
+            ((FieldDefinitionBase)control.FieldDefinition).ValueSet-= HandleTriggerValidationEvent;
         }
 
         protected IBindingFieldDefinition BindingFieldDefinitionNamed( string name )
@@ -197,7 +197,7 @@ namespace Syrofen.SCADA.Forms.Forms.Datasources
         {
             this.RefreshBoundControls(this, EventArgs.Empty);
             // Only modified items re-run validation; other change types just refresh the grid.
-            if (e.ItemChangeType == ItemChangeType.Modified)
+            if (e.ItemChangeType == ItemChangeType.ItemsModified)
             {
                 //-- trigger validation
                 this.ValidateChildren(ValidationConstraints.Enabled | ValidationConstraints.Visible);
@@ -329,7 +329,7 @@ namespace Syrofen.SCADA.Forms.Forms.Datasources
             // A new data source is never flagged as unavailable; only an existing one whose
             // connection state is Unavailable gets the error. A null string clears any earlier
             // error.
-            if (!ScadaDatasourceFormModel.IsNew && ScadaDatasourceFormModel.ScadaConnectionState == ScadaConnectionState.Unavailable)
+            if (!ScadaDatasourceFormModel.IsNew && ScadaDatasourceFormModel.ScadaConnectionState == ScadaConnectionState.Failed)
             {
                 errorString = TextManager.Current["DatasourceUnavailable"];
             }
@@ -446,7 +446,7 @@ namespace Syrofen.SCADA.Forms.Forms.Datasources
 			this.flexGridControlUnits.IsDockingWindow = false;
 			resources.ApplyResources(this.flexGridControlUnits, "flexGridControlUnits");
 			this.flexGridControlUnits.Name = "flexGridControlUnits";
-			this.flexGridControlUnits.QueryModelingElementType = Syrofen.Domain.ModelingElementType.UnitSet;
+			this.flexGridControlUnits.QueryModelingElementType = Syrofen.Domain.ModelingElementType.SupportElement;
 			this.flexGridControlUnits.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlUnits, ((bool)(resources.GetObject("flexGridControlUnits.ShowHelp"))));
 			this.flexGridControlUnits.SupportsColumnTooltips = false;

@@ -226,7 +226,7 @@ namespace Syrofen.SCADA.Forms.Forms.Import
             // A stored "don't ask again" answer can return Yes without showing the prompt. Only
             // Yes lets the import proceed.
             if (MessageBoxLibrary.ShowStoredResponseMessageBox(
-                PromptKey.ImportWarningNoUndoDontAskAgain,
+                PromptKey.SCADAInitialSettingsImportWarning,
                 DialogResult.Yes,
                 this,
                 TextManager.Current["scadaInitialSettingsImport_ActiveScenarioAndNoUndo"],

@@ -189,7 +189,7 @@ namespace Syrofen.SCADA.Forms.UserControls.Import
          this.flexGridControlHistoricalValues.IsDockingWindow = false;
          this.flexGridControlHistoricalValues.ListViewMode = false;
          this.flexGridControlHistoricalValues.Name = "flexGridControlHistoricalValues";
-         this.flexGridControlHistoricalValues.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Domain;
+         this.flexGridControlHistoricalValues.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
          this.flexGridControlHistoricalValues.RefreshAfterGlobalEdit = false;
          this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlHistoricalValues, ((bool)(resources.GetObject("flexGridControlHistoricalValues.ShowHelp"))));
          this.flexGridControlHistoricalValues.SupportsColumnTooltips = false;
