@@ -12,6 +12,7 @@ namespace Syrofen.FlowMaster.Tests
     /// the main window closes, then gives the application's exit code. File > New > Worksheet...
     /// opens CreateWorksheetForm, whose choice becomes the new worksheet's window.
     /// </summary>
+    [Collection("The program")]
     public class StarterTests
     {
         [Fact]

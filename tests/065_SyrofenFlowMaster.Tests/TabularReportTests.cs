@@ -15,6 +15,7 @@ namespace Syrofen.FlowMaster.Tests
     /// factory attribute tables shipped beside the program; File > Close closes the project's
     /// windows with it.
     /// </summary>
+    [Collection("The program")]
     public class TabularReportTests
     {
         [Fact]
@@ -22,6 +23,9 @@ namespace Syrofen.FlowMaster.Tests
         {
             string directory = System.IO.Path.GetDirectoryName(new Uri(typeof(TabularReportTests).Assembly.CodeBase).LocalPath);
             string exe = System.IO.Path.Combine(directory, "Syrofen.FlowMaster.exe");
+            // The program's user options are this test's own (as in StarterTests); the two tests run one at a time.
+            string userData = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "fm065-userdata-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", userData);
             AppDomainSetup setup = new AppDomainSetup();
             setup.ApplicationBase = directory;
             setup.ConfigurationFile = exe + ".config";
@@ -39,6 +43,8 @@ namespace Syrofen.FlowMaster.Tests
             finally
             {
                 AppDomain.Unload(program);
+                if (System.IO.Directory.Exists(userData))
+                    System.IO.Directory.Delete(userData, true);
             }
         }
 
