@@ -62,7 +62,7 @@ namespace Syrofen.ModelBuilder.Support
         case FieldDataType.Boolean:
           return new BoolFieldDataTypeComparer();
         case FieldDataType.Text:
-        case FieldDataType.MemoText:
+        case FieldDataType.LongText:
           return new TextFieldDataTypeComparer();
         case FieldDataType.Integer:
           return new IntFieldDataTypeComparer();
