@@ -104,11 +104,11 @@ namespace Syrofen.ModelBuilder
             }
             if (ACADFile.PolygonCount > 0)
             {
-                shapeTableNamesPoly = GetFeatureNamesFromMapLayer(Syrofen.RealDWG.ACADEntityType.Polygon, CAD_FEATURE_COLUMN_NAME);
+                shapeTableNamesPoly = GetFeatureNamesFromMapLayer(Syrofen.RealDWG.ACADEntityType.Area, CAD_FEATURE_COLUMN_NAME);
             }
             if (ACADFile.LineCount > 0)
             {
-                shapeTableNamesLine = GetFeatureNamesFromMapLayer(Syrofen.RealDWG.ACADEntityType.Line, CAD_FEATURE_COLUMN_NAME);
+                shapeTableNamesLine = GetFeatureNamesFromMapLayer(Syrofen.RealDWG.ACADEntityType.Polyline, CAD_FEATURE_COLUMN_NAME);
             }
 
             // Populate the table links depending on which shapes and what data tables are available.
@@ -241,7 +241,7 @@ namespace Syrofen.ModelBuilder
             string labelFieldName = HmExternalDatabaseLibrary.LabelField;
 
             // Make sure we have positioned ourself in the right shape type.
-            ACADFile.SetEntityType(Syrofen.RealDWG.ACADEntityType.Line);
+            ACADFile.SetEntityType(Syrofen.RealDWG.ACADEntityType.Polyline);
             ACADFile.MoveFirst();
 
             while (!ACADFile.IsEOF())
@@ -288,7 +288,7 @@ namespace Syrofen.ModelBuilder
             string labelFieldName = HmExternalDatabaseLibrary.LabelField;
 
             // Make sure we have positioned ourself in the right shape type.
-            ACADFile.SetEntityType(Syrofen.RealDWG.ACADEntityType.Polygon);
+            ACADFile.SetEntityType(Syrofen.RealDWG.ACADEntityType.Area);
             ACADFile.MoveFirst();
 
             while (!ACADFile.IsEOF())
@@ -424,12 +424,12 @@ namespace Syrofen.ModelBuilder
             else if (CADatablelink.CADLayerName == LINE_LAYER_NAME)
             {
                 ShapeCount = ACADFile.LineCount;
-                ACADFile.SetEntityType(Syrofen.RealDWG.ACADEntityType.Line);
+                ACADFile.SetEntityType(Syrofen.RealDWG.ACADEntityType.Polyline);
             }
             else if (CADatablelink.CADLayerName == AREA_LAYER_NAME)
             {
                 ShapeCount = ACADFile.PolygonCount;
-                ACADFile.SetEntityType(Syrofen.RealDWG.ACADEntityType.Polygon);
+                ACADFile.SetEntityType(Syrofen.RealDWG.ACADEntityType.Area);
             }
 
             // One buffer is reused for every row; LoadDataRow copies the values, and its order

@@ -27,7 +27,7 @@ namespace Syrofen.RealDWG
 
 	// AutoCADFile class encapsulates operations on a AutoCADFilenative object.
 	// It includes both native P/Invoke pointer operations and .NET interop.
-	public class AutoCADFile : System.IDisposable
+	public partial class AutoCADFile : System.IDisposable
 	{
 		//================================================================================
 		//  Instance fields and constructor

@@ -53,7 +53,7 @@ namespace Syrofen.TerrainExtractor.Data.Store
       // The step count is LineCount even for the polygon pass, so the progress bar can run short
       // or long there.
       progress.BeginTask(this.ACADFile.LineCount);
-      ACADFile.SetEntityType(loadPolylines ? ACADEntityType.ldEntityLines : ACADEntityType.ldEntityPolygons);
+      ACADFile.SetEntityType(loadPolylines ? ACADEntityType.Polyline : ACADEntityType.Area);
       this.ACADFile.MoveFirst();
       while (!this.ACADFile.IsEOF())
       {

@@ -34,7 +34,7 @@ namespace Syrofen.TerrainExtractor.Data.Store
       progress.AddTask(TextManager.Current["ht.LoadPointData"]);
       progress.IncrementTask();
       progress.BeginTask(this.ACADFile.PointCount);
-      this.ACADFile.SetEntityType(Syrofen.RealDWG.ACADEntityType.ldEntityPoints);
+      this.ACADFile.SetEntityType(Syrofen.RealDWG.ACADEntityType.Point);
       // Sized for every point; entries are filled from the front, and skipped points leave unused
       // slots at the end.
       DPoint3d[] points = new DPoint3d[this.ACADFile.PointCount];
