@@ -3,6 +3,7 @@
    DllImport("kernel32.dll"). The counter is the system's monotonic clock in nanoseconds, so the
    frequency is 10^9 ticks a second; both calls answer nonzero (success), as kernel32 does. */
 
+#define _GNU_SOURCE /* dladdr */
 #include <time.h>
 
 int QueryPerformanceFrequency(long long *lpFrequency)
@@ -17,4 +18,60 @@ int QueryPerformanceCounter(long long *lpPerformanceCount)
     clock_gettime(CLOCK_MONOTONIC, &now);
     *lpPerformanceCount = (long long)now.tv_sec * 1000000000LL + now.tv_nsec;
     return 1;
+}
+
+/* Module and path calls of 004's LandXML wrapper (Bentley.Civil.LandXml.dll.config maps them here):
+   a module is a shared object opened with dlopen, a bare name being looked for beside this stand-in
+   (where the programs' native stand-ins land); a short path is the path itself. */
+
+#include <dlfcn.h>
+#include <string.h>
+#include <stdio.h>
+
+static void *open_module(const char *name, int flags)
+{
+    void *module = dlopen(name, flags);
+    Dl_info self;
+    char path[4096];
+    const char *slash;
+    if (module || !name || strchr(name, '/') || !dladdr((void *)&open_module, &self) || !self.dli_fname)
+        return module;
+    slash = strrchr(self.dli_fname, '/');
+    if (!slash)
+        return NULL;
+    snprintf(path, sizeof(path), "%.*s/%s", (int)(slash - self.dli_fname), self.dli_fname, name);
+    return dlopen(path, flags);
+}
+
+void *LoadLibrary(const char *lpFileName)
+{
+    return open_module(lpFileName, RTLD_NOW);
+}
+
+/* Answers only a module that is already loaded; like Windows, the caller does not free it. */
+void *GetModuleHandle(const char *lpFileName)
+{
+    void *module = open_module(lpFileName, RTLD_NOW | RTLD_NOLOAD);
+    if (module)
+        dlclose(module);
+    return module;
+}
+
+int FreeLibrary(void *hModule)
+{
+    return dlclose(hModule) == 0;
+}
+
+void *GetProcAddress(void *hModule, const char *procName)
+{
+    return dlsym(hModule, procName);
+}
+
+int GetShortPathName(const char *path, char *shortPath, int length)
+{
+    int needed = (int)strlen(path);
+    if (needed >= length)
+        return needed + 1;
+    memcpy(shortPath, path, (size_t)needed + 1);
+    return needed;
 }
