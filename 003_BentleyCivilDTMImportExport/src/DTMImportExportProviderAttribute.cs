@@ -107,9 +107,17 @@ namespace Bentley.Civil.DTM.ImportExport
                 throw new ArgumentNullException("attributeType");
             }
 
-            // Assembly.LoadFile needs an absolute path; a bare name as passed by
-            // LoadTypesFromAssemblies makes it throw, which is not caught here.
-            System.Reflection.Assembly foundAssembly = System.Reflection.Assembly.LoadFile(assemblyName);
+            // Assembly.LoadFile needs an absolute path, which LoadTypesFromAssemblies passes; a
+            // native DLL in the same folder is no assembly and is passed over.
+            System.Reflection.Assembly foundAssembly;
+            try
+            {
+                foundAssembly = System.Reflection.Assembly.LoadFile(assemblyName);
+            }
+            catch (BadImageFormatException)
+            {
+                return null;
+            }
 
             if (foundAssembly == null)
             {
@@ -160,9 +168,8 @@ namespace Bentley.Civil.DTM.ImportExport
             System.Collections.Generic.List<Type> types = new System.Collections.Generic.List<Type>();
 
             string searchPath = System.Reflection.Assembly.GetExecutingAssembly().CodeBase;
-            // Location overrides CodeBase, so only the assembly's full file path is used, then
-            // split on semicolons.
-            searchPath = System.Reflection.Assembly.GetExecutingAssembly().Location;
+            // Location overrides CodeBase: the folder of the assembly's file is searched.
+            searchPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
             if (searchPath == null)
             {
                 return null;
@@ -172,8 +179,6 @@ namespace Bentley.Civil.DTM.ImportExport
             for (int i = 0; i < paths.Length; i++)
             {
                 string currentPath = paths[i];
-                // Location is a file path, not a folder, so this check decides whether any
-                // directory is scanned at all.
                 if (!System.IO.Directory.Exists(currentPath))
                 {
                     continue;
@@ -181,9 +186,7 @@ namespace Bentley.Civil.DTM.ImportExport
                 string[] files = System.IO.Directory.GetFiles(currentPath, fileMask);
                 foreach (string fullFileName in files)
                 {
-                    string dllName = System.IO.Path.GetFileNameWithoutExtension(fullFileName);
-
-                    Type[] foundTypes = LoadTypesFromAssembly(dllName, attributeType, false);
+                    Type[] foundTypes = LoadTypesFromAssembly(fullFileName, attributeType, false);
                     if (foundTypes != null)
                     {
                         for (int j = 0; j < foundTypes.Length; j++)

@@ -3,12 +3,9 @@ using System;
 using Bentley.Geometry;
 using Bentley.Civil;
 using Bentley.Civil.DTM;
-using Bentley.Civil.DTM.Triangulation;
 
-using Bentley.Civil.DTM.Extension;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.XML;
 
 namespace Bentley.Civil.DTM.ImportExport
     {

@@ -9,6 +9,7 @@ namespace Bentley.ECObjects.Schema
     public interface IECSchema
     {
         string Name { get; }
+        void AddClass(ECClass ecClass);
     }
 
     public interface IECClass
@@ -24,6 +25,12 @@ namespace Bentley.ECObjects.Schema
         public ECSchema(string name)
         {
             Name = name;
+        }
+
+        /// <summary>The version and namespace prefix are not kept.</summary>
+        public ECSchema(string name, int versionMajor, int versionMinor, string namespacePrefix)
+            : this(name)
+        {
         }
 
         public string Name { get; private set; }

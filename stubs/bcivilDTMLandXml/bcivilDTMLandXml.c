@@ -229,3 +229,35 @@ int _DTM_exportLandXmlFileWithUnits(void *self, const char *dtmName, const char 
     return _DTM_exportLandXmlFileWithUnitsAndExportOptions(self, dtmName, fileName, projectName, projectDescr, version,
                                                            "", isMetric, unit, errorId, 1, 1);
 }
+
+/* Feature names and the feature callback of 003's provider. The terrain engine is not rebuilt, so an
+   import meets no features to report and an export writes no features to name: the callback and the
+   names are held until they are released or cleared, and not otherwise used. */
+typedef void (*FeatureCallback)(int64_t featureId, const uint16_t *featureDefinitionName, const uint16_t *featureName,
+                                const uint16_t *description, int featureType, const void *points, int numberOfPoints);
+
+static FeatureCallback s_featureCallback;
+static int s_featureNameCount;
+
+void SetFeatureNameCallbackFunction(FeatureCallback featureDelegate)
+{
+    s_featureCallback = featureDelegate;
+}
+
+void ReleaseFeatureNameCallbackFunction(void)
+{
+    s_featureCallback = NULL;
+}
+
+void ClearFeatureNames(void)
+{
+    s_featureNameCount = 0;
+}
+
+void AddFeatureName(int64_t featureID, const uint16_t *featureName, const uint16_t *featureDefinition)
+{
+    (void)featureID;
+    (void)featureName;
+    (void)featureDefinition;
+    s_featureNameCount++;
+}
