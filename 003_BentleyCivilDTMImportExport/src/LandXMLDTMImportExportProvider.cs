@@ -705,7 +705,7 @@ namespace Bentley.Civil.DTM.ImportExport
             Bentley.Civil.LandXml.LandXml landXml = Bentley.Civil.LandXml.LandXml.GetInstance();
             if (landXml.ExportDTMWithIncFeatureTinOptionsIsAvailable())
             {
-                landXml.ExportDTM(exportedDtm, surfaceName, fileName, projectName, projectDescription, versionNumber, Bentley.Internal.MicroStation.Environment.ExpandVariable("Civil_Product_Active"), isMetric, units, exportTins, exportFeatures);
+                landXml.ExportDTM(exportedDtm, surfaceName, fileName, projectName, projectDescription, versionNumber, Bentley.Internal.MicroStation.Environment.ExpandVariable("Civil_Product_Active"), isMetric, units, exportFeatures, exportTins);
             }
             else
             {
