@@ -39,6 +39,12 @@ namespace Syrofen.SCADA.Forms.Tests
             Directory.CreateDirectory(m_directory);
             DomainApplicationModel.SetDataSourceConnectionType(ConnectionType.Sqlite);
             m_water = new ScadaWaterModel();
+            // The water engine (092) is played: its engine type names the tests' PlayedWaterEngine.
+            m_water.Source.BeginSchemaEdit();
+            INumericalEngineType engine = m_water.DataSet.DomainDataSetType().NumericalEngineType("EpaNetEngine");
+            engine.CalculationAssemblyName = typeof(PlayedWaterEngine).Assembly.GetName().Name;
+            engine.CalculationClassName = typeof(PlayedWaterEngine).FullName;
+            m_water.Source.EndSchemaEdit();
             string modelFile = (string)m_water.Source.GetConnectionProperty(ConnectionProperty.FileName);
             m_water.Source.Close();
             File.Copy(modelFile, Path.Combine(m_directory, WaterDatabaseFile.PrototypeName));
