@@ -103,6 +103,7 @@ namespace Syrofen.SCADA.Forms.Tests
             formModel.Begin();
             IScadaDatasourceTreeNodeModel source = (IScadaDatasourceTreeNodeModel)formModel.ScadaTreeViewControlModel.ScadaTreeModel.GetRootTreeNodeModels()[0];
             ScadaDatasourceFormModelBase sourceModel = formModel.NewDatasourceFormModel(source, ScadaDatasourceType.Database, m_water.DataSourceID, false);
+            sourceModel.Begin();
             AddRemoveSignalFormModelBase addRemove = sourceModel.NewAddRemoveSignalFormModel();
             addRemove.Begin();
 

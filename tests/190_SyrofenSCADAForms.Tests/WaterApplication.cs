@@ -81,7 +81,8 @@ namespace Syrofen.SCADA.Forms.Tests
                 {
                     StandardFormatters.Number(), StandardFormatters.SCADAValueFormatter(), StandardFormatters.Percent(),
                     StandardFormatters.Flow(), StandardFormatters.Elevation(), StandardFormatters.Concentration(),
-                    StandardFormatters.Pressure(), StandardFormatters.Velocity(), StandardFormatters.Volume(), StandardFormatters.Time_Short()
+                    StandardFormatters.Pressure(), StandardFormatters.Velocity(), StandardFormatters.Volume(), StandardFormatters.Time_Short(),
+                    new NumericFormatter((int)StandardNumericFormatters.FourDecimalPlaces, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FourDecimalPlaces), Unit.None, "n", 4, Unit.None, Unit.None)
                 };
             }
         }

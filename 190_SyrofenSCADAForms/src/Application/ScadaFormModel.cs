@@ -406,6 +406,10 @@ namespace Syrofen.SCADA.Forms.Application
          this.SCADANumericPresentationManager.AddFormatter(
             CurrentNumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Number)]
             );
+         // So is the four-decimal formatter that the signal values' table (SignalHistoricalDataTableModel) asks for.
+         this.SCADANumericPresentationManager.AddFormatter(
+            CurrentNumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FourDecimalPlaces)]
+            );
 			// The formatter takes its base time from GetStartDateTime, which is evaluated each
 			// time the delegate is called.
 			DateTimeFormatter dateTimeHourFormatter = new DateTimeFormatter(

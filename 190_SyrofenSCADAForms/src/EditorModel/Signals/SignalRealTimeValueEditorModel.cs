@@ -43,9 +43,10 @@ namespace Syrofen.SCADA.Forms.EditorModel.Signals
       
       protected override void NewSignalRealTimeDateTimeFieldDefinition(IField attribute)
       {
-         (attribute as SignalRealTimeDateTimeField).FieldDataType = FieldDataType.DateTime;
          // The timestamp column is display only: no bulk set, read only, and its value comes from
-         // GetDateDateValue as formatted text.
+         // GetDateDateValue as formatted text (empty for a historical source), so it is shown as
+         // text; a date picker cannot take that text.
+         (attribute as SignalRealTimeDateTimeField).FieldDataType = FieldDataType.Text;
          FieldDefinitions.Add(new DomainFieldDefinition(this, attribute, attribute.Name, (attribute as IEditField).DefaultValue));
          (FieldDefinitions[FieldDefinitions.Count - 1] as DomainFieldDefinition).SetSupportsSetValues(false);
          ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
