@@ -26,6 +26,8 @@ namespace Syrofen.SCADA.Forms.Tests
         {
             m_description = new WaterApplicationDescription(directory);
             SetUserInterface(window);
+            // As the product's application model does: the shared model of the pre-initialized form models.
+            PreInitializedSyrofenFormModel.SessionApplicationModel = this;
         }
 
         public override IApplicationDescription Description { get { return m_description; } }
