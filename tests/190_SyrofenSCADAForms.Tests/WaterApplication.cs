@@ -26,6 +26,8 @@ namespace Syrofen.SCADA.Forms.Tests
         {
             m_description = new WaterApplicationDescription(directory);
             SetUserInterface(window);
+            // As the product's application model does: the shared model of the pre-initialized form models.
+            PreInitializedSyrofenFormModel.SessionApplicationModel = this;
         }
 
         public override IApplicationDescription Description { get { return m_description; } }
@@ -81,7 +83,8 @@ namespace Syrofen.SCADA.Forms.Tests
                 {
                     StandardFormatters.Number(), StandardFormatters.SCADAValueFormatter(), StandardFormatters.Percent(),
                     StandardFormatters.Flow(), StandardFormatters.Elevation(), StandardFormatters.Concentration(),
-                    StandardFormatters.Pressure(), StandardFormatters.Velocity(), StandardFormatters.Volume(), StandardFormatters.Time_Short()
+                    StandardFormatters.Pressure(), StandardFormatters.Velocity(), StandardFormatters.Volume(), StandardFormatters.Time_Short(),
+                    new NumericFormatter((int)StandardNumericFormatters.FourDecimalPlaces, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FourDecimalPlaces), Unit.None, "n", 4, Unit.None, Unit.None)
                 };
             }
         }
