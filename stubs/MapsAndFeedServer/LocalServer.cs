@@ -147,6 +147,9 @@ namespace MapsAndFeedServer
             Send(context.Response, 200, "application/json", Encoding.UTF8.GetBytes(json));
         }
 
+        // Tiles are answered on pool threads; libgdiplus's text drawing is not safe on several threads at once.
+        private static readonly object s_drawing = new object();
+
         /// <summary>
         /// A tile in a colour taken from its quadkey, framed, with the quadkey written on it.
         /// </summary>
@@ -159,6 +162,7 @@ namespace MapsAndFeedServer
             }
             Color fill = Color.FromArgb(255, 96 + (hash & 0x7F), 96 + ((hash >> 7) & 0x7F), 96 + ((hash >> 14) & 0x7F));
 
+            lock (s_drawing)
             using (Bitmap bitmap = new Bitmap(TILE_SIZE, TILE_SIZE))
             using (Graphics graphics = Graphics.FromImage(bitmap))
             using (Brush brush = new SolidBrush(fill))
