@@ -72,14 +72,12 @@ namespace Syrofen.FlowMaster.Forms
 				}
 				else if(fileName.EndsWith("mdb"))
 				{
-					// The import is in FlowMasterParentForm.5.Import.cs, left out of the build until part 141 is in it.
-					// success = OpenMDBFile(dlgOpen.FileName);
+					success = OpenMDBFile(dlgOpen.FileName);
 					
 				}
 				else if(fileName.EndsWith("sqlite"))
 				{
-					// The import is in FlowMasterParentForm.5.Import.cs, left out of the build until part 141 is in it.
-					// success = OpenSQLiteFile(dlgOpen.FileName);
+					success = OpenSQLiteFile(dlgOpen.FileName);
 				}
 				
 				// The project is marked titled only after a successful open, so Save later writes

@@ -1,6 +1,8 @@
 using System.IO;
 
+using Syrofen.Drawing.Control.Support.Actions.File.Import;
 using Syrofen.Framework.Application;
+using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.FlowMaster.Domain;
@@ -9,8 +11,8 @@ using Syrofen.FlowMaster.Support.Actions.File.Import;
 
 namespace Syrofen.FlowMaster.Forms
 {
-	// Moved unchanged from FlowMasterParentForm.5.cs: the import of .mdb and .sqlite files runs
-	// through ImportDatabaseActionBase of the drawing control (part 141), which is not in the build.
+	// Moved from FlowMasterParentForm.5.cs: the import of .mdb and .sqlite files runs through
+	// ImportDatabaseActionBase of the drawing control (part 141).
 	public partial class FlowMasterParentForm : SyrofenParentForm
 	{
         private bool OpenSQLiteFile(string filename)

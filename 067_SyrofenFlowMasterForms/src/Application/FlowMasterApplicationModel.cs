@@ -5,6 +5,8 @@ using System.IO;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
+using Syrofen.Framework.Support;
+using Syrofen.FlowMaster.Support.Actions;
 using Syrofen.ProjectWiseFacade;
 
 namespace Syrofen.FlowMaster.Application
@@ -29,6 +31,9 @@ namespace Syrofen.FlowMaster.Application
 			string installedTables = Path.Combine(m_description.CommonApplicationSettingsDirectory, SharedFlexTableManager.AttributeFlexTableFileName);
 			if (File.Exists(factoryTables) && (!File.Exists(installedTables) || File.GetLastWriteTimeUtc(installedTables) < File.GetLastWriteTimeUtc(factoryTables)))
 				File.Copy(factoryTables, installedTables, true);
+
+			// The actions of the program (the import of a project database among them).
+			SetActionFactory(new FlowMasterActionFactory(new QueryApplicationState(this)));
 		}
 
 		public override IApplicationDescription Description
