@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 
 using Syrofen.Domain;
@@ -174,6 +175,38 @@ namespace Syrofen.FlowMaster.Forms.Tests
             ITreeNodeModel openedWorksheet = Assert.Single(openedTree.GetChildTreeNodeModels(openedFolder));
             Assert.Equal((int)ProjectExplorerTreeNodeType.CircularWorksheet, openedWorksheet.Type);
             Assert.Equal("Culvert", openedTree.GetLabel(openedWorksheet));
+        }
+
+        [Fact]
+        public void FileOpenOfALegacyMdbProjectOpensItsWorksheetsInANewProject()
+        {
+            // A project of an older release: a Jet file made by the product's data source (as the
+            // converter's tests, 196, make one), with one worksheet.
+            Directory.CreateDirectory(userData);
+            string mdb = Path.Combine(userData, "Legacy.mdb");
+            FlowMasterDataSource source = new FlowMasterDataSource();
+            source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Jet4pt0);
+            source.SetConnectionProperty(ConnectionProperty.FileName, mdb);
+            source.Create();
+            source.Open();
+            source.BeginSchemaEdit();
+            source.AddDomainDataSetType("VegasDataSet");
+            source.EndSchemaEdit();
+            CircularWorksheetElementManager manager = source.FlowMasterDomainDataSet.CircularWorksheetElementManager;
+            ((CircularWorksheetElement)manager.Element(manager.Add())).Label = "Storm drain 1";
+            source.Close();
+            form = Start(null);
+
+            // What File > Open runs for a file ending in "mdb": the import converts it to SQLite
+            // (through the converter program beside the window's assemblies) and opens it.
+            Assert.True((bool)typeof(FlowMasterParentForm).GetMethod("OpenMDBFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { mdb }));
+
+            FlowMasterProject project = form.FlowMasterParentFormModel.FlowMasterProject;
+            Assert.True(project.IsOpen);
+            Assert.Equal("Storm drain 1", ((CircularWorksheetElement)Assert.Single(project.CircularWorksheetElementManager.Elements())).Label);
+            ITreeNodeModel worksheet = Assert.Single(form.FlowMasterParentFormModel.ProjectExplorerTreeEditorModel.GetChildTreeNodeModels(Assert.Single(Projects(form))));
+            Assert.Equal((int)ProjectExplorerTreeNodeType.CircularWorksheet, worksheet.Type);
+            Assert.True(File.Exists(mdb));
         }
     }
 }
