@@ -1,6 +1,5 @@
 using System;
 using Bentley.Ogc.SpatialReferenceSystems;
-using Bentley.Geospatial.SpatialReferenceSystems.Internal;
 
 namespace Bentley.Geospatial.SpatialReferenceSystems
 {
@@ -147,7 +146,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			method.SetReversible(true);
 
 			// Add parameter types
-			IOgcCartographicProjectionParameterType obliqueMercScaleFactorAtCenterParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType obliqueMercScaleFactorAtCenterParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
 				IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
@@ -155,31 +154,31 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			// azimuth, rectified-to-skew angle.
 			method.AddParameterType(obliqueMercScaleFactorAtCenterParameterType);
 
-			IOgcCartographicProjectionParameterType obliqueMercFalseNorthingParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType obliqueMercFalseNorthingParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
 				IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
 			method.AddParameterType(obliqueMercFalseNorthingParameterType);
 
-			IOgcCartographicProjectionParameterType obliqueMercLatitudeOfCenterParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType obliqueMercLatitudeOfCenterParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
                 IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_projection_centre);
 			method.AddParameterType(obliqueMercLatitudeOfCenterParameterType);
 
-			IOgcCartographicProjectionParameterType obliqueMercLongitudeOfCenterParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType obliqueMercLongitudeOfCenterParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
                 IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_projection_centre);
 			method.AddParameterType(obliqueMercLongitudeOfCenterParameterType);
 
-			IOgcCartographicProjectionParameterType obliqueMercAzimuthOfInitialLineParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType obliqueMercAzimuthOfInitialLineParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
                 IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Azimuth_of_initial_line);
 			method.AddParameterType(obliqueMercAzimuthOfInitialLineParameterType);
 
-			IOgcCartographicProjectionParameterType obliqueMercAngleFromRectangularToSkewGridParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType obliqueMercAngleFromRectangularToSkewGridParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
                 IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Angle_from_Rectified_to_Skew_Grid);
@@ -190,28 +189,28 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			{
 				// Defaults follow the Hotine order minus easting: northing, scale at center, skew
 				// angle, azimuth, longitude, latitude.
-				IOgcCartographicProjectionParameter obliqueMercFalseNorthing = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter obliqueMercFalseNorthing = SRSCartographicProjectionParameter.CreateParameter(
 					objectFactory, obliqueMercFalseNorthingParameterType, 0.0);
 				method.AddDefaultParameter(obliqueMercFalseNorthing);
 
-				IOgcCartographicProjectionParameter obliqueMercScaleFactorAtCenter = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter obliqueMercScaleFactorAtCenter = SRSCartographicProjectionParameter.CreateParameter(
 					objectFactory, obliqueMercScaleFactorAtCenterParameterType, 0.0);
 				method.AddDefaultParameter(obliqueMercScaleFactorAtCenter);
 
-				IOgcCartographicProjectionParameter obliqueMercAngleFromRectangularToSkewGrid = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter obliqueMercAngleFromRectangularToSkewGrid = SRSCartographicProjectionParameter.CreateParameter(
                     objectFactory, obliqueMercAngleFromRectangularToSkewGridParameterType, 0.0);
 				method.AddDefaultParameter(obliqueMercAngleFromRectangularToSkewGrid);
 
-				IOgcCartographicProjectionParameter obliqueMercAzimuthOfInitialLine = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter obliqueMercAzimuthOfInitialLine = SRSCartographicProjectionParameter.CreateParameter(
                     objectFactory, obliqueMercAzimuthOfInitialLineParameterType, 0.0);
 				method.AddDefaultParameter(obliqueMercAzimuthOfInitialLine);
 
-				IOgcCartographicProjectionParameter obliqueMercLongitudeOfCenter = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter obliqueMercLongitudeOfCenter = SRSCartographicProjectionParameter.CreateParameter(
                     objectFactory, obliqueMercLongitudeOfCenterParameterType, 0.0);
 				method.AddDefaultParameter(obliqueMercLongitudeOfCenter);
 
 				// 90.0 is the one non-zero default in this method.
-				IOgcCartographicProjectionParameter obliqueMercLatitudeOfCenter = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter obliqueMercLatitudeOfCenter = SRSCartographicProjectionParameter.CreateParameter(
                     objectFactory, obliqueMercLatitudeOfCenterParameterType, 90.0);
 				method.AddDefaultParameter(obliqueMercLatitudeOfCenter);
 			}

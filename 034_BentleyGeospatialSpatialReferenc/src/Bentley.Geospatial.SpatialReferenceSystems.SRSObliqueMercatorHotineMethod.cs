@@ -1,6 +1,5 @@
 using System;
 using Bentley.Ogc.SpatialReferenceSystems;
-using Bentley.Geospatial.SpatialReferenceSystems.Internal;
 
 namespace Bentley.Geospatial.SpatialReferenceSystems
 {
@@ -22,7 +21,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			bool deleteMeSafely = false;
 			try
 			{
-                // A null provider and factory leave type resolution to AuthorityIndependentCalls.
+                // A null provider and factory leave type resolution to SRSCartographicProjectionParameter.
                 Construct(this, null, null, defaultParameters);
 				deleteMeSafely = true;
 			}
@@ -151,7 +150,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			method.SetReversible(true);
 
 			// Add parameter types
-			IOgcCartographicProjectionParameterType obliqueMercScaleFactorAtCenterParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType obliqueMercScaleFactorAtCenterParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
 				IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
@@ -160,13 +159,13 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			// factor.
 			method.AddParameterType(obliqueMercScaleFactorAtCenterParameterType);
 
-			IOgcCartographicProjectionParameterType obliqueMercFalseNorthingParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType obliqueMercFalseNorthingParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
 				IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
 			method.AddParameterType(obliqueMercFalseNorthingParameterType);
 
-			IOgcCartographicProjectionParameterType obliqueMercFalseEastingParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType obliqueMercFalseEastingParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
 				IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Easting_at_projection_centre);
@@ -174,25 +173,25 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			// false easting.
 			method.AddParameterType(obliqueMercFalseEastingParameterType);
 
-			IOgcCartographicProjectionParameterType obliqueMercLatitudeOfCenterParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType obliqueMercLatitudeOfCenterParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
                 IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_projection_centre);
 			method.AddParameterType(obliqueMercLatitudeOfCenterParameterType);
 
-			IOgcCartographicProjectionParameterType obliqueMercLongitudeOfCenterParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType obliqueMercLongitudeOfCenterParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
                 IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_projection_centre);
 			method.AddParameterType(obliqueMercLongitudeOfCenterParameterType);
 
-			IOgcCartographicProjectionParameterType obliqueMercAzimuthOfInitialLineParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType obliqueMercAzimuthOfInitialLineParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
                 IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Azimuth_of_initial_line);
 			method.AddParameterType(obliqueMercAzimuthOfInitialLineParameterType);
 
-			IOgcCartographicProjectionParameterType obliqueMercAngleFromRectangularToSkewGridParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType obliqueMercAngleFromRectangularToSkewGridParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
                 IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Angle_from_Rectified_to_Skew_Grid);
@@ -200,7 +199,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 
 			// Scale_factor is a separate type from Scale_factor_at_natural_origin, and both are
 			// registered.
-			IOgcCartographicProjectionParameterType obliqueMercScaleFactorParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType obliqueMercScaleFactorParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
                 IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_on_initial_line);
@@ -211,40 +210,40 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			{
 				// Defaults are added in a different order from the types: northing, scale at
 				// center, skew angle, azimuth, longitude, latitude, then easting.
-				IOgcCartographicProjectionParameter obliqueMercFalseNorthing = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter obliqueMercFalseNorthing = SRSCartographicProjectionParameter.CreateParameter(
 					objectFactory, obliqueMercFalseNorthingParameterType, 0.0);
 				method.AddDefaultParameter(obliqueMercFalseNorthing);
 
-				IOgcCartographicProjectionParameter obliqueMercScaleFactorAtCenter = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter obliqueMercScaleFactorAtCenter = SRSCartographicProjectionParameter.CreateParameter(
 					objectFactory, obliqueMercScaleFactorAtCenterParameterType, 0.0);
 				method.AddDefaultParameter(obliqueMercScaleFactorAtCenter);
 
-				IOgcCartographicProjectionParameter obliqueMercAngleFromRectangularToSkewGrid = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter obliqueMercAngleFromRectangularToSkewGrid = SRSCartographicProjectionParameter.CreateParameter(
                     objectFactory, obliqueMercAngleFromRectangularToSkewGridParameterType, 0.0);
 				method.AddDefaultParameter(obliqueMercAngleFromRectangularToSkewGrid);
 
-				IOgcCartographicProjectionParameter obliqueMercAzimuthOfInitialLine = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter obliqueMercAzimuthOfInitialLine = SRSCartographicProjectionParameter.CreateParameter(
                     objectFactory, obliqueMercAzimuthOfInitialLineParameterType, 0.0);
 				method.AddDefaultParameter(obliqueMercAzimuthOfInitialLine);
 
-				IOgcCartographicProjectionParameter obliqueMercLongitudeOfCenter = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter obliqueMercLongitudeOfCenter = SRSCartographicProjectionParameter.CreateParameter(
                     objectFactory, obliqueMercLongitudeOfCenterParameterType, 0.0);
 				method.AddDefaultParameter(obliqueMercLongitudeOfCenter);
 
 				// Latitude of center is the only one of these flagged defaults that is not 0.0; it
 				// is 90.0.
-				IOgcCartographicProjectionParameter obliqueMercLatitudeOfCenter = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter obliqueMercLatitudeOfCenter = SRSCartographicProjectionParameter.CreateParameter(
                     objectFactory, obliqueMercLatitudeOfCenterParameterType, 90.0);
 				method.AddDefaultParameter(obliqueMercLatitudeOfCenter);
 
-				IOgcCartographicProjectionParameter obliqueMercFalseEasting = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter obliqueMercFalseEasting = SRSCartographicProjectionParameter.CreateParameter(
 					objectFactory, obliqueMercFalseEastingParameterType, 0.0);
 				method.AddDefaultParameter(obliqueMercFalseEasting);
 			}
 
             // Outside the flag check, so this 1.0 default is added on every construction. When the
             // flag is true it is the eighth default.
-            IOgcCartographicProjectionParameter obliqueMercScaleFactor = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+            IOgcCartographicProjectionParameter obliqueMercScaleFactor = SRSCartographicProjectionParameter.CreateParameter(
                 objectFactory, obliqueMercScaleFactorParameterType, 1.0);
 			method.AddDefaultParameter(obliqueMercScaleFactor);
 		}

@@ -1,6 +1,5 @@
 using System;
 using Bentley.Ogc.SpatialReferenceSystems;
-using Bentley.Geospatial.SpatialReferenceSystems.Internal;
 
 namespace Bentley.Geospatial.SpatialReferenceSystems
 {
@@ -21,7 +20,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			bool deleteMeSafely = false;
 			try
 			{
-                // A null provider and factory leave resolution to AuthorityIndependentCalls.
+                // A null provider and factory leave resolution to SRSCartographicProjectionParameter.
                 Construct(this, null, null, defaultParameters);
 				deleteMeSafely = true;
 			}
@@ -147,7 +146,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			method.SetReversible(true);
 
 			// Add parameter types
-			IOgcCartographicProjectionParameterType obliqueMercScaleFactorAtCenterParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType obliqueMercScaleFactorAtCenterParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
 				IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
@@ -155,38 +154,38 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			// latitude and longitude of center, azimuth, skew angle, scale factor.
 			method.AddParameterType(obliqueMercScaleFactorAtCenterParameterType);
 
-			IOgcCartographicProjectionParameterType obliqueMercFalseNorthingParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType obliqueMercFalseNorthingParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
 				IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
 			method.AddParameterType(obliqueMercFalseNorthingParameterType);
 
-			IOgcCartographicProjectionParameterType obliqueMercFalseEastingParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType obliqueMercFalseEastingParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
 				IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Easting_at_projection_centre);
 			// Easting_at_projection_center is registered in the false easting slot.
 			method.AddParameterType(obliqueMercFalseEastingParameterType);
 
-			IOgcCartographicProjectionParameterType obliqueMercLatitudeOfCenterParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType obliqueMercLatitudeOfCenterParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
                 IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_projection_centre);
 			method.AddParameterType(obliqueMercLatitudeOfCenterParameterType);
 
-			IOgcCartographicProjectionParameterType obliqueMercLongitudeOfCenterParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType obliqueMercLongitudeOfCenterParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
                 IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_projection_centre);
 			method.AddParameterType(obliqueMercLongitudeOfCenterParameterType);
 
-			IOgcCartographicProjectionParameterType obliqueMercAzimuthOfInitialLineParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType obliqueMercAzimuthOfInitialLineParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
                 IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Azimuth_of_initial_line);
 			method.AddParameterType(obliqueMercAzimuthOfInitialLineParameterType);
 
-			IOgcCartographicProjectionParameterType obliqueMercAngleFromRectangularToSkewGridParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType obliqueMercAngleFromRectangularToSkewGridParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
                 IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Angle_from_Rectified_to_Skew_Grid);
@@ -194,7 +193,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 
 			// Registered in addition to Scale_factor_at_natural_origin; the two are distinct
 			// types.
-			IOgcCartographicProjectionParameterType obliqueMercScaleFactorParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType obliqueMercScaleFactorParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
                 IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_on_initial_line);
@@ -205,39 +204,39 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			{
 				// Added in the same order as the Hotine defaults, which is not the order the types
 				// were registered.
-				IOgcCartographicProjectionParameter obliqueMercFalseNorthing = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter obliqueMercFalseNorthing = SRSCartographicProjectionParameter.CreateParameter(
 					objectFactory, obliqueMercFalseNorthingParameterType, 0.0);
 				method.AddDefaultParameter(obliqueMercFalseNorthing);
 
-				IOgcCartographicProjectionParameter obliqueMercScaleFactorAtCenter = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter obliqueMercScaleFactorAtCenter = SRSCartographicProjectionParameter.CreateParameter(
 					objectFactory, obliqueMercScaleFactorAtCenterParameterType, 0.0);
 				method.AddDefaultParameter(obliqueMercScaleFactorAtCenter);
 
-				IOgcCartographicProjectionParameter obliqueMercAngleFromRectangularToSkewGrid = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter obliqueMercAngleFromRectangularToSkewGrid = SRSCartographicProjectionParameter.CreateParameter(
                     objectFactory, obliqueMercAngleFromRectangularToSkewGridParameterType, 0.0);
 				method.AddDefaultParameter(obliqueMercAngleFromRectangularToSkewGrid);
 
-				IOgcCartographicProjectionParameter obliqueMercAzimuthOfInitialLine = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter obliqueMercAzimuthOfInitialLine = SRSCartographicProjectionParameter.CreateParameter(
                     objectFactory, obliqueMercAzimuthOfInitialLineParameterType, 0.0);
 				method.AddDefaultParameter(obliqueMercAzimuthOfInitialLine);
 
-				IOgcCartographicProjectionParameter obliqueMercLongitudeOfCenter = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter obliqueMercLongitudeOfCenter = SRSCartographicProjectionParameter.CreateParameter(
                     objectFactory, obliqueMercLongitudeOfCenterParameterType, 0.0);
 				method.AddDefaultParameter(obliqueMercLongitudeOfCenter);
 
 				// Latitude of center defaults to 90.0; every other flagged default is 0.0.
-				IOgcCartographicProjectionParameter obliqueMercLatitudeOfCenter = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter obliqueMercLatitudeOfCenter = SRSCartographicProjectionParameter.CreateParameter(
                     objectFactory, obliqueMercLatitudeOfCenterParameterType, 90.0);
 				method.AddDefaultParameter(obliqueMercLatitudeOfCenter);
 
-				IOgcCartographicProjectionParameter obliqueMercFalseEasting = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter obliqueMercFalseEasting = SRSCartographicProjectionParameter.CreateParameter(
 					objectFactory, obliqueMercFalseEastingParameterType, 0.0);
 				method.AddDefaultParameter(obliqueMercFalseEasting);
 			}
 
             // Outside the flag check, so every instance gets this 1.0 default; with the flag set
             // it is the eighth default.
-            IOgcCartographicProjectionParameter obliqueMercScaleFactor = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+            IOgcCartographicProjectionParameter obliqueMercScaleFactor = SRSCartographicProjectionParameter.CreateParameter(
                 objectFactory, obliqueMercScaleFactorParameterType, 1.0);
 			method.AddDefaultParameter(obliqueMercScaleFactor);
 		}

@@ -1,6 +1,5 @@
 using System;
 using Bentley.Ogc.SpatialReferenceSystems;
-using Bentley.Geospatial.SpatialReferenceSystems.Internal;
 
 namespace Bentley.Geospatial.SpatialReferenceSystems
 {
@@ -23,7 +22,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			try
 			{
                 // With both provider and factory null, lookups are left to
-                // AuthorityIndependentCalls.
+                // SRSCartographicProjectionParameter.
                 Construct(this, null, null, defaultParameters);
 				deleteMeSafely = true;
 			}
@@ -148,7 +147,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			method.SetReversible(true);
 
 			// Add parameter types
-			IOgcCartographicProjectionParameterType utmScaleFactorAtNatOriginParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType utmScaleFactorAtNatOriginParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
 				IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
@@ -156,25 +155,25 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			// latitude, then longitude of natural origin.
 			method.AddParameterType(utmScaleFactorAtNatOriginParameterType);
 
-			IOgcCartographicProjectionParameterType utmFalseNorthingParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType utmFalseNorthingParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
 				IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
 			method.AddParameterType(utmFalseNorthingParameterType);
 
-			IOgcCartographicProjectionParameterType utmFalseEastingParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType utmFalseEastingParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
 				IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
 			method.AddParameterType(utmFalseEastingParameterType);
 
-			IOgcCartographicProjectionParameterType utmLatitudeOfNaturalOriginParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType utmLatitudeOfNaturalOriginParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
                 IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
 			method.AddParameterType(utmLatitudeOfNaturalOriginParameterType);
 
-			IOgcCartographicProjectionParameterType utmMidMeridianParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType utmMidMeridianParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
 				IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
@@ -185,24 +184,24 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			{
 				// Each default reuses its fetched type object so the value is tied to the
 				// registered type.
-				IOgcCartographicProjectionParameter utmScaleFactorAtNatOrigin = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter utmScaleFactorAtNatOrigin = SRSCartographicProjectionParameter.CreateParameter(
 					objectFactory, utmScaleFactorAtNatOriginParameterType, 0.0);
 				method.AddDefaultParameter(utmScaleFactorAtNatOrigin);
 
-				IOgcCartographicProjectionParameter utmFalseNorthing = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter utmFalseNorthing = SRSCartographicProjectionParameter.CreateParameter(
 					objectFactory, utmFalseNorthingParameterType, 0.0);
 				method.AddDefaultParameter(utmFalseNorthing);
 
-				IOgcCartographicProjectionParameter utmFalseEasting = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter utmFalseEasting = SRSCartographicProjectionParameter.CreateParameter(
 					objectFactory, utmFalseEastingParameterType, 0.0);
 				method.AddDefaultParameter(utmFalseEasting);
 
-				IOgcCartographicProjectionParameter utmLatitudeOfNatOrigin = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter utmLatitudeOfNatOrigin = SRSCartographicProjectionParameter.CreateParameter(
                     objectFactory, utmLatitudeOfNaturalOriginParameterType, 0.0);
 				method.AddDefaultParameter(utmLatitudeOfNatOrigin);
 
 				// This default is 1.0; the other four defaults in this block are 0.0.
-				IOgcCartographicProjectionParameter utmMidMeridian = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter utmMidMeridian = SRSCartographicProjectionParameter.CreateParameter(
 					objectFactory, utmMidMeridianParameterType, 1.0);
 				method.AddDefaultParameter(utmMidMeridian);
 			}

@@ -1,6 +1,5 @@
 using System;
 using Bentley.Ogc.SpatialReferenceSystems;
-using Bentley.Geospatial.SpatialReferenceSystems.Internal;
 
 namespace Bentley.Geospatial.SpatialReferenceSystems
 {
@@ -10,7 +9,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 	public partial class SRSTransverseMercatorMethod : SRSCartographicProjectionMethod
 	{
         /// <summary>
-        /// Passing null for the provider and factory leaves AuthorityIndependentCalls to choose how
+        /// Passing null for the provider and factory leaves SRSCartographicProjectionParameter to choose how
         /// parameter types and values are obtained.
         /// </summary>
         public SRSTransverseMercatorMethod(
@@ -89,7 +88,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 
         /// <summary>
         /// The factory is null here, so any object creation depends on how
-        /// AuthorityIndependentCalls handles a null factory.
+        /// SRSCartographicProjectionParameter handles a null factory.
         /// </summary>
         public SRSTransverseMercatorMethod(
             ISRSCartographicProjectionParameterTypeProvider paramTypeProvider):
@@ -151,7 +150,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			method.SetReversible(true);
 
 			// Add parameter types
-			IOgcCartographicProjectionParameterType utmScaleFactorAtNatOriginParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType utmScaleFactorAtNatOriginParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
 				IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
@@ -159,25 +158,25 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			// factor, false northing, false easting, latitude, longitude.
 			method.AddParameterType(utmScaleFactorAtNatOriginParameterType);
 
-			IOgcCartographicProjectionParameterType utmFalseNorthingParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType utmFalseNorthingParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
 				IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
 			method.AddParameterType(utmFalseNorthingParameterType);
 
-			IOgcCartographicProjectionParameterType utmFalseEastingParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType utmFalseEastingParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
 				IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
 			method.AddParameterType(utmFalseEastingParameterType);
 
-			IOgcCartographicProjectionParameterType utmLatitudeOfNaturalOriginParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType utmLatitudeOfNaturalOriginParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
                 IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
 			method.AddParameterType(utmLatitudeOfNaturalOriginParameterType);
 
-			IOgcCartographicProjectionParameterType utmMidMeridianParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+			IOgcCartographicProjectionParameterType utmMidMeridianParameterType = SRSCartographicProjectionParameter.GetParameterType(
 				paramTypeProvider,
 				objectFactory,
 				IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
@@ -188,24 +187,24 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 			{
 				// Defaults are created from the type objects fetched above rather than looked up
 				// again, and are added in the same order the types were registered.
-				IOgcCartographicProjectionParameter utmScaleFactorAtNatOrigin = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter utmScaleFactorAtNatOrigin = SRSCartographicProjectionParameter.CreateParameter(
 					objectFactory, utmScaleFactorAtNatOriginParameterType, 0.0);
 				method.AddDefaultParameter(utmScaleFactorAtNatOrigin);
 
-				IOgcCartographicProjectionParameter utmFalseNorthing = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter utmFalseNorthing = SRSCartographicProjectionParameter.CreateParameter(
 					objectFactory, utmFalseNorthingParameterType, 0.0);
 				method.AddDefaultParameter(utmFalseNorthing);
 
-				IOgcCartographicProjectionParameter utmFalseEasting = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter utmFalseEasting = SRSCartographicProjectionParameter.CreateParameter(
 					objectFactory, utmFalseEastingParameterType, 0.0);
 				method.AddDefaultParameter(utmFalseEasting);
 
-				IOgcCartographicProjectionParameter utmLatitudeOfNatOrigin = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter utmLatitudeOfNatOrigin = SRSCartographicProjectionParameter.CreateParameter(
                     objectFactory, utmLatitudeOfNaturalOriginParameterType, 0.0);
 				method.AddDefaultParameter(utmLatitudeOfNatOrigin);
 
 				// This default is 1.0, while the other four defaults here are 0.0.
-				IOgcCartographicProjectionParameter utmMidMeridian = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+				IOgcCartographicProjectionParameter utmMidMeridian = SRSCartographicProjectionParameter.CreateParameter(
 					objectFactory, utmMidMeridianParameterType, 1.0);
 				method.AddDefaultParameter(utmMidMeridian);
 			}

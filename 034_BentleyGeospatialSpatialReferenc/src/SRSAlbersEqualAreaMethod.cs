@@ -49,22 +49,22 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 
             // Parameter types are added in this order; each default below reuses the type object
             // fetched here so the default and its type match.
-            IOgcCartographicProjectionParameterType standardParallel1Type = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_1st_standard_parallel);
+            IOgcCartographicProjectionParameterType standardParallel1Type = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_1st_standard_parallel);
             method.AddParameterType(standardParallel1Type);
 
-            IOgcCartographicProjectionParameterType standardParallel2Type = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_2nd_standard_parallel);
+            IOgcCartographicProjectionParameterType standardParallel2Type = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_2nd_standard_parallel);
             method.AddParameterType(standardParallel2Type);
 
-            IOgcCartographicProjectionParameterType eastingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Easting_at_false_origin);
+            IOgcCartographicProjectionParameterType eastingType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Easting_at_false_origin);
             method.AddParameterType(eastingType);
 
-            IOgcCartographicProjectionParameterType northingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Northing_at_false_origin);
+            IOgcCartographicProjectionParameterType northingType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Northing_at_false_origin);
             method.AddParameterType(northingType);
 
-            IOgcCartographicProjectionParameterType longitudeType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_false_origin);
+            IOgcCartographicProjectionParameterType longitudeType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_false_origin);
             method.AddParameterType(longitudeType);
 
-            IOgcCartographicProjectionParameterType latitudeType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_false_origin);
+            IOgcCartographicProjectionParameterType latitudeType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_false_origin);
             method.AddParameterType(latitudeType);
 
             // Every default is zero, including both standard parallels and the false origin
@@ -73,22 +73,22 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             {
                 IOgcCartographicProjectionParameter param;
 
-                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, standardParallel1Type, 0);
+                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, standardParallel1Type, 0);
                 method.AddDefaultParameter(param);
 
-                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, standardParallel2Type, 0);
+                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, standardParallel2Type, 0);
                 method.AddDefaultParameter(param);
 
-                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, eastingType, 0);
+                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, eastingType, 0);
                 method.AddDefaultParameter(param);
 
-                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, northingType, 0);
+                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, northingType, 0);
                 method.AddDefaultParameter(param);
 
-                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, longitudeType, 0);
+                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, longitudeType, 0);
                 method.AddDefaultParameter(param);
 
-                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, latitudeType, 0);
+                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, latitudeType, 0);
                 method.AddDefaultParameter(param);
             }
         }

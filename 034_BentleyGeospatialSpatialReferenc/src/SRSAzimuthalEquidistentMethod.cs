@@ -191,17 +191,17 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             IOgcCartographicProjectionParameterType     paramTypeAzimuth = null;
             // The types are kept in locals so the default block can build each default from the
             // same type object that was declared.
-            paramTypeOrigin_Lat = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin); ;
+            paramTypeOrigin_Lat = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin); ;
             method.AddParameterType (paramTypeOrigin_Lat);
-            paramTypeOrigin_Long = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin); ;
+            paramTypeOrigin_Long = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin); ;
             method.AddParameterType (paramTypeOrigin_Long);
-            paramTypeFalse_Easting = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting); ;
+            paramTypeFalse_Easting = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting); ;
             method.AddParameterType (paramTypeFalse_Easting);
-            paramTypeFalse_Northing = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing); ;
+            paramTypeFalse_Northing = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing); ;
             method.AddParameterType (paramTypeFalse_Northing);
 
             // Azimuth is declared after the four shared types, so it is the fifth type added.
-            paramTypeAzimuth = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Azimuth_of_initial_line); ;
+            paramTypeAzimuth = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Azimuth_of_initial_line); ;
             method.AddParameterType (paramTypeAzimuth);
 
             // When false, only the five types are declared and no default parameter is created.
@@ -211,15 +211,15 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 
                 // All five defaults are 0.0. The origin is latitude 0, longitude 0, with no false
                 // easting or northing and an azimuth of 0.
-                param = SRSCartographicProjectionParameter.SRSCreateDefaultOgcCartographicProjectionParameter (objectFactory, paramTypeOrigin_Lat, 0.0); ;
+                param = SRSCartographicProjectionParameter.CreateParameter (objectFactory, paramTypeOrigin_Lat, 0.0); ;
                 method.AddDefaultParameter (param);
-                param = SRSCartographicProjectionParameter.SRSCreateDefaultOgcCartographicProjectionParameter (objectFactory, paramTypeOrigin_Long, 0.0); ;
+                param = SRSCartographicProjectionParameter.CreateParameter (objectFactory, paramTypeOrigin_Long, 0.0); ;
                 method.AddDefaultParameter (param);
-                param = SRSCartographicProjectionParameter.SRSCreateDefaultOgcCartographicProjectionParameter (objectFactory, paramTypeFalse_Easting, 0.0); ;
+                param = SRSCartographicProjectionParameter.CreateParameter (objectFactory, paramTypeFalse_Easting, 0.0); ;
                 method.AddDefaultParameter (param);
-                param = SRSCartographicProjectionParameter.SRSCreateDefaultOgcCartographicProjectionParameter (objectFactory, paramTypeFalse_Northing, 0.0); ;
+                param = SRSCartographicProjectionParameter.CreateParameter (objectFactory, paramTypeFalse_Northing, 0.0); ;
                 method.AddDefaultParameter (param);
-                param = SRSCartographicProjectionParameter.SRSCreateDefaultOgcCartographicProjectionParameter (objectFactory, paramTypeAzimuth, 0.0); ;
+                param = SRSCartographicProjectionParameter.CreateParameter (objectFactory, paramTypeAzimuth, 0.0); ;
                 method.AddDefaultParameter (param);
             }
         }

@@ -59,63 +59,63 @@ public class SRSBipolarConicMethod : SRSCartographicProjectionMethod
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 4
-        IOgcCartographicProjectionParameterType latitudeOfNaturalOriginParameterType = Module1.CreateCartographicProjectionParameterType (
+        IOgcCartographicProjectionParameterType latitudeOfNaturalOriginParameterType = SRSCartographicProjectionParameter.GetParameterType (
             paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
 
         method.AddParameterType (latitudeOfNaturalOriginParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 3
-        IOgcCartographicProjectionParameterType longitudeOfNaturalOriginParameterType = Module1.CreateCartographicProjectionParameterType (
+        IOgcCartographicProjectionParameterType longitudeOfNaturalOriginParameterType = SRSCartographicProjectionParameter.GetParameterType (
             paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
     
         method.AddParameterType (longitudeOfNaturalOriginParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 47
-        IOgcCartographicProjectionParameterType azimuthAngleParameterType = Module1.CreateCartographicProjectionParameterType (
+        IOgcCartographicProjectionParameterType azimuthAngleParameterType = SRSCartographicProjectionParameter.GetParameterType (
             paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Azimuth_of_initial_line);
     
         method.AddParameterType (azimuthAngleParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 48
-        IOgcCartographicProjectionParameterType angleFromRectifiedToSkewGridParameterType = Module1.CreateCartographicProjectionParameterType (
+        IOgcCartographicProjectionParameterType angleFromRectifiedToSkewGridParameterType = SRSCartographicProjectionParameter.GetParameterType (
             paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Angle_from_Rectified_to_Skew_Grid);
     
         method.AddParameterType (angleFromRectifiedToSkewGridParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 49
-        IOgcCartographicProjectionParameterType standardParallel1ParameterType = Module1.CreateCartographicProjectionParameterType (
+        IOgcCartographicProjectionParameterType standardParallel1ParameterType = SRSCartographicProjectionParameter.GetParameterType (
             paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_1st_standard_parallel);
     
         method.AddParameterType (standardParallel1ParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 50
-        IOgcCartographicProjectionParameterType standardParallel2ParameterType = Module1.CreateCartographicProjectionParameterType (
+        IOgcCartographicProjectionParameterType standardParallel2ParameterType = SRSCartographicProjectionParameter.GetParameterType (
             paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_2nd_standard_parallel);
     
         method.AddParameterType (standardParallel2ParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 51
-        IOgcCartographicProjectionParameterType eastingAtProjectionCentreParameterType = Module1.CreateCartographicProjectionParameterType (
+        IOgcCartographicProjectionParameterType eastingAtProjectionCentreParameterType = SRSCartographicProjectionParameter.GetParameterType (
             paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Easting_at_projection_centre);
     
         method.AddParameterType (eastingAtProjectionCentreParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 52
-        IOgcCartographicProjectionParameterType northingAtProjectionCentreParameterType = Module1.CreateCartographicProjectionParameterType (
+        IOgcCartographicProjectionParameterType northingAtProjectionCentreParameterType = SRSCartographicProjectionParameter.GetParameterType (
             paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Northing_at_projection_centre);
     
         method.AddParameterType (northingAtProjectionCentreParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 53
-        IOgcCartographicProjectionParameterType scaleFactorOnPseudoStandardParallelParameterType = Module1.CreateCartographicProjectionParameterType (
+        IOgcCartographicProjectionParameterType scaleFactorOnPseudoStandardParallelParameterType = SRSCartographicProjectionParameter.GetParameterType (
             paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_on_pseudo_standard_parallel);
     
         method.AddParameterType (scaleFactorOnPseudoStandardParallelParameterType);
@@ -124,49 +124,49 @@ public class SRSBipolarConicMethod : SRSCartographicProjectionMethod
 
         if (defaultParameters)
             {
-            IOgcCartographicProjectionParameter latitudeOfNaturalOriginParameter = Module1.CreateCartographicProjectionParameter (
+            IOgcCartographicProjectionParameter latitudeOfNaturalOriginParameter = SRSCartographicProjectionParameter.CreateParameter (
                 objectFactory, latitudeOfNaturalOriginParameterType, 0);
 
             method.AddDefaultParameter (latitudeOfNaturalOriginParameter);
 
-            IOgcCartographicProjectionParameter longitudeOfNaturalOriginParameter = Module1.CreateCartographicProjectionParameter (
+            IOgcCartographicProjectionParameter longitudeOfNaturalOriginParameter = SRSCartographicProjectionParameter.CreateParameter (
                 objectFactory, longitudeOfNaturalOriginParameterType, 0);
 
             method.AddDefaultParameter (longitudeOfNaturalOriginParameter);
 
-            IOgcCartographicProjectionParameter azimuthAngleParameter = Module1.CreateCartographicProjectionParameter (
+            IOgcCartographicProjectionParameter azimuthAngleParameter = SRSCartographicProjectionParameter.CreateParameter (
                 objectFactory, azimuthAngleParameterType, 0);
 
             method.AddDefaultParameter (azimuthAngleParameter);
 
-            IOgcCartographicProjectionParameter angleFromRectifiedToSkewGridParameter = Module1.CreateCartographicProjectionParameter (
+            IOgcCartographicProjectionParameter angleFromRectifiedToSkewGridParameter = SRSCartographicProjectionParameter.CreateParameter (
                 objectFactory, angleFromRectifiedToSkewGridParameterType, 0);
 
             method.AddDefaultParameter (angleFromRectifiedToSkewGridParameter);
 
-            IOgcCartographicProjectionParameter standardParallel1Parameter = Module1.CreateCartographicProjectionParameter (
+            IOgcCartographicProjectionParameter standardParallel1Parameter = SRSCartographicProjectionParameter.CreateParameter (
                 objectFactory, standardParallel1ParameterType, 0);
 
             method.AddDefaultParameter (standardParallel1Parameter);
 
-            IOgcCartographicProjectionParameter standardParallel2Parameter = Module1.CreateCartographicProjectionParameter (
+            IOgcCartographicProjectionParameter standardParallel2Parameter = SRSCartographicProjectionParameter.CreateParameter (
                 objectFactory, standardParallel2ParameterType, 0);
 
             method.AddDefaultParameter (standardParallel2Parameter);
 
-            IOgcCartographicProjectionParameter eastingAtProjectionCentreParameter = Module1.CreateCartographicProjectionParameter (
+            IOgcCartographicProjectionParameter eastingAtProjectionCentreParameter = SRSCartographicProjectionParameter.CreateParameter (
                 objectFactory, eastingAtProjectionCentreParameterType, 0);
 
             method.AddDefaultParameter (eastingAtProjectionCentreParameter);
 
-            IOgcCartographicProjectionParameter northingAtProjectionCentreParameter = Module1.CreateCartographicProjectionParameter (
+            IOgcCartographicProjectionParameter northingAtProjectionCentreParameter = SRSCartographicProjectionParameter.CreateParameter (
                 objectFactory, northingAtProjectionCentreParameterType, 0);
 
             method.AddDefaultParameter (northingAtProjectionCentreParameter);
 
             // The scale factor default is zero like the others, since every value in this block is
             // created with zero.
-            IOgcCartographicProjectionParameter scaleFactorOnPseudoStandardParallelParameter = Module1.CreateCartographicProjectionParameter (
+            IOgcCartographicProjectionParameter scaleFactorOnPseudoStandardParallelParameter = SRSCartographicProjectionParameter.CreateParameter (
                 objectFactory, scaleFactorOnPseudoStandardParallelParameterType, 0);
 
             method.AddDefaultParameter (scaleFactorOnPseudoStandardParallelParameter);

@@ -60,28 +60,28 @@ public class SRSBonneMethod : SRSCartographicProjectionMethod
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 4
-        IOgcCartographicProjectionParameterType latitudeOfNaturalOriginParameterType = Module1.CreateCartographicProjectionParameterType (
+        IOgcCartographicProjectionParameterType latitudeOfNaturalOriginParameterType = SRSCartographicProjectionParameter.GetParameterType (
             paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
 
         method.AddParameterType (latitudeOfNaturalOriginParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 3
-        IOgcCartographicProjectionParameterType longitudeOfCentralMeridianParameterType = Module1.CreateCartographicProjectionParameterType (
+        IOgcCartographicProjectionParameterType longitudeOfCentralMeridianParameterType = SRSCartographicProjectionParameter.GetParameterType (
             paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
     
         method.AddParameterType (longitudeOfCentralMeridianParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 1
-        IOgcCartographicProjectionParameterType falseEastingParameterType = Module1.CreateCartographicProjectionParameterType (
+        IOgcCartographicProjectionParameterType falseEastingParameterType = SRSCartographicProjectionParameter.GetParameterType (
             paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
     
         method.AddParameterType (falseEastingParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 0
-        IOgcCartographicProjectionParameterType falseNorthingParameterType = Module1.CreateCartographicProjectionParameterType (
+        IOgcCartographicProjectionParameterType falseNorthingParameterType = SRSCartographicProjectionParameter.GetParameterType (
             paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
     
         method.AddParameterType (falseNorthingParameterType);
@@ -92,22 +92,22 @@ public class SRSBonneMethod : SRSCartographicProjectionMethod
             {
             // Each default is built from the type object registered above, not a fresh one, so the
             // default and its registered type are the same instance.
-            IOgcCartographicProjectionParameter latitudeOfNaturalOriginParameter = Module1.CreateCartographicProjectionParameter (
+            IOgcCartographicProjectionParameter latitudeOfNaturalOriginParameter = SRSCartographicProjectionParameter.CreateParameter (
                 objectFactory, latitudeOfNaturalOriginParameterType, 0);
 
             method.AddDefaultParameter (latitudeOfNaturalOriginParameter);
 
-            IOgcCartographicProjectionParameter longitudeOfCentralMeridianParameter = Module1.CreateCartographicProjectionParameter (
+            IOgcCartographicProjectionParameter longitudeOfCentralMeridianParameter = SRSCartographicProjectionParameter.CreateParameter (
                 objectFactory, longitudeOfCentralMeridianParameterType, 0);
 
             method.AddDefaultParameter (longitudeOfCentralMeridianParameter);
 
-            IOgcCartographicProjectionParameter falseEastingParameter = Module1.CreateCartographicProjectionParameter (
+            IOgcCartographicProjectionParameter falseEastingParameter = SRSCartographicProjectionParameter.CreateParameter (
                 objectFactory, falseEastingParameterType, 0);
 
             method.AddDefaultParameter (falseEastingParameter);
 
-            IOgcCartographicProjectionParameter falseNorthingParameter = Module1.CreateCartographicProjectionParameter (
+            IOgcCartographicProjectionParameter falseNorthingParameter = SRSCartographicProjectionParameter.CreateParameter (
                 objectFactory, falseNorthingParameterType, 0);
 
             method.AddDefaultParameter (falseNorthingParameter);

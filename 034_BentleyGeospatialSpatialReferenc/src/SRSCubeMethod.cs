@@ -145,17 +145,17 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 
             // Each parameter type is created first and then registered on the method, and the
             // returned type is kept so its default value can refer to it.
-            latOrigin = SRSCartographicProjectionFactory.AddStandardCartographicParameter(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
+            latOrigin = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
             method.AddParameterType(latOrigin);
 
-            lonCentralMeridian = SRSCartographicProjectionFactory.AddStandardCartographicParameter(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
+            lonCentralMeridian = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType(lonCentralMeridian);
 
-            scaleFactor = SRSCartographicProjectionFactory.AddStandardCartographicParameter(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
+            scaleFactor = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
             method.AddParameterType(scaleFactor);
 
             // This is the extra parameter that keeps Cube from using the base class parameter set.
-            latCenterLine = SRSCartographicProjectionFactory.AddStandardCartographicParameter( paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_projection_centre );
+            latCenterLine = SRSCartographicProjectionParameter.GetParameterType( paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_projection_centre );
             method.AddParameterType(latCenterLine);
 
             // add default params
@@ -163,19 +163,19 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
                 {
                 // All three optional defaults are 0, including the scale factor. Callers that need
                 // a real scale should set it explicitly.
-                IOgcCartographicProjectionParameter latProjOrigin = SRSCartographicProjectionFactory.AddDefaultCartographicParameter(
+                IOgcCartographicProjectionParameter latProjOrigin = SRSCartographicProjectionParameter.CreateParameter(
                                                                         objectFactory,
                                                                         latOrigin,
                                                                         (double)0 );
                 method.AddDefaultParameter(latProjOrigin);
 
-                IOgcCartographicProjectionParameter lonProjOrigin = SRSCartographicProjectionFactory.AddDefaultCartographicParameter(
+                IOgcCartographicProjectionParameter lonProjOrigin = SRSCartographicProjectionParameter.CreateParameter(
                                                                         objectFactory,
                                                                         lonCentralMeridian,
                                                                         (double)0 );
                 method.AddDefaultParameter(lonProjOrigin);
 
-                IOgcCartographicProjectionParameter scaleOrigin = SRSCartographicProjectionFactory.AddDefaultCartographicParameter(
+                IOgcCartographicProjectionParameter scaleOrigin = SRSCartographicProjectionParameter.CreateParameter(
                                                                         objectFactory,
                                                                         scaleFactor,
                                                                         (double)0 );
@@ -183,7 +183,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
                 }
 
             // latCenterline default param is always added
-            IOgcCartographicProjectionParameter latCenterParam = SRSCartographicProjectionFactory.AddDefaultCartographicParameter(
+            IOgcCartographicProjectionParameter latCenterParam = SRSCartographicProjectionParameter.CreateParameter(
                                                                     objectFactory,
                                                                     latCenterLine,
                                                                     (double)0 );

@@ -55,28 +55,28 @@ public class SRSEquidistantCylindricalMethod : SRSCartographicProjectionMethod
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 4
-        IOgcCartographicProjectionParameterType latitudeOfNaturalOriginParameterType = Module1.CreateCartographicProjectionParameterType (
+        IOgcCartographicProjectionParameterType latitudeOfNaturalOriginParameterType = SRSCartographicProjectionParameter.GetParameterType (
             paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
 
         method.AddParameterType (latitudeOfNaturalOriginParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 3
-        IOgcCartographicProjectionParameterType longitudeOfNaturalOriginParameterType = Module1.CreateCartographicProjectionParameterType (
+        IOgcCartographicProjectionParameterType longitudeOfNaturalOriginParameterType = SRSCartographicProjectionParameter.GetParameterType (
             paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
 
         method.AddParameterType (longitudeOfNaturalOriginParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 1
-        IOgcCartographicProjectionParameterType falseEastingParameterType = Module1.CreateCartographicProjectionParameterType (
+        IOgcCartographicProjectionParameterType falseEastingParameterType = SRSCartographicProjectionParameter.GetParameterType (
             paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
     
         method.AddParameterType (falseEastingParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 16
-        IOgcCartographicProjectionParameterType standardParallel1ParameterType = Module1.CreateCartographicProjectionParameterType (
+        IOgcCartographicProjectionParameterType standardParallel1ParameterType = SRSCartographicProjectionParameter.GetParameterType (
             paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_standard_parallel);
     
         method.AddParameterType (standardParallel1ParameterType);
@@ -85,23 +85,23 @@ public class SRSEquidistantCylindricalMethod : SRSCartographicProjectionMethod
 
         if (defaultParameters)
             {
-            IOgcCartographicProjectionParameter latitudeOfNaturalOriginParameter = Module1.CreateCartographicProjectionParameter (
+            IOgcCartographicProjectionParameter latitudeOfNaturalOriginParameter = SRSCartographicProjectionParameter.CreateParameter (
                 objectFactory, latitudeOfNaturalOriginParameterType, 0);
 
             method.AddDefaultParameter (latitudeOfNaturalOriginParameter);
 
-            IOgcCartographicProjectionParameter longitudeOfNaturalOriginParameter = Module1.CreateCartographicProjectionParameter (
+            IOgcCartographicProjectionParameter longitudeOfNaturalOriginParameter = SRSCartographicProjectionParameter.CreateParameter (
                 objectFactory, longitudeOfNaturalOriginParameterType, 0);
 
             method.AddDefaultParameter (longitudeOfNaturalOriginParameter);
 
-            IOgcCartographicProjectionParameter falseEastingParameter = Module1.CreateCartographicProjectionParameter (
+            IOgcCartographicProjectionParameter falseEastingParameter = SRSCartographicProjectionParameter.CreateParameter (
                 objectFactory, falseEastingParameterType, 0);
 
             method.AddDefaultParameter (falseEastingParameter);
 
             // The standard parallel defaults to zero, like the origin and easting values.
-            IOgcCartographicProjectionParameter standardParallel1Parameter = Module1.CreateCartographicProjectionParameter (
+            IOgcCartographicProjectionParameter standardParallel1Parameter = SRSCartographicProjectionParameter.CreateParameter (
                 objectFactory, standardParallel1ParameterType, 0);
 
             method.AddDefaultParameter (standardParallel1Parameter);

@@ -192,20 +192,20 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             IOgcCartographicProjectionParameterType     paramType_2nd_Parallel = null;
             // Each type is held in a local because the default block below must build its defaults
             // from these same objects.
-            paramTypeOrigin_Lat = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin); ;
+            paramTypeOrigin_Lat = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin); ;
             method.AddParameterType (paramTypeOrigin_Lat);
-            paramTypeOrigin_Long = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin); ;
+            paramTypeOrigin_Long = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin); ;
             method.AddParameterType (paramTypeOrigin_Long);
-            paramTypeFalse_Easting = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting); ;
+            paramTypeFalse_Easting = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting); ;
             method.AddParameterType (paramTypeFalse_Easting);
-            paramTypeFalse_Northing = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing); ;
+            paramTypeFalse_Northing = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing); ;
             method.AddParameterType (paramTypeFalse_Northing);
 
             // The standard parallels are declared after the four shared types, first parallel
             // before second. The types are fifth and sixth in the order added.
-            paramType_1st_Parallel = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_1st_standard_parallel); ;
+            paramType_1st_Parallel = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_1st_standard_parallel); ;
             method.AddParameterType (paramType_1st_Parallel);
-            paramType_2nd_Parallel = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_2nd_standard_parallel); ;
+            paramType_2nd_Parallel = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_2nd_standard_parallel); ;
             method.AddParameterType (paramType_2nd_Parallel);
 
             // When false, only the six types are declared and no default parameter is created.
@@ -215,20 +215,20 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 
                 // All defaults are 0.0. The origin is at latitude 0, longitude 0, with no false
                 // easting or northing.
-                param = SRSCartographicProjectionParameter.SRSCreateDefaultOgcCartographicProjectionParameter (objectFactory, paramTypeOrigin_Lat, 0.0); ;
+                param = SRSCartographicProjectionParameter.CreateParameter (objectFactory, paramTypeOrigin_Lat, 0.0); ;
                 method.AddDefaultParameter (param);
-                param = SRSCartographicProjectionParameter.SRSCreateDefaultOgcCartographicProjectionParameter (objectFactory, paramTypeOrigin_Long, 0.0); ;
+                param = SRSCartographicProjectionParameter.CreateParameter (objectFactory, paramTypeOrigin_Long, 0.0); ;
                 method.AddDefaultParameter (param);
-                param = SRSCartographicProjectionParameter.SRSCreateDefaultOgcCartographicProjectionParameter (objectFactory, paramTypeFalse_Easting, 0.0); ;
+                param = SRSCartographicProjectionParameter.CreateParameter (objectFactory, paramTypeFalse_Easting, 0.0); ;
                 method.AddDefaultParameter (param);
-                param = SRSCartographicProjectionParameter.SRSCreateDefaultOgcCartographicProjectionParameter (objectFactory, paramTypeFalse_Northing, 0.0); ;
+                param = SRSCartographicProjectionParameter.CreateParameter (objectFactory, paramTypeFalse_Northing, 0.0); ;
                 method.AddDefaultParameter (param);
 
                 // Both standard parallels also default to 0.0, the same value as the origin
                 // latitude.
-                param = SRSCartographicProjectionParameter.SRSCreateDefaultOgcCartographicProjectionParameter (objectFactory, paramType_1st_Parallel, 0.0); ;
+                param = SRSCartographicProjectionParameter.CreateParameter (objectFactory, paramType_1st_Parallel, 0.0); ;
                 method.AddDefaultParameter (param);
-                param = SRSCartographicProjectionParameter.SRSCreateDefaultOgcCartographicProjectionParameter (objectFactory, paramType_2nd_Parallel, 0.0); ;
+                param = SRSCartographicProjectionParameter.CreateParameter (objectFactory, paramType_2nd_Parallel, 0.0); ;
                 method.AddDefaultParameter (param);
             }
         }

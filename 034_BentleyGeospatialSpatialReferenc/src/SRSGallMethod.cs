@@ -44,21 +44,21 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
     {
     method.SetAuthorityIndependentID (SRSProv.IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Gall);
     ((SRSProv.IOgcTransformationMethod)method).SetReversible( true );
-    SRSProv.IOgcCartographicProjectionParameterType falseNorthingType           = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
+    SRSProv.IOgcCartographicProjectionParameterType falseNorthingType           = SRSCartographicProjectionParameter.GetParameterType ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
     method.AddParameterType( falseNorthingType );
-    SRSProv.IOgcCartographicProjectionParameterType falseEastingType           = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
+    SRSProv.IOgcCartographicProjectionParameterType falseEastingType           = SRSCartographicProjectionParameter.GetParameterType ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
     method.AddParameterType( falseEastingType );
     // The central meridian uses the generic OriginLongitude type ID.
-    SRSProv.IOgcCartographicProjectionParameterType centralMeridianType        = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
+    SRSProv.IOgcCartographicProjectionParameterType centralMeridianType        = SRSCartographicProjectionParameter.GetParameterType ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
     method.AddParameterType( centralMeridianType );
     // The three defaults are all 0.0, and they follow the order of the registered types.
     if (defaultParameters == true)
       {
-      SRSProv.IOgcCartographicProjectionParameter falseNorthing           = SRSOgcSRSObjectFactoryHelper.CreateCartographicProjectionParameter (objectFactory, falseNorthingType,       0.0);
+      SRSProv.IOgcCartographicProjectionParameter falseNorthing           = SRSCartographicProjectionParameter.CreateParameter (objectFactory, falseNorthingType,       0.0);
       method.AddDefaultParameter( falseNorthing );
-      SRSProv.IOgcCartographicProjectionParameter falseEasting            = SRSOgcSRSObjectFactoryHelper.CreateCartographicProjectionParameter (objectFactory, falseEastingType,        0.0);
+      SRSProv.IOgcCartographicProjectionParameter falseEasting            = SRSCartographicProjectionParameter.CreateParameter (objectFactory, falseEastingType,        0.0);
       method.AddDefaultParameter( falseEasting );
-      SRSProv.IOgcCartographicProjectionParameter centralMeridian         = SRSOgcSRSObjectFactoryHelper.CreateCartographicProjectionParameter (objectFactory, centralMeridianType,     0.0);
+      SRSProv.IOgcCartographicProjectionParameter centralMeridian         = SRSCartographicProjectionParameter.CreateParameter (objectFactory, centralMeridianType,     0.0);
       method.AddDefaultParameter( centralMeridian );
       }
     }

@@ -143,19 +143,19 @@ public partial class SRSGaussKrugerMethod : SRSCartographicProjectionMethod {
         // types but no values.
         if (defaultParameters) {
             // false_easting  default 0
-            parameter = SRSPredefinedParameterTypes.CreateParameter(objectFactory, falseEastingType, 0.0);
+            parameter = SRSCartographicProjectionParameter.CreateParameter(objectFactory, falseEastingType, 0.0);
             method.AddDefaultParameter(parameter);
             // false_northing   default 0
-            parameter = SRSPredefinedParameterTypes.CreateParameter(objectFactory, falseNorthingType, 0.0);
+            parameter = SRSCartographicProjectionParameter.CreateParameter(objectFactory, falseNorthingType, 0.0);
             method.AddDefaultParameter(parameter);
             // central_meridian  default 0
-            parameter = SRSPredefinedParameterTypes.CreateParameter(objectFactory, centralMeridianType, 0.0);
+            parameter = SRSCartographicProjectionParameter.CreateParameter(objectFactory, centralMeridianType, 0.0);
             method.AddDefaultParameter(parameter);
             // latitude_of_origin  default 0.0
-            parameter = SRSPredefinedParameterTypes.CreateParameter(objectFactory, latitudeOfOriginType, 0.0);
+            parameter = SRSCartographicProjectionParameter.CreateParameter(objectFactory, latitudeOfOriginType, 0.0);
             method.AddDefaultParameter(parameter);
             // scale_factor   default 1.0
-            parameter = SRSPredefinedParameterTypes.CreateParameter(objectFactory, scaleFactorType, 1.0);
+            parameter = SRSCartographicProjectionParameter.CreateParameter(objectFactory, scaleFactorType, 1.0);
             method.AddDefaultParameter(parameter);
         }
     }

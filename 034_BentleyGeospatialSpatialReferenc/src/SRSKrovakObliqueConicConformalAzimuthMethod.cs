@@ -52,28 +52,28 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 
             // Types are held in locals because the default block reuses the same type objects when
             // it creates parameters.
-            IOgcCartographicProjectionParameterType centralMeridianType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_origin);
+            IOgcCartographicProjectionParameterType centralMeridianType = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_origin);
             method.AddParameterType (centralMeridianType);
 
-            IOgcCartographicProjectionParameterType falseEastingType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
+            IOgcCartographicProjectionParameterType falseEastingType = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType (falseEastingType);
 
-            IOgcCartographicProjectionParameterType rotationAngleType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Azimuth_of_initial_line);
+            IOgcCartographicProjectionParameterType rotationAngleType = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Azimuth_of_initial_line);
             method.AddParameterType (rotationAngleType);
 
-            IOgcCartographicProjectionParameterType falseNorthingType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
+            IOgcCartographicProjectionParameterType falseNorthingType = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType (falseNorthingType);
 
-            IOgcCartographicProjectionParameterType projectionCenterLatitudeType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_projection_centre);
+            IOgcCartographicProjectionParameterType projectionCenterLatitudeType = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_projection_centre);
             method.AddParameterType (projectionCenterLatitudeType);
 
-            IOgcCartographicProjectionParameterType polarLatitudeType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Polar_latitude_of_conformal_cone);
+            IOgcCartographicProjectionParameterType polarLatitudeType = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Polar_latitude_of_conformal_cone);
             method.AddParameterType (polarLatitudeType);
 
-            IOgcCartographicProjectionParameterType scaleFactorType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_on_pseudo_standard_parallel);
+            IOgcCartographicProjectionParameterType scaleFactorType = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_on_pseudo_standard_parallel);
             method.AddParameterType (scaleFactorType);
 
-            IOgcCartographicProjectionParameterType pseudoStandardParallelType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_pseudo_standard_parallel);
+            IOgcCartographicProjectionParameterType pseudoStandardParallelType = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_pseudo_standard_parallel);
             method.AddParameterType (pseudoStandardParallelType);
 
             // Defaults in this block follow the registration order. ScaleFactor defaults to 1.0
@@ -81,19 +81,19 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             if (defaultParameters)
                 {
                 IOgcCartographicProjectionParameter parameter;
-                parameter = ModuleProjection.CreateParameter (objectFactory, centralMeridianType, 0.0); method.AddDefaultParameter (parameter);
-                parameter = ModuleProjection.CreateParameter (objectFactory, falseEastingType, 0.0); method.AddDefaultParameter (parameter);
-                parameter = ModuleProjection.CreateParameter (objectFactory, rotationAngleType, 0.0); method.AddDefaultParameter (parameter);
-                parameter = ModuleProjection.CreateParameter (objectFactory, falseNorthingType, 0.0); method.AddDefaultParameter (parameter);
-                parameter = ModuleProjection.CreateParameter (objectFactory, projectionCenterLatitudeType, 0.0); method.AddDefaultParameter (parameter);
-                parameter = ModuleProjection.CreateParameter (objectFactory, polarLatitudeType, 0.0); method.AddDefaultParameter (parameter);
-                parameter = ModuleProjection.CreateParameter (objectFactory, scaleFactorType, 1.0); method.AddDefaultParameter (parameter);
+                parameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, centralMeridianType, 0.0); method.AddDefaultParameter (parameter);
+                parameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, falseEastingType, 0.0); method.AddDefaultParameter (parameter);
+                parameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, rotationAngleType, 0.0); method.AddDefaultParameter (parameter);
+                parameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, falseNorthingType, 0.0); method.AddDefaultParameter (parameter);
+                parameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, projectionCenterLatitudeType, 0.0); method.AddDefaultParameter (parameter);
+                parameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, polarLatitudeType, 0.0); method.AddDefaultParameter (parameter);
+                parameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, scaleFactorType, 1.0); method.AddDefaultParameter (parameter);
                 }
 
             // This default is outside the defaultParameters check, so PseudoStandardParallel1
             // always gets 0.0. When the block above runs, it is added after the seven defaults
             // created there.
-            IOgcCartographicProjectionParameter defaultParameter = ModuleProjection.CreateParameter (objectFactory, pseudoStandardParallelType, 0.0);
+            IOgcCartographicProjectionParameter defaultParameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, pseudoStandardParallelType, 0.0);
             method.AddDefaultParameter (defaultParameter);
             }
 

@@ -54,34 +54,34 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             // below builds its parameters from these same type objects. Registering a type and
             // building its default from two separate lookups could pair a default with a different
             // type instance.
-            IOgcCartographicProjectionParameterType centralMeridianType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_origin);
+            IOgcCartographicProjectionParameterType centralMeridianType = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_origin);
             method.AddParameterType (centralMeridianType);
 
-            IOgcCartographicProjectionParameterType falseEastingType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
+            IOgcCartographicProjectionParameterType falseEastingType = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType (falseEastingType);
 
-            IOgcCartographicProjectionParameterType azimuthCenterLatitudeType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_projection_centre);
+            IOgcCartographicProjectionParameterType azimuthCenterLatitudeType = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_projection_centre);
             method.AddParameterType (azimuthCenterLatitudeType);
 
-            IOgcCartographicProjectionParameterType azimuthCenterLongitudeType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_projection_centre);
+            IOgcCartographicProjectionParameterType azimuthCenterLongitudeType = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_projection_centre);
             method.AddParameterType (azimuthCenterLongitudeType);
 
-            IOgcCartographicProjectionParameterType falseNorthingType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
+            IOgcCartographicProjectionParameterType falseNorthingType = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType (falseNorthingType);
 
-            IOgcCartographicProjectionParameterType projectionCenterLatitudeType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_projection_centre);
+            IOgcCartographicProjectionParameterType projectionCenterLatitudeType = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_projection_centre);
             method.AddParameterType (projectionCenterLatitudeType);
 
             // PolarLatitudeOfConformalCone is one of the two parameters this variant has in place
             // of RotationAngle. AzimuthCenterLatitude and AzimuthCenterLongitude above are the
             // other two.
-            IOgcCartographicProjectionParameterType polarLatitudeType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Polar_latitude_of_conformal_cone);
+            IOgcCartographicProjectionParameterType polarLatitudeType = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Polar_latitude_of_conformal_cone);
             method.AddParameterType (polarLatitudeType);
 
-            IOgcCartographicProjectionParameterType scaleFactorType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_on_pseudo_standard_parallel);
+            IOgcCartographicProjectionParameterType scaleFactorType = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_on_pseudo_standard_parallel);
             method.AddParameterType (scaleFactorType);
 
-            IOgcCartographicProjectionParameterType pseudoStandardParallelType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_pseudo_standard_parallel);
+            IOgcCartographicProjectionParameterType pseudoStandardParallelType = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_pseudo_standard_parallel);
             method.AddParameterType (pseudoStandardParallelType);
 
             // Defaults in this block are created only on request and follow the registration
@@ -90,19 +90,19 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             if (defaultParameters)
                 {
                 IOgcCartographicProjectionParameter parameter; 
-                parameter = ModuleProjection.CreateParameter (objectFactory, centralMeridianType, 0.0); method.AddDefaultParameter (parameter);
-                parameter = ModuleProjection.CreateParameter (objectFactory, falseEastingType, 0.0); method.AddDefaultParameter (parameter);
-                parameter = ModuleProjection.CreateParameter (objectFactory, azimuthCenterLatitudeType, 0.0); method.AddDefaultParameter (parameter);
-                parameter = ModuleProjection.CreateParameter (objectFactory, azimuthCenterLongitudeType, 0.0); method.AddDefaultParameter (parameter);
-                parameter = ModuleProjection.CreateParameter (objectFactory, falseNorthingType, 0.0); method.AddDefaultParameter (parameter);
-                parameter = ModuleProjection.CreateParameter (objectFactory, projectionCenterLatitudeType, 0.0); method.AddDefaultParameter (parameter);
-                parameter = ModuleProjection.CreateParameter (objectFactory, polarLatitudeType, 0.0); method.AddDefaultParameter (parameter);
-                parameter = ModuleProjection.CreateParameter (objectFactory, scaleFactorType, 1.0); method.AddDefaultParameter (parameter);
+                parameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, centralMeridianType, 0.0); method.AddDefaultParameter (parameter);
+                parameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, falseEastingType, 0.0); method.AddDefaultParameter (parameter);
+                parameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, azimuthCenterLatitudeType, 0.0); method.AddDefaultParameter (parameter);
+                parameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, azimuthCenterLongitudeType, 0.0); method.AddDefaultParameter (parameter);
+                parameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, falseNorthingType, 0.0); method.AddDefaultParameter (parameter);
+                parameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, projectionCenterLatitudeType, 0.0); method.AddDefaultParameter (parameter);
+                parameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, polarLatitudeType, 0.0); method.AddDefaultParameter (parameter);
+                parameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, scaleFactorType, 1.0); method.AddDefaultParameter (parameter);
                 }
             // This default sits outside the defaultParameters check, so PseudoStandardParallel1
             // always receives a 0.0 default. When defaultParameters is true, it is added last,
             // after the other eight.
-            IOgcCartographicProjectionParameter defaultParameter = ModuleProjection.CreateParameter (objectFactory, pseudoStandardParallelType, 0.0);
+            IOgcCartographicProjectionParameter defaultParameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, pseudoStandardParallelType, 0.0);
             method.AddDefaultParameter (defaultParameter);
             }
 

@@ -72,32 +72,32 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             // Uses the false-origin set (easting and northing at the false origin) plus two
             // standard parallels, with no scale factor. Each type is kept in a local so that its
             // default below is built on the same instance that was registered.
-            northingAtFalseOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Northing_at_false_origin);
+            northingAtFalseOriginParameterType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Northing_at_false_origin);
             method.AddParameterType(northingAtFalseOriginParameterType);
 
             // easting at false origin parameter
             IOgcCartographicProjectionParameterType eastingAtFalseOriginParameterType;
-            eastingAtFalseOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Easting_at_false_origin);
+            eastingAtFalseOriginParameterType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Easting_at_false_origin);
             method.AddParameterType(eastingAtFalseOriginParameterType);
 
             // longitude of false origin parameter
             IOgcCartographicProjectionParameterType longitudeOfFalseOriginParameterType;
-            longitudeOfFalseOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_false_origin);
+            longitudeOfFalseOriginParameterType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_false_origin);
             method.AddParameterType(longitudeOfFalseOriginParameterType);
 
             // latitude of false origin parameter
             IOgcCartographicProjectionParameterType latitudeOfFalseOriginParameterType;
-            latitudeOfFalseOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_false_origin);
+            latitudeOfFalseOriginParameterType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_false_origin);
             method.AddParameterType(latitudeOfFalseOriginParameterType);
 
             // latitude Of 1st standard parallel parameter
             IOgcCartographicProjectionParameterType latitudeOfFirstStdParallelParameterType;
-            latitudeOfFirstStdParallelParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_1st_standard_parallel);
+            latitudeOfFirstStdParallelParameterType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_1st_standard_parallel);
             method.AddParameterType(latitudeOfFirstStdParallelParameterType);
 
             // latitude Of 2nd standard parallel parameter
             IOgcCartographicProjectionParameterType latitudeOfSecondStdParallelParameterType;
-            latitudeOfSecondStdParallelParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_2nd_standard_parallel);
+            latitudeOfSecondStdParallelParameterType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_2nd_standard_parallel);
             method.AddParameterType(latitudeOfSecondStdParallelParameterType);
 
             // default parameters
@@ -109,29 +109,29 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
                 #region add default parameters for parameter value Lambert Conformal Conic(2SP Belgium)
 
                 // northingAtFalseOriginParameterType
-                defaultParameter = SRSProjectionHelpers.CreateOgcCartographicProjectionParameter(objectFactory, northingAtFalseOriginParameterType, 0);
+                defaultParameter = SRSCartographicProjectionParameter.CreateParameter(objectFactory, northingAtFalseOriginParameterType, 0);
                 // Defaults come after the registrations because each one is created from a type
                 // obtained above.
                 method.AddDefaultParameter(defaultParameter);
 
                 // eastingAtFalseOriginParameterType
-                defaultParameter = SRSProjectionHelpers.CreateOgcCartographicProjectionParameter(objectFactory, eastingAtFalseOriginParameterType, 0);
+                defaultParameter = SRSCartographicProjectionParameter.CreateParameter(objectFactory, eastingAtFalseOriginParameterType, 0);
                 method.AddDefaultParameter(defaultParameter);
 
                 // longitudeOfFalseOriginParameterType
-                defaultParameter = SRSProjectionHelpers.CreateOgcCartographicProjectionParameter(objectFactory, longitudeOfFalseOriginParameterType, 0);
+                defaultParameter = SRSCartographicProjectionParameter.CreateParameter(objectFactory, longitudeOfFalseOriginParameterType, 0);
                 method.AddDefaultParameter(defaultParameter);
 
                 // latitudeOfFalseOriginParameterType
-                defaultParameter = SRSProjectionHelpers.CreateOgcCartographicProjectionParameter(objectFactory, latitudeOfFalseOriginParameterType, 0);
+                defaultParameter = SRSCartographicProjectionParameter.CreateParameter(objectFactory, latitudeOfFalseOriginParameterType, 0);
                 method.AddDefaultParameter(defaultParameter);
 
                 // latitudeOfFirstStdParallelParameterType
-                defaultParameter = SRSProjectionHelpers.CreateOgcCartographicProjectionParameter(objectFactory, latitudeOfFirstStdParallelParameterType, 0);
+                defaultParameter = SRSCartographicProjectionParameter.CreateParameter(objectFactory, latitudeOfFirstStdParallelParameterType, 0);
                 method.AddDefaultParameter(defaultParameter);
 
                 // latitudeOfSecondStdParallelParameterType
-                defaultParameter = SRSProjectionHelpers.CreateOgcCartographicProjectionParameter(objectFactory, latitudeOfSecondStdParallelParameterType, 0);
+                defaultParameter = SRSCartographicProjectionParameter.CreateParameter(objectFactory, latitudeOfSecondStdParallelParameterType, 0);
                 // All six defaults here are 0. Without a scale factor parameter there is no
                 // default of 1, unlike the natural-origin methods.
                 method.AddDefaultParameter(defaultParameter);

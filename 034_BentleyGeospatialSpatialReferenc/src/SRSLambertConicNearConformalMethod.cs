@@ -68,27 +68,27 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             // Natural-origin parameter set: false easting and northing, the origin latitude and
             // longitude, and a scale factor. Each type is held in a local so that its default
             // below uses the registered instance.
-            falseNorthingParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
+            falseNorthingParameterType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType(falseNorthingParameterType);
 
             // false easting parameter
             IOgcCartographicProjectionParameterType falseEastingParameterType;
-            falseEastingParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
+            falseEastingParameterType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType(falseEastingParameterType);
 
             // longitude of natural origin parameter
             IOgcCartographicProjectionParameterType longitudeOfNaturalOriginParameterType;
-            longitudeOfNaturalOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
+            longitudeOfNaturalOriginParameterType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType(longitudeOfNaturalOriginParameterType);
 
             // latitude of natural origin parameter
             IOgcCartographicProjectionParameterType latitudeOfNaturalOriginParameterType;
-            latitudeOfNaturalOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
+            latitudeOfNaturalOriginParameterType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
             method.AddParameterType(latitudeOfNaturalOriginParameterType);
 
             // scale factor parameter
             IOgcCartographicProjectionParameterType scaleFactorParameterType;
-            scaleFactorParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
+            scaleFactorParameterType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
             method.AddParameterType(scaleFactorParameterType);
 
             // default parameters
@@ -100,25 +100,25 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
                 #region add default parameters for parameter value Lambert Conic Near-Conformal
 
                 // falseNorthingParameterType
-                defaultParameter = SRSProjectionHelpers.CreateOgcCartographicProjectionParameter(objectFactory, falseNorthingParameterType, 0);
+                defaultParameter = SRSCartographicProjectionParameter.CreateParameter(objectFactory, falseNorthingParameterType, 0);
                 // Defaults are built only after all types have been obtained, since each default
                 // is created from one of them.
                 method.AddDefaultParameter(defaultParameter);
 
                 // falseEastingParameterType
-                defaultParameter = SRSProjectionHelpers.CreateOgcCartographicProjectionParameter(objectFactory, falseEastingParameterType, 0);
+                defaultParameter = SRSCartographicProjectionParameter.CreateParameter(objectFactory, falseEastingParameterType, 0);
                 method.AddDefaultParameter(defaultParameter);
 
                 // longitudeOfNaturalOriginParameterType
-                defaultParameter = SRSProjectionHelpers.CreateOgcCartographicProjectionParameter(objectFactory, longitudeOfNaturalOriginParameterType, 0);
+                defaultParameter = SRSCartographicProjectionParameter.CreateParameter(objectFactory, longitudeOfNaturalOriginParameterType, 0);
                 method.AddDefaultParameter(defaultParameter);
 
                 // latitudeOfNaturalOriginParameterType
-                defaultParameter = SRSProjectionHelpers.CreateOgcCartographicProjectionParameter(objectFactory, latitudeOfNaturalOriginParameterType, 0);
+                defaultParameter = SRSCartographicProjectionParameter.CreateParameter(objectFactory, latitudeOfNaturalOriginParameterType, 0);
                 method.AddDefaultParameter(defaultParameter);
 
                 // scaleFactorParameterType
-                defaultParameter = SRSProjectionHelpers.CreateOgcCartographicProjectionParameter(objectFactory, scaleFactorParameterType, 1);
+                defaultParameter = SRSCartographicProjectionParameter.CreateParameter(objectFactory, scaleFactorParameterType, 1);
                 // The scale factor is the one default that is 1 rather than 0. At 0, every
                 // projected offset would be multiplied to zero and all points would land on the
                 // false easting and northing.

@@ -43,25 +43,25 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
     {
     method.SetAuthorityIndependentID (SRSProv.IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Loximuthal);
     ((SRSProv.IOgcTransformationMethod)method).SetReversible( true );
-    SRSProv.IOgcCartographicProjectionParameterType falseNorthingType           = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
+    SRSProv.IOgcCartographicProjectionParameterType falseNorthingType           = SRSCartographicProjectionParameter.GetParameterType ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
     method.AddParameterType( falseNorthingType );
-    SRSProv.IOgcCartographicProjectionParameterType falseEastingType           = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
+    SRSProv.IOgcCartographicProjectionParameterType falseEastingType           = SRSCartographicProjectionParameter.GetParameterType ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
     method.AddParameterType( falseEastingType );
-    SRSProv.IOgcCartographicProjectionParameterType originLongitudeType        = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
+    SRSProv.IOgcCartographicProjectionParameterType originLongitudeType        = SRSCartographicProjectionParameter.GetParameterType ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
     method.AddParameterType( originLongitudeType );
     // The origin latitude is the last parameter registered, and its default is added last as well.
-    SRSProv.IOgcCartographicProjectionParameterType originLatitudeType         = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
+    SRSProv.IOgcCartographicProjectionParameterType originLatitudeType         = SRSCartographicProjectionParameter.GetParameterType ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
     method.AddParameterType( originLatitudeType );
     // Every default is 0.0, which places the false origin and the projection origin at zero.
     if (defaultParameters == true)
       {
-      SRSProv.IOgcCartographicProjectionParameter falseNorthing           = SRSOgcSRSObjectFactoryHelper.CreateCartographicProjectionParameter (objectFactory, falseNorthingType,       0.0);
+      SRSProv.IOgcCartographicProjectionParameter falseNorthing           = SRSCartographicProjectionParameter.CreateParameter (objectFactory, falseNorthingType,       0.0);
       method.AddDefaultParameter( falseNorthing );
-      SRSProv.IOgcCartographicProjectionParameter falseEasting            = SRSOgcSRSObjectFactoryHelper.CreateCartographicProjectionParameter (objectFactory, falseEastingType,        0.0);
+      SRSProv.IOgcCartographicProjectionParameter falseEasting            = SRSCartographicProjectionParameter.CreateParameter (objectFactory, falseEastingType,        0.0);
       method.AddDefaultParameter( falseEasting );
-      SRSProv.IOgcCartographicProjectionParameter originLongitude         = SRSOgcSRSObjectFactoryHelper.CreateCartographicProjectionParameter (objectFactory, originLongitudeType,     0.0);
+      SRSProv.IOgcCartographicProjectionParameter originLongitude         = SRSCartographicProjectionParameter.CreateParameter (objectFactory, originLongitudeType,     0.0);
       method.AddDefaultParameter( originLongitude );
-      SRSProv.IOgcCartographicProjectionParameter originLatitude          = SRSOgcSRSObjectFactoryHelper.CreateCartographicProjectionParameter (objectFactory, originLatitudeType,      0.0);
+      SRSProv.IOgcCartographicProjectionParameter originLatitude          = SRSCartographicProjectionParameter.CreateParameter (objectFactory, originLatitudeType,      0.0);
       method.AddDefaultParameter( originLatitude );
       }
     }

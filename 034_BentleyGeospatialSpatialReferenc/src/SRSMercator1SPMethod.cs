@@ -44,19 +44,19 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 
             (method as IOgcTransformationMethod).SetReversible(true);
 
-            IOgcCartographicProjectionParameterType falseEastingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
+            IOgcCartographicProjectionParameterType falseEastingType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType(falseEastingType);
 
-            IOgcCartographicProjectionParameterType falseNorthingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
+            IOgcCartographicProjectionParameterType falseNorthingType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType(falseNorthingType);
 
-            IOgcCartographicProjectionParameterType centralMeridianType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
+            IOgcCartographicProjectionParameterType centralMeridianType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType(centralMeridianType);
 
-            IOgcCartographicProjectionParameterType latitudeOfOriginType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
+            IOgcCartographicProjectionParameterType latitudeOfOriginType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
             method.AddParameterType(latitudeOfOriginType);
 
-            IOgcCartographicProjectionParameterType scaleFactorType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
+            IOgcCartographicProjectionParameterType scaleFactorType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
             method.AddParameterType(scaleFactorType);
 
             // Declared outside the if because the latitude of origin default below is created
@@ -67,22 +67,22 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             // the block. The scale factor default is zero, not one.
             if (defaultParameters)
             {
-                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, falseEastingType, 0);
+                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, falseEastingType, 0);
                 method.AddDefaultParameter(param);
 
-                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, falseNorthingType, 0);
+                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, falseNorthingType, 0);
                 method.AddDefaultParameter(param);
 
-                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, centralMeridianType, 0);
+                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, centralMeridianType, 0);
                 method.AddDefaultParameter(param);
 
-                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, scaleFactorType, 0);
+                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, scaleFactorType, 0);
                 method.AddDefaultParameter(param);
             }
 
             // Always added, so with defaultParameters true the latitude of origin default comes
             // last, after the scale factor.
-            param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, latitudeOfOriginType, 0);
+            param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, latitudeOfOriginType, 0);
             method.AddDefaultParameter(param);
         }
 

@@ -44,16 +44,16 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 
             (method as IOgcTransformationMethod).SetReversible(true);
 
-            IOgcCartographicProjectionParameterType falseEastingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
+            IOgcCartographicProjectionParameterType falseEastingType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType(falseEastingType);
 
-            IOgcCartographicProjectionParameterType falseNorthingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
+            IOgcCartographicProjectionParameterType falseNorthingType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType(falseNorthingType);
 
-            IOgcCartographicProjectionParameterType centralMeridianType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
+            IOgcCartographicProjectionParameterType centralMeridianType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType(centralMeridianType);
 
-            IOgcCartographicProjectionParameterType combinedScaleFactorType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
+            IOgcCartographicProjectionParameterType combinedScaleFactorType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
             method.AddParameterType(combinedScaleFactorType);
 
             // The combined scale factor default is zero like the others, not one.
@@ -61,16 +61,16 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             {
                 IOgcCartographicProjectionParameter param;
 
-                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, falseEastingType, 0);
+                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, falseEastingType, 0);
                 method.AddDefaultParameter(param);
 
-                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, falseNorthingType, 0);
+                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, falseNorthingType, 0);
                 method.AddDefaultParameter(param);
 
-                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, centralMeridianType, 0);
+                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, centralMeridianType, 0);
                 method.AddDefaultParameter(param);
 
-                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, combinedScaleFactorType, 0);
+                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, combinedScaleFactorType, 0);
                 method.AddDefaultParameter(param);
             }
         }

@@ -60,28 +60,28 @@ public class SRSNewZealandMapGridMethod : SRSCartographicProjectionMethod
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 4
-        IOgcCartographicProjectionParameterType latitudeOfNaturalOriginParameterType = Module1.CreateCartographicProjectionParameterType (
+        IOgcCartographicProjectionParameterType latitudeOfNaturalOriginParameterType = SRSCartographicProjectionParameter.GetParameterType (
             paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
 
         method.AddParameterType (latitudeOfNaturalOriginParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 3
-        IOgcCartographicProjectionParameterType longitudeOfNaturalOriginParameterType = Module1.CreateCartographicProjectionParameterType (
+        IOgcCartographicProjectionParameterType longitudeOfNaturalOriginParameterType = SRSCartographicProjectionParameter.GetParameterType (
             paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
     
         method.AddParameterType (longitudeOfNaturalOriginParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 1
-        IOgcCartographicProjectionParameterType falseEastingParameterType = Module1.CreateCartographicProjectionParameterType (
+        IOgcCartographicProjectionParameterType falseEastingParameterType = SRSCartographicProjectionParameter.GetParameterType (
             paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
     
         method.AddParameterType (falseEastingParameterType);
 
         //================================================
         // OgcCartographicProjectionParameterTypeID 0
-        IOgcCartographicProjectionParameterType falseNorthingParameterType = Module1.CreateCartographicProjectionParameterType (
+        IOgcCartographicProjectionParameterType falseNorthingParameterType = SRSCartographicProjectionParameter.GetParameterType (
             paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
     
         method.AddParameterType (falseNorthingParameterType);
@@ -90,22 +90,22 @@ public class SRSNewZealandMapGridMethod : SRSCartographicProjectionMethod
 
         if (defaultParameters)
             {
-            IOgcCartographicProjectionParameter latitudeOfNaturalOriginParameter = Module1.CreateCartographicProjectionParameter (
+            IOgcCartographicProjectionParameter latitudeOfNaturalOriginParameter = SRSCartographicProjectionParameter.CreateParameter (
                 objectFactory, latitudeOfNaturalOriginParameterType, 0);
 
             method.AddDefaultParameter (latitudeOfNaturalOriginParameter);
 
-            IOgcCartographicProjectionParameter longitudeOfNaturalOriginParameter = Module1.CreateCartographicProjectionParameter (
+            IOgcCartographicProjectionParameter longitudeOfNaturalOriginParameter = SRSCartographicProjectionParameter.CreateParameter (
                 objectFactory, longitudeOfNaturalOriginParameterType, 0);
 
             method.AddDefaultParameter (longitudeOfNaturalOriginParameter);
 
-            IOgcCartographicProjectionParameter falseEastingParameter = Module1.CreateCartographicProjectionParameter (
+            IOgcCartographicProjectionParameter falseEastingParameter = SRSCartographicProjectionParameter.CreateParameter (
                 objectFactory, falseEastingParameterType, 0);
 
             method.AddDefaultParameter (falseEastingParameter);
 
-            IOgcCartographicProjectionParameter falseNorthingParameter = Module1.CreateCartographicProjectionParameter (
+            IOgcCartographicProjectionParameter falseNorthingParameter = SRSCartographicProjectionParameter.CreateParameter (
                 objectFactory, falseNorthingParameterType, 0);
 
             method.AddDefaultParameter (falseNorthingParameter);

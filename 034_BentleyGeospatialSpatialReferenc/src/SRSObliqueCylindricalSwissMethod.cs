@@ -47,16 +47,16 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             // These alternative parameter type IDs are distinct from FalseEasting and
             // FalseNorthing, so parameters of the generic types will not match this method's
             // types.
-            IOgcCartographicProjectionParameterType originLatitudeType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
+            IOgcCartographicProjectionParameterType originLatitudeType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
             method.AddParameterType(originLatitudeType);
 
-            IOgcCartographicProjectionParameterType originLongitudeType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
+            IOgcCartographicProjectionParameterType originLongitudeType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType(originLongitudeType);
 
-            IOgcCartographicProjectionParameterType falseEastingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
+            IOgcCartographicProjectionParameterType falseEastingType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType(falseEastingType);
 
-            IOgcCartographicProjectionParameterType falseNorthingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
+            IOgcCartographicProjectionParameterType falseNorthingType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType(falseNorthingType);
 
             // Origin latitude and longitude default to zero along with the false offsets.
@@ -64,16 +64,16 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             {
                 IOgcCartographicProjectionParameter param;
 
-                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, originLatitudeType, 0);
+                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, originLatitudeType, 0);
                 method.AddDefaultParameter(param);
 
-                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, originLongitudeType, 0);
+                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, originLongitudeType, 0);
                 method.AddDefaultParameter(param);
 
-                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, falseEastingType, 0);
+                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, falseEastingType, 0);
                 method.AddDefaultParameter(param);
 
-                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, falseNorthingType, 0);
+                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, falseNorthingType, 0);
                 method.AddDefaultParameter(param);
             }
         }

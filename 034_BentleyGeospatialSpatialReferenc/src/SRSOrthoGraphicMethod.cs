@@ -190,13 +190,13 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             IOgcCartographicProjectionParameterType     paramTypeNorthing_At_Origin = null;
             // The types are kept in locals so each default below is built from the same object
             // that was declared.
-            paramTypeOrigin_Lat = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin); ;
+            paramTypeOrigin_Lat = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin); ;
             method.AddParameterType (paramTypeOrigin_Lat);
-            paramTypeOrigin_Long = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin); ;
+            paramTypeOrigin_Long = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin); ;
             method.AddParameterType (paramTypeOrigin_Long);
-            paramTypeEasting_At_Origin = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting); ;
+            paramTypeEasting_At_Origin = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting); ;
             method.AddParameterType (paramTypeEasting_At_Origin);
-            paramTypeNorthing_At_Origin = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing); ;
+            paramTypeNorthing_At_Origin = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing); ;
             method.AddParameterType (paramTypeNorthing_At_Origin);
 
             // When false, only the four types are declared and no default parameter is created.
@@ -206,13 +206,13 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 
                 // Every default is 0.0. The origin is at latitude 0, longitude 0, with an easting
                 // and northing of 0 there.
-                param = SRSCartographicProjectionParameter.SRSCreateDefaultOgcCartographicProjectionParameter (objectFactory, paramTypeOrigin_Lat, 0.0); ;
+                param = SRSCartographicProjectionParameter.CreateParameter (objectFactory, paramTypeOrigin_Lat, 0.0); ;
                 method.AddDefaultParameter (param);
-                param = SRSCartographicProjectionParameter.SRSCreateDefaultOgcCartographicProjectionParameter (objectFactory, paramTypeOrigin_Long, 0.0); ;
+                param = SRSCartographicProjectionParameter.CreateParameter (objectFactory, paramTypeOrigin_Long, 0.0); ;
                 method.AddDefaultParameter (param);
-                param = SRSCartographicProjectionParameter.SRSCreateDefaultOgcCartographicProjectionParameter (objectFactory, paramTypeEasting_At_Origin, 0.0); ;
+                param = SRSCartographicProjectionParameter.CreateParameter (objectFactory, paramTypeEasting_At_Origin, 0.0); ;
                 method.AddDefaultParameter (param);
-                param = SRSCartographicProjectionParameter.SRSCreateDefaultOgcCartographicProjectionParameter (objectFactory, paramTypeNorthing_At_Origin, 0.0); ;
+                param = SRSCartographicProjectionParameter.CreateParameter (objectFactory, paramTypeNorthing_At_Origin, 0.0); ;
                 method.AddDefaultParameter (param);
             }
         }

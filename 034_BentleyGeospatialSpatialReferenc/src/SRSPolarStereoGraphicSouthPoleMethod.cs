@@ -44,26 +44,26 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
     {
     method.SetAuthorityIndependentID (SRSProv.IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.PolarStereoGraphicSouthPole);
     ((SRSProv.IOgcTransformationMethod)method).SetReversible( true );
-    SRSProv.IOgcCartographicProjectionParameterType falseNorthingType           = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
+    SRSProv.IOgcCartographicProjectionParameterType falseNorthingType           = SRSCartographicProjectionParameter.GetParameterType ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
     method.AddParameterType( falseNorthingType );
-    SRSProv.IOgcCartographicProjectionParameterType falseEastingType           = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
+    SRSProv.IOgcCartographicProjectionParameterType falseEastingType           = SRSCartographicProjectionParameter.GetParameterType ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
     method.AddParameterType( falseEastingType );
     // The meridian and the parallel are mapped onto the OriginLongitude and OriginLatitude type
     // IDs.
-    SRSProv.IOgcCartographicProjectionParameterType meridianType               = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
+    SRSProv.IOgcCartographicProjectionParameterType meridianType               = SRSCartographicProjectionParameter.GetParameterType ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
     method.AddParameterType( meridianType );
-    SRSProv.IOgcCartographicProjectionParameterType parallelType               = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
+    SRSProv.IOgcCartographicProjectionParameterType parallelType               = SRSCartographicProjectionParameter.GetParameterType ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
     method.AddParameterType( parallelType );
     // Each parameter defaults to 0.0, in the same order as the registered types.
     if (defaultParameters == true)
       {
-      SRSProv.IOgcCartographicProjectionParameter falseNorthing           = SRSOgcSRSObjectFactoryHelper.CreateCartographicProjectionParameter (objectFactory, falseNorthingType,       0.0);
+      SRSProv.IOgcCartographicProjectionParameter falseNorthing           = SRSCartographicProjectionParameter.CreateParameter (objectFactory, falseNorthingType,       0.0);
       method.AddDefaultParameter( falseNorthing );
-      SRSProv.IOgcCartographicProjectionParameter falseEasting            = SRSOgcSRSObjectFactoryHelper.CreateCartographicProjectionParameter (objectFactory, falseEastingType,        0.0);
+      SRSProv.IOgcCartographicProjectionParameter falseEasting            = SRSCartographicProjectionParameter.CreateParameter (objectFactory, falseEastingType,        0.0);
       method.AddDefaultParameter( falseEasting );
-      SRSProv.IOgcCartographicProjectionParameter meridian                = SRSOgcSRSObjectFactoryHelper.CreateCartographicProjectionParameter (objectFactory, meridianType,            0.0);
+      SRSProv.IOgcCartographicProjectionParameter meridian                = SRSCartographicProjectionParameter.CreateParameter (objectFactory, meridianType,            0.0);
       method.AddDefaultParameter( meridian );
-      SRSProv.IOgcCartographicProjectionParameter parallel                = SRSOgcSRSObjectFactoryHelper.CreateCartographicProjectionParameter (objectFactory, parallelType,            0.0);
+      SRSProv.IOgcCartographicProjectionParameter parallel                = SRSCartographicProjectionParameter.CreateParameter (objectFactory, parallelType,            0.0);
       method.AddDefaultParameter( parallel );
       }
     }

@@ -189,13 +189,13 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             IOgcCartographicProjectionParameterType     paramTypeFalse_Northing = null;
             // The types are kept in locals because the default block below must reuse these same
             // objects.
-            paramTypeOrigin_Lat = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin); ;
+            paramTypeOrigin_Lat = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin); ;
             method.AddParameterType (paramTypeOrigin_Lat);
-            paramTypeOrigin_Long = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin); ;
+            paramTypeOrigin_Long = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin); ;
             method.AddParameterType (paramTypeOrigin_Long);
-            paramTypeFalse_Easting = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting); ;
+            paramTypeFalse_Easting = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting); ;
             method.AddParameterType (paramTypeFalse_Easting);
-            paramTypeFalse_Northing = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing); ;
+            paramTypeFalse_Northing = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing); ;
             method.AddParameterType (paramTypeFalse_Northing);
 
             // When false, only the four types are declared and no default parameter is created.
@@ -205,13 +205,13 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 
                 // Every default is 0.0 and is built from a type fetched above. The origin is at
                 // latitude 0, longitude 0, with false easting and northing of 0.
-                param = SRSCartographicProjectionParameter.SRSCreateDefaultOgcCartographicProjectionParameter (objectFactory, paramTypeOrigin_Lat, 0.0); ;
+                param = SRSCartographicProjectionParameter.CreateParameter (objectFactory, paramTypeOrigin_Lat, 0.0); ;
                 method.AddDefaultParameter (param);
-                param = SRSCartographicProjectionParameter.SRSCreateDefaultOgcCartographicProjectionParameter (objectFactory, paramTypeOrigin_Long, 0.0); ;
+                param = SRSCartographicProjectionParameter.CreateParameter (objectFactory, paramTypeOrigin_Long, 0.0); ;
                 method.AddDefaultParameter (param);
-                param = SRSCartographicProjectionParameter.SRSCreateDefaultOgcCartographicProjectionParameter (objectFactory, paramTypeFalse_Easting, 0.0); ;
+                param = SRSCartographicProjectionParameter.CreateParameter (objectFactory, paramTypeFalse_Easting, 0.0); ;
                 method.AddDefaultParameter (param);
-                param = SRSCartographicProjectionParameter.SRSCreateDefaultOgcCartographicProjectionParameter (objectFactory, paramTypeFalse_Northing, 0.0); ;
+                param = SRSCartographicProjectionParameter.CreateParameter (objectFactory, paramTypeFalse_Northing, 0.0); ;
                 method.AddDefaultParameter (param);
             }
         }

@@ -43,15 +43,15 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             method.SetAuthorityIndependentID (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.PopularVisualizationPseudoMercator);
             method.SetReversible (true);
 
-            IOgcCartographicProjectionParameterType falseEasting = SRSDictionaryMacros.AddProjectionParameterType (paramTypeProvider, objectFactory, 
+            IOgcCartographicProjectionParameterType falseEasting = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, 
                                                                         IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType (falseEasting);
 
-            IOgcCartographicProjectionParameterType falseNorthing = SRSDictionaryMacros.AddProjectionParameterType (paramTypeProvider, objectFactory, 
+            IOgcCartographicProjectionParameterType falseNorthing = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, 
                                                                         IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType (falseNorthing);
 
-            IOgcCartographicProjectionParameterType centralMeridian = SRSDictionaryMacros.AddProjectionParameterType (paramTypeProvider, objectFactory, 
+            IOgcCartographicProjectionParameterType centralMeridian = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, 
                                                                         IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType (centralMeridian);
 
@@ -60,13 +60,13 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             if (defaultParameters)
             {
                 // All defaults are 0.0: no false origin shift and a central meridian of 0.0.
-                IOgcCartographicProjectionParameter falseEastingParam = SRSDictionaryMacros.AddProjectionParameter (objectFactory, falseEasting, 0.0);
+                IOgcCartographicProjectionParameter falseEastingParam = SRSCartographicProjectionParameter.CreateParameter (objectFactory, falseEasting, 0.0);
                 method.AddDefaultParameter (falseEastingParam);
 
-                IOgcCartographicProjectionParameter falseNorthingParam = SRSDictionaryMacros.AddProjectionParameter (objectFactory, falseNorthing, 0.0);
+                IOgcCartographicProjectionParameter falseNorthingParam = SRSCartographicProjectionParameter.CreateParameter (objectFactory, falseNorthing, 0.0);
                 method.AddDefaultParameter (falseNorthingParam);
 
-                IOgcCartographicProjectionParameter centralMeridianParam = SRSDictionaryMacros.AddProjectionParameter (objectFactory, centralMeridian, 0.0);
+                IOgcCartographicProjectionParameter centralMeridianParam = SRSCartographicProjectionParameter.CreateParameter (objectFactory, centralMeridian, 0.0);
                 method.AddDefaultParameter (centralMeridianParam);
             }
         }//  Construct()

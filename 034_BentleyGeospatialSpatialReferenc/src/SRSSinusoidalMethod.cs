@@ -44,13 +44,13 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 
             (method as IOgcTransformationMethod).SetReversible(true);
 
-            IOgcCartographicProjectionParameterType falseEastingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
+            IOgcCartographicProjectionParameterType falseEastingType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType(falseEastingType);
 
-            IOgcCartographicProjectionParameterType falseNorthingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
+            IOgcCartographicProjectionParameterType falseNorthingType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType(falseNorthingType);
 
-            IOgcCartographicProjectionParameterType centralMeridianType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
+            IOgcCartographicProjectionParameterType centralMeridianType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType(centralMeridianType);
 
             // With the flag false, no default parameters are added at all.
@@ -58,13 +58,13 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             {
                 IOgcCartographicProjectionParameter param;
 
-                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, falseEastingType, 0);
+                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, falseEastingType, 0);
                 method.AddDefaultParameter(param);
 
-                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, falseNorthingType, 0);
+                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, falseNorthingType, 0);
                 method.AddDefaultParameter(param);
 
-                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, centralMeridianType, 0);
+                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, centralMeridianType, 0);
                 method.AddDefaultParameter(param);
             }
         }

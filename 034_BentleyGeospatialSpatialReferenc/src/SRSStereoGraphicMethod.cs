@@ -43,22 +43,22 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 
             (method as IOgcTransformationMethod).SetReversible(true);
 
-            IOgcCartographicProjectionParameterType falseEastingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
+            IOgcCartographicProjectionParameterType falseEastingType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType(falseEastingType);
 
-            IOgcCartographicProjectionParameterType falseNorthingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
+            IOgcCartographicProjectionParameterType falseNorthingType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType(falseNorthingType);
 
-            IOgcCartographicProjectionParameterType centralMeridianType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
+            IOgcCartographicProjectionParameterType centralMeridianType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType(centralMeridianType);
 
-            IOgcCartographicProjectionParameterType latitudeOfOriginType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
+            IOgcCartographicProjectionParameterType latitudeOfOriginType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
             method.AddParameterType(latitudeOfOriginType);
 
-            IOgcCartographicProjectionParameterType scaleFactorType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
+            IOgcCartographicProjectionParameterType scaleFactorType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
             method.AddParameterType(scaleFactorType);
 
-            IOgcCartographicProjectionParameterType parallelScaleType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
+            IOgcCartographicProjectionParameterType parallelScaleType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
             method.AddParameterType(parallelScaleType);
 
             // Declared outside the if because the parallel scale default below is created
@@ -69,25 +69,25 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             // after the block.
             if (defaultParameters)
             {
-                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, falseEastingType, 0);
+                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, falseEastingType, 0);
                 method.AddDefaultParameter(param);
 
-                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, falseNorthingType, 0);
+                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, falseNorthingType, 0);
                 method.AddDefaultParameter(param);
 
-                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, centralMeridianType, 0);
+                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, centralMeridianType, 0);
                 method.AddDefaultParameter(param);
 
-                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, latitudeOfOriginType, 0);
+                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, latitudeOfOriginType, 0);
                 method.AddDefaultParameter(param);
 
-                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, scaleFactorType, 0);
+                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, scaleFactorType, 0);
                 method.AddDefaultParameter(param);
             }
 
             // Always added, so even a method built without defaults carries this single zero
             // parallel scale default.
-            param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, parallelScaleType, 0);
+            param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, parallelScaleType, 0);
             method.AddDefaultParameter(param);
         }
 

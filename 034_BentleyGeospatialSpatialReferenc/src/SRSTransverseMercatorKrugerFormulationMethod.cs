@@ -52,29 +52,29 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
     // Each type is fetched from the provider by its persistent ID, or created when it is not found
     // there. The same type instance is later reused for the default value, so the default matches
     // the registered type.
-    SRSProv.IOgcCartographicProjectionParameterType falseNorthingType           = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
+    SRSProv.IOgcCartographicProjectionParameterType falseNorthingType           = SRSCartographicProjectionParameter.GetParameterType ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
     method.AddParameterType( falseNorthingType );
-    SRSProv.IOgcCartographicProjectionParameterType falseEastingType           = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
+    SRSProv.IOgcCartographicProjectionParameterType falseEastingType           = SRSCartographicProjectionParameter.GetParameterType ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
     method.AddParameterType( falseEastingType );
-    SRSProv.IOgcCartographicProjectionParameterType originLongitudeType= SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
+    SRSProv.IOgcCartographicProjectionParameterType originLongitudeType= SRSCartographicProjectionParameter.GetParameterType ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
     method.AddParameterType( originLongitudeType );
-    SRSProv.IOgcCartographicProjectionParameterType originLatitudeType = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
+    SRSProv.IOgcCartographicProjectionParameterType originLatitudeType = SRSCartographicProjectionParameter.GetParameterType ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
     method.AddParameterType( originLatitudeType );
-    SRSProv.IOgcCartographicProjectionParameterType scaleFactorType            = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
+    SRSProv.IOgcCartographicProjectionParameterType scaleFactorType            = SRSCartographicProjectionParameter.GetParameterType ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
     method.AddParameterType( scaleFactorType );
     // Defaults are added in the same order as the types above. The scale factor defaults to 1.0
     // rather than 0.0, since a zero scale would collapse every coordinate to the false origin.
     if (defaultParameters == true)
       {
-      SRSProv.IOgcCartographicProjectionParameter falseNorthing           = SRSOgcSRSObjectFactoryHelper.CreateCartographicProjectionParameter (objectFactory, falseNorthingType,       0.0);
+      SRSProv.IOgcCartographicProjectionParameter falseNorthing           = SRSCartographicProjectionParameter.CreateParameter (objectFactory, falseNorthingType,       0.0);
       method.AddDefaultParameter( falseNorthing );
-      SRSProv.IOgcCartographicProjectionParameter falseEasting            = SRSOgcSRSObjectFactoryHelper.CreateCartographicProjectionParameter (objectFactory, falseEastingType,        0.0);
+      SRSProv.IOgcCartographicProjectionParameter falseEasting            = SRSCartographicProjectionParameter.CreateParameter (objectFactory, falseEastingType,        0.0);
       method.AddDefaultParameter( falseEasting );
-      SRSProv.IOgcCartographicProjectionParameter originLongitude         = SRSOgcSRSObjectFactoryHelper.CreateCartographicProjectionParameter (objectFactory, originLongitudeType,     0.0);
+      SRSProv.IOgcCartographicProjectionParameter originLongitude         = SRSCartographicProjectionParameter.CreateParameter (objectFactory, originLongitudeType,     0.0);
       method.AddDefaultParameter( originLongitude );
-      SRSProv.IOgcCartographicProjectionParameter originLatitude          = SRSOgcSRSObjectFactoryHelper.CreateCartographicProjectionParameter (objectFactory, originLatitudeType,      0.0);
+      SRSProv.IOgcCartographicProjectionParameter originLatitude          = SRSCartographicProjectionParameter.CreateParameter (objectFactory, originLatitudeType,      0.0);
       method.AddDefaultParameter( originLatitude );
-      SRSProv.IOgcCartographicProjectionParameter scaleFactor             = SRSOgcSRSObjectFactoryHelper.CreateCartographicProjectionParameter (objectFactory, scaleFactorType,         1.0);
+      SRSProv.IOgcCartographicProjectionParameter scaleFactor             = SRSCartographicProjectionParameter.CreateParameter (objectFactory, scaleFactorType,         1.0);
       method.AddDefaultParameter( scaleFactor );
       }
     }

@@ -67,27 +67,27 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             IOgcCartographicProjectionParameterType falseNorthingParameterType;
             // Natural-origin parameter set with a scale factor. Each type is held in a local so
             // that the default built for it below refers to the registered instance.
-            falseNorthingParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
+            falseNorthingParameterType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType(falseNorthingParameterType);
 
             // false easting parameter
             IOgcCartographicProjectionParameterType falseEastingParameterType;
-            falseEastingParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
+            falseEastingParameterType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType(falseEastingParameterType);
 
             // longitude of natural origin parameter
             IOgcCartographicProjectionParameterType longitudeOfNaturalOriginParameterType;
-            longitudeOfNaturalOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
+            longitudeOfNaturalOriginParameterType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType(longitudeOfNaturalOriginParameterType);
 
             // latitude of natural origin parameter
             IOgcCartographicProjectionParameterType latitudeOfNaturalOriginParameterType;
-            latitudeOfNaturalOriginParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
+            latitudeOfNaturalOriginParameterType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
             method.AddParameterType(latitudeOfNaturalOriginParameterType);
 
             // scale factor parameter
             IOgcCartographicProjectionParameterType scaleFactorParameterType;
-            scaleFactorParameterType = SRSProjectionHelpers.GetSRSCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
+            scaleFactorParameterType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
             method.AddParameterType(scaleFactorParameterType);
 
             // default parameters
@@ -99,25 +99,25 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
                 #region add default parameters for parameter value Transverse Mercator (South Oriented)
 
                 // falseNorthingParameterType
-                defaultParameter = SRSProjectionHelpers.CreateOgcCartographicProjectionParameter(objectFactory, falseNorthingParameterType, 0);
+                defaultParameter = SRSCartographicProjectionParameter.CreateParameter(objectFactory, falseNorthingParameterType, 0);
                 // Defaults are created only after all five types exist, since each default is
                 // built from one of them.
                 method.AddDefaultParameter(defaultParameter);
 
                 // falseEastingParameterType
-                defaultParameter = SRSProjectionHelpers.CreateOgcCartographicProjectionParameter(objectFactory, falseEastingParameterType, 0);
+                defaultParameter = SRSCartographicProjectionParameter.CreateParameter(objectFactory, falseEastingParameterType, 0);
                 method.AddDefaultParameter(defaultParameter);
 
                 // longitudeOfNaturalOriginParameterType
-                defaultParameter = SRSProjectionHelpers.CreateOgcCartographicProjectionParameter(objectFactory, longitudeOfNaturalOriginParameterType, 0);
+                defaultParameter = SRSCartographicProjectionParameter.CreateParameter(objectFactory, longitudeOfNaturalOriginParameterType, 0);
                 method.AddDefaultParameter(defaultParameter);
 
                 // latitudeOfNaturalOriginParameterType
-                defaultParameter = SRSProjectionHelpers.CreateOgcCartographicProjectionParameter(objectFactory, latitudeOfNaturalOriginParameterType, 0);
+                defaultParameter = SRSCartographicProjectionParameter.CreateParameter(objectFactory, latitudeOfNaturalOriginParameterType, 0);
                 method.AddDefaultParameter(defaultParameter);
 
                 // scaleFactorParameterType
-                defaultParameter = SRSProjectionHelpers.CreateOgcCartographicProjectionParameter(objectFactory, scaleFactorParameterType, 1);
+                defaultParameter = SRSCartographicProjectionParameter.CreateParameter(objectFactory, scaleFactorParameterType, 1);
                 // The scale factor defaults to 1, not 0. Offsets from the central meridian are
                 // multiplied by it, so 0 would collapse every point onto the false easting and
                 // northing. A factor of 1 leaves a 500 m offset at 500 m.

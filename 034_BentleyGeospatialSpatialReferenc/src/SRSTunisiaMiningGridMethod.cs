@@ -49,25 +49,25 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
     // The false northing, false easting and skew orientation use Dou-specific type IDs, so they
     // stay distinct from the generic FalseNorthing and FalseEasting types used by the other
     // methods.
-    SRSProv.IOgcCartographicProjectionParameterType falseNorthingType           = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
+    SRSProv.IOgcCartographicProjectionParameterType falseNorthingType           = SRSCartographicProjectionParameter.GetParameterType ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
     method.AddParameterType( falseNorthingType );
-    SRSProv.IOgcCartographicProjectionParameterType falseEastingType            = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
+    SRSProv.IOgcCartographicProjectionParameterType falseEastingType            = SRSCartographicProjectionParameter.GetParameterType ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
     method.AddParameterType( falseEastingType );
-    SRSProv.IOgcCartographicProjectionParameterType skewOrientationType         = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Azimuth_of_initial_line);
+    SRSProv.IOgcCartographicProjectionParameterType skewOrientationType         = SRSCartographicProjectionParameter.GetParameterType ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Azimuth_of_initial_line);
     method.AddParameterType( skewOrientationType );
     // Only one check point parameter is registered, under the TunisiaCheckPointNorthings ID.
-    SRSProv.IOgcCartographicProjectionParameterType checkPoint01NorthingType    = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Tunisia_check_point_northings);
+    SRSProv.IOgcCartographicProjectionParameterType checkPoint01NorthingType    = SRSCartographicProjectionParameter.GetParameterType ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Tunisia_check_point_northings);
     method.AddParameterType( checkPoint01NorthingType );
     // Every default here is 0.0, including the skew orientation and the check point northing.
     if (defaultParameters == true)
       {
-      SRSProv.IOgcCartographicProjectionParameter falseNorthing          = SRSOgcSRSObjectFactoryHelper.CreateCartographicProjectionParameter (objectFactory, falseNorthingType,       0.0);
+      SRSProv.IOgcCartographicProjectionParameter falseNorthing          = SRSCartographicProjectionParameter.CreateParameter (objectFactory, falseNorthingType,       0.0);
       method.AddDefaultParameter( falseNorthing );
-      SRSProv.IOgcCartographicProjectionParameter falseEasting           = SRSOgcSRSObjectFactoryHelper.CreateCartographicProjectionParameter (objectFactory, falseEastingType,        0.0);
+      SRSProv.IOgcCartographicProjectionParameter falseEasting           = SRSCartographicProjectionParameter.CreateParameter (objectFactory, falseEastingType,        0.0);
       method.AddDefaultParameter( falseEasting );
-      SRSProv.IOgcCartographicProjectionParameter skewOrientation        = SRSOgcSRSObjectFactoryHelper.CreateCartographicProjectionParameter (objectFactory, skewOrientationType,     0.0);
+      SRSProv.IOgcCartographicProjectionParameter skewOrientation        = SRSCartographicProjectionParameter.CreateParameter (objectFactory, skewOrientationType,     0.0);
       method.AddDefaultParameter( skewOrientation );
-      SRSProv.IOgcCartographicProjectionParameter checkPoint01Northing   = SRSOgcSRSObjectFactoryHelper.CreateCartographicProjectionParameter (objectFactory, checkPoint01NorthingType,    0.0);
+      SRSProv.IOgcCartographicProjectionParameter checkPoint01Northing   = SRSCartographicProjectionParameter.CreateParameter (objectFactory, checkPoint01NorthingType,    0.0);
       method.AddDefaultParameter( checkPoint01Northing );
       }
     }

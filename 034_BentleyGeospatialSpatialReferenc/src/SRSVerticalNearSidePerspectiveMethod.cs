@@ -43,23 +43,23 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             method.SetAuthorityIndependentID (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.VerticalNearSidePerspective);
             method.SetReversible (true);
 
-            IOgcCartographicProjectionParameterType falseEasting = SRSDictionaryMacros.AddProjectionParameterType (paramTypeProvider, objectFactory, 
+            IOgcCartographicProjectionParameterType falseEasting = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, 
                                                                         IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType (falseEasting);
 
-            IOgcCartographicProjectionParameterType falseNorthing = SRSDictionaryMacros.AddProjectionParameterType (paramTypeProvider, objectFactory, 
+            IOgcCartographicProjectionParameterType falseNorthing = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, 
                                                                         IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType (falseNorthing);
 
-            IOgcCartographicProjectionParameterType latitudeOfOrigin = SRSDictionaryMacros.AddProjectionParameterType (paramTypeProvider, objectFactory, 
+            IOgcCartographicProjectionParameterType latitudeOfOrigin = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, 
                                                                         IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
             method.AddParameterType (latitudeOfOrigin);
 
-            IOgcCartographicProjectionParameterType longitudeOfOrigin = SRSDictionaryMacros.AddProjectionParameterType (paramTypeProvider, objectFactory, 
+            IOgcCartographicProjectionParameterType longitudeOfOrigin = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, 
                                                                         IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType (longitudeOfOrigin);
 
-            IOgcCartographicProjectionParameterType height = SRSDictionaryMacros.AddProjectionParameterType (paramTypeProvider, objectFactory, 
+            IOgcCartographicProjectionParameterType height = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, 
                                                                         IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Viewpoint_height);
             method.AddParameterType (height);
 
@@ -67,21 +67,21 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             // added.
             if (defaultParameters)
             {
-                IOgcCartographicProjectionParameter falseEastingParam = SRSDictionaryMacros.AddProjectionParameter (objectFactory, falseEasting, 0.0);
+                IOgcCartographicProjectionParameter falseEastingParam = SRSCartographicProjectionParameter.CreateParameter (objectFactory, falseEasting, 0.0);
                 method.AddDefaultParameter (falseEastingParam);
 
-                IOgcCartographicProjectionParameter falseNorthingParam = SRSDictionaryMacros.AddProjectionParameter (objectFactory, falseNorthing, 0.0);
+                IOgcCartographicProjectionParameter falseNorthingParam = SRSCartographicProjectionParameter.CreateParameter (objectFactory, falseNorthing, 0.0);
                 method.AddDefaultParameter (falseNorthingParam);
 
                 // Origin defaults to latitude 0.0, longitude 0.0; the same local is reused for the
                 // longitude parameter once the latitude one has been added.
-                IOgcCartographicProjectionParameter originParam = SRSDictionaryMacros.AddProjectionParameter (objectFactory, latitudeOfOrigin, 0.0);
+                IOgcCartographicProjectionParameter originParam = SRSCartographicProjectionParameter.CreateParameter (objectFactory, latitudeOfOrigin, 0.0);
                 method.AddDefaultParameter (originParam);
-                originParam = SRSDictionaryMacros.AddProjectionParameter (objectFactory, longitudeOfOrigin, 0.0);
+                originParam = SRSCartographicProjectionParameter.CreateParameter (objectFactory, longitudeOfOrigin, 0.0);
                 method.AddDefaultParameter (originParam);
 
                 // Height is the only nonzero default, 1.0; the other four defaults are 0.0.
-                IOgcCartographicProjectionParameter heightParam = SRSDictionaryMacros.AddProjectionParameter (objectFactory, height, 1.0);
+                IOgcCartographicProjectionParameter heightParam = SRSCartographicProjectionParameter.CreateParameter (objectFactory, height, 1.0);
                 method.AddDefaultParameter (heightParam);
             }
         }//  Construct()

@@ -39,18 +39,18 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             method.SetReversible (true);
 
             // setup the mandatory method parameters
-            IOgcCartographicProjectionParameterType centralMeridianType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
+            IOgcCartographicProjectionParameterType centralMeridianType = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType (centralMeridianType);
 
-            IOgcCartographicProjectionParameterType falseEastingType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
+            IOgcCartographicProjectionParameterType falseEastingType = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType (falseEastingType);
 
             // StandardParallel1 is the only shape parameter registered here. The other three set
             // the origin and offsets.
-            IOgcCartographicProjectionParameterType standardParallelType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_1st_standard_parallel);
+            IOgcCartographicProjectionParameterType standardParallelType = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_1st_standard_parallel);
             method.AddParameterType (standardParallelType);
 
-            IOgcCartographicProjectionParameterType falseNorthingType = ModuleProjection.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
+            IOgcCartographicProjectionParameterType falseNorthingType = SRSCartographicProjectionParameter.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType (falseNorthingType);
 
             // All four defaults are 0.0, created in registration order from the same type objects
@@ -58,10 +58,10 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             if (defaultParameters)
                 {
                 IOgcCartographicProjectionParameter parameter;
-                parameter = ModuleProjection.CreateParameter (objectFactory, centralMeridianType, 0.0); method.AddDefaultParameter (parameter);
-                parameter = ModuleProjection.CreateParameter (objectFactory, falseEastingType, 0.0); method.AddDefaultParameter (parameter);
-                parameter = ModuleProjection.CreateParameter (objectFactory, standardParallelType, 0.0); method.AddDefaultParameter (parameter);
-                parameter = ModuleProjection.CreateParameter (objectFactory, falseNorthingType, 0.0); method.AddDefaultParameter (parameter);
+                parameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, centralMeridianType, 0.0); method.AddDefaultParameter (parameter);
+                parameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, falseEastingType, 0.0); method.AddDefaultParameter (parameter);
+                parameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, standardParallelType, 0.0); method.AddDefaultParameter (parameter);
+                parameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, falseNorthingType, 0.0); method.AddDefaultParameter (parameter);
                 }
             }
 

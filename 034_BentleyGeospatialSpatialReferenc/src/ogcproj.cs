@@ -15,7 +15,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             : base()
         {
             // Passing null for both the provider and the factory leaves it to
-            // SRSCartographicParameterTypesProvider.CreateType and
+            // SRSCartographicProjectionParameter.GetParameterType and
             // SRSCartographicProjectionParameter.CreateParameter to choose how types and
             // parameters are made.
             Construct(this, null, null, defaultParameters);
@@ -65,12 +65,12 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             // paramType holds the third parameter type so the optional default below can be built
             // against the same type object that was registered, rather than creating a second one.
             IOgcCartographicProjectionParameterType paramType;
-            IOgcCartographicProjectionParameterType paramFalseEasting = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
+            IOgcCartographicProjectionParameterType paramFalseEasting = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType(paramFalseEasting);
-            IOgcCartographicProjectionParameterType paramFalseNorthing = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
+            IOgcCartographicProjectionParameterType paramFalseNorthing = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType(paramFalseNorthing);
 
-            paramType = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_1st_standard_parallel);
+            paramType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_1st_standard_parallel);
             method.AddParameterType(paramType);
             
             // Defaults are added only on request, and each is built from the type object
@@ -152,12 +152,12 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             method.SetReversible(true);
 
             IOgcCartographicProjectionParameterType paramType;
-            IOgcCartographicProjectionParameterType paramFalseEasting = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
+            IOgcCartographicProjectionParameterType paramFalseEasting = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType(paramFalseEasting);
-            IOgcCartographicProjectionParameterType paramFalseNorthing = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
+            IOgcCartographicProjectionParameterType paramFalseNorthing = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType(paramFalseNorthing);
 
-            paramType = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Diameter);
+            paramType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Diameter);
             method.AddParameterType(paramType);
 
 
@@ -240,12 +240,12 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             method.SetReversible(true);
 
             IOgcCartographicProjectionParameterType paramType;
-            IOgcCartographicProjectionParameterType paramFalseEasting = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
+            IOgcCartographicProjectionParameterType paramFalseEasting = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType(paramFalseEasting);
-            IOgcCartographicProjectionParameterType paramFalseNorthing = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
+            IOgcCartographicProjectionParameterType paramFalseNorthing = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType(paramFalseNorthing);
 
-            paramType = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
+            paramType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType(paramType);
             
 
@@ -329,12 +329,12 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             method.SetReversible(true);
 
             IOgcCartographicProjectionParameterType paramType;
-            IOgcCartographicProjectionParameterType paramFalseEasting = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
+            IOgcCartographicProjectionParameterType paramFalseEasting = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType(paramFalseEasting);
-            IOgcCartographicProjectionParameterType paramFalseNorthing = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
+            IOgcCartographicProjectionParameterType paramFalseNorthing = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType(paramFalseNorthing);
 
-            paramType = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
+            paramType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType(paramType);
             
             if (defaultParameters)
@@ -414,12 +414,12 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             method.SetReversible(true);
 
             IOgcCartographicProjectionParameterType paramType;
-            IOgcCartographicProjectionParameterType paramFalseEasting = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
+            IOgcCartographicProjectionParameterType paramFalseEasting = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType(paramFalseEasting);
-            IOgcCartographicProjectionParameterType paramFalseNorthing = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
+            IOgcCartographicProjectionParameterType paramFalseNorthing = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType(paramFalseNorthing);
 
-            paramType = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
+            paramType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType(paramType);
             
             if (defaultParameters)
@@ -499,12 +499,12 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             method.SetReversible(true);
 
             IOgcCartographicProjectionParameterType paramType;
-            IOgcCartographicProjectionParameterType paramFalseEasting = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
+            IOgcCartographicProjectionParameterType paramFalseEasting = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType(paramFalseEasting);
-            IOgcCartographicProjectionParameterType paramFalseNorthing = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
+            IOgcCartographicProjectionParameterType paramFalseNorthing = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType(paramFalseNorthing);
 
-            paramType = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
+            paramType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType(paramType);
             
             if (defaultParameters)
@@ -583,12 +583,12 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             method.SetReversible(true);
 
             IOgcCartographicProjectionParameterType paramType;
-            IOgcCartographicProjectionParameterType paramFalseEasting = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
+            IOgcCartographicProjectionParameterType paramFalseEasting = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_easting);
             method.AddParameterType(paramFalseEasting);
-            IOgcCartographicProjectionParameterType paramFalseNorthing = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
+            IOgcCartographicProjectionParameterType paramFalseNorthing = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
             method.AddParameterType(paramFalseNorthing);
 
-            paramType = SRSCartographicParameterTypesProvider.CreateType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
+            paramType = SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
             method.AddParameterType(paramType);
             
             if (defaultParameters)

@@ -75,66 +75,10 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             parameter.SetValue(value);
             return parameter;
         }
-
-        public static IOgcCartographicProjectionParameterType SRSGetOgcCartographicProjectionParameterType(ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID id)
-        {
-            return GetParameterType(paramTypeProvider, objectFactory, id);
-        }
-
-        public static IOgcCartographicProjectionParameter SRSCreateDefaultOgcCartographicProjectionParameter(IOgcSRSObjectFactory objectFactory, IOgcCartographicProjectionParameterType type, double value)
-        {
-            return CreateParameter(objectFactory, type, value);
-        }
-    }
-
-    // The other names under which the projection methods call the same two helpers.
-
-    public static class SRSCartographicParameterTypesProvider
-    {
-        public static IOgcCartographicProjectionParameterType CreateType(ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID id)
-        {
-            return SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, id);
-        }
-    }
-
-    public static class Utils
-    {
-        public static IOgcCartographicProjectionParameterType GetOgcCartographicProjectionParameterType(ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID id)
-        {
-            return SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, id);
-        }
-
-        public static IOgcCartographicProjectionParameter CreateOgcCartographicProjectionParameter(IOgcSRSObjectFactory objectFactory, IOgcCartographicProjectionParameterType type, double value)
-        {
-            return SRSCartographicProjectionParameter.CreateParameter(objectFactory, type, value);
-        }
-    }
-
-    public static class SRSProjectionHelpers
-    {
-        public static IOgcCartographicProjectionParameterType GetSRSCartographicProjectionParameterType(ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID id)
-        {
-            return SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, id);
-        }
-
-        public static IOgcCartographicProjectionParameter CreateOgcCartographicProjectionParameter(IOgcSRSObjectFactory objectFactory, IOgcCartographicProjectionParameterType type, double value)
-        {
-            return SRSCartographicProjectionParameter.CreateParameter(objectFactory, type, value);
-        }
     }
 
     public static class Module1
     {
-        public static IOgcCartographicProjectionParameterType CreateCartographicProjectionParameterType(ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID id)
-        {
-            return SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, id);
-        }
-
-        public static IOgcCartographicProjectionParameter CreateCartographicProjectionParameter(IOgcSRSObjectFactory objectFactory, IOgcCartographicProjectionParameterType type, double value)
-        {
-            return SRSCartographicProjectionParameter.CreateParameter(objectFactory, type, value);
-        }
-
         public static IOgcIntegerValueLimitation CreateIntegerValueLimitation(IOgcSRSObjectFactory objectFactory, int minimum, int maximum)
         {
             IOgcIntegerValueLimitation limitation = objectFactory == null ? null : objectFactory.CreateIntegerValueLimitation(minimum, maximum);
@@ -148,65 +92,8 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         }
     }
 
-    public static class ModuleProjection
-    {
-        public static IOgcCartographicProjectionParameterType GetParameterType(ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID id)
-        {
-            return SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, id);
-        }
-
-        public static IOgcCartographicProjectionParameter CreateParameter(IOgcSRSObjectFactory objectFactory, IOgcCartographicProjectionParameterType type, double value)
-        {
-            return SRSCartographicProjectionParameter.CreateParameter(objectFactory, type, value);
-        }
-    }
-
-    public static class SRSOgcSRSObjectFactoryHelper
-    {
-        public static IOgcCartographicProjectionParameterType GetCartographicProjectionParameterTypeFromPersistentIDOrCreate(ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID id)
-        {
-            return SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, id);
-        }
-
-        public static IOgcCartographicProjectionParameter CreateCartographicProjectionParameter(IOgcSRSObjectFactory objectFactory, IOgcCartographicProjectionParameterType type, double value)
-        {
-            return SRSCartographicProjectionParameter.CreateParameter(objectFactory, type, value);
-        }
-    }
-
-    public static class SRSDictionaryMacros
-    {
-        public static IOgcCartographicProjectionParameterType AddProjectionParameterType(ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID id)
-        {
-            return SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, id);
-        }
-
-        public static IOgcCartographicProjectionParameter AddProjectionParameter(IOgcSRSObjectFactory objectFactory, IOgcCartographicProjectionParameterType type, double value)
-        {
-            return SRSCartographicProjectionParameter.CreateParameter(objectFactory, type, value);
-        }
-    }
-
-    public static class SRSCartographicProjectionFactory
-    {
-        public static IOgcCartographicProjectionParameterType AddStandardCartographicParameter(ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID id)
-        {
-            return SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, id);
-        }
-
-        public static IOgcCartographicProjectionParameter AddDefaultCartographicParameter(IOgcSRSObjectFactory objectFactory, IOgcCartographicProjectionParameterType type, double value)
-        {
-            return SRSCartographicProjectionParameter.CreateParameter(objectFactory, type, value);
-        }
-    }
-
     public static class SRSPredefinedParameterTypes
     {
-        public static IOgcCartographicProjectionParameter CreateParameter(IOgcSRSObjectFactory objectFactory, IOgcCartographicProjectionParameterType type, double value)
-        {
-            return SRSCartographicProjectionParameter.CreateParameter(objectFactory, type, value);
-        }
-
         public static IOgcCartographicProjectionParameterType GetCentralMeridian(ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory)
         {
             return SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
@@ -243,22 +130,6 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             limitation.MinimumValue = minimum;
             limitation.MaximumValue = maximum;
             return limitation;
-        }
-    }
-}
-
-namespace Bentley.Geospatial.SpatialReferenceSystems.Internal
-{
-    public static class AuthorityIndependentCalls
-    {
-        public static IOgcCartographicProjectionParameterType GetCartographicProjectionParameterType(ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID id)
-        {
-            return SRSCartographicProjectionParameter.GetParameterType(paramTypeProvider, objectFactory, id);
-        }
-
-        public static IOgcCartographicProjectionParameter CreateCartographicProjectionParameter(IOgcSRSObjectFactory objectFactory, IOgcCartographicProjectionParameterType type, double value)
-        {
-            return SRSCartographicProjectionParameter.CreateParameter(objectFactory, type, value);
         }
     }
 }
