@@ -37,11 +37,6 @@ namespace Bentley.Civil.DTM.ImportExport
             }
         }
 
-        public IEnumerable<DTMImportExportProvider> Providers
-        {
-            get { return m_providers; }
-        }
-
         /// <summary>
         /// A second provider of a name already registered is not added.
         /// </summary>
