@@ -67,7 +67,7 @@ namespace Syrofen.DesignStandards.Forms.Tests
             {
                 int id = conduits.Add();
                 ((IEditField)conduits.ModelingElementField("Label")).SetValue(id, conduit.Key);
-                ((IEditField)conduits.DomainElementField("ConduitDiameter", "Physical")).SetValue(id, conduit.Value);
+                ((IEditField)conduits.DomainElementField("ConduitDiameter", "Physical")).SetValue(id, Feet(conduit.Value));
                 m_conduits[conduit.Key] = id;
             }
         }
@@ -182,7 +182,7 @@ namespace Syrofen.DesignStandards.Forms.Tests
             definitions.DomainDataSet = Project.DomainDataSet;
             IField diameter = Project.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).DomainElementField("ConduitDiameter", "Physical");
             definitions.Add(new DesignStandardQueryBasedDefinition(true, "Most size", NotificationLevel.Error, (int)DomainElementType.ConduitElementManager, null, diameter,
-                (int)ComparisonOperator.LessThanOrEqualTo, "1.0", 0, 0, 0, Syrofen.Support.Units.Unit.Meters, Guid.NewGuid()));
+                (int)ComparisonOperator.LessThanOrEqualTo, Feet(1.0).ToString(), 0, 0, 0, Syrofen.Support.Units.Unit.Feet, Guid.NewGuid()));
 
             DesignStandardProjectRunner runner = new DesignStandardProjectRunner(definitions, Project);
             bool computable = false;
@@ -231,7 +231,7 @@ namespace Syrofen.DesignStandards.Forms.Tests
             List<IDesignStandardDefinition> definitions = new List<IDesignStandardDefinition>
             {
                 new Syrofen.DesignStandards.Calculations.Definitions.DesignStandardDefinition(true, "Size", NotificationLevel.Warning, (int)DomainElementType.ConduitElementManager, conduits.DomainElementField("ConduitDiameter", "Physical"),
-                    Enum.GetNames(typeof(ComparisonOperator)).Length + 1, "", 0.5, 1.0, 0, Syrofen.Support.Units.Unit.Meters, Guid.NewGuid()),
+                    Enum.GetNames(typeof(ComparisonOperator)).Length + 1, "", Feet(0.5), Feet(1.0), 0, Syrofen.Support.Units.Unit.Feet, Guid.NewGuid()),
                 new Syrofen.DesignStandards.Calculations.Definitions.DesignStandardDefinition(true, "Shape", NotificationLevel.Error, (int)DomainElementType.ConduitElementManager, conduits.DomainElementField("ConduitShape", "Physical"),
                     (int)ComparisonOperator.EqualTo, "CircularPipe", 0, 0, 2, Syrofen.Support.Units.Unit.None, Guid.NewGuid()),
             };
@@ -244,7 +244,7 @@ namespace Syrofen.DesignStandards.Forms.Tests
             Assert.Equal(m_conduits["CO-2"], found[0].ElementId);
             Assert.Equal("ConduitShape is not CircularPipe", runner.MessagesManager.GetMessageFor(found[0]));
             Assert.Equal(new[] { m_conduits["CO-1"], m_conduits["CO-3"] }, ((DesignStandardMessageCollection)found[1]).Messages.Select(m => m.ElementId).OrderBy(id => id));
-            Assert.Equal("ConduitDiameter is 0.3 m, outside the range 0.5 m to 1 m", runner.MessagesManager.GetMessageFor(((DesignStandardMessageCollection)found[1]).Messages[0]));
+            Assert.Equal("ConduitDiameter is 0.98 ft, outside the range 1.64 ft to 3.28 ft", runner.MessagesManager.GetMessageFor(((DesignStandardMessageCollection)found[1]).Messages[0]));
         }
 
         private DesignStandardQueryBasedMessagesManager Messages
@@ -256,6 +256,12 @@ namespace Syrofen.DesignStandards.Forms.Tests
         /// A new row of the editor's grid (its New button), labelled, on the conduits' diameter, with
         /// the operator given (none: -1), entered as the grid enters edits.
         /// </summary>
+        /// <summary>A length given in metres as the model stores it (feet, the unit that definitions made outside the editor name).</summary>
+        private static double Feet(double metres)
+        {
+            return Syrofen.Support.Units.Unit.Feet.ConvertFrom(metres, Syrofen.Support.Units.Unit.Meters);
+        }
+
         private static DesignStandardsEditorModel NewConduitDiameterRow(DesignStandardsDefinitionForm form, string label, int comparison)
         {
             DesignStandardsEditorModel editor = (DesignStandardsEditorModel)Find<Syrofen.Framework.Windows.Forms.Grid.Components.FlexGridControl>(form, "flexGridControlDesignStandards").TableModel;
