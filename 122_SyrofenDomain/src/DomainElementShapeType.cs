@@ -281,6 +281,8 @@ namespace Syrofen.Domain
         StructureWeir = -1444, SanitaryOutletStructureWeir = -1445, StorageNode = -1446,
         // Node types the gravity-derived engine (082) reads inverts of that no data set here has.
         Gsr = -1447, YardDrain = -1448, DividingWeir = -1449, UserDefinedGripElement = -1450, StormInflow = -1451, SanitaryInflow = -1452,
+        // Element types of other products that the ribbon's commands (143) select or list; no data set here has them.
+        TrafficJunction = -1453, TrafficLane = -1454, RoadCulvert = -1455, ForebayProperty = -1456, AqueductProperty = -1457,
     }
 
 

@@ -9,7 +9,7 @@ namespace Syrofen.Framework.UI.Integration
 	/// <summary>
 	/// Holds only static members. The private constructor prevents instances.
 	/// </summary>
-	internal sealed class ImageLibrary
+	public sealed class ImageLibrary
 	{
 		/// <summary>
 		/// Only static members should be used in this class.
@@ -51,7 +51,7 @@ namespace Syrofen.Framework.UI.Integration
 		/// </summary>
 		/// <param name="icon">Icon to convert.</param>
 		/// <returns>BitmapSource.</returns>
-		internal static BitmapSource ConvertBitmapToBitmapSource(Icon icon)
+		public static BitmapSource ConvertBitmapToBitmapSource(Icon icon)
 		{
 			// The icon is converted through Bitmap and reuses the Bitmap overload.
 			return ConvertBitmapToBitmapSource(icon.ToBitmap());

@@ -151,6 +151,7 @@ namespace Telerik.Windows.Controls
 		public bool CloseOnClick { get; set; }
 		public bool IsSelectable { get; set; } = true;
 		public bool IsGroupSeparator { get; set; }
+		public bool IsDefault { get; set; }
 		public Brush HeaderForeground { get; set; }
 
 		/// <summary>Runs the command; an item that closes on click closes the backstage.</summary>

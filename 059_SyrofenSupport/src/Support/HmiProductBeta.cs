@@ -110,5 +110,8 @@ namespace Syrofen.Support.Support
       WaterGEMS = 45,
       // The product that a derived-results engine takes when no calculation options retriever names one.
       InlineHydrographComputation = 46,
+      // Products whose own element types the ribbon's commands (143) choose; no product built here is them.
+      HydroFlowModeler = 60, HydroFlowPlus = 61, HydroFlowEngine = 62, FpWater = 63, FpWastewater = 64, FpWaterOld = 65,
+      HestiaAir = 66, HestiaWater = 67, HammerStudio = 68, SewerCad = 69,
       }
    }

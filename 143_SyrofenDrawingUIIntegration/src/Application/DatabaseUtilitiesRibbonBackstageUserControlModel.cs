@@ -1,7 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Input;
 using System.Windows.Media;
-using Syrofen.Drawing.UI.Integration.Library;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.UI.Integration;
 using Syrofen.Framework.Windows.Forms.Forms;
@@ -43,21 +42,21 @@ namespace Syrofen.Drawing.UI.Integration.Application
         /// otherwise the cast throws.
         /// </summary>
         [SuppressMessage("Microsoft.Design", "CA1011:ConsiderPassingBaseTypesAsParameters", Justification = "This ain't no library. Push it.")]
-        public ImageSource CompactDatabaseCommandImageSource { get { return IconUtilities.ToImageSource((System.Drawing.Icon)GraphicResourceManager.Current[((IRibbonUICommand)CompactDatabaseCommand).GraphicResourceKey]); } }
+        public ImageSource CompactDatabaseCommandImageSource { get { return ImageLibrary.ConvertBitmapToBitmapSource((System.Drawing.Icon)GraphicResourceManager.Current[((IRibbonUICommand)CompactDatabaseCommand).GraphicResourceKey]); } }
 
         public ICommand SynchronizeDrawingCommand { get { return RibbonUICommandFactory.GetUICommand("ToolsSynchronizeDrawing"); } }
 
         public string SynchronizeDrawingCommandLabel { get { return ((IRibbonUICommand)SynchronizeDrawingCommand).GetCleanLabel(); } }
 
         [SuppressMessage("Microsoft.Design", "CA1011:ConsiderPassingBaseTypesAsParameters", Justification = "This ain't no library. Push it.")]
-        public ImageSource SynchronizeDrawingCommandImageSource { get { return IconUtilities.ToImageSource((System.Drawing.Icon)GraphicResourceManager.Current[((IRibbonUICommand)SynchronizeDrawingCommand).GraphicResourceKey]); } }
+        public ImageSource SynchronizeDrawingCommandImageSource { get { return ImageLibrary.ConvertBitmapToBitmapSource((System.Drawing.Icon)GraphicResourceManager.Current[((IRibbonUICommand)SynchronizeDrawingCommand).GraphicResourceKey]); } }
 
         public ICommand UpdateDatabaseCacheCommand { get { return RibbonUICommandFactory.GetUICommand("ToolsUpdateDatabaseCaches"); } }
 
         public string UpdateDatabaseCacheCommandLabel { get { return ((IRibbonUICommand)UpdateDatabaseCacheCommand).GetCleanLabel(); } }
 
         [SuppressMessage("Microsoft.Design", "CA1011:ConsiderPassingBaseTypesAsParameters", Justification = "This ain't no library. Push it.")]
-        public ImageSource UpdateDatabaseCacheCommandImageSource { get { return IconUtilities.ToImageSource((System.Drawing.Icon)GraphicResourceManager.Current[((IRibbonUICommand)UpdateDatabaseCacheCommand).GraphicResourceKey]); } }
+        public ImageSource UpdateDatabaseCacheCommandImageSource { get { return ImageLibrary.ConvertBitmapToBitmapSource((System.Drawing.Icon)GraphicResourceManager.Current[((IRibbonUICommand)UpdateDatabaseCacheCommand).GraphicResourceKey]); } }
 
         /// <summary>
         /// The property says "Results" but the command key says calculation files copied from the
@@ -68,14 +67,14 @@ namespace Syrofen.Drawing.UI.Integration.Application
         public string CopyResultsFromDirectoryCommandLabel { get { return ((IRibbonUICommand)CopyResultsFromDirectoryCommand).GetCleanLabel(); } }
 
         [SuppressMessage("Microsoft.Design", "CA1011:ConsiderPassingBaseTypesAsParameters", Justification = "This ain't no library. Push it.")]
-        public ImageSource CopyResultsFromDirectoryCommandImageSource { get { return IconUtilities.ToImageSource((System.Drawing.Icon)GraphicResourceManager.Current[((IRibbonUICommand)CopyResultsFromDirectoryCommand).GraphicResourceKey]); } }
+        public ImageSource CopyResultsFromDirectoryCommandImageSource { get { return ImageLibrary.ConvertBitmapToBitmapSource((System.Drawing.Icon)GraphicResourceManager.Current[((IRibbonUICommand)CopyResultsFromDirectoryCommand).GraphicResourceKey]); } }
 
         public ICommand CopyResultsToDirectoryCommand { get { return RibbonUICommandFactory.GetUICommand("ToolsCopyCalculationFilesToProjectDirectory"); } }
 
         public string CopyResultsToDirectoryCommandLabel { get { return ((IRibbonUICommand)CopyResultsToDirectoryCommand).GetCleanLabel(); } }
 
         [SuppressMessage("Microsoft.Design", "CA1011:ConsiderPassingBaseTypesAsParameters", Justification = "This ain't no library. Push it.")]
-        public ImageSource CopyResultsToDirectoryCommandImageSource { get { return IconUtilities.ToImageSource((System.Drawing.Icon)GraphicResourceManager.Current[((IRibbonUICommand)CopyResultsToDirectoryCommand).GraphicResourceKey]); } }
+        public ImageSource CopyResultsToDirectoryCommandImageSource { get { return ImageLibrary.ConvertBitmapToBitmapSource((System.Drawing.Icon)GraphicResourceManager.Current[((IRibbonUICommand)CopyResultsToDirectoryCommand).GraphicResourceKey]); } }
 
         /// <summary>
         /// Builds a new list on each read with a fixed order of five entries, so editing the

@@ -41,14 +41,14 @@ namespace Syrofen.Drawing.UI.Integration.Application
     {
       // Looked up by key in the current text manager on every read, so a change of text set shows
       // without rebinding.
-      get { return Support.Support.TextManager.Current["BentleyLinksLabel"]; }
+      get { return TextManager.Current["BentleyLinksLabel"]; }
     }
 
     public override string Label
     {
       // Ampersands and a trailing ellipsis suit menu text but not a backstage heading, so both are
       // stripped from the base label.
-      get { return base.Label.StripAmpersands().StripEllipsis(); }
+      get { return StringLibrary.StripEllipsis(StringLibrary.StripAmpersands(base.Label)); }
     }
 
     /// <summary>
@@ -81,7 +81,7 @@ namespace Syrofen.Drawing.UI.Integration.Application
     {
       // Built from the product key rather than the command's label so it matches what SetLabelKey
       // applies, with menu ampersands and ellipsis removed.
-      get { return Support.Support.TextManager.Current[HelpProductHelpKey].StripAmpersands().StripEllipsis(); }
+      get { return StringLibrary.StripEllipsis(StringLibrary.StripAmpersands(TextManager.Current[HelpProductHelpKey])); }
 
     }
 
@@ -89,7 +89,7 @@ namespace Syrofen.Drawing.UI.Integration.Application
     {
       // Reading ProductHelpCommand here also reapplies the label key as a side effect. The
       // resource is cast to an Icon, so a resource of another type throws here.
-      get { return Library.IconUtilities.ToImageSource((System.Drawing.Icon)Support.Support.GraphicResourceManager.Current[((IRibbonUICommand)ProductHelpCommand).GraphicResourceKey]); }
+      get { return ImageLibrary.ConvertBitmapToBitmapSource((System.Drawing.Icon)GraphicResourceManager.Current[((IRibbonUICommand)ProductHelpCommand).GraphicResourceKey]); }
     }
 
     public System.Windows.Input.ICommand QuickStartLessonsCommand
@@ -104,7 +104,7 @@ namespace Syrofen.Drawing.UI.Integration.Application
 
     public ImageSource QuickStartLessonsCommandImageSource
     {
-      get { return Library.IconUtilities.ToImageSource((System.Drawing.Icon)Support.Support.GraphicResourceManager.Current[((IRibbonUICommand)QuickStartLessonsCommand).GraphicResourceKey]); }
+      get { return ImageLibrary.ConvertBitmapToBitmapSource((System.Drawing.Icon)GraphicResourceManager.Current[((IRibbonUICommand)QuickStartLessonsCommand).GraphicResourceKey]); }
     }
 
     public System.Windows.Input.ICommand WelcomeDialogCommand
@@ -119,7 +119,7 @@ namespace Syrofen.Drawing.UI.Integration.Application
 
     public ImageSource WelcomeDialogCommandImageSource
     {
-      get { return Library.IconUtilities.ToImageSource((System.Drawing.Icon)Support.Support.GraphicResourceManager.Current[((IRibbonUICommand)WelcomeDialogCommand).GraphicResourceKey]); }
+      get { return ImageLibrary.ConvertBitmapToBitmapSource((System.Drawing.Icon)GraphicResourceManager.Current[((IRibbonUICommand)WelcomeDialogCommand).GraphicResourceKey]); }
     }
 
     public System.Windows.Input.ICommand CheckForUpdatesCommand
@@ -134,7 +134,7 @@ namespace Syrofen.Drawing.UI.Integration.Application
 
     public ImageSource CheckForUpdatesCommandImageSource
     {
-      get { return Library.IconUtilities.ToImageSource((System.Drawing.Icon)Support.Support.GraphicResourceManager.Current[((IRibbonUICommand)CheckForUpdatesCommand).GraphicResourceKey]); }
+      get { return ImageLibrary.ConvertBitmapToBitmapSource((System.Drawing.Icon)GraphicResourceManager.Current[((IRibbonUICommand)CheckForUpdatesCommand).GraphicResourceKey]); }
     }
 
     public System.Windows.Input.ICommand TrainingCommand
@@ -149,7 +149,7 @@ namespace Syrofen.Drawing.UI.Integration.Application
 
     public ImageSource TrainingCommandImageSource
     {
-      get { return Library.IconUtilities.ToImageSource((System.Drawing.Icon)Support.Support.GraphicResourceManager.Current[((IRibbonUICommand)TrainingCommand).GraphicResourceKey]); }
+      get { return ImageLibrary.ConvertBitmapToBitmapSource((System.Drawing.Icon)GraphicResourceManager.Current[((IRibbonUICommand)TrainingCommand).GraphicResourceKey]); }
     }
 
     public System.Windows.Input.ICommand ProfessionalServicesCommand
@@ -164,7 +164,7 @@ namespace Syrofen.Drawing.UI.Integration.Application
 
     public ImageSource ProfessionalServicesCommandImageSource
     {
-      get { return Library.IconUtilities.ToImageSource((System.Drawing.Icon)Support.Support.GraphicResourceManager.Current[((IRibbonUICommand)ProfessionalServicesCommand).GraphicResourceKey]); }
+      get { return ImageLibrary.ConvertBitmapToBitmapSource((System.Drawing.Icon)GraphicResourceManager.Current[((IRibbonUICommand)ProfessionalServicesCommand).GraphicResourceKey]); }
     }
 
     public System.Windows.Input.ICommand OnlineSupportCommand
@@ -179,7 +179,7 @@ namespace Syrofen.Drawing.UI.Integration.Application
 
     public ImageSource OnlineSupportCommandImageSource
     {
-      get { return Library.IconUtilities.ToImageSource((System.Drawing.Icon)Support.Support.GraphicResourceManager.Current[((IRibbonUICommand)OnlineSupportCommand).GraphicResourceKey]); }
+      get { return ImageLibrary.ConvertBitmapToBitmapSource((System.Drawing.Icon)GraphicResourceManager.Current[((IRibbonUICommand)OnlineSupportCommand).GraphicResourceKey]); }
     }
 
     public System.Windows.Input.ICommand DiscussionGroupsCommand
@@ -194,7 +194,7 @@ namespace Syrofen.Drawing.UI.Integration.Application
 
     public ImageSource DiscussionGroupsCommandImageSource
     {
-      get { return Library.IconUtilities.ToImageSource((System.Drawing.Icon)Support.Support.GraphicResourceManager.Current[((IRibbonUICommand)DiscussionGroupsCommand).GraphicResourceKey]); }
+      get { return ImageLibrary.ConvertBitmapToBitmapSource((System.Drawing.Icon)GraphicResourceManager.Current[((IRibbonUICommand)DiscussionGroupsCommand).GraphicResourceKey]); }
     }
 
     public System.Windows.Input.ICommand RssFeedsCommand
@@ -211,7 +211,7 @@ namespace Syrofen.Drawing.UI.Integration.Application
 
     public ImageSource RssFeedsCommandImageSource
     {
-      get { return Library.IconUtilities.ToImageSource((System.Drawing.Icon)Support.Support.GraphicResourceManager.Current[((IRibbonUICommand)RssFeedsCommand).GraphicResourceKey]); }
+      get { return ImageLibrary.ConvertBitmapToBitmapSource((System.Drawing.Icon)GraphicResourceManager.Current[((IRibbonUICommand)RssFeedsCommand).GraphicResourceKey]); }
     }
 
     public System.Windows.Input.ICommand BentleyComCommand
@@ -226,7 +226,7 @@ namespace Syrofen.Drawing.UI.Integration.Application
 
     public ImageSource BentleyComCommandImageSource
     {
-      get { return Library.IconUtilities.ToImageSource((System.Drawing.Icon)Support.Support.GraphicResourceManager.Current[((IRibbonUICommand)BentleyComCommand).GraphicResourceKey]); }
+      get { return ImageLibrary.ConvertBitmapToBitmapSource((System.Drawing.Icon)GraphicResourceManager.Current[((IRibbonUICommand)BentleyComCommand).GraphicResourceKey]); }
     }
 
     public System.Windows.Input.ICommand LicenseManagementCommand
@@ -243,7 +243,7 @@ namespace Syrofen.Drawing.UI.Integration.Application
     {
       // Takes the large graphic resource, unlike most entries on this page, which use the standard
       // one.
-      get { return Library.IconUtilities.ToImageSource((System.Drawing.Icon)Support.Support.GraphicResourceManager.Current[((IRibbonUICommand)LicenseManagementCommand).LargeGraphicResourceKey]); }
+      get { return ImageLibrary.ConvertBitmapToBitmapSource((System.Drawing.Icon)GraphicResourceManager.Current[((IRibbonUICommand)LicenseManagementCommand).LargeGraphicResourceKey]); }
     }
 
     public System.Windows.Input.ICommand AboutProductCommand
@@ -260,13 +260,13 @@ namespace Syrofen.Drawing.UI.Integration.Application
 
     public string AboutProductCommandLabel
     {
-      get { return Support.Support.TextManager.Current[HelpAboutProductKey].StripAmpersands().StripEllipsis(); }
+      get { return StringLibrary.StripEllipsis(StringLibrary.StripAmpersands(TextManager.Current[HelpAboutProductKey])); }
     }
 
     public ImageSource AboutProductCommandImageSource
     {
       // Like the license entry, this one uses the large graphic resource.
-      get { return Library.IconUtilities.ToImageSource((System.Drawing.Icon)Support.Support.GraphicResourceManager.Current[((IRibbonUICommand)AboutProductCommand).LargeGraphicResourceKey]); }
+      get { return ImageLibrary.ConvertBitmapToBitmapSource((System.Drawing.Icon)GraphicResourceManager.Current[((IRibbonUICommand)AboutProductCommand).LargeGraphicResourceKey]); }
     }
 
     #endregion

@@ -45,12 +45,12 @@ namespace Syrofen.Drawing.UI.Integration.Controls
             // appears over the main window rather than the menu.
             RibbonServices.IsBackstageOpen = false;
             // No argument is passed; the command needs nothing from this panel.
-            RibbonBackstageUserControlModel.ExecuteCommand(Syrofen.Framework.Application.CommandType.FileCreateRepository, null);
+            RibbonBackstageUserControlModel.ExecuteCommand(Syrofen.Framework.Application.CommandType.CreateRepository, null);
         }
         private void buttonFileUpdateRepository_Click(object sender, RoutedEventArgs e)
         {
             RibbonServices.IsBackstageOpen = false;
-            RibbonBackstageUserControlModel.ExecuteCommand(Syrofen.Framework.Application.CommandType.FileUpdateRepositoryProperties, null);
+            RibbonBackstageUserControlModel.ExecuteCommand(Syrofen.Framework.Application.CommandType.UpdateRepository, null);
         }
         #endregion
     }

@@ -45,6 +45,26 @@ namespace Syrofen.Drawing.UI.Integration.Controls
             }
         }
 
+        /// <summary>
+        /// A page that shows its model's associated commands: a button for each, with the
+        /// command's label, run by the button.
+        /// </summary>
+        protected System.Windows.Controls.StackPanel NewCommandButtons()
+        {
+            System.Windows.Controls.StackPanel panel = new System.Windows.Controls.StackPanel { Margin = new System.Windows.Thickness(10) };
+            if (RibbonBackstageUserControlModel != null)
+            {
+                foreach (IRibbonUICommand command in RibbonBackstageUserControlModel.AssociatedCommands)
+                {
+                    if (command != null)
+                    {
+                        panel.Children.Add(new ImageButton { Text = command.GetCleanLabel(), Command = command, Tag = command.Name, Margin = new System.Windows.Thickness(0, 4, 0, 4) });
+                    }
+                }
+            }
+            return panel;
+        }
+
         #region Protected Properties
 
         /// <summary>

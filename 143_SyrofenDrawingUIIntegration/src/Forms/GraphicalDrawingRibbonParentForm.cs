@@ -15,57 +15,32 @@ using System.Runtime.InteropServices;
 using Syrofen.Framework;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Support.Plotting;
-using Syrofen.Framework.Support.Print;
-using Syrofen.Framework.UI.Annotations;
 using Syrofen.Framework.UI.Integration;
 using Syrofen.Framework.Windows;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingElement;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Control.Components;
-using Syrofen.Drawing.Control.Documents;
 using Syrofen.Drawing.Control.Forms;
-using Syrofen.Drawing.Control.ToolBars;
-using Syrofen.Drawing.Control.Toolbars;
 using Syrofen.Drawing.Control.Tools;
-using Syrofen.Drawing.Control.Toolsets.Network.Tools;
-using Syrofen.Drawing.Control.Toolsets.NonDomainElements.Tools;
 using Syrofen.Drawing.Domain;
 using Syrofen.Drawing.Tools;
 using Syrofen.Drawing.UI.Integration.Application;
 using Syrofen.Drawing.UI.Integration.Controls;
-using Syrofen.Drawing.UI.Integration.Properties;
 using Syrofen.Drawing.UI.Integration.Support.Commands;
-using Syrofen.Drawing.UI.Integration.Support.Drawing;
 using Syrofen.Drawing.Windows.Forms.Components;
-using Syrofen.Drawing.Windows.Forms.Controls;
-using Syrofen.Drawing.Windows.Forms.Editors;
-using Syrofen.Drawing.Windows.Forms.Forms;
-using Syrofen.Framework.Application.UserFeedback;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Export.DXFWriter;
-using Syrofen.Framework.UI.Integration.Interfaces;
-using Syrofen.Framework.UI.Integration.Properties;
-using Syrofen.Framework.UI.Integration.Support.Commands;
-using Syrofen.Framework.UI.Integration.Support.Graph;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Manager;
-using Syrofen.Support.Digest;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.User.Interfaces;
-using Syrofen.Support.Utility;
-using Syrofen.Support.V8;
 using Syrofen.Support.Units;
 using Syrofen.Support.Storage;
-using Syrofen.ProjectWiseFacade.Core.Support;
 using Syrofen.ProjectWiseFacade;
-using Syrofen.Framework.Support.Processes;
 using Telerik.Windows;
 using WPFControls = System.Windows.Controls;
 using WPFThickness = System.Windows.Thickness;
@@ -205,7 +180,7 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 			DoLazyInitialization(true);
 
 			try {
-				ParentFormUIModel.ExecuteCommand(CommandType.FileNewFromSeedFile, null);
+				ParentFormUIModel.ExecuteCommand(CommandType.NewFromSeedFile, null);
 			} finally {
 				// The cursor is reset in finally so a failed or cancelled seed-file command does
 				// not leave the wait cursor showing.
@@ -274,7 +249,7 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 		/// Reuses the cached control when there is one. Otherwise it builds a new control with the
 		/// same drop handlers, but that new control is not suspended until the steps below.
 		/// </summary>
-		protected override Control GetNewDocumentControl() {
+		protected override System.Windows.Forms.Control GetNewDocumentControl() {
 			GLHydraulicModelControl hydraulicModelControl;
 
 			if (CachedHydraulicModelControl != null) {
@@ -463,17 +438,17 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 
 			{
 				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("AnalysisScenarios"), ButtonSize.Large,
-					ButtonStyle.LargeWithDropDown, "Home_ScenariosSplit");
+					ButtonStyle.DropDown, "Home_ScenariosSplit");
 				RibbonBuilder.AddMenuItemToDropDownButton("Home_ScenariosSplit", RibbonCommandFactory.GetUICommand("AnalysisScenarios"), false);
 				RibbonBuilder.AddMenuItemToDropDownButton("Home_ScenariosSplit", RibbonCommandFactory.GetUICommand("ToolsScenarioComparison"), false);
 
 				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("AnalysisAlternatives"),
-					ButtonSize.Medium, ButtonStyle.ImageAndTextCentered);
+					ButtonSize.Medium, ButtonStyle.Regular);
 
 				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("AnalysisCalculationOptions"),
 					Strip(TextManager.Current["AnalysisCalculationOptionsShort"]),
 					ButtonSize.Medium,
-					ButtonStyle.ImageAndTextCentered);
+					ButtonStyle.Regular);
 			}
 
 			// The compute button and second button group come from subclasses. The base adds an
@@ -542,22 +517,22 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 
 			{
 				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("PaletteSelect"), ButtonSize.Large, 
-					ButtonStyle.LargeWithDropDown, "PaletteSelectSplit");
+					ButtonStyle.DropDown, "PaletteSelectSplit");
 				RibbonBuilder.AddMenuItemToDropDownButton("PaletteSelectSplit", RibbonCommandFactory.GetUICommand("PaletteSelect"), false);
 				RibbonBuilder.AddMenuItemToDropDownButton("PaletteSelectSplit", RibbonCommandFactory.GetUICommand("EditSelectAll"), false);
 				RibbonBuilder.AddMenuItemToDropDownButton("PaletteSelectSplit", RibbonCommandFactory.GetUICommand("EditSelectionInvert"), false);
 				RibbonBuilder.AddMenuItemToDropDownButton("PaletteSelectSplit", RibbonCommandFactory.GetUICommand("EditClearSelection"), false);
 
 				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("EditSelectByPolygon"), 
-					TextManager.Current["EditSelectByPolygonShort"], ButtonSize.Medium, ButtonStyle.ImageAndTextVertical);
+					TextManager.Current["EditSelectByPolygonShort"], ButtonSize.Medium, ButtonStyle.Regular);
 					
 				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("EditSelectByElement"), 
-					TextManager.Current["EditSelectByElementShort"], ButtonSize.Medium, ButtonStyle.ImageAndTextVerticalWithDropDown,
+					TextManager.Current["EditSelectByElementShort"], ButtonSize.Medium, ButtonStyle.DropDown,
 					"EditSelectByElement");
 				AddProductSelectByElementButtons("EditSelectByElement");
 	
 				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("EditSelectByAttribute"), 
-					TextManager.Current["EditSelectByAttributeShort"], ButtonSize.Medium, ButtonStyle.ImageAndTextVerticalWithDropDown,
+					TextManager.Current["EditSelectByAttributeShort"], ButtonSize.Medium, ButtonStyle.DropDown,
 					"EditSelectByAttribute");
 				AddProductSelectByAttributeButtons("EditSelectByAttribute");
 						}
@@ -565,9 +540,9 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 			RadRibbonButtonGroup group2 = RibbonBuilder.AddButtonGroupToRibbonGroup(selectGroup, "Home_SelectGroup2", true);
 
 			{
-				RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("EditDelete"));
-				RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("EditFindElement"));
-                RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("EditClearHighlight"));
+				RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("EditDelete"), ButtonSize.Medium, ButtonStyle.Regular);
+				RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("EditFindElement"), ButtonSize.Medium, ButtonStyle.Regular);
+                RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("EditClearHighlight"), ButtonSize.Medium, ButtonStyle.Regular);
 			}
 		}
 
@@ -644,17 +619,17 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 
 			{
 				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("AnalysisScenarios"), ButtonSize.Large, 
-					ButtonStyle.LargeWithDropDown, "Analysis_ScenariosSplit");
+					ButtonStyle.DropDown, "Analysis_ScenariosSplit");
 
 				RibbonBuilder.AddMenuItemToDropDownButton("Analysis_ScenariosSplit", RibbonCommandFactory.GetUICommand("AnalysisScenarios"), false);
 				RibbonBuilder.AddMenuItemToDropDownButton("Analysis_ScenariosSplit", RibbonCommandFactory.GetUICommand("ToolsScenarioComparison"), false);
 				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("AnalysisAlternatives"), ButtonSize.Medium,
-						ButtonStyle.ImageAndTextCentered);
+						ButtonStyle.Regular);
 
 				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("AnalysisCalculationOptions"),
 					Strip(TextManager.Current["AnalysisCalculationOptionsShort"]),
 					ButtonSize.Medium,
-					ButtonStyle.ImageAndTextCentered);
+					ButtonStyle.Regular);
 			}
 		}
 
@@ -719,7 +694,7 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 
 		protected virtual void Components_AddTimeSeriesGroup_ProductButtonsImpl(RadControls.RadRibbonGroup componentsGroup) {
 			RadRibbonButtonGroup group1 = RibbonBuilder.AddButtonGroupToRibbonGroup(componentsGroup, "Analysis_TimeSeriesGroup_Group1", true);
-			RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("ComponentsTimeSeriesFieldData"), ButtonSize.Large, ButtonStyle.LargeWithText);
+			RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("ComponentsTimeSeriesFieldData"), ButtonSize.Large, ButtonStyle.Regular);
 		}
 
 
@@ -735,10 +710,10 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 
 			RibbonBuilder.AddButtonToButtonGroup(buttonGroup1,
 				RibbonCommandFactory.GetUICommand("ToolsScenarioComparison"), ButtonSize.Large, 
-				ButtonStyle.LargeWithTextVertical);
+				ButtonStyle.Regular);
 			RibbonBuilder.AddButtonToButtonGroup(buttonGroup1,
 				RibbonCommandFactory.GetUICommand("ToolsChangeLog"), TextManager.Current["ToolsChangeLogSplit"],
-				ButtonSize.Large, ButtonStyle.LargeWithDropDownWithTextVertical, "ToolsChangeLogSplit");
+				ButtonSize.Large, ButtonStyle.DropDown, "ToolsChangeLogSplit");
 						
 			RibbonBuilder.AddMenuItemToDropDownButton("ToolsChangeLogSplit", RibbonCommandFactory.GetUICommand("ToolsChangeLog"), true);
 			RibbonBuilder.AddCheckedMenuItemToDropDownButton("ToolsChangeLogSplit", RibbonCommandFactory.GetUICommand("ToolsTrackChanges"), false);
@@ -775,7 +750,7 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 
 			{
 				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("ViewZoomExtents"), ButtonSize.Large, 
-					ButtonStyle.LargeWithDropDown, "ViewZoomExtentsSplit");
+					ButtonStyle.DropDown, "ViewZoomExtentsSplit");
 				RibbonBuilder.AddMenuItemToDropDownButton("ViewZoomExtentsSplit", RibbonCommandFactory.GetUICommand("ViewZoomExtents"), false);
 				RibbonBuilder.AddMenuItemToDropDownButton("ViewZoomExtentsSplit", RibbonCommandFactory.GetUICommand("ViewZoomCenter"), false);
 			}
@@ -784,29 +759,29 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 
 			{
 				RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("ViewZoomIn"), ButtonSize.Small, 
-					ButtonStyle.SmallWithDropDown, "ViewZoomInOut");
+					ButtonStyle.DropDown, "ViewZoomInOut");
 				RibbonBuilder.AddMenuItemToDropDownButton("ViewZoomInOut", RibbonCommandFactory.GetUICommand("ViewZoomIn"), false);
 				RibbonBuilder.AddMenuItemToDropDownButton("ViewZoomInOut", RibbonCommandFactory.GetUICommand("ViewZoomWindow"), false);
 				RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("ViewZoomRealtime"), ButtonSize.Small,
-													ButtonStyle.SmallWithText);
-				RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("ViewZoomSelection"), ButtonSize.Small, ButtonStyle.ImageOnly);
-				RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("ViewZoomOut"), ButtonSize.Small, ButtonStyle.SmallWithText);
+													ButtonStyle.Regular);
+				RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("ViewZoomSelection"), ButtonSize.Small, ButtonStyle.Regular);
+				RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("ViewZoomOut"), ButtonSize.Small, ButtonStyle.Regular);
 				RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("ViewZoomPrevious"), ButtonSize.Small,
-								ButtonStyle.LargeWithDropDown, "ViewZoomNextPrevious");
+								ButtonStyle.DropDown, "ViewZoomNextPrevious");
 				RibbonBuilder.AddMenuItemToDropDownButton("ViewZoomNextPrevious", RibbonCommandFactory.GetUICommand("ViewZoomPrevious"), false);
 				RibbonBuilder.AddMenuItemToDropDownButton("ViewZoomNextPrevious", RibbonCommandFactory.GetUICommand("ViewZoomNext"), false);
 				
 				RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("ViewPan"), ButtonSize.Small,
-								ButtonStyle.SmallWithText);
+								ButtonStyle.Regular);
 				
 				RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("ViewNamedViews"), ButtonSize.Medium,
-							ButtonStyle.ImageAndTextCentered);
+							ButtonStyle.Regular);
 				
 				RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("ViewAerialView"), ButtonSize.Medium,
-								ButtonStyle.ImageAndTextCentered);
+								ButtonStyle.Regular);
 
 				RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("ViewZoomSettings"), ButtonSize.Small,
-								ButtonStyle.ImageAndTextVerticalWithDropDown, "ViewZoomSettings");
+								ButtonStyle.DropDown, "ViewZoomSettings");
 				RibbonBuilder.AddCheckedMenuItemToDropDownButton("ViewZoomSettings", RibbonCommandFactory.GetUICommand("ViewShowZoomToolbar"), false);
 				RibbonBuilder.AddMenuItemToDropDownButton("ViewZoomSettings", RibbonCommandFactory.GetUICommand("ToolsResetDocking",
 								new object[] { new RoutedEventHandler(ViewResetWorkspace_Click) }), false);
@@ -822,14 +797,14 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 			{
 				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("ViewElementSymbology"),
 															TextManager.Current["ViewElementSymbologyShort"], ButtonSize.Medium,
-															ButtonStyle.ImageAndTextCentered);
+															ButtonStyle.Regular);
 				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("ViewBackgroundLayers"), 
 														TextManager.Current["ViewBackgroundLayersShort"], ButtonSize.Medium,
-														ButtonStyle.ImageAndTextCentered);
+														ButtonStyle.Regular);
 				
 				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("ViewRefreshDrawing"), 
 															TextManager.Current["ViewRefreshDrawingShort"],
-															ButtonSize.Medium, ButtonStyle.LargeWithDropDown, "View_DrawingViews_Refresh");
+															ButtonSize.Medium, ButtonStyle.DropDown, "View_DrawingViews_Refresh");
 				RibbonBuilder.AddMenuItemToDropDownButton("View_DrawingViews_Refresh", RibbonCommandFactory.GetUICommand("ViewRefreshDrawing"), false);
 				RibbonBuilder.AddCheckedMenuItemToDropDownButton("View_DrawingViews_Refresh", RibbonCommandFactory.GetUICommand("ViewAutoRefresh"), false);
 			}
@@ -845,12 +820,12 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 				// The graphs button appears only for products that support extended period
 				// simulation.
 				if (this.GraphicalParentFormUIModel.SupportExtendedPeriodSimulation) {
-					RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("ViewGraphs"), ButtonSize.Large, ButtonStyle.LargeWithText);
+					RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("ViewGraphs"), ButtonSize.Large, ButtonStyle.Regular);
 				}
 
-				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("ViewProfiles"), ButtonSize.Large, ButtonStyle.LargeWithText);
+				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("ViewProfiles"), ButtonSize.Large, ButtonStyle.Regular);
 				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("ViewFlexTables"), ButtonSize.Large, 
-										ButtonStyle.LargeWithDropDown, "View_Results_FlexTables");
+										ButtonStyle.DropDown, "View_Results_FlexTables");
 
 				RibbonBuilder.AddMenuItemToDropDownButton("View_Results_FlexTables", RibbonCommandFactory.GetUICommand("ViewFlexTables"), true);
 				AddFlexTableDropDownMenuItems("View_Results_FlexTables");
@@ -868,12 +843,12 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 
 				if (GraphicalParentFormUIModel.SupportsContouring) {
 					RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("ViewContours"), ButtonSize.Medium,
-							ButtonStyle.ImageAndTextCentered);
+							ButtonStyle.Regular);
 				}
 
 				if (GraphicalParentFormUIModel.SupportDTM) {
 					RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("ViewDTM"), ButtonSize.Medium, 
-							ButtonStyle.ImageAndTextCentered);
+							ButtonStyle.Regular);
 				}
 			}
 		}
@@ -886,11 +861,11 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 
 			{
 				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("ViewSelectionSets"), ButtonSize.Large, 
-									ButtonStyle.LargeWithText);
+									ButtonStyle.Regular);
 				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("ViewQueries"), ButtonSize.Medium, 
-									ButtonStyle.ImageAndTextCentered);
+									ButtonStyle.Regular);
 				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("ViewNetworkNavigator"), 
-									TextManager.Current["ViewNetworkNavigatorShort"], ButtonSize.Medium, ButtonStyle.ImageAndTextCentered);
+									TextManager.Current["ViewNetworkNavigatorShort"], ButtonSize.Medium, ButtonStyle.Regular);
 			}
 		}
 		
@@ -902,26 +877,26 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 
 			{
 				if (this.GraphicalParentFormUIModel.SupportsQuickGraph) {
-					RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("ViewQuickGraph"), ButtonSize.Large, ButtonStyle.LargeWithText);
+					RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("ViewQuickGraph"), ButtonSize.Large, ButtonStyle.Regular);
 				}
 								
 				// The properties button gets a dropdown with customizations only when workspace
 				// management is supported. Otherwise it is a plain large button.
-				ButtonStyle style = ButtonStyle.LargeWithDropDown;
+				ButtonStyle style = ButtonStyle.DropDown;
 				
 				if(!this.GraphicalParentFormUIModel.SupportsWorkspaceManagement) {				
-					style = ButtonStyle.LargeWithText;
+					style = ButtonStyle.Regular;
 				}
 
 				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("ViewProperties"), ButtonSize.Large, 
 								style, "ViewProperties");
 				
-				if(style == ButtonStyle.LargeWithDropDown) {
+				if(style == ButtonStyle.DropDown) {
 					RibbonBuilder.AddMenuItemToDropDownButton("ViewProperties", RibbonCommandFactory.GetUICommand("ViewProperties"), false);
 					RibbonBuilder.AddMenuItemToDropDownButton("ViewProperties", RibbonCommandFactory.GetUICommand("ViewCustomizations"), false);
 				}
 				
-				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("ViewPrototypes"), ButtonSize.Large, ButtonStyle.LargeWithText);
+				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("ViewPrototypes"), ButtonSize.Large, ButtonStyle.Regular);
 			}
 		}
 
@@ -964,14 +939,14 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 
 			{
 				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("PaletteSelect"), 
-								ButtonSize.Large, ButtonStyle.ImageAndTextVertical);
+								ButtonSize.Large, ButtonStyle.Regular);
 			}
 
 			RadRibbonButtonGroup group2 = RibbonBuilder.AddButtonGroupToRibbonGroup(selectGroup, "Layout_Select_Group2");
 
 			{
-				RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("EditDelete"));
-				RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("EditFindElement"));
+				RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("EditDelete"), ButtonSize.Medium, ButtonStyle.Regular);
+				RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("EditFindElement"), ButtonSize.Medium, ButtonStyle.Regular);
 			}
 		}
 
@@ -1022,11 +997,11 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 
 			{
 				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("PaletteNonDomainElementsBorder"), 
-									ButtonSize.Medium, ButtonStyle.ImageAndTextVertical);
+									ButtonSize.Medium, ButtonStyle.Regular);
 				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("PaletteNonDomainElementsText"), 
-									ButtonSize.Medium, ButtonStyle.ImageAndTextVertical);
+									ButtonSize.Medium, ButtonStyle.Regular);
 				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("PaletteNonDomainElementsLine"), 
-									ButtonSize.Medium, ButtonStyle.ImageAndTextVertical);
+									ButtonSize.Medium, ButtonStyle.Regular);
 			}
 		}
 
@@ -1037,8 +1012,8 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 			RadRibbonButtonGroup group1 = RibbonBuilder.AddButtonGroupToRibbonGroup(layoutGroup, "Layout_Properties_Group1");
 
 			{
-				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("ViewProperties"), ButtonSize.Large, ButtonStyle.LargeWithText);
-				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("ViewPrototypes"), ButtonSize.Large, ButtonStyle.LargeWithText);
+				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("ViewProperties"), ButtonSize.Large, ButtonStyle.Regular);
+				RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("ViewPrototypes"), ButtonSize.Large, ButtonStyle.Regular);
 			}
 		}
 		
@@ -1073,11 +1048,11 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 			{
 				RibbonBuilder.AddButtonToButtonGroup(projectButtonGroup,
 					RibbonCommandFactory.GetUICommand("CONNECTAssociateProjectMenu"),
-					ButtonSize.Large, ButtonStyle.LargeWithTextVertical, "CONNECTAssociateProjectMenu");
+					ButtonSize.Large, ButtonStyle.Regular, "CONNECTAssociateProjectMenu");
 				
 				RibbonBuilder.AddButtonToButtonGroup(projectButtonGroup,
 					RibbonCommandFactory.GetUICommand("CONNECTDisassociateProjectMenu"),
-					ButtonSize.Large, ButtonStyle.LargeWithTextVertical, "CONNECTDisassociateProjectMenu");
+					ButtonSize.Large, ButtonStyle.Regular, "CONNECTDisassociateProjectMenu");
 			}
 
 			RadControls.RadRibbonGroup portalGroup = RibbonBuilder.AddRibbonGroupToTab(cloudServicesTab, "BCS_PortalGroup",
@@ -1087,17 +1062,17 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 			{
 				RibbonBuilder.AddButtonToButtonGroup(portalButtonGroup,
 					RibbonCommandFactory.GetUICommand("CONNECTPersonalPortalMenu"),
-					ButtonSize.Large, ButtonStyle.LargeWithTextVertical, "CONNECTPersonalPortalMenu");
+					ButtonSize.Large, ButtonStyle.Regular, "CONNECTPersonalPortalMenu");
 
 				RibbonBuilder.AddButtonToButtonGroup(portalButtonGroup,
 					RibbonCommandFactory.GetUICommand("CONNECTProjectPortalMenu"),
-					ButtonSize.Large, ButtonStyle.LargeWithTextVertical, "CONNECTProjectPortalMenu");
+					ButtonSize.Large, ButtonStyle.Regular, "CONNECTProjectPortalMenu");
 			}
 		}
 
 
 		private void AddCONNECTAdvisorCommand() {
-			RibbonBuilder.AddButtonToTopTabStrip(RibbonCommandFactory.GetUICommand("CONNECTAdvisor"), ButtonSize.Medium, ButtonStyle.ImageOnly, "CONNECTAdvisor", true);
+			RibbonBuilder.AddButtonToTopTabStrip(RibbonCommandFactory.GetUICommand("CONNECTAdvisor"), ButtonSize.Medium, ButtonStyle.Regular, "CONNECTAdvisor", true);
 		}
 
 
@@ -1180,7 +1155,7 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 				
 				//Put the grid in edit status bar mode so users can enter valid values
 				//when unlock is activated.
-				if (ApplicationLockType == ApplicationLockType.SelectNetwork) {
+				if (ApplicationLockType == ApplicationLockType.DrawingSelection) {
 					this.UpdateStatusBar(StatusbarUpdateType.Progress, string.Empty);
 					PropertyGridControl.AllowModelChange = enabled;
 				}
@@ -1192,13 +1167,13 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 				// Each lock type disables only what that operation needs. Any type not listed here
 				// falls back to disabling the whole ribbon.
 				switch (ApplicationLockType) {
-					case ApplicationLockType.SelectNetwork:
+					case ApplicationLockType.DrawingSelection:
 						LockdownDrawingSelection();
 						break;
 					case ApplicationLockType.FileOperations:
 						LockdownFileOperations();
 						break;
-					case ApplicationLockType.Compute:
+					case ApplicationLockType.ComputeModel:
 						LockdownCompute();
 						break;
 					case ApplicationLockType.ScenarioAnimation:
@@ -1586,19 +1561,19 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 			//IRibbonUIButton Constructor will throw when trying to force add the Qat Buttons.
 			QATButtonManager qatButtonList = new QATButtonManager(RibbonCommandFactory);
 			
-			qatButtonList.AddRibbonUIButton("FileNew", true, false, ButtonSize.Small, ButtonStyle.ImageOnly);
-			qatButtonList.AddRibbonUIButton("FileOpen", true, true, ButtonSize.Small, ButtonStyle.ImageOnly);
-			qatButtonList.AddRibbonUIButton("FileSave", true, false, ButtonSize.Small, ButtonStyle.ImageOnly);
-			qatButtonList.AddRibbonUIButton("FileSaveAs", false, true, ButtonSize.Small, ButtonStyle.ImageOnly);
-			qatButtonList.AddRibbonUIButton("FileClose", false, false, ButtonSize.Small, ButtonStyle.ImageOnly);
-			qatButtonList.AddRibbonUIButton("FileCloseAll", false, true, ButtonSize.Small, ButtonStyle.ImageOnly);
-			qatButtonList.AddRibbonUIButton("EditUndo", true, false, ButtonSize.Small, ButtonStyle.ImageOnly);
-			qatButtonList.AddRibbonUIButton("EditRedo", true, true, ButtonSize.Small, ButtonStyle.ImageOnly);
-			qatButtonList.AddRibbonUIButton("FilePrintPreview", true, true, ButtonSize.Small, ButtonStyle.ImageOnly);
-			qatButtonList.AddRibbonUIButton("PaletteSelect", false, false, ButtonSize.Small, ButtonStyle.ImageAndTextVertical);
-			qatButtonList.AddRibbonUIButton("EditDelete", false, false, ButtonSize.Small, ButtonStyle.ImageOnly);
-			qatButtonList.AddRibbonUIButton("EditFindElement", false, true, ButtonSize.Small, ButtonStyle.ImageOnly);
-			qatButtonList.AddRibbonUIButton("HelpWelcomeDialog", false, false, ButtonSize.Small, ButtonStyle.ImageOnly);
+			qatButtonList.AddRibbonUIButton("FileNew", true, false, ButtonSize.Small, ButtonStyle.Regular);
+			qatButtonList.AddRibbonUIButton("FileOpen", true, true, ButtonSize.Small, ButtonStyle.Regular);
+			qatButtonList.AddRibbonUIButton("FileSave", true, false, ButtonSize.Small, ButtonStyle.Regular);
+			qatButtonList.AddRibbonUIButton("FileSaveAs", false, true, ButtonSize.Small, ButtonStyle.Regular);
+			qatButtonList.AddRibbonUIButton("FileClose", false, false, ButtonSize.Small, ButtonStyle.Regular);
+			qatButtonList.AddRibbonUIButton("FileCloseAll", false, true, ButtonSize.Small, ButtonStyle.Regular);
+			qatButtonList.AddRibbonUIButton("EditUndo", true, false, ButtonSize.Small, ButtonStyle.Regular);
+			qatButtonList.AddRibbonUIButton("EditRedo", true, true, ButtonSize.Small, ButtonStyle.Regular);
+			qatButtonList.AddRibbonUIButton("FilePrintPreview", true, true, ButtonSize.Small, ButtonStyle.Regular);
+			qatButtonList.AddRibbonUIButton("PaletteSelect", false, false, ButtonSize.Small, ButtonStyle.Regular);
+			qatButtonList.AddRibbonUIButton("EditDelete", false, false, ButtonSize.Small, ButtonStyle.Regular);
+			qatButtonList.AddRibbonUIButton("EditFindElement", false, true, ButtonSize.Small, ButtonStyle.Regular);
+			qatButtonList.AddRibbonUIButton("HelpWelcomeDialog", false, false, ButtonSize.Small, ButtonStyle.Regular);
 			
 			return qatButtonList;
 		}
@@ -1781,27 +1756,27 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 
 		protected void FileImportSubmodels_Click(object sender, RadRoutedEventArgs e) {
 			DoLazyInitialization(true);
-			ParentFormUIModel.ExecuteCommand(CommandType.FileSubmodelSubmit);
+			ParentFormUIModel.ExecuteCommand(CommandType.SubmodelsImport);
 		}
 
 
 		protected void FileExportSubmodels_Click(object sender, RadRoutedEventArgs e) {
-			ParentFormUIModel.ExecuteCommand(CommandType.FileSubmodelModelSubmit);
+			ParentFormUIModel.ExecuteCommand(CommandType.SubmodelsExport);
 		}
 
 
 		protected void FileExportPublishIModel_Click(object sender, RadRoutedEventArgs e) {
-			ParentFormUIModel.ExecuteCommand(CommandType.FileCONNECTPublishIModel);
+			ParentFormUIModel.ExecuteCommand(CommandType.PublishIModel);
 		}
 
 
 		protected void FileExportPublishMapMobileIModel_Click(object sender, RadRoutedEventArgs e) {
-			ParentFormUIModel.ExecuteCommand(CommandType.FileCONNECTPublishMapMobileIModel);
+			ParentFormUIModel.ExecuteCommand(CommandType.PublishMapMobileIModel);
 		}
 
 
 		protected void FileExportToExcel_Click(object sender, RadRoutedEventArgs e) {
-			ParentFormUIModel.ExecuteCommand(CommandType.FileExportToExcel);
+			ParentFormUIModel.ExecuteCommand(CommandType.ExportToExcel);
 		}
 
 
@@ -1811,7 +1786,7 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 			try {
 				// Same flow as FileNewFromSeedFile: lazy init first, and the cursor reset and zoom
 				// run even if the command throws.
-				ParentFormUIModel.ExecuteCommand(CommandType.FileNewFromSeedFile, null);
+				ParentFormUIModel.ExecuteCommand(CommandType.NewFromSeedFile, null);
 			} finally {
 				Cursor = Cursors.Default;
 				System.Windows.Forms.Cursor.Current = Cursors.Default;
@@ -1824,17 +1799,17 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 
 
 		private void FileSaveToSeed_Click(object sender, RadRoutedEventArgs e) {
-			ParentFormUIModel.ExecuteCommand(CommandType.FileSaveToPackageFile);
+			ParentFormUIModel.ExecuteCommand(CommandType.SavePackageFile);
 		}
 
 
 		private void FileCreateRepository_Click(object sender, RadRoutedEventArgs e) {
-			ParentFormUIModel.ExecuteCommand(CommandType.FileCreateManagedRepository);
+			ParentFormUIModel.ExecuteCommand(CommandType.CreateRepository);
 		}
 
 
 		private void FileUpdateRepository_Click(object sender, RadRoutedEventArgs e) {
-			ParentFormUIModel.ExecuteCommand(CommandType.FileUpdateManagedRepository);
+			ParentFormUIModel.ExecuteCommand(CommandType.UpdateRepository);
 		}
 
 
@@ -1843,13 +1818,13 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 				return;
 			}
 			
-			ParentFormUIModel.ExecuteCommand(CommandType.FileUpdateServerCopy);
+			ParentFormUIModel.ExecuteCommand(CommandType.SaveAndUpdateProjectWiseServerCopy);
 		}
 
 
 		protected void FileProperties_Click(object sender, RoutedEventArgs e) {
 			RibbonHost.IsBackstageOpen = false;
-			ParentFormUIModel.ExecuteCommand(CommandType.FileProperties);
+			ParentFormUIModel.ExecuteCommand(CommandType.ProjectProperties);
 		}
 
 
@@ -1953,7 +1928,7 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 			//During open do not process selection since the drawing is not
 			//loaded into MDI Form - thus the drawing is not yet avaialble.
 			//On Lockdown, the TCF is not visible.
-			if (IsOpening || ClosingProject || (IsLockedDown && ApplicationLockType != ApplicationLockType.SelectNetwork)) {
+			if (IsOpening || ClosingProject || (IsLockedDown && ApplicationLockType != ApplicationLockType.DrawingSelection)) {
 				ClearSelection();
 				return;
 			}
@@ -1962,7 +1937,7 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 			if(e.SelectionSetItems.Count == 1 && e.SelectionSetItems[0].Ids.Count == 1) {
 				SelectElement(e.SelectionSetItems[0].ElementTypeId, e.SelectionSetItems[0].Ids[0], true);
 			} else if(e.SelectionSetItems.Count == 0 
-				&& ApplicationLockType != ApplicationLockType.SelectNetwork) {
+				&& ApplicationLockType != ApplicationLockType.DrawingSelection) {
 
 					ClearSelection();
 			}
@@ -2115,7 +2090,7 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 
 			try {
 				switch (e.ScenarioChangeType) {
-					case ScenarioChangeType.ActiveScenarioChanged:
+					case ScenarioChangeType.SetCurrent:
 						SetRefreshNeeded(true);
 						// This relies on an open document, because DrawingControl is used here
 						// without a null check.
@@ -2124,13 +2099,13 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 
 						this.UpdateStatusBar(StatusbarUpdateType.Scenario, "");
 						break;
-					case ScenarioChangeType.ScenarioListChanged:
+					case ScenarioChangeType.Renamed:
 						this.UpdateStatusBar(StatusbarUpdateType.Scenario, string.Empty);
 						break;
-					case ScenarioChangeType.ScenarioCreated:
+					case ScenarioChangeType.Added:
 					// Creating or deleting a scenario only marks the drawing for refresh. The
 					// status bar is left unchanged.
-					case ScenarioChangeType.ScenarioDeleted:
+					case ScenarioChangeType.Deleted:
 						SetRefreshNeeded(true);
 						break;
 				}

@@ -93,5 +93,13 @@ namespace Syrofen.Framework.Application
         WorkspaceUpdated = 159,
         // The drawing's views, symbology and labels were replaced (218's settings import).
         DrawingViewManager = 160,
+        // The ribbon's change-tracking lock and its CONNECT button states (143).
+        TrackChangesLocked = 161,
+        ConnectAdvisorsLoaded = 162,
+        SignInProgress = 163,
+        EnterOfflineMode = 164,
+        ExitOfflinedMode = 165,
+        // The ribbon window tells its commands that a project changed outside the ribbon.
+        ExternalUpdate = 166,
     }
 }

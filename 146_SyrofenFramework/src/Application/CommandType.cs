@@ -589,6 +589,10 @@ namespace Syrofen.Framework.Application
         PSXCalc = 314,
         ScenarioBook = 315,
         SetAlternativeOptions = 316,
+        // The ribbon's Excel export (143, 205), sticky objects and link morph (143).
+        ExportToExcel = 317,
+        StickyObjects = 318,
+        BatchLinkMorph = 319,
 
     };
 

@@ -49,5 +49,7 @@ namespace Syrofen.Framework.Application
         TimeStepResouslts = 41,
         ToolStripDropDown = 42,
         HydrantFlowCurveResults = 43,
+        // The CONNECT project explorer that the ribbon's help tab opens (143).
+        ConnectExplorer = 44,
     }
 }

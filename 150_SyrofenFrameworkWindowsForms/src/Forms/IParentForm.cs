@@ -26,5 +26,18 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 	/// </summary>
 	public interface IParentFormEx : IParentForm
 	{
+		void OpenModel();
+
+		void CloseModel();
+
+		void CloseAllModels();
+
+		void SaveModel();
+
+		void SaveModelAs();
+
+		void SaveAllModels();
+
+		void CloseApplication();
 	}
 }

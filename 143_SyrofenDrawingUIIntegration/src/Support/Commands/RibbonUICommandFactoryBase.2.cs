@@ -1,23 +1,12 @@
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.UI.Integration.Support.Commands.Analysis;
 using Syrofen.Drawing.UI.Integration.Support.Commands.Backstage;
-using Syrofen.Drawing.UI.Integration.Support.Commands.Components;
 using Syrofen.Drawing.UI.Integration.Support.Commands.Drawing;
 using Syrofen.Drawing.UI.Integration.Support.Commands.Edit;
-using Syrofen.Drawing.UI.Integration.Support.Commands.Information;
-using Syrofen.Drawing.UI.Integration.Support.Commands.Options;
-using Syrofen.Drawing.UI.Integration.Support.Commands.Scenario;
-using Syrofen.Drawing.UI.Integration.Support.Commands.Scenario.GIS;
 using Syrofen.Drawing.UI.Integration.Support.Commands.View;
-using Syrofen.Framework.Support.ProjectWise;
-using Syrofen.Framework.Windows.Forms.Controls;
 using System.Windows;
 using Syrofen.Drawing.UI.Integration.Support.Commands.File;
-using Syrofen.Drawing.UI.Integration.Support.Commands.Link;
-using Syrofen.Framework.Support.Messaging.Messages;
-using Syrofen.Framework.Support.WorkingFolder;
 using Syrofen.Framework.UI.Integration;
-using Syrofen.Framework.Windows.Forms.Manager.Project;
 
 namespace Syrofen.Drawing.UI.Integration.Support.Commands
    {
@@ -79,7 +68,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
          {
          // The fourth argument, true, is passed through to FileUpdateServerCopyCommand as given.
          // The small icon key is "projectwise" and the large icon is empty.
-         return new RibbonUICommand(new FileUpdateServerCopyCommand("FileUpdateServerCopy", ParentFormUIModel, Syrofen.Framework.Application.CommandType.FileProjectWiseUpdateServerCopy, true), "FileUpdateServerCopy", "FileUpdateServerCopy", "FileUpdateServerCopy", "FileUpdateServerCopy", "projectwise", string.Empty);
+         return new RibbonUICommand(new FileUpdateServerCopyCommand("FileUpdateServerCopy", ParentFormUIModel, Syrofen.Framework.Application.CommandType.SaveAndUpdateProjectWiseServerCopy, true), "FileUpdateServerCopy", "FileUpdateServerCopy", "FileUpdateServerCopy", "FileUpdateServerCopy", "projectwise", string.Empty);
          }
 
       /// <summary>
@@ -92,7 +81,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
          // The two booleans (true, true) go to RibbonBackstageCommand. Save to seed and export
          // submodels pass false, true instead, and print setup passes false, false, so keep each
          // pair as it is when copying a line.
-         RibbonUICommand createRepositoryRUICommand = new RibbonUICommand(new RibbonBackstageCommand("FileCreateRepository", ParentFormUIModel, Syrofen.Framework.Application.CommandType.FileCreateRepository, true, true, RibbonServices), "FileCreateRepository", "FileCreateRepository", "FileCreateRepository", "File_CreateRepositoryExtTooltip", string.Empty, string.Empty);
+         RibbonUICommand createRepositoryRUICommand = new RibbonUICommand(new RibbonBackstageCommand("FileCreateRepository", ParentFormUIModel, Syrofen.Framework.Application.CommandType.CreateRepository, true, true, RibbonServices), "FileCreateRepository", "FileCreateRepository", "FileCreateRepository", "File_CreateRepositoryExtTooltip", string.Empty, string.Empty);
          createRepositoryRUICommand.SetDispatcherElement(RibbonServices.DispatcherElement);
          return createRepositoryRUICommand;
          }
@@ -101,7 +90,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
          {
          // The tooltip key is spelled "Repostiory" and must match the resource table exactly.
          // Changing its spelling here alone leaves the tooltip without a resource entry.
-         RibbonUICommand updateRepositoryRUICommand = new RibbonUICommand(new RibbonBackstageCommand("FileUpdateRepository", ParentFormUIModel, Syrofen.Framework.Application.CommandType.FileUpdateRepository, true, true, RibbonServices), "FileUpdateRepository", "FileUpdateRepository", "FileUpdateRepository", "File_UpdateRepostioryExtTooltip", string.Empty, string.Empty);
+         RibbonUICommand updateRepositoryRUICommand = new RibbonUICommand(new RibbonBackstageCommand("FileUpdateRepository", ParentFormUIModel, Syrofen.Framework.Application.CommandType.UpdateRepository, true, true, RibbonServices), "FileUpdateRepository", "FileUpdateRepository", "FileUpdateRepository", "File_UpdateRepostioryExtTooltip", string.Empty, string.Empty);
          updateRepositoryRUICommand.SetDispatcherElement(RibbonServices.DispatcherElement);
          return updateRepositoryRUICommand;
          }
@@ -122,7 +111,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
       /// </summary>
       IRibbonUICommand CreateSaveToSeedCommand()
          {
-         RibbonUICommand saveToSeedRUICommand = new RibbonUICommand(new RibbonBackstageCommand("FileSaveToSeed", ParentFormUIModel, Syrofen.Framework.Application.CommandType.FileSaveToSeed, false, true, RibbonServices), "FileSaveToSeed", "FileSaveToSeed", "FileSaveToSeed", "File_SaveToSeedExtToolTip", string.Empty, string.Empty);
+         RibbonUICommand saveToSeedRUICommand = new RibbonUICommand(new RibbonBackstageCommand("FileSaveToSeed", ParentFormUIModel, Syrofen.Framework.Application.CommandType.SaveToSeedFile, false, true, RibbonServices), "FileSaveToSeed", "FileSaveToSeed", "FileSaveToSeed", "File_SaveToSeedExtToolTip", string.Empty, string.Empty);
          saveToSeedRUICommand.SetDispatcherElement(RibbonServices.DispatcherElement);
          return saveToSeedRUICommand;
          }
@@ -143,7 +132,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
       /// </summary>
       IRibbonUICommand CreateExportSubmodelCommand()
          {
-         RibbonUICommand returnValue = new RibbonUICommand(new RibbonBackstageCommand("FileExportSubmodels", ParentFormUIModel, Syrofen.Framework.Application.CommandType.FileExportSubmodel, false, true, RibbonServices), "FileExportSubmodels", "FileExportSubmodels", "FileExportSubmodels", "File_ExportSubmodelExtTooltip", string.Empty, string.Empty);
+         RibbonUICommand returnValue = new RibbonUICommand(new RibbonBackstageCommand("FileExportSubmodels", ParentFormUIModel, Syrofen.Framework.Application.CommandType.SubmodelsExport, false, true, RibbonServices), "FileExportSubmodels", "FileExportSubmodels", "FileExportSubmodels", "File_ExportSubmodelExtTooltip", string.Empty, string.Empty);
          returnValue.SetDispatcherElement(RibbonServices.DispatcherElement);
          return returnValue;
          }
@@ -154,24 +143,24 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
       /// </summary>
       IRibbonUICommand CreatePublishIModelCommand()
          {
-         RibbonUICommand publishIModelCommand = new RibbonUICommand(new RibbonBackstageCommand("FileExportPublishIModel", ParentFormUIModel, Syrofen.Framework.Application.CommandType.FileExportPublishIModel, true, true, RibbonServices), "FileExportPublishIModel", "FileExportPublishIModel", "FileExportPublishIModel", "File_PublishIModelExtTooltip", string.Empty, string.Empty);
+         RibbonUICommand publishIModelCommand = new RibbonUICommand(new RibbonBackstageCommand("FileExportPublishIModel", ParentFormUIModel, Syrofen.Framework.Application.CommandType.PublishIModel, true, true, RibbonServices), "FileExportPublishIModel", "FileExportPublishIModel", "FileExportPublishIModel", "File_PublishIModelExtTooltip", string.Empty, string.Empty);
          publishIModelCommand.SetDispatcherElement(RibbonServices.DispatcherElement);
          return publishIModelCommand;
          }
 
       IRibbonUICommand CreatePublishMapIModelCommand()
          {
-         RibbonUICommand publishIModelCommand = new RibbonUICommand(new RibbonBackstageCommand("FileExportPublishMapIModel", ParentFormUIModel, Syrofen.Framework.Application.CommandType.FileExportPublishMapIModel, true, true, RibbonServices), "FileExportPublishMapIModel", "FileExportPublishMapIModel", "FileExportPublishMapIModel", "File_PublishMapIModelExtTooltip", string.Empty, string.Empty);
+         RibbonUICommand publishIModelCommand = new RibbonUICommand(new RibbonBackstageCommand("FileExportPublishMapIModel", ParentFormUIModel, Syrofen.Framework.Application.CommandType.PublishMapMobileIModel, true, true, RibbonServices), "FileExportPublishMapIModel", "FileExportPublishMapIModel", "FileExportPublishMapIModel", "File_PublishMapIModelExtTooltip", string.Empty, string.Empty);
          publishIModelCommand.SetDispatcherElement(RibbonServices.DispatcherElement);
          return publishIModelCommand;
          }
 
       /// <summary>
-      /// The caption key "FileExportTables" maps to CommandType.FileExportFlexTables.
+      /// The caption key "FileExportTables" maps to CommandType.FlexTableExport.
       /// </summary>
       IRibbonUICommand CreateExportTablesCommand()
          {
-         RibbonUICommand exportTablesCommand = new RibbonUICommand(new RibbonBackstageCommand("FileExportTables", ParentFormUIModel, Syrofen.Framework.Application.CommandType.FileExportFlexTables, true, true, RibbonServices), "FileExportTables", "FileExportTables", "FileExportTables", "File_ExportFlexTablesExtTooltip", string.Empty, string.Empty);
+         RibbonUICommand exportTablesCommand = new RibbonUICommand(new RibbonBackstageCommand("FileExportTables", ParentFormUIModel, Syrofen.Framework.Application.CommandType.FlexTableExport, true, true, RibbonServices), "FileExportTables", "FileExportTables", "FileExportTables", "File_ExportFlexTablesExtTooltip", string.Empty, string.Empty);
          exportTablesCommand.SetDispatcherElement(RibbonServices.DispatcherElement);
          return exportTablesCommand;
          }
@@ -187,7 +176,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
          {
          // This button has no hotkey and no dispatcher element; the "summary" icon is the only
          // extra argument.
-         return new RibbonUICommand(new RibbonCommand("FileProperties", ParentFormUIModel, Syrofen.Framework.Application.CommandType.FileProperties), "FileProperties", "FileProperties", "FileProperties", "FileProperties", "summary", string.Empty);
+         return new RibbonUICommand(new RibbonCommand("FileProperties", ParentFormUIModel, Syrofen.Framework.Application.CommandType.ProjectProperties), "FileProperties", "FileProperties", "FileProperties", "FileProperties", "summary", string.Empty);
          }
 
       IRibbonUICommand CreateStopApplicationCommand()
@@ -255,7 +244,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
       IRibbonUICommand CreatePrintSetupCommand()
          {
          // Both flags are false, and there are no hotkey or large-icon arguments.
-         RibbonUICommand printSetupCommand = new RibbonUICommand(new RibbonBackstageCommand("FilePrintSetup", ParentFormUIModel, Syrofen.Framework.Application.CommandType.FilePrintSetup, false, false, RibbonServices), "FilePrintSetup", "FilePrintSetup", "FilePrintSetup", "File_PrintSetupExtTooltip", string.Empty);
+         RibbonUICommand printSetupCommand = new RibbonUICommand(new RibbonBackstageCommand("FilePrintSetup", ParentFormUIModel, Syrofen.Framework.Application.CommandType.PageSetup, false, false, RibbonServices), "FilePrintSetup", "FilePrintSetup", "FilePrintSetup", "File_PrintSetupExtTooltip", string.Empty);
          printSetupCommand.SetDispatcherElement(RibbonServices.DispatcherElement);
          return printSetupCommand;
          }
@@ -325,7 +314,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
       /// </summary>
       protected virtual IRibbonUICommand CreateCalculationSummaryCommand()
          {
-         return new RibbonUICommand(new RibbonCommand("AnalysisCalculationSummary", ParentFormUIModel, Syrofen.Framework.Application.CommandType.ExecutiveSummary), "AnalysisCalculationSummary", "AnalysisCalculationSummary", "AnalysisCalculationSummary", "Compute_CalculationSummaryExtTooltip", "executivesummary", string.Empty);
+         return new RibbonUICommand(new RibbonCommand("AnalysisCalculationSummary", ParentFormUIModel, Syrofen.Framework.Application.CommandType.CalculationSummary), "AnalysisCalculationSummary", "AnalysisCalculationSummary", "AnalysisCalculationSummary", "Compute_CalculationSummaryExtTooltip", "executivesummary", string.Empty);
          }
 
       IRibbonUICommand CreatePostCalculationProcessCommand()
@@ -337,34 +326,34 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
          {
          // Opens a docking view instead of running an action. Alt+0 through Alt+6 are spread
          // across this group, with Alt+5 not bound in this file.
-         return new RibbonUICommand(new OpenDockingViewCommand(ParentFormUIModel, Syrofen.Framework.Application.DockingManagerType.AnalysisComputeCenter, Syrofen.Framework.Application.FeatureTrackingGUIDs.AnalysisComputeCenter), "AnalysisComputeCenter", "AnalysisComputeCenter", "AnalysisComputeCenter", "Compute_ComputeCenterExtTooltip", "computecenter", "computecenter32", RibbonHotKey.Alt0);
+         return new RibbonUICommand(new OpenDockingViewCommand(ParentFormUIModel, Syrofen.Framework.Application.DockingManagerType.ComputeCenter, Syrofen.Framework.Application.FeatureTrackingGUIDs.AnalysisComputeCenter), "AnalysisComputeCenter", "AnalysisComputeCenter", "AnalysisComputeCenter", "Compute_ComputeCenterExtTooltip", "computecenter", "computecenter32", RibbonHotKey.Alt0);
          }
 
       #region Scenario Group
       IRibbonUICommand CreateScenarioCommand()
          {
-         return new RibbonUICommand(new OpenDockingViewCommand(ParentFormUIModel, Syrofen.Framework.Application.DockingManagerType.AnalysisScenarios, Syrofen.Framework.Application.FeatureTrackingGUIDs.AnalysisScenarios), "AnalysisScenarios", "AnalysisScenarios", "AnalysisScenarios", "Scenario_ScenariosExtTooltip", "scenarios16", "scenarios32", RibbonHotKey.Alt1);
+         return new RibbonUICommand(new OpenDockingViewCommand(ParentFormUIModel, Syrofen.Framework.Application.DockingManagerType.Scenario, Syrofen.Framework.Application.FeatureTrackingGUIDs.AnalysisScenarios), "AnalysisScenarios", "AnalysisScenarios", "AnalysisScenarios", "Scenario_ScenariosExtTooltip", "scenarios16", "scenarios32", RibbonHotKey.Alt1);
          }
 
       IRibbonUICommand CreateAlternativesCommand()
          {
-         return new RibbonUICommand(new OpenDockingViewCommand(ParentFormUIModel, Syrofen.Framework.Application.DockingManagerType.AnalysisAlternatives, Syrofen.Framework.Application.FeatureTrackingGUIDs.AnalysisAlternatives), "AnalysisAlternatives", "AnalysisAlternatives", "AnalysisAlternatives", "Scenario_AlternativesExtTooltip", "alternatives", string.Empty, RibbonHotKey.Alt2);
+         return new RibbonUICommand(new OpenDockingViewCommand(ParentFormUIModel, Syrofen.Framework.Application.DockingManagerType.Alternative, Syrofen.Framework.Application.FeatureTrackingGUIDs.AnalysisAlternatives), "AnalysisAlternatives", "AnalysisAlternatives", "AnalysisAlternatives", "Scenario_AlternativesExtTooltip", "alternatives", string.Empty, RibbonHotKey.Alt2);
          }
 
       IRibbonUICommand CreateCalculationOptionsCommand()
          {
-         return new RibbonUICommand(new OpenDockingViewCommand(ParentFormUIModel, Syrofen.Framework.Application.DockingManagerType.AnalysisCalculationOptions, Syrofen.Framework.Application.FeatureTrackingGUIDs.AnalysisCalculationOptions), "AnalysisCalculationOptions", "AnalysisCalculationOptions", "AnalysisCalculationOptions", "Scenario_CalculationOptionsExtTooltip", "calculationoptions", string.Empty, RibbonHotKey.Alt3);
+         return new RibbonUICommand(new OpenDockingViewCommand(ParentFormUIModel, Syrofen.Framework.Application.DockingManagerType.CalculationOptions, Syrofen.Framework.Application.FeatureTrackingGUIDs.AnalysisCalculationOptions), "AnalysisCalculationOptions", "AnalysisCalculationOptions", "AnalysisCalculationOptions", "Scenario_CalculationOptionsExtTooltip", "calculationoptions", string.Empty, RibbonHotKey.Alt3);
          }
 
       IRibbonUICommand CreateEPSResultsBrowserCommand()
          {
          // F7 is bound here. The same method also serves CreateTimeBrowserCommand.
-         return new RibbonUICommand(new OpenDockingViewCommand(ParentFormUIModel, Syrofen.Framework.Application.DockingManagerType.AnalysisTimeBrowser, Syrofen.Framework.Application.FeatureTrackingGUIDs.AnalysisTimeBrowser), "AnalysisEPSResultsBrowser", "AnalysisEPSResultsBrowser", "AnalysisEPSResultsBrowser", "Compute_TimeBrowserExtTooltip", "animationcontrol", "animationcontrol32", RibbonHotKey.F7);
+         return new RibbonUICommand(new OpenDockingViewCommand(ParentFormUIModel, Syrofen.Framework.Application.DockingManagerType.EPSResultsBrowser, Syrofen.Framework.Application.FeatureTrackingGUIDs.AnalysisTimeBrowser), "AnalysisEPSResultsBrowser", "AnalysisEPSResultsBrowser", "AnalysisEPSResultsBrowser", "Compute_TimeBrowserExtTooltip", "animationcontrol", "animationcontrol32", RibbonHotKey.F7);
          }
 
       IRibbonUICommand CreateStatisticsCommand()
          {
-         return new RibbonUICommand(new OpenDockingViewCommand(ParentFormUIModel, Syrofen.Framework.Application.DockingManagerType.AnalysisStatistics, Syrofen.Framework.Application.FeatureTrackingGUIDs.AnalysisStatistics), "AnalysisStatistics", "AnalysisStatistics", "AnalysisStatistics", "Analysis_StatisticsExtTooltip", "stats", string.Empty, RibbonHotKey.Alt4);
+         return new RibbonUICommand(new OpenDockingViewCommand(ParentFormUIModel, Syrofen.Framework.Application.DockingManagerType.Statistics, Syrofen.Framework.Application.FeatureTrackingGUIDs.AnalysisStatistics), "AnalysisStatistics", "AnalysisStatistics", "AnalysisStatistics", "Analysis_StatisticsExtTooltip", "stats", string.Empty, RibbonHotKey.Alt4);
          }
 
       IRibbonUICommand CreateTimeBrowserCommand()
@@ -378,13 +367,13 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
          {
          // RibbonHotKey.None is passed explicitly. Other commands with no hotkey simply omit the
          // argument.
-         return new RibbonUICommand(new RibbonCommand("AnalysisValidate", ParentFormUIModel, Syrofen.Framework.Application.CommandType.PreComputeValidation), "AnalysisValidate", "AnalysisValidate", "AnalysisValidate", "Compute_ValidateExtTooltip", "validate", string.Empty, RibbonHotKey.None);
+         return new RibbonUICommand(new RibbonCommand("AnalysisValidate", ParentFormUIModel, Syrofen.Framework.Application.CommandType.Validate), "AnalysisValidate", "AnalysisValidate", "AnalysisValidate", "Compute_ValidateExtTooltip", "validate", string.Empty, RibbonHotKey.None);
          }
 
       IRibbonUICommand CreateUserNotificationsCommand()
          {
          // F8 opens user notifications.
-         return new RibbonUICommand(new OpenDockingViewCommand(ParentFormUIModel, Syrofen.Framework.Application.DockingManagerType.AnalysisUserNotifications, Syrofen.Framework.Application.FeatureTrackingGUIDs.AnalysisUserNotifications), "AnalysisUserNotifications", "AnalysisUserNotifications", "AnalysisUserNotifications", "Compute_UserNotificationsExtTooltip", "usernotifications", string.Empty, RibbonHotKey.F8);
+         return new RibbonUICommand(new OpenDockingViewCommand(ParentFormUIModel, Syrofen.Framework.Application.DockingManagerType.UserNotifications, Syrofen.Framework.Application.FeatureTrackingGUIDs.AnalysisUserNotifications), "AnalysisUserNotifications", "AnalysisUserNotifications", "AnalysisUserNotifications", "Compute_UserNotificationsExtTooltip", "usernotifications", string.Empty, RibbonHotKey.F8);
          }
 
       /// <summary>
@@ -393,18 +382,18 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
       /// </summary>
       protected virtual IRibbonUICommand CreateTotalizingFlowMeterCommand()
          {
-         return new RibbonUICommand(new OpenDockingViewCommand(ParentFormUIModel, Syrofen.Framework.Application.DockingManagerType.AnalysisTotalizingFlowMeters, Syrofen.Framework.Application.FeatureTrackingGUIDs.AnalysisTotalizingFlowMeters), "AnalysisTotalizingFlowMeters", "AnalysisTotalizingFlowMeters", "AnalysisTotalizingFlowMeters", "Analysis_TotalizingFlowMetersExtTooltip", "totalizingflowmeter", string.Empty, RibbonHotKey.None);
+         return new RibbonUICommand(new OpenDockingViewCommand(ParentFormUIModel, Syrofen.Framework.Application.DockingManagerType.TotalizingFlowMeter, Syrofen.Framework.Application.FeatureTrackingGUIDs.AnalysisTotalizingFlowMeters), "AnalysisTotalizingFlowMeters", "AnalysisTotalizingFlowMeters", "AnalysisTotalizingFlowMeters", "Analysis_TotalizingFlowMetersExtTooltip", "totalizingflowmeter", string.Empty, RibbonHotKey.None);
          }
 
       IRibbonUICommand CreateSystemHeadCurvesCommand()
          {
          // Alt+6 is bound here. The resource key is singular ("SystemHeadCurve") while the docking
          // type is plural.
-         return new RibbonUICommand(new OpenDockingViewCommand(ParentFormUIModel, Syrofen.Framework.Application.DockingManagerType.AnalysisSystemHeadCurves, Syrofen.Framework.Application.FeatureTrackingGUIDs.AnalysisSystemHeadCurves), "AnalysisSystemHeadCurve", "AnalysisSystemHeadCurve", "AnalysisSystemHeadCurve", "Analysis_SystemHeadCurvesExtTooltip", "systemheadcurve", string.Empty, RibbonHotKey.Alt6);
+         return new RibbonUICommand(new OpenDockingViewCommand(ParentFormUIModel, Syrofen.Framework.Application.DockingManagerType.SystemHeadCurve, Syrofen.Framework.Application.FeatureTrackingGUIDs.AnalysisSystemHeadCurves), "AnalysisSystemHeadCurve", "AnalysisSystemHeadCurve", "AnalysisSystemHeadCurve", "Analysis_SystemHeadCurvesExtTooltip", "systemheadcurve", string.Empty, RibbonHotKey.Alt6);
          }
       IRibbonUICommand CreateEngineeringLibraryCommand()
          {
-         return new RibbonUICommand(new RibbonCommand("ComponentsEngineeringLibrary", ParentFormUIModel, Syrofen.Framework.Application.CommandType.ComponentLibraryEdit), "ComponentsEngineeringLibrary", "ComponentsEngineeringLibrary", "ComponentsEngineeringLibrary", "Components_EngineeringLibrariesExtTooltip", "engineeringlibraries", "engineeringlibraries32");
+         return new RibbonUICommand(new RibbonCommand("ComponentsEngineeringLibrary", ParentFormUIModel, Syrofen.Framework.Application.CommandType.EngineeringLibrary), "ComponentsEngineeringLibrary", "ComponentsEngineeringLibrary", "ComponentsEngineeringLibrary", "Components_EngineeringLibrariesExtTooltip", "engineeringlibraries", "engineeringlibraries32");
          }
 
       IRibbonUICommand CreateSelectByPolygonCommand()

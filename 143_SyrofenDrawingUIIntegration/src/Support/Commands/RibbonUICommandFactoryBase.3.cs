@@ -31,9 +31,9 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 		private IRibbonUICommand CreateClearHighlightCommand()
 		{
-			// The "clear highlight" command maps to CommandType.ClearAlternativeLabels; the
+			// The "clear highlight" command maps to CommandType.ClearHighlight; the
 			// resource keys and the command type use different names for the same action.
-			return new RibbonUICommand(new RibbonCommand("EditClearHighlight", ParentFormUIModel, CommandType.ClearAlternativeLabels, true), "EditClearHighlight", "EditClearHighlight", "EditClearHighlight", "Edit_ClearHighlightExtTooltip", "clearhighlight", string.Empty);
+			return new RibbonUICommand(new RibbonCommand("EditClearHighlight", ParentFormUIModel, CommandType.ClearHighlight, true), "EditClearHighlight", "EditClearHighlight", "EditClearHighlight", "Edit_ClearHighlightExtTooltip", "clearhighlight", string.Empty);
 		}
 
 		private IRibbonUICommand CreateZoomExtentsCommand()
@@ -92,12 +92,12 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 		{
 			// One command class serves both directions; the zoomPrevious flag picks the direction,
 			// so the Previous and Next commands differ only in that flag and their resource keys.
-			return new RibbonUICommand(new ZoomPreviousNextCommand("ViewZoomPrevious", ParentFormUIModel, zoomPrevious: true, DrawingControlDelegate), "ViewZoomPrevious", "ViewZoomPrevious", "ViewZoomPrevious", "Zoom_PreviousExtTooltip", "zoomprevious", string.Empty);
+			return new RibbonUICommand(new ZoomPreviousNextCommand("ViewZoomPrevious", ParentFormUIModel, isZoomPrevious: true, DrawingControlDelegate), "ViewZoomPrevious", "ViewZoomPrevious", "ViewZoomPrevious", "Zoom_PreviousExtTooltip", "zoomprevious", string.Empty);
 		}
 
 		private IRibbonUICommand CreateZoomNextCommand()
 		{
-			return new RibbonUICommand(new ZoomPreviousNextCommand("ViewZoomNext", ParentFormUIModel, zoomPrevious: false, DrawingControlDelegate), "ViewZoomNext", "ViewZoomNext", "ViewZoomNext", "Zoom_NextExtTooltip", "zoomnext", string.Empty);
+			return new RibbonUICommand(new ZoomPreviousNextCommand("ViewZoomNext", ParentFormUIModel, isZoomPrevious: false, DrawingControlDelegate), "ViewZoomNext", "ViewZoomNext", "ViewZoomNext", "Zoom_NextExtTooltip", "zoomnext", string.Empty);
 		}
 
 		private IRibbonUICommand CreatePanCommand()
@@ -191,7 +191,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 			// The tool key stays "PalettePressurePipe" for every product; only the label, tooltip
 			// and description resource names change with the product, so hotkeys, tracking and
 			// tool lookup are unaffected by this switch.
-			HmiProduct hmiProduct = ((IApplicationModel)ParentFormUIModel.ApplicationModel).Description.HmiProduct;
+			int hmiProduct = ((IApplicationModel)ParentFormUIModel.ApplicationModel).Description.HmiProduct;
 			string name = string.Empty;
 			// SewerGEMS and both WaterGEMSV8i entries share the "IdahoPipe" resources; any other
 			// product, including ones added to HmiProduct later, falls to the default and gets
@@ -199,8 +199,8 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 			switch (hmiProduct)
 			{
 			case HmiProduct.SewerGEMS:
-			case HmiProduct.WaterGEMSV8i:
-			case HmiProduct.WaterGEMSV8iCopy:
+			case HmiProduct.WaterGEMS:
+			case HmiProduct.WaterCAD:
 				name = "IdahoPipe";
 				break;
 			default:
@@ -275,13 +275,13 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 		{
 			// Same product switch as the pressure pipe command; keep the two lists of products in
 			// step so a pipe and its junction never show labels from different resource sets.
-			HmiProduct hmiProduct = ((IApplicationModel)ParentFormUIModel.ApplicationModel).Description.HmiProduct;
+			int hmiProduct = ((IApplicationModel)ParentFormUIModel.ApplicationModel).Description.HmiProduct;
 			string name = string.Empty;
 			switch (hmiProduct)
 			{
 			case HmiProduct.SewerGEMS:
-			case HmiProduct.WaterGEMSV8i:
-			case HmiProduct.WaterGEMSV8iCopy:
+			case HmiProduct.WaterGEMS:
+			case HmiProduct.WaterCAD:
 				name = "IdahoJunction";
 				break;
 			default:

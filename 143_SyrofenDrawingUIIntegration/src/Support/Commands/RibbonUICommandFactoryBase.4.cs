@@ -377,7 +377,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
             // Each view command pairs a DockingManagerType with its own feature tracking GUID, so
             // every docked panel is tracked separately.
             var elementSymbologyCommand = new OpenDockingViewCommand(ParentFormUIModel,
-                DockingManagerType.Symbology,
+                DockingManagerType.ElementSymbology,
                 FeatureTrackingGUIDs.ViewElementSymbology);
             // Hot keys Ctrl1 to Ctrl9 and Ctrl0 are each given to exactly one view command in this
             // region. Quick graph uses CtrlShift8, beside Ctrl8 for graphs. Before adding a view
@@ -389,7 +389,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
         private IRibbonUICommand CreateBackgroundLayersCommand()
         {
             var backgroundCommand = new OpenDockingViewCommand(ParentFormUIModel,
-                DockingManagerType.BackgroundLayer,
+                DockingManagerType.BackgroundLayers,
                 FeatureTrackingGUIDs.ViewBackgroundLayers);
             // Background layers passes string.Empty for the key ending in "32" and gives only the
             // small key.
@@ -399,7 +399,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
         private IRibbonUICommand CreateNetworkNavigatorCommand()
         {
-            var navigatorCommand = new OpenDockingViewCommand(ParentFormUIModel, DockingManagerType.Navigator,
+            var navigatorCommand = new OpenDockingViewCommand(ParentFormUIModel, DockingManagerType.DrawingNavigator,
                 FeatureTrackingGUIDs.ViewNetworkNavigator);
             return new RibbonUICommand(navigatorCommand, "ViewNetworkNavigator", "ViewNetworkNavigator",
                "ViewNetworkNavigator", "View_NetworkNavigatorExtTooltip", 
@@ -456,7 +456,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
         /// </summary>
         private IRibbonUICommand CreateGraphsCommand()
         {
-            var graphCommand = new OpenDockingViewCommand(ParentFormUIModel, DockingManagerType.Graph,
+            var graphCommand = new OpenDockingViewCommand(ParentFormUIModel, DockingManagerType.Graphs,
                 FeatureTrackingGUIDs.ViewGraphs);
 
             return new RibbonUICommand(graphCommand, "ViewGraphs",
@@ -492,9 +492,9 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
             // ParentFormUIModel.ApplicationModel.Description is read up to three times here. If
             // any link in that chain is null, the first comparison throws before any command is
             // built.
-            if (ParentFormUIModel.ApplicationModel.Description.HmiProduct ==  HmiProductBeta.HammerStudio ||
-                (ParentFormUIModel.ApplicationModel.Description.HmiProduct ==  HmiProductBeta.SewerCad) ||
-                (ParentFormUIModel.ApplicationModel.Description.HmiProduct ==  HmiProductBeta.WaterGems))
+            if ((HmiProductBeta)ParentFormUIModel.ApplicationModel.Description.HmiProduct ==  HmiProductBeta.HammerStudio ||
+                ((HmiProductBeta)ParentFormUIModel.ApplicationModel.Description.HmiProduct ==  HmiProductBeta.SewerCad) ||
+                ((HmiProductBeta)ParentFormUIModel.ApplicationModel.Description.HmiProduct ==  HmiProductBeta.WaterGEMS))
             {
                 mnemonicsKey = "profilepressure";
                 mnemonicsKey32 = "profilepressure32";
@@ -502,7 +502,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
             // The docking view type and tracking GUID do not depend on the product. Only the
             // mnemonic keys chosen above change.
-            var profileCommand = new OpenDockingViewCommand(ParentFormUIModel, DockingManagerType.Profile,
+            var profileCommand = new OpenDockingViewCommand(ParentFormUIModel, DockingManagerType.Profiles,
                 FeatureTrackingGUIDs.ViewProfiles);
             return new RibbonUICommand(profileCommand, "ViewProfiles",
                 "ViewProfiles", "ViewProfiles", "View_ProfilesExtTooltip",

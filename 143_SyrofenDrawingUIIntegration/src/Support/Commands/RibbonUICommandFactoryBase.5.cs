@@ -1,40 +1,18 @@
 using System.Windows;
 using System.Windows.Input;
 using Syrofen.Domain;
-using Syrofen.Domain.BridgeModeler;
 using Syrofen.Drawing.Domain;
-using Syrofen.Drawing.UI.Integration.Support.ChangeLog;
 using Syrofen.Drawing.UI.Integration.Support.Commands.Analysis;
 using Syrofen.Drawing.UI.Integration.Support.Commands.Edit;
 using Syrofen.Drawing.UI.Integration.Support.Commands.File;
-using Syrofen.Drawing.UI.Integration.Support.Commands.GIS;
-using Syrofen.Drawing.UI.Integration.Support.Commands.ProjectWise;
 using Syrofen.Drawing.UI.Integration.Support.Commands.Reports;
-using Syrofen.Drawing.UI.Integration.Support.Commands.Symbology;
 using Syrofen.Drawing.UI.Integration.Support.Commands.View;
-using Syrofen.Drawing.UI.Integration.Support.Export;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Presentation;
-using Syrofen.Framework.Presentation.Threading;
 using Syrofen.Framework.UI.Integration;
-using Syrofen.Framework.UI.Integration.Support;
 using Syrofen.Framework.Windows.Forms.Resources;
-using Syrofen.Hydraulics.Domain;
-using Syrofen.Hydraulics.Domain.Analysis;
-using Syrofen.Network.Domain;
-using Syrofen.Project.Domain;
-using Syrofen.Project.Domain.Analysis;
 using Syrofen.ProjectWiseFacade;
-using Syrofen.Real.Domain;
-using Syrofen.Regional.Domain;
-using Syrofen.Regional.Domain.Reports;
-using Syrofen.Runoff.Domain;
-using Syrofen.Scenario.Domain;
-using Syrofen.StormWater.Domain;
-using Syrofen.Support.Application;
 using Syrofen.Support.Support;
-using Syrofen.UIModel;
 
 namespace Syrofen.Drawing.UI.Integration.Support.Commands
 {
@@ -48,7 +26,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 		{
 			// The tooltip key is View_ElementSymbologyExtTooltip, not a terrain-specific key.
 			// Renaming that resource changes this button's tooltip as well.
-			return new RibbonUICommand( new OpenDockingViewCommand( ParentFormUIModel, DockingManagerType.TerrainModels, FeatureTrackingGUIDs.AnalysisDTM ), "ViewDTM", "ViewDTM", "ViewDTM", "View_ElementSymbologyExtTooltip", "dtm" );
+			return new RibbonUICommand( new OpenDockingViewCommand( ParentFormUIModel, DockingManagerType.DTM, FeatureTrackingGUIDs.AnalysisDTM ), "ViewDTM", "ViewDTM", "ViewDTM", "View_ElementSymbologyExtTooltip", "dtm" );
 		}
 
 		IRibbonUICommand CreateNamedViewsCommand()
@@ -69,7 +47,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 		IRibbonUICommand CreatePropertyGridCustomizationsCommand()
 		{
-			return new RibbonUICommand( new OpenDockingViewCommand( ParentFormUIModel, DockingManagerType.PropertyGridCustomizations, FeatureTrackingGUIDs.ViewPropertyGridCustomizations ), "ViewCustomizations", "ViewCustomizations", "ViewCustomizations", "View_PropertyGridCustomizationsExtTooltip", "customizations" );
+			return new RibbonUICommand( new OpenDockingViewCommand( ParentFormUIModel, DockingManagerType.ToolTipCustomization, FeatureTrackingGUIDs.ViewPropertyGridCustomizations ), "ViewCustomizations", "ViewCustomizations", "ViewCustomizations", "View_PropertyGridCustomizationsExtTooltip", "customizations" );
 		}
 
 		/// <summary>
@@ -158,19 +136,19 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 		{
 			// The string passed to RibbonCommand matches the ribbon key. The final true flag is
 			// the same for every report command in this region.
-			return new RibbonUICommand( new RibbonCommand( "ReportScenarioSummary", ParentFormUIModel, CommandType.ReportScenarioSummary, true ), "ReportScenarioSummary", "ReportScenarioSummary", "ReportScenarioSummary", "Report_ScenarioSummaryExtTooltip", "summary" );
+			return new RibbonUICommand( new RibbonCommand( "ReportScenarioSummary", ParentFormUIModel, CommandType.ScenarioSummary, true ), "ReportScenarioSummary", "ReportScenarioSummary", "ReportScenarioSummary", "Report_ScenarioSummaryExtTooltip", "summary" );
 		}
 
 		IRibbonUICommand CreateProjectInventoryCommand()
 		{
-			return new RibbonUICommand( new RibbonCommand( "ReportProjectInventory", ParentFormUIModel, CommandType.ReportProjectInventory, true ), "ReportProjectInventory", "ReportProjectInventory", "ReportProjectInventory", "ReportProjectInventoryExtTooltip", "projectinventory" );
+			return new RibbonUICommand( new RibbonCommand( "ReportProjectInventory", ParentFormUIModel, CommandType.ProjectInventory, true ), "ReportProjectInventory", "ReportProjectInventory", "ReportProjectInventory", "ReportProjectInventoryExtTooltip", "projectinventory" );
 		}
 
 		IRibbonUICommand CreatePressurePipeInventoryCommand()
 		{
-			// Uses the same CommandType.ReportPressurePipeTable as the conduit variant below. Only
+			// Uses the same CommandType.PressurePipeInventory as the conduit variant below. Only
 			// the labels and tooltip tell the two buttons apart.
-			return new RibbonUICommand( new RibbonCommand( "ReportPressurePipeInventory", ParentFormUIModel, CommandType.ReportPressurePipeTable, true ), "ReportPressurePipeInventory", "ReportPressurePipeInventory", "ReportPressurePipeInventory", "Report_PressurePipeInventoryExtTooltip", "pressurepipeinventory" );
+			return new RibbonUICommand( new RibbonCommand( "ReportPressurePipeInventory", ParentFormUIModel, CommandType.PressurePipeInventory, true ), "ReportPressurePipeInventory", "ReportPressurePipeInventory", "ReportPressurePipeInventory", "Report_PressurePipeInventoryExtTooltip", "pressurepipeinventory" );
 		}
 
 		IRibbonUICommand CreateReportOptionsCommand()
@@ -183,7 +161,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 			// Shares its command type and icon with CreatePressurePipeInventoryCommand. Changing
 			// the command type in one place without the other makes the two buttons behave
 			// differently.
-			return new RibbonUICommand( new RibbonCommand( "ReportConduitPressurePipeInventory", ParentFormUIModel, CommandType.ReportPressurePipeTable, true ), "ReportConduitPressurePipeInventory", "ReportConduitPressurePipeInventory", "ReportConduitPressurePipeInventory", "Report_ConduitPressurePipeInventoryExtTooltip", "pressurepipeinventory" );
+			return new RibbonUICommand( new RibbonCommand( "ReportConduitPressurePipeInventory", ParentFormUIModel, CommandType.PressurePipeInventory, true ), "ReportConduitPressurePipeInventory", "ReportConduitPressurePipeInventory", "ReportConduitPressurePipeInventory", "Report_ConduitPressurePipeInventoryExtTooltip", "pressurepipeinventory" );
 		}
 
 		/// <summary>
@@ -193,7 +171,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 		/// </summary>
 		IRibbonUICommand CreateConduitElementTableCommand()
 		{
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.Conduit ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.ConduitElementManager ),
 																							"MenuItemPaletteConduit",
 																							"Conduit",
 																							"Conduit",
@@ -204,7 +182,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 		IRibbonUICommand CreateChannelElementTableCommand()
 		{
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.Channel ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.ChannelElementManager ),
 																							"MenuItemPaletteChannel",
 																							"Channel",
 																							"Channel",
@@ -216,7 +194,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 		IRibbonUICommand CreateGutterElementTableCommand()
 		{
 			// The Gutter table is labelled GutterLink.
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.Gutter ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.GutterLinkElementManager ),
 																							"MenuItemPaletteGutter",
 																							"GutterLink",
 																							"GutterLink",
@@ -227,7 +205,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 		IRibbonUICommand CreateCatchbasinElementTableCommand()
 		{
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.CatchBasin ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.CatchBasinElementManager ),
 																							"MenuItemPaletteCatchBasin",
 																							"CatchBasin",
 																							"CatchBasin",
@@ -238,7 +216,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 		IRibbonUICommand CreateManholeElementTableCommand()
 		{
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.Manhole ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.ManholeElementManager ),
 																							"MenuItemPaletteManhole",
 																							"Manhole",
 																							"Manhole",
@@ -262,7 +240,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 		IRibbonUICommand CreateCrossSectionElementTableCommand()
 		{
 			// The CrossSection element type is labelled CrossSectionNode.
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.CrossSection ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.CrossSectionNodeElementManager ),
 																							"MenuItemPaletteCrossSectionNode",
 																							"CrossSectionNode",
 																							"CrossSectionNode",
@@ -282,7 +260,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 		IRibbonUICommand CreateOutfallElementTableCommand()
 		{
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.Outfall ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.OutfallElementManager ),
 																							"MenuItemPaletteOutfall",
 																							"Outfall",
 																							"Outfall",
@@ -294,7 +272,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 		{
 			// Uses the same "customer" icon as CreateCustomerElementTableCommand, so the two
 			// buttons look the same.
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.PropertyConnection ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.PropertyConnectionElementManager ),
 																							"MenuItemPalettePropertyConnection",
 																							"PropertyConnection",
 																							"PropertyConnection",
@@ -304,7 +282,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 		IRibbonUICommand CreateWetWellElementTableCommand()
 		{
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.WetWell ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.WetWellElementManager ),
 																							"MenuItemPaletteWetWell",
 																							"WetWell",
 																							"WetWell",
@@ -315,7 +293,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 		IRibbonUICommand CreatePondOutletElementTableCommand()
 		{
 			// The PondOutlet table uses the PondOutletStructure key.
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.PondOutlet ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.PondOutletStructureElementManager ),
 																							"MenuItemPalettePondOutletStructure",
 																							"PondOutletStructure",
 																							"PondOutletStructure",
@@ -325,7 +303,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 		IRibbonUICommand CreateCatchmentElementTableCommand()
 		{
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.Catchment ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.CatchmentElementManager ),
 																							"MenuItemPaletteCatchment",
 																							"Catchment",
 																							"Catchment",
@@ -336,7 +314,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 		IRibbonUICommand CreateLIDElementTableCommand()
 		{
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.LID ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.LIDElementManager ),
 																							"MenuItemPaletteLID",
 																							"LID",
 																							"LID",
@@ -346,7 +324,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 		IRibbonUICommand CreatePondElementTableCommand()
 		{
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.Pond ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.PondElementManager ),
 																							"MenuItemPalettePond",
 																							"Pond",
 																							"Pond",
@@ -356,7 +334,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 		IRibbonUICommand CreateCustomerElementTableCommand()
 		{
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.Customer ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.CustomerNodeElementManager ),
 																							"MenuItemPaletteCustomerNode",
 																							"CustomerNode",
 																							"CustomerNode",
@@ -378,7 +356,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 		IRibbonUICommand CreateFCVElementTableCommand()
 		{
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.FCV ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.FCVElementManager ),
 																							"MenuItemPaletteFlowControlValve",
 																							"FCV",
 																							"FCV",
@@ -388,7 +366,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 		IRibbonUICommand CreateGPVElementTableCommand()
 		{
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.GPV ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.GPVElementManager ),
 																							"MenuItemPaletteGeneralPurposeValve",
 																							"GPV",
 																							"GPV",
@@ -410,7 +388,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 		{
 			// The element label keys Hydrant, Reservoir, SpotElevation and Tank use the IdahoX
 			// names shown here. They are resource keys, not type names.
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.Hydrant ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.IdahoHydrantElementManager ),
 																							"MenuItemPaletteHydrant",
 																							"IdahoHydrant",
 																							"IdahoHydrant",
@@ -420,7 +398,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 		IRibbonUICommand CreateHydroTankElementTableCommand()
 		{
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.HydroTank ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.HydropneumaticTankElementManager ),
 																							"MenuItemPaletteHydropneumaticTank",
 																							"HydropneumaticTank",
 																							"HydropneumaticTank",
@@ -432,7 +410,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 		IRibbonUICommand CreateOrificeBetweenPipesElementTableCommand()
 		{
 			// The OrificeBetweenPipes table is labelled OrificeBetweenTwoPipes.
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.OrificeBetweenPipes ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.OrificeBetweenTwoPipes ),
 																							"MenuItemPaletteOrificeBetweenPipes",
 																							"OrificeBetweenTwoPipes",
 																							"OrificeBetweenTwoPipes",
@@ -455,7 +433,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 		IRibbonUICommand CreatePBVElementTableCommand()
 		{
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.PBV ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.PBVElementManager ),
 																							"MenuItemPalettePressureBreakerValve",
 																							"PBV",
 																							"PBV",
@@ -467,7 +445,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 		{
 			// The PRV table uses the generic valvetable32 large icon. The other valve types have
 			// no 32-pixel icon.
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.PRV ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.PRVElementManager ),
 																							"MenuItemPalettePressureReducingValve",
 																							"PRV",
 																							"PRV",
@@ -478,7 +456,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 		IRibbonUICommand CreatePSVElementTableCommand()
 		{
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.PSV ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.PSVElementManager ),
 																							"MenuItemPalettePressureSustainingValve",
 																							"PSV",
 																							"PSV",
@@ -488,7 +466,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 		IRibbonUICommand CreateReservoirElementTableCommand()
 		{
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.Reservoir ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.IdahoReservoirElementManager ),
 																							"MenuItemPaletteReservoir",
 																							"IdahoReservoir",
 																							"IdahoReservoir",
@@ -509,7 +487,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 		IRibbonUICommand CreateSurgeValveElementTableCommand()
 		{
 			// SurgeValve is shown under the SavSrv key.
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.SurgeValve ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.SavSrvElementManager ),
 																							"MenuItemPaletteSavSrv",
 																							"SavSrv",
 																							"SavSrv",
@@ -519,7 +497,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 		IRibbonUICommand CreateSpotElevationElementTableCommand()
 		{
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.SpotElevation ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.IdahoSpotElevationElementManager ),
 																							"MenuItemPaletteSpotElevation",
 																							"IdahoSpotElevation",
 																							"IdahoSpotElevation",
@@ -540,7 +518,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 		IRibbonUICommand CreateTankElementTableCommand()
 		{
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.Tank ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.IdahoTankElementManager ),
 																							"MenuItemPaletteTank",
 																							"IdahoTank",
 																							"IdahoTank",
@@ -550,7 +528,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 		IRibbonUICommand CreateTCVElementTableCommand()
 		{
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.TCV ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.TCVElementManager ),
 																							"MenuItemPaletteThrottleControlValve",
 																							"TCV",
 																							"TCV",
@@ -560,7 +538,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 		IRibbonUICommand CreateTurbineElementTableCommand()
 		{
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.Turbine ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.TurbineElementManager ),
 																							"MenuItemPaletteTurbine",
 																							"Turbine",
 																							"Turbine",
@@ -581,7 +559,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 		IRibbonUICommand CreatePumpElementTableCommand()
 		{
 			// The Pump table is labelled StandardPump.
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.Pump ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.PumpElementManager ),
 																							"MenuItemPalettePump",
 																							"StandardPump",
 																							"StandardPump",
@@ -592,7 +570,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 		IRibbonUICommand CreateAirValveElementTableCommand()
 		{
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.AirValve ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.AirValveElementManager ),
 																							"MenuItemPaletteAirValve",
 																							"AirValve",
 																							"AirValve",
@@ -604,7 +582,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 		IRibbonUICommand CreateIsolationValveElementTableCommand()
 		{
 			// IsolationValve is labelled PressureIsolationValve.
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.IsolationValve ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.PressureIsolationValveElementManager ),
 																							"MenuItemPaletteIsolationValve",
 																							"PressureIsolationValve",
 																							"PressureIsolationValve",
@@ -615,7 +593,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 		IRibbonUICommand CreateLateralElementTableCommand()
 		{
 			// The Lateral table is labelled LateralLink.
-			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.Lateral ),
+			return new ElementTableRibbonUICommand( new ElementTableCommand( ParentFormUIModel, DomainElementType.LateralLinkElementManager ),
 																							"MenuItemPaletteLateralLink",
 																							"LateralLink",
 																							"LateralLink",
@@ -637,22 +615,22 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 			HmiProductBeta hmiProductId = (HmiProductBeta)ParentFormUIModel.ApplicationModel.Description.HmiProduct;
 			// AirValve is only a placeholder value that the compiler requires. Both switch
 			// branches overwrite it, so it never reaches ElementTableCommand.
-			DomainElementType domainElementType = DomainElementType.AirValve;
+			DomainElementType domainElementType = DomainElementType.AirValveElementManager;
 			string name = string.Empty;
 			switch (hmiProductId)
 			{
 				case HmiProductBeta.WaterGEMS:
 				case HmiProductBeta.WaterCAD:
-				case HmiProductBeta.HAMMER:
+				case HmiProductBeta.Hammer:
 				{
-					domainElementType = DomainElementType.PressureJunction;
+					domainElementType = DomainElementType.PressureJunctionElementManager;
 					// The name comes from the chosen element type, not from a fixed string. The
 					// ribbon text therefore follows whichever junction type was picked.
 					name = StandardDomainElementTypeName.GetStandardDomainElementTypeName((int)domainElementType);
 				} break;
 				default:
 				{
-					domainElementType = DomainElementType.JunctionNode;
+					domainElementType = DomainElementType.PressureJunctionElementManager;
 					name = StandardDomainElementTypeName.GetStandardDomainElementTypeName((int)domainElementType);
 				} break;
 			}

@@ -4,12 +4,8 @@ using Syrofen.Drawing.Control.Support.Actions;
 using Syrofen.Drawing.Domain;
 using Syrofen.Drawing.UI.Integration.Support.Commands.Drawing;
 using Syrofen.Drawing.UI.Integration.Support.Commands.Reports;
-using Syrofen.Drawing.UI.Integration.Support.Commands.Session;
 using Syrofen.Drawing.UI.Integration.Support.Commands.Tools;
 using Syrofen.Drawing.UI.Integration.Support.Commands.View;
-using Syrofen.Drawing.UI.Integration.Support.Commands.View.Layout;
-using Syrofen.Drawing.UI.Integration.Support.Forms;
-using Syrofen.Drawing.UI.Integration.Support.Forms.Tools;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
@@ -27,7 +23,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
             // The product description is cast to HmiProductBeta so the switch below can match its
             // members.
             var product = (HmiProductBeta)ParentFormUIModel.ApplicationModel.Description.HmiProduct;
-            var elementType = DomainElementType.AirValve;
+            var elementType = DomainElementType.AirValveElementManager;
             var domainName = string.Empty;
             // Only the three products listed open the road culvert table. Every other
             // HmiProductBeta value falls to default and opens the pipe table, including any
@@ -35,7 +31,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
             // the values set before the switch never reach the command.
             switch (product)
             {
-                case HmiProductBeta.FlowMasterV8i:
+                case HmiProductBeta.Vegas:
                 case HmiProductBeta.HestiaAir:
                 case HmiProductBeta.HestiaWater:
                     elementType = DomainElementType.RoadCulvert;
@@ -44,7 +40,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
                     domainName = StandardDomainElementTypeName.GetStandardDomainElementTypeName((int) elementType);
                     break;
                 default:
-                    elementType = DomainElementType.Pipe;
+                    elementType = DomainElementType.IdahoPipeElementManager;
                     domainName = StandardDomainElementTypeName.GetStandardDomainElementTypeName((int) elementType);
                     break;
             }
@@ -65,7 +61,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
         private IRibbonUICommand CreatePumpStationElementTableCommand()
         {
             return new ElementTableRibbonUICommand(
-                new ElementTableCommand(ParentFormUIModel, DomainElementType.PumpStation),
+                new ElementTableCommand(ParentFormUIModel, DomainElementType.PumpStationElementManager),
                 "MenuItemPalettePumpStation",
                 "IdahoPumpStation",
                 "IdahoPumpStation",
@@ -77,7 +73,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
         private IRibbonUICommand CreateScadaElementElementTableCommand()
         {
             return new ElementTableRibbonUICommand(
-                new ElementTableCommand(ParentFormUIModel, DomainElementType.ScadaElement),
+                new ElementTableCommand(ParentFormUIModel, DomainElementType.ScadaElementManager),
                 "MenuItemPaletteScadaElement",
                 "ScadaElement",
                 "ScadaElement",
@@ -89,7 +85,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
         private IRibbonUICommand CreateTapElementTableCommand()
         {
             return new ElementTableRibbonUICommand(
-                new ElementTableCommand(ParentFormUIModel, DomainElementType.Tap),
+                new ElementTableCommand(ParentFormUIModel, DomainElementType.TapNodeElementManager),
                 "MenuItemPaletteTapNode",
                 "TapNode",
                 "TapNode",
@@ -106,7 +102,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
         private IRibbonUICommand CreateVSPBElementTableCommand()
         {
             return new ElementTableRibbonUICommand(
-                new ElementTableCommand(ParentFormUIModel, DomainElementType.PumpStationVSPB),
+                new ElementTableCommand(ParentFormUIModel, DomainElementType.VariableSpeedPumpBatteryElementManager),
                 "MenuItemPaletteVariableSpeedPumpBattery",
                 "MenuItemPaletteVariableSpeedPumpBattery",
                 "VariableSpeedPumpBattery",
@@ -129,7 +125,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
                 new RibbonCommand(
                     "ToolsScenarioComparison",
                     ParentFormUIModel,
-                    CommandType.CompareScenario,
+                    CommandType.ScenarioComparison,
                     true),
                 "ToolsScenarioComparison",
                 "ToolsScenarioComparison",
@@ -171,6 +167,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
                 "activetopologyselection32");
         }
 
+#if MODEL_BUILDER
         private IRibbonUICommand CreateModelBuilderCommand()
         {
             // The action is obtained from GraphicalActionFactory once, when this button is
@@ -187,6 +184,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
                 "modelbuilder",
                 "modelbuilder32");
         }
+#endif
 
         private IRibbonUICommand CreateLoadBuilderCommand()
         {
@@ -194,7 +192,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
                 new RibbonCommand(
                     "ToolsLoadBuilder",
                     ParentFormUIModel,
-                    CommandType.ToolsLoadBuilder,
+                    CommandType.LoadBuilder,
                     true),
                 "ToolsLoadBuilder",
                 "ToolsLoadBuilder",
@@ -214,7 +212,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
                 new RibbonCommand(
                     "ToolsTRex",
                     ParentFormUIModel,
-                    CommandType.ToolsTRex,
+                    CommandType.TRex,
                     true),
                 "ToolsTRex",
                 "ToolsTRex",
@@ -281,7 +279,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
                 new RibbonCommand(
                     "ToolsUDX",
                     ParentFormUIModel,
-                    CommandType.ToolsUDX,
+                    CommandType.UserDataExtensions,
                     true),
                 "ToolsUDX",
                 "ToolsUDX",
@@ -297,7 +295,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
                 new RibbonCommand(
                     "ToolsBatchSplitPipeTool",
                     ParentFormUIModel,
-                    CommandType.PipeSplitBatch,
+                    CommandType.BatchSplitPipeTool,
                     true),
                 "ToolsBatchSplitPipeTool",
                 "ToolsBatchSplitPipeTool",
@@ -313,7 +311,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
                 new RibbonCommand(
                     "ToolsSubnetworkViewer",
                     ParentFormUIModel,
-                    CommandType.SubNetworkViewer,
+                    CommandType.SubnetworkViewer,
                     true),
                 "ToolsSubnetworkViewer",
                 "ToolsSubnetworkViewer",
@@ -408,7 +406,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
                 new RibbonCommand(
                     "ToolsExternalToolsCustomize",
                     ParentFormUIModel,
-                    CommandType.ToolsExternalToolsCustomize,
+                    CommandType.ExternalTools,
                     true),
                 "ToolsExternalToolsCustomize",
                 "ToolsExternalToolsCustomize",
@@ -420,7 +418,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
         /// <summary>
         /// This is the only creator that forwards an event handler. The handler goes to
-        /// RibbonCommand together with CommandType.ApplicationConfigurationOptions, and a null
+        /// RibbonCommand together with CommandType.Options, and a null
         /// handler is passed on as it is.
         /// </summary>
         private IRibbonUICommand CreateOptionsCommand(EventHandler eventHandler)
@@ -429,7 +427,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
                 new RibbonCommand(
                     "ToolsOptions",
                     ParentFormUIModel,
-                    CommandType.ApplicationConfigurationOptions,
+                    CommandType.Options,
                     true,
                     eventHandler),
                 "ToolsOptions",
@@ -483,7 +481,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
                 new RibbonBackstageCommand(
                     "ToolsUpdateDatabaseCaches",
                     ParentFormUIModel,
-                    CommandType.UpdateDatabaseCache, 
+                    CommandType.UpdateDatabaseCaches, 
                     true,
                     true,
                     RibbonServices),
@@ -508,7 +506,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
                 new RibbonBackstageCommand(
                     "ToolsCopyCalculationFilesFromProjectDirectory",
                     ParentFormUIModel,
-                    CommandType.CopyCalculationFilesFromDirectory,
+                    CommandType.CopyCalculationFilesFromProjectDirectory,
                     true,
                     false,
                     RibbonServices),
@@ -528,7 +526,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
                 new RibbonBackstageCommand(
                     "ToolsCopyCalculationFilesToProjectDirectory",
                     ParentFormUIModel,
-                    CommandType.CopyCalculationFilesToDirectory,
+                    CommandType.CopyCalculationFilesToProjectDirectory,
                     true,
                     false,
                     RibbonServices),
@@ -659,7 +657,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
             // GetUICommand("PaletteSelect") runs when this button is built, not when it is
             // clicked. The PaletteSelect command therefore has to be available before any
             // select-by-element creator in this file is called.
-            return new RibbonUICommand(new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.AirValve,
+            return new RibbonUICommand(new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.AirValveElementManager,
                                                       FeatureTrackingGUIDs.EditSelectElAirValve),
                                        "SBEPaletteAirValve",
                                        "SBEPaletteAirValve",
@@ -671,7 +669,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
         private IRibbonUICommand CreateSBECatchbasinCommand()
         {
-            return new RibbonUICommand(new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.CatchBasin,
+            return new RibbonUICommand(new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.CatchBasinElementManager,
                                                       FeatureTrackingGUIDs.EditSelectElCB),
                                        "SBEPaletteCatchBasin",
                                        "SBEPaletteCatchBasin",
@@ -683,7 +681,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
         private IRibbonUICommand CreateSBECatchmentCommand()
         {
-            return new RibbonUICommand(new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.Catchment,
+            return new RibbonUICommand(new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.CatchmentElementManager,
                                                   FeatureTrackingGUIDs.EditSelectElCatchment),
                                        "SBEPaletteCatchment",
                                        "SBEPaletteCatchment",
@@ -695,7 +693,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
         private IRibbonUICommand CreateSBEChannelCommand()
         {
-            return new RibbonUICommand(new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.Channel,
+            return new RibbonUICommand(new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.ChannelElementManager,
                                                       FeatureTrackingGUIDs.EditSelectElChannel),
                                        "SBEPaletteChannel", 
                                        "SBEPaletteChannel", 
@@ -707,7 +705,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
         private IRibbonUICommand CreateSBEConduitCommand()
         {
-            return new RibbonUICommand(new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.Conduit,
+            return new RibbonUICommand(new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.ConduitElementManager,
                                                       FeatureTrackingGUIDs.EditSelectElConduit),
                                        "SBEPaletteConduit",
                                        "SBEPaletteConduit",
@@ -723,7 +721,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
             // discharge-to-atmosphere, flow control, general purpose and check valve buttons. The
             // other select-by-element buttons give a 32 image.
             return new RibbonUICommand(new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"),
-                                                                      DomainElementType.CrossSection, FeatureTrackingGUIDs.EditSelectElCrossSection),
+                                                                      DomainElementType.CrossSectionNodeElementManager, FeatureTrackingGUIDs.EditSelectElCrossSection),
                                        "SBEPaletteCrossSectionNode",
                                        "SBEPaletteCrossSectionNode",
                                        "SBEPaletteCrossSectionNode", 
@@ -734,7 +732,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
         private IRibbonUICommand CreateSBECustomerCommand()
         {
-            return new RibbonUICommand(new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.Customer,
+            return new RibbonUICommand(new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.CustomerNodeElementManager,
                                                       FeatureTrackingGUIDs.EditSelectElCustomer),
                                        "SBEPaletteCustomerNode",
                                        "SBEPaletteCustomerNode",
@@ -760,7 +758,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
         private IRibbonUICommand CreateSBEFCVCommand()
         {
-            return new RibbonUICommand(new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.FlowControlValve,
+            return new RibbonUICommand(new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.FCVElementManager,
                                                       FeatureTrackingGUIDs.EditSelectElFCV),
                                        "SBEPaletteFlowControlValve",
                                        "SBEPaletteFlowControlValve",
@@ -772,7 +770,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
         private IRibbonUICommand CreateSBEGPVCommand()
         {
-            return new RibbonUICommand(new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.GeneralPurposeValve,
+            return new RibbonUICommand(new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.GPVElementManager,
                                                       FeatureTrackingGUIDs.EditSelectElGPV),
                                        "SBEPaletteGeneralPurposeValve", 
                                        "SBEPaletteGeneralPurposeValve", 
@@ -784,7 +782,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
         private IRibbonUICommand CreateSBEGutterCommand()
         {
-            return new RibbonUICommand(new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.Gutter,
+            return new RibbonUICommand(new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.GutterLinkElementManager,
                                                       FeatureTrackingGUIDs.EditSelectElGutter),
                                        "SBEPaletteGutter",
                                        "SBEPaletteGutter",
@@ -798,7 +796,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
         {
             // The hammer check valve element type is paired with the EditSelectElCV tracking GUID
             // and the checkvalve image.
-            return new RibbonUICommand(new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.PressurePipeHammerCheckValve, FeatureTrackingGUIDs.EditSelectElCV),
+            return new RibbonUICommand(new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.CheckValvePipe, FeatureTrackingGUIDs.EditSelectElCV),
                                        "SBEPaletteHammerCheckValve", 
                                        "SBEPaletteHammerCheckValve", 
                                        "SBEPaletteHammerCheckValve",

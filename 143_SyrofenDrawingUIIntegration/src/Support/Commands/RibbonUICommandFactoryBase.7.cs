@@ -5,18 +5,13 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Xml.Serialization;
-using Bentley.Connect.Advisor.Api;
 
 using Syrofen.Drawing.Domain;
 using Syrofen.Domain;
-using Syrofen.Domain.AssetInventory.IncidentResponse;
-using Syrofen.Drawing.Domain.ModelStatus;
-using Syrofen.Drawing.UI.Integration.Dialogs;
 using Syrofen.Drawing.UI.Integration.Support.Commands.CONNECT;
 using Syrofen.Drawing.UI.Integration.Support.Commands.Drawing;
 using Syrofen.Drawing.UI.Integration.Support.Commands.Help;
 using Syrofen.Drawing.UI.Integration.Support.Commands.View;
-using Syrofen.Drawing.UI.Integration.Properties;
 using Syrofen.Framework;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.UI.Integration;
@@ -52,7 +47,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
     IRibbonUICommand CreateSBAFCVCommand()
     {
-      SelectByAttributeCommand fcvCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.FlowControlValve);
+      SelectByAttributeCommand fcvCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.FCVElementManager);
       string fcvString = "SBAPaletteFlowControlValve";
       RibbonUICommand ribbonUICmd = new RibbonUICommand(fcvCmd, fcvString, fcvString, fcvString, fcvString + "ExtTooltip", "fcv");
       return ribbonUICmd;
@@ -61,7 +56,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
     IRibbonUICommand CreateSBAGPVCommand()
     {
       SelectByAttributeCommand gpvCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate,
-        DomainElementType.GeneralPurposeValve);
+        DomainElementType.GPVElementManager);
       string gpvString = "SBAPaletteGeneralPurposeValve";
       RibbonUICommand ribbonUICmd = new RibbonUICommand(gpvCmd, gpvString, gpvString, gpvString, gpvString + "ExtTooltip", "gpv");
       return ribbonUICmd;
@@ -69,7 +64,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
     IRibbonUICommand CreateSBAGutterCommand()
     {
-      SelectByAttributeCommand gutterCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.Gutter);
+      SelectByAttributeCommand gutterCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.GutterLinkElementManager);
       string gutterString = "SBAPaletteGutter";
       RibbonUICommand ribbonUICmd = new RibbonUICommand(gutterCmd, gutterString, gutterString, gutterString,
         gutterString + "ExtTooltip", "gutter", "gutter32");
@@ -78,7 +73,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
     IRibbonUICommand CreateSBACheckValveCommand()
     {
-      SelectByAttributeCommand hammerCheckValveCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.HammerCheckValve);
+      SelectByAttributeCommand hammerCheckValveCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.CheckValve);
       string hammerCheckValveString = "SBAPaletteHammerCheckValve";
       RibbonUICommand ribbonUICmd = new RibbonUICommand(hammerCheckValveCmd, hammerCheckValveString, hammerCheckValveString, hammerCheckValveString, hammerCheckValveString + "ExtTooltip", "checkvalve");
       return ribbonUICmd;
@@ -94,7 +89,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
     IRibbonUICommand CreateSBAHydrantCommand()
     {
-      SelectByAttributeCommand hydrantCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.Hydrant);
+      SelectByAttributeCommand hydrantCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.IdahoHydrantElementManager);
       string hydrantString = "SBAPaletteHydrant";
       RibbonUICommand ribbonUICmd = new RibbonUICommand(hydrantCmd, hydrantString, hydrantString, hydrantString, hydrantString + "ExtTooltip", "hydrant");
       return ribbonUICmd;
@@ -102,7 +97,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
     IRibbonUICommand CreateSBAHydroTankCommand()
     {
-      SelectByAttributeCommand hydroTankCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.HydropneumaticTank);
+      SelectByAttributeCommand hydroTankCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.HydropneumaticTankElementManager);
       string hydroTankString = "SBAPaletteHydropneumaticTank";
       RibbonUICommand ribbonUICmd = new RibbonUICommand(hydroTankCmd, hydroTankString, hydroTankString, hydroTankString, hydroTankString + "ExtTooltip", "hydrotank", "hydrotank32");
       return ribbonUICmd;
@@ -110,7 +105,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
     IRibbonUICommand CreateSBAIsolationValveCommand()
     {
-      SelectByAttributeCommand isValveCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.IsolationValve);
+      SelectByAttributeCommand isValveCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.PressureIsolationValveElementManager);
       string isValveString = "SBAPaletteIsolationValve";
       RibbonUICommand ribbonUICmd = new RibbonUICommand(isValveCmd, isValveString, isValveString, isValveString, isValveString + "ExtTooltip", "isolationvalve");
       return ribbonUICmd;
@@ -127,7 +122,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
     IRibbonUICommand CreateSBALateralCommand()
     {
       SelectByAttributeCommand lateralCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate,
-        DomainElementType.LateralLink);
+        DomainElementType.LateralLinkElementManager);
       string lateralString = "SBAPaletteLateralLink";
       RibbonUICommand ribbonUICmd = new RibbonUICommand(lateralCmd, lateralString, lateralString, lateralString,
         lateralString + "ExtTooltip", "lateralpipe", "lateralpipe32");
@@ -136,7 +131,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
     IRibbonUICommand CreateSBALIDCommand()
     {
-      SelectByAttributeCommand lidCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.LID);
+      SelectByAttributeCommand lidCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.LIDElementManager);
       string lidString = "SBAPaletteLID";
       RibbonUICommand ribbonUICmd = new RibbonUICommand(lidCmd, lidString, lidString, lidString, lidString + "ExtTooltip", "lid");
       return ribbonUICmd;
@@ -146,7 +141,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
     {
 
       SelectByAttributeCommand manholeCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate,
-        DomainElementType.Manhole);
+        DomainElementType.ManholeElementManager);
       string manholeString = "SBAPaletteManhole";
       RibbonUICommand ribbonUICmd = new RibbonUICommand(manholeCmd, manholeString, manholeString, manholeString,
         manholeString + "ExtTooltip", "manhole", "manhole32");
@@ -156,7 +151,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
     IRibbonUICommand CreateSBAOrificeBetweenPipesCommand()
     {
       SelectByAttributeCommand orificeBetweenPipesCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate,
-        DomainElementType.BetweenPipesOrifice);
+        DomainElementType.OrificeBetweenTwoPipes);
       string orificeBetweenPipesString = "SBAPaletteOrificeBetweenPipes";
       RibbonUICommand ribbonUICmd = new RibbonUICommand(orificeBetweenPipesCmd, orificeBetweenPipesString, orificeBetweenPipesString, orificeBetweenPipesString,
         orificeBetweenPipesString + "ExtTooltip", "orificebetweenpipes");
@@ -165,7 +160,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
     IRibbonUICommand CreateSBAOutfallCommand()
     {
-      SelectByAttributeCommand OutfallCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.Outfall);
+      SelectByAttributeCommand OutfallCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.OutfallElementManager);
       string OutfallString = "SBAPaletteOutfall";
       RibbonUICommand ribbonUICmd = new RibbonUICommand(OutfallCmd, OutfallString, OutfallString, OutfallString, OutfallString + "ExtTooltip", "outfall");
       return ribbonUICmd;
@@ -183,7 +178,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
     IRibbonUICommand CreateSBAPondCommand()
     {
-      SelectByAttributeCommand pondCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.Pond);
+      SelectByAttributeCommand pondCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.PondElementManager);
       string pondString = "SBAPalettePond";
       RibbonUICommand ribbonUICmd = new RibbonUICommand(pondCmd, pondString, pondString, pondString, pondString + "ExtTooltip", "pond");
       return ribbonUICmd;
@@ -200,7 +195,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
     IRibbonUICommand CreateSBAPBVCommand()
     {
       SelectByAttributeCommand pbvCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate,
-        DomainElementType.PressureBreakerValve);
+        DomainElementType.PBVElementManager);
       string pbvString = "SBAPalettePressureBreakerValve";
       RibbonUICommand ribbonUICmd = new RibbonUICommand(pbvCmd, pbvString, pbvString, pbvString,
         pbvString + "ExtTooltip", "pbv");
@@ -221,7 +216,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
           junctionType = DomainElementType.TrafficJunction;
           break;
         default:
-          junctionType = DomainElementType.PressureJunction;
+          junctionType = DomainElementType.PressureJunctionElementManager;
           break;
       }
 
@@ -248,7 +243,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
           pipeType = DomainElementType.TrafficLane;
           break;
         default:
-          pipeType = DomainElementType.PressurePipe;
+          pipeType = DomainElementType.PressurePipeElementManager;
           break;
       }
 
@@ -263,7 +258,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
     IRibbonUICommand CreateSBAPRVCommand()
     {
-      SelectByAttributeCommand prvCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.PressureReducingValve);
+      SelectByAttributeCommand prvCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.PRVElementManager);
       string prvString = "SBAPalettePressureReducingValve";
       RibbonUICommand ribbonUICmd = new RibbonUICommand(prvCmd, prvString, prvString, prvString, prvString + "ExtTooltip", "prv");
       return ribbonUICmd;
@@ -271,7 +266,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
     IRibbonUICommand CreateSBAPSVCommand()
     {
-      SelectByAttributeCommand psvCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.PressureSustainingValve);
+      SelectByAttributeCommand psvCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.PSVElementManager);
       string psvString = "SBAPalettePressureSustainingValve";
       RibbonUICommand ribbonUICmd = new RibbonUICommand(psvCmd, psvString, psvString, psvString, psvString + "ExtTooltip", "psv");
       return ribbonUICmd;
@@ -280,7 +275,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
     IRibbonUICommand CreateSBAPropertyConnectionCommand()
     {
       SelectByAttributeCommand customerCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate,
-        DomainElementType.CustomerPoint);
+        DomainElementType.CustomerNodeElementManager);
       string customerString = "SBAPalettePropertyConnection";
       RibbonUICommand ribbonUICmd = new RibbonUICommand(customerCmd, customerString, customerString, customerString,
         customerString + "ExtTooltip", "customer");
@@ -289,7 +284,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
     IRibbonUICommand CreateSBAPumpCommand()
     {
-      SelectByAttributeCommand pumpCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.Pump);
+      SelectByAttributeCommand pumpCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.PumpElementManager);
       string pumpString = "SBAPalettePump";
       RibbonUICommand ribbonUICmd = new RibbonUICommand(pumpCmd, pumpString, pumpString, pumpString, pumpString + "ExtTooltip", "pump");
       return ribbonUICmd;
@@ -297,7 +292,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
     IRibbonUICommand CreateSBAPumpStationCommand()
     {
-      SelectByAttributeCommand pumpStationCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.PumpStation);
+      SelectByAttributeCommand pumpStationCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.PumpStationElementManager);
       string pumpStationString = "SBAPalettePumpStation";
       RibbonUICommand ribbonUICmd = new RibbonUICommand(pumpStationCmd, pumpStationString, pumpStationString, pumpStationString, 
                                                         pumpStationString , "idahopumpstation");
@@ -306,7 +301,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
     IRibbonUICommand CreateSBAReservoirCommand()
     {
-      SelectByAttributeCommand reservoirCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.Reservoir);
+      SelectByAttributeCommand reservoirCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.IdahoReservoirElementManager);
       string reservoirString = "SBAPaletteReservoir";
       RibbonUICommand ribbonUICmd = new RibbonUICommand(reservoirCmd, reservoirString, reservoirString, reservoirString, reservoirString + "ExtTooltip", "reservoir");
       return ribbonUICmd;
@@ -322,7 +317,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
     IRibbonUICommand CreateSBASurgeValveCommand()
     {
-      SelectByAttributeCommand surgeValveCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.SurgeValve);
+      SelectByAttributeCommand surgeValveCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.SavSrvElementManager);
       string surgeValveString = "SBAPaletteSavSrv";
       RibbonUICommand ribbonUICmd = new RibbonUICommand(surgeValveCmd, surgeValveString, surgeValveString, surgeValveString, surgeValveString + "ExtTooltip", "surgevalve");
       return ribbonUICmd;
@@ -331,7 +326,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
     IRibbonUICommand CreateSBASCADAElementCommand()
     {
       SelectByAttributeCommand scadaElementCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate,
-        DomainElementType.ScadaElement);
+        DomainElementType.ScadaElementManager);
       string scadaElementString = "SBAPaletteScadaElement";
       RibbonUICommand ribbonUICmd = new RibbonUICommand(scadaElementCmd, scadaElementString, scadaElementString,
         scadaElementString, scadaElementString + "ExtTooltip", "scadaelement", "scadaelement32");
@@ -340,7 +335,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
     IRibbonUICommand CreateSBASpotElevationCommand()
     {
-      SelectByAttributeCommand spotElevCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.SpotElevation);
+      SelectByAttributeCommand spotElevCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.IdahoSpotElevationElementManager);
       string spotElevString = "SBAPaletteSpotElevation";
       RibbonUICommand ribbonUICmd = new RibbonUICommand(spotElevCmd, spotElevString, spotElevString, spotElevString, spotElevString + "ExtTooltip", "spotelevation");
       return ribbonUICmd;
@@ -356,7 +351,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
     IRibbonUICommand CreateSBATankCommand()
     {
-      SelectByAttributeCommand tankCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.Tank);
+      SelectByAttributeCommand tankCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.IdahoTankElementManager);
       string tankString = "SBAPaletteTank";
       RibbonUICommand ribbonUICmd = new RibbonUICommand(tankCmd, tankString, tankString, tankString, tankString + "ExtTooltip", "tank");
       return ribbonUICmd;
@@ -364,7 +359,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
     IRibbonUICommand CreateSBATapCommand()
     {
-      SelectByAttributeCommand tapCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.Tap);
+      SelectByAttributeCommand tapCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.TapNodeElementManager);
       string tapString = "SBAPaletteTapNode";
       RibbonUICommand ribbonUICmd = new RibbonUICommand(tapCmd, tapString, tapString, tapString, tapString + "ExtTooltip", "tapnode");
       return ribbonUICmd;
@@ -373,7 +368,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
     IRibbonUICommand CreateSBATCVCommand()
     {
       SelectByAttributeCommand tcvCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate,
-        DomainElementType.ThrottleControlValve);
+        DomainElementType.TCVElementManager);
       string tcvString = "SBAPaletteThrottleControlValve";
       RibbonUICommand ribbonUICmd = new RibbonUICommand(tcvCmd, tcvString, tcvString, tcvString,
         tcvString + "ExtTooltip", "tcv");
@@ -382,7 +377,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
     IRibbonUICommand CreateSBATurbineCommand()
     {
-      SelectByAttributeCommand TurbineCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.Turbine);
+      SelectByAttributeCommand TurbineCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.TurbineElementManager);
       string TurbineString = "SBAPaletteTurbine";
       RibbonUICommand ribbonUICmd = new RibbonUICommand(TurbineCmd, TurbineString, TurbineString, TurbineString, TurbineString + "ExtTooltip", "turbine");
       return ribbonUICmd;
@@ -400,7 +395,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
     IRibbonUICommand CreateSBAVSPBCommand()
     {
       SelectByAttributeCommand vspbCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate,
-        DomainElementType.VariableSpeedPumpBattery);
+        DomainElementType.VariableSpeedPumpBatteryElementManager);
       string vspbString = "SBAPaletteVariableSpeedPumpBattery";
       RibbonUICommand ribbonUICmd = new RibbonUICommand(vspbCmd, vspbString, vspbString, vspbString,
         vspbString + "ExtTooltip", "variablespeedpumpbattery");
@@ -409,7 +404,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
     IRibbonUICommand CreateSBAWetWellCommand()
     {
-      SelectByAttributeCommand wetWellCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.WetWell);
+      SelectByAttributeCommand wetWellCmd = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.WetWellElementManager);
       string wetWellString = "SBAPaletteWetWell";
       RibbonUICommand ribbonUICmd = new RibbonUICommand(wetWellCmd, wetWellString, wetWellString, wetWellString, wetWellString + "ExtTooltip", "wetwell");
       return ribbonUICmd;
@@ -454,8 +449,8 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
     private IRibbonUICommand CreateProductHelpCommand()
     {
-      ICommand cmd = new HelpCommand("HelpProductHelp", ParentFormUIModel, CommandType.View, false, true,
-        RibbonServices, GraphicalHelpType.ManualInformation);
+      ICommand cmd = new HelpCommand("HelpProductHelp", ParentFormUIModel, CommandType.Help, false, true,
+        RibbonServices, GraphicalHelpType.MainHelp);
       ProductNameRibbonUICommand helpProductHelpRuCmd = new ProductNameRibbonUICommand(cmd, "HelpProductHelp",
                                                                                        "HelpProductHelp", "HelpProductHelp",
                                                                                        string.Empty, "help",string.Empty);
@@ -465,8 +460,8 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
     private IRibbonUICommand CreateQuickStartLessonsCommand()
     {
-      ICommand cmd = new HelpCommand("HelpQuickStartLessons", ParentFormUIModel, CommandType.View, false, false,
-        RibbonServices, GraphicalHelpType.Lessons);
+      ICommand cmd = new HelpCommand("HelpQuickStartLessons", ParentFormUIModel, CommandType.Help, false, false,
+        RibbonServices, GraphicalHelpType.QuickStartLessons);
       RibbonUICommand ribbonUI = new RibbonUICommand(cmd, "HelpQuickStartLessons", "HelpQuickStartLessons",
         "HelpQuickStartLessons", string.Empty, "wizard");
       ribbonUI.SetDispatcherElement(RibbonServices.DispatcherElement);
@@ -483,8 +478,8 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
     private IRibbonUICommand CreateCheckForUpdatesCommand()
     {
-      ICommand cmd = new HelpCommand("HelpCheckForUpdates", ParentFormUIModel, CommandType.View, false, true,
-        RibbonServices, GraphicalHelpType.OnlinePackageUpdates);
+      ICommand cmd = new HelpCommand("HelpCheckForUpdates", ParentFormUIModel, CommandType.Help, false, true,
+        RibbonServices, GraphicalHelpType.CheckForUpdates);
       RibbonUICommand ribbonUI = new RibbonUICommand(cmd, "HelpCheckForUpdates", "HelpCheckForUpdates", "HelpCheckForUpdates", "Help_CheckForUpdatesExtTooltip", "helpserviceixdanixcom");
       ribbonUI.SetDispatcherElement(RibbonServices.DispatcherElement);
       return ribbonUI;

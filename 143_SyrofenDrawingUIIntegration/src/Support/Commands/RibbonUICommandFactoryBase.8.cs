@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.MotifX.Application;
 using Syrofen.Framework.UI.Integration;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Drawing.Control.Application;
@@ -35,7 +34,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 			// small graphic and the seventh the large one, so an empty string leaves that size
 			// without a graphic.
 			RibbonUICommand iRibbonUICommand = new RibbonUICommand(new HelpCommand("HelpTraining",
-				ParentFormUIModel, CommandType.Help, false, true, RibbonServices, GraphicalHelpType.Training), "HelpTraining", "HelpTraining", "HelpTraining",
+				ParentFormUIModel, CommandType.Help, false, true, RibbonServices, GraphicalHelpType.BentleyInstituteTraining), "HelpTraining", "HelpTraining", "HelpTraining",
 				"Help_TrainingExtTooltip", "helptraining", string.Empty)
 			;
 
@@ -49,7 +48,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 		private IRibbonUICommand CreateProfessionalServicesCommand()
 		{
 			RibbonUICommand iRibbonUICommand = new RibbonUICommand(new HelpCommand("HelpProfessionalServices",
-				ParentFormUIModel, CommandType.Help, false, true, RibbonServices, GraphicalHelpType.ProfessionalServices), "HelpProfessionalServices",
+				ParentFormUIModel, CommandType.Help, false, true, RibbonServices, GraphicalHelpType.BentleyProfessionalServices), "HelpProfessionalServices",
 				"HelpProfessionalServices", "HelpProfessionalServices", "Help_ProfessionalServicesExtTooltip", "professionalservices", string.Empty);
 
 			iRibbonUICommand.SetDispatcherElement(RibbonServices.DispatcherElement);
@@ -122,7 +121,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 			// A ProductNameRibbonUICommand is used here instead of a plain RibbonUICommand, and no
 			// help type is passed, so the command type alone selects the about behaviour.
 			var iRibbonUICommand = new ProductNameRibbonUICommand(
-				new HelpCommand("HelpAboutProduct", ParentFormUIModel, CommandType.HelpAboutProduct, 
+				new HelpCommand("HelpAboutProduct", ParentFormUIModel, CommandType.AboutBox, 
 				false, true, RibbonServices),
 				"HelpAboutProduct", "HelpAboutProduct", "HelpAboutProduct", "Help_AboutProductExtTooltip",
 				string.Empty, "aboutproduct32");
@@ -134,6 +133,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 		#endregion Help
 
 		#region CONNECT
+#if CONNECT_ADVISOR
 		private IRibbonUICommand CreateCONNECTAdvisorCommand()
 		{
 			// This command takes no ribbon services and no tooltip description, which is passed as
@@ -145,6 +145,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 			return iRibbonUICommand;
 		}
+#endif
 		#endregion CONNECT
 
 		#endregion Create

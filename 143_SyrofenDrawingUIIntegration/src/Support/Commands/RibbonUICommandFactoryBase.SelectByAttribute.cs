@@ -27,31 +27,31 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 		/// </summary>
 		private IRibbonUICommand CreateSBAAirValveCommand()
 		{
-			var command = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.AirValve);
+			var command = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.AirValveElementManager);
 			return new RibbonUICommand(command, "SBAPaletteAirValve", "SBAPaletteAirValve", "SBAPaletteAirValve", "SBAPaletteAirValveExtTooltip", "airvalve", "airvalve32");
 		}
 
 		private IRibbonUICommand CreateSBACatchbasinCommand()
 		{
-			var command = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.CatchBasin);
+			var command = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.CatchBasinElementManager);
 			return new RibbonUICommand(command, "SBAPaletteCatchBasin", "SBAPaletteCatchBasin", "SBAPaletteCatchBasin", "SBAPaletteCatchBasinExtTooltip", "catchbasin", "catchbasin32");
 		}
 
 		private IRibbonUICommand CreateSBACatchmentCommand()
 		{
-			var command = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.Catchment);
+			var command = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.CatchmentElementManager);
 			return new RibbonUICommand(command, "SBAPaletteCatchment", "SBAPaletteCatchment", "SBAPaletteCatchment", "SBAPaletteCatchmentExtTooltip", "catchment", "catchment32");
 		}
 
 		private IRibbonUICommand CreateSBAChannelCommand()
 		{
-			var command = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.Channel);
+			var command = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.ChannelElementManager);
 			return new RibbonUICommand(command, "SBAPaletteChannel", "SBAPaletteChannel", "SBAPaletteChannel", "SBAPaletteChannelExtTooltip", "channel", "channel32");
 		}
 
 		private IRibbonUICommand CreateSBAConduitCommand()
 		{
-			var command = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.Conduit);
+			var command = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.ConduitElementManager);
 			return new RibbonUICommand(command, "SBAPaletteConduit", "SBAPaletteConduit", "SBAPaletteConduit", "SBAPaletteConduitExtTooltip", "conduit", "conduit32");
 		}
 
@@ -61,7 +61,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 		/// </summary>
 		private IRibbonUICommand CreateSBACrossSectionCommand()
 		{
-			var command = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.CrossSection);
+			var command = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.CrossSectionNodeElementManager);
 			return new RibbonUICommand(command, "SBAPaletteCrossSectionNode", "SBAPaletteCrossSectionNode", "SBAPaletteCrossSectionNode", "SBAPaletteCrossSectionNodeExtTooltip", "crosssection", string.Empty);
 		}
 
@@ -70,7 +70,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 		/// </summary>
 		private IRibbonUICommand CreateSBACustomerCommand()
 		{
-			var command = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.CustomerMeter);
+			var command = new SelectByAttributeCommand(ParentFormUIModel, DrawingControlDelegate, DomainElementType.CustomerNodeElementManager);
 			return new RibbonUICommand(command, "SBAPaletteCustomerNode", "SBAPaletteCustomerNode", "SBAPaletteCustomerNode", "SBAPaletteCustomerNodeExtTooltip", "customer", string.Empty);
 		}
 

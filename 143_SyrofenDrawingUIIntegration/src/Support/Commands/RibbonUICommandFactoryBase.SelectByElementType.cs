@@ -30,19 +30,19 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 		private IRibbonUICommand CreateSBEHydrantCommand()
 		{
-			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.Hydrant, FeatureTrackingGUIDs.EditSelectElHydrant);
+			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.IdahoHydrantElementManager, FeatureTrackingGUIDs.EditSelectElHydrant);
 			return new RibbonUICommand(command, "SBEPaletteHydrant", "SBEPaletteHydrant", "SBEPaletteHydrant", "SBEPaletteHydrantExtTooltip", "hydrant", string.Empty);
 		}
 
 		private IRibbonUICommand CreateSBEHydroTankCommand()
 		{
-			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.HydroneumaticTank, FeatureTrackingGUIDs.EditSelectElHydroTank);
+			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.HydropneumaticTankElementManager, FeatureTrackingGUIDs.EditSelectElHydroTank);
 			return new RibbonUICommand(command, "SBEPaletteHydropneumaticTank", "SBEPaletteHydropneumaticTank", "SBEPaletteHydropneumaticTank", "SBEPaletteHydropneumaticTankExtTooltip", "hydrotank", "hydrotank32");
 		}
 
 		private IRibbonUICommand CreateSBEIsolationValveCommand()
 		{
-			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.IsolationValve, FeatureTrackingGUIDs.EditSelectElIsoValve);
+			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.PressureIsolationValveElementManager, FeatureTrackingGUIDs.EditSelectElIsoValve);
 			return new RibbonUICommand(command, "SBEPaletteIsolationValve", "SBEPaletteIsolationValve", "SBEPaletteIsolationValve", "SBEPaletteIsolationValveExtTooltip", "isolationvalve", string.Empty);
 		}
 
@@ -56,37 +56,37 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 		private IRibbonUICommand CreateSBELateralCommand()
 		{
-			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.Lateral, FeatureTrackingGUIDs.EditSelectElLateral);
+			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.LateralLinkElementManager, FeatureTrackingGUIDs.EditSelectElLateral);
 			return new RibbonUICommand(command, "SBEPaletteLateralLink", "SBEPaletteLateralLink", "SBEPaletteLateralLink", "SBEPaletteLateralLinkExtTooltip", "lateralpipe", "lateralpipe32");
 		}
 
 		private IRibbonUICommand CreateSBELIDCommand()
 		{
-			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.LowImpactDevelopmentElement, FeatureTrackingGUIDs.EditSelectElLIDC);
+			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.LIDElementManager, FeatureTrackingGUIDs.EditSelectElLIDC);
 			return new RibbonUICommand(command, "SBEPaletteLID", "SBEPaletteLID", "SBEPaletteLID", "SBEPaletteLIDExtTooltip", "lid", string.Empty);
 		}
 
 		private IRibbonUICommand CreateSBEManholeCommand()
 		{
-			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.Manhole, FeatureTrackingGUIDs.EditSelectElManhole);
+			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.ManholeElementManager, FeatureTrackingGUIDs.EditSelectElManhole);
 			return new RibbonUICommand(command, "SBEPaletteManhole", "SBEPaletteManhole", "SBEPaletteManhole", "SBEPaletteManholeExtTooltip", "manhole", "manhole32");
 		}
 
 		private IRibbonUICommand CreateSBEOrificeBetweenPipesCommand()
 		{
-			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.OrificeBetweenPipes, FeatureTrackingGUIDs.EditSelectElOrificeBetweenPipes);
+			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.OrificeBetweenTwoPipes, FeatureTrackingGUIDs.EditSelectElOrificeBetweenPipes);
 			return new RibbonUICommand(command, "SBEPaletteOrificeBetweenPipes", "SBEPaletteOrificeBetweenPipes", "SBEPaletteOrificeBetweenPipes", "SBEPaletteOrificeBetweenPipesExtTooltip", "orificebetweenpipes", string.Empty);
 		}
 
 		private IRibbonUICommand CreateSBEOutfallCommand()
 		{
-			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.Outfall, FeatureTrackingGUIDs.EditSelectElOutfall);
+			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.OutfallElementManager, FeatureTrackingGUIDs.EditSelectElOutfall);
 			return new RibbonUICommand(command, "SBEPaletteOutfall", "SBEPaletteOutfall", "SBEPaletteOutfall", "SBEPaletteOutfallExtTooltip", "outfall", string.Empty);
 		}
 
 		private IRibbonUICommand CreateSBEPeriodicHeadFlowCommand()
 		{
-			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.PeriodicHeadflow, FeatureTrackingGUIDs.EditSelectElPeriodicHeadFlow);
+			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.PeriodicHeadFlow, FeatureTrackingGUIDs.EditSelectElPeriodicHeadFlow);
 			return new RibbonUICommand(command, "SBEPalettePeriodic", "SBEPalettePeriodic", "SBEPalettePeriodic", "SBAPalettePeriodicExtTooltip", "periodicheadflow", string.Empty);
 		}
 
@@ -94,7 +94,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 		{
 			// This button selects by HasPondProperty rather than by a concrete pond type, so it
 			// picks up every element type that carries that property.
-			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.HasPondProperty, FeatureTrackingGUIDs.EditSelectElPond);
+			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.PondElementManager, FeatureTrackingGUIDs.EditSelectElPond);
 			return new RibbonUICommand(command, "SBEPalettePond", "SBEPalettePond", "SBEPalettePond", "SBEPalettePondExtTooltip", "pond", string.Empty);
 		}
 
@@ -102,13 +102,13 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 		{
 			// Like the pond button, this selects by HasPondOutletStructureProperty, so it matches
 			// every element carrying that property.
-			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.HasPondOutletStructureProperty, FeatureTrackingGUIDs.EditSelectElPondOutletStructure);
+			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.PondOutletStructureElementManager, FeatureTrackingGUIDs.EditSelectElPondOutletStructure);
 			return new RibbonUICommand(command, "SBEPalettePondOutletStructure", "SBEPalettePondOutletStructure", "SBEPalettePondOutletStructure", "SBEPalettePondOutletStructureExtTooltip", "pondoutletlink", string.Empty);
 		}
 
 		private IRibbonUICommand CreateSBEPBVCommand()
 		{
-			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.PressureBreakerValve, FeatureTrackingGUIDs.EditSelectElPBV);
+			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.PBVElementManager, FeatureTrackingGUIDs.EditSelectElPBV);
 			return new RibbonUICommand(command, "SBEPalettePressureBreakerValve", "SBEPalettePressureBreakerValve", "SBEPalettePressureBreakerValve", "SBEPalettePressureBreakerValveExtTooltip", "pbv", string.Empty);
 		}
 
@@ -139,7 +139,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 					elementType = DomainElementType.ForebayProperty;
 					break;
 				default:
-					elementType = DomainElementType.PressureJunction;
+					elementType = DomainElementType.PressureJunctionElementManager;
 					break;
 			}
 
@@ -172,7 +172,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 					elementType = DomainElementType.AqueductProperty;
 					break;
 				default:
-					elementType = DomainElementType.PressurePipe;
+					elementType = DomainElementType.PressurePipeElementManager;
 					break;
 			}
 
@@ -184,19 +184,19 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 		private IRibbonUICommand CreateSBEPRVCommand()
 		{
-			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.PressureReducingValve, FeatureTrackingGUIDs.EditSelectElPRV);
+			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.PRVElementManager, FeatureTrackingGUIDs.EditSelectElPRV);
 			return new RibbonUICommand(command, "SBEPalettePressureReducingValve", "SBEPalettePressureReducingValve", "SBEPalettePressureReducingValve", "SBEPalettePressureReducingValveExtTooltip", "prv", string.Empty);
 		}
 
 		private IRibbonUICommand CreateSBEPSVCommand()
 		{
-			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.PressureSustainingValve, FeatureTrackingGUIDs.EditSelectElPSV);
+			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.PSVElementManager, FeatureTrackingGUIDs.EditSelectElPSV);
 			return new RibbonUICommand(command, "SBEPalettePressureSustainingValve", "SBEPalettePressureSustainingValve", "SBEPalettePressureSustainingValve", "SBEPalettePressureSustainingValveExtTooltip", "psv", string.Empty);
 		}
 
 		private IRibbonUICommand CreateSBEPropertyConnectionCommand()
 		{
-			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.PropertyConnection, FeatureTrackingGUIDs.EditSelectElPC);
+			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.PropertyConnectionElementManager, FeatureTrackingGUIDs.EditSelectElPC);
 			// This button reuses the "customer" icon, which is also shown on the
 			// select-by-attribute customer button.
 			return new RibbonUICommand(command, "SBEPalettePropertyConnection", "SBEPalettePropertyConnection", "SBEPalettePropertyConnection", "SBEPalettePropertyConnectionExtTooltip", "customer", string.Empty);
@@ -204,19 +204,19 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 		private IRibbonUICommand CreateSBEPumpCommand()
 		{
-			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.Pump, FeatureTrackingGUIDs.EditSelectElPump);
+			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.PumpElementManager, FeatureTrackingGUIDs.EditSelectElPump);
 			return new RibbonUICommand(command, "SBEPalettePump", "SBEPalettePump", "SBEPalettePump", "SBEPalettePumpExtTooltip", "pump", string.Empty);
 		}
 
 		private IRibbonUICommand CreateSBEPumpStationCommand()
 		{
-			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.PumpStation, FeatureTrackingGUIDs.EditSelectElPumpStation);
+			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.PumpStationElementManager, FeatureTrackingGUIDs.EditSelectElPumpStation);
 			return new RibbonUICommand(command, "SBEPalettePumpStation", "SBEPalettePumpStation", "SBEPalettePumpStation", "SBEPalettePumpStation", "idahopumpstation", string.Empty);
 		}
 
 		private IRibbonUICommand CreateSBEReservoirCommand()
 		{
-			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.Reservoir, FeatureTrackingGUIDs.EditSelectElReservoir);
+			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.IdahoReservoirElementManager, FeatureTrackingGUIDs.EditSelectElReservoir);
 			return new RibbonUICommand(command, "SBEPaletteReservoir", "SBEPaletteReservoir", "SBEPaletteReservoir", "SBEPaletteReservoirExtTooltip", "reservoir", string.Empty);
 		}
 
@@ -228,19 +228,19 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 		private IRibbonUICommand CreateSBESurgeValveCommand()
 		{
-			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.SurgeValve, FeatureTrackingGUIDs.EditSelectElSurgeValve);
+			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.SavSrvElementManager, FeatureTrackingGUIDs.EditSelectElSurgeValve);
 			return new RibbonUICommand(command, "SBEPaletteSavSrv", "SBEPaletteSavSrv", "SBEPaletteSavSrv", "SBEPaletteSavSrvExtTooltip", "surgevalve", string.Empty);
 		}
 
 		private IRibbonUICommand CreateSBESCADAElementCommand()
 		{
-			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.ScadaElement, FeatureTrackingGUIDs.EditSelectElScadaElement);
+			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.ScadaElementManager, FeatureTrackingGUIDs.EditSelectElScadaElement);
 			return new RibbonUICommand(command, "SBEPaletteScadaElement", "SBEPaletteScadaElement", "SBEPaletteScadaElement", "SBEPaletteScadaElementExtTooltip", "scadaelement", "scadaelement32");
 		}
 
 		private IRibbonUICommand CreateSBESpotElevationCommand()
 		{
-			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.SpotElevation, FeatureTrackingGUIDs.EditSelectElSpotElev);
+			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.IdahoSpotElevationElementManager, FeatureTrackingGUIDs.EditSelectElSpotElev);
 			return new RibbonUICommand(command, "SBEPaletteSpotElevation", "SBEPaletteSpotElevation", "SBEPaletteSpotElevation", "SBEPaletteSpotElevationExtTooltip", "spotelevation", string.Empty);
 		}
 
@@ -252,45 +252,45 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 		private IRibbonUICommand CreateSBETankCommand()
 		{
-			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.Tank, FeatureTrackingGUIDs.EditSelectElTank);
+			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.IdahoTankElementManager, FeatureTrackingGUIDs.EditSelectElTank);
 			return new RibbonUICommand(command, "SBEPaletteTank", "SBEPaletteTank", "SBEPaletteTank", "SBEPaletteTankExtTooltip", "tank", string.Empty);
 		}
 
 		private IRibbonUICommand CreateSBETapCommand()
 		{
-			// The tap node button selects DomainElementType.Junction, so every junction on the
+			// The tap node button selects DomainElementType.IdahoJunctionElementManager, so every junction on the
 			// drawing is selected, not only taps.
-			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.Junction, FeatureTrackingGUIDs.EditSelectElTap);
+			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.IdahoJunctionElementManager, FeatureTrackingGUIDs.EditSelectElTap);
 			return new RibbonUICommand(command, "SBEPaletteTapNode", "SBEPaletteTapNode", "SBEPaletteTapNode", "SBEPaletteTapNodeExtTooltip", "tapnode", string.Empty);
 		}
 
 		private IRibbonUICommand CreateSBETCVCommand()
 		{
-			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.ThrottleControlValve, FeatureTrackingGUIDs.EditSelectElTCV);
+			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.TCVElementManager, FeatureTrackingGUIDs.EditSelectElTCV);
 			return new RibbonUICommand(command, "SBEPaletteThrottleControlValve", "SBEPaletteThrottleControlValve", "SBEPaletteThrottleControlValve", "SBEPaletteThrottleControlValveExtTooltip", "tcv", string.Empty);
 		}
 
 		private IRibbonUICommand CreateSBETurbineCommand()
 		{
-			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.Turbine, FeatureTrackingGUIDs.EditSelectElTurbine);
+			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.TurbineElementManager, FeatureTrackingGUIDs.EditSelectElTurbine);
 			return new RibbonUICommand(command, "SBEPaletteTurbine", "SBEPaletteTurbine", "SBEPaletteTurbine", "SBEPaletteTurbineExtTooltip", "turbine", string.Empty);
 		}
 
 		private IRibbonUICommand CreateSBEValveWithLinearAreaChangeCommand()
 		{
-			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.ValveLinearAreaChange, FeatureTrackingGUIDs.EditSelectElValveLinearAreaChange);
+			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.ValveWithLinearAreaChange, FeatureTrackingGUIDs.EditSelectElValveLinearAreaChange);
 			return new RibbonUICommand(command, "SBEPaletteValveWithLinearAreaChange", "SBEPaletteValveWithLinearAreaChange", "SBEPaletteValveWithLinearAreaChange", "SBEPaletteValveWithLinearAreaChangeExtTooltip", "linearareavalve", string.Empty);
 		}
 
 		private IRibbonUICommand CreateSBEVSPBCommand()
 		{
-			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.VariableSpeedPumpBattery, FeatureTrackingGUIDs.EditSelectElVSPB);
+			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.VariableSpeedPumpBatteryElementManager, FeatureTrackingGUIDs.EditSelectElVSPB);
 			return new RibbonUICommand(command, "SBEPaletteVariableSpeedPumpBattery", "SBEPaletteVariableSpeedPumpBattery", "SBEPaletteVariableSpeedPumpBattery", "SBEPaletteVariableSpeedPumpBatteryExtTooltip", "variablespeedpumpbattery", string.Empty);
 		}
 
 		private IRibbonUICommand CreateSBEWetWellCommand()
 		{
-			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.WetWell, FeatureTrackingGUIDs.EditSelectElWetWell);
+			var command = new SelectByElementTypeCommand(ParentFormUIModel, DrawingControlDelegate, GetUICommand("PaletteSelect"), DomainElementType.WetWellElementManager, FeatureTrackingGUIDs.EditSelectElWetWell);
 			return new RibbonUICommand(command, "SBEPaletteWetWell", "SBEPaletteWetWell", "SBEPaletteWetWell", "SBEPaletteWetWellExtTooltip", "wetwell", string.Empty);
 		}
 

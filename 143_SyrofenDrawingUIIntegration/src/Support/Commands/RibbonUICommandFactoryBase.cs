@@ -162,473 +162,473 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 			switch ( commandName ) {
 				#region Analysis
 
-				case CommandLibrary.AnalysisCalculationSummary:
+				case RibbonButtonNames.AnalysisCalculationSummary:
 					return CreateCalculationSummaryCommand();
 
-				case CommandLibrary.AnalysisPostCalculationProcessor:
+				case RibbonButtonNames.AnalysisPostCalculationProcessor:
 					return CreatePostCalculationProcessCommand();
 
-				case CommandLibrary.AnalysisComputeCenter:
+				case RibbonButtonNames.AnalysisComputeCenter:
 					return CreateComputeCenterCommand();
 
-				case CommandLibrary.AnalysisScenarios:
+				case RibbonButtonNames.AnalysisScenarios:
 					return CreateScenarioCommand();
 
-				case CommandLibrary.AnalysisAlternatives:
+				case RibbonButtonNames.AnalysisAlternatives:
 					return CreateAlternativesCommand();
 
-				case CommandLibrary.AnalysisCalculationOptions:
+				case RibbonButtonNames.AnalysisCalculationOptions:
 					return CreateCalculationOptionsCommand();
 
-				case CommandLibrary.AnalysisUserNotifications:
+				case RibbonButtonNames.AnalysisUserNotifications:
 					return CreateUserNotificationsCommand();
 
-				case CommandLibrary.AnalysisValidate:
+				case RibbonButtonNames.AnalysisValidate:
 					return CreateValidateCommand();
 
-				case CommandLibrary.AnalysisCompute:
+				case RibbonButtonNames.AnalysisCompute:
 					return CreateComputeCommand();
 
-				case CommandLibrary.AnalysisBatchCompute:
+				case RibbonButtonNames.AnalysisBatchCompute:
 					return CreateBatchRunCommand();
 
-				case CommandLibrary.AnalysisTotalizingFlowMeters:
+				case RibbonButtonNames.AnalysisTotalizingFlowMeters:
 					return CreateTotalizingFlowMeterCommand();
 
-				case CommandLibrary.AnalysisSystemHeadCurve:
+				case RibbonButtonNames.AnalysisSystemHeadCurve:
 					return CreateSystemHeadCurvesCommand();
 
 				// This Tools name is handled inside the Analysis group. It must not appear again
 				// in another case, because C# rejects duplicate case labels.
-				case CommandLibrary.ToolsDatabaseUtilities:
+				case RibbonButtonNames.ToolsDatabaseUtilities:
 					return CreateDatabaseUtilitiesCommand();
 
 				#endregion
 				#region File
 
-				case CommandLibrary.FilePrint:
+				case RibbonButtonNames.FilePrint:
 					return CreatePrintCommand();
 
 				// These three cases call the abstract factories, so each subclass decides what
 				// they produce.
-				case CommandLibrary.FileHelp:
+				case RibbonButtonNames.FileHelp:
 					return CreateHelpCommand();
 
-				case CommandLibrary.FileImport:
+				case RibbonButtonNames.FileImport:
 					return CreateImportCommand();
 
-				case CommandLibrary.FileExport:
+				case RibbonButtonNames.FileExport:
 					return CreateExportCommand();
 
-				case CommandLibrary.FileRepositoryManagement:
+				case RibbonButtonNames.FileRepositoryManagement:
 					return CreateRepositoryCommand();
 
-				case CommandLibrary.FileInfo:
+				case RibbonButtonNames.FileInfo:
 					return CreateFileInfoCommand();
 
-				case CommandLibrary.FileExit:
+				case RibbonButtonNames.FileExit:
 					return CreateStopApplicationCommand();
 
-				case CommandLibrary.FileProperties:
+				case RibbonButtonNames.FileProperties:
 					return CreateHydraulicModelPropertiesCommand();
 
-				case CommandLibrary.FileSeed:
+				case RibbonButtonNames.FileSeed:
 					return CreateSeedCommand();
 
-				case CommandLibrary.FileUpdateServerCopy:
+				case RibbonButtonNames.FileUpdateServerCopy:
 					return CreateUpdateServerCopyCommand();
 
-				case CommandLibrary.FileCreateRepository:
+				case RibbonButtonNames.FileCreateRepository:
 					return CreateCreateRepositoryCommand();
 
-				case CommandLibrary.FileUpdateRepository:
+				case RibbonButtonNames.FileUpdateRepository:
 					return CreateUpdateRepositoryCommand();
 
-				case CommandLibrary.FileNewFromSeed:
+				case RibbonButtonNames.FileNewFromSeed:
 					return CreateNewFromSeedCommand();
 
-				case CommandLibrary.FileSaveToSeed:
+				case RibbonButtonNames.FileSaveToSeed:
 					return CreateSaveToSeedCommand();
 
-                case CommandLibrary.FileExportDXF:
+                case RibbonButtonNames.FileExportDXF:
                     return CreateExportDXFCommand();
 
-				case CommandLibrary.FileExportSubmodels:
+				case RibbonButtonNames.FileExportSubmodels:
 					return CreateExportSubmodelCommand();
 
-				case CommandLibrary.FileExportPublishIModel:
+				case RibbonButtonNames.FileExportPublishIModel:
 					return CreatePublishIModelCommand();
 
-				case CommandLibrary.FileExportPublishMapIModel:
+				case RibbonButtonNames.FileExportPublishMapIModel:
 					return CreatePublishMapIModelCommand();
 
-				case CommandLibrary.FileExportTables:
+				case RibbonButtonNames.FileExportTables:
 					return CreateExportTablesCommand();
 
-				case CommandLibrary.FileImportSubmodels:
+				case RibbonButtonNames.FileImportSubmodels:
 					return CreateImportSubmodelCommand();
 
-				case CommandLibrary.FileNew:
+				case RibbonButtonNames.FileNew:
 					return CreateFileNewCommand();
 
-				case CommandLibrary.FileOpen:
+				case RibbonButtonNames.FileOpen:
 					return CreateFileOpenCommand();
 
-				case CommandLibrary.FileClose:
+				case RibbonButtonNames.FileClose:
 					return CreateFileCloseCommand();
 
-				case CommandLibrary.FileCloseAll:
+				case RibbonButtonNames.FileCloseAll:
 					return CreateFileCloseAllCommand();
 
-				case CommandLibrary.FileSave:
+				case RibbonButtonNames.FileSave:
 					return CreateFileSaveCommand();
 
-				case CommandLibrary.FileSaveAs:
+				case RibbonButtonNames.FileSaveAs:
 					return CreateFileSaveAsCommand();
 
-				case CommandLibrary.FileSaveAll:
+				case RibbonButtonNames.FileSaveAll:
 					return CreateFileSaveAllCommand();
 
-				case CommandLibrary.FileSaveToPackageFile:
+				case RibbonButtonNames.FileSaveToPackageFile:
 					return CreateFileSaveToPackageFileCommand();
 
-				case CommandLibrary.FilePrintPreview:
+				case RibbonButtonNames.FilePrintPreview:
 					return CreatePrintPreviewCommand();
 
-				case CommandLibrary.FilePrintSetup:
+				case RibbonButtonNames.FilePrintSetup:
 					return CreatePrintSetupCommand();
 
-				case CommandLibrary.OpenFileLocation:
+				case RibbonButtonNames.OpenFileLocation:
 					return CreateOpenFileLocationCommand();
 
-				case CommandLibrary.OpenProgramDataLocation:
+				case RibbonButtonNames.OpenProgramDataLocation:
 					return CreateProgramDataLocationCommand();
 
-				case CommandLibrary.OpenWorkingFolder:
+				case RibbonButtonNames.OpenWorkingFolder:
 					return CreateOpenWorkingFolderCommand();
 
-				case CommandLibrary.OpenUserSettingsLocation:
+				case RibbonButtonNames.OpenUserSettingsLocation:
 					return CreateOpenUserSettingsLocationCommand();
 
 				#endregion
 				#region Edit
 
-				case CommandLibrary.EditUndo:
+				case RibbonButtonNames.EditUndo:
 					return CreateUndoCommand();
 
-				case CommandLibrary.EditRedo:
+				case RibbonButtonNames.EditRedo:
 					return CreateRedoCommand();
 
-				case CommandLibrary.EditSelectByElement:
+				case RibbonButtonNames.EditSelectByElement:
 					return CreateSelectByElementCommand();
 
 				#region Selection By Element
 
 				// Selection-by-element commands. Each palette element type has its own factory
 				// method.
-				case CommandLibrary.SBEPaletteAirValve:
+				case RibbonButtonNames.SBEPaletteAirValve:
 					return CreateSBEAirValveCommand();
 
-				case CommandLibrary.SBEPaletteCatchBasin:
+				case RibbonButtonNames.SBEPaletteCatchBasin:
 					return CreateSBECatchbasinCommand();
 
-				case CommandLibrary.SBEPaletteCatchment:
+				case RibbonButtonNames.SBEPaletteCatchment:
 					return CreateSBECatchmentCommand();
 
-				case CommandLibrary.SBEPaletteChannel:
+				case RibbonButtonNames.SBEPaletteChannel:
 					return CreateSBEChannelCommand();
 
-				case CommandLibrary.SBEPaletteConduit:
+				case RibbonButtonNames.SBEPaletteConduit:
 					return CreateSBEConduitCommand();
 
-				case CommandLibrary.SBEPaletteCrossSectionNode:
+				case RibbonButtonNames.SBEPaletteCrossSectionNode:
 					return CreateSBECrossSectionCommand();
 
-				case CommandLibrary.SBEPaletteCustomerNode:
+				case RibbonButtonNames.SBEPaletteCustomerNode:
 					return CreateSBECustomerCommand();
 
-				case CommandLibrary.SBEPaletteDischargeToAtmosphere:
+				case RibbonButtonNames.SBEPaletteDischargeToAtmosphere:
 					return CreateSBEDischargeToAtmosphereCommand();
 
-				case CommandLibrary.SBEPaletteFlowControlValve:
+				case RibbonButtonNames.SBEPaletteFlowControlValve:
 					return CreateSBEFCVCommand();
 
-				case CommandLibrary.SBEPaletteGeneralPurposeValve:
+				case RibbonButtonNames.SBEPaletteGeneralPurposeValve:
 					return CreateSBEGPVCommand();
 
-				case CommandLibrary.SBEPaletteGutter:
+				case RibbonButtonNames.SBEPaletteGutter:
 					return CreateSBEGutterCommand();
 
-				case CommandLibrary.SBEPaletteHammerCheckValve:
+				case RibbonButtonNames.SBEPaletteHammerCheckValve:
 					return CreateSBECheckValveCommand();
 
-				case CommandLibrary.SBEPaletteHeadwall:
+				case RibbonButtonNames.SBEPaletteHeadwall:
 					return CreateSBEHeadwallCommand();
 
-				case CommandLibrary.SBEPaletteHydrant:
+				case RibbonButtonNames.SBEPaletteHydrant:
 					return CreateSBEHydrantCommand();
 
-				case CommandLibrary.SBEPaletteHydropneumaticTank:
+				case RibbonButtonNames.SBEPaletteHydropneumaticTank:
 					return CreateSBEHydroTankCommand();
 
-				case CommandLibrary.SBEPaletteIsolationValve:
+				case RibbonButtonNames.SBEPaletteIsolationValve:
 					return CreateSBEIsolationValveCommand();
 
-				case CommandLibrary.SBEPaletteJunctionChamber:
+				case RibbonButtonNames.SBEPaletteJunctionChamber:
 					return CreateSBETransitionCommand();
 
-				case CommandLibrary.SBEPaletteLateralLink:
+				case RibbonButtonNames.SBEPaletteLateralLink:
 					return CreateSBELateralCommand();
 
-				case CommandLibrary.SBEPaletteLID:
+				case RibbonButtonNames.SBEPaletteLID:
 					return CreateSBELIDCommand();
 
-				case CommandLibrary.SBEPaletteManhole:
+				case RibbonButtonNames.SBEPaletteManhole:
 					return CreateSBEManholeCommand();
 
-				case CommandLibrary.SBEPaletteOrificeBetweenPipes:
+				case RibbonButtonNames.SBEPaletteOrificeBetweenPipes:
 					return CreateSBEOrificeBetweenPipesCommand();
 
-				case CommandLibrary.SBEPaletteOutfall:
+				case RibbonButtonNames.SBEPaletteOutfall:
 					return CreateSBEOutfallCommand();
 
-				case CommandLibrary.SBEPalettePeriodic:
+				case RibbonButtonNames.SBEPalettePeriodic:
 					return CreateSBEPeriodicHeadFlowCommand();
 
-				case CommandLibrary.SBEPalettePond:
+				case RibbonButtonNames.SBEPalettePond:
 					return CreateSBEPondCommand();
 
-				case CommandLibrary.SBEPalettePondOutletStructure:
+				case RibbonButtonNames.SBEPalettePondOutletStructure:
 					return CreateSBEPondOutletStructureCommand();
 
-				case CommandLibrary.SBEPalettePressureBreakerValve:
+				case RibbonButtonNames.SBEPalettePressureBreakerValve:
 					return CreateSBEPBVCommand();
 
-				case CommandLibrary.SBEPalettePressureJunction:
+				case RibbonButtonNames.SBEPalettePressureJunction:
 					return CreateSBEPressureJunctionCommand();
 
-				case CommandLibrary.SBEPalettePressurePipe:
+				case RibbonButtonNames.SBEPalettePressurePipe:
 					return CreateSBEPressurePipeCommand();
 
-				case CommandLibrary.SBEPalettePressureReducingValve:
+				case RibbonButtonNames.SBEPalettePressureReducingValve:
 					return CreateSBEPRVCommand();
 
-				case CommandLibrary.SBEPalettePressureSustainingValve:
+				case RibbonButtonNames.SBEPalettePressureSustainingValve:
 					return CreateSBEPSVCommand();
 
-				case CommandLibrary.SBEPalettePropertyConnection:
+				case RibbonButtonNames.SBEPalettePropertyConnection:
 					return CreateSBEPropertyConnectionCommand();
 
-				case CommandLibrary.SBEPalettePump:
+				case RibbonButtonNames.SBEPalettePump:
 					return CreateSBEPumpCommand();
 
-				case CommandLibrary.SBEPalettePumpStation:
+				case RibbonButtonNames.SBEPalettePumpStation:
 					return CreateSBEPumpStationCommand();
 
-				case CommandLibrary.SBEPaletteReservoir:
+				case RibbonButtonNames.SBEPaletteReservoir:
 					return CreateSBEReservoirCommand();
 
-				case CommandLibrary.SBEPaletteRuptureDisk:
+				case RibbonButtonNames.SBEPaletteRuptureDisk:
 					return CreateSBERuptureDiskCommand();
 
-				case CommandLibrary.SBEPaletteSavSrv:
+				case RibbonButtonNames.SBEPaletteSavSrv:
 					return CreateSBESurgeValveCommand();
 
-				case CommandLibrary.SBEPaletteScadaElement:
+				case RibbonButtonNames.SBEPaletteScadaElement:
 					return CreateSBESCADAElementCommand();
 
-				case CommandLibrary.SBEPaletteSpotElevation:
+				case RibbonButtonNames.SBEPaletteSpotElevation:
 					return CreateSBESpotElevationCommand();
 
-				case CommandLibrary.SBEPaletteSurgeTank:
+				case RibbonButtonNames.SBEPaletteSurgeTank:
 					return CreateSBESurgeTankCommand();
 
-				case CommandLibrary.SBEPaletteTank:
+				case RibbonButtonNames.SBEPaletteTank:
 					return CreateSBETankCommand();
 
-				case CommandLibrary.SBEPaletteTapNode:
+				case RibbonButtonNames.SBEPaletteTapNode:
 					return CreateSBETapCommand();
 
-				case CommandLibrary.SBEPaletteThrottleControlValve:
+				case RibbonButtonNames.SBEPaletteThrottleControlValve:
 					return CreateSBETCVCommand();
 
-				case CommandLibrary.SBEPaletteTurbine:
+				case RibbonButtonNames.SBEPaletteTurbine:
 					return CreateSBETurbineCommand();
 
-				case CommandLibrary.SBEPaletteValveWithLinearAreaChange:
+				case RibbonButtonNames.SBEPaletteValveWithLinearAreaChange:
 					return CreateSBEValveWithLinearAreaChangeCommand();
 
-				case CommandLibrary.SBEPaletteVariableSpeedPumpBattery:
+				case RibbonButtonNames.SBEPaletteVariableSpeedPumpBattery:
 					return CreateSBEVSPBCommand();
 
-				case CommandLibrary.SBEPaletteWetWell:
+				case RibbonButtonNames.SBEPaletteWetWell:
 					return CreateSBEWetWellCommand();
 
 				#endregion
 
-				case CommandLibrary.EditSelectByAttribute:
+				case RibbonButtonNames.EditSelectByAttribute:
 					return CreateSelectByAttributeCommand();
 
 				#region Selection By Property
 
 				// Selection-by-attribute commands. They use the same element types as the
 				// selection-by-element list above.
-				case CommandLibrary.SBAPaletteAirValve:
+				case RibbonButtonNames.SBAPaletteAirValve:
 					return CreateSBAAirValveCommand();
 
-				case CommandLibrary.SBAPaletteCatchBasin:
+				case RibbonButtonNames.SBAPaletteCatchBasin:
 					return CreateSBACatchbasinCommand();
 
-				case CommandLibrary.SBAPaletteCatchment:
+				case RibbonButtonNames.SBAPaletteCatchment:
 					return CreateSBACatchmentCommand();
 
-				case CommandLibrary.SBAPaletteChannel:
+				case RibbonButtonNames.SBAPaletteChannel:
 					return CreateSBAChannelCommand();
 
-				case CommandLibrary.SBAPaletteConduit:
+				case RibbonButtonNames.SBAPaletteConduit:
 					return CreateSBAConduitCommand();
 
-				case CommandLibrary.SBAPaletteCrossSectionNode:
+				case RibbonButtonNames.SBAPaletteCrossSectionNode:
 					return CreateSBACrossSectionCommand();
 
-				case CommandLibrary.SBAPaletteCustomerNode:
+				case RibbonButtonNames.SBAPaletteCustomerNode:
 					return CreateSBACustomerCommand();
 
-				case CommandLibrary.SBAPaletteDischargeToAtmosphere:
+				case RibbonButtonNames.SBAPaletteDischargeToAtmosphere:
 					return CreateSBADischargeToAtmosphereCommand();
 
-				case CommandLibrary.SBAPaletteFlowControlValve:
+				case RibbonButtonNames.SBAPaletteFlowControlValve:
 					return CreateSBAFCVCommand();
 
-				case CommandLibrary.SBAPaletteGeneralPurposeValve:
+				case RibbonButtonNames.SBAPaletteGeneralPurposeValve:
 					return CreateSBAGPVCommand();
 
-				case CommandLibrary.SBAPaletteGutter:
+				case RibbonButtonNames.SBAPaletteGutter:
 					return CreateSBAGutterCommand();
 
-				case CommandLibrary.SBAPaletteHammerCheckValve:
+				case RibbonButtonNames.SBAPaletteHammerCheckValve:
 					return CreateSBACheckValveCommand();
 
-				case CommandLibrary.SBAPaletteHeadwall:
+				case RibbonButtonNames.SBAPaletteHeadwall:
 					return CreateSBAHeadwallCommand();
 
-				case CommandLibrary.SBAPaletteHydrant:
+				case RibbonButtonNames.SBAPaletteHydrant:
 					return CreateSBAHydrantCommand();
 
-				case CommandLibrary.SBAPaletteHydropneumaticTank:
+				case RibbonButtonNames.SBAPaletteHydropneumaticTank:
 					return CreateSBAHydroTankCommand();
 
-				case CommandLibrary.SBAPaletteIsolationValve:
+				case RibbonButtonNames.SBAPaletteIsolationValve:
 					return CreateSBAIsolationValveCommand();
 
-				case CommandLibrary.SBAPaletteJunctionChamber:
+				case RibbonButtonNames.SBAPaletteJunctionChamber:
 					return CreateSBATransitionCommand();
 
-				case CommandLibrary.SBAPaletteLateralLink:
+				case RibbonButtonNames.SBAPaletteLateralLink:
 					return CreateSBALateralCommand();
 
-				case CommandLibrary.SBAPaletteLID:
+				case RibbonButtonNames.SBAPaletteLID:
 					return CreateSBALIDCommand();
 
-				case CommandLibrary.SBAPaletteManhole:
+				case RibbonButtonNames.SBAPaletteManhole:
 					return CreateSBAManholeCommand();
 
-				case CommandLibrary.SBAPaletteOrificeBetweenPipes:
+				case RibbonButtonNames.SBAPaletteOrificeBetweenPipes:
 					return CreateSBAOrificeBetweenPipesCommand();
 
-				case CommandLibrary.SBAPaletteOutfall:
+				case RibbonButtonNames.SBAPaletteOutfall:
 					return CreateSBAOutfallCommand();
 
-				case CommandLibrary.SBAPalettePeriodic:
+				case RibbonButtonNames.SBAPalettePeriodic:
 					return CreateSBAPeriodicHeadFlowCommand();
 
-				case CommandLibrary.SBAPalettePond:
+				case RibbonButtonNames.SBAPalettePond:
 					return CreateSBAPondCommand();
 
-				case CommandLibrary.SBAPalettePondOutletStructure:
+				case RibbonButtonNames.SBAPalettePondOutletStructure:
 					return CreateSBAPondOutletStructureCommand();
 
-				case CommandLibrary.SBAPalettePressureBreakerValve:
+				case RibbonButtonNames.SBAPalettePressureBreakerValve:
 					return CreateSBAPBVCommand();
 
-				case CommandLibrary.SBAPalettePressureJunction:
+				case RibbonButtonNames.SBAPalettePressureJunction:
 					return CreateSBAPressureJunctionCommand();
 
-				case CommandLibrary.SBAPalettePressurePipe:
+				case RibbonButtonNames.SBAPalettePressurePipe:
 					return CreateSBAPressurePipeCommand();
 
-				case CommandLibrary.SBAPalettePressureReducingValve:
+				case RibbonButtonNames.SBAPalettePressureReducingValve:
 					return CreateSBAPRVCommand();
 
-				case CommandLibrary.SBAPalettePressureSustainingValve:
+				case RibbonButtonNames.SBAPalettePressureSustainingValve:
 					return CreateSBAPSVCommand();
 
-				case CommandLibrary.SBAPalettePropertyConnection:
+				case RibbonButtonNames.SBAPalettePropertyConnection:
 					return CreateSBAPropertyConnectionCommand();
 
-				case CommandLibrary.SBAPalettePump:
+				case RibbonButtonNames.SBAPalettePump:
 					return CreateSBAPumpCommand();
 
-				case CommandLibrary.SBAPalettePumpStation:
+				case RibbonButtonNames.SBAPalettePumpStation:
 					return CreateSBAPumpStationCommand();
 
-				case CommandLibrary.SBAPaletteReservoir:
+				case RibbonButtonNames.SBAPaletteReservoir:
 					return CreateSBAReservoirCommand();
 
-				case CommandLibrary.SBAPaletteRuptureDisk:
+				case RibbonButtonNames.SBAPaletteRuptureDisk:
 					return CreateSBARuptureDiskCommand();
 
-				case CommandLibrary.SBAPaletteSavSrv:
+				case RibbonButtonNames.SBAPaletteSavSrv:
 					return CreateSBASurgeValveCommand();
 
-				case CommandLibrary.SBAPaletteScadaElement:
+				case RibbonButtonNames.SBAPaletteScadaElement:
 					return CreateSBASCADAElementCommand();
 
-				case CommandLibrary.SBAPaletteSpotElevation:
+				case RibbonButtonNames.SBAPaletteSpotElevation:
 					return CreateSBASpotElevationCommand();
 
-				case CommandLibrary.SBAPaletteSurgeTank:
+				case RibbonButtonNames.SBAPaletteSurgeTank:
 					return CreateSBASurgeTankCommand();
 
-				case CommandLibrary.SBAPaletteTank:
+				case RibbonButtonNames.SBAPaletteTank:
 					return CreateSBATankCommand();
 
-				case CommandLibrary.SBAPaletteTapNode:
+				case RibbonButtonNames.SBAPaletteTapNode:
 					return CreateSBATapCommand();
 
-				case CommandLibrary.SBAPaletteThrottleControlValve:
+				case RibbonButtonNames.SBAPaletteThrottleControlValve:
 					return CreateSBATCVCommand();
 
-				case CommandLibrary.SBAPaletteTurbine:
+				case RibbonButtonNames.SBAPaletteTurbine:
 					return CreateSBATurbineCommand();
 
-				case CommandLibrary.SBAPaletteValveWithLinearAreaChange:
+				case RibbonButtonNames.SBAPaletteValveWithLinearAreaChange:
 					return CreateSBAValveWithLinearAreaChangeCommand();
 
-				case CommandLibrary.SBAPaletteVariableSpeedPumpBattery:
+				case RibbonButtonNames.SBAPaletteVariableSpeedPumpBattery:
 					return CreateSBAVSPBCommand();
 
-				case CommandLibrary.SBAPaletteWetWell:
+				case RibbonButtonNames.SBAPaletteWetWell:
 					return CreateSBAWetWellCommand();
 
 				#endregion
 
-                case CommandLibrary.PaletteSelect:
+                case RibbonButtonNames.PaletteSelect:
                     return CreatePaletteSelectCommand();
 
-				case CommandLibrary.EditSelectByPolygon:
+				case RibbonButtonNames.EditSelectByPolygon:
 					return CreateSelectByPolygonCommand();
 
-				case CommandLibrary.EditSelectAll:
+				case RibbonButtonNames.EditSelectAll:
 					return CreateSelectAllCommand();
 
-				case CommandLibrary.EditSelectionInvert:
+				case RibbonButtonNames.EditSelectionInvert:
 					return CreateInvertSelectionCommand();
 
-				case CommandLibrary.EditClearSelection:
+				case RibbonButtonNames.EditClearSelection:
 					return CreateClearSelectionCommand();
 
-				case CommandLibrary.EditClearHighlight:
+				case RibbonButtonNames.EditClearHighlight:
 					return CreateClearHighlightCommand();
 
 				#endregion
@@ -636,461 +636,461 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 				#region Zoom tools
 
-				case CommandLibrary.ViewZoomSettings:
+				case RibbonButtonNames.ViewZoomSettings:
 					return CreateZoomSettingsCommand();
 
-				case CommandLibrary.ViewShowZoomToolbar:
+				case RibbonButtonNames.ViewShowZoomToolbar:
 					return CreateShowZoomToolbarCommand();
 
-				case CommandLibrary.ViewZoomExtents:
+				case RibbonButtonNames.ViewZoomExtents:
 					return CreateZoomExtentsCommand();
 
-				case CommandLibrary.ViewZoomWindow:
+				case RibbonButtonNames.ViewZoomWindow:
 					return CreateZoomWindowCommand();
 
-				case CommandLibrary.ViewZoomIn:
+				case RibbonButtonNames.ViewZoomIn:
 					return CreateZoomInCommand();
 
-				case CommandLibrary.ViewZoomOut:
+				case RibbonButtonNames.ViewZoomOut:
 					return CreateZoomOutCommand();
 
-				case CommandLibrary.ViewZoomRealtime:
+				case RibbonButtonNames.ViewZoomRealtime:
 					return CreateZoomRealTimeCommand();
 
-				case CommandLibrary.ViewZoomCenter:
+				case RibbonButtonNames.ViewZoomCenter:
 					return CreateZoomCenterCommand();
 
-				case CommandLibrary.ViewZoomSelection:
+				case RibbonButtonNames.ViewZoomSelection:
 					return CreateZoomSelectionCommand();
 
-				case CommandLibrary.ViewZoomPrevious:
+				case RibbonButtonNames.ViewZoomPrevious:
 					return CreateZoomPreviousCommand();
 
-				case CommandLibrary.ViewZoomNext:
+				case RibbonButtonNames.ViewZoomNext:
 					return CreateZoomNextCommand();
 
 				#endregion
 
-				case CommandLibrary.ViewPan:
+				case RibbonButtonNames.ViewPan:
 					return CreatePanCommand();
 
-				case CommandLibrary.EditDelete:
+				case RibbonButtonNames.EditDelete:
 					return CreateDeleteCommand();
 
-				case CommandLibrary.EditFindElement:
+				case RibbonButtonNames.EditFindElement:
 					return CreateFindElementCommand();
 
 				#region Palette Layout
 
 				// Layout palette commands. Each case builds the tool for drawing one element type.
-				case CommandLibrary.PaletteLayoutLinks:
+				case RibbonButtonNames.PaletteLayoutLinks:
 					return CreateLayoutLinksCommand();
 
-				case CommandLibrary.PaletteLayoutNodes:
+				case RibbonButtonNames.PaletteLayoutNodes:
 					return CreateLayoutNodesCommand();
 
-				case CommandLibrary.PaletteLayoutPolygons:
+				case RibbonButtonNames.PaletteLayoutPolygons:
 					return CreateLayoutPolygonsCommand();
 
-				case CommandLibrary.PaletteNonDomainElementsBorder:
+				case RibbonButtonNames.PaletteNonDomainElementsBorder:
 					return CreateBorderLayoutCommand();
 
-				case CommandLibrary.PaletteNonDomainElementsText:
+				case RibbonButtonNames.PaletteNonDomainElementsText:
 					return CreateTextLayoutCommand();
 
-				case CommandLibrary.PaletteNonDomainElementsLine:
+				case RibbonButtonNames.PaletteNonDomainElementsLine:
 					return CreateLinLayoutCommand();
 
-				case CommandLibrary.PaletteConduit:
+				case RibbonButtonNames.PaletteConduit:
 					return CreateConduitLayoutCommand();
 
-				case CommandLibrary.PaletteLateralLink:
+				case RibbonButtonNames.PaletteLateralLink:
 					return CreateLateralLayoutCommand();
 
-				case CommandLibrary.PaletteChannel:
+				case RibbonButtonNames.PaletteChannel:
 					return CreateChannelLayoutCommand();
 
-				case CommandLibrary.PaletteGutter:
+				case RibbonButtonNames.PaletteGutter:
 					return CreateGutterLayoutCommand();
 
-				case CommandLibrary.PaletteManhole:
+				case RibbonButtonNames.PaletteManhole:
 					return CreateManholeLayoutCommand();
 
-				case CommandLibrary.PaletteCatchBasin:
+				case RibbonButtonNames.PaletteCatchBasin:
 					return CreateCatchBasinLayoutCommand();
 
-				case CommandLibrary.PaletteJunctionChamber:
+				case RibbonButtonNames.PaletteJunctionChamber:
 					return CreateTransitionLayoutCommand();
 
-				case CommandLibrary.PaletteCrossSectionNode:
+				case RibbonButtonNames.PaletteCrossSectionNode:
 					return CreateCrossSectionLayoutCommand();
 
-				case CommandLibrary.PaletteHeadwall:
+				case RibbonButtonNames.PaletteHeadwall:
 					return CreateHeadwallLayoutCommand();
 
-				case CommandLibrary.PaletteOutfall:
+				case RibbonButtonNames.PaletteOutfall:
 					return CreateOutfallLayoutCommand();
 
-				case CommandLibrary.PaletteTapNode:
+				case RibbonButtonNames.PaletteTapNode:
 					return CreateTapLayoutCommand();
 
-				case CommandLibrary.PalettePropertyConnection:
+				case RibbonButtonNames.PalettePropertyConnection:
 					return CreatePropertyConnectionLayoutCommand();
 
-				case CommandLibrary.PaletteCatchment:
+				case RibbonButtonNames.PaletteCatchment:
 					return CreateCatchmentLayoutCommand();
 
-				case CommandLibrary.PaletteLID:
+				case RibbonButtonNames.PaletteLID:
 					return CreateLIDLayoutCommand();
 
-				case CommandLibrary.PalettePond:
+				case RibbonButtonNames.PalettePond:
 					return CreatePondLayoutCommand();
 
-				case CommandLibrary.PalettePondOutletStructure:
+				case RibbonButtonNames.PalettePondOutletStructure:
 					return CreatePondOutletLayoutCommand();
 
-				case CommandLibrary.PalettePressurePipe:
+				case RibbonButtonNames.PalettePressurePipe:
 					return CreatePressurePipeLayoutCommand();
 
-				case CommandLibrary.PalettePressureJunction:
+				case RibbonButtonNames.PalettePressureJunction:
 					return CreatePressureJunctionLayoutCommand();
 
-				case CommandLibrary.PaletteWetWell:
+				case RibbonButtonNames.PaletteWetWell:
 					return CreateWetWellLayoutCommand();
 
-				case CommandLibrary.PalettePump:
+				case RibbonButtonNames.PalettePump:
 					return CreatePumpLayoutCommand();
 
 				// This layout case calls CreatePumpStationCommand. The method name has no Layout
 				// suffix, unlike its neighbours.
-				case CommandLibrary.PalettePumpStation:
+				case RibbonButtonNames.PalettePumpStation:
 					return CreatePumpStationCommand();
 
-				case CommandLibrary.PaletteAirValve:
+				case RibbonButtonNames.PaletteAirValve:
 					return CreateAirValveLayoutCommand();
 
-				case CommandLibrary.PaletteVariableSpeedPumpBattery:
+				case RibbonButtonNames.PaletteVariableSpeedPumpBattery:
 					return CreateVSPBLayoutCommand();
 
-				case CommandLibrary.PaletteScadaElement:
+				case RibbonButtonNames.PaletteScadaElement:
 					return CreateSCADALayoutCommand();
 					
-				case CommandLibrary.PaletteCustomerNode:
+				case RibbonButtonNames.PaletteCustomerNode:
 					return CreateLayoutCustomerCommand();
 					
-				case CommandLibrary.PaletteDischargeToAtmosphere:
+				case RibbonButtonNames.PaletteDischargeToAtmosphere:
 					return CreateLayoutDischargeToAtmosphereCommand();
 					
-				case CommandLibrary.PaletteHammerCheckValve:
+				case RibbonButtonNames.PaletteHammerCheckValve:
 					return CreateLayoutCheckValveCommand();
 					
-				case CommandLibrary.PaletteFlowControlValve:
+				case RibbonButtonNames.PaletteFlowControlValve:
 					return CreateLayoutFCVCommand();
 					
-				case CommandLibrary.PaletteGeneralPurposeValve:
+				case RibbonButtonNames.PaletteGeneralPurposeValve:
 					return CreateLayoutGPVCommand();
 					
-				case CommandLibrary.PaletteHydrant:
+				case RibbonButtonNames.PaletteHydrant:
 					return CreateLayoutHydrantCommand();
 					
-				case CommandLibrary.PaletteHydropneumaticTank:
+				case RibbonButtonNames.PaletteHydropneumaticTank:
 					return CreateLayoutHydroTankCommand();
 					
-				case CommandLibrary.PaletteIsolationValve:
+				case RibbonButtonNames.PaletteIsolationValve:
 					return CreateLayoutIsolationValveCommand();
 					
-				case CommandLibrary.PaletteOrificeBetweenPipes:
+				case RibbonButtonNames.PaletteOrificeBetweenPipes:
 					return CreateLayoutOrificeBetweenPipesCommand();
 					
-				case CommandLibrary.PalettePeriodic:
+				case RibbonButtonNames.PalettePeriodic:
 					return CreateLayoutPeriodicCommand();
 					
-				case CommandLibrary.PalettePressureReducingValve:
+				case RibbonButtonNames.PalettePressureReducingValve:
 					return CreateLayoutPRVCommand();
 					
-				case CommandLibrary.PalettePressureSustainingValve:
+				case RibbonButtonNames.PalettePressureSustainingValve:
 					return CreateLayoutPSVCommand();
 					
-				case CommandLibrary.PalettePressureBreakerValve:
+				case RibbonButtonNames.PalettePressureBreakerValve:
 					return CreateLayoutPBVCommand();
 					
-				case CommandLibrary.PaletteReservoir:
+				case RibbonButtonNames.PaletteReservoir:
 					return CreateLayoutReservoirCommand();
 					
-				case CommandLibrary.PaletteRuptureDisk:
+				case RibbonButtonNames.PaletteRuptureDisk:
 					return CreateLayoutRuptureDiskCommand();
 					
-				case CommandLibrary.PaletteSavSrv:
+				case RibbonButtonNames.PaletteSavSrv:
 					return CreateLayoutSurgeValveCommand();
 					
-				case CommandLibrary.PaletteSpotElevation:
+				case RibbonButtonNames.PaletteSpotElevation:
 					return CreateLayoutSpotElevationCommand();
 					
-				case CommandLibrary.PaletteSurgeTank:
+				case RibbonButtonNames.PaletteSurgeTank:
 					return CreateLayoutSurgeTankCommand();
 					
-				case CommandLibrary.PaletteTank:
+				case RibbonButtonNames.PaletteTank:
 					return CreateLayoutTankCommand();
 					
-				case CommandLibrary.PaletteThrottleControlValve:
+				case RibbonButtonNames.PaletteThrottleControlValve:
 					return CreateLayoutTCVCommand();
 					
-				case CommandLibrary.PaletteTurbine:
+				case RibbonButtonNames.PaletteTurbine:
 					return CreateLayoutTurbineCommand();
 					
-				case CommandLibrary.PaletteValveWithLinearAreaChange:
+				case RibbonButtonNames.PaletteValveWithLinearAreaChange:
 					return CreateLayoutValveWithLinearChangeCommand();
 				
 				#endregion
 				
-				case CommandLibrary.ComponentsEngineeringLibrary:
+				case RibbonButtonNames.ComponentsEngineeringLibrary:
 					return CreateEngineeringLibraryCommand();
 
-				case CommandLibrary.ComponentsTimeSeriesFieldData:
+				case RibbonButtonNames.ComponentsTimeSeriesFieldData:
 					return CreateTimeSeriesFieldDataCommand();
 				
 				// Both names share one factory method. Each name still creates and caches its own
 				// command. Both commands are stored by their Name, so the two results must carry
 				// different names.
-				case CommandLibrary.ViewDockingWindows:
-				case CommandLibrary.ViewMoreViews:
+				case RibbonButtonNames.ViewDockingWindows:
+				case RibbonButtonNames.ViewMoreViews:
 					return CreateDockingViewsCommand();
 
-				case CommandLibrary.ViewElementSymbology:
+				case RibbonButtonNames.ViewElementSymbology:
 					return CreateElementSymbologyCommand();
 
-				case CommandLibrary.ViewBackgroundLayers:
+				case RibbonButtonNames.ViewBackgroundLayers:
 					return CreateBackgroundLayersCommand();
 
-				case CommandLibrary.ViewNetworkNavigator:
+				case RibbonButtonNames.ViewNetworkNavigator:
 					return CreateNetworkNavigatorCommand();
 
-				case CommandLibrary.ViewSelectionSets:
+				case RibbonButtonNames.ViewSelectionSets:
 					return CreateSelectionSetsCommand();
 
-				case CommandLibrary.ViewQueries:
+				case RibbonButtonNames.ViewQueries:
 					return CreateQueriesCommand();
 
-				case CommandLibrary.ViewPrototypes:
+				case RibbonButtonNames.ViewPrototypes:
 					return CreatePrototypesCommand();
 
-				case CommandLibrary.ViewFlexTables:
+				case RibbonButtonNames.ViewFlexTables:
 					return CreateFlexTablesCommand();
 
-				case CommandLibrary.ViewGraphs:
+				case RibbonButtonNames.ViewGraphs:
 					return CreateGraphsCommand();
 
-				case CommandLibrary.ViewQuickGraph:
+				case RibbonButtonNames.ViewQuickGraph:
 					return CreateQuickGraphCommand();
 
-				case CommandLibrary.ViewProfiles:
+				case RibbonButtonNames.ViewProfiles:
 					return CreateProfilesCommand();
 
-				case CommandLibrary.ViewContours:
+				case RibbonButtonNames.ViewContours:
 					return CreateContoursCommand();
 
-				case CommandLibrary.ViewDTM:
+				case RibbonButtonNames.ViewDTM:
 					return CreateTerrainModelsCommand();
 
-				case CommandLibrary.ViewNamedViews:
+				case RibbonButtonNames.ViewNamedViews:
 					return CreateNamedViewsCommand();
 
-				case CommandLibrary.ViewAerialView:
+				case RibbonButtonNames.ViewAerialView:
 					return CreateAerialViewCommand();
 
-				case CommandLibrary.ViewProperties:
+				case RibbonButtonNames.ViewProperties:
 					return CreatePropertiesCommand();
 
-				case CommandLibrary.ViewCustomizations:
+				case RibbonButtonNames.ViewCustomizations:
 					return CreatePropertyGridCustomizationsCommand();
 					
-				case CommandLibrary.ToolsResetDocking:
+				case RibbonButtonNames.ToolsResetDocking:
 					// context[0] must be a RoutedEventHandler. It is passed to the reset command
 					// only when that command is first created.
 					return CreateResetWorkspaceCommand( ( RoutedEventHandler )context[0] );
 
-				case CommandLibrary.ViewRefreshDrawing:
+				case RibbonButtonNames.ViewRefreshDrawing:
 					return CreateRefreshDrawingCommand();
 				
-				case CommandLibrary.ViewAutoRefresh:
+				case RibbonButtonNames.ViewAutoRefresh:
 					return CreateAutoRefreshCommand();
 				
 				#endregion
 				#region Analysis
 
-				case CommandLibrary.AnalysisStatistics:
+				case RibbonButtonNames.AnalysisStatistics:
 					return CreateStatisticsCommand();
 
-				case CommandLibrary.AnalysisEPSResultsBrowser:
+				case RibbonButtonNames.AnalysisEPSResultsBrowser:
 					return CreateEPSResultsBrowserCommand();
 
 				#endregion
 				#region Reports
 
-				case CommandLibrary.ReportXMLGenerated:
+				case RibbonButtonNames.ReportXMLGenerated:
 					return CreateCustomReportCommand();
 					
-				case CommandLibrary.ElementTable:
+				case RibbonButtonNames.ElementTable:
 					// context[0] must be a DomainElementType, and context[1] is passed through
 					// untyped. Caching is keyed by name only, so after the first call later calls
 					// get the first command whatever element type they pass.
 					return CreateElementTableCommand( ( DomainElementType )context[0], context[1] );
 
-				case CommandLibrary.ReportScenarioSummary:
+				case RibbonButtonNames.ReportScenarioSummary:
 					return CreateScenarioSummaryCommand();
 					
-				case CommandLibrary.ReportProjectInventory:
+				case RibbonButtonNames.ReportProjectInventory:
 					return CreateProjectInventoryCommand();
 
-				case CommandLibrary.ReportPressurePipeInventory:
+				case RibbonButtonNames.ReportPressurePipeInventory:
 					return CreatePressurePipeInventoryCommand();
 
-				case CommandLibrary.ReportConduitPressurePipeInventory:
+				case RibbonButtonNames.ReportConduitPressurePipeInventory:
 					return CreateConduitPressurePipeInventoryCommand();
 
-				case CommandLibrary.ReportOptions:
+				case RibbonButtonNames.ReportOptions:
 					return CreateReportOptionsCommand();
 					
 				#region Element Table
 
 				// Element table commands for each palette type. They are separate from the generic
 				// ElementTable case, which takes its element type from context.
-				case CommandLibrary.MenuItemPaletteConduit:
+				case RibbonButtonNames.MenuItemPaletteConduit:
 					return CreateConduitElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteChannel:
+				case RibbonButtonNames.MenuItemPaletteChannel:
 					return CreateChannelElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteGutter:
+				case RibbonButtonNames.MenuItemPaletteGutter:
 					return CreateGutterElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteCatchBasin:
+				case RibbonButtonNames.MenuItemPaletteCatchBasin:
 					return CreateCatchbasinElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteManhole:
+				case RibbonButtonNames.MenuItemPaletteManhole:
 					return CreateManholeElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteJunctionChamber:
+				case RibbonButtonNames.MenuItemPaletteJunctionChamber:
 					return CreateTransitionElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteCrossSectionNode:
+				case RibbonButtonNames.MenuItemPaletteCrossSectionNode:
 					return CreateCrossSectionElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteHeadwall:
+				case RibbonButtonNames.MenuItemPaletteHeadwall:
 					return CreateHeadwallElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteOutfall:
+				case RibbonButtonNames.MenuItemPaletteOutfall:
 					return CreateOutfallElementTableCommand();
 
-				case CommandLibrary.MenuItemPalettePropertyConnection:
+				case RibbonButtonNames.MenuItemPalettePropertyConnection:
 					return CreatePropertyConnectionElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteWetWell:
+				case RibbonButtonNames.MenuItemPaletteWetWell:
 					return CreateWetWellElementTableCommand();
 
-				case CommandLibrary.MenuItemPalettePondOutletStructure:
+				case RibbonButtonNames.MenuItemPalettePondOutletStructure:
 					return CreatePondOutletElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteCatchment:
+				case RibbonButtonNames.MenuItemPaletteCatchment:
 					return CreateCatchmentElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteLID:
+				case RibbonButtonNames.MenuItemPaletteLID:
 					return CreateLIDElementTableCommand();
 
-				case CommandLibrary.MenuItemPalettePond:
+				case RibbonButtonNames.MenuItemPalettePond:
 					return CreatePondElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteCustomerNode:
+				case RibbonButtonNames.MenuItemPaletteCustomerNode:
 					return CreateCustomerElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteDischargeToAtmosphere:
+				case RibbonButtonNames.MenuItemPaletteDischargeToAtmosphere:
 					return CreateDischargeToAtmosphereElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteFlowControlValve:
+				case RibbonButtonNames.MenuItemPaletteFlowControlValve:
 					return CreateFCVElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteGeneralPurposeValve:
+				case RibbonButtonNames.MenuItemPaletteGeneralPurposeValve:
 					return CreateGPVElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteHammerCheckValve:
+				case RibbonButtonNames.MenuItemPaletteHammerCheckValve:
 					return CreateCheckValveElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteHydrant:
+				case RibbonButtonNames.MenuItemPaletteHydrant:
 					return CreateHydrantElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteHydropneumaticTank:
+				case RibbonButtonNames.MenuItemPaletteHydropneumaticTank:
 					return CreateHydroTankElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteOrificeBetweenPipes:
+				case RibbonButtonNames.MenuItemPaletteOrificeBetweenPipes:
 					return CreateOrificeBetweenPipesElementTableCommand();
 
-				case CommandLibrary.MenuItemPalettePeriodic:
+				case RibbonButtonNames.MenuItemPalettePeriodic:
 					return CreatePeriodiHeadFlowElementTableCommand();
 
-				case CommandLibrary.MenuItemPalettePressureBreakerValve:
+				case RibbonButtonNames.MenuItemPalettePressureBreakerValve:
 					return CreatePBVElementTableCommand();
 
-				case CommandLibrary.MenuItemPalettePressureReducingValve:
+				case RibbonButtonNames.MenuItemPalettePressureReducingValve:
 					return CreatePRVElementTableCommand();
 
-				case CommandLibrary.MenuItemPalettePressureSustainingValve:
+				case RibbonButtonNames.MenuItemPalettePressureSustainingValve:
 					return CreatePSVElementTableCommand();
 
-				case CommandLibrary.MenuItemPalettePump:
+				case RibbonButtonNames.MenuItemPalettePump:
 					return CreatePumpElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteReservoir:
+				case RibbonButtonNames.MenuItemPaletteReservoir:
 					return CreateReservoirElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteRuptureDisk:
+				case RibbonButtonNames.MenuItemPaletteRuptureDisk:
 					return CreateRuptureDiskElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteSavSrv:
+				case RibbonButtonNames.MenuItemPaletteSavSrv:
 					return CreateSurgeValveElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteSpotElevation:
+				case RibbonButtonNames.MenuItemPaletteSpotElevation:
 					return CreateSpotElevationElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteSurgeTank:
+				case RibbonButtonNames.MenuItemPaletteSurgeTank:
 					return CreateSurgeTankElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteTank:
+				case RibbonButtonNames.MenuItemPaletteTank:
 					return CreateTankElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteThrottleControlValve:
+				case RibbonButtonNames.MenuItemPaletteThrottleControlValve:
 					return CreateTCVElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteTurbine:
+				case RibbonButtonNames.MenuItemPaletteTurbine:
 					return CreateTurbineElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteValveWithLinearAreaChange:
+				case RibbonButtonNames.MenuItemPaletteValveWithLinearAreaChange:
 					return CreateValveWithLinearAreaChangeElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteAirValve:
+				case RibbonButtonNames.MenuItemPaletteAirValve:
 					return CreateAirValveElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteIsolationValve:
+				case RibbonButtonNames.MenuItemPaletteIsolationValve:
 					return CreateIsolationValveElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteLateralLink:
+				case RibbonButtonNames.MenuItemPaletteLateralLink:
 					return CreateLateralElementTableCommand();
 
-				case CommandLibrary.MenuItemPalettePressureJunction:
+				case RibbonButtonNames.MenuItemPalettePressureJunction:
 					return CreatePressureJunctionElementTableCommand();
 
-				case CommandLibrary.MenuItemPalettePressurePipe:
+				case RibbonButtonNames.MenuItemPalettePressurePipe:
 					return CreatePressurePipeElementTableCommand();
 
-				case CommandLibrary.MenuItemPalettePumpStation:
+				case RibbonButtonNames.MenuItemPalettePumpStation:
 					return CreatePumpStationElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteScadaElement:
+				case RibbonButtonNames.MenuItemPaletteScadaElement:
 					return CreateScadaElementElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteTapNode:
+				case RibbonButtonNames.MenuItemPaletteTapNode:
 					return CreateTapElementTableCommand();
 
-				case CommandLibrary.MenuItemPaletteVariableSpeedPumpBattery:
+				case RibbonButtonNames.MenuItemPaletteVariableSpeedPumpBattery:
 					return CreateVSPBElementTableCommand();
 
 				#endregion
@@ -1098,157 +1098,161 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 				#endregion
 				#region Tools 
 
-				case CommandLibrary.ToolsScenarioComparison:
+				case RibbonButtonNames.ToolsScenarioComparison:
 					return CreateScenarioComparisonCommand();
 
-				case CommandLibrary.ToolsActiveTopologySelection:
+				case RibbonButtonNames.ToolsActiveTopologySelection:
 					return CreateActiveTopologySelectionCommand();
 
-				case CommandLibrary.ToolsModelBuilder:
+#if MODEL_BUILDER
+				case RibbonButtonNames.ToolsModelBuilder:
 					return CreateModelBuilderCommand();
+#endif
 
-				case CommandLibrary.ToolsLoadBuilder:
+				case RibbonButtonNames.ToolsLoadBuilder:
 					return CreateLoadBuilderCommand();
 
-				case CommandLibrary.ToolsTRex:
+				case RibbonButtonNames.ToolsTRex:
 					return CreateTRexCommand();
 
-				case CommandLibrary.ToolsThiessenPolygon:
+				case RibbonButtonNames.ToolsThiessenPolygon:
 					return CreateThiessenPolygonCommand();
 
-				case CommandLibrary.ToolsDesignStandards:
+				case RibbonButtonNames.ToolsDesignStandards:
 					return CreateDesignStandardsCommand();
 
-				case CommandLibrary.ToolsStickyObjects:
+				case RibbonButtonNames.ToolsStickyObjects:
 					return CreateStickyObjectsCommand();
 
-				case CommandLibrary.ToolsUDX:
+				case RibbonButtonNames.ToolsUDX:
 					return CreateUDXCommand();
 
-				case CommandLibrary.ToolsBatchSplitPipeTool:
+				case RibbonButtonNames.ToolsBatchSplitPipeTool:
 					return CreateBatchSplitPipeCommand();
 
-				case CommandLibrary.ToolsBranchLabeling:
+				case RibbonButtonNames.ToolsBranchLabeling:
 					return CreateBranchLabelingCommand();
 
-				case CommandLibrary.ToolsSubnetworkViewer:
+				case RibbonButtonNames.ToolsSubnetworkViewer:
 					return CreateSubnetworkViewerCommand();
 
-				case CommandLibrary.ToolsBatchMorph:
+				case RibbonButtonNames.ToolsBatchMorph:
 					return CreateBatchMorphCommand();
 
-				case CommandLibrary.ToolsBatchMorphNodes:
+				case RibbonButtonNames.ToolsBatchMorphNodes:
 					return CreateBatchMorphNodesCommand();
 
-				case CommandLibrary.ToolsExternalTools:
+				case RibbonButtonNames.ToolsExternalTools:
 					return CreateExternalToolsCommand();
 
-				case CommandLibrary.ToolsExternalTool:
+				case RibbonButtonNames.ToolsExternalTool:
 					// context[0] must be a string and context[1] an ExternalToolElement. Only the
 					// first call under this name uses them. Later calls return the cached command.
 					return CreateExternalToolCommand( ( string )context[0],
 													  ( Framework.Manager.ExternalToolElement )context[1] );
 
-				case CommandLibrary.ToolsExternalToolsCustomize:
+				case RibbonButtonNames.ToolsExternalToolsCustomize:
 					return CreateExternalToolsCustomizeCommand();
 
-				case CommandLibrary.ToolsOptions:
+				case RibbonButtonNames.ToolsOptions:
 					// context[0] must be an EventHandler. It is read only when the options command
 					// is first created.
 					return CreateOptionsCommand( ( EventHandler )context[0] );
 					
-				case CommandLibrary.ToolsCompactDatabase:
+				case RibbonButtonNames.ToolsCompactDatabase:
 					return CreateCompactDatabaseCommand();
 
-				case CommandLibrary.ToolsSynchronizeDrawing:
+				case RibbonButtonNames.ToolsSynchronizeDrawing:
 					return CreateSynchronizeDrawingCommand();
 
-				case CommandLibrary.ToolsUpdateDatabaseCaches:
+				case RibbonButtonNames.ToolsUpdateDatabaseCaches:
 					return CreateUpdateDatabaseCacheCommand();
 
-				case CommandLibrary.ToolsCopyCalculationFilesFromProjectDirectory:
+				case RibbonButtonNames.ToolsCopyCalculationFilesFromProjectDirectory:
 					return CreateCopyCalculationFilesFromDirectoryCommand();
 					
-				case CommandLibrary.ToolsCopyCalculationFilesToProjectDirectory:
+				case RibbonButtonNames.ToolsCopyCalculationFilesToProjectDirectory:
 					return CreateCopyCalculationFilesToDirectoryCommand();
 					
-				case CommandLibrary.ToolsGISIDsTable:
+				case RibbonButtonNames.ToolsGISIDsTable:
 					return CreateGISIDsTableCommand();
 					
-				case CommandLibrary.ToolsDeletedGISIDsTable:
+				case RibbonButtonNames.ToolsDeletedGISIDsTable:
 					return CreateDeletedGISIDsTable();
 					
-				case CommandLibrary.ToolsChangeLog:
+				case RibbonButtonNames.ToolsChangeLog:
 					return CreateChangeLogCommand();
 					
-				case CommandLibrary.ToolsTrackChanges:
+				case RibbonButtonNames.ToolsTrackChanges:
 					return CreateTrackChangesCommand();
 					
-				case CommandLibrary.ToolsDefaultChangeTracking:
+				case RibbonButtonNames.ToolsDefaultChangeTracking:
 					return CreateDefaultChangeTrackingCommand();
 					
-				case CommandLibrary.ToolsTrackChangesLock:
+				case RibbonButtonNames.ToolsTrackChangesLock:
 					return CreateTrackChangesLockCommand();
 				
 				#endregion
 				#region CONNECTION
 				
-				case CommandLibrary.CONNECTAssociateProjectMenu:
+				case RibbonButtonNames.CONNECTAssociateProjectMenu:
 					return CreateCONNECTAssociateProjectCommand();
 				
-				case CommandLibrary.CONNECTDisassociateProjectMenu:
+				case RibbonButtonNames.CONNECTDisassociateProjectMenu:
 					return CreateCONNECTDisassociateProjectCommand();
 				
-				case CommandLibrary.CONNECTPersonalPortalMenu:
+				case RibbonButtonNames.CONNECTPersonalPortalMenu:
 					return CreateCONNECTPersonalPortalCommand();
 				
-				case CommandLibrary.CONNECTProjectPortalMenu:
+				case RibbonButtonNames.CONNECTProjectPortalMenu:
 					return CreateCONNECTProjectPortalCommand();
 					
-				case CommandLibrary.CONNECTProjectOptionsMenu:
+				case RibbonButtonNames.CONNECTProjectOptionsMenu:
 					return CreateCONNECTProjectOptionsCommand();
 				
 				#endregion
 				#region Help
 
-				case CommandLibrary.HelpProductHelp:
+				case RibbonButtonNames.HelpProductHelp:
 					return CreateProductHelpCommand();
 					
-				case CommandLibrary.HelpQuickStartLessons:
+				case RibbonButtonNames.HelpQuickStartLessons:
 					return CreateQuickStartLessonsCommand();
 					
-				case CommandLibrary.HelpWelcomeDialog:
+				case RibbonButtonNames.HelpWelcomeDialog:
 					return CreateWelcomeDialogCommand();
 					
-				case CommandLibrary.HelpCheckForUpdates:
+				case RibbonButtonNames.HelpCheckForUpdates:
 					return CreateCheckForUpdatesCommand();
 					
-				case CommandLibrary.HelpTraining:
+				case RibbonButtonNames.HelpTraining:
 					return CreateTrainingCommand();
 					
-				case CommandLibrary.HelpProfessionalServices:
+				case RibbonButtonNames.HelpProfessionalServices:
 					return CreateProfessionalServicesCommand();
 					
-				case CommandLibrary.HelpOnlineSupport:
+				case RibbonButtonNames.HelpOnlineSupport:
 					return CreateOnlineSupportCommand();
 					
-				case CommandLibrary.HelpDiscussionGroups:
+				case RibbonButtonNames.HelpDiscussionGroups:
 					return CreateDiscussionGroupsCommand();
 					
-				case CommandLibrary.ViewRSSFeeds:
+				case RibbonButtonNames.ViewRSSFeeds:
 					return CreateRSSFeedsCommand();
 					
-				case CommandLibrary.HelpBentleyCom:
+				case RibbonButtonNames.HelpBentleyCom:
 					return CreateBentleyComCommand();
 					
-				case CommandLibrary.HelpLicenseManagement:
+				case RibbonButtonNames.HelpLicenseManagement:
 					return CreateLicenseManageCommand();
 
-				case CommandLibrary.HelpAboutProduct:
+				case RibbonButtonNames.HelpAboutProduct:
 					return CreateHelpAboutCommand();
 				
-				case CommandLibrary.CONNECTAdvisor:
+#if CONNECT_ADVISOR
+				case RibbonButtonNames.CONNECTAdvisor:
 					return CreateCONNECTAdvisorCommand();
+#endif
 
 				#endregion
 				// Unknown names return null. GetUICommand does not cache null, so a name that

@@ -1,5 +1,4 @@
 using Syrofen.Drawing.Control.Application;
-using Syrofen.Drawing.UI.Integration.UI.Commands;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Application;
@@ -23,7 +22,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.Analysis
             // Relies on CanExecute having confirmed an open project, because CurrentProject is
             // dereferenced without a check. It also throws if the parent model is not a
             // GraphicalParentFormUIModelBase.
-            FormLibrary.ShowDialog(new BatchRunEditorForm( GraphicalParentFormUIModel.ScenarioManagerControlModel.NewBatchRunFormModel(BatchRunType.MultiScenario, DomainApplicationModel.ProjectManager.CurrentProject.DomainDataSet.ScenarioManager.ActiveScenarioID)), DomainApplicationModel.UserInterface.OwnerWindow, true);
+            FormLibrary.ShowDialog(new BatchRunEditorForm( GraphicalParentFormUIModel.ScenarioManagerControlModel.NewBatchRunFormModel(BatchRunType.Custom, ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.ScenarioManager.ActiveScenarioID)), DomainApplicationModel.UserInterface.OwnerWindow, true);
         }
 
         public override bool CanExecute(object parameter)

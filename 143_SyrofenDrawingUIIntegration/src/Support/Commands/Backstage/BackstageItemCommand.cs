@@ -1,4 +1,3 @@
-using Syrofen.Drawing.UI.Integration.UI.Commands;
 using Syrofen.Framework.Windows.Forms.Application;
 
 namespace Syrofen.Drawing.UI.Integration.Support.Commands.Backstage

@@ -12,7 +12,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.Backstage
     public class ImportSubmodelCommand : RibbonBackstageCommand
     {
         public ImportSubmodelCommand(SyrofenParentFormUIModelBase parentFormUIModel, IParentForm parentForm, IRibbonServices ribbonServices, params object[] args)
-            : base("FileImportSubmodels", parentFormUIModel, Framework.Application.CommandType.File, true, false, ribbonServices, args)
+            : base("FileImportSubmodels", parentFormUIModel, Framework.Application.CommandType.SubmodelsImport, true, false, ribbonServices, args)
         {
             ParentForm = parentForm;
         }

@@ -4,12 +4,10 @@ using System.Reflection;
 using System.Windows.Input;
 
 using Syrofen.Drawing.Support;
-using Syrofen.Drawing.UI.Integration.UI.Commands;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Support.Support;
 
-using Bentley.Connect.Advisor.Api;
 using Application = System.Windows.Forms.Application;
 using MessageBox = System.Windows.Forms.MessageBox;
 using Cursor = System.Windows.Forms.Cursor;

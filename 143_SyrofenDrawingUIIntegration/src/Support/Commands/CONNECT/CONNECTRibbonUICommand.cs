@@ -52,8 +52,8 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.CONNECT
             switch (aaea.ChangeType)
             {
                 case ApplicationChangeType.ConnectAdvisorsLoaded:
-                case ApplicationChangeType.SignIn:
-                case ApplicationChangeType.SignOut:
+                case ApplicationChangeType.CONNECTClientSignOn:
+                case ApplicationChangeType.CONNECTClientSignOff:
                 case ApplicationChangeType.SignInProgress:
                 case ApplicationChangeType.EnterOfflineMode:
                 case ApplicationChangeType.ExitOfflinedMode:

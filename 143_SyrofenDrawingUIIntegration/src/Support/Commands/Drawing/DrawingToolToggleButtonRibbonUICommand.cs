@@ -14,7 +14,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.Drawing
   {
     #region Constructors
 
-    public DrawingToolToggleButtonRibbonUICommand(DrawingToolManager drawingToolManager, IRibbonUICommandCollection ownerCollection, ICommand command, string name, string labelKey, string toolTipTitleKey, string toolTipDescriptionKey, string graphicResourceKey, string largeGraphicResourceKey)
+    public DrawingToolToggleButtonRibbonUICommand(DrawingToolManager drawingToolManager, IRibbonUICommandCollection ownerCollection, ICommand command, string name, string labelKey, string toolTipTitleKey, string toolTipDescriptionKey, string graphicResourceKey, string largeGraphicResourceKey = "")
       : base(ownerCollection, command, name, labelKey, toolTipTitleKey, toolTipDescriptionKey, graphicResourceKey, largeGraphicResourceKey)
     {
       DrawingToolManager = drawingToolManager;
@@ -50,7 +50,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.Drawing
       // Only the button whose name matches the new tool reacts; a null tool is ignored.
       if (e.Tool != null && e.Tool.Name == Name)
       {
-        TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "DrawingToolManager_ToolChanged", e.Tool.Name + "; " + Name + " (HashCode:  " + GetHashCode().ToString() + ")");
+        TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "DrawingToolManager_ToolChanged", e.Tool.Name + "; " + Name + " (HashCode:  " + GetHashCode().ToString() + ")");
 
         // Passes the new tool in; DrawingToolCommand skips the switch when that tool is already
         // current.

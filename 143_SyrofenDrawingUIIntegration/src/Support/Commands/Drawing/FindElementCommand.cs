@@ -29,7 +29,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.Drawing
     {
       // The docking panel is shown first so that the property grid control exists and can take
       // focus.
-      ParentFormUIModel.ApplicationModel.GetActionFactory<ActionFactory>().GetShowDockingManagerAction(FeatureTrackingGUIDs.EditFindElement, DockingManagerType.PropertyGrid).Execute();
+      ParentFormUIModel.ApplicationModel.GetActionFactory<ActionFactory>().GetShowDockingManagerAction(FeatureTrackingGUIDs.EditFindElement, DockingManagerType.Properties).Execute();
 
       ((PropertyGridUserControl)((GraphicalParentFormUIModelBase)ParentFormUIModel).PropertyGridProxy.Controls[0]).ComboBoxFind.Select();
     }

@@ -1,6 +1,5 @@
 using Syrofen.Drawing.Domain;
 using Syrofen.Domain;
-using Syrofen.Domain.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.UI.Integration;
@@ -33,7 +32,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.Drawing
     protected override void ExecuteDrawingControlCommand()
     {
       // The element type is passed as its integer value.
-      ParentFormUIModel.ExecuteCommand(CommandType.FindElementsWithFilter, (int)DomainElementType);
+      ParentFormUIModel.ExecuteCommand(CommandType.SelectByAttribute, (int)DomainElementType);
     }
 
     private DomainElementType DomainElementType { get; set; }

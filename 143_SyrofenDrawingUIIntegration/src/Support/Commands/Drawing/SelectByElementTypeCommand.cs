@@ -2,7 +2,6 @@ using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Domain;
 using Syrofen.Drawing.Windows.Forms.Components;
 using Syrofen.Domain;
-using Syrofen.Domain.Support;
 using Syrofen.Framework.UI.Integration;
 using Syrofen.Framework.Windows.Forms.Application;
 using System;

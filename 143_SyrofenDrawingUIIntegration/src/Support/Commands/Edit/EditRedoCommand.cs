@@ -28,7 +28,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.Edit
       {
         // Pending window messages are handled first, so earlier input is processed before CanRedo
         // is checked.
-        Application.DoEvents();
+        System.Windows.Forms.Application.DoEvents();
 
         if (CurrentProject.UndoManager.CanRedo())
         {
@@ -48,7 +48,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.Edit
 
           // The selection is cleared after redo, since the restored objects may differ from the
           // selected ones.
-          DrawingControlDelegate().DrawingObjectSelection.ClearSelection(deep: true);
+          DrawingControlDelegate().DrawingObjectSelection.ClearSelection(true);
           DrawingControlDelegate().Restore();
 
         // Usage is marked only when a redo actually happened.

@@ -1,6 +1,5 @@
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework.UI.Integration;
-using Syrofen.Framework.UI.Integration.Support.Extensions;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Application;
@@ -8,7 +7,6 @@ using Syrofen.Support.Support;
 using System;
 using System.Windows;
 using System.Windows.Input;
-using Syrofen.Framework.Support.Extensions;
 
 namespace Syrofen.Drawing.UI.Integration.Support.Commands.Edit
 {
@@ -20,7 +18,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.Edit
   {
     #region Constructor
 
-    public EditRedoUICommand(SyrofenParentFormUIModelBase parentFormUIModel, ICommand command, string name, string labelKey, string toolTipTitleKey,
+    public EditRedoUICommand(SyrofenParentFormUIModelBase parentFormUIModel, System.Windows.Input.ICommand command, string name, string labelKey, string toolTipTitleKey,
                          string toolTipDescriptionKey, string graphicResourceKey,
                          string largeGraphicResourceKey, RibbonHotKey hotKey)
       : base(command, name, labelKey, toolTipTitleKey, toolTipDescriptionKey, graphicResourceKey, largeGraphicResourceKey, hotKey)
@@ -86,7 +84,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.Edit
         ToolTipTitle = TextManager.Current["EditRedo"];
       }
 
-      var menuItems = GetLinkedElements(RibbonUICommandLinkedElementTypes.AllLinkedElements);
+      var menuItems = GetLinkedElements(RibbonUICommandLinkedElementTypes.All);
       for (int i = 0; i < menuItems.Count; i++)
       {
         // Every linked ribbon element gets the cleaned title as its tooltip.

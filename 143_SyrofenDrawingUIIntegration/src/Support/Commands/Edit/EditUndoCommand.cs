@@ -7,7 +7,6 @@ using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Support.Support;
 using System.Windows.Forms;
-using Syrofen.Framework.Support.Extensions;
 
 namespace Syrofen.Drawing.UI.Integration.Support.Commands.Edit
 {
@@ -30,7 +29,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.Edit
       {
         // Pending messages are processed before CanUndo is checked, so the check sees the latest
         // edits.
-        Application.DoEvents();
+        System.Windows.Forms.Application.DoEvents();
 
         if (CurrentProject.UndoManager.CanUndo())
         {
@@ -48,7 +47,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.Edit
           }
 
           // The selection is cleared because the selected objects may no longer exist after undo.
-          DrawingControlDelegate().DrawingObjectSelection.ClearSelection(deep: true);
+          DrawingControlDelegate().DrawingObjectSelection.ClearSelection(true);
           DrawingControlDelegate().Restore();
 
               DomainApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.EditUndo);

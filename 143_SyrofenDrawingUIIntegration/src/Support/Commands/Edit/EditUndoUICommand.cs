@@ -17,7 +17,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.Edit
     {
         #region Constructors
 
-        public EditUndoUICommand(SyrofenParentFormUIModelBase parentFormUIModel, ICommand command, string name, string labelKey, string toolTipTitleKey, string toolTipDescriptionKey, string graphicResourceKey, string largeGraphicResourceKey, RibbonHotKey hotKey)
+        public EditUndoUICommand(SyrofenParentFormUIModelBase parentFormUIModel, System.Windows.Input.ICommand command, string name, string labelKey, string toolTipTitleKey, string toolTipDescriptionKey, string graphicResourceKey, string largeGraphicResourceKey, RibbonHotKey hotKey)
             : base(command, name, labelKey, toolTipTitleKey, toolTipDescriptionKey, graphicResourceKey, largeGraphicResourceKey, hotKey)
         {
             ParentFormUIModel = parentFormUIModel;

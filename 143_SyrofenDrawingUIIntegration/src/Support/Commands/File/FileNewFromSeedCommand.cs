@@ -31,7 +31,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.File
         RibbonServices.IsBackstageOpen = false;
 
         ((GraphicalDrawingRibbonParentForm)ParentForm).InitializeLayout();
-        ParentFormUIModel.ExecuteCommand(CommandType.FileNewSeed);
+        ParentFormUIModel.ExecuteCommand(CommandType.NewFromSeedFile);
         ((GraphicalDrawingRibbonParentForm)ParentForm).ZoomOnOpen();
     }
 

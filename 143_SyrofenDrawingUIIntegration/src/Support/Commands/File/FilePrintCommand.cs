@@ -1,4 +1,3 @@
-using Syrofen.Framework.Support.Extensions;
 using Syrofen.Framework.UI.Integration;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Application;
@@ -37,7 +36,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.File
         RibbonServices.IsBackstageOpen = false;
         
         // The whole array is passed on unchanged as the print argument.
-        ParentFormUIModel.ExecuteCommand(CommandType.FilePrint, parameter);
+        ParentFormUIModel.ExecuteCommand(CommandType.Print, parameter);
     }
 
     #region Properties

@@ -23,7 +23,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.Help
         {
           // Skips CanExecuteForLockState, so the zoom exceptions for ReadOnly and Edit do not
           // apply here.
-          return ApplicationLockType == ApplicationLockType.Unlocked;
+          return ApplicationLockType == ApplicationLockType.None;
         }
         #endregion
     }

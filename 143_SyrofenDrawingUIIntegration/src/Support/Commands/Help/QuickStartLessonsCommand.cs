@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using Syrofen.Framework.Support.Utilities;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Support.Library;
 
@@ -15,7 +14,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.Help
         {
              // The lesson file's existence is checked once, here; a file added or removed later
              // does not change availability.
-             m_boolFileExist = File.Exists(ParentFormUIModel.ApplicationModel.Description.LessonFile);
+             m_boolFileExist = System.IO.File.Exists(ParentFormUIModel.ApplicationModel.Description.LessonFile);
         }
 
         public override bool CanExecute(object parameter)
@@ -40,7 +39,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.Help
             catch(Exception e)
             {
                 // A failure is only traced with the path; Execute ignores the result.
-                TraceLibrary.WriteLine(HmTraceLevel.Error, e + ": " + URL);
+                TraceLibrary.WriteLine(HmTraceLevel.Release, e + ": " + URL);
                 return false;
             }
         }

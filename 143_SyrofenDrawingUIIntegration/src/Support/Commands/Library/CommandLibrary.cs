@@ -62,11 +62,11 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.Library
 
       switch (applicationLockType)
       {
-        case ApplicationLockType.Run:
-        case ApplicationLockType.Locked:
-        case ApplicationLockType.Disabled: break; // returnBool defaults to false.
-        case ApplicationLockType.ReadOnly:
-        case ApplicationLockType.Edit:
+        case ApplicationLockType.ComputeModel:
+        case ApplicationLockType.LockDown:
+        case ApplicationLockType.CannotInteractWithUI: break; // returnBool defaults to false.
+        case ApplicationLockType.DrawingSelection:
+        case ApplicationLockType.ScenarioAnimation:
 
           // Names are matched exactly and with case; a name not listed here, such as "FileSave",
           // stays false under ReadOnly or Edit.

@@ -37,7 +37,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.Reports
                 var graphicalProject = DomainApplicationModel.ProjectManager.CurrentProject as IGraphicalProject;
 				GraphicalActionFactory actionFactory = ParentFormUIModel.ApplicationModel.GetActionFactory<GraphicalActionFactory>();
                 // ParentFormUIModel must be a GraphicalParentFormUIModelBase or this cast throws.
-                IActionBase action = actionFactory.GetXMLGeneratedReportAction(graphicalProject.Drawing.GetMetafileFromBoundsCallback,
+                Syrofen.Framework.Support.Actions.IAction<bool> action = actionFactory.GetXMLGeneratedReportAction(graphicalProject.Drawing.GetMetafileFromBoundsCallback,
                     ((GraphicalParentFormUIModelBase)ParentFormUIModel).GetGraphableElementTypeIDs());
 			    action.Execute();
             }

@@ -12,7 +12,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.Reports
         /// Passes RibbonHotKey.None to the base, so this command never gets a keyboard shortcut.
         /// </summary>
         public ElementTableRibbonUICommand(ICommand command, string name, string labelKey, string toolTipTitleKey,
-            string toolTipDescriptionKey, string graphicResourceKey, string largeGraphicResourceKey)
+            string toolTipDescriptionKey, string graphicResourceKey, string largeGraphicResourceKey = "")
             : base(command, name, labelKey, toolTipTitleKey, toolTipDescriptionKey, graphicResourceKey,
                 largeGraphicResourceKey, RibbonHotKey.None) { }
 

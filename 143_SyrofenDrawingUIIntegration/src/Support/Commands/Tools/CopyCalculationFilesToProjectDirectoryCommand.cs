@@ -1,5 +1,4 @@
 using Syrofen.Framework.Application;
-using Syrofen.Framework.MotifX.Application;
 using Syrofen.Framework.UI.Integration;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Forms;
@@ -18,7 +17,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.Tools
 		/// command for this command type.
 		/// </summary>
 		public CopyCalculationFilesToProjectDirectoryCommand(SyrofenParentFormUIModelBase parentFormUIModel, TelerikWPFRibbonBuilder ribbonBuilder)
-			: base("ToolsCopyCalculationFilesToProjectDirectory", parentFormUIModel, CommandType.CopyCalculationFilesToProjectDir, true)
+			: base("ToolsCopyCalculationFilesToProjectDirectory", parentFormUIModel, CommandType.CopyCalculationFilesToProjectDirectory, true)
 		{
 			
 		}

@@ -36,7 +36,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.Tools
 		{
 			GraphicalActionFactory actionFactory = DomainApplicationModel.GetActionFactory<GraphicalActionFactory>();
 			// Passes false to the change tracking action factory.
-			IActionBase action = actionFactory.GetDefaultChangeTrackingAction(false);
+			Syrofen.Framework.Support.Actions.IAction<bool> action = actionFactory.GetDefaultChangeTrackingAction(false);
 			action.Execute();
 		}
 	}

@@ -1,11 +1,8 @@
 using System;
 using System.Diagnostics;
 using Syrofen.Drawing.Control.Support;
-using Syrofen.Framework.Exceptions;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.MotifX.Application;
-using Syrofen.Framework.MotifX.Domain;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Support.Library;
 using Syrofen.ProjectWiseFacade;
@@ -56,7 +53,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.Tools
 				// The command may be a local file or a URL; it is resolved to a file proxy whose
 				// local file name is run.
 				IFileProxy pwCommandLine = FileProxyFactory.CreateAndDeserialize(ExternalTool.Command, 
-					allowLocalFile: true, allowUrl: true);
+					true, true);
 
 				// When no proxy is returned, nothing is started and nothing is logged.
 				if (pwCommandLine != null)
@@ -75,7 +72,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.Tools
 			}
 			catch (Exception ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "HandleExternalToolClick", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "HandleExternalToolClick", ex);
 			}
 		}
 

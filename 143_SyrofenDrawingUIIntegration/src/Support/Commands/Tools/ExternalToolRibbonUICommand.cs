@@ -3,7 +3,6 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.UI.Integration;
 using Syrofen.Support.Library;
 using System.Windows.Input;
-using Syrofen.Support.Resources;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Drawing.Domain;
 

@@ -1,6 +1,4 @@
-using Syrofen.Drawing.UI.Integration.Support.ProjectModels;
 using Syrofen.Domain;
-using Syrofen.Domain.Support;
 using Syrofen.Framework.Windows.Forms.Application;
 
 namespace Syrofen.Drawing.UI.Integration.Support.Commands.Tools

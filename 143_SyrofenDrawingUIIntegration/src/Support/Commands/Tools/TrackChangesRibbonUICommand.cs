@@ -1,7 +1,6 @@
 using Syrofen.Framework.Application;
 using Syrofen.Framework.UI.Integration;
 using System.Windows.Input;
-using Syrofen.Support.Resources;
 
 namespace Syrofen.Drawing.UI.Integration.Support.Commands.Tools
 {

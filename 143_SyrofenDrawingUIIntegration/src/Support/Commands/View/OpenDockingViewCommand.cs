@@ -39,7 +39,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.View
 			// The docking view is shown through an action from the application's factory, which
 			// receives the feature tracking id along with the view type.
 			ActionFactory actionFactory = ParentFormUIModel.ApplicationModel.GetActionFactory<ActionFactory>();
-			IActionBase action = actionFactory.GetShowDockingManagerAction(FeatureTrackingGUID, DockingManager);
+			Syrofen.Framework.Support.Actions.IAction<bool> action = actionFactory.GetShowDockingManagerAction(FeatureTrackingGUID, DockingManager);
 			action.Execute();
 		}
 

@@ -37,7 +37,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.View
 			IGraphicalGlobalUserOptions graphicalGlobalUserOptions = (IGraphicalGlobalUserOptions)ParentFormUIModel.SyrofenParentFormModel.LazyGlobalUserOptions;
 			graphicalGlobalUserOptions.ShowZoomToolbar = !graphicalGlobalUserOptions.ShowZoomToolbar;
 			// Listeners are told only after the flag flips, so they read the new visibility.
-			DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ZoomToolbargVisablityChanged);
+			DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ShowZoomToolbar);
 		}
 	}
 }

@@ -1,0 +1,21 @@
+using Syrofen.Framework.UI.Integration;
+using Syrofen.Framework.Windows.Forms.Forms;
+
+namespace Syrofen.Drawing.UI.Integration.Controls
+{
+    /// <summary>
+    /// The backstage's DatabaseUtilities page: a button for each command of its model.
+    /// </summary>
+    public class WPFDatabaseUtilitiesRibbonBackstageUserControl : WPFRibbonBackstageUserControlBase
+    {
+        public WPFDatabaseUtilitiesRibbonBackstageUserControl(IParentForm parentForm, IRibbonServices ribbonServices)
+            : base(parentForm, ribbonServices)
+        {
+        }
+
+        protected override void InitializeText()
+        {
+            Content = NewCommandButtons();
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using Syrofen.Framework.UI.Integration;
+using Syrofen.Framework.Windows.Forms.Forms;
+
+namespace Syrofen.Drawing.UI.Integration.Controls
+{
+    /// <summary>
+    /// The backstage's Info page: a button for each command of its model.
+    /// </summary>
+    public class WPFInfoRibbonBackstageUserControl : WPFRibbonBackstageUserControlBase
+    {
+        public WPFInfoRibbonBackstageUserControl(IParentForm parentForm, IRibbonServices ribbonServices)
+            : base(parentForm, ribbonServices)
+        {
+        }
+
+        protected override void InitializeText()
+        {
+            Content = NewCommandButtons();
+        }
+    }
+}
