@@ -21,7 +21,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.Help
 
         public override bool CanExecute(object parameter)
         {
-          // Skips CanExecuteForLockState, so the zoom exceptions for ReadOnly and Edit do not
+          // Skips CanExecuteForLockState, so the zoom exceptions for a drawing selection and an animation do not
           // apply here.
           return ApplicationLockType == ApplicationLockType.None;
         }

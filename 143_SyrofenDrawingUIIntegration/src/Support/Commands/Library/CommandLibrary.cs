@@ -69,7 +69,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.Library
         case ApplicationLockType.ScenarioAnimation:
 
           // Names are matched exactly and with case; a name not listed here, such as "FileSave",
-          // stays false under ReadOnly or Edit.
+          // stays false during a drawing selection or a scenario animation.
           switch (name)
           {
             #region Zoom Commands
