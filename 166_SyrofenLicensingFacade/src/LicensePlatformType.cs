@@ -24,5 +24,6 @@ namespace Syrofen.LicensingFacade
         StandaloneWithBentleyAccountSupport = 16,
         MapMobile = 17,
         ModelBuilderMap = 18,
+        Server = 19,
     }
 }

@@ -10,5 +10,12 @@ namespace Bentley.Geometry
         public double X;
         public double Y;
         public double Z;
+
+        public DPoint3d(double x, double y, double z)
+        {
+            X = x;
+            Y = y;
+            Z = z;
+        }
     }
 }

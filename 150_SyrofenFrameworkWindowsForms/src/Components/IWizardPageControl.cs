@@ -29,5 +29,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 		bool QueryDeactivate();
 
 		bool QueryBackButtonEnable();
+
+		Syrofen.Framework.Windows.Forms.Application.IWizardPageControlModel WizardPageControlModel { get; }
 	}
 }

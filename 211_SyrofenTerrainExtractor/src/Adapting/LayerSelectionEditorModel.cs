@@ -2,7 +2,6 @@
 
 using System;
 using System.Collections;
-using Bentley.GeoCoord;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
@@ -22,7 +21,7 @@ namespace Syrofen.TerrainExtractor.Adapting
 	/// LayerSelectionData, and the view reacts to the three events below to open browse dialogs or
 	/// refresh enabled fields.
 	/// </summary>
-	public class LayerSelectionEditorModel : SingleElementEditorModelBase
+	public partial class LayerSelectionEditorModel : SingleElementEditorModelBase
 	{
 		#region Private Member Variables
 
@@ -416,7 +415,7 @@ namespace Syrofen.TerrainExtractor.Adapting
 
 			// Add Clip Boundary Buffer
 			//
-			fd = new DisconnectedAttributeDefinition("BufferPercent", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.InternalL),
+			fd = new DisconnectedAttributeDefinition("BufferPercent", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Percent),
 				Unit.PercentPercent, (IChoiceValidater)null, "ht.BufferPercent", null, null, 50.0);
 			FitField = new ObjectAttributeModel(fd, this.Element, "BufferPercent");
 			fd1 = Syrofen.Framework.Adapting.FieldDefinition.NewFieldDefinition(this, FitField);
@@ -473,14 +472,14 @@ namespace Syrofen.TerrainExtractor.Adapting
 		{
 			IModelingElementManager selectionSetManager = this.DomainDataSet.SelectionSetManager;
 			IField nameField = selectionSetManager.ModelingElementField("Label");
-			IHmIDToObjectDictionary hashIDToSetField = nameField.GetValues();
+			IHmIDToObjectDictionary hashIDToSetField = (IHmIDToObjectDictionary)nameField.GetValues();
 
 			IHmIDToObjectDictionaryEnumerator hashEnum = hashIDToSetField.GetEnumerator();
 			IList choiceList = new ArrayList(hashIDToSetField.Count);
 
 			while (hashEnum.MoveNext()) 
 			{
-				choiceList.Add(new DictionaryEntryEx(hashEnum.Value, hashEnum.Key, DictionaryEntryExStringType.CurrentCulture));
+				choiceList.Add(new DictionaryEntryEx(hashEnum.Value, hashEnum.Key, DictionaryEntryExStringType.Key));
 			}
 
 			((ArrayList)choiceList).Sort(new StringKeyDictionaryEntryExComparer());
@@ -504,7 +503,7 @@ namespace Syrofen.TerrainExtractor.Adapting
 				// The field name is used as both the display text and the stored value.
 				elevationFieldList.Add(new DictionaryEntryEx(m_ElevationFieldList[i], 
 					                                        m_ElevationFieldList[i],
-					                                        Syrofen.Support.Support.DictionaryEntryExStringType.CurrentCulture));
+					                                        Syrofen.Support.Support.DictionaryEntryExStringType.Key));
 			}
 			elevationFieldList.Sort(new StringKeyDictionaryEntryExComparer());
 
@@ -531,7 +530,7 @@ namespace Syrofen.TerrainExtractor.Adapting
 				DataSourceInfo dsInfo = (DataSourceInfo)datasourceList[i];
 				FileTypeList.Add(new DictionaryEntryEx(dsInfo.Label,
 					                                   dsInfo,
-					                                   DictionaryEntryExStringType.CurrentCulture));
+					                                   DictionaryEntryExStringType.Key));
 			}
 			return FileTypeList;
 		}

@@ -147,7 +147,7 @@ namespace Syrofen.TerrainExtractor.Adapting
 
 		public NumericFormatter ElevationFormatter
 		{
-			get { return NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ElevXy)]; }
+			get { return NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation)]; }
 		}
 	}
 }

@@ -19,7 +19,7 @@ namespace Syrofen.TerrainExtractor.Adapting
 	/// Editor model for the extracted elevation results: filters them to element types that can
 	/// take the elevation, writes them into a physical alternative and raises change events.
 	/// </summary>
-	public class TRexResultsEditorModel : SingleElementEditorModelBase
+	public partial class TRexResultsEditorModel : SingleElementEditorModelBase
 	{
 		/// <summary>
 		/// Alternative type number passed to the alternative manager and scenario lookups; all
@@ -253,7 +253,7 @@ namespace Syrofen.TerrainExtractor.Adapting
 		{
 			IAlternativeManager altMgr = this.DomainDataSet.AlternativeManager(PhysicalAlternativeType);
 			IField labelField = altMgr.ModelingElementField("Label");
-			IHmIDToObjectDictionary altLabels = labelField.GetValues();
+			IHmIDToObjectDictionary altLabels = (IHmIDToObjectDictionary)labelField.GetValues();
 			IHmIDToObjectDictionaryEnumerator altEnum = altLabels.GetEnumerator();
 			ArrayList alternativeList = new ArrayList(altLabels.Count);
 

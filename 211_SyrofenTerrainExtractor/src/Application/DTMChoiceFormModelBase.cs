@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Windows.Forms;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingElementCalculations;
-using DomainModel = Syrofen.Domain.ModelingElementCalculations.DomainModel;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.TerrainExtractor.Support;

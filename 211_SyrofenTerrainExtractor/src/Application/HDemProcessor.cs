@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
-using HCC = Bentley.GeoCoord;
 using Syrofen.Mapping.Support;
 
 using Syrofen.Framework.Application;
@@ -20,9 +19,6 @@ using Bentley.Civil.DTM;
 using DTM = Bentley.Civil.DTM.DTM;
 using Bentley.Geometry;
 
-using DomainModel = Syrofen.Domain.ModelingElementCalculations.DomainModel;
-using Syrofen.Domain.Modeling.Identification;
-using DomainModeling = Syrofen.Domain.Modeling;
 
 namespace Syrofen.TerrainExtractor.Application
 {
@@ -818,7 +814,7 @@ namespace Syrofen.TerrainExtractor.Application
       bool createdProgressWindow = false;
       if(m_frmProgress == null) 
       {
-        m_frmProgress = new ProgressIndicatorForm();
+        m_frmProgress = new ProgressIndicatorForm(true);
         m_frmProgress.Text = TextManager.Current["eewProgressWindowCaption"];
         m_frmProgress.Owner = progressOwner;
         m_frmProgress.Cursor = Cursors.WaitCursor;

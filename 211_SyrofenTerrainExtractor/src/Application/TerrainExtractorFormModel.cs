@@ -5,21 +5,17 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 
-using ESRI.ArcGIS.CatalogUI;
-using ESRI.ArcGIS.DataSourcesRaster;
-using ESRI.ArcGIS.Geodatabase;
 
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Graphics;
-using Syrofen.Framework.Snapshot;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Support;
-using Syrofen.Support.Application;
+using Syrofen.Framework.Windows.Forms.Support.Wizard;
+using Syrofen.Mapping.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.TerrainExtractor.Components;
@@ -153,7 +149,7 @@ namespace Syrofen.TerrainExtractor.Application
 		{
 			get
 			{
-				return (m_FeatureManager.PlatformType == PlatformType.MicroStation);
+				return (m_FeatureManager.PlatformType == PlatformType.Microstation);
 			}
 		}
 

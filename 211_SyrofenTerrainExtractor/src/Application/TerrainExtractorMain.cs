@@ -3,25 +3,16 @@ using System.Windows.Forms;
 
 using Bentley.Geometry;
 
-using ESRI.ArcGIS.ArcMapUI;
-using ESRI.ArcGIS.Carto;
-using ESRI.ArcGIS.DataSourcesFile;
-using ESRI.ArcGIS.Geodatabase;
-using ESRI.ArcGIS.Geometry;
 
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Graphics;
-using Syrofen.Framework.Snapshot;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.LicensingFacade;
-using Syrofen.Mapping.Addins;
 using Syrofen.Mapping.Support;
-using Syrofen.Support.Application;
 using Syrofen.Support.Support;
 
 using Syrofen.TerrainExtractor.Forms;

@@ -7,7 +7,6 @@ namespace Syrofen.TerrainExtractor.Components
     using System.Collections.Generic;
     using System.Windows.Forms;
 
-    using Syrofen.Domain.TerrainExtractor;
     using Syrofen.Framework.Adapting;
     using Syrofen.Framework.Windows.Forms.Components;
     using Syrofen.Framework.Windows.Forms.Forms;
@@ -20,7 +19,6 @@ namespace Syrofen.TerrainExtractor.Components
     using Syrofen.TerrainExtractor.Application;
     using Syrofen.TerrainExtractor.Data.Store;
     using Syrofen.TerrainExtractor.Support;
-    using Syrofen.TerrainExtractor.Support.Spatial;
 
     using Framework.Application;
     using Framework.Windows.Forms;
@@ -472,7 +470,7 @@ namespace Syrofen.TerrainExtractor.Components
 
             // Each check below runs only while errorMessage is still null. The first failure wins,
             // its control gets focus, and only that one message is shown.
-            if (this.LayerSelectionEditorModel.LayerSelectionData.DataSourceType.DEMType == DemTypes.Undefined)
+            if (this.LayerSelectionEditorModel.LayerSelectionData.DataSourceType.DEMType == DemTypes.None)
             {
                 errorMessage = TextManager.Current["ht.SelectDataSourceType"];
                 m_fieldDefinitionControlDataSourceType.Focus();
@@ -770,7 +768,7 @@ namespace Syrofen.TerrainExtractor.Components
             {
                 // Browse failures are logged and shown as a warning rather than thrown, so the
                 // page stays usable.
-                TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "LayerSelectionEditorModel_BrowseForDEMFile", e);
+                TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "LayerSelectionEditorModel_BrowseForDEMFile", e);
                 MessageBoxLibrary.ShowWarning(this, e.Message, TextManager.Current["ht.TREXWizard"]);
             }
 
@@ -806,7 +804,7 @@ namespace Syrofen.TerrainExtractor.Components
                 // The browse target decides which field gets the result: the loaded model's
                 // spatial reference, or otherwise the data source's own. A null result, such as a
                 // cancel, changes neither.
-                if(SpatialReferenceFor.LoadedElevationModel == args.SpatialReferenceFor)
+                if(SpatialReferenceFor.Model == args.SpatialReferenceFor)
                 {
                     fieldDef = (FieldDefinition)m_fieldDefinitionControlModelSpatialReference.FieldDefinition;
                 }

@@ -10,6 +10,7 @@ using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
+using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
@@ -101,7 +102,7 @@ namespace Syrofen.TerrainExtractor.Components
             //
             // Update elevations of terrain model points.
             //
-            ProgressIndicatorForm pi = new ProgressIndicatorForm();
+            ProgressIndicatorForm pi = new ProgressIndicatorForm(true);
             pi.AddTask(TextManager.Current["ht.ElevationUpdateProgressTask"]);
 
             // The progress form is closed in finally so it does not stay open when the update

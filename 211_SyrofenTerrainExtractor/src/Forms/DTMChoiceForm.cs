@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 
-using Syrofen.Support.Application;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.TerrainExtractor.Application;

@@ -2,9 +2,9 @@ using System.Windows.Forms;
 
 using Syrofen.Framework.Application;
 using Syrofen.Framework;
-using Syrofen.Support.Application;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Application;
+using Syrofen.Framework.Windows.Forms.Support.Wizard;
 
 namespace Syrofen.TerrainExtractor.Forms
 {

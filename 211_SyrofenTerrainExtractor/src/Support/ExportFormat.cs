@@ -4,11 +4,9 @@ using Syrofen.Framework.Application;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Adapting;
-using Syrofen.Support.Application;
 using Syrofen.Support.User;
 using Syrofen.TerrainExtractor.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Domain.ModelingElement;
 using Syrofen.Framework;
 
 namespace Syrofen.TerrainExtractor.Support

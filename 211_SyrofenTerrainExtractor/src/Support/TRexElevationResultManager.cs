@@ -2,7 +2,6 @@ using System;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Support;
-using Syrofen.Support.Supporting;
 using Syrofen.Support.Units;
 
 namespace Syrofen.TerrainExtractor.Support
@@ -90,7 +89,7 @@ namespace Syrofen.TerrainExtractor.Support
             return new DisconnectedAttributeDefinition(
                 "Elevation"
                 , typeof(double)
-                , NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elev)
+                , NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation)
                 , Unit.Feet
                 , null
                 , "ht.Elevation"

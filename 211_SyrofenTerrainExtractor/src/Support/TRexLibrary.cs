@@ -1,16 +1,12 @@
 using System;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Interactions;
 using Syrofen.Support.Support;
-using Syrofen.Support.Supporting;
 using Syrofen.TerrainExtractor.Support;
 using Syrofen.Support.User;
 using Syrofen.Framework.Support;
 using System.Security.Permissions;
 using System.Security;
-using Syrofen.Framework.Explorer;
 using Syrofen.Domain;
-using Syrofen.Support.Manager.Search;
 
 namespace Syrofen.TerrainExtractor.Support
 {
@@ -24,12 +20,12 @@ namespace Syrofen.TerrainExtractor.Support
         {
             switch (shapetype)
             {
-                case DomainElementShapeType.Box:
-                case DomainElementShapeType.Custom:
-                case DomainElementShapeType.ThreeSidedBox:
+                case DomainElementShapeType.Point:
+                case DomainElementShapeType.DirectedNode:
+                case DomainElementShapeType.ReferenceNode:
                     return true;
-                case DomainElementShapeType.OutfallEndwall:
-                case DomainElementShapeType.ProjectingCapOrSideTapped:
+                case DomainElementShapeType.Polyline:
+                case DomainElementShapeType.Polygon:
                     return false;
             }
 

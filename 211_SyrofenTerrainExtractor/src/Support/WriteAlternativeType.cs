@@ -5,12 +5,9 @@ using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.TerrainExtractor.Support;
-using Syrofen.Support.Application;
 using Syrofen.Support.User;
 using Syrofen.TerrainExtractor.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Domain.ModelingElement;
-using HmAMM = Syrofen.Domain.AlternativeManager;
 
 namespace Syrofen.TerrainExtractor.Support
 {

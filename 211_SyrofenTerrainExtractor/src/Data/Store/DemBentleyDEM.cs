@@ -9,7 +9,6 @@ using Bentley.Civil.DTM;
 using Bentley.Geometry;
 
 using Syrofen.Framework.Application;
-using Syrofen.Support.Application;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
 using Syrofen.Support.Support;
@@ -105,7 +104,7 @@ namespace Syrofen.TerrainExtractor.Data.Store
             m_hwnd = hWnd;
             ResetDTM();
 
-            if( LoadFile( Path.Combine( path, demName ) ) )
+            if( LoadFile( System.IO.Path.Combine( path, demName ) ) )
             {
                 // Precondition: BentleySpatialReference must be set before Load, because the build
                 // reads its name code and filter level.
@@ -115,15 +114,15 @@ namespace Syrofen.TerrainExtractor.Data.Store
                 DRange3d drange = m_DTM.Range3d;
 
                 outputMessage.AppendFormat( "DEM File {0}: X range = {1} to {2}", path, drange.Low.X, drange.High.X );
-                TraceLibrary.WriteLine( HmTraceLevel.Error, outputMessage.ToString() );
+                TraceLibrary.WriteLine( HmTraceLevel.Release, outputMessage.ToString() );
 
                 outputMessage = new StringBuilder();
                 outputMessage.AppendFormat( "DEM File {0}: Y range = {1} to {2}", path, drange.Low.Y, drange.High.Y );
-                TraceLibrary.WriteLine( HmTraceLevel.Error, outputMessage.ToString() );
+                TraceLibrary.WriteLine( HmTraceLevel.Release, outputMessage.ToString() );
 
                 outputMessage = new StringBuilder();
                 outputMessage.AppendFormat( "DEM File {0}: Z range = {1} to {2}", path, drange.Low.Z, drange.High.Z );
-                TraceLibrary.WriteLine( HmTraceLevel.Error, outputMessage.ToString() );
+                TraceLibrary.WriteLine( HmTraceLevel.Release, outputMessage.ToString() );
 
                 // m_loaded is set only after the build, so GetValue reports invalid points until
                 // then.
@@ -326,7 +325,7 @@ namespace Syrofen.TerrainExtractor.Data.Store
             }
             catch( Exception ex )
             {
-                TraceLibrary.WriteLine( HmTraceLevel.Error, this, "LoadFileHeader", ex );
+                TraceLibrary.WriteLine( HmTraceLevel.Release, this, "LoadFileHeader", ex );
             }
 
             return false;
@@ -339,7 +338,7 @@ namespace Syrofen.TerrainExtractor.Data.Store
         private void FindAndInitializeTheGeoCoordinateData( string applicationDirectory )
         {
             // Only the GeoCoordinateData subfolder of the application directory is searched.
-            string geoCoordinateDatalocalChildDir = Path.Combine( applicationDirectory, "GeoCoordinateData" );
+            string geoCoordinateDatalocalChildDir = System.IO.Path.Combine( applicationDirectory, "GeoCoordinateData" );
             bool exget = Directory.Exists( geoCoordinateDatalocalChildDir );
             if( Directory.Exists( geoCoordinateDatalocalChildDir ) )
             {
@@ -347,7 +346,7 @@ namespace Syrofen.TerrainExtractor.Data.Store
                 return;
             }
 
-            TraceLibrary.WriteLine( HmTraceLevel.Error, "Unable to locate the GeoCoordinateData directory for the DEM logic" );
+            TraceLibrary.WriteLine( HmTraceLevel.Release, "Unable to locate the GeoCoordinateData directory for the DEM logic" );
 
         }
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 
 using Syrofen.Framework.Application;
-using Syrofen.Support.Application;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
@@ -16,14 +15,6 @@ using Syrofen.TerrainExtractor.Support;
 using Bentley.Civil.DTM;
 using Bentley.DTM.Element;
 using Bentley.Internal.MicroStation;
-using Bentley.Internal.MicroStation.Elements;
-using Bentley.Internal.MicroStation.Elements.Collections;
-using Bentley.Internal.MicroStation.Elements.STD;
-using Bentley.Internal.MicroStation.Elements.Shapes;
-using ESRI.ArcGIS.Catalog;
-using ESRI.ArcGIS.CatalogUI;
-using ESRI.ArcGIS.DataSourcesFile;
-using ESRI.ArcGIS.Geodatabase;
 using Bentley.Geometry;
 
 

@@ -552,7 +552,7 @@ namespace Syrofen.TerrainExtractor.Data.Store
             
             TriangulationReport report = new TriangulationReport();
 
-            if (DTMInput.GetDtmState() == DtmState.Triangulated)
+            if (DTMInput.GetDtmState() == DtmState.Tin)
             {
                 report.Success = true;
             }
@@ -853,7 +853,7 @@ namespace Syrofen.TerrainExtractor.Data.Store
                 groundElevField = baseNodeGroundElevField;
             }
 
-            ((IUnitizedField)groundElevField).WorkingUnitIndex = UnitConversionManager.UnitIndex.UserLength;
+            ((IUnitizedField)groundElevField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             return (double)groundElevField.GetValue(nodeId);
         }

@@ -89,7 +89,7 @@ namespace Syrofen.TerrainExtractor.Data.Store
           if (pointStrings[i].Length != 0 && IsLineValid(pointStrings[i]))
           {
             DPoint3d[] pt3d = pointStrings[i];
-            DTMInput.AddLinearFeature(pt3d, Bentley.Civil.DTM.DTMFeatureType.Breakline);
+            DTMInput.AddLinearFeature(pt3d, Bentley.Civil.DTM.DTMFeatureType.BreakLine);
             validLineCount++;
           }
         }

@@ -67,7 +67,7 @@ namespace Syrofen.TerrainExtractor.Data.Store
         try
         {
           // The shape type is read again from the reader, not kept from LoadFile.
-          LoadElevationDTM(Reader.ShapeTypeBasic, progress);
+          LoadElevationDTM(Reader.ShapeType, progress);
           success = true;
         }
         catch (System.ApplicationException e)
@@ -169,20 +169,20 @@ namespace Syrofen.TerrainExtractor.Data.Store
 
       if (m_Reader.OpenDataFile(filename))
       {
-        switch (Reader.ShapeTypeBasic)
+        switch (Reader.ShapeType)
         {
-          case ShapeTypeBasic.PointZ:
-          case ShapeTypeBasic.PolylineZ:
-          case ShapeTypeBasic.PolygonZ:
+          case ShapeType.PointZ:
+          case ShapeType.PolylineZ:
+          case ShapeType.PolygonZ:
             return (true);
         }
       }
       return (false);
     }
 
-    protected void LoadElevationDTM(ShapeTypeBasic shapeType, IProgressIndicator progress)
+    protected void LoadElevationDTM(ShapeType shapeType, IProgressIndicator progress)
     {
-      if (shapeType == ShapeTypeBasic.PointZ)
+      if (shapeType == ShapeType.PointZ)
       {
         LoadPointElevationData(progress);
       }
@@ -295,10 +295,10 @@ namespace Syrofen.TerrainExtractor.Data.Store
     /// Each part of each record becomes its own break line. Whether the field exists is checked
     /// once, before the loop.
     /// </summary>
-    protected void LoadContourElevationData(ShapeTypeBasic shapeType, IProgressIndicator progress)
+    protected void LoadContourElevationData(ShapeType shapeType, IProgressIndicator progress)
     {
       int validLineCount = 0;
-      bool isPolyline = (shapeType == ShapeTypeBasic.PolylineZ);
+      bool isPolyline = (shapeType == ShapeType.PolylineZ);
 
       progress.AddTask(TextManager.Current["ht.LoadContourData"]);
       progress.IncrementTask();
@@ -353,7 +353,7 @@ namespace Syrofen.TerrainExtractor.Data.Store
             
             // pointList is reused and cleared after each feature, so points never carry over into
             // the next line.
-            DTMInput.AddLinearFeature(pointList, Bentley.Civil.DTM.DTMFeatureType.Breakline);
+            DTMInput.AddLinearFeature(pointList, Bentley.Civil.DTM.DTMFeatureType.BreakLine);
             pointList.Clear();
             validLineCount++;
           }

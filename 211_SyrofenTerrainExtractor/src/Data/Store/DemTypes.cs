@@ -20,5 +20,6 @@ namespace Syrofen.TerrainExtractor.Data.Store
 	, BentleyDGN
 	, LandXml
 	,	ContourFC
+	, SurfaceObject
 	}
 }

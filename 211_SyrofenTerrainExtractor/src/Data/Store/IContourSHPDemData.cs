@@ -1,4 +1,3 @@
-using ESRI.ArcGIS.Geodatabase;
 
 namespace Syrofen.TerrainExtractor.Data.Store
 {

@@ -1,7 +1,4 @@
 using System;
-using ESRI.ArcGIS.DataSourcesRaster;
-using ESRI.ArcGIS.Geodatabase;
-using ESRI.ArcGIS.Geometry;
 
 namespace Syrofen.TerrainExtractor.Data.Store
 {

@@ -1,5 +1,4 @@
 using System;
-using ESRI.ArcGIS.Geodatabase;
 using Syrofen.Framework.Application;
 
 namespace Syrofen.TerrainExtractor.Data.Store
