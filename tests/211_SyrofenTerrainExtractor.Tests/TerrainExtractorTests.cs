@@ -1,0 +1,92 @@
+using System;
+using System.IO;
+using Syrofen.Framework.Support;
+using Syrofen.Shapefile;
+using Syrofen.Support.Support;
+using Syrofen.Support.Units;
+using Syrofen.Support.User;
+using Syrofen.TerrainExtractor.Application;
+using Syrofen.TerrainExtractor.Data.Store;
+using Syrofen.TerrainExtractor.Support;
+using Xunit;
+
+namespace Syrofen.TerrainExtractor.Tests
+{
+	public class TerrainExtractorTests : IDisposable
+	{
+		private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "trex211_" + Guid.NewGuid().ToString("N"));
+
+		public TerrainExtractorTests()
+		{
+			Directory.CreateDirectory(m_Folder);
+		}
+
+		public void Dispose()
+		{
+			Directory.Delete(m_Folder, true);
+		}
+
+		/// <summary>
+		/// A shapefile of spot elevations on a tilted plane z = 100 + 0.1 x + 0.05 y.
+		/// </summary>
+		private void WriteSpotElevations(string fileName, GeometryPoint3D[] points)
+		{
+			DBFFieldInfo id = new DBFFieldInfo("ID", DBFFieldType.Numeric);
+			ShapefileDataSourceWriter writer = new ShapefileDataSourceWriter();
+			Assert.True(writer.CreateDataFile(Path.Combine(m_Folder, fileName), new DBFFieldInfo[] { id }, true, ShapeType.PointZ));
+			for (int i = 0; i < points.Length; i++)
+			{
+				Assert.True(writer.AddRecordBegin());
+				writer.WriteFieldData(i + 1, "ID");
+				writer.WritePointGeometry(points[i]);
+				Assert.True(writer.AddRecordEnd());
+			}
+			writer.Close();
+		}
+
+		private static GeometryPoint3D OnPlane(double x, double y)
+		{
+			return new GeometryPoint3D(x, y, 100 + 0.1 * x + 0.05 * y);
+		}
+
+		[Fact]
+		public void InterpolatesNodeElevationsOnTheTinOfAShapefileOfSpotElevations()
+		{
+			WriteSpotElevations("spots.shp", new GeometryPoint3D[] { OnPlane(0, 0), OnPlane(100, 0), OnPlane(100, 100), OnPlane(0, 100), OnPlane(40, 60) });
+
+			DemShapeFile dem = new DemShapeFile();
+			Assert.True(dem.Load(null, m_Folder, "spots.shp", null, new NullProgressIndicator(), Unit.Feet, Unit.Feet, 0));
+
+			bool isValid;
+			Assert.Equal(100 + 0.1 * 25 + 0.05 * 70, dem.GetValue(25, 70, out isValid), 3);
+			Assert.True(isValid);
+			Assert.Equal(100 + 0.1 * 90 + 0.05 * 10, dem.GetValue(90, 10, out isValid), 3);
+			Assert.True(isValid);
+
+			// A node outside the surface gets no elevation.
+			dem.GetValue(150, 50, out isValid);
+			Assert.False(isValid);
+		}
+
+		[Fact]
+		public void ExportsTheResultsAsCommaDelimitedText()
+		{
+			TRexElevationResultManager results = new TRexElevationResultManager();
+			TRexElevationResult result = (TRexElevationResult)results.Add(new object[] { });
+			result.Label = "MH-1";
+			result.Elevation = 104.5;
+			result = (TRexElevationResult)results.Add(new object[] { });
+			result.Label = "MH-2";
+			result.Elevation = 98.25;
+
+			string fileName = Path.Combine(m_Folder, "results.csv");
+			ResultExporter.ExportResults(fileName, ExportFormat.CommaDelimited, results, new NumericFormatter(1, "elevation", Unit.Feet, "f", 2));
+
+			string[] lines = File.ReadAllLines(fileName);
+			Assert.Equal(3, lines.Length);
+			Assert.Equal(2, lines[0].Split(',').Length);
+			Assert.Equal("MH-1,104.50", lines[1]);
+			Assert.Equal("MH-2,98.25", lines[2]);
+		}
+	}
+}
