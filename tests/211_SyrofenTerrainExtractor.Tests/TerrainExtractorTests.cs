@@ -84,7 +84,7 @@ namespace Syrofen.TerrainExtractor.Tests
 
 			string[] lines = File.ReadAllLines(fileName);
 			Assert.Equal(3, lines.Length);
-			Assert.Equal(2, lines[0].Split(',').Length);
+			Assert.Equal("Label,Ground Elevation", lines[0]);
 			Assert.Equal("MH-1,104.50", lines[1]);
 			Assert.Equal("MH-2,98.25", lines[2]);
 		}
