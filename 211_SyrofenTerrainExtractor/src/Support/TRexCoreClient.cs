@@ -459,7 +459,7 @@ namespace Syrofen.TerrainExtractor.Support
         {
             get
             {
-                return ApplicationModel.Description.LicensePlatformType == LicensePlatformType.Microstation;
+                return ApplicationModel.Description.LicensePlatformType == LicensePlatformType.MicroStation;
             }
         }
 
@@ -598,7 +598,7 @@ namespace Syrofen.TerrainExtractor.Support
             {
                 // Any other failure is traced as critical and also turns off further attempts for
                 // the process.
-                TraceLibrary.WriteLine(HmTraceLevel.Critical, this, "NewDemFactoryNET45", ex);
+                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "NewDemFactoryNET45", ex);
                 s_tryLoadingNET45Assembly = false;
                 return null;
             }
