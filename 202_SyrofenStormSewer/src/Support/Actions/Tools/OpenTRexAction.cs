@@ -36,7 +36,7 @@ namespace Syrofen.StormSewer.Support.Actions.Tools
                 Client.AllowSpotElevationsAsElevationSource = false;
                 // Runs synchronously; the context is reset only after it returns, and an exception
                 // skips that reset.
-                TerrainExtractorMain.RunTerrainExtactor(project, featureManager, Client, null, "Physical_GroundElevation", Syrofen.Domain.AlternativeType.Base);
+                TerrainExtractorMain.RunTerrainExtactor(project, featureManager, Client, null, "Physical_GroundElevation", Syrofen.Domain.AlternativeType.PhysicalAlternative);
                 Syrofen.Framework.Application.ContextManager.ResetContext();
                 return true;
             }
