@@ -41,14 +41,14 @@ namespace Syrofen.Water.Forms.Adapting
 			{
 				// A failed read is traced and shown as the default null value instead of
 				// propagating.
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetFieldValue", e.ToString());
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetFieldValue", e.ToString());
 				return DefaultNullValue();
 			}
 
 			// NaN becomes localized "n/a" text, so this cell may hold a string instead of a
 			// double.
 			if (obj is double && double.IsNaN((double)obj))
-				obj = Support.Support.TextManager.Current["CommonStrings_na"];
+				obj = Syrofen.Support.Support.TextManager.Current["CommonStrings_na"];
 
 			return obj;
 		}

@@ -46,7 +46,7 @@ namespace Syrofen.Water.Forms.Adapting
 			{
 				// A failed read is traced and shown as the default null value instead of
 				// propagating.
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetFieldValue", e.ToString());
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetFieldValue", e.ToString());
 				return DefaultNullValue();
 			}
 		}

@@ -57,7 +57,7 @@ namespace Syrofen.Water.Forms.Adapting
 	            }
 	            catch (Exception ex)
 	            {
-	                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetFieldValue", ex.ToString());
+	                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetFieldValue", ex.ToString());
 	                // A failed read is traced and shown as the null value, so one bad row does not
 	                // break the table.
 	                return DefaultNullValue();

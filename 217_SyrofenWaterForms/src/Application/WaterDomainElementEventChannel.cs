@@ -101,16 +101,16 @@ namespace Syrofen.Water.Forms.Application
             // dependencies only.
             switch ((DomainElementType)elementTypeID)
             {
-                case DomainElementType.IdahoPipe:
+                case DomainElementType.IdahoPipeElementManager:
                     returnMap = GetIdahoPipeMap(elementTypeID, project);
                     break;
-                case DomainElementType.IdahoTank:
+                case DomainElementType.IdahoTankElementManager:
                     returnMap = GetTankMap(project);
                     break;
-                case DomainElementType.StandardPump:
+                case DomainElementType.StandardPumpElementManager:
                     returnMap = GetStandardPumpMap(project);
                     break;
-                case DomainElementType.VariableSpeedPumpBattery:
+                case DomainElementType.VariableSpeedPumpBatteryElementManager:
                     returnMap = GetVSPBMap(project);
                     break;
                 case DomainElementType.CustomerMeter:

@@ -377,7 +377,7 @@ namespace Syrofen.Water.Forms.Application
 		/// </summary>
 		public virtual EnergyCostsScenarioElementTableEditorModel NewEnergyCostsScenarioPumpTableEditorModel(int currentScenarioId)
 		{
-            return new EnergyCostsScenarioElementTableEditorModel("PumpScenarioElementEditorModel", DomainElementType.Pump, DomainElementManagerForType(DomainElementType.Pump),
+            return new EnergyCostsScenarioElementTableEditorModel("PumpScenarioElementEditorModel", DomainElementType.PumpElementManager, DomainElementManagerForType(DomainElementType.PumpElementManager),
 				((IProject)CurrentDomainProject).NumericPresentationManager, currentScenarioId, DomainApplicationModel.DomainElementEventChannel, ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, DomainApplicationModel);
 		}
 		public virtual EnergyCostsScenarioElementTableEditorModel NewEnergyCostsScenarioVspbTableEditorModel(int currentScenarioId)
@@ -391,12 +391,12 @@ namespace Syrofen.Water.Forms.Application
 		/// </summary>
 		public virtual EnergyCostsScenarioTankTableEditorModel NewEnergyCostsScenarioTankTableEditorModel()
 		{
-			return new EnergyCostsScenarioTankTableEditorModel((int)DomainElementType.Tank, DomainElementManagerForType(DomainElementType.Tank),
+			return new EnergyCostsScenarioTankTableEditorModel((int)DomainElementType.IdahoTankElementManager, DomainElementManagerForType(DomainElementType.IdahoTankElementManager),
 				((IProject)CurrentDomainProject).NumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, DomainApplicationModel);
 		}
 		public virtual EnergyCostsScenarioElementTableEditorModel NewEnergyCostsScenarioTurbineTableEditorModel(int currentScenarioId)
 		{
-			return new EnergyCostsScenarioElementTableEditorModel("TurbieScenarioElementEditorModel", DomainElementType.Turbine, DomainElementManagerForType(DomainElementType.Turbine),
+			return new EnergyCostsScenarioElementTableEditorModel("TurbieScenarioElementEditorModel", DomainElementType.TurbineElementManager, DomainElementManagerForType(DomainElementType.TurbineElementManager),
 				((IProject)CurrentDomainProject).NumericPresentationManager, currentScenarioId, DomainApplicationModel.DomainElementEventChannel, ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, DomainApplicationModel);
 		}
 		/// <summary>

@@ -756,7 +756,7 @@ namespace Syrofen.Water.Forms.Drawing
 			IGeometryPolylineField geomField = (IGeometryPolylineField) manager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
 			// The geometry is read in feet, so the closest-segment search and the inserted point
 			// use feet.
-			geomField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Foot;
+			geomField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			GeometryPoint[] pipeUnscaledPoints = geomField.GetPoints(linkIdentifier.ID);
 			int index;
 			// index is the segment's first vertex. The new point goes right after it.

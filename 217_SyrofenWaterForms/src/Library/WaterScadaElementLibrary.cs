@@ -19,7 +19,7 @@ namespace Syrofen.Water.Forms.Library
             ISupportElementManager scadaDataSourceManager = domainDataSet.SupportElementManager(DomainSupportElementType.ScadaDataSource);
             IField filterField = scadaDataSourceManager.SupportElementField("ScadaDataSource_SupportsRealtimeData");
             FilterContextCollection filterByRealtimeData = new FilterContextCollection();
-            filterByRealtimeData.Add(filterField, ComparisonOperator.Equal, true);
+            filterByRealtimeData.Add(filterField, ComparisonOperator.EqualTo, true);
 
             HmIDCollection ids = scadaDataSourceManager.SelectElementIDs(new SortContextCollection(), filterByRealtimeData);
             return FilterOnDatasourceIDs(domainDataSet, ids, identifierFormat);
@@ -35,7 +35,7 @@ namespace Syrofen.Water.Forms.Library
             ISupportElementManager scadaDataSourceManager = domainDataSet.SupportElementManager(DomainSupportElementType.ScadaDataSource);
             IField filterField = scadaDataSourceManager.SupportElementField("ScadaDataSource_SupportsHistoricalData");
             FilterContextCollection filterByHistoricalData = new FilterContextCollection();
-            filterByHistoricalData.Add(filterField, ComparisonOperator.Equal, true);
+            filterByHistoricalData.Add(filterField, ComparisonOperator.EqualTo, true);
 
             HmIDCollection ids = scadaDataSourceManager.SelectElementIDs(new SortContextCollection(), filterByHistoricalData);
             return FilterOnDatasourceIDs(domainDataSet, ids, identifierFormat);

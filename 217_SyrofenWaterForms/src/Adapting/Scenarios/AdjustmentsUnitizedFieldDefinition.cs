@@ -77,7 +77,7 @@ namespace Syrofen.Water.Forms.Adapting.Scenarios
             }
             catch (System.Exception exp)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "GetValue: <" + Name + "> ", exp.Message);
+                TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "GetValue: <" + Name + "> ", exp.Message);
                 return string.Empty;
             }
         }

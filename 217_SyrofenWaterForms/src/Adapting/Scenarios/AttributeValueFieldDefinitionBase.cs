@@ -97,7 +97,7 @@ namespace Syrofen.Water.Forms.Adapting.Scenarios
             }
             catch (Exception exp)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "GetValue: <" + Name + "> ", exp.Message);
+                TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "GetValue: <" + Name + "> ", exp.Message);
                 return string.Empty;
             }
         }
@@ -153,7 +153,7 @@ namespace Syrofen.Water.Forms.Adapting.Scenarios
             }
             catch (Exception exp)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "SetValue", exp.Message);
+                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SetValue", exp.Message);
             }
 
         }

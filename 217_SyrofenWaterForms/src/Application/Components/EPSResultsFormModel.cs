@@ -128,7 +128,7 @@ namespace Syrofen.Water.Forms.Application.Components
         {
             // Reads the element's label through the type's "Label" field; the cast assumes the
             // value is a string.
-            IField fieldLabel = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Domain, (int)elementTypeId);
+            IField fieldLabel = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, (int)elementTypeId);
             return (string)fieldLabel.GetValue(elementId);
         }
         /// <summary>

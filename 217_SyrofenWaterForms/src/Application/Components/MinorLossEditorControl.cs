@@ -138,10 +138,10 @@ namespace Syrofen.Water.Forms.Application.Components
         {
             ImageList imagelist = new ImageList();
 
-            imagelist.Images.Add(GraphicResourceManager.Current["minorloss"]);
-            imagelist.Images.Add(GraphicResourceManager.Current["minorlosssynced"]);
-            imagelist.Images.Add(GraphicResourceManager.Current["minorloss"]);
-            imagelist.Images.Add(GraphicResourceManager.Current["minorloss"]);
+            imagelist.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["minorloss"]);
+            imagelist.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["minorlosssynced"]);
+            imagelist.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["minorloss"]);
+            imagelist.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["minorloss"]);
 
             return imagelist;
         }
@@ -152,7 +152,7 @@ namespace Syrofen.Water.Forms.Application.Components
 			{
 				// Asks the synchronizable editor model whether the current element is linked to a
 				// library entry.
-				return ((ISynchronizableEditorModel)this.SynchronizableElementEditorModel).IsSupportElementConnected(ListViewEditorModel.ElementId);
+				return ((ISynchronizableEditorModel)this.SynchronizableElementEditorModel).IsSupportElementConnected(((IDomainElementEditorModel)ListViewEditorModel).ElementId);
 			}
 		}
 
@@ -173,7 +173,7 @@ namespace Syrofen.Water.Forms.Application.Components
 
             // Builds a generic detailed report for the minor loss support type. The last two
             // arguments are left null.
-            reportModel = ((GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor((int)DomainElementType.SupportMinorLosses, aintElementId, MinorLossCoefficientListViewEditorModel, true, null, null);
+            reportModel = ((GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor((int)SupportElementType.MinorLossCoefficientElementManager, aintElementId, MinorLossCoefficientListViewEditorModel, true, null, null);
 
             return ((GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.NewGenericReportFormModel(reportModel, "CatalogConduitReportTitle", TextManager.Current["MinorLossReportTitle", MinorLossCoefficientListViewEditorModel.ElementLabel]);
 
@@ -184,7 +184,7 @@ namespace Syrofen.Water.Forms.Application.Components
           // The editor model is wired to the current project's minor loss support manager, numeric
           // presentation, undo manager and support element event channel. If the current project
           // is not an IDomainProject, DomainProject is null and this throws.
-          return new MinorLossCoefficientListViewEditorModel(SelectedElementId, DomainProject.DomainDataSet.SupportElementManager((int)DomainElementType.SupportMinorLosses),
+          return new MinorLossCoefficientListViewEditorModel(SelectedElementId, DomainProject.DomainDataSet.SupportElementManager((int)SupportElementType.MinorLossCoefficientElementManager),
                 DomainProject.NumericPresentationManager,
                 DomainApplicationModel.SupportElementEventChannel,
                 DomainProject.UndoManager,

@@ -2,7 +2,6 @@ using System;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Water.Forms.Application.Support;
 using Syrofen.Water.Forms.EditorModel.Components;
 using Syrofen.Water.Forms.Support.Components;
 

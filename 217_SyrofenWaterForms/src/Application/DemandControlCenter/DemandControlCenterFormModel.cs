@@ -29,11 +29,11 @@ namespace Syrofen.Water.Forms.Application.DemandControlCenter
             DomainElementType elementType = (DomainElementType)domainElementTypeId;
             switch (elementType)
             {
-                case DomainElementType.Hydrant:
+                case DomainElementType.IdahoHydrantElementManager:
                     HydrantsDemandControlCenterTableEditorModel.BatchAddNew(id);
                     break;
 
-                case DomainElementType.Tank:
+                case DomainElementType.IdahoTankElementManager:
 				    TankDrmandControlCenterTableEditorModel.BatchAddNew(id);
                     break;
 
@@ -41,9 +41,9 @@ namespace Syrofen.Water.Forms.Application.DemandControlCenter
                     SurgeTankDemandControlCenterTableEditorModel.BatchAddNew(id);
                     break;
 
-                case DomainElementType.Junction:
+                case DomainElementType.IdahoJunctionElementManager:
                 // Pressure breaker valves share the junction demand table.
-                case DomainElementType.PressureBreakerValve:
+                case DomainElementType.PBVElementManager:
                     JunctionDemandControlCenterTableEditorModel.BatchAddNew(id);
                     break;
             }

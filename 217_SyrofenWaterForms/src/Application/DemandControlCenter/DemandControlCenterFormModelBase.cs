@@ -156,16 +156,16 @@ namespace Syrofen.Water.Forms.Application.DemandControlCenter
             DomainQueryElement query = new DomainQueryElement();
             switch (elementTypeID)
             {
-                case (int)DomainElementType.Hydrant:
+                case (int)DomainElementType.IdahoHydrantElementManager:
                     query = HydrantQueryElement;
                     break;
-                case (int)DomainElementType.Tank:
+                case (int)DomainElementType.IdahoTankElementManager:
                     query = TankQueryElement;
                     break;
                 case (int)DomainElementType.SurgeTank:
                     query = SurgeTankQueryElement;
                     break;
-                case (int)DomainElementType.Junction:
+                case (int)DomainElementType.IdahoJunctionElementManager:
                 // AnalysisZ shares the junction query, matching AddDemand, which routes the same
                 // type to the junction table.
                 case (int)DomainElementType.AnalysisZ:
@@ -649,9 +649,9 @@ namespace Syrofen.Water.Forms.Application.DemandControlCenter
 			{
 				// Only the four element types that have a demand table are supported. The
 				// AnalysisZ handling elsewhere does not widen this list.
-				if (elementType == DomainElementType.Tank || 
-					elementType == DomainElementType.Junction ||
-					elementType == DomainElementType.Hydrant ||
+				if (elementType == DomainElementType.IdahoTankElementManager || 
+					elementType == DomainElementType.IdahoJunctionElementManager ||
+					elementType == DomainElementType.IdahoHydrantElementManager ||
 					elementType == DomainElementType.SurgeTank)
 				{
 					return true;
@@ -668,11 +668,11 @@ namespace Syrofen.Water.Forms.Application.DemandControlCenter
 			switch (index)
 			{
                 case 0:
-                    return (int)DomainElementType.Junction;
+                    return (int)DomainElementType.IdahoJunctionElementManager;
                 case 1:
-                    return (int)DomainElementType.Hydrant;
+                    return (int)DomainElementType.IdahoHydrantElementManager;
                 case 2:
-                    return (int)DomainElementType.Tank;
+                    return (int)DomainElementType.IdahoTankElementManager;
                 case 3:
                     return (int)DomainElementType.SurgeTank;
                 default:
@@ -745,7 +745,7 @@ namespace Syrofen.Water.Forms.Application.DemandControlCenter
 			{
 				if (m_tableModelJunction == null)
 				{
-					m_tableModelJunction = NewDemandControlCenterTableEditorModel( (int) DomainElementType.Junction);
+					m_tableModelJunction = NewDemandControlCenterTableEditorModel( (int) DomainElementType.IdahoJunctionElementManager);
 				}
 				return m_tableModelJunction;
 			}
@@ -757,7 +757,7 @@ namespace Syrofen.Water.Forms.Application.DemandControlCenter
 			{
 				if (m_tableModelHydrants == null)
 				{
-					m_tableModelHydrants = NewDemandControlCenterTableEditorModel( (int)DomainElementType.Hydrant);
+					m_tableModelHydrants = NewDemandControlCenterTableEditorModel( (int)DomainElementType.IdahoHydrantElementManager);
 				}
 				return m_tableModelHydrants;
 			}
@@ -769,7 +769,7 @@ namespace Syrofen.Water.Forms.Application.DemandControlCenter
 			{
 				if (m_tableModelTanks == null)
 				{
-					m_tableModelTanks = NewDemandControlCenterTableEditorModel( (int)DomainElementType.Tank);
+					m_tableModelTanks = NewDemandControlCenterTableEditorModel( (int)DomainElementType.IdahoTankElementManager);
 				}
 				return m_tableModelTanks;
 			}
@@ -880,14 +880,14 @@ namespace Syrofen.Water.Forms.Application.DemandControlCenter
 		{
 			switch (DomainElementTypeID)
 			{
-                case (int)DomainElementType.Junction:
+                case (int)DomainElementType.IdahoJunctionElementManager:
                 case (int)DomainElementType.AnalysisZ:
 					JunctionDemandControlCenterTableEditorModel.BatchAddNew(id, demand, patternID, unitDemand, unitDemandID);
 					break;
-                case (int)DomainElementType.Hydrant:
+                case (int)DomainElementType.IdahoHydrantElementManager:
 					HydrantsDemandControlCenterTableEditorModel.BatchAddNew(id, demand, patternID, unitDemand, unitDemandID);
 					break;
-                case (int)DomainElementType.Tank:
+                case (int)DomainElementType.IdahoTankElementManager:
 					TankDrmandControlCenterTableEditorModel.BatchAddNew(id, demand, patternID, unitDemand, unitDemandID);
 					break;
                 case (int)DomainElementType.SurgeTank:
@@ -919,7 +919,7 @@ namespace Syrofen.Water.Forms.Application.DemandControlCenter
 				{
 				    m_junctionQuery = new DomainQueryElement
 				    {
-				        DomainElementTypeId = (int) DomainElementType.Junction
+				        DomainElementTypeId = (int) DomainElementType.IdahoJunctionElementManager
 				    };
 				}
 				return m_junctionQuery;
@@ -934,7 +934,7 @@ namespace Syrofen.Water.Forms.Application.DemandControlCenter
 				{
 				    m_hydrantQuery = new DomainQueryElement
 				    {
-				        DomainElementTypeId = (int) DomainElementType.Hydrant
+				        DomainElementTypeId = (int) DomainElementType.IdahoHydrantElementManager
 				    };
 				}
 				return m_hydrantQuery;
@@ -949,7 +949,7 @@ namespace Syrofen.Water.Forms.Application.DemandControlCenter
 				{
 				    m_tankQuery = new DomainQueryElement
 				    {
-				        DomainElementTypeId = (int) DomainElementType.Tank
+				        DomainElementTypeId = (int) DomainElementType.IdahoTankElementManager
 				    };
 				}
 				return m_tankQuery;

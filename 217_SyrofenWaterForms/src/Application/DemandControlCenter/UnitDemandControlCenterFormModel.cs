@@ -41,12 +41,12 @@ namespace Syrofen.Water.Forms.Application.DemandControlCenter
         {
             switch ((DomainElementType)domainElementTypeId)
             {
-                case DomainElementType.Junction:
+                case DomainElementType.IdahoJunctionElementManager:
                     {
                         JunctionDemandControlCenterTableEditorModel.BatchAddNew(id);
                         break;
                     }
-                case DomainElementType.Hydrant:
+                case DomainElementType.IdahoHydrantElementManager:
                     {
                         HydrantsDemandControlCenterTableEditorModel.BatchAddNew(id);
                         break;

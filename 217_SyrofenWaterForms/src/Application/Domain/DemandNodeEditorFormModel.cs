@@ -109,15 +109,15 @@ namespace Syrofen.Water.Forms.Application.Domain
       // project, so that cache entry is built here on first use if it is missing.
       switch( (DomainElementType) elementTypeId )
       {
-        case DomainElementType.Junction:
+        case DomainElementType.IdahoJunctionElementManager:
           tempField = ((ElementEditorModelBase)JunctionEditorModel).BindingFieldDefinitionNamed( "Label" );
           break;
 
-        case DomainElementType.Tank:
+        case DomainElementType.IdahoTankElementManager:
           tempField = ((ElementEditorModelBase)TankEditorModel).BindingFieldDefinitionNamed( "Label" );
           break;
 
-        case DomainElementType.Hydrant:
+        case DomainElementType.IdahoHydrantElementManager:
           tempField = ((ElementEditorModelBase)HydrantEditorModel).BindingFieldDefinitionNamed("Label");
           break;
 
@@ -203,17 +203,17 @@ namespace Syrofen.Water.Forms.Application.Domain
 
     public virtual ITableEditorModel TankEditorModel
     {
-      get { return GetEditorModel( (int)DomainElementType.Tank ); }
+      get { return GetEditorModel( (int)DomainElementType.IdahoTankElementManager ); }
     }
 
     public virtual ITableEditorModel JunctionEditorModel
     {
-      get { return GetEditorModel( (int)DomainElementType.Junction ); }
+      get { return GetEditorModel( (int)DomainElementType.IdahoJunctionElementManager ); }
     }
 
     public virtual ITableEditorModel HydrantEditorModel
     {
-      get { return GetEditorModel( (int)DomainElementType.Hydrant ); }
+      get { return GetEditorModel( (int)DomainElementType.IdahoHydrantElementManager ); }
     }
 
     public virtual ITableEditorModel SurgeTankEditorModel
@@ -269,7 +269,7 @@ namespace Syrofen.Water.Forms.Application.Domain
     /// <returns>An editor model for a tank.</returns>
     protected virtual ITableEditorModel NewTankEditorModel()
     {
-      ITableEditorModel tankModel = ((GraphicalApplicationModel)ApplicationModel).EditorModelFactory.GetTableEditorModel( DomainElementType.Tank );
+      ITableEditorModel tankModel = ((GraphicalApplicationModel)ApplicationModel).EditorModelFactory.GetTableEditorModel( DomainElementType.IdahoTankElementManager );
 
       InitializeEditorModel( tankModel );
 
@@ -285,7 +285,7 @@ namespace Syrofen.Water.Forms.Application.Domain
     /// <returns>An editor model for a junction.</returns>
     protected virtual ITableEditorModel NewJunctionEditorModel()
     {
-      ITableEditorModel junctionModel = ((GraphicalApplicationModel)ApplicationModel).EditorModelFactory.GetTableEditorModel( DomainElementType.Junction );
+      ITableEditorModel junctionModel = ((GraphicalApplicationModel)ApplicationModel).EditorModelFactory.GetTableEditorModel( DomainElementType.IdahoJunctionElementManager );
 
       InitializeEditorModel( junctionModel );
 
@@ -301,7 +301,7 @@ namespace Syrofen.Water.Forms.Application.Domain
     /// <returns>An editor model for a hydrant.</returns>
     protected virtual ITableEditorModel NewHydrantEditorModel()
     {
-      ITableEditorModel junctionModel = ((GraphicalApplicationModel)ApplicationModel).EditorModelFactory.GetTableEditorModel( DomainElementType.Hydrant );
+      ITableEditorModel junctionModel = ((GraphicalApplicationModel)ApplicationModel).EditorModelFactory.GetTableEditorModel( DomainElementType.IdahoHydrantElementManager );
 
       InitializeEditorModel( junctionModel );
 
@@ -391,11 +391,11 @@ namespace Syrofen.Water.Forms.Application.Domain
 
       switch( (DomainElementType) elementTypeId )
       {
-        case DomainElementType.Junction:
+        case DomainElementType.IdahoJunctionElementManager:
           return (( ITableEditorModel[] )EditorModelCache[ project ])[ 0 ];
-        case DomainElementType.Tank:
+        case DomainElementType.IdahoTankElementManager:
           return (( ITableEditorModel[] )EditorModelCache[ project ])[ 1 ];
-        case DomainElementType.Hydrant:
+        case DomainElementType.IdahoHydrantElementManager:
           return (( ITableEditorModel[] )EditorModelCache[ project ])[ 2 ];
         case DomainElementType.SurgeTank:
           return (( ITableEditorModel[] )EditorModelCache[ project ])[ 3 ];

@@ -302,7 +302,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
             ISelectableManager selectableManager = isolationValveManager;
 
             FilterContextCollection filter = new FilterContextCollection();
-            filter.Add(topologyReferenceNodeLink, ComparisonOperator.Equals, pipeID);
+            filter.Add(topologyReferenceNodeLink, ComparisonOperator.EqualTo, pipeID);
 
             return selectableManager.SelectElementIDs(new SortContextCollection(), filter);
         }

@@ -523,7 +523,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
 			}
 			catch (Exception ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error,this,"SCADAWaterSimulatorFormModel.HightlightFireDemands", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release,this,"SCADAWaterSimulatorFormModel.HightlightFireDemands", ex);
 				// `throw ex` resets the stack trace to this line. The original trace survives only
 				// in the log entry above.
 				throw ex;
@@ -543,7 +543,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
 			}
 			catch (Exception ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error,this,"SCADAWaterSimulatorFormModel.HighlightPipeBreaks", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release,this,"SCADAWaterSimulatorFormModel.HighlightPipeBreaks", ex);
 				throw ex;
 			}
 		}
@@ -558,7 +558,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
                         Project, calculationOptionsId, IsShutdownsHighlightEnabled);
 				}
 			} catch (Exception ex) {
-				TraceLibrary.WriteLine(HmTraceLevel.Error,this,"SCADAWaterSimulatorFormModel.HighlightShutdowns", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release,this,"SCADAWaterSimulatorFormModel.HighlightShutdowns", ex);
 				throw ex;
 			}
 		}
@@ -848,7 +848,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
 			}
 			catch (Exception ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "SCADAWaterSimulatorFormModel.HandleFireDemandsHightlight", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SCADAWaterSimulatorFormModel.HandleFireDemandsHightlight", ex);
 				throw;
 			}
 		}
@@ -876,7 +876,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
 			}
 			catch (Exception ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "SCADAWaterSimulatorFormModel.HandlePowerOutagesHighlight", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SCADAWaterSimulatorFormModel.HandlePowerOutagesHighlight", ex);
 				throw;
 			}
 		}
@@ -915,7 +915,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
 			}
 			catch (Exception ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "SCADAWaterSimulatorFormModel.HandlePipeBreaksHighlight", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SCADAWaterSimulatorFormModel.HandlePipeBreaksHighlight", ex);
 				throw;
 			}
 		}
@@ -945,7 +945,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
 					}
 				}
 			} catch (Exception ex) {
-				TraceLibrary.WriteLine(HmTraceLevel.Error,this,"SCADAWaterSimulatorFormModel.HandleShutdownsHighlight", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release,this,"SCADAWaterSimulatorFormModel.HandleShutdownsHighlight", ex);
 				throw;
 			}
 		}

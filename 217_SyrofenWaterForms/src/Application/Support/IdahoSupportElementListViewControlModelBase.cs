@@ -18,7 +18,7 @@ using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 
-namespace Syrofen.Water.Forms.Application.Support
+namespace Syrofen.Water.Forms.Application
   {
   /// <summary>
   /// Base for support element list editors that link elements to engineering library references.

@@ -58,7 +58,7 @@ namespace Syrofen.Water.Forms.Application.Tools
         public HmIDCollection GetIsolationValveListToProcess()
         {
             HmIDCollection isolationValveList;
-            IDomainElementManager isolationValveManager = this.DomainDataSet.DomainElementManager((int)DomainElementType.IsolationValve);
+            IDomainElementManager isolationValveManager = this.DomainDataSet.DomainElementManager((int)DomainElementType.PressureIsolationValveElementManager);
 
             if (this.SelectionGroup == SelectionGroup.CurrentSelection)
             {
@@ -67,7 +67,7 @@ namespace Syrofen.Water.Forms.Application.Tools
             else if (this.SelectionGroup == SelectionGroup.SelectionSet)
             {
                 ISelectionSet selSet = (ISelectionSet)this.DomainDataSet.SelectionSetManager.Element(SelectionSetID);
-                isolationValveList = GetElementIdsOfType((int)DomainElementType.IsolationValve, selSet);
+                isolationValveList = GetElementIdsOfType((int)DomainElementType.PressureIsolationValveElementManager, selSet);
             }
             else
             {
@@ -112,7 +112,7 @@ namespace Syrofen.Water.Forms.Application.Tools
                     for (int i = 0; i < identifiedElements.Length; i++)
                     {
                         //Make sure they are an isolation valve - shouldn't happen but just to be safe
-                        if (identifiedElements[i].ElementTypeID == (int)DomainElementType.IsolationValve)
+                        if (identifiedElements[i].ElementTypeID == (int)DomainElementType.PressureIsolationValveElementManager)
                             idArray.Add(identifiedElements[i].ID);
                     }
                     m_CurrentSelection = (int[])idArray.ToArray(typeof(int));

@@ -53,17 +53,17 @@ namespace Syrofen.Water.Forms.Application.Tools
                     // Isolation valves and air valves are removed from the list of target types
                     // offered.
                     HmIDCollection elementTypes = ((FeatureManagerBase)m_featureManager).GetNodeElementTypeIDs(m_project);
-                    if (elementTypes.Contains((int)DomainElementType.IsolationValve))
+                    if (elementTypes.Contains((int)DomainElementType.PressureIsolationValveElementManager))
                     {
-                        elementTypes.Remove((int)DomainElementType.IsolationValve);
+                        elementTypes.Remove((int)DomainElementType.PressureIsolationValveElementManager);
                     }
                     if (elementTypes.Contains((int)DomainElementType.AirValveStructured))
                     {
                         elementTypes.Remove((int)DomainElementType.AirValveStructured);
                     }
-                    if (elementTypes.Contains((int)DomainElementType.AirValve))
+                    if (elementTypes.Contains((int)DomainElementType.AirValveElementManager))
                     {
-                        elementTypes.Remove((int)DomainElementType.AirValve);
+                        elementTypes.Remove((int)DomainElementType.AirValveElementManager);
                     }
                     elementTypes = DomainElementTypeLibrary.GetOrderedDomainElementTypeIDs(m_project.DomainDataSet.DomainDataSetType(), elementTypes);
 
@@ -78,13 +78,13 @@ namespace Syrofen.Water.Forms.Application.Tools
 
                     // Defaults the target to junction when that type is offered; m_element is set
                     // by the BatchMorphToolSingleElement read in the line above.
-                    if (elementTypes.Contains((int)DomainElementType.Junction))
+                    if (elementTypes.Contains((int)DomainElementType.IdahoJunctionElementManager))
                     {
-                        m_element.TargetElementType = (int)DomainElementType.Junction;
+                        m_element.TargetElementType = (int)DomainElementType.IdahoJunctionElementManager;
                     }
                     else
                     {
-                        m_element.TargetElementType = (int)DomainElementType.Pipe;
+                        m_element.TargetElementType = (int)DomainElementType.IdahoPipeElementManager;
                     }
 
                 }
@@ -329,13 +329,13 @@ namespace Syrofen.Water.Forms.Application.Tools
                 int domainElementTypeId = DomainDataSet.DomainElementTypeID(id);
 
                 DomainElementShapeType shapeType = DomainDataSet.DomainElementManager(domainElementTypeId).DomainElementType().DomainElementShapeType();
-                if (shapeType == DomainElementShapeType.Link || shapeType == DomainElementShapeType.Polygon)
+                if (shapeType == DomainElementShapeType.Polyline || shapeType == DomainElementShapeType.Polygon)
                 {
                     scopeIds.Remove(id);
                     continue;
                 }
                 DomainElementType type = (DomainElementType)domainElementTypeId;
-                if (type == DomainElementType.IsolationValve || type == DomainElementType.AirValveStructured)
+                if (type == DomainElementType.PressureIsolationValveElementManager || type == DomainElementType.AirValveStructured)
                 {
                     scopeIds.Remove(id);
                     continue;

@@ -51,7 +51,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
 				{
 					// Only double fields other than the time field can be graphed; when two fields
 					// share a label, only the first is kept, because the map is keyed by label.
-					if ((fieldCollection[i].FieldDataType == FieldDataType.Double) && 
+					if ((fieldCollection[i].FieldDataType == FieldDataType.Real) && 
 						(fieldCollection[i].Name != "TimeField") &&
 						(!m_FieldLabelToFieldMap.ContainsKey(fieldCollection[i].Label)))
 					{
@@ -125,10 +125,10 @@ namespace Syrofen.Water.Forms.EditorModel.Components
 						// Integer results use non-unitized definitions, strings become pick-only
 						// choice lists, and every other type is unitized with the field's own
 						// formatter.
-						case FieldDataType.Int32:	// Flags
+						case FieldDataType.Integer:	// Flags
 							FieldDefinitions.Add( new EPSNonUnitizedResultTimeVariantFieldDefinition( this, ( IResultTimeVariantField) dataField, ScenarioManager ) );
 							break;
-						case FieldDataType.String:	// Statuses
+						case FieldDataType.Text:	// Statuses
 
 							FieldDefinitions.Add( new EPSResultTimeVariantChoiceFieldDefinition( this, ( IResultTimeVariantField )dataField, this.ScenarioManager ) );
 							( ( ChoiceResultTimeVariantFieldDefinition ) FieldDefinitions[ FieldDefinitions.Count - 1 ] ).ChoiceDisplayMember = "Key";

@@ -113,7 +113,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
 			// The start time is edited as a short time using the current culture's short time
 			// pattern, so the display follows the user's regional settings.
 			FieldDefinitions.Add( new DomainDateTimeFieldDefinition( this, dataField, dataField.Name, dataField.DefaultValue ) );
-			( ( DomainDateTimeFieldDefinition ) FieldDefinitions[ FieldDefinitions.Count - 1 ] ).Format = DateTimeFormat.ShortTime;
+			( ( DomainDateTimeFieldDefinition ) FieldDefinitions[ FieldDefinitions.Count - 1 ] ).Format = DateTimeFormat.Time;
 			( ( DomainDateTimeFieldDefinition ) FieldDefinitions[ FieldDefinitions.Count - 1 ] ).CustomFormat = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern;
 
 			// ENERGY_PRICING_START_ENERGY_PRICE

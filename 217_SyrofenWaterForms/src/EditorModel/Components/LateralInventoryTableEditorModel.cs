@@ -74,7 +74,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
 		protected override IDomainElementManager GetPipeManagerForDerivingFormatters() 
 		{
 			// Lateral formats are taken from the pipe element manager.
-			return DomainDataSet.DomainElementManager((int)DomainElementType.Pipe);
+			return DomainDataSet.DomainElementManager((int)DomainElementType.IdahoPipeElementManager);
 		}
 	}
 }

@@ -496,7 +496,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
         {
             get
             {
-                return FieldDataType.Double;
+                return FieldDataType.Real;
             }
         }
 
@@ -624,7 +624,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
         {
             m_columnIndex = columnIndex;
             m_totalLengths = ((PipeInventoryTableEditorModel)amodel).TotalLengths;
-            Unit lengthDisplayUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Length);
+            Unit lengthDisplayUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Meters);
             m_numericConversionHandler = new NumericConversionHandler(lengthDisplayUnit, formatter);
         }
 
@@ -661,7 +661,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
             m_diameters = ((PipeInventoryTableEditorModel)amodel).Diameters;
             m_materials = ((PipeInventoryTableEditorModel)amodel).Materials;
             m_totalLengths = ((PipeInventoryTableEditorModel)amodel).TotalLengths;
-            Unit lengthDisplayUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Length);
+            Unit lengthDisplayUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Meters);
             m_numericConversionHandler = new NumericConversionHandler(lengthDisplayUnit, numericFormatter);
         }
 

@@ -114,7 +114,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
             IField field = manager.DomainElementField("Physical_Zone", "Physical");
 
             FilterContextCollection filters = new FilterContextCollection();
-            filters.Add(field, ComparisonOperator.Equal, zoneID);
+            filters.Add(field, ComparisonOperator.EqualTo, zoneID);
             // The delayed id collection is copied before disposal so the returned list stays
             // usable after the using block ends.
             using (IHmIDDelayedCollection idCollection = manager.SelectElementIDs(new SortContextCollection(), filters))
@@ -131,7 +131,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
             IField field = manager.ResultField("IdahoCustomerNodeData_Zone", "IdahoCustomerNodeData");
 
             FilterContextCollection filters = new FilterContextCollection();
-            filters.Add(field, ComparisonOperator.Equal, elementID);
+            filters.Add(field, ComparisonOperator.EqualTo, elementID);
             using (IHmIDDelayedCollection idCollection = manager.SelectElementIDs(new SortContextCollection(), filters))
             {
                 return new HmIDCollection((HmIDCollection)idCollection);

@@ -231,7 +231,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 			}
 			catch(Exception e)
 			{
-				TraceLibrary.WriteLine( HmTraceLevel.Error, this, "SortAndFilterElementIndicesImpl", e );
+				TraceLibrary.WriteLine( HmTraceLevel.Release, this, "SortAndFilterElementIndicesImpl", e );
 
 				MessageBoxLibrary.ShowWarning(ApplicationModel.UserInterface.OwnerWindow, e.Message,ApplicationModel.Description.Label );
 
@@ -290,7 +290,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 			position = 0;
 			editId = 0;
 
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reset, idsToDelete));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, idsToDelete));
 
 			Position = position;
 
@@ -342,7 +342,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 			//prevent indices change event from firing.
 			position = newPosition;
 
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Removed, DeletedIndices));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsRemoved, DeletedIndices));
 			position = oldPosition;
 			Position = newPosition;
 			DeletedIndices = new int[0];
@@ -533,7 +533,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 
 		public virtual void Refresh()
 		{
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reset, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
 
 		/// <summary>
@@ -818,7 +818,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 			}
 			catch (Exception e)
 			{
-				TraceLibrary.WriteLine( HmTraceLevel.Error, this, "FilterOnSelection", e );
+				TraceLibrary.WriteLine( HmTraceLevel.Release, this, "FilterOnSelection", e );
 
 				// error encountered, cancel the selection
 				MessageBoxLibrary.ShowWarning( ApplicationModel.UserInterface.OwnerWindow, e.Message, ApplicationModel.Description.Label);
@@ -830,7 +830,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 			}
 
 			// An empty Removed event makes bound views refresh after the rows are replaced.
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Removed, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsRemoved, new ArrayList()));
 			return fSuccess;
 		}
 

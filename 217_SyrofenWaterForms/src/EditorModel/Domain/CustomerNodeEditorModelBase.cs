@@ -35,7 +35,7 @@ namespace Syrofen.Water.Forms.EditorModel.Domain
 	public abstract class CustomerNodeEditorModelBase : WaterElementEditorModelBase
 	{
 		public CustomerNodeEditorModelBase(IModelingElementManager amanager, NumericPresentationManager anpm, DomainElementEventChannel aeventChannelDomain, UndoManager aundoManager,
-			IDomainProject aprojectDomain, IApplicationModel aapplicationmodel, IGraphicalParentFormUIModel parentFormUIModel) : base("PaletteCustomerNode", (int)ModelingElementType.Node, amanager, anpm, aeventChannelDomain, aundoManager,
+			IDomainProject aprojectDomain, IApplicationModel aapplicationmodel, IGraphicalParentFormUIModel parentFormUIModel) : base("PaletteCustomerNode", (int)ModelingElementType.DomainElement, amanager, anpm, aeventChannelDomain, aundoManager,
 			aprojectDomain, aapplicationmodel, parentFormUIModel) {}
 
 		/// <summary>
@@ -180,11 +180,11 @@ namespace Syrofen.Water.Forms.EditorModel.Domain
 			FilterContextCollection unitDemandLoadFilter = new FilterContextCollection();
 
 			allPatternElementIDs = (HmIDCollection)dataset.SupportElementManager(
-				(int)SupportElementType.UnitDemandLoad).SelectElementIDs(
+				(int)SupportElementType.UnitDemandLoadElementManager).SelectElementIDs(
 				new SortContextCollection(), unitDemandLoadFilter);
 
 			ModelingElementManagerWrapper emw = new ModelingElementManagerWrapper(allPatternElementIDs,
-				dataset.SupportElementManager((int)SupportElementType.UnitDemandLoad), true, 
+				dataset.SupportElementManager((int)SupportElementType.UnitDemandLoadElementManager), true, 
 				null, 
 				Project.Options.ElementIdentifierFormat);
 
@@ -214,7 +214,7 @@ namespace Syrofen.Water.Forms.EditorModel.Domain
 			}
 			object ass = associatedElementFieldDefinition.GetValueAt(pos);
 
-			return (ass == null || !(ass is int) || Manager.DomainDataSet.DomainElementTypeID((int)ass) != (int)ModelingElementType.Pipe);
+			return (ass == null || !(ass is int) || Manager.DomainDataSet.DomainElementTypeID((int)ass) != (int)ModelingElementType.DomainElement);
 		}
 		private void EditDemandPattern()
 		{

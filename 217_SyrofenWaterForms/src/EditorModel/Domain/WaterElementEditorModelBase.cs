@@ -124,7 +124,7 @@ namespace Syrofen.Water.Forms.EditorModel.Domain {
             
             ReportSectionCollection toReturn = new ReportSectionCollection();
 
-            IField idField = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Element, 5);
+            IField idField = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 5);
 
             int idIndex = 0;
 
@@ -315,7 +315,7 @@ namespace Syrofen.Water.Forms.EditorModel.Domain {
             
             IDomainDataSet domainDataSet = Project.DomainDataSet;
             IField patternCategoryField = domainDataSet.SupportElementManager(50).SupportElementField("PatternCategory");
-            IFilterContext filterContext = new FilterContext(patternCategoryField, ComparisonOperator.Equal, (int)PatternFilter);
+            IFilterContext filterContext = new FilterContext(patternCategoryField, ComparisonOperator.EqualTo, (int)PatternFilter);
             FilterContextCollection fcc = new FilterContextCollection(filterContext);
             HmIDCollection ids = ((ISelectableManager)domainDataSet.SupportElementManager(50)).SelectElementIDs(new SortContextCollection(), fcc);
 

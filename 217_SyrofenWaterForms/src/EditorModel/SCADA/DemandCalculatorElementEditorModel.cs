@@ -108,7 +108,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
         {
             (Element as DemandCalculatorElement).Calculate(DomainDataSet, GetAdjustmentsCollection(), GetUnitDemandAdjustmentsCollection());
             // An Update notice refreshes the grid so the new estimate appears.
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Update, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
         }
         #endregion
 
@@ -121,7 +121,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
             #endregion
 
             #region Constructors
-            public EstimatedDailyDemandFieldDefinition(IEditorModel amodel, DemandCalculatorElement element, Domain.IDomainDataSet domainDataSet, NumericPresentationManager anpm) : base(amodel, anpm)
+            public EstimatedDailyDemandFieldDefinition(IEditorModel amodel, DemandCalculatorElement element, Syrofen.Domain.IDomainDataSet domainDataSet, NumericPresentationManager anpm) : base(amodel, anpm)
             {
                 Element = element;
                 DomainDataSet = domainDataSet;
@@ -187,7 +187,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
             #endregion
             #region IDataMembers
             private DemandCalculatorElement Element { get; set; }
-            private Domain.IDomainDataSet DomainDataSet { get; set; }
+            private Syrofen.Domain.IDomainDataSet DomainDataSet { get; set; }
             #endregion        
         }
     }

@@ -281,7 +281,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
             }
 
             // Do not take any action when it isn't scenario removed event.
-            if (e.ScenarioChangeType != ScenarioChangeType.Removed)
+            if (e.ScenarioChangeType != ScenarioChangeType.Deleted)
             {
                 return;
             }

@@ -82,7 +82,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
                     {
                         // A failed read is logged at error level and shown as no data rather than
                         // raised to the grid.
-                        Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Error, this, "GetFieldValue", ex.ToString());
+                        Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Release, this, "GetFieldValue", ex.ToString());
                         return DefaultNullValue();
                     }
                 }
@@ -128,7 +128,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
                     }
                     catch (Exception ex)
                     {
-                        Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Error, this, "GetFieldValue", ex.ToString());
+                        Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Release, this, "GetFieldValue", ex.ToString());
                         return DefaultNullValue();
                     }
                 }
@@ -142,7 +142,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
         protected override object DefaultNullValue()
         {
             // This text is shown whenever results are missing or reading them fails.
-            return Support.Support.TextManager.Current["NoDataAvailable_ShortText"];
+            return Syrofen.Support.Support.TextManager.Current["NoDataAvailable_ShortText"];
         }
     }
 }

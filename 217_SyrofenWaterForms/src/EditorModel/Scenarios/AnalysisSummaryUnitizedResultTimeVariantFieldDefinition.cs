@@ -54,7 +54,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
                     }
                     catch (Exception ex)
                     {
-                        TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "GetFieldValue", ex.ToString());
+                        TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "GetFieldValue", ex.ToString());
                         return DefaultNullValue();
                     }
                 }
@@ -91,7 +91,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
                     }
                     catch (Exception ex)
                     {
-                        TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "GetFieldValue", ex.ToString());
+                        TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "GetFieldValue", ex.ToString());
                         return DefaultNullValue();
                     }
                 }

@@ -57,18 +57,18 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
 
                 if (boolVal)
                 {
-                    return Support.Support.TextManager.Current["True"];
+                    return Syrofen.Support.Support.TextManager.Current["True"];
                 }
                 else
                 {
-                    return Support.Support.TextManager.Current["False"];
+                    return Syrofen.Support.Support.TextManager.Current["False"];
                 }
             }
             else if (val == null)
             {
                 // A null value shows the localized not-applicable text, which is distinct from the
                 // no-data text used when results are missing or unreadable.
-                return Support.Support.TextManager.Current["notApplicable"];
+                return Syrofen.Support.Support.TextManager.Current["notApplicable"];
             }
             else
             {
@@ -110,7 +110,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
                     {
                         // A failed read is logged at error level and shown as no data rather than
                         // raised to the grid.
-                        Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Error, this, "GetFieldValue", ex.ToString());
+                        Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Release, this, "GetFieldValue", ex.ToString());
                         return DefaultNullValue();
                     }
                 }
@@ -155,7 +155,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
                     }
                     catch (Exception ex)
                     {
-                        Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Error, this, "GetFieldValue", ex.ToString());
+                        Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Release, this, "GetFieldValue", ex.ToString());
                         return DefaultNullValue();
                     }
                 }

@@ -149,7 +149,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
 							continue;
 						default:
 							FieldDataType type = ((ColumnDefinition) ColumnDefinitions[j]).FieldDataType;
-							if (type == FieldDataType.Numeric)
+							if (type == FieldDataType.Real)
 							{
 								copiedString = copiedString + (string) ((ColumnDefinition) this.ColumnDefinitions[j]).GetValueAt(i) + "\t";
 							}
@@ -328,7 +328,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
 
 				for (int i=0; i<supportedFields.Count; i++)
 				{
-					if (supportedFields[i].FieldDataType==FieldDataType.Numeric && supportedFields[i].Name!="TimeField")
+					if (supportedFields[i].FieldDataType==FieldDataType.Real && supportedFields[i].Name!="TimeField")
 					{
 						m_supportedGraphableFieldNames.Add(supportedFields[i].Label);
 						m_FieldLabelToFieldMap.Add(supportedFields[i].Label, supportedFields[i]);

@@ -595,7 +595,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
          this.FieldDefinitions.Clear();
          this.ColumnDefinitions.Clear();
          ((Syrofen.Water.Forms.Support.Scenarios.TrialElementManager)this.ElementManager).Clear();
-         this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Remove, new System.Collections.ArrayList()));
+         this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsRemoved, new System.Collections.ArrayList()));
       }
 
       /// <summary>
@@ -671,18 +671,18 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
          // redraws the now empty list.
          if (selectedIndinces.Length < 1)
          {
-            this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Remove, new System.Collections.ArrayList()));
+            this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsRemoved, new System.Collections.ArrayList()));
             return;
          }
          if (subnetworkID == -1)
          {
-            this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Remove, new System.Collections.ArrayList()));
+            this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsRemoved, new System.Collections.ArrayList()));
             return;
          }
          if (DomainDataSet == null)
          {
             this.ElementManager.Elements().Clear();
-            this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Remove, new System.Collections.ArrayList()));
+            this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsRemoved, new System.Collections.ArrayList()));
          }
 
          // Clearing the cache makes TimeSteps reread the steps on its next use, so row labels
@@ -798,7 +798,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
          }
          // A Remove notification with an empty list is raised after every load, so the view
          // rereads all rows.
-         this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Remove, new System.Collections.ArrayList()));
+         this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsRemoved, new System.Collections.ArrayList()));
       }
 
       /// <summary>
@@ -1027,7 +1027,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
          InitializeFieldDefinitions();
 
          InitializeColumnDefinitions();
-         this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Remove, new System.Collections.ArrayList()));
+         this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsRemoved, new System.Collections.ArrayList()));
       }
 
    }

@@ -151,7 +151,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
             // Global edit handlers are attached only for element types the alternative supports,
             // so grids of unsupported types receive no edit hooks. DisposeEvents checks the same
             // conditions when detaching.
-            if (AlternativeRecordFormModel.SupportsElementType(DomainElementType.Hydrant))
+            if (AlternativeRecordFormModel.SupportsElementType(DomainElementType.IdahoHydrantElementManager))
             {
                 // All grids share one BeforeGlobalEdit handler. Each grid has its own
                 // AfterGlobalEdit handler so the follow-up work matches that grid's data.
@@ -176,7 +176,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
 
             // The junction grids are also wired when only customer meters are supported, because
             // customer demand grids sit under the junction tab.
-            if (AlternativeRecordFormModel.SupportsElementType(DomainElementType.Junction) ||
+            if (AlternativeRecordFormModel.SupportsElementType(DomainElementType.IdahoJunctionElementManager) ||
                AlternativeRecordFormModel.SupportsElementType(DomainElementType.CustomerMeter))
             {
                 collectionFieldDefinitionControlJunctionUnitDemands.FlexGridControl.BeforeGlobalEdit +=
@@ -198,7 +198,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
                     new GlobalEditEventHandler(FlexGridControlJunctionCustomerUnitDemands_AfterGlobalEdit);
             }
 
-            if (AlternativeRecordFormModel.SupportsElementType(DomainElementType.Tank))
+            if (AlternativeRecordFormModel.SupportsElementType(DomainElementType.IdahoTankElementManager))
             {
                 collectionFieldDefinitionControlTankDemands.FlexGridControl.BeforeGlobalEdit +=
                     new GlobalEditEventHandler(FlexGridControl_BeforeGlobalEdit);
@@ -286,7 +286,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
             // Detached first so that tab changes during teardown do not reach the handler.
             tabControlDemands.SelectedIndexChanged -= new EventHandler(tabControlDemands_SelectedIndexChanged);
 
-            if (AlternativeRecordFormModel.SupportsElementType(DomainElementType.Hydrant))
+            if (AlternativeRecordFormModel.SupportsElementType(DomainElementType.IdahoHydrantElementManager))
             {
                 collectionFieldDefinitionControlHydrantDemands.FlexGridControl.BeforeGlobalEdit -=
                     new GlobalEditEventHandler(FlexGridControl_BeforeGlobalEdit);
@@ -299,7 +299,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
                     new GlobalEditEventHandler(FlexGridControlHydrantUnitDemands_AfterGlobalEdit);
             }
 
-            if (AlternativeRecordFormModel.SupportsElementType(DomainElementType.Junction) ||
+            if (AlternativeRecordFormModel.SupportsElementType(DomainElementType.IdahoJunctionElementManager) ||
                AlternativeRecordFormModel.SupportsElementType(DomainElementType.CustomerMeter))
             {
                 collectionFieldDefinitionControlJunctionUnitDemands.FlexGridControl.BeforeGlobalEdit -=
@@ -313,7 +313,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
                     new GlobalEditEventHandler(FlexGridControlJunctionDemands_AfterGlobalEdit);
             }
 
-            if (AlternativeRecordFormModel.SupportsElementType(DomainElementType.Tank))
+            if (AlternativeRecordFormModel.SupportsElementType(DomainElementType.IdahoTankElementManager))
             {
                 collectionFieldDefinitionControlTankDemands.FlexGridControl.BeforeGlobalEdit -=
                     new GlobalEditEventHandler(FlexGridControl_BeforeGlobalEdit);

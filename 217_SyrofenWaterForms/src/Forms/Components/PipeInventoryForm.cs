@@ -96,7 +96,7 @@ namespace Syrofen.Water.Forms.Forms.Components
             this.flexGridControlPipeInventory.IsDockingWindow = false;
             this.flexGridControlPipeInventory.ListViewMode = false;
             this.flexGridControlPipeInventory.Name = "flexGridControlPipeInventory";
-            this.flexGridControlPipeInventory.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Pipe;
+            this.flexGridControlPipeInventory.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
             this.flexGridControlPipeInventory.RefreshAfterGlobalEdit = false;
             this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlPipeInventory, ((bool)(resources.GetObject("flexGridControlPipeInventory.ShowHelp"))));
             this.flexGridControlPipeInventory.SupportsColumnTooltips = false;
@@ -162,7 +162,7 @@ namespace Syrofen.Water.Forms.Forms.Components
             this.flexGridControlLateralInventory.IsDockingWindow = false;
             this.flexGridControlLateralInventory.ListViewMode = false;
             this.flexGridControlLateralInventory.Name = "flexGridControlLateralInventory";
-            this.flexGridControlLateralInventory.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Pipe;
+            this.flexGridControlLateralInventory.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
             this.flexGridControlLateralInventory.RefreshAfterGlobalEdit = false;
             this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlLateralInventory, ((bool)(resources.GetObject("flexGridControlLateralInventory.ShowHelp"))));
             this.flexGridControlLateralInventory.SupportsColumnTooltips = false;

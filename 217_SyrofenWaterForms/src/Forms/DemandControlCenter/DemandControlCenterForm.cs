@@ -1570,9 +1570,9 @@ namespace Syrofen.Water.Forms.Forms.DemandControlCenter
         {
             switch (e.ItemChangeType)
             {
-                case Syrofen.Framework.Adapting.ItemChangeType.Deleted:
+                case Syrofen.Framework.Adapting.ItemChangeType.ItemsRemoved:
                 case Syrofen.Framework.Adapting.ItemChangeType.Inserted:
-                case Syrofen.Framework.Adapting.ItemChangeType.Refresh:
+                case Syrofen.Framework.Adapting.ItemChangeType.ItemsReset:
                     UpdateStatusBar();
                     break;
             }

@@ -344,25 +344,25 @@ namespace Syrofen.Water.Forms.Forms.Domain
                     // reservoirs and customers leave CurrentCollectionControl as it was.
                     switch (elementType)
                     {
-                        case DomainElementType.Pipe:
+                        case DomainElementType.IdahoPipeElementManager:
                             break;
-                        case DomainElementType.Tank:
+                        case DomainElementType.IdahoTankElementManager:
                             IdahoDemandNodeEditorFormModel.TankEditorModel.SetPosition(elementId);
                             CurrentCollectionControl = collectionFieldDefinitionControlTanks;
                             break;
-                        case DomainElementType.Pump:
+                        case DomainElementType.PumpElementManager:
                             break;
                         case DomainElementType.CvPipe:
                             break;
-                        case DomainElementType.Junction:
+                        case DomainElementType.IdahoJunctionElementManager:
                         // Taps share the junction model and grid.
-                        case DomainElementType.Tap:
+                        case DomainElementType.TapNodeElementManager:
                             IdahoDemandNodeEditorFormModel.JunctionEditorModel.SetPosition(elementId);
                             CurrentCollectionControl = collectionFieldDefinitionControlJunctions;
                             break;
-                        case DomainElementType.Valve:
+                        case DomainElementType.BaseValveElementManager:
                             break;
-                        case DomainElementType.Customer:
+                        case DomainElementType.CustomerNodeElementManager:
                             break;
                         case DomainElementType.FireHydrant:
                             IdahoDemandNodeEditorFormModel.HydrantEditorModel.SetPosition(elementId);
@@ -923,15 +923,15 @@ namespace Syrofen.Water.Forms.Forms.Domain
                 DomainElementType elementType = (DomainElementType)selection.ElementTypeId;
                 switch (elementType)
                 {
-                    case DomainElementType.Tank:
+                    case DomainElementType.IdahoTankElementManager:
                         IdahoDemandNodeEditorFormModel.TankEditorModel.SetPosition(selection.Ids[0]);
                         CurrentCollectionControl = collectionFieldDefinitionControlTanks;
                         // The customer model follows the selected node. It is called without a
                         // SupportsCustomerNode check, so it must exist for these node kinds.
                         IdahoDemandNodeEditorFormModel.CustomerEditorModel.UpdateElementID(elementId);
                         break;
-                    case DomainElementType.Junction:
-                    case DomainElementType.Tap:
+                    case DomainElementType.IdahoJunctionElementManager:
+                    case DomainElementType.TapNodeElementManager:
                         IdahoDemandNodeEditorFormModel.JunctionEditorModel.SetPosition(elementId);
                         CurrentCollectionControl = collectionFieldDefinitionControlJunctions;
                         IdahoDemandNodeEditorFormModel.CustomerEditorModel.UpdateElementID(elementId);
@@ -1327,7 +1327,7 @@ namespace Syrofen.Water.Forms.Forms.Domain
             TraceLibrary.WriteLine(HmTraceLevel.Information, "ChangeType:  " + e.ScenarioChangeType.ToString());
             switch (e.ScenarioChangeType)
             {
-                case ScenarioChangeType.ActiveScenarioChanged:
+                case ScenarioChangeType.SetCurrent:
 
                     InitializeBindings();
                     if (IdahoDemandNodeEditorFormModel.SupportsHydrants)

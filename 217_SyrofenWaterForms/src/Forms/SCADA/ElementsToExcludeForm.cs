@@ -220,7 +220,7 @@ namespace Syrofen.Water.Forms.Forms.SCADA
             this.flexGridControlElementsToExclude.IsDockingWindow = false;
             this.flexGridControlElementsToExclude.ListViewMode = false;
             this.flexGridControlElementsToExclude.Name = "flexGridControlElementsToExclude";
-            this.flexGridControlElementsToExclude.QueryModelingElementType = ModelingElementType.Element;
+            this.flexGridControlElementsToExclude.QueryModelingElementType = ModelingElementType.DomainElement;
             this.flexGridControlElementsToExclude.RefreshAfterGlobalEdit = false;
             this.flexGridControlElementsToExclude.SupportsColumnTooltips = false;
             this.flexGridControlElementsToExclude.TableModel = null;

@@ -224,8 +224,8 @@ namespace Syrofen.Water.Forms.Forms.SCADA
         {
             switch (e.ItemChangeType)
             {
-                case ItemChangeType.Added:
-                case ItemChangeType.Cleared:
+                case ItemChangeType.ItemsAdded:
+                case ItemChangeType.ItemsReset:
                     // The "as" cast has no null check, so a table model of another type fails on
                     // the next line.
                     CollectionElementTableEditorModelBase tableModel =

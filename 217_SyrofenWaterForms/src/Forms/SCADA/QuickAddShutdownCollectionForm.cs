@@ -281,7 +281,7 @@ namespace Syrofen.Water.Forms.Forms.SCADA
     {
       switch (e.ItemChangeType)
       {
-        case ItemChangeType.Deleted:
+        case ItemChangeType.ItemsRemoved:
         case ItemChangeType.Replaced:
           ICollectionFieldListManager collectionFieldListManager =
             (quickAddShutdownCollectionControl.CollectionTableModel as CollectionElementTableEditorModelBase).CollectionFieldListManager;

@@ -392,7 +392,7 @@ namespace Syrofen.Water.Forms.Forms.SCADA
         private void SCADAConnectSimulatorEditorModel_ItemsChanged(object aobject, ItemsChangedEventArgs e)
         {
 			
-			if (e.ItemChangeType != ItemChangeType.Add)
+			if (e.ItemChangeType != ItemChangeType.ItemsAdded)
 			{
 				AfterScenarioChanged();
 			}

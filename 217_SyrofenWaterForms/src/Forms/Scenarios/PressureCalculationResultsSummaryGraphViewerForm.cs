@@ -1015,7 +1015,7 @@ namespace Syrofen.Water.Forms.Forms.Scenarios {
 							}
 							catch (System.ComponentModel.Win32Exception ex)
 							{
-								TraceLibrary.WriteLine(HmTraceLevel.Error, ex.Message);
+								TraceLibrary.WriteLine(HmTraceLevel.Release, ex.Message);
 							}
 						}
 						else

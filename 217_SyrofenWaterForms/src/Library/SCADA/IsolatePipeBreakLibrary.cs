@@ -134,12 +134,12 @@ namespace Syrofen.Water.Forms.Library.SCADA
             DomainElementType detype = (DomainElementType)type;
             switch( detype ) 
             {
-                case DomainElementType.GeneralPurposeValve:
-                case DomainElementType.FlowControlValve:
-                case DomainElementType.ThrottleControlValve:
-                case DomainElementType.PressureReducingValve:
-                case DomainElementType.PressureSustainingValve:
-                case DomainElementType.PressureBreakerValve:
+                case DomainElementType.GPVElementManager:
+                case DomainElementType.FCVElementManager:
+                case DomainElementType.TCVElementManager:
+                case DomainElementType.PRVElementManager:
+                case DomainElementType.PSVElementManager:
+                case DomainElementType.PBVElementManager:
                     return true;
             }
 
@@ -157,8 +157,8 @@ namespace Syrofen.Water.Forms.Library.SCADA
             IField operableState = dem.DomainElementField("Physical_IsOperable", "Physical");
 
             FilterContextCollection filterFCC = new FilterContextCollection();
-            filterFCC.Add(referenceValve, ComparisonOperator.Equals, brokenPipeId);
-            filterFCC.Add(operableState, ComparisonOperator.Equals, true);
+            filterFCC.Add(referenceValve, ComparisonOperator.EqualTo, brokenPipeId);
+            filterFCC.Add(operableState, ComparisonOperator.EqualTo, true);
 
             try {
                 using( IHmIDDelayedCollection idc = dem.SelectElementIDs(new SortContextCollection(), filterFCC) ) {
@@ -178,7 +178,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
         private static bool IsFireFlowNode(IDomainDataSet domainDataSet, int nodeId) {
             int nodeType = domainDataSet.DomainElementTypeID(nodeId);
             return nodeType == (int)DomainElementType.HydrantFlow ||
-                   nodeType == (int)DomainElementType.Hydrant ||
+                   nodeType == (int)DomainElementType.IdahoHydrantElementManager ||
                    nodeType == (int)DomainElementType.PlantFlow;
         }
 

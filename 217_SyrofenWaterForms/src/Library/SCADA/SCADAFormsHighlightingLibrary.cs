@@ -127,7 +127,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 			catch (Exception ex)
 			{
 				IProjectApplicationModel applicationModel = domainProject.ProjectManager.ApplicationModel;
-				TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(SCADAFormsHighlightingLibrary), "SCADAFormsHighlightingLibrary.RefreshFireDemandHightlight", ex); 
+				TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(SCADAFormsHighlightingLibrary), "SCADAFormsHighlightingLibrary.RefreshFireDemandHightlight", ex); 
 				// The exception is logged here and rethrown, so the caller still sees the failure.
 				throw ex;
 			}
@@ -156,7 +156,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 			}
 			catch (Exception ex)
 			{ 
-				TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(SCADAFormsHighlightingLibrary), "SCADAFormsHighlightLibrary.RefreshPowerOutagesHighlight"); 
+				TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(SCADAFormsHighlightingLibrary), "SCADAFormsHighlightLibrary.RefreshPowerOutagesHighlight"); 
 				throw ex; 
 			}
 		}
@@ -185,7 +185,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 			catch (Exception ex)
 			{
 				IProjectApplicationModel applicationModel = domainProject.ProjectManager.ApplicationModel;
-				TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(SCADAFormsHighlightingLibrary), "SCADAFormsHighlightingLibrary.RefreshFireDemandHightlight", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(SCADAFormsHighlightingLibrary), "SCADAFormsHighlightingLibrary.RefreshFireDemandHightlight", ex);
 				throw ex;
 			}
 		}
@@ -212,7 +212,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 			catch (Exception ex)
 			{
 				IProjectApplicationModel applicationModel = domainProject.ProjectManager.ApplicationModel;
-				TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(SCADAFormsHighlightingLibrary), "SCADAFormsHighlightingLibrary.RefreshFireDemandHightlight", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(SCADAFormsHighlightingLibrary), "SCADAFormsHighlightingLibrary.RefreshFireDemandHightlight", ex);
 				throw ex;
 			}
 		}
@@ -237,7 +237,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 			}
 			catch (Exception ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(SCADAFormsHighlightingLibrary), "SCADAFormsHighlightLibrary.RefreshPowerOutageHighlight", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(SCADAFormsHighlightingLibrary), "SCADAFormsHighlightLibrary.RefreshPowerOutageHighlight", ex);
 				throw ex;
 			}
 		}
@@ -267,7 +267,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 			catch (Exception ex)
 			{
 				IProjectApplicationModel applicationModel = domainProject.ProjectManager.ApplicationModel;
-				TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(SCADAFormsHighlightingLibrary), "SCADAFormsHighlightingLibrary.RefreshPipeBreaksHightlight", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(SCADAFormsHighlightingLibrary), "SCADAFormsHighlightingLibrary.RefreshPipeBreaksHightlight", ex);
 				throw ex;
 			}
 		}
@@ -296,7 +296,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 			catch (Exception ex)
 			{
 				IProjectApplicationModel applicationModel = domainProject.ProjectManager.ApplicationModel;
-				TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(SCADAFormsHighlightingLibrary), "SCADAFormsHighlightingLibrary.RefreshPipeBreaksHightlight", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(SCADAFormsHighlightingLibrary), "SCADAFormsHighlightingLibrary.RefreshPipeBreaksHightlight", ex);
 				throw ex;
 			}
 		}
@@ -322,7 +322,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 			catch (Exception ex)
 			{
 				IProjectApplicationModel applicationModel = domainProject.ProjectManager.ApplicationModel;
-				TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(SCADAFormsHighlightingLibrary), "SCADAFormsHighlightingLibrary.RefreshPipeBreaksHightlight", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(SCADAFormsHighlightingLibrary), "SCADAFormsHighlightingLibrary.RefreshPipeBreaksHightlight", ex);
 				throw ex;
 			}
 		}
@@ -348,7 +348,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 			catch (Exception ex)
 			{
 				IProjectApplicationModel applicationModel = domainProject.ProjectManager.ApplicationModel;
-				TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(SCADAFormsHighlightingLibrary), "SCADAFormsHighlightingLibrary.RefreshPipeBreaksHightlight", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(SCADAFormsHighlightingLibrary), "SCADAFormsHighlightingLibrary.RefreshPipeBreaksHightlight", ex);
 				throw ex;
 			}
 		}
@@ -368,7 +368,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 			catch (Exception ex)
 			{
 				IProjectApplicationModel applicationModel = domainProject.ProjectManager.ApplicationModel;
-				TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(SCADAFormsHighlightingLibrary), "SCADAFormsHighlightingLibrary.HighlightSinglePickPipeBreak", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(SCADAFormsHighlightingLibrary), "SCADAFormsHighlightingLibrary.HighlightSinglePickPipeBreak", ex);
 				throw ex;
 			}
 		}
@@ -386,7 +386,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 			catch (Exception ex)
 			{
 				IProjectApplicationModel applicationModel = domainProject.ProjectManager.ApplicationModel;
-				TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(SCADAFormsHighlightingLibrary), "SCADAFormsHighlightingLibrary.HighlightSinglePickShutdown", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(SCADAFormsHighlightingLibrary), "SCADAFormsHighlightingLibrary.HighlightSinglePickShutdown", ex);
 				throw ex;
 			}
 		}
@@ -404,7 +404,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 			catch (Exception ex)
 			{
 				IProjectApplicationModel applicationModel = domainProject.ProjectManager.ApplicationModel;
-				TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(SCADAFormsHighlightingLibrary), "SCADAFormsHighlightingLibrary.HighlightSinglePickPipeBreak", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(SCADAFormsHighlightingLibrary), "SCADAFormsHighlightingLibrary.HighlightSinglePickPipeBreak", ex);
 				throw ex;
 			}
 		}
@@ -432,7 +432,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 			catch (Exception ex)
 			{
 				IProjectApplicationModel applicationModel = domainProject.ProjectManager.ApplicationModel;
-				TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(SCADAFormsHighlightingLibrary), "SCADAFormsHighlightingLibrary.HighlightCurrentPipeBreak", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(SCADAFormsHighlightingLibrary), "SCADAFormsHighlightingLibrary.HighlightCurrentPipeBreak", ex);
 				throw ex;
 			}
 		}
@@ -458,7 +458,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 			catch (Exception ex)
 			{
 				IProjectApplicationModel applicationModel = domainProject.ProjectManager.ApplicationModel;
-				TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(SCADAFormsHighlightingLibrary), "SCADAFormsHighlightingLibrary.HighlightCurrentPipeBreak", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(SCADAFormsHighlightingLibrary), "SCADAFormsHighlightingLibrary.HighlightCurrentPipeBreak", ex);
 				throw ex;
 			}
 		}

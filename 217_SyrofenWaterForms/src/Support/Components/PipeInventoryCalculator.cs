@@ -184,7 +184,7 @@ namespace Syrofen.Water.Forms.Support.Components
 
 			IUnitizedField unitLengthField = lengthField as IUnitizedField;
 			// Sets the working unit before GetValues, so every summed length is in the same unit.
-			unitLengthField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length;
+			unitLengthField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
 			m_lengthDic = lengthField.GetValues();
 		}
 

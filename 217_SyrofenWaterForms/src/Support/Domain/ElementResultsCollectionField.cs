@@ -94,7 +94,7 @@ namespace Syrofen.Water.Forms.Support.Domain
         {
             get
             {
-                return FieldDataType.CollectionField;
+                return FieldDataType.Collection;
             }
         }
 

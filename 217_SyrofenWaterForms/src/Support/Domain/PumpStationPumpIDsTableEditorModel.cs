@@ -102,7 +102,7 @@ namespace Syrofen.Water.Forms.Support.Domain
                     IDomainProject dp = ((IProjectApplicationModel)(CollectionArguments.ApplicationModel as IDomainApplicationModel)).ProjectManager.CurrentProject as IDomainProject;
                     // Pump definitions are support elements, so they come from the support element
                     // manager rather than the domain element manager.
-                    ISupportElementManager idem = dp.DomainDataSet.SupportElementManager((int)SupportElementType.PumpDefinition);
+                    ISupportElementManager idem = dp.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager);
                     ModelingElementManagerWrapper wrapper = new ModelingElementManagerWrapper(
                         idem, true, dp.Options.ElementIdentifierFormat );
                     return wrapper.AvailableChoices(choiceIfd, id);

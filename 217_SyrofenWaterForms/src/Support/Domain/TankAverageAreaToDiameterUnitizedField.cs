@@ -154,7 +154,7 @@ namespace Syrofen.Water.Forms.Support.Domain
 			get
 			{
                 // Always reports Unitized without asking the wrapped field.
-                return FieldDataType.Unitized;
+                return FieldDataType.Real;
 			}
         }
 
@@ -235,7 +235,7 @@ namespace Syrofen.Water.Forms.Support.Domain
 		{
 			get
 			{
-				((IUnitizedField)AverageAreaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
+				((IUnitizedField)AverageAreaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareMeters;
 				return (IUnitizedField)AverageAreaField;
 			}
 		}
@@ -243,7 +243,7 @@ namespace Syrofen.Water.Forms.Support.Domain
 		{
 			get
 			{
-				((IUnitizedField)DiameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Diameter;
+				((IUnitizedField)DiameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 				return (IUnitizedField)DiameterField;
 			}
 		}
@@ -265,7 +265,7 @@ namespace Syrofen.Water.Forms.Support.Domain
 		{
 			get
 			{
-                ((IUnitizedField)EditableCurrentField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
+                ((IUnitizedField)EditableCurrentField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareMeters;
                 return (IUnitizedField)EditableCurrentField;
 			}
 		}

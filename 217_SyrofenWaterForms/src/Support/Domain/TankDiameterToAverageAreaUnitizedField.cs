@@ -153,7 +153,7 @@ namespace Syrofen.Water.Forms.Support.Domain
 		{
 			get
 			{
-                return FieldDataType.Unitized;
+                return FieldDataType.Real;
 			}
         }
 
@@ -229,7 +229,7 @@ namespace Syrofen.Water.Forms.Support.Domain
 		{
 			get
 			{
-				((IUnitizedField)AverageAreaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
+				((IUnitizedField)AverageAreaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareMeters;
 				return (IUnitizedField)AverageAreaField;
 			}
 		}
@@ -241,7 +241,7 @@ namespace Syrofen.Water.Forms.Support.Domain
 		{
 			get
 			{
-				((IUnitizedField)DiameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Diameter;
+				((IUnitizedField)DiameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 				return (IUnitizedField)DiameterField;
 			}
 		}
@@ -263,7 +263,7 @@ namespace Syrofen.Water.Forms.Support.Domain
 		{
 			get
 			{
-                ((IUnitizedField)EditableCurrentField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Diameter;
+                ((IUnitizedField)EditableCurrentField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                 return (IUnitizedField)EditableCurrentField;
 			}
 		}

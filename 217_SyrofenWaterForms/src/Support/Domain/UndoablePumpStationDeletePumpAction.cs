@@ -78,7 +78,7 @@ namespace Syrofen.Water.Forms.Support.Domain
 			{
 				if (m_pumpStationField == null)
 				{
-					m_pumpStationField = (IEditField)Project.DomainDataSet.FieldManager.DomainElementField("Physical_PumpStation", FieldDataType.Reference, Syrofen.Support.Units.UnitConversionManager.UnitIndex.Unitless);
+					m_pumpStationField = (IEditField)Project.DomainDataSet.FieldManager.DomainElementField("Physical_PumpStation", FieldDataType.Referenced, Syrofen.Support.Units.UnitConversionManager.UnitIndex.None);
 				}
 
 				return m_pumpStationField;

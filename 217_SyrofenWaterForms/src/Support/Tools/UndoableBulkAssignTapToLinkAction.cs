@@ -99,12 +99,12 @@ namespace Syrofen.Water.Forms.Support.Tools
                     progress.IncrementStep();
                     // DoEvents runs after each write so the form repaints; it also lets other
                     // queued UI messages run during the loop.
-                    Application.DoEvents(); // So screen updates
+                    System.Windows.Forms.Application.DoEvents(); // So screen updates
                 }
 
                 progress.Done();
                 progress.Close();
-                Application.DoEvents(); // So screen updates
+                System.Windows.Forms.Application.DoEvents(); // So screen updates
             }
         }
 
@@ -131,12 +131,12 @@ namespace Syrofen.Water.Forms.Support.Tools
                     TapAssignmentData assignmentData = (TapAssignmentData)m_TapData[ii];
                     ReferencedLinkField.SetValue(assignmentData.ElementID, assignmentData.OldLinkID);
                     progress.IncrementStep();
-                    Application.DoEvents(); // So screen updates
+                    System.Windows.Forms.Application.DoEvents(); // So screen updates
                 }
 
                 progress.Done();
                 progress.Close();
-                Application.DoEvents(); // So screen updates
+                System.Windows.Forms.Application.DoEvents(); // So screen updates
             }
         }
 

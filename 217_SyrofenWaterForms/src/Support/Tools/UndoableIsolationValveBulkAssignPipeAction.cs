@@ -131,12 +131,12 @@ namespace Syrofen.Water.Forms.Support.Tools
                 progress.IncrementStep();
                 // Each write is followed by DoEvents so the progress form repaints during a long
                 // loop.
-                Application.DoEvents(); // So screen updates
+                System.Windows.Forms.Application.DoEvents(); // So screen updates
             }
                 
             progress.Done();
             progress.Close();
-            Application.DoEvents(); // So screen updates
+            System.Windows.Forms.Application.DoEvents(); // So screen updates
         }
         
         private void UndoActionImpl()
@@ -170,12 +170,12 @@ namespace Syrofen.Water.Forms.Support.Tools
                 IsoValveAssignmentData isoValveAssignmentData = (IsoValveAssignmentData)IsoValveData[ii];
                 ReferencedPipeField.SetValue(isoValveAssignmentData.ElementID, isoValveAssignmentData.OldPipeID);
                 progress.IncrementStep();
-                Application.DoEvents(); // So screen updates
+                System.Windows.Forms.Application.DoEvents(); // So screen updates
             }
                 
             progress.Done();
             progress.Close();
-            Application.DoEvents(); // So screen updates
+            System.Windows.Forms.Application.DoEvents(); // So screen updates
         }
 
         /// <summary>

@@ -421,7 +421,7 @@ namespace Syrofen.Water.Forms.UserControls.EnergyCosts
             resources.ApplyResources(this.flexGridControlSummary, "flexGridControlSummary");
             this.flexGridControlSummary.IsDockingWindow = false;
             this.flexGridControlSummary.Name = "flexGridControlSummary";
-            this.flexGridControlSummary.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Undefined;
+            this.flexGridControlSummary.QueryModelingElementType = Syrofen.Domain.ModelingElementType.All;
             this.flexGridControlSummary.RefreshAfterGlobalEdit = false;
             this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlSummary, ((bool)(resources.GetObject("flexGridControlSummary.ShowHelp"))));
             this.flexGridControlSummary.SupportsColumnTooltips = false;
@@ -640,7 +640,7 @@ namespace Syrofen.Water.Forms.UserControls.EnergyCosts
             resources.ApplyResources(this.flexGridControlPump, "flexGridControlPump");
             this.flexGridControlPump.IsDockingWindow = false;
             this.flexGridControlPump.Name = "flexGridControlPump";
-            this.flexGridControlPump.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Undefined;
+            this.flexGridControlPump.QueryModelingElementType = Syrofen.Domain.ModelingElementType.All;
             this.flexGridControlPump.RefreshAfterGlobalEdit = false;
             this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlPump, ((bool)(resources.GetObject("flexGridControlPump.ShowHelp"))));
             this.flexGridControlPump.SupportsColumnTooltips = false;
@@ -663,7 +663,7 @@ namespace Syrofen.Water.Forms.UserControls.EnergyCosts
             resources.ApplyResources(this.flexGridControlTank, "flexGridControlTank");
             this.flexGridControlTank.IsDockingWindow = false;
             this.flexGridControlTank.Name = "flexGridControlTank";
-            this.flexGridControlTank.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Undefined;
+            this.flexGridControlTank.QueryModelingElementType = Syrofen.Domain.ModelingElementType.All;
             this.flexGridControlTank.RefreshAfterGlobalEdit = false;
             this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlTank, ((bool)(resources.GetObject("flexGridControlTank.ShowHelp"))));
             this.flexGridControlTank.SupportsColumnTooltips = false;
@@ -686,7 +686,7 @@ namespace Syrofen.Water.Forms.UserControls.EnergyCosts
             resources.ApplyResources(this.flexGridControlVSPB, "flexGridControlVSPB");
             this.flexGridControlVSPB.IsDockingWindow = false;
             this.flexGridControlVSPB.Name = "flexGridControlVSPB";
-            this.flexGridControlVSPB.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Undefined;
+            this.flexGridControlVSPB.QueryModelingElementType = Syrofen.Domain.ModelingElementType.All;
             this.flexGridControlVSPB.RefreshAfterGlobalEdit = false;
             this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlVSPB, ((bool)(resources.GetObject("flexGridControlVSPB.ShowHelp"))));
             this.flexGridControlVSPB.SupportsColumnTooltips = false;
@@ -708,7 +708,7 @@ namespace Syrofen.Water.Forms.UserControls.EnergyCosts
             resources.ApplyResources(this.flexGridControlTurbine, "flexGridControlTurbine");
             this.flexGridControlTurbine.IsDockingWindow = false;
             this.flexGridControlTurbine.Name = "flexGridControlTurbine";
-            this.flexGridControlTurbine.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Undefined;
+            this.flexGridControlTurbine.QueryModelingElementType = Syrofen.Domain.ModelingElementType.All;
             this.flexGridControlTurbine.RefreshAfterGlobalEdit = false;
             this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlTurbine, ((bool)(resources.GetObject("flexGridControlTurbine.ShowHelp"))));
             this.flexGridControlTurbine.SupportsColumnTooltips = false;

@@ -69,7 +69,7 @@ namespace Syrofen.Water.Forms.UserControls.EnergyCosts
 
             // The turbine tab is removed, not hidden, so once gone it stays gone for the life of
             // this control even if a later model supports turbines.
-            if (!EnergyCostsScenarioTabularUserControlModel.EnergyCostMetaData.isSupported(DomainElementType.Turbine))
+            if (!EnergyCostsScenarioTabularUserControlModel.EnergyCostMetaData.isSupported(DomainElementType.TurbineElementManager))
             {
                 tabControlScenarioEnergyCosts.TabPages.Remove(tabPageTurbine);
             }
@@ -146,15 +146,15 @@ namespace Syrofen.Water.Forms.UserControls.EnergyCosts
             {
                 switch (domainElementType)
                 {
-                    case DomainElementType.Pump:
+                    case DomainElementType.PumpElementManager:
                         _ControlDataMap.Add(new EnergyCostsUserControlData(domainElementType, flexGridControlPump, controlModel.EnergyCostsPumpUsageTableEditorModel));
                         break;
 
-                    case DomainElementType.VariableSpeedPumpBattery:
+                    case DomainElementType.VariableSpeedPumpBatteryElementManager:
                         _ControlDataMap.Add(new EnergyCostsUserControlData(domainElementType, flexGridControlVSPB, controlModel.EnergyCostsVspbUsageTableEditorModel));
                         break;
 
-                    case DomainElementType.Turbine:
+                    case DomainElementType.TurbineElementManager:
                         _ControlDataMap.Add(new EnergyCostsUserControlData(domainElementType, flexGridControlTurbine, controlModel.EnergyCostsTurbineUsageTableEditorModel));
                         break;
                 }

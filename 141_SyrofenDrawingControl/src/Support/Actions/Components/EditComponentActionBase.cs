@@ -7,6 +7,11 @@ namespace Syrofen.Drawing.Control.Support.Actions.Components
     /// </summary>
     public abstract class EditComponentActionBase : FeatureTrackingActionBase<int, IQueryGraphicalApplicationState>
     {
+        /// <summary>
+        /// The id an editor returns when it closes without a chosen element.
+        /// </summary>
+        protected const int NEW_ELEMENT_ID = -1;
+
         #region Constructors
 
         /// <summary>

@@ -91,7 +91,7 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
             IField energyPricing = listManager.DomainElementField("EnergyCost_EnergyPricingID", "EnergyCost");
 
             //Establish filters to only deal with pumps who have be marked as ready for energy cost calculation
-            FilterContext filter = new FilterContext(flag, ComparisonOperator.Equal, true);
+            FilterContext filter = new FilterContext(flag, ComparisonOperator.EqualTo, true);
             FilterContextCollection filters = new FilterContextCollection(1);
             filters.Add(filter);
 

@@ -149,10 +149,10 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls {
 				// Reservoirs are reported as tanks and laterals as pipes, so the screen shows the
 				// matching attribute list for those elements too.
 				switch (domainElementType) {
-					case DomainElementType.Reservoir:
-						return (int)DomainElementType.Tank;
+					case DomainElementType.IdahoReservoirElementManager:
+						return (int)DomainElementType.IdahoTankElementManager;
 					case DomainElementType.Lateral:
-						return (int)DomainElementType.Pipe; //return pipe type to indicate "Pipe" value on gui.
+						return (int)DomainElementType.IdahoPipeElementManager; //return pipe type to indicate "Pipe" value on gui.
 				}
 				return (int)domainElementType;
 			}

@@ -164,7 +164,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 		{
 			switch( (HmiProductBeta)ApplicationModel.Description.HmiProduct )
 			{
-				case HmiProductBeta.SewerCAD:
+				case HmiProductBeta.Zendadex:
 				case HmiProductBeta.SewerCADRelease7x1x3:
 				case HmiProductBeta.SewerCADRelease70x0x3:
 					return new int[]{ StandardDomainElementTypeID.SewerNode };
@@ -349,7 +349,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 			// An operator outside these six cases leaves the comparison field unset.
 			switch (compareOperator)
 			{ 
-				case ComparisonOperator.Equal:
+				case ComparisonOperator.EqualTo:
 					opField.SetValue( conditionID, (int)ControlComparisonOperatorType.Equal);
 					break;
 				case ComparisonOperator.GreaterThan:
@@ -364,7 +364,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 				case ComparisonOperator.LessThanEqual:
 					opField.SetValue( conditionID, (int)ControlComparisonOperatorType.LessThanEquals);
 					break;
-				case ComparisonOperator.NotEqual:
+				case ComparisonOperator.NotEqualTo:
 					opField.SetValue( conditionID, (int)ControlComparisonOperatorType.NotEqual);
 					break;
 			}

@@ -38,7 +38,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
             {
                // Lookup failures are traced and shown as the default null value rather than
                // propagated.
-               TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetFieldValue", e.ToString());
+               TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetFieldValue", e.ToString());
                return DefaultNullValue();
             }
 

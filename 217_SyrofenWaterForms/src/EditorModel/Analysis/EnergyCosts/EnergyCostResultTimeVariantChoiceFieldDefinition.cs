@@ -40,7 +40,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
             catch (Exception e)
             {
                // Lookup failures are traced and shown as missing rather than propagated.
-               TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetFieldValue", e.ToString());
+               TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetFieldValue", e.ToString());
                return DefaultNullValue();
             }
          }

@@ -66,7 +66,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
         {
           // A failed read is logged and shown as the default null value, so one bad cell does not
           // stop the grid.
-          TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetFieldValue", ex.ToString());
+          TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetFieldValue", ex.ToString());
           return DefaultNullValue();
         }
       }

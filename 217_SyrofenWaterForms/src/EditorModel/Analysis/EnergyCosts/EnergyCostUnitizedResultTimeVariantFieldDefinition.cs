@@ -70,7 +70,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
         }
         catch (Exception e)
         {
-          Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Error, this, "GetFieldValue", e.ToString());
+          Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Release, this, "GetFieldValue", e.ToString());
           return DefaultNullValue();
         }
 

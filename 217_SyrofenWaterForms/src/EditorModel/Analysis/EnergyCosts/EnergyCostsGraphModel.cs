@@ -46,7 +46,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
 		{
 			IGraphFieldDefinition[] graphFieldDefinitions = new IGraphFieldDefinition[]
 			{
-				new EnergyCostUnitizedGraphFieldDefinition(AxisType.Bottom, this, (IUnitizedField) m_horizantalAxisField, GetFieldNumericFormatter(m_horizantalAxisField)),
+				new EnergyCostUnitizedGraphFieldDefinition(AxisType.BottomAxis, this, (IUnitizedField) m_horizantalAxisField, GetFieldNumericFormatter(m_horizantalAxisField)),
 				GetLeftAxisFieldDefinition(((IResultTimeVariantField)m_verticalAxisField), GetFieldNumericFormatter(m_verticalAxisField))
 			};
 			((FieldDefinitionBase)graphFieldDefinitions[0]).Label = m_horizantalAxisField.Label;

@@ -47,7 +47,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
 			// fields must implement IUnitizedField.
 			IGraphFieldDefinition[] graphFieldDefinitions = new IGraphFieldDefinition[]
 			{
-				new EnergyCostUnitizedGraphFieldDefinition(AxisType.Bottom, this, (IUnitizedField) m_horizantalAxisField, GetFieldNumericFormatter(m_horizantalAxisField)),
+				new EnergyCostUnitizedGraphFieldDefinition(AxisType.BottomAxis, this, (IUnitizedField) m_horizantalAxisField, GetFieldNumericFormatter(m_horizantalAxisField)),
 				new EnergyCostsPumpStationDischargeGraphFieldDefinition(AxisType.Left, this, (IUnitizedField) verticalAxisField, GetFieldNumericFormatter(verticalAxisField), m_domainDataSet, m_domainElementID)
 			};
 			((FieldDefinitionBase)graphFieldDefinitions[0]).Label = m_horizantalAxisField.Label;

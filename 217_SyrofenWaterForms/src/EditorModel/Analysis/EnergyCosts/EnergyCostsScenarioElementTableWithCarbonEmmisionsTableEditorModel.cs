@@ -43,7 +43,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
       (FieldDefinitions[FieldDefinitions.Count - 1] as FieldDefinitionBase).ReadOnlyDelegate = new ReadOnlyDelegate(IsExcludedFromEnergyCalc);
 
       field = GetDomainElementField(AlternativeType.Unknown, "EnergyCost_CarbonEmissionID");
-      IModelingElementManager UnitCarbonEmissionManager = GetMangerForType(SupportElementType.UnitCarbonEmission);
+      IModelingElementManager UnitCarbonEmissionManager = GetMangerForType(SupportElementType.UnitCarbonEmissions);
 
       IChoiceFieldDefinition unitCarbonEmissionField = ChoiceFieldDefinitionFactory.New(
         field.Name,

@@ -52,7 +52,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
 
         for (int i = 0; i < fields.Count; i++)
         {
-          if (fields[i].FieldDataType == FieldDataType.Numeric && fields[i].Name != "TimeField" && !m_FieldLabelToFieldMap.ContainsKey(fields[i].Label))
+          if (fields[i].FieldDataType == FieldDataType.Real && fields[i].Name != "TimeField" && !m_FieldLabelToFieldMap.ContainsKey(fields[i].Label))
           {
             m_supportedGraphableFieldNames.Add(fields[i].Label);
             m_FieldLabelToFieldMap.Add(fields[i].Label, fields[i]);

@@ -107,10 +107,10 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components
             IGraphFieldDefinition[] graphFieldDefs = new IGraphFieldDefinition[2];
            
             field = (IUnitizedField)CollectionFieldListManager.Field("EnergyPriceCurve_TimeFromStart");
-            graphFieldDefs[0] = new UnitizedGraphFieldDefinition(AxisType.XAxis, NewGenericCollectionGraphModel(), field, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]);
+            graphFieldDefs[0] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), field, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]);
             
             field = (IUnitizedField)CollectionFieldListManager.Field("EnergyPriceCurve_EnergyPrice");
-            graphFieldDefs[1] = new UnitizedGraphFieldDefinition(AxisType.YAxis, NewGenericCollectionGraphModel(), field, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]);
+            graphFieldDefs[1] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(), field, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]);
 
             return graphFieldDefs;
         }

@@ -70,10 +70,10 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components
                     
                     // Times are stored in seconds and shown in hours. This axis uses the demand
                     // formatter, not a time formatter.
-                    fieldDefinitions.Add(new EnergyPricingCurveUnitizedGraphFieldDefinition(AxisType.XAxis, 
+                    fieldDefinitions.Add(new EnergyPricingCurveUnitizedGraphFieldDefinition(AxisType.BottomAxis, 
                                                                 this, 
                                                                 new PatternCurveCollectionGraphField(ArrayToHashtable(timesArray), 
-                                                                                                     UnitConversionManager.UnitIndex.Second,
+                                                                                                     UnitConversionManager.UnitIndex.Seconds,
                                                                                                      UnitConversionManager.UnitIndex.Hour, 
                                                                                                      TextManager.Current["EnergyPriceCurve_TimeFromStart"], 
                                                                                                      "EnergyPriceCurve_TimeFromStart"), 
@@ -81,7 +81,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components
 
                     ((FieldDefinitionBase)fieldDefinitions[0]).Label = TextManager.Current["EnergyPriceCurve_TimeFromStart"];
 
-                    fieldDefinitions.Add(new EnergyPricingCurveUnitizedGraphFieldDefinition(AxisType.YAxis, 
+                    fieldDefinitions.Add(new EnergyPricingCurveUnitizedGraphFieldDefinition(AxisType.LeftAxis, 
                                                                 this,
                                                                 new PatternCurveCollectionGraphField(ArrayToHashtable(energyPricesArray), 
                                                                                                      UnitConversionManager.UnitIndex.CurrencyPerMegawattHour, 
@@ -103,7 +103,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components
                     GetBlockRateCurveGraphValues(aicflm, out energyUseHashtable, out energyPriceHashtable);
 
                     blockRateCurveField = aicflm.Field("BlockRateCurve_EnergyUse");
-                    fieldDefinitions.Add(new EnergyPricingCurveUnitizedGraphFieldDefinition(AxisType.XAxis,
+                    fieldDefinitions.Add(new EnergyPricingCurveUnitizedGraphFieldDefinition(AxisType.BottomAxis,
                                                                 this,
                                                                 new PatternCurveCollectionGraphField((Hashtable)energyUseHashtable,
                                                                                                     ((IUnitizedField)blockRateCurveField).WorkingUnitIndex,
@@ -113,7 +113,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components
                                                                 NumericPresentationManager[((IDomainField)blockRateCurveField).FieldType.NumericFormatterName]));
 
                     blockRateCurveField = aicflm.Field("BlockRateCurve_EnergyPrice");
-                    fieldDefinitions.Add(new UnitizedGraphFieldDefinition(AxisType.YAxis, 
+                    fieldDefinitions.Add(new UnitizedGraphFieldDefinition(AxisType.LeftAxis, 
                                                                           this,
                                                                           new PatternCurveCollectionGraphField((Hashtable)energyPriceHashtable, 
                                                                                      ((IUnitizedField)blockRateCurveField).WorkingUnitIndex,
@@ -130,7 +130,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components
                     GetBlockRateBasedOnDemandCurveGraphValues(cifm, out energyUsePerDemandHashtable, out energyPriceBasedOnDemandHashtable);
 
                     blockRateCurveField = cifm.Field("BlockRateBasedOnDemandCurve_EnergyUsePerDemand");
-                    fieldDefinitions.Add(new EnergyPricingCurveUnitizedGraphFieldDefinition(AxisType.XAxis,
+                    fieldDefinitions.Add(new EnergyPricingCurveUnitizedGraphFieldDefinition(AxisType.BottomAxis,
                         this, 
                         new PatternCurveCollectionGraphField((Hashtable)energyUsePerDemandHashtable,
                                                             ((IUnitizedField)blockRateCurveField).WorkingUnitIndex,
@@ -140,7 +140,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components
                                                     NumericPresentationManager[((IDomainField)blockRateCurveField).FieldType.NumericFormatterName]));
                    
                     blockRateCurveField = cifm.Field("BlockRateBasedOnDemandCurve_EnergyPrice");
-                    fieldDefinitions.Add(new UnitizedGraphFieldDefinition(AxisType.YAxis,
+                    fieldDefinitions.Add(new UnitizedGraphFieldDefinition(AxisType.LeftAxis,
                                                 this,
                                                 new PatternCurveCollectionGraphField((Hashtable)energyPriceBasedOnDemandHashtable, 
                                                              ((IUnitizedField)blockRateCurveField).WorkingUnitIndex,

@@ -273,7 +273,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
                                                                                         // An empty change list raises a general Set
                                                                                         // notification so the grid redraws the row's
                                                                                         // dependent cells.
-                                                                                        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Set, new ArrayList()));
+                                                                                        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
                                                                                      };
                                                                                     
                                                                                     Assistor.DoSinglePick();                                                                                    
@@ -346,7 +346,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
                                                                            QuickAddDateTimeEditorForm form = new QuickAddDateTimeEditorForm(model);
                                                                            if (FormLibrary.ShowDialog(form, ApplicationModel.UserInterface.OwnerWindow, true) == DialogResult.OK)
                                                                            {
-                                                                                 OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Set, new ArrayList(new[] { Position })));
+                                                                                 OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList(new[] { Position })));
                                                                            }
                                                                         })));         
          #endregion
@@ -367,7 +367,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
                                                                            QuickAddDateTimeEditorForm form = new QuickAddDateTimeEditorForm(model);
                                                                            if (FormLibrary.ShowDialog(form, ApplicationModel.UserInterface.OwnerWindow, true) == DialogResult.OK)
                                                                            {
-                                                                                 OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Set, new ArrayList(new[] { Position })));
+                                                                                 OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList(new[] { Position })));
                                                                            }
                                                                         })));
          #endregion
@@ -548,7 +548,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
       /// </summary>
       public void Refresh()
       {
-         this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Refresh, new ArrayList()));
+         this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
       }
 
       #endregion

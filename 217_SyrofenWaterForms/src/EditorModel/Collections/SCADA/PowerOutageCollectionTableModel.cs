@@ -46,7 +46,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
 
         public void Refresh()
         {
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reset, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
         #endregion Public voids
@@ -253,14 +253,14 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
                     QuickAddDateTimeEditorForm form = new QuickAddDateTimeEditorForm(model);
                     if (FormLibrary.ShowDialog(form, ApplicationModel.UserInterface.OwnerWindow, true) == DialogResult.OK)
                     {
-                        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Modified, new ArrayList(new int[] { Position })));
+                        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList(new int[] { Position })));
                     }
                 }
             )));
 
             domainField = CollectionFieldListManager.Field("PowerOutageCollection_StartTime");
             FieldDefinitions.Add(new DomainDateTimeFieldDefinition(this, domainField, domainField.Name, (domainField as IEditField).DefaultValue));
-            ((DomainDateTimeFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Format = DateTimeFormat.ShortTime;
+            ((DomainDateTimeFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Format = DateTimeFormat.Time;
             ((DomainDateTimeFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit", new string[] { }], new SimpleCommand(
                 delegate
                 {
@@ -268,7 +268,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
                     QuickAddDateTimeEditorForm form = new QuickAddDateTimeEditorForm(model);
                     if (FormLibrary.ShowDialog(form, ApplicationModel.UserInterface.OwnerWindow, true) == DialogResult.OK)
                     {
-                        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Modified, new ArrayList(new int[] { Position })));
+                        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList(new int[] { Position })));
                     }
                 }
             )));

@@ -48,7 +48,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
         {
             // A Reset with an empty list tells listeners to reload every row rather than specific
             // positions.
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reset, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
         public override bool IsSelectable(IFieldDefinition fd)
@@ -213,7 +213,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
                     {
                         // After OK only the current row is refreshed, because the dialog may have
                         // changed both of its date and time cells.
-                        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Update, new ArrayList(new int[] { this.Position })));
+                        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList(new int[] { this.Position })));
                     }
                 })));
 
@@ -230,7 +230,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
                     QuickAddDateTimeEditorForm form = new QuickAddDateTimeEditorForm(formRunner);
                     if (FormLibrary.ShowDialog(form, ApplicationModel.UserInterface.OwnerWindow, true) == System.Windows.Forms.DialogResult.OK)
                     {
-                        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Update, new ArrayList(new int[] { this.Position })));
+                        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList(new int[] { this.Position })));
                     }
                 })));
 

@@ -511,14 +511,14 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
             else //The Element has been deleted.
             {
                retlist.Add(new DictionaryEntryEx(TextManager.Current["elementDeleted"],
-                  hmIdCollection[0], DictionaryEntryExStringType.Label));
+                  hmIdCollection[0], DictionaryEntryExStringType.Key));
 
                return retlist;
             }
          }
          else
          {
-            retlist.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.Label));
+            retlist.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.Key));
             return retlist;
          }
       }

@@ -193,7 +193,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
             IField fBasePump = DomainDataSet.FieldManager.DomainElementField( "Physical_PumpStation", "Physical", "BasePump" );
             HmIDCollection ids = edm.ElementIDs();
 
-            IField flabel = DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.Node, 59);
+            IField flabel = DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.DomainElement, 59);
 
             for ( int i = 0 ; i < ids.Count ; i++ )
             {
@@ -203,7 +203,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
                 // cast.
                 if ( val != null && ( int )val == ( Element as CombinationPumpCurveElement ).ElementId )
                 {
-                    retList.Add( new DictionaryEntryEx( ewr.DisplayLabel( ids[ i ], ( string )flabel.GetValue( ids[ i ] ) ), ids[ i ], DictionaryEntryExStringType.Label ) );
+                    retList.Add( new DictionaryEntryEx( ewr.DisplayLabel( ids[ i ], ( string )flabel.GetValue( ids[ i ] ) ), ids[ i ], DictionaryEntryExStringType.Key ) );
                 }
             }
 

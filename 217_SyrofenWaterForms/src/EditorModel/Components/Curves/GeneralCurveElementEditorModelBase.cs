@@ -124,7 +124,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 
          // The wrapper formats the label with the project's element identifier format.
          ModelingElementManagerWrapper mmw = new ModelingElementManagerWrapper(manager, true, null, ((Syrofen.Framework.Application.IProject)domainProject).Options.ElementIdentifierFormat);
-         string label = (string)domainProject.DomainDataSet.FieldManager.ModelingElementField("Label", Syrofen.Domain.ModelingElementType.Pipe, elementTypeId).GetValue(element.ElementId);
+         string label = (string)domainProject.DomainDataSet.FieldManager.ModelingElementField("Label", Syrofen.Domain.ModelingElementType.DomainElement, elementTypeId).GetValue(element.ElementId);
          list.Add(new DictionaryEntryEx(mmw.DisplayLabel(element.ElementId, label), element.ElementId, DictionaryEntryExStringType.StringValue));
             
          return list;

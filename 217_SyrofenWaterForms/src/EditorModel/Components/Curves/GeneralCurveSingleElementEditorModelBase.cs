@@ -138,9 +138,9 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
             Syrofen.Domain.IModelingElementManager manager = DomainDataSet.DomainElementManager(elementTypeId);
 
             ModelingElementManagerWrapper mmw = new ModelingElementManagerWrapper(manager, true, null, Project.Options.ElementIdentifierFormat);
-            // The label field is looked up with ModelingElementType.Pipe for whatever element type
+            // The label field is looked up with ModelingElementType.DomainElement for whatever element type
             // the id resolves to.
-            string label = (string)DomainDataSet.FieldManager.ModelingElementField("Label", Syrofen.Domain.ModelingElementType.Pipe, elementTypeId).GetValue(element.ElementId);
+            string label = (string)DomainDataSet.FieldManager.ModelingElementField("Label", Syrofen.Domain.ModelingElementType.DomainElement, elementTypeId).GetValue(element.ElementId);
             list.Add(new DictionaryEntryEx(mmw.DisplayLabel(element.ElementId, label), element.ElementId, DictionaryEntryExStringType.StringValue));
          }
          else

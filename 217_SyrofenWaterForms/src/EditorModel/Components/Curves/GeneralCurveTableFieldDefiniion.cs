@@ -48,7 +48,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 
       public override FieldDataType FieldDataType
       {
-         get { return FieldDataType.Double; }
+         get { return FieldDataType.Real; }
       }
 
       public override string Name

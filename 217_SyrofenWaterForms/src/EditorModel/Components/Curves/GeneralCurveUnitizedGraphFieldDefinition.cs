@@ -77,15 +77,15 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
             // concrete type.
             if (Field.Name.StartsWith("GeneralCurveFlowUnitizedField"))
             {
-                returnValues = ((Support.Components.Curves.GeneralCurveFlowUnitizedField)Field).GetDoubles();
+                returnValues = ((Syrofen.Water.Forms.Support.Components.Curves.GeneralCurveFlowUnitizedField)Field).GetDoubles();
             }
             else if (Field.Name.StartsWith("GeneralCurveHeadUnitizedField"))
             {
-                returnValues = ((Support.Components.Curves.GeneralCurveHeadUnitizedField)Field).GetDoubles();
+                returnValues = ((Syrofen.Water.Forms.Support.Components.Curves.GeneralCurveHeadUnitizedField)Field).GetDoubles();
             }
             else if (Field.Name.StartsWith("GeneralCurvePressureUnitizedField"))
             {
-                returnValues = ((Support.Components.Curves.GeneralCurvePressureUnitizedField)Field).GetDoubles();
+                returnValues = ((Syrofen.Water.Forms.Support.Components.Curves.GeneralCurvePressureUnitizedField)Field).GetDoubles();
             }
             else
             {

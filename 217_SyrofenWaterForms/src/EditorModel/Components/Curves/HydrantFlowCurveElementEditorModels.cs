@@ -116,7 +116,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 			IList anindexarraylist = new ArrayList(1);
 			anindexarraylist.Add(aposition);
 
-			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsAttributesChanged, anindexarraylist, ListViewItemAttributeChangeType.Text));
+			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsAttributesChanged, anindexarraylist, ListViewItemAttributeChangeType.LabelChanged));
 			Commit();
 
 			return true;

@@ -541,7 +541,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 			// Times come from the "EpaNetEngine" results for the active scenario; the list is
 			// rebuilt on every call, so it follows scenario changes.
 			double[] times = dataset.NumericalEngine("EpaNetEngine").ResultDataConnection.TimeStepsInSeconds(dataset.ScenarioManager.ActiveScenarioID);
-			NumericFormatter flowFormatter = this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ElapsedTime)];
+			NumericFormatter flowFormatter = this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)];
 			NumericConversionHandler nch = new NumericConversionHandler(Unit.Seconds, flowFormatter);
 			IList times_in_displayUnits = new ArrayList(times.Length);
 

@@ -59,7 +59,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 		/// </summary>
 		public void Refresh()
 		{
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.FullRefresh, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
 		/// <summary>
 		///     <para> Returns the totalizing flow meter at the given position, or null.
@@ -98,7 +98,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 			UpdateManager(tfm);
 			// A full refresh goes out even though only one item was added, so subscribers rebuild
 			// the whole list. The empty list means no particular items are named.
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.FullRefresh, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
 		/// <summary>
 		///     <para> Clears the position and creates a temporary totalizing flow meter.
@@ -308,8 +308,8 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 			else
 			{
 				StackTrace stackTrace = new StackTrace(true);
-				TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "RemoveElementIndex", "The index " + id + " is invalid.");
-				TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "RemoveElementIndex", stackTrace.ToString());
+				TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "RemoveElementIndex", "The index " + id + " is invalid.");
+				TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "RemoveElementIndex", stackTrace.ToString());
 			}
 		}
 

@@ -214,7 +214,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             // does not keep the filter active on this path.
             usefilter = ElementIds.Count > 0;
 
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Refresh, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 
             OnControlsFiltered(ControlToolbarType.Actions, this.Count, ((IListManager)Manager).Count, usefilter);
             if (!usefilter)
@@ -258,7 +258,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             usefilter = FilterOnControlSet(controlSetFltr, false);
             if (originalCount != ElementIds.Count)
             {
-               OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Refresh, new ArrayList()));
+               OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
             }
 
             InitializePosition();
@@ -421,30 +421,30 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             IEditField elementTypefield = EditableSupportElementField("ElementType");
             switch ((DomainElementType)Manager.DomainDataSet.DomainElementTypeID(id))
             {
-               case DomainElementType.Junction:
+               case DomainElementType.IdahoJunctionElementManager:
                case DomainElementType.JunctionInModel:
                   elementTypefield.SetValue(actionID, ElementTypeEnum.JunctionInModel);
                   break;
                // A reservoir is given the Pipe element type, so its actions use the pipe
                // attributes and statuses.
-               case DomainElementType.Pipe:
+               case DomainElementType.IdahoPipeElementManager:
                case DomainElementType.ReservoirInModel:
                   elementTypefield.SetValue(actionID, ElementTypeEnum.Pipe);
                   break;
                case DomainElementType.HydraulicCheckValve:
                   elementTypefield.SetValue(actionID, ElementTypeEnum.HydraulicCheckValve);
                   break;
-               case DomainElementType.FlowControlValve:
+               case DomainElementType.FCVElementManager:
                   elementTypefield.SetValue(actionID, ElementTypeEnum.FlowControlValve);
                   break;
                // The three pressure valve kinds share one element type, and with it one set of
                // pressure valve attributes.
-               case DomainElementType.PressureReducingValve:
-               case DomainElementType.PressureSustainingValve:
-               case DomainElementType.PressureBreakerValve:
+               case DomainElementType.PRVElementManager:
+               case DomainElementType.PSVElementManager:
+               case DomainElementType.PBVElementManager:
                   elementTypefield.SetValue(actionID, ElementTypeEnum.PressureRegulatingValve);
                   break;
-               case DomainElementType.GeneralPurposeValve:
+               case DomainElementType.GPVElementManager:
                   elementTypefield.SetValue(actionID, ElementTypeEnum.GeneralPurposeValve);
                   break;
                // Any other type leaves the action's element type unchanged; the message only goes
@@ -844,7 +844,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 
                if (refresh)
                {
-                  OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Refresh, new ArrayList()));
+                  OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
                }
 
                return true;
@@ -988,28 +988,28 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                   IEditField ef = EditableSupportElementField("ElementType");
                   switch ((DomainElementType)Manager.DomainDataSet.DomainElementTypeID(elementId))
                   {
-                     case DomainElementType.Junction:
+                     case DomainElementType.IdahoJunctionElementManager:
                      case DomainElementType.JunctionInModel:
                         // The element type is written to the current action, ElementId, rather
                         // than the row asked for, so this read changes the current action.
                         ef.SetValue(ElementId, ElementTypeEnum.JunctionInModel);
                         break;
-                     case DomainElementType.Pipe:
+                     case DomainElementType.IdahoPipeElementManager:
                      case DomainElementType.ReservoirInModel:
                         ef.SetValue(ElementId, ElementTypeEnum.Pipe);
                         break;
                      case DomainElementType.HydraulicCheckValve:
                         ef.SetValue(ElementId, ElementTypeEnum.HydraulicCheckValve);
                         break;
-                     case DomainElementType.FlowControlValve:
+                     case DomainElementType.FCVElementManager:
                         ef.SetValue(ElementId, ElementTypeEnum.FlowControlValve);
                         break;
-                     case DomainElementType.PressureReducingValve:
-                     case DomainElementType.PressureSustainingValve:
-                     case DomainElementType.PressureBreakerValve:
+                     case DomainElementType.PRVElementManager:
+                     case DomainElementType.PSVElementManager:
+                     case DomainElementType.PBVElementManager:
                         ef.SetValue(ElementId, ElementTypeEnum.PressureRegulatingValve);
                         break;
-                     case DomainElementType.GeneralPurposeValve:
+                     case DomainElementType.GPVElementManager:
                         ef.SetValue(ElementId, ElementTypeEnum.GeneralPurposeValve);
                         break;
                      default:
@@ -1082,18 +1082,18 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             case HmiProductBeta.WaterCAD:
             case HmiProductBeta.HAMMER:
             case HmiProductBeta.HAMMERLITE:
-               filteredTypes = new int[] { (int)DomainElementType.Pipe, (int)DomainElementType.Junction };
+               filteredTypes = new int[] { (int)DomainElementType.IdahoPipeElementManager, (int)DomainElementType.IdahoJunctionElementManager };
                break;
             default:
                filteredTypes = new int[] { 
-               (int)DomainElementType.Pipe, 
+               (int)DomainElementType.IdahoPipeElementManager, 
                (int)DomainElementType.JunctionInModel,
                (int)DomainElementType.HydraulicCheckValve, 
-               (int)DomainElementType.FlowControlValve,
-               (int)DomainElementType.GeneralPurposeValve,
-               (int)DomainElementType.PressureReducingValve, 
-               (int)DomainElementType.PressureSustainingValve,
-               (int)DomainElementType.PressureBreakerValve, 
+               (int)DomainElementType.FCVElementManager,
+               (int)DomainElementType.GPVElementManager,
+               (int)DomainElementType.PRVElementManager, 
+               (int)DomainElementType.PSVElementManager,
+               (int)DomainElementType.PBVElementManager, 
                (int)DomainElementType.ReservoirInModel
                };
                break;
@@ -1262,18 +1262,18 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                context = new FilterContextCollection();
                // Type 1 is excluded, so the result is limited to the containing actions whose type
                // is not 1, taken from the IDs found above.
-               context.Add(ctf, ComparisonOperator.NotEquals, 1);
+               context.Add(ctf, ComparisonOperator.NotEqualTo, 1);
                context.IdsToFilter = actionIDs;
                actionIDs = (HmIDCollection)((ISelectableManager)Manager).SelectElementIDs(new SortContextCollection(), context);
 
                ElementIds = actionIDs;
-               OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Refresh, new ArrayList()));
+               OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
                filterOk = true;
             }
          }
          catch (Exception ex)
          {
-            TraceLibrary.WriteLine(HmTraceLevel.Error, this, "FilterCompositeActions", ex);
+            TraceLibrary.WriteLine(HmTraceLevel.Release, this, "FilterCompositeActions", ex);
             filterOk = false;
          }
 

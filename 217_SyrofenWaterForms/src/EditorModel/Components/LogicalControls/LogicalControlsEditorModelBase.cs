@@ -192,7 +192,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
         {
             UnloadManager();
             UpdateManager((IDomainProject)apea.Project);
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Refresh, null));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, null));
         }
 
         public virtual void HandleProjectChanged( ProjectEventArgs apea )
@@ -206,7 +206,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             {
                 UnloadManager();
                 UpdateManager( (IDomainProject)apea.Project );
-                OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.Refresh, null ) );
+                OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemsReset, null ) );
             }
         }
 
@@ -218,7 +218,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                 return;
 
             UnloadManager();
-            OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.Refresh, null ) );
+            OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemsReset, null ) );
         }
         #endregion
 
@@ -267,7 +267,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                 int intPosition = Position;
                 IList list = new ArrayList(1);
                 list.Add(Position);
-                OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.Update, list, ListViewItemAttributeChangeType.Icon));
+                OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, list, ListViewItemAttributeChangeType.Icon));
 
                 // If old selection is still valid, re-select, else select first
                 if (ElementIdAt(intPosition) > -1)
@@ -685,7 +685,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                 if (refresh)
                 {
                     SelectedIds = ElementIds;
-                    OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.Refresh, (IList)new ArrayList() ) );
+                    OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemsReset, (IList)new ArrayList() ) );
                     InitializePosition();
                 }
             }
@@ -797,9 +797,9 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 
             switch (afieldEdit.FieldDataType)
             {
-                case FieldDataType.String:
+                case FieldDataType.Text:
                 case FieldDataType.Integer:
-                case FieldDataType.Double:
+                case FieldDataType.Real:
                 case FieldDataType.Boolean:
                     fieldDefinition = new DomainFieldDefinition(this, afieldEdit, afieldEdit.Name, afieldEdit.DefaultValue);
                     break;
@@ -989,8 +989,8 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             //// Get the unique ids from both BindingFieldTable and the SC_LogicalType_BindingFields.
             //// Because we do not create the fields automatically it is possible that the binding between
             //// controls and elements could actually exist in either table.
-            HmIDCollection combinedUniqueID = UniqueValueLibrary.GetUniqueConditionActionElementIDs(EditableSupportElementField("IdahoControl_ControlAction"), Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.ControlAction), Syrofen.Domain.SupportElementType.ControlAction);
-            HmIDCollection uniqueSimpleIDs = UniqueValueLibrary.GetUniqueConditionActionElementIDs(EditableSupportElementField("LogicalType_ElseAction"), Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.ControlAction), Syrofen.Domain.SupportElementType.ControlAction);
+            HmIDCollection combinedUniqueID = UniqueValueLibrary.GetUniqueConditionActionElementIDs(EditableSupportElementField("IdahoControl_ControlAction"), Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.IdahoControlActionElementManager), Syrofen.Domain.SupportElementType.IdahoControlActionElementManager);
+            HmIDCollection uniqueSimpleIDs = UniqueValueLibrary.GetUniqueConditionActionElementIDs(EditableSupportElementField("LogicalType_ElseAction"), Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.IdahoControlActionElementManager), Syrofen.Domain.SupportElementType.IdahoControlActionElementManager);
             for (int i = 0; i < uniqueSimpleIDs.Count; i++)
             {
                 if (combinedUniqueID.IndexOf(uniqueSimpleIDs[i]) == -1)
@@ -1000,13 +1000,13 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             }
 
             //// Fill choices list, also storing the vaild items in the elementsFilterMap.
-            ISupportElementManager manager = Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.ControlAction);
+            ISupportElementManager manager = Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.IdahoControlActionElementManager);
             IField field = manager.SupportElementField("SimpleActionType_Element");
 
             //// Get a list of valid pump ids from the stations
             AddPumpStationChoices((IDomainField)field, AdditionalActionIDs);
 
-            m_listFilterActionElements = UniqueValueLibrary.GetChoicesFor(field, combinedUniqueID, manager, Project.Options.ElementIdentifierFormat, AdditionalActionIDs, Syrofen.Domain.SupportElementType.ControlAction);
+            m_listFilterActionElements = UniqueValueLibrary.GetChoicesFor(field, combinedUniqueID, manager, Project.Options.ElementIdentifierFormat, AdditionalActionIDs, Syrofen.Domain.SupportElementType.IdahoControlActionElementManager);
 
             UpdateCurrentActionMap(m_listFilterActionElements);
 
@@ -1346,14 +1346,14 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                 {
                     ids.AddRange(UniqueValueLibrary.ActionsWithElement(
                         id,
-                        Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.ControlAction)));
+                        Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.IdahoControlActionElementManager)));
                 }
             }
             else
             {
                 ids = UniqueValueLibrary.ActionsWithElement(
                     actionElementID,
-                    Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.ControlAction));
+                    Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.IdahoControlActionElementManager));
             }
 
             return ids;
@@ -1494,7 +1494,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 
             Project = project;
 
-            TraceLibrary.WriteLine( HmTraceLevel.Verbose, this, "UpdateManager", project.FullPath );
+            TraceLibrary.WriteLine( HmTraceLevel.Debug2, this, "UpdateManager", project.FullPath );
 
             //// Get the related supporting element manager.
             m_manager = ((DomainProjectBase)project).GetSupportManager( ElementTypeID );
@@ -1724,7 +1724,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                 return true;
             }
 
-            if (elementTypeId == (int)Syrofen.Domain.SupportElementType.ControlAction)
+            if (elementTypeId == (int)Syrofen.Domain.SupportElementType.IdahoControlActionElementManager)
             {
                 return true;
             }

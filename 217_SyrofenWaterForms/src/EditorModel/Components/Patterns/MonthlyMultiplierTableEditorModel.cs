@@ -10,7 +10,6 @@ using Syrofen.Support.Support;
 using Syrofen.Support.User;
 
 using Syrofen.Water.Forms.Support.Components.Patterns;
-using EditorContext = Syrofen.Water.Forms.EditorModel.Domain.EditorContext;
 
 namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 {

@@ -8,7 +8,6 @@ using Syrofen.Support.User;
 
 using Syrofen.Water.Forms.EditorModel.Components.Patterns;
 
-using EditorContext = Syrofen.Water.Forms.EditorModel.Domain.EditorContext;
 using Syrofen.Framework.Adapting;
 
 namespace Syrofen.Water.Forms.EditorModel.Components.Patterns

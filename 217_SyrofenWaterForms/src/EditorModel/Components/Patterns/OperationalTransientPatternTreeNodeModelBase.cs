@@ -6,7 +6,6 @@ using Syrofen.Water.Forms.EditorModel.Components.Patterns;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 
-using EditorContext = Syrofen.Water.Forms.EditorModel.Domain.EditorContext;
 
 namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 {

@@ -9,7 +9,6 @@ using Syrofen.Support.User;
 
 using Syrofen.Water.Forms.EditorModel.Components.Patterns;
 
-using EditorContext = Syrofen.Water.Forms.EditorModel.Domain.EditorContext;
 
 namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 {

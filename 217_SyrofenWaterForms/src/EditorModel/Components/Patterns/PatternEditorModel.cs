@@ -103,7 +103,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
             // never see a half-initialised copy.
             IList changeArgs = new ArrayList();
             changeArgs.Add(intNewId);
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Added, changeArgs));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsAdded, changeArgs));
             // Reset here so new patterns created afterwards get category-based default labels
             // again.
             IsCopying = false;
@@ -640,8 +640,8 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
             switch (afieldEdit.FieldDataType)
             {
                 case FieldDataType.Boolean:
-                case FieldDataType.Date:
-                case FieldDataType.Int32:
+                case FieldDataType.DateTime:
+                case FieldDataType.Integer:
                 case FieldDataType.Text:
                     fieldDefinition = new DomainFieldDefinition(this, afieldEdit, afieldEdit.Name, afieldEdit.DefaultValue);
                     break;
@@ -655,10 +655,10 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
                         fieldDefinition = new UnitizedDomainFieldDefinition(this, afieldEdit, afieldEdit.Name, afieldEdit.DefaultValue, NumericPresentationManager[gft.NumericFormatterName]);
                     }
                     break;
-                case FieldDataType.Reference:
+                case FieldDataType.Referenced:
                     TraceLibrary.WriteLine(TraceLibrary.CurrentTraceLevel, this, "NewFieldDefinition", "Ignoring Referenced field type.");
                     break;
-                case FieldDataType.Enumeration:
+                case FieldDataType.Enumerated:
                     fieldDefinition = ChoiceFieldDefinitionFactory.New(afieldEdit.Name, this, (IEnumeratedField)afieldEdit);
 
                     break;

@@ -51,7 +51,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 
         public override FieldDataType FieldDataType
         {
-            get { return FieldDataType.String; }
+            get { return FieldDataType.Text; }
         }
 
         protected override string DefaultLabel

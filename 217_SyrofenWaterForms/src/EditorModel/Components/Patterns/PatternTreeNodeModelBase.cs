@@ -30,7 +30,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 		/// <param name="patternCategory">Category of the node.</param>
 		/// <param name="amanagerPattern">Manager of all patterns.</param>
 		/// <param name="id">Element ID of pattern.</param>
-        public PatternTreeNodeModelBase(Domain.LibraryObjects.PatternCategoryEnum patternCategory, ISupportElementManager amanagerPattern, int id)
+        public PatternTreeNodeModelBase(Syrofen.Domain.LibraryObjects.PatternCategoryEnum patternCategory, ISupportElementManager amanagerPattern, int id)
             : base ((int)patternCategory, id)
 		{
 

@@ -76,14 +76,14 @@ namespace Syrofen.Water.Forms.EditorModel.Domain.Polygons {
                     case FieldDataType.Integer:
                         fd = new DomainFieldDefinition(this, fld, fld.Name, 0);
                         break;
-                    case FieldDataType.Reference:
+                    case FieldDataType.Referenced:
                         fd = ChoiceFieldDefinitionFactory.New(fld.Name, this, fld, ((IReferenceField)fld).ReferencedElementManager,
                             ElementIdentifierFormat.LabelDescription);
                         break;
-                    case FieldDataType.Double:
+                    case FieldDataType.Real:
                         fd = new UnitizedDomainFieldDefinition(this, fld, fld.Name, 0.0, NumericPresentationManager[((IDomainField)fld).FieldType.NumericFormatterName]);
                         break;
-                    case FieldDataType.String:
+                    case FieldDataType.Text:
                     case FieldDataType.StringList:
                         fd = new DomainFieldDefinition(this, fld, fld.Name, string.Empty);
                         break;

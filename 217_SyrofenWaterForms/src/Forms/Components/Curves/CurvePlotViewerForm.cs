@@ -392,7 +392,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves
                }
                catch(System.ComponentModel.Win32Exception ex)
                {
-                  TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Error, ex.Message);
+                  TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Release, ex.Message);
                }
             }
          }

@@ -299,7 +299,7 @@ namespace Syrofen.Water.Forms.Forms.Components.LogicalControls
             this.flexGridControl.IsDockingWindow = false;
             this.flexGridControl.ListViewMode = false;
             this.flexGridControl.Name = "flexGridControl";
-            this.flexGridControl.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Pipe;
+            this.flexGridControl.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
             this.flexGridControl.RefreshAfterGlobalEdit = false;
             this.flexGridControl.SupportsColumnTooltips = false;
             this.flexGridControl.TableModel = null;

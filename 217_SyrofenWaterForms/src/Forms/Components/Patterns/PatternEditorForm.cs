@@ -224,7 +224,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Patterns
 			resources.ApplyResources(this.flexGridControlValveRelativeClosureMonthly, "flexGridControlValveRelativeClosureMonthly");
 			this.flexGridControlValveRelativeClosureMonthly.IsDockingWindow = false;
 			this.flexGridControlValveRelativeClosureMonthly.Name = "flexGridControlValveRelativeClosureMonthly";
-			this.flexGridControlValveRelativeClosureMonthly.QueryModelingElementType = ModelingElementType.Element;
+			this.flexGridControlValveRelativeClosureMonthly.QueryModelingElementType = ModelingElementType.DomainElement;
 			this.flexGridControlValveRelativeClosureMonthly.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlValveRelativeClosureMonthly, ((bool)(resources.GetObject("flexGridControlValveRelativeClosureMonthly.ShowHelp"))));
 			this.flexGridControlValveRelativeClosureMonthly.SupportsColumnTooltips = false;
@@ -247,7 +247,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Patterns
 			resources.ApplyResources(this.flexGridControlValveRelativeClosureDaily, "flexGridControlValveRelativeClosureDaily");
 			this.flexGridControlValveRelativeClosureDaily.IsDockingWindow = false;
 			this.flexGridControlValveRelativeClosureDaily.Name = "flexGridControlValveRelativeClosureDaily";
-			this.flexGridControlValveRelativeClosureDaily.QueryModelingElementType = ModelingElementType.Element;
+			this.flexGridControlValveRelativeClosureDaily.QueryModelingElementType = ModelingElementType.DomainElement;
 			this.flexGridControlValveRelativeClosureDaily.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlValveRelativeClosureDaily, ((bool)(resources.GetObject("flexGridControlValveRelativeClosureDaily.ShowHelp"))));
 			this.flexGridControlValveRelativeClosureDaily.SupportsColumnTooltips = false;
@@ -495,7 +495,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Patterns
 			resources.ApplyResources(this.flexGridControlDaily, "flexGridControlDaily");
 			this.flexGridControlDaily.IsDockingWindow = false;
 			this.flexGridControlDaily.Name = "flexGridControlDaily";
-			this.flexGridControlDaily.QueryModelingElementType = ModelingElementType.Element;
+			this.flexGridControlDaily.QueryModelingElementType = ModelingElementType.DomainElement;
 			this.flexGridControlDaily.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlDaily, ((bool)(resources.GetObject("flexGridControlDaily.ShowHelp"))));
 			this.flexGridControlDaily.SupportsColumnTooltips = false;
@@ -518,7 +518,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Patterns
 			resources.ApplyResources(this.flexGridControlMonthly, "flexGridControlMonthly");
 			this.flexGridControlMonthly.IsDockingWindow = false;
 			this.flexGridControlMonthly.Name = "flexGridControlMonthly";
-			this.flexGridControlMonthly.QueryModelingElementType = ModelingElementType.Element;
+			this.flexGridControlMonthly.QueryModelingElementType = ModelingElementType.DomainElement;
 			this.flexGridControlMonthly.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlMonthly, ((bool)(resources.GetObject("flexGridControlMonthly.ShowHelp"))));
 			this.flexGridControlMonthly.SupportsColumnTooltips = false;
@@ -935,11 +935,11 @@ namespace Syrofen.Water.Forms.Forms.Components.Patterns
 		/// </summary>
 		private void PatternEditorModel_ItemsChanged(object aobject, Framework.Adapting.ItemsChangedEventArgs e)
 		{
-			if(e.ItemChangeType == ItemChangeType.Add)
+			if(e.ItemChangeType == ItemChangeType.ItemsAdded)
 			{
 				RefreshBoundControls(this, EventArgs.Empty);
 			}
-			if(e.ItemChangeType == ItemChangeType.Remove)
+			if(e.ItemChangeType == ItemChangeType.ItemsRemoved)
 			{
 				RefreshGraph();
 			}
@@ -1359,7 +1359,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Patterns
         /// </summary>
         private void HandleCollectionFieldDefinitionControlItemsChanged(Syrofen.Framework.Adapting.ItemsChangedEventArgs e)
         {
-            if (e.ItemChangeType == ItemChangeType.Add)
+            if (e.ItemChangeType == ItemChangeType.ItemsAdded)
             {
                 ValidateInput();
                 RefreshGraph();
@@ -1368,7 +1368,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Patterns
 
         private void HandleFlexGridControlItemsChanged(Syrofen.Framework.Adapting.ItemsChangedEventArgs e)
         {
-            if (e.ItemChangeType == ItemChangeType.Add)
+            if (e.ItemChangeType == ItemChangeType.ItemsAdded)
             {
                 RefreshGraph();
             }

@@ -254,7 +254,7 @@ namespace Syrofen.Water.Forms.Library.Components.LogicalControls
 			// first field registered under a name is kept.
 			if (dictionary.Contains(field.Name))
 			{
-                TraceLibrary.WriteLine(HmTraceLevel.Verbose, typeof(LogicalControlLibrary), "AddField", "Field '" + field.Name + "' already added.  Original Field:  " + dictionary[field.Name].GetHashCode().ToString() + "; New Field:  " + field.GetHashCode().ToString());
+                TraceLibrary.WriteLine(HmTraceLevel.Debug2, typeof(LogicalControlLibrary), "AddField", "Field '" + field.Name + "' already added.  Original Field:  " + dictionary[field.Name].GetHashCode().ToString() + "; New Field:  " + field.GetHashCode().ToString());
 				return;
 			}
 			dictionary.Add(field.Name, field);

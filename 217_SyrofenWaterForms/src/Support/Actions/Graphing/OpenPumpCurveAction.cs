@@ -61,7 +61,7 @@ namespace Syrofen.Water.Forms.Support.Actions.Graphing
 
             WaterEditorFormModelFactory waterEditorFormModelFactory = (WaterEditorFormModelFactory)(((GraphicalApplicationModel)applicationModel).EditorFormModelFactory);
 
-            IDomainElementManager domainElementManager = domainProject.DomainDataSet.DomainElementManager(DomainElementType.Pump);
+            IDomainElementManager domainElementManager = domainProject.DomainDataSet.DomainElementManager(DomainElementType.PumpElementManager);
             IField hmiActiveTopologyIsActiveField = domainElementManager.DomainElementField(WaterDomainFieldNames.HMIActiveTopologyIsActive, WaterDomainElementCategories.HMIActiveTopology);
 
             // The cast assumes the field always yields a bool. A DBNull value would throw here.

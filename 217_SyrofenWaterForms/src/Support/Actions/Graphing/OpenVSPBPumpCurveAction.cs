@@ -65,7 +65,7 @@ namespace Syrofen.Water.Forms.Support.Actions.Graphing
 
             // The pump station manager is used for both the active flag and the definition lookup,
             // so ElementID must be a pump station.
-            IDomainElementManager domainElementManager = domainProject.DomainDataSet.DomainElementManager(DomainElementType.PumpStation);
+            IDomainElementManager domainElementManager = domainProject.DomainDataSet.DomainElementManager(DomainElementType.PumpStationElementManager);
             IField hmiActiveTopologyIsActiveField = domainElementManager.DomainElementField(WaterDomainFieldNames.HMIActiveTopologyIsActive, WaterDomainElementCategories.HMIActiveTopology);
 
             if ((bool)hmiActiveTopologyIsActiveField.GetValue(ElementID)) //continue

@@ -98,7 +98,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
 
       public FieldDataType FieldDataType
       {
-         get { return FieldDataType.DOUBLE; }
+         get { return FieldDataType.Real; }
       }
 
       public string Label
@@ -118,13 +118,13 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
       
       public UnitConversionManager.UnitIndex WorkingUnitIndex
       {
-         get { return UnitConversionManager.UnitIndex.Percent; }
+         get { return UnitConversionManager.UnitIndex.PercentPercent; }
          set { }
       }
 
       public UnitConversionManager.UnitIndex StorageUnitIndex
       {
-         get { return UnitConversionManager.UnitIndex.Percent; }
+         get { return UnitConversionManager.UnitIndex.PercentPercent; }
       } 
       #endregion
 

@@ -97,7 +97,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
 
       public FieldDataType FieldDataType
       {
-         get { return FieldDataType.DOUBLE; }
+         get { return FieldDataType.Real; }
       }
 
       public string Label

@@ -34,7 +34,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
 
       public FieldDataType FieldDataType
       {
-         get { return FieldDataType.INT; }
+         get { return FieldDataType.Integer; }
       }
 
       public int Id

@@ -722,7 +722,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
         {
             get
             {
-                return FieldDataType.CollectionField;
+                return FieldDataType.Collection;
             }
         }
 

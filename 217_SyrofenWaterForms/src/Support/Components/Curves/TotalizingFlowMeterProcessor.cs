@@ -129,25 +129,25 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
 						case DomainElementType.LoadableNode:
 							field = DomainDataSet.FieldManager.ResultField( "PressureSystemLoadableNodeResults_CalculatedLoad", numericalEngine.NumericalEngineTypeName, "PressureSystemLoadableNodeResults" );
 							break;
-						case DomainElementType.PRV:
-						case DomainElementType.PSV:
-						case DomainElementType.PBV:
-						case DomainElementType.FCV:
-						case DomainElementType.TCV:
-						case DomainElementType.GPV:
+						case DomainElementType.PRVElementManager:
+						case DomainElementType.PSVElementManager:
+						case DomainElementType.PBVElementManager:
+						case DomainElementType.FCVElementManager:
+						case DomainElementType.TCVElementManager:
+						case DomainElementType.GPVElementManager:
 							field = ValveDischargeField;
 							break;
-						case DomainElementType.Pump:
+						case DomainElementType.PumpElementManager:
 						case DomainElementType.VSP:
 							field = PumpAbsoluteFlowField;
 							break;
-						case DomainElementType.Pipe:
-						case DomainElementType.Channel:
+						case DomainElementType.IdahoPipeElementManager:
+						case DomainElementType.ChannelElementManager:
 							field = PipeDischargeField;
 							break;
-						case DomainElementType.Reservoir:
+						case DomainElementType.IdahoReservoirElementManager:
 							break;
-						case DomainElementType.Tank:
+						case DomainElementType.IdahoTankElementManager:
 							break;
 						case DomainElementType.ThresholdSurge:
 							break;

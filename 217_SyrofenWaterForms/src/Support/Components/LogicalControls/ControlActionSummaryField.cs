@@ -418,7 +418,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
 
          if ((object)LabelFields[aintDomainElementType] == null)
          {
-            LabelFields[aintDomainElementType] = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Element, aintDomainElementType);
+            LabelFields[aintDomainElementType] = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, aintDomainElementType);
          }
 
          return (IField)LabelFields[aintDomainElementType];

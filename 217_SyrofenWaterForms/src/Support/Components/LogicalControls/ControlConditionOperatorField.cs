@@ -53,7 +53,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
 
 		public FieldDataType FieldDataType
 		{
-			get {return FieldDataType.String;}
+			get {return FieldDataType.Text;}
 		}
 
 		public string Label

@@ -643,44 +643,44 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
                 switch ((DomainElementType)DomainDataSet.DomainElementTypeID(id))
                 {
                     case DomainElementType.Culverts:
-                    case DomainElementType.Conduit:
+                    case DomainElementType.ConduitElementManager:
                         return this.GetPipeAttribute(astringMask, aintId);
 
-                    case DomainElementType.Pump:
+                    case DomainElementType.PumpElementManager:
                         return this.GetPumpAttribute(astringMask, aintId);
 
                     case DomainElementType.JunctionNode:
                     case DomainElementType.FireHydrant:
                     case DomainElementType.Client:
-                    case DomainElementType.Demand:
+                    case DomainElementType.IdahoDemandNodeElementManager:
                         return this.GetNodeAttribute(astringMask, aintId);
 
-                    case DomainElementType.Tank:
+                    case DomainElementType.IdahoTankElementManager:
                         return this.GetTankAttribute(astringMask, aintId);
 
                     // Reservoirs use the tank attribute field and text through
                     // GetWetWellAttribute.
-                    case DomainElementType.Reservoir:
+                    case DomainElementType.IdahoReservoirElementManager:
                         return this.GetWetWellAttribute(astringMask, aintId);
                         
-                    case DomainElementType.HydroTank:
+                    case DomainElementType.HydropneumaticTankElementManager:
                         return this.GetHydroTankAttribute(astringMask, aintId);
 
                     case DomainElementType.SurgeTank:
                         return this.GetSurgeTankAttribute(astringMask, aintId);
 
-                    case DomainElementType.GPV:
+                    case DomainElementType.GPVElementManager:
                         return this.GetGPVAttribute(astringMask, aintId);
 
-                    case DomainElementType.TCV:
+                    case DomainElementType.TCVElementManager:
                         return this.GetTCVAttribute(astringMask, aintId);
 
-                    case DomainElementType.FCV:
+                    case DomainElementType.FCVElementManager:
                         return this.GetFCVAttribute(astringMask, aintId);
 
-                    case DomainElementType.PRV:
-                    case DomainElementType.PSV:
-                    case DomainElementType.PBV:
+                    case DomainElementType.PRVElementManager:
+                    case DomainElementType.PSVElementManager:
+                    case DomainElementType.PBVElementManager:
                         return this.GetPressureValveAttribute(astringMask, aintId);
                         
                     default:
@@ -1013,42 +1013,42 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
                 switch ((DomainElementType)DomainDataSet.DomainElementTypeID(id))
                 {
                     case DomainElementType.Culverts:
-                    case DomainElementType.Conduit:
+                    case DomainElementType.ConduitElementManager:
                         return this.GetPipeValueUnit(astringMask, aintId);
 
-                    case DomainElementType.Pump:
+                    case DomainElementType.PumpElementManager:
                         return this.GetPumpValueUnit(astringMask, aintId);
 
                     case DomainElementType.JunctionNode:
                     case DomainElementType.FireHydrant:
                     case DomainElementType.Client:
-                    case DomainElementType.Demand:
+                    case DomainElementType.IdahoDemandNodeElementManager:
                         return this.GetNodeValueUnit(astringMask, aintId);
 
-                    case DomainElementType.Tank:
+                    case DomainElementType.IdahoTankElementManager:
                         return this.GetTankValueUnit(astringMask, aintId);
 
-                    case DomainElementType.Reservoir:
+                    case DomainElementType.IdahoReservoirElementManager:
                         return this.GetWetWellValueUnit(astringMask, aintId);
                         
-                    case DomainElementType.HydroTank:
+                    case DomainElementType.HydropneumaticTankElementManager:
                         return this.GetHydroTankUnit(astringMask, aintId);
 
                     case DomainElementType.SurgeTank:
                         return this.GetSurgeTankUnit(astringMask, aintId);
 
-                    case DomainElementType.GPV:
+                    case DomainElementType.GPVElementManager:
                         return this.GetGPVValueUnit(astringMask, aintId);
 
-                    case DomainElementType.TCV:
+                    case DomainElementType.TCVElementManager:
                         return this.GetTCVValueUnit(astringMask, aintId);
 
-                    case DomainElementType.FCV:
+                    case DomainElementType.FCVElementManager:
                         return this.GetFCVValueUnit(astringMask, aintId);
 
-                    case DomainElementType.PRV:
-                    case DomainElementType.PSV:
-                    case DomainElementType.PBV:
+                    case DomainElementType.PRVElementManager:
+                    case DomainElementType.PSVElementManager:
+                    case DomainElementType.PBVElementManager:
                         return this.GetPressureValveValueUnit(astringMask, aintId);
                         
                     default:
@@ -1074,42 +1074,42 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
                 switch ((DomainElementType)DomainDataSet.DomainElementTypeID(id))
                 {
                     case DomainElementType.Culverts:
-                    case DomainElementType.Conduit:
+                    case DomainElementType.ConduitElementManager:
                         return this.GetPipeValue(astringMask, aintId);
 
-                    case DomainElementType.Pump:
+                    case DomainElementType.PumpElementManager:
                         return this.GetPumpValue(astringMask, aintId);
 
                     case DomainElementType.JunctionNode:
                     case DomainElementType.FireHydrant:
                     case DomainElementType.Client:
-                    case DomainElementType.Demand:
+                    case DomainElementType.IdahoDemandNodeElementManager:
                         return this.GetNodeValue(astringMask, aintId);
 
-                    case DomainElementType.Tank:
+                    case DomainElementType.IdahoTankElementManager:
                         return this.GetTankValue(astringMask, aintId);
 
-                    case DomainElementType.Reservoir:
+                    case DomainElementType.IdahoReservoirElementManager:
                         return this.GetWetWellValue(astringMask, aintId);
                         
-                    case DomainElementType.HydroTank:
+                    case DomainElementType.HydropneumaticTankElementManager:
                         return this.GetHydroTankValue(astringMask, aintId);
 
                     case DomainElementType.SurgeTank:
                         return this.GetSurgeTankValue(astringMask, aintId);
 
-                    case DomainElementType.GPV:
+                    case DomainElementType.GPVElementManager:
                         return this.GetGPVValue(astringMask, aintId);
 
-                    case DomainElementType.TCV:
+                    case DomainElementType.TCVElementManager:
                         return this.GetTCVValue(astringMask, aintId);
 
-                    case DomainElementType.FCV:
+                    case DomainElementType.FCVElementManager:
                         return this.GetFCVValue(astringMask, aintId);
 
-                    case DomainElementType.PRV:
-                    case DomainElementType.PSV:
-                    case DomainElementType.PBV:
+                    case DomainElementType.PRVElementManager:
+                    case DomainElementType.PSVElementManager:
+                    case DomainElementType.PBVElementManager:
                         return this.GetPressureValveValue(astringMask, aintId);
                         
                     default:

@@ -183,7 +183,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
         {
             get
             {
-                return FieldDataType.String;
+                return FieldDataType.Text;
             }
         }
 

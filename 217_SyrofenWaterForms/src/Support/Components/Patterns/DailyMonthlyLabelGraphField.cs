@@ -96,7 +96,7 @@ namespace Syrofen.Water.Forms.Support.Components.Patterns
 
 		public FieldDataType FieldDataType
 		{
-			get { return FieldDataType.String; }
+			get { return FieldDataType.Text; }
 		}
 
 		public string Label

@@ -208,7 +208,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Curves
 
         private void listViewControlPumpCombinations_ItemsChanged(object aobject, ItemsChangedEventArgs e)
         {
-            if (e.ItemChangeType == ItemChangeType.Insert)
+            if (e.ItemChangeType == ItemChangeType.ItemsAdded)
             {
                 // Move the position to the first inserted index so CurrentElement, and the editor
                 // opened below, refer to the new row.

@@ -497,7 +497,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Curves
 
 		private void listViewControlHFC_ItemsChanged(object aobject, ItemsChangedEventArgs e)
 		{
-			if (e.ItemChangeType == ItemChangeType.Added) 
+			if (e.ItemChangeType == ItemChangeType.ItemsAdded) 
 			{
 				int intNodeID = 0;
 				// A node id of 0 means none was given, so the curve is linked to the hydrant

@@ -523,7 +523,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Curves
       /// <param name="e">item changed event args.</param>
       private void listViewControlSHC_ItemsChanged(object aobject, ItemsChangedEventArgs e)
          {
-         if(e.ItemChangeType == ItemChangeType.Added)
+         if(e.ItemChangeType == ItemChangeType.ItemsAdded)
              {
              int pumpId = 0;
              // A non-zero NewNodeID means AddNew(int) supplied the pump, so the drawing prompt is

@@ -552,7 +552,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Curves
         /// </summary>
         private void listViewControlTFM_ItemsChanged(object aobject, ItemsChangedEventArgs e)
         {
-            if (e.ItemChangeType == ItemChangeType.Add)
+            if (e.ItemChangeType == ItemChangeType.ItemsAdded)
             {
                 if (TotalizingFlowMeterElementDockingControlModel.IsCurrentSolverSupported() == false)
                 {

@@ -192,7 +192,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 		/// </summary>
 		private void ControlActionEditorModel_ItemsChanged(object aobject, ItemsChangedEventArgs e)
 		{
-			if (!m_boolIsRefreshing && e.ItemChangeType != ItemChangeType.Added)
+			if (!m_boolIsRefreshing && e.ItemChangeType != ItemChangeType.ItemsAdded)
 			{
 				this.RefreshBoundControls();
 

@@ -838,7 +838,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 				RefreshBoundControls();
                 filterToolbarControl.RefreshUserControl();
 			}
-			else if(e.ItemChangeType == ItemChangeType.Filter)
+			else if(e.ItemChangeType == ItemChangeType.ItemsReset)
 				Filter();
 		}
 

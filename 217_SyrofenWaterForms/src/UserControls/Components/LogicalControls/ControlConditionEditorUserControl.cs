@@ -463,7 +463,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
             switch ((DomainElementType)aintDomainElementType)
             {
-                case DomainElementType.Pipe:
+                case DomainElementType.IdahoPipeElementManager:
                 case DomainElementType.Open_Channel:
                     fieldDefinitionControlPipeAttribute.BringToFront();
                     SetTabStop(fieldDefinitionControlPipeAttribute, 1);
@@ -495,7 +495,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
                             break;
                     }
                     break;
-                case DomainElementType.FlowControlValve:
+                case DomainElementType.FCVElementManager:
 
                     fieldDefinitionControlFCVAttribute.BringToFront();
                     SetTabStop(fieldDefinitionControlFCVAttribute, 1);
@@ -531,7 +531,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                     break;
 
-                case DomainElementType.GeneralPurposeValve:
+                case DomainElementType.GPVElementManager:
                     fieldDefinitionControlGPVAttribute.BringToFront();
                     SetTabStop(fieldDefinitionControlGPVAttribute, 1);
 
@@ -566,7 +566,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
                 case DomainElementType.Pattern_Junction:
                 case DomainElementType.Demand_Junction:
                 case DomainElementType.Base_Flow_Junction:
-                case DomainElementType.Junction:
+                case DomainElementType.IdahoJunctionElementManager:
                     fieldDefinitionControlNodeAttribute.BringToFront();
                     SetTabStop(fieldDefinitionControlNodeAttribute, 1);
 
@@ -604,7 +604,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                 // Customer meters share the tank attribute and operator controls.
                 case DomainElementType.CustomerMeter:
-                case DomainElementType.Tank:
+                case DomainElementType.IdahoTankElementManager:
                     fieldDefinitionControlTankAttribute.BringToFront();
                     SetTabStop(fieldDefinitionControlTankAttribute, 1);
 
@@ -732,9 +732,9 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                 // The three pressure valve types share one attribute control and one operator
                 // definition.
-                case DomainElementType.PressureBreakerValve:
-                case DomainElementType.PressureReducingValve:
-                case DomainElementType.PressureSustainingValve:
+                case DomainElementType.PBVElementManager:
+                case DomainElementType.PRVElementManager:
+                case DomainElementType.PSVElementManager:
                     fieldDefinitionControlPRVAttribute.BringToFront();
                     SetTabStop(fieldDefinitionControlPRVAttribute, 1);
 
@@ -769,7 +769,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                     break;
 
-                case DomainElementType.Pump:
+                case DomainElementType.PumpElementManager:
                     fieldDefinitionControlPumpAttribute.BringToFront();
                     SetTabStop(fieldDefinitionControlPumpAttribute, 1);
 
@@ -803,7 +803,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                     break;
 
-                case DomainElementType.ThrottleControlValve:
+                case DomainElementType.TCVElementManager:
 
                     fieldDefinitionControlTCVAttribute.BringToFront();
                     SetTabStop(fieldDefinitionControlTCVAttribute, 1);
@@ -873,7 +873,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                 switch ((DomainElementType)aintDomainElementType)
                 {
-                    case DomainElementType.Pipe:
+                    case DomainElementType.IdahoPipeElementManager:
                     case DomainElementType.Open_Channel:
                         fieldDefinitionControlPipeAttribute.BringToFront();
                         SetTabStop(fieldDefinitionControlPipeAttribute, 1);
@@ -916,7 +916,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
                                 break;
                         }
                         break;
-                    case DomainElementType.FlowControlValve:
+                    case DomainElementType.FCVElementManager:
 
                         fieldDefinitionControlFCVAttribute.BringToFront();
                         SetTabStop(fieldDefinitionControlFCVAttribute, 1);
@@ -952,7 +952,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                         break;
 
-                    case DomainElementType.GeneralPurposeValve:
+                    case DomainElementType.GPVElementManager:
                         fieldDefinitionControlGPVAttribute.BringToFront();
                         SetTabStop(fieldDefinitionControlGPVAttribute, 1);
 
@@ -987,7 +987,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
                     case DomainElementType.Pattern_Junction:
                     case DomainElementType.Demand_Junction:
                     case DomainElementType.Base_Flow_Junction:
-                    case DomainElementType.Junction:
+                    case DomainElementType.IdahoJunctionElementManager:
                         fieldDefinitionControlNodeAttribute.BringToFront();
                         SetTabStop(fieldDefinitionControlNodeAttribute, 1);
 
@@ -1025,7 +1025,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                     // Customer meters share the tank attribute and operator controls.
                     case DomainElementType.CustomerMeter:
-                    case DomainElementType.Tank:
+                    case DomainElementType.IdahoTankElementManager:
                         fieldDefinitionControlTankAttribute.BringToFront();
                         SetTabStop(fieldDefinitionControlTankAttribute, 1);
 
@@ -1153,9 +1153,9 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                     // The three pressure valve types share one attribute control and one operator
                     // definition.
-                    case DomainElementType.PressureBreakerValve:
-                    case DomainElementType.PressureReducingValve:
-                    case DomainElementType.PressureSustainingValve:
+                    case DomainElementType.PBVElementManager:
+                    case DomainElementType.PRVElementManager:
+                    case DomainElementType.PSVElementManager:
                         fieldDefinitionControlPRVAttribute.BringToFront();
                         SetTabStop(fieldDefinitionControlPRVAttribute, 1);
 
@@ -1190,7 +1190,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                         break;
 
-                    case DomainElementType.Pump:
+                    case DomainElementType.PumpElementManager:
                         fieldDefinitionControlPumpAttribute.BringToFront();
                         SetTabStop(fieldDefinitionControlPumpAttribute, 1);
 
@@ -1223,7 +1223,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
                         }
 
                         break;
-                    case DomainElementType.ThrottleControlValve:
+                    case DomainElementType.TCVElementManager:
 
                         fieldDefinitionControlTCVAttribute.BringToFront();
                         SetTabStop(fieldDefinitionControlTCVAttribute, 1);

@@ -148,7 +148,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
       // editor then would index past the model, so the change is only traced.
       if (apea.Position >= listViewControlConditions.ListViewModel.Count)
       {
-        TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "listViewControlConditions_PositionChanged", "Position no longer valid.");
+        TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "listViewControlConditions_PositionChanged", "Position no longer valid.");
         return;
       }
 
@@ -177,7 +177,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
       {
         return;
       }
-      if (e.ItemChangeType == ItemChangeType.Add)
+      if (e.ItemChangeType == ItemChangeType.ItemsAdded)
       {
         TraceLibrary.WriteLine(TraceLibrary.CurrentTraceLevel, this, "listViewControlConditions_ItemsChanged");
         // IsBinding was already checked above, so this block always runs; both this control and
@@ -206,7 +206,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
         return;
       }
       // A replaced item may no longer match the current filter, so the filter is run again.
-      if (e.ItemChangeType == ItemChangeType.Replace)
+      if (e.ItemChangeType == ItemChangeType.ItemsReset)
       {
        		Filter();
       }

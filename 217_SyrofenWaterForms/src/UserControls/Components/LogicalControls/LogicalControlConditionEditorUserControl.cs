@@ -311,7 +311,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
             // While an add from the extra-edit commands is running, m_boolItemsModifiedOnly is set
             // and only Modified changes get through. The Added and Position events raised by the
             // add are ignored here, because that handler refreshes the controls itself.
-            if (e.ItemChangeType == ItemChangeType.Modified || !m_boolItemsModifiedOnly)
+            if (e.ItemChangeType == ItemChangeType.ItemsModified || !m_boolItemsModifiedOnly)
             {
 
                 // Re-entrancy guard. RefreshUserControl below can change the model position, which
@@ -326,7 +326,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
                         // Only an added item, or a position change outside an add, needs the
                         // selection re-synced. Other change types only need the bound controls
                         // redrawn.
-                        if (e.ItemChangeType == ItemChangeType.Added ||  (e.ItemChangeType == ItemChangeType.Position && !m_boolItemsModifiedOnly) )
+                        if (e.ItemChangeType == ItemChangeType.ItemsAdded ||  (e.ItemChangeType == ItemChangeType.Position && !m_boolItemsModifiedOnly) )
 	                    {
                             RefreshUserControl();
                             controlConditionEditorUserControl.UpdateUI(new PositionEventArgs(LogicalControlConditionEditorUserControlModel.ControlConditionEditorUserControlModel.ControlConditionListViewControlModel.ControlConditionEditorModel.Position));

@@ -1298,14 +1298,14 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                     // A delete only needs the editors and the filter toolbar refreshed. An add
                     // re-runs the filter so the new row is judged against the active filter.
-                    if (e.ItemChangeType == ItemChangeType.Delete)
+                    if (e.ItemChangeType == ItemChangeType.ItemsRemoved)
                     {
                         RefreshBoundControls();
                         filterToolbar.RefreshUserControl();
                         return;
                     }
 
-                    if (e.ItemChangeType == ItemChangeType.Add)
+                    if (e.ItemChangeType == ItemChangeType.ItemsAdded)
                     {
                         Filter();
 

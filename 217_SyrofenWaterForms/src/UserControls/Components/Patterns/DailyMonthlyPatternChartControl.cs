@@ -276,7 +276,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Patterns
                         break;
 
                     default:
-                        TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "BindSeries", "AxisType not supported. FieldDefinition ignored.");
+                        TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "BindSeries", "AxisType not supported. FieldDefinition ignored.");
                         break;
                 }
             }

@@ -95,15 +95,15 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpDefinitions {
         public string GetMessageForErrorCode( ErrorCode errorCode ) {
             switch ( errorCode ) {
                 case ErrorCode.BadBrakeHorsepowerAtBEP:
-                    return Support.Support.TextManager.Current[ "hiasp.BadBrakeHorsepowerAtBEPErrorMessage" ];
+                    return Syrofen.Support.Support.TextManager.Current[ "hiasp.BadBrakeHorsepowerAtBEPErrorMessage" ];
                 case ErrorCode.BadRotationalSpeed:
-                    return Support.Support.TextManager.Current[ "hiasp.BadRotationalSpeedErrorMessage" ];
+                    return Syrofen.Support.Support.TextManager.Current[ "hiasp.BadRotationalSpeedErrorMessage" ];
                 case ErrorCode.Success:
-                    return Support.Support.TextManager.Current[ "hiasp.Success" ];
+                    return Syrofen.Support.Support.TextManager.Current[ "hiasp.Success" ];
                 // Any code added to the enum without a case here falls through to the generic
                 // unknown-error text.
                 default:
-                    return Support.Support.TextManager.Current[ "hiasp.UnknownErrorMessage" ];
+                    return Syrofen.Support.Support.TextManager.Current[ "hiasp.UnknownErrorMessage" ];
             }
         }
 

@@ -150,10 +150,10 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpDefinitions {
         /// </summary>
         public override ImageList GetSynchronizationImageList( IContainer components ) {
             ImageList imageList = new ImageList();
-            imageList.Images.Add( ( Icon )Support.Support.GraphicResourceManager.Current[ "pumpcurve" ] );
-            imageList.Images.Add( ( Icon )Support.Support.GraphicResourceManager.Current[ "pumpcurvesynced" ] );
-            imageList.Images.Add( ( Icon )Support.Support.GraphicResourceManager.Current[ "pumpcurve" ] );
-            imageList.Images.Add( ( Icon )Support.Support.GraphicResourceManager.Current[ "pumpcurve" ] );
+            imageList.Images.Add( ( Icon )Syrofen.Support.Support.GraphicResourceManager.Current[ "pumpcurve" ] );
+            imageList.Images.Add( ( Icon )Syrofen.Support.Support.GraphicResourceManager.Current[ "pumpcurvesynced" ] );
+            imageList.Images.Add( ( Icon )Syrofen.Support.Support.GraphicResourceManager.Current[ "pumpcurve" ] );
+            imageList.Images.Add( ( Icon )Syrofen.Support.Support.GraphicResourceManager.Current[ "pumpcurve" ] );
             return imageList;
         }
 
@@ -215,7 +215,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpDefinitions {
             }
 
             SyrofenFormModel formModel = new PumpDefinitionReportFormModel( ApplicationModel, NewReportEditorModel(), pumpDefinitionEditorFormModel,
-                Support.Support.TextManager.Current[ "PumpDefinitionReportTitle", NewReportEditorModel().ElementLabel ],
+                Syrofen.Support.Support.TextManager.Current[ "PumpDefinitionReportTitle", NewReportEditorModel().ElementLabel ],
                 chartControl.Chart, chartControl.GraphModel, MeasureStringDelegate );
             return formModel;
         }
@@ -231,7 +231,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpDefinitions {
             }
 
             SyrofenFormModel formModel = new PumpDefinitionReportFormModel( ApplicationModel, NewReportEditorModel(), pumpDefinitionEditorFormModel,
-                Support.Support.TextManager.Current[ "PumpDefinitionReportTitle", NewReportEditorModel().ElementLabel ],
+                Syrofen.Support.Support.TextManager.Current[ "PumpDefinitionReportTitle", NewReportEditorModel().ElementLabel ],
                 chartControl.Chart, chartControl.GraphModel, MeasureStringDelegate );
             return formModel;
         }

@@ -217,7 +217,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpPerformance
 
 			FilterContextCollection filterContext = new FilterContextCollection();
 			filterContext.IdsToFilter = scadaIDCollection;
-			filterContext.Add(supportsHistoricalFieldName, ComparisonOperator.Equal, true);
+			filterContext.Add(supportsHistoricalFieldName, ComparisonOperator.EqualTo, true);
 
 			// Signals come out grouped by source in the order the selector returns the sources,
 			// not in input order; an empty input gives an empty result.

@@ -62,7 +62,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpPerformance
 			IField field = cflm.Field("SystemHeadCurveTimes_IsSelected");
 			
 			FilterContextCollection filterContext = new FilterContextCollection();
-			filterContext.Add(field, ComparisonOperator.Equal, true);
+			filterContext.Add(field, ComparisonOperator.EqualTo, true);
 
 			using (IHmIDDelayedCollection ids = ((ISelectableManager)cflm).SelectElementIDs(new SortContextCollection(), filterContext))
 			{

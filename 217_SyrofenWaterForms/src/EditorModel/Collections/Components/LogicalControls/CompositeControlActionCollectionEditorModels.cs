@@ -345,7 +345,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.LogicalControls
                 IList changedPositions = new ArrayList(1);
                 changedPositions.Add(Position);
                 Commit();
-                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Changed, changedPositions));
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, changedPositions));
                 m_boolIsCommitting = false;
             }
         }

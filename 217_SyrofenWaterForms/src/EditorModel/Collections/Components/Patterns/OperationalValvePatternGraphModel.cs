@@ -25,10 +25,10 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns
             double[] times = GetGraphTimes();
             double[] multipliers = GetGraphMultipliers();
 
-            fieldDefinitions[0] = new PatternCurveUnitizedGraphFieldDefinition(AxisType.XAxis, this, new PatternCurveCollectionGraphField(ArrayToHashtable(times), UnitConversionManager.UnitIndex.dTime, UnitConversionManager.UnitIndex.tSeconds, TextManager.Current["Time"], "Time"), NumericPresentationManager[StandardNumericFormatters.Time.ToString().ToLowerInvariant()]);
+            fieldDefinitions[0] = new PatternCurveUnitizedGraphFieldDefinition(AxisType.BottomAxis, this, new PatternCurveCollectionGraphField(ArrayToHashtable(times), UnitConversionManager.UnitIndex.dTime, UnitConversionManager.UnitIndex.tSeconds, TextManager.Current["Time"], "Time"), NumericPresentationManager[StandardNumericFormatters.Time.ToString().ToLowerInvariant()]);
             fieldDefinitions[0].Label = TextManager.Current["time"];
 
-            fieldDefinitions[1] = new PatternCurveUnitizedGraphFieldDefinition(AxisType.YAxis, this, new PatternCurveCollectionGraphField(ArrayToHashtable(multipliers), UnitConversionManager.UnitIndex.dGateOpening, UnitConversionManager.UnitIndex.dGateOpening, TextManager.Current["RelativeClosure"], "TransientValveCurve_RelativeClosure"), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.InflowPipeLoss)]);
+            fieldDefinitions[1] = new PatternCurveUnitizedGraphFieldDefinition(AxisType.LeftAxis, this, new PatternCurveCollectionGraphField(ArrayToHashtable(multipliers), UnitConversionManager.UnitIndex.dGateOpening, UnitConversionManager.UnitIndex.dGateOpening, TextManager.Current["RelativeClosure"], "TransientValveCurve_RelativeClosure"), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.InflowPipeLoss)]);
             fieldDefinitions[1].Label = TextManager.Current["relativeclosure"];
             SetFieldDefinitions(fieldDefinitions);
         }

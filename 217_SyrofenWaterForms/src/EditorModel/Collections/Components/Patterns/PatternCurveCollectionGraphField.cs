@@ -108,7 +108,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns
 
         public Syrofen.Support.Support.FieldDataType FieldDataType
         {
-            get { return FieldDataType.Double; }
+            get { return FieldDataType.Real; }
         }
 
         public string Label

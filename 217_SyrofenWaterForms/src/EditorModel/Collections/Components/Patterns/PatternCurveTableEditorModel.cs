@@ -207,16 +207,16 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns
 			{
 				switch(e.ItemChangeType)
 				{
-					case ItemChangeType.Added:
+					case ItemChangeType.ItemsAdded:
 						AddedItemIndices.AddAll(e.ItemIndices);
 						break;
-					case ItemChangeType.Removed:
+					case ItemChangeType.ItemsRemoved:
 						RemovedItemIndices.AddAll(e.ItemIndices);
 						break;
-					case ItemChangeType.Modified:
+					case ItemChangeType.ItemsModified:
 						ModifiedItemIndices.AddAll(e.ItemIndices);
 						break;
-					case ItemChangeType.Reset:
+					case ItemChangeType.ItemsReset:
 						ResetItemIndices.AddAll(e.ItemIndices);
 						break;
 				}
@@ -224,22 +224,22 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns
 
 			public ItemsChangedEventArgs GetAddedEventArgs()
 			{
-				return new ItemsChangedEventArgs(ItemChangeType.Added, CreateListFromSet(AddedItemIndices));
+				return new ItemsChangedEventArgs(ItemChangeType.ItemsAdded, CreateListFromSet(AddedItemIndices));
 			}
 
 			public ItemsChangedEventArgs GetRemovedEventArgs()
 			{
-				return new ItemsChangedEventArgs(ItemChangeType.Removed, CreateListFromSet(RemovedItemIndices));
+				return new ItemsChangedEventArgs(ItemChangeType.ItemsRemoved, CreateListFromSet(RemovedItemIndices));
 			}
 
 			public ItemsChangedEventArgs GetModifiedEventArgs()
 			{
-				return new ItemsChangedEventArgs(ItemChangeType.Modified, CreateListFromSet(ModifiedItemIndices));
+				return new ItemsChangedEventArgs(ItemChangeType.ItemsModified, CreateListFromSet(ModifiedItemIndices));
 			}
 
 			public ItemsChangedEventArgs GetResetEventArgs()
 			{
-				return new ItemsChangedEventArgs(ItemChangeType.Reset, CreateListFromSet(ResetItemIndices));
+				return new ItemsChangedEventArgs(ItemChangeType.ItemsReset, CreateListFromSet(ResetItemIndices));
 			}
 			#endregion
 

@@ -55,7 +55,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes
                     foreach (KeyValuePair<IField, KeyValuePair<object, object>> fieldValues in edit.Value.FieldValues)
                     {
                         ((IEditField)fieldValues.Key).SetValue(edit.Key, fieldValues.Value.Key);
-                        UndoableDomainFieldModifiedAction undoAction = new UndoableDomainFieldModifiedAction((int)DomainElementType.Demand, edit.Value.CustomerID, fieldValues.Key as IEditField, fieldValues.Value.Value, DomainApplicationModel.DomainElementEventChannel, CurrentProject);
+                        UndoableDomainFieldModifiedAction undoAction = new UndoableDomainFieldModifiedAction((int)DomainElementType.IdahoDemandNodeElementManager, edit.Value.CustomerID, fieldValues.Key as IEditField, fieldValues.Value.Value, DomainApplicationModel.DomainElementEventChannel, CurrentProject);
                         undoAction.DoAction(compositeAction);
                     }
                 }
@@ -223,7 +223,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes
             IDomainFieldDefinition df = fd as IDomainFieldDefinition;
             int value = (int)df.GetValue(id);
 
-            IDomainElementManager assignedElements = DomainDataSet.DomainElementManager((int)DomainElementType.Demand);
+            IDomainElementManager assignedElements = DomainDataSet.DomainElementManager((int)DomainElementType.IdahoDemandNodeElementManager);
             ModelingElementManagerWrapper collectionManagerWrapper = new ModelingElementManagerWrapper(new HmIDCollection(new int[] { value }), assignedElements, true,
                                                                         new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0), CurrentProject.Options.ElementIdentifierFormat );
 
@@ -237,7 +237,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes
         protected IList GetPatterns(IFieldDefinition fd, int id)
         {
             IField patternCategoryField = DomainDataSet.SupportElementManager((int)DomainElementType.Pattern).SupportElementField("PatternCategory");
-            IFilterContext fc = new FilterContext(patternCategoryField, ComparisonOperator.Equals, 0);
+            IFilterContext fc = new FilterContext(patternCategoryField, ComparisonOperator.EqualTo, 0);
             FilterContextCollection fcc = new FilterContextCollection(new IFilterContext[] { fc });
             HmIDCollection patternIds = (HmIDCollection)DomainDataSet.SupportElementManager((int)DomainElementType.Pattern).SelectElementIDs(new SortContextCollection(), fcc);
 

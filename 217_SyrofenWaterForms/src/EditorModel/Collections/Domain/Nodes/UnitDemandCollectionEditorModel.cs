@@ -307,7 +307,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes
 					IField ifEntryType = sem.SupportElementField("PatternCategory");
 
 					//Create filters
-					IFilterContext ifc = new FilterContext(ifEntryType, ComparisonOperator.Equals, 0);
+					IFilterContext ifc = new FilterContext(ifEntryType, ComparisonOperator.EqualTo, 0);
 					FilterContextCollection fcc = new FilterContextCollection(new IFilterContext[] { ifc });
 
 					HmIDCollection idCurrentIndexPatterns = (HmIDCollection)sem.SelectElementIDs(new SortContextCollection(), fcc);

@@ -553,7 +553,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 			}
 			// Raised whether or not the dialog was accepted. It marks the current row as modified
 			// so the grid refreshes.
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Modified, new ArrayList(new int[]{Position})));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList(new int[]{Position})));
 		}
 
 		/// <summary>

@@ -117,7 +117,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
                     positionsList.Add(0);
                     positionsList.Add(2);
 
-                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Changed, positionsList));
+                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, positionsList));
 
                     m_boolRefreshing = false;
 
@@ -134,7 +134,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
                     positionsList.Add(0);
                     positionsList.Add(3);
                     
-                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Changed, positionsList));
+                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, positionsList));
 
                     m_boolRefreshing = false;
 
@@ -149,7 +149,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 					IList positionsList = new ArrayList(1);;
 					positionsList.Add(Count-1);
 
-					OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Changed, positionsList));
+					OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, positionsList));
 					
 					m_boolRefreshing = false;
 				}

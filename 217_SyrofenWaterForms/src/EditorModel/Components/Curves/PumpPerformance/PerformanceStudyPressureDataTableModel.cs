@@ -143,7 +143,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
 			DataView.Table = manager.DataTable;
 			
 			m_intPosition = Math.Min(Count - 1, Position);
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reset, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
 
 		#endregion
@@ -267,7 +267,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
 			// The same clamping as ReQuery, applied after the background reload finishes and the
 			// table is swapped in.
 			m_intPosition = Math.Min(Count - 1, Position);
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reset, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
 
         #endregion

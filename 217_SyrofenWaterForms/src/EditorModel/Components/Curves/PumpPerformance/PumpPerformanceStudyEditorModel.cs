@@ -42,7 +42,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
     /// </summary>
     public void NotifyRefresh()
     {
-      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Refresh,
+      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset,
         new ArrayList(new int[] { Position })));
     }
 
@@ -446,7 +446,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
               PerformanceStudy.Page1SettingsChanged = true;
               break;
           }
-          OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Refresh,
+          OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset,
             new ArrayList(new int[] { Position })));
         }
         finally
@@ -522,7 +522,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
         // The Refresh runs in finally so the view is updated even if a cast or lookup above
         // throws. IsCommitting is cleared after the Refresh, so handlers raised during it are
         // still ignored.
-        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Refresh,
+        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset,
           new ArrayList(new int[] { Position })));
         IsCommitting = false;
       }
@@ -563,7 +563,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
       }
       finally
       {
-        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Refresh,
+        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset,
           new ArrayList(new int[] { Position })));
         IsCommitting = false;
       }
@@ -612,7 +612,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
       }
       finally
       {
-        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Refresh,
+        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset,
           new ArrayList(new int[] { Position })));
         IsCommitting = false;
       }

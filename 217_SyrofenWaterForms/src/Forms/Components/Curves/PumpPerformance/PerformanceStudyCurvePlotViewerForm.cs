@@ -278,7 +278,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves.PumpPerformance
                }
                catch (Win32Exception x)
                {
-                  TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
+                  TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
                }
 
             }

@@ -68,7 +68,7 @@ namespace Syrofen.Water.Forms.Support.Actions.Graphing.PumpPerformance
 
             WaterEditorFormModelFactory waterEditorFormModelFactory = (WaterEditorFormModelFactory)(((GraphicalApplicationModel)applicationModel).EditorFormModelFactory);
 
-            IDomainElementManager domainElementManager = domainProject.DomainDataSet.DomainElementManager(DomainElementType.Pump);
+            IDomainElementManager domainElementManager = domainProject.DomainDataSet.DomainElementManager(DomainElementType.PumpElementManager);
             IField hmiActiveTopologyIsActiveField = domainElementManager.DomainElementField(WaterDomainFieldNames.HMIActiveTopologyIsActive, WaterDomainElementCategories.HMIActiveTopology);
 
             // Validity is checked on the study's pump, not on an element ID passed in.

@@ -380,7 +380,7 @@ namespace Syrofen.Water.Forms.Support.Collections.Domain.Nodes
             FilterContextCollection contexts = new FilterContextCollection();
             // Selects the demand elements whose associated element is this node.
             IField field = demandElementManager.DomainElementField("Demand_AssociatedElement", "Demand");
-            contexts.Add(field, ComparisonOperator.Equal, ElementId);
+            contexts.Add(field, ComparisonOperator.EqualTo, ElementId);
             HmIDCollection eids = null;
             try
             {

@@ -140,7 +140,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.Double; }
+            get { return FieldDataType.Real; }
         }
 
         public string Label

@@ -99,14 +99,14 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance
             var timeInSecondsDbField = (timeRangeElementManager.Field("TimeInSeconds") as IUnitizedField);
             // Times are read as raw seconds so they match the unitless times stored in the
             // collection below.
-            timeInSecondsDbField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Unitless;
+            timeInSecondsDbField.WorkingUnitIndex = UnitConversionManager.UnitIndex.None;
             
             //Changing this working unit index to unitless was a pain in the arse that cost me a day to figure out.
             //Basically, the collection field list manager wasn't loading correctly because, it would set the field's 
             //value to 0 and then reassign it, discarding the working unit that was there... which was why it
             //was necessary to pull this value out and save it prior to the cflm being created.
             IEditField collFieldMgrTimeInSecconds = cflm.Field("SystemHeadCurveTimes_Time") as IEditField;
-            ((IUnitizedField)collFieldMgrTimeInSecconds).WorkingUnitIndex = UnitConversionManager.UnitIndex.Unitless;
+            ((IUnitizedField)collFieldMgrTimeInSecconds).WorkingUnitIndex = UnitConversionManager.UnitIndex.None;
             IEditField collFieldMgrIsSelected = cflm.Field("SystemHeadCurveTimes_IsSelected") as IEditField;
             // Saves each previous time's selection so it can be restored after the collection is
             // rebuilt; two equal times in the old list would throw on Add.

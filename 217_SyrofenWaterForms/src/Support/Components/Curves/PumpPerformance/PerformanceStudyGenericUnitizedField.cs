@@ -13,7 +13,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance
         #region Constructor
         /// <param name="storageUnitIndex">Unit in which FieldDataType values are stored (can conflict with the actual Dimension of the Field). </param>
         public PerformanceStudyGenericUnitizedField(int id, string name,  object defaultValue, UnitConversionManager.UnitIndex storageUnitIndex) :
-            base(id, name, FieldDataType.Double, defaultValue)
+            base(id, name, FieldDataType.Real, defaultValue)
             
         {
             // The storage unit may differ from the field's actual dimension.

@@ -94,7 +94,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Curves.PumpPerf
            ResetEditorModel(performanceStudy.LoadSystemHeadCurveTimes(CollectionFieldListManager, true));
          
             // Fire an ItemsChanged event so that view gets updated
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reset, new System.Collections.ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new System.Collections.ArrayList()));
         }
 
         /// <summary>
@@ -110,7 +110,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Curves.PumpPerf
             efisSelected.SetValues(SetValuesOperation.SetMostCommonValue, selected);
 
             // Fire an ItemsChanged event so that view gets updated
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reset, new System.Collections.ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new System.Collections.ArrayList()));
         }
         #endregion
 
