@@ -345,7 +345,7 @@ namespace Syrofen.Water.Forms.Application.Components
 					return IsoValveEPSResultFields(domainElementManager);
 				// These link types report the valve fields without velocity.
 				case DomainElementType.IdahoValveWithLinearAreaChangeElementManager:
-				case DomainElementType.IdahoTurbineElementManager:
+				case DomainElementType.TurbineElementManager:
 				case DomainElementType.IdahoOrificeBetweenPipesElementManager:
 					return ValveEPSResultFields(domainElementManager, false);
 				case DomainElementType.IdahoSurgeTankElementManager:
@@ -359,7 +359,7 @@ namespace Syrofen.Water.Forms.Application.Components
 					return HGLEPSResultField(domainElementManager);
 				case DomainElementType.IdahoCustomerMeterElementManager:
 					return CustomerNodeFields(domainElementManager);
-				case DomainElementType.IdahoPumpElementManager:
+				case DomainElementType.StandardPumpElementManager:
 					return PumpEPSResultFields(domainElementManager);
 				case DomainElementType.IdahoVariableSpeedPumpBatteryElementManager:
 					return VSPBEPSResultFields(domainElementManager);

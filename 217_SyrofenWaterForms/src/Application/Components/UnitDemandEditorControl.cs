@@ -131,10 +131,10 @@ namespace Syrofen.Water.Forms.Application.Components
 		public override System.Windows.Forms.ImageList GetSynchronizationImageList(System.ComponentModel.IContainer components)
 		{
 			System.Windows.Forms.ImageList imagelist = new System.Windows.Forms.ImageList();
-			imagelist.Images.Add(GraphicResourceManager.Current["unitdemand"]);
-			imagelist.Images.Add(GraphicResourceManager.Current["demandsynced"]);
-			imagelist.Images.Add(GraphicResourceManager.Current["unitdemand"]);
-			imagelist.Images.Add(GraphicResourceManager.Current["unitdemand"]);			
+			imagelist.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["unitdemand"]);
+			imagelist.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["demandsynced"]);
+			imagelist.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["unitdemand"]);
+			imagelist.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["unitdemand"]);			
 			return imagelist;
 		}
 		

@@ -129,7 +129,7 @@ namespace Syrofen.Water.Forms.Application.Components
         {
             ImageList imagelist = new ImageList();
 
-            imagelist.Images.Add(GraphicResourceManager.Current["zones"]);
+            imagelist.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["zones"]);
             return imagelist;
         }
 

@@ -31,19 +31,19 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
 
             ImageList lobjToolBarImages = new ImageList();
 
-            lobjToolBarImages.Images.Add((System.Drawing.Icon)Support.GraphicResourceManager.Current["new"]);
-            lobjToolBarImages.Images.Add((System.Drawing.Icon)Support.GraphicResourceManager.Current["delete"]);
+            lobjToolBarImages.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["new"]);
+            lobjToolBarImages.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["delete"]);
 
-            Icon = (System.Drawing.Icon)Support.GraphicResourceManager.Current["alternatives"];
+            Icon = (System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["alternatives"];
 
             // The order of the Add calls below sets the image indexes. The ImageIndex values
             // assigned afterwards (0 to 3) must follow this order, so reordering one list means
             // updating the other.
             ImageList lobjImages = new ImageList();
-            lobjImages.Images.Add((System.Drawing.Icon)Support.GraphicResourceManager.Current["selectionsets"]);
-            lobjImages.Images.Add((System.Drawing.Icon)Support.GraphicResourceManager.Current["selectindrawing"]);
-            lobjImages.Images.Add((System.Drawing.Icon)Support.GraphicResourceManager.Current["report"]);
-            lobjImages.Images.Add((System.Drawing.Icon)Support.GraphicResourceManager.Current["help"]);
+            lobjImages.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["selectionsets"]);
+            lobjImages.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["selectindrawing"]);
+            lobjImages.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["report"]);
+            lobjImages.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["help"]);
 
             toolBarAlternative.ImageList = lobjImages;
             toolBarButtonSelectionSet.ImageIndex = 0;
@@ -65,9 +65,9 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
             // selection, add to it, or remove from it. All three are driven by the rows chosen in
             // the active grid.
             ContextMenu selContext = new ContextMenu();
-            selContext.MenuItems.Add(Support.TextManager.Current["toolBarButtonSelectInDrawing"], HandleCreateSelection);
-            selContext.MenuItems.Add(Support.TextManager.Current["addToSelection"], HandleAddToSelection);
-            selContext.MenuItems.Add(Support.TextManager.Current["removeFromSelection"], HandleRemoveFromSelection);
+            selContext.MenuItems.Add(Syrofen.Support.Support.TextManager.Current["toolBarButtonSelectInDrawing"], HandleCreateSelection);
+            selContext.MenuItems.Add(Syrofen.Support.Support.TextManager.Current["addToSelection"], HandleAddToSelection);
+            selContext.MenuItems.Add(Syrofen.Support.Support.TextManager.Current["removeFromSelection"], HandleRemoveFromSelection);
             toolBarButtonSelection.DropDownMenu = selContext;
             toolBarButtonSelection.Enabled = true;
             toolBarButtonSelectionSet.Enabled = true;
@@ -79,44 +79,44 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
 
             // The window caption is a formatted text entry that takes three arguments in this
             // order: alternative type name, alternative label and project label.
-            Text = Support.TextManager.Current["hfwfsf.AlternativeRecordTableFormAlternativeTypeNameAlternativeLabel", AlternativeRecordFormModel.AlternativeTypeName, AlternativeRecordFormModel.AlternativeLabel, AlternativeRecordFormModel.CurrentProjectLabel];
+            Text = Syrofen.Support.Support.TextManager.Current["hfwfsf.AlternativeRecordTableFormAlternativeTypeNameAlternativeLabel", AlternativeRecordFormModel.AlternativeTypeName, AlternativeRecordFormModel.AlternativeLabel, AlternativeRecordFormModel.CurrentProjectLabel];
 
-            tabPageJunction.Text = Support.TextManager.Current["tabPageJunction"];
-            tabPageHydrant.Text = Support.TextManager.Current["tabPageHydrant"];
-            tabPageTank.Text = Support.TextManager.Current["tabPageTank"];
-            tabPageSurgeTank.Text = Support.TextManager.Current["tabPageSurgeTank"];
-            tabPageCustomer.Text = Support.TextManager.Current["tabPageCustomer"];
+            tabPageJunction.Text = Syrofen.Support.Support.TextManager.Current["tabPageJunction"];
+            tabPageHydrant.Text = Syrofen.Support.Support.TextManager.Current["tabPageHydrant"];
+            tabPageTank.Text = Syrofen.Support.Support.TextManager.Current["tabPageTank"];
+            tabPageSurgeTank.Text = Syrofen.Support.Support.TextManager.Current["tabPageSurgeTank"];
+            tabPageCustomer.Text = Syrofen.Support.Support.TextManager.Current["tabPageCustomer"];
 
-            tabPageJunctionDemands.Text = Support.TextManager.Current["tabPageJunctionDemands"];
-            tabPageJunctionUnitDemands.Text = Support.TextManager.Current["tabPageJunctionUnitDemands"];
-            tabPageJunctionCustomerDemands.Text = Support.TextManager.Current["tabPageJunctionCustomerDemands"];
-            tabPageJunctionCustomerUnitDemands.Text = Support.TextManager.Current["tabPageJunctionCustomerUnitDemands"];
+            tabPageJunctionDemands.Text = Syrofen.Support.Support.TextManager.Current["tabPageJunctionDemands"];
+            tabPageJunctionUnitDemands.Text = Syrofen.Support.Support.TextManager.Current["tabPageJunctionUnitDemands"];
+            tabPageJunctionCustomerDemands.Text = Syrofen.Support.Support.TextManager.Current["tabPageJunctionCustomerDemands"];
+            tabPageJunctionCustomerUnitDemands.Text = Syrofen.Support.Support.TextManager.Current["tabPageJunctionCustomerUnitDemands"];
 
             // Hydrant, tank and surge tank sub-tabs reuse the junction text keys, so all node
             // types show identical sub-tab captions.
-            tabPageHydrantDemands.Text = Support.TextManager.Current["tabPageJunctionDemands"];
-            tabPageHydrantUnitDemands.Text = Support.TextManager.Current["tabPageJunctionUnitDemands"];
-            tabPageHydrantCustomerDemands.Text = Support.TextManager.Current["tabPageJunctionCustomerDemands"];
-            tabPageHydrantCustomerUnitDemands.Text = Support.TextManager.Current["tabPageJunctionCustomerUnitDemands"];
+            tabPageHydrantDemands.Text = Syrofen.Support.Support.TextManager.Current["tabPageJunctionDemands"];
+            tabPageHydrantUnitDemands.Text = Syrofen.Support.Support.TextManager.Current["tabPageJunctionUnitDemands"];
+            tabPageHydrantCustomerDemands.Text = Syrofen.Support.Support.TextManager.Current["tabPageJunctionCustomerDemands"];
+            tabPageHydrantCustomerUnitDemands.Text = Syrofen.Support.Support.TextManager.Current["tabPageJunctionCustomerUnitDemands"];
 
-            tabPageTankDemands.Text = Support.TextManager.Current["tabPageJunctionDemands"];
-            tabPageTankUnitDemands.Text = Support.TextManager.Current["tabPageJunctionUnitDemands"];
-            tabPageTankCustomerDemands.Text = Support.TextManager.Current["tabPageJunctionCustomerDemands"];
-            tabPageTankCustomerUnitDemands.Text = Support.TextManager.Current["tabPageJunctionCustomerUnitDemands"];
+            tabPageTankDemands.Text = Syrofen.Support.Support.TextManager.Current["tabPageJunctionDemands"];
+            tabPageTankUnitDemands.Text = Syrofen.Support.Support.TextManager.Current["tabPageJunctionUnitDemands"];
+            tabPageTankCustomerDemands.Text = Syrofen.Support.Support.TextManager.Current["tabPageJunctionCustomerDemands"];
+            tabPageTankCustomerUnitDemands.Text = Syrofen.Support.Support.TextManager.Current["tabPageJunctionCustomerUnitDemands"];
 
-            tabPageSurgeTankDemands.Text = Support.TextManager.Current["tabPageJunctionDemands"];
-            tabPageSurgeTankUnitDemands.Text = Support.TextManager.Current["tabPageJunctionUnitDemands"];
-            tabPageSurgeTankCustomerDemands.Text = Support.TextManager.Current["tabPageJunctionCustomerDemands"];
-            tabPageSurgeTankCustomerUnitDemands.Text = Support.TextManager.Current["tabPageJunctionCustomerUnitDemands"];
+            tabPageSurgeTankDemands.Text = Syrofen.Support.Support.TextManager.Current["tabPageJunctionDemands"];
+            tabPageSurgeTankUnitDemands.Text = Syrofen.Support.Support.TextManager.Current["tabPageJunctionUnitDemands"];
+            tabPageSurgeTankCustomerDemands.Text = Syrofen.Support.Support.TextManager.Current["tabPageJunctionCustomerDemands"];
+            tabPageSurgeTankCustomerUnitDemands.Text = Syrofen.Support.Support.TextManager.Current["tabPageJunctionCustomerUnitDemands"];
 
             // These three labels caption the base, inherited and local data indicators of the
             // record grids.
-            label1.Text = Support.TextManager.Current["labelBaseData"];
-            label2.Text = Support.TextManager.Current["labelInheritedData"];
-            label3.Text = Support.TextManager.Current["labelLocalData"];
+            label1.Text = Syrofen.Support.Support.TextManager.Current["labelBaseData"];
+            label2.Text = Syrofen.Support.Support.TextManager.Current["labelInheritedData"];
+            label3.Text = Syrofen.Support.Support.TextManager.Current["labelLocalData"];
 
-            toolBarButtonReport.ToolTipText = Support.TextManager.Current["toolBarButtonReport"];
-            toolBarButtonHelp.ToolTipText = Support.TextManager.Current["toolBarButtonHelp"];
+            toolBarButtonReport.ToolTipText = Syrofen.Support.Support.TextManager.Current["toolBarButtonReport"];
+            toolBarButtonHelp.ToolTipText = Syrofen.Support.Support.TextManager.Current["toolBarButtonHelp"];
         }
 
         /// <summary>

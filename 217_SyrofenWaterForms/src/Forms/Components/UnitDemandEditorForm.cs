@@ -351,17 +351,17 @@ namespace Syrofen.Water.Forms.Forms.Components
 			// Initialize list view new menu items:
 			ToolStripDropDownMenu loNewItemMenu = new ToolStripDropDownMenu();
 
-			loNewItemMenu.Items.Add( new ToolStripMenuItem( Syrofen.Support.TextManager.Current[
+			loNewItemMenu.Items.Add( new ToolStripMenuItem( Syrofen.Support.Support.TextManager.Current[
 				"UnitDemandLoadType_AreaBasedType".ToLower( System.Globalization.CultureInfo.InvariantCulture )]
 				, null
 				, new EventHandler( HandleNewAreaUnit ) ) );
 
-			loNewItemMenu.Items.Add( new ToolStripMenuItem( Syrofen.Support.TextManager.Current[
+			loNewItemMenu.Items.Add( new ToolStripMenuItem( Syrofen.Support.Support.TextManager.Current[
 				"UnitDemandLoadType_CountUnitType".ToLower( System.Globalization.CultureInfo.InvariantCulture )]
 				, null
 				, new EventHandler( HandleNewCountUnit ) ) );
 
-			loNewItemMenu.Items.Add( new ToolStripMenuItem( Syrofen.Support.TextManager.Current[
+			loNewItemMenu.Items.Add( new ToolStripMenuItem( Syrofen.Support.Support.TextManager.Current[
 				"UnitDemandLoadType_PopulationBasedType".ToLower( System.Globalization.CultureInfo.InvariantCulture )]
 				, null
 				, new EventHandler( HandleNewPopulation ) ) );
@@ -393,13 +393,13 @@ namespace Syrofen.Water.Forms.Forms.Components
 		protected override void InitializeText()
 		{
 			// Text assignment
-			this.Text = Syrofen.Support.TextManager.Current[Name];
+			this.Text = Syrofen.Support.Support.TextManager.Current[Name];
 
-			buttonClose.Text = Syrofen.Support.TextManager.Current[buttonClose.Name];
-			buttonHelp.Text = Syrofen.Support.TextManager.Current[buttonHelp.Name];
-			tabPageUnitDemandLoad.Text = Syrofen.Support.TextManager.Current["UnitDemand"];
-			tabPageUnitDemandLoadLibrary.Text = Syrofen.Support.TextManager.Current[tabPageUnitDemandLoadLibrary.Name];
-			tabPageUnitDemandLoadNotes.Text = Syrofen.Support.TextManager.Current[tabPageUnitDemandLoadNotes.Name];
+			buttonClose.Text = Syrofen.Support.Support.TextManager.Current[buttonClose.Name];
+			buttonHelp.Text = Syrofen.Support.Support.TextManager.Current[buttonHelp.Name];
+			tabPageUnitDemandLoad.Text = Syrofen.Support.Support.TextManager.Current["UnitDemand"];
+			tabPageUnitDemandLoadLibrary.Text = Syrofen.Support.Support.TextManager.Current[tabPageUnitDemandLoadLibrary.Name];
+			tabPageUnitDemandLoadNotes.Text = Syrofen.Support.Support.TextManager.Current[tabPageUnitDemandLoadNotes.Name];
 		}
 
 		protected override void InitializeEvents()
@@ -434,7 +434,7 @@ namespace Syrofen.Water.Forms.Forms.Components
 		protected override void InitializeVisually()
 		{
 			//Icon
-			Icon = ( System.Drawing.Icon )Syrofen.Support.GraphicResourceManager.Current[@"unitdemand"];
+			Icon = ( System.Drawing.Icon )Syrofen.Support.Support.GraphicResourceManager.Current[@"unitdemand"];
 			base.InitializeVisually();
 		}
 

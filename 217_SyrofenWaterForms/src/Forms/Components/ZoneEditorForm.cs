@@ -59,13 +59,13 @@ namespace Syrofen.Water.Forms.Forms.Components
 
     protected override void InitializeVisually()
     {
-      this.Icon = (Icon) Syrofen.Support.GraphicResourceManager.Current["zones"];
+      this.Icon = (Icon) Syrofen.Support.Support.GraphicResourceManager.Current["zones"];
     }
     protected override void InitializeText()
     {
-      this.Text = Syrofen.Support.TextManager.Current["ZoneEditorForm"];
-      buttonClose.Text = Syrofen.Support.TextManager.Current[buttonClose.Name];
-      buttonHelp.Text = Syrofen.Support.TextManager.Current[buttonHelp.Name];
+      this.Text = Syrofen.Support.Support.TextManager.Current["ZoneEditorForm"];
+      buttonClose.Text = Syrofen.Support.Support.TextManager.Current[buttonClose.Name];
+      buttonHelp.Text = Syrofen.Support.Support.TextManager.Current[buttonHelp.Name];
     }
 
     protected override void InitializeEvents()
@@ -166,7 +166,7 @@ namespace Syrofen.Water.Forms.Forms.Components
         toolStripStatusLabelZones.Text = string.Empty;
         return;
       }
-      toolStripStatusLabelZones.Text = Syrofen.Support.TextManager.Current["ElementsSelectedStatus", count.ToString()];
+      toolStripStatusLabelZones.Text = Syrofen.Support.Support.TextManager.Current["ElementsSelectedStatus", count.ToString()];
     }
     #endregion  
 

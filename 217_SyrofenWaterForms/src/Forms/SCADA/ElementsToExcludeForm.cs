@@ -77,8 +77,8 @@ namespace Syrofen.Water.Forms.Forms.SCADA
         protected override void InitializeVisually()
         {
             ImageList il = new ImageList();
-            il.Images.Add( GraphicResourceManager.Current["selectfromdrawing"] );
-            il.Images.Add( GraphicResourceManager.Current["remove"] );
+            il.Images.Add( (System.Drawing.Icon)GraphicResourceManager.Current["selectfromdrawing"] );
+            il.Images.Add( (System.Drawing.Icon)GraphicResourceManager.Current["remove"] );
             toolStripElementsToExclude.ImageList = il;
             toolStripButtonSelectFromDrawing.ImageIndex = 0;
             toolStripButtonRemove.ImageIndex = 1; 

@@ -88,27 +88,27 @@ namespace Syrofen.Water.Forms.Forms.SCADA
 		protected override void InitializeVisually()
 		{
 			ImageList toolStripImageList = new ImageList();
-			toolStripImageList.Images.Add( (Icon)Support.GraphicResourceManager.Current[ "new" ] );			// new
-			toolStripImageList.Images.Add( (Icon)Support.GraphicResourceManager.Current[ "delete" ] );
-			toolStripImageList.Images.Add( (Icon)Support.GraphicResourceManager.Current[ "zoomin" ] );
+			toolStripImageList.Images.Add( (Icon)Syrofen.Support.Support.GraphicResourceManager.Current[ "new" ] );			// new
+			toolStripImageList.Images.Add( (Icon)Syrofen.Support.Support.GraphicResourceManager.Current[ "delete" ] );
+			toolStripImageList.Images.Add( (Icon)Syrofen.Support.Support.GraphicResourceManager.Current[ "zoomin" ] );
 
 			toolStripQuickAddPowerOutage.ImageList = toolStripImageList;
 			toolStripButtonNew.ImageIndex = 0;
 			toolStripButtonDelete.ImageIndex = 1;
 			toolStripButtonZoomTo.ImageIndex = 2;
 
-			this.Icon = (Icon)Support.GraphicResourceManager.Current[ "outage" ];
+			this.Icon = (Icon)Syrofen.Support.Support.GraphicResourceManager.Current[ "outage" ];
 		}
 
 		protected override void InitializeText()
 		{
-			toolStripButtonNew.ToolTipText = Support.TextManager.Current[ "tooltipNew" ];
-			toolStripButtonDelete.ToolTipText = Support.TextManager.Current[ "tooltipDelete" ];
-			toolStripButtonZoomTo.ToolTipText = Support.TextManager.Current[ "tooltipZoomOutages" ];
+			toolStripButtonNew.ToolTipText = Syrofen.Support.Support.TextManager.Current[ "tooltipNew" ];
+			toolStripButtonDelete.ToolTipText = Syrofen.Support.Support.TextManager.Current[ "tooltipDelete" ];
+			toolStripButtonZoomTo.ToolTipText = Syrofen.Support.Support.TextManager.Current[ "tooltipZoomOutages" ];
 
-			buttonOK.Text = Support.TextManager.Current[ buttonOK.Name ];
-			buttonCancel.Text = Support.TextManager.Current[ buttonCancel.Name ];
-			buttonHelp.Text = Support.TextManager.Current[ buttonHelp.Name ];
+			buttonOK.Text = Syrofen.Support.Support.TextManager.Current[ buttonOK.Name ];
+			buttonCancel.Text = Syrofen.Support.Support.TextManager.Current[ buttonCancel.Name ];
+			buttonHelp.Text = Syrofen.Support.Support.TextManager.Current[ buttonHelp.Name ];
 
 			Text = QuickAddPowerOutageFormModel.Label;
 		}

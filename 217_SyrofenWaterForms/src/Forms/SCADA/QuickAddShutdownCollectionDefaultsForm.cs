@@ -62,14 +62,14 @@ namespace Syrofen.Water.Forms.Forms.SCADA
 		{
 			Text = FormModel.Label;
 
-			buttonOK.Text = Syrofen.Support.TextManager.Current[ buttonOK.Name ];
+			buttonOK.Text = Syrofen.Support.Support.TextManager.Current[ buttonOK.Name ];
             this.buttonIsolateShutdown.Text = Syrofen.Support.Support.TextManager.Current[this.buttonIsolateShutdown.Name];
 		}
 
         protected override void InitializeVisually()
         {
             var buttonImageList = new ImageList();
-            buttonImageList.Images.Add((Icon)Syrofen.Support.GraphicResourceManager.Current["isolate"]);
+            buttonImageList.Images.Add((Icon)Syrofen.Support.Support.GraphicResourceManager.Current["isolate"]);
 
             this.buttonIsolateShutdown.ImageList = buttonImageList;
             this.buttonIsolateShutdown.ImageIndex = 0;

@@ -45,7 +45,7 @@ namespace Syrofen.Water.Forms.Support.Support
                 // Result fields are looked up on first use and cached, so each one is looked up
                 // once per manager instance.
                 if (m_timeChangeField == null)
-                    m_timeChangeField = m_elementManager.ResultField("HmiScenarioResultRecord_TimeChange",
+                    m_timeChangeField = ((Syrofen.Domain.IDomainElementManager)m_elementManager).ResultField("HmiScenarioResultRecord_TimeChange",
                         EnergyCostEngineTypeName, "HmiScenarioResultRecord");
                 return m_timeChangeField;
             }
@@ -55,7 +55,7 @@ namespace Syrofen.Water.Forms.Support.Support
             get
             {
                 if (m_dischargeField == null)
-                    m_dischargeField = m_elementManager.ResultField("IdahoPumpStationEnergyCostResults_TotalFlow",
+                    m_dischargeField = ((Syrofen.Domain.IDomainElementManager)m_elementManager).ResultField("IdahoPumpStationEnergyCostResults_TotalFlow",
                         EnergyCostEngineTypeName, "IdahoPumpStationEnergyCostResults");
                 return m_dischargeField;
             }
@@ -66,7 +66,7 @@ namespace Syrofen.Water.Forms.Support.Support
             get
             {
                 if (m_incrementalVolumePumpedField == null)
-                    m_incrementalVolumePumpedField = m_elementManager.ResultField("IdahoPumpStationEnergyCostResults_IncrementalVolumePumped",
+                    m_incrementalVolumePumpedField = ((Syrofen.Domain.IDomainElementManager)m_elementManager).ResultField("IdahoPumpStationEnergyCostResults_IncrementalVolumePumped",
                         EnergyCostEngineTypeName, "IdahoPumpStationEnergyCostResults");
                 return m_incrementalVolumePumpedField;
             }
@@ -77,7 +77,7 @@ namespace Syrofen.Water.Forms.Support.Support
             get
             {
                 if (m_cumulativeVolumePumpedField == null)
-                    m_cumulativeVolumePumpedField = m_elementManager.ResultField("IdahoPumpStationEnergyCostResults_CumulativeVolumePumped",
+                    m_cumulativeVolumePumpedField = ((Syrofen.Domain.IDomainElementManager)m_elementManager).ResultField("IdahoPumpStationEnergyCostResults_CumulativeVolumePumped",
                         EnergyCostEngineTypeName, "IdahoPumpStationEnergyCostResults");
                 return m_cumulativeVolumePumpedField;
             }
@@ -88,7 +88,7 @@ namespace Syrofen.Water.Forms.Support.Support
             get
             {
                 if (m_waterPowerField == null)
-                    m_waterPowerField = m_elementManager.ResultField("IdahoPumpStationEnergyCostResults_WaterPower",
+                    m_waterPowerField = ((Syrofen.Domain.IDomainElementManager)m_elementManager).ResultField("IdahoPumpStationEnergyCostResults_WaterPower",
                         EnergyCostEngineTypeName, "IdahoPumpStationEnergyCostResults");
                 return m_waterPowerField;
             }
@@ -99,7 +99,7 @@ namespace Syrofen.Water.Forms.Support.Support
             get
             {
                 if (m_pumpStationEfficiencyField == null)
-                    m_pumpStationEfficiencyField = m_elementManager.ResultField("IdahoPumpStationEnergyCostResults_EfficiencyPumpStation",
+                    m_pumpStationEfficiencyField = ((Syrofen.Domain.IDomainElementManager)m_elementManager).ResultField("IdahoPumpStationEnergyCostResults_EfficiencyPumpStation",
                         EnergyCostEngineTypeName, "IdahoPumpStationEnergyCostResults");
                 return m_pumpStationEfficiencyField;
             }
@@ -110,7 +110,7 @@ namespace Syrofen.Water.Forms.Support.Support
             get
             {
                 if (m_wireToWaterEfficiencyField == null)
-                    m_wireToWaterEfficiencyField = m_elementManager.ResultField("IdahoPumpStationEnergyCostResults_WireToWaterEfficiency",
+                    m_wireToWaterEfficiencyField = ((Syrofen.Domain.IDomainElementManager)m_elementManager).ResultField("IdahoPumpStationEnergyCostResults_WireToWaterEfficiency",
                         EnergyCostEngineTypeName, "IdahoPumpStationEnergyCostResults");
                 return m_wireToWaterEfficiencyField;
             }
@@ -121,7 +121,7 @@ namespace Syrofen.Water.Forms.Support.Support
             get
             {
                 if (m_wirePowerField == null)
-                    m_wirePowerField = m_elementManager.ResultField("IdahoPumpStationEnergyCostResults_WirePower",
+                    m_wirePowerField = ((Syrofen.Domain.IDomainElementManager)m_elementManager).ResultField("IdahoPumpStationEnergyCostResults_WirePower",
                         EnergyCostEngineTypeName, "IdahoPumpStationEnergyCostResults");
                 return m_wirePowerField;
             }
@@ -132,7 +132,7 @@ namespace Syrofen.Water.Forms.Support.Support
             get
             {
                 if (m_incrementalEnergyUsedField == null)
-                    m_incrementalEnergyUsedField = m_elementManager.ResultField("IdahoPumpStationEnergyCostResults_IncrementalEnergyUsed",
+                    m_incrementalEnergyUsedField = ((Syrofen.Domain.IDomainElementManager)m_elementManager).ResultField("IdahoPumpStationEnergyCostResults_IncrementalEnergyUsed",
                         EnergyCostEngineTypeName, "IdahoPumpStationEnergyCostResults");
                 return m_incrementalEnergyUsedField;
             }
@@ -143,7 +143,7 @@ namespace Syrofen.Water.Forms.Support.Support
             get
             {
                 if (m_cumulativeEnergyUsedField == null)
-                    m_cumulativeEnergyUsedField = m_elementManager.ResultField("IdahoPumpStationEnergyCostResults_CumulativeEnergyUsed",
+                    m_cumulativeEnergyUsedField = ((Syrofen.Domain.IDomainElementManager)m_elementManager).ResultField("IdahoPumpStationEnergyCostResults_CumulativeEnergyUsed",
                         EnergyCostEngineTypeName, "IdahoPumpStationEnergyCostResults");
                 return m_cumulativeEnergyUsedField;
             }
@@ -154,7 +154,7 @@ namespace Syrofen.Water.Forms.Support.Support
             get
             {
                 if (m_energyPriceField == null)
-                    m_energyPriceField = m_elementManager.ResultField("IdahoPumpStationEnergyCostResults_EnergyPrice",
+                    m_energyPriceField = ((Syrofen.Domain.IDomainElementManager)m_elementManager).ResultField("IdahoPumpStationEnergyCostResults_EnergyPrice",
                         EnergyCostEngineTypeName, "IdahoPumpStationEnergyCostResults");
                 return m_energyPriceField;
             }
@@ -165,7 +165,7 @@ namespace Syrofen.Water.Forms.Support.Support
             get
             {
                 if (m_incrementalEnergyCostField == null)
-                    m_incrementalEnergyCostField = m_elementManager.ResultField("IdahoPumpStationEnergyCostResults_IncrementalEnergyCost",
+                    m_incrementalEnergyCostField = ((Syrofen.Domain.IDomainElementManager)m_elementManager).ResultField("IdahoPumpStationEnergyCostResults_IncrementalEnergyCost",
                         EnergyCostEngineTypeName, "IdahoPumpStationEnergyCostResults");
                 return m_incrementalEnergyCostField;
             }
@@ -176,7 +176,7 @@ namespace Syrofen.Water.Forms.Support.Support
             get
             {
                 if (m_cumulativeEnergyCostField == null)
-                    m_cumulativeEnergyCostField = m_elementManager.ResultField("IdahoPumpStationEnergyCostResults_CumulativeEnergyCost",
+                    m_cumulativeEnergyCostField = ((Syrofen.Domain.IDomainElementManager)m_elementManager).ResultField("IdahoPumpStationEnergyCostResults_CumulativeEnergyCost",
                         EnergyCostEngineTypeName, "IdahoPumpStationEnergyCostResults");
                 return m_cumulativeEnergyCostField;
             }
@@ -187,7 +187,7 @@ namespace Syrofen.Water.Forms.Support.Support
             get
             {
                 if (m_costPerVolumeField == null)
-                    m_costPerVolumeField = m_elementManager.ResultField("IdahoPumpStationEnergyCostResults_CostPerUnitVolume",
+                    m_costPerVolumeField = ((Syrofen.Domain.IDomainElementManager)m_elementManager).ResultField("IdahoPumpStationEnergyCostResults_CostPerUnitVolume",
                         EnergyCostEngineTypeName, "IdahoPumpStationEnergyCostResults");
                 return m_costPerVolumeField;
             }

@@ -91,7 +91,7 @@ namespace Syrofen.Water.Forms.Support.Support
                 // returns null, every access repeats the lookup.
                 if (m_timeChangeField == null)
                 {
-                    m_timeChangeField = this.m_elementManager.ResultField("HmiScenarioResultRecord_TimeChange", EnergyCostEngineTypeName, "HmiScenarioResultRecord");
+                    m_timeChangeField = ((Syrofen.Domain.IDomainElementManager)this.m_elementManager).ResultField("HmiScenarioResultRecord_TimeChange", EnergyCostEngineTypeName, "HmiScenarioResultRecord");
                 }
 
                 return m_timeChangeField;
@@ -111,7 +111,7 @@ namespace Syrofen.Water.Forms.Support.Support
                     // Discharge and head come from the numerical engine's pump results record
                     // named by the metadata. The energy figures below come from the energy cost
                     // engine, so the two groups can be keyed to different engines.
-                    m_dischargeField = this.m_elementManager.ResultField(EnergyCostMetaData.DischargeFieldLabel, NumericalEngineTypeName, EnergyCostMetaData.PumpResultsRecord);
+                    m_dischargeField = ((Syrofen.Domain.IDomainElementManager)this.m_elementManager).ResultField(EnergyCostMetaData.DischargeFieldLabel, NumericalEngineTypeName, EnergyCostMetaData.PumpResultsRecord);
                 }
 
                 return m_dischargeField;
@@ -130,7 +130,7 @@ namespace Syrofen.Water.Forms.Support.Support
                 {
                     // This uses the same engine and record as discharge, so both columns come from
                     // one result set.
-                    m_headField = this.m_elementManager.ResultField(EnergyCostMetaData.HeadFieldLabel, NumericalEngineTypeName, EnergyCostMetaData.PumpResultsRecord);
+                    m_headField = ((Syrofen.Domain.IDomainElementManager)this.m_elementManager).ResultField(EnergyCostMetaData.HeadFieldLabel, NumericalEngineTypeName, EnergyCostMetaData.PumpResultsRecord);
                 }
 
                 return m_headField;
@@ -150,7 +150,7 @@ namespace Syrofen.Water.Forms.Support.Support
                     // From here on, each field is read from the energy cost engine's
                     // "IdahoPumpEnergyCostResults" record and is named by that record plus a
                     // member suffix.
-                    m_incrementalVolumePumpedField = this.m_elementManager.ResultField("IdahoPumpEnergyCostResults_IncrementalVolumePumped", EnergyCostEngineTypeName, "IdahoPumpEnergyCostResults");
+                    m_incrementalVolumePumpedField = ((Syrofen.Domain.IDomainElementManager)this.m_elementManager).ResultField("IdahoPumpEnergyCostResults_IncrementalVolumePumped", EnergyCostEngineTypeName, "IdahoPumpEnergyCostResults");
                 }
 
                 return m_incrementalVolumePumpedField;
@@ -167,7 +167,7 @@ namespace Syrofen.Water.Forms.Support.Support
             {
                 if (m_cumulativeVolumePumpedField == null)
                 {
-                    m_cumulativeVolumePumpedField = this.m_elementManager.ResultField("IdahoPumpEnergyCostResults_CumulativeVolumePumped", EnergyCostEngineTypeName, "IdahoPumpEnergyCostResults");
+                    m_cumulativeVolumePumpedField = ((Syrofen.Domain.IDomainElementManager)this.m_elementManager).ResultField("IdahoPumpEnergyCostResults_CumulativeVolumePumped", EnergyCostEngineTypeName, "IdahoPumpEnergyCostResults");
                 }
 
                 return m_cumulativeVolumePumpedField;
@@ -184,7 +184,7 @@ namespace Syrofen.Water.Forms.Support.Support
             {
                 if (m_waterPowerField == null)
                 {
-                    m_waterPowerField = this.m_elementManager.ResultField("IdahoPumpEnergyCostResults_WaterPower", EnergyCostEngineTypeName, "IdahoPumpEnergyCostResults");
+                    m_waterPowerField = ((Syrofen.Domain.IDomainElementManager)this.m_elementManager).ResultField("IdahoPumpEnergyCostResults_WaterPower", EnergyCostEngineTypeName, "IdahoPumpEnergyCostResults");
                 }
 
                 return m_waterPowerField;
@@ -201,7 +201,7 @@ namespace Syrofen.Water.Forms.Support.Support
             {
                 if (m_pumpEfficiencyField == null)
                 {
-                    m_pumpEfficiencyField = this.m_elementManager.ResultField("IdahoPumpEnergyCostResults_PumpEfficiency", EnergyCostEngineTypeName, "IdahoPumpEnergyCostResults");
+                    m_pumpEfficiencyField = ((Syrofen.Domain.IDomainElementManager)this.m_elementManager).ResultField("IdahoPumpEnergyCostResults_PumpEfficiency", EnergyCostEngineTypeName, "IdahoPumpEnergyCostResults");
                 }
 
                 return m_pumpEfficiencyField;
@@ -218,7 +218,7 @@ namespace Syrofen.Water.Forms.Support.Support
             {
                 if (m_wireToWaterEfficiencyField == null)
                 {
-                    m_wireToWaterEfficiencyField = this.m_elementManager.ResultField("IdahoPumpEnergyCostResults_WireToWaterEfficiency", EnergyCostEngineTypeName, "IdahoPumpEnergyCostResults");
+                    m_wireToWaterEfficiencyField = ((Syrofen.Domain.IDomainElementManager)this.m_elementManager).ResultField("IdahoPumpEnergyCostResults_WireToWaterEfficiency", EnergyCostEngineTypeName, "IdahoPumpEnergyCostResults");
                 }
 
                 return m_wireToWaterEfficiencyField;
@@ -235,7 +235,7 @@ namespace Syrofen.Water.Forms.Support.Support
             {
                 if (m_motorEfficiencyField == null)
                 {
-                    m_motorEfficiencyField = this.m_elementManager.ResultField("IdahoPumpEnergyCostResults_MotorEfficiency", EnergyCostEngineTypeName, "IdahoPumpEnergyCostResults");
+                    m_motorEfficiencyField = ((Syrofen.Domain.IDomainElementManager)this.m_elementManager).ResultField("IdahoPumpEnergyCostResults_MotorEfficiency", EnergyCostEngineTypeName, "IdahoPumpEnergyCostResults");
                 }
 
                 return m_motorEfficiencyField;
@@ -252,7 +252,7 @@ namespace Syrofen.Water.Forms.Support.Support
             {
                 if (m_wirePowerField == null)
                 {
-                    m_wirePowerField = this.m_elementManager.ResultField("IdahoPumpEnergyCostResults_WirePower", EnergyCostEngineTypeName, "IdahoPumpEnergyCostResults");
+                    m_wirePowerField = ((Syrofen.Domain.IDomainElementManager)this.m_elementManager).ResultField("IdahoPumpEnergyCostResults_WirePower", EnergyCostEngineTypeName, "IdahoPumpEnergyCostResults");
                 }
 
                 return m_wirePowerField;
@@ -269,7 +269,7 @@ namespace Syrofen.Water.Forms.Support.Support
             {
                 if (m_incrementalEnergyUsedField == null)
                 {
-                    m_incrementalEnergyUsedField = this.m_elementManager.ResultField("IdahoPumpEnergyCostResults_IncrementalEnergyUsed", EnergyCostEngineTypeName, "IdahoPumpEnergyCostResults");
+                    m_incrementalEnergyUsedField = ((Syrofen.Domain.IDomainElementManager)this.m_elementManager).ResultField("IdahoPumpEnergyCostResults_IncrementalEnergyUsed", EnergyCostEngineTypeName, "IdahoPumpEnergyCostResults");
                 }
 
                 return m_incrementalEnergyUsedField;
@@ -286,7 +286,7 @@ namespace Syrofen.Water.Forms.Support.Support
             {
                 if (m_cumulativeEnergyUsedField == null)
                 {
-                    m_cumulativeEnergyUsedField = this.m_elementManager.ResultField("IdahoPumpEnergyCostResults_CumulativeEnergyUsed", EnergyCostEngineTypeName, "IdahoPumpEnergyCostResults");
+                    m_cumulativeEnergyUsedField = ((Syrofen.Domain.IDomainElementManager)this.m_elementManager).ResultField("IdahoPumpEnergyCostResults_CumulativeEnergyUsed", EnergyCostEngineTypeName, "IdahoPumpEnergyCostResults");
                 }
 
                 return m_cumulativeEnergyUsedField;
@@ -303,7 +303,7 @@ namespace Syrofen.Water.Forms.Support.Support
             {
                 if (m_energyPriceField == null)
                 {
-                    m_energyPriceField = this.m_elementManager.ResultField("IdahoPumpEnergyCostResults_EnergyPrice", EnergyCostEngineTypeName, "IdahoPumpEnergyCostResults");
+                    m_energyPriceField = ((Syrofen.Domain.IDomainElementManager)this.m_elementManager).ResultField("IdahoPumpEnergyCostResults_EnergyPrice", EnergyCostEngineTypeName, "IdahoPumpEnergyCostResults");
                 }
 
                 return m_energyPriceField;
@@ -320,7 +320,7 @@ namespace Syrofen.Water.Forms.Support.Support
             {
                 if (m_incrementalEnergyCostField == null)
                 {
-                    m_incrementalEnergyCostField = this.m_elementManager.ResultField("IdahoPumpEnergyCostResults_IncrementalEnergyCost", EnergyCostEngineTypeName, "IdahoPumpEnergyCostResults");
+                    m_incrementalEnergyCostField = ((Syrofen.Domain.IDomainElementManager)this.m_elementManager).ResultField("IdahoPumpEnergyCostResults_IncrementalEnergyCost", EnergyCostEngineTypeName, "IdahoPumpEnergyCostResults");
                 }
 
                 return m_incrementalEnergyCostField;
@@ -337,7 +337,7 @@ namespace Syrofen.Water.Forms.Support.Support
             {
                 if (m_cumulativeEnergyCostField == null)
                 {
-                    m_cumulativeEnergyCostField = this.m_elementManager.ResultField("IdahoPumpEnergyCostResults_CumulativeEnergyCost", EnergyCostEngineTypeName, "IdahoPumpEnergyCostResults");
+                    m_cumulativeEnergyCostField = ((Syrofen.Domain.IDomainElementManager)this.m_elementManager).ResultField("IdahoPumpEnergyCostResults_CumulativeEnergyCost", EnergyCostEngineTypeName, "IdahoPumpEnergyCostResults");
                 }
 
                 return m_cumulativeEnergyCostField;
@@ -356,7 +356,7 @@ namespace Syrofen.Water.Forms.Support.Support
                 {
                     // The field label says "CostPerVolume", but the result member looked up is
                     // "CostPerUnitVolume".
-                    m_costPerVolumeField = this.m_elementManager.ResultField("IdahoPumpEnergyCostResults_CostPerUnitVolume", EnergyCostEngineTypeName, "IdahoPumpEnergyCostResults");
+                    m_costPerVolumeField = ((Syrofen.Domain.IDomainElementManager)this.m_elementManager).ResultField("IdahoPumpEnergyCostResults_CostPerUnitVolume", EnergyCostEngineTypeName, "IdahoPumpEnergyCostResults");
                 }
 
                 return m_costPerVolumeField;
@@ -373,7 +373,7 @@ namespace Syrofen.Water.Forms.Support.Support
             {
                 if (m_pumpSpeedField == null)
                 {
-                    m_pumpSpeedField = this.m_elementManager.ResultField("IdahoPumpEnergyCostResults_PumpSpeed", EnergyCostEngineTypeName, "IdahoPumpEnergyCostResults");
+                    m_pumpSpeedField = ((Syrofen.Domain.IDomainElementManager)this.m_elementManager).ResultField("IdahoPumpEnergyCostResults_PumpSpeed", EnergyCostEngineTypeName, "IdahoPumpEnergyCostResults");
                 }
 
                 return m_pumpSpeedField;

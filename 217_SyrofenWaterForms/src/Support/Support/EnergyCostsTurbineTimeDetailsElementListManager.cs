@@ -53,7 +53,7 @@ namespace Syrofen.Water.Forms.Support.Support
                     // Time change is read from the scenario-level record,
                     // "HmiScenarioResultRecord", through the turbine element manager. It is the
                     // only column here not taken from a turbine record.
-                    m_timeChangeField = m_elementManager.ResultField("HmiScenarioResultRecord_TimeChange", EnergyCostEngineTypeName, "HmiScenarioResultRecord");
+                    m_timeChangeField = ((Syrofen.Domain.IDomainElementManager)m_elementManager).ResultField("HmiScenarioResultRecord_TimeChange", EnergyCostEngineTypeName, "HmiScenarioResultRecord");
                 }
 
                 return m_timeChangeField;
@@ -68,7 +68,7 @@ namespace Syrofen.Water.Forms.Support.Support
                 {
                     // Uses NumericalEngineTypeName because discharge is a hydraulic result.
                     // Changing it to the energy cost engine would point at a different result set.
-                    m_dischargeField = m_elementManager.ResultField("IdahoTurbineResults_Discharge", NumericalEngineTypeName, "IdahoTurbineResults");
+                    m_dischargeField = ((Syrofen.Domain.IDomainElementManager)m_elementManager).ResultField("IdahoTurbineResults_Discharge", NumericalEngineTypeName, "IdahoTurbineResults");
                 }
 
                 return m_dischargeField;
@@ -81,7 +81,7 @@ namespace Syrofen.Water.Forms.Support.Support
                 if (m_headField == null)
                 {
                     // The Head column reads the Headloss result.
-                    m_headField = m_elementManager.ResultField("IdahoTurbineResults_Headloss", NumericalEngineTypeName, "IdahoTurbineResults");
+                    m_headField = ((Syrofen.Domain.IDomainElementManager)m_elementManager).ResultField("IdahoTurbineResults_Headloss", NumericalEngineTypeName, "IdahoTurbineResults");
                 }
 
                 return m_headField;
@@ -96,7 +96,7 @@ namespace Syrofen.Water.Forms.Support.Support
                 {
                     // The energy cost results share the "IdahoTurbineEnergyCostResults" record,
                     // and each key is that record name followed by "_" and the value name.
-                    m_incrementalVolumePassedField = m_elementManager.ResultField("IdahoTurbineEnergyCostResults_IncrementalVolumePassed", EnergyCostEngineTypeName, "IdahoTurbineEnergyCostResults");
+                    m_incrementalVolumePassedField = ((Syrofen.Domain.IDomainElementManager)m_elementManager).ResultField("IdahoTurbineEnergyCostResults_IncrementalVolumePassed", EnergyCostEngineTypeName, "IdahoTurbineEnergyCostResults");
                 }
 
                 return m_incrementalVolumePassedField;
@@ -108,7 +108,7 @@ namespace Syrofen.Water.Forms.Support.Support
             {
                 if (m_cumulativeVolumePassedField == null)
                 {
-                    m_cumulativeVolumePassedField = m_elementManager.ResultField("IdahoTurbineEnergyCostResults_CumulativeVolumePassed", EnergyCostEngineTypeName, "IdahoTurbineEnergyCostResults");
+                    m_cumulativeVolumePassedField = ((Syrofen.Domain.IDomainElementManager)m_elementManager).ResultField("IdahoTurbineEnergyCostResults_CumulativeVolumePassed", EnergyCostEngineTypeName, "IdahoTurbineEnergyCostResults");
                 }
 
                 return m_cumulativeVolumePassedField;
@@ -120,7 +120,7 @@ namespace Syrofen.Water.Forms.Support.Support
             {
                 if (m_waterPowerField == null)
                 {
-                    m_waterPowerField = m_elementManager.ResultField("IdahoTurbineEnergyCostResults_WaterPower", EnergyCostEngineTypeName, "IdahoTurbineEnergyCostResults");
+                    m_waterPowerField = ((Syrofen.Domain.IDomainElementManager)m_elementManager).ResultField("IdahoTurbineEnergyCostResults_WaterPower", EnergyCostEngineTypeName, "IdahoTurbineEnergyCostResults");
                 }
 
                 return m_waterPowerField;
@@ -132,7 +132,7 @@ namespace Syrofen.Water.Forms.Support.Support
             {
                 if (m_waterToWireEfficiencyField == null)
                 {
-                    m_waterToWireEfficiencyField = m_elementManager.ResultField("IdahoTurbineEnergyCostResults_WaterToWireEfficiency", EnergyCostEngineTypeName, "IdahoTurbineEnergyCostResults");
+                    m_waterToWireEfficiencyField = ((Syrofen.Domain.IDomainElementManager)m_elementManager).ResultField("IdahoTurbineEnergyCostResults_WaterToWireEfficiency", EnergyCostEngineTypeName, "IdahoTurbineEnergyCostResults");
                 }
 
                 return m_waterToWireEfficiencyField;
@@ -144,7 +144,7 @@ namespace Syrofen.Water.Forms.Support.Support
             {
                 if (m_wirePowerField == null)
                 {
-                    m_wirePowerField = m_elementManager.ResultField("IdahoTurbineEnergyCostResults_WirePower", EnergyCostEngineTypeName, "IdahoTurbineEnergyCostResults");
+                    m_wirePowerField = ((Syrofen.Domain.IDomainElementManager)m_elementManager).ResultField("IdahoTurbineEnergyCostResults_WirePower", EnergyCostEngineTypeName, "IdahoTurbineEnergyCostResults");
                 }
 
                 return m_wirePowerField;
@@ -156,7 +156,7 @@ namespace Syrofen.Water.Forms.Support.Support
             {
                 if (m_incrementalEnergyGeneratedField == null)
                 {
-                    m_incrementalEnergyGeneratedField = m_elementManager.ResultField("IdahoTurbineEnergyCostResults_IncrementalEnergyGenerated", EnergyCostEngineTypeName, "IdahoTurbineEnergyCostResults");
+                    m_incrementalEnergyGeneratedField = ((Syrofen.Domain.IDomainElementManager)m_elementManager).ResultField("IdahoTurbineEnergyCostResults_IncrementalEnergyGenerated", EnergyCostEngineTypeName, "IdahoTurbineEnergyCostResults");
                 }
 
                 return m_incrementalEnergyGeneratedField;
@@ -169,7 +169,7 @@ namespace Syrofen.Water.Forms.Support.Support
             {
                 if (m_cumulativeEnergyGeneratedField == null)
                 {
-                    m_cumulativeEnergyGeneratedField = m_elementManager.ResultField("IdahoTurbineEnergyCostResults_CumulativeEnergyGenerated", EnergyCostEngineTypeName, "IdahoTurbineEnergyCostResults");
+                    m_cumulativeEnergyGeneratedField = ((Syrofen.Domain.IDomainElementManager)m_elementManager).ResultField("IdahoTurbineEnergyCostResults_CumulativeEnergyGenerated", EnergyCostEngineTypeName, "IdahoTurbineEnergyCostResults");
                 }
 
                 return m_cumulativeEnergyGeneratedField;
@@ -181,7 +181,7 @@ namespace Syrofen.Water.Forms.Support.Support
             {
                 if (m_energyPriceField == null)
                 {
-                    m_energyPriceField = m_elementManager.ResultField("IdahoTurbineEnergyCostResults_EnergyPrice", EnergyCostEngineTypeName, "IdahoTurbineEnergyCostResults");
+                    m_energyPriceField = ((Syrofen.Domain.IDomainElementManager)m_elementManager).ResultField("IdahoTurbineEnergyCostResults_EnergyPrice", EnergyCostEngineTypeName, "IdahoTurbineEnergyCostResults");
                 }
 
                 return m_energyPriceField;
@@ -194,7 +194,7 @@ namespace Syrofen.Water.Forms.Support.Support
             {
                 if (m_incrementalEnergyBenefitField == null)
                 {
-                    m_incrementalEnergyBenefitField = m_elementManager.ResultField("IdahoTurbineEnergyCostResults_IncrementalEnergyBenefit", EnergyCostEngineTypeName, "IdahoTurbineEnergyCostResults");
+                    m_incrementalEnergyBenefitField = ((Syrofen.Domain.IDomainElementManager)m_elementManager).ResultField("IdahoTurbineEnergyCostResults_IncrementalEnergyBenefit", EnergyCostEngineTypeName, "IdahoTurbineEnergyCostResults");
                 }
 
                 return m_incrementalEnergyBenefitField;
@@ -206,7 +206,7 @@ namespace Syrofen.Water.Forms.Support.Support
             {
                 if (m_cumulativeEnergyBenefitField == null)
                 {
-                    m_cumulativeEnergyBenefitField = m_elementManager.ResultField("IdahoTurbineEnergyCostResults_CumulativeEnergyBenefit", EnergyCostEngineTypeName, "IdahoTurbineEnergyCostResults");
+                    m_cumulativeEnergyBenefitField = ((Syrofen.Domain.IDomainElementManager)m_elementManager).ResultField("IdahoTurbineEnergyCostResults_CumulativeEnergyBenefit", EnergyCostEngineTypeName, "IdahoTurbineEnergyCostResults");
                 }
 
                 return m_cumulativeEnergyBenefitField;
@@ -219,7 +219,7 @@ namespace Syrofen.Water.Forms.Support.Support
                 if (m_benefitPerVolumeField == null)
                 {
                     // Benefit per volume is stored under the key "BenefitPerUnitVolume".
-                    m_benefitPerVolumeField = m_elementManager.ResultField("IdahoTurbineEnergyCostResults_BenefitPerUnitVolume", EnergyCostEngineTypeName, "IdahoTurbineEnergyCostResults");
+                    m_benefitPerVolumeField = ((Syrofen.Domain.IDomainElementManager)m_elementManager).ResultField("IdahoTurbineEnergyCostResults_BenefitPerUnitVolume", EnergyCostEngineTypeName, "IdahoTurbineEnergyCostResults");
                 }
 
                 return m_benefitPerVolumeField;
@@ -232,7 +232,7 @@ namespace Syrofen.Water.Forms.Support.Support
             {
                 if (m_turbineSpeedField == null)
                 {
-                    m_turbineSpeedField = m_elementManager.ResultField("IdahoTurbineEnergyCostResults_TurbineSpeed", EnergyCostEngineTypeName, "IdahoTurbineEnergyCostResults");
+                    m_turbineSpeedField = ((Syrofen.Domain.IDomainElementManager)m_elementManager).ResultField("IdahoTurbineEnergyCostResults_TurbineSpeed", EnergyCostEngineTypeName, "IdahoTurbineEnergyCostResults");
                 }
 
                 return m_turbineSpeedField;

@@ -40,7 +40,7 @@ namespace Syrofen.Water.Forms.Support.Support
                 {
                     // Lag pump counts come from the numerical engine's battery results record, not
                     // from the energy cost engine.
-                    m_NumberOfRunningLagPumpsField = this.m_elementManager.ResultField("IdahoBatteryResults_NumberOfRunningLagPumps", NumericalEngineTypeName, "IdahoBatteryResults");
+                    m_NumberOfRunningLagPumpsField = ((Syrofen.Domain.IDomainElementManager)this.m_elementManager).ResultField("IdahoBatteryResults_NumberOfRunningLagPumps", NumericalEngineTypeName, "IdahoBatteryResults");
                 }
                 return m_NumberOfRunningLagPumpsField;
             }

@@ -17,7 +17,6 @@ using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts;
 using Syrofen.Water.Forms.Analysis.EnergyCosts;
 using Syrofen.Water.Forms.Application.Analysis.EnergyCosts;
-using Telerik.WinControls.UI;
 using Syrofen.Framework.Adapting;
 using Steema.TeeChart;
 

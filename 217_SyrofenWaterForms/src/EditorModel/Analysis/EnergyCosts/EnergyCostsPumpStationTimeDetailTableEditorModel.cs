@@ -84,67 +84,67 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
 
 				const string EnergyCostsEngineType = "EnergyCostEngine";
 				
-				resultField = EnergyCostsPumpStationTimeDetailsElementListManager.TimeChangeField;
+				resultField = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsPumpStationTimeDetailsElementListManager.TimeChangeField;
 				// Each column takes its number formatter from the formatter name that the result
 				// record type declares for the field, so units and precision follow the engine's
 				// field metadata.
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this,
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );
 						
-				resultField = EnergyCostsPumpStationTimeDetailsElementListManager.DischargeField;								
+				resultField = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsPumpStationTimeDetailsElementListManager.DischargeField;								
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this, 
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );
 								
-				resultField = EnergyCostsPumpStationTimeDetailsElementListManager.IncrementalVolumePumpedField;																
+				resultField = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsPumpStationTimeDetailsElementListManager.IncrementalVolumePumpedField;																
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this,
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );
 								
-				resultField = EnergyCostsPumpStationTimeDetailsElementListManager.CumulativeVolumePumpedField;												
+				resultField = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsPumpStationTimeDetailsElementListManager.CumulativeVolumePumpedField;												
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this,
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );
 								
-				resultField = EnergyCostsPumpStationTimeDetailsElementListManager.WaterPowerField;																
+				resultField = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsPumpStationTimeDetailsElementListManager.WaterPowerField;																
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this,
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );
 																
-				resultField = EnergyCostsPumpStationTimeDetailsElementListManager.PumpStationEfficiencyField;
+				resultField = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsPumpStationTimeDetailsElementListManager.PumpStationEfficiencyField;
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this,
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );
 				
-				resultField = EnergyCostsPumpStationTimeDetailsElementListManager.WireToWaterEfficiencyField;
+				resultField = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsPumpStationTimeDetailsElementListManager.WireToWaterEfficiencyField;
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this,
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );
 				
-				resultField = EnergyCostsPumpStationTimeDetailsElementListManager.WirePowerField;
+				resultField = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsPumpStationTimeDetailsElementListManager.WirePowerField;
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this,
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );
 				
-				resultField = EnergyCostsPumpStationTimeDetailsElementListManager.IncrementalEnergyUsedField;
+				resultField = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsPumpStationTimeDetailsElementListManager.IncrementalEnergyUsedField;
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this,
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );
 				
-				resultField = EnergyCostsPumpStationTimeDetailsElementListManager.CumulativeEnergyUsedField;
+				resultField = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsPumpStationTimeDetailsElementListManager.CumulativeEnergyUsedField;
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this,
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );
 				
-				resultField = EnergyCostsPumpStationTimeDetailsElementListManager.EnergyPriceField;
+				resultField = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsPumpStationTimeDetailsElementListManager.EnergyPriceField;
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this,
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );								
 								
 				// Incremental cost is looked up by name through the pump station element manager
 				// rather than taken from the list manager. A name, engine or record type that does
 				// not match gives no field, and the format lookup below then fails on it.
-				resultField = (IResultTimeVariantField)m_pumpStationElementManager.ResultField("IdahoPumpEnergyCostResults_IncrementalEnergyCost", EnergyCostsEngineType, "IdahoPumpEnergyCostResults" );
+				resultField = (IResultTimeVariantField)((Syrofen.Domain.IDomainElementManager)m_pumpStationElementManager).ResultField("IdahoPumpEnergyCostResults_IncrementalEnergyCost", EnergyCostsEngineType, "IdahoPumpEnergyCostResults" );
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this,
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );
 								
 				// The order of these Add calls sets the column order, with time first and cost per
 				// volume last.
-				resultField = EnergyCostsPumpStationTimeDetailsElementListManager.CumulativeEnergyCostField;
+				resultField = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsPumpStationTimeDetailsElementListManager.CumulativeEnergyCostField;
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this,
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );												
 				
-				resultField = EnergyCostsPumpStationTimeDetailsElementListManager.CostPerVolumeField;
+				resultField = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsPumpStationTimeDetailsElementListManager.CostPerVolumeField;
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this,
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );
 			}

@@ -81,79 +81,79 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
 
 				const string EnergyCostsEngineType = "EnergyCostEngine";
 				
-				resultField = EnergyCostsPumpTimeDetailsElementListManager.TimeChangeField;
+				resultField = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsPumpTimeDetailsElementListManager.TimeChangeField;
 				// Formatter names come from each field's result record type, so units and
 				// precision match the engine's definition of the field.
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this,
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );
 						
-				resultField = EnergyCostsPumpTimeDetailsElementListManager.DischargeField;								
+				resultField = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsPumpTimeDetailsElementListManager.DischargeField;								
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this, 
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );
 								
 				// Unlike the pump station table, this table adds head after discharge and also
 				// includes motor efficiency and pump speed.
-				resultField = EnergyCostsPumpTimeDetailsElementListManager.HeadField;																
+				resultField = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsPumpTimeDetailsElementListManager.HeadField;																
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this,
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );
 								
-				resultField = EnergyCostsPumpTimeDetailsElementListManager.IncrementalVolumePumpedField;																
+				resultField = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsPumpTimeDetailsElementListManager.IncrementalVolumePumpedField;																
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this,
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );
 								
-				resultField = EnergyCostsPumpTimeDetailsElementListManager.CumulativeVolumePumpedField;												
+				resultField = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsPumpTimeDetailsElementListManager.CumulativeVolumePumpedField;												
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this,
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );
 								
-				resultField = EnergyCostsPumpTimeDetailsElementListManager.WaterPowerField;																
+				resultField = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsPumpTimeDetailsElementListManager.WaterPowerField;																
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this,
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );
 																
-				resultField = EnergyCostsPumpTimeDetailsElementListManager.PumpEfficiencyField;
+				resultField = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsPumpTimeDetailsElementListManager.PumpEfficiencyField;
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this,
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );
 				
-				resultField = EnergyCostsPumpTimeDetailsElementListManager.WireToWaterEfficiencyField;
+				resultField = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsPumpTimeDetailsElementListManager.WireToWaterEfficiencyField;
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this,
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );
 				
-				resultField = EnergyCostsPumpTimeDetailsElementListManager.MotorEfficiencyField;
+				resultField = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsPumpTimeDetailsElementListManager.MotorEfficiencyField;
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this,
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );
 				
-				resultField = EnergyCostsPumpTimeDetailsElementListManager.WirePowerField;
+				resultField = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsPumpTimeDetailsElementListManager.WirePowerField;
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this,
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );
 				
-				resultField = EnergyCostsPumpTimeDetailsElementListManager.IncrementalEnergyUsedField;
+				resultField = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsPumpTimeDetailsElementListManager.IncrementalEnergyUsedField;
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this,
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );
 				
-				resultField = EnergyCostsPumpTimeDetailsElementListManager.CumulativeEnergyUsedField;
+				resultField = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsPumpTimeDetailsElementListManager.CumulativeEnergyUsedField;
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this,
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );
 				
-				resultField = EnergyCostsPumpTimeDetailsElementListManager.EnergyPriceField;
+				resultField = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsPumpTimeDetailsElementListManager.EnergyPriceField;
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this,
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );								
 								
 				// The only field not supplied by the list manager. It is resolved by name, engine
 				// type and record type on the pump element manager, and the cast to
 				// IResultTimeVariantField fails if the field found is of another kind.
-				resultField = (IResultTimeVariantField)m_standardPumpElementManager.ResultField("IdahoPumpEnergyCostResults_IncrementalEnergyCost", EnergyCostsEngineType, "IdahoPumpEnergyCostResults" );
+				resultField = (IResultTimeVariantField)((Syrofen.Domain.IDomainElementManager)m_standardPumpElementManager).ResultField("IdahoPumpEnergyCostResults_IncrementalEnergyCost", EnergyCostsEngineType, "IdahoPumpEnergyCostResults" );
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this,
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );
 								
-				resultField = EnergyCostsPumpTimeDetailsElementListManager.CumulativeEnergyCostField;
+				resultField = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsPumpTimeDetailsElementListManager.CumulativeEnergyCostField;
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this,
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );												
 				
-				resultField = EnergyCostsPumpTimeDetailsElementListManager.CostPerVolumeField;
+				resultField = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsPumpTimeDetailsElementListManager.CostPerVolumeField;
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this,
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );
 				
 				// Pump speed is added last, so it is always the final column.
-				resultField = EnergyCostsPumpTimeDetailsElementListManager.PumpSpeedField;
+				resultField = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsPumpTimeDetailsElementListManager.PumpSpeedField;
 				FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this,
 					resultField, ScenarioManager, NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ] ) );
 			}

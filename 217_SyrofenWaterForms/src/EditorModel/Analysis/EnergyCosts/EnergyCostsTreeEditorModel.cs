@@ -166,13 +166,13 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
         /// </summary>
         private bool HasTurbines()
         {
-            if (!_EnergyCostsMetaData.isSupported(DomainElementType.IdahoTurbineElementManager))
+            if (!_EnergyCostsMetaData.isSupported(DomainElementType.TurbineElementManager))
             {
                 return false;
             }
             // Only the inclusion flag is checked here, not the active flag. A group can therefore
             // appear whose children, filtered on both flags, turn out empty.
-            HmIDCollection turbineIds = GetIncludedDomainElementIDsOfType(DomainElementType.IdahoTurbineElementManager);
+            HmIDCollection turbineIds = GetIncludedDomainElementIDsOfType(DomainElementType.TurbineElementManager);
             return (turbineIds.Count > 0);
         }
 
@@ -184,7 +184,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
         {
             EnergyCostsPumpStationTreeNodeModel model = (EnergyCostsPumpStationTreeNodeModel)parentModel;
             ModelingElementCollection pumpElements = GetPumpsUnderPumpStation(model.DomainElementId);
-            IField activeField = m_domainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", ActiveTopologyAlternativeType, (int)DomainElementType.IdahoPumpElementManager, ActiveAlternativeID);
+            IField activeField = m_domainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", ActiveTopologyAlternativeType, (int)DomainElementType.StandardPumpElementManager, ActiveAlternativeID);
             // Active flags are read once for all pumps and indexed by element id. The unboxing
             // cast assumes every pump id has a boolean entry.
             IHmIDToObjectDictionary activeFlags = (IHmIDToObjectDictionary)activeField.GetValues();
@@ -214,7 +214,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
 
             // Station activity is read from the same topology alternative as pump activity. A pump
             // under an inactive station is therefore listed directly, not under its station.
-            IField activeField = m_domainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", ActiveTopologyAlternativeType, (int)DomainElementType.IdahoPumpStationElementManager, ActiveAlternativeID);
+            IField activeField = m_domainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", ActiveTopologyAlternativeType, (int)DomainElementType.IdahoPumpStation, ActiveAlternativeID);
             IHmIDToObjectDictionary activeFlags = (IHmIDToObjectDictionary)activeField.GetValues();
 
             for (int i = 0; i < pumpStations.Count; ++i)
@@ -241,7 +241,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
         private ITreeNodeModel[] GetTurbinesGroupChildren(ITreeNodeModel model)
         {
             // Turbines must be both active and included. Labels are looked up one id at a time.
-            HmIDCollection turbineIds = GetActiveAndIncludedDomainElementIDsOfType(DomainElementType.IdahoTurbineElementManager);
+            HmIDCollection turbineIds = GetActiveAndIncludedDomainElementIDsOfType(DomainElementType.TurbineElementManager);
             List<ITreeNodeModel> resultList = new List<ITreeNodeModel>(turbineIds.Count);
             foreach(int turbineId in turbineIds)
             {
@@ -255,7 +255,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
         /// </summary>
         private ITreeNodeModel[] GetVSBPGroupsChildren(ITreeNodeModel parentModel)
         {
-            HmIDCollection vsbpIds = GetActiveAndIncludedDomainElementIDsOfType(DomainElementType.IdahoVSPBElementManager);
+            HmIDCollection vsbpIds = GetActiveAndIncludedDomainElementIDsOfType(DomainElementType.VariableSpeedPumpBatteryElementManager);
             List<ITreeNodeModel> resultList = new List<ITreeNodeModel>(vsbpIds.Count);
             foreach(int vsbpId in vsbpIds)
             {
@@ -272,11 +272,11 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
         private ITreeNodeModel[] GetTimeDetailsChildren(ITreeNodeModel parentModel)
         {
             List<ITreeNodeModel> resultList = new List<ITreeNodeModel>();
-            if(GetIncludedDomainElementIDsOfType(DomainElementType.IdahoPumpElementManager).Count > 0)
+            if(GetIncludedDomainElementIDsOfType(DomainElementType.StandardPumpElementManager).Count > 0)
             {
                 resultList.Add(NewEnergyCostsPumpGroupTreeNodeModel());
             }
-            if (GetIncludedDomainElementIDsOfType(DomainElementType.IdahoVSPBElementManager).Count > 0)
+            if (GetIncludedDomainElementIDsOfType(DomainElementType.VariableSpeedPumpBatteryElementManager).Count > 0)
             {
                 resultList.Add(NewEnergyCostsVspbGroupTreeNodeModel());
             }
@@ -734,7 +734,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
         {
             ModelingElementCollection resultCollection = new ModelingElementCollection();
 
-            IDomainElementManager pumpManager = m_domainDataSet.DomainElementManager((int)DomainElementType.IdahoPumpElementManager);
+            IDomainElementManager pumpManager = m_domainDataSet.DomainElementManager((int)DomainElementType.StandardPumpElementManager);
             HmIDCollection pumpIds = StandardPumpElementManager.ElementIDs();
             IField pumpStationField = pumpManager.DomainElementField("Physical_PumpStation", "Physical");
 
@@ -896,7 +896,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
         {
             get
             {
-                return m_domainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", ActiveTopologyAlternativeType, (int)DomainElementType.IdahoPumpStationElementManager, ActiveAlternativeID);
+                return m_domainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", ActiveTopologyAlternativeType, (int)DomainElementType.IdahoPumpStation, ActiveAlternativeID);
             }
         }
         
@@ -916,7 +916,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
         {
             get
             {
-                return m_domainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", ActiveTopologyAlternativeType, (int)DomainElementType.IdahoPumpElementManager, ActiveAlternativeID);
+                return m_domainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", ActiveTopologyAlternativeType, (int)DomainElementType.StandardPumpElementManager, ActiveAlternativeID);
             }
         }
         
@@ -932,7 +932,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
         {
             get
             {
-                return m_domainDataSet.DomainElementManager((int)DomainElementType.IdahoPumpStationElementManager);
+                return m_domainDataSet.DomainElementManager((int)DomainElementType.IdahoPumpStation);
             }
         }
            
@@ -940,7 +940,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
         {
             get
             {
-                return m_domainDataSet.DomainElementManager((int)DomainElementType.IdahoPumpElementManager);
+                return m_domainDataSet.DomainElementManager((int)DomainElementType.StandardPumpElementManager);
             }
         }
 

@@ -90,28 +90,28 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
 
 				// Each field's number format comes from the formatter named on its result record
 				// field type.
-				field = EnergyCostsTurbinesDetailsElementListManager.TurbinesFlowField;
+				field = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsTurbinesDetailsElementListManager.TurbinesFlowField;
 				FieldDefinitions.Add(new EnergyCostUnitizedResultTimeVariantFieldDefinition(this, field, ScenarioManager, NumericPresentationManager[field.ResultRecordType.FieldType(field.Name).NumericFormatterName]));
 
-				field = EnergyCostsTurbinesDetailsElementListManager.IncrementalVolumePassedField;
+				field = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsTurbinesDetailsElementListManager.IncrementalVolumePassedField;
 				FieldDefinitions.Add(new EnergyCostUnitizedResultTimeVariantFieldDefinition(this, field, ScenarioManager, NumericPresentationManager[field.ResultRecordType.FieldType(field.Name).NumericFormatterName]));
 
-				field = EnergyCostsTurbinesDetailsElementListManager.CumulativeVolumePassedField;
+				field = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsTurbinesDetailsElementListManager.CumulativeVolumePassedField;
 				FieldDefinitions.Add(new EnergyCostUnitizedResultTimeVariantFieldDefinition(this, field, ScenarioManager, NumericPresentationManager[field.ResultRecordType.FieldType(field.Name).NumericFormatterName]));
 
-				field = EnergyCostsTurbinesDetailsElementListManager.TurbinesWirePowerField;
+				field = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsTurbinesDetailsElementListManager.TurbinesWirePowerField;
 				FieldDefinitions.Add(new EnergyCostUnitizedResultTimeVariantFieldDefinition(this, field, ScenarioManager, NumericPresentationManager[field.ResultRecordType.FieldType(field.Name).NumericFormatterName]));
 
-				field = EnergyCostsTurbinesDetailsElementListManager.IncrementalEnergyGeneratedField;
+				field = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsTurbinesDetailsElementListManager.IncrementalEnergyGeneratedField;
 				FieldDefinitions.Add(new EnergyCostUnitizedResultTimeVariantFieldDefinition(this, field, ScenarioManager, NumericPresentationManager[field.ResultRecordType.FieldType(field.Name).NumericFormatterName]));
 
-				field = EnergyCostsTurbinesDetailsElementListManager.CumulativeEnergyGeneratedField;
+				field = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsTurbinesDetailsElementListManager.CumulativeEnergyGeneratedField;
 				FieldDefinitions.Add(new EnergyCostUnitizedResultTimeVariantFieldDefinition(this, field, ScenarioManager, NumericPresentationManager[field.ResultRecordType.FieldType(field.Name).NumericFormatterName]));
 
-				field = EnergyCostsTurbinesDetailsElementListManager.IncrementalEnergyBenefitField;
+				field = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsTurbinesDetailsElementListManager.IncrementalEnergyBenefitField;
 				FieldDefinitions.Add(new EnergyCostUnitizedResultTimeVariantFieldDefinition(this, field, ScenarioManager, NumericPresentationManager[field.ResultRecordType.FieldType(field.Name).NumericFormatterName]));
 
-				field = EnergyCostsTurbinesDetailsElementListManager.CumulativeEnergyBenefitField;
+				field = (Syrofen.Domain.IResultTimeVariantField)EnergyCostsTurbinesDetailsElementListManager.CumulativeEnergyBenefitField;
 				FieldDefinitions.Add(new EnergyCostUnitizedResultTimeVariantFieldDefinition(this, field, ScenarioManager, NumericPresentationManager[field.ResultRecordType.FieldType(field.Name).NumericFormatterName]));
 			}
 		}

@@ -134,7 +134,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
 
 			// Incremental energy cost is not held by the list manager, so it is fetched by name
 			// from the battery's element manager in the "IdahoPumpEnergyCostResults" record.
-			rf = ( IResultTimeVariantField )m_vspbElementManager.ResultField( "IdahoPumpEnergyCostResults_IncrementalEnergyCost", pluginName, "IdahoPumpEnergyCostResults" );
+			rf = ( IResultTimeVariantField )((Syrofen.Domain.IDomainElementManager)m_vspbElementManager).ResultField( "IdahoPumpEnergyCostResults_IncrementalEnergyCost", pluginName, "IdahoPumpEnergyCostResults" );
 			this.FieldDefinitions.Add( new EnergyCostUnitizedResultTimeVariantFieldDefinition( this, rf, this.ScenarioManager,
 				this.NumericPresentationManager[rf.ResultRecordType.FieldType( rf.Name ).NumericFormatterName] ) );
 

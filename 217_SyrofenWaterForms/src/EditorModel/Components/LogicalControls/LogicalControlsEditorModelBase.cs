@@ -933,7 +933,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
         /// <returns></returns>
         protected object NewFactoryChoiceListElement( object aoKey, object aoValue )
         {
-            return new DictionaryEntryEx( aoKey, aoValue, DictionaryEntryExStringType.PresentationString );
+            return new DictionaryEntryEx( aoKey, aoValue, DictionaryEntryExStringType.Key );
         }
         
 
@@ -1011,7 +1011,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             UpdateCurrentActionMap(m_listFilterActionElements);
 
             //// Add the 'all' field and populate.
-            DictionaryEntryEx itemAll = new DictionaryEntryEx(TextManager.Current["AllFilter"], 0, DictionaryEntryExStringType.PresentationString);
+            DictionaryEntryEx itemAll = new DictionaryEntryEx(TextManager.Current["AllFilter"], 0, DictionaryEntryExStringType.Key);
             // 'All' carries value 0 and is inserted only after UpdateCurrentActionMap has run, so
             // it is kept out of CurrentActionMap. The group entries added below are likewise
             // inserted after the map is built and never appear in it.
@@ -1028,42 +1028,42 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                     // (-20), then Pipes (-69), Pumps (-68), and so on, ending with Pump Stations
                     // (-700). Adding a new entry later in this block places it above everything
                     // inserted before it.
-                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPumpStations"], -700, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPumpStations"], -700, DictionaryEntryExStringType.Key);
                     m_listFilterActionElements.Insert(1, item);
 
-                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllTCV"], -61, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllTCV"], -61, DictionaryEntryExStringType.Key);
                     m_listFilterActionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllGPV"], -62, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllGPV"], -62, DictionaryEntryExStringType.Key);
                     m_listFilterActionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllFCV"], -60, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllFCV"], -60, DictionaryEntryExStringType.Key);
                     m_listFilterActionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPSV"], -65, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPSV"], -65, DictionaryEntryExStringType.Key);
                     m_listFilterActionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPBV"], -66, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPBV"], -66, DictionaryEntryExStringType.Key);
                     m_listFilterActionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPRV"], -64, DictionaryEntryExStringType.PresentationString);
-                    m_listFilterActionElements.Insert(1, item);
-
-                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPumps"], -68, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPRV"], -64, DictionaryEntryExStringType.Key);
                     m_listFilterActionElements.Insert(1, item);
 
-                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPipes"], -69, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPumps"], -68, DictionaryEntryExStringType.Key);
                     m_listFilterActionElements.Insert(1, item);
 
-                    item = new DictionaryEntryEx(TextManager.Current["Actions_CurrentSelection"], -20, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPipes"], -69, DictionaryEntryExStringType.Key);
+                    m_listFilterActionElements.Insert(1, item);
+
+                    item = new DictionaryEntryEx(TextManager.Current["Actions_CurrentSelection"], -20, DictionaryEntryExStringType.Key);
                     m_listFilterActionElements.Insert(1, item);
                     break;
                 case HmiProductBeta.HAMMER:
                 case HmiProductBeta.AquaGEMS:
                 case HmiProductBeta.CybeNET:
-                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPumpStations"], -700, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPumpStations"], -700, DictionaryEntryExStringType.Key);
                     m_listFilterActionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPumps"], -68, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPumps"], -68, DictionaryEntryExStringType.Key);
                     m_listFilterActionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPressurePipes"], -14, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPressurePipes"], -14, DictionaryEntryExStringType.Key);
                     m_listFilterActionElements.Insert(1, item);
 
-                    item = new DictionaryEntryEx(TextManager.Current["Actions_CurrentSelection"], -20, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Actions_CurrentSelection"], -20, DictionaryEntryExStringType.Key);
                     m_listFilterActionElements.Insert(1, item);
 
                     break;
@@ -1103,7 +1103,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             m_listFilterConditionElements = UniqueValueLibrary.GetChoicesFor(field, combinedUniqueID, manager, Project.Options.ElementIdentifierFormat, AdditionalConditionIDs, Syrofen.Domain.SupportElementType.ControlConditionType);
 
             //// Add the 'all' field and populate.
-            DictionaryEntryEx itemAll = new DictionaryEntryEx(TextManager.Current["AllFilter"], 0, DictionaryEntryExStringType.PresentationString);
+            DictionaryEntryEx itemAll = new DictionaryEntryEx(TextManager.Current["AllFilter"], 0, DictionaryEntryExStringType.Key);
             m_listFilterConditionElements.Insert(0, itemAll);
 
             DictionaryEntryEx item = null;
@@ -1116,60 +1116,60 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                     // Current Selection (-20) ends up at index 1 and Pump Stations (-700) ends up
                     // last. The negative values are group selectors held in the entry's Value,
                     // apart from real element ids, which are positive.
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPumpStations"], -700, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPumpStations"], -700, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
 
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllTCV"], -61, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllTCV"], -61, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllGPV"], -62, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllGPV"], -62, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllFCV"], -60, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllFCV"], -60, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPSV"], -65, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPSV"], -65, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPBV"], -66, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPBV"], -66, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPRV"], -64, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPRV"], -64, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllHydroTanks"], -302, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllHydroTanks"], -302, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllSurgeTanks"], -308, DictionaryEntryExStringType.PresentationString);
-                    m_listFilterConditionElements.Insert(1, item);
-
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllReservoirs"], -56, DictionaryEntryExStringType.PresentationString);
-                    m_listFilterConditionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllHydrants"], -54, DictionaryEntryExStringType.PresentationString);
-                    m_listFilterConditionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllJunctions"], -55, DictionaryEntryExStringType.PresentationString);
-                    m_listFilterConditionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllTanks"], -52, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllSurgeTanks"], -308, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
 
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPumps"], -68, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllReservoirs"], -56, DictionaryEntryExStringType.Key);
+                    m_listFilterConditionElements.Insert(1, item);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllHydrants"], -54, DictionaryEntryExStringType.Key);
+                    m_listFilterConditionElements.Insert(1, item);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllJunctions"], -55, DictionaryEntryExStringType.Key);
+                    m_listFilterConditionElements.Insert(1, item);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllTanks"], -52, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
 
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPipes"], -69, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPumps"], -68, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
 
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_CurrentSelection"], -20, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPipes"], -69, DictionaryEntryExStringType.Key);
+                    m_listFilterConditionElements.Insert(1, item);
+
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_CurrentSelection"], -20, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
 
                     break;
                 case HmiProductBeta.HAMMER:
                 case HmiProductBeta.AquaGEMS:
                 case HmiProductBeta.CybeNET:
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPumpStations"], -700, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPumpStations"], -700, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPressureJunctions"], -13, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPressureJunctions"], -13, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllWetWells"], -12, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllWetWells"], -12, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPumps"], -68, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPumps"], -68, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPressurePipes"], -14, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPressurePipes"], -14, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
 
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_CurrentSelection"], -20, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_CurrentSelection"], -20, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
                     break;
                 case HmiProductBeta.CybeWORKS:
@@ -1776,7 +1776,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             ISupportElementManager controlSetManager = Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.ControlSet);
             string allString = TextManager.Current["AllControlSets"];
             // -1 stands for the 'all' choice added to the control set list.
-            ModelingElementManagerWrapper controlSetsFilterManager = new ModelingElementManagerWrapper((IModelingElementManager)controlSetManager, true, new DictionaryEntryEx(allString, -1, DictionaryEntryExStringType.PresentationString), Project.Options.ElementIdentifierFormat);
+            ModelingElementManagerWrapper controlSetsFilterManager = new ModelingElementManagerWrapper((IModelingElementManager)controlSetManager, true, new DictionaryEntryEx(allString, -1, DictionaryEntryExStringType.Key), Project.Options.ElementIdentifierFormat);
 
             return controlSetsFilterManager.AvailableChoices(fd, id);
         }

@@ -85,7 +85,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 		{
 			// The key is lowercased with the invariant culture so the lookup does not change with
 			// the user's locale.
-			return Support.Support.TextManager.Current["PatternCategory_PumpType".ToLower(System.Globalization.CultureInfo.InvariantCulture)];
+			return Syrofen.Support.Support.TextManager.Current["PatternCategory_PumpType".ToLower(System.Globalization.CultureInfo.InvariantCulture)];
 		}
 
 		public override ITreeNodeModel NewChildPatternTreeNode(int id)

@@ -69,7 +69,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 
 		public override string GetLabel()
 		{
-			return Support.Support.TextManager.Current["PatternCategory_ValveRelativeClosureType".ToLower(System.Globalization.CultureInfo.InvariantCulture)];
+			return Syrofen.Support.Support.TextManager.Current["PatternCategory_ValveRelativeClosureType".ToLower(System.Globalization.CultureInfo.InvariantCulture)];
 		}
 
 		public override ITreeNodeModel NewChildPatternTreeNode(int id)

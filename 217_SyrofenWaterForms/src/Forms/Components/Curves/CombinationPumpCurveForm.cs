@@ -17,7 +17,6 @@ using Syrofen.Support.User;
 using PointF = System.Drawing.PointF;
 using Point = System.Drawing.Point;
 using Syrofen.Water.Forms.Application.Components.Curves;
-using Telerik.WinControls.UI;
 using Steema.TeeChart.Styles;
 using Steema.TeeChart.Drawing;
 

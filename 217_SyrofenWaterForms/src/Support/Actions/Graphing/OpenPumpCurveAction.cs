@@ -13,7 +13,6 @@ using Syrofen.Water.Forms.Application;
 using Syrofen.Water.Forms.Application.Components.Curves;
 using Syrofen.Water.Forms.Forms.Components.Curves;
 using System;
-using Telerik.WinControls;
 using System.Windows.Forms;
 namespace Syrofen.Water.Forms.Support.Actions.Graphing
 {

@@ -242,12 +242,12 @@ namespace Syrofen.Water.Forms.UserControls.Components.Patterns {
 
 		protected override void InitializeVisually() {
 			ImageList imageListToolbar = new ImageList();
-			imageListToolbar.Images.Add( ( System.Drawing.Icon )( Support.Support.GraphicResourceManager.Current[ "new" ] ) );
-			imageListToolbar.Images.Add( ( System.Drawing.Icon )( Support.Support.GraphicResourceManager.Current[ "delete" ] ) );
-			imageListToolbar.Images.Add( ( System.Drawing.Icon )( Support.Support.GraphicResourceManager.Current[ "copy" ] ) );
-			imageListToolbar.Images.Add( ( System.Drawing.Icon )( Support.Support.GraphicResourceManager.Current[ "rename" ] ) );
-			imageListToolbar.Images.Add( ( System.Drawing.Icon )( Support.Support.GraphicResourceManager.Current[ "report" ] ) );
-			imageListToolbar.Images.Add( ( System.Drawing.Icon )( Support.Support.GraphicResourceManager.Current[ "engineeringlibrary" ] ) );
+			imageListToolbar.Images.Add( ( System.Drawing.Icon )( Syrofen.Support.Support.GraphicResourceManager.Current[ "new" ] ) );
+			imageListToolbar.Images.Add( ( System.Drawing.Icon )( Syrofen.Support.Support.GraphicResourceManager.Current[ "delete" ] ) );
+			imageListToolbar.Images.Add( ( System.Drawing.Icon )( Syrofen.Support.Support.GraphicResourceManager.Current[ "copy" ] ) );
+			imageListToolbar.Images.Add( ( System.Drawing.Icon )( Syrofen.Support.Support.GraphicResourceManager.Current[ "rename" ] ) );
+			imageListToolbar.Images.Add( ( System.Drawing.Icon )( Syrofen.Support.Support.GraphicResourceManager.Current[ "report" ] ) );
+			imageListToolbar.Images.Add( ( System.Drawing.Icon )( Syrofen.Support.Support.GraphicResourceManager.Current[ "engineeringlibrary" ] ) );
 			toolStripPatterns.ImageList = imageListToolbar;
 			// Each index is the position of that icon in imageListToolbar above, so both lists
 			// must change together.
@@ -263,17 +263,17 @@ namespace Syrofen.Water.Forms.UserControls.Components.Patterns {
 			// is the closed folder and 8 the open folder, and all the others show the pattern
 			// icon.
 			imageListPatterns = new ImageList();
-			imageListPatterns.Images.Add( ( System.Drawing.Icon )( Support.Support.GraphicResourceManager.Current[ "pattern" ] ) );
-			imageListPatterns.Images.Add( ( System.Drawing.Icon )( Support.Support.GraphicResourceManager.Current[ "pattern" ] ) );
-			imageListPatterns.Images.Add( ( System.Drawing.Icon )( Support.Support.GraphicResourceManager.Current[ "pattern" ] ) );
-			imageListPatterns.Images.Add( ( System.Drawing.Icon )( Support.Support.GraphicResourceManager.Current[ "pattern" ] ) );
-			imageListPatterns.Images.Add( ( System.Drawing.Icon )( Support.Support.GraphicResourceManager.Current[ "pattern" ] ) );
-			imageListPatterns.Images.Add( ( System.Drawing.Icon )( Support.Support.GraphicResourceManager.Current[ "pattern" ] ) );
-			imageListPatterns.Images.Add( ( System.Drawing.Icon )( Support.Support.GraphicResourceManager.Current[ "pattern" ] ) );
-			imageListPatterns.Images.Add( ( System.Drawing.Icon )( Support.Support.GraphicResourceManager.Current[ "folderclosed" ] ) );
-			imageListPatterns.Images.Add( ( System.Drawing.Icon )( Support.Support.GraphicResourceManager.Current[ "folderopen" ] ) );
-			imageListPatterns.Images.Add( ( System.Drawing.Icon )( Support.Support.GraphicResourceManager.Current[ "pattern" ] ) );
-			imageListPatterns.Images.Add( ( System.Drawing.Icon )( Support.Support.GraphicResourceManager.Current[ "pattern" ] ) );
+			imageListPatterns.Images.Add( ( System.Drawing.Icon )( Syrofen.Support.Support.GraphicResourceManager.Current[ "pattern" ] ) );
+			imageListPatterns.Images.Add( ( System.Drawing.Icon )( Syrofen.Support.Support.GraphicResourceManager.Current[ "pattern" ] ) );
+			imageListPatterns.Images.Add( ( System.Drawing.Icon )( Syrofen.Support.Support.GraphicResourceManager.Current[ "pattern" ] ) );
+			imageListPatterns.Images.Add( ( System.Drawing.Icon )( Syrofen.Support.Support.GraphicResourceManager.Current[ "pattern" ] ) );
+			imageListPatterns.Images.Add( ( System.Drawing.Icon )( Syrofen.Support.Support.GraphicResourceManager.Current[ "pattern" ] ) );
+			imageListPatterns.Images.Add( ( System.Drawing.Icon )( Syrofen.Support.Support.GraphicResourceManager.Current[ "pattern" ] ) );
+			imageListPatterns.Images.Add( ( System.Drawing.Icon )( Syrofen.Support.Support.GraphicResourceManager.Current[ "pattern" ] ) );
+			imageListPatterns.Images.Add( ( System.Drawing.Icon )( Syrofen.Support.Support.GraphicResourceManager.Current[ "folderclosed" ] ) );
+			imageListPatterns.Images.Add( ( System.Drawing.Icon )( Syrofen.Support.Support.GraphicResourceManager.Current[ "folderopen" ] ) );
+			imageListPatterns.Images.Add( ( System.Drawing.Icon )( Syrofen.Support.Support.GraphicResourceManager.Current[ "pattern" ] ) );
+			imageListPatterns.Images.Add( ( System.Drawing.Icon )( Syrofen.Support.Support.GraphicResourceManager.Current[ "pattern" ] ) );
 			treeViewControlPatterns.TreeViewImageList = imageListPatterns;
 		}
 
@@ -456,9 +456,9 @@ namespace Syrofen.Water.Forms.UserControls.Components.Patterns {
 				// throws. The order of inserts matters. With existing items A, B, C, inserting
 				// Duplicate at 2 gives A, B, Duplicate, C. Appending gives A, B, Duplicate, C, -,
 				// Report. The final separator at 1 gives A, -, B, Duplicate, C, -, Report.
-				e.ContextMenu.MenuItems.Add( 2, new MenuItem( Support.Support.TextManager.Current[ "menuItemDuplicate" ], new EventHandler( HandleDuplicate ) ) );
+				e.ContextMenu.MenuItems.Add( 2, new MenuItem( Syrofen.Support.Support.TextManager.Current[ "menuItemDuplicate" ], new EventHandler( HandleDuplicate ) ) );
 				e.ContextMenu.MenuItems.Add( "-" );
-				e.ContextMenu.MenuItems.Add( new MenuItem( Support.Support.TextManager.Current[ "menuItemReport" ], new EventHandler( HandleReport ) ) );
+				e.ContextMenu.MenuItems.Add( new MenuItem( Syrofen.Support.Support.TextManager.Current[ "menuItemReport" ], new EventHandler( HandleReport ) ) );
 				e.ContextMenu.MenuItems.Add( 1, new MenuItem( "-" ) );
 			}
 		}

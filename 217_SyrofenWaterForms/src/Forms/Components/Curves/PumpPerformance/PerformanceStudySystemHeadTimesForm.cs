@@ -58,13 +58,13 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves.PumpPerformance
 		protected override void InitializeText()
 		{
 			this.Text = this.FormModel.Label;
-			this.buttonOK.Text = Support.TextManager.Current[buttonOK.Name];
-			this.buttonCancel.Text = Support.TextManager.Current[buttonCancel.Name];
-			this.toolStripButtonReset.ToolTipText = Support.TextManager.Current[toolStripButtonReset.Name];
-			this.toolStripButtonSelectAll.ToolTipText = Support.TextManager.Current[toolStripButtonSelectAll.Name];
-			this.toolStripButtonClear.ToolTipText = Support.TextManager.Current[toolStripButtonClear.Name];
-			this.toolStripButtonSelectAll.Text = Support.TextManager.Current[toolStripButtonSelectAll.Name];
-			this.toolStripButtonClear.Text = Support.TextManager.Current[toolStripButtonClear.Name];
+			this.buttonOK.Text = Syrofen.Support.Support.TextManager.Current[buttonOK.Name];
+			this.buttonCancel.Text = Syrofen.Support.Support.TextManager.Current[buttonCancel.Name];
+			this.toolStripButtonReset.ToolTipText = Syrofen.Support.Support.TextManager.Current[toolStripButtonReset.Name];
+			this.toolStripButtonSelectAll.ToolTipText = Syrofen.Support.Support.TextManager.Current[toolStripButtonSelectAll.Name];
+			this.toolStripButtonClear.ToolTipText = Syrofen.Support.Support.TextManager.Current[toolStripButtonClear.Name];
+			this.toolStripButtonSelectAll.Text = Syrofen.Support.Support.TextManager.Current[toolStripButtonSelectAll.Name];
+			this.toolStripButtonClear.Text = Syrofen.Support.Support.TextManager.Current[toolStripButtonClear.Name];
 		}
 
 		/// <summary>
@@ -74,9 +74,9 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves.PumpPerformance
 		protected override void InitializeVisually()
 		{
 			ImageList toolStripImageList = new ImageList();
-			toolStripImageList.Images.Add((System.Drawing.Icon)(object)Support.GraphicResourceManager.Current["reset"]);
-			toolStripImageList.Images.Add((System.Drawing.Icon)(object)Support.GraphicResourceManager.Current["checkall"]);
-			toolStripImageList.Images.Add((System.Drawing.Icon)(object)Support.GraphicResourceManager.Current["uncheckall"]);
+			toolStripImageList.Images.Add((System.Drawing.Icon)(object)Syrofen.Support.Support.GraphicResourceManager.Current["reset"]);
+			toolStripImageList.Images.Add((System.Drawing.Icon)(object)Syrofen.Support.Support.GraphicResourceManager.Current["checkall"]);
+			toolStripImageList.Images.Add((System.Drawing.Icon)(object)Syrofen.Support.Support.GraphicResourceManager.Current["uncheckall"]);
 			this.toolStripSystemHeadCurveTimes.ImageList = toolStripImageList;
 			this.toolStripButtonReset.ImageIndex = 0;
 			this.toolStripButtonSelectAll.ImageIndex = 1;
@@ -201,7 +201,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves.PumpPerformance
 			this.listViewControlTimes.ListViewModel.Position = -1;
 
 			//Make sure user really wants to reset these times.
-			if (MessageBoxLibrary.ShowQuestion(this, Support.TextManager.Current["PerformanceStudy_ReloadSystemHeadCurveTimes"], Support.TextManager.Current["PerformanceStudy_ReloadSHCTitle"]) == DialogResult.Yes)
+			if (MessageBoxLibrary.ShowQuestion(this, Syrofen.Support.Support.TextManager.Current["PerformanceStudy_ReloadSystemHeadCurveTimes"], Syrofen.Support.Support.TextManager.Current["PerformanceStudy_ReloadSHCTitle"]) == DialogResult.Yes)
 			{
 				((SystemHeadCurveTimesCollectionTableModel)listViewControlTimes.ListViewModel).ReloadSystemHeadCurveTimes(PerformanceStudySystemHeadTimesFormModel.PerformanceStudy);
 			}
