@@ -13,13 +13,11 @@ namespace Syrofen.Framework.Windows.Forms.Application
 	/// The model of a list of support elements that can be kept in step with engineering
 	/// libraries: what SupportElementListViewControl's synchronize menu asks of it.
 	/// </summary>
-	public interface ISynchronizableListViewUserControlModel
+	public interface ISynchronizableListViewUserControlModel : ISynchronizableUserControlModel
 	{
 		IListViewEditorModel ListViewEditorModel { get; }
 
 		bool IsSupportElementConnected { get; }
-
-		ImageList GetSynchronizationImageList(IContainer components);
 
 		void BrowseEngineeringLibrary();
 

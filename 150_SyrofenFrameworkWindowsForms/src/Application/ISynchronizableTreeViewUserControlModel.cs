@@ -24,7 +24,7 @@ namespace Syrofen.Framework.Windows.Forms.Application
 	/// The model of a tree of support elements kept in step with engineering libraries; the
 	/// operations act on the tree's selected node.
 	/// </summary>
-	public interface ISynchronizableTreeViewUserControlModel
+	public interface ISynchronizableTreeViewUserControlModel : ISynchronizableUserControlModel
 	{
 		ISynchronizableTreeEditorModel TreeEditorModel { get; }
 
