@@ -192,7 +192,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
         {
             UnloadManager();
             UpdateManager((IDomainProject)apea.Project);
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Refresh, null));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, null));
         }
 
         public virtual void HandleProjectChanged( ProjectEventArgs apea )
@@ -206,7 +206,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             {
                 UnloadManager();
                 UpdateManager( (IDomainProject)apea.Project );
-                OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.Refresh, null ) );
+                OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemsReset, null ) );
             }
         }
 
@@ -218,7 +218,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                 return;
 
             UnloadManager();
-            OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.Refresh, null ) );
+            OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemsReset, null ) );
         }
         #endregion
 
@@ -267,7 +267,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                 int intPosition = Position;
                 IList list = new ArrayList(1);
                 list.Add(Position);
-                OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.Update, list, ListViewItemAttributeChangeType.Icon));
+                OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, list, ListViewItemAttributeChangeType.Icon));
 
                 // If old selection is still valid, re-select, else select first
                 if (ElementIdAt(intPosition) > -1)
@@ -685,7 +685,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                 if (refresh)
                 {
                     SelectedIds = ElementIds;
-                    OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.Refresh, (IList)new ArrayList() ) );
+                    OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemsReset, (IList)new ArrayList() ) );
                     InitializePosition();
                 }
             }
@@ -797,9 +797,9 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 
             switch (afieldEdit.FieldDataType)
             {
-                case FieldDataType.String:
+                case FieldDataType.Text:
                 case FieldDataType.Integer:
-                case FieldDataType.Double:
+                case FieldDataType.Real:
                 case FieldDataType.Boolean:
                     fieldDefinition = new DomainFieldDefinition(this, afieldEdit, afieldEdit.Name, afieldEdit.DefaultValue);
                     break;
@@ -933,7 +933,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
         /// <returns></returns>
         protected object NewFactoryChoiceListElement( object aoKey, object aoValue )
         {
-            return new DictionaryEntryEx( aoKey, aoValue, DictionaryEntryExStringType.PresentationString );
+            return new DictionaryEntryEx( aoKey, aoValue, DictionaryEntryExStringType.Key );
         }
         
 
@@ -989,8 +989,8 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             //// Get the unique ids from both BindingFieldTable and the SC_LogicalType_BindingFields.
             //// Because we do not create the fields automatically it is possible that the binding between
             //// controls and elements could actually exist in either table.
-            HmIDCollection combinedUniqueID = UniqueValueLibrary.GetUniqueConditionActionElementIDs(EditableSupportElementField("IdahoControl_ControlAction"), Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.ControlAction), Syrofen.Domain.SupportElementType.ControlAction);
-            HmIDCollection uniqueSimpleIDs = UniqueValueLibrary.GetUniqueConditionActionElementIDs(EditableSupportElementField("LogicalType_ElseAction"), Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.ControlAction), Syrofen.Domain.SupportElementType.ControlAction);
+            HmIDCollection combinedUniqueID = UniqueValueLibrary.GetUniqueConditionActionElementIDs(EditableSupportElementField("IdahoControl_ControlAction"), Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.IdahoControlActionElementManager), Syrofen.Domain.SupportElementType.IdahoControlActionElementManager);
+            HmIDCollection uniqueSimpleIDs = UniqueValueLibrary.GetUniqueConditionActionElementIDs(EditableSupportElementField("LogicalType_ElseAction"), Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.IdahoControlActionElementManager), Syrofen.Domain.SupportElementType.IdahoControlActionElementManager);
             for (int i = 0; i < uniqueSimpleIDs.Count; i++)
             {
                 if (combinedUniqueID.IndexOf(uniqueSimpleIDs[i]) == -1)
@@ -1000,18 +1000,18 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             }
 
             //// Fill choices list, also storing the vaild items in the elementsFilterMap.
-            ISupportElementManager manager = Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.ControlAction);
+            ISupportElementManager manager = Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.IdahoControlActionElementManager);
             IField field = manager.SupportElementField("SimpleActionType_Element");
 
             //// Get a list of valid pump ids from the stations
             AddPumpStationChoices((IDomainField)field, AdditionalActionIDs);
 
-            m_listFilterActionElements = UniqueValueLibrary.GetChoicesFor(field, combinedUniqueID, manager, Project.Options.ElementIdentifierFormat, AdditionalActionIDs, Syrofen.Domain.SupportElementType.ControlAction);
+            m_listFilterActionElements = UniqueValueLibrary.GetChoicesFor(field, combinedUniqueID, manager, Project.Options.ElementIdentifierFormat, AdditionalActionIDs, Syrofen.Domain.SupportElementType.IdahoControlActionElementManager);
 
             UpdateCurrentActionMap(m_listFilterActionElements);
 
             //// Add the 'all' field and populate.
-            DictionaryEntryEx itemAll = new DictionaryEntryEx(TextManager.Current["AllFilter"], 0, DictionaryEntryExStringType.PresentationString);
+            DictionaryEntryEx itemAll = new DictionaryEntryEx(TextManager.Current["AllFilter"], 0, DictionaryEntryExStringType.Key);
             // 'All' carries value 0 and is inserted only after UpdateCurrentActionMap has run, so
             // it is kept out of CurrentActionMap. The group entries added below are likewise
             // inserted after the map is built and never appear in it.
@@ -1028,42 +1028,42 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                     // (-20), then Pipes (-69), Pumps (-68), and so on, ending with Pump Stations
                     // (-700). Adding a new entry later in this block places it above everything
                     // inserted before it.
-                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPumpStations"], -700, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPumpStations"], -700, DictionaryEntryExStringType.Key);
                     m_listFilterActionElements.Insert(1, item);
 
-                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllTCV"], -61, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllTCV"], -61, DictionaryEntryExStringType.Key);
                     m_listFilterActionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllGPV"], -62, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllGPV"], -62, DictionaryEntryExStringType.Key);
                     m_listFilterActionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllFCV"], -60, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllFCV"], -60, DictionaryEntryExStringType.Key);
                     m_listFilterActionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPSV"], -65, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPSV"], -65, DictionaryEntryExStringType.Key);
                     m_listFilterActionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPBV"], -66, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPBV"], -66, DictionaryEntryExStringType.Key);
                     m_listFilterActionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPRV"], -64, DictionaryEntryExStringType.PresentationString);
-                    m_listFilterActionElements.Insert(1, item);
-
-                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPumps"], -68, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPRV"], -64, DictionaryEntryExStringType.Key);
                     m_listFilterActionElements.Insert(1, item);
 
-                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPipes"], -69, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPumps"], -68, DictionaryEntryExStringType.Key);
                     m_listFilterActionElements.Insert(1, item);
 
-                    item = new DictionaryEntryEx(TextManager.Current["Actions_CurrentSelection"], -20, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPipes"], -69, DictionaryEntryExStringType.Key);
+                    m_listFilterActionElements.Insert(1, item);
+
+                    item = new DictionaryEntryEx(TextManager.Current["Actions_CurrentSelection"], -20, DictionaryEntryExStringType.Key);
                     m_listFilterActionElements.Insert(1, item);
                     break;
                 case HmiProductBeta.HAMMER:
                 case HmiProductBeta.AquaGEMS:
                 case HmiProductBeta.CybeNET:
-                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPumpStations"], -700, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPumpStations"], -700, DictionaryEntryExStringType.Key);
                     m_listFilterActionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPumps"], -68, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPumps"], -68, DictionaryEntryExStringType.Key);
                     m_listFilterActionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPressurePipes"], -14, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Actions_AllPressurePipes"], -14, DictionaryEntryExStringType.Key);
                     m_listFilterActionElements.Insert(1, item);
 
-                    item = new DictionaryEntryEx(TextManager.Current["Actions_CurrentSelection"], -20, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Actions_CurrentSelection"], -20, DictionaryEntryExStringType.Key);
                     m_listFilterActionElements.Insert(1, item);
 
                     break;
@@ -1103,7 +1103,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             m_listFilterConditionElements = UniqueValueLibrary.GetChoicesFor(field, combinedUniqueID, manager, Project.Options.ElementIdentifierFormat, AdditionalConditionIDs, Syrofen.Domain.SupportElementType.ControlConditionType);
 
             //// Add the 'all' field and populate.
-            DictionaryEntryEx itemAll = new DictionaryEntryEx(TextManager.Current["AllFilter"], 0, DictionaryEntryExStringType.PresentationString);
+            DictionaryEntryEx itemAll = new DictionaryEntryEx(TextManager.Current["AllFilter"], 0, DictionaryEntryExStringType.Key);
             m_listFilterConditionElements.Insert(0, itemAll);
 
             DictionaryEntryEx item = null;
@@ -1116,60 +1116,60 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                     // Current Selection (-20) ends up at index 1 and Pump Stations (-700) ends up
                     // last. The negative values are group selectors held in the entry's Value,
                     // apart from real element ids, which are positive.
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPumpStations"], -700, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPumpStations"], -700, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
 
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllTCV"], -61, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllTCV"], -61, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllGPV"], -62, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllGPV"], -62, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllFCV"], -60, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllFCV"], -60, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPSV"], -65, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPSV"], -65, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPBV"], -66, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPBV"], -66, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPRV"], -64, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPRV"], -64, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllHydroTanks"], -302, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllHydroTanks"], -302, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllSurgeTanks"], -308, DictionaryEntryExStringType.PresentationString);
-                    m_listFilterConditionElements.Insert(1, item);
-
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllReservoirs"], -56, DictionaryEntryExStringType.PresentationString);
-                    m_listFilterConditionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllHydrants"], -54, DictionaryEntryExStringType.PresentationString);
-                    m_listFilterConditionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllJunctions"], -55, DictionaryEntryExStringType.PresentationString);
-                    m_listFilterConditionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllTanks"], -52, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllSurgeTanks"], -308, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
 
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPumps"], -68, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllReservoirs"], -56, DictionaryEntryExStringType.Key);
+                    m_listFilterConditionElements.Insert(1, item);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllHydrants"], -54, DictionaryEntryExStringType.Key);
+                    m_listFilterConditionElements.Insert(1, item);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllJunctions"], -55, DictionaryEntryExStringType.Key);
+                    m_listFilterConditionElements.Insert(1, item);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllTanks"], -52, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
 
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPipes"], -69, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPumps"], -68, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
 
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_CurrentSelection"], -20, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPipes"], -69, DictionaryEntryExStringType.Key);
+                    m_listFilterConditionElements.Insert(1, item);
+
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_CurrentSelection"], -20, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
 
                     break;
                 case HmiProductBeta.HAMMER:
                 case HmiProductBeta.AquaGEMS:
                 case HmiProductBeta.CybeNET:
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPumpStations"], -700, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPumpStations"], -700, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPressureJunctions"], -13, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPressureJunctions"], -13, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllWetWells"], -12, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllWetWells"], -12, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPumps"], -68, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPumps"], -68, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPressurePipes"], -14, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPressurePipes"], -14, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
 
-                    item = new DictionaryEntryEx(TextManager.Current["Conditions_CurrentSelection"], -20, DictionaryEntryExStringType.PresentationString);
+                    item = new DictionaryEntryEx(TextManager.Current["Conditions_CurrentSelection"], -20, DictionaryEntryExStringType.Key);
                     m_listFilterConditionElements.Insert(1, item);
                     break;
                 case HmiProductBeta.CybeWORKS:
@@ -1346,14 +1346,14 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                 {
                     ids.AddRange(UniqueValueLibrary.ActionsWithElement(
                         id,
-                        Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.ControlAction)));
+                        Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.IdahoControlActionElementManager)));
                 }
             }
             else
             {
                 ids = UniqueValueLibrary.ActionsWithElement(
                     actionElementID,
-                    Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.ControlAction));
+                    Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.IdahoControlActionElementManager));
             }
 
             return ids;
@@ -1494,7 +1494,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 
             Project = project;
 
-            TraceLibrary.WriteLine( HmTraceLevel.Verbose, this, "UpdateManager", project.FullPath );
+            TraceLibrary.WriteLine( HmTraceLevel.Debug2, this, "UpdateManager", project.FullPath );
 
             //// Get the related supporting element manager.
             m_manager = ((DomainProjectBase)project).GetSupportManager( ElementTypeID );
@@ -1724,7 +1724,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                 return true;
             }
 
-            if (elementTypeId == (int)Syrofen.Domain.SupportElementType.ControlAction)
+            if (elementTypeId == (int)Syrofen.Domain.SupportElementType.IdahoControlActionElementManager)
             {
                 return true;
             }
@@ -1776,7 +1776,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             ISupportElementManager controlSetManager = Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.ControlSet);
             string allString = TextManager.Current["AllControlSets"];
             // -1 stands for the 'all' choice added to the control set list.
-            ModelingElementManagerWrapper controlSetsFilterManager = new ModelingElementManagerWrapper((IModelingElementManager)controlSetManager, true, new DictionaryEntryEx(allString, -1, DictionaryEntryExStringType.PresentationString), Project.Options.ElementIdentifierFormat);
+            ModelingElementManagerWrapper controlSetsFilterManager = new ModelingElementManagerWrapper((IModelingElementManager)controlSetManager, true, new DictionaryEntryEx(allString, -1, DictionaryEntryExStringType.Key), Project.Options.ElementIdentifierFormat);
 
             return controlSetsFilterManager.AvailableChoices(fd, id);
         }

@@ -13,7 +13,6 @@ using Syrofen.Water.Forms.Application;
 using Syrofen.Water.Forms.Application.Components.Curves;
 using Syrofen.Water.Forms.Forms.Components.Curves;
 using System;
-using Telerik.WinControls;
 using System.Windows.Forms;
 namespace Syrofen.Water.Forms.Support.Actions.Graphing
 {
@@ -61,7 +60,7 @@ namespace Syrofen.Water.Forms.Support.Actions.Graphing
 
             WaterEditorFormModelFactory waterEditorFormModelFactory = (WaterEditorFormModelFactory)(((GraphicalApplicationModel)applicationModel).EditorFormModelFactory);
 
-            IDomainElementManager domainElementManager = domainProject.DomainDataSet.DomainElementManager(DomainElementType.Pump);
+            IDomainElementManager domainElementManager = domainProject.DomainDataSet.DomainElementManager(DomainElementType.PumpElementManager);
             IField hmiActiveTopologyIsActiveField = domainElementManager.DomainElementField(WaterDomainFieldNames.HMIActiveTopologyIsActive, WaterDomainElementCategories.HMIActiveTopology);
 
             // The cast assumes the field always yields a bool. A DBNull value would throw here.
