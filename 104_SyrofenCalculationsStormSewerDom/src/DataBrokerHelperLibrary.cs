@@ -60,13 +60,13 @@ namespace Syrofen.Calculations.StormSewer.Domain
 
 			// Element type is looked up by link ID on each test; the pressure pipe test wins if
 			// both could match.
-			if (dataset.DomainElementTypeID(linkID) == (int) Syrofen.Domain.DomainElementType.PressurePipe)
+			if (dataset.DomainElementTypeID(linkID) == (int) Syrofen.Domain.DomainElementType.PressurePipeElementManager)
 			{
 				startInvert = (double) m_StartInvertPressurePipeField.GetValue(linkID);
 				stopInvert = (double) m_StopInvertPressurePipeField.GetValue(linkID);
 				return;
 			}
-			else if (dataset.DomainElementTypeID(linkID) == (int)Syrofen.Domain.DomainElementType.LateralLink)
+			else if (dataset.DomainElementTypeID(linkID) == (int)Syrofen.Domain.DomainElementType.LateralLinkElementManager)
 			{
 				startInvert = (double)m_StartInvertLateralLinkField.GetValue(linkID);
 				stopInvert = (double)m_StopInvertLateralLinkField.GetValue(linkID);
@@ -79,31 +79,31 @@ namespace Syrofen.Calculations.StormSewer.Domain
 
 		private static void InitializeNodeFields(int scenarioID, Syrofen.Domain.IDomainDataSet dataSet)
 		{
-			int altid = GetAlternativeID(dataSet, scenarioID, Syrofen.Domain.AlternativeType.Physical);
+			int altid = GetAlternativeID(dataSet, scenarioID, Syrofen.Domain.AlternativeType.PhysicalAlternative);
 
-			InitializeField(altid, dataSet, "Physical_SetRimToGroundElevation", Syrofen.Domain.AlternativeType.Physical, Syrofen.Domain.DomainElementType.Node, out m_SetRimField);
-			InitializeField(altid, dataSet, "Physical_RimElevation", Syrofen.Domain.AlternativeType.Physical, Syrofen.Domain.DomainElementType.Node, out m_RimElevationField);
-			InitializeField(altid, dataSet, "Physical_GroundElevation", Syrofen.Domain.AlternativeType.Physical, Syrofen.Domain.DomainElementType.Node, out m_GroundElevationField);
+			InitializeField(altid, dataSet, "Physical_SetRimToGroundElevation", Syrofen.Domain.AlternativeType.PhysicalAlternative, Syrofen.Domain.DomainElementType.BaseNodeElementManager, out m_SetRimField);
+			InitializeField(altid, dataSet, "Physical_RimElevation", Syrofen.Domain.AlternativeType.PhysicalAlternative, Syrofen.Domain.DomainElementType.BaseNodeElementManager, out m_RimElevationField);
+			InitializeField(altid, dataSet, "Physical_GroundElevation", Syrofen.Domain.AlternativeType.PhysicalAlternative, Syrofen.Domain.DomainElementType.BaseNodeElementManager, out m_GroundElevationField);
 		}
 
 		private static void InitializeIdFields(int scenarioID, Syrofen.Domain.IDomainDataSet dataset)
 		{
-			int altid = GetAlternativeID(dataset, scenarioID, Syrofen.Domain.AlternativeType.HMITopology);
+			int altid = GetAlternativeID(dataset, scenarioID, Syrofen.Domain.AlternativeType.HMIDataSetTopologyAlternative);
 
 			InitializeField(
 				altid,
 				dataset,
 				"HMITopologyStartNodeID",
-				Syrofen.Domain.AlternativeType.HMITopology,
-				Syrofen.Domain.DomainElementType.Link,
+				Syrofen.Domain.AlternativeType.HMIDataSetTopologyAlternative,
+				Syrofen.Domain.DomainElementType.BaseLinkElementManager,
 				out m_StartNodeIDField);
 
 			InitializeField(
 				altid,
 				dataset,
 				"HMITopologyStopNodeID",
-				Syrofen.Domain.AlternativeType.HMITopology,
-				Syrofen.Domain.DomainElementType.Link,
+				Syrofen.Domain.AlternativeType.HMIDataSetTopologyAlternative,
+				Syrofen.Domain.DomainElementType.BaseLinkElementManager,
 				out m_StopNodeIDField);
 		}
 
@@ -114,21 +114,21 @@ namespace Syrofen.Calculations.StormSewer.Domain
 		/// </summary>
 		private static void InitializeInvertFields(int scenarioID, Syrofen.Domain.IDomainDataSet dataset)
 		{
-			InitializeDomainField(dataset, "Physical_InvertElevation", "Physical", Syrofen.Domain.DomainElementType.GravityNode, out m_NodeInvertField);
-			InitializeDomainField(dataset, "Physical_UpstreamInvert", "Physical", Syrofen.Domain.DomainElementType.Link, out m_StartInvertField);
-			InitializeDomainField(dataset, "Physical_DownstreamInvert", "Physical", Syrofen.Domain.DomainElementType.Link, out m_StopInvertField);
-			InitializeDomainField(dataset, "Physical_SetInvertToUpstream", "Physical", Syrofen.Domain.DomainElementType.Link, out m_SetInvertToStartField);
-			InitializeDomainField(dataset, "Physical_SetInvertToDownstream", "Physical", Syrofen.Domain.DomainElementType.Link, out m_SetInvertToStopField);
+			InitializeDomainField(dataset, "Physical_InvertElevation", "Physical", Syrofen.Domain.DomainElementType.GravityNodeElementManager, out m_NodeInvertField);
+			InitializeDomainField(dataset, "Physical_UpstreamInvert", "Physical", Syrofen.Domain.DomainElementType.BaseLinkElementManager, out m_StartInvertField);
+			InitializeDomainField(dataset, "Physical_DownstreamInvert", "Physical", Syrofen.Domain.DomainElementType.BaseLinkElementManager, out m_StopInvertField);
+			InitializeDomainField(dataset, "Physical_SetInvertToUpstream", "Physical", Syrofen.Domain.DomainElementType.BaseLinkElementManager, out m_SetInvertToStartField);
+			InitializeDomainField(dataset, "Physical_SetInvertToDownstream", "Physical", Syrofen.Domain.DomainElementType.BaseLinkElementManager, out m_SetInvertToStopField);
 
-			InitializeDomainField(dataset, "Physical_UpstreamInvert", "Physical", Syrofen.Domain.DomainElementType.Link, out m_StartInvertPressurePipeField);
-			InitializeDomainField(dataset, "Physical_DownstreamInvert", "Physical", Syrofen.Domain.DomainElementType.Link, out m_StopInvertPressurePipeField);
-			InitializeDomainField(dataset, "Physical_SetInvertToUpstream", "Physical", Syrofen.Domain.DomainElementType.Link, out m_SetInvertToStartPressurePipeField);
-			InitializeDomainField(dataset, "Physical_SetInvertToDownstream", "Physical", Syrofen.Domain.DomainElementType.Link, out m_SetInvertToStopPressurePipeField);
+			InitializeDomainField(dataset, "Physical_UpstreamInvert", "Physical", Syrofen.Domain.DomainElementType.BaseLinkElementManager, out m_StartInvertPressurePipeField);
+			InitializeDomainField(dataset, "Physical_DownstreamInvert", "Physical", Syrofen.Domain.DomainElementType.BaseLinkElementManager, out m_StopInvertPressurePipeField);
+			InitializeDomainField(dataset, "Physical_SetInvertToUpstream", "Physical", Syrofen.Domain.DomainElementType.BaseLinkElementManager, out m_SetInvertToStartPressurePipeField);
+			InitializeDomainField(dataset, "Physical_SetInvertToDownstream", "Physical", Syrofen.Domain.DomainElementType.BaseLinkElementManager, out m_SetInvertToStopPressurePipeField);
 
-			InitializeDomainField(dataset, "Physical_UpstreamInvert", "Physical", Syrofen.Domain.DomainElementType.LateralLink, out m_StartInvertLateralLinkField);
-			InitializeDomainField(dataset, "Physical_DownstreamInvert", "Physical", Syrofen.Domain.DomainElementType.LateralLink, out m_StopInvertLateralLinkField);
-			InitializeDomainField(dataset, "Physical_SetInvertToUpstream", "Physical", Syrofen.Domain.DomainElementType.LateralLink, out m_SetInvertToStartLateralLinkField);
-			InitializeDomainField(dataset, "Physical_SetInvertToDownstream", "Physical", Syrofen.Domain.DomainElementType.LateralLink, out m_SetInvertToStopLateralLinkField);
+			InitializeDomainField(dataset, "Physical_UpstreamInvert", "Physical", Syrofen.Domain.DomainElementType.LateralLinkElementManager, out m_StartInvertLateralLinkField);
+			InitializeDomainField(dataset, "Physical_DownstreamInvert", "Physical", Syrofen.Domain.DomainElementType.LateralLinkElementManager, out m_StopInvertLateralLinkField);
+			InitializeDomainField(dataset, "Physical_SetInvertToUpstream", "Physical", Syrofen.Domain.DomainElementType.LateralLinkElementManager, out m_SetInvertToStartLateralLinkField);
+			InitializeDomainField(dataset, "Physical_SetInvertToDownstream", "Physical", Syrofen.Domain.DomainElementType.LateralLinkElementManager, out m_SetInvertToStopLateralLinkField);
 		}
 		private static void InitializeDomainField(Syrofen.Domain.IDomainDataSet dataset, string fieldname, string alternativeName, Syrofen.Domain.DomainElementType domType, out Syrofen.Domain.IDomainField field)
 		{

@@ -163,13 +163,13 @@ namespace Syrofen.CivilStorm.Calculations
             {
                 m_UnitSystem = value == UnitSystem.Si
                                    ? UnitConversionManager.UnitSystemIndex.Si
-                                   : UnitConversionManager.UnitSystemIndex.English;
+                                   : UnitConversionManager.UnitSystemIndex.UsCustomary;
             }
         }
         /// <summary>
         /// Defaults to English until UnitSystem is assigned.
         /// </summary>
-        private UnitConversionManager.UnitSystemIndex m_UnitSystem = UnitConversionManager.UnitSystemIndex.English;
+        private UnitConversionManager.UnitSystemIndex m_UnitSystem = UnitConversionManager.UnitSystemIndex.UsCustomary;
 
         public UnitConversionManager.UnitSystemIndex UnitSystemIndex
         {
