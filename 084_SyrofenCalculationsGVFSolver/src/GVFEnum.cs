@@ -33,7 +33,9 @@ namespace Syrofen.Calculations.GVFSolver
 		Percentage,
 		TotalBasedCurve,
 		HeadBasedCurve,
-		FullCapture
+		FullCapture,
+		// An inlet whose design adjusts the slope; the design writer (103) keeps its lengths.
+		AdjustSlope
 	}
 
     /// <summary>

@@ -170,7 +170,7 @@ namespace Syrofen.Calculations.StormSewer
                     rise = riseField.GetDoubleValue(rowID);
                     newHydraulicsSection = new UniformFlowSections.BasketHandleTableBasedSection(rise);
                     hasRise = true;
-                    conduit.ConduitShape = ConduitShapeEnum.BasketHandle;
+                    conduit.ConduitShape = ConduitShapeEnum.BasketHandleConduitType;
                     break;
                 case CatalogConduitShapeEnum.BasketHandleArch:
                     rise = riseField.GetDoubleValue(rowID);
@@ -189,7 +189,7 @@ namespace Syrofen.Calculations.StormSewer
                     newHydraulicsSection = new UniformFlowSections.BoxSection(span, rise);
                     hasSpan = true;
                     hasRise = true;
-                    conduit.ConduitShape = ConduitShapeEnum.Box;
+                    conduit.ConduitShape = ConduitShapeEnum.BoxConduitType;
                     break;
                 case CatalogConduitShapeEnum.CatenaryArch:
                     rise = riseField.GetDoubleValue(rowID);
@@ -211,13 +211,13 @@ namespace Syrofen.Calculations.StormSewer
 
                     }
                     newHydraulicsSection = new UniformFlowSections.CircularSection(diameter);
-                    conduit.ConduitShape = ConduitShapeEnum.Circular;
+                    conduit.ConduitShape = ConduitShapeEnum.CircularConduitType;
                     break;
                 case CatalogConduitShapeEnum.Egg:
                     rise = riseField.GetDoubleValue(rowID);
                     newHydraulicsSection = new UniformFlowSections.EggTableBasedSection(rise);
                     hasRise = true;
-                    conduit.ConduitShape = ConduitShapeEnum.Egg;
+                    conduit.ConduitShape = ConduitShapeEnum.EggConduitType;
                     break;
                 case CatalogConduitShapeEnum.Elliptical:
                     span = spanField.GetDoubleValue(rowID);
@@ -231,13 +231,13 @@ namespace Syrofen.Calculations.StormSewer
                     rise = riseField.GetDoubleValue(rowID);
                     newHydraulicsSection = new UniformFlowSections.GothicTableBasedSection(rise);
                     hasRise = true;
-                    conduit.ConduitShape = ConduitShapeEnum.Gothic;
+                    conduit.ConduitShape = ConduitShapeEnum.GothicConduitType;
                     break;
                 case CatalogConduitShapeEnum.Horseshoe:
                     rise = riseField.GetDoubleValue(rowID);
                     newHydraulicsSection = new UniformFlowSections.HorseshoeTableBasedSection(rise);
                     hasRise = true;
-                    conduit.ConduitShape = ConduitShapeEnum.Horseshoe;
+                    conduit.ConduitShape = ConduitShapeEnum.HorseshoeConduitType;
                     break;
                 case CatalogConduitShapeEnum.IrregularClosed:
                     // irregular closed conduits
@@ -423,7 +423,7 @@ namespace Syrofen.Calculations.StormSewer
                         tempTopRadius);
                     hasSpan = true;
                     hasRise = true;
-                    conduit.ConduitShape = ConduitShapeEnum.PipeArch;
+                    conduit.ConduitShape = ConduitShapeEnum.PipeArchConduitType;
 
                     // True here means a hydraulic radius came back NaN or the calculation threw.
                     // In either case the error in the finally block is raised.
@@ -525,13 +525,13 @@ namespace Syrofen.Calculations.StormSewer
                     rise = riseField.GetDoubleValue(rowID);
                     newHydraulicsSection = new UniformFlowSections.SemiCircularTableBasedSection(rise);
                     hasRise = true;
-                    conduit.ConduitShape = ConduitShapeEnum.SemiCircular;
+                    conduit.ConduitShape = ConduitShapeEnum.SemiCircularConduitType;
                     break;
                 case CatalogConduitShapeEnum.SemiElliptical:
                     rise = riseField.GetDoubleValue(rowID);
                     newHydraulicsSection = new UniformFlowSections.SemiEllipticalTableBasedSection(rise);
                     hasRise = true;
-                    conduit.ConduitShape = ConduitShapeEnum.SemiElliptical;
+                    conduit.ConduitShape = ConduitShapeEnum.SemiEllipseConduitType;
                     break;
                 case CatalogConduitShapeEnum.Trapezoidal:
                     var bottomWidth = classSizeCollectionListManager.Field("ClassSizeCollection_BottomWidth") as IUnitizedField;
@@ -1427,31 +1427,31 @@ namespace Syrofen.Calculations.StormSewer
             switch (catalogConduitShape)
             {
                 case CatalogConduitShapeEnum.BasketHandle:
-                    return ConduitShapeEnum.BasketHandle;
+                    return ConduitShapeEnum.BasketHandleConduitType;
 
                 case CatalogConduitShapeEnum.BasketHandleArch:
                     return ConduitShapeEnum.BasketHandleArch;
 
                 case CatalogConduitShapeEnum.Box:
-                    return ConduitShapeEnum.Box;
+                    return ConduitShapeEnum.BoxConduitType;
 
                 case CatalogConduitShapeEnum.CatenaryArch:
                     return ConduitShapeEnum.CatenaryArch;
 
                 case CatalogConduitShapeEnum.Circular:
-                    return ConduitShapeEnum.Circular;
+                    return ConduitShapeEnum.CircularConduitType;
 
                 case CatalogConduitShapeEnum.Egg:
-                    return ConduitShapeEnum.Egg;
+                    return ConduitShapeEnum.EggConduitType;
 
                 case CatalogConduitShapeEnum.Elliptical:
                     return ConduitShapeEnum.Ellipse;
 
                 case CatalogConduitShapeEnum.Gothic:
-                    return ConduitShapeEnum.Gothic;
+                    return ConduitShapeEnum.GothicConduitType;
 
                 case CatalogConduitShapeEnum.Horseshoe:
-                    return ConduitShapeEnum.Horseshoe;
+                    return ConduitShapeEnum.HorseshoeConduitType;
 
                 case CatalogConduitShapeEnum.Irregular:
                     return ConduitShapeEnum.Irregular;
@@ -1466,7 +1466,7 @@ namespace Syrofen.Calculations.StormSewer
                     return ConduitShapeEnum.Parabolic;
 
                 case CatalogConduitShapeEnum.PipeArch:
-                    return ConduitShapeEnum.PipeArch;
+                    return ConduitShapeEnum.PipeArchConduitType;
 
                 case CatalogConduitShapeEnum.PowerFunction:
                     return ConduitShapeEnum.PowerFunction;
@@ -1478,10 +1478,10 @@ namespace Syrofen.Calculations.StormSewer
                     return ConduitShapeEnum.RectangularTriangularBottom;
 
                 case CatalogConduitShapeEnum.SemiCircular:
-                    return ConduitShapeEnum.SemiCircular;
+                    return ConduitShapeEnum.SemiCircularConduitType;
 
                 case CatalogConduitShapeEnum.SemiElliptical:
-                    return ConduitShapeEnum.SemiElliptical;
+                    return ConduitShapeEnum.SemiEllipseConduitType;
 
                 case CatalogConduitShapeEnum.Trapezoidal:
                     return ConduitShapeEnum.TrapezoidalOpenChannel;

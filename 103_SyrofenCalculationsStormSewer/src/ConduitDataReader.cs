@@ -53,7 +53,7 @@ namespace Syrofen.Calculations.StormSewer
 			// Only links whose active-topology flag is true are selected, so inactive links never
 			// reach the solver.
 			FilterContextCollection filterContextCollection = new FilterContextCollection( 1 );
-			FilterContext isActiveFilterContext = new FilterContext( isActiveField, ComparisonOperator.Equal, true );
+			FilterContext isActiveFilterContext = new FilterContext( isActiveField, ComparisonOperator.EqualTo, true );
 			filterContextCollection.Add( isActiveFilterContext );
 
 			IHmIDToObjectDictionary resultDic = new HmIDToObjectHashtable();
@@ -926,23 +926,23 @@ namespace Syrofen.Calculations.StormSewer
 			switch ( catalogConduitShape )
 			{
 				case CatalogConduitShapeEnum.SemiEllipticalBasket:
-					return ConduitShapeEnum.BasketHandle;
+					return ConduitShapeEnum.BasketHandleConduitType;
 				case CatalogConduitShapeEnum.Rectangular:
 					return ConduitShapeEnum.Rectangular;
 				case CatalogConduitShapeEnum.NonCircularBox:
-					return ConduitShapeEnum.Box;
+					return ConduitShapeEnum.BoxConduitType;
 				case CatalogConduitShapeEnum.CatenaryArch:
 					return ConduitShapeEnum.CatenaryArch;
 				case CatalogConduitShapeEnum.Circular:
-					return ConduitShapeEnum.Circular;
+					return ConduitShapeEnum.CircularConduitType;
 				case CatalogConduitShapeEnum.CircularEggShape:
-					return ConduitShapeEnum.Egg;
+					return ConduitShapeEnum.EggConduitType;
 				case CatalogConduitShapeEnum.SemiEllipse:
 					return ConduitShapeEnum.Ellipse;
 				case CatalogConduitShapeEnum.Arch:
 					return ConduitShapeEnum.DeepGothicArch;
 				case CatalogConduitShapeEnum.Horseshoe:
-					return ConduitShapeEnum.Horseshoe;
+					return ConduitShapeEnum.HorseshoeConduitType;
 				case CatalogConduitShapeEnum.IrregularOpen:
 					return ConduitShapeEnum.IrregularOpen;
 				case CatalogConduitShapeEnum.IrregularToCircular:
@@ -1013,7 +1013,7 @@ namespace Syrofen.Calculations.StormSewer
 					isValidating );
 
 			//Circular
-			if ( uniformFlowSectionShapeTypeId == (int)ConduitShapeEnum.Circular )
+			if ( uniformFlowSectionShapeTypeId == (int)ConduitShapeEnum.CircularConduitType )
 			{
 				// The diameter is assigned even when validation is skipped for a designed conduit,
 				// so the section always exists.
@@ -1025,7 +1025,7 @@ namespace Syrofen.Calculations.StormSewer
 				}
 
 				conduit.ConduitSection = new CircularSection( diameter );
-				conduit.ConduitShape = ConduitShapeEnum.Circular;
+				conduit.ConduitShape = ConduitShapeEnum.CircularConduitType;
 			}
 			else
 			{
@@ -1038,13 +1038,13 @@ namespace Syrofen.Calculations.StormSewer
 				{
 					// Table-based shapes are fully described by their rise, so only the rise is
 					// validated. The span value is read but ignored.
-					case ConduitShapeEnum.BasketHandle:
+					case ConduitShapeEnum.BasketHandleConduitType:
 						needsToValidateRise = CheckIfItNeedsToValidateRiseSpan( conduit );
 						needsToValidateSpan = false;
 						conduit.ConduitSection = new BasketHandleTableBasedSection( rise );
 						break;
 
-                    case ConduitShapeEnum.Box:
+                    case ConduitShapeEnum.BoxConduitType:
 						needsToValidateRise = CheckIfItNeedsToValidateRiseSpan( conduit );
 						needsToValidateSpan = needsToValidateRise;
                         conduit.ConduitSection = new BoxSection( span, rise );
@@ -1056,7 +1056,7 @@ namespace Syrofen.Calculations.StormSewer
 						conduit.ConduitSection = new CatenaryArchTableBasedSection( rise );
 						break;
 
-					case ConduitShapeEnum.Egg:
+					case ConduitShapeEnum.EggConduitType:
 						needsToValidateRise = CheckIfItNeedsToValidateRiseSpan( conduit );
 						needsToValidateSpan = false;
 						conduit.ConduitSection = new EggTableBasedSection( rise );
@@ -1074,7 +1074,7 @@ namespace Syrofen.Calculations.StormSewer
 						conduit.ConduitSection = new GothicTableBasedSection( rise );
 						break;
 
-					case ConduitShapeEnum.Horseshoe:
+					case ConduitShapeEnum.HorseshoeConduitType:
 						needsToValidateRise = CheckIfItNeedsToValidateRiseSpan( conduit );
 						needsToValidateSpan = false;
                         conduit.ConduitSection = new HorseshoeTableBasedSection(rise);
@@ -2553,7 +2553,7 @@ namespace Syrofen.Calculations.StormSewer
 					localConstraint.DesignConduit = false;
 					lateral.LocalConstraint = localConstraint;
 					lateral.ConduitSection = new CircularSection( diameter );
-					lateral.ConduitShape = ConduitShapeEnum.Circular;
+					lateral.ConduitShape = ConduitShapeEnum.CircularConduitType;
 					// Laterals always use Manning's n of 0.013, whatever the scenario friction
 					// method.
 					lateral.ConduitSection.Roughness = 0.013;

@@ -386,7 +386,7 @@ namespace Syrofen.Calculations.StormSewer
               EngineInput.ActiveScenario,
               ValidationUserNotifications, 
               EngineInput.DomainDataSet.DomainElementManager(
-              (int)DomainElementType.GravityJunction));
+              (int)DomainElementType.JunctionChamberElementManager));
         }
         return m_validationGravityStructure;
       }
@@ -457,7 +457,7 @@ namespace Syrofen.Calculations.StormSewer
         {
           m_readerDesignCatalogConduit = new Design.DesignCatalogConduitDataReader(
             this, EngineInput,
-            (int)DomainElementType.DesignCatalogConduit);
+            (int)SupportElementType.CatalogConduitElementManager);
         }
         return m_readerDesignCatalogConduit;
       }

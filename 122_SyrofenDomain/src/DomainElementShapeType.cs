@@ -281,6 +281,8 @@ namespace Syrofen.Domain
         StructureWeir = -1444, SanitaryOutletStructureWeir = -1445, StorageNode = -1446,
         // Node types the gravity-derived engine (082) reads inverts of that no data set here has.
         Gsr = -1447, YardDrain = -1448, DividingWeir = -1449, UserDefinedGripElement = -1450, StormInflow = -1451, SanitaryInflow = -1452,
+        // The stair-step manhole that a sewer design (103's design writer) writes node inverts to, which no data set here has.
+        StairStepManhole = -1531,
     }
 
 

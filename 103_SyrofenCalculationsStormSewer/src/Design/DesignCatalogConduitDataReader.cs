@@ -147,7 +147,7 @@ namespace Syrofen.Calculations.StormSewer.Design
             ISupportElementManager supportElementMngr = EngineInput.DomainDataSet.SupportElementManager(CatalogConduitClassType);
             IField availableCatalogConduitField = supportElementMngr.SupportElementField("CatalogConduit_AvailableForDesign");
             FilterContextCollection filterContext = new FilterContextCollection();
-            filterContext.Add(availableCatalogConduitField, ComparisonOperator.Equal, true);
+            filterContext.Add(availableCatalogConduitField, ComparisonOperator.EqualTo, true);
             // Only catalog conduits flagged available for design take part. The same filter is
             // applied again when the class size list is reloaded.
             HmIDCollection availableCatalogConduitIDs = (HmIDCollection) supportElementMngr.SelectElementIDs(new SortContextCollection(), filterContext);
@@ -158,7 +158,7 @@ namespace Syrofen.Calculations.StormSewer.Design
             IField classSizeCollectionField = null;
             // Circular sizes sort by inside diameter and every other shape by rise. This makes
             // each list run from smallest to largest size.
-            if( conduitShape == ConduitShapeEnum.Circular )
+            if( conduitShape == ConduitShapeEnum.CircularConduitType )
             {
                 classSizeCollectionField = classSizeCollectionMngr.Field("ClassSizeCollection_InsideDiameter");
             }
@@ -167,7 +167,7 @@ namespace Syrofen.Calculations.StormSewer.Design
                 classSizeCollectionField = classSizeCollectionMngr.Field("ClassSizeCollection_Rise");
             }
             SortContextCollection sortContexts = new SortContextCollection();
-            sortContexts.Add(classSizeCollectionField, SortOrder.Increasing);
+            sortContexts.Add(classSizeCollectionField, SortOrder.Ascending);
             // The reload applies the increasing size sort, so rows are visited smallest first.
             classSizeCollectionMngr.Reload(sortContexts, filterContext);
             int index = 0;
@@ -219,60 +219,60 @@ namespace Syrofen.Calculations.StormSewer.Design
                 // take one value; box, elliptical and modified basket also take span.
                 switch(tempGVFConduit.ConduitShape)
                 {
-                    case ConduitShapeEnum.BasketHandle:
+                    case ConduitShapeEnum.BasketHandleConduitType:
                         double rise = ((BasketHandleTableBasedSection) generic).Rise;
                         section = new BasketHandleSectionData(rise);
                         break;
 
-                    case ConduitShapeEnum.Box:
+                    case ConduitShapeEnum.BoxConduitType:
                         rise = ((BoxSection) generic).Rise;
                         double span = ((BoxSection) generic).Span;
                         section = new BoxSectionData(rise, span);
                         break;
-                    case ConduitShapeEnum.Catenary:
+                    case ConduitShapeEnum.CatenaryConduitType:
                         rise = ((CatenaryArchTableBasedSection) generic).Rise;
                         section = new CatenarySectionData(rise);
                         break;
 
-                    case ConduitShapeEnum.Circular:
+                    case ConduitShapeEnum.CircularConduitType:
                         double size1 = ((CircularSection) generic).Rise;
                         section = new CircularSectionData(size1);
                         break;
 
-                    case ConduitShapeEnum.Egg:
+                    case ConduitShapeEnum.EggConduitType:
                         rise = ((EggTableBasedSection) generic).Rise;
                         section = new EggSectionData(rise);
                         break;
 
-                    case ConduitShapeEnum.Elliptical:
+                    case ConduitShapeEnum.EllipseConduitType:
                         rise = ((EllipseSection) generic).Rise;
                         span = ((EllipseSection) generic).Span;
                         section = new EllipticalSectionData(rise, span);
                         break;
 
-                    case ConduitShapeEnum.Gothic:
+                    case ConduitShapeEnum.GothicConduitType:
                         rise = ((GothicTableBasedSection) generic).Rise;
                         section = new GothicArchSectionData(rise);
                         break;
 
-                    case ConduitShapeEnum.Horseshoe:
+                    case ConduitShapeEnum.HorseshoeConduitType:
                         rise = ((HorseshoeTableBasedSection) generic).Rise;
                         section = new HorseshoeArchSectionData(rise);
                         break;
 
-                    case ConduitShapeEnum.Irregular_Closed:
+                    case ConduitShapeEnum.IrregularClosedSectionType:
                         double[] widths = ((IrregularClosedSection)generic).Widths;
                         double[] elevations = ((IrregularClosedSection)generic).Elevations;
                         section = new IrregularClosedSectionData(widths, elevations);
                         break;
 
-                    case ConduitShapeEnum.ModifiedBasket:
+                    case ConduitShapeEnum.ModBasketHandleConduitType:
                         rise = ((ModifiedBasketHandleSection) generic).Rise;
                         span = ((ModifiedBasketHandleSection) generic).Span;
                         section = new ModifiedBasketHandleSectionData(rise, span);
                         break;
 
-                    case ConduitShapeEnum.PipeArch:
+                    case ConduitShapeEnum.PipeArchConduitType:
                         rise = ((PipeArchSection)generic).Rise;
                         span = ((PipeArchSection) generic).Span;
                         // Pipe arch section data carries the full flow area and the three radii in
@@ -285,12 +285,12 @@ namespace Syrofen.Calculations.StormSewer.Design
                         section = new PipeArchSectionData(rise, span, area, bottomRadiusInFeet, cornerRadiusInFeet, topRadiusInFeet, bottomDistanceInFeet);
                         break;
 
-                    case ConduitShapeEnum.SemiCircular:
+                    case ConduitShapeEnum.SemiCircularConduitType:
                         rise = ((SemiCircularTableBasedSection) generic).Rise;
                         section = new SemiCircularSectionData(rise);
                         break;
 
-                    case ConduitShapeEnum.SemiElliptical:
+                    case ConduitShapeEnum.SemiEllipseConduitType:
                         rise = ((SemiEllipticalTableBasedSection) generic).Rise;
                         section = new SemiEllipticalSectionData(rise);
                         break;
@@ -333,7 +333,7 @@ namespace Syrofen.Calculations.StormSewer.Design
                 //Get the ids for catalog conduit only which are available for design.
                 FilterContextCollection filters = new FilterContextCollection();
                 IField availableCatalogConduitField = ((ISupportElementManager)ModelingElementManager).SupportElementField("CatalogConduit_AvailableForDesign");
-                filters.Add(availableCatalogConduitField, ComparisonOperator.Equal, true);
+                filters.Add(availableCatalogConduitField, ComparisonOperator.EqualTo, true);
                 m_catalogConduitIds = (HmIDCollection) ((ISelectableManager)ModelingElementManager).SelectElementIDs(new SortContextCollection(), filters);
                 // The ids are copied into a new collection and the one returned by the selection
                 // is disposed. The cached collection is therefore owned and disposed by this

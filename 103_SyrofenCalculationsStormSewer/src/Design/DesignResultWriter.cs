@@ -111,13 +111,13 @@ namespace Syrofen.Calculations.StormSewer.Design
                         catalogPipeTypeCatalogPipeSizeField.SetValue(conduit.HmiID, conduit.DesignedSectionData.Size);
                         // Only box catalog entries get their class size row rise updated to the
                         // designed rise.
-                        if ((Domain.StormSewer.CatalogConduitShapeEnum)catalogConduitShapeField.GetValue(conduit.DesignedSectionData.CatalogConduitId) == Syrofen.Domain.StormSewer.CatalogConduitShapeEnum.BoxShape)
+                        if ((CatalogConduitShapeEnum)catalogConduitShapeField.GetValue(conduit.DesignedSectionData.CatalogConduitId) == CatalogConduitShapeEnum.Box)
                         {
                             Domain.ICollectionFieldListManager classSizeMng = (Domain.ICollectionFieldListManager)catalogPipeTypeClassSizeField.GetValue(conduit.DesignedSectionData.CatalogConduitId);                     
                             IField classSizeGuidField = classSizeMng.Field("ClassSizeCollection_Guid");
                             FilterContextCollection filterContext = new FilterContextCollection();
                             //We are fetching the rise value though it is span as well since Class size and size are same for Box shape.
-                            filterContext.Add(classSizeGuidField, ComparisonOperator.Equal, conduit.DesignedSectionData.Size);
+                            filterContext.Add(classSizeGuidField, ComparisonOperator.EqualTo, conduit.DesignedSectionData.Size);
                             // The lookup expects exactly one class size row whose guid equals the
                             // designed size. The first match is the one updated.
                             HmIDCollection selectedInlets = (HmIDCollection) ((Domain.ISelectableManager)classSizeMng).SelectElementIDs(new SortContextCollection(), filterContext);
@@ -143,7 +143,7 @@ namespace Syrofen.Calculations.StormSewer.Design
             ProgressIndicator.IncrementTask();
             ProgressIndicator.BeginTask(m_network.NodeList.Count);
 
-            Domain.DomainElementType domainElementType = Domain.DomainElementType.Structure;
+            Domain.DomainElementType domainElementType = Domain.DomainElementType.ManholeElementManager;
             // ModSCAD designs write to stair step manholes rather than structures.
             if (!this.IsStormCADDesign)
             {

@@ -139,7 +139,7 @@ namespace Syrofen.Calculations.StormSewer.Validation
             {
                 if (m_invertElevField == null)
                 {
-                    m_invertElevField = ModelingElementManager.DomainElementField(
+                    m_invertElevField = ((IDomainElementManager)ModelingElementManager).DomainElementField(
                     "Physical_InvertElevation",
                         "Physical") as IDomainField;
                 }

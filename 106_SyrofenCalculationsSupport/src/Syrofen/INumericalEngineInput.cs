@@ -14,7 +14,7 @@ namespace Syrofen
 			/// Engines read model input, results and calculation options through this interface and
 			/// raise user notifications with it.
 			/// </summary>
-			public interface INumericalEngineInput
+			public interface INumericalEngineInput : System.IDisposable
 			{
 				/// <summary>
 				/// Call before reading alternative records so the active alternatives and cached

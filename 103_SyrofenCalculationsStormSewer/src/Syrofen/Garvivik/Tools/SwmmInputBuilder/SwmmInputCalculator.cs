@@ -418,7 +418,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             {
                 case ConduitShapeEnum.BasketHandleArch:
                 case ConduitShapeEnum.HorizontalEllipse:
-                case ConduitShapeEnum.Horseshoe:
+                case ConduitShapeEnum.HorseshoeConduitType:
                 case ConduitShapeEnum.Rectangular:
                 case ConduitShapeEnum.SemiEllipse:
                 case ConduitShapeEnum.VerticalEllipse:
@@ -426,7 +426,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     span = el.ConduitSpan;
                     numberOfBarrels = el.Physical_NumberOfBarrels;
                     break;
-                case ConduitShapeEnum.Circular:
+                case ConduitShapeEnum.CircularConduitType:
                     // A circular conduit uses its diameter for both rise and span.
                     rise = el.ConduitDiameter;
                     span = rise;
@@ -464,7 +464,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             IField filterField = classSizeList.Field("ClassSizeCollection_Guid");
             // Rows are filtered by the class-size Guid, and a row is used only when exactly one
             // matches; none or several leave rise and span at 0.
-            filters.Add(filterField, ComparisonOperator.Equal, classSize);
+            filters.Add(filterField, ComparisonOperator.EqualTo, classSize);
             HmIDCollection rowIDs = classSizeList.SelectElementIDs(new SortContextCollection(), filters) as HmIDCollection;;
 
             int rowIndex = -1;
