@@ -30,21 +30,21 @@ public class OutfallDataReader : GravityNodeDataReaderBase, IOutfallDataReader
         System.Collections.IList outfallList =
             new System.Collections.ArrayList(labelMap.Count);
 
-        HmIDCollection idList = this.EngineInput.GetElementIDs(ModelingElementType.Node, ElementTypeId);
+        HmIDCollection idList = this.EngineInput.GetElementIDs(ModelingElementType.DomainElement, ElementTypeId);
         IHmIDToObjectDictionary boundaryConditionTypeMap =
-            (IHmIDToObjectDictionary)GetAlternativeField("BoundaryConditionType", AlternativeType.HydrologyAndHydraulics, ElementTypeId).GetValues();
+            (IHmIDToObjectDictionary)GetAlternativeField("BoundaryConditionType", AlternativeType.BoundaryConditionAlternative, ElementTypeId).GetValues();
 
         // The tailwater field name depends on IsRunningSewerGEMS; either way its values are read
         // in length units.
         string field = this.EngineDataReader.IsRunningSewerGEMS ? "UserDefinedTwType_UserDefinedTailwater" : "UserDefinedTailwaterType_UserDefinedTailwaterElevation";
-        IField tailwaterElevField = GetAlternativeField(field, AlternativeType.HydrologyAndHydraulics, ElementTypeId);
+        IField tailwaterElevField = GetAlternativeField(field, AlternativeType.BoundaryConditionAlternative, ElementTypeId);
         ((IUnitizedField)tailwaterElevField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
         IHmIDToDoubleDictionary boundaryTailwaterMap = (IHmIDToDoubleDictionary)tailwaterElevField.GetValues();
 
         ReferenceField boundaryElementTypeFieldReader = new ReferenceField(GetAlternativeField("BoundaryElementType_ElementID",
-            (int)AlternativeType.HydrologyAndHydraulics, (int)DomainElementType.OutfallElementManager));
+            (int)AlternativeType.BoundaryConditionAlternative, (int)DomainElementType.OutfallElementManager));
         ReferenceField routeToCatchmentFieldReader = new ReferenceField(GetAlternativeField("BoundaryCondition_RouteToCatchmentID",
-            (int)AlternativeType.HydrologyAndHydraulics, (int)DomainElementType.OutfallElementManager));
+            (int)AlternativeType.BoundaryConditionAlternative, (int)DomainElementType.OutfallElementManager));
 
         // One active-topology field per downstream element type, fetched once per type and reused
         // across outfalls.
@@ -61,7 +61,7 @@ public class OutfallDataReader : GravityNodeDataReaderBase, IOutfallDataReader
             }
             GVFSolver.GVFBoundary b;
             if (((BoundaryConditionTypeEnum)boundaryConditionTypeMap[id]) ==
-                BoundaryConditionTypeEnum.RouteToAnotherCatchment)
+                BoundaryConditionTypeEnum.BoundaryElementType)
             {
                 int downstreamNodeId = (int)boundaryElementTypeFieldReader.GetValue(id);
                 // A zero or unknown downstream id is an error, and the inactive and inflow checks
@@ -84,7 +84,7 @@ public class OutfallDataReader : GravityNodeDataReaderBase, IOutfallDataReader
                         BoundaryValidation.UserNotifications.Add(validationMessage);
                     }
                     // Upstream inflow connections into a routed outfall only raise a warning.
-                    var inflowListCount = GetAlternativeField("InflowListCount", AlternativeType.General, DomainElementType.OutfallElementManager);
+                    var inflowListCount = GetAlternativeField("InflowListCount", AlternativeType.InfiltrationAndInflowAlternative, DomainElementType.OutfallElementManager);
                     if ((int)inflowListCount.GetValue(id) > 0)
                     {
                         this.EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Warning, id, MessageKeys.OutfallUpstreamConnections.ToString(), isValidating);
@@ -104,17 +104,17 @@ public class OutfallDataReader : GravityNodeDataReaderBase, IOutfallDataReader
                 b.aBoundaryType = (BoundaryConditionTypeEnum)boundaryConditionTypeMap[id];
                 switch (b.aBoundaryType)
                 {
-                    case BoundaryConditionTypeEnum.FreeOutfall:
-                        b.aBoundaryType = BoundaryConditionTypeEnum.FreeOutfall;
+                    case BoundaryConditionTypeEnum.FreeOutfallType:
+                        b.aBoundaryType = BoundaryConditionTypeEnum.FreeOutfallType;
                         break;
-                    case BoundaryConditionTypeEnum.UserDefinedTailwater:
-                        b.aBoundaryType = BoundaryConditionTypeEnum.UserDefinedTailwater;
+                    case BoundaryConditionTypeEnum.UserDefinedTwType:
+                        b.aBoundaryType = BoundaryConditionTypeEnum.UserDefinedTwType;
                         // The tailwater is checked against ground elevation before it replaces the
                         // outfall elevation; a failed check does not stop the assignment.
                         BoundaryValidation.ValidateTailWaterGroundElevation(id, boundaryTailwaterMap[id], GravityNodeGroundElevationMap[id], isValidating);
                         b.OutfallElevation = boundaryTailwaterMap[id];
                         break;
-                    case BoundaryConditionTypeEnum.ElevationFlowCurve:
+                    case BoundaryConditionTypeEnum.ElevationFlowCurveType:
                         LoadBoundaryElevationFlowCurve(b, id, isValidating);
                         break;
                     case BoundaryConditionTypeEnum.CriticalDepth:
@@ -122,13 +122,13 @@ public class OutfallDataReader : GravityNodeDataReaderBase, IOutfallDataReader
                         break;
                     // Normal, tidal and time-elevation boundaries raise a notification here, yet
                     // the boundary is still built and added.
-                    case BoundaryConditionTypeEnum.Normal:
+                    case BoundaryConditionTypeEnum.BoundaryNormalType:
                         BoundaryValidation.CreateInvalidBoundaryConditionType(id, "boundaryconditiontype_boundarynormaltype", isValidating);
                         break;
-                    case BoundaryConditionTypeEnum.Tidal:
+                    case BoundaryConditionTypeEnum.BoundaryTidalType:
                         BoundaryValidation.CreateInvalidBoundaryConditionType(id, "boundaryconditiontype_boundarytidaltype", isValidating);
                         break;
-                    case BoundaryConditionTypeEnum.TimeElevation:
+                    case BoundaryConditionTypeEnum.TimeElevationType:
                         BoundaryValidation.CreateInvalidBoundaryConditionType(id, "boundaryconditiontype_timeelevationtype", isValidating);
                         break;
                     default: //unknown
@@ -136,7 +136,7 @@ public class OutfallDataReader : GravityNodeDataReaderBase, IOutfallDataReader
                         break;
                 }
                 ReadCoordinates(b);
-                var inflowListCount = GetAlternativeField("InflowListCount", AlternativeType.General, DomainElementType.OutfallElementManager);
+                var inflowListCount = GetAlternativeField("InflowListCount", AlternativeType.InfiltrationAndInflowAlternative, DomainElementType.OutfallElementManager);
                 if ((int)inflowListCount.GetValue(id) > 0)
                 {
                     this.EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Warning, id, MessageKeys.OutfallUpstreamConnections.ToString(), isValidating);
@@ -157,17 +157,17 @@ public class OutfallDataReader : GravityNodeDataReaderBase, IOutfallDataReader
 
     private BoundaryConditionTypeEnum GetBoundaryType(int boundaryTypeID)
     {
-        var retVal = BoundaryConditionTypeEnum.FreeOutfall; // default case
+        var retVal = BoundaryConditionTypeEnum.FreeOutfallType; // default case
         switch (boundaryTypeID)
         {
             case 0:
-                retVal = BoundaryConditionTypeEnum.FreeOutfall;
+                retVal = BoundaryConditionTypeEnum.FreeOutfallType;
                 break;
             case 2:
-                retVal = BoundaryConditionTypeEnum.UserDefinedTailwater;
+                retVal = BoundaryConditionTypeEnum.UserDefinedTwType;
                 break;
             case 3:
-                retVal = BoundaryConditionTypeEnum.ElevationFlowCurve;
+                retVal = BoundaryConditionTypeEnum.ElevationFlowCurveType;
                 break;
             case 10:
                 retVal = BoundaryConditionTypeEnum.CriticalDepth;
@@ -190,12 +190,12 @@ public class OutfallDataReader : GravityNodeDataReaderBase, IOutfallDataReader
         string elevationFieldID = isSSD ? "ElevationFlowCurveList_OutletElevation" : "BoundaryElevationFlowCurve_Elevation";
         string flowFieldID = isSSD ? "ElevationFlowCurveList_OutletFlow" : "BoundaryElevationFlowCurve_Flow";
 
-        IField boundaryElevationFlowCurveField = GetAlternativeField(stageFlowFieldID,AlternativeType.HydrologyAndHydraulics,ElementTypeId);
+        IField boundaryElevationFlowCurveField = GetAlternativeField(stageFlowFieldID,AlternativeType.BoundaryConditionAlternative,ElementTypeId);
         ICollectionFieldListManager boundaryCurveManager = (ICollectionFieldListManager) boundaryElevationFlowCurveField.GetValue(id);
         IField elevationField = boundaryCurveManager.Field(elevationFieldID);
         ((IUnitizedField)elevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
         IField flowField = boundaryCurveManager.Field(flowFieldID);
-        ((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
+        ((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
         IDictionary elevationValues = elevationField.GetValues();
         IDictionary flowValues = flowField.GetValues();
 

@@ -39,4 +39,8 @@ public enum BoundaryConditionTypeEnum
 	/// The outfall is a culvert: the profile starts at the crown of its outlet pipe (GVF solver).
 	/// </summary>
 	Culvert = 8,
+	/// <summary>
+	/// The profile starts at critical depth at the outfall (the outfall readers of 103 and 100).
+	/// </summary>
+	CriticalDepth = 9,
 }
