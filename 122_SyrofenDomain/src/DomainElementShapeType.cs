@@ -283,6 +283,8 @@ namespace Syrofen.Domain
         Gsr = -1447, YardDrain = -1448, DividingWeir = -1449, UserDefinedGripElement = -1450, StormInflow = -1451, SanitaryInflow = -1452,
         // The stair-step manhole that a sewer design (103's design writer) writes node inverts to, which no data set here has.
         StairStepManhole = -1531,
+        // The sewer tee, sewer check valve and class 3 discharge that the lateral validation (103) keeps a supply branch from, which no data set here has.
+        SewerTee = -1532, SewerClackValve = -1533, DischargeClass3 = -1534,
     }
 
 

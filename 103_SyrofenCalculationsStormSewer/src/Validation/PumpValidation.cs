@@ -6,6 +6,7 @@ using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Domain.ModelingObjects.Dynamic;
+using Syrofen.NetworkBuilder;
 
 namespace Syrofen.Calculations.StormSewer.Validation
 {
@@ -86,7 +87,7 @@ namespace Syrofen.Calculations.StormSewer.Validation
             {
                 case 8:
                       IField pondOutletTypeField = m_dataSet.FieldManager.DomainElementField("PondOutletDataType", 4, 8);
-                    if ((int)pondOutletTypeField.GetValue(nodeId) == (int)PondOutletType.None)
+                    if ((int)pondOutletTypeField.GetValue(nodeId) == (int)global::PondOutletDataTypeEnum.NoPondOutletType)
                     {
                         CreateUserNotification(NotificationLevel.Error, pumpId, MessageKeys.ConfigPumpPondNoOutlet.ToString(), isValidating);
                     }
@@ -94,8 +95,8 @@ namespace Syrofen.Calculations.StormSewer.Validation
                 // A headwall is accepted only when its derived boundary type is Outlet.
                 case 800:
                      IField boundaryTypeField = m_dataSet.DomainElementManager(800).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
-                     HeadwallNetworkBoundaryType boundaryType = (HeadwallNetworkBoundaryType)boundaryTypeField.GetValue(nodeId);
-                     if (boundaryType == HeadwallNetworkBoundaryType.Outlet)
+                     HeadwallNetworkConnectionType boundaryType = (HeadwallNetworkConnectionType)boundaryTypeField.GetValue(nodeId);
+                     if (boundaryType == HeadwallNetworkConnectionType.Outlet)
                      {
                          return true;
                      }

@@ -240,7 +240,7 @@ namespace Syrofen.Calculations.StormSewer.Validation
                                 if( m_linkActiveDic == null )
                                 {
                                         IField linkActiveValuesField = DomainDataSet.DomainElementManager( (int)
-                                                    DomainElementType.SewerTopology ).DomainElementField( "HMIActiveTopologyIsActive", "HMIActiveTopology" );
+                                                    DomainElementType.BaseLinkElementManager ).DomainElementField( "HMIActiveTopologyIsActive", "HMIActiveTopology" );
                                         m_linkActiveDic = linkActiveValuesField.GetValues();
                                 }
 
