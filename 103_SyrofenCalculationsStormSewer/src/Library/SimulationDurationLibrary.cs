@@ -274,10 +274,10 @@ namespace Syrofen.Calculations.StormSewer.Library
 
             switch ((DurationTypeEnum)durationTypeField.GetValue(calcOptionsID))
             {
-                case DurationTypeEnum.DurationTimeSeries:
+                case DurationTypeEnum.UserDefinedDuration:
                     durationField = calcOptionsManager.CalculationOptionsField("EpsType_Duration") as Domain.IUnitizedField;
                     break;
-                case DurationTypeEnum.UseStartDatesWithExistingDuration:
+                case DurationTypeEnum.EndDateEndTime:
                     timeDurationInHours = ComputeDuration(calcOptionsManager, calcOptionsID);
                     break;
             }

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Syrofen.Domain;
 using Syrofen.Support.Library;
 using Syrofen.Support.NumericalMethods;
+using Syrofen.Support.NumericalMethods.Interpolation;
 using Syrofen.Support.Support;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
@@ -51,7 +52,7 @@ namespace Syrofen.Calculations.StormSewer.Support
             m_FieldCache = new FieldCache(project.FieldManager);
             // Registers the collection field under the alternative ID FieldCache holds at this
             // point, which is 1 until SetCurrentAlternativeID is called.
-            SANITARYLOADS_COLLECTION_FLD = FieldCache.AddField("SanitaryLoads", AlternativeType.CalculatedSewerElementAlternative, domainElementType);
+            SANITARYLOADS_COLLECTION_FLD = FieldCache.AddField("SanitaryLoads", AlternativeType.SanitaryLoadingAlternative, domainElementType);
         }
 
         //********
@@ -85,7 +86,7 @@ namespace Syrofen.Calculations.StormSewer.Support
             {
                 LoadDefinitionEnum loadType = (LoadDefinitionEnum)m_loadDefinitionField.GetValue(i);
                 int hydrograph_column_index = (int)hydcolumn.GetValue(i);
-                if (loadType == LoadDefinitionEnum.Pattern)
+                if (loadType == LoadDefinitionEnum.SanitaryPatternLoadType)
                 {
                     if (!m_boolPatternFieldsInitialized)
                     { InitializeSupportElementFields(); }
@@ -96,7 +97,7 @@ namespace Syrofen.Calculations.StormSewer.Support
                     GetPatternFlows(myCalculator, inflowPatternID, baseFlow, times, out flows);
                     flowColumns.Add(flows);
                 }
-                else if (loadType == LoadDefinitionEnum.UnitLoad)
+                else if (loadType == LoadDefinitionEnum.SanitaryUnitLoadType)
                 {
                     if (!m_boolPatternFieldsInitialized)
                     { InitializeSupportElementFields(); }
@@ -112,7 +113,7 @@ namespace Syrofen.Calculations.StormSewer.Support
 
                     // The load per unit is read in discharge-per-person units before being
                     // multiplied by the unit count.
-                    m_UnitSanitaryLoadField.WorkingUnitIndex = UnitConversionManager.UnitIndex.DischargePerPerson;
+                    m_UnitSanitaryLoadField.WorkingUnitIndex = UnitConversionManager.UnitIndex.GPDPerCapita;
                     double loadPerUnit = m_UnitSanitaryLoadField.GetDoubleValue(unitId);
 
                     // For example, 0.004 per unit times 250 units gives a base flow of 1.0.
@@ -247,7 +248,7 @@ namespace Syrofen.Calculations.StormSewer.Support
             {
                 LoadDefinitionEnum loadType = (LoadDefinitionEnum)m_loadDefinitionField.GetValue(i);
                 int hydrograph_column_index = (int)hydrographcolumn.GetValue(i);
-                if (loadType == LoadDefinitionEnum.Pattern)
+                if (loadType == LoadDefinitionEnum.SanitaryPatternLoadType)
                 {
                     if (!m_boolPatternFieldsInitialized)
                     { InitializeSupportElementFields(); }
@@ -256,7 +257,7 @@ namespace Syrofen.Calculations.StormSewer.Support
                     double baseFlow = InflowBaseFlowField.GetDoubleValue(i);
                     finalflow += GetPatternFlowAtTime(Unit.Hours.ConvertFrom(timeInSeconds, Unit.Seconds), inflowPatternID, baseFlow);
                 }
-                else if (loadType != LoadDefinitionEnum.UnitLoad)
+                else if (loadType != LoadDefinitionEnum.SanitaryUnitLoadType)
                 {
                     m_sanitaryHydrographField = sanLoadCollField.GetHydrographFieldFor(elementID, hydrograph_column_index);
                     ((IAlternativeField)SanitaryHydrographField).ActiveAlternativeID = m_intLoadAltID;
@@ -290,12 +291,12 @@ namespace Syrofen.Calculations.StormSewer.Support
              if (!isAlternative)
             {
                 IScenario parent = (IScenario)m_DomainDataSet.ScenarioManager.Element(parentID);
-                m_intLoadAltID = parent.AlternativeID((int)AlternativeType.CalculatedSewerElementAlternative);
+                m_intLoadAltID = parent.AlternativeID((int)AlternativeType.SanitaryLoadingAlternative);
             }
             else
             { m_intLoadAltID = parentID; }
 
-            FieldCache.SetCurrentAlternativeID(AlternativeType.CalculatedSewerElementAlternative, m_intLoadAltID);
+            FieldCache.SetCurrentAlternativeID(AlternativeType.SanitaryLoadingAlternative, m_intLoadAltID);
             FieldCache.ChangeFieldDomainType(SANITARYLOADS_COLLECTION_FLD, m_DomainElementType);
         }
 
@@ -444,7 +445,7 @@ namespace Syrofen.Calculations.StormSewer.Support
             }
             double returnValue = double.NaN;
             double y2 = double.NaN;
-            Interpolation.Interpolator.Linear(x_column, y_column, timeInHours, ref returnValue, ref y2);
+            Interpolator.Linear(x_column, y_column, timeInHours, ref returnValue, ref y2);
             return returnValue;
         }
 
