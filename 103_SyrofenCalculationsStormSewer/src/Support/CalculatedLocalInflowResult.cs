@@ -22,7 +22,7 @@ namespace Syrofen.Calculations.StormSewer.Support
 		private int m_intScenarioID = 0;
 		private int m_intLoadAltID  = 0;
 		IDomainDataSet    m_DomainDataSet  = null;
-		DomainElementType m_DomainElementType = DomainElementType.Invalid;
+		DomainElementType m_DomainElementType = DomainElementType.None;
 
 		FieldCache	m_FieldCache = null;
 		#region Inflow Fields
@@ -48,7 +48,7 @@ namespace Syrofen.Calculations.StormSewer.Support
 		{
 			m_DomainDataSet     = project;
 			m_FieldCache   = new FieldCache(project.FieldManager);
-			INFLOW_COLLECTION_FLD    = m_FieldCache.AddField("InflowList", AlternativeType.Loading, DomainElementType.CatchBasinElementManager);
+			INFLOW_COLLECTION_FLD    = m_FieldCache.AddField("InflowList", AlternativeType.InfiltrationAndInflowAlternative, DomainElementType.CatchBasinElementManager);
 		}
 		#endregion Construction
 
@@ -84,12 +84,12 @@ namespace Syrofen.Calculations.StormSewer.Support
 				// used only by hydrograph rows.
 				int hydrographID = (int)hydrographIndexField.GetValue(i);
 
-				if (inflowType == InflowTypeEnum.FixedFlow)
+				if (inflowType == InflowTypeEnum.FixedLoadType)
 				{
 					double fixedFlow  = (double)m_inflowFixedFlowField.GetValue(i);
 					fixedFlows += fixedFlow;
 				}
-				else if (inflowType == InflowTypeEnum.Pattern)
+				else if (inflowType == InflowTypeEnum.InflowPatternType)
 				{
 					// Pattern fields are looked up only on the first pattern row. After that they
 					// are reused for later rows and later calls.
@@ -197,12 +197,12 @@ namespace Syrofen.Calculations.StormSewer.Support
 				InflowTypeEnum inflowType = (InflowTypeEnum)m_inflowTypeField.GetValue(i);
 				int hydrographID = (int)hydrographIndexField.GetValue(i);
 
-				if (inflowType == InflowTypeEnum.FixedFlow)
+				if (inflowType == InflowTypeEnum.FixedLoadType)
 				{
 					double fixedFlow = (double)m_inflowFixedFlowField.GetValue(i);
 					flowAtTargetTime += fixedFlow;
 				}
-				else if (inflowType == InflowTypeEnum.Pattern)
+				else if (inflowType == InflowTypeEnum.InflowPatternType)
 				{
 					if (!m_boolPatternFieldsInitialized)
 					{
@@ -239,10 +239,10 @@ namespace Syrofen.Calculations.StormSewer.Support
 
 		private void InitializeSupportElementFields()
 		{
-			m_PatternCollectionField = m_DomainDataSet.FieldManager.SupportElementField("PatternCurve", (int)ReservedSupportElementFieldLibraryID.PatternCurve);
-			m_PatternStartTimeField  = m_DomainDataSet.FieldManager.SupportElementField("IdahoPattern_PatternStartTime",  (int)ReservedSupportElementFieldLibraryID.PatternCurve);
-			m_StartMultiplierField   = m_DomainDataSet.FieldManager.SupportElementField("IdahoPattern_PatternStartingMultiplier", (int)ReservedSupportElementFieldLibraryID.PatternCurve);
-			m_PatternFormatField     = m_DomainDataSet.FieldManager.SupportElementField("PatternFormat", (int)ReservedSupportElementFieldLibraryID.PatternCurve);
+			m_PatternCollectionField = m_DomainDataSet.FieldManager.SupportElementField("PatternCurve", (int)SupportElementType.PatternElementManager);
+			m_PatternStartTimeField  = m_DomainDataSet.FieldManager.SupportElementField("IdahoPattern_PatternStartTime",  (int)SupportElementType.PatternElementManager);
+			m_StartMultiplierField   = m_DomainDataSet.FieldManager.SupportElementField("IdahoPattern_PatternStartingMultiplier", (int)SupportElementType.PatternElementManager);
+			m_PatternFormatField     = m_DomainDataSet.FieldManager.SupportElementField("PatternFormat", (int)SupportElementType.PatternElementManager);
 
 			m_boolPatternFieldsInitialized = true;
 		}
@@ -255,9 +255,9 @@ namespace Syrofen.Calculations.StormSewer.Support
 		private void InitializeAlternativeFields(int scenarioID)
 		{
 			IScenario scenario = m_DomainDataSet.ScenarioManager.Element(scenarioID) as IScenario;
-			m_intLoadAltID    = scenario.AlternativeID((int)AlternativeType.Loading);
+			m_intLoadAltID    = scenario.AlternativeID((int)AlternativeType.InfiltrationAndInflowAlternative);
 
-			this.FieldCache.SetCurrentAlternativeID(AlternativeType.Loading, m_intLoadAltID);
+			this.FieldCache.SetCurrentAlternativeID(AlternativeType.InfiltrationAndInflowAlternative, m_intLoadAltID);
 			this.FieldCache.ChangeFieldDomainType(this.INFLOW_COLLECTION_FLD, this.m_DomainElementType);
 
 		}
@@ -398,7 +398,7 @@ namespace Syrofen.Calculations.StormSewer.Support
 			// The working unit is set to hours before any value is read, so the comparisons below
 			// use hours, the same unit as timeInHours.
 			hydrographTimes.WorkingUnitIndex 
-				= (UnitConversionManager.UnitIndex)Unit.Hours;
+				= Unit.Hours.UnitIndex;
 
 			IUnitizedField hydrographFlows = (IUnitizedField)hydrograph.Field("InflowHydrographList_HydrographFlow");
 
@@ -444,7 +444,7 @@ namespace Syrofen.Calculations.StormSewer.Support
 			{
 				flows = new double[times.Length];
 
-				IModelingElementManager manager = m_DomainDataSet.SupportElementManager((int)ReservedSupportElementFieldLibraryID.PatternCurve);
+				IModelingElementManager manager = m_DomainDataSet.SupportElementManager((int)SupportElementType.PatternElementManager);
 				patternCurveRecord = manager.Element(patternID);
 				// A pattern labelled "Fixed" skips the curve entirely, and every step gets
 				// baseFlow.
@@ -534,7 +534,7 @@ namespace Syrofen.Calculations.StormSewer.Support
 			// unit the field returns by default.
 			IUnitizedField hydrographTimes = (IUnitizedField)hydrograph.Field("InflowHydrographList_HydrographTime");
 			hydrographTimes.WorkingUnitIndex 
-				= (UnitConversionManager.UnitIndex)Unit.Hours;
+				= Unit.Hours.UnitIndex;
 
 			IField hydrographFlows = hydrograph.Field("InflowHydrographList_HydrographFlow");
 			times = new double[lineCount];
