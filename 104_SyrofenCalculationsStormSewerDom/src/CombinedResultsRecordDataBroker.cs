@@ -1,7 +1,6 @@
 using System;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Support.Math;
 using Syrofen.Calculations.StormSewer.OutputReader;
 
 namespace Syrofen.Calculations.StormSewer.Domain

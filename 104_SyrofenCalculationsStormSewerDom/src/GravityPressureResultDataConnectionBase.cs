@@ -7,7 +7,6 @@ using Syrofen.Calculations.Pressure.ResultsReader;
 using Syrofen.Calculations.Pressure.NumericalEngine;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
-using Syrofen.Calculations.Pressure.Domain;
 using Syrofen.CivilStorm.Calculations;
 
 namespace Syrofen.Calculations.StormSewer.Domain
@@ -32,6 +31,8 @@ namespace Syrofen.Calculations.StormSewer.Domain
         public const double ZERO_PRESSURE_FLOW_TOLERANCE = 0.025;
         public const string GVF_ENGINE_CALCOPTIONS_FILE_EXTENSION = "cop";
         public abstract double[] UberTimeStepsInSeconds(int scenarioID);
+        public abstract IHmIDToObjectDictionary CachedNodeIDMap(int scenarioID);
+        public abstract IHmIDToObjectDictionary CachedLinkIDMap(int scenarioID);
         public abstract int GetPressureResultFileIndexGivenElementID(int scenarioID, int elementID);
         public abstract PressureResultsReader OutputReader(int scenarioID, int elementID);
         public abstract double[] TimeStepsInSeconds(int scenarioID, int elementID);

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Syrofen.Calculations.StormSewer.OutputReader;
 using Syrofen.Domain;
-using Syrofen.Domain.DerivedEngines.DataBrokers;
 using Syrofen.Support.Support;
 using Syrofen.Support.Storage;
 using System;

@@ -1,7 +1,6 @@
 using System;
 using Syrofen.Calculations.StormSewer.OutputReader;
 using Syrofen.Domain;
-using Syrofen.Domain.DerivedEngines.DataBrokers;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Calculations.StormSewer.Domain

@@ -1,6 +1,5 @@
 using System;
 using Syrofen.Calculations.StormSewer.OutputReader;
-using Syrofen.Domain.DerivedEngines.DataBrokers;
 
 namespace Syrofen.Calculations.StormSewer.Domain
 {
