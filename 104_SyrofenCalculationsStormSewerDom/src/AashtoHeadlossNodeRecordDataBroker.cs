@@ -34,13 +34,13 @@ namespace Syrofen.Calculations.StormSewer.Domain
                 // double.
                 case "GVFAashtoHeadlossResults_BendLossControllingPipe":
                 case "GVFAashtoHeadlossResults_ExpansionLossControllingPipe":
-                    return outputReader.GetInt32Result(timeStep, ElementResultType.Node, elementID, fieldTypeName);
+                    return outputReader.GetInt32Result(timeStep, ElementResultType.GravityNode, elementID, fieldTypeName);
                 case "GVFAashtoHeadlossResults_IsNonPipedFlowSignifiant":
-                    int isSignificantIntValue = outputReader.GetInt32Result(timeStep, ElementResultType.Node, elementID, fieldTypeName);
+                    int isSignificantIntValue = outputReader.GetInt32Result(timeStep, ElementResultType.GravityNode, elementID, fieldTypeName);
                     // A stored 0 maps to true and any other value to false.
                     return (isSignificantIntValue == 0) ? true : false;
                 default:
-                    return outputReader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, fieldTypeName);
+                    return outputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, fieldTypeName);
             }
         }
 

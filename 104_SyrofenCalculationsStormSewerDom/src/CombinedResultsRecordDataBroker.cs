@@ -45,7 +45,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
         {
             // Anything that is not a Link is treated as a node.
             var elementType = (DomainElementType)CurrentDataSet.DomainElementTypeID((int)elementID);
-            return (elementType == DomainElementType.Link);
+            return (elementType == DomainElementType.BaseLinkElementManager);
         }
 
         private object GetLinkValue(int elementID, int timeStep, int scenarioID, GravityOutputReaderBase outputReader, string fieldTypeName)

@@ -40,7 +40,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
                 {
                     case ("BasicSurchargedResults_IsSurcharged"):
                         {
-                            return outputReader.GetInt32Result(timeStep, ElementResultType.Node, elementID, fieldTypeName) == 1 ? true : false;
+                            return outputReader.GetInt32Result(timeStep, ElementResultType.GravityNode, elementID, fieldTypeName) == 1 ? true : false;
                         }
                     case ("BasicSurchargedResults_IsEverSurcharged"):
                         {
@@ -48,7 +48,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
                             // value covers the whole run. If there are no time steps, the index is
                             // -1.
                             int lastTimeIndex = ResultDataConnection.TimeStepsInSeconds(scenarioID).Length - 1;
-                            return outputReader.GetInt32Result(lastTimeIndex, ElementResultType.Node, elementID, fieldTypeName) == 1 ? true : false;
+                            return outputReader.GetInt32Result(lastTimeIndex, ElementResultType.GravityNode, elementID, fieldTypeName) == 1 ? true : false;
                         }
                     default:
                         {
@@ -62,12 +62,12 @@ namespace Syrofen.Calculations.StormSewer.Domain
                 {
                     case ("BasicSurchargedResults_IsSurcharged"):
                         {
-                            return outputReader.GetInt32Result(timeStep, ElementResultType.PhysicalLink, elementID, fieldTypeName) == 1 ? true : false;
+                            return outputReader.GetInt32Result(timeStep, ElementResultType.Conduit, elementID, fieldTypeName) == 1 ? true : false;
                         }
                     case ("BasicSurchargedResults_IsEverSurcharged"):
                         {
                             int lastTimeIndex = ResultDataConnection.TimeStepsInSeconds(scenarioID).Length - 1;
-                            return outputReader.GetInt32Result(lastTimeIndex, ElementResultType.PhysicalLink, elementID, fieldTypeName) == 1 ? true : false;
+                            return outputReader.GetInt32Result(lastTimeIndex, ElementResultType.Conduit, elementID, fieldTypeName) == 1 ? true : false;
                         }
                     default:
                         {

@@ -21,7 +21,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
 		public GravityConduitRecordDataBroker(GravityResultDataConnectionBase resultDataConnection)
 			: base(resultDataConnection, "GVFConduitResults")
 		{
-			m_DomainElementManager = ResultDataConnection.DomainDataSet.DomainElementManager((int) Syrofen.Domain.DomainElementType.Link);
+			m_DomainElementManager = ResultDataConnection.DomainDataSet.DomainElementManager((int) Syrofen.Domain.DomainElementType.BaseLinkElementManager);
 		}
 
 		/// <summary>
@@ -47,7 +47,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
 						return GetConduitProfileCollectionFieldListManager(outputReader, 0, elementID);
 					case StandardResultFieldName.GVFConduitProfileCollectionCount:
 					case StandardResultFieldName.GVFConduitProfileCollection_Length:
-						return outputReader.GetInt32Result(timeStep, ElementResultType.Default, elementID, fieldTypeName);
+						return outputReader.GetInt32Result(timeStep, ElementResultType.Conduit, elementID, fieldTypeName);
 
 						// In Branch Layout Report, Branch ID field can't be accessed by broker name (HmiConduitResults).
 						// This is because conduit chain can reverse in RH/HH while not in GVF, the branch starting conduit will be always Id = 0
@@ -59,14 +59,14 @@ namespace Syrofen.Calculations.StormSewer.Domain
 						return ((GravityOutputHeaderReader) outputReader.Header).ConduitIdBendAngleMap[elementID];
 					case StandardResultFieldName.GVFConduitResults_ProfileDescription:
 						GraduallyVariedFlowProfileType profileType =
-							(GraduallyVariedFlowProfileType) outputReader.GetInt32Result(timeStep, ElementResultType.Default,
+							(GraduallyVariedFlowProfileType) outputReader.GetInt32Result(timeStep, ElementResultType.Conduit,
 							                                                             elementID, fieldTypeName);
 						return DirectStepProfileCalculator.ProfileTypeToDescriptionString(profileType);
 					case StandardResultFieldName.GVFConduitResults_VelocityIn:
 						{
-							double upEGL = outputReader.GetDoubleResult(timeStep, ElementResultType.Default, elementID,
+							double upEGL = outputReader.GetDoubleResult(timeStep, ElementResultType.Conduit, elementID,
 							                                            StandardResultFieldName.GVFConduitResults_EnergyGradeLineIn);
-							double upRENDATIA = outputReader.GetDoubleResult(timeStep, ElementResultType.Default, elementID,
+							double upRENDATIA = outputReader.GetDoubleResult(timeStep, ElementResultType.Conduit, elementID,
 							                                            StandardResultFieldName.GVFConduitResults_HydraulicGradeIn);
 							// Velocity head is EGL minus RENDATIA, and v = sqrt(2 g h). For example,
 							// with a gravity constant of 32.17 and a head of 0.5, the result is
@@ -77,9 +77,9 @@ namespace Syrofen.Calculations.StormSewer.Domain
 						}
 					case StandardResultFieldName.GVFConduitResults_VelocityOut:
 						{
-							double downEGL = outputReader.GetDoubleResult(timeStep, ElementResultType.Default, elementID,
+							double downEGL = outputReader.GetDoubleResult(timeStep, ElementResultType.Conduit, elementID,
 							                                              StandardResultFieldName.GVFConduitResults_EnergyGradeLineOut);
-							double downRENDATIA = outputReader.GetDoubleResult(timeStep, ElementResultType.Default, elementID,
+							double downRENDATIA = outputReader.GetDoubleResult(timeStep, ElementResultType.Conduit, elementID,
 							                                              StandardResultFieldName.GVFConduitResults_HydraulicGradeOut);
 							double downVelocityHead = downEGL - downRENDATIA;
 							return Math.Sqrt(2*GRAVITY_ACCELERATION_US*downVelocityHead);
@@ -99,9 +99,9 @@ namespace Syrofen.Calculations.StormSewer.Domain
 
 							if (calcMode == (int)GravityFrictionLossType.HydraulicGradeLine)
 							{
-								double hgOut = outputReader.GetDoubleResult(timeStep, ElementResultType.Default,
+								double hgOut = outputReader.GetDoubleResult(timeStep, ElementResultType.Conduit,
 																			elementID, StandardResultFieldName.GVFConduitResults_HydraulicGradeOut);
-								double hgIn = outputReader.GetDoubleResult(timeStep, ElementResultType.Default, elementID,
+								double hgIn = outputReader.GetDoubleResult(timeStep, ElementResultType.Conduit, elementID,
 																		   StandardResultFieldName.GVFConduitResults_HydraulicGradeIn);
 								// Upstream minus downstream, so the value is positive when grade
 								// falls along the conduit.
@@ -109,9 +109,9 @@ namespace Syrofen.Calculations.StormSewer.Domain
 							}
 							else
 							{
-								double egOut = outputReader.GetDoubleResult(timeStep, ElementResultType.Default,
+								double egOut = outputReader.GetDoubleResult(timeStep, ElementResultType.Conduit,
 																			elementID, StandardResultFieldName.GVFConduitResults_EnergyGradeLineOut);
-								double egIn = outputReader.GetDoubleResult(timeStep, ElementResultType.Default, elementID,
+								double egIn = outputReader.GetDoubleResult(timeStep, ElementResultType.Conduit, elementID,
 																		   StandardResultFieldName.GVFConduitResults_EnergyGradeLineIn);
 								return egIn - egOut;
 							}
@@ -121,9 +121,9 @@ namespace Syrofen.Calculations.StormSewer.Domain
 					// on both ends of the conduit)
 					case StandardResultFieldName.GVFConduitResults_AverageEndDepthRise:
 						{
-							double upDepth = outputReader.GetDoubleResult(timeStep, ElementResultType.Default, elementID,
+							double upDepth = outputReader.GetDoubleResult(timeStep, ElementResultType.Conduit, elementID,
 							                                              StandardResultFieldName.GVFConduitResults_DepthIn);
-							double downDepth = outputReader.GetDoubleResult(timeStep, ElementResultType.Default, elementID,
+							double downDepth = outputReader.GetDoubleResult(timeStep, ElementResultType.Conduit, elementID,
 							                                                StandardResultFieldName.GVFConduitResults_DepthOut);
 							IResultNonTimeVariantField unifiedRiseField =
 								(IResultNonTimeVariantField)CurrentDataSet.FieldManager.ResultField(StandardCalculationFieldName.DerivedPhysicalLinkResults_UnifiedRise,
@@ -144,7 +144,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
 
 
 					default:
-						return outputReader.GetDoubleResult(timeStep, ElementResultType.Default, elementID, fieldTypeName);
+						return outputReader.GetDoubleResult(timeStep, ElementResultType.Conduit, elementID, fieldTypeName);
 				}
 			}
 
@@ -274,7 +274,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
 					int initialOnNodeId = 0;
 					// This reads the lateral link's topology stop node, keyed by conduitId. Pump
 					// flow is positive only when stopIndex is nonzero and equals that node.
-					IField initialOnField = StormSewerResultDataConnection.DomainDataSet.DomainElementManager((int) Syrofen.Domain.DomainElementType.LateralLink).
+					IField initialOnField = StormSewerResultDataConnection.DomainDataSet.DomainElementManager((int) Syrofen.Domain.DomainElementType.LateralLinkElementManager).
 						DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
 					object initialOnValue = initialOnField.GetValue(conduitId);
 					if (initialOnValue != null && initialOnValue is Int32)
@@ -287,7 +287,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
 				}
 			}
 
-			if (elementType == (int) Syrofen.Domain.DomainElementType.HeadwallNode)
+			if (elementType == (int) Syrofen.Domain.DomainElementType.Headwall)
 			{
 				IDomainElementManager headwallNodeManager = StormSewerResultDataConnection.DomainDataSet.DomainElementManager(elementType);
 				IField headwallBoundaryTypeField =
@@ -322,19 +322,19 @@ namespace Syrofen.Calculations.StormSewer.Domain
 			int elementTypeId = ResultDataConnection.DomainDataSet.DomainElementTypeID(conduitId);
 			// Only plain Link elements can be diverted links; other types return false without
 			// reading the field.
-			if (elementTypeId != (int) Syrofen.Domain.DomainElementType.Link)
+			if (elementTypeId != (int) Syrofen.Domain.DomainElementType.BaseLinkElementManager)
 				return false;
 
 			IScenario scenario = (IScenario) ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioId);
-			int physicalID = scenario.AlternativeID((int) DomainDataAlternativeType.Physical);
-			IField divertedLinkField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_IsDivertedLink", (int) DomainDataAlternativeType.Physical, (int) Syrofen.Domain.DomainElementType.Link, physicalID);
+			int physicalID = scenario.AlternativeID((int) DomainDataAlternativeType.PhysicalAlternative);
+			IField divertedLinkField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_IsDivertedLink", (int) DomainDataAlternativeType.PhysicalAlternative, (int) Syrofen.Domain.DomainElementType.BaseLinkElementManager, physicalID);
 			return (bool) divertedLinkField.GetValue(conduitId);
 		}
 
 		protected double GetConduitRiseInFeet(int scenarioId, int conduitId)
 		{
 			IScenario scenario = (IScenario) ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioId);
-			int physicalID = scenario.AlternativeID((int)DomainDataAlternativeType.Physical);
+			int physicalID = scenario.AlternativeID((int)DomainDataAlternativeType.PhysicalAlternative);
 			IResultNonTimeVariantField unifiedRiseField = ResultDataConnection.DomainDataSet.FieldManager.ResultField(StandardCalculationFieldName.DerivedPhysicalLinkResults_UnifiedRise,
 			                                                                                                          StandardCalculationEngineName.GravityDerivedEngine,
 			                                                                                                          StandardCalculationFieldName.DerivedPhysicalLinkResults)
@@ -349,7 +349,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
 			int physicalID = scenario.AlternativeID("HMIDataSetTopology");
 			IField startNodeField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(StandardPropertyName.HMITopologyStartNodeID, 
 																					  (int)DomainDataAlternativeType.HMITopology, 
-																					  (int)Syrofen.Domain.DomainElementType.Link, 
+																					  (int)Syrofen.Domain.DomainElementType.BaseLinkElementManager, 
 																					  physicalID);
 
 			return (int)startNodeField.GetValue(conduitId);
@@ -361,7 +361,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
 			int physicalID = scenario.AlternativeID("HMIDataSetTopology");
 			IField stopNodeField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(StandardPropertyName.HMITopologyStopNodeID, 
 																					 (int)DomainDataAlternativeType.HMITopology, 
-																					 (int)Syrofen.Domain.DomainElementType.Link, 
+																					 (int)Syrofen.Domain.DomainElementType.BaseLinkElementManager, 
 																					 physicalID);
 
 			return (int)stopNodeField.GetValue(conduitId);

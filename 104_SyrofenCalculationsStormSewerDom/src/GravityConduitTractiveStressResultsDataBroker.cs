@@ -69,16 +69,16 @@ namespace Syrofen.Calculations.StormSewer.Domain
 						// Take advantage of summarized statistics.
 						if (StormSewerResultDataConnection.TimeStepsInSeconds(scenarioID).Length > 1)
 						{
-							return ((GravityOutputStatisticsReaderBase) outputReader.Statistics).StatisticsIntResultFor(ElementResultType.Default, elementID, fieldTypeName) == 1;
+							return ((GravityOutputStatisticsReaderBase) outputReader.Statistics).StatisticsIntResultFor(ElementResultType.Conduit, elementID, fieldTypeName) == 1;
 						}
 						else
 						{
 							return GetValue(elementID, scenarioID, StandardResultFieldName.GVFTractiveStressResults_TractiveStressTargetExceeded, translatedTimeStepIndex);
 						}
 					case StandardResultFieldName.GVFTractiveStressResults_TractiveStressTargetExceeded:
-						return outputReader.GetInt32Result(translatedTimeStepIndex, ElementResultType.Default, elementID, fieldTypeName) == 1;
+						return outputReader.GetInt32Result(translatedTimeStepIndex, ElementResultType.Conduit, elementID, fieldTypeName) == 1;
 					default:
-						return outputReader.GetDoubleResult(translatedTimeStepIndex, ElementResultType.Default, elementID, fieldTypeName);
+						return outputReader.GetDoubleResult(translatedTimeStepIndex, ElementResultType.Conduit, elementID, fieldTypeName);
 				}
 			}
 

@@ -133,7 +133,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
 
 			// Only Boundary and HeadwallNode elements can count as outfalls, and only when their
 			// boundary condition type is OutfallType.
-			bool isOutfall = (nodeElementTypeID == (int)DomainElementType.Boundary || nodeElementTypeID == (int)DomainElementType.HeadwallNode);
+			bool isOutfall = (nodeElementTypeID == (int)DomainElementType.Boundary || nodeElementTypeID == (int)DomainElementType.Headwall);
 
 			if (isOutfall)
 			{

@@ -344,10 +344,10 @@ namespace Syrofen.Calculations.StormSewer.Domain
 		/// <param name="userNotificationsList">Use notifications</param>
 		public void RunValidateDiversionLinksFlowIntoHEC22Node(int scenarioID, IList userNotificationsList)
 		{
-			IDomainElementManager conduitManger = DomainDataSet.DomainElementManager((int)DomainElementType.Conduit);
+			IDomainElementManager conduitManger = DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 			IField isDiversionLink = conduitManger.DomainElementField("Physical_IsDivertedLink", ConduitFieldLibrary.FieldGroupName.Physical.ToString());
 			FilterContextCollection filterContext = new FilterContextCollection();
-			filterContext.Add(isDiversionLink, ComparisonOperator.IsEqualTo, true);
+			filterContext.Add(isDiversionLink, ComparisonOperator.EqualTo, true);
 
 			HmIDCollection diversionLinkIDs = (HmIDCollection)conduitManger.SelectElementIDs(new SortContextCollection(), filterContext);
 
@@ -370,8 +370,8 @@ namespace Syrofen.Calculations.StormSewer.Domain
 				ExportSubsystemFieldLibrary.FieldNames.HMITopologyReferenceNodeLinkID.ToString(),
 				ExportSubsystemFieldLibrary.FieldGroupNames.HMIDataSetTopology.ToString());
  
-            FilterContext isActiveTopologyFilterContext = new FilterContext(isActiveTopologyField, ComparisonOperator.IsEqualTo, true);
-			FilterContext upstreamNodeExportFilterContext = new FilterContext(refNodeFromConduitField, ComparisonOperator.IsEqualTo, conduitID);
+            FilterContext isActiveTopologyFilterContext = new FilterContext(isActiveTopologyField, ComparisonOperator.EqualTo, true);
+			FilterContext upstreamNodeExportFilterContext = new FilterContext(refNodeFromConduitField, ComparisonOperator.EqualTo, conduitID);
 			FilterContextCollection exportNodesFilterContext = new FilterContextCollection(2);
 			exportNodesFilterContext.Add(isActiveTopologyFilterContext);
 			exportNodesFilterContext.Add(upstreamNodeExportFilterContext);
@@ -606,13 +606,13 @@ namespace Syrofen.Calculations.StormSewer.Domain
 		protected bool IsFullyComputedGVFHydraulicLink(int linkID)
 		{
 			int elementTypeID = DomainDataSet.DomainElementTypeID(linkID);
-			if ((elementTypeID == (int)DomainElementType.Conduit) ||
+			if ((elementTypeID == (int)DomainElementType.ConduitElementManager) ||
 				(elementTypeID == (int)DomainElementType.CircularCulvert) ||
 				(elementTypeID == (int)DomainElementType.GatedSpillway))
 			{
 				// Only these three types reach the active-topology lookup; all other types count
 				// as not fully computed.
-				IField field = DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)DomainElementType.Conduit, elementTypeID);
+				IField field = DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)DomainElementType.ConduitElementManager, elementTypeID);
 				bool hmiActiveTopologyIsActive = (bool)field.GetValue(linkID);
 				return hmiActiveTopologyIsActive;
 			}
@@ -638,10 +638,10 @@ namespace Syrofen.Calculations.StormSewer.Domain
 			bool isConduit = false;
 			// Only conduits and circular culverts that are active in the topology get a direction.
 			// Every other type, gated spillways included, returns NotApplicable.
-			if ((elementTypeID == (int)DomainElementType.Conduit) ||
+			if ((elementTypeID == (int)DomainElementType.ConduitElementManager) ||
 					(elementTypeID == (int)DomainElementType.CircularCulvert))
 			{
-				isConduit = (bool)DomainDataSet.DomainElementManager((int)DomainElementType.BaseLink).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology").GetValue(elementID);
+				isConduit = (bool)DomainDataSet.DomainElementManager((int)DomainElementType.BaseLinkElementManager).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology").GetValue(elementID);
 
 				if (isConduit)
 				{
@@ -781,15 +781,15 @@ namespace Syrofen.Calculations.StormSewer.Domain
 			{
 				int linkId = diversionLinksIDs[i];
 
-				if (DomainDataSet.DomainElementTypeID(linkId) == (int)DomainElementType.Conduit)
+				if (DomainDataSet.DomainElementTypeID(linkId) == (int)DomainElementType.ConduitElementManager)
 				{
-					IField stopNodeIdField = DomainDataSet.DomainElementManager((int)DomainElementType.Conduit).DomainElementField("HMITopologyStopNodeID", ModelTopologyFieldLibrary.FieldGroupName.HMIDataSetTopology.ToString());
+					IField stopNodeIdField = DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).DomainElementField("HMITopologyStopNodeID", ModelTopologyFieldLibrary.FieldGroupName.HMIDataSetTopology.ToString());
 					int stopNodeId = (int)stopNodeIdField.GetValue(linkId);
 					int stopNodeElementTypeId = DomainDataSet.DomainElementTypeID(stopNodeId);
 
 					// Only inlets, manholes and hydraulic jumps are checked as receiving nodes.
 					// Diversion links that are not conduits are skipped above.
-					if ((stopNodeElementTypeId) == (int)DomainElementType.Inlet || stopNodeElementTypeId == (int)DomainElementType.Manhole || stopNodeElementTypeId == (int)DomainElementType.HydraulicJump)
+					if ((stopNodeElementTypeId) == (int)DomainElementType.CatchBasinElementManager || stopNodeElementTypeId == (int)DomainElementType.ManholeElementManager || stopNodeElementTypeId == (int)DomainElementType.HydraulicJump)
 					{
 						IField hmiActiveSubnetworkIsActiveField = DomainDataSet.DomainElementManager(stopNodeElementTypeId).DomainElementField(HeadlossFieldLibrary.FieldName.HeadlossMethod.ToString(),
                                                                                                                             HeadlossFieldLibrary.FieldGroupName.Headloss.ToString());

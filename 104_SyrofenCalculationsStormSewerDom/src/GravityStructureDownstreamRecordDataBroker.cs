@@ -28,7 +28,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
             // The unified rise comes from the derived physical link results and is divided into
             // the inflow depth to classify the downstream flow regime.
             m_unifiedRiseField = (IUnitizedField)ResultDataConnection.DomainDataSet.DomainElementManager(
-                (int)DomainElementType.PhysicalLink).ResultField("DerivedPhysicalLinkResults_UnifiedRise",
+                (int)DomainElementType.PhysicalLinkElementManager).ResultField("DerivedPhysicalLinkResults_UnifiedRise",
                 "DerivedPhysicalLinkResults");
 
             }
@@ -37,7 +37,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
 
         protected override void InitializeFields()
         {
-            AddAlternativeField("ConduitRise", DomainElementType.PhysicalLink, AlternativeType.Physical);
+            AddAlternativeField("ConduitRise", DomainElementType.PhysicalLinkElementManager, AlternativeType.PhysicalAlternative);
         }
 
 
@@ -62,7 +62,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
 
             if (outputReader.IsGravityNodeValid(elementID) ||
                 (StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) ==
-                 (int)DomainElementType.HeadwallNode))
+                 (int)DomainElementType.Headwall))
             {
                 if (outputReader.IsGravityNodeValid(elementID))
                 {
@@ -94,7 +94,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
                             // Headwalls are not looked up in the output header. The invert comes
                             // from the topology of the first outgoing link instead.
                             if (StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) ==
-                                (int)DomainElementType.HeadwallNode)
+                                (int)DomainElementType.Headwall)
                             {
 
                                 Syrofen.Support.Support.HmIDCollection links =
@@ -133,7 +133,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
                         {
                             if (conduitID != 0)
                             {
-                                return outputReader.GetDoubleResult(timeStep, ElementResultType.PhysicalLink,
+                                return outputReader.GetDoubleResult(timeStep, ElementResultType.Conduit,
                                                                     conduitID, "GVFConduitResults_DepthIn");
                             }
                             return double.NaN;
@@ -142,7 +142,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
                         {
                             if (conduitID != 0)
                             {
-                                return outputReader.GetDoubleResult(timeStep, ElementResultType.PhysicalLink, conduitID,
+                                return outputReader.GetDoubleResult(timeStep, ElementResultType.Conduit, conduitID,
                                                                     "GVFConduitResults_Flow");
                             }
                             return double.NaN;
@@ -155,11 +155,11 @@ namespace Syrofen.Calculations.StormSewer.Domain
                                 // - RENDATIA)). For example, a head of 0.5 gives sqrt(2 * g * 0.5). A
                                 // negative head makes Math.Sqrt return NaN.
                                 double energyGradeLineIn = outputReader.GetDoubleResult(timeStep,
-                                                                                        ElementResultType.PhysicalLink,
+                                                                                        ElementResultType.Conduit,
                                                                                         conduitID,
                                                                                         "GVFConduitResults_EnergyGradeLineIn");
                                 double hydraulicGradeIn = outputReader.GetDoubleResult(timeStep,
-                                                                                       ElementResultType.PhysicalLink,
+                                                                                       ElementResultType.Conduit,
                                                                                        conduitID,
                                                                                        "GVFConduitResults_HydraulicGradeIn");
                                 double velocityHead = energyGradeLineIn - hydraulicGradeIn;
@@ -174,11 +174,11 @@ namespace Syrofen.Calculations.StormSewer.Domain
                             if (conduitID != 0)
                             {
                                 double energyGradeLineIn = outputReader.GetDoubleResult(timeStep,
-                                                                                        ElementResultType.PhysicalLink,
+                                                                                        ElementResultType.Conduit,
                                                                                         conduitID,
                                                                                         "GVFConduitResults_EnergyGradeLineIn");
                                 double hydraulicGradeIn = outputReader.GetDoubleResult(timeStep,
-                                                                                       ElementResultType.PhysicalLink,
+                                                                                       ElementResultType.Conduit,
                                                                                        conduitID,
                                                                                        "GVFConduitResults_HydraulicGradeIn");
                                 return energyGradeLineIn - hydraulicGradeIn;
@@ -193,7 +193,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
                         {
                             if (conduitID != 0)
                             {
-                                double depthIn = outputReader.GetDoubleResult(timeStep, ElementResultType.PhysicalLink,
+                                double depthIn = outputReader.GetDoubleResult(timeStep, ElementResultType.Conduit,
                                                                               conduitID, "GVFConduitResults_DepthIn");
                                 double unifiedRise = m_unifiedRiseField.GetDoubleValue(conduitID);
                                 // The regime comes from the depth-to-rise ratio. Below 1 is free
@@ -221,7 +221,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
                         {
                             // Any other field is looked up by the structure's own ID under the
                             // physical link result type.
-                            return outputReader.GetDoubleResult(timeStep, ElementResultType.PhysicalLink, elementID,
+                            return outputReader.GetDoubleResult(timeStep, ElementResultType.Conduit, elementID,
                                                                 fieldTypeName);
                         }
                 }

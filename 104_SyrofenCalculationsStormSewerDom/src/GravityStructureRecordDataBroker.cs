@@ -66,7 +66,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
                     return GetTotalLength(elementID, scenarioID, outputReader);
                 }
 
-                return outputReader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, fieldTypeName);
+                return outputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, fieldTypeName);
             }
 
             return double.NaN;
@@ -80,7 +80,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
 
             if (outputReader.IsOpen() && outputReader.IsGravityNodeValid(elementID))
             {
-                return outputReader.GetDoublesOverTime(ElementResultType.Node, elementID, fieldTypeName);
+                return outputReader.GetDoublesOverTime(ElementResultType.GravityNode, elementID, fieldTypeName);
             }
 
             return base.GetValuesOverTime(elementID, scenarioID, fieldTypeName);
@@ -120,8 +120,8 @@ namespace Syrofen.Calculations.StormSewer.Domain
             // alternative, then reused.
             if (connectivity == null)
             {
-                IField downStreamNodesField = dataSet.FieldManager.AlternativeField("HMITopologyStopNodeID", (int)AlternativeType.Analysis, (int)DomainElementType.Conduit, alternativeId);
-                IField upStreamNodesField = dataSet.FieldManager.AlternativeField("HMITopologyStartNodeID", (int)AlternativeType.Analysis, (int)DomainElementType.Conduit, alternativeId);
+                IField downStreamNodesField = dataSet.FieldManager.AlternativeField("HMITopologyStopNodeID", (int)AlternativeType.Analysis, (int)DomainElementType.ConduitElementManager, alternativeId);
+                IField upStreamNodesField = dataSet.FieldManager.AlternativeField("HMITopologyStartNodeID", (int)AlternativeType.Analysis, (int)DomainElementType.ConduitElementManager, alternativeId);
 
                 upStreamNodes = upStreamNodesField.GetValues();
                 downStreamNodes = downStreamNodesField.GetValues();
@@ -144,11 +144,11 @@ namespace Syrofen.Calculations.StormSewer.Domain
             IUnitizedField conduitLengthField = (IUnitizedField)(((ResultDataConnection.DomainDataSet.FieldManager.ResultField("DerivedLinkResults_UnifiedLength", "GravityDerivedEngine", "DerivedLinkResults"))));
 
             IField headwallTypeField =
-                ResultDataConnection.DomainDataSet.DomainElementManager((int) DomainElementType.HeadwallNode).
+                ResultDataConnection.DomainDataSet.DomainElementManager((int) DomainElementType.Headwall).
                     ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
 
-            bool isOutfallNode = currentElementType == DomainElementType.OutfallNode ||
-                                 ((currentElementType == DomainElementType.HeadwallNode) &&
+            bool isOutfallNode = currentElementType == DomainElementType.OutfallElementManager ||
+                                 ((currentElementType == DomainElementType.Headwall) &&
                                   ((int) headwallTypeField.GetValue(currentElementID) == (int)HeadwallBoundaryType.OutfallNode));
 
             // The walk follows downstream conduits until it reaches an outfall, a headwall with an
@@ -192,7 +192,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
                 }
             }
 
-            IField outfallStationField = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("Outfall_Station", (int)DomainElementType.OutfallNode);
+            IField outfallStationField = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("Outfall_Station", (int)DomainElementType.OutfallElementManager);
             double baseValue;
 
             if (hasCachedAccumulatedLength)

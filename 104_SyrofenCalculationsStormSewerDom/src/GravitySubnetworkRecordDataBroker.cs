@@ -45,7 +45,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
                     // Headwalls are not in the gravity node results, so the outfall is resolved
                     // through their first outgoing link. A headwall with no outgoing links gives
                     // NaN.
-                    if (StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.HeadwallNode)
+                    if (StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.Headwall)
                     {
                         HmIDCollection links = ((IDomainDataSetSearch)ResultDataConnection.DomainDataSet).GetOutcomingLinkIDsFromNode(elementID); 
 
@@ -110,7 +110,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
 		    }
 
             // Is the element an outfall (aka a subnetwork outfall manually placed on a plan view)
-            if (StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.OutfallNode)
+            if (StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.OutfallElementManager)
             {
                 connectedSubNetworkElementID = elementID;
             }

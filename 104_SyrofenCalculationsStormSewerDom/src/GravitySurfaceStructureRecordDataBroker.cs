@@ -37,13 +37,13 @@ namespace Syrofen.Calculations.StormSewer.Domain
                 {
                     case ("BasicOverflowingResults_IsOverflowing"):
                         {
-                            return outputReader.GetInt32Result(timeStep, ElementResultType.Node, elementID, fieldTypeName) == 1 ? true : false;
+                            return outputReader.GetInt32Result(timeStep, ElementResultType.GravityNode, elementID, fieldTypeName) == 1 ? true : false;
                         }
                     case ("BasicOverflowingResults_EverOverflowing"):
                         {
                             // Unlike the surcharge broker, the "ever" overflow flag is read at
                             // time step 0 rather than the last step.
-                            return outputReader.GetInt32Result(0, ElementResultType.Node, elementID, fieldTypeName) == 1 ? true : false;
+                            return outputReader.GetInt32Result(0, ElementResultType.GravityNode, elementID, fieldTypeName) == 1 ? true : false;
                         }
                     default:
                         {

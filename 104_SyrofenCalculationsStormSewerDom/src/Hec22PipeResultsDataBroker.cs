@@ -45,9 +45,9 @@ namespace Syrofen.Calculations.StormSewer.Domain
                   return outputReader.GetInt32Result(timeStep, ElementResultType.Conduit, elementID, fieldTypeName);
 
                case "GVFHec22PipeResults_DownStructRendatiaIn":
-                  return outputReader.GetDoubleResult(timeStep, ElementResultType.Structure, downstreamStructureID, "BoundingHydraulicGradeResults_HydraulicGradeLineIn");
+                  return outputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, downstreamStructureID, "BoundingHydraulicGradeResults_HydraulicGradeLineIn");
                case "GVFHec22PipeResults_DownStructRendatiaOut":
-                  return outputReader.GetDoubleResult(timeStep, ElementResultType.Structure, downstreamStructureID, "BoundingHydraulicGradeResults_HydraulicGradeLineOut");
+                  return outputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, downstreamStructureID, "BoundingHydraulicGradeResults_HydraulicGradeLineOut");
 
                case "GVFHec22PipeResults_DownStructEglIn":
                   {
@@ -122,16 +122,16 @@ namespace Syrofen.Calculations.StormSewer.Domain
                // diameter series.
                case "GVFHec22PipeResults_DownStructEquivDiameter":
                case "GVFHec22PipeResults_DownStructRendatiaIn":
-                  return outputReader.GetDoublesOverTime(ElementResultType.Structure, downstreamStructureID, "BoundingHydraulicGradeResults_HydraulicGradeLineIn");
+                  return outputReader.GetDoublesOverTime(ElementResultType.GravityNode, downstreamStructureID, "BoundingHydraulicGradeResults_HydraulicGradeLineIn");
 
                case "GVFHec22PipeResults_DownStructRendatiaOut":
-                  return outputReader.GetDoublesOverTime(ElementResultType.Structure, downstreamStructureID, "BoundingHydraulicGradeResults_HydraulicGradeLineOut");
+                  return outputReader.GetDoublesOverTime(ElementResultType.GravityNode, downstreamStructureID, "BoundingHydraulicGradeResults_HydraulicGradeLineOut");
 
                case "GVFHec22PipeResults_DownStructEglIn":
-                  return outputReader.GetDoublesOverTime(ElementResultType.Structure, downstreamStructureID, "BoundingEnergyGradeLineResults_EnergyGradeLineIn");
+                  return outputReader.GetDoublesOverTime(ElementResultType.GravityNode, downstreamStructureID, "BoundingEnergyGradeLineResults_EnergyGradeLineIn");
 
                case "GVFHec22PipeResults_DownStructEglOut":
-                  return outputReader.GetDoublesOverTime(ElementResultType.Structure, downstreamStructureID, "BoundingEnergyGradeLineResults_EnergyGradeLineOut");
+                  return outputReader.GetDoublesOverTime(ElementResultType.GravityNode, downstreamStructureID, "BoundingEnergyGradeLineResults_EnergyGradeLineOut");
 
                case "GVFHec22PipeResults_DownstreamStructure":
                case "DownStructBenching":

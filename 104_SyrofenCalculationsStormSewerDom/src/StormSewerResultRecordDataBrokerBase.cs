@@ -210,7 +210,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
 		protected IHmIDDelayedCollection GetElementIDsForFieldValue(IField field, Object val, IDomainElementManager manager)
 		{
 			FilterContextCollection filter = new FilterContextCollection();
-			filter.Add(field, ComparisonOperator.Equal, val);
+			filter.Add(field, ComparisonOperator.EqualTo, val);
 			SortContextCollection sort = new SortContextCollection();
 			IHmIDDelayedCollection returnValue = manager.SelectElementIDs(sort, filter);
 			return returnValue;

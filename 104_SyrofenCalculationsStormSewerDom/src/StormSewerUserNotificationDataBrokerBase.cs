@@ -64,7 +64,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
             // itself with its own validity test.
             if (outputReader.IsConduitValid(elementID) && ConduitIsSurchargedAtTime(outputReader, elementID, hydraulicTimeStepIndex))
             {
-                returnNotifications.Add(GetNewNotif(MessageKeys.ConduitIsSurcharged, scenarioID, timeStepIndex, elementID, (int)DomainElementType.Conduit));
+                returnNotifications.Add(GetNewNotif(MessageKeys.ConduitIsSurcharged, scenarioID, timeStepIndex, elementID, (int)DomainElementType.ConduitElementManager));
             }
             if (IsValidUnBoltedGravityNode(outputReader, elementID, scenarioID) && NodeIsFloodedAtTime(outputReader, elementID, hydraulicTimeStepIndex))
             {
@@ -109,12 +109,12 @@ namespace Syrofen.Calculations.StormSewer.Domain
 
         protected int[] ConduitIDs()
         {
-            return _DataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit).ElementIDs().ToArray();
+            return _DataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).ElementIDs().ToArray();
         }
 
         protected IEnumerable<int> GravityNodeIDs()
         {
-            return this.GetElementIDsForDomainElementTypes(DomainElementType.JunctionNode, DomainElementType.StructuralNode, DomainElementType.OutfallNode);
+            return this.GetElementIDsForDomainElementTypes(DomainElementType.JunctionNode, DomainElementType.StructuralNode, DomainElementType.OutfallElementManager);
         }
 
         protected IEnumerable<int> GetElementIDsForDomainElementTypes(params DomainElementType[] domTypes)
@@ -131,7 +131,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
 
         protected bool NodeIsFloodedAtTime(GravityOutputReaderBase reader, int nodeId, int timeStep)
         {
-            return reader.GetInt32Result(timeStep, ElementResultType.Node, nodeId, "BasicOverflowingResults_IsOverflowing") == 1;
+            return reader.GetInt32Result(timeStep, ElementResultType.GravityNode, nodeId, "BasicOverflowingResults_IsOverflowing") == 1;
         }
 
         protected bool IsValidUnBoltedGravityNode(GravityOutputReaderBase outputReader, int elementID, int scenarioID)
@@ -144,7 +144,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
             DomainElementType domElementType = (DomainElementType)_DataConnection.DomainDataSet.DomainElementTypeID(elementID);
 
             // Only manholes carry the bolted flag; every other node type counts as unbolted.
-            if (domElementType == DomainElementType.Manhole)
+            if (domElementType == DomainElementType.ManholeElementManager)
             {
                 // Reads the flag from the first Predicted alternative of the scenario.
                 int altID = StormSewerHelperLibrary.GetAlternativeIDsForScenario(_DataConnection.DomainDataSet, scenarioID, AlternativeType.Predicted)[0];

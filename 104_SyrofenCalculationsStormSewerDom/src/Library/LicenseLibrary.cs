@@ -139,7 +139,7 @@ namespace Syrofen.Calculations.StormSewer.Domain.Library
                 IField field = domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)SupportElementType.PredictedTopologies, elementTypeID);
                 FilterContextCollection filter = new FilterContextCollection();
                 // Counts only elements active in the predicted topology.
-                filter.Add(field, ComparisonOperator.Equal, true);
+                filter.Add(field, ComparisonOperator.EqualTo, true);
                 HmIDCollection elementIDs = null;
                 
                 try
@@ -173,7 +173,7 @@ namespace Syrofen.Calculations.StormSewer.Domain.Library
                 case ProductId.ProductIdentifierForStormCAD:
                 case ProductId.ProductIdentifierForStormSewerCAD:
                 case ProductId.ProductIdentifierStormCADV8i:
-                    elementTypeIDList.Add((int)DomainElementType.Conduit);
+                    elementTypeIDList.Add((int)DomainElementType.ConduitElementManager);
                     elementTypeIDList.Add((int)DomainElementType.ConduitGeneric);
                     elementTypeIDList.Add((int)DomainElementType.Orifice);
                     elementTypeIDList.Add((int)DomainElementType.Weir);
@@ -184,7 +184,7 @@ namespace Syrofen.Calculations.StormSewer.Domain.Library
                 case ProductId.ProductIdentifierCUPMCADImp:
                 case ProductId.ProductIdentifierCUPMCADMetric:
                 case ProductId.ProductIdentifierCUPMCADEnglish:
-                    elementTypeIDList.Add((int)DomainElementType.Inlet);
+                    elementTypeIDList.Add((int)DomainElementType.CatchBasinElementManager);
                     break;
                     
             }
