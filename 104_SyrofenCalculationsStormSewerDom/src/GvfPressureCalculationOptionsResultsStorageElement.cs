@@ -62,7 +62,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
                   break;
                case FieldDataType.Integer:
                case FieldDataType.NullableInteger:
-               case FieldDataType.ListIndex:
+               case FieldDataType.Enumerated:
                   // A null integer is stored as 0, so on reload 0 and null cannot be told apart.
                   // Read turns 0 back into DBNull only for NullableInteger.
                   object obj = field.GetValue(CalculationOptionsId);
@@ -75,15 +75,15 @@ namespace Syrofen.Calculations.StormSewer.Domain
                      writer.Write((int)obj);
                   }
                   break;
-               case FieldDataType.String:
+               case FieldDataType.Text:
                case FieldDataType.StringCollection:
                   writer.Write((string)(field.GetValue(CalculationOptionsId)));
                   break;
-               case FieldDataType.Unitized:
+               case FieldDataType.Real:
                   ((IUnitizedField)field).WorkingUnitIndex = ((IUnitizedField)field).StorageUnitIndex;
                   writer.Write((double)(field.GetValue(CalculationOptionsId)));
                   break;
-               case FieldDataType.FieldCollection:
+               case FieldDataType.Collection:
                   StoreCollectionData(field, writer);
                   break;
                default:
@@ -122,7 +122,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
                   break;
                case FieldDataType.Integer:
                // ListIndex and Integer read back 0 as 0. Only NullableInteger maps 0 to DBNull.
-               case FieldDataType.ListIndex:
+               case FieldDataType.Enumerated:
                   Values[fieldName] = reader.ReadInt();
                   break;
                case FieldDataType.NullableInteger:
@@ -137,14 +137,14 @@ namespace Syrofen.Calculations.StormSewer.Domain
                      Values[fieldName] = intValue;
                   }
                   break;
-               case FieldDataType.String:
+               case FieldDataType.Text:
                case FieldDataType.StringCollection:
                   Values[fieldName] = reader.ReadString();
                   break;
-               case FieldDataType.Unitized:
+               case FieldDataType.Real:
                   Values[fieldName] = reader.ReadDouble();
                   break;
-               case FieldDataType.FieldCollection:
+               case FieldDataType.Collection:
                   // Because older versions already returned at the top, this branch never runs and
                   // the else path handles every collection.
                   if (aiVersion < Version)
@@ -254,14 +254,14 @@ namespace Syrofen.Calculations.StormSewer.Domain
                      break;
                   case FieldDataType.NullableInteger:
                   case FieldDataType.Integer:
-                  case FieldDataType.ListIndex:
+                  case FieldDataType.Enumerated:
                      reader.ReadInt();
                      break;
-                  case FieldDataType.String:
+                  case FieldDataType.Text:
                   case FieldDataType.StringCollection:
                      reader.ReadString();
                      break;
-                  case FieldDataType.Unitized:
+                  case FieldDataType.Real:
                      reader.ReadDouble();
                      break;
                   // Unknown sub-field types consume no bytes, and the rest of the stream would
@@ -313,7 +313,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
                   // Unlike the top-level write, Integer and ListIndex here cast directly, so a
                   // null value throws rather than being written as 0.
                   case FieldDataType.Integer:
-                  case FieldDataType.ListIndex:
+                  case FieldDataType.Enumerated:
                      writer.Write((int)(field.GetValue(i)));
                      break;
                   case FieldDataType.NullableInteger:
@@ -328,11 +328,11 @@ namespace Syrofen.Calculations.StormSewer.Domain
                         writer.Write((int)obj);
                      }
                      break;
-                  case FieldDataType.String:
+                  case FieldDataType.Text:
                   case FieldDataType.StringCollection:
                      writer.Write((string)(field.GetValue(i)));
                      break;
-                  case FieldDataType.Unitized:
+                  case FieldDataType.Real:
                      ((IUnitizedField)field).WorkingUnitIndex = ((IUnitizedField)field).StorageUnitIndex;
                      writer.Write((double)(field.GetValue(i)));
                      break;
