@@ -1,7 +1,6 @@
 using System;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Support.Math;
 using Syrofen.Calculations.StormSewer.OutputReader;
 
 namespace Syrofen.Calculations.StormSewer.Domain
@@ -46,7 +45,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
         {
             // Anything that is not a Link is treated as a node.
             var elementType = (DomainElementType)CurrentDataSet.DomainElementTypeID((int)elementID);
-            return (elementType == DomainElementType.Link);
+            return (elementType == DomainElementType.BaseLinkElementManager);
         }
 
         private object GetLinkValue(int elementID, int timeStep, int scenarioID, GravityOutputReaderBase outputReader, string fieldTypeName)
