@@ -82,6 +82,14 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
             return control;
         }
 
+        public CustomControl AddNewControl(string userID, Int32 priority)
+        {
+            CustomControl control = new CustomControl(userID, priority);
+            m_controls.Add(control);
+            m_controlCount++;
+            return control;
+        }
+
         public IList<CustomControl> Controls
         {
             get { return m_controls; }

@@ -691,8 +691,8 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 
 			// Both unitized fields are switched to seconds before their values are read, so
 			// hydraulic and report steps share one unit.
-			hydraulicTimeStepField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Second;
-			reportTimeStepField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Second;
+			hydraulicTimeStepField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+			reportTimeStepField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
 			for (int timeStepsIndex = 0; timeStepsIndex < timeStepsRecord.Count; timeStepsIndex++)
 			{
@@ -1159,8 +1159,8 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 
 						break;
 					
-					case (int)DomainElementType.Tank:
-					case (int)DomainElementType.HydroTank:
+					case (int)DomainElementType.IdahoTankElementManager:
+					case (int)DomainElementType.HydropneumaticTankElementManager:
 
 						// Tanks store no target head, so a tank may control any number of pumps
 						// without a consistency check.

@@ -307,7 +307,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 		{
 			get
 			{
-				return new Domain.DomainElementType[]{Domain.DomainElementType.Junction, Domain.DomainElementType.Hydrant, Domain.DomainElementType.DischargeToAtmosphere, Domain.DomainElementType.Tank};
+				return new Domain.DomainElementType[]{Domain.DomainElementType.IdahoJunctionElementManager, Domain.DomainElementType.IdahoHydrantElementManager, Domain.DomainElementType.DischargeToAtmosphere, Domain.DomainElementType.IdahoTankElementManager};
 			}
 		}
 
@@ -478,24 +478,24 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			UpdateEngineLoadFeedback(TextManager.Current["hcp.info.RetrievingLinkIds"]);
 			LoadLinkCounts();
 			
-			HmIDCollection pumpIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.Pump);
-			HmIDCollection vspbIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.VariableSpeedPumpBattery);
-			HmIDCollection tcvIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.TCV);
-			HmIDCollection fcvIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.FCV);
-			HmIDCollection prvIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.PRV);
-			HmIDCollection psvIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.PSV);
-			HmIDCollection pbvIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.PBV);
-			HmIDCollection gpvIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.GPV);
-			HmIDCollection orificeIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.OrificeBetweenTwoPipes);
-			HmIDCollection turbineIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.Turbine);
-			HmIDCollection valveWithLinearAreaChangeIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.ValveWithLinearAreaChange);
+			HmIDCollection pumpIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.DomainElement, (int)Domain.DomainElementType.PumpElementManager);
+			HmIDCollection vspbIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.DomainElement, (int)Domain.DomainElementType.VariableSpeedPumpBatteryElementManager);
+			HmIDCollection tcvIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.DomainElement, (int)Domain.DomainElementType.TCVElementManager);
+			HmIDCollection fcvIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.DomainElement, (int)Domain.DomainElementType.FCVElementManager);
+			HmIDCollection prvIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.DomainElement, (int)Domain.DomainElementType.PRVElementManager);
+			HmIDCollection psvIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.DomainElement, (int)Domain.DomainElementType.PSVElementManager);
+			HmIDCollection pbvIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.DomainElement, (int)Domain.DomainElementType.PBVElementManager);
+			HmIDCollection gpvIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.DomainElement, (int)Domain.DomainElementType.GPVElementManager);
+			HmIDCollection orificeIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.DomainElement, (int)Domain.DomainElementType.OrificeBetweenTwoPipes);
+			HmIDCollection turbineIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.DomainElement, (int)Domain.DomainElementType.TurbineElementManager);
+			HmIDCollection valveWithLinearAreaChangeIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.DomainElement, (int)Domain.DomainElementType.ValveWithLinearAreaChange);
 			HmIDCollection fakeGPVIDs = m_dischargeToAtmosphereInfo.GetFakeGPVIDs();
 			HmIDCollection fakePSVIDs = m_airValveInfo.GetFakePSVIDs();
 			HmIDCollection topFillTankFakePSVIDs = m_topFillTankInfo.GetFakePSVIDs();
 			HmIDCollection topFillTankFakeTCVIDs = m_topFillTankInfo.GetFakeTCVIDs();
 			HmIDCollection pipeIDs = m_pipeIDs; 
 			HmIDCollection fakeLateralIDs = m_hydrantInfo.GetFakeLateralIDs();
-			HmIDCollection lateralLinkIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.LateralLink);
+			HmIDCollection lateralLinkIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.DomainElement, (int)Domain.DomainElementType.LateralLinkElementManager);
 			HmIDCollection fakeP1P2ValveIDs = m_airValveInfo.GetFakePipeIDs();
 			HmIDCollection fakeBypassPipeIDs = m_airValveInfo.GetFakeBypassPipeIDs();
 			HmIDCollection topFillTankFakePipeIDs = m_topFillTankInfo.GetFakePipeIDs();
@@ -606,7 +606,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			string[] fieldNames = new string[]{"Physical_NodeElevation"};
 			Domain.IAlternativeRecordDataReader modelingObjectDataReader = m_engineInput.GetDomainElementDataReader("Physical", "BaseDirectedNode", fieldNames);
 			Support.Support.IHmIDToDoubleDictionary  nodeIDToElevationDictionary = (Support.Support.IHmIDToDoubleDictionary )
-				modelingObjectDataReader.GetValues("Physical_NodeElevation", Support.Units.UnitConversionManager.UnitIndex.Length);
+				modelingObjectDataReader.GetValues("Physical_NodeElevation", Support.Units.UnitConversionManager.UnitIndex.Meters);
 			
 			// Pumps and valves are numbered with separate running labels (currentLabel and
 			// currentValveLabel), while indexOffset runs across both groups.
@@ -621,14 +621,14 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 				return LoadPumpBatteryPhysical(nodeIDToElevationDictionary, ref indexOffset, ref currentLabel);
 
 			UpdateEngineLoadFeedback(TextManager.Current["hcp.info.LoadingValvePhysicalProperties"]);
-			if (LoadPressureValvePhysical(nodeIDToElevationDictionary, Domain.DomainElementType.PRV, "PRV", ref indexOffset, ref currentValveLabel) != 0)
-				return LoadPressureValvePhysical(nodeIDToElevationDictionary, Domain.DomainElementType.PRV, "PRV", ref indexOffset, ref currentValveLabel);
+			if (LoadPressureValvePhysical(nodeIDToElevationDictionary, Domain.DomainElementType.PRVElementManager, "PRV", ref indexOffset, ref currentValveLabel) != 0)
+				return LoadPressureValvePhysical(nodeIDToElevationDictionary, Domain.DomainElementType.PRVElementManager, "PRV", ref indexOffset, ref currentValveLabel);
 
-			if (LoadPressureValvePhysical(nodeIDToElevationDictionary, Domain.DomainElementType.PBV, "PBV", ref indexOffset, ref currentValveLabel) != 0)
-				return LoadPressureValvePhysical(nodeIDToElevationDictionary, Domain.DomainElementType.PBV, "PBV", ref indexOffset, ref currentValveLabel);
+			if (LoadPressureValvePhysical(nodeIDToElevationDictionary, Domain.DomainElementType.PBVElementManager, "PBV", ref indexOffset, ref currentValveLabel) != 0)
+				return LoadPressureValvePhysical(nodeIDToElevationDictionary, Domain.DomainElementType.PBVElementManager, "PBV", ref indexOffset, ref currentValveLabel);
 
-			if (LoadPressureValvePhysical(nodeIDToElevationDictionary, Domain.DomainElementType.PSV, "PSV", ref indexOffset, ref currentValveLabel) != 0)
-				return LoadPressureValvePhysical(nodeIDToElevationDictionary, Domain.DomainElementType.PSV, "PSV", ref indexOffset, ref currentValveLabel);
+			if (LoadPressureValvePhysical(nodeIDToElevationDictionary, Domain.DomainElementType.PSVElementManager, "PSV", ref indexOffset, ref currentValveLabel) != 0)
+				return LoadPressureValvePhysical(nodeIDToElevationDictionary, Domain.DomainElementType.PSVElementManager, "PSV", ref indexOffset, ref currentValveLabel);
 
 			if (LoadFlowValvePhysical(nodeIDToElevationDictionary, ref indexOffset, ref currentValveLabel) != 0)
 				return LoadFlowValvePhysical(nodeIDToElevationDictionary, ref indexOffset, ref currentValveLabel);
@@ -689,39 +689,39 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 		protected override int LoadLinkTopology()
 		{
 			UpdateEngineLoadFeedback(TextManager.Current["hcp.info.LoadingPumpTopology"]);
-			if (LoadDirectedNodeTopology(Domain.DomainElementType.Pump) != 0)
-				return LoadDirectedNodeTopology(Domain.DomainElementType.Pump);
+			if (LoadDirectedNodeTopology(Domain.DomainElementType.PumpElementManager) != 0)
+				return LoadDirectedNodeTopology(Domain.DomainElementType.PumpElementManager);
 
-			if (LoadDirectedNodeTopology(Domain.DomainElementType.VariableSpeedPumpBattery) != 0) 
-				return LoadDirectedNodeTopology(Domain.DomainElementType.VariableSpeedPumpBattery);
+			if (LoadDirectedNodeTopology(Domain.DomainElementType.VariableSpeedPumpBatteryElementManager) != 0) 
+				return LoadDirectedNodeTopology(Domain.DomainElementType.VariableSpeedPumpBatteryElementManager);
 
 			if (LoadFakeLagPumpTopology() != 0)
 				return LoadFakeLagPumpTopology();
 			
 			UpdateEngineLoadFeedback(TextManager.Current["hcp.info.LoadingValveTopology"]);
-			if (LoadDirectedNodeTopology(Domain.DomainElementType.PRV) != 0)
-				return LoadDirectedNodeTopology(Domain.DomainElementType.PRV);
+			if (LoadDirectedNodeTopology(Domain.DomainElementType.PRVElementManager) != 0)
+				return LoadDirectedNodeTopology(Domain.DomainElementType.PRVElementManager);
 
-			if (LoadDirectedNodeTopology(Domain.DomainElementType.PBV) != 0) 
-				return LoadDirectedNodeTopology(Domain.DomainElementType.PBV);
+			if (LoadDirectedNodeTopology(Domain.DomainElementType.PBVElementManager) != 0) 
+				return LoadDirectedNodeTopology(Domain.DomainElementType.PBVElementManager);
 
-			if (LoadDirectedNodeTopology(Domain.DomainElementType.PSV) != 0) 
-				return LoadDirectedNodeTopology(Domain.DomainElementType.PSV);
+			if (LoadDirectedNodeTopology(Domain.DomainElementType.PSVElementManager) != 0) 
+				return LoadDirectedNodeTopology(Domain.DomainElementType.PSVElementManager);
 
-			if (LoadDirectedNodeTopology(Domain.DomainElementType.FCV) != 0) 
-				return LoadDirectedNodeTopology(Domain.DomainElementType.FCV);
+			if (LoadDirectedNodeTopology(Domain.DomainElementType.FCVElementManager) != 0) 
+				return LoadDirectedNodeTopology(Domain.DomainElementType.FCVElementManager);
 
-			if (LoadDirectedNodeTopology(Domain.DomainElementType.TCV) != 0) 
-				return LoadDirectedNodeTopology(Domain.DomainElementType.TCV);
+			if (LoadDirectedNodeTopology(Domain.DomainElementType.TCVElementManager) != 0) 
+				return LoadDirectedNodeTopology(Domain.DomainElementType.TCVElementManager);
 
-			if (LoadDirectedNodeTopology(Domain.DomainElementType.GPV) != 0) 
-				return LoadDirectedNodeTopology(Domain.DomainElementType.GPV);
+			if (LoadDirectedNodeTopology(Domain.DomainElementType.GPVElementManager) != 0) 
+				return LoadDirectedNodeTopology(Domain.DomainElementType.GPVElementManager);
 
 			if (LoadDirectedNodeTopology(Domain.DomainElementType.OrificeBetweenTwoPipes) != 0) 
 				return LoadDirectedNodeTopology(Domain.DomainElementType.OrificeBetweenTwoPipes);
 
-			if (LoadDirectedNodeTopology(Domain.DomainElementType.Turbine) != 0) 
-				return LoadDirectedNodeTopology(Domain.DomainElementType.Turbine);
+			if (LoadDirectedNodeTopology(Domain.DomainElementType.TurbineElementManager) != 0) 
+				return LoadDirectedNodeTopology(Domain.DomainElementType.TurbineElementManager);
 
 			if (LoadDirectedNodeTopology(Domain.DomainElementType.ValveWithLinearAreaChange) != 0) 
 				return LoadDirectedNodeTopology(Domain.DomainElementType.ValveWithLinearAreaChange);
@@ -758,8 +758,8 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 				return LoadHydrantFakeLateralTopology();
 
 			// Lateral Backlink Topology
-			if (LoadDirectedNodeTopology(Domain.DomainElementType.LateralLink) != 0) 
-				return LoadDirectedNodeTopology(Domain.DomainElementType.LateralLink);
+			if (LoadDirectedNodeTopology(Domain.DomainElementType.LateralLinkElementManager) != 0) 
+				return LoadDirectedNodeTopology(Domain.DomainElementType.LateralLinkElementManager);
             
 			// Same scheme as the fake PSVs: the P1 pass moves the local offset, and the P2 pass
 			// continues from there.
@@ -1024,8 +1024,8 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
         // Only junctions and hydrants from the selection set are taken, and the capacity is sized
         // for all of them.
         m_pddSelectionSetIDs = new Support.Support.HmIDCollection(JunctionCount + HydrantCount);
-        m_pddSelectionSetIDs.AddRange(m_engineInput.GetSelectionSetIDs(pddSelectionSetID, (int)DomainElementType.Junction));
-        m_pddSelectionSetIDs.AddRange(m_engineInput.GetSelectionSetIDs(pddSelectionSetID, (int)DomainElementType.Hydrant));
+        m_pddSelectionSetIDs.AddRange(m_engineInput.GetSelectionSetIDs(pddSelectionSetID, (int)DomainElementType.IdahoJunctionElementManager));
+        m_pddSelectionSetIDs.AddRange(m_engineInput.GetSelectionSetIDs(pddSelectionSetID, (int)DomainElementType.IdahoHydrantElementManager));
       }
 
       return m_pddSelectionSetIDs;
@@ -1039,13 +1039,13 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
       // A fire flow selection set ID of 0 means every junction and hydrant in the model, not none.
       if (selSetID == 0)
       {
-        idCol.AddRange(m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.Junction));
-        idCol.AddRange(m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.Hydrant));
+        idCol.AddRange(m_engineInput.GetElementIDs(Domain.ModelingElementType.DomainElement, (int)Domain.DomainElementType.IdahoJunctionElementManager));
+        idCol.AddRange(m_engineInput.GetElementIDs(Domain.ModelingElementType.DomainElement, (int)Domain.DomainElementType.IdahoHydrantElementManager));
       }
       else
       {
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Junction));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Hydrant));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.IdahoJunctionElementManager));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.IdahoHydrantElementManager));
       }
 
       return idCol;
@@ -1058,11 +1058,11 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
       // As with the nodes, 0 selects every pipe in the model.
       if (selSetID == 0)
       {
-        idCol.AddRange(m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.Pipe));
+        idCol.AddRange(m_engineInput.GetElementIDs(Domain.ModelingElementType.DomainElement, (int)Domain.DomainElementType.IdahoPipeElementManager));
       }
       else
       {
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Pipe));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.IdahoPipeElementManager));
       }
 
       return idCol;
@@ -1076,15 +1076,15 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
       // collection.
       if (selSetID != 0)
       {
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Junction));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Hydrant));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Tank));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Reservoir));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.IdahoJunctionElementManager));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.IdahoHydrantElementManager));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.IdahoTankElementManager));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.IdahoReservoirElementManager));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.DischargeToAtmosphere));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.SurgeTank));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.AirValve));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.AirValveElementManager));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PeriodicHeadFlow));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.HydroTank));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.HydropneumaticTankElementManager));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.TopFillTank));
       }
 
@@ -1097,17 +1097,17 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
       int selSetID = GetFireFlowAuxiliarySelectionSetID();
       if (selSetID != 0)
       {
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Pipe));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Pump));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.VariableSpeedPumpBattery));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PRV));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PSV));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PBV));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.FCV));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.TCV));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.GPV));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.LateralLink));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Turbine));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.IdahoPipeElementManager));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PumpElementManager));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.VariableSpeedPumpBatteryElementManager));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PRVElementManager));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PSVElementManager));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PBVElementManager));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.FCVElementManager));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.TCVElementManager));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.GPVElementManager));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.LateralLinkElementManager));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.TurbineElementManager));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.OrificeBetweenTwoPipes));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.ValveWithLinearAreaChange));
       }
@@ -1123,15 +1123,15 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
       int selSetID = GetOutputSelectionSetID();
       if (selSetID != 0)
       {
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Junction));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Hydrant));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Tank));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Reservoir));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.IdahoJunctionElementManager));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.IdahoHydrantElementManager));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.IdahoTankElementManager));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.IdahoReservoirElementManager));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.DischargeToAtmosphere));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.SurgeTank));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.AirValve));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.AirValveElementManager));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PeriodicHeadFlow));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.HydroTank));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.HydropneumaticTankElementManager));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.TopFillTank));
       }
 
@@ -1144,17 +1144,17 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
       int selSetID = GetOutputSelectionSetID();
       if (selSetID != 0)
       {
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Pipe));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Pump));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.VariableSpeedPumpBattery));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PRV));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PSV));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PBV));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.FCV));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.TCV));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.GPV));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.LateralLink));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Turbine));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.IdahoPipeElementManager));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PumpElementManager));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.VariableSpeedPumpBatteryElementManager));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PRVElementManager));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PSVElementManager));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PBVElementManager));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.FCVElementManager));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.TCVElementManager));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.GPVElementManager));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.LateralLinkElementManager));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.TurbineElementManager));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.OrificeBetweenTwoPipes));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.ValveWithLinearAreaChange));
       }
@@ -1283,8 +1283,8 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
     {
       // These are the same four types as ZeroDemandDomainElementTypes. Any other node type cannot
       // carry a demand.
-      return ((int)DomainElementType.Junction == domainElementType || (int)DomainElementType.Hydrant == domainElementType ||
-              (int)DomainElementType.Tank == domainElementType || (int)DomainElementType.DischargeToAtmosphere == domainElementType);
+      return ((int)DomainElementType.IdahoJunctionElementManager == domainElementType || (int)DomainElementType.IdahoHydrantElementManager == domainElementType ||
+              (int)DomainElementType.IdahoTankElementManager == domainElementType || (int)DomainElementType.DischargeToAtmosphere == domainElementType);
     }
     #endregion
 
@@ -1506,12 +1506,12 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
             // Found elements of any type other than pipe, junction or hydrant are ignored.
             switch (domainElementType)
             {
-              case DomainElementType.Pipe:
+              case DomainElementType.IdahoPipeElementManager:
                 if (loadPipeSetCollection)
                   pipeIDs.Add(discoveredElementID);
                 break;
-              case DomainElementType.Junction:
-              case DomainElementType.Hydrant:
+              case DomainElementType.IdahoJunctionElementManager:
+              case DomainElementType.IdahoHydrantElementManager:
                 nodeIDs.Add(discoveredElementID);
                 break;
             }
@@ -1572,7 +1572,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 					int lateralID = lateralToCustomerEnum.Int32Key;
 
 					int customerLinkDemandNodeID = ValidateReferencedElement(
-						lateralToCustomerEnum.Value, ModelingElementType.Element, lateralID, 
+						lateralToCustomerEnum.Value, ModelingElementType.DomainElement, lateralID, 
 						MessageKeys.IdahoLateralLinkTopologyStopNodeElementNotFound,
 						MessageKeys.IdahoLateralLinkTopologyStopNodeElementNotFoundXY, false); 
 
@@ -1581,11 +1581,11 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 						DomainElementType type = (DomainElementType)m_engineInput.GetElementType(customerLinkDemandNodeID);
 						switch (type)
 						{
-							case Domain.DomainElementType.Tap:
-							case Domain.DomainElementType.Junction:
+							case Domain.DomainElementType.TapNodeElementManager:
+							case Domain.DomainElementType.IdahoJunctionElementManager:
 								break;
 
-							case Domain.DomainElementType.CustomerNode:
+							case Domain.DomainElementType.CustomerNodeElementManager:
 								ValidationWarning(lateralID, MessageKeys.LateralLinkStopNodeIsJunction);
                 
 								// track for general lateral facility validation in the start node pass
@@ -1605,7 +1605,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 				{
 					int lateralID = customerToLateralEnum.Int32Key;
 					int customerLinkDemandNodeID = ValidateReferencedElement(
-						customerToLateralEnum.Value, ModelingElementType.Element, lateralID, 
+						customerToLateralEnum.Value, ModelingElementType.DomainElement, lateralID, 
 						MessageKeys.IdahoLateralLinkTopologyStopNodeElementNotFound,
 						MessageKeys.IdahoLateralLinkTopologyStopNodeElementNotFoundXY, false); 
 
@@ -1614,7 +1614,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 						DomainElementType type = (DomainElementType)m_engineInput.GetElementType(customerLinkDemandNodeID);
 						switch (type)
 						{
-							case Domain.DomainElementType.CustomerNode:
+							case Domain.DomainElementType.CustomerNodeElementManager:
 								// Only the first lateral found for a customer node is kept. Any
 								// later one gets a duplicate supply warning and is left out of the
 								// map.
@@ -1624,14 +1624,14 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 									m_customerLateralDic.Add(customerLinkDemandNodeID, lateralID); 
 								break;
                 
-							case Domain.DomainElementType.Tap:
+							case Domain.DomainElementType.TapNodeElementManager:
 								// The warning for a tap or junction start node is not raised for
 								// laterals already flagged in the stop node pass.
 								if(!hydtList.Contains(lateralID))
 									ValidationWarning(lateralID, MessageKeys.LateralLinkReferencesJunctionAsPrimaryNode);
 								break;
                 
-							case Domain.DomainElementType.Junction:
+							case Domain.DomainElementType.IdahoJunctionElementManager:
                 if(!hydtList.Contains(lateralID))
                   ValidationWarning(lateralID, MessageKeys.LateralLinkReferencesJunctionAsPrimaryNode);
 								break;
@@ -1691,7 +1691,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
         {
           m_isolationValveIDs = new Support.Support.HmIDCollection();
           // The IDs are collected once and cached for later use.
-          m_isolationValveIDs.AddRange(m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.PressureIsolationValve));
+          m_isolationValveIDs.AddRange(m_engineInput.GetElementIDs(Domain.ModelingElementType.DomainElement, (int)Domain.DomainElementType.PressureIsolationValveElementManager));
         }
 
         return m_isolationValveIDs;

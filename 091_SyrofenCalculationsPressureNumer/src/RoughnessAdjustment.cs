@@ -18,7 +18,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 		/// </summary>
 		protected override DomainElementType[] DomainElementTypes
 		{
-			get { return new DomainElementType[] { DomainElementType.Pipe }; }
+			get { return new DomainElementType[] { DomainElementType.IdahoPipeElementManager }; }
 		}
 	}
 }

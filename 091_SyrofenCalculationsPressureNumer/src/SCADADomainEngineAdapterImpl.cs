@@ -104,10 +104,10 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
                 int elementType = m_engineInput.DomainDataSet.DomainElementTypeID(branchID);
                 // An isolation valve is closed by closing its pipe, so both the ID and the type
                 // switch to the pipe before the override is built.
-                if (elementType == (int)DomainElementType.IsolationValve)
+                if (elementType == (int)DomainElementType.PressureIsolationValveElementManager)
                 {
                     branchID = GetPipeIDFromIsolationValve(branchID);
-                    elementType = (int)ModelingElementType.Pipe;
+                    elementType = (int)ModelingElementType.DomainElement;
                 }
 
                 // Tested after the pipe lookup, so a valve with no pipe found (non-positive ID)
@@ -145,10 +145,10 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 				isolationValveIDs.Add(branchID);
 
                 int elementType = m_engineInput.DomainDataSet.DomainElementTypeID(branchID);
-                if (elementType == (int)DomainElementType.IsolationValve)
+                if (elementType == (int)DomainElementType.PressureIsolationValveElementManager)
                 {
                     branchID = GetPipeIDFromIsolationValve(branchID);
-                    elementType = (int)ModelingElementType.Pipe;
+                    elementType = (int)ModelingElementType.DomainElement;
                 }
 
                 if (branchID > 0)
@@ -172,10 +172,10 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
         private bool IsValidDemandNode(int nodeType)
         {
             if (nodeType == (int)ModelingElementType.Tank ||
-                nodeType == (int)DomainElementType.Hydrant ||
-                nodeType == (int)DomainElementType.Junction ||
-                nodeType == (int)DomainElementType.Customer ||
-                nodeType == (int)DomainElementType.HydroTank)
+                nodeType == (int)DomainElementType.IdahoHydrantElementManager ||
+                nodeType == (int)DomainElementType.IdahoJunctionElementManager ||
+                nodeType == (int)DomainElementType.CustomerNodeElementManager ||
+                nodeType == (int)DomainElementType.HydropneumaticTankElementManager)
             {
                 return true;
             }
@@ -299,15 +299,15 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 
             switch ((DomainElementType)elementType)
             {
-                case DomainElementType.Pump:
-                case DomainElementType.VariableSpeedPump:
+                case DomainElementType.PumpElementManager:
+                case DomainElementType.VariableSpeedPumpBatteryElementManager:
                     status = (int)HdxSimulationCode.StatusCode.PumpOff;
                     break;
-                case DomainElementType.PRV:
-                case DomainElementType.FCV:
-                case DomainElementType.PSV:
-                case DomainElementType.PBV:
-                case DomainElementType.TCV:
+                case DomainElementType.PRVElementManager:
+                case DomainElementType.FCVElementManager:
+                case DomainElementType.PSVElementManager:
+                case DomainElementType.PBVElementManager:
+                case DomainElementType.TCVElementManager:
                     status = (int)HdxSimulationCode.StatusCode.ValveClose;
                     break;
                 // Types not listed here fall through to PipeClose as well.

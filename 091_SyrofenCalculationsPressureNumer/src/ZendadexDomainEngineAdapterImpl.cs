@@ -246,7 +246,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			get
 			{
 				// Pressure junctions and wet wells are the element types checked for zero demand.
-				return new DomainElementType[] {DomainElementType.PressureJunction, DomainElementType.WetWell};
+				return new DomainElementType[] {DomainElementType.PressureJunctionElementManager, DomainElementType.WetWellElementManager};
 			}
 		}
 
@@ -371,22 +371,22 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 
 			UpdateEngineLoadFeedback(TextManager.Current["hcp.info.RetrievingNodeIds"]);
 			LoadNodeCounts();
-			junctionIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.PressureJunction);
+			junctionIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.PressureJunctionElementManager);
 			AddElementTypeCount("Junction Count", junctionIDs.Count);
-			airValveIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.AirValve);
+			airValveIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.AirValveElementManager);
 			AddElementTypeCount("Air Valve Count", airValveIDs.Count);
 			fakeJunctionIDs = m_airValveInfo.GetFakeJunctionIDs();
-			pumpIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.Pump);
+			pumpIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.PumpElementManager);
 			pumpBatteryIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.PumpBatteryPump);
-			transitionIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.JunctionChamber);
+			transitionIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.JunctionChamberElementManager);
 			AddElementTypeCount("Transition Count", transitionIDs.Count);
-			manholeIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.Manhole);
+			manholeIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.ManholeElementManager);
 			AddElementTypeCount("Manhole Count", manholeIDs.Count);
-			catchBasinIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.CatchBasin);
+			catchBasinIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.CatchBasinElementManager);
 			AddElementTypeCount("Catch Basin Count", catchBasinIDs.Count);
-			outfallIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.Outfall);
+			outfallIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.OutfallElementManager);
 			AddElementTypeCount("Outfall Count", outfallIDs.Count);
-			wetWellIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.WetWell);
+			wetWellIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.WetWellElementManager);
 			AddElementTypeCount("Wet Well Count", wetWellIDs.Count);
 			vspcnIDs = GetVspcnIDs();
 			UpdateEngineLoadFeedback(TextManager.Current["hcp.info.LoadingJunctionIds"]);
@@ -426,10 +426,10 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			UpdateEngineLoadFeedback(TextManager.Current["hcp.info.RetrievingLinkIds"]);
 			LoadLinkCounts();
 
-			HmIDCollection pipeIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.PressurePipe);
+			HmIDCollection pipeIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.PressurePipeElementManager);
 			HmIDCollection fakePipeIDs = m_airValveInfo.GetFakePipeIDs();
 			HmIDCollection fakeBypassPipeIDs = m_airValveInfo.GetFakeBypassPipeIDs();
-			HmIDCollection pumpIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.Pump);
+			HmIDCollection pumpIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.PumpElementManager);
 
 			HmIDCollection touchScreenPumpBatteryIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement,
 				(int)DomainElementType.PumpBatteryPump);
@@ -475,8 +475,8 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			IHmIDToDoubleDictionary directedBasedNodeElevationValues = (IHmIDToDoubleDictionary)
                 directedBaseNodeDataReader.GetValues(DomainFieldNames.Physical_InvertElevation, DomainUnitIndices.Elevation);
 
-			HmIDCollection junctionIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.PressureJunction);
-			HmIDCollection airValveIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.AirValve);
+			HmIDCollection junctionIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.PressureJunctionElementManager);
+			HmIDCollection airValveIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.AirValveElementManager);
 			HmIDCollection fakeAirValveFakeJunctionIDs = m_airValveInfo.GetFakeJunctionIDs();
 
 			UpdateEngineLoadFeedback(TextManager.Current["hcp.info.LoadingNodePhysicalProperties"]);
@@ -490,7 +490,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			UpdateEngineLoadFeedback(TextManager.Current["hcp.info.LoadingDirectedNodePhysicalProperties"]);
 			// Pump elevations come from the invert elevation of the base directed node, not from
 			// the junction elevation field.
-			LoadDirectedNodePhysical(directedBasedNodeElevationValues, DomainElementType.Pump);
+			LoadDirectedNodePhysical(directedBasedNodeElevationValues, DomainElementType.PumpElementManager);
 			LoadDirectedNodePhysical(directedBasedNodeElevationValues, DomainElementType.PumpBatteryPump);
 
 			// The pump and battery-pump physical loads do not advance nodeToProcess, so their
@@ -605,7 +605,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 
 			UpdateEngineLoadFeedback(TextManager.Current["hcp.info.LoadingPumpTopology"]);
 			// Pump topology is loaded before the pipes, which matches the link table order.
-			if (LoadDirectedNodeTopology(DomainElementType.Pump) != 0) return LoadDirectedNodeTopology(DomainElementType.Pump);
+			if (LoadDirectedNodeTopology(DomainElementType.PumpElementManager) != 0) return LoadDirectedNodeTopology(DomainElementType.PumpElementManager);
 			if (LoadDirectedNodeTopology(DomainElementType.PumpBatteryPump) != 0)
 				return LoadDirectedNodeTopology(DomainElementType.PumpBatteryPump);
 			if (LoadFakeLagPumpTopology() != 0) return LoadFakeLagPumpTopology();
@@ -618,7 +618,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 				return LoadAirValveFakePSV1Topology(ref airValveFakePSVTableIndex);
 			if (LoadAirValveFakePSV2Topology(airValveFakePSVTableIndex) != 0)
 				return LoadAirValveFakePSV2Topology(airValveFakePSVTableIndex);
-			pipeIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.PressurePipe);
+			pipeIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.PressurePipeElementManager);
 			fieldNames = new string[2];
 			fieldNames[0] = DomainFieldNames.HMITopologyStartNodeID;
 			fieldNames[1] = DomainFieldNames.HMITopologyStopNodeID;

@@ -477,6 +477,7 @@ namespace Syrofen.Calculations.Pressure
 
 	public enum HammerValveType
 	{
+		HammerValveType_Gate = 6,
 		HammerValveType_UserDefined = 5,
 		HammerValveType_Ball = 4,
 		HammerValveType_Globe = 3,
