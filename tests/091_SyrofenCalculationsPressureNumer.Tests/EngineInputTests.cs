@@ -1,0 +1,34 @@
+using System;
+using Xunit;
+
+namespace Syrofen.Calculations.Pressure.NumericalEngine.Tests
+{
+    public class EngineInputTests
+    {
+        // A predefined valve curve relates the discharge coefficient to the relative closure by the
+        // valve type's power: a gate valve as (1 - y)^1.85, a circular gate as 1 - y^1.35.
+        [Fact]
+        public void PredefinedValveCurvesFollowTheirValveType()
+        {
+            var gate = new ValveCharacteristicsCurve(HammerValveType.HammerValveType_Gate, 2.0);
+            var circularGate = new ValveCharacteristicsCurve(HammerValveType.HammerValveType_CircularGate, 2.0);
+
+            Assert.Equal(21, gate.Count);
+            Assert.Equal(0.5, gate.YSortedByY(10), 9);
+            Assert.Equal(Math.Pow(0.5, 1.85) * 2.0, gate.XSortedByY(10), 9);
+            Assert.Equal((1 - Math.Pow(0.5, 1.35)) * 2.0, circularGate.XSortedByY(10), 9);
+        }
+
+        // The gas-law hydropneumatic tank holds its initial liquid volume at its initial level, and
+        // more liquid (less gas, at a higher absolute head) above it.
+        [Fact]
+        public void GasLawTankVolumeFollowsBoylesLaw()
+        {
+            var tank = new GasLawModelHydropneumaticTank(100.0, 40.0, 10.0, 15.0, 34.0);
+
+            Assert.True(tank.ValidateAllInput());
+            Assert.Equal(40.0, tank.GetVolumeForElevation(15.0), 9);
+            Assert.Equal(100.0 - 60.0 * 39.0 / 44.0, tank.GetVolumeForElevation(20.0), 9);
+        }
+    }
+}
