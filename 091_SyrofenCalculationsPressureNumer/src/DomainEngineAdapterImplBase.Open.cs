@@ -22,9 +22,9 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 
 			InitializeLoadingProgress();
 			TestEngineErrorCode(AllocateModelingElementArrays());
+			BeforeLoadingModelingElements();
 			LoadModelingElementIDs();
 			LoadEngineOptions();
-			BeforeLoadingModelingElements();
 			LoadModelingElements();
 			if (GetShouldLoadSimpleControls())
 				TestEngineErrorCode(LoadControls());

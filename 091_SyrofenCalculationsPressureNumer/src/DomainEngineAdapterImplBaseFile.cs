@@ -631,9 +631,9 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 						directedNodeDownstreamLinkIDs[directedNodeID],
 						ModelingElementType.DomainElement,
 						directedNodeID,
-						MessageKeys.hcp_validation_DirectedNodeMissingDownstreamLink,
+						MessageKeys.PressureEngineDeletedOrInactiveDownstreamPipe,
 						41528,
-						MessageKeys.hcp_validation_DirectedNodeDownstreamLinkUndefined,
+						MessageKeys.PressureEngineUndefinedDownstreamPipe,
 						41529);
 
 					// specialNodeIDs holds pairs in the same order as directedNodeIDs, so node i
@@ -663,7 +663,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			// If the pattern cannot be resolved, loading stops with an error outside validation.
 			// During validation the demand is still loaded with pattern index 0.
 			if (shouldLoadPatterns && !LoadPatternIndex(patID, ref intPatIndex))
-				ValidationError(nodeID, MessageKeys.hcp_validation_PatternSelectedNotDefined, 41531);
+				ValidationError(nodeID, MessageKeys.PressureEngineUndefinedDemandPattern, 41531);
 
 			int retVal = LoadNodeDemandBasic(@base, intPatIndex, nodeID);
 
@@ -726,22 +726,22 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 		{
 			if (!m_reportingTimeSteps.ValidateAtLeastOneTimeStep())
 			{
-				ValidationError(m_engineInput.ActiveScenario, MessageKeys.hcp_validation_ReportingTimeStepsTableEmpty, 41693);
+				ValidationError(m_engineInput.ActiveScenario, MessageKeys.PressureEngineVariableReportingTimeStepsMustIncludeAtLeastOneEntry, 41693);
 			}
 			
 			if (!m_reportingTimeSteps.ValidateFirstHydraulicTimeStepIsZero())
 			{
-				ValidationError(m_engineInput.ActiveScenario, MessageKeys.hcp_validation_ReportingTimeStepsFirstHydraulicStepIsNotZero, 41696);
+				ValidationError(m_engineInput.ActiveScenario, MessageKeys.PressureEngineVariableReportingTimeStepsFirstEntryMustStartAtHydraulicTimeZero, 41696);
 			}
 			
 			if (!m_reportingTimeSteps.ValidateAtLeastOneTimeStepResultRequested(duration))
 			{
-				ValidationError(m_engineInput.ActiveScenario, MessageKeys.hcp_validation_ReportingTimeStepsNoTimeStepsRequested, 41694);
+				ValidationError(m_engineInput.ActiveScenario, MessageKeys.PressureEngineVariableReportingTimeStepsNoResultsWouldBeStored, 41694);
 			}
 			
 			if (!m_reportingTimeSteps.ValidateConstantStepsFactorIntoConstantDuration())
 			{
-				ValidationError(m_engineInput.ActiveScenario, MessageKeys.hcp_validation_ReportingTimeStepsHydraulicStepDuration, 41695);
+				ValidationError(m_engineInput.ActiveScenario, MessageKeys.PressureEngineVariableReportingTimeStepsContantStepsMustFactor, 41695);
 			}
 		}
 
@@ -808,7 +808,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 
 				// Any other pipe status leaves the status buffer unwritten.
 				default:
-					ValidationError(actionID, MessageKeys.hcp_validation_Field_Error,
+					ValidationError(actionID, MessageKeys.PressureEngineUnknownControlActionPipeStatus,
 						41632, "ActionPipeStatus");
 					break;
 			}
@@ -1120,7 +1120,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			int targetNodeID = ValidateReferencedElement(
 				m_engineInput.GetDomainElementValue("Physical",
 				domainElementTypeName, controlNodeField, pumpNodeID), ModelingElementType.DomainElement, pumpNodeID, 
-				MessageKeys.hcp_validation_Pump_MissingTargetNode, 41518, MessageKeys.hcp_validation_Pump_TargetNodeUndefined, 41519);
+				MessageKeys.PressureEngineDeletedOrInactiveControlNode, 41518, MessageKeys.PressureEngineUndefinedControlNode, 41519);
 
 			// An ID of 0 means the reference was missing or undefined. That has already been
 			// reported, so no control node is recorded.
@@ -1128,14 +1128,14 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			{
 				// The head is read in metres so heads from different pumps compare in one unit.
 				double targetHead = m_engineInput.GetDomainElementValue("Physical", domainElementTypeName,
-					targetHeadField, pumpNodeID, UnitConversionManager.UnitIndex.Metre);
+					targetHeadField, pumpNodeID, UnitConversionManager.UnitIndex.Meters);
 
 				int targetNodeTypeID = m_engineInput.GetDomainElementTypeID(targetNodeID);
 
 				switch(targetNodeTypeID)
 				{
-					case (int)DomainElementType.ConstantHeadJunction:
-					case (int)DomainElementType.TransitionJunction:
+					case (int)DomainElementType.IdahoJunctionElementManager:
+					case (int)DomainElementType.PressureJunctionElementManager:
 
 						// Several pumps may share one junction as control node only if they all
 						// ask for the same target head, within 1e-5 m. The first pump's head is
@@ -1152,7 +1152,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 									1E-05))
 							{
 								// VSP shutoff heads at vsp nodes are not equal.
-								ValidationError(pumpNodeID, MessageKeys.hcp_validation_SharedVspHeadDiffers,
+								ValidationError(pumpNodeID, MessageKeys.PressureEngineDifferentTargetHeadsForSameControlNode,
 									41500);
 							}
 						}
@@ -1172,7 +1172,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 						break;
 
 					default:
-						ValidationError(pumpNodeID, MessageKeys.hcp_validation_VSPControlNodeIsPump, 41688);
+						ValidationError(pumpNodeID, MessageKeys.PressureEngineInvalidControlNodeType, 41688);
 						break;
 				}
 			}

@@ -156,7 +156,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 		public virtual int[] GetFireFlowNodeIndices() { return Engine.Get<int[]>("GetFireFlowNodeIndices", 0); }
 		public virtual int NumberOfFireFlowNodes { get { return Engine.Get<int>("NumberOfFireFlowNodes", 0); } }
 		public virtual unsafe int GetNodeIndex(sbyte* Label) { Engine.Call("GetNodeIndex"); return default(int); }
-		public virtual int GetNodeIndex(string Label) { Engine.Call("GetNodeIndex"); return default(int); }
+		public virtual int GetNodeIndex(string Label) { return Engine.NodeIndex(Label); }
 		public virtual unsafe void GetNodeLabel(int Index, sbyte* labelStr) { Engine.Call("GetNodeLabel"); }
 		public virtual string GetNodeLabel(int Index) { return Engine.Get<string>("GetNodeLabel", Index); }
 		public virtual PressureEngineNodeType NodeType(int Index) { return Engine.Get<PressureEngineNodeType>("NodeType", Index); }
@@ -211,7 +211,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 		public virtual double SourceMass(int Index) { return Engine.Get<double>("SourceMass", Index); }
 		public virtual EngineCalculationFlags GetCalculationFlagForNode(int nodeIndex) { Engine.Call("GetCalculationFlagForNode"); return default(EngineCalculationFlags); }
 		public virtual unsafe int GetNodeIndexSafe(sbyte* Label) { Engine.Call("GetNodeIndexSafe"); return default(int); }
-		public virtual int GetNodeIndexSafe(string Label) { Engine.Call("GetNodeIndexSafe"); return default(int); }
+		public virtual int GetNodeIndexSafe(string Label) { return Engine.NodeIndex(Label); }
 		public virtual int[] GetNodeIndexes(int elementType, int count) { Engine.Call("GetNodeIndexes"); return default(int[]); }
 		public virtual float[] BaseDemands(int[] Indexes, int count) { Engine.Call("BaseDemands"); return default(float[]); }
 		public virtual void BaseDemands(int[] Indexes, float[] newVals, int count) { Engine.Call("BaseDemands"); }
@@ -223,11 +223,11 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 		public virtual float[] TankVolumes(int[] Indexes, int count) { Engine.Call("TankVolumes"); return default(float[]); }
 		public virtual float[] TotalHeads(int[] Indexes, int count) { Engine.Call("TotalHeads"); return default(float[]); }
 		public virtual unsafe int GetLinkIndex(sbyte* Label) { Engine.Call("GetLinkIndex"); return default(int); }
-		public virtual int GetLinkIndex(string Label) { Engine.Call("GetLinkIndex"); return default(int); }
+		public virtual int GetLinkIndex(string Label) { return Engine.LinkIndex(Label); }
 		public virtual unsafe void GetLinkLabel(int Index, sbyte* labelStr) { Engine.Call("GetLinkLabel"); }
 		public virtual string GetLinkLabel(int Index) { return Engine.Get<string>("GetLinkLabel", Index); }
 		public virtual PressureEngineLinkType LinkType(int Index) { return Engine.Get<PressureEngineLinkType>("LinkType", Index); }
-		public virtual void GetEndNodeIndexes(int LinkIndex, ref int StartNodeIndex, ref int StopNodeIndex) { Engine.Call("GetEndNodeIndexes"); }
+		public virtual void GetEndNodeIndexes(int LinkIndex, ref int StartNodeIndex, ref int StopNodeIndex) { StartNodeIndex = Engine.Get<int>("StartNode", LinkIndex); StopNodeIndex = Engine.Get<int>("StopNode", LinkIndex); }
 		public virtual void Diameter(int Index, double newVal) { Engine.Set("Diameter", Index, newVal); }
 		public virtual double Diameter(int Index) { return Engine.Get<double>("Diameter", Index); }
 		public virtual void Length(int Index, double newVal) { Engine.Set("Length", Index, newVal); }
@@ -258,7 +258,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 		public virtual double PumpEnergyCost(int Index) { return Engine.Get<double>("PumpEnergyCost", Index); }
 		public virtual EngineCalculationFlags GetCalculationFlagForLink(int linkIndex) { Engine.Call("GetCalculationFlagForLink"); return default(EngineCalculationFlags); }
 		public virtual unsafe int GetLinkIndexSafe(sbyte* Label) { Engine.Call("GetLinkIndexSafe"); return default(int); }
-		public virtual int GetLinkIndexSafe(string Label) { Engine.Call("GetLinkIndexSafe"); return default(int); }
+		public virtual int GetLinkIndexSafe(string Label) { return Engine.LinkIndex(Label); }
 		public virtual int[] GetLinkIndexes(int elementType, int linkCount) { Engine.Call("GetLinkIndexes"); return default(int[]); }
 		public virtual void TCVRelativeClosure(int Index, double newVal) { Engine.Set("TCVRelativeClosure", Index, newVal); }
 		public virtual void TCVInitialRelativeClosure(int Index, double newVal) { Engine.Set("TCVInitialRelativeClosure", Index, newVal); }
@@ -322,6 +322,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 		public virtual void SetInitialConditionsSignalSkippedDueToBadQualityWarning() { Engine.Call("SetInitialConditionsSignalSkippedDueToBadQualityWarning"); }
 		public virtual double Constant_PSIperFT { get { return Engine.Get<double>("Constant_PSIperFT", 0); } }
 		public virtual void SetDisconnectedNodesDemandAs0([MarshalAs(UnmanagedType.U1)] bool isCheck) { Engine.Call("SetDisconnectedNodesDemandAs0"); }
-		public virtual bool HasPDDWithThresholdPressure { get { return Engine.Get<bool>("HasPDDWithThresholdPressure", 0); } }
+		protected bool m_hasPDDWithThresholdPressure;
+		public virtual bool HasPDDWithThresholdPressure { get { return m_hasPDDWithThresholdPressure; } }
 	}
 }

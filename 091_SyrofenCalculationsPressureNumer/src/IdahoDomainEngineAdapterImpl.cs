@@ -478,7 +478,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			UpdateEngineLoadFeedback(TextManager.Current["hcp.info.RetrievingLinkIds"]);
 			LoadLinkCounts();
 			
-			HmIDCollection pumpIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.DomainElement, (int)Domain.DomainElementType.PumpElementManager);
+			HmIDCollection pumpIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.DomainElement, (int)Domain.DomainElementType.StandardPumpElementManager);
 			HmIDCollection vspbIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.DomainElement, (int)Domain.DomainElementType.VariableSpeedPumpBatteryElementManager);
 			HmIDCollection tcvIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.DomainElement, (int)Domain.DomainElementType.TCVElementManager);
 			HmIDCollection fcvIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.DomainElement, (int)Domain.DomainElementType.FCVElementManager);
@@ -689,8 +689,8 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 		protected override int LoadLinkTopology()
 		{
 			UpdateEngineLoadFeedback(TextManager.Current["hcp.info.LoadingPumpTopology"]);
-			if (LoadDirectedNodeTopology(Domain.DomainElementType.PumpElementManager) != 0)
-				return LoadDirectedNodeTopology(Domain.DomainElementType.PumpElementManager);
+			if (LoadDirectedNodeTopology(Domain.DomainElementType.StandardPumpElementManager) != 0)
+				return LoadDirectedNodeTopology(Domain.DomainElementType.StandardPumpElementManager);
 
 			if (LoadDirectedNodeTopology(Domain.DomainElementType.VariableSpeedPumpBatteryElementManager) != 0) 
 				return LoadDirectedNodeTopology(Domain.DomainElementType.VariableSpeedPumpBatteryElementManager);
@@ -852,14 +852,14 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 
 				// The error is attached to the active topology alternative, not to a particular
 				// element.
-				ValidationError(m_engineInput.GetActiveAlternativeID("HMIDataSetTopology"), MessageKeys.IdahoPressureEngineOutOfMemoryWhileSearchingForIsolatedElements);
+				ValidationError(m_engineInput.GetActiveAlternativeID("HMIDataSetTopology"), MessageKeys.PressureEngineTopologicalValidationOutOfMemory);
 			}
 			catch (System.Exception)
 			{
 				if (buildingNetwork)
 					UpdateEngineLoadFeedback(TextManager.Current["hcp.info.BuildingTracingNetwork"]);
 				
-				ValidationError(m_engineInput.GetActiveAlternativeID("HMIDataSetTopology"), MessageKeys.IdahoPressureEngineFullTopologyCheckFailed);
+				ValidationError(m_engineInput.GetActiveAlternativeID("HMIDataSetTopology"), MessageKeys.PressureEngineFailedTopologicalValidation);
 			}
 
 			try
@@ -887,20 +887,20 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 				for (int nodeCount = 0; nodeCount < isolatedNodes.Count; ++nodeCount)
 				{
 					++errorCount;
-					ValidationError(isolatedNodes[nodeCount], MessageKeys.PressureEngineNodeIsIsolated);
+					ValidationError(isolatedNodes[nodeCount], MessageKeys.PressureEngineIsolatedNode);
 					if (errorCount > 100)
 					{
-						ValidationError(m_engineInput.ActiveScenario, MessageKeys.PressureEngineMore100NodesOrLinksAreIsolated);
+						ValidationError(m_engineInput.ActiveScenario, MessageKeys.PressureEngineMoreThan100DisconnectedElements);
 						return;
 					}
 				}
 				for (int linkCount = 0; linkCount < isolatedPipes.Count; ++linkCount)
 				{
 					++errorCount;
-					ValidationError(isolatedPipes[linkCount], MessageKeys.PressureEngineLinkIsIsolated);
+					ValidationError(isolatedPipes[linkCount], MessageKeys.PressureEngineIsolatedPipe);
 					if (errorCount > 100)
 					{
-						ValidationError(m_engineInput.ActiveScenario, MessageKeys.PressureEngineMore100NodesOrLinksAreIsolated);
+						ValidationError(m_engineInput.ActiveScenario, MessageKeys.PressureEngineMoreThan100DisconnectedElements);
 						return;
 					}
 				}
@@ -981,7 +981,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			// fixed-flow variable-speed pump or pump battery were loaded.
 			if (m_loadedAFixedHeadVSPOrVSPB && m_loadedAFixedFlowVSPOrVSPB)
 				//Error: FixedFlowVSP is not allowed in a system that also contains FixedHeadVSP or a FixedHeadVSPB
-				ValidationError(m_engineInput.ActiveScenario, MessageKeys.IdahoPressureEngineFixedHeadVSPandFixedFlowVSPMix);
+				ValidationError(m_engineInput.ActiveScenario, MessageKeys.PressureEngineCannotModelFixedHeadAndFlowPumpsInSameScenario);
 		}
 
 		protected override void ValidateTopFillTankConnections()
@@ -991,19 +991,19 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			List<int> failedConnections = m_topFillTankInfo.GetTankIDsThatFailMinimumPipesConnected();
 			for (int i = 0; i < failedConnections.Count; i++)
 			{
-				ValidationError(failedConnections[i], MessageKeys.IdahoPressureEngineTopFillTankMinimumPipesConnected);
+				ValidationError(failedConnections[i], MessageKeys.PressureEngineTopFillTankNotEnoughPipesConnected);
 			}
 
 			failedConnections = m_topFillTankInfo.GetTankIDsWhoseInletPipeIsNotConnectedToTheTank();
 			for (int i = 0; i < failedConnections.Count; i++)
 			{
-				ValidationError(failedConnections[i], MessageKeys.IdahoPressureEngineTopFillTankInletPipeIsConnectedToTheTank);
+				ValidationError(failedConnections[i], MessageKeys.PressureEngineTopFillTankSpecifiedInletPipeIsNotConnectedToTank);
 			}
 		}
 
 		protected override void TankConditionValidationError(int conditionID)
 		{
-			ValidationError(conditionID, MessageKeys.IdahoPressureEngineTankConditionElevationGreaterThanBottomElevation);
+			ValidationError(conditionID, MessageKeys.PressureEngineInvalidTankControlCondition);
 		}
 
     protected override Support.Support.HmIDCollection GetPDDSelectionSetIDs()
@@ -1085,7 +1085,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.AirValveElementManager));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PeriodicHeadFlow));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.HydropneumaticTankElementManager));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.TopFillTank));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.ConventionalTank));
       }
 
       return idCol;
@@ -1098,7 +1098,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
       if (selSetID != 0)
       {
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.IdahoPipeElementManager));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PumpElementManager));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.StandardPumpElementManager));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.VariableSpeedPumpBatteryElementManager));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PRVElementManager));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PSVElementManager));
@@ -1132,7 +1132,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.AirValveElementManager));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PeriodicHeadFlow));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.HydropneumaticTankElementManager));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.TopFillTank));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.ConventionalTank));
       }
 
       return idCol;
@@ -1145,7 +1145,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
       if (selSetID != 0)
       {
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.IdahoPipeElementManager));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PumpElementManager));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.StandardPumpElementManager));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.VariableSpeedPumpBatteryElementManager));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PRVElementManager));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PSVElementManager));
@@ -1223,7 +1223,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 						default:
 							// Any other time analysis type raises a validation error, and the time
 							// options are then not loaded.
-							ValidationError(m_engineInput.ActiveScenario, Support.User.MessageKeys.IdahoPressureEngineInvalidFieldValue, "TimeAnalysisType");
+							ValidationError(m_engineInput.ActiveScenario, Support.User.MessageKeys.PressureEngineInvalidFieldValue, "TimeAnalysisType");
 							return false;
 					}
 				default:
@@ -1409,7 +1409,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
             
 			// Base demands are read in flow in user volume units per day, whatever the field's
 			// display unit.
-			baseDemandField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.FlowInUserVolumeUnitsPerDay;
+			baseDemandField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.CubicMetersPerDay;
             
 			UpdateEngineLoadFeedback(TextManager.Current["hcp.info.LoadingDemands"]);
 			// Demand adjustments are loaded before the demand collection, so they are in place
@@ -1438,7 +1438,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
             
 			// Unit demand loads use the same working unit as the normal demands (flow in user
 			// volume units per day).
-			unitDemandsField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.FlowInUserVolumeUnitsPerDay;
+			unitDemandsField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.CubicMetersPerDay;
 
 			UpdateEngineLoadFeedback(TextManager.Current["hcp.info.LoadingUnitDemands"]);
 			if (GetShouldLoadUnitDemandAdjustments())
@@ -1495,10 +1495,10 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
           if (CurrentFlushingAreaID > 0)
             discoveredElementID = ValidateReferencedElement(
               elementIDField.GetValue(i),
-              ModelingElementType.Group,
+              ModelingElementType.SelectionSet,
               CurrentFlushingAreaID,
-              MessageKeys.FlushingElementIDGroupNotFoundOnFlushingElementOfInterest,
-              MessageKeys.FlushingElementIDGroupNotFoundOnFlushingElementOfInterestXY);
+              MessageKeys.PressureEngineFlushingDeletedOrInactiveElementOfInterest,
+              MessageKeys.PressureEngineFlushingUndefinedElementOfInterest);
 
           if (discoveredElementID > 0)
           {
@@ -1525,7 +1525,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
         if (loadPipeSetCollection)
         {
           if (CurrentFlushingAreaID > 0)
-            ValidationError(CurrentFlushingAreaID, MessageKeys.FlushingPipeSetAreaIDCollectionInGroupIsEmpty);
+            ValidationError(CurrentFlushingAreaID, MessageKeys.PressureEngineFlushingEmptyAreaOfInterest);
         }
       }
 	  }
@@ -1594,7 +1594,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 								break;
 
 							default:
-								ValidationError(lateralID, MessageKeys.LateralLinkStopNodeCannotBeHydrant);
+								ValidationError(lateralID, MessageKeys.PressureEngineLateralConnectedToInvalidNodeType);
 								break;
 						}
 					}
@@ -1628,16 +1628,16 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 								// The warning for a tap or junction start node is not raised for
 								// laterals already flagged in the stop node pass.
 								if(!hydtList.Contains(lateralID))
-									ValidationWarning(lateralID, MessageKeys.LateralLinkReferencesJunctionAsPrimaryNode);
+									ValidationWarning(lateralID, MessageKeys.PressureEngineLateralWithJunctionAsStartNode);
 								break;
                 
 							case Domain.DomainElementType.IdahoJunctionElementManager:
                 if(!hydtList.Contains(lateralID))
-                  ValidationWarning(lateralID, MessageKeys.LateralLinkReferencesJunctionAsPrimaryNode);
+                  ValidationWarning(lateralID, MessageKeys.PressureEngineLateralWithJunctionAsStartNode);
 								break;
                 
 							default:
-								ValidationError(lateralID, MessageKeys.LateralLinkStopNodeCannotBeHydrant);
+								ValidationError(lateralID, MessageKeys.PressureEngineLateralConnectedToInvalidNodeType);
 								break;
 						}
 					}

@@ -183,7 +183,7 @@ using Syrofen.Calculations.Pressure.NumericalEngine.Criticality;
     {
         [return: MarshalAs(UnmanagedType.U1)]
         bool Open ();
-        CalculationType GetCalculationType ();
+        Syrofen.Calculations.Pressure.CalculationType GetCalculationType ();
         SCADASimulationMode GetSimulationMode ();
         DateTime GetSCADAStartDateTime ();
         IDictionary<int, Pair> GetSCADAInitialSettings ();

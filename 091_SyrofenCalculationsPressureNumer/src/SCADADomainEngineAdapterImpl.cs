@@ -52,7 +52,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			{
 				// Each entry is validated as a valve reference under the active EpaNet calculation
 				// options; the name and number message keys report a bad reference.
-				int branchID = ValidateReferencedElement(closedElementField.GetValue(i), ModelingElementType.Valve, m_engineInput.GetActiveCalculationOptionsID(EngineModelTypeName.EpaNetEngine),
+				int branchID = ValidateReferencedElement(closedElementField.GetValue(i), ModelingElementType.DomainElement, m_engineInput.GetActiveCalculationOptionsID(StandardCalculationOptionFieldName.EpaNetEngine),
 						MessageKeys.SCADA_BadPowerOutageName,
 						(int)MessageKeys.SCADA_BadPowerOutageName,
 						MessageKeys.SCADA_BadPowerOutageNumber,
@@ -70,8 +70,8 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
                 {
                     // The duration is converted to whole seconds with Convert.ToInt32, which
                     // rounds rather than truncates, so 90.6 becomes 91.
-                    EngineOverridesLoader.AddStatusOverride(elementType, branchID, (int)Pressure.SCADAControlType.PowerOutage,
-                        startTime, Convert.ToInt32(duration), GetClosedStatus(elementType), createBaseOverride:true);
+                    EngineOverridesLoader.AddStatusOverride(elementType, branchID, (int)Syrofen.Calculations.Pressure.SCADAControlType.PowerOutage,
+                        startTime, Convert.ToInt32(duration), GetClosedStatus(elementType), shouldRestoreOriginalState: true);
                 }
 			}
 
@@ -92,7 +92,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 
 			for (int i=0; i < closedElementsCollection.Count; ++i)
 			{
-				int branchID = ValidateReferencedElement(closedElementField.GetValue(i), ModelingElementType.Valve, m_engineInput.GetActiveCalculationOptionsID(EngineModelTypeName.EpaNetEngine),
+				int branchID = ValidateReferencedElement(closedElementField.GetValue(i), ModelingElementType.DomainElement, m_engineInput.GetActiveCalculationOptionsID(StandardCalculationOptionFieldName.EpaNetEngine),
 						MessageKeys.SCADA_PipeShutdownBadIsolationValveName,
 						(int)MessageKeys.SCADA_PipeShutdownBadIsolationValveName,
 						MessageKeys.SCADA_PipeShutdownBadIsolationValveNumber,
@@ -114,8 +114,8 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
                 // adds no override.
                 if (branchID > 0)
                 {
-                    EngineOverridesLoader.AddStatusOverride(elementType, branchID, (int)Pressure.SCADAControlType.PipeShutdown,
-                        startTime, Convert.ToInt32(duration), GetClosedStatus(elementType), createBaseOverride: true);
+                    EngineOverridesLoader.AddStatusOverride(elementType, branchID, (int)Syrofen.Calculations.Pressure.SCADAControlType.PipeShutdown,
+                        startTime, Convert.ToInt32(duration), GetClosedStatus(elementType), shouldRestoreOriginalState: true);
                 }
 			}
 
@@ -136,7 +136,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 
 			for (int i=0; i < closedElementsCollection.Count; ++i)
 			{
-				int branchID = ValidateReferencedElement(closedElementField.GetValue(i), ModelingElementType.Valve, m_engineInput.GetActiveCalculationOptionsID(EngineModelTypeName.EpaNetEngine),
+				int branchID = ValidateReferencedElement(closedElementField.GetValue(i), ModelingElementType.DomainElement, m_engineInput.GetActiveCalculationOptionsID(StandardCalculationOptionFieldName.EpaNetEngine),
 						MessageKeys.SCADA_PipeBreakIsolatedValveName,
 						(int)MessageKeys.SCADA_PipeBreakIsolatedValveName,
 						MessageKeys.SCADA_PipeBreakIsolatedValveNumber,
@@ -155,8 +155,8 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
                 {
                     // The override is tagged with the PipeShutdown control type, the same as the
                     // shutdown scenario.
-                    EngineOverridesLoader.AddStatusOverride(elementType, branchID, (int)Pressure.SCADAControlType.PipeShutdown,
-                        startTime, Convert.ToInt32(duration), GetClosedStatus(elementType), createBaseOverride:true);
+                    EngineOverridesLoader.AddStatusOverride(elementType, branchID, (int)Syrofen.Calculations.Pressure.SCADAControlType.PipeShutdown,
+                        startTime, Convert.ToInt32(duration), GetClosedStatus(elementType), shouldRestoreOriginalState: true);
                 }
             }
 
@@ -199,10 +199,10 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 
             switch (schemaStatus)
             {
-                case (int)Pressure.PumpStatus.Run:
+                case (int)Syrofen.Calculations.Pressure.PumpStatus.Run:
                     engineStatus = (int)HdxSimulationCode.StatusCode.PumpRun;
                     break;
-                case (int)Pressure.PumpStatus.Off:
+                case (int)Syrofen.Calculations.Pressure.PumpStatus.Off:
                     engineStatus = (int)HdxSimulationCode.StatusCode.PumpOff;
                     break;
                 default:
@@ -224,13 +224,13 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 
             switch (schemaStatus)
             {
-                case (int)Pressure.ValveStatus.Open:
+                case (int)Syrofen.Calculations.Pressure.ValveStatus.Open:
                     engineStatus = (int)HdxSimulationCode.StatusCode.ValveOpen;
                     break;
-                case (int)Pressure.ValveStatus.Closed:
+                case (int)Syrofen.Calculations.Pressure.ValveStatus.Closed:
                     engineStatus = (int)HdxSimulationCode.StatusCode.ValveClose;
                     break;
-                case (int) Pressure.ValveStatus.Active:
+                case (int) Syrofen.Calculations.Pressure.ValveStatus.Active:
                     engineStatus = (int)HdxSimulationCode.StatusCode.ValveActive;
                     break;
                 default:
@@ -252,10 +252,10 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 
             switch (schemaStatus)
             {
-                case (int)Pressure.FlowControlValveStatus.Active:
+                case (int)Syrofen.Calculations.Pressure.FlowControlValveStatus.Active:
                     engineStatus = (int)HdxSimulationCode.StatusCode.ValveActive;
                     break;
-                case (int)Pressure.FlowControlValveStatus.Closed:
+                case (int)Syrofen.Calculations.Pressure.FlowControlValveStatus.Closed:
                     engineStatus = (int)HdxSimulationCode.StatusCode.ValveClose;
                     break;
                 default:
@@ -276,10 +276,10 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 
             switch (schemaStatus)
             {
-                case (int)Pressure.PipeShutdownStatus.Closed:
+                case (int)Syrofen.Calculations.Pressure.PipeShutdownStatus.Closed:
                     engineStatus = (int)HdxSimulationCode.StatusCode.PipeClose;
                     break;
-                case (int)Pressure.PipeShutdownStatus.Open:
+                case (int)Syrofen.Calculations.Pressure.PipeShutdownStatus.Open:
                     engineStatus = (int)HdxSimulationCode.StatusCode.PipeOpen;
                     break;
                 default:
@@ -299,7 +299,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 
             switch ((DomainElementType)elementType)
             {
-                case DomainElementType.PumpElementManager:
+                case DomainElementType.StandardPumpElementManager:
                 case DomainElementType.VariableSpeedPumpBatteryElementManager:
                     status = (int)HdxSimulationCode.StatusCode.PumpOff;
                     break;

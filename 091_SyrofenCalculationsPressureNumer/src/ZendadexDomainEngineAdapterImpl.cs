@@ -377,7 +377,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			AddElementTypeCount("Air Valve Count", airValveIDs.Count);
 			fakeJunctionIDs = m_airValveInfo.GetFakeJunctionIDs();
 			pumpIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.PumpElementManager);
-			pumpBatteryIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.PumpBatteryPump);
+			pumpBatteryIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.VariableSpeedPumpBatteryElementManager);
 			transitionIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.JunctionChamberElementManager);
 			AddElementTypeCount("Transition Count", transitionIDs.Count);
 			manholeIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.ManholeElementManager);
@@ -432,7 +432,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			HmIDCollection pumpIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.PumpElementManager);
 
 			HmIDCollection touchScreenPumpBatteryIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement,
-				(int)DomainElementType.PumpBatteryPump);
+				(int)DomainElementType.VariableSpeedPumpBatteryElementManager);
 			HmIDCollection fakeAirValveBoundaryPSV = m_airValveInfo.GetFakePSVIDs();
 
 			UpdateEngineLoadFeedback(TextManager.Current["hcp.info.LoadingPumpIds"]);
@@ -491,7 +491,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			// Pump elevations come from the invert elevation of the base directed node, not from
 			// the junction elevation field.
 			LoadDirectedNodePhysical(directedBasedNodeElevationValues, DomainElementType.PumpElementManager);
-			LoadDirectedNodePhysical(directedBasedNodeElevationValues, DomainElementType.PumpBatteryPump);
+			LoadDirectedNodePhysical(directedBasedNodeElevationValues, DomainElementType.VariableSpeedPumpBatteryElementManager);
 
 			// The pump and battery-pump physical loads do not advance nodeToProcess, so their
 			// slots are skipped here, two per directed element. For example, 3 pumps and 2
@@ -606,8 +606,8 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			UpdateEngineLoadFeedback(TextManager.Current["hcp.info.LoadingPumpTopology"]);
 			// Pump topology is loaded before the pipes, which matches the link table order.
 			if (LoadDirectedNodeTopology(DomainElementType.PumpElementManager) != 0) return LoadDirectedNodeTopology(DomainElementType.PumpElementManager);
-			if (LoadDirectedNodeTopology(DomainElementType.PumpBatteryPump) != 0)
-				return LoadDirectedNodeTopology(DomainElementType.PumpBatteryPump);
+			if (LoadDirectedNodeTopology(DomainElementType.VariableSpeedPumpBatteryElementManager) != 0)
+				return LoadDirectedNodeTopology(DomainElementType.VariableSpeedPumpBatteryElementManager);
 			if (LoadFakeLagPumpTopology() != 0) return LoadFakeLagPumpTopology();
 
 			UpdateEngineLoadFeedback(TextManager.Current["hcp.info.LoadingPipeTopology"]);
@@ -704,7 +704,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			// validation error against the active scenario.
 			if (m_loadedAFixedHeadVSPOrVSPB && m_loadedAFixedFlowVSPOrVSPB)
 			{
-				ValidationError(m_engineInput.ActiveScenario, PressureMessageKeys.FixedHeadAndConstantFlowVSPMix,
+				ValidationError(m_engineInput.ActiveScenario, MessageKeys.PressureEngineCannotModelFixedHeadAndFlowPumpsInSameScenario,
 					(int) MessageKeyMapIDs.MessageParametersDefaultMessageKeyMapID);
 			}
 		}
@@ -715,7 +715,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 
 		protected override void TankConditionValidationError(int conditionID)
 		{
-			ValidationError(conditionID, PressureMessageKeys.TankIdentifierBalanceConditionError,
+			ValidationError(conditionID, MessageKeys.PressureEngineInvalidWetWellControlCondition,
 				(int) MessageKeyMapIDs.PressureEngineTanksMessageKeyMapID);
 		}
 
@@ -904,7 +904,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
         private protected override int[] GetAllowedProductIDs()
         {
             // Only these two product IDs are allowed to use this adapter.
-            return new int[] { (int)ProductID.Zendadex, (int)ProductID.Ixsalio };
+            return new int[] { (int)Syrofen.LicensingFacade.ProductId.Bentley_SewerCAD, (int)Syrofen.LicensingFacade.ProductId.Bentley_SewerGEMS };
         }
 		#endregion
     }

@@ -1628,6 +1628,20 @@ namespace Syrofen.Support.User
         PressureEngineCustomControlsLoadingErrorEncountered = 41955,
         PressureEngineCustomControlsAfterHydraulicTimeStepErrorEncountered = 41956,
         PressureEngineCustomControlsEvaluationErrorEncountered = 41957,
+        IdahoPressureEngineElementCannotFlowFromStartNodeToStopNode = 41958,
+        IdahoPressureEngineMore100ElementsCannotFlowFromStartNodeToStopNode = 41959,
+        PressureEngineInvalidFieldValue = 41960,
+        LateralLinkStopNodeIsJunction = 41961,
+        IdahoLateralLinkTopologyStopNodeElementNotFound = 41962,
+        IdahoLateralLinkTopologyStopNodeElementNotFoundXY = 41963,
+        IdahoLateralLinkDuplicateSupply = 41964,
+        LateralFactorShouldBeAccountedForByNode = 41965,
+        SCADA_BadPowerOutageName = 41966,
+        SCADA_BadPowerOutageNumber = 41967,
+        SCADA_PipeBreakIsolatedValveName = 41968,
+        SCADA_PipeBreakIsolatedValveNumber = 41969,
+        SCADA_PipeShutdownBadIsolationValveName = 41970,
+        SCADA_PipeShutdownBadIsolationValveNumber = 41971,
 
         /// <summary>
         /// The generic engine and culvert coefficient codes run from 42000 to 42009.

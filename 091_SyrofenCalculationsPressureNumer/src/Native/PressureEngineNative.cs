@@ -27,6 +27,30 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 
 		internal void Call(string name) { m_calls.Add(name); }
 
+		private readonly Dictionary<string, int> m_nodeIndexes = new Dictionary<string, int>();
+		private readonly Dictionary<string, int> m_linkIndexes = new Dictionary<string, int>();
+
+		/// <summary>Gives an engine node (1-based index) its label.</summary>
+		internal void AddNode(int index, string label)
+		{
+			m_nodeIndexes[label] = index;
+			Set("GetNodeLabel", index, label);
+			Set("NodeCount", 0, Math.Max(index, Get<int>("NodeCount", 0)));
+		}
+
+		/// <summary>Gives an engine link (1-based index) its label.</summary>
+		internal void AddLink(int index, string label)
+		{
+			m_linkIndexes[label] = index;
+			Set("GetLinkLabel", index, label);
+			Set("LinkCount", 0, Math.Max(index, Get<int>("LinkCount", 0)));
+		}
+
+		/// <summary>The index of a labelled node or link; 0 where the engine has no such label.</summary>
+		internal int NodeIndex(string label) { int index; return m_nodeIndexes.TryGetValue(label, out index) ? index : 0; }
+
+		internal int LinkIndex(string label) { int index; return m_linkIndexes.TryGetValue(label, out index) ? index : 0; }
+
 		internal IList<string> Calls { get { return m_calls; } }
 
 		/// <summary>A run that the engine cannot carry out: the call is kept and the engine's code returned.</summary>
