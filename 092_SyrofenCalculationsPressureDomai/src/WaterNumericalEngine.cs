@@ -30,27 +30,27 @@ namespace Syrofen.Calculations.Pressure.Domain
 		{
 		}
 
-		public override double[] GetXValuesForTime(int timeStep) 
+		public double[] GetXValuesForTime(int timeStep) 
 		{
 			return (double[])m_xValues[timeStep];
 		}
 
-		public override double[] GetYValuesForTime(int timeStep) 
+		public double[] GetYValuesForTime(int timeStep) 
 		{
 			return (double[])m_yValues[timeStep];
 		}
 
-		public override int NumberOfCurveTimeSteps
+		public int NumberOfCurveTimeSteps
 		{
 			get {return m_numberOfCurveTimeSteps;}
 		}
 
-		public override bool IsCurveCalculation 
+		public bool IsCurveCalculation 
 		{
 			get {return m_isCurveCalculation;}
 		}
 
-		public override void CalculateHydrantCurve(int nodeId, double nominalFlow, int numberOfIntervals, int[] timeSteps)
+		public void CalculateHydrantCurve(int nodeId, double nominalFlow, int numberOfIntervals, int[] timeSteps)
 		{
 			HydrantCurveEngine eng = null;
 			try
@@ -112,7 +112,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 			}
 		}
 
-		public override void CalculateSystemHeadCurve(int pumpId, double maximumFlow, int numberOfIntervals, int[] timeSteps, int[] pumpStationPumpIds)
+		public void CalculateSystemHeadCurve(int pumpId, double maximumFlow, int numberOfIntervals, int[] timeSteps, int[] pumpStationPumpIds)
 		{
 			SystemHeadCurveEngine eng = null;
 			try
@@ -177,29 +177,29 @@ namespace Syrofen.Calculations.Pressure.Domain
 			}
 		}
 
-		public override void CalculateSystemHeadCurve(int pumpId, double maximumFlow, int numberOfIntervals, int[] timeSteps)
+		public void CalculateSystemHeadCurve(int pumpId, double maximumFlow, int numberOfIntervals, int[] timeSteps)
 		{
 			// An empty array sends the call to the single-pump path.
 			int[] pumpStationPumpIds = new int[0];
 			CalculateSystemHeadCurve( pumpId,  maximumFlow,  numberOfIntervals,  timeSteps, pumpStationPumpIds);
 		}
 
-		public override bool HasUnbalancedCurvePoints
+		public bool HasUnbalancedCurvePoints
 		{
 			get{return m_hasUnbalancedCurvePoints;}
 		}
 
-		public override bool HasNonSolvableCurvePoints
+		public bool HasNonSolvableCurvePoints
 		{
 			get{return m_hasNonSolvableCurvePoints;}
 		}
 
-		public override bool  HasPDDWithThresholdPressure
+		public bool  HasPDDWithThresholdPressure
 		{
 			get { return m_hasPDDWithThresholdPressure;}
 		}
 
-		public override void CalculatePressureVersusVolumeCurve(double totalTankVolume, double baseElevation, double initialElevation, double atmosphericPressureHead, double tankInitialLiquidVolume)
+		public void CalculatePressureVersusVolumeCurve(double totalTankVolume, double baseElevation, double initialElevation, double atmosphericPressureHead, double tankInitialLiquidVolume)
 		{								
 			IScenarioManager scenarioManager = DomainDataSet.ScenarioManager;
 			IScenario activeScenario = (IScenario) scenarioManager.Element(scenarioManager.ActiveScenarioID);
@@ -241,12 +241,12 @@ namespace Syrofen.Calculations.Pressure.Domain
 			m_volumeValues = (double[])volumePoints.ToArray(typeof(double));	
 		}
 
-		public override double[] GetPressureValues()
+		public double[] GetPressureValues()
 		{
 			return m_pressureValues;	
 		}
 
-		public override double[] GetVolumeValues()
+		public double[] GetVolumeValues()
 		{
 			return m_volumeValues;	
 		}

@@ -29,6 +29,8 @@ namespace Syrofen.Calculations.Pressure.Domain
     /// <summary>
     ///   Argument type for the WaterNumericalEngine.EngineLoadStepStarted event.
     /// </summary>
+    public delegate void EngineLoadStepStartedEventHandler(Object sender, EngineLoadStepStartedEventArgs e);
+
     public sealed class EngineLoadStepStartedEventArgs : EventArgs
     {
         #region Private Member Variables
@@ -93,6 +95,8 @@ namespace Syrofen.Calculations.Pressure.Domain
     /// <summary>
     ///   Argument type for the WaterNumericalEngine.EngineLoadProgress event.
     /// </summary>
+    public delegate void EngineLoadProgressEventHandler(Object sender, EngineLoadProgressEventArgs e);
+
     public sealed class EngineLoadProgressEventArgs : EventArgs
     {
         #region Private Member Variables
@@ -139,21 +143,21 @@ namespace Syrofen.Calculations.Pressure.Domain
         /// All events are raised only through the On* methods, and each checks for subscribers
         /// first, so raising an event with no subscribers is a no-op.
         /// </summary>
-        public override event EventHandler EngineLoadStarted;
+        public event EventHandler EngineLoadStarted;
 
-        public override event EngineLoadStepStartedEventHandler EngineLoadStepStarted;
+        public event EngineLoadStepStartedEventHandler EngineLoadStepStarted;
 
-        public override event EngineLoadProgressEventHandler EngineLoadProgress;
+        public event EngineLoadProgressEventHandler EngineLoadProgress;
 
-        public override event EventHandler EngineLoadFinished;
+        public event EventHandler EngineLoadFinished;
 
-        public override event EventHandler EngineSimulationStarted;
+        public event EventHandler EngineSimulationStarted;
 
-        public override event EventHandler EngineSimulationFinished;
+        public event EventHandler EngineSimulationFinished;
 
-        public override event EventHandler EngineResultsPersistStarted;
+        public event EventHandler EngineResultsPersistStarted;
 
-        public override event EventHandler EngineResultsPersistFinished;
+        public event EventHandler EngineResultsPersistFinished;
 
         #endregion
 
@@ -206,11 +210,11 @@ namespace Syrofen.Calculations.Pressure.Domain
         }
         #endregion
         #region Public Methods
-        public abstract override void Validate(ModelingElementCollection scenarios);
+        public abstract void Validate(ModelingElementCollection scenarios);
 
-        public abstract override IPressureEngine Load(IScenario scenario);
+        public abstract IPressureEngine Load(IScenario scenario);
 
-        public abstract override IPressureEngine LoadForScheduler(IScenario scenario, HmIDCollection decisionPumpIDs, IEngineUseNotificationCallBack engineUseNotificationCallBack);
+        public abstract IPressureEngine LoadForScheduler(IScenario scenario, HmIDCollection decisionPumpIDs, IEngineUseNotificationCallBack engineUseNotificationCallBack);
 
         #endregion
 
@@ -219,7 +223,7 @@ namespace Syrofen.Calculations.Pressure.Domain
         /// Returns true when a handler asked to cancel the load step. Returns false when there are
         /// no subscribers, so the load goes on.
         /// </summary>
-        public override bool OnEngineLoadStepStarted(string description)
+        public bool OnEngineLoadStepStarted(string description)
         {
             //Check to prevent the following code from throwing when this function
             //is called before an instance of an event handler is set.
@@ -236,7 +240,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 
             return false;
         }
-        public override void OnEngineLoadProgress(int progress)
+        public void OnEngineLoadProgress(int progress)
         {
             //Check to prevent the following code from throwing when this function
             //is called before an instance of an event handler is set.
@@ -247,27 +251,27 @@ namespace Syrofen.Calculations.Pressure.Domain
                 EngineLoadProgress(this, new EngineLoadProgressEventArgs(progress));
             }
         }
-        public override int SimulationDuration
+        public int SimulationDuration
         {
             get { return m_simulationDuration; }
         }
 
-        public override int SimulationStartTime
+        public int SimulationStartTime
         {
             get { return m_simulationStartTime; }
         }
 
-        public override int NumberOfFireFlowNodes
+        public int NumberOfFireFlowNodes
         {
             get { return m_numberOfFireFlowNodes; }
         }
 
-        public override int NumberOfFlushingEvents
+        public int NumberOfFlushingEvents
         {
             get { return m_numberOfFlushingEvents; }
         }
 
-        public override int CalculationType
+        public int CalculationType
         {
             get { return m_calculationType; }
         }
@@ -275,7 +279,7 @@ namespace Syrofen.Calculations.Pressure.Domain
         /// licenseProvider must not be null. The active license is fetched once here, so a later
         /// change in the provider is seen only after this method is called again.
         /// </summary>
-        public override void SetLicensingInfo(Syrofen.LicensingFacade.ILicenseProvider licenseProvider)
+        public void SetLicensingInfo(Syrofen.LicensingFacade.ILicenseProvider licenseProvider)
         { 
         
             m_licenseProvider = licenseProvider;
@@ -285,13 +289,13 @@ namespace Syrofen.Calculations.Pressure.Domain
         /// <summary>
         /// Replaces only the license. Any provider already stored is kept.
         /// </summary>
-        public override void SetLicensingInfo(License license)
+        public void SetLicensingInfo(License license)
         {
             m_ApplicationLicense = license;
         }
 
 
-        public override void SetLicenseKey(string licenseKey)
+        public void SetLicenseKey(string licenseKey)
         {
             m_licenseKey = licenseKey;        
         }
@@ -302,7 +306,7 @@ namespace Syrofen.Calculations.Pressure.Domain
         /// be unlimited or at least pipeCount. Example: SizeEnabled 500 accepts 500 pipes and
         /// rejects 501.
         /// </summary>
-        public override bool ValidateLicensingInfo(License license, int pipeCount)
+        public bool ValidateLicensingInfo(License license, int pipeCount)
         {
             if (license != null)
             {
@@ -338,12 +342,12 @@ namespace Syrofen.Calculations.Pressure.Domain
         /// Only stores the value. Its effect depends on the engines that read
         /// m_parallelFireFlowCalculations.
         /// </summary>
-        public override void SetEngineGlobalUserOptions(int parallelFireFlowCalculations)
+        public void SetEngineGlobalUserOptions(int parallelFireFlowCalculations)
         {
             m_parallelFireFlowCalculations = parallelFireFlowCalculations;
         }
 
-        public override void SetSCADAImportActionObserver(ISCADAImportActionObserver actionObserver)
+        public void SetSCADAImportActionObserver(ISCADAImportActionObserver actionObserver)
         { 
           m_actionObserver = actionObserver; 
         }

@@ -67,7 +67,7 @@ namespace Syrofen.Calculations.Pressure.Domain
         /// <summary>
         /// Every element shares the scenario's time steps, so the element ID is ignored.
         /// </summary>
-        public override double[] TimeStepsInSeconds(int scenarioID, int elementID)
+        public double[] TimeStepsInSeconds(int scenarioID, int elementID)
         {
             return TimeStepsInSeconds(scenarioID);
         }
@@ -421,7 +421,7 @@ namespace Syrofen.Calculations.Pressure.Domain
             return resultFiles;
         }
 
-        public override int GetRealElementIDForFakeIDUniversal(int potentiallyFakeID)
+        public int GetRealElementIDForFakeIDUniversal(int potentiallyFakeID)
         {
             // The current implementation of the result engine has no reason to have fake element IDs.
             return ResultDataConnectionLibrary.GetRealElementIDForFakeIDUniversal(potentiallyFakeID);
@@ -431,13 +431,13 @@ namespace Syrofen.Calculations.Pressure.Domain
         /// Local and global time step indexes are the same here, so the translation in both
         /// directions is the identity.
         /// </summary>
-        public override int GetTranslatedTimeStepIndex(int scenarioID, int elementID, int timeStepIndex)
+        public int GetTranslatedTimeStepIndex(int scenarioID, int elementID, int timeStepIndex)
         {
             // for the query conversion code.
             return timeStepIndex;
         }
 
-        public override int GetReverseTranslatedTimeStepIndex(int scenarioID, int elementID, int localTimeStepIndex)
+        public int GetReverseTranslatedTimeStepIndex(int scenarioID, int elementID, int localTimeStepIndex)
         {
             // for the query conversion code.
             return localTimeStepIndex;
@@ -467,7 +467,7 @@ namespace Syrofen.Calculations.Pressure.Domain
         /// reader was ever opened. Returns null both when the scenario is unknown and when no
         /// reader is stored under the current key.
         /// </summary>
-        public override PressureResultsReader OutputReader(int scenarioID, int elementID)
+        public PressureResultsReader OutputReader(int scenarioID, int elementID)
         {
             if (this.m_readers == null)
                 this.m_readers = new Hashtable();
@@ -484,7 +484,7 @@ namespace Syrofen.Calculations.Pressure.Domain
             return (PressureResultsReader)scenarioReaderTable[keyString];
         }
 
-        public override IScadaDataReader GetScadaDataReader()
+        public IScadaDataReader GetScadaDataReader()
         {
             if (m_scadaDataReader == null)
                 m_scadaDataReader = new ScadaDataReader(this.DomainDataSet);
@@ -492,7 +492,7 @@ namespace Syrofen.Calculations.Pressure.Domain
             return m_scadaDataReader;
         }
 
-        public override void CloseConnection()
+        public void CloseConnection()
         {
             if (m_scadaDataReader != null)
             {
@@ -501,7 +501,7 @@ namespace Syrofen.Calculations.Pressure.Domain
             }
         }
 
-        public override MSXAnalysisResultsFileReader MSXOutputReader(int scenarioID)
+        public MSXAnalysisResultsFileReader MSXOutputReader(int scenarioID)
         {
             if (this.m_msxReaders == null)
                 this.m_msxReaders = new Hashtable();
@@ -518,7 +518,7 @@ namespace Syrofen.Calculations.Pressure.Domain
             return (MSXAnalysisResultsFileReader)scenarioReaderTable[keyString];
         }
 
-        public override AlertMessageReader AlertMessageFileReader(int scenarioID) 
+        public AlertMessageReader AlertMessageFileReader(int scenarioID) 
         {
             if (this.m_alertsReaders == null)
                 this.m_alertsReaders = new Hashtable();
@@ -537,7 +537,7 @@ namespace Syrofen.Calculations.Pressure.Domain
             return (AlertMessageReader)scenarioReaderTable[keyString];
         }
 
-        public override CustomerResultsFileReader CustomerResultReader(int scenarioID)
+        public CustomerResultsFileReader CustomerResultReader(int scenarioID)
         {
             if (this.m_customerResultsReaders == null)
                 this.m_customerResultsReaders = new Hashtable();
@@ -701,7 +701,7 @@ namespace Syrofen.Calculations.Pressure.Domain
             return null;
         }
 
-        public override IUserNotification[] GetStatusUserNotifications(int scenarioID, int elementID, int timeStepIndex)
+        public IUserNotification[] GetStatusUserNotifications(int scenarioID, int elementID, int timeStepIndex)
         {
             PressureResultsReader outputReader;
             outputReader = this.OutputReader(scenarioID, elementID);
@@ -724,7 +724,7 @@ namespace Syrofen.Calculations.Pressure.Domain
             return new IUserNotification[0];
         }
 
-        public override IUserNotification[] GetIntraStatusUserNotifications(int scenarioID, int elementID, int timeStepIndex)
+        public IUserNotification[] GetIntraStatusUserNotifications(int scenarioID, int elementID, int timeStepIndex)
         {
             PressureResultsReader outputReader;
             outputReader = this.OutputReader(scenarioID, elementID);
@@ -788,7 +788,7 @@ namespace Syrofen.Calculations.Pressure.Domain
         /// Maps each node ID in the main output to its zero-based position. If no map is cached
         /// under the current key, a new empty dictionary is returned and is not stored.
         /// </summary>
-        public override IHmIDToObjectDictionary CachedNodeIDMap(int scenarioID)
+        public IHmIDToObjectDictionary CachedNodeIDMap(int scenarioID)
         {
             object re;
 
@@ -808,7 +808,7 @@ namespace Syrofen.Calculations.Pressure.Domain
             return new ChunkyHmIDToObjectHashtable(1024); // the most efficient size.
         }
 
-        public override IHmIDToObjectDictionary CachedLinkIDMap(int scenarioID)
+        public IHmIDToObjectDictionary CachedLinkIDMap(int scenarioID)
         {
             object re;
 
@@ -842,7 +842,7 @@ namespace Syrofen.Calculations.Pressure.Domain
             set { this.m_activeFlushingEventID = value; }
         }
 
-        public override int ActiveFlushingStudyID
+        public int ActiveFlushingStudyID
         {
             get
             {
@@ -876,7 +876,7 @@ namespace Syrofen.Calculations.Pressure.Domain
         /// Flows with an absolute value of 0.025 or less count as zero flow in
         /// GetLandaVioionBasic.
         /// </summary>
-        public override double ZeroFlowTolerance
+        public double ZeroFlowTolerance
         {
             get { return 0.025; }
         }
