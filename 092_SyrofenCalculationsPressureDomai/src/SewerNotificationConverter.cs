@@ -59,44 +59,44 @@ namespace Syrofen.Calculations.Pressure.Domain
 
 		protected override Enum GetReservoirClosedMessageKey()
 		{
-			return Syrofen.Support.User.MessageKeys.ErrorInSewerReservoirClosedMessage;
+			return Syrofen.Support.User.MessageKeys.PressureReservoirIsClosed;
 		}
 
 		protected override Enum GetReservoirEmptyingMessageKey()
 		{
-			return Syrofen.Support.User.MessageKeys.ErrorInSewerReservoirEmptyMessage;
+			return Syrofen.Support.User.MessageKeys.PressureReservoirIsEmptying;
 		}
 
 		protected override Enum GetReservoirFillingMessageKey()
 		{
-			return Syrofen.Support.User.MessageKeys.ErrorInSewerReservoirFilledMessage;
+			return Syrofen.Support.User.MessageKeys.PressureReservoirIsFilling;
 		}
 
 		protected override string GetReservoirClosedMessageHelpID()
 		{
 			// Help IDs are the integer value of the matching message key written as decimal text,
 			// so they change if the enum values are renumbered.
-			return ((int)Syrofen.Support.User.MessageKeys.ErrorInSewerReservoirClosedMessage).ToString();
+			return ((int)Syrofen.Support.User.MessageKeys.PressureReservoirIsClosed).ToString();
 		}
 
 		protected override string GetReservoirEmptyingMessageHelpID()
 		{
-			return ((int)Syrofen.Support.User.MessageKeys.ErrorInSewerReservoirEmptyMessage).ToString();
+			return ((int)Syrofen.Support.User.MessageKeys.PressureReservoirIsEmptying).ToString();
 		}
 
 		protected override string GetReservoirFillingMessageHelpID()
 		{
-			return ((int)Syrofen.Support.User.MessageKeys.ErrorInSewerReservoirFilledMessage).ToString();
+			return ((int)Syrofen.Support.User.MessageKeys.PressureReservoirIsFilling).ToString();
 		}
 
 		protected override Enum GetMinPossiblePressureMessageKey()
 		{
-			return Syrofen.Support.User.MessageKeys.ErrorInSewerJunctionMinPossiblePressureMessage;
+			return Syrofen.Support.User.MessageKeys.PressureEnginePressuresBelowMinPossiblePressure;
 		}
 
 		protected override Enum GetPressureBelowZeroMessageKey()
 		{
-			return Syrofen.Support.User.MessageKeys.ErrorInSewerJunctionPressureBelowZeroMessage;
+			return Syrofen.Support.User.MessageKeys.PressureEnginePressuresBelowZero;
 		}
 
 		/// <summary>
@@ -106,18 +106,18 @@ namespace Syrofen.Calculations.Pressure.Domain
 		protected override int GetCalcFlagForSummaryMessageKey(int messageKey)
 		{
 			int negative = 1;
-			negative *= (messageKey == (int)Syrofen.Support.User.MessageKeys.ErrorInSewerJunctionPressureBelowZeroMessage) ? 1 : -1;
+			negative *= (messageKey == (int)Syrofen.Support.User.MessageKeys.PressureEnginePressuresBelowZero) ? 1 : -1;
 			return negative;
 		}
 
 		protected override string GetMinPossiblePressureMessageHelpID()
 		{
-			return ((int)Syrofen.Support.User.MessageKeys.ErrorInSewerJunctionMinPossiblePressureMessage).ToString();
+			return ((int)Syrofen.Support.User.MessageKeys.PressureEnginePressuresBelowMinPossiblePressure).ToString();
 		}
 
 		protected override string GetPressureBelowZeroMessageHelpID()
 		{
-			return ((int)Syrofen.Support.User.MessageKeys.ErrorInSewerJunctionPressureBelowZeroMessage).ToString();
+			return ((int)Syrofen.Support.User.MessageKeys.PressureEnginePressuresBelowZero).ToString();
 		}
 
 		/// <summary>

@@ -564,13 +564,13 @@ namespace Syrofen.Calculations.Pressure.Domain
 					switch(state)
 					{
 						case ElementStates.Closed:
-							m_StatusMessageList.Add(new CalculationUserNotification(this.GetTankType(), NotificationLevel.None, MessageKeys.HcpInfoTankClosed.ToString(), "PressureEngineStatusMessages", tankID, ((int)MessageKeys.HcpInfoTankClosed).ToString(), scenarioID, formatObjects, units, formatter, timeStep));
+							m_StatusMessageList.Add(new CalculationUserNotification(this.GetTankType(), NotificationLevel.None, MessageKeys.PressureTankIsClosed.ToString(), "PressureEngineStatusMessages", tankID, ((int)MessageKeys.PressureTankIsClosed).ToString(), scenarioID, formatObjects, units, formatter, timeStep));
 							break;
 						case ElementStates.Filling:
-							m_StatusMessageList.Add(new CalculationUserNotification(this.GetTankType(), NotificationLevel.None, MessageKeys.HcpInfoTankFilling.ToString(), "PressureEngineStatusMessages", tankID, ((int)MessageKeys.HcpInfoTankFilling).ToString(), scenarioID, formatObjects, units, formatter, timeStep));
+							m_StatusMessageList.Add(new CalculationUserNotification(this.GetTankType(), NotificationLevel.None, MessageKeys.PressureTankIsFilling.ToString(), "PressureEngineStatusMessages", tankID, ((int)MessageKeys.PressureTankIsFilling).ToString(), scenarioID, formatObjects, units, formatter, timeStep));
 							break;
 						case ElementStates.Emptying:
-							m_StatusMessageList.Add(new CalculationUserNotification(this.GetTankType(), NotificationLevel.None, MessageKeys.HcpInfoTankEmptying.ToString(), "PressureEngineStatusMessages", tankID, ((int)MessageKeys.HcpInfoTankEmptying).ToString(), scenarioID, formatObjects, units, formatter,timeStep));
+							m_StatusMessageList.Add(new CalculationUserNotification(this.GetTankType(), NotificationLevel.None, MessageKeys.PressureTankIsEmptying.ToString(), "PressureEngineStatusMessages", tankID, ((int)MessageKeys.PressureTankIsEmptying).ToString(), scenarioID, formatObjects, units, formatter,timeStep));
 							break;
 					}
 				}
@@ -596,13 +596,13 @@ namespace Syrofen.Calculations.Pressure.Domain
 					switch(state)
 					{
 						case ElementStates.ClosedTemporarily:
-							m_StatusMessageList.Add(new CalculationUserNotification(0, NotificationLevel.None, MessageKeys.HcpInfoValveTemporarilyClosed.ToString(), "PressureEngineStatusMessages", linkID, ((int)MessageKeys.HcpInfoValveTemporarilyClosed).ToString(), scenarioID, formatObjects, units, formatter, timeStep));
+							m_StatusMessageList.Add(new CalculationUserNotification(0, NotificationLevel.None, MessageKeys.PressureElementIsTemporarilyClosed.ToString(), "PressureEngineStatusMessages", linkID, ((int)MessageKeys.PressureElementIsTemporarilyClosed).ToString(), scenarioID, formatObjects, units, formatter, timeStep));
 							break;
 						case ElementStates.Closed:
-							m_StatusMessageList.Add(new CalculationUserNotification(0, NotificationLevel.None, MessageKeys.HcpInfoLinkClosed.ToString(), "PressureEngineStatusMessages", linkID, ((int)MessageKeys.HcpInfoLinkClosed).ToString(), scenarioID, formatObjects, units, formatter, timeStep));
+							m_StatusMessageList.Add(new CalculationUserNotification(0, NotificationLevel.None, MessageKeys.PressureElementIsClosed.ToString(), "PressureEngineStatusMessages", linkID, ((int)MessageKeys.PressureElementIsClosed).ToString(), scenarioID, formatObjects, units, formatter, timeStep));
 							break;
 						case ElementStates.Active:
-							m_StatusMessageList.Add(new CalculationUserNotification(0, NotificationLevel.None, MessageKeys.HcpInfoValveActive.ToString(), "PressureEngineStatusMessages", linkID, ((int)MessageKeys.HcpInfoValveActive).ToString(), scenarioID, formatObjects, units, formatter, timeStep));
+							m_StatusMessageList.Add(new CalculationUserNotification(0, NotificationLevel.None, MessageKeys.PressureElementIsActive.ToString(), "PressureEngineStatusMessages", linkID, ((int)MessageKeys.PressureElementIsActive).ToString(), scenarioID, formatObjects, units, formatter, timeStep));
 							break;
 					}
 				}
@@ -649,37 +649,37 @@ namespace Syrofen.Calculations.Pressure.Domain
 
 		protected virtual System.Enum GetReservoirClosedMessageKey()
 		{
-			return MessageKeys.HcpInfoReservoirClosed;
+			return MessageKeys.PressureReservoirIsClosed;
 		}
 
 		protected virtual System.Enum GetReservoirEmptyingMessageKey()
 		{
-			return MessageKeys.HcpInfoReservoirEmptying;
+			return MessageKeys.PressureReservoirIsEmptying;
 		}
 
 		protected virtual System.Enum GetReservoirFillingMessageKey()
 		{
-			return MessageKeys.HcpInfoReservoirFilling;
+			return MessageKeys.PressureReservoirIsFilling;
 		}
 
 		protected virtual string GetReservoirClosedMessageHelpID()
 		{
-			return ((int)MessageKeys.HcpInfoReservoirClosed).ToString();
+			return ((int)MessageKeys.PressureReservoirIsClosed).ToString();
 		}
 
 		protected virtual string GetReservoirEmptyingMessageHelpID()
 		{
-			return ((int)MessageKeys.HcpInfoReservoirEmptying).ToString();
+			return ((int)MessageKeys.PressureReservoirIsEmptying).ToString();
 		}
 
 		protected virtual string GetReservoirFillingMessageHelpID()
 		{
-			return ((int)MessageKeys.HcpInfoReservoirFilling).ToString();
+			return ((int)MessageKeys.PressureReservoirIsFilling).ToString();
 		}
 
 		protected virtual System.Enum GetMinPossiblePressureMessageKey()
 		{
-			return MessageKeys.HcpInfoMinPossiblePressure;
+			return MessageKeys.PressureEnginePressuresBelowMinPossiblePressure;
 		}
 
 		protected virtual System.Enum GetMinPossiblePressureWithoutAlertsMessageKey()
@@ -689,7 +689,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 
 		protected virtual System.Enum GetPressureBelowZeroMessageKey()
 		{
-			return MessageKeys.HcpInfoPressureBelowZero;
+			return MessageKeys.PressureEnginePressuresBelowZero;
 		}
 
 		protected virtual int GetCalcFlagForSummaryMessageKey(int messageKey)
@@ -698,7 +698,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 			// ever -1, so other keys give an empty list.
 			int flagId = 1;
 
-			if (messageKey != (int)MessageKeys.HcpInfoPressureBelowZero)
+			if (messageKey != (int)MessageKeys.PressureEnginePressuresBelowZero)
 				flagId = 0 - flagId;
 
 			return flagId;
@@ -706,12 +706,12 @@ namespace Syrofen.Calculations.Pressure.Domain
 
 		protected virtual string GetMinPossiblePressureMessageHelpID()
 		{
-			return ((int)MessageKeys.HcpInfoMinPossiblePressure).ToString();
+			return ((int)MessageKeys.PressureEnginePressuresBelowMinPossiblePressure).ToString();
 		}
 
 		protected virtual string GetPressureBelowZeroMessageHelpID()
 		{
-			return ((int)MessageKeys.HcpInfoPressureBelowZero).ToString();
+			return ((int)MessageKeys.PressureEnginePressuresBelowZero).ToString();
 		}
 
 		protected virtual string GetCalcOptionEngineName()
@@ -761,7 +761,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 				if(linkID != 0 && nodeID != 0)
 				{
 					formatObjects = new object[4]{GetElementTypeString(linkID),GetElementLabel(linkID),GetElementTypeString(nodeID),GetElementLabel(nodeID)};
-					AddCalcNotificationTo(m_StatusMessageList, this.GetGemsTypeFromEpaType(m_Reader.GetLinkTypeForNodeControlActionStatus(timeStepInSeconds, i)), NotificationLevel.None, MessageKeys.HcpInfoAtControlNodeFund, "PressureEngineStatusMessages", linkID, ((int)MessageKeys.HcpInfoAtControlNodeFund).ToString(), scenarioID, formatObjects, units, formatter, timeStep);				
+					AddCalcNotificationTo(m_StatusMessageList, this.GetGemsTypeFromEpaType(m_Reader.GetLinkTypeForNodeControlActionStatus(timeStepInSeconds, i)), NotificationLevel.None, MessageKeys.PressureLinkChangedByNodeControl, "PressureEngineStatusMessages", linkID, ((int)MessageKeys.PressureLinkChangedByNodeControl).ToString(), scenarioID, formatObjects, units, formatter, timeStep);				
 				}
 			}
 		}
@@ -782,7 +782,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 					ElementStates newState = m_Reader.GetNewLinkStatusForStatusChange(timeStepInSeconds,i);
 
 					formatObjects = new object[4]{GetElementTypeString(linkID),GetElementLabel(linkID),GetStatusString(oldState),GetStatusString(newState)};
-					AddCalcNotificationTo(m_StatusMessageList, GetGemsTypeFromEpaType(m_Reader.GetLinkTypeForLinkStatusChange(timeStepInSeconds, i)), NotificationLevel.None, MessageKeys.HcpInfoLinkStatusChange, "PressureEngineStatusMessages", linkID, ((int)MessageKeys.HcpInfoLinkStatusChange).ToString(), scenarioID, formatObjects, units, formatter, timeStep);
+					AddCalcNotificationTo(m_StatusMessageList, GetGemsTypeFromEpaType(m_Reader.GetLinkTypeForLinkStatusChange(timeStepInSeconds, i)), NotificationLevel.None, MessageKeys.PressureLinkStatusChange, "PressureEngineStatusMessages", linkID, ((int)MessageKeys.PressureLinkStatusChange).ToString(), scenarioID, formatObjects, units, formatter, timeStep);
 				}
 			}
 		}
@@ -803,7 +803,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 					ElementStates newState = m_Reader.GetNewLinkStatusForLinkStatusChange(timeStepInSeconds,i);
 
 					formatObjects = new object[4]{GetElementTypeString(linkID),GetElementLabel(linkID),GetStatusString(oldState),GetStatusString(newState)};
-					AddCalcNotificationTo(m_StatusMessageList, GetGemsTypeFromEpaType(m_Reader.GetLinkTypeForLinkStatusChange(timeStepInSeconds, i)), NotificationLevel.None, MessageKeys.HcpInfoLinkStatusChange, "PressureEngineStatusMessages", linkID, ((int)MessageKeys.HcpInfoLinkStatusChange).ToString(), scenarioID, formatObjects, units, formatter, timeStep);
+					AddCalcNotificationTo(m_StatusMessageList, GetGemsTypeFromEpaType(m_Reader.GetLinkTypeForLinkStatusChange(timeStepInSeconds, i)), NotificationLevel.None, MessageKeys.PressureLinkStatusChange, "PressureEngineStatusMessages", linkID, ((int)MessageKeys.PressureLinkStatusChange).ToString(), scenarioID, formatObjects, units, formatter, timeStep);
 				}
 			}
 		}
@@ -826,7 +826,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 				if(linkID != 0)
 				{
 					formatObjects = new object[2]{GetElementTypeString(linkID),GetElementLabel(linkID)};
-					AddCalcNotificationTo(m_StatusMessageList, GetGemsTypeFromEpaType(m_Reader.GetLinkTypeForTimeControlActionStatus(timeStepInSeconds, i)), NotificationLevel.None, MessageKeys.HcpInfoPrvValveTimeout, "PressureEngineStatusMessages", linkID,  ((int)MessageKeys.HcpInfoPrvValveTimeout).ToString(), scenarioID, formatObjects, units, formatter, timeStep);
+					AddCalcNotificationTo(m_StatusMessageList, GetGemsTypeFromEpaType(m_Reader.GetLinkTypeForTimeControlActionStatus(timeStepInSeconds, i)), NotificationLevel.None, MessageKeys.PressureLinkChangedByTimeControl, "PressureEngineStatusMessages", linkID,  ((int)MessageKeys.PressureLinkChangedByTimeControl).ToString(), scenarioID, formatObjects, units, formatter, timeStep);
 				}
 			}
 		
@@ -840,7 +840,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 				{
 					// Changed By Rule
 					formatObjects = new object[2]{GetElementTypeString(linkID),GetElementLabel(linkID)};
-					AddCalcNotificationTo(m_StatusMessageList, GetGemsTypeFromEpaType(m_Reader.GetLinkTypeForChangedByRule(timeStepInSeconds, i)), NotificationLevel.None, MessageKeys.HcpInfoLinkChangedByRule, "PressureEngineStatusMessages", linkID,  ((int)MessageKeys.HcpInfoLinkChangedByRule).ToString(), scenarioID, formatObjects, units, formatter, timeStep);
+					AddCalcNotificationTo(m_StatusMessageList, GetGemsTypeFromEpaType(m_Reader.GetLinkTypeForChangedByRule(timeStepInSeconds, i)), NotificationLevel.None, MessageKeys.PressureLinkChangedByRule, "PressureEngineStatusMessages", linkID,  ((int)MessageKeys.PressureLinkChangedByRule).ToString(), scenarioID, formatObjects, units, formatter, timeStep);
 				}
 			}
 		}
