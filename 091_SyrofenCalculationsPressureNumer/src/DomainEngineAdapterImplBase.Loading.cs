@@ -479,7 +479,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 		{
 			SpecificGravity = Convert.ToDouble(m_engineInput.GetCalculationOptionsValue(engineName, specificGravityFieldName), CultureInfo.InvariantCulture);
 			Engine.Set("KinematicViscosity", 0, Convert.ToDouble(m_engineInput.GetCalculationOptionsValue(engineName, kinematicViscosityFieldName), CultureInfo.InvariantCulture));
-			Engine.Set("MinimumPressure", 0, Convert.ToDouble(m_engineInput.GetCalculationOptionsValue(engineName, minimumPressureFieldName, UnitConversionManager.UnitIndex.Meters), CultureInfo.InvariantCulture));
+			Engine.Set("MinimumPressure", 0, Convert.ToDouble(m_engineInput.GetCalculationOptionsValue(engineName, minimumPressureFieldName), CultureInfo.InvariantCulture));
 		}
 
 		private void DoAsynchronousLargeObjectHeapCollect()

@@ -201,6 +201,11 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 		{
 			m_pipeIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.IdahoPipeElementManager);
 			m_pipesDataReader = m_engineInput.GetDomainElementDataReader("Physical", "IdahoPipe", PipePhysicalFieldNames);
+			string[] topologyFields = new string[] { "HMITopologyStartNodeID", "HMITopologyStopNodeID" };
+			IAlternativeRecordDataReader topology = m_engineInput.GetDomainElementDataReader("HMIDataSetTopology", "IdahoPipe", topologyFields);
+			m_startNodeDic = (IHmIDToObjectDictionary)topology.GetValues(topologyFields[0]);
+			m_stopNodeDic = (IHmIDToObjectDictionary)topology.GetValues(topologyFields[1]);
+			topology.Dispose();
 		}
 
 		private static readonly string[] PipePhysicalFieldNames = new string[]
@@ -566,9 +571,13 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 		/// <summary>Each row of the demand collection adds its base flow, on its pattern, to its node.</summary>
 		private void LoadDemandCollection(IField nodeIDsField, IUnitizedField baseDemandField, IField patternIDsField)
 		{
-			foreach (int row in baseDemandField.GetValues().Keys)
+			// The rows are read forward until the list ends (its element ID reads as missing).
+			for (int row = 0; ; row++)
 			{
-				int nodeID = Convert.ToInt32(nodeIDsField.GetValue(row), CultureInfo.InvariantCulture);
+				object elementID = nodeIDsField.GetValue(row);
+				if (elementID == null || elementID is DBNull)
+					break;
+				int nodeID = Convert.ToInt32(elementID, CultureInfo.InvariantCulture);
 				object patternID = patternIDsField.GetValue(row);
 				double demand = baseDemandField.GetDoubleValue(row);
 				LoadNodeDemandBasic(demand, PatternIDOf(patternID), nodeID, GetShouldLoadPatterns());
@@ -578,9 +587,13 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 		/// <summary>Each unit demand row adds the unit load's flow times its loading units to its node.</summary>
 		private void LoadUnitDemandCollection(IField nodeIDsField, IUnitizedField unitDemandsField, IField unitDemandPatternsField, IField unitDemandLoadsField)
 		{
-			foreach (int row in unitDemandsField.GetValues().Keys)
+			// The rows are read forward until the list ends (its element ID reads as missing).
+			for (int row = 0; ; row++)
 			{
-				int nodeID = Convert.ToInt32(nodeIDsField.GetValue(row), CultureInfo.InvariantCulture);
+				object elementID = nodeIDsField.GetValue(row);
+				if (elementID == null || elementID is DBNull)
+					break;
+				int nodeID = Convert.ToInt32(elementID, CultureInfo.InvariantCulture);
 				double demand = unitDemandsField.GetDoubleValue(row);
 				LoadNodeDemandBasic(demand, PatternIDOf(unitDemandPatternsField.GetValue(row)), nodeID, GetShouldLoadPatterns());
 			}
@@ -604,7 +617,8 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 
 		protected override int LoadCustomerDemands()
 		{
-			if (!GetShouldLoadCustomerDemands())
+			// Customers take their demands through the laterals that join them to the network.
+			if (!GetShouldLoadCustomerDemands() || m_engineInput.GetDomainElementCount("CustomerNode") == 0)
 				return 0;
 			BuildCustomerToLateralMap();
 			return 0;

@@ -227,9 +227,13 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 		private void LoadInflowCollection(IField elementIDField, IField inflowTypeField, IUnitizedField inflowField, IField hydrographIndexField,
 			IUnitizedField baseInflowField, IField inflowPatternField)
 		{
-			foreach (int row in elementIDField.GetValues().Keys)
+			// The rows are read forward until the list ends (its element ID reads as missing).
+			for (int row = 0; ; row++)
 			{
-				int nodeID = Convert.ToInt32(elementIDField.GetValue(row), CultureInfo.InvariantCulture);
+				object elementID = elementIDField.GetValue(row);
+				if (elementID == null || elementID is DBNull)
+					break;
+				int nodeID = Convert.ToInt32(elementID, CultureInfo.InvariantCulture);
 				object patternID = inflowPatternField.GetValue(row);
 				bool patterned = patternID != null && !(patternID is DBNull) && Convert.ToInt32(patternID, CultureInfo.InvariantCulture) > 0;
 				double inflow = patterned ? baseInflowField.GetDoubleValue(row) : inflowField.GetDoubleValue(row);
@@ -241,9 +245,13 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 		private void LoadSanitaryLoadsCollection(IField elementIDField, IField loadTypeField, IField sanitaryLoadIDField, IField loadingUnitField,
 			IField hydrographIndexField, IUnitizedField sanitaryBaseFlowField, IField patternIDField)
 		{
-			foreach (int row in elementIDField.GetValues().Keys)
+			// The rows are read forward until the list ends (its element ID reads as missing).
+			for (int row = 0; ; row++)
 			{
-				int nodeID = Convert.ToInt32(elementIDField.GetValue(row), CultureInfo.InvariantCulture);
+				object elementID = elementIDField.GetValue(row);
+				if (elementID == null || elementID is DBNull)
+					break;
+				int nodeID = Convert.ToInt32(elementID, CultureInfo.InvariantCulture);
 				object patternID = patternIDField.GetValue(row);
 				int pattern = patternID == null || patternID is DBNull ? 0 : Convert.ToInt32(patternID, CultureInfo.InvariantCulture);
 				LoadNodeDemandBasic(-sanitaryBaseFlowField.GetDoubleValue(row), pattern, nodeID, GetShouldLoadPatterns());
