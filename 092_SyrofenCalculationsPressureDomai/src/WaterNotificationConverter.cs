@@ -62,19 +62,19 @@ namespace Syrofen.Calculations.Pressure.Domain
 				// Flag 350 is checked before the offset switch below, because 350 - 351 is -1 and
 				// would match nothing there.
 				case 350:
-                    return NewPostCalculationUserNotification(MessageKeys.GenericEngineNotificationMasterControlModel, 41350, NotificationLevel.Info, scenarioID, timeStep);
+                    return NewPostCalculationUserNotification(MessageKeys.GenericEngineNotificationMasterControlModel, 41350, NotificationLevel.Information, scenarioID, timeStep);
 				case 0:
-					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedMassBalanceCalculationUserNotification, 40003, NotificationLevel.Info);
+					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedMassBalanceCalculationUserNotification, 40003, NotificationLevel.Information);
 				case 1:
-					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedClosedLoopCalculationUserNotification, 40004, NotificationLevel.Info);
+					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedClosedLoopCalculationUserNotification, 40004, NotificationLevel.Information);
 				case 2:
-					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedTankPathCalculationUserNotification, 40016, NotificationLevel.Info);
+					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedTankPathCalculationUserNotification, 40016, NotificationLevel.Information);
 				case 3:
-					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedBadInitialLandaVioionCalculationUserNotification, 40020, NotificationLevel.Info);
+					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedBadInitialLandaVioionCalculationUserNotification, 40020, NotificationLevel.Information);
 				case 4:
-					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedIllogicalPathCalculationUserNotification, 40021, NotificationLevel.Info);
+					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedIllogicalPathCalculationUserNotification, 40021, NotificationLevel.Information);
 				case 5:
-					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedDoubleCloseCalculationUserNotification, 40022, NotificationLevel.Info);
+					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedDoubleCloseCalculationUserNotification, 40022, NotificationLevel.Information);
 				case 6:
 					break;
 				case 7:
@@ -112,19 +112,19 @@ namespace Syrofen.Calculations.Pressure.Domain
 				case 23:
 					break;
 				case 24:
-                    return new CalculationUserNotification(-1, NotificationLevel.Severe, MessageKeys.PressureGeneratedIdahoCalcLoopDefinitionCalculationUserNotification.ToString(), "IdahoCalcWarnings", -1, ((int)MessageKeys.PressureGeneratedIdahoCalcLoopDefinitionCalculationUserNotification).ToString(), scenarioID, formatObjects, units, formatter, timeStep) { HasSubUserNotifications = false };
+                    return new CalculationUserNotification(-1, NotificationLevel.Error, MessageKeys.PressureGeneratedIdahoCalcLoopDefinitionCalculationUserNotification.ToString(), "IdahoCalcWarnings", -1, ((int)MessageKeys.PressureGeneratedIdahoCalcLoopDefinitionCalculationUserNotification).ToString(), scenarioID, formatObjects, units, formatter, timeStep) { HasSubUserNotifications = false };
 				case 25:
-					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedHeadLossLowerExceededCalculationUserNotification, 40010, NotificationLevel.Severe);
+					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedHeadLossLowerExceededCalculationUserNotification, 40010, NotificationLevel.Error);
 				case 26:
-					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedHeadLossHigherExceededCalculationUserNotification, 40011, NotificationLevel.Severe);
+					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedHeadLossHigherExceededCalculationUserNotification, 40011, NotificationLevel.Error);
 				case 27:
-					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedIllegalValveUsageCalculationUserNotification, 40012, NotificationLevel.Severe);
+					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedIllegalValveUsageCalculationUserNotification, 40012, NotificationLevel.Error);
 				case 28:
-					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedNoPowerToPumpCalculationUserNotification, 40017, NotificationLevel.Severe);
+					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedNoPowerToPumpCalculationUserNotification, 40017, NotificationLevel.Error);
 				case 29:
-					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedPumpHasMinimumFlowSetCalculationUserNotification, 40018, NotificationLevel.Severe);
+					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedPumpHasMinimumFlowSetCalculationUserNotification, 40018, NotificationLevel.Error);
 				case 30:
-					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedPumpExhibitsNoPumpingActionCalculationUserNotification, 40025, NotificationLevel.Severe);
+					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedPumpExhibitsNoPumpingActionCalculationUserNotification, 40025, NotificationLevel.Error);
 				default:
 					break;
 			}
@@ -134,21 +134,21 @@ namespace Syrofen.Calculations.Pressure.Domain
 			switch(flagID-351)
 			{
 				case 0:
-					return NewPostCalculationUserNotification(MessageKeys.GenericEngineNegativeNodalOutflowWithinPipeNetworkCalculationUserNotification, 41351, NotificationLevel.Info, scenarioID, timeStep);
+					return NewPostCalculationUserNotification(MessageKeys.GenericEngineNegativeNodalOutflowWithinPipeNetworkCalculationUserNotification, 41351, NotificationLevel.Information, scenarioID, timeStep);
 				case 1:
-					return NewPostCalculationUserNotification(MessageKeys.GenericEngineIllegalTwoHeadPumpPatternCalculationUserNotification, 41352, NotificationLevel.Info, scenarioID, timeStep);
+					return NewPostCalculationUserNotification(MessageKeys.GenericEngineIllegalTwoHeadPumpPatternCalculationUserNotification, 41352, NotificationLevel.Information, scenarioID, timeStep);
 				case 2:
 					return NewPostCalculationUserNotification(MessageKeys.GenericEngineTankHeadBelowMinimumCalculationUserNotification, 41353, NotificationLevel.Warning, scenarioID, timeStep);
 				case 3:
-					return NewPostCalculationUserNotification(MessageKeys.GenericEngineTankHeadAboveMaximumCalculationUserNotification, 41354, NotificationLevel.Info, scenarioID, timeStep);
+					return NewPostCalculationUserNotification(MessageKeys.GenericEngineTankHeadAboveMaximumCalculationUserNotification, 41354, NotificationLevel.Information, scenarioID, timeStep);
 				case 4:
-					return NewPostCalculationUserNotification(MessageKeys.GenericEngineSystemIsDisconnectedCalculationUserNotification, 41355, NotificationLevel.Severe, scenarioID, timeStep);
+					return NewPostCalculationUserNotification(MessageKeys.GenericEngineSystemIsDisconnectedCalculationUserNotification, 41355, NotificationLevel.Error, scenarioID, timeStep);
 				case 5:
-					return NewPostCalculationUserNotification(MessageKeys.GenericEngineAddedFixedflowTankCalculationUserNotification, 41356, NotificationLevel.Info, scenarioID, timeStep);
+					return NewPostCalculationUserNotification(MessageKeys.GenericEngineAddedFixedflowTankCalculationUserNotification, 41356, NotificationLevel.Information, scenarioID, timeStep);
 				case 6:
-					return NewPostCalculationUserNotification(MessageKeys.HcpInfoConvergedButOutOfToleranceCalculationUserNotification, 41767, NotificationLevel.Info, scenarioID, timeStep);
+					return NewPostCalculationUserNotification(MessageKeys.HcpInfoConvergedButOutOfToleranceCalculationUserNotification, 41767, NotificationLevel.Information, scenarioID, timeStep);
 				case 7:
-					return NewPostCalculationUserNotification(MessageKeys.HcpInfoNegativeHeadCalculationUserNotification, 41791, NotificationLevel.Info, scenarioID, timeStep);
+					return NewPostCalculationUserNotification(MessageKeys.HcpInfoNegativeHeadCalculationUserNotification, 41791, NotificationLevel.Information, scenarioID, timeStep);
 				case 8:
 					return NewPostCalculationUserNotification(MessageKeys.HcpInfoPumpTooLowCalculationUserNotification, 41797, NotificationLevel.Warning, scenarioID, timeStep);
 				case 9:
@@ -186,11 +186,11 @@ namespace Syrofen.Calculations.Pressure.Domain
 				case 25:
 					return NewPostCalculationUserNotification(MessageKeys.HcpInfoRuleOutOfRangeCalculationUserNotification, 41828, NotificationLevel.Warning, scenarioID, timeStep);
 				case 26:
-					return NewPostCalculationUserNotification(MessageKeys.HcpInfoClosedFlowCloseRuleInvokedCalculationUserNotification, 41829, NotificationLevel.Severe, scenarioID, timeStep);
+					return NewPostCalculationUserNotification(MessageKeys.HcpInfoClosedFlowCloseRuleInvokedCalculationUserNotification, 41829, NotificationLevel.Error, scenarioID, timeStep);
 				case 27:
 					return NewPostCalculationUserNotification(MessageKeys.HcpInfoTankFillingCalculationUserNotification, 41839, NotificationLevel.Warning, scenarioID, timeStep);
 				case 28:
-					return NewPostCalculationUserNotification(MessageKeys.HcpInfoTankEmptyingCalculationUserNotification, 41841, NotificationLevel.Info, scenarioID, timeStep);
+					return NewPostCalculationUserNotification(MessageKeys.HcpInfoTankEmptyingCalculationUserNotification, 41841, NotificationLevel.Information, scenarioID, timeStep);
 				case 29:
 					return NewPostCalculationUserNotification(MessageKeys.HcpInfoPbvDisconnectedDueToPumpCalculationUserNotification, 41844, NotificationLevel.Warning, scenarioID, timeStep);
 				case 30:
@@ -216,7 +216,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 				case 40:
 					return NewPostCalculationUserNotification(MessageKeys.HcpInfoFcvFlowOutOfBoundsDueToPumpCalculationUserNotification, 41876, NotificationLevel.Warning, scenarioID, timeStep);
 				case 41:
-					return NewPostCalculationUserNotification(MessageKeys.HcpInfoTankResetCalculationUserNotification, 41877, NotificationLevel.Info, scenarioID, timeStep);
+					return NewPostCalculationUserNotification(MessageKeys.HcpInfoTankResetCalculationUserNotification, 41877, NotificationLevel.Information, scenarioID, timeStep);
 				case 42:
 					// The calculation options ID for this scenario's engine stands in for the
 					// element ID on this notification.
@@ -224,7 +224,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 					return NewPostCalculationUserNotification(calcOptionsID, MessageKeys.HcpInfoShortPipeMayBeCausingInvalidVelocitiesCalculationUserNotification, 41889, NotificationLevel.Warning, scenarioID, timeStep);
 				case 43:
 					System.Enum pressureKey = this.GetPressureBelowZeroMessageKey();
-					IUserNotification aUserNote = new CalculationUserNotification( -1, NotificationLevel.Info, pressureKey.ToString(), "GenericEngineSource", -1, GetPressureBelowZeroMessageHelpID(), scenarioID, formatObjects, units, formatter, timeStep);
+					IUserNotification aUserNote = new CalculationUserNotification( -1, NotificationLevel.Information, pressureKey.ToString(), "GenericEngineSource", -1, GetPressureBelowZeroMessageHelpID(), scenarioID, formatObjects, units, formatter, timeStep);
 					// This is the only notification built here with sub-notifications.
 					// GetSubNotificationsForMessageKey supplies them for the same message key.
 					aUserNote.HasSubUserNotifications = true;
@@ -243,9 +243,9 @@ namespace Syrofen.Calculations.Pressure.Domain
 					warningUserNote.HasSubUserNotifications = false;
 					return warningUserNote;
 				case 45:
-					return NewPostCalculationUserNotification(MessageKeys.HcpInfoPbvFlowOutOfBoundsCalculationUserNotification, 41905, NotificationLevel.Info, scenarioID, timeStep);
+					return NewPostCalculationUserNotification(MessageKeys.HcpInfoPbvFlowOutOfBoundsCalculationUserNotification, 41905, NotificationLevel.Information, scenarioID, timeStep);
 				case 46:
-					return NewPostCalculationUserNotification(MessageKeys.HcpInfoPbvNotResolvingCalculationUserNotification, 41909, NotificationLevel.Info, scenarioID, timeStep);
+					return NewPostCalculationUserNotification(MessageKeys.HcpInfoPbvNotResolvingCalculationUserNotification, 41909, NotificationLevel.Information, scenarioID, timeStep);
 				case 47:
 					return NewPostCalculationUserNotification(MessageKeys.HcpInfoTankHeadGreaterThanPlevCalculationUserNotification, 41911, NotificationLevel.Warning, scenarioID, timeStep);
 				case 48:
@@ -261,15 +261,15 @@ namespace Syrofen.Calculations.Pressure.Domain
 				case 53:
 					return NewPostCalculationUserNotification(MessageKeys.HcpInfoTcvBelowMinimumCalculationUserNotification, 41926, NotificationLevel.Warning, scenarioID, timeStep);
 				case 54:
-					return NewPostCalculationUserNotification(MessageKeys.HcpInfoTcvHigherCalculationHgrdCalculationUserNotification, 41928, NotificationLevel.Info, scenarioID, timeStep);
+					return NewPostCalculationUserNotification(MessageKeys.HcpInfoTcvHigherCalculationHgrdCalculationUserNotification, 41928, NotificationLevel.Information, scenarioID, timeStep);
 				case 55:
 					return NewPostCalculationUserNotification(MessageKeys.HcpInfoUsvBelowMinHgrdCalculationUserNotification, 41936, NotificationLevel.Warning, scenarioID, timeStep);
 				case 56:
 					return NewPostCalculationUserNotification(MessageKeys.HcpInfoUsvLowerCalculationHgrdCalculationUserNotification, 41937, NotificationLevel.Warning, scenarioID, timeStep);
 				case 57:
-					return NewPostCalculationUserNotification(MessageKeys.HcpInfoPumpHasBadPumpingOperationCrashedLoadCalculationUserNotification, 41956, NotificationLevel.Severe, scenarioID, timeStep);
+					return NewPostCalculationUserNotification(MessageKeys.HcpInfoPumpHasBadPumpingOperationCrashedLoadCalculationUserNotification, 41956, NotificationLevel.Error, scenarioID, timeStep);
 				case 58:
-					return NewPostCalculationUserNotification(MessageKeys.HcpInfoPumpHasBadPumpingOperationCalculationUserNotification, 41937, NotificationLevel.Severe, scenarioID, timeStep);
+					return NewPostCalculationUserNotification(MessageKeys.HcpInfoPumpHasBadPumpingOperationCalculationUserNotification, 41937, NotificationLevel.Error, scenarioID, timeStep);
 			}
 
 			// Null marks a flag ID with no notification, including the cases that only break.
@@ -564,13 +564,13 @@ namespace Syrofen.Calculations.Pressure.Domain
 					switch(state)
 					{
 						case ElementStates.Closed:
-							m_StatusMessageList.Add(new CalculationUserNotification(this.GetTankType(), NotificationLevel.None, MessageKeys.PressureTankIsClosed.ToString(), "PressureEngineStatusMessages", tankID, ((int)MessageKeys.PressureTankIsClosed).ToString(), scenarioID, formatObjects, units, formatter, timeStep));
+							m_StatusMessageList.Add(new CalculationUserNotification(this.GetTankType(), NotificationLevel.Status, MessageKeys.PressureTankIsClosed.ToString(), "PressureEngineStatusMessages", tankID, ((int)MessageKeys.PressureTankIsClosed).ToString(), scenarioID, formatObjects, units, formatter, timeStep));
 							break;
 						case ElementStates.Filling:
-							m_StatusMessageList.Add(new CalculationUserNotification(this.GetTankType(), NotificationLevel.None, MessageKeys.PressureTankIsFilling.ToString(), "PressureEngineStatusMessages", tankID, ((int)MessageKeys.PressureTankIsFilling).ToString(), scenarioID, formatObjects, units, formatter, timeStep));
+							m_StatusMessageList.Add(new CalculationUserNotification(this.GetTankType(), NotificationLevel.Status, MessageKeys.PressureTankIsFilling.ToString(), "PressureEngineStatusMessages", tankID, ((int)MessageKeys.PressureTankIsFilling).ToString(), scenarioID, formatObjects, units, formatter, timeStep));
 							break;
 						case ElementStates.Emptying:
-							m_StatusMessageList.Add(new CalculationUserNotification(this.GetTankType(), NotificationLevel.None, MessageKeys.PressureTankIsEmptying.ToString(), "PressureEngineStatusMessages", tankID, ((int)MessageKeys.PressureTankIsEmptying).ToString(), scenarioID, formatObjects, units, formatter,timeStep));
+							m_StatusMessageList.Add(new CalculationUserNotification(this.GetTankType(), NotificationLevel.Status, MessageKeys.PressureTankIsEmptying.ToString(), "PressureEngineStatusMessages", tankID, ((int)MessageKeys.PressureTankIsEmptying).ToString(), scenarioID, formatObjects, units, formatter,timeStep));
 							break;
 					}
 				}
@@ -596,13 +596,13 @@ namespace Syrofen.Calculations.Pressure.Domain
 					switch(state)
 					{
 						case ElementStates.ClosedTemporarily:
-							m_StatusMessageList.Add(new CalculationUserNotification(0, NotificationLevel.None, MessageKeys.PressureElementIsTemporarilyClosed.ToString(), "PressureEngineStatusMessages", linkID, ((int)MessageKeys.PressureElementIsTemporarilyClosed).ToString(), scenarioID, formatObjects, units, formatter, timeStep));
+							m_StatusMessageList.Add(new CalculationUserNotification(0, NotificationLevel.Status, MessageKeys.PressureElementIsTemporarilyClosed.ToString(), "PressureEngineStatusMessages", linkID, ((int)MessageKeys.PressureElementIsTemporarilyClosed).ToString(), scenarioID, formatObjects, units, formatter, timeStep));
 							break;
 						case ElementStates.Closed:
-							m_StatusMessageList.Add(new CalculationUserNotification(0, NotificationLevel.None, MessageKeys.PressureElementIsClosed.ToString(), "PressureEngineStatusMessages", linkID, ((int)MessageKeys.PressureElementIsClosed).ToString(), scenarioID, formatObjects, units, formatter, timeStep));
+							m_StatusMessageList.Add(new CalculationUserNotification(0, NotificationLevel.Status, MessageKeys.PressureElementIsClosed.ToString(), "PressureEngineStatusMessages", linkID, ((int)MessageKeys.PressureElementIsClosed).ToString(), scenarioID, formatObjects, units, formatter, timeStep));
 							break;
 						case ElementStates.Active:
-							m_StatusMessageList.Add(new CalculationUserNotification(0, NotificationLevel.None, MessageKeys.PressureElementIsActive.ToString(), "PressureEngineStatusMessages", linkID, ((int)MessageKeys.PressureElementIsActive).ToString(), scenarioID, formatObjects, units, formatter, timeStep));
+							m_StatusMessageList.Add(new CalculationUserNotification(0, NotificationLevel.Status, MessageKeys.PressureElementIsActive.ToString(), "PressureEngineStatusMessages", linkID, ((int)MessageKeys.PressureElementIsActive).ToString(), scenarioID, formatObjects, units, formatter, timeStep));
 							break;
 					}
 				}
@@ -617,21 +617,21 @@ namespace Syrofen.Calculations.Pressure.Domain
 			switch(linktype)
 			{
 				case LinkTypes.Pipe:
-					return ( int )StandardDomainElementType.ePressurePipe;
+					return ( int )DomainElementType.IdahoPipeElementManager;
 				case LinkTypes.Pump:
-					return ( int )StandardDomainElementType.ePressurePump;
+					return ( int )DomainElementType.StandardPumpElementManager;
 				case LinkTypes.PRV:
-					return ( int )StandardDomainElementType.ePressurePressureReducingValve;
+					return ( int )DomainElementType.PRVElementManager;
 				case LinkTypes.PSV:
-					return ( int )StandardDomainElementType.ePressurePressureSustainingValve;
+					return ( int )DomainElementType.PSVElementManager;
 				case LinkTypes.PBV:
-					return ( int )StandardDomainElementType.ePressurePressureBreakerValve;
+					return ( int )DomainElementType.PBVElementManager;
 				case LinkTypes.FCV:
-					return ( int )StandardDomainElementType.ePressureFlowControlValve;
+					return ( int )DomainElementType.FCVElementManager;
 				case LinkTypes.TCV:
-					return ( int )StandardDomainElementType.ePressureThrottleControlValve;
+					return ( int )DomainElementType.TCVElementManager;
 				case LinkTypes.GPV:
-					return ( int )StandardDomainElementType.ePressureGeneralPurposeValve;
+					return ( int )DomainElementType.GPVElementManager;
 				default:
 					return 0;
 			}
@@ -639,12 +639,12 @@ namespace Syrofen.Calculations.Pressure.Domain
 
 		protected virtual int GetReservoirType()
 		{
-			return ( int )StandardDomainElementType.ePressureReservoir;
+			return ( int )DomainElementType.IdahoReservoirElementManager;
 		}
 
 		protected virtual int GetTankType()
 		{
-			return ( int )StandardDomainElementType.ePressureTank;
+			return ( int )DomainElementType.IdahoTankElementManager;
 		}
 
 		protected virtual System.Enum GetReservoirClosedMessageKey()
@@ -732,7 +732,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 			System.Enum tempEnum = messageKey;			
 			// The level argument is not used, so every notification from these helpers has level
 			// None.
-			userNote = new CalculationUserNotification( domainElementType, NotificationLevel.None, tempEnum.ToString(), sourceKey, elementID, keyMapID, scenarioID, formatObjects, units, formatter, timeStep);
+			userNote = new CalculationUserNotification( domainElementType, NotificationLevel.Status, tempEnum.ToString(), sourceKey, elementID, keyMapID, scenarioID, formatObjects, units, formatter, timeStep);
 			userNote.HasSubUserNotifications = false;
 			list.Add(userNote);
 		}
@@ -740,7 +740,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 		{
 			IUserNotification userNote;
 			System.Enum tempEnum = messageKey;
-			userNote = new CalculationUserNotification( domainElementType, NotificationLevel.None, tempEnum.ToString(), sourceKey, elementID, keyMapID, scenarioID, objects, units, formatters, timeStep);
+			userNote = new CalculationUserNotification( domainElementType, NotificationLevel.Status, tempEnum.ToString(), sourceKey, elementID, keyMapID, scenarioID, objects, units, formatters, timeStep);
 				userNote.HasSubUserNotifications = false;
 			list.Add(userNote);
 		}
@@ -761,7 +761,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 				if(linkID != 0 && nodeID != 0)
 				{
 					formatObjects = new object[4]{GetElementTypeString(linkID),GetElementLabel(linkID),GetElementTypeString(nodeID),GetElementLabel(nodeID)};
-					AddCalcNotificationTo(m_StatusMessageList, this.GetGemsTypeFromEpaType(m_Reader.GetLinkTypeForNodeControlActionStatus(timeStepInSeconds, i)), NotificationLevel.None, MessageKeys.PressureLinkChangedByNodeControl, "PressureEngineStatusMessages", linkID, ((int)MessageKeys.PressureLinkChangedByNodeControl).ToString(), scenarioID, formatObjects, units, formatter, timeStep);				
+					AddCalcNotificationTo(m_StatusMessageList, this.GetGemsTypeFromEpaType(m_Reader.GetLinkTypeForNodeControlActionStatus(timeStepInSeconds, i)), NotificationLevel.Status, MessageKeys.PressureLinkChangedByNodeControl, "PressureEngineStatusMessages", linkID, ((int)MessageKeys.PressureLinkChangedByNodeControl).ToString(), scenarioID, formatObjects, units, formatter, timeStep);				
 				}
 			}
 		}
@@ -782,7 +782,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 					ElementStates newState = m_Reader.GetNewLinkStatusForStatusChange(timeStepInSeconds,i);
 
 					formatObjects = new object[4]{GetElementTypeString(linkID),GetElementLabel(linkID),GetStatusString(oldState),GetStatusString(newState)};
-					AddCalcNotificationTo(m_StatusMessageList, GetGemsTypeFromEpaType(m_Reader.GetLinkTypeForLinkStatusChange(timeStepInSeconds, i)), NotificationLevel.None, MessageKeys.PressureLinkStatusChange, "PressureEngineStatusMessages", linkID, ((int)MessageKeys.PressureLinkStatusChange).ToString(), scenarioID, formatObjects, units, formatter, timeStep);
+					AddCalcNotificationTo(m_StatusMessageList, GetGemsTypeFromEpaType(m_Reader.GetLinkTypeForLinkStatusChange(timeStepInSeconds, i)), NotificationLevel.Status, MessageKeys.PressureLinkStatusChange, "PressureEngineStatusMessages", linkID, ((int)MessageKeys.PressureLinkStatusChange).ToString(), scenarioID, formatObjects, units, formatter, timeStep);
 				}
 			}
 		}
@@ -803,7 +803,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 					ElementStates newState = m_Reader.GetNewLinkStatusForLinkStatusChange(timeStepInSeconds,i);
 
 					formatObjects = new object[4]{GetElementTypeString(linkID),GetElementLabel(linkID),GetStatusString(oldState),GetStatusString(newState)};
-					AddCalcNotificationTo(m_StatusMessageList, GetGemsTypeFromEpaType(m_Reader.GetLinkTypeForLinkStatusChange(timeStepInSeconds, i)), NotificationLevel.None, MessageKeys.PressureLinkStatusChange, "PressureEngineStatusMessages", linkID, ((int)MessageKeys.PressureLinkStatusChange).ToString(), scenarioID, formatObjects, units, formatter, timeStep);
+					AddCalcNotificationTo(m_StatusMessageList, GetGemsTypeFromEpaType(m_Reader.GetLinkTypeForLinkStatusChange(timeStepInSeconds, i)), NotificationLevel.Status, MessageKeys.PressureLinkStatusChange, "PressureEngineStatusMessages", linkID, ((int)MessageKeys.PressureLinkStatusChange).ToString(), scenarioID, formatObjects, units, formatter, timeStep);
 				}
 			}
 		}
@@ -826,7 +826,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 				if(linkID != 0)
 				{
 					formatObjects = new object[2]{GetElementTypeString(linkID),GetElementLabel(linkID)};
-					AddCalcNotificationTo(m_StatusMessageList, GetGemsTypeFromEpaType(m_Reader.GetLinkTypeForTimeControlActionStatus(timeStepInSeconds, i)), NotificationLevel.None, MessageKeys.PressureLinkChangedByTimeControl, "PressureEngineStatusMessages", linkID,  ((int)MessageKeys.PressureLinkChangedByTimeControl).ToString(), scenarioID, formatObjects, units, formatter, timeStep);
+					AddCalcNotificationTo(m_StatusMessageList, GetGemsTypeFromEpaType(m_Reader.GetLinkTypeForTimeControlActionStatus(timeStepInSeconds, i)), NotificationLevel.Status, MessageKeys.PressureLinkChangedByTimeControl, "PressureEngineStatusMessages", linkID,  ((int)MessageKeys.PressureLinkChangedByTimeControl).ToString(), scenarioID, formatObjects, units, formatter, timeStep);
 				}
 			}
 		
@@ -840,7 +840,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 				{
 					// Changed By Rule
 					formatObjects = new object[2]{GetElementTypeString(linkID),GetElementLabel(linkID)};
-					AddCalcNotificationTo(m_StatusMessageList, GetGemsTypeFromEpaType(m_Reader.GetLinkTypeForChangedByRule(timeStepInSeconds, i)), NotificationLevel.None, MessageKeys.PressureLinkChangedByRule, "PressureEngineStatusMessages", linkID,  ((int)MessageKeys.PressureLinkChangedByRule).ToString(), scenarioID, formatObjects, units, formatter, timeStep);
+					AddCalcNotificationTo(m_StatusMessageList, GetGemsTypeFromEpaType(m_Reader.GetLinkTypeForChangedByRule(timeStepInSeconds, i)), NotificationLevel.Status, MessageKeys.PressureLinkChangedByRule, "PressureEngineStatusMessages", linkID,  ((int)MessageKeys.PressureLinkChangedByRule).ToString(), scenarioID, formatObjects, units, formatter, timeStep);
 				}
 			}
 		}

@@ -629,7 +629,7 @@ namespace Syrofen.Calculations.Pressure.Domain
                                 // 41849 and 41876 are kept. The kept ones are re-tagged with the
                                 // flushing event ID as their element, so they can be told apart in
                                 // the combined list.
-                                if (notif.Level != NotificationLevel.Info && notif.MessageId != 41849 && notif.MessageId != 41876)
+                                if (notif.Level != NotificationLevel.Information && notif.MessageId != 41849 && notif.MessageId != 41876)
                                     eventNotification.RemoveAt(j);
                                 else
                                     notif.ElementId = this.m_activeFlushingEventID;
