@@ -101,6 +101,14 @@ namespace Syrofen.Calculations.Pressure.Domain
         }
         #endregion Constructor
 
+        /// <summary>
+        /// A value at one time step is that step's entry of the element's values over time.
+        /// </summary>
+        public override object GetValue(int elementID, int scenarioID, string fieldTypeName, int timeStep)
+        {
+            return GetValuesOverTime(elementID, scenarioID, fieldTypeName).GetValue(timeStep);
+        }
+
         public override IDictionary GetValues(HmIDCollection domainElementTypeIDs, int scenarioID, string fieldTypeName, int timeStep)
         {
             HmIDCollection    desiredRecordIDs = ((ResultDataConnectionBase)ResultDataConnection).ElementIDs(domainElementTypeIDs);
