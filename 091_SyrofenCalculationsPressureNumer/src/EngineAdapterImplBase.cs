@@ -10,7 +10,8 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 	/// <summary>
 	/// The back end behind EngineAdapter: each engine call of the front end reaches the native
 	/// pressure engine through here. The native engine itself is outside this program; its stand-in
-	/// (Native/PressureEngineNative.cs) keeps the values that a model load sets and refuses to solve.
+	/// (Native/PressureEngineNative.cs) keeps the values that a model load sets; its hydraulic solve
+	/// (Native/PressureEngineSolver.cs) solves small pipe networks, and it refuses the other runs.
 	/// </summary>
 	public abstract class EngineAdapterImplBase
 	{
@@ -24,6 +25,11 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 		private readonly Dictionary<string, string> m_featureData = new Dictionary<string, string>();
 
 		internal PressureEngineNative Engine { get { return m_engine; } }
+
+		private PressureEngineSolver m_solver;
+
+		/// <summary>The hydraulic solve of the open hydraulic engine (opened on first use).</summary>
+		private PressureEngineSolver Solver { get { return m_solver ?? (m_solver = new PressureEngineSolver(m_engine)); } }
 
 		protected EngineAdapter PressureEngine { get { return m_pressureEngine; } }
 
@@ -119,16 +125,16 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 		public virtual PressureEngineTimeStatisticsFlag StatisticsFlag { get { return Engine.Get<PressureEngineTimeStatisticsFlag>("StatisticsFlag", 0); } set { Engine.Set("StatisticsFlag", 0, value); } }
 		public virtual bool IsReportTimeStep { get { return Engine.Get<bool>("IsReportTimeStep", 0); } }
 		public virtual void AddOperationalTimeStep(int timeFromStart) { Engine.Call("AddOperationalTimeStep"); }
-		public virtual int GetNextHydraulicTimeStep() { TestEngineErrorCode(Engine.Refuse("GetNextHydraulicTimeStep")); return default(int); }
-		public virtual void OpenHydraulicEngine() { TestEngineErrorCode(Engine.Refuse("OpenHydraulicEngine")); }
+		public virtual int GetNextHydraulicTimeStep() { return Solver.NextStep(); }
+		public virtual void OpenHydraulicEngine() { m_solver = new PressureEngineSolver(m_engine); }
 		public virtual void CloseHydraulicEngine() { Engine.Call("CloseHydraulicEngine"); }
-		public virtual unsafe int RunSingleHydraulicTimeStep(bool* isBalanced) { TestEngineErrorCode(Engine.Refuse("RunSingleHydraulicTimeStep")); return default(int); }
-		public virtual int RunSingleHydraulicTimeStep() { TestEngineErrorCode(Engine.Refuse("RunSingleHydraulicTimeStep")); return default(int); }
-		public virtual int RunSingleHydraulicTimeStepEx() { TestEngineErrorCode(Engine.Refuse("RunSingleHydraulicTimeStepEx")); return default(int); }
-		public virtual void InitializeHydraulicEngine(short saveFlag) { TestEngineErrorCode(Engine.Refuse("InitializeHydraulicEngine")); }
-		public virtual void InitializeHydraulicsOnly() { TestEngineErrorCode(Engine.Refuse("InitializeHydraulicsOnly")); }
-		public virtual void InitializeHydraulicEngineEx(short resetStatistics, short initializeFlows, short saveHydraulics) { TestEngineErrorCode(Engine.Refuse("InitializeHydraulicEngineEx")); }
-		public virtual void SolveHydraulicEngine() { TestEngineErrorCode(Engine.Refuse("SolveHydraulicEngine")); }
+		public virtual unsafe int RunSingleHydraulicTimeStep(bool* isBalanced) { int time = RunSingleHydraulicTimeStep(); *isBalanced = true; return time; }
+		public virtual int RunSingleHydraulicTimeStep() { TestEngineErrorCode(Solver.SolveStep()); return Solver.Time; }
+		public virtual int RunSingleHydraulicTimeStepEx() { return RunSingleHydraulicTimeStep(); }
+		public virtual void InitializeHydraulicEngine(short saveFlag) { TestEngineErrorCode(Solver.Initialize()); }
+		public virtual void InitializeHydraulicsOnly() { TestEngineErrorCode(Solver.Initialize()); }
+		public virtual void InitializeHydraulicEngineEx(short resetStatistics, short initializeFlows, short saveHydraulics) { TestEngineErrorCode(Solver.Initialize()); }
+		public virtual void SolveHydraulicEngine() { InitializeHydraulicsOnly(); do { RunSingleHydraulicTimeStep(); } while (GetNextHydraulicTimeStep() > 0); }
 		public virtual void SaveHydraulicEngine() { TestEngineErrorCode(Engine.Refuse("SaveHydraulicEngine")); }
 		public virtual void UseIntermediateOutputFile(string OutputFileName) { Engine.Call("UseIntermediateOutputFile"); }
 		public virtual void SaveIntermediateOutputFile(string OutputFileName) { Engine.Call("SaveIntermediateOutputFile"); }

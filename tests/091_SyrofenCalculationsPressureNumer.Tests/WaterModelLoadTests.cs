@@ -42,6 +42,15 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine.Tests
             Edit(pipes, "Physical_PipeDiameter", "Physical", m_pipe, 0.3);
             Edit(pipes, "Physical_IsUserDefinedLength", "Physical", m_pipe, true);
             Edit(pipes, "Physical_UserDefinedLength", "Physical", m_pipe, 1000.0);
+
+            IDomainElementManager junctions = m_dataSet.DomainElementManager((int)DomainElementType.IdahoJunctionElementManager);
+            IEditField demands = (IEditField)junctions.DomainElementField("DemandCollection", "Demand");
+            ICollectionFieldListManager list = (ICollectionFieldListManager)demands.GetValue(m_junction);
+            int row = list.Add();
+            ((IEditField)list.Field("DemandCollection_BaseFlow")).SetValue(row, 0.01);
+            int pattern = m_dataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager).Add();
+            ((IEditField)list.Field("DemandCollection_DemandPattern")).SetValue(row, pattern);
+            demands.SetValue(m_junction, list);
         }
 
         private int Add(DomainElementType type, double elevation)
@@ -59,10 +68,11 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine.Tests
         }
 
         // Validating, the adapter loads every element of the model (nodes labelled with their
-        // element IDs, the pipe between them with its diameter and length); the engine itself is
-        // the stand-in, so solving ends with the engine's failure.
+        // element IDs, the pipe between them with its diameter, length and roughness, the junction's
+        // demand); the engine solves each hydraulic step: the pipe carries the demand (in cubic metres
+        // a day) and loses head by Hazen-Williams (C 130 by default).
         [Fact]
-        public void TheModelLoadsAndTheEngineFailsToSolve()
+        public void TheModelLoadsAndIsSolvedForItsHeadsAndFlows()
         {
             EngineAdapter engine = new EngineAdapter();
             GenericNumericalEngineInput input = new GenericNumericalEngineInput(m_dataSet);
@@ -72,15 +82,24 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine.Tests
             Assert.Equal(2, engine.NodeCount);
             int junction = engine.GetNodeIndex(m_junction.ToString());
             int reservoir = engine.GetNodeIndex(m_reservoir.ToString());
-            Assert.Equal(50.0, engine.Elevation(junction), 6);
             int pipe = engine.GetLinkIndex(m_pipe.ToString());
             int start = 0, stop = 0;
             engine.GetEndNodeIndexes(pipe, ref start, ref stop);
             Assert.Equal(new[] { reservoir, junction }, new[] { start, stop });
-            Assert.Equal(1000.0, engine.Length(pipe), 6);
 
-            EngineFatalErrorException error = Assert.Throws<EngineFatalErrorException>(() => engine.OpenHydraulicEngine());
-            Assert.Equal((int)MessageKeys.PressureEngineCannotSolveNetworkHydraulicEquations, (int)Enum.Parse(typeof(MessageKeys), error.UserNotifications[0].MessageKey));
+            engine.OpenHydraulicEngine();
+            engine.InitializeHydraulicEngine(false);
+            Assert.Equal(0, engine.RunSingleHydraulicTimeStep());
+
+            double headloss = 10.667 * 1000.0 / (Math.Pow(130.0, 1.852) * Math.Pow(0.3, 4.871)) * Math.Pow(0.01, 1.852);
+            Assert.Equal(864.0, engine.Flow(pipe), 3);
+            Assert.Equal(100.0, engine.TotalHead(reservoir), 6);
+            Assert.Equal(100.0 - headloss, engine.TotalHead(junction), 4);
+            Assert.Equal(50.0 - headloss, engine.Pressure(junction), 4);
+            // The run is an extended period (the calculation options' defaults: 24 hours in hourly steps).
+            Assert.Equal(3600, engine.GetNextHydraulicTimeStep());
+            Assert.Equal(3600, engine.RunSingleHydraulicTimeStep());
+            engine.CloseHydraulicEngine();
         }
 
         // A run (not a validation) needs a licence that allows analysis; no licence is had here.

@@ -1,8 +1,9 @@
 // Stand-in: the native pressure engine (the hydraulic and water-quality solver behind
 // EngineAdapterImplBase, with its global engine arrays and extended EN calls). The engine is an
 // outside program that no registry serves in the form the adapters call. This stand-in keeps the
-// values that loading a model sets, per element index, and answers them back; it solves nothing:
-// every hydraulic, quality, fire-flow or flushing run ends with the engine's failure code.
+// values that loading a model sets, per element index, and answers them back. Its hydraulic solve
+// (PressureEngineSolver.cs) solves small pipe networks; a network it cannot solve, and every
+// quality, fire-flow or flushing run, ends with the engine's failure code.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
