@@ -1,8 +1,9 @@
 // Stand-in: the native pressure engine (the hydraulic and water-quality solver behind
 // EngineAdapterImplBase, with its global engine arrays and extended EN calls). The engine is an
 // outside program that no registry serves in the form the adapters call. This stand-in keeps the
-// values that loading a model sets, per element index, and answers them back; it solves nothing:
-// every hydraulic, quality, fire-flow or flushing run ends with the engine's failure code.
+// values that loading a model sets, per element index, and answers them back. Its hydraulic solve
+// (PressureEngineSolver.cs) solves small pipe networks; a network it cannot solve, and every
+// quality, fire-flow or flushing run, ends with the engine's failure code.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -26,6 +27,30 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 		internal void Set(string name, int index, object value) { m_values[new KeyValuePair<string, int>(name, index)] = value; }
 
 		internal void Call(string name) { m_calls.Add(name); }
+
+		private readonly Dictionary<string, int> m_nodeIndexes = new Dictionary<string, int>();
+		private readonly Dictionary<string, int> m_linkIndexes = new Dictionary<string, int>();
+
+		/// <summary>Gives an engine node (1-based index) its label.</summary>
+		internal void AddNode(int index, string label)
+		{
+			m_nodeIndexes[label] = index;
+			Set("GetNodeLabel", index, label);
+			Set("NodeCount", 0, Math.Max(index, Get<int>("NodeCount", 0)));
+		}
+
+		/// <summary>Gives an engine link (1-based index) its label.</summary>
+		internal void AddLink(int index, string label)
+		{
+			m_linkIndexes[label] = index;
+			Set("GetLinkLabel", index, label);
+			Set("LinkCount", 0, Math.Max(index, Get<int>("LinkCount", 0)));
+		}
+
+		/// <summary>The index of a labelled node or link; 0 where the engine has no such label.</summary>
+		internal int NodeIndex(string label) { int index; return m_nodeIndexes.TryGetValue(label, out index) ? index : 0; }
+
+		internal int LinkIndex(string label) { int index; return m_linkIndexes.TryGetValue(label, out index) ? index : 0; }
 
 		internal IList<string> Calls { get { return m_calls; } }
 
