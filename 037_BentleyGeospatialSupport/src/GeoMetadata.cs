@@ -2,6 +2,7 @@ using System;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Standards;
+using Bentley.Exceptions;
 
 namespace Bentley.Geospatial.Support
 {

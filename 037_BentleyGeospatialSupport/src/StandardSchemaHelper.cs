@@ -1,6 +1,6 @@
 using System;
 using Bentley.ECObjects;
-using Bentley.ECObjects.ECObjectsException;
+using static Bentley.ECObjects.ECObjectsException;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.XML;
 using Bentley.Exceptions;

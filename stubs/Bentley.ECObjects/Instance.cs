@@ -11,6 +11,13 @@ namespace Bentley.ECObjects.Instance
 {
     public interface IECPropertyValue
     {
+        bool IsPrimitive { get; }
+        bool IsStruct { get; }
+        bool IsArray { get; }
+        void SetToNull();
+        bool TryGetNativeValue(out object value);
+        bool TryGetStringValue(out string value);
+
         string AccessString { get; }
         bool IsNull { get; }
         string StringValue { get; set; }
@@ -25,21 +32,16 @@ namespace Bentley.ECObjects.Instance
     }
 
     /// <summary>An instance enumerates its property values.</summary>
-    public interface IECInstance : IEnumerable<IECPropertyValue>
+    public interface IECInstance : IECNamedValueContainer
     {
         string InstanceId { get; set; }
         IECClass ClassDefinition { get; }
 
-        /// <summary>The value of that property, or null when the instance has none.</summary>
-        IECPropertyValue GetPropertyValue(string accessString);
-
-        void SetAsString(string accessString, string value);
-
-        /// <summary>The value of that property; made (null) on first use.</summary>
-        IECPropertyValue this[string accessString] { get; }
+        /// <summary>The property's value as text; null when it is null or missing.</summary>
+        string GetAsString(string accessString);
     }
 
-    public class StandaloneECInstance : IECInstance
+    public partial class StandaloneECInstance : IECInstance
     {
         private readonly List<ECPropertyValue> m_values = new List<ECPropertyValue>();
 
@@ -54,6 +56,12 @@ namespace Bentley.ECObjects.Instance
 
         public IECPropertyValue GetPropertyValue(string accessString)
         {
+            int dot = accessString.IndexOf('.');
+            if (dot > 0)
+            {
+                IECStructValue structValue = GetPropertyValue(accessString.Substring(0, dot)) as IECStructValue;
+                return structValue == null ? null : structValue.GetPropertyValue(accessString.Substring(dot + 1));
+            }
             return m_values.Find(v => v.AccessString == accessString);
         }
 
@@ -70,12 +78,18 @@ namespace Bentley.ECObjects.Instance
         {
             get
             {
+                int dot = accessString.IndexOf('.');
+                if (dot > 0)
+                {
+                    IECStructValue structValue = this[accessString.Substring(0, dot)] as IECStructValue;
+                    return structValue == null ? null : structValue[accessString.Substring(dot + 1)];
+                }
                 ECPropertyValue propertyValue = m_values.Find(v => v.AccessString == accessString);
                 if (propertyValue == null)
                 {
                     ECClass ecClass = ClassDefinition as ECClass;
                     IECProperty property = ecClass == null ? null : ecClass.GetProperty(accessString);
-                    propertyValue = new ECPropertyValue(accessString, null) { Property = property, Instance = this };
+                    propertyValue = ECPropertyValue.Create(accessString, property, this);
                     m_values.Add(propertyValue);
                 }
                 return propertyValue;
@@ -94,9 +108,9 @@ namespace Bentley.ECObjects.Instance
         }
     }
 
-    internal class ECPropertyValue : IECPropertyValue
+    internal partial class ECPropertyValue : IECPropertyValue
     {
-        private object m_value;
+        protected object m_value;
 
         public ECPropertyValue(string accessString, string value)
         {

@@ -17,7 +17,7 @@ namespace Bentley.ECObjects.Lightweight
 
     public delegate LWIsNullReturnValue IsNullDelegate(object instanceData, object propertyData, int arrayIndex, IECPropertyValue propVal);
 
-    public abstract class LightweightType : IECType
+    public abstract partial class LightweightType : IECType
     {
         public abstract string Name { get; }
         internal abstract object GetValue(object instanceData, object propertyData, IECPropertyValue propVal);
@@ -78,19 +78,15 @@ namespace Bentley.ECObjects.Lightweight
         }
     }
 
-    public class LightweightProperty : IECProperty
+    public class LightweightProperty : ECProperty
     {
         public LightweightProperty(string name, LightweightType type, object propertyData)
+            : base(name, type)
         {
-            Name = name;
             LightweightType = type;
             PropertyData = propertyData;
         }
 
-        public string Name { get; private set; }
-        public IECType Type { get { return LightweightType; } }
-        public Standards.CalculatedECPropertySpecification CalculatedSpecification { get; set; }
-        public string DisplayLabel { get; set; }
         internal LightweightType LightweightType { get; private set; }
         internal object PropertyData { get; private set; }
     }
@@ -126,7 +122,7 @@ namespace Bentley.ECObjects.Lightweight
         }
     }
 
-    internal class LightweightInstance : IECInstance
+    internal partial class LightweightInstance : IECInstance
     {
         private readonly LightweightClass m_class;
         private readonly object m_instanceData;
@@ -169,7 +165,7 @@ namespace Bentley.ECObjects.Lightweight
         }
     }
 
-    internal class LightweightPropertyValue : IECPropertyValue
+    internal partial class LightweightPropertyValue : IECPropertyValue
     {
         private readonly object m_instanceData;
         private readonly LightweightProperty m_property;

@@ -6,19 +6,34 @@ using Bentley.ECObjects.Instance;
 
 namespace Bentley.ECObjects.Schema
 {
-    public interface IECSchema
+    public interface IECSchema : IECCustomAttributeContainer
     {
         string Name { get; }
-        void AddClass(ECClass ecClass);
+        void AddClass(IECClass ecClass);
+        string FullName { get; }
+        int VersionMajor { get; }
+        int VersionMinor { get; }
+        IECClass GetClass(string name);
+        IECClass this[string className] { get; }
+        IECClass[] GetClasses();
     }
 
-    public interface IECClass
+    public interface IECClass : IECCustomAttributeContainer, IECType, IEnumerable<IECProperty>
     {
-        string Name { get; }
+        bool IsStruct { get; set; }
+        bool IsCustomAttribute { get; set; }
+        bool IsDomainClass { get; set; }
+        bool Contains(string propertyName);
         IECSchema Schema { get; }
+        IECProperty this[string propertyName] { get; }
+        IECProperty FindLocalProperty(string propertyName);
+        void Add(IECProperty property);
+        bool Remove(string propertyName);
+        IEnumerable<IECProperty> Properties(bool includeInherited);
+        IECInstance CreateInstance();
     }
 
-    public class ECSchema : IECSchema
+    public partial class ECSchema : IECSchema
     {
         private readonly List<IECClass> m_classes = new List<IECClass>();
 
@@ -31,13 +46,16 @@ namespace Bentley.ECObjects.Schema
         public ECSchema(string name, int versionMajor, int versionMinor, string namespacePrefix)
             : this(name)
         {
+            VersionMajor = versionMajor;
+            VersionMinor = versionMinor;
+            NamespacePrefix = namespacePrefix;
         }
 
         public string Name { get; private set; }
 
-        public void AddClass(ECClass ecClass)
+        public void AddClass(IECClass ecClass)
         {
-            ecClass.Schema = this;
+            ((ECClass)ecClass).Schema = this;
             m_classes.Add(ecClass);
         }
 
@@ -48,7 +66,7 @@ namespace Bentley.ECObjects.Schema
         }
     }
 
-    public class ECClass : IECClass
+    public partial class ECClass : IECClass
     {
         private readonly List<IECProperty> m_properties = new List<IECProperty>();
 
@@ -62,6 +80,9 @@ namespace Bentley.ECObjects.Schema
         public void Add(IECProperty property)
         {
             m_properties.Add(property);
+            ECProperty ecProperty = property as ECProperty;
+            if (ecProperty != null)
+                ecProperty.ClassDefinition = this;
         }
 
         /// <summary>The property of that name, or null.</summary>
@@ -85,6 +106,8 @@ namespace Bentley.ECObjects.Schema
     public interface IECType
     {
         string Name { get; }
+        bool IsPrimitive { get; }
+        bool IsArray { get; }
     }
 
     /// <summary>A primitive type stands for one CLR type.</summary>
@@ -98,18 +121,23 @@ namespace Bentley.ECObjects.Schema
 
         public string Name { get; private set; }
         public Type NativeCLRType { get; private set; }
+        public bool IsPrimitive { get { return true; } }
+        public bool IsArray { get { return false; } }
     }
 
-    public interface IECProperty
+    public interface IECProperty : IECCustomAttributeContainer
     {
         string Name { get; }
+        IECClass ClassDefinition { get; }
+        string DisplayLabel { get; set; }
+        string Description { get; set; }
         IECType Type { get; }
 
         /// <summary>Set for a calculated property: its value is the expression's.</summary>
         Standards.CalculatedECPropertySpecification CalculatedSpecification { get; set; }
     }
 
-    public class ECProperty : IECProperty
+    public partial class ECProperty : IECProperty
     {
         public ECProperty(string name, IECType type)
         {
@@ -128,7 +156,7 @@ namespace Bentley.ECObjects
     using Bentley.ECObjects.Schema;
 
     /// <summary>The primitive types.</summary>
-    public static class ECObjects
+    public static partial class ECObjects
     {
         public static readonly IECType StringType = new ECPrimitiveType("string", typeof(string));
         public static readonly IECType DoubleType = new ECPrimitiveType("double", typeof(double));
