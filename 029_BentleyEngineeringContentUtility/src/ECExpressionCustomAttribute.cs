@@ -9,8 +9,6 @@ namespace Bentley.EngineeringContent.Utility
 
     using Bentley.ECObjects.Expressions;
     using Bentley.ECObjects.Instance;
-    using Bentley.ECObjects.Persistence;
-    using Bentley.ECObjects.Persistence.Schema;
     using Bentley.ECObjects.Schema;
 
     /// <summary>

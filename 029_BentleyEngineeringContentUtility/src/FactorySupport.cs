@@ -3,8 +3,9 @@ namespace Bentley.EngineeringContent.Utility
     using System;
 
     using Microsoft.Win32;
+    using static Bentley.EngineeringContent.Utility.StringResourceManager;
 
-    using StringResourceManager;
+
 
 
     public class FactorySupport

@@ -76,7 +76,7 @@ namespace Bentley.ECObjects.Instance
             if (type is IECClass)
                 value = new ECStructValue(accessString, (IECClass)type);
             else if (type is ECArrayType)
-                value = new ECArrayValue(accessString, ((ECArrayType)type).MemberType);
+                value = new ECArrayValue(accessString, ((ECArrayType)type).ElementType);
             else
                 value = new ECPropertyValue(accessString, null);
             value.Property = property;
@@ -255,27 +255,38 @@ namespace Bentley.ECObjects.Schema
 
         IECInstance GetPrimaryCustomAttributes(IECClass customAttributeClass);
         bool RemoveCustomAttribute(IECClass customAttributeClass);
+
+        /// <summary>Whether the container has a custom attribute of that class name.</summary>
+        bool IsDefined(string customAttributeClassName);
+    }
+
+    /// <summary>A named part of a schema, with a label to show.</summary>
+    public interface IECNamed
+    {
+        string Name { get; }
+        string DisplayLabel { get; set; }
     }
 
     public interface IECArrayType : IECType
     {
-        IECType MemberType { get; }
+        IECType ElementType { get; }
     }
 
     /// <summary>An array of a primitive type or of a struct class, with its bounds.</summary>
-    public class ECArrayType : IECArrayType
+    public class ECArrayType : IECArrayType, IECNamed
     {
         public ECArrayType(IECType memberType, uint minOccurs, uint maxOccurs)
         {
-            MemberType = memberType;
+            ElementType = memberType;
             MinOccurs = minOccurs;
             MaxOccurs = maxOccurs;
         }
 
-        public IECType MemberType { get; private set; }
+        public IECType ElementType { get; private set; }
         public uint MinOccurs { get; private set; }
         public uint MaxOccurs { get; private set; }
-        public string Name { get { return MemberType.Name + "[]"; } }
+        public string Name { get { return ElementType.Name + "[]"; } }
+        public string DisplayLabel { get; set; }
         public bool IsPrimitive { get { return false; } }
         public bool IsArray { get { return true; } }
     }
@@ -326,6 +337,11 @@ namespace Bentley.ECObjects.Schema
         {
             return RemoveCustomAttribute(customAttributeClass.Name);
         }
+
+        public bool IsDefined(string customAttributeClassName)
+        {
+            return GetCustomAttributes(customAttributeClassName) != null;
+        }
     }
 
     public partial class ECSchema
@@ -352,6 +368,17 @@ namespace Bentley.ECObjects.Schema
             return m_classes.ToArray();
         }
 
+        /// <summary>The classes that are neither structs nor custom attributes.</summary>
+        public IECClass[] GetDomainClasses()
+        {
+            return m_classes.FindAll(c => c.IsDomainClass).ToArray();
+        }
+
+        public bool RemoveClass(IECClass ecClass)
+        {
+            return m_classes.Remove(ecClass);
+        }
+
         public IList<IECInstance> GetCustomAttributeList() { return m_customAttributes.GetCustomAttributeList(); }
         public IECInstance GetCustomAttributes(string name) { return m_customAttributes.GetCustomAttributes(name); }
         public void SetCustomAttribute(IECInstance customAttribute) { m_customAttributes.SetCustomAttribute(customAttribute); }
@@ -360,6 +387,7 @@ namespace Bentley.ECObjects.Schema
         public IECInstance GetPrimaryCustomAttributes(string name) { return m_customAttributes.GetPrimaryCustomAttributes(name); }
         public IECInstance GetPrimaryCustomAttributes(IECClass customAttributeClass) { return m_customAttributes.GetPrimaryCustomAttributes(customAttributeClass); }
         public bool RemoveCustomAttribute(IECClass customAttributeClass) { return m_customAttributes.RemoveCustomAttribute(customAttributeClass); }
+        public bool IsDefined(string name) { return m_customAttributes.IsDefined(name); }
     }
 
     public partial class ECClass
@@ -391,6 +419,7 @@ namespace Bentley.ECObjects.Schema
             return GetProperty(propertyName) != null;
         }
 
+        public string DisplayLabel { get; set; }
         public bool IsStruct { get; set; }
         public bool IsCustomAttribute { get; set; }
         public bool IsDomainClass { get; set; } = true;
@@ -415,6 +444,7 @@ namespace Bentley.ECObjects.Schema
         public IECInstance GetPrimaryCustomAttributes(string name) { return m_customAttributes.GetPrimaryCustomAttributes(name); }
         public IECInstance GetPrimaryCustomAttributes(IECClass customAttributeClass) { return m_customAttributes.GetPrimaryCustomAttributes(customAttributeClass); }
         public bool RemoveCustomAttribute(IECClass customAttributeClass) { return m_customAttributes.RemoveCustomAttribute(customAttributeClass); }
+        public bool IsDefined(string name) { return m_customAttributes.IsDefined(name); }
     }
 
     public partial class ECProperty
@@ -426,6 +456,7 @@ namespace Bentley.ECObjects.Schema
 
         public string DisplayLabel { get; set; }
         public string Description { get; set; }
+        public bool IsReadOnly { get; set; }
 
         public IList<IECInstance> GetCustomAttributeList() { return m_customAttributes.GetCustomAttributeList(); }
         public IECInstance GetCustomAttributes(string name) { return m_customAttributes.GetCustomAttributes(name); }
@@ -435,5 +466,6 @@ namespace Bentley.ECObjects.Schema
         public IECInstance GetPrimaryCustomAttributes(string name) { return m_customAttributes.GetPrimaryCustomAttributes(name); }
         public IECInstance GetPrimaryCustomAttributes(IECClass customAttributeClass) { return m_customAttributes.GetPrimaryCustomAttributes(customAttributeClass); }
         public bool RemoveCustomAttribute(IECClass customAttributeClass) { return m_customAttributes.RemoveCustomAttribute(customAttributeClass); }
+        public bool IsDefined(string name) { return m_customAttributes.IsDefined(name); }
     }
 }

@@ -174,7 +174,7 @@ namespace Bentley.ECObjects.Expressions
         }
     }
 
-    public class ECContext
+    public partial class ECContext
     {
         private static readonly ECContext s_globals = new ECContext(null);
         private readonly ECContext m_parent;
@@ -209,7 +209,7 @@ namespace Bentley.ECObjects.Expressions
     }
 
     /// <summary>Publishes the symbol sets System.Math, System.String, System.Environment and System.Path.</summary>
-    public class ECGlobalSymbolProvider
+    public partial class ECGlobalSymbolProvider
     {
         public void PublishSymbols(ref ECContext context, object requester, StringCollection symbolSets)
         {
@@ -232,7 +232,7 @@ namespace Bentley.ECObjects.Expressions
         }
     }
 
-    public class ECEvaluationResult
+    public partial class ECEvaluationResult
     {
         internal ECEvaluationResult(object value)
         {

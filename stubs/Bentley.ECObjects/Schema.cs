@@ -16,10 +16,13 @@ namespace Bentley.ECObjects.Schema
         IECClass GetClass(string name);
         IECClass this[string className] { get; }
         IECClass[] GetClasses();
+        IECClass[] GetDomainClasses();
+        bool RemoveClass(IECClass ecClass);
     }
 
-    public interface IECClass : IECCustomAttributeContainer, IECType, IEnumerable<IECProperty>
+    public interface IECClass : IECCustomAttributeContainer, IECType, IECNamed, IEnumerable<IECProperty>
     {
+        new string Name { get; }
         bool IsStruct { get; set; }
         bool IsCustomAttribute { get; set; }
         bool IsDomainClass { get; set; }
@@ -111,7 +114,7 @@ namespace Bentley.ECObjects.Schema
     }
 
     /// <summary>A primitive type stands for one CLR type.</summary>
-    public class ECPrimitiveType : IECType
+    public class ECPrimitiveType : IECType, IECNamed
     {
         internal ECPrimitiveType(string name, Type nativeType)
         {
@@ -123,14 +126,15 @@ namespace Bentley.ECObjects.Schema
         public Type NativeCLRType { get; private set; }
         public bool IsPrimitive { get { return true; } }
         public bool IsArray { get { return false; } }
+        public string DisplayLabel { get; set; }
     }
 
-    public interface IECProperty : IECCustomAttributeContainer
+    public interface IECProperty : IECCustomAttributeContainer, IECNamed
     {
         string Name { get; }
         IECClass ClassDefinition { get; }
-        string DisplayLabel { get; set; }
         string Description { get; set; }
+        bool IsReadOnly { get; set; }
         IECType Type { get; }
 
         /// <summary>Set for a calculated property: its value is the expression's.</summary>
