@@ -10,7 +10,7 @@ namespace Bentley.EngineeringContent.Utility.UI
     /// Weekly schedule view that hosts one DailyTimeSlots row per day plus a legend row, and raises
     /// ChildModeChange to the host whenever any day's slot changes mode.
     /// </summary>
-    public class WeeklyTimeSlots : System.Windows.Forms.UserControl
+    public partial class WeeklyTimeSlots : System.Windows.Forms.UserControl
     {
         public delegate void ChildModeChangedHandler(object sender, WeeklyTimeSlots wts, DailyTimeSlots dts, TimeSlot ts);
         public event ChildModeChangedHandler ChildModeChange;
@@ -44,6 +44,7 @@ namespace Bentley.EngineeringContent.Utility.UI
 		{
 			// This call is required by the Windows.Forms Designer.
 			InitializeComponent();
+            CreateDayRows();
             // Hooked after InitializeComponent because SchedulePanel does not exist until the
             // designer code has created it.
             SchedulePanel.Paint += new PaintEventHandler(SchedulePanelPaint);

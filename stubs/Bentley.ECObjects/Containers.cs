@@ -48,6 +48,15 @@ namespace Bentley.ECObjects.Instance
     {
     }
 
+    /// <summary>An instance of a class, for a class that makes its own kind of instance.</summary>
+    public class ECInstance : StandaloneECInstance
+    {
+        public ECInstance(IECClass classDefinition)
+            : base(classDefinition)
+        {
+        }
+    }
+
     public partial class StandaloneECInstance
     {
         public IECPropertyValue FindPropertyValue(string accessString, bool createPropertyIfNotFound, bool createStructIfNotFound, bool createArrayIfNotFound)
@@ -393,6 +402,33 @@ namespace Bentley.ECObjects.Schema
     public partial class ECClass
     {
         private readonly ECCustomAttributeList m_customAttributes = new ECCustomAttributeList();
+
+        public ECClass(string name, bool isStruct)
+            : this(name)
+        {
+            IsStruct = isStruct;
+        }
+
+        /// <summary>A class that inherits the base class's properties.</summary>
+        public ECClass(string name, IECClass baseClass)
+            : this(name)
+        {
+            BaseClass = baseClass;
+        }
+
+        public ECClass(string name, IECClass baseClass, bool isStruct)
+            : this(name, baseClass)
+        {
+            IsStruct = isStruct;
+        }
+
+        public IECClass BaseClass { get; private set; }
+
+        /// <summary>Removes the class's own properties.</summary>
+        public virtual void Clear()
+        {
+            m_properties.Clear();
+        }
 
         public IECProperty this[string propertyName]
         {

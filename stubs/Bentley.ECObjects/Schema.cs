@@ -80,7 +80,7 @@ namespace Bentley.ECObjects.Schema
 
         public string Name { get; private set; }
 
-        public void Add(IECProperty property)
+        public virtual void Add(IECProperty property)
         {
             m_properties.Add(property);
             ECProperty ecProperty = property as ECProperty;
@@ -91,10 +91,13 @@ namespace Bentley.ECObjects.Schema
         /// <summary>The property of that name, or null.</summary>
         public IECProperty GetProperty(string name)
         {
-            return m_properties.Find(p => p.Name == name);
+            IECProperty property = m_properties.Find(p => p.Name == name);
+            if (property == null && BaseClass is ECClass)
+                property = ((ECClass)BaseClass).GetProperty(name);
+            return property;
         }
 
-        public IECInstance CreateInstance()
+        public virtual IECInstance CreateInstance()
         {
             return new StandaloneECInstance(this);
         }
