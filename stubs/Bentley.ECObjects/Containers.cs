@@ -139,6 +139,7 @@ namespace Bentley.ECObjects.Instance
 
         public override bool IsPrimitive { get { return false; } }
         public override bool IsStruct { get { return true; } }
+        public override bool IsNull { get { return false; } }
 
         public IECPropertyValue GetPropertyValue(string accessString) { return m_members.GetPropertyValue(accessString); }
 
@@ -167,6 +168,7 @@ namespace Bentley.ECObjects.Instance
 
         public override bool IsPrimitive { get { return false; } }
         public override bool IsArray { get { return true; } }
+        public override bool IsNull { get { return false; } }
 
         public int Count { get { return m_members.Count; } }
         public IECPropertyValue this[int index] { get { return m_members[index]; } }

@@ -154,7 +154,7 @@ namespace Bentley.ECObjects.Instance
             set { m_value = value; }
         }
 
-        public bool IsNull
+        public virtual bool IsNull
         {
             get { return NativeValue == null; }
         }

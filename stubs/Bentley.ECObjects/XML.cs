@@ -1,6 +1,7 @@
 // Stand-in for the maker's EC schema XML: a schema written as
 // <ECSchema schemaName="" version="MM.mm" nameSpacePrefix=""> with <ECClass typeName=""> elements
-// holding <ECProperty propertyName="" typeName=""/> elements, and read back.
+// holding <ECProperty propertyName="" typeName=""/> and <ECArrayProperty propertyName="" typeName=""/>
+// elements (isStruct, isCustomAttributeClass and isDomainClass on a class), and read back.
 using System;
 using System.Globalization;
 using System.IO;
@@ -42,13 +43,18 @@ namespace Bentley.ECObjects.XML
                 if (classElement == null || classElement.LocalName != "ECClass")
                     continue;
                 ECClass ecClass = new ECClass(classElement.GetAttribute("typeName"));
+                ecClass.IsStruct = classElement.GetAttribute("isStruct") == "True";
+                ecClass.IsCustomAttribute = classElement.GetAttribute("isCustomAttributeClass") == "True";
+                ecClass.IsDomainClass = classElement.GetAttribute("isDomainClass") != "False";
                 schema.AddClass(ecClass);
                 foreach (XmlNode propertyNode in classElement.ChildNodes)
                 {
                     XmlElement propertyElement = propertyNode as XmlElement;
-                    if (propertyElement == null || propertyElement.LocalName != "ECProperty")
+                    if (propertyElement == null || (propertyElement.LocalName != "ECProperty" && propertyElement.LocalName != "ECArrayProperty"))
                         continue;
                     IECType type = ECObjects.TypeOfName(propertyElement.GetAttribute("typeName"));
+                    if (propertyElement.LocalName == "ECArrayProperty")
+                        type = new ECArrayType(type, 0, uint.MaxValue);
                     ecClass.Add(new ECProperty(propertyElement.GetAttribute("propertyName"), type));
                 }
             }
@@ -88,11 +94,16 @@ namespace Bentley.ECObjects.XML
                 {
                     writer.WriteStartElement("ECClass");
                     writer.WriteAttributeString("typeName", ecClass.Name);
+                    writer.WriteAttributeString("isStruct", ecClass.IsStruct ? "True" : "False");
+                    writer.WriteAttributeString("isCustomAttributeClass", ecClass.IsCustomAttribute ? "True" : "False");
+                    writer.WriteAttributeString("isDomainClass", ecClass.IsDomainClass ? "True" : "False");
                     foreach (IECProperty property in ecClass.Properties(false))
                     {
-                        writer.WriteStartElement("ECProperty");
+                        IECArrayType arrayType = property.Type as IECArrayType;
+                        IECType type = arrayType == null ? property.Type : arrayType.ElementType;
+                        writer.WriteStartElement(arrayType == null ? "ECProperty" : "ECArrayProperty");
                         writer.WriteAttributeString("propertyName", property.Name);
-                        writer.WriteAttributeString("typeName", property.Type == null ? "string" : property.Type.Name);
+                        writer.WriteAttributeString("typeName", type == null ? "string" : type.Name);
                         writer.WriteEndElement();
                     }
                     writer.WriteEndElement();
