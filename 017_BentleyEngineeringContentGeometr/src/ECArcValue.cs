@@ -320,23 +320,23 @@ namespace Bentley.EngineeringContent.Geometry
                     // Each read creates a new wrapper that reaches the Rotation CLR property by
                     // reflection, so writes through it land on this arc. Renaming the CLR property
                     // makes GetProperty return null.
-                    ret = new ECDoubleValueUsingPropertyInfo(new ECProperty("Rotation", ECObjects.DoubleType), this, this, this.GetType().GetProperty("Rotation"));
+                    ret = new ECDoubleValueUsingPropertyInfo(new ECProperty("Rotation", ECObjects.ECObjects.DoubleType), this, this, this.GetType().GetProperty("Rotation"));
                 }
                 else if (0 == string.Compare(propertyName, "PrimaryAxisLength"))
                 {
-                    ret = new ECDoubleValueUsingPropertyInfo(new ECProperty("PrimaryAxisLength", ECObjects.DoubleType), this, this, this.GetType().GetProperty("PrimaryAxisLength"));
+                    ret = new ECDoubleValueUsingPropertyInfo(new ECProperty("PrimaryAxisLength", ECObjects.ECObjects.DoubleType), this, this, this.GetType().GetProperty("PrimaryAxisLength"));
                 }
                 else if (0 == string.Compare(propertyName, "SecondaryAxisLength"))
                 {
-                    ret = new ECDoubleValueUsingPropertyInfo(new ECProperty("SecondaryAxisLength", ECObjects.DoubleType), this, this, this.GetType().GetProperty("SecondaryAxisLength"));
+                    ret = new ECDoubleValueUsingPropertyInfo(new ECProperty("SecondaryAxisLength", ECObjects.ECObjects.DoubleType), this, this, this.GetType().GetProperty("SecondaryAxisLength"));
                 }
                 else if (0 == string.Compare(propertyName, "StartAngle"))
                 {
-                    ret = new ECDoubleValueUsingPropertyInfo(new ECProperty("StartAngle", ECObjects.DoubleType), this, this, this.GetType().GetProperty("StartAngle"));
+                    ret = new ECDoubleValueUsingPropertyInfo(new ECProperty("StartAngle", ECObjects.ECObjects.DoubleType), this, this, this.GetType().GetProperty("StartAngle"));
                 }
                 else if (0 == string.Compare(propertyName, "SweepAngle"))
                 {
-                    ret = new ECDoubleValueUsingPropertyInfo(new ECProperty("SweepAngle", ECObjects.DoubleType), this, this, this.GetType().GetProperty("SweepAngle"));
+                    ret = new ECDoubleValueUsingPropertyInfo(new ECProperty("SweepAngle", ECObjects.ECObjects.DoubleType), this, this, this.GetType().GetProperty("SweepAngle"));
                 }
 
                 return ret;

@@ -18,7 +18,7 @@ namespace Bentley.EngineeringContent.Geometry
     // the CreateValue request that the base class uses to return the generic one specific in the schema.
     /// </summary>
     [Serializable]
-    internal class ECArrayOfCurveSegments : ECPropertyValue, IECStructArrayValue
+    internal class ECArrayOfCurveSegments : ECPropertyValue, IECStructArrayValue, IList<IECPropertyValue>
     {
         /// <summary>
         /// The caller's list is the storage. It holds the raw curve segment values, not the union

@@ -6,7 +6,7 @@ using Bentley.ECObjects;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.XML;
-using Ogc = Bentley.Ogc.Geometry;
+using OgcGeometry = Bentley.Ogc.Geometry;
 
 
 namespace Bentley.EngineeringContent.Geometry
@@ -16,7 +16,7 @@ namespace Bentley.EngineeringContent.Geometry
 		/// <summary>
 		/// Null means the value is null, as IsNull reports.
 		/// </summary>
-		Ogc.IOgcGeometry m_geom;
+		OgcGeometry.IOgcGeometry m_geom;
 
 		public ECChangeableGeometryValue (ECObjects.Schema.IECProperty property, IECValueContainer container, int arrayIndex)
 		: base (property, container, arrayIndex)
@@ -31,7 +31,7 @@ namespace Bentley.EngineeringContent.Geometry
 		public override object NativeValue
 		{
 			get { return GeometryValue; }
-			set { GeometryValue = value as Ogc.IOgcGeometry; }
+			set { GeometryValue = value as OgcGeometry.IOgcGeometry; }
 		}
 
 		public override void SetToNull()
@@ -39,7 +39,7 @@ namespace Bentley.EngineeringContent.Geometry
 			m_geom = null;
 		}
 
-		static private string XmlStringFromGeometry (Ogc.IOgcGeometry geometry)
+		static private string XmlStringFromGeometry (OgcGeometry.IOgcGeometry geometry)
 		{
 			return XmlStringFromContainer(geometry as IECNamedValueContainer);
 		}
@@ -78,9 +78,9 @@ namespace Bentley.EngineeringContent.Geometry
 			return reader.DeserializeStruct (xml);
 		}
 
-		static private Ogc.IOgcGeometry GeometryFromXmlString (string xml)
+		static private OgcGeometry.IOgcGeometry GeometryFromXmlString (string xml)
 		{
-			return StructValueFromXmlString(xml) as Ogc.IOgcGeometry;
+			return StructValueFromXmlString(xml) as OgcGeometry.IOgcGeometry;
 		}
 
 		public override string XmlStringValue
@@ -99,7 +99,7 @@ namespace Bentley.EngineeringContent.Geometry
 			}
 		}
 
-		public Ogc.IOgcGeometry GeometryValue
+		public OgcGeometry.IOgcGeometry GeometryValue
 		{
 			get { return m_geom; }
 			set
@@ -115,53 +115,53 @@ namespace Bentley.EngineeringContent.Geometry
 		{
 			ECChangeableGeometryValue clone = new ECChangeableGeometryValue (Property, container, this.ArrayIndex);
 
-			clone.m_geom = (null == m_geom) ? null : m_geom.Clone() as Ogc.IOgcGeometry;
+			clone.m_geom = (null == m_geom) ? null : m_geom.Clone() as OgcGeometry.IOgcGeometry;
 			return clone;
 		}
 
-		static public string GeometryToString (Ogc.IOgcGeometry geom)
+		static public string GeometryToString (OgcGeometry.IOgcGeometry geom)
 		{
 			if (null == geom)
 			{
 				return string.Empty;
 			}
-			else if (geom is Ogc.IOgcArc)
+			else if (geom is OgcGeometry.IOgcArc)
 			{
 				return "Arc";
 			}
-			else if (geom is Ogc.IOgcLineString)
+			else if (geom is OgcGeometry.IOgcLineString)
 			{
 				return "Line String";
 			}
-			else if (geom is Ogc.IOgcMultiCurve)
+			else if (geom is OgcGeometry.IOgcMultiCurve)
 			{
 				return "Multi Curve";
 			}
-			else if (geom is Ogc.IOgcMultiPoint)
+			else if (geom is OgcGeometry.IOgcMultiPoint)
 			{
 				return "Multi Point";
 			}
-			else if (geom is Ogc.IOgcMultiPolygon)
+			else if (geom is OgcGeometry.IOgcMultiPolygon)
 			{
 				return "Multi Polygon";
 			}
-			else if (geom is Ogc.IOgcPoint)
+			else if (geom is OgcGeometry.IOgcPoint)
 			{
 				return "Point";
 			}
-			else if (geom is Ogc.IOgcPolygon)
+			else if (geom is OgcGeometry.IOgcPolygon)
 			{
 				return "Polygon";
 			}
-			else if (geom is Ogc.IOgcCurve)
+			else if (geom is OgcGeometry.IOgcCurve)
 			{
 				return "Curve";
 			}
-			else if (geom is Ogc.IOgcCurveRing)
+			else if (geom is OgcGeometry.IOgcCurveRing)
 			{
 				return "CurveRing";
 			}
-			else if (geom is Ogc.IOgcCurveSegment)
+			else if (geom is OgcGeometry.IOgcCurveSegment)
 			{
 				return "Curve Segment";
 			}			

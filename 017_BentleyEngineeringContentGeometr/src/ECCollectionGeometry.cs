@@ -2,7 +2,6 @@ using System;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
-using Bentley.Geometry.Common;
 
 namespace Bentley.EngineeringContent.Geometry
 {

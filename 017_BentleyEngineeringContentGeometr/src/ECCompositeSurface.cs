@@ -2,7 +2,6 @@ using System;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
-using Bentley.Geometry.Common;
 
 namespace Bentley.EngineeringContent.Geometry
 {

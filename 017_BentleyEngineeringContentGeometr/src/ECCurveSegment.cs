@@ -1,5 +1,4 @@
 using System;
-using Bentley.Ogc.Base;
 using Bentley.Ogc.Geometry;
 using Bentley.Exceptions;
 using Bentley.Collections;
@@ -7,7 +6,6 @@ using Bentley.ECObjects;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.Ogc.SpatialReferenceSystems;
-using Bentley.Geometry.Common;
 
 namespace Bentley.EngineeringContent.Geometry
 {

@@ -130,13 +130,13 @@ namespace Bentley.EngineeringContent.Geometry
                 ECCurveSegmentValue realCurveSegment = null;
                 // The line string arm takes precedence: if both arms hold a value, the arc is
                 // ignored. When both are empty, this returns null.
-                if ( 0 < ((ECArrayValue)m_linestring).Count)
+                if ( 0 < m_linestring.Count)
                 {
-                    realCurveSegment = (ECCurveSegmentValue)((ECArrayValue)m_linestring)[0];
+                    realCurveSegment = (ECCurveSegmentValue)m_linestring[0];
                 }
-                else if ( 0 < ((ECArrayValue)m_arc).Count)
+                else if ( 0 < m_arc.Count)
                 {
-                    realCurveSegment = (ECCurveSegmentValue)((ECArrayValue)m_arc)[0];
+                    realCurveSegment = (ECCurveSegmentValue)m_arc[0];
                 }
                 return realCurveSegment;
             }

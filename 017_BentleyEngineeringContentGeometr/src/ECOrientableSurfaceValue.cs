@@ -19,7 +19,6 @@ using Bentley.ECObjects.XML;
 
 using Bentley.Ogc.Geometry;
 
-using Bentley.Geometry.Common;
 
 using Bentley.Ogc.SpatialReferenceSystems;
 

@@ -8,11 +8,9 @@ using System.Reflection;
 
 
 
-using Bentley.Collections.Generic;
 
 using Bentley.Collections;
 
-using Bentley.Geometry.Common;
 
 using Bentley.ECObjects;
 

@@ -12,7 +12,6 @@ using Bentley.ECObjects.Schema;
 
 using Bentley.ECObjects.XML;
 
-using Bentley.Geometry.Common;
 
 using Bentley.Ogc.Geometry;
 

@@ -19,7 +19,6 @@ using Bentley.ECObjects.XML;
 
 
 
-using Bentley.Geometry.Common;
 
 
 

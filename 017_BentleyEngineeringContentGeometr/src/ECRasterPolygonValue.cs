@@ -2,9 +2,7 @@ using System;
 
 using Bentley.ECObjects;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.Units;
 using Bentley.ECObjects.Instance;
-using Bentley.Geometry.Common;
 using Bentley.Ogc.Geometry;
 
 namespace Bentley.EngineeringContent.Geometry

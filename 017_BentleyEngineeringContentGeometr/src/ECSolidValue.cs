@@ -5,10 +5,8 @@ using System.Text;
 
 using Bentley.ECObjects;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.Units;
 using Bentley.ECObjects.Instance;
 using Bentley.Geometry;
-using Bentley.Geometry.Common;
 using Bentley.Ogc.Geometry;
 using Bentley.Ogc.SpatialReferenceSystems;
 

@@ -5,9 +5,7 @@ using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 
 using Bentley.Geometry;
-using Bentley.Geometry.Common;
 
-using Bentley.Geospatial.Base;
 using Bentley.Geospatial.SpatialReferenceSystems;
 
 namespace Bentley.EngineeringContent.Geometry

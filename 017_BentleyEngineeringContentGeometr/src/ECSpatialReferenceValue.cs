@@ -8,13 +8,10 @@ using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 
 using Bentley.Geometry;
-using Bentley.Geometry.Common;
 
-using Bentley.Geospatial.Base;
 using Bentley.Geospatial.SpatialReferenceSystems;
 
 using Bentley.Ogc;
-using Bentley.Ogc.Base;
 using Bentley.Ogc.Geometry;
 using Bentley.Ogc.SpatialReferenceSystems;
 

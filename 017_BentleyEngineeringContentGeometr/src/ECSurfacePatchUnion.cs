@@ -1,6 +1,5 @@
 using System;
 using System.Resources;
-using Bentley.Geometry.Common;
 using Bentley.Collections;
 
 using Bentley.ECObjects;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Resources;
 
-using Bentley.Geometry.Common;
 using Bentley.Collections;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Instance;

@@ -11,7 +11,6 @@ using Bentley.Ogc.Geometry;
 
 using Bentley.EngineeringContent.Geometry;
 
-using Bentley.Geometry.Common;
 
 using Bentley.ECObjects.Instance;
 

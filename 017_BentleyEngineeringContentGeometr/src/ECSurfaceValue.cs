@@ -11,7 +11,6 @@ using System.Text;
 
 using Bentley.Collections;
 
-using Bentley.Collections.Generic;
 
 using Bentley.ECObjects;
 
@@ -21,7 +20,6 @@ using Bentley.ECObjects.Schema;
 
 using Bentley.ECObjects.XML;
 
-using Bentley.Geometry.Common;
 
 using Bentley.Ogc.Geometry;
 

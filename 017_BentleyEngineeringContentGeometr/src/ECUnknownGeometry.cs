@@ -1,13 +1,11 @@
 using System;
 using System.Resources;
 
-using Bentley.Geometry.Common;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.Geospatial;
 using Bentley.Ogc;
-using Bentley.Ogc.Base;
 using Bentley.Ogc.Geometry;
 
 namespace Bentley.EngineeringContent.Geometry

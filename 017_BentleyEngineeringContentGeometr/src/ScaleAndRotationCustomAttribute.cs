@@ -1,4 +1,5 @@
 using Bentley.ECObjects;
+using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.EngineeringContent.Utility;
 

@@ -167,3 +167,12 @@ namespace Bentley.Collections
         }
     }
 }
+
+namespace Bentley.Collections
+{
+    /// <summary>Marks a class whose extended data is serialized with it.</summary>
+    [AttributeUsage(AttributeTargets.Class, Inherited = true)]
+    public sealed class SerializeExtendedDataAttribute : Attribute
+    {
+    }
+}

@@ -10,8 +10,13 @@ using Bentley.ECObjects.Schema;
 
 namespace Bentley.ECObjects.Instance
 {
+    /// <summary>Something that holds property values (an instance, a struct value or an array value).</summary>
+    public interface IECValueContainer : IEnumerable<IECPropertyValue>
+    {
+    }
+
     /// <summary>Something that holds property values by access string (an instance or a struct value).</summary>
-    public interface IECNamedValueContainer : IEnumerable<IECPropertyValue>
+    public interface IECNamedValueContainer : IECValueContainer
     {
         /// <summary>The value of that property, or null when the container has none.</summary>
         IECPropertyValue GetPropertyValue(string accessString);
@@ -28,10 +33,11 @@ namespace Bentley.ECObjects.Instance
     /// <summary>A struct-valued property: its members are values by access string.</summary>
     public interface IECStructValue : IECPropertyValue, IECNamedValueContainer
     {
+        IECClass ClassDefinition { get; }
     }
 
     /// <summary>An array-valued property: its members are values by index.</summary>
-    public interface IECArrayValue : IECPropertyValue, IEnumerable<IECPropertyValue>
+    public interface IECArrayValue : IECPropertyValue, IECValueContainer
     {
         int Count { get; }
         IECPropertyValue this[int index] { get; }
@@ -39,7 +45,7 @@ namespace Bentley.ECObjects.Instance
         /// <summary>Adds a member (null, or an empty struct) at the end and gives it.</summary>
         IECPropertyValue Add();
 
-        bool RemoveValue(IECPropertyValue value);
+        void RemoveValue(IECPropertyValue value);
         void Clear();
     }
 
@@ -73,24 +79,88 @@ namespace Bentley.ECObjects.Instance
             IECPropertyValue value = GetPropertyValue(accessString);
             return value == null ? null : value.StringValue;
         }
+
+        /// <summary>Raised with the changed value as sender.</summary>
+        public event EventHandler ECPropertyValueChanged;
+
+        public void OnECPropertyValueChanged(IECPropertyValue propertyValue)
+        {
+            EventHandler handler = ECPropertyValueChanged;
+            if (handler != null)
+                handler(propertyValue, EventArgs.Empty);
+        }
     }
 
-    internal partial class ECPropertyValue
+    public partial class ECPropertyValue
     {
+        /// <summary>A value of the property inside its container (an instance, a struct or an array: index -1 for none).</summary>
+        protected ECPropertyValue(IECProperty property, IECValueContainer container, int arrayIndex)
+        {
+            m_property = property;
+            m_container = container;
+            ArrayIndex = arrayIndex;
+            AccessString = property == null ? null
+                : arrayIndex < 0 ? property.Name : property.Name + "[" + arrayIndex.ToString(CultureInfo.InvariantCulture) + "]";
+        }
+
+        public virtual IECValueContainer Container
+        {
+            get { return m_container; }
+        }
+
+        public int ArrayIndex { get; private set; } = -1;
+
+        public void SetArrayIndex(int arrayIndex)
+        {
+            ArrayIndex = arrayIndex;
+        }
+
+        /// <summary>The property's type; null for a value of no property.</summary>
+        public IECType Type
+        {
+            get { return Property == null ? null : Property.Type; }
+        }
+
+        public virtual bool IsReadOnly
+        {
+            get { return Property != null && Property.IsReadOnly; }
+        }
+
+        /// <summary>The values inside this one (a struct's or an array's members); null for a primitive value.</summary>
+        public virtual IECValueContainer ContainedValues
+        {
+            get { return null; }
+        }
+
+        /// <summary>The value as written in instance XML.</summary>
+        public virtual string XmlStringValue
+        {
+            get { return IsNull ? null : Convert.ToString(NativeValue, CultureInfo.InvariantCulture); }
+            set { StringValue = value; }
+        }
+
+        /// <summary>Writes "prefix AccessString = value" lines for debugging.</summary>
+        public virtual void Dump(System.IO.TextWriter writer, string prefix)
+        {
+            writer.WriteLine("{0}{1} = {2}", prefix, AccessString, IsNull ? "(null)" : StringValue);
+        }
+
         /// <summary>A value of the property's kind: a struct value for a struct class, an array value for an array type.</summary>
-        internal static ECPropertyValue Create(string accessString, IECProperty property, IECInstance instance)
+        internal static IECPropertyValue Create(string accessString, IECProperty property, IECInstance instance)
         {
             IECType type = property == null ? null : property.Type;
-            ECPropertyValue value;
-            if (type is IECClass)
-                value = new ECStructValue(accessString, (IECClass)type);
-            else if (type is ECArrayType)
-                value = new ECArrayValue(accessString, ((ECArrayType)type).ElementType);
+            IECPropertyValue made;
+            if (type != null)
+                made = type.CreateValue(property, instance);
             else
-                value = new ECPropertyValue(accessString, null);
-            value.Property = property;
-            value.Instance = instance;
-            return value;
+                made = new ECPropertyValue(accessString, null);
+            ECPropertyValue value = made as ECPropertyValue;
+            if (value != null)
+            {
+                value.Property = property;
+                value.Instance = instance;
+            }
+            return made;
         }
 
         public virtual bool IsPrimitive
@@ -108,7 +178,7 @@ namespace Bentley.ECObjects.Instance
             get { return false; }
         }
 
-        public void SetToNull()
+        public virtual void SetToNull()
         {
             m_value = null;
         }
@@ -127,7 +197,7 @@ namespace Bentley.ECObjects.Instance
     }
 
     /// <summary>A struct value: an instance of the struct class inside its owner.</summary>
-    internal class ECStructValue : ECPropertyValue, IECStructValue
+    public class ECStructValue : ECPropertyValue, IECStructValue
     {
         private readonly StandaloneECInstance m_members;
 
@@ -140,6 +210,8 @@ namespace Bentley.ECObjects.Instance
         public override bool IsPrimitive { get { return false; } }
         public override bool IsStruct { get { return true; } }
         public override bool IsNull { get { return false; } }
+        public override IECValueContainer ContainedValues { get { return this; } }
+        public IECClass ClassDefinition { get { return m_members.ClassDefinition; } }
 
         public IECPropertyValue GetPropertyValue(string accessString) { return m_members.GetPropertyValue(accessString); }
 
@@ -155,9 +227,9 @@ namespace Bentley.ECObjects.Instance
     }
 
     /// <summary>An array value: its members are kept in order.</summary>
-    internal class ECArrayValue : ECPropertyValue, IECStructArrayValue
+    public class ECArrayValue : ECPropertyValue, IECStructArrayValue
     {
-        private readonly List<ECPropertyValue> m_members = new List<ECPropertyValue>();
+        private readonly List<IECPropertyValue> m_members = new List<IECPropertyValue>();
         private readonly IECType m_memberType;
 
         internal ECArrayValue(string accessString, IECType memberType)
@@ -170,22 +242,20 @@ namespace Bentley.ECObjects.Instance
         public override bool IsArray { get { return true; } }
         public override bool IsNull { get { return false; } }
 
+        public override IECValueContainer ContainedValues { get { return this; } }
         public int Count { get { return m_members.Count; } }
         public IECPropertyValue this[int index] { get { return m_members[index]; } }
 
         public IECPropertyValue Add()
         {
-            string accessString = AccessString + "[" + m_members.Count.ToString(CultureInfo.InvariantCulture) + "]";
-            ECPropertyValue member = m_memberType is IECClass
-                ? new ECStructValue(accessString, (IECClass)m_memberType)
-                : new ECPropertyValue(accessString, null);
+            IECPropertyValue member = m_memberType.CreateArrayMember(this, m_members.Count);
             m_members.Add(member);
             return member;
         }
 
-        public bool RemoveValue(IECPropertyValue value) { return m_members.Remove(value as ECPropertyValue); }
+        public void RemoveValue(IECPropertyValue value) { m_members.Remove(value); }
         public void Clear() { m_members.Clear(); }
-        public IEnumerator<IECPropertyValue> GetEnumerator() { foreach (ECPropertyValue member in m_members) yield return member; }
+        public IEnumerator<IECPropertyValue> GetEnumerator() { return m_members.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
     }
 }
@@ -224,6 +294,22 @@ namespace Bentley.ECObjects.Lightweight
             value = StringValue;
             return value != null;
         }
+
+        public IECProperty Property { get { return m_property; } }
+        public IECType Type { get { return m_property.Type; } }
+
+        /// <summary>A lightweight value reads its object directly: it belongs to no EC instance.</summary>
+        public IECInstance Instance { get { return null; } }
+
+        public void SetArrayIndex(int arrayIndex)
+        {
+            throw new InvalidOperationException("A lightweight value is in no array.");
+        }
+
+        public void Dump(System.IO.TextWriter writer, string prefix)
+        {
+            writer.WriteLine("{0}{1} = {2}", prefix, AccessString, StringValue);
+        }
     }
 
     internal partial class LightweightInstance
@@ -233,12 +319,31 @@ namespace Bentley.ECObjects.Lightweight
             IECPropertyValue value = GetPropertyValue(accessString);
             return value == null ? null : value.StringValue;
         }
+
+        public event EventHandler ECPropertyValueChanged;
+
+        public void OnECPropertyValueChanged(IECPropertyValue propertyValue)
+        {
+            EventHandler handler = ECPropertyValueChanged;
+            if (handler != null)
+                handler(propertyValue, EventArgs.Empty);
+        }
     }
 
     public abstract partial class LightweightType
     {
         public bool IsPrimitive { get { return true; } }
         public bool IsArray { get { return false; } }
+
+        public IECPropertyValue CreateValue(IECProperty property, IECValueContainer container)
+        {
+            return new ECPropertyValue(property == null ? Name : property.Name, null);
+        }
+
+        public IECPropertyValue CreateArrayMember(IECArrayValue owningArray, int arrayIndex)
+        {
+            return new ECPropertyValue(owningArray.AccessString + "[" + arrayIndex.ToString(CultureInfo.InvariantCulture) + "]", null);
+        }
     }
 }
 
@@ -278,6 +383,27 @@ namespace Bentley.ECObjects.Schema
         string DisplayLabel { get; set; }
     }
 
+    public partial class ECPrimitiveType
+    {
+        /// <summary>For a type that an installed type derives from.</summary>
+        protected ECPrimitiveType(string name)
+            : this(name, typeof(object))
+        {
+        }
+
+        /// <summary>The value of a property of this type.</summary>
+        public virtual IECPropertyValue CreateValue(IECProperty property, IECValueContainer container)
+        {
+            return new ECPropertyValue(property == null ? Name : property.Name, null);
+        }
+
+        /// <summary>A member of an array of this type.</summary>
+        public virtual IECPropertyValue CreateArrayMember(IECArrayValue owningArray, int arrayIndex)
+        {
+            return new ECPropertyValue(owningArray.AccessString + "[" + arrayIndex.ToString(CultureInfo.InvariantCulture) + "]", null);
+        }
+    }
+
     public interface IECArrayType : IECType
     {
         IECType ElementType { get; }
@@ -300,6 +426,16 @@ namespace Bentley.ECObjects.Schema
         public string DisplayLabel { get; set; }
         public bool IsPrimitive { get { return false; } }
         public bool IsArray { get { return true; } }
+
+        public IECPropertyValue CreateValue(IECProperty property, IECValueContainer container)
+        {
+            return new ECArrayValue(property == null ? Name : property.Name, ElementType) { Property = property };
+        }
+
+        public IECPropertyValue CreateArrayMember(IECArrayValue owningArray, int arrayIndex)
+        {
+            throw new NotSupportedException("An array holds no arrays.");
+        }
     }
 
     /// <summary>The custom attributes of one container.</summary>
@@ -390,6 +526,14 @@ namespace Bentley.ECObjects.Schema
             return m_classes.Remove(ecClass);
         }
 
+        public IECClass GetClass(string name, SchemaReferenceSearchType searchType)
+        {
+            IECClass ecClass = GetClass(name);
+            if (ecClass != null && searchType == SchemaReferenceSearchType.CustomAttribute && !ecClass.IsCustomAttribute)
+                return null;
+            return ecClass;
+        }
+
         public IList<IECInstance> GetCustomAttributeList() { return m_customAttributes.GetCustomAttributeList(); }
         public IECInstance GetCustomAttributes(string name) { return m_customAttributes.GetCustomAttributes(name); }
         public void SetCustomAttribute(IECInstance customAttribute) { m_customAttributes.SetCustomAttribute(customAttribute); }
@@ -426,6 +570,18 @@ namespace Bentley.ECObjects.Schema
 
         public IECClass BaseClass { get; private set; }
 
+        /// <summary>The value of a property of this (struct) class: a struct value.</summary>
+        public virtual IECPropertyValue CreateValue(IECProperty property, IECValueContainer container)
+        {
+            return new ECStructValue(property == null ? Name : property.Name, this);
+        }
+
+        /// <summary>A member of an array of this (struct) class.</summary>
+        public virtual IECPropertyValue CreateArrayMember(IECArrayValue owningArray, int arrayIndex)
+        {
+            return new ECStructValue(owningArray.AccessString + "[" + arrayIndex.ToString(CultureInfo.InvariantCulture) + "]", this);
+        }
+
         /// <summary>Removes the class's own properties.</summary>
         public virtual void Clear()
         {
@@ -458,9 +614,13 @@ namespace Bentley.ECObjects.Schema
         }
 
         public string DisplayLabel { get; set; }
-        public bool IsStruct { get; set; }
-        public bool IsCustomAttribute { get; set; }
-        public bool IsDomainClass { get; set; } = true;
+        protected bool m_isStruct;
+        protected bool m_isCustomAttribute;
+        protected bool m_isDomainClass = true;
+
+        public bool IsStruct { get { return m_isStruct; } set { m_isStruct = value; } }
+        public bool IsCustomAttribute { get { return m_isCustomAttribute; } set { m_isCustomAttribute = value; } }
+        public bool IsDomainClass { get { return m_isDomainClass; } set { m_isDomainClass = value; } }
         public bool IsPrimitive { get { return false; } }
         public bool IsArray { get { return false; } }
 
@@ -495,6 +655,11 @@ namespace Bentley.ECObjects.Schema
         public string DisplayLabel { get; set; }
         public string Description { get; set; }
         public bool IsReadOnly { get; set; }
+
+        public IECPropertyValue CreateValue(IECValueContainer container)
+        {
+            return Type.CreateValue(this, container);
+        }
 
         public IList<IECInstance> GetCustomAttributeList() { return m_customAttributes.GetCustomAttributeList(); }
         public IECInstance GetCustomAttributes(string name) { return m_customAttributes.GetCustomAttributes(name); }

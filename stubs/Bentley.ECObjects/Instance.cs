@@ -9,8 +9,26 @@ using Bentley.ECObjects.Schema;
 
 namespace Bentley.ECObjects.Instance
 {
-    public interface IECPropertyValue
+    /// <summary>Writes itself for debugging.</summary>
+    public interface IECDump
     {
+        void Dump(System.IO.TextWriter writer, string prefix);
+    }
+
+    public interface IECPropertyValue : IECDump
+    {
+        /// <summary>The property the value is of; null for a value of none.</summary>
+        IECProperty Property { get; }
+
+        /// <summary>The property's type; null for a value of none.</summary>
+        IECType Type { get; }
+
+        /// <summary>The instance the value belongs to; null for a value of none.</summary>
+        IECInstance Instance { get; }
+
+        /// <summary>Sets the value's index in its array.</summary>
+        void SetArrayIndex(int arrayIndex);
+
         bool IsPrimitive { get; }
         bool IsStruct { get; }
         bool IsArray { get; }
@@ -39,11 +57,16 @@ namespace Bentley.ECObjects.Instance
 
         /// <summary>The property's value as text; null when it is null or missing.</summary>
         string GetAsString(string accessString);
+
+        /// <summary>Tells the instance's listeners that one of its values changed.</summary>
+        void OnECPropertyValueChanged(IECPropertyValue propertyValue);
+
+        event EventHandler ECPropertyValueChanged;
     }
 
     public partial class StandaloneECInstance : IECInstance
     {
-        private readonly List<ECPropertyValue> m_values = new List<ECPropertyValue>();
+        private readonly List<IECPropertyValue> m_values = new List<IECPropertyValue>();
 
         public StandaloneECInstance(IECClass classDefinition)
         {
@@ -67,7 +90,7 @@ namespace Bentley.ECObjects.Instance
 
         public void SetAsString(string accessString, string value)
         {
-            ECPropertyValue propertyValue = m_values.Find(v => v.AccessString == accessString);
+            IECPropertyValue propertyValue = m_values.Find(v => v.AccessString == accessString);
             if (propertyValue == null)
                 m_values.Add(new ECPropertyValue(accessString, value));
             else
@@ -84,7 +107,7 @@ namespace Bentley.ECObjects.Instance
                     IECStructValue structValue = this[accessString.Substring(0, dot)] as IECStructValue;
                     return structValue == null ? null : structValue[accessString.Substring(dot + 1)];
                 }
-                ECPropertyValue propertyValue = m_values.Find(v => v.AccessString == accessString);
+                IECPropertyValue propertyValue = m_values.Find(v => v.AccessString == accessString);
                 if (propertyValue == null)
                 {
                     ECClass ecClass = ClassDefinition as ECClass;
@@ -98,7 +121,7 @@ namespace Bentley.ECObjects.Instance
 
         public IEnumerator<IECPropertyValue> GetEnumerator()
         {
-            foreach (ECPropertyValue value in m_values)
+            foreach (IECPropertyValue value in m_values)
                 yield return value;
         }
 
@@ -108,7 +131,7 @@ namespace Bentley.ECObjects.Instance
         }
     }
 
-    internal partial class ECPropertyValue : IECPropertyValue
+    public partial class ECPropertyValue : IECPropertyValue
     {
         protected object m_value;
 
@@ -120,15 +143,37 @@ namespace Bentley.ECObjects.Instance
 
         public string AccessString { get; private set; }
 
+        protected IECProperty m_property;
+        protected IECValueContainer m_container;
+        private IECInstance m_instance;
+
         /// <summary>The class's property, when the instance's class has one of this name.</summary>
-        internal IECProperty Property { get; set; }
-        internal IECInstance Instance { get; set; }
+        public IECProperty Property
+        {
+            get { return m_property; }
+            internal set { m_property = value; }
+        }
+
+        /// <summary>The instance the value belongs to, through its containers; null for a value of none.</summary>
+        public virtual IECInstance Instance
+        {
+            get
+            {
+                if (m_instance != null)
+                    return m_instance;
+                if (m_container is IECInstance)
+                    return (IECInstance)m_container;
+                IECPropertyValue owner = m_container as IECPropertyValue;
+                return owner == null ? null : owner.Instance;
+            }
+            internal set { m_instance = value; }
+        }
 
         /// <summary>
         /// A calculated property gives its expression's value over the instance, or null when the
         /// expression cannot be evaluated; any other gives what was set.
         /// </summary>
-        public object NativeValue
+        public virtual object NativeValue
         {
             get
             {
@@ -140,7 +185,7 @@ namespace Bentley.ECObjects.Instance
         }
 
         /// <summary>Numbers are written in the current culture.</summary>
-        public string StringValue
+        public virtual string StringValue
         {
             get
             {
@@ -159,7 +204,7 @@ namespace Bentley.ECObjects.Instance
             get { return NativeValue == null; }
         }
 
-        public int IntValue
+        public virtual int IntValue
         {
             get
             {
@@ -171,7 +216,7 @@ namespace Bentley.ECObjects.Instance
             set { m_value = value; }
         }
 
-        public double DoubleValue
+        public virtual double DoubleValue
         {
             get
             {

@@ -18,6 +18,24 @@ namespace Bentley.ECObjects.Schema
         IECClass[] GetClasses();
         IECClass[] GetDomainClasses();
         bool RemoveClass(IECClass ecClass);
+
+        /// <summary>The class of that name, looked up as the search type says; null when none.</summary>
+        IECClass GetClass(string name, SchemaReferenceSearchType searchType);
+    }
+
+    /// <summary>Where a class is looked up: a schema keeps no references here, so every kind looks in the schema itself.</summary>
+    public enum SchemaReferenceSearchType
+    {
+        ThisSchemaAndAllReferences,
+        IncludeReferences,
+        Depth,
+        CustomAttribute
+    }
+
+    /// <summary>A type whose values are one CLR type.</summary>
+    public interface IECPrimitiveType : IECType
+    {
+        Type NativeCLRType { get; }
     }
 
     public interface IECClass : IECCustomAttributeContainer, IECType, IECNamed, IEnumerable<IECProperty>
@@ -102,8 +120,14 @@ namespace Bentley.ECObjects.Schema
             return new StandaloneECInstance(this);
         }
 
+        protected IECSchema m_schema;
+
         /// <summary>Set when the class is added to a schema.</summary>
-        public IECSchema Schema { get; internal set; }
+        public IECSchema Schema
+        {
+            get { return m_schema; }
+            internal set { m_schema = value; }
+        }
     }
 }
 
@@ -114,10 +138,16 @@ namespace Bentley.ECObjects.Schema
         string Name { get; }
         bool IsPrimitive { get; }
         bool IsArray { get; }
+
+        /// <summary>The value of a property of this type inside its container.</summary>
+        IECPropertyValue CreateValue(IECProperty property, IECValueContainer container);
+
+        /// <summary>A member of an array of this type.</summary>
+        IECPropertyValue CreateArrayMember(IECArrayValue owningArray, int arrayIndex);
     }
 
     /// <summary>A primitive type stands for one CLR type.</summary>
-    public class ECPrimitiveType : IECType, IECNamed
+    public partial class ECPrimitiveType : IECPrimitiveType, IECNamed
     {
         internal ECPrimitiveType(string name, Type nativeType)
         {
@@ -126,7 +156,7 @@ namespace Bentley.ECObjects.Schema
         }
 
         public string Name { get; private set; }
-        public Type NativeCLRType { get; private set; }
+        public virtual Type NativeCLRType { get; private set; }
         public bool IsPrimitive { get { return true; } }
         public bool IsArray { get { return false; } }
         public string DisplayLabel { get; set; }
@@ -138,6 +168,9 @@ namespace Bentley.ECObjects.Schema
         IECClass ClassDefinition { get; }
         string Description { get; set; }
         bool IsReadOnly { get; set; }
+
+        /// <summary>A value of this property inside the container, made by its type.</summary>
+        IECPropertyValue CreateValue(IECValueContainer container);
         IECType Type { get; }
 
         /// <summary>Set for a calculated property: its value is the expression's.</summary>

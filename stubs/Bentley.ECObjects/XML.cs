@@ -11,13 +11,29 @@ using Bentley.ECObjects.Schema;
 
 namespace Bentley.ECObjects.XML
 {
+    /// <summary>Makes the properties of the schemas read; a subclass may give a property another type.</summary>
+    public class ECSchemaDefaultFactory
+    {
+        public virtual IECProperty CreateProperty(IECClass ecClass, string propertyName, IECType propertyType)
+        {
+            return new ECProperty(propertyName, propertyType);
+        }
+    }
+
     public class ECSchemaXmlStreamReader : IDisposable
     {
         private readonly Stream m_stream;
+        private readonly ECSchemaDefaultFactory m_factory;
 
         public ECSchemaXmlStreamReader(Stream stream)
+            : this(stream, new ECSchemaDefaultFactory())
+        {
+        }
+
+        public ECSchemaXmlStreamReader(Stream stream, ECSchemaDefaultFactory factory)
         {
             m_stream = stream;
+            m_factory = factory;
         }
 
         /// <summary>The schema in the stream; null when the stream holds no ECSchema element.</summary>
@@ -55,7 +71,7 @@ namespace Bentley.ECObjects.XML
                     IECType type = ECObjects.TypeOfName(propertyElement.GetAttribute("typeName"));
                     if (propertyElement.LocalName == "ECArrayProperty")
                         type = new ECArrayType(type, 0, uint.MaxValue);
-                    ecClass.Add(new ECProperty(propertyElement.GetAttribute("propertyName"), type));
+                    ecClass.Add(m_factory.CreateProperty(ecClass, propertyElement.GetAttribute("propertyName"), type));
                 }
             }
             return schema;

@@ -11,3 +11,11 @@ namespace Bentley.Geometry
         public double ZX, ZY, ZZ;
     }
 }
+
+namespace Bentley.Geometry
+{
+    /// <summary>A geometry of the maker's geometry library (none is made here).</summary>
+    public interface IGeometry
+    {
+    }
+}

@@ -1,0 +1,60 @@
+// Stand-in for the maker's EC values, continued: primitive values of a property inside their
+// container, one kind per primitive type, for types that make their own values.
+using System;
+using Bentley.ECObjects.Schema;
+
+namespace Bentley.ECObjects.Instance
+{
+    public class ECPrimitiveValue : ECPropertyValue
+    {
+        public ECPrimitiveValue(IECProperty property, IECValueContainer container, int arrayIndex)
+            : base(property, container, arrayIndex)
+        {
+        }
+
+        /// <summary>A copy of the value in another container.</summary>
+        public virtual IECPropertyValue Clone(IECValueContainer container)
+        {
+            ECPrimitiveValue clone = (ECPrimitiveValue)MemberwiseClone();
+            return clone;
+        }
+    }
+
+    public class ECStringValue : ECPrimitiveValue
+    {
+        public ECStringValue(IECProperty property, IECValueContainer container, int arrayIndex)
+            : base(property, container, arrayIndex)
+        {
+        }
+    }
+
+    public class ECDoubleValue : ECPrimitiveValue
+    {
+        public ECDoubleValue(IECProperty property, IECValueContainer container, int arrayIndex)
+            : base(property, container, arrayIndex)
+        {
+        }
+    }
+
+    public class ECIntegerValue : ECPrimitiveValue
+    {
+        public ECIntegerValue(IECProperty property, IECValueContainer container, int arrayIndex)
+            : base(property, container, arrayIndex)
+        {
+        }
+    }
+
+    public class ECDateTimeValue : ECPrimitiveValue
+    {
+        public ECDateTimeValue(IECProperty property, IECValueContainer container, int arrayIndex)
+            : base(property, container, arrayIndex)
+        {
+        }
+
+        public DateTime DateTimeValue
+        {
+            get { return (DateTime)NativeValue; }
+            set { NativeValue = value; }
+        }
+    }
+}
