@@ -1,0 +1,71 @@
+using System;
+using Bentley.ECObjects.Instance;
+using Bentley.ECObjects.Schema;
+using Bentley.Ogc.Geometry;
+using Xunit;
+
+namespace Bentley.EngineeringContent.Geometry.Tests
+{
+	public class GeometryTests
+	{
+		private static ECCurveValue MakeCurve(params double[] xy)
+		{
+			ECLineStringValue lineString = new ECLineStringValue();
+			for (int i = 0; i < xy.Length; i += 2)
+				lineString.Points.Add(new ECPointValue(xy[i], xy[i + 1], 0));
+			ECCurveValue curve = new ECCurveValue();
+			curve.Segments.Add(lineString);
+			return curve;
+		}
+
+		/// <summary>
+		/// Geometries convert into one another: a curve assigned to a point gives its last point,
+		/// and to a multipolygon a new polygon bounded by the curve, whose box is the curve's.
+		/// </summary>
+		[Fact]
+		public void AssignsGeometryOfOneKindToAnother()
+		{
+			ECCurveValue curve = MakeCurve(1, 2, 5, 2, 5, 7, 1, 2);
+			Assert.True(curve.IsClosed);
+
+			ECPointValue point = new ECPointValue();
+			ECGeometryValue.Assign(point, curve);
+			Assert.Equal(1, point.X);
+			Assert.Equal(2, point.Y);
+
+			ECMultiPolygonValue polygons = new ECMultiPolygonValue();
+			ECGeometryValue.Assign(polygons, curve);
+			Assert.Single(polygons.Polygons);
+			IOgcPolygon polygon = (IOgcPolygon)polygons.Polygons[0];
+			Assert.Equal(5, polygon.Exterior.BaseCurve.UpperRight.X);
+			Assert.Equal(1, polygons.LowerLeft.X);
+			Assert.Equal(7, polygons.UpperRight.Y);
+
+			Assert.Throws<NotSupportedException>(() => ECGeometryValue.Assign(new ECArcValue(), new ECMultiPointValue()));
+		}
+
+		/// <summary>
+		/// The geometry schema knows its geometry types: a class with a point property and a
+		/// multipolygon property has both as geometry, told apart by kind.
+		/// </summary>
+		[Fact]
+		public void TellsGeometryPropertiesApart()
+		{
+			ECClass manhole = new ECClass("Manhole");
+			manhole.Add(new ECProperty("Location", ECPoint.DefaultInstance));
+			manhole.Add(new ECProperty("Footprint", ECMultiPolygon.DefaultInstance));
+			manhole.Add(new ECProperty("Label", Bentley.ECObjects.ECObjects.StringType));
+
+			Assert.Equal(2, GeometryHelper.GetGeometryProperties(manhole).Count);
+			Assert.True(GeometryHelper.IsPointGeometryProperty(manhole["Location"]));
+			bool isMulti;
+			Assert.True(GeometryHelper.IsPolygonGeometryType(manhole["Footprint"].Type, out isMulti));
+			Assert.True(isMulti);
+
+			IECInstance instance = manhole.CreateInstance();
+			Assert.IsType<ECPointValue>(instance["Location"]);
+			((ECPointValue)instance["Location"]).X = 12.5;
+			Assert.Equal(12.5, ((IOgcPoint)instance.GetPropertyValue("Location")).X);
+		}
+	}
+}
