@@ -355,7 +355,7 @@ namespace Bentley.EngineeringContent.SelectionCriteria
                 case ECPropertyComparisonOperations.PROPCOMP_IsNotNull:
                     return !ecGeometryProperty.IsNull;
                 default:
-                    String errorMsg = StringResourceManager.GetString ("PrimitiveComparison_InvalidGeometryOperator");
+                    String errorMsg = SelectionCriteria.StringResourceManager.GetString ("PrimitiveComparison_InvalidGeometryOperator");
                     throw new NotSupportedException (errorMsg);
                 }
             }

@@ -37,7 +37,7 @@ namespace Bentley.EngineeringContent.SelectionCriteria
                 }
                 else
                 {
-                    String msg = StringResourceManager.GetString ("ValueTypeDoesntMatchPropertyType");
+                    String msg = SelectionCriteria.StringResourceManager.GetString ("ValueTypeDoesntMatchPropertyType");
                     String errorMsg = String.Format (msg, value.Type.GetType(), propertyType);
 
                     throw new ArgumentException (errorMsg);

@@ -38,7 +38,7 @@ namespace Bentley.EngineeringContent.SelectionCriteria
                 throw new ArgumentNullException ("contextName");
 
             if (String.Empty == contextName)
-                throw new ArgumentException (StringResourceManager.GetString ("EmptyStringParameter"), "contextName");
+                throw new ArgumentException (SelectionCriteria.StringResourceManager.GetString ("EmptyStringParameter"), "contextName");
 
             m_contextName = contextName;
             m_parentContext = null;

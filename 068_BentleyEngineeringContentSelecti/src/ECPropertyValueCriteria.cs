@@ -72,7 +72,7 @@ namespace Bentley.EngineeringContent.SelectionCriteria
                 }
             if (String.Empty == propertyName)
                 {
-                throw new ArgumentException (StringResourceManager.GetString ("EmptyStringParameter"), "propertyName");
+                throw new ArgumentException (SelectionCriteria.StringResourceManager.GetString ("EmptyStringParameter"), "propertyName");
                 }
             if (null == propertyType)
                 {

@@ -65,6 +65,11 @@ namespace Bentley.ECObjects.Instance
 
     public partial class StandaloneECInstance
     {
+        internal void Add(IECPropertyValue value)
+        {
+            m_values.Add(value);
+        }
+
         public IECPropertyValue FindPropertyValue(string accessString, bool createPropertyIfNotFound, bool createStructIfNotFound, bool createArrayIfNotFound)
         {
             IECPropertyValue value = GetPropertyValue(accessString);
@@ -139,6 +144,14 @@ namespace Bentley.ECObjects.Instance
             set { StringValue = value; }
         }
 
+        /// <summary>A copy of the value in another container (a struct's or an array's members copied too).</summary>
+        public virtual IECPropertyValue Clone(IECValueContainer container)
+        {
+            ECPropertyValue clone = (ECPropertyValue)MemberwiseClone();
+            clone.m_container = container;
+            return clone;
+        }
+
         /// <summary>Writes "prefix AccessString = value" lines for debugging.</summary>
         public virtual void Dump(System.IO.TextWriter writer, string prefix)
         {
@@ -199,7 +212,7 @@ namespace Bentley.ECObjects.Instance
     /// <summary>A struct value: an instance of the struct class inside its owner.</summary>
     public class ECStructValue : ECPropertyValue, IECStructValue
     {
-        private readonly StandaloneECInstance m_members;
+        private StandaloneECInstance m_members;
 
         internal ECStructValue(string accessString, IECClass structClass)
             : base(accessString, null)
@@ -212,6 +225,15 @@ namespace Bentley.ECObjects.Instance
         public override bool IsNull { get { return false; } }
         public override IECValueContainer ContainedValues { get { return this; } }
         public IECClass ClassDefinition { get { return m_members.ClassDefinition; } }
+
+        public override IECPropertyValue Clone(IECValueContainer container)
+        {
+            ECStructValue clone = (ECStructValue)base.Clone(container);
+            clone.m_members = new StandaloneECInstance(ClassDefinition);
+            foreach (IECPropertyValue member in m_members)
+                clone.m_members.Add(member.Clone(clone));
+            return clone;
+        }
 
         public IECPropertyValue GetPropertyValue(string accessString) { return m_members.GetPropertyValue(accessString); }
 
@@ -229,7 +251,7 @@ namespace Bentley.ECObjects.Instance
     /// <summary>An array value: its members are kept in order.</summary>
     public class ECArrayValue : ECPropertyValue, IECStructArrayValue
     {
-        private readonly List<IECPropertyValue> m_members = new List<IECPropertyValue>();
+        private List<IECPropertyValue> m_members = new List<IECPropertyValue>();
         private readonly IECType m_memberType;
 
         internal ECArrayValue(string accessString, IECType memberType)
@@ -244,6 +266,13 @@ namespace Bentley.ECObjects.Instance
 
         public override IECValueContainer ContainedValues { get { return this; } }
         public int Count { get { return m_members.Count; } }
+
+        public override IECPropertyValue Clone(IECValueContainer container)
+        {
+            ECArrayValue clone = (ECArrayValue)base.Clone(container);
+            clone.m_members = m_members.ConvertAll(member => member.Clone(clone));
+            return clone;
+        }
         public IECPropertyValue this[int index] { get { return m_members[index]; } }
 
         public IECPropertyValue Add()
@@ -306,6 +335,12 @@ namespace Bentley.ECObjects.Lightweight
             throw new InvalidOperationException("A lightweight value is in no array.");
         }
 
+        /// <summary>A lightweight value stands for its object's member: a copy is another view of it.</summary>
+        public IECPropertyValue Clone(IECValueContainer container)
+        {
+            return new LightweightPropertyValue(m_instanceData, m_property);
+        }
+
         public void Dump(System.IO.TextWriter writer, string prefix)
         {
             writer.WriteLine("{0}{1} = {2}", prefix, AccessString, StringValue);
@@ -332,6 +367,11 @@ namespace Bentley.ECObjects.Lightweight
 
     public abstract partial class LightweightType
     {
+        public void Dump(System.IO.TextWriter writer, string prefix)
+        {
+            writer.WriteLine("{0}{1}", prefix, Name);
+        }
+
         public bool IsPrimitive { get { return true; } }
         public bool IsArray { get { return false; } }
 
@@ -385,6 +425,11 @@ namespace Bentley.ECObjects.Schema
 
     public partial class ECPrimitiveType
     {
+        public void Dump(System.IO.TextWriter writer, string prefix)
+        {
+            writer.WriteLine("{0}{1}", prefix, Name);
+        }
+
         /// <summary>For a type that an installed type derives from.</summary>
         protected ECPrimitiveType(string name)
             : this(name, typeof(object))
@@ -412,6 +457,11 @@ namespace Bentley.ECObjects.Schema
     /// <summary>An array of a primitive type or of a struct class, with its bounds.</summary>
     public class ECArrayType : IECArrayType, IECNamed
     {
+        public ECArrayType(IECType elementType)
+            : this(elementType, 0, uint.MaxValue)
+        {
+        }
+
         public ECArrayType(IECType memberType, uint minOccurs, uint maxOccurs)
         {
             ElementType = memberType;
@@ -435,6 +485,11 @@ namespace Bentley.ECObjects.Schema
         public IECPropertyValue CreateArrayMember(IECArrayValue owningArray, int arrayIndex)
         {
             throw new NotSupportedException("An array holds no arrays.");
+        }
+
+        public void Dump(System.IO.TextWriter writer, string prefix)
+        {
+            writer.WriteLine("{0}{1}", prefix, Name);
         }
     }
 
@@ -569,6 +624,14 @@ namespace Bentley.ECObjects.Schema
         }
 
         public IECClass BaseClass { get; private set; }
+
+        /// <summary>Writes the class and its properties for debugging.</summary>
+        public virtual void Dump(System.IO.TextWriter writer, string prefix)
+        {
+            writer.WriteLine("{0}{1}", prefix, Name);
+            foreach (IECProperty property in m_properties)
+                writer.WriteLine("{0}    {1} : {2}", prefix, property.Name, property.Type == null ? "?" : property.Type.Name);
+        }
 
         /// <summary>The value of a property of this (struct) class: a struct value.</summary>
         public virtual IECPropertyValue CreateValue(IECProperty property, IECValueContainer container)

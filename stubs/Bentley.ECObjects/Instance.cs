@@ -9,12 +9,6 @@ using Bentley.ECObjects.Schema;
 
 namespace Bentley.ECObjects.Instance
 {
-    /// <summary>Writes itself for debugging.</summary>
-    public interface IECDump
-    {
-        void Dump(System.IO.TextWriter writer, string prefix);
-    }
-
     public interface IECPropertyValue : IECDump
     {
         /// <summary>The property the value is of; null for a value of none.</summary>
@@ -28,6 +22,9 @@ namespace Bentley.ECObjects.Instance
 
         /// <summary>Sets the value's index in its array.</summary>
         void SetArrayIndex(int arrayIndex);
+
+        /// <summary>A copy of the value, in the container given (none: null).</summary>
+        IECPropertyValue Clone(IECValueContainer container);
 
         bool IsPrimitive { get; }
         bool IsStruct { get; }
@@ -246,5 +243,14 @@ namespace Bentley.ECObjects.Instance
             }
             return int.TryParse((string)native, NumberStyles.Integer, CultureInfo.InvariantCulture, out value);
         }
+    }
+}
+
+namespace Bentley.ECObjects
+{
+    /// <summary>Writes itself for debugging.</summary>
+    public interface IECDump
+    {
+        void Dump(System.IO.TextWriter writer, string prefix);
     }
 }

@@ -133,7 +133,7 @@ namespace Bentley.ECObjects.Schema
 
 namespace Bentley.ECObjects.Schema
 {
-    public interface IECType
+    public interface IECType : IECDump
     {
         string Name { get; }
         bool IsPrimitive { get; }

@@ -12,12 +12,6 @@ namespace Bentley.ECObjects.Instance
         {
         }
 
-        /// <summary>A copy of the value in another container.</summary>
-        public virtual IECPropertyValue Clone(IECValueContainer container)
-        {
-            ECPrimitiveValue clone = (ECPrimitiveValue)MemberwiseClone();
-            return clone;
-        }
     }
 
     public class ECStringValue : ECPrimitiveValue
