@@ -4,7 +4,6 @@ using Bentley.ECObjects.Instance;
 using Bentley.EngineeringContent.SelectionCriteria;
 using Bentley.Exceptions;
 using Bentley.EngineeringContent.Utility;
-using Bentley.EngineeringContent.Utility.ECQuery;
 
 namespace Bentley.EngineeringContent.Storage
 	{

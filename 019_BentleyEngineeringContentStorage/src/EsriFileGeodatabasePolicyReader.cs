@@ -32,7 +32,7 @@ internal sealed class EsriFileGeodatabasePolicyReader : PolicyReader {
 #region ReadSupportedPropertyComparisonOperations method
 
 	protected override ECPropertyComparisonOperations[] ReadSupportedPropertyComparisonOperations() {
-		ECPropertyComparisonOperations[] supportedPropertyComparisonOperations = new ECPropertyComparisonOperations[] { ECPropertyComparisonOperations.SmallerThan, ECPropertyComparisonOperations.GreaterThan, ECPropertyComparisonOperations.SmallerThanOrEqualTo, ECPropertyComparisonOperations.GreaterThanOrEqualTo, ECPropertyComparisonOperations.Equal, ECPropertyComparisonOperations.NotSmallerThan, ECPropertyComparisonOperations.NotGreaterThan, ECPropertyComparisonOperations.NotEqual, ECPropertyComparisonOperations.Like, ECPropertyComparisonOperations.Unlike };
+		ECPropertyComparisonOperations[] supportedPropertyComparisonOperations = new ECPropertyComparisonOperations[] { ECPropertyComparisonOperations.PROPCOMP_LessThan, ECPropertyComparisonOperations.PROPCOMP_GreaterThan, ECPropertyComparisonOperations.PROPCOMP_LessThanEqual, ECPropertyComparisonOperations.PROPCOMP_GreaterThanEqual, ECPropertyComparisonOperations.PROPCOMP_Equal, ECPropertyComparisonOperations.PROPCOMP_GreaterThanEqual, ECPropertyComparisonOperations.PROPCOMP_LessThanEqual, ECPropertyComparisonOperations.PROPCOMP_NotEqual, ECPropertyComparisonOperations.PROPCOMP_Like, ECPropertyComparisonOperations.PROPCOMP_NotLike };
 		return supportedPropertyComparisonOperations;
 	}
 
@@ -45,7 +45,7 @@ internal sealed class EsriFileGeodatabasePolicyReader : PolicyReader {
 		SpatialQueryGeometryTypes supportedSpatialQueryGeometryTypes = SpatialQueryGeometryTypes.IOgcCurveRing;
 		// Intersecting is the only spatial operator, and no other reader offers it alone.
 		// WithinOrTouching and Enveloped queries are not reported as supported.
-		ECSpatialComparisonOperations[] supportedSpatialComparisonOperations = new ECSpatialComparisonOperations[] { ECSpatialComparisonOperations.Intersecting };
+		ECSpatialComparisonOperations[] supportedSpatialComparisonOperations = new ECSpatialComparisonOperations[] { ECSpatialComparisonOperations.SPATIALCOMP_Overlap };
 		return new SpatialQueriesPolicyAssertion(true, supportedSpatialComparisonOperations, supportedSpatialQueryGeometryTypes);
 	}
 

@@ -36,14 +36,14 @@ namespace Bentley.EngineeringContent.Storage
             // such as an ordering comparison, is not declared. A new array is built on every call.
             return new ECPropertyComparisonOperations[]
                    {
-                   ECPropertyComparisonOperations.Equal,
-                   ECPropertyComparisonOperations.NotEqual,
+                   ECPropertyComparisonOperations.PROPCOMP_Equal,
+                   ECPropertyComparisonOperations.PROPCOMP_NotEqual,
                    ECPropertyComparisonOperations.StartsWith,
                    ECPropertyComparisonOperations.NotStartsWith,
                    ECPropertyComparisonOperations.Contains,
                    ECPropertyComparisonOperations.NotContains,
-                   ECPropertyComparisonOperations.Like,
-                   ECPropertyComparisonOperations.NotLike,
+                   ECPropertyComparisonOperations.PROPCOMP_Like,
+                   ECPropertyComparisonOperations.PROPCOMP_NotLike,
                    ECPropertyComparisonOperations.In,
                    ECPropertyComparisonOperations.NotIn,
                    };

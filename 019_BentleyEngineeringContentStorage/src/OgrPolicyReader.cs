@@ -34,7 +34,7 @@ internal sealed class OgrPolicyReader : PolicyReader {
 #region ReadSupportedPropertyComparisonOperations method
 
 	protected override ECPropertyComparisonOperations[] ReadSupportedPropertyComparisonOperations() {
-		ECPropertyComparisonOperations[] supportedPropertyComparisonOperations = new ECPropertyComparisonOperations[] { ECPropertyComparisonOperations.SmallerThan, ECPropertyComparisonOperations.GreaterThan, ECPropertyComparisonOperations.SmallerThanOrEqualTo, ECPropertyComparisonOperations.GreaterThanOrEqualTo, ECPropertyComparisonOperations.Equal, ECPropertyComparisonOperations.NotSmallerThan, ECPropertyComparisonOperations.NotGreaterThan, ECPropertyComparisonOperations.NotEqual, ECPropertyComparisonOperations.Like, ECPropertyComparisonOperations.Unlike };
+		ECPropertyComparisonOperations[] supportedPropertyComparisonOperations = new ECPropertyComparisonOperations[] { ECPropertyComparisonOperations.PROPCOMP_LessThan, ECPropertyComparisonOperations.PROPCOMP_GreaterThan, ECPropertyComparisonOperations.PROPCOMP_LessThanEqual, ECPropertyComparisonOperations.PROPCOMP_GreaterThanEqual, ECPropertyComparisonOperations.PROPCOMP_Equal, ECPropertyComparisonOperations.PROPCOMP_GreaterThanEqual, ECPropertyComparisonOperations.PROPCOMP_LessThanEqual, ECPropertyComparisonOperations.PROPCOMP_NotEqual, ECPropertyComparisonOperations.PROPCOMP_Like, ECPropertyComparisonOperations.PROPCOMP_NotLike };
 		return supportedPropertyComparisonOperations;
 	}
 
@@ -46,7 +46,7 @@ internal sealed class OgrPolicyReader : PolicyReader {
 		SpatialQueryGeometryTypes supportedSpatialQueryGeometryTypes = SpatialQueryGeometryTypes.IOgcCurveRing;
 		// WithinOrTouching is the only spatial operator, so queries using Intersecting or
 		// Enveloped fall outside what this storage reports.
-		ECSpatialComparisonOperations[] supportedSpatialComparisonOperations = new ECSpatialComparisonOperations[] { ECSpatialComparisonOperations.WithinOrTouching };
+		ECSpatialComparisonOperations[] supportedSpatialComparisonOperations = new ECSpatialComparisonOperations[] { ECSpatialComparisonOperations.SPATIALCOMP_Contains };
 		return new SpatialQueriesPolicyAssertion(true, supportedSpatialComparisonOperations, supportedSpatialQueryGeometryTypes);
 	}
 

@@ -43,7 +43,7 @@ internal sealed class OraclePolicyReader : PolicyReader {
 #region ReadSupportedPropertyComparisonOperations method
 
 	protected override ECPropertyComparisonOperations[] ReadSupportedPropertyComparisonOperations() {
-		ECPropertyComparisonOperations[] supportedPropertyComparisonOperations = new ECPropertyComparisonOperations[] { ECPropertyComparisonOperations.SmallerThan, ECPropertyComparisonOperations.GreaterThan, ECPropertyComparisonOperations.SmallerThanOrEqualTo, ECPropertyComparisonOperations.GreaterThanOrEqualTo, ECPropertyComparisonOperations.Equal, ECPropertyComparisonOperations.NotSmallerThan, ECPropertyComparisonOperations.NotGreaterThan, ECPropertyComparisonOperations.NotEqual, ECPropertyComparisonOperations.Like, ECPropertyComparisonOperations.Unlike };
+		ECPropertyComparisonOperations[] supportedPropertyComparisonOperations = new ECPropertyComparisonOperations[] { ECPropertyComparisonOperations.PROPCOMP_LessThan, ECPropertyComparisonOperations.PROPCOMP_GreaterThan, ECPropertyComparisonOperations.PROPCOMP_LessThanEqual, ECPropertyComparisonOperations.PROPCOMP_GreaterThanEqual, ECPropertyComparisonOperations.PROPCOMP_Equal, ECPropertyComparisonOperations.PROPCOMP_GreaterThanEqual, ECPropertyComparisonOperations.PROPCOMP_LessThanEqual, ECPropertyComparisonOperations.PROPCOMP_NotEqual, ECPropertyComparisonOperations.PROPCOMP_Like, ECPropertyComparisonOperations.PROPCOMP_NotLike };
 		return supportedPropertyComparisonOperations;
 	}
 
@@ -54,7 +54,7 @@ internal sealed class OraclePolicyReader : PolicyReader {
 	protected override SpatialQueriesPolicyAssertion ReadSpatialQueriesPolicyAssertion() {
 		// Only this reader accepts IOgcSurfacePatch; every other reader allows curve rings alone.
 		SpatialQueryGeometryTypes supportedSpatialQueryGeometryTypes = SpatialQueryGeometryTypes.IOgcCurveRing | SpatialQueryGeometryTypes.IOgcSurfacePatch;
-		ECSpatialComparisonOperations[] supportedSpatialComparisonOperations = new ECSpatialComparisonOperations[] { ECSpatialComparisonOperations.WithinOrTouching, ECSpatialComparisonOperations.Enveloped };
+		ECSpatialComparisonOperations[] supportedSpatialComparisonOperations = new ECSpatialComparisonOperations[] { ECSpatialComparisonOperations.SPATIALCOMP_Contains, ECSpatialComparisonOperations.SPATIALCOMP_Contains };
 		return new SpatialQueriesPolicyAssertion(true, supportedSpatialComparisonOperations, supportedSpatialQueryGeometryTypes);
 	}
 

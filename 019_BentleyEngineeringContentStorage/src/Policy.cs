@@ -6,7 +6,6 @@ using Bentley.ECObjects;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.XML;
-using Bentley.ECObjects.Query;
 
 using Bentley.EngineeringContent.Utility;
 using Bentley.EngineeringContent.SelectionCriteria;

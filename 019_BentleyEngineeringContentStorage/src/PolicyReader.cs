@@ -170,12 +170,12 @@ namespace Bentley.EngineeringContent.Storage
             ECPropertyComparisonOperations[] supportedPropertyComparisonOperations
                 = new ECPropertyComparisonOperations[]
         {
-            ECPropertyComparisonOperations.EqualTo,
-            ECPropertyComparisonOperations.LessThan,
-            ECPropertyComparisonOperations.GreaterThan,
-            ECPropertyComparisonOperations.LessThanOrEqualTo,
-            ECPropertyComparisonOperations.GreaterThanOrEqualTo,
-            ECPropertyComparisonOperations.NotEqualTo
+            ECPropertyComparisonOperations.PROPCOMP_Equal,
+            ECPropertyComparisonOperations.PROPCOMP_LessThan,
+            ECPropertyComparisonOperations.PROPCOMP_GreaterThan,
+            ECPropertyComparisonOperations.PROPCOMP_LessThanEqual,
+            ECPropertyComparisonOperations.PROPCOMP_GreaterThanEqual,
+            ECPropertyComparisonOperations.PROPCOMP_NotEqual
         };
 
             return supportedPropertyComparisonOperations;

@@ -44,7 +44,7 @@ internal sealed class SqlServerPolicyReader : PolicyReader {
 	protected override ECPropertyComparisonOperations[] ReadSupportedPropertyComparisonOperations() {
 		// A new array is built on each call, so a caller that changes the returned list does not
 		// alter what later calls report.
-		ECPropertyComparisonOperations[] supportedPropertyComparisonOperations = new ECPropertyComparisonOperations[] { ECPropertyComparisonOperations.SmallerThan, ECPropertyComparisonOperations.GreaterThan, ECPropertyComparisonOperations.SmallerThanOrEqualTo, ECPropertyComparisonOperations.GreaterThanOrEqualTo, ECPropertyComparisonOperations.Equal, ECPropertyComparisonOperations.NotSmallerThan, ECPropertyComparisonOperations.NotGreaterThan, ECPropertyComparisonOperations.NotEqual, ECPropertyComparisonOperations.Like, ECPropertyComparisonOperations.Unlike };
+		ECPropertyComparisonOperations[] supportedPropertyComparisonOperations = new ECPropertyComparisonOperations[] { ECPropertyComparisonOperations.PROPCOMP_LessThan, ECPropertyComparisonOperations.PROPCOMP_GreaterThan, ECPropertyComparisonOperations.PROPCOMP_LessThanEqual, ECPropertyComparisonOperations.PROPCOMP_GreaterThanEqual, ECPropertyComparisonOperations.PROPCOMP_Equal, ECPropertyComparisonOperations.PROPCOMP_GreaterThanEqual, ECPropertyComparisonOperations.PROPCOMP_LessThanEqual, ECPropertyComparisonOperations.PROPCOMP_NotEqual, ECPropertyComparisonOperations.PROPCOMP_Like, ECPropertyComparisonOperations.PROPCOMP_NotLike };
 		return supportedPropertyComparisonOperations;
 	}
 
@@ -54,7 +54,7 @@ internal sealed class SqlServerPolicyReader : PolicyReader {
 
 	protected override SpatialQueriesPolicyAssertion ReadSpatialQueriesPolicyAssertion() {
 		SpatialQueryGeometryTypes supportedSpatialQueryGeometryTypes = SpatialQueryGeometryTypes.IOgcCurveRing;
-		ECSpatialComparisonOperations[] supportedSpatialComparisonOperations = new ECSpatialComparisonOperations[] { ECSpatialComparisonOperations.WithinOrTouching, ECSpatialComparisonOperations.Enveloped };
+		ECSpatialComparisonOperations[] supportedSpatialComparisonOperations = new ECSpatialComparisonOperations[] { ECSpatialComparisonOperations.SPATIALCOMP_Contains, ECSpatialComparisonOperations.SPATIALCOMP_Contains };
 		return new SpatialQueriesPolicyAssertion(true, supportedSpatialComparisonOperations, supportedSpatialQueryGeometryTypes);
 	}
 

@@ -34,7 +34,7 @@ internal sealed class WFSPolicyReader : PolicyReader {
 #region ReadSupportedPropertyComparisonOperations method
 
 	protected override ECPropertyComparisonOperations[] ReadSupportedPropertyComparisonOperations() {
-		ECPropertyComparisonOperations[] supportedPropertyComparisonOperations = new ECPropertyComparisonOperations[] { ECPropertyComparisonOperations.SmallerThan, ECPropertyComparisonOperations.GreaterThan, ECPropertyComparisonOperations.SmallerThanOrEqualTo, ECPropertyComparisonOperations.GreaterThanOrEqualTo, ECPropertyComparisonOperations.Equal, ECPropertyComparisonOperations.NotSmallerThan, ECPropertyComparisonOperations.NotGreaterThan, ECPropertyComparisonOperations.NotEqual, ECPropertyComparisonOperations.Like, ECPropertyComparisonOperations.Unlike };
+		ECPropertyComparisonOperations[] supportedPropertyComparisonOperations = new ECPropertyComparisonOperations[] { ECPropertyComparisonOperations.PROPCOMP_LessThan, ECPropertyComparisonOperations.PROPCOMP_GreaterThan, ECPropertyComparisonOperations.PROPCOMP_LessThanEqual, ECPropertyComparisonOperations.PROPCOMP_GreaterThanEqual, ECPropertyComparisonOperations.PROPCOMP_Equal, ECPropertyComparisonOperations.PROPCOMP_GreaterThanEqual, ECPropertyComparisonOperations.PROPCOMP_LessThanEqual, ECPropertyComparisonOperations.PROPCOMP_NotEqual, ECPropertyComparisonOperations.PROPCOMP_Like, ECPropertyComparisonOperations.PROPCOMP_NotLike };
 		return supportedPropertyComparisonOperations;
 	}
 
@@ -46,7 +46,7 @@ internal sealed class WFSPolicyReader : PolicyReader {
 		SpatialQueryGeometryTypes supportedSpatialQueryGeometryTypes = SpatialQueryGeometryTypes.IOgcCurveRing;
 		// These are the same three spatial operators as XFM, with curve rings as the only query
 		// geometry.
-		ECSpatialComparisonOperations[] supportedSpatialComparisonOperations = new ECSpatialComparisonOperations[] { ECSpatialComparisonOperations.WithinOrTouching, ECSpatialComparisonOperations.Intersecting, ECSpatialComparisonOperations.Enveloped };
+		ECSpatialComparisonOperations[] supportedSpatialComparisonOperations = new ECSpatialComparisonOperations[] { ECSpatialComparisonOperations.SPATIALCOMP_Contains, ECSpatialComparisonOperations.SPATIALCOMP_Overlap, ECSpatialComparisonOperations.SPATIALCOMP_Contains };
 		// A new operator array is built on each call, so callers never share a returned list.
 		return new SpatialQueriesPolicyAssertion(true, supportedSpatialComparisonOperations, supportedSpatialQueryGeometryTypes);
 	}

@@ -56,6 +56,12 @@ namespace Bentley.EngineeringContent.SelectionCriteria
         /// <summary>
         /// Uses the SQL 'RegExp' comparison operator for the criteria to enable regular expressions. Learn more at http://www.regular-expressions.info/rbdb.html
         /// </summary>
-        PROPCOMP_Regex
+        PROPCOMP_Regex,
+        StartsWith,
+        NotStartsWith,
+        Contains,
+        NotContains,
+        In,
+        NotIn
     }
 }

@@ -207,6 +207,26 @@ namespace Bentley.ECObjects.Instance
             value = StringValue;
             return value != null;
         }
+
+        /// <summary>False for a null value or one that is no number.</summary>
+        public bool TryGetDoubleValue(out double value)
+        {
+            value = 0;
+            object native = NativeValue;
+            if (native == null)
+                return false;
+            if (native is string)
+                return double.TryParse((string)native, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
+            try
+            {
+                value = Convert.ToDouble(native, CultureInfo.InvariantCulture);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
     }
 
     /// <summary>A struct value: an instance of the struct class inside its owner.</summary>
@@ -322,6 +342,26 @@ namespace Bentley.ECObjects.Lightweight
         {
             value = StringValue;
             return value != null;
+        }
+
+        /// <summary>False for a null value or one that is no number.</summary>
+        public bool TryGetDoubleValue(out double value)
+        {
+            value = 0;
+            object native = NativeValue;
+            if (native == null)
+                return false;
+            if (native is string)
+                return double.TryParse((string)native, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
+            try
+            {
+                value = Convert.ToDouble(native, CultureInfo.InvariantCulture);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
         public IECProperty Property { get { return m_property; } }

@@ -15,7 +15,7 @@ namespace Bentley.ECObjects.Standards
         private static readonly ConditionalWeakTable<THolder, TSelf> s_cache = new ConditionalWeakTable<THolder, TSelf>();
 
         /// <summary>The name of the custom-attribute class: the subclass's name.</summary>
-        protected string NameOfECCustomAttributeClass
+        protected static string NameOfECCustomAttributeClass
         {
             get { return typeof(TSelf).Name; }
         }

@@ -32,6 +32,7 @@ namespace Bentley.ECObjects.Instance
         void SetToNull();
         bool TryGetNativeValue(out object value);
         bool TryGetStringValue(out string value);
+        bool TryGetDoubleValue(out double value);
 
         string AccessString { get; }
         bool IsNull { get; }

@@ -52,3 +52,18 @@ namespace Bentley.ECObjects.Instance
         }
     }
 }
+
+namespace Bentley.ECObjects.Schema
+{
+    public static class ECTypeHelper
+    {
+        /// <summary>Whether the two properties are of the same type (by kind and name).</summary>
+        public static bool AreEqual(IECProperty first, IECProperty second)
+        {
+            IECType a = first.Type, b = second.Type;
+            if (a == null || b == null)
+                return a == b;
+            return a.GetType() == b.GetType() && a.Name == b.Name && a.IsArray == b.IsArray;
+        }
+    }
+}
