@@ -220,7 +220,7 @@ namespace Bentley.EngineeringContent.Storage
         /// </summary>
         protected virtual InsertablePolicyAssertion ReadInsertablePolicyAssertion()
         {
-            if (StorageImplementsInterface<IECInsertableStorage>())
+            if (!StorageImplementsInterface<IECInsertableStorage>())
             {
                 return new InsertablePolicyAssertion(false);
             }

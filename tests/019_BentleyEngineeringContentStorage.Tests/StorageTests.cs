@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using Bentley.ECObjects.Instance;
+using Bentley.ECObjects.Schema;
+using Bentley.EngineeringContent.SelectionCriteria;
+using Xunit;
+
+namespace Bentley.EngineeringContent.Storage.Tests
+{
+	public class StorageTests
+	{
+		/// <summary>A storage that answers queries on its one class, without sorting.</summary>
+		private class PipeStorage : ECStorage, IECQueryableStorage
+		{
+			public IECClass Pipes;
+
+			public bool IsQueryable(IECClass ecClass)
+			{
+				return ecClass == Pipes;
+			}
+
+			public bool SupportsQueryType(Type criteriaType)
+			{
+				return criteriaType != typeof(IECSortedClassCriteria);
+			}
+		}
+
+		/// <summary>
+		/// A storage's policy is read from what it implements: queries on its own class, with
+		/// no sorting and with the default comparisons and cursor modifiers; no inserts.
+		/// </summary>
+		[Fact]
+		public void ReadsAStoragesPolicy()
+		{
+			PipeStorage storage = new PipeStorage { Pipes = new ECClass("Pipe") };
+
+			Policy policy = Policy.ReadFor(storage, storage.Pipes);
+			Assert.True(policy.Queryable.Supported);
+			Assert.False(policy.Queryable.SupportsSorting);
+			Assert.True(policy.Queryable.SupportsCursorModifiers(ECCursorModifiers.ReturnCount | ECCursorModifiers.ReturnNoData));
+			Assert.False(policy.Queryable.SupportsCursorModifiers(ECCursorModifiers.SetExclusiveLock));
+			Assert.False(policy.Insertable.Supported);
+			Assert.False(Policy.ReadFor(storage, new ECClass("Channel")).Queryable.Supported);
+		}
+
+		/// <summary>A list cursor reads its instances in order, each through the read event, then null.</summary>
+		[Fact]
+		public void ListCursorReadsItsInstances()
+		{
+			ECClass pipe = new ECClass("Pipe");
+			IECInstance first = pipe.CreateInstance(), second = pipe.CreateInstance();
+			List<IECInstance> read = new List<IECInstance>();
+			using (SimpleListInstanceCursor cursor = new SimpleListInstanceCursor(new List<IECInstance> { first, second }))
+			{
+				cursor.ReadObject += (sender, e) => read.Add(e.Result);
+				Assert.Same(first, cursor.Read());
+				Assert.Same(second, cursor.Read());
+				Assert.Null(cursor.Read());
+			}
+			Assert.Equal(new[] { first, second, null }, read);
+		}
+	}
+}
