@@ -219,3 +219,34 @@ namespace Bentley.EngineeringContent.Storage
     {
     }
 }
+
+namespace Bentley.EngineeringContent.Storage
+{
+    /// <summary>A session on a permanent storage (a database), which a configuration set opens.</summary>
+    public interface IECObjectToPermanentStorage : IECStorage
+    {
+    }
+
+    /// <summary>A working storage: a local copy that instances are edited in before they are posted.</summary>
+    public interface IECObjectToWorkingStorage : IECStorage
+    {
+    }
+}
+
+namespace Bentley.EngineeringContent.Schema
+{
+    using Bentley.ECObjects.Schema;
+
+    /// <summary>The differences between a storage's schema and another.</summary>
+    public interface IECSchemaDelta
+    {
+    }
+
+    /// <summary>Extracts a storage's schema, updates the storage to a schema, and compares the two.</summary>
+    public interface IECSchemaUpdater
+    {
+        IECSchema Extract();
+        IECSchema Update(IECSchema schema);
+        IECSchemaDelta CompareSchemas(IECSchema targetSchema);
+    }
+}

@@ -169,7 +169,7 @@ namespace Bentley.EngineeringContent.StorageConfiguration.Serialization.Xml
                     // and read the "user" value from it.
                     XmlElement currentGeodatabaseElement = null;
                     string geodatabaseUsername = string.Empty;
-                    if (null != connectionsElem && ConfigSetPurposeEnum.Connection == intendedPurposeForConnections)
+                    if (null != connectionsElem && ConfigSetPurposeEnum.DataHandling == intendedPurposeForConnections)
                     {
                         // Sets are matched to Geodatabase entries by name alone. With duplicate
                         // names, the first Geodatabase whose configurationSetName matches wins.
@@ -195,7 +195,7 @@ namespace Bentley.EngineeringContent.StorageConfiguration.Serialization.Xml
 
                         // An empty or missing user element leaves the user name the set already
                         // had.
-                        if (ConfigSetPurposeEnum.Connection == intendedPurposeForConnections && null != geodatabaseUsername && string.Empty != geodatabaseUsername)
+                        if (ConfigSetPurposeEnum.DataHandling == intendedPurposeForConnections && null != geodatabaseUsername && string.Empty != geodatabaseUsername)
                         {
                             cfgSet.UserName = geodatabaseUsername;
                         }
