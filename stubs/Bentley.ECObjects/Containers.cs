@@ -479,7 +479,7 @@ namespace Bentley.ECObjects.Schema
         /// <summary>The value of a property of this type.</summary>
         public virtual IECPropertyValue CreateValue(IECProperty property, IECValueContainer container)
         {
-            return new ECPropertyValue(property == null ? Name : property.Name, null);
+            return new ECPropertyValue(property == null ? Name : property.Name, null) { Property = property, m_container = container };
         }
 
         /// <summary>A member of an array of this type.</summary>
@@ -676,7 +676,7 @@ namespace Bentley.ECObjects.Schema
         /// <summary>The value of a property of this (struct) class: a struct value.</summary>
         public virtual IECPropertyValue CreateValue(IECProperty property, IECValueContainer container)
         {
-            return new ECStructValue(property == null ? Name : property.Name, this);
+            return new ECStructValue(property == null ? Name : property.Name, this) { Property = property, m_container = container };
         }
 
         /// <summary>A member of an array of this (struct) class.</summary>

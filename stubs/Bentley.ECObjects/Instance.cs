@@ -142,7 +142,7 @@ namespace Bentley.ECObjects.Instance
         public string AccessString { get; private set; }
 
         protected IECProperty m_property;
-        protected IECValueContainer m_container;
+        protected internal IECValueContainer m_container;
         private IECInstance m_instance;
 
         /// <summary>The class's property, when the instance's class has one of this name.</summary>
