@@ -9,8 +9,31 @@ using Bentley.ECObjects.Schema;
 
 namespace Bentley.ECObjects.Instance
 {
-    public interface IECPropertyValue
+    public interface IECPropertyValue : IECDump
     {
+        /// <summary>The property the value is of; null for a value of none.</summary>
+        IECProperty Property { get; }
+
+        /// <summary>The property's type; null for a value of none.</summary>
+        IECType Type { get; }
+
+        /// <summary>The instance the value belongs to; null for a value of none.</summary>
+        IECInstance Instance { get; }
+
+        /// <summary>Sets the value's index in its array.</summary>
+        void SetArrayIndex(int arrayIndex);
+
+        /// <summary>A copy of the value, in the container given (none: null).</summary>
+        IECPropertyValue Clone(IECValueContainer container);
+
+        bool IsPrimitive { get; }
+        bool IsStruct { get; }
+        bool IsArray { get; }
+        void SetToNull();
+        bool TryGetNativeValue(out object value);
+        bool TryGetStringValue(out string value);
+        bool TryGetDoubleValue(out double value);
+
         string AccessString { get; }
         bool IsNull { get; }
         string StringValue { get; set; }
@@ -25,23 +48,23 @@ namespace Bentley.ECObjects.Instance
     }
 
     /// <summary>An instance enumerates its property values.</summary>
-    public interface IECInstance : IEnumerable<IECPropertyValue>
+    public interface IECInstance : IECNamedValueContainer
     {
         string InstanceId { get; set; }
         IECClass ClassDefinition { get; }
 
-        /// <summary>The value of that property, or null when the instance has none.</summary>
-        IECPropertyValue GetPropertyValue(string accessString);
+        /// <summary>The property's value as text; null when it is null or missing.</summary>
+        string GetAsString(string accessString);
 
-        void SetAsString(string accessString, string value);
+        /// <summary>Tells the instance's listeners that one of its values changed.</summary>
+        void OnECPropertyValueChanged(IECPropertyValue propertyValue);
 
-        /// <summary>The value of that property; made (null) on first use.</summary>
-        IECPropertyValue this[string accessString] { get; }
+        event EventHandler ECPropertyValueChanged;
     }
 
-    public class StandaloneECInstance : IECInstance
+    public partial class StandaloneECInstance : IECInstance
     {
-        private readonly List<ECPropertyValue> m_values = new List<ECPropertyValue>();
+        private readonly List<IECPropertyValue> m_values = new List<IECPropertyValue>();
 
         public StandaloneECInstance(IECClass classDefinition)
         {
@@ -54,12 +77,18 @@ namespace Bentley.ECObjects.Instance
 
         public IECPropertyValue GetPropertyValue(string accessString)
         {
+            int dot = accessString.IndexOf('.');
+            if (dot > 0)
+            {
+                IECStructValue structValue = GetPropertyValue(accessString.Substring(0, dot)) as IECStructValue;
+                return structValue == null ? null : structValue.GetPropertyValue(accessString.Substring(dot + 1));
+            }
             return m_values.Find(v => v.AccessString == accessString);
         }
 
         public void SetAsString(string accessString, string value)
         {
-            ECPropertyValue propertyValue = m_values.Find(v => v.AccessString == accessString);
+            IECPropertyValue propertyValue = m_values.Find(v => v.AccessString == accessString);
             if (propertyValue == null)
                 m_values.Add(new ECPropertyValue(accessString, value));
             else
@@ -70,12 +99,18 @@ namespace Bentley.ECObjects.Instance
         {
             get
             {
-                ECPropertyValue propertyValue = m_values.Find(v => v.AccessString == accessString);
+                int dot = accessString.IndexOf('.');
+                if (dot > 0)
+                {
+                    IECStructValue structValue = this[accessString.Substring(0, dot)] as IECStructValue;
+                    return structValue == null ? null : structValue[accessString.Substring(dot + 1)];
+                }
+                IECPropertyValue propertyValue = m_values.Find(v => v.AccessString == accessString);
                 if (propertyValue == null)
                 {
                     ECClass ecClass = ClassDefinition as ECClass;
                     IECProperty property = ecClass == null ? null : ecClass.GetProperty(accessString);
-                    propertyValue = new ECPropertyValue(accessString, null) { Property = property, Instance = this };
+                    propertyValue = ECPropertyValue.Create(accessString, property, this);
                     m_values.Add(propertyValue);
                 }
                 return propertyValue;
@@ -84,7 +119,7 @@ namespace Bentley.ECObjects.Instance
 
         public IEnumerator<IECPropertyValue> GetEnumerator()
         {
-            foreach (ECPropertyValue value in m_values)
+            foreach (IECPropertyValue value in m_values)
                 yield return value;
         }
 
@@ -94,9 +129,9 @@ namespace Bentley.ECObjects.Instance
         }
     }
 
-    internal class ECPropertyValue : IECPropertyValue
+    public partial class ECPropertyValue : IECPropertyValue
     {
-        private object m_value;
+        protected object m_value;
 
         public ECPropertyValue(string accessString, string value)
         {
@@ -106,15 +141,37 @@ namespace Bentley.ECObjects.Instance
 
         public string AccessString { get; private set; }
 
+        protected IECProperty m_property;
+        protected internal IECValueContainer m_container;
+        private IECInstance m_instance;
+
         /// <summary>The class's property, when the instance's class has one of this name.</summary>
-        internal IECProperty Property { get; set; }
-        internal IECInstance Instance { get; set; }
+        public IECProperty Property
+        {
+            get { return m_property; }
+            internal set { m_property = value; }
+        }
+
+        /// <summary>The instance the value belongs to, through its containers; null for a value of none.</summary>
+        public virtual IECInstance Instance
+        {
+            get
+            {
+                if (m_instance != null)
+                    return m_instance;
+                if (m_container is IECInstance)
+                    return (IECInstance)m_container;
+                IECPropertyValue owner = m_container as IECPropertyValue;
+                return owner == null ? null : owner.Instance;
+            }
+            internal set { m_instance = value; }
+        }
 
         /// <summary>
         /// A calculated property gives its expression's value over the instance, or null when the
         /// expression cannot be evaluated; any other gives what was set.
         /// </summary>
-        public object NativeValue
+        public virtual object NativeValue
         {
             get
             {
@@ -126,7 +183,7 @@ namespace Bentley.ECObjects.Instance
         }
 
         /// <summary>Numbers are written in the current culture.</summary>
-        public string StringValue
+        public virtual string StringValue
         {
             get
             {
@@ -140,12 +197,12 @@ namespace Bentley.ECObjects.Instance
             set { m_value = value; }
         }
 
-        public bool IsNull
+        public virtual bool IsNull
         {
             get { return NativeValue == null; }
         }
 
-        public int IntValue
+        public virtual int IntValue
         {
             get
             {
@@ -157,7 +214,7 @@ namespace Bentley.ECObjects.Instance
             set { m_value = value; }
         }
 
-        public double DoubleValue
+        public virtual double DoubleValue
         {
             get
             {
@@ -187,5 +244,14 @@ namespace Bentley.ECObjects.Instance
             }
             return int.TryParse((string)native, NumberStyles.Integer, CultureInfo.InvariantCulture, out value);
         }
+    }
+}
+
+namespace Bentley.ECObjects
+{
+    /// <summary>Writes itself for debugging.</summary>
+    public interface IECDump
+    {
+        void Dump(System.IO.TextWriter writer, string prefix);
     }
 }

@@ -6,19 +6,55 @@ using Bentley.ECObjects.Instance;
 
 namespace Bentley.ECObjects.Schema
 {
-    public interface IECSchema
+    public interface IECSchema : IECCustomAttributeContainer
     {
         string Name { get; }
-        void AddClass(ECClass ecClass);
+        void AddClass(IECClass ecClass);
+        string FullName { get; }
+        int VersionMajor { get; }
+        int VersionMinor { get; }
+        IECClass GetClass(string name);
+        IECClass this[string className] { get; }
+        IECClass[] GetClasses();
+        IECClass[] GetDomainClasses();
+        bool RemoveClass(IECClass ecClass);
+
+        /// <summary>The class of that name, looked up as the search type says; null when none.</summary>
+        IECClass GetClass(string name, SchemaReferenceSearchType searchType);
     }
 
-    public interface IECClass
+    /// <summary>Where a class is looked up: a schema keeps no references here, so every kind looks in the schema itself.</summary>
+    public enum SchemaReferenceSearchType
     {
-        string Name { get; }
+        ThisSchemaAndAllReferences,
+        IncludeReferences,
+        Depth,
+        CustomAttribute
+    }
+
+    /// <summary>A type whose values are one CLR type.</summary>
+    public interface IECPrimitiveType : IECType
+    {
+        Type NativeCLRType { get; }
+    }
+
+    public interface IECClass : IECCustomAttributeContainer, IECType, IECNamed, IEnumerable<IECProperty>
+    {
+        new string Name { get; }
+        bool IsStruct { get; set; }
+        bool IsCustomAttribute { get; set; }
+        bool IsDomainClass { get; set; }
+        bool Contains(string propertyName);
         IECSchema Schema { get; }
+        IECProperty this[string propertyName] { get; }
+        IECProperty FindLocalProperty(string propertyName);
+        void Add(IECProperty property);
+        bool Remove(string propertyName);
+        IEnumerable<IECProperty> Properties(bool includeInherited);
+        IECInstance CreateInstance();
     }
 
-    public class ECSchema : IECSchema
+    public partial class ECSchema : IECSchema
     {
         private readonly List<IECClass> m_classes = new List<IECClass>();
 
@@ -31,13 +67,16 @@ namespace Bentley.ECObjects.Schema
         public ECSchema(string name, int versionMajor, int versionMinor, string namespacePrefix)
             : this(name)
         {
+            VersionMajor = versionMajor;
+            VersionMinor = versionMinor;
+            NamespacePrefix = namespacePrefix;
         }
 
         public string Name { get; private set; }
 
-        public void AddClass(ECClass ecClass)
+        public void AddClass(IECClass ecClass)
         {
-            ecClass.Schema = this;
+            ((ECClass)ecClass).Schema = this;
             m_classes.Add(ecClass);
         }
 
@@ -48,7 +87,7 @@ namespace Bentley.ECObjects.Schema
         }
     }
 
-    public class ECClass : IECClass
+    public partial class ECClass : IECClass
     {
         private readonly List<IECProperty> m_properties = new List<IECProperty>();
 
@@ -59,36 +98,56 @@ namespace Bentley.ECObjects.Schema
 
         public string Name { get; private set; }
 
-        public void Add(IECProperty property)
+        public virtual void Add(IECProperty property)
         {
             m_properties.Add(property);
+            ECProperty ecProperty = property as ECProperty;
+            if (ecProperty != null)
+                ecProperty.ClassDefinition = this;
         }
 
         /// <summary>The property of that name, or null.</summary>
         public IECProperty GetProperty(string name)
         {
-            return m_properties.Find(p => p.Name == name);
+            IECProperty property = m_properties.Find(p => p.Name == name);
+            if (property == null && BaseClass is ECClass)
+                property = ((ECClass)BaseClass).GetProperty(name);
+            return property;
         }
 
-        public IECInstance CreateInstance()
+        public virtual IECInstance CreateInstance()
         {
             return new StandaloneECInstance(this);
         }
 
+        protected IECSchema m_schema;
+
         /// <summary>Set when the class is added to a schema.</summary>
-        public IECSchema Schema { get; internal set; }
+        public IECSchema Schema
+        {
+            get { return m_schema; }
+            internal set { m_schema = value; }
+        }
     }
 }
 
 namespace Bentley.ECObjects.Schema
 {
-    public interface IECType
+    public interface IECType : IECDump
     {
         string Name { get; }
+        bool IsPrimitive { get; }
+        bool IsArray { get; }
+
+        /// <summary>The value of a property of this type inside its container.</summary>
+        IECPropertyValue CreateValue(IECProperty property, IECValueContainer container);
+
+        /// <summary>A member of an array of this type.</summary>
+        IECPropertyValue CreateArrayMember(IECArrayValue owningArray, int arrayIndex);
     }
 
     /// <summary>A primitive type stands for one CLR type.</summary>
-    public class ECPrimitiveType : IECType
+    public partial class ECPrimitiveType : IECPrimitiveType, IECNamed
     {
         internal ECPrimitiveType(string name, Type nativeType)
         {
@@ -97,19 +156,28 @@ namespace Bentley.ECObjects.Schema
         }
 
         public string Name { get; private set; }
-        public Type NativeCLRType { get; private set; }
+        public virtual Type NativeCLRType { get; private set; }
+        public bool IsPrimitive { get { return true; } }
+        public bool IsArray { get { return false; } }
+        public string DisplayLabel { get; set; }
     }
 
-    public interface IECProperty
+    public interface IECProperty : IECCustomAttributeContainer, IECNamed
     {
         string Name { get; }
+        IECClass ClassDefinition { get; }
+        string Description { get; set; }
+        bool IsReadOnly { get; set; }
+
+        /// <summary>A value of this property inside the container, made by its type.</summary>
+        IECPropertyValue CreateValue(IECValueContainer container);
         IECType Type { get; }
 
         /// <summary>Set for a calculated property: its value is the expression's.</summary>
         Standards.CalculatedECPropertySpecification CalculatedSpecification { get; set; }
     }
 
-    public class ECProperty : IECProperty
+    public partial class ECProperty : IECProperty
     {
         public ECProperty(string name, IECType type)
         {
@@ -128,7 +196,7 @@ namespace Bentley.ECObjects
     using Bentley.ECObjects.Schema;
 
     /// <summary>The primitive types.</summary>
-    public static class ECObjects
+    public static partial class ECObjects
     {
         public static readonly IECType StringType = new ECPrimitiveType("string", typeof(string));
         public static readonly IECType DoubleType = new ECPrimitiveType("double", typeof(double));
