@@ -247,6 +247,10 @@ namespace Syrofen.Domain.LibraryObjects
         Slot = 4,
         Generic = 5,
         DepthCapturedFlow = 6,
+        StormGrate = 7,
+        Sump = 8,
+        IrregularGrateAndGutter = 9,
+        IrregularGutter = 10,
         KerbUK = 100,
         GratingUK = 101
     }

@@ -103,4 +103,6 @@ public enum ConduitShapeEnum
 	Arch = 24, EllipticalPipe = 25,
 	// Culvert shapes of the SUDA models that the dynamic products' updater (137) converts.
 	Ellipse, ArchFrenchedCasing, LowProfileArch, HighProfileArch, Pipe_Arch_18, Pipe_Arch_25, Pipe_Arch_31, Pipe_Arch_38,
+	// Shapes of their own that the SWMM input builder (107) writes: a masonry arch and a custom shape.
+	MasonryArchConduitType, CustomConduitType,
 }

@@ -7,5 +7,8 @@ namespace Syrofen.Domain.StormSewer
     {
         OnGrade = 0,
         InSag = 1,
+        Bype = 2,
+        SideLeft = 3,
+        Through = 4,
     }
 }

@@ -51,7 +51,9 @@ public enum CatalogConduitShapeEnum
 	ClosedTrapezoidalChannel, ClosedParabolicChannelHLock, ClosedParabolicChannelRobbins,
 	ClosedRoundhouseMoldedChannel, ClosedCircularChannel, ClosedSierraChannel, ClosedARapidTHorseshoeTunnel,
 	Rectangle12, Rectangle14, Rectangle23, Rectangle34, Circular23, Circular34, Circular58,
-	ArbitraryBottom, IrregularNatural, IrregularModified, IrregularStandard, Modified
+	ArbitraryBottom, IrregularNatural, IrregularModified, IrregularStandard, Modified,
+	// Catalog shapes of their own that the SWMM input builder (107) writes.
+	ModBasketHandlePipe, GothicPipe, CatenaryPipe, SemiCircularPipe, CustomPipe
 }
 
 /// <summary>

@@ -5,7 +5,6 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.Hydrodynamics;
 using Syrofen.Calculations.Support;
 using CStorm = Syrofen.Calculations.StormSewer;
 

@@ -67,7 +67,7 @@ namespace Syrofen.SwmmInputBuilder
 
 			public FieldDataType FieldDataType
 			{
-				get { return FieldDataType.Numeric; }
+				get { return FieldDataType.Real; }
 			}
 
 			/// <summary>

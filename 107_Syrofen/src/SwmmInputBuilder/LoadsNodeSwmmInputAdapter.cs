@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Syrofen.Domain;
-using Syrofen.Domain.ComponentReferences;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Domain.StormSewer.Library.DataLoaders;
 using Syrofen.Domain.StormSewer.Library.SanitaryLoads;

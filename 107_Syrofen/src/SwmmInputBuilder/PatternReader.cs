@@ -42,7 +42,7 @@ namespace Syrofen.SwmmInputBuilder
         {
             SwmmDataHelper.DataManager dm = new SwmmDataHelper.DataManager();
 
-            SupportElementType suppType = SupportElementType.Pattern;
+            SupportElementType suppType = SupportElementType.IdahoPatternElementManager;
 
             dm.AddEntry( "PatternCurve", suppType, false, DataChunkletType.Individual );
             dm.AddEntry( "PatternCurveCount", suppType, false, DataChunkletType.Individual );
@@ -141,7 +141,7 @@ namespace Syrofen.SwmmInputBuilder
                 // raised but the pattern is still built.
                 if (Math.Abs(_CurrentPattern.HourlyCurve.First().Y - _CurrentPattern.HourlyCurve.Last().Y) > 0.0001)
                 {
-                    Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.SwmmValidatorLibrary.Instance[Support.User.MessageKeys.PatternEndDoesNotEqualStart].ApplyUserNotificationWithoutValidating(_ElementID, (int)SupportElementType.Pattern);
+                    Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.SwmmValidatorLibrary.Instance[Support.User.MessageKeys.PatternEndDoesNotEqualStart].ApplyUserNotificationWithoutValidating(_ElementID, (int)SupportElementType.IdahoPatternElementManager);
                 }
             }
         }

@@ -14,7 +14,7 @@ namespace Syrofen.SwmmInputBuilder
         public const string LINKS = "LINKS";
 
         public ReportOptionsSwmmInputSection()
-            : base(SwmmSectionName.REPORT)
+            : base(SwmmSectionNames.REPORT)
         {
         }
 

@@ -72,7 +72,7 @@ namespace Syrofen.SwmmInputBuilder
                     object[] hydData = null;
                     // A plain catchment uses its own hydrograph; any other element type uses the
                     // summed hydrograph.
-                    if (DomainDataSet.DomainElementTypeID(catchmentID) == (int)DomainElementType.Catchment)
+                    if (DomainDataSet.DomainElementTypeID(catchmentID) == (int)DomainElementType.CatchmentElementManager)
                     {
                         hydData = _CatchmentCalculator.CatchmentOutputReader.GetCatchmentHydrograph(catchmentID, _ScenarioID);
                     }

@@ -21,7 +21,7 @@ namespace Syrofen.SwmmInputBuilder
         public const string END_TIME = "EndTime";
 
         public SWMMEventsInputSection()
-            : base(SwmmSectionNameEnum.EVENTS.ToString())
+            : base(SwmmSectionNames.EVENTS.ToString())
         {
         }
 

@@ -1,5 +1,4 @@
 using Syrofen.Support.Units;
-using Syrofen.Support.Extensibility;
 
 namespace Syrofen.SwmmInputBuilder
 {

@@ -1,5 +1,4 @@
 using Syrofen.Domain;
-using Syrofen.Domain.LoadingManager;
 using Syrofen.Support.Units;
 
 namespace Syrofen.SwmmInputBuilder
@@ -32,7 +31,7 @@ namespace Syrofen.SwmmInputBuilder
         {
             InitializeDomainElementFields();
 
-            _DWFInputSection = (SwmmDWFInputSection)this.InputFile.GetSection(SwmmSectionName.DWF);
+            _DWFInputSection = (SwmmDWFInputSection)this.InputFile.GetSection(SwmmSectionNames.DWF);
         }
 
         #endregion Ctor

@@ -4,7 +4,6 @@ using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation;
 using Syrofen.Support.User;
-using Syrofen.Support.Globalization;
 using Syrofen.Domain.StormSewer;
 
 namespace Syrofen.SwmmInputBuilder

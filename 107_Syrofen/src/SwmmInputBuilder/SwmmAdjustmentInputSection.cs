@@ -1,4 +1,3 @@
-using Syrofen.Support.Attributes;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 
@@ -28,7 +27,7 @@ namespace Syrofen.SwmmInputBuilder
         public const string NOV = "NovADJ";
         public const string DEC = "DecADJ";
 
-        public SwmmAdjustmentInputSection() : base(SwmmSectionName.ADJUSTMENTS) {}
+        public SwmmAdjustmentInputSection() : base(SwmmSectionNames.ADJUSTMENTS) {}
 
         protected override void InitializeHeader() {  }
 

@@ -1,4 +1,3 @@
-using Syrofen.Support.Attributes;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 
@@ -24,7 +23,7 @@ namespace Syrofen.SwmmInputBuilder
         public const string LOWER_DEPTH = "LowerDepth";
         public const string UPPER_MOIST = "UpperMoist";
 
-        public SwmmAquiferInputSection() : base(SwmmSectionName.AQUIFERS) {}
+        public SwmmAquiferInputSection() : base(SwmmSectionNames.AQUIFERS) {}
 
         protected override void InitializeHeader() {  }
 

@@ -1,4 +1,3 @@
-using Syrofen.Support.Attributes;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 
@@ -25,7 +24,7 @@ namespace Syrofen.SwmmInputBuilder
         public const string NORMALIZER_CURB = "CURB";
         public const string NORMALIZER_AREA = "AREA";
 
-        public SwmmBuildupInputSection() : base(SwmmSectionName.BUILDUP) {}
+        public SwmmBuildupInputSection() : base(SwmmSectionNames.BUILDUP) {}
 
         protected override void InitializeHeader() {  }
 

@@ -1,4 +1,3 @@
-using Syrofen.Support.Attributes;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 

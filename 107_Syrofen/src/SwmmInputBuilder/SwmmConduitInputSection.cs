@@ -1,4 +1,3 @@
-using Syrofen.Support.Attributes;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 
@@ -20,7 +19,7 @@ namespace Syrofen.SwmmInputBuilder
         public const string INIT_FLOW = "InitFlow";
         public const string MAX_FLOW = "MaximumFlow";
 
-        public SwmmConduitInputSection() : base(SwmmSectionName.CONDUIT) {}
+        public SwmmConduitInputSection() : base(SwmmSectionNames.CONDUITS) {}
 
         /// <summary>
         /// Header text is for readability only; keep the column labels aligned with the field

@@ -9,7 +9,7 @@ namespace Syrofen.SwmmInputBuilder
 
         #region Constructors
 
-        public SwmmControlInputSection() : base(SwmmSectionName.CONTROLS)
+        public SwmmControlInputSection() : base(SwmmSectionNames.CONTROLS)
         {
         }
 

@@ -1,4 +1,3 @@
-using Syrofen.Support.Attributes;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 
@@ -14,7 +13,7 @@ namespace Syrofen.SwmmInputBuilder
         public const string Y_COORD = "Y-Coord";
 
 
-        public SwmmCoordinateInputSection() : base(SwmmSectionName.COORDINATES) { } 
+        public SwmmCoordinateInputSection() : base(SwmmSectionNames.COORDINATES) { } 
 
         protected override void InitializeHeader()
         {

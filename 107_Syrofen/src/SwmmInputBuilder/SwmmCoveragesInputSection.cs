@@ -1,4 +1,3 @@
-using Syrofen.Support.Attributes;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 
@@ -13,7 +12,7 @@ namespace Syrofen.SwmmInputBuilder
         public const string LANDUSE = "LandUse";
         public const string PERCENT = "Percent";
 
-        public SwmmCoveragesInputSection() : base(SwmmSectionName.COVERAGES) {}
+        public SwmmCoveragesInputSection() : base(SwmmSectionNames.COVERAGES) {}
 
         protected override void InitializeHeader() { }
         protected override void InitializeFields()

@@ -1,4 +1,3 @@
-using Syrofen.Support.Attributes;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 
@@ -19,7 +18,7 @@ namespace Syrofen.SwmmInputBuilder
         public const string CURVE_TYPE_STORAGE = "Storage";
         public const string CURVE_TYPE_DIVIDER = "Diversion";
 
-        public SwmmCurvesInputSection() : base(SwmmSectionName.CURVES) { } 
+        public SwmmCurvesInputSection() : base(SwmmSectionNames.CURVES) { } 
 
         protected override void InitializeHeader()
         {

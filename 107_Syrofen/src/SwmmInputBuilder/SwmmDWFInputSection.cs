@@ -24,7 +24,7 @@ namespace Syrofen.SwmmInputBuilder
         public const string TIMEPATTERN_BLANK = "\"\"";
 
         public SwmmDWFInputSection()
-            : base(SwmmSectionNameEnum.DWF.ToString())
+            : base(SwmmSectionNames.DWF.ToString())
         { }
 
         protected override void InitializeHeader()

@@ -7,7 +7,6 @@ using Syrofen.Calculations.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.ModelingObjects.Water;
-using Syrofen.Domain.StormSewer.Domain.BmpModeling;
 using Syrofen.Domain.StormSewer.Library.DataLoaders;
 using Syrofen.Domain.StormSewer.Library.Gutters;
 using Syrofen.Domain.StormSewer.Library.SanitaryLoads;
@@ -173,7 +172,7 @@ namespace Syrofen.SwmmInputBuilder
                 _EngineName = engineName;
                 _CacheData = cache;
                 _ChunkletType = DataChunkletType.Individual;
-                _ModelElType = ModelingElementType.CalcOptions;
+                _ModelElType = ModelingElementType.CalculationOptions;
                 _Contract = contract;
             }
 
@@ -184,7 +183,7 @@ namespace Syrofen.SwmmInputBuilder
                 _CacheData = cache;
                 // Result entries have no domain type, so DomType stays at its default value.
                 _ChunkletType = chunkType;
-                _ModelElType = ModelingElementType.ResultsComponent;
+                _ModelElType = ModelingElementType.Result;
                 _Contract = contract;
                 ResultRecord = resultRecordName;
             }
@@ -507,14 +506,14 @@ namespace Syrofen.SwmmInputBuilder
                 case UnitConversionManager.UnitIndex.CubicMetersPerSecond:
                 case UnitConversionManager.UnitIndex.LitersPerSecond:
                 case UnitConversionManager.UnitIndex.MillionLitersPerDay:
-                    return UnitConversionManager.UnitSystemIndex.Metric;
+                    return UnitConversionManager.UnitSystemIndex.Si;
                 case UnitConversionManager.UnitIndex.CubicFeetPerSecond:
                 case UnitConversionManager.UnitIndex.GallonsPerMinute:
-                case UnitConversionManager.UnitIndex.MillionGallonsPerDay:
-                    return UnitConversionManager.UnitSystemIndex.US;
+                case UnitConversionManager.UnitIndex.MGD:
+                    return UnitConversionManager.UnitSystemIndex.UsCustomary;
                 // Flow units not listed here fall back to US.
                 default:
-                    return UnitConversionManager.UnitSystemIndex.US;
+                    return UnitConversionManager.UnitSystemIndex.UsCustomary;
             }
         }
 
@@ -681,7 +680,7 @@ namespace Syrofen.SwmmInputBuilder
             var domType = GetDomainElementTypeForID(elementID);
             // Activity is read from the active-topology alternative of the element's own domain
             // type, one field lookup per call.
-            var field = GetDomainElementField("HMIActiveTopologyIsActive", domType, AlternativeType.HMIActiveTopology);
+            var field = GetDomainElementField("HMIActiveTopologyIsActive", domType, AlternativeType.HMIActiveTopologyAlternative);
             return (bool)field.GetValue(elementID);
         }
 
@@ -760,9 +759,9 @@ namespace Syrofen.SwmmInputBuilder
                     return GetDomainElementField(entry.FieldName, entry.DomType, entry.AltType);
                 case ModelingElementType.SupportElement:
                     return GetSupportElementField(entry.FieldName, entry.SupportElementType);
-                case ModelingElementType.CalcOptions:
+                case ModelingElementType.CalculationOptions:
                     return GetCalcOptionsField(entry.FieldName, entry.EngineName);
-                case ModelingElementType.ResultsComponent:
+                case ModelingElementType.Result:
                     return GetResultField(entry.FieldName, entry.ResultRecord, entry.EngineName);
                 default:
                     throw new ArgumentOutOfRangeException("Invalid Modeling ElementType when getting field");
@@ -808,8 +807,8 @@ namespace Syrofen.SwmmInputBuilder
             return (unit.Name == Unit.Meters.Name ||
                     unit.Name == Unit.Centimeters.Name ||
                     unit.Name == Unit.Millimeters.Name)
-                ? UnitConversionManager.UnitSystemIndex.Metric
-                : UnitConversionManager.UnitSystemIndex.US;
+                ? UnitConversionManager.UnitSystemIndex.Si
+                : UnitConversionManager.UnitSystemIndex.UsCustomary;
         }
 
         public int CalcOptionID
@@ -836,7 +835,7 @@ namespace Syrofen.SwmmInputBuilder
                 {
                     // Factories take the active scenario at first use and are kept afterward, so
                     // they do not follow a later scenario change.
-                    _SanitaryLoadsNodeFactory = new SanitaryLoadsNodeDataFactory(DataSet, DataSet.ScenarioManager.ActiveScenarioID, LoaderReadMethod.ReadFromDataSet);            
+                    _SanitaryLoadsNodeFactory = new SanitaryLoadsNodeDataFactory(DataSet, DataSet.ScenarioManager.ActiveScenarioID, LoaderReadMethod.All);            
                 }
                 return _SanitaryLoadsNodeFactory;
             }
@@ -848,7 +847,7 @@ namespace Syrofen.SwmmInputBuilder
             {
                 if(_DataLoaderFactory == null)
                 {
-                    _DataLoaderFactory = new DataLoaderFactory(DataSet, DataSet.ScenarioManager.ActiveScenarioID, LoaderReadMethod.ReadFromSupportElements);
+                    _DataLoaderFactory = new DataLoaderFactory(DataSet, DataSet.ScenarioManager.ActiveScenarioID, LoaderReadMethod.All);
                 }
                 return _DataLoaderFactory;
             }

@@ -27,7 +27,7 @@ namespace Syrofen.SwmmInputBuilder
         public const string DIVIDERTYPE_WEIR = "WEIR";
 
         public SwmmDividerInputSection()
-            : base(SwmmSectionNameEnum.DIVIDERS.ToString())
+            : base(SwmmSectionNames.DIVIDERS.ToString())
         { }
 
         protected override void InitializeHeader()

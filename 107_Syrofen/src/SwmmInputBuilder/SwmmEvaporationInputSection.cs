@@ -56,7 +56,7 @@ namespace Syrofen.SwmmInputBuilder
         #endregion
 
         public SwmmEvaporationInputSection()
-            : base(SwmmSectionNameEnum.EVAPORATION.ToString())
+            : base(SwmmSectionNames.EVAPORATION.ToString())
         {
         }
 

@@ -4,7 +4,6 @@ using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Library;
 using Syrofen.Domain.StormSewer.Library;
 using Syrofen.Domain.StormSewer.Library.DataLoaders;
@@ -38,12 +37,12 @@ namespace Syrofen.SwmmInputBuilder
             int count = manager.Count;
                         
             IField timeField = manager.Field(timeFieldName);
-            ((IUnitizedField)timeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_s;
+            ((IUnitizedField)timeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
             // The value field keeps its current working unit; no conversion is applied to it.
             IField valField = manager.Field(valFieldName);
 
-            SwmmTimeSeriesInputSection section = (SwmmTimeSeriesInputSection)file.GetSection(SwmmSectionNameEnum.TIMESERIES.ToString());
+            SwmmTimeSeriesInputSection section = (SwmmTimeSeriesInputSection)file.GetSection(SwmmSectionNames.TIMESERIES.ToString());
             for (int i = 0; i < count; i++)
             {
                 SwmmInputRow row = section.NewInputRow();
@@ -57,7 +56,7 @@ namespace Syrofen.SwmmInputBuilder
 
         public static void MapPointsToTimeSeries(IEnumerable<GenericPoint> points, SwmmInputFile file, string timeSeriesName)
         {
-            SwmmTimeSeriesInputSection section = (SwmmTimeSeriesInputSection)file.GetSection(SwmmSectionNameEnum.TIMESERIES.ToString());
+            SwmmTimeSeriesInputSection section = (SwmmTimeSeriesInputSection)file.GetSection(SwmmSectionNames.TIMESERIES.ToString());
             // One row per point, all under the same series name; an empty sequence adds no rows.
             foreach (GenericPoint p in points)
             {
@@ -90,7 +89,7 @@ namespace Syrofen.SwmmInputBuilder
             IUnitizedField yField = (IUnitizedField)manager.Field(yFieldName);
             yField.WorkingUnitIndex = yUnit;
 
-            SwmmCurvesInputSection section = (SwmmCurvesInputSection)file.GetSection(SwmmSectionNameEnum.CURVES.ToString());
+            SwmmCurvesInputSection section = (SwmmCurvesInputSection)file.GetSection(SwmmSectionNames.CURVES.ToString());
             for (int i = 0; i < count; i++)
             {
                 SwmmInputRow row = section.NewInputRow();
@@ -124,7 +123,7 @@ namespace Syrofen.SwmmInputBuilder
         /// <returns></returns>
         public static ICurve BuildPatternHydrograph(CachedPattern patternData, double baseFlow, double durationInHours, DateTime simStartDateTime)
         {
-            ICurve flowCurve = new Curve(UnitConversionManager.UnitIndex.Time_s, UnitConversionManager.UnitIndex.CFS);
+            ICurve flowCurve = new Curve(UnitConversionManager.UnitIndex.Seconds, UnitConversionManager.UnitIndex.CFS);
             ICurve multiplierCurve = patternData.BuildMultiplierCurveFromStartTime(simStartDateTime);
 
             foreach (ICurvePoint p in (IEnumerable<ICurvePoint>)multiplierCurve)

@@ -24,7 +24,7 @@ namespace Syrofen.SwmmInputBuilder
 
 
         public SWMMFilesInputSection()
-            : base(SwmmSectionNameEnum.FILES.ToString())
+            : base(SwmmSectionNames.FILES.ToString())
         { }
 
         protected override void InitializeHeader()

@@ -30,7 +30,7 @@ namespace Syrofen.SwmmInputBuilder
 
 
         public SwmmGroundWaterInputSection()
-            : base(SwmmSectionNameEnum.GROUNDWATER.ToString())
+            : base(SwmmSectionNames.GROUNDWATER.ToString())
         { }
 
         protected override void InitializeHeader()

@@ -21,7 +21,7 @@ namespace Syrofen.SwmmInputBuilder
         public const string K3 = "K3";
 
         public SwmmHydrographInputSection()
-            : base(SwmmSectionNameEnum.HYDROGRAPHS.ToString())
+            : base(SwmmSectionNames.HYDROGRAPHS.ToString())
         { }
 
         protected override void InitializeHeader()

@@ -10,7 +10,7 @@ namespace Syrofen.SwmmInputBuilder
         public const string SUBCATCHMENT = "Subcatchment";
 
         public SwmmInfiltrationInputSection()
-            : base(SwmmSectionNameEnum.INFILTRATION.ToString())
+            : base(SwmmSectionNames.INFILTRATION.ToString())
         { } 
 
         protected override void InitializeHeader()

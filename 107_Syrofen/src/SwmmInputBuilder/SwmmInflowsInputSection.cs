@@ -23,7 +23,7 @@ namespace Syrofen.SwmmInputBuilder
 
 
         public SwmmInflowsInputSection()
-            : base(SwmmSectionNameEnum.INFLOWS.ToString())
+            : base(SwmmSectionNames.INFLOWS.ToString())
         { }
 
         protected override void InitializeHeader()

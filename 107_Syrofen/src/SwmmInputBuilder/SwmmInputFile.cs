@@ -25,7 +25,7 @@ namespace Syrofen.SwmmInputBuilder
 
         private readonly IList<SwmmInputSection> m_SwmmInputSections = new List<SwmmInputSection>();
         private bool m_infiltrationSectionAdded;
-        private Support.Units.UnitConversionManager.UnitSystemIndex m_UnitSystem = Support.Units.UnitConversionManager.UnitSystemIndex.US;
+        private Support.Units.UnitConversionManager.UnitSystemIndex m_UnitSystem = Support.Units.UnitConversionManager.UnitSystemIndex.UsCustomary;
         private Support.Units.UnitConversionManager.UnitIndex m_ReportingFlowUnit;
         private SwmmFileTypeEnum _SwmmFileType;
         private bool _MeshTimeSeriesAdded;
@@ -491,12 +491,12 @@ namespace Syrofen.SwmmInputBuilder
         {
             get
             {
-                if (SwmmFileType == SwmmFileTypeEnum.ExportFile && UnitSystem == Support.Units.UnitConversionManager.UnitSystemIndex.SI)
+                if (SwmmFileType == SwmmFileTypeEnum.ExportFile && UnitSystem == Support.Units.UnitConversionManager.UnitSystemIndex.Si)
                 {
-                    return Support.Units.UnitConversionManager.UnitSystemIndex.SI;
+                    return Support.Units.UnitConversionManager.UnitSystemIndex.Si;
                 }
 
-                return Support.Units.UnitConversionManager.UnitSystemIndex.US;
+                return Support.Units.UnitConversionManager.UnitSystemIndex.UsCustomary;
             }
         }
 
@@ -551,7 +551,7 @@ namespace Syrofen.SwmmInputBuilder
         {
             get
             {
-                if (UnitSystem == Support.Units.UnitConversionManager.UnitSystemIndex.SI)
+                if (UnitSystem == Support.Units.UnitConversionManager.UnitSystemIndex.Si)
                 {
                     return Support.Units.UnitConversionManager.UnitIndex.Meters;
                 }
@@ -563,7 +563,7 @@ namespace Syrofen.SwmmInputBuilder
         {
             get
             {
-                if (UnitSystem == Support.Units.UnitConversionManager.UnitSystemIndex.SI)
+                if (UnitSystem == Support.Units.UnitConversionManager.UnitSystemIndex.Si)
                 {
                     return Support.Units.UnitConversionManager.UnitIndex.CubicMetersPerSecond;
                 }
@@ -575,7 +575,7 @@ namespace Syrofen.SwmmInputBuilder
         {
             get
             {
-                if (UnitSystem == Support.Units.UnitConversionManager.UnitSystemIndex.SI)
+                if (UnitSystem == Support.Units.UnitConversionManager.UnitSystemIndex.Si)
                 {
                     return Support.Units.UnitConversionManager.UnitIndex.CubicMeters;
                 }
@@ -587,7 +587,7 @@ namespace Syrofen.SwmmInputBuilder
         {
             get
             {
-				if (UnitSystem == Support.Units.UnitConversionManager.UnitSystemIndex.SI)
+				if (UnitSystem == Support.Units.UnitConversionManager.UnitSystemIndex.Si)
 				{
 					return Support.Units.UnitConversionManager.UnitIndex.SquareMeters;
 				}

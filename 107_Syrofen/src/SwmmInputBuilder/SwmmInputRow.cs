@@ -81,10 +81,10 @@ namespace Syrofen.SwmmInputBuilder
 
             switch (unitSystem)
             {
-                case Support.Units.UnitConversionManager.UnitSystemIndex.SI:
+                case Support.Units.UnitConversionManager.UnitSystemIndex.Si:
                     valUnitInOutUnitSystem = unitField.SiUnit;
                     break;
-                case Support.Units.UnitConversionManager.UnitSystemIndex.US:
+                case Support.Units.UnitConversionManager.UnitSystemIndex.UsCustomary:
                     valUnitInOutUnitSystem = unitField.UsUnit;
                     break;
                 default:

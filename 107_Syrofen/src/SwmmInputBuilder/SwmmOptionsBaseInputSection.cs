@@ -59,10 +59,10 @@ namespace Syrofen.SwmmInputBuilder
             Unit outUnit;
             switch (unitSystem)
             {
-                case UnitConversionManager.UnitSystemIndex.SI:
+                case UnitConversionManager.UnitSystemIndex.Si:
                     outUnit = field.SiUnit;
                     break;
-                case UnitConversionManager.UnitSystemIndex.US:
+                case UnitConversionManager.UnitSystemIndex.UsCustomary:
                     outUnit = field.UsUnit;
                     break;
                 // Any unit system other than SI or US falls back to the SI unit.

@@ -1,6 +1,5 @@
 using System;
 using Syrofen.Support.Units;
-using Syrofen.Support.Extensibility;
 
 namespace Syrofen.SwmmInputBuilder
 {
@@ -35,7 +34,7 @@ namespace Syrofen.SwmmInputBuilder
 
         private void FindEndTimes()
         {            
-            if (DurationType == DurationTypeEnum.Duration)
+            if (DurationType == DurationTypeEnum.UserDefinedDuration)
             {
                 // The duration option is stored in seconds. For example, 86400 s gives 24 hours,
                 // so the stop time is start plus one day.

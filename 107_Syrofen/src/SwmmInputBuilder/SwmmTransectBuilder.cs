@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Support.ObjectModel;
 using Syrofen.Support.Support;
-using Syrofen.Domain.ModelingObjects.Element;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Support.Units;
 
@@ -207,7 +205,7 @@ namespace Syrofen.SwmmInputBuilder
                 case DomainElementType.HwCxChannel:
                     _ActiveDataChunk = HwCxDataChunk;
                     break;
-                case DomainElementType.Conduit:
+                case DomainElementType.ConduitElementManager:
                     _ActiveDataChunk = ConduitDataChunk;
                     break;
             }
@@ -481,7 +479,7 @@ namespace Syrofen.SwmmInputBuilder
             {
                 if (_ConduitChunk == null)
                 {
-                    _ConduitChunk = InitializeDomainElementDataChunk(DomainElementType.Conduit);
+                    _ConduitChunk = InitializeDomainElementDataChunk(DomainElementType.ConduitElementManager);
                 }
                 return _ConduitChunk;
             }
@@ -552,20 +550,20 @@ namespace Syrofen.SwmmInputBuilder
         private SwmmDataHelper.DataChunk InitializeDomainElementDataChunk(DomainElementType domType)
         {
             SwmmDataHelper.DataManager dataManager = new SwmmDataHelper.DataManager();
-            dataManager.AddEntry("RoughnessType", domType, AlternativeType.Physical, false, DataChunkletType.Bulk);
-            dataManager.AddEntry("Physical_ManningsN", domType, AlternativeType.Physical, false, DataChunkletType.Bulk);
-            dataManager.AddEntry("RoughnessFlowCurve", domType, AlternativeType.Physical, false, DataChunkletType.Individual); //data maintained in the ICollectionFieldListManager
-            dataManager.AddEntry("RoughnessDepthCurve", domType, AlternativeType.Physical, false, DataChunkletType.Individual); //data maintained in the ICollectionFieldListManager
-            dataManager.AddEntry("BankChannelType_LeftManningsN", domType, AlternativeType.Physical, false, DataChunkletType.Individual);
-            dataManager.AddEntry("BankChannelType_RightManningsN", domType, AlternativeType.Physical, false, DataChunkletType.Individual);
-            dataManager.AddEntry("BankChannelType_ChannelManningsN", domType, AlternativeType.Physical, false, DataChunkletType.Individual); 
-            dataManager.AddEntry("IrregularChannelCollection", domType, AlternativeType.Physical, false, DataChunkletType.Individual); //data maintained in the ICollectionFieldListManager
-            dataManager.AddEntry("IrregularChannelCollectionCount", domType, AlternativeType.Physical, false, DataChunkletType.Individual);
-            dataManager.AddEntry("IrregularChannelType_LeftBankStation", domType, AlternativeType.Physical, false, DataChunkletType.Individual);
-            dataManager.AddEntry("IrregularChannelType_RightBankStation", domType, AlternativeType.Physical, false, DataChunkletType.Individual);
-            dataManager.AddEntry("IrregularChannelType_StationsModifier", domType, AlternativeType.Physical, false, DataChunkletType.Individual);
-            dataManager.AddEntry("IrregularChannelType_ElevationsModifier", domType, AlternativeType.Physical, false, DataChunkletType.Individual);
-            dataManager.AddEntry("IrregularChannelType_MeanderModifier", domType, AlternativeType.Physical, false, DataChunkletType.Individual);
+            dataManager.AddEntry("RoughnessType", domType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("Physical_ManningsN", domType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("RoughnessFlowCurve", domType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual); //data maintained in the ICollectionFieldListManager
+            dataManager.AddEntry("RoughnessDepthCurve", domType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual); //data maintained in the ICollectionFieldListManager
+            dataManager.AddEntry("BankChannelType_LeftManningsN", domType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+            dataManager.AddEntry("BankChannelType_RightManningsN", domType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+            dataManager.AddEntry("BankChannelType_ChannelManningsN", domType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual); 
+            dataManager.AddEntry("IrregularChannelCollection", domType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual); //data maintained in the ICollectionFieldListManager
+            dataManager.AddEntry("IrregularChannelCollectionCount", domType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+            dataManager.AddEntry("IrregularChannelType_LeftBankStation", domType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+            dataManager.AddEntry("IrregularChannelType_RightBankStation", domType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+            dataManager.AddEntry("IrregularChannelType_StationsModifier", domType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+            dataManager.AddEntry("IrregularChannelType_ElevationsModifier", domType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+            dataManager.AddEntry("IrregularChannelType_MeanderModifier", domType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
             return SwmmDataHelper.Instance.GetDataChunk(dataManager);
         }
 

@@ -156,94 +156,94 @@ namespace Syrofen.SwmmInputBuilder
             string sectionType;
             switch (conduitType)
             {
-                case ConduitShapeEnum.Circular:
+                case ConduitShapeEnum.CircularConduitType:
                     sectionType = SectionTypes.CIRCULAR.ToString();
                     break;
                 // Several domain shapes map to a different section keyword than their names
                 // suggest, so a mapping should be checked against the case label and not the enum
                 // name.
-                case ConduitShapeEnum.Rectangular:
+                case ConduitShapeEnum.BoxConduitType:
                     //closed rectangle
                     sectionType = SectionTypes.RECT_CLOSED.ToString();
                     break;
                 // A Trapezoidal conduit is written as RECT_OPEN, not as TRAPEZOIDAL.
-                case ConduitShapeEnum.Trapezoidal:
+                case ConduitShapeEnum.TrapezoidalConduitType:
                     //open rectangle
                     sectionType = SectionTypes.RECT_OPEN.ToString();
                     break;
                 // An Irregular conduit is written as TRAPEZOIDAL, while UnspecifiedIrregular is
                 // the case that yields IRREGULAR.
-                case ConduitShapeEnum.Irregular:
+                case ConduitShapeEnum.IrregularClosedSectionType:
                     //trapezoidal
                     sectionType = SectionTypes.TRAPEZOIDAL.ToString();
                     break;
-                case ConduitShapeEnum.Triangular:
+                case ConduitShapeEnum.TriangularChannelType:
                     //triangular
                     sectionType = SectionTypes.TRIANGULAR.ToString();
                     break;
                 // Arch and MasonryArch both produce ARCH.
                 case ConduitShapeEnum.Arch:
-                case ConduitShapeEnum.MasonryArch:
+                case ConduitShapeEnum.MasonryArchConduitType:
                     //arch
                     sectionType = SectionTypes.ARCH.ToString();
                     break;
-                case ConduitShapeEnum.Parabolic:
+                case ConduitShapeEnum.ParabolicChannelType:
                     //parabolic
                     sectionType = SectionTypes.PARABOLIC.ToString();
                     break;
-                case ConduitShapeEnum.Power:
+                case ConduitShapeEnum.PowerChannelType:
                     //Power
                     sectionType = SectionTypes.POWER.ToString();
                     break;
-                case ConduitShapeEnum.Rectangular_Triangular:
+                case ConduitShapeEnum.RectTriangleChannelType:
                     //Rectangular_Triangular
                     sectionType = SectionTypes.RECT_TRIANGULAR.ToString();
                     break;
-                case ConduitShapeEnum.Rectangular_Round:
+                case ConduitShapeEnum.RectRoundChannelType:
                     //Rectangular_Round
                     sectionType = SectionTypes.RECT_ROUND.ToString();
                     break;
-                case ConduitShapeEnum.MODBASKETHANDLE:
+                case ConduitShapeEnum.ModBasketHandleConduitType:
                     //MODBASKETHANDLE
                     sectionType = SectionTypes.MODBASKETHANDLE.ToString();
                     break;
-                case ConduitShapeEnum.Egg:
+                case ConduitShapeEnum.EggConduitType:
                     //Egg
                     sectionType = SectionTypes.EGG.ToString();
                     break;
-                case ConduitShapeEnum.HorseShoe:
+                case ConduitShapeEnum.HorseshoeConduitType:
                     //Horse Shoe
                     sectionType = SectionTypes.HORSESHOE.ToString();
                     break;
-                case ConduitShapeEnum.GOTHIC:
+                case ConduitShapeEnum.GothicConduitType:
                     //GOTHIC
                     sectionType = SectionTypes.GOTHIC.ToString();
                     break;
-                case ConduitShapeEnum.Catenary:
+                case ConduitShapeEnum.CatenaryConduitType:
                     //Catenary
                     sectionType = SectionTypes.CATENARY.ToString();
                     break;
-                case ConduitShapeEnum.SemiElliptical:
+                case ConduitShapeEnum.SemiEllipseConduitType:
                     //Semi Elliptical
                     sectionType = SectionTypes.SEMIELLIPTICAL.ToString();
                     break;
-                case ConduitShapeEnum.BasketHandle:
+                case ConduitShapeEnum.BasketHandleConduitType:
                     //Basket Handle
                     sectionType = SectionTypes.BASKETHANDLE.ToString();
                     break;
-                case ConduitShapeEnum.SemiCircular:
+                case ConduitShapeEnum.SemiCircularConduitType:
                     //Semi Circular
                     sectionType = SectionTypes.SEMICIRCULAR.ToString();
                     break;
-                case ConduitShapeEnum.UnspecifiedIrregular:
+                case ConduitShapeEnum.GenericConduitType:
                     //Irregular
                     sectionType = SectionTypes.IRREGULAR.ToString();
                     break;
-                case ConduitShapeEnum.Dummy:
+                case ConduitShapeEnum.DummyConduitType:
                     //Dummy
                     sectionType = SectionTypes.DUMMY.ToString();
                     break;
-                case ConduitShapeEnum.Custom:
+                case ConduitShapeEnum.CustomConduitType:
                     //Custom
                     sectionType = SectionTypes.CUSTOM.ToString();
                     break;
@@ -270,84 +270,84 @@ namespace Syrofen.SwmmInputBuilder
             string sectionType;
             switch (conduitType)
             {
-                case CatalogConduitShapeEnum.Full_Circle:
+                case CatalogConduitShapeEnum.CircularPipe:
                     //Full_Circle
                     sectionType = SectionTypes.CIRCULAR.ToString();
                     break;
-                case CatalogConduitShapeEnum.Closed_Rectangle:
+                case CatalogConduitShapeEnum.BoxPipe:
                     //closed rectangle
                     sectionType = SectionTypes.RECT_CLOSED.ToString();
                     break;
-                case CatalogConduitShapeEnum.Open_Rectangle:
+                case CatalogConduitShapeEnum.BoxChannel:
                     //open rectangle
                     sectionType = SectionTypes.RECT_OPEN.ToString();
                     break;
-                case CatalogConduitShapeEnum.Trapezoid:
+                case CatalogConduitShapeEnum.TrapezoidalChannel:
                     //trapezoidal
                     sectionType = SectionTypes.TRAPEZOIDAL.ToString();
                     break;
-                case CatalogConduitShapeEnum.Triangle:
+                case CatalogConduitShapeEnum.TriangularChannel:
                     //triangular
                     sectionType = SectionTypes.TRIANGULAR.ToString();
                     break;
                 // Semi_Elliptic_Arch produces ARCH, and Semi_Elliptical produces SEMIELLIPTICAL.
-                case CatalogConduitShapeEnum.Semi_Elliptic_Arch:
+                case CatalogConduitShapeEnum.PipeArch:
                     //arch
                     sectionType = SectionTypes.ARCH.ToString();
                     break;
-                case CatalogConduitShapeEnum.Parabolic:
+                case CatalogConduitShapeEnum.ParabolicChannel:
                     //parabolic
                     sectionType = SectionTypes.PARABOLIC.ToString();
                     break;
-                case CatalogConduitShapeEnum.Power:
+                case CatalogConduitShapeEnum.PowerChannel:
                     //Power
                     sectionType = SectionTypes.POWER.ToString();
                     break;
-                case CatalogConduitShapeEnum.Rectangular_Triangular:
+                case CatalogConduitShapeEnum.RectTriangleChannel:
                     //Rectangular_Triangular
                     sectionType = SectionTypes.RECT_TRIANGULAR.ToString();
                     break;
-                case CatalogConduitShapeEnum.Rectangular_Round:
+                case CatalogConduitShapeEnum.RectRoundChannel:
                     //Rectangular_Round
                     sectionType = SectionTypes.RECT_ROUND.ToString();
                     break;
-                case CatalogConduitShapeEnum.Modified_Modbasket:
+                case CatalogConduitShapeEnum.ModBasketHandlePipe:
                     //MODBASKETHANDLE
                     sectionType = SectionTypes.MODBASKETHANDLE.ToString();
                     break;
-                case CatalogConduitShapeEnum.Egg:
+                case CatalogConduitShapeEnum.EggPipe:
                     //Egg
                     sectionType = SectionTypes.EGG.ToString();
                     break;
-                case CatalogConduitShapeEnum.Horse_Shoe:
+                case CatalogConduitShapeEnum.HorseshoePipe:
                     //Horse Shoe
                     sectionType = SectionTypes.HORSESHOE.ToString();
                     break;
-                case CatalogConduitShapeEnum.Gothic:
+                case CatalogConduitShapeEnum.GothicPipe:
                     //GOTHIC
                     sectionType = SectionTypes.GOTHIC.ToString();
                     break;
-                case CatalogConduitShapeEnum.Catenary:
+                case CatalogConduitShapeEnum.CatenaryPipe:
                     //Catenary
                     sectionType = SectionTypes.CATENARY.ToString();
                     break;
-                case CatalogConduitShapeEnum.Semi_Elliptical:
+                case CatalogConduitShapeEnum.SemiEllipticalPipe:
                     //Semi Elliptical
                     sectionType = SectionTypes.SEMIELLIPTICAL.ToString();
                     break;
-                case CatalogConduitShapeEnum.Basket_Handle:
+                case CatalogConduitShapeEnum.BasketHandlePipe:
                     //Basket Handle
                     sectionType = SectionTypes.BASKETHANDLE.ToString();
                     break;
-                case CatalogConduitShapeEnum.Semi_Circular:
+                case CatalogConduitShapeEnum.SemiCircularPipe:
                     //Semi Circular
                     sectionType = SectionTypes.SEMICIRCULAR.ToString();
                     break;
-                case CatalogConduitShapeEnum.Irregular:
+                case CatalogConduitShapeEnum.IrregularChannel:
                     //Irregular
                     sectionType = SectionTypes.IRREGULAR.ToString();
                     break;
-                case CatalogConduitShapeEnum.Custom:
+                case CatalogConduitShapeEnum.CustomPipe:
                     //Custom
                     sectionType = SectionTypes.CUSTOM.ToString();
                     break;

@@ -74,9 +74,9 @@ namespace Syrofen.SwmmInputBuilder
             _InflowsInputSection = (SwmmInflowsInputSection)InputFile.GetSection("INFLOWS");
             _ReferenceLoadBuilder = new WetWeatherLoadBuilder(domainDataSet);
 
-            _CatchmentInflowDataChunk = InitializeFieldData(DomainElementType.Catchment);
+            _CatchmentInflowDataChunk = InitializeFieldData(DomainElementType.CatchmentElementManager);
             _HeadwallDataChunk = InitializeFieldData(DomainElementType.Headwall);
-            _OutfallDataDataChunk = InitializeFieldData(DomainElementType.Outfall);
+            _OutfallDataDataChunk = InitializeFieldData(DomainElementType.OutfallElementManager);
             _Builder = builder;
             InitializeDomainElementFields();
         }
@@ -247,7 +247,7 @@ namespace Syrofen.SwmmInputBuilder
 
                 foreach (int id in catchmentIDs)
                 {
-                    ApplyReferenceInflows(id, DomainElementType.Catchment, _CatchmentInflowDataChunk);
+                    ApplyReferenceInflows(id, DomainElementType.CatchmentElementManager, _CatchmentInflowDataChunk);
                 }
             }
         }
@@ -282,7 +282,7 @@ namespace Syrofen.SwmmInputBuilder
         {
             switch (domType)
             {
-                case DomainElementType.Outfall:
+                case DomainElementType.OutfallElementManager:
                     return _OutfallDataDataChunk;
                 case DomainElementType.Headwall:
                     return _HeadwallDataChunk;
@@ -526,7 +526,7 @@ namespace Syrofen.SwmmInputBuilder
 
                     // Only storm groups of type IdfCurve2 are searched, and all other group types
                     // are skipped.
-                    if (type == StormEventGroupTypeEnum.IdfCurve)
+                    if (type == StormEventGroupTypeEnum.IDFCurve)
                     {
                         continue;
                     }
@@ -547,10 +547,10 @@ namespace Syrofen.SwmmInputBuilder
                         if (stormID.Equals(stormName))
                         {
                             IField fieldStartTime = stormEventsContainer.Field("StormEvent_StartTime");
-                            ((IUnitizedField)fieldStartTime).WorkingUnitIndex = UnitConversionManager.UnitIndex.MINUTES;
+                            ((IUnitizedField)fieldStartTime).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
                             IField fieldEndTime = stormEventsContainer.Field("StormEvent_EndTime");
                             IField fieldIncrement = stormEventsContainer.Field("StormEvent_Increment");
-                            ((IUnitizedField)fieldIncrement).WorkingUnitIndex = UnitConversionManager.UnitIndex.MINUTES;
+                            ((IUnitizedField)fieldIncrement).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
 
                             double startTime = (double)fieldStartTime.GetValue(j);
                             double increment = (double)fieldIncrement.GetValue(j);

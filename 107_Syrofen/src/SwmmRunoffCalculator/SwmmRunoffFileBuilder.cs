@@ -281,7 +281,7 @@ namespace Syrofen.SwmmRunoffCalculator
     public int GetOutflowNodeID(int outflowNodeID)
     {
       DomainElementType type = (DomainElementType)DynamicDomainDataSet.DomainElementTypeID(outflowNodeID);
-      if (type == DomainElementType.Outfall)
+      if (type == DomainElementType.OutfallElementManager)
       {
         IField boundaryType = DynamicDomainDataSet.FieldManager.DomainElementField("BoundaryConditionType", "BoundaryCondition", "Outfall");
         BoundaryConditionTypeEnum type2 = (BoundaryConditionTypeEnum)boundaryType.GetValue(outflowNodeID);

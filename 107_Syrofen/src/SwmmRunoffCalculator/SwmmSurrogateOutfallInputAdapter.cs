@@ -30,7 +30,7 @@ namespace Syrofen.SwmmRunoffCalculator
             GarvivikSwmmInputBuilder builder, IUserNotificationManager amanagerUserNotifications, ISwmmRunoffFileBuilder swmmRunoffFileBuilder)
             : base(el, proj, file, hhRunner, builder)
         {
-            _WetWeatherAdapter = new WetWeatherInflowAdapter2(file, DomainElementType.Catchment, builder, proj);
+            _WetWeatherAdapter = new WetWeatherInflowAdapter2(file, DomainElementType.CatchmentElementManager, builder, proj);
             _swmmRunoffFileBuilder = swmmRunoffFileBuilder;
         }
         #endregion
@@ -160,7 +160,7 @@ namespace Syrofen.SwmmRunoffCalculator
         {
             DomainElementType domainElementType = (DomainElementType)DynamicDomainDataSet.DomainElementTypeID(outflowNodeID);
 
-            if (domainElementType == DomainElementType.Outfall)
+            if (domainElementType == DomainElementType.OutfallElementManager)
             {
                 Syrofen.Support.Support.IField outfallBcType = DynamicDomainDataSet.FieldManager.DomainElementField("BoundaryConditionType", "BoundaryCondition", "Outfall");
                 BoundaryConditionTypeEnum outfallBC = (BoundaryConditionTypeEnum)outfallBcType.GetValue(outflowNodeID);

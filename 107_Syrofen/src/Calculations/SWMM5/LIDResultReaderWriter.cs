@@ -10,8 +10,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.FileParser;
 using Syrofen.Support.Library;
-using Syrofen.Support.Serialization;
-using Syrofen.Support.Serialization.Text;
 using Syrofen.Support.Support;
 using HDSIO = System.IO;
 using Syrofen.Support.Units;
@@ -102,13 +100,13 @@ namespace Syrofen.Calculations.SWMM5
                         {
                             masterTimeStepMap = null;
 
-                            TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "ProcessLIDOutputFiles", "There was a problem retrieving time steps for " + epaSwmmEngine.NumericalEngineTypeName);
+                            TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "ProcessLIDOutputFiles", "There was a problem retrieving time steps for " + epaSwmmEngine.NumericalEngineTypeName);
                         }
                     }
                 }
                 catch (Exception ex)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "ProcessLIDOutputFiles", ex);
+                    TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "ProcessLIDOutputFiles", ex);
                     masterTimeStepInSeconds = null;
                 }
                 finally
@@ -155,7 +153,7 @@ namespace Syrofen.Calculations.SWMM5
                     // than there are results and table order is not tied to result index.
                     if (!HDSIO.File.Exists(resultFilename))
                     {
-                        TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "ProcessLIDOutputFiles", resultFilename + " not found.");
+                        TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "ProcessLIDOutputFiles", resultFilename + " not found.");
                         continue;
                     }
                     // The header is stripped into a temporary file so the parser sees only data
@@ -221,7 +219,7 @@ namespace Syrofen.Calculations.SWMM5
                         // parse, so one bad line drops only that row.
                         parser.RecordFailed += delegate(ref int CurrentLineNumber, string LineText, string ErrorMessage, ref bool Continue)
                         {
-                            TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "RecordFailed (" + HDSIO.Path.GetFileName(resultFilename) + ")", "At line " + CurrentLineNumber + ":  '" + LineText + "'  (" + ErrorMessage + ")");
+                            TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "RecordFailed (" + HDSIO.Path.GetFileName(resultFilename) + ")", "At line " + CurrentLineNumber + ":  '" + LineText + "'  (" + ErrorMessage + ")");
                             Continue = true;
                         };
 
@@ -254,7 +252,7 @@ namespace Syrofen.Calculations.SWMM5
 
                         if (idsToRemove.Count > 0)
                         {
-                            TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "ProcessLIDOutputFiles", idsToRemove.Count + " duplicate time steps found in LID Output");
+                            TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "ProcessLIDOutputFiles", idsToRemove.Count + " duplicate time steps found in LID Output");
                             // Rows are removed from the last index back so the indices still to be
                             // removed are not shifted by earlier removals.
                             for (int i = idsToRemove.Count - 1; i > -1; i--)
@@ -308,7 +306,7 @@ namespace Syrofen.Calculations.SWMM5
                             if (time1 > time2 && time1 > outputIncrementSeconds)
                             {
                                 idsToRemove.Add(0);
-                                TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "ProcessLIDOutputFiles", "The first time step " + time1 + " is greater than the second " + time2 + " and is greater than the output increment " + outputIncrementSeconds);
+                                TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "ProcessLIDOutputFiles", "The first time step " + time1 + " is greater than the second " + time2 + " and is greater than the output increment " + outputIncrementSeconds);
                                 for (int i = idsToRemove.Count - 1; i > -1; i--)
                                 {
                                     dataTable.Rows.RemoveAt(idsToRemove[i]);
@@ -409,7 +407,7 @@ namespace Syrofen.Calculations.SWMM5
         void AddSurfaceRunoffHydrograph(DataTable dataTable, int elementID, int catchmentID)
         {
             // Controls on a catchment using the Rational runoff method get no hydrograph column.
-            if ((RunoffMethodTypeEnum)RunoffMethodTypeField.GetValue(catchmentID) == RunoffMethodTypeEnum.Rational)
+            if ((RunoffMethodTypeEnum)RunoffMethodTypeField.GetValue(catchmentID) == RunoffMethodTypeEnum.RationalMethod)
             {
                 return;
             }

@@ -27,7 +27,7 @@ namespace Syrofen.Calculations.SWMM5.Helper
         {
             // A fresh curve on every call, so repeated calls never append to points from an
             // earlier run.
-            _InterpolatedCurve = new Curve(UnitConversionManager.UnitIndex.Undefined, UnitConversionManager.UnitIndex.Undefined);
+            _InterpolatedCurve = new Curve(UnitConversionManager.UnitIndex.None, UnitConversionManager.UnitIndex.None);
 
             // Subclasses add points to InterpolatedCurve here, or replace it through
             // SetInterpolatedCurve.

@@ -3,7 +3,6 @@ using System.Globalization;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
-using Syrofen.FileParser;
 using Syrofen.Garvivik.Tools.SwmmInputBuilder;
 using Syrofen.SwmmInputBuilder;
 using Syrofen.SwmmRunoffCalculator;
@@ -37,6 +36,21 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder
             {
                 m_totalUntreatedImperviousAreaHydrograph = externalHydrographs[1];
             }
+        }
+
+        public override int CurrentID
+        {
+            get { return m_catchmentDomainElementID; }
+        }
+
+        protected override string CurrentLabel
+        {
+            get { return GetElementLabel(m_catchmentDomainElementID); }
+        }
+
+        protected override int ElementType
+        {
+            get { return (int)Syrofen.Domain.DomainElementType.CatchmentElementManager; }
         }
 
         public override void BuildSwmmInputSections()

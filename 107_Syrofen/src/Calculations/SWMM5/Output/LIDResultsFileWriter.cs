@@ -54,7 +54,7 @@ namespace Syrofen.Calculations.SWMM5.Output
 
                 // The header is keyed on the active scenario, so each scenario gets one header
                 // output and one graph output.
-                IDataHeader header = new DataHeader(DataType.None, 2, 2, scenarioID, scenarioID);
+                IDataHeader header = new DataHeader(DataType.FRMNONE, 2, 2, scenarioID, scenarioID);
                 ((IEditLabeled)header).Label = ((IEditLabeled)scenarioManager.Element(scenarioID)).Label;
 
                 // The header must be fetched before the graph output, because the graph output is
@@ -286,7 +286,7 @@ namespace Syrofen.Calculations.SWMM5.Output
                 case "LIDResults_StorageDepth":
                     return DataType.LIDStorageDepth;
                 default:
-                    return DataType.None;
+                    return DataType.FRMNONE;
             }
         }
 

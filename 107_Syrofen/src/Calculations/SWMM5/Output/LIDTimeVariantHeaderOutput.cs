@@ -14,7 +14,7 @@ namespace Syrofen.Calculations.SWMM5.Output
     public class LIDTimeVariantHeaderOutput : HHOutputElementBase, ITimeVariantHeaderOutput
     {
         public LIDTimeVariantHeaderOutput(object uid, int modelingElementType, int elementTypeID, int id)
-            : base(DataType.None, uid, modelingElementType, elementTypeID, id)
+            : base(DataType.FRMNONE, uid, modelingElementType, elementTypeID, id)
         {
             TimeVariantHeader = new TimeVariantHeader();
         }

@@ -69,11 +69,11 @@ namespace Syrofen.Calculations.SWMM5.Support
 
       private Unit AreaUnit(UnitConversionManager.UnitSystemIndex unitSystem)
       {
-         return unitSystem == UnitConversionManager.UnitSystemIndex.UnitSystemSI ? AreaSIUnit : AreaUSUnit;
+         return unitSystem == UnitConversionManager.UnitSystemIndex.Si ? AreaSIUnit : AreaUSUnit;
       }
       private Unit ElevUnit(UnitConversionManager.UnitSystemIndex unitSystem)
       {
-         return unitSystem == UnitConversionManager.UnitSystemIndex.UnitSystemSI ? ElevationSIUnit : ElevationUSUnit;
+         return unitSystem == UnitConversionManager.UnitSystemIndex.Si ? ElevationSIUnit : ElevationUSUnit;
       }
    }
 }

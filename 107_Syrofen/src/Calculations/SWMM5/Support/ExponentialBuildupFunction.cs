@@ -14,7 +14,7 @@ namespace Syrofen.Calculations.SWMM5.Support
       {
       }
 
-      public override BuildupFunctEnum FunctionType => BuildupFunctEnum.BuildupFunctExponentialBldupCalc;
+      public override BuildupFunctEnum FunctionType => BuildupFunctEnum.ExponentialBuildupFunctType;
 
       /// <summary>
       /// The rate constant is returned unchanged in every unit system, so only the maximum buildup

@@ -30,7 +30,7 @@ namespace Syrofen.Calculations.SWMM5.Support
             return new EquationConverter();
          }
 
-         if (UnitSystemFromFlowUnit(toFlowUnit) == UnitConversionManager.UnitSystemIndex.UnitSystemSI)
+         if (UnitSystemFromFlowUnit(toFlowUnit) == UnitConversionManager.UnitSystemIndex.Si)
          {
             return new EquationConverter(() => 0.0699723370538171);
          }

@@ -15,9 +15,9 @@ namespace Syrofen.Calculations.SWMM5.Support
       /// IUnitizedField, and setting WorkingUnitIndex changes that field's state for later reads as
       /// well.
       /// </summary>
-      public static object GetValue(this ICollectionFieldListManager collection, string fieldName, int index, UnitConversionManager.UnitIndex unit = UnitConversionManager.UnitIndex.UnitIndexNone)
+      public static object GetValue(this ICollectionFieldListManager collection, string fieldName, int index, UnitConversionManager.UnitIndex unit = UnitConversionManager.UnitIndex.None)
       {
-         if (unit == UnitConversionManager.UnitIndex.UnitIndexNone)
+         if (unit == UnitConversionManager.UnitIndex.None)
          {
             return collection.Field(fieldName).GetValue(index);
          }
@@ -50,11 +50,11 @@ namespace Syrofen.Calculations.SWMM5.Support
          var washoffExp = (double)collection.GetValue("WashoffCollection_WashoffExp", index);
          switch (funcType)
          {
-            case WashoffFunctEnum.WashoffFunctEMC:
+            case WashoffFunctEnum.EmcFunctType:
                return new WashoffEMC(removalEff, cleanEff, washoffCoeff, pollut, flowUnit);
-            case WashoffFunctEnum.WashoffFunctExpWashoffCalc:
+            case WashoffFunctEnum.ExponentialFunctType:
                return new WashoffExponential(removalEff, cleanEff, washoffCoeff, washoffExp, pollut, flowUnit);
-            case WashoffFunctEnum.WashoffFunctRatingCurveWashoffCalc:
+            case WashoffFunctEnum.RatingCurveFunctType:
                return new WashoffRatingCurve(removalEff, cleanEff, washoffCoeff, washoffExp, pollut, flowUnit);
             // Any washoff function type not listed in the switch throws.
             default:
@@ -78,24 +78,24 @@ namespace Syrofen.Calculations.SWMM5.Support
         var funcType = (BuildupFunctEnum)collection.GetValue("BuildupFunct", index);
          switch (funcType)
          {
-            case BuildupFunctEnum.BuildupFunctExponentialBldupCalc:
+            case BuildupFunctEnum.ExponentialBuildupFunctType:
                return new ExponentialBuildUpFunction((double) collection.GetValue("BuildupCollection_MaximumBuildup", index),
                   (double) collection.GetValue("BuildupCollection_BuildupRateConst", index),
                   (BldupNormalizerEnum) collection.GetValue("BldupNormalizer", index), unitSystem, 
                   (int?)collection.GetValue("BuildupCollection_BuildupPollutant", index));
-            case BuildupFunctEnum.BuildupFunctPowBldupCalc:
+            case BuildupFunctEnum.PowerBuildupFunctType:
                return new PowerBuildUpFunction((double) collection.GetValue("BuildupCollection_MaximumBuildup", index),
                   (double) collection.GetValue("BuildupCollection_BuildupRateConst", index), (double) collection.GetValue("PowerBuildupFunctType_PowerConst", index),
                   (BldupNormalizerEnum) collection.GetValue("BldupNormalizer", index),
                   unitSystem, (int?) collection.GetValue("BuildupCollection_BuildupPollutant", index));
-            case BuildupFunctEnum.BuildupFunctSaturationBldupCalc:
+            case BuildupFunctEnum.SaturationBuildupFunctType:
                return new SaturationBuildUpFunction((double) collection.GetValue("BuildupCollection_MaximumBuildup", index),
                   (double) collection.GetValue("SaturationBuildupFunctType_HalfSaturationConst", index),
                   (BldupNormalizerEnum) collection.GetValue("BldupNormalizer", index), unitSystem,
                   (int?) collection.GetValue("BuildupCollection_BuildupPollutant", index));
-            case BuildupFunctEnum.BuildupFunctTimeSeries:
+            case BuildupFunctEnum.TimeSeriesBuildup:
                return CreateTimeSeriesBuildUp(collection, index, unitSystem);
-            case BuildupFunctEnum.BuildupFunctNone:
+            case BuildupFunctEnum.NoBuildupFunctType:
                return new NoBuildUp((int?) collection.GetValue("BuildupCollection_BuildupPollutant", index));
             // Any buildup function type not listed in the switch throws.
             default:
@@ -118,7 +118,7 @@ namespace Syrofen.Calculations.SWMM5.Support
             // The normalizer picks the column, per-area or per-length, so it must be set on the
             // object before this loop runs.
             var buildupMass = (double)manager.GetValue(
-               highestMaxBuildup.Normalizer == BldupNormalizerEnum.BldupNormalizerArea
+               highestMaxBuildup.Normalizer == BldupNormalizerEnum.AreaNormalizerType
                   ? "BuildupTimeSeries_BuildUpMassPerAreaPerTime"
                   : "BuildupTimeSeries_BuildUpMassPerLengthPerTime", j);
             // The stored time is treated as seconds and converted to hours. For example, 7200

@@ -14,7 +14,7 @@ namespace Syrofen.Calculations.SWMM5.Support
       {
       }
 
-      public override BuildupFunctEnum FunctionType => BuildupFunctEnum.BuildupFunctSaturationBldupCalc;
+      public override BuildupFunctEnum FunctionType => BuildupFunctEnum.SaturationBuildupFunctType;
 
       /// <summary>
       /// There is no rate constant to convert, so this always returns zero whatever the target unit

@@ -179,7 +179,7 @@ namespace Syrofen.Calculations.SWMM5.Support
 
       protected Unit UnitFromFlowUnit(UnitConversionManager.UnitIndex flowUnitIndex, Unit siUnit, Unit usUnit)
       {
-         return (UnitSystemFromFlowUnit(flowUnitIndex) == UnitConversionManager.UnitSystemIndex.UnitSystemSI) ? siUnit : usUnit;
+         return (UnitSystemFromFlowUnit(flowUnitIndex) == UnitConversionManager.UnitSystemIndex.Si) ? siUnit : usUnit;
       }
 
       /// <summary>
@@ -193,9 +193,9 @@ namespace Syrofen.Calculations.SWMM5.Support
             case UnitConversionManager.UnitIndex.UnitIndexCms:
             case UnitConversionManager.UnitIndex.UnitIndexLpd:
             case UnitConversionManager.UnitIndex.UnitIndexMld:
-               return UnitConversionManager.UnitSystemIndex.UnitSystemSI;
+               return UnitConversionManager.UnitSystemIndex.Si;
             default:
-               return UnitConversionManager.UnitSystemIndex.UnitSystemUS;
+               return UnitConversionManager.UnitSystemIndex.UsCustomary;
          }
       }
 

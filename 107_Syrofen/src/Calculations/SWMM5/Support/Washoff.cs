@@ -30,10 +30,10 @@ namespace Syrofen.Calculations.SWMM5.Support
         {
             switch ( flowUnit )
             {
-                case UnitConversionManager.UnitIndex.METERCUBEDPERSECOND:
-                case UnitConversionManager.UnitIndex.LITERSPERSECOND:
+                case UnitConversionManager.UnitIndex.CubicMetersPerSecond:
+                case UnitConversionManager.UnitIndex.LitersPerSecond:
                 case UnitConversionManager.UnitIndex.MEGALITERSPERDAY:
-                    return UnitConversionManager.UnitSystemIndex.METRIC;
+                    return UnitConversionManager.UnitSystemIndex.Si;
 
                 default:
                     return UnitConversionManager.UnitSystemIndex.US_CUSTOMARY;
@@ -77,7 +77,7 @@ namespace Syrofen.Calculations.SWMM5.Support
         {
             get
             {
-                return WashoffFunctEnum.EXPONENTIAL;
+                return WashoffFunctEnum.ExponentialFunctType;
             }
         }
 
@@ -86,7 +86,7 @@ namespace Syrofen.Calculations.SWMM5.Support
             // Inches and millimetres are the only depth units used, so the target system alone
             // fixes the direction. Metric targets use the mm-to-inch factor and others use its
             // inverse.
-            double factor = UnitSystemFromFlowUnit( toFlowUnit ) == UnitConversionManager.UnitSystemIndex.METRIC
+            double factor = UnitSystemFromFlowUnit( toFlowUnit ) == UnitConversionManager.UnitSystemIndex.Si
                 ? Unit.Millimeters.ConversionFactor( Unit.Inches )
                 : Unit.Inches.ConversionFactor( Unit.Millimeters );
 
@@ -118,7 +118,7 @@ namespace Syrofen.Calculations.SWMM5.Support
         {
             get
             {
-                return WashoffFunctEnum.EMC;
+                return WashoffFunctEnum.EmcFunctType;
             }
         }
 
@@ -149,7 +149,7 @@ namespace Syrofen.Calculations.SWMM5.Support
         {
             get
             {
-                return WashoffFunctEnum.RATING_CURVE;
+                return WashoffFunctEnum.RatingCurveFunctType;
             }
         }
 

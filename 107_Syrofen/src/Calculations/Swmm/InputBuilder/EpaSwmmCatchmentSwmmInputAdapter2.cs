@@ -8,20 +8,16 @@ using Syrofen.Calculations.SWMM5;
 using Syrofen.Calculations.SWMM5.Helper;
 using Syrofen.Calculations.SWMM5.Support;
 using Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation;
-using Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.SwmmLIDAreaExceedsCatchmentArea;
+using static Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.SwmmLIDAreaExceedsCatchmentArea;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Calculations.StormSewer.Domain;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.Support;
-using Syrofen.FileParser;
 using Syrofen.Garvivik.Tools.SwmmInputBuilder;
 using Syrofen.SwmmInputBuilder;
 using static Syrofen.SwmmInputBuilder.SwmmDataHelper;
-using Syrofen.Support.EventSourceSupport;
-using Syrofen.Support.EventSupport;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -99,7 +95,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
         #region Properties (16)
 
         protected override int ElementType {
-            get { return (int)DomainElementTypeEnum.Catchment; }
+            get { return (int)DomainElementTypeEnum.CatchmentElementManager; }
         }
 
         /// <summary>
@@ -253,7 +249,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
 
                 #region Test for LID underdrain outflows
 
-                var domainElementManager = DynamicDomainDataSet.DomainElementManager((int)DomainElementTypeEnum.LID);
+                var domainElementManager = DynamicDomainDataSet.DomainElementManager((int)DomainElementTypeEnum.LIDElementManager);
                 DomainReferenceField lidUnderdrainOutflowElementField = new DomainReferenceField(domainElementManager.DomainElementField("Hydrologic_LIDUnderdrainOutflowElementID", "Hydrologic") as IEditField);
 
                 using (IHmIDDelayedCollection lidElementIds = GetLIDElementAssociatedWithCatchment()) {
@@ -267,7 +263,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
                             int underdrainOutflowElementDomainElementTypeId = DynamicDomainDataSet.DomainElementTypeID(underdrainOutflowElementId);
 
                             //test for boundary element                      
-                            if (underdrainOutflowElementDomainElementTypeId != (int)DomainElementTypeEnum.Catchment) {
+                            if (underdrainOutflowElementDomainElementTypeId != (int)DomainElementTypeEnum.CatchmentElementManager) {
                                 IList nodeIdCatchmentList = null;
                                 outflowNodeID = TestForBoundaryElement(underdrainOutflowElementId, (DomainElementTypeEnum)underdrainOutflowElementDomainElementTypeId);
 
@@ -314,88 +310,88 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
         private void InitializeMaps() {
             DataManager manager = new DataManager();
 
-            manager.AddEntry("RunoffMethodType", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
-            manager.AddEntry("Hydrologic_OutflowNode", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.Input, false,
+            manager.AddEntry("RunoffMethodType", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
+            manager.AddEntry("Hydrologic_OutflowNode", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false,
                                 DataChunkletType.Bulk, MessageKeys.FieldNotBlank);
-            manager.AddEntry("Hydrologic_UseScaledArea", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
-            manager.AddEntry("Hydrologic_Area", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
+            manager.AddEntry("Hydrologic_UseScaledArea", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
+            manager.AddEntry("Hydrologic_Area", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
 
-            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_CharacteristicWidth", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.Input,
+            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_CharacteristicWidth", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
                                 false, DataChunkletType.Bulk, MessageKeys.FieldNotNegative, 0.0);
-            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_Slope", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.Input,
+            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_Slope", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
                                 false, DataChunkletType.Bulk, MessageKeys.FieldNotNegative, 0.0);
-            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_ManningsNImpervious", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.Input,
+            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_ManningsNImpervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
                                 false, DataChunkletType.Bulk, MessageKeys.FieldNotNegative, 0.0);
-            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_ManningsNPervious", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.Input,
+            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_ManningsNPervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
                                 false, DataChunkletType.Bulk, MessageKeys.FieldNotNegative, 0.0);
-            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_DepressionStorageImpervious", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.Input,
+            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_DepressionStorageImpervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
                                 false, DataChunkletType.Bulk, MessageKeys.FieldNotNegative, 0.0);
-            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_DepressionStoragePervious", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.Input,
+            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_DepressionStoragePervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
                                 false, DataChunkletType.Bulk, MessageKeys.FieldNotNegative, 0.0);
-            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_ZeroPercentImpervious", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.Input,
+            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_ZeroPercentImpervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
                                 false, DataChunkletType.Bulk, MessageKeys.PercentageOutOfRange, 0.0);
-            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_PercentImpervious", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.Input,
+            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_PercentImpervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
                                 false, DataChunkletType.Bulk, MessageKeys.PercentageOutOfRange, 0.0);
-            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_PercentRouted", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.Input,
+            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_PercentRouted", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
                                 false, DataChunkletType.Bulk, MessageKeys.PercentageOutOfRange, 0.0);
 
-            manager.AddEntry("SubareaRouting", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
-            manager.AddEntry("LossMethodType", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
+            manager.AddEntry("SubareaRouting", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
+            manager.AddEntry("LossMethodType", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
 
             switch (_GlobalLossMethod) {
                 case LossMethodTypeEnum.SCS:
-                    manager.AddEntry("ScsCnType_CN", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.Input, false,
+                    manager.AddEntry("ScsCnType_CN", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false,
                                         DataChunkletType.Bulk, MessageKeys.FieldGreaterThanZero);
-                    manager.AddEntry("LossMethodType_DryingTime", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.Input, false,
+                    manager.AddEntry("LossMethodType_DryingTime", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false,
                                         DataChunkletType.Bulk, MessageKeys.FieldGreaterThanZero);
                     break;
-                case LossMethodTypeEnum.GreenAndAmpt:
-                    manager.AddEntry("GreenAndAmptType_CapillarySuction", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.Input, false,
+                case LossMethodTypeEnum.GreenAmpt:
+                    manager.AddEntry("GreenAndAmptType_CapillarySuction", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false,
                                         DataChunkletType.Bulk, MessageKeys.FieldGreaterThanZero);
-                    manager.AddEntry("GreenAndAmptType_Ks", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
-                    manager.AddEntry("GreenAndAmptType_MoistureDeficit", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
+                    manager.AddEntry("GreenAndAmptType_Ks", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
+                    manager.AddEntry("GreenAndAmptType_MoistureDeficit", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
                     break;
                 case LossMethodTypeEnum.Horton:
-                    manager.AddEntryWithDefault("GenericHortonType_fc", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk, 0.0);
-                    manager.AddEntryWithDefault("GenericHortonType_fo", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk, 0.0);
-                    manager.AddEntryWithDefault("GenericHortonType_K", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk, 0.0);
-                    manager.AddEntryWithDefault("LossMethodType_DryingTime", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk, 0.0);
-                    manager.AddEntryWithDefault("GenericHortonType_MaxVolume", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk, 0.0);
+                    manager.AddEntryWithDefault("GenericHortonType_fc", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk, 0.0);
+                    manager.AddEntryWithDefault("GenericHortonType_fo", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk, 0.0);
+                    manager.AddEntryWithDefault("GenericHortonType_K", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk, 0.0);
+                    manager.AddEntryWithDefault("LossMethodType_DryingTime", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk, 0.0);
+                    manager.AddEntryWithDefault("GenericHortonType_MaxVolume", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk, 0.0);
                     break;
             }
 
-            manager.AddEntry("Hydrologic_ApplyGroundWater", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
+            manager.AddEntry("Hydrologic_ApplyGroundWater", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
 
             _CatchmentDataChunk = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(manager,
-                                                                                      DomainElementTypeEnum.Catchment,
+                                                                                      DomainElementTypeEnum.CatchmentElementManager,
                                                                                       AlternativeTypeEnum.Input);
 
             manager.Reset();
-            manager.AddEntry("HMIGeometryScaledArea", DomainElementTypeEnum.Polygon, AlternativeTypeEnum.Geometry, true, DataChunkletType.Bulk);
-            manager.AddEntry("HMIGeometry", DomainElementTypeEnum.Polygon, AlternativeTypeEnum.Geometry, true, DataChunkletType.Bulk);
-            SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(manager, DomainElementTypeEnum.Polygon, AlternativeTypeEnum.Geometry, _CatchmentDataChunk);
+            manager.AddEntry("HMIGeometryScaledArea", DomainElementTypeEnum.Polygon, AlternativeTypeEnum.HmiDataSetGeometryAlternative, true, DataChunkletType.Bulk);
+            manager.AddEntry("HMIGeometry", DomainElementTypeEnum.Polygon, AlternativeTypeEnum.HmiDataSetGeometryAlternative, true, DataChunkletType.Bulk);
+            SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(manager, DomainElementTypeEnum.Polygon, AlternativeTypeEnum.HmiDataSetGeometryAlternative, _CatchmentDataChunk);
 
             manager.Reset();
-            manager.AddEntry("RainfallRunoff_UseLocalRainfall", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.RainfallRunoff, false, DataChunkletType.Bulk);
-            manager.AddEntry("RainfallRunoff_StormEventID", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.RainfallRunoff, false, DataChunkletType.Bulk);
-            manager.AddEntry("RainfallRunoff_HasSnowPack", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.RainfallRunoff, false, DataChunkletType.Bulk);
-            manager.AddEntry("RainfallRunoff_SnowPack", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.RainfallRunoff, false,
+            manager.AddEntry("RainfallRunoff_UseLocalRainfall", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.RainfallRunoff, false, DataChunkletType.Bulk);
+            manager.AddEntry("RainfallRunoff_StormEventID", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.RainfallRunoff, false, DataChunkletType.Bulk);
+            manager.AddEntry("RainfallRunoff_HasSnowPack", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.RainfallRunoff, false, DataChunkletType.Bulk);
+            manager.AddEntry("RainfallRunoff_SnowPack", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.RainfallRunoff, false,
                                 DataChunkletType.Bulk, MessageKeys.FieldNotBlank);
-            SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(manager, DomainElementTypeEnum.Catchment, AlternativeTypeEnum.RainfallRunoff, _CatchmentDataChunk);
+            SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(manager, DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.RainfallRunoff, _CatchmentDataChunk);
 
             manager.Reset();
-            manager.AddEntry("LandUsesCollectionCount", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
-            manager.AddEntry("InitialBuildupCollectionCount", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
-            manager.AddEntry("WaterQuality_CurbLength", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
-            SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(manager, DomainElementTypeEnum.Catchment, AlternativeTypeEnum.OutputAlternativeB, _CatchmentDataChunk);
+            manager.AddEntry("LandUsesCollectionCount", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+            manager.AddEntry("InitialBuildupCollectionCount", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+            manager.AddEntry("WaterQuality_CurbLength", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+            SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(manager, DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.OutputAlternativeB, _CatchmentDataChunk);
 
             manager.Reset();
-            manager.AddEntry("LandUsesCollection", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Individual);
-            manager.AddEntry("InitialBuildupCollection", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Individual);
+            manager.AddEntry("LandUsesCollection", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Individual);
+            manager.AddEntry("InitialBuildupCollection", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Individual);
             SwmmDataHelper.Instance.ApplyToDataChunk(manager, _CatchmentDataChunk);
 
             manager.Reset();
-            manager.AddEntry("InflowListCount", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.Inflow, true, DataChunkletType.Bulk);
+            manager.AddEntry("InflowListCount", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Inflow, true, DataChunkletType.Bulk);
             SwmmDataHelper.Instance.ApplyToDataChunk(manager, _CatchmentDataChunk);
         }
 
@@ -404,7 +400,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
             // An invalid or blank outflow node writes "*" as the outlet and skips the inflow
             // bookkeeping.
             int? outflowNodeID = (int?)_CatchmentDataChunk.GetValueAndValidate("Hydrologic_OutflowNode", CurrentID,
-                                                                              (int)DomainElementTypeEnum.Catchment, out isValid);
+                                                                              (int)DomainElementTypeEnum.CatchmentElementManager, out isValid);
             if (!isValid) {
                 subcatchRow.SetValue("Outlet", "*");
                 return;
@@ -420,7 +416,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
                 subcatchRow.SetValue("Outlet", junctionLabel);
             } else if (InputFile.SwmmFileType != SwmmInputFile.SwmmFileTypeEnum.HydrologyFile) {
                 // A catch basin outlet is written with its surface label, not its own label.
-                if (outflowElementType == DomainElementTypeEnum.CatchBasin) {
+                if (outflowElementType == DomainElementTypeEnum.CatchBasinElementManager) {
                     string surfaceLabel = Builder.CatchBasinAdapter.GetBasicCatchBasinData(outletID).SurfaceLabel;
                     subcatchRow.SetValue("Outlet", surfaceLabel);
                 } else {
@@ -481,7 +477,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
 
                     return hydrographID.HasValue ? hydrographID.Value : 0;
                 }
-            } else if (domainElementType == DomainElementTypeEnum.Catchment) {
+            } else if (domainElementType == DomainElementTypeEnum.CatchmentElementManager) {
                 var runoffMethod = (RunoffMethodTypeEnum)_CatchmentDataChunk.GetValue("RunoffMethodType", outflowNodeID);
 
                 // A catchment that discharges to another catchment is supported only when the
@@ -574,7 +570,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
                     double totalCatchmentLIDArea = 0;
                     double totalLIDPercentImers = 0;
 
-                    var lidElementManager = (IDomainElementManager)DynamicDomainDataSet.DomainElementManager((int)DomainElementTypeEnum.LID);
+                    var lidElementManager = (IDomainElementManager)DynamicDomainDataSet.DomainElementManager((int)DomainElementTypeEnum.LIDElementManager);
 
                     string catchmentLabel = GetSwmmElementLabel();
 
@@ -600,7 +596,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
                                         .Validate(new LIDAreaExceedsSubcatchmentAreaArgs(
                                                         "Hydrologic_Area",
                                                         IDomainElement.Id,
-                                                        (int)DomainElementTypeEnum.Catchment,
+                                                        (int)DomainElementTypeEnum.CatchmentElementManager,
                                                         totalCatchmentLIDArea,
                                                         catchmentAreaInAcres
                                                         )
@@ -724,9 +720,9 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
                 IField generalUnitHydrographCurveField = DynamicDomainDataSet.FieldManager.DomainElementField("GenericUnitHydrographCurve", "Hydrologic", "Catchment");
                 ICollectionFieldListManager genericUnitHydrographCurveHydrographList = (ICollectionFieldListManager)generalUnitHydrographCurveField.GetValue(IDomainElement.Id);
                 IUnitizedField hydrographTime = genericUnitHydrographCurveHydrographList.Field("GenericUnitHydrographCurve_UnitHydrographTime") as IUnitizedField;
-                hydrographTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_Hours;
+                hydrographTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
                 IUnitizedField hydrographFlow = genericUnitHydrographCurveHydrographList.Field("GenericUnitHydrographCurve_UnitHydrographFlow") as IUnitizedField;
-                hydrographFlow.WorkingUnitIndex = UnitConversionManager.UnitIndex.HydrologicArea_Acres;
+                hydrographFlow.WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
                 double[] timeArray = new double[genericUnitHydrographCurveHydrographList.Count];
                 double[] flowArray = new double[genericUnitHydrographCurveHydrographList.Count];
                 for (int i = 0; i < genericUnitHydrographCurveHydrographList.Count; i++) {
@@ -905,7 +901,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
                 case LossMethodTypeEnum.Horton:
                     MapHortonData(infiltrationRow);
                     break;
-                case LossMethodTypeEnum.GreenAndAmpt:
+                case LossMethodTypeEnum.GreenAmpt:
                     MapGreenAndAmptData(infiltrationRow);
                     break;
             }
@@ -958,7 +954,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
                                         "MaxRate", Unit.InfiltrationRateInchesPerHour);
 
             SwmmValidatorLibrary.Instance[MessageKeys.MinInfiltrationRateHasInvalidValue].Validate(
-                IDomainElement.Id, (int)DomainElementTypeEnum.Catchment, new Pair(minRate, maxRate), "GenericHortonType_fc");
+                IDomainElement.Id, (int)DomainElementTypeEnum.CatchmentElementManager, new Pair(minRate, maxRate), "GenericHortonType_fc");
         }
 
         private void MapGreenAndAmptData(SwmmInputRow gARow) {
@@ -1020,7 +1016,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
                     SwmmValidatorLibrary.Instance[MessageKeys.TotalLandPercentageGreaterThan100].ApplyUserNotificationWithoutValidating(
                         new ValidatorArgs("LandUsesCollection_PercentLandUseArea",
                                             CurrentID,
-                                            (int)DomainElementTypeEnum.Catchment,
+                                            (int)DomainElementTypeEnum.CatchmentElementManager,
                                             null));
                 }
             }
@@ -1041,7 +1037,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
                 // The buildup collection is read through the field manager here, not through the
                 // InitialBuildupCollection entry loaded into the data chunk.
                 var polutantAndBuildupFieldCollection = DynamicDomainDataSet.FieldManager.DomainElementField("InitialBuildupCollection",
-                                                                (int)AlternativeTypeEnum.OutputAlternativeB, (int)DomainElementTypeEnum.Catchment);
+                                                                (int)AlternativeTypeEnum.OutputAlternativeB, (int)DomainElementTypeEnum.CatchmentElementManager);
 
                 var buildup = (ICollectionFieldListManager)polutantAndBuildupFieldCollection.GetValue(IDomainElement.Id);
 
@@ -1233,63 +1229,63 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
         private void InitializeGroundwaterDataChunk() {
             DataManager manager = new DataManager();
 
-            manager.AddEntry("Hydrologic_GwHcbUseReceivingNodeInvert", DomainElementTypeEnum.Catchment,
+            manager.AddEntry("Hydrologic_GwHcbUseReceivingNodeInvert", DomainElementTypeEnum.CatchmentElementManager,
                                 AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
-            manager.AddEntry("Hydrologic_GwBottomElevationUseAquiferData", DomainElementTypeEnum.Catchment,
+            manager.AddEntry("Hydrologic_GwBottomElevationUseAquiferData", DomainElementTypeEnum.CatchmentElementManager,
                                 AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
-            manager.AddEntry("Hydrologic_GwWaterTableElevationUseAquiferData", DomainElementTypeEnum.Catchment,
+            manager.AddEntry("Hydrologic_GwWaterTableElevationUseAquiferData", DomainElementTypeEnum.CatchmentElementManager,
                                 AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
-            manager.AddEntry("Hydrologic_GwUnsatZoneMoistureUseAquiferData", DomainElementTypeEnum.Catchment,
+            manager.AddEntry("Hydrologic_GwUnsatZoneMoistureUseAquiferData", DomainElementTypeEnum.CatchmentElementManager,
                                 AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
 
-            manager.AddEntry("Hydrologic_FixedSurfWaterDepth",DomainElementTypeEnum.Catchment, AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+            manager.AddEntry("Hydrologic_FixedSurfWaterDepth",DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
 
-            manager.AddEntry("Hydrologic_GroundwaterFlowCoefficient", DomainElementTypeEnum.Catchment,
+            manager.AddEntry("Hydrologic_GroundwaterFlowCoefficient", DomainElementTypeEnum.CatchmentElementManager,
                             AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
-            manager.AddEntry("Hydrologic_GroundwaterFlowExponent", DomainElementTypeEnum.Catchment,
+            manager.AddEntry("Hydrologic_GroundwaterFlowExponent", DomainElementTypeEnum.CatchmentElementManager,
                             AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
-            manager.AddEntry("Hydrologic_SurfWaterFlowCoefficient", DomainElementTypeEnum.Catchment,
+            manager.AddEntry("Hydrologic_SurfWaterFlowCoefficient", DomainElementTypeEnum.CatchmentElementManager,
                             AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
-            manager.AddEntry("Hydrologic_SurfWaterFlowExponent", DomainElementTypeEnum.Catchment,
+            manager.AddEntry("Hydrologic_SurfWaterFlowExponent", DomainElementTypeEnum.CatchmentElementManager,
                             AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
-            manager.AddEntry("Hydrologic_SurfGwInteractionCoeff", DomainElementTypeEnum.Catchment,
-                            AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
-
-
-            manager.AddEntry("Hydrologic_SurfaceElevation", DomainElementTypeEnum.Catchment,
+            manager.AddEntry("Hydrologic_SurfGwInteractionCoeff", DomainElementTypeEnum.CatchmentElementManager,
                             AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
 
-            manager.AddEntry("Hydrologic_GwChannelBottomHeight", DomainElementTypeEnum.Catchment,
-                            AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
-            manager.AddEntry("Hydrologic_GwBottomElevation", DomainElementTypeEnum.Catchment,
-                            AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
-            manager.AddEntry("Hydrologic_GwWaterTableElevation", DomainElementTypeEnum.Catchment,
-                            AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
-            manager.AddEntry("Hydrologic_GwUnsatZoneMoisture", DomainElementTypeEnum.Catchment,
+
+            manager.AddEntry("Hydrologic_SurfaceElevation", DomainElementTypeEnum.CatchmentElementManager,
                             AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
 
-            manager.AddEntry("Hydrologic_AquiferName", DomainElementTypeEnum.Catchment, AlternativeTypeEnum.Input,
+            manager.AddEntry("Hydrologic_GwChannelBottomHeight", DomainElementTypeEnum.CatchmentElementManager,
+                            AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+            manager.AddEntry("Hydrologic_GwBottomElevation", DomainElementTypeEnum.CatchmentElementManager,
+                            AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+            manager.AddEntry("Hydrologic_GwWaterTableElevation", DomainElementTypeEnum.CatchmentElementManager,
+                            AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+            manager.AddEntry("Hydrologic_GwUnsatZoneMoisture", DomainElementTypeEnum.CatchmentElementManager,
+                            AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+
+            manager.AddEntry("Hydrologic_AquiferName", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
                                 false, DataChunkletType.Bulk, MessageKeys.FieldNotBlank);
 
-            manager.AddEntry("Hydrologic_ReceivingNode", DomainElementTypeEnum.Catchment,
+            manager.AddEntry("Hydrologic_ReceivingNode", DomainElementTypeEnum.CatchmentElementManager,
                             AlternativeTypeEnum.Input, false, DataChunkletType.Bulk, MessageKeys.FieldNotBlank);
 
-            manager.AddEntry("Hydrologic_GwEquationUnitSystem", DomainElementTypeEnum.Catchment,
+            manager.AddEntry("Hydrologic_GwEquationUnitSystem", DomainElementTypeEnum.CatchmentElementManager,
                                 AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
 
-            manager.AddEntry("Hydrologic_ApplyGwDeepwaterEqn", DomainElementTypeEnum.Catchment,
+            manager.AddEntry("Hydrologic_ApplyGwDeepwaterEqn", DomainElementTypeEnum.CatchmentElementManager,
                                 AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
-            manager.AddEntry("CustomGwDeepwaterEqn", DomainElementTypeEnum.Catchment,
+            manager.AddEntry("CustomGwDeepwaterEqn", DomainElementTypeEnum.CatchmentElementManager,
                             AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
 
-            manager.AddEntry("Hydrologic_ApplyGwLateralEqn", DomainElementTypeEnum.Catchment,
+            manager.AddEntry("Hydrologic_ApplyGwLateralEqn", DomainElementTypeEnum.CatchmentElementManager,
                                 AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
-            manager.AddEntry("CustomGwLateralEqn", DomainElementTypeEnum.Catchment,
+            manager.AddEntry("CustomGwLateralEqn", DomainElementTypeEnum.CatchmentElementManager,
                             AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
 
 
             _CatchmentGroundwaterDataChunk = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(manager,
-                                                                                                 DomainElementTypeEnum.Catchment,
+                                                                                                 DomainElementTypeEnum.CatchmentElementManager,
                                                                                                  AlternativeTypeEnum.Input);
         }
 
@@ -1300,17 +1296,17 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
         /// topology. The caller must dispose the collection.
         /// </summary>
         private IHmIDDelayedCollection GetLIDElementAssociatedWithCatchment() {
-            IField catchmentIDLIDFrom = DynamicDomainDataSet.FieldManager.DomainElementField("LID_ParentCatchment", (int)DomainElementTypeEnum.LID);
-            IField hmiIsActive = DynamicDomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeTypeEnum.ActiveTopology, (int)DomainElementTypeEnum.LID);
+            IField catchmentIDLIDFrom = DynamicDomainDataSet.FieldManager.DomainElementField("LID_ParentCatchment", (int)DomainElementTypeEnum.LIDElementManager);
+            IField hmiIsActive = DynamicDomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeTypeEnum.HMIActiveTopologyAlternative, (int)DomainElementTypeEnum.LIDElementManager);
 
-            Syrofen.Support.Support.FilterContext routeFromCatchmentFilter = new Syrofen.Support.Support.FilterContext(catchmentIDLIDFrom, ComparisonOperator.Equal, IDomainElement.Id);
-            Syrofen.Support.Support.FilterContext isActive = new Syrofen.Support.Support.FilterContext(hmiIsActive, ComparisonOperator.Equal, true);
+            Syrofen.Support.Support.FilterContext routeFromCatchmentFilter = new Syrofen.Support.Support.FilterContext(catchmentIDLIDFrom, ComparisonOperator.EqualTo, IDomainElement.Id);
+            Syrofen.Support.Support.FilterContext isActive = new Syrofen.Support.Support.FilterContext(hmiIsActive, ComparisonOperator.EqualTo, true);
             Syrofen.Support.Support.FilterContextCollection filterContext = new Syrofen.Support.Support.FilterContextCollection(2);
 
             filterContext.Add(routeFromCatchmentFilter);
             filterContext.Add(isActive);
 
-            return DynamicDomainDataSet.DomainElementManager((int)DomainElementTypeEnum.LID).SelectElementIDs(new SortContextCollection(), filterContext);
+            return DynamicDomainDataSet.DomainElementManager((int)DomainElementTypeEnum.LIDElementManager).SelectElementIDs(new SortContextCollection(), filterContext);
         }
         #endregion Methods
 

@@ -12,6 +12,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
     using Syrofen.Calculations.StormSewer.Domain;
     using Syrofen.Calculations.StormSewer.Library;
     using Syrofen.Domain;
+    using Syrofen.Domain.LibraryObjects;
     using Syrofen.Domain.ModelingObjects;
     using Syrofen.Domain.ModelingObjects.Dynamic;
     using Syrofen.Domain.StormSewer;
@@ -22,13 +23,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
     using Syrofen.Support.User;
     using Syrofen.Garvivik.Tools.SwmmInputBuilder;
     using Syrofen.SwmmInputBuilder;
-    using Syrofen.Garvivik.Tools.SwmmInputBuilder.Configuration;
     using Syrofen.Calculations.HHSolver;
-    using Syrofen.Domain.Exceptions;
-    using Syrofen.Support.Extensions;
-    using Syrofen.Garvivik.Tools.SwmmInputBuilder.Manholes;
-    using Syrofen.Garvivik.Tools.SwmmInputBuilder.Catchments;
-    using Syrofen.Calculations.SWMM5.DomainIntegration;
     using Syrofen.Calculations.SWMM5;
 
     /// <summary>
@@ -361,7 +356,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
 
                     // A catchment target is written as a node named after that catchment, and only
                     // when the catchment uses SWMM runoff.
-                    if (lidObjectElementType == DomainElementType.Catchment && _ParentCatchmentID > 0)
+                    if (lidObjectElementType == DomainElementType.CatchmentElementManager && _ParentCatchmentID > 0)
                     {
                         _RunoffMethod = (RunoffMethodTypeEnum)_LIDDataChunk.GetValue("RunoffMethodType", _UnderDrainTargetID);
                         if (_RunoffMethod == RunoffMethodTypeEnum.SWMM)
@@ -403,7 +398,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                             }
                         }
                     }
-                    else if (lidObjectElementType != DomainElementType.Catchment && _ParentCatchmentID > 0)
+                    else if (lidObjectElementType != DomainElementType.CatchmentElementManager && _ParentCatchmentID > 0)
                     {
                         // In a hydrology-only file the boundary targets have to be resolved to a
                         // node the runoff run can connect to. Other file types take the else
@@ -443,7 +438,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                                         targetObjectID = (int)boundaryIDField.GetValue(targetObjectID);
                                     }
                                 }
-                                else if (lidObjectElementType == DomainElementType.Outfall)
+                                else if (lidObjectElementType == DomainElementType.OutfallElementManager)
                                 {
                                     IField bndConditionField = DynamicDomainDataSet.FieldManager.DomainElementField("BoundaryConditionType", "BoundaryCondition", "Outfall");
                                     DomainReferenceField boundaryIDField = new DomainReferenceField(DynamicDomainDataSet.FieldManager.DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition", "Outfall") as IEditField);
@@ -547,7 +542,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                                 }
                                 drainTo = GetElementLabel(targetObjectID, null);
                             }
-                            else if (lidObjectElementType == DomainElementType.Outfall)
+                            else if (lidObjectElementType == DomainElementType.OutfallElementManager)
                             {
                                 IField bndConditionField = DynamicDomainDataSet.FieldManager.DomainElementField("BoundaryConditionType", "BoundaryCondition", "Outfall");
                                 DomainReferenceField boundaryIDField = new DomainReferenceField(DynamicDomainDataSet.FieldManager.DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition", "Outfall") as IEditField);
@@ -715,7 +710,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
 
                 // A catchment target must use a supported runoff method, and that method must
                 // match the parent catchment's method.
-                if (lidObjectElementType == DomainElementType.Catchment && _ParentCatchmentID > 0)
+                if (lidObjectElementType == DomainElementType.CatchmentElementManager && _ParentCatchmentID > 0)
                 {
                     _RunoffMethod = (RunoffMethodTypeEnum)_LIDDataChunk.GetValue("RunoffMethodType", _UnderDrainTargetID);
                     if (!IsSupportedRunoffMethod(_RunoffMethod))

@@ -3,9 +3,7 @@ using Syrofen.SwmmInputBuilder;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Garvivik.Tools.SwmmInputBuilder;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Garvivik.Tools.SwmmInputBuilder.DomainCatchmentAdapter;
 using Syrofen.Calculations.StormSewer.Domain;
-using Syrofen.Calculations.Gvf;
 using Syrofen.Domain;
 
 namespace Syrofen.Calculations.SWMM.InputBuilder

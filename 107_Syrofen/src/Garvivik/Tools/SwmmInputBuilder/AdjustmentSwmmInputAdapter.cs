@@ -73,7 +73,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
         private void SetRowData(string adjustmentType, IField dataField, int collectionCount, double defaultVal, UnitConversionManager.UnitIndex usUnit, UnitConversionManager.UnitIndex siUnit)
         {
-            ((IUnitizedField)dataField).WorkingUnitIndex = (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.SI) ? siUnit : usUnit;
+            ((IUnitizedField)dataField).WorkingUnitIndex = (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si) ? siUnit : usUnit;
             // Months at or beyond the collection count get the default. With five rows, months 6
             // to 12 get 0 for temperature and evaporation, or 1 for rainfall and conductivity,
             // which leaves those months unadjusted.

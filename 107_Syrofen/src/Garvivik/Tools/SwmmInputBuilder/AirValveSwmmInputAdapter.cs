@@ -1,4 +1,3 @@
-using Syrofen.Calculations.HydrologyAndHydraulics.RENDATIA;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
@@ -43,11 +42,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		void InitializeFields()
 		{
 			SwmmDataHelper.DataManager dataManager = new SwmmDataHelper.DataManager();
-			dataManager.AddEntry( "Physical_AirValveElevation", DomainElementType.AirValve, AlternativeType.Existing, false, DataChunkletType.Bulk );
-			dataManager.AddEntry( "Physical_GroundElevation", DomainElementType.AirValve, AlternativeType.Existing, false, DataChunkletType.Bulk );
+			dataManager.AddEntry( "Physical_AirValveElevation", DomainElementType.AirValveElementManager, AlternativeType.Existing, false, DataChunkletType.Bulk );
+			dataManager.AddEntry( "Physical_GroundElevation", DomainElementType.AirValveElementManager, AlternativeType.Existing, false, DataChunkletType.Bulk );
 			// The geometry comes from the Direct alternative, while the elevations come from
 			// Existing.
-			dataManager.AddEntry( "HMIGeometry", DomainElementType.AirValve, AlternativeType.Direct, false, DataChunkletType.Bulk );
+			dataManager.AddEntry( "HMIGeometry", DomainElementType.AirValveElementManager, AlternativeType.Direct, false, DataChunkletType.Bulk );
 
 			_AirValveDataChunk = SwmmDataHelper.Instance.GetDataChunk( dataManager );
 		}
@@ -58,7 +57,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			// The valve is registered with the builder's manholes and with the network map, so
 			// that connected conduits can find it when their inverts are mapped.
 			Builder.Manholes.Add( CurrentID );
-			NetworkNode node = new NetworkNode(CurrentID, GetSwmmElementLabel(), DomainElementType.AirValve);
+			NetworkNode node = new NetworkNode(CurrentID, GetSwmmElementLabel(), DomainElementType.AirValveElementManager);
 			SwmmDataHelper.Instance.NetworkMap.AddNode( node );
 
 			// New section rows:
@@ -93,7 +92,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 		protected override int ElementType
 		{
-			get { return (int)DomainElementType.AirValve; }
+			get { return (int)DomainElementType.AirValveElementManager; }
 		}
 	}
 }

@@ -75,22 +75,22 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
       SwmmDataHelper.DataManager manager = new SwmmDataHelper.DataManager();
 
       // the items we need to export
-      manager.AddEntry("HMITopologyDownstreamLinkID", DomainElementType.DomainParentship, AlternativeType.Topology, false, DataChunkletType.Bulk, MessageKeys.SwmmPumpDownstreamLinkIDInvalid);
-      manager.AddEntry("HMIGeometry", DomainElementType.DomainParentship, AlternativeType.Geometry, false, DataChunkletType.Bulk);
-      manager.AddEntry("Physical_InvertElevation", DomainElementType.DomainParentship, AlternativeType.Physical, false, DataChunkletType.Bulk);
+      manager.AddEntry("HMITopologyDownstreamLinkID", DomainElementType.DomainParentship, AlternativeType.HMIDataSetTopologyAlternative, false, DataChunkletType.Bulk, MessageKeys.SwmmPumpDownstreamLinkIDInvalid);
+      manager.AddEntry("HMIGeometry", DomainElementType.DomainParentship, AlternativeType.HmiDataSetGeometryAlternative, false, DataChunkletType.Bulk);
+      manager.AddEntry("Physical_InvertElevation", DomainElementType.DomainParentship, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
       manager.AddEntry("PumpStatus", DomainElementType.DomainParentship, AlternativeType.InitialSettings, true, DataChunkletType.Bulk);
-      manager.AddEntry(this.PumpDefinitionIDLabel, this.PumpType, AlternativeType.Physical, false, DataChunkletType.Bulk);
+      manager.AddEntry(this.PumpDefinitionIDLabel, this.PumpType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
 
       // our exporter manager will manage our data chunk
       _BasePumpData = SwmmDataHelper.Instance.GetDataChunk(manager);
 
       //link info
       manager = new SwmmDataHelper.DataManager();
-      manager.AddEntry("Physical_IsVirtual", DomainElementType.DynamicPersistentLink, AlternativeType.Physical, false, DataChunkletType.Individual);
-      manager.AddEntry("HMITopologyStartNodeID", DomainElementType.DynamicVirtualLink, AlternativeType.Topology, false,DataChunkletType.Individual);
-      manager.AddEntry("HMITopologyStopNodeID", DomainElementType.DynamicVirtualLink, AlternativeType.Topology, false,DataChunkletType.Individual);
-      manager.AddEntry("ConduitShape", DomainElementType.Conduit, AlternativeType.Physical, false,DataChunkletType.Individual);
-      manager.AddEntry("HMIActiveTopologyIsActive", DomainElementType.DynamicVirtualLink, AlternativeType.ActiveTopology, false, DataChunkletType.Individual);
+      manager.AddEntry("Physical_IsVirtual", DomainElementType.DynamicPersistentLink, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+      manager.AddEntry("HMITopologyStartNodeID", DomainElementType.DynamicVirtualLink, AlternativeType.HMIDataSetTopologyAlternative, false,DataChunkletType.Individual);
+      manager.AddEntry("HMITopologyStopNodeID", DomainElementType.DynamicVirtualLink, AlternativeType.HMIDataSetTopologyAlternative, false,DataChunkletType.Individual);
+      manager.AddEntry("ConduitShape", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false,DataChunkletType.Individual);
+      manager.AddEntry("HMIActiveTopologyIsActive", DomainElementType.DynamicVirtualLink, AlternativeType.HMIActiveTopologyAlternative, false, DataChunkletType.Individual);
       this._LinkData = SwmmDataHelper.Instance.GetDataChunk(manager);
     }
 
@@ -135,7 +135,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
       if (pumpID != null)
       {
         UsedSupportElementManager.Instance.AddSupportElementID((int)pumpID);
-        string curveLabel = ((IEditLabeled)this.DynamicDomainDataSet.SupportElementManager((int)SupportElementType.PumpDefinition).Element((int)pumpID)).Label;
+        string curveLabel = ((IEditLabeled)this.DynamicDomainDataSet.SupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager).Element((int)pumpID)).Label;
         // Spaces become underscores because SWMM input fields are separated by whitespace, so a
         // label like "Pump A" is written as "Pump_A".
         row.SetValue("PumpCurve", curveLabel.Replace(" ", "_"));       
@@ -220,9 +220,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         // This reports a pump only when its upstream element is not a pump but its downstream
         // element is.
         if (m_intStartID != 0 &&
-            this.DynamicDomainDataSet.DomainElementTypeID(m_intStartID) != (int)DomainElementType.Pump &&
+            this.DynamicDomainDataSet.DomainElementTypeID(m_intStartID) != (int)DomainElementType.PumpElementManager &&
             otherID != 0 &&
-            this.DynamicDomainDataSet.DomainElementTypeID(otherID) == (int)DomainElementType.Pump)
+            this.DynamicDomainDataSet.DomainElementTypeID(otherID) == (int)DomainElementType.PumpElementManager)
         {
           Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.SwmmValidatorLibrary.Instance[MessageKeys.SwmmPumpToPump].ApplyUserNotificationWithoutValidating
             (this.CurrentID, this.ElementType);
@@ -332,7 +332,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
       // replaces it as the start element.
       int elementType = this.DynamicDomainDataSet.DomainElementTypeID(this.m_intStartID);
 
-      if (elementType == (int)DomainElementType.Node || elementType == (int)DomainElementType.Manhole)
+      if (elementType == (int)DomainElementType.BaseNodeElementManager || elementType == (int)DomainElementType.ManholeElementManager)
       {
         IField upstreamPondIDField = this.DynamicDomainDataSet.FieldManager.DomainElementField("Physical_UpstreamPondID", (int)FieldTypeEnum.DomainElementField, (int)elementType);
         object o = upstreamPondIDField.GetValue(this.m_intStartID);
@@ -435,7 +435,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         int elementType = this.DynamicDomainDataSet.DomainElementTypeID(linkID);
         switch (elementType)
         {
-          case (int)DomainElementType.Conduit:
+          case (int)DomainElementType.ConduitElementManager:
             return this.GetConduitIsVirtual(linkID);
           case (int)DomainElementType.DynamicPersistentLink:
             return this.GetPressurePipeIsVirtual(linkID);               

@@ -6,7 +6,6 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Domain.StormSewer.Library;
-using Syrofen.FileParser.FileComponents;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
@@ -95,8 +94,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             switch (lossMethod)
             {
-                case LossMethodTypeEnum.ScsCurveNumber:
-                    m_LossMethod = LossMethodTypeEnum.ScsCurveNumber;
+                case LossMethodTypeEnum.ScsCn:
+                    m_LossMethod = LossMethodTypeEnum.ScsCn;
                     _Options.SetValue("INFILTRATION", "CURVE_NUMBER");
                     break;
                 case LossMethodTypeEnum.GreenAmpt:
@@ -150,7 +149,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     break;
 
                 case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.Soil_Group_Values:
-                    m_LossMethod = LossMethodTypeEnum.ScsCurveNumber;
+                    m_LossMethod = LossMethodTypeEnum.ScsCn;
                     _Options.SetValue("INFILTRATION", "CURVE_NUMBER");
                     break;
 
@@ -172,7 +171,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         private void BuildStandardCalcOptionsData(SwmmOptionsSection options)
         {
             // Flow units follow the input file's unit system: LPS for SI, CFS otherwise.
-            if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.SI)
+            if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si)
                 options.SetValue("FLOW_UNITS", "LPS");
             else
                 options.SetValue("FLOW_UNITS", "CFS");

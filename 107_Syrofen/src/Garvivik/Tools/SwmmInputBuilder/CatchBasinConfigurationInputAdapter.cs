@@ -8,7 +8,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
     using Syrofen.Support.Units;
     using Syrofen.Support.User;
     using Syrofen.SwmmInputBuilder;
-    using Syrofen.SwmmInputBuilder.SwmmDataHelper;
+    using static Syrofen.SwmmInputBuilder.SwmmDataHelper;
 
 
     /// <summary>
@@ -54,43 +54,43 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             DataManager manager = new DataManager();
 
             manager.AddEntry("Physical_InvertElevation",
-                                        DomainElementType.CatchBasin,
+                                        DomainElementType.CatchBasinElementManager,
                                         AlternativeType.BaseMaster,
                                         true, DataChunkletType.Bulk);
 
             manager.AddEntry("Physical_GroundElevation",
-                                         DomainElementType.CatchBasin,
+                                         DomainElementType.CatchBasinElementManager,
                                          AlternativeType.BaseMaster,
                                          true, DataChunkletType.Bulk);
 
             manager.AddEntry("Physical_SetRimToGroundElevation",
-                                        DomainElementType.CatchBasin,
+                                        DomainElementType.CatchBasinElementManager,
                                         AlternativeType.BaseMaster,
                                         true, DataChunkletType.Bulk);
 
             manager.AddEntry("Physical_RimElevation",
-                                        DomainElementType.CatchBasin,
+                                        DomainElementType.CatchBasinElementManager,
                                         AlternativeType.BaseMaster,
                                         false, DataChunkletType.Individual);
 
             manager.AddEntry("SurfaceStorageType",
-                                        DomainElementType.CatchBasin,
+                                        DomainElementType.CatchBasinElementManager,
                                         AlternativeType.BaseMaster,
                                         false, DataChunkletType.Individual,
                                         MessageKeys.OutletOptionCatchbasinDesignatoinCalculationRequired);
 
             manager.AddEntry("SurfaceConstantAreaType_SurfaceConstantArea",
-                                        DomainElementType.CatchBasin,
+                                        DomainElementType.CatchBasinElementManager,
                                         AlternativeType.BaseMaster,
                                         false, DataChunkletType.Individual,
                                         MessageKeys.CatchBasinConstantAreaTypeSurfaceConstantAreaMissing);
 
-            manager.AddEntry("InitialSettings_InitialDepth", DomainElementType.CatchBasin,
+            manager.AddEntry("InitialSettings_InitialDepth", DomainElementType.CatchBasinElementManager,
                                         AlternativeType.InitialSettings,
                                         true, DataChunkletType.Bulk);
 
             manager.AddEntry("Physical_MaximumGutterDepth",
-                            DomainElementType.CatchBasin,
+                            DomainElementType.CatchBasinElementManager,
                             AlternativeType.BaseMaster,
                             false, DataChunkletType.Individual);
 

@@ -1,15 +1,12 @@
 using System;
-using Syrofen.Calculations.SWMM5.Engine;
 using Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets;
-using Syrofen.Calculations.SWMM5.Writing;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Support.OutputParsing.SWMM5;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.SwmmInputBuilder;
-using Syrofen.SwmmInputBuilder.SwmmDataHelper;
+using static Syrofen.SwmmInputBuilder.SwmmDataHelper;
 
 namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 {

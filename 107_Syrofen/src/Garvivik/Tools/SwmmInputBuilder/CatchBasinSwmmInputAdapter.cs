@@ -14,7 +14,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
     using Syrofen.Support.Units;
     using Syrofen.Support.User;
     using Syrofen.SwmmInputBuilder;    
-    using Syrofen.SwmmInputBuilder.SwmmDataHelper;
+    using static Syrofen.SwmmInputBuilder.SwmmDataHelper;
     using InputBuilder = Syrofen.Calculations.SWMM5.InputBuilder;
 
 
@@ -61,7 +61,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
         protected override int ElementType
         {
-            get { return (int)DomainElementType.CatchBasin; }
+            get { return (int)DomainElementType.CatchBasinElementManager; }
         }
 
         private void InitializeRoutingMethod()
@@ -205,12 +205,12 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 {
                     //Built in inlets only care about a couple of details
 
-                    InletLocationEnum location = (InletLocationEnum)_InletData.GetValue(SwmmValidationAlias.InletLocation, CurrentID);
+                    InletLocation location = (InletLocation)_InletData.GetValue(SwmmValidationAlias.InletLocation, CurrentID);
 
                     // For on grade inlets, a two node dynamic sag catalog inlet is rejected with a
                     // user notice and no layout is set. Other catalog types choose between the
                     // dynamic and the divider layout by routing method.
-                    if (location == InletLocationEnum.OnGrade)
+                    if (location == InletLocation.OnGrade)
                     {
                         if (_SwmmRoutingMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWave)
                         {
@@ -275,43 +275,43 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             //Inlet Data
             DataManager inletDataManager = new DataManager();
             inletDataManager.AddEntry("InletType",
-                                        DomainElementType.CatchBasin,
+                                        DomainElementType.CatchBasinElementManager,
                                         AlternativeType.BaseMaster,
                                         true,
                                         DataChunkletType.Bulk);
 
             inletDataManager.AddEntry("Physical_InvertElevation",
-                                        DomainElementType.CatchBasin,
+                                        DomainElementType.CatchBasinElementManager,
                                         AlternativeType.BaseMaster,
                                         true,
                                         DataChunkletType.Bulk);
 
             inletDataManager.AddEntry("Physical_RimElevation",
-                                        DomainElementType.CatchBasin,
+                                        DomainElementType.CatchBasinElementManager,
                                         AlternativeType.BaseMaster,
                                         true,
                                         DataChunkletType.Bulk);
 
             inletDataManager.AddEntry("Physical_GroundElevation",
-                                        DomainElementType.CatchBasin,
+                                        DomainElementType.CatchBasinElementManager,
                                         AlternativeType.BaseMaster,
                                         true,
                                         DataChunkletType.Bulk);
 
             inletDataManager.AddEntry("Physical_SetRimToGroundElevation",
-                                        DomainElementType.CatchBasin,
+                                        DomainElementType.CatchBasinElementManager,
                                         AlternativeType.BaseMaster,
                                         true,
                                         DataChunkletType.Bulk);
 
             inletDataManager.AddEntry("InletLocation",
-                                        DomainElementType.CatchBasin,
+                                        DomainElementType.CatchBasinElementManager,
                                         AlternativeType.BaseMaster,
                                         true,
                                         DataChunkletType.Individual);
 
             inletDataManager.AddEntry("CatalogInletType_InletID",
-                                        DomainElementType.CatchBasin,
+                                        DomainElementType.CatchBasinElementManager,
                                         AlternativeType.BaseMaster,
                                         true,
                                         DataChunkletType.Individual,
@@ -327,7 +327,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             _CatalogInletData = SwmmDataHelper.Instance.GetDataChunk(inletLibraryDataManager);
 
-            InitializeWaterQuality(DomainElementType.CatchBasin);
+            InitializeWaterQuality(DomainElementType.CatchBasinElementManager);
         }
 
         /// <summary>
@@ -362,7 +362,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             InletTypeEnum inletType = (InletTypeEnum)_InletData.GetValue(SwmmValidationAlias.InletType, elementID);
             string label = GetElementLabel(elementID, null);
-            InletLocationEnum location = (InletLocationEnum)_InletData.GetValue("InletLocation", elementID);
+            InletLocation location = (InletLocation)_InletData.GetValue("InletLocation", elementID);
             bool isCatalogDynamicOneNodeFlowCapture = false;
 
             if (inletType == InletTypeEnum.ManualFlowSplitter)
@@ -484,9 +484,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                                                                                    
             public SwmmCatchBasinData (int catchBasinID, string label, double rimElevation, double invertElevation,
                 CivilStormDynamicEngine_SwmmRoutingMethodEnum routingMethod,
-                InletLocationEnum inletLocation, InletTypeEnum inletType, bool isCatalogDynamicOneNodeFlowCapture)
+                InletLocation inletLocation, InletTypeEnum inletType, bool isCatalogDynamicOneNodeFlowCapture)
                                                 :
-                base(catchBasinID, label, DomainElementType.CatchBasin)
+                base(catchBasinID, label, DomainElementType.CatchBasinElementManager)
             {
                 this.TopElevation = rimElevation;
                 this.BottomElevation = invertElevation;
@@ -506,10 +506,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             /// one node capture keeps two nodes. Under other routing methods, everything except
             /// OneNode keeps two nodes. All remaining cases use one node.
             /// </summary>
-            private void DetermineIsOneNode(CivilStormDynamicEngine_SwmmRoutingMethodEnum routingMethod, InletLocationEnum location, InletTypeEnum inletType)
+            private void DetermineIsOneNode(CivilStormDynamicEngine_SwmmRoutingMethodEnum routingMethod, InletLocation location, InletTypeEnum inletType)
             {
                 if (routingMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWave &&
-                    location == InletLocationEnum.InSag &&
+                    location == InletLocation.InSag &&
                     inletType == InletTypeEnum.ManualFlowSplitter &&
                     !this._IsCatalogDynamicOneNodeFlowCapture)
                 {

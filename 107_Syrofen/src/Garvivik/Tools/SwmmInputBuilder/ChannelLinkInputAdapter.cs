@@ -190,7 +190,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             // The validator receives whether any end supplied a cross-section ID. Without a
             // positive ID nothing further is written for this link.
-            SwmmValidatorLibrary.Instance[MessageKeys.Validation_20376].Validate(this.IDomainElement.Id, (int)DomainElementType.ChannelLink, _CurrentCxID > 0, string.Empty);
+            SwmmValidatorLibrary.Instance[MessageKeys.CSDChannelNotConnectToCrossSectionNode].Validate(this.IDomainElement.Id, (int)DomainElementType.ChannelLink, _CurrentCxID > 0, string.Empty);
             if (_CurrentCxID <= 0)
             {
                 return;
@@ -318,13 +318,13 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 CatalogConduitShapeEnum shape = (CatalogConduitShapeEnum)_CatalogConduitDataChunk.GetValue("CatalogConduitShape", (int)catalogConduitID);
                 // Roughness for catalog sections comes from the catalog chunk, keyed by catalog ID
                 // and typed as a class-size collection.
-                SetRoughnessData((int)catalogConduitID, catalogConduitSize, shape == CatalogConduitShapeEnum.Irregular, (int)SupportElementType.ClassSizeCollection, "CatalogConduitRoughnessType", "ConstantRoughnessType_ManningsN", _CatalogConduitDataChunk);
+                SetRoughnessData((int)catalogConduitID, catalogConduitSize, shape == CatalogConduitShapeEnum.IrregularChannel, (int)SupportElementType.ClassSizeCollection, "CatalogConduitRoughnessType", "ConstantRoughnessType_ManningsN", _CatalogConduitDataChunk);
                 switch (shape)
                 {
                     case CatalogConduitShapeEnum.Trapezoidal:
                         SetTrapezoidalChannelData(_CatalogConduitDataChunk, (int)catalogConduitID, catalogConduitSize, null, null, null, null);
                         break;
-                    case CatalogConduitShapeEnum.Irregular:
+                    case CatalogConduitShapeEnum.IrregularChannel:
                         // Here the name comes from the catalog ID, so links that use the same
                         // catalog entry produce the same transect name.
                         string obName = catalogConduitID + "_ChannelCurve";
@@ -350,7 +350,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 ICollectionFieldListManager manager = (ICollectionFieldListManager)data.GetValue("ClassSizeCollection", elementID);
                 Syrofen.Support.Support.IField guidField = manager.Field("ClassSizeCollection_Guid");
                 FilterContextCollection contexts = new FilterContextCollection();
-                contexts.Add(guidField, ComparisonOperator.Equal, classSize);
+                contexts.Add(guidField, ComparisonOperator.EqualTo, classSize);
                 HmIDCollection selectedIDs = manager.SelectElementIDs(new SortContextCollection(), contexts);
                 // Later Guid matches are ignored.
                 int id = selectedIDs[0];
@@ -378,7 +378,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
                 // The argument order is right slope, left slope, then bottom width.
                 TrapezoidalChannelAreaTooSmall.TrapezoidalChannelAreaToSmallArgs args = new TrapezoidalChannelAreaTooSmall.TrapezoidalChannelAreaToSmallArgs(_CurrentCxID, (int)_CurrentCxType, rightSideSlope, leftSideSlope, bottomWidth);
-                SwmmValidatorLibrary.Instance[MessageKeys.Validation_20238].Validate(args);
+                SwmmValidatorLibrary.Instance[MessageKeys.CSDCrossSectionTrapezoidalAreaZero].Validate(args);
             }
             else
             {
@@ -396,7 +396,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 this.CurrentCxRow.SetValue("Geom4", rightSideSlope.ToString(CultureInfo.InvariantCulture));
 
                 TrapezoidalChannelAreaTooSmall.TrapezoidalChannelAreaToSmallArgs args = new TrapezoidalChannelAreaTooSmall.TrapezoidalChannelAreaToSmallArgs(elementID, (int)_CurrentCxType, rightSideSlope, leftSideSlope, bottomWidth);
-                SwmmValidatorLibrary.Instance[MessageKeys.Validation_20238].Validate(args);
+                SwmmValidatorLibrary.Instance[MessageKeys.CSDCrossSectionTrapezoidalAreaZero].Validate(args);
             }
         }
 
@@ -418,7 +418,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                         ICollectionFieldListManager manager = (ICollectionFieldListManager)chunk.GetValue("ClassSizeCollection", elementID);
                         Syrofen.Support.Support.IField guidField = manager.Field("ClassSizeCollection_Guid");
                         FilterContextCollection contexts = new FilterContextCollection();
-                        contexts.Add(guidField, ComparisonOperator.Equal, classSize);
+                        contexts.Add(guidField, ComparisonOperator.EqualTo, classSize);
                         HmIDCollection selectedIDs = manager.SelectElementIDs(new SortContextCollection(), contexts);
                         int id = selectedIDs[0];
                         IUnitizedField manningsNField = manager.Field("ClassSizeCollection_ManningsN") as IUnitizedField;

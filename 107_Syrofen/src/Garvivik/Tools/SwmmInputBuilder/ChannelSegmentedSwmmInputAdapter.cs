@@ -1,9 +1,6 @@
 using System.Linq;
 using Syrofen.Calculations.StormSewer;
-using Syrofen.Calculations.SWMM5.InputBuilder.SwmmInputTableBuilders;
-using Syrofen.Calculations.SWMM5.InputBuilder.SwmmInputTableBuilders.InputTableBuilders;
 using Syrofen.Calculations.SWMM5.InputBuilder.SwmmTopology;
-using Syrofen.Calculations.SWMM5.Garvivik;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.ModelingObjects.Water;

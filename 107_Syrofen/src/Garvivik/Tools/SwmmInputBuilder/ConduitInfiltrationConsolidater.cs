@@ -1,26 +1,18 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Syrofen.DomainModeling.Forms;
-using Syrofen.DomainModeling.Objects;
-using Syrofen.DomainModeling.Objects.Interfaces;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Support;
-using Syrofen.Domain.ModelingObjects.DomainContainers;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Support.Maps.PropertyExporting;
 using Syrofen.Support.User;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Framework;
 using Syrofen.Support.Units;
-using Syrofen.Support.FieldAccessors;
-using Syrofen.Support.FieldAccessors.SpecializedFieldAccessors;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.SwmmInputBuilder;
-using SwmmInputFileSection=Syrofen.SwmmInputBuilder.SwmmInputFile.SwmmInputFileSection;
 using OMNI = Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation;
 
 namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
@@ -90,7 +82,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			_StartNodeDictionary = _StartNodeField.GetValues();
 			_StopNodeDictionary = _StopNodeField.GetValues();
 			_infTypeDictionary = _infTypeField.GetValues();
-			((IUnitizedField)_infLoadField).WorkingUnitIndex = _UnitSystem == UnitConversionManager.UnitSystemIndex.U_SI ?  UnitConversionManager.UnitIndex.U_l_per_s :  UnitConversionManager.UnitIndex.U_cu_ft_per_sec;
+			((IUnitizedField)_infLoadField).WorkingUnitIndex = _UnitSystem == UnitConversionManager.UnitSystemIndex.U_SI ?  UnitConversionManager.UnitIndex.LitersPerSecond :  UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 			_infLoadDictionary = _infLoadField.GetValues();
 		}
 

@@ -1,6 +1,4 @@
 using Syrofen.Calculations.StormSewer;
-using Syrofen.Calculations.StormSewer.Domain.Entities;
-using Syrofen.Calculations.HHSolver.Domain.Entities;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Domain.StormSewer;
@@ -8,14 +6,9 @@ using Syrofen.SwmmInputBuilder;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Hydraulics;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.HydraulicsAndHydrology;
-using Syrofen.Domain.Elevation;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation;
-using Syrofen.Support.Resources;
 using Syrofen.Calculations.SWMM5.InputBuilder.SwmmTopology;
-using Syrofen.Calculations.SWMM5.InputBuilder.SwmmInputTableBuilders;
-using Syrofen.Calculations.SWMM5.InputBuilder.SwmmInputTableBuilders.InputTableBuilders;
 using Syrofen.Support.User;
 using Syrofen.Calculations.SWMM5.Helper;
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Syrofen.Domain;
 using Syrofen.Framework;
-using Syrofen.Methods;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.SwmmInputBuilder;
 using Syrofen.Support.Support;
@@ -11,15 +10,13 @@ using Syrofen.Domain.StormSewer.Library.DataLoaders;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
 using Syrofen.Domain.ModelingObjects.Dynamic;
-using Syrofen.SwmmInputBuilder.SwmmInputMapping.HelperClasses;
 using Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation;
 using System.Globalization;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support;
 using Syrofen.Calculations.StormSewer.Support;
-using Syrofen.SwmmInputBuilder.SwmmDataHelper;
-using Syrofen.Support.Extensions;
+using static Syrofen.SwmmInputBuilder.SwmmDataHelper;
 
 namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 {
@@ -57,37 +54,37 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             DataManager dm = new DataManager();
 
-            dm.AddEntry("BankChannelType_RightManningsN", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Individual);
-            dm.AddEntry("BankChannelType_LeftManningsN", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Individual);
-            dm.AddEntry("BankChannelType_ChannelManningsN", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Individual);
+            dm.AddEntry("BankChannelType_RightManningsN", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual);
+            dm.AddEntry("BankChannelType_LeftManningsN", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual);
+            dm.AddEntry("BankChannelType_ChannelManningsN", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual);
             
-            dm.AddEntry("Headloss_AverageLossCoefficient", DomainElementType.Conduit, AlternativeType.Headloss, true, DataChunkletType.Individual);
-            dm.AddEntry("Headloss_EntranceLossCoefficient", DomainElementType.Conduit, AlternativeType.Headloss, true, DataChunkletType.Individual);
-            dm.AddEntry("Headloss_ExitLossCoefficient", DomainElementType.Conduit, AlternativeType.Headloss, true, DataChunkletType.Individual);
+            dm.AddEntry("Headloss_AverageLossCoefficient", DomainElementType.ConduitElementManager, AlternativeType.Headloss, true, DataChunkletType.Individual);
+            dm.AddEntry("Headloss_EntranceLossCoefficient", DomainElementType.ConduitElementManager, AlternativeType.Headloss, true, DataChunkletType.Individual);
+            dm.AddEntry("Headloss_ExitLossCoefficient", DomainElementType.ConduitElementManager, AlternativeType.Headloss, true, DataChunkletType.Individual);
 
-            dm.AddEntry("InfiltrationAndInflow_ConduitSeepRate", DomainElementType.Conduit, AlternativeType.InfiltrationAndInflow, true, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNumericalValue);
+            dm.AddEntry("InfiltrationAndInflow_ConduitSeepRate", DomainElementType.ConduitElementManager, AlternativeType.InfiltrationAndInflow, true, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNumericalValue);
 
-            dm.AddEntry("CulvertHeadwallID", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNullValue);
-            dm.AddEntry("CulvertEndwallID", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNullValue);
+            dm.AddEntry("CulvertHeadwallID", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNullValue);
+            dm.AddEntry("CulvertEndwallID", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNullValue);
 
-            dm.AddEntry("UpstreamHeadwallDefinitionType", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Individual);
-            dm.AddEntry("DownstreamEndwallDefinitionType", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Individual);
+            dm.AddEntry("UpstreamHeadwallDefinitionType", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual);
+            dm.AddEntry("DownstreamEndwallDefinitionType", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual);
 
-            dm.AddEntry("RoughnessFlowCurve", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Individual);
-            dm.AddEntry("RoughnessDepthCurve", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Individual);
+            dm.AddEntry("RoughnessFlowCurve", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual);
+            dm.AddEntry("RoughnessDepthCurve", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual);
             
             dm.AddEntry("Physical_ManningsN", DomainElementType.BaseLink, AlternativeType.Base, true, DataChunkletType.Bulk, (Int32)MessageKeys.UnitizedFieldOutOfRange);
 
-            dm.AddEntry("Physical_HasUserDefinedBendAngle", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Bulk);
-            dm.AddEntry("Physical_UserDefinedBendAngle", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Individual);
+            dm.AddEntry("Physical_HasUserDefinedBendAngle", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Bulk);
+            dm.AddEntry("Physical_UserDefinedBendAngle", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual);
 
-            dm.AddEntry("Physical_UseLocalMinimumTractiveStress", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Bulk, (Int32)MessageKeys.UninitializedString);
-            dm.AddEntry("Physical_LocalMinimumTractiveStress", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNumericalValue);
+            dm.AddEntry("Physical_UseLocalMinimumTractiveStress", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Bulk, (Int32)MessageKeys.UninitializedString);
+            dm.AddEntry("Physical_LocalMinimumTractiveStress", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNumericalValue);
 
-            dm.AddEntry("ElevationWidthCurve", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Individual);
+            dm.AddEntry("ElevationWidthCurve", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual);
 
-            dm.AddEntry("RectRoundChannelType_RectBottomRadius", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
-            dm.AddEntry("RectTriangleChannelType_RectTriangleTriangleHeight", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
+            dm.AddEntry("RectRoundChannelType_RectBottomRadius", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
+            dm.AddEntry("RectTriangleChannelType_RectTriangleTriangleHeight", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
 
             // The first chunk holds the fields read one per element. The block below adds the
             // shape and catalog fields to that same chunk through the alternative reader, so a
@@ -95,30 +92,30 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             _ConduitDataChunk = SwmmDataHelper.Instance.GetDataChunk(dm);
 
             dm = new DataManager();
-            dm.AddEntry("ConduitType", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Bulk);
-            dm.AddEntry("ConduitShape", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Bulk);
-            dm.AddEntry("CatalogPipeType_CatalogPipeID", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Bulk, (Int32)MessageKeys.OutOfRangeIntegerInput);
-            dm.AddEntry("CatalogPipeType_CatalogPipeSize", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Bulk);
-            dm.AddEntry("TrapezoidalChannelType_BaseWidth", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNumericalValue);
-            dm.AddEntry("TrapezoidalChannelType_LeftSideSlope", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
-            dm.AddEntry("TrapezoidalChannelType_RightSideSlope", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
-            dm.AddEntry("ConduitRise", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
-            dm.AddEntry("ConduitSpan", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
-            dm.AddEntry("ConduitDiameter", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
-            dm.AddEntry("Physical_NumberOfBarrels", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
-            dm.AddEntry("ArchDataType", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Individual);
-            dm.AddEntry("EllipseOrientation", DomainElementType.Conduit, AlternativeType.Base, true, DataChunkletType.Individual);
-            dm.AddEntry("RecSidewallRemove", DomainElementType.Conduit, AlternativeType.Base, true, DataChunkletType.Individual);
-            dm.AddEntry("StandardArchCodeType_ArchCode", DomainElementType.Conduit, AlternativeType.Base, true, DataChunkletType.Individual);
+            dm.AddEntry("ConduitType", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Bulk);
+            dm.AddEntry("ConduitShape", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Bulk);
+            dm.AddEntry("CatalogPipeType_CatalogPipeID", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Bulk, (Int32)MessageKeys.OutOfRangeIntegerInput);
+            dm.AddEntry("CatalogPipeType_CatalogPipeSize", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Bulk);
+            dm.AddEntry("TrapezoidalChannelType_BaseWidth", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNumericalValue);
+            dm.AddEntry("TrapezoidalChannelType_LeftSideSlope", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
+            dm.AddEntry("TrapezoidalChannelType_RightSideSlope", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
+            dm.AddEntry("ConduitRise", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
+            dm.AddEntry("ConduitSpan", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
+            dm.AddEntry("ConduitDiameter", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
+            dm.AddEntry("Physical_NumberOfBarrels", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
+            dm.AddEntry("ArchDataType", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual);
+            dm.AddEntry("EllipseOrientation", DomainElementType.ConduitElementManager, AlternativeType.Base, true, DataChunkletType.Individual);
+            dm.AddEntry("RecSidewallRemove", DomainElementType.ConduitElementManager, AlternativeType.Base, true, DataChunkletType.Individual);
+            dm.AddEntry("StandardArchCodeType_ArchCode", DomainElementType.ConduitElementManager, AlternativeType.Base, true, DataChunkletType.Individual);
             // Defaults to 0, so a conduit with no fill depth maps to a plain circular section.
-            dm.AddEntryWithDefault("CircularPipeType_CircularFillDepth", DomainElementType.Conduit, AlternativeType.Base, true, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNumericalValue, 0.0);
-            dm.AddEntry("Physical_HasFlapGate", DomainElementType.Conduit, AlternativeType.Base, true, DataChunkletType.Bulk);
-            dm.AddEntry("isCulvert", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Bulk);
-            dm.AddEntry("Physical_HasOvertoppingWeir", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Bulk);
+            dm.AddEntryWithDefault("CircularPipeType_CircularFillDepth", DomainElementType.ConduitElementManager, AlternativeType.Base, true, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNumericalValue, 0.0);
+            dm.AddEntry("Physical_HasFlapGate", DomainElementType.ConduitElementManager, AlternativeType.Base, true, DataChunkletType.Bulk);
+            dm.AddEntry("isCulvert", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Bulk);
+            dm.AddEntry("Physical_HasOvertoppingWeir", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Bulk);
 
-            dm.AddEntry("RoughnessType", DomainElementType.Conduit, AlternativeType.Base, false, DataChunkletType.Bulk, (Int32)MessageKeys.UnexpectedEnumerationInput);
+            dm.AddEntry("RoughnessType", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Bulk, (Int32)MessageKeys.UnexpectedEnumerationInput);
 
-            SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(dm, DomainElementType.Conduit, AlternativeType.Base, _ConduitDataChunk);
+            SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(dm, DomainElementType.ConduitElementManager, AlternativeType.Base, _ConduitDataChunk);
         }
 
         protected override void MapLinkSpecificData()
@@ -167,7 +164,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         /// Runs only for conduits flagged as culverts. Rise, span and orientation matter only for
         /// the elliptical check; other shapes keep the NaN defaults.
         /// </summary>
-        private void MapCulvertData(ConduitShapeEnum conduitShape, double ellipseRise = double.NaN, double ellipseSpan = double.NaN, SwmmEllipseOrientation ellipseOrientation = SwmmEllipseOrientation.HorizontalElliptical)
+        private void MapCulvertData(ConduitShapeEnum conduitShape, double ellipseRise = double.NaN, double ellipseSpan = double.NaN, SwmmEllipseOrientation ellipseOrientation = SwmmEllipseOrientation.Horizontal)
         {
             bool isCulvert = (Boolean)ConduitDataChunk.GetValue("isCulvert", CurrentID);
 
@@ -181,7 +178,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 if (startCode.HasValue)
                 {
                     CurrentCxRow.SetValue("CulvertCode", startCode.ToString());
-                    if (conduitShape == ConduitShapeEnum.Elliptical)
+                    if (conduitShape == ConduitShapeEnum.EllipseConduitType)
                     {
                         this.CulvertCodeGetter.ValidateEllipticalCulvert(this.CurrentID, startCode.Value, ellipseRise, ellipseSpan, ellipseOrientation);
                     }
@@ -264,7 +261,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             ConduitShapeEnum conduitShape = (ConduitShapeEnum)ConduitDataChunk.GetValue("ConduitShape", IDomainElement.Id);
             double rise = 0;
 
-            if (conduitShape == ConduitShapeEnum.Circular)
+            if (conduitShape == ConduitShapeEnum.CircularConduitType)
             {
                 rise = (double)ConduitDataChunk.GetValue("ConduitDiameter", IDomainElement.Id);
             }
@@ -405,11 +402,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             switch (shape)
             {
-                case ConduitShapeEnum.Box:
+                case ConduitShapeEnum.BoxConduitType:
                 case ConduitShapeEnum.SemiCircle:
                 case ConduitShapeEnum.Gothic:
                 case ConduitShapeEnum.Eggshaped:
-                case ConduitShapeEnum.Parabolic:
+                case ConduitShapeEnum.ParabolicChannelType:
                 case ConduitShapeEnum.SemiEllipse:
                 case ConduitShapeEnum.InvertedSemiCircle:
 
@@ -448,7 +445,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     this.MapRiseSpanChannel(rise, span);
                     break;
 
-                case ConduitShapeEnum.Circular:
+                case ConduitShapeEnum.CircularConduitType:
 
                     double diameter = (Double) _ConduitDataChunk.GetValueAndValidate("ConduitDiameter", IDomainElement.Id, (int)Conduit.ElementEnumType);
                     double fillDepth = (Double) _ConduitDataChunk.GetValueAndValidate("CircularPipeType_CircularFillDepth", IDomainElement.Id, (int)Conduit.ElementEnumType);
@@ -457,14 +454,14 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
                     break;
 
-                case ConduitShapeEnum.Elliptical:
+                case ConduitShapeEnum.EllipseConduitType:
 
                     SwmmEllipseOrientation ellipseOrientation = (SwmmEllipseOrientation)_ConduitDataChunk.GetValue("EllipseOrientation", IDomainElement.Id);
 
                     this.MapEllipiticalPipe(rise, span, ellipseOrientation);
                     break;
 
-                case ConduitShapeEnum.Irregular:
+                case ConduitShapeEnum.IrregularClosedSectionType:
                     
 
                     // The curve or transect name comes from the element ID, so each conduit gets
@@ -477,19 +474,19 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
                     // The transect builder also returns the section depth, and that depth replaces
                     // the rise read from the data.
-                    SwmmTransectBuilder.Instance.BuildTransectFromDomainElement(curveName, IDomainElement.Id, DomainElementType.Conduit, out rise);
+                    SwmmTransectBuilder.Instance.BuildTransectFromDomainElement(curveName, IDomainElement.Id, DomainElementType.ConduitElementManager, out rise);
                     ConduitRise = rise;
                     break;
 
                 case ConduitShapeEnum.Arch:
-                case ConduitShapeEnum.PipeArch:
+                case ConduitShapeEnum.PipeArchConduitType:
 
                     ArchDataTypeEnum archType = (ArchDataTypeEnum)_ConduitDataChunk.GetValue("ArchDataType", IDomainElement.Id);
 
                     this.MapArch(rise, span, archType);
                     break;
 
-                case ConduitShapeEnum.Trapezoidal:
+                case ConduitShapeEnum.TrapezoidalConduitType:
 
                     CurrentCxRow.SetValue("Type", SwmmXSectionInputSection.SectionTypes.TRAPEZOIDAL.ToString());
 
@@ -513,7 +510,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     MapValueToSection(_ConduitDataChunk, CurrentCxRow, "RecSidewallRemove", "Geom3");
                     break;
 
-                case ConduitShapeEnum.Power:
+                case ConduitShapeEnum.PowerChannelType:
 
                     CurrentCxRow.SetValue("Type", SwmmXSectionInputSection.SectionTypes.POWER.ToString());
                     
@@ -613,7 +610,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             this.MapBarrelDomainField();
 
             // call special since it has circular ellipse like properties
-            this.MapCulvertData(ConduitShapeEnum.Circular);
+            this.MapCulvertData(ConduitShapeEnum.CircularConduitType);
 
             // do fill depth
             if (fillDepth > 0)
@@ -642,7 +639,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             this.MapBarrelDomainField();
 
-            this.MapCulvertData(ConduitShapeEnum.Elliptical, rise, span, ellipseOrientation);
+            this.MapCulvertData(ConduitShapeEnum.EllipseConduitType, rise, span, ellipseOrientation);
 
             // A span of 0 means no span was given, so the type comes from the stated orientation.
             // Otherwise rise and span decide it, and equal values give CIRCULAR.
@@ -665,7 +662,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             }
             else 
             {
-                if (ellipseOrientation == SwmmEllipseOrientation.VerticalElliptical)
+                if (ellipseOrientation == SwmmEllipseOrientation.Vertical)
                 {
                     CurrentCxRow.SetValue("Type", SwmmXSectionInputSection.SectionTypes.VERT_ELLIPSE.ToString());
                 }
@@ -749,7 +746,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 FilterContextCollection filters = new FilterContextCollection();
                 // Finds the catalog size whose Guid equals classSize; the user-defined branch of
                 // the caller passes an empty string here.
-                filters.Add(s, ComparisonOperator.Equal, classSize);
+                filters.Add(s, ComparisonOperator.EqualTo, classSize);
 
                 HmIDCollection Ids                = (HmIDCollection) temp.SelectElementIDs(new SortContextCollection(), filters);
                 IField          syrofenAreaCurve    = temp.Field("IrregClosedDepthWidthCurve");
@@ -858,7 +855,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 case CatalogConduitShapeEnum.Ellip:
                     // Catalog ellipses carry no orientation setting, so it is derived from the
                     // proportions: a taller section is vertical.
-                    this.MapEllipiticalPipe(el.Rise, el.Span, (el.Rise > el.Span ? SwmmEllipseOrientation.VerticalElliptical : SwmmEllipseOrientation.HorizontalElliptical));
+                    this.MapEllipiticalPipe(el.Rise, el.Span, (el.Rise > el.Span ? SwmmEllipseOrientation.Vertical : SwmmEllipseOrientation.Horizontal));
                     break;
 
                 case CatalogConduitShapeEnum.PowerCanalCirc:

@@ -54,7 +54,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     UnitConversionManager.UnitIndex setUnits = (UnitConversionManager.UnitIndex)m_ControlUnitField.GetValue(controlSetID);
                     // The parser converts depths from the set's own unit system into the model's:
                     // feet when the input file uses English units, otherwise meters.
-                    UnitConversionManager.UnitIndex modelUnits = (InputFile.EquationCoefficientUnitSystem == UnitConversionManager.UnitSystemIndex.English) ? UnitConversionManager.UnitIndex.DepthFeet : UnitConversionManager.UnitIndex.DepthMeters;
+                    UnitConversionManager.UnitIndex modelUnits = (InputFile.EquationCoefficientUnitSystem == UnitConversionManager.UnitSystemIndex.UsCustomary) ? UnitConversionManager.UnitIndex.Feet : UnitConversionManager.UnitIndex.Meters;
 
                     ControlsParser parser = new ControlsParser(setUnits, modelUnits);
                     controlText = (string)m_ControlTextField.GetValue(controlSetID);

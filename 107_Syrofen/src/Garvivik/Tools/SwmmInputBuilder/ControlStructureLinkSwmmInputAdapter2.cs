@@ -2,18 +2,16 @@ using System;
 using System.Collections;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.SwmmInputBuilder;
-using Syrofen.SwmmInputBuilder.SwmmDataHelper;
-using Syrofen.Support.Exceptions;
+using static Syrofen.SwmmInputBuilder.SwmmDataHelper;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Calculations.SWMM5.InputBuilder.SwmmNumericValueMappers;
 using Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation;
 using Syrofen.Calculations.SWMM5.InputBuilder.SwmmTopology;
 using Syrofen.Calculations.SWMM5.InputBuilder;
 using Syrofen.Domain;
 using Syrofen.Garvivik.Tools.SwmmInputBuilder;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingObjects.Dynamic.GarvivikLibrary;
+using static Syrofen.Domain.ModelingObjects.Dynamic.GarvivikLibrary;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
@@ -69,7 +67,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             DataManager linkDataManager = new DataManager();
             linkDataManager.AddEntry("InitialSettings_InitialFlow",
-                 DomainElementType.Link, AlternativeType.InitialSettings,
+                 DomainElementType.BaseLinkElementManager, AlternativeType.InitialSettings,
                  true, DataChunkletType.Bulk);
 
             // Initial flow is read for the general Link type rather than this adapter's own
@@ -78,23 +76,23 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             DataManager structureDataManager = new DataManager();
             structureDataManager.AddEntry("Physical_HasStartControlStructure",
-                this.ElementType, AlternativeType.Physical, true,
+                this.ElementType, AlternativeType.PhysicalAlternative, true,
                 DataChunkletType.Bulk);
             structureDataManager.AddEntry("Physical_StartControlStructureID",
-                this.ElementType, AlternativeType.Physical, false,
+                this.ElementType, AlternativeType.PhysicalAlternative, false,
                 DataChunkletType.Individual, MessageKeys.ControlStructureInvalid);
             structureDataManager.AddEntry("Physical_HasStopControlStructure",
-                this.ElementType, AlternativeType.Physical, false,
+                this.ElementType, AlternativeType.PhysicalAlternative, false,
                 DataChunkletType.Bulk);
             structureDataManager.AddEntry("Physical_StopControlStructure",
-                this.ElementType, AlternativeType.Physical, false,
+                this.ElementType, AlternativeType.PhysicalAlternative, false,
                 DataChunkletType.Individual, MessageKeys.ControlStructureInvalid);
             // The control structure fields are read through an alternative reader for this element
             // type. The two ID fields are validated individually against the invalid-structure
             // message.
             _ControlStructureData =
                 SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(
-                   structureDataManager, ElementType, AlternativeType.Physical);
+                   structureDataManager, ElementType, AlternativeType.PhysicalAlternative);
         }
 
         #region Mapping Methods
@@ -133,7 +131,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             // The start node is dereferenced without a null check, so a start node must exist in
             // the network map.
-            if (node.DomType == DomainElementType.CatchBasin)
+            if (node.DomType == DomainElementType.CatchBasinElementManager)
             {               
                 double dummy;
                 GetCatchBasinConnectionData(
@@ -150,7 +148,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             //if there is no stop node then it may be a partial network
             if (stopNode == null &&
-                DynamicDomainDataSet.DomainElementTypeID(stopID) == (int)DomainElementType.Catchment)
+                DynamicDomainDataSet.DomainElementTypeID(stopID) == (int)DomainElementType.CatchmentElementManager)
             {
 
                 // When the link ends at a catchment that is missing from the map, the user is
@@ -163,7 +161,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             }
 
             // A missing stop node of any other type is dereferenced here.
-            if (stopNode.DomType == DomainElementType.CatchBasin)
+            if (stopNode.DomType == DomainElementType.CatchBasinElementManager)
             {
                 double dummy;
                 GetCatchBasinConnectionData(

@@ -1,26 +1,16 @@
-using Syrofen.DomainModeling.Forms;
-using Syrofen.DomainModeling.Objects;
-using Syrofen.DomainModeling.Objects.Interfaces;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Support;
-using Syrofen.Domain.ModelingObjects.DomainContainers;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Support.Maps.PropertyExporting;
 using Syrofen.Support.User;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Framework;
 using Syrofen.Support.Units;
-using Syrofen.Support.FieldAccessors;
-using Syrofen.Support.FieldAccessors.SpecializedFieldAccessors;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.SwmmInputBuilder;
-using SwmmInputFileSection=Syrofen.SwmmInputBuilder.SwmmInputFile.SwmmInputFileSection;
 using Syrofen.Support.Library;
-using Syrofen.Domain.ModelingObjects.Water.Components.Hydrology;
-using Syrofen.Calculations.StormSewer.HydrologyAndHydraulics.LULC;
 using Syrofen.Garvivik.Tools.SwmmInputBuilder;
 
 namespace Syrofen.Garvivik.Tools.SwmmInputBuilder

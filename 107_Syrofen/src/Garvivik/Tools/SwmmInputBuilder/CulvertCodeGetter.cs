@@ -8,7 +8,7 @@ using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.User;
 using Syrofen.SwmmInputBuilder;
-using Syrofen.SwmmInputBuilder.SwmmDataHelper;
+using static Syrofen.SwmmInputBuilder.SwmmDataHelper;
 using System.Collections.Generic;
 
 namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
@@ -147,10 +147,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			switch (codeEntry.BentleyCulvertShape)
 			{
 				case CulvertInletCoefficientBarrelShapeEnum.Box:
-					applyMethod = conduitShape != ConduitShapeEnum.Box;
+					applyMethod = conduitShape != ConduitShapeEnum.BoxConduitType;
 					break;
 				case CulvertInletCoefficientBarrelShapeEnum.Circle:
-					applyMethod = conduitShape != ConduitShapeEnum.Circular;
+					applyMethod = conduitShape != ConduitShapeEnum.CircularConduitType;
 					break;
 				case CulvertInletCoefficientBarrelShapeEnum.EllipseArch:
 					// Both elliptical arch variants count as a match for an ellipse-arch barrel.
@@ -168,9 +168,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		{
 			switch (conduitShape)
 			{
-				case ConduitShapeEnum.Circular:
+				case ConduitShapeEnum.CircularConduitType:
 					return SwmmCulvertCodeMap.SwmmCulvertCodeBarrelShape.Circle;
-				case ConduitShapeEnum.Box:
+				case ConduitShapeEnum.BoxConduitType:
 					return SwmmCulvertCodeMap.SwmmCulvertCodeBarrelShape.Box;
 				case ConduitShapeEnum.EllipticalArch:
 				case ConduitShapeEnum.PrefabEllipticalArch:

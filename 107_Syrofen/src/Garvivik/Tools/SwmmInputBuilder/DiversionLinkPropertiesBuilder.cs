@@ -4,7 +4,6 @@ using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.SwmmInputBuilder;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Framework.User;
 using Syrofen.Support.Library;
 using System.Globalization;
 using Syrofen.Calculations.StormSewer;
@@ -33,17 +32,17 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
     private void InitializeDiversionDatachunks()
     {
       SwmmDataHelper.DataManager _dataManager = new SwmmDataHelper.DataManager();
-      _dataManager.AddEntry("ConduitShape", DomainElementType.Conduit, AlternativeType.None, false, DataChunkletType.Individual);
-      _dataManager.AddEntry("HMIActiveTopologyIsActive", DomainElementType.Conduit, AlternativeType.Active, false, DataChunkletType.Individual);
-      _dataManager.AddEntry("HMITopologyStartNodeID", DomainElementType.Conduit, AlternativeType.Topology, false, DataChunkletType.Individual);
-      _dataManager.AddEntry("Physical_HasStartControlStructure", DomainElementType.Conduit, AlternativeType.None, false, DataChunkletType.Individual);
-      _dataManager.AddEntry("Physical_StartControlStructureID", DomainElementType.Conduit, AlternativeType.None, false, DataChunkletType.Individual);
-      _dataManager.AddEntry("DiversionType", DomainElementType.Conduit, AlternativeType.None, false, DataChunkletType.Individual);
-      _dataManager.AddEntry("CutoffType_CutoffFlow", DomainElementType.Conduit, AlternativeType.None, false, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.DiversionLink_Cutoff_InvalidProperty_Invalid);
-      _dataManager.AddEntry("PseudoWeirType_MinimumFlow", DomainElementType.Conduit, AlternativeType.None, false, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.DiversionLink_Weir_InvalidProperty_Invalid);
-      _dataManager.AddEntry("PseudoWeirType_MaximumDepth", DomainElementType.Conduit, AlternativeType.None, false, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.DiversionLink_Weir_InvalidProperty_Invalid);
-      _dataManager.AddEntry("PseudoWeirType_WeirCoefficient", DomainElementType.Conduit, AlternativeType.None, false, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.DiversionLink_Weir_InvalidProperty_Invalid); 
-      _dataManager.AddEntry("PseudoWeirType_WeirLength", DomainElementType.Conduit, AlternativeType.None, false, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.DiversionLink_Weir_InvalidProperty_Invalid); 
+      _dataManager.AddEntry("ConduitShape", DomainElementType.ConduitElementManager, AlternativeType.None, false, DataChunkletType.Individual);
+      _dataManager.AddEntry("HMIActiveTopologyIsActive", DomainElementType.ConduitElementManager, AlternativeType.Active, false, DataChunkletType.Individual);
+      _dataManager.AddEntry("HMITopologyStartNodeID", DomainElementType.ConduitElementManager, AlternativeType.HMIDataSetTopologyAlternative, false, DataChunkletType.Individual);
+      _dataManager.AddEntry("Physical_HasStartControlStructure", DomainElementType.ConduitElementManager, AlternativeType.None, false, DataChunkletType.Individual);
+      _dataManager.AddEntry("Physical_StartControlStructureID", DomainElementType.ConduitElementManager, AlternativeType.None, false, DataChunkletType.Individual);
+      _dataManager.AddEntry("DiversionType", DomainElementType.ConduitElementManager, AlternativeType.None, false, DataChunkletType.Individual);
+      _dataManager.AddEntry("CutoffType_CutoffFlow", DomainElementType.ConduitElementManager, AlternativeType.None, false, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.DiversionLink_Cutoff_InvalidProperty_Invalid);
+      _dataManager.AddEntry("PseudoWeirType_MinimumFlow", DomainElementType.ConduitElementManager, AlternativeType.None, false, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.DiversionLink_Weir_InvalidProperty_Invalid);
+      _dataManager.AddEntry("PseudoWeirType_MaximumDepth", DomainElementType.ConduitElementManager, AlternativeType.None, false, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.DiversionLink_Weir_InvalidProperty_Invalid);
+      _dataManager.AddEntry("PseudoWeirType_WeirCoefficient", DomainElementType.ConduitElementManager, AlternativeType.None, false, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.DiversionLink_Weir_InvalidProperty_Invalid); 
+      _dataManager.AddEntry("PseudoWeirType_WeirLength", DomainElementType.ConduitElementManager, AlternativeType.None, false, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.DiversionLink_Weir_InvalidProperty_Invalid); 
       _DiversionDataChunk = SwmmDataHelper.Instance.GetDataChunk(_dataManager);
     }
 
@@ -78,11 +77,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
     private void InitializeConduitWithDiversionIDs()
     {
       // Selects conduits whose Physical_IsDivertedLink flag equals true, with no sorting.
-      IField boolField = _DataSet.FieldManager.DomainElementField("Physical_IsDivertedLink", (int)AlternativeType.None, (int)DomainElementType.Conduit);
-      FilterContext isDivertedLinkFilterContext = new FilterContext(boolField, ComparisonOperator.Equal, true);
+      IField boolField = _DataSet.FieldManager.DomainElementField("Physical_IsDivertedLink", (int)AlternativeType.None, (int)DomainElementType.ConduitElementManager);
+      FilterContext isDivertedLinkFilterContext = new FilterContext(boolField, ComparisonOperator.EqualTo, true);
       FilterContextCollection filterChildNc = new FilterContextCollection(1);
       filterChildNc.Add(isDivertedLinkFilterContext);
-      _DivLinks = (HmIDCollection)_DataSet.DomainElementManager((int)DomainElementType.Conduit).SelectElementIDs(new SortContextCollection(), filterChildNc);
+      _DivLinks = (HmIDCollection)_DataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).SelectElementIDs(new SortContextCollection(), filterChildNc);
     }
 
     void CleanUpDivLinks()
@@ -182,15 +181,15 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
     void SetCutOffProperties(int id, DiversionLinkProperties linkProperties)
     {
-      linkProperties.CutOffFlow = (double)_DiversionDataChunk.GetValueAndValidate("CutoffType_CutoffFlow", id, (int)DomainElementType.Conduit);
+      linkProperties.CutOffFlow = (double)_DiversionDataChunk.GetValueAndValidate("CutoffType_CutoffFlow", id, (int)DomainElementType.ConduitElementManager);
     }
 
     void SetWeirProperties(int id, DiversionLinkProperties linkProperties)
     {
-      linkProperties.MinimumFlow = (double)_DiversionDataChunk.GetValueAndValidate("PseudoWeirType_MinimumFlow", id, (int)DomainElementType.Conduit);
-      linkProperties.MaximumDepth = (double)_DiversionDataChunk.GetValueAndValidate("PseudoWeirType_MaximumDepth", id, (int)DomainElementType.Conduit);
-      linkProperties.WeirLength = (double)_DiversionDataChunk.GetValueAndValidate("PseudoWeirType_WeirLength", id, (int)DomainElementType.Conduit);
-      linkProperties.WeirCoefficient = (double)_DiversionDataChunk.GetValueAndValidate("PseudoWeirType_WeirCoefficient", id, (int)DomainElementType.Conduit);
+      linkProperties.MinimumFlow = (double)_DiversionDataChunk.GetValueAndValidate("PseudoWeirType_MinimumFlow", id, (int)DomainElementType.ConduitElementManager);
+      linkProperties.MaximumDepth = (double)_DiversionDataChunk.GetValueAndValidate("PseudoWeirType_MaximumDepth", id, (int)DomainElementType.ConduitElementManager);
+      linkProperties.WeirLength = (double)_DiversionDataChunk.GetValueAndValidate("PseudoWeirType_WeirLength", id, (int)DomainElementType.ConduitElementManager);
+      linkProperties.WeirCoefficient = (double)_DiversionDataChunk.GetValueAndValidate("PseudoWeirType_WeirCoefficient", id, (int)DomainElementType.ConduitElementManager);
     }
 
     void SetRatingTableProperties(int id, DiversionLinkProperties linkProperties)

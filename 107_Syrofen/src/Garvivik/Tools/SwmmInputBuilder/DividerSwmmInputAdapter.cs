@@ -13,7 +13,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 	using Syrofen.SwmmInputBuilder;
 	using Syrofen.Calculations.SWMM5.InputBuilder;
 	using Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation;
-	using Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.CurveValidator;
+	using static Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.CurveValidator;
 	using Syrofen.Calculations.StormSewer;
 
 		   
@@ -96,7 +96,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 				    // Maximum depth is held in feet and converted to the unit system of the file.
 				    CurrentInputRow.SetValue("Ht", dLink.MaximumDepth, Unit.Feet, InputFile.UnitSystem);
                     // Convert units back to meters before passing in for modeling if units in meters.
-				    if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.SI)
+				    if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si)
 				    {
                         double weirLengthM = Unit.Meters.ConvertFrom(dLink.WeirLength, Unit.Feet);
                         double weirCoeffAdjusted = Unit.WeirCoefficientSi.ConvertFrom(dLink.WeirCoefficient, Unit.WeirCoefficientUs);
@@ -140,7 +140,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 			// Working units are set before any value is read, so the points come out in the flow
 			// unit of the file.
-			if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.SI)
+			if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si)
 			{
 				systemFlow.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
 				divertedFlow.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;

@@ -300,7 +300,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 IUnitizedField timeField = (IUnitizedField)collection.Field("TimeEvaporationCurve_EvaporationTime");
                 // Times are written in hours and rates in the file's depth-per-time unit, in/hr or
                 // mm/hr, to match the unit system SWMM expects for this file.
-                timeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_hr;
+                timeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
                 IUnitizedField rateField = (IUnitizedField)collection.Field("TimeEvaporationCurve_TimeSeriesEvaporationRate");
                 rateField.WorkingUnitIndex = InfiltrationRateUnit;
 
@@ -389,7 +389,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             get
             {
-                if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.SI)
+                if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si)
                     return UnitConversionManager.UnitIndex.DepthPerTime_mmPerhr;
                 else
                     return UnitConversionManager.UnitIndex.DepthPerTime_inPerhr;

@@ -7,11 +7,9 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 
-using Syrofen.Calculations.HHSolver.Engine;
+using static Syrofen.Calculations.HHSolver.Engine;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Calculations.StormSewer.Library;
-using Syrofen.Calculations.StormSewer.Garvivik;
-using Syrofen.Calculations.StormSewer.Garvivik.CompositeStructures;
 using Syrofen.Calculations.SWMM;
 using Syrofen.Calculations.SWMM.InputBuilder;
 using Syrofen.Calculations.Support;
@@ -22,7 +20,6 @@ using Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation;
 using Syrofen.Calculations.SWMM5.Library;
 using Syrofen.Calculations.SWMM5.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.LID;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.ModelingObjects.Water;
@@ -36,8 +33,7 @@ using Syrofen.Hydraulics;
 using Syrofen.Support.Library;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
-using Syrofen.Support.Units.Forms;
-using Syrofen.Support.Units.UnitConversionManager;
+using static Syrofen.Support.Units.UnitConversionManager;
 using Syrofen.Support.User;
 using Syrofen.SwmmInputBuilder;
 
@@ -328,12 +324,12 @@ using Syrofen.SwmmInputBuilder;
             m_StartIDField = DynamicDomainDataSet.FieldManager.DomainElementField(
                 "HMITopologyStartNodeID",
                 (int)AlternativeGroup.Topology,
-                (int)DomainElementType.Link);
+                (int)DomainElementType.BaseLinkElementManager);
 
             m_StopIDField = DynamicDomainDataSet.FieldManager.DomainElementField(
                 "HMITopologyStopNodeID",
                 (int)AlternativeGroup.Topology,
-                (int)DomainElementType.Link);
+                (int)DomainElementType.BaseLinkElementManager);
         }
 
 
@@ -514,7 +510,7 @@ using Syrofen.SwmmInputBuilder;
                                         IOutletStructureTopologyData outletStructureTopoData =
                                                 (IOutletStructureTopologyData)UpstreamDownstreamMap[jmID];
                                         outletStructureTopoData.LinkId = conduit.Id;
-                                        outletStructureTopoData.LinkType = DomainElementType.Conduit;
+                                        outletStructureTopoData.LinkType = DomainElementType.ConduitElementManager;
                                     }
                                 }
                             }
@@ -573,7 +569,7 @@ using Syrofen.SwmmInputBuilder;
                             IOutletStructureTopologyData outletStructureTopoData =
                                     (IOutletStructureTopologyData)UpstreamDownstreamMap[pondOutletElementId];
                             outletStructureTopoData.LinkId = channel.Id;
-                            outletStructureTopoData.LinkType = DomainElementType.Channel;
+                            outletStructureTopoData.LinkType = DomainElementType.ChannelElementManager;
                         }
                     }
                     CheckCancelled();
@@ -844,7 +840,7 @@ using Syrofen.SwmmInputBuilder;
                             calculationOptionsAdapter.ReportSubCatchmentIDs.Contains(el.Id))
                         {
                             //if use rational, then it's a subcatchment
-                            if (el.RunoffMethodType == RunoffMethodTypeEnum.Rational)
+                            if (el.RunoffMethodType == RunoffMethodTypeEnum.RationalMethod)
                             {
                                 CatchmentTable.Add(el.Id, currentSubCatchmentPosition);
                                 ++currentSubCatchmentPosition;
@@ -914,7 +910,7 @@ using Syrofen.SwmmInputBuilder;
                 BuildStandardNodes("hmts.info.BuildStandardNodesPumps", DynamicDomainDataSet.StandardPumpElementManager);
 
                 int vspbCount = BuildStandardNodes("hmts.info.BuildStandardNodesVSBPs",
-                                                   DynamicDomainDataSet.DomainElementManager((int)DomainElementType.VariableSpeedPumpBattery));
+                                                   DynamicDomainDataSet.DomainElementManager((int)DomainElementType.VariableSpeedPumpBatteryElementManager));
                 // A variable speed pump battery is converted for compute and validate files and
                 // only warned about for export files.
                 if (vspbCount > 0)
@@ -1209,8 +1205,8 @@ using Syrofen.SwmmInputBuilder;
                             int elementID = (int)elementIDs[j];
                         }
                     }
-                    else if (element.DomainElementTypeID == (int)DomainElementType.Pump ||
-                             element.DomainElementTypeID == (int)DomainElementType.VariableSpeedPumpBattery)
+                    else if (element.DomainElementTypeID == (int)DomainElementType.PumpElementManager ||
+                             element.DomainElementTypeID == (int)DomainElementType.VariableSpeedPumpBatteryElementManager)
                     {
                         BasePumpSwmmInputAdapter pumpAdapter = (BasePumpSwmmInputAdapter)adapter;
                         if (pumpAdapter.DownstreamLinkID > 0)
@@ -1255,23 +1251,23 @@ using Syrofen.SwmmInputBuilder;
                 // Headwall is listed twice, so headwalls count twice toward the progress total.
                 return new DomainElementType[]
                 { 
-                    DomainElementType.Manhole, 
-                    DomainElementType.CatchBasin,
-                    DomainElementType.Conduit,
-                    DomainElementType.WetWell,
+                    DomainElementType.ManholeElementManager, 
+                    DomainElementType.CatchBasinElementManager,
+                    DomainElementType.ConduitElementManager,
+                    DomainElementType.WetWellElementManager,
                     DomainElementType.Headwall,
-                    DomainElementType.Pump,
-                    DomainElementType.VariableSpeedPumpBattery,
-                    DomainElementType.CrossSectionNode,
-                    DomainElementType.Gutter,
-                    DomainElementType.Catchment,
+                    DomainElementType.PumpElementManager,
+                    DomainElementType.VariableSpeedPumpBatteryElementManager,
+                    DomainElementType.CrossSectionNodeElementManager,
+                    DomainElementType.GutterLinkElementManager,
+                    DomainElementType.CatchmentElementManager,
                     DomainElementType.Lateral,
-                    DomainElementType.Channel,
-                    DomainElementType.Pond,
-                    DomainElementType.PondOutletStructure,
-                    DomainElementType.Outfall,
+                    DomainElementType.ChannelElementManager,
+                    DomainElementType.PondElementManager,
+                    DomainElementType.PondOutletStructureElementManager,
+                    DomainElementType.OutfallElementManager,
                     DomainElementType.Headwall,
-                    DomainElementType.LID  // building downdrain
+                    DomainElementType.LIDElementManager  // building downdrain
                 };
             }
         }
@@ -1349,7 +1345,7 @@ using Syrofen.SwmmInputBuilder;
             int type = el.DomainElementTypeID;
             switch (type)
             {
-                case (int)DomainElementType.Manhole:
+                case (int)DomainElementType.ManholeElementManager:
                     // A manhole that starts a diversion link is written as a divider.
                     if (DiversionLinks.ContainsKey(el.Id))
                     {
@@ -1364,7 +1360,7 @@ using Syrofen.SwmmInputBuilder;
                         return ManholeAdapter;
                     }
 
-                case (int)DomainElementType.CatchBasin:
+                case (int)DomainElementType.CatchBasinElementManager:
                     CatchBasinAdapter.IDomainElement = el;
                     return CatchBasinAdapter;
 
@@ -1406,30 +1402,30 @@ using Syrofen.SwmmInputBuilder;
                             return null;
                     }
 
-                case (int)DomainElementType.CrossSectionNode:
+                case (int)DomainElementType.CrossSectionNodeElementManager:
                     concreteAdapter = new CrossSectionNodeInputAdapter(el, DynamicDomainDataSet, m_swmmInputFile,
                                                                        DrainageMasterCalculator, this);
                     ((NodeSwmmInputAdapter2)concreteAdapter).InfiltrationConsolidater =
                         InfiltrationConsolidater;
                     return concreteAdapter;
 
-                case (int)DomainElementType.Pond:
+                case (int)DomainElementType.PondElementManager:
                     PondSwmmInputAdapter adapter;
                     adapter = new PondSwmmInputAdapter(el, DynamicDomainDataSet, m_swmmInputFile,
                                                        DrainageMasterCalculator,
                                                        this, DrainageMasterCalculator.PipeVolumeCalculator);
                     return adapter;
 
-                case (int)DomainElementType.Pump:
+                case (int)DomainElementType.PumpElementManager:
                     return new PumpSwmmInputAdapter(el, DynamicDomainDataSet, m_swmmInputFile,
                                                     DrainageMasterCalculator,
                                                     this);
 
-                case (int)DomainElementType.VariableSpeedPumpBattery:
+                case (int)DomainElementType.VariableSpeedPumpBatteryElementManager:
                     return new VariableSpeedPumpBatterySwmmInputAdapter(el, DynamicDomainDataSet, m_swmmInputFile,
                                                                         DrainageMasterCalculator,
                                                                         this);
-                case (int)DomainElementType.WetWell:
+                case (int)DomainElementType.WetWellElementManager:
                     return new WetWellSwmmInputAdapter(el, DynamicDomainDataSet, m_swmmInputFile,
                                                        DrainageMasterCalculator,
                                                        this);
@@ -1650,15 +1646,15 @@ using Syrofen.SwmmInputBuilder;
 
         private bool NeedToComputeCatchments()
         {
-            IDomainElementManager mgr = DynamicDomainDataSet.DomainElementManager((int)DomainElementType.Catchment);
+            IDomainElementManager mgr = DynamicDomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
             IField runoffField = mgr.DomainElementField("RunoffMethodType",
                                                       "Hydrologic");
             IField activeTopologyField = mgr.DomainElementField("HMIActiveTopologyIsActive",
                                                               "HMIActiveTopology");
 
             FilterContextCollection fcc = new FilterContextCollection();
-            fcc.Add(activeTopologyField, ComparisonOperator.Equals, true);
-            fcc.Add(runoffField, ComparisonOperator.NotEquals, (int)RunoffMethodTypeEnum.Rational);
+            fcc.Add(activeTopologyField, ComparisonOperator.EqualTo, true);
+            fcc.Add(runoffField, ComparisonOperator.NotEqualTo, (int)RunoffMethodTypeEnum.RationalMethod);
 
             HmIDCollection col = null;
             int cnt = 0;
@@ -1712,14 +1708,14 @@ using Syrofen.SwmmInputBuilder;
 
                 IField field2 = DynamicDomainDataSet.FieldManager.DomainElementField(
                 "RainfallRunoff_UseLocalRainfall",
-                (int)AlternativeGroup.Rainfall, (int)DomainElementType.Catchment);
+                (int)AlternativeGroup.Rainfall, (int)DomainElementType.CatchmentElementManager);
                 IDictionary useLocalDictionary = field2.GetValues();
 
                 IField field3 = DynamicDomainDataSet.FieldManager.DomainElementField(
                 "RainfallRunoff_StormEventID",
-                (int)AlternativeGroup.Rainfall, (int)DomainElementType.Catchment);
+                (int)AlternativeGroup.Rainfall, (int)DomainElementType.CatchmentElementManager);
                 IDictionary stormIDDictionary = field3.GetValues();
-                Support.Support.HmIDCollection boundaryIDCollection = DynamicDomainDataSet.DomainElementManager((int)DomainElementType.Catchment).ElementIDs();
+                Support.Support.HmIDCollection boundaryIDCollection = DynamicDomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager).ElementIDs();
                 foreach (int boundaryID in boundaryIDCollection)
                 {
                     // Only catchments set to local rainfall add their own storm event.
@@ -1738,9 +1734,9 @@ using Syrofen.SwmmInputBuilder;
 
                 // Manholes, outfalls and wet wells that apply an RTK unit hydrograph with local
                 // rainfall also mark their storm event as used.
-                CheckRTKStormEventForElementType((int)DomainElementType.Manhole);
-                CheckRTKStormEventForElementType((int)DomainElementType.Outfall);
-                CheckRTKStormEventForElementType((int)DomainElementType.WetWell);
+                CheckRTKStormEventForElementType((int)DomainElementType.ManholeElementManager);
+                CheckRTKStormEventForElementType((int)DomainElementType.OutfallElementManager);
+                CheckRTKStormEventForElementType((int)DomainElementType.WetWellElementManager);
             }
 
             // then get the field value

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 // Swmm.Calculations Namespaces
 using Syrofen.Calculations.StormSewer;
-using Syrofen.Calculations.HydrologyAndHydraulics.RENDATIA;
 using Syrofen.Calculations.SWMM5;
 using Syrofen.Calculations.SWMM5.InputBuilder.SwmmTopology;
 using Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation;
@@ -15,8 +14,6 @@ using Syrofen.Support.Units;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingObjects.StormSewer;
-using Syrofen.Domain.ModelingObjects.HeadwallClasses;
 using Syrofen.SwmmInputBuilder;
 
 namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
@@ -265,7 +262,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			// MaxValue means no crown elevation applies, so the comparison below never warns for
 			// general structures or for other nodes that have a target.
 			double pipeCrownElev = Double.MaxValue;
-			if ( networkNode.DomType == DomainElementType.Outfall && networkNode.HasATarget ) 
+			if ( networkNode.DomType == DomainElementType.OutfallElementManager && networkNode.HasATarget ) 
 			{
 				// It doesn't have its own elevation, use the outfall pipe.
 				pipeCrownElev = networkNode.GetTargetNode().TopElevation;

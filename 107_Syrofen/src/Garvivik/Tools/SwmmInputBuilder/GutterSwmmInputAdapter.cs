@@ -10,8 +10,6 @@ using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
 using Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation;
-using Syrofen.Domain.ModelingObjects.Water.Dynamic.SWMM;
-using Syrofen.Calculations.HydrologyAndHydraulics.Conduits;
 using Syrofen.Calculations.GVFSolver;
 
 namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
@@ -182,7 +180,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 						Builder.ElementCodes.Add(-IDomainElement.Id, catchData.ID);
 					}
 					break;
-				case (short)DomainElementType.HeadwallNode:
+				case (short)DomainElementType.Headwall:
 					IField outletField = DynamicDomainDataSet.DomainElementManager(ElementTypeEnum.HeadwallNode).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
 					HeadwallNetworkBoundaryType type = (HeadwallNetworkBoundaryType)outletField.GetValue(elementID);
 					if (type == HeadwallNetworkBoundaryType.OutfallNode)
@@ -225,7 +223,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 				{
 					label = GetElementLabel(linkID.Value);
 					double topElev, botElev;
-					GarvivikLibrary.GetTopAndBottomOfNode(linkID.Value, DynamicDomainDataSet, UnitConversionManager.UnitIndex.lenFeet, out topElev, out botElev);
+					GarvivikLibrary.GetTopAndBottomOfNode(linkID.Value, DynamicDomainDataSet, UnitConversionManager.UnitIndex.Feet, out topElev, out botElev);
 					double nodeInvert = (double)_NodeData.GetValue("Physical_GroundElevation", outfallID);
 					offset = nodeInvert - topElev;
 				}
@@ -474,11 +472,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			{
 				if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.SI_Metric)
 				{
-					return UnitConversionManager.UnitIndex.lenMeters;
+					return UnitConversionManager.UnitIndex.Meters;
 				}
 				else
 				{
-					return UnitConversionManager.UnitIndex.lenFeet;
+					return UnitConversionManager.UnitIndex.Feet;
 				}
 			}
 		}

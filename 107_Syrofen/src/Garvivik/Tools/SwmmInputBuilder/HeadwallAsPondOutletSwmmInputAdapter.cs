@@ -55,7 +55,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			{
 				downstreamID = linkIDs[0];
 			}
-			DomainElementType downDomainTypeID = DomainElementType.Conduit;
+			DomainElementType downDomainTypeID = DomainElementType.ConduitElementManager;
 			int downStartNodeID = 0;
 			int downStopNodeID = 0;
 			if (downstreamID > 0)

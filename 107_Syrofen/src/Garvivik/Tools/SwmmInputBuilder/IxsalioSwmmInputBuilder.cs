@@ -6,22 +6,17 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.ModelingObjects.Water;
-using Syrofen.Domain.ModelingObjects.Water.Components.Hydrology;
-using Syrofen.Domain.ModelingObjects.Water.WaterElementTypes;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Domain.StormSewer.Support;
 using Syrofen.Domain.StormSewer.Support.Components.Hydraulics;
 using Syrofen.Framework.Manager;
 using Syrofen.SwmmInputBuilder;
-using Syrofen.Support.Maps.PropertyExporting;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
 using UnitConversionManager=Syrofen.Support.Units.UnitConversionManager;
-using Syrofen.Domain.ModelingObjects.DomainContainers;
 using System.Windows.Forms;
-using Syrofen.DomainModeling.Forms;
 
 namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 {
@@ -68,10 +63,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		protected override int GetTotalCount()
 		{
 			int count = base.GetTotalCount();			
-			count += DynamicDomainDataSet.DomainElementManager(DomainDataSetResources.DomainElementType.PressurePipe).Count;
-			count += DynamicDomainDataSet.DomainElementManager(DomainDataSetResources.DomainElementType.PressureJunction).Count;
-			count += DynamicDomainDataSet.DomainElementManager(DomainDataSetResources.DomainElementType.JunctionChamber).Count;
-			count += DynamicDomainDataSet.DomainElementManager(DomainDataSetResources.DomainElementType.AirValve).Count;
+			count += DynamicDomainDataSet.DomainElementManager(DomainDataSetResources.DomainElementType.PressurePipeElementManager).Count;
+			count += DynamicDomainDataSet.DomainElementManager(DomainDataSetResources.DomainElementType.PressureJunctionElementManager).Count;
+			count += DynamicDomainDataSet.DomainElementManager(DomainDataSetResources.DomainElementType.JunctionChamberElementManager).Count;
+			count += DynamicDomainDataSet.DomainElementManager(DomainDataSetResources.DomainElementType.AirValveElementManager).Count;
 
 			return count;
 		}
@@ -82,15 +77,15 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			GarvivikElementSwmmInputAdapter adapter = null;
 			switch(el.DomainElementTypeID)
 			{
-				case DomainDataSetResources.DomainElementType.PressureJunction:				
+				case DomainDataSetResources.DomainElementType.PressureJunctionElementManager:				
 					// Pressure junctions get no infiltration consolidater, so no summed conduit
 					// infiltration is applied to them.
 					return new PressureJunctionSwmmInputAdapter(el, DynamicDomainDataSet, SwmmInputFile, DrainageMasterCalculator, this);
-				case DomainDataSetResources.DomainElementType.JunctionChamber:				
+				case DomainDataSetResources.DomainElementType.JunctionChamberElementManager:				
 					adapter = new JunctionChamberSwmmInputAdapter(el, DynamicDomainDataSet, SwmmInputFile, DrainageMasterCalculator, this);
 					((NodeSwmmInputAdapter2)adapter).InfiltrationConsolidater = InfiltrationConsolidater;
 					return adapter;
-				case DomainDataSetResources.DomainElementType.AirValve:
+				case DomainDataSetResources.DomainElementType.AirValveElementManager:
 					// One air valve adapter is reused for every air valve. Only its element is
 					// swapped, so the returned adapter is not valid once the next air valve is
 					// requested.
@@ -109,9 +104,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		{					
 			// The base nodes are exported before the added node types.
 			base.ExportNodes();
-			BuildStandardNodes("hmts.info.BuildStandardNodesPressureJunctions", DynamicDomainDataSet.DomainElementManager(DomainDataSetResources.DomainElementType.PressureJunction));
-			BuildStandardNodes("hmts.info.BuildStandardNodesJunctionChambers", DynamicDomainDataSet.DomainElementManager(DomainDataSetResources.DomainElementType.JunctionChamber));				
-			BuildStandardNodes("hmts.info.BuildStandardNodesAirValves", DynamicDomainDataSet.DomainElementManager(DomainDataSetResources.DomainElementType.AirValve));	
+			BuildStandardNodes("hmts.info.BuildStandardNodesPressureJunctions", DynamicDomainDataSet.DomainElementManager(DomainDataSetResources.DomainElementType.PressureJunctionElementManager));
+			BuildStandardNodes("hmts.info.BuildStandardNodesJunctionChambers", DynamicDomainDataSet.DomainElementManager(DomainDataSetResources.DomainElementType.JunctionChamberElementManager));				
+			BuildStandardNodes("hmts.info.BuildStandardNodesAirValves", DynamicDomainDataSet.DomainElementManager(DomainDataSetResources.DomainElementType.AirValveElementManager));	
 			// This warning is raised once when any conduit has a nonzero infiltration type.
 			if(InfiltrationConsolidater.HasInfiltration)
 			{
@@ -123,7 +118,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		protected override void ExportLinks()
 		{
 			base.ExportLinks();
-			IDomainElementManager container = DynamicDomainDataSet.DomainElementManager(DomainDataSetResources.DomainElementType.PressurePipe);
+			IDomainElementManager container = DynamicDomainDataSet.DomainElementManager(DomainDataSetResources.DomainElementType.PressurePipeElementManager);
 			int containerSize = container.Count;
 			
 			AddTask("hmts.info.ProgressDescriptionPressurePipes", containerSize);
@@ -152,7 +147,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 						{
 							IOutletStructureTopologyData topoInfo = (IOutletStructureTopologyData)UpstreamDownstreamMap[pondOutletID];
 							topoInfo.LinkId = element.Id;
-							topoInfo.LinkType = (Syrofen.Domain.DomainElementType)DomainDataSetResources.DomainElementType.PressurePipe;
+							topoInfo.LinkType = (Syrofen.Domain.DomainElementType)DomainDataSetResources.DomainElementType.PressurePipeElementManager;
 						}
 
 					}				

@@ -20,7 +20,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             : base(el, domainDataSet, file, hhRunner, builder)
         {
             InitializeLoadAdapter();
-            InitializeWaterQuality(DomainElementType.Node);
+            InitializeWaterQuality(DomainElementType.BaseNodeElementManager);
             InitializeHeadloss();
         }
 
@@ -30,11 +30,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             // built with nulls in their place.
             if (Builder != null)
             {
-                _WetWeatherAdapter = new ConsolidatedWetWeatherLoadAdapter(InputFile, DomainElementType.Node, Builder.NodeIDCatchmentMap, Calculator, Builder, true, DynamicDomainDataSet);
+                _WetWeatherAdapter = new ConsolidatedWetWeatherLoadAdapter(InputFile, DomainElementType.BaseNodeElementManager, Builder.NodeIDCatchmentMap, Calculator, Builder, true, DynamicDomainDataSet);
             }
             else
             {
-                _WetWeatherAdapter = new ConsolidatedWetWeatherLoadAdapter(InputFile, DomainElementType.Node, null, null, null, true, DynamicDomainDataSet);
+                _WetWeatherAdapter = new ConsolidatedWetWeatherLoadAdapter(InputFile, DomainElementType.BaseNodeElementManager, null, null, null, true, DynamicDomainDataSet);
             }
         }
 
@@ -45,7 +45,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
         protected override int ElementType
         {
-            get { return (int)DomainElementType.Node; }
+            get { return (int)DomainElementType.BaseNodeElementManager; }
         }
 
         public override void BuildSwmmInputSections()
@@ -96,7 +96,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             // Invert comes from the base node type and top elevation from the node type, and only
             // the invert entry passes true for the fourth argument.
             dataManager.AddEntry("Physical_InvertElevation", DomainElementType.BaseNode, AlternativeType.Base, true, DataChunkletType.Bulk);
-            dataManager.AddEntry("Physical_TopElevation", DomainElementType.Node, AlternativeType.Base, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("Physical_TopElevation", DomainElementType.BaseNodeElementManager, AlternativeType.Base, false, DataChunkletType.Bulk);
 
             SwmmDataHelper.Instance.ApplyToDataChunk(dataManager, dataChunk);
         }

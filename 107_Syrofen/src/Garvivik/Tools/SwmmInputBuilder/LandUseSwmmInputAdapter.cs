@@ -3,10 +3,8 @@ using System.Linq;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Calculations.SWMM5.Support;
 using Syrofen.Domain;
-using Syrofen.Calculations.SWMM5.Support.DataContracts;
 using Syrofen.SwmmInputBuilder;
 using Syrofen.Support.Units;
-using Syrofen.Support.Extensions;
 
 namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 {
@@ -16,7 +14,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
     public class LandUseSwmmInputAdapter : GarvivikSupportElementInputAdapter
     {
         #region Constants
-        private const int elementType = (int)SupportElementType.LandUse;
+        private const int elementType = (int)SupportElementType.LandUseElementManager;
         #endregion
 
         #region Private Data Members
@@ -53,12 +51,12 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             SwmmDataHelper.DataManager dataManager = new SwmmDataHelper.DataManager();
 
-            dataManager.AddEntry("LandUse_LastCleaned", SupportElementType.LandUse, false, DataChunkletType.Bulk);
-            dataManager.AddEntry("LandUse_PollutantAvailability", SupportElementType.LandUse, false, DataChunkletType.Bulk);
-            dataManager.AddEntry("LandUse_StreetCleaningInterval", SupportElementType.LandUse, false, DataChunkletType.Bulk);
-            dataManager.AddEntry("BuildupCollection", SupportElementType.LandUse, false, DataChunkletType.Individual);
-            dataManager.AddEntry("WashoffCollection", SupportElementType.LandUse, false, DataChunkletType.Individual);
-            dataManager.AddEntry("LandUse_UnitSystem", SupportElementType.LandUse, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("LandUse_LastCleaned", SupportElementType.LandUseElementManager, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("LandUse_PollutantAvailability", SupportElementType.LandUseElementManager, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("LandUse_StreetCleaningInterval", SupportElementType.LandUseElementManager, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("BuildupCollection", SupportElementType.LandUseElementManager, false, DataChunkletType.Individual);
+            dataManager.AddEntry("WashoffCollection", SupportElementType.LandUseElementManager, false, DataChunkletType.Individual);
+            dataManager.AddEntry("LandUse_UnitSystem", SupportElementType.LandUseElementManager, false, DataChunkletType.Bulk);
             
             _LandUseData = SwmmDataHelper.Instance.GetDataChunk(dataManager);
         }
@@ -108,16 +106,16 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     // match the object's class or the cast throws.
                     switch (washoff.FunctionType)
                     {
-                        case WashoffFunctEnum.EMC:
+                        case WashoffFunctEnum.EmcFunctType:
                             inputRow.SetValue("Function", "EMC");
                             MapDoubleValueToSection(((WashoffEMC)washoff).MeanVal, "Coeff1", inputRow);
                             break;
-                        case WashoffFunctEnum.Exponent:
+                        case WashoffFunctEnum.ExponentialFunctType:
                             inputRow.SetValue("Function", "EXP");
                             MapDoubleValueToSection(((WashoffExponential)washoff).Coeff, "Coeff1", inputRow);
                             MapDoubleValueToSection(((WashoffExponential)washoff).Exponent, "Coeff2", inputRow);
                             break;
-                        case WashoffFunctEnum.RatingCurve:
+                        case WashoffFunctEnum.RatingCurveFunctType:
                             inputRow.SetValue("Function", "RC");
                             MapDoubleValueToSection(((WashoffRatingCurve)washoff).Coeff, "Coeff1", inputRow);
                             MapDoubleValueToSection(((WashoffRatingCurve)washoff).Exponent, "Coeff2", inputRow);
@@ -135,7 +133,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 if (InputFile.IsComputeFile)
                 {
                     buildUpFormulas = from formula in buildUpFormulas
-                                      select formula.ConvertBuildUpToUnitSystem(UnitConversionManager.UnitSystemIndex.US); //U.S. is required for Compute Errors.
+                                      select formula.ConvertBuildUpToUnitSystem(UnitConversionManager.UnitSystemIndex.UsCustomary); //U.S. is required for Compute Errors.
                 }
 
                 foreach (BuildUp buildup in buildUpFormulas)
@@ -148,10 +146,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     // A normalizer outside Area and Curb leaves the field unset.
                     switch (buildup.Normalizer)
                     {
-                        case BldupNormalizerEnum.Area:
+                        case BldupNormalizerEnum.AreaNormalizerType:
                             inputRow.SetValue("Normalizer", "AREA");
                             break;
-                        case BldupNormalizerEnum.Curb:
+                        case BldupNormalizerEnum.CurbNormalizerType:
                             inputRow.SetValue("Normalizer", "CURB");
                             break;
                     }
@@ -159,28 +157,28 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     // Function types with no case here write no Function value.
                     switch (buildup.FunctionType)
                     {
-                        case BuildupFunctEnum.NotApplicable:
+                        case BuildupFunctEnum.NoBuildupFunctType:
                             inputRow.SetValue("Function", "NONE");
                             break;
-                        case BuildupFunctEnum.Power:
+                        case BuildupFunctEnum.PowerBuildupFunctType:
                             inputRow.SetValue("Function", "POW");
                             MapDoubleValueToSection(buildup.MaxBuildUp, "Coeff1", inputRow);
                             MapDoubleValueToSection(((BuildUpFormula)buildup).RateConstant, "Coeff2", inputRow);
                             MapDoubleValueToSection(((BuildUpFormula)buildup).FormulaConst, "Coeff3", inputRow);
                             break;
                         // Saturation writes Coeff1 and Coeff3 and leaves Coeff2 empty.
-                        case BuildupFunctEnum.Saturation:
+                        case BuildupFunctEnum.SaturationBuildupFunctType:
                             inputRow.SetValue("Function", "SAT");
                             MapDoubleValueToSection(buildup.MaxBuildUp, "Coeff1", inputRow);
                             MapDoubleValueToSection(((BuildUpFormula)buildup).FormulaConst, "Coeff3", inputRow);
                             break;
                         // Exponential writes no Coeff3.
-                        case BuildupFunctEnum.Exponential:
+                        case BuildupFunctEnum.ExponentialBuildupFunctType:
                             inputRow.SetValue("Function", "EXP");
                             MapDoubleValueToSection(buildup.MaxBuildUp, "Coeff1", inputRow);
                             MapDoubleValueToSection(((BuildUpFormula)buildup).RateConstant, "Coeff2", inputRow);
                             break;
-                        case BuildupFunctEnum.External:
+                        case BuildupFunctEnum.TimeSeriesBuildup:
                             inputRow.SetValue("Function", "EXT");
                             MapDoubleValueToSection(buildup.MaxBuildUp, "Coeff1", inputRow);
                             MapDoubleValueToSection(((BuildUpTimeSeries)buildup).ScaleFactor, "Coeff2", inputRow);

@@ -1,4 +1,5 @@
 using Syrofen.Calculations.SWMM5.InputBuilder;
+using Syrofen.NetworkBuilder;
 using Syrofen.Calculations.SWMM5.InputBuilder.SwmmTopology;
 using Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation;
 using Syrofen.Domain;
@@ -118,7 +119,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 				return true;
 			// A headwall counts as a valid end only when its derived boundary type marks it as an
 			// outlet or outflow.
-			case DomainElementType.HeadwallNode:
+			case DomainElementType.Headwall:
 				return IsBoundaryHeadwallType( nodeID );
 			default:
 				return false;
@@ -126,12 +127,12 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		}
 
 		private bool	IsBoundaryHeadwallType( int hwID ) {
-			HeadwallNetworkBoundaryType type = GetHeadwallBoundaryType( hwID );
-			return type == HeadwallNetworkBoundaryType.HeadwallOutlet || type == HeadwallNetworkBoundaryType.HeadwallOutflow;
+			HeadwallNetworkConnectionType type = GetHeadwallBoundaryType( hwID );
+			return type == HeadwallNetworkConnectionType.Outlet || type == HeadwallNetworkConnectionType.PondOutlet;
 		}
 
-		protected HeadwallNetworkBoundaryType	GetHeadwallBoundaryType( int hwID ) {
-			return (HeadwallNetworkBoundaryType) HeadwallBoundaryTypeField.GetValue( hwID );
+		protected HeadwallNetworkConnectionType	GetHeadwallBoundaryType( int hwID ) {
+			return (HeadwallNetworkConnectionType) HeadwallBoundaryTypeField.GetValue( hwID );
 		}
 
 		virtual protected void	EstablishMethodSpecificConnectivity() {}

@@ -1,4 +1,4 @@
-using Syrofen.SwmmInputBuilder.SwmmDataHelper;
+using static Syrofen.SwmmInputBuilder.SwmmDataHelper;
 using Syrofen.Domain;
 using Syrofen.Support.Units;
 using Syrofen.SwmmInputBuilder;
@@ -73,7 +73,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
         private bool IsGutterConnectedOnlyCatchBasinNode(int nodeID, DomainElementType nodeType)
         {
-            if (nodeType == DomainElementType.Node)
+            if (nodeType == DomainElementType.BaseNodeElementManager)
             {
                 int upstreamGutters, upstreamConduits, downstreamNodes;
                 FindConnectingLinkCountsForNode(nodeID, out upstreamGutters, out upstreamConduits, out downstreamNodes);
@@ -96,7 +96,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             double diameter = (double)_LateralData.GetValueAndValidate(SolleliaProperties.PhysicalLateralDiameter, LatID, DomainElementType.CatchBasinLateral);
             CurrentCxInputRow.SetValue(SwmmXSectionInputSection.XSectionInputFields.Geom1, diameter, Unit.Feet, Builder.SwmmInputFile.UnitSystem);
 
-            if (LatStopNodeType == DomainElementType.Tap)
+            if (LatStopNodeType == DomainElementType.TapNodeElementManager)
             {
                 CreateManholeFromTap();
             }
@@ -108,11 +108,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         /// <returns></returns>
         private bool HasStartingCatchBasin()
         {
-            if (LatStartNodeType == DomainElementType.Node)
+            if (LatStartNodeType == DomainElementType.BaseNodeElementManager)
             {
                 _StartCatchBasinID = LateralStartNodeID;
                 int conduitCount;
-                ValidateLateralInflowNode(_StartCatchBasinID, DomainElementType.Node, out conduitCount);
+                ValidateLateralInflowNode(_StartCatchBasinID, DomainElementType.BaseNodeElementManager, out conduitCount);
                 return true;
             }
 

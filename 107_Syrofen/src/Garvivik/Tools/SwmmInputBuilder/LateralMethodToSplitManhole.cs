@@ -1,5 +1,5 @@
 using Syrofen.Calculations.SWMM5.InputBuilder.SwmmTopology;
-using Syrofen.SwmmInputBuilder.SwmmDataHelper;
+using static Syrofen.SwmmInputBuilder.SwmmDataHelper;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Domain;
 

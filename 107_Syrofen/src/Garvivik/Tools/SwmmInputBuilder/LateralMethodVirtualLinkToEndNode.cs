@@ -1,4 +1,4 @@
-using Syrofen.SwmmInputBuilder.SwmmDataHelper;
+using static Syrofen.SwmmInputBuilder.SwmmDataHelper;
 using Syrofen.Domain;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
@@ -77,7 +77,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         /// </summary>
         void InitializeStopNodeID()
         {
-            if (LatStopNodeType == DomainElementType.Tap)
+            if (LatStopNodeType == DomainElementType.TapNodeElementManager)
             {
                 InitializeStopNodeFromTap(LateralStopNodeID);
             }
@@ -125,7 +125,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         bool IsValidStartNode(int nodeID)
         {
             DomainElementType nodeType = SwmmDataHelper.Instance.GetDomainElementTypeForID(nodeID);
-            if (nodeType == DomainElementType.Tank || nodeType == DomainElementType.Reservoir)
+            if (nodeType == DomainElementType.IdahoTankElementManager || nodeType == DomainElementType.IdahoReservoirElementManager)
             {
                 return false;
             }

@@ -1,5 +1,5 @@
 using Syrofen.Domain.StormSewer;
-using Syrofen.SwmmInputBuilder.SwmmDataHelper;
+using static Syrofen.SwmmInputBuilder.SwmmDataHelper;
 using Syrofen.SwmmInputBuilder;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer.Library.DataLoaders;
@@ -40,7 +40,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         protected override bool IsValidImpl()
         {
             // Only a tap stop node qualifies; any other end type makes this method invalid.
-            if (LatStopNodeType == DomainElementType.Tap)
+            if (LatStopNodeType == DomainElementType.TapNodeElementManager)
             {
                 int? tapReferenceLinkID = GetReferenceConduitForTap(LateralStopNodeID);
                 if (tapReferenceLinkID != null)
@@ -66,12 +66,12 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             DomainElementType nodeType = SwmmDataHelper.Instance.GetDomainElementTypeForID(nodeID);
             
-            if (nodeType == DomainElementType.Tank)
+            if (nodeType == DomainElementType.IdahoTankElementManager)
             {
                 return true;
             }
 
-            if (nodeType == DomainElementType.Reservoir)
+            if (nodeType == DomainElementType.IdahoReservoirElementManager)
             {
                 return true;
             }
@@ -90,7 +90,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             DomainElementType nodeType = SwmmDataHelper.Instance.GetDomainElementTypeForID(nodeID);
 
-            if (nodeType == DomainElementType.Outfall)
+            if (nodeType == DomainElementType.OutfallElementManager)
             {
                 return true;
             }

@@ -3,9 +3,6 @@ using System.Linq;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
-using Syrofen.Support.Conversions;
-using Syrofen.Support.Diagnostics;
-using Syrofen.Support.ExceptionHandling;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
@@ -88,11 +85,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             // Tap data combines topology, geometry and derived results. It is used by all three
             // lateral methods to resolve connections.
             topoManager.AddEntry("ZALVEBEXTopologyReferenceNodeLinkID",
-                DomainElementType.TapNode, AlternativeType.TopologyData, false,
+                DomainElementType.TapNodeElementManager, AlternativeType.TopologyData, false,
                 DataChunkletType.Bulk, topoContract, null);
 
             topoManager.AddEntry("ZALVEBEXGeometryReferenceNodeDistanceFromEndPoint",
-                DomainElementType.TapNode, AlternativeType.GeometryData, false,
+                DomainElementType.TapNodeElementManager, AlternativeType.GeometryData, false,
                 DataChunkletType.Individual);
 
             topoManager.AddEntry("TapNodeDerivedResults_ConnectionElevation", "TapNodeDerivedResults",
@@ -183,7 +180,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         protected override void GetInvertAndOffsetHeight(SwmmTopology.NetworkNode adjacentNode,
             bool setInvertToAdjacent, double adjacentInvert, bool isStart, out double invert, out double heightOffset)
         {
-            if (adjacentNode.DomType == DomainElementType.TapNode)
+            if (adjacentNode.DomType == DomainElementType.TapNodeElementManager)
             {
                 MapTapInvert(adjacentNode.ID, setInvertToAdjacent, adjacentInvert, out invert, out heightOffset);
                 return;

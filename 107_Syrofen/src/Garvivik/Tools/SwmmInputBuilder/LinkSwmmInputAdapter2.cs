@@ -106,56 +106,56 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             SwmmDataHelper.DataManager baseLinkDataMgr = new SwmmDataHelper.DataManager();
             baseLinkDataMgr.AddEntry("HMITopologyStartNodeID", 
-                                     DomainElementType.Link, AlternativeType.Base, 
+                                     DomainElementType.BaseLinkElementManager, AlternativeType.Base, 
                                      true, DataChunkletType.Bulk);
             baseLinkDataMgr.AddEntry("HMITopologyStopNodeID", 
-                                     DomainElementType.Link, AlternativeType.Base, 
+                                     DomainElementType.BaseLinkElementManager, AlternativeType.Base, 
                                      true, DataChunkletType.Bulk);
-            _BaseLinkData = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(baseLinkDataMgr, DomainElementType.Link, AlternativeType.Base);
+            _BaseLinkData = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(baseLinkDataMgr, DomainElementType.BaseLinkElementManager, AlternativeType.Base);
 
             baseLinkDataMgr = new SwmmDataHelper.DataManager();
             baseLinkDataMgr.AddEntry("Physical_IsUserDefinedLength",
-                                     DomainElementType.Link, AlternativeType.Physical,
+                                     DomainElementType.BaseLinkElementManager, AlternativeType.PhysicalAlternative,
                                      true, DataChunkletType.Bulk);
             baseLinkDataMgr.AddEntry("Physical_UserDefinedLength",
-                                     DomainElementType.Link, AlternativeType.Physical,
+                                     DomainElementType.BaseLinkElementManager, AlternativeType.PhysicalAlternative,
                                      true, DataChunkletType.Bulk);
             // Adds the physical length fields to the base chunk, so MapLinkLength reads every
             // length choice from BaseLinkData.
-            SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(baseLinkDataMgr, DomainElementType.Link, AlternativeType.Physical, _BaseLinkData);
+            SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(baseLinkDataMgr, DomainElementType.BaseLinkElementManager, AlternativeType.PhysicalAlternative, _BaseLinkData);
 
             baseLinkDataMgr = new SwmmDataHelper.DataManager();
-            baseLinkDataMgr.AddEntry("HMIGeometryScaledLength", DomainElementType.Link, AlternativeType.Geometry,
+            baseLinkDataMgr.AddEntry("HMIGeometryScaledLength", DomainElementType.BaseLinkElementManager, AlternativeType.HmiDataSetGeometryAlternative,
                                      true, DataChunkletType.Bulk);
-            baseLinkDataMgr.AddEntry("HMIActiveTopologyIsActive", DomainElementType.Link, AlternativeType.ActiveTopology,
+            baseLinkDataMgr.AddEntry("HMIActiveTopologyIsActive", DomainElementType.BaseLinkElementManager, AlternativeType.HMIActiveTopologyAlternative,
                                      true, DataChunkletType.Bulk);
             SwmmDataHelper.Instance.ApplyToDataChunk(baseLinkDataMgr, _BaseLinkData);
 
             SwmmDataHelper.DataManager dataMgr = new SwmmDataHelper.DataManager();
             dataMgr.AddEntry("Physical_SetInvertToUpstream",
-                             DomainElementType.Pipe, AlternativeType.Physical,
+                             DomainElementType.IdahoPipeElementManager, AlternativeType.PhysicalAlternative,
                              true, DataChunkletType.Bulk);
-            dataMgr.AddEntry("Physical_UpstreamInvert", DomainElementType.Pipe,
-                             AlternativeType.Physical, true, DataChunkletType.Bulk);
+            dataMgr.AddEntry("Physical_UpstreamInvert", DomainElementType.IdahoPipeElementManager,
+                             AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk);
             dataMgr.AddEntry("Physical_SetInvertToDownstream",
-                             DomainElementType.Pipe, AlternativeType.Physical,
+                             DomainElementType.IdahoPipeElementManager, AlternativeType.PhysicalAlternative,
                              true, DataChunkletType.Bulk);
-            dataMgr.AddEntry("Physical_DownstreamInvert", DomainElementType.Pipe,
-                             AlternativeType.Physical, true, DataChunkletType.Bulk);
+            dataMgr.AddEntry("Physical_DownstreamInvert", DomainElementType.IdahoPipeElementManager,
+                             AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk);
             // Maximum flow has an extra validation message key, unlike the other pipe fields.
             dataMgr.AddEntry("Physical_MaximumFlow",
-                             DomainElementType.Pipe, AlternativeType.Physical, true,
+                             DomainElementType.IdahoPipeElementManager, AlternativeType.PhysicalAlternative, true,
                              DataChunkletType.Bulk, MessageKeys.SwmmInputBuilder_ManholeReallyHighValue);
-            _PhysicalLinkData = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(dataMgr, DomainElementType.Pipe, AlternativeType.Physical);
+            _PhysicalLinkData = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(dataMgr, DomainElementType.IdahoPipeElementManager, AlternativeType.PhysicalAlternative);
             
             SwmmDataHelper.DataManager dataMgrWQ = new SwmmDataHelper.DataManager();
-            dataMgrWQ.AddEntry("WaterQuality_H2SFluxCoefficient", DomainElementType.Pipe,
+            dataMgrWQ.AddEntry("WaterQuality_H2SFluxCoefficient", DomainElementType.IdahoPipeElementManager,
                              AlternativeType.H2SModel, true, DataChunkletType.Bulk);
-            dataMgrWQ.AddEntry("WaterQuality_H2SLossFactor", DomainElementType.Pipe,
+            dataMgrWQ.AddEntry("WaterQuality_H2SLossFactor", DomainElementType.IdahoPipeElementManager,
                                AlternativeType.H2SModel, true, DataChunkletType.Bulk);
-            dataMgrWQ.AddEntry("WaterQuality_H2STemperature", DomainElementType.Pipe,
+            dataMgrWQ.AddEntry("WaterQuality_H2STemperature", DomainElementType.IdahoPipeElementManager,
                                AlternativeType.H2SModel, true, DataChunkletType.Bulk);
-            _WaterQualityData = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(dataMgrWQ, DomainElementType.Pipe, AlternativeType.H2SModel);
+            _WaterQualityData = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(dataMgrWQ, DomainElementType.IdahoPipeElementManager, AlternativeType.H2SModel);
         }
 
         public override bool IsValidElement()
@@ -228,7 +228,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             if (node != null)
             {
-                if (node.DomType == DomainElementType.CatchBasin)
+                if (node.DomType == DomainElementType.CatchBasinElementManager)
                 {
                     double catchBasinAppurtenanceHeight;
                     // fieldLabel is only ever "InletNode" or "OutletNode" here, so this comparison
@@ -326,14 +326,14 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             int startNodeID = (int)(object)this.IDomainElement.DomainElementField("HMITopologyStartNodeID",
                 "HMIDataSetTopology").GetValue(this.IDomainElement.Id);
-            if (this.DynamicDomainDataSet.DomainElementTypeID(startNodeID) == (int)DomainElementType.Pond)
+            if (this.DynamicDomainDataSet.DomainElementTypeID(startNodeID) == (int)DomainElementType.PondElementManager)
             {
                 return startNodeID;
             }
 
             int stopNodeID = (int)(object)this.IDomainElement.DomainElementField("HMITopologyStopNodeID",
                 "HMIDataSetTopology").GetValue(this.IDomainElement.Id);
-            if (this.DynamicDomainDataSet.DomainElementTypeID(stopNodeID) == (int)DomainElementType.Pond)
+            if (this.DynamicDomainDataSet.DomainElementTypeID(stopNodeID) == (int)DomainElementType.PondElementManager)
             {
                 return stopNodeID;
             }
@@ -400,11 +400,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             if (adjacentNode != null)
             {
-                if (adjacentNode.DomType == DomainElementType.CatchBasin)
+                if (adjacentNode.DomType == DomainElementType.CatchBasinElementManager)
                 {
                     GetInvertAndOffsetForCatchBasin(adjacentNode as CatchbasinSwmmInputAdapter.SwmmCatchBasinData, setInvertToAdjacent, isStart, adjacentInvert, out heightOffset, out invert);
                 }
-                else if(adjacentNode.DomType == DomainElementType.Pond && adjacentNode.HasATarget)
+                else if(adjacentNode.DomType == DomainElementType.PondElementManager && adjacentNode.HasATarget)
                 {
                     ComputeInvertAndOffsetHeight(setInvertToAdjacent, adjacentInvert, adjacentNode.GetTargetNode().BottomElevation, out heightOffset, out invert);
                 }
@@ -487,7 +487,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             get
             {
-                return (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Metric) ?
+                return (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si) ?
                     Unit.Meters : Unit.Feet;
             }
         }
@@ -496,8 +496,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             get
             {
-                return (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Metric) ?
-                    UnitConversionManager.UnitIndex.UnitM : UnitConversionManager.UnitIndex.UnitFt;
+                return (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si) ?
+                    UnitConversionManager.UnitIndex.Meters : UnitConversionManager.UnitIndex.Feet;
             }
         }
         #endregion

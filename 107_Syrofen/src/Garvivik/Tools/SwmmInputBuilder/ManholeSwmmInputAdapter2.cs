@@ -30,23 +30,23 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             SwmmDataHelper.DataManager manager = new SwmmDataHelper.DataManager();
 
             manager.AddEntry("SurfaceStorageType",
-                                                  DomainElementType.Node, AlternativeType.Physical,
+                                                  DomainElementType.BaseNodeElementManager, AlternativeType.PhysicalAlternative,
                                                   true, DataChunkletType.Individual, MessageKeys.SwmmInputBuilder_SurfaceStorageTypis);
             manager.AddEntry("SurfaceConstantAreaType_SurfaceConstantArea",
-                                                  DomainElementType.Node, AlternativeType.Physical,
+                                                  DomainElementType.BaseNodeElementManager, AlternativeType.PhysicalAlternative,
                                                   true, DataChunkletType.Individual, MessageKeys.SwmmInputBuilder_ReferenceNotSet);
-            manager.AddEntry("Physical_SetRimToGroundElevation", DomainElementType.Node,
-                             AlternativeType.Physical, true, DataChunkletType.Bulk);
-            manager.AddEntry("Physical_RimElevation", DomainElementType.Node,
-                             AlternativeType.Physical, true, DataChunkletType.Bulk);
-            SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(manager, DomainElementType.Node, AlternativeType.Physical, dataChunk);
+            manager.AddEntry("Physical_SetRimToGroundElevation", DomainElementType.BaseNodeElementManager,
+                             AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk);
+            manager.AddEntry("Physical_RimElevation", DomainElementType.BaseNodeElementManager,
+                             AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk);
+            SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(manager, DomainElementType.BaseNodeElementManager, AlternativeType.PhysicalAlternative, dataChunk);
 
             manager.Reset();
-            manager.AddEntry("Physical_SurchargedDepth", DomainElementType.Manhole,
-                             AlternativeType.Physical, false, DataChunkletType.Bulk, MessageKeys.SwmmInputBuilder_ManholeReallyHighValue);
-            manager.AddEntry("Physical_IsBolted", DomainElementType.Manhole,
-                             AlternativeType.Physical, false, DataChunkletType.Bulk);
-            SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(manager, DomainElementType.Manhole, AlternativeType.Physical, dataChunk);
+            manager.AddEntry("Physical_SurchargedDepth", DomainElementType.ManholeElementManager,
+                             AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk, MessageKeys.SwmmInputBuilder_ManholeReallyHighValue);
+            manager.AddEntry("Physical_IsBolted", DomainElementType.ManholeElementManager,
+                             AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(manager, DomainElementType.ManholeElementManager, AlternativeType.PhysicalAlternative, dataChunk);
 
             manager.Reset();
             manager.AddEntry("InitialSettings_InitialDepth", DomainElementType.NodeConditionalBoundary,
@@ -54,14 +54,14 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             SwmmDataHelper.Instance.ApplyToDataChunk(manager, dataChunk);
 
             manager.Reset();
-            manager.AddEntry("Physical_InvertElevation", DomainElementType.NodeConditional, AlternativeType.Physical,
+            manager.AddEntry("Physical_InvertElevation", DomainElementType.NodeConditional, AlternativeType.PhysicalAlternative,
                 true, DataChunkletType.Bulk);
             SwmmDataHelper.Instance.ApplyToDataChunk(manager, dataChunk);
         }
 
         private void InitializeDataChunks()
         {
-            InitializeWaterQuality(DomainElementType.Manhole);
+            InitializeWaterQuality(DomainElementType.ManholeElementManager);
             InitializeHeadloss();
         }
 
@@ -103,7 +103,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
         protected override int ElementType
         {
-            get { return (int)DomainElementType.Manhole; }
+            get { return (int)DomainElementType.ManholeElementManager; }
         }
 
         /// <summary>
@@ -141,7 +141,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
         private void MapSurfaceStorage(SwmmInputRow row)
         {
-            SurfaceStorageTypeEnum sstype = (SurfaceStorageTypeEnum)NodeDataChunk.GetValueAndValidate("SurfaceStorageType", this.IDomainElement.Id, (int)DomainElementType.Manhole);
+            SurfaceStorageTypeEnum sstype = (SurfaceStorageTypeEnum)NodeDataChunk.GetValueAndValidate("SurfaceStorageType", this.IDomainElement.Id, (int)DomainElementType.ManholeElementManager);
             // Only the reference type writes a constant ponded area, in acres. The other listed
             // types write 0, and any type not listed leaves the field unset.
             switch (sstype)        

@@ -5,15 +5,10 @@ using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
 using Syrofen.Domain;
-using Syrofen.Domain.Labeling;
-using Syrofen.Domain.MapUI;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.StormSewer.Methods;
-using Syrofen.Domain.LocationAnalysis;
 using Syrofen.SwmmInputBuilder;
-using Syrofen.SwmmInputBuilder.Settings;
 using DataChunk = Syrofen.SwmmInputBuilder.SwmmDataHelper.DataChunk;
 using DataManager = Syrofen.SwmmInputBuilder.SwmmDataHelper.DataManager;
 using scs = Syrofen.Calculations.StormSewer;
@@ -88,7 +83,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             ApplyLoads();
         }                
 
-        protected SwmmTopology.NetworkNode CurrentNodeCache
+        protected Syrofen.Calculations.SWMM5.InputBuilder.SwmmTopology.NetworkNode CurrentNodeCache
         {
             get
             {
@@ -105,9 +100,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             }
         }
 
-        protected virtual SwmmTopology.NetworkNode GetNewNetworkNode()
+        protected virtual Syrofen.Calculations.SWMM5.InputBuilder.SwmmTopology.NetworkNode GetNewNetworkNode()
         {            
-            return new SwmmTopology.NetworkNode(CurrentID, this.GetSwmmElementLabel(), (DomainElementType)this.ElementType, null);
+            return new Syrofen.Calculations.SWMM5.InputBuilder.SwmmTopology.NetworkNode(CurrentID, this.GetSwmmElementLabel(), (DomainElementType)this.ElementType, null);
         }
 
         protected void InitializeWaterQuality(DomainElementType domType)
@@ -331,8 +326,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         void InitializeNodeData()
         {
             DataManager dataManager = new DataManager();
-            dataManager.AddEntry("HMIGeometry", DomainElementType.SewerNode, AlternativeType.Geometry, true, DataChunkletType.Bulk);
-            dataManager.AddEntry("Physical_GroundElevation", DomainElementType.SewerNode, AlternativeType.Physical, true, DataChunkletType.Bulk);
+            dataManager.AddEntry("HMIGeometry", DomainElementType.SewerNode, AlternativeType.HmiDataSetGeometryAlternative, true, DataChunkletType.Bulk);
+            dataManager.AddEntry("Physical_GroundElevation", DomainElementType.SewerNode, AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk);
             dataManager.AddEntry("HMIActiveTopologyIsActive", DomainElementType.SewerNode, AlternativeType.Active, true, DataChunkletType.Bulk);
             _NodeDataChunk = SwmmDataHelper.Instance.GetDataChunk(dataManager);
 

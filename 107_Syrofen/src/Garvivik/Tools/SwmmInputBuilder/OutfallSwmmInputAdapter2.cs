@@ -11,7 +11,7 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.SwmmInputBuilder;
-using Syrofen.SwmmInputBuilder.SwmmDataHelper;
+using static Syrofen.SwmmInputBuilder.SwmmDataHelper;
 
 namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 {
@@ -155,16 +155,16 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             // Link topology and activity are loaded in bulk once, so link checks per outfall need
             // no further reads.
-            manager.AddEntry("HMITopologyStartNodeID", DomainElementType.Link, AlternativeType.Topology, true, DataChunkletType.Bulk);
-            manager.AddEntry("HMITopologyStopNodeID", DomainElementType.Link, AlternativeType.Topology, true, DataChunkletType.Bulk);
+            manager.AddEntry("HMITopologyStartNodeID", DomainElementType.BaseLinkElementManager, AlternativeType.HMIDataSetTopologyAlternative, true, DataChunkletType.Bulk);
+            manager.AddEntry("HMITopologyStopNodeID", DomainElementType.BaseLinkElementManager, AlternativeType.HMIDataSetTopologyAlternative, true, DataChunkletType.Bulk);
 
-            _LinkDataChunk = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(manager, DomainElementType.Link, AlternativeType.Topology);
+            _LinkDataChunk = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(manager, DomainElementType.BaseLinkElementManager, AlternativeType.HMIDataSetTopologyAlternative);
 
 
             manager.Reset();
             manager.AddEntry("HMIActiveTopologyIsActive",
-                            DomainElementType.Link
-                            , AlternativeType.ActiveTopology
+                            DomainElementType.BaseLinkElementManager
+                            , AlternativeType.HMIActiveTopologyAlternative
                             , true
                             , DataChunkletType.Bulk);
 
@@ -514,7 +514,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             // elevations are in the file's elevation unit.
             SwmmExportLibrary.MapCollectionFieldManagerToCurve(
                                                     (ICollectionFieldListManager)NodeDataChunk.GetValue("CyclicTimeElevationCurve", CurrentID),
-                                                    "CyclicTimeElevationCurve_CyclicTime", UnitConversionManager.UnitIndex.Time_Hours,
+                                                    "CyclicTimeElevationCurve_CyclicTime", UnitConversionManager.UnitIndex.Hours,
                                                     "CyclicTimeElevationCurve_CyclicElevation", ElevationUnit,
                                                     InputFile, "TIDAL",
                                                     GetTimeCurveLabel());
@@ -602,13 +602,13 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             get
             {
-                if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.SI)
+                if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si)
                 {
-                    return UnitConversionManager.UnitIndex.Height_Meters;
+                    return UnitConversionManager.UnitIndex.Meters;
                 }
                 else
                 {
-                    return UnitConversionManager.UnitIndex.Height_Feet;
+                    return UnitConversionManager.UnitIndex.Feet;
                 }
             }
         }

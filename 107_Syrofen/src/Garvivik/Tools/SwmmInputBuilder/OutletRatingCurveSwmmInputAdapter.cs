@@ -9,7 +9,6 @@ using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.SwmmInputBuilder;
-using Wh = Syrofen.Framework.Warnings.WarningHandler;
 
 
 namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
@@ -126,7 +125,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		{
 			get
 			{
-				if( InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.SI )
+				if( InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si )
 				{
 					return Unit.LitersPerSecond;
 				}
@@ -138,7 +137,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		{
 			get
 			{
-				if( InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.SI )
+				if( InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si )
 				{
 					return Unit.Meters;
 				}

@@ -4,13 +4,11 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Water;
-using Syrofen.Domain.Support;
-using Syrofen.Domain.Support.Dynamic;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Support = Syrofen.Calculations.SWMM5.InputBuilder;
 using Syrofen.Calculations.SWMM5.InputBuilder;
-using Syrofen.SwmmInputBuilder.SwmmDataHelper;
+using static Syrofen.SwmmInputBuilder.SwmmDataHelper;
 
 namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 {

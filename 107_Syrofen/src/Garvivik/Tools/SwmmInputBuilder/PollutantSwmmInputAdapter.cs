@@ -2,16 +2,13 @@ using System;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain;
-using Syrofen.Domain.Support;
-using Syrofen.Domain.Support.Dynamic;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Wh = Syrofen.Framework.Warnings.WarningHandler;
 using SupportCommon = Syrofen.Calculations.SWMM5.InputBuilder;
 using Syrofen.Calculations.SWMM5.InputBuilder;
 using Syrofen.SwmmInputBuilder;
 using System.Globalization;
-using Syrofen.SwmmInputBuilder.SwmmDataHelper;
+using static Syrofen.SwmmInputBuilder.SwmmDataHelper;
 
 namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 {

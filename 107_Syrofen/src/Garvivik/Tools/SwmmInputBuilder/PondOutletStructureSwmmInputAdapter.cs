@@ -72,7 +72,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             manager.Reset();
 
         // Geometry is read as bulk data and supplies the control junction's coordinates.
-        manager.AddEntry("HMIGeometry", DomainElementType.Catchment, AlternativeType.ComputableState, true, DataChunkletType.Bulk);
+        manager.AddEntry("HMIGeometry", DomainElementType.CatchmentElementManager, AlternativeType.ComputableState, true, DataChunkletType.Bulk);
 
  
 

@@ -153,7 +153,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             double nodeInvert;
             double nodeRimElevation;
-            GarvivikLibrary.GetTopAndBottomOfNode(nodeID, DynamicDomainDataSet, UnitConversionManager.UnitIndex.Elevation, out nodeInvert, out nodeRimElevation);
+            GarvivikLibrary.GetTopAndBottomOfNode(nodeID, DynamicDomainDataSet, UnitConversionManager.UnitIndex.Meters, out nodeInvert, out nodeRimElevation);
 
             //For outfall nodes see if we need to set the invert to the downstream...
             if ((nodeType == DomainElementType.OutfallElement) || (setInvert == true))
@@ -197,21 +197,21 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             var dataManager = new SwmmDataHelper.DataManager();
 
             dataManager.AddEntry("Physical_PipeDiameter", DomainElementType.PressurePipeElement,
-                                 AlternativeType.Physical, false, DataChunkletType.Bulk, MessageKeys.kPhysicalPipeDiameterAttributeDataMissingOrSuspect);
+                                 AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk, MessageKeys.kPhysicalPipeDiameterAttributeDataMissingOrSuspect);
 
             dataManager.AddEntry("Physical_ManningsN", DomainElementType.PressurePipeElement,
-                                 AlternativeType.Physical, false, DataChunkletType.Individual, MessageKeys.kPhysicalPipeDiameterAttributeDataMissingOrSuspect);
+                                 AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.kPhysicalPipeDiameterAttributeDataMissingOrSuspect);
 
             dataManager.AddEntry("Physical_HazenWilliamsC", DomainElementType.PressurePipeElement,
-                                 AlternativeType.Physical, false, DataChunkletType.Individual, MessageKeys.kPhysicalPipeDiameterAttributeDataMissingOrSuspect);
+                                 AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.kPhysicalPipeDiameterAttributeDataMissingOrSuspect);
 
             _PressurePipeDataChunk = SwmmDataHelper.Instance.GetDataChunk(dataManager);
 
-            m_DarcyWeisbachField = DynamicDomainDataSet.FieldManager.DomainElementField("Physical_DarcyWeisbachE", (int)AlternativeType.Physical, (int)DomainElementType.PressurePipeElement);
+            m_DarcyWeisbachField = DynamicDomainDataSet.FieldManager.DomainElementField("Physical_DarcyWeisbachE", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressurePipeElement);
             // The Darcy-Weisbach working unit depends on the file unit system, so the value read
             // later is already in the unit the file expects.
             UnitConversionManager.UnitIndex index = UnitConversionManager.UnitIndex.Rate;
-            if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.SI)
+            if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si)
                 index = UnitConversionManager.UnitIndex.SewerModelAutoDimensionHw;
 
             ((IUnitizedField)m_DarcyWeisbachField).WorkingUnitIndex = index;

@@ -28,10 +28,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
         protected override int ElementType
         {
-            get { return (int)ElementDataType.PropertyConnection; }
+            get { return (int)ElementDataType.PropertyConnectionElementManager; }
         }
 
-        protected override NetworkNode GetNewNetworkNode()
+        protected override Syrofen.Calculations.SWMM5.InputBuilder.SwmmTopology.NetworkNode GetNewNetworkNode()
         {
             return new NetworkPropertyConnection(CurrentID, GetSwmmElementLabel());
         }
@@ -40,7 +40,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             SwmmDataHelper.DataManager data = new SwmmDataHelper.DataManager();
             data.AddEntry("Physical_InvertElevation",
-                ElementDataType.PropertyConnection, AlternativeType.Design,
+                ElementDataType.PropertyConnectionElementManager, AlternativeType.DesignAlternative,
                 true, DataChunkletType.Bulk);
             SwmmDataHelper.Instance.ApplyToDataChunk(data, dataChunk);
         }
@@ -48,7 +48,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
         public void BuildAllElements(SWMMStatusHelper statusHelper)
         {
-            HmIDCollection pconnIDs = SwmmDataHelper.Instance.GetDomainElementIDs(DomainElementType.PropertyConnection);
+            HmIDCollection pconnIDs = SwmmDataHelper.Instance.GetDomainElementIDs(DomainElementType.PropertyConnectionElementManager);
 
             // With no property connections, no status task is started or ended.
             if (pconnIDs.Count > 0)

@@ -10,7 +10,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
     using Syrofen.Support.Units;
     using Syrofen.Domain.StormSewer.Library.DataLoaders;
     using Syrofen.SwmmInputBuilder;
-    using Syrofen.SwmmInputBuilder.SwmmDataHelper;
+    using static Syrofen.SwmmInputBuilder.SwmmDataHelper;
     using Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation;
     using Syrofen.Support.User;
 

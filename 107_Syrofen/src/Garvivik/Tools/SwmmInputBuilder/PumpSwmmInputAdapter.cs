@@ -32,7 +32,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         /// </summary>
         private void InitializeFieldsAndMaps()
         {
-            m_PumpIgnoreControlsField = DynamicDomainDataSet.FieldManager.DomainElementField("Operational_IgnoreOnOffElevations", (int)AlternativeType.Operational, (int)DomainElementType.StandardPump);
+            m_PumpIgnoreControlsField = DynamicDomainDataSet.FieldManager.DomainElementField("Operational_IgnoreOnOffElevations", (int)AlternativeType.Operational, (int)DomainElementType.StandardPumpElementManager);
 
             m_PumpOnElevationField = Pump.DomainElementField("Operational_OnElevation", "Operational");
 
@@ -50,13 +50,13 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         /// <value>The type of the domain element.</value>
         protected override int ElementType
         {
-            get { return (int)DomainElementType.StandardPump; }
+            get { return (int)DomainElementType.StandardPumpElementManager; }
         }
 
 
         protected override DomainElementType PumpType
         {
-            get { return DomainElementType.StandardPump; }
+            get { return DomainElementType.StandardPumpElementManager; }
         }
 
         /// <summary>

@@ -472,7 +472,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             // The depth and intensity units follow the input file's unit system, so values are
             // written in millimetres for metric and inches for English.
-            if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Metric)
+            if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si)
                 return UnitConversionManager.UnitIndex.Length_Millimeters_010;
             else
                 return UnitConversionManager.UnitIndex.Length_Inches_100;
@@ -483,7 +483,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
     {
         get
         {
-            if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Metric)
+            if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si)
                 return UnitConversionManager.UnitIndex.Length_MillimetersPerHour_000;
             else
                 return UnitConversionManager.UnitIndex.Length_InchesPerHour_000;

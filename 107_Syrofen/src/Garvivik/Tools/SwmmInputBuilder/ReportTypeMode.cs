@@ -1,7 +1,6 @@
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
 using Syrofen.SwmmInputBuilder;
-using Syrofen.Support.Application;
 
 namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 {

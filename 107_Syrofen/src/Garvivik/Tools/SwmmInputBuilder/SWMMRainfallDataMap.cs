@@ -102,7 +102,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			IField identifierField = collectionField.GetEmptyCollectionFieldListManager().Field("StormEventsCollection_StormIdentifier");
 
 			FilterContextCollection filter = new FilterContextCollection();
-			filter.Add(identifierField, ComparisonOperator.Equal, stormEventGuid);
+			filter.Add(identifierField, ComparisonOperator.EqualTo, stormEventGuid);
 			ICrossElementFieldListManager crossElementFieldManager =
 				stormEventManager.CrossElementFieldListManager("StormEventsCollection", new SortContextCollection(), filter);
 			IField id = crossElementFieldManager.Field("ElementID");

@@ -237,6 +237,23 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
     /// and under the same label. Each value goes out through ToString, so a null map entry for any
     /// field other than the removal catchment throws.
     /// </summary>
+    private int m_currentPackId;
+
+    public override int CurrentID
+    {
+      get { return m_currentPackId; }
+    }
+
+    protected override string CurrentLabel
+    {
+      get { return (string)m_snowPackLabelMap[m_currentPackId]; }
+    }
+
+    protected override int ElementType
+    {
+      get { return SnowPackElementTypeId; }
+    }
+
     public override void BuildSwmmInputSections()
     {
       SwmmSnowPackInputSection snowSection = (SwmmSnowPackInputSection)InputFile.GetSection("SNOWPACK");
@@ -246,6 +263,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
       HmIDCollection packIDs = m_snowPackMan.ElementIDs();
       foreach (int packId in packIDs)
       {
+        m_currentPackId = packId;
         // Spaces become underscores because the engine splits input lines on whitespace. For
         // example, "North Lot" becomes North_Lot. Two labels that differ only in spaces versus
         // underscores will collide.

@@ -4,7 +4,6 @@ using Syrofen.Domain;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Support.Units;
 using Syrofen.Domain.StormSewer;
-using Syrofen.SwmmInputBuilder.Exceptions;
 
 namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 {
@@ -25,15 +24,15 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
          // Convert only when the pond's unit system differs from the file's; for any other pair,
          // the stored values are written unchanged.
-         if(InputFile.EquationCoefficientUnitSystem == UnitConversionManager.UnitSystemIndex.English && functionUnitSystem == UnitConversionManager.UnitSystemIndex.SI)
+         if(InputFile.EquationCoefficientUnitSystem == UnitConversionManager.UnitSystemIndex.UsCustomary && functionUnitSystem == UnitConversionManager.UnitSystemIndex.Si)
          {
             // The exponent is passed by value, so only the coefficient and constant are rescaled;
             // the exponent is written as stored.
-            SwmmInputCalculator.ConvertStorageFunctionUnits(UnitConversionManager.UnitSystemIndex.SI, UnitConversionManager.UnitSystemIndex.English, ref coefficient, ref constant, exponent);
+            SwmmInputCalculator.ConvertStorageFunctionUnits(UnitConversionManager.UnitSystemIndex.Si, UnitConversionManager.UnitSystemIndex.UsCustomary, ref coefficient, ref constant, exponent);
          }
-         else if(InputFile.EquationCoefficientUnitSystem == UnitConversionManager.UnitSystemIndex.SI && functionUnitSystem == UnitConversionManager.UnitSystemIndex.English)
+         else if(InputFile.EquationCoefficientUnitSystem == UnitConversionManager.UnitSystemIndex.Si && functionUnitSystem == UnitConversionManager.UnitSystemIndex.UsCustomary)
          {
-            SwmmInputCalculator.ConvertStorageFunctionUnits(UnitConversionManager.UnitSystemIndex.English, UnitConversionManager.UnitSystemIndex.SI, ref coefficient, ref constant, exponent);
+            SwmmInputCalculator.ConvertStorageFunctionUnits(UnitConversionManager.UnitSystemIndex.UsCustomary, UnitConversionManager.UnitSystemIndex.Si, ref coefficient, ref constant, exponent);
          }
 
          // Written as unitless because the values are already in the file's unit system.

@@ -7,7 +7,6 @@ using System.Data;
 using System.Windows.Forms;
 using Syrofen.Calculations.HydrologyAndHydraulics;
 using Syrofen.Calculations.Support;
-using Syrofen.Calculations.Support.HydraulicsAndHydrology;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Calculations.StormSewer.Support.Hydraulics.Volumes;
 using Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation;
@@ -15,15 +14,12 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.Zed;
 using Syrofen.Framework;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Calculations;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Hydraulics.Volume;
 using Syrofen.Garvivik.Tools.SwmmInputBuilder;
-using Syrofen.MappedCollections.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.SwmmInputBuilder;
@@ -105,26 +101,26 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 			SwmmDataHelper.DataManager dataManager = new SwmmDataHelper.DataManager();
 			dataManager.AddEntry(@"HMIGeometry", (DomainElementType)ElementType, (AlternativeType)AlternativeType.Analysis, false, DataChunkletType.Individual);
-			dataManager.AddEntry("VolumeType", (DomainElementType)ElementType, (AlternativeType)AlternativeType.Design, false, DataChunkletType.Individual);
-			dataManager.AddEntry("ElevationVolumeListItem", (DomainElementType)ElementType, (AlternativeType)AlternativeType.Design, false, DataChunkletType.Individual);
-			dataManager.AddEntry("ElevationVolumeListItemCount", (DomainElementType)ElementType, (AlternativeType)AlternativeType.Design, false, DataChunkletType.Individual, MessageKeys.DOMAINFIELDRANGEMANIPULATOR_INVALIDMINIMUMVALUE);
-			dataManager.AddEntry("ElevationAreaListItem", (DomainElementType)ElementType, (AlternativeType)AlternativeType.Design, false, DataChunkletType.Individual);
-			dataManager.AddEntry("ElevationAreaListItemCount", (DomainElementType)ElementType, (AlternativeType)AlternativeType.Design, false, DataChunkletType.Individual, MessageKeys.DOMAINFIELDRANGEMANIPULATOR_INVALIDMINIMUMVALUE);
-			dataManager.AddEntry("VolumeFunctionType_PondInvertElevation", (DomainElementType)ElementType, (AlternativeType)AlternativeType.Design, false, DataChunkletType.Individual);
-			dataManager.AddEntry("VolumeFunctionType_PondMaxDepth", (DomainElementType)ElementType, (AlternativeType)AlternativeType.Design, false, DataChunkletType.Individual);
-			dataManager.AddEntry("VolumeFunctionType_PondCoeff", (DomainElementType)ElementType, (AlternativeType)AlternativeType.Design, false, DataChunkletType.Individual);
-			dataManager.AddEntry("VolumeFunctionType_PondExponent", (DomainElementType)ElementType, (AlternativeType)AlternativeType.Design, false, DataChunkletType.Individual);
-			dataManager.AddEntry("VolumeFunctionType_PondConstant", (DomainElementType)ElementType, (AlternativeType)AlternativeType.Design, false, DataChunkletType.Individual);
-			dataManager.AddEntry("Physical_UseVoidSpace", (DomainElementType)ElementType, (AlternativeType)AlternativeType.Design, false, DataChunkletType.Individual);
-			dataManager.AddEntry("Physical_VoidSpace", (DomainElementType)ElementType, (AlternativeType)AlternativeType.Design, false, DataChunkletType.Individual);
+			dataManager.AddEntry("VolumeType", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
+			dataManager.AddEntry("ElevationVolumeListItem", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
+			dataManager.AddEntry("ElevationVolumeListItemCount", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual, MessageKeys.DOMAINFIELDRANGEMANIPULATOR_INVALIDMINIMUMVALUE);
+			dataManager.AddEntry("ElevationAreaListItem", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
+			dataManager.AddEntry("ElevationAreaListItemCount", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual, MessageKeys.DOMAINFIELDRANGEMANIPULATOR_INVALIDMINIMUMVALUE);
+			dataManager.AddEntry("VolumeFunctionType_PondInvertElevation", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
+			dataManager.AddEntry("VolumeFunctionType_PondMaxDepth", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
+			dataManager.AddEntry("VolumeFunctionType_PondCoeff", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
+			dataManager.AddEntry("VolumeFunctionType_PondExponent", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
+			dataManager.AddEntry("VolumeFunctionType_PondConstant", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
+			dataManager.AddEntry("Physical_UseVoidSpace", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
+			dataManager.AddEntry("Physical_VoidSpace", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
 			dataManager.AddEntry("WaterQuality_H2SRrate", (DomainElementType)ElementType, (AlternativeType)AlternativeType.WaterQuality, false, DataChunkletType.Individual);
 			dataManager.AddEntry("WaterQuality_H2SNodeTemperature", (DomainElementType)ElementType, (AlternativeType)AlternativeType.WaterQuality, false, DataChunkletType.Individual);
-			dataManager.AddEntry("GreenAmptType_SuctionHead", (DomainElementType)ElementType, (AlternativeType)AlternativeType.Design, false, DataChunkletType.Individual, MessageKeys.DATAMANAGERFIELDINFO_INVALIDFACTOR);
-			dataManager.AddEntry("GreenAmptType_Conductivity", (DomainElementType)ElementType, (AlternativeType)AlternativeType.Design, false, DataChunkletType.Individual, MessageKeys.DATAMANAGERFIELDINFO_INVALIDFACTOR);
-			dataManager.AddEntry("GreenAmptType_InitialDeficit", (DomainElementType)ElementType, (AlternativeType)AlternativeType.Design, false, DataChunkletType.Individual, MessageKeys.CURVEINPUTSECTION_BLANKPONDINITIALDEFICIENT);
+			dataManager.AddEntry("GreenAmptType_SuctionHead", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual, MessageKeys.DATAMANAGERFIELDINFO_INVALIDFACTOR);
+			dataManager.AddEntry("GreenAmptType_Conductivity", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual, MessageKeys.DATAMANAGERFIELDINFO_INVALIDFACTOR);
+			dataManager.AddEntry("GreenAmptType_InitialDeficit", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual, MessageKeys.CURVEINPUTSECTION_BLANKPONDINITIALDEFICIENT);
 			dataManager.AddEntry("RainfallRunoff_EvapFactor", (DomainElementType)ElementType, (AlternativeType)AlternativeType.RainfallRunoff, false, DataChunkletType.Individual, MessageKeys.DATAMANAGERFIELDINFO_INVALIDFACTOR);
-			dataManager.AddEntry("PondInfiltrationMethod", (DomainElementType)ElementType, (AlternativeType)AlternativeType.Design, false, DataChunkletType.Individual);
-			dataManager.AddEntry("VolumeType_MaximumCurveDepth", (DomainElementType)ElementType, (AlternativeType)AlternativeType.Design, false, DataChunkletType.Individual, MessageKeys.DATAMANAGERFIELDINFO_INVALIDFACTOR);
+			dataManager.AddEntry("PondInfiltrationMethod", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
+			dataManager.AddEntry("VolumeType_MaximumCurveDepth", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual, MessageKeys.DATAMANAGERFIELDINFO_INVALIDFACTOR);
 			// Starting water surface type is read as a bulk chunklet, while the other fields here
 			// are read individually.
 			dataManager.AddEntry("StartingWSType", (DomainElementType)ElementType, (AlternativeType)AlternativeType.UserInput, false, DataChunkletType.Bulk);
@@ -169,11 +165,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 			if(volType == VolumeTypeEnum.Functional)
 			{
-				BuildFunctionalPond(Units.UnitConversionManager.UnitSystemIndex.US);
+				BuildFunctionalPond(Units.UnitConversionManager.UnitSystemIndex.UsCustomary);
 			}
 			else if(volType == VolumeTypeEnum.SIPondVolume)
 			{
-				BuildFunctionalPond(Units.UnitConversionManager.UnitSystemIndex.SI);
+				BuildFunctionalPond(Units.UnitConversionManager.UnitSystemIndex.Si);
 			}
 			else
 			{
@@ -213,7 +209,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		
 		protected override int ElementType
 		{
-			get{return (int)DomainElementType.Pond; }
+			get{return (int)DomainElementType.PondElementManager; }
 		}
 
 		private void MapCoordinateData()
@@ -514,7 +510,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 		protected override int ElementType
 		{
-			get { return (int)DomainElementType.PressureJunction; }
+			get { return (int)DomainElementType.PressureJunctionElementManager; }
 		}
 
 		#endregion
@@ -563,7 +559,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			SwmmDataHelper.DataManager dataManager = new SwmmDataHelper.DataManager();
 			// The pressure junction elevation is added to the node's shared data chunk so
 			// NodeDataChunk can supply it in BuildSwmmInputSections.
-			dataManager.AddEntry("Physical_PressureJunctionElevation", (DomainElementType)ElementType, (AlternativeType)AlternativeType.Design, false, DataChunkletType.Bulk);
+			dataManager.AddEntry("Physical_PressureJunctionElevation", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Bulk);
 
 			SwmmDataHelper.Instance.ApplyToDataChunk(dataManager, dataChunk);
 		}

@@ -1,20 +1,15 @@
 using System.Collections;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Framework.Manager;
-using Syrofen.Support.Environment;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation;
 using Syrofen.Calculations.StormSewer;
-using Syrofen.Calculations.HHSolver.SWMM5;
 using Syrofen.Calculations.SWMM5;
-using Syrofen.FileParser;
 using Syrofen.Calculations.StormSewer.Domain;
-using Syrofen.Application;
 using Syrofen.Calculations.Support;
-using Syrofen.Domain.StormSewer.Dynamic;
 using Syrofen.Domain.StormSewer;
 
 namespace Syrofen.Garvivik.Tools.SwmmInputBuilder

@@ -6,16 +6,14 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
     using System.Collections.Generic;
     using Syrofen.Calculations.StormSewer.Domain;
     using Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation;
-    using Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.SwmmGenericLessThan;
+    using static Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.SwmmGenericLessThan;
     using Syrofen.Domain;
     using Syrofen.Domain.ModelingObjects.Dynamic;
     using Syrofen.Domain.StormSewer;
-    using Syrofen.FileParser;
     using Syrofen.SwmmInputBuilder;
     using static Syrofen.SwmmInputBuilder.SwmmDataHelper;
     using Syrofen.Support.User;
     using Syrofen.Support.Units;
-    using Syrofen.Support.Extensions;
 
     #endregion
 
@@ -486,7 +484,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             // For English units the stored coefficient is written unchanged, since it is already
             // in the inch-per-hour basis.
-            if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.English)
+            if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.UsCustomary)
             {
                 row.SetValue("DrainCoefficient", pipeDiameter.ToString(System.Globalization.CultureInfo.InvariantCulture));
             }

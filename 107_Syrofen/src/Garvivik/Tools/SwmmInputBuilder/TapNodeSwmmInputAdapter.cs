@@ -5,14 +5,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 	using Syrofen.Domain;
 	using Syrofen.Domain.ModelingObjects.Dynamic;
-	using Syrofen.Domain.ModelingElement;
-	using Syrofen.Domain.Hydraulics.Tap;
-	using Syrofen.Domain.SupportElement.Water.Interface;
 	using Syrofen.Support.Units;
 	using Syrofen.Support.Support;
 	using Syrofen.SwmmInputBuilder;
 	using Syrofen.Calculations.SWMM5.InputBuilder;
-	using Syrofen.Domain.Hydraulics;
 	using Syrofen.Calculations.StormSewer;
 	using Syrofen.Calculations.SWMM5.InputBuilder.SwmmTopology;
 	using Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation;

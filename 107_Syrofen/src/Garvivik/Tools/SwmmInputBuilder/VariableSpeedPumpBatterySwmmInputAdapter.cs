@@ -5,8 +5,6 @@ using Syrofen.SwmmInputBuilder;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Framework;
 
-using Syrofen.Support.OptionalFeatures;
-using Syrofen.Calculations.StormSewer.SwmmValidation;
 using Syrofen.Domain.StormSewer.Library;
 
 namespace Syrofen.Garvivik.Tools.SwmmInputBuilder

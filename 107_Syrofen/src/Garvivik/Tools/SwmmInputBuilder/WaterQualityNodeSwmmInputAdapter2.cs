@@ -112,7 +112,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 					// Get sewershed area
 					IField sewershedAreaField = IDomainElement.DomainElementField("InfiltrationAndInflow_SewershedArea", "InfiltrationAndInflow");
-					((IUnitizedField)sewershedAreaField).WorkingUnitIndex = UnitsEnum.acres;
+					((IUnitizedField)sewershedAreaField).WorkingUnitIndex = UnitsEnum.Acres;
 
 					// NOTE: Sewershed area units are already exported in Acres										
 					double sewershedArea = (double)sewershedAreaField.GetValue(IDomainElement.Id);
@@ -346,7 +346,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 						// The coefficients are converted to the equation unit system of the output
 						// file, not to the stored units, so that the function matches how the
 						// file's equations are read.
-						if (InputFile.EquationCoefficientUnitSystem == UnitSystemIndex.SI)
+						if (InputFile.EquationCoefficientUnitSystem == UnitSystemIndex.Si)
 						{
 							treatmentToExport = treatmentToExport.ConvertToUnitSystem(UnitsEnum.dimensionlessSI);
 						}
@@ -428,15 +428,15 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 				IField balticVolumeLongTermRecoveryRate = supportElementManager.SupportElementField("SWMMRTKUnitHydrographSet_DefaultLongTermRecoveryRate");
 				IField balticVolumeLongTermStartingDepth = supportElementManager.SupportElementField("SWMMRTKUnitHydrographSet_DefaultLongTermStartingDepth");
 
-				((IUnitizedField)balticVolumeShortTermMaxDepth).WorkingUnitIndex = UnitsEnum.inches;
-				((IUnitizedField)balticVolumeShortTermRecoveryRate).WorkingUnitIndex = UnitsEnum.inchesPerHour;
-				((IUnitizedField)balticVolumeShortTermStartingDepth).WorkingUnitIndex = UnitsEnum.inches;
-				((IUnitizedField)balticVolumeMediumTermMaxDepth).WorkingUnitIndex = UnitsEnum.inches;
-				((IUnitizedField)balticVolumeMediumTermRecoveryRate).WorkingUnitIndex = UnitsEnum.inchesPerHour;
-				((IUnitizedField)balticVolumeMediumTermStartingDepth).WorkingUnitIndex = UnitsEnum.inches;
-				((IUnitizedField)balticVolumeLongTermMaxDepth).WorkingUnitIndex = UnitsEnum.inches;
-				((IUnitizedField)balticVolumeLongTermRecoveryRate).WorkingUnitIndex = UnitsEnum.inchesPerHour;
-				((IUnitizedField)balticVolumeLongTermStartingDepth).WorkingUnitIndex = UnitsEnum.inches;
+				((IUnitizedField)balticVolumeShortTermMaxDepth).WorkingUnitIndex = UnitsEnum.Inches;
+				((IUnitizedField)balticVolumeShortTermRecoveryRate).WorkingUnitIndex = UnitsEnum.InchesPerHour;
+				((IUnitizedField)balticVolumeShortTermStartingDepth).WorkingUnitIndex = UnitsEnum.Inches;
+				((IUnitizedField)balticVolumeMediumTermMaxDepth).WorkingUnitIndex = UnitsEnum.Inches;
+				((IUnitizedField)balticVolumeMediumTermRecoveryRate).WorkingUnitIndex = UnitsEnum.InchesPerHour;
+				((IUnitizedField)balticVolumeMediumTermStartingDepth).WorkingUnitIndex = UnitsEnum.Inches;
+				((IUnitizedField)balticVolumeLongTermMaxDepth).WorkingUnitIndex = UnitsEnum.Inches;
+				((IUnitizedField)balticVolumeLongTermRecoveryRate).WorkingUnitIndex = UnitsEnum.InchesPerHour;
+				((IUnitizedField)balticVolumeLongTermStartingDepth).WorkingUnitIndex = UnitsEnum.Inches;
 
 
 				// These reads must come after the WorkingUnitIndex assignments above, so that
@@ -507,15 +507,15 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 				IField balticVolumeOverride_columm = balticVolumeMonthlyOverrideList.Field("MonthlyOverrideList_Override");
 
-				((IUnitizedField)balticVolumeShortTermMaxDepth_coulumn).WorkingUnitIndex = UnitsEnum.inches;
-				((IUnitizedField)balticVolumeShortTermRecoveryRate_coulumn).WorkingUnitIndex = UnitsEnum.inchesPerHour;
-				((IUnitizedField)balticVolumeShortTermStartingDepth_coulumn).WorkingUnitIndex = UnitsEnum.inches;
-				((IUnitizedField)balticVolumeMediumTermMaxDepth_coulumn).WorkingUnitIndex = UnitsEnum.inches;
-				((IUnitizedField)balticVolumeMediumTermRecoveryRate_coulumn).WorkingUnitIndex = UnitsEnum.inchesPerHour;
-				((IUnitizedField)balticVolumeMediumTermStartingDepth_coulumn).WorkingUnitIndex = UnitsEnum.inches;
-				((IUnitizedField)balticVolumeLongTermMaxDepth_coulumn).WorkingUnitIndex = UnitsEnum.inches;
-				((IUnitizedField)balticVolumeLongTermRecoveryRate_coulumn).WorkingUnitIndex = UnitsEnum.inchesPerHour;
-				((IUnitizedField)balticVolumeLongTermStartingDepth_coulumn).WorkingUnitIndex = UnitsEnum.inches;
+				((IUnitizedField)balticVolumeShortTermMaxDepth_coulumn).WorkingUnitIndex = UnitsEnum.Inches;
+				((IUnitizedField)balticVolumeShortTermRecoveryRate_coulumn).WorkingUnitIndex = UnitsEnum.InchesPerHour;
+				((IUnitizedField)balticVolumeShortTermStartingDepth_coulumn).WorkingUnitIndex = UnitsEnum.Inches;
+				((IUnitizedField)balticVolumeMediumTermMaxDepth_coulumn).WorkingUnitIndex = UnitsEnum.Inches;
+				((IUnitizedField)balticVolumeMediumTermRecoveryRate_coulumn).WorkingUnitIndex = UnitsEnum.InchesPerHour;
+				((IUnitizedField)balticVolumeMediumTermStartingDepth_coulumn).WorkingUnitIndex = UnitsEnum.Inches;
+				((IUnitizedField)balticVolumeLongTermMaxDepth_coulumn).WorkingUnitIndex = UnitsEnum.Inches;
+				((IUnitizedField)balticVolumeLongTermRecoveryRate_coulumn).WorkingUnitIndex = UnitsEnum.InchesPerHour;
+				((IUnitizedField)balticVolumeLongTermStartingDepth_coulumn).WorkingUnitIndex = UnitsEnum.Inches;
 
 				// Only rows whose override flag is set produce output, three rows each (Short,
 				// Medium, Long). A set with no checked rows writes only the three "All" rows.

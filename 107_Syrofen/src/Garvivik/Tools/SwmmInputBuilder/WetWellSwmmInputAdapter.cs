@@ -8,7 +8,7 @@ using Syrofen.Hydraulics.Volume;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.SwmmInputBuilder;
-using Syrofen.SwmmInputBuilder.SwmmDataHelper;
+using static Syrofen.SwmmInputBuilder.SwmmDataHelper;
 
 namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 {
@@ -57,36 +57,36 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             DataManager dataManger = new DataManager();
 
-            dataManger.AddEntry("DepthRatioVolumeRatioCurve", DomainElementType.WetWell, 
-                                AlternativeType.Physical, false, DataChunkletType.Individual);
-            dataManger.AddEntry("DepthRatioVolumeRatioCurveCount", DomainElementType.WetWell, 
-                                AlternativeType.Physical, false, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.DEPTH_RATIO_VOLUME_RATIO_CURVE_COUNT);
-            dataManger.AddEntry("VariableAreaTankSectionType_TotalActiveVolume", DomainElementType.WetWell, 
-                                AlternativeType.Physical, false, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.VARIABLE_AREA_TANK_SECTION_TYPE_TOTAL_ACTIVE_VOLUME);
-            dataManger.AddEntry("RainfallRunoff_EvapFactor", DomainElementType.WetWell, 
+            dataManger.AddEntry("DepthRatioVolumeRatioCurve", DomainElementType.WetWellElementManager, 
+                                AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+            dataManger.AddEntry("DepthRatioVolumeRatioCurveCount", DomainElementType.WetWellElementManager, 
+                                AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.DEPTH_RATIO_VOLUME_RATIO_CURVE_COUNT);
+            dataManger.AddEntry("VariableAreaTankSectionType_TotalActiveVolume", DomainElementType.WetWellElementManager, 
+                                AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.VARIABLE_AREA_TANK_SECTION_TYPE_TOTAL_ACTIVE_VOLUME);
+            dataManger.AddEntry("RainfallRunoff_EvapFactor", DomainElementType.WetWellElementManager, 
                                 AlternativeType.RainfallRunoff, false, DataChunkletType.Individual);
-            dataManger.AddEntry("Physical_WetWellPondedArea", DomainElementType.WetWell, 
-                                AlternativeType.Physical, false, DataChunkletType.Individual);
-            dataManger.AddEntry("WaterQuality_H2SRrate", DomainElementType.WetWell, 
+            dataManger.AddEntry("Physical_WetWellPondedArea", DomainElementType.WetWellElementManager, 
+                                AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+            dataManger.AddEntry("WaterQuality_H2SRrate", DomainElementType.WetWellElementManager, 
                                 AlternativeType.WaterQuality, false, DataChunkletType.Individual);
-            dataManger.AddEntry("WaterQuality_H2SNodeTemperature", DomainElementType.WetWell, 
+            dataManger.AddEntry("WaterQuality_H2SNodeTemperature", DomainElementType.WetWellElementManager, 
                                 AlternativeType.WaterQuality, false, DataChunkletType.Individual);
-            dataManger.AddEntry("VolumeFunctionTankSectionType_Coefficient", DomainElementType.WetWell,
-                                AlternativeType.Physical, false, DataChunkletType.Individual);
-            dataManger.AddEntry("VolumeFunctionTankSectionType_Exponent", DomainElementType.WetWell, 
-                                AlternativeType.Physical, false, DataChunkletType.Individual);
-            dataManger.AddEntry("VolumeFunctionTankSectionType_Constant", DomainElementType.WetWell,
-                                AlternativeType.Physical, false, DataChunkletType.Individual);
+            dataManger.AddEntry("VolumeFunctionTankSectionType_Coefficient", DomainElementType.WetWellElementManager,
+                                AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+            dataManger.AddEntry("VolumeFunctionTankSectionType_Exponent", DomainElementType.WetWellElementManager, 
+                                AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+            dataManger.AddEntry("VolumeFunctionTankSectionType_Constant", DomainElementType.WetWellElementManager,
+                                AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
 
             _WetWellData = SwmmDataHelper.Instance.GetDataChunk(dataManger);
-            InitializeWaterQuality(DomainElementType.WetWell);
+            InitializeWaterQuality(DomainElementType.WetWellElementManager);
         }
 
         protected override int ElementType
         {
             get
             {
-                return (int)DomainElementType.WetWell;
+                return (int)DomainElementType.WetWellElementManager;
             }
         }
 
@@ -213,7 +213,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     SetConstantAreaData(row, maxDepth, WetWellElement.NonCircularTankSectionType_TankAverageArea, curveName, curveSectionName);
                     break;
                 case TankSectionType.VariableArea:
-                    double totalVol = (double)_WetWellData.GetValueAndValidate("VariableAreaTankSectionType_TotalActiveVolume", IDomainElement.Id, (int)DomainElementType.WetWell);
+                    double totalVol = (double)_WetWellData.GetValueAndValidate("VariableAreaTankSectionType_TotalActiveVolume", IDomainElement.Id, (int)DomainElementType.WetWellElementManager);
                     SetVariableVolumeData(row, maxDepth, totalVol, curveName);
                     break;
             }
@@ -234,7 +234,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             storageRow.SetValue("Geometry", "TABULAR");
             storageRow.SetValue("CurveName", curveName);
 
-            int numRows = (int)_WetWellData.GetValueAndValidate("DepthRatioVolumeRatioCurveCount", IDomainElement.Id, (int)DomainElementType.WetWell);
+            int numRows = (int)_WetWellData.GetValueAndValidate("DepthRatioVolumeRatioCurveCount", IDomainElement.Id, (int)DomainElementType.WetWellElementManager);
             // When the ratio curve has no rows, no curve rows are written at all. The storage row
             // still names a curve, so that curve then has no points.
             if (numRows > 0)
@@ -375,9 +375,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             {
                 if (InputFile.UnitSystem == Syrofen.Support.Units.UnitConversionManager.UnitSystemIndex.usMetric)
                 {
-                    return Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meter;
+                    return Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
                 }
-                return Syrofen.Support.Units.UnitConversionManager.UnitIndex.Foot;
+                return Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
             }
         }
 

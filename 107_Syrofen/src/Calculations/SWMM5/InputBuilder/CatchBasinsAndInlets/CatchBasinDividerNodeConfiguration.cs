@@ -76,7 +76,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 			}
 			else
 			{
-				SwmmValidatorLibrary.Instance[MessageKeys.SwmmBuilder_InletWithOutgutter].ApplyUserNotificationWithoutValidating(new ValidatorArgs(string.Empty, CatchBasinID, (int)DomainElementType.CatchBasin, null, new string[0]));
+				SwmmValidatorLibrary.Instance[MessageKeys.SwmmBuilder_InletWithOutgutter].ApplyUserNotificationWithoutValidating(new ValidatorArgs(string.Empty, CatchBasinID, (int)DomainElementType.CatchBasinElementManager, null, new string[0]));
 
 				// With no gutter, flow the divider does not capture leaves through a generated
 				// conduit to a free outfall named after this basin.

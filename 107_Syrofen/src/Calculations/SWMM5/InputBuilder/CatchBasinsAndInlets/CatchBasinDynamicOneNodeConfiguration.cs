@@ -11,7 +11,6 @@ using Syrofen.Calculations.GVFSolver;
 
 namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 {
-	using V = Validate;
 	using TextMan = TextManager;
 
 	/// <summary>

@@ -1,7 +1,6 @@
 using System;
 using Syrofen.Calculations.GVFSolver;
 using Syrofen.Calculations.StormSewer;
-using Syrofen.Calculations.StormSewer.Shared;
 using Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets;
 using Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation;
 using Syrofen.Calculations.Support;
@@ -151,7 +150,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 			{
 				if (HasBypassGutter())
 				{
-					SwmmValidatorLibrary.Instance[MessageKeys.SwmmBuilder_EdaBypassGutterIgnored].ApplyUserNotificationWithoutValidating(new ValidatorArgs(string.Empty, CatchBasinID, (int)DomainElementType.CatchBasin, null, new string[0]));
+					SwmmValidatorLibrary.Instance[MessageKeys.SwmmBuilder_EdaBypassGutterIgnored].ApplyUserNotificationWithoutValidating(new ValidatorArgs(string.Empty, CatchBasinID, (int)DomainElementType.CatchBasinElementManager, null, new string[0]));
 				}
 			}
 		}
@@ -233,7 +232,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 				// but "None" is written in every case.
 				if (InputFile.SupportsExtendedData)
 				{
-					SwmmValidatorLibrary.Instance[MessageKeys.SwmmBuilder_InletWithOutgutter].ApplyUserNotificationWithoutValidating(new ValidatorArgs(string.Empty, CatchBasinID, (int)DomainElementType.CatchBasin, null, new string[0]));
+					SwmmValidatorLibrary.Instance[MessageKeys.SwmmBuilder_InletWithOutgutter].ApplyUserNotificationWithoutValidating(new ValidatorArgs(string.Empty, CatchBasinID, (int)DomainElementType.CatchBasinElementManager, null, new string[0]));
 				}
 				row.SetValue("BypassLink", "None");
 			}

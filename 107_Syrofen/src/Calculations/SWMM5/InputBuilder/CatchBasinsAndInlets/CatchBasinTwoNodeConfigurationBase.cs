@@ -8,12 +8,12 @@ using Syrofen.Garvivik.Tools.SwmmInputBuilder;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
+using Syrofen.Calculations.GVFSolver;
 
 #endregion
 
 namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 {
-	using V = Validate;
 	using TextMan = TextManager;
 	
 	/// <summary>
@@ -32,7 +32,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 			_InletSolver = new SwmmGvfInletSolver(_InletBuilder.CalcOptions);
 
 			_OutletInputSection = (SwmmOutletInputSection)InputFile.GetSection("OUTLETS");
-			_ConsolidatedLoadAdapter = new ConsolidatedLoadAdapter2(inputFile, DomainElementType.CatchBasin, builder.NodeIDCatchmentMap, hhRunner, builder, domainDataSet);
+			_ConsolidatedLoadAdapter = new ConsolidatedLoadAdapter2(inputFile, DomainElementType.CatchBasinElementManager, builder.NodeIDCatchmentMap, hhRunner, builder, domainDataSet);
 		}
 		#endregion
 

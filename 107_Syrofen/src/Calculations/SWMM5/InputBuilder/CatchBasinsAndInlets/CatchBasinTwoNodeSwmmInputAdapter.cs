@@ -30,7 +30,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 			_OutletInputSection = (SwmmOutletInputSection) InputFile.GetSection("OUTLETS");
 			_InletBuilder = new SwmmGvfInletBuilder();
 			_InletSolver = new SwmmGvfInletSolver(_InletBuilder.CalcOptions);
-			_ConsolidatedLoadAdapter = new ConsolidatedLoadAdapter2(inputFile, (DomainElementType.CatchBasin),builder.NodeIDCatchmentMap, hhRunner, builder, domainDataSet);
+			_ConsolidatedLoadAdapter = new ConsolidatedLoadAdapter2(inputFile, (DomainElementType.CatchBasinElementManager),builder.NodeIDCatchmentMap, hhRunner, builder, domainDataSet);
 		}
 
 		#region Abstract properties
@@ -158,7 +158,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 				//Error solving Gutter.  Let the user know.
 				IUserNotification notification =
 					base.NewUserNotification(
-						(int)DomainElementType.CatchBasin,
+						(int)DomainElementType.CatchBasinElementManager,
 						NotificationLevel.Warning,
 						MessageKeys.ErrorSolvingGutter.ToString(),
 						"SwmmValidationSource",

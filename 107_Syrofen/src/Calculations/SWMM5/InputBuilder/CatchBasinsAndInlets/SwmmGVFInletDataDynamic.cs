@@ -42,7 +42,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 		/// </summary>
 		public Curve GetDepthCapturedFlowCurve()
 		{
-			Curve retval = new Curve(UnitConversionManager.UnitIndex.Empty, UnitConversionManager.UnitIndex.Empty);
+			Curve retval = new Curve(UnitConversionManager.UnitIndex.None, UnitConversionManager.UnitIndex.None);
 
 			int cnt = Count;
 			
@@ -58,7 +58,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 
 		public Curve GetInflowCapturedFlowCurve()
 		{
-			Curve retval = new Curve(UnitConversionManager.UnitIndex.Empty, UnitConversionManager.UnitIndex.Empty);
+			Curve retval = new Curve(UnitConversionManager.UnitIndex.None, UnitConversionManager.UnitIndex.None);
 
 			int cnt = Count;
 
@@ -74,7 +74,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 
 		public Curve GetInflowDepthCurve()
 		{
-			Curve retval = new Curve(UnitConversionManager.UnitIndex.Empty, UnitConversionManager.UnitIndex.Empty);
+			Curve retval = new Curve(UnitConversionManager.UnitIndex.None, UnitConversionManager.UnitIndex.None);
 
 			int cnt = Count;
 
@@ -89,7 +89,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 
 		public Curve GetInflowSpreadCurve()
 		{
-			Curve retval = new Curve(UnitConversionManager.UnitIndex.Empty, UnitConversionManager.UnitIndex.Empty);
+			Curve retval = new Curve(UnitConversionManager.UnitIndex.None, UnitConversionManager.UnitIndex.None);
 
 			int cnt = Count;
 

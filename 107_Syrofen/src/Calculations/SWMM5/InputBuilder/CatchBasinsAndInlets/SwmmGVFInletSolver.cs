@@ -7,7 +7,6 @@ using Syrofen.Domain.StormSewer.Library.DataLoaders;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Support.Extensions;
 using UnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex;
 
 namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
@@ -259,8 +258,8 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
          if (_InletType == InletTypeEnum.IsFullCapture) {
             return;
          }
-         Syrofen.Domain.StormSewer.InletLocationEnum inletLocation = (Syrofen.Domain.StormSewer.InletLocationEnum)_InletData.GetValue("InletLocation", catchbasinID);
-         if (inletLocation == Syrofen.Domain.StormSewer.InletLocationEnum.Bype) {
+         Syrofen.Domain.StormSewer.InletLocation inletLocation = (Syrofen.Domain.StormSewer.InletLocation)_InletData.GetValue("InletLocation", catchbasinID);
+         if (inletLocation == Syrofen.Domain.StormSewer.InletLocation.Bype) {
             // The bypass location only raises a user notification. Reading continues and the
             // validity flag is unaffected.
             Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.SwmmValidatorLibrary.Instance[MessageKeys.InletBasinBypassInletUnsupported].ApplyUserNotificationWithoutValidating(new ValidatorArgs("", catchbasinID, (int)Syrofen.Domain.DomainElementType.StormSewerInlet, null));
@@ -333,7 +332,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
       {
           get
           {
-              return UnitIndex.Flow_ft3ps;
+              return UnitIndex.CubicFeetPerSecond;
           }
       }
       

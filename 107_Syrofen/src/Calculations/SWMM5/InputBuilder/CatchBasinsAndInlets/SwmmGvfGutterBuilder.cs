@@ -5,9 +5,9 @@ using Syrofen.Domain.StormSewer;
 using Syrofen.Support.User;
 using Syrofen.Domain.StormSewer.Library.DataLoaders;
 using Syrofen.Domain.StormSewer.Library.Gutters;
-using Syrofen.SwmmInputBuilder.SwmmDataHelper;
+using static Syrofen.SwmmInputBuilder.SwmmDataHelper;
+using DataManager = Syrofen.SwmmInputBuilder.SwmmDataHelper.DataManager;
 
-using SwmmDataStructures = Syrofen.Calculations.SWMM5.InputBuilder.SwmmDataStructures;
 using SwmmValidation = Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation;
 using Syrofen.Domain.ModelingObjects;
 
@@ -27,7 +27,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
         /// </summary>
         GutterShapeTypeEnum _CurrentGutterShape;
 
-        public InletLocationEnum _InletLocation;
+        public InletLocation _InletLocation;
         public InletType _InletType;
 
         DataChunk _CatalogGutterData;
@@ -57,7 +57,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
             _Gutter = gutter;
             _ElementID = catchBasinID;
             SetGutterSlope();
-            SetGutterData(CatchBasinGutterData, DomainElementType.CatchBasin, "InletGutterType", "OnGradeType_ManningsN");
+            SetGutterData(CatchBasinGutterData, DomainElementType.CatchBasinElementManager, "InletGutterType", "OnGradeType_ManningsN");
         }
 
         /// <summary>
@@ -68,7 +68,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
         {
             _Gutter = new GVFGutter();
             _ElementID = gutterID;
-            SetGutterData(GutterLinkData, DomainElementType.GutterLink, "GutterLinkGutterType", "Physical_GutterManningsN");
+            SetGutterData(GutterLinkData, DomainElementType.GutterLinkElementManager, "GutterLinkGutterType", "Physical_GutterManningsN");
             return _Gutter;
         }
 
@@ -78,10 +78,10 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
         /// </summary>
         void InitializeCatchBasinGutterData()
         {
-            DataManager dm = InitalizeSharedGutterData(DomainElementType.CatchBasin);
-            dm.AddEntry("InletGutterType", DomainElementType.CatchBasin, AlternativeType.General, false, DataChunkletType.Individual);
-            dm.AddEntry("OnGradeType_ManningsN", DomainElementType.CatchBasin, AlternativeType.General, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryInvalid);
-            dm.AddEntry("OnGradeType_LongitudinalSlope", DomainElementType.CatchBasin, AlternativeType.General, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryInvalid);
+            DataManager dm = InitalizeSharedGutterData(DomainElementType.CatchBasinElementManager);
+            dm.AddEntry("InletGutterType", DomainElementType.CatchBasinElementManager, AlternativeType.General, false, DataChunkletType.Individual);
+            dm.AddEntry("OnGradeType_ManningsN", DomainElementType.CatchBasinElementManager, AlternativeType.General, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryInvalid);
+            dm.AddEntry("OnGradeType_LongitudinalSlope", DomainElementType.CatchBasinElementManager, AlternativeType.General, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryInvalid);
 
             _CatchBasinGutterData = SwmmDataHelper.Instance.GetDataChunk(dm);
         }
@@ -92,11 +92,11 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
         /// </summary>
         void InitializeGutterLinkData()
         {
-            DataManager dm = InitalizeSharedGutterData(DomainElementType.GutterLink);
-            dm.AddEntry("GutterLinkGutterType", DomainElementType.GutterLink, AlternativeType.General, false, DataChunkletType.Individual);
-            dm.AddEntry("HMITopologyStartNodeID", DomainElementType.GutterLink, AlternativeType.NotFull, false, DataChunkletType.Individual);
-            dm.AddEntry("HMITopologyStopNodeID", DomainElementType.GutterLink, AlternativeType.NotFull, false, DataChunkletType.Individual);
-            dm.AddEntry("Physical_GutterManningsN", DomainElementType.GutterLink, AlternativeType.General, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryInvalid);
+            DataManager dm = InitalizeSharedGutterData(DomainElementType.GutterLinkElementManager);
+            dm.AddEntry("GutterLinkGutterType", DomainElementType.GutterLinkElementManager, AlternativeType.General, false, DataChunkletType.Individual);
+            dm.AddEntry("HMITopologyStartNodeID", DomainElementType.GutterLinkElementManager, AlternativeType.NotFull, false, DataChunkletType.Individual);
+            dm.AddEntry("HMITopologyStopNodeID", DomainElementType.GutterLinkElementManager, AlternativeType.NotFull, false, DataChunkletType.Individual);
+            dm.AddEntry("Physical_GutterManningsN", DomainElementType.GutterLinkElementManager, AlternativeType.General, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryInvalid);
             _GutterLinkData = SwmmDataHelper.Instance.GetDataChunk(dm);
         }
 
@@ -163,13 +163,13 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
             DomainElementType preferredShapeType = elementType;
             DataChunk gutterDataToUse = elementDataChunk;
 
-            if (elementType == DomainElementType.CatchBasin)
+            if (elementType == DomainElementType.CatchBasinElementManager)
             {
                 // The inlet location and inlet type must be set by the caller before
                 // ApplyGutterDataToInlet. Roughness is validated only for the combinations listed
                 // here; for other inlets it is read without validation and without a user
                 // notification.
-                if (_InletLocation == InletLocationEnum.SideLeft || (_InletLocation == InletLocationEnum.Through && (_InletType == InletType.Pipe90 || _InletType == InletType.Pipe90)))
+                if (_InletLocation == InletLocation.SideLeft || (_InletLocation == InletLocation.Through && (_InletType == InletType.Pipe90 || _InletType == InletType.Pipe90)))
                 {
                     _Gutter.GutterManning = (double)elementDataChunk.GetValueAndValidate(roughnessFieldName, _ElementID, (int)elementType);
                 }
@@ -213,18 +213,18 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
                     // A boundary gutter takes its shape from the catch basin at the link's end.
                     // The maximum depth at the end of this method is therefore read from catch
                     // basin data, with the catch basin element type.
-                    preferredShapeType = DomainElementType.CatchBasin;
+                    preferredShapeType = DomainElementType.CatchBasinElementManager;
                     gutterDataToUse = CatchBasinGutterData;
                     if (!SetBoundedGutterShapeData(false))
                     {
-                        SwmmValidation.SwmmValidatorLibrary.Instance[MessageKeys.Default_CFG_GutterBoundaryNotCatchBasin].ApplyUserNotificationWithoutValidating(_ElementID, (int)DomainElementType.GutterLink);
+                        SwmmValidation.SwmmValidatorLibrary.Instance[MessageKeys.Default_CFG_GutterBoundaryNotCatchBasin].ApplyUserNotificationWithoutValidating(_ElementID, (int)DomainElementType.GutterLinkElementManager);
                         return;
                     }
                     break;
 
                 case GutterLinkGutterType.LeftBoundary:
 
-                    preferredShapeType = DomainElementType.CatchBasin;
+                    preferredShapeType = DomainElementType.CatchBasinElementManager;
                     gutterDataToUse = CatchBasinGutterData;
                     if (!SetBoundedGutterShapeData(true))
                     {
@@ -253,7 +253,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
             // is switched to the catch basin below.
             int boundingStructID = (int)GutterLinkData.GetValue(isStart ? "HMITopologyStartNodeID" : "HMITopologyStopNodeID", _ElementID);
 
-            if (SwmmDataHelper.Instance.GetDomainElementTypeForID(boundingStructID) != DomainElementType.CatchBasin)
+            if (SwmmDataHelper.Instance.GetDomainElementTypeForID(boundingStructID) != DomainElementType.CatchBasinElementManager)
             {
                 return false;
             }
@@ -262,7 +262,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
             // the gutter from the catch basin's settings, and the maximum depth read back in the
             // caller also uses the catch basin ID.
             _ElementID = boundingStructID;
-            SetGutterData(CatchBasinGutterData, DomainElementType.CatchBasin, "InletGutterType", "OnGradeType_ManningsN");
+            SetGutterData(CatchBasinGutterData, DomainElementType.CatchBasinElementManager, "InletGutterType", "OnGradeType_ManningsN");
             return true;
         }
 
@@ -428,7 +428,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
             // afterwards. Reversing the two calls would leave the gutter marked Conventional.
             SetConventionalGutterData(dataChunk, elementID, elementType, isDepressedField, roadCrossSlopeField, gutterWidthField, gutterCrossSlopeField);
             _Gutter.GutterShapeType = GutterShapeTypeEnum.VShaped;
-            double curbCrossSlope = (double)dataChunk.GetValueAndValidate(curbSlopeField, elementID, (int)DomainElementType.CatchBasin);
+            double curbCrossSlope = (double)dataChunk.GetValueAndValidate(curbSlopeField, elementID, (int)DomainElementType.CatchBasinElementManager);
             _Gutter.CurbCrossSlope = curbCrossSlope;
             // The road cross slope is compared against the curb cross slope, and the result is
             // folded into the overall validity.

@@ -11,7 +11,6 @@ using Syrofen.Support.Units;
 
 namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 {
-	using V = Validate;
 	using Curve = Syrofen.Domain.StormSewer.Library.DataLoaders.Curve;
 	using TextMan = TextManager;
 

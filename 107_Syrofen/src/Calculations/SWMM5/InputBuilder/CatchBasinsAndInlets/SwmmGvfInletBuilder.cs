@@ -13,6 +13,7 @@ using Syrofen.SwmmInputBuilder;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 
+using SupportInletTypeEnum = Syrofen.Domain.LibraryObjects.InletType;
 namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 {
 	/// <summary>
@@ -193,13 +194,13 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 				_GutterBuilder._InletType = InletType.CurbNumeric;
 			}
 
-			InletLocationEnum inletLocation = (InletLocationEnum)_CatchBasinData.GetValue("InletLocation", _CatchBasinID);
+			InletLocation inletLocation = (InletLocation)_CatchBasinData.GetValue("InletLocation", _CatchBasinID);
 			_GutterBuilder._InletLocation = inletLocation;
 			// A sag inlet gets a longitudinal slope of 0.0001 in place of the gutter's value,
 			// keeping a small non-zero slope for the solver. The gutter data is applied after
 			// this, so the value holds only if the gutter builder leaves GutterLongSlope
 			// unchanged.
-			if (inletLocation == InletLocationEnum.Sag)
+			if (inletLocation == InletLocation.InSag)
 			{
 				_Inlet.InletLoc = InletLoc.Sag;
 				if (_Inlet.InterceptGutter != null)
@@ -207,7 +208,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 					_Inlet.InterceptGutter.GutterLongSlope = 0.0001;
 				}
 			}
-			else if (inletLocation == InletLocationEnum.OnGrade)
+			else if (inletLocation == InletLocation.OnGrade)
 			{
 				_Inlet.InletLoc = InletLoc.OnGrade;
 			}
@@ -292,7 +293,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 					ValidateDitchBottomWidthVersusGrateWidth();
 					break;
 
-				case SupportInletTypeEnum.DepthV_Q:
+				case SupportInletTypeEnum.DepthCapturedFlow:
 					_Inlet.InletType = 6;
 					SetDepthFlowCurve();
 					break;

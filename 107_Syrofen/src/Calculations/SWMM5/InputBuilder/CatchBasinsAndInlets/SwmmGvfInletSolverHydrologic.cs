@@ -9,7 +9,6 @@ using Syrofen.Domain;
 
 namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 {
-	using V = Validate;
 	
 	/// <summary>
 	/// Builds a fixed-step depth table for inlets whose capture is given as a maximum capacity or a

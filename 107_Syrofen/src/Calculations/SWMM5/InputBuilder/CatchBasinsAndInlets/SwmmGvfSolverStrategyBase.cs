@@ -181,18 +181,18 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
                         // The inlet stores lengths in feet while the kerb and grating formulas
                         // work in metres, so depths and lengths go to metres and the result comes
                         // back in cubic feet per second.
-                        double depth_m = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Metres).ConvertFrom(MaxGutterDepthUndepressed, UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Feet));
+                        double depth_m = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Meters).ConvertFrom(MaxGutterDepthUndepressed, UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Feet));
 
-                        double g_rad = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Radians).ConvertFrom(_Inlet.AngleAlphaInDegrees, UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Degrees));
-                        double e_rad = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Radians).ConvertFrom(_Inlet.AngleBetaInDegrees, UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Degrees));
+                        double g_rad = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.AngleRadians).ConvertFrom(_Inlet.AngleAlphaInDegrees, UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.AngleDegrees));
+                        double e_rad = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.AngleRadians).ConvertFrom(_Inlet.AngleBetaInDegrees, UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.AngleDegrees));
                         double actualKerbOpeningLength_FT = _Inlet.OpeningLength;
-                        double actualKerbOpeningLength_M = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Metres).ConvertFrom(actualKerbOpeningLength_FT, UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Feet)); 
+                        double actualKerbOpeningLength_M = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Meters).ConvertFrom(actualKerbOpeningLength_FT, UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Feet)); 
 
                         // Calculate the required full length kerb opening.
                         double fullKerbOpeningLengthForInlet_M = KerbInletOnGradient.CalculateLongitudinalKerbOpeningLength(actualKerbOpeningLength_M, g_rad, e_rad);
                         double maxInflow_CMS = KerbInletOnGradient.CalculateMaxInflowInCMS(depth_m, fullKerbOpeningLengthForInlet_M);
 
-                        double maxInflow_CFS = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.CubicFeetPerSecond).ConvertFrom(maxInflow_CMS, UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.CubicMetresPerSecond));
+                        double maxInflow_CFS = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.CubicFeetPerSecond).ConvertFrom(maxInflow_CMS, UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.CubicMetersPerSecond));
 
                         return maxInflow_CFS;
                     }
@@ -200,10 +200,10 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
                 // Grate. Maximum flow for the grating.
                 case GratingInletType:
                     {
-                        double depth_m = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Metres).ConvertFrom(MaxGutterDepthUndepressed, UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Feet));
+                        double depth_m = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Meters).ConvertFrom(MaxGutterDepthUndepressed, UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Feet));
                         double ukParam = GVFInletCal.getGratingUKParameterValue(_Inlet.GratingType, _CalcOptions);
                         double maxInflow_CMS = GratingInletOnGradient.CalculateMaxInflowInCMS(ukParam, depth_m);
-                        double maxInflow_CFS = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.CubicFeetPerSecond).ConvertFrom(maxInflow_CMS, UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.CubicMetresPerSecond));
+                        double maxInflow_CFS = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.CubicFeetPerSecond).ConvertFrom(maxInflow_CMS, UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.CubicMetersPerSecond));
 
                         return maxInflow_CFS;
                     }

@@ -79,7 +79,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmTopology
         public TapNode(int tapID, string label, ILinkData conduitData,
             double connectionElevation, double
             lengthFromStart)
-            : base(tapID, label, DomainElementType.Tap, default(int?))
+            : base(tapID, label, DomainElementType.TapNodeElementManager, default(int?))
         {         
             ReferenceLinkData = conduitData;            
             LengthFromStartNode = lengthFromStart;

@@ -21,7 +21,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
         bool _IsCurrentlyValid;
         private CurveValidatorArgs _CurveValidatorArgs;
 
-        public CurveValidator() : base(MessageKeys._20183, NotificationLevel.Info)
+        public CurveValidator() : base(MessageKeys.SwmmGenericCollectionValidations, NotificationLevel.Info)
         {
         }
 
@@ -58,6 +58,11 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
             _YFieldValidators = InitializeCurveValidators(_CurveValidatorArgs.YRowValidators, _CurveValidatorArgs.YField); ;
             InitializeCurveCompareValidators();
             return IsValidImpl();
+        }
+
+        protected override IUserNotification GetNotification()
+        {
+            return NewUserNotificationWithNoParameters(ValidatorArgs.ElementType, ValidatorArgs.ElementID);
         }
 
         protected override bool IsValidImpl()

@@ -5,16 +5,13 @@ using Syrofen.Support.Support;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework;
 using Syrofen.Domain;
-using CivilStormDynamicEngine;
 using Syrofen.Calculations.SWMM5.InputBuilder;
-using Syrofen.Calculations.SWMM5.InputBuilder.Utilities;
-using Syrofen.Domain.ModelingObjects.ModelingOptions;
 using Syrofen.Domain.StormSewer;
 using Syrofen.SwmmInputBuilder;
 using System.Data;
-using Syrofen.Domain.LID;
 using System.Collections;
 
+using SupportInletTypeEnum = Syrofen.Domain.LibraryObjects.InletType;
 namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 {
 	#region TrapGutterMustBePairedWithDitchOrGrate
@@ -996,7 +993,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 			DomainElementType elementType = (DomainElementType)this.ValidatorArgs.TestValue;
 
 			// Only an inlet is accepted as the start node of a gutter.
-			return elementType == DomainElementType.Inlet;
+			return elementType == DomainElementType.CatchBasinElementManager;
 		}
 
 		protected override IUserNotification GetNotification()
@@ -1017,7 +1014,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 			DomainElementType elementType = (DomainElementType)this.ValidatorArgs.TestValue;
 			
 			// The stop node of a gutter may be an inlet or an outfall.
-			return (elementType == DomainElementType.Inlet || elementType == DomainElementType.Outfall);
+			return (elementType == DomainElementType.CatchBasinElementManager || elementType == DomainElementType.OutfallElementManager);
 		}
 
 		protected override IUserNotification GetNotification()

@@ -32,7 +32,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
          // GetTargetNode returns null when the target ID is not in the map, which would throw
          // here.
          return (startNode.DomType == DomainElementType.PondRoutingPond ||
-                 (startNode.HasATarget && (startNode.GetTargetNode().DomType == DomainElementType.Junction))
+                 (startNode.HasATarget && (startNode.GetTargetNode().DomType == DomainElementType.IdahoJunctionElementManager))
                 );
       }
 

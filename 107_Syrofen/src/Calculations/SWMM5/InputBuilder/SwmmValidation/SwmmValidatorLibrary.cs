@@ -6,7 +6,6 @@ using Syrofen.SwmmInputBuilder;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
 using Syrofen.Domain; 
-using Syrofen.SwmmInputBuilder.SwmmValidation.LidControlValidations;
 
 namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 {
@@ -83,40 +82,40 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
             // The boolean passed to the generic validators sets ExcludeFromDuplicateProcessing on
             // every notice they create. It does not affect the suppression done by
             // NotificationMap.
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmToriconicalManholeTopOfFrustumWidthIsEqualTooBaseWidth, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmToriconicalManholeTopOfFrustumWidthIsEqualTooBaseWidth, NotificationLevel.Error, false));
             _Instance.Add(new SwmmValidatePressureFrictionMethod());
             _Instance.Add(new CatchBasinFullCaptureGlobalValidator());
             _Instance.Add(new GlobalStormEventValidator());
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmValidatorAltReportingNodes2QV, NotificationLevel.Critical, true));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmValidatorAltReportingNodes2QV, NotificationLevel.Error, true));
             _Instance.Add(new ThroatAngleValidator());
             _Instance.Add(new SurfaceStorageTypeValidator());
             _Instance.Add(new DepressedGutterValidatior());
-            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMAltReportingNodeConflictV, NotificationLevel.Critical, true));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMAltReportingNodeConflictV, NotificationLevel.Error, true));
 
-            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMAltReportingNodeConflictIS, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMAltReportingNodeConflictIS, NotificationLevel.Error, false));
 
-            _Instance.Add(new CollectionFieldGenericValidator(MessageKeys.SWMMAltReportingNodeNoGrate, NotificationLevel.Critical, true));
+            _Instance.Add(new CollectionFieldGenericValidator(MessageKeys.SWMMAltReportingNodeNoGrate, NotificationLevel.Error, true));
 
-            _Instance.Add(new CollectionFieldGenericValidator(MessageKeys.SWMMAltReportingNodeNoGutter, NotificationLevel.Critical, true));
+            _Instance.Add(new CollectionFieldGenericValidator(MessageKeys.SWMMAltReportingNodeNoGutter, NotificationLevel.Error, true));
 
-            _Instance.Add(new CollectionFieldGenericValidator(MessageKeys.SWMMAltReportingNodeNoInlet, NotificationLevel.Critical, true));
+            _Instance.Add(new CollectionFieldGenericValidator(MessageKeys.SWMMAltReportingNodeNoInlet, NotificationLevel.Error, true));
 
-            _Instance.Add(new CollectionFieldGenericValidator(MessageKeys.SwmSumpGutterNoCurbInlet, NotificationLevel.Critical, true));
+            _Instance.Add(new CollectionFieldGenericValidator(MessageKeys.SwmSumpGutterNoCurbInlet, NotificationLevel.Error, true));
 
-            _Instance.Add(new CollectionFieldGenericValidator(MessageKeys.SWMMStartLocalGutterPairedWithInletV, NotificationLevel.Critical, true));
+            _Instance.Add(new CollectionFieldGenericValidator(MessageKeys.SWMMStartLocalGutterPairedWithInletV, NotificationLevel.Error, true));
 
             _Instance.Add(new CurveValidator());
 
-            _Instance.Add(new CollectionFieldCompareGenericValidator(MessageKeys.SWMMCatchmentOutletDivert, NotificationLevel.Critical, true));
+            _Instance.Add(new CollectionFieldCompareGenericValidator(MessageKeys.SWMMCatchmentOutletDivert, NotificationLevel.Error, true));
 
             _Instance.Add(new TrapGutterMustBePairedWithDitchOrGrate());
             _Instance.Add(new GutterStopNodeTypeValidator());
             _Instance.Add(new GutterStartNodeTypeValidator());
             _Instance.Add(new GlobalSwmmCatchmentsValidator());
             _Instance.Add(new ChannelStartStopNodeTypeValidator());
-            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMLocalGutterPairedWithStorage, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMLocalGutterPairedWithStorage, NotificationLevel.Error, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMBreakFromGratetoGrate, NotificationLevel.Warning, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMMultiPipeConversionException, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMMultiPipeConversionException, NotificationLevel.Error, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMIrregularApproximatedByTrap, NotificationLevel.Warning, false));
             // These four reuse one validator type, each with a different message key, so they sit
             // as separate dictionary entries without colliding.
@@ -131,52 +130,52 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntranceCrumbled, NotificationLevel.Posted, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntranceRounded, NotificationLevel.Warning, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntranceGradually, NotificationLevel.Warning, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntranceRadiused, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntranceRadiused, NotificationLevel.Error, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntranceTransitioned, NotificationLevel.Warning, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntrance30DegreeBevel, NotificationLevel.Warning, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntranceSlopeEnd, NotificationLevel.Critical, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntranceSquare, NotificationLevel.Critical, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntranceBeveled, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntranceSlopeEnd, NotificationLevel.Error, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntranceSquare, NotificationLevel.Error, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntranceBeveled, NotificationLevel.Error, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntranceVeryRounded, NotificationLevel.Warning, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntranceModerateRound, NotificationLevel.Warning, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMPavedOutfallWithSWMOutlet, NotificationLevel.Warning, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.SwmOutletPaved, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SwmOutletPaved, NotificationLevel.Error, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMReverseSlopeForOuflowControl, NotificationLevel.Warning, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMNodesNotPaired, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMNodesNotPaired, NotificationLevel.Error, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmTransectionLowestPointNotPaired, NotificationLevel.Warning, false));
             _Instance.Add(new ValidatorGenericWithOneParameter(MessageKeys.swmFlapGateEntranceSharpHeadloss, NotificationLevel.Warning, false));
             _Instance.Add(new GlobalValidator(MessageKeys.SWMMPoningDepthZero, NotificationLevel.Warning));
             _Instance.Add(new ValidatorGenericWithOneParameter(MessageKeys.swmHECRASCurveNotModeled, NotificationLevel.Warning, true));
-            _Instance.Add(new GlobalValidator(MessageKeys.IncomingSwmmMaxDepthLessThanSFDepth, NotificationLevel.Critical));
+            _Instance.Add(new GlobalValidator(MessageKeys.IncomingSwmmMaxDepthLessThanSFDepth, NotificationLevel.Error));
             _Instance.Add(new GlobalValidator(MessageKeys.CatchmentOutletNotSwmmGutter, NotificationLevel.Warning));
-            _Instance.Add(new GlobalValidator(MessageKeys.swmNoInletDefined, NotificationLevel.Critical));
+            _Instance.Add(new GlobalValidator(MessageKeys.swmNoInletDefined, NotificationLevel.Error));
             _Instance.Add(new GlobalValidator(MessageKeys.swmDropStructure_Orifice_Storage_Junction, NotificationLevel.Posted));
             _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMInitBasePipeNotConnectedToHydro, NotificationLevel.Warning, false));
 
             _Instance.Add(new TrapezoidalChannelAreaTooSmall());
 
-            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMManholeDiameterDeep48Deep60, NotificationLevel.Critical, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMTrapezoidIrregularApproximate, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMManholeDiameterDeep48Deep60, NotificationLevel.Error, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMTrapezoidIrregularApproximate, NotificationLevel.Error, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMLowElevationOrifice, NotificationLevel.Warning, false));
 
             _Instance.Add(new TapNodeReferenceConduitValidator());
 
-            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMPipeOversized, NotificationLevel.Critical, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMPipeDiaSlopeImbalance, NotificationLevel.Critical, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmHEC_RASDropStructureSignificantDifference, NotificationLevel.Critical, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmLAConnectivity, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMPipeOversized, NotificationLevel.Error, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMPipeDiaSlopeImbalance, NotificationLevel.Error, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmHEC_RASDropStructureSignificantDifference, NotificationLevel.Error, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmLAConnectivity, NotificationLevel.Error, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmSectionFactorTooHigh, NotificationLevel.Warning, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmLAControlLimit, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmLAControlLimit, NotificationLevel.Error, false));
             _Instance.Add(new CulvertCodeValidator());
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmNodeTypeChanged, NotificationLevel.Warning, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmNoMatchingLinkNotOnNetwork, NotificationLevel.Warning, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmModelingADropStructure, NotificationLevel.Warning, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmNewRENDATIA, NotificationLevel.Critical, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmForWeir, NotificationLevel.Critical, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmOutletNodeForWeir, NotificationLevel.Critical, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmValidatorRENDATIAError, NotificationLevel.Critical, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmAmXPVerticalPipe, NotificationLevel.Critical, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmLocalOutletSingaledAsTailwater, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmNewRENDATIA, NotificationLevel.Error, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmForWeir, NotificationLevel.Error, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmOutletNodeForWeir, NotificationLevel.Error, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmValidatorRENDATIAError, NotificationLevel.Error, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmAmXPVerticalPipe, NotificationLevel.Error, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmLocalOutletSingaledAsTailwater, NotificationLevel.Error, false));
             _Instance.Add(new RecRoundChannelValidator());
             _Instance.Add(new RecTriangChannelValidator());
             _Instance.Add(new HeadlossTypeValidator());
@@ -184,15 +183,15 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
             _Instance.Add(new GlobalValidator(MessageKeys.swmDivertLinkBetweenElements, NotificationLevel.Posted));
             _Instance.Add(new GlobalValidator(MessageKeys.SwmmLastBasinSlopeNotZeroValidatorV2, NotificationLevel.Posted));
             _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMSubNetPartition, 
-                NotificationLevel.Critical, false));
+                NotificationLevel.Error, false));
  
-            _Instance.Add(new ValidatorGeneric(MessageKeys.SwmmMacroRENDATIAActualRENDATIAForCriticalDepthInTerminalElement, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SwmmMacroRENDATIAActualRENDATIAForCriticalDepthInTerminalElement, NotificationLevel.Error, false));
 
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmAbruptLowFlowOutlet, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmAbruptLowFlowOutlet, NotificationLevel.Error, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmNotAllJunctionsHaveASurfaceInitialConditionForPondUsingCascadigGrids,
-                NotificationLevel.Critical, false));
+                NotificationLevel.Error, false));
             _Instance.Add(new CatalogConduitReferenceValidator());
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmBCChanged, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmBCChanged, NotificationLevel.Error, false));
             _Instance.Add(new StormEventTypeValidator());
             _Instance.Add(new SWMMFileExistValidator());
  
@@ -201,39 +200,39 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmValidatorWARE_DUALStructureValidation, NotificationLevel.Warning, false));
 
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmNodeComputedValue, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmNodeComputedValue, NotificationLevel.Error, false));
 
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmPondModelVersionConvert, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmPondModelVersionConvert, NotificationLevel.Error, false));
 
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmTailwaterAtPondInvert, NotificationLevel.Critical, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmLowFlowOutlet, NotificationLevel.Critical, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmStickyStructID, NotificationLevel.Critical, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmTailWaterAboveRENDATIA, NotificationLevel.Critical, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmVerySlopedChannel, NotificationLevel.Critical, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmPipeSystemRENDATIAMaxFlow, NotificationLevel.Critical, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmFloodingOccuredAtJunction, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmTailwaterAtPondInvert, NotificationLevel.Error, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmLowFlowOutlet, NotificationLevel.Error, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmStickyStructID, NotificationLevel.Error, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmTailWaterAboveRENDATIA, NotificationLevel.Error, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmVerySlopedChannel, NotificationLevel.Error, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmPipeSystemRENDATIAMaxFlow, NotificationLevel.Error, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmFloodingOccuredAtJunction, NotificationLevel.Error, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMPipeInvertElevImproperlyDef, NotificationLevel.Warning, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmOrificeExposed, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmOrificeExposed, NotificationLevel.Error, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmStorageWithInfiltration, NotificationLevel.Posted, false));
             _Instance.Add(new ValidatorGenericWithOneParameter(MessageKeys.swmNoMatchingLink, NotificationLevel.Warning, true));
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmComputedLowNormalPipeDepth, NotificationLevel.Posted, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmCurrentCurbInletTroughCrossSectionID, NotificationLevel.Posted, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmCurrentCurbInletTroughInletInvertID, NotificationLevel.Posted, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmUDFRegressionAnalysis, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmUDFRegressionAnalysis, NotificationLevel.Error, false));
             _Instance.Add(new SWMMStartControlStructureStartNodeValidator());
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmLowMinimumSubsurfaceNode2, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmLowMinimumSubsurfaceNode2, NotificationLevel.Error, false));
             _Instance.Add(new ModBasketValidator());
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmOutletDepthLessThanJunctionDepth, NotificationLevel.Critical, false));
-            _Instance.Add(new ValidatorGenericWithOneParameter(MessageKeys.swmNoMatchingLinkTransect, NotificationLevel.Critical, true));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmOutletDepthLessThanJunctionDepth, NotificationLevel.Error, false));
+            _Instance.Add(new ValidatorGenericWithOneParameter(MessageKeys.swmNoMatchingLinkTransect, NotificationLevel.Error, true));
 
             _Instance.Add(new TractiveStressEpaValidator());
             _Instance.Add(new GlobalEpaBentleyValidator(MessageKeys.SWMMStorageElementValidation, NotificationLevel.Posted));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMPondedGradeLine, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMPondedGradeLine, NotificationLevel.Error, false));
 
             _Instance.Add(new ValidatorGeneric(MessageKeys.EpaSwmmPipeSizingIncrementError, NotificationLevel.Warning, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.SwmWhatIfSameRunOrder, NotificationLevel.Critical, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmNoConverge, NotificationLevel.Critical, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmInteroplation1, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SwmWhatIfSameRunOrder, NotificationLevel.Error, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmNoConverge, NotificationLevel.Error, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmInteroplation1, NotificationLevel.Error, false));
             #endregion
             // The list is already empty on a new instance. This leaves initialisation with no
             // notices, however the registrations above behave.

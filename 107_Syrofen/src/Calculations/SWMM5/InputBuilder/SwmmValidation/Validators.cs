@@ -149,6 +149,14 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
             return userNotif;
         }
 
+        /// <summary>
+        /// Validates the arguments of the last call again.
+        /// </summary>
+        public override void Validate()
+        {
+            Validate(ValidatorArgs);
+        }
+
         public bool Validate(int elementID, int elementType, object value, string fieldName)
         {
             ValidatorArgs args = new ValidatorArgs(fieldName, elementID, elementType, value);
