@@ -7,4 +7,6 @@ public enum CivilStormDynamicEngine_PressureFrictionMethodEnum
 	 HazenWilliamsType = 1,
 	 DarcyWeisbachType = 2,
 	 KuttersType = 3,
+	 // Kinds of their own that the SWMM input builder (107) names.
+	 CivilStormDynamicEngine_PressureFrictionMethodEnum_BarnesFriction = 4
 }

@@ -7,5 +7,7 @@ public enum SurfaceStorageTypeEnum
 	DefaultStorageEquationType,
 	SurfaceDepthAreaType,
 	NoStorageType,
-	SurfaceConstantAreaType
+	SurfaceConstantAreaType,
+	// Kinds of their own that the SWMM input builder (107) names.
+	Inlet = 4, NotInlet = 5
 }

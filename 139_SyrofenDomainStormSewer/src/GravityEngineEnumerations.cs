@@ -56,6 +56,8 @@ namespace Syrofen.Domain.StormSewer
 		AASHTO = 4,
 		Rendatia = 5,
 		Manhole_HEC22Energy = 7,
-		HEC22MinorLossNode = 8
+		HEC22MinorLossNode = 8,
+		// Kinds of their own that the SWMM input builder (107) names.
+		AllUserDefined = 9, MinorLossesOnly = 10, LocalHeadlossMethod = 11
 	}
 }

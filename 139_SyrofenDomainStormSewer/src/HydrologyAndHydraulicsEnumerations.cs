@@ -334,6 +334,8 @@ namespace Syrofen.Domain.StormSewer
 		BlockAlternatingIDFCurve,
 		UserDefinedRainfallTable,
 		MajorMinor,
+		// Kinds of their own that the SWMM input builder (107) names.
+		ManualControl = 33, TimeSeries = 34, PostInitial = 35, AdjustNone = 36, AdjustSome = 37, AdjustAll = 38
 	}
 
 	public enum StormEventDepthTypeEnum

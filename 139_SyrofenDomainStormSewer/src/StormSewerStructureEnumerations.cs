@@ -10,7 +10,9 @@ namespace Syrofen.Domain.StormSewer
 		RoughnessDepth_RoughnessType,
 		RoughnessFlow_RoughnessType,
 		HorizontalSegment_RoughnessType,
-		BankChannel_RoughnessType
+		BankChannel_RoughnessType,
+		// Kinds of their own that the SWMM input builder (107) names.
+		Manning = 5, DarcyWeisbach = 6, HazenWilliams = 7
 	}
 
 	public enum GravityStructureType

@@ -469,6 +469,11 @@ namespace Syrofen.SwmmInputBuilder
 
         private ISwmmNameManager _NameManager;
         private const int NON_VALUE = -1;
+
+        /// <summary>
+        /// The element type that notices about channels name.
+        /// </summary>
+        public const int SWMM_ELEMENT_TYPE_CHANNEL = (int)DomainElementType.ChannelElementManager;
         private static SwmmDataHelper _Instance;
         private IDomainDataSet _DataSet;
         private string _CurrentEngine = "IxsalioProductEngine";

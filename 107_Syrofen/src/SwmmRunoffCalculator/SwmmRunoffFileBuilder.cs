@@ -148,7 +148,7 @@ namespace Syrofen.SwmmRunoffCalculator
         if (ProcessCancelled == false)
         {
           // Build Storm Event support elements.
-          BuildStandardSupportElements(TextManager.Current["hmts.info.BuildStandardSupportElementsStormEvents"], SupportElementType.StormEvent, false, catchments);
+          BuildStandardSupportElements(TextManager.Current["hmts.info.BuildStandardSupportElementsStormEvents"], SupportElementType.StormEventElementManager, false, catchments);
         }
 
         if (ProcessCancelled == false)
@@ -382,7 +382,7 @@ namespace Syrofen.SwmmRunoffCalculator
 
         ISupportElement pSupportElement = (ISupportElement)elements[i];
 
-        if (supportType == SupportElementType.StormEvent)
+        if (supportType == SupportElementType.StormEventElementManager)
         {
           // A storm event is written only if one of its storms is named by the alternative's
           // system storm event or by a catchment using local rainfall. Calling this first also
@@ -494,7 +494,7 @@ namespace Syrofen.SwmmRunoffCalculator
         }
       }
 
-      ISupportElementManager pManager = DynamicDomainDataSet.SupportElementManager((int)SupportElementType.StormEvent);
+      ISupportElementManager pManager = DynamicDomainDataSet.SupportElementManager((int)SupportElementType.StormEventElementManager);
       IField stormsField = pManager.SupportElementField("StormEventsCollection");
       ICollectionFieldListManager stormList = (ICollectionFieldListManager)stormsField.GetValue(stormEventId);
       IField stormLabelField = stormList.Field("StormEventsCollection_StormIdentifier");
@@ -615,15 +615,15 @@ namespace Syrofen.SwmmRunoffCalculator
     {
       switch (supportType)
       {
-        case SupportElementType.Pollutant:
+        case SupportElementType.PollutantElementManager:
           return new PollutantSwmmInputAdapter(DynamicDomainDataSet, InputFile, null);
-        case SupportElementType.Aquifer:
+        case SupportElementType.AquifersElementManager:
           return new AquiferSwmmInputAdapter(DynamicDomainDataSet, InputFile, null);
-        case SupportElementType.Landuse:
+        case SupportElementType.LandUseElementManager:
           return new LandUseSwmmInputAdapter(DynamicDomainDataSet, InputFile, null);
-        case SupportElementType.StormEvent:
+        case SupportElementType.StormEventElementManager:
           return new RainfallSwmmInputAdapter(DynamicDomainDataSet, InputFile, null, new SWMMRainfallDataMap(DynamicDomainDataSet), m_stormEventUsedMap, LIDOnly);
-        case SupportElementType.ControlSet:
+        case SupportElementType.ControlSetElementManager:
           return new ControlSetInputAdapter(DynamicDomainDataSet, InputFile, null);
         case SupportElementType.LIDControl:
           return new LIDControlInputAdapter(DynamicDomainDataSet, InputFile, null, this);

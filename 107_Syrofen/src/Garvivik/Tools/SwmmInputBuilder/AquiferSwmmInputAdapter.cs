@@ -39,7 +39,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
     {
       get
       {
-        return (int)SupportElementType.Aquifer;
+        return (int)SupportElementType.AquifersElementManager;
       }
     }
 
@@ -88,18 +88,18 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
       SwmmDataHelper.DataManager manager = new SwmmDataHelper.DataManager();
 
       // the items we need to export
-      manager.AddEntry("Aquifers_Porosity", SupportElementType.Aquifer, false, DataChunkletType.Individual);
-      manager.AddEntry("Aquifers_WiltingPoint", SupportElementType.Aquifer, false, DataChunkletType.Individual);
-      manager.AddEntry("Aquifers_FieldCapacity", SupportElementType.Aquifer, false, DataChunkletType.Individual);
-      manager.AddEntry("Aquifers_AquiferConductivity", SupportElementType.Aquifer, false, DataChunkletType.Individual);
-      manager.AddEntry("Aquifers_ConductivitySlope", SupportElementType.Aquifer, false, DataChunkletType.Individual);
-      manager.AddEntry("Aquifers_TensionSlope", SupportElementType.Aquifer, false, DataChunkletType.Individual);
-      manager.AddEntry("Aquifers_UpperEvaporationFraction", SupportElementType.Aquifer, false, DataChunkletType.Individual);
-      manager.AddEntry("Aquifers_LowerEvaporationDepth", SupportElementType.Aquifer, false, DataChunkletType.Individual);
-      manager.AddEntry("Aquifers_LowerGroundwaterLossRate", SupportElementType.Aquifer, false, DataChunkletType.Individual);
-      manager.AddEntry("Aquifers_BottomElevation", SupportElementType.Aquifer, false, DataChunkletType.Individual);
-      manager.AddEntry("Aquifers_WaterTableElevation", SupportElementType.Aquifer, false, DataChunkletType.Individual);
-      manager.AddEntry("Aquifers_UnsaturatedZoneMoisture", SupportElementType.Aquifer, false, DataChunkletType.Individual);
+      manager.AddEntry("Aquifers_Porosity", SupportElementType.AquifersElementManager, false, DataChunkletType.Individual);
+      manager.AddEntry("Aquifers_WiltingPoint", SupportElementType.AquifersElementManager, false, DataChunkletType.Individual);
+      manager.AddEntry("Aquifers_FieldCapacity", SupportElementType.AquifersElementManager, false, DataChunkletType.Individual);
+      manager.AddEntry("Aquifers_AquiferConductivity", SupportElementType.AquifersElementManager, false, DataChunkletType.Individual);
+      manager.AddEntry("Aquifers_ConductivitySlope", SupportElementType.AquifersElementManager, false, DataChunkletType.Individual);
+      manager.AddEntry("Aquifers_TensionSlope", SupportElementType.AquifersElementManager, false, DataChunkletType.Individual);
+      manager.AddEntry("Aquifers_UpperEvaporationFraction", SupportElementType.AquifersElementManager, false, DataChunkletType.Individual);
+      manager.AddEntry("Aquifers_LowerEvaporationDepth", SupportElementType.AquifersElementManager, false, DataChunkletType.Individual);
+      manager.AddEntry("Aquifers_LowerGroundwaterLossRate", SupportElementType.AquifersElementManager, false, DataChunkletType.Individual);
+      manager.AddEntry("Aquifers_BottomElevation", SupportElementType.AquifersElementManager, false, DataChunkletType.Individual);
+      manager.AddEntry("Aquifers_WaterTableElevation", SupportElementType.AquifersElementManager, false, DataChunkletType.Individual);
+      manager.AddEntry("Aquifers_UnsaturatedZoneMoisture", SupportElementType.AquifersElementManager, false, DataChunkletType.Individual);
 
 
       // our exporter manager will manage our data chunk

@@ -155,7 +155,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             CivilStormDynamicEngine_SwmmRoutingMethodEnum routingMethod = (CivilStormDynamicEngine_SwmmRoutingMethodEnum)SwmmDataHelper.Instance.GetCalcOptionsValue(CalcOptions.SwmmRoutingMethod.ToString());
 
-            if (routingMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWave)
+            if (routingMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType)
             {
                 SwmmValidatorLibrary.Instance[MessageKeys.HydrologicInletsKinematicWaveRoutingMethodIsNotAllowed]
                                      .Validate(-1, -1, inletType, SwmmValidationAlias.InletType);
@@ -185,7 +185,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
                 if (inletType == InletType.OneNodeDynamicSagInlet)
                 {
-                    if (_SwmmRoutingMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWave)
+                    if (_SwmmRoutingMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType)
                     {
                         _CurrentConfiguration = OneNodeConfiguration;
                     }
@@ -212,7 +212,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     // dynamic and the divider layout by routing method.
                     if (location == InletLocation.OnGrade)
                     {
-                        if (_SwmmRoutingMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWave)
+                        if (_SwmmRoutingMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType)
                         {
                             if (inletType == InletType.TwoNodeDynamicSagInlet)
                             {
@@ -496,7 +496,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
                 // True only for one node inlets under any routing method other than kinematic
                 // wave.
-                this._IsNonDynamicFullFlowCapture = (inletType == InletTypeEnum.OneNode && !(routingMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWave)) ? true : false;
+                this._IsNonDynamicFullFlowCapture = (inletType == InletTypeEnum.OneNode && !(routingMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType)) ? true : false;
 
                 this.IsGutterConnected = false;
             }
@@ -508,14 +508,14 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             /// </summary>
             private void DetermineIsOneNode(CivilStormDynamicEngine_SwmmRoutingMethodEnum routingMethod, InletLocation location, InletTypeEnum inletType)
             {
-                if (routingMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWave &&
+                if (routingMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType &&
                     location == InletLocation.InSag &&
                     inletType == InletTypeEnum.ManualFlowSplitter &&
                     !this._IsCatalogDynamicOneNodeFlowCapture)
                 {
                     this._IsOneNode = false;
                 }
-                else if (routingMethod != CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWave &&
+                else if (routingMethod != CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType &&
                         inletType != InletTypeEnum.OneNode)
                 {
                     _IsOneNode = false;

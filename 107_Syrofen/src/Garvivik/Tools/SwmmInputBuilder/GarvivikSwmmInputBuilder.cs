@@ -935,25 +935,25 @@ using Syrofen.SwmmInputBuilder;
                 #region support elements
                 // The booleans are checkIfLoaded and checkForDupeLabels; storm events skip both
                 // and use their own used-check.
-                BuildStandardSupportElements("hmts.info.BuildStandardSupportElementsPollutants", SupportElementType.Pollutant, false, true);
+                BuildStandardSupportElements("hmts.info.BuildStandardSupportElementsPollutants", SupportElementType.PollutantElementManager, false, true);
 
-                BuildStandardSupportElements("hmts.info.BuildStandardSupportElementsAquifers", SupportElementType.Aquifer, true, true);
+                BuildStandardSupportElements("hmts.info.BuildStandardSupportElementsAquifers", SupportElementType.AquifersElementManager, true, true);
 
-                BuildStandardSupportElements("hmts.info.BuildStandardSupportElementsLandUses", SupportElementType.LandUse, false, true);
+                BuildStandardSupportElements("hmts.info.BuildStandardSupportElementsLandUses", SupportElementType.LandUseElementManager, false, true);
 
-                BuildStandardSupportElements("hmts.info.BuildStandardSupportElementsStormEvents", SupportElementType.StormEvent, false, false);
+                BuildStandardSupportElements("hmts.info.BuildStandardSupportElementsStormEvents", SupportElementType.StormEventElementManager, false, false);
 
                 BuildStandardSupportElements("hmts.info.BuildStandardSupportElementsPumpCurves", SupportElementType.PumpCurve, true, true);
 
-                BuildStandardSupportElements("hmts.info.BuildStandardSupportElementsPollutographs", SupportElementType.Pollutograph, false, true);
+                BuildStandardSupportElements("hmts.info.BuildStandardSupportElementsPollutographs", SupportElementType.PollutographElementManager, false, true);
 
-                BuildStandardSupportElements("hmts.info.BuildStandardSupportElementsLIDControls", SupportElementType.LidControls, true, true);
+                BuildStandardSupportElements("hmts.info.BuildStandardSupportElementsLIDControls", SupportElementType.LIDControl, true, true);
 
-                ISupportElementManager mgrET = DynamicDomainDataSet.SupportElementManager((int)SupportElementType.ControlSet);
+                ISupportElementManager mgrET = DynamicDomainDataSet.SupportElementManager((int)SupportElementType.ControlSetElementManager);
                 ModelingElementCollection colET = mgrET.Elements();
                 int cET = colET.Count;
                 ControlSetInputAdapter cet =
-                    (ControlSetInputAdapter)this.GetNewSupportAdapter(SupportElementType.ControlSet);
+                    (ControlSetInputAdapter)this.GetNewSupportAdapter(SupportElementType.ControlSetElementManager);
                 // Control sets are built only when there are control set elements or pump
                 // controls, but they are validated every time.
                 if (cET > 0 || m_AdditionalControls.Count > 0)
@@ -1148,7 +1148,7 @@ using Syrofen.SwmmInputBuilder;
                 adapter.SupportElement = supportElement;
                 // Storm events are only written when used by the active rainfall, a local
                 // catchment rainfall, or an RTK element; their notifications are not collected.
-                if (supportType == SupportElementType.StormEvent)
+                if (supportType == SupportElementType.StormEventElementManager)
                 {
                     if (CheckIfStormEventUsed(supportElement.Id))
                     {
@@ -1278,13 +1278,13 @@ using Syrofen.SwmmInputBuilder;
             {
                 return new SupportElementType[]
                 { 
-                    SupportElementType.Pollutant, 
-                    SupportElementType.Aquifer, 
-                    SupportElementType.LandUse,
+                    SupportElementType.PollutantElementManager, 
+                    SupportElementType.AquifersElementManager, 
+                    SupportElementType.LandUseElementManager,
                     SupportElementType.PumpCurve,
-                    SupportElementType.StormEvent,
-                    SupportElementType.Pollutograph,
-                    SupportElementType.LidControls
+                    SupportElementType.StormEventElementManager,
+                    SupportElementType.PollutographElementManager,
+                    SupportElementType.LIDControl
                 };
             }
 
@@ -1317,23 +1317,23 @@ using Syrofen.SwmmInputBuilder;
         {
             switch (supportType)
             {
-                case SupportElementType.Pollutant:
+                case SupportElementType.PollutantElementManager:
                     return new PollutantSwmmInputAdapter(DynamicDomainDataSet, m_swmmInputFile, this);
-                case SupportElementType.Aquifer:
+                case SupportElementType.AquifersElementManager:
                     return new AquiferSwmmInputAdapter(DynamicDomainDataSet, m_swmmInputFile, this);
-                case SupportElementType.LandUse:
+                case SupportElementType.LandUseElementManager:
                     return new LandUseSwmmInputAdapter(DynamicDomainDataSet, m_swmmInputFile, this);
-                case SupportElementType.StormEvent:
+                case SupportElementType.StormEventElementManager:
                     return new RainfallSwmmInputAdapter(DynamicDomainDataSet, m_swmmInputFile, this,
                                                         RainfallDataMap,
                                                         m_stormEventUsedMap, false);   // dont print uip file
-                case SupportElementType.ControlSet:
+                case SupportElementType.ControlSetElementManager:
                     return new ControlSetInputAdapter(DynamicDomainDataSet, m_swmmInputFile, this);
                 case SupportElementType.PumpCurve:
                     return new PumpCurveInputAdapter(DynamicDomainDataSet, m_swmmInputFile, this);
-                case SupportElementType.Pollutograph:
+                case SupportElementType.PollutographElementManager:
                     return new PollutographSwmmInputAdapter(DynamicDomainDataSet, m_swmmInputFile, this);
-                case SupportElementType.LidControls:
+                case SupportElementType.LIDControl:
                     return new LIDControlInputAdapter(DynamicDomainDataSet, m_swmmInputFile, this, null);
             }
             return null;
@@ -1686,7 +1686,7 @@ using Syrofen.SwmmInputBuilder;
         /// <returns></returns>
         private bool CheckIfStormEventUsed(int stormEventId)
         {
-            ISupportElementManager mgr = DynamicDomainDataSet.SupportElementManager((int)SupportElementType.StormEvent);
+            ISupportElementManager mgr = DynamicDomainDataSet.SupportElementManager((int)SupportElementType.StormEventElementManager);
 
             // The used storm event map is built once, on the first call, and then reused for every
             // storm event.

@@ -471,7 +471,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
         private bool IsDynamicRouting
         {
-            get { return _CurrentRouttingMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWave; }
+            get { return _CurrentRouttingMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWaveType; }
         }
 
         private void BuildTimeCurve()

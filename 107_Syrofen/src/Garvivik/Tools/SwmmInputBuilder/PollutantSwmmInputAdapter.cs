@@ -37,14 +37,14 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		protected override void InitalizeMapsAndFields()
 		{
 			DataManager dManager = new DataManager();
-			dManager.AddEntry( "Pollutant_CoPollutant", SupportElementType.Pollutant, false, DataChunkletType.Bulk );
-			dManager.AddEntry( "Pollutant_IAndIConcentration", SupportElementType.Pollutant, false, DataChunkletType.Bulk );
-			dManager.AddEntry( "Pollutant_GroundWaterConcentration", SupportElementType.Pollutant, false, DataChunkletType.Bulk );
-			dManager.AddEntry( "Pollutant_RainConcentration", SupportElementType.Pollutant, false, DataChunkletType.Bulk );
-			dManager.AddEntry( "PollutantComputationUnits", SupportElementType.Pollutant, false, DataChunkletType.Bulk );
-			dManager.AddEntry( "Pollutant_SnowOnly", SupportElementType.Pollutant, false, DataChunkletType.Bulk );
-			dManager.AddEntry( "Pollutant_PollutantDecayCoefficient", SupportElementType.Pollutant, false, DataChunkletType.Bulk );
-			dManager.AddEntry( "Pollutant_CoFraction", SupportElementType.Pollutant, false, DataChunkletType.Bulk );
+			dManager.AddEntry( "Pollutant_CoPollutant", SupportElementType.PollutantElementManager, false, DataChunkletType.Bulk );
+			dManager.AddEntry( "Pollutant_IAndIConcentration", SupportElementType.PollutantElementManager, false, DataChunkletType.Bulk );
+			dManager.AddEntry( "Pollutant_GroundWaterConcentration", SupportElementType.PollutantElementManager, false, DataChunkletType.Bulk );
+			dManager.AddEntry( "Pollutant_RainConcentration", SupportElementType.PollutantElementManager, false, DataChunkletType.Bulk );
+			dManager.AddEntry( "PollutantComputationUnits", SupportElementType.PollutantElementManager, false, DataChunkletType.Bulk );
+			dManager.AddEntry( "Pollutant_SnowOnly", SupportElementType.PollutantElementManager, false, DataChunkletType.Bulk );
+			dManager.AddEntry( "Pollutant_PollutantDecayCoefficient", SupportElementType.PollutantElementManager, false, DataChunkletType.Bulk );
+			dManager.AddEntry( "Pollutant_CoFraction", SupportElementType.PollutantElementManager, false, DataChunkletType.Bulk );
 			_PollutantData = SwmmDataHelper.Instance.GetDataChunk( dManager );
 		}
 

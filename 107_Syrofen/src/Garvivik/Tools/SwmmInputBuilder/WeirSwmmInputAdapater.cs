@@ -56,7 +56,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 				new SwmmGenericLessThan.SwmmGenericLessThanArgs(
 					"ControlStructureElement_CsCrestElevation",
 					CurrentID,
-					(int)SupportElementType.ControlStructureElement,
+					(int)SupportElementType.ControlStructureElementElementManager,
 					crestElev,
 					"CsWeirStructureType_CsTopElevation",
 					weirTopElev));
@@ -314,75 +314,75 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			var dataManager = new SwmmDataHelper.DataManager();
 
 			dataManager.AddEntry("CsWeirStructureType_CsWeirLength",
-				SupportElementType.ControlStructureElement,
+				SupportElementType.ControlStructureElementElementManager,
 				true,
 				DataChunkletType.Bulk,
 				MessageKeys.ValueMustBeGreaterThanZero);
 
 			dataManager.AddEntry("CsWeirStructureType_CsWeirCoefficient",
-				SupportElementType.ControlStructureElement,
+				SupportElementType.ControlStructureElementElementManager,
 				true,
 				DataChunkletType.Bulk,
 				MessageKeys.ValueMustBeGreaterThanZero);
 
 			dataManager.AddEntry("CsWeirStructureType_CsWeirCanSurcharge",
-				SupportElementType.ControlStructureElement,
+				SupportElementType.ControlStructureElementElementManager,
 				true,
 				DataChunkletType.Bulk);
 
 			dataManager.AddEntry("CsWeirStructureType_CsTopElevation",
-				SupportElementType.ControlStructureElement,
+				SupportElementType.ControlStructureElementElementManager,
 				true,
 				DataChunkletType.Bulk);
 
 			dataManager.AddEntry("CsWeirStructureType_CsSideWeirCoefficient",
-				SupportElementType.ControlStructureElement,
+				SupportElementType.ControlStructureElementElementManager,
 				true,
 				DataChunkletType.Bulk,
 				MessageKeys.ValueMustBeGreaterThanZero);
 
 			dataManager.AddEntry("CsVNotchWeirType_WeirAngle",
-				SupportElementType.ControlStructureElement,
+				SupportElementType.ControlStructureElementElementManager,
 				true,
 				DataChunkletType.Bulk,
 				MessageKeys.ValueMustBeGreaterThanZero);
 
 			dataManager.AddEntry("CsVNotchWeirType_WeirCoefficient",
-				SupportElementType.ControlStructureElement,
+				SupportElementType.ControlStructureElementElementManager,
 				true,
 				DataChunkletType.Bulk,
 				MessageKeys.ValueMustBeGreaterThanZero);
 
 			dataManager.AddEntry("CsTrapezoidalWeirType_WeirEndCoefficient",
-				SupportElementType.ControlStructureElement,
+				SupportElementType.ControlStructureElementElementManager,
 				true,
 				DataChunkletType.Bulk,
 				MessageKeys.ValueMustBeGreaterThanOrEqualToZero);
 
 			dataManager.AddEntry("CsTrapezoidalWeirType_TrapSideSlope",
-				SupportElementType.ControlStructureElement,
+				SupportElementType.ControlStructureElementElementManager,
 				true,
 				DataChunkletType.Bulk,
 				MessageKeys.ValueMustBeGreaterThanOrEqualToZero);
 
 			dataManager.AddEntry("CsStructureWeirType",
-				SupportElementType.ControlStructureElement,
+				SupportElementType.ControlStructureElementElementManager,
 				true,
 				DataChunkletType.Bulk);
 
 			dataManager.AddEntry("CsrRoadSurfaceType",
-				SupportElementType.ControlStructureElement,
+				SupportElementType.ControlStructureElementElementManager,
 				true,
 				DataChunkletType.Bulk);
 
 			dataManager.AddEntry("CsRoadwayWeirType_CsWeirRoadWidth",
-				SupportElementType.ControlStructureElement,
+				SupportElementType.ControlStructureElementElementManager,
 				true,
 				DataChunkletType.Bulk,
 				MessageKeys.ValueMustBeGreaterThanZero);
 
 			dataManager.AddEntry("CsNumberOfContractions",
-				SupportElementType.ControlStructureElement,
+				SupportElementType.ControlStructureElementElementManager,
 				true,
 				DataChunkletType.Bulk);
 

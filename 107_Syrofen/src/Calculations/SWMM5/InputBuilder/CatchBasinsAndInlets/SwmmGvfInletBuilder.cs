@@ -44,21 +44,21 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 		private void InitializeCatalogInletData()
 		{
 			SwmmDataHelper.DataManager catalogInletManager = new SwmmDataHelper.DataManager();
-			catalogInletManager.AddEntry("InletType", SupportElementType.Inlet, false, DataChunkletType.Individual);
-			catalogInletManager.AddEntry("KerbUK_AngleAlpha", SupportElementType.Inlet, false, DataChunkletType.Individual, MessageKeys.Integer_Minimum_Exclusive);
-			catalogInletManager.AddEntry("KerbUK_AngleBeta", SupportElementType.Inlet, false, DataChunkletType.Individual, MessageKeys.Integer_Minimum_Exclusive);
-			catalogInletManager.AddEntry("InletType_GrateWidth", SupportElementType.Inlet, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
-			catalogInletManager.AddEntry("InletType_CurbOpeningHeight", SupportElementType.Inlet, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
-			catalogInletManager.AddEntry("InletType_LocalDepression", SupportElementType.Inlet, false, DataChunkletType.Individual, MessageKeys.Integer_Minimum_Exclusive);
-			catalogInletManager.AddEntry("InletType_DepressionWidth", SupportElementType.Inlet, false, DataChunkletType.Individual, MessageKeys.Integer_Minimum_Exclusive);
-			catalogInletManager.AddEntry("InletType_ThroatAngle", SupportElementType.Inlet, false, DataChunkletType.Individual, MessageKeys.Range_0_to_90);
-			catalogInletManager.AddEntry("GrateType", SupportElementType.Inlet, false, DataChunkletType.Individual);
-			catalogInletManager.AddEntry("CatchBasinGratingType", SupportElementType.Inlet, false, DataChunkletType.Individual);
-			catalogInletManager.AddEntry("GratingUKType_GratingWidth", SupportElementType.Inlet, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
-			catalogInletManager.AddEntry("GratingUKType_GratingLength", SupportElementType.Inlet, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
-			catalogInletManager.AddEntry("DepthCapturedFlowCurveCount", SupportElementType.Inlet, false, DataChunkletType.Individual, MessageKeys.CurveCountMessage);
-			catalogInletManager.AddEntry("DepthCapturedFlowCurve", SupportElementType.Inlet, false, DataChunkletType.Individual);
-			catalogInletManager.AddEntry("SlotType_SlotWidth", SupportElementType.Inlet, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
+			catalogInletManager.AddEntry("InletType", SupportElementType.InletElementManager, false, DataChunkletType.Individual);
+			catalogInletManager.AddEntry("KerbUK_AngleAlpha", SupportElementType.InletElementManager, false, DataChunkletType.Individual, MessageKeys.Integer_Minimum_Exclusive);
+			catalogInletManager.AddEntry("KerbUK_AngleBeta", SupportElementType.InletElementManager, false, DataChunkletType.Individual, MessageKeys.Integer_Minimum_Exclusive);
+			catalogInletManager.AddEntry("InletType_GrateWidth", SupportElementType.InletElementManager, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
+			catalogInletManager.AddEntry("InletType_CurbOpeningHeight", SupportElementType.InletElementManager, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
+			catalogInletManager.AddEntry("InletType_LocalDepression", SupportElementType.InletElementManager, false, DataChunkletType.Individual, MessageKeys.Integer_Minimum_Exclusive);
+			catalogInletManager.AddEntry("InletType_DepressionWidth", SupportElementType.InletElementManager, false, DataChunkletType.Individual, MessageKeys.Integer_Minimum_Exclusive);
+			catalogInletManager.AddEntry("InletType_ThroatAngle", SupportElementType.InletElementManager, false, DataChunkletType.Individual, MessageKeys.Range_0_to_90);
+			catalogInletManager.AddEntry("GrateType", SupportElementType.InletElementManager, false, DataChunkletType.Individual);
+			catalogInletManager.AddEntry("CatchBasinGratingType", SupportElementType.InletElementManager, false, DataChunkletType.Individual);
+			catalogInletManager.AddEntry("GratingUKType_GratingWidth", SupportElementType.InletElementManager, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
+			catalogInletManager.AddEntry("GratingUKType_GratingLength", SupportElementType.InletElementManager, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
+			catalogInletManager.AddEntry("DepthCapturedFlowCurveCount", SupportElementType.InletElementManager, false, DataChunkletType.Individual, MessageKeys.CurveCountMessage);
+			catalogInletManager.AddEntry("DepthCapturedFlowCurve", SupportElementType.InletElementManager, false, DataChunkletType.Individual);
+			catalogInletManager.AddEntry("SlotType_SlotWidth", SupportElementType.InletElementManager, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
 			_CatalogInletData = SwmmDataHelper.Instance.GetDataChunk(catalogInletManager);
 		}
 
@@ -187,7 +187,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 
 			if (catalogInletTypeID > 0)
 			{
-				_GutterBuilder._InletType = (InletType)((DomainDataSetBase)SwmmDataHelper.Instance.DataSet).SupportElementManager((int)SupportElementType.Inlet).SupportElementField("InletType").GetValue(catalogInletTypeID);
+				_GutterBuilder._InletType = (InletType)((DomainDataSetBase)SwmmDataHelper.Instance.DataSet).SupportElementManager((int)SupportElementType.InletElementManager).SupportElementField("InletType").GetValue(catalogInletTypeID);
 			}
 			else //No Catalog Inlet ("Curb numeric")
 			{

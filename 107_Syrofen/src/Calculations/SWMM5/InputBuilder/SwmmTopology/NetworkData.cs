@@ -267,7 +267,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmTopology
     public class NetworkPropertyConnection : NetworkNode
     {
         public NetworkPropertyConnection(int elementID, string label)
-           : base(elementID, label, DomainElementType.NetworkPropertyFile)
+           : base(elementID, label, DomainElementType.PropertyConnectionElementManager)
         {
         }
 

@@ -64,7 +64,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmTopology
             _NodeManagers[(int)SwmmNodeType.Junction] = new SwmmTopologyElementManager();
             _NodeManagers[(int)SwmmNodeType.Outfall] = new SwmmTopologyElementManager();
             _NodeManagers[(int)SwmmNodeType.Divider] = new SwmmTopologyElementManager();
-            _NodeManagers[(int)SwmmNodeType.StorageToOpenFlow] = new SwmmTopologyElementManager();
+            _NodeManagers[(int)SwmmNodeType.Storage] = new SwmmTopologyElementManager();
         }
 
         private void InitializeLinkManagers()

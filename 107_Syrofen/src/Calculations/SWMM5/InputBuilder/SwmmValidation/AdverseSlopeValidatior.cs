@@ -26,7 +26,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
       {
          AdverseSlopeValidatorArgs argsToVailidate = AdverseSlopeArgs;
 
-         if (argsToVailidate.SwmmRoutMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.WAVE)
+         if (argsToVailidate.SwmmRoutMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWaveType)
          {
             return true;
          }

@@ -13,7 +13,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 		{
             // With extended data any inlet type passes; otherwise only full capture passes.
             return CurrentInputFile.SupportsExtendedData ||
-                   (InletTypeEnum)ValidatorArgs.TestValue == InletTypeEnum.FullCapture;
+                   (InletTypeEnum)ValidatorArgs.TestValue == InletTypeEnum.FullCaptureType;
 		}
 	}
 }

@@ -21,7 +21,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
         bool _IsCurrentlyValid;
         private CurveValidatorArgs _CurveValidatorArgs;
 
-        public CurveValidator() : base(MessageKeys.SwmmGenericCollectionValidations, NotificationLevel.Info)
+        public CurveValidator() : base(MessageKeys.SwmmGenericCollectionValidations, NotificationLevel.Information)
         {
         }
 

@@ -18,7 +18,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 
 	public class TrapGutterMustBePairedWithDitchOrGrate : Validator
 	{
-		public TrapGutterMustBePairedWithDitchOrGrate() : base(MessageKeys.CannotUseTrapGutterShapeWithGivenInletType, NotificationLevel.InvalidArgumentException) { }
+		public TrapGutterMustBePairedWithDitchOrGrate() : base(MessageKeys.CannotUseTrapGutterShapeWithGivenInletType, NotificationLevel.Error) { }
 		
 		protected override bool IsValidImpl()
 		{
@@ -26,7 +26,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 
 			// A non-trapezoid gutter always passes. A trapezoid gutter passes only with a storm
 			// grate or ditch inlet.
-			return (trapGutterMustBePairedArgs.GutterShape != GutterShapeTypeEnum.TrapGutterShape ||
+			return (trapGutterMustBePairedArgs.GutterShape != GutterShapeTypeEnum.TrapezoidalGutter ||
 					(trapGutterMustBePairedArgs.InletType == SupportInletTypeEnum.StormGrate || trapGutterMustBePairedArgs.InletType == SupportInletTypeEnum.Ditch));
 		}
 
@@ -135,7 +135,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 	public class CannotBeNegativeValidator : Validator
 	{
 
-		public CannotBeNegativeValidator() : base(MessageKeys.CannotBeNegativeValueAtElement, NotificationLevel.InvalidArgumentException, true) {}
+		public CannotBeNegativeValidator() : base(MessageKeys.CannotBeNegativeValueAtElement, NotificationLevel.Error, true) {}
 		protected override bool IsValidImpl()
 		{
 			// TestValue must be a boxed double or int; any other type, including null, makes the
@@ -160,7 +160,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 	#region TopWidthOverlandFlowValidator
 	public class TopWidthOverlandFlowValidator : Validator
 	{
-		public TopWidthOverlandFlowValidator() : base (MessageKeys.TopWidthValueTooLargeForOverlapFlow, NotificationLevel.InvalidArgumentException, false) {}
+		public TopWidthOverlandFlowValidator() : base (MessageKeys.TopWidthValueTooLargeForOverlapFlow, NotificationLevel.Error, false) {}
 
 		protected override bool IsValidImpl()
 		{
@@ -179,7 +179,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 	#region TopWidthOverlandFlowGreaterZeroValidator
 	public class TopWidthOverlandFlowGreaterZeroValidator : Validator
 	{
-		public TopWidthOverlandFlowGreaterZeroValidator() : base (MessageKeys.TopWidthMustBeGreaterThanZeroForOverlapFlow, NotificationLevel.InvalidArgumentException, false) {}
+		public TopWidthOverlandFlowGreaterZeroValidator() : base (MessageKeys.TopWidthMustBeGreaterThanZeroForOverlapFlow, NotificationLevel.Error, false) {}
 
 		protected override bool IsValidImpl()
 		{
@@ -198,7 +198,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 
 	public class MustBeGreaterThanZeroValidator : Validator
 	{
-		public MustBeGreaterThanZeroValidator() : base(MessageKeys.CannotBeLessThanOrEqualToZero, NotificationLevel.InvalidArgumentException, true) { }
+		public MustBeGreaterThanZeroValidator() : base(MessageKeys.CannotBeLessThanOrEqualToZero, NotificationLevel.Error, true) { }
 		
 		protected override bool IsValidImpl()
 		{
@@ -218,7 +218,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 	
 	public class SwmmSurfaceStorageNotDefinedForInletValidator : Validator
 	{
-		public SwmmSurfaceStorageNotDefinedForInletValidator() : base(MessageKeys.SurfaceStorageNotDefinedForInletValidator, NotificationLevel.InvalidArgumentException) {}
+		public SwmmSurfaceStorageNotDefinedForInletValidator() : base(MessageKeys.SurfaceStorageNotDefinedForInletValidator, NotificationLevel.Error) {}
 		protected override bool IsValidImpl()
 		{
 			// Fails only for NotInlet; every other surface storage type passes.
@@ -236,12 +236,12 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 	
 	public class SwmmDitchMustHaveTrapezoidValidator : Validator
 	{
-		public SwmmDitchMustHaveTrapezoidValidator() : base(MessageKeys.DitchMustBeTrapezoidShape, NotificationLevel.InvalidArgumentException) { }
+		public SwmmDitchMustHaveTrapezoidValidator() : base(MessageKeys.DitchMustBeTrapezoidShape, NotificationLevel.Error) { }
 
 		protected override bool IsValidImpl()
 		{
 			// A ditch passes only with the trapezoid gutter shape.
-			return (GutterShapeTypeEnum)ValidatorArgs.TestValue == GutterShapeTypeEnum.TrapGutterShape;
+			return (GutterShapeTypeEnum)ValidatorArgs.TestValue == GutterShapeTypeEnum.TrapezoidalGutter;
 		}
 
 		protected override IUserNotification GetNotification()
@@ -255,13 +255,13 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 	
 	public class SwmmDoesNotIrregularInterceptGuttersValidator : Validator
 	{
-		public SwmmDoesNotIrregularInterceptGuttersValidator() : base(MessageKeys.IncompatibleGutterTypeAndInlet, NotificationLevel.InvalidArgumentException) {}
+		public SwmmDoesNotIrregularInterceptGuttersValidator() : base(MessageKeys.IncompatibleGutterTypeAndInlet, NotificationLevel.Error) {}
 		
 		protected override bool IsValidImpl()
 		{
 			bool servicesIrregular = (IrregularGutterArgs.InletType == SupportInletTypeEnum.IrregularGrateAndGutter ||
 									  IrregularGutterArgs.InletType == SupportInletTypeEnum.IrregularGutter);
-			bool isShapeIrregular = (IrregularGutterArgs.GutterShape == GutterShapeTypeEnum.IrregularShape);
+			bool isShapeIrregular = (IrregularGutterArgs.GutterShape == GutterShapeTypeEnum.IrregularGutter);
 
 			// Fails only when the gutter shape is irregular and the inlet is not one of the two
 			// irregular inlet types; any other shape passes.
@@ -324,7 +324,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 			: this(MessageKeys.InvalidDependency) { }
 
 		public SwmmInvalidReferenceValidator(MessageKeys message)
-			: base(message, NotificationLevel.InvalidArgumentException, true)
+			: base(message, NotificationLevel.Error, true)
 		{
 
 		}
@@ -380,7 +380,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 	public class SwmmColllectionCountMustBeGreaterThanZero : Validator
 	{
 		public SwmmColllectionCountMustBeGreaterThanZero()
-			: base(MessageKeys.CollectionCountCannotBeLessThanTwo, NotificationLevel.InvalidArgumentException, true) { }
+			: base(MessageKeys.CollectionCountCannotBeLessThanTwo, NotificationLevel.Error, true) { }
 
 		protected override bool IsValidImpl()
 		{
@@ -407,7 +407,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 	
 	public class SwmmPumpLinkConvertedToVirtual : Validator
 	{
-		public SwmmPumpLinkConvertedToVirtual() : base(MessageKeys.PhysicalPumpLinkConvertedToVirtual, NotificationLevel.InvalidInputValue) {}
+		public SwmmPumpLinkConvertedToVirtual() : base(MessageKeys.PhysicalPumpLinkConvertedToVirtual, NotificationLevel.Error) {}
 		
 		protected override IUserNotification GetNotification()
 		{
@@ -431,7 +431,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 		/// </summary>
 		private const double FUZZY = 0.01;
 
-		public SwmmLIDAreaExceedsCatchmentArea() : base(MessageKeys.LIDAreaExceedsSubcatchmentArea, NotificationLevel.InvalidArgumentException) {}
+		public SwmmLIDAreaExceedsCatchmentArea() : base(MessageKeys.LIDAreaExceedsSubcatchmentArea, NotificationLevel.Error) {}
 		
 		protected override bool IsValidImpl()
 		{
@@ -515,7 +515,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 
 	public class SwmmKerbInletAnglesValidator : Validator
 	{
-		public SwmmKerbInletAnglesValidator() : base(MessageKeys.KerbInletNegativeOrSumOfAnglesGreaterThan90Degrees, NotificationLevel.InvalidArgumentException) {}
+		public SwmmKerbInletAnglesValidator() : base(MessageKeys.KerbInletNegativeOrSumOfAnglesGreaterThan90Degrees, NotificationLevel.Error) {}
 
 		protected override bool IsValidImpl()
 		{
@@ -603,7 +603,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 
 	public class SwmmInvalidPercentValueValidator : Validator
 	{
-		public SwmmInvalidPercentValueValidator() : base(MessageKeys.InvalidLIDPercentValue, NotificationLevel.InvalidArgumentException, true) { }
+		public SwmmInvalidPercentValueValidator() : base(MessageKeys.InvalidLIDPercentValue, NotificationLevel.Error, true) { }
 
 		protected override bool IsValidImpl()
 		{
@@ -625,7 +625,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 	
 	public class SwmmLIDImperviousExceed100Percent : Validator
 	{
-		public SwmmLIDImperviousExceed100Percent() : base(MessageKeys.LIDImperviousAreaExceed100Percent, NotificationLevel.InvalidArgumentException) {}
+		public SwmmLIDImperviousExceed100Percent() : base(MessageKeys.LIDImperviousAreaExceed100Percent, NotificationLevel.Error) {}
 		
 		protected override bool IsValidImpl()
 		{
@@ -675,9 +675,9 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 	{
 		private bool _IsInclusive;
 
-		public SwmmGenericLessThan() : base(MessageKeys.ValueSmallerOrEqualToValue, NotificationLevel.InvalidArgumentException, true) { _IsInclusive = true; }
+		public SwmmGenericLessThan() : base(MessageKeys.ValueSmallerOrEqualToValue, NotificationLevel.Error, true) { _IsInclusive = true; }
 
-		public SwmmGenericLessThan(MessageKeys key, bool isInclusive) : base(key, NotificationLevel.InvalidArgumentException, true) { _IsInclusive = isInclusive; }
+		public SwmmGenericLessThan(MessageKeys key, bool isInclusive) : base(key, NotificationLevel.Error, true) { _IsInclusive = isInclusive; }
 
 		protected override bool IsValidImpl()
 		{
@@ -752,7 +752,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 
 	public class SwmmInvalidFractionValueValidator : Validator
 	{
-		public SwmmInvalidFractionValueValidator() : base(MessageKeys.InvalidVolumeFractionValue, NotificationLevel.InvalidArgumentException, true) { }
+		public SwmmInvalidFractionValueValidator() : base(MessageKeys.InvalidVolumeFractionValue, NotificationLevel.Error, true) { }
 
 		protected override bool IsValidImpl()
 		{
@@ -774,7 +774,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 
 	public class SwmmInvalidHorton : Validator
 	{
-		public SwmmInvalidHorton() : base(MessageKeys.HortonDryTimeMustBeLargerThanRecoveryTime, NotificationLevel.InvalidArgumentException) { }
+		public SwmmInvalidHorton() : base(MessageKeys.HortonDryTimeMustBeLargerThanRecoveryTime, NotificationLevel.Error) { }
 
 		protected override bool IsValidImpl()
 		{
@@ -798,7 +798,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 
 	public class SwmmLinkHasStopStructure : Validator
 	{
-		public SwmmLinkHasStopStructure() : base(MessageKeys.StopStructureTargetLinksNotUsed, NotificationLevel.InvalidInputValue) { }
+		public SwmmLinkHasStopStructure() : base(MessageKeys.StopStructureTargetLinksNotUsed, NotificationLevel.Error) { }
 
 		protected override bool IsValidImpl()
 		{
@@ -816,7 +816,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 	#region SwmmValidatePressureFrictionMethod
 	public class SwmmValidatePressureFrictionMethod : Validator
 	{
-		public SwmmValidatePressureFrictionMethod() : base(MessageKeys.BarnesFrictionMethodNotValid, NotificationLevel.InvalidArgumentException) { }
+		public SwmmValidatePressureFrictionMethod() : base(MessageKeys.BarnesFrictionMethodNotValid, NotificationLevel.Error) { }
 
 		protected override bool IsValidImpl()
 		{
@@ -836,7 +836,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 
 	public class SwmmInvalidRoughnessMethods : Validator
 	{
-		public SwmmInvalidRoughnessMethods() : base(MessageKeys.InvalidRoughnessMethod, NotificationLevel.InvalidArgumentException) { }
+		public SwmmInvalidRoughnessMethods() : base(MessageKeys.InvalidRoughnessMethod, NotificationLevel.Error) { }
 
 		protected override bool IsValidImpl()
 		{
@@ -866,7 +866,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 	
 	public class ThroatAngleValidator : Validator
 	{
-		public ThroatAngleValidator() : base(MessageKeys.ThroatAngleMustBeValid, NotificationLevel.InvalidArgumentException) {}
+		public ThroatAngleValidator() : base(MessageKeys.ThroatAngleMustBeValid, NotificationLevel.Error) {}
 
 		protected override bool IsValidImpl()
 		{
@@ -906,7 +906,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 
 	public class DepressedGutterValidatior : Validator
 	{
-		public DepressedGutterValidatior() : base(MessageKeys.CrossSlopeDepressedExceptionMessage, NotificationLevel.InvalidArgumentException) { }
+		public DepressedGutterValidatior() : base(MessageKeys.CrossSlopeDepressedExceptionMessage, NotificationLevel.Error) { }
 
 		protected override bool IsValidImpl()
 		{
@@ -986,7 +986,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 
 	public class GutterStartNodeTypeValidator : Validator
 	{
-		public GutterStartNodeTypeValidator() : base (MessageKeys.MustUseSwmmDomainInletHGLocation, NotificationLevel.InvalidArgumentException) {}
+		public GutterStartNodeTypeValidator() : base (MessageKeys.MustUseSwmmDomainInletHGLocation, NotificationLevel.Error) {}
 
 		protected override bool IsValidImpl()
 		{
@@ -1007,7 +1007,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 
 	public class GutterStopNodeTypeValidator : Validator
 	{
-		public GutterStopNodeTypeValidator() : base(MessageKeys.MustUseSwmmDomainOutfallOrInletHGLocation, NotificationLevel.InvalidArgumentException) {}
+		public GutterStopNodeTypeValidator() : base(MessageKeys.MustUseSwmmDomainOutfallOrInletHGLocation, NotificationLevel.Error) {}
 
 		protected override bool IsValidImpl()
 		{
@@ -1028,7 +1028,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 
 	public class ChannelStartStopNodeTypeValidator : Validator
 	{
-		public ChannelStartStopNodeTypeValidator() : base(MessageKeys.MustHaveConstantDownstreamFlow, NotificationLevel.InvalidArgumentException) {}
+		public ChannelStartStopNodeTypeValidator() : base(MessageKeys.MustHaveConstantDownstreamFlow, NotificationLevel.Error) {}
 		
 		protected override bool IsValidImpl()
 		{
@@ -1047,7 +1047,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 
 	public class TrapezoidalChannelAreaTooSmall : Validator
 	{
-		public TrapezoidalChannelAreaTooSmall() : base(MessageKeys.TrapezoidalCases16, NotificationLevel.InvalidArgumentException, false) {}
+		public TrapezoidalChannelAreaTooSmall() : base(MessageKeys.TrapezoidalCases16, NotificationLevel.Error, false) {}
 	
 		protected override bool IsValidImpl()
 		{

@@ -14,7 +14,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
         {
             // Export files get the export message, and every other file type gets the compute
             // message.
-            string languageKey = CurrentInputFile.SwmmFileType == SwmmInputFile.SwmmFileTypes.ExportInput ?
+            string languageKey = CurrentInputFile.SwmmFileType == SwmmInputFile.SwmmFileTypeEnum.ExportFile ?
                 "SwmmEpaExportBlurb" : "SwmmEpaComputeBlurb";
             return NewUserNotificationWithSingleParameter(-1, -1, languageKey);
         }

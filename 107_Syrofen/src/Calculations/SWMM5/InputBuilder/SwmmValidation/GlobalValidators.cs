@@ -16,7 +16,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 
     public class GlobalStormEventValidator : GlobalValidator
     {
-        public GlobalStormEventValidator() : base(MessageKeys.DmwGlobalRainfall, NotificationLevel.Info)
+        public GlobalStormEventValidator() : base(MessageKeys.DmwGlobalRainfall, NotificationLevel.Information)
         {
         }
     }

@@ -22,7 +22,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
       /// </summary>
       protected override bool IsValidImpl()
       {
-         if (StartConduitArgs.SwmmRouteMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.WAVE)
+         if (StartConduitArgs.SwmmRouteMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWaveType)
          {
             return true;
          }
@@ -31,7 +31,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
 
          // GetTargetNode returns null when the target ID is not in the map, which would throw
          // here.
-         return (startNode.DomType == DomainElementType.PondRoutingPond ||
+         return (startNode.DomType == DomainElementType.PondElementManager ||
                  (startNode.HasATarget && (startNode.GetTargetNode().DomType == DomainElementType.IdahoJunctionElementManager))
                 );
       }

@@ -126,8 +126,8 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
             _Instance.Add(new AdverseSlopeValidatior());
             // Global validators take no duplicate-processing flag here. Their level is fixed by
             // what is passed at registration.
-            _Instance.Add(new GlobalValidator(MessageKeys.swmFlapGateEntrance, NotificationLevel.Posted));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntranceCrumbled, NotificationLevel.Posted, false));
+            _Instance.Add(new GlobalValidator(MessageKeys.swmFlapGateEntrance, NotificationLevel.Information));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntranceCrumbled, NotificationLevel.Information, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntranceRounded, NotificationLevel.Warning, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntranceGradually, NotificationLevel.Warning, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntranceRadiused, NotificationLevel.Error, false));
@@ -149,7 +149,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
             _Instance.Add(new GlobalValidator(MessageKeys.IncomingSwmmMaxDepthLessThanSFDepth, NotificationLevel.Error));
             _Instance.Add(new GlobalValidator(MessageKeys.CatchmentOutletNotSwmmGutter, NotificationLevel.Warning));
             _Instance.Add(new GlobalValidator(MessageKeys.swmNoInletDefined, NotificationLevel.Error));
-            _Instance.Add(new GlobalValidator(MessageKeys.swmDropStructure_Orifice_Storage_Junction, NotificationLevel.Posted));
+            _Instance.Add(new GlobalValidator(MessageKeys.swmDropStructure_Orifice_Storage_Junction, NotificationLevel.Information));
             _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMInitBasePipeNotConnectedToHydro, NotificationLevel.Warning, false));
 
             _Instance.Add(new TrapezoidalChannelAreaTooSmall());
@@ -179,9 +179,9 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
             _Instance.Add(new RecRoundChannelValidator());
             _Instance.Add(new RecTriangChannelValidator());
             _Instance.Add(new HeadlossTypeValidator());
-            _Instance.Add(new GlobalValidator(MessageKeys.SWMMPipeTransectFlow, NotificationLevel.Posted));
-            _Instance.Add(new GlobalValidator(MessageKeys.swmDivertLinkBetweenElements, NotificationLevel.Posted));
-            _Instance.Add(new GlobalValidator(MessageKeys.SwmmLastBasinSlopeNotZeroValidatorV2, NotificationLevel.Posted));
+            _Instance.Add(new GlobalValidator(MessageKeys.SWMMPipeTransectFlow, NotificationLevel.Information));
+            _Instance.Add(new GlobalValidator(MessageKeys.swmDivertLinkBetweenElements, NotificationLevel.Information));
+            _Instance.Add(new GlobalValidator(MessageKeys.SwmmLastBasinSlopeNotZeroValidatorV2, NotificationLevel.Information));
             _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMSubNetPartition, 
                 NotificationLevel.Error, false));
  
@@ -213,11 +213,11 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmFloodingOccuredAtJunction, NotificationLevel.Error, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMPipeInvertElevImproperlyDef, NotificationLevel.Warning, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmOrificeExposed, NotificationLevel.Error, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmStorageWithInfiltration, NotificationLevel.Posted, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmStorageWithInfiltration, NotificationLevel.Information, false));
             _Instance.Add(new ValidatorGenericWithOneParameter(MessageKeys.swmNoMatchingLink, NotificationLevel.Warning, true));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmComputedLowNormalPipeDepth, NotificationLevel.Posted, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmCurrentCurbInletTroughCrossSectionID, NotificationLevel.Posted, false));
-            _Instance.Add(new ValidatorGeneric(MessageKeys.swmCurrentCurbInletTroughInletInvertID, NotificationLevel.Posted, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmComputedLowNormalPipeDepth, NotificationLevel.Information, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmCurrentCurbInletTroughCrossSectionID, NotificationLevel.Information, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmCurrentCurbInletTroughInletInvertID, NotificationLevel.Information, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmUDFRegressionAnalysis, NotificationLevel.Error, false));
             _Instance.Add(new SWMMStartControlStructureStartNodeValidator());
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmLowMinimumSubsurfaceNode2, NotificationLevel.Error, false));
@@ -226,7 +226,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
             _Instance.Add(new ValidatorGenericWithOneParameter(MessageKeys.swmNoMatchingLinkTransect, NotificationLevel.Error, true));
 
             _Instance.Add(new TractiveStressEpaValidator());
-            _Instance.Add(new GlobalEpaBentleyValidator(MessageKeys.SWMMStorageElementValidation, NotificationLevel.Posted));
+            _Instance.Add(new GlobalEpaBentleyValidator(MessageKeys.SWMMStorageElementValidation, NotificationLevel.Information));
             _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMPondedGradeLine, NotificationLevel.Error, false));
 
             _Instance.Add(new ValidatorGeneric(MessageKeys.EpaSwmmPipeSizingIncrementError, NotificationLevel.Warning, false));

@@ -21,8 +21,8 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
             if (conduitid.HasValue)
             {
                 DomainElementType conDomType = SwmmDataHelper.Instance.GetDomainElementTypeForID(conduitid.Value);
-                return (conDomType != DomainElementType.StormSewersTap &&
-                          conDomType != DomainElementType.StormSewersLink);
+                return (conDomType != DomainElementType.TapNodeElementManager &&
+                          conDomType != DomainElementType.ConduitElementManager);
             }
             else
                 return true;
