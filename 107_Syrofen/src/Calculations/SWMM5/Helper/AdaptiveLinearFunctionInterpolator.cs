@@ -59,7 +59,7 @@ namespace Syrofen.Calculations.SWMM5.Helper
         private Curve CreateCurveFromTwoPoints(double minX, double minY, double maxX, double maxY)
         {
             // Both axes are tagged as feet.
-            Curve newCurve = new Curve(Syrofen.Support.Units.UnitName.ft, Syrofen.Support.Units.UnitName.ft);
+            Curve newCurve = new Curve(Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet, Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet);
             newCurve.AddPoint(minX, minY);
             newCurve.AddPoint(maxX, maxY);
             return newCurve;

@@ -15,24 +15,24 @@ namespace Syrofen.Calculations.SWMM5.Helper
             FindStatus status = CurrentCurve.FindBoundingIndex(x, out lowIndex, out highIndex);
             switch (status)
             {
-                case FindStatus.Inside:
+                case FindStatus.Bounded:
                     {
                         return SolveForY(CurrentCurve[lowIndex],CurrentCurve[highIndex],x);
                     }
                 // Past the top of the curve the lower bracketing point's Y is returned, which
                 // holds the value flat.
-                case FindStatus.OutsideLimit:
+                case FindStatus.Post:
                     {
                         //no guarentee which limit it's closer to, but always use the lowest Y value
                         return CurrentCurve[lowIndex].Y;
                     }
                 // Below the first point, and for a bad bracket, the result is zero rather than an
                 // extrapolated value.
-                case FindStatus.OutsideLow:
+                case FindStatus.Pre:
                     {
                         return 0;
                     }
-                case FindStatus.InvalidBracket:
+                case FindStatus.NotFound:
                     {
                         return 0;
                     }

@@ -44,8 +44,8 @@ namespace Syrofen.Calculations.SWMM5.Support
       {
          var funcType = (WashoffFunctEnum)collection.GetValue("WashoffFunct", index);
          var pollut = (int?)collection.GetValue("WashoffCollection_WashoffPollutant", index);
-         var cleanEff = (double)collection.GetValue("WashoffCollection_WashoffCleaningEff", index, UnitConversionManager.UnitIndex.UnitIndexfee);
-         var removalEff = (double)collection.GetValue("WashoffCollection_WashoffRemovalEff", index, UnitConversionManager.UnitIndex.UnitIndexfee);
+         var cleanEff = (double)collection.GetValue("WashoffCollection_WashoffCleaningEff", index, UnitConversionManager.UnitIndex.PercentPercent);
+         var removalEff = (double)collection.GetValue("WashoffCollection_WashoffRemovalEff", index, UnitConversionManager.UnitIndex.PercentPercent);
          var washoffCoeff = (double)collection.GetValue("WashoffCollection_WashoffCoeff", index);
          var washoffExp = (double)collection.GetValue("WashoffCollection_WashoffExp", index);
          switch (funcType)

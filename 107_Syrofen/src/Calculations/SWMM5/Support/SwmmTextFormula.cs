@@ -190,9 +190,9 @@ namespace Syrofen.Calculations.SWMM5.Support
       {
          switch (flowUnitIndex)
          {
-            case UnitConversionManager.UnitIndex.UnitIndexCms:
-            case UnitConversionManager.UnitIndex.UnitIndexLpd:
-            case UnitConversionManager.UnitIndex.UnitIndexMld:
+            case UnitConversionManager.UnitIndex.CubicMetersPerSecond:
+            case UnitConversionManager.UnitIndex.LitersPerSecond:
+            case UnitConversionManager.UnitIndex.MegaLitersPerDay:
                return UnitConversionManager.UnitSystemIndex.Si;
             default:
                return UnitConversionManager.UnitSystemIndex.UsCustomary;

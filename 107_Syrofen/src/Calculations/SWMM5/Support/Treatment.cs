@@ -59,9 +59,9 @@ namespace Syrofen.Calculations.SWMM5.Support
       {
          switch (flowUnitIndex)
          {
-            case UnitConversionManager.UnitIndex.UnitIndexCms:
-            case UnitConversionManager.UnitIndex.UnitIndexLpd:
-            case UnitConversionManager.UnitIndex.UnitIndexMld:
+            case UnitConversionManager.UnitIndex.CubicMetersPerSecond:
+            case UnitConversionManager.UnitIndex.LitersPerSecond:
+            case UnitConversionManager.UnitIndex.MegaLitersPerDay:
                return siUnit;
             default:
                return usUnit;

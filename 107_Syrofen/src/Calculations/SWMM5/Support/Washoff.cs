@@ -32,11 +32,11 @@ namespace Syrofen.Calculations.SWMM5.Support
             {
                 case UnitConversionManager.UnitIndex.CubicMetersPerSecond:
                 case UnitConversionManager.UnitIndex.LitersPerSecond:
-                case UnitConversionManager.UnitIndex.MEGALITERSPERDAY:
+                case UnitConversionManager.UnitIndex.MegaLitersPerDay:
                     return UnitConversionManager.UnitSystemIndex.Si;
 
                 default:
-                    return UnitConversionManager.UnitSystemIndex.US_CUSTOMARY;
+                    return UnitConversionManager.UnitSystemIndex.UsCustomary;
             }
         }
 
