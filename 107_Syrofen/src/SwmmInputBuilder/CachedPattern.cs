@@ -270,7 +270,7 @@ namespace Syrofen.SwmmInputBuilder
                 double timeDelta = HourlyCurve[i + 1].X - HourlyCurve[i].X;
                 if (timeDelta < 0)
                 {
-                    SwmmValidatorLibrary.Instance[MessageKeys.SWMM_downloadTimePatterns_NotAllPointsPositive].ApplyUserNotificationWithoutValidating(_ElementID, MessageSettings_Interval.MsgID_forStormSewer, new string[] { });
+                    SwmmValidatorLibrary.Instance[MessageKeys.SWMM_downloadTimePatterns_NotAllPointsPositive].ApplyUserNotificationWithoutValidating(_ElementID, (int)Syrofen.Domain.SupportElementType.PatternElementManager, new string[] { });
                     return null;
                 }
 

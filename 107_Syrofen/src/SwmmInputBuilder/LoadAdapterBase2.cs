@@ -74,7 +74,7 @@ namespace Syrofen.SwmmInputBuilder
             _BaseDate = (DateTime) dateTimeMarker;
 
             DurationTypeEnum durationType = (DurationTypeEnum) SwmmDataHelper.Instance.GetCalcOptionsValue( "DurationType" );
-            if( durationType == DurationTypeEnum.Hours )
+            if( durationType == DurationTypeEnum.UserDefinedDuration )
             {
                 double secondsValue = (double) SwmmDataHelper.Instance.GetCalcOptionsValue( "EpsType_Duration" );
                 _DurationInHours = Unit.Hours.ConvertFrom( secondsValue, Unit.Seconds );
@@ -236,7 +236,7 @@ namespace Syrofen.SwmmInputBuilder
                 {
                     //this is a substitute for not being able to report pattern errors -- because Pattern wasn't accessible
                     //instead of reporting on the pattern, report on the element that used the pattern
-                    SwmmValidatorLibrary.Instance[MessageKeys.ElementCouldNotFindPattern].ApplyUserNotificationWithoutValidating( new ValidatorArgs( "", _CurrentElementID, (int) _DomType ) );
+                    SwmmValidatorLibrary.Instance[MessageKeys.ElementCouldNotFindPattern].ApplyUserNotificationWithoutValidating( new ValidatorArgs( "", _CurrentElementID, (int) _DomType, null ) );
                 }
             }
 

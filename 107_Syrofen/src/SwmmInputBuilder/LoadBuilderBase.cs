@@ -368,7 +368,7 @@ namespace Syrofen.SwmmInputBuilder
             {
                 //this is a substitute for not being able to report hydrograph errors directly
                 //instead, report on the element that used the hydrograph
-                SwmmValidatorLibrary.Instance[MessageKeys.ElementHydrographMissingWithID].ApplyUserNotificationWithoutValidating( new ValidatorArgs( LoadCollectionName, _CurrentElementID, (int) _CurrentDomType ) );
+                SwmmValidatorLibrary.Instance[MessageKeys.ElementHydrographMissingWithID].ApplyUserNotificationWithoutValidating( new ValidatorArgs( LoadCollectionName, _CurrentElementID, (int) _CurrentDomType, null ) );
             }
         }
         #endregion

@@ -157,7 +157,7 @@ namespace Syrofen.SwmmInputBuilder
             // is added.
             if (_RunoffLoadBuilder != null && _RunoffLoadBuilder.HasNonEpaCatchmentLoads(_CurrentID))
             {
-                SanitaryLoadsManagerEntry nonEpaCatchmentLoad = new SanitaryLoadsManagerEntry(LoadDefinitionEnum.Hydrograph);
+                SanitaryLoadsManagerEntry nonEpaCatchmentLoad = new SanitaryLoadsManagerEntry(LoadDefinitionEnum.SanitaryHydrographType);
                 nonEpaCatchmentLoad.Hydrograph = _RunoffLoadBuilder.GetHydrographLoadsForNode(_CurrentID);
                 this._Hydrographs.Add(nonEpaCatchmentLoad);
             }
@@ -165,7 +165,7 @@ namespace Syrofen.SwmmInputBuilder
 
         private void ConvertPatternEntryToHydrograph(SanitaryLoadsManagerEntry patternEntry)
         {
-            SanitaryLoadsManagerEntry hydrographEntry = new SanitaryLoadsManagerEntry(LoadDefinitionEnum.Hydrograph);
+            SanitaryLoadsManagerEntry hydrographEntry = new SanitaryLoadsManagerEntry(LoadDefinitionEnum.SanitaryHydrographType);
             CachedPattern cachedPattern = PatternReader.Instance.BuildPattern(patternEntry.PatternID.Value);
 
             // The pattern is expanded over the whole simulation, from its start time for
@@ -179,7 +179,7 @@ namespace Syrofen.SwmmInputBuilder
             ICurve curve = new Curve(default(UnitConversionManager.UnitIndex), default(UnitConversionManager.UnitIndex));
             curve.AddPoint(0, this._CurrentFixedLoad);
             curve.AddPoint(SwmmDataHelper.Instance.SimData.DurationInHours, this._CurrentFixedLoad);
-            SanitaryLoadsManagerEntry hydrographEntry = new SanitaryLoadsManagerEntry(LoadDefinitionEnum.Hydrograph);
+            SanitaryLoadsManagerEntry hydrographEntry = new SanitaryLoadsManagerEntry(LoadDefinitionEnum.SanitaryHydrographType);
             hydrographEntry.Hydrograph = curve;
             this._Hydrographs.Add(hydrographEntry);
 

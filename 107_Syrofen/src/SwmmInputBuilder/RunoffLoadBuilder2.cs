@@ -52,7 +52,7 @@ namespace Syrofen.SwmmInputBuilder
         private ICurve GetHydrographForCatchmentID(int catchmentID)
         {
             object[] hydData = _CatchmentCalculator.CatchmentOutputReader.GetCatchmentHydrograph(catchmentID, _ScenarioID);
-            return new Curve((double[])hydData[0], (double[])hydData[1], Support.Units.UnitConversionManager.UnitIndex.CubicMetersPerSecond, Support.Units.UnitConversionManager.UnitIndex.Time);
+            return new Curve((double[])hydData[0], (double[])hydData[1], Support.Units.UnitConversionManager.UnitIndex.CubicMetersPerSecond, Support.Units.UnitConversionManager.UnitIndex.Hours);
         }
     }
 }

@@ -32,7 +32,7 @@ namespace Syrofen.SwmmInputBuilder
         /// </summary>
         protected override void ApplyLoadForLoadType(int loadType)
         {
-            if (loadType == (int)InflowType.Constant)
+            if (loadType == (int)InflowTypeEnum.FixedLoadType)
             {
                 double fixedLoad = (double)_FixedLoadField.GetValue(CurrentIndex);
                 ApplyFixedLoad(fixedLoad);
@@ -44,7 +44,7 @@ namespace Syrofen.SwmmInputBuilder
 
         protected override bool IsPatternType(int loadType)
         {
-            return loadType == (int)InflowType.Pattern;
+            return loadType == (int)InflowTypeEnum.InflowPatternType;
         }
 
         /// <summary>
@@ -63,7 +63,7 @@ namespace Syrofen.SwmmInputBuilder
 
         protected override bool IsHydrograph(int loadType)
         {
-            return loadType == (int)InflowType.Hydrograph;
+            return loadType == (int)InflowTypeEnum.HydrographLoadType;
         }
 
         protected override string HydrographIndex

@@ -82,7 +82,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			_StartNodeDictionary = _StartNodeField.GetValues();
 			_StopNodeDictionary = _StopNodeField.GetValues();
 			_infTypeDictionary = _infTypeField.GetValues();
-			((IUnitizedField)_infLoadField).WorkingUnitIndex = _UnitSystem == UnitConversionManager.UnitSystemIndex.U_SI ?  UnitConversionManager.UnitIndex.LitersPerSecond :  UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+			((IUnitizedField)_infLoadField).WorkingUnitIndex = _UnitSystem == UnitConversionManager.UnitSystemIndex.Si ?  UnitConversionManager.UnitIndex.LitersPerSecond :  UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 			_infLoadDictionary = _infLoadField.GetValues();
 		}
 
