@@ -179,7 +179,7 @@ namespace Syrofen.Calculations.SWMM5.Support
 
       protected Unit UnitFromFlowUnit(UnitConversionManager.UnitIndex flowUnitIndex, Unit siUnit, Unit usUnit)
       {
-         return (UnitSystemFromFlowUnit(flowUnitIndex) == UnitConversionManager.UnitSystemIndex.UnitSystemSI) ? siUnit : usUnit;
+         return (UnitSystemFromFlowUnit(flowUnitIndex) == UnitConversionManager.UnitSystemIndex.Si) ? siUnit : usUnit;
       }
 
       /// <summary>
@@ -190,12 +190,12 @@ namespace Syrofen.Calculations.SWMM5.Support
       {
          switch (flowUnitIndex)
          {
-            case UnitConversionManager.UnitIndex.UnitIndexCms:
-            case UnitConversionManager.UnitIndex.UnitIndexLpd:
-            case UnitConversionManager.UnitIndex.UnitIndexMld:
-               return UnitConversionManager.UnitSystemIndex.UnitSystemSI;
+            case UnitConversionManager.UnitIndex.CubicMetersPerSecond:
+            case UnitConversionManager.UnitIndex.LitersPerSecond:
+            case UnitConversionManager.UnitIndex.MegaLitersPerDay:
+               return UnitConversionManager.UnitSystemIndex.Si;
             default:
-               return UnitConversionManager.UnitSystemIndex.UnitSystemUS;
+               return UnitConversionManager.UnitSystemIndex.UsCustomary;
          }
       }
 

@@ -2,16 +2,13 @@ using System;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain;
-using Syrofen.Domain.Support;
-using Syrofen.Domain.Support.Dynamic;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Wh = Syrofen.Framework.Warnings.WarningHandler;
 using SupportCommon = Syrofen.Calculations.SWMM5.InputBuilder;
 using Syrofen.Calculations.SWMM5.InputBuilder;
 using Syrofen.SwmmInputBuilder;
 using System.Globalization;
-using Syrofen.SwmmInputBuilder.SwmmDataHelper;
+using static Syrofen.SwmmInputBuilder.SwmmDataHelper;
 
 namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 {
@@ -40,14 +37,14 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		protected override void InitalizeMapsAndFields()
 		{
 			DataManager dManager = new DataManager();
-			dManager.AddEntry( "Pollutant_CoPollutant", SupportElementType.Pollutant, false, DataChunkletType.Bulk );
-			dManager.AddEntry( "Pollutant_IAndIConcentration", SupportElementType.Pollutant, false, DataChunkletType.Bulk );
-			dManager.AddEntry( "Pollutant_GroundWaterConcentration", SupportElementType.Pollutant, false, DataChunkletType.Bulk );
-			dManager.AddEntry( "Pollutant_RainConcentration", SupportElementType.Pollutant, false, DataChunkletType.Bulk );
-			dManager.AddEntry( "PollutantComputationUnits", SupportElementType.Pollutant, false, DataChunkletType.Bulk );
-			dManager.AddEntry( "Pollutant_SnowOnly", SupportElementType.Pollutant, false, DataChunkletType.Bulk );
-			dManager.AddEntry( "Pollutant_PollutantDecayCoefficient", SupportElementType.Pollutant, false, DataChunkletType.Bulk );
-			dManager.AddEntry( "Pollutant_CoFraction", SupportElementType.Pollutant, false, DataChunkletType.Bulk );
+			dManager.AddEntry( "Pollutant_CoPollutant", SupportElementType.PollutantElementManager, false, DataChunkletType.Bulk );
+			dManager.AddEntry( "Pollutant_IAndIConcentration", SupportElementType.PollutantElementManager, false, DataChunkletType.Bulk );
+			dManager.AddEntry( "Pollutant_GroundWaterConcentration", SupportElementType.PollutantElementManager, false, DataChunkletType.Bulk );
+			dManager.AddEntry( "Pollutant_RainConcentration", SupportElementType.PollutantElementManager, false, DataChunkletType.Bulk );
+			dManager.AddEntry( "PollutantComputationUnits", SupportElementType.PollutantElementManager, false, DataChunkletType.Bulk );
+			dManager.AddEntry( "Pollutant_SnowOnly", SupportElementType.PollutantElementManager, false, DataChunkletType.Bulk );
+			dManager.AddEntry( "Pollutant_PollutantDecayCoefficient", SupportElementType.PollutantElementManager, false, DataChunkletType.Bulk );
+			dManager.AddEntry( "Pollutant_CoFraction", SupportElementType.PollutantElementManager, false, DataChunkletType.Bulk );
 			_PollutantData = SwmmDataHelper.Instance.GetDataChunk( dManager );
 		}
 

@@ -13,6 +13,7 @@ using Syrofen.SwmmInputBuilder;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 
+using SupportInletTypeEnum = Syrofen.Domain.LibraryObjects.InletType;
 namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 {
 	/// <summary>
@@ -43,21 +44,21 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 		private void InitializeCatalogInletData()
 		{
 			SwmmDataHelper.DataManager catalogInletManager = new SwmmDataHelper.DataManager();
-			catalogInletManager.AddEntry("InletType", SupportElementType.Inlet, false, DataChunkletType.Individual);
-			catalogInletManager.AddEntry("KerbUK_AngleAlpha", SupportElementType.Inlet, false, DataChunkletType.Individual, MessageKeys.Integer_Minimum_Exclusive);
-			catalogInletManager.AddEntry("KerbUK_AngleBeta", SupportElementType.Inlet, false, DataChunkletType.Individual, MessageKeys.Integer_Minimum_Exclusive);
-			catalogInletManager.AddEntry("InletType_GrateWidth", SupportElementType.Inlet, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
-			catalogInletManager.AddEntry("InletType_CurbOpeningHeight", SupportElementType.Inlet, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
-			catalogInletManager.AddEntry("InletType_LocalDepression", SupportElementType.Inlet, false, DataChunkletType.Individual, MessageKeys.Integer_Minimum_Exclusive);
-			catalogInletManager.AddEntry("InletType_DepressionWidth", SupportElementType.Inlet, false, DataChunkletType.Individual, MessageKeys.Integer_Minimum_Exclusive);
-			catalogInletManager.AddEntry("InletType_ThroatAngle", SupportElementType.Inlet, false, DataChunkletType.Individual, MessageKeys.Range_0_to_90);
-			catalogInletManager.AddEntry("GrateType", SupportElementType.Inlet, false, DataChunkletType.Individual);
-			catalogInletManager.AddEntry("CatchBasinGratingType", SupportElementType.Inlet, false, DataChunkletType.Individual);
-			catalogInletManager.AddEntry("GratingUKType_GratingWidth", SupportElementType.Inlet, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
-			catalogInletManager.AddEntry("GratingUKType_GratingLength", SupportElementType.Inlet, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
-			catalogInletManager.AddEntry("DepthCapturedFlowCurveCount", SupportElementType.Inlet, false, DataChunkletType.Individual, MessageKeys.CurveCountMessage);
-			catalogInletManager.AddEntry("DepthCapturedFlowCurve", SupportElementType.Inlet, false, DataChunkletType.Individual);
-			catalogInletManager.AddEntry("SlotType_SlotWidth", SupportElementType.Inlet, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
+			catalogInletManager.AddEntry("InletType", SupportElementType.InletElementManager, false, DataChunkletType.Individual);
+			catalogInletManager.AddEntry("KerbUK_AngleAlpha", SupportElementType.InletElementManager, false, DataChunkletType.Individual, MessageKeys.Integer_Minimum_Exclusive);
+			catalogInletManager.AddEntry("KerbUK_AngleBeta", SupportElementType.InletElementManager, false, DataChunkletType.Individual, MessageKeys.Integer_Minimum_Exclusive);
+			catalogInletManager.AddEntry("InletType_GrateWidth", SupportElementType.InletElementManager, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
+			catalogInletManager.AddEntry("InletType_CurbOpeningHeight", SupportElementType.InletElementManager, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
+			catalogInletManager.AddEntry("InletType_LocalDepression", SupportElementType.InletElementManager, false, DataChunkletType.Individual, MessageKeys.Integer_Minimum_Exclusive);
+			catalogInletManager.AddEntry("InletType_DepressionWidth", SupportElementType.InletElementManager, false, DataChunkletType.Individual, MessageKeys.Integer_Minimum_Exclusive);
+			catalogInletManager.AddEntry("InletType_ThroatAngle", SupportElementType.InletElementManager, false, DataChunkletType.Individual, MessageKeys.Range_0_to_90);
+			catalogInletManager.AddEntry("GrateType", SupportElementType.InletElementManager, false, DataChunkletType.Individual);
+			catalogInletManager.AddEntry("CatchBasinGratingType", SupportElementType.InletElementManager, false, DataChunkletType.Individual);
+			catalogInletManager.AddEntry("GratingUKType_GratingWidth", SupportElementType.InletElementManager, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
+			catalogInletManager.AddEntry("GratingUKType_GratingLength", SupportElementType.InletElementManager, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
+			catalogInletManager.AddEntry("DepthCapturedFlowCurveCount", SupportElementType.InletElementManager, false, DataChunkletType.Individual, MessageKeys.CurveCountMessage);
+			catalogInletManager.AddEntry("DepthCapturedFlowCurve", SupportElementType.InletElementManager, false, DataChunkletType.Individual);
+			catalogInletManager.AddEntry("SlotType_SlotWidth", SupportElementType.InletElementManager, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
 			_CatalogInletData = SwmmDataHelper.Instance.GetDataChunk(catalogInletManager);
 		}
 
@@ -186,20 +187,20 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 
 			if (catalogInletTypeID > 0)
 			{
-				_GutterBuilder._InletType = (InletType)((DomainDataSetBase)SwmmDataHelper.Instance.DataSet).SupportElementManager((int)SupportElementType.Inlet).SupportElementField("InletType").GetValue(catalogInletTypeID);
+				_GutterBuilder._InletType = (InletType)((DomainDataSetBase)SwmmDataHelper.Instance.DataSet).SupportElementManager((int)SupportElementType.InletElementManager).SupportElementField("InletType").GetValue(catalogInletTypeID);
 			}
 			else //No Catalog Inlet ("Curb numeric")
 			{
 				_GutterBuilder._InletType = InletType.CurbNumeric;
 			}
 
-			InletLocationEnum inletLocation = (InletLocationEnum)_CatchBasinData.GetValue("InletLocation", _CatchBasinID);
+			InletLocation inletLocation = (InletLocation)_CatchBasinData.GetValue("InletLocation", _CatchBasinID);
 			_GutterBuilder._InletLocation = inletLocation;
 			// A sag inlet gets a longitudinal slope of 0.0001 in place of the gutter's value,
 			// keeping a small non-zero slope for the solver. The gutter data is applied after
 			// this, so the value holds only if the gutter builder leaves GutterLongSlope
 			// unchanged.
-			if (inletLocation == InletLocationEnum.Sag)
+			if (inletLocation == InletLocation.InSag)
 			{
 				_Inlet.InletLoc = InletLoc.Sag;
 				if (_Inlet.InterceptGutter != null)
@@ -207,7 +208,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 					_Inlet.InterceptGutter.GutterLongSlope = 0.0001;
 				}
 			}
-			else if (inletLocation == InletLocationEnum.OnGrade)
+			else if (inletLocation == InletLocation.OnGrade)
 			{
 				_Inlet.InletLoc = InletLoc.OnGrade;
 			}
@@ -292,7 +293,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 					ValidateDitchBottomWidthVersusGrateWidth();
 					break;
 
-				case SupportInletTypeEnum.DepthV_Q:
+				case SupportInletTypeEnum.DepthCapturedFlow:
 					_Inlet.InletType = 6;
 					SetDepthFlowCurve();
 					break;
