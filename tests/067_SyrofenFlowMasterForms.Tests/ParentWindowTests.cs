@@ -183,7 +183,7 @@ namespace Syrofen.FlowMaster.Forms.Tests
             // A project of an older release: a Jet file made by the product's data source (as the
             // converter's tests, 196, make one), with one worksheet.
             Directory.CreateDirectory(userData);
-            string mdb = Path.Combine(userData, "Legacy.mdb");
+            string mdb = Path.Combine(userData, Path.GetFileName(userData) + ".mdb"); // the converted copy goes to the temporary folder under this name
             FlowMasterDataSource source = new FlowMasterDataSource();
             source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Jet4pt0);
             source.SetConnectionProperty(ConnectionProperty.FileName, mdb);
