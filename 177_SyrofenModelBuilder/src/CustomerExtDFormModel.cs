@@ -6,7 +6,7 @@ namespace Syrofen.ModelBuilder
     /// <summary>
     /// Table form for the external data view, with no extra parts passed to the base form.
     /// </summary>
-    public class CustomerExtDFormModel : FlexTableFormModel
+    public class CustomerExtDFormModel : Syrofen.Framework.Windows.Forms.Application.FlexTableFormModel
     {
         private IApplicationModel m_applicationModel;
         private CustomerExtDEditorModel m_editorModel;

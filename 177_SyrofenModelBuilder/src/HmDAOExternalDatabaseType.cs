@@ -4,7 +4,7 @@ using System.Data;
 using System.IO;
 
 using Syrofen.Domain;
-using Syrofen.Domain.AceDaoInterop;
+using Syrofen.Domain.DaoInterop;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.ModelBuilder.Support;
@@ -207,7 +207,7 @@ namespace Syrofen.ModelBuilder
                 }
                 catch (Exception e)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Info, this, "WriteOutFieldValues", e);
+                    TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "WriteOutFieldValues", e);
 
                     string errorMsg = TextManager.Current["mb.DAOFieldWriteError", fieldsToWrite[i], e.Message];
                     throw new ApplicationException(errorMsg);

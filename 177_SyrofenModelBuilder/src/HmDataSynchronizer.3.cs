@@ -105,7 +105,7 @@ namespace Syrofen.ModelBuilder
                 }
                 catch
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Warning, "Could not find start/stop information in dataset");
+                    TraceLibrary.WriteLine(HmTraceLevel.Debug, "Could not find start/stop information in dataset");
                 }
             }
 

@@ -10,13 +10,11 @@ namespace Syrofen.ModelBuilder
 	using Syrofen.Framework.Application;
 	using Syrofen.Support.Library;
 	using Syrofen.Support.Support;
-	using Syrofen.Support.Support.Reporting;
 	using Syrofen.Support.Units;
 	using Syrofen.Support.User;
 	using Syrofen.ModelBuilder.Domain;
 	using Syrofen.ModelBuilder.Support;
 	using System.Globalization;
-	using Syrofen.Support.Licensing;
     using System.Linq;
 
 	public partial class HmDataSynchronizer : HmDataSynchronizerBase, IDataSynchronizer
@@ -102,7 +100,7 @@ namespace Syrofen.ModelBuilder
 					{
 						// Looked up on the Pipe manager first. If that throws, the OleElementPipe
 						// manager is tried, and an exception there goes to the caller.
-						m_TopologyStartNodeFieldID = DataSet.DomainElementManager((int)DomainElementType.Pipe).DomainElementField(@"HMITopologyStartNodeID", @"HMIDataSetTopology").Id;
+						m_TopologyStartNodeFieldID = DataSet.DomainElementManager((int)DomainElementType.IdahoPipeElementManager).DomainElementField(@"HMITopologyStartNodeID", @"HMIDataSetTopology").Id;
 					}
 					catch (Exception)
 					{
@@ -124,7 +122,7 @@ namespace Syrofen.ModelBuilder
 					{
 						// Same lookup order as the start-node field: Pipe first, then
 						// OleElementPipe.
-						m_TopologyStopNodeFieldID = DataSet.DomainElementManager((int)DomainElementType.Pipe).DomainElementField(@"HMITopologyStopNodeID", @"HMIDataSetTopology").Id;
+						m_TopologyStopNodeFieldID = DataSet.DomainElementManager((int)DomainElementType.IdahoPipeElementManager).DomainElementField(@"HMITopologyStopNodeID", @"HMIDataSetTopology").Id;
 					}
 					catch (Exception)
 					{
@@ -591,7 +589,7 @@ namespace Syrofen.ModelBuilder
 							// SyncFieldInBasic turns into the field's own value.
 							if (fieldValue is DBNull)
 							{
-								if (aField.FieldDataType == FieldDataType.String)
+								if (aField.FieldDataType == FieldDataType.Text)
 								{
 									fieldValue = String.Empty;
 								}
@@ -887,7 +885,7 @@ namespace Syrofen.ModelBuilder
 			switch (ashapetype)
 			{
 				case DomainElementShapeType.Point:
-				case DomainElementShapeType.Line:
+				case DomainElementShapeType.Polyline:
 				case DomainElementShapeType.Undefined:
 					{
 						// The first element decides endpoint eligibility for the whole type.

@@ -10,13 +10,12 @@ using Syrofen.Support.Storage;
 using Syrofen.ModelBuilder.Support;
 using Syrofen.ModelBuilder.Domain;
 using Syrofen.Support.Support;
-using Syrofen.Support.Template;
 
-using Syrofen.ModelBuilder.ContentImport;
+#if EC_STORAGE // EC geometry waits for 017 (not yet built)
 using Bentley.EngineeringContent.Geometry;
+#endif
 using Syrofen.Support;
 using System.Linq;
-using Syrofen.Support.Profile;
 
 namespace Syrofen.ModelBuilder
 {

@@ -8,19 +8,17 @@ using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingObjects.ModelingNetwork;
-using Syrofen.Domain.SelectionSet;
 using Syrofen.Framework;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Support.User;
-using Syrofen.Support.Win;
 using Syrofen.Support;
-using Syrofen.Domain.ExtendedPropertyEditValues;
 using Syrofen.Domain.DataObjects;
 using Syrofen.LicensingFacade;
 using Syrofen.ModelBuilder.Domain;
 using Syrofen.ModelBuilder.Support;
+#if EC_STORAGE // EC geometry waits for 017 (not yet built)
 using Bentley.Ogc.Geometry;
+#endif
 using Syrofen.Shapefile;
 
 namespace Syrofen.ModelBuilder
@@ -848,7 +846,7 @@ namespace Syrofen.ModelBuilder
         }
         catch (Exception exc)
         {
-          TraceLibrary.WriteLine(HmTraceLevel.Exception, this, "SynchronizeDirectedNodeTopology",
+          TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SynchronizeDirectedNodeTopology",
             exc);
           continue;
         }

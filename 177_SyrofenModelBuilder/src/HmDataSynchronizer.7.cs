@@ -4,16 +4,11 @@ using System.Collections.Generic;
 using System.Diagnostics;
 
 using Syrofen.Support.Support;
-using Syrofen.Support.Applications;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Support.Library;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
-using Syrofen.Framework.Applications;
 
 using Syrofen.Domain;
-using Syrofen.Domain.ContinuousNetworkModeling;
-using Syrofen.Domain.Geometry;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.ModelBuilder.Domain;
 using Syrofen.ModelBuilder.Support;
@@ -218,7 +213,7 @@ namespace Syrofen.ModelBuilder
 			}
 			catch (Exception e)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "ReadSourceData", e);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "ReadSourceData", e);
 				ProgressIndicator.BeginTask(1);
 				AddSimpleStatusResult(SyncResult.SyncOpenTableFail, -1, tableLink.Label, e.Message);
 				ProgressIndicator.EndTask();
@@ -244,7 +239,7 @@ namespace Syrofen.ModelBuilder
 				if (m_CachedGISIDCountField == null)
 				{
 					m_CachedGISIDCountField = DataSet.FieldManager.ModelingElementField(
-						"HMIModelingElementGISIDsCount", ModelingElementType.Undefined, ElementRecordType.DomainManager);
+						"HMIModelingElementGISIDsCount", ModelingElementType.All, ElementRecordType.DomainManager);
 				}
 				return m_CachedGISIDCountField;
 			}
@@ -517,7 +512,7 @@ namespace Syrofen.ModelBuilder
 						}
 						catch (Exception err)
 						{
-							TraceLibrary.WriteLine(HmTraceLevel.Error, this, "UseBulkLoadTechniquesIfNeeded", err);
+							TraceLibrary.WriteLine(HmTraceLevel.Release, this, "UseBulkLoadTechniquesIfNeeded", err);
 							this.m_BulkInsertAllowed = false;
 							MessageHandlerResult result = MessageHandler.ShowQuestion(TextManager.Current["mb.UnableToEnterBulkInsertModePrompt"], TextManager.Current["MBName"], false);
 							if (result != MessageHandlerResult.OK)
@@ -702,7 +697,7 @@ namespace Syrofen.ModelBuilder
 		{
 			switch (type)
 			{
-				case FieldDataType.Double:
+				case FieldDataType.Real:
 					if (val is double)
 					{
 						return val;
@@ -736,7 +731,7 @@ namespace Syrofen.ModelBuilder
 
 					return Convert.ToInt32(val);
 
-				case FieldDataType.Bool:
+				case FieldDataType.Boolean:
 
 					if (val is bool)
 					{

@@ -9,14 +9,10 @@ using System.Linq;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Settings;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Interfaces;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.ModelBuilder.Domain;
 using Syrofen.ModelBuilder.Support;
-using Syrofen.ModelBuilder.Support.ComparerBuilder;
-using Syrofen.ModelBuilder.Support.ElementSelector;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
@@ -218,7 +214,7 @@ public virtual bool SynchronizeModel(IDomainDataSet dataSet, string localUserSet
 	}
 	catch (Exception ex)
 	{
-		TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(HmDataSynchronizer), "SynchronizeModel", ex);
+		TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(HmDataSynchronizer), "SynchronizeModel", ex);
 		memento.RestoreTo(ExternalDatabaseLink);
 		MessageBoxLibrary.ShowWarning(TextManager.Current["ExceptionHandlingSnapshots", ex.Message], TextManager.Current["MBName"]);
 		return false;
@@ -257,7 +253,7 @@ public virtual bool SynchronizeModel(IDomainDataSet dataSet, string localUserSet
         {
             // Update the bounding box.
             IDataSourceConnection dataSource = (IDataSourceConnection)DataSet.DomainDataSetManager.DataSource;
-            dataSource.UpdateCaches(new CompactOperationContext(CompactOperationTask.Features));
+            dataSource.UpdateCaches(new CompactOperationContext(CompactOperationTask.RefreshBoundingBox));
         }
 
         // Added this in a finally statement for ponds...see 3614.
@@ -560,7 +556,7 @@ protected DomainElementType GetDefaultNodeElementType(DomainElementType pipeType
 		nodetype = DomainElementType.StormPressureMainJunction;
 		break;
 	case DomainElementType.WaterPressurePipe:
-		nodetype = DomainElementType.PressureJunction;
+		nodetype = DomainElementType.PressureJunctionElementManager;
 		break;
 	case DomainElementType.StormStormDrain:
 		nodetype = DomainElementType.StormDrainManhole;
@@ -581,7 +577,7 @@ protected DomainElementType GetDefaultNodeElementType(DomainElementType pipeType
 		nodetype = DomainElementType.SurfaceBasin;
 		break;
 	case DomainElementType.SewerPump:
-		nodetype = DomainElementType.PumpStation;
+		nodetype = DomainElementType.PumpStationElementManager;
 		break;
 	case DomainElementType.DrainageCulvert:
 		nodetype = DomainElementType.CulvertNode;

@@ -7,18 +7,11 @@ using System.Linq;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.Environment;
-using Syrofen.Support.ProjectDataManagement;
 using Syrofen.Domain;
-using Syrofen.Domain.AceDaoInterop;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Security;
-using Syrofen.Framework.Definitions;
-using Syrofen.Domain.Geometry;
-using Syrofen.Domain.Geometry.Pipes;
 using Syrofen.LicensingFacade;
 using Syrofen.ModelBuilder.Domain;
 
@@ -264,7 +257,7 @@ namespace Syrofen.ModelBuilder
 
       for( int i = 0; i < selectedTableLinks.Count; i++ )
       {
-        if( ((IExternalTableLink)selectedTableLinks[i]).DomainElementTypeID == DomainElementType.Pipe )
+        if( ((IExternalTableLink)selectedTableLinks[i]).DomainElementTypeID == DomainElementType.IdahoPipeElementManager )
         {
           linkTableLinks.Add( (IExternalTableLink)selectedTableLinks[i] );
         }

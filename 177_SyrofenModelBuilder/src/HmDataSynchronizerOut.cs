@@ -6,9 +6,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Runtime.InteropServices;
 using Syrofen.Domain;
-using Syrofen.Domain.IndirectLookup;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.ModelBuilder;
 using Syrofen.Framework.Support;
 using Syrofen.ModelBuilder.Domain;
 using Syrofen.ModelBuilder.Support;
@@ -534,7 +532,7 @@ namespace Syrofen.ModelBuilder
                                             }
                                             catch (COMException ex)
                                             {
-                                                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "SyncFieldLinksOut", ex);
+                                                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SyncFieldLinksOut", ex);
                                                 int supportElementTypeId = DataSet.SupportElementTypeID(id);
                                                 modelingElementManager = DataSet.SupportElementManager(supportElementTypeId);
                                             }
@@ -543,7 +541,7 @@ namespace Syrofen.ModelBuilder
                                         }
                                     }
                                 }
-                                else if (dataType == FieldDataType.Double)
+                                else if (dataType == FieldDataType.Real)
                                 {
                                     // NaN doubles are written as 0 (INT_FOR_NAN).
                                     if (val != null && val is double && double.IsNaN((double)val))
@@ -551,7 +549,7 @@ namespace Syrofen.ModelBuilder
                                         val = INT_FOR_NAN;
                                     }
                                 }
-                                else if (dataType == FieldDataType.Text || dataType == FieldDataType.Memo)
+                                else if (dataType == FieldDataType.Text || dataType == FieldDataType.LongText)
                                 {
                                     // Null text is treated as empty. Text longer than the column
                                     // is cut to the column length and a warning is logged; for
@@ -1567,6 +1565,7 @@ namespace Syrofen.ModelBuilder
                 AddStatusResult(SyncResult.SyncOutNotSupportedWithAutoLabelField, atablelink, -1, SyncElementOperation.SyncOperationNone, atablelink.Label);
                 succeeded = false;
             }
+#if EC_STORAGE // EC sources wait for 017/019/020/021/068 (EC storage, not yet built)
             // check if the Oracle EC table has a valid sequence generator
             else if (atablelink is HmECExternalTableLink && databaseType is HmOracleExternalDatabaseType)
             {
@@ -1577,6 +1576,7 @@ namespace Syrofen.ModelBuilder
                     succeeded = false;
                 }
             }
+#endif
             // A rejected table still closes its progress task and runs end-of-table processing, so
             // the caches and message flush match those of a table that was synced.
             if (!succeeded)

@@ -360,7 +360,7 @@ namespace Syrofen.ModelBuilder
 			}
 			catch (Exception ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.High, typeof(HmExternalDBConnectionManager), "MakePermanantBackup", ex.Message);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(HmExternalDBConnectionManager), "MakePermanantBackup", ex.Message);
 			}
 		}
 

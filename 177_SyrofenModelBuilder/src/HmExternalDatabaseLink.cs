@@ -714,8 +714,10 @@ namespace Syrofen.ModelBuilder
 		{
 			switch (name)
 			{
+#if DGNDB // DgnDb sources wait for 121 (the native DgnDb wrapper, not yet built)
 				case "DgnDbExternalDatabaseType":
 					return new DgnDbExternalDatabaseType();
+#endif
 				case "HmOleDBExternalDatabaseType":
 					return new HmOleDBExternalDatabaseType(HmEnumExternalDatabaseTypes.ArcGISGeometricNetwork, null, null, null);
 				case "HmOleDBMultifileExternalDatabaseType":
@@ -737,11 +739,13 @@ namespace Syrofen.ModelBuilder
 					return new HmDBaseExternalDatabaseType(HmEnumExternalDatabaseTypes.ArcGISGeometricNetwork, null, null);
 				case "HmDAOExternalDatabaseType":
 					return new HmDAOExternalDatabaseType(HmEnumExternalDatabaseTypes.ArcGISGeometricNetwork, null, null, null);
+#if EC_STORAGE // EC sources wait for 017/019/020/021/068 (EC storage, not yet built)
 				case "HmOracleExternalDatabaseType":
 					return new HmOracleExternalDatabaseType(HmEnumExternalDatabaseTypes.ArcGISGeometricNetwork, null, null, null);
 				case "HmBentleyMapECExternalDatabaseType":
 					return new HmBentleyMapECExternalDatabaseType(null, HmEnumExternalDatabaseTypes.ArcGISGeometricNetwork, null,
 																						null, null);
+#endif
 				default:
 					throw new InvalidOperationException("Unable to create External Database Type for: " + name);
 			}
@@ -755,8 +759,10 @@ namespace Syrofen.ModelBuilder
 		{
 			switch (name)
 			{
+#if DGNDB // DgnDb sources wait for 121 (the native DgnDb wrapper, not yet built)
 				case "DgnDbExternalDatabaseType":
 					return new DgnDbExternalTableLink(null);
+#endif
 				case "HmOleDBExternalDatabaseType":
 				case "HmOleDBMultifileExternalDatabaseType":
 				case "HmOleDBUniversalDataLinkExternalDatabaseType":
@@ -1043,7 +1049,7 @@ namespace Syrofen.ModelBuilder
 				}
 				catch (Exception e)
 				{
-					TraceLibrary.WriteLine(HmTraceLevel.Error, this, "Read", e);
+					TraceLibrary.WriteLine(HmTraceLevel.Release, this, "Read", e);
 				}
 
 				m_userName = reader.ReadStringAttribute("ExternalDatabaseUserName");
@@ -1107,7 +1113,7 @@ namespace Syrofen.ModelBuilder
 					}
 					catch (Exception e)
 					{
-						TraceLibrary.WriteLine(HmTraceLevel.Error, this, "Read", e);
+						TraceLibrary.WriteLine(HmTraceLevel.Release, this, "Read", e);
 					}
 				}
 

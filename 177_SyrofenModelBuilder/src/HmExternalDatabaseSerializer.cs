@@ -80,7 +80,7 @@ namespace Syrofen.ModelBuilder
             }
             catch (Exception ex)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "SerializeManager", ex);
+                TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "SerializeManager", ex);
                 MessageBoxLibrary.ShowWarning(TextManager.Current["MBErrorSavingConnections", ex.Message], TextManager.Current["MBName"]);
             }
             finally
@@ -120,7 +120,7 @@ namespace Syrofen.ModelBuilder
             }
             catch (Exception ex)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "DeserializeManager", ex);
+                TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "DeserializeManager", ex);
                 // A failed read may have left the registered manager partly filled. It is replaced
                 // with a new, empty one before the warning is shown.
                 ExternalDBConnectionManager = NewExternalDBConnectionManager(m_dataSet, m_localUserSettingsDirectory, m_modelFullPath, IsStandAloneObserving, ArcGISHelper);

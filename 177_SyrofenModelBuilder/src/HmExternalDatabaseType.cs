@@ -50,7 +50,9 @@ namespace Syrofen.ModelBuilder
 				new HmAutoCADExternalDatabaseType(HmEnumExternalDatabaseTypes.AutoCAD,
 					TextManager.Current[labelPrefix + HmEnumExternalDatabaseTypes.AutoCAD],
 					"", ""),
+#if DGNDB // DgnDb sources wait for 121 (the native DgnDb wrapper, not yet built)
 				new DgnDbExternalDatabaseType(),
+#endif
 				new HmOleDBMultifileExternalDatabaseType(HmEnumExternalDatabaseTypes.dBase50,
 					TextManager.Current[labelPrefix + HmEnumExternalDatabaseTypes.dBase50],
 					"*.dbf", "Provider=Microsoft.Jet.OLEDB.4.0;Extended Properties=\"DBASE 5.0;\";"),
@@ -85,6 +87,7 @@ namespace Syrofen.ModelBuilder
 
 			// Optional types are appended after the fixed list, so they appear last before the
 			// ArcGIS inserts. Those inserts use low indexes and are not affected by them.
+#if EC_STORAGE // EC sources wait for 017/019/020/021/068 (EC storage, not yet built)
 			if (HmBentleyMapECExternalDatabaseType.IsBentleyMapQueryAvailable())
 			{
 				availableDatabaseTypes.Add(new HmBentleyMapECExternalDatabaseType(
@@ -100,6 +103,7 @@ namespace Syrofen.ModelBuilder
 					TextManager.Current[labelPrefix + HmEnumExternalDatabaseTypes.Oracle],
 					"", ""));
 			}
+#endif
 
 			if (arcGisHelper != null)
 			{

@@ -71,7 +71,7 @@ namespace Syrofen.ModelBuilder
 			// if we have valid field link ...
 			if (Attribute != null &&
 				!HmExternalDatabaseLibrary.IsNoneField(Attribute.Name) &&
-				Attribute.FieldDataType == FieldDataType.Double &&
+				Attribute.FieldDataType == FieldDataType.Real &&
                 ((IUnitizedField)Attribute).StorageUnitIndex != UnitConversionManager.Current.UnitIndexFor(Unit.UnitlessUnit))
 			{
 				// ... set the attribute unit to the externl database unit

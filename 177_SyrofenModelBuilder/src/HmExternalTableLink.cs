@@ -450,7 +450,7 @@ namespace Syrofen.ModelBuilder
                 }
                 catch (Exception ex)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Error, this, "ReadFields", ex);
+                    TraceLibrary.WriteLine(HmTraceLevel.Release, this, "ReadFields", ex);
                 }
             }
 

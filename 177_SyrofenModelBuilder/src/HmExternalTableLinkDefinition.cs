@@ -32,7 +32,7 @@ namespace Syrofen.ModelBuilder
 	/// <seealso cref="HmPipeTableLinkDefinition"/>
 	/// <seealso cref="HmNodeTableLinkDefinition"/>
 	/// <seealso cref="HmSupportElementTableLinkDefinition"/>
-	public class HmExternalTableLinkDefinition: IStorageAtom, INamable, ICloneable
+	public class HmExternalTableLinkDefinition: IStorageAtom, INamable, System.ICloneable
 	{
 		#region Class Data
 

@@ -484,7 +484,7 @@ namespace Syrofen.ModelBuilder
 
         #region Helper functions
 
-        protected Type GetColumnType(IField field, out int maxLength)
+        protected Type GetColumnType(ESRI.ArcGIS.Geodatabase.IField field, out int maxLength)
         {
             maxLength = -1;
             Type type;
@@ -859,7 +859,7 @@ namespace Syrofen.ModelBuilder
             }
             catch (Exception ex)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetDataTable", ex);
+                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetDataTable", ex);
                 return false;
             }
             return (featureCodeValue == ((HmGeodatabaseExternalTableLink)tableLink).SubtypeCode);

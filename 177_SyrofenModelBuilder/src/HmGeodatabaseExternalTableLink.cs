@@ -1,4 +1,3 @@
-using Bentley.GeometryNET;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
 using Syrofen.Domain;

@@ -1,9 +1,6 @@
 using System.Xml.Serialization;
 using ESRI.ArcGIS.Geodatabase;
 using Syrofen.Support.Support;
-using Syrofen.Support.User_Interface;
-using ESRI.ArcGIS.NetworkAnalysis;
-using Syrofen.Framework.Interfaces;
 
 namespace Syrofen.ModelBuilder
 {

@@ -15,7 +15,6 @@ using Bentley.EngineeringContent.Geometry;
 
 using Bentley.Ogc.Geometry;
 
-using Syrofen.Framework.Windows.Forms._InternalDoNotUse_;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Mixed.Geometry;

@@ -312,7 +312,7 @@ namespace Syrofen.ModelBuilder
         switch (reader.ShapeType)
         {
           case ShapeType.Point:
-          case ShapeType.PolyLine:
+          case ShapeType.Polyline:
           case ShapeType.Polygon:
           case ShapeType.PointZ:
           case ShapeType.PolylineZ:
@@ -634,7 +634,7 @@ namespace Syrofen.ModelBuilder
             object updatedGeom = UpdatedGeometry[id];
             switch (writer.ShapeType)
             {
-              case ShapeType.PolyLine:
+              case ShapeType.Polyline:
                 point = ((ModelBuilderCoordinatesList) updatedGeom).ToGeometryPoint2DArray();
                 break;
               case ShapeType.PolylineZ:

@@ -220,13 +220,13 @@ namespace Syrofen.ModelBuilder
                             // --Reset reader to beginning because we read it all in in advance
                             extDataBaseType.ResetRecordPointer();
 
-                            ShapeType shpType = ShapeType.PolyLine;
+                            ShapeType shpType = ShapeType.Polyline;
                             // Check one sample point for 3d
                             if (geometryPolylineMap.Count > 0 && geometryPolylineMap.SourceMap.Count > 0)
                             {
                                 if (geometryPolylineMap.SourceMap.ElementAt(0).Value[0].Is3D)
                                 {
-                                    shpType = ShapeType.PolyLineZ;
+                                    shpType = ShapeType.PolylineZ;
                                 }
                             }
 
@@ -403,14 +403,14 @@ namespace Syrofen.ModelBuilder
 
             switch (fieldInfo.FieldType)
             {
-                case DBFFieldType.Number:
+                case DBFFieldType.Float:
                     if (value is string && string.IsNullOrEmpty((string)value))
                     {
                         return false;
                     }
                     value = Convert.ToDouble(value);
                     break;
-                case DBFFieldType.Integer:
+                case DBFFieldType.Numeric:
                     if (value is string && string.IsNullOrEmpty((string)value))
                     {
                         return false;
@@ -500,15 +500,15 @@ namespace Syrofen.ModelBuilder
                     returnType = DBFFieldType.Boolean;
                     break;
 
-                case FieldDataType.Numeric:
-                    returnType = DBFFieldType.Integer;
+                case FieldDataType.Real:
+                    returnType = DBFFieldType.Numeric;
                     break;
 
-                case FieldDataType.Float:
-                    returnType = DBFFieldType.Number;
+                case FieldDataType.Real:
+                    returnType = DBFFieldType.Float;
                     break;
 
-                case FieldDataType.Date:
+                case FieldDataType.DateTime:
                     returnType = DBFFieldType.Date;
                     break;
 
@@ -520,7 +520,7 @@ namespace Syrofen.ModelBuilder
                     }
                     else
                     {
-                        returnType = DBFFieldType.Integer;
+                        returnType = DBFFieldType.Numeric;
                     }
                     break;
             }
@@ -593,7 +593,7 @@ namespace Syrofen.ModelBuilder
 
                             break;
                         // DT-2873: Refactored PolyLine comparison w/ shared method for file I/O
-                        case ShapeTypeBasic.PolyLine:
+                        case ShapeTypeBasic.Polyline:
                             if (config.Use3D())
                             {
                                 var compare3d = HmSnapshotComparer.ComparePolylines3D(config);

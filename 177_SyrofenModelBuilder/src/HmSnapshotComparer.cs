@@ -84,7 +84,7 @@ namespace Syrofen.ModelBuilder
                     before = LinkPointAndFieldData(idFieldName, geometryData, fieldData);
                     after = LinkPointAndFieldData(idFieldName, geometryDataSaved, fieldDataSaved);
                     break;
-                case ShapeTypeBasic.PolyLine:
+                case ShapeTypeBasic.Polyline:
                     before = LinkPolylineAndFieldData(idFieldName, geometryData, fieldData, use3D);
                     after = LinkPolylineAndFieldData(idFieldName, geometryDataSaved, fieldDataSaved, use3D);
                     break;
@@ -109,10 +109,10 @@ namespace Syrofen.ModelBuilder
             }
             else if (first is IList)
             {
-                return ShapeTypeBasic.PolyLine;
+                return ShapeTypeBasic.Polyline;
             }
 
-            return ShapeTypeBasic.None;
+            return ShapeTypeBasic.Unknown;
         }
 
         private static List<GeoElementBase> LinkPointAndFieldData(string idColName, IDictionary geometry, DataTable fieldData)

@@ -11,7 +11,6 @@ using Syrofen.Framework.Support.Actions;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.Framework.Windows.Forms.Validation;
 using Syrofen.ModelBuilder.Support;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Support.Storage;

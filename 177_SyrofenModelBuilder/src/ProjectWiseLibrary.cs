@@ -343,7 +343,7 @@ namespace Syrofen.ModelBuilder
       }
       catch (Exception ex)
       {
-        TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(ProjectWiseLibrary), "EnsureIndividualFileProxyIsUpToDate", ex);
+        TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(ProjectWiseLibrary), "EnsureIndividualFileProxyIsUpToDate", ex);
       }
 
       // restore the settings

@@ -1,6 +1,5 @@
 using System;
 using Syrofen.Support.User;
-using Syrofen.Support.ExceptionHandling;
 
 
 namespace Syrofen.ModelBuilder

@@ -14,11 +14,8 @@ using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
-using Syrofen.Framework.Application.SandDock;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Support.Actions;
-using Syrofen.ModelBuilder.FormModel;
-using Syrofen.Domain.DataObjects.StructuralData2D.Export;
 using System.Data;
 using Syrofen.ModelBuilder.Support;
 #endregion

@@ -7,7 +7,6 @@ using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Manager.DesignEvent;
 using Syrofen.Framework.Support;
 using Syrofen.ModelBuilder.Domain;
 using Syrofen.ModelBuilder.Support;
@@ -15,7 +14,6 @@ using Syrofen.Shapefile;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.ExceptionHandling;
 using Syrofen.Framework;
 
 
@@ -113,7 +111,7 @@ namespace Syrofen.ModelBuilder
             writer.OpenDataFile(fileName);
             if (!writer.CheckIfFieldExists("<ACCEPT>"))
             {
-              writer.AddField(new DBFFieldInfo("<ACCEPT>", DBFFieldType.BOOL));
+              writer.AddField(new DBFFieldInfo("<ACCEPT>", DBFFieldType.Boolean));
             }
             IExternalTableLink tableLink = ExternalDatabaseLink.GetTableLink(writer.Name);
             // The writer's Name has to match both an external table link and a diff table name, or

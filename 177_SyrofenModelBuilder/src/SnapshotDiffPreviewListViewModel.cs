@@ -1,13 +1,11 @@
 using System.Collections;
 using Syrofen.Domain;
-using Syrofen.Support.Control;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Adapting;
 using Syrofen.ModelBuilder.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.ExceptionHandling;
 
 
 namespace Syrofen.ModelBuilder

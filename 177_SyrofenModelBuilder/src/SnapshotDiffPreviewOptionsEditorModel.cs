@@ -7,7 +7,6 @@ using Syrofen.ModelBuilder.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.ExceptionHandling;
 
 
 namespace Syrofen.ModelBuilder

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Syrofen.Support.User;
-using Syrofen.Support.ExceptionHandling;
 
 
 namespace Syrofen.ModelBuilder

@@ -2,7 +2,6 @@ namespace Syrofen.ModelBuilder.BatchImport
 {
 	using System;
 	using Syrofen.Framework.Windows;
-	using Syrofen.Support.Application;
 	using Syrofen.Support.Support;
 	using Syrofen.Support.User;
 

@@ -1,7 +1,6 @@
 namespace Syrofen.ModelBuilder.BatchImport
 {
 	using Syrofen.Framework.Support;
-	using Syrofen.ModelBuilder.Forms.Support;
 
 	/// <summary>
 	/// Used to initialize the synchronization.

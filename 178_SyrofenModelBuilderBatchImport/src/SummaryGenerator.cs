@@ -2,8 +2,6 @@ namespace Syrofen.ModelBuilder.BatchImport
 {
 	using System;
 	using Syrofen.Framework.Windows;
-	using Syrofen.Support.Domain;
-	using Syrofen.Support.Runtime;
 	using Syrofen.Support.Support;
 	using Syrofen.Support.User;
 	using log4net;

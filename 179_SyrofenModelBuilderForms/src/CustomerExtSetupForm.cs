@@ -6,9 +6,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Syrofen.Domain;
-using Syrofen.Domain.ModelBuilder.ThreadPressure;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.UI;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Support;
@@ -21,7 +19,6 @@ using Syrofen.Support.Support;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.ModelBuilder.Forms.Support;
 
 
 namespace Syrofen.ModelBuilder.Forms

@@ -11,7 +11,6 @@ using Syrofen.Framework.Windows;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Grid;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.ModelBuilder.Forms.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;

@@ -11,7 +11,6 @@ using System.Windows.Forms;
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Framework.Windows.Forms.Ui.ModelBuilder.Import;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
@@ -19,11 +18,9 @@ using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.ModelBuilder.Domain;
 using Syrofen.ModelBuilder.Support;
 using Syrofen.Framework.Windows.Forms.Application;
-using Syrofen.Framework.Application.Grid;
 using Syrofen.Framework.Windows.Forms.Grid;
 using System.Data.OleDb;
 
-using Syrofen.ModelBuilder.Forms.Support.SpatialReference;
 
 namespace Syrofen.ModelBuilder.Forms
 {

@@ -10,9 +10,7 @@ using Syrofen.Support.User;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.Methods.ExternalDatabase;
 using Syrofen.ModelBuilder.Support;
-using Syrofen.ModelBuilder.Forms.Components;
 using Syrofen.ModelBuilder.Domain;
 
 namespace Syrofen.ModelBuilder.Forms

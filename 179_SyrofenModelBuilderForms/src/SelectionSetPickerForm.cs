@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Support.Support;
-using Syrofen.Framework.Application.Support;
 
 namespace Syrofen.ModelBuilder.Forms
 {

@@ -4,7 +4,6 @@ using System.Collections;
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.ModelBuilder.Database;
 using Syrofen.ModelBuilder.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Storage;

@@ -10,13 +10,10 @@ using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingSimulation;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Library;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
-using Syrofen.Support.Types;
-using Syrofen.Support.Expressions;
 
 namespace Syrofen.ModelBuilder.Support
 {
@@ -123,7 +120,7 @@ namespace Syrofen.ModelBuilder.Support
 
           // Enum sorting goes through a computed string column, so rows sort by the mapped text
           // rather than by the stored number. AddSortText picks the same "_EnumMap" name.
-          if (field.FieldDataType == FieldDataType.Enum)
+          if (field.FieldDataType == FieldDataType.Enumerated)
             dataTable.Columns.Add(field.Name + "_EnumMap", typeof(string), EnumDataColumnExpression((IEnumSortContext)sortContextCollection[i]));
         }
       }
@@ -195,7 +192,7 @@ namespace Syrofen.ModelBuilder.Support
           {
             // A value that cannot be read leaves the cell null rather than stopping the whole
             // load.
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, typeof(MbFilterSortLibrary), "LoadDataRowFor", ex);
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, typeof(MbFilterSortLibrary), "LoadDataRowFor", ex);
             field_entity = DBNull.Value;
           }
 
@@ -286,10 +283,10 @@ namespace Syrofen.ModelBuilder.Support
 
               switch (context.ComparisonOperator)
               {
-                case (ComparisonOperator.Equal):
+                case (ComparisonOperator.EqualTo):
                   sb.Append(string.Format(CultureInfo.InvariantCulture, "({1} <= {0} AND {0} <= {2})", new object[] { fieldName, lhs25, lhs50 }));
                   break;
-                case (ComparisonOperator.NotEqual):
+                case (ComparisonOperator.NotEqualTo):
                   sb.Append(string.Format(CultureInfo.InvariantCulture, "({0} < {1} OR {0} > {2})", new object[] { fieldName, lhs25, lhs50 }));
                   break;
                 case (ComparisonOperator.LessThen):
@@ -320,11 +317,11 @@ namespace Syrofen.ModelBuilder.Support
             else
             {
               sb.Append(fieldName);
-              if (context.Field.FieldDataType == FieldDataType.String)
+              if (context.Field.FieldDataType == FieldDataType.Text)
               {
                 if (context.ComparisonOperator == ComparisonOperator.StartsWith)
                 {
-                  sb.Append(DataLibrary.ComparisonOperatorText(ComparisonOperator.Like));
+                  sb.Append(DataLibrary.ComparisonOperatorText(ComparisonOperator.Contains));
                   // StartsWith becomes LIKE 'value*'. Single quotes are doubled so the value stays
                   // one literal.
                   sb.Append(string.Format(CultureInfo.InvariantCulture, "'{0}*'", EscapeStringValue(rhs)));
@@ -333,7 +330,7 @@ namespace Syrofen.ModelBuilder.Support
                 {
                   sb.Append(DataLibrary.ComparisonOperatorText(context.ComparisonOperator));
 
-                  if (context.ComparisonOperator == ComparisonOperator.Like)
+                  if (context.ComparisonOperator == ComparisonOperator.Contains)
                     sb.Append(string.Format(CultureInfo.InvariantCulture, "'%{0}%'", EscapeStringValue(rhs)));
                   else
                     sb.Append(string.Format(CultureInfo.InvariantCulture, "'{0}'", EscapeStringValue(rhs)));
@@ -403,7 +400,7 @@ namespace Syrofen.ModelBuilder.Support
           IField field = context.Field;
           // Sort names are not bracketed, unlike filter names, so field names containing spaces or
           // symbols would not parse here.
-          if (field.FieldDataType == FieldDataType.Enum)
+          if (field.FieldDataType == FieldDataType.Enumerated)
             sb.Append(field.Name + "_EnumMap");
           else
             sb.Append(field.Name);

@@ -52,10 +52,10 @@ namespace Syrofen.ModelBuilder.Support
 		{
 			switch (domType)
 			{
-				case DomainElementType.Junction:
-				case DomainElementType.Reservoir:
-				case DomainElementType.Tank:
-				case DomainElementType.Inlet:
+				case DomainElementType.IdahoJunctionElementManager:
+				case DomainElementType.IdahoReservoirElementManager:
+				case DomainElementType.IdahoTankElementManager:
+				case DomainElementType.CatchBasinElementManager:
 					top = "Physical_GroundElevation";
 					bottom = "Physical_InvertElevation";
 					break;

@@ -1,5 +1,6 @@
 using System;
 using Syrofen.Support.Storage;
+using Syrofen.Support.Support;
 using Syrofen.Framework.Application;
 
 namespace Syrofen.ModelBuilder.Support
