@@ -281,6 +281,19 @@ namespace Syrofen.Domain
         StructureWeir = -1444, SanitaryOutletStructureWeir = -1445, StorageNode = -1446,
         // Node types the gravity-derived engine (082) reads inverts of that no data set here has.
         Gsr = -1447, YardDrain = -1448, DividingWeir = -1449, UserDefinedGripElement = -1450, StormInflow = -1451, SanitaryInflow = -1452,
+        // Element types the model builder (177) names that no data set here has.
+        OleElementPipe = -1453, SewerGravityMain = -1454, GravityMainManhole = -1455, DefaultStructure = -1456,
+        SewerForceMain = -1457, ForceMainAppurtenance = -1458, SewerLateral = -1459, LateralNode = -1460,
+        StormPressureMain = -1461, StormPressureMainJunction = -1462, WaterPressurePipe = -1463,
+        StormStormDrain = -1464, StormDrainManhole = -1465, WaterService = -1466, ServicePoint = -1467,
+        DrainageChannel = -1468, DrainageReachTrapezoidal = -1469, NodeChannel = -1470, DrainageBasin = -1471,
+        SurfaceBasin = -1472, SewerPump = -1473, DrainageCulvert = -1474, CulvertNode = -1475,
+        DrainageGutter = -1476, GutterNode = -1477, DrainageDitch = -1478, DitchNode = -1479,
+        DrainageSwale = -1480, SwaleNode = -1481, DrainageSpillway = -1482, SpillwayNode = -1483,
+        DrainageOutletLink = -1484, OutletNode = -1485, DirectedNode = -1486, DomainProject = -1487,
+        LinkCircularChannel = -1488, LinkDitch = -1489, LinkOrificeBarrel = -1490, LinkOrificeWeir = -1491,
+        LinkRectangularChannel = -1492, LinkTrapezoidalChannel = -1493, LinkTriangularChannel = -1494,
+        LinkWeir = -1495, SewerChannel = -1496, DemographicPoint = -1497,
     }
 
 

@@ -177,6 +177,8 @@ namespace Syrofen.Domain
         UserDefinedUnitCollection = 379,
         UserSettings = 380,
         ObservedData = 381, // the graphs' observed data sets
+        // Control-related support types the model builder (177) names that no data set here has.
+        FlowControlValve = 382, LiftStation = 383, PressureValve = 384,
     }
 
     /// <summary>

@@ -12,7 +12,7 @@ namespace Syrofen.Domain.ModelingObjects
 	/// Base for element types: wraps broker calls by type id and caches non-alternative field type
 	/// objects per instance.
 	/// </summary>
-	public abstract class DomainElementTypeBase : TreeElementTypeUpdatableBase, IDomainElementType, IModelingElementType, IModelingElementTypeUI
+	public abstract class DomainElementTypeBase : TreeElementTypeUpdatableBase, IDomainElementType, IModelingElementType, IModelingElementTypeUI, IDomainElementTypeEx
 	{
 		private readonly IDomainDataSetType domainDataSetType;
 

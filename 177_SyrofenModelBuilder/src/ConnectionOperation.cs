@@ -17,5 +17,6 @@ namespace Syrofen.ModelBuilder
 		/// To synchronize model
 		/// </summary>
 		Synchronize,
+		Reimport,
 	}
 }

@@ -95,7 +95,7 @@ namespace Syrofen.ModelBuilder
                 for ( int i = 0; i < count; i++ )
                 {
                     int id = m_selectedElements[ i ];
-                    string label = ( (IDomainProject) m_applicationModel.ProjectManager.CurrentProject ).DomainDataSet.GetLabelForDomainElementID( id );
+                    string label = ((IDomainDataSetSearch)( (IDomainProject) m_applicationModel.ProjectManager.CurrentProject ).DomainDataSet).GetLabelForDomainElementID( id );
 
                     // Assumes Add appends at the end, so after the Clear above the new element
                     // sits at position i.

@@ -63,7 +63,7 @@ namespace Syrofen.ModelBuilder
         {
             get
             {
-                return FieldDataType.String;
+                return Syrofen.Support.Support.FieldDataType.Text;
             }
         }
 

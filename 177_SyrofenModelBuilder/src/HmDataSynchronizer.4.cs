@@ -178,7 +178,7 @@ namespace Syrofen.ModelBuilder
 		{
 			foreach (IExternalTableLink externalTableLink in ExternalDatabaseLink.ExternalTableLinks)
 			{
-				if (externalTableLink.IsSelected && externalTableLink.TableDataType == HmEnumExternalTableDataType.Network)
+				if (externalTableLink.IsSelected && externalTableLink.TableDataType == TableDataType.DomainElement)
 				{
 					// this usually symplifies the code, but we'll still check on the type of data we get each time we need it.
 					m_internalKeyFieldMap[externalTableLink.ElementType] = externalTableLink.InternalKeyField;
@@ -219,7 +219,7 @@ namespace Syrofen.ModelBuilder
 
 			foreach (IExternalTableLink externalTableLink in ExternalDatabaseLink.ExternalTableLinks)
 			{
-				if (externalTableLink.IsSelected && externalTableLink.TableDataType == HmEnumExternalTableDataType.Network)
+				if (externalTableLink.IsSelected && externalTableLink.TableDataType == TableDataType.DomainElement)
 				{
 					bool isMapped = false;
 					foreach (HmExternalFieldLink fieldLink in externalTableLink.ExternalFieldLinks)
@@ -365,7 +365,7 @@ namespace Syrofen.ModelBuilder
 		protected void SyncFieldInBasic(IEditField afield, int elementID, string alabel, IExternalTableLink atablelink, object newValue, out bool wasElementModified)
 		{
 			wasElementModified = false;
-			if (afield.FieldDataType != FieldDataType.BinaryData)
+			if (afield.FieldDataType != FieldDataType.LongBinary)
 			{
 				// Converted to the field's type before comparing, so equal values of different CLR
 				// types do not register as changes.
@@ -446,13 +446,13 @@ namespace Syrofen.ModelBuilder
 			wasElementModified = false;
             bool fieldModified;
 
-			if (atablelink.ElementTypeDefinition.TableDataType == HmEnumExternalTableDataType.Network)
+			if (atablelink.ElementTypeDefinition.TableDataType == TableDataType.DomainElement)
 			{
 				// in the case of the network element table data type, we need to check to see if we
 				// have a feature type field that is storing the user defined feature code
 				var domainElementManager = DataSet.DomainElementManager((int)atablelink.DomainElementTypeID);
 
-				if (domainElementManager.DomainElementType().FieldTypeExists(HmEnumFeatureFieldID.FeatureDefinition.ToString(), true))
+				if (((IDomainElementTypeEx)domainElementManager.DomainElementType()).FieldTypeExists(HmEnumFeatureFieldID.FeatureDefinition.ToString(), true))
 				{
 					// sync in the default feature definition before attribute field links, so that
 					// network element feature definitions can always be overridden by attribute field
@@ -554,7 +554,7 @@ namespace Syrofen.ModelBuilder
 							SyncFieldInBasic(aField, elementIDOrCollectionIndex, alabel, atablelink, Convert.ToDouble(fieldValue, CultureInfo.InvariantCulture), out elementWasModified);
 							wasElementModified |= elementWasModified;
 						}
-						else if (aField.FieldDataType == FieldDataType.HmIDValue)
+						else if (aField.FieldDataType == FieldDataType.Referenced)
 						{
 							var syncResult = SyncReferenceFieldIn(fieldValue, aField, elementIDOrCollectionIndex, fieldLink.UseValueDirectly, out elementWasModified);
 							wasElementModified |= elementWasModified;
@@ -885,11 +885,11 @@ namespace Syrofen.ModelBuilder
 			switch (ashapetype)
 			{
 				case DomainElementShapeType.Point:
-				case DomainElementShapeType.Polyline:
+				case DomainElementShapeType.DirectedNode:
 				case DomainElementShapeType.Undefined:
 					{
 						// The first element decides endpoint eligibility for the whole type.
-						if (HmModelBuilderDomainLibrary.IsValidEndpointNodeType(allelements[0], domainElementTypeID))
+						if (HmModelBuilderDomainLibrary.IsValidEndpointNodeType((IDomainElement)allelements[0], domainElementTypeID))
 						{
 							m_nodemap.PreSizeForDomainType(convertedRef, allelements.Count);
 							m_nodemap.AddElements(allelements, GetInternalKeyField(domainElementTypeID));

@@ -127,7 +127,7 @@ namespace Syrofen.ModelBuilder
                     // handleUnprocessedElements comes from the previous table. After a table that
                     // did not fully process its element type, the next read does not reset
                     // unprocessed tracking, so the IDs from earlier tables carry over.
-                    if (ReadSourceDataAndGeometry<GeometryPointDictionary>(tableLink, out pointMap, handleUnprocessedElements, (ReadGeometryData<GeometryPointDictionary>)(link => this.GetNodeGeometryMap(link))))
+                    if (ReadSourceDataAndGeometry<GeometryPointDictionary>(tableLink, out pointMap, handleUnprocessedElements, (ReadGeometryData<GeometryPointDictionary>)((link, db) => this.GetNodeGeometryMap(link, db))))
                     {
                         m_nodeGeoMap = pointMap;
                         IExternalDatabaseType externalDatabaseType = ExternalDatabaseLink.ExternalDatabaseType;
@@ -549,7 +549,7 @@ namespace Syrofen.ModelBuilder
             //If the current ElementManager is a DomainElementManager.
             //This block of code is checking if the element in deletion
             //is one of the two node types (initial or final)
-            IElementManager currentElementManager = CurrentElementManager;
+            IModelingElementManager currentElementManager = CurrentElementManager;
             if (currentElementManager is IDomainElementManager)
             {
                 elementTypeID = ((IDomainElementManager)currentElementManager).DomainElementType().Id;
@@ -798,7 +798,7 @@ namespace Syrofen.ModelBuilder
                 }
 
                 //We didn't create any modeling element. We're working on existing ones. Make sure we pick the right one.
-                domainElement = domainElements[0];
+                domainElement = (IDomainElement)domainElements[0];
             }
 
             if (domainElement != null && elementIDs.Count == 0)

@@ -251,11 +251,11 @@ namespace Syrofen.ModelBuilder
       if (domainManager is IDomainElementManager)
       {
         DomainElementShapeType shapetype = ((IDomainElementManager)domainManager).DomainElementType().DomainElementShapeType();
-        if (shapetype == DomainElementShapeType.AlongSpecifiedPoints)
+        if (shapetype == DomainElementShapeType.Polyline)
         {
           etype = ElementTypeToHandle.Pipe;
         }
-        else if (shapetype == DomainElementShapeType.AroundArea)
+        else if (shapetype == DomainElementShapeType.Polygon)
         {
           etype = ElementTypeToHandle.Polygon;
         }
@@ -455,7 +455,7 @@ namespace Syrofen.ModelBuilder
 
     private void UpdateImplicitDownstreamLinkIDs()
     {
-      ArrayList etypes = GetElementTypesForShapeType(DomainElementShapeType.AroundSpecifiedPoint);
+      ArrayList etypes = GetElementTypesForShapeType(DomainElementShapeType.DirectedNode);
       for (int i = 0; i < etypes.Count; i++)
       {
         UpdateImplicitDownstreamLinkIDsForElementType(DataSet.DomainElementManager((int)etypes[i]));

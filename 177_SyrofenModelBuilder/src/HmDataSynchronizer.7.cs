@@ -132,7 +132,7 @@ namespace Syrofen.ModelBuilder
 			String sourceKey = null;
 			// The source key is read from the current record only for results other than Normal,
 			// so this must be called while that record is still current.
-			if (result != SyncResult.Normal)
+			if (result != SyncResult.SyncOK)
 			{
 				sourceKey = ExternalDatabaseLink.ExternalDatabaseType.GetFieldValue(tableLink.KeyField).ToString();
 			}
@@ -146,7 +146,7 @@ namespace Syrofen.ModelBuilder
 		protected void AddStatusResultForElement(SyncResult result, IExternalTableLink tableLink, IDictionary<int, bool> elementIDs, SyncElementOperation operation, params String[] additionalText)
 		{
 			String sourceKey = null;
-			if (result != SyncResult.Normal)
+			if (result != SyncResult.SyncOK)
 			{
 				sourceKey = ExternalDatabaseLink.ExternalDatabaseType.GetFieldValue(tableLink.KeyField).ToString();
 			}
@@ -239,7 +239,7 @@ namespace Syrofen.ModelBuilder
 				if (m_CachedGISIDCountField == null)
 				{
 					m_CachedGISIDCountField = DataSet.FieldManager.ModelingElementField(
-						"HMIModelingElementGISIDsCount", ModelingElementType.All, ElementRecordType.DomainManager);
+						"HMIModelingElementGISIDsCount", ModelingElementType.All, (int)ManagerType.DomainManager);
 				}
 				return m_CachedGISIDCountField;
 			}
@@ -297,7 +297,7 @@ namespace Syrofen.ModelBuilder
 				this.m_CachedGeometryNodeField.WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(this.ExternalDatabaseLink.SpatialOptions.CoordinateUnit);
 				if (this.ModelBoundingBoxUpdateNeeded)
 				{
-					this.m_CachedGeometryNodeField.ShouldUpdateBoundingBox = false;
+					((IGeometryField)this.m_CachedGeometryNodeField).ShouldUpdateBoundingBox = false;
 				}
 
 				// Type 70 gets no is-active field, so GetCachedIsActiveNodeField returns null for
@@ -331,7 +331,7 @@ namespace Syrofen.ModelBuilder
 				this.m_CachedGeometryPolygonField.WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(this.ExternalDatabaseLink.SpatialOptions.CoordinateUnit);
 				if (this.ModelBoundingBoxUpdateNeeded)
 				{
-					this.m_CachedGeometryPolygonField.ShouldUpdateBoundingBox = false;
+					((IGeometryField)this.m_CachedGeometryPolygonField).ShouldUpdateBoundingBox = false;
 				}
 
 				IScenario activeScenario = (IScenario)domainElementManager.DomainDataSet.ScenarioManager.Element(
@@ -381,7 +381,7 @@ namespace Syrofen.ModelBuilder
 				this.m_CachedGeometryPipeField.WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(this.ExternalDatabaseLink.SpatialOptions.CoordinateUnit);
 				if (this.ModelBoundingBoxUpdateNeeded)
 				{
-					this.m_CachedGeometryPipeField.ShouldUpdateBoundingBox = false;
+					((IGeometryField)this.m_CachedGeometryPipeField).ShouldUpdateBoundingBox = false;
 				}
 
 				IScenario activeScenario = (IScenario)domainElementManager.DomainDataSet.ScenarioManager.Element(
@@ -502,12 +502,12 @@ namespace Syrofen.ModelBuilder
 				{
 					// On SQL Server, bulk mode is used for any record count. Otherwise it is used
 					// only above 50 records, so 51 records qualify and 50 do not.
-					if ((ConnectionType)((IDataSourceConnection)this.DataSet.DomainDataSetManager.DataSource).GetConnectionProperty(ConnectionProperty.ConnectionType) == (ConnectionType)DatabaseProviderIndex.SqlServer || recordCount > bulkInsertCutOff)
+					if ((ConnectionType)((IDataSourceConnection)this.DataSet.DomainDataSetManager.DataSource).GetConnectionProperty(ConnectionProperty.ConnectionType) == ConnectionType.SqlServerDirect || recordCount > bulkInsertCutOff)
 					{
 						try
 						{
 							IDomainDataSetBulkOperations dsBulksOps = (IDomainDataSetBulkOperations)this.DataSet;
-							dsBulksOps.EnterBulkOperationState(BulkOperationType.Add);
+							dsBulksOps.EnterBulkOperationState(BulkOperationType.Insert);
 							this.BulkInsertModeEntered = true;
 						}
 						catch (Exception err)
@@ -707,8 +707,8 @@ namespace Syrofen.ModelBuilder
 						return Convert.ToDouble(val);
 					}
 
-				case FieldDataType.Number:
-				case FieldDataType.EnumerationBase:
+				case FieldDataType.Integer:
+				case FieldDataType.Enumerated:
 					if (val is int)
 					{
 						return val;
@@ -719,7 +719,7 @@ namespace Syrofen.ModelBuilder
 					}
 				// Enumeration records, unlike Number and EnumerationBase, let null through as null
 				// rather than handing it to Convert.ToInt32, which would turn it into 0.
-				case FieldDataType.EnumerationRecord:
+				case FieldDataType.EnumerationType2:
 					if (val is int)
 					{
 						return val;
@@ -799,7 +799,7 @@ namespace Syrofen.ModelBuilder
 				// Non-string values become their ToString() text, and null stays null instead of
 				// becoming an empty string.
 				case FieldDataType.Text:
-				case FieldDataType.GlobalText:
+				case FieldDataType.RichString:
 					if (val is string)
 					{
 						return val;
@@ -810,7 +810,7 @@ namespace Syrofen.ModelBuilder
 					}
 					return null;
 
-				case FieldDataType.Null:
+				case FieldDataType.DBNull:
 				case FieldDataType.Unknown:
 					return val;
 				default:

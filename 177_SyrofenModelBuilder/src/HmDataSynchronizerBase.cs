@@ -370,7 +370,7 @@ namespace Syrofen.ModelBuilder
 
     protected bool IsSelectedDomainTable(IExternalTableLink tableLink)
     {
-      return (tableLink.TableDataType == Syrofen.ModelBuilder.TableDataType.Domain && tableLink.IsSelected);
+      return (tableLink.TableDataType == Syrofen.ModelBuilder.TableDataType.DomainElement && tableLink.IsSelected);
     }
 
     protected bool IsSelectedSupportTable(IExternalTableLink tableLink)
@@ -404,7 +404,7 @@ namespace Syrofen.ModelBuilder
         {
           string enumLabel = HmModelBuilderDomainLibrary.GetEnumeratedFieldName(field, members[i]);
 
-          if (lookupType == IndirectLookupType.ID)
+          if (lookupType == IndirectLookupType.LookupIDForLabel)
             lookUpTable[enumLabel] = members[i].EnumerationValue;
           else
             lookUpTable[members[i].EnumerationValue] = enumLabel;
@@ -416,7 +416,7 @@ namespace Syrofen.ModelBuilder
       fieldLookup = (Hashtable)CachedEnumerationLabels[field.Id];
       object returnVal;
 
-      if (lookupType == IndirectLookupType.ID)
+      if (lookupType == IndirectLookupType.LookupIDForLabel)
         returnVal = -1;
       else
         returnVal = "";
@@ -450,7 +450,7 @@ namespace Syrofen.ModelBuilder
           string label = (string)labelField.GetValue(elementIDs[i]);
 
 
-          if (lookupType == IndirectLookupType.ID)
+          if (lookupType == IndirectLookupType.LookupIDForLabel)
             FieldLookUp[label] = elementIDs[i];
           else
             FieldLookUp[elementIDs[i]] = label;
@@ -463,7 +463,7 @@ namespace Syrofen.ModelBuilder
       fieldLookup = (Hashtable)CachedReferenceLabels[referencedElementType.Id];
       object returnVal;
 
-      if (lookupType == IndirectLookupType.ID)
+      if (lookupType == IndirectLookupType.LookupIDForLabel)
         returnVal = -1;
       else
         returnVal = "";

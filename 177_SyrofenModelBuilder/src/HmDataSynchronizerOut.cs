@@ -203,7 +203,7 @@ namespace Syrofen.ModelBuilder
             {
                 IGeometryPointField geoPoint = (IGeometryPointField) CurrentDomainElementManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
                 geoPoint.WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(ExternalDatabaseLink.SpatialOptions.CoordinateUnit);
-                m_GeometryPointMap = geoPoint.GetValues();
+                m_GeometryPointMap = (IHmIDToObjectDictionary)geoPoint.GetValues();
             }
 
             GeometryPoint coord = (GeometryPoint)m_GeometryPointMap[elementID];
@@ -240,7 +240,7 @@ namespace Syrofen.ModelBuilder
                 if (m_StartNodeIDsMap == null)
                 {
                     IField startNodeId = CurrentDomainElementManager.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
-                    m_StartNodeIDsMap = startNodeId.GetValues();
+                    m_StartNodeIDsMap = (IHmIDToObjectDictionary)startNodeId.GetValues();
                 }
                 int startElementID = (int)m_StartNodeIDsMap[elementID];
                 int startElementTypeID = DataSet.DomainElementTypeID(startElementID);
@@ -283,7 +283,7 @@ namespace Syrofen.ModelBuilder
                 if (m_StopNodeIDsMap == null)
                 {
                     IField stopNodeId = CurrentDomainElementManager.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
-                    m_StopNodeIDsMap = stopNodeId.GetValues();
+                    m_StopNodeIDsMap = (IHmIDToObjectDictionary)stopNodeId.GetValues();
                 }
                 int stopElementID = (int)m_StopNodeIDsMap[elementID];
                 int stopElementTypeID = DataSet.DomainElementTypeID(stopElementID);
@@ -366,7 +366,7 @@ namespace Syrofen.ModelBuilder
                 {
                     IGeometryPolygonField geoPoly = (IGeometryPolygonField)CurrentDomainElementManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
                     geoPoly.WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(ExternalDatabaseLink.SpatialOptions.CoordinateUnit);
-                    m_GeometryPolygonMap = geoPoly.GetValues();
+                    m_GeometryPolygonMap = (IHmIDToObjectDictionary)geoPoly.GetValues();
                 }
 
                 geometryPoints = (GeometryPoint[][])m_GeometryPolygonMap[elementID];
@@ -498,14 +498,14 @@ namespace Syrofen.ModelBuilder
                                 object val = GetFieldValue(link, elementID, collectionManager);
                                 FieldDataType dataType = link.Attribute.FieldDataType;
 
-                                if (dataType == FieldDataType.EnumerationData)
+                                if (dataType == FieldDataType.Enumerated)
                                 {
                                     if (!link.UseValueDirectly)
                                     {
                                         val = LookupEnumerationLabelForID((IEnumeratedField)link.Attribute, (int)val);
                                     }
                                 }
-                                else if (dataType == FieldDataType.IntegerFieldAsElementId)
+                                else if (dataType == FieldDataType.ElementID)
                                 {
                                     // Only positive IDs are resolved to a label. Null, zero or
                                     // negative IDs are written unchanged.
@@ -1209,7 +1209,7 @@ namespace Syrofen.ModelBuilder
             if (tableLink.InternalKeyField == null || tableLink.InternalKeyField.Name == "Label")
             {
                 // With no internal key, the element label is the key.
-                labelDict = labelField.GetValues(elementIDs);
+                labelDict = (IHmIDToObjectDictionary)labelField.GetValues(elementIDs);
             }
             else if (tableLink.InternalKeyField.Name == "HMIModelingElementGISIDs")
             {
@@ -1624,7 +1624,7 @@ namespace Syrofen.ModelBuilder
                 {
                     IGeometryPolylineField geoPolyline = (IGeometryPolylineField)CurrentDomainElementManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
                     geoPolyline.WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(ExternalDatabaseLink.SpatialOptions.CoordinateUnit);
-                    m_GeometryPolylineMap = geoPolyline.GetValues();
+                    m_GeometryPolylineMap = (IHmIDToObjectDictionary)geoPolyline.GetValues();
                 }
                 return m_GeometryPolylineMap;
             }

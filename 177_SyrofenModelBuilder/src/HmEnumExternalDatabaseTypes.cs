@@ -43,6 +43,10 @@ namespace Syrofen.ModelBuilder
         Excel120,
         Access2007,
         BentleyMap,
-        DgnDb
+        DgnDb,
+        HAMReadWrite,
+        HAMReadOnly,
+        GISReadWrite,
+        GISReadOnly
     }
 }

@@ -307,7 +307,7 @@ namespace Syrofen.ModelBuilder
 						if (tableLink.ManagerType == ManagerType.DomainManager)
 						{
 							IUpdatedFieldInformation updatedFieldInfo = schemaUpdateResults.GetUpdatedDomainFieldInformation(tableLink.ElementType, fieldLink.FieldNameProperties.Name);
-							if (updatedFieldInfo.FieldUpdateType == FieldUpdateTypeEnum.Updated)
+							if (updatedFieldInfo.FieldUpdateType == FieldUpdateTypeEnum.Change)
 							{
 								// The properties are rebuilt with the same concrete type; the
 								// label and data type are kept, and only the name, plus the source
@@ -329,7 +329,7 @@ namespace Syrofen.ModelBuilder
 						else if (tableLink.ManagerType == ManagerType.SupportManager)
 						{
 							IUpdatedFieldInformation updatedFieldInfo = schemaUpdateResults.GetUpdatedSupportFieldInformation(tableLink.ElementType, fieldLink.FieldNameProperties.Name);
-							if (updatedFieldInfo.FieldUpdateType == FieldUpdateTypeEnum.Updated)
+							if (updatedFieldInfo.FieldUpdateType == FieldUpdateTypeEnum.Change)
 							{
 								fieldLink.FieldNameProperties = 
 									new SupportFieldNameProperties(updatedFieldInfo.NewFieldName, 

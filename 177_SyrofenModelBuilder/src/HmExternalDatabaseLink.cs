@@ -954,7 +954,7 @@ namespace Syrofen.ModelBuilder
 				}
 				else
 				{
-					docSpecType = SyrofenDocumentSpecificationType.None;
+					docSpecType = SyrofenDocumentSpecificationType.Local;
 				}
 
 				SyrofenMultifileDocumentSpecification multifileSpec = new SyrofenMultifileDocumentSpecification(docSpecType);

@@ -71,7 +71,7 @@ namespace Syrofen.ModelBuilder
             {
                 // If the data set has no PressurePipe element type, indexing [0] throws
                 // ArgumentOutOfRangeException.
-                Unit un = UnitConversionManager.Current.UnitAt(((IUnitizedField) DomainDataSet.DomainElementManager((int) GetElementTypesForShapeType( DomainElementShapeType.PressurePipe)[0]).DomainElementField
+                Unit un = UnitConversionManager.Current.UnitAt(((IUnitizedField) DomainDataSet.DomainElementManager((int) GetElementTypesForShapeType( DomainElementShapeType.Polyline)[0]).DomainElementField
                     ("HMIGeometry", "HmiDataSetGeometry")).WorkingUnitIndex);
                 // SpatialConnectivityTolerance is taken to be in that working unit, not in
                 // CoordinateUnit.

@@ -477,7 +477,7 @@ namespace Syrofen.ModelBuilder
 			}
 			catch (Exception ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Two, this, "BrowseForDataSource", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "BrowseForDataSource", ex);
 				System.Windows.Forms.MessageBox.Show(ex.Message, TextManager.Current["MBName"]);
 				// Restores the link list after a failure, whether it came from the dialog or from
 				// the remapping. The wait cursor set above is not reset on this path.

@@ -298,7 +298,7 @@ namespace Syrofen.ModelBuilder
 
             // Only modeling-element tables add their geometry fields. Placeholder and auto fields
             // are left out because they name no source column.
-            if (this.TableDataType == TableDataType.ModelingElement)
+            if (this.TableDataType == TableDataType.DomainElement)
             {
                 foreach (string fieldname in new string[] { ElementTypeDefinition.StartField, ElementTypeDefinition.StopField, ElementTypeDefinition.XField, ElementTypeDefinition.YField, ElementTypeDefinition.DownstreamEdgeField, ElementTypeDefinition.ReferencedNodeField })
                 {

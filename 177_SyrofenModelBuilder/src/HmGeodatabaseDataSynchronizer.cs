@@ -443,7 +443,7 @@ namespace Syrofen.ModelBuilder
                 // The non-short-circuit & is harmless here, because both sides are plain booleans.
                 if (retVal == null & addWarningIfNotFound)
                 {
-                    SyncResult msg = isStartNode ? SyncResult.SyncUnableToLocateStartNodeForLink : SyncResult.SyncUnableToLocateStopNodeForLink;
+                    SyncResult msg = isStartNode ? SyncResult.SyncNoStartNodeWithinTolerance : SyncResult.SyncNoStopNodeWithinTolerance;
                     AddStatusResult(msg, atablelink, apipe.Id, SyncElementOperation.SyncOperationNone, apipe.Label);
                 }
             }

@@ -5,6 +5,7 @@ namespace Syrofen.ModelBuilder
     using ESRI.ArcGIS.esriSystem;
     using ESRI.ArcGIS.Geodatabase;
     using ESRI.ArcGIS.Geometry;
+    using IField = ESRI.ArcGIS.Geodatabase.IField;
     using Syrofen.Framework.Support;
     using Syrofen.Support.Library;
     using Syrofen.Support.Support;
@@ -484,7 +485,7 @@ namespace Syrofen.ModelBuilder
 
         #region Helper functions
 
-        protected Type GetColumnType(ESRI.ArcGIS.Geodatabase.IField field, out int maxLength)
+        protected Type GetColumnType(IField field, out int maxLength)
         {
             maxLength = -1;
             Type type;

@@ -138,7 +138,7 @@ namespace Syrofen.ModelBuilder
 				// Selection is checked as well, so a link in the selected collection that is not
 				// itself selected does not trigger geometry loading.
 				if (DataSet.DomainDataSetType().DomainElementType(atablelink.ElementType).DomainElementShapeType() == 
-					DomainElementShapeType.DomainElementPolyline && atablelink.IsSelected)
+					DomainElementShapeType.Polyline && atablelink.IsSelected)
 				{
 					return true;
 				}

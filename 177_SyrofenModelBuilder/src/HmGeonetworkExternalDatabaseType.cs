@@ -7,6 +7,7 @@ using ESRI.ArcGIS.Catalog;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.esriSystem;
+using IField = ESRI.ArcGIS.Geodatabase.IField;
 using Syrofen.Support.Support;
 using Syrofen.Support.Storage;
 using Syrofen.Support.User;

@@ -7,6 +7,7 @@ using Syrofen.Shapefile;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.ModelBuilder.Support;
+using SupportLibrary = Syrofen.ModelBuilder.Support.SupportLibrary;
 
 namespace Syrofen.ModelBuilder
 {
@@ -500,7 +501,7 @@ namespace Syrofen.ModelBuilder
                     returnType = DBFFieldType.Boolean;
                     break;
 
-                case FieldDataType.Real:
+                case FieldDataType.Integer:
                     returnType = DBFFieldType.Numeric;
                     break;
 
@@ -513,7 +514,7 @@ namespace Syrofen.ModelBuilder
                     break;
 
                 case FieldDataType.Enumerated:
-                case FieldDataType.ReferencedElement:
+                case FieldDataType.Referenced:
                     if (useLabelForReferencedField)
                     {
                         returnType = DBFFieldType.Text;

@@ -31,7 +31,7 @@ namespace Syrofen.ModelBuilder
 
 		public override IDataSynchronizer GetSynchronizer(IExternalDatabaseLink aexdblink, SyncDirection syncDirection)
 		{
-			if (syncDirection == SyncDirection.IN) 
+			if (syncDirection == SyncDirection.SyncIn) 
 			{
 				return new HmGeodatabaseDataSynchronizer(aexdblink);
 			}
@@ -56,7 +56,7 @@ namespace Syrofen.ModelBuilder
 			// write; links and polygons take other paths.
 			UpdatedGeometry[keyValue] = coordinates;
 
-			if (tableLink.TableLinkType == HmEnumTableLinkTypes.NODE)
+			if (tableLink.TableLinkType == HmEnumExternalTableLinkTypes.Point)
 			{
 				base.SetGeometry(keyValue, tableLink, coordinates);
 			}

@@ -105,7 +105,7 @@ namespace Syrofen.ModelBuilder
 
         public void OpenBeHelp()
         {
-            ApplicationModel.GetActionFactory<ActionFactory>().GetOpenBeHelpTopicAction(BeHelpTopicType.ModelBuilderTopic).Execute();
+            ApplicationModel.GetActionFactory<ActionFactory>().GetOpenBeHelpTopicAction(BeHelpTopicType.ModelBuilder).Execute();
         }
 
         /// <summary>
@@ -151,7 +151,7 @@ namespace Syrofen.ModelBuilder
             // false is still counted.
             TrackExternalDatabase(syncDirection, externalDBlink);
             IDataSynchronizer dataSynchronizer = externalDBlink.GetSynchronizer(syncDirection);
-            var syncStatusMessages = new YesNoToAllMessageForm(false, null);
+            var syncStatusMessages = new YesNoToAllMessageForm(null);
             var windowsFormsMessageHandler = new WinFormMessageHandler();
             var topologyRebuildRequired = false;
             
@@ -520,7 +520,7 @@ namespace Syrofen.ModelBuilder
         private void TrackScenarioSync(IExternalDatabaseLink externalDBlink)
         {
             AddFeatureUserData("Target Scenario On SynIn", Enum.GetName(typeof(TargetScenarioOnSyncIn), externalDBlink.SyncOptions.TargetScenarioOnSyncIn));
-            if (externalDBlink.SyncOptions.TargetScenarioOnSyncIn == TargetScenarioOnSyncIn.ExistingScenario)
+            if (externalDBlink.SyncOptions.TargetScenarioOnSyncIn == TargetScenarioOnSyncIn.CurrentScenario)
             {
                 ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ModelBuilder_SyncInToExistingScenario);
             }
@@ -684,7 +684,7 @@ namespace Syrofen.ModelBuilder
                 HmExternalDBConnectionManager connectionManager = new HmExternalDBConnectionManager(null, null, null, IsStandAloneClient, ArcGISHelper, SnapshotDiffPreviewOptions);
                 connectionManager.AddNewConnection(CurrentConnectionLink);
                 storageManager.Register(connectionManager);
-                storageManager.Write(StorageWriteContext.Empty);
+                storageManager.Write(Syrofen.Support.Storage.StorageWriteContext.Empty);
                 return true;
             }
             catch (Exception ex)
@@ -703,7 +703,7 @@ namespace Syrofen.ModelBuilder
         {
             IApplicationModel projectApplicationModel = (IApplicationModel)((IProject)Project).ProjectManager.ApplicationModel;
             RealDWGLibrary.InitializeRealDWGDllDirectory(
-                projectApplicationModel.Description.LicensePlatformType == LicensingFacade.LicensePlatformType.Personal,
+                projectApplicationModel.Description.LicensePlatformType == LicensingFacade.LicensePlatformType.Standalone,
                 projectApplicationModel.Description.PlatformVersion);
         }
         #endregion

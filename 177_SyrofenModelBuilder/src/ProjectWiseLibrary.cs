@@ -5,6 +5,7 @@ using System.IO;
 
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Support.Library;
+using Syrofen.Support.Support;
 using Syrofen.ModelBuilder.Support;
 using System.Collections;
 using System.Collections.Generic;
@@ -294,6 +295,15 @@ namespace Syrofen.ModelBuilder
     /// <summary>
     /// Initializes the file proxy object from several references arc file names.
     /// </summary>
+    /// <summary>
+    /// Points one proxy at the new source: the file itself, or, for a folder, the proxy's file in it.
+    /// </summary>
+    private static void UpdateSingleFileProxy(IFileProxy fileProxy, string newSource)
+    {
+      string newFile = Directory.Exists(newSource) ? Path.Combine(newSource, Path.GetFileName(fileProxy.LocalFileName)) : newSource;
+      fileProxy.Deserialize(new LocalFileDocumentSpecification(newFile, true).Serialize());
+    }
+
     private static void InitializeLocalMultiFileProxyObject(IExternalDatabaseLink exdblink)
     {
       string directory = exdblink.ExternalDataSource;

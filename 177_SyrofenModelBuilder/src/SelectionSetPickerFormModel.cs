@@ -78,7 +78,7 @@ namespace Syrofen.ModelBuilder
 
       // The drawing selection is read once here; GetSelectionSetFromCurrentSelection reads it
       // again, so it may differ by then.
-      ElementIdentifier[] currentSelection = ApplicationModel.GetActionFactory<ActionFactory>().GetFindSelectedDrawingElementsAction(ApplicationModel, m_project).Execute();
+      ElementIdentifier[] currentSelection = ApplicationModel.GetActionFactory<ActionFactory>().GetFindSelectedDrawingElementsAction(new object[] { ApplicationModel, m_project }).Execute();
       ThereIsACurrentSelection = (currentSelection.Length > 0);
     }
 
@@ -127,7 +127,7 @@ namespace Syrofen.ModelBuilder
 
     private HmIDCollection GetSelectionSetFromCurrentSelection()
     {
-      ElementIdentifier[] currentSelection = ApplicationModel.GetActionFactory<ActionFactory>().GetFindSelectedDrawingElementsAction(ApplicationModel, m_project).Execute();
+      ElementIdentifier[] currentSelection = ApplicationModel.GetActionFactory<ActionFactory>().GetFindSelectedDrawingElementsAction(new object[] { ApplicationModel, m_project }).Execute();
 
       // Null rather than an empty collection signals that nothing is selected.
       if (currentSelection.Length == 0)

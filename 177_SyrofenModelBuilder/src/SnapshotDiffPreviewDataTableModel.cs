@@ -26,7 +26,7 @@ namespace Syrofen.ModelBuilder
   /// Data Table model class used to display the differences in normalized geometry between
   /// two snapshots
   /// </summary>
-  public class SnapshotDiffPreviewDataTableModel : SelectableDisconnectedElementEditorModelBase, IDomainElementEditorModel, IGlobalEditTableEditorModel
+  public class SnapshotDiffPreviewDataTableModel : SelectableDisconnectedElementEditorModelBase, IDomainElementEditorModel, IGlobalEditTableEditorModel, ITableEditorModel
   {
     #region Public Methods
 
@@ -72,7 +72,7 @@ namespace Syrofen.ModelBuilder
     /// </summary>
     public override void ApplySortFilter()
     {
-      using (new CursorWaitCursor(WaitCursorStyle.Old, null))
+      using (new CursorWaitCursor(WaitCursorStyle.ApplicationWaitCursor, null))
       {
         // When calculating what changes to apply, be sure to do a one time filter
         if (SnapshotDiffFilterOptions.EnableFilter)
@@ -165,7 +165,7 @@ namespace Syrofen.ModelBuilder
         }
       }
       // An empty change list is sent, so listeners refresh all values instead of specific rows.
-      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ValuesUpdated, new ArrayList()));
+      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
     }
 
     #endregion

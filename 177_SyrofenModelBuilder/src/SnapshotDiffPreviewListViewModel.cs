@@ -167,7 +167,7 @@ namespace Syrofen.ModelBuilder
     {
       IField nameField = ((IListManager)ElementManager).SupportedFields()[(int)SnapshotDiffPreviewTableFields.TableName];
       FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, nameField, nameField.Name));
-      FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+      ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
     }
 
     private void InitializeColumnDefinitions()

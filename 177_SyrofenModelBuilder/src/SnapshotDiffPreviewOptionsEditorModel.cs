@@ -66,7 +66,7 @@ namespace Syrofen.ModelBuilder
       IField controlModel = null;
       model = new DisconnectedAttributeDefinition(SnapshotDiffPreviewFieldNames.SnapshotModifiedColor, typeof(DrawingColor), string.Empty, Unit.None, ChoiceValidaterFactory.Current.None(), SnapshotDiffPreviewLabelKeys.SnapshotModifiedColor, string.Empty, string.Empty, default(DrawingColor));
       controlModel = new ObjectAttributeModel(model, Element, model.Name);
-      FieldDefinitions.Add(new ColorFieldDefinition(ColorDisplayFormat.Only, this, controlModel, controlModel.Name));
+      FieldDefinitions.Add(new ColorFieldDefinition(ColorDisplayFormat.DrawingColor, this, controlModel, controlModel.Name));
     }
 
     /// <summary>

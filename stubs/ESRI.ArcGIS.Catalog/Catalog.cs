@@ -1,7 +1,26 @@
-// Stand-in for ESRI ArcObjects' Catalog (outside GIS host library): the declarations 177 names.
+// Stand-in for ESRI ArcObjects' Catalog (outside GIS host library, not rebuilt): the declarations that
+// 177's geodatabase sources name.
+using ESRI.ArcGIS.Geodatabase;
+
 namespace ESRI.ArcGIS.Catalog
 {
 	public interface IGxObject { }
-	public interface IGxDataset : IGxObject { }
-	public interface IEnumGxObject { }
+
+	public interface IGxDataset : IGxObject
+	{
+		IDatasetName DatasetName { get; }
+		esriDatasetType Type { get; }
+	}
+
+	public interface IEnumGxObject
+	{
+		IGxObject Next();
+		void Reset();
+	}
+
+	public interface IGxObjectFilter { }
+
+	public class GxFilterFeatureClassesClass : IGxObjectFilter { }
+
+	public class GxFilterGeometricNetworksClass : IGxObjectFilter { }
 }

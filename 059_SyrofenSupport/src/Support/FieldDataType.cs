@@ -62,6 +62,8 @@ namespace Syrofen.Support.Support
       Measurement = 90,
       // A file path, a text type of its own that the SCADA data source form (190) compares as text.
       FilePath = 91,
+      // A type the model builder (177) passes values of through unchanged.
+      Unknown = 92,
       };
 
    }

@@ -73,6 +73,11 @@ namespace Syrofen.Framework.Support
         /// <summary>
         /// Two references are equal when they are of the same kind and name the same field.
         /// </summary>
+        public FieldNameProperties Clone()
+        {
+            return (FieldNameProperties)MemberwiseClone();
+        }
+
         public override bool Equals(object obj)
         {
             FieldNameProperties other = obj as FieldNameProperties;

@@ -9,6 +9,7 @@ using Syrofen.Framework;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
+using DataLibrary = Syrofen.Domain.DataObjects.DataLibrary;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Library;
@@ -289,16 +290,16 @@ namespace Syrofen.ModelBuilder.Support
                 case (ComparisonOperator.NotEqualTo):
                   sb.Append(string.Format(CultureInfo.InvariantCulture, "({0} < {1} OR {0} > {2})", new object[] { fieldName, lhs25, lhs50 }));
                   break;
-                case (ComparisonOperator.LessThen):
+                case (ComparisonOperator.LessThan):
                   sb.Append(string.Format(CultureInfo.InvariantCulture, "({0} < {1})", new object[] { fieldName, lhs25 }));
                   break;
-                case (ComparisonOperator.GreaterThen):
+                case (ComparisonOperator.GreaterThan):
                   sb.Append(string.Format(CultureInfo.InvariantCulture, "({0} > {1})", new object[] { fieldName, lhs50 }));
                   break;
-                case (ComparisonOperator.LessThenOrEqual):
+                case (ComparisonOperator.LessThanOrEqualTo):
                   sb.Append(string.Format(CultureInfo.InvariantCulture, "({0} <= {1})", new object[] { fieldName, lhs50 }));
                   break;
-                case (ComparisonOperator.GreaterThenOrEqual):
+                case (ComparisonOperator.GreaterThanOrEqualTo):
                   sb.Append(string.Format(CultureInfo.InvariantCulture, "({0} >= {1})", new object[] { fieldName, lhs25 }));
                   break;
                 default:
@@ -319,7 +320,7 @@ namespace Syrofen.ModelBuilder.Support
               sb.Append(fieldName);
               if (context.Field.FieldDataType == FieldDataType.Text)
               {
-                if (context.ComparisonOperator == ComparisonOperator.StartsWith)
+                if (context.ComparisonOperator == ComparisonOperator.BeginsWith)
                 {
                   sb.Append(DataLibrary.ComparisonOperatorText(ComparisonOperator.Contains));
                   // StartsWith becomes LIKE 'value*'. Single quotes are doubled so the value stays

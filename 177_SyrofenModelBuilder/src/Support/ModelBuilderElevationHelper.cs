@@ -34,7 +34,7 @@ namespace Syrofen.ModelBuilder.Support
 		{
 			IEditField fldElevation = _FieldCacher.GetField(
 				elementType, 
-				Syrofen.Domain.AlternativeType.Base,
+				Syrofen.Domain.AlternativeType.PhysicalAlternative,
 				fieldName);
 
 			// An element type with no elevation fields maps to the "NONE" name. No field is

@@ -1,0 +1,11 @@
+namespace Syrofen.ModelBuilder.Support
+{
+	/// <summary>
+	/// The positions of the fields that SnapshotDiffPreviewElementManager.SupportedFields lists.
+	/// </summary>
+	public enum SnapshotDiffPreviewTableFields
+	{
+		TableName,
+		HasDiffs
+	}
+}
