@@ -16,6 +16,11 @@ namespace Syrofen.ModelBuilder
 	/// </summary>
 	public class HmOleDBExternalDatabaseType : HmExternalDatabaseType, IFileBasedExternalDatabaseType
 	{
+		/// <summary>
+		/// Set when the 64-bit ACE OLE DB provider could not be found; the wizard then offers no help.
+		/// </summary>
+		public static bool Ace64Error;
+
 		public HmOleDBExternalDatabaseType(HmEnumExternalDatabaseTypes aenumid, string alabel, string aextension, string aconnectionString) :
 			base(aenumid, alabel, aextension, aconnectionString)
 		{

@@ -9,8 +9,8 @@ namespace Syrofen.ModelBuilder
     /// </summary>
 #if EC_STORAGE // the Oracle and EC sources wait for 017/019/020/021/068
     bool ShowOracleConnectionForm(HmOracleConnectionFormModel formModel);
-#endif
     string RequestOraclePassword(string userName, string connectionInfoString, bool retrieveOnlyUserTables);
+#endif
     /// <summary>
     /// The chosen schema comes back through the ref parameter; the return value says whether the
     /// choice was confirmed.

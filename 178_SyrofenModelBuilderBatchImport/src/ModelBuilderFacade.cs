@@ -37,7 +37,7 @@ namespace Syrofen.ModelBuilder.BatchImport
 		{
 			// Sets File as the process-wide default connection type before any data source is
 			// created.
-			ConnectionPropertyHelper.DefaultValue(ConnectionProperty.ConnectionType, ConnectionType.File);
+			ConnectionPropertyHelper.DefaultValue(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
 
 			m_importPaths = importPaths;
 			m_modelManager = modelManager;
@@ -74,7 +74,7 @@ namespace Syrofen.ModelBuilder.BatchImport
 			// caller after the finally block.
 			try
 			{
-				HandleSyncForAllMbcFiles(SyncDirection.Export);
+				HandleSyncForAllMbcFiles(SyncDirection.SyncOut);
 			}
             catch (ApplicationException ex)
             {
@@ -140,11 +140,11 @@ namespace Syrofen.ModelBuilder.BatchImport
 		private void OpenDataSource()
 		{
 			GenericDataSource dataSource = new GenericDataSource();
-			dataSource.SetConnectionProperty(ConnectionProperty.ConnectionString, m_exportPath);
-			dataSource.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.File);
+			dataSource.SetConnectionProperty(ConnectionProperty.FileName, m_exportPath);
+			dataSource.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
 			// Caching is turned off so that writes go straight to the working file before it is
 			// saved back.
-			dataSource.SetConnectionProperty(ConnectionProperty.CachingEnabled, false);
+			dataSource.SetConnectionProperty(ConnectionProperty.CacheConnection, false);
 			dataSource.Open();
 			m_dataSource = dataSource;
 		}
@@ -161,7 +161,7 @@ namespace Syrofen.ModelBuilder.BatchImport
 		/// <summary>
 		/// Handles the synchronizing of all mbc files.
 		/// </summary>
-		private void HandleSyncForAllMbcFiles(SyncDirection syncDirection = SyncDirection.Import)
+		private void HandleSyncForAllMbcFiles(SyncDirection syncDirection = SyncDirection.SyncIn)
 		{
 			IDomainDataSet dataSet = DataSetUtility.GetDomainDataSet(m_dataSource);
 

@@ -9,7 +9,6 @@ namespace Syrofen.ModelBuilder.BatchImport
 	using Syrofen.Framework.Support;
 	using Syrofen.Framework.Windows;
 	using Syrofen.ModelBuilder;
-	using Syrofen.ModelBuilder.Forms;
 	using Syrofen.ModelBuilder.Support;
 	using Syrofen.Support.Support;
 	using Syrofen.Support.User;
@@ -23,7 +22,7 @@ namespace Syrofen.ModelBuilder.BatchImport
 	{
 		#region Private Members
 
-		static readonly ILog logger = LogManager.GetLogger(typeof(ModelImporter));
+		static readonly log4net.ILog logger = LogManager.GetLogger(typeof(ModelImporter));
 
 		private StatusManager m_statusManager;
 		private IDomainDataSet m_dataSet;
@@ -67,7 +66,7 @@ namespace Syrofen.ModelBuilder.BatchImport
 		/// <param name="inputFilePath">The input file path.</param>
 		public void HandleSyncForSingleMbcFile(
 			string inputFilePath, 
-			SyncDirection syncDirection = SyncDirection.Import)
+			SyncDirection syncDirection = SyncDirection.SyncIn)
 		{
 			// Static logger state. It is switched on for each file and reset at the end, so it
 			// must not be shared by concurrent runs.

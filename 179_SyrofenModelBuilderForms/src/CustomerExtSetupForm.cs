@@ -314,7 +314,7 @@ namespace Syrofen.ModelBuilder.Forms
             catch (System.Exception excep)
             {
                 // Errors are logged and shown, and the dialog stays open on the cleared state.
-                TraceLibrary.WriteLine(HmTraceLevel.fatalE, typeof(HmExternalDatabasePage1), "HandleDatasourceChanged", excep);
+                TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(HmExternalDatabasePage1), "HandleDatasourceChanged", excep);
                 MessageBoxLibrary.ShowException(this, excep, TextManager.Current["MBName"], this);
             }
             finally
@@ -601,6 +601,7 @@ namespace Syrofen.ModelBuilder.Forms
             get { return m_customerExtDFormModel; }
         }
 
+#if EC_STORAGE // the Oracle connection form and the EC schema choice wait for 017/019/020/021/068
         public bool ShowOracleConnectionForm(HmOracleConnectionFormModel formModel)
         {
             HmOracleConnectionForm oracleConnectionForm = new HmOracleConnectionForm(formModel, ShouldManuallyLoadDlls);
@@ -628,6 +629,7 @@ namespace Syrofen.ModelBuilder.Forms
             }
             return false;
         }
+#endif
 
         public void StartAnimationForm(string task)
         {

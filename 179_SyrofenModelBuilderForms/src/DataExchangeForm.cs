@@ -15,6 +15,7 @@ using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Support;
+using Syrofen.Framework.Windows.Forms.Support.Wizard;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Win32Api;
@@ -596,7 +597,7 @@ namespace Syrofen.ModelBuilder.Forms {
                 return false;
             }
 
-            if (fuRes != FixupResult.Succeeded) {
+            if (fuRes != FixupResult.OK) {
                 MessageBoxLibrary.ShowWarning(sm.Message, TextManager.Current["MBName"]);
             }
 
@@ -673,7 +674,7 @@ namespace Syrofen.ModelBuilder.Forms {
                 ((IDisposable)aexdblink.ExternalDatabaseType).Dispose();
             }
             catch (Exception exp) {
-                TraceLibrary.WriteLine(HmTraceLevel.Error,typeof(DataExchangeForm), "EditLink",exp);
+                TraceLibrary.WriteLine(HmTraceLevel.Release,typeof(DataExchangeForm), "EditLink",exp);
             }
             if (memento != null && dr == DialogResult.Cancel) {
                 memento.RestoreTo(aexdblink);
@@ -686,10 +687,10 @@ namespace Syrofen.ModelBuilder.Forms {
             aforgeOperation = pageFive.ForgeOperation;
 
             if (pageFive.ModelImportScope == ModelImportScope.Selection) {
-                if (aforgeOperation == HmEnumForgeOperation.New) {
-                    aforgeOperation = HmEnumForgeOperation.NewSelection;
-                } else if (aforgeOperation == HmEnumForgeOperation.Update) {
-                    aforgeOperation = HmEnumForgeOperation.UpdateSelection;
+                if (aforgeOperation == HmEnumForgeOperation.ForgeNewModel) {
+                    aforgeOperation = HmEnumForgeOperation.ForgeNewModelFromSelection;
+                } else if (aforgeOperation == HmEnumForgeOperation.ForgeExistingModel) {
+                    aforgeOperation = HmEnumForgeOperation.ForgeExistingModelFromSelection;
                 }
             }
 
@@ -733,7 +734,7 @@ namespace Syrofen.ModelBuilder.Forms {
         /// The selection set to limit the synchronization to, or null.
         /// </param>
         private void HandleSyncIn(SelectionSet selectionSet = null) {
-            ClickedForgeModel(HmEnumForgeOperation.New, SyncDirection.In, selectionSet);
+            ClickedForgeModel(HmEnumForgeOperation.ForgeNewModel, SyncDirection.SyncIn, selectionSet);
         }
 
         /// <summary>
@@ -752,7 +753,7 @@ namespace Syrofen.ModelBuilder.Forms {
                 return;
             }
             if (ShouldAllowSyncOutPrompt()) {
-                ClickedForgeModel(HmEnumForgeOperation.New, SyncDirection.Out, selectionSet);
+                ClickedForgeModel(HmEnumForgeOperation.ForgeNewModel, SyncDirection.SyncOut, selectionSet);
             }
         }
 
@@ -862,7 +863,7 @@ namespace Syrofen.ModelBuilder.Forms {
         private void ClickedNew() {
             IExternalDatabaseLink connectionLink = ModelBuilderFormModel.CreateDefaultDatabaseLink();
 
-            HmEnumForgeOperation forgeOperation = HmEnumForgeOperation.New;
+            HmEnumForgeOperation forgeOperation = HmEnumForgeOperation.ForgeNewModel;
             if (EditLink(connectionLink, true, ref forgeOperation)) {
                 
                 ModelBuilderFormModel.AddNewConnection(connectionLink);
@@ -876,12 +877,12 @@ namespace Syrofen.ModelBuilder.Forms {
                 SelectionSet selectionSet = null;
                 // New links are added before the initial sync. With a selection scope, a cancelled
                 // picker skips the sync but keeps the link.
-                if (forgeOperation == HmEnumForgeOperation.UpdateSelection || forgeOperation == HmEnumForgeOperation.NewSelection) {
+                if (forgeOperation == HmEnumForgeOperation.ForgeExistingModelFromSelection || forgeOperation == HmEnumForgeOperation.ForgeNewModelFromSelection) {
                     selectionSet = PromptUserForSelectionSet();
-                    if (selectionSet != null) ClickedForgeModel(forgeOperation, SyncDirection.In, selectionSet);
+                    if (selectionSet != null) ClickedForgeModel(forgeOperation, SyncDirection.SyncIn, selectionSet);
                 }
                 else {
-                    ClickedForgeModel(forgeOperation, SyncDirection.In, null);
+                    ClickedForgeModel(forgeOperation, SyncDirection.SyncIn, null);
                 }
             }
         }
@@ -891,7 +892,7 @@ namespace Syrofen.ModelBuilder.Forms {
         /// </summary>
         private void ClickedEdit(object sender, EventArgs e) {
 
-            HmEnumForgeOperation forgeOperation = HmEnumForgeOperation.Unknown;
+            HmEnumForgeOperation forgeOperation = HmEnumForgeOperation.None;
 
             IExternalDatabaseLink oldConnectionLink = ModelBuilderFormModel.CurrentConnectionLink;
 
@@ -900,11 +901,11 @@ namespace Syrofen.ModelBuilder.Forms {
 				m_listViewConnections_Update();
 				ModelBuilderFormModel.ConnectionsChanged = true;
 
-                if (forgeOperation == HmEnumForgeOperation.UpdateSelection || forgeOperation == HmEnumForgeOperation.NewSelection) {
+                if (forgeOperation == HmEnumForgeOperation.ForgeExistingModelFromSelection || forgeOperation == HmEnumForgeOperation.ForgeNewModelFromSelection) {
                     SelectionSet selectionSet = PromptUserForSelectionSet();
-                    if (selectionSet != null) ClickedForgeModel(forgeOperation, SyncDirection.In, selectionSet);
+                    if (selectionSet != null) ClickedForgeModel(forgeOperation, SyncDirection.SyncIn, selectionSet);
                 } else {
-                    ClickedForgeModel(forgeOperation, SyncDirection.In, null);
+                    ClickedForgeModel(forgeOperation, SyncDirection.SyncIn, null);
                 }
 			}
 
@@ -982,7 +983,7 @@ namespace Syrofen.ModelBuilder.Forms {
                     return false;
                 }
                 else {
-                    if (aforgeOperation == HmEnumForgeOperation.Unknown){
+                    if (aforgeOperation == HmEnumForgeOperation.None){
                         return false;
                     }
                 }
@@ -997,12 +998,12 @@ namespace Syrofen.ModelBuilder.Forms {
             IExternalDatabaseLink connectionLink = ModelBuilderFormModel.CurrentConnectionLink;
             // Unknown is the starting value in ClickedEdit. Reaching this line with it means the
             // wizard never picked an operation, so nothing is synced.
-            if (aforgeOperation == HmEnumForgeOperation.Unknown) { //Default setting
+            if (aforgeOperation == HmEnumForgeOperation.None) { //Default setting
                 return;
             }
 
             // Only show this prompt if you are doing sync in
-            if (syncDirection == SyncDirection.In){
+            if (syncDirection == SyncDirection.SyncIn){
                 DialogResult res = MessageBoxLibrary.ShowStoredResponseMessageBox(PromptKey.MBDoNotShowThisMessageAgainForModelBuilderCommand, 
                     DialogResult.Yes, this,TextManager.Current["ClearUndoForModelBuilderImportPrompt"],TextManager.Current["MBName"]);
                 if (res == DialogResult.No) {
@@ -1017,7 +1018,7 @@ namespace Syrofen.ModelBuilder.Forms {
             string mdbFileName = connectionLink.GEMSDatabaseFilename;
             // Only New counts as a build. NewSelection, Update and UpdateSelection all show the
             // "update existing" status text.
-            bool mustbuild = (aforgeOperation == HmEnumForgeOperation.New);
+            bool mustbuild = (aforgeOperation == HmEnumForgeOperation.ForgeNewModel);
 
             if (mustbuild) {
                 m_statusBarPanel1.Text = TextManager.Current["MBBuildNew..."];
@@ -1045,7 +1046,7 @@ namespace Syrofen.ModelBuilder.Forms {
             string destname;
             // Source and destination swap with the direction, so the status text always reads from
             // source to destination.
-            if (syncDirection == SyncDirection.In) {
+            if (syncDirection == SyncDirection.SyncIn) {
                 sourcename = connectionLink.FriendlyExternalDataSourcePath();
                 destname = mdbFileName;
             } else {
@@ -1634,6 +1635,7 @@ namespace Syrofen.ModelBuilder.Forms {
 
         #region IModelBuilderUICallback Members
 
+#if EC_STORAGE // the Oracle connection form and the EC schema choice wait for 017/019/020/021/068
         public bool ShowOracleConnectionForm(HmOracleConnectionFormModel formModel) {
             HmOracleConnectionForm form = new HmOracleConnectionForm(formModel, ShouldManuallyLoadDlls);
             // Returns true only when the Oracle form is confirmed with OK.
@@ -1666,6 +1668,7 @@ namespace Syrofen.ModelBuilder.Forms {
                 return false;
             }
         }
+#endif
 
         public void StartAnimationForm(string task) {
             AnimationFormManager.Current.StartAnimation(task, this);

@@ -453,7 +453,7 @@ namespace Syrofen.ModelBuilder.Forms
 			}
 			catch (Exception ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Critical, typeof(HmExternalDatabasePage1), "HandleDatasourceChanged", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(HmExternalDatabasePage1), "HandleDatasourceChanged", ex);
 				MessageBoxLibrary.ShowException(this, ex, TextManager.Current["MBName"], this);
 			}
 			finally

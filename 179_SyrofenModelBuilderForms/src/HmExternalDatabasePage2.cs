@@ -17,6 +17,7 @@ using Syrofen.Support.User;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.ModelBuilder.Domain;
 using Syrofen.ModelBuilder.Support;
+using Syrofen.ModelBuilder.Forms.Support.SpatialReference;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Grid;
 using System.Data.OleDb;
@@ -437,7 +438,7 @@ namespace Syrofen.ModelBuilder.Forms
       //
       // If it is a DWG database engine, limit the units to Meters
       //
-      if (m_externalDatabaseLink.ExternalDatabaseType.ID == HmEnumExternalDatabaseTypes.DWG)
+      if (m_externalDatabaseLink.ExternalDatabaseType.ID == HmEnumExternalDatabaseTypes.AutoCAD)
       {
         // The loop walks backwards so RemoveAt does not shift the rows still to be checked. Rows
         // are matched by reference to Unit.Meters, so only that exact instance survives.

@@ -233,9 +233,9 @@ namespace Syrofen.ModelBuilder.Forms
 			// Populate
 			IList comboSource = new ArrayList();
 			comboSource.Add(new Pair(TextManager.Current["MBCurrentScenario"], 
-				TargetScenarioOnSyncIn.Current));
+				TargetScenarioOnSyncIn.CurrentScenario));
 			comboSource.Add(new Pair(TextManager.Current["MBNewChildScenario"], 
-				TargetScenarioOnSyncIn.NewChild));
+				TargetScenarioOnSyncIn.NewChildScenario));
 
 			m_comboBoxScenarioIncomingData.BeginUpdate();
 			m_comboBoxScenarioIncomingData.DataSource = comboSource;
@@ -243,7 +243,7 @@ namespace Syrofen.ModelBuilder.Forms
 
 			// Select
 			if (m_externalDatabaseLink.SyncOptions.TargetScenarioOnSyncIn == 
-				TargetScenarioOnSyncIn.Current)
+				TargetScenarioOnSyncIn.CurrentScenario)
 			{
 				// Only two entries exist, so any value other than Current is shown as the new
 				// child scenario.

@@ -19,6 +19,7 @@ using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
+using Syrofen.ModelBuilder.Forms.Components;
 using Syrofen.ModelBuilder.Domain;
 using Syrofen.ModelBuilder.Support;
 using Hashset = Syrofen.Support.Support.Hashset;
@@ -210,7 +211,7 @@ namespace Syrofen.ModelBuilder.Forms
 				// must pick its own key. Label and the GIS IDs field are reserved for the shared
 				// key modes, so choosing either of them here counts as unspecified.
 				if( t.ManagerType == ManagerType.DomainLayer && 
-					t.TableDataType == TableDataType.StandardElementLayer && 
+					t.TableDataType == TableDataType.DomainElement && 
 					m_externalDatabaseLink.SyncOptions.InternalKeyField != "Label" && 
 					m_externalDatabaseLink.SyncOptions.InternalKeyField != "HMIModelingElementGISIDs")
 				{
@@ -247,7 +248,7 @@ namespace Syrofen.ModelBuilder.Forms
 				IField internalKeyField = m_iproject.DomainDataSet.FieldManager.ModelingElementField( m_externalDatabaseLink.SyncOptions.InternalKeyField, ModelingElementType.StandardElementLayer, 0 );
 				foreach( IExternalTableLink tableLink in m_externalDatabaseLink.ExternalTableLinks )
 				{
-					if( tableLink.ElementTypeDefinition.TableDataType == TableDataType.StandardElementLayer )
+					if( tableLink.ElementTypeDefinition.TableDataType == TableDataType.DomainElement )
 					{
 						if( tableLink.InternalKeyField == null || tableLink.InternalKeyField.Name != m_externalDatabaseLink.SyncOptions.InternalKeyField )
 						{
@@ -291,11 +292,11 @@ namespace Syrofen.ModelBuilder.Forms
         {
             if (ExternalTableLink.IsNodeTableType()) 
             {
-                return (DomainElementType) GetElementTypesForShapeType(DomainElementShapeType.Node)[0];
+                return (DomainElementType) GetElementTypesForShapeType(DomainElementShapeType.Point)[0];
             }
             if (ExternalTableLink.IsLinkTableType())
             {
-                return (DomainElementType)GetElementTypesForShapeType(DomainElementShapeType.Link)[0];
+                return (DomainElementType)GetElementTypesForShapeType(DomainElementShapeType.Polyline)[0];
             }
 
             return (DomainElementType)GetElementTypesForShapeType(DomainElementShapeType.Polygon)[0];
@@ -392,7 +393,7 @@ namespace Syrofen.ModelBuilder.Forms
 			// Reference fields appear twice in the attribute combo: one row maps the value
 			// directly and one maps it indirectly. Matching on Id alone would always pick the
 			// first of the pair.
-			bool isIndirect = ( thisField.FieldDataType == FieldDataType.ReferenceCollection || thisField.FieldDataType == FieldDataType.ReferenceSingle );
+			bool isIndirect = ( thisField.FieldDataType == FieldDataType.ObjectIDReferenceCollection || thisField.FieldDataType == FieldDataType.Referenced );
 
 			foreach ( HmArrayListRow arrayListRow in m_comboBoxAttribute.Items )
 			{
@@ -462,7 +463,7 @@ namespace Syrofen.ModelBuilder.Forms
 					//  If this is a collection type, then we need to check the collection field as well.
 					//
 
-					if ( tableTypeRecord.TableDataType == TableDataType.Collection )
+					if ( tableTypeRecord.TableDataType == TableDataType.CollectionField )
 					{
 						CollectionTableTypeRecord tableTypeCollectionRecord = (CollectionTableTypeRecord) ( (HmArrayListRow) typeArrayListRow ).Value;
 						if ( string.Compare( tableLink.ElementTypeDefinition.CollectionFieldname, ( (IField) tableTypeCollectionRecord.CollectionField ).Name, false, CultureInfo.InvariantCulture ) != 0 )
@@ -744,7 +745,7 @@ namespace Syrofen.ModelBuilder.Forms
 			{
 				switch ( attrib.FieldDataType )
 				{
-					case FieldDataType.ReferenceCollection:
+					case FieldDataType.ObjectIDReferenceCollection:
 						{
 							if ( useValueDirectly )
 							{
@@ -769,7 +770,7 @@ namespace Syrofen.ModelBuilder.Forms
 							}
 						}
 						break;
-					case FieldDataType.ReferenceSingle:
+					case FieldDataType.Referenced:
 						{
 							if ( useValueDirectly )
 							{
@@ -886,7 +887,7 @@ namespace Syrofen.ModelBuilder.Forms
 			// The internal key only applies to standard element layers. For any other table type
 			// the combo is hidden and the link is left untouched.
 			TableTypeRecordBase tableTypeRecord = ( ( HmTableTypeArrayListRow ) m_filteredComboboxFlyout.SelectedItem ).TableTypeValue;
-			bool visible = ( tableTypeRecord.TableDataType == TableDataType.StandardElementLayer );
+			bool visible = ( tableTypeRecord.TableDataType == TableDataType.DomainElement );
 			m_comboBoxInternalKeyField.Visible = visible;
 			if ( !visible )
 				return;
@@ -963,7 +964,7 @@ namespace Syrofen.ModelBuilder.Forms
 
 				// X and Y are shown only for element types that are not links. Links use the start
 				// and stop columns instead.
-				visible = ( m_iproject.DomainDataSet.DomainDataSetType().DomainElementType( ExternalTableLink.ElementType ).DomainElementShapeType() != DomainElementShapeType.Link );
+				visible = ( m_iproject.DomainDataSet.DomainDataSetType().DomainElementType( ExternalTableLink.ElementType ).DomainElementShapeType() != DomainElementShapeType.Polyline );
 			}
 			m_comboBoxXField.Visible = visible;
 			m_labelXField.Visible = visible;
@@ -984,7 +985,7 @@ namespace Syrofen.ModelBuilder.Forms
 				}
 
 
-				visible = ( m_iproject.DomainDataSet.DomainDataSetType().DomainElementType( ExternalTableLink.ElementType ).DomainElementShapeType() != DomainElementShapeType.Link );
+				visible = ( m_iproject.DomainDataSet.DomainDataSetType().DomainElementType( ExternalTableLink.ElementType ).DomainElementShapeType() != DomainElementShapeType.Polyline );
 			}
 			m_comboBoxYField.Visible = visible;
 			m_labelYField.Visible = visible;
@@ -1076,7 +1077,7 @@ namespace Syrofen.ModelBuilder.Forms
 					ComboBox_Update( m_comboBoxStart, ExternalTableLink.ElementTypeDefinition.StartField );
 				}
 
-				visible = ( m_iproject.DomainDataSet.DomainDataSetType().DomainElementType( ExternalTableLink.ElementType ).DomainElementShapeType() == DomainElementShapeType.Link );
+				visible = ( m_iproject.DomainDataSet.DomainDataSetType().DomainElementType( ExternalTableLink.ElementType ).DomainElementShapeType() == DomainElementShapeType.Polyline );
 			}
 			m_comboBoxStart.Visible = visible;
 			m_labelStart.Visible = visible;
@@ -1095,7 +1096,7 @@ namespace Syrofen.ModelBuilder.Forms
 					ComboBox_Update( m_comboBoxStop, ExternalTableLink.ElementTypeDefinition.StopField );
 				}
 
-				visible = ( m_iproject.DomainDataSet.DomainDataSetType().DomainElementType( ExternalTableLink.ElementType ).DomainElementShapeType() == DomainElementShapeType.Link );
+				visible = ( m_iproject.DomainDataSet.DomainDataSetType().DomainElementType( ExternalTableLink.ElementType ).DomainElementShapeType() == DomainElementShapeType.Polyline );
 			}
 			m_comboBoxStop.Visible = visible;
 			m_labelStop.Visible = visible;
@@ -1106,7 +1107,7 @@ namespace Syrofen.ModelBuilder.Forms
 			bool visible = false;
 			// Sort options apply only to collection tables, where row order decides collection
 			// order. Here the placeholder is Auto rather than None.
-			if ( ExternalTableLink.TableDataType == TableDataType.Collection )
+			if ( ExternalTableLink.TableDataType == TableDataType.CollectionField )
 			{
 				ComboBox_Update( m_comboBoxSortByField, ExternalTableLink.ElementTypeDefinition.OrderByField, HmExternalDatabaseLibrary.AutoField );
 				if ( ExternalTableLink.ElementTypeDefinition.SortAscending )
@@ -1235,7 +1236,7 @@ namespace Syrofen.ModelBuilder.Forms
 			bool isEditervalForbidden = false;
 			// A support type whose element type no longer exists in the data set is not assigned.
 			// The link keeps its previous type, but the panels still refresh below.
-			if( r.TableTypeValue.TableDataType == TableDataType.SupportElementLayer )
+			if( r.TableTypeValue.TableDataType == TableDataType.SupportElement )
 			{
 				if( !m_iproject.DomainDataSet.DomainDataSetType().SupportElementTypeExists( r.TableTypeValue.ElementType ) )
 				{
@@ -1248,7 +1249,7 @@ namespace Syrofen.ModelBuilder.Forms
 				ExternalTableLink.ElementType = r.TableTypeValue.ElementType;
 				ExternalTableLink.TableDataType = r.TableTypeValue.TableDataType;
 
-				if( r.TableTypeValue.TableDataType == TableDataType.Collection )
+				if( r.TableTypeValue.TableDataType == TableDataType.CollectionField )
 				{
 					ExternalTableLink.ElementTypeDefinition.CollectionField = ((CollectionTableTypeRecord)((HmArrayListRow)r).Value).CollectionField;
 				}
@@ -1594,14 +1595,14 @@ namespace Syrofen.ModelBuilder.Forms
 			{
 				if ( tableLink.ElementType == 0 || !HmModelBuilderDomainLibrary.IsNodeDomainType( m_iproject.DomainDataSet, tableLink.ElementType ) )
 				{
-					SetTableToDomainElement( tableLink, (int)GetElementTypesForShapeType( DomainElementShapeType.Node )[0] );
+					SetTableToDomainElement( tableLink, (int)GetElementTypesForShapeType( DomainElementShapeType.Point )[0] );
 				}
 			}
 			else if ( tableLink.IsLinkTableType() )
 			{
 				if ( tableLink.ElementType == 0 || !HmModelBuilderDomainLibrary.IsLinkDomainType( m_iproject.DomainDataSet, tableLink.ElementType ) )
 				{
-					SetTableToDomainElement( tableLink, (int)GetElementTypesForShapeType( DomainElementShapeType.Link )[0] );
+					SetTableToDomainElement( tableLink, (int)GetElementTypesForShapeType( DomainElementShapeType.Polyline )[0] );
 				}
 			}
 			else if ( tableLink.IsTableType() )
@@ -1610,7 +1611,7 @@ namespace Syrofen.ModelBuilder.Forms
 				// default is the first link type.
 				if ( tableLink.ElementType == 0 )
 				{
-					SetTableToDomainElement( tableLink, (int)GetElementTypesForShapeType( DomainElementShapeType.Link )[0] );
+					SetTableToDomainElement( tableLink, (int)GetElementTypesForShapeType( DomainElementShapeType.Polyline )[0] );
 				}
 			}
 			else
@@ -1625,7 +1626,7 @@ namespace Syrofen.ModelBuilder.Forms
 		private void SetTableToDomainElement( IExternalTableLink tableLink, int domainElementType )
 		{
 			tableLink.ElementType = domainElementType;
-			tableLink.TableDataType = TableDataType.StandardElementLayer;
+			tableLink.TableDataType = TableDataType.DomainElement;
 		}
 
 
@@ -1703,7 +1704,7 @@ namespace Syrofen.ModelBuilder.Forms
 
 		private void AddNodeDomainElementsToTypeList( ArrayList elementTypeArray )
 		{
-            foreach (DomainElementType domainElement in GetElementTypesForShapeType(DomainElementShapeType.Node))
+            foreach (DomainElementType domainElement in GetElementTypesForShapeType(DomainElementShapeType.Point))
             {
                 elementTypeArray.Add( new HmTableTypeArrayListRow( new DomainTableTypeRecord( (int)domainElement ) ) );
 			}
@@ -1719,7 +1720,7 @@ namespace Syrofen.ModelBuilder.Forms
 
 		private void AddLinkDomainElementsToTypeList( ArrayList elementTypeArray )
 		{
-			foreach ( DomainElementType domainElement in GetElementTypesForShapeType( DomainElementShapeType.Link ) )
+			foreach ( DomainElementType domainElement in GetElementTypesForShapeType( DomainElementShapeType.Polyline ) )
 			{
 				elementTypeArray.Add( new HmTableTypeArrayListRow( new DomainTableTypeRecord( (int)domainElement ) ) );
 			}
@@ -1757,7 +1758,7 @@ namespace Syrofen.ModelBuilder.Forms
 				int elementType = row.TableTypeValue.ElementType;
 
 				IModelingElementManager elementManager = null;
-				if( tableDataType == TableDataType.SupportElementLayer)
+				if( tableDataType == TableDataType.SupportElement)
 				{
 					if( (typesDesired & TableTypes.SupportCollections) != 0) 
 					{
@@ -1863,7 +1864,7 @@ namespace Syrofen.ModelBuilder.Forms
 
                 // Node geometry fields are derived from the X and Y mapping. This branch also
                 // returns early, so the checks below do not apply to node fields.
-                if (domainField.AlternativeType.Id == (int)DomainElementType.Node)
+                if (domainField.AlternativeType.Id == (int)DomainElementType.BaseNodeElementManager)
                 {
                     return !ForbiddenFields.Contains(field.Name);
                 }
@@ -1921,14 +1922,14 @@ namespace Syrofen.ModelBuilder.Forms
 			FieldCollection supportedFields = null;
 
 			TableTypeRecordBase record = ( ( HmTableTypeArrayListRow ) m_filteredComboboxFlyout.SelectedItem).TableTypeValue;
-			if (record.TableDataType == TableDataType.StandardElementLayer)
+			if (record.TableDataType == TableDataType.DomainElement)
 			{
 				IDomainElementManager domainElementManager = m_iproject.DomainDataSet.DomainElementManager( ( ( HmTableTypeArrayListRow ) m_filteredComboboxFlyout.SelectedItem).TableTypeValue.ElementType );
 				supportedFields = domainElementManager.SupportedFields();
 				// Result fields are added so that results can be mapped as well.
 				supportedFields.AddRange( domainElementManager.SupportedResultFields() );
 			}
-			else if (record.TableDataType == TableDataType.Collection)
+			else if (record.TableDataType == TableDataType.CollectionField)
 			{
 				supportedFields = ( ( CollectionTableTypeRecord ) record ).CollectionField.GetEmptyCollectionFieldListManager().SupportedFields();
 			}
@@ -1949,8 +1950,8 @@ namespace Syrofen.ModelBuilder.Forms
 				{
 					switch ( field.FieldDataType )
 					{
-						case FieldDataType.ReferenceCollection:
-						case FieldDataType.ReferenceSingle:
+						case FieldDataType.ObjectIDReferenceCollection:
+						case FieldDataType.Referenced:
 							{
 								availableAttributes.Add( new HmArrayListRow( field, GetModelBuilderAttributeDisplayName( field, false ), false ) );
 							}
@@ -2115,7 +2116,7 @@ namespace Syrofen.ModelBuilder.Forms
 		{
 			get
 			{
-				return ExternalTableLink.TableDataType == TableDataType.StandardElementLayer;
+				return ExternalTableLink.TableDataType == TableDataType.DomainElement;
 			}
 		}
 
@@ -2660,7 +2661,7 @@ namespace Syrofen.ModelBuilder.Forms
                 {
                     // Reference fields have two rows with the same Id. The menu text picks between
                     // the direct and indirect row. Other fields take the first Id match.
-                    if (field.FieldDataType == (FieldDataType.ReferenceCollection) || field.FieldDataType == (FieldDataType.ReferenceSingle)) 
+                    if (field.FieldDataType == (FieldDataType.ObjectIDReferenceCollection) || field.FieldDataType == (FieldDataType.Referenced)) 
                     {
                         if (e.MenuItemText == m_comboBoxAttribute.Items[i].ToString())
                         {

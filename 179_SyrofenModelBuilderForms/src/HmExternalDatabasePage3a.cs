@@ -11,6 +11,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.ModelBuilder.Support;
+using Syrofen.ModelBuilder.Forms.Components;
 using Syrofen.ModelBuilder.Domain;
 
 namespace Syrofen.ModelBuilder.Forms
@@ -119,7 +120,7 @@ namespace Syrofen.ModelBuilder.Forms
 					// When the database key is Label or the GIS id, OnPreDeactivate assigns the
 					// key itself. Otherwise every domain element table must have its own key, and
 					// that key may be neither of those two fields.
-					if ((tableLink.TableDataType == TableDataType.DomainElements)
+					if ((tableLink.TableDataType == TableDataType.DomainElement)
 						&& (m_externalDatabaseLink.SyncOptions.InternalKeyField != "Label")
 						//the internal key field should no longer be an unique alpha field,
 						//so changing it to the node/link GIS id is a mistake.
@@ -159,14 +160,14 @@ namespace Syrofen.ModelBuilder.Forms
 				// The field is looked up once with ModelingElementType.Undefined and index 0, and
 				// that same instance is assigned to every link that needs it.
 				IField label = m_iproject.DomainDataSet.FieldManager.ModelingElementField(
-					m_externalDatabaseLink.SyncOptions.InternalKeyField, ModelingElementType.Undefined, 0);
+					m_externalDatabaseLink.SyncOptions.InternalKeyField, ModelingElementType.All, 0);
 
 				// This covers all table links, not only the selected ones that QueryDeactivate
 				// checks.
 				foreach (IExternalTableLink atablelink in m_externalDatabaseLink.ExternalTableLinks)
 				{
 
-					if ((atablelink.ElementTypeDefinition.TableDataType == TableDataType.DomainElements)
+					if ((atablelink.ElementTypeDefinition.TableDataType == TableDataType.DomainElement)
 						&& ((atablelink.InternalKeyField == null)
 						|| (atablelink.InternalKeyField.Name != m_externalDatabaseLink.SyncOptions.InternalKeyField)
 						))
@@ -273,14 +274,14 @@ namespace Syrofen.ModelBuilder.Forms
 			{
 				if ((tableLink.ElementType == 0) || !HmModelBuilderDomainLibrary.IsNodeDomainType(m_iproject.DomainDataSet, tableLink.ElementType))
 				{
-					SetTableToDomainElement(tableLink, (int) GetElementTypesForShapeType(DomainElementShapeType.Node)[0]);
+					SetTableToDomainElement(tableLink, (int) GetElementTypesForShapeType(DomainElementShapeType.Point)[0]);
 				}
 			}
 			else if (tableLink.IsLinkTableType())
 			{
 				if ((tableLink.ElementType == 0) || !HmModelBuilderDomainLibrary.IsLinkDomainType(m_iproject.DomainDataSet, tableLink.ElementType))
 				{
-					SetTableToDomainElement(tableLink, (int) GetElementTypesForShapeType(DomainElementShapeType.Link)[0]);
+					SetTableToDomainElement(tableLink, (int) GetElementTypesForShapeType(DomainElementShapeType.Polyline)[0]);
 				}
 			}
 			else if (tableLink.IsTableType())
@@ -289,7 +290,7 @@ namespace Syrofen.ModelBuilder.Forms
 				// replaced here.
 				if (tableLink.ElementType == 0)
 				{
-					SetTableToDomainElement(tableLink, (int) GetElementTypesForShapeType(DomainElementShapeType.Link)[0]);
+					SetTableToDomainElement(tableLink, (int) GetElementTypesForShapeType(DomainElementShapeType.Polyline)[0]);
 				}
 			}
 			else
@@ -306,7 +307,7 @@ namespace Syrofen.ModelBuilder.Forms
 		private void SetTableToDomainElement(IExternalTableLink tableLink, int domainElementType)
 		{
 			tableLink.ElementType = domainElementType;
-			tableLink.TableDataType = TableDataType.DomainElements;
+			tableLink.TableDataType = TableDataType.DomainElement;
 		}
 
 		private IExternalTableLink GetTableLinkFromClipboard()
@@ -515,7 +516,7 @@ namespace Syrofen.ModelBuilder.Forms
 				TableDataType tableDataType = hmTableTypeArrayListRow.TableTypeValue.TableDataType;
 				int elementType = hmTableTypeArrayListRow.TableTypeValue.ElementType;
 				IModelingElementManager elementManager = null;
-				if (tableDataType == TableDataType.SupportElements)
+				if (tableDataType == TableDataType.SupportElement)
 				{
 					if ((typesDesired & TableTypes.SupportCollections) != 0)
 					{
@@ -568,7 +569,7 @@ namespace Syrofen.ModelBuilder.Forms
 				TableTypeRecordBase typeRecord = rowValue.TableTypeValue;
 				if (typeRecord.ElementType == elementType && typeRecord.TableDataType == tableDataType)
 				{
-					if (typeRecord.TableDataType == TableDataType.CollectionElements)
+					if (typeRecord.TableDataType == TableDataType.CollectionField)
 					{
 						CollectionTableTypeRecord valueTableTypeRecord = (CollectionTableTypeRecord)rowValue.Value;
 						if (string.Compare(tableLink.ElementTypeDefinition.CollectionFieldname, valueTableTypeRecord.CollectionField.Name, false, System.Globalization.CultureInfo.InvariantCulture) == 0)
@@ -588,7 +589,7 @@ namespace Syrofen.ModelBuilder.Forms
 
 		private void AddNodeDomainElementsToTypeList(ArrayList elementTypeArray)
 		{
-			foreach (DomainElementType nodeDomainElementType in GetElementTypesForShapeType(DomainElementShapeType.Node))
+			foreach (DomainElementType nodeDomainElementType in GetElementTypesForShapeType(DomainElementShapeType.Point))
 			{
 				elementTypeArray.Add(new HmTableTypeArrayListRow(new DomainTableTypeRecord((int) nodeDomainElementType)));
 			}
@@ -604,7 +605,7 @@ namespace Syrofen.ModelBuilder.Forms
 
 		private void AddLinkDomainElementsToTypeList(ArrayList elementTypeArray)
 		{
-			foreach (DomainElementType linkDomainElementType in GetElementTypesForShapeType(DomainElementShapeType.Link))
+			foreach (DomainElementType linkDomainElementType in GetElementTypesForShapeType(DomainElementShapeType.Polyline))
 			{
 				elementTypeArray.Add(new HmTableTypeArrayListRow(new DomainTableTypeRecord((int) linkDomainElementType)));
 			}
@@ -717,13 +718,13 @@ namespace Syrofen.ModelBuilder.Forms
 
 			if (RequiresDomainFields)
 			{
-				if (GetCurrentElementShapeType() == DomainElementShapeType.Link)
+				if (GetCurrentElementShapeType() == DomainElementShapeType.Polyline)
 				{
 					
 					ArrayList fdComboboxDataSource = ConvertToComboBoxDataSource(NodeFeatureDefinitions);
 					
 					featureDefinitionSupported = HmModelBuilderDomainLibrary.SupportsFeatureDefinition(
-						DomainElementType.Node, m_iproject, fdComboboxDataSource);
+						DomainElementType.BaseNodeElementManager, m_iproject, fdComboboxDataSource);
 					
 					if (featureDefinitionSupported)
 					{
@@ -778,14 +779,14 @@ namespace Syrofen.ModelBuilder.Forms
 			ArrayList availFeatureDefs = null;
 		
 			TableTypeRecordBase tableTypeRecord = ((HmTableTypeArrayListRow)m_filteredComboboxFlyout.SelectedItem).TableTypeValue;
-			if (tableTypeRecord.TableDataType == TableDataType.DomainElements)
+			if (tableTypeRecord.TableDataType == TableDataType.DomainElement)
 			{
 				string[] featureDefinitions = null;
 
 				DomainElementShapeType shapeType = GetCurrentElementShapeType();
 				switch (shapeType)
 				{
-					case DomainElementShapeType.Link:
+					case DomainElementShapeType.Polyline:
 					{
 						featureDefinitions = LinkFeatureDefinitions;
 						break;
@@ -901,7 +902,7 @@ namespace Syrofen.ModelBuilder.Forms
 		{
 			get
 			{
-				return ExternalTableLink.TableDataType == TableDataType.DomainElements;
+				return ExternalTableLink.TableDataType == TableDataType.DomainElement;
 			}
 		}
 
@@ -946,7 +947,7 @@ namespace Syrofen.ModelBuilder.Forms
 			ComboBox senderComboBox = (ComboBox) sender;
 			HmTableTypeArrayListRow arrayListRow = (HmTableTypeArrayListRow) m_filteredComboboxFlyout.SelectedItem;
 			bool changeType = false;
-			if (arrayListRow.TableTypeValue.TableDataType == TableDataType.SupportElements)
+			if (arrayListRow.TableTypeValue.TableDataType == TableDataType.SupportElement)
 			{
 				if (!m_iproject.DomainDataSet.DomainDataSetType().SupportElementTypeExists(arrayListRow.TableTypeValue.ElementType))
 				{
@@ -958,7 +959,7 @@ namespace Syrofen.ModelBuilder.Forms
 			{
 				ExternalTableLink.ElementType = arrayListRow.TableTypeValue.ElementType;
 				ExternalTableLink.TableDataType = arrayListRow.TableTypeValue.TableDataType;
-				if (arrayListRow.TableTypeValue.TableDataType == TableDataType.CollectionElements)
+				if (arrayListRow.TableTypeValue.TableDataType == TableDataType.CollectionField)
 				{
 					ExternalTableLink.ElementTypeDefinition.CollectionField = ((CollectionTableTypeRecord)(arrayListRow.Value)).CollectionField;
 				}

@@ -42,13 +42,13 @@ namespace Syrofen.ModelBuilder.Forms
       // keeps the designer default, which is Yes.
       switch (aforgeOperation)
       {
-        case HmEnumForgeOperation.NoForge:
+        case HmEnumForgeOperation.None:
           m_radioButtonNo.Checked = true;
           break;
-        case HmEnumForgeOperation.ForgeCreateNew:
+        case HmEnumForgeOperation.ForgeNewModel:
           m_radioButtonYes.Checked = true;
           break;
-        case HmEnumForgeOperation.ForgeExisting:
+        case HmEnumForgeOperation.ForgeExistingModel:
           m_radioButtonYes.Checked = true;
           break;
       }
@@ -295,8 +295,8 @@ namespace Syrofen.ModelBuilder.Forms
       get
       {
         if (m_radioButtonNo.Checked)
-          return HmEnumForgeOperation.NoForge;
-        return HmEnumForgeOperation.ForgeExisting;
+          return HmEnumForgeOperation.None;
+        return HmEnumForgeOperation.ForgeExistingModel;
       }
     }
 

@@ -50,7 +50,7 @@ namespace Syrofen.ModelBuilder.Forms
     {
       // Always ForgeExisting, whichever radio button is checked; the selected operation goes to
       // the link instead.
-      get { return HmEnumForgeOperation.ForgeExisting; }
+      get { return HmEnumForgeOperation.ForgeExistingModel; }
     }
     /// <summary> 
     /// Clean up any resources being used.
@@ -251,9 +251,9 @@ namespace Syrofen.ModelBuilder.Forms
       // Any state other than use-existing, including neither button checked, is stored as
       // ForgeCreateNew.
       if (m_radioButtonForgeExisting.Checked)
-        m_externalDatabaseLink.ForgeOperation = HmEnumForgeOperation.ForgeExisting;
+        m_externalDatabaseLink.ForgeOperation = HmEnumForgeOperation.ForgeExistingModel;
       else
-        m_externalDatabaseLink.ForgeOperation = HmEnumForgeOperation.ForgeCreateNew;
+        m_externalDatabaseLink.ForgeOperation = HmEnumForgeOperation.ForgeNewModel;
 
     }
     #endregion

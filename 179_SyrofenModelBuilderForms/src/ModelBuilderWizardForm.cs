@@ -3,6 +3,7 @@ using System.Windows.Forms;
 
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Forms;
+using Syrofen.Framework.Windows.Forms.Support.Wizard;
 
 namespace Syrofen.ModelBuilder.Forms
 {

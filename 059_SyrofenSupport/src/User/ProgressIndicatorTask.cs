@@ -25,5 +25,8 @@ namespace Syrofen.Support.User
 			get { return m_steps; }
 			set { m_steps = value; }
 		}
+
+		/// <summary>Set when the task has ended.</summary>
+		public bool IsCompleted { get; set; }
 	}
 }
