@@ -26,6 +26,8 @@ namespace Syrofen.Domain
 		PointUndirected = 44,
 		Point_With_Code = 45,
 		Reservoir = 46,
+        // Shapes the model builder's field mapping pages (179) list types of that no element type here has.
+        LabelAnnotation = 47, NoteAnnotation = 48, WaterQualityAndPressureNode = 49, PressureOnlyNode = 50,
     }
 
     /// <summary>
@@ -294,6 +296,7 @@ namespace Syrofen.Domain
         LinkCircularChannel = -1488, LinkDitch = -1489, LinkOrificeBarrel = -1490, LinkOrificeWeir = -1491,
         LinkRectangularChannel = -1492, LinkTrapezoidalChannel = -1493, LinkTriangularChannel = -1494,
         LinkWeir = -1495, SewerChannel = -1496, DemographicPoint = -1497,
+        LabelAnnotation = -1498,
     }
 
 

@@ -47,6 +47,7 @@ namespace Syrofen.ModelBuilder
         HAMReadWrite,
         HAMReadOnly,
         GISReadWrite,
-        GISReadOnly
+        GISReadOnly,
+        DBQSQLite
     }
 }

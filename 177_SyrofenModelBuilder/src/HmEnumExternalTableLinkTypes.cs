@@ -16,6 +16,8 @@ namespace Syrofen.ModelBuilder
 		Other,
 		Ellipse,
         Rectangular,
-        Multipoint
+        Multipoint,
+        EXTERNAL_ELEMENT,
+        ExternalCGConduits
     }
 }

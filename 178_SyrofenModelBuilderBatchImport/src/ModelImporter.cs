@@ -9,6 +9,7 @@ namespace Syrofen.ModelBuilder.BatchImport
 	using Syrofen.Framework.Support;
 	using Syrofen.Framework.Windows;
 	using Syrofen.ModelBuilder;
+	using Syrofen.ModelBuilder.Forms;
 	using Syrofen.ModelBuilder.Support;
 	using Syrofen.Support.Support;
 	using Syrofen.Support.User;

@@ -14,6 +14,7 @@ using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Adapting;
 using Syrofen.ModelBuilder.Domain;
 using Syrofen.ModelBuilder.Support;
+using Syrofen.ModelBuilder.Forms.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Manager;

@@ -586,7 +586,7 @@ namespace Syrofen.ModelBuilder.Forms {
             this.Cursor = Cursors.WaitCursor;
             // Make sure the table links of the data source are functional
             SingleStatusManager sm = new SingleStatusManager();
-            FixupResult fuRes = aexdblink.FixUpTableLinks(sm, ConnectionOperation.AddOrEdit);
+            FixupResult fuRes = aexdblink.FixUpTableLinks(sm, ConnectionOperation.Edit);
             // A cancelled table-link fix-up aborts the edit and rolls the link back. Any other
             // non-success result only shows a warning and the wizard still opens.
             if (fuRes == FixupResult.Cancelled) {
@@ -720,7 +720,7 @@ namespace Syrofen.ModelBuilder.Forms {
 // ReSharper restore UseIndexedProperty
 
             // if there are no modeler elements, and the list is empty, consider the option unavailable
-            var selectedElementIds = m_ProjectManager.ApplicationModel.GetActionFactory<Syrofen.Framework.Support.Actions.ActionFactory>().GetFindSelectedDrawingElementsAction(m_ProjectManager.ApplicationModel, projectManager).Execute();
+            var selectedElementIds = m_ProjectManager.ApplicationModel.GetActionFactory<Syrofen.Framework.Support.Actions.ActionFactory>().GetFindSelectedDrawingElementsAction(new object[] { m_ProjectManager.ApplicationModel, projectManager }).Execute();
             // A null result from the action means no drawing elements are selected.
             bool haveDrawingSelection = selectedElementIds != null && selectedElementIds.Length > 0;
 
@@ -1004,7 +1004,7 @@ namespace Syrofen.ModelBuilder.Forms {
 
             // Only show this prompt if you are doing sync in
             if (syncDirection == SyncDirection.SyncIn){
-                DialogResult res = MessageBoxLibrary.ShowStoredResponseMessageBox(PromptKey.MBDoNotShowThisMessageAgainForModelBuilderCommand, 
+                DialogResult res = MessageBoxLibrary.ShowStoredResponseMessageBox(PromptKey.ClearUndoForModelBuilder, 
                     DialogResult.Yes, this,TextManager.Current["ClearUndoForModelBuilderImportPrompt"],TextManager.Current["MBName"]);
                 if (res == DialogResult.No) {
                     return;
@@ -1030,7 +1030,7 @@ namespace Syrofen.ModelBuilder.Forms {
             System.Windows.Forms.Application.DoEvents();
 
             this.Cursor = Cursors.WaitCursor;
-            ProgressIndicatorForm progress = new ProgressIndicatorForm();
+            ProgressIndicatorForm progress = new ProgressIndicatorForm(false);
             progress.Owner = this;
             progress.Show();
             System.Windows.Forms.Application.DoEvents();
@@ -1086,7 +1086,7 @@ namespace Syrofen.ModelBuilder.Forms {
 
         /// <summary>Show help.</summary>
 		private void ClickedHelp() {
-			HtmlHelp.ShowHelp(this, HtmlHelp.HelpWindowType.HelpPopUpWindowSearchSelectTOC, 40009);
+			HtmlHelp.ShowHelp(this, HtmlHelp.HelpWindowType.TOC, 40009);
 		}
 
         /// <summary>Show BE Search</summary>
@@ -1274,10 +1274,12 @@ namespace Syrofen.ModelBuilder.Forms {
 
         private bool ShouldFailSilently(IExternalDatabaseLink aextDBLink) {
             // An Oracle connection without a password is not offered a fix up.
+#if EC_STORAGE // the Oracle source waits for 017/019/020/021/068
             if (aextDBLink.ExternalDatabaseType is HmOracleExternalDatabaseType &&
                 String.IsNullOrEmpty(aextDBLink.Password)) {
                 return true;
             }
+#endif
 
             return false;
         }

@@ -197,9 +197,9 @@ namespace Syrofen.ModelBuilder.Forms
 			// Populate
 			IList comboSource = new ArrayList();
 			IFieldType labelFieldType = m_iproject.DomainDataSet.DomainDataSetType().ModelingElementType(
-				ModelingElementType.WaterModelingElement).FieldType("Label");
+				ModelingElementType.DomainElement).FieldType("Label");
 			IFieldType gisidFieldType = m_iproject.DomainDataSet.DomainDataSetType().ModelingElementType(
-				ModelingElementType.WaterModelingElement).FieldType("HMIModelingElementGISIDs");
+				ModelingElementType.DomainElement).FieldType("HMIModelingElementGISIDs");
 			IFieldType gisidCollectionFieldType = gisidFieldType.CollectionFieldType("GISID");
 			comboSource.Add(new Pair(labelFieldType.Label, "Label"));
 			// The shown label comes from the inner "GISID" field, but the stored value is the

@@ -22,6 +22,7 @@ using Syrofen.Support.Units;
 using Syrofen.ModelBuilder.Forms.Components;
 using Syrofen.ModelBuilder.Domain;
 using Syrofen.ModelBuilder.Support;
+using Syrofen.ModelBuilder.Forms.Support;
 using Hashset = Syrofen.Support.Support.Hashset;
 
 #endregion
@@ -210,7 +211,7 @@ namespace Syrofen.ModelBuilder.Forms
 				// When the sync options use a custom internal key, every standard domain table
 				// must pick its own key. Label and the GIS IDs field are reserved for the shared
 				// key modes, so choosing either of them here counts as unspecified.
-				if( t.ManagerType == ManagerType.DomainLayer && 
+				if( t.ManagerType == ManagerType.DomainManager && 
 					t.TableDataType == TableDataType.DomainElement && 
 					m_externalDatabaseLink.SyncOptions.InternalKeyField != "Label" && 
 					m_externalDatabaseLink.SyncOptions.InternalKeyField != "HMIModelingElementGISIDs")
@@ -245,7 +246,7 @@ namespace Syrofen.ModelBuilder.Forms
 			{
 				// The field is looked up with index 0 on the standard element layer, so one field
 				// object is shared by all the table links.
-				IField internalKeyField = m_iproject.DomainDataSet.FieldManager.ModelingElementField( m_externalDatabaseLink.SyncOptions.InternalKeyField, ModelingElementType.StandardElementLayer, 0 );
+				IField internalKeyField = m_iproject.DomainDataSet.FieldManager.ModelingElementField( m_externalDatabaseLink.SyncOptions.InternalKeyField, ModelingElementType.DomainElement, 0 );
 				foreach( IExternalTableLink tableLink in m_externalDatabaseLink.ExternalTableLinks )
 				{
 					if( tableLink.ElementTypeDefinition.TableDataType == TableDataType.DomainElement )
@@ -815,7 +816,9 @@ namespace Syrofen.ModelBuilder.Forms
 		/// </summary>
 		private void AdjustSizeOfListView()
 		{
+#if EC_STORAGE // the Oracle source waits for 017/019/020/021/068
 			if ( !( m_externalDatabaseLink.ExternalDatabaseType is HmOracleExternalDatabaseType ) )
+#endif
 			{
 				int listViewTop = m_listViewFieldLinks.Location.Y;
 				int sequenceGeneratorTop = m_comboBoxOracleSequenceGenerator.Location.Y;
@@ -946,6 +949,18 @@ namespace Syrofen.ModelBuilder.Forms
 			}
 		}
 
+		/// <summary>
+		/// The user's choice of internal key field goes to the table link; rebinding (Tag set) is
+		/// not a choice.
+		/// </summary>
+		private void m_comboBoxInternalKeyField_SelectedIndexChanged( object sender, EventArgs e )
+		{
+			if ( m_comboBoxInternalKeyField.Tag != null || m_comboBoxInternalKeyField.SelectedItem == null )
+				return;
+
+			ExternalTableLink.InternalKeyField = ( ( HmArrayListRow ) m_comboBoxInternalKeyField.SelectedItem ).Value as IField;
+		}
+
 		private void m_comboBoxXField_Update()
 		{
 			bool visible = false;
@@ -1025,6 +1040,7 @@ namespace Syrofen.ModelBuilder.Forms
 		private void m_comboBoxOracleSequenceGenerator_Update()
 		{
 			bool visible = false;
+#if EC_STORAGE // the Oracle source waits for 017/019/020/021/068
 			if ( m_externalDatabaseLink.ExternalDatabaseType is HmOracleExternalDatabaseType )
 			{
 				HmOracleExternalDatabaseType oracleDatabase = ( HmOracleExternalDatabaseType ) m_externalDatabaseLink.ExternalDatabaseType;
@@ -1056,6 +1072,7 @@ namespace Syrofen.ModelBuilder.Forms
 				m_comboBoxOracleSequenceGenerator.EndUpdate();
 				visible = true;
 			}
+#endif
 
 			m_comboBoxOracleSequenceGenerator.Visible = visible;
 			m_labelOracleSequenceGenerator.Visible = visible;
@@ -1990,7 +2007,7 @@ namespace Syrofen.ModelBuilder.Forms
 			else if (m_externalDatabaseLink.SyncOptions.InternalKeyField == "HMIModelingElementGISIDs" )
 			{
 				IField gisField = domainElementManager.ModelingElementField( "HMIModelingElementGISIDs" );
-				IFieldType fieldType = m_iproject.DomainDataSet.DomainDataSetType().ModelingElementType( ModelingElementType.StandardElementLayer ).FieldType( "HMIModelingElementGISIDs" ).CollectionFieldType( "GISID" );
+				IFieldType fieldType = m_iproject.DomainDataSet.DomainDataSetType().ModelingElementType( ModelingElementType.DomainElement ).FieldType( "HMIModelingElementGISIDs" ).CollectionFieldType( "GISID" );
 
 				availableAttributes.Add( new HmArrayListRow( gisField, fieldType.Label, true ) );
 			}
@@ -2663,7 +2680,7 @@ namespace Syrofen.ModelBuilder.Forms
                     // the direct and indirect row. Other fields take the first Id match.
                     if (field.FieldDataType == (FieldDataType.ObjectIDReferenceCollection) || field.FieldDataType == (FieldDataType.Referenced)) 
                     {
-                        if (e.MenuItemText == m_comboBoxAttribute.Items[i].ToString())
+                        if (e.Text == m_comboBoxAttribute.Items[i].ToString())
                         {
                             m_comboBoxAttribute.SelectedIndex = i;
                             break;

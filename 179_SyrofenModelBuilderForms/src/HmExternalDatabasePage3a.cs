@@ -115,7 +115,7 @@ namespace Syrofen.ModelBuilder.Forms
 					MessageBoxLibrary.ShowWarning(this, toolTip, TextManager.Current["MBName"]);
 					return false;
 				}
-				if (tableLink.ManagerType == ManagerType.Element)
+				if (tableLink.ManagerType == ManagerType.DomainManager)
 				{	// ensure that internal table link id's set when not link back to the label
 					// When the database key is Label or the GIS id, OnPreDeactivate assigns the
 					// key itself. Otherwise every domain element table must have its own key, and

@@ -52,7 +52,7 @@ namespace Syrofen.ModelBuilder.Forms
           m_radioButtonYes.Checked = true;
           break;
       }
-      m_labelPanel.Image = Syrofen.Support.Support.GraphicResourceManager.Current["ModelBuilderWizardPanelImage"];
+      m_labelPanel.Image = (System.Drawing.Image)Syrofen.Support.Support.GraphicResourceManager.Current["ModelBuilderWizardPanelImage"];
       #endregion  
 
       m_showSelectionSetOption = showSelectionSetOption;

@@ -44,7 +44,7 @@ namespace Syrofen.ModelBuilder.Forms
       InitializeProjectFilename(m_projectManager.CurrentProject.FullPath);
 
       InitializeForgeOperation();
-      m_labelPanel.Image = Syrofen.Support.Support.GraphicResourceManager.Current["ModelBuilderWizardPanelImage"];
+      m_labelPanel.Image = (System.Drawing.Image)Syrofen.Support.Support.GraphicResourceManager.Current["ModelBuilderWizardPanelImage"];
     }
     public HmEnumForgeOperation ForgeOperation
     {

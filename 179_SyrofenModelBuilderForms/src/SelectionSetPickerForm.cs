@@ -142,7 +142,7 @@ namespace Syrofen.ModelBuilder.Forms
 
         private void buttonHelp_Click(object sender, EventArgs e)
         {
-            HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Popup, base.FormModel.HelpId);
+            HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, base.FormModel.HelpId);
         }
 
         /// <summary>

@@ -64,6 +64,9 @@ namespace Syrofen.Support.Support
       FilePath = 91,
       // A type the model builder (177) passes values of through unchanged.
       Unknown = 92,
+      // Field kinds the model builder's field mapping page (179) offers as internal keys or skips.
+      AutoNumber = 93,
+      UserData = 94,
       };
 
    }
