@@ -75,3 +75,47 @@ int GetShortPathName(const char *path, char *shortPath, int length)
     memcpy(shortPath, path, (size_t)needed + 1);
     return needed;
 }
+
+/* The DLL directory of 059's RealDWG set-up (UTF-16 strings, as CharSet.Unicode passes them): it is
+   kept, answered back by GetDllDirectory, and a bare module name is looked for in it first.
+   LoadLibraryEx opens a module like LoadLibrary. */
+
+static char dll_directory[4096];
+
+static void narrow(const unsigned short *wide, char *out, size_t size)
+{
+    size_t i = 0;
+    for (; wide && wide[i] && i + 1 < size; i++)
+        out[i] = (char)wide[i];
+    out[i] = 0;
+}
+
+int SetDllDirectory(const unsigned short *lpPathName)
+{
+    narrow(lpPathName, dll_directory, sizeof(dll_directory));
+    return 1;
+}
+
+int GetDllDirectory(int nBufferLength, unsigned short *lpBuffer)
+{
+    int needed = (int)strlen(dll_directory), i;
+    if (needed >= nBufferLength)
+        return needed + 1;
+    for (i = 0; i <= needed; i++)
+        lpBuffer[i] = (unsigned char)dll_directory[i];
+    return needed;
+}
+
+void *LoadLibraryEx(const unsigned short *lpFileName, void *hFile, unsigned int dwFlags)
+{
+    char name[4096], path[8192];
+    void *module;
+    narrow(lpFileName, name, sizeof(name));
+    if (dll_directory[0] && !strchr(name, '/'))
+    {
+        snprintf(path, sizeof(path), "%s/%s", dll_directory, name);
+        if ((module = dlopen(path, RTLD_NOW)))
+            return module;
+    }
+    return open_module(name, RTLD_NOW);
+}
