@@ -26,6 +26,8 @@ namespace Syrofen.Domain
 		PointUndirected = 44,
 		Point_With_Code = 45,
 		Reservoir = 46,
+        // Shapes the model builder's field mapping pages (179) list types of that no element type here has.
+        LabelAnnotation = 47, NoteAnnotation = 48, WaterQualityAndPressureNode = 49, PressureOnlyNode = 50,
     }
 
     /// <summary>
@@ -282,11 +284,25 @@ namespace Syrofen.Domain
         // Node types the gravity-derived engine (082) reads inverts of that no data set here has.
         Gsr = -1447, YardDrain = -1448, DividingWeir = -1449, UserDefinedGripElement = -1450, StormInflow = -1451, SanitaryInflow = -1452,
         // Element types of other products that the ribbon's commands (143) select or list; no data set here has them.
-        TrafficJunction = -1453, TrafficLane = -1454, RoadCulvert = -1455, ForebayProperty = -1456, AqueductProperty = -1457,
+        TrafficJunction = -1499, TrafficLane = -1500, RoadCulvert = -1501, ForebayProperty = -1502, AqueductProperty = -1503,
         // The stair-step manhole that a sewer design (103's design writer) writes node inverts to, which no data set here has.
         StairStepManhole = -1531,
         // The sewer tee, sewer check valve and class 3 discharge that the lateral validation (103) keeps a supply branch from, which no data set here has.
         SewerTee = -1532, SewerClackValve = -1533, DischargeClass3 = -1534,
+        // Element types the model builder (177) names that no data set here has.
+        OleElementPipe = -1453, SewerGravityMain = -1454, GravityMainManhole = -1455, DefaultStructure = -1456,
+        SewerForceMain = -1457, ForceMainAppurtenance = -1458, SewerLateral = -1459, LateralNode = -1460,
+        StormPressureMain = -1461, StormPressureMainJunction = -1462, WaterPressurePipe = -1463,
+        StormStormDrain = -1464, StormDrainManhole = -1465, WaterService = -1466, ServicePoint = -1467,
+        DrainageChannel = -1468, DrainageReachTrapezoidal = -1469, NodeChannel = -1470, DrainageBasin = -1471,
+        SurfaceBasin = -1472, SewerPump = -1473, DrainageCulvert = -1474, CulvertNode = -1475,
+        DrainageGutter = -1476, GutterNode = -1477, DrainageDitch = -1478, DitchNode = -1479,
+        DrainageSwale = -1480, SwaleNode = -1481, DrainageSpillway = -1482, SpillwayNode = -1483,
+        DrainageOutletLink = -1484, OutletNode = -1485, DirectedNode = -1486, DomainProject = -1487,
+        LinkCircularChannel = -1488, LinkDitch = -1489, LinkOrificeBarrel = -1490, LinkOrificeWeir = -1491,
+        LinkRectangularChannel = -1492, LinkTrapezoidalChannel = -1493, LinkTriangularChannel = -1494,
+        LinkWeir = -1495, SewerChannel = -1496, DemographicPoint = -1497,
+        LabelAnnotation = -1498,
     }
 
 

@@ -10,13 +10,11 @@ namespace Syrofen.ModelBuilder
 	using Syrofen.Framework.Application;
 	using Syrofen.Support.Library;
 	using Syrofen.Support.Support;
-	using Syrofen.Support.Support.Reporting;
 	using Syrofen.Support.Units;
 	using Syrofen.Support.User;
 	using Syrofen.ModelBuilder.Domain;
 	using Syrofen.ModelBuilder.Support;
 	using System.Globalization;
-	using Syrofen.Support.Licensing;
     using System.Linq;
 
 	public partial class HmDataSynchronizer : HmDataSynchronizerBase, IDataSynchronizer
@@ -102,7 +100,7 @@ namespace Syrofen.ModelBuilder
 					{
 						// Looked up on the Pipe manager first. If that throws, the OleElementPipe
 						// manager is tried, and an exception there goes to the caller.
-						m_TopologyStartNodeFieldID = DataSet.DomainElementManager((int)DomainElementType.Pipe).DomainElementField(@"HMITopologyStartNodeID", @"HMIDataSetTopology").Id;
+						m_TopologyStartNodeFieldID = DataSet.DomainElementManager((int)DomainElementType.IdahoPipeElementManager).DomainElementField(@"HMITopologyStartNodeID", @"HMIDataSetTopology").Id;
 					}
 					catch (Exception)
 					{
@@ -124,7 +122,7 @@ namespace Syrofen.ModelBuilder
 					{
 						// Same lookup order as the start-node field: Pipe first, then
 						// OleElementPipe.
-						m_TopologyStopNodeFieldID = DataSet.DomainElementManager((int)DomainElementType.Pipe).DomainElementField(@"HMITopologyStopNodeID", @"HMIDataSetTopology").Id;
+						m_TopologyStopNodeFieldID = DataSet.DomainElementManager((int)DomainElementType.IdahoPipeElementManager).DomainElementField(@"HMITopologyStopNodeID", @"HMIDataSetTopology").Id;
 					}
 					catch (Exception)
 					{
@@ -180,7 +178,7 @@ namespace Syrofen.ModelBuilder
 		{
 			foreach (IExternalTableLink externalTableLink in ExternalDatabaseLink.ExternalTableLinks)
 			{
-				if (externalTableLink.IsSelected && externalTableLink.TableDataType == HmEnumExternalTableDataType.Network)
+				if (externalTableLink.IsSelected && externalTableLink.TableDataType == TableDataType.DomainElement)
 				{
 					// this usually symplifies the code, but we'll still check on the type of data we get each time we need it.
 					m_internalKeyFieldMap[externalTableLink.ElementType] = externalTableLink.InternalKeyField;
@@ -221,7 +219,7 @@ namespace Syrofen.ModelBuilder
 
 			foreach (IExternalTableLink externalTableLink in ExternalDatabaseLink.ExternalTableLinks)
 			{
-				if (externalTableLink.IsSelected && externalTableLink.TableDataType == HmEnumExternalTableDataType.Network)
+				if (externalTableLink.IsSelected && externalTableLink.TableDataType == TableDataType.DomainElement)
 				{
 					bool isMapped = false;
 					foreach (HmExternalFieldLink fieldLink in externalTableLink.ExternalFieldLinks)
@@ -367,7 +365,7 @@ namespace Syrofen.ModelBuilder
 		protected void SyncFieldInBasic(IEditField afield, int elementID, string alabel, IExternalTableLink atablelink, object newValue, out bool wasElementModified)
 		{
 			wasElementModified = false;
-			if (afield.FieldDataType != FieldDataType.BinaryData)
+			if (afield.FieldDataType != FieldDataType.LongBinary)
 			{
 				// Converted to the field's type before comparing, so equal values of different CLR
 				// types do not register as changes.
@@ -448,13 +446,13 @@ namespace Syrofen.ModelBuilder
 			wasElementModified = false;
             bool fieldModified;
 
-			if (atablelink.ElementTypeDefinition.TableDataType == HmEnumExternalTableDataType.Network)
+			if (atablelink.ElementTypeDefinition.TableDataType == TableDataType.DomainElement)
 			{
 				// in the case of the network element table data type, we need to check to see if we
 				// have a feature type field that is storing the user defined feature code
 				var domainElementManager = DataSet.DomainElementManager((int)atablelink.DomainElementTypeID);
 
-				if (domainElementManager.DomainElementType().FieldTypeExists(HmEnumFeatureFieldID.FeatureDefinition.ToString(), true))
+				if (((IDomainElementTypeEx)domainElementManager.DomainElementType()).FieldTypeExists(HmEnumFeatureFieldID.FeatureDefinition.ToString(), true))
 				{
 					// sync in the default feature definition before attribute field links, so that
 					// network element feature definitions can always be overridden by attribute field
@@ -556,7 +554,7 @@ namespace Syrofen.ModelBuilder
 							SyncFieldInBasic(aField, elementIDOrCollectionIndex, alabel, atablelink, Convert.ToDouble(fieldValue, CultureInfo.InvariantCulture), out elementWasModified);
 							wasElementModified |= elementWasModified;
 						}
-						else if (aField.FieldDataType == FieldDataType.HmIDValue)
+						else if (aField.FieldDataType == FieldDataType.Referenced)
 						{
 							var syncResult = SyncReferenceFieldIn(fieldValue, aField, elementIDOrCollectionIndex, fieldLink.UseValueDirectly, out elementWasModified);
 							wasElementModified |= elementWasModified;
@@ -591,7 +589,7 @@ namespace Syrofen.ModelBuilder
 							// SyncFieldInBasic turns into the field's own value.
 							if (fieldValue is DBNull)
 							{
-								if (aField.FieldDataType == FieldDataType.String)
+								if (aField.FieldDataType == FieldDataType.Text)
 								{
 									fieldValue = String.Empty;
 								}
@@ -887,11 +885,11 @@ namespace Syrofen.ModelBuilder
 			switch (ashapetype)
 			{
 				case DomainElementShapeType.Point:
-				case DomainElementShapeType.Line:
+				case DomainElementShapeType.DirectedNode:
 				case DomainElementShapeType.Undefined:
 					{
 						// The first element decides endpoint eligibility for the whole type.
-						if (HmModelBuilderDomainLibrary.IsValidEndpointNodeType(allelements[0], domainElementTypeID))
+						if (HmModelBuilderDomainLibrary.IsValidEndpointNodeType((IDomainElement)allelements[0], domainElementTypeID))
 						{
 							m_nodemap.PreSizeForDomainType(convertedRef, allelements.Count);
 							m_nodemap.AddElements(allelements, GetInternalKeyField(domainElementTypeID));

@@ -7,18 +7,11 @@ using System.Linq;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.Environment;
-using Syrofen.Support.ProjectDataManagement;
 using Syrofen.Domain;
-using Syrofen.Domain.AceDaoInterop;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Security;
-using Syrofen.Framework.Definitions;
-using Syrofen.Domain.Geometry;
-using Syrofen.Domain.Geometry.Pipes;
 using Syrofen.LicensingFacade;
 using Syrofen.ModelBuilder.Domain;
 
@@ -264,7 +257,7 @@ namespace Syrofen.ModelBuilder
 
       for( int i = 0; i < selectedTableLinks.Count; i++ )
       {
-        if( ((IExternalTableLink)selectedTableLinks[i]).DomainElementTypeID == DomainElementType.Pipe )
+        if( ((IExternalTableLink)selectedTableLinks[i]).DomainElementTypeID == DomainElementType.IdahoPipeElementManager )
         {
           linkTableLinks.Add( (IExternalTableLink)selectedTableLinks[i] );
         }
@@ -377,7 +370,7 @@ namespace Syrofen.ModelBuilder
 
     protected bool IsSelectedDomainTable(IExternalTableLink tableLink)
     {
-      return (tableLink.TableDataType == Syrofen.ModelBuilder.TableDataType.Domain && tableLink.IsSelected);
+      return (tableLink.TableDataType == Syrofen.ModelBuilder.TableDataType.DomainElement && tableLink.IsSelected);
     }
 
     protected bool IsSelectedSupportTable(IExternalTableLink tableLink)
@@ -411,7 +404,7 @@ namespace Syrofen.ModelBuilder
         {
           string enumLabel = HmModelBuilderDomainLibrary.GetEnumeratedFieldName(field, members[i]);
 
-          if (lookupType == IndirectLookupType.ID)
+          if (lookupType == IndirectLookupType.LookupIDForLabel)
             lookUpTable[enumLabel] = members[i].EnumerationValue;
           else
             lookUpTable[members[i].EnumerationValue] = enumLabel;
@@ -423,7 +416,7 @@ namespace Syrofen.ModelBuilder
       fieldLookup = (Hashtable)CachedEnumerationLabels[field.Id];
       object returnVal;
 
-      if (lookupType == IndirectLookupType.ID)
+      if (lookupType == IndirectLookupType.LookupIDForLabel)
         returnVal = -1;
       else
         returnVal = "";
@@ -457,7 +450,7 @@ namespace Syrofen.ModelBuilder
           string label = (string)labelField.GetValue(elementIDs[i]);
 
 
-          if (lookupType == IndirectLookupType.ID)
+          if (lookupType == IndirectLookupType.LookupIDForLabel)
             FieldLookUp[label] = elementIDs[i];
           else
             FieldLookUp[elementIDs[i]] = label;
@@ -470,7 +463,7 @@ namespace Syrofen.ModelBuilder
       fieldLookup = (Hashtable)CachedReferenceLabels[referencedElementType.Id];
       object returnVal;
 
-      if (lookupType == IndirectLookupType.ID)
+      if (lookupType == IndirectLookupType.LookupIDForLabel)
         returnVal = -1;
       else
         returnVal = "";

@@ -6,9 +6,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Runtime.InteropServices;
 using Syrofen.Domain;
-using Syrofen.Domain.IndirectLookup;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.ModelBuilder;
 using Syrofen.Framework.Support;
 using Syrofen.ModelBuilder.Domain;
 using Syrofen.ModelBuilder.Support;
@@ -205,7 +203,7 @@ namespace Syrofen.ModelBuilder
             {
                 IGeometryPointField geoPoint = (IGeometryPointField) CurrentDomainElementManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
                 geoPoint.WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(ExternalDatabaseLink.SpatialOptions.CoordinateUnit);
-                m_GeometryPointMap = geoPoint.GetValues();
+                m_GeometryPointMap = (IHmIDToObjectDictionary)geoPoint.GetValues();
             }
 
             GeometryPoint coord = (GeometryPoint)m_GeometryPointMap[elementID];
@@ -242,7 +240,7 @@ namespace Syrofen.ModelBuilder
                 if (m_StartNodeIDsMap == null)
                 {
                     IField startNodeId = CurrentDomainElementManager.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
-                    m_StartNodeIDsMap = startNodeId.GetValues();
+                    m_StartNodeIDsMap = (IHmIDToObjectDictionary)startNodeId.GetValues();
                 }
                 int startElementID = (int)m_StartNodeIDsMap[elementID];
                 int startElementTypeID = DataSet.DomainElementTypeID(startElementID);
@@ -285,7 +283,7 @@ namespace Syrofen.ModelBuilder
                 if (m_StopNodeIDsMap == null)
                 {
                     IField stopNodeId = CurrentDomainElementManager.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
-                    m_StopNodeIDsMap = stopNodeId.GetValues();
+                    m_StopNodeIDsMap = (IHmIDToObjectDictionary)stopNodeId.GetValues();
                 }
                 int stopElementID = (int)m_StopNodeIDsMap[elementID];
                 int stopElementTypeID = DataSet.DomainElementTypeID(stopElementID);
@@ -368,7 +366,7 @@ namespace Syrofen.ModelBuilder
                 {
                     IGeometryPolygonField geoPoly = (IGeometryPolygonField)CurrentDomainElementManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
                     geoPoly.WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(ExternalDatabaseLink.SpatialOptions.CoordinateUnit);
-                    m_GeometryPolygonMap = geoPoly.GetValues();
+                    m_GeometryPolygonMap = (IHmIDToObjectDictionary)geoPoly.GetValues();
                 }
 
                 geometryPoints = (GeometryPoint[][])m_GeometryPolygonMap[elementID];
@@ -500,14 +498,14 @@ namespace Syrofen.ModelBuilder
                                 object val = GetFieldValue(link, elementID, collectionManager);
                                 FieldDataType dataType = link.Attribute.FieldDataType;
 
-                                if (dataType == FieldDataType.EnumerationData)
+                                if (dataType == FieldDataType.Enumerated)
                                 {
                                     if (!link.UseValueDirectly)
                                     {
                                         val = LookupEnumerationLabelForID((IEnumeratedField)link.Attribute, (int)val);
                                     }
                                 }
-                                else if (dataType == FieldDataType.IntegerFieldAsElementId)
+                                else if (dataType == FieldDataType.ElementID)
                                 {
                                     // Only positive IDs are resolved to a label. Null, zero or
                                     // negative IDs are written unchanged.
@@ -534,7 +532,7 @@ namespace Syrofen.ModelBuilder
                                             }
                                             catch (COMException ex)
                                             {
-                                                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "SyncFieldLinksOut", ex);
+                                                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SyncFieldLinksOut", ex);
                                                 int supportElementTypeId = DataSet.SupportElementTypeID(id);
                                                 modelingElementManager = DataSet.SupportElementManager(supportElementTypeId);
                                             }
@@ -543,7 +541,7 @@ namespace Syrofen.ModelBuilder
                                         }
                                     }
                                 }
-                                else if (dataType == FieldDataType.Double)
+                                else if (dataType == FieldDataType.Real)
                                 {
                                     // NaN doubles are written as 0 (INT_FOR_NAN).
                                     if (val != null && val is double && double.IsNaN((double)val))
@@ -551,7 +549,7 @@ namespace Syrofen.ModelBuilder
                                         val = INT_FOR_NAN;
                                     }
                                 }
-                                else if (dataType == FieldDataType.Text || dataType == FieldDataType.Memo)
+                                else if (dataType == FieldDataType.Text || dataType == FieldDataType.LongText)
                                 {
                                     // Null text is treated as empty. Text longer than the column
                                     // is cut to the column length and a warning is logged; for
@@ -1211,7 +1209,7 @@ namespace Syrofen.ModelBuilder
             if (tableLink.InternalKeyField == null || tableLink.InternalKeyField.Name == "Label")
             {
                 // With no internal key, the element label is the key.
-                labelDict = labelField.GetValues(elementIDs);
+                labelDict = (IHmIDToObjectDictionary)labelField.GetValues(elementIDs);
             }
             else if (tableLink.InternalKeyField.Name == "HMIModelingElementGISIDs")
             {
@@ -1567,6 +1565,7 @@ namespace Syrofen.ModelBuilder
                 AddStatusResult(SyncResult.SyncOutNotSupportedWithAutoLabelField, atablelink, -1, SyncElementOperation.SyncOperationNone, atablelink.Label);
                 succeeded = false;
             }
+#if EC_STORAGE // EC sources wait for 017/019/020/021/068 (EC storage, not yet built)
             // check if the Oracle EC table has a valid sequence generator
             else if (atablelink is HmECExternalTableLink && databaseType is HmOracleExternalDatabaseType)
             {
@@ -1577,6 +1576,7 @@ namespace Syrofen.ModelBuilder
                     succeeded = false;
                 }
             }
+#endif
             // A rejected table still closes its progress task and runs end-of-table processing, so
             // the caches and message flush match those of a table that was synced.
             if (!succeeded)
@@ -1624,7 +1624,7 @@ namespace Syrofen.ModelBuilder
                 {
                     IGeometryPolylineField geoPolyline = (IGeometryPolylineField)CurrentDomainElementManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
                     geoPolyline.WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(ExternalDatabaseLink.SpatialOptions.CoordinateUnit);
-                    m_GeometryPolylineMap = geoPolyline.GetValues();
+                    m_GeometryPolylineMap = (IHmIDToObjectDictionary)geoPolyline.GetValues();
                 }
                 return m_GeometryPolylineMap;
             }

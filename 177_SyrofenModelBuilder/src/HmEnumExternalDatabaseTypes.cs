@@ -43,6 +43,11 @@ namespace Syrofen.ModelBuilder
         Excel120,
         Access2007,
         BentleyMap,
-        DgnDb
+        DgnDb,
+        HAMReadWrite,
+        HAMReadOnly,
+        GISReadWrite,
+        GISReadOnly,
+        DBQSQLite
     }
 }

@@ -5,6 +5,7 @@ namespace Syrofen.ModelBuilder
     using ESRI.ArcGIS.esriSystem;
     using ESRI.ArcGIS.Geodatabase;
     using ESRI.ArcGIS.Geometry;
+    using IField = ESRI.ArcGIS.Geodatabase.IField;
     using Syrofen.Framework.Support;
     using Syrofen.Support.Library;
     using Syrofen.Support.Support;
@@ -859,7 +860,7 @@ namespace Syrofen.ModelBuilder
             }
             catch (Exception ex)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetDataTable", ex);
+                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetDataTable", ex);
                 return false;
             }
             return (featureCodeValue == ((HmGeodatabaseExternalTableLink)tableLink).SubtypeCode);

@@ -2,9 +2,7 @@ using System.Collections;
 using System.Windows.Forms;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
-using ESRI.ArcGIS.NetworkAnalysis;
 using ESRI.ArcGIS.Geodatabase;
-using Bentley.GeometryNET;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.ModelBuilder.Support;
@@ -140,7 +138,7 @@ namespace Syrofen.ModelBuilder
 				// Selection is checked as well, so a link in the selected collection that is not
 				// itself selected does not trigger geometry loading.
 				if (DataSet.DomainDataSetType().DomainElementType(atablelink.ElementType).DomainElementShapeType() == 
-					DomainElementShapeType.DomainElementPolyline && atablelink.IsSelected)
+					DomainElementShapeType.Polyline && atablelink.IsSelected)
 				{
 					return true;
 				}

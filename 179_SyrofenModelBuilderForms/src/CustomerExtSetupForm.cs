@@ -6,9 +6,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Syrofen.Domain;
-using Syrofen.Domain.ModelBuilder.ThreadPressure;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.UI;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Support;
@@ -16,12 +14,12 @@ using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Adapting;
 using Syrofen.ModelBuilder.Domain;
 using Syrofen.ModelBuilder.Support;
+using Syrofen.ModelBuilder.Forms.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.ModelBuilder.Forms.Support;
 
 
 namespace Syrofen.ModelBuilder.Forms
@@ -317,7 +315,7 @@ namespace Syrofen.ModelBuilder.Forms
             catch (System.Exception excep)
             {
                 // Errors are logged and shown, and the dialog stays open on the cleared state.
-                TraceLibrary.WriteLine(HmTraceLevel.fatalE, typeof(HmExternalDatabasePage1), "HandleDatasourceChanged", excep);
+                TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(HmExternalDatabasePage1), "HandleDatasourceChanged", excep);
                 MessageBoxLibrary.ShowException(this, excep, TextManager.Current["MBName"], this);
             }
             finally
@@ -604,6 +602,7 @@ namespace Syrofen.ModelBuilder.Forms
             get { return m_customerExtDFormModel; }
         }
 
+#if EC_STORAGE // the Oracle connection form and the EC schema choice wait for 017/019/020/021/068
         public bool ShowOracleConnectionForm(HmOracleConnectionFormModel formModel)
         {
             HmOracleConnectionForm oracleConnectionForm = new HmOracleConnectionForm(formModel, ShouldManuallyLoadDlls);
@@ -631,6 +630,7 @@ namespace Syrofen.ModelBuilder.Forms
             }
             return false;
         }
+#endif
 
         public void StartAnimationForm(string task)
         {

@@ -5,13 +5,13 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using Syrofen.Domain;
+using Syrofen.ModelBuilder.Forms.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Grid;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.ModelBuilder.Forms.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -239,6 +239,14 @@ namespace Syrofen.ModelBuilder.Forms
 			return true;
 		}
 
+		/// <summary>
+		/// The page has no separate model (as the other model builder pages), so this always throws.
+		/// </summary>
+		public Syrofen.Framework.Windows.Forms.Application.IWizardPageControlModel WizardPageControlModel
+		{
+			get { throw new System.NotSupportedException(); }
+		}
+
 		public ArrayList ExternalTableLinks
 		{
 			get
@@ -454,7 +462,7 @@ namespace Syrofen.ModelBuilder.Forms
 			}
 			catch (Exception ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Critical, typeof(HmExternalDatabasePage1), "HandleDatasourceChanged", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(HmExternalDatabasePage1), "HandleDatasourceChanged", ex);
 				MessageBoxLibrary.ShowException(this, ex, TextManager.Current["MBName"], this);
 			}
 			finally

@@ -11,19 +11,17 @@ using System.Windows.Forms;
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Framework.Windows.Forms.Ui.ModelBuilder.Import;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.ModelBuilder.Domain;
 using Syrofen.ModelBuilder.Support;
+using Syrofen.ModelBuilder.Forms.Support.SpatialReference;
 using Syrofen.Framework.Windows.Forms.Application;
-using Syrofen.Framework.Application.Grid;
 using Syrofen.Framework.Windows.Forms.Grid;
 using System.Data.OleDb;
 
-using Syrofen.ModelBuilder.Forms.Support.SpatialReference;
 
 namespace Syrofen.ModelBuilder.Forms
 {
@@ -440,7 +438,7 @@ namespace Syrofen.ModelBuilder.Forms
       //
       // If it is a DWG database engine, limit the units to Meters
       //
-      if (m_externalDatabaseLink.ExternalDatabaseType.ID == HmEnumExternalDatabaseTypes.DWG)
+      if (m_externalDatabaseLink.ExternalDatabaseType.ID == HmEnumExternalDatabaseTypes.AutoCAD)
       {
         // The loop walks backwards so RemoveAt does not shift the rows still to be checked. Rows
         // are matched by reference to Unit.Meters, so only that exact instance survives.

@@ -90,6 +90,14 @@ namespace Syrofen.ModelBuilder.Forms
         }
 
         /// <summary>
+        /// The page has no separate model (as the other model builder pages), so this always throws.
+        /// </summary>
+        public Syrofen.Framework.Windows.Forms.Application.IWizardPageControlModel WizardPageControlModel
+        {
+        	get { throw new System.NotSupportedException(); }
+        }
+
+        /// <summary>
         /// Called before Page is deactivated.
         /// </summary>
         public void OnPreDeactivate()

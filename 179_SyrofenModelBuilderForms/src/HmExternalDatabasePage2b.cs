@@ -60,6 +60,14 @@ namespace Syrofen.ModelBuilder.Forms
 			return true;
 		}
 
+		/// <summary>
+		/// The page has no separate model (as the other model builder pages), so this always throws.
+		/// </summary>
+		public Syrofen.Framework.Windows.Forms.Application.IWizardPageControlModel WizardPageControlModel
+		{
+			get { throw new System.NotSupportedException(); }
+		}
+
 		public void OnPreDeactivate()
 		{
 		}
@@ -197,9 +205,9 @@ namespace Syrofen.ModelBuilder.Forms
 			// Populate
 			IList comboSource = new ArrayList();
 			IFieldType labelFieldType = m_iproject.DomainDataSet.DomainDataSetType().ModelingElementType(
-				ModelingElementType.WaterModelingElement).FieldType("Label");
+				ModelingElementType.DomainElement).FieldType("Label");
 			IFieldType gisidFieldType = m_iproject.DomainDataSet.DomainDataSetType().ModelingElementType(
-				ModelingElementType.WaterModelingElement).FieldType("HMIModelingElementGISIDs");
+				ModelingElementType.DomainElement).FieldType("HMIModelingElementGISIDs");
 			IFieldType gisidCollectionFieldType = gisidFieldType.CollectionFieldType("GISID");
 			comboSource.Add(new Pair(labelFieldType.Label, "Label"));
 			// The shown label comes from the inner "GISID" field, but the stored value is the
@@ -233,9 +241,9 @@ namespace Syrofen.ModelBuilder.Forms
 			// Populate
 			IList comboSource = new ArrayList();
 			comboSource.Add(new Pair(TextManager.Current["MBCurrentScenario"], 
-				TargetScenarioOnSyncIn.Current));
+				TargetScenarioOnSyncIn.CurrentScenario));
 			comboSource.Add(new Pair(TextManager.Current["MBNewChildScenario"], 
-				TargetScenarioOnSyncIn.NewChild));
+				TargetScenarioOnSyncIn.NewChildScenario));
 
 			m_comboBoxScenarioIncomingData.BeginUpdate();
 			m_comboBoxScenarioIncomingData.DataSource = comboSource;
@@ -243,7 +251,7 @@ namespace Syrofen.ModelBuilder.Forms
 
 			// Select
 			if (m_externalDatabaseLink.SyncOptions.TargetScenarioOnSyncIn == 
-				TargetScenarioOnSyncIn.Current)
+				TargetScenarioOnSyncIn.CurrentScenario)
 			{
 				// Only two entries exist, so any value other than Current is shown as the new
 				// child scenario.

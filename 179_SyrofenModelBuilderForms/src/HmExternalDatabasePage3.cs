@@ -9,28 +9,20 @@ using System.Globalization;
 using System.Windows.Forms;
 
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObject;
-using Syrofen.Domain.Snapshot;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Windows.Application;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.ModelBuilder.Extensions.Simulation;
-using Syrofen.ModelBuilder.Forms.Components;
-using Syrofen.ModelBuilder.Forms.Support;
-using Syrofen.ModelBuilder.GIS;
-using Syrofen.ModelBuilder.GIS.ExternalDatabaseFormat;
-using Syrofen.ModelBuilder.GIS.ExternalDatabaseFormat.ExternalDatabaseType;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
-using Syrofen.Domain.ResultsData;
+using Syrofen.ModelBuilder.Forms.Components;
 using Syrofen.ModelBuilder.Domain;
 using Syrofen.ModelBuilder.Support;
+using Syrofen.ModelBuilder.Forms.Support;
 using Hashset = Syrofen.Support.Support.Hashset;
 
 #endregion
@@ -219,8 +211,8 @@ namespace Syrofen.ModelBuilder.Forms
 				// When the sync options use a custom internal key, every standard domain table
 				// must pick its own key. Label and the GIS IDs field are reserved for the shared
 				// key modes, so choosing either of them here counts as unspecified.
-				if( t.ManagerType == ManagerType.DomainLayer && 
-					t.TableDataType == TableDataType.StandardElementLayer && 
+				if( t.ManagerType == ManagerType.DomainManager && 
+					t.TableDataType == TableDataType.DomainElement && 
 					m_externalDatabaseLink.SyncOptions.InternalKeyField != "Label" && 
 					m_externalDatabaseLink.SyncOptions.InternalKeyField != "HMIModelingElementGISIDs")
 				{
@@ -254,10 +246,10 @@ namespace Syrofen.ModelBuilder.Forms
 			{
 				// The field is looked up with index 0 on the standard element layer, so one field
 				// object is shared by all the table links.
-				IField internalKeyField = m_iproject.DomainDataSet.FieldManager.ModelingElementField( m_externalDatabaseLink.SyncOptions.InternalKeyField, ModelingElementType.StandardElementLayer, 0 );
+				IField internalKeyField = m_iproject.DomainDataSet.FieldManager.ModelingElementField( m_externalDatabaseLink.SyncOptions.InternalKeyField, ModelingElementType.DomainElement, 0 );
 				foreach( IExternalTableLink tableLink in m_externalDatabaseLink.ExternalTableLinks )
 				{
-					if( tableLink.ElementTypeDefinition.TableDataType == TableDataType.StandardElementLayer )
+					if( tableLink.ElementTypeDefinition.TableDataType == TableDataType.DomainElement )
 					{
 						if( tableLink.InternalKeyField == null || tableLink.InternalKeyField.Name != m_externalDatabaseLink.SyncOptions.InternalKeyField )
 						{
@@ -271,6 +263,14 @@ namespace Syrofen.ModelBuilder.Forms
 		public bool QueryBackButtonEnable()
 		{
 			return true;
+		}
+
+		/// <summary>
+		/// The page has no separate model (as the other model builder pages), so this always throws.
+		/// </summary>
+		public Syrofen.Framework.Windows.Forms.Application.IWizardPageControlModel WizardPageControlModel
+		{
+			get { throw new System.NotSupportedException(); }
 		}
 		public void OnPreActivate( bool aboolforward )
 		{
@@ -301,11 +301,11 @@ namespace Syrofen.ModelBuilder.Forms
         {
             if (ExternalTableLink.IsNodeTableType()) 
             {
-                return (DomainElementType) GetElementTypesForShapeType(DomainElementShapeType.Node)[0];
+                return (DomainElementType) GetElementTypesForShapeType(DomainElementShapeType.Point)[0];
             }
             if (ExternalTableLink.IsLinkTableType())
             {
-                return (DomainElementType)GetElementTypesForShapeType(DomainElementShapeType.Link)[0];
+                return (DomainElementType)GetElementTypesForShapeType(DomainElementShapeType.Polyline)[0];
             }
 
             return (DomainElementType)GetElementTypesForShapeType(DomainElementShapeType.Polygon)[0];
@@ -402,7 +402,7 @@ namespace Syrofen.ModelBuilder.Forms
 			// Reference fields appear twice in the attribute combo: one row maps the value
 			// directly and one maps it indirectly. Matching on Id alone would always pick the
 			// first of the pair.
-			bool isIndirect = ( thisField.FieldDataType == FieldDataType.ReferenceCollection || thisField.FieldDataType == FieldDataType.ReferenceSingle );
+			bool isIndirect = ( thisField.FieldDataType == FieldDataType.ObjectIDReferenceCollection || thisField.FieldDataType == FieldDataType.Referenced );
 
 			foreach ( HmArrayListRow arrayListRow in m_comboBoxAttribute.Items )
 			{
@@ -472,7 +472,7 @@ namespace Syrofen.ModelBuilder.Forms
 					//  If this is a collection type, then we need to check the collection field as well.
 					//
 
-					if ( tableTypeRecord.TableDataType == TableDataType.Collection )
+					if ( tableTypeRecord.TableDataType == TableDataType.CollectionField )
 					{
 						CollectionTableTypeRecord tableTypeCollectionRecord = (CollectionTableTypeRecord) ( (HmArrayListRow) typeArrayListRow ).Value;
 						if ( string.Compare( tableLink.ElementTypeDefinition.CollectionFieldname, ( (IField) tableTypeCollectionRecord.CollectionField ).Name, false, CultureInfo.InvariantCulture ) != 0 )
@@ -754,7 +754,7 @@ namespace Syrofen.ModelBuilder.Forms
 			{
 				switch ( attrib.FieldDataType )
 				{
-					case FieldDataType.ReferenceCollection:
+					case FieldDataType.ObjectIDReferenceCollection:
 						{
 							if ( useValueDirectly )
 							{
@@ -779,7 +779,7 @@ namespace Syrofen.ModelBuilder.Forms
 							}
 						}
 						break;
-					case FieldDataType.ReferenceSingle:
+					case FieldDataType.Referenced:
 						{
 							if ( useValueDirectly )
 							{
@@ -824,7 +824,9 @@ namespace Syrofen.ModelBuilder.Forms
 		/// </summary>
 		private void AdjustSizeOfListView()
 		{
+#if EC_STORAGE // the Oracle source waits for 017/019/020/021/068
 			if ( !( m_externalDatabaseLink.ExternalDatabaseType is HmOracleExternalDatabaseType ) )
+#endif
 			{
 				int listViewTop = m_listViewFieldLinks.Location.Y;
 				int sequenceGeneratorTop = m_comboBoxOracleSequenceGenerator.Location.Y;
@@ -896,7 +898,7 @@ namespace Syrofen.ModelBuilder.Forms
 			// The internal key only applies to standard element layers. For any other table type
 			// the combo is hidden and the link is left untouched.
 			TableTypeRecordBase tableTypeRecord = ( ( HmTableTypeArrayListRow ) m_filteredComboboxFlyout.SelectedItem ).TableTypeValue;
-			bool visible = ( tableTypeRecord.TableDataType == TableDataType.StandardElementLayer );
+			bool visible = ( tableTypeRecord.TableDataType == TableDataType.DomainElement );
 			m_comboBoxInternalKeyField.Visible = visible;
 			if ( !visible )
 				return;
@@ -955,6 +957,18 @@ namespace Syrofen.ModelBuilder.Forms
 			}
 		}
 
+		/// <summary>
+		/// The user's choice of internal key field goes to the table link; rebinding (Tag set) is
+		/// not a choice.
+		/// </summary>
+		private void m_comboBoxInternalKeyField_SelectedIndexChanged( object sender, EventArgs e )
+		{
+			if ( m_comboBoxInternalKeyField.Tag != null || m_comboBoxInternalKeyField.SelectedItem == null )
+				return;
+
+			ExternalTableLink.InternalKeyField = ( ( HmArrayListRow ) m_comboBoxInternalKeyField.SelectedItem ).Value as IField;
+		}
+
 		private void m_comboBoxXField_Update()
 		{
 			bool visible = false;
@@ -973,7 +987,7 @@ namespace Syrofen.ModelBuilder.Forms
 
 				// X and Y are shown only for element types that are not links. Links use the start
 				// and stop columns instead.
-				visible = ( m_iproject.DomainDataSet.DomainDataSetType().DomainElementType( ExternalTableLink.ElementType ).DomainElementShapeType() != DomainElementShapeType.Link );
+				visible = ( m_iproject.DomainDataSet.DomainDataSetType().DomainElementType( ExternalTableLink.ElementType ).DomainElementShapeType() != DomainElementShapeType.Polyline );
 			}
 			m_comboBoxXField.Visible = visible;
 			m_labelXField.Visible = visible;
@@ -994,7 +1008,7 @@ namespace Syrofen.ModelBuilder.Forms
 				}
 
 
-				visible = ( m_iproject.DomainDataSet.DomainDataSetType().DomainElementType( ExternalTableLink.ElementType ).DomainElementShapeType() != DomainElementShapeType.Link );
+				visible = ( m_iproject.DomainDataSet.DomainDataSetType().DomainElementType( ExternalTableLink.ElementType ).DomainElementShapeType() != DomainElementShapeType.Polyline );
 			}
 			m_comboBoxYField.Visible = visible;
 			m_labelYField.Visible = visible;
@@ -1034,6 +1048,7 @@ namespace Syrofen.ModelBuilder.Forms
 		private void m_comboBoxOracleSequenceGenerator_Update()
 		{
 			bool visible = false;
+#if EC_STORAGE // the Oracle source waits for 017/019/020/021/068
 			if ( m_externalDatabaseLink.ExternalDatabaseType is HmOracleExternalDatabaseType )
 			{
 				HmOracleExternalDatabaseType oracleDatabase = ( HmOracleExternalDatabaseType ) m_externalDatabaseLink.ExternalDatabaseType;
@@ -1065,6 +1080,7 @@ namespace Syrofen.ModelBuilder.Forms
 				m_comboBoxOracleSequenceGenerator.EndUpdate();
 				visible = true;
 			}
+#endif
 
 			m_comboBoxOracleSequenceGenerator.Visible = visible;
 			m_labelOracleSequenceGenerator.Visible = visible;
@@ -1086,7 +1102,7 @@ namespace Syrofen.ModelBuilder.Forms
 					ComboBox_Update( m_comboBoxStart, ExternalTableLink.ElementTypeDefinition.StartField );
 				}
 
-				visible = ( m_iproject.DomainDataSet.DomainDataSetType().DomainElementType( ExternalTableLink.ElementType ).DomainElementShapeType() == DomainElementShapeType.Link );
+				visible = ( m_iproject.DomainDataSet.DomainDataSetType().DomainElementType( ExternalTableLink.ElementType ).DomainElementShapeType() == DomainElementShapeType.Polyline );
 			}
 			m_comboBoxStart.Visible = visible;
 			m_labelStart.Visible = visible;
@@ -1105,7 +1121,7 @@ namespace Syrofen.ModelBuilder.Forms
 					ComboBox_Update( m_comboBoxStop, ExternalTableLink.ElementTypeDefinition.StopField );
 				}
 
-				visible = ( m_iproject.DomainDataSet.DomainDataSetType().DomainElementType( ExternalTableLink.ElementType ).DomainElementShapeType() == DomainElementShapeType.Link );
+				visible = ( m_iproject.DomainDataSet.DomainDataSetType().DomainElementType( ExternalTableLink.ElementType ).DomainElementShapeType() == DomainElementShapeType.Polyline );
 			}
 			m_comboBoxStop.Visible = visible;
 			m_labelStop.Visible = visible;
@@ -1116,7 +1132,7 @@ namespace Syrofen.ModelBuilder.Forms
 			bool visible = false;
 			// Sort options apply only to collection tables, where row order decides collection
 			// order. Here the placeholder is Auto rather than None.
-			if ( ExternalTableLink.TableDataType == TableDataType.Collection )
+			if ( ExternalTableLink.TableDataType == TableDataType.CollectionField )
 			{
 				ComboBox_Update( m_comboBoxSortByField, ExternalTableLink.ElementTypeDefinition.OrderByField, HmExternalDatabaseLibrary.AutoField );
 				if ( ExternalTableLink.ElementTypeDefinition.SortAscending )
@@ -1245,7 +1261,7 @@ namespace Syrofen.ModelBuilder.Forms
 			bool isEditervalForbidden = false;
 			// A support type whose element type no longer exists in the data set is not assigned.
 			// The link keeps its previous type, but the panels still refresh below.
-			if( r.TableTypeValue.TableDataType == TableDataType.SupportElementLayer )
+			if( r.TableTypeValue.TableDataType == TableDataType.SupportElement )
 			{
 				if( !m_iproject.DomainDataSet.DomainDataSetType().SupportElementTypeExists( r.TableTypeValue.ElementType ) )
 				{
@@ -1258,7 +1274,7 @@ namespace Syrofen.ModelBuilder.Forms
 				ExternalTableLink.ElementType = r.TableTypeValue.ElementType;
 				ExternalTableLink.TableDataType = r.TableTypeValue.TableDataType;
 
-				if( r.TableTypeValue.TableDataType == TableDataType.Collection )
+				if( r.TableTypeValue.TableDataType == TableDataType.CollectionField )
 				{
 					ExternalTableLink.ElementTypeDefinition.CollectionField = ((CollectionTableTypeRecord)((HmArrayListRow)r).Value).CollectionField;
 				}
@@ -1604,14 +1620,14 @@ namespace Syrofen.ModelBuilder.Forms
 			{
 				if ( tableLink.ElementType == 0 || !HmModelBuilderDomainLibrary.IsNodeDomainType( m_iproject.DomainDataSet, tableLink.ElementType ) )
 				{
-					SetTableToDomainElement( tableLink, (int)GetElementTypesForShapeType( DomainElementShapeType.Node )[0] );
+					SetTableToDomainElement( tableLink, (int)GetElementTypesForShapeType( DomainElementShapeType.Point )[0] );
 				}
 			}
 			else if ( tableLink.IsLinkTableType() )
 			{
 				if ( tableLink.ElementType == 0 || !HmModelBuilderDomainLibrary.IsLinkDomainType( m_iproject.DomainDataSet, tableLink.ElementType ) )
 				{
-					SetTableToDomainElement( tableLink, (int)GetElementTypesForShapeType( DomainElementShapeType.Link )[0] );
+					SetTableToDomainElement( tableLink, (int)GetElementTypesForShapeType( DomainElementShapeType.Polyline )[0] );
 				}
 			}
 			else if ( tableLink.IsTableType() )
@@ -1620,7 +1636,7 @@ namespace Syrofen.ModelBuilder.Forms
 				// default is the first link type.
 				if ( tableLink.ElementType == 0 )
 				{
-					SetTableToDomainElement( tableLink, (int)GetElementTypesForShapeType( DomainElementShapeType.Link )[0] );
+					SetTableToDomainElement( tableLink, (int)GetElementTypesForShapeType( DomainElementShapeType.Polyline )[0] );
 				}
 			}
 			else
@@ -1635,7 +1651,7 @@ namespace Syrofen.ModelBuilder.Forms
 		private void SetTableToDomainElement( IExternalTableLink tableLink, int domainElementType )
 		{
 			tableLink.ElementType = domainElementType;
-			tableLink.TableDataType = TableDataType.StandardElementLayer;
+			tableLink.TableDataType = TableDataType.DomainElement;
 		}
 
 
@@ -1713,7 +1729,7 @@ namespace Syrofen.ModelBuilder.Forms
 
 		private void AddNodeDomainElementsToTypeList( ArrayList elementTypeArray )
 		{
-            foreach (DomainElementType domainElement in GetElementTypesForShapeType(DomainElementShapeType.Node))
+            foreach (DomainElementType domainElement in GetElementTypesForShapeType(DomainElementShapeType.Point))
             {
                 elementTypeArray.Add( new HmTableTypeArrayListRow( new DomainTableTypeRecord( (int)domainElement ) ) );
 			}
@@ -1729,7 +1745,7 @@ namespace Syrofen.ModelBuilder.Forms
 
 		private void AddLinkDomainElementsToTypeList( ArrayList elementTypeArray )
 		{
-			foreach ( DomainElementType domainElement in GetElementTypesForShapeType( DomainElementShapeType.Link ) )
+			foreach ( DomainElementType domainElement in GetElementTypesForShapeType( DomainElementShapeType.Polyline ) )
 			{
 				elementTypeArray.Add( new HmTableTypeArrayListRow( new DomainTableTypeRecord( (int)domainElement ) ) );
 			}
@@ -1767,7 +1783,7 @@ namespace Syrofen.ModelBuilder.Forms
 				int elementType = row.TableTypeValue.ElementType;
 
 				IModelingElementManager elementManager = null;
-				if( tableDataType == TableDataType.SupportElementLayer)
+				if( tableDataType == TableDataType.SupportElement)
 				{
 					if( (typesDesired & TableTypes.SupportCollections) != 0) 
 					{
@@ -1873,7 +1889,7 @@ namespace Syrofen.ModelBuilder.Forms
 
                 // Node geometry fields are derived from the X and Y mapping. This branch also
                 // returns early, so the checks below do not apply to node fields.
-                if (domainField.AlternativeType.Id == (int)DomainElementType.Node)
+                if (domainField.AlternativeType.Id == (int)DomainElementType.BaseNodeElementManager)
                 {
                     return !ForbiddenFields.Contains(field.Name);
                 }
@@ -1931,14 +1947,14 @@ namespace Syrofen.ModelBuilder.Forms
 			FieldCollection supportedFields = null;
 
 			TableTypeRecordBase record = ( ( HmTableTypeArrayListRow ) m_filteredComboboxFlyout.SelectedItem).TableTypeValue;
-			if (record.TableDataType == TableDataType.StandardElementLayer)
+			if (record.TableDataType == TableDataType.DomainElement)
 			{
 				IDomainElementManager domainElementManager = m_iproject.DomainDataSet.DomainElementManager( ( ( HmTableTypeArrayListRow ) m_filteredComboboxFlyout.SelectedItem).TableTypeValue.ElementType );
 				supportedFields = domainElementManager.SupportedFields();
 				// Result fields are added so that results can be mapped as well.
 				supportedFields.AddRange( domainElementManager.SupportedResultFields() );
 			}
-			else if (record.TableDataType == TableDataType.Collection)
+			else if (record.TableDataType == TableDataType.CollectionField)
 			{
 				supportedFields = ( ( CollectionTableTypeRecord ) record ).CollectionField.GetEmptyCollectionFieldListManager().SupportedFields();
 			}
@@ -1959,8 +1975,8 @@ namespace Syrofen.ModelBuilder.Forms
 				{
 					switch ( field.FieldDataType )
 					{
-						case FieldDataType.ReferenceCollection:
-						case FieldDataType.ReferenceSingle:
+						case FieldDataType.ObjectIDReferenceCollection:
+						case FieldDataType.Referenced:
 							{
 								availableAttributes.Add( new HmArrayListRow( field, GetModelBuilderAttributeDisplayName( field, false ), false ) );
 							}
@@ -1999,7 +2015,7 @@ namespace Syrofen.ModelBuilder.Forms
 			else if (m_externalDatabaseLink.SyncOptions.InternalKeyField == "HMIModelingElementGISIDs" )
 			{
 				IField gisField = domainElementManager.ModelingElementField( "HMIModelingElementGISIDs" );
-				IFieldType fieldType = m_iproject.DomainDataSet.DomainDataSetType().ModelingElementType( ModelingElementType.StandardElementLayer ).FieldType( "HMIModelingElementGISIDs" ).CollectionFieldType( "GISID" );
+				IFieldType fieldType = m_iproject.DomainDataSet.DomainDataSetType().ModelingElementType( ModelingElementType.DomainElement ).FieldType( "HMIModelingElementGISIDs" ).CollectionFieldType( "GISID" );
 
 				availableAttributes.Add( new HmArrayListRow( gisField, fieldType.Label, true ) );
 			}
@@ -2125,7 +2141,7 @@ namespace Syrofen.ModelBuilder.Forms
 		{
 			get
 			{
-				return ExternalTableLink.TableDataType == TableDataType.StandardElementLayer;
+				return ExternalTableLink.TableDataType == TableDataType.DomainElement;
 			}
 		}
 
@@ -2670,9 +2686,9 @@ namespace Syrofen.ModelBuilder.Forms
                 {
                     // Reference fields have two rows with the same Id. The menu text picks between
                     // the direct and indirect row. Other fields take the first Id match.
-                    if (field.FieldDataType == (FieldDataType.ReferenceCollection) || field.FieldDataType == (FieldDataType.ReferenceSingle)) 
+                    if (field.FieldDataType == (FieldDataType.ObjectIDReferenceCollection) || field.FieldDataType == (FieldDataType.Referenced)) 
                     {
-                        if (e.MenuItemText == m_comboBoxAttribute.Items[i].ToString())
+                        if (e.Text == m_comboBoxAttribute.Items[i].ToString())
                         {
                             m_comboBoxAttribute.SelectedIndex = i;
                             break;

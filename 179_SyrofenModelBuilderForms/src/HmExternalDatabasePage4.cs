@@ -42,17 +42,17 @@ namespace Syrofen.ModelBuilder.Forms
       // keeps the designer default, which is Yes.
       switch (aforgeOperation)
       {
-        case HmEnumForgeOperation.NoForge:
+        case HmEnumForgeOperation.None:
           m_radioButtonNo.Checked = true;
           break;
-        case HmEnumForgeOperation.ForgeCreateNew:
+        case HmEnumForgeOperation.ForgeNewModel:
           m_radioButtonYes.Checked = true;
           break;
-        case HmEnumForgeOperation.ForgeExisting:
+        case HmEnumForgeOperation.ForgeExistingModel:
           m_radioButtonYes.Checked = true;
           break;
       }
-      m_labelPanel.Image = Syrofen.Support.Support.GraphicResourceManager.Current["ModelBuilderWizardPanelImage"];
+      m_labelPanel.Image = (System.Drawing.Image)Syrofen.Support.Support.GraphicResourceManager.Current["ModelBuilderWizardPanelImage"];
       #endregion  
 
       m_showSelectionSetOption = showSelectionSetOption;
@@ -295,8 +295,8 @@ namespace Syrofen.ModelBuilder.Forms
       get
       {
         if (m_radioButtonNo.Checked)
-          return HmEnumForgeOperation.NoForge;
-        return HmEnumForgeOperation.ForgeExisting;
+          return HmEnumForgeOperation.None;
+        return HmEnumForgeOperation.ForgeExistingModel;
       }
     }
 

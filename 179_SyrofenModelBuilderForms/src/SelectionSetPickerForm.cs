@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Support.Support;
-using Syrofen.Framework.Application.Support;
 
 namespace Syrofen.ModelBuilder.Forms
 {
@@ -143,7 +142,7 @@ namespace Syrofen.ModelBuilder.Forms
 
         private void buttonHelp_Click(object sender, EventArgs e)
         {
-            HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Popup, base.FormModel.HelpId);
+            HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, base.FormModel.HelpId);
         }
 
         /// <summary>

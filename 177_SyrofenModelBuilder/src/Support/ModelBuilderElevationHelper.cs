@@ -34,7 +34,7 @@ namespace Syrofen.ModelBuilder.Support
 		{
 			IEditField fldElevation = _FieldCacher.GetField(
 				elementType, 
-				Syrofen.Domain.AlternativeType.Base,
+				Syrofen.Domain.AlternativeType.PhysicalAlternative,
 				fieldName);
 
 			// An element type with no elevation fields maps to the "NONE" name. No field is
@@ -52,10 +52,10 @@ namespace Syrofen.ModelBuilder.Support
 		{
 			switch (domType)
 			{
-				case DomainElementType.Junction:
-				case DomainElementType.Reservoir:
-				case DomainElementType.Tank:
-				case DomainElementType.Inlet:
+				case DomainElementType.IdahoJunctionElementManager:
+				case DomainElementType.IdahoReservoirElementManager:
+				case DomainElementType.IdahoTankElementManager:
+				case DomainElementType.CatchBasinElementManager:
 					top = "Physical_GroundElevation";
 					bottom = "Physical_InvertElevation";
 					break;
