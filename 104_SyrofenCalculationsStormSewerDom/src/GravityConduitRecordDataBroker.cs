@@ -97,7 +97,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
 							// field handle itself is bound once, from the active scenario.
 							int calcMode = (int)StructureLossModeField.GetValue(calculationOptionsID);
 
-							if (calcMode == (int)GravityFrictionLossType.HydraulicGradeLine)
+							if (calcMode == (int)Syrofen.Calculations.GVFSolver.StructureLossMode.RENDATIABased)
 							{
 								double hgOut = outputReader.GetDoubleResult(timeStep, ElementResultType.Conduit,
 																			elementID, StandardResultFieldName.GVFConduitResults_HydraulicGradeOut);
@@ -126,9 +126,9 @@ namespace Syrofen.Calculations.StormSewer.Domain
 							double downDepth = outputReader.GetDoubleResult(timeStep, ElementResultType.Conduit, elementID,
 							                                                StandardResultFieldName.GVFConduitResults_DepthOut);
 							IResultNonTimeVariantField unifiedRiseField =
-								(IResultNonTimeVariantField)CurrentDataSet.FieldManager.ResultField(StandardCalculationFieldName.DerivedPhysicalLinkResults_UnifiedRise,
-								                                                                    StandardCalculationEngineName.GravityDerivedEngine,
-								                                                                    StandardCalculationFieldName.DerivedPhysicalLinkResults);
+								(IResultNonTimeVariantField)CurrentDataSet.FieldManager.ResultField("DerivedPhysicalLinkResults_UnifiedRise",
+								                                                                    StandardCalculationOptionFieldName.GravityDerivedEngine,
+								                                                                    "DerivedPhysicalLinkResults");
 							double unifiedRise = (double)unifiedRiseField.GetValue(elementID, scenarioID);
 							// A zero or negative rise would divide by zero or give a meaningless
 							// ratio, so NaN is returned instead.
@@ -269,7 +269,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
 					else
 						return -flow;
 				}
-				case (int) Syrofen.Domain.DomainElementType.HmiNodePump:
+				case (int) Syrofen.Domain.DomainElementType.PumpElementManager:
 				{
 					int initialOnNodeId = 0;
 					// This reads the lateral link's topology stop node, keyed by conduitId. Pump
@@ -291,12 +291,12 @@ namespace Syrofen.Calculations.StormSewer.Domain
 			{
 				IDomainElementManager headwallNodeManager = StormSewerResultDataConnection.DomainDataSet.DomainElementManager(elementType);
 				IField headwallBoundaryTypeField =
-					headwallNodeManager.ResultField(StandardPropertyName.HeadwallBoundaryType,
-					                                StandardCalculationFieldName.HeadwallNodeDerivedResults);
+					headwallNodeManager.ResultField("HeadwallBoundaryType",
+					                                "HeadwallNodeDerivedResults");
 				int headwallBoundaryType = (int) headwallBoundaryTypeField.GetValue(conduitStartId);
 
 				// Check for resevoir
-				if (headwallBoundaryType == (int) Syrofen.Calculations.StormSewer.StormSewerDataManager.HeadwallNodeElement.BoundaryType.Reservoir)
+				if (headwallBoundaryType == (int) Syrofen.NetworkBuilder.HeadwallNetworkConnectionType.PondOutlet)
 				{
 					IField upstreamPondField = headwallNodeManager.DomainElementField("Physical_UpstreamPondID", "Physical");
 					int upstreamPondId = (int) upstreamPondField.GetValue(conduitStartId);
@@ -326,18 +326,18 @@ namespace Syrofen.Calculations.StormSewer.Domain
 				return false;
 
 			IScenario scenario = (IScenario) ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioId);
-			int physicalID = scenario.AlternativeID((int) DomainDataAlternativeType.PhysicalAlternative);
-			IField divertedLinkField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_IsDivertedLink", (int) DomainDataAlternativeType.PhysicalAlternative, (int) Syrofen.Domain.DomainElementType.BaseLinkElementManager, physicalID);
+			int physicalID = scenario.AlternativeID((int) AlternativeType.PhysicalAlternative);
+			IField divertedLinkField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_IsDivertedLink", (int) AlternativeType.PhysicalAlternative, (int) Syrofen.Domain.DomainElementType.BaseLinkElementManager, physicalID);
 			return (bool) divertedLinkField.GetValue(conduitId);
 		}
 
 		protected double GetConduitRiseInFeet(int scenarioId, int conduitId)
 		{
 			IScenario scenario = (IScenario) ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioId);
-			int physicalID = scenario.AlternativeID((int)DomainDataAlternativeType.PhysicalAlternative);
-			IResultNonTimeVariantField unifiedRiseField = ResultDataConnection.DomainDataSet.FieldManager.ResultField(StandardCalculationFieldName.DerivedPhysicalLinkResults_UnifiedRise,
-			                                                                                                          StandardCalculationEngineName.GravityDerivedEngine,
-			                                                                                                          StandardCalculationFieldName.DerivedPhysicalLinkResults)
+			int physicalID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
+			IResultNonTimeVariantField unifiedRiseField = ResultDataConnection.DomainDataSet.FieldManager.ResultField("DerivedPhysicalLinkResults_UnifiedRise",
+			                                                                                                          StandardCalculationOptionFieldName.GravityDerivedEngine,
+			                                                                                                          "DerivedPhysicalLinkResults")
 			                                  as IResultNonTimeVariantField;
 
 			return (double) unifiedRiseField.GetValue(conduitId, scenarioId);
@@ -347,8 +347,8 @@ namespace Syrofen.Calculations.StormSewer.Domain
 		{
 			IScenario scenario = (IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioId);
 			int physicalID = scenario.AlternativeID("HMIDataSetTopology");
-			IField startNodeField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(StandardPropertyName.HMITopologyStartNodeID, 
-																					  (int)DomainDataAlternativeType.HMITopology, 
+			IField startNodeField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(ModelingDateSetConstants.FieldName.HMITopologyStartNodeID, 
+																					  (int)AlternativeType.HMIDataSetTopologyAlternative, 
 																					  (int)Syrofen.Domain.DomainElementType.BaseLinkElementManager, 
 																					  physicalID);
 
@@ -359,8 +359,8 @@ namespace Syrofen.Calculations.StormSewer.Domain
 		{
 			IScenario scenario = (IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioId);
 			int physicalID = scenario.AlternativeID("HMIDataSetTopology");
-			IField stopNodeField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(StandardPropertyName.HMITopologyStopNodeID, 
-																					 (int)DomainDataAlternativeType.HMITopology, 
+			IField stopNodeField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(ModelingDateSetConstants.FieldName.HMITopologyStopNodeID, 
+																					 (int)AlternativeType.HMIDataSetTopologyAlternative, 
 																					 (int)Syrofen.Domain.DomainElementType.BaseLinkElementManager, 
 																					 physicalID);
 
@@ -399,7 +399,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
 					IScenario scenario = (IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element(ResultDataConnection.DomainDataSet.ScenarioManager.ActiveScenarioID);
 					string numericalEngineTypeName = scenario.GetActiveNumericalEngineTypeName("HmiScenarioResultRecord");
 					ICalculationOptionsManager cm = ResultDataConnection.DomainDataSet.ScenarioManager.CalculationOptionsManager(numericalEngineTypeName);
-					m_fieldStructureLossMode = cm.CalculationOptionsField(StandardPropertyName.StructureLossMode);
+					m_fieldStructureLossMode = cm.CalculationOptionsField(StandardCalculationOptionFieldName.StructureLossMode);
 				}
 
 				return m_fieldStructureLossMode;

@@ -133,16 +133,16 @@ namespace Syrofen.Calculations.StormSewer.Domain
 
 			// Only Boundary and HeadwallNode elements can count as outfalls, and only when their
 			// boundary condition type is OutfallType.
-			bool isOutfall = (nodeElementTypeID == (int)DomainElementType.Boundary || nodeElementTypeID == (int)DomainElementType.Headwall);
+			bool isOutfall = (nodeElementTypeID == (int)DomainElementType.OutfallElementManager || nodeElementTypeID == (int)DomainElementType.Headwall);
 
 			if (isOutfall)
 			{
 				IField nodeTypeField = ResultDataConnection.DomainDataSet.DomainElementManager(nodeElementTypeID).DomainElementField(
-					StandardPropertyName.BoundaryConditionType,
-					StandardCalculationFieldName.BoundaryCondition);
+					"BoundaryConditionType",
+					StandardAlternativeName.BoundaryCondition);
 				
 				int nodeType = (int)nodeTypeField.GetValue(nodeID);
-				if (nodeType == (int)Syrofen.Domain.RENDATIANodeType.OutfallType)
+				if (nodeType == (int)BoundaryConditionTypeEnum.FreeOutfallType)
 				{
 					return true;
 				}

@@ -54,7 +54,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
         #region NOT print out properties.
         public int GetRealElementIDForFakeIDUniversal(int potentiallyFakeID)
         {
-            return ResultDataConnectionLibrary.GetRealElementIDForFakeIDUniversal(potentiallyFakeID);
+            return Syrofen.Calculations.Pressure.Domain.ResultDataConnectionLibrary.GetRealElementIDForFakeIDUniversal(potentiallyFakeID);
         }
 
         /// <summary>

@@ -345,7 +345,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
 		public void RunValidateDiversionLinksFlowIntoHEC22Node(int scenarioID, IList userNotificationsList)
 		{
 			IDomainElementManager conduitManger = DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
-			IField isDiversionLink = conduitManger.DomainElementField("Physical_IsDivertedLink", ConduitFieldLibrary.FieldGroupName.Physical.ToString());
+			IField isDiversionLink = conduitManger.DomainElementField("Physical_IsDivertedLink", StandardAlternativeName.Physical);
 			FilterContextCollection filterContext = new FilterContextCollection();
 			filterContext.Add(isDiversionLink, ComparisonOperator.EqualTo, true);
 
@@ -362,13 +362,13 @@ namespace Syrofen.Calculations.StormSewer.Domain
 		/// <returns></returns>
 		public HmIDCollection GetConnectedLateralsForConduit(int conduitID)
 		{
-			IField isActiveTopologyField = DomainDataSet.DomainElementManager((int)DomainElementType.Export).DomainElementField(
-				ExportSubsystemFieldLibrary.FieldNames.HMIActiveTopologyIsActive.ToString(),
-				ExportSubsystemFieldLibrary.FieldGroupNames.HMIActiveTopology.ToString());
+			IField isActiveTopologyField = DomainDataSet.DomainElementManager((int)DomainElementType.TapNodeElementManager).DomainElementField(
+				ModelingDateSetConstants.FieldName.HMIActiveTopologyIsActive,
+				ModelingDateSetConstants.AlternativeType.HMIActiveTopology);
 
-            IField refNodeFromConduitField = DomainDataSet.DomainElementManager((int)DomainElementType.Export).DomainElementField(
-				ExportSubsystemFieldLibrary.FieldNames.HMITopologyReferenceNodeLinkID.ToString(),
-				ExportSubsystemFieldLibrary.FieldGroupNames.HMIDataSetTopology.ToString());
+            IField refNodeFromConduitField = DomainDataSet.DomainElementManager((int)DomainElementType.TapNodeElementManager).DomainElementField(
+				ModelingDateSetConstants.FieldName.HMITopologyReferenceNodeLinkID,
+				ModelingDateSetConstants.AlternativeType.HMIDataSetTopology);
  
             FilterContext isActiveTopologyFilterContext = new FilterContext(isActiveTopologyField, ComparisonOperator.EqualTo, true);
 			FilterContext upstreamNodeExportFilterContext = new FilterContext(refNodeFromConduitField, ComparisonOperator.EqualTo, conduitID);
@@ -377,7 +377,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
 			exportNodesFilterContext.Add(upstreamNodeExportFilterContext);
 
 			HmIDCollection upstreamNodes = new HmIDCollection();
-			using (IHmIDDelayedCollection exportNodes = DomainDataSet.DomainElementManager((int)DomainElementType.Export).SelectElementIDs(new SortContextCollection(), exportNodesFilterContext))
+			using (IHmIDDelayedCollection exportNodes = DomainDataSet.DomainElementManager((int)DomainElementType.TapNodeElementManager).SelectElementIDs(new SortContextCollection(), exportNodesFilterContext))
 			{
 				// The IDs are copied into a plain array inside the using block, because the
 				// delayed collection is disposed when the block ends.
@@ -412,23 +412,23 @@ namespace Syrofen.Calculations.StormSewer.Domain
 			int hmiActiveSubNumericalEngineID = (int)activeSubNumericalEngine.GetValue(engineTypeID);
 			// Defaults to the dynamic engine name when the active sub-engine id matches none of
 			// the three engines.
-			string numericalEngineName = EngineLibrary.NumericalEngineName.CivilStormDynamicEngine.ToString();
+			string numericalEngineName = StandardCalculationOptionFieldName.CivilStormDynamicEngine;
 
-			int civilStormDynamicEngineID = (int)DomainDataSet.DomainDataSetType().NumericalEngineType(EngineLibrary.NumericalEngineName.CivilStormDynamicEngine.ToString()).Id;
-			int dlwhecEngineID = (int)DomainDataSet.DomainDataSetType().NumericalEngineType(EngineLibrary.NumericalEngineName.GVFPressureEngine.ToString()).Id;
-			int nlwhecEngineID = (int)DomainDataSet.DomainDataSetType().NumericalEngineType(EngineLibrary.NumericalEngineName.GVFEngine.ToString()).Id;
+			int civilStormDynamicEngineID = (int)DomainDataSet.DomainDataSetType().NumericalEngineType(StandardCalculationOptionFieldName.CivilStormDynamicEngine).Id;
+			int dlwhecEngineID = (int)DomainDataSet.DomainDataSetType().NumericalEngineType(StandardCalculationOptionFieldName.GVFPressureEngine).Id;
+			int nlwhecEngineID = (int)DomainDataSet.DomainDataSetType().NumericalEngineType(StandardCalculationOptionFieldName.GVFEngine).Id;
 
 			if (hmiActiveSubNumericalEngineID == civilStormDynamicEngineID)
 			{
-				numericalEngineName = EngineLibrary.NumericalEngineName.CivilStormDynamicEngine.ToString();
+				numericalEngineName = StandardCalculationOptionFieldName.CivilStormDynamicEngine;
 			}
 			else if (hmiActiveSubNumericalEngineID == dlwhecEngineID)
 			{
-				numericalEngineName = EngineLibrary.NumericalEngineName.GVFPressureEngine.ToString();
+				numericalEngineName = StandardCalculationOptionFieldName.GVFPressureEngine;
 			}
 			else if (hmiActiveSubNumericalEngineID == nlwhecEngineID)
 			{
-				numericalEngineName = EngineLibrary.NumericalEngineName.GVFEngine.ToString();
+				numericalEngineName = StandardCalculationOptionFieldName.GVFEngine;
 			}
 			return numericalEngineName;
 		}
@@ -537,11 +537,11 @@ namespace Syrofen.Calculations.StormSewer.Domain
 				IField activeSubNumericalEngine = calcOptionsManager.CalculationOptionsField("HmiActiveSubNumericalEngine");
 				int hmiActiveSubNumericalEngineID = (int)activeSubNumericalEngine.GetValue(engineTypeID);
 
-				int civilStormDynamicEngineID = (int)domainDataSet.DomainDataSetType().NumericalEngineType(EngineLibrary.NumericalEngineName.CivilStormDynamicEngine.ToString()).Id;
-				int dlwhecEngineID = (int)domainDataSet.DomainDataSetType().NumericalEngineType(EngineLibrary.NumericalEngineName.GVFPressureEngine.ToString()).Id;
-				int nlwhecEngineID = (int)domainDataSet.DomainDataSetType().NumericalEngineType(EngineLibrary.NumericalEngineName.GVFEngine.ToString()).Id;
+				int civilStormDynamicEngineID = (int)domainDataSet.DomainDataSetType().NumericalEngineType(StandardCalculationOptionFieldName.CivilStormDynamicEngine).Id;
+				int dlwhecEngineID = (int)domainDataSet.DomainDataSetType().NumericalEngineType(StandardCalculationOptionFieldName.GVFPressureEngine).Id;
+				int nlwhecEngineID = (int)domainDataSet.DomainDataSetType().NumericalEngineType(StandardCalculationOptionFieldName.GVFEngine).Id;
 
-				int sewerGEMSEngineID = (int)domainDataSet.DomainDataSetType().NumericalEngineType(EngineLibrary.NumericalEngineName.SwmmEngine.ToString()).Id;
+				int sewerGEMSEngineID = (int)domainDataSet.DomainDataSetType().NumericalEngineType(StandardCalculationOptionFieldName.SwmmEngine).Id;
 
 				
 				// Only the main result file gets an engine substring; "gutter" is passed through
@@ -607,7 +607,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
 		{
 			int elementTypeID = DomainDataSet.DomainElementTypeID(linkID);
 			if ((elementTypeID == (int)DomainElementType.ConduitElementManager) ||
-				(elementTypeID == (int)DomainElementType.CircularCulvert) ||
+				(elementTypeID == (int)DomainElementType.PipeCulvert) ||
 				(elementTypeID == (int)DomainElementType.GatedSpillway))
 			{
 				// Only these three types reach the active-topology lookup; all other types count
@@ -639,7 +639,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
 			// Only conduits and circular culverts that are active in the topology get a direction.
 			// Every other type, gated spillways included, returns NotApplicable.
 			if ((elementTypeID == (int)DomainElementType.ConduitElementManager) ||
-					(elementTypeID == (int)DomainElementType.CircularCulvert))
+					(elementTypeID == (int)DomainElementType.PipeCulvert))
 			{
 				isConduit = (bool)DomainDataSet.DomainElementManager((int)DomainElementType.BaseLinkElementManager).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology").GetValue(elementID);
 
@@ -661,16 +661,16 @@ namespace Syrofen.Calculations.StormSewer.Domain
 					// above.
 					if (downstreamResultFlow < - 0.0005)
 					{
-						return LandaVioion.Upstream;
+						return LandaVioion.Negative;
 					}
 					else if (downstreamResultFlow > 0.0005)
 					{
-						return LandaVioion.Downstream;
+						return LandaVioion.Positive;
 					}
 				}
-				else return LandaVioion.NotApplicable;
+				else return LandaVioion.NoFlow;
 			}
-			return LandaVioion.NotApplicable;
+			return LandaVioion.NoFlow;
 		}
 
 		#endregion
@@ -783,7 +783,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
 
 				if (DomainDataSet.DomainElementTypeID(linkId) == (int)DomainElementType.ConduitElementManager)
 				{
-					IField stopNodeIdField = DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).DomainElementField("HMITopologyStopNodeID", ModelTopologyFieldLibrary.FieldGroupName.HMIDataSetTopology.ToString());
+					IField stopNodeIdField = DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).DomainElementField("HMITopologyStopNodeID", ModelingDateSetConstants.AlternativeType.HMIDataSetTopology);
 					int stopNodeId = (int)stopNodeIdField.GetValue(linkId);
 					int stopNodeElementTypeId = DomainDataSet.DomainElementTypeID(stopNodeId);
 
@@ -791,13 +791,13 @@ namespace Syrofen.Calculations.StormSewer.Domain
 					// Diversion links that are not conduits are skipped above.
 					if ((stopNodeElementTypeId) == (int)DomainElementType.CatchBasinElementManager || stopNodeElementTypeId == (int)DomainElementType.ManholeElementManager || stopNodeElementTypeId == (int)DomainElementType.HydraulicJump)
 					{
-						IField hmiActiveSubnetworkIsActiveField = DomainDataSet.DomainElementManager(stopNodeElementTypeId).DomainElementField(HeadlossFieldLibrary.FieldName.HeadlossMethod.ToString(),
-                                                                                                                            HeadlossFieldLibrary.FieldGroupName.Headloss.ToString());
+						IField hmiActiveSubnetworkIsActiveField = DomainDataSet.DomainElementManager(stopNodeElementTypeId).DomainElementField("HeadlossMethod",
+                                                                                                                            StandardAlternativeName.Headloss);
 						int hmiActiveSubnetworkIsActive = (int)hmiActiveSubnetworkIsActiveField.GetValue(stopNodeId);
 
 						// The value read is the node's headloss method. Only Default and
 						// UserSpecified raise the warning.
-						bool isAashtoOrUserDef = hmiActiveSubnetworkIsActive == (int)HeadlossLibrary.HeadlossMethod.Default || hmiActiveSubnetworkIsActive == (int)HeadlossLibrary.HeadlossMethod.UserSpecified;
+						bool isAashtoOrUserDef = hmiActiveSubnetworkIsActive == (int)Syrofen.Domain.StormSewer.HeadlossMethodType.AASHTO || hmiActiveSubnetworkIsActive == (int)Syrofen.Domain.StormSewer.HeadlossMethodType.UserDefined;
 						if (isAashtoOrUserDef && !nodesVisited.Contains(stopNodeId))
 						{
 							IUserNotification userNotification = new CalculationUserNotification(stopNodeElementTypeId,
@@ -821,7 +821,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
 		/// <returns>A Syrofen.Domain.ConnectionType (integer).</returns>
 		public ConnectionType GetConnectionType()
 		{
-			return (ConnectionType)(((IDataSourceConnection)DomainDataSet.DomainDataSetManager.DataSource).GetConnectionProperty(ConnectionProperty.DataSetType));
+			return (ConnectionType)(((IDataSourceConnection)DomainDataSet.DomainDataSetManager.DataSource).GetConnectionProperty(ConnectionProperty.ConnectionType));
 		}
 
 		/// <summary>
@@ -839,7 +839,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
 			// Access databases have their database extension stripped before the suffix is
 			// appended; other connection types use the path as given.
 			string[] arg = new string[4];
-			arg[0] = (connType == ConnectionType.Access) ? ConnectionPropertyHelper.GetFileNameWithNoDatabaseExtension(databasePathAndFileName, connType) : databasePathAndFileName;
+			arg[0] = (connType == ConnectionType.Jet4pt0) ? ConnectionPropertyHelper.GetFileNameWithNoDatabaseExtension(databasePathAndFileName, connType) : databasePathAndFileName;
 			arg[1] = domainDataSetId.ToString(CultureInfo.InvariantCulture);
 			arg[2] = scenarioId.ToString(CultureInfo.InvariantCulture);
 			arg[3] = extension;
@@ -989,8 +989,8 @@ namespace Syrofen.Calculations.StormSewer.Domain
 				// a reversed conduit can differ from GetConduitEnginePersistedStartNodeId.
 				if (m_startIdField == null)
 				{
-					IDomainElementManager idManager = DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.Start);
-					m_startIdField = idManager.DomainElementField("HMITopologyStartNodeID", ModelTopologyFieldLibrary.FieldGroupName.HMIDataSetTopology.ToString());
+					IDomainElementManager idManager = DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.BaseLinkElementManager);
+					m_startIdField = idManager.DomainElementField("HMITopologyStartNodeID", ModelingDateSetConstants.AlternativeType.HMIDataSetTopology);
 				}
 
 				return m_startIdField;

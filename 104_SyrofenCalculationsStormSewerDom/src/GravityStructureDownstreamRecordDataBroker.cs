@@ -203,15 +203,15 @@ namespace Syrofen.Calculations.StormSewer.Domain
                                 // zero makes the ratio infinite or NaN.
                                 if ((depthIn / unifiedRise) > 3.2)
                                 {
-                                    return (int)DownstreamPipeFlowTypeEnum.Pressurized;
+                                    return (int)DownstreamFlowTypeEnum.Pressure;
                                 }
                                 else if ((depthIn / unifiedRise) < 1)
                                 {
-                                    return (int)DownstreamPipeFlowTypeEnum.FreeSurface;
+                                    return (int)DownstreamFlowTypeEnum.FreeSurface;
                                 }
                                 else
                                 {
-                                    return (int)DownstreamPipeFlowTypeEnum.Transitioning;
+                                    return (int)DownstreamFlowTypeEnum.Transitional;
                                 }
                             }
                             return double.NaN;

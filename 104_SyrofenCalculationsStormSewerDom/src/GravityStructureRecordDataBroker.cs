@@ -111,7 +111,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
 
             IDomainDataSet dataSet = ResultDataConnection.DomainDataSet;
             IScenario scenario = (IScenario)((IModelingElementManager)ResultDataConnection.DomainDataSet.ScenarioManager).Element(scenarioID);
-            int alternativeId = scenario.AlternativeID((int)AlternativeType.Analysis);
+            int alternativeId = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
 
             Pair connectivity = (Pair)(m_connectivityCache[scenarioID]);
             IDictionary upStreamNodes, downStreamNodes;
@@ -120,8 +120,8 @@ namespace Syrofen.Calculations.StormSewer.Domain
             // alternative, then reused.
             if (connectivity == null)
             {
-                IField downStreamNodesField = dataSet.FieldManager.AlternativeField("HMITopologyStopNodeID", (int)AlternativeType.Analysis, (int)DomainElementType.ConduitElementManager, alternativeId);
-                IField upStreamNodesField = dataSet.FieldManager.AlternativeField("HMITopologyStartNodeID", (int)AlternativeType.Analysis, (int)DomainElementType.ConduitElementManager, alternativeId);
+                IField downStreamNodesField = dataSet.FieldManager.AlternativeField("HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ConduitElementManager, alternativeId);
+                IField upStreamNodesField = dataSet.FieldManager.AlternativeField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ConduitElementManager, alternativeId);
 
                 upStreamNodes = upStreamNodesField.GetValues();
                 downStreamNodes = downStreamNodesField.GetValues();
@@ -149,7 +149,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
 
             bool isOutfallNode = currentElementType == DomainElementType.OutfallElementManager ||
                                  ((currentElementType == DomainElementType.Headwall) &&
-                                  ((int) headwallTypeField.GetValue(currentElementID) == (int)HeadwallBoundaryType.OutfallNode));
+                                  ((int) headwallTypeField.GetValue(currentElementID) == (int)Syrofen.NetworkBuilder.HeadwallNetworkConnectionType.Outlet));
 
             // The walk follows downstream conduits until it reaches an outfall, a headwall with an
             // outfall boundary, a node already cached, or a node with no downstream conduit. If a

@@ -40,13 +40,13 @@ namespace Syrofen.Calculations.StormSewer.Domain
             // network.
             if (ConduitIDs().Where(conduitId => outputReader.IsConduitValid(conduitId)).Any(conduitId => ConduitIsSurchargedAtTime(outputReader, conduitId, hydraulicTimeStepIndex)))
             {
-                returnNotifications.Add(GetNewNotif(MessageKeys.NetworkHasSurchargedConduits, scenarioID, timeStepIndex));
+                returnNotifications.Add(GetNewNotif(MessageKeys.DWEngineIsSurchargedTimeStepSummary, scenarioID, timeStepIndex));
             }
 
             // Bolted manholes are skipped, so they never raise a flooding notice.
             if (GravityNodeIDs().Where(nodeID => IsValidUnBoltedGravityNode(outputReader, nodeID, scenarioID)).Any(nodeID => NodeIsFloodedAtTime(outputReader, nodeID, hydraulicTimeStepIndex)))
             {
-                returnNotifications.Add(GetNewNotif(MessageKeys.NetworkHasFloodingNodes, scenarioID, timeStepIndex));
+                returnNotifications.Add(GetNewNotif(MessageKeys.DWEngineIsFloodedTimeStepSummary, scenarioID, timeStepIndex));
             }
 
             return returnNotifications.ToArray();
@@ -64,12 +64,12 @@ namespace Syrofen.Calculations.StormSewer.Domain
             // itself with its own validity test.
             if (outputReader.IsConduitValid(elementID) && ConduitIsSurchargedAtTime(outputReader, elementID, hydraulicTimeStepIndex))
             {
-                returnNotifications.Add(GetNewNotif(MessageKeys.ConduitIsSurcharged, scenarioID, timeStepIndex, elementID, (int)DomainElementType.ConduitElementManager));
+                returnNotifications.Add(GetNewNotif(MessageKeys.DWEngineIsSurcharged, scenarioID, timeStepIndex, elementID, (int)DomainElementType.ConduitElementManager));
             }
             if (IsValidUnBoltedGravityNode(outputReader, elementID, scenarioID) && NodeIsFloodedAtTime(outputReader, elementID, hydraulicTimeStepIndex))
             {
                 int domainElementTypeID = _DataConnection.DomainDataSet.DomainElementTypeID(elementID);
-                returnNotifications.Add(GetNewNotif(MessageKeys.NodeIsFlooded, scenarioID, timeStepIndex, elementID, domainElementTypeID));
+                returnNotifications.Add(GetNewNotif(MessageKeys.DWEngineIsFlooded, scenarioID, timeStepIndex, elementID, domainElementTypeID));
             }
 
             return returnNotifications.ToArray();
@@ -114,7 +114,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
 
         protected IEnumerable<int> GravityNodeIDs()
         {
-            return this.GetElementIDsForDomainElementTypes(DomainElementType.JunctionNode, DomainElementType.StructuralNode, DomainElementType.OutfallElementManager);
+            return this.GetElementIDsForDomainElementTypes(DomainElementType.ManholeElementManager, DomainElementType.CatchBasinElementManager, DomainElementType.OutfallElementManager);
         }
 
         protected IEnumerable<int> GetElementIDsForDomainElementTypes(params DomainElementType[] domTypes)
@@ -147,8 +147,8 @@ namespace Syrofen.Calculations.StormSewer.Domain
             if (domElementType == DomainElementType.ManholeElementManager)
             {
                 // Reads the flag from the first Predicted alternative of the scenario.
-                int altID = StormSewerHelperLibrary.GetAlternativeIDsForScenario(_DataConnection.DomainDataSet, scenarioID, AlternativeType.Predicted)[0];
-                bool isBolted = (bool)_DataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_IsBolted", (int)AlternativeType.Predicted, (int)domElementType, altID).GetValue(elementID);
+                int altID = StormSewerHelperLibrary.GetAlternativeIDsForScenario(_DataConnection.DomainDataSet, scenarioID, AlternativeType.PhysicalAlternative)[0];
+                bool isBolted = (bool)_DataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_IsBolted", (int)AlternativeType.PhysicalAlternative, (int)domElementType, altID).GetValue(elementID);
                 return !isBolted;
             }
             else return true;

@@ -287,6 +287,8 @@ namespace Syrofen.Domain
         StairStepManhole = -1531,
         // The sewer tee, sewer check valve and class 3 discharge that the lateral validation (103) keeps a supply branch from, which no data set here has.
         SewerTee = -1532, SewerClackValve = -1533, DischargeClass3 = -1534,
+        // Element types the gravity result connection and brokers (104) test for that no data set here has: circular orifice nodes, receiving diverted links, gated spillways and hydraulic jumps.
+        CircularOrifice = -1535, DivertedLinkReceiving = -1536, GatedSpillway = -1537, HydraulicJump = -1538,
     }
 
 

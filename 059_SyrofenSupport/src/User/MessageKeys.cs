@@ -3468,6 +3468,8 @@ namespace Syrofen.Support.User
         swmUDFRounding = 107353, swmValidatorAltReportingNodes2QV = 107354,
         swmValidatorRENDATIAError = 107355, swmValidatorWARE_DUALStructureValidation = 107356,
         swmVerySlopedChannel = 107357, swmmHGTTC_Ideal = 107358, swmmHGTTC_LowEnd = 107359,
-        swmmHGTTC_LowPractical = 107360, swmmHGTTC_PublishedAvg = 107361
+        swmmHGTTC_LowPractical = 107360, swmmHGTTC_PublishedAvg = 107361,
+        // The gravity engine's warning (104) for a diversion link that flows into an AASHTO or user-defined headloss node.
+        GVFEngineDiversionLinkFlowsIntoAashtoWarning = 107362
     }
 }

@@ -342,7 +342,7 @@ namespace Syrofen.CivilStorm.Calculations
                     break;
 
                 default:
-                    newResultBroker = new NullResultRecordDataBroker( this, resultRecordTypeName );
+                    newResultBroker = new Syrofen.Calculations.StormSewer.Domain.NullResultRecordDataBroker( this, resultRecordTypeName );
                     break;
             }
 
