@@ -303,6 +303,8 @@ namespace Syrofen.Domain
         LinkRectangularChannel = -1492, LinkTrapezoidalChannel = -1493, LinkTriangularChannel = -1494,
         LinkWeir = -1495, SewerChannel = -1496, DemographicPoint = -1497,
         LabelAnnotation = -1498,
+        // Element types the gravity result connection and brokers (104) test for that no data set here has: circular orifice nodes, receiving diverted links, gated spillways and hydraulic jumps.
+        CircularOrifice = -1535, DivertedLinkReceiving = -1536, GatedSpillway = -1537, HydraulicJump = -1538,
     }
 
 
