@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 using System.Resources;
 using Bentley.Civil.BCSystem.ResourceManager;
+using Bentley.Civil.UI.Controls;
 using Bentley.ECObjects.Instance;
 
 namespace Bentley.Civil.DTM.ImportExport
@@ -161,6 +162,39 @@ namespace Bentley.Civil.DTM.ImportExport
 
         public virtual void SetExportFeatureNames(IEnumerable<DTMExportFeatureInfo> featureInfo)
         {
+        }
+
+        /// <summary>
+        /// Data the provider keeps for its host between calls (such as a mask file).
+        /// </summary>
+        public virtual string ProviderData
+        {
+            get { return null; }
+            set { }
+        }
+
+        public virtual bool ShowMasking
+        {
+            get { return false; }
+        }
+
+        public virtual bool IsFileNamePromptRequired()
+        {
+            return true;
+        }
+
+        public virtual void ValidateExportProperties(IECPropertyValue ecProperty)
+        {
+        }
+
+        public virtual CivilPresentationFilterReturnValue FilterExportProperties(IECPropertyValue ecProperty)
+        {
+            return CivilPresentationFilterReturnValue.ReturnTrue;
+        }
+
+        public virtual FileUnits GetFileUnitsForExport()
+        {
+            return FileUnits.Unknown;
         }
     }
 }

@@ -26,7 +26,7 @@ public class MXDTMImportExportProviderHelper
 /// Reads and writes MX model files (*.fil). The settings instance is created lazily and shared by
 /// the export property, validation and export calls.
 /// </summary>
-internal class MXDTMImportExportProvider : DTMImportExportProvider, IMXDTMImportExportProvider
+internal partial class MXDTMImportExportProvider : DTMImportExportProvider, IMXDTMImportExportProvider
     {
     private DTMImportExportProvider m_provider;
     private string m_maskFile;
@@ -397,10 +397,10 @@ internal class MXDTMImportExportProvider : DTMImportExportProvider, IMXDTMImport
     public override DTMImportExportProvider.ValidUnitsForImport GetValidFileUnits(string filename)
         {
          // Offers metric, US survey or undefined units whatever the file.
-         FileUnits[] fileUnits = { FileUnits.Metric, FileUnits.UsSurvey, FileUnits.Undefined };
-         string[] fileUnitsDescription = { GetUnitDescription(FileUnits.Metric),
-                                           GetUnitDescription(FileUnits.UsSurvey),
-                                           GetUnitDescription(FileUnits.Undefined) };
+         FileUnits[] fileUnits = { FileUnits.Meters, FileUnits.SurveyFeet, FileUnits.Unknown };
+         string[] fileUnitsDescription = { GetUnitDescription(FileUnits.Meters),
+                                           GetUnitDescription(FileUnits.SurveyFeet),
+                                           GetUnitDescription(FileUnits.Unknown) };
 
          return new DTMImportExportProvider.ValidUnitsForImport(fileUnits, fileUnitsDescription);
         }
@@ -412,13 +412,13 @@ internal class MXDTMImportExportProvider : DTMImportExportProvider, IMXDTMImport
     public override FileUnits GetFileUnitsForExport()
         {
         if (null == m_settingsInstance)
-            return FileUnits.Undefined;
+            return FileUnits.Unknown;
 
         IECPropertyValue ecPropertyValue = m_settingsInstance.GetPropertyValue("MetricProjectSettings");
         if (null != ecPropertyValue)
-            return Convert.ToBoolean(ecPropertyValue.IntValue) ? FileUnits.Metric : FileUnits.UsSurvey;
+            return Convert.ToBoolean(ecPropertyValue.IntValue) ? FileUnits.Meters : FileUnits.SurveyFeet;
 
-        return FileUnits.Undefined;
+        return FileUnits.Unknown;
         }
 
     //---------------------------------------------------------------------------------------
@@ -470,7 +470,7 @@ internal class MXDTMImportExportProvider : DTMImportExportProvider, IMXDTMImport
                 // caller's units.
                 isMetric = metricSettings;
                 if(!metricSettings)
-                    fileUnits = FileUnits.UsSurvey;
+                    fileUnits = FileUnits.SurveyFeet;
                 }
 
             if (null == exportFile)

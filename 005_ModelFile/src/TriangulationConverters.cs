@@ -11,7 +11,7 @@ using Bentley.Civil.MX.ModelFile;
 /// <summary>
 /// This class contains the methods and properties to support triangulation converters.
 /// </summary>
-internal class TriangulationConverters
+internal partial class TriangulationConverters
 {
   /// <summary>
   /// Constructor for a TriangulationConverters

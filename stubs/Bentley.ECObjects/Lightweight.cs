@@ -12,7 +12,8 @@ namespace Bentley.ECObjects.Lightweight
 {
     public enum LWIsNullReturnValue
     {
-        Value
+        Value,
+        NoOpinion
     }
 
     public delegate LWIsNullReturnValue IsNullDelegate(object instanceData, object propertyData, int arrayIndex, IECPropertyValue propVal);

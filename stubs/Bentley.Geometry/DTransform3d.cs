@@ -4,5 +4,12 @@ namespace Bentley.Geometry
 {
     public struct DTransform3d
     {
+        /// <summary>A uniform scale about the origin.</summary>
+        public DTransform3d(double scale)
+        {
+            Scale = scale;
+        }
+
+        public double Scale { get; }
     }
 }

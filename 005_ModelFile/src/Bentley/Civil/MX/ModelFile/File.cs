@@ -1,6 +1,4 @@
-using Bentley.Civil.ComCore;
 using Bentley.Civil.DTM;
-using Bentley.Civil.ImportExport;
 using System;
 using System.Collections;
 using System.Runtime.InteropServices;

@@ -450,7 +450,7 @@ namespace Bentley.Civil.MX.ModelFile
     /// Represents an MX Model that uses triangulation strings.
     /// </summary>
     [DefaultMemberAttribute("Item")]
-    public class MXTriangulationModel : MXModel
+    public partial class MXTriangulationModel : MXModel
     {
         /// <summary>
         /// This method will not normally be called by clients.

@@ -232,6 +232,7 @@ namespace Bentley.Civil.MX.ModelFile
 
                 return name;
             }
+            set { SetStringName(value); }
         }
 
         /// <summary>

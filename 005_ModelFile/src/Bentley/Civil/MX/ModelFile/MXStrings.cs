@@ -92,7 +92,7 @@ namespace Bentley.Civil.MX.ModelFile
             {
                 MXContourString* rec;
                 Double height = 0;
-                this.OpenString(OpenStatus.READ);
+                this.OpenString(ModelObject.OpenStatus.OpenForRead);
                 rec = mdlMXStringTableRecord_getMXContourString((MXRunTimeObject*)this._StringTableRecord());
                 if (rec != null)
                 {
@@ -103,7 +103,7 @@ namespace Bentley.Civil.MX.ModelFile
             }
             set
             {
-                this.OpenString(OpenStatus.UPDATE);
+                this.OpenString(ModelObject.OpenStatus.OpenForWrite);
                 MXContourString* rec = mdlMXStringTableRecord_getMXContourString((MXRunTimeObject*)this._StringTableRecord());
                 if (rec != null)
                 {

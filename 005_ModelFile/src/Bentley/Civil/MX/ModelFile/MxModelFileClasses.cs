@@ -78,7 +78,7 @@ namespace Bentley.Civil.MX.ModelFile
   /// <summary>
   /// Loads localized text from the "LocalizableStrings" resources in this assembly.
   /// </summary>
-  public class StringLocalizer : ResourceManager.StringLocalizerBase
+  public class StringLocalizer : BCSystem.ResourceManager.StringLocalizerBase
   {
     #region singleton
     static StringLocalizer m_stringLocalizer;

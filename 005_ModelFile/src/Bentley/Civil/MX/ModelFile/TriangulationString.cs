@@ -12,7 +12,7 @@ namespace Bentley.Civil.MX.ModelFile
     /// exception and thrown to the client code. The Exception will also contain an Error Status.
     /// </remarks>
     [Serializable()]
-    public sealed class TriangulationString : MXString
+    public sealed partial class TriangulationString : MXString
     {
         /// <summary>
         /// This method will not normally be called by clients.
