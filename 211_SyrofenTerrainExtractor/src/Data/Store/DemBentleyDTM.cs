@@ -147,14 +147,14 @@ namespace Syrofen.TerrainExtractor.Data.Store
 				{
 					// An MX file needs the user to pick a surface at browse time. Returning null
 					// here means no file was chosen.
-					if( Path.GetExtension( openFileWrapper.FileProxy.LocalFileName ).Equals( ".fil" ) ) 
+					if( System.IO.Path.GetExtension( openFileWrapper.FileProxy.LocalFileName ).Equals( ".fil" ) ) 
 					{
 						if( !HandleMXLoading( openFileWrapper.FileProxy.LocalFileName ) ) 
 						{
 							return null;
 						}
 					}
-					else if( Path.GetExtension( openFileWrapper.FileProxy.LocalFileName ).Equals( ".dtm" ) ) 
+					else if( System.IO.Path.GetExtension( openFileWrapper.FileProxy.LocalFileName ).Equals( ".dtm" ) ) 
 					{
 						if( !HandleInRoadsLoading( openFileWrapper.FileProxy.LocalFileName ) ) 
 						{
@@ -188,9 +188,9 @@ namespace Syrofen.TerrainExtractor.Data.Store
 
 			m_project = project;
 
-			string fullPath = Path.Combine( path, demName );
+			string fullPath = System.IO.Path.Combine( path, demName );
 
-			string fileExtension = Path.GetExtension( fullPath );
+			string fileExtension = System.IO.Path.GetExtension( fullPath );
 			// The extension is lowercased so the switch matches regardless of its case.
 			fileExtension = fileExtension.ToLowerInvariant();
 
@@ -254,9 +254,9 @@ namespace Syrofen.TerrainExtractor.Data.Store
 
 			m_project = project;
 
-			string fullPath = Path.Combine( path, demName );
+			string fullPath = System.IO.Path.Combine( path, demName );
 
-			string fileExtension = Path.GetExtension( fullPath );
+			string fileExtension = System.IO.Path.GetExtension( fullPath );
 			fileExtension = fileExtension.ToLowerInvariant();
 
 			ResetDTM();
@@ -335,17 +335,17 @@ namespace Syrofen.TerrainExtractor.Data.Store
                 // InRoads requires special dependencies in the bin folder in order to work. The trex build places them in a
                 // subfolder of the virtual directory that contains a copy of "dlls that only InRoads uses"
                 Assembly assembly = Assembly.GetCallingAssembly();
-                string fullAssemblyPath = Path.GetFullPath(assembly.Location);
-                string assemblyDirectoryPath = Path.GetDirectoryName(fullAssemblyPath);
+                string fullAssemblyPath = System.IO.Path.GetFullPath(assembly.Location);
+                string assemblyDirectoryPath = System.IO.Path.GetDirectoryName(fullAssemblyPath);
                 if (assemblyDirectoryPath == null)
                 {
                     throw new ApplicationException("Unable to determine calling assembly's directory.");
                 }
-                string sharedAssemblyDirectoryPath = Path.Combine(assemblyDirectoryPath, "SharedAssemblies");
+                string sharedAssemblyDirectoryPath = System.IO.Path.Combine(assemblyDirectoryPath, "SharedAssemblies");
 
                 foreach (string rdLinkAssembly in m_rdLinkAssemblies)
                 {
-                    string fullRdLinkAssemblyPath = Path.Combine(sharedAssemblyDirectoryPath, rdLinkAssembly);
+                    string fullRdLinkAssemblyPath = System.IO.Path.Combine(sharedAssemblyDirectoryPath, rdLinkAssembly);
                     // These libraries are loaded from the SharedAssemblies folder by full path
                     // before the import, so the InRoads import can resolve them when it needs
                     // them. A flags value of 0 makes this act like a plain LoadLibrary.
@@ -576,7 +576,7 @@ namespace Syrofen.TerrainExtractor.Data.Store
 			}
 			catch( FileLoadException ex ) 
 			{
-				TraceLibrary.WriteLine( Syrofen.Support.Library.HmTraceLevel.Error, ex.Message );
+				TraceLibrary.WriteLine( Syrofen.Support.Library.HmTraceLevel.Release, ex.Message );
 				// Null tells LoadBentleyMXModelFile that the file could not be read. An empty list
 				// means the file was read but holds no triangulations.
 				return null;
@@ -619,7 +619,7 @@ namespace Syrofen.TerrainExtractor.Data.Store
 			}
 			catch (FileLoadException ex)
 			{
-				TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Error, ex.Message);
+				TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Release, ex.Message);
 			}
 			finally
 			{

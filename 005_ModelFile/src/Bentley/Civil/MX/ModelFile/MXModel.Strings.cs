@@ -33,7 +33,11 @@ namespace Bentley.Civil.MX.ModelFile
             using (StringEnumerator enumerator = new StringEnumerator(iterator))
             {
                 while (enumerator.MoveNext())
-                    strings.Add(enumerator.Current);
+                {
+                    MXString mxString = enumerator.Current;
+                    mxString.Model = this;
+                    strings.Add(mxString);
+                }
             }
             CloseModel();
             return strings;
@@ -89,6 +93,7 @@ namespace Bentley.Civil.MX.ModelFile
             CloseModel();
             if (status != ErrorStatus.Success)
                 throw new FileException(status);
+            mxString.Model = this;
             _items.Add(mxString);
             OnStringAdded(mxString);
             File.OnStringAdded(mxString);

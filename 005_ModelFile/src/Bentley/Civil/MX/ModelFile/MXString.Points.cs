@@ -10,6 +10,17 @@ namespace Bentley.Civil.MX.ModelFile
     /// </summary>
     public partial class MXString
     {
+        private MXModel _model;
+
+        /// <summary>
+        /// The model that holds the string (null for a string in no model).
+        /// </summary>
+        public MXModel Model
+        {
+            get { return _model; }
+            internal set { _model = value; }
+        }
+
         /// <summary>
         /// A new string of this kind, not yet in a model.
         /// </summary>
