@@ -6,7 +6,7 @@ using Bentley.ECObjects.Schema;
 
 namespace Bentley.Civil.MX.ModelFile
 {
-	public class ModelString : IDisposable
+	public partial class ModelString : IDisposable
 	{
 		private static ModelString s_instance;
 
