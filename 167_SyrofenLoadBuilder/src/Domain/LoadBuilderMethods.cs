@@ -45,6 +45,7 @@ namespace Syrofen.LoadBuilder.Domain
 		NewAlternative = 0,
 		OverwriteExistingAlternative = 1,
 		AppendExistingAlternative = 2,
+		SewerCADExport = 3,
 	}
 
 	/// <summary>

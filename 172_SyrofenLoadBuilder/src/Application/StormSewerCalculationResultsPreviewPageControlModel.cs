@@ -3,14 +3,10 @@ using System.ComponentModel;
 using Syrofen.Domain;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
-using Syrofen.Support.Utilities;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Forms;
-using Syrofen.Framework.Application.Wizard;
 using Syrofen.Framework.Windows.Forms.Application;
-using Syrofen.Framework.Windows.Forms.Serialization;
 
 using Syrofen.LoadBuilder.Adapting;
 using Syrofen.LoadBuilder.Domain;
@@ -70,7 +66,7 @@ namespace Syrofen.LoadBuilder.Application
         /// </summary>
         private bool IsPropertyConnectionNearestElementType()
         {
-            if (LoadBuilderMethodType == LoadBuilderMethods.PropertyConnectionsNearestElement) {
+            if (LoadBuilderMethodType == LoadBuilderMethods.PropertyConnectionNearestLink) {
                 return true;
             } else {
                 return false;

@@ -2,6 +2,7 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Support;
+using Syrofen.LoadBuilder.Application;
 using Syrofen.LoadBuilder.Domain;
 using Syrofen.LoadBuilder.StormSewer.Domain;
 using Syrofen.LoadBuilder.StormSewer.EditorModel;

@@ -74,7 +74,7 @@ namespace Syrofen.LoadBuilder.StormSewer.Application
       {
         // Flow monitoring loads cannot be exported, so the export choice is disabled for that
         // method.
-        if (LoadBuilderMethodType == Syrofen.LoadBuilder.Domain.LoadBuilderMethods.StormSewerFlowMonitoring)
+        if (LoadBuilderMethodType == Syrofen.LoadBuilder.Domain.LoadBuilderMethods.FlowMonitoringDistribution)
         {
           // do not allow export to SewerGEMS for flow monitoring
           return false;

@@ -1,19 +1,15 @@
 using Syrofen.Domain;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
-using Syrofen.Support.Utilities;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Forms;
-using Syrofen.Framework.Application.Wizard;
 using Syrofen.LoadBuilder.Adapting;
 using Syrofen.LoadBuilder.Application;
 using Syrofen.LoadBuilder.Domain;
 using Syrofen.LoadBuilder.Support;
 using Syrofen.LoadBuilder.Calculations;
 using Syrofen.LoadBuilder.StormSewer.Domain;
-using Syrofen.LoadBuilder.StormSewer.Adapting;
 
 namespace Syrofen.LoadBuilder.StormSewer.Application
 {

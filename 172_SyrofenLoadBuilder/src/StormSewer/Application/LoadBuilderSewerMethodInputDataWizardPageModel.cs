@@ -1,14 +1,9 @@
 using Syrofen.Domain;
 using Syrofen.Support.User;
-using Syrofen.Support.Utilities;
 using Syrofen.Support.Support;
-using Syrofen.Support.Supporting;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Forms;
-using Syrofen.Framework.Application.Wizard;
 using Syrofen.Framework.Windows.Forms.Application;
-using Syrofen.Framework.Windows.Forms.Serialization;
 
 using Syrofen.LoadBuilder.Adapting;
 using Syrofen.LoadBuilder.Application;
@@ -76,7 +71,7 @@ namespace Syrofen.LoadBuilder.StormSewer.Application
                 switch(LoadBuilderMethodType) {
                     // This branch switches on the page's method type, not on the stored method,
                     // because the stored method is null or mismatched here.
-                    case LoadBuilderMethods.AnalyticalFlowMonitoringDistribution:
+                    case LoadBuilderMethods.FlowMonitoringDistribution:
                         return new FlowMonitoringDistributionPageControlModel(this, LoadBuilderListViewEditorModel, Context, LoadBuilderManager, NumericPresentationManager);
                     default:
                         // Every method type other than flow monitoring distribution falls through
@@ -89,7 +84,7 @@ namespace Syrofen.LoadBuilder.StormSewer.Application
                     // A method carrying AnalyticalFlowMonitoringDistribution must be a
                     // FlowMonitoringDistributionBase, or the cast below throws
                     // InvalidCastException.
-                    case LoadBuilderMethods.AnalyticalFlowMonitoringDistribution:
+                    case LoadBuilderMethods.FlowMonitoringDistribution:
                         return new FlowMonitoringDistributionPageControlModel(this, (FlowMonitoringDistributionBase)LoadBuilderMethod, LoadBuilderListViewEditorModel, 
                             Context, LoadBuilderManager, NumericPresentationManager);
                     default:

@@ -42,12 +42,12 @@ namespace Syrofen.LoadBuilder.StormSewer.Application
         }
         else
         {
-          result = new LoadBuilderSewerManager(LoadBuilderMethods.None, ApplicationModel.Description.HmiProduct);
+          result = new LoadBuilderSewerManager((int)LoadBuilderMethods.None, ApplicationModel.Description.HmiProduct);
         }
       }
       else
       {
-        result = new LoadBuilderSewerManager(LoadBuilderMethods.None, ApplicationModel.Description.HmiProduct);
+        result = new LoadBuilderSewerManager((int)LoadBuilderMethods.None, ApplicationModel.Description.HmiProduct);
       }
 
       return result;

@@ -1,20 +1,15 @@
 using Syrofen.Domain;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
-using Syrofen.Support.Utilities;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Forms;
 using Syrofen.Framework.Windows.Forms.Application;
-using Syrofen.Framework.Application.Wizard;
-using Syrofen.Framework.Windows.Forms.Serialization;
 
 using Syrofen.LoadBuilder.Adapting;
 using Syrofen.LoadBuilder.Application;
 using Syrofen.LoadBuilder.Domain;
 using Syrofen.LoadBuilder.Support;
-using Syrofen.LoadBuilder.StormSewer.Adapting;
 using System.Windows.Forms;
 using Syrofen.LoadBuilder.Calculations;
 
@@ -74,7 +69,7 @@ namespace Syrofen.LoadBuilder.StormSewer.Application
         /// </summary>
         private bool IsPropertyConnectionNearestElement()
         {
-            if (LoadBuilderMethodType == LoadBuilderMethods.PropertyConnectionsNearestElement) {
+            if (LoadBuilderMethodType == LoadBuilderMethods.PropertyConnectionNearestLink) {
                 return true;
             } else {
                 return false;

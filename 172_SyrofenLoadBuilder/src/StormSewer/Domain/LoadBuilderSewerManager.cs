@@ -1,9 +1,7 @@
 using System;
 using System.Data;
-using Syrofen.Framework.Domain;
 using Syrofen.Framework.Manager;
 using Syrofen.LoadBuilder.Calculations;
-using Syrofen.LoadBuilder.Calculations.Sewer;
 using Syrofen.LoadBuilder.Domain;
 using Syrofen.LoadBuilder.Support;
 using Syrofen.Support.Support;
@@ -37,6 +35,7 @@ namespace Syrofen.LoadBuilder.StormSewer.Domain
 						element = new SWRCFlowMonitoringDistribution(intElementID, this);
 						break;
 
+#if SWRG_ENGINE // 170's SWRGFlowMonitoringDistributionEngine needs part 076, which is not built yet
 					case 2:
 					case 4:
 					case 9:
@@ -44,6 +43,7 @@ namespace Syrofen.LoadBuilder.StormSewer.Domain
 					case 16:
 						element = new SWRGFlowMonitoringDistribution(intElementID, this);
 						break;
+#endif
 
 					default:
 						throw new InvalidOperationException("Unknown product");
@@ -63,7 +63,7 @@ namespace Syrofen.LoadBuilder.StormSewer.Domain
 				// Nearest link runs need this result type, because the sewer editor's property
 				// connection export and the closest-link query both use
 				// NearestLinkWithNearestElementResults.
-				case LoadBuilderMethods.NearestLinkWithNearestElement:
+				case LoadBuilderMethods.PropertyConnectionNearestLink:
 					return new NearestLinkWithNearestElementResults();
 
 				default:

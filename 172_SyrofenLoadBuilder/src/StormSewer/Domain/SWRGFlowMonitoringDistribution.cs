@@ -2,7 +2,6 @@ using Syrofen.Support.Units;
 using Syrofen.Support.User;
 
 using Syrofen.LoadBuilder.Domain;
-using Syrofen.LoadBuilder.Calculations.SewerGEMS;
 using Syrofen.LoadBuilder.Support;
 using Syrofen.LoadBuilder.Calculations;
 

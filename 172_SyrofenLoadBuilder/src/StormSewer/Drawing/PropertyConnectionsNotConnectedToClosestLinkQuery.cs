@@ -287,7 +287,7 @@ namespace Syrofen.LoadBuilder.StormSewer.Drawing
                 IDomainElementManager domainElementManager = DomainDataSet.DomainElementManager(domainElementTypeId);
                 IField fieldIsInactive = domainElementManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
                 FilterContextCollection filters = new FilterContextCollection();
-                filters.Add(fieldIsInactive, ComparisonOperator.Equal, false);
+                filters.Add(fieldIsInactive, ComparisonOperator.EqualTo, false);
                 IHmIDDelayedCollection elementsCollection = domainElementManager.SelectElementIDs(new SortContextCollection(), filters);
                 int count = elementsCollection.Count;
                 for (int i = 0; i < count; i++)

@@ -6,9 +6,9 @@ using Syrofen.Framework;
 using Syrofen.Framework.Manager;
 using Syrofen.LoadBuilder.Adapting;
 using Syrofen.LoadBuilder.Calculations;
-using Syrofen.LoadBuilder.Calculations.Sewer;
 using Syrofen.LoadBuilder.Domain;
 using Syrofen.LoadBuilder.Support;
+using Syrofen.LoadBuilder.StormSewer.Adapting;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
@@ -49,7 +49,7 @@ namespace Syrofen.LoadBuilder.StormSewer.EditorModel
 		/// </summary>
 		private Boolean IsPropertyConnectionType()
 		{
-			return (LoadBuilderMethodType == LoadBuilderMethods.NearestLinkWithNearestElement);
+			return (LoadBuilderMethodType == LoadBuilderMethods.PropertyConnectionNearestLink);
 		}
 
 		/// <summary>
@@ -72,16 +72,16 @@ namespace Syrofen.LoadBuilder.StormSewer.EditorModel
 			{
 				switch (ExportType)
 				{
-					case ExportType.OverExistingAlternative:
+					case ExportType.OverwriteExistingAlternative:
 						booleanExported = ExportOverExistingAlternative();
 						break;
-					case ExportType.AppendingExistingAlternative:
+					case ExportType.AppendExistingAlternative:
 						booleanExported = ExportAppendingExistingAlternative();
 						break;
 					case ExportType.NewAlternative:
 						booleanExported = ExportNewAlternative();
 						break;
-					case ExportType.ExportToExternalFile:
+					case ExportType.SewerCADExport:
 						// Not supported at the moment.  Export to SWRGFlowMonitoring from SewerCAD.
 						throw new NotSupportedException("Cannot export to SewerCAD from this location.");
 				}

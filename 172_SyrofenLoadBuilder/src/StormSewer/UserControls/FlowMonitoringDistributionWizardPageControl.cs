@@ -207,7 +207,7 @@ namespace Syrofen.LoadBuilder.StormSewer.UserControls
          featureClassBrowserManholeLayer.InitializeInstance(this, "...", FlowMonitoring.FlowMonitoringModel.NodesLayer, new Syrofen.Domain.DomainElementShapeType[1], FlowMonitoring.Context.NodeDomainElementManagers());
          // The proxy can be null before a layer is chosen, so the browser starts with an empty
          // string rather than calling ToString on null.
-         featureClassBrowserBillingMeterLayer.InitializeInstance(this, "...", FlowMonitoring.FlowMonitoringModel.FlowMonitoringLayerProxy == null ? string.Empty : FlowMonitoring.FlowMonitoringModel.FlowMonitoringLayerProxy.ToString(), new Syrofen.Domain.DomainElementShapeType[1]);
+         featureClassBrowserBillingMeterLayer.InitializeInstance(this, "...", FlowMonitoring.FlowMonitoringModel.FlowMonitoringLayerProxy == null ? string.Empty : FlowMonitoring.FlowMonitoringModel.FlowMonitoringLayerProxy.ToString(), new Syrofen.Domain.DomainElementShapeType[1], null);
 
          // One variable is reused for all three fields; each cast throws if the model returns a
          // definition that does not implement IBindingFieldDefinition.

@@ -25,7 +25,6 @@ using Syrofen.LoadBuilder.Domain;
 using Syrofen.LoadBuilder.Calculations;
 using Syrofen.LoadBuilder.Forms;
 using Syrofen.LoadBuilder.Forms.Components;
-using Syrofen.LoadBuilder.Calculations.SpatialAnalysis;
 
 using Syrofen.LoadBuilder.Adapting;
 

@@ -129,7 +129,7 @@ namespace Syrofen.LoadBuilder.StormSewer.UserControls
                 TextManager.Current[ LoadBuilderFieldNames.PropertyConnectionNearestLinkMethod ] }, 11 );
             // The method value goes in the Tag, so it is what the selected item hands back,
             // whatever the caption says.
-            customerMeters.Tag = LoadBuilderMethods.CustomerDemandDivisionMethodsNearestNode;
+            customerMeters.Tag = LoadBuilderMethods.PropertyConnectionNearestLink;
             ListViewItem[] custDemandMethodTypes =
                 new ListViewItem[]{ customerMeters };
 
