@@ -58,7 +58,7 @@ namespace Syrofen.LoadBuilder.StormSewer.UserControls
 
             // The added image is the icon for the sewer load type; it is added after the base
             // images so their indexes stay the same.
-            imageListLoadBuildTypes.Images.Add( ( Image )GraphicResourceManager.Current[ "loadtype4" ] );
+            imageListLoadBuildTypes.Images.Add( ( Icon )GraphicResourceManager.Current[ "loadtype4" ] );
         }
 
         protected override void InitializeBindings()
