@@ -58,7 +58,7 @@ namespace Syrofen.LoadBuilder.StormSewer.UserControls
 
             // The added image is the icon for the sewer load type; it is added after the base
             // images so their indexes stay the same.
-            imageListLoadBuildTypes.Images.Add( ( Image )GraphicResourceManager.Current[ "loadtype4" ] );
+            imageListLoadBuildTypes.Images.Add( ( Icon )GraphicResourceManager.Current[ "loadtype4" ] );
         }
 
         protected override void InitializeBindings()
@@ -129,7 +129,7 @@ namespace Syrofen.LoadBuilder.StormSewer.UserControls
                 TextManager.Current[ LoadBuilderFieldNames.PropertyConnectionNearestLinkMethod ] }, 11 );
             // The method value goes in the Tag, so it is what the selected item hands back,
             // whatever the caption says.
-            customerMeters.Tag = LoadBuilderMethods.CustomerDemandDivisionMethodsNearestNode;
+            customerMeters.Tag = LoadBuilderMethods.PropertyConnectionNearestLink;
             ListViewItem[] custDemandMethodTypes =
                 new ListViewItem[]{ customerMeters };
 
