@@ -6,12 +6,8 @@ using Syrofen.Garvivik.Validation;
 using Syrofen.Calculations.Dynamic.InputCreator;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Domain;
-using Syrofen.Domain.HydrologyHydraulics;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Framework.Manager;
-using Syrofen.Calculations.Dynamic.Interfaces;
-using Syrofen.Calculations.Dynamic.ParameterTable;
-using Syrofen.Calculations.HydrologyHydraulics.Support;
 using Syrofen.LicensingFacade;
 using Syrofen.Support.Support;
 

@@ -1,7 +1,6 @@
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Support.Collections;
 namespace Syrofen.Calculations.Dynamic
 {
     /// <summary>

@@ -2,11 +2,9 @@ using System.Windows.Forms;
 
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.Collections;
 using Syrofen.Calculations.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.NumericalMethods;
-using Syrofen.Support.Attributes;
 using Syrofen.Framework;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;

@@ -2,10 +2,8 @@ using System;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support;
-using Syrofen.Support.AddIn;
 using Syrofen.Framework;
 using Syrofen.Domain.ModelingObjects.Dynamic;
-using Syrofen.Support.Agents;
 using Syrofen.Domain.StormSewer;
 
 namespace Syrofen.Calculations.Support

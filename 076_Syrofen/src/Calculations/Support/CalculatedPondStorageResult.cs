@@ -3,7 +3,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Units;
 using Syrofen.Hydraulics.UniformFlowSections;
-using Syrofen.Support.Plugins;
 using Syrofen.Calculations.StormSewer.Support.Hydraulics.Volumes;
 using H = Syrofen.Support.NumericalMethods;
 

@@ -2,8 +2,6 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Support.Plugins;
-using Syrofen.Garvivik.Tools.SwmmInputBuilder;
 
 
 namespace Syrofen.Calculations.Support

@@ -5,7 +5,6 @@ using System.Globalization;
 using Syrofen.Calculations.Dynamic.InputCreator;
 using Syrofen.Calculations.StormSewer.Library;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.Dynamic.Global;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;

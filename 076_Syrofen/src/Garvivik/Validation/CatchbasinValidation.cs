@@ -258,7 +258,7 @@ namespace Syrofen.Garvivik.Validation
 			// reads would fail for a missing id.
 			if (catalogExists)
 			{
-				InletLocationEnum inletLocation = (InletLocationEnum)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField( "InletLocation", "Physical" ).GetValue( id );
+				InletLocation inletLocation = (InletLocation)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField( "InletLocation", "Physical" ).GetValue( id );
 
 				// Inlet type, length and width all come from the inlet catalog entry with that id.
 				ISupportElementManager catalogInletManager = networkinput.DomainDataSet.SupportElementManager((int)ComponentListType.InletCatalog);
@@ -759,7 +759,7 @@ namespace Syrofen.Garvivik.Validation
 		/// The curb inlet checks combine catalog fields with catch basin fields.
 		/// </summary>
 		protected void ValidateCurbInletSupportData( ISupportElementManager catalogInletElementManager, int catalogInletID, 
-			InletLocationEnum inletLocation )
+			InletLocation inletLocation )
 		{
 			double depression = (double)catalogInletElementManager.SupportElementField("InletType_DepressionWidth").GetValue(catalogInletID);
 			// Depression width and local depression may be zero. Only negative values are errors,
@@ -796,12 +796,12 @@ namespace Syrofen.Garvivik.Validation
 				//First make sure that non variable throat angle type inlet has throat angle either configured in catalog or manualled
 				//typed in by user.
 				//This is only required for an on-grade inlet, but not for an in-sump inlet
-				if (throatAngle < 0 && inletLocation == InletLocationEnum.OnGrade)
+				if (throatAngle < 0 && inletLocation == InletLocation.OnGrade)
 				{
 					IUserNotification notification = new CalculationUserNotification( 0, NotificationLevel.Warning, MessageKeys.ThroatAngleNoDefined.ToString(), "HydraulicsValidationSource", id, ((int)ComponentNotification.INLET_CURB_THROAT_ANGLE).ToString(CultureInfo.InvariantCulture), scenarioId);
 					UserNotifications.Add(notification);
 				}
-				else if ((throatAngle < 0 || throatAngle > 90) &&  inletLocation == InletLocationEnum.InSump)
+				else if ((throatAngle < 0 || throatAngle > 90) &&  inletLocation == InletLocation.InSag)
 				{
 					IUserNotification notification = new CalculationUserNotification( 0, NotificationLevel.Error, MessageKeys.ThroatAngleNoDefined.ToString(), "HydraulicsValidationSource", id, 
 						((int)ComponentNotification.INLET_CURB_THROAT_ANGLE).ToString(CultureInfo.InvariantCulture), scenarioId);
@@ -953,12 +953,12 @@ namespace Syrofen.Garvivik.Validation
 				double[] catalogCapturedFlow_2 = null;
 
 				//SupportInlet(type), InletLoc(onGrade or InSump), longitudinal slope, manning N
-				InletLocationEnum inletLocation = ((InletLocationEnum)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField( "InletLocation", "Physical" ).GetValue(id));
+				InletLocation inletLocation = ((InletLocation)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField( "InletLocation", "Physical" ).GetValue(id));
 				// Only on-grade catalog inlets need the longitudinal slope and Manning's n checks.
 				// Other locations fall through to the rating-curve read.
 				switch (inletLocation)
 				{
-					case InletLocationEnum.OnGrade:
+					case InletLocation.OnGrade:
 					{
 						//longitudinal Slope validation.
 						double longSlope = (double)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField( "OnGradeType_LongitudinalSlope", "Physical" ).GetValue( ID );
@@ -1133,7 +1133,7 @@ namespace Syrofen.Garvivik.Validation
 			bool inCalculation )
 		{
 			// The inlet location is read here but has no effect on the checks below.
-			InletLocationEnum inletLocation = (InletLocationEnum)((IModelingElementManager)catalogInletManager).DomainDataSet.DomainElementManager((int)ComponentListType.CatchBasin).DomainElementField( "InletLocation", "Physical" ).GetValue(catchbasinId);
+			InletLocation inletLocation = (InletLocation)((IModelingElementManager)catalogInletManager).DomainDataSet.DomainElementManager((int)ComponentListType.CatchBasin).DomainElementField( "InletLocation", "Physical" ).GetValue(catchbasinId);
 
 			for (int i = 0; i < inflows.Length; i++)
 			{
@@ -1213,11 +1213,11 @@ namespace Syrofen.Garvivik.Validation
 		{
 			// The inlet location is read from the catch basin element manager reached through the
 			// catalog manager's data set.
-			InletLocationEnum inletLocation = (InletLocationEnum)((IModelingElementManager)catalogInletManager).DomainDataSet.DomainElementManager((int)ComponentListType.CatchBasin).DomainElementField( "InletLocation", "Physical" ).GetValue(catchbasinId);
+			InletLocation inletLocation = (InletLocation)((IModelingElementManager)catalogInletManager).DomainDataSet.DomainElementManager((int)ComponentListType.CatchBasin).DomainElementField( "InletLocation", "Physical" ).GetValue(catchbasinId);
 			// A depth-to-captured-flow curve is accepted only for an in-sump location. An on-grade
 			// catch basin is reported, and during calculation the run stops here before the curve
 			// points are looked at.
-			if(inletLocation == InletLocationEnum.OnGrade)
+			if(inletLocation == InletLocation.OnGrade)
 			{
 				IUserNotification notification = new CalculationUserNotification(2, 
 					NotificationLevel.Error,

@@ -4,17 +4,11 @@ using Syrofen.Calculations.Dynamic.InputCreator;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.Support.HAUtility;
-using Syrofen.Framework.ComponentModel;
-using Syrofen.Framework.Globalization;
 using Syrofen.Framework.Manager;
 using Syrofen.LicensingFacade;
-using Syrofen.Support.Licensing;
-using Syrofen.Support.Numerical;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Support.Utility;
 
 namespace Syrofen.Garvivik.Validation
 {

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Windows.Forms;
 
-using DWNetworkParser;
 using Syrofen.Calculations.Dynamic.InputCreator;
-using Syrofen.Calculations.HydrologyHydraulics;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Syrofen.Calculations.StormSewer;
-using Syrofen.Calculations.StormSewer.Validation.Extensions;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.StormSewer;
@@ -10,8 +9,6 @@ using Syrofen.Support.User;
 using Syrofen.LicensingFacade;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Extensions;
-using Syrofen.Support.CustomCollection;
 using Syrofen.Domain.ModelingObjects;
 
 

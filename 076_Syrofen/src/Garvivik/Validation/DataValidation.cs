@@ -114,7 +114,7 @@ namespace Syrofen.Garvivik.Validation
             // The final argument is always false here.
             return new CalculationOptionValidation(scenarioId, calcOptions, UserNotifications, NumericFormatterMap, false);
         }
-        protected override NetworkBuilder NewNetworkBuilder(DomainNetworkElementInput networkInput, InputData inputData)
+        protected override global::Syrofen.Calculations.Dynamic.InputCreator.NetworkBuilder NewNetworkBuilder(DomainNetworkElementInput networkInput, InputData inputData)
         {
             // The builder gets no notification manager, formatter map or owner window, so it
             // cannot report to the user or format numbers through this path.

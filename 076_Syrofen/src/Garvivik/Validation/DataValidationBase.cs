@@ -12,7 +12,6 @@ using Syrofen.Support.Units;
 using Syrofen.Support.NumericalMethods;
 
 using Syrofen.Calculations.Support;
-using Syrofen.Calculations.HydrologyHydraulics;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Calculations.StormSewer.Library;
 using Syrofen.Calculations.Dynamic;
@@ -21,12 +20,10 @@ using Syrofen.Calculations.Dynamic.InputCreator;
 using Syrofen.DWNetworkParserBuilder;
 
 using Syrofen.Domain;
-using Syrofen.Domain.MikeSewer;
-using Syrofen.Domain.MikeSewer.Support;
-using Syrofen.Domain.MikeSewer.Support.Components.Hydraulics;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.ModelingObjects.Water;
+using StandardPumpElementManager = Syrofen.Domain.ModelingObjects.Dynamic.StandardPumpElementManager;
 using Syrofen.Domain.StormSewer.Support.Components.Hydraulics;
 
 using Syrofen.Framework;
@@ -1070,7 +1067,7 @@ namespace Syrofen.Garvivik.Validation
 			linkIdParserUISameDirectionTable = (Hashtable)((COMNetworkParserInfo.GetParserDirectionSameAsUI(newNetworkParser)));
 		}
 
-		protected abstract NetworkBuilder NewNetworkBuilder(DomainNetworkElementInput networkInput, InputData inputData);
+		protected abstract global::Syrofen.Calculations.Dynamic.InputCreator.NetworkBuilder NewNetworkBuilder(DomainNetworkElementInput networkInput, InputData inputData);
 		#region Check there is Outfall as start node.
 
 		/// <summary>

@@ -7,7 +7,6 @@ using Syrofen.Framework.Manager;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.LookupTables;
 
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;

@@ -4,10 +4,7 @@ using System.Data;
 using System.Globalization;
 
 using Syrofen.Calculations.Dynamic.InputCreator;
-using Syrofen.Calculations.Dynamic.InputCreator.Support;
-using Syrofen.Calculations.Dynamic.Support;
 using Syrofen.Calculations.Support;
-using Syrofen.Calculations.Dynamic.Hydraulics;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Calculations.StormSewer.Library;
@@ -17,7 +14,6 @@ using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework;
 using Syrofen.LicensingFacade;
-using Syrofen.Support.Collections;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;

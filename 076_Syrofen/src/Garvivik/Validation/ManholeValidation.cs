@@ -12,6 +12,7 @@ using SupportData=Syrofen.Support.Support;
 using HydraulicsDomainData=Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.StormSewer;
 using Syrofen.LicensingFacade;
+using InputCreator = Syrofen.Calculations.Dynamic.InputCreator;
 
 namespace Syrofen.Garvivik.Validation
 {
@@ -276,7 +277,7 @@ namespace Syrofen.Garvivik.Validation
         /// Raises a critical notification for every manhole whose flag to apply an RTK unit
         /// hydrograph set is on.
         /// </summary>
-        public static void ValidateRTKUnitHydrographInManholes( IDomainDataSet domainDataSet, int scenarioId, IList userNotificationList )
+        public static void ValidateRTKUnitHydrographInManholes( Syrofen.Domain.IDomainDataSet domainDataSet, int scenarioId, IList userNotificationList )
         {
             // Nothing to do if there aren't any unit hydrographs
             if ( domainDataSet.SupportElementManager( 251/*UnitHydrograph*/ ).Count < 1 )
@@ -315,7 +316,7 @@ namespace Syrofen.Garvivik.Validation
         /// one set to AASHTO, HEC-22 energy third edition or HEC-22 momentum based, naming the
         /// method and the dynamic solver in the message.
         /// </summary>
-        public static void ValidateGravityNodeHeadlossMethod( IDomainDataSet domainDataSet, int scenarioId, IList userNotificationList )
+        public static void ValidateGravityNodeHeadlossMethod( Syrofen.Domain.IDomainDataSet domainDataSet, int scenarioId, IList userNotificationList )
         {
             IField headlossMethodField = domainDataSet.FieldManager.DomainElementField( "HeadlossMethod", 40/*GravityStructure_GL*/, 203/*HeadlossMethod*/ );
             IHmIDToObjectDictionary headlossMethodIDToHeadlossMethodVals = (IHmIDToObjectDictionary)headlossMethodField.GetValues();

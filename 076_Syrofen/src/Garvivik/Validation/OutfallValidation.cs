@@ -11,7 +11,6 @@ using Syrofen.Calculations.Dynamic.InputCreator;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Calculations.Dynamic;
-using Syrofen.Calculations.HydrologyHydraulics.MethodoloyModels;
 using Syrofen.Hydraulics;
 using Syrofen.Support.Units;
 using Syrofen.Support.NumericalMethods;

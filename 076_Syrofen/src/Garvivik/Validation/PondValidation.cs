@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using Syrofen.Calculations.Dynamic.InputCreator;
 using Syrofen.Domain;
-using Syrofen.Calculations.HandH.Calculations.Hydraulics.Volumes;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Manager;

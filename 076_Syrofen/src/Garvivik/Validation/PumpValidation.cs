@@ -7,6 +7,7 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.ModelingObjects.Water;
+using StandardPumpElement = Syrofen.Domain.ModelingObjects.Dynamic.StandardPumpElement;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Manager;
 using Syrofen.LicensingFacade;

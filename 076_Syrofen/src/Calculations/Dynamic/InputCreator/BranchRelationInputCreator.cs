@@ -2,8 +2,6 @@ using System.IO;
 using Syrofen.Support.Units;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingObjects.InputProperty;
-using Syrofen.Domain.PropertyEditing;
 
 
 namespace Syrofen.Calculations.Dynamic.InputCreator

@@ -73,7 +73,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 elevations[i] = (double)elevationLis.GetValue(i);
             }
         }
-        public void SetDataForPrismaticChannel(Domain.IDomainDataSet domainDataSet, ModelingObjects.Dynamic.CxDataTypeObject_GenericCxType channelCrossEle, int prismaticChannelId, bool inCalculation)
+        public void SetDataForPrismaticChannel(Syrofen.Domain.IDomainDataSet domainDataSet, ModelingObjects.Dynamic.CxDataTypeObject_GenericCxType channelCrossEle, int prismaticChannelId, bool inCalculation)
         {
             int typeId = domainDataSet.DomainElementTypeID(prismaticChannelId);
             IDomainElementManager elementManager = domainDataSet.DomainElementManager(typeId);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Syrofen.Calculations.Dynamic.DomainModel;
 using Syrofen.Calculations.Support;
 using Syrofen.LicensingFacade;
 using Syrofen.Domain;

@@ -10,7 +10,6 @@ using Syrofen.DWNetworkParserBuilder;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Support;
-using Syrofen.Support.Unit;
 using Syrofen.LicensingFacade;
 using Syrofen.Support.Library;
 using Syrofen.Calculations.Support;
@@ -21,11 +20,8 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Windows.Forms.Library;
 
 using Syrofen.Domain;
-using Syrofen.Domain.Support;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
-using Syrofen.Domain.StormSewer.Drainage;
-using Syrofen.Domain.HydrologyHydraulics;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Domain.StormSewer.Support.Components.Hydraulics;
 

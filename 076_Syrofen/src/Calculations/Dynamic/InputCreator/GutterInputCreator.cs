@@ -2,14 +2,12 @@ using System.IO;
 
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.Application;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.StormSewer;
 using Syrofen.LicensingFacade;
 
-using Syrofen.Hydraulics.Conversion;
 using Syrofen.Hydraulics.UniformFlowSections;
 
 using Syrofen.Garvivik.Validation;

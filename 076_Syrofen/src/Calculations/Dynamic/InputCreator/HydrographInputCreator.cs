@@ -3,7 +3,6 @@ using System.Data;
 
 using System.IO;
 using Syrofen.Calculations.Dynamic;
-using Syrofen.Calculations.HydrologyHydraulics;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Calculations.StormSewer.Library;
 using Syrofen.Calculations.Support;
@@ -11,7 +10,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.Support;
 
 using Syrofen.Garvivik.Validation;
 using Syrofen.Support.Support;

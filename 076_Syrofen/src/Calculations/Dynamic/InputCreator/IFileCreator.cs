@@ -1,13 +1,10 @@
 using Syrofen.Domain;
 using Syrofen.Support.Support;
-using Ht.Controls;
-using Syrofen.Support.StandardUnits;
 using Syrofen.Support.User;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Calculations.Support;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.LicensingFacade;
-using Syrofen.Framework.Security;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.DWNetworkParserBuilder;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Windows.Forms;
-using Syrofen.Calculations.HandH.Library;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
@@ -11,13 +10,11 @@ using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework;
-using Syrofen.Garvivik.Hydraulics;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using TextManager = Syrofen.Support.Support.TextManager;
 using Unit = Syrofen.Support.Units.Unit;
 using Syrofen.Support.Units;
-using Syrofen.Support.Optimization;
 using Syrofen.Calculations.GVFSolver;
 using Syrofen.Support.NumericalMethods;
 
@@ -396,11 +393,11 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                                         int catalogInletID, int catchBasinID,
                                         bool inCalculation, IList auserNotificationList)
         {
-            InletLocationEnum inletLocation = (InletLocationEnum)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("InletLocation", Syrofen.Domain.HmDefinitions.EvaluationModeLabels.Physical).GetValue(catchBasinID);
+            InletLocation inletLocation = (InletLocation)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("InletLocation", Syrofen.Domain.HmDefinitions.EvaluationModeLabels.Physical).GetValue(catchBasinID);
 
 
 
-            if (inletLocation == InletLocationEnum.InSag)
+            if (inletLocation == InletLocation.InSag)
             {
                 inlet.InletLoc = InletLoc.Sag;
 
@@ -480,7 +477,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             ISupportElementManager catalogInletElementManager = networkinput.DomainDataSet.SupportElementManager(103);
 
 
-            InletLocationEnum inletLocation = (InletLocationEnum)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("InletLocation", Syrofen.Domain.HmDefinitions.EvaluationModeLabels.Physical).GetValue(catchBasinID);
+            InletLocation inletLocation = (InletLocation)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("InletLocation", Syrofen.Domain.HmDefinitions.EvaluationModeLabels.Physical).GetValue(catchBasinID);
 
             SupportInletTypeEnum inletType = (SupportInletTypeEnum)catalogInletElementManager.SupportElementField("InletType").GetValue(catalogInletType);
 
@@ -535,12 +532,12 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                                                     bool inCalculation, IList auserNotificationList)
         {
             //Once we know the inlet let, then we can proceed with the gutters      
-            InletLocationEnum inletLocation = (InletLocationEnum)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("InletLocation", Syrofen.Domain.HmDefinitions.EvaluationModeLabels.Physical).GetValue(catchBasinID);
+            InletLocation inletLocation = (InletLocation)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("InletLocation", Syrofen.Domain.HmDefinitions.EvaluationModeLabels.Physical).GetValue(catchBasinID);
             // Sag is the default and only OnGrade switches it, so any other location value is
             // treated as sag.
             inlet.InletLoc = InletLoc.Sag;
 
-            if (inletLocation == InletLocationEnum.OnGrade)
+            if (inletLocation == InletLocation.OnGrade)
             {
                 inlet.InletLoc = InletLoc.OnGrade;
             }
@@ -679,7 +676,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             double inletOnGradeSlope = (double)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("OnGradeType_LongitudinalSlope", Syrofen.Domain.HmDefinitions.EvaluationModeLabels.Physical).GetValue(catchBasinID);
             double inletOnGradeMN0 = (double)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("OnGradeType_ManningsN", Syrofen.Domain.HmDefinitions.EvaluationModeLabels.Physical).GetValue(catchBasinID);
 
-            if (inletLocation == InletLocationEnum.OnGrade)
+            if (inletLocation == InletLocation.OnGrade)
             {
                 // Fails with an exception-level notification, and throws only when inCalculation
                 // is true. Otherwise the non-positive slope flows on to the gutter.

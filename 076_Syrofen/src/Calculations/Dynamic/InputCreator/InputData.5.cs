@@ -1,11 +1,8 @@
 using System;
 using System.Collections;
 using System.Globalization;
-using Syrofen.Calculations.Dynamic.DynamicRouting;
 using Syrofen.Calculations.GVFSolver;
 using Syrofen.Domain;
-using Syrofen.Domain.Dynamic;
-using Syrofen.Domain.IndependentTables;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.StormSewer;
@@ -16,12 +13,7 @@ using Syrofen.Hydraulics.UniformFlowSections;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using ICatchBasinElement = Syrofen.Domain.ModelingObjects.Dynamic.ICatchBasinElement;
-using IDitchInletElement = Syrofen.Domain.ModelingObjects.Dynamic.IDitchInletElement;
-using IGrateInletElement = Syrofen.Domain.ModelingObjects.Dynamic.IGrateInletElement;
-using IKerbUKInletElement = Syrofen.Domain.ModelingObjects.Dynamic.IKerbUKInletElement;
 using IScenario = Syrofen.Domain.IScenario;
-using ISlotInletElement = Syrofen.Domain.ModelingObjects.Dynamic.ISlotInletElement;
 
 namespace Syrofen.Calculations.Dynamic.InputCreator
 {
@@ -305,7 +297,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
         /// <param name="inletLocation">The inlet location.</param>
         /// <param name="inCalculation">if set to <c>true</c> [in calculation].</param>
         /// <param name="auserNotificationList">The auser notification list.</param>
-        protected void GetCurbInletSupportData(ref GVFInlet inlet, ISupportElementManager catalogInletElementManager, int catalogInletID, int catchBasinID, InletLocationEnum inletLocation, bool inCalculation, IList auserNotificationList)
+        protected void GetCurbInletSupportData(ref GVFInlet inlet, ISupportElementManager catalogInletElementManager, int catalogInletID, int catchBasinID, InletLocation inletLocation, bool inCalculation, IList auserNotificationList)
         {
             double depressionWidth = (double) catalogInletElementManager.SupportElementField("InletType_DepressionWidth").GetValue(catalogInletID);
             // Zero depression width and zero local depression are valid, since they mean no
@@ -353,14 +345,14 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             {
                 // On grade a negative angle gives a warning that never throws; in sag the range is
                 // 0 to 90, which is an error but still does not throw even during calculation.
-                if(throatAngle < 0 && inletLocation == InletLocationEnum.OnGrade)
+                if(throatAngle < 0 && inletLocation == InletLocation.OnGrade)
                 {
                     IUserNotification userNotification =
                         new CalculationUserNotification(0,NotificationLevel.Warning,MessageKeys.Calculation_Condition_CatchBasinType_ThroatAngleUnderZero.ToString(),
                                                         "HydraulicsValidationSource",catchBasinID,36237.ToString(CultureInfo.InvariantCulture),scenarioId);
                     auserNotificationList.Add(userNotification);
                 }
-                else if((throatAngle < 0 || throatAngle > 90) && inletLocation == InletLocationEnum.InSag)
+                else if((throatAngle < 0 || throatAngle > 90) && inletLocation == InletLocation.InSag)
                 {
                     IUserNotification userNotification =
                         new CalculationUserNotification(0,NotificationLevel.Error,MessageKeys.Calculation_Condition_CatchBasinType_ThroatAngleUnderZero.ToString(),

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Syrofen.Domain;
-using Syrofen.Garvivik.Tools.SwmmInputBuilder;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -185,12 +184,12 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		/// Unknown is the default unit, so the field is read in whatever unit it is already set to.
 		/// The cast to T fails if the stored value has a different type.
 		/// </summary>
-		private T GetFieldValue<T>( int elementID, string fieldName, UnitConversionManager.UnitIndex unit = UnitConversionManager.UnitIndex.Unknown)
+		private T GetFieldValue<T>( int elementID, string fieldName, UnitConversionManager.UnitIndex unit = UnitConversionManager.UnitIndex.None)
 		{
 			return (T)Field(fieldName, unit).GetValue(elementID);
 		}
 
-		private IField Field(string fieldName, UnitConversionManager.UnitIndex unit = UnitConversionManager.UnitIndex.Unknown)
+		private IField Field(string fieldName, UnitConversionManager.UnitIndex unit = UnitConversionManager.UnitIndex.None)
 		{
 			IField field = ((DomainDataSetBase)NetworkInput.DomainDataSet).FieldManager.SupportElementField(fieldName, 9);
 

@@ -4,7 +4,6 @@ using System.IO;
 using System.Windows.Forms;
 
 using Syrofen.Calculations.Dynamic;
-using Syrofen.Calculations.HydrologyHydraulics;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework;

@@ -16,7 +16,7 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
             // trust the rest.
             if (false == IsValidVersion)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "DWHeader.ctr", "File version " + Version + " unknown");           
+                TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "DWHeader.ctr", "File version " + Version + " unknown");           
             }
         }
 

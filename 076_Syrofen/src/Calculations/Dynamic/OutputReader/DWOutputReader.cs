@@ -105,7 +105,7 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
                     // An unknown version is only traced, not rejected; Statistics, LinkResults and
                     // NodeResults then return null because no switch case matches.
                     if (!VerifyLegalVersionNumber(header.Version))
-                        TraceLibrary.WriteLine(HmTraceLevel.Error, "Unknown result file version: " + header.Version);
+                        TraceLibrary.WriteLine(HmTraceLevel.Release, "Unknown result file version: " + header.Version);
                 }
                 return header;
             }

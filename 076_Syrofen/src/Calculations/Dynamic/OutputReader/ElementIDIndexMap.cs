@@ -4,7 +4,6 @@ using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Calculations.GVFSolver;
 
-using DWNetworkParser;
 
 namespace Syrofen.Calculations.Dynamic.OutputReader
 {

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using Syrofen.Calculations;
-using Syrofen.Calculations.Dynamic.Results;
 
 namespace Syrofen.Calculations.Dynamic.OutputReader
 {

@@ -5,8 +5,6 @@ using Syrofen.Calculations.StormSewer.Support;
 using Syrofen.Support.Support;
 using Syrofen.Hydraulics.FrictionMethods;
 using Syrofen.Hydraulics.UniformFlowSections;
-using Syrofen.Support.Extensions;
-using Syrofen.Support.Utilities;
 
 namespace Syrofen.Calculations.Support.CapacityResults
 {

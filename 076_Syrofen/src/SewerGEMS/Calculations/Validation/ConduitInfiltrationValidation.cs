@@ -2,8 +2,6 @@ using System.Collections;
 using Syrofen.Calculations.Dynamic.InputCreator;
 using Syrofen.Garvivik.Validation;
 using Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator;
-using Syrofen.SewerGEMS.Calculations.Fetcher;
-using Syrofen.SewerGEMS.Calculations.InfiltrationAndInflow;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 

@@ -5,7 +5,6 @@ using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Framework.Manager;
 using Syrofen.LicensingFacade;
 using Syrofen.Garvivik.Validation;
-using Syrofen.SewerGEMS.ModelingObjects.Dynamic;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;

@@ -1,18 +1,17 @@
 using System.Collections;
-using Syrofen.Calculations.HydrologyHydraulics;
 using Syrofen.Ixsalio.ModelingObjects;
 using Syrofen.Ixsalio.ModelingObjects.Dynamic;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.ModelingObjects.Water;
-using Syrofen.Domain.Water;
 using Syrofen.Framework.Manager;
 using Syrofen.LicensingFacade;
 using Syrofen.Garvivik.Validation;
 using Syrofen.Support.User;
 using Syrofen.Domain.StormSewer;
 using Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator;
+using Syrofen.Calculations.Dynamic.InputCreator;
 namespace Syrofen.SewerGEMS.Calculations.Validation
 {
 	public class PressureJunctionValidation : HydraulicValidationBase

@@ -3,7 +3,6 @@ using Syrofen.Garvivik.Validation;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Support.Notifications;
 using Syrofen.LicensingFacade;
 using Syrofen.Support.Support;
 using Syrofen.Calculations.Dynamic.InputCreator;

@@ -2,7 +2,6 @@ using System.Collections;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Domain;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Support.Notifications;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.LicensingFacade;
 using Syrofen.Garvivik.Validation;

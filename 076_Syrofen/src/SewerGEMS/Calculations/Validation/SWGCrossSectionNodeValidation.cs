@@ -4,7 +4,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Support.Notifications;
 using Syrofen.Framework.Support;
 using Syrofen.LicensingFacade;
 using Syrofen.Garvivik.Validation;

@@ -224,7 +224,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
       return new SWGCalculationOptionValidation(scenarioId, calcOptions, UserNotifications, NumericFormatterMap, false);
     }
 
-    protected override NetworkBuilder NewNetworkBuilder(DomainNetworkElementInput networkInput,
+    protected override global::Syrofen.Calculations.Dynamic.InputCreator.NetworkBuilder NewNetworkBuilder(DomainNetworkElementInput networkInput,
                                                         InputData inputData)
     {
       // The two trailing arguments are passed as null for validation runs.

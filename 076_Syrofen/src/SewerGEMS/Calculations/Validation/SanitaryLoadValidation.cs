@@ -2,7 +2,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Notifications;
 using Syrofen.Ixsalio.ModelingObjects.Dynamic;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;

@@ -1,3 +1,4 @@
+using Syrofen.Domain.LibraryObjects;
 namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 {
 	/// <summary>

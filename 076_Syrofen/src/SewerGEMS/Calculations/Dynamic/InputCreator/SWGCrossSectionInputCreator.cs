@@ -2,7 +2,6 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 {
     using Syrofen.Calculations.Dynamic;
     using Syrofen.Calculations.Dynamic.InputCreator;
-    using Syrofen.Calculations.HydrologyHydraulics;
     using Syrofen.Domain;
     using Syrofen.Domain.ModelingObjects;
     using Syrofen.Domain.ModelingObjects.Dynamic;

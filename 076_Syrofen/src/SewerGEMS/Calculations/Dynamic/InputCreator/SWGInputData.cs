@@ -8,12 +8,8 @@ using Syrofen.Ixsalio.ModelingObjects.Dynamic;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.LicensingFacade;
-using Syrofen.Calculations.Dynamic.IxsalioPlusPlus.Dynamic;
 using Syrofen.Calculations.Dynamic.InputCreator;
 using Syrofen.Garvivik.Validation;
-using Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator.RunoffHydrology.PatternMethod;
-using Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator.InfiltConduitSeepage;
-using Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator.InputData;
 
 namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 {

@@ -2,21 +2,16 @@ using System;
 using System.IO;
 
 using Syrofen.Calculations.Dynamic.InputCreator;
-using Syrofen.DomainModel.Dynamic;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Ixsalio.ModelingObjects.Dynamic;
-using Syrofen.Calculations.Dynamic.StormSewer;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.LicensingFacade;
 using Syrofen.Calculations.Dynamic;
 using Syrofen.Garvivik.Validation;
 using Syrofen.SewerGEMS.Calculations.Validation;
-using Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator.ElementInputData;
-using Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator.ElementInputData.ElementInput;
-using Syrofen.Domain.DynamicStormStructure;
 
 namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 {

@@ -2,22 +2,19 @@ using System;
 using System.Collections;
 using Syrofen.Calculations.Dynamic.InputCreator;
 using Syrofen.Calculations.StormSewer.Validation;
-using Syrofen.Calculations.Support.Exceptions;
 using Syrofen.Ixsalio.ModelingObjects.Dynamic;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Security;
-using Syrofen.Garvivik.Products.Common.ModelingObjects.Structure;
 using Syrofen.SewerGEMS.Calculations.Validation;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
 
 namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 {
-	public class SWGNetworkBuilder : NetworkBuilder
+	public class SWGNetworkBuilder : global::Syrofen.Calculations.Dynamic.InputCreator.NetworkBuilder
 	{
 		private IDictionary m_tapNodeReferencedElementMap;
 		private const double LateralDiameter = 1.0;
