@@ -1,0 +1,90 @@
+using System;
+using System.IO;
+using Syrofen.Calculations.Dynamic.OutputReader;
+using Syrofen.Support.Support;
+using Xunit;
+
+namespace Syrofen.Calculations.Dynamic.Tests
+{
+    /// <summary>
+    /// A solver output file of version 102 (one branch of three sections, two nodes, two time
+    /// steps), written in the layout that the reader's header, time-step broker and footer read,
+    /// and read back through DWOutputReader.
+    /// </summary>
+    public class OutputReaderTests
+    {
+        private const int Magic = 4321;
+
+        // Section values of a time step, field-major: elevation, flow, velocity, status.
+        private static float SectionValue(int step, int field, int section)
+        {
+            return 100f * step + 10f * field + section;
+        }
+
+        private static void WriteFile(string fileName)
+        {
+            using (BinaryWriter w = new BinaryWriter(File.Create(fileName)))
+            {
+                w.Write(Magic); w.Write(102); w.Write(1); w.Write(3); w.Write(2); w.Write(0);
+                w.Write(3);                                    // sections in branch 1
+                w.Write(0f); w.Write(50f); w.Write(100f);      // positions
+                w.Write(10f); w.Write(9.5f); w.Write(9f);      // bottom elevations
+                long dynamicOffset = w.BaseStream.Position;
+                for (int step = 0; step < 2; step++)
+                {
+                    for (int field = 0; field < 4; field++)
+                        for (int section = 0; section < 3; section++)
+                            w.Write(SectionValue(step, field, section));
+                    for (int field = 0; field < 4; field++)
+                        for (int node = 0; node < 2; node++)
+                            w.Write(1000f + 100f * step + 10f * field + node);
+                    w.Write(0); w.Write(0); w.Write(60 * step);  // statuses, time in seconds
+                }
+                w.Write(2); w.Write((int)dynamicOffset); w.Write(0); w.Write(0); w.Write(0); w.Write(Magic);
+            }
+        }
+
+        [Fact]
+        public void ReadsHeaderTimeStepsAndElementResultsBack()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "076_Syrofen.Tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                string fileName = Path.Combine(folder, "run.dd");
+                WriteFile(fileName);
+                using (DWOutputReader reader = new DWOutputReader())
+                {
+                    reader.Open(fileName);
+                    Assert.True(reader.IsResultValid);
+                    Assert.Equal(3, reader.Header.NumberOfSections);
+                    Assert.Equal(new[] { 9.5, 9.0 }, new[] { reader.Header.SectionBottomElevationOfAllSections[1], reader.Header.SectionBottomElevationOfAllSections[2] });
+                    Assert.Equal(new[] { 0, 60 }, reader.DynamicResults.CalculationTimesInSeconds());
+                    Assert.Equal(new double[] { 110, 111, 112 }, reader.DynamicResults.GetDoubleSectionResults(1, SectionResultFields.Flow));
+                    Assert.Equal(1121.0, reader.DynamicResults.GetDoubleNodeResult(1, 1, NodeResultFields.CapturedFlow));
+
+                    // A conduit drawn against the solver's direction: its start is the file's last
+                    // section, and its flow changes sign.
+                    ElementIDIndexMap map = new ElementIDIndexMap();
+                    map.NodeIdSectionIndexMap.Add(1, 0);
+                    map.NodeIdSectionIndexMap.Add(2, 2);
+                    map.LinkIdFirstSectionIndexMap.Add(10, 0);
+                    map.LinkIdLastSectionIndexMap.Add(10, 2);
+                    map.LinkIdSameDirectionAsUIMap.Add(10, false);
+                    reader.ElementIDIndexMap = map;
+                    HmIDCollection link = new HmIDCollection(new[] { 10 });
+                    Assert.Equal(-112.0, reader.LinkResults.GetDoubleLinkResults(1, link, SectionResultFields.Flow, SectionPositions.StartSection)[10]);
+                    Assert.Equal(101.0, reader.LinkResults.GetDoubleLinkResults(1, link, SectionResultFields.Elevation, SectionPositions.MiddleSection)[10]);
+                    IHmIDToDoubleDictionary nodes = reader.NodeResults.GetDoubleNodeResults(0, new HmIDCollection(new[] { 1, 2, 3 }), SectionResultFields.Elevation);
+                    Assert.Equal(0.0, nodes[1]);
+                    Assert.Equal(2.0, nodes[2]);
+                    Assert.True(double.IsNaN(nodes[3]));
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+    }
+}
