@@ -462,7 +462,7 @@ namespace Syrofen.Calculations.Dynamic
                     for (int j = 0; j < nBranchNodes; ++j)
                     {
                         int nodeInBranchId = fldBranch.GetNodeID(j);
-                        if ((int)elementIdTypeTable[nodeInBranchId] == ((int)DomainElementType.Junction))
+                        if ((int)elementIdTypeTable[nodeInBranchId] == ((int)DomainElementType.IdahoJunctionElementManager))
                         {
                             // check if the node is junction in a pressure pipe loop and one of the loop containing pressure pipe junction is connected to a pressure pipe
                             if (CheckToSeeIfPressureJunctionConnectedToPressurePipeInLoop(nodeInBranchId, elementIdTypeTable, netParser))
@@ -588,7 +588,7 @@ namespace Syrofen.Calculations.Dynamic
             {
                 int linkId = br.GetEdgeID(j);
 
-                if (domainDataSet.DomainElementTypeID(linkId) == (int)DomainElementType.Conduit)
+                if (domainDataSet.DomainElementTypeID(linkId) == (int)DomainElementType.ConduitElementManager)
                 {
                     if ((bool)isCulvertField.GetValue(linkId))
                         return linkId;
@@ -624,7 +624,7 @@ namespace Syrofen.Calculations.Dynamic
                 {
                     int linkId = br.GetEdgeID(i);
 
-                    if (domainDataSet.DomainElementTypeID(linkId) == (int)DomainElementType.Conduit)
+                    if (domainDataSet.DomainElementTypeID(linkId) == (int)DomainElementType.ConduitElementManager)
                     {
                         if ((bool)isCulvertField.GetValue(linkId))
                             return linkId;
@@ -683,7 +683,7 @@ namespace Syrofen.Calculations.Dynamic
                 if (nodeId == pressureJunctionId)
                 {
                     int linkId = fldLoopBranch.GetEdgeID(0);
-                    if ((int)elementIdTypeTable[(int)linkId] == (int)DomainElementType.PressurePipe)
+                    if ((int)elementIdTypeTable[(int)linkId] == (int)DomainElementType.PressurePipeElementManager)
                         return true;
                 }
                 else
@@ -692,7 +692,7 @@ namespace Syrofen.Calculations.Dynamic
                     if (nodeId == pressureJunctionId)
                     {
                         int linkId = fldLoopBranch.GetEdgeID(fldLoopBranch.NumberOfEdges - 1);
-                        if ((int)elementIdTypeTable[(int)linkId] == (int)DomainElementType.PressurePipe)
+                        if ((int)elementIdTypeTable[(int)linkId] == (int)DomainElementType.PressurePipeElementManager)
                             return true;
                     }
                 }
@@ -710,7 +710,7 @@ namespace Syrofen.Calculations.Dynamic
             IDictionary elementIdTypeTable, ref double rise)
         {
             DomainElementType elementId = (DomainElementType)elementIdTypeTable[(int)linkId];
-            if (elementId == DomainElementType.Conduit)
+            if (elementId == DomainElementType.ConduitElementManager)
             {
                 switch (domainInput.ConduitElementInput().ConduitType(linkId))
                 {
@@ -726,7 +726,7 @@ namespace Syrofen.Calculations.Dynamic
                         return -1;
                 }
             }
-            else if (elementId == DomainElementType.PressurePipe)
+            else if (elementId == DomainElementType.PressurePipeElementManager)
             {
                 // The pressure-pipe rise is the diameter in millimetres, taken from the scenario's
                 // hydraulic alternative.

@@ -17,7 +17,7 @@ namespace Syrofen.Calculations.Support
 		{
 			this.m_DomainDataSet = project;
 			m_FieldCache = new FieldCache(project.FieldManager);
-			CONDUIT_TYPE_FLD = m_FieldCache.AddField("ConduitShape", AlternativeType.Physical, DomainElementType.DynamicConduit);
+			CONDUIT_TYPE_FLD = m_FieldCache.AddField("ConduitShape", AlternativeType.PhysicalAlternative, DomainElementType.DynamicConduit);
 		}
 
 		#region Full Capacity
@@ -85,8 +85,8 @@ namespace Syrofen.Calculations.Support
 		private void InitializeFields(int scenarioID)
 		{
 			Syrofen.Domain.IScenario scenario = (Syrofen.Domain.IScenario)m_DomainDataSet.ScenarioManager.Element(scenarioID);
-			int alternativeID = scenario.AlternativeID((int)AlternativeType.Physical);
-			FieldCache.SetCurrentAlternativeID(AlternativeType.Physical, alternativeID);
+			int alternativeID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
+			FieldCache.SetCurrentAlternativeID(AlternativeType.PhysicalAlternative, alternativeID);
 		} 
 		#endregion
 

@@ -40,10 +40,10 @@ namespace Syrofen.Calculations.Support
 		public CalculatedDynLinkResult(IDomainDataSet project, DomainElementType linkType)
 			: base(project,linkType)
 		{
-			SET_INVERT_TO_START_FLD		= FieldCache.AddField("Physical_SetInvertToUpstream", AlternativeType.Physical, LinkType);
-			SET_INVERT_TO_STOP_FLD		= FieldCache.AddField("Physical_SetInvertToDownstream", AlternativeType.Physical, LinkType);
-			START_INVERT_FLD			= FieldCache.AddField("Physical_UpstreamInvert", AlternativeType.Physical, LinkType);
-			STOP_INVERT_FLD				= FieldCache.AddField("Physical_DownstreamInvert", AlternativeType.Physical, LinkType);
+			SET_INVERT_TO_START_FLD		= FieldCache.AddField("Physical_SetInvertToUpstream", AlternativeType.PhysicalAlternative, LinkType);
+			SET_INVERT_TO_STOP_FLD		= FieldCache.AddField("Physical_SetInvertToDownstream", AlternativeType.PhysicalAlternative, LinkType);
+			START_INVERT_FLD			= FieldCache.AddField("Physical_UpstreamInvert", AlternativeType.PhysicalAlternative, LinkType);
+			STOP_INVERT_FLD				= FieldCache.AddField("Physical_DownstreamInvert", AlternativeType.PhysicalAlternative, LinkType);
 		}
 		#endregion
 
@@ -113,18 +113,18 @@ namespace Syrofen.Calculations.Support
                 DomainElementType elemType = (DomainElementType)IDomainDataSet.DomainElementTypeID(id);
 				switch (elemType)
 				{
-                    case DomainElementType.Manhole:
-                    case DomainElementType.Catchbasin:
-                    case DomainElementType.WetWell:
-					case DomainElementType.PressureJunction:
-					case DomainElementType.JunctionChamber:
-					case DomainElementType.AirValve:
+                    case DomainElementType.ManholeElementManager:
+                    case DomainElementType.CatchBasinElementManager:
+                    case DomainElementType.WetWellElementManager:
+					case DomainElementType.PressureJunctionElementManager:
+					case DomainElementType.JunctionChamberElementManager:
+					case DomainElementType.AirValveElementManager:
 						// These node types give their bottom in meters.
 						return GarvivikLibrary.GetBottomOfNode(id, IDomainDataSet, UnitConversionManager.UnitIndex.Meters, ScenarioID);
 					case DomainElementType.Discharge:
 						double dblInvert = (double)OutfallInvertField.GetValue(id);
 						return dblInvert;
-					case DomainElementType.Conduit:
+					case DomainElementType.ConduitElementManager:
 					case DomainElementType.Headwall:
 						return GetCrossSectionInvert(id);
 					case DomainElementType.FreeOutlet:

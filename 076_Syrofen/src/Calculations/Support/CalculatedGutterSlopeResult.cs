@@ -14,12 +14,12 @@ namespace Syrofen.Calculations.Support
 		private readonly int SET_RIM_TO_GROUND_FLD;
 
 		public CalculatedGutterSlopeResult(IDomainDataSet project)
-			: base(project,DomainElementType.Gutter)
+			: base(project,DomainElementType.GutterLinkElementManager)
 		{
 			// These fields belong to catch basins and are read with node ids.
-			RIM_ELEVATION_FLD			= FieldCache.AddField("Physical_RimElevation", AlternativeType.Physical, DomainElementType.Catchbasin);
-			GROUND_ELEVATION_FLD		= FieldCache.AddField("Physical_GroundElevation", AlternativeType.Physical, DomainElementType.Catchbasin);
-			SET_RIM_TO_GROUND_FLD		= FieldCache.AddField("Physical_SetRimToGroundElevation", AlternativeType.Physical, DomainElementType.Catchbasin);
+			RIM_ELEVATION_FLD			= FieldCache.AddField("Physical_RimElevation", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager);
+			GROUND_ELEVATION_FLD		= FieldCache.AddField("Physical_GroundElevation", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager);
+			SET_RIM_TO_GROUND_FLD		= FieldCache.AddField("Physical_SetRimToGroundElevation", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager);
 		}
 
 		protected override double GetUpstreamInvert()
@@ -40,7 +40,7 @@ namespace Syrofen.Calculations.Support
             DomainElementType elemType = (DomainElementType)IDomainDataSet.DomainElementTypeID(id);
 			switch (elemType)
 			{
-				case DomainElementType.Catchbasin:
+				case DomainElementType.CatchBasinElementManager:
 					double dblInvert = 0;
 					bool boolSetRimToGround = (bool)FieldCache[SET_RIM_TO_GROUND_FLD].GetValue(id);
 					if(boolSetRimToGround)
@@ -54,7 +54,7 @@ namespace Syrofen.Calculations.Support
 					return dblInvert;
 				case DomainElementType.Discharge:
 					return (double)GroundElevationField.GetValue(id);
-				case DomainElementType.Conduit:
+				case DomainElementType.ConduitElementManager:
 				case DomainElementType.Headwall:
 					return GetCrossSectionInvert(id);
 			}

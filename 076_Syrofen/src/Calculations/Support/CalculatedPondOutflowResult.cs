@@ -111,7 +111,7 @@ namespace Syrofen.Calculations.Support
 
 			// One cached field is reused for every link type by changing its domain type before
 			// each read in FindActiveLink and FindPumpConnectedVirtualLink.
-			IS_LINK_ACTIVE_ID = m_FieldCache.AddField("HMIActiveTopologyIsActive", AlternativeType.ActiveTopology, DomainElementType.Conduit);
+			IS_LINK_ACTIVE_ID = m_FieldCache.AddField("HMIActiveTopologyIsActive", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.ConduitElementManager);
 		}
 
 		public double Solve(int elementID, int scenarioID, int timeIndex, DWOutputReader outputReader)
@@ -160,7 +160,7 @@ namespace Syrofen.Calculations.Support
                 // Gutters are skipped here, whereas SolveForFlows reads them through the gutter
                 // result set. With gutters, the per-step sum can therefore differ from the
                 // matching element of the over-time array.
-                if (m_domainDataSet.DomainElementTypeID(id) == (int)DomainElementType.Gutter)
+                if (m_domainDataSet.DomainElementTypeID(id) == (int)DomainElementType.GutterLinkElementManager)
                     continue;
                 // A negative flow at the end section of a link entering the outlet node means the
                 // water runs back, away from the pond side, so it is counted as outflow with its
@@ -176,7 +176,7 @@ namespace Syrofen.Calculations.Support
 			for (int i = 0; i < outgoingLinks.Count; i++)
 			{
 				int id = outgoingLinks[i];
-                if (m_domainDataSet.DomainElementTypeID(id) == (int)DomainElementType.Gutter)
+                if (m_domainDataSet.DomainElementTypeID(id) == (int)DomainElementType.GutterLinkElementManager)
                     continue;
                 // On an outgoing link only positive flow at the start section leaves the pond.
                 // Negative flow there is backflow and is ignored.
@@ -211,7 +211,7 @@ namespace Syrofen.Calculations.Support
                 DomainElementType test = (DomainElementType)m_domainDataSet.DomainElementTypeID(id);
 				double[] dFlow;
 
-		        if (test != DomainElementType.Gutter)
+		        if (test != DomainElementType.GutterLinkElementManager)
 		            dFlow = m_outReader.LinkResults.GetDoubleLinkResultOverTime(id, SectionResultFields.Flow, SectionPositions.EndSection);
 		        else
 		            dFlow = m_outReader.LinkResults.GetDoubleGutterResultOverTime(id, GutterResultFields.Flow);
@@ -231,7 +231,7 @@ namespace Syrofen.Calculations.Support
 				int id = outgoingLinks[i];
 				double[] dFlow;
                 DomainElementType test = (DomainElementType)m_domainDataSet.DomainElementTypeID(id);
-                if (test != DomainElementType.Gutter)
+                if (test != DomainElementType.GutterLinkElementManager)
                     dFlow = m_outReader.LinkResults.GetDoubleLinkResultOverTime(id, SectionResultFields.Flow, SectionPositions.StartSection);
                 else
                     dFlow = m_outReader.LinkResults.GetDoubleGutterResultOverTime(id, GutterResultFields.Flow);
@@ -259,11 +259,11 @@ namespace Syrofen.Calculations.Support
         public void InitalizeAlternativeIDs(int scenarioID)
         {
             IScenario scenario = (IScenario)m_domainDataSet.ScenarioManager.Element(scenarioID);
-            m_intPhysAltID = scenario.AlternativeID((int)AlternativeType.Physical);
-            m_intTopAltID = scenario.AlternativeID((int)AlternativeType.Topology);
+            m_intPhysAltID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
+            m_intTopAltID = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
             m_intBoundaryAltID = scenario.AlternativeID((int)AlternativeType.TopologicalBoundaryConditions);
-            m_FieldCache.SetCurrentAlternativeID(AlternativeType.Physical, m_intPhysAltID);
-            m_FieldCache.SetCurrentAlternativeID(AlternativeType.ActiveTopology, scenario.AlternativeID((int)AlternativeType.ActiveTopology));
+            m_FieldCache.SetCurrentAlternativeID(AlternativeType.PhysicalAlternative, m_intPhysAltID);
+            m_FieldCache.SetCurrentAlternativeID(AlternativeType.HMIActiveTopologyAlternative, scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative));
             m_FieldCache.SetCurrentAlternativeID(AlternativeType.TopologicalBoundaryConditions, m_intBoundaryAltID);
 
         }
@@ -271,8 +271,8 @@ namespace Syrofen.Calculations.Support
 		public void InitializeFields()
 		{
 			//Initialize fields
-			m_UpstreamPondField = m_domainDataSet.FieldManager.AlternativeField("Physical_UpstreamPondID", (int)AlternativeType.Physical, 8, m_intPhysAltID);
-			m_HeadwallUpstreamPondField = m_domainDataSet.FieldManager.AlternativeField("Physical_UpstreamPondID", (int)AlternativeType.Physical, (int)DomainElementType.Headwall, m_intPhysAltID);
+			m_UpstreamPondField = m_domainDataSet.FieldManager.AlternativeField("Physical_UpstreamPondID", (int)AlternativeType.PhysicalAlternative, 8, m_intPhysAltID);
+			m_HeadwallUpstreamPondField = m_domainDataSet.FieldManager.AlternativeField("Physical_UpstreamPondID", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.Headwall, m_intPhysAltID);
 			m_BoundaryOutfallField = m_domainDataSet.FieldManager.AlternativeField("BoundaryElementType_ElementID", (int)AlternativeType.TopologicalBoundaryConditions, 5, m_intBoundaryAltID);
 			m_HeadwallBoundaryOutfallField = m_domainDataSet.FieldManager.AlternativeField("BoundaryElementType_ElementID", (int)AlternativeType.TopologicalBoundaryConditions, (int)DomainElementType.Headwall, m_intBoundaryAltID);
 		}
@@ -392,35 +392,35 @@ namespace Syrofen.Calculations.Support
 					continue;
 				}
 				
-				if( type == DomainElementType.Conduit ) {
+				if( type == DomainElementType.ConduitElementManager ) {
 					// check if this is a virtual link
-					IField conduitShape		= m_domainDataSet.FieldManager.DomainElementField("ConduitShape", (int)AlternativeType.Physical, (int)DomainElementType.Conduit);
+					IField conduitShape		= m_domainDataSet.FieldManager.DomainElementField("ConduitShape", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager);
 
 					// Shape code 11 is what this check treats as a virtual conduit.
 					if( (int)conduitShape.GetValue( id ) == 11 ) {
-						IField startNode	= m_domainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.Topology, (int)DomainElementType.Conduit);
+						IField startNode	= m_domainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ConduitElementManager);
 						int virtualNodeID	= (int)startNode.GetValue( id );
 						if( virtualNodeID == nodeId ) {
-							IField endNode	= m_domainDataSet.FieldManager.DomainElementField( "HMITopologyStopNodeID", (int)AlternativeType.Topology, (int)DomainElementType.Conduit );
+							IField endNode	= m_domainDataSet.FieldManager.DomainElementField( "HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ConduitElementManager );
 							virtualNodeID	= (int)endNode.GetValue( id );
 						}
 
 						// at this point, check to see if the virtual node is actually a pump station node
-						if( m_domainDataSet.DomainElementTypeID( virtualNodeID ) == (int)DomainElementType.PumpStation ) {
+						if( m_domainDataSet.DomainElementTypeID( virtualNodeID ) == (int)DomainElementType.PumpStationElementManager ) {
 							pumpId			= virtualNodeID;
 							break;
 						}
 					}
 				} else if( type == DomainElementType.ChannelConduit ) {
 					// check if this is a virtual link
-					IField isVirtual		= m_domainDataSet.FieldManager.DomainElementField("Physical_IsVirtual", (int)AlternativeType.Physical, (int)DomainElementType.ChannelConduit );
+					IField isVirtual		= m_domainDataSet.FieldManager.DomainElementField("Physical_IsVirtual", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ChannelConduit );
 
 					if( (bool) isVirtual.GetValue( id ) ) {
-						IField startNode	= m_domainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.Topology, (int)DomainElementType.ChannelConduit );
+						IField startNode	= m_domainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ChannelConduit );
 						int virtualNodeID	= (int)startNode.GetValue( id );
 						
 						if( virtualNodeID == nodeId ) {
-							IField endNode	= m_domainDataSet.FieldManager.DomainElementField( "HMITopologyStopNodeID", (int)AlternativeType.Topology, (int)DomainElementType.ChannelConduit );
+							IField endNode	= m_domainDataSet.FieldManager.DomainElementField( "HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ChannelConduit );
 							virtualNodeID	= (int)endNode.GetValue( id );
 						}
 

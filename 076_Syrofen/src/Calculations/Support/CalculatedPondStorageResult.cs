@@ -64,14 +64,14 @@ namespace Syrofen.Calculations.Support
 
         protected override void InitializeFields()
         {
-            m_VolumeTypeField = DomainDataSet.FieldManager.AlternativeField("VolumeType", AlternativeType.Physical, (int)DomainElementType, PhysicalAltID);
-            m_ElevationAreaField = DomainDataSet.FieldManager.AlternativeField("ElevationAreaListItem", AlternativeType.Physical, (int)DomainElementType, PhysicalAltID);
-            m_ElevationVolumeField = DomainDataSet.FieldManager.AlternativeField("ElevationVolumeListItem", AlternativeType.Physical, (int)DomainElementType, PhysicalAltID);
-            m_UpInvertField = DomainDataSet.FieldManager.AlternativeField("PipeVolumeType_UpstreamInvert", AlternativeType.Physical, (int)DomainElementType, PhysicalAltID);
-            m_DownInvertField = DomainDataSet.FieldManager.AlternativeField("PipeVolumeType_DownstreamInvert", AlternativeType.Physical, (int)DomainElementType, PhysicalAltID);
-            m_DiameterField = DomainDataSet.FieldManager.AlternativeField("PipeVolumeType_PipeDiameter", AlternativeType.Physical, (int)DomainElementType, PhysicalAltID);
-            m_LengthField = DomainDataSet.FieldManager.AlternativeField("PipeVolumeType_Length", AlternativeType.Physical, (int)DomainElementType, PhysicalAltID);
-            m_NumBarrelsField = DomainDataSet.FieldManager.AlternativeField("PipeVolumeType_NumberOfBarrels", AlternativeType.Physical, (int)DomainElementType, PhysicalAltID);
+            m_VolumeTypeField = DomainDataSet.FieldManager.AlternativeField("VolumeType", AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
+            m_ElevationAreaField = DomainDataSet.FieldManager.AlternativeField("ElevationAreaListItem", AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
+            m_ElevationVolumeField = DomainDataSet.FieldManager.AlternativeField("ElevationVolumeListItem", AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
+            m_UpInvertField = DomainDataSet.FieldManager.AlternativeField("PipeVolumeType_UpstreamInvert", AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
+            m_DownInvertField = DomainDataSet.FieldManager.AlternativeField("PipeVolumeType_DownstreamInvert", AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
+            m_DiameterField = DomainDataSet.FieldManager.AlternativeField("PipeVolumeType_PipeDiameter", AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
+            m_LengthField = DomainDataSet.FieldManager.AlternativeField("PipeVolumeType_Length", AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
+            m_NumBarrelsField = DomainDataSet.FieldManager.AlternativeField("PipeVolumeType_NumberOfBarrels", AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
 
             // if this is in the pond base class instead of the derived class it's all borked up
             if (this.DomainElementType == DomainElementType.StormPond)
@@ -79,8 +79,8 @@ namespace Syrofen.Calculations.Support
                 // Void space fields are looked up only for StormPond, and
                 // ReadStorageChamberResults reads m_useVoidSpace without a null check, so chamber
                 // volumes need this element type.
-                m_useVoidSpace = DomainDataSet.FieldManager.AlternativeField("Physical_UseVoidSpace", AlternativeType.Physical, (int)DomainElementType, PhysicalAltID);
-                m_voidSpace = DomainDataSet.FieldManager.AlternativeField("Physical_VoidSpace", AlternativeType.Physical, (int)DomainElementType, PhysicalAltID);
+                m_useVoidSpace = DomainDataSet.FieldManager.AlternativeField("Physical_UseVoidSpace", AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
+                m_voidSpace = DomainDataSet.FieldManager.AlternativeField("Physical_VoidSpace", AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
                 ((IUnitizedField)m_voidSpace).WorkingUnitIndex = UnitConversionManager.UnitIndex.Empty;
             }
         }

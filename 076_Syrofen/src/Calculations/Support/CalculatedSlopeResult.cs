@@ -45,16 +45,16 @@ namespace Syrofen.Calculations.Support
         {
             m_LinkType = linkType;
 
-            IS_USER_DEFINED_LENGTH_FLD = FieldCache.AddField("Physical_IsUserDefinedLength", AlternativeType.Physical, linkType);
-            USER_DEFINED_LENGTH_FLD = FieldCache.AddField("Physical_UserDefinedLength", AlternativeType.Physical, linkType);
-            SCALED_LENGTH_FLD = FieldCache.AddField("HMIGeometryScaledLength", AlternativeType.Geometry, linkType);
-            START_NODE_ID_FLD = FieldCache.AddField("HMITopologyStartNodeID", AlternativeType.Topology, linkType);
-            STOP_NODE_ID_FLD = FieldCache.AddField("HMITopologyStopNodeID", AlternativeType.Topology, linkType);
-            CHANNEL_TYPE_FLD = FieldCache.AddField("CxDataType", AlternativeType.Physical, DomainElementType.Channel);
-            TRAP_INVERT_FLD = FieldCache.AddField("Physical_InvertElevation", AlternativeType.Physical, DomainElementType.Channel);
-            CHANNEL_DATA_FLD = FieldCache.AddField("IrregularChannelCollection", AlternativeType.Physical, DomainElementType.Channel);
-            GROUND_ELEVATION_FLD = FieldCache.AddField("Physical_GroundElevation", AlternativeType.Physical, DomainElementType.ModeledOutfall);
-            OUTFALL_INVERT_FLD = FieldCache.AddField("Physical_InvertElevation", AlternativeType.Physical, DomainElementType.ModeledOutfall);
+            IS_USER_DEFINED_LENGTH_FLD = FieldCache.AddField("Physical_IsUserDefinedLength", AlternativeType.PhysicalAlternative, linkType);
+            USER_DEFINED_LENGTH_FLD = FieldCache.AddField("Physical_UserDefinedLength", AlternativeType.PhysicalAlternative, linkType);
+            SCALED_LENGTH_FLD = FieldCache.AddField("HMIGeometryScaledLength", AlternativeType.HmiDataSetGeometryAlternative, linkType);
+            START_NODE_ID_FLD = FieldCache.AddField("HMITopologyStartNodeID", AlternativeType.HMIDataSetTopologyAlternative, linkType);
+            STOP_NODE_ID_FLD = FieldCache.AddField("HMITopologyStopNodeID", AlternativeType.HMIDataSetTopologyAlternative, linkType);
+            CHANNEL_TYPE_FLD = FieldCache.AddField("CxDataType", AlternativeType.PhysicalAlternative, DomainElementType.ChannelElementManager);
+            TRAP_INVERT_FLD = FieldCache.AddField("Physical_InvertElevation", AlternativeType.PhysicalAlternative, DomainElementType.ChannelElementManager);
+            CHANNEL_DATA_FLD = FieldCache.AddField("IrregularChannelCollection", AlternativeType.PhysicalAlternative, DomainElementType.ChannelElementManager);
+            GROUND_ELEVATION_FLD = FieldCache.AddField("Physical_GroundElevation", AlternativeType.PhysicalAlternative, DomainElementType.ModeledOutfall);
+            OUTFALL_INVERT_FLD = FieldCache.AddField("Physical_InvertElevation", AlternativeType.PhysicalAlternative, DomainElementType.ModeledOutfall);
         }
 
         /// <summary>
@@ -101,9 +101,9 @@ namespace Syrofen.Calculations.Support
                 ScenarioID = scenarioID;
                 Syrofen.Domain.IScenario scenario =
                     (Syrofen.Domain.IScenario)((IModelingElementManager)IDomainDataSet.ScenarioManager).Element(scenarioID);
-                this.m_intPhysAltID = scenario.AlternativeID(AlternativeType.Physical);
-                this.m_intTopAltID = scenario.AlternativeID(AlternativeType.Topology);
-                this.m_intGeomID = scenario.AlternativeID(AlternativeType.Geometry);
+                this.m_intPhysAltID = scenario.AlternativeID(AlternativeType.PhysicalAlternative);
+                this.m_intTopAltID = scenario.AlternativeID(AlternativeType.HMIDataSetTopologyAlternative);
+                this.m_intGeomID = scenario.AlternativeID(AlternativeType.HmiDataSetGeometryAlternative);
                 // Alternative IDs must be pushed into FieldCache before InitializeValues reads any
                 // cached field.
                 InitializeFields();
@@ -155,9 +155,9 @@ namespace Syrofen.Calculations.Support
         /// </summary>
         protected override void InitializeFields()
         {
-            FieldCache.SetCurrentAlternativeID(AlternativeType.Physical, m_intPhysAltID);
-            FieldCache.SetCurrentAlternativeID(AlternativeType.Geometry, m_intGeomID);
-            FieldCache.SetCurrentAlternativeID(AlternativeType.Topology, m_intTopAltID);
+            FieldCache.SetCurrentAlternativeID(AlternativeType.PhysicalAlternative, m_intPhysAltID);
+            FieldCache.SetCurrentAlternativeID(AlternativeType.HmiDataSetGeometryAlternative, m_intGeomID);
+            FieldCache.SetCurrentAlternativeID(AlternativeType.HMIDataSetTopologyAlternative, m_intTopAltID);
         }
 
         // ------------------

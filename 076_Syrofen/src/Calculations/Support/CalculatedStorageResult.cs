@@ -200,8 +200,8 @@ namespace Syrofen.Calculations.Support
 		protected virtual void InitalizeAlternativeIDs(int scenarioID)
 		{
 			Syrofen.Domain.IScenario scenario = (Syrofen.Domain.IScenario)DomainDataSet.ScenarioManager.Element(scenarioID);
-			m_intPhysicalAltID = scenario.AlternativeID((int)AlternativeType.Physical);
-			FieldCache.SetCurrentAlternativeID(AlternativeType.Physical, m_intPhysicalAltID);
+			m_intPhysicalAltID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
+			FieldCache.SetCurrentAlternativeID(AlternativeType.PhysicalAlternative, m_intPhysicalAltID);
 		}
 
 		protected virtual void InitializeFields()

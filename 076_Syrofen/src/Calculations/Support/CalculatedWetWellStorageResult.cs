@@ -20,17 +20,17 @@ namespace Syrofen.Calculations.Support
 			:base(project, DomainElementType.DynamicWetWell)
 		{
 			DomainElementType wetWellType = DomainElementType.DynamicWetWell;
-			WET_WELL_TYPE_FLD = FieldCache.AddField("TankSection", AlternativeType.Physical, wetWellType);
-			WET_WELL_BASE_FLD = FieldCache.AddField("Physical_TankBaseElevation", AlternativeType.Physical, wetWellType);
-			WET_WELL_OP_RANGE_FLD = FieldCache.AddField("OperatingRangeType", AlternativeType.Physical, wetWellType);
-			WET_WELL_CONSTANT_FLD = FieldCache.AddField("VolumeFunctionTankSectionType_Constant", AlternativeType.Physical, wetWellType);
-			WET_WELL_EXPONENT_FLD = FieldCache.AddField("VolumeFunctionTankSectionType_Exponent", AlternativeType.Physical, wetWellType);
-			WET_WELL_COEFF_FLD = FieldCache.AddField("VolumeFunctionTankSectionType_Coefficient", AlternativeType.Physical, wetWellType);
-			WET_WELL_DEPTH_AREA_CURVE_FLD = FieldCache.AddField("TankDepthAreaCurve", AlternativeType.Physical, wetWellType);
-			WET_WELL_CONSTANT_AREA_FLD = FieldCache.AddField("NonCircularTankSectionType_TankAverageArea", AlternativeType.Physical, wetWellType, UnitConversionManager.UnitIndex.Area);
-			WET_WELL_MIN_ELEV_FLD = FieldCache.AddField("Physical_TankMinimumElevation", AlternativeType.Physical, wetWellType, UnitConversionManager.UnitIndex.Elevation);
-			WET_WELL_MIN_LEVEL_FLD = FieldCache.AddField("Physical_TankMinimumLevel", AlternativeType.Physical, wetWellType, UnitConversionManager.UnitIndex.Elevation);
-			WET_WELL_DIAMETER_FLD = FieldCache.AddField("CircularTankSectionType_TankDiameter", AlternativeType.Physical, wetWellType);
+			WET_WELL_TYPE_FLD = FieldCache.AddField("TankSection", AlternativeType.PhysicalAlternative, wetWellType);
+			WET_WELL_BASE_FLD = FieldCache.AddField("Physical_TankBaseElevation", AlternativeType.PhysicalAlternative, wetWellType);
+			WET_WELL_OP_RANGE_FLD = FieldCache.AddField("OperatingRangeType", AlternativeType.PhysicalAlternative, wetWellType);
+			WET_WELL_CONSTANT_FLD = FieldCache.AddField("VolumeFunctionTankSectionType_Constant", AlternativeType.PhysicalAlternative, wetWellType);
+			WET_WELL_EXPONENT_FLD = FieldCache.AddField("VolumeFunctionTankSectionType_Exponent", AlternativeType.PhysicalAlternative, wetWellType);
+			WET_WELL_COEFF_FLD = FieldCache.AddField("VolumeFunctionTankSectionType_Coefficient", AlternativeType.PhysicalAlternative, wetWellType);
+			WET_WELL_DEPTH_AREA_CURVE_FLD = FieldCache.AddField("TankDepthAreaCurve", AlternativeType.PhysicalAlternative, wetWellType);
+			WET_WELL_CONSTANT_AREA_FLD = FieldCache.AddField("NonCircularTankSectionType_TankAverageArea", AlternativeType.PhysicalAlternative, wetWellType, UnitConversionManager.UnitIndex.SquareMeters);
+			WET_WELL_MIN_ELEV_FLD = FieldCache.AddField("Physical_TankMinimumElevation", AlternativeType.PhysicalAlternative, wetWellType, UnitConversionManager.UnitIndex.Meters);
+			WET_WELL_MIN_LEVEL_FLD = FieldCache.AddField("Physical_TankMinimumLevel", AlternativeType.PhysicalAlternative, wetWellType, UnitConversionManager.UnitIndex.Meters);
+			WET_WELL_DIAMETER_FLD = FieldCache.AddField("CircularTankSectionType_TankDiameter", AlternativeType.PhysicalAlternative, wetWellType);
 		}
 		#endregion
 
@@ -159,9 +159,9 @@ namespace Syrofen.Calculations.Support
 			// depths add directly to the invert elevation.
 			m_DepthAreaCurve = (ICollectionFieldListManager)FieldCache[WET_WELL_DEPTH_AREA_CURVE_FLD].GetValue(ElementID);
 			m_DepthField = m_DepthAreaCurve.Field("TankDepthAreaCurve_Depth");
-			((IUnitizedField)m_DepthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Elevation;
+			((IUnitizedField)m_DepthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 			m_AreaField = m_DepthAreaCurve.Field("TankDepthAreaCurve_Area");
-			((IUnitizedField)m_AreaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
+			((IUnitizedField)m_AreaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareMeters;
 		}
 
 		protected override double GetVoidSpaceAtIndex(int index)

@@ -176,7 +176,7 @@ namespace Syrofen.Calculations.Support
 		{
 			// Every field is taken from the tank element type of the physical alternative, so this
 			// helper serves tank data only.
-			return _DataSet.FieldManager.DomainElementField(label, (int) AlternativeType.Physical, (int)DomainElementType.Tank);
+			return _DataSet.FieldManager.DomainElementField(label, (int) AlternativeType.PhysicalAlternative, (int)DomainElementType.IdahoTankElementManager);
 		}
 	}
 }

@@ -227,7 +227,7 @@ namespace Syrofen.Garvivik.Validation
 				ICollectionFieldListManager inflowList = CatchbasinElement.InflowList;
 
 				InflowValidation.Validate( scenarioId, (IInflowListCollectionField)networkinput.DomainDataSet.CatchBasinElementManager.InflowListField,
-					inflowList, DomainElementType.CatchBasin, id, inputData, UserNotifications, 
+					inflowList, DomainElementType.CatchBasinElementManager, id, inputData, UserNotifications, 
 					NumericFormatterMap, false );
 			}
 		}
@@ -412,7 +412,7 @@ namespace Syrofen.Garvivik.Validation
 
 			// The trapezoidal check is given a fixed 1.0 as the value between bottom width and
 			// side slopes.
-			LinkValidation.ValidateTrapezoidalCrossSectionData(scenarioID, catchBasinID, DomainElementType.CatchBasin,
+			LinkValidation.ValidateTrapezoidalCrossSectionData(scenarioID, catchBasinID, DomainElementType.CatchBasinElementManager,
 				inlet.InterceptGutter.DitchBottomWidth, 
 				1.0, inlet.InterceptGutter.LeftSideSlope, inlet.InterceptGutter.RightSideSlope,
 				userNotificationList, numericFormatterMap, inCalculation);

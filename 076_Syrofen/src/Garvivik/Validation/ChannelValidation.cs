@@ -166,10 +166,10 @@ namespace Syrofen.Garvivik.Validation
             int startNodeType = (int)InputData.GetDomainElementType(startNodeId);
             // A NodeElement always counts as having a cross section. A HeadwallNode counts only
             // when its Physical_HeadwallHasCrossSection flag is set.
-            bool startNodeIsHeadwallOrNode = startNodeType == (int)DomainElementType.NodeElement || startNodeType == (int)DomainElementType.HeadwallNode;
+            bool startNodeIsHeadwallOrNode = startNodeType == (int)DomainElementType.BaseNodeElementManager || startNodeType == (int)DomainElementType.Headwall;
             if (startNodeIsHeadwallOrNode)
             {
-                if (startNodeType == (int)DomainElementType.NodeElement)
+                if (startNodeType == (int)DomainElementType.BaseNodeElementManager)
                 {
                     startNodeHasCrossSection = true;
                 }
@@ -184,10 +184,10 @@ namespace Syrofen.Garvivik.Validation
             
             int stopNodeId = NetworkInput.ChannelElementInput().HMITopologyStopNodeID(id);
             int stopNodeType = (int)InputData.GetDomainElementType(stopNodeId);
-            bool stopNodeIsHeadwallOrNode = stopNodeType == (int)DomainElementType.NodeElement || stopNodeType == (int)DomainElementType.HeadwallNode;
+            bool stopNodeIsHeadwallOrNode = stopNodeType == (int)DomainElementType.BaseNodeElementManager || stopNodeType == (int)DomainElementType.Headwall;
             if (stopNodeIsHeadwallOrNode)
             {
-                if (stopNodeType == (int)DomainElementType.NodeElement)
+                if (stopNodeType == (int)DomainElementType.BaseNodeElementManager)
                 {
                     stopNodeHasCrossSection = true;
                 }
@@ -251,11 +251,11 @@ namespace Syrofen.Garvivik.Validation
             bool downNodeInvertCalculated = false;
 
             int startNodeType = (int)elementIdTypeTable[startNodeId];
-            bool startNodeIsHeadwallOrNode = startNodeType == (int)DomainElementType.NodeElement || startNodeType == (int)DomainElementType.HeadwallNode;
+            bool startNodeIsHeadwallOrNode = startNodeType == (int)DomainElementType.BaseNodeElementManager || startNodeType == (int)DomainElementType.Headwall;
             bool startHasCrossSection = false;
             if (startNodeIsHeadwallOrNode)
             {
-                if (startNodeType == (int)DomainElementType.NodeElement)
+                if (startNodeType == (int)DomainElementType.BaseNodeElementManager)
                 {
                     startHasCrossSection = true;
                 }
@@ -293,7 +293,7 @@ namespace Syrofen.Garvivik.Validation
                     // A pond outlet structure has no single node invert to copy, so setting the
                     // invert to it only raises an "invert not set" notification.
                     // upNodeInvertCalculated stays false and slope is not checked.
-                    if (startNodeElementType == DomainElementType.PondOutletStructure)
+                    if (startNodeElementType == DomainElementType.PondOutletStructureElementManager)
                     {
                         string linkConnectingNode = Syrofen.Support.Support.TextManager.Current["StartTitleCase"];
                         LinkValidation.CreateLinkInvertNotSetNotification(scenarioId, id, 
@@ -309,7 +309,7 @@ namespace Syrofen.Garvivik.Validation
                             upstreamInvert = inputData.GetNodeInvert(startNodeId);
                             // For headwall connect/disconnect to outfall, we will validate that
                             // too.  
-                            if ((startNodeElementType == DomainElementType.Outfall && NetworkInput.OutfallElementInput().BoundaryConditionType(startNodeId) == BoundaryConditionTypeEnum.OtherNode)
+                            if ((startNodeElementType == DomainElementType.OutfallElementManager && NetworkInput.OutfallElementInput().BoundaryConditionType(startNodeId) == BoundaryConditionTypeEnum.OtherNode)
                                 || (startNodeElementType == DomainElementType.HeadwallPointNode 
                                     && (int) NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallPointNode).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults").GetValue(startNodeId) == (int) HeadwallPointNodeHeadwallTypeEnum.OtherNode))
                             {
@@ -329,11 +329,11 @@ namespace Syrofen.Garvivik.Validation
             // The stop end mirrors the start end above. The cross-section test, the set-to-node
             // rules and the pond outlet handling are the same.
             int endNodeType = (int)elementIdTypeTable[endNodeId];
-            bool endNodeIsHeadwallOrNode = endNodeType == (int)DomainElementType.NodeElement || endNodeType == (int)DomainElementType.HeadwallNode;
+            bool endNodeIsHeadwallOrNode = endNodeType == (int)DomainElementType.BaseNodeElementManager || endNodeType == (int)DomainElementType.Headwall;
             bool downHasCrossSection = false;
             if (endNodeIsHeadwallOrNode)
             {
-                if (endNodeType == (int)DomainElementType.NodeElement)
+                if (endNodeType == (int)DomainElementType.BaseNodeElementManager)
                 {
                     downHasCrossSection = true;
                 }
@@ -367,7 +367,7 @@ namespace Syrofen.Garvivik.Validation
                 }
                 else
                 {
-                    if (endNodeElementType == DomainElementType.PondOutletStructure)
+                    if (endNodeElementType == DomainElementType.PondOutletStructureElementManager)
                     {
                         string linkConnectingNode = Syrofen.Support.Support.TextManager.Current["StopTitleCase"];
                         LinkValidation.CreateLinkInvertNotSetNotification(scenarioId, id,
@@ -381,7 +381,7 @@ namespace Syrofen.Garvivik.Validation
 
                             // For headwall connect/disconnect to outfall, we will validate that
                             // too.  
-                            if ((endNodeElementType == DomainElementType.Outfall && NetworkInput.OutfallElementInput().BoundaryConditionType(endNodeId) == BoundaryConditionTypeEnum.OtherNode)
+                            if ((endNodeElementType == DomainElementType.OutfallElementManager && NetworkInput.OutfallElementInput().BoundaryConditionType(endNodeId) == BoundaryConditionTypeEnum.OtherNode)
                                 || (endNodeElementType == DomainElementType.HeadwallPointNode
                                 && (int) NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallPointNode).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults").GetValue(endNodeId) == (int) HeadwallPointNodeHeadwallTypeEnum.OtherNode))
                             {
@@ -435,20 +435,20 @@ namespace Syrofen.Garvivik.Validation
             else
             {
                 // CON-001741; consider connection between MH->Outfall->Pond and Pond->Outfall->MH - treat those as looped links.
-                if (inputData.GetDomainElementType(upStreamNodeId) == DomainElementType.Outfall && NetworkInput.OutfallElementInput().BoundaryConditionType(upStreamNodeId) == BoundaryConditionTypeEnum.OtherNode)
+                if (inputData.GetDomainElementType(upStreamNodeId) == DomainElementType.OutfallElementManager && NetworkInput.OutfallElementInput().BoundaryConditionType(upStreamNodeId) == BoundaryConditionTypeEnum.OtherNode)
                     upStreamNodeId = GetReferencedNodeId(upStreamNodeId);
                 else if (inputData.GetDomainElementType(upStreamNodeId) == DomainElementType.HeadwallPointNode && (BoundaryConditionTypeEnum)NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallPointNode).DomainElementField("BoundaryConditionType", DomainElementSubType.BoundaryCondition).GetValue(upStreamNodeId) == BoundaryConditionTypeEnum.OtherNode)
                     upStreamNodeId = GetReferencedNodeId(upStreamNodeId);
-                else if (inputData.GetDomainElementType(upStreamNodeId) == DomainElementType.PondOutletStructure)
+                else if (inputData.GetDomainElementType(upStreamNodeId) == DomainElementType.PondOutletStructureElementManager)
                     upStreamNodeId = GetUpstreamPondId(upStreamNodeId);
                 else if (inputData.GetDomainElementType(upStreamNodeId) == DomainElementType.HeadwallPointNode )
                     upStreamNodeId = GetUpstreamPondId(upStreamNodeId);
 
-                if (inputData.GetDomainElementType(downStreamNodeId) == DomainElementType.Outfall && NetworkInput.OutfallElementInput().BoundaryConditionType(downStreamNodeId) == BoundaryConditionTypeEnum.OtherNode)
+                if (inputData.GetDomainElementType(downStreamNodeId) == DomainElementType.OutfallElementManager && NetworkInput.OutfallElementInput().BoundaryConditionType(downStreamNodeId) == BoundaryConditionTypeEnum.OtherNode)
                     downStreamNodeId = GetReferencedNodeId(downStreamNodeId);
                 else if (inputData.GetDomainElementType(downStreamNodeId) == DomainElementType.HeadwallPointNode &&  (BoundaryConditionTypeEnum)NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallPointNode).DomainElementField("BoundaryConditionType", DomainElementSubType.BoundaryCondition).GetValue(downStreamNodeId) == BoundaryConditionTypeEnum.OtherNode)
                     downStreamNodeId = GetReferencedNodeId(downStreamNodeId);
-                else if (inputData.GetDomainElementType(downStreamNodeId) == DomainElementType.PondOutletStructure)
+                else if (inputData.GetDomainElementType(downStreamNodeId) == DomainElementType.PondOutletStructureElementManager)
                     downStreamNodeId = GetUpstreamPondId(downStreamNodeId);
                 else if (inputData.GetDomainElementType(downStreamNodeId) == DomainElementType.HeadwallPointNode)
                     downStreamNodeId = GetUpstreamPondId(downStreamNodeId);
@@ -519,7 +519,7 @@ namespace Syrofen.Garvivik.Validation
             DomainElementType domainElementType = (DomainElementType)elementIdTypeTable[nodeId];
             switch (domainElementType)
             {
-                case DomainElementType.Manhole:
+                case DomainElementType.ManholeElementManager:
                     double nodeInvert = NetworkInput.GravityNodeInput().Physical_InvertElevation(nodeId);
 
                     // A 0.001 tolerance keeps rounding noise from flagging an invert that equals
@@ -582,11 +582,11 @@ namespace Syrofen.Garvivik.Validation
                             UserNotifications, NumericFormatterMap, inCalculation);                       
                     }
                     break;
-                case DomainElementType.HeadwallNode:
+                case DomainElementType.Headwall:
                     double invertElevation;
                     double rimElevationHeadwall;
 
-                    IDomainElementManager headwallManager = InputData.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNode);
+                    IDomainElementManager headwallManager = InputData.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
                     IField headwallBoundaryConditionTypeField = headwallManager.ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
                     IField headwallCompBoundaryConditionTypeField = headwallManager.DomainElementField("BoundaryConditionType", DomainElementSubType.BoundaryCondition);
                     IField headwallBaseInvertsPropertyField = headwallManager.DomainElementField("Physical_InvertElevation", DomainElementSubType.Physical);
@@ -687,13 +687,13 @@ namespace Syrofen.Garvivik.Validation
                             break;
                     }
                     break;
-                case DomainElementType.Pond:
+                case DomainElementType.PondElementManager:
                     // Checking channel invert to pond (invert and top)
                     CheckInvertToAdjacentPond(startOrStop, invert, nodeId, true, inCalculation);
 
                     break;
                 // If the start or stop of channel is a cross section, no validation is needed.  
-                case DomainElementType.NodeElement:
+                case DomainElementType.BaseNodeElementManager:
                     break;
                 case DomainElementType.StormSewerLink:
                     break;
@@ -715,7 +715,7 @@ namespace Syrofen.Garvivik.Validation
                             UserNotifications, NumericFormatterMap, inCalculation);
                     }
                     break;
-                case DomainElementType.Outfall:
+                case DomainElementType.OutfallElementManager:
                     OutfallElement outfallelement = (OutfallElement)NetworkInput.DomainDataSet.OutfallElementManager.Element(nodeId);
                     if (outfallelement.Physical_OutfallInvertElevation > invert)
                     {
@@ -741,7 +741,7 @@ namespace Syrofen.Garvivik.Validation
 
                     break;
                 // CON-001393 - start and stop are connected to the Pond Storage Node.
-                case DomainElementType.PondOutletStructure:
+                case DomainElementType.PondOutletStructureElementManager:
                     int downstreamPondId = NetworkInput.PondOutletStructureElementInput().Physical_UpstreamPondID(nodeId);
                     if (downstreamPondId > 0 && NetworkInput.DomainDataSet.PondElementManager.Exists(downstreamPondId))
                     {
@@ -757,7 +757,7 @@ namespace Syrofen.Garvivik.Validation
                     break;
                 // These types carry no hydraulic data and cannot connect to channels. The
                 // unconnected-link notification is raised by other code, so nothing is done here.
-                case DomainElementType.Pump:
+                case DomainElementType.PumpElementManager:
                 case DomainElementType.PumpStationWetWell:
                 case DomainElementType.PumpStationStructure:
                 case DomainElementType.BasinNode:
@@ -862,14 +862,14 @@ namespace Syrofen.Garvivik.Validation
                     DomainElementType nodeType = inputData.GetDomainElementType(startNodeId);
                     // Despite its name, this flag only covers outfalls and headwalls whose
                     // boundary is Outfall or OtherNode.
-                    bool startNodeIsOutfallCatchBasinOrHeadwall = nodeType == DomainElementType.Outfall;
+                    bool startNodeIsOutfallCatchBasinOrHeadwall = nodeType == DomainElementType.OutfallElementManager;
                     if (!startNodeIsOutfallCatchBasinOrHeadwall)
                         if (nodeType == DomainElementType.HeadwallPointNode)
                         {
                             int boundaryCondition = (int)NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallPointNode).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults").GetValue(startNodeId);
                             startNodeIsOutfallCatchBasinOrHeadwall = boundaryCondition == (int)HeadwallPointNodeHeadwallTypeEnum.Outfall || boundaryCondition == (int)HeadwallPointNodeHeadwallTypeEnum.OtherNode;
                         }
-                    if (startNodeIsOutfallCatchBasinOrHeadwall || nodeType == DomainElementType.Pond)
+                    if (startNodeIsOutfallCatchBasinOrHeadwall || nodeType == DomainElementType.PondElementManager)
                     {
                         LinkValidation.CreateNoControlNearOutfallAllowedNotification(scenarioId, id, StructurePositions.Start, UserNotifications, false);
                     }
@@ -888,14 +888,14 @@ namespace Syrofen.Garvivik.Validation
             {
                 int nodeId = networkinput.ChannelElementInput().HMITopologyStopNodeID(id);
                 DomainElementType domainElementType = inputData.GetDomainElementType(nodeId);
-                bool endNodeIsOutfallCatchBasinOrHeadwall = domainElementType == DomainElementType.Outfall;
+                bool endNodeIsOutfallCatchBasinOrHeadwall = domainElementType == DomainElementType.OutfallElementManager;
                 if (!endNodeIsOutfallCatchBasinOrHeadwall)
                     if (domainElementType == DomainElementType.HeadwallPointNode)
                     {
                         int boundaryCondition = (int)NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallPointNode).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults").GetValue(nodeId);
                         endNodeIsOutfallCatchBasinOrHeadwall = boundaryCondition == (int)HeadwallPointNodeHeadwallTypeEnum.Outfall || boundaryCondition == (int)HeadwallPointNodeHeadwallTypeEnum.OtherNode;
                     }
-                if (endNodeIsOutfallCatchBasinOrHeadwall || domainElementType==DomainElementType.Pond)
+                if (endNodeIsOutfallCatchBasinOrHeadwall || domainElementType==DomainElementType.PondElementManager)
                 {
                     LinkValidation.CreateNoControlNearOutfallAllowedNotification(scenarioId, id, StructurePositions.Stop, UserNotifications, false);
                 }

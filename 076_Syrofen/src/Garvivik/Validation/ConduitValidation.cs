@@ -250,7 +250,7 @@ namespace Syrofen.Garvivik.Validation
         {
             double length = GetLength();
             
-            LinkValidation.ValidateLength(scenarioId, id, length, DomainElementType.Conduit, inputData, base.UserNotifications, base.NumericFormatterMap, false);
+            LinkValidation.ValidateLength(scenarioId, id, length, DomainElementType.ConduitElementManager, inputData, base.UserNotifications, base.NumericFormatterMap, false);
 
         }
         
@@ -303,7 +303,7 @@ namespace Syrofen.Garvivik.Validation
             double localPipeRise = 0;
             
 
-            Syrofen.Support.Support.IField diversionLinkField = NetworkInput.DomainDataSet.FieldManager.DomainElementField("Physical_IsDivertedLink", 4, (int)DomainElementType.Conduit);
+            Syrofen.Support.Support.IField diversionLinkField = NetworkInput.DomainDataSet.FieldManager.DomainElementField("Physical_IsDivertedLink", 4, (int)DomainElementType.ConduitElementManager);
             bool isDiversionLink = (bool)diversionLinkField.GetValue(ID);
             // Diversion links get a Caution, not an Error, when the explicit engine is selected.
             if (isDiversionLink)
@@ -358,14 +358,14 @@ namespace Syrofen.Garvivik.Validation
                 case ConduitShapeEnum.GenericConduit:
                     ValidateGenericConduit();
                     return;
-                case ConduitShapeEnum.IrregularClosedSection:
+                case ConduitShapeEnum.IrregularClosedSectionType:
                     ValidateIrregularClosedSectionType();
                     return;
                 case ConduitShapeEnum.RectangularRoundChannel:
                     localPipeSpan = NetworkInput.ConduitElementInput().ConduitSpan(ID);
                     localPipeRise = NetworkInput.ConduitElementInput().ConduitRise(ID);
                     Syrofen.Support.Support.IField bottomCurveField = networkinput.DomainDataSet.ConduitElementManager.DomainElementField("RectRoundChannelType_RectBottomRadius", "Physical");
-                    ((IUnitizedField)bottomCurveField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+                    ((IUnitizedField)bottomCurveField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                     double radius = (double)bottomCurveField.GetValue(id);
                     ValidateRectangularRoundChannelRadius(scenarioId, id, radius, localPipeSpan, UserNotifications, NumericFormatterMap, false);
                     break;
@@ -375,7 +375,7 @@ namespace Syrofen.Garvivik.Validation
                     localPipeSpan = ConduitElement.ConduitSpan;
                     localPipeRise = ConduitElement.ConduitRise;
                     Syrofen.Support.Support.IField triangleHeightField = networkinput.DomainDataSet.ConduitElementManager.DomainElementField("RectTriangleChannelType_RectTriangleTriangleHeight", "Physical");
-                    ((IUnitizedField)triangleHeightField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+                    ((IUnitizedField)triangleHeightField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                     double triangleHeight = (double)triangleHeightField.GetValue(id);
                     ValidateRectangularTriangularChannelTriangleHeight(scenarioId, id, localPipeRise, triangleHeight, UserNotifications, NumericFormatterMap, false);
                     break;
@@ -533,14 +533,14 @@ namespace Syrofen.Garvivik.Validation
                     // The trapezoid reads raw field values, so each field's working unit is set
                     // explicitly before GetValue to get comparable lengths and slopes.
                     Syrofen.Support.Support.IField riseField = rise;
-                    rise.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+                    rise.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 
                     IUnitizedField bottomWidth = (IUnitizedField)classSizeList.Field("ClassSizeCollection_BottomWidth");
                     IUnitizedField leftSideSlope = (IUnitizedField)classSizeList.Field("ClassSizeCollection_LeftSideSlope");
                     IUnitizedField rightSideSlope = (IUnitizedField)classSizeList.Field("ClassSizeCollection_RightSideSlope");
 
                     Syrofen.Support.Support.IField bottomWidthField = bottomWidth;
-                    bottomWidth.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+                    bottomWidth.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 
                     Syrofen.Support.Support.IField leftSideSlopeField = leftSideSlope;
                     leftSideSlope.WorkingUnitIndex = UnitConversionManager.UnitIndex.StormSewerBankSlope;
@@ -553,7 +553,7 @@ namespace Syrofen.Garvivik.Validation
                     double leftSideSlopeValue = (double)leftSideSlopeField.GetValue(rowID);
                     double rightSideSlopeValue = (double)rightSideSlopeField.GetValue(rowID);
 
-                    LinkValidation.ValidateTrapezoidalCrossSectionData(scenarioId, id, DomainElementType.Conduit, bottomWidthValue, riseValue, leftSideSlopeValue, rightSideSlopeValue, UserNotifications, NumericFormatterMap, false);
+                    LinkValidation.ValidateTrapezoidalCrossSectionData(scenarioId, id, DomainElementType.ConduitElementManager, bottomWidthValue, riseValue, leftSideSlopeValue, rightSideSlopeValue, UserNotifications, NumericFormatterMap, false);
                     break;
                 case CatalogConduitShapeEnum.Elliptical:
                     pipeSpan = span.GetDoubleValue(rowID);
@@ -574,7 +574,7 @@ namespace Syrofen.Garvivik.Validation
                     pipeSpan = span.GetDoubleValue(rowID);
                     pipeRise = rise.GetDoubleValue(rowID);
                     Syrofen.Support.Support.IField triangleHeightField = classSizeList.Field("ClassSizeCollection_RectTriangleTriangleHeight");
-                    ((IUnitizedField)triangleHeightField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+                    ((IUnitizedField)triangleHeightField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                     double triangleHeight = (double)triangleHeightField.GetValue(rowID);
                     ValidateRectangularTriangularChannelTriangleHeight(scenarioId, id, pipeRise, triangleHeight, UserNotifications, NumericFormatterMap, false);
                     break;
@@ -582,7 +582,7 @@ namespace Syrofen.Garvivik.Validation
                     pipeSpan = span.GetDoubleValue(rowID);
                     pipeRise = rise.GetDoubleValue(rowID);
                     Syrofen.Support.Support.IField bottomCurveField = classSizeList.Field("ClassSizeCollection_RectBottomRadius");
-                    ((IUnitizedField)bottomCurveField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+                    ((IUnitizedField)bottomCurveField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                     double radius = (double)bottomCurveField.GetValue(rowID);
                     ValidateRectangularRoundChannelRadius(scenarioId, id, radius, pipeSpan, UserNotifications, NumericFormatterMap, false);
                     break;
@@ -649,9 +649,9 @@ namespace Syrofen.Garvivik.Validation
             Syrofen.Support.Support.IField irregularClosedDepthWidthCurveField = cflm.Field("IrregClosedDepthWidthCurve");
             ICollectionFieldListManager irregularClosedDepthWidthCurveList = irregularClosedDepthWidthCurveField.GetValue(rowID) as ICollectionFieldListManager;
             Syrofen.Support.Support.IField irregularClosedDepthField = irregularClosedDepthWidthCurveList.Field("IrregClosedDepthWidthCurve_IrregClosedElevation");
-            ((IUnitizedField)irregularClosedDepthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+            ((IUnitizedField)irregularClosedDepthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
             Syrofen.Support.Support.IField irregularClosedWidthField = irregularClosedDepthWidthCurveList.Field("IrregClosedDepthWidthCurve_IrregClosedWidth");
-            ((IUnitizedField)irregularClosedWidthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+            ((IUnitizedField)irregularClosedWidthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 
             IDictionary irregularClosedDepthTbl = irregularClosedDepthField.GetValues();
             IDictionary irregularClosedWidthTbl = irregularClosedWidthField.GetValues();
@@ -669,7 +669,7 @@ namespace Syrofen.Garvivik.Validation
 
             double rightSideSlope = NetworkInput.ConduitElementInput().TrapezoidalChannelType_RightSideSlope(ID);
 
-            LinkValidation.ValidateTrapezoidalCrossSectionData(scenarioId, id, DomainElementType.Conduit, baseWidth, height, leftSideSlope, rightSideSlope, UserNotifications, NumericFormatterMap, false);
+            LinkValidation.ValidateTrapezoidalCrossSectionData(scenarioId, id, DomainElementType.ConduitElementManager, baseWidth, height, leftSideSlope, rightSideSlope, UserNotifications, NumericFormatterMap, false);
 
         }
 
@@ -687,8 +687,8 @@ namespace Syrofen.Garvivik.Validation
                 int stationsCount = irregularChannelCollectionList.Count;
                 Syrofen.Support.Support.IField stationsField = irregularChannelCollectionList.Field("IrregularChannelCollection_Station");
                 Syrofen.Support.Support.IField elevationsField = irregularChannelCollectionList.Field("IrregularChannelCollection_Elevation");
-                ((IUnitizedField)stationsField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
-                ((IUnitizedField)elevationsField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+                ((IUnitizedField)stationsField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+                ((IUnitizedField)elevationsField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 
                 IDictionary stationTable = stationsField.GetValues();
                 IDictionary elevationTable = elevationsField.GetValues();
@@ -697,7 +697,7 @@ namespace Syrofen.Garvivik.Validation
                 stations = ValidationUtility.GetValuesFromHashtable(stationTable);
                 double[] elevations = ValidationUtility.GetValuesFromHashtable(elevationTable);
 
-                LinkValidation.ValidateIrregularChannelStationOrder(scenarioId, id, stations, DomainElementType.Conduit, UserNotifications, NumericFormatterMap, false);
+                LinkValidation.ValidateIrregularChannelStationOrder(scenarioId, id, stations, DomainElementType.ConduitElementManager, UserNotifications, NumericFormatterMap, false);
                 LinkValidation.ValidateIrregularChannelHasCrossSectionArea(scenarioId, id, elevations, UserNotifications, false);
                 LinkValidation.ValidateIrregularChannelsElevationValues(scenarioId, id, elevations, UserNotifications, false);
             }
@@ -729,9 +729,9 @@ namespace Syrofen.Garvivik.Validation
                 return;
 
             //upstream invert elevation
-            double inUpstreamInvert = (double)networkinput.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit).DomainElementField("Physical_UpstreamInvert", "Physical").GetValue(id);
+            double inUpstreamInvert = (double)networkinput.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).DomainElementField("Physical_UpstreamInvert", "Physical").GetValue(id);
             //downstream invert elevation
-            double inDownstreamInvert = (double)networkinput.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit).DomainElementField("Physical_DownstreamInvert", "Physical").GetValue(id);
+            double inDownstreamInvert = (double)networkinput.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).DomainElementField("Physical_DownstreamInvert", "Physical").GetValue(id);
 
             int startNodeID = networkinput.ConduitElementInput().HMITopologyStartNodeID(id);
             int stopNodeID = networkinput.ConduitElementInput().HMITopologyStopNodeID(id);
@@ -752,7 +752,7 @@ namespace Syrofen.Garvivik.Validation
             {
                 // The invert of a pond outlet structure cannot be inherited, so this setting is
                 // reported as not set, and the start side is then left out of the slope check.
-                if (startNodeDomainTypeID == DomainElementType.PondOutletStructure)
+                if (startNodeDomainTypeID == DomainElementType.PondOutletStructureElementManager)
                 {
                     string structureName = Syrofen.Support.Support.TextManager.Current["StartTitleCase"];
                     LinkValidation.CreateLinkInvertNotSetNotification(scenarioId, id, structureName, UserNotifications, false);
@@ -762,7 +762,7 @@ namespace Syrofen.Garvivik.Validation
                     try
                     {
                         inUpstreamInvert = inputData.GetNodeInvert(startNodeID);
-                        if ((startNodeDomainTypeID == DomainElementType.Outfall &&
+                        if ((startNodeDomainTypeID == DomainElementType.OutfallElementManager &&
                                 (networkinput.OutfallElementInput().BoundaryConditionType(startNodeID) == BoundaryConditionTypeEnum.BoundaryElementType)) ||
                                 ((startNodeDomainTypeID == DomainElementType.Headwall) &&
                                 (((int)networkinput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults").GetValue(startNodeID)) == (int)HeadwallTypeEnum.BoundaryElementType)))
@@ -786,7 +786,7 @@ namespace Syrofen.Garvivik.Validation
             }
             else
             {
-                if (stopNodeDomainTypeID==DomainElementType.PondOutletStructure)
+                if (stopNodeDomainTypeID==DomainElementType.PondOutletStructureElementManager)
                 {
                     string structureName = Syrofen.Support.Support.TextManager.Current["StopTitleCase"];
                     LinkValidation.CreateLinkInvertNotSetNotification(scenarioId, id, structureName, UserNotifications, false);
@@ -796,7 +796,7 @@ namespace Syrofen.Garvivik.Validation
                     try
                     {
                         inDownstreamInvert = inputData.GetNodeInvert(stopNodeID);
-                        if ((stopNodeDomainTypeID == DomainElementType.Outfall &&
+                        if ((stopNodeDomainTypeID == DomainElementType.OutfallElementManager &&
                                 (networkinput.OutfallElementInput().BoundaryConditionType(stopNodeID) == BoundaryConditionTypeEnum.BoundaryElementType)) ||
                                 ((stopNodeDomainTypeID == DomainElementType.Headwall) &&
                                 (((int)networkinput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults").GetValue(stopNodeID)) == (int)HeadwallTypeEnum.BoundaryElementType)))
@@ -844,7 +844,7 @@ namespace Syrofen.Garvivik.Validation
 
             switch ((DomainElementType)elementIdTypeTable[nodeId])
             {
-                case DomainElementType.Junction:
+                case DomainElementType.IdahoJunctionElementManager:
                     double innodeInvertElevation = networkinput.GravityNodeInput().Physical_InvertElevation(nodeId);
 
                     if (invert < innodeInvertElevation - 0.001)
@@ -872,7 +872,7 @@ namespace Syrofen.Garvivik.Validation
                     }
                     
                     break;
-                case DomainElementType.Manhole:
+                case DomainElementType.ManholeElementManager:
                     double manholeInvertElevation = networkinput.GravityNodeInput().Physical_InvertElevation(nodeId);
 
                     if (invert < manholeInvertElevation - 0.001)
@@ -1009,13 +1009,13 @@ namespace Syrofen.Garvivik.Validation
 
                     }
                     break;
-                case DomainElementType.Pond:
+                case DomainElementType.PondElementManager:
                     if (nodeId > 0 && networkinput.DomainDataSet.PondElementManager.Exists(nodeId))
                     {
                         CheckInvertToAdjacentPond(startOrStop, invert, nodeId, true, inCalculation);
                     }
                     break;
-                case DomainElementType.CatchBasin:
+                case DomainElementType.CatchBasinElementManager:
                     double catchBasinInvert = InputData.GetNodeInvert(nodeId);
 
                     if (invert < catchBasinInvert - 0.001)
@@ -1028,7 +1028,7 @@ namespace Syrofen.Garvivik.Validation
                     }
                     
                     break;
-                case DomainElementType.Outfall:
+                case DomainElementType.OutfallElementManager:
                     OutfallElement outfallElement = (OutfallElement)networkinput.DomainDataSet.OutfallElementManager.Element(nodeId);
 
                     if (outfallElement.Physical_OutfallInvertElevation > invert)
@@ -1048,7 +1048,7 @@ namespace Syrofen.Garvivik.Validation
                     }
 
                     break;
-                case DomainElementType.PondOutletStructure:
+                case DomainElementType.PondOutletStructureElementManager:
                     int pondId;
                     pondId = networkinput.PondOutletStructureElementInput().Physical_UpstreamPondID(nodeId);
                     if (pondId > 0 && networkinput.DomainDataSet.PondElementManager.Exists(pondId))
@@ -1072,7 +1072,7 @@ namespace Syrofen.Garvivik.Validation
                     break;
                 case DomainElementType.Bridge:
                     break;
-                case DomainElementType.Conduit:
+                case DomainElementType.ConduitElementManager:
                     break;
                 case DomainElementType.CatalogConduit:
                     break;
@@ -1225,7 +1225,7 @@ namespace Syrofen.Garvivik.Validation
                             double[] depths = ValidationUtility.GetValuesFromHashtable(roughnessDepthTable);
                             IDictionary nTable = nField.GetValues();
                             double[] nArray = ValidationUtility.GetValuesFromHashtable(nTable);
-                            LinkValidation.ValidateDepthManningType(scenarioId, id, depths, nArray, DomainElementType.Conduit, inputData, UserNotifications, NumericFormatterMap, false);
+                            LinkValidation.ValidateDepthManningType(scenarioId, id, depths, nArray, DomainElementType.ConduitElementManager, inputData, UserNotifications, NumericFormatterMap, false);
                         }
                         break;
 
@@ -1246,7 +1246,7 @@ namespace Syrofen.Garvivik.Validation
                             double[] flows = ValidationUtility.GetValuesFromHashtable(roughnessFlowTable);
                             double[] nArray = ValidationUtility.GetValuesFromHashtable(nTable); ;
 
-                            LinkValidation.ValidateFlowManningType(scenarioId, id, flows, nArray, DomainElementType.Conduit, inputData, UserNotifications, NumericFormatterMap, false);
+                            LinkValidation.ValidateFlowManningType(scenarioId, id, flows, nArray, DomainElementType.ConduitElementManager, inputData, UserNotifications, NumericFormatterMap, false);
                         }
                         break;
 
@@ -1295,7 +1295,7 @@ namespace Syrofen.Garvivik.Validation
                 double[] depths = ValidationUtility.GetValuesFromHashtable(roughnessDepthTable);
                 double[] nArray = ValidationUtility.GetValuesFromHashtable(nTable);
 
-                LinkValidation.ValidateDepthManningType(scenarioId, id, depths, nArray, DomainElementType.Conduit, inputData, UserNotifications, NumericFormatterMap, false);
+                LinkValidation.ValidateDepthManningType(scenarioId, id, depths, nArray, DomainElementType.ConduitElementManager, inputData, UserNotifications, NumericFormatterMap, false);
             }
 
         }
@@ -1320,7 +1320,7 @@ namespace Syrofen.Garvivik.Validation
                 double[] flows = ValidationUtility.GetValuesFromHashtable(roughnessFlowTable);
                 double[] nArray = ValidationUtility.GetValuesFromHashtable(nTable);
 
-                LinkValidation.ValidateFlowManningType(scenarioId, id, flows, nArray, DomainElementType.Conduit, inputData, UserNotifications, NumericFormatterMap, false);
+                LinkValidation.ValidateFlowManningType(scenarioId, id, flows, nArray, DomainElementType.ConduitElementManager, inputData, UserNotifications, NumericFormatterMap, false);
             }
         }
 
@@ -1354,7 +1354,7 @@ namespace Syrofen.Garvivik.Validation
                 System.Collections.IDictionary manningsTable = manningsField.GetValues();
                 double[] manningsArr = ValidationUtility.GetValuesFromHashtable(manningsTable);
 
-                LinkValidation.ValidateHorizontalSegmentManningStationMannings(scenarioId, id, manningsArr, DomainElementType.Conduit, inputData, UserNotifications, NumericFormatterMap, false);
+                LinkValidation.ValidateHorizontalSegmentManningStationMannings(scenarioId, id, manningsArr, DomainElementType.ConduitElementManager, inputData, UserNotifications, NumericFormatterMap, false);
             }
             else
                 LinkValidation.CreateNoStationElevationCurveNotification(scenarioId, id, UserNotifications, false);
@@ -1457,9 +1457,9 @@ namespace Syrofen.Garvivik.Validation
             if (isPossibleCulvert)
             {
                 int startNodeID = networkinput.ConduitElementInput().HMITopologyStartNodeID(id);
-                if (inputData.GetDomainElementType(startNodeID) == DomainElementType.PondOutletStructure)
+                if (inputData.GetDomainElementType(startNodeID) == DomainElementType.PondOutletStructureElementManager)
                     startNodeID = networkinput.PondOutletStructureElementInput().Physical_UpstreamPondID(startNodeID);
-                else if (inputData.GetDomainElementType(startNodeID) == DomainElementType.Outfall)
+                else if (inputData.GetDomainElementType(startNodeID) == DomainElementType.OutfallElementManager)
                 {
                     // Unlike the stop side, a start outfall with a reference id of 0 is not
                     // rejected; the 0 is passed on as the start node.
@@ -1475,9 +1475,9 @@ namespace Syrofen.Garvivik.Validation
                     }
                 }
                 int stopNodeID = networkinput.ConduitElementInput().HMITopologyStopNodeID(id);
-                if (inputData.GetDomainElementType(stopNodeID) == DomainElementType.PondOutletStructure)
+                if (inputData.GetDomainElementType(stopNodeID) == DomainElementType.PondOutletStructureElementManager)
                     stopNodeID = networkinput.PondOutletStructureElementInput().Physical_UpstreamPondID(stopNodeID);
-                else if (inputData.GetDomainElementType(stopNodeID) == DomainElementType.Outfall)
+                else if (inputData.GetDomainElementType(stopNodeID) == DomainElementType.OutfallElementManager)
                 {
                     if (networkinput.OutfallElementInput().BoundaryConditionType(stopNodeID) == BoundaryConditionTypeEnum.BoundaryElementType)
                     {
@@ -1603,25 +1603,25 @@ namespace Syrofen.Garvivik.Validation
             }
             else
             {
-                if (inputData.GetDomainElementType(activeStartNodeID)==DomainElementType.Outfall
+                if (inputData.GetDomainElementType(activeStartNodeID)==DomainElementType.OutfallElementManager
                     && networkinput.OutfallElementInput().BoundaryConditionType(activeStartNodeID)==BoundaryConditionTypeEnum.BoundaryElementType)
                     activeStartNodeID = GetReferencedNodeId(activeStartNodeID);
                 else if (inputData.GetDomainElementType(activeStartNodeID)==DomainElementType.Headwall
                     &&((BoundaryConditionTypeEnum)networkinput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).DomainElementField("BoundaryConditionType", "BoundaryCondition").GetValue(activeStartNodeID))==BoundaryConditionTypeEnum.BoundaryElementType)
                     activeStartNodeID = GetReferencedNodeId(activeStartNodeID);
-                else if (inputData.GetDomainElementType(activeStartNodeID)==DomainElementType.PondOutletStructure)
+                else if (inputData.GetDomainElementType(activeStartNodeID)==DomainElementType.PondOutletStructureElementManager)
                     activeStartNodeID = GetUpstreamPondId(activeStartNodeID);
                 else if (inputData.GetDomainElementType(activeStartNodeID)==DomainElementType.Headwall)
                     activeStartNodeID = GetUpstreamPondId(activeStartNodeID);
 
 
-                if (inputData.GetDomainElementType(activeStopNodeID) == DomainElementType.Outfall
+                if (inputData.GetDomainElementType(activeStopNodeID) == DomainElementType.OutfallElementManager
                     && networkinput.OutfallElementInput().BoundaryConditionType(activeStopNodeID) == BoundaryConditionTypeEnum.BoundaryElementType)
                     activeStopNodeID = GetReferencedNodeId(activeStopNodeID);
                 else if (inputData.GetDomainElementType(activeStopNodeID)==DomainElementType.Headwall
                     &&((BoundaryConditionTypeEnum)networkinput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).DomainElementField("BoundaryConditionType", "BoundaryCondition").GetValue(activeStopNodeID))==BoundaryConditionTypeEnum.BoundaryElementType)
                     activeStopNodeID = GetReferencedNodeId(activeStopNodeID);
-                else if (inputData.GetDomainElementType(activeStopNodeID) == DomainElementType.PondOutletStructure)
+                else if (inputData.GetDomainElementType(activeStopNodeID) == DomainElementType.PondOutletStructureElementManager)
                     activeStopNodeID = GetUpstreamPondId(activeStopNodeID);
                 else if (inputData.GetDomainElementType(activeStopNodeID) == DomainElementType.Headwall)
                     activeStopNodeID = GetUpstreamPondId(activeStopNodeID);
@@ -1708,14 +1708,14 @@ namespace Syrofen.Garvivik.Validation
                 {
                     int upStreamNodeId = networkinput.ConduitElementInput().HMITopologyStartNodeID(id);
                     DomainElementType upStreamDomainTypeID = inputData.GetDomainElementType(upStreamNodeId);
-                    bool controlNearOutfall = upStreamDomainTypeID == DomainElementType.Outfall;
+                    bool controlNearOutfall = upStreamDomainTypeID == DomainElementType.OutfallElementManager;
                     if(!controlNearOutfall)
                         if (upStreamDomainTypeID == DomainElementType.Headwall)
                         {
                             int headwallType = (int)InputData.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults").GetValue(upStreamNodeId);
                             controlNearOutfall = (headwallType== (int)HeadwallTypeEnum.InvertElevation) || (headwallType== (int)HeadwallTypeEnum.BoundaryElementType);
                         }
-                    if (controlNearOutfall  || upStreamDomainTypeID == DomainElementType.Pond)
+                    if (controlNearOutfall  || upStreamDomainTypeID == DomainElementType.PondElementManager)
                     {
 
                         LinkValidation.CreateNoControlNearOutfallAllowedNotification(scenarioId, id, StructurePositions.Start, UserNotifications, false);
@@ -1762,14 +1762,14 @@ namespace Syrofen.Garvivik.Validation
                     {
                         int downStreamNodeId = networkinput.ConduitElementInput().HMITopologyStopNodeID(id);
                         DomainElementType downStreamDomainTypeID = inputData.GetDomainElementType(downStreamNodeId);
-                        bool controlNearOutfall = downStreamDomainTypeID == DomainElementType.Outfall;
+                        bool controlNearOutfall = downStreamDomainTypeID == DomainElementType.OutfallElementManager;
                         if(!controlNearOutfall)
                             if (downStreamDomainTypeID == DomainElementType.Headwall)
                             {
                                 int headwallType = (int)InputData.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults").GetValue(downStreamNodeId);
                                 controlNearOutfall = (headwallType== (int)HeadwallTypeEnum.InvertElevation) || (headwallType== (int)HeadwallTypeEnum.BoundaryElementType);
                             }
-                        if (controlNearOutfall  || downStreamDomainTypeID == DomainElementType.Pond)
+                        if (controlNearOutfall  || downStreamDomainTypeID == DomainElementType.PondElementManager)
                         {
                             LinkValidation.CreateNoControlNearOutfallAllowedNotification(scenarioId, id, StructurePositions.Stop, UserNotifications, false);
                         }
@@ -2120,7 +2120,7 @@ namespace Syrofen.Garvivik.Validation
 			{
 				if (shapeType == CatalogConduitShapeEnum.Pipe_Arch)
 				{
-					Syrofen.Support.Support.IField field = domainDataSet.DomainElementManager((int)DomainElementType.Conduit).DomainElementField("isCulvert", "Physical");
+					Syrofen.Support.Support.IField field = domainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).DomainElementField("isCulvert", "Physical");
 					bool isculvert = (bool)field.GetValue(conduitId);
 					if (!isculvert)
 					{
@@ -2473,8 +2473,8 @@ namespace Syrofen.Garvivik.Validation
 			int startNodeId = networkinput.ConduitElementInput().HMITopologyStartNodeID(conduitId);
 			int stopNodeId = networkinput.ConduitElementInput().HMITopologyStopNodeID(conduitId);
 
-			if (inputdata.GetDomainElementType(startNodeId) == DomainElementType.Orifice
-				|| inputdata.GetDomainElementType(stopNodeId) == DomainElementType.Orifice)
+			if (inputdata.GetDomainElementType(startNodeId) == DomainElementType.BaseOrifice
+				|| inputdata.GetDomainElementType(stopNodeId) == DomainElementType.BaseOrifice)
 				return true;
 
 			int controlStructureId = networkinput.ConduitElementInput().Physical_StartControlStructureID(conduitId);

@@ -149,13 +149,13 @@ namespace Syrofen.Garvivik.Validation
             // for an empty name.
             switch (nodeType)
             {
-                case DomainElementType.Manhole:
+                case DomainElementType.ManholeElementManager:
                     return TextManager.Current["Manhole"];
-                case DomainElementType.Catchbasin:
+                case DomainElementType.CatchBasinElementManager:
                     return TextManager.Current["Catchbasin"];
                 case DomainElementType.PondNode:
                     return TextManager.Current["Pond"];
-                case DomainElementType.WetWell:
+                case DomainElementType.WetWellElementManager:
                     return TextManager.Current["WetWell"];
                 // The resource key is "CrosssectionNode", not the enum name.
                 case DomainElementType.Crosssection:
@@ -163,17 +163,17 @@ namespace Syrofen.Garvivik.Validation
                 // Push headwalls are shown with the "Headwall" text.
                 case DomainElementType.PushHeadWall:
                     return TextManager.Current["Headwall"];
-                case DomainElementType.Outfall:
+                case DomainElementType.OutfallElementManager:
                     return TextManager.Current["Outfall"];
-                case DomainElementType.Channel:
+                case DomainElementType.ChannelElementManager:
                     return TextManager.Current["Channel"];
-                case DomainElementType.Conduit:
+                case DomainElementType.ConduitElementManager:
                     return TextManager.Current["Conduit"];
-                case DomainElementType.PondOutletStructure:
+                case DomainElementType.PondOutletStructureElementManager:
                     return TextManager.Current["PondOutletStructure"];
-                case DomainElementType.PondOutlet:
-                case DomainElementType.Pump:
-                case DomainElementType.Pressurepipe:
+                case DomainElementType.PondOutletStructureElementManager:
+                case DomainElementType.PumpElementManager:
+                case DomainElementType.PressurePipeElementManager:
                 default:
                     return string.Empty;
             }

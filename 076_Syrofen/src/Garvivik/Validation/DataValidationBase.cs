@@ -778,7 +778,7 @@ namespace Syrofen.Garvivik.Validation
 		private void ValidateHeadwallNodes()
 		{
 
-			IDomainElementManager headwallNodeManager = inputData.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNode);
+			IDomainElementManager headwallNodeManager = inputData.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
 			HmIDCollection headwallNodeIDCollection  = headwallNodeManager.ElementIDs();
 
 			if (headwallNodeIDCollection.Count > 0)
@@ -786,7 +786,7 @@ namespace Syrofen.Garvivik.Validation
 				IField headwallHasCrossSection = headwallNodeManager.DomainElementField("Physical_HeadwallHasCrossSection", "Physical");
 				// The boundary type comes from the headwall derived results, not from an input
 				// field.
-				IField headwallBoundaryType = InputData.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNode).ResultField("HeadwallBoundaryType",  "HeadwallNodeDerivedResults");
+				IField headwallBoundaryType = InputData.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).ResultField("HeadwallBoundaryType",  "HeadwallNodeDerivedResults");
 
 				CrossSectionNodeValidation crossSectionNodeValidation = GetCrossSectionNodeValidation();
 				AddTask(TextManager.Current["hmv.info.DataValidationValidateHeadwallNodes"], headwallNodeIDCollection.Count);
@@ -1090,7 +1090,7 @@ namespace Syrofen.Garvivik.Validation
 			{
 				if (boundaryIds.Count > 0)
 				{
-					IField startNodeIdField = domainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)DomainElementType.Conduit, (int)FieldCategory.StartStructure);
+					IField startNodeIdField = domainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)DomainElementType.ConduitElementManager, (int)FieldCategory.StartStructure);
 					// The boundary filters are cleared so the same collection can be reused for
 					// the link query. Without this, the active-boundary and boundary-type
 					// conditions would also be applied to links.
@@ -1283,7 +1283,7 @@ namespace Syrofen.Garvivik.Validation
 					{
 						int Physical_UpstreamPondID = networkinput.PondOutletStructureElementInput().Physical_UpstreamPondID( startNodeId );
 						PondOutletStructureElement pondStruct = ( PondOutletStructureElement )networkinput.DomainDataSet.PondOutletStructureElementManager.Element( startNodeId );
-						ReferenceField pondCompositeOutletTypeFieldObject = new ReferenceField( ( IEditField )networkinput.DomainDataSet.FieldManager.DomainElementField( "PondCompositeOutletType_CompositeOutletStrucuteID", ( int ) DomainElementType.Pond, ( int ) FieldCategory.Physical ) );
+						ReferenceField pondCompositeOutletTypeFieldObject = new ReferenceField( ( IEditField )networkinput.DomainDataSet.FieldManager.DomainElementField( "PondCompositeOutletType_CompositeOutletStrucuteID", ( int ) DomainElementType.PondElementManager, ( int ) FieldCategory.Physical ) );
 
 						outletEleList.Add( pondStruct );
 						DomainElementType linkdomainType = ( DomainElementType ) elementIdTypeTable[linkID];
@@ -1326,7 +1326,7 @@ namespace Syrofen.Garvivik.Validation
 						networkinput.PondOutletStructureElementInput().PondOutletDataType( startNodeId ) == PondOutletDataTypeEnum.PondOutletDataTypeEnum_CompositeOutlet )
 					{
 						int Physical_UpstreamPondID = networkinput.PondOutletStructureElementInput().Physical_UpstreamPondID( startNodeId );
-						ReferenceField pondCompositeOutletTypeFieldObject = new ReferenceField( ( IEditField )networkinput.DomainDataSet.FieldManager.DomainElementField( "PondCompositeOutletType_CompositeOutletStrucuteID", ( int ) DomainElementType.Pond, ( int ) FieldCategory.Physical ) );
+						ReferenceField pondCompositeOutletTypeFieldObject = new ReferenceField( ( IEditField )networkinput.DomainDataSet.FieldManager.DomainElementField( "PondCompositeOutletType_CompositeOutletStrucuteID", ( int ) DomainElementType.PondElementManager, ( int ) FieldCategory.Physical ) );
 						PondOutletStructureElement pondStruct = ( PondOutletStructureElement )networkinput.DomainDataSet.PondOutletStructureElementManager.Element( startNodeId );
 
 						outletEleList.Add( pondStruct );

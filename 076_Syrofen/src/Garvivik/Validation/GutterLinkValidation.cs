@@ -142,14 +142,14 @@ namespace Syrofen.Garvivik.Validation
 						// skipped without any warning. The downstream case below does add one.
 						if (
 							networkinput.DomainDataSet.DomainElementTypeID(gutterLinkElement.HMITopologyStartNodeID)
-							!= (int)DomainElementType.CatchBasin)
+							!= (int)DomainElementType.CatchBasinElementManager)
 							return;
 						gutterCatchBasinId = NetworkInput.GutterLinkElementInput().HMITopologyStartNodeID(gutterId);
 						break;
 					case GutterLinkGutterType.DownStreamCatchbasinGutter:
 						if (
 							networkinput.DomainDataSet.DomainElementTypeID(gutterLinkElement.HMITopologyStopNodeID)
-							!= (int)DomainElementType.CatchBasin)
+							!= (int)DomainElementType.CatchBasinElementManager)
 						{
 							GutterLinkValidation.CreateStopNodeNotCatchBasinMessage(gutterId, this.UserNotifications, 
 								NetworkInput.DomainDataSet.ScenarioManager.ActiveScenarioID); 
@@ -255,7 +255,7 @@ namespace Syrofen.Garvivik.Validation
 					if (bIsCatalogGutterType)
 					{
 						LinkValidation.ValidateTrapezoidalCrossSectionData(
-							ScenarioId, gutterId, DomainElementType.GutterLink, gutterBottomWidth,
+							ScenarioId, gutterId, DomainElementType.GutterLinkElementManager, gutterBottomWidth,
 							gutterMaximumDepth, gutterLeftSlope, gutterRightSlope, this.UserNotifications,
 							this.NumericFormatterMap, false);
 					}
@@ -762,7 +762,7 @@ namespace Syrofen.Garvivik.Validation
 					NetworkInput.GutterLinkElementInput().HMIGeometryScaledLength(id);
 
 			LinkValidation.ValidateLength(scenarioId, id, calculatedGutterLength,
-				DomainElementType.GutterLink, this.inputData, this.UserNotifications, this.NumericFormatterMap,
+				DomainElementType.GutterLinkElementManager, this.inputData, this.UserNotifications, this.NumericFormatterMap,
 				false);
 		}
 
@@ -858,7 +858,7 @@ namespace Syrofen.Garvivik.Validation
 
 			// A depth of 1 is passed because this check has no maximum depth of its own. The
 			// notifications are recorded under the catch basin element type.
-			LinkValidation.ValidateTrapezoidalCrossSectionData(scenarioID, catchBasinID, DomainElementType.CatchBasin,
+			LinkValidation.ValidateTrapezoidalCrossSectionData(scenarioID, catchBasinID, DomainElementType.CatchBasinElementManager,
 				gvfGutter.DitchBottomWidth,
 				1, gvfGutter.LeftSideSlope, gvfGutter.RightSideSlope,
 				userNotificationList, numericFormatterMap, inCalculation);
@@ -1060,7 +1060,7 @@ namespace Syrofen.Garvivik.Validation
 
 			// validating trapezoidal gutter data : leftSlop, rightSlope, bottomWidth
 			LinkValidation.ValidateTrapezoidalCrossSectionData(
-				scenarioID, gutterCatalogID, DomainElementType.GutterLink,
+				scenarioID, gutterCatalogID, DomainElementType.GutterLinkElementManager,
 				gvfGutter.DitchBottomWidth, 1,
 				gvfGutter.LeftSideSlope, gvfGutter.RightSideSlope, userNotifications,
 				numericFormatterMap, inCalculation);
@@ -1437,8 +1437,8 @@ namespace Syrofen.Garvivik.Validation
 			DomainElementType upstreamElementType = inputData.GetDomainElementType(upStreamNodeID);
 			DomainElementType downstreamElementType = inputData.GetDomainElementType(downStreamNodeID);
 			// Warns only when neither end of the link is a catch basin.
-			if (upstreamElementType != DomainElementType.CatchBasin &&
-				!(downstreamElementType == DomainElementType.CatchBasin))
+			if (upstreamElementType != DomainElementType.CatchBasinElementManager &&
+				!(downstreamElementType == DomainElementType.CatchBasinElementManager))
 			{
 				CreateGutterNotConnectedToCatchbasinNotification(
 					scenarioId, id, UserNotifications, this.NumericFormatterMap, false);

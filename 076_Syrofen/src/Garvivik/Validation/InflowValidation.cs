@@ -65,7 +65,7 @@ namespace Syrofen.Garvivik.Validation
                     // in seconds and flows in CFS. The tolerance checks and the CFS unit in the
                     // messages depend on this.
                     IField fieldHydrographTime = flowHydrographList.Field("InflowHydrographList_HydrographTime");
-                    ((IUnitizedField)fieldHydrographTime).WorkingUnitIndex = UnitConversionManager.UnitIndex.Second;
+                    ((IUnitizedField)fieldHydrographTime).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
                     IField fieldHydrographFlow = flowHydrographList.Field("InflowHydrographList_HydrographFlow");
                     ((IUnitizedField)fieldHydrographFlow).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;

@@ -294,7 +294,7 @@ namespace Syrofen.Garvivik.Validation
                 string bottomWidthField;
                 // The element type only selects which formatter key displays the value. It does
                 // not change the limits.
-                if (elementType == DomainElementType.Conduit)//Conduit
+                if (elementType == DomainElementType.ConduitElementManager)//Conduit
                     bottomWidthField = "TrapezoidalChannelType_BaseWidth";
                 else if (elementType == DomainElementType.CxTRP || (int)elementType == 800)//CX Trapizoidal channel
                     bottomWidthField = "TrapizoidalCxType_CxBottomWidth";
@@ -314,7 +314,7 @@ namespace Syrofen.Garvivik.Validation
             {
                 string rise;
                 string depthField;
-                if (elementType == DomainElementType.Conduit)//Conduit
+                if (elementType == DomainElementType.ConduitElementManager)//Conduit
                 {
                     rise = "ConduitRise";
                     depthField = "Rise";
@@ -342,7 +342,7 @@ namespace Syrofen.Garvivik.Validation
             if (leftSlope < 0.0)
             {
                 string leftSlopeField;
-                if (elementType == DomainElementType.Conduit)//Conduit
+                if (elementType == DomainElementType.ConduitElementManager)//Conduit
                     leftSlopeField = "TrapezoidalChannelType_LeftSideSlope";
                 else if (elementType == DomainElementType.CxTRP || (int)elementType == 800)//CX Trapizoidal channel
                     leftSlopeField = "TrapizoidalCxType_CxLeftSideSlope";
@@ -361,7 +361,7 @@ namespace Syrofen.Garvivik.Validation
             if (rightSlope < 0.0)
             {
                 string rightSlopeField;
-                if (elementType == DomainElementType.Conduit)//Conduit
+                if (elementType == DomainElementType.ConduitElementManager)//Conduit
                     rightSlopeField = "TrapezoidalChannelType_RightSideSlope";
                 else if (elementType == DomainElementType.CxTRP || (int)elementType == 800)//CX Trapizoidal channel
                     rightSlopeField = "TrapizoidalCxType_CxRightSideSlope";
@@ -526,7 +526,7 @@ namespace Syrofen.Garvivik.Validation
         {
             // The outfall test applies only when both ends are plain nodes. It is an error only
             // when neither end has a free boundary condition.
-            if (networkInput.DomainDataSet.DomainElementTypeID(startNodeId) == (int)DomainElementType.Node && networkInput.DomainDataSet.DomainElementTypeID(stopNodeId) == (int)DomainElementType.Node)
+            if (networkInput.DomainDataSet.DomainElementTypeID(startNodeId) == (int)DomainElementType.BaseNodeElementManager && networkInput.DomainDataSet.DomainElementTypeID(stopNodeId) == (int)DomainElementType.BaseNodeElementManager)
             {
                 if ((networkInput.OutfallElementInput().BoundaryConditionType(startNodeId) != BoundaryConditionTypeEnum.Free) && (networkInput.OutfallElementInput().BoundaryConditionType(stopNodeId) != BoundaryConditionTypeEnum.Free))
                     HydraulicValidationBase.CreateUserNotification(scenarioId, linkId, Support.User.NotificationLevel.Error, MessageKeys.LinkSameUpAndDownstreamOutfall, userNotificationList, inCalculation);
@@ -1287,14 +1287,14 @@ namespace Syrofen.Garvivik.Validation
             isBoundaryElement = false;
             int linkStartOrStopId;
             int linkStartOrStopType = networkinput.DomainDataSet.DomainElementTypeID(linkId);
-            if (linkStartOrStopType == (int)DomainElementType.Channel)
+            if (linkStartOrStopType == (int)DomainElementType.ChannelElementManager)
             {
                 if (startOrStop == LinkStartStopEnum.Start)
                     linkStartOrStopId = networkinput.ChannelElementInput().HMITopologyStartNodeID(linkId);
                 else
                     linkStartOrStopId = networkinput.ChannelElementInput().HMITopologyStopNodeID(linkId);
             }
-            else if (linkStartOrStopType == (int)DomainElementType.Conduit)
+            else if (linkStartOrStopType == (int)DomainElementType.ConduitElementManager)
             {
                 if (startOrStop == LinkStartStopEnum.Start)
                     linkStartOrStopId = networkinput.ConduitElementInput().HMITopologyStartNodeID(linkId);
@@ -1308,7 +1308,7 @@ namespace Syrofen.Garvivik.Validation
             // The flag is set only when the link's end node differs from nodeId and is a node with
             // a free boundary condition.
             if (linkStartOrStopId != nodeId)
-                if (networkinput.DomainDataSet.DomainElementTypeID(linkStartOrStopId) == (int)DomainElementType.Node &&
+                if (networkinput.DomainDataSet.DomainElementTypeID(linkStartOrStopId) == (int)DomainElementType.BaseNodeElementManager &&
                     networkinput.OutfallElementInput().BoundaryConditionType(linkStartOrStopId) == BoundaryConditionTypeEnum.Free)
                 {
                     isBoundaryElement = true;
@@ -1335,7 +1335,7 @@ namespace Syrofen.Garvivik.Validation
             // an empty string.
             startNodeInfoStr = String.Empty;
             stopNodeInfoStr = String.Empty;
-            if (inputData.GetDomainElementType(startId) == DomainElementType.Node && networkinput.OutfallElementInput().BoundaryConditionType(startId) == BoundaryConditionTypeEnum.Free)
+            if (inputData.GetDomainElementType(startId) == DomainElementType.BaseNodeElementManager && networkinput.OutfallElementInput().BoundaryConditionType(startId) == BoundaryConditionTypeEnum.Free)
                 startNodeInfoStr = TextManager.Current["OutfallBoundaryElement"];
             else if (inputData.GetDomainElementType(startId) == DomainElementType.CsPond)
                 startNodeInfoStr = TextManager.Current["OutletStructureUpstreamPond"];
@@ -1347,7 +1347,7 @@ namespace Syrofen.Garvivik.Validation
                     startNodeInfoStr = TextManager.Current["OutletStructureUpstreamPond"];
             }
 
-            if (inputData.GetDomainElementType(stopId) == DomainElementType.Node && networkinput.OutfallElementInput().BoundaryConditionType(stopId) == BoundaryConditionTypeEnum.Free)
+            if (inputData.GetDomainElementType(stopId) == DomainElementType.BaseNodeElementManager && networkinput.OutfallElementInput().BoundaryConditionType(stopId) == BoundaryConditionTypeEnum.Free)
                 stopNodeInfoStr = TextManager.Current["OutfallBoundaryElement"];
             else if (inputData.GetDomainElementType(stopId) == DomainElementType.CsPond)
                 stopNodeInfoStr = TextManager.Current["OutletStructureUpstreamPond"];
@@ -1363,7 +1363,7 @@ namespace Syrofen.Garvivik.Validation
         public static void CreateControlStructureFlapGateSettingInvalid(int ScenarioId, int conduitId, StructurePositions structurePositions, 
             IList userNotifications, bool inCalculation)
         {
-            CalculationUserNotification userNotification = new CalculationUserNotification((int)DomainElementType.Conduit, Support.User.NotificationLevel.Error,
+            CalculationUserNotification userNotification = new CalculationUserNotification((int)DomainElementType.ConduitElementManager, Support.User.NotificationLevel.Error,
                     "ConduitAndControlStructureFlapGateSettingInvalid", "HydraulicsValidationSource", conduitId, String.Empty, ScenarioId);
             userNotifications.Add(userNotification);
             if (inCalculation) throw new ValidationException(TextManager.Current[userNotification.MessageKey]);

@@ -163,7 +163,7 @@ namespace Syrofen.Garvivik.Validation
                 InflowValidation.Validate(scenarioId,
                     (IInflowListCollectionField)
                     networkinput.DomainDataSet.ManholeElementManager.InflowListField,
-                    inflowList, DomainElementType.Manhole, id, inputData,
+                    inflowList, DomainElementType.ManholeElementManager, id, inputData,
                     UserNotifications, NumericFormatterMap, false);
             }
         }
@@ -300,7 +300,7 @@ namespace Syrofen.Garvivik.Validation
                 if ( (bool)applyRTKValues[manholeID] )
                 {
                     IUserNotification notification = new CalculationUserNotification( 0,
-                            NotificationLevel.Critical,
+                            NotificationLevel.Error,
                             MessageKeys.ValidationSWMMRTKInManholes.ToString(),
                             "HydraulicsValidationSource", manholeID,
                             string.Empty, scenarioId);

@@ -241,7 +241,7 @@ namespace Syrofen.Garvivik.Validation
                 bool pass = true;
                 switch (type)
                 {
-                    case DomainElementType.POND:
+                    case DomainElementType.PondElementManager:
                         if (!networkinput.PondElementInput().HMIActiveTopologyIsActive(boundaryElementId))
                             pass = false;
                         break;

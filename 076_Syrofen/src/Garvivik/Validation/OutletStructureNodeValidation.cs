@@ -271,7 +271,7 @@ namespace Syrofen.Garvivik.Validation
                         bool startsWithCulvert = false;
                         // Only conduits can set the culvert flag. Any link that is not a conduit
                         // is read through the channel input.
-                        if (inputData.GetDomainElementType(lastActiveLink) == DomainElementType.CONDUIT)
+                        if (inputData.GetDomainElementType(lastActiveLink) == DomainElementType.ConduitElementManager)
                         {
                             if (networkinput.ConduitElementInput().Physical_HasStartControlStructure(lastActiveLink) ||
                                 networkinput.ConduitElementInput().Physical_HasStopControlStructure(lastActiveLink))

@@ -111,7 +111,7 @@ namespace Syrofen.Garvivik.Validation
 				int pondId = (int)enumerator.Key;
 				ArrayList outletIdList = (ArrayList)enumerator.Value;
 				// Perform the check for one pond only
-				if (pondId > 0 || NetworkInput.DomainDataSet.DomainElementManager(DomainElementType.Pond).Exists(pondId))//In case leggacy file, with no outlet structures being assigned to a pond.
+				if (pondId > 0 || NetworkInput.DomainDataSet.DomainElementManager(DomainElementType.PondElementManager).Exists(pondId))//In case leggacy file, with no outlet structures being assigned to a pond.
 				{
 					// The warning needs two things: there is no control structure among the
 					// outlets, and an infiltration method other than None is set.
@@ -235,7 +235,7 @@ namespace Syrofen.Garvivik.Validation
 				IField voidSpaceField = pondElevationAreaList.Field("ElevationAreaListItem_VoidSpace");
 
 				((IUnitizedField)elevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length2;
-				((IUnitizedField)areaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
+				((IUnitizedField)areaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareMeters;
 
 				IDictionary dictElevation = elevationField.GetValues();
 				IDictionary dictArea = areaField.GetValues();
@@ -396,7 +396,7 @@ namespace Syrofen.Garvivik.Validation
 			if ((int)InflowCountField.GetValue(ID) > 0)
 			{
 				ICollectionFieldListManager inflowListManager = PondElement.InflowList;
-				this.InflowValidation.Validate(this.scenarioId, (IInflowListCollectionField)networkinput.DomainDataSet.PondElementManager.InflowListField, inflowListManager, DomainElementType.Pond, id, this.inputData, this.UserNotifications, this.NumericFormatterMap, false);
+				this.InflowValidation.Validate(this.scenarioId, (IInflowListCollectionField)networkinput.DomainDataSet.PondElementManager.InflowListField, inflowListManager, DomainElementType.PondElementManager, id, this.inputData, this.UserNotifications, this.NumericFormatterMap, false);
 			}
 		}
 
@@ -415,7 +415,7 @@ namespace Syrofen.Garvivik.Validation
 					// The elevation is read in the Length2 unit, matching the unit the bounds were
 					// read in.
 					double wsElev = (double)field.GetValue(id);
-					StorageValidation.ValidateInitialWSElevation(scenarioId, id, Syrofen.Domain.DomainElementType.Pond, wsElev, this.pondBottomElevation, this.pondTopElevation, this.inputData, this.UserNotifications, this.NumericFormatterMap, false);
+					StorageValidation.ValidateInitialWSElevation(scenarioId, id, Syrofen.Domain.DomainElementType.PondElementManager, wsElev, this.pondBottomElevation, this.pondTopElevation, this.inputData, this.UserNotifications, this.NumericFormatterMap, false);
 					break;
 			}
 		}
@@ -440,7 +440,7 @@ namespace Syrofen.Garvivik.Validation
 			switch ((int)PondInfiltrationMethodField.GetValue(this.ID))
 			{
 				case (int)(PondInfiltrationMethods.ConstantFlow):
-					((IUnitizedField)ConstantFlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
+					((IUnitizedField)ConstantFlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
 					double constantFlow = (double)ConstantFlowField.GetValue(this.ID);
 					ValidatePondInfiltrationConstantFlow(this.ScenarioId, this.ID, this.UserNotifications, constantFlow, false);
 					break;

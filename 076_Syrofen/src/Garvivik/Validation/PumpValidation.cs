@@ -219,10 +219,10 @@ namespace Syrofen.Garvivik.Validation
 
                 //check conduit cross sections for suction and discharge links
                 bool suctionConduitIsOk = true, dischargeConduitIsOk = true;
-                if (InputData.GetDomainElementType(downstreamLinkId) == DomainElementType.Conduit)
+                if (InputData.GetDomainElementType(downstreamLinkId) == DomainElementType.ConduitElementManager)
                     dischargeConduitIsOk = ValidatePumpConnectedConduitCrossSection(downstreamLinkId, inCalculation);
 
-                if (suctionLinkId > 0 && InputData.GetDomainElementType(suctionLinkId) == DomainElementType.Conduit)
+                if (suctionLinkId > 0 && InputData.GetDomainElementType(suctionLinkId) == DomainElementType.ConduitElementManager)
                     suctionConduitIsOk = ValidatePumpConnectedConduitCrossSection(suctionLinkId, inCalculation);
 
                 if (suctionConduitIsOk && dischargeConduitIsOk)
@@ -234,7 +234,7 @@ namespace Syrofen.Garvivik.Validation
 
         private bool CheckIfNodeIsPondOutletStructureWithControls(int nodeId)
         {
-            if (this.NetworkInput.DomainDataSet.DomainElementTypeID(nodeId) == (int)DomainElementType.PondOutletStructure)
+            if (this.NetworkInput.DomainDataSet.DomainElementTypeID(nodeId) == (int)DomainElementType.PondOutletStructureElementManager)
             {
                 if (NetworkInput.PondOutletStructureElementInput().PondOutletDataType(nodeId) == global::PondOutletDataTypeEnum.Structure)
                     return true;
@@ -288,10 +288,10 @@ namespace Syrofen.Garvivik.Validation
                 {
                     //check suction node type
                     DomainElementType suctionNodeType = InputData.GetDomainElementType(suctionNodeId);
-                    if (suctionNodeType != DomainElementType.Wetwell &&
-                        suctionNodeType != DomainElementType.Pond &&
-                        suctionNodeType != DomainElementType.Manhole &&
-                        suctionNodeType != DomainElementType.Catchbasin)
+                    if (suctionNodeType != DomainElementType.WetWellElementManager &&
+                        suctionNodeType != DomainElementType.PondElementManager &&
+                        suctionNodeType != DomainElementType.ManholeElementManager &&
+                        suctionNodeType != DomainElementType.CatchBasinElementManager)
                     {
                         //Pump supply node x is not a wetwell, normal pond, manhole, or catch basin.
                         IScenario stScenario = this.NetworkInput.DomainDataSet.ScenarioManager.Element(this.NetworkInput.DomainDataSet.ScenarioManager.ActiveScenarioID) as IScenario;
@@ -313,7 +313,7 @@ namespace Syrofen.Garvivik.Validation
                     }
                     else
                     {
-                        if (suctionNodeType == DomainElementType.Wetwell && !inTracing)
+                        if (suctionNodeType == DomainElementType.WetWellElementManager && !inTracing)
                         {
                             double wetwellTopElevation, wetwellInvertElevation;
                             InputData.GetWetWellTopAndBottomElevation(suctionNodeId, out wetwellTopElevation, out wetwellInvertElevation);
@@ -397,7 +397,7 @@ namespace Syrofen.Garvivik.Validation
             //check if the suction node is a pond outlet structure or an outfall headwall in head loss mode
             IField BoundaryTypeOnHeadwallField = this.NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.OutfallStructure).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
             int suctionNodeTypeID = (int)InputData.GetDomainElementType(suctionNodeId);
-            if (suctionNodeTypeID == (int)DomainElementType.PondOutletStructure ||
+            if (suctionNodeTypeID == (int)DomainElementType.PondOutletStructureElementManager ||
                 (suctionNodeTypeID == (int)DomainElementType.OutfallStructure && (int)BoundaryTypeOnHeadwallField.GetValue(suctionNodeId) == (int)HeadwallBoundaryType.HeadLossMode))
             {
                 //replace the destination pond if outlet structure is attached to a pond
@@ -628,7 +628,7 @@ namespace Syrofen.Garvivik.Validation
         {
             DomainElementType nodeTypeID = inputdata.GetDomainElementType(suppliedNodeId);
             //3.pump supply node is a junction 
-            if ((pumpCurveType == PumpDefinitionTypeEnum.Volume) && (nodeTypeID == DomainElementType.Manhole || nodeTypeID == DomainElementType.Catchbasin))
+            if ((pumpCurveType == PumpDefinitionTypeEnum.Volume) && (nodeTypeID == DomainElementType.ManholeElementManager || nodeTypeID == DomainElementType.CatchBasinElementManager))
             {
                 //Pump {0}'s supply node is a junction, shouldn't use volume-flow pump type
                 IUserNotification notification = new CalculationUserNotification(0,

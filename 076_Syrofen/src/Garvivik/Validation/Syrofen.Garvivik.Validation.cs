@@ -176,20 +176,20 @@ namespace Syrofen.Garvivik.Validation
             // "no location".
             switch ((DomainElementType)DomainDataSet.DomainElementTypeID(aintId))
             {
-                case DomainElementType.CatchBasin:
+                case DomainElementType.CatchBasinElementManager:
                     domainelementmanager = DynamicDomainDataSet.CatchBasinElementManager; 
                     break;
 
-                case DomainElementType.CrossSectionNode:
+                case DomainElementType.CrossSectionNodeElementManager:
                 case DomainElementType.CrossSectionNodeWithLinksInSamePackage:
                     domainelementmanager = DynamicDomainDataSet.CrossSectionNodeElementManager; 
                     break; 
 
-                case DomainElementType.Manhole:
+                case DomainElementType.ManholeElementManager:
                     domainelementmanager = DynamicDomainDataSet.ManholeElementManager; 
                     break;
                 
-                case DomainElementType.Outfall:
+                case DomainElementType.OutfallElementManager:
                     domainelementmanager = DynamicDomainDataSet.OutfallElementManager;
                     break;
 
@@ -558,7 +558,7 @@ namespace Syrofen.Garvivik.Validation
         protected override double GetLinkInvertAtNode(int linkId, int nodeId)
         {
             DomainElementType linkType = InputData.GetDomainElementType(linkId);
-            if (linkType == DomainElementType.Conduit)
+            if (linkType == DomainElementType.ConduitElementManager)
                 return InputData.ConduitControlStructureData.GetConduitInvertAtNodeForParsing(linkId, nodeId);
             else
                 return InputData.ChannelControlStructureData.GetChannelInvertAtNodeForParsing(linkId, nodeId);
@@ -709,7 +709,7 @@ namespace Syrofen.Garvivik.Validation
             DomainElementType nodeType = InputData.GetDomainElementType(nodeId);
             // Bolted manholes are exempt, since the check applies only when the manhole is not
             // bolted. Catch basins below are checked regardless.
-            if (nodeType == DomainElementType.Manhole && !NetworkInput.ManholeElementInput().Physical_IsBolted(nodeId))
+            if (nodeType == DomainElementType.ManholeElementManager && !NetworkInput.ManholeElementInput().Physical_IsBolted(nodeId))
             {
                 double rim = InputData.GetManholeOrCatchbasinRimElevation(nodeId);
                 // Strictly less than, so a rim equal to the downstream invert passes. No tolerance
@@ -728,7 +728,7 @@ namespace Syrofen.Garvivik.Validation
             }
 
             // for catch basin
-            else if (nodeType == DomainElementType.CatchBasin)
+            else if (nodeType == DomainElementType.CatchBasinElementManager)
             {
                 double rim = InputData.GetManholeOrCatchbasinRimElevation(nodeId);
                 if (rim < downstreamHighestInvert)

@@ -119,9 +119,9 @@ namespace Syrofen.Garvivik.Validation
                 // len is at least 2 here, so dDepth[len-1] below is inside the array.
                 int len = pCurve.Count;
                 IField pcDepthfield=pCurve.Field("TankDepthAreaCurve_Depth");
-                ((IUnitizedField)pcDepthfield).WorkingUnitIndex=UnitConversionManager.UnitIndex.Elevation;
+                ((IUnitizedField)pcDepthfield).WorkingUnitIndex=UnitConversionManager.UnitIndex.Meters;
                 IField pcAreafield = pCurve.Field("TankDepthAreaCurve_Area");
-                ((IUnitizedField)pcAreafield).WorkingUnitIndex=UnitConversionManager.UnitIndex.Area;
+                ((IUnitizedField)pcAreafield).WorkingUnitIndex=UnitConversionManager.UnitIndex.SquareMeters;
                 IDictionary pcDepths = pcDepthfield.GetValues();
                 IDictionary pcAreas = pcAreafield.GetValues();
                 // This assumes the dictionary values come back in row order, because the depth at
@@ -146,7 +146,7 @@ namespace Syrofen.Garvivik.Validation
             double totalVolume;
             double[] dDepths, dAreas;
             VolumeHelper volumehelper = new VolumeHelper(NetworkInput.DomainDataSet);
-            volumehelper.GetElevationVolumeCurveFromVariableVolume(ID, UnitConversionManager.UnitIndex.Elevation, UnitConversionManager.UnitIndex.Volume, out dDepths, out dAreas, out totalVolume);
+            volumehelper.GetElevationVolumeCurveFromVariableVolume(ID, UnitConversionManager.UnitIndex.Meters, UnitConversionManager.UnitIndex.Volume, out dDepths, out dAreas, out totalVolume);
             ValidateWetwellTotalVolume(scenarioId, totalVolume, ID, UserNotifications, false);
             // Fewer than two points only adds a notification. Execution still falls through to the
             // curve check below, which then runs on the short arrays.
@@ -168,7 +168,7 @@ namespace Syrofen.Garvivik.Validation
             double depth = wetWellTopElevation - wetWellInvertElevation;
             ValidateWetWellMaximumDepth(scenarioId, depth, id, inputData, UserNotifications, NumericFormatterMap, false);
             IField pField=networkinput.DomainDataSet.WetWellElementManager.DomainElementField("NonCircularTankSectionType_TankAverageArea", "Physical");
-            ((IUnitizedField)pField).WorkingUnitIndex=UnitConversionManager.UnitIndex.Area;
+            ((IUnitizedField)pField).WorkingUnitIndex=UnitConversionManager.UnitIndex.SquareMeters;
             double constantArea = (double)pField.GetValue(id);
             ValidateWetWellConstantArea(scenarioId, constantArea, id, inputData, UserNotifications, NumericFormatterMap, false);
             // Adds the depth that was just subtracted, so the top keeps the value it had. A
@@ -290,7 +290,7 @@ namespace Syrofen.Garvivik.Validation
             {
                 ICollectionFieldListManager pInflow = WetWellElement.InflowList;
                 InflowValidation.Validate(scenarioId, networkinput.DomainDataSet.WetWellElementManager.InflowListField, pInflow,
-                                            DomainElementType.WetWell, id, inputData, UserNotifications, NumericFormatterMap, false);
+                                            DomainElementType.WetWellElementManager, id, inputData, UserNotifications, NumericFormatterMap, false);
             }
         }
 
@@ -309,7 +309,7 @@ namespace Syrofen.Garvivik.Validation
         
         private void ValidateInitialWSElevation()
         {
-            StorageValidation.ValidateInitialWSElevation(scenarioId, id, DomainElementType.WetWell, wetWellInitialElevation,
+            StorageValidation.ValidateInitialWSElevation(scenarioId, id, DomainElementType.WetWellElementManager, wetWellInitialElevation,
             wetWellInvertElevation, wetWellTopElevation, inputData, UserNotifications, NumericFormatterMap, false);
         }
 
@@ -568,7 +568,7 @@ IList userNotificationList, IDictionary numericFormatterMap, bool inCalculation)
 			{
 				// The operating range type is read again here so that the message names either
 				// elevations or levels, matching the way the user entered the range.
-				IField opType = inputData.DomainDataSet.FieldManager.DomainElementField("OperatingRangeType", (int)ModelingObjectKeys.PhysicalGroup, (int)DomainElementType.WetWell);
+				IField opType = inputData.DomainDataSet.FieldManager.DomainElementField("OperatingRangeType", (int)ModelingObjectKeys.PhysicalGroup, (int)DomainElementType.WetWellElementManager);
 				OperatingRangeTypeEnum type = (OperatingRangeTypeEnum)opType.GetValue(nodeId);
 				String max, min;
 				if (type == OperatingRangeTypeEnum.Elevation)

@@ -116,7 +116,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                         return invert + InvertIncreaseOfControlForParsing;
                     }
                 }
-                else if (InputData.GetDomainElementType(stopNodeId) == DomainElementType.Outfall)
+                else if (InputData.GetDomainElementType(stopNodeId) == DomainElementType.OutfallElementManager)
                 {
                     // Here nodeId may be the cross-section attached to the outfall at the
                     // conduit's stop end; the invert is then read at the outfall itself.
@@ -206,7 +206,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     // nodeId.
                     return InputData.GetConduitInvertAtNode(conduitId, nodeId);
                 }
-                else if (InputData.GetDomainElementType(startNodeId) == DomainElementType.Outfall)
+                else if (InputData.GetDomainElementType(startNodeId) == DomainElementType.OutfallElementManager)
                 {
                     if (NetworkInput.OutfallElementInput().BoundaryConditionType(startNodeId) == BoundaryConditionTypeEnum.CrossSection)
                     {
@@ -280,7 +280,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     }
                     return InputData.GetConduitInvertAtNode(conduitId, nodeId);
                 }
-                else if (InputData.GetDomainElementType(startNodeId) == DomainElementType.PondOutlet)
+                else if (InputData.GetDomainElementType(startNodeId) == DomainElementType.PondOutletStructureElementManager)
                 {
                     int pondId = NetworkInput.PondOutletStructureElementInput().Physical_UpstreamPondID(startNodeId);
                     if (pondId == nodeId)
@@ -296,7 +296,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     else
                         return InputData.GetConduitInvertAtNode(conduitId, nodeId);
                 }
-                else if (InputData.GetDomainElementType(stopNodeId) == DomainElementType.PondOutlet)
+                else if (InputData.GetDomainElementType(stopNodeId) == DomainElementType.PondOutletStructureElementManager)
                 {
                     int pondId = NetworkInput.PondOutletStructureElementInput().Physical_UpstreamPondID(stopNodeId);
                     if (pondId == nodeId)

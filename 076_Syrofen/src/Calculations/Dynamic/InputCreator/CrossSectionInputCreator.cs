@@ -37,7 +37,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
             switch (InputData.GetDomainElementType(linkId))
             {
-                case DomainElementType.Conduit:
+                case DomainElementType.ConduitElementManager:
                     if (onlyWriteType)
                         return WriteConduitCrossSectionType(linkId);
 
@@ -55,12 +55,12 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     bool hasXSection = true;
                     // A headwall is recognised either by the enum member or by the numeric 800
                     // code; only the latter reads its cross-section flag from a field.
-                    bool hasHeadwallNodeStart = ((startNodeTypeNum == (int)DomainElementType.HeadwallNode) || (startNodeTypeNum == HeadwallElementType));
-                    bool hasHeadwallNodeStop = ((stopNodeTypeNum == (int)DomainElementType.HeadwallNode) || (stopNodeTypeNum == HeadwallElementType));
+                    bool hasHeadwallNodeStart = ((startNodeTypeNum == (int)DomainElementType.Headwall) || (startNodeTypeNum == HeadwallElementType));
+                    bool hasHeadwallNodeStop = ((stopNodeTypeNum == (int)DomainElementType.Headwall) || (stopNodeTypeNum == HeadwallElementType));
 
                     if (hasHeadwallNodeStart)
                     {
-                        if (startNodeTypeNum == (int)DomainElementType.HeadwallNode)
+                        if (startNodeTypeNum == (int)DomainElementType.Headwall)
                         {
                             hasStartCrossSection = true;
                         }
@@ -72,7 +72,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     }
                     if (hasHeadwallNodeStop)
                     {
-                        if (stopNodeTypeNum == (int)DomainElementType.HeadwallNode)
+                        if (stopNodeTypeNum == (int)DomainElementType.Headwall)
                         {
                             hasStopCrossSection = true;
                         }
@@ -138,11 +138,11 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             DomainElementType nodeType = InputData.GetDomainElementType(nodeId);
 
             //node is headwallNode
-            bool hasHeadwallNodeStart = (nodeType == DomainElementType.HeadwallNode || (int)nodeType == HeadwallElementType);
+            bool hasHeadwallNodeStart = (nodeType == DomainElementType.Headwall || (int)nodeType == HeadwallElementType);
             bool hasCrossSection = false;
             if (hasHeadwallNodeStart)
             {
-                if (nodeType == DomainElementType.HeadwallNode)
+                if (nodeType == DomainElementType.Headwall)
                 {
                     hasCrossSection = true;
                 }
@@ -179,7 +179,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             {
                 if (onlyWriteType)
                 {
-                    if (InputData.GetDomainElementType(linkId) == DomainElementType.Conduit)
+                    if (InputData.GetDomainElementType(linkId) == DomainElementType.ConduitElementManager)
                         crossSectionTypeId[0] = WriteConduitCrossSectionType(linkId);
                 }
                 else
@@ -187,7 +187,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     WriteConduitCrossSectionData(linkId, InputData.GetConduitInvertAtNode(linkId, nodeId));
                 }
             }
-            else if (InputData.GetDomainElementType(linkId) == DomainElementType.Conduit)
+            else if (InputData.GetDomainElementType(linkId) == DomainElementType.ConduitElementManager)
             {
                 if (onlyWriteType)
                 {
@@ -211,11 +211,11 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 int stopNodeId = br.GetNodeID(1);
                 int stopNodeTypeNum = (int)InputData.GetDomainElementType(stopNodeId);
 
-                bool hasHeadwallNodeStop = ((stopNodeTypeNum == (int)DomainElementType.HeadwallNode) || (stopNodeTypeNum == HeadwallElementType));
+                bool hasHeadwallNodeStop = ((stopNodeTypeNum == (int)DomainElementType.Headwall) || (stopNodeTypeNum == HeadwallElementType));
                 bool hasStopCrossSection = false;
                 if (hasHeadwallNodeStop)
                 {
-                    if (stopNodeTypeNum == (int)DomainElementType.HeadwallNode)
+                    if (stopNodeTypeNum == (int)DomainElementType.Headwall)
                     {
                         hasStopCrossSection = true;
                     }
@@ -262,7 +262,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 DomainElementType nodeType = InputData.GetDomainElementType(nodeId);
 
                 bool hasCrossSection = false;
-                if (nodeType == DomainElementType.HeadwallNode)
+                if (nodeType == DomainElementType.Headwall)
                 {
                     hasCrossSection = true;
                 }
@@ -286,14 +286,14 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 DomainElementType nodeType = InputData.GetDomainElementType(nodeId);
 
                 bool hasCrossSection = false;
-                if (nodeType == DomainElementType.HeadwallNode || (int)nodeType == HeadwallElementType)
+                if (nodeType == DomainElementType.Headwall || (int)nodeType == HeadwallElementType)
                 {
                     DomainElementType nodeType1 = InputData.GetDomainElementType(nodeId);
-                    bool hasHeadwallNodeStart = ((nodeType1 == DomainElementType.HeadwallNode) || ((int)nodeType1 == HeadwallElementType));
+                    bool hasHeadwallNodeStart = ((nodeType1 == DomainElementType.Headwall) || ((int)nodeType1 == HeadwallElementType));
                     bool hasStartCrossSection = false;
                     if (hasHeadwallNodeStart)
                     {
-                        if (nodeType1 == DomainElementType.HeadwallNode)
+                        if (nodeType1 == DomainElementType.Headwall)
                         {
                             hasStartCrossSection = true;
                         }
@@ -312,9 +312,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 bool isSectionNode;
                 switch (nodeType)
                 {
-                    case DomainElementType.Manhole:
+                    case DomainElementType.ManholeElementManager:
                     case DomainElementType.Grate:
-                    case DomainElementType.Inlet:
+                    case DomainElementType.CatchBasinElementManager:
                         isSectionNode = true;
                         break;
                     default:
@@ -324,7 +324,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
                 if (isSectionNode || hasCrossSection)
                 {
-                    if (preLinkType == DomainElementType.Conduit)       //pre-section is conduit
+                    if (preLinkType == DomainElementType.ConduitElementManager)       //pre-section is conduit
                     {
                         crossSectionTypeId[0] = WritePreNodeConduitSectionTypeOrData(preLinkId, nodeId, onlyWriteType);
                     }
@@ -338,7 +338,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     else
                         throw new Exception("FileCreator::WriteMiddleNodeSectionTypeOrDataInBranch : Link is not channel or conduit.");
 
-                    if (nextLinkType == DomainElementType.Conduit)       //after-section is conduit
+                    if (nextLinkType == DomainElementType.ConduitElementManager)       //after-section is conduit
                     {
                         crossSectionTypeId[1] = WriteAfterNodeConduitSectionTypeOrData(nextLinkId, nodeId, onlyWriteType);
                     }
@@ -368,7 +368,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 if (onlyWriteType)
                 {
                     int[] crossSectionTypeIds = new int[2];
-                    if (preLinkType == DomainElementType.Conduit)
+                    if (preLinkType == DomainElementType.ConduitElementManager)
                     {
                         crossSectionTypeIds[0] = WriteConduitCrossSectionType(preLinkId);
                         crossSectionTypeIds[1] = WriteChannelCrossSectionNodeType(nodeId);
@@ -382,7 +382,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 }
                 else
                 {
-                    if (preLinkType == DomainElementType.Conduit)
+                    if (preLinkType == DomainElementType.ConduitElementManager)
                     {
                         double invertAtNode = InputData.GetConduitInvertAtNode(preLinkId, nodeId);
                         WriteConduitCrossSectionData(preLinkId, invertAtNode);
@@ -417,7 +417,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     ret = WriteLastChannelSectionTypeOrDataInBranch(br, onlyWriteType, lastNodeIndex, lastNodeId, lastLinkId);
 
                     break;
-                case DomainElementType.Conduit:
+                case DomainElementType.ConduitElementManager:
                     ret = WriteLastConduitSectionTypeOrDataInBranch(br, onlyWriteType, lastNodeIndex, lastNodeId, lastLinkId);
                     break;
                 default:

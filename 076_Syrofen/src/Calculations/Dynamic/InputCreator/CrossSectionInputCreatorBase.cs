@@ -173,7 +173,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		{
 			double pondBottomElevation=0;
 			double pondTopElevation=0;
-			if(InputData.GetDomainElementType(storageNodeId) == DomainElementType.Pond)
+			if(InputData.GetDomainElementType(storageNodeId) == DomainElementType.PondElementManager)
 			{
 				InputData.GetPondTopAndBottomElevation(storageNodeId, out pondTopElevation, out pondBottomElevation);
 			}
@@ -1338,7 +1338,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					Syrofen.Garvivik.Validation.LinkValidation.ValidateIrregularChannelStationOrder(ScenarioId,
 						conduitId,
 						stationValuesArray,
-						DomainElementType.Conduit,
+						DomainElementType.ConduitElementManager,
 						FileCreator.UserNotificationList,
 						FileCreator.NumericFormatterMap);
 												
@@ -1802,7 +1802,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					// runs after the line has been written.
 					Syrofen.Garvivik.Validation.LinkValidation.ValidateTrapezoidalCrossSectionData(ScenarioId,
 						conduitId,
-						DomainElementType.Conduit,
+						DomainElementType.ConduitElementManager,
 						trapezoidBottomWidth,
 						rise1,
 						trapezoidLeftSideSlope,

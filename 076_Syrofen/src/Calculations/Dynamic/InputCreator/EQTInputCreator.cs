@@ -91,7 +91,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					// Below If statement determines which type of link the EQT hangs from. 
 					// Here topology and branch number relationships are used to determine
 					// whether the link is a conduit or a structure.
-					if ( this.InputData.GetDomainElementType( conduitId ) == DomainElementType.Conduit )
+					if ( this.InputData.GetDomainElementType( conduitId ) == DomainElementType.ConduitElementManager )
 					{
 						// Culverts hanging from a link get position code 2; other conduits and
 						// non-conduit links get 1.
@@ -211,8 +211,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					{
 						// Ponds and reservoirs use their upstream section as is; other nodes use
 						// the next one.
-						if ( InputData.GetDomainElementType( startNodeId ) == DomainElementType.Pond ||
-							InputData.GetDomainElementType( startNodeId ) == DomainElementType.Reservoir )
+						if ( InputData.GetDomainElementType( startNodeId ) == DomainElementType.PondElementManager ||
+							InputData.GetDomainElementType( startNodeId ) == DomainElementType.IdahoReservoirElementManager )
 						{
 							startNodeStartSectionNumber	= NetworkParser.GetNodeUpStreamSectionNumber( startNodeId );
 						}
@@ -414,7 +414,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					// Do not create an EQT for Culvert Hanging below pond node
 					// because the Pond Outlet Structure table is going to have the
 					// required EQT table for the entire composite outlet structure
-					if( InputData.GetDomainElementType( (int)startNodeID ) == DomainElementType.Pond &&
+					if( InputData.GetDomainElementType( (int)startNodeID ) == DomainElementType.PondElementManager &&
 						 NetworkInput.PondOutletStructureElementInput().PondOutletDataType( (int)startNodeID ) == PondOutletDataTypeEnum.PondOutletStructure )
 					{
 						continue;
@@ -438,7 +438,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			{
 				if ( hasOvertoppingWeirField == null )
 				{
-					IDomainElementManager elemMgr	= ( (DomainDataSetBase) NetworkInput.DomainDataSet ).DomainElementManager( (int) DomainElementType.Conduit );
+					IDomainElementManager elemMgr	= ( (DomainDataSetBase) NetworkInput.DomainDataSet ).DomainElementManager( (int) DomainElementType.ConduitElementManager );
 					hasOvertoppingWeirField = elemMgr.DomainElementField( "Physical_HasOvertoppingWeir", "Physical" );
 				}
 

@@ -131,7 +131,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 							// A channel or headwall control section is written as a negative
 							// branch number; other elements keep it positive.
-							if (InputData.GetDomainElementType(weirHWId) == DomainElementType.Channel ||
+							if (InputData.GetDomainElementType(weirHWId) == DomainElementType.ChannelElementManager ||
 								InputData.GetDomainElementType(weirHWId) == DomainElementType.Headwall)
 								downControlSectionNumber = -1 * downControlSectionNumber;
 
@@ -171,16 +171,16 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 						downControlSectionNumber = NetworkParser.GetBranchNumberOfNode(weirHWId);
 
-						if (InputData.GetDomainElementType(weirHWId) == DomainElementType.Channel ||
+						if (InputData.GetDomainElementType(weirHWId) == DomainElementType.ChannelElementManager ||
 							InputData.GetDomainElementType(weirHWId) == DomainElementType.Headwall)
 							downControlSectionNumber = -1 * downControlSectionNumber;
 
 						downSectionNumber = NetworkParser.GetNodeUpStreamSectionNumber(weirHWId);
 					}
 				}
-				else if ((InputData.GetDomainElementType(downstrNodeId) == DomainElementType.Channel ||
+				else if ((InputData.GetDomainElementType(downstrNodeId) == DomainElementType.ChannelElementManager ||
 					InputData.GetDomainElementType(downstrNodeId) == DomainElementType.Headwall) &&
-					InputData.GetDomainElementType(downstrNodeId) != DomainElementType.CatchBasin)
+					InputData.GetDomainElementType(downstrNodeId) != DomainElementType.CatchBasinElementManager)
 				{
 					// Channel and headwall nodes get a negative control section number, matching
 					// the boundary-element branches above.
@@ -266,7 +266,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					NetworkInput.GutterLinkElementInput().HMITopologyStopNodeID(gutterId);
 
 				// Only a CB has Embedded, Catalog.. all the other has EmbeddedGutterType == Specified always.
-				if (NetworkInput.DomainDataSet.DomainElementTypeID(CBId) == (int)DomainElementType.CatchBasin)
+				if (NetworkInput.DomainDataSet.DomainElementTypeID(CBId) == (int)DomainElementType.CatchBasinElementManager)
 				{
 					catchBasinElement = (CatchBasinElement)NetworkInput.DomainDataSet.CatchBasinElementManager.Element(CBId);
 					InletGutterTypeEnum inletGutterType = catchBasinElement.InletGutterType;
@@ -592,7 +592,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						if (isEmbedded)
 						{
 							irregularCrossSectionField = this.NetworkInput.DomainDataSet.FieldManager.DomainElementField
-								("IrregularGutterCrossSection", "Physical", DomainElementType.CatchBasin.ToString());
+								("IrregularGutterCrossSection", "Physical", DomainElementType.CatchBasinElementManager.ToString());
 
 							irregularCrossSectionFieldListMgr = (ICollectionFieldListManager)irregularCrossSectionField.GetValue(((ModelingElementBase)catchBasinElement).Id);
 						}

@@ -109,7 +109,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             // A first node that is a cross section node or outlet gets upstream section 0, which
             // WriteHydrograph turns into type 5 at section 1.
             if (nodeNum == 0
-                 && (InputData.GetDomainElementType(nodeId) == DomainElementType.CrossSectionNode || InputData.GetDomainElementType(nodeId) == DomainElementType.GVFOutlet))
+                 && (InputData.GetDomainElementType(nodeId) == DomainElementType.CrossSectionNodeElementManager || InputData.GetDomainElementType(nodeId) == DomainElementType.GVFOutlet))
             {
                sectionNumUp = 0;
                // The pattern load for such a node is written before its hydrograph.
@@ -182,7 +182,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
          // Wet weather flow boundary conditions pointing at the pond are looked up on both outlets
          // and junctions, and only active ones are kept.
          IDomainElementManager bcMan = NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.GVFOutlet);
-         IDomainElementManager bcManJunction = NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.Junction);
+         IDomainElementManager bcManJunction = NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.IdahoJunctionElementManager);
 
 
          IField pondNodeIdField = bcMan.DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition");
@@ -282,7 +282,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
          double[] pondInflowTimes;
          double[] pondInflowFlows;
          bool hasUserHydro = false;
-         if (InputData.GetDomainElementType(nodeId) == DomainElementType.Pond)
+         if (InputData.GetDomainElementType(nodeId) == DomainElementType.PondElementManager)
          {
             hasUserHydro = GetAllPondWWFs(nodeId, branchNumber, sectionNumUp, ref firstNodeWithHydro, out pondInflowTimes, out pondInflowFlows);
          }
@@ -441,27 +441,27 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
          {
             switch (nodeType)
             {
-               case DomainElementType.Inlet:
+               case DomainElementType.CatchBasinElementManager:
                   CatchBasinElement cb = (CatchBasinElement)NetworkInput.DomainDataSet.CatchBasinElementManager.Element(nodeId);
                   inflowMan = cb.InflowList;
                   inflowListField = NetworkInput.DomainDataSet.CatchBasinElementManager.InflowListField;
                   break;
-               case DomainElementType.Manhole:
+               case DomainElementType.ManholeElementManager:
                   ManholeElement mh = (ManholeElement)NetworkInput.DomainDataSet.ManholeElementManager.Element(nodeId);
                   inflowMan = mh.InflowList;
                   inflowListField = NetworkInput.DomainDataSet.ManholeElementManager.InflowListField;
                   break;
-               case DomainElementType.Pond:
+               case DomainElementType.PondElementManager:
                   PondElement pond = (PondElement)NetworkInput.DomainDataSet.PondElementManager.Element(nodeId);
                   inflowMan = pond.InflowList;
                   inflowListField = NetworkInput.DomainDataSet.PondElementManager.InflowListField;
                   break;
-               case DomainElementType.Junction:
+               case DomainElementType.IdahoJunctionElementManager:
                case DomainElementType.GVFOutlet:
                   inflowListField = (IInflowListCollectionField)NetworkInput.DomainDataSet.DomainElementManager((int)nodeType).DomainElementField("InflowList", "InfiltrationAndInflow");
                   inflowMan = (ICollectionFieldListManager)inflowListField.GetValue(nodeId);
                   break;
-               case DomainElementType.CrossSectionNode:
+               case DomainElementType.CrossSectionNodeElementManager:
                   CrossSectionNodeElement swj = (CrossSectionNodeElement)NetworkInput.DomainDataSet.CrossSectionNodeElementManager.Element(nodeId);
                   inflowMan = swj.InflowList;
                   inflowListField = NetworkInput.DomainDataSet.CrossSectionNodeElementManager.InflowListField;
@@ -650,7 +650,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
          {
             int nodeId = br.GetNodeID(nodeNum);
             if (nodeNum > 0 ||
-                (nodeNum == 0 && (InputData.GetDomainElementType(nodeId) != DomainElementType.CrossSectionNode
+                (nodeNum == 0 && (InputData.GetDomainElementType(nodeId) != DomainElementType.CrossSectionNodeElementManager
                                 || InputData.GetDomainElementType(nodeId) != DomainElementType.GVFOutlet)))
             {
                if (FileCreator.DrainageMasterCalculator.CatchmentCalculator.CatchmentOutputReader.HasHydrographResults(nodeId, ScenarioId))
@@ -671,10 +671,10 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
          DomainElementType nodeType = InputData.GetDomainElementType(nodeId);
          switch (nodeType)
          {
-            case DomainElementType.Manhole:
-            case DomainElementType.Inlet:
-            case DomainElementType.Pond:
-            case DomainElementType.CrossSectionNode:
+            case DomainElementType.ManholeElementManager:
+            case DomainElementType.CatchBasinElementManager:
+            case DomainElementType.PondElementManager:
+            case DomainElementType.CrossSectionNodeElementManager:
             case DomainElementType.WWTP:
             case DomainElementType.GVFOutlet:
                IField countField = NetworkInput.DomainDataSet.DomainElementManager((int) nodeType).DomainElementField("InflowListCount", "InfiltrationAndInflow");

@@ -569,7 +569,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
         /// </summary>
         public bool LinkConnectToOutfallReferencingOtherNode(int linkId, int parserDownStreamNodeId)
         {
-            if (GetDomainElementType(linkId) == DomainElementType.Channel )
+            if (GetDomainElementType(linkId) == DomainElementType.ChannelElementManager )
             {
                 int stopNodeId = NetworkInput.ChannelElementInput().HMITopologyStopNodeID(linkId);
                 if (stopNodeId == parserDownStreamNodeId) return false;

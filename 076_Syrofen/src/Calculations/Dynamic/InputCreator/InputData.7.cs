@@ -20,62 +20,62 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		{
 			switch (this.GetDomainElementType(elementId))
 			{
-				case DomainElementType.Manhole:
+				case DomainElementType.ManholeElementManager:
 					if (this.manholeLabels == null)
 					{
 						IField manholeLabelField = this.NetworkInput.DomainDataSet.ManholeElementManager.ModelingElementField("Label");
 						this.manholeLabels = (IHmIDToObjectDictionary)manholeLabelField.GetValues();
 					}
 					return (string)this.manholeLabels[elementId];
-				case DomainElementType.CatchBasin:
+				case DomainElementType.CatchBasinElementManager:
 					if (this.catchBasinLabels == null)
 					{
 						IField catchBasinLabelField = this.NetworkInput.DomainDataSet.CatchBasinElementManager.ModelingElementField("Label");
 						this.catchBasinLabels = (IHmIDToObjectDictionary)catchBasinLabelField.GetValues();
 					}
 					return (string)this.catchBasinLabels[elementId];
-				case DomainElementType.Pond:
+				case DomainElementType.PondElementManager:
 					if (this.pondLabels == null)
 					{
 						IField pondLabelField = this.NetworkInput.DomainDataSet.PondElementManager.ModelingElementField("Label");
 						this.pondLabels = (IHmIDToObjectDictionary)pondLabelField.GetValues();
 					}
 					return (string)this.pondLabels[elementId];
-				case DomainElementType.CrossSectionNode:
+				case DomainElementType.CrossSectionNodeElementManager:
 					if (this.crossSectionNodeLabels == null)
 					{
 						IField crossSectionNodeLabelField = this.NetworkInput.DomainDataSet.CrossSectionNodeElementManager.ModelingElementField("Label");
 						this.crossSectionNodeLabels = (IHmIDToObjectDictionary)crossSectionNodeLabelField.GetValues();
 					}
 					return (string)this.crossSectionNodeLabels[elementId];
-				case DomainElementType.HeadwallNode:
+				case DomainElementType.Headwall:
 					if (this.headwallNodeLabels == null)
 					{
 						// Headwall labels are read only for the IDs this manager holds, so the
 						// dictionary covers exactly the headwall elements present in the data set.
-						HmIDCollection listOfIDs = this.NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNode).ElementIDs();
-						IField headwallNodeLabelField = this.NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNode).ModelingElementField("Label");
+						HmIDCollection listOfIDs = this.NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).ElementIDs();
+						IField headwallNodeLabelField = this.NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).ModelingElementField("Label");
 						this.headwallNodeLabels = (IHmIDToObjectDictionary)headwallNodeLabelField.GetValues(listOfIDs);
 						// The ID collection is only needed to load the labels, so the reference is
 						// dropped once the dictionary is built.
 						listOfIDs = null;
 					}
 					return (string)this.headwallNodeLabels[elementId];
-				case DomainElementType.Outfall:
+				case DomainElementType.OutfallElementManager:
 					if (this.outfallLabels == null)
 					{
 						IField outfallLabelField = this.NetworkInput.DomainDataSet.OutfallElementManager.ModelingElementField("Label");
 						this.outfallLabels = (IHmIDToObjectDictionary)outfallLabelField.GetValues();
 					}
 					return (string)this.outfallLabels[elementId];
-				case DomainElementType.Conduit:
+				case DomainElementType.ConduitElementManager:
 					if (this.conduitLabels == null)
 					{
 						IField conduitLabelField = this.NetworkInput.DomainDataSet.ConduitElementManager.ModelingElementField("Label");
 						this.conduitLabels = (IHmIDToObjectDictionary)conduitLabelField.GetValues();
 					}
 					return (string)this.conduitLabels[elementId];
-				case DomainElementType.Channel:
+				case DomainElementType.ChannelElementManager:
 					if (this.channelLabels == null)
 					{
 						IField channelLabelField = this.NetworkInput.DomainDataSet.ChannelElementManager.ModelingElementField("Label");
@@ -89,52 +89,52 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						this.outletStructureLabels = (IHmIDToObjectDictionary)outletStructureLabelField.GetValues();
 					}
 					return (string)this.outletStructureLabels[elementId];
-				case DomainElementType.Gutter:
+				case DomainElementType.GutterLinkElementManager:
 					if (this.gutterLabels == null)
 					{
 						IField gutterLabelField = this.NetworkInput.DomainDataSet.GutterLinkElementManager.ModelingElementField("Label");
 						this.gutterLabels = (IHmIDToObjectDictionary)gutterLabelField.GetValues();
 					}
 					return (string)this.gutterLabels[elementId];
-				case DomainElementType.WetWell:
+				case DomainElementType.WetWellElementManager:
 					if (this.wetwellLabels == null)
 					{
 						IField wetwellLabelField = this.NetworkInput.DomainDataSet.WetWellElementManager.ModelingElementField("Label");
 						this.wetwellLabels = (IHmIDToObjectDictionary)wetwellLabelField.GetValues();
 					}
 					return (string)this.wetwellLabels[elementId];
-				case DomainElementType.Pump:
+				case DomainElementType.PumpElementManager:
 					if (this.pumpLabels == null)
 					{
 						IField pumpLabelField = this.NetworkInput.DomainDataSet.StandardPumpElementManager.ModelingElementField("Label");
 						this.pumpLabels = (IHmIDToObjectDictionary)pumpLabelField.GetValues();
 					}
 					return (string)this.pumpLabels[elementId];
-				case DomainElementType.PressurePipe:
+				case DomainElementType.PressurePipeElementManager:
 				{
 					if (this.pressurePipeLabels == null)
 					{
-						IDomainElementManager pressurePipeManager = this.NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.PressurePipe);
+						IDomainElementManager pressurePipeManager = this.NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.PressurePipeElementManager);
 						IField pressurePipeLabelField = pressurePipeManager.ModelingElementField("Label");
 						this.pressurePipeLabels = (IHmIDToObjectDictionary)pressurePipeLabelField.GetValues();
 					}
 					return (string)this.pressurePipeLabels[elementId];
 				}
-				case DomainElementType.Junction:
+				case DomainElementType.IdahoJunctionElementManager:
 				{
 					if (this.pressureJunctionLabels == null)
 					{
-						IDomainElementManager junctionManager = this.NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.Junction);
+						IDomainElementManager junctionManager = this.NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.IdahoJunctionElementManager);
 						IField junctionLabelField = junctionManager.ModelingElementField("Label");
 						this.pressureJunctionLabels = (IHmIDToObjectDictionary)junctionLabelField.GetValues();
 					}
 					return (string)this.pressureJunctionLabels[elementId];
 				}
-				case DomainElementType.AirValve:
+				case DomainElementType.AirValveElementManager:
 				{
 					if (this.airValveLabels == null)
 					{
-						IDomainElementManager airValveManager = this.NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.AirValve);
+						IDomainElementManager airValveManager = this.NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.AirValveElementManager);
 						IField airValveLabelField = airValveManager.ModelingElementField("Label");
 						this.airValveLabels = (IHmIDToObjectDictionary)airValveLabelField.GetValues();
 					}
@@ -168,24 +168,24 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		{
 			switch (this.GetDomainElementType(elementId))
 			{
-				case DomainElementType.Manhole:
-				case DomainElementType.CatchBasin:
-				case DomainElementType.Outfall:
+				case DomainElementType.ManholeElementManager:
+				case DomainElementType.CatchBasinElementManager:
+				case DomainElementType.OutfallElementManager:
 				case DomainElementType.CompositeOutletStructure:
-				case DomainElementType.CrossSectionNode:
-				case DomainElementType.WetWell:
-				case DomainElementType.HeadwallNode:
+				case DomainElementType.CrossSectionNodeElementManager:
+				case DomainElementType.WetWellElementManager:
+				case DomainElementType.Headwall:
 				case DomainElementType.StormSewerJunction:
 					return this.NetworkInput.BaseNodeInput().HMIActiveTopologyIsActive(elementId);
-				case DomainElementType.Pond:
+				case DomainElementType.PondElementManager:
 					return this.NetworkInput.PondElementInput().HMIActiveTopologyIsActive(elementId);
-				case DomainElementType.Conduit:
-				case DomainElementType.Channel:
+				case DomainElementType.ConduitElementManager:
+				case DomainElementType.ChannelElementManager:
 				case DomainElementType.StormSewerJunctionLink:
 					return this.NetworkInput.BaseLinkInput().HMIActiveTopologyIsActive(elementId);
-				case DomainElementType.Pump:
+				case DomainElementType.PumpElementManager:
 					return this.NetworkInput.StandardPumpElementInput().HMIActiveTopologyIsActive(elementId);
-				case DomainElementType.Gutter:
+				case DomainElementType.GutterLinkElementManager:
 					return false;
 				case DomainElementType.TapInStructure:
 					return (bool)this.TapIdIsActiveMap[elementId];
@@ -241,7 +241,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		/// </summary>
 		public int GetDownStreamBoundaryType(int nodeId)
 		{
-			if (this.GetDomainElementType(nodeId) != DomainElementType.Outfall && (int)this.GetDomainElementType(nodeId) != 800)
+			if (this.GetDomainElementType(nodeId) != DomainElementType.OutfallElementManager && (int)this.GetDomainElementType(nodeId) != 800)
 			{
 				return 0;
 			}
@@ -279,17 +279,17 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			double result = 0.0;
 			switch ((DomainElementType)this.elementIdTypeTable[nodeId])
 			{
-				case DomainElementType.Manhole:
-				case DomainElementType.CatchBasin:
+				case DomainElementType.ManholeElementManager:
+				case DomainElementType.CatchBasinElementManager:
 					result = this.networkinput.GravityNodeInput().Physical_InvertElevation(nodeId);
 					break;
-				case DomainElementType.Outfall:
+				case DomainElementType.OutfallElementManager:
 					result = this.NetworkInput.GravityNodeInput().Physical_InvertElevation(nodeId);
 					break;
-				case DomainElementType.CrossSectionNode:
+				case DomainElementType.CrossSectionNodeElementManager:
 					result = this.GetInvertOfChannelCrossSectionNode(nodeId);
 					break;
-				case DomainElementType.Pond:
+				case DomainElementType.PondElementManager:
 				{
 					double topElevation;
 					double bottomElevation;
@@ -313,13 +313,13 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					result = this.GetNodeInvert(upstreamPondId);
 					break;
 				}
-				case DomainElementType.WetWell:
+				case DomainElementType.WetWellElementManager:
 					result = this.GetWetWellInvert(nodeId);
 					break;
-				case DomainElementType.Pump:
+				case DomainElementType.PumpElementManager:
 					result = this.networkinput.BaseDirectedNodeInput().Physical_InvertElevation(nodeId);
 					break;
-				case DomainElementType.HeadwallNode:
+				case DomainElementType.Headwall:
 					result = this.GetInvertOfChannelCrossSectionNode(nodeId);
 					break;
 			}
@@ -406,7 +406,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			DomainElementType upstreamType = this.GetDomainElementType(upStreamNodeId);
 			DomainElementType downstreamType = this.GetDomainElementType(downStreamNodeId);
 			bool result;
-			if (upstreamType == DomainElementType.CatchBasin && downstreamType == DomainElementType.CatchBasin)
+			if (upstreamType == DomainElementType.CatchBasinElementManager && downstreamType == DomainElementType.CatchBasinElementManager)
 			{
 				double upstreamRimElevation = this.GetManholeOrCatchbasinRimElevation(upStreamNodeId);
 				double downstreamRimElevation = this.GetManholeOrCatchbasinRimElevation(downStreamNodeId);
@@ -418,12 +418,12 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				result = false;
 				return result;
 			}
-			else if (upstreamType == DomainElementType.CatchBasin && (downstreamType == DomainElementType.CrossSectionNode || downstreamType == DomainElementType.Pond || downstreamType == DomainElementType.Outfall || (int)downstreamType == 800))
+			else if (upstreamType == DomainElementType.CatchBasinElementManager && (downstreamType == DomainElementType.CrossSectionNodeElementManager || downstreamType == DomainElementType.PondElementManager || downstreamType == DomainElementType.OutfallElementManager || (int)downstreamType == 800))
 			{
 				result = true;
 				return result;
 			}
-			else if (downstreamType == DomainElementType.CatchBasin && (upstreamType == DomainElementType.CrossSectionNode || upstreamType == DomainElementType.Pond || upstreamType == DomainElementType.Outfall || (int)upstreamType == 800))
+			else if (downstreamType == DomainElementType.CatchBasinElementManager && (upstreamType == DomainElementType.CrossSectionNodeElementManager || upstreamType == DomainElementType.PondElementManager || upstreamType == DomainElementType.OutfallElementManager || (int)upstreamType == 800))
 			{
 				result = false;
 				return result;
@@ -454,7 +454,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			{
 				result = true;
 			}
-			else if (this.GetDomainElementType(startNodeId) == DomainElementType.Outfall && this.NetworkInput.OutfallElementInput().BoundaryConditionType(startNodeId) == BoundaryConditionTypeEnum.HecTailwaterOutfall && this.NetworkInput.OutfallElementInput().BoundaryElementType_ElementID(startNodeId) == nodeId)
+			else if (this.GetDomainElementType(startNodeId) == DomainElementType.OutfallElementManager && this.NetworkInput.OutfallElementInput().BoundaryConditionType(startNodeId) == BoundaryConditionTypeEnum.HecTailwaterOutfall && this.NetworkInput.OutfallElementInput().BoundaryElementType_ElementID(startNodeId) == nodeId)
 			{
 				result = true;
 			}
@@ -462,7 +462,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			{
 				result = false;
 			}
-			else if (this.GetDomainElementType(stopNodeId) == DomainElementType.Outfall && this.NetworkInput.OutfallElementInput().BoundaryConditionType(stopNodeId) == BoundaryConditionTypeEnum.HecTailwaterOutfall && this.NetworkInput.OutfallElementInput().BoundaryElementType_ElementID(stopNodeId) == nodeId)
+			else if (this.GetDomainElementType(stopNodeId) == DomainElementType.OutfallElementManager && this.NetworkInput.OutfallElementInput().BoundaryConditionType(stopNodeId) == BoundaryConditionTypeEnum.HecTailwaterOutfall && this.NetworkInput.OutfallElementInput().BoundaryElementType_ElementID(stopNodeId) == nodeId)
 			{
 				result = false;
 			}
@@ -530,11 +530,11 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		{
 			DomainElementType domainElementType = this.GetDomainElementType(linkId);
 			OutputOptionsTypeEnum outputOptionsTypeEnum = OutputOptionsTypeEnum.Outputs;
-			if (domainElementType == DomainElementType.Conduit)
+			if (domainElementType == DomainElementType.ConduitElementManager)
 			{
 				outputOptionsTypeEnum = this.networkinput.ConduitElementInput().OutputOptionsType(linkId);
 			}
-			else if (domainElementType == DomainElementType.Channel)
+			else if (domainElementType == DomainElementType.ChannelElementManager)
 			{
 				outputOptionsTypeEnum = this.networkinput.ChannelElementInput().OutputOptionsType(linkId);
 			}

@@ -195,7 +195,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 			// Setting the working unit changes the shared field object, so the unit stays in
 			// effect for later reads of that field.
-			if ( unit != UnitConversionManager.UnitIndex.Unknown )
+			if ( unit != UnitConversionManager.UnitIndex.None )
 				((IUnitizedField)field).WorkingUnitIndex = unit;
 
 			return field;

@@ -284,7 +284,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator {
 							return roughnessDepthCurveCount;
 
 						IField depthField = roughnessDepthCurve.Field( "RoughnessDepthCurve_Depth" );
-						( (IUnitizedField)depthField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+						( (IUnitizedField)depthField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 						IField manningNFieldConduit = roughnessDepthCurve.Field( "RoughnessDepthCurve_ManningsN" );
 
 						IDictionary depthHashTable = depthField.GetValues();
@@ -320,7 +320,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator {
 							return -1 * roughnessFlowCurve.Count;
 
 						IField flowField = roughnessFlowCurve.Field( "RoughnessFlowCurve_Flow" );
-						((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
+						((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
 						IField flowManningNFieldConduit = roughnessFlowCurve.Field( "RoughnessFlowCurve_ManningsN" );
 
 						IDictionary flowHashTable = flowField.GetValues();
@@ -368,7 +368,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator {
 
 						IField stationField = null;
 						IField elevationField = irregularChannelCollection.Field( "IrregularChannelCollection_Elevation" );
-						( (IUnitizedField)elevationField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+						( (IUnitizedField)elevationField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 						IField manningNField = null;
 
 						IDictionary elevationFieldValues = elevationField.GetValues();
@@ -382,7 +382,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator {
 						if( !onlyWriteType )
 						{
 							stationField = irregularChannelCollection.Field("IrregularChannelCollection_Station");
-							((IUnitizedField)stationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+							((IUnitizedField)stationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 							IDictionary stationFieldValues = stationField.GetValues();
 							stationArray = ValidationUtility.GetValuesFromHashtable(stationFieldValues);
 
@@ -523,7 +523,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator {
 					ICollectionFieldListManager roughnessDepthCurve = conduitCatalog.RoughnessDepthCurve;
 
 					IField depthField = roughnessDepthCurve.Field( "RoughnessDepthCurve_Depth" );
-					( (IUnitizedField)depthField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					( (IUnitizedField)depthField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 					IField manningNFieldConduit = roughnessDepthCurve.Field( "RoughnessDepthCurve_ManningsN" );
 
 					// The values are read by row index 0..count-1, straight from the field. The
@@ -549,7 +549,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator {
 					ICollectionFieldListManager roughnessFlowCurve = conduitCatalog.RoughnessFlowCurve;
 
 					IField flowField = roughnessFlowCurve.Field( "RoughnessFlowCurve_Flow" );
-					( (IUnitizedField)flowField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
+					( (IUnitizedField)flowField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
 					IField manningNFieldConduitFlow = roughnessFlowCurve.Field( "RoughnessFlowCurve_ManningsN" );
 
 					for( int i = 0; i < roughnessFlowCurveCount; i++ )
@@ -699,7 +699,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator {
 						int rowCount = roughnessDepthCurve.Count;
 						// The working unit is set before the rows are read by index, so depths
 						// come out in length units.
-						depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+						depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 						WriteRoughnessCurve( rowCount, depthField, manningNFieldConduit );
 						break;
 
@@ -743,7 +743,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator {
 
 						IField stationField = null;
 						IField elevationField = irregularChannelCollection.Field( "IrregularChannelCollection_Elevation" );
-						( (IUnitizedField)elevationField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+						( (IUnitizedField)elevationField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 						IField manningNField = null;
 
 						IDictionary elevationFieldValues = elevationField.GetValues();
@@ -756,7 +756,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator {
 						if( !onlyWriteType )
 						{
 							stationField = irregularChannelCollection.Field("IrregularChannelCollection_Station");
-							((IUnitizedField)stationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+							((IUnitizedField)stationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 							IDictionary stationFieldValues = stationField.GetValues();
 							stationArray = ValidationUtility.GetValuesFromHashtable(stationFieldValues);
 
@@ -875,7 +875,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator {
 
 			IField stationField = null;
 			IField elevationField = irregularChannelCollection.Field( "IrregularChannelCollection_Elevation" );
-			( (IUnitizedField)elevationField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+			( (IUnitizedField)elevationField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 			IField manningNField = null;
 
 			IDictionary elevationFieldValues = elevationField.GetValues();
@@ -887,7 +887,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator {
 			// converter.
 			if( !onlyWriteType ) {
 				stationField = irregularChannelCollection.Field( "IrregularChannelCollection_Station" );
-				((IUnitizedField)stationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+				((IUnitizedField)stationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 				IDictionary stationFieldValues = stationField.GetValues();
 				stationArray = ValidationUtility.GetValuesFromHashtable( stationFieldValues );
 
@@ -948,7 +948,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator {
 
 			int flowCount = roughnessFlowCurve.Count;
 			IField flowField = roughnessFlowCurve.Field( "RoughnessFlowCurve_Flow" );
-			( (IUnitizedField)flowField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
+			( (IUnitizedField)flowField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
 			IField manningNFieldFlow = roughnessFlowCurve.Field( "RoughnessFlowCurve_ManningsN" );
 			for( int i = 0; i < flowCount; i++ )
 				WriteDouble( " {0, 7:G}", (double)manningNFieldFlow.GetValue( i ) );
@@ -1013,7 +1013,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator {
 				return roughnessDepthCurve.Count;
 
 			IUnitizedField depthField = roughnessDepthCurve.Field( "RoughnessDepthCurve_Depth" ) as IUnitizedField;
-			depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+			depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 			IField manningNFieldConduit = roughnessDepthCurve.Field( "RoughnessDepthCurve_ManningsN" );
 			WriteRoughnessCurve( roughnessDepthCurve.Count, depthField, manningNFieldConduit );
 

@@ -937,7 +937,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		{
 			int domainElementTypeId = ((DomainDataSetBase)NetworkInput.DomainDataSet).DomainElementTypeID(linkId);
 			String message;
-			if (domainElementTypeId == (Int32)DomainElementType.Channel)
+			if (domainElementTypeId == (Int32)DomainElementType.ChannelElementManager)
 				message = Syrofen.Support.User.MessageKeys.PumpUpstreamChannelLinkIsNotVirtual.ToString();
 			else
 				message = Syrofen.Support.User.MessageKeys.PumpUpstreamConduitLinkIsNotVirtual.ToString();
@@ -1048,7 +1048,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					// A suction node that is neither a pond nor a wet well is changed to a storage
 					// node and remembered. After parsing it is checked for conversion to an
 					// outfall.
-					if (inputData.GetDomainElementType(pumpSuctionNodeId) != DomainElementType.Pond &&
+					if (inputData.GetDomainElementType(pumpSuctionNodeId) != DomainElementType.PondElementManager &&
 						inputData.GetDomainElementType(pumpSuctionNodeId) != DomainElementType.WetWellElement)
 					{
 						pumpUpstreamNoneStorageNodeList.Add(pumpSuctionNodeId);
@@ -1064,7 +1064,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				// A station's pump link is given the negated id of its first pump, so it cannot
 				// clash with a single pump's link, which uses the pump's own id.
 				fldNet.AddPumpLink(-(Int32)pumpStation.PumpIds[0], pumpUpstreamNodeId, pumpDownstreamNodeId);
-				if (inputData.GetDomainElementType(pumpUpstreamNodeId) != DomainElementType.Pond && inputData.GetDomainElementType(pumpUpstreamNodeId) != DomainElementType.WetWellElement)
+				if (inputData.GetDomainElementType(pumpUpstreamNodeId) != DomainElementType.PondElementManager && inputData.GetDomainElementType(pumpUpstreamNodeId) != DomainElementType.WetWellElement)
 				{
 					pumpUpstreamNoneStorageNodeList.Add(pumpUpstreamNodeId);
 					fldNet.SetNodeStorageType(pumpUpstreamNodeId);

@@ -128,34 +128,34 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 	{
 	switch ((DomainElementType)IdElementTypeMap[nodeId])
 	{
-		case DomainElementType.Manhole:
+		case DomainElementType.ManholeElementManager:
 		WriteManhole(nodeId);
 		break;
-		case DomainElementType.CatchBasin:
+		case DomainElementType.CatchBasinElementManager:
 		WriteCatchbasin(nodeId);
 		break;
 		// Headwalls share the cross-section line text, but their labels still come from the
 		// headwall case in GetNodeOrLinkLabel.
-		case DomainElementType.CrossSectionNode:
+		case DomainElementType.CrossSectionNodeElementManager:
 		case DomainElementType.Headwall:
 		WriteCrossSectionNode(nodeId);
 		break;
-		case DomainElementType.Outfall:
+		case DomainElementType.OutfallElementManager:
 		WriteOutfall(nodeId);
 		break;
-		case DomainElementType.Pond:
+		case DomainElementType.PondElementManager:
 		WritePond(nodeId);
 		break;
-		case DomainElementType.WetWell:
+		case DomainElementType.WetWellElementManager:
 		WriteWetwell(nodeId);
 		break;
-		case DomainElementType.Pump:
+		case DomainElementType.PumpElementManager:
 		WritePump(nodeId);
 		break;
 		case DomainElementType.BifurcationStructure:
 		WriteJunctionChamber(nodeId);
 		break;
-		case DomainElementType.PressureJunction:
+		case DomainElementType.PressureJunctionElementManager:
 		WritePressureJunction(nodeId);
 		break;
 		default:
@@ -225,13 +225,13 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 	{
 	switch ((DomainElementType)IdElementTypeMap[linkId])
 	{
-		case DomainElementType.Conduit:
+		case DomainElementType.ConduitElementManager:
 		WriteConduit(linkId);
 		break;
-		case DomainElementType.Channel:
+		case DomainElementType.ChannelElementManager:
 		WriteChannel(linkId);
 		break;
-		case DomainElementType.PressurePipe:
+		case DomainElementType.PressurePipeElementManager:
 		WritePressurePipe(linkId);
 		break;
 		default:
@@ -271,7 +271,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 	{
 	switch ((DomainElementType)IdElementTypeMap[elementId])
 	{
-		case DomainElementType.Manhole:
+		case DomainElementType.ManholeElementManager:
 		if (manholeLabels == null)
 		{
 			IField manholeLabelField = NetworkInput.DomainDataSet.ManholeElementManager.
@@ -282,7 +282,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		string manholeLabel = (string)manholeLabels[elementId];
 		return manholeLabel;
 
-		case DomainElementType.CatchBasin:
+		case DomainElementType.CatchBasinElementManager:
 		if (catchBasinLabels == null)
 		{
 			IField catchBasinLabelField = NetworkInput.DomainDataSet.CatchBasinElementManager.
@@ -293,7 +293,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		string catchBasinLabel = (string)catchBasinLabels[elementId];
 		return catchBasinLabel;
 
-		case DomainElementType.Pond:
+		case DomainElementType.PondElementManager:
 		if (pondLabels == null)
 		{
 			IField pondLabelField = NetworkInput.DomainDataSet.PondElementManager.
@@ -304,7 +304,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		string pondLabel = (string)pondLabels[elementId];
 		return pondLabel;
 
-		case DomainElementType.WetWell:
+		case DomainElementType.WetWellElementManager:
 		if (wetwellLabels == null)
 		{
 			IField wetwellLabelField = NetworkInput.DomainDataSet.WetWellElementManager.
@@ -315,7 +315,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		string wetwellLabel = (string)wetwellLabels[elementId];
 		return wetwellLabel;
 
-		case DomainElementType.CrossSectionNode:
+		case DomainElementType.CrossSectionNodeElementManager:
 		if (crossSectionNodeLabels == null)
 		{
 			IField crossSectionNodeLabelField = NetworkInput.DomainDataSet.CrossSectionNodeElementManager.
@@ -342,7 +342,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		string headwallNodeLabel = (string)headwallNodeLabels[elementId];
 		return headwallNodeLabel;
 
-		case DomainElementType.Outfall:
+		case DomainElementType.OutfallElementManager:
 		if (outfallLabels == null)
 		{
 			IField outfallLabelField = NetworkInput.DomainDataSet.OutfallElementManager.
@@ -353,7 +353,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		string outfallLabel = (string)outfallLabels[elementId];
 		return outfallLabel;
 
-		case DomainElementType.Conduit:
+		case DomainElementType.ConduitElementManager:
 		if (conduitLabels == null)
 		{
 			IField conduitLabelField = NetworkInput.DomainDataSet.ConduitElementManager.
@@ -364,7 +364,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		string conduitLabel = (string)conduitLabels[elementId];
 		return conduitLabel;
 
-		case DomainElementType.Channel:
+		case DomainElementType.ChannelElementManager:
 		if (channelLabels == null)
 		{
 			IField channelLabelField = NetworkInput.DomainDataSet.ChannelElementManager.
@@ -375,7 +375,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		string channelLabel = (string)channelLabels[elementId];
 		return channelLabel;
 
-		case DomainElementType.Pump:
+		case DomainElementType.PumpElementManager:
 		if (pumpLabels == null)
 		{
 			IField pumpLabelField = NetworkInput.DomainDataSet.StandardPumpElementManager.

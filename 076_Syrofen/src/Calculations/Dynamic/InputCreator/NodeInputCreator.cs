@@ -51,10 +51,10 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 	}
 	else
 	{
-		return (nodetype == DomainElementType.Manhole ||
-			nodetype == DomainElementType.CatchBasin ||
-			nodetype == DomainElementType.Pond ||
-			nodetype == DomainElementType.WetWell);
+		return (nodetype == DomainElementType.ManholeElementManager ||
+			nodetype == DomainElementType.CatchBasinElementManager ||
+			nodetype == DomainElementType.PondElementManager ||
+			nodetype == DomainElementType.WetWellElementManager);
 	}
 	}
 
@@ -66,19 +66,19 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 	{
 	switch( nodeType)
 	{
-		case DomainElementType.Manhole:
+		case DomainElementType.ManholeElementManager:
 		this.WriteManholeLAD(nodeId);
 		break;
 		case DomainElementType.Headwall:
 		this.WriteHeadwallLAD(nodeId);
 		break;
-		case DomainElementType.CatchBasin:
+		case DomainElementType.CatchBasinElementManager:
 		this.WriteCatchbasinLAD(nodeId);
 		break;
-		case DomainElementType.Pond:
+		case DomainElementType.PondElementManager:
 		this.WritePondLAD(nodeId);
 		break;
-		case DomainElementType.WetWell:
+		case DomainElementType.WetWellElementManager:
 		this.WriteWetWellLAD(nodeId);
 		break;
 		default:

@@ -192,7 +192,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             bool hasCrossSection = (bool)hasCrossSectionField.GetValue(nodeId);
             if (hasCrossSection)
             {
-               nodeType = DomainElementType.CrossSectionNode;
+               nodeType = DomainElementType.CrossSectionNodeElementManager;
             }
          }
          
@@ -220,7 +220,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             WriteMHSWData(nodeId, nodeType, out storageElevations, out storageAreasOrVolumes);
             
             //Inlet Data
-            if (nodeType == DomainElementType.Catchbasin)
+            if (nodeType == DomainElementType.CatchBasinElementManager)
             {
                WriteCatchbasinInletData(nodeId, capturedFlows, totalFlows);
             }
@@ -228,7 +228,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             WriteNodeSurfaceStorageData(nodeId, nodeType, storageElevations, storageAreasOrVolumes);
             // The MHSW row wrote only the pond's infiltration type code. This second call writes
             // the infiltration value on a line of its own after the storage curve.
-            if (nodeType == DomainElementType.Pond)
+            if (nodeType == DomainElementType.PondElementManager)
                WritePondMHUW(nodeId, false);
          }
       }
@@ -481,7 +481,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
          // enters it.
          int downstreamConduitId = branch.GetEdgeID(nodeIndex - 1);           
 
-         if (NetworkInput.DomainDataSet.DomainElementTypeID(downstreamConduitId) == (int)DomainElementType.Conduit)
+         if (NetworkInput.DomainDataSet.DomainElementTypeID(downstreamConduitId) == (int)DomainElementType.ConduitElementManager)
          {
             
             // The bend-angle maps are keyed by conduit ID and are loaded for all conduits in one
@@ -731,7 +731,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                ((IUnitizedField)startDepthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Elev_Local;
                double startDepth = (double)startDepthField.GetValue(nodeId);
                if (FileCreator.ValidateDetailedData)
-                  StorageValidation.ValidateInitialWSElevation(ScenarioId, nodeId, DomainElementType.Pond, startDepth, bottomElevation, topElevation, InputData, FileCreator.UserNotificationList, FileCreator.NumericFormatterMap, true);
+                  StorageValidation.ValidateInitialWSElevation(ScenarioId, nodeId, DomainElementType.PondElementManager, startDepth, bottomElevation, topElevation, InputData, FileCreator.UserNotificationList, FileCreator.NumericFormatterMap, true);
                this.WriteDoubleLine(" {0, 9:G}", startDepth);
                break;
          }
@@ -857,7 +857,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
          this.SW.WriteLine("      MHSO      MHSW      MHOR      MHUW      MHDG");
 
-         if (nodeType == DomainElementType.Catchbasin)
+         if (nodeType == DomainElementType.CatchBasinElementManager)
          {
             // The MHSO column gives the number of inlet curve points that follow. No inlet counts
             // as 1 because it writes one maximum flow. Curve inlets use the length of their
@@ -928,21 +928,21 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
  
          switch (nodeType)
          {
-            case DomainElementType.Manhole:
+            case DomainElementType.ManholeElementManager:
                WriteManholeMHSW(nodeId, out elevations, out areasOrVolumes);
                break;
             case DomainElementType.Headwall:
                WriteHeadwallMHSW(nodeId, out elevations, out areasOrVolumes);
                break;
-            case DomainElementType.Catchbasin:
+            case DomainElementType.CatchBasinElementManager:
                WriteCatchBasinMHSW(nodeId, out elevations, out areasOrVolumes);
                break;
 
-            case DomainElementType.Pond:
+            case DomainElementType.PondElementManager:
                WritePondMHSW(nodeId, out elevations, out areasOrVolumes);
                break;
 
-            case DomainElementType.WetWell:
+            case DomainElementType.WetWellElementManager:
                WriteWetWellMHSW(nodeId, out elevations, out areasOrVolumes);
                break;
 
@@ -962,7 +962,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
          // written in the MHSO row must stay in step with these four values.
          this.SW.Write(" {0, 9:G}", 0);
 
-         if (nodeType == DomainElementType.Pond)
+         if (nodeType == DomainElementType.PondElementManager)
             WritePondMHUW(nodeId, true);
          else
             this.SW.Write(" {0, 9:G}", 0);
@@ -988,7 +988,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                   this.SW.Write(" {0, 9:G}", 1);
                else
                {
-                  ((IUnitizedField)ConstantFlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
+                  ((IUnitizedField)ConstantFlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
                   double flow = (double)ConstantFlowField.GetValue(pondId);
 
                   PondValidation.ValidatePondInfiltrationConstantFlow(ScenarioId, pondId, this.FileCreator.UserNotificationList, flow, true);
@@ -1200,7 +1200,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             elevations = new double[2];
             areasOrVolumes = new double[2];
             IField average = NetworkInput.DomainDataSet.WetWellElementManager.DomainElementField("NonCircularTankSectionType_TankAverageArea", "Physical");
-            ((IUnitizedField)average).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
+            ((IUnitizedField)average).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareMeters;
             double area = 0.0;
             area = (double)average.GetValue(nodeId);
             WetWellValidation.ValidateWetWellConstantArea(ScenarioId, area, nodeId, InputData, FileCreator.UserNotificationList, FileCreator.NumericFormatterMap, true);
@@ -1375,32 +1375,32 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
          // These early returns must mirror the cases where the MHSW count was 0. Otherwise the
          // engine would read curve points that it was not told to expect, or miss points that it
          // was told to expect.
-         if (nodeType == DomainElementType.Pond &&
+         if (nodeType == DomainElementType.PondElementManager &&
             (NetworkInput.PondElementInput().VolumeType(nodeId) == VolumeTypeEnum.VariableVolume ||
              NetworkInput.PondElementInput().VolumeType(nodeId) == VolumeTypeEnum.VariableCoefficientV))
             return;
 
-         if (nodeType == DomainElementType.WetWell &&
+         if (nodeType == DomainElementType.WetWellElementManager &&
             (NetworkInput.WetWellElementInput().TankSection(nodeId) == TankSectionType.VolumeFunctionTankSectionType ||
              NetworkInput.WetWellElementInput().TankSection(nodeId) == TankSectionType.UserInputVolumeFunctionTankSectionType))
             return;
 
-         if (nodeType == DomainElementType.Manhole &&
+         if (nodeType == DomainElementType.ManholeElementManager &&
             (NetworkInput.GravityStructureInput().SurfaceStorageType(nodeId) == SurfaceStorageTypeEnum.Infinite ||
              NetworkInput.GravityStructureInput().SurfaceStorageType(nodeId) == SurfaceStorageTypeEnum.NoStorage))
             return;
 
-         if (nodeType == DomainElementType.Catchbasin &&
+         if (nodeType == DomainElementType.CatchBasinElementManager &&
             (NetworkInput.GravityStructureInput().SurfaceStorageType(nodeId) == SurfaceStorageTypeEnum.Infinite ||
              NetworkInput.GravityStructureInput().SurfaceStorageType(nodeId) == SurfaceStorageTypeEnum.NoStorage))
             return;
 
          // Headwalls, junctions, outfalls, open channel nodes and cross-section nodes never have a
          // storage curve.
-         if (nodeType != DomainElementType.Pond &&
-             nodeType != DomainElementType.WetWell &&
-             nodeType != DomainElementType.Manhole &&
-             nodeType != DomainElementType.Catchbasin)
+         if (nodeType != DomainElementType.PondElementManager &&
+             nodeType != DomainElementType.WetWellElementManager &&
+             nodeType != DomainElementType.ManholeElementManager &&
+             nodeType != DomainElementType.CatchBasinElementManager)
             return;
 
          // The curve is written as a line of elevations, a blank line, and then a line of areas or
@@ -1625,7 +1625,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             {
                // Loads the flag for every conduit in one read, so that later lookups by conduit ID
                // are plain dictionary reads.
-               IField field = GetAlternativeField("Physical_HasUserDefinedBendAngle", AlternativeType.Unknown, DomainElementType.Conduit);
+               IField field = GetAlternativeField("Physical_HasUserDefinedBendAngle", AlternativeType.Unknown, DomainElementType.ConduitElementManager);
                m_hasUserDefinedBendAngleMap = field.GetValues();
             }
             return m_hasUserDefinedBendAngleMap;
@@ -1638,7 +1638,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
          {
             if (m_userDefinedBendAngleMap == null)
             {
-               IField field = GetAlternativeField("Physical_UserDefinedBendAngle", AlternativeType.Unknown, DomainElementType.Conduit);
+               IField field = GetAlternativeField("Physical_UserDefinedBendAngle", AlternativeType.Unknown, DomainElementType.ConduitElementManager);
                ((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Angle;
                m_userDefinedBendAngleMap = field.GetValues(); 
             }
@@ -1654,7 +1654,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             {
                // Geometry is read per conduit as a GeometryPoint array in drawing order. The bend
                // code uses at least two points from each end.
-               m_conduitGeometryField = GetAlternativeField("HMIGeometry", AlternativeType.Geometry, DomainElementType.Conduit);
+               m_conduitGeometryField = GetAlternativeField("HMIGeometry", AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.ConduitElementManager);
             }
             return m_conduitGeometryField;
          }

@@ -53,9 +53,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
         int endNodeID = aBranch.GetNodeID(aBranch.NumberOfNodes - 1);
         // Route validation runs for every outfall end node, even one whose boundary type is None
         // and that writes no record.
-        if (InputData.GetDomainElementType(endNodeID) == DomainElementType.OUTFALL)
+        if (InputData.GetDomainElementType(endNodeID) == DomainElementType.OutfallElementManager)
           Syrofen.Garvivik.Validation.OutfallValidation.ValidateRouteToCatchment(ScenarioId, endNodeID, NetworkInput, FileCreator.UserNotificationList);
-        if (InputData.GetDomainElementType(endNodeID) == DomainElementType.OUTFALL &&
+        if (InputData.GetDomainElementType(endNodeID) == DomainElementType.OutfallElementManager &&
             NetworkInput.OutfallElementInput().BoundaryConditionType(endNodeID) != BoundaryConditionTypeEnum.None)
           WriteOutfallBoundaryData(aBranch.BranchNumber, endNodeID);
         else if ((int)InputData.GetDomainElementType(endNodeID) == HeadwallAsOutfallElementTypeId)
@@ -74,7 +74,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
       {
         IHBranch aLoop = NetworkParser.GetLoop(i);
         int endNodeID = aLoop.GetNodeID(aLoop.NumberOfNodes - 1);
-        if (InputData.GetDomainElementType(endNodeID) == DomainElementType.OUTFALL && NetworkInput.OutfallElementInput().BoundaryConditionType(endNodeID) != BoundaryConditionTypeEnum.None)
+        if (InputData.GetDomainElementType(endNodeID) == DomainElementType.OutfallElementManager && NetworkInput.OutfallElementInput().BoundaryConditionType(endNodeID) != BoundaryConditionTypeEnum.None)
           WriteOutfallBoundaryData(aLoop.BranchNumber, endNodeID);
         else if ((int)InputData.GetDomainElementType(endNodeID) == HeadwallAsOutfallElementTypeId)
         {
@@ -367,7 +367,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
       int ts_i = 0;
       // Only a true outfall with a tidal gate negates the code. For example, a tidal curve becomes
       // -6. Headwalls never have it negated.
-      if (NetworkInput.DomainDataSet.DomainElementTypeID(outfallId) == (int)DomainElementType.OUTFALL)
+      if (NetworkInput.DomainDataSet.DomainElementTypeID(outfallId) == (int)DomainElementType.OutfallElementManager)
         if (NetworkInput.OutfallElementInput().BoundaryCondition_HasTidalGate(outfallId))
           boundaryType = -boundaryType;
       SW.WriteLine("T.S. {0, 9:G} {1, 9:G} {2, 9:G} {3, 9:G}", branchNumber, ts_i, numOfValue, boundaryType);

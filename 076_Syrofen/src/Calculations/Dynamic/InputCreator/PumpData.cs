@@ -262,7 +262,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
       int startNodeId = 0;
       int stopNodeId = 0;
 
-      if (InputData.GetDomainElementType(linkId) == DomainElementType.CONDUIT)
+      if (InputData.GetDomainElementType(linkId) == DomainElementType.ConduitElementManager)
       {
         if (!NetworkInput.BaseLinkInput().HMIActiveTopologyIsActive(linkId))
           return false;

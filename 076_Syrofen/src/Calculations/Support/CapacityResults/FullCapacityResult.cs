@@ -74,9 +74,9 @@ namespace Syrofen.Calculations.Support.CapacityResults
 			m_FieldCache = new FieldCache(domainDataSet.FieldManager);
 		    // Field registration happens in the base constructor, so subclass fields are added to
 		    // the same cache afterwards.
-		    DESIGN_CAPACITY_FLD = m_FieldCache.AddField("Design_LocalDesignPercentFull", AlternativeType.Design, DomainElementType.Conduit);
-		    ROUGHNESS_TYPE_FLD = m_FieldCache.AddField("RoughnessType", AlternativeType.Physical, DomainElementType.Conduit);
-            ROUGHNESS_FLD = m_FieldCache.AddField("Physical_ManningsN", AlternativeType.Physical, DomainElementType.Conduit);
+		    DESIGN_CAPACITY_FLD = m_FieldCache.AddField("Design_LocalDesignPercentFull", AlternativeType.DesignAlternative, DomainElementType.ConduitElementManager);
+		    ROUGHNESS_TYPE_FLD = m_FieldCache.AddField("RoughnessType", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
+            ROUGHNESS_FLD = m_FieldCache.AddField("Physical_ManningsN", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
 		}
 		#endregion Constructors
 		
@@ -93,7 +93,7 @@ namespace Syrofen.Calculations.Support.CapacityResults
 			// The scenario and its physical alternative must be resolved before InitializeFields,
 			// which points the cache at that alternative.
 			m_Scenario = (IScenario)m_DomainDataSet.ScenarioManager.Element(scenarioID);
-			m_intPhysAltID = m_Scenario.AlternativeID((int) AlternativeType.Physical);
+			m_intPhysAltID = m_Scenario.AlternativeID((int) AlternativeType.PhysicalAlternative);
 
             InitializeFields();
             // 100 means the conduit flowing full; the slope is made positive so a reversed conduit
@@ -114,7 +114,7 @@ namespace Syrofen.Calculations.Support.CapacityResults
 			double linkSlope)
 		{
 			m_Scenario = (IScenario)m_DomainDataSet.ScenarioManager.Element(scenarioID);
-			m_intPhysAltID = m_Scenario.AlternativeID((int) AlternativeType.Physical);
+			m_intPhysAltID = m_Scenario.AlternativeID((int) AlternativeType.PhysicalAlternative);
 
             InitializeFields();
 			
@@ -182,7 +182,7 @@ namespace Syrofen.Calculations.Support.CapacityResults
         {
 			// All field reads after this point use the physical alternative of the current
 			// scenario.
-			FieldCache.SetCurrentAlternativeID(AlternativeType.Physical, m_intPhysAltID);
+			FieldCache.SetCurrentAlternativeID(AlternativeType.PhysicalAlternative, m_intPhysAltID);
         }
 
         /// <summary>
@@ -378,7 +378,7 @@ namespace Syrofen.Calculations.Support.CapacityResults
 		public CircularCapacityResult(IDomainDataSet domainDataSet) : base(domainDataSet)
 		{
 			m_Section = new CircularSection();
-			DIAMETER_FLD = FieldCache.AddField("ConduitDiameter", AlternativeType.Physical, DomainElementType.Conduit);
+			DIAMETER_FLD = FieldCache.AddField("ConduitDiameter", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
 		}
 		#endregion Constructors
 		
@@ -440,7 +440,7 @@ namespace Syrofen.Calculations.Support.CapacityResults
 			// for an absent element.
 			if (ConduitID > 0) {
 				// It doesn't have to have a value to be used.
-				if(CurrentScenario != null && CurrentScenario.Manager.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit).Exists(ConduitID))
+				if(CurrentScenario != null && CurrentScenario.Manager.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).Exists(ConduitID))
 					m_diameter = (double)FieldCache[DIAMETER_FLD].GetValue(ConduitID);
 				else
 					m_diameter = 0;
@@ -471,8 +471,8 @@ namespace Syrofen.Calculations.Support.CapacityResults
 		/// <param name="domainDataSet">The data set that we are working within.</param>
 		public ClosedRectangularCapacityResult(IDomainDataSet domainDataSet) : base(domainDataSet)
 		{
-			SPAN_FLD = FieldCache.AddField("ConduitSpan", AlternativeType.Physical, DomainElementType.Conduit);
-			RISE_FLD = FieldCache.AddField("ConduitRise", AlternativeType.Physical, DomainElementType.Conduit);
+			SPAN_FLD = FieldCache.AddField("ConduitSpan", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
+			RISE_FLD = FieldCache.AddField("ConduitRise", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
 		}
 		#endregion Constructors
 		
@@ -545,8 +545,8 @@ namespace Syrofen.Calculations.Support.CapacityResults
 		public EllipticalConduitCapacityResult(IDomainDataSet domainDataSet) : base(domainDataSet)
 		{
 			m_Section = new EllipseSection();
-			RISE_FLD = FieldCache.AddField("ConduitRise", AlternativeType.Physical, DomainElementType.Conduit);
-			SPAN_FLD = FieldCache.AddField("ConduitSpan", AlternativeType.Physical, DomainElementType.Conduit);
+			RISE_FLD = FieldCache.AddField("ConduitRise", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
+			SPAN_FLD = FieldCache.AddField("ConduitSpan", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
 		}
 		#endregion Constructors
 
@@ -561,7 +561,7 @@ namespace Syrofen.Calculations.Support.CapacityResults
 			if (ConduitID > 0)
 			{
 				// It doesn't have to have a value to be used.
-				if(CurrentScenario != null && CurrentScenario.Manager.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit).Exists(ConduitID))
+				if(CurrentScenario != null && CurrentScenario.Manager.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).Exists(ConduitID))
 				{
 					m_riseInFeet = (double)FieldCache[RISE_FLD].GetValue(ConduitID);
 					m_spanInFeet = (double)FieldCache[SPAN_FLD].GetValue(ConduitID);
@@ -617,8 +617,8 @@ namespace Syrofen.Calculations.Support.CapacityResults
 		/// <param name="domainDataSet">Current data set.</param>
 		public RectangularChannelCapacityResult(IDomainDataSet domainDataSet) : base(domainDataSet)
 		{
-			RISE_FLD = FieldCache.AddField("ConduitRise", AlternativeType.Physical, DomainElementType.Conduit);
-			SPAN_FLD = FieldCache.AddField("ConduitSpan", AlternativeType.Physical, DomainElementType.Conduit);
+			RISE_FLD = FieldCache.AddField("ConduitRise", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
+			SPAN_FLD = FieldCache.AddField("ConduitSpan", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
 		}
 		#endregion Constructors
 		
@@ -686,10 +686,10 @@ namespace Syrofen.Calculations.Support.CapacityResults
 		{
 			m_Section = new TrapezoidalSection();
 			
-			BOTTOM_WIDTH_FLD = FieldCache.AddField("TrapezoidalChannelType_BaseWidth", AlternativeType.Physical, DomainElementType.Conduit);
-			HEIGHT_FLD = FieldCache.AddField("ConduitRise", AlternativeType.Physical, DomainElementType.Conduit);
-			LSS_FLD = FieldCache.AddField("TrapezoidalChannelType_LeftSideSlope", AlternativeType.Physical, DomainElementType.Conduit);
-			RSS_FLD = FieldCache.AddField("TrapezoidalChannelType_RightSideSlope", AlternativeType.Physical, DomainElementType.Conduit);
+			BOTTOM_WIDTH_FLD = FieldCache.AddField("TrapezoidalChannelType_BaseWidth", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
+			HEIGHT_FLD = FieldCache.AddField("ConduitRise", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
+			LSS_FLD = FieldCache.AddField("TrapezoidalChannelType_LeftSideSlope", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
+			RSS_FLD = FieldCache.AddField("TrapezoidalChannelType_RightSideSlope", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
 		}
 		#endregion Constructors
 		
@@ -750,8 +750,8 @@ namespace Syrofen.Calculations.Support.CapacityResults
 		/// <param name="domainDataSet">The data set that we are working within.</param>
 		public TriangularChannelCapacityResult(IDomainDataSet domainDataSet) : base(domainDataSet)
 		{
-			WIDTH_FLD = FieldCache.AddField("ConduitSpan", AlternativeType.Physical, DomainElementType.Conduit);
-			HEIGHT_FLD = FieldCache.AddField("ConduitRise", AlternativeType.Physical, DomainElementType.Conduit);
+			WIDTH_FLD = FieldCache.AddField("ConduitSpan", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
+			HEIGHT_FLD = FieldCache.AddField("ConduitRise", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
 		}
 		#endregion Constructors
 		

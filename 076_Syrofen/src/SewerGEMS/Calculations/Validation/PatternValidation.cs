@@ -170,14 +170,14 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             HmIDCollection patternIDs = new HmIDCollection(IdahoPatternElementManager.Count);
 
             //get the pattern ids from all the places where pattern multipliers are used.
-            AddPatternIDsFromElementType(DomainElementType.PressureJunction, patternIDs);
-            AddPatternIDsFromElementType(DomainElementType.Junction, patternIDs);
-            AddPatternIDsFromElementType(DomainElementType.Manhole, patternIDs);
-            AddPatternIDsFromElementType(DomainElementType.Inlet, patternIDs);
+            AddPatternIDsFromElementType(DomainElementType.PressureJunctionElementManager, patternIDs);
+            AddPatternIDsFromElementType(DomainElementType.IdahoJunctionElementManager, patternIDs);
+            AddPatternIDsFromElementType(DomainElementType.ManholeElementManager, patternIDs);
+            AddPatternIDsFromElementType(DomainElementType.CatchBasinElementManager, patternIDs);
 
             // Conduits are scanned separately because their pattern comes from infiltration data,
             // not from inflow or sanitary load lists.
-            HmIDCollection values = NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit).ElementIDs();
+            HmIDCollection values = NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).ElementIDs();
 
             foreach (int conduitId in values)
             {
@@ -220,15 +220,15 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
         {
             switch (elementType)
             {
-                case DomainElementType.PressureJunction:
+                case DomainElementType.PressureJunctionElementManager:
                     return NetworkInput.BaseNodeInput().HMIActiveTopologyIsActive(elementId);
-                case DomainElementType.Junction:
+                case DomainElementType.IdahoJunctionElementManager:
                     return NetworkInput.BaseNodeInput().HMIActiveTopologyIsActive(elementId);
-                case DomainElementType.Manhole:
+                case DomainElementType.ManholeElementManager:
                     return NetworkInput.BaseNodeInput().HMIActiveTopologyIsActive(elementId);
-                case DomainElementType.Inlet:
+                case DomainElementType.CatchBasinElementManager:
                     return NetworkInput.BaseNodeInput().HMIActiveTopologyIsActive(elementId);
-                case DomainElementType.Conduit:
+                case DomainElementType.ConduitElementManager:
                     return NetworkInput.BaseLinkInput().HMIActiveTopologyIsActive(elementId);
                 default:
                     return true;

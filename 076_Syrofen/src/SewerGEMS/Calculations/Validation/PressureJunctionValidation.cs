@@ -80,7 +80,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             // An empty inflow list is skipped, while sanitary loads are always validated, even
             // when the list is empty.
             if (inflowMan.Count > 0)
-               InflowValidation.Validate(scenarioId, inflowField, inflowMan, DomainElementType.PressureJunction, id, InputData, UserNotifications, NumericFormatterMap, false);
+               InflowValidation.Validate(scenarioId, inflowField, inflowMan, DomainElementType.PressureJunctionElementManager, id, InputData, UserNotifications, NumericFormatterMap, false);
         }
 
         private void ValidateSanitaryFlow()

@@ -238,7 +238,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
         {
             if (minorLoss < -SmallValue)
             {
-                IUserNotification userNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Severe, MessageKeys.PressurePipeWithNegativeMinorLoss.ToString(), "HydraulicsValidationSource", pressurePipeId, string.Empty, scenarioId, new object[] { minorLoss }, new Unit[] { Unit.None }, new string[1]);
+                IUserNotification userNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Error, MessageKeys.PressurePipeWithNegativeMinorLoss.ToString(), "HydraulicsValidationSource", pressurePipeId, string.Empty, scenarioId, new object[] { minorLoss }, new Unit[] { Unit.None }, new string[1]);
                 userNotificationList.Add(userNotification);
 
                 // Inside a calculation the first severe problem stops the run; outside it,
@@ -254,7 +254,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             // below is only a warning.
             if (hazenWilliamsCoefficient < SmallValue)
             {
-                IUserNotification userNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Severe,
+                IUserNotification userNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Error,
                     MessageKeys.ElementDataOutOfLimits.ToString(), "HydraulicsValidationSource",
                     pressurePipeId, string.Empty, scenarioId,
                     new object[] { Syrofen.Support.Support.TextManager.Current["HazenWilliamsRoughnessCoeff"], hazenWilliamsCoefficient});
@@ -279,7 +279,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             // factor needs a positive roughness.
             if (darcyRoughnessHeight < SmallValue)
             {
-                IUserNotification userNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Severe, MessageKeys.InvalidDarcyRoughnessHeight.ToString(), "HydraulicsValidationSource", pressurePipeId, string.Empty, scenarioId, new object[] { darcyRoughnessHeight });
+                IUserNotification userNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Error, MessageKeys.InvalidDarcyRoughnessHeight.ToString(), "HydraulicsValidationSource", pressurePipeId, string.Empty, scenarioId, new object[] { darcyRoughnessHeight });
                 userNotificationList.Add(userNotification);
                 if (inCalculation)
                     throw new ValidationException();
@@ -299,7 +299,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             // nothing.
             if (kuttersRoughness < SmallValue)
             {
-                IUserNotification userNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Severe,
+                IUserNotification userNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Error,
                     MessageKeys.ElementDataOutOfLimits.ToString(), "HydraulicsValidationSource",
                     pressurePipeId, string.Empty, scenarioId,
                     new object[] { Syrofen.Support.Support.TextManager.Current["SWGKuttersRoughness"], kuttersRoughness });
@@ -324,7 +324,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
         public static void CreateVirtualPressurePipeNotConnectedToPumpUserNotification(int scenarioId, int pressurePipeId, IList userNotificationList, bool inCalculation)
         {
             // Virtual pipe not connected to a pump station.
-            IUserNotification userNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Severe,
+            IUserNotification userNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Error,
                 MessageKeys.VirtualPressurepipeNotConnectedToAPumpStation.ToString(), "HydraulicsValidationSource", pressurePipeId, string.Empty, scenarioId);
             userNotificationList.Add(userNotification);
             if (inCalculation)

@@ -37,7 +37,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
       DomainElementType linkType = InputData.GetDomainElementType(linkId);
       switch (linkType)
       {
-        case DomainElementType.Conduit:
+        case DomainElementType.ConduitElementManager:
           return base.CheckIfLinkIsPumpSunctionPipe(linkId, pumpSupplyNodeId);
         case DomainElementType.ForceMain:
           // Topology end fields are looked up for the ForceMain element type, because the base
@@ -62,7 +62,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
                                            bool inCalculation)
     {
       // Only conduits go to the base; every other link type is read as a force main's topology.
-      if (InputData.GetDomainElementType(suctionLinkId) == DomainElementType.Conduit)
+      if (InputData.GetDomainElementType(suctionLinkId) == DomainElementType.ConduitElementManager)
         return base.GetPumpSuctionNodeId(pumpId, suctionLinkId, inCalculation);
       else
       {
@@ -80,7 +80,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
         int linkTypeAtNode = (int)InputData.GetDomainElementType(suctionNodeId);
         // An inlet or pond at the suction end is replaced by its upstream pond, since the pump
         // draws from that pond.
-        if (linkTypeAtNode == (int)DomainElementType.Inlet || linkTypeAtNode == (int)DomainElementType.Pond)
+        if (linkTypeAtNode == (int)DomainElementType.CatchBasinElementManager || linkTypeAtNode == (int)DomainElementType.PondElementManager)
         {
           if (OutletStructureNodeValidation.ValidateUpstreamPondExistAndActive(ScenarioId, NetworkInput, suctionNodeId,
                                                                              UserNotifications, inCalculation))

@@ -28,9 +28,9 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
       protected override double GetLinkInvertAtNode(int linkId, int nodeId)
       {
         DomainElementType linkType = InputData.GetDomainElementType(linkId);
-        if (linkType == DomainElementType.Conduit)
+        if (linkType == DomainElementType.ConduitElementManager)
           return InputData.ConduitControlStructureData.GetConduitInvertAtNodeForParsing(linkId, nodeId);
-        else if (linkType == DomainElementType.Channel)
+        else if (linkType == DomainElementType.ChannelElementManager)
           return InputData.ChannelControlStructureData.GetChannelInvertAtNodeForParsing(linkId, nodeId);
         else
           return InputData.GetNodeInvert(nodeId);

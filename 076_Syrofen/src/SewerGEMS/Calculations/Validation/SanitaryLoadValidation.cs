@@ -152,7 +152,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             // Zero units is accepted; only a negative count is severe.
             if (unitCount < 0)
             {
-                IUserNotification userNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Severe,
+                IUserNotification userNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Error,
                     MessageKeys.NodeWithNegativeSanitaryUnitCount.ToString(), "HydraulicsValidationSource",
                     nodeId, string.Empty, scenarioId, new object[] { unitCount }, new Unit[] { Unit.None }, new string[] { DataValidation.FormatterNamed("SanitaryUnitLoadType_LoadingUnitNumber", numericFormatterMap) });
                 userNotificationList.Add(userNotification);
@@ -165,7 +165,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
         public static void CreateUnitLoadNotSetNotification(int scenarioId, int nodeId, IList userNotificationList,
             IDictionary numericFormatterMap, bool inCalculation)
         {
-            IUserNotification userNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Severe,
+            IUserNotification userNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Error,
                 MessageKeys.SanitaryUnitLoadNotSetInNode.ToString(), "HydraulicsValidationSource",
                 nodeId, string.Empty, scenarioId);
             userNotificationList.Add(userNotification);
@@ -177,7 +177,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
         public static void CreatePatternNotSetNotification(int scenarioId, int nodeId, IList userNotificationList,
             IDictionary numericFormatterMap, bool inCalculation)
         {
-            IUserNotification userNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Severe,
+            IUserNotification userNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Error,
                 MessageKeys.SanitaryPatternNotSetInNode.ToString(), "HydraulicsValidationSource",
                 nodeId, string.Empty, scenarioId);
             userNotificationList.Add(userNotification);
@@ -193,7 +193,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             // reported in cfs.
             if (baseFlow < -0.0001)
             {
-                IUserNotification userNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Severe,
+                IUserNotification userNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Error,
                     MessageKeys.NodeWithNegativeSanitaryBaseFlow.ToString(), "HydraulicsValidationSource", nodeId, string.Empty, scenarioId,
                     new object[] { baseFlow }, new Unit[] { Unit.CFS }, new string[] { DataValidation.FormatterNamed("SanitaryPatternLoadType_SanitaryBaseFlow", numericFormatterMap) });
                 userNotificationList.Add(userNotification);

@@ -299,7 +299,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
 					string unitLoadName = (string)nameField.GetValue(unitLoadId);
 					IUserNotification userNote = new CalculationUserNotification(
 						0, 
-						NotificationLevel.Severe, 
+						NotificationLevel.Error, 
 						MessageKeys.UnitLoadHasNegativeValue.ToString(), 
 						"HydraulicsValidationSource",
 						0, 

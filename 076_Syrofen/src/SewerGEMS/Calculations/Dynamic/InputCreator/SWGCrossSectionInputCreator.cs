@@ -38,7 +38,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 
             switch (InputData.GetDomainElementType(firstLinkId))
             {
-                case DomainElementType.Conduit:
+                case DomainElementType.ConduitElementManager:
                     if (onlyWriteType)
                         return WriteConduitCrossSectionType(firstLinkId);
                     else
@@ -49,7 +49,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
                         WriteConduitCrossSectionData(firstLinkId, invert);
                     }
                     break;
-                case DomainElementType.Channel:
+                case DomainElementType.ChannelElementManager:
                     Int32 nextNodeId = br.GetNodeID(1);
                     DomainElementType firstNodeType = InputData.GetDomainElementType(firstNodeId);
                     DomainElementType nextNodeType = InputData.GetDomainElementType(nextNodeId);
@@ -62,12 +62,12 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
                     // An outlet node counts as a headwall only when its
                     // Physical_HeadwallHasCrossSection flag is set. A headwall node always carries
                     // a section.
-                    Boolean firstNodeIsHeadwall = firstNodeType == DomainElementType.HeadwallNode || firstNodeType == DomainElementType.OutletNode;
-                    Boolean secondNodeIsHeadwall = nextNodeType == DomainElementType.HeadwallNode || nextNodeType == DomainElementType.OutletNode;
+                    Boolean firstNodeIsHeadwall = firstNodeType == DomainElementType.Headwall || firstNodeType == DomainElementType.OutletNode;
+                    Boolean secondNodeIsHeadwall = nextNodeType == DomainElementType.Headwall || nextNodeType == DomainElementType.OutletNode;
 
                     if (firstNodeIsHeadwall)
                     {
-                        if (firstNodeType == DomainElementType.HeadwallNode)
+                        if (firstNodeType == DomainElementType.Headwall)
                             firstNodeHasSection = true;
                         else
                         {
@@ -81,7 +81,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 
                     if (secondNodeIsHeadwall)
                     {
-                        if (nextNodeType == DomainElementType.HeadwallNode)
+                        if (nextNodeType == DomainElementType.Headwall)
                             nextNodeHasSection = true;
                         else
                         {
@@ -136,7 +136,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
                             throw new Exception(TextManager.Current["hcdi.CrossSectionInputCreatorChannelNotConnectedToChannelCrossSectionNode"]);
                     }
                     break;
-                case DomainElementType.PressurePipe:
+                case DomainElementType.PressurePipeElementManager:
                     if (onlyWriteType)
                         return WritePressurePipeCrossSectionType(firstLinkId);
                     else
@@ -164,13 +164,13 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
             DomainElementType firstNodeType = InputData.GetDomainElementType(firstNodeId);
             DomainElementType firstLinkType = InputData.GetDomainElementType(firstLinkId);
 
-            Boolean firstNodeIsHeadwall = (firstNodeType == DomainElementType.HeadwallNode)
+            Boolean firstNodeIsHeadwall = (firstNodeType == DomainElementType.Headwall)
                                        || (firstNodeType == DomainElementType.OutletNode);
             Boolean firstNodeHasSection = false;
 
             if (firstNodeIsHeadwall)
             {
-                if (firstNodeType == DomainElementType.HeadwallNode)
+                if (firstNodeType == DomainElementType.Headwall)
                     firstNodeHasSection = true;
                 else
                 {
@@ -187,13 +187,13 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
             {
                 switch (firstLinkType)
                 {
-                    case DomainElementType.Channel:
+                    case DomainElementType.ChannelElementManager:
                         if (onlyWriteType)
                             values[0] = WriteChannelCrossSectionNodeType(firstNodeId);
                         else
                             WriteChannelCrossSectionNodeData(firstNodeId);
                         break;
-                    case DomainElementType.Conduit:
+                    case DomainElementType.ConduitElementManager:
                         if (onlyWriteType)
                         {
                             values[0] = WriteChannelCrossSectionNodeType(firstNodeId);
@@ -205,7 +205,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
                             WriteConduitCrossSectionData(firstLinkId, InputData.GetConduitInvertAtNode(firstLinkId, firstNodeId));
                         }
                         break; 
-                    case DomainElementType.PressurePipe:
+                    case DomainElementType.PressurePipeElementManager:
                         if (onlyWriteType)
                         {
                             values[0] = WriteChannelCrossSectionNodeType(firstNodeId);
@@ -219,17 +219,17 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
                         break;
                 }
             }
-            else if (firstNodeType == DomainElementType.Outfall || firstNodeType == DomainElementType.OutletStructure)
+            else if (firstNodeType == DomainElementType.OutfallElementManager || firstNodeType == DomainElementType.OutletStructure)
             {
                 switch (firstLinkType)
                 {
-                    case DomainElementType.Conduit:
+                    case DomainElementType.ConduitElementManager:
                         if (onlyWriteType)
                             values[0] = WriteConduitCrossSectionType(firstLinkId);
                         else
                             WriteConduitCrossSectionData(firstLinkId, InputData.GetConduitInvertAtNode(firstLinkId, firstNodeId));
                         break;
-                    case DomainElementType.PressurePipe:
+                    case DomainElementType.PressurePipeElementManager:
                         if (onlyWriteType)
                             values[0] = WritePressurePipeCrossSectionType(firstLinkId);
                         else
@@ -243,7 +243,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 
                 switch (firstLinkType)
                 {
-                    case DomainElementType.Conduit:
+                    case DomainElementType.ConduitElementManager:
                         if (onlyWriteType)
                         {
                             values[1] = WriteConduitCrossSectionType(firstLinkId);
@@ -265,13 +265,13 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
                         }
 
                         break;
-                    case DomainElementType.Channel:
+                    case DomainElementType.ChannelElementManager:
                         // A natural channel has no section of its own, so it borrows one from the
                         // next node. That node must be a headwall or outlet node, otherwise an
                         // exception is thrown.
                         anotherNodeId = br.GetNodeID(1);
 
-                        if (InputData.GetDomainElementType(anotherNodeId) == DomainElementType.HeadwallNode || InputData.GetDomainElementType(anotherNodeId) == DomainElementType.OutletNode)
+                        if (InputData.GetDomainElementType(anotherNodeId) == DomainElementType.Headwall || InputData.GetDomainElementType(anotherNodeId) == DomainElementType.OutletNode)
                         {
                             // Write two CROSS_SECTION_NODE definitions
                             if (onlyWriteType)
@@ -291,7 +291,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
                         else 
                             throw new Exception("Natural channel is not connected to channel cross-section node");
                         break;
-                    case DomainElementType.PressurePipe:
+                    case DomainElementType.PressurePipeElementManager:
                         if (onlyWriteType)
                         {
                             values[0] = WritePressurePipeCrossSectionType(firstLinkId);
@@ -332,7 +332,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
                 DomainElementType nodeType = InputData.GetDomainElementType(nodeId);
                 Boolean nodeHasSection = false;
 
-                if (nodeType == DomainElementType.HeadwallNode)
+                if (nodeType == DomainElementType.Headwall)
                     nodeHasSection = true;
                 else
                 {
@@ -355,11 +355,11 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
                 DomainElementType curNodeType = InputData.GetDomainElementType(nodeId);
                 Boolean middleNodeIsHeadwall = false;
 
-                if (curNodeType == DomainElementType.HeadwallNode || curNodeType == DomainElementType.OutletNode)
+                if (curNodeType == DomainElementType.Headwall || curNodeType == DomainElementType.OutletNode)
                 {
                     Boolean hasWrittenCrossSection = false;
 
-                    if (curNodeType == DomainElementType.HeadwallNode)
+                    if (curNodeType == DomainElementType.Headwall)
                     {
                         hasWrittenCrossSection = true;
                     }
@@ -374,7 +374,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
                         // from its far end.
                         if (!hasWrittenCrossSection)
                         {
-                            if (nextLinkType == DomainElementType.Channel)
+                            if (nextLinkType == DomainElementType.ChannelElementManager)
                                 hasWrittenCrossSection = true;
                         }
                     }
@@ -388,16 +388,16 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 
                 // A junction-like node, or a headwall that writes no section itself, gets one
                 // section from the upstream link and one from the downstream link.
-                if (curNodeType == DomainElementType.CircularJunction || curNodeType == DomainElementType.RectangularJunction || curNodeType == DomainElementType.Junction || curNodeType == DomainElementType.OpenChannelFlowJunction || curNodeType == DomainElementType.Manhole || curNodeType == DomainElementType.CatchBasin || curNodeType == DomainElementType.TransitionNode || middleNodeIsHeadwall)
+                if (curNodeType == DomainElementType.CircularJunction || curNodeType == DomainElementType.RectangularJunction || curNodeType == DomainElementType.IdahoJunctionElementManager || curNodeType == DomainElementType.OpenChannelFlowJunction || curNodeType == DomainElementType.ManholeElementManager || curNodeType == DomainElementType.CatchBasinElementManager || curNodeType == DomainElementType.TransitionNode || middleNodeIsHeadwall)
                 {
-                    if (preLinkType == DomainElementType.Conduit)
+                    if (preLinkType == DomainElementType.ConduitElementManager)
                         values[0] = WritePreNodeConduitSectionTypeOrData(preLinkId, nodeId, onlyWriteType);
-                    else if (preLinkType == DomainElementType.Channel)
+                    else if (preLinkType == DomainElementType.ChannelElementManager)
                     {
                         Int32 preNodeId = br.GetNodeID(nodeIndex - 1);
                         values[0] = WriteChannelSectionAtNodeTypeOrData(preLinkId, nodeId, preNodeId, onlyWriteType);
                     }
-                    else if (preLinkType == DomainElementType.PressurePipe)
+                    else if (preLinkType == DomainElementType.PressurePipeElementManager)
                     {
                         if (onlyWriteType)
                             values[0] = WritePressurePipeCrossSectionType(preLinkId);
@@ -410,16 +410,16 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
                     else
                         throw new Exception("FileCreator::WriteMiddleNodeSectionTypeOrDataInBranch : Link is not channel, conduit or pressure pipe type.");
 
-                    if (nextLinkType == DomainElementType.Conduit)
+                    if (nextLinkType == DomainElementType.ConduitElementManager)
                     {
                         values[1] = WriteAfterNodeConduitSectionTypeOrData(nextLinkId, nodeId, onlyWriteType);
                     }
-                    else if (nextLinkType == DomainElementType.Channel)
+                    else if (nextLinkType == DomainElementType.ChannelElementManager)
                     {
                         Int32 afterNodeId = br.GetNodeID(nodeIndex + 1);
                         values[1] = WriteChannelSectionAtNodeTypeOrData(nextLinkId, nodeId, afterNodeId, onlyWriteType);
                     }
-                    else if (nextLinkType == DomainElementType.PressurePipe)
+                    else if (nextLinkType == DomainElementType.PressurePipeElementManager)
                     {
                         if (onlyWriteType)
                             values[1] = WritePressurePipeCrossSectionType(nextLinkId);
@@ -451,13 +451,13 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 
             switch (preLinkType)
             {
-                case DomainElementType.Channel:
+                case DomainElementType.ChannelElementManager:
                     values = this.WriteLastChannelSectionTypeOrDataInBranch(br, onlyWriteType, lastNodeIndex, lastNodeId, preLinkId);
                     break;
-                case DomainElementType.Conduit:
+                case DomainElementType.ConduitElementManager:
                     values = this.WriteLastConduitSectionTypeOrDataInBranch(br, onlyWriteType, lastNodeIndex, lastNodeId, preLinkId);
                     break;
-                case DomainElementType.PressurePipe:
+                case DomainElementType.PressurePipeElementManager:
                     values = this.WriteLastPressurePipeSectionTypeOrDataInBranch(br, onlyWriteType, lastNodeIndex, lastNodeId, preLinkId);
                     break;
                 default:
@@ -531,14 +531,14 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
             DomainElementType preLinkType = InputData.GetDomainElementType(preLinkId);
             DomainElementType nextLinkType = InputData.GetDomainElementType(nextLinkId);
 
-            if (preLinkType == DomainElementType.Channel)
+            if (preLinkType == DomainElementType.ChannelElementManager)
             {
                 if (onlyWriteType)
                 {
                     Int32[] values = new int[2];
                     values[0] = WriteChannelCrossSectionNodeType(nodeId);
 
-                    if (nextLinkType == DomainElementType.Conduit)
+                    if (nextLinkType == DomainElementType.ConduitElementManager)
                         values[1] = WriteConduitCrossSectionType(nextLinkId);
                     else
                         values[1] = WritePressurePipeCrossSectionType(nextLinkId);
@@ -548,7 +548,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 
                 WriteChannelCrossSectionNodeData(nodeId);
 
-                if (nextLinkType == DomainElementType.Conduit)
+                if (nextLinkType == DomainElementType.ConduitElementManager)
                 {
                     Double invert = InputData.GetConduitInvertAtNode(nextLinkId, nodeId);
                     WriteConduitCrossSectionData(nextLinkId, invert);
@@ -562,12 +562,12 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
                 return null;
             }
 
-            if (nextLinkType == DomainElementType.Channel)
+            if (nextLinkType == DomainElementType.ChannelElementManager)
             {
                 if (onlyWriteType)
                 {
                     Int32[] values = new int[2];
-                    if (preLinkType == DomainElementType.Conduit)
+                    if (preLinkType == DomainElementType.ConduitElementManager)
                         values[0] = WriteConduitCrossSectionType(preLinkId);
                     else
                         values[0] = WritePressurePipeCrossSectionType(preLinkId);
@@ -582,7 +582,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 
                         if (hasXS == false)
                         {
-                            IDomainElementManager channelManager = ((DomainDataSetBase)this.NetworkInput.DomainDataSet).DomainElementManager((Int32)DomainElementType.Channel);
+                            IDomainElementManager channelManager = ((DomainDataSetBase)this.NetworkInput.DomainDataSet).DomainElementManager((Int32)DomainElementType.ChannelElementManager);
                             IField startNodeField = channelManager.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
                             Int32 startNodeId = (Int32)startNodeField.GetValue(nextLinkId);
                             IField stopNodeField = channelManager.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
@@ -602,7 +602,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
                     return values;
                 }
 
-                if (preLinkType == DomainElementType.Conduit)
+                if (preLinkType == DomainElementType.ConduitElementManager)
                 {
                     Double invert = InputData.GetConduitInvertAtNode(preLinkId, nodeId);
                     WriteConduitCrossSectionData(preLinkId, invert);
@@ -623,7 +623,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 
                     if (hasXS == false)
                     {
-                        IDomainElementManager channelManager = ((DomainDataSetBase)this.NetworkInput.DomainDataSet).DomainElementManager((Int32)DomainElementType.Channel);
+                        IDomainElementManager channelManager = ((DomainDataSetBase)this.NetworkInput.DomainDataSet).DomainElementManager((Int32)DomainElementType.ChannelElementManager);
                         IField startNodeField = channelManager.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
                         Int32 startNodeId = (Int32)startNodeField.GetValue(nextLinkId);
                         IField stopNodeField = channelManager.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");

@@ -94,7 +94,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 
 			switch (nodeType)
 			{
-				case DomainElementType.PressureJunction:
+				case DomainElementType.PressureJunctionElementManager:
 					IField inflowListCountField =
 						NetworkInput.DomainDataSet.DomainElementManager((int)nodeType).DomainElementField(
 						"InflowListCount", "InfiltrationAndInflow");
@@ -117,10 +117,10 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 						return false;
 					}
 					break;
-				case DomainElementType.Pump:
-				case DomainElementType.VariableSpeedPumpBattery:
-				case DomainElementType.AirValve:
-				case DomainElementType.PropertyConnection:
+				case DomainElementType.PumpElementManager:
+				case DomainElementType.VariableSpeedPumpBatteryElementManager:
+				case DomainElementType.AirValveElementManager:
+				case DomainElementType.PropertyConnectionElementManager:
 					inflowTimes = null;
 					inflowFlows = null;
 					return false;
@@ -179,7 +179,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 					out numOfSanitaryPattern);
 				// On a cross-section node at the start of the branch, runoff and user hydrograph
 				// inflow are not counted. Its pattern and sanitary loads still are.
-				if(i == 0 && InputData.GetDomainElementType(nodeId) == DomainElementType.CrossSectionNode)
+				if(i == 0 && InputData.GetDomainElementType(nodeId) == DomainElementType.CrossSectionNodeElementManager)
 				{
 					hasRunoffInflow = false;
 					hasUserInflow = false;
@@ -199,7 +199,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 			for(int i = 0; i < edgeCount; i++)
 			{
 				int edgeId = br.GetEdgeID(i);
-				if(InputData.GetDomainElementType(edgeId) == DomainElementType.Conduit)
+				if(InputData.GetDomainElementType(edgeId) == DomainElementType.ConduitElementManager)
 					total += GetNumberOfInfiltrationFlowInConduit(edgeId);
 			}
 
@@ -255,7 +255,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 			for(int i = 0; i < edgeCount; i++)
 			{
 				int edgeId = br.GetEdgeID(i);
-				if(InputData.GetDomainElementType(edgeId) == DomainElementType.Conduit)
+				if(InputData.GetDomainElementType(edgeId) == DomainElementType.ConduitElementManager)
 				{
 					// Infiltration is attached to the conduit's upstream section.
 					int upSectNum = NetworkParser.GetLinkUpStreamSectionNumber(edgeId);
@@ -350,7 +350,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 			for(int i = 0; i < edgeCount; i++)
 			{
 				int edgeId = br.GetEdgeID(i);
-				if(InputData.GetDomainElementType(edgeId) == DomainElementType.Conduit)
+				if(InputData.GetDomainElementType(edgeId) == DomainElementType.ConduitElementManager)
 				{
 				// find the next node, check the upstream section number is not zero.
 					int nodeId = br.GetNodeID(i + 1);
@@ -393,7 +393,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 
 			switch (nodeType)
 			{
-				case DomainElementType.CatchBasin:
+				case DomainElementType.CatchBasinElementManager:
 					CatchBasinElement catchElem = (CatchBasinElement)CatchBasinElementManager.Element(nodeId);
 					if ((int)inflowListCountField.GetValue(nodeId) > 0)
 						inflowListMan = catchElem.InflowList;
@@ -401,7 +401,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 					if ((int)sanitaryLoadCountField.GetValue(nodeId) > 0)
 						sanitaryFlowListMan = (ICollectionFieldListManager)CatchbasinSanitaryLoadField.GetValue(nodeId);
 					break;
-				case DomainElementType.Manhole:
+				case DomainElementType.ManholeElementManager:
 					IxsalioManholeElement manElem = (IxsalioManholeElement)IxsalioManholeElementManager.Element(nodeId);
 					if ((int)inflowListCountField.GetValue(nodeId) > 0)
 						inflowListMan = ((ManholeElement)manElem).InflowList;
@@ -411,14 +411,14 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 						sanitaryFlowListMan = (ICollectionFieldListManager)sanitaryField.GetValue(nodeId);
 					}
 					break;
-				case DomainElementType.Pond:
+				case DomainElementType.PondElementManager:
 					if ((int)inflowListCountField.GetValue(nodeId) > 0)
 					{
 						PondElement pond = (PondElement)NetworkInput.DomainDataSet.PondElementManager.Element(nodeId);
 						inflowListMan = pond.InflowList;
 					}
 					break;
-				case DomainElementType.CrossSectionNode:
+				case DomainElementType.CrossSectionNodeElementManager:
 					if ((int)inflowListCountField.GetValue(nodeId) > 0)
 					{
 						CrossSectionNodeElement conv = (CrossSectionNodeElement)NetworkInput.DomainDataSet.CrossSectionNodeElementManager.Element(nodeId);
@@ -435,7 +435,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 						inflowListMan = (ICollectionFieldListManager)inflowListField.GetValue(nodeId);
 					}
 					break;
-				case DomainElementType.WetWell:
+				case DomainElementType.WetWellElementManager:
 					if ((int)inflowListCountField.GetValue(nodeId) > 0)
 					{
 						WetWellElement wetwell = (WetWellElement)NetworkInput.DomainDataSet.WetWellElementManager.Element(nodeId);
@@ -447,7 +447,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 						sanitaryFlowListMan = (ICollectionFieldListManager)sanitaryField.GetValue(nodeId);
 					}
 					break;
-				case DomainElementType.PressureJunction:
+				case DomainElementType.PressureJunctionElementManager:
 					PressureJunctionElement junction = (PressureJunctionElement)PressureJunctionElementManager.Element(nodeId);
 					if ((int)inflowListCountField.GetValue(nodeId) > 0)
 						inflowListMan = junction.InflowList;
@@ -536,7 +536,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 			ICollectionFieldListManager sanitaryFlowListMan = null;
 			switch(nodeType)
 			{
-				case DomainElementType.CatchBasin:
+				case DomainElementType.CatchBasinElementManager:
 					if((int)sanitaryLoadCountField.GetValue(nodeId) > 0)
 					{
 						sanitaryFlowListMan = (ICollectionFieldListManager)CatchbasinSanitaryLoadField.GetValue(nodeId);
@@ -547,7 +547,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 						sanitaryLoadsCollectionField = null;
 
 					break;
-				case DomainElementType.Manhole:
+				case DomainElementType.ManholeElementManager:
 					if((int)sanitaryLoadCountField.GetValue(nodeId) > 0)
 					{
 						IField sanitaryField = IxsalioManholeElementManager.SanitaryLoadingField;
@@ -557,7 +557,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 					else
 						sanitaryLoadsCollectionField = null;
 					break;
-				case DomainElementType.WetWell:
+				case DomainElementType.WetWellElementManager:
 					if((int)sanitaryLoadCountField.GetValue(nodeId) > 0)
 					{
 						IField sanitaryField = IxsalioWetWellElementManager.SanitaryLoadingField;
@@ -567,7 +567,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 					else
 						sanitaryLoadsCollectionField = null;
 					break;
-				case DomainElementType.PressureJunction:
+				case DomainElementType.PressureJunctionElementManager:
 					if((int)sanitaryLoadCountField.GetValue(nodeId) > 0)
 					{
 						PressureJunctionElement pJunction = (PressureJunctionElement)PressureJunctionElementManager.Element(nodeId);

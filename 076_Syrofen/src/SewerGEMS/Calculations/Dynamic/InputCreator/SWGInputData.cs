@@ -90,16 +90,16 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 		{
 			switch( GetDomainElementType(elementId) )
 			{
-				case DomainElementType.JunctionChamber: 
+				case DomainElementType.JunctionChamberElementManager: 
 					return NetworkInput.BaseNodeInput().HMIActiveTopologyIsActive(elementId);
 
-				case DomainElementType.AirValve: 
+				case DomainElementType.AirValveElementManager: 
 					return NetworkInput.BaseNodeInput().HMIActiveTopologyIsActive(elementId);
 
-				case DomainElementType.PressureJunction: 
+				case DomainElementType.PressureJunctionElementManager: 
 					return NetworkInput.BaseNodeInput().HMIActiveTopologyIsActive(elementId);
 
-				case DomainElementType.PressurePipe:
+				case DomainElementType.PressurePipeElementManager:
 					return NetworkInput.BaseLinkInput().HMIActiveTopologyIsActive(elementId);
 
 				// Gravity nodes read the active flag through a generic field lookup rather than
@@ -118,17 +118,17 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 		{
 			switch (GetDomainElementType(nodeId))
 			{
-				case DomainElementType.JunctionChamber:
+				case DomainElementType.JunctionChamberElementManager:
 					return ((IxsalioDomainNetworkElementInput)NetworkInput).GravityNodeInput().Physical_InvertElevation(nodeId);
 				
-				case DomainElementType.PressureJunction:
+				case DomainElementType.PressureJunctionElementManager:
 					return ((IxsalioDomainNetworkElementInput)NetworkInput).PressureJunctionElementInput().Physical_PressureJunctionElevation(nodeId);
 
-				case DomainElementType.AirValve:
+				case DomainElementType.AirValveElementManager:
 					IField airValveElevationField =
 						NetworkInput.DomainDataSet.FieldManager.DomainElementField(
 						"Physical_AirValveElevation", 4,
-						(int)DomainElementType.AirValve);
+						(int)DomainElementType.AirValveElementManager);
 					((IUnitizedField)airValveElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
 					return (double)airValveElevationField.GetValue(nodeId);
 
@@ -144,7 +144,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 		{
 			switch (GetDomainElementType(elementId))
 			{
-				case DomainElementType.JunctionChamber:
+				case DomainElementType.JunctionChamberElementManager:
 					// Labels are loaded for all elements of the type on first use and cached; an
 					// id absent from the map yields a null label.
 					if (junctionChamberLabels == null)
@@ -154,7 +154,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 					}
 					return ((string)junctionChamberLabels[elementId]);
 
-				case DomainElementType.PressureJunction:
+				case DomainElementType.PressureJunctionElementManager:
 					if (pressureJunctionLabels == null)
 					{
 						IField junctionLabelField = ((IxsalioDomainDataSet)NetworkInput.DomainDataSet).PressureJunctionElementManager.ModelingElementField("Label");
@@ -162,7 +162,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 					}
 					return ((string)pressureJunctionLabels[elementId]);
 
-				case DomainElementType.PressurePipe:
+				case DomainElementType.PressurePipeElementManager:
 					if (pressurePipeLabels == null)
 					{
 						IField pipeLabelField = ((IxsalioDomainDataSet)NetworkInput.DomainDataSet).PressurePipeElementManager.ModelingElementField("Label");
@@ -183,21 +183,21 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 		{
 			switch (GetDomainElementType(nodeId))
 			{
-				case DomainElementType.JunctionChamber:
+				case DomainElementType.JunctionChamberElementManager:
 					sectionNum = 2;
 					// Junction chambers take their transition length from element data; every
 					// special node type here splits into two sections.
 					length = ((IxsalioDomainNetworkElementInput)NetworkInput).JunctionChamberElementInput().Physical_TransitionLength(nodeId);
 					break;
 
-				case DomainElementType.PressureJunction:
+				case DomainElementType.PressureJunctionElementManager:
 					sectionNum = 2;
 					// Pressure junctions and air valves have no stored transition length, so both
 					// use the fixed 3-unit length with two sections.
 					length = PressureJunctionLength;
 					break;
 
-				case DomainElementType.AirValve:
+				case DomainElementType.AirValveElementManager:
 					sectionNum = 2;
 					length = PressureJunctionLength;
 					break;
@@ -215,17 +215,17 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 		{
 			switch (GetDomainElementType(nodeId))
 			{
-				case DomainElementType.JunctionChamber:
+				case DomainElementType.JunctionChamberElementManager:
 					sectionNum = 2;
 					length = ((IxsalioDomainNetworkElementInput)NetworkInput).JunctionChamberElementInput().Physical_TransitionLength(nodeId);	
 					break;
 
-				case DomainElementType.PressureJunction:
+				case DomainElementType.PressureJunctionElementManager:
 					sectionNum = 2;
 					length = PressureJunctionLength;
 					break;
 
-				case DomainElementType.AirValve:
+				case DomainElementType.AirValveElementManager:
 					sectionNum = 2;
 					length = PressureJunctionLength;
 
@@ -256,15 +256,15 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 			switch (GetDomainElementType(nodeId))
 			{
 
-				case DomainElementType.PressureJunction:
+				case DomainElementType.PressureJunctionElementManager:
 					return GetNodeInvert(nodeId);
 
 				// A pond, tank or boundary never lends its elevation here; the pipe's stored start
 				// or stop invert is used, and the checks below also match a node that links to the
 				// pipe through a tabular outfall or boundary, or as the upstream pond of an outlet
 				// structure.
-				case DomainElementType.Pond:
-				case DomainElementType.Tank:
+				case DomainElementType.PondElementManager:
+				case DomainElementType.IdahoTankElementManager:
 				case DomainElementType.BoundaryCondition:
 					IxsalioDomainNetworkElementInput networkInput = (IxsalioDomainNetworkElementInput)NetworkInput;
 
@@ -275,7 +275,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 					if (nodeId == startNodeId)
 						return (double)PressurePipeStartInvertMap[pipeId];
 					// if start node is an Outfall that connect to a network by a tabular boundary
-					else if (GetDomainElementType(startNodeId) == DomainElementType.Outfall &&
+					else if (GetDomainElementType(startNodeId) == DomainElementType.OutfallElementManager &&
 						networkInput.OutfallElementInput().BoundaryConditionType(startNodeId) == BoundaryConditionTypeEnum.Tabular &&
 						networkInput.OutfallElementInput().BoundaryElementType_ElementID(startNodeId) == nodeId)
 					{
@@ -293,7 +293,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 						return (double)PressurePipeStartInvertMap[pipeId];
 					}
 					// if start node is a pond and this node is the upstream node of the pond outlet structure
-					else if (GetDomainElementType(startNodeId) == DomainElementType.Pond &&
+					else if (GetDomainElementType(startNodeId) == DomainElementType.PondElementManager &&
 						networkInput.PondOutletStructureElementInput().Physical_UpstreamPondID(startNodeId) == nodeId)
 						return (double)PressurePipeStartInvertMap[pipeId];
 					else if (GetDomainElementType(startNodeId) == DomainElementType.BoundaryCondition &&
@@ -318,13 +318,13 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 					{
 						return (double)PressurePipeStopInvertMap[pipeId];
 					}
-					else if (GetDomainElementType(stopNodeId) == DomainElementType.Outfall &&
+					else if (GetDomainElementType(stopNodeId) == DomainElementType.OutfallElementManager &&
 						networkInput.OutfallElementInput().BoundaryConditionType(stopNodeId) == BoundaryConditionTypeEnum.Tabular &&
 						networkInput.OutfallElementInput().BoundaryElementType_ElementID(stopNodeId) == nodeId)
 					{
 						return (double)PressurePipeStopInvertMap[pipeId];
 					}
-					else if (GetDomainElementType(stopNodeId) == DomainElementType.Pond &&
+					else if (GetDomainElementType(stopNodeId) == DomainElementType.PondElementManager &&
 						networkInput.PondOutletStructureElementInput().Physical_UpstreamPondID(stopNodeId) == nodeId)
 						return (double)PressurePipeStopInvertMap[pipeId];
 					else if (GetDomainElementType(stopNodeId) == DomainElementType.BoundaryCondition &&
@@ -375,7 +375,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 			double length;
 			switch (GetDomainElementType(linkId))
 			{
-				case DomainElementType.PressurePipe:
+				case DomainElementType.PressurePipeElementManager:
 					IxsalioDomainNetworkElementInput networkInput = (IxsalioDomainNetworkElementInput)NetworkInput;
 					// A user-defined length overrides the scaled geometry length; either way it is
 					// validated before being returned.
@@ -385,7 +385,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 						length = networkInput.PressurePipeElementInput().HMIGeometryScaledLength(linkId);
 
 					//Do the link length validation.
-					LinkValidation.ValidateLength(scenarioId, linkId, length, DomainElementType.PressurePipe, this, userNotificationList, numericFormatterMap, true);
+					LinkValidation.ValidateLength(scenarioId, linkId, length, DomainElementType.PressurePipeElementManager, this, userNotificationList, numericFormatterMap, true);
 
 					return length;
 				default:

@@ -33,10 +33,10 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 				case DomainElementType.GravityMain://Gravity Main is a type of Conduit
 					return WriteConduitManningTypeOrData(linkId, onlyWriteType);
 
-				case DomainElementType.Channel:
+				case DomainElementType.ChannelElementManager:
 					return WriteChannelManningTypeOrData(upStreamNodeId, linkId, downStreamNodeId, onlyWriteType);
 
-				case DomainElementType.PressurePipe:
+				case DomainElementType.PressurePipeElementManager:
 					return WritePressurePipeManningTypeOrData(linkId, onlyWriteType);
 
 				default:
@@ -104,7 +104,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 			switch ((PressureCalculationMethodEnum)FileCreator.CalculationSettingInputCreator.PressureFrictionMethod)
 			{
 				case PressureCalculationMethodEnum.Manning: // Manning
-					roughnessValue = (double)((IxsalioDomainNetworkElementInput)NetworkInput).DomainDataSet.DomainElementManager((int)DomainElementType.PressurePipe).
+					roughnessValue = (double)((IxsalioDomainNetworkElementInput)NetworkInput).DomainDataSet.DomainElementManager((int)DomainElementType.PressurePipeElementManager).
 						DomainElementField("Physical_ManningsN", "Physical").GetValue(linkId);
 
 					if (FileCreator.ValidateDetailedData)
@@ -112,7 +112,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 
 					break;
 				case PressureCalculationMethodEnum.HazenWilliams: // Hazen-Williams
-					roughnessValue = (double)((IxsalioDomainNetworkElementInput)NetworkInput).DomainDataSet.DomainElementManager((int)DomainElementType.PressurePipe).
+					roughnessValue = (double)((IxsalioDomainNetworkElementInput)NetworkInput).DomainDataSet.DomainElementManager((int)DomainElementType.PressurePipeElementManager).
 						DomainElementField("Physical_HazenWilliamsC", "Physical").GetValue(linkId);
 
 					if (FileCreator.ValidateDetailedData)

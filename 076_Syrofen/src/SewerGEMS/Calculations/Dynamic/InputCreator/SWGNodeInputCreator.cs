@@ -36,12 +36,12 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 			DomainElementType nodeType = (DomainElementType)InputData.DomainDataSet.DomainElementTypeID(nodeId);
 			switch (nodeType)
 			{
-				case DomainElementType.Manhole:
-				case DomainElementType.Catchbasin:
-				case DomainElementType.Pond:
-				case DomainElementType.WetWell:
-				case DomainElementType.JunctionChamber:
-				case DomainElementType.PressureJunction:
+				case DomainElementType.ManholeElementManager:
+				case DomainElementType.CatchBasinElementManager:
+				case DomainElementType.PondElementManager:
+				case DomainElementType.WetWellElementManager:
+				case DomainElementType.JunctionChamberElementManager:
+				case DomainElementType.PressureJunctionElementManager:
 					{
 						return true;
 					}
@@ -68,7 +68,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 					}
 				default:
 					{
-						bool retVal = (nodeType == DomainElementType.AirValve);
+						bool retVal = (nodeType == DomainElementType.AirValveElementManager);
 						return retVal;
 					}
 			}
@@ -82,7 +82,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 		{
 			switch (nodeType)
 			{
-				case DomainElementType.Manhole:
+				case DomainElementType.ManholeElementManager:
 					{
 						WriteManholeLAD(nodeId);
 						break;
@@ -92,32 +92,32 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 						WriteHeadwallLAD(nodeId);
 						break;
 					}
-				case DomainElementType.Catchbasin:
+				case DomainElementType.CatchBasinElementManager:
 					{
 						WriteCatchbasinLAD(nodeId);
 						break;
 					}
-				case DomainElementType.Pond:
+				case DomainElementType.PondElementManager:
 					{
 						WritePondLAD(nodeId);
 						break;
 					}
-				case DomainElementType.WetWell:
+				case DomainElementType.WetWellElementManager:
 					{
 						WriteWetWellLAD(nodeId);
 						break;
 					}
-				case DomainElementType.JunctionChamber:
+				case DomainElementType.JunctionChamberElementManager:
 					{
 						WriteJunctionChamberLAD(nodeId);
 						break;
 					}
-				case DomainElementType.PressureJunction:
+				case DomainElementType.PressureJunctionElementManager:
 					{
 						WritePressureJunctionLAD(nodeId);
 						break;
 					}
-				case DomainElementType.AirValve:
+				case DomainElementType.AirValveElementManager:
 					{
 						WriteAirValveLAD(nodeId);
 						break;
@@ -145,7 +145,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 			double groundElevation = networkInput.BaseNodeInput().Physical_GroundElevation(nodeId);
 			double topElevation;
 			
-			IField  setTopToGroundField = ((DomainDataSetBase)NetworkInput.DomainDataSet).FieldManager.DomainElementField("Physical_SetTopToGroundElevation", (int)AlternativeType.Physical, (int)DomainElementType.JunctionChamber);
+			IField  setTopToGroundField = ((DomainDataSetBase)NetworkInput.DomainDataSet).FieldManager.DomainElementField("Physical_SetTopToGroundElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.JunctionChamberElementManager);
 			bool    setTopToGround = (bool)setTopToGroundField.GetValue(nodeId);
 			if (setTopToGround)
 			{
@@ -221,7 +221,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 			{
 				if (m_airValveInvertDic == null)
 				{
-					IField elevField = ((DomainDataSetBase)NetworkInput.DomainDataSet).FieldManager.DomainElementField("Physical_AirValveElevation", (int)AlternativeType.Physical, (int)DomainElementType.AirValve);
+					IField elevField = ((DomainDataSetBase)NetworkInput.DomainDataSet).FieldManager.DomainElementField("Physical_AirValveElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.AirValveElementManager);
 					IUnitizedField unitField = (IUnitizedField)elevField; // return elevation unites meters
 					// The unit must be set before GetValues, so that the cached values are in
 					// meters.
