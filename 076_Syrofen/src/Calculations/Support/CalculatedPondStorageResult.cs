@@ -81,7 +81,7 @@ namespace Syrofen.Calculations.Support
                 // volumes need this element type.
                 m_useVoidSpace = DomainDataSet.FieldManager.AlternativeField("Physical_UseVoidSpace", AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
                 m_voidSpace = DomainDataSet.FieldManager.AlternativeField("Physical_VoidSpace", AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
-                ((IUnitizedField)m_voidSpace).WorkingUnitIndex = UnitConversionManager.UnitIndex.Empty;
+                ((IUnitizedField)m_voidSpace).WorkingUnitIndex = UnitConversionManager.UnitIndex.None;
             }
         }
 
@@ -439,7 +439,7 @@ namespace Syrofen.Calculations.Support
             m_VolumeCurveElevationField = m_ElevVolumeCurve.Field("ElevationVolumeListItem_PondElevation");
             ((IUnitizedField)m_VolumeCurveElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_InLength;
             m_VolumeCurveVolumeField = m_ElevVolumeCurve.Field("ElevationVolumeListItem_PondVolume");
-            ((IUnitizedField)m_VolumeCurveVolumeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Volume_InFt3;
+            ((IUnitizedField)m_VolumeCurveVolumeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeet;
             m_VolumeCurveVoidField = m_ElevVolumeCurve.Field("ElevationVolumeListItem_VoidSpace");
             ((IUnitizedField)m_VolumeCurveVoidField).WorkingUnitIndex = UnitConversionManager.UnitIndex.DimensionlessMillionth;
 

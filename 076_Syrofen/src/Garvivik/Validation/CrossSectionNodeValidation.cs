@@ -379,7 +379,7 @@ namespace Syrofen.Garvivik.Validation
                 IField flowField = nFlowCollectionList.Field("RoughnessFlowCurve_Flow");
                 IField nManningField = nFlowCollectionList.Field("RoughnessFlowCurve_ManningsN");
                 //convert to default unit: cubic metres per second
-                ((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.M3Second;
+                ((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
                 IDictionary flowHashTable = flowField.GetValues();
                 IDictionary nManningHashTable = nManningField.GetValues();
                 double[] flows = ValidationUtility.GetValuesFromHashtable(flowHashTable);

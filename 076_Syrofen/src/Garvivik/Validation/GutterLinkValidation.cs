@@ -790,7 +790,7 @@ namespace Syrofen.Garvivik.Validation
 						"Physical");
 					// The curb slope is read as feet per foot so that it is dimensionless before
 					// being compared with the road cross slope.
-					curbCrossSlopeElementField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetPerFeet;
+					curbCrossSlopeElementField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 					double curbCrossSlope = curbCrossSlopeElementField.GetDoubleValue(gutterID);
 					gvfGutter.CurbCrossSlope = curbCrossSlope;
 
@@ -955,7 +955,7 @@ namespace Syrofen.Garvivik.Validation
 						SupportElementField(
 						"VShapedGutterType_CurbCrossSlope");
 
-					curbCrossSlopeValue.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetPerFeet;
+					curbCrossSlopeValue.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 
 					gvfGutter.CurbCrossSlope = curbCrossSlopeValue.GetDoubleValue(gutterCatalogID);
 

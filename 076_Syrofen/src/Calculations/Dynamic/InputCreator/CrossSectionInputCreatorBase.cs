@@ -482,9 +482,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			IUnitizedField leftSlopeField = (IUnitizedField)domainElementManager.DomainElementField("TrapizoidalCxType_CxLeftSideSlope", "Physical");
 			// Slopes are read as horizontal/vertical ratios in ft/ft, so the values written to the
 			// file are independent of the display unit.
-			leftSlopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.HeightChange_ft_ft;
+			leftSlopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 			IUnitizedField rightSlopeField = (IUnitizedField)domainElementManager.DomainElementField("TrapizoidalCxType_CxRightSideSlope", "Physical");
-			rightSlopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.HeightChange_ft_ft;
+			rightSlopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 			IUnitizedField bottomWidthField = (IUnitizedField)domainElementManager.DomainElementField("TrapizoidalCxType_CxBottomWidth", "Physical");
 			IUnitizedField depthField = (IUnitizedField)domainElementManager.DomainElementField("TrapizoidalCxType_CxChannelDepth", "Physical");
 
@@ -533,8 +533,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 							IField elevationField = irregularCollection.Field("IrregularChannelCollection_Elevation");
 
 							// setting the units
-							((IUnitizedField)stationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
-							((IUnitizedField)elevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+							((IUnitizedField)stationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+							((IUnitizedField)elevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			
 							IDictionary stationValues = stationField.GetValues();
 							IDictionary elevationValues = elevationField.GetValues();
@@ -603,7 +603,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						{
 							IUnitizedField catalogChannelInvertElevationField = domainElementManager.DomainElementField("Physical_InvertElevation", "Physical") as IUnitizedField;
 							// The invert is read in feet from the cross-section node.
-							catalogChannelInvertElevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+							catalogChannelInvertElevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 							double invertElevationInFeet = catalogChannelInvertElevationField.GetDoubleValue(crossSectionNodeId);
 
 							CatalogConduitShapeEnum shape = (CatalogConduitShapeEnum)catalogConduitShapeField.GetValue(id);
@@ -628,13 +628,13 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 									int rowIndex = guidIds[0];
 									
 									IUnitizedField leftSlopeCollectionField = classSizeCollection.Field("ClassSizeCollection_LeftSideSlope") as IUnitizedField;
-									leftSlopeCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.HeightChange_ft_ft;
+									leftSlopeCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 									IUnitizedField rightSlopeCollectionField = classSizeCollection.Field("ClassSizeCollection_RightSideSlope") as IUnitizedField;
-									rightSlopeCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.HeightChange_ft_ft;
+									rightSlopeCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 									IUnitizedField bottomWidthCollectionField = classSizeCollection.Field("ClassSizeCollection_BottomWidth") as IUnitizedField;
-									bottomWidthCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+									bottomWidthCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 									IUnitizedField riseCollectionField = classSizeCollection.Field("ClassSizeCollection_Rise") as IUnitizedField;
-									riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+									riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 									double leftSlope = leftSlopeCollectionField.GetDoubleValue(rowIndex);
 									double rightSlope = rightSlopeCollectionField.GetDoubleValue(rowIndex);
@@ -693,8 +693,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				IField elevationField = catalogIrregularChannelCollection.Field("IrregularChannelCollection_Elevation");
 
 				// setting the units
-				((IUnitizedField)stationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
-				((IUnitizedField)elevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+				((IUnitizedField)stationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+				((IUnitizedField)elevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			
 				IDictionary stationValues = stationField.GetValues();
 				IDictionary elevationValues = elevationField.GetValues();
@@ -772,9 +772,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			IField invertField =  domainElementManager.DomainElementField("Physical_InvertElevation", "Physical");
 
 			IUnitizedField leftSlopeField = (IUnitizedField)domainElementManager.DomainElementField("TrapizoidalCxType_CxLeftSideSlope", "Physical");
-			leftSlopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.HeightChange_ft_ft;
+			leftSlopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 			IUnitizedField rightSlopeField = (IUnitizedField)domainElementManager.DomainElementField("TrapizoidalCxType_CxRightSideSlope", "Physical");
-			rightSlopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.HeightChange_ft_ft;
+			rightSlopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 			IUnitizedField bottomWidthField = (IUnitizedField)domainElementManager.DomainElementField("TrapizoidalCxType_CxBottomWidth", "Physical");
 			IUnitizedField depthField = (IUnitizedField)domainElementManager.DomainElementField("TrapizoidalCxType_CxChannelDepth", "Physical");
 
@@ -863,13 +863,13 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 								int rowIndex = guidIds[0];
 									
 								IUnitizedField leftSlopeCollectionField = classSizeCollection.Field("ClassSizeCollection_LeftSideSlope") as IUnitizedField;
-								leftSlopeCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.HeightChange_ft_ft;
+								leftSlopeCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 								IUnitizedField rightSlopeCollectionField = classSizeCollection.Field("ClassSizeCollection_RightSideSlope") as IUnitizedField;
-								rightSlopeCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.HeightChange_ft_ft;
+								rightSlopeCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 								IUnitizedField bottomWidthCollectionField = classSizeCollection.Field("ClassSizeCollection_BottomWidth") as IUnitizedField;
-								bottomWidthCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+								bottomWidthCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 								IUnitizedField riseCollectionField = classSizeCollection.Field("ClassSizeCollection_Rise") as IUnitizedField;
-								riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+								riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 								double leftSlope = leftSlopeCollectionField.GetDoubleValue(rowIndex);
 								double rightSlope = rightSlopeCollectionField.GetDoubleValue(rowIndex);
@@ -1157,7 +1157,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					double span = NetworkInput.ConduitElementInput().ConduitSpan(conduitId);
 					double rise = NetworkInput.ConduitElementInput().ConduitRise(conduitId);
 					IField bottomRadiusFiled = NetworkInput.DomainDataSet.ConduitElementManager.DomainElementField("RectRoundChannelType_RectBottomRadius", "Physical");
-					((IUnitizedField)bottomRadiusFiled).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+					((IUnitizedField)bottomRadiusFiled).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					double bottomRadius = (double)bottomRadiusFiled.GetValue(conduitId);
 					WriteDouble(" {0, 7:G}", invert);
 					WriteDouble(" {0, 7:G}", span);
@@ -1170,7 +1170,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					double spant = NetworkInput.ConduitElementInput().ConduitSpan(conduitId);
 					double riset = NetworkInput.ConduitElementInput().ConduitRise(conduitId);
 					IField triangleHeightField = NetworkInput.DomainDataSet.ConduitElementManager.DomainElementField("RectTriangleChannelType_RectTriangleTriangleHeight", "Physical");
-					((IUnitizedField)triangleHeightField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+					((IUnitizedField)triangleHeightField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					double triangleHeight = (double)triangleHeightField.GetValue(conduitId);
 					WriteDouble(" {0, 7:G}", invert);
 					WriteDouble(" {0, 7:G}", spant);
@@ -1322,8 +1322,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				IField elevationField = generic.Field("IrregularChannelCollection_Elevation");
 
 				// setting the units
-				((IUnitizedField)stationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
-				((IUnitizedField)elevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+				((IUnitizedField)stationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+				((IUnitizedField)elevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			
 				IDictionary stationValues = stationField.GetValues();
 				IDictionary elevationValues = elevationField.GetValues();
@@ -1513,7 +1513,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					}
 					
 					WriteDouble(" {0, 7:G}", invert);
-					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
 					WriteDouble(" {0, 7:G}", rise);
 					// The rise is written in both the span and rise columns.
@@ -1529,8 +1529,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					}
 					
 					WriteDouble(" {0, 7:G}", invert);
-					spanCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
-					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+					spanCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					span = (double)((IField)spanCollectionField).GetValue(rowIndex);
 					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
 					WriteDouble(" {0, 7:G}", span);
@@ -1547,8 +1547,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					}
 					
 					WriteDouble(" {0, 7:G}", invert);
-					spanCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
-					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+					spanCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					IUnitizedField powerExponentField = classSizeCollection.Field("ClassSizeCollection_PowerExponenet") as IUnitizedField;
 					span = (double)((IField)spanCollectionField).GetValue(rowIndex);
 					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
@@ -1569,8 +1569,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					double con3SidedLeftSlope = 0;
 					double con3SidedRightSlope = 0;
 					WriteDouble(" {0, 7:G}", invert);
-					spanCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
-					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+					spanCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					span = (double)((IField)spanCollectionField).GetValue(rowIndex);
 					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
 
@@ -1593,7 +1593,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						return GetKSFBWithNumberOfBarrels(numOfBarrels, 8);
 					}
 					WriteDouble(" {0, 7:G}", invert);
-					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
 					WriteDouble(" {0, 7:G}", rise);
 					WriteDoubleLine(" {0, 7:G}", rise);
@@ -1609,7 +1609,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					}
 					WriteDouble(" {0, 7:G}", invert);
 					IField diameterCollectionField = classSizeCollection.Field("ClassSizeCollection_InsideDiameter");
-					((IUnitizedField)diameterCollectionField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+					((IUnitizedField)diameterCollectionField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					double diameter = (double)((IField)diameterCollectionField).GetValue(rowIndex);
 					WriteDoubleLine(" {0, 7:G}", diameter);
 					break;
@@ -1623,8 +1623,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						return GetKSFBWithNumberOfBarrels(numOfBarrels, KSFB_Parabola);
 					}
 					WriteDouble(" {0, 7:G}", invert);
-					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
-					spanCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+					spanCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					span = (double)((IField)spanCollectionField).GetValue(rowIndex);
 					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
 					WriteDouble(" {0, 7:G}", span);
@@ -1640,8 +1640,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						return GetKSFBWithNumberOfBarrels(numOfBarrels, KSFB_Ellipse);
 					}
 					WriteDouble(" {0, 7:G}", invert);
-					spanCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
-					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+					spanCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					span = (double)((IField)spanCollectionField).GetValue(rowIndex);
 					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
 					WriteDouble(" {0, 7:G}", span);
@@ -1658,8 +1658,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					}
 						
 					WriteDouble(" {0, 7:G}", invert);
-					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
-					spanCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+					spanCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
 					span = (double)((IField)spanCollectionField).GetValue(rowIndex);
 					WriteDouble(" {0, 7:G}", span);
@@ -1675,8 +1675,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						return GetKSFBWithNumberOfBarrels(numOfBarrels, KSFB_PipeArch);
 					}
 					WriteDouble(" {0, 7:G}", invert);
-					spanCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
-					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+					spanCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					span = (double)((IField)spanCollectionField).GetValue(rowIndex);
 					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
 					WriteDouble(" {0, 7:G}", span);
@@ -1695,8 +1695,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					}
 						
 					WriteDouble(" {0, 7:G}", invert);
-					spanCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
-					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+					spanCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					span = (double)((IField)spanCollectionField).GetValue(rowIndex);
 					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
 					WriteDouble(" {0, 7:G}", span);
@@ -1711,7 +1711,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						return GetKSFBWithNumberOfBarrels(numOfBarrels, KSFB_SemiEllipse);
 					}
 					WriteDouble(" {0, 7:G}", invert);
-					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
 					WriteDouble(" {0, 7:G}", rise);
 					WriteDoubleLine(" {0, 7:G}", rise);
@@ -1725,7 +1725,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						return GetKSFBWithNumberOfBarrels(numOfBarrels, KSFB_HorseShoe);
 					}
 					WriteDouble(" {0, 7:G}", invert);
-					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
 					WriteDouble(" {0, 7:G}", rise);
 					WriteDoubleLine(" {0, 7:G}", rise);
@@ -1739,7 +1739,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						return GetKSFBWithNumberOfBarrels(numOfBarrels, KSFB_SemiCircular);
 					}
 					WriteDouble(" {0, 7:G}", invert);
-					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
 					WriteDouble(" {0, 7:G}", rise);
 					WriteDoubleLine(" {0, 7:G}", rise);
@@ -1753,7 +1753,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						return GetKSFBWithNumberOfBarrels(numOfBarrels, KSFB_Gothic);
 					}
 					WriteDouble(" {0, 7:G}", invert);
-					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
 					WriteDouble(" {0, 7:G}", rise);
 					WriteDoubleLine(" {0, 7:G}", rise);
@@ -1767,7 +1767,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						return GetKSFBWithNumberOfBarrels(numOfBarrels, KSFB_Egg);
 					}
 					WriteDouble(" {0, 7:G}", invert);
-					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
 					WriteDouble(" {0, 7:G}", rise);
 					WriteDoubleLine(" {0, 7:G}", rise);
@@ -1780,13 +1780,13 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						return GetKSFBWithNumberOfBarrels(numOfBarrels, KSFB_Trapezoidal);
 					// Need to write out the Invert
 					WriteDouble(" {0, 7:G}", invert);
-					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					IField trapezoidBottomWidthField = classSizeCollection.Field("ClassSizeCollection_BottomWidth");
-					((IUnitizedField)trapezoidBottomWidthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+					((IUnitizedField)trapezoidBottomWidthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					IField trapezoidLeftSideSlopeField= classSizeCollection.Field("ClassSizeCollection_LeftSideSlope");
-					((IUnitizedField)trapezoidLeftSideSlopeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.HeightChange_ft_ft;
+					((IUnitizedField)trapezoidLeftSideSlopeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 					IField trapezoidRightSideSlopeField= classSizeCollection.Field("ClassSizeCollection_RightSideSlope");
-					((IUnitizedField)trapezoidRightSideSlopeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.HeightChange_ft_ft;
+					((IUnitizedField)trapezoidRightSideSlopeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 					
 					double trapezoidBottomWidth = (double)(((IField)trapezoidBottomWidthField).GetValue(rowIndex));
 					double trapezoidLeftSideSlope = (double)(((IField)trapezoidLeftSideSlopeField).GetValue(rowIndex));
@@ -1831,7 +1831,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					span = spanCollectionField.GetDoubleValue(rowIndex);
 					rise = riseCollectionField.GetDoubleValue(rowIndex);
 					IField bottomRadiusCollectionField = classSizeCollection.Field("ClassSizeCollection_RectBottomRadius");
-					((IUnitizedField)bottomRadiusCollectionField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+					((IUnitizedField)bottomRadiusCollectionField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					double curBottomRadius = (double)bottomRadiusCollectionField.GetValue(rowIndex);
 					WriteDouble(" {0, 7:G}", invert);
 					WriteDouble(" {0, 7:G}", span);
@@ -1845,7 +1845,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					span = spanCollectionField.GetDoubleValue(rowIndex);
 					rise = riseCollectionField.GetDoubleValue(rowIndex);
 					IField triangleHeightCollectionField = classSizeCollection.Field("ClassSizeCollection_RectTriangleTriangleHeight");
-					((IUnitizedField)triangleHeightCollectionField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+					((IUnitizedField)triangleHeightCollectionField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					double curTriangleHeight = (double)triangleHeightCollectionField.GetValue(rowIndex);
 				
 					WriteDouble(" {0, 7:G}", invert);

@@ -537,7 +537,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                   IField idField = inflowListField.GetHydrographFieldFor(nodeId, hydNum);
                   ICollectionFieldListManager hydMan = (ICollectionFieldListManager)idField.GetValue(nodeId);
                   IField timeField = hydMan.Field("InflowHydrographList_HydrographTime");
-                  ((IUnitizedField)timeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.TimeInHours;
+                  ((IUnitizedField)timeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
                   IField flowField = hydMan.Field("InflowHydrographList_HydrographFlow");
                   ((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.VolumeRateUnit;
                   int tsCount = hydMan.Count;

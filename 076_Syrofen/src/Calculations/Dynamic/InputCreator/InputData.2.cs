@@ -70,7 +70,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             {
                 case CatalogConduitShapeEnum.Arch:
                     IField riseField3 = classSizeCollectionManager.Field("ClassSizeCollection_Rise");
-                    ((IUnitizedField)riseField3).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
+                    ((IUnitizedField)riseField3).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
                     rise = (double)(riseField3.GetValue(classSizeCollectionId));
                     // The area is rise squared times a shape factor. For example, a rise of 1000
                     // mm gives an area of 786200 and a diameter of about 1000.5 mm for one barrel.
@@ -80,8 +80,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 case CatalogConduitShapeEnum.Box:
                     IField spanField2 = classSizeCollectionManager.Field("ClassSizeCollection_Span");
                     IField riseField2 = classSizeCollectionManager.Field("ClassSizeCollection_Rise");
-                    ((IUnitizedField)spanField2).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
-                    ((IUnitizedField)riseField2).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
+                    ((IUnitizedField)spanField2).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
+                    ((IUnitizedField)riseField2).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
                     span = (double)(spanField2.GetValue(classSizeCollectionId));
                     rise = (double)(riseField2.GetValue(classSizeCollectionId));
                     // This equals 2*sqrt(span*rise*n/pi). Span 1000 by rise 500 gives about 797.9
@@ -91,22 +91,22 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 case CatalogConduitShapeEnum.Channel:
                     IField spanField1 = classSizeCollectionManager.Field("ClassSizeCollection_Span");
                     IField riseField1 = classSizeCollectionManager.Field("ClassSizeCollection_Rise");
-                    ((IUnitizedField)spanField1).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
-                    ((IUnitizedField)riseField1).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
+                    ((IUnitizedField)spanField1).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
+                    ((IUnitizedField)riseField1).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
                     span = (double)(spanField1.GetValue(classSizeCollectionId));
                     rise = (double)(riseField1.GetValue(classSizeCollectionId));
                     diameter = 2.0 * Math.Sqrt(((span * rise) / Math.PI)) * Math.Sqrt((double)(numOfBarrels));
                     break;
                 case CatalogConduitShapeEnum.HorizontalEllipse:
                     IField riseField6 = classSizeCollectionManager.Field("ClassSizeCollection_Rise");
-                    ((IUnitizedField)riseField6).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
+                    ((IUnitizedField)riseField6).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
                     rise = (double)(riseField6.GetValue(classSizeCollectionId));
                     double area2 = rise * rise * 0.70277;
                     diameter = 2.0 * Math.Sqrt(area2 * numOfBarrels / Math.PI);
                     break;
                 case CatalogConduitShapeEnum.CircularPipe:
                     IField diameterPipeField = classSizeCollectionManager.Field("ClassSizeCollection_InsideDiameter");
-                    ((IUnitizedField)diameterPipeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
+                    ((IUnitizedField)diameterPipeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
                     // The inside diameter is returned as is, so the barrel count is not applied to
                     // circular pipes. The value is returned before the shared rise/span check.
                     diameter = (double)(diameterPipeField.GetValue(classSizeCollectionId));
@@ -116,7 +116,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     return diameter;
                 case CatalogConduitShapeEnum.Pipe_ARCH:
                     IField riseField5 = classSizeCollectionManager.Field("ClassSizeCollection_Rise");
-                    ((IUnitizedField)riseField5).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
+                    ((IUnitizedField)riseField5).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
                     rise = (double)(riseField5.GetValue(classSizeCollectionId));
                     double area1 = rise * rise * 0.667 * 0.8;
                     diameter = 2.0 * Math.Sqrt(area1 * numOfBarrels / Math.PI);
@@ -124,8 +124,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 case CatalogConduitShapeEnum.Rectangular:   // Rectangle
                     IField spanFieldRect = classSizeCollectionManager.Field("ClassSizeCollection_Span");
                     IField riseFieldRect = classSizeCollectionManager.Field("ClassSizeCollection_Rise");
-                    ((IUnitizedField)spanFieldRect).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
-                    ((IUnitizedField)riseFieldRect).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
+                    ((IUnitizedField)spanFieldRect).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
+                    ((IUnitizedField)riseFieldRect).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
                     span = (double)(spanFieldRect.GetValue(classSizeCollectionId));
                     rise = (double)(riseFieldRect.GetValue(classSizeCollectionId));
                     // Unlike the other shapes, this takes sqrt(span*rise*n) without the 4/pi
@@ -134,14 +134,14 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     break;
                 case CatalogConduitShapeEnum.RiveterPipe:
                     IField riseField7 = classSizeCollectionManager.Field("ClassSizeCollection_Rise");
-                    ((IUnitizedField)riseField7).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
+                    ((IUnitizedField)riseField7).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
                     rise = (double)(riseField7.GetValue(classSizeCollectionId));
                     double area3 = rise * rise * 0.6554;
                     diameter = 2.0 * Math.Sqrt(area3 * numOfBarrels / Math.PI);
                     break;
                 case CatalogConduitShapeEnum.Pipe_Arch:
                     IField riseField8 = classSizeCollectionManager.Field("ClassSizeCollection_Rise");
-                    ((IUnitizedField)riseField8).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
+                    ((IUnitizedField)riseField8).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
                     rise = (double)(riseField8.GetValue(classSizeCollectionId));
                     double area4 = rise * rise * 0.8293;
                     diameter = 2.0 * Math.Sqrt(area4 * numOfBarrels / Math.PI);
@@ -149,8 +149,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 case CatalogConduitShapeEnum.SemiEllipseSemiCircle:
                     IField spanField5 = classSizeCollectionManager.Field("ClassSizeCollection_Span");
                     IField riseField9 = classSizeCollectionManager.Field("ClassSizeCollection_Rise");
-                    ((IUnitizedField)spanField5).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
-                    ((IUnitizedField)riseField9).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
+                    ((IUnitizedField)spanField5).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
+                    ((IUnitizedField)riseField9).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
                     span = (double)(spanField5.GetValue(classSizeCollectionId));
                     rise = (double)(riseField9.GetValue(classSizeCollectionId));
                     diameter = 2.0 * Math.Sqrt(((0.8 * span * rise) / Math.PI)) * Math.Sqrt((double)(numOfBarrels));
@@ -159,8 +159,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     diameter = 0.0;
                     IField spanField15 = classSizeCollectionManager.Field("ClassSizeCollection_Span");
                     IField riseField15 = classSizeCollectionManager.Field("ClassSizeCollection_Rise");
-                    ((IUnitizedField)spanField15).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
-                    ((IUnitizedField)riseField15).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
+                    ((IUnitizedField)spanField15).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
+                    ((IUnitizedField)riseField15).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
                     span = (double)(spanField15.GetValue(classSizeCollectionId));
                     rise = (double)(riseField15.GetValue(classSizeCollectionId));
                     // The full area is read without setting a working unit, unlike the rise and
@@ -173,8 +173,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     IField spanField8 = classSizeCollectionManager.Field("ClassSizeCollection_Span");
                     IField riseField20 = classSizeCollectionManager.Field("ClassSizeCollection_Rise");
 
-                    ((IUnitizedField)spanField8).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
-                    ((IUnitizedField)riseField20).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
+                    ((IUnitizedField)spanField8).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
+                    ((IUnitizedField)riseField20).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
 
                     span = (double)(spanField8.GetValue(classSizeCollectionId));
                     rise = (double)(riseField20.GetValue(classSizeCollectionId));
@@ -200,9 +200,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     IField riseField21 = classSizeCollectionManager.Field("ClassSizeCollection_Rise");
                     IField radiusField21 = classSizeCollectionManager.Field("ClassSizeCollection_RectBottomRadius");
 
-                    ((IUnitizedField)spanField21).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
-                    ((IUnitizedField)riseField21).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
-                    ((IUnitizedField)radiusField21).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
+                    ((IUnitizedField)spanField21).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
+                    ((IUnitizedField)riseField21).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
+                    ((IUnitizedField)radiusField21).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
 
                     span = (double)(spanField21.GetValue(classSizeCollectionId));
                     rise = (double)(riseField21.GetValue(classSizeCollectionId));
@@ -224,9 +224,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     IField riseField23 = classSizeCollectionManager.Field("ClassSizeCollection_Rise");
                     IField triangleField23 = classSizeCollectionManager.Field("ClassSizeCollection_RectTriangleTriangleHeight");
 
-                    ((IUnitizedField)spanField23).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
-                    ((IUnitizedField)riseField23).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
-                    ((IUnitizedField)triangleField23).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
+                    ((IUnitizedField)spanField23).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
+                    ((IUnitizedField)riseField23).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
+                    ((IUnitizedField)triangleField23).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
 
                     span = (double)(spanField23.GetValue(classSizeCollectionId));
                     rise = (double)(riseField23.GetValue(classSizeCollectionId));
@@ -240,7 +240,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
                 case CatalogConduitShapeEnum.Horseshoe:
                     IField riseField12 = classSizeCollectionManager.Field("ClassSizeCollection_Rise");
-                    ((IUnitizedField)riseField12).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
+                    ((IUnitizedField)riseField12).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
                     rise = (double)(riseField12.GetValue(classSizeCollectionId));
                     double area5 = rise * rise * 1.2697;
                     diameter = 2.0 * Math.Sqrt(area5 * numOfBarrels / Math.PI);
@@ -248,16 +248,16 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 case CatalogConduitShapeEnum.Pipe:
 
                     IField riseField13 = classSizeCollectionManager.Field("ClassSizeCollection_Rise");
-                    ((IUnitizedField)riseField13).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
+                    ((IUnitizedField)riseField13).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
                     rise = (double)(riseField13.GetValue(classSizeCollectionId));
                     double area6 = rise * rise * 0.785;
                     diameter = 2.0 * Math.Sqrt(area6 * numOfBarrels / Math.PI);
                     break;
                 case CatalogConduitShapeEnum.Trapezoidal:
                     IField riseField18 = classSizeCollectionManager.Field("ClassSizeCollection_Rise");
-                    ((IUnitizedField)riseField18).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
+                    ((IUnitizedField)riseField18).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
                     IField b1 = classSizeCollectionManager.Field("ClassSizeCollection_BottomWidth");
-                    ((IUnitizedField)b1).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
+                    ((IUnitizedField)b1).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
                     IField m1 = classSizeCollectionManager.Field("ClassSizeCollection_LeftSideSlope");
                     ((IUnitizedField)m1).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope_Dimensionless;
                     IField m2 = classSizeCollectionManager.Field("ClassSizeCollection_RightSideSlope");
@@ -274,8 +274,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 case CatalogConduitShapeEnum.Triangular:
                     IField spanFieldTri = classSizeCollectionManager.Field("ClassSizeCollection_Span");
                     IField riseFieldTri = classSizeCollectionManager.Field("ClassSizeCollection_Rise");
-                    ((IUnitizedField)spanFieldTri).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
-                    ((IUnitizedField)riseFieldTri).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
+                    ((IUnitizedField)spanFieldTri).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
+                    ((IUnitizedField)riseFieldTri).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
                     span = (double)(spanFieldTri.GetValue(classSizeCollectionId));
                     rise = (double)(riseFieldTri.GetValue(classSizeCollectionId));
                     // Triangle area is span*rise/2. Span 1000 by rise 500 gives 250000 and a
@@ -498,9 +498,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                                     rightSideSlopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope_Dimensionless;
 
                                     IUnitizedField bottomWidthField = classSizeCollectionManager.Field("ClassSizeCollection_BottomWidth") as IUnitizedField;
-                                    bottomWidthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
+                                    bottomWidthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
                                     IUnitizedField riseField = classSizeCollectionManager.Field("ClassSizeCollection_Rise") as IUnitizedField;
-                                    riseField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
+                                    riseField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
 
                                     double leftSideSlope = leftSideSlopeField.GetDoubleValue(classSizeCollectionId);
                                     double rightSideSlope = rightSideSlopeField.GetDoubleValue(classSizeCollectionId);
@@ -582,9 +582,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             ICollectionFieldListManager closedSectionElWidthManager = irregularChannelObj.ElevationWidthCurve;
 
             IField elevField = closedSectionElWidthManager.Field("ElevationWidthCurve_IrregClosedElevation");
-            ((IUnitizedField)elevField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
+            ((IUnitizedField)elevField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
             IField widthField = closedSectionElWidthManager.Field("ElevationWidthCurve_IrregClosedWidth");
-            ((IUnitizedField)widthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Millimeter;
+            ((IUnitizedField)widthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
 
             // The elevations and widths are pulled from separate dictionaries. The two arrays are
             // assumed to pair up index by index.

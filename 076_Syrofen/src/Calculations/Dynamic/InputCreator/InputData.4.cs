@@ -55,8 +55,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     double[] _areas = new double[count];
                     IField EADelevationField = elevationAreaList.Field( "SurfaceDepthAreaList_Depth" );
                     IField EADareaField = elevationAreaList.Field( "SurfaceDepthAreaList_Area" );
-                    ((IUnitizedField)EADelevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Footage;//_feet; 
-                    ((IUnitizedField)EADareaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area_Square_Footage;//_feet_squared;
+                    ((IUnitizedField)EADelevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;//_feet; 
+                    ((IUnitizedField)EADareaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeet;//_feet_squared;
                     for(int index = 0; index < count; index++) {
                         _elevations[index] = (double)EADelevationField.GetValue( index );
                         _areas[index] = (double)EADareaField.GetValue( index );
@@ -86,7 +86,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     if (count > 1)
                     {
                         IField elevationfield = elevationAreaList.Field("ElevationAreaListItem_PondElevation");
-                        ((IUnitizedField)elevationfield).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Footage;//_feet; 
+                        ((IUnitizedField)elevationfield).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;//_feet; 
 
                         topElevation = (double)elevationfield.GetValue(count - 1);
                         bottomElevation = (double)elevationfield.GetValue(0);
@@ -105,7 +105,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     if (count1 > 1)
                     {
                         IField elevationfield = elevationVolumeList.Field("ElevationVolumeListItem_PondElevation");
-                        ((IUnitizedField)elevationfield).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Footage;//_feet; 
+                        ((IUnitizedField)elevationfield).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;//_feet; 
 
                         topElevation = (double)elevationfield.GetValue(count1 - 1);
                         bottomElevation = (double)elevationfield.GetValue(0);
@@ -121,12 +121,12 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 case VolumeTypeEnum.Functional:
                 case VolumeTypeEnum.FunctionalExprVariables:
                     IField pondBottomElevation = networkinput.DomainDataSet.PondElementManager.DomainElementField("VolumeFunctionType_PondInvertElevation", HmDefinitions.EvaluationModeLabels.Physical);
-                    ((IUnitizedField)pondBottomElevation).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Footage;//_feet
+                    ((IUnitizedField)pondBottomElevation).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;//_feet
 
                     double bottom = (double)pondBottomElevation.GetValue(pondNodeId);
 
                     IField pondMaxDepth = networkinput.DomainDataSet.PondElementManager.DomainElementField("VolumeFunctionType_PondMaxDepth", HmDefinitions.EvaluationModeLabels.Physical);
-                    ((IUnitizedField)pondMaxDepth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Footage;//_feet
+                    ((IUnitizedField)pondMaxDepth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;//_feet
 
                     double maxDepth = (double)pondMaxDepth.GetValue(pondNodeId);
 
@@ -262,9 +262,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             double[] depth = new double[count];
             double[] area = new double[count];
             IField depthfield = fieldManagerSurfaceDepthArea.Field("TankDepthAreaCurve_Depth");
-            ((IUnitizedField)depthfield).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Footage;//_feet; 
+            ((IUnitizedField)depthfield).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;//_feet; 
             IField areafield = fieldManagerSurfaceDepthArea.Field("TankDepthAreaCurve_Area");
-            ((IUnitizedField)areafield).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area_Square_Footage;//_feet_squared; 
+            ((IUnitizedField)areafield).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeet;//_feet_squared; 
             for (int i = 0; i < count; i++)
             {
                 depth[i] = (double)depthfield.GetValue(i);
@@ -353,8 +353,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             ICollectionFieldListManager data = (ICollectionFieldListManager)fieldRefDe.GetValue(catalogInletID);
             IField inflowfield = data.Field("InletInflowCaptureCurve_FlowToInlet");
             IField captureField = data.Field("InletInflowCaptureCurve_FlowCaptured");
-            ((IUnitizedField)inflowfield).WorkingUnitIndex = UnitConversionManager.UnitIndex.Rate_Cubic_Feet_per_Second;//_cubic_feet_second; 
-            ((IUnitizedField)captureField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Rate_Cubic_Feet_per_Second;//_cubic_feet_second; 
+            ((IUnitizedField)inflowfield).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;//_cubic_feet_second; 
+            ((IUnitizedField)captureField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;//_cubic_feet_second; 
             IField countField = catalogInletElementManager.SupportElementField("InletInflowCaptureCurveCount");
             // The row count comes from a separate count field, not from the list, so the two must
             // agree.
@@ -413,8 +413,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             ICollectionFieldListManager data = (ICollectionFieldListManager)fieldRefDepth.GetValue(catalogInletID);
             IField depthfield = data.Field("DepthCapturedFlowCurve_Depth");
             IField capturedflowfield = data.Field("DepthCapturedFlowCurve_CapturedFlow");
-            ((IUnitizedField)depthfield).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Footage;//_feet; 
-            ((IUnitizedField)capturedflowfield).WorkingUnitIndex = UnitConversionManager.UnitIndex.Rate_Cubic_Feet_per_Second;//_cubic_feet_second; 
+            ((IUnitizedField)depthfield).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;//_feet; 
+            ((IUnitizedField)capturedflowfield).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;//_cubic_feet_second; 
             IField countField = catalogInletElementManager.SupportElementField("DepthCapturedFlowCurveCount");
             int count = (int)countField.GetValue(catalogInletID);
             IDictionary depthdictionary = depthfield.GetValues();

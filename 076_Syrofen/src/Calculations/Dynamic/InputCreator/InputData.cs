@@ -499,7 +499,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                                                                 (int)FieldTypeEnum.Physical, ElementTypeId) as IUnitizedField;
             // The working unit is forced to metres, so the invert is always returned in metres
             // whatever display unit is active.
-            field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_m;
+            field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
             return field.GetDoubleValue(crossSectionNodeId);
         }
         public virtual double GetLengthOfLink(int linkId)
@@ -731,7 +731,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     span = NetworkInput.ConduitElementInput().ConduitSpan(conduitId);
                     IField radiusField = NetworkInput.DomainDataSet.ConduitElementManager
                                          .DomainElementField("RectRoundChannelType_RectBottomRadius", "Physical");
-                    ((IUnitizedField)radiusField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_m;
+                    ((IUnitizedField)radiusField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                     double bottomRadius = (double)radiusField.GetValue(conduitId);
                     if (validateDetailData)
                         ConduitValidation.ValidateRectangularRoundChannelRadius(this.scenarioId, conduitId, bottomRadius, span,
@@ -752,7 +752,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     span = NetworkInput.ConduitElementInput().ConduitSpan(conduitId);
                     IField triHeightField = NetworkInput.DomainDataSet.ConduitElementManager
                                             .DomainElementField("RectTriangleChannelType_RectTriangleTriangleHeight", "Physical");
-                    ((IUnitizedField)triHeightField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_m;
+                    ((IUnitizedField)triHeightField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                     double triHeight = (double)triHeightField.GetValue(conduitId);
                     if (validateDetailData)
                         ConduitValidation.ValidateRectangularTriangularChannelTriangleHeight(this.scenarioId, conduitId, rise, triHeight,

@@ -26,7 +26,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		/// </summary>
 		public double GetLowestInvertInControlStructure( int controlStrucId )
 		{
-			return (double)Field("ControlStructureElement_CsCrestElevation", UnitConversionManager.UnitIndex.Length_m).GetValue(controlStrucId);
+			return (double)Field("ControlStructureElement_CsCrestElevation", UnitConversionManager.UnitIndex.Meters).GetValue(controlStrucId);
 		}
 
 		/// <summary>
@@ -62,16 +62,16 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 															out double[] depths, out double[] flows )
 		{
 			crestElevation = GetFieldValue<double>(controlStructID, "ControlStructureElement_CsCrestElevation",
-																UnitConversionManager.UnitIndex.Length_m);
+																UnitConversionManager.UnitIndex.Meters);
 
 			hasFlapGate = GetFieldValue<bool>( controlStructID, "ControlStructureElement_CsHasFlapGate" );
 
             ICollectionFieldListManager outletRatingCurve = GetFieldValue<ICollectionFieldListManager>(controlStructID, "OutletRatingCurve");
 			int count = outletRatingCurve.Count;
 			IField depthField = outletRatingCurve.Field("OutletRatingCurve_CsDepth");
-            ((IUnitizedField)depthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_m;
+            ((IUnitizedField)depthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 			IField dischargeField = outletRatingCurve.Field("OutletRatingCurve_CsDischarge");
-            ((IUnitizedField)dischargeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow_m3_per_s;
+            ((IUnitizedField)dischargeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
 
 			depths = new double[count];
 			flows = new double[count];
@@ -86,7 +86,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 														 out bool hasFlapGate, UnitConversionManager.UnitSystemIndex functionUnitSystem)
 		{
 			crestElevation = GetFieldValue<double>(controlStructID, "ControlStructureElement_CsCrestElevation",
-																UnitConversionManager.UnitIndex.Length_m);
+																UnitConversionManager.UnitIndex.Meters);
 
 			hasFlapGate = GetFieldValue<bool>( controlStructID, "ControlStructureElement_CsHasFlapGate" );
 
@@ -100,7 +100,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 			// Only the coefficient is converted to metric in place. The exponent is passed in
 			// unchanged.
-			SwmmInputCalculator.ConvertOutletFunctionUnits( functionUnitSystem, unitIndex, UnitConversionManager.UnitSystemIndex.UnitSystem_metric, UnitConversionManager.UnitIndex.Flow_m3_per_s,
+			SwmmInputCalculator.ConvertOutletFunctionUnits( functionUnitSystem, unitIndex, UnitConversionManager.UnitSystemIndex.UnitSystem_metric, UnitConversionManager.UnitIndex.CubicMetersPerSecond,
 																				ref coefficient, exponent );
 
 		}
@@ -109,12 +109,12 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 														out double weirCoeff, out CsStructureWeirTypeEnum strucWeirType)
 		{
 			crestElevation = GetFieldValue<double>(controlStructID, "ControlStructureElement_CsCrestElevation",
-																UnitConversionManager.UnitIndex.Length_m);
+																UnitConversionManager.UnitIndex.Meters);
 
 			hasFlapGate = GetFieldValue<bool>( controlStructID, "ControlStructureElement_CsHasFlapGate" );
 
 			structureTopElevation = GetFieldValue<double>( controlStructID, "CsWeirStructureType_CsTopElevation",
-																UnitConversionManager.UnitIndex.Length_m );
+																UnitConversionManager.UnitIndex.Meters );
 
 			// The weir coefficient field depends on the weir type. Any type other than side flow
 			// or V-notch uses the general coefficient.
@@ -131,24 +131,24 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 		public void GetTraverseWeirData( int controlStructID, out double baseWidth, out int numberOfContractions )
 		{
-			baseWidth = GetFieldValue<double>( controlStructID, "CsWeirStructureType_CsWeirLength", UnitConversionManager.UnitIndex.Length_m );
+			baseWidth = GetFieldValue<double>( controlStructID, "CsWeirStructureType_CsWeirLength", UnitConversionManager.UnitIndex.Meters );
 			numberOfContractions = GetFieldValue<int>( controlStructID, "CsNumberOfContractions" );
 		}
 
 		public void GetSideFlowWeirData( int controlStructID, out double baseWidth )
 		{
-			baseWidth = GetFieldValue<double>( controlStructID, "CsWeirStructureType_CsWeirLength", UnitConversionManager.UnitIndex.Length_m );
+			baseWidth = GetFieldValue<double>( controlStructID, "CsWeirStructureType_CsWeirLength", UnitConversionManager.UnitIndex.Meters );
 		}
 
 		public void GetVNotchWeirData( int controlStructID, out double angle )
 		{
-			angle = GetFieldValue<double>( controlStructID, "CsVNotchWeirType_WeirAngle", UnitConversionManager.UnitIndex.Angle_deg );
+			angle = GetFieldValue<double>( controlStructID, "CsVNotchWeirType_WeirAngle", UnitConversionManager.UnitIndex.AngleDegrees );
 		}
 
 		public void GetTrapezoidalWeirData( int controlStructID, out double baseWidth, out double slope, out int numberOfContractions, out double weirEndCoefficient )
 		{
-			baseWidth = GetFieldValue<double>( controlStructID, "CsWeirStructureType_CsWeirLength", UnitConversionManager.UnitIndex.Length_m );
-			slope = GetFieldValue<double>( controlStructID, "CsTrapezoidalWeirType_TrapSideSlope", UnitConversionManager.UnitIndex.Slope_ft_per_ft );
+			baseWidth = GetFieldValue<double>( controlStructID, "CsWeirStructureType_CsWeirLength", UnitConversionManager.UnitIndex.Meters );
+			slope = GetFieldValue<double>( controlStructID, "CsTrapezoidalWeirType_TrapSideSlope", UnitConversionManager.UnitIndex.FootPerFoot );
 			numberOfContractions = GetFieldValue<int>( controlStructID, "CsNumberOfContractions" );
 			// Read in units of metres to the 0.5 power per second.
 			weirEndCoefficient = GetFieldValue<double>( controlStructID, "CsTrapezoidalWeirType_WeirEndCoefficient", UnitConversionManager.UnitIndex.Length_m05_per_s );
@@ -158,7 +158,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 							     					  out CsStructureOrificeTypeEnum orificeType, out CsOrificeShapeEnum orificeShape )
 		{
 			crestElevation = GetFieldValue<double>( controlStructID, "ControlStructureElement_CsCrestElevation",
-																UnitConversionManager.UnitIndex.Length_m );
+																UnitConversionManager.UnitIndex.Meters );
 
 			coefficient = GetFieldValue<double>( controlStructID, "CsOrificeStructureType_CsOrificeCoefficient" );
 
@@ -171,13 +171,13 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 		public void GetCircularOrificeData( int controlStructID, out double diameter )
 		{
-			diameter = GetFieldValue<double>( controlStructID, "CsCircleOrificeType_CsOrificeDiameter", UnitConversionManager.UnitIndex.Length_m );
+			diameter = GetFieldValue<double>( controlStructID, "CsCircleOrificeType_CsOrificeDiameter", UnitConversionManager.UnitIndex.Meters );
 		}
 
 		public void GetRectangularOrificeData( int controlStructID, out double width, out double height )
 		{
-			width = GetFieldValue<double>( controlStructID, "CsRectangleOrificeType_CsOrificeWidth", UnitConversionManager.UnitIndex.Length_m );
-			height = GetFieldValue<double>( controlStructID, "CsRectangleOrificeType_CsOrificeHeight", UnitConversionManager.UnitIndex.Length_m );
+			width = GetFieldValue<double>( controlStructID, "CsRectangleOrificeType_CsOrificeWidth", UnitConversionManager.UnitIndex.Meters );
+			height = GetFieldValue<double>( controlStructID, "CsRectangleOrificeType_CsOrificeHeight", UnitConversionManager.UnitIndex.Meters );
 		}
 
 		/// <summary>

@@ -600,7 +600,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			IDomainElementManager linkManager = this.networkinput.DomainDataSet.DomainElementManager(DomainElementType.DerivedLinkResultObject);
 			IField derivedLinkLengthField = linkManager.ResultField(
 				"DerivedLinkResults_UnifiedLength", "DerivedLinkResults");
-			((IUnitizedField)derivedLinkLengthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_m;
+			((IUnitizedField)derivedLinkLengthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 			Double linkLength = (Double)derivedLinkLengthField.GetValue(pipeId);
 			if (linkLength < ShortPipeLength)
 				return true;

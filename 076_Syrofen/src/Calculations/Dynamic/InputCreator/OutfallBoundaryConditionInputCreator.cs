@@ -179,9 +179,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
     {
       int count = elevFlowListMngr.Count;
       IField elevationField = elevFlowListMngr.Field("ElevationFlowCurveList_OutletElevation");
-      ((IUnitizedField)elevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Lin_UsFeet;
+      ((IUnitizedField)elevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
       IField flowField = elevFlowListMngr.Field("ElevationFlowCurveList_OutletFlow");
-      ((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow_cfs;
+      ((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
       double[] elevations = new double[count];
       double[] flows = new double[count];
       for (int i = 0; i < count; i++)
@@ -231,9 +231,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
     {
       int count = timeElevListMngr.Count;
       IField timeField = timeElevListMngr.Field("TimeElevationCurve_TideTime");
-      ((IUnitizedField)timeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Tim_Hr;
+      ((IUnitizedField)timeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
       IField tideField = timeElevListMngr.Field("TimeElevationCurve_TideElevation");
-      ((IUnitizedField)tideField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Lin_UsFeet;
+      ((IUnitizedField)tideField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
       double[] elevations = new double[count];
       double[] times = new double[count];
       for (int i = 0; i < count; i++)
@@ -326,9 +326,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
       // code 11.
       int count = cyclicTimeElevationCurveMngr.Count;
       IField cyclicTimeField = cyclicTimeElevationCurveMngr.Field("CyclicTimeElevationCurve_CyclicTime");
-      ((IUnitizedField)cyclicTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Tim_Hr;
+      ((IUnitizedField)cyclicTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
       IField cyclicElevationField = cyclicTimeElevationCurveMngr.Field("CyclicTimeElevationCurve_CyclicElevation");
-      ((IUnitizedField)cyclicElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Lin_UsFeet;
+      ((IUnitizedField)cyclicElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
       double[] cyclicElevations = new double[count];
       double[] cyclicTimes = new double[count];
 

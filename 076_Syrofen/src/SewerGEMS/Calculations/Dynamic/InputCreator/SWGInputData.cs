@@ -129,7 +129,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 						NetworkInput.DomainDataSet.FieldManager.DomainElementField(
 						"Physical_AirValveElevation", 4,
 						(int)DomainElementType.AirValveElementManager);
-					((IUnitizedField)airValveElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+					((IUnitizedField)airValveElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					return (double)airValveElevationField.GetValue(nodeId);
 
 				default:

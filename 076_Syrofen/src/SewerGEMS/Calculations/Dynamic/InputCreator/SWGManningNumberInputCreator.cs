@@ -172,7 +172,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 					darcyWeisbachRoughnessHeightField =
 						((IxsalioDomainDataSet)NetworkInput.DomainDataSet).PressurePipeElementManager.DomainElementField(
 						"Physical_DarcyWeisbachE", "Physical");
-					((IUnitizedField)darcyWeisbachRoughnessHeightField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+					((IUnitizedField)darcyWeisbachRoughnessHeightField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 				}
 				return darcyWeisbachRoughnessHeightField;
 			}
