@@ -86,5 +86,52 @@ namespace Syrofen.Calculations.Dynamic.Tests
                 Directory.Delete(folder, true);
             }
         }
+            /// <summary>
+        /// The older engine file that FLDOutputReader reads: floats only, a header of counts,
+        /// positions and bottom elevations, then per calculation the elevation, flow and velocity
+        /// of each section, its time and the count of calculations so far.
+        /// </summary>
+        [Fact]
+        public void FldReaderReadsSectionSeriesBack()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "076_Syrofen.Tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                string fileName = Path.Combine(folder, "run.out");
+                using (BinaryWriter w = new BinaryWriter(File.Create(fileName)))
+                {
+                    foreach (float v in new float[] { 1, 3, 3, 0, 50, 100, 10, 9.5f, 9 })
+                        w.Write(v);
+                    for (int step = 1; step <= 2; step++)
+                    {
+                        for (int section = 0; section < 3; section++)
+                        {
+                            w.Write(11f + step + section); w.Write(0.5f * step + section); w.Write(1f);
+                        }
+                        w.Write(30f * step); w.Write((float)step);
+                    }
+                }
+                FLDOutputReader reader = new FLDOutputReader();
+                reader.Open(fileName, Path.Combine(folder, "run.gut"));
+                try
+                {
+                    Assert.True(reader.IsValid(60, 30));
+                    Assert.Equal(new double[] { 30, 60 }, reader.GetCalculationTimes());
+                    Assert.Equal(new double[] { 10, 9.5, 9 }, reader.GetSectionBottomElevationsInBranch(1));
+                    Assert.Equal(new double[] { 1.5, 2 }, reader.GetSectionFlow(1, 2));
+                    Assert.Equal(new double[] { 14, 15 }, reader.GetSectionWaterElevation(1, 3));
+                    Assert.False(reader.IsValid(600, 30));
+                }
+                finally
+                {
+                    reader.Close();
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
     }
 }
