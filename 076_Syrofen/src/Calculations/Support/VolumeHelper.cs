@@ -85,13 +85,13 @@ namespace Syrofen.Calculations.Support
 				switch(opRange)
 				{
 					// Element = Level
-					case OperatingRangeTypeEnum.Element:
+					case OperatingRangeTypeEnum.OperatingRange_ElevationType:
 						minElev = (double) _MinElevationField.GetValue(id);
 						maxElev = (double) _MaxElevationField.GetValue(id);
 						break;
 	
 					// Level = Level
-					case OperatingRangeTypeEnum.Level:
+					case OperatingRangeTypeEnum.OperatingRange_LevelType:
 						double elev = (double) _BaseElevationField.GetValue(id);
 						double lvl1 = (double) _MinLevelField.GetValue(id);
 						double lvl2 = (double) _MaxLevelField.GetValue(id);

@@ -6,6 +6,7 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
+using Syrofen.Domain.LibraryObjects;
 
 namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 {
