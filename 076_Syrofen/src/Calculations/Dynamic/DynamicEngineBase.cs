@@ -6,19 +6,9 @@ using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Windows.Forms;
-using Syrofen.Calculations.Dynamic.CachedAccess;
-using Syrofen.Calculations.Dynamic.CrossSectionCalculations;
-using Syrofen.Calculations.Dynamic.InletDesign;
 using Syrofen.Calculations.Dynamic.InputCreator;
-using Syrofen.Calculations.Dynamic.NumericalEngine;
-using Syrofen.Calculations.Dynamic.OutputCreator;
-using Syrofen.Calculations.Dynamic.OutputCreatorInterface;
 using Syrofen.Calculations.Dynamic.OutputReader;
-using Syrofen.Calculations.Dynamic.OutputReaderInterface;
-using Syrofen.Calculations.Dynamic.Properties;
-using Syrofen.Calculations.Dynamic.SuperStructureTable;
 using Syrofen.Calculations.StormSewer;
-using Syrofen.Calculations.HydrologyHydraulics.Orifice;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.DWNetworkParserBuilder;
@@ -472,7 +462,7 @@ namespace Syrofen.Calculations.Dynamic
                     for (int j = 0; j < nBranchNodes; ++j)
                     {
                         int nodeInBranchId = fldBranch.GetNodeID(j);
-                        if ((int)elementIdTypeTable[nodeInBranchId] == ((int)DomainElementType.Junction))
+                        if ((int)elementIdTypeTable[nodeInBranchId] == ((int)DomainElementType.IdahoJunctionElementManager))
                         {
                             // check if the node is junction in a pressure pipe loop and one of the loop containing pressure pipe junction is connected to a pressure pipe
                             if (CheckToSeeIfPressureJunctionConnectedToPressurePipeInLoop(nodeInBranchId, elementIdTypeTable, netParser))
@@ -598,7 +588,7 @@ namespace Syrofen.Calculations.Dynamic
             {
                 int linkId = br.GetEdgeID(j);
 
-                if (domainDataSet.DomainElementTypeID(linkId) == (int)DomainElementType.Conduit)
+                if (domainDataSet.DomainElementTypeID(linkId) == (int)DomainElementType.ConduitElementManager)
                 {
                     if ((bool)isCulvertField.GetValue(linkId))
                         return linkId;
@@ -634,7 +624,7 @@ namespace Syrofen.Calculations.Dynamic
                 {
                     int linkId = br.GetEdgeID(i);
 
-                    if (domainDataSet.DomainElementTypeID(linkId) == (int)DomainElementType.Conduit)
+                    if (domainDataSet.DomainElementTypeID(linkId) == (int)DomainElementType.ConduitElementManager)
                     {
                         if ((bool)isCulvertField.GetValue(linkId))
                             return linkId;
@@ -693,7 +683,7 @@ namespace Syrofen.Calculations.Dynamic
                 if (nodeId == pressureJunctionId)
                 {
                     int linkId = fldLoopBranch.GetEdgeID(0);
-                    if ((int)elementIdTypeTable[(int)linkId] == (int)DomainElementType.PressurePipe)
+                    if ((int)elementIdTypeTable[(int)linkId] == (int)DomainElementType.PressurePipeElementManager)
                         return true;
                 }
                 else
@@ -702,7 +692,7 @@ namespace Syrofen.Calculations.Dynamic
                     if (nodeId == pressureJunctionId)
                     {
                         int linkId = fldLoopBranch.GetEdgeID(fldLoopBranch.NumberOfEdges - 1);
-                        if ((int)elementIdTypeTable[(int)linkId] == (int)DomainElementType.PressurePipe)
+                        if ((int)elementIdTypeTable[(int)linkId] == (int)DomainElementType.PressurePipeElementManager)
                             return true;
                     }
                 }
@@ -720,7 +710,7 @@ namespace Syrofen.Calculations.Dynamic
             IDictionary elementIdTypeTable, ref double rise)
         {
             DomainElementType elementId = (DomainElementType)elementIdTypeTable[(int)linkId];
-            if (elementId == DomainElementType.Conduit)
+            if (elementId == DomainElementType.ConduitElementManager)
             {
                 switch (domainInput.ConduitElementInput().ConduitType(linkId))
                 {
@@ -736,7 +726,7 @@ namespace Syrofen.Calculations.Dynamic
                         return -1;
                 }
             }
-            else if (elementId == DomainElementType.PressurePipe)
+            else if (elementId == DomainElementType.PressurePipeElementManager)
             {
                 // The pressure-pipe rise is the diameter in millimetres, taken from the scenario's
                 // hydraulic alternative.

@@ -85,13 +85,13 @@ namespace Syrofen.Calculations.Support
 				switch(opRange)
 				{
 					// Element = Level
-					case OperatingRangeTypeEnum.Element:
+					case OperatingRangeTypeEnum.OperatingRange_ElevationType:
 						minElev = (double) _MinElevationField.GetValue(id);
 						maxElev = (double) _MaxElevationField.GetValue(id);
 						break;
 	
 					// Level = Level
-					case OperatingRangeTypeEnum.Level:
+					case OperatingRangeTypeEnum.OperatingRange_LevelType:
 						double elev = (double) _BaseElevationField.GetValue(id);
 						double lvl1 = (double) _MinLevelField.GetValue(id);
 						double lvl2 = (double) _MaxLevelField.GetValue(id);
@@ -176,7 +176,7 @@ namespace Syrofen.Calculations.Support
 		{
 			// Every field is taken from the tank element type of the physical alternative, so this
 			// helper serves tank data only.
-			return _DataSet.FieldManager.DomainElementField(label, (int) AlternativeType.Physical, (int)DomainElementType.Tank);
+			return _DataSet.FieldManager.DomainElementField(label, (int) AlternativeType.PhysicalAlternative, (int)DomainElementType.IdahoTankElementManager);
 		}
 	}
 }

@@ -12,7 +12,6 @@ using Syrofen.Support.Units;
 using Syrofen.Support.NumericalMethods;
 
 using Syrofen.Calculations.Support;
-using Syrofen.Calculations.HydrologyHydraulics;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Calculations.StormSewer.Library;
 using Syrofen.Calculations.Dynamic;
@@ -21,12 +20,10 @@ using Syrofen.Calculations.Dynamic.InputCreator;
 using Syrofen.DWNetworkParserBuilder;
 
 using Syrofen.Domain;
-using Syrofen.Domain.MikeSewer;
-using Syrofen.Domain.MikeSewer.Support;
-using Syrofen.Domain.MikeSewer.Support.Components.Hydraulics;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.ModelingObjects.Water;
+using StandardPumpElementManager = Syrofen.Domain.ModelingObjects.Dynamic.StandardPumpElementManager;
 using Syrofen.Domain.StormSewer.Support.Components.Hydraulics;
 
 using Syrofen.Framework;
@@ -781,7 +778,7 @@ namespace Syrofen.Garvivik.Validation
 		private void ValidateHeadwallNodes()
 		{
 
-			IDomainElementManager headwallNodeManager = inputData.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNode);
+			IDomainElementManager headwallNodeManager = inputData.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
 			HmIDCollection headwallNodeIDCollection  = headwallNodeManager.ElementIDs();
 
 			if (headwallNodeIDCollection.Count > 0)
@@ -789,7 +786,7 @@ namespace Syrofen.Garvivik.Validation
 				IField headwallHasCrossSection = headwallNodeManager.DomainElementField("Physical_HeadwallHasCrossSection", "Physical");
 				// The boundary type comes from the headwall derived results, not from an input
 				// field.
-				IField headwallBoundaryType = InputData.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNode).ResultField("HeadwallBoundaryType",  "HeadwallNodeDerivedResults");
+				IField headwallBoundaryType = InputData.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).ResultField("HeadwallBoundaryType",  "HeadwallNodeDerivedResults");
 
 				CrossSectionNodeValidation crossSectionNodeValidation = GetCrossSectionNodeValidation();
 				AddTask(TextManager.Current["hmv.info.DataValidationValidateHeadwallNodes"], headwallNodeIDCollection.Count);
@@ -1070,7 +1067,7 @@ namespace Syrofen.Garvivik.Validation
 			linkIdParserUISameDirectionTable = (Hashtable)((COMNetworkParserInfo.GetParserDirectionSameAsUI(newNetworkParser)));
 		}
 
-		protected abstract NetworkBuilder NewNetworkBuilder(DomainNetworkElementInput networkInput, InputData inputData);
+		protected abstract global::Syrofen.Calculations.Dynamic.InputCreator.NetworkBuilder NewNetworkBuilder(DomainNetworkElementInput networkInput, InputData inputData);
 		#region Check there is Outfall as start node.
 
 		/// <summary>
@@ -1093,7 +1090,7 @@ namespace Syrofen.Garvivik.Validation
 			{
 				if (boundaryIds.Count > 0)
 				{
-					IField startNodeIdField = domainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)DomainElementType.Conduit, (int)FieldCategory.StartStructure);
+					IField startNodeIdField = domainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)DomainElementType.ConduitElementManager, (int)FieldCategory.StartStructure);
 					// The boundary filters are cleared so the same collection can be reused for
 					// the link query. Without this, the active-boundary and boundary-type
 					// conditions would also be applied to links.
@@ -1286,7 +1283,7 @@ namespace Syrofen.Garvivik.Validation
 					{
 						int Physical_UpstreamPondID = networkinput.PondOutletStructureElementInput().Physical_UpstreamPondID( startNodeId );
 						PondOutletStructureElement pondStruct = ( PondOutletStructureElement )networkinput.DomainDataSet.PondOutletStructureElementManager.Element( startNodeId );
-						ReferenceField pondCompositeOutletTypeFieldObject = new ReferenceField( ( IEditField )networkinput.DomainDataSet.FieldManager.DomainElementField( "PondCompositeOutletType_CompositeOutletStrucuteID", ( int ) DomainElementType.Pond, ( int ) FieldCategory.Physical ) );
+						ReferenceField pondCompositeOutletTypeFieldObject = new ReferenceField( ( IEditField )networkinput.DomainDataSet.FieldManager.DomainElementField( "PondCompositeOutletType_CompositeOutletStrucuteID", ( int ) DomainElementType.PondElementManager, ( int ) FieldCategory.Physical ) );
 
 						outletEleList.Add( pondStruct );
 						DomainElementType linkdomainType = ( DomainElementType ) elementIdTypeTable[linkID];
@@ -1329,7 +1326,7 @@ namespace Syrofen.Garvivik.Validation
 						networkinput.PondOutletStructureElementInput().PondOutletDataType( startNodeId ) == PondOutletDataTypeEnum.PondOutletDataTypeEnum_CompositeOutlet )
 					{
 						int Physical_UpstreamPondID = networkinput.PondOutletStructureElementInput().Physical_UpstreamPondID( startNodeId );
-						ReferenceField pondCompositeOutletTypeFieldObject = new ReferenceField( ( IEditField )networkinput.DomainDataSet.FieldManager.DomainElementField( "PondCompositeOutletType_CompositeOutletStrucuteID", ( int ) DomainElementType.Pond, ( int ) FieldCategory.Physical ) );
+						ReferenceField pondCompositeOutletTypeFieldObject = new ReferenceField( ( IEditField )networkinput.DomainDataSet.FieldManager.DomainElementField( "PondCompositeOutletType_CompositeOutletStrucuteID", ( int ) DomainElementType.PondElementManager, ( int ) FieldCategory.Physical ) );
 						PondOutletStructureElement pondStruct = ( PondOutletStructureElement )networkinput.DomainDataSet.PondOutletStructureElementManager.Element( startNodeId );
 
 						outletEleList.Add( pondStruct );

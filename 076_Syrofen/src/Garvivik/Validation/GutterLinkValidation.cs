@@ -7,7 +7,6 @@ using Syrofen.Framework.Manager;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.LookupTables;
 
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
@@ -143,14 +142,14 @@ namespace Syrofen.Garvivik.Validation
 						// skipped without any warning. The downstream case below does add one.
 						if (
 							networkinput.DomainDataSet.DomainElementTypeID(gutterLinkElement.HMITopologyStartNodeID)
-							!= (int)DomainElementType.CatchBasin)
+							!= (int)DomainElementType.CatchBasinElementManager)
 							return;
 						gutterCatchBasinId = NetworkInput.GutterLinkElementInput().HMITopologyStartNodeID(gutterId);
 						break;
 					case GutterLinkGutterType.DownStreamCatchbasinGutter:
 						if (
 							networkinput.DomainDataSet.DomainElementTypeID(gutterLinkElement.HMITopologyStopNodeID)
-							!= (int)DomainElementType.CatchBasin)
+							!= (int)DomainElementType.CatchBasinElementManager)
 						{
 							GutterLinkValidation.CreateStopNodeNotCatchBasinMessage(gutterId, this.UserNotifications, 
 								NetworkInput.DomainDataSet.ScenarioManager.ActiveScenarioID); 
@@ -256,7 +255,7 @@ namespace Syrofen.Garvivik.Validation
 					if (bIsCatalogGutterType)
 					{
 						LinkValidation.ValidateTrapezoidalCrossSectionData(
-							ScenarioId, gutterId, DomainElementType.GutterLink, gutterBottomWidth,
+							ScenarioId, gutterId, DomainElementType.GutterLinkElementManager, gutterBottomWidth,
 							gutterMaximumDepth, gutterLeftSlope, gutterRightSlope, this.UserNotifications,
 							this.NumericFormatterMap, false);
 					}
@@ -763,7 +762,7 @@ namespace Syrofen.Garvivik.Validation
 					NetworkInput.GutterLinkElementInput().HMIGeometryScaledLength(id);
 
 			LinkValidation.ValidateLength(scenarioId, id, calculatedGutterLength,
-				DomainElementType.GutterLink, this.inputData, this.UserNotifications, this.NumericFormatterMap,
+				DomainElementType.GutterLinkElementManager, this.inputData, this.UserNotifications, this.NumericFormatterMap,
 				false);
 		}
 
@@ -791,7 +790,7 @@ namespace Syrofen.Garvivik.Validation
 						"Physical");
 					// The curb slope is read as feet per foot so that it is dimensionless before
 					// being compared with the road cross slope.
-					curbCrossSlopeElementField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetPerFeet;
+					curbCrossSlopeElementField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 					double curbCrossSlope = curbCrossSlopeElementField.GetDoubleValue(gutterID);
 					gvfGutter.CurbCrossSlope = curbCrossSlope;
 
@@ -859,7 +858,7 @@ namespace Syrofen.Garvivik.Validation
 
 			// A depth of 1 is passed because this check has no maximum depth of its own. The
 			// notifications are recorded under the catch basin element type.
-			LinkValidation.ValidateTrapezoidalCrossSectionData(scenarioID, catchBasinID, DomainElementType.CatchBasin,
+			LinkValidation.ValidateTrapezoidalCrossSectionData(scenarioID, catchBasinID, DomainElementType.CatchBasinElementManager,
 				gvfGutter.DitchBottomWidth,
 				1, gvfGutter.LeftSideSlope, gvfGutter.RightSideSlope,
 				userNotificationList, numericFormatterMap, inCalculation);
@@ -956,7 +955,7 @@ namespace Syrofen.Garvivik.Validation
 						SupportElementField(
 						"VShapedGutterType_CurbCrossSlope");
 
-					curbCrossSlopeValue.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetPerFeet;
+					curbCrossSlopeValue.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 
 					gvfGutter.CurbCrossSlope = curbCrossSlopeValue.GetDoubleValue(gutterCatalogID);
 
@@ -1061,7 +1060,7 @@ namespace Syrofen.Garvivik.Validation
 
 			// validating trapezoidal gutter data : leftSlop, rightSlope, bottomWidth
 			LinkValidation.ValidateTrapezoidalCrossSectionData(
-				scenarioID, gutterCatalogID, DomainElementType.GutterLink,
+				scenarioID, gutterCatalogID, DomainElementType.GutterLinkElementManager,
 				gvfGutter.DitchBottomWidth, 1,
 				gvfGutter.LeftSideSlope, gvfGutter.RightSideSlope, userNotifications,
 				numericFormatterMap, inCalculation);
@@ -1438,8 +1437,8 @@ namespace Syrofen.Garvivik.Validation
 			DomainElementType upstreamElementType = inputData.GetDomainElementType(upStreamNodeID);
 			DomainElementType downstreamElementType = inputData.GetDomainElementType(downStreamNodeID);
 			// Warns only when neither end of the link is a catch basin.
-			if (upstreamElementType != DomainElementType.CatchBasin &&
-				!(downstreamElementType == DomainElementType.CatchBasin))
+			if (upstreamElementType != DomainElementType.CatchBasinElementManager &&
+				!(downstreamElementType == DomainElementType.CatchBasinElementManager))
 			{
 				CreateGutterNotConnectedToCatchbasinNotification(
 					scenarioId, id, UserNotifications, this.NumericFormatterMap, false);

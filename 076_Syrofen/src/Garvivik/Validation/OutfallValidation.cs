@@ -11,7 +11,6 @@ using Syrofen.Calculations.Dynamic.InputCreator;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Calculations.Dynamic;
-using Syrofen.Calculations.HydrologyHydraulics.MethodoloyModels;
 using Syrofen.Hydraulics;
 using Syrofen.Support.Units;
 using Syrofen.Support.NumericalMethods;
@@ -242,7 +241,7 @@ namespace Syrofen.Garvivik.Validation
                 bool pass = true;
                 switch (type)
                 {
-                    case DomainElementType.POND:
+                    case DomainElementType.PondElementManager:
                         if (!networkinput.PondElementInput().HMIActiveTopologyIsActive(boundaryElementId))
                             pass = false;
                         break;

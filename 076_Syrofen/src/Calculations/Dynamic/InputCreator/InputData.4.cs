@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Windows.Forms;
-using Syrofen.Calculations.HandH.Library;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
@@ -11,13 +10,11 @@ using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework;
-using Syrofen.Garvivik.Hydraulics;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using TextManager = Syrofen.Support.Support.TextManager;
 using Unit = Syrofen.Support.Units.Unit;
 using Syrofen.Support.Units;
-using Syrofen.Support.Optimization;
 using Syrofen.Calculations.GVFSolver;
 using Syrofen.Support.NumericalMethods;
 
@@ -58,8 +55,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     double[] _areas = new double[count];
                     IField EADelevationField = elevationAreaList.Field( "SurfaceDepthAreaList_Depth" );
                     IField EADareaField = elevationAreaList.Field( "SurfaceDepthAreaList_Area" );
-                    ((IUnitizedField)EADelevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Footage;//_feet; 
-                    ((IUnitizedField)EADareaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area_Square_Footage;//_feet_squared;
+                    ((IUnitizedField)EADelevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;//_feet; 
+                    ((IUnitizedField)EADareaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeet;//_feet_squared;
                     for(int index = 0; index < count; index++) {
                         _elevations[index] = (double)EADelevationField.GetValue( index );
                         _areas[index] = (double)EADareaField.GetValue( index );
@@ -89,7 +86,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     if (count > 1)
                     {
                         IField elevationfield = elevationAreaList.Field("ElevationAreaListItem_PondElevation");
-                        ((IUnitizedField)elevationfield).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Footage;//_feet; 
+                        ((IUnitizedField)elevationfield).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;//_feet; 
 
                         topElevation = (double)elevationfield.GetValue(count - 1);
                         bottomElevation = (double)elevationfield.GetValue(0);
@@ -108,7 +105,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     if (count1 > 1)
                     {
                         IField elevationfield = elevationVolumeList.Field("ElevationVolumeListItem_PondElevation");
-                        ((IUnitizedField)elevationfield).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Footage;//_feet; 
+                        ((IUnitizedField)elevationfield).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;//_feet; 
 
                         topElevation = (double)elevationfield.GetValue(count1 - 1);
                         bottomElevation = (double)elevationfield.GetValue(0);
@@ -124,12 +121,12 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 case VolumeTypeEnum.Functional:
                 case VolumeTypeEnum.FunctionalExprVariables:
                     IField pondBottomElevation = networkinput.DomainDataSet.PondElementManager.DomainElementField("VolumeFunctionType_PondInvertElevation", HmDefinitions.EvaluationModeLabels.Physical);
-                    ((IUnitizedField)pondBottomElevation).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Footage;//_feet
+                    ((IUnitizedField)pondBottomElevation).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;//_feet
 
                     double bottom = (double)pondBottomElevation.GetValue(pondNodeId);
 
                     IField pondMaxDepth = networkinput.DomainDataSet.PondElementManager.DomainElementField("VolumeFunctionType_PondMaxDepth", HmDefinitions.EvaluationModeLabels.Physical);
-                    ((IUnitizedField)pondMaxDepth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Footage;//_feet
+                    ((IUnitizedField)pondMaxDepth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;//_feet
 
                     double maxDepth = (double)pondMaxDepth.GetValue(pondNodeId);
 
@@ -265,9 +262,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             double[] depth = new double[count];
             double[] area = new double[count];
             IField depthfield = fieldManagerSurfaceDepthArea.Field("TankDepthAreaCurve_Depth");
-            ((IUnitizedField)depthfield).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Footage;//_feet; 
+            ((IUnitizedField)depthfield).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;//_feet; 
             IField areafield = fieldManagerSurfaceDepthArea.Field("TankDepthAreaCurve_Area");
-            ((IUnitizedField)areafield).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area_Square_Footage;//_feet_squared; 
+            ((IUnitizedField)areafield).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeet;//_feet_squared; 
             for (int i = 0; i < count; i++)
             {
                 depth[i] = (double)depthfield.GetValue(i);
@@ -356,8 +353,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             ICollectionFieldListManager data = (ICollectionFieldListManager)fieldRefDe.GetValue(catalogInletID);
             IField inflowfield = data.Field("InletInflowCaptureCurve_FlowToInlet");
             IField captureField = data.Field("InletInflowCaptureCurve_FlowCaptured");
-            ((IUnitizedField)inflowfield).WorkingUnitIndex = UnitConversionManager.UnitIndex.Rate_Cubic_Feet_per_Second;//_cubic_feet_second; 
-            ((IUnitizedField)captureField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Rate_Cubic_Feet_per_Second;//_cubic_feet_second; 
+            ((IUnitizedField)inflowfield).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;//_cubic_feet_second; 
+            ((IUnitizedField)captureField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;//_cubic_feet_second; 
             IField countField = catalogInletElementManager.SupportElementField("InletInflowCaptureCurveCount");
             // The row count comes from a separate count field, not from the list, so the two must
             // agree.
@@ -396,11 +393,11 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                                         int catalogInletID, int catchBasinID,
                                         bool inCalculation, IList auserNotificationList)
         {
-            InletLocationEnum inletLocation = (InletLocationEnum)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("InletLocation", Syrofen.Domain.HmDefinitions.EvaluationModeLabels.Physical).GetValue(catchBasinID);
+            InletLocation inletLocation = (InletLocation)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("InletLocation", Syrofen.Domain.HmDefinitions.EvaluationModeLabels.Physical).GetValue(catchBasinID);
 
 
 
-            if (inletLocation == InletLocationEnum.InSag)
+            if (inletLocation == InletLocation.InSag)
             {
                 inlet.InletLoc = InletLoc.Sag;
 
@@ -416,8 +413,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             ICollectionFieldListManager data = (ICollectionFieldListManager)fieldRefDepth.GetValue(catalogInletID);
             IField depthfield = data.Field("DepthCapturedFlowCurve_Depth");
             IField capturedflowfield = data.Field("DepthCapturedFlowCurve_CapturedFlow");
-            ((IUnitizedField)depthfield).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Footage;//_feet; 
-            ((IUnitizedField)capturedflowfield).WorkingUnitIndex = UnitConversionManager.UnitIndex.Rate_Cubic_Feet_per_Second;//_cubic_feet_second; 
+            ((IUnitizedField)depthfield).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;//_feet; 
+            ((IUnitizedField)capturedflowfield).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;//_cubic_feet_second; 
             IField countField = catalogInletElementManager.SupportElementField("DepthCapturedFlowCurveCount");
             int count = (int)countField.GetValue(catalogInletID);
             IDictionary depthdictionary = depthfield.GetValues();
@@ -480,7 +477,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             ISupportElementManager catalogInletElementManager = networkinput.DomainDataSet.SupportElementManager(103);
 
 
-            InletLocationEnum inletLocation = (InletLocationEnum)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("InletLocation", Syrofen.Domain.HmDefinitions.EvaluationModeLabels.Physical).GetValue(catchBasinID);
+            InletLocation inletLocation = (InletLocation)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("InletLocation", Syrofen.Domain.HmDefinitions.EvaluationModeLabels.Physical).GetValue(catchBasinID);
 
             SupportInletTypeEnum inletType = (SupportInletTypeEnum)catalogInletElementManager.SupportElementField("InletType").GetValue(catalogInletType);
 
@@ -535,12 +532,12 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                                                     bool inCalculation, IList auserNotificationList)
         {
             //Once we know the inlet let, then we can proceed with the gutters      
-            InletLocationEnum inletLocation = (InletLocationEnum)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("InletLocation", Syrofen.Domain.HmDefinitions.EvaluationModeLabels.Physical).GetValue(catchBasinID);
+            InletLocation inletLocation = (InletLocation)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("InletLocation", Syrofen.Domain.HmDefinitions.EvaluationModeLabels.Physical).GetValue(catchBasinID);
             // Sag is the default and only OnGrade switches it, so any other location value is
             // treated as sag.
             inlet.InletLoc = InletLoc.Sag;
 
-            if (inletLocation == InletLocationEnum.OnGrade)
+            if (inletLocation == InletLocation.OnGrade)
             {
                 inlet.InletLoc = InletLoc.OnGrade;
             }
@@ -679,7 +676,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             double inletOnGradeSlope = (double)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("OnGradeType_LongitudinalSlope", Syrofen.Domain.HmDefinitions.EvaluationModeLabels.Physical).GetValue(catchBasinID);
             double inletOnGradeMN0 = (double)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("OnGradeType_ManningsN", Syrofen.Domain.HmDefinitions.EvaluationModeLabels.Physical).GetValue(catchBasinID);
 
-            if (inletLocation == InletLocationEnum.OnGrade)
+            if (inletLocation == InletLocation.OnGrade)
             {
                 // Fails with an exception-level notification, and throws only when inCalculation
                 // is true. Otherwise the non-positive slope flows on to the gutter.

@@ -5,29 +5,16 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
-using Syrofen.Calculations.Hydraulics;
 using Syrofen.Calculations.Support;
-using Syrofen.Calculations.SWMMSolver;
-using Syrofen.Calculations.Support.ElementStateList;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
-using Syrofen.DWNetworkParser;
 using Syrofen.Hydraulics;
 using Syrofen.Hydraulics.InletElements;
-using Syrofen.Hydraulics.NetworkBuilding;
-using Syrofen.Hydraulics.Solver.NetworkParser;
-using Syrofen.Hydraulics.Solver.NetworkParser.DynamicNetwork;
-using Syrofen.Hydraulics.Water.StormSewer.Output.MaximumResults;
-using Syrofen.Hydraulics.Water.Support.UserDataComponent;
 using Syrofen.Garvivik.Validation;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.EnumProject.StormSewer;
-using Syrofen.EnumProject.StormSewerConstants;
-using Syrofen.Attribute;
-using DWNetworkParser;
 using Syrofen.Domain.StormSewer;
 
 
@@ -512,7 +499,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                                                                 (int)FieldTypeEnum.Physical, ElementTypeId) as IUnitizedField;
             // The working unit is forced to metres, so the invert is always returned in metres
             // whatever display unit is active.
-            field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_m;
+            field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
             return field.GetDoubleValue(crossSectionNodeId);
         }
         public virtual double GetLengthOfLink(int linkId)
@@ -744,7 +731,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     span = NetworkInput.ConduitElementInput().ConduitSpan(conduitId);
                     IField radiusField = NetworkInput.DomainDataSet.ConduitElementManager
                                          .DomainElementField("RectRoundChannelType_RectBottomRadius", "Physical");
-                    ((IUnitizedField)radiusField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_m;
+                    ((IUnitizedField)radiusField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                     double bottomRadius = (double)radiusField.GetValue(conduitId);
                     if (validateDetailData)
                         ConduitValidation.ValidateRectangularRoundChannelRadius(this.scenarioId, conduitId, bottomRadius, span,
@@ -765,7 +752,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     span = NetworkInput.ConduitElementInput().ConduitSpan(conduitId);
                     IField triHeightField = NetworkInput.DomainDataSet.ConduitElementManager
                                             .DomainElementField("RectTriangleChannelType_RectTriangleTriangleHeight", "Physical");
-                    ((IUnitizedField)triHeightField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_m;
+                    ((IUnitizedField)triHeightField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                     double triHeight = (double)triHeightField.GetValue(conduitId);
                     if (validateDetailData)
                         ConduitValidation.ValidateRectangularTriangularChannelTriangleHeight(this.scenarioId, conduitId, rise, triHeight,

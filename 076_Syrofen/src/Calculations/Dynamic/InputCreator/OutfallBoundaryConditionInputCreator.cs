@@ -53,9 +53,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
         int endNodeID = aBranch.GetNodeID(aBranch.NumberOfNodes - 1);
         // Route validation runs for every outfall end node, even one whose boundary type is None
         // and that writes no record.
-        if (InputData.GetDomainElementType(endNodeID) == DomainElementType.OUTFALL)
+        if (InputData.GetDomainElementType(endNodeID) == DomainElementType.OutfallElementManager)
           Syrofen.Garvivik.Validation.OutfallValidation.ValidateRouteToCatchment(ScenarioId, endNodeID, NetworkInput, FileCreator.UserNotificationList);
-        if (InputData.GetDomainElementType(endNodeID) == DomainElementType.OUTFALL &&
+        if (InputData.GetDomainElementType(endNodeID) == DomainElementType.OutfallElementManager &&
             NetworkInput.OutfallElementInput().BoundaryConditionType(endNodeID) != BoundaryConditionTypeEnum.None)
           WriteOutfallBoundaryData(aBranch.BranchNumber, endNodeID);
         else if ((int)InputData.GetDomainElementType(endNodeID) == HeadwallAsOutfallElementTypeId)
@@ -74,7 +74,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
       {
         IHBranch aLoop = NetworkParser.GetLoop(i);
         int endNodeID = aLoop.GetNodeID(aLoop.NumberOfNodes - 1);
-        if (InputData.GetDomainElementType(endNodeID) == DomainElementType.OUTFALL && NetworkInput.OutfallElementInput().BoundaryConditionType(endNodeID) != BoundaryConditionTypeEnum.None)
+        if (InputData.GetDomainElementType(endNodeID) == DomainElementType.OutfallElementManager && NetworkInput.OutfallElementInput().BoundaryConditionType(endNodeID) != BoundaryConditionTypeEnum.None)
           WriteOutfallBoundaryData(aLoop.BranchNumber, endNodeID);
         else if ((int)InputData.GetDomainElementType(endNodeID) == HeadwallAsOutfallElementTypeId)
         {
@@ -179,9 +179,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
     {
       int count = elevFlowListMngr.Count;
       IField elevationField = elevFlowListMngr.Field("ElevationFlowCurveList_OutletElevation");
-      ((IUnitizedField)elevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Lin_UsFeet;
+      ((IUnitizedField)elevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
       IField flowField = elevFlowListMngr.Field("ElevationFlowCurveList_OutletFlow");
-      ((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow_cfs;
+      ((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
       double[] elevations = new double[count];
       double[] flows = new double[count];
       for (int i = 0; i < count; i++)
@@ -231,9 +231,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
     {
       int count = timeElevListMngr.Count;
       IField timeField = timeElevListMngr.Field("TimeElevationCurve_TideTime");
-      ((IUnitizedField)timeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Tim_Hr;
+      ((IUnitizedField)timeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
       IField tideField = timeElevListMngr.Field("TimeElevationCurve_TideElevation");
-      ((IUnitizedField)tideField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Lin_UsFeet;
+      ((IUnitizedField)tideField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
       double[] elevations = new double[count];
       double[] times = new double[count];
       for (int i = 0; i < count; i++)
@@ -326,9 +326,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
       // code 11.
       int count = cyclicTimeElevationCurveMngr.Count;
       IField cyclicTimeField = cyclicTimeElevationCurveMngr.Field("CyclicTimeElevationCurve_CyclicTime");
-      ((IUnitizedField)cyclicTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Tim_Hr;
+      ((IUnitizedField)cyclicTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
       IField cyclicElevationField = cyclicTimeElevationCurveMngr.Field("CyclicTimeElevationCurve_CyclicElevation");
-      ((IUnitizedField)cyclicElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Lin_UsFeet;
+      ((IUnitizedField)cyclicElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
       double[] cyclicElevations = new double[count];
       double[] cyclicTimes = new double[count];
 
@@ -367,7 +367,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
       int ts_i = 0;
       // Only a true outfall with a tidal gate negates the code. For example, a tidal curve becomes
       // -6. Headwalls never have it negated.
-      if (NetworkInput.DomainDataSet.DomainElementTypeID(outfallId) == (int)DomainElementType.OUTFALL)
+      if (NetworkInput.DomainDataSet.DomainElementTypeID(outfallId) == (int)DomainElementType.OutfallElementManager)
         if (NetworkInput.OutfallElementInput().BoundaryCondition_HasTidalGate(outfallId))
           boundaryType = -boundaryType;
       SW.WriteLine("T.S. {0, 9:G} {1, 9:G} {2, 9:G} {3, 9:G}", branchNumber, ts_i, numOfValue, boundaryType);

@@ -1,18 +1,17 @@
 using System.Collections;
-using Syrofen.Calculations.HydrologyHydraulics;
 using Syrofen.Ixsalio.ModelingObjects;
 using Syrofen.Ixsalio.ModelingObjects.Dynamic;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.ModelingObjects.Water;
-using Syrofen.Domain.Water;
 using Syrofen.Framework.Manager;
 using Syrofen.LicensingFacade;
 using Syrofen.Garvivik.Validation;
 using Syrofen.Support.User;
 using Syrofen.Domain.StormSewer;
 using Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator;
+using Syrofen.Calculations.Dynamic.InputCreator;
 namespace Syrofen.SewerGEMS.Calculations.Validation
 {
 	public class PressureJunctionValidation : HydraulicValidationBase
@@ -81,7 +80,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             // An empty inflow list is skipped, while sanitary loads are always validated, even
             // when the list is empty.
             if (inflowMan.Count > 0)
-               InflowValidation.Validate(scenarioId, inflowField, inflowMan, DomainElementType.PressureJunction, id, InputData, UserNotifications, NumericFormatterMap, false);
+               InflowValidation.Validate(scenarioId, inflowField, inflowMan, DomainElementType.PressureJunctionElementManager, id, InputData, UserNotifications, NumericFormatterMap, false);
         }
 
         private void ValidateSanitaryFlow()

@@ -2,21 +2,16 @@ using System;
 using System.IO;
 
 using Syrofen.Calculations.Dynamic.InputCreator;
-using Syrofen.DomainModel.Dynamic;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Ixsalio.ModelingObjects.Dynamic;
-using Syrofen.Calculations.Dynamic.StormSewer;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.LicensingFacade;
 using Syrofen.Calculations.Dynamic;
 using Syrofen.Garvivik.Validation;
 using Syrofen.SewerGEMS.Calculations.Validation;
-using Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator.ElementInputData;
-using Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator.ElementInputData.ElementInput;
-using Syrofen.Domain.DynamicStormStructure;
 
 namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 {
@@ -38,10 +33,10 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 				case DomainElementType.GravityMain://Gravity Main is a type of Conduit
 					return WriteConduitManningTypeOrData(linkId, onlyWriteType);
 
-				case DomainElementType.Channel:
+				case DomainElementType.ChannelElementManager:
 					return WriteChannelManningTypeOrData(upStreamNodeId, linkId, downStreamNodeId, onlyWriteType);
 
-				case DomainElementType.PressurePipe:
+				case DomainElementType.PressurePipeElementManager:
 					return WritePressurePipeManningTypeOrData(linkId, onlyWriteType);
 
 				default:
@@ -109,7 +104,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 			switch ((PressureCalculationMethodEnum)FileCreator.CalculationSettingInputCreator.PressureFrictionMethod)
 			{
 				case PressureCalculationMethodEnum.Manning: // Manning
-					roughnessValue = (double)((IxsalioDomainNetworkElementInput)NetworkInput).DomainDataSet.DomainElementManager((int)DomainElementType.PressurePipe).
+					roughnessValue = (double)((IxsalioDomainNetworkElementInput)NetworkInput).DomainDataSet.DomainElementManager((int)DomainElementType.PressurePipeElementManager).
 						DomainElementField("Physical_ManningsN", "Physical").GetValue(linkId);
 
 					if (FileCreator.ValidateDetailedData)
@@ -117,7 +112,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 
 					break;
 				case PressureCalculationMethodEnum.HazenWilliams: // Hazen-Williams
-					roughnessValue = (double)((IxsalioDomainNetworkElementInput)NetworkInput).DomainDataSet.DomainElementManager((int)DomainElementType.PressurePipe).
+					roughnessValue = (double)((IxsalioDomainNetworkElementInput)NetworkInput).DomainDataSet.DomainElementManager((int)DomainElementType.PressurePipeElementManager).
 						DomainElementField("Physical_HazenWilliamsC", "Physical").GetValue(linkId);
 
 					if (FileCreator.ValidateDetailedData)
@@ -177,7 +172,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 					darcyWeisbachRoughnessHeightField =
 						((IxsalioDomainDataSet)NetworkInput.DomainDataSet).PressurePipeElementManager.DomainElementField(
 						"Physical_DarcyWeisbachE", "Physical");
-					((IUnitizedField)darcyWeisbachRoughnessHeightField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft;
+					((IUnitizedField)darcyWeisbachRoughnessHeightField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 				}
 				return darcyWeisbachRoughnessHeightField;
 			}
