@@ -3,7 +3,6 @@ using Syrofen.Calculations.Scada;
 
 using Syrofen.Calculations.Support;
 
-using Syrofen.Calculations.Pressure.CustomerResults;
 using Syrofen.Calculations.Pressure.ResultsReader;
 using Syrofen.Calculations.Pressure.Alerts;
 using Syrofen.Calculations.Pressure.NumericalEngine.Criticality;
@@ -11,9 +10,7 @@ using Syrofen.Calculations.Pressure.NumericalEngine;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Support;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Support.User;
-using Syrofen.SurfaceModeling.Interop;
 
 namespace Syrofen.Calculations.Pressure.Domain
 {

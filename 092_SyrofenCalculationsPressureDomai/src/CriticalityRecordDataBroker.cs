@@ -6,11 +6,8 @@ using Syrofen.Domain;
 using Syrofen.Support.Units;
 using Syrofen.Support.Support;
 
-using Syrofen.Support.Expressions;
-using Syrofen.Calculations.Support.Expressions;
 using Syrofen.Calculations.Pressure.ResultsReader;
 
-using Syrofen.Support.Expression;
 
 namespace Syrofen.Calculations.Pressure.Domain
 {

@@ -1,5 +1,4 @@
 namespace Syrofen.Calculations.Pressure.Domain {
-	using Syrofen.Domain.LicensedFeature;
 
 	#region ILicensedWaterNumericalEngine
 

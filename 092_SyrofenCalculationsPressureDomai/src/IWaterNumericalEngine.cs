@@ -1,7 +1,6 @@
 using System;
 using Syrofen.Domain;
 using Syrofen.Calculations.Pressure.NumericalEngine;
-using Syrofen.Calculations.Pressure.AlertMessage;
 using Syrofen.Support.Support;
 using Syrofen.SCADA.Domain.Application.Import;
 using Syrofen.LicensingFacade;

@@ -26,21 +26,21 @@ namespace Syrofen.Calculations.Pressure.Domain
 		{
 			switch (linktype)
 			{
-				case LinkTypes.pipe:
+				case LinkTypes.Pipe:
 					return 14;
-				case LinkTypes.pump:
+				case LinkTypes.Pump:
 					return 68;
-				case LinkTypes.valve:
+				case LinkTypes.Valve:
 					return 64;
-				case LinkTypes.pressureSustainingValve:
+				case LinkTypes.PSV:
 					return 65;
-				case LinkTypes.pressureReducingValve:
+				case LinkTypes.PRV:
 					return 66;
-				case LinkTypes.pressureBreakValve:
+				case LinkTypes.PBV:
 					return 60;
-				case LinkTypes.flowControlValve:
+				case LinkTypes.FCV:
 					return 61;
-				case LinkTypes.valveToTank:
+				case LinkTypes.ValveToTank:
 					return 62;
 				default:
 					return 0;

@@ -89,6 +89,11 @@ namespace Syrofen.Calculations.Pressure.Domain
 			return NaNDoubleArray(scenarioID);
 		}
 
+		// The engine reports this valve's setting as a headloss (minor loss) coefficient.
+		protected sealed override bool UseMinorLossCoefficient(IScenario scenario, int elementID) {
+			return true;
+		}
+
 		protected sealed override int GetDomainElementType(int elementID)
 		{
 			return WaterDataConnection.DomainDataSet.DomainElementTypeID(elementID);

@@ -49,5 +49,25 @@ namespace Syrofen.Calculations.Pressure.Domain
 			// balanced
 			return (int)TankReveresAnalyzeOptions.Balanced;
 		}
-	}
+	
+		public override Array GetValuesOverTime(int elementID, int scenarioID, string fieldTypeName)
+		{
+			PressureResultsReader reader = WaterDataConnection.OutputReader(scenarioID, elementID);
+			string tankId = elementID.ToString();
+
+			if (reader != null && reader.NodeIDExists(tankId) && fieldTypeName.Equals("IdahoConventionalTankResults_TankStatus"))
+			{
+				IDomainElementManager tanks = ResultDataConnection.DomainDataSet.DomainElementManager(GetTankDomainElementType(elementID));
+				double minElevation = Convert.ToDouble(tanks.DomainElementField("Physical_TankMinimumElevation", "Physical").GetValue(elementID));
+				double maxElevation = Convert.ToDouble(tanks.DomainElementField("Physical_TankMaximumElevation", "Physical").GetValue(elementID));
+				double[] demands = reader.GetDemandsForAllTimeSteps(tankId);
+				double[] grades = reader.GetHydraulicGradesForAllTimeSteps(tankId);
+				int[] statuses = new int[grades.Length];
+				for (int i = 0; i < grades.Length; i++)
+					statuses[i] = GetTankStatus(demands[i], grades[i], minElevation, maxElevation);
+				return statuses;
+			}
+			return NaNDoubleArray(scenarioID);
+		}
+}
 }

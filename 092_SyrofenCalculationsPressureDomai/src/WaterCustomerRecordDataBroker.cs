@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Syrofen.Calculations.Pressure.CustomerResultsReader;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.Support.Units;
 
 namespace Syrofen.Calculations.Pressure.Domain
 {

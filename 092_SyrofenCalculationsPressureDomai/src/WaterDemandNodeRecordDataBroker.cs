@@ -5,7 +5,6 @@ using System.Globalization;
 using Syrofen.Calculations.Pressure.ResultsReader;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.DatabaseSchema;
 
 namespace Syrofen.Calculations.Pressure.Domain
 {

@@ -3,7 +3,6 @@ namespace Syrofen.Calculations.Pressure.Domain {
 	using Syrofen.Calculations.Pressure.ResultsReader;
 	using Syrofen.Domain;
     using Syrofen.Domain.ModelingObjects.Water;
-    using Syrofen.SurfaceModeling.Interop;
 
     /// <summary>
     /// Serves stored fire-flow results for one node, looked up by the node's ID as a string in the

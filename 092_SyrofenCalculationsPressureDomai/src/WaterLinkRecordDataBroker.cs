@@ -126,5 +126,50 @@ namespace Syrofen.Calculations.Pressure.Domain
 
         private static double PSI_TO_PA = 6894.757;
         private static double FEET_TO_M = .3048;
-    }
+    
+        public override Array GetValuesOverTime(int elementID, int scenarioID, string fieldTypeName)
+        {
+            PressureResultsReader reader = WaterDataConnection.OutputReader(scenarioID, elementID);
+            string linkId = elementID.ToString();
+
+            if (reader != null && reader.LinkIDExists(linkId))
+            {
+                if (fieldTypeName.Equals("IdahoPipeResults_PipeDischarge"))
+                    return reader.GetFlowsForAllTimeSteps(linkId);
+                if (fieldTypeName.Equals("IdahoPipeResults_PipeAbsoluteFlow"))
+                {
+                    double[] flows = reader.GetFlowsForAllTimeSteps(linkId);
+                    for (int i = 0; i < flows.Length; i++)
+                        flows[i] = Math.Abs(flows[i]);
+                    return flows;
+                }
+                if (fieldTypeName.Equals("IdahoPipeResults_PipeVelocity"))
+                    return reader.GetVelocitiesForAllTimeSteps(linkId);
+                if (fieldTypeName.Equals("IdahoPipeResults_PipeHeadloss"))
+                    return reader.GetHeadlossesForAllTimeSteps(linkId);
+                if (fieldTypeName.Equals("IdahoPipeResults_PipeStatus"))
+                {
+                    double[] statuses = reader.GetStatusesForAllTimeSteps(linkId);
+                    int[] pipeStatuses = new int[statuses.Length];
+                    for (int i = 0; i < statuses.Length; i++)
+                        pipeStatuses[i] = GetPipeStatusFrom(statuses[i]);
+                    return pipeStatuses;
+                }
+                if (fieldTypeName.Equals("IdahoPipeResults_PipeShearStress"))
+                {
+                    string startNode = null, stopNode = null;
+                    if (GetLinkStartNode(elementID, reader, ref startNode) && GetLinkStopNode(elementID, reader, ref stopNode))
+                    {
+                        double[] starts = reader.GetHydraulicGradesForAllTimeSteps(startNode);
+                        double[] stops = reader.GetHydraulicGradesForAllTimeSteps(stopNode);
+                        double[] stresses = new double[starts.Length];
+                        for (int i = 0; i < starts.Length; i++)
+                            stresses[i] = GetShearStress(reader, linkId, starts[i] * FEET_TO_M, stops[i] * FEET_TO_M) / PSI_TO_PA;
+                        return stresses;
+                    }
+                }
+            }
+            return NaNDoubleArray(scenarioID);
+        }
+}
 }

@@ -19,7 +19,6 @@ using Syrofen.Support.Support;
 using Syrofen.Calculations.Pressure.ResultsReader;
 using Syrofen.LicensingFacade;
 using Syrofen.Calculations.Pressure.MSX.Engine;
-using Syrofen.Calculations.Pressure.IDSModel;
 
 namespace Syrofen.Calculations.Pressure.Domain
 {
@@ -523,7 +522,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 
 			// A historical run imports nothing here; it only writes the start time and an element
 			// count of zero to the SCADA results.
-			if (initialSettingsProperties.SimulationMode == Calculations.Pressure.SCADA.SimulationMode.Historical)//historical simulation
+			if ((SimulationMode)initialSettingsProperties.SimulationMode == Calculations.Pressure.SCADA.SimulationMode.Historical)//historical simulation
 			{
 				importDateTime = initialSettingsProperties.HistoricalDateTime;
 				scadaResultsWriter.WriteStartDateTime(importDateTime);
@@ -537,8 +536,8 @@ namespace Syrofen.Calculations.Pressure.Domain
 
 				// Near-realtime and realtime runs start now, so the scenario's base date and
 				// analysis start time are overwritten with the current clock before the import.
-				if (initialSettingsProperties.SimulationMode == SimulationMode.NearRealtimeHydraulic
-					|| initialSettingsProperties.SimulationMode == SimulationMode.RealtimeExtendedPeriod)
+				if ((SimulationMode)initialSettingsProperties.SimulationMode == SimulationMode.NearRealtimeHydraulic
+					|| (SimulationMode)initialSettingsProperties.SimulationMode == SimulationMode.RealtimeExtendedPeriod)
 				{
 					int durationCalculationOptionsID = ((IScenario)DomainDataSet.ScenarioManager.Element(scenarioID)).CalculationOptionsID("EpaNetEngine");
 					ICalculationOptionsManager durationCalculationOptionsManager = DomainDataSet.ScenarioManager.CalculationOptionsManager("EpaNetEngine");
@@ -548,8 +547,8 @@ namespace Syrofen.Calculations.Pressure.Domain
 					durationBaseDateField.SetValue(durationCalculationOptionsID, importDateTime);
 					durationSimStartField.SetValue(durationCalculationOptionsID, importDateTime);
 				}
-				else if (initialSettingsProperties.SimulationMode == SimulationMode.Fixed
-					|| initialSettingsProperties.SimulationMode == SimulationMode.LiveExtendedPeriod)
+				else if ((SimulationMode)initialSettingsProperties.SimulationMode == SimulationMode.Fixed
+					|| (SimulationMode)initialSettingsProperties.SimulationMode == SimulationMode.LiveExtendedPeriod)
 				{
 					// Fixed and live extended-period runs import every value at the chosen
 					// historical time instead of the current values of all SCADA elements.
@@ -693,7 +692,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 			EngineAdapter engineAdapter;
 			// Only the water-quality calculation type gets the MSX adapter; every other type uses
 			// the plain engine adapter.
-			if (m_calculationType == (short)CalculationType.WaterQuality)
+			if (m_calculationType == (short)Pressure.CalculationType.MSXAnalysis)
 				engineAdapter = new MSXEngineAdapter();
 			else
 				engineAdapter = new EngineAdapter();
@@ -775,6 +774,76 @@ namespace Syrofen.Calculations.Pressure.Domain
 			}
 
 			return retVal;
+		}
+
+		protected override void RunImpl(ModelingElementCollection scenarios)
+		{
+			RunScenarios(scenarios, false);
+		}
+
+		public override void Validate(ModelingElementCollection scenarios)
+		{
+			RunScenarios(scenarios, true);
+		}
+
+		public override IPressureEngine LoadForSystemHeadCurve(IScenario scenario, int pumpId)
+		{
+			return LoadEngine(scenario, null);
+		}
+
+		/// <summary>
+		/// Loads the scenario into a new engine (for the curve and scheduler calculations, which
+		/// drive the engine themselves); the caller closes it.
+		/// </summary>
+		private IPressureEngine LoadEngine(IScenario scenario, HmIDCollection decisionPumpIDs)
+		{
+			GenericNumericalEngineInput engineInput = new GenericNumericalEngineInput(DomainDataSet);
+			engineInput.SetActiveScenario(scenario.Id, decisionPumpIDs == null ? new int[0] : decisionPumpIDs.ToArray());
+			EngineAdapter engineAdapter = NewEngineAdapter();
+			OnEngineLoadStarted();
+			engineAdapter.Open(DomainDataSet, this, engineInput, WaterResultDataConnection.ReportFileName(DomainDataSet, scenario.Id),
+				WaterResultDataConnection.OutputFileName(DomainDataSet, scenario.Id), false);
+			OnEngineLoadFinished();
+			return engineAdapter;
+		}
+
+		/// <summary>
+		/// Each scenario is loaded into the engine (validating, the load alone checks the model) and
+		/// its hydraulics are run; the engine writes the scenario's results file, which the result
+		/// data connection reads.
+		/// </summary>
+		private void RunScenarios(ModelingElementCollection scenarios, bool validating)
+		{
+			WaterResultDataConnection connection = (WaterResultDataConnection)ResultDataConnection;
+			foreach (IScenario scenario in scenarios)
+			{
+				int scenarioID = scenario.Id;
+				if (!validating && connection.IsActive(scenarioID))
+					connection.Close(scenarioID);
+
+				GenericNumericalEngineInput engineInput = new GenericNumericalEngineInput(DomainDataSet);
+				engineInput.SetActiveScenario(scenarioID, new int[0]);
+				m_calculationType = (int)Pressure.CalculationType.HydraulicsOnly;
+				EngineAdapter engineAdapter = NewEngineAdapter();
+				OnEngineLoadStarted();
+				try
+				{
+					engineAdapter.Open(DomainDataSet, this, engineInput, WaterResultDataConnection.ReportFileName(DomainDataSet, scenarioID),
+						WaterResultDataConnection.OutputFileName(DomainDataSet, scenarioID), validating);
+					OnEngineLoadFinished();
+					if (validating)
+						continue;
+					m_simulationDuration = engineAdapter.SimulationDuration;
+					m_simulationStartTime = engineAdapter.SimulationStartTime;
+					connection.CurrentlyCalculatingScenarioID = scenarioID;
+					RunBasicHydraulic(engineAdapter, false);
+				}
+				finally
+				{
+					engineAdapter.Close();
+					connection.CurrentlyCalculatingScenarioID = 0;
+				}
+			}
 		}
 
 		#region Instance Variables

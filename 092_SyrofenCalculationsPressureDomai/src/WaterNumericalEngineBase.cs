@@ -12,17 +12,12 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 using Syrofen.Calculations.Support;
 using Syrofen.Calculations.Scada.ScadaReader;
-using Syrofen.Calculations.Pressure.SCADA;
 
 using Syrofen.Calculations.Pressure;
-using Syrofen.Calculations.Pressure.Alerts;
 
 using Syrofen.LicensingFacade;
 using HmPressureA = Syrofen.Calculations.Pressure;
-using HmPressureAlert = Syrofen.Calculations.Pressure.Alerts;
-using HmPressureSCADA = Syrofen.Calculations.Pressure.SCADA;
 using HmPressureEN = Syrofen.Calculations.Pressure.NumericalEngine;
-using HmPressureMSX = Syrofen.Calculations.Pressure.MSX;
 
 namespace Syrofen.Calculations.Pressure.Domain
 {

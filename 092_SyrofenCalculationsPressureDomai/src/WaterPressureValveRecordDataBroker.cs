@@ -24,5 +24,32 @@ namespace Syrofen.Calculations.Pressure.Domain
         {
             return pressure / (specificGravity * 0.43352750395833334) + elevation;
         }
-    }
+    
+        public override System.Array GetValuesOverTime(int elementID, int scenarioID, string fieldTypeName)
+        {
+            PressureResultsReader reader = WaterDataConnection.OutputReader(scenarioID, elementID);
+            string valveId = elementID.ToString();
+
+            if (reader != null && reader.LinkIDExists(valveId))
+            {
+                if (fieldTypeName.Equals("IdahoPressureValveResults_CalculatedPressureSetting"))
+                    return reader.GetSettingsForAllTimeSteps(valveId);
+                if (fieldTypeName.Equals("IdahoPressureValveResults_CalculatedHydraulicGradeSetting"))
+                {
+                    double elevation = System.Convert.ToDouble(ResultDataConnection.DomainDataSet.DomainElementManager(GetDomainElementTypeOf(elementID)).DomainElementField("Physical_NodeElevation", "Physical").GetValue(elementID));
+                    double[] settings = reader.GetSettingsForAllTimeSteps(valveId);
+                    double[] grades = new double[settings.Length];
+                    for (int i = 0; i < settings.Length; i++)
+                        grades[i] = GetRendatiaFromPressure(elevation, settings[i], reader.LiquidSpecificGravity);
+                    return grades;
+                }
+            }
+            return NaNDoubleArray(scenarioID);
+        }
+
+        private int GetDomainElementTypeOf(int elementID)
+        {
+            return ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
+        }
+}
 }

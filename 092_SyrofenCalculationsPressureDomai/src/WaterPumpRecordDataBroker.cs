@@ -3,7 +3,6 @@ using System.Collections;
 using System.Globalization;
 using Syrofen.Support.Support;
 using Syrofen.Calculations.Pressure.ResultsReader;
-using Syrofen.Calculations.Pressure.EPANetImplementation;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Water;

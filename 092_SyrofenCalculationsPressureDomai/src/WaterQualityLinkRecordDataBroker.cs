@@ -29,7 +29,7 @@ namespace Syrofen.Calculations.Pressure.Domain
         {
             // A start node that cannot be resolved yields NaN rather than an exception.
             string startNodeIDString = null;
-            if (GetLinkStartNode(linkID, reader, out startNodeIDString))
+            if (GetLinkStartNode(linkID, reader, ref startNodeIDString))
             {
                 return reader.GetWaterQuality(startNodeIDString, timeStepInSeconds);
             }
@@ -43,7 +43,7 @@ namespace Syrofen.Calculations.Pressure.Domain
         private object GetStopWaterQuality(int linkID, PressureResultsReader reader, int timeStepInSeconds)
         {
             string stopNodeIDString = null;
-            if (GetLinkStopNode(linkID, reader, out stopNodeIDString))
+            if (GetLinkStopNode(linkID, reader, ref stopNodeIDString))
             {
                 return reader.GetWaterQuality(stopNodeIDString, timeStepInSeconds);
             }
@@ -59,7 +59,7 @@ namespace Syrofen.Calculations.Pressure.Domain
             // The fallback is sized per scenario, which keeps it the same length as the real
             // series.
             string startNodeIDString = null;
-            if (GetLinkStartNode(linkID, reader, out startNodeIDString))
+            if (GetLinkStartNode(linkID, reader, ref startNodeIDString))
             {
                 return reader.GetWaterQualitiesForAllTimeSteps(startNodeIDString);
             }
@@ -75,7 +75,7 @@ namespace Syrofen.Calculations.Pressure.Domain
             // Same rule as the start node: an unresolved stop node returns the scenario's NaN
             // series.
             string stopNodeIDString = null;
-            if (GetLinkStopNode(linkID, reader, out stopNodeIDString))
+            if (GetLinkStopNode(linkID, reader, ref stopNodeIDString))
             {
                 return reader.GetWaterQualitiesForAllTimeSteps(stopNodeIDString);
             }
@@ -87,5 +87,18 @@ namespace Syrofen.Calculations.Pressure.Domain
 
         #endregion //Private Methods
 
-    }
+    
+        public override System.Array GetValuesOverTime(int elementID, int scenarioID, string fieldTypeName)
+        {
+            PressureResultsReader reader = WaterDataConnection.OutputReader(scenarioID, elementID);
+            if (reader != null && reader.LinkIDExists(elementID.ToString()))
+            {
+                if (fieldTypeName.Equals("IdahoPipeWaterQualityResults_StartWaterQuality"))
+                    return GetStartWaterQualitiesForAllTimeSteps(elementID, reader, scenarioID);
+                if (fieldTypeName.Equals("IdahoPipeWaterQualityResults_StopWaterQuality"))
+                    return GetStopWaterQualitiesForAllTimeSteps(elementID, reader, scenarioID);
+            }
+            return NaNDoubleArray(scenarioID);
+        }
+}
 }

@@ -105,7 +105,12 @@ namespace Syrofen.Calculations.Pressure.Domain {
             return NaNDoubleArray(scenarioID);
         }
 
-        protected sealed override int GetDomainElementType(int elementID) {
+        // The engine reports this valve's setting as a headloss (minor loss) coefficient.
+		protected sealed override bool UseMinorLossCoefficient(IScenario scenario, int elementID) {
+			return true;
+		}
+
+		protected sealed override int GetDomainElementType(int elementID) {
 			return 61;
 		}
 
