@@ -47,7 +47,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 				bool[] retFlags = new bool[calcFlags.Length];
 
 				for (int i = 0; i < retFlags.Length; i++)
-					retFlags[i] = calcFlags[i] == CalculationFlags.NoFlag ? false : true;
+					retFlags[i] = calcFlags[i] == CalculationFlags.None ? false : true;
 
 				return retFlags;
 			}
@@ -67,7 +67,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 			CalculationFlags[] calcFlags = GetCalculationFlagsForElementForAllTimeStep( reader, elementID);
 
 			foreach(CalculationFlags flag in calcFlags)
-				if ( flag != CalculationFlags.NoFlag )
+				if ( flag != CalculationFlags.None )
 					return true;
 
 			return false;
@@ -85,44 +85,44 @@ namespace Syrofen.Calculations.Pressure.Domain
 			switch(ResultDataConnection.DomainDataSet.DomainElementTypeID( elementID ))
 			{
 					//Node Types
-				case Syrofen.Framework.DomainElementTypes.Junction:
-				case Syrofen.Framework.DomainElementTypes.Tank:
-				case Syrofen.Framework.DomainElementTypes.FireHydrant:
-				case Syrofen.Framework.DomainElementTypes.Reservoir:
+				case (int)DomainElementType.IdahoJunctionElementManager:
+				case (int)DomainElementType.IdahoTankElementManager:
+				case (int)DomainElementType.IdahoHydrantElementManager:
+				case (int)DomainElementType.IdahoReservoirElementManager:
 					foundFlag = reader.GetCalculationFlagForNode( elementID.ToString(), timeStepIndex );
 					break;
 
 					//Ok if we are dealing with a combination of icons - we have a problem
 					//since they have different elements ids,  so just use link for now
-				case Syrofen.Framework.DomainElementTypes.LabelCombinationOfIconsElement:
+				case (int)DomainElementType.LabelCombinationOfIconsElement:
 					foundFlag = reader.GetCalculationFlagForLink( elementID.ToString(), timeStepIndex );
 					break;
 
 					//Link Types
-				case Syrofen.Framework.DomainElementTypes.Pipe:
-				case Syrofen.Framework.DomainElementTypes.Valve:
-				case Syrofen.Framework.DomainElementTypes.Pump:
-				case Syrofen.Framework.DomainElementTypes.CheckValve:
-				case Syrofen.Framework.DomainElementTypes.PressureReducingValve:
-				case Syrofen.Framework.DomainElementTypes.PressureSustainingValve:
-				case Syrofen.Framework.DomainElementTypes.FlowControlValve:
-				case Syrofen.Framework.DomainElementTypes.GeneralPurposeValve:
-				case Syrofen.Framework.DomainElementTypes.EnergyDissipatingValve:
-				case Syrofen.Framework.DomainElementTypes.PumpBasedValve:
-				case Syrofen.Framework.DomainElementTypes.ThrottleControlValve:
-				case Syrofen.Framework.DomainElementTypes.PipeBreak:
-				case Syrofen.Framework.DomainElementTypes.PumpStation:
-				case Syrofen.Framework.DomainElementTypes.WaterTreatmentPlant:
+				case (int)DomainElementType.IdahoPipeElementManager:
+				case (int)DomainElementType.PressureIsolationValveElementManager:
+				case (int)DomainElementType.StandardPumpElementManager:
+				case (int)DomainElementType.CheckValve:
+				case (int)DomainElementType.PRVElementManager:
+				case (int)DomainElementType.PSVElementManager:
+				case (int)DomainElementType.FCVElementManager:
+				case (int)DomainElementType.GPVElementManager:
+				case (int)DomainElementType.EnergyDissipatingValve:
+				case (int)DomainElementType.PumpBasedValve:
+				case (int)DomainElementType.TCVElementManager:
+				case (int)DomainElementType.PipeBreak:
+				case (int)DomainElementType.PumpStationElementManager:
+				case (int)DomainElementType.WaterTreatmentPlant:
 
 					//Nope look for both link and node, so call get for link and node!!!
-				case Syrofen.Framework.DomainElementTypes.DividedComposite:
-				case Syrofen.Framework.DomainElementTypes.CompositeLabelElement:
+				case (int)DomainElementType.DividedComposite:
+				case (int)DomainElementType.CompositeLabelElement:
 					foundFlag = reader.GetCalculationFlagForLink( elementID.ToString(), timeStepIndex );
 					// The order is the link first, then the two derived node IDs. The first flag
 					// other than NoFlag wins.
-					if ( foundFlag == CalculationFlags.NoFlag )
+					if ( foundFlag == CalculationFlags.None )
 						foundFlag = reader.GetCalculationFlagForNode( (elementID*2+1431655765).ToString(), timeStepIndex );
-					if ( foundFlag == CalculationFlags.NoFlag )
+					if ( foundFlag == CalculationFlags.None )
 						foundFlag = reader.GetCalculationFlagForNode( ((elementID+715827883)*2).ToString(), timeStepIndex );
 					break;
 
@@ -133,7 +133,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 
 			}
 
-			if ( foundFlag != CalculationFlags.NoFlag )
+			if ( foundFlag != CalculationFlags.None )
 				return true;
 
 			return false;
@@ -163,36 +163,36 @@ namespace Syrofen.Calculations.Pressure.Domain
 			switch(ResultDataConnection.DomainDataSet.DomainElementTypeID( elementID ))
 			{
 					//Node Types
-				case Syrofen.Framework.DomainElementTypes.Junction:
-				case Syrofen.Framework.DomainElementTypes.Tank:
-				case Syrofen.Framework.DomainElementTypes.FireHydrant:
-				case Syrofen.Framework.DomainElementTypes.Reservoir:
+				case (int)DomainElementType.IdahoJunctionElementManager:
+				case (int)DomainElementType.IdahoTankElementManager:
+				case (int)DomainElementType.IdahoHydrantElementManager:
+				case (int)DomainElementType.IdahoReservoirElementManager:
 					rVal = reader.GetCalculationFlagsForNodeForAllTimeSteps( elementID.ToString() );
 					break;
 
 					//Link Types
-				case Syrofen.Framework.DomainElementTypes.Pipe:
-				case Syrofen.Framework.DomainElementTypes.Valve:
-				case Syrofen.Framework.DomainElementTypes.Pump:
-				case Syrofen.Framework.DomainElementTypes.CheckValve:
-				case Syrofen.Framework.DomainElementTypes.PressureReducingValve:
-				case Syrofen.Framework.DomainElementTypes.PressureSustainingValve:
-				case Syrofen.Framework.DomainElementTypes.FlowControlValve:
-				case Syrofen.Framework.DomainElementTypes.GeneralPurposeValve:
-				case Syrofen.Framework.DomainElementTypes.EnergyDissipatingValve:
-				case Syrofen.Framework.DomainElementTypes.PumpBasedValve:
-				case Syrofen.Framework.DomainElementTypes.ThrottleControlValve:
-				case Syrofen.Framework.DomainElementTypes.PipeBreak:
-				case Syrofen.Framework.DomainElementTypes.Meter:
-				case Syrofen.Framework.DomainElementTypes.PumpStation:
-				case Syrofen.Framework.DomainElementTypes.WaterTreatmentPlant:
+				case (int)DomainElementType.IdahoPipeElementManager:
+				case (int)DomainElementType.PressureIsolationValveElementManager:
+				case (int)DomainElementType.StandardPumpElementManager:
+				case (int)DomainElementType.CheckValve:
+				case (int)DomainElementType.PRVElementManager:
+				case (int)DomainElementType.PSVElementManager:
+				case (int)DomainElementType.FCVElementManager:
+				case (int)DomainElementType.GPVElementManager:
+				case (int)DomainElementType.EnergyDissipatingValve:
+				case (int)DomainElementType.PumpBasedValve:
+				case (int)DomainElementType.TCVElementManager:
+				case (int)DomainElementType.PipeBreak:
+				case (int)DomainElementType.Meter:
+				case (int)DomainElementType.PumpStationElementManager:
+				case (int)DomainElementType.WaterTreatmentPlant:
 					rVal = reader.GetCalculationFlagsForLinkForAllTimeSteps( elementID.ToString() );
 					break;
 
 				//Nope look for both link and node, so call get for link and node!!!
-				case Syrofen.Framework.DomainElementTypes.DividedComposite:
-				case Syrofen.Framework.DomainElementTypes.CompositeLabelElement:
-				case Syrofen.Framework.DomainElementTypes.LabelCombinationOfIconsElement:
+				case (int)DomainElementType.DividedComposite:
+				case (int)DomainElementType.CompositeLabelElement:
+				case (int)DomainElementType.LabelCombinationOfIconsElement:
 					// Here composites read only their link flags. The single-step check also falls
 					// back to derived node IDs.
 					rVal = reader.GetCalculationFlagsForLinkForAllTimeSteps( elementID.ToString() );

@@ -595,7 +595,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 					// message.
 					switch(state)
 					{
-						case ElementStates.ClosedTemporarily:
+						case ElementStates.TemporarilyClosed:
 							m_StatusMessageList.Add(new CalculationUserNotification(0, NotificationLevel.Status, MessageKeys.PressureElementIsTemporarilyClosed.ToString(), "PressureEngineStatusMessages", linkID, ((int)MessageKeys.PressureElementIsTemporarilyClosed).ToString(), scenarioID, formatObjects, units, formatter, timeStep));
 							break;
 						case ElementStates.Closed:
@@ -853,7 +853,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 			switch(states)
 			{
 				case ElementStates.ClosedBecauseOfPartialDepth:
-				case ElementStates.ClosedTemporarily:
+				case ElementStates.TemporarilyClosed:
 				case ElementStates.Closed:
 					return TextManager.Current["hcp.info.Closed"];
 				case ElementStates.Open:

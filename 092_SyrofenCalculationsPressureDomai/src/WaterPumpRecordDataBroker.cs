@@ -150,7 +150,7 @@ namespace Syrofen.Calculations.Pressure.Domain
                         {
                             // Only the PumpExceedsOperatingRange bit is tested, and any other
                             // flags set alongside it are ignored.
-                            int value = ((((int)flags[i]) & (int)CalculationFlags.PumpExceedsOperatingRange) == (int)CalculationFlags.PumpExceedsOperatingRange) ? 1 : 0;
+                            int value = ((((int)flags[i]) & (int)CalculationFlags.PumpExceedsMaximumOperatingPoint) == (int)CalculationFlags.PumpExceedsMaximumOperatingPoint) ? 1 : 0;
                             output[i] = (value != 0) ? true : false;
                         }
                         return output;

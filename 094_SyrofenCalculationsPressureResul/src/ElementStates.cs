@@ -15,6 +15,10 @@ namespace Syrofen.Calculations.Pressure.ResultsReader
 		Closed								 = 2,
 		TemporarilyClosed					 = 1,
 		ClosedBecauseCannotDeliverHead       = 0,
-		Open								 = 3
+		Open								 = 3,
+		ClosedBecauseOfPartialDepth			 = 10,
+		PartiallyOpen						 = 11,
+		OpenActiveControl					 = 12,
+		OpenPartialDepth					 = 13
 	}
 }

@@ -287,6 +287,8 @@ namespace Syrofen.Domain
         StairStepManhole = -1531,
         // The sewer tee, sewer check valve and class 3 discharge that the lateral validation (103) keeps a supply branch from, which no data set here has.
         SewerTee = -1532, SewerClackValve = -1533, DischargeClass3 = -1534,
+        // Water element kinds whose calculation messages the water results (092) look up, which no data set here has.
+        EnergyDissipatingValve = -1601, PumpBasedValve = -1602, PipeBreak = -1603, WaterTreatmentPlant = -1604, LabelCombinationOfIconsElement = -1605, CompositeLabelElement = -1606, DividedComposite = -1607,
     }
 
 
