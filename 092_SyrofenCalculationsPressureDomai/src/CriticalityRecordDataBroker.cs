@@ -397,7 +397,7 @@ namespace Syrofen.Calculations.Pressure.Domain
     }
     protected double[] EmptyDoubleArray(int scenarioID)
     {
-      int[] numberOfResultsArray =
+      double[] numberOfResultsArray =
         ((CriticalityResultDataConnection)ResultDataConnection).TimeStepsInSeconds(scenarioID);
       return new double[numberOfResultsArray.Length];
     }

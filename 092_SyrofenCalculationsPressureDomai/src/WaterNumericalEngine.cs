@@ -846,6 +846,12 @@ namespace Syrofen.Calculations.Pressure.Domain
 			}
 		}
 
+		// Customer results are calculated when a customer results calculator was set up for the run.
+		private bool ShouldCalculateCustomerResults
+		{
+			get { return m_customerResultsCalculator != null; }
+		}
+
 		#region Instance Variables
 		private int m_numberOfCurveTimeSteps;
         private bool m_isCurveCalculation;

@@ -168,6 +168,11 @@ namespace Syrofen.Calculations.Pressure.Domain
         protected int m_calculationType;
 
         protected Guid m_computeFeatureID;
+
+        protected Guid WaterObjectsComputeId
+        {
+            get { return m_computeFeatureID; }
+        }
         #endregion
         #region Private Protected Variables
         private protected License m_ApplicationLicense = null;

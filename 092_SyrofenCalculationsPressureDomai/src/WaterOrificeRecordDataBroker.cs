@@ -77,7 +77,7 @@ namespace Syrofen.Calculations.Pressure.Domain
                         // returns an int array, not a double array.
                         double[] statuses = reader.GetStatusesForAllTimeSteps(elementID.ToString(System.Globalization.CultureInfo.InvariantCulture));
                         int[] valves = new int[statuses.Length];
-                        HydraulicLinkType type = reader.GetLinkType(elementID.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                        int type = reader.GetLinkType(elementID.ToString(System.Globalization.CultureInfo.InvariantCulture));
                         
                         for (int i = 0; i < statuses.Length; i++)
                         {

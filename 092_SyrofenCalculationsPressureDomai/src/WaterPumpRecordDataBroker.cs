@@ -40,7 +40,7 @@ namespace Syrofen.Calculations.Pressure.Domain
                     {
                         // Any link element that is not a plain pump is taken as a battery, so its
                         // discharge becomes the main link's flow plus every lag pump's flow.
-                        if (WaterDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)ElementTypeIDs.Pump)
+                        if (WaterDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.StandardPumpElementManager)
                         {
                             return reader.GetFlowsForAllTimeSteps(elementID.ToString());
                         }
@@ -116,7 +116,7 @@ namespace Syrofen.Calculations.Pressure.Domain
                     {
                         // A plain pump returns its flow magnitudes. A battery returns the signed
                         // summed flow without taking absolute values.
-                        if (WaterDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)ElementTypeIDs.Pump)
+                        if (WaterDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.StandardPumpElementManager)
                         {
                             double[] discharge = reader.GetFlowsForAllTimeSteps(elementID.ToString());
                             for (int i = 0; i < discharge.Length; ++i)

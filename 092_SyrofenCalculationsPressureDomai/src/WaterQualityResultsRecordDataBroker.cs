@@ -84,21 +84,21 @@ namespace Syrofen.Calculations.Pressure.Domain
                 // type, such as age, tracer or pollutant. Otherwise the field gives NaN.
                 if (fieldTypeName.Equals("IdahoWaterQualityResults_CalculatedAge"))
                 {
-                    if (reader.WaterQualityOptions == (int)WaterQualityAnalysisTypes.AgeAnalysis)
+                    if (reader.WaterQualityOptions == (int)PressureEngineQualityAnalysisType.QualityAnalysisAge)
                         return fieldValuesOverTime;
                     else
                         return NaNDoubleArray(scenarioID);
                 }
                 else if (fieldTypeName.Equals("IdahoWaterQualityResults_CalculatedTrace"))
                 {
-                    if (reader.WaterQualityOptions == (int)WaterQualityAnalysisTypes.TracerAnalysis)
+                    if (reader.WaterQualityOptions == (int)PressureEngineQualityAnalysisType.QualityAnalysisTrace)
                         return fieldValuesOverTime;
                     else
                         return NaNDoubleArray(scenarioID);
                 }
                 else if (fieldTypeName.Equals("IdahoWaterQualityResults_CalculatedConcentration"))
                 {
-                    if (reader.WaterQualityOptions == (int)WaterQualityAnalysisTypes.PollutantAnalysis)
+                    if (reader.WaterQualityOptions == (int)PressureEngineQualityAnalysisType.QualityAnalysisChemical)
                         return fieldValuesOverTime;
                     else
                         return NaNDoubleArray(scenarioID);

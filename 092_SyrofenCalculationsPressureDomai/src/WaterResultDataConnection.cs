@@ -567,7 +567,7 @@ namespace Syrofen.Calculations.Pressure.Domain
             if ((flow - this.ZeroFlowTolerance) > 0)
                 return LandaVioion.Positive;
 
-            return LandaVioion.Zero;
+            return LandaVioion.NoFlow;
         }
 
         /// <summary>
@@ -1853,7 +1853,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 
                 HmIDCollection IDs = spotElementManager.ElementIDs();
 
-                IHmIDToObjectDictionary values = pointGeoField.GetValues(); // save this off, we pull it many times below!
+                IDictionary values = pointGeoField.GetValues(); // save this off, we pull it many times below!
 
                 double z = 0.0;
                 for (int i = 0; i < IDs.Count; ++i)

@@ -149,8 +149,8 @@ namespace Syrofen.Calculations.Pressure.Domain
                 switch (statTypes[i])
                 {
                     case StatisticType.Mean:
-                    case StatisticType.Max:
-                    case StatisticType.Min:
+                    case StatisticType.Maximum:
+                    case StatisticType.Minimum:
                         continue;
                     default:
                         return base.GetStatisticValues(scenarioID, domainElementTypeIDs, fieldTypeName, statTypes, -1, filterContexts);

@@ -62,7 +62,7 @@ namespace Syrofen.Calculations.Pressure.Domain {
                     }
 
                     if ((linkInt) != 0) {
-                        string flowDir = WaterDataConnection.GetLandaVioionBasic(flowQuantities[i]);
+                        string flowDir = WaterDataConnection.GetLandaVioionBasic(flowQuantities[i]).ToString();
                         hmIDToObjectHashtable[linkInt] = flowDir;
                     }
                 }

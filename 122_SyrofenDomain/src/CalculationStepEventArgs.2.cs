@@ -83,6 +83,8 @@ namespace Syrofen.Domain
 		Jet4pt0 = 1,
         Sqlite = 2,
         SQLCatalogFile = 3, SQLCompactLocalMDB = 4, SqlServerDirect = 5,
+        // A model kept in an XML file (the water results (092) name their files without its extension).
+        XML = 6,
 
         // A local data source, which no storage engine above stands for.
         Local = 100,

@@ -41,5 +41,7 @@ namespace Syrofen.Domain
         StructuralNode = 319,
         SystemAttribute = 320,
         TableDefinition = 321,
+        // The flushing operations of a water model (092 reads their results files).
+        FlushingOperation = 322,
     }
 }

@@ -51,7 +51,7 @@ namespace Syrofen.Calculations.Pressure.CustomerResultsReader
 		public bool IsValid { get { return false; } }
 		public int MagicNumber { get { return 0; } }
 		public int GetCustomerCount() { return 0; }
-		public IDictionary CustomerIDToIndexMap { get { return new Hashtable(); } }
+		public IDictionary<int, int> CustomerIDToIndexMap { get { return new Dictionary<int, int>(); } }
 		public double[] GetAllCustomerPressures(int timeStep) { return new double[0]; }
 		public double[] GetAllCustomerHeads(int timeStep) { return new double[0]; }
 		public double[] GetMaxPressuresForAllCustomer() { return new double[0]; }
