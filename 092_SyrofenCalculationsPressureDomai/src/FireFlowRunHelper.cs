@@ -36,6 +36,31 @@ namespace Syrofen.Calculations.Pressure.Domain
 		}
 		#endregion
 
+		/// <summary>
+		/// Solves each fire flow node of the loaded model in turn, reporting each step; a cancel
+		/// from the progress handler ends the run.
+		/// </summary>
+		public void RunFireFlow(EngineAdapter engineAdapter, StepProgressUpdateEventHandler onCalculationStepProgress, int parallelFireFlowCalculations)
+		{
+			engineAdapter.OpenFireFlowEngine();
+			try
+			{
+				engineAdapter.InitializeFireFlowEngine();
+				do
+				{
+					CalculationStepProgressEventArgs args = new CalculationStepProgressEventArgs(engineAdapter.RunSingleFireFlowNode(), Syrofen.Support.Support.TextManager.Current["hcp.info.CalculatingFireFlow"], false);
+					if (m_showProgress)
+						onCalculationStepProgress(args);
+					if (args.Cancel)
+						throw new Syrofen.Calculations.Support.EngineCancelException(Syrofen.Support.Support.TextManager.Current["hcp.info.CalculationCanceledByUser"]);
+				} while (engineAdapter.GetNextFireFlowNode() > 0);
+			}
+			finally
+			{
+				engineAdapter.CloseFireFlowEngine();
+			}
+		}
+
 		#region delegates
 		public delegate void StepProgressUpdateEventHandler(CalculationStepProgressEventArgs args);
 		#endregion

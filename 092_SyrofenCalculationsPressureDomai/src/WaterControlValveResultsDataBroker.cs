@@ -55,7 +55,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 					{
 						IScenario scenario =(IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
 						// The return value is discarded; only the call itself runs.
-						scenario.AlternativeID(ScenarioAlternativeType.Demand);
+						scenario.AlternativeID((int)AlternativeType.DemandAlternative);
 						double specificGravity = reader.LiquidSpecificGravity;
 						double diameter = reader.GetLinkDiameter(elementID.ToString(CultureInfo.InvariantCulture));
 						ValveCharacteristicsCurve characteristicsCurve =

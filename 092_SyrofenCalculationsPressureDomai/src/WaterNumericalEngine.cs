@@ -530,7 +530,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 			}
 			else //observed/current modes
 			{
-				SCADAImportType importType = SCADAImportType.CurrentValuesAllScadaElements;
+				SCADAImportType importType = SCADAImportType.Realtime;
 				importDateTime = DateTime.MinValue;
 				int scenarioID = engineInput.ActiveScenario;
 
@@ -552,11 +552,11 @@ namespace Syrofen.Calculations.Pressure.Domain
 				{
 					// Fixed and live extended-period runs import every value at the chosen
 					// historical time instead of the current values of all SCADA elements.
-					importType = SCADAImportType.AllDataAtGivenTime;
+					importType = SCADAImportType.Historical;
 					importDateTime = initialSettingsProperties.HistoricalDateTime;
 				}
 				
-				IScadaAdapter scadaAdapter = ((IScadaDataConnection)ResultDataConnection).GetScadaDataReader().ScadaAdapter;
+				Syrofen.SCADA.Domain.Application.IScadaAdapter scadaAdapter = ((IScadaDataConnection)ResultDataConnection).GetScadaDataReader().ScadaAdapter;
 				InitialSettingsSCADAImporter importer = new InitialSettingsSCADAImporter(DomainDataSet, scadaAdapter, m_actionObserver);
 				// The import date passed in is always the historical setting, even for the
 				// realtime modes that have just set importDateTime to now.
@@ -566,7 +566,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 				// import statistics.
 				badQualityValuesSkipped = importResult.SkippedAtLeastOneSignalDueToBadQuality;
 				scadaResultsWriter.WriteStartDateTime(importDateTime);
-				scadaResultsWriter.WriteImportedSCADAValues(importResult.GetModifiedElementActions());
+				scadaResultsWriter.WriteImportedSCADAValues((IDictionary)importResult.GetModifiedElementActions());
 			}
 		}
 
@@ -579,10 +579,10 @@ namespace Syrofen.Calculations.Pressure.Domain
 			//get the active alternatives
 			int scenarioID = engineInput.ActiveScenario;
 			IScenario scenario = (IScenario) DomainDataSet.ScenarioManager.Element(scenarioID);
-			int demandAlternativesID = scenario.AlternativeID(ElementType.DemandAlternative);
-			IAlternative activeDemandAlternative = (IAlternative) DomainDataSet.AlternativeManager(ElementType.DemandAlternative).Element(demandAlternativesID);
-			int operationalAlternativesID = scenario.AlternativeID(ElementType.OperationalAlternative);
-			IAlternative activeOperationalAlternative = (IAlternative)DomainDataSet.AlternativeManager(ElementType.OperationalAlternative).Element(operationalAlternativesID);
+			int demandAlternativesID = scenario.AlternativeID((int)AlternativeType.DemandAlternative);
+			IAlternative activeDemandAlternative = (IAlternative) DomainDataSet.AlternativeManager((int)AlternativeType.DemandAlternative).Element(demandAlternativesID);
+			int operationalAlternativesID = scenario.AlternativeID((int)AlternativeType.OperationalAlternative);
+			IAlternative activeOperationalAlternative = (IAlternative)DomainDataSet.AlternativeManager((int)AlternativeType.OperationalAlternative).Element(operationalAlternativesID);
 			// Initial settings for this target are written into the scenario's active demand and
 			// operational alternatives, which changes the model itself rather than only the
 			// running engine.
@@ -843,6 +843,31 @@ namespace Syrofen.Calculations.Pressure.Domain
 					engineAdapter.Close();
 					connection.CurrentlyCalculatingScenarioID = 0;
 				}
+			}
+		}
+
+		/// <summary>
+		/// After a flushing run, each target pipe's highest velocity and shear stress over the
+		/// scenario's flushing events are written to the flushing study's summary (cross area) file.
+		/// </summary>
+		private void UpdateFlushingSummaryResultsFile(INumericalEngineInput engineInput)
+		{
+			WaterResultDataConnection connection = (WaterResultDataConnection)ResultDataConnection;
+			FlushingResultsFileReader reader = new FlushingResultsFileReader(WaterResultDataConnection.FlushingOutputFileName(DomainDataSet, engineInput.ActiveScenario, false));
+			if (!reader.Open())
+				return;
+			try
+			{
+				using (FlushingCrossAreaResultsFileWriter writer = new FlushingCrossAreaResultsFileWriter(WaterResultDataConnection.FlushingCrossAreaOutputFileName(DomainDataSet, connection.ActiveFlushingStudyID, false)))
+				{
+					for (int i = 0; i < reader.GetNumberOfTargetPipes(); i++)
+						writer.UpdateTargetPipeValues(reader.GetTargetPipeID(i), reader.GetMaxAchievedVelocityEventID(i), reader.GetMaxAchievedVelocity(i), reader.GetShearStressMaximumAchieved(i));
+					writer.Flush();
+				}
+			}
+			finally
+			{
+				reader.Close();
 			}
 		}
 

@@ -184,8 +184,8 @@ namespace Syrofen.Calculations.Pressure.Domain
         private double ApplySafetyFactor(int scenarioID, double fieldValue)
         {
             double returnValue;
-            int alternativeID = (WaterDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID) as IScenario).AlternativeID((int)ElementTypeIDs.StressTest);
-            double safetyFactor = Convert.ToDouble(WaterDataConnection.DomainDataSet.FieldManager.SystemRecordField("SafetyFactor", (int)ElementTypeIDs.StressTest).GetValue(alternativeID));
+            int alternativeID = (WaterDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID) as IScenario).AlternativeID((int)AlternativeType.StressTestAlternative);
+            double safetyFactor = Convert.ToDouble(WaterDataConnection.DomainDataSet.FieldManager.SystemRecordField("SafetyFactor", (int)AlternativeType.StressTestAlternative).GetValue(alternativeID));
             // A safety factor below 1, or a scaled value below 0, gives NaN instead of a number.
             if (safetyFactor < 1)
             {

@@ -51,5 +51,7 @@ namespace Syrofen.Domain
 		SurfaceAlternative = 1003,
 
         DefaultExisting = 1004,
+        // The stress test alternative whose safety factor the water results (092) apply to scenario flows.
+        StressTestAlternative = 1005,
     }
 }
