@@ -77,7 +77,7 @@ namespace Syrofen.Calculations.Pressure.Domain
                     // The reader is stored in the table before its file is opened and read.
                     m_criticalityReaders[scenarioID] = criticalityReader;
                     criticalityReader.Open(outputFileName);
-                    criticalityReader.StorageManater.Read(criticalityReader);
+                    criticalityReader.get_StorageManater().Read(criticalityReader);
                 }
             }
         }
@@ -129,6 +129,22 @@ namespace Syrofen.Calculations.Pressure.Domain
         #endregion
 
         #region Public Static Methods
+        // The criticality study's files, named as the water results' files are (087's OutputFilenameLibrary).
+        private static string GetFileName(string databasePathAndFileName, int domainDataSetId, int id, string extension, bool withWildCard, ConnectionType connectionType)
+        {
+            return Syrofen.Calculations.HydrologyAndHydraulics.Library.OutputFilenameLibrary.GetFilename(databasePathAndFileName, connectionType, domainDataSetId, id, extension, withWildCard);
+        }
+
+        private static ConnectionType GetConnectionType(IDomainDataSet domainDataSet)
+        {
+            return Syrofen.Calculations.HydrologyAndHydraulics.Library.OutputFilenameLibrary.GetConnectionType(domainDataSet);
+        }
+
+        private static string GetProjectFileName(IDomainDataSet domainDataSet)
+        {
+            return Syrofen.Calculations.HydrologyAndHydraulics.Library.OutputFilenameLibrary.GetProjectFileName(domainDataSet);
+        }
+
         public static string ReportFileName(IDomainDataSet domainDataSet, int scenarioID)
         {
             return GetFileName(GetProjectFileName(domainDataSet), domainDataSet.Id, scenarioID, "rpc", false, GetConnectionType(domainDataSet));

@@ -71,12 +71,12 @@ namespace Syrofen.Calculations.Pressure.Domain
 					return (int)AlertStatus.None;
 			}
 		}
-	
+
 		// No alert is defined for the engine here (see the alert manager's stand-in), so no element
 		// ever has an alert status over time.
 		public override Array GetValuesOverTime(int elementID, int scenarioID, string fieldTypeName)
 		{
 			return NoneIntArray(scenarioID);
 		}
-}
+	}
 }

@@ -49,7 +49,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 			// balanced
 			return (int)TankReveresAnalyzeOptions.Balanced;
 		}
-	
+
 		public override Array GetValuesOverTime(int elementID, int scenarioID, string fieldTypeName)
 		{
 			PressureResultsReader reader = WaterDataConnection.OutputReader(scenarioID, elementID);
@@ -69,5 +69,5 @@ namespace Syrofen.Calculations.Pressure.Domain
 			}
 			return NaNDoubleArray(scenarioID);
 		}
-}
+	}
 }

@@ -52,6 +52,14 @@ namespace Syrofen.Calculations.Pressure.Domain
 
 			return NaNDoubleArray(scenarioID);
 		}
+
+		// The engine takes a discharge with a rating curve as a valve to the atmosphere, labelled with
+		// the element's ID plus the offset below; one without it is the node's demand.
+		private bool GetIsRatingCurve(int elementID, int scenarioID)
+		{
+			PressureResultsReader reader = WaterDataConnection.OutputReader(scenarioID, elementID);
+			return reader != null && reader.LinkIDExists((elementID + 1681655765).ToString());
+		}
 	}
 
 	/// <summary>

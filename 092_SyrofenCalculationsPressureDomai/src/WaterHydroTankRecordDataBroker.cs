@@ -63,6 +63,61 @@ namespace Syrofen.Calculations.Pressure.Domain {
 		/// Reads the constant-area settings in feet-based units so that they match the other tank
 		/// inputs, which are also in feet.
 		/// </summary>
+		// The tank's liquid and gas volumes at each hydraulic grade follow the gas law from its
+		// physical data (hydropneumatic tanks are no element of this water schema, so the field
+		// names of the tank's size and initial state are the physical alternative's own).
+		private GasLawModelHydropneumaticTank GetTank(int elementID, int scenarioID)
+		{
+			IScenario scenario = (IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
+			int physicalAlternativeID = scenario.AlternativeID(4);
+			int initialSettingsAlternativeID = scenario.AlternativeID(21);
+			return GetGasLawModelHydropneumaticTank(elementID, physicalAlternativeID, initialSettingsAlternativeID,
+				GetPhysicalValue(elementID, physicalAlternativeID, "Physical_HydroTankVolume", UnitConversionManager.UnitIndex.CubicFeet),
+				GetPhysicalValue(elementID, physicalAlternativeID, "Physical_HydroTankInitialLiquidVolume", UnitConversionManager.UnitIndex.CubicFeet),
+				GetBaseElevation(elementID, scenarioID),
+				GetPhysicalValue(elementID, physicalAlternativeID, "Physical_HydroTankInitialHydraulicGrade", UnitConversionManager.UnitIndex.Feet));
+		}
+
+		private double GetPhysicalValue(int elementID, int physicalAlternativeID, string fieldName, UnitConversionManager.UnitIndex unit)
+		{
+			IUnitizedField field = WaterDataConnection.DomainDataSet.FieldManager.AlternativeField(fieldName, 4, 302, physicalAlternativeID) as IUnitizedField;
+			field.WorkingUnitIndex = unit;
+			return field.GetDoubleValue(elementID);
+		}
+
+		private double GetBaseElevation(int elementID, int scenarioID)
+		{
+			IScenario scenario = (IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
+			return GetPhysicalValue(elementID, scenario.AlternativeID(4), "Physical_NodeElevation", UnitConversionManager.UnitIndex.Feet);
+		}
+
+		private double[] GetLiquidVolume(int elementID, int scenarioID, double[] heads)
+		{
+			GasLawModelHydropneumaticTank tank = GetTank(elementID, scenarioID);
+			double[] volumes = new double[heads.Length];
+			for (int i = 0; i < heads.Length; i++)
+				volumes[i] = tank.GetVolumeForElevation(heads[i]);
+			return volumes;
+		}
+
+		private double[] GetGasVolume(int elementID, int scenarioID, double[] heads)
+		{
+			GasLawModelHydropneumaticTank tank = GetTank(elementID, scenarioID);
+			double[] volumes = new double[heads.Length];
+			for (int i = 0; i < heads.Length; i++)
+				volumes[i] = tank.TotalTankVolume - tank.GetVolumeForElevation(heads[i]);
+			return volumes;
+		}
+
+		private double[] GetPercentFull(int elementID, int scenarioID, double[] heads)
+		{
+			GasLawModelHydropneumaticTank tank = GetTank(elementID, scenarioID);
+			double[] percents = new double[heads.Length];
+			for (int i = 0; i < heads.Length; i++)
+				percents[i] = tank.GetVolumeForElevation(heads[i]) / tank.TotalTankVolume * 100.0;
+			return percents;
+		}
+
 		private ConstantAreaHydropneumaticTank GetConstantAreaHydropneumaticTank(int elementID,
 																					int physicalAlternativeID,
 																					double totalTankVolume,

@@ -197,5 +197,90 @@ namespace Syrofen.Calculations.Pressure.Domain {
 		}
 
         private static double LARGE_INITIAL_VALUE = 1e24;
+
+		// The pipe that the valve sits on (its reference link), or -1 when it has none.
+		private int GetReferencedLinkID(int elementID, int scenarioID)
+		{
+			object linkID = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.PressureIsolationValveElementManager).GetValue(elementID);
+			return linkID == null || linkID == DBNull.Value || Convert.ToInt32(linkID) == 0 ? -1 : Convert.ToInt32(linkID);
+		}
+
+		// The valve's distance along its pipe from the pipe's start node, in feet.
+		private double GetDistanceFromEndPoint(int valveID, int scenarioID)
+		{
+			IUnitizedField distanceField = (IUnitizedField)ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("HMIGeometryReferenceNodeDistanceFromEndPoint", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.PressureIsolationValveElementManager);
+			distanceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+			return distanceField.GetDoubleValue(valveID);
+		}
+
+		// The valve is as wide as its pipe (the results give pipe diameters in inches).
+		private double GetValveAreaInSquareFeet(int elementID, int scenarioID)
+		{
+			PressureResultsReader reader = WaterDataConnection.OutputReader(scenarioID, elementID);
+			double diameterInFeet = reader.GetLinkDiameter(GetReferencedLinkID(elementID, scenarioID).ToString()) / 12.0;
+			return Math.PI * diameterInFeet * diameterInFeet / 4.0;
+		}
+
+		// The pressure at the valve: its hydraulic grade over the ground, the ground interpolated
+		// between the pipe's end nodes as the grade is.
+		private double[] GetIsoPressureOverTime(int linkID, int valveID, int scenarioID, PressureResultsReader reader)
+		{
+			double[] grades = GetIsoRendatiaOverTime(linkID, valveID, scenarioID, reader);
+			string startNode = reader.GetHeadNodeID(linkID.ToString());
+			string stopNode = reader.GetTailNodeID(linkID.ToString());
+			if (startNode == null || stopNode == null)
+				return grades;
+			double startElevation = GetNodeElevation(int.Parse(startNode), scenarioID);
+			double stopElevation = GetNodeElevation(int.Parse(stopNode), scenarioID);
+			double elevation = startElevation - (startElevation - stopElevation) / reader.GetLinkLength(linkID.ToString()) * GetDistanceFromEndPoint(valveID, scenarioID);
+			double psiPerFoot = reader.LiquidSpecificGravity * 0.43352750395833334;
+			for (int i = 0; i < grades.Length; i++)
+				grades[i] = (grades[i] - elevation) * psiPerFoot;
+			return grades;
+		}
+
+		private double GetNodeElevation(int nodeID, int scenarioID)
+		{
+			IDomainDataSet dataSet = ResultDataConnection.DomainDataSet;
+			int physicalAlternativeID = ((IScenario)dataSet.ScenarioManager.Element(scenarioID)).AlternativeID((int)AlternativeType.PhysicalAlternative);
+			IUnitizedField elevationField = (IUnitizedField)dataSet.FieldManager.AlternativeField("Physical_NodeElevation", (int)AlternativeType.PhysicalAlternative, dataSet.DomainElementTypeID(nodeID), physicalAlternativeID);
+			elevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+			return elevationField.GetDoubleValue(nodeID);
+		}
+
+		private double[] GetMinAndMaxRendatia(PressureResultsReader reader, int scenarioID, StatisticType[] statTypes)
+		{
+			return GetMinAndMaxOverValves(scenarioID, statTypes, delegate(int linkID, int valveID) { return GetIsoRendatiaOverTime(linkID, valveID, scenarioID, reader); }, reader);
+		}
+
+		private double[] GetMinAndMaxPressure(PressureResultsReader reader, int scenarioID, StatisticType[] statTypes)
+		{
+			return GetMinAndMaxOverValves(scenarioID, statTypes, delegate(int linkID, int valveID) { return GetIsoPressureOverTime(linkID, valveID, scenarioID, reader); }, reader);
+		}
+
+		// The least and greatest value of every isolation valve over every time step, in the order
+		// of the statistics asked for (NaN for any other statistic).
+		private double[] GetMinAndMaxOverValves(int scenarioID, StatisticType[] statTypes, Func<int, int, double[]> valuesOverTime, PressureResultsReader reader)
+		{
+			double min = double.NaN, max = double.NaN;
+			HmIDCollection valveIDs = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.PressureIsolationValveElementManager).ElementIDs();
+			foreach (int valveID in valveIDs)
+			{
+				int linkID = GetReferencedLinkID(valveID, scenarioID);
+				if (linkID == -1 || !reader.LinkIDExists(linkID.ToString()))
+					continue;
+				foreach (double value in valuesOverTime(linkID, valveID))
+				{
+					if (double.IsNaN(value))
+						continue;
+					if (double.IsNaN(min) || value < min) min = value;
+					if (double.IsNaN(max) || value > max) max = value;
+				}
+			}
+			double[] values = new double[statTypes.Length];
+			for (int i = 0; i < statTypes.Length; i++)
+				values[i] = statTypes[i] == StatisticType.Minimum ? min : statTypes[i] == StatisticType.Maximum ? max : double.NaN;
+			return values;
+		}
 	}
 }

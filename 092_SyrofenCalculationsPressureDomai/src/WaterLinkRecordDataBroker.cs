@@ -126,7 +126,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 
         private static double PSI_TO_PA = 6894.757;
         private static double FEET_TO_M = .3048;
-    
+
         public override Array GetValuesOverTime(int elementID, int scenarioID, string fieldTypeName)
         {
             PressureResultsReader reader = WaterDataConnection.OutputReader(scenarioID, elementID);
@@ -171,5 +171,5 @@ namespace Syrofen.Calculations.Pressure.Domain
             }
             return NaNDoubleArray(scenarioID);
         }
-}
+    }
 }

@@ -539,6 +539,12 @@ namespace Syrofen.Calculations.Pressure.Domain
 			return userNote;
 		}
 
+		// The results keep no statuses of reservoirs of their own: the engine reports a reservoir among
+		// its tank statuses, which BuildTankStatusMessages turns into messages.
+		private void BuildReservoirStatusMessages(int timeStep, int timeStepInSeconds, int scenarioID)
+		{
+		}
+
 		private void BuildTankStatusMessages(int timeStep, int timeStepInSeconds, int scenarioID)
 				{
 			int numberOfTanks = m_Reader.GetNumberOfTankStatuses( timeStepInSeconds);

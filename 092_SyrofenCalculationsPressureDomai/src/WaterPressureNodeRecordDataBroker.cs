@@ -183,5 +183,15 @@ namespace Syrofen.Calculations.Pressure.Domain
             // about 100.
             return pressure / (specificGravity * 0.43352750395833334);
         }
+
+        // The node's elevation (its physical alternative in the scenario), in feet as the results are.
+        private double GetElevation(int elementID, int scenarioID)
+        {
+            IDomainDataSet dataSet = ResultDataConnection.DomainDataSet;
+            int physicalAlternativeID = ((IScenario)dataSet.ScenarioManager.Element(scenarioID)).AlternativeID((int)AlternativeType.PhysicalAlternative);
+            IUnitizedField elevationField = (IUnitizedField)dataSet.FieldManager.AlternativeField("Physical_NodeElevation", (int)AlternativeType.PhysicalAlternative, dataSet.DomainElementTypeID(elementID), physicalAlternativeID);
+            elevationField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
+            return elevationField.GetDoubleValue(elementID);
+        }
     }
 }

@@ -24,7 +24,7 @@ namespace Syrofen.Calculations.Pressure.Domain
         {
             return pressure / (specificGravity * 0.43352750395833334) + elevation;
         }
-    
+
         public override System.Array GetValuesOverTime(int elementID, int scenarioID, string fieldTypeName)
         {
             PressureResultsReader reader = WaterDataConnection.OutputReader(scenarioID, elementID);
@@ -51,5 +51,5 @@ namespace Syrofen.Calculations.Pressure.Domain
         {
             return ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
         }
-}
+    }
 }

@@ -87,7 +87,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 
         #endregion //Private Methods
 
-    
+
         public override System.Array GetValuesOverTime(int elementID, int scenarioID, string fieldTypeName)
         {
             PressureResultsReader reader = WaterDataConnection.OutputReader(scenarioID, elementID);
@@ -100,5 +100,5 @@ namespace Syrofen.Calculations.Pressure.Domain
             }
             return NaNDoubleArray(scenarioID);
         }
-}
+    }
 }

@@ -61,7 +61,7 @@ namespace Syrofen.Calculations.Pressure.Domain {
             double specGravityValue = (double)liquidSpecificGravityField.GetValue(scen.CalculationOptionsID("EpaNetEngine"));
             return specGravityValue;
         }
-	
+
         public sealed override Array GetValuesOverTime(int elementID, int scenarioID, string fieldTypeName) {
             int count = ResultDataConnection.TimeStepsInSeconds(scenarioID).Length;
             double[] values = new double[count];
@@ -69,7 +69,7 @@ namespace Syrofen.Calculations.Pressure.Domain {
                 values[i] = (double)GetValue(elementID, scenarioID, fieldTypeName, i);
             return values;
         }
-}
+	}
 
 	#endregion
 }
