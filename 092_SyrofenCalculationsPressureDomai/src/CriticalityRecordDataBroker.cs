@@ -6,11 +6,8 @@ using Syrofen.Domain;
 using Syrofen.Support.Units;
 using Syrofen.Support.Support;
 
-using Syrofen.Support.Expressions;
-using Syrofen.Calculations.Support.Expressions;
 using Syrofen.Calculations.Pressure.ResultsReader;
 
-using Syrofen.Support.Expression;
 
 namespace Syrofen.Calculations.Pressure.Domain
 {
@@ -400,7 +397,7 @@ namespace Syrofen.Calculations.Pressure.Domain
     }
     protected double[] EmptyDoubleArray(int scenarioID)
     {
-      int[] numberOfResultsArray =
+      double[] numberOfResultsArray =
         ((CriticalityResultDataConnection)ResultDataConnection).TimeStepsInSeconds(scenarioID);
       return new double[numberOfResultsArray.Length];
     }

@@ -55,7 +55,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 					{
 						IScenario scenario =(IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
 						// The return value is discarded; only the call itself runs.
-						scenario.AlternativeID(ScenarioAlternativeType.Demand);
+						scenario.AlternativeID((int)AlternativeType.DemandAlternative);
 						double specificGravity = reader.LiquidSpecificGravity;
 						double diameter = reader.GetLinkDiameter(elementID.ToString(CultureInfo.InvariantCulture));
 						ValveCharacteristicsCurve characteristicsCurve =
@@ -87,6 +87,11 @@ namespace Syrofen.Calculations.Pressure.Domain
 				}
 			}
 			return NaNDoubleArray(scenarioID);
+		}
+
+		// The engine reports this valve's setting as a headloss (minor loss) coefficient.
+		protected sealed override bool UseMinorLossCoefficient(IScenario scenario, int elementID) {
+			return true;
 		}
 
 		protected sealed override int GetDomainElementType(int elementID)

@@ -539,6 +539,12 @@ namespace Syrofen.Calculations.Pressure.Domain
 			return userNote;
 		}
 
+		// The results keep no statuses of reservoirs of their own: the engine reports a reservoir among
+		// its tank statuses, which BuildTankStatusMessages turns into messages.
+		private void BuildReservoirStatusMessages(int timeStep, int timeStepInSeconds, int scenarioID)
+		{
+		}
+
 		private void BuildTankStatusMessages(int timeStep, int timeStepInSeconds, int scenarioID)
 				{
 			int numberOfTanks = m_Reader.GetNumberOfTankStatuses( timeStepInSeconds);
@@ -595,7 +601,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 					// message.
 					switch(state)
 					{
-						case ElementStates.ClosedTemporarily:
+						case ElementStates.TemporarilyClosed:
 							m_StatusMessageList.Add(new CalculationUserNotification(0, NotificationLevel.Status, MessageKeys.PressureElementIsTemporarilyClosed.ToString(), "PressureEngineStatusMessages", linkID, ((int)MessageKeys.PressureElementIsTemporarilyClosed).ToString(), scenarioID, formatObjects, units, formatter, timeStep));
 							break;
 						case ElementStates.Closed:
@@ -853,7 +859,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 			switch(states)
 			{
 				case ElementStates.ClosedBecauseOfPartialDepth:
-				case ElementStates.ClosedTemporarily:
+				case ElementStates.TemporarilyClosed:
 				case ElementStates.Closed:
 					return TextManager.Current["hcp.info.Closed"];
 				case ElementStates.Open:

@@ -19,7 +19,6 @@ using Syrofen.Support.Support;
 using Syrofen.Calculations.Pressure.ResultsReader;
 using Syrofen.LicensingFacade;
 using Syrofen.Calculations.Pressure.MSX.Engine;
-using Syrofen.Calculations.Pressure.IDSModel;
 
 namespace Syrofen.Calculations.Pressure.Domain
 {
@@ -523,7 +522,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 
 			// A historical run imports nothing here; it only writes the start time and an element
 			// count of zero to the SCADA results.
-			if (initialSettingsProperties.SimulationMode == Calculations.Pressure.SCADA.SimulationMode.Historical)//historical simulation
+			if ((SimulationMode)initialSettingsProperties.SimulationMode == Calculations.Pressure.SCADA.SimulationMode.Historical)//historical simulation
 			{
 				importDateTime = initialSettingsProperties.HistoricalDateTime;
 				scadaResultsWriter.WriteStartDateTime(importDateTime);
@@ -531,14 +530,14 @@ namespace Syrofen.Calculations.Pressure.Domain
 			}
 			else //observed/current modes
 			{
-				SCADAImportType importType = SCADAImportType.CurrentValuesAllScadaElements;
+				SCADAImportType importType = SCADAImportType.Realtime;
 				importDateTime = DateTime.MinValue;
 				int scenarioID = engineInput.ActiveScenario;
 
 				// Near-realtime and realtime runs start now, so the scenario's base date and
 				// analysis start time are overwritten with the current clock before the import.
-				if (initialSettingsProperties.SimulationMode == SimulationMode.NearRealtimeHydraulic
-					|| initialSettingsProperties.SimulationMode == SimulationMode.RealtimeExtendedPeriod)
+				if ((SimulationMode)initialSettingsProperties.SimulationMode == SimulationMode.NearRealtimeHydraulic
+					|| (SimulationMode)initialSettingsProperties.SimulationMode == SimulationMode.RealtimeExtendedPeriod)
 				{
 					int durationCalculationOptionsID = ((IScenario)DomainDataSet.ScenarioManager.Element(scenarioID)).CalculationOptionsID("EpaNetEngine");
 					ICalculationOptionsManager durationCalculationOptionsManager = DomainDataSet.ScenarioManager.CalculationOptionsManager("EpaNetEngine");
@@ -548,16 +547,16 @@ namespace Syrofen.Calculations.Pressure.Domain
 					durationBaseDateField.SetValue(durationCalculationOptionsID, importDateTime);
 					durationSimStartField.SetValue(durationCalculationOptionsID, importDateTime);
 				}
-				else if (initialSettingsProperties.SimulationMode == SimulationMode.Fixed
-					|| initialSettingsProperties.SimulationMode == SimulationMode.LiveExtendedPeriod)
+				else if ((SimulationMode)initialSettingsProperties.SimulationMode == SimulationMode.Fixed
+					|| (SimulationMode)initialSettingsProperties.SimulationMode == SimulationMode.LiveExtendedPeriod)
 				{
 					// Fixed and live extended-period runs import every value at the chosen
 					// historical time instead of the current values of all SCADA elements.
-					importType = SCADAImportType.AllDataAtGivenTime;
+					importType = SCADAImportType.Historical;
 					importDateTime = initialSettingsProperties.HistoricalDateTime;
 				}
 				
-				IScadaAdapter scadaAdapter = ((IScadaDataConnection)ResultDataConnection).GetScadaDataReader().ScadaAdapter;
+				Syrofen.SCADA.Domain.Application.IScadaAdapter scadaAdapter = ((IScadaDataConnection)ResultDataConnection).GetScadaDataReader().ScadaAdapter;
 				InitialSettingsSCADAImporter importer = new InitialSettingsSCADAImporter(DomainDataSet, scadaAdapter, m_actionObserver);
 				// The import date passed in is always the historical setting, even for the
 				// realtime modes that have just set importDateTime to now.
@@ -567,7 +566,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 				// import statistics.
 				badQualityValuesSkipped = importResult.SkippedAtLeastOneSignalDueToBadQuality;
 				scadaResultsWriter.WriteStartDateTime(importDateTime);
-				scadaResultsWriter.WriteImportedSCADAValues(importResult.GetModifiedElementActions());
+				scadaResultsWriter.WriteImportedSCADAValues((IDictionary)importResult.GetModifiedElementActions());
 			}
 		}
 
@@ -580,10 +579,10 @@ namespace Syrofen.Calculations.Pressure.Domain
 			//get the active alternatives
 			int scenarioID = engineInput.ActiveScenario;
 			IScenario scenario = (IScenario) DomainDataSet.ScenarioManager.Element(scenarioID);
-			int demandAlternativesID = scenario.AlternativeID(ElementType.DemandAlternative);
-			IAlternative activeDemandAlternative = (IAlternative) DomainDataSet.AlternativeManager(ElementType.DemandAlternative).Element(demandAlternativesID);
-			int operationalAlternativesID = scenario.AlternativeID(ElementType.OperationalAlternative);
-			IAlternative activeOperationalAlternative = (IAlternative)DomainDataSet.AlternativeManager(ElementType.OperationalAlternative).Element(operationalAlternativesID);
+			int demandAlternativesID = scenario.AlternativeID((int)AlternativeType.DemandAlternative);
+			IAlternative activeDemandAlternative = (IAlternative) DomainDataSet.AlternativeManager((int)AlternativeType.DemandAlternative).Element(demandAlternativesID);
+			int operationalAlternativesID = scenario.AlternativeID((int)AlternativeType.OperationalAlternative);
+			IAlternative activeOperationalAlternative = (IAlternative)DomainDataSet.AlternativeManager((int)AlternativeType.OperationalAlternative).Element(operationalAlternativesID);
 			// Initial settings for this target are written into the scenario's active demand and
 			// operational alternatives, which changes the model itself rather than only the
 			// running engine.
@@ -693,7 +692,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 			EngineAdapter engineAdapter;
 			// Only the water-quality calculation type gets the MSX adapter; every other type uses
 			// the plain engine adapter.
-			if (m_calculationType == (short)CalculationType.WaterQuality)
+			if (m_calculationType == (short)Pressure.CalculationType.MSXAnalysis)
 				engineAdapter = new MSXEngineAdapter();
 			else
 				engineAdapter = new EngineAdapter();
@@ -775,6 +774,107 @@ namespace Syrofen.Calculations.Pressure.Domain
 			}
 
 			return retVal;
+		}
+
+		protected override void RunImpl(ModelingElementCollection scenarios)
+		{
+			RunScenarios(scenarios, false);
+		}
+
+		public override void Validate(ModelingElementCollection scenarios)
+		{
+			RunScenarios(scenarios, true);
+		}
+
+		public override IPressureEngine LoadForSystemHeadCurve(IScenario scenario, int pumpId)
+		{
+			return LoadEngine(scenario, null);
+		}
+
+		/// <summary>
+		/// Loads the scenario into a new engine (for the curve and scheduler calculations, which
+		/// drive the engine themselves); the caller closes it.
+		/// </summary>
+		private IPressureEngine LoadEngine(IScenario scenario, HmIDCollection decisionPumpIDs)
+		{
+			GenericNumericalEngineInput engineInput = new GenericNumericalEngineInput(DomainDataSet);
+			engineInput.SetActiveScenario(scenario.Id, decisionPumpIDs == null ? new int[0] : decisionPumpIDs.ToArray());
+			EngineAdapter engineAdapter = NewEngineAdapter();
+			OnEngineLoadStarted();
+			engineAdapter.Open(DomainDataSet, this, engineInput, WaterResultDataConnection.ReportFileName(DomainDataSet, scenario.Id),
+				WaterResultDataConnection.OutputFileName(DomainDataSet, scenario.Id), false);
+			OnEngineLoadFinished();
+			return engineAdapter;
+		}
+
+		/// <summary>
+		/// Each scenario is loaded into the engine (validating, the load alone checks the model) and
+		/// its hydraulics are run; the engine writes the scenario's results file, which the result
+		/// data connection reads.
+		/// </summary>
+		private void RunScenarios(ModelingElementCollection scenarios, bool validating)
+		{
+			WaterResultDataConnection connection = (WaterResultDataConnection)ResultDataConnection;
+			foreach (IScenario scenario in scenarios)
+			{
+				int scenarioID = scenario.Id;
+				if (!validating && connection.IsActive(scenarioID))
+					connection.Close(scenarioID);
+
+				GenericNumericalEngineInput engineInput = new GenericNumericalEngineInput(DomainDataSet);
+				engineInput.SetActiveScenario(scenarioID, new int[0]);
+				m_calculationType = (int)Pressure.CalculationType.HydraulicsOnly;
+				EngineAdapter engineAdapter = NewEngineAdapter();
+				OnEngineLoadStarted();
+				try
+				{
+					engineAdapter.Open(DomainDataSet, this, engineInput, WaterResultDataConnection.ReportFileName(DomainDataSet, scenarioID),
+						WaterResultDataConnection.OutputFileName(DomainDataSet, scenarioID), validating);
+					OnEngineLoadFinished();
+					if (validating)
+						continue;
+					m_simulationDuration = engineAdapter.SimulationDuration;
+					m_simulationStartTime = engineAdapter.SimulationStartTime;
+					connection.CurrentlyCalculatingScenarioID = scenarioID;
+					RunBasicHydraulic(engineAdapter, false);
+				}
+				finally
+				{
+					engineAdapter.Close();
+					connection.CurrentlyCalculatingScenarioID = 0;
+				}
+			}
+		}
+
+		/// <summary>
+		/// After a flushing run, each target pipe's highest velocity and shear stress over the
+		/// scenario's flushing events are written to the flushing study's summary (cross area) file.
+		/// </summary>
+		private void UpdateFlushingSummaryResultsFile(INumericalEngineInput engineInput)
+		{
+			WaterResultDataConnection connection = (WaterResultDataConnection)ResultDataConnection;
+			FlushingResultsFileReader reader = new FlushingResultsFileReader(WaterResultDataConnection.FlushingOutputFileName(DomainDataSet, engineInput.ActiveScenario, false));
+			if (!reader.Open())
+				return;
+			try
+			{
+				using (FlushingCrossAreaResultsFileWriter writer = new FlushingCrossAreaResultsFileWriter(WaterResultDataConnection.FlushingCrossAreaOutputFileName(DomainDataSet, connection.ActiveFlushingStudyID, false)))
+				{
+					for (int i = 0; i < reader.GetNumberOfTargetPipes(); i++)
+						writer.UpdateTargetPipeValues(reader.GetTargetPipeID(i), reader.GetMaxAchievedVelocityEventID(i), reader.GetMaxAchievedVelocity(i), reader.GetShearStressMaximumAchieved(i));
+					writer.Flush();
+				}
+			}
+			finally
+			{
+				reader.Close();
+			}
+		}
+
+		// Customer results are calculated when a customer results calculator was set up for the run.
+		private bool ShouldCalculateCustomerResults
+		{
+			get { return m_customerResultsCalculator != null; }
 		}
 
 		#region Instance Variables

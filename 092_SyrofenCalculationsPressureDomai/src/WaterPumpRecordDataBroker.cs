@@ -3,7 +3,6 @@ using System.Collections;
 using System.Globalization;
 using Syrofen.Support.Support;
 using Syrofen.Calculations.Pressure.ResultsReader;
-using Syrofen.Calculations.Pressure.EPANetImplementation;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Water;
@@ -41,7 +40,7 @@ namespace Syrofen.Calculations.Pressure.Domain
                     {
                         // Any link element that is not a plain pump is taken as a battery, so its
                         // discharge becomes the main link's flow plus every lag pump's flow.
-                        if (WaterDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)ElementTypeIDs.Pump)
+                        if (WaterDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.StandardPumpElementManager)
                         {
                             return reader.GetFlowsForAllTimeSteps(elementID.ToString());
                         }
@@ -117,7 +116,7 @@ namespace Syrofen.Calculations.Pressure.Domain
                     {
                         // A plain pump returns its flow magnitudes. A battery returns the signed
                         // summed flow without taking absolute values.
-                        if (WaterDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)ElementTypeIDs.Pump)
+                        if (WaterDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.StandardPumpElementManager)
                         {
                             double[] discharge = reader.GetFlowsForAllTimeSteps(elementID.ToString());
                             for (int i = 0; i < discharge.Length; ++i)
@@ -151,7 +150,7 @@ namespace Syrofen.Calculations.Pressure.Domain
                         {
                             // Only the PumpExceedsOperatingRange bit is tested, and any other
                             // flags set alongside it are ignored.
-                            int value = ((((int)flags[i]) & (int)CalculationFlags.PumpExceedsOperatingRange) == (int)CalculationFlags.PumpExceedsOperatingRange) ? 1 : 0;
+                            int value = ((((int)flags[i]) & (int)CalculationFlags.PumpExceedsMaximumOperatingPoint) == (int)CalculationFlags.PumpExceedsMaximumOperatingPoint) ? 1 : 0;
                             output[i] = (value != 0) ? true : false;
                         }
                         return output;

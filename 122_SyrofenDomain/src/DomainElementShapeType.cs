@@ -305,6 +305,8 @@ namespace Syrofen.Domain
         LabelAnnotation = -1498,
         // Element types the gravity result connection and brokers (104) test for that no data set here has: circular orifice nodes, receiving diverted links, gated spillways and hydraulic jumps.
         CircularOrifice = -1535, DivertedLinkReceiving = -1536, GatedSpillway = -1537, HydraulicJump = -1538,
+        // Water element kinds whose calculation messages the water results (092) look up, which no data set here has.
+        EnergyDissipatingValve = -1601, PumpBasedValve = -1602, PipeBreak = -1603, WaterTreatmentPlant = -1604, LabelCombinationOfIconsElement = -1605, CompositeLabelElement = -1606, DividedComposite = -1607,
     }
 
 
