@@ -3,6 +3,7 @@ using System.Collections;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
+using UnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex;
 
 namespace Syrofen.Water.Forms.Support.Components.Patterns
 {
