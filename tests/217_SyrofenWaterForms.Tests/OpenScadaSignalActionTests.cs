@@ -75,9 +75,16 @@ namespace Syrofen.Water.Forms.Tests
                 if (shown == null || !shown.Visible)
                     return;
                 System.Windows.Forms.Application.Idle -= closeDialog;
-                Capture("217-scada-signals");
-                sources = ((Syrofen.SCADA.Forms.Application.ScadaFormModel)shown.FormModel).ScadaTreeViewControlModel.ScadaTreeModel.GetRootTreeNodeModels().Length;
-                shown.Close();
+                // Closed a moment later, once the dialog has painted.
+                Timer later = new Timer { Interval = 1000 };
+                later.Tick += (s, a) =>
+                {
+                    later.Stop();
+                    Capture("217-scada-signals");
+                    sources = ((Syrofen.SCADA.Forms.Application.ScadaFormModel)shown.FormModel).ScadaTreeViewControlModel.ScadaTreeModel.GetRootTreeNodeModels().Length;
+                    shown.Close();
+                };
+                later.Start();
             };
             System.Windows.Forms.Application.Idle += closeDialog;
 
