@@ -57,7 +57,7 @@ namespace Syrofen.Water.Forms.Library
         public static int GetClosestTimestep(IDomainDataSet dataSet, int scenarioID, double timeInSeconds, out double closestTimeInSeconds)
         {
             // Time steps always come from the EPANET engine's results for the scenario.
-            INumericalEngine engine = dataSet.NumericalEngine(NumericalEngines.EpaNetEngine);
+            INumericalEngine engine = dataSet.NumericalEngine(StandardCalculationOptionFieldName.EpaNetEngine);
 
             double[] timesteps = engine.ResultDataConnection.TimeStepsInSeconds(scenarioID);
 
