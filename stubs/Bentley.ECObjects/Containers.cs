@@ -13,6 +13,11 @@ namespace Bentley.ECObjects.Instance
     /// <summary>Something that holds property values (an instance, a struct value or an array value).</summary>
     public interface IECValueContainer : IEnumerable<IECPropertyValue>
     {
+        /// <summary>The value of that property; made (null) on first use.</summary>
+        IECPropertyValue this[string accessString] { get; }
+
+        /// <summary>The values held; with includeAll, also those not yet set.</summary>
+        IEnumerator<IECPropertyValue> GetEnumerator(bool includeAll);
     }
 
     /// <summary>Something that holds property values by access string (an instance or a struct value).</summary>
@@ -25,9 +30,6 @@ namespace Bentley.ECObjects.Instance
         IECPropertyValue FindPropertyValue(string accessString, bool createPropertyIfNotFound, bool createStructIfNotFound, bool createArrayIfNotFound);
 
         void SetAsString(string accessString, string value);
-
-        /// <summary>The value of that property; made (null) on first use.</summary>
-        IECPropertyValue this[string accessString] { get; }
     }
 
     /// <summary>A struct-valued property: its members are values by access string.</summary>
@@ -86,13 +88,13 @@ namespace Bentley.ECObjects.Instance
         }
 
         /// <summary>Raised with the changed value as sender.</summary>
-        public event EventHandler ECPropertyValueChanged;
+        public event ECPropertyValueChangedHandler ECPropertyValueChanged;
 
         public void OnECPropertyValueChanged(IECPropertyValue propertyValue)
         {
-            EventHandler handler = ECPropertyValueChanged;
+            ECPropertyValueChangedHandler handler = ECPropertyValueChanged;
             if (handler != null)
-                handler(propertyValue, EventArgs.Empty);
+                handler(propertyValue, new ECPropertyValueChangedEventArgs(propertyValue));
         }
     }
 
@@ -265,6 +267,7 @@ namespace Bentley.ECObjects.Instance
         public void SetAsString(string accessString, string value) { m_members[accessString].StringValue = value; }
         public IECPropertyValue this[string accessString] { get { return m_members[accessString]; } }
         public IEnumerator<IECPropertyValue> GetEnumerator() { return m_members.GetEnumerator(); }
+        public IEnumerator<IECPropertyValue> GetEnumerator(bool includeAll) { return m_members.GetEnumerator(includeAll); }
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
     }
 
@@ -305,6 +308,10 @@ namespace Bentley.ECObjects.Instance
         public void RemoveValue(IECPropertyValue value) { m_members.Remove(value); }
         public void Clear() { m_members.Clear(); }
         public IEnumerator<IECPropertyValue> GetEnumerator() { return m_members.GetEnumerator(); }
+        public IEnumerator<IECPropertyValue> GetEnumerator(bool includeAll) { return GetEnumerator(); }
+
+        /// <summary>The member of that access string ("Name[2]"), or null.</summary>
+        public IECPropertyValue this[string accessString] { get { return m_members.Find(m => m.AccessString == accessString); } }
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
     }
 }
@@ -395,13 +402,13 @@ namespace Bentley.ECObjects.Lightweight
             return value == null ? null : value.StringValue;
         }
 
-        public event EventHandler ECPropertyValueChanged;
+        public event ECPropertyValueChangedHandler ECPropertyValueChanged;
 
         public void OnECPropertyValueChanged(IECPropertyValue propertyValue)
         {
-            EventHandler handler = ECPropertyValueChanged;
+            ECPropertyValueChangedHandler handler = ECPropertyValueChanged;
             if (handler != null)
-                handler(propertyValue, EventArgs.Empty);
+                handler(propertyValue, new ECPropertyValueChangedEventArgs(propertyValue));
         }
     }
 

@@ -59,7 +59,29 @@ namespace Bentley.ECObjects.Instance
         /// <summary>Tells the instance's listeners that one of its values changed.</summary>
         void OnECPropertyValueChanged(IECPropertyValue propertyValue);
 
-        event EventHandler ECPropertyValueChanged;
+        event ECPropertyValueChangedHandler ECPropertyValueChanged;
+    }
+
+    public delegate void ECPropertyValueChangedHandler(object sender, ECPropertyValueChangedEventArgs args);
+
+    public delegate void ECArrayCountChangedHandler(object sender, EventArgs args);
+
+    public delegate void ECReferenceObjectChangedHandler(object sender, EventArgs args);
+
+    /// <summary>Tells which value of an instance changed.</summary>
+    public class ECPropertyValueChangedEventArgs : EventArgs
+    {
+        public ECPropertyValueChangedEventArgs(IECPropertyValue propertyValue)
+        {
+            PropertyValue = propertyValue;
+        }
+
+        public IECPropertyValue PropertyValue { get; private set; }
+    }
+
+    /// <summary>The relationship instances an instance takes part in.</summary>
+    public interface IECRelationshipInstanceCollection : IEnumerable<IECInstance>
+    {
     }
 
     public partial class StandaloneECInstance : IECInstance
@@ -121,6 +143,16 @@ namespace Bentley.ECObjects.Instance
         {
             foreach (IECPropertyValue value in m_values)
                 yield return value;
+        }
+
+        /// <summary>With includeAll, a value for every property of the class (made when missing).</summary>
+        public IEnumerator<IECPropertyValue> GetEnumerator(bool includeAll)
+        {
+            if (includeAll && ClassDefinition != null)
+                foreach (IECProperty property in ClassDefinition.Properties(true))
+                    if (GetPropertyValue(property.Name) == null)
+                        m_values.Add(ECPropertyValue.Create(property.Name, property, this));
+            return GetEnumerator();
         }
 
         IEnumerator IEnumerable.GetEnumerator()

@@ -163,6 +163,11 @@ namespace Bentley.ECObjects.Lightweight
         {
             return GetEnumerator();
         }
+
+        public IEnumerator<IECPropertyValue> GetEnumerator(bool includeAll)
+        {
+            return GetEnumerator();
+        }
     }
 
     internal partial class LightweightPropertyValue : IECPropertyValue
