@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 
-using Bentley.Geospatial.GeometryConvert;
 using Bentley.Geospatial.Support;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;

@@ -11,7 +11,6 @@ using Bentley.ECObjects;
 using Bentley.Ogc.Geometry;
 
 using Bentley.Geospatial.Support;
-using Bentley.Geospatial.GeometryConvert;
 using Bentley.Exceptions;
 
 #pragma warning disable 436, 1570, 1591

@@ -9,7 +9,6 @@ using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 using Bentley.EngineeringContent.SelectionCriteria;
 using Bentley.ECObjects;
-using Bentley.Ogc.Base;
 using Bentley.Ogc.Geometry;
 
 namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage

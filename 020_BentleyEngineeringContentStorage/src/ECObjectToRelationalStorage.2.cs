@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Bentley.Exceptions;
 using Bentley.Geospatial.Support;
-using Bentley.Ogc.Base;
 using Bentley.Ogc.SpatialReferenceSystems;
 using Bentley.Ogc.Geometry;
 using Bentley.ECObjects;

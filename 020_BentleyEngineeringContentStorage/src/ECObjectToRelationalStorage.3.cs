@@ -9,16 +9,12 @@ using Bentley.Collections;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.Schema.Manager;
 using Bentley.ECObjects.XML;
 using Bentley.Exceptions;
-using Bentley.Geospatial.GeometryConvert;
 using Bentley.Geospatial.Support;
 using Bentley.EngineeringContent.Storage;
 using Bentley.EngineeringContent.Geometry;
 using Bentley.EngineeringContent.Schema;
-using Bentley.EngineeringContent.
-    Storage.EC3dGeometryAssociation;
 using Bentley.Ogc.Geometry;
 using Bentley.Ogc.SpatialReferenceSystems;
 using Bentley.EngineeringContent.Utility;

@@ -13,7 +13,6 @@ using Bentley.Exceptions;
 using Bentley.Geospatial.Support;
 using Bentley.EngineeringContent.Storage;
 using Bentley.ECObjects;
-using Bentley.ECObjects.IO;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 

@@ -11,7 +11,6 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
     using Bentley.Exceptions;
     using Bentley.ECObjects;
     using Bentley.ECObjects.XML;
-    using Bentley.ECObjects.Meta;
     using Bentley.ECObjects.Schema;
     using Bentley.ECObjects.Instance;
     using Bentley.EngineeringContent.Schema;
@@ -25,9 +24,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
     using Bentley.Ogc.Geometry;
     using Bentley.EngineeringContent.Utility;
 
-    using SF = Bentley.Ogc.Geometry.Collections.Specialized;
 
-    using SrsId = Bentley.Ogc.SpatialReferenceSystems.SrsId;
 
     /// <summary>
     /// ECObjectToRelationalStorage, and IECStorage implementation that is backed by a IECObjectToRelationalStorage object.

@@ -9,7 +9,6 @@ using Bentley.ECObjects;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.XML;
-using Bentley.Geospatial.GeometryConvert;
 using Bentley.Geospatial.Support;
 using Bentley.EngineeringContent.SelectionCriteria;
 using Bentley.EngineeringContent.Geometry;
@@ -17,10 +16,8 @@ using Bentley.EngineeringContent.Utility;
 using Bentley.EngineeringContent.Storage;
 using Bentley.EngineeringContent.Schema;
 using Bentley.EngineeringContent.TopologyPosting;
-using Bentley.Ogc.Base;
 using Bentley.Ogc.Geometry;
 using Bentley.Ogc.SpatialReferenceSystems;
-using Bentley.Platform;
 
 
 namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage {

@@ -9,7 +9,6 @@ using Bentley.Collections;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.XmlSerialization;
 using Bentley.EngineeringContent.SelectionCriteria;
 using Bentley.EngineeringContent.Storage;
 using Bentley.Exceptions;
@@ -18,10 +17,7 @@ using Bentley.EngineeringContent.Geometry;
 using Bentley.EngineeringContent.Utility;
 using Bentley.Ogc.Geometry;
 using Bentley.Ogc.SpatialReferenceSystems;
-using Bentley.Platform;
 
-using ECPropertyConstraints = Bentley.EngineeringContent.Utility.ECPropertyConstraints;
-using ECPropertyConstraintsType = Bentley.EngineeringContent.Utility.ECPropertyConstraintsType;
 
 
 namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage

@@ -8,7 +8,6 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
     using ECObjects;
     using ECObjects.Instance;
     using Bentley.Exceptions;
-    using Bentley.EngineeringContent.Storage.ObjectToRelationalStorage.VersionedStorage;
 
     /// <summary>
     /// This interface manages storage versions

@@ -436,6 +436,11 @@ namespace Bentley.ECObjects.Lightweight
 
 namespace Bentley.ECObjects.Schema
 {
+    /// <summary>Schema metadata that carries custom attributes (a schema, a class, a property).</summary>
+    public interface IExtensibleMetadata : IECCustomAttributeContainer
+    {
+    }
+
     /// <summary>Holds custom attributes: instances of custom-attribute classes.</summary>
     public interface IECCustomAttributeContainer
     {

@@ -6,7 +6,7 @@ using Bentley.ECObjects.Instance;
 
 namespace Bentley.ECObjects.Schema
 {
-    public interface IECSchema : IECCustomAttributeContainer
+    public interface IECSchema : IExtensibleMetadata
     {
         string Name { get; }
         void AddClass(IECClass ecClass);
@@ -38,7 +38,7 @@ namespace Bentley.ECObjects.Schema
         Type NativeCLRType { get; }
     }
 
-    public interface IECClass : IECCustomAttributeContainer, IECType, IECNamed, IEnumerable<IECProperty>
+    public interface IECClass : IExtensibleMetadata, IECType, IECNamed, IEnumerable<IECProperty>
     {
         new string Name { get; }
         bool IsStruct { get; set; }
@@ -162,7 +162,7 @@ namespace Bentley.ECObjects.Schema
         public string DisplayLabel { get; set; }
     }
 
-    public interface IECProperty : IECCustomAttributeContainer, IECNamed
+    public interface IECProperty : IExtensibleMetadata, IECNamed
     {
         string Name { get; }
         IECClass ClassDefinition { get; }
