@@ -26,12 +26,12 @@ namespace Bentley.EngineeringContent.Storage
         object ApplicationContext { get; set; }
     }
 
-    public delegate void ECCursorClosingEventHandler(object sender, EventArgs e);
-    public delegate void ECCursorClosedEventHandler(object sender, EventArgs e);
-    public delegate void ECReadingObjectEventHandler(object sender, ECReadingObjectEventArgs e);
-    public delegate void ECReadObjectEventHandler(object sender, ECReadObjectEventArgs e);
-    public delegate void ECReadingObjectReferenceEventHandler(object sender, ECReadingObjectReferenceEventArgs e);
-    public delegate void ECReadObjectReferenceEventHandler(object sender, ECReadObjectReferenceEventArgs e);
+    public delegate void ECCursorClosingEventHandler(IECInstanceCursor eventGenerator, EventArgs e);
+    public delegate void ECCursorClosedEventHandler(IECInstanceCursor eventGenerator, EventArgs e);
+    public delegate void ECReadingObjectEventHandler(IECInstanceCursor eventGenerator, ECReadingObjectEventArgs e);
+    public delegate void ECReadObjectEventHandler(IECInstanceCursor eventGenerator, ECReadObjectEventArgs e);
+    public delegate void ECReadingObjectReferenceEventHandler(IECInstanceCursor eventGenerator, ECReadingObjectReferenceEventArgs e);
+    public delegate void ECReadObjectReferenceEventHandler(IECInstanceCursor eventGenerator, ECReadObjectReferenceEventArgs e);
 
     /// <summary>
     /// Reads the instances (or their references) a query found, one at a time: Read gives null

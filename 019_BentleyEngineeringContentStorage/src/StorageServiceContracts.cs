@@ -84,20 +84,20 @@ namespace Bentley.EngineeringContent.Storage
         IECLockInfo LockInfo { get; }
     }
 
-    public delegate void ECGeneratingClassForSchemaEventHandler(object sender, ECGeneratingClassForSchemaEventArgs e);
-    public delegate void ECGeneratedClassForSchemaEventHandler(object sender, ECGeneratedClassForSchemaEventArgs e);
-    public delegate void ECRetrievingSchemaEventHandler(object sender, ECRetrievingSchemaEventArgs e);
-    public delegate void ECRetrievedSchemaEventHandler(object sender, ECRetrievedSchemaEventArgs e);
-    public delegate void ECRetrievingObjectEventHandler(object sender, ECRetrievingObjectEventArgs e);
-    public delegate void ECRetrievedObjectEventHandler(object sender, ECRetrievedObjectEventArgs e);
-    public delegate void ECInsertingObjectEventHandler(object sender, ECInsertingObjectEventArgs e);
-    public delegate void ECInsertedObjectEventHandler(object sender, ECInsertedObjectEventArgs e);
-    public delegate void ECUpdatingObjectEventHandler(object sender, ECUpdatingObjectEventArgs e);
-    public delegate void ECUpdatedObjectEventHandler(object sender, ECUpdatedObjectEventArgs e);
-    public delegate void ECDeletingObjectEventHandler(object sender, ECDeletingObjectEventArgs e);
-    public delegate void ECDeletedObjectEventHandler(object sender, ECDeletedObjectEventArgs e);
-    public delegate void ECValidatingObjectEventHandler(object sender, ECValidatingObjectEventArgs e);
-    public delegate void ECValidatedObjectEventHandler(object sender, ECValidatedObjectEventArgs e);
-    public delegate void ECExecutingQueryEventHandler(object sender, ECExecutingQueryEventArgs e);
-    public delegate void ECExecutedQueryEventHandler(object sender, ECExecutedQueryEventArgs e);
+    public delegate void ECGeneratingClassForSchemaEventHandler(IECSchemaStorage eventGenerator, ECGeneratingClassForSchemaEventArgs e);
+    public delegate void ECGeneratedClassForSchemaEventHandler(IECSchemaStorage eventGenerator, ECGeneratedClassForSchemaEventArgs e);
+    public delegate void ECRetrievingSchemaEventHandler(IECSchemaStorage eventGenerator, ECRetrievingSchemaEventArgs e);
+    public delegate void ECRetrievedSchemaEventHandler(IECSchemaStorage eventGenerator, ECRetrievedSchemaEventArgs e);
+    public delegate void ECRetrievingObjectEventHandler(IECRetrieveableStorage eventGenerator, ECRetrievingObjectEventArgs e);
+    public delegate void ECRetrievedObjectEventHandler(IECRetrieveableStorage eventGenerator, ECRetrievedObjectEventArgs e);
+    public delegate void ECInsertingObjectEventHandler(IECInsertableStorage eventGenerator, ECInsertingObjectEventArgs e);
+    public delegate void ECInsertedObjectEventHandler(IECInsertableStorage eventGenerator, ECInsertedObjectEventArgs e);
+    public delegate void ECUpdatingObjectEventHandler(IECUpdateableStorage eventGenerator, ECUpdatingObjectEventArgs e);
+    public delegate void ECUpdatedObjectEventHandler(IECUpdateableStorage eventGenerator, ECUpdatedObjectEventArgs e);
+    public delegate void ECDeletingObjectEventHandler(IECDeleteableStorage eventGenerator, ECDeletingObjectEventArgs e);
+    public delegate void ECDeletedObjectEventHandler(IECDeleteableStorage eventGenerator, ECDeletedObjectEventArgs e);
+    public delegate void ECValidatingObjectEventHandler(IECValidatingStorage eventGenerator, ECValidatingObjectEventArgs e);
+    public delegate void ECValidatedObjectEventHandler(IECValidatingStorage eventGenerator, ECValidatedObjectEventArgs e);
+    public delegate void ECExecutingQueryEventHandler(IECQueryableStorage eventGenerator, ECExecutingQueryEventArgs e);
+    public delegate void ECExecutedQueryEventHandler(IECQueryableStorage eventGenerator, ECExecutedQueryEventArgs e);
 }

@@ -105,7 +105,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                     IECColumnDefinition rightSideResult = new ECColumnDefinition(rightSide.TableName, rightSide.ColumnName, rightSide.RelationalDataType, rightSide.ElementType, rightSide.ColumnType);
 
                     // Update the join definitions with information about the joins...
-                    ECTableJoinDefinition joinDef = new ECTableJoinDefinition(leftSideResult, rightSideResult, ECPropertyComparisonOperations.Equals);
+                    ECTableJoinDefinition joinDef = new ECTableJoinDefinition(leftSideResult, rightSideResult, ECPropertyComparisonOperations.PROPCOMP_Equal);
                     Joins.Add (joinDef);
                     foreach (IECProperty joinProperty in join.PropertiesToInclude)
                         joinChildPropertyMappingInfo.Add(ECJoinManager.GetLeftProperty(classDefinition, joinProperty), joinDbMapping);

@@ -67,7 +67,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
     /// <returns>true if distribution was performed on this call</returns>
     private static bool DistributeCompoundCriteria (IECCompoundCriteria compoundCriteria)
     {
-      if ( compoundCriteria.CombinationOperator == ECCombinationOperations.Or )
+      if ( compoundCriteria.CombinationOperator == ECCombinationOperations.COMBO_Or )
       {
         return DistributeCompoundOrCriteria (compoundCriteria);
       }
@@ -133,7 +133,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
         if ( null == compound )
         {
           // This is an And-criteria
-          compound = new ECCompoundCriteria ( ECCombinationOperations.And );
+          compound = new ECCompoundCriteria ( ECCombinationOperations.COMBO_And );
           compound.CriteriaList.Add ( (IECCriteria)x );
           dictionary.Add ( x, compound );
         }
@@ -222,7 +222,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
     /// <param name="classFlags">Flags set when select, sort and class criteria are encountered</param>
     private static void CombineCriteria (IECCompoundCriteria compoundCriteria, ClassFlags classFlags)
     {
-      if ( compoundCriteria.CombinationOperator == ECCombinationOperations.Or )
+      if ( compoundCriteria.CombinationOperator == ECCombinationOperations.COMBO_Or )
         CombineOrCriteria (compoundCriteria, classFlags);
       else
         CombineAndCriteria (compoundCriteria, classFlags);
@@ -293,7 +293,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
           continue;
         }
         // Either do the appropriate combination
-        if ( ECCombinationOperations.And == subCompoundCriteria.CombinationOperator 
+        if ( ECCombinationOperations.COMBO_And == subCompoundCriteria.CombinationOperator 
           || 2 > subCompoundCriteria.CriteriaList.Count)
         {
           CombineAndCriteria (subCompoundCriteria, classFlags);
@@ -383,7 +383,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
             continue;
           }
           if ( 
-              ECCombinationOperations.And == compoundCriteria.CombinationOperator 
+              ECCombinationOperations.COMBO_And == compoundCriteria.CombinationOperator 
             || compoundCriteria.CriteriaList.Count < 2 )
           {
             // And groups and single-child compounds are flattened into this list. Their children
@@ -458,7 +458,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
           {
             topList.Add (criteria);
             IECCompoundCriteria compoundCriteria = criteria as IECCompoundCriteria;
-            if ( null != compoundCriteria && ECCombinationOperations.And == compoundCriteria.CombinationOperator )
+            if ( null != compoundCriteria && ECCombinationOperations.COMBO_And == compoundCriteria.CombinationOperator )
               repeat = true;
           }
         }
@@ -608,29 +608,29 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
       unary = false;
       switch (op)
       {
-        case ECPropertyComparisonOperations.Unknown:
+        case ECPropertyComparisonOperations.PROPCOMP_IsNull:
           unary = true;
           return "{0} IS NULL";
-        case ECPropertyComparisonOperations.Exists:
+        case ECPropertyComparisonOperations.PROPCOMP_IsNotNull:
           unary = true;
           return "{0} IS NOT NULL";
-        case ECPropertyComparisonOperations.Equal:
+        case ECPropertyComparisonOperations.PROPCOMP_Equal:
           return "{0} = {1}";
-        case ECPropertyComparisonOperations.NotEqual:
+        case ECPropertyComparisonOperations.PROPCOMP_NotEqual:
           return "{0} != {1}";
-        case ECPropertyComparisonOperations.Less:
+        case ECPropertyComparisonOperations.PROPCOMP_LessThan:
           return "{0} < {1}";
-        case ECPropertyComparisonOperations.LessEqual:
+        case ECPropertyComparisonOperations.PROPCOMP_LessThanEqual:
           return "{0} <= {1}";
-        case ECPropertyComparisonOperations.Greater:
+        case ECPropertyComparisonOperations.PROPCOMP_GreaterThan:
           return "{0} > {1}";
-        case ECPropertyComparisonOperations.GreaterEqual:
+        case ECPropertyComparisonOperations.PROPCOMP_GreaterThanEqual:
           return "{0} >= {1}";
-        case ECPropertyComparisonOperations.Like:
+        case ECPropertyComparisonOperations.PROPCOMP_Like:
           return "{0} LIKE {1}";
-        case ECPropertyComparisonOperations.NotLike:
+        case ECPropertyComparisonOperations.PROPCOMP_NotLike:
           return "{0} NOT LIKE {1}";
-        case ECPropertyComparisonOperations.Matches:
+        case ECPropertyComparisonOperations.PROPCOMP_Regex:
           return "REGEXP_LIKE({0}, {1})";
           // Should never get here because the parser uses the enumeration for checking the input value.
           // Before bad enumeration values can arise here an error will be raised.
@@ -677,7 +677,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
         else
           sw.Write ( instructions.TableName + "." + instructions.ColumnName );
 
-        if ( ECPropertyValueInListOperations.In == criteria.InOperator )
+        if ( ECPropertyValueInListOperations.PROPVALUEINLIST_In == criteria.InOperator )
           sw.Write ( " IN (" );
         else
           sw.Write ( " NOT IN (" );

@@ -524,7 +524,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                     );
                     if (null == updatedSubCriteria)
                     {
-                        if (ECCombinationOperations.CO_OR == compoundCrit.CombinationOperator)
+                        if (ECCombinationOperations.COMBO_Or == compoundCrit.CombinationOperator)
                         {
                             compoundCrit.CriteriaList.RemoveAt (i);
                             // The index is not advanced because RemoveAt shifted the next child
@@ -575,7 +575,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                 if (simplifiedCriteria is IECCompoundCriteria)
                 {
                     IECCompoundCriteria compoundCriteria = (IECCompoundCriteria)simplifiedCriteria;
-                    if (ECCombinationOperations.CO_OR == compoundCriteria.CombinationOperator)
+                    if (ECCombinationOperations.COMBO_Or == compoundCriteria.CombinationOperator)
                     {
                         queries = CreateQueriesForCompoundOrCriteria (null,
                             null,

@@ -231,7 +231,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                     IECCompoundCriteria localCompoundCriteria = localCriteria as IECCompoundCriteria;
 
                     if (m_useMultiThreadedInstanceCursor && null != localCompoundCriteria
-                        && localCompoundCriteria.CombinationOperator == ECCombinationOperations.ECCombinationOR)
+                        && localCompoundCriteria.CombinationOperator == ECCombinationOperations.COMBO_Or)
                     {
                         retCursor = DoExecuteParallelQuery(localCompoundCriteria, executionController, modifiers);
                     }

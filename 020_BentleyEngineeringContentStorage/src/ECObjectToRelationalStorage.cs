@@ -52,6 +52,24 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
         internal protected IECSchema                    m_schema;
         protected IDictionary                           m_mappedClasses;
         protected IDictionary                           m_topoLayerTables;
+        private IECSchemaObjectId[]                     m_allowedSchemaObjects;
+        private ICollection<string>                     m_supportedGeometryTypes;
+        private DateTime                                m_oldStartDate;
+        private DateTime                                m_oldEndDate;
+
+        // The handlers of the storage's events (the events are declared with their accessors).
+        private ECDeletingObjectEventHandler            u;
+        private ECDeletedObjectEventHandler             v;
+        private ECInsertingObjectEventHandler           w;
+        private ECInsertedObjectEventHandler            z;
+        private ECUpdatingObjectEventHandler            aa;
+        private ECUpdatedObjectEventHandler             ab;
+        private ECRetrievingObjectEventHandler          ac;
+        private ECRetrievedObjectEventHandler           ad;
+        private ECExecutingQueryEventHandler            ae;
+        private ECExecutedQueryEventHandler             af;
+        private ECValidatedObjectEventHandler           ag;
+        private ECValidatingObjectEventHandler          ah;
 
         const string EC_CHANGEABLE_GEOMETRY_TYPE_NAME   = "ECChangeableGeometry";
 
@@ -529,7 +547,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
 
             // The class selection is combined with AND with a clone of the caller's criteria. A
             // clone is used because simplifying rewrites the compound criteria in place.
-            ECCompoundCriteria workingCriteria = new ECCompoundCriteria(ECCombinationOperations.And);
+            ECCompoundCriteria workingCriteria = new ECCompoundCriteria(ECCombinationOperations.COMBO_And);
             IECPropertySelectClassCriteria classCriteria = new ECPropertySelectClassCriteria(ecClass);
             classCriteria.PropertiesToInclude.Add(geometryProperty.Name);
             workingCriteria.CriteriaList.Add(classCriteria);
@@ -780,7 +798,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
             // Shallow queries only select a class-name literal and the primary key. For that
             // reason any update-related cursor modifier is reported as a user error naming the
             // table.
-            if (0 != ((int)modifiers & (int)(ECCursorModifiers.ForUpdate | ECCursorModifiers.PartialUpdate | ECCursorModifiers.UpdateNonPersisted | ECCursorModifiers.UpdateAll)))
+            if (0 != ((long)modifiers & (long)(ECCursorModifiers.ForUpdate | ECCursorModifiers.PartialUpdate | ECCursorModifiers.UpdateNonPersisted | ECCursorModifiers.UpdateAll)))
             {
                 string errorMessage = ObjectToRelationalStorage.StringResourceManager.GetString("QueryShallowForUpdate");
                 string fullError = string.Format(errorMessage, context);

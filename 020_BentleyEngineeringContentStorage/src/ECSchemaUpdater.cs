@@ -9,6 +9,7 @@ using Bentley.ECObjects;
 using Bentley.ECObjects.XML;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
+using Bentley.ECObjects.Standards;
 using Bentley.EngineeringContent.Schema;
 using Bentley.EngineeringContent.Geometry;
 using Bentley.EngineeringContent.Storage;

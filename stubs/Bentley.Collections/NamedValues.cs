@@ -12,6 +12,12 @@ namespace Bentley.Collections
         bool Remove(string key);
         bool TryGetValueAs<TValue>(string key, out TValue value);
         TValue GetValueAs<TValue>(string key);
+
+        /// <summary>The value of that key, or the default value when there is none.</summary>
+        TValue GetValueAs<TValue>(string key, TValue defaultValue);
+
+        /// <summary>The value of that key; the type's default when there is none.</summary>
+        T this[string key] { get; }
     }
 
     public interface IAddAndSetNamedValues<T>
@@ -95,6 +101,22 @@ namespace Bentley.Collections
         public TValue GetValueAs<TValue>(string key)
         {
             return (TValue)(object)m_values[key];
+        }
+
+        public TValue GetValueAs<TValue>(string key, TValue defaultValue)
+        {
+            TValue value;
+            return TryGetValueAs(key, out value) ? value : defaultValue;
+        }
+
+        public T this[string key]
+        {
+            get
+            {
+                T value;
+                m_values.TryGetValue(key, out value);
+                return value;
+            }
         }
 
         /// <summary>Throws when the key is there already.</summary>

@@ -30,12 +30,19 @@ namespace Bentley.ECObjects.Instance
         IECPropertyValue FindPropertyValue(string accessString, bool createPropertyIfNotFound, bool createStructIfNotFound, bool createArrayIfNotFound);
 
         void SetAsString(string accessString, string value);
+
+        /// <summary>The class of the instance or struct.</summary>
+        IECClass ClassDefinition { get; }
     }
 
     /// <summary>A struct-valued property: its members are values by access string.</summary>
     public interface IECStructValue : IECPropertyValue, IECNamedValueContainer
     {
-        IECClass ClassDefinition { get; }
+    }
+
+    /// <summary>A struct value that is stored and compared as one primitive value.</summary>
+    public interface IECPrimitiveStructValue : IECStructValue
+    {
     }
 
     /// <summary>An array-valued property: its members are values by index.</summary>
@@ -43,6 +50,8 @@ namespace Bentley.ECObjects.Instance
     {
         int Count { get; }
         IECPropertyValue this[int index] { get; }
+
+        void RemoveAt(int index);
 
         /// <summary>Adds a member (null, or an empty struct) at the end and gives it.</summary>
         IECPropertyValue Add();
@@ -306,6 +315,7 @@ namespace Bentley.ECObjects.Instance
         }
 
         public void RemoveValue(IECPropertyValue value) { m_members.Remove(value); }
+        public void RemoveAt(int index) { m_members.RemoveAt(index); }
         public void Clear() { m_members.Clear(); }
         public IEnumerator<IECPropertyValue> GetEnumerator() { return m_members.GetEnumerator(); }
         public IEnumerator<IECPropertyValue> GetEnumerator(bool includeAll) { return GetEnumerator(); }
@@ -471,7 +481,7 @@ namespace Bentley.ECObjects.Schema
     /// <summary>A named part of a schema, with a label to show.</summary>
     public interface IECNamed
     {
-        string Name { get; }
+        string Name { get; set; }
         string DisplayLabel { get; set; }
     }
 
@@ -524,7 +534,12 @@ namespace Bentley.ECObjects.Schema
         public IECType ElementType { get; private set; }
         public uint MinOccurs { get; private set; }
         public uint MaxOccurs { get; private set; }
-        public string Name { get { return ElementType.Name + "[]"; } }
+        /// <summary>Follows the element type's name; it cannot be set apart from it.</summary>
+        public string Name
+        {
+            get { return ElementType.Name + "[]"; }
+            set { throw new NotSupportedException("An array type is named after its element type."); }
+        }
         public string DisplayLabel { get; set; }
         public bool IsPrimitive { get { return false; } }
         public bool IsArray { get { return true; } }
@@ -676,6 +691,26 @@ namespace Bentley.ECObjects.Schema
         }
 
         public IECClass BaseClass { get; private set; }
+
+        public void AddBaseClass(IECClass baseClass)
+        {
+            BaseClass = baseClass;
+        }
+
+        /// <summary>Whether this class is that class or derives from it.</summary>
+        public bool Is(IECClass ecClass)
+        {
+            for (IECClass c = this; c != null; c = c is ECClass ? ((ECClass)c).BaseClass : null)
+                if (c == ecClass || (ecClass != null && c.Name == ecClass.Name && c.Schema == ecClass.Schema))
+                    return true;
+            return false;
+        }
+
+        /// <summary>The class's custom attributes.</summary>
+        public IList<IECInstance> GetCustomAttributes()
+        {
+            return GetCustomAttributeList();
+        }
 
         /// <summary>Writes the class and its properties for debugging.</summary>
         public virtual void Dump(System.IO.TextWriter writer, string prefix)

@@ -45,13 +45,23 @@ namespace Bentley.ECObjects.Instance
         object NativeValue { get; set; }
 
         bool TryGetIntValue(out int value);
+
+        /// <summary>The instance, struct or array that holds the value.</summary>
+        IECValueContainer Container { get; }
+
+        /// <summary>The values inside a struct or array value; null for a primitive one.</summary>
+        IECValueContainer ContainedValues { get; }
+
+        /// <summary>The value's index in its array; -1 outside an array.</summary>
+        int ArrayIndex { get; }
     }
 
     /// <summary>An instance enumerates its property values.</summary>
-    public interface IECInstance : IECNamedValueContainer
+    public interface IECInstance : IECNamedValueContainer, Bentley.Collections.IExtendable, ICloneable
     {
         string InstanceId { get; set; }
-        IECClass ClassDefinition { get; }
+        bool IsReadOnly { get; set; }
+        void RemoveValue(IECPropertyValue propertyValue);
 
         /// <summary>The property's value as text; null when it is null or missing.</summary>
         string GetAsString(string accessString);
@@ -86,7 +96,7 @@ namespace Bentley.ECObjects.Instance
 
     public partial class StandaloneECInstance : IECInstance
     {
-        private readonly List<IECPropertyValue> m_values = new List<IECPropertyValue>();
+        private List<IECPropertyValue> m_values = new List<IECPropertyValue>();
 
         public StandaloneECInstance(IECClass classDefinition)
         {
@@ -96,6 +106,35 @@ namespace Bentley.ECObjects.Instance
 
         public string InstanceId { get; set; }
         public IECClass ClassDefinition { get; private set; }
+        public bool IsReadOnly { get; set; }
+
+        private Bentley.Collections.OptimizedDictionary<object> m_extendedData;
+
+        public Bentley.Collections.IReadAndRemoveNamedValues<object> ExtendedData
+        {
+            get { return Bentley.Collections.OptimizedDictionary<object>.GetToReadAndRemoveNamedValues(m_extendedData); }
+        }
+
+        public Bentley.Collections.IAddAndSetNamedValues<object> ExtendedDataValueSetter
+        {
+            get { return Bentley.Collections.OptimizedDictionary<object>.GetToAddAndSetNamedValues(ref m_extendedData); }
+        }
+
+        public void RemoveValue(IECPropertyValue propertyValue)
+        {
+            m_values.Remove(propertyValue);
+        }
+
+        /// <summary>A copy of the instance with copies of its values (its extended data is not copied).</summary>
+        public virtual object Clone()
+        {
+            StandaloneECInstance clone = (StandaloneECInstance)MemberwiseClone();
+            clone.m_values = new List<IECPropertyValue>();
+            clone.m_extendedData = null;
+            foreach (IECPropertyValue value in m_values)
+                clone.m_values.Add(value.Clone(clone));
+            return clone;
+        }
 
         public IECPropertyValue GetPropertyValue(string accessString)
         {

@@ -12,6 +12,15 @@ namespace Bentley.ECObjects.XML
 {
     public class ECInstanceXmlStringWriter
     {
+        /// <summary>The instance as one XML element.</summary>
+        public string Serialize(IECInstance instance)
+        {
+            System.Text.StringBuilder text = new System.Text.StringBuilder();
+            using (XmlWriter writer = XmlWriter.Create(text, new XmlWriterSettings { OmitXmlDeclaration = true }))
+                SerializeContainer(writer, instance);
+            return text.ToString();
+        }
+
         /// <summary>Writes the container (a struct value or an instance) as one element.</summary>
         public void SerializeContainer(XmlWriter writer, IECNamedValueContainer container)
         {

@@ -168,6 +168,32 @@ namespace Bentley.ECObjects.Lightweight
         {
             return GetEnumerator();
         }
+
+        public bool IsReadOnly { get; set; }
+
+        private Bentley.Collections.OptimizedDictionary<object> m_extendedData;
+
+        public Bentley.Collections.IReadAndRemoveNamedValues<object> ExtendedData
+        {
+            get { return Bentley.Collections.OptimizedDictionary<object>.GetToReadAndRemoveNamedValues(m_extendedData); }
+        }
+
+        public Bentley.Collections.IAddAndSetNamedValues<object> ExtendedDataValueSetter
+        {
+            get { return Bentley.Collections.OptimizedDictionary<object>.GetToAddAndSetNamedValues(ref m_extendedData); }
+        }
+
+        /// <summary>The values are the CLR object's properties: removing one sets it to null.</summary>
+        public void RemoveValue(IECPropertyValue propertyValue)
+        {
+            propertyValue.SetToNull();
+        }
+
+        /// <summary>Another instance over the same CLR object.</summary>
+        public object Clone()
+        {
+            return new LightweightInstance(m_class, m_instanceData) { InstanceId = InstanceId };
+        }
     }
 
     internal partial class LightweightPropertyValue : IECPropertyValue
@@ -182,6 +208,9 @@ namespace Bentley.ECObjects.Lightweight
         }
 
         public string AccessString { get { return m_property.Name; } }
+        public IECValueContainer Container { get { return null; } }
+        public IECValueContainer ContainedValues { get { return null; } }
+        public int ArrayIndex { get { return -1; } }
         public bool IsNull { get { return NativeValue == null; } }
 
         public object NativeValue

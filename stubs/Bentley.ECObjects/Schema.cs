@@ -6,9 +6,13 @@ using Bentley.ECObjects.Instance;
 
 namespace Bentley.ECObjects.Schema
 {
-    public interface IECSchema : IExtensibleMetadata
+    public interface IECSchema : IExtensibleMetadata, Bentley.Collections.IExtendable, IEnumerable<IECClass>
     {
         string Name { get; }
+        string NamespacePrefix { get; set; }
+
+        /// <summary>The schemas this one refers to (a schema here refers to none).</summary>
+        IECSchema[] GetReferencedSchemas();
         void AddClass(IECClass ecClass);
         string FullName { get; }
         int VersionMajor { get; }
@@ -52,6 +56,12 @@ namespace Bentley.ECObjects.Schema
         bool Remove(string propertyName);
         IEnumerable<IECProperty> Properties(bool includeInherited);
         IECInstance CreateInstance();
+
+        /// <summary>Whether this class is that class or derives from it.</summary>
+        bool Is(IECClass ecClass);
+
+        /// <summary>The class's custom attributes.</summary>
+        IList<IECInstance> GetCustomAttributes();
     }
 
     public partial class ECSchema : IECSchema
@@ -72,7 +82,34 @@ namespace Bentley.ECObjects.Schema
             NamespacePrefix = namespacePrefix;
         }
 
-        public string Name { get; private set; }
+        public string Name { get; set; }
+
+        public IECSchema[] GetReferencedSchemas()
+        {
+            return new IECSchema[0];
+        }
+
+        private Bentley.Collections.OptimizedDictionary<object> m_extendedData;
+
+        public Bentley.Collections.IReadAndRemoveNamedValues<object> ExtendedData
+        {
+            get { return Bentley.Collections.OptimizedDictionary<object>.GetToReadAndRemoveNamedValues(m_extendedData); }
+        }
+
+        public Bentley.Collections.IAddAndSetNamedValues<object> ExtendedDataValueSetter
+        {
+            get { return Bentley.Collections.OptimizedDictionary<object>.GetToAddAndSetNamedValues(ref m_extendedData); }
+        }
+
+        public IEnumerator<IECClass> GetEnumerator()
+        {
+            return m_classes.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
 
         public void AddClass(IECClass ecClass)
         {
@@ -96,7 +133,7 @@ namespace Bentley.ECObjects.Schema
             Name = name;
         }
 
-        public string Name { get; private set; }
+        public string Name { get; set; }
 
         public virtual void Add(IECProperty property)
         {
@@ -155,7 +192,7 @@ namespace Bentley.ECObjects.Schema
             NativeCLRType = nativeType;
         }
 
-        public string Name { get; private set; }
+        public string Name { get; set; }
         public virtual Type NativeCLRType { get; private set; }
         public bool IsPrimitive { get { return true; } }
         public bool IsArray { get { return false; } }
@@ -185,7 +222,7 @@ namespace Bentley.ECObjects.Schema
             Type = type;
         }
 
-        public string Name { get; private set; }
+        public string Name { get; set; }
         public IECType Type { get; private set; }
         public Standards.CalculatedECPropertySpecification CalculatedSpecification { get; set; }
     }
@@ -203,6 +240,7 @@ namespace Bentley.ECObjects
         public static readonly IECType IntegerType = new ECPrimitiveType("int", typeof(int));
         public static readonly IECType BooleanType = new ECPrimitiveType("boolean", typeof(bool));
         public static readonly IECType DateTimeType = new ECPrimitiveType("dateTime", typeof(DateTime));
+        public static readonly IECType BinaryType = new ECPrimitiveType("binary", typeof(byte[]));
 
         /// <summary>The primitive type of a CLR value, or null for a type that has none.</summary>
         internal static IECType TypeOf(object value)
@@ -213,6 +251,23 @@ namespace Bentley.ECObjects
             if (value is bool) return BooleanType;
             if (value is DateTime) return DateTimeType;
             return null;
+        }
+    }
+}
+
+namespace Bentley.ECObjects.Schema
+{
+    /// <summary>Comparisons of classes.</summary>
+    public static class ECClassHelper
+    {
+        /// <summary>Whether the two are the same class: the same name in schemas of the same name.</summary>
+        public static bool AreEqual(IECClass first, IECClass second)
+        {
+            if (first == null || second == null)
+                return first == second;
+            string firstSchema = first.Schema == null ? null : first.Schema.Name;
+            string secondSchema = second.Schema == null ? null : second.Schema.Name;
+            return first.Name == second.Name && firstSchema == secondSchema;
         }
     }
 }

@@ -50,6 +50,13 @@ namespace Bentley.ECObjects.Instance
             get { return (DateTime)NativeValue; }
             set { NativeValue = value; }
         }
+
+        public bool TryGetDateTimeValue(out DateTime value)
+        {
+            object native = NativeValue;
+            value = native is DateTime ? (DateTime)native : default(DateTime);
+            return native is DateTime;
+        }
     }
 }
 
