@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Bentley.Exceptions;
 using Bentley.Geospatial.Support;
-using Bentley.Ogc.Base;
 using Bentley.Ogc.SpatialReferenceSystems;
 using Bentley.Ogc.Geometry;
 using Bentley.ECObjects;
@@ -525,7 +524,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                     );
                     if (null == updatedSubCriteria)
                     {
-                        if (ECCombinationOperations.CO_OR == compoundCrit.CombinationOperator)
+                        if (ECCombinationOperations.COMBO_Or == compoundCrit.CombinationOperator)
                         {
                             compoundCrit.CriteriaList.RemoveAt (i);
                             // The index is not advanced because RemoveAt shifted the next child
@@ -576,7 +575,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                 if (simplifiedCriteria is IECCompoundCriteria)
                 {
                     IECCompoundCriteria compoundCriteria = (IECCompoundCriteria)simplifiedCriteria;
-                    if (ECCombinationOperations.CO_OR == compoundCriteria.CombinationOperator)
+                    if (ECCombinationOperations.COMBO_Or == compoundCriteria.CombinationOperator)
                     {
                         queries = CreateQueriesForCompoundOrCriteria (null,
                             null,

@@ -13,6 +13,11 @@ namespace Bentley.ECObjects.Instance
     /// <summary>Something that holds property values (an instance, a struct value or an array value).</summary>
     public interface IECValueContainer : IEnumerable<IECPropertyValue>
     {
+        /// <summary>The value of that property; made (null) on first use.</summary>
+        IECPropertyValue this[string accessString] { get; }
+
+        /// <summary>The values held; with includeAll, also those not yet set.</summary>
+        IEnumerator<IECPropertyValue> GetEnumerator(bool includeAll);
     }
 
     /// <summary>Something that holds property values by access string (an instance or a struct value).</summary>
@@ -26,14 +31,18 @@ namespace Bentley.ECObjects.Instance
 
         void SetAsString(string accessString, string value);
 
-        /// <summary>The value of that property; made (null) on first use.</summary>
-        IECPropertyValue this[string accessString] { get; }
+        /// <summary>The class of the instance or struct.</summary>
+        IECClass ClassDefinition { get; }
     }
 
     /// <summary>A struct-valued property: its members are values by access string.</summary>
     public interface IECStructValue : IECPropertyValue, IECNamedValueContainer
     {
-        IECClass ClassDefinition { get; }
+    }
+
+    /// <summary>A struct value that is stored and compared as one primitive value.</summary>
+    public interface IECPrimitiveStructValue : IECStructValue
+    {
     }
 
     /// <summary>An array-valued property: its members are values by index.</summary>
@@ -41,6 +50,8 @@ namespace Bentley.ECObjects.Instance
     {
         int Count { get; }
         IECPropertyValue this[int index] { get; }
+
+        void RemoveAt(int index);
 
         /// <summary>Adds a member (null, or an empty struct) at the end and gives it.</summary>
         IECPropertyValue Add();
@@ -86,13 +97,13 @@ namespace Bentley.ECObjects.Instance
         }
 
         /// <summary>Raised with the changed value as sender.</summary>
-        public event EventHandler ECPropertyValueChanged;
+        public event ECPropertyValueChangedHandler ECPropertyValueChanged;
 
         public void OnECPropertyValueChanged(IECPropertyValue propertyValue)
         {
-            EventHandler handler = ECPropertyValueChanged;
+            ECPropertyValueChangedHandler handler = ECPropertyValueChanged;
             if (handler != null)
-                handler(propertyValue, EventArgs.Empty);
+                handler(propertyValue, new ECPropertyValueChangedEventArgs(propertyValue));
         }
     }
 
@@ -265,6 +276,7 @@ namespace Bentley.ECObjects.Instance
         public void SetAsString(string accessString, string value) { m_members[accessString].StringValue = value; }
         public IECPropertyValue this[string accessString] { get { return m_members[accessString]; } }
         public IEnumerator<IECPropertyValue> GetEnumerator() { return m_members.GetEnumerator(); }
+        public IEnumerator<IECPropertyValue> GetEnumerator(bool includeAll) { return m_members.GetEnumerator(includeAll); }
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
     }
 
@@ -303,8 +315,13 @@ namespace Bentley.ECObjects.Instance
         }
 
         public void RemoveValue(IECPropertyValue value) { m_members.Remove(value); }
+        public void RemoveAt(int index) { m_members.RemoveAt(index); }
         public void Clear() { m_members.Clear(); }
         public IEnumerator<IECPropertyValue> GetEnumerator() { return m_members.GetEnumerator(); }
+        public IEnumerator<IECPropertyValue> GetEnumerator(bool includeAll) { return GetEnumerator(); }
+
+        /// <summary>The member of that access string ("Name[2]"), or null.</summary>
+        public IECPropertyValue this[string accessString] { get { return m_members.Find(m => m.AccessString == accessString); } }
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
     }
 }
@@ -395,13 +412,13 @@ namespace Bentley.ECObjects.Lightweight
             return value == null ? null : value.StringValue;
         }
 
-        public event EventHandler ECPropertyValueChanged;
+        public event ECPropertyValueChangedHandler ECPropertyValueChanged;
 
         public void OnECPropertyValueChanged(IECPropertyValue propertyValue)
         {
-            EventHandler handler = ECPropertyValueChanged;
+            ECPropertyValueChangedHandler handler = ECPropertyValueChanged;
             if (handler != null)
-                handler(propertyValue, EventArgs.Empty);
+                handler(propertyValue, new ECPropertyValueChangedEventArgs(propertyValue));
         }
     }
 
@@ -429,6 +446,11 @@ namespace Bentley.ECObjects.Lightweight
 
 namespace Bentley.ECObjects.Schema
 {
+    /// <summary>Schema metadata that carries custom attributes (a schema, a class, a property).</summary>
+    public interface IExtensibleMetadata : IECCustomAttributeContainer
+    {
+    }
+
     /// <summary>Holds custom attributes: instances of custom-attribute classes.</summary>
     public interface IECCustomAttributeContainer
     {
@@ -459,7 +481,7 @@ namespace Bentley.ECObjects.Schema
     /// <summary>A named part of a schema, with a label to show.</summary>
     public interface IECNamed
     {
-        string Name { get; }
+        string Name { get; set; }
         string DisplayLabel { get; set; }
     }
 
@@ -512,7 +534,12 @@ namespace Bentley.ECObjects.Schema
         public IECType ElementType { get; private set; }
         public uint MinOccurs { get; private set; }
         public uint MaxOccurs { get; private set; }
-        public string Name { get { return ElementType.Name + "[]"; } }
+        /// <summary>Follows the element type's name; it cannot be set apart from it.</summary>
+        public string Name
+        {
+            get { return ElementType.Name + "[]"; }
+            set { throw new NotSupportedException("An array type is named after its element type."); }
+        }
         public string DisplayLabel { get; set; }
         public bool IsPrimitive { get { return false; } }
         public bool IsArray { get { return true; } }
@@ -664,6 +691,26 @@ namespace Bentley.ECObjects.Schema
         }
 
         public IECClass BaseClass { get; private set; }
+
+        public void AddBaseClass(IECClass baseClass)
+        {
+            BaseClass = baseClass;
+        }
+
+        /// <summary>Whether this class is that class or derives from it.</summary>
+        public bool Is(IECClass ecClass)
+        {
+            for (IECClass c = this; c != null; c = c is ECClass ? ((ECClass)c).BaseClass : null)
+                if (c == ecClass || (ecClass != null && c.Name == ecClass.Name && c.Schema == ecClass.Schema))
+                    return true;
+            return false;
+        }
+
+        /// <summary>The class's custom attributes.</summary>
+        public IList<IECInstance> GetCustomAttributes()
+        {
+            return GetCustomAttributeList();
+        }
 
         /// <summary>Writes the class and its properties for debugging.</summary>
         public virtual void Dump(System.IO.TextWriter writer, string prefix)
