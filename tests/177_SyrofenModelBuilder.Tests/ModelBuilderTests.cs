@@ -126,8 +126,9 @@ namespace Syrofen.ModelBuilder.Tests
             Assert.Equal(2, manholes.Count);
             Assert.Equal(1, conduits.Count);
             int mh1 = Find(manholes, "MH-1"), mh2 = Find(manholes, "MH-2"), co1 = Find(conduits, "CO-1");
-            Assert.Equal(9.25, (double)Physical(manholes, "Physical_InvertElevation").GetValue(mh2), 6);
-            Assert.Equal(0.6, (double)Physical(conduits, "ConduitDiameter").GetValue(co1), 6);
+            // The sources are in metres (the field links say so); the model keeps lengths in feet.
+            Assert.Equal(9.25, Unit.Meters.ConvertFrom((double)Physical(manholes, "Physical_InvertElevation").GetValue(mh2), Unit.Feet), 6);
+            Assert.Equal(0.6, Unit.Meters.ConvertFrom((double)Physical(conduits, "ConduitDiameter").GetValue(co1), Unit.Feet), 6);
             Assert.Equal(mh1, conduits.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology").GetValue(co1));
             Assert.Equal(mh2, conduits.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology").GetValue(co1));
         }
