@@ -170,7 +170,7 @@ namespace Syrofen.Calculations.Zendadex
                     if (System.Math.Abs(lastMultiplierValue - (patternStartingMultiplierField as IUnitizedField).GetDoubleValue(id)) > this.SMALLVALUE2)
                     {
                         this.EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Error,
-                            id, MessageKeys.IdahoPattern_NoPointAtStartTime.ToString(), string.Empty, pattern.Label, isValidating);
+                            id, MessageKeys.SWGPatternStartLastMultiplierDifferent.ToString(), string.Empty, pattern.Label, isValidating);
                     }
 
                 }
@@ -179,7 +179,7 @@ namespace Syrofen.Calculations.Zendadex
                     // An empty curve is still returned, holding only the start point, after the
                     // error is recorded.
                     this.EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Error, id,
-                        MessageKeys.NoListedMultiplierPoints.ToString(), string.Empty, pattern.Label,isValidating);
+                        MessageKeys.SWGPatternNoInputInPattrnTable.ToString(), string.Empty, pattern.Label,isValidating);
                 }
 
 
@@ -190,13 +190,13 @@ namespace Syrofen.Calculations.Zendadex
                 switch ((int)patternTypeField.GetValue(id))
                 {
                     case 0:
-                        pattern.PatternType = PatternType.Fixed;
+                        pattern.PatternType = PatternType.Stepwise;
                         break;
                     case 1:
-                        pattern.PatternType = PatternType.Interpolated;
+                        pattern.PatternType = PatternType.Continuous;
                         break;
                     default:
-                        pattern.PatternType = PatternType.Fixed;
+                        pattern.PatternType = PatternType.Stepwise;
                         break;
                 }
 
