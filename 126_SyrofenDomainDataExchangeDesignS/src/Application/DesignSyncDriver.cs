@@ -77,7 +77,7 @@ namespace Syrofen.Domain.DataExchange.DesignSync.Application
                     {
                         // A failure while sending is reported but not rethrown, so the code still
                         // goes on to wait for a reply.
-                        Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Error, this, "CreateOrUpdateConsensusRepository", ex);
+                        Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Release, this, "CreateOrUpdateConsensusRepository", ex);
                         MessageBoxLibrary.ShowException(null, ex, applicationModel.Description.Label, this);
                     }
 
