@@ -6,6 +6,7 @@ namespace Syrofen.Domain.DataExchange.DesignSync.Support
     public enum ConsensusSchemas
     {
         StormSewer_01_00,
-        Water_01_00
+        Water_01_00,
+        NotSupported
     }
 }
