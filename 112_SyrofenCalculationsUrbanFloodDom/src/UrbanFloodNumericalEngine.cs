@@ -276,7 +276,7 @@ namespace Syrofen.Calculations.UrbanFlood.Domain
                                                     "UrbanFloodNumericalEngineCancelled",
                                                     "GenericEngineSource", scenarioID, string.Empty, scenarioID);
 
-                UserNotificationManager.Add(notification);
+                UserNotificationManager.Add(new object[] { notification });
   
             }
             #endregion
@@ -319,7 +319,7 @@ namespace Syrofen.Calculations.UrbanFlood.Domain
                                                         "UrbanFloodNumericalEngineCancelled",
                                                         "GenericEngineSource", DomainDataSet.ScenarioManager.ActiveScenarioID, string.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID);
                                                         
-                    UserNotificationManager.Add(notification);
+                    UserNotificationManager.Add(new object[] { notification });
                 }
 
                 if (UserNotificationManager.Count > 0)
@@ -427,7 +427,7 @@ namespace Syrofen.Calculations.UrbanFlood.Domain
                         // A locked or protected file does not stop deletion of the rest; each
                         // failure adds its own error notification.
                         IUserNotification notification = new CalculationUserNotification(-1, NotificationLevel.Error, "AccessDeniedResutFilesForUrbanFlood", "HydrologyValidationSource");
-                        UserNotificationManager.Add(notification);
+                        UserNotificationManager.Add(new object[] { notification });
                     }
                 }
             }
@@ -478,7 +478,7 @@ namespace Syrofen.Calculations.UrbanFlood.Domain
 
             DurationTypeEnum durationType =(DurationTypeEnum)calculationOptions.CalculationOptionsField("DurationType").GetValue(calculationOptions.Id);
 
-            if (durationType == DurationTypeEnum.ByTime)
+            if (durationType == DurationTypeEnum.UserDefinedDuration)
             {
                 IUnitizedField numberOfDays = (IUnitizedField)calculationOptions.CalculationOptionsField("EpsType_Duration");
                 // Sets the working unit so that the value is read in days, whatever unit is
