@@ -50,6 +50,9 @@ namespace Syrofen.ModelBuilder
 		public override ArrayList GetTableLinks(IExternalDatabaseLink aexdblink)
 		{
 			ArrayList tableLinks = new ArrayList();
+			// As the dBase type: with no data source chosen yet (a new connection), there are no tables.
+			if (string.IsNullOrEmpty(aexdblink.ExternalDataSource))
+				return tableLinks;
 			using (OleDbConnection connection = new OleDbConnection(ConnectionStringFor(aexdblink)))
 			{
 				connection.Open();

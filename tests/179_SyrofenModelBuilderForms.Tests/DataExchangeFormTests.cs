@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Moq;
+using Syrofen.DesignStandards.Forms.Tests;
+using Syrofen.Domain;
+using Syrofen.Framework.Application;
+using Syrofen.Framework.Support;
+using Syrofen.Framework.Support.Actions;
+using Syrofen.Framework.Windows.Forms.Forms;
+using Syrofen.Support.Support;
+using Xunit;
+
+namespace Syrofen.ModelBuilder.Forms.Tests
+{
+    using Application = System.Windows.Forms.Application;
+    using Timer = System.Windows.Forms.Timer;
+    using Form = System.Windows.Forms.Form;
+
+    /// <summary>
+    /// The model builder window on a storm-sewer project (139), opened as 141's ModelBuilderAction
+    /// opens it, under X (Xvfb). The test application plays the product (204), whose application
+    /// model is the session's, which the window's form model (a PreInitializedSyrofenFormModel) takes.
+    /// When SYROFEN_SCREENSHOTS names a folder, the window is captured there (ImageMagick's import).
+    /// </summary>
+    public class DataExchangeFormTests : IDisposable
+    {
+        private readonly string m_directory = Path.Combine(Path.GetTempPath(), "179-modelbuilder-" + Guid.NewGuid().ToString("N"));
+        private readonly SyrofenForm m_window = new SyrofenForm { Text = "Storm sewer" };
+        private readonly StormSewerApplicationModel m_model;
+        private readonly List<Exception> m_errors = new List<Exception>();
+
+        public DataExchangeFormTests()
+        {
+            Directory.CreateDirectory(m_directory);
+            Application.ThreadException += RecordError;
+            DomainApplicationModel.SetDataSourceConnectionType(ConnectionType.Sqlite);
+            StormSewerDatabaseFile.WritePrototype(Path.Combine(m_directory, StormSewerDatabaseFile.PrototypeName));
+            m_model = new StormSewerApplicationModel(m_directory, m_window);
+            TestUnitPermission.Assert();
+            try
+            {
+                _ = m_model.LicensedFeatureSet;
+            }
+            finally
+            {
+                TestUnitPermission.RevertAssert();
+            }
+            // The drawing window's action factory, as its UI model (141) sets it; nothing is selected in the drawing.
+            Mock<ActionFactory> actions = new Mock<ActionFactory>(null) { CallBase = true };
+            actions.Setup(a => a.GetFindSelectedDrawingElementsAction(It.IsAny<object>())).Returns(new Mock<ActionBase<ElementIdentifier[], IQueryApplicationState>>("FindSelectedDrawingElementsAction", null).Object);
+            m_model.SetActionFactory(actions.Object);
+            m_window.Show();
+            m_model.ProjectManager.CreateProject(Path.Combine(m_directory, "Drains.stsw"));
+        }
+
+        public void Dispose()
+        {
+            ((ProjectManagerBase)m_model.ProjectManager).HandleApplicationStopped(ProjectProperties.Default);
+            m_window.Close();
+            Application.ThreadException -= RecordError;
+            try
+            {
+                Directory.Delete(m_directory, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+
+        [Fact]
+        public void TheWindowShowsItsConnectionsAndNewStartsTheWizardOnItsDataSourcePage()
+        {
+            string firstPage = null;
+            int columns = -1;
+            WhenShown<DataExchangeForm>(form =>
+            {
+                ListView connections = (ListView)form.Controls.Find("m_listViewConnections", true).Single();
+                columns = connections.Columns.Count;
+                Screenshot("model-builder");
+                WhenShown<ModelBuilderWizardForm>(wizard =>
+                {
+                    firstPage = Descendants(wizard).FirstOrDefault(c => c.Visible && c.GetType().Name.StartsWith("HmExternalDatabasePage"))?.GetType().Name;
+                    Screenshot("model-builder-wizard");
+                });
+                // The tool strip's click on its New button (Mono's PerformClick raises no ItemClicked).
+                ToolStrip tools = (ToolStrip)form.Controls.Find("m_toolStrip", true).Single();
+                ToolStripItem newButton = tools.Items.Cast<ToolStripItem>().Single(i => "New".Equals(i.Tag));
+                typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tools, new object[] { new ToolStripItemClickedEventArgs(newButton) });
+            });
+            // As the action calls it: no ArcGIS helper, polygons as a data target, no manual DLL loading.
+            using (DataExchangeForm form = new DataExchangeForm())
+            {
+                form.ShowDialog(m_model.UserInterface.OwnerWindow, m_model.ProjectManager.CurrentProject, null, true, false);
+            }
+            Assert.Empty(m_errors);
+            Assert.True(columns > 0);
+            Assert.Equal("HmExternalDatabasePage1", firstPage);
+        }
+
+        /// <summary>
+        /// Runs act on the first visible form of type T once it appears (a modal dialog keeps the
+        /// message loop running); the form is closed afterwards if act left it open.
+        /// </summary>
+        private void WhenShown<T>(Action<T> act) where T : Form
+        {
+            Timer timer = new Timer { Interval = 200 };
+            int ticks = 0;
+            timer.Tick += (s, a) =>
+            {
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && f != m_window);
+                if (form == null)
+                {
+                    if (++ticks > 150)
+                        timer.Stop();
+                    return;
+                }
+                timer.Stop();
+                timer.Dispose();
+                Application.DoEvents();
+                try
+                {
+                    act(form);
+                }
+                catch (Exception e)
+                {
+                    m_errors.Add(e);
+                }
+                if (form.Visible)
+                    form.Close();
+            };
+            timer.Start();
+        }
+
+        private static IEnumerable<Control> Descendants(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+        }
+
+        private void RecordError(object sender, System.Threading.ThreadExceptionEventArgs e)
+        {
+            m_errors.Add(e.Exception);
+        }
+
+        private static void Screenshot(string name)
+        {
+            string folder = Environment.GetEnvironmentVariable("SYROFEN_SCREENSHOTS");
+            if (string.IsNullOrEmpty(folder))
+            {
+                return;
+            }
+            for (int i = 0; i < 10; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(30);
+            }
+            using (Process process = Process.Start(new ProcessStartInfo("import", "-window root \"" + Path.Combine(folder, name + ".png") + "\"") { UseShellExecute = false }))
+            {
+                process.WaitForExit(20000);
+            }
+        }
+    }
+}
