@@ -101,5 +101,7 @@ namespace Syrofen.Framework.Application
         ExitOfflinedMode = 165,
         // The ribbon window tells its commands that a project changed outside the ribbon.
         ExternalUpdate = 166,
+        // The model's content changed from outside the drawing (141's ModelBuilderAction after a sync).
+        Content = 167,
     }
 }

@@ -1008,6 +1008,8 @@ namespace Syrofen.Framework.Support
         SteadyStateHydraulicModelOutputDataTimeStep = 41,
         New = 42,
         ScenarioNameChangedInDomainDataSet = 43,
+        // The drawing must be brought in line with the model (141's ModelBuilderAction after a sync).
+        DrawingNeedsSync = 44,
     }
 
     public delegate void ScenarioManagerChangeHandler(object sender, ScenarioChangedEventArgs e);

@@ -35,7 +35,7 @@ namespace Syrofen.Drawing.Control.Support.Actions
 		}
 
 		public ModelBuilderAction(IQueryGraphicalApplicationState queryApplicationState, ISyrofenArcGisHelper arcGisHelper)
-			: base("ModelBuilderAction", queryApplicationState, TextManager.Current["ToolsModelBuilder"], TextManager.Current["ToolsModelBuilder"], GraphicResourceManager.Current["modelbuilder"])
+			: base("ModelBuilderAction", queryApplicationState, TextManager.Current["ToolsModelBuilder"], TextManager.Current["ToolsModelBuilder"], (System.Drawing.Icon)GraphicResourceManager.Current["modelbuilder"])
 		{
 			m_arcGisHelper = arcGisHelper;
 		}
@@ -95,7 +95,7 @@ namespace Syrofen.Drawing.Control.Support.Actions
 						actionFactory.GetRefreshAnnotationAction().Execute();
 
 						mappingApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.Content);
-						mappingApplicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.DrawingNeedsSync, 0);
+						((IDomainApplicationModel)mappingApplicationModel).ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.DrawingNeedsSync, 0);
 					}
 
 				}

@@ -167,7 +167,6 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
                 "activetopologyselection32");
         }
 
-#if MODEL_BUILDER
         private IRibbonUICommand CreateModelBuilderCommand()
         {
             // The action is obtained from GraphicalActionFactory once, when this button is
@@ -184,7 +183,6 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
                 "modelbuilder",
                 "modelbuilder32");
         }
-#endif
 
         private IRibbonUICommand CreateLoadBuilderCommand()
         {

@@ -1104,10 +1104,8 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 				case RibbonButtonNames.ToolsActiveTopologySelection:
 					return CreateActiveTopologySelectionCommand();
 
-#if MODEL_BUILDER
 				case RibbonButtonNames.ToolsModelBuilder:
 					return CreateModelBuilderCommand();
-#endif
 
 				case RibbonButtonNames.ToolsLoadBuilder:
 					return CreateLoadBuilderCommand();
