@@ -420,7 +420,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 		
 					intTimeStepType = this.TimeAnalysisType;
 			
-					if (intTimeStepType == (int)NumericalEngine.TimeAnalysisType.ExtendedPeriod)
+					if (intTimeStepType == (int)Syrofen.Calculations.Pressure.TimeAnalysisType.EPS)
 					{
 						intDuration = this.DurationInHours;
 					}
@@ -430,7 +430,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 
 			AddFeatureUserData("Time Analysis Type", Enum.GetName(typeof(TimeAnalysisType), intTimeStepType));
 
-			if (intTimeStepType == (int)NumericalEngine.TimeAnalysisType.ExtendedPeriod)
+			if (intTimeStepType == (int)Syrofen.Calculations.Pressure.TimeAnalysisType.EPS)
 			{
 				int intDurationInHours = intDuration;
 				AddFeatureUserData("Duration in hours", intDurationInHours.ToString(CultureInfo.InvariantCulture));

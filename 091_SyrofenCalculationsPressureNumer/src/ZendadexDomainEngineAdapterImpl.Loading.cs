@@ -53,7 +53,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 
 		protected override bool GetShouldLoadEPSTimeOptions()
 		{
-			return TimeAnalysisType == (int)NumericalEngine.TimeAnalysisType.ExtendedPeriod;
+			return TimeAnalysisType == (int)Syrofen.Calculations.Pressure.TimeAnalysisType.EPS;
 		}
 
 		protected override bool GetShouldLoadPatterns() { return GetShouldLoadEPSTimeOptions(); }

@@ -8,13 +8,6 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 		ExtendedPeriodSimulation = 2
 	}
 
-	/// <summary>The time analysis of a run (the calculation options' TimeAnalysisType).</summary>
-	public enum TimeAnalysisType
-	{
-		SteadyState = 0,
-		ExtendedPeriod = 1
-	}
-
 	/// <summary>The report row types of the variable reporting time steps.</summary>
 	public enum ReportTimeStepType
 	{
