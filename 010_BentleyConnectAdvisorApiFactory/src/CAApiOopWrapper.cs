@@ -51,7 +51,7 @@ namespace Bentley.Connect.Advisor.ApiFactory
             {
             get
                 {
-                string configSetting = CAApiFactory.GetApiSettingValue(@"CONNECTAdvisor_ServiceReadyTimeoutMs");
+                string configSetting = GetConfigSetting(@"CONNECTAdvisor_ServiceReadyTimeoutMs");
                 if (String.IsNullOrEmpty(configSetting))
                     {
                     return 2000;
@@ -74,7 +74,7 @@ namespace Bentley.Connect.Advisor.ApiFactory
             {
             get
                 {
-                string debugService = CAApiFactory.GetApiSettingValue(@"CONNECTAdvisor_DebugService");
+                string debugService = GetConfigSetting(@"CONNECTAdvisor_DebugService");
                 return (0 == String.CompareOrdinal(debugService, @"true"));
                 }
             }

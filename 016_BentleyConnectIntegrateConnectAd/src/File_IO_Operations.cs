@@ -478,7 +478,7 @@ namespace Bentley.Connect.IntegrateConnectAdvisor
                     foreach (string item in subkeynames)
                     {
                         RegistryKey regInstalledKey = localmacinekey.OpenSubKey(item);
-                        if (regInstalledKey.GetValue("DisplayProductName") != null && (item.Equals("{E8F76A19-488E-48F2-AD57-FB37115CC4FB}")))
+                        if (regInstalledKey.GetValue("DisplayProductName") != null && (item.Equals("{E8F76A19-488E-48F2-AD57-FB37115CC4FB}", StringComparison.OrdinalIgnoreCase)))
                         {
                             connectAdvisorRegistrySearch = new RegistrySearch()
                             {
