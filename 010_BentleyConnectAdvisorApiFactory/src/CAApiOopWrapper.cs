@@ -51,7 +51,7 @@ namespace Bentley.Connect.Advisor.ApiFactory
             {
             get
                 {
-                string configSetting = GetConfigSetting(@"CONNECTAdvisor_ServiceReadyTimeoutMs");
+                string configSetting = Api.CAApiFactory.GetApiSettingValue(@"CONNECTAdvisor_ServiceReadyTimeoutMs");
                 if (String.IsNullOrEmpty(configSetting))
                     {
                     return 2000;
@@ -74,7 +74,7 @@ namespace Bentley.Connect.Advisor.ApiFactory
             {
             get
                 {
-                string debugService = GetConfigSetting(@"CONNECTAdvisor_DebugService");
+                string debugService = Api.CAApiFactory.GetApiSettingValue(@"CONNECTAdvisor_DebugService");
                 return (0 == String.CompareOrdinal(debugService, @"true"));
                 }
             }

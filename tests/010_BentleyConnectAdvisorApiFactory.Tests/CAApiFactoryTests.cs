@@ -16,15 +16,16 @@ namespace Bentley.Connect.Advisor.ApiFactory.Tests
             Directory.CreateDirectory(docs);
             try
             {
-                ApiSettings.ProductId = -1;
-                Assert.Null(CAApiFactory.CreateApi());
+                Assert.Null(ApiSettings.CreateApi());
 
-                ApiSettings.ProductId = 1234;
-                ApiSettings.ProductName = "Storm";
-                ApiSettings.ProductVersion = "10.1";
-                ApiSettings.ProductDocumentationDirectory = docs;
-                ApiSettings.OpenCAOnWhatsNew = true;
-                object api = CAApiFactory.CreateApi();
+                ApiSettings.SetApiSettingValue("CONNECTAdvisor_ProductId", "1234");
+                ApiSettings.SetApiSettingValue("CONNECTAdvisor_ProductName", "Storm");
+                ApiSettings.SetApiSettingValue("CONNECTAdvisor_ProductVersion", "10.1");
+                ApiSettings.SetApiSettingValue("CONNECTAdvisor_ProductDocumentationDirectory", docs);
+                ApiSettings.SetApiSettingValue("CONNECTAdvisor_OpenCAOnWhatsNew", "True");
+                ApiSettings.SetApiSettingValue("CONNECTAdvisor_ServiceReadyTimeoutMs", "100");
+                // The host asks the API library, which hands on to this part's factory.
+                object api = ApiSettings.CreateApi();
 
                 Assert.IsAssignableFrom<Bentley.Connect.Advisor.Api.ICAApi>(api);
                 var data = (CAApiDataContract)api.GetType().GetField("m_apiData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(api);
@@ -39,7 +40,7 @@ namespace Bentley.Connect.Advisor.ApiFactory.Tests
             }
             finally
             {
-                ApiSettings.ProductId = -1;
+                ApiSettings.SetApiSettingValue("CONNECTAdvisor_ProductId", null);
                 Directory.Delete(docs, true);
             }
         }

@@ -133,7 +133,6 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 		#endregion Help
 
 		#region CONNECT
-#if CONNECT_ADVISOR
 		private IRibbonUICommand CreateCONNECTAdvisorCommand()
 		{
 			// This command takes no ribbon services and no tooltip description, which is passed as
@@ -145,7 +144,6 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
 			return iRibbonUICommand;
 		}
-#endif
 		#endregion CONNECT
 
 		#endregion Create

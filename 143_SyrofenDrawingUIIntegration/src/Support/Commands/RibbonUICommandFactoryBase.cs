@@ -1247,10 +1247,8 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 				case RibbonButtonNames.HelpAboutProduct:
 					return CreateHelpAboutCommand();
 				
-#if CONNECT_ADVISOR
 				case RibbonButtonNames.CONNECTAdvisor:
 					return CreateCONNECTAdvisorCommand();
-#endif
 
 				#endregion
 				// Unknown names return null. GetUICommand does not cache null, so a name that

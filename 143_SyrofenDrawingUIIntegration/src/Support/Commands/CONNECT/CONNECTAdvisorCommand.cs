@@ -7,6 +7,7 @@ using Syrofen.Drawing.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Support.Support;
+using Bentley.Connect.Advisor.Api;
 
 using Application = System.Windows.Forms.Application;
 using MessageBox = System.Windows.Forms.MessageBox;
@@ -69,7 +70,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.CONNECT
 
                     if (m_caapi == null)
                     {
-                        MessageBox.Show(DomainApplicationModel.UserInterface.OwnerWindow, TextManager.Current["FailedToCreateAPI"], TextManager.Current["Error"], MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show((System.Windows.Forms.IWin32Window)DomainApplicationModel.UserInterface.OwnerWindow, TextManager.Current["FailedToCreateAPI"], TextManager.Current["Error"], MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;
                     }
                 }
@@ -79,7 +80,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.CONNECT
                     Cursor.Current = Cursors.WaitCursor;
                     // Pumps pending messages so the wait cursor is shown before the blocking
                     // initialization starts.
-                    Application.DoEvents();
+                    System.Windows.Forms.Application.DoEvents();
 
                     //Initialize CONNECT Advisor
                     try
@@ -88,14 +89,14 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.CONNECT
                         if (m_caapi.BeginInitialize() != 0)
                         {
                             Cursor.Current = Cursors.Default;
-                            MessageBox.Show(DomainApplicationModel.UserInterface.OwnerWindow, TextManager.Current["FailedToInitializeAPI"], TextManager.Current["Error"], MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show((System.Windows.Forms.IWin32Window)DomainApplicationModel.UserInterface.OwnerWindow, TextManager.Current["FailedToInitializeAPI"], TextManager.Current["Error"], MessageBoxButtons.OK, MessageBoxIcon.Error);
                             return;
                         }
                     }
                     catch (Exception ex)
                     {
                         Cursor.Current = Cursors.Default;
-                        MessageBox.Show(DomainApplicationModel.UserInterface.OwnerWindow, ex.Message, TextManager.Current["Error"], MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show((System.Windows.Forms.IWin32Window)DomainApplicationModel.UserInterface.OwnerWindow, ex.Message, TextManager.Current["Error"], MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;
                     }
 
