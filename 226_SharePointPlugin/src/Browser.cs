@@ -2,6 +2,7 @@ using Microsoft.SharePoint.Client;
 using Microsoft.SharePoint.Client.Search.Query;
 using Newtonsoft.Json;
 using PluginContract;
+using Bentley.Connect.IntegrateConnectAdvisor;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

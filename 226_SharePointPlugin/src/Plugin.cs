@@ -2,6 +2,7 @@ using Microsoft.SharePoint.Client;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using PluginContract;
+using Bentley.Connect.IntegrateConnectAdvisor;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
