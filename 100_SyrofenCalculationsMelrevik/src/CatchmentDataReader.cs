@@ -18,7 +18,6 @@ using Syrofen.Calculations.Melrevik.Validation;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.GVFSolver;
 using Syrofen.Calculations.StormSewer;
-using Syrofen.Domain.StormSewer.Scenario;
 using Syrofen.Domain.ModelingObjects;
 
 namespace Syrofen.Calculations.Melrevik

@@ -291,8 +291,8 @@ namespace Syrofen.Calculations.Melrevik
          {
             if (m_GutterShapeTypeDic == null)
             {
-               Syrofen.Support.Support.IField field = this.GutterManager.SupportElementField("GutterShape");
-               m_GutterShapeTypeDic = field.GetValues();
+               Syrofen.Support.Support.IField @field = this.GutterManager.SupportElementField("GutterShape");
+               m_GutterShapeTypeDic = @field.GetValues();
             }
             return m_GutterShapeTypeDic;
          }
@@ -305,8 +305,8 @@ namespace Syrofen.Calculations.Melrevik
          {
             if (m_roadCrossSlopeDic == null)
             {
-               Syrofen.Support.Support.IField field = this.GutterManager.SupportElementField("ConventionalGutterType_RoadCrossSlope");
-               m_roadCrossSlopeDic = field.GetValues();
+               Syrofen.Support.Support.IField @field = this.GutterManager.SupportElementField("ConventionalGutterType_RoadCrossSlope");
+               m_roadCrossSlopeDic = @field.GetValues();
             }
             return m_roadCrossSlopeDic;
          }
@@ -321,9 +321,9 @@ namespace Syrofen.Calculations.Melrevik
             {
                // The ratio working unit must be set before GetValues for the values to be read as
                // ratios.
-               Syrofen.Support.Support.IField field = this.GutterManager.SupportElementField("VShapedGutterType_CurbCrossSlope");
-               ((IUnitizedField)field).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.UnitIndexDomainRatio;
-               m_curbSideCrossSlopeDic = field.GetValues();
+               Syrofen.Support.Support.IField @field = this.GutterManager.SupportElementField("VShapedGutterType_CurbCrossSlope");
+               ((IUnitizedField)@field).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.UnitIndexDomainRatio;
+               m_curbSideCrossSlopeDic = @field.GetValues();
             }
             return m_curbSideCrossSlopeDic;
          }
@@ -336,8 +336,8 @@ namespace Syrofen.Calculations.Melrevik
          {
             if (m_gutterCrossSlopeDic == null)
             {
-               Syrofen.Support.Support.IField field = this.GutterManager.SupportElementField("ConventionalGutterType_GutterCrossSlope");
-               m_gutterCrossSlopeDic = field.GetValues();
+               Syrofen.Support.Support.IField @field = this.GutterManager.SupportElementField("ConventionalGutterType_GutterCrossSlope");
+               m_gutterCrossSlopeDic = @field.GetValues();
             }
             return m_gutterCrossSlopeDic;
          }
@@ -350,8 +350,8 @@ namespace Syrofen.Calculations.Melrevik
          {
             if (m_gutterDepressionDic == null)
             {
-               Syrofen.Support.Support.IField field = this.GutterManager.SupportElementField("ConventionalGutterType_GutterDepression");
-               m_gutterDepressionDic = field.GetValues();
+               Syrofen.Support.Support.IField @field = this.GutterManager.SupportElementField("ConventionalGutterType_GutterDepression");
+               m_gutterDepressionDic = @field.GetValues();
             }
             return m_gutterDepressionDic;
          }
@@ -364,8 +364,8 @@ namespace Syrofen.Calculations.Melrevik
          {
             if (m_bottomWidthDic == null)
             {
-               Syrofen.Support.Support.IField field = this.GutterManager.SupportElementField("TrapezoidalGutterType_BottomWidth");
-               m_bottomWidthDic = field.GetValues();
+               Syrofen.Support.Support.IField @field = this.GutterManager.SupportElementField("TrapezoidalGutterType_BottomWidth");
+               m_bottomWidthDic = @field.GetValues();
             }
             return m_bottomWidthDic;
          }
@@ -378,8 +378,8 @@ namespace Syrofen.Calculations.Melrevik
          {
             if (m_leftSideSlopeDic == null)
             {
-               Syrofen.Support.Support.IField field = this.GutterManager.SupportElementField("GutterShapeType_LeftSideSlope");
-               m_leftSideSlopeDic = field.GetValues();
+               Syrofen.Support.Support.IField @field = this.GutterManager.SupportElementField("GutterShapeType_LeftSideSlope");
+               m_leftSideSlopeDic = @field.GetValues();
             }
             return m_leftSideSlopeDic;
          }
@@ -392,8 +392,8 @@ namespace Syrofen.Calculations.Melrevik
          {
             if (m_rightSideSlopeDic == null)
             {
-               Syrofen.Support.Support.IField field = this.GutterManager.SupportElementField("GutterShapeType_RightSideSlope");
-               m_rightSideSlopeDic = field.GetValues();
+               Syrofen.Support.Support.IField @field = this.GutterManager.SupportElementField("GutterShapeType_RightSideSlope");
+               m_rightSideSlopeDic = @field.GetValues();
             }
             return m_rightSideSlopeDic;
          }
@@ -406,9 +406,9 @@ namespace Syrofen.Calculations.Melrevik
          {
             if (m_curbCrossSlopeDic == null)
             {
-               IUnitizedField field = (IUnitizedField)this.GutterManager.SupportElementField("VShapedGutterType_CurbCrossSlope");
-               field.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.UnitIndexDomainRatio;
-               m_curbCrossSlopeDic = ((Syrofen.Support.Support.IField)field).GetValues();
+               IUnitizedField @field = (IUnitizedField)this.GutterManager.SupportElementField("VShapedGutterType_CurbCrossSlope");
+               @field.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.UnitIndexDomainRatio;
+               m_curbCrossSlopeDic = ((Syrofen.Support.Support.IField)@field).GetValues();
             }
             return m_curbCrossSlopeDic;
          }
@@ -421,8 +421,8 @@ namespace Syrofen.Calculations.Melrevik
          {
             if (m_gutterWidthDic == null)
             {
-               Syrofen.Support.Support.IField field = this.GutterManager.SupportElementField("ConventionalGutterType_GutterWidth");
-               m_gutterWidthDic = field.GetValues();
+               Syrofen.Support.Support.IField @field = this.GutterManager.SupportElementField("ConventionalGutterType_GutterWidth");
+               m_gutterWidthDic = @field.GetValues();
             }
             return m_gutterWidthDic;
          }
@@ -435,8 +435,8 @@ namespace Syrofen.Calculations.Melrevik
          {
             if (m_ParabolicHeightDic == null)
             {
-               Syrofen.Support.Support.IField field = this.GutterManager.SupportElementField("ParabolicGutterType_Height");
-               m_ParabolicHeightDic = field.GetValues();
+               Syrofen.Support.Support.IField @field = this.GutterManager.SupportElementField("ParabolicGutterType_Height");
+               m_ParabolicHeightDic = @field.GetValues();
             }
             return m_ParabolicHeightDic;
          }
@@ -449,8 +449,8 @@ namespace Syrofen.Calculations.Melrevik
          {
             if (m_ParabolicWidthDic == null)
             {
-               Syrofen.Support.Support.IField field = this.GutterManager.SupportElementField("ParabolicGutterType_Width");
-               m_ParabolicWidthDic = field.GetValues();
+               Syrofen.Support.Support.IField @field = this.GutterManager.SupportElementField("ParabolicGutterType_Width");
+               m_ParabolicWidthDic = @field.GetValues();
             }
             return m_ParabolicWidthDic;
          }
@@ -475,8 +475,8 @@ namespace Syrofen.Calculations.Melrevik
             {
                // Start and stop nodes come from the Active topology alternative, while IsActiveDic
                // comes from the Status alternative.
-               Syrofen.Support.Support.IField field = GetAlternativeField("HMITopologyStartNodeID", Syrofen.Domain.AlternativeType.Active, Syrofen.Domain.DomainElementType.Gutter);
-               m_startNodeIdDic = field.GetValues();
+               Syrofen.Support.Support.IField @field = GetAlternativeField("HMITopologyStartNodeID", Syrofen.Domain.AlternativeType.Active, Syrofen.Domain.DomainElementType.Gutter);
+               m_startNodeIdDic = @field.GetValues();
             }
             return m_startNodeIdDic;
          }
@@ -489,8 +489,8 @@ namespace Syrofen.Calculations.Melrevik
          {
             if (m_stopNodeIdDic == null)
             {
-               Syrofen.Support.Support.IField field = GetAlternativeField("HMITopologyStopNodeID", Syrofen.Domain.AlternativeType.Active, Syrofen.Domain.DomainElementType.Gutter);
-               m_stopNodeIdDic = field.GetValues();
+               Syrofen.Support.Support.IField @field = GetAlternativeField("HMITopologyStopNodeID", Syrofen.Domain.AlternativeType.Active, Syrofen.Domain.DomainElementType.Gutter);
+               m_stopNodeIdDic = @field.GetValues();
             }
             return m_stopNodeIdDic;
          }
@@ -503,8 +503,8 @@ namespace Syrofen.Calculations.Melrevik
          {
             if (m_isActiveDic == null)
             {
-               Syrofen.Support.Support.IField field = GetAlternativeField("HMIActiveTopologyIsActive", Syrofen.Domain.AlternativeType.Status, Syrofen.Domain.DomainElementType.Gutter);
-               m_isActiveDic = field.GetValues();
+               Syrofen.Support.Support.IField @field = GetAlternativeField("HMIActiveTopologyIsActive", Syrofen.Domain.AlternativeType.Status, Syrofen.Domain.DomainElementType.Gutter);
+               m_isActiveDic = @field.GetValues();
             }
             return m_isActiveDic;
          }

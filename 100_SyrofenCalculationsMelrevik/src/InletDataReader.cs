@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Syrofen.Calculations.Melrevik.Validation;
 using Syrofen.Calculations.GVFSolver;
 using Syrofen.Calculations.HHSolver;
-using Syrofen.Calculations.HydrologyHydraulics;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
@@ -586,10 +585,10 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_structureLengthDic == null)
 				{
-					IField field = InletManager.SupportElementField( "Inlet_StructureLength" );
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
+					IField @field = InletManager.SupportElementField( "Inlet_StructureLength" );
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
 
-					m_structureLengthDic = field.GetValues();
+					m_structureLengthDic = @field.GetValues();
 				}
 
 				return m_structureLengthDic;
@@ -602,10 +601,10 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_structureWidthDic == null)
 				{
-					IField field = InletManager.SupportElementField( "Inlet_StructureWidth" );
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
+					IField @field = InletManager.SupportElementField( "Inlet_StructureWidth" );
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
 
-					m_structureWidthDic = field.GetValues();
+					m_structureWidthDic = @field.GetValues();
 				}
 
 				return m_structureWidthDic;
@@ -618,9 +617,9 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_inletTypeDic == null)
 				{
-					IField field = InletManager.SupportElementField( "InletType" );
+					IField @field = InletManager.SupportElementField( "InletType" );
 
-					m_inletTypeDic = field.GetValues();
+					m_inletTypeDic = @field.GetValues();
 				}
 
 				return m_inletTypeDic;
@@ -633,10 +632,10 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_AlphaAngleDic == null)
 				{
-					IField field = InletManager.SupportElementField( "KerbUK_AngleAlpha" );
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleDegree;
+					IField @field = InletManager.SupportElementField( "KerbUK_AngleAlpha" );
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleDegree;
 
-					m_AlphaAngleDic = field.GetValues();
+					m_AlphaAngleDic = @field.GetValues();
 				}
 
 				return m_AlphaAngleDic;
@@ -649,10 +648,10 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_BetaAngleDic == null)
 				{
-					IField field = InletManager.SupportElementField( "KerbUK_AngleBeta" );
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleDegree;
+					IField @field = InletManager.SupportElementField( "KerbUK_AngleBeta" );
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleDegree;
 
-					m_BetaAngleDic = field.GetValues();
+					m_BetaAngleDic = @field.GetValues();
 				}
 
 				return m_BetaAngleDic;
@@ -665,9 +664,9 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_GratingTypeDic == null)
 				{
-					IField field = InletManager.SupportElementField( "CatchBasinGratingType"  );
+					IField @field = InletManager.SupportElementField( "CatchBasinGratingType"  );
 
-					m_GratingTypeDic = field.GetValues();
+					m_GratingTypeDic = @field.GetValues();
 
 				}
 
@@ -681,10 +680,10 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_GratingLengthDic == null)
 				{
-					IField field = InletManager.SupportElementField( "GratingUKType_GratingLength" );
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
+					IField @field = InletManager.SupportElementField( "GratingUKType_GratingLength" );
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
 
-					m_GratingLengthDic = field.GetValues();
+					m_GratingLengthDic = @field.GetValues();
 				}
 
 				return m_GratingLengthDic;
@@ -697,10 +696,10 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_GratingWidthDic == null)
 				{
-					IField field = InletManager.SupportElementField( "GratingUKType_GratingWidth" );
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
+					IField @field = InletManager.SupportElementField( "GratingUKType_GratingWidth" );
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
 
-					m_GratingWidthDic = field.GetValues();
+					m_GratingWidthDic = @field.GetValues();
 				}
 
 				return m_GratingWidthDic;
@@ -713,10 +712,10 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_grateWidthDic == null)
 				{
-					IField field = InletManager.SupportElementField( "InletType_GrateWidth" );
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
+					IField @field = InletManager.SupportElementField( "InletType_GrateWidth" );
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
 
-					m_grateWidthDic = field.GetValues();
+					m_grateWidthDic = @field.GetValues();
 
 				}
 
@@ -730,10 +729,10 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_defaultGrateLengthDic == null)
 				{
-					IField field = InletManager.SupportElementField( "InletType_DefaultGrateLength" );
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
+					IField @field = InletManager.SupportElementField( "InletType_DefaultGrateLength" );
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
 
-					m_defaultGrateLengthDic = field.GetValues();
+					m_defaultGrateLengthDic = @field.GetValues();
 
 				}
 
@@ -747,10 +746,10 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_curbOpeningHeightDic == null)
 				{
-					IField field = InletManager.SupportElementField( "InletType_CurbOpeningHeight" );
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
+					IField @field = InletManager.SupportElementField( "InletType_CurbOpeningHeight" );
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
 
-					m_curbOpeningHeightDic = field.GetValues();
+					m_curbOpeningHeightDic = @field.GetValues();
 				}
 
 				return m_curbOpeningHeightDic;
@@ -763,10 +762,10 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_defaultCurbOpeningLengthDic == null)
 				{
-					IField field = InletManager.SupportElementField( "InletType_DefaultCurbOpeningLength" );
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
+					IField @field = InletManager.SupportElementField( "InletType_DefaultCurbOpeningLength" );
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
 
-					m_defaultCurbOpeningLengthDic = field.GetValues();
+					m_defaultCurbOpeningLengthDic = @field.GetValues();
 
 				}
 
@@ -780,10 +779,10 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_localDepressionDic == null)
 				{
-					IField field = InletManager.SupportElementField( "InletType_LocalDepression" );
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
+					IField @field = InletManager.SupportElementField( "InletType_LocalDepression" );
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
 
-					m_localDepressionDic = field.GetValues();
+					m_localDepressionDic = @field.GetValues();
 
 				}
 
@@ -797,10 +796,10 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_depressionWidthDic == null)
 				{
-					IField field = InletManager.SupportElementField( "InletType_DepressionWidth" );
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
+					IField @field = InletManager.SupportElementField( "InletType_DepressionWidth" );
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
 
-					m_depressionWidthDic = field.GetValues();
+					m_depressionWidthDic = @field.GetValues();
 
 				}
 
@@ -814,10 +813,10 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_throatAngleDic == null)
 				{
-					IField field = InletManager.SupportElementField( "InletType_ThroatAngle" );
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleDegree;
+					IField @field = InletManager.SupportElementField( "InletType_ThroatAngle" );
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleDegree;
 
-					m_throatAngleDic = field.GetValues();
+					m_throatAngleDic = @field.GetValues();
 
 				}
 
@@ -831,10 +830,10 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_slotWidthDic == null)
 				{
-					IField field = InletManager.SupportElementField( "SlotType_SlotWidth" );
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
+					IField @field = InletManager.SupportElementField( "SlotType_SlotWidth" );
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
 
-					m_slotWidthDic = field.GetValues();
+					m_slotWidthDic = @field.GetValues();
 
 				}
 
@@ -848,10 +847,10 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_defaultSlotLengthDic == null)
 				{
-					IField field = InletManager.SupportElementField( "SlotType_DefaultSlotLength" );
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
+					IField @field = InletManager.SupportElementField( "SlotType_DefaultSlotLength" );
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
 
-					m_defaultSlotLengthDic = field.GetValues();
+					m_defaultSlotLengthDic = @field.GetValues();
 
 				}
 
@@ -865,9 +864,9 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if( m_grateTypeDic == null )
 				{
-					IField field = InletManager.SupportElementField( "GrateType" );
+					IField @field = InletManager.SupportElementField( "GrateType" );
 
-					m_grateTypeDic = field.GetValues();
+					m_grateTypeDic = @field.GetValues();
 
 				}
 
@@ -881,9 +880,9 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if( m_curbInletThroatTypeDic == null )
 				{
-					IField field = InletManager.SupportElementField( "CurbInletThroatType" );
+					IField @field = InletManager.SupportElementField( "CurbInletThroatType" );
 
-					m_curbInletThroatTypeDic = field.GetValues();
+					m_curbInletThroatTypeDic = @field.GetValues();
 
 				}
 

@@ -3,7 +3,6 @@ using System.Collections;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.ModelingObjects.Enumerations;
 using Syrofen.Hydraulics.FrictionMethods;
 using Syrofen.Hydraulics.UniformFlowSections;
 using Syrofen.Support.Support;
@@ -954,8 +953,8 @@ namespace Syrofen.Calculations.Melrevik
 		/// <param name="fieldName">Name of the field.</param>
 		private IHmIDToObjectDictionary GetObjectValues(string fieldName)
 		{
-			IField field								= CatalogConduitManager.SupportElementField(fieldName);
-			return (IHmIDToObjectDictionary)field.GetValues();
+			IField @field								= CatalogConduitManager.SupportElementField(fieldName);
+			return (IHmIDToObjectDictionary)@field.GetValues();
 		}
 
 		/// <summary>
@@ -965,13 +964,13 @@ namespace Syrofen.Calculations.Melrevik
 		/// <param name="workingUnit">The unit used in reading and writing.</param>
 		private IHmIDToDoubleDictionary GetDoubleValues(string fieldName, UnitConversionManager.UnitIndex workingUnit)
 		{
-			IField field								= CatalogConduitManager.SupportElementField(fieldName);
+			IField @field								= CatalogConduitManager.SupportElementField(fieldName);
 			// The working unit is applied only to unitized fields. Other fields return their
 			// values as stored.
-			if(field is IUnitizedField)
-				((IUnitizedField)field).WorkingUnitIndex= workingUnit;
+			if(@field is IUnitizedField)
+				((IUnitizedField)@field).WorkingUnitIndex= workingUnit;
 
-			return (IHmIDToDoubleDictionary)field.GetValues();			
+			return (IHmIDToDoubleDictionary)@field.GetValues();			
 		}
 
 		#endregion
@@ -1343,8 +1342,8 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if(m_catalogConduitShapeDic == null)
 				{
-					IField field				= CatalogConduitManager.SupportElementField("CatalogConduitShape");
-					m_catalogConduitShapeDic	= field.GetValues();
+					IField @field				= CatalogConduitManager.SupportElementField("CatalogConduitShape");
+					m_catalogConduitShapeDic	= @field.GetValues();
 				}
 
 				return m_catalogConduitShapeDic;
@@ -1357,8 +1356,8 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if(m_catalogConduitMaterialDic == null)
 				{
-					IField field				= CatalogConduitManager.SupportElementField("CatalogConduit_Material");
-					m_catalogConduitMaterialDic	= field.GetValues();
+					IField @field				= CatalogConduitManager.SupportElementField("CatalogConduit_Material");
+					m_catalogConduitMaterialDic	= @field.GetValues();
 				}
 
 				return m_catalogConduitMaterialDic;
@@ -1373,9 +1372,9 @@ namespace Syrofen.Calculations.Melrevik
 				// length working units.
 				if(m_catalogConduitDiameterDic == null)
 				{
-					IField field				= CatalogConduitManager.SupportElementField("CatalogConduitDiameter");
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
-					m_catalogConduitDiameterDic = field.GetValues();
+					IField @field				= CatalogConduitManager.SupportElementField("CatalogConduitDiameter");
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					m_catalogConduitDiameterDic = @field.GetValues();
 				}
 
 				return m_catalogConduitDiameterDic;
@@ -1388,9 +1387,9 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if(m_catalogConduitRiseDic == null)
 				{
-					IField field				= CatalogConduitManager.SupportElementField("CatalogConduitRise");
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
-					m_catalogConduitRiseDic		= field.GetValues();
+					IField @field				= CatalogConduitManager.SupportElementField("CatalogConduitRise");
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					m_catalogConduitRiseDic		= @field.GetValues();
 				}
 
 				return m_catalogConduitRiseDic;
@@ -1403,9 +1402,9 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if(m_catalogConduitSpanDic == null)
 				{
-					IField field				= CatalogConduitManager.SupportElementField("CatalogConduitSpan");
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
-					m_catalogConduitSpanDic		= field.GetValues();
+					IField @field				= CatalogConduitManager.SupportElementField("CatalogConduitSpan");
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					m_catalogConduitSpanDic		= @field.GetValues();
 				}
 
 				return m_catalogConduitSpanDic;
@@ -1418,9 +1417,9 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if(m_trapezoidalBottomWidthDic == null)
 				{
-					IField field				= CatalogConduitManager.SupportElementField("TrapezoidalChannelType_BottomWidth");
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
-					m_trapezoidalBottomWidthDic	= field.GetValues();
+					IField @field				= CatalogConduitManager.SupportElementField("TrapezoidalChannelType_BottomWidth");
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					m_trapezoidalBottomWidthDic	= @field.GetValues();
 				}
 
 				return m_trapezoidalBottomWidthDic;
@@ -1433,9 +1432,9 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if(m_trapezoidalRightSlopeDic == null)
 				{
-					IField field				= CatalogConduitManager.SupportElementField("TrapezoidalChannelType_RightSideSlope");
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
-					m_trapezoidalRightSlopeDic	= field.GetValues();
+					IField @field				= CatalogConduitManager.SupportElementField("TrapezoidalChannelType_RightSideSlope");
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
+					m_trapezoidalRightSlopeDic	= @field.GetValues();
 				}
 
 				return m_trapezoidalRightSlopeDic;
@@ -1448,9 +1447,9 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if(m_trapezoidalLeftSlopeDic == null)
 				{
-					IField field				= CatalogConduitManager.SupportElementField("TrapezoidalChannelType_LeftSideSlope");
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
-					m_trapezoidalLeftSlopeDic	= field.GetValues();
+					IField @field				= CatalogConduitManager.SupportElementField("TrapezoidalChannelType_LeftSideSlope");
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
+					m_trapezoidalLeftSlopeDic	= @field.GetValues();
 				}
 
 				return m_trapezoidalLeftSlopeDic;
@@ -1463,9 +1462,9 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if(m_archFullAreaDic == null)
 				{
-					IField field				= CatalogConduitManager.SupportElementField("PipeArchType_FullArea");
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
-					m_archFullAreaDic			= field.GetValues();
+					IField @field				= CatalogConduitManager.SupportElementField("PipeArchType_FullArea");
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
+					m_archFullAreaDic			= @field.GetValues();
 				}
 
 				return m_archFullAreaDic;
@@ -1478,9 +1477,9 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if(m_archBottomRadiusDic == null)
 				{
-					IField field				= CatalogConduitManager.SupportElementField("PipeArchType_BottomRadius");
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
-					m_archBottomRadiusDic		= field.GetValues();
+					IField @field				= CatalogConduitManager.SupportElementField("PipeArchType_BottomRadius");
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					m_archBottomRadiusDic		= @field.GetValues();
 				}
 
 				return m_archBottomRadiusDic;
@@ -1493,9 +1492,9 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if(m_archConerRadiusDic == null)
 				{
-					IField field				= CatalogConduitManager.SupportElementField("PipeArchType_CornerRadius");
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
-					m_archConerRadiusDic		= field.GetValues();
+					IField @field				= CatalogConduitManager.SupportElementField("PipeArchType_CornerRadius");
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					m_archConerRadiusDic		= @field.GetValues();
 				}
 
 				return m_archConerRadiusDic;
@@ -1508,9 +1507,9 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if(m_topRadiusDic == null)
 				{
-					IField field				= CatalogConduitManager.SupportElementField("PipeArchType_TopRadius");
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
-					m_topRadiusDic				= field.GetValues();
+					IField @field				= CatalogConduitManager.SupportElementField("PipeArchType_TopRadius");
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					m_topRadiusDic				= @field.GetValues();
 				}
 
 				return m_topRadiusDic;
@@ -1523,9 +1522,9 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if(m_bottomDistanceDic == null)
 				{
-					IField field				= CatalogConduitManager.SupportElementField("PipeArchType_BottomDistance");
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
-					m_bottomDistanceDic			= field.GetValues();
+					IField @field				= CatalogConduitManager.SupportElementField("PipeArchType_BottomDistance");
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					m_bottomDistanceDic			= @field.GetValues();
 				}
 
 				return m_bottomDistanceDic;
@@ -1538,8 +1537,8 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if(m_catalogConduitRoughnessTypeDic == null)
 				{
-					IField field				= CatalogConduitManager.SupportElementField("CatalogConduitRoughnessType");
-					m_catalogConduitRoughnessTypeDic	= field.GetValues();
+					IField @field				= CatalogConduitManager.SupportElementField("CatalogConduitRoughnessType");
+					m_catalogConduitRoughnessTypeDic	= @field.GetValues();
 				}
 
 				return m_catalogConduitRoughnessTypeDic;
@@ -1552,8 +1551,8 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if(m_manningsNDic == null)
 				{
-					IField field				= CatalogConduitManager.SupportElementField("ConstantRoughnessType_ManningsN");
-					m_manningsNDic				= field.GetValues();
+					IField @field				= CatalogConduitManager.SupportElementField("ConstantRoughnessType_ManningsN");
+					m_manningsNDic				= @field.GetValues();
 				}
 
 				return m_manningsNDic;
@@ -1566,8 +1565,8 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if(m_kuttersNDic == null)
 				{
-					IField field				= CatalogConduitManager.SupportElementField("ConstantRoughnessType_KuttersN");
-					m_kuttersNDic				= field.GetValues();
+					IField @field				= CatalogConduitManager.SupportElementField("ConstantRoughnessType_KuttersN");
+					m_kuttersNDic				= @field.GetValues();
 				}
 
 				return m_kuttersNDic;
@@ -1583,9 +1582,9 @@ namespace Syrofen.Calculations.Melrevik
 					// Of the constant-roughness tables only the Darcy-Weisbach roughness height is
 					// a length, so only it gets a working unit. Manning's n, Kutter's n and
 					// Hazen-Williams C are read as stored.
-					IField field				= CatalogConduitManager.SupportElementField("ConstantRoughnessType_DarcyWeisbachE");
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
-					m_darcyWeisbachEDic			= field.GetValues();
+					IField @field				= CatalogConduitManager.SupportElementField("ConstantRoughnessType_DarcyWeisbachE");
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					m_darcyWeisbachEDic			= @field.GetValues();
 				}
 
 				return m_darcyWeisbachEDic;
@@ -1598,8 +1597,8 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if(m_hazenWilliamsCDic == null)
 				{
-					IField field				= CatalogConduitManager.SupportElementField("ConstantRoughnessType_HazenWilliamsC");
-					m_hazenWilliamsCDic			= field.GetValues();
+					IField @field				= CatalogConduitManager.SupportElementField("ConstantRoughnessType_HazenWilliamsC");
+					m_hazenWilliamsCDic			= @field.GetValues();
 				}
 
 				return m_hazenWilliamsCDic;

@@ -8,21 +8,18 @@ using Syrofen.Calculations.Melrevik;
 using Syrofen.Calculations.Melrevik.Validation;
 using Syrofen.Calculations.GVFSolver;
 using Syrofen.Calculations.GVFSolver.Design;
-using Syrofen.Calculations.StormCAD.Properties;
 using Syrofen.Calculations.StormDerivedEngine;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Calculations.StormSewer.Library;
 using Syrofen.Calculations.StormSewer.Validation;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.Enumerations;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Hydraulics.FrictionMethods;
 using Syrofen.Hydraulics.UniformFlowSections;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
-using Syrofen.Support.Utility;
 using Syrofen.Support.NumericalMethods;
 
 namespace Syrofen.Calculations.Melrevik

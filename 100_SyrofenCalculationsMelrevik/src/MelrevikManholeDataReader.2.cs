@@ -5,7 +5,6 @@ using Syrofen.Support.Units;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.SupportObjects;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Calculations.GVFSolver;
 using Syrofen.Calculations.Melrevik.Validation;

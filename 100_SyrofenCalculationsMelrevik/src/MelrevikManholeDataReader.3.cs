@@ -7,7 +7,6 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Calculations.GVFSolver;
 using Syrofen.Calculations.StormSewer;
-using Syrofen.Calculations.HydrologyHydraulics;
 using Syrofen.Calculations.Melrevik.Validation;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;

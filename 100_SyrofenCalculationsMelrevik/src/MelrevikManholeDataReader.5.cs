@@ -856,11 +856,11 @@ namespace Syrofen.Calculations.Melrevik
                 // cached for later calls.
                 if (m_headlossMethodMap == null)
                 {
-                    IField field = GetAlternativeField(
+                    IField @field = GetAlternativeField(
                         DomainFieldNames.HeadlossMethod,
                         AlternativeType.HydraulicNetworkAlternative,
                         DomainElementType.StormGravityNetworkSolver);
-                    m_headlossMethodMap = field.GetValues();
+                    m_headlossMethodMap = @field.GetValues();
                 }
                 return m_headlossMethodMap;
             }

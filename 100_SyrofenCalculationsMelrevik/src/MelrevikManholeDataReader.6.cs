@@ -29,14 +29,14 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					// This field is looked up by a literal name string instead of a
 					// DomainDataSetDLL constant, so it must match the model's field name exactly.
-					IField field =
+					IField @field =
 						GetAlternativeField(
 							"AbsoluteType_AbsoluteHeadloss"
 							, AlternativeType.GravityStructure
 							, DomainElementType.GravityStructure);
 					// The dictionary returned here is cached as is and handed to every caller, so
 					// changes a caller makes to it are seen by all later readers.
-					m_absoluteHeadlossMap = field.GetValues();
+					m_absoluteHeadlossMap = @field.GetValues();
 				}
 				return m_absoluteHeadlossMap;
 			}
@@ -52,11 +52,11 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_hec22BenchingMethodMap == null)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.Hec22BenchingMethod
 						, AlternativeType.GravityStructure
 						, DomainElementType.GravityStructure);
-					m_hec22BenchingMethodMap = field.GetValues();
+					m_hec22BenchingMethodMap = @field.GetValues();
 				}
 				return m_hec22BenchingMethodMap;
 			}
@@ -68,12 +68,12 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_downstreamHeadlossCoeffMap == null)
 				{
-					IField field = 
+					IField @field = 
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.GenericType_DownstreamHeadlossCoefficient
 							, AlternativeType.GravityStructure
 							, DomainElementType.GravityStructure);
-					m_downstreamHeadlossCoeffMap = field.GetValues();
+					m_downstreamHeadlossCoeffMap = @field.GetValues();
 				}
 				return m_downstreamHeadlossCoeffMap;
 			}
@@ -85,12 +85,12 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_upstreamHeadlossCoeffMap == null)
 				{
-					IField field = 
+					IField @field = 
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.GenericType_UpstreamHeadlossCoefficient
 							, AlternativeType.GravityStructure
 							, DomainElementType.GravityStructure);
-					m_upstreamHeadlossCoeffMap = field.GetValues();
+					m_upstreamHeadlossCoeffMap = @field.GetValues();
 				}
 				return m_upstreamHeadlossCoeffMap;
 			}
@@ -102,12 +102,12 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_standardHeadlossCoeffMap == null)
 				{
-					IField field = 
+					IField @field = 
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.StandardType_StandardHeadlossCoefficient
 							, AlternativeType.GravityStructure
 							, DomainElementType.GravityStructure);
-					m_standardHeadlossCoeffMap = field.GetValues();
+					m_standardHeadlossCoeffMap = @field.GetValues();
 				}
 				return m_standardHeadlossCoeffMap;
 			}
@@ -123,11 +123,11 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_aashtoShapingMethodMap == null)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.AashtoShapingMethod
 											, AlternativeType.GravityStructure
 											, DomainElementType.GravityStructure);
-					m_aashtoShapingMethodMap = field.GetValues();
+					m_aashtoShapingMethodMap = @field.GetValues();
 				}
 				return m_aashtoShapingMethodMap;
 			}
@@ -141,15 +141,15 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					// This reads the Physical alternative for the GravityNode element type, which
 					// is wider than the GravityStructure type the headloss maps use.
-					IField field =
+					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.Physical_InvertElevation
 											, ModelingObjectDatasetDLL.AlternativeTypes.AlternativeTypeNames.Physical
 											, ModelingObjectDatasetDLL.DomainElementTypeNames.GravityNode);
 
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
 					// This is cached in meters for the lifetime of the reader, so a later change
 					// to the field's working unit has no effect on it.
-					m_physicalNodeInvertElevMap = field.GetValues();
+					m_physicalNodeInvertElevMap = @field.GetValues();
 				}
 				return m_physicalNodeInvertElevMap;
 			}
@@ -163,12 +163,12 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					// The geometry is keyed from the BaseNode element type, so it covers every
 					// node kind, not only structures.
-					IField field =
+					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.HMIGeometry,
 											ModelingObjectDatasetDLL.AlternativeTypes.AlternativeTypeNames.HmiDataSetGeometry,
 											ModelingObjectDatasetDLL.DomainElementTypeNames.BaseNode);
 
-					m_hmiGeometryMap = field.GetValues();
+					m_hmiGeometryMap = @field.GetValues();
 				}
 				return m_hmiGeometryMap;
 			}
@@ -180,13 +180,13 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_gravityNodeGroundElevMap == null)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.Physical_GroundElevation
 											, AlternativeType.Physical
 											, DomainElementType.Manhole);
 			
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
-					m_gravityNodeGroundElevMap = field.GetValues();
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+					m_gravityNodeGroundElevMap = @field.GetValues();
 				}
 				return m_gravityNodeGroundElevMap;
 			}
@@ -199,13 +199,13 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					// This field comes from the cross section manager's domain element field, not
 					// from GetAlternativeField. It is still switched to meters before it is read.
-					IField field =
+					IField @field =
 						CrossSectionManager.DomainElementField
 						(DomainDataSetDLL.FieldNames.Physical_GroundElevation
 						 , ModelingObjectDatasetDLL.AlternativeTypes.AlternativeTypeNames.Physical);
 			
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
-					m_crosssectionNodeGroundElevationMap = field.GetValues();
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+					m_crosssectionNodeGroundElevationMap = @field.GetValues();
 				}
 				return m_crosssectionNodeGroundElevationMap;
 			}
@@ -233,12 +233,12 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_structureTypeMap == null)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField
 							(DomainDataSetDLL.FieldNames.GravityStructureType
 							, AlternativeType.Physical
 							, DomainElementType.GravityNode);
-					m_structureTypeMap = field.GetValues();
+					m_structureTypeMap = @field.GetValues();
 				}
 				return m_structureTypeMap;		
 			}
@@ -250,14 +250,14 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_structureDiameterMap == null)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField
 							(DomainDataSetDLL.FieldNames.CircularStructureType_Diameter
 							, AlternativeType.Physical
 							, DomainElementType.GravityNode);
 
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
-					m_structureDiameterMap = field.GetValues();
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+					m_structureDiameterMap = @field.GetValues();
 				}
 				return m_structureDiameterMap;		
 			}
@@ -269,14 +269,14 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_structureLengthMap == null)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField
 							(DomainDataSetDLL.FieldNames.BoxStructureType_Length
 							, AlternativeType.Physical
 							, DomainElementType.GravityNode);
 					
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
-					m_structureLengthMap = field.GetValues();
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+					m_structureLengthMap = @field.GetValues();
 				}
 				return m_structureLengthMap;		
 			}
@@ -288,14 +288,14 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_structureWidthMap == null)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField
 							(DomainDataSetDLL.FieldNames.BoxStructureType_Width
 							, AlternativeType.Physical
 							, DomainElementType.GravityNode);
 					
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
-					m_structureWidthMap = field.GetValues();
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+					m_structureWidthMap = @field.GetValues();
 				}
 				return m_structureWidthMap;		
 			}
@@ -432,15 +432,15 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_crossSectionInvertMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.Physical_InvertElevation
 											, AlternativeType.Physical
 											, DomainElementType.CrossSection);
 			
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
 					// The cast throws InvalidCastException if the field does not return a double
 					// dictionary. Only numeric fields are cast this way.
-					m_crossSectionInvertMap = (IHmIDToDoubleDictionary)field.GetValues();
+					m_crossSectionInvertMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_crossSectionInvertMap;
 			}
@@ -452,13 +452,13 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_headwallInvertMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.Physical_InvertElevation
 											, AlternativeType.Physical
 											, DomainElementType.Headwall);
 			
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
-					m_headwallInvertMap = (IHmIDToDoubleDictionary)field.GetValues();
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+					m_headwallInvertMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_headwallInvertMap;
 			}
@@ -470,13 +470,13 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_headwallGroundElevationMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.Physical_GroundElevation
 						                    , AlternativeType.Physical
 						                    , DomainElementType.CrossSection);
 			
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
-					m_headwallGroundElevationMap = (IHmIDToDoubleDictionary)field.GetValues();
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+					m_headwallGroundElevationMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_headwallGroundElevationMap;
 			}
@@ -488,13 +488,13 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_crossSectionGroundElevationMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.Physical_GroundElevation
 						                    , AlternativeType.Physical
 						                    , DomainElementType.CrossSection);
 			
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
-					m_crossSectionGroundElevationMap = (IHmIDToDoubleDictionary)field.GetValues();
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+					m_crossSectionGroundElevationMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_crossSectionGroundElevationMap;
 			}
@@ -508,12 +508,12 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					// The data type field is kept in its raw form with no unit conversion, because
 					// it is an enumerated value and not a measurement.
-					IField field =
+					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.CxDataType
 						                    , AlternativeType.Physical
 						                    , DomainElementType.CrossSection);
 			
-					m_crossSectionCxDataTypeMap = field.GetValues();
+					m_crossSectionCxDataTypeMap = @field.GetValues();
 				}
 				return m_crossSectionCxDataTypeMap;
 			}
@@ -525,12 +525,12 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_headwallHasCrossSectionMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.Physical_HeadwallHasCrossSection
 						                    , AlternativeType.Physical
 						                    , DomainElementType.Headwall);
 			
-					m_headwallHasCrossSectionMap = field.GetValues();
+					m_headwallHasCrossSectionMap = @field.GetValues();
 				}
 				return m_headwallHasCrossSectionMap;
 			}
@@ -542,12 +542,12 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_headwallCrossSectionCxDataTypeMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.CxDataType
 						                    , AlternativeType.Physical
 						                    , DomainElementType.Headwall);
 			
-					m_headwallCrossSectionCxDataTypeMap = field.GetValues();
+					m_headwallCrossSectionCxDataTypeMap = @field.GetValues();
 				}
 				return m_headwallCrossSectionCxDataTypeMap;
 			}
@@ -559,13 +559,13 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_CatalogCrossSectionType_CatalogConduitIDMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.CatalogCrossSectionType_CatalogConduitID
 							, AlternativeType.Physical
 							, DomainElementType.CrossSection);
 			
-					m_CatalogCrossSectionType_CatalogConduitIDMap = field.GetValues();
+					m_CatalogCrossSectionType_CatalogConduitIDMap = @field.GetValues();
 				}
 				return m_CatalogCrossSectionType_CatalogConduitIDMap;
 			}
@@ -577,13 +577,13 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_headwallCatalogCrossSectionType_CatalogConduitIDMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.CatalogCrossSectionType_CatalogConduitID
 							, AlternativeType.Physical
 							, DomainElementType.Headwall);
 			
-					m_headwallCatalogCrossSectionType_CatalogConduitIDMap = field.GetValues();
+					m_headwallCatalogCrossSectionType_CatalogConduitIDMap = @field.GetValues();
 				}
 				return m_headwallCatalogCrossSectionType_CatalogConduitIDMap;
 			}
@@ -595,12 +595,12 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_crossSectionHasCrossSectionMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.Physical_CrossSectionHasCrossSection
 						                    , AlternativeType.Physical
 						                    , DomainElementType.CrossSection);
 			
-					m_crossSectionHasCrossSectionMap = field.GetValues();
+					m_crossSectionHasCrossSectionMap = @field.GetValues();
 				}
 				return m_crossSectionHasCrossSectionMap;
 			}
@@ -612,12 +612,12 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_crossSectionTypeMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.CrossSectionType
 						                    , AlternativeType.Physical
 						                    , DomainElementType.CrossSection);
 			
-					m_crossSectionTypeMap = field.GetValues();
+					m_crossSectionTypeMap = @field.GetValues();
 				}
 				return m_crossSectionTypeMap;
 			}
@@ -629,12 +629,12 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_headwallCrossSectionTypeMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.CrossSectionType
 						                    , AlternativeType.Physical
 						                    , DomainElementType.Headwall);
 			
-					m_headwallCrossSectionTypeMap = field.GetValues();
+					m_headwallCrossSectionTypeMap = @field.GetValues();
 				}
 				return m_headwallCrossSectionTypeMap;
 			}
@@ -646,13 +646,13 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_crossSectionTrapizoidalCxType_CxChannelDepthMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.TrapizoidalCxType_CxChannelDepth
 							, AlternativeType.Physical
 							, DomainElementType.CrossSection);
 			
-					m_crossSectionTrapizoidalCxType_CxChannelDepthMap = (IHmIDToDoubleDictionary)field.GetValues();
+					m_crossSectionTrapizoidalCxType_CxChannelDepthMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_crossSectionTrapizoidalCxType_CxChannelDepthMap;
 			}
@@ -664,13 +664,13 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_headwallCrossSectionTrapizoidalCxType_CxChannelDepthMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.TrapizoidalCxType_CxChannelDepth
 							, AlternativeType.Physical
 							, DomainElementType.Headwall);
 			
-					m_headwallCrossSectionTrapizoidalCxType_CxChannelDepthMap = (IHmIDToDoubleDictionary)field.GetValues();
+					m_headwallCrossSectionTrapizoidalCxType_CxChannelDepthMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_headwallCrossSectionTrapizoidalCxType_CxChannelDepthMap;
 			}
@@ -682,14 +682,14 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_crossSectionTrapizoidalCxType_CxRightSideSlopeMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.TrapizoidalCxType_CxRightSideSlope
 							, AlternativeType.Physical
 							, DomainElementType.CrossSection);
 				
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
-					m_crossSectionTrapizoidalCxType_CxRightSideSlopeMap = (IHmIDToDoubleDictionary)field.GetValues();
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
+					m_crossSectionTrapizoidalCxType_CxRightSideSlopeMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_crossSectionTrapizoidalCxType_CxRightSideSlopeMap;
 			}
@@ -701,14 +701,14 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_headwallCrossSectionTrapizoidalCxType_CxRightSideSlopeMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.TrapizoidalCxType_CxRightSideSlope
 							, AlternativeType.Physical
 							, DomainElementType.Headwall);
 				
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
-					m_headwallCrossSectionTrapizoidalCxType_CxRightSideSlopeMap = (IHmIDToDoubleDictionary)field.GetValues();
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
+					m_headwallCrossSectionTrapizoidalCxType_CxRightSideSlopeMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_headwallCrossSectionTrapizoidalCxType_CxRightSideSlopeMap;
 			}
@@ -720,14 +720,14 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_crossSectionTrapizoidalCxType_CxLeftSideSlopeMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.TrapizoidalCxType_CxLeftSideSlope
 							, AlternativeType.Physical
 							, DomainElementType.CrossSection);
 				
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
-					m_crossSectionTrapizoidalCxType_CxLeftSideSlopeMap = (IHmIDToDoubleDictionary)field.GetValues();
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
+					m_crossSectionTrapizoidalCxType_CxLeftSideSlopeMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_crossSectionTrapizoidalCxType_CxLeftSideSlopeMap;
 			}
@@ -739,14 +739,14 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_headwallCrossSectionTrapizoidalCxType_CxLeftSideSlopeMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.TrapizoidalCxType_CxLeftSideSlope
 							, AlternativeType.Physical
 							, DomainElementType.Headwall);
 				
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
-					m_headwallCrossSectionTrapizoidalCxType_CxLeftSideSlopeMap = (IHmIDToDoubleDictionary)field.GetValues();
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
+					m_headwallCrossSectionTrapizoidalCxType_CxLeftSideSlopeMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_headwallCrossSectionTrapizoidalCxType_CxLeftSideSlopeMap;
 			}
@@ -758,13 +758,13 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_crossSectionGenericCxType_CxLeftBankStationMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.IrregularChannelType_LeftBankStation
 							, AlternativeType.Physical
 							, DomainElementType.CrossSection);
 			
-					m_crossSectionGenericCxType_CxLeftBankStationMap = (IHmIDToDoubleDictionary)field.GetValues();
+					m_crossSectionGenericCxType_CxLeftBankStationMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_crossSectionGenericCxType_CxLeftBankStationMap;
 			}
@@ -776,13 +776,13 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_headwallCrossSectionGenericCxType_CxLeftBankStationMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.IrregularChannelType_LeftBankStation
 							, AlternativeType.Physical
 							, DomainElementType.Headwall);
 			
-					m_headwallCrossSectionGenericCxType_CxLeftBankStationMap = (IHmIDToDoubleDictionary)field.GetValues();
+					m_headwallCrossSectionGenericCxType_CxLeftBankStationMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_headwallCrossSectionGenericCxType_CxLeftBankStationMap;
 			}
@@ -794,13 +794,13 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_crossSectionGenericCxType_CxRightBankStationMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.IrregularChannelType_RightBankStation
 							, AlternativeType.Physical
 							, DomainElementType.CrossSection);
 			
-					m_crossSectionGenericCxType_CxRightBankStationMap = (IHmIDToDoubleDictionary)field.GetValues();
+					m_crossSectionGenericCxType_CxRightBankStationMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_crossSectionGenericCxType_CxRightBankStationMap;
 			}
@@ -812,13 +812,13 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_headwallCrossSectionGenericCxType_CxRightBankStationMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.IrregularChannelType_RightBankStation
 							, AlternativeType.Physical
 							, DomainElementType.Headwall);
 			
-					m_headwallCrossSectionGenericCxType_CxRightBankStationMap = (IHmIDToDoubleDictionary)field.GetValues();
+					m_headwallCrossSectionGenericCxType_CxRightBankStationMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_headwallCrossSectionGenericCxType_CxRightBankStationMap;
 			}
@@ -834,13 +834,13 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_crossSectionGenericCxType_CxStationsModifierMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.IrregularChannelType_StationsModifier
 							, AlternativeType.Physical
 							, DomainElementType.CrossSection);
 			
-					m_crossSectionGenericCxType_CxStationsModifierMap = (IHmIDToDoubleDictionary)field.GetValues();
+					m_crossSectionGenericCxType_CxStationsModifierMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_crossSectionGenericCxType_CxStationsModifierMap;
 			}
@@ -852,13 +852,13 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_headwallCrossSectionGenericCxType_CxStationsModifierMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.IrregularChannelType_StationsModifier
 							, AlternativeType.Physical
 							, DomainElementType.Headwall);
 			
-					m_headwallCrossSectionGenericCxType_CxStationsModifierMap = (IHmIDToDoubleDictionary)field.GetValues();
+					m_headwallCrossSectionGenericCxType_CxStationsModifierMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_headwallCrossSectionGenericCxType_CxStationsModifierMap;
 			}
@@ -874,13 +874,13 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_crossSectionGenericCxType_CxElevationsModifierMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.IrregularChannelType_ElevationsModifier
 							, AlternativeType.Physical
 							, DomainElementType.CrossSection);
 			
-					m_crossSectionGenericCxType_CxElevationsModifierMap = (IHmIDToDoubleDictionary)field.GetValues();
+					m_crossSectionGenericCxType_CxElevationsModifierMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_crossSectionGenericCxType_CxElevationsModifierMap;
 			}
@@ -892,13 +892,13 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_headwallCrossSectionGenericCxType_CxElevationsModifierMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.IrregularChannelType_ElevationsModifier
 							, AlternativeType.Physical
 							, DomainElementType.Headwall);
 			
-					m_headwallCrossSectionGenericCxType_CxElevationsModifierMap = (IHmIDToDoubleDictionary)field.GetValues();
+					m_headwallCrossSectionGenericCxType_CxElevationsModifierMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_headwallCrossSectionGenericCxType_CxElevationsModifierMap;
 			}
@@ -910,13 +910,13 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_crossSectionTrapizoidalCxType_CxBottomWidthMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.TrapizoidalCxType_CxBottomWidth
 							, AlternativeType.Physical
 							, DomainElementType.CrossSection);
 			
-					m_crossSectionTrapizoidalCxType_CxBottomWidthMap = (IHmIDToDoubleDictionary)field.GetValues();
+					m_crossSectionTrapizoidalCxType_CxBottomWidthMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_crossSectionTrapizoidalCxType_CxBottomWidthMap;
 			}
@@ -928,13 +928,13 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_headwallCrossSectionTrapizoidalCxType_CxBottomWidthMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.TrapizoidalCxType_CxBottomWidth
 							, AlternativeType.Physical
 							, DomainElementType.Headwall);
 			
-					m_headwallCrossSectionTrapizoidalCxType_CxBottomWidthMap = (IHmIDToDoubleDictionary)field.GetValues();
+					m_headwallCrossSectionTrapizoidalCxType_CxBottomWidthMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_headwallCrossSectionTrapizoidalCxType_CxBottomWidthMap;
 			}
@@ -950,12 +950,12 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_crossSectionDefinitionTypeMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.CrossSectionType
 						                    , AlternativeType.Physical
 						                    , DomainElementType.CrossSection);
 			
-					m_crossSectionDefinitionTypeMap = field.GetValues();
+					m_crossSectionDefinitionTypeMap = @field.GetValues();
 				}
 				return m_crossSectionDefinitionTypeMap;
 			}
@@ -971,12 +971,12 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_headwallCrossSectionDefinitionTypeMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.CrossSectionType
 						                    , AlternativeType.Physical
 						                    , DomainElementType.Headwall);
 			
-					m_headwallCrossSectionDefinitionTypeMap = field.GetValues();
+					m_headwallCrossSectionDefinitionTypeMap = @field.GetValues();
 				}
 				return m_headwallCrossSectionDefinitionTypeMap;
 			}
@@ -991,12 +991,12 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_crossSectionRoughnessTypeMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.RoughnessType
 						                    , AlternativeType.Physical
 						                    , DomainElementType.CrossSection);
 			
-					m_crossSectionRoughnessTypeMap = field.GetValues();
+					m_crossSectionRoughnessTypeMap = @field.GetValues();
 				}
 				return m_crossSectionRoughnessTypeMap;
 			}
@@ -1008,12 +1008,12 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_headwallCrossSectionRoughnessTypeMap)
 				{
-					IField field =
+					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.RoughnessType
 						                    , AlternativeType.Physical
 						                    , DomainElementType.Headwall);
 			
-					m_headwallCrossSectionRoughnessTypeMap = field.GetValues();
+					m_headwallCrossSectionRoughnessTypeMap = @field.GetValues();
 				}
 				return m_headwallCrossSectionRoughnessTypeMap;
 			}
@@ -1028,13 +1028,13 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_crossSectionPhysical_ManningsNMap)
 				{
-				IField field =
+				IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.Physical_ManningsN
 							, AlternativeType.Physical
 							, DomainElementType.CrossSection);
 				
-					m_crossSectionPhysical_ManningsNMap = (IHmIDToDoubleDictionary)field.GetValues();
+					m_crossSectionPhysical_ManningsNMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_crossSectionPhysical_ManningsNMap;
 			}
@@ -1046,13 +1046,13 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (null == m_headwallCrossSectionPhysical_ManningsNMap)
 				{
-				IField field =
+				IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.Physical_ManningsN
 							, AlternativeType.Physical
 							, DomainElementType.Headwall);
 				
-					m_headwallCrossSectionPhysical_ManningsNMap = (IHmIDToDoubleDictionary)field.GetValues();
+					m_headwallCrossSectionPhysical_ManningsNMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_headwallCrossSectionPhysical_ManningsNMap;
 			}

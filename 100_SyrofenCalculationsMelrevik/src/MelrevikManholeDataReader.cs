@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Calculations.HydrologyHydraulics;
 using Syrofen.Calculations.StormSewer;
 
 using Syrofen.Domain;

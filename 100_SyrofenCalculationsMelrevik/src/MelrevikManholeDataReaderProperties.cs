@@ -32,12 +32,12 @@ namespace Syrofen.Calculations.Melrevik
 					// Cross sections and upstream headwall definitions store the same field name
 					// under different element types. Each one therefore keeps its own cache and
 					// must not share a map.
-					IField field = GetAlternativeField("Physical_DarcyWeisbachE", AlternativeType.Base, DomainElementType.CrossSection);
+					IField @field = GetAlternativeField("Physical_DarcyWeisbachE", AlternativeType.Base, DomainElementType.CrossSection);
 					// The explicit cast throws InvalidCastException if the field returns a
 					// different dictionary type. Material maps below are therefore kept as plain
 					// IDictionary.
 					m_crossSectionPhysical_DarcyWeisbachEMap = 
-						(IHmIDToDoubleDictionary)field.GetValues();
+						(IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_crossSectionPhysical_DarcyWeisbachEMap;
 			}
@@ -53,9 +53,9 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_headwallCrossSectionPhysical_DarcyWeisbachEMap == null)
 				{
-					IField field = GetAlternativeField("Physical_DarcyWeisbachE", AlternativeType.Base, DomainElementType.UpstreamHeadwallDefinitionType);
+					IField @field = GetAlternativeField("Physical_DarcyWeisbachE", AlternativeType.Base, DomainElementType.UpstreamHeadwallDefinitionType);
 					m_headwallCrossSectionPhysical_DarcyWeisbachEMap = 
-						(IHmIDToDoubleDictionary)field.GetValues();
+						(IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_headwallCrossSectionPhysical_DarcyWeisbachEMap;
 			}
@@ -67,9 +67,9 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_crossSectionPhysical_HazenWilliamsCMap == null)
 				{
-					IField field = GetAlternativeField("Physical_HazenWilliamsC", AlternativeType.Base, DomainElementType.CrossSection);
+					IField @field = GetAlternativeField("Physical_HazenWilliamsC", AlternativeType.Base, DomainElementType.CrossSection);
 					m_crossSectionPhysical_HazenWilliamsCMap = 
-						(IHmIDToDoubleDictionary)field.GetValues();
+						(IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_crossSectionPhysical_HazenWilliamsCMap;
 			}
@@ -81,9 +81,9 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_headwallCrossSectionPhysical_HazenWilliamsCMap == null)
 				{
-					IField field = GetAlternativeField("Physical_HazenWilliamsC", AlternativeType.Base, DomainElementType.UpstreamHeadwallDefinitionType);
+					IField @field = GetAlternativeField("Physical_HazenWilliamsC", AlternativeType.Base, DomainElementType.UpstreamHeadwallDefinitionType);
 					m_headwallCrossSectionPhysical_HazenWilliamsCMap = 
-						(IHmIDToDoubleDictionary)field.GetValues();
+						(IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_headwallCrossSectionPhysical_HazenWilliamsCMap;
 			}
@@ -95,9 +95,9 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_crossSectionPhysical_KuttersNMap == null)
 				{
-					IField field = GetAlternativeField("Physical_KuttersN", AlternativeType.Base, DomainElementType.CrossSection);
+					IField @field = GetAlternativeField("Physical_KuttersN", AlternativeType.Base, DomainElementType.CrossSection);
 					m_crossSectionPhysical_KuttersNMap = 
-						(IHmIDToDoubleDictionary)field.GetValues();
+						(IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_crossSectionPhysical_KuttersNMap;
 			}
@@ -109,9 +109,9 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_headwallCrossSectionPhysical_KuttersNMap == null)
 				{
-					IField field = GetAlternativeField("Physical_KuttersN", AlternativeType.Base, DomainElementType.UpstreamHeadwallDefinitionType);
+					IField @field = GetAlternativeField("Physical_KuttersN", AlternativeType.Base, DomainElementType.UpstreamHeadwallDefinitionType);
 					m_headwallCrossSectionPhysical_KuttersNMap = 
-						(IHmIDToDoubleDictionary)field.GetValues();
+						(IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_headwallCrossSectionPhysical_KuttersNMap;
 			}
@@ -125,8 +125,8 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					// Material values are not numeric, so no working unit is set and no double map
 					// is used.
-					IField field = GetAlternativeField("Physical_Material", AlternativeType.Base, DomainElementType.CrossSection);
-					m_crossSectionPhysical_MaterialMap = field.GetValues();
+					IField @field = GetAlternativeField("Physical_Material", AlternativeType.Base, DomainElementType.CrossSection);
+					m_crossSectionPhysical_MaterialMap = @field.GetValues();
 				}
 				return m_crossSectionPhysical_MaterialMap;
 			}
@@ -138,8 +138,8 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_headwallCrossSectionPhysical_MaterialMap == null)
 				{
-					IField field = GetAlternativeField("Physical_Material", AlternativeType.Base, DomainElementType.UpstreamHeadwallDefinitionType);
-					m_headwallCrossSectionPhysical_MaterialMap = field.GetValues();
+					IField @field = GetAlternativeField("Physical_Material", AlternativeType.Base, DomainElementType.UpstreamHeadwallDefinitionType);
+					m_headwallCrossSectionPhysical_MaterialMap = @field.GetValues();
 				}
 				return m_headwallCrossSectionPhysical_MaterialMap;
 			}
@@ -161,12 +161,12 @@ namespace Syrofen.Calculations.Melrevik
 					// The working unit must be set before GetValues, because values are produced
 					// in the unit active at read time. The field must implement IUnitizedField, or
 					// the assignment throws NullReferenceException.
-					IField field = GetAlternativeField(
+					IField @field = GetAlternativeField(
 						"Physical_InvertElevation",
 						AlternativeType.Base,
 						DomainElementType.PropertyConnection);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
-					m_propConnectionInvertMap = (IHmIDToDoubleDictionary)field.GetValues();
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					m_propConnectionInvertMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_propConnectionInvertMap;
 			}
@@ -181,12 +181,12 @@ namespace Syrofen.Calculations.Melrevik
 					// This reads from the sanitary loading alternative, not the base one, and is
 					// converted per fixture. Multiplying by PropConnectionSanUnitCountMap gives a
 					// flow, e.g. 0.5 per fixture × 4 fixtures = 2.0.
-					IField field = GetAlternativeField(
+					IField @field = GetAlternativeField(
 						"PropertyConnectionSanitaryPatternLoadType_BaseFlow",
 						AlternativeType.SanitaryLoading, 
 						DomainElementType.PropertyConnection);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowPerFixture;
-					m_propConnectionSanBaseLoadMap = (IHmIDToDoubleDictionary)field.GetValues();
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowPerFixture;
+					m_propConnectionSanBaseLoadMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_propConnectionSanBaseLoadMap;
 			}
@@ -198,12 +198,12 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_propConnectionSanUnitCountMap == null)
 				{
-					IField field = GetAlternativeField(
+					IField @field = GetAlternativeField(
 						"PropertyConnectionSanitaryUnitLoadType_LoadingUnitNumber",
 						AlternativeType.SanitaryLoading, 
 						DomainElementType.PropertyConnection);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Fixtures;
-					m_propConnectionSanUnitCountMap = (IHmIDToDoubleDictionary)field.GetValues();
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Fixtures;
+					m_propConnectionSanUnitCountMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_propConnectionSanUnitCountMap;
 			}
@@ -216,11 +216,11 @@ namespace Syrofen.Calculations.Melrevik
 				if (m_propConnectionSanHydrographCountMap == null)
 				{
 					// Hydrograph counts are read without a working unit and kept untyped.
-					IField field = GetAlternativeField(
+					IField @field = GetAlternativeField(
 						"PropertyConnectionSanitaryHydrographType_HydrographCount",
 						AlternativeType.SanitaryLoading, 
 						DomainElementType.PropertyConnection);
-					m_propConnectionSanHydrographCountMap = field.GetValues();
+					m_propConnectionSanHydrographCountMap = @field.GetValues();
 				}
 				return m_propConnectionSanHydrographCountMap;
 			}
@@ -232,12 +232,12 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_propConnectionGroundMap == null)
 				{
-					IField field = GetAlternativeField(
+					IField @field = GetAlternativeField(
 						"Physical_GroundElevation",
 						AlternativeType.Base,
 						DomainElementType.PropertyConnection);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
-					m_propConnectionGroundMap = (IHmIDToDoubleDictionary)field.GetValues();
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					m_propConnectionGroundMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_propConnectionGroundMap;
 			}
@@ -251,12 +251,12 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					// This map and the pipe diameter map are returned as plain IDictionary even
 					// though a length unit is applied.
-					IField field = GetAlternativeField(
+					IField @field = GetAlternativeField(
 						"Physical_PressureJunctionElevation",
 						AlternativeType.Base,
 						DomainElementType.PressureJunction);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
-					m_pressureJunctionInvertMap = field.GetValues();
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					m_pressureJunctionInvertMap = @field.GetValues();
 				}
 				return m_pressureJunctionInvertMap;
 			}
@@ -268,12 +268,12 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_pressurePipeDiameterMap == null)
 				{
-					IField field = GetAlternativeField(
+					IField @field = GetAlternativeField(
 						"Physical_PipeDiameter",
 						AlternativeType.Base,
 						DomainElementType.PressurePipe);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
-					m_pressurePipeDiameterMap = field.GetValues();
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					m_pressurePipeDiameterMap = @field.GetValues();
 				}
 				return m_pressurePipeDiameterMap;
 			}
@@ -285,12 +285,12 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_wetWellMaxElevationMap == null)
 				{
-					IField field = GetAlternativeField(
+					IField @field = GetAlternativeField(
 						"Physical_TankMaximumElevation",
 						AlternativeType.Base,
 						DomainElementType.WetWell);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
-					m_wetWellMaxElevationMap = (IHmIDToDoubleDictionary)field.GetValues();
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					m_wetWellMaxElevationMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_wetWellMaxElevationMap;
 			}
@@ -301,12 +301,12 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_wetWellMaxLevelMap == null)
 				{
-					IField field = GetAlternativeField(
+					IField @field = GetAlternativeField(
 						"Physical_TankMaximumLevel",
 						AlternativeType.Base,
 						DomainElementType.WetWell);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
-					m_wetWellMaxLevelMap = (IHmIDToDoubleDictionary)field.GetValues();
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					m_wetWellMaxLevelMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_wetWellMaxLevelMap;
 			}
@@ -401,11 +401,11 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_wetWellOperatingRangeTypeMap == null)
 				{
-					IField field = GetAlternativeField(
+					IField @field = GetAlternativeField(
 						"OperatingRangeType",
 						AlternativeType.Base,
 						DomainElementType.WetWell);
-					m_wetWellOperatingRangeTypeMap = (IHmIDToObjectDictionary)field.GetValues();
+					m_wetWellOperatingRangeTypeMap = (IHmIDToObjectDictionary)@field.GetValues();
 				}
 				return m_wetWellOperatingRangeTypeMap;
 			}
@@ -416,12 +416,12 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_wetWellMinLevelMap == null)
 				{
-					IField field = GetAlternativeField(
+					IField @field = GetAlternativeField(
 						"Physical_TankMinimumLevel",
 						AlternativeType.Base,
 						DomainElementType.WetWell);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
-					m_wetWellMinLevelMap = (IHmIDToDoubleDictionary)field.GetValues();
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					m_wetWellMinLevelMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_wetWellMinLevelMap;
 			}
@@ -433,12 +433,12 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_wetWellInitialLevelMap == null)
 				{
-					IField field = GetAlternativeField(
+					IField @field = GetAlternativeField(
 						"InitialSettings_TankInitialLevel",
 						AlternativeType.Initial,
 						DomainElementType.WetWell);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
-					m_wetWellInitialLevelMap = (IHmIDToDoubleDictionary)field.GetValues();
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					m_wetWellInitialLevelMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_wetWellInitialLevelMap;
 			}
@@ -450,12 +450,12 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_wetWellMinElevationMap == null)
 				{
-					IField field = GetAlternativeField(
+					IField @field = GetAlternativeField(
 						"Physical_TankMinimumElevation",
 						AlternativeType.Base,
 						DomainElementType.WetWell);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
-					m_wetWellMinElevationMap = (IHmIDToDoubleDictionary)field.GetValues();
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					m_wetWellMinElevationMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_wetWellMinElevationMap;
 			}
@@ -466,12 +466,12 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_wetWellBaseElevationMap == null)
 				{
-					IField field = GetAlternativeField(
+					IField @field = GetAlternativeField(
 						"Physical_TankBaseElevation",
 						AlternativeType.Base,
 						DomainElementType.WetWell);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
-					m_wetWellBaseElevationMap = (IHmIDToDoubleDictionary)field.GetValues();
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					m_wetWellBaseElevationMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_wetWellBaseElevationMap;
 			}
@@ -483,12 +483,12 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_wetWellInitialElevationMap == null)
 				{
-					IField field = GetAlternativeField(
+					IField @field = GetAlternativeField(
 						"InitialSettings_TankInitialElevation",
 						AlternativeType.Initial,
 						DomainElementType.WetWell);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
-					m_wetWellInitialElevationMap = (IHmIDToDoubleDictionary)field.GetValues();
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					m_wetWellInitialElevationMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_wetWellInitialElevationMap;
 			}
@@ -500,12 +500,12 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_pumpInvertMap == null)
 				{
-					IField field = GetAlternativeField(
+					IField @field = GetAlternativeField(
 						"Physical_InvertElevation",
 						AlternativeType.Base,
 						DomainElementType.Pump);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
-					m_pumpInvertMap = (IHmIDToDoubleDictionary)field.GetValues();
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					m_pumpInvertMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_pumpInvertMap;
 			}
@@ -517,12 +517,12 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_airValveGroundElevationMap == null)
 				{
-					IField field = GetAlternativeField(
+					IField @field = GetAlternativeField(
 						"Physical_GroundElevation",
 						AlternativeType.Base,
 						DomainElementType.AirValveType);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
-					m_airValveGroundElevationMap = (IHmIDToDoubleDictionary) field.GetValues();
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					m_airValveGroundElevationMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 
 				return m_airValveGroundElevationMap;
@@ -535,12 +535,12 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_airValveInvertElevationMap == null)
 				{
-					IField field = GetAlternativeField(
+					IField @field = GetAlternativeField(
 						"Physical_AirValveElevation",
 						AlternativeType.Base,
 						DomainElementType.AirValveType);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
-					m_airValveInvertElevationMap = (IHmIDToDoubleDictionary) field.GetValues();
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					m_airValveInvertElevationMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 
 				return m_airValveInvertElevationMap;
@@ -569,11 +569,11 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					// The referenced culvert is topology data, so it is read from the active
 					// topology alternative rather than Base.
-					IReferenceField field = (IReferenceField)EngineInput.DomainDataSet.FieldManager.DomainElementField(
+					IReferenceField @field = (IReferenceField)EngineInput.DomainDataSet.FieldManager.DomainElementField(
 						"HMIDataSetTopology_ReferencedCulvert",
 						(int)AlternativeType.ActiveTopology,
 						(int)DomainElementType.UpstreamHeadwallDefinitionType);
-					m_headwallToRefCulvertIDMap = ((IField)field).GetValues();
+					m_headwallToRefCulvertIDMap = ((IField)@field).GetValues();
 				}
 				return m_headwallToRefCulvertIDMap;
 			}
@@ -587,12 +587,12 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					// These culvert maps use the field manager directly instead of
 					// GetAlternativeField. They are keyed by gravity pipe ID.
-					IField field = EngineInput.DomainDataSet.FieldManager.DomainElementField(
+					IField @field = EngineInput.DomainDataSet.FieldManager.DomainElementField(
 						"UpstreamHeadwallDefinitionType",
 						(int)AlternativeType.Base,
 						(int)DomainElementType.GravityPipe);
 
-					m_CulvertHeadwallDefTypeMap = (IHmIDToObjectDictionary)field.GetValues();
+					m_CulvertHeadwallDefTypeMap = (IHmIDToObjectDictionary)@field.GetValues();
 				}
 				return m_CulvertHeadwallDefTypeMap;
 			}
@@ -606,12 +606,12 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					// Start and stop node IDs come from the active topology. A culvert's ends are
 					// located through these two maps.
-					IField field = EngineInput.DomainDataSet.FieldManager.DomainElementField(
+					IField @field = EngineInput.DomainDataSet.FieldManager.DomainElementField(
 						"HMITopologyStartNodeID",
 						(int)AlternativeType.ActiveTopology,
 						(int)DomainElementType.GravityPipe);
 
-					m_CulvertStartNodeIDMap = (IHmIDToObjectDictionary)field.GetValues();
+					m_CulvertStartNodeIDMap = (IHmIDToObjectDictionary)@field.GetValues();
 				}
 				return m_CulvertStartNodeIDMap;
 			}
@@ -623,12 +623,12 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_CulvertStopNodeIDMap == null)
 				{
-					IField field = EngineInput.DomainDataSet.FieldManager.DomainElementField(
+					IField @field = EngineInput.DomainDataSet.FieldManager.DomainElementField(
 						"HMITopologyStopNodeID",
 						(int)AlternativeType.ActiveTopology,
 						(int)DomainElementType.GravityPipe);
 
-					m_CulvertStopNodeIDMap = (IHmIDToObjectDictionary)field.GetValues();
+					m_CulvertStopNodeIDMap = (IHmIDToObjectDictionary)@field.GetValues();
 				}
 				return m_CulvertStopNodeIDMap;
 			}
@@ -642,11 +642,11 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					// This maps culverts to headwall IDs, while HeadwallToCatRefMap maps headwalls
 					// to their inlet description.
-					IField field = EngineInput.DomainDataSet.FieldManager.DomainElementField(
+					IField @field = EngineInput.DomainDataSet.FieldManager.DomainElementField(
 						"CulvertHeadwallID",
 						(int)AlternativeType.Base,
 						(int)DomainElementType.GravityPipe);
-					m_CulvertToCatRefMap = (IHmIDToObjectDictionary)field.GetValues();
+					m_CulvertToCatRefMap = (IHmIDToObjectDictionary)@field.GetValues();
 				}
 
 				return m_CulvertToCatRefMap;
@@ -660,11 +660,11 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_HeadwallToCatRefMap == null)
 				{
-					IField field = EngineInput.DomainDataSet.FieldManager.DomainElementField(
+					IField @field = EngineInput.DomainDataSet.FieldManager.DomainElementField(
 						"Physical_InletDescription",
 						(int)AlternativeType.Base,
 						(int)DomainElementType.UpstreamHeadwallDefinitionType);
-					m_HeadwallToCatRefMap = (IHmIDToObjectDictionary)field.GetValues();
+					m_HeadwallToCatRefMap = (IHmIDToObjectDictionary)@field.GetValues();
 				}
 				
 				return m_HeadwallToCatRefMap;
@@ -921,15 +921,15 @@ namespace Syrofen.Calculations.Melrevik
 				// keyed by ID.
 				if (m_knownFlowMap == null)
 				{
-					IField field = GetAlternativeField(
+					IField @field = GetAlternativeField(
 						"SystemFlows_KnownFlow",
 						AlternativeType.SystemFlows,
 						DomainElementType.Node);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
 					
 					// The dictionary returned here is the one mutated below, so catch-basin
 					// entries are added into it directly.
-					m_knownFlowMap = field.GetValues();
+					m_knownFlowMap = @field.GetValues();
 
 					//And now Grab all of the catch basins as well.
 					IField fieldCatchBasin = GetAlternativeField(

@@ -4,17 +4,12 @@ using System.Data;
 
 using Syrofen.Support.Support;
 using Syrofen.Support.NumericalMethods;
-using Syrofen.Support.NumericalMethods.PhysicalQuantityCalculations;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.Hydrology;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.StormSewer.GVFModeling;
-using Syrofen.Domain.TemporalAnalysis;
-using Syrofen.Domain.PondAndReservoir;
 using System.Collections.Generic;
 using Syrofen.Calculations.Melrevik.Validation;
 using Syrofen.Calculations.GVFSolver;

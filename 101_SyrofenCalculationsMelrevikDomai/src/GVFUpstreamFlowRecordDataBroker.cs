@@ -7,7 +7,6 @@ using Syrofen.Calculations.StormSewer;
 using Syrofen.Calculations.StormSewer.Domain;
 using Syrofen.Calculations.StormSewer.OutputReader;
 using Syrofen.Calculations.Support;
-using Syrofen.Calculations.HydrologyHydraulics;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 

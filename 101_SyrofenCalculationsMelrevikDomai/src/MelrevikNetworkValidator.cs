@@ -157,7 +157,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
                 if (m_IdLabelMap == null)
                 {
                     IField labelField = m_domainDataSet.FieldManager
-                                                        .ModelingElementField(ModelingPropertyNames.Label, ModelingElementType.StormCADElement);
+                                                        .ModelingElementField("Label", ModelingElementType.DomainElement, 0);
 
                     m_IdLabelMap = labelField.GetValues();
                 }

@@ -3470,6 +3470,8 @@ namespace Syrofen.Support.User
         swmVerySlopedChannel = 107357, swmmHGTTC_Ideal = 107358, swmmHGTTC_LowEnd = 107359,
         swmmHGTTC_LowPractical = 107360, swmmHGTTC_PublishedAvg = 107361,
         // The gravity engine's warning (104) for a diversion link that flows into an AASHTO or user-defined headloss node.
-        GVFEngineDiversionLinkFlowsIntoAashtoWarning = 107362
+        GVFEngineDiversionLinkFlowsIntoAashtoWarning = 107362,
+        // The storm engine's network validation (101): a gravity network drains to more than one outfall or wet well.
+        GravityWithMultipleOutfallsWetWells = 107363
     }
 }

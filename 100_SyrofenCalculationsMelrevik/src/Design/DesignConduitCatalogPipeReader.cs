@@ -2,20 +2,16 @@ using System;
 using System.Collections;
 
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingUtility;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Support.Exceptions;
 using Syrofen.Support.Library;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
 using Syrofen.Calculations.Support;
 using Syrofen.Calculations.GVFSolver;
-using Syrofen.Calculations.Support.Localization;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Calculations.GVFSolver.Design;
 using Syrofen.Hydraulics.UniformFlowSections;
 using Syrofen.Hydraulics.FrictionMethods;
-using Syrofen.Calculations.HydrologyHydraulics;
 
 namespace Syrofen.Calculations.Melrevik.Design
 {

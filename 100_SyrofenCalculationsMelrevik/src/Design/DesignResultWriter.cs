@@ -1,18 +1,13 @@
 using System;
 
-using Syrofen.Calculations.StormSewer.HDR;
 using Syrofen.Calculations.GVFSolver;
-using Syrofen.Calculations.HDR;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.SudsExchanges;
 using Syrofen.Framework;
-using Syrofen.Framework.Exchanges;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.UserInterface;
 
 namespace Syrofen.Calculations.Melrevik.Design
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Syrofen.Calculations.Melrevik.Validation;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.NumericalMethods;

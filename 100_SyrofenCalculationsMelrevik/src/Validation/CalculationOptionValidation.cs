@@ -4,7 +4,6 @@ using Syrofen.Support.User;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 
-using Syrofen.Support.ModelValidation;
 using Syrofen.Domain;
 using Syrofen.Calculations.Support;
 

@@ -8,7 +8,6 @@ using Syrofen.Calculations.Support;
 using Syrofen.Calculations.GVFSolver;
 using Syrofen.Domain.StormSewer;
 using StormCadUserMessages = Syrofen.Support.User.MessageKeys;
-using StormCadSupportDictionary = Syrofen.Support.Support.SupportDictionary;
 using StormCadTextManager = Syrofen.Support.Support.TextManager;
 
 namespace Syrofen.Calculations.Melrevik.Validation
