@@ -3472,6 +3472,10 @@ namespace Syrofen.Support.User
         // The gravity engine's warning (104) for a diversion link that flows into an AASHTO or user-defined headloss node.
         GVFEngineDiversionLinkFlowsIntoAashtoWarning = 107362,
         // The storm engine's network validation (101): a gravity network drains to more than one outfall or wet well.
-        GravityWithMultipleOutfallsWetWells = 107363
+        GravityWithMultipleOutfallsWetWells = 107363,
+        // The storm engine's input validation (100): a value that should be zero or negative, values out of order once
+        // sorted by their key column, and a table with fewer items than a minimum.
+        STMValueShouldBeZeroOrNegativeWhenSolving = 107364, STMValuesInAscendingOrderAfterSortedByKeyColumn = 107365,
+        STMNumItemsInTable = 107366
     }
 }

@@ -13,7 +13,9 @@ namespace Syrofen.Support.User
 
 
 		// A level of its own that validation reports.
-		Caution = 4
+		Caution = 4,
+		// The storm engine's input validation (100): an error that ends a run (outside a validation pass).
+		FatalError = 5
 	}
 
 

@@ -44,7 +44,7 @@ namespace Syrofen.Calculations.Melrevik.Validation
 
                     hasError = true;
 					
-                    if ( !isValidating && level == NotificationLevel.Fatal ) 
+                    if ( !isValidating && level == NotificationLevel.FatalError ) 
                         throw new EngineFatalErrorException( (IUserNotification[])((ArrayList)UserNotificationList).ToArray( typeof( IUserNotification ) ) );
                 }
             }

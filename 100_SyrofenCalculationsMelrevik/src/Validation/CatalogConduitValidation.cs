@@ -20,7 +20,7 @@ namespace Syrofen.Calculations.Melrevik.Validation {
 
         #region Methods.
         public void CreatePipeArchSizeMismatchUserNotification( NotificationLevel level, int catalogConduitId, string conduitLabel, string sizeOneLabel, string sizeTwoLabel, bool isValidating ) {
-            CreateUserNotification( level, catalogConduitId, MessageKeys.PipeArchSizeMismatch.ToString(), String.Empty, new object[] { conduitLabel, sizeOneLabel, sizeTwoLabel }, isValidating );
+            CreateUserNotification( level, catalogConduitId, MessageKeys.STMPipeArchSizesNotMatch.ToString(), String.Empty, new object[] { conduitLabel, sizeOneLabel, sizeTwoLabel }, isValidating );
         }
 
         public void CreatePipeArchAreaMustBeInRangeUserNotification( NotificationLevel level, int catalogConduitId, string conduitLabel, double minArea, double maxArea, string formatterName, bool isValidating ) {
@@ -28,7 +28,7 @@ namespace Syrofen.Calculations.Melrevik.Validation {
             // feet.
             Unit[] units = new Unit[] { Unit.None, Unit.None, Unit.SquareFeet, Unit.SquareFeet }; // conduitLabel, "Full Area", minArea, maxArea
             string[] formatterNames = new string[] { formatterName, formatterName };
-            CreateUserNotification( level, catalogConduitId, MessageKeys.PipeArchAreaMustBeInRange.ToString(), String.Empty, new object[] { conduitLabel, TextManager.Current["fullarea", new string[0]], minArea, maxArea }, isValidating, units, formatterNames );
+            CreateUserNotification( level, catalogConduitId, MessageKeys.STMPipeArchAreaMustBeInRange.ToString(), String.Empty, new object[] { conduitLabel, TextManager.Current["fullarea", new string[0]], minArea, maxArea }, isValidating, units, formatterNames );
         }
         #endregion
     }

@@ -37,7 +37,7 @@ namespace Syrofen.Calculations.Melrevik.Validation
 
 		public void CreateValueZeroOrNegativeNotification(NotificationLevel level, int elementId, string fieldName, bool isValidating)
 		{
-			IUserNotification userNotification = new CalculationUserNotification(0, level, MessageKeys.STMValueZeroOrNegativeWhenSolving.ToString(),
+			IUserNotification userNotification = new CalculationUserNotification(0, level, MessageKeys.STMValueMustBeGreaterThanZero.ToString(),
 				"HydraulicResults", elementId, string.Empty, ScenarioId, fieldName);
 			// Each call stands for one field on one element, so duplicate processing is turned off
 			// and repeated messages for different fields are all kept.
@@ -62,7 +62,7 @@ namespace Syrofen.Calculations.Melrevik.Validation
 
 		public void CreateValueNegativeNotification(NotificationLevel level, int elementId, string fieldName, bool isValidating)
 		{
-			IUserNotification userNotification = new CalculationUserNotification(0, level, MessageKeys.STMValueNegativeWhenSolving.ToString(),
+			IUserNotification userNotification = new CalculationUserNotification(0, level, MessageKeys.STMValueMustBeNonNegative.ToString(),
 				"HydraulicResults", elementId, string.Empty, ScenarioId, fieldName);
 			userNotification.ExcludeFromDuplicateProcessing = true;
 			UserNotificationList.Add(userNotification);
@@ -154,7 +154,7 @@ namespace Syrofen.Calculations.Melrevik.Validation
 					// rises, and equal neighbours are always reported.
 					if (currDataPoint - SMALLVALUE < dataPoint)
 					{
-						IUserNotification userNotification = new CalculationUserNotification(0, level, MessageKeys.STMDataDescending.ToString(), "HydraulicResults", elementId, string.Empty, ScenarioId, fieldName, tableName);
+						IUserNotification userNotification = new CalculationUserNotification(0, level, MessageKeys.STMFieldInTableMustBeInAscendingOrder.ToString(), "HydraulicResults", elementId, string.Empty, ScenarioId, fieldName, tableName);
 						UserNotificationList.Add(userNotification);
 						if (!isValidating && level == NotificationLevel.FatalError)
 							throw new EngineFatalErrorException((IUserNotification[])((ArrayList)UserNotificationList).ToArray(typeof(IUserNotification)));
@@ -197,7 +197,7 @@ namespace Syrofen.Calculations.Melrevik.Validation
 				{
 					if (currDataPoint > dataPoint - SMALLVALUE)
 					{
-						IUserNotification userNotification = new CalculationUserNotification(0, level, MessageKeys.STMDataAscending.ToString(), "HydraulicResults", elementId, string.Empty, ScenarioId, fieldName, tableName);
+						IUserNotification userNotification = new CalculationUserNotification(0, level, MessageKeys.STMFieldInTableMustBeInDescendingOrder.ToString(), "HydraulicResults", elementId, string.Empty, ScenarioId, fieldName, tableName);
 						UserNotificationList.Add(userNotification);
 						if (!isValidating && level == NotificationLevel.FatalError)
 							throw new EngineFatalErrorException((IUserNotification[])((ArrayList)UserNotificationList).ToArray(typeof(IUserNotification)));
@@ -226,7 +226,7 @@ namespace Syrofen.Calculations.Melrevik.Validation
 		{
 			if (!StandardValidationLibrary.ValidateDataPositive(level, dataList))
 			{
-				IUserNotification userNotification = new CalculationUserNotification(0, level, MessageKeys.STMDataNotPositive.ToString(), "HydraulicResults", elementId, string.Empty, ScenarioId, fieldName, tableName);
+				IUserNotification userNotification = new CalculationUserNotification(0, level, MessageKeys.STMFieldInTableMustBeGreaterThanZero.ToString(), "HydraulicResults", elementId, string.Empty, ScenarioId, fieldName, tableName);
 				UserNotificationList.Add(userNotification);
 				if (!isValidating && level == NotificationLevel.FatalError)
 					throw new EngineFatalErrorException((IUserNotification[])((ArrayList)UserNotificationList).ToArray(typeof(IUserNotification)));
@@ -237,7 +237,7 @@ namespace Syrofen.Calculations.Melrevik.Validation
 		{
 			if (!StandardValidationLibrary.ValidateDataNonNegative(level, dataList))
 			{
-				IUserNotification userNotification = new CalculationUserNotification(0, level, MessageKeys.STMDataNotNonNegative.ToString(), "HydraulicResults", elementId, string.Empty, ScenarioId, fieldName, tableName);
+				IUserNotification userNotification = new CalculationUserNotification(0, level, MessageKeys.STMFieldInTableMustBeNonNegative.ToString(), "HydraulicResults", elementId, string.Empty, ScenarioId, fieldName, tableName);
 				UserNotificationList.Add(userNotification);
 				if (!isValidating && level == NotificationLevel.FatalError)
 					throw new EngineFatalErrorException((IUserNotification[])((ArrayList)UserNotificationList).ToArray(typeof(IUserNotification)));

@@ -18,7 +18,7 @@ namespace Syrofen.Calculations.Melrevik.Validation
 		public void ValidateTailWaterGroundElevation(int outfallId, double tailWater, double groundElevation, bool isValidating)
 		{
 			if(tailWater > groundElevation)
-				CreateUserNotification(NotificationLevel.Warning, outfallId, StormCadUserMessages.FreeOutfallTypeInvalid.ToString(), isValidating);
+				CreateUserNotification(NotificationLevel.Warning, outfallId, StormCadUserMessages.STMOutfallTailWaterHigherThanGround.ToString(), isValidating);
 		}
 
         /// <summary>
