@@ -4,7 +4,6 @@ using Syrofen.Support.User;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 
-using Syrofen.Support.ModelValidation;
 using Syrofen.Domain;
 using Syrofen.Calculations.Support;
 
@@ -45,7 +44,7 @@ namespace Syrofen.Calculations.Melrevik.Validation
 
                     hasError = true;
 					
-                    if ( !isValidating && level == NotificationLevel.Fatal ) 
+                    if ( !isValidating && level == NotificationLevel.FatalError ) 
                         throw new EngineFatalErrorException( (IUserNotification[])((ArrayList)UserNotificationList).ToArray( typeof( IUserNotification ) ) );
                 }
             }
