@@ -27,7 +27,6 @@ namespace Syrofen.StormSewer.Application
   using Syrofen.StormSewer.Application.EngineeringLibrary;
   using Syrofen.Domain.ModelingObjects.Water;
   using Syrofen.Framework.Windows.Forms.Forms;
-  using IGeneralModeledElement = Syrofen.Domain.ModelingObjects.IGeneralModeledElement;
   using Syrofen.Domain.ModelingObjects;
   using Syrofen.Drawing.Control.Application;
 

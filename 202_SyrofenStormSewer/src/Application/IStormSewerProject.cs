@@ -47,7 +47,7 @@ namespace Syrofen.StormSewer.Application
          get;
       }
 
-      ICanvasProfileStorageFile CanvasStorageFile
+      ICanvasManager CanvasStorageFile
       {
          get;
       }

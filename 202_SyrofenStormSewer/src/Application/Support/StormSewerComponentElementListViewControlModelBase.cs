@@ -389,6 +389,22 @@ namespace Syrofen.StormSewer.Application.Support
         {
             return null;
         }
+
+        // Reports go through ShowDetailedReport's report generator and these lists draw no graph,
+        // so the report form models and the graph are not built here.
+        protected override SyrofenFormModel NewReportFormModel()
+        {
+            return null;
+        }
+
+        protected override SyrofenFormModel NewReportFormModel(int aintElementId)
+        {
+            return null;
+        }
+
+        public override void ShowGraph(int aintPosition, object[] aobjectData)
+        {
+        }
         #endregion
     }
 

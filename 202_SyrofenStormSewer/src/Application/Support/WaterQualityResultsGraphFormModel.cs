@@ -1,5 +1,4 @@
 using Syrofen.Framework.Application;
-using DraftingView=Syrofen.Drawing.Control.View;
 using EditorModel=Syrofen.StormSewer.EditorModel;
 using Syrofen.Framework.Adapting;
 

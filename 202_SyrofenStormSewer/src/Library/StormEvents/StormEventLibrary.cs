@@ -101,52 +101,52 @@ namespace Syrofen.StormSewer.Library.StormEvents
                     }
 
                     int count = idfs.Add();
-                    collectionFieldStormEventType.SetValue( count, (int)StormEventDataTypeEnum.IDFCurve );
+                    collectionFieldStormEventType.SetValue( count, (int)StormEventDataTypeEnum.IDFStormEventType );
                     collectionFieldStormIdentifier.SetValue( count, names.Length == 0 ? Guid.NewGuid().ToString() : names[ 0 ] );
                     collectionReturnPeriod.SetValue( count, 1 );
 
                     count = idfs.Add();
-                    collectionFieldStormEventType.SetValue( count, (int)StormEventDataTypeEnum.IDFCurve );
+                    collectionFieldStormEventType.SetValue( count, (int)StormEventDataTypeEnum.IDFStormEventType );
                     collectionFieldStormIdentifier.SetValue( count, names.Length > 1 ? names[ 1 ] : Guid.NewGuid().ToString() );
                     collectionReturnPeriod.SetValue( count, 2 );
 
                     count = idfs.Add();
-                    collectionFieldStormEventType.SetValue( count, (int)StormEventDataTypeEnum.IDFCurve );
+                    collectionFieldStormEventType.SetValue( count, (int)StormEventDataTypeEnum.IDFStormEventType );
                     collectionFieldStormIdentifier.SetValue( count, names.Length > 2 ? names[ 2 ] : Guid.NewGuid().ToString() );
                     collectionReturnPeriod.SetValue( count, 3 );
 
                     count = idfs.Add();
-                    collectionFieldStormEventType.SetValue( count, (int)StormEventDataTypeEnum.IDFCurve );
+                    collectionFieldStormEventType.SetValue( count, (int)StormEventDataTypeEnum.IDFStormEventType );
                     collectionFieldStormIdentifier.SetValue( count, names.Length > 3 ? names[ 3 ] : Guid.NewGuid().ToString() );
                     collectionReturnPeriod.SetValue( count, 4 );
 
                     count = idfs.Add();
-                    collectionFieldStormEventType.SetValue( count, (int)StormEventDataTypeEnum.IDFCurve );
+                    collectionFieldStormEventType.SetValue( count, (int)StormEventDataTypeEnum.IDFStormEventType );
                     collectionFieldStormIdentifier.SetValue( count, names.Length > 4 ? names[ 4 ] : Guid.NewGuid().ToString() );
                     collectionReturnPeriod.SetValue( count, 5 );
 
                     count = idfs.Add();
-                    collectionFieldStormEventType.SetValue( count, (int)StormEventDataTypeEnum.IDFCurve );
+                    collectionFieldStormEventType.SetValue( count, (int)StormEventDataTypeEnum.IDFStormEventType );
                     collectionFieldStormIdentifier.SetValue( count, names.Length > 5 ? names[ 5 ] : Guid.NewGuid().ToString() );
                     collectionReturnPeriod.SetValue( count, 10 );
 
                     count = idfs.Add();
-                    collectionFieldStormEventType.SetValue( count, (int)StormEventDataTypeEnum.IDFCurve );
+                    collectionFieldStormEventType.SetValue( count, (int)StormEventDataTypeEnum.IDFStormEventType );
                     collectionFieldStormIdentifier.SetValue( count, names.Length > 6 ? names[ 6 ] : Guid.NewGuid().ToString() );
                     collectionReturnPeriod.SetValue( count, 20 );
 
                     count = idfs.Add();
-                    collectionFieldStormEventType.SetValue( count, (int)StormEventDataTypeEnum.IDFCurve );
+                    collectionFieldStormEventType.SetValue( count, (int)StormEventDataTypeEnum.IDFStormEventType );
                     collectionFieldStormIdentifier.SetValue( count, names.Length > 7 ? names[ 7 ] : Guid.NewGuid().ToString() );
                     collectionReturnPeriod.SetValue( count, 25 );
 
                     count = idfs.Add();
-                    collectionFieldStormEventType.SetValue( count, (int)StormEventDataTypeEnum.IDFCurve );
+                    collectionFieldStormEventType.SetValue( count, (int)StormEventDataTypeEnum.IDFStormEventType );
                     collectionFieldStormIdentifier.SetValue( count, names.Length > 8 ? names[ 8 ] : Guid.NewGuid().ToString() );
                     collectionReturnPeriod.SetValue( count, 30 );
 
                     count = idfs.Add();
-                    collectionFieldStormEventType.SetValue( count, (int)StormEventDataTypeEnum.IDFCurve );
+                    collectionFieldStormEventType.SetValue( count, (int)StormEventDataTypeEnum.IDFStormEventType );
                     collectionFieldStormIdentifier.SetValue( count, names.Length > 9 ? names[ 9 ] : Guid.NewGuid().ToString() );
                     collectionReturnPeriod.SetValue( count, 50 );
 
@@ -155,24 +155,24 @@ namespace Syrofen.StormSewer.Library.StormEvents
                     if ( names.Length == 11 )
                     {
                         count = idfs.Add();
-                        collectionFieldStormEventType.SetValue( count, (int)StormEventDataTypeEnum.IDFCurve );
+                        collectionFieldStormEventType.SetValue( count, (int)StormEventDataTypeEnum.IDFStormEventType );
                         collectionFieldStormIdentifier.SetValue( count, Guid.NewGuid().ToString() );
                         collectionReturnPeriod.SetValue( count, 75 );
 
                         count = idfs.Add();
-                        collectionFieldStormEventType.SetValue( count, (int)StormEventDataTypeEnum.IDFCurve );
+                        collectionFieldStormEventType.SetValue( count, (int)StormEventDataTypeEnum.IDFStormEventType );
                         collectionFieldStormIdentifier.SetValue( count, names.Length > 10 ? names[ 10 ] : Guid.NewGuid().ToString() );
                         collectionReturnPeriod.SetValue( count, 100 );
                     }
                     else
                     {
                         count = idfs.Add();
-                        collectionFieldStormEventType.SetValue( count, (int)StormEventDataTypeEnum.IDFCurve );
+                        collectionFieldStormEventType.SetValue( count, (int)StormEventDataTypeEnum.IDFStormEventType );
                         collectionFieldStormIdentifier.SetValue( count, names.Length > 10 ? names[ 10 ] : Guid.NewGuid().ToString() );
                         collectionReturnPeriod.SetValue( count, 75 );
 
                         count = idfs.Add();
-                        collectionFieldStormEventType.SetValue( count, (int)StormEventDataTypeEnum.IDFCurve );
+                        collectionFieldStormEventType.SetValue( count, (int)StormEventDataTypeEnum.IDFStormEventType );
                         collectionFieldStormIdentifier.SetValue( count, names.Length > 11 ? names[ 11 ] : Guid.NewGuid().ToString() );
                         collectionReturnPeriod.SetValue( count, 100 );
                     }
@@ -691,7 +691,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
         /// Adds six depth storms (2 to 100 years), each with a new Guid and cumulative depths.
         /// Start time, increment and end time are all written as 0 seconds.
         /// </summary>
-        public static void AddDefaultDepthStorms( int id, ISupportElementManager stormEventGroupManager, StormEventTypeEnum stormEventType )
+        public static void AddDefaultDepthStorms( int id, ISupportElementManager stormEventGroupManager, StormEventDataTypeEnum stormEventType )
         {
             double[] rps = new double[] { 2, 5, 10, 25, 50, 100 };
 
@@ -763,7 +763,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
                 // Stores a Guid object here, while other paths store the Guid as a string.
                 dataGuidField.SetValue( index, Guid.NewGuid() );
                 labelField.SetValue( index, TextManager.Current[ "ReturnPeriodWithSuffix", formatter.StringFromDoubleUnit( rps[ j ], Unit.Years ) ] );
-                dataType.SetValue( index, (int)StormEventDataTypeEnum.IDFCurve );
+                dataType.SetValue( index, (int)StormEventDataTypeEnum.IDFStormEventType );
 
                 ICollectionFieldListManager idfData = (ICollectionFieldListManager)stormEventDataField.GetValue( index );
                 IEditField idfDataTimeField = idfData.Field( "IDFCurve_IDFTime" ) as IEditField;
@@ -973,15 +973,15 @@ namespace Syrofen.StormSewer.Library.StormEvents
                 // Type and depth settings come from the first row of the filtered cross-element
                 // list. Storm types other than depth and intensity give 0, and so does an unknown
                 // Guid.
-                StormEventTypeEnum type = (StormEventTypeEnum)dataType.GetValue( 0 );
+                StormEventDataTypeEnum type = (StormEventDataTypeEnum)dataType.GetValue( 0 );
                 switch ( type )
                 {
-                    case StormEventTypeEnum.DepthType:
+                    case StormEventDataTypeEnum.DepthStormEventType:
                         {
                             StormEventDepthTypeEnum stormEventDepthType = (StormEventDepthTypeEnum)depthType.GetValue( 0 );
                             return GetTotalDepth( dataRecord.Field( "StormEventDepths" ).GetValue( index ) as ICollectionFieldListManager, stormEventDepthType );
                         }
-                    case StormEventTypeEnum.IntensityType:
+                    case StormEventDataTypeEnum.IntensityStormEventType:
                         {
                             IUnitizedField increment = crossElementFieldListManager.Field( "StormEvent_Increment" ) as IUnitizedField;
                             // The increment is read in minutes while intensities are in inches per

@@ -12,8 +12,6 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using GeometryPoint = Syrofen.Support.Support.GeometryPoint;
 using GeometryPointCollection = Syrofen.Support.Support.GeometryPointCollection;
-using ListManager = Syrofen.Support.Support.ListManager;
-using StringTable = Syrofen.Support.Support.StringTable;
 
 namespace Syrofen.StormSewer.Support.Profiling
 {

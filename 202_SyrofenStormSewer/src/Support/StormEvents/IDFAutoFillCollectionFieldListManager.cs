@@ -63,6 +63,19 @@ namespace Syrofen.StormSewer.Support.StormEvents
             return filterSortLibrary.SelectElementIDsWithDataView(filterContextCollection, sortContextCollection);
         }
 
+        /// <summary>
+        /// This grid is neither filtered by query nor read through a data reader.
+        /// </summary>
+        public void Validate(FilterContextCollection filterContextCollection)
+        {
+            throw new NotSupportedException();
+        }
+
+        public IFieldCollectionDataReader GetDataReader(string queryName, FieldTypeCollection fields, System.Collections.IDictionary parametersMap)
+        {
+            throw new NotSupportedException();
+        }
+
         #endregion
 
         #region IIDFAUtoFillCollectionFieldListManager Members

@@ -75,6 +75,12 @@ namespace Syrofen.StormSewer.Application.Components.Hydrology
             get { return new string[] { "DimensionlessUnitHydrographLibrary" }; }
         }
 
+        // No batch import from the library for unit hydrographs (the list is not an
+        // ISynchronizableListViewUserControlModelEx), as with the gutter catalog.
+        public override void ImportFromLibrary(System.Collections.Generic.IDictionary<object, ICheckedEngineeringLibraryItem> checkedEngineeringReferenceItems)
+        {
+        }
+
         public DimensionlessUnitHydrographListViewEditorModel UnitHydrographListViewEditorModel
         {
             get
