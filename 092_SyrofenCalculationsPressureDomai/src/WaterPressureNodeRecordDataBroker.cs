@@ -185,7 +185,7 @@ namespace Syrofen.Calculations.Pressure.Domain
         }
 
         // The node's elevation (its physical alternative in the scenario), in feet as the results are.
-        private double GetElevation(int elementID, int scenarioID)
+        protected virtual double GetElevation(int elementID, int scenarioID)
         {
             IDomainDataSet dataSet = ResultDataConnection.DomainDataSet;
             int physicalAlternativeID = ((IScenario)dataSet.ScenarioManager.Element(scenarioID)).AlternativeID((int)AlternativeType.PhysicalAlternative);

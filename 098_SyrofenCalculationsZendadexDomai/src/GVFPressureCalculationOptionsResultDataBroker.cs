@@ -10,7 +10,6 @@ using Syrofen.Calculations.Pressure.Domain;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Framework.Collections;
 using Syrofen.Network;
 using Syrofen.NetworkBuilder;
 using Syrofen.Support.Library;

@@ -5,7 +5,6 @@ using Syrofen.Domain;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Calculations.StormSewer.OutputReader;
 using Syrofen.Calculations.Zendadex.OutputReader;
 

@@ -1,12 +1,10 @@
 using System;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain;
-using Syrofen.Domain.NumericalEngine;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Calculations.StormSewer.Domain;
 using Syrofen.Calculations.StormSewer.OutputReader;
-using Syrofen.Calculations.SewerCAD.Domain;
 using Syrofen.Calculations.Zendadex.OutputReader;
 using Syrofen.Calculations.Pressure.ResultsReader;
 using Syrofen.Calculations.Pressure.NumericalEngine;

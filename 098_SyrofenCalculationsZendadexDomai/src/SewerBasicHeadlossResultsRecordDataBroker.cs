@@ -4,7 +4,6 @@ using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Calculations.StormSewer.Domain;
 using Syrofen.Calculations.StormSewer.OutputReader;
-using Syrofen.Calculations.SewerCAD.Domain;
 using Syrofen.Calculations.Zendadex.OutputReader;
 using Syrofen.Calculations.Pressure.ResultsReader;
 using Syrofen.Calculations.Pressure.NumericalEngine;

@@ -3,7 +3,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
-using Syrofen.Network.Domain;
 using Syrofen.Calculations.StormSewer.OutputReader;
 using Syrofen.Calculations.Pressure.ResultsReader;
 using Syrofen.Calculations.StormSewer.Domain;

@@ -4,13 +4,9 @@ using Syrofen.Calculations.StormSewer.OutputReader;
 using Syrofen.Calculations.StormSewer.Domain;
 
 using Syrofen.Support.Support;
-using Syrofen.Support.Diagnostics;
-using Syrofen.Support.Persistence;
-using Syrofen.Support.OleDbUtilities;
 
 using Syrofen.Calculations.Pressure.ResultsReader;
 using Syrofen.Calculations.Pressure.Domain;
-using Syrofen.Support.Conversions;
 using Syrofen.Calculations.Zendadex.OutputReader;
 
 namespace Syrofen.Calculations.Zendadex.Domain

@@ -2,12 +2,7 @@ using Syrofen.Calculations.StormSewer.Domain;
 using Syrofen.Domain;
 using Syrofen.Calculations.StormSewer.OutputReader;
 
-using Syrofen.Support.Extensions;
-using Syrofen.Support.OleDbUtilities;
-using Syrofen.Support.OleDbUtilities.Generic;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Support.Support;
-using Syrofen.Support.Persistence;
 
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Calculations.Pressure.Domain;

@@ -6,12 +6,8 @@ using Syrofen.Calculations.Zendadex.OutputReader;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Units;
 
-using Syrofen.Support.Diagnostics;
 using Syrofen.Support.Support;
-using Syrofen.Support.Extensions;
 using System.Data;
-using Syrofen.Support.OleDbUtilities;
-using Syrofen.Support.OleDbUtilities.Generic;
 
 namespace Syrofen.Calculations.Zendadex.Domain
 {

@@ -25,7 +25,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 ElementResultType element = ElementResultType.Conduit;
                 if (base2.IsGravityNodeValid(elementID))
                 {
-                    element = ElementResultType.Node;
+                    element = ElementResultType.GravityNode;
                 }
                 if (base2.IsBoundaryValid(elementID))
                 {

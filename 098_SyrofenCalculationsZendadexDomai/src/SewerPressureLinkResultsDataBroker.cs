@@ -308,7 +308,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         /// <summary>
         /// Any failure while reading the coefficient is swallowed, and the minor loss is then 0.
         /// </summary>
-        protected override double GetMinorLoss(int elementID, int scenarioID)
+        protected double GetMinorLoss(int elementID, int scenarioID)
         {
             double returnValue = 0d;
 

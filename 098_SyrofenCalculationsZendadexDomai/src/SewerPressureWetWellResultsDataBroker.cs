@@ -4,7 +4,6 @@ using System.Globalization;
 using Syrofen.Calculations.Pressure;
 using Syrofen.Calculations.Pressure.Domain;
 using Syrofen.Calculations.Pressure.ResultsReader;
-using Syrofen.Calculations.Pressure.Support;
 using Syrofen.Calculations.StormSewer.Domain;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
@@ -545,7 +544,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         /// The base elevation is read from the scenario's alternative with ID 4, using the tank
         /// base elevation field.
         /// </summary>
-        protected override Double GetBaseElevation(Int32 elementID, Int32 scenarioID)
+        protected Double GetBaseElevation(Int32 elementID, Int32 scenarioID)
         {
             IScenario scenario = (IScenario)((IModelingElementManager)base.ResultDataConnection.DomainDataSet.ScenarioManager).Element(scenarioID);
             Int32 calcAltID = scenario.AlternativeID(4);

@@ -5,7 +5,6 @@ using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Calculations.Zendadex.OutputReader;
-using SPEN = Syrofen.Calculations.Pressure.EpanetEngine;
 
 namespace Syrofen.Calculations.Zendadex.Domain
 {

@@ -8,7 +8,6 @@ namespace Syrofen.Calculations.Zendadex.Domain
   using Syrofen.Calculations.StormSewer.OutputReader;
   using Syrofen.Domain;
   using Syrofen.Domain.ModelingObjects;
-  using Syrofen.Domain.Sewer;
   using Syrofen.Network;
   using Syrofen.Support.Support;
   using Syrofen.Support.Units;

@@ -5,8 +5,6 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Network;
 using Syrofen.Support.User;
-using Syrofen.Network.SaveFormats;
-using EPANETObjects = Syrofen.Calculations.Pressure.EpanetEngine;
 
 namespace Syrofen.Calculations.Zendadex.Domain
 {

@@ -2,9 +2,7 @@ using System;
 using Syrofen.Domain;
 using Syrofen.Network;
 using Syrofen.Support.Support;
-using Syrofen.Network.SaveFormats;
 using Syrofen.Support.User;
-using EPANETObjects = Syrofen.Calculations.Pressure.EpanetEngine;
 using Syrofen.Calculations.Pressure.ResultsReader;
 using Syrofen.Calculations.Zendadex.OutputReader;
 

@@ -5,12 +5,9 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Network;
 using Syrofen.Support.User;
-using Syrofen.Network.SaveFormats;
-using EPANETObjects = Syrofen.Calculations.Pressure.EpanetEngine;
 using Syrofen.Calculations.StormSewer.OutputReader;
 using Syrofen.Calculations.Pressure.ResultsReader;
 using Syrofen.Calculations.Zendadex.OutputReader;
-using DomainLibrary = Syrofen.Calculations.StormSewer.Domain.DomainLibrary;
 
 namespace Syrofen.Calculations.Zendadex.Domain
 {
@@ -69,7 +66,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
           // cull gravity nodes which are not connected to gravity pipes, except for inlets which aren't connected
           // to pipes, which doesn't work since that are not on the edges of the drainage network.
           if (!((ZendadexResultDataConnection)ResultDataConnection).HasGravityPipeConnection(elementID) &&
-              (elementTypeId != (int)DomainLibrary.ElementType.Inlet))
+              (elementTypeId != (int)DomainElementType.CatchBasinElementManager))
           {
             return double.NaN;
           }

@@ -1,10 +1,8 @@
 using System;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
-using DomainLibrary = Syrofen.Calculations.StormSewer.Domain.DomainLibrary;
 using Syrofen.Calculations.Zendadex.OutputReader; // for EPS Surface Inflow... : ElementResultType
 using Syrofen.Calculations.Zendadex.Domain; // for ZendadexResultDataConnection
-using Syrofen.Calculations.Pressure.EpanetEngine;
 
 namespace Syrofen.Calculations.Zendadex.Domain
 {

@@ -3,7 +3,6 @@ using System.Globalization;
 using Syrofen.Calculations.Zendadex.OutputReader;
 using Syrofen.Calculations.Pressure.NumericalEngine;
 using Syrofen.Calculations.Pressure.ResultsReader;
-using Syrofen.Calculations.HydrologyHydraulics;
 using Syrofen.Calculations.StormSewer.Domain;
 using Syrofen.Calculations.StormSewer.OutputReader;
 using Syrofen.Domain;

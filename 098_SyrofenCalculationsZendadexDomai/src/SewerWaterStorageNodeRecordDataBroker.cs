@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Globalization;
-using Syrofen.Calculations.HydrologyHydraulics;
 using Syrofen.Calculations.Pressure.Domain;
 using Syrofen.Calculations.Pressure.NumericalEngine;
 using Syrofen.Calculations.Pressure.ResultsReader;

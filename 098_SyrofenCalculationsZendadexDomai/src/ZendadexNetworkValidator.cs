@@ -95,7 +95,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         private void ValidateNoElementsInNetwork()
         {
             var userNotification = new CalculationUserNotification(0,
-                                                                   NotificationLevel.Critical,
+                                                                   NotificationLevel.Error,
                                                                    MessageKeys.Calculation_ZendadexThereAreNoElementsInTheNetwork.ToString(),
                                                                    "HydraulicResults", 0, string.Empty, ScenarioId);
             UserNotificationList.Add(userNotification);
@@ -113,11 +113,11 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 var pipeId = conduitIds[ii];
                 // A notification is added only for ids whose element type is not ConduitType; ids
                 // that are ConduitType are passed over.
-                if (m_domainDataSet.DomainElementTypeID(pipeId) != (int) eDomainModelingElementType.ConduitType)
+                if (m_domainDataSet.DomainElementTypeID(pipeId) != (int) DomainElementType.ConduitElementManager)
                 {
                     var userNotification =
                         new CalculationUserNotification(0,
-                                                        NotificationLevel.Critical,
+                                                        NotificationLevel.Error,
                                                         MessageKeys.Calculation_ZendadexConduitIsConnectedToPressureJunction.ToString(),
                                                         "HydraulicResults", pipeId, string.Empty, ScenarioId);
                     UserNotificationList.Add(userNotification);
@@ -143,7 +143,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
                 var userNotification =
                     new CalculationUserNotification(0,
-                                                    NotificationLevel.Critical,
+                                                    NotificationLevel.Error,
                                                     MessageKeys.Calculation_ZendadexNetworkDoesNotContainAOutfall.
                                                         ToString(),
                                                     "HydraulicResults", 0, string.Empty, ScenarioId, elementIdLabelString);
@@ -178,7 +178,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 foreach (int linkId in incomingLink)
                 {
                     if (m_domainDataSet.DomainElementTypeID(linkId) ==
-                       (int)eDomainModelingElementType.PressureConduitType)
+                       (int)DomainElementType.PressurePipeElementManager)
                     {
                         firstPressureConduit = nodeId;
                     }
@@ -187,7 +187,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 foreach (int linkId in outgoingLink)
                 {
                     if (m_domainDataSet.DomainElementTypeID(linkId) ==
-                       (int)eDomainModelingElementType.PressureConduitType)
+                       (int)DomainElementType.PressurePipeElementManager)
                     {
                         firstPressureConduit = nodeId;
                     }
@@ -203,7 +203,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
             var userNotification =
                     new CalculationUserNotification(0,
-                                                    NotificationLevel.Critical,
+                                                    NotificationLevel.Error,
                                                     MessageKeys.Calculation_ZendadexValidationIsolatedGravityTree.ToString(),
                                                     "HydraulicResults", firstPressureConduit, string.Empty, ScenarioId, elementIdLabelString);
             UserNotificationList.Add(userNotification);
@@ -238,7 +238,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
             var userNotification =
                      new CalculationUserNotification(0,
-                                                     NotificationLevel.Critical,
+                                                     NotificationLevel.Error,
                                                      MessageKeys.Calculation_ZendadexPressureSubNetworkWithoutReceivingNodes.ToString(),
                                                      "HydraulicResults", 0, string.Empty, ScenarioId, elementIdLabelString);
             UserNotificationList.Add(userNotification);
@@ -264,7 +264,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 switch (linkType)
                 {
                     // One notification per diversion link, each pointing at that link.
-                    case HmiZendadexSubNetworkLinkTypes.DiversionToSubNetworks:
+                    case HmiZendadexSubNetworkLinkTypes.FromGravityToGravity:
                         {
                             var diversionLinks = access.GetDiversionLinks();
                             for (int jj = 0; jj < diversionLinks.Count; jj++)
@@ -275,7 +275,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                                 var linkId = diversionLinks[jj];
                                 var userNotification =
                                     new CalculationUserNotification(0,
-                                                                    NotificationLevel.Critical,
+                                                                    NotificationLevel.Error,
                                                                     MessageKeys.Calculation_ZendadexFlumeDivertToItself.ToString(),
                                                                     "HydraulicResults", linkId, string.Empty, ScenarioId);
                                 UserNotificationList.Add(userNotification);
@@ -284,7 +284,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         }
                     // The notification points at the engine node that receives the flow, not at
                     // the pipe.
-                    case HmiZendadexSubNetworkLinkTypes.GravitySubNetworkToPressureSubNetwork: // a looped link
+                    case HmiZendadexSubNetworkLinkTypes.FromGravityToPressure: // a looped link
                         {
                             // notify that there is a pipe draining to the same engine node
                             // find the pressure pipe or pump that is connected to the engine node
@@ -292,13 +292,13 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
                             var userNotification =
                             new CalculationUserNotification(0,
-                                                            NotificationLevel.Critical,
+                                                            NotificationLevel.Error,
                                                             MessageKeys.Calculation_ZendadexFlumeSelfDrain.ToString(),
                                                             "HydraulicResults", engineNodeFound, string.Empty, ScenarioId);
                             UserNotificationList.Add(userNotification);
                             break;
                         }
-                    case HmiZendadexSubNetworkLinkTypes.PressureSubNetworkToGravitySubNetwork:
+                    case HmiZendadexSubNetworkLinkTypes.FromPressureToGravity:
                         {
                             //a looped link 
                             //notify that there is a pipe drainting to the same wet well
@@ -306,7 +306,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                             var wetWellFound = access.GetGravityToPressureWetWellId();
                             var userNotification =
                            new CalculationUserNotification(0,
-                                                           NotificationLevel.Critical,
+                                                           NotificationLevel.Error,
                                                            MessageKeys.Calculation_ZendadexSelfSupplySubNets.ToString(),
                                                            "HydraulicResults", wetWellFound, string.Empty, ScenarioId);
                             UserNotificationList.Add(userNotification);
@@ -337,7 +337,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 var linkId = links[ii];
                 var userNotification =
                     new CalculationUserNotification(0,
-                                                    NotificationLevel.Critical,
+                                                    NotificationLevel.Error,
                                                     MessageKeys.Calculation_ZendadexFlumeDivertFromDownstreamToUpstream.ToString(),
                                                     "HydraulicResults", linkId, string.Empty, ScenarioId);
                 UserNotificationList.Add(userNotification);
@@ -363,7 +363,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 var nodeId = nodesWithMoreThanOneOutfallOrWetWell[0];
                 var userNotification =
                     new CalculationUserNotification(m_domainDataSet.DomainElementTypeID(nodeId),
-                                                    NotificationLevel.Critical,
+                                                    NotificationLevel.Error,
                                                     MessageKeys.Calculation_ZendadexValidationFlumsSameTreeClumping.ToString(),
                                                     "HydraulicResults", nodeId, string.Empty, ScenarioId);
                 UserNotificationList.Add(userNotification);
@@ -388,7 +388,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             elementIdLabelString = CreateElementIdLabelString(linkIds, elementIdLabelString);
             var userNotification =
                 new CalculationUserNotification(0,
-                                                NotificationLevel.Critical,
+                                                NotificationLevel.Error,
                                                 MessageKeys.Calculation_ZendadexNetworkHasLoops.ToString(),
                                                 "HydraulicResults", 0, string.Empty,ScenarioId, elementIdLabelString);
 
@@ -410,7 +410,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 HmiZendadexSubNetwork subNetwork = subNetworks.GetSubNetwork(ii);
 
                 // only check the pressure networks
-                if (subNetwork.SubNetworkType == HmiZendadexSubNetworkTypes.Pressure)
+                if (subNetwork.SubNetworkType == HmiZendadexSubNetworkTypes.PressureSubNetwork)
                 {
                     var pressureSubNetwork = (HmiZendadexPressureSubNetwork)subNetwork;
                     HmIDCollection nodes =
@@ -421,10 +421,10 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     {
                         var id = (int)nodes[jj];
                         var calcItemType = m_domainDataSet.DomainElementTypeID(id);
-                        if (calcItemType == (int)eDomainModelingElementType.JunctionType 
-                            || calcItemType == (int)eDomainModelingElementType.PumpStationType
-                            || calcItemType == (int)eDomainModelingElementType.PumpType
-                            || calcItemType == (int)eDomainModelingElementType.VariableSpeedPumpBatteryType)
+                        if (calcItemType == (int)DomainElementType.PressureJunctionElementManager 
+                            || calcItemType == (int)DomainElementType.PumpStationElementManager
+                            || calcItemType == (int)DomainElementType.PumpElementManager
+                            || calcItemType == (int)DomainElementType.VariableSpeedPumpBatteryElementManager)
                         {
                             found = true;
                             break;
@@ -436,7 +436,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         elementIdLabelString = CreateElementIdLabelString(nodes, elementIdLabelString);
 
                         var userNotification = new CalculationUserNotification(0,
-                                                                               NotificationLevel.Critical,
+                                                                               NotificationLevel.Error,
                                                                                MessageKeys.Calculation_ZendadexSubNetworkHasNoPressureElement.ToString(),
                                                                                "HydraulicResults", nodes[0], string.Empty, ScenarioId, elementIdLabelString);
                         UserNotificationList.Add(userNotification);

@@ -1,8 +1,6 @@
 using Syrofen.Calculations.StormSewer.Domain;
 using Syrofen.Calculations.StormSewer.OutputReader;
-using Syrofen.Support.User_Notification;
 using Syrofen.Support.Support;
-using Syrofen.Calculations.StormSewer.OutputReader.Punchcards;
 
 namespace Syrofen.Calculations.Zendadex.Domain
 {

@@ -28,7 +28,6 @@ using Syrofen.Calculations.StormSewer.Domain;
 using Syrofen.CivilStorm.Calculations;
 using DWParser=Syrofen.Calculations.Dynamic.DWNetworkParser;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Calculations.Zendadex.Validation;
 using Syrofen.Calculations.HydrologyHydraulics.Calculations;
 using Syrofen.Hydraulics;
 

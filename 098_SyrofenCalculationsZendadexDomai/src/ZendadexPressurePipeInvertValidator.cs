@@ -70,9 +70,9 @@ namespace Syrofen.Calculations.Zendadex.Domain
           {
             // Manholes, transitions and outfalls share the gravity node invert field. Any other
             // start node type, such as a pressure junction, is not checked.
-            case (int)DomainElementType.Manhole:
+            case (int)DomainElementType.ManholeElementManager:
             case (int)DomainElementType.Transition:
-            case (int)DomainElementType.Outfall:
+            case (int)DomainElementType.OutfallElementManager:
               double startNodeInvert = (double)GravityNodeInvertField.GetValue(startNodeId);
               // A warning is raised only when the pipe invert is more than SmallValue below the
               // node. An invert above a gravity node is allowed.
@@ -83,7 +83,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
               break;
             // Wet wells are compared against their base elevation, not an invert. This is why the
             // message is built with isWetWell set to true.
-            case (int)DomainElementType.WetWell:
+            case (int)DomainElementType.WetWellElementManager:
               double wetWellStartInvert = (double)IdStartInvertMap[pipeId];
               double wetWellBaseElevation = (double)WetWellBaseElevationMap[startNodeId];
               if (wetWellStartInvert < (wetWellBaseElevation - SmallValue))
@@ -104,9 +104,9 @@ namespace Syrofen.Calculations.Zendadex.Domain
             int stopNodeTypeId = m_domainDataSet.DomainElementTypeID(stopNodeId);
             switch (stopNodeTypeId)
             {
-              case (int)DomainElementType.Manhole:
+              case (int)DomainElementType.ManholeElementManager:
               case (int)DomainElementType.Transition:
-              case (int)DomainElementType.Outfall:
+              case (int)DomainElementType.OutfallElementManager:
                 double startNodeInvert = (double)GravityNodeInvertField.GetValue(stopNodeId);
                 if ((double)IdStopInvertMap[pipeId] < (startNodeInvert - SmallValue))
                 {
@@ -116,7 +116,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
               // At a stop-end wet well, both directions are flagged. Below the base is a warning,
               // and more than SmallValue above the base is a separate warning. The start end only
               // flags "below".
-              case (int)DomainElementType.WetWell:
+              case (int)DomainElementType.WetWellElementManager:
                 double wetWellStopInvert = (double)IdStopInvertMap[pipeId];
                 double wetWellBaseElevation = (double)WetWellBaseElevationMap[stopNodeId];
                 if (wetWellStopInvert < (wetWellBaseElevation - SmallValue))
@@ -138,7 +138,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             if (!(NodeIsActive(startNodeId) && NodeIsActive(stopNodeId)))
             {
               MessageKeys messageKey = MessageKeys.CSDLinkStartStopNodeShouldBeActive;
-              IUserNotification pipeStartStopInfoNotification = new CalculationUserNotification((int)SubNetworkTaskType.Hydraulic, NotificationLevel.Fatal, messageKey.ToString(),
+              IUserNotification pipeStartStopInfoNotification = new CalculationUserNotification((int)SubNetworkTaskType.Hydraulic, NotificationLevel.Error, messageKey.ToString(),
                                                                                                 KeyStrings.HydraulicResults, pipeId, String.Empty, m_domainDataSet.ScenarioManager.ActiveScenarioID);
               userNotificationList.Add(pipeStartStopInfoNotification);
               if (!isValidating)
@@ -243,7 +243,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
       {
         if (m_pressurePipeManager == null)
         {
-          m_pressurePipeManager = m_domainDataSet.DomainElementManager((int)DomainElementType.PressurePipe);
+          m_pressurePipeManager = m_domainDataSet.DomainElementManager((int)DomainElementType.PressurePipeElementManager);
         }
         return m_pressurePipeManager;
       }
@@ -275,7 +275,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
           // The working unit is set before GetValues so both invert maps use the same elevation
           // unit as the node and wet well fields they are compared with.
           IField startInvertField = PressurePipeManager.DomainElementField("Physical_UpstreamInvert", "Physical");
-          ((IUnitizedField)startInvertField).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthElevationShort;
+          ((IUnitizedField)startInvertField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
           m_idStartInvertMap = startInvertField.GetValues();
         }
         return m_idStartInvertMap;
@@ -289,7 +289,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         if (m_idStopInvertMap == null)
         {
           IField stopInvertField = PressurePipeManager.DomainElementField("Physical_DownstreamInvert", "Physical");
-          ((IUnitizedField)stopInvertField).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthElevationShort;
+          ((IUnitizedField)stopInvertField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
           m_idStopInvertMap = stopInvertField.GetValues();
         }
         return m_idStopInvertMap;
@@ -332,7 +332,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
           // inverts.
           m_gravityNodeInvertField = m_domainDataSet.FieldManager.DomainElementField("Physical_InvertElevation",
                                                                                        PhysicalRelationshipId, GravityNodeElementTypeId);
-          ((IUnitizedField)m_gravityNodeInvertField).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthElevationShort;
+          ((IUnitizedField)m_gravityNodeInvertField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
         }
         return m_gravityNodeInvertField;
       }
@@ -346,8 +346,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
         if (m_wetWellBaseElevationMap == null)
         {
             IField wetWellBaseElField = m_domainDataSet.FieldManager.DomainElementField("Physical_TankBaseElevation",
-                                                                                          PhysicalRelationshipId, (int)DomainElementType.WetWell);
-            ((IUnitizedField)wetWellBaseElField).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthElevationShort;
+                                                                                          PhysicalRelationshipId, (int)DomainElementType.WetWellElementManager);
+            ((IUnitizedField)wetWellBaseElField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             m_wetWellBaseElevationMap = wetWellBaseElField.GetValues();
         }
         return m_wetWellBaseElevationMap;

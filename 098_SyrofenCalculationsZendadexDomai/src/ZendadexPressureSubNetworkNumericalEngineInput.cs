@@ -103,40 +103,40 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
     public override HmIDCollection GetElementIDs(ModelingElementType type, int elementType)
     {
-      if (type == ModelingElementType.Element)
+      if (type == ModelingElementType.DomainElement)
       {
         HmIDCollection idList = null;
         switch ((DomainElementType)elementType)
         { 
-          case DomainElementType.PressurePipe:
+          case DomainElementType.PressurePipeElementManager:
             idList = m_pressurePipeList;
             break;
 
-          case DomainElementType.PressureJunction:
+          case DomainElementType.PressureJunctionElementManager:
             idList = m_pressureJunctionList;
             break;
 
-          case DomainElementType.WetWell:
+          case DomainElementType.WetWellElementManager:
             idList = m_wetwellList;
             break;
 
-          case DomainElementType.Pump:
+          case DomainElementType.PumpElementManager:
             idList = m_pumpList;
             break;
 
-          case DomainElementType.VariableSpeedPumpBattery:
+          case DomainElementType.VariableSpeedPumpBatteryElementManager:
             idList = m_pumpBatteryList;
             break;
 
-          case DomainElementType.Valve:
+          case DomainElementType.AirValveElementManager:
             idList = m_airValveList;
             break;
 
-          case DomainElementType.Manhole:
+          case DomainElementType.ManholeElementManager:
             idList = m_manholeList;
             break;
 
-          case DomainElementType.CatchBasin:
+          case DomainElementType.CatchBasinElementManager:
             idList = m_catchbasinList;
             break;
 
@@ -144,7 +144,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             idList = m_transitionList;
             break;
 
-          case DomainElementType.Outfall:
+          case DomainElementType.OutfallElementManager:
             idList = m_outfallList;
             break;
 
@@ -183,9 +183,9 @@ namespace Syrofen.Calculations.Zendadex.Domain
       filterContext.Add(m_dataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive",
                                                                 ActiveTopologyRelationshipId,
                                                                 domainElementTypeId, m_activeScenario.AlternativeID(ActiveTopologyAlternativeTypeId)),
-                        ComparisonOperator.Equal, true);
+                        ComparisonOperator.EqualTo, true);
 
-      filterContext.IdsToFilter = GetElementIDs(ModelingElementType.Element, domainElementTypeId);
+      filterContext.IdsToFilter = GetElementIDs(ModelingElementType.DomainElement, domainElementTypeId);
 
       return m_dataSet.DomainElementManager(domainElementTypeName).CrossElementFieldListManager(fieldName, alternativeTypeName,
                                                                                                 alternativeID, null, filterContext);
@@ -197,39 +197,39 @@ namespace Syrofen.Calculations.Zendadex.Domain
     /// </summary>
     public override bool IsValidElementID(ModelingElementType type, int elementID)
     {
-      if (type == ModelingElementType.Element)
+      if (type == ModelingElementType.DomainElement)
       {
         int domainElementTypeId = m_dataSet.DomainElementTypeID(elementID);
         switch ((DomainElementType)domainElementTypeId)
         { 
-          case DomainElementType.PressurePipe:
+          case DomainElementType.PressurePipeElementManager:
             return m_pressurePipeList.Contains(elementID);
 
-          case DomainElementType.PressureJunction:
+          case DomainElementType.PressureJunctionElementManager:
             return m_pressureJunctionList.Contains(elementID);
 
-          case DomainElementType.WetWell:
+          case DomainElementType.WetWellElementManager:
             return m_wetwellList.Contains(elementID);
 
-          case DomainElementType.Pump:
+          case DomainElementType.PumpElementManager:
             return m_pumpList.Contains(elementID);
 
-          case DomainElementType.VariableSpeedPumpBattery:
+          case DomainElementType.VariableSpeedPumpBatteryElementManager:
             return m_pumpBatteryList.Contains(elementID);
 
-          case DomainElementType.Valve:
+          case DomainElementType.AirValveElementManager:
             return m_airValveList.Contains(elementID);
 
-          case DomainElementType.Manhole:
+          case DomainElementType.ManholeElementManager:
             return m_manholeList.Contains(elementID);
 
-          case DomainElementType.CatchBasin:
+          case DomainElementType.CatchBasinElementManager:
             return m_catchbasinList.Contains(elementID);
 
           case DomainElementType.Transition:
             return m_transitionList.Contains(elementID);
 
-          case DomainElementType.Outfall:
+          case DomainElementType.OutfallElementManager:
             return m_outfallList.Contains(elementID);
 
           case DomainElementType.InternalUpstreamNodeDirectionElement:
@@ -314,11 +314,11 @@ namespace Syrofen.Calculations.Zendadex.Domain
         int domainElementType = DomainDataSet.DomainElementTypeID(elementId);
         switch ((DomainElementType)domainElementType)
         {
-          case DomainElementType.Manhole:
+          case DomainElementType.ManholeElementManager:
             m_manholeList.Add(elementId);
             break;
 
-          case DomainElementType.CatchBasin:
+          case DomainElementType.CatchBasinElementManager:
             m_catchbasinList.Add(elementId);
             break;
 
@@ -326,12 +326,12 @@ namespace Syrofen.Calculations.Zendadex.Domain
             m_transitionList.Add(elementId);
             break;
 
-          case DomainElementType.Outfall:
+          case DomainElementType.OutfallElementManager:
             m_outfallList.Add(elementId);
             break;
 
           // Property connections are grouped with manholes, so the engine sees them as manholes.
-          case DomainElementType.PropertyConnection:
+          case DomainElementType.PropertyConnectionElementManager:
             m_manholeList.Add(elementId);
             break;
 
@@ -351,23 +351,23 @@ namespace Syrofen.Calculations.Zendadex.Domain
         int domainElementType = DomainDataSet.DomainElementTypeID(elementId);
         switch ((DomainElementType)domainElementType)
         { 
-          case DomainElementType.PressureJunction:
+          case DomainElementType.PressureJunctionElementManager:
             m_pressureJunctionList.Add(elementId);
             break;
 
-          case DomainElementType.WetWell:
+          case DomainElementType.WetWellElementManager:
             m_wetwellList.Add(elementId);
             break;
 
-          case DomainElementType.Pump:
+          case DomainElementType.PumpElementManager:
             m_pumpList.Add(elementId);
             break;
 
-          case DomainElementType.VariableSpeedPumpBattery:
+          case DomainElementType.VariableSpeedPumpBatteryElementManager:
             m_pumpBatteryList.Add(elementId);
             break;
 
-          case DomainElementType.Valve:
+          case DomainElementType.AirValveElementManager:
             m_airValveList.Add(elementId);
             break;
 

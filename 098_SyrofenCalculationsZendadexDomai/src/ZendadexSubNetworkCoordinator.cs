@@ -4,7 +4,6 @@ using System.Collections;
 
 using Syrofen.Domain;
 using Syrofen.Network;
-using Syrofen.Support.Stringtable;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;

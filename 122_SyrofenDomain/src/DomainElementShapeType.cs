@@ -307,6 +307,8 @@ namespace Syrofen.Domain
         CircularOrifice = -1535, DivertedLinkReceiving = -1536, GatedSpillway = -1537, HydraulicJump = -1538,
         // Water element kinds whose calculation messages the water results (092) look up, which no data set here has.
         EnergyDissipatingValve = -1601, PumpBasedValve = -1602, PipeBreak = -1603, WaterTreatmentPlant = -1604, LabelCombinationOfIconsElement = -1605, CompositeLabelElement = -1606, DividedComposite = -1607,
+        // The pressure sub-network input of the sewer engine (098) lists its junctions, wet wells and air valves together under this kind, which no data set here has.
+        InternalUpstreamNodeDirectionElement = -1651,
     }
 
 

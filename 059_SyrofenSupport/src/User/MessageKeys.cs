@@ -3470,6 +3470,22 @@ namespace Syrofen.Support.User
         swmVerySlopedChannel = 107357, swmmHGTTC_Ideal = 107358, swmmHGTTC_LowEnd = 107359,
         swmmHGTTC_LowPractical = 107360, swmmHGTTC_PublishedAvg = 107361,
         // The gravity engine's warning (104) for a diversion link that flows into an AASHTO or user-defined headloss node.
-        GVFEngineDiversionLinkFlowsIntoAashtoWarning = 107362
+        GVFEngineDiversionLinkFlowsIntoAashtoWarning = 107362,
+        // The sewer engine's network and pressure pipe invert checks (098).
+        Calculation_ZendadexThereAreNoElementsInTheNetwork = 109801,
+        Calculation_ZendadexConduitIsConnectedToPressureJunction = 109802,
+        Calculation_ZendadexNetworkDoesNotContainAOutfall = 109803,
+        Calculation_ZendadexValidationIsolatedGravityTree = 109804,
+        Calculation_ZendadexPressureSubNetworkWithoutReceivingNodes = 109805,
+        Calculation_ZendadexFlumeDivertToItself = 109806,
+        Calculation_ZendadexFlumeSelfDrain = 109807,
+        Calculation_ZendadexSelfSupplySubNets = 109808,
+        Calculation_ZendadexFlumeDivertFromDownstreamToUpstream = 109809,
+        Calculation_ZendadexValidationFlumsSameTreeClumping = 109810,
+        Calculation_ZendadexNetworkHasLoops = 109811,
+        Calculation_ZendadexSubNetworkHasNoPressureElement = 109812,
+        CSDLinkStartStopNodeShouldBeActive = 109813,
+        StandAlonePipeInvertIsBelowNodeInvert = 109814,
+        StandAlonePipeInvertIsAboveWetWellBase = 109815
     }
 }
