@@ -864,6 +864,40 @@ namespace Syrofen.Calculations.Zendadex.Domain
          return GetSubnetIdOfElement(scenarioID, elementID);
       }
 
+      /// <summary>
+      /// Each pressure node's position (from 0) in the results file of its pressure sub-network,
+      /// over all the scenario's sub-networks; empty while the scenario has no pressure results.
+      /// </summary>
+      public override IHmIDToObjectDictionary CachedNodeIDMap(int scenarioID)
+      {
+         return IDToPositionMap(scenarioID, true);
+      }
+
+      /// <summary>
+      /// Each pressure link's position (from 0) in the results file of its pressure sub-network.
+      /// </summary>
+      public override IHmIDToObjectDictionary CachedLinkIDMap(int scenarioID)
+      {
+         return IDToPositionMap(scenarioID, false);
+      }
+
+      private IHmIDToObjectDictionary IDToPositionMap(int scenarioID, bool nodes)
+      {
+         IHmIDToObjectDictionary map = DictionaryLibrary.NewHmIDToObjectDictionary(1024);
+         if (PressureOutputReaders.Contains(scenarioID))
+         {
+            foreach (PressureResultsReader reader in (PressureResultsReader[])PressureOutputReaders[scenarioID])
+            {
+               string[] ids = nodes ? reader.NodeIDs : reader.LinkIDs;
+               for (int i = 0; i < ids.Length; i++)
+               {
+                  map[int.Parse(ids[i], CultureInfo.InvariantCulture)] = i;
+               }
+            }
+         }
+         return map;
+      }
+
       public HmIDCollection GetElementIDsForPressureSubnetwork(int scenarioID, int pressureSubnetworkID)
       {
          HmIDCollection elementIDCollection = new HmIDCollection();
