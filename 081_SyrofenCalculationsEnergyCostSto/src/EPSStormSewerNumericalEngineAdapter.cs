@@ -160,7 +160,7 @@ namespace Syrofen.Calculations.EnergyCost.StormSewer
 			get
 			{
 				// Rebuilt from the base each time it is read; it is not cached here.
-				return base.InitializeUberTimeSteps();
+				return base.TimeStepsInSeconds;
 			}
 		}
 

@@ -30,7 +30,7 @@ namespace Syrofen.Calculations.EnergyCost.StormSewer
 			{
 				return new EnergyCostStormSewerPumpElementAdapter(manager, elementID, scenarioID, GetNewDataLoader(manager));
 			};
-			return GetElementAdaptersForDomainElementType(DomainElementType.StormPump, adapterCreator);
+			return GetElementAdaptersForDomainElementType(DomainElementType.PumpElementManager, adapterCreator);
 		}
 
 		public override IEnergyCostTankElementAdapter[] CreateEnergyCostTankAdapters()
@@ -49,7 +49,7 @@ namespace Syrofen.Calculations.EnergyCost.StormSewer
 			{
 				return new EnergyCostStormSewerVSBPPumpElementAdapter(manager, elementID, scenarioID, GetNewDataLoader(manager));
 			};
-			return GetElementAdaptersForDomainElementType(DomainElementType.StormVSPBPump, adapterCreator);
+			return GetElementAdaptersForDomainElementType(DomainElementType.VariableSpeedPumpBatteryElementManager, adapterCreator);
 		}
 
 		/// <summary>
@@ -91,7 +91,7 @@ namespace Syrofen.Calculations.EnergyCost.StormSewer
 		{
 			return (double) DomainDataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine").
 				CalculationOptionsField("EpaNetEngine_LiquidSpecificGravity").
-				GetValue(DomainDataSet.ScenarioManager.Element(SelectedScenarioID).CalculationOptionsID("IxsalioProductEngine"));
+				GetValue(((IScenario)DomainDataSet.ScenarioManager.Element(SelectedScenarioID)).CalculationOptionsID("IxsalioProductEngine"));
 		}
 
 

@@ -39,9 +39,9 @@ namespace Syrofen.Calculations.EnergyCost.StormSewer
 		{
 			switch (pumpDefinitionType)
 			{
-				case PumpDefinitionTypeEnum.PumpFlowVolumeMultiPoint:
-				case PumpDefinitionTypeEnum.PumpFlowVsDepthsingleRecord:
-				case PumpDefinitionTypeEnum.PumpFloVsDepthPairs:
+				case PumpDefinitionTypeEnum.VolumeFlow:
+				case PumpDefinitionTypeEnum.DepthFlowVariableSpeed:
+				case PumpDefinitionTypeEnum.DepthFlow:
 					return new SwmmPumpDefinitionCalculator(DataSet, pumpDefinitionType);
 				default:
 					return base.NewPumpDefCalculatorForPumpDefType(pumpDefinitionType);

@@ -29,10 +29,10 @@ namespace Syrofen.Calculations.EnergyCost.StormSewer.PumpDefinitions
 		{
 			switch (_PumpDefType)
 			{
-				case PumpDefinitionTypeEnum.PumpFlowVolumeMultiPoint:
+				case PumpDefinitionTypeEnum.VolumeFlow:
 					return GetMaxValue(id, "PumpFlowVolumeCurve", "PumpFlowVolumeCurve_Flow");
-				case PumpDefinitionTypeEnum.PumpFlowVsDepthsingleRecord:
-				case PumpDefinitionTypeEnum.PumpFloVsDepthPairs:
+				case PumpDefinitionTypeEnum.DepthFlowVariableSpeed:
+				case PumpDefinitionTypeEnum.DepthFlow:
 					return GetMaxValue(id, "PumpFlowDepthCurve", "PumpFlowDepthCurve_Flow");
 			}
 			throw new ArgumentOutOfRangeException("Pump Definition Type", "Unsupported Pump Defintion Type");
@@ -57,7 +57,7 @@ namespace Syrofen.Calculations.EnergyCost.StormSewer.PumpDefinitions
 
 		private Syrofen.Support.Support.IField GetPumpDefField(string fieldName)
 		{
-			return _DataSet.FieldManager.SupportElementField(fieldName, DomainElementType.PumpDefinition);
+			return _DataSet.FieldManager.SupportElementField(fieldName, (int)SupportElementType.IdahoPumpDefinitionElementManager);
 		}
 
 		#region IPumpDefinitionCalculator Members
