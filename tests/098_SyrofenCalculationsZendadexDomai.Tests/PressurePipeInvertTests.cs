@@ -1,11 +1,9 @@
 using System;
 using System.Collections;
-using System.IO;
 using System.Reflection;
 using Syrofen.Calculations.Support;
 using Syrofen.Calculations.Zendadex.Domain;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Xunit;
@@ -19,68 +17,33 @@ namespace Syrofen.Calculations.Zendadex.Domain.Tests
     /// </summary>
     public class PressurePipeInvertTests : IDisposable
     {
-        private readonly string fileName = Path.Combine(Path.GetTempPath(), "model098-" + Guid.NewGuid().ToString("N") + ".sqlite");
-        private readonly GenericDataSource source = new GenericDataSource();
-        private readonly IDomainDataSet dataSet;
+        private readonly SewerModel model = new SewerModel();
         private readonly int manhole, wetWell, pipe;
 
         public PressurePipeInvertTests()
         {
-            source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
-            source.SetConnectionProperty(ConnectionProperty.FileName, fileName);
-            source.Create();
-            source.Open();
-            source.BeginSchemaEdit();
-            IDomainDataSetType type = source.AddDomainDataSetType("Sewer");
-            DomainDataSetTypeSchema.AddTypes(type, GetType().Assembly, "SewerSchema.txt", null);
-            source.EndSchemaEdit();
-            source.ActiveDataSetTypeID = type.Id;
-
-            dataSet = source.DomainDataSetManager.AddDomainDataSet(type.Id, "Model");
-            int scenarioID = dataSet.ScenarioManager.Add();
-            dataSet.ScenarioManager.ActiveScenarioID = scenarioID;
-            IScenario scenario = (IScenario)dataSet.ScenarioManager.Element(scenarioID);
-            foreach (string alternativeType in new[] { "HmiDataSetGeometry", "HMIDataSetTopology", "HMIActiveTopology", "Physical" })
-                scenario.AlternativeID(alternativeType, dataSet.AlternativeManager(alternativeType).Add());
-
-            manhole = AddNode(DomainElementType.ManholeElementManager);
-            Edit(DomainElementType.ManholeElementManager, "Physical_InvertElevation", "Physical").SetValue(manhole, 100.0);
-            wetWell = AddNode(DomainElementType.WetWellElementManager);
-            Edit(DomainElementType.WetWellElementManager, "Physical_TankBaseElevation", "Physical").SetValue(wetWell, 90.0);
+            manhole = model.AddNode(DomainElementType.ManholeElementManager);
+            model.Edit(DomainElementType.ManholeElementManager, "Physical_InvertElevation", "Physical").SetValue(manhole, 100.0);
+            wetWell = model.AddNode(DomainElementType.WetWellElementManager);
+            model.Edit(DomainElementType.WetWellElementManager, "Physical_TankBaseElevation", "Physical").SetValue(wetWell, 90.0);
 
             // The pressure main leaves the wet well a foot below its base and reaches the manhole
             // above its invert.
-            pipe = dataSet.DomainElementManager((int)DomainElementType.PressurePipeElementManager).Add();
-            Edit(DomainElementType.PressurePipeElementManager, "HMIActiveTopologyIsActive", "HMIActiveTopology").SetValue(pipe, true);
-            Edit(DomainElementType.PressurePipeElementManager, "HMITopologyStartNodeID", "HMIDataSetTopology").SetValue(pipe, wetWell);
-            Edit(DomainElementType.PressurePipeElementManager, "HMITopologyStopNodeID", "HMIDataSetTopology").SetValue(pipe, manhole);
-            Edit(DomainElementType.PressurePipeElementManager, "Physical_UpstreamInvert", "Physical").SetValue(pipe, 89.0);
-            Edit(DomainElementType.PressurePipeElementManager, "Physical_DownstreamInvert", "Physical").SetValue(pipe, 101.0);
+            pipe = model.AddLink(DomainElementType.PressurePipeElementManager, wetWell, manhole);
+            model.Edit(DomainElementType.PressurePipeElementManager, "Physical_UpstreamInvert", "Physical").SetValue(pipe, 89.0);
+            model.Edit(DomainElementType.PressurePipeElementManager, "Physical_DownstreamInvert", "Physical").SetValue(pipe, 101.0);
         }
 
         public void Dispose()
         {
-            source.Close();
-            File.Delete(fileName);
-        }
-
-        private int AddNode(DomainElementType type)
-        {
-            int id = dataSet.DomainElementManager((int)type).Add();
-            Edit(type, "HMIActiveTopologyIsActive", "HMIActiveTopology").SetValue(id, true);
-            return id;
-        }
-
-        private IEditField Edit(DomainElementType type, string fieldName, string alternativeTypeName)
-        {
-            return (IEditField)dataSet.DomainElementManager((int)type).DomainElementField(fieldName, alternativeTypeName);
+            model.Dispose();
         }
 
         /// <summary>The engine's validator, which is internal to the engine's assembly.</summary>
         private void Validate(IList notifications, bool isValidating)
         {
             Type validator = typeof(ZendadexNetworkValidator).Assembly.GetType("Syrofen.Calculations.Zendadex.Domain.ZendadexPressurePipeInvertValidator", true);
-            object instance = Activator.CreateInstance(validator, dataSet);
+            object instance = Activator.CreateInstance(validator, model.DataSet);
             try
             {
                 validator.GetMethod("ValidatePressurePipeInverts").Invoke(instance, new object[] { notifications, isValidating });
@@ -108,7 +71,7 @@ namespace Syrofen.Calculations.Zendadex.Domain.Tests
         [Fact]
         public void AnInactiveEndNodeStopsTheRun()
         {
-            Edit(DomainElementType.ManholeElementManager, "HMIActiveTopologyIsActive", "HMIActiveTopology").SetValue(manhole, false);
+            model.Edit(DomainElementType.ManholeElementManager, "HMIActiveTopologyIsActive", "HMIActiveTopology").SetValue(manhole, false);
             ArrayList notifications = new ArrayList();
 
             EngineFatalErrorException fatal = Assert.Throws<EngineFatalErrorException>(() => Validate(notifications, false));
