@@ -104,7 +104,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         else
 						    return outputReader.GetDoubleResult(hydraulicTimeStep, ElementResultType.Boundary, elementID, fieldTypeName);
 					}
-                    else if(domainElementID == (int)DomainElementType.Junction || domainElementID == (int)DomainElementType.Outfall)
+                    else if(domainElementID == (int)DomainElementType.Junction || domainElementID == (int)DomainElementType.OutfallElementManager)
 					{		
 						// Only free outfalls get a depth here. It is the outlet depth of the first
 						// incoming gravity pipe, and any other pipes are ignored.
@@ -203,7 +203,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     else
 					    data = outputReader.GetDoublesOverTime(ElementResultType.Boundary, elementID, fieldTypeName);
 				}
-                else if(domainElementID == (int)DomainElementType.Outfall || domainElementID == (int)DomainElementType.Junction)
+                else if(domainElementID == (int)DomainElementType.OutfallElementManager || domainElementID == (int)DomainElementType.Junction)
 				{		
 					// A free outfall with no incoming gravity pipe, or an outfall or junction
 					// under another boundary condition, falls through to NaN.
@@ -275,7 +275,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 		/// </summary>
 		private bool IsBoundaryElementOutfall(int nodeID, int domainElementType)
 		{
-			bool isBoundaryType = (domainElementType == (int)DomainElementType.Outfall || domainElementType == (int)DomainElementType.Junction);
+			bool isBoundaryType = (domainElementType == (int)DomainElementType.OutfallElementManager || domainElementType == (int)DomainElementType.Junction);
 			if(isBoundaryType)
 			{
 				IField boundaryCondTypeField = ResultDataConnection.DomainDataSet.DomainElementManager(domainElementType).DomainElementField("BoundaryConditionType","BoundaryCondition");

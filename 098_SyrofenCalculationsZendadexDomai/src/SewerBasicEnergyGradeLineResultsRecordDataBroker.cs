@@ -130,7 +130,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 		{
 			int domainElementType = ResultDataConnection.DomainDataSet.DomainElementTypeID(nodeID);
 
-			bool isBoundaryType = (domainElementType == (int)DomainElementType.Outfall || domainElementType == (int)DomainElementType.Junction);
+			bool isBoundaryType = (domainElementType == (int)DomainElementType.OutfallElementManager || domainElementType == (int)DomainElementType.Junction);
 			if(isBoundaryType)
 			{
 				IField boundaryCondTypeField = ResultDataConnection.DomainDataSet.DomainElementManager(domainElementType).DomainElementField("BoundaryConditionType","BoundaryCondition");

@@ -294,7 +294,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         {
           linkID = incomingLinkIDs[i];
           connectedElementType = (DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(linkID);
-          if (linkID != downstreamLinkID && connectedElementType != DomainElementType.Pump)
+          if (linkID != downstreamLinkID && connectedElementType != DomainElementType.PumpElementManager)
           {
             incomingTimeStepsElementIDs.Add(linkID);
             numberOfIncomingLinks++;

@@ -59,12 +59,12 @@ namespace Syrofen.Calculations.Zendadex.Domain
               {
                 // The solver stores surcharge as an integer flag, and only the value 1 counts as
                 // surcharged.
-                return ((SewerGravityEPSOutputReader)sewerGravityEPSOutputReader).DynamicHydraulic.ConduitInt32ResultAt(translatedHydraulicTimeStep, conduitIndex, sewerGravityEPSOutputReader.CalculateResultFieldIndex(ElementResultType.GravityConduit, fieldTypeName)) == 1;
+                return ((SewerGravityEPSOutputReader)sewerGravityEPSOutputReader).DynamicHydraulic.ConduitInt32ResultAt(translatedHydraulicTimeStep, conduitIndex, sewerGravityEPSOutputReader.CalculateResultFieldIndex(ElementResultType.Conduit, fieldTypeName)) == 1;
               }
             }
             else
             {
-              return (sewerGravityEPSOutputReader.GetInt32Result(timeStep, ElementResultType.GravityConduit, elementID, fieldTypeName) == 1);
+              return (sewerGravityEPSOutputReader.GetInt32Result(timeStep, ElementResultType.Conduit, elementID, fieldTypeName) == 1);
             }
           }
           else if (sewerGravityEPSOutputReader.IsGravityNodeValid(elementID))
@@ -101,7 +101,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 // This index is one less than the number of reporting steps, so an empty time line
                 // gives -1.
                 int length = this.ResultDataConnection.TimeStepsInSeconds(scenarioID).Length - 1;
-                return (sewerGravityEPSOutputReader.GetInt32Result(length, ElementResultType.GravityConduit, elementID, fieldTypeName) == 1);
+                return (sewerGravityEPSOutputReader.GetInt32Result(length, ElementResultType.Conduit, elementID, fieldTypeName) == 1);
               }
               else
               {
@@ -110,7 +110,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             }
             else
             {
-              return (sewerGravityEPSOutputReader.GetInt32Result(timeStep, ElementResultType.GravityConduit, elementID, fieldTypeName) == 1);
+              return (sewerGravityEPSOutputReader.GetInt32Result(timeStep, ElementResultType.Conduit, elementID, fieldTypeName) == 1);
             }
           }
           else if (sewerGravityEPSOutputReader.IsGravityNodeValid(elementID))
@@ -183,7 +183,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         else if (sewerGravityEPSOutputReader.IsConduitValid(elementID))
         {
           int conduitIndex = (int)sewerGravityEPSOutputReader.Header.ConduitIdToIndexMap[elementID];
-          surchargedStates = ((SewerGravityEPSOutputReader)sewerGravityEPSOutputReader).DynamicHydraulic.ConduitInt32Results(conduitIndex, sewerGravityEPSOutputReader.CalculateResultFieldIndex(ElementResultType.GravityConduit, fieldTypeName));
+          surchargedStates = ((SewerGravityEPSOutputReader)sewerGravityEPSOutputReader).DynamicHydraulic.ConduitInt32Results(conduitIndex, sewerGravityEPSOutputReader.CalculateResultFieldIndex(ElementResultType.Conduit, fieldTypeName));
         }
 
         if (surchargedStates == null)

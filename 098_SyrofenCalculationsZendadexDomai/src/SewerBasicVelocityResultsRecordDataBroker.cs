@@ -64,7 +64,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             {
               return Double.NaN;
             }
-            return sewerGravityEPSOutputReader.GetDoubleResult(translatedTimeStep, ElementResultType.GravityConduit, elementID, fieldTypeName);
+            return sewerGravityEPSOutputReader.GetDoubleResult(translatedTimeStep, ElementResultType.Conduit, elementID, fieldTypeName);
           }
           else
           {
@@ -143,7 +143,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             }
             else if (sewerGravityEPSOutputReader.IsConduitValid(elementID))
             {
-              velocities = sewerGravityEPSOutputReader.GetDoublesOverTime(ElementResultType.GravityConduit, elementID, fieldTypeName);
+              velocities = sewerGravityEPSOutputReader.GetDoublesOverTime(ElementResultType.Conduit, elementID, fieldTypeName);
             }
 
             if (velocities == null)

@@ -59,7 +59,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             return ogr.GetDoubleResult(timeStep, ElementResultType.pipe, elementID, fieldTypeName);
           }
           else if(ogr.IsConduitValid(elementID))
-            return ogr.GetDoubleResult(timeStep, ElementResultType.conduit, elementID, fieldTypeName);
+            return ogr.GetDoubleResult(timeStep, ElementResultType.Conduit, elementID, fieldTypeName);
           else if(ogr.IsBoundaryValid(elementID) && StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementTypeEnum.PressureSource)
           {
             // Pressure sources keep no bounding depths of their own. Their single basic depth is
@@ -126,7 +126,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             depths = ogr.GetDoublesOverTime(ElementResultType.pipe, elementID, fieldTypeName);
           }
           else if(ogr.IsConduitValid(elementID))
-            depths = ogr.GetDoublesOverTime(ElementResultType.conduit, elementID, fieldTypeName);
+            depths = ogr.GetDoublesOverTime(ElementResultType.Conduit, elementID, fieldTypeName);
           else if(ogr.IsBoundaryValid(elementID) && StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementTypeEnum.PressureSource)
           {
             IResultRecordDataBroker rrDataBroker = ResultDataConnection.ResultRecordDataBroker("BasicDepthResults");

@@ -113,10 +113,10 @@ namespace Syrofen.Calculations.Zendadex.Domain
                             if (anOutputReader.IsGravityNodeValid(elementID) && useAbridgedEGL)
                             {
                                 //Get the result values for the hydraulic grade and velocity
-                                double hgLine = anOutputReader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, BoundingHydraulicGradeResultsField.FieldTypeNames.HydraulicGradeLineIn);
+                                double hgLine = anOutputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, BoundingHydraulicGradeResultsField.FieldTypeNames.HydraulicGradeLineIn);
                                 // In abridged mode, EGL in is the node's incoming RENDATIA plus the
                                 // velocity head of its incoming velocity.
-                                double velocity = anOutputReader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, BoundingVelocityResultsField.FieldTypeNames.VelocityIn);
+                                double velocity = anOutputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, BoundingVelocityResultsField.FieldTypeNames.VelocityIn);
                                 double energyGradeLine = hgLine + velocity * velocity / (2 * GRAVITY_ACCELERATION_US);
                                 return energyGradeLine;
                             }
@@ -128,20 +128,20 @@ namespace Syrofen.Calculations.Zendadex.Domain
                             if (useAbridgedEGL)
                             {
                                 //Get the result values for the hydraulic grade and velocity
-                                double hgLine = anOutputReader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, BoundingHydraulicGradeResultsField.FieldTypeNames.HydraulicGradeLineOut);
+                                double hgLine = anOutputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, BoundingHydraulicGradeResultsField.FieldTypeNames.HydraulicGradeLineOut);
                                 // In abridged mode, EGL out is the outgoing RENDATIA plus the outgoing
                                 // velocity head.
-                                double velocity = anOutputReader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, BoundingVelocityResultsField.FieldTypeNames.VelocityOut);
+                                double velocity = anOutputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, BoundingVelocityResultsField.FieldTypeNames.VelocityOut);
                                 double energyGradeLine = hgLine + velocity * velocity / (2 * GRAVITY_ACCELERATION_US);
                                 return energyGradeLine;
                             }
                             // When not abridged, EGL out uses outgoing values, and at or below
                             // 0.001 depth it falls back to RENDATIA. This node threshold is ten times
                             // the pipe threshold above.
-                            double outHgLine = anOutputReader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, BoundingHydraulicGradeResultsField.FieldTypeNames.HydraulicGradeLineOut);
-                            double outVelocity = anOutputReader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, BoundingVelocityResultsField.FieldTypeNames.VelocityOut);
+                            double outHgLine = anOutputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, BoundingHydraulicGradeResultsField.FieldTypeNames.HydraulicGradeLineOut);
+                            double outVelocity = anOutputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, BoundingVelocityResultsField.FieldTypeNames.VelocityOut);
                             double outEnergyGradeLine = outHgLine + outVelocity * outVelocity / (2 * GRAVITY_ACCELERATION_US);
-                            double outDepth = anOutputReader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, BoundingDepthResultsField.FieldTypeNames.DepthOut);
+                            double outDepth = anOutputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, BoundingDepthResultsField.FieldTypeNames.DepthOut);
                             if (outDepth <= .001)
                             {
                                 outEnergyGradeLine = outHgLine;
@@ -153,12 +153,12 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
                     // Only reached for EGL in when not abridged. EGL in is derived from the
                     // outgoing EGL, adjusted by the structure's headloss.
-                    double hgLineOut = anOutputReader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, BoundingHydraulicGradeResultsField.FieldTypeNames.HydraulicGradeLineOut);
-                    double vOut = anOutputReader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, BoundingVelocityResultsField.FieldTypeNames.VelocityOut);
+                    double hgLineOut = anOutputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, BoundingHydraulicGradeResultsField.FieldTypeNames.HydraulicGradeLineOut);
+                    double vOut = anOutputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, BoundingVelocityResultsField.FieldTypeNames.VelocityOut);
                     double egl = hgLineOut + vOut * vOut / (2 * GRAVITY_ACCELERATION_US);
                     // The dry check uses the incoming depth even though the other inputs are
                     // outgoing values.
-                    double nodeDepthOut = anOutputReader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, BoundingDepthResultsField.FieldTypeNames.DepthIn);
+                    double nodeDepthOut = anOutputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, BoundingDepthResultsField.FieldTypeNames.DepthIn);
                     if (nodeDepthOut <= .001)
                     {
                         egl = hgLineOut;
@@ -179,14 +179,14 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     HeadlossMethodType headlossMethod = (HeadlossMethodType)headlossMethodField.GetValue(elementID);
                     if (headlossMethod == HeadlossMethodType.ExitLossOnly)
                     {
-                        double hgLineIn = anOutputReader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, BoundingHydraulicGradeResultsField.FieldTypeNames.HydraulicGradeLineIn);
+                        double hgLineIn = anOutputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, BoundingHydraulicGradeResultsField.FieldTypeNames.HydraulicGradeLineIn);
                         // With exit loss only, EGL in is the incoming RENDATIA plus the outgoing
                         // velocity head, and no dry fallback is applied.
                         return hgLineIn + vOut * vOut / (2 * GRAVITY_ACCELERATION_US);
                     }
                     else
                     {
-                        double totalHeadloss = anOutputReader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, "BasicHeadlossResults_Headloss");
+                        double totalHeadloss = anOutputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, "BasicHeadlossResults_Headloss");
                         // Otherwise EGL in is the outgoing EGL raised by the node's total reported
                         // headloss, e.g. 100.25 + 0.40 = 100.65.
                         return egl + totalHeadloss;
@@ -334,18 +334,18 @@ namespace Syrofen.Calculations.Zendadex.Domain
                                             // Exit loss only adds the structure's additional
                                             // energy losses to the outgoing EGL. The single-step
                                             // path instead uses the incoming RENDATIA here.
-                                            double exitLosses = anOutputReader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, Hec22ThirdEditionNodeResultsAvailableFields.TotalAdditionalStructureEnergyLosses);
+                                            double exitLosses = anOutputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, Hec22ThirdEditionNodeResultsAvailableFields.TotalAdditionalStructureEnergyLosses);
                                             energyGradeLines[uberTimeStepIndex] = eglOut + exitLosses;
                                         }
                                         else
                                         {
-                                            double totalHeadloss = anOutputReader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, "BasicHeadlossResults_Headloss");
+                                            double totalHeadloss = anOutputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, "BasicHeadlossResults_Headloss");
                                             energyGradeLines[uberTimeStepIndex] = eglOut + totalHeadloss;
                                         }
                                     }
                                     else
                                     {
-                                        double totalHeadloss = anOutputReader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, "BasicHeadlossResults_Headloss");
+                                        double totalHeadloss = anOutputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, "BasicHeadlossResults_Headloss");
                                         double eglOut = (double)GetValue(elementID, scenarioID, BoundingEnergyGradeLineResultsField.FieldTypeNames.EnergyGradeLineOut, uberTimeStepIndex);
                                         energyGradeLines[uberTimeStepIndex] = eglOut + totalHeadloss;
                                     }

@@ -66,7 +66,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                                 // return NaN.
                                 if (((GravityResultDataConnectionBase)ResultDataConnection).HasGravityPipeConnection(elementID))
                                 {
-                                    return anOutputReader.GetDoubleResult(theRequestedHydraulicTimeStepIndex, ElementResultType.Node, elementID, fieldTypeName);
+                                    return anOutputReader.GetDoubleResult(theRequestedHydraulicTimeStepIndex, ElementResultType.GravityNode, elementID, fieldTypeName);
                                 }
                                 return double.NaN;
                             }
@@ -116,7 +116,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                                 }
                                 if (((GravityResultDataConnectionBase)ResultDataConnection).HasGravityPipeConnection(elementID))
                                 {
-                                    return anOutputReader.GetDoubleResult(theRequestedHydraulicTimeStepIndex, ElementResultType.Node, elementID, fieldTypeName);
+                                    return anOutputReader.GetDoubleResult(theRequestedHydraulicTimeStepIndex, ElementResultType.GravityNode, elementID, fieldTypeName);
                                 }
                                 return double.NaN;
                             }
@@ -190,7 +190,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         {
                             if (((GravityResultDataConnectionBase)ResultDataConnection).HasGravityPipeConnection(elementID))
                             {
-                                theHydraulicGrade = anOutputReader.GetDoublesOverTime(ElementResultType.Node, elementID, fieldTypeName);
+                                theHydraulicGrade = anOutputReader.GetDoublesOverTime(ElementResultType.GravityNode, elementID, fieldTypeName);
                             }
                             else
                             {

@@ -49,7 +49,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 						{
 							return Double.NaN;
 						}
-						double result = outputReader.GetDoubleResult(timeStep, ElementResultType.NODE, elementID, fieldTypeName);
+						double result = outputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, fieldTypeName);
 						
 						// A node can lack a bounding velocity in the file; the basic velocity for
 						// the same step is used then.
@@ -65,7 +65,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 					}
 					else if ( outputReader.IsConduitValid(elementID) )
 					{
-						return outputReader.GetDoubleResult(timeStep, ElementResultType.CONDUIT, elementID, fieldTypeName);
+						return outputReader.GetDoubleResult(timeStep, ElementResultType.Conduit, elementID, fieldTypeName);
 					}
 				}
 			}
@@ -105,11 +105,11 @@ namespace Syrofen.Calculations.Zendadex.Domain
 						{
 							return NaNDoubleArray(scenarioID);
 						}
-						values = outputReader.GetDoublesOverTime(ElementResultType.NODE, elementID, fieldTypeName);
+						values = outputReader.GetDoublesOverTime(ElementResultType.GravityNode, elementID, fieldTypeName);
 					}
 					else if ( outputReader.IsConduitValid(elementID) )
 					{
-						values = outputReader.GetDoublesOverTime(ElementResultType.CONDUIT, elementID, fieldTypeName);
+						values = outputReader.GetDoublesOverTime(ElementResultType.Conduit, elementID, fieldTypeName);
 					}
 
 					if ( null == values )

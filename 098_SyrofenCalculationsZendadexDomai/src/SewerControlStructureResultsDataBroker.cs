@@ -46,7 +46,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 				switch(fieldTypeName)
 				{
 					case "ControlStructureResults_IsControlSubmerged":
-						int isSubmerged = outputReader.GetInt32Result(timeStep, ElementResultType.CONDUIT, elementID, fieldTypeName);
+						int isSubmerged = outputReader.GetInt32Result(timeStep, ElementResultType.Conduit, elementID, fieldTypeName);
 						// The file stores submergence as an int, and only 1 counts as submerged.
 						return (isSubmerged == 1);
 					case "ControlStructureResults_IsControlEverSubmerged":
@@ -54,12 +54,12 @@ namespace Syrofen.Calculations.Zendadex.Domain
 						// other readers fall back to submergence at this step.
 						if ( outputReader is SewerGravityEPSOutputReader )
 						{
-							isSubmerged = ((GravityOutputStatisticsReaderBase)outputReader.Statistics).StatisticsIntResultFor(ElementResultType.CONDUIT, elementID, fieldTypeName);
+							isSubmerged = ((GravityOutputStatisticsReaderBase)outputReader.Statistics).StatisticsIntResultFor(ElementResultType.Conduit, elementID, fieldTypeName);
 							return (isSubmerged == 1);
 						}
 						break;
 					default:
-						return outputReader.GetDoubleResult(timeStep, ElementResultType.CONDUIT, elementID, fieldTypeName);						
+						return outputReader.GetDoubleResult(timeStep, ElementResultType.Conduit, elementID, fieldTypeName);						
 				}
 				// timeStep is already translated here and is translated a second time in the
 				// recursive call.

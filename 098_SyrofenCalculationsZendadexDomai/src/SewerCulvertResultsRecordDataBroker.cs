@@ -38,7 +38,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 				{
 					// A stored -1 means there is no control type for this step, so it is reported
 					// as NaN and not as a type number.
-					int culvertControlType = outputReader.GetInt32Result(ts, ElementResultType.CONDUIT, elementID, fieldTypeName);
+					int culvertControlType = outputReader.GetInt32Result(ts, ElementResultType.Conduit, elementID, fieldTypeName);
 					if (culvertControlType == -1)
 					{
 						return Double.NaN;
@@ -75,7 +75,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 					int[] values = null;
 					if( fieldTypeName == "CulvertControlType" )
 					{
-						values = outputReader.GetInt32sOverTime(ElementResultType.CONDUIT, elementID, fieldTypeName);
+						values = outputReader.GetInt32sOverTime(ElementResultType.Conduit, elementID, fieldTypeName);
 					}
 					else
 					{

@@ -59,12 +59,12 @@ namespace Syrofen.Calculations.Zendadex.Domain
 							return Double.NaN;
 						}
 
-						return ((SewerGravityEPSOutputReader)outputReader).DynamicHydrologic.GravityNodeDoubleResultAt(hydrologicTimeStep, nodeIndex, outputReader.CalculateResultFieldIndex(ElementResultType.NODE, "GVFGravityNodeResults_TotalFlowIn"), false);
+						return ((SewerGravityEPSOutputReader)outputReader).DynamicHydrologic.GravityNodeDoubleResultAt(hydrologicTimeStep, nodeIndex, outputReader.CalculateResultFieldIndex(ElementResultType.GravityNode, "GVFGravityNodeResults_TotalFlowIn"), false);
 						
 					}
 					// A steady-state reader holds a single result, so step 0 is read whatever
 					// timeStep is.
-					return ((Syrofen.Calculations.Zendadex.OutputReader.SewerGravityOutputReader)outputReader).GetDoubleResult(0, ElementResultType.NODE, elementID, fieldTypeName);
+					return ((Syrofen.Calculations.Zendadex.OutputReader.SewerGravityOutputReader)outputReader).GetDoubleResult(0, ElementResultType.GravityNode, elementID, fieldTypeName);
 				}
 				return Double.NaN;
 			}
@@ -173,7 +173,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 				else if ( outputReader.IsGravityNodeValid(elementID) )
 				{
 					int nodeIndex = (int)outputReader.Header.GravityNodeIdToIndexMap[elementID];
-					values = ((SewerGravityEPSOutputReader)outputReader).DynamicHydrologic.GravityNodeDoubleResults(nodeIndex, outputReader.CalculateResultFieldIndex(ElementResultType.NODE, "GVFGravityNodeResults_TotalFlowIn"), false);
+					values = ((SewerGravityEPSOutputReader)outputReader).DynamicHydrologic.GravityNodeDoubleResults(nodeIndex, outputReader.CalculateResultFieldIndex(ElementResultType.GravityNode, "GVFGravityNodeResults_TotalFlowIn"), false);
 				}
 
 				if ( null == values )

@@ -172,13 +172,13 @@ namespace Syrofen.Calculations.Zendadex.Domain
                   return ((SewerGravityEPSOutputReader)reader).DynamicHydrologic.BoundaryNodeDoubleResultAt(
                      translatedHydTimeStep,
                      boundaryIndex,
-                     reader.CalculateResultFieldIndex(ElementResultType.BoundaryNode, fieldTypeName),
+                     reader.CalculateResultFieldIndex(ElementResultType.Boundary, fieldTypeName),
                      false);
                }
             }
             else
             {
-               return reader.GetDoubleResult(0, ElementResultType.BoundaryNode, elementID, fieldTypeName);
+               return reader.GetDoubleResult(0, ElementResultType.Boundary, elementID, fieldTypeName);
             }
          }
          else if ((DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == DomainElementType.SCEMCatchment)
@@ -342,7 +342,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                // earlier.
                hydFlows = ((SewerGravityEPSOutputReader)reader).DynamicHydrologic.BoundaryNodeDoubleResults(
                   boundaryIndex,
-                  reader.CalculateResultFieldIndex(ElementResultType.BoundaryNode, fieldTypeName),
+                  reader.CalculateResultFieldIndex(ElementResultType.Boundary, fieldTypeName),
                   false);
             }
 
@@ -403,7 +403,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
       {
          double sum = 0;
          IDomainDataSetSearch domainSetSearch = (IDomainDataSetSearch)ResultDataConnection.DomainDataSet;
-         IDomainElementManager pressureMgr = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.PressurePipe);
+         IDomainElementManager pressureMgr = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.PressurePipeElementManager);
 
 
          IResultTimeVariantField resVelo =
@@ -414,7 +414,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          for (int i = 0; i < connectedDownstreamPipeIDs.Count; i++)
          {
             int connectedPipeID = connectedDownstreamPipeIDs[i];
-            if ((int)DomainElementType.PressurePipe == ResultDataConnection.DomainDataSet.DomainElementTypeID(connectedPipeID))
+            if ((int)DomainElementType.PressurePipeElementManager == ResultDataConnection.DomainDataSet.DomainElementTypeID(connectedPipeID))
             {
                double value = (double)resVelo.GetValue(connectedPipeID, scenarioID, activeTimeStep);
                if (!Double.IsNaN(value) && (!(value <= 0)))
@@ -436,7 +436,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
       {
          double[] sum = new double[uberTimeStepCount];
          IDomainDataSetSearch domainSetSearch = (IDomainDataSetSearch)ResultDataConnection.DomainDataSet;
-         IDomainElementManager pressureMgr = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.PressurePipe);
+         IDomainElementManager pressureMgr = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.PressurePipeElementManager);
 
 
          IResultTimeVariantField resFlow = (IResultTimeVariantField)pressureMgr.ResultField("BasicFlowResults_Flow", "BasicFlowResults");
@@ -459,7 +459,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             for (int i = 0; i < connectedUpstreamPipeIDs.Count; i++)
             {
                int connectedPipeID = connectedUpstreamPipeIDs[i];
-               if ((int)DomainElementType.PressurePipe == ResultDataConnection.DomainDataSet.DomainElementTypeID(connectedPipeID))
+               if ((int)DomainElementType.PressurePipeElementManager == ResultDataConnection.DomainDataSet.DomainElementTypeID(connectedPipeID))
                {
                   // The returned series is assumed to hold at least uberTimeStepCount entries.
                   double[] value = (double[])resFlow.GetValuesOverTime(connectedPipeID, scenarioID);
@@ -491,7 +491,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
       {
          double[] sum = new double[uberTimeStepCount];
          IDomainDataSetSearch domainSetSearch = (IDomainDataSetSearch)ResultDataConnection.DomainDataSet;
-         IDomainElementManager pressureMgr = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.PressurePipe);
+         IDomainElementManager pressureMgr = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.PressurePipeElementManager);
 
 
          IResultTimeVariantField resFlow = (IResultTimeVariantField)pressureMgr.ResultField("BasicFlowResults_Flow", "BasicFlowResults");
@@ -505,7 +505,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          for (int i = 0; i < connectsOutfalll.Count; i++)
          {
             int connectedPipeID = connectsOutfalll[i];
-            if ((int)DomainElementType.PressurePipe == ResultDataConnection.DomainDataSet.DomainElementTypeID(connectedPipeID))
+            if ((int)DomainElementType.PressurePipeElementManager == ResultDataConnection.DomainDataSet.DomainElementTypeID(connectedPipeID))
             {
                // Inactive outgoing pipes are left out; the field value must be a bool, or the cast
                // throws.
@@ -532,7 +532,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          for (int i = 0; i < connectsInfalll.Count; i++)
          {
             int connectedPipeID = connectsInfalll[i];
-            if ((int)DomainElementType.PressurePipe == ResultDataConnection.DomainDataSet.DomainElementTypeID(connectedPipeID))
+            if ((int)DomainElementType.PressurePipeElementManager == ResultDataConnection.DomainDataSet.DomainElementTypeID(connectedPipeID))
             {
                double[] value = (double[])resFlow.GetValuesOverTime(connectedPipeID, scenarioID);
                for (int timeIndex = 0; timeIndex < uberTimeStepCount; timeIndex++)
@@ -561,7 +561,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
       {
          double sum = 0;
          IDomainDataSetSearch domainSetSearch = (IDomainDataSetSearch)ResultDataConnection.DomainDataSet;
-         IDomainElementManager pressureMgr = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.PressurePipe);
+         IDomainElementManager pressureMgr = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.PressurePipeElementManager);
 
 
          IResultTimeVariantField resVelo =
@@ -574,7 +574,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          for (int i = 0; i < connectedDownstreamPipeIDs.Count; i++)
          {
             int connectedPipeID = connectedDownstreamPipeIDs[i];
-            if ((int)DomainElementType.PressurePipe == ResultDataConnection.DomainDataSet.DomainElementTypeID(connectedPipeID))
+            if ((int)DomainElementType.PressurePipeElementManager == ResultDataConnection.DomainDataSet.DomainElementTypeID(connectedPipeID))
             {
                double value = (double)resVelo.GetValue(connectedPipeID, scenarioID, activeTimeStep);
                if (!Double.IsNaN(value) && (!(value <= 0)))
@@ -590,7 +590,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          for (int i = 0; i < incomingPipes.Count; i++)
          {
             int connectedPipeID = incomingPipes[i];
-            if ((int)DomainElementType.PressurePipe == ResultDataConnection.DomainDataSet.DomainElementTypeID(connectedPipeID))
+            if ((int)DomainElementType.PressurePipeElementManager == ResultDataConnection.DomainDataSet.DomainElementTypeID(connectedPipeID))
             {
                double value = (double)resVelo.GetValue(connectedPipeID, scenarioID, activeTimeStep);
                if (!Double.IsNaN(value) && (!(value >= 0)))
@@ -646,7 +646,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          int nodeType = ResultDataConnection.DomainDataSet.DomainElementTypeID(nodeID);
          // Only outfall node types whose boundary condition type is Outfall count; other boundary
          // conditions on those nodes go through the generic boundary path.
-         if (nodeType == (int)DomainElementType.Outfall || nodeType == (int)DomainElementType.OutfallHMWall)
+         if (nodeType == (int)DomainElementType.OutfallElementManager || nodeType == (int)DomainElementType.OutfallHMWall)
          {
             IField bcTypeField = ResultDataConnection.DomainDataSet.DomainElementManager(nodeType).DomainElementField("BoundaryConditionType", "BoundaryCondition");
             if ((int)bcTypeField.GetValue(nodeID) == (int)BoundaryConditionType.Outfall)

@@ -34,7 +34,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     {
                         return double.NaN;
                     }
-                    return base3.GetDoubleResult(num, ElementResultType.Node, elementID, fieldTypeName);
+                    return base3.GetDoubleResult(num, ElementResultType.GravityNode, elementID, fieldTypeName);
                 }
                 if (base3.IsPressureNodeValid(elementID) || base3.IsBoundaryValid(elementID))
                 {

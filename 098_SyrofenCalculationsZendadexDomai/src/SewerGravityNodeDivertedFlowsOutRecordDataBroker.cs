@@ -38,12 +38,12 @@ namespace Syrofen.Calculations.Zendadex.Domain
                             {
                                 return double.NaN;
                             }
-                            return base2.GetDoubleResult(0, ElementResultType.Node, elementID, fieldTypeName);
+                            return base2.GetDoubleResult(0, ElementResultType.GravityNode, elementID, fieldTypeName);
 
                         default:
                             if (!(base2 is SewerGravityEPSOutputReader))
                             {
-                                return base2.GetDoubleResult(timeStep, ElementResultType.Node, elementID, fieldTypeName);
+                                return base2.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, fieldTypeName);
                             }
                             // EPS results are indexed by hydrologic step; -1 means the requested
                             // step has no hydrologic counterpart.
@@ -53,7 +53,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                             {
                                 return double.NaN;
                             }
-                            return ((SewerGravityEPSOutputReader) base2).DynamicHydrologic.GravityNodeDoubleResultAt(num2, index, base2.CalculateResultFieldIndex(ElementResultType.Node, fieldTypeName), false);
+                            return ((SewerGravityEPSOutputReader) base2).DynamicHydrologic.GravityNodeDoubleResultAt(num2, index, base2.CalculateResultFieldIndex(ElementResultType.GravityNode, fieldTypeName), false);
                     }
                 }
                 if (base2.IsBoundaryValid(elementID))
@@ -118,7 +118,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     if (base2.IsGravityNodeValid(elementID))
                     {
                         int index = (int) base2.Header.GravityNodeIdToIndexMap[elementID];
-                        numArray3 = ((SewerGravityEPSOutputReader) base2).DynamicHydrologic.GravityNodeDoubleResults(index, base2.CalculateResultFieldIndex(ElementResultType.Node, fieldTypeName), false);
+                        numArray3 = ((SewerGravityEPSOutputReader) base2).DynamicHydrologic.GravityNodeDoubleResults(index, base2.CalculateResultFieldIndex(ElementResultType.GravityNode, fieldTypeName), false);
                     }
                     // If an ID is both a gravity node and a boundary, the boundary series replaces
                     // the node series.

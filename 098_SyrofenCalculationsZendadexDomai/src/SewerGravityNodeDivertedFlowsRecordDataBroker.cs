@@ -37,12 +37,12 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         // Global diverted inflow is derived rather than stored, as total minus
                         // local; for example, total 5.0 and local 2.0 give 3.0.
                         case "GVFDivertedFlowResults_GlobalDivertedFlowIn":
-                            double num3 = base2.GetDoubleResult(num, ElementResultType.Node, elementID, "GVFDivertedFlowResults_TotalDivertedFlowIn");
-                            double num4 = base2.GetDoubleResult(num, ElementResultType.Node, elementID, "GVFDivertedFlowResults_LocalDivertedFlowIn");
+                            double num3 = base2.GetDoubleResult(num, ElementResultType.GravityNode, elementID, "GVFDivertedFlowResults_TotalDivertedFlowIn");
+                            double num4 = base2.GetDoubleResult(num, ElementResultType.GravityNode, elementID, "GVFDivertedFlowResults_LocalDivertedFlowIn");
                             return (num3 - num4);
 
                         default:
-                            return base2.GetDoubleResult(num, ElementResultType.Node, elementID, fieldTypeName);
+                            return base2.GetDoubleResult(num, ElementResultType.GravityNode, elementID, fieldTypeName);
                     }
                 }
                 if (base2.IsBoundaryValid(elementID))

@@ -72,7 +72,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         else if (outputReader.IsGravityNodeValid(elementID))
                         {
                             int nodeIndex = (int)outputReader.Header.GravityNodeIdToIndexMap[elementID];
-                            outFlow = ((SewerGravityEPSOutputReader)outputReader).DynamicHydrologic.GravityNodeDoubleResults(nodeIndex, outputReader.CalculateResultFieldIndex(ElementResultType.Node, fieldTypeName), false);
+                            outFlow = ((SewerGravityEPSOutputReader)outputReader).DynamicHydrologic.GravityNodeDoubleResults(nodeIndex, outputReader.CalculateResultFieldIndex(ElementResultType.GravityNode, fieldTypeName), false);
                         }
                         else if (outputReader.IsBoundaryValid(elementID))
                         {
@@ -149,7 +149,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                                 GravityNodeDoubleResultAt(hydrologicTimeStepIndex,
                                                           nodeIndex,
                                                           outputReader.CalculateResultFieldIndex(
-                                                              ElementResultType.Node, fieldTypeName),
+                                                              ElementResultType.GravityNode, fieldTypeName),
                                                           false);
                         }
                     }
@@ -161,16 +161,16 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         {
                             return double.NaN;
                         }
-                        return outputReader.GetDoubleResult(0, ElementResultType.Node, elementID, fieldTypeName);
+                        return outputReader.GetDoubleResult(0, ElementResultType.GravityNode, elementID, fieldTypeName);
                     }
                     else
                     {
                         // Any other field on a node returns wet-weather flow plus infiltration,
                         // whatever name was passed. For example, 2.0 and 0.5 give 2.5.
-                        var wwFlow = outputReader.GetDoubleResult(hydrologicTimeStepIndex, ElementResultType.Node, elementID,
+                        var wwFlow = outputReader.GetDoubleResult(hydrologicTimeStepIndex, ElementResultType.GravityNode, elementID,
                                  "FlowSummaryResults_TotalWetWeatherFlow");
 
-                        var infiltration = outputReader.GetDoubleResult(hydrologicTimeStepIndex, ElementResultType.Node, elementID,
+                        var infiltration = outputReader.GetDoubleResult(hydrologicTimeStepIndex, ElementResultType.GravityNode, elementID,
                                                    "SystemFlowResults_SystemTotalInfiltration");
 
                         return wwFlow + infiltration;

@@ -51,7 +51,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     {
                         if (outputReader.IsGravityNodeValid(elementID))
                         {
-                            return outputReader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, fieldTypeName);
+                            return outputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, fieldTypeName);
                         }
                         else if (outputReader.IsBoundaryValid(elementID))
                         {

@@ -239,7 +239,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     linkElementType = (DomainElementType)(ResultDataConnection.DomainDataSet.DomainElementTypeID(linkID));
                     // Both tests must pass, so a link is left out if it is the downstream conduit
                     // or of Conduit type. With no qualifying links the total is 0, not NaN.
-                    if ((linkID != downstreamConduitId) && (DomainElementType.Conduit != linkElementType))
+                    if ((linkID != downstreamConduitId) && (DomainElementType.ConduitElementManager != linkElementType))
                     {
                         // Add an upstream element for results
                         upstreamElements.Add(linkID);
@@ -284,7 +284,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 {
                     linkID = incomingLinks[i];
                     linkElementType = (DomainElementType)(ResultDataConnection.DomainDataSet.DomainElementTypeID(linkID));
-                    if ((linkID != downstreamConduitId) && (DomainElementType.Conduit != linkElementType))
+                    if ((linkID != downstreamConduitId) && (DomainElementType.ConduitElementManager != linkElementType))
                     {
                         // Add an upstream element for results
                         upstreamElements.Add(linkID);

@@ -186,7 +186,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 {
                     linkID = incomingLinks[i];
                     linkElementType = (DomainElementType)(this.ResultDataConnection.DomainDataSet.DomainElementTypeID(linkID));
-                    if ((linkID != downstreamConduitId) && (DomainElementType.Conduit != linkElementType))
+                    if ((linkID != downstreamConduitId) && (DomainElementType.ConduitElementManager != linkElementType))
                     {
                         // Add an upstream element for results
                         upstreamElements.Add(linkID);

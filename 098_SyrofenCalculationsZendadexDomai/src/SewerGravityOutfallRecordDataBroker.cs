@@ -41,7 +41,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 {
                     // The cast assumes an EPS reader; a steady-state reader asking for outfall
                     // flow here would fail the cast instead of falling back.
-                    return ((SewerGravityEPSOutputReader)outputReader).DynamicHydrologic.BoundaryNodeDoubleResults(boundaryNodeIndex, outputReader.CalculateResultFieldIndex(ElementResultType.BoundaryNode, "GVFOutfallResults_Flow"), false);
+                    return ((SewerGravityEPSOutputReader)outputReader).DynamicHydrologic.BoundaryNodeDoubleResults(boundaryNodeIndex, outputReader.CalculateResultFieldIndex(ElementResultType.Boundary, "GVFOutfallResults_Flow"), false);
                 }
             }
             return base.GetValuesOverHydrologicTime(elementID, scenarioID, fieldTypeName);
@@ -82,7 +82,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 if (fieldTypeName == "GVFOutfallResults_Flow")
                 {
                     boundaryNodeIndex = (int)outputReader.Header.BoundaryNodeIdToIndexMap[elementID];
-                    hydrologicValues = ((SewerGravityEPSOutputReader)outputReader).DynamicHydrologic.BoundaryNodeDoubleResults(boundaryNodeIndex, outputReader.CalculateResultFieldIndex(ElementResultType.BoundaryNode, "GVFOutfallResults_Flow"), false);        
+                    hydrologicValues = ((SewerGravityEPSOutputReader)outputReader).DynamicHydrologic.BoundaryNodeDoubleResults(boundaryNodeIndex, outputReader.CalculateResultFieldIndex(ElementResultType.Boundary, "GVFOutfallResults_Flow"), false);        
                 }
 
                 // Fields other than outfall flow leave the series null and come back as a NaN
@@ -146,13 +146,13 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 {
                     if (outputReader is SewerGravityEPSOutputReader)
                     {
-                        return ((SewerGravityEPSOutputReader)outputReader).DynamicHydrologic.BoundaryNodeDoubleResultAt(hydrologicTimeStepIndex, boundaryNodeIndex, outputReader.CalculateResultFieldIndex(ElementResultType.BoundaryNode, fieldTypeName), false);
+                        return ((SewerGravityEPSOutputReader)outputReader).DynamicHydrologic.BoundaryNodeDoubleResultAt(hydrologicTimeStepIndex, boundaryNodeIndex, outputReader.CalculateResultFieldIndex(ElementResultType.Boundary, fieldTypeName), false);
                     }
                     else
                     {
                         // Steady-state output holds a single step, so index 0 is read whatever
                         // time step was asked for.
-                        return ((SewerGravityOutputReader)outputReader).Dynamic.BoundaryNodeDoubleResultAt(0, boundaryNodeIndex, outputReader.CalculateResultFieldIndex(ElementResultType.BoundaryNode, fieldTypeName), false);
+                        return ((SewerGravityOutputReader)outputReader).Dynamic.BoundaryNodeDoubleResultAt(0, boundaryNodeIndex, outputReader.CalculateResultFieldIndex(ElementResultType.Boundary, fieldTypeName), false);
                     }
                 }
             }

@@ -141,7 +141,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
                 if (outputReader.IsBoundaryValid(elementID) )
                 {
-                    hydraulicValues = outputReader.GetDoublesOverTime(ElementResultType.BoundaryNode, elementID, fieldTypeName);
+                    hydraulicValues = outputReader.GetDoublesOverTime(ElementResultType.Boundary, elementID, fieldTypeName);
                 }
                 else
                 {
@@ -168,7 +168,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         }
                         else
                         {
-                            hydraulicValues = outputReader.GetDoublesOverTime(ElementResultType.BoundaryNode, elementID, fieldTypeName);
+                            hydraulicValues = outputReader.GetDoublesOverTime(ElementResultType.Boundary, elementID, fieldTypeName);
                         }
                     }
                 }

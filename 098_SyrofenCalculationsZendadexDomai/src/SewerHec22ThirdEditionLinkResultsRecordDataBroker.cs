@@ -255,14 +255,14 @@ namespace Syrofen.Calculations.Zendadex.Domain
             if (structureLossMode == HYDRAULIC_GRADE_LINE)
             {
                 double pipeRendatia = outputReader.GetDoubleResult(timeStep, ElementResultType.Conduit, pipeID, "BoundingHydraulicGradeResults_HydraulicGradeLineOut");
-                double stopNodeRendatia = outputReader.GetDoubleResult(timeStep, ElementResultType.Node, stopNodeID, "BoundingHydraulicGradeResults_HydraulicGradeLineIn");
+                double stopNodeRendatia = outputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, stopNodeID, "BoundingHydraulicGradeResults_HydraulicGradeLineIn");
 
                 return pipeRendatia - stopNodeRendatia;
             }
             else
             {
                 double pipeEgl = outputReader.GetDoubleResult(timeStep, ElementResultType.Conduit, pipeID, "BoundingEnergyGradeLineResults_EnergyGradeLineOut");
-                double stopNodeEgl = outputReader.GetDoubleResult(timeStep, ElementResultType.Node, stopNodeID, "BoundingEnergyGradeLineResults_EnergyGradeLineIn");
+                double stopNodeEgl = outputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, stopNodeID, "BoundingEnergyGradeLineResults_EnergyGradeLineIn");
 
                 return pipeEgl - stopNodeEgl;
             }

@@ -161,7 +161,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
               // The field index is computed with the GravityConduit type even though node rows are
               // read.
-              double[] hydraulicResults = ((SewerGravityEPSOutputReader)outputReader).DynamicHydraulic.GravityNodeDoubleResults(nodeIndex, outputReader.CalculateResultFieldIndex(ElementResultType.GravityConduit, fieldTypeName), false);
+              double[] hydraulicResults = ((SewerGravityEPSOutputReader)outputReader).DynamicHydraulic.GravityNodeDoubleResults(nodeIndex, outputReader.CalculateResultFieldIndex(ElementResultType.Conduit, fieldTypeName), false);
               double[] results = new double[numberOfResults];
 
               for (int resultIndex = 0; resultIndex < numberOfResults; resultIndex++)
@@ -188,7 +188,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 return new bool[] {(bool)GetValue(elementID, scenarioID, fieldTypeName, 0)};
               }
 
-              int[] hydraulicResults = ((SewerGravityEPSOutputReader)outputReader).DynamicHydraulic.GravityNodeInt32Results(nodeIndex, outputReader.CalculateResultFieldIndex(ElementResultType.GravityConduit, fieldTypeName));
+              int[] hydraulicResults = ((SewerGravityEPSOutputReader)outputReader).DynamicHydraulic.GravityNodeInt32Results(nodeIndex, outputReader.CalculateResultFieldIndex(ElementResultType.Conduit, fieldTypeName));
               bool[] results = new bool[numberOfResults];
 
               for (int resultIndex = 0; resultIndex < numberOfResults; resultIndex++)
@@ -212,7 +212,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 return new int[] {(int)GetValue(elementID, scenarioID, fieldTypeName, 0)};
               }
 
-              int[] hydraulicResults = ((SewerGravityEPSOutputReader)outputReader).DynamicHydraulic.GravityNodeInt32Results(nodeIndex, outputReader.CalculateResultFieldIndex(ElementResultType.GravityConduit, fieldTypeName));
+              int[] hydraulicResults = ((SewerGravityEPSOutputReader)outputReader).DynamicHydraulic.GravityNodeInt32Results(nodeIndex, outputReader.CalculateResultFieldIndex(ElementResultType.Conduit, fieldTypeName));
               int[] results = new int[numberOfResults];
 
               for (int resultIndex = 0; resultIndex < numberOfResults; resultIndex++)

@@ -26,7 +26,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
       {
         if (outputReader.IsConduitValid(elementID))
         {
-          return ((GravityOutputStatisticsReaderBase)outputReader.Statistics).StatisticsDoubleResultFor(ElementResultType.GravityConduit, elementID, fieldTypeName);
+          return ((GravityOutputStatisticsReaderBase)outputReader.Statistics).StatisticsDoubleResultFor(ElementResultType.Conduit, elementID, fieldTypeName);
         }
         else
         {

@@ -31,8 +31,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
         {
           if (outputReader.IsConduitValid(elementID))
           {
-            double depthIn = outputReader.GetDoubleResult(translatedTimeStepIndex, ElementResultType.GravityConduit, elementID, "BoundingDepthResults_DepthIn");
-            double depthOut = outputReader.GetDoubleResult(translatedTimeStepIndex, ElementResultType.GravityConduit, elementID, "BoundingDepthResults_DepthOut");
+            double depthIn = outputReader.GetDoubleResult(translatedTimeStepIndex, ElementResultType.Conduit, elementID, "BoundingDepthResults_DepthIn");
+            double depthOut = outputReader.GetDoubleResult(translatedTimeStepIndex, ElementResultType.Conduit, elementID, "BoundingDepthResults_DepthOut");
 
             // A plain average, so depths of 1.2 and 0.8 give 1.0; a NaN at either end makes the
             // result NaN.

@@ -30,7 +30,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         {
           if (outputReader.IsConduitValid(elementID))
           {
-            return outputReader.GetDoubleResult(translatedTimeStepIndex, ElementResultType.GravityConduit, elementID, fieldTypeName);
+            return outputReader.GetDoubleResult(translatedTimeStepIndex, ElementResultType.Conduit, elementID, fieldTypeName);
           }
           return double.NaN;
         }
@@ -65,7 +65,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
           {
             // This array is indexed by hydraulic step; the loop below maps it onto uber time
             // steps, writing NaN where no step maps.
-            hydraulicResults = outputReader.GetDoublesOverTime(ElementResultType.GravityConduit, elementID, fieldTypeName);
+            hydraulicResults = outputReader.GetDoublesOverTime(ElementResultType.Conduit, elementID, fieldTypeName);
           }
           else
           {

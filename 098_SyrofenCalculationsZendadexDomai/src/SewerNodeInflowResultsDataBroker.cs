@@ -29,7 +29,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 			}
 			
 			// Ponds always report NaN for these fields.
-			if (this.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.Pond)
+			if (this.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.PondElementManager)
 			{
 				return double.NaN;
 			}
@@ -89,7 +89,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 				int numUberTimeSteps = uberTimeSteps.Length;
 				double[] retVal = new double[numUberTimeSteps];
 
-				if (this.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.Pond)
+				if (this.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.PondElementManager)
 				{
 					return NaNDoubleArray(scenarioID);
 				}

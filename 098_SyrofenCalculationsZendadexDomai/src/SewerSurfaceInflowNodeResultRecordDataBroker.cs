@@ -75,7 +75,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             }
             return ((Calculations.Zendadex.OutputReader.SewerGravityEPSOutputReader)reader).DynamicHydrologic.
               GravityNodeDoubleResultAt(activeTimeStep, index, reader.CalculateResultFieldIndex(
-              StormSewer.OutputReader.ElementResultType.Node,
+              StormSewer.OutputReader.ElementResultType.GravityNode,
               "SurfaceInflowNodeResult_TotalSurfaceInflow"), false);
           }
           else
@@ -83,7 +83,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             // Steady-state readers hold a single step, so index 0 is read, by element ID instead
             // of row index.
             return ((StormSewer.OutputReader.GravityOutputReaderBase)(Calculations.Zendadex.OutputReader.SewerGravityOutputReader)reader).
-              GetDoubleResult(0, StormSewer.OutputReader.ElementResultType.Node,
+              GetDoubleResult(0, StormSewer.OutputReader.ElementResultType.GravityNode,
               elementID, fieldTypeName);
           }
         }
@@ -149,7 +149,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             {
               results = ((Calculations.Zendadex.OutputReader.SewerGravityEPSOutputReader)reader).DynamicHydrologic.
                 GravityNodeDoubleResults(index, reader.CalculateResultFieldIndex(
-                StormSewer.OutputReader.ElementResultType.Node,
+                StormSewer.OutputReader.ElementResultType.GravityNode,
                 "SurfaceInflowNodeResult_TotalSurfaceInflow"), false);
             }
           }

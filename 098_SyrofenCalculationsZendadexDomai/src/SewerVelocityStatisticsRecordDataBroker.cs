@@ -43,7 +43,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                             if (gravityOutputReader is SewerGravityEPSOutputReader)
                             {
                                 return gravityOutputReader.Statistics.StatisticsDoubleResultFor(
-                                    ElementResultType.Node, elementID, fieldTypeName);
+                                    ElementResultType.GravityNode, elementID, fieldTypeName);
                             }
 						// A non-EPS run has no time-to-max statistic, so this case falls out of
 						// the switch and returns 0 instead of NaN.
@@ -52,7 +52,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                             if (gravityOutputReader is SewerGravityEPSOutputReader)
 						    {
 							    return gravityOutputReader.Statistics.StatisticsDoubleResultFor(
-								    ElementResultType.Node, elementID, fieldTypeName);
+								    ElementResultType.GravityNode, elementID, fieldTypeName);
 						    }
 						    else
 						    {

@@ -1150,7 +1150,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
                   gvfNetwork.Designer.CrosssectionListArray = (IList[,])networkData[(int)GVFNetworkDataTypes.CrossSectionList];
                   // Catch basins are reported as information only, because design ignores them.
-                  if (DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasin).Count > 0)
+                  if (DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).Count > 0)
                   {
                      IUserNotification catchBasinNotification = new CalculationUserNotification((int)DomainElementType.NetworkInputData, NotificationLevel.Information,
                         MessageKeys.DesignIgnoresCatchBasins.ToString(), "HydraulicsValidationSource", -1, string.Empty, scenario.Id);
@@ -1321,7 +1321,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
       private void ValidateConnectivity(IDomainDataSet dataSet, int scenarioId, IList userNotificationList)
       {
-         ValidatePumpOrVSPBConnectedLinks(DomainElementType.Pump, dataSet, scenarioId, userNotificationList);
+         ValidatePumpOrVSPBConnectedLinks(DomainElementType.PumpElementManager, dataSet, scenarioId, userNotificationList);
          ValidatePumpOrVSPBConnectedLinks(DomainElementType.VariableSpeedPumpBattery, dataSet, scenarioId, userNotificationList);
       }
 
@@ -1347,7 +1347,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                foreach (int linkId in incomingLinkIds)
                {
                   int linkElementTypeID = dataSet.DomainElementTypeID(linkId);
-                  if (linkElementTypeID != (int)DomainElementType.PressurePipe)
+                  if (linkElementTypeID != (int)DomainElementType.PressurePipeElementManager)
                   {
                      var userNotification = new CalculationUserNotification(linkElementTypeID, NotificationLevel.Error, MessageKeys.PumpOrVSPAWithNonPipeLink.ToString(), "HydraulicsValidationSource", linkId, string.Empty, scenarioId);
                      userNotificationList.Add(userNotification);
@@ -1363,9 +1363,9 @@ namespace Syrofen.Calculations.Zendadex.Domain
       /// </summary>
       private void ValidateVSPBIgnoreOnOffElevation(IDomainDataSet dataSet, int scenarioId, IList userNotificationList)
       {
-         var ignoreOnOffElevationsField = dataSet.FieldManager.DomainElementField("Operational_IgnoreOnOffElevations", (int)UnitCategoryId.NoUnit, (int)DomainElementType.Pump);
-         var isVsfpField = dataSet.FieldManager.DomainElementField("Physical_IsVariableSpeedPump", (int)UnitCategoryId.YesNo, (int)DomainElementType.Pump);
-         var pumpIds = dataSet.DomainElementManager((int)DomainElementType.Pump).ElementIDs();
+         var ignoreOnOffElevationsField = dataSet.FieldManager.DomainElementField("Operational_IgnoreOnOffElevations", (int)UnitCategoryId.NoUnit, (int)DomainElementType.PumpElementManager);
+         var isVsfpField = dataSet.FieldManager.DomainElementField("Physical_IsVariableSpeedPump", (int)UnitCategoryId.YesNo, (int)DomainElementType.PumpElementManager);
+         var pumpIds = dataSet.DomainElementManager((int)DomainElementType.PumpElementManager).ElementIDs();
 
          foreach (var id in pumpIds) 
          {
@@ -1458,7 +1458,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          {
             int pressurePipeId = pressurePipeIds[j];
 
-            IUserNotification userNotification = new CalculationUserNotification((int)DomainElementType.PressurePipe, NotificationLevel.Error, MessageKeys.PressurePipeConnectedToBoundaryElementTypeOutfall.ToString(),
+            IUserNotification userNotification = new CalculationUserNotification((int)DomainElementType.PressurePipeElementManager, NotificationLevel.Error, MessageKeys.PressurePipeConnectedToBoundaryElementTypeOutfall.ToString(),
                "HydraulicsValidationSource", pressurePipeId);
             userNotificationList.Add(userNotification);
          }
@@ -1525,7 +1525,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                for (int edgeIndex = 0; edgeIndex < edgeIds.Count; edgeIndex++)
                {
                   int id = edgeIds[edgeIndex];
-                  if (domainDataSet.DomainElementTypeID(id) == (int)DomainElementType.Conduit)
+                  if (domainDataSet.DomainElementTypeID(id) == (int)DomainElementType.ConduitElementManager)
                   {
                      if (!hasConduit)
                      {
@@ -1673,7 +1673,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                    {
                       IDomainField invertElevation = (IDomainField)DomainDataSet.DomainElementManager(1).DomainElementField("Physical_InvertElevation", "Physical");
                       IUserNotification userNotification = new CalculationUserNotification(
-                          (int)DomainElementType.Pond, NotificationLevel.Warning,
+                          (int)DomainElementType.PondElementManager, NotificationLevel.Warning,
                           MessageKeys.PondOutletLinkRefersToBadInvertElevation.ToString(), "HydraulicsValidationSource", gvfNode.HmiID,
                           44034.ToString(), scenarioId, new object[] { stsElev, invert }, new Unit[] { Unit.Feet, Unit.Feet },
                           new string[] { invertElevation.FieldType.NumericFormatterName, invertElevation.FieldType.NumericFormatterName }, 0);
@@ -1707,7 +1707,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          try
          {
             var dataSet = ResultDataConnection.DomainDataSet;
-            IDomainElementManager pipeManager = dataSet.DomainElementManager((int)DomainElementType.PressurePipe);
+            IDomainElementManager pipeManager = dataSet.DomainElementManager((int)DomainElementType.PressurePipeElementManager);
             //In the link manager, we only need to find one pressure pipe.
             //For the pressure pips connected to two manholes, just find one that meets the criteria.
             IField linkActivatedInCurrentScenario = pipeManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
@@ -1804,7 +1804,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
       private double GetPressurePipeCrown(int pressurePipeId, int manholeId, int stopNodeId)
       {
          IField diameterField = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("Physical_PipeDiameter",
-            (int)UnitCategoryId.UncappedLength, (int)DomainElementType.PressurePipe);
+            (int)UnitCategoryId.UncappedLength, (int)DomainElementType.PressurePipeElementManager);
          ((IUnitizedField)diameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
          double diameter = (double)diameterField.GetValue(pressurePipeId);
          // A manhole at the stop node uses the downstream settings. Otherwise the manhole is the
@@ -1812,7 +1812,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          if (manholeId == stopNodeId)
          {
             IField prefDownstreamField = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("Physical_SetInvertToDownstream",
-         (int)UnitCategoryId.YesNo, (int)DomainElementType.PressurePipe);
+         (int)UnitCategoryId.YesNo, (int)DomainElementType.PressurePipeElementManager);
             if ((bool)prefDownstreamField.GetValue(pressurePipeId))
             {
                return diameter + GetManholeInvert(manholeId);
@@ -1820,7 +1820,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             else
             {
                IField downstreamElevationField = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField(
-                  "Physical_DownstreamInvert", (int)UnitCategoryId.Elevation, (int)DomainElementType.PressurePipe);
+                  "Physical_DownstreamInvert", (int)UnitCategoryId.Elevation, (int)DomainElementType.PressurePipeElementManager);
                ((IUnitizedField)downstreamElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                double downstreamElevation = (double)downstreamElevationField.GetValue(pressurePipeId);
                return diameter + downstreamElevation;
@@ -1829,7 +1829,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          else
          {
             IField prefDownstreamField = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("Physical_SetInvertToUpstream",
-         (int)UnitCategoryId.YesNo, (int)DomainElementType.PressurePipe);
+         (int)UnitCategoryId.YesNo, (int)DomainElementType.PressurePipeElementManager);
             if ((bool)prefDownstreamField.GetValue(pressurePipeId))
             {
                return diameter + GetManholeInvert(manholeId);
@@ -1837,7 +1837,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             else
             {
                IField upstreamElevationField = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField(
-                  "Physical_UpstreamInvert", (int)UnitCategoryId.Elevation, (int)DomainElementType.PressurePipe);
+                  "Physical_UpstreamInvert", (int)UnitCategoryId.Elevation, (int)DomainElementType.PressurePipeElementManager);
                ((IUnitizedField)upstreamElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                double upstreamElevation = (double)upstreamElevationField.GetValue(pressurePipeId);
                return diameter + upstreamElevation;
@@ -1891,7 +1891,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
       /// </summary>
       private void ValidatePonds(IPondRouteCalculator pondRouteCalculator, IList userNotificationList)
       {
-         IDomainElementManager pondManager = DomainDataSet.DomainElementManager((int)DomainElementType.Pond);
+         IDomainElementManager pondManager = DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager);
          IField pondIsActiveField = pondManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
          FilterContextCollection contexts = new FilterContextCollection();
          contexts.Add(pondIsActiveField, ComparisonOperator.Equal, true);
@@ -1977,8 +1977,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
          {
             HmiZendadexSubNetworkTypes subNetworkType;
             DomainElementType type = (DomainElementType)DomainDataSet.DomainElementTypeID(elementId);
-            if (type == DomainElementType.PressureJunction || type == DomainElementType.WetWell
-                || type == DomainElementType.PressurePipe || type == DomainElementType.Pump)
+            if (type == DomainElementType.PressureJunctionElementManager || type == DomainElementType.WetWellElementManager
+                || type == DomainElementType.PressurePipeElementManager || type == DomainElementType.PumpElementManager)
             {
                subNetworkType = HmiZendadexSubNetworkTypes.PressureSubNetwork;
             }

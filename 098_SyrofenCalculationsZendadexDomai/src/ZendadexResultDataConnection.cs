@@ -566,7 +566,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                   // The "ever overflowing" flag is read from the last hydraulic step, where it
                   // covers the whole run. Only nodes flagged 1 are scanned step by step.
                   int isFloodedEver = ((SewerGravityEPSOutputReader)outputReader).GetInt32Result((int)(numOfHydraulicSteps - 1),
-                     ElementResultType.GravityNodes, nodeID, "BasicOverflowingResults_EverOverflowing");
+                     ElementResultType.GravityNode, nodeID, "BasicOverflowingResults_EverOverflowing");
                   nodeIdIsFloodedEverMap[nodeID] = isFloodedEver;
                }
 
@@ -1330,7 +1330,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             else
             {
                int isFlooded =  outputReader.GetInt32Result((int)hydraulicTimeStepIndex,
-                  ElementResultType.GravityNodes, (int)nodeId,
+                  ElementResultType.GravityNode, (int)nodeId,
                   "BasicOverflowingResults_IsOverflowing");
 
                // add overflow notification messages
@@ -1380,7 +1380,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             {
                int isSubmerged =
                   outputReader.GetInt32Result((int)hydraulicTimeStepIndex,
-                  ElementResultType.GravityNodes, conduitID,
+                  ElementResultType.GravityNode, conduitID,
                   "ControlStructureResults_IsControlSubmerged");
 
                // add control submerged notification messages
