@@ -2,9 +2,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Calculations.Zendadex.OutputReader;
-using Syrofen.Calculations.Pressure.Domain.Broker;
-using Syrofen.Calculations.Pressure.Domain.Utility;
-using Syrofen.Calculations.Pressure.OutputReader;
 using Syrofen.Calculations.Pressure.ResultsReader;
 using Syrofen.Calculations.StormSewer.Domain;
 using Syrofen.Calculations.StormSewer.OutputReader;
@@ -242,7 +239,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     linkElementType = (DomainElementType)(ResultDataConnection.DomainDataSet.DomainElementTypeID(linkID));
                     // Both tests must pass, so a link is left out if it is the downstream conduit
                     // or of Conduit type. With no qualifying links the total is 0, not NaN.
-                    if ((linkID != downstreamConduitId) && (DomainElementType.Conduit != linkElementType))
+                    if ((linkID != downstreamConduitId) && (DomainElementType.ConduitElementManager != linkElementType))
                     {
                         // Add an upstream element for results
                         upstreamElements.Add(linkID);
@@ -287,7 +284,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 {
                     linkID = incomingLinks[i];
                     linkElementType = (DomainElementType)(ResultDataConnection.DomainDataSet.DomainElementTypeID(linkID));
-                    if ((linkID != downstreamConduitId) && (DomainElementType.Conduit != linkElementType))
+                    if ((linkID != downstreamConduitId) && (DomainElementType.ConduitElementManager != linkElementType))
                     {
                         // Add an upstream element for results
                         upstreamElements.Add(linkID);

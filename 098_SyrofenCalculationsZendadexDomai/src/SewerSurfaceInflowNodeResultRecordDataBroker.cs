@@ -1,10 +1,8 @@
 using System;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
-using DomainLibrary = Syrofen.Calculations.StormSewer.Domain.DomainLibrary;
 using Syrofen.Calculations.Zendadex.OutputReader; // for EPS Surface Inflow... : ElementResultType
 using Syrofen.Calculations.Zendadex.Domain; // for ZendadexResultDataConnection
-using Syrofen.Calculations.Pressure.EpanetEngine;
 
 namespace Syrofen.Calculations.Zendadex.Domain
 {
@@ -77,7 +75,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             }
             return ((Calculations.Zendadex.OutputReader.SewerGravityEPSOutputReader)reader).DynamicHydrologic.
               GravityNodeDoubleResultAt(activeTimeStep, index, reader.CalculateResultFieldIndex(
-              StormSewer.OutputReader.ElementResultType.Node,
+              StormSewer.OutputReader.ElementResultType.GravityNode,
               "SurfaceInflowNodeResult_TotalSurfaceInflow"), false);
           }
           else
@@ -85,7 +83,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             // Steady-state readers hold a single step, so index 0 is read, by element ID instead
             // of row index.
             return ((StormSewer.OutputReader.GravityOutputReaderBase)(Calculations.Zendadex.OutputReader.SewerGravityOutputReader)reader).
-              GetDoubleResult(0, StormSewer.OutputReader.ElementResultType.Node,
+              GetDoubleResult(0, StormSewer.OutputReader.ElementResultType.GravityNode,
               elementID, fieldTypeName);
           }
         }
@@ -151,7 +149,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             {
               results = ((Calculations.Zendadex.OutputReader.SewerGravityEPSOutputReader)reader).DynamicHydrologic.
                 GravityNodeDoubleResults(index, reader.CalculateResultFieldIndex(
-                StormSewer.OutputReader.ElementResultType.Node,
+                StormSewer.OutputReader.ElementResultType.GravityNode,
                 "SurfaceInflowNodeResult_TotalSurfaceInflow"), false);
             }
           }

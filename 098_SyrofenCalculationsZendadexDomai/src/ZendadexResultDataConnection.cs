@@ -566,7 +566,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                   // The "ever overflowing" flag is read from the last hydraulic step, where it
                   // covers the whole run. Only nodes flagged 1 are scanned step by step.
                   int isFloodedEver = ((SewerGravityEPSOutputReader)outputReader).GetInt32Result((int)(numOfHydraulicSteps - 1),
-                     ElementResultType.GravityNodes, nodeID, "BasicOverflowingResults_EverOverflowing");
+                     ElementResultType.GravityNode, nodeID, "BasicOverflowingResults_EverOverflowing");
                   nodeIdIsFloodedEverMap[nodeID] = isFloodedEver;
                }
 
@@ -862,6 +862,40 @@ namespace Syrofen.Calculations.Zendadex.Domain
       public override int GetPressureResultFileIndexGivenElementID(int scenarioID, int elementID)
       {
          return GetSubnetIdOfElement(scenarioID, elementID);
+      }
+
+      /// <summary>
+      /// Each pressure node's position (from 0) in the results file of its pressure sub-network,
+      /// over all the scenario's sub-networks; empty while the scenario has no pressure results.
+      /// </summary>
+      public override IHmIDToObjectDictionary CachedNodeIDMap(int scenarioID)
+      {
+         return IDToPositionMap(scenarioID, true);
+      }
+
+      /// <summary>
+      /// Each pressure link's position (from 0) in the results file of its pressure sub-network.
+      /// </summary>
+      public override IHmIDToObjectDictionary CachedLinkIDMap(int scenarioID)
+      {
+         return IDToPositionMap(scenarioID, false);
+      }
+
+      private IHmIDToObjectDictionary IDToPositionMap(int scenarioID, bool nodes)
+      {
+         IHmIDToObjectDictionary map = DictionaryLibrary.NewHmIDToObjectDictionary(1024);
+         if (PressureOutputReaders.Contains(scenarioID))
+         {
+            foreach (PressureResultsReader reader in (PressureResultsReader[])PressureOutputReaders[scenarioID])
+            {
+               string[] ids = nodes ? reader.NodeIDs : reader.LinkIDs;
+               for (int i = 0; i < ids.Length; i++)
+               {
+                  map[int.Parse(ids[i], CultureInfo.InvariantCulture)] = i;
+               }
+            }
+         }
+         return map;
       }
 
       public HmIDCollection GetElementIDsForPressureSubnetwork(int scenarioID, int pressureSubnetworkID)
@@ -1296,7 +1330,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             else
             {
                int isFlooded =  outputReader.GetInt32Result((int)hydraulicTimeStepIndex,
-                  ElementResultType.GravityNodes, (int)nodeId,
+                  ElementResultType.GravityNode, (int)nodeId,
                   "BasicOverflowingResults_IsOverflowing");
 
                // add overflow notification messages
@@ -1346,7 +1380,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             {
                int isSubmerged =
                   outputReader.GetInt32Result((int)hydraulicTimeStepIndex,
-                  ElementResultType.GravityNodes, conduitID,
+                  ElementResultType.GravityNode, conduitID,
                   "ControlStructureResults_IsControlSubmerged");
 
                // add control submerged notification messages

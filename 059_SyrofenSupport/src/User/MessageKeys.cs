@@ -3476,6 +3476,22 @@ namespace Syrofen.Support.User
         // The storm engine's input validation (100): a value that should be zero or negative, values out of order once
         // sorted by their key column, and a table with fewer items than a minimum.
         STMValueShouldBeZeroOrNegativeWhenSolving = 107364, STMValuesInAscendingOrderAfterSortedByKeyColumn = 107365,
-        STMNumItemsInTable = 107366
+        STMNumItemsInTable = 107366,
+        // The sewer engine's network and pressure pipe invert checks (098).
+        Calculation_ZendadexThereAreNoElementsInTheNetwork = 109801,
+        Calculation_ZendadexConduitIsConnectedToPressureJunction = 109802,
+        Calculation_ZendadexNetworkDoesNotContainAOutfall = 109803,
+        Calculation_ZendadexValidationIsolatedGravityTree = 109804,
+        Calculation_ZendadexPressureSubNetworkWithoutReceivingNodes = 109805,
+        Calculation_ZendadexFlumeDivertToItself = 109806,
+        Calculation_ZendadexFlumeSelfDrain = 109807,
+        Calculation_ZendadexSelfSupplySubNets = 109808,
+        Calculation_ZendadexFlumeDivertFromDownstreamToUpstream = 109809,
+        Calculation_ZendadexValidationFlumsSameTreeClumping = 109810,
+        Calculation_ZendadexNetworkHasLoops = 109811,
+        Calculation_ZendadexSubNetworkHasNoPressureElement = 109812,
+        CSDLinkStartStopNodeShouldBeActive = 109813,
+        StandAlonePipeInvertIsBelowNodeInvert = 109814,
+        StandAlonePipeInvertIsAboveWetWellBase = 109815
     }
 }
