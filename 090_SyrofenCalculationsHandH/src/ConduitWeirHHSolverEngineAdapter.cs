@@ -13,7 +13,7 @@ namespace Syrofen.Calculations.HandH
 		/// <param name="engineInput">An INumericalEngineInput object with a common set of numerical input.</param>
 		/// <param name="element">Current modeling element on which the calculations are done.</param>
 		/// <param name="licenseManager">A StormSewerLicenseManager for adapting the features of the engine.</param>
-		public ConduitWeirHHSolverEngineAdapter( Domain.IDomainDataSet domainDataSet, HHSolver.Domain.IEngineFeedback engineFeedback, Calculations.Support.INumericalEngineInput engineInput, Domain.IModelingElement element, Support.IStormSewerLicenseManager licenseManager ) :
+		public ConduitWeirHHSolverEngineAdapter( Syrofen.Domain.IDomainDataSet domainDataSet, HHSolver.Domain.IEngineFeedback engineFeedback, Syrofen.Calculations.Support.INumericalEngineInput engineInput, Syrofen.Domain.IModelingElement element, Support.IStormSewerLicenseManager licenseManager ) :
 			base( domainDataSet, engineFeedback, engineInput, element, licenseManager )
 		{
 		}

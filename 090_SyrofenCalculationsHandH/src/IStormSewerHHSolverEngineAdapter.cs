@@ -1,9 +1,7 @@
 using System;
 
-using Syrofen.Support.Progress;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Calculations.HHSolver.Tabulation;
 using Syrofen.Calculations.HydrologyAndHydraulics;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;

@@ -8,7 +8,6 @@ using Syrofen.Calculations.HydrologyAndHydraulics.Loading;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
 using Syrofen.Framework;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Units;

@@ -9,7 +9,6 @@ using Syrofen.Calculations.HydrologyAndHydraulics.Loading;
 using Syrofen.Calculations.HydrologyHydraulics.Loading.Support;
 using Syrofen.Calculations.HydrologyHydraulics.Loading.Support.Network;
 using Syrofen.Calculations.StormSewer.Library;
-using Syrofen.Calculations.StormSewer.Properties;
 using Syrofen.Calculations.SWMM5;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;

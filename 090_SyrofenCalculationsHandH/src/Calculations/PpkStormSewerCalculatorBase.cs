@@ -11,10 +11,8 @@ namespace Syrofen.Calculations.HandH.Calculations
 	using Syrofen.LicensingFacade;
 	using Syrofen.Calculations.HHSolver.Domain;
 	using Syrofen.Framework.Manager;
-	using Syrofen.Domain.Projects;
 	using Syrofen.Calculations.HydrologyAndHydraulics.Domain;
 	using Syrofen.Framework.Windows.Forms.Forms;
-	using Syrofen.Calculations.HydrologyAndHydraulics.Calculations;
 	using Syrofen.Support.Support;
 	using System.Collections;
 	using Syrofen.Domain.StormSewer;

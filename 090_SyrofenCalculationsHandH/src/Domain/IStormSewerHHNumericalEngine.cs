@@ -4,7 +4,6 @@ using Syrofen.Domain;
 using Syrofen.Calculations.Support;
 using Syrofen.Calculations.HydrologyAndHydraulics.Domain;
 using Syrofen.Support.User;
-using Syrofen.Calculations.HandH.Defaults;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.SWMM5;
 using Syrofen.Calculations.GVFSolver;

@@ -10,7 +10,6 @@ namespace Syrofen.Calculations.HandH.Domain
 	using Syrofen.Calculations.StormDerivedEngine;
 	using Syrofen.Domain;
 	using Syrofen.Domain.ModelingObjects;
-	using Syrofen.Domain.Queries;
 	using Syrofen.Domain.StormSewer;
 	using Syrofen.Support.Units;
 	using Syrofen.Support.Support;

@@ -1,7 +1,6 @@
 using System;
 
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Calculations.SWMM5.OutputReader;
 using Syrofen.Calculations.StormSewer.Domain;
 using Syrofen.Calculations.StormSewer.Library;
 using Syrofen.Calculations.StormSewer.OutputReader;

@@ -8,8 +8,6 @@ using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HandH.Domain;
 using Syrofen.Calculations.SWMM5;
 using Syrofen.Network;
-using Syrofen.Calculations.SWMM5.OutputReader;
-using Syrofen.Calculations.SWMM5.Domain;
 using Syrofen.Support.Library;
 
 namespace Syrofen.Calculations.HandH.Library

@@ -5,7 +5,6 @@ using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer.Support.Components.Hydraulics;
-using Syrofen.Domain.Support.Conversion;
 
 namespace Syrofen.Calculations.HandH.Loading
 {

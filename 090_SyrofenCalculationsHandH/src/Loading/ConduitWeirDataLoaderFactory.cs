@@ -20,7 +20,7 @@ namespace Syrofen.Calculations.HandH.Loading
         /// <param name="engineInput">The engine input.</param>
         /// <param name="licenseManager">The license manager.</param>
         /// <param name="engineFeedback">The engine feedback.</param>
-        public ConduitWeirDataLoaderFactory(IDomainDataSet domainDataSet, Calculations.Support.INumericalEngineInput engineInput, IStormSewerLicenseManager licenseManager, IEngineFeedback engineFeedback)
+        public ConduitWeirDataLoaderFactory(IDomainDataSet domainDataSet, Syrofen.Calculations.Support.INumericalEngineInput engineInput, IStormSewerLicenseManager licenseManager, IEngineFeedback engineFeedback)
             : base(domainDataSet,engineInput, licenseManager, engineFeedback)
         {
         }

@@ -4,18 +4,14 @@ using Syrofen.Calculations.StormSewer;
 using Syrofen.Calculations.StormSewer.Library;
 using Syrofen.Calculations.HandH.OutputReader.Hydrology;
 using Syrofen.Calculations.SWMM5;
-using Syrofen.Calculations.SWMM5.OutputReader;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework;
-using Syrofen.Framework.Windows.UI;
 using Syrofen.LicensingFacade;
-using Syrofen.Support.Model;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Calculations.Support;
 using Syrofen.Calculations.HandH.Domain;
-using Syrofen.Calculations.HandH.Calculations.Hydrographs;
 using Syrofen.Calculations.HandH.OutputReader;
 
 namespace Syrofen.Calculations.HandH.Calculations.Hydrology

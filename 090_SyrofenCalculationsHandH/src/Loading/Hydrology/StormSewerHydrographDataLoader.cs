@@ -13,6 +13,8 @@ using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology;
 
 namespace Syrofen.Calculations.HandH.Loading.Hydrology
 {
+    // The storm-sewer enumeration (139), not 137's root-namespace copy of the same name.
+    using RunoffMethodTypeEnum = Syrofen.Domain.StormSewer.RunoffMethodTypeEnum;
    /// <summary>
    /// Builds a catchment's inflow hydrograph at the output increment over the run length.
    /// Rational-method catchments take only upstream inflows; other runoff methods add the

@@ -3,18 +3,15 @@ using System.Windows.Forms;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain;
 using Syrofen.Calculations.StormSewer;
-using Syrofen.Calculations.Culverts;
 using Syrofen.Calculations.StormSewer.Library;
 using Syrofen.Calculations.HandH.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.LicensingFacade;
-using Syrofen.Calculations.HandH.Calculations.Library;
 using Syrofen.Support.User;
 using Syrofen.Domain.StormSewer.Support.Components.Hydraulics;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.StormSewer.Support.Components.Hydraulics.InletStructure;
 using Syrofen.Domain.StormSewer.Support.Components;
 using Syrofen.Calculations.HandH.OutputReader.Hydraulics.OutletStructures;
 using Syrofen.Support.Library;
@@ -22,7 +19,6 @@ using Syrofen.Framework.Manager;
 using Syrofen.Domain.StormSewer.Library.DataLoaders;
 using Syrofen.Calculations.HydrologyAndHydraulics.Domain;
 using Syrofen.Calculations.HydrologyAndHydraulics.Domain.Library;
-using Syrofen.Domain.StormSewer.Support.Components.Hydraulics.OutletStructure;
 
 namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
 {

@@ -29,7 +29,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
     /// <summary>
     /// A single bool argument sets IsValidating; any other argument list leaves it as it was.
     /// </summary>
-    protected override Calculations.HHSolver.Domain.IHHElement ReadDataImpl(params object[] args)
+    protected override Syrofen.Calculations.HHSolver.Domain.IHHElement ReadDataImpl(params object[] args)
     {
       if (args != null)
       {

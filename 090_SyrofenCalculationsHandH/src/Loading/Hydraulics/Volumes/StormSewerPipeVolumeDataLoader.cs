@@ -9,7 +9,6 @@ using Syrofen.Calculations.HHSolver.Domain.Hydraulics.Volumes;
 using Syrofen.Domain;
 
 using Syrofen.Support.User;
-using Syrofen.Calculations.SWMM5.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
 using UnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex;

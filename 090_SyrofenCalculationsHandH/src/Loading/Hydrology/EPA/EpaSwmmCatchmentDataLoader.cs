@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Syrofen.Calculations.HandH.DataLoading;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Hydrology.UnitHydrograph.EPA;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading;
@@ -15,7 +14,6 @@ using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Domain.Selectable;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation;
 
@@ -23,7 +21,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 {
 	public class EpaSwmmCatchmentDataLoader : CatchmentDataLoaderBase
 	{
-      public EpaSwmmCatchmentDataLoader(int ownerId, int id, IDataLoaderFactory dataReader, IDomainDataSet domainDataSet, Support.INumericalEngineInput engineInput, HHSolver.Domain.IDataLoaderCache dataLoaderCache)
+      public EpaSwmmCatchmentDataLoader(int ownerId, int id, IDataLoaderFactory dataReader, IDomainDataSet domainDataSet, Syrofen.Calculations.Support.INumericalEngineInput engineInput, HHSolver.Domain.IDataLoaderCache dataLoaderCache)
 			: base(ownerId, id, dataReader, domainDataSet, engineInput, dataLoaderCache)
 		{
 		}

@@ -10,6 +10,8 @@ using Syrofen.Support.Support;
 
 namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 {
+    // The storm-sewer enumeration (139), not 137's root-namespace copy of the same name.
+    using RunoffMethodTypeEnum = Syrofen.Domain.StormSewer.RunoffMethodTypeEnum;
     public class EpaSwmmExternalDataLoader : HHDomainElementLoaderBase, IEpaSwmmExternalDataLoader
     {
         #region Public Methods

@@ -1,11 +1,7 @@
 #region Using Directives
 
-using Syrofen.Calculations.HandH.Calculations.Hydrology.EPA.Domain;
-using Syrofen.Calculations.HandH.Domain.StormSewer;
-using Syrofen.Calculations.HandH.Loading.Hydrology.StormSewer;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading;
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Calculations.HHSolver.Domain.Hydrology.LID;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
@@ -18,6 +14,8 @@ using UnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex;
 
 namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 {
+    // The storm-sewer enumeration (139), not 137's root-namespace copy of the same name.
+    using RunoffMethodTypeEnum = Syrofen.Domain.StormSewer.RunoffMethodTypeEnum;
     /// <summary>
     /// Loads one LID control placed on a catchment and validates it. OwnerID is the catchment and
     /// ID is the LID usage.

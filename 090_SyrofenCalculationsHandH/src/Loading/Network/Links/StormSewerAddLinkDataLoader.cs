@@ -2,7 +2,6 @@ using Syrofen.Calculations.HandH.Support;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links;
-using Syrofen.Calculations.HydrologyAndHydraulics.Support;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
@@ -14,6 +13,8 @@ using System;
 
 namespace Syrofen.Calculations.HandH.Loading.Network.Links
 {
+    // The storm-sewer enumeration (139), not 137's root-namespace copy of the same name.
+    using RunoffMethodTypeEnum = Syrofen.Domain.StormSewer.RunoffMethodTypeEnum;
     /// <summary>
     /// Link loader for storm sewer networks; it maps start and stop elements to solver node headers
     /// and records runoff methods for feature tracking.

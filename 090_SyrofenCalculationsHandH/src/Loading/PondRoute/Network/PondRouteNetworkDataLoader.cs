@@ -7,12 +7,9 @@ using Syrofen.Calculations.HHSolver.Domain.Network;
 using Syrofen.Calculations.HHSolver.Domain.Network.Links;
 using Syrofen.Calculations.HHSolver.Domain.Network.Nodes;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading;
-using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Allocation.Nodes;
-using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Allocation.SubBasins;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes;
-using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.SubBasins;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
@@ -25,6 +22,8 @@ using Syrofen.Support.User;
 
 namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network
 {
+    // The storm-sewer enumeration (139), not 137's root-namespace copy of the same name.
+    using PondOutletDataTypeEnum = Syrofen.Domain.StormSewer.PondOutletDataTypeEnum;
     /// <summary>
     /// Builds the solver input for routing one inflow hydrograph through one pond: a temporary
     /// hydrograph element, an add link into the pond, and the pond route to the outlet's downstream

@@ -1,18 +1,12 @@
-using Syrofen.Calculations.HandH.StormDerivedEngine;
 using Syrofen.Calculations.HandH.Loading.Support.Hydrology.RTK;
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Calculations.HHSolver.Domain.Support.RunoffLoading;
 using Syrofen.Calculations.HHSolver.Domain.Support.Hydrology;
 using Syrofen.Calculations.Support;
-using Syrofen.Calculations.Support.Loading;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading;
-using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Hydrology.DataConverter;
-using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.HHCalculationComponents.Units;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support;
-using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.HHCalculationComponents;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common;
 
 namespace Syrofen.Calculations.HandH.Loading.Support.Common

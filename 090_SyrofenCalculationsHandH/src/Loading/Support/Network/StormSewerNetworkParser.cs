@@ -18,6 +18,8 @@ using Syrofen.Support.User;
 
 namespace Syrofen.Calculations.HandH.Loading.Support.Network
 {
+    // The storm-sewer enumeration (139), not 137's root-namespace copy of the same name.
+    using RunoffMethodTypeEnum = Syrofen.Domain.StormSewer.RunoffMethodTypeEnum;
     ///<summary>
 		/// Parses the StormSewer element topology and loads the calculation tables.
 		///</summary>

@@ -1,5 +1,7 @@
 namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
 {
+    // The storm-sewer enumeration (139), not 137's root-namespace copy of the same name.
+    using RunoffMethodTypeEnum = Syrofen.Domain.StormSewer.RunoffMethodTypeEnum;
     #region Using Directives
 
     using System;
@@ -12,7 +14,6 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
     using Syrofen.Calculations.HHSolver.Domain.Hydrology.Rational.Modified;
     using Syrofen.Calculations.HandH.Loading.Hydrology.Rational;
     using Syrofen.Calculations.HandH.Support;
-    using Syrofen.Calculations.HydrologyAndHydraulics.Hydrology.StormEvents.StormSewer;
     using Syrofen.Calculations.HydrologyAndHydraulics.Loading;
     using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational;
     using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library;

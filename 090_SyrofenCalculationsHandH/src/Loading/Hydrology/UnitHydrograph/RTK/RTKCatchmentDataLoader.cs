@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using Syrofen.Calculations.HandH.Loading.Support.Hydrology.RTK;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Hydrology;
+using Syrofen.Calculations.HHSolver.Domain.Hydrology.UnitHydrograph;
 using Syrofen.Calculations.HHSolver.Domain.Hydrology.UnitHydrograph.RTK;
 using Syrofen.Calculations.HHSolver.Domain.Library.Rainfall;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading;

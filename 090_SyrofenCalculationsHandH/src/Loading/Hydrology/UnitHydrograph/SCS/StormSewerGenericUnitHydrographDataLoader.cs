@@ -1,5 +1,3 @@
-using Syrofen.Calculations.HandH.Domain.ModelingObjects.Hydrology.UnitHydrograph.SCS;
-using Syrofen.Calculations.HandH.Support.CalculationServices.StormSewer.Loading;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Hydrology.UnitHydrograph.SCS;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library;
@@ -9,7 +7,6 @@ using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Support.Utility;
 
 namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
 {

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 
-using Syrofen.Calculations.HandH.Domain.ModelingObjects.Hydrology.UnitHydrograph.SCS;
 using Syrofen.Calculations.HandH.Loading.Support.Common.TimeOfConcentration;
 using Syrofen.Calculations.HandH.Support;
-using Syrofen.Calculations.HandH.Support.CalculationServices.StormSewer;
-using Syrofen.Calculations.HandH.Support.CalculationServices.StormSewer.Loading;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Common.Hydrology;
 using Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration;
@@ -18,7 +15,6 @@ using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydrogra
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common.Hydrology;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common.TimeOfConcentration;
-using Syrofen.Calculations.StormSewer.Information;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
@@ -27,7 +23,6 @@ using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Support.Utility;
 
 namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
 {

@@ -5,8 +5,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Domain.StormSewer.Library;
-using Syrofen.Calculations.HandH.Loading.Common;
-using Syrofen.Calculations.HandH.Loading.Hydrology.Dynamic;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Common.Hydrology;
 using Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration;

@@ -9,7 +9,6 @@ using Syrofen.Domain.ModelingObjects.Dynamic;
 
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletStructures;
-using Syrofen.Calculations.StormSewer.CriticalDepth;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;

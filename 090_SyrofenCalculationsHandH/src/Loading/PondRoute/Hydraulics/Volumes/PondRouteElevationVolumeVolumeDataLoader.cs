@@ -1,6 +1,5 @@
 #region Using Statements
 
-using Syrofen.Calculations.GVFSolver.Hydraulics.Volumes;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Hydraulics.Volumes;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading;

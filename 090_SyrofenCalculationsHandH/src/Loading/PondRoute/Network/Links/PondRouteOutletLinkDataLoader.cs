@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Syrofen.Calculations.GVFSolver.Network.Links;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Network.Links;
 using Syrofen.Calculations.Support;
@@ -18,6 +17,8 @@ using Syrofen.Support.Support;
 
 namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network.Links
 {
+    // The storm-sewer enumeration (139), not 137's root-namespace copy of the same name.
+    using PondOutletDataTypeEnum = Syrofen.Domain.StormSewer.PondOutletDataTypeEnum;
     /// <summary>
     /// Data reader for pond route outlet structure link
     /// </summary>

@@ -1,13 +1,9 @@
 using Syrofen.Support.Support;
 using Syrofen.Calculations.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.NumericalMethods.Dynamic;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Calculations.Domain.CommonModelingObjects;
-using Syrofen.Framework.Domain.Boundary;
 using Syrofen.Calculations.HydrologyAndHydraulics.Domain;
-using Syrofen.Calculations.HydrologyAndHydraulics.CommonModelingObjects;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common.TimeOfConcentration;
 

@@ -5,7 +5,6 @@ using Syrofen.Support.User;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Calculations.HandH.Calculations.Hydraulics.Volumes;
 using Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures;
-using Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures.Culverts;
 using Syrofen.LicensingFacade;
 using Syrofen.Calculations.HandH.Calculations.Hydrology;
 

@@ -15,22 +15,12 @@ using Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration;
 using Syrofen.Calculations.HandH;
 using Syrofen.Calculations.HandH.Support;
 using Syrofen.Calculations.HandH.Loading;
-using Syrofen.Calculations.HandH.Loading.Library.Intersection;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydrograph;
-using Syrofen.Calculations.HandH.Loading.Library.Hydrology;
-using Syrofen.Domain.Components;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Calculations.HandH.Loading.Support.Common.TimeOfConcentration;
 using Syrofen.Calculations.HandH.Calculations.Hydrology;
-using Syrofen.Calculations.HandH.Loading.Hydrograph;
-using Syrofen.Calculations.HandH.Operation.Hydrology.BaseFlow.StormwaterPlanning;
-using Syrofen.Calculations.HandH.Loading.Support.ClimateAndRainfall;
 using Syrofen.Support.Units;
-using Syrofen.Support.Extensions;
-using Syrofen.Calculations.HandH.Calculations.Hydrology.UnitHydrograph.StormwaterPlanning;
-using Syrofen.Calculations.HandH.Operation.Hydrology.UnitHydrograph.Scs;
-using Syrofen.Calculations.HandH.Operation.Hydrology.UnitHydrograph;
 
 #endregion
 
@@ -41,7 +31,7 @@ namespace Syrofen.Calculations.HydrologyHydraulics.Loading.Hydrology.UnitHydrogr
     /// </summary>
     public abstract class TimeAreaCatchmentDataLoaderBase : UnitHydrographCatchmentDataLoaderBase
     {
-        public TimeAreaCatchmentDataLoaderBase(int ownerId, int id, IDataLoaderFactory dataReader, IDomainDataSet domainDataSet, Support.INumericalEngineInput engineInput, IDataLoaderCache dataLoaderCache)
+        public TimeAreaCatchmentDataLoaderBase(int ownerId, int id, IDataLoaderFactory dataReader, IDomainDataSet domainDataSet, Syrofen.Calculations.Support.INumericalEngineInput engineInput, IDataLoaderCache dataLoaderCache)
             : base(ownerId, id, dataReader, domainDataSet, engineInput, dataLoaderCache)
         {
         }

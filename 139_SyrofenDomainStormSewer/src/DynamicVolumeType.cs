@@ -1,0 +1,32 @@
+namespace Syrofen.Domain.StormSewer
+{
+	/// <summary>
+	/// The volume kinds a storm-sewer pond's Physical VolumeType field holds, as the H&amp;H pond loaders
+	/// and the pond route calculator (090) and the pond maker (204) read it. The first values match
+	/// VolumeType's, which the pond loader casts the same stored value to; names that callers use
+	/// for the same kind share its value.
+	/// </summary>
+	public enum DynamicVolumeType
+	{
+		None = 0,
+		ElevationArea = 1,
+		ElevationAreaPair = ElevationArea,
+		ElevationAreaMethod = ElevationArea,
+		ElevationVolume = 2,
+		StageStorage = ElevationVolume,
+		PipeVolume = 5,
+		StorageIndication = 20,
+		RigidVolume,
+		FlexibleVolume,
+		Contour,
+		AnnularCylinder,
+		FullyFrusta,
+		StackedFrusta,
+		VolumeFunctionMethod,
+		VolumeFunctionMethod2,
+		IrrFromCurveNumber,
+		IrrFromExpression,
+		IrrFromModifiedRational,
+		IrrFromRational,
+	}
+}
