@@ -325,7 +325,7 @@ namespace Syrofen.Calculations.HandH.Domain
 			ICollectionFieldListManager stormEventCollectionFLManager = ((ICollectionField)stormEventCollectionField).GetEmptyCollectionFieldListManager();
 			IField stormEventIdentifierField = stormEventCollectionFLManager.Field("StormEventsCollection_StormIdentifier");
 			FilterContextCollection stormEventFilterContext = new FilterContextCollection();
-			stormEventFilterContext.Add(stormEventIdentifierField, ComparisonOperator.Equals, stormEventGuid);
+			stormEventFilterContext.Add(stormEventIdentifierField, ComparisonOperator.EqualTo, stormEventGuid);
 			ICrossElementFieldListManager stormEventResultsLM = stormEventSEManager.CrossElementFieldListManager("StormEventsCollection", new SortContextCollection(), stormEventFilterContext);
 			IField stormEventSEIDField = stormEventResultsLM.Field("ElementID");
 			// Reads the first row of the filtered list; no match yields DBNull or a non-int, and

@@ -221,7 +221,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology
 
             IField catchmentTopologyActiveField = catchmentManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             FilterContextCollection catchmentTopologyActiveFc = new FilterContextCollection();
-            catchmentTopologyActiveFc.Add(catchmentTopologyActiveField, ComparisonOperator.eEqualTo, true);
+            catchmentTopologyActiveFc.Add(catchmentTopologyActiveField, ComparisonOperator.EqualTo, true);
             // The delayed ID collection is copied into an owned HmIDCollection before it is
             // disposed, so the ids stay usable after this block.
             using (IHmIDDelayedCollection activeCatchmentIds = catchmentManager.SelectElementIDs(new SortContextCollection(), catchmentTopologyActiveFc))
@@ -252,7 +252,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology
                     IField catchmentTopologyActiveField = catchmentManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
                     int allActiveCatchmentCount = 0;
                     FilterContextCollection catchmentTopologyActiveFc = new FilterContextCollection();
-                    catchmentTopologyActiveFc.Add(catchmentTopologyActiveField, ComparisonOperator.eEqualTo, true);
+                    catchmentTopologyActiveFc.Add(catchmentTopologyActiveField, ComparisonOperator.EqualTo, true);
                     using (IHmIDDelayedCollection allActiveCatchmentIds = catchmentManager.SelectElementIDs(new SortContextCollection(), catchmentTopologyActiveFc))
                     {
                         allActiveCatchmentCount = allActiveCatchmentIds.Count;
@@ -262,8 +262,8 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology
                     // runoff-method condition.
                     catchmentTopologyActiveFc.Clear();
                     IField catchmentRunoffMethodField = catchmentManager.DomainElementField("RunoffMethodType", "Hydrologic");
-                    catchmentTopologyActiveFc.Add(catchmentTopologyActiveField, ComparisonOperator.eEqualTo, true);
-                    catchmentTopologyActiveFc.Add(catchmentRunoffMethodField, ComparisonOperator.eEqualTo, (int)RunoffMethodType.eSCS);
+                    catchmentTopologyActiveFc.Add(catchmentTopologyActiveField, ComparisonOperator.EqualTo, true);
+                    catchmentTopologyActiveFc.Add(catchmentRunoffMethodField, ComparisonOperator.EqualTo, (int)RunoffMethodType.eSCS);
                     int scsRunoffActiveCatchmentCount = 0;
                     using (IHmIDDelayedCollection scsRunoffActiveCatchmentIds = catchmentManager.SelectElementIDs(new SortContextCollection(), catchmentTopologyActiveFc))
                     {

@@ -830,9 +830,9 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
 
                 IField outflowNodeField = dem.DomainElementField("Hydrologic_OutflowNode", "Hydrologic");
 
-                filterContext.Add(isActiveTopologyField, ComparisonOperator.Equal, true);
+                filterContext.Add(isActiveTopologyField, ComparisonOperator.EqualTo, true);
 
-                filterContext.Add(outflowNodeField, ComparisonOperator.Equal, elementId);
+                filterContext.Add(outflowNodeField, ComparisonOperator.EqualTo, elementId);
 
                 using (IHmIDDelayedCollection catchmentIDs = dem.SelectElementIDs(new SortContextCollection(), filterContext))
                 {
@@ -872,9 +872,9 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
 
                 FilterContextCollection filterContext = new FilterContextCollection();
 
-                filterContext.Add(isActiveTopologyField, ComparisonOperator.Equal, true);
+                filterContext.Add(isActiveTopologyField, ComparisonOperator.EqualTo, true);
 
-                filterContext.Add(outflowNodeField, ComparisonOperator.Equal, elementId);
+                filterContext.Add(outflowNodeField, ComparisonOperator.EqualTo, elementId);
 
                 using (IHmIDDelayedCollection catchmentIDs = dem.SelectElementIDs(new SortContextCollection(), filterContext))
                 {
@@ -902,8 +902,8 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
             IField isActiveTopologyField = demCatchment.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             IField outflowNodeField = demCatchment.DomainElementField("Hydrologic_OutflowNode", "Hydrologic");
             var catchmentFilterContext = new FilterContextCollection();
-            catchmentFilterContext.Add(isActiveTopologyField, ComparisonOperator.Equal, true);
-            catchmentFilterContext.Add(outflowNodeField, ComparisonOperator.Equal, elementID);
+            catchmentFilterContext.Add(isActiveTopologyField, ComparisonOperator.EqualTo, true);
+            catchmentFilterContext.Add(outflowNodeField, ComparisonOperator.EqualTo, elementID);
 
             using (IHmIDDelayedCollection catchmentIDs = demCatchment.SelectElementIDs(new SortContextCollection(), catchmentFilterContext))
             {

@@ -747,8 +747,8 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
 
       // Only outlets in the active topology count, so a deleted or inactive outlet is never
       // chosen.
-      isActiveTopologyFilters.Add( isActiveTopologyField, ComparisonOperator.Equal, true );
-      isActiveTopologyFilters.Add( pondIDField, ComparisonOperator.Equal, pondID );
+      isActiveTopologyFilters.Add( isActiveTopologyField, ComparisonOperator.EqualTo, true );
+      isActiveTopologyFilters.Add( pondIDField, ComparisonOperator.EqualTo, pondID );
 
       HmIDCollection pondOutletIDs = null;
       int pondOutletStructureNodeID = 0;

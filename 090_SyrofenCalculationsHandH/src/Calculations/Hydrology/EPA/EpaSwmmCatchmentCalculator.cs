@@ -334,8 +334,8 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology.EPA
       IField parentCatchmentField = lidManager.DomainElementField("LID_ParentCatchment");
 
       FilterContextCollection filterModel = new FilterContextCollection();
-      filterModel.Add(activeField, ComparisonOperator.IsEqual, true);
-      filterModel.Add(parentCatchmentField, ComparisonOperator.IsEqual, catchmentID);
+      filterModel.Add(activeField, ComparisonOperator.EqualTo, true);
+      filterModel.Add(parentCatchmentField, ComparisonOperator.EqualTo, catchmentID);
       HmIDCollection lidids = null;
 
       using(IHmIDDelayedCollection resultIDs = lidManager.SelectElementIDs(new SortContextCollection(), filterModel))

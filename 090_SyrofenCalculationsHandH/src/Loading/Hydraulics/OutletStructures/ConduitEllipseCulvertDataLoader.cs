@@ -157,7 +157,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
         var catalog = (ICollectionFieldListManager)GetSupportElementValue("CatalogConduit", "ClassSizeCollection", catalogID);
         var guid = catalog.Field("ClassSizeCollection_Guid");
         var fcc = new FilterContextCollection();
-        fcc.Add(guid, ComparisonOperator.Equals, catalogSize);
+        fcc.Add(guid, ComparisonOperator.EqualTo, catalogSize);
         var ids = (HmIDCollection)catalog.SelectElementIDs(new SortContextCollection(), fcc);
         height = GetFieldValue(catalog, "ClassSizeCollection_Rise", ids[0], UnitConversionManager.UnitIndex.Length);
       }
@@ -184,7 +184,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
         var catalog = (ICollectionFieldListManager)GetSupportElementValue("CatalogConduit", "ClassSizeCollection", catalogID);
         var guid = catalog.Field("ClassSizeCollection_Guid");
         var fcc = new FilterContextCollection();
-        fcc.Add(guid, ComparisonOperator.Equals, catalogSize);
+        fcc.Add(guid, ComparisonOperator.EqualTo, catalogSize);
         var ids = (HmIDCollection)catalog.SelectElementIDs(new SortContextCollection(), fcc);
         width = GetFieldValue(catalog, "ClassSizeCollection_Span", ids[0], UnitConversionManager.UnitIndex.Length);
       }

@@ -349,8 +349,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 	       var parentCompareField = manager.DomainElementField("LID_ParentCatchment");
 
 	       var filtersContext = new FilterContextCollection();
-	       filtersContext.Add(isActiveField, ComparisonOperator.Equal, true);
-	       filtersContext.Add(parentCompareField, ComparisonOperator.Equal, catchmentID);
+	       filtersContext.Add(isActiveField, ComparisonOperator.EqualTo, true);
+	       filtersContext.Add(parentCompareField, ComparisonOperator.EqualTo, catchmentID);
 
 	       // The selected ID collection is disposable and is released once the headers are built.
 	       using (Syrofen.Domain.IHmIDDelayedCollection lidElements =manager.SelectElementIDs(new SortContextCollection(), filtersContext))
@@ -378,8 +378,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 	       var correctParentContext = DomainDataSet.FieldManager.DomainElementField("LID_ParentCatchment", (int)ElementTypes.LowImpactDevelopment);
 	       var correctIsActiveContext = DomainDataSet.FieldManager.DomainElementField(FieldNameConstants.HMIActiveTopologyIsActive, 3, (int)ElementTypes.LowImpactDevelopment);
 
-	       var filterOne = new FilterContext(correctParentContext, ComparisonOperator.Equal, ID);
-           var filterTwo = new FilterContext(correctIsActiveContext, ComparisonOperator.Equal, true);
+	       var filterOne = new FilterContext(correctParentContext, ComparisonOperator.EqualTo, ID);
+           var filterTwo = new FilterContext(correctIsActiveContext, ComparisonOperator.EqualTo, true);
 
            var filtersContext = new FilterContextCollection(2);
            filtersContext.Add(filterOne);

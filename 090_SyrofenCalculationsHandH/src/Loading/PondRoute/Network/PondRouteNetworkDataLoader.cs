@@ -396,8 +396,8 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network
             FilterContextCollection filters = new FilterContextCollection();
             IField activeField = pondOutletNodeManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             IField upstreamId = pondOutletNodeManager.DomainElementField("Physical_UpstreamPondID", "Physical");
-            filters.Add(activeField, ComparisonOperator.Equal, true);
-            filters.Add(upstreamId, ComparisonOperator.Equal, PondID);
+            filters.Add(activeField, ComparisonOperator.EqualTo, true);
+            filters.Add(upstreamId, ComparisonOperator.EqualTo, PondID);
             int pondOutletNodeID = 0;
             using (IHmIDDelayedCollection pondOutletNodeIds = pondOutletNodeManager.SelectElementIDs(new SortContextCollection(), filters))
             {
@@ -413,8 +413,8 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network
                     upstreamId = pondOutletSubcomponentManager.DomainElementField("Physical_UpstreamPondID", "Physical");
                     
                     filters.Clear();
-                    filters.Add(activeField, ComparisonOperator.Equal, true);
-                    filters.Add(upstreamId, ComparisonOperator.Equal, PondID);
+                    filters.Add(activeField, ComparisonOperator.EqualTo, true);
+                    filters.Add(upstreamId, ComparisonOperator.EqualTo, PondID);
 
                     using (IHmIDDelayedCollection pondOutletSubcomponentIds = pondOutletSubcomponentManager.SelectElementIDs(new SortContextCollection(), filters))
                     {

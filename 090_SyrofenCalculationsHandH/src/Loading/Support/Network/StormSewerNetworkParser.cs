@@ -70,8 +70,8 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 				IField parentCatchmentField = domainDataSet.FieldManager.DomainElementField("LID_ParentCatchment", DomainElementType.LowImpactDevelopmentControl);
 				IField isActiveField = domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", activeTopologyAlternativeTypeID, DomainElementType.LowImpactDevelopmentControl);
 
-				FilterContext parentCatchmentIDFilter = new FilterContext(parentCatchmentField, ComparisonOperator.Equal, parentCatchmentDomainElementID);
-				FilterContext isActiveFilter = new FilterContext(isActiveField, ComparisonOperator.Equal, true);
+				FilterContext parentCatchmentIDFilter = new FilterContext(parentCatchmentField, ComparisonOperator.EqualTo, parentCatchmentDomainElementID);
+				FilterContext isActiveFilter = new FilterContext(isActiveField, ComparisonOperator.EqualTo, true);
 				FilterContextCollection combinedFilter = new FilterContextCollection(2);
 				combinedFilter.Add(parentCatchmentIDFilter);
 				combinedFilter.Add(isActiveFilter);
@@ -95,11 +95,11 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 				
 
 				FilterContextCollection filterContext = new FilterContextCollection();
-				filterContext.Add(catchmentIsActiveField, ComparisonOperator.Equal, true);
+				filterContext.Add(catchmentIsActiveField, ComparisonOperator.EqualTo, true);
 				// Runoff method type 1 picks out the catchments that produce runoff. These are the
 				// only ones checked against the default loss method.
-				filterContext.Add(catchmentIsWillRunoffField, ComparisonOperator.Equal, 1);
-				filterContext.Add(lossMethodField, ComparisonOperator.NotEqual, GetCatchmentLossMethod(catchmentLossMethod));
+				filterContext.Add(catchmentIsWillRunoffField, ComparisonOperator.EqualTo, 1);
+				filterContext.Add(lossMethodField, ComparisonOperator.NotEqualTo, GetCatchmentLossMethod(catchmentLossMethod));
 
 				// One active catchment of this kind with a different loss method ends validation
 				// here. The error is returned at once, so the UK check, the LID checks and the
@@ -119,8 +119,8 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 				// The same filter collection is reused for the next query. It has to be cleared
 				// first, or the old loss-method condition would still narrow the query.
 				filterContext.Clear();
-				filterContext.Add(catchmentIsActiveField, ComparisonOperator.Equal, true);
-				filterContext.Add(catchmentIsWillRunoffField, ComparisonOperator.Equal, (int)RunoffMethodTypeEnum.ModifiedRational_UK);
+				filterContext.Add(catchmentIsActiveField, ComparisonOperator.EqualTo, true);
+				filterContext.Add(catchmentIsWillRunoffField, ComparisonOperator.EqualTo, (int)RunoffMethodTypeEnum.ModifiedRational_UK);
 				using (IHmIDDelayedCollection modifiedRationalUkCatchments = catchmentManager.SelectElementIDs(new SortContextCollection(), filterContext))
 				{
 					if (modifiedRationalUkCatchments.Count > 0)
@@ -153,8 +153,8 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 				IField catchmentIsActiveField = catchmentManager.DomainElementField("HMIActiveTopologyIsActive", HMIActiveTopologyConstants.FieldFullName);
 
 				FilterContextCollection filterContext = new FilterContextCollection();
-				filterContext.Add(catchmentIsWillRunoffField, ComparisonOperator.Equal, (int)RunoffMethodTypeEnum.Rational);
-				filterContext.Add(catchmentIsActiveField, ComparisonOperator.Equal, true);
+				filterContext.Add(catchmentIsWillRunoffField, ComparisonOperator.EqualTo, (int)RunoffMethodTypeEnum.Rational);
+				filterContext.Add(catchmentIsActiveField, ComparisonOperator.EqualTo, true);
 
 				int rationalCatchmentsCount = 0;
 				using(IHmIDDelayedCollection rationalCatchments = catchmentManager.SelectElementIDs(new SortContextCollection(), filterContext) )
@@ -254,7 +254,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 				IField lidIsActiveField = lidManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
                 
                 FilterContextCollection filterContext = new FilterContextCollection();
-                filterContext.Add(lidIsActiveField, ComparisonOperator.Equal, true);
+                filterContext.Add(lidIsActiveField, ComparisonOperator.EqualTo, true);
 
                 IField lidParentCatchmentIDField = new ReferenceField(lidManager.DomainElementField("LID_ParentCatchment") as IEditField);
 
@@ -468,8 +468,8 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 						IDomainElementManager manager = DomainDataSet.DomainElementManager(DomainElementType.Catchment);
 						IField runoffField = manager.DomainElementField("RunoffMethodType", HydrologicAlternativeConstants.FieldFullName);
 						IField isActiveField = manager.DomainElementField("HMIActiveTopologyIsActive", HMIActiveTopologyConstants.FieldFullName);
-						filterContext.Add(isActiveField, ComparisonOperator.Equal, true);
-						filterContext.Add(runoffField, ComparisonOperator.NotEqual, RunoffMethodTypeEnum.SWMM_EPA);
+						filterContext.Add(isActiveField, ComparisonOperator.EqualTo, true);
+						filterContext.Add(runoffField, ComparisonOperator.NotEqualTo, RunoffMethodTypeEnum.SWMM_EPA);
 						SortContextCollection sortContext = new SortContextCollection();
 						sortContext.UseSmartLabels = true;
 
@@ -504,7 +504,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
                     FilterContextCollection filterContext = new FilterContextCollection();
 
                     int activeCount = 0;
-                    filterContext.Add(isActiveField, ComparisonOperator.Equal, true);
+                    filterContext.Add(isActiveField, ComparisonOperator.EqualTo, true);
 
                     using (IHmIDDelayedCollection catchments = catchmentManager.SelectElementIDs(new SortContextCollection(), filterContext))
                     {
@@ -514,8 +514,8 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
                     int isWillRunoffcatchmentsCount = 0;
 
                     filterContext.Clear();
-                    filterContext.Add(isActiveField, ComparisonOperator.Equal, true);
-                    filterContext.Add(isWillRunoffField, ComparisonOperator.Equal, RunoffMethodTypeEnum.UserDefinedHydrograph);
+                    filterContext.Add(isActiveField, ComparisonOperator.EqualTo, true);
+                    filterContext.Add(isWillRunoffField, ComparisonOperator.EqualTo, RunoffMethodTypeEnum.UserDefinedHydrograph);
 
                     using (IHmIDDelayedCollection isWillRunoffCatchments = catchmentManager.SelectElementIDs(new SortContextCollection(), filterContext))
                     {
@@ -528,15 +528,15 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 
                     int isRainfallAvgGridersCreated = 0;
                     filterContext.Clear();
-                    filterContext.Add(isActiveField, ComparisonOperator.Equal, true);
-                    filterContext.Add(isWillRunoffField, ComparisonOperator.NotEqual, RunoffMethodTypeEnum.CarryOver);
-                    filterContext.Add(isWillRunoffField, ComparisonOperator.NotEqual, RunoffMethodTypeEnum.UserDefinedHydrograph);
-                    filterContext.Add(isWillRunoffField, ComparisonOperator.NotEqual, RunoffMethodTypeEnum.Rational);
-                    filterContext.Add(isWillRunoffField, ComparisonOperator.NotEqual, RunoffMethodTypeEnum.Rational_STSW);
+                    filterContext.Add(isActiveField, ComparisonOperator.EqualTo, true);
+                    filterContext.Add(isWillRunoffField, ComparisonOperator.NotEqualTo, RunoffMethodTypeEnum.CarryOver);
+                    filterContext.Add(isWillRunoffField, ComparisonOperator.NotEqualTo, RunoffMethodTypeEnum.UserDefinedHydrograph);
+                    filterContext.Add(isWillRunoffField, ComparisonOperator.NotEqualTo, RunoffMethodTypeEnum.Rational);
+                    filterContext.Add(isWillRunoffField, ComparisonOperator.NotEqualTo, RunoffMethodTypeEnum.Rational_STSW);
                     // This counts active catchments that use local rainfall and are not
                     // carry-over, hydrograph, Rational or Rational_STSW. The rainfall
                     // notifications are added only when this count differs from the figure above.
-                    filterContext.Add(useLocalRainfallField, ComparisonOperator.Equal, true);
+                    filterContext.Add(useLocalRainfallField, ComparisonOperator.EqualTo, true);
                     using (IHmIDDelayedCollection isWillRunoffCatchments = catchmentManager.SelectElementIDs(new SortContextCollection(), filterContext))
                     {
                         isRainfallAvgGridersCreated = isWillRunoffCatchments.Count;
@@ -618,10 +618,10 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
                 IField parentCatchmentIDField = new ReferenceField(lidManager.DomainElementField("LID_ParentCatchment") as IEditField);
 
                 FilterContextCollection filterContext = new FilterContextCollection();
-                filterContext.Add(isActiveField, ComparisonOperator.Equal, true);
+                filterContext.Add(isActiveField, ComparisonOperator.EqualTo, true);
                 // Only active LIDs that have a parent reference are checked. A parent of zero or
                 // one that no longer exists is still reported below.
-                filterContext.Add(parentCatchmentIDField, ComparisonOperator.NotEqual, null);
+                filterContext.Add(parentCatchmentIDField, ComparisonOperator.NotEqualTo, null);
 
                 using (IHmIDDelayedCollection lidAllParentCatchmentNotNullCollection = lidManager.SelectElementIDs(new SortContextCollection(), filterContext))
                 {

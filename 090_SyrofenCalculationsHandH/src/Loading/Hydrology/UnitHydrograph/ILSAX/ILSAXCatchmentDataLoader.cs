@@ -226,8 +226,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
 
       // Both filters apply, so inactive LID elements are excluded even when they are linked to
       // this catchment.
-      fc.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.Equal, true);
-      fc.Add(lidParentCatchmentField, ComparisonOperator.Equal, catchmentID);
+      fc.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.EqualTo, true);
+      fc.Add(lidParentCatchmentField, ComparisonOperator.EqualTo, catchmentID);
 
       IList<IDataHeader> dataHeaders = new List<IDataHeader>();
 

@@ -646,8 +646,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
          IField lidParentCatchmentIDField = lidElements.DomainElementField("LID_ParentCatchment");
 
          FilterContextCollection filterContext = new FilterContextCollection();
-         filterContext.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.Equals, true);
-         filterContext.Add(lidParentCatchmentIDField, ComparisonOperator.Equals, catchmentID);
+         filterContext.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.EqualTo, true);
+         filterContext.Add(lidParentCatchmentIDField, ComparisonOperator.EqualTo, catchmentID);
 
          using (var ids = lidElements.SelectElementIDs(new SortContextCollection(), filterContext))
          {
@@ -674,11 +674,11 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
             IField lidUnderdrainOutflowIDField = lidElements.DomainElementField("Hydrologic_LIDUnderdrainOutflowElementID","Hydrologic");
 
             FilterContextCollection filterContext = new FilterContextCollection();
-            filterContext.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.Equals, true);
+            filterContext.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.EqualTo, true);
             // The first query finds active features owned by another catchment whose underdrain
             // drains into this one.
-            filterContext.Add(lidParentCatchmentIDField, ComparisonOperator.NotEquals, catchmentID);
-            filterContext.Add(lidUnderdrainOutflowIDField, ComparisonOperator.Equals, catchmentID);
+            filterContext.Add(lidParentCatchmentIDField, ComparisonOperator.NotEqualTo, catchmentID);
+            filterContext.Add(lidUnderdrainOutflowIDField, ComparisonOperator.EqualTo, catchmentID);
 
             using (var ids = lidElements.SelectElementIDs(new SortContextCollection(), filterContext))
             {
@@ -689,9 +689,9 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
                if (ids.Count == 0)
                {
                   FilterContextCollection filterContext2 = new FilterContextCollection();
-                  filterContext2.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.Equals, true);
-                  filterContext2.Add(lidParentCatchmentIDField, ComparisonOperator.Equals, catchmentID);
-                  filterContext2.Add(lidUnderdrainOutflowIDField, ComparisonOperator.Equals, null);
+                  filterContext2.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.EqualTo, true);
+                  filterContext2.Add(lidParentCatchmentIDField, ComparisonOperator.EqualTo, catchmentID);
+                  filterContext2.Add(lidUnderdrainOutflowIDField, ComparisonOperator.EqualTo, null);
 
                   using (var ids2 = lidElements.SelectElementIDs(new SortContextCollection(), filterContext2))
                   {
@@ -718,9 +718,9 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
          IField lidUnderdrainOutflowIDField = lidElements.DomainElementField("Hydrologic_LIDUnderdrainOutflowElementID", "Hydrologic");
 
          FilterContextCollection filterContext = new FilterContextCollection();
-         filterContext.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.Equals, true);
-         filterContext.Add(lidParentCatchmentIDField, ComparisonOperator.NotEquals, catchment.ID);
-         filterContext.Add(lidUnderdrainOutflowIDField, ComparisonOperator.Equals, catchment.ID);
+         filterContext.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.EqualTo, true);
+         filterContext.Add(lidParentCatchmentIDField, ComparisonOperator.NotEqualTo, catchment.ID);
+         filterContext.Add(lidUnderdrainOutflowIDField, ComparisonOperator.EqualTo, catchment.ID);
 
          using (var ids = lidElements.SelectElementIDs(new SortContextCollection(), filterContext)) 
          {
@@ -729,8 +729,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
             if (ids.Count > 0)
             {
                FilterContextCollection filterContext2 = new FilterContextCollection();
-               filterContext2.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.Equals, true);
-               filterContext2.Add(lidParentCatchmentIDField, ComparisonOperator.Equals, catchment.ID);
+               filterContext2.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.EqualTo, true);
+               filterContext2.Add(lidParentCatchmentIDField, ComparisonOperator.EqualTo, catchment.ID);
                using (var ids2 = lidElements.SelectElementIDs(new SortContextCollection(), filterContext2))
                {
                   for (int i = 0; i < ids2.Count; ++i)
@@ -777,9 +777,9 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
 
          //Linked Underdrain
          filterContext.Clear();
-         filterContext.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.Equals, true);
-         filterContext.Add(lidParentCatchmentIDField, ComparisonOperator.Equals, catchment.ID);
-         filterContext.Add(lidUnderdrainOutflowIDField, ComparisonOperator.Equals, catchment.ID);
+         filterContext.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.EqualTo, true);
+         filterContext.Add(lidParentCatchmentIDField, ComparisonOperator.EqualTo, catchment.ID);
+         filterContext.Add(lidUnderdrainOutflowIDField, ComparisonOperator.EqualTo, catchment.ID);
          
          using (var ids = lidElements.SelectElementIDs(new SortContextCollection(), filterContext))
          {
