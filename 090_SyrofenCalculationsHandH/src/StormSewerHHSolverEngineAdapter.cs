@@ -123,7 +123,7 @@ namespace Syrofen.Calculations.HandH
 					return;
 				}
 
-				var lidDomainElementManager = DomainDataSet.DomainElementManager(DomainElementType.LidControl);
+				var lidDomainElementManager = DomainDataSet.DomainElementManager(DomainElementType.LIDElementManager);
 				if (lidDomainElementManager.Count == 0)
 				{
 					return;

@@ -243,12 +243,12 @@ namespace Syrofen.Calculations.HandH.Domain
 			// With no options retriever the minimum Tc is 0, so the computed Tc is used as is.
 			if (stormDerivedResultConnection.CalculationOptionsRetriever != null)
 			{
-				minTc = stormDerivedResultConnection.CalculationOptionsRetriever.MinimumTc(UnitConversionManager.UnitIndex.SecondsOriginal, scenarioID);
+				minTc = stormDerivedResultConnection.CalculationOptionsRetriever.MinimumTc(UnitConversionManager.UnitIndex.Seconds, scenarioID);
 			}
 
 			// The result is never below the scenario's minimum Tc; for example a computed 300 s
 			// with a 600 s minimum gives 600 s.
-			return Math.Max(minTc, TcDataListReader.Compute(elementID, this.ResultDataConnection.DomainDataSet, this.GetRainfallCurve(elementID, scenarioID), UnitConversionManager.UnitIndex.SecondsOriginal));
+			return Math.Max(minTc, TcDataListReader.Compute(elementID, this.ResultDataConnection.DomainDataSet, this.GetRainfallCurve(elementID, scenarioID), UnitConversionManager.UnitIndex.Seconds));
 		}
 
 		private IIntensityRainfallCurve GetRainfallCurve(int elementID, int scenarioID)

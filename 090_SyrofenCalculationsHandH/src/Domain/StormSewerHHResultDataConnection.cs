@@ -35,7 +35,7 @@ namespace Syrofen.Calculations.HandH.Domain
                      case DomainElementType.Culvert:
                         eqtFilename = OutputFileLibrary.CulvertEQTFilename(DomainDataSet, elementId);
                         break;
-                     case DomainElementType.Pond:
+                     case DomainElementType.PondElementManager:
                         // When the scenario and element ids are equal, the pond volume file is
                         // looked up under the active scenario rather than scenarioId. Otherwise
                         // the route file for the given scenario is used.
@@ -80,7 +80,7 @@ namespace Syrofen.Calculations.HandH.Domain
             {
                DomainElementType aDomainElementType = (DomainElementType)DomainDataSet.DomainElementTypeID(Math.Abs(elementId));
 
-               if (aDomainElementType == DomainElementType.Pond)
+               if (aDomainElementType == DomainElementType.PondElementManager)
                {
                   eqtFilename = OutputFileLibrary.PondVolumeFilename(DomainDataSet, DomainDataSet.ScenarioManager.ActiveScenarioID, elementId);
                }

@@ -25,17 +25,17 @@ namespace Syrofen.Calculations.HandH.Library
             DomainElementType parentType = (DomainElementType)domainDataSet.DomainElementTypeID(topology.StopNodeID);
             switch (parentType)
             {
-                case DomainElementType.Manhole:
+                case DomainElementType.ManholeElementManager:
                     {
                         GetMinMaxFromManhole(domainDataSet, topology.StopNodeID, out minimum, out maximum);
                         break;
                     }
-                case DomainElementType.CatchBasin:
+                case DomainElementType.CatchBasinElementManager:
                     {
                         GetMinMaxFromCatchbasin(domainDataSet, topology.StopNodeID, out minimum, out maximum);
                         break;
                     }
-                case DomainElementType.CrossSectionNode:
+                case DomainElementType.CrossSectionNodeElementManager:
                     {
                         GetMinMaxFromCrossSectionNode(domainDataSet, topology.StopNodeID, out minimum, out maximum);
                         break;
@@ -45,7 +45,7 @@ namespace Syrofen.Calculations.HandH.Library
                         GetMinMaxFromHeadwallNode(domainDataSet, topology.StopNodeID, out minimum, out maximum);
                         break;
                     }
-                case DomainElementType.Outfall:
+                case DomainElementType.OutfallElementManager:
                     {
                         GetMinMaxFromOutfallNode(domainDataSet, topology, topology.StopNodeID, out minimum, out maximum);
                         break;
@@ -57,7 +57,7 @@ namespace Syrofen.Calculations.HandH.Library
                         PpkDynamicHeadwaterTailwaterRangeLibrary.GetHeadwaterRange(domainDataSet, topology.StopNodeID, out minimum, out maximum);
                         break;
                     }
-                case DomainElementType.JunctionChamber:
+                case DomainElementType.JunctionChamberElementManager:
                     {
                         GetMinMaxFromJunctionChamber(domainDataSet, topology.StopNodeID, out minimum, out maximum);
                         break;
@@ -78,17 +78,17 @@ namespace Syrofen.Calculations.HandH.Library
             DomainElementType parentType = (DomainElementType)domainDataSet.DomainElementTypeID(topology.StartNodeID);
             switch (parentType)
             {
-                case DomainElementType.Manhole:
+                case DomainElementType.ManholeElementManager:
                     {
                         GetMinMaxFromManhole(domainDataSet, topology.StartNodeID, out minimum, out maximum);
                         break;
                     }
-                case DomainElementType.CatchBasin:
+                case DomainElementType.CatchBasinElementManager:
                     {
                         GetMinMaxFromCatchbasin(domainDataSet, topology.StartNodeID, out minimum, out maximum);
                         break;
                     }
-                case DomainElementType.CrossSectionNode:
+                case DomainElementType.CrossSectionNodeElementManager:
                     {
                         GetMinMaxFromCrossSectionNode(domainDataSet, topology.StartNodeID, out minimum, out maximum);
                         break;
@@ -98,7 +98,7 @@ namespace Syrofen.Calculations.HandH.Library
                         GetMinMaxFromHeadwallNode(domainDataSet, topology.StartNodeID, out minimum, out maximum);
                         break;
                     }
-                case DomainElementType.Outfall:
+                case DomainElementType.OutfallElementManager:
                     {
                         GetMinMaxFromOutfallNode(domainDataSet, topology, topology.StartNodeID, out minimum, out maximum);
                         break;
@@ -313,10 +313,10 @@ namespace Syrofen.Calculations.HandH.Library
 
             // All four fields are read in meters, so the lengths and elevations used in the
             // geometry share one unit.
-            upstreamInvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
-            pipeDiameterField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
-            downstreamInvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
-            lengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+            upstreamInvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+            pipeDiameterField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+            downstreamInvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+            lengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 
             double elevationDiff = upstreamInvertField.GetDoubleValue(pondID) - downstreamInvertField.GetDoubleValue(pondID);
             // Gets the horizontal run from the sloped length and the drop, using Pythagoras. For
@@ -349,7 +349,7 @@ namespace Syrofen.Calculations.HandH.Library
         /// </summary>
         private static void GetOutfallMinMax(IDomainDataSet domainDataSet, int elementID, out double minimum, out double maximum)
         {
-            IDomainElementManager outfallManager = domainDataSet.DomainElementManager((int)DomainElementType.Outfall);
+            IDomainElementManager outfallManager = domainDataSet.DomainElementManager((int)DomainElementType.OutfallElementManager);
             IField boundaryConditionField = outfallManager.DomainElementField("BoundaryConditionType", "BoundaryCondition");
             minimum = double.NaN;
             maximum = double.NaN;
@@ -452,13 +452,13 @@ namespace Syrofen.Calculations.HandH.Library
                         DomainElementType parentType = (DomainElementType)domainDataSet.DomainElementTypeID(parentID);
                         switch (parentType)
                         {
-                            case DomainElementType.CatchBasin:
+                            case DomainElementType.CatchBasinElementManager:
                                 GetMinMaxFromCatchbasin(domainDataSet, parentID, out minimum, out maximum);
                                 break;
-                            case DomainElementType.CrossSectionNode:
+                            case DomainElementType.CrossSectionNodeElementManager:
                                 GetMinMaxFromCrossSectionNode(domainDataSet, parentID, out minimum, out maximum);
                                 break;
-                            case DomainElementType.Manhole:
+                            case DomainElementType.ManholeElementManager:
                                 GetMinMaxFromManhole(domainDataSet, parentID, out minimum, out maximum);
                                 break;
                             case DomainElementType.PondField:
@@ -468,7 +468,7 @@ namespace Syrofen.Calculations.HandH.Library
                     }
                     break;
                 case BoundaryConditionTypeEnum.Outlet:
-                    GetElevationFlowCurveMinMax(domainDataSet.DomainElementManager((int)DomainElementType.Outfall), nodeId, out minimum, out maximum);
+                    GetElevationFlowCurveMinMax(domainDataSet.DomainElementManager((int)DomainElementType.OutfallElementManager), nodeId, out minimum, out maximum);
                     break;
                 case BoundaryConditionTypeEnum.FreeOutfall:
                 case BoundaryConditionTypeEnum.Normal:
@@ -485,11 +485,11 @@ namespace Syrofen.Calculations.HandH.Library
 
                     PpkDynamicHeadwaterTailwaterRangeLibrary.GetMinimumTableValue(nodeId, timeElevationCurveManager,
                         "TimeElevationCurve_TideElevation",
-                        UnitConversionManager.UnitIndex.Length_Meters,
+                        UnitConversionManager.UnitIndex.Meters,
                         out minimum);
                     PpkDynamicHeadwaterTailwaterRangeLibrary.GetMaximumTableValue(nodeId, timeElevationCurveManager,
                         "TimeElevationCurve_TideElevation",
-                        UnitConversionManager.UnitIndex.Length_Meters,
+                        UnitConversionManager.UnitIndex.Meters,
                         out maximum);
                     break;
 
@@ -499,11 +499,11 @@ namespace Syrofen.Calculations.HandH.Library
 
                     PpkDynamicHeadwaterTailwaterRangeLibrary.GetMinimumTableValue(nodeId, cyclicTimeElevationManager,
                         "CyclicTimeElevationCurve_CyclicElevation",
-                        UnitConversionManager.UnitIndex.Length_Meters,
+                        UnitConversionManager.UnitIndex.Meters,
                         out minimum);
                     PpkDynamicHeadwaterTailwaterRangeLibrary.GetMaximumTableValue(nodeId, cyclicTimeElevationManager,
                         "CyclicTimeElevationCurve_CyclicElevation",
-                        UnitConversionManager.UnitIndex.Length_Meters,
+                        UnitConversionManager.UnitIndex.Meters,
                         out maximum);
 
                     break;
@@ -527,16 +527,16 @@ namespace Syrofen.Calculations.HandH.Library
         {
             IField downstreamInvertSettingField = domainDataSet.FieldManager.DomainElementField("Physical_SetInvertToDownstream", "Physical", "Conduit");
             IUnitizedField downstreamInvertField = domainDataSet.FieldManager.DomainElementField("Physical_DownstreamInvert", "Physical", "Conduit") as IUnitizedField;
-            downstreamInvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+            downstreamInvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 
             double invert = double.NaN;
             if ((bool)downstreamInvertSettingField.GetValue(linkId))
             {
                 DomainElementType nodeType = (DomainElementType)domainDataSet.DomainElementTypeID(nodeId);
-                if (nodeType == DomainElementType.Manhole || nodeType == DomainElementType.CatchBasin)
+                if (nodeType == DomainElementType.ManholeElementManager || nodeType == DomainElementType.CatchBasinElementManager)
                 {
                     IUnitizedField endNodeField = domainDataSet.FieldManager.DomainElementField("Physical_InvertElevation", "Physical", "GravityNode") as IUnitizedField;
-                    endNodeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+                    endNodeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                     invert = endNodeField.GetDoubleValue(nodeId);
                 }
                 else
@@ -560,16 +560,16 @@ namespace Syrofen.Calculations.HandH.Library
         {
             IField upstreamInvertSettingField = domainDataSet.FieldManager.DomainElementField("Physical_SetInvertToUpstream", "Physical", "Conduit");
             IUnitizedField upstreamInvertField = domainDataSet.FieldManager.DomainElementField("Physical_UpstreamInvert", "Physical", "Conduit") as IUnitizedField;
-            upstreamInvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+            upstreamInvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 
             double invert = double.NaN;
             if ((bool)upstreamInvertSettingField.GetValue(linkId))
             {
                 DomainElementType nodeType = (DomainElementType)domainDataSet.DomainElementTypeID(nodeId);
-                if (nodeType == DomainElementType.Manhole || nodeType == DomainElementType.CatchBasin)
+                if (nodeType == DomainElementType.ManholeElementManager || nodeType == DomainElementType.CatchBasinElementManager)
                 {
                     IUnitizedField endNodeField = domainDataSet.FieldManager.DomainElementField("Physical_InvertElevation", "Physical", "GravityNode") as IUnitizedField;
-                    endNodeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+                    endNodeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                     invert = endNodeField.GetDoubleValue(nodeId);
                 }
                 else
@@ -629,11 +629,11 @@ namespace Syrofen.Calculations.HandH.Library
 
                     PpkDynamicHeadwaterTailwaterRangeLibrary.GetMinimumTableValue(nodeId, surfaceDepthAreaListItemList,
                                      "SurfaceDepthAreaList_Depth",
-                                     UnitConversionManager.UnitIndex.Length_Meters,
+                                     UnitConversionManager.UnitIndex.Meters,
                                      out minimum);
                     PpkDynamicHeadwaterTailwaterRangeLibrary.GetMaximumTableValue(nodeId, surfaceDepthAreaListItemList,
                                      "SurfaceDepthAreaList_Depth",
-                                     UnitConversionManager.UnitIndex.Length_Meters,
+                                     UnitConversionManager.UnitIndex.Meters,
                                      out maximum);
                     // Table depths are relative to the invert. For example, depths of 0 to 2 over
                     // an invert of 50 give 50 to 52.
@@ -672,11 +672,11 @@ namespace Syrofen.Calculations.HandH.Library
                 ICollectionFieldListManager surfaceDepthAreaListItemList = (ICollectionFieldListManager)surfaceDepthAreaListItemField.GetValue(nodeId);
                 PpkDynamicHeadwaterTailwaterRangeLibrary.GetMinimumTableValue(nodeId, surfaceDepthAreaListItemList, 
                     "SurfaceDepthAreaList_Depth", 
-                    UnitConversionManager.UnitIndex.Length_Meters,
+                    UnitConversionManager.UnitIndex.Meters,
                     out minimum);
                 PpkDynamicHeadwaterTailwaterRangeLibrary.GetMaximumTableValue(nodeId, surfaceDepthAreaListItemList, 
                     "SurfaceDepthAreaList_Depth", 
-                    UnitConversionManager.UnitIndex.Length_Meters,
+                    UnitConversionManager.UnitIndex.Meters,
                     out maximum);
                 minimum = minimum + invertElevation;
                 maximum = maximum + invertElevation;
@@ -701,7 +701,7 @@ namespace Syrofen.Calculations.HandH.Library
             bool hasCrossSection = (bool)hasCrossSectionField.GetValue(nodeId);
 
             IUnitizedField headwallInvertField = domainDataSet.FieldManager.DomainElementField("Physical_InvertElevation", "Physical", "Headwall") as IUnitizedField;
-            headwallInvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+            headwallInvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
             minimum = headwallInvertField.GetDoubleValue(nodeId);
 
             IUnitizedField headwallGroundElevationField = domainDataSet.FieldManager.DomainElementField("Physical_GroundElevation", "Physical", "Headwall") as IUnitizedField;
@@ -719,7 +719,7 @@ namespace Syrofen.Calculations.HandH.Library
             {
                 case CxDataTypeEnum.Trapezoidal:
                     IUnitizedField headwallTrapezoidalChannelDepthField = domainDataSet.FieldManager.DomainElementField("TrapizoidalCxType_CxChannelDepth", "Physical", "Headwall") as IUnitizedField;
-                    headwallTrapezoidalChannelDepthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+                    headwallTrapezoidalChannelDepthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                     // Takes the higher of the ground and invert plus channel depth. For example, a
                     // ground of 12, an invert of 10 and a depth of 3 give 13.
                     maximum = Math.Max(downstreamMax, minimum + headwallTrapezoidalChannelDepthField.GetDoubleValue(nodeId));
@@ -730,13 +730,13 @@ namespace Syrofen.Calculations.HandH.Library
                     double minimumTableElevation;
                     PpkDynamicHeadwaterTailwaterRangeLibrary.GetMinimumTableValue(nodeId, headwallIrregularChannelListItemList,
                         "IrregularChannelCollection_Elevation",
-                        UnitConversionManager.UnitIndex.Length_Meters,
+                        UnitConversionManager.UnitIndex.Meters,
                         out minimumTableElevation);
 
                     double maximumTableElevation;
                     PpkDynamicHeadwaterTailwaterRangeLibrary.GetMaximumTableValue(nodeId, headwallIrregularChannelListItemList,
                         "IrregularChannelCollection_Elevation",
-                        UnitConversionManager.UnitIndex.Length_Meters,
+                        UnitConversionManager.UnitIndex.Meters,
                         out maximumTableElevation);
 
                     // Only the vertical span of the table is used, shifted onto the invert. For
@@ -758,7 +758,7 @@ namespace Syrofen.Calculations.HandH.Library
             maximum = double.NaN;
             IField cxTypeField = domainDataSet.FieldManager.DomainElementField("CxDataType", "Physical", "CrossSectionNode");
             IUnitizedField crossSectionNodeInvertField = domainDataSet.FieldManager.DomainElementField("Physical_InvertElevation", "Physical", "CrossSectionNode") as IUnitizedField;
-            crossSectionNodeInvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+            crossSectionNodeInvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
             minimum = crossSectionNodeInvertField.GetDoubleValue(nodeId);
 
             CxDataTypeEnum channelType = (CxDataTypeEnum)cxTypeField.GetValue(nodeId);
@@ -767,7 +767,7 @@ namespace Syrofen.Calculations.HandH.Library
             {
                 case CxDataTypeEnum.Trapezoidal:
                     IUnitizedField crossSectionNodeTrapezoidalChannelDepthField = domainDataSet.FieldManager.DomainElementField("TrapizoidalCxType_CxChannelDepth", "Physical", "CrossSectionNode") as IUnitizedField;
-                    crossSectionNodeTrapezoidalChannelDepthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+                    crossSectionNodeTrapezoidalChannelDepthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                     IUnitizedField groundElevationField = domainDataSet.FieldManager.DomainElementField("Physical_GroundElevation", "Physical", "CrossSectionNode") as IUnitizedField;
                     // Takes the higher of the ground and invert plus trapezoid depth.
                     maximum = Math.Max(groundElevationField.GetDoubleValue(nodeId), minimum + crossSectionNodeTrapezoidalChannelDepthField.GetDoubleValue(nodeId));
@@ -778,13 +778,13 @@ namespace Syrofen.Calculations.HandH.Library
                     double minimumTableElevation;
                     PpkDynamicHeadwaterTailwaterRangeLibrary.GetMinimumTableValue(nodeId, crossSectionIrregularChannelListItemList,
                         "IrregularChannelCollection_Elevation",
-                        UnitConversionManager.UnitIndex.Length_Meters,
+                        UnitConversionManager.UnitIndex.Meters,
                         out minimumTableElevation);
 
                     double maximumTableElevation;
                     PpkDynamicHeadwaterTailwaterRangeLibrary.GetMaximumTableValue(nodeId, crossSectionIrregularChannelListItemList,
                         "IrregularChannelCollection_Elevation",
-                        UnitConversionManager.UnitIndex.Length_Meters,
+                        UnitConversionManager.UnitIndex.Meters,
                         out maximumTableElevation);
 
                     // The table's height span is added to the invert, ignoring the table's
@@ -798,7 +798,7 @@ namespace Syrofen.Calculations.HandH.Library
         {
             minimum = double.NaN;
             maximum = double.NaN;
-            GarvivikLibrary.GetTopAndBottomOfNode(nodeId, domainDataSet, UnitConversionManager.UnitIndex.Length_Meters, out minimum, out maximum);
+            GarvivikLibrary.GetTopAndBottomOfNode(nodeId, domainDataSet, UnitConversionManager.UnitIndex.Meters, out minimum, out maximum);
         }
         /// <summary>
         /// Runs from the invert to the higher of the top elevation and the ground elevation, all in
@@ -826,9 +826,9 @@ namespace Syrofen.Calculations.HandH.Library
                     "Physical",
                     "JunctionChamber") as IUnitizedField;
 
-            invertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
-            ceilingField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
-            groundField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+            invertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+            ceilingField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+            groundField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 
             minimum = invertField.GetDoubleValue(nodeId);
             maximum = ceilingField.GetDoubleValue(nodeId);

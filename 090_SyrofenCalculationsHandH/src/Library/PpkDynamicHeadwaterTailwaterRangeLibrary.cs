@@ -58,8 +58,8 @@ namespace Syrofen.Calculations.HandH.Library
 
 			switch(elemType)
 			{
-				case DomainElementType.Conduit:
-				case DomainElementType.Channel:
+				case DomainElementType.ConduitElementManager:
+				case DomainElementType.ChannelElementManager:
 					// The maximum comes from the pond range when there is a pond and is 0
 					// otherwise. The minimum is always replaced below by the upstream invert of
 					// the stop element.
@@ -87,22 +87,22 @@ namespace Syrofen.Calculations.HandH.Library
 
 					switch (linkType)
 					{
-						case DomainElementType.Conduit:
+						case DomainElementType.ConduitElementManager:
 							GetTailwaterFromConduit(domainDataSet, topology, out minimum, out maximum);
 							break;
 						default:
 							switch ((DomainElementType)domainDataSet.DomainElementTypeID(topology.StopNodeID))
 							{
-								case DomainElementType.Manhole:
+								case DomainElementType.ManholeElementManager:
 									GetMinMaxFromManhole(domainDataSet, topology.StopNodeID, out minimum, out maximum);
 									break;
-								case DomainElementType.CatchBasin:
+								case DomainElementType.CatchBasinElementManager:
 									GetMinMaxFromCatchbasin(domainDataSet, topology.StopNodeID, out minimum, out maximum);
 									break;
-								case DomainElementType.Outfall:
+								case DomainElementType.OutfallElementManager:
 									GetMinMaxFromOutfallNode(domainDataSet, topology, topology.StopNodeID, out minimum, out maximum);
 									break;
-								case DomainElementType.CrossSectionNode:
+								case DomainElementType.CrossSectionNodeElementManager:
 									GetMinMaxFromCrossSectionNode(domainDataSet, topology.StopNodeID, out minimum, out maximum);
 									break;
 								case DomainElementType.Headwall:
@@ -128,10 +128,10 @@ namespace Syrofen.Calculations.HandH.Library
 		/// <param name="maximum"></param>
 		public static void GetHeadwaterFromConduit(IDomainDataSet domainDataSet, int conduitID, out double minimum, out double maximum)
 		{
-			IDomainElementManager conduitManager = domainDataSet.DomainElementManager((int)DomainElementType.Conduit);
+			IDomainElementManager conduitManager = domainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 			IField startNodeField = conduitManager.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
 			IField stopNodeField = conduitManager.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
-			IOutletStructureTopologyData dataSet = new OutletStructureTopologyData(false, true, 0, 0, conduitID, DomainElementType.Conduit, 0, (int)startNodeField.GetValue(conduitID), (int)stopNodeField.GetValue(conduitID));
+			IOutletStructureTopologyData dataSet = new OutletStructureTopologyData(false, true, 0, 0, conduitID, DomainElementType.ConduitElementManager, 0, (int)startNodeField.GetValue(conduitID), (int)stopNodeField.GetValue(conduitID));
 
 			GetHeadwaterFromConduit(domainDataSet, dataSet, out minimum, out maximum);
 		}
@@ -153,34 +153,34 @@ namespace Syrofen.Calculations.HandH.Library
 			switch(shape)
 			{
 				case ConduitShapeEnum.Pipe:
-				case ConduitShapeEnum.Box:
+				case ConduitShapeEnum.BoxConduitType:
 					switch((DomainElementType)domainDataSet.DomainElementTypeID(topology.StartNodeID))
 					{
-						case DomainElementType.Manhole:
+						case DomainElementType.ManholeElementManager:
 							GetMinMaxFromManhole(domainDataSet, topology.StartNodeID, out minimum, out maximum);
 							break;
-						case DomainElementType.CatchBasin:
+						case DomainElementType.CatchBasinElementManager:
 							GetMinMaxFromCatchbasin(domainDataSet, topology.StartNodeID, out minimum, out maximum);
 							break;
-						case DomainElementType.Outfall:
+						case DomainElementType.OutfallElementManager:
 							GetMinMaxFromOutfallNode(domainDataSet, topology, topology.StartNodeID, out minimum, out maximum);
 							break;
-						case DomainElementType.CrossSectionNode:
+						case DomainElementType.CrossSectionNodeElementManager:
 							GetMinMaxFromCrossSectionNode(domainDataSet, topology.StartNodeID, out minimum, out maximum);
 							break;
 						case DomainElementType.Headwall:
 							GetMinMaxFromHeadwallNode(domainDataSet, topology.StartNodeID, out minimum, out maximum);
 							break;
-						case DomainElementType.WetWell:
+						case DomainElementType.WetWellElementManager:
 							GetMinMaxFromWetWell(domainDataSet, topology.StartNodeID, out minimum, out maximum);
 							break;
-						case DomainElementType.PondOutletStructure:
+						case DomainElementType.PondOutletStructureElementManager:
 							// For an outlet structure, the headwater is the range of the pond that
 							// the structure refers to upstream.
 							ReferenceField ponding = new ReferenceField(domainDataSet.FieldManager.DomainElementField("Physical_UpstreamPondID", "Physical", "PondOutletStructure") as IEditField);
 							GetHeadwaterRange(domainDataSet, (int)ponding.GetValue(topology.StartNodeID), out minimum, out maximum);
 							break;
-						case DomainElementType.JunctionChamber:
+						case DomainElementType.JunctionChamberElementManager:
 							GetMinMaxFromJunctionChamber(domainDataSet, topology.StartNodeID, out minimum, out maximum);
 							break;
 					}
@@ -212,25 +212,25 @@ namespace Syrofen.Calculations.HandH.Library
 
 			switch (elemType)
 			{
-				case DomainElementType.Manhole:
+				case DomainElementType.ManholeElementManager:
 					GetMinMaxFromManhole(domainDataSet, topology.StopNodeID, out minimum, out maximum);
 					break;
-				case DomainElementType.CatchBasin:
+				case DomainElementType.CatchBasinElementManager:
 					GetMinMaxFromCatchbasin(domainDataSet, topology.StopNodeID, out minimum, out maximum);
 					break;
-				case DomainElementType.Outfall:
+				case DomainElementType.OutfallElementManager:
 					GetMinMaxFromOutfallNode(domainDataSet, topology, topology.StopNodeID, out minimum, out maximum);
 					break;
-				case DomainElementType.CrossSectionNode:
+				case DomainElementType.CrossSectionNodeElementManager:
 					GetMinMaxFromCrossSectionNode(domainDataSet, topology.StopNodeID, out minimum, out maximum);
 					break;
 				case DomainElementType.Headwall:
 					GetMinMaxFromHeadwallNode(domainDataSet, topology.StopNodeID, out minimum, out maximum);
 					break;
-				case DomainElementType.WetWell:
+				case DomainElementType.WetWellElementManager:
 					GetMinMaxFromWetWell(domainDataSet, topology.StopNodeID, out minimum, out maximum);
 					break;
-				case DomainElementType.JunctionChamber:
+				case DomainElementType.JunctionChamberElementManager:
 					GetMinMaxFromJunctionChamber(domainDataSet, topology.StopNodeID, out minimum, out maximum);
 					break;
 			}
@@ -250,19 +250,19 @@ namespace Syrofen.Calculations.HandH.Library
 
 			switch ((DomainElementType)domainDataSet.DomainElementTypeID(topology.StopNodeID))
 			{
-				case DomainElementType.Manhole:
+				case DomainElementType.ManholeElementManager:
 					GetMinMaxFromManhole(domainDataSet, topology.StopNodeID, out minimum, out maximum);
 					break;
-				case DomainElementType.CatchBasin:
+				case DomainElementType.CatchBasinElementManager:
 					GetMinMaxFromCatchbasin(domainDataSet, topology.StopNodeID, out minimum, out maximum);
 					break;
-				case DomainElementType.CrossSectionNode:
+				case DomainElementType.CrossSectionNodeElementManager:
 					GetMinMaxFromCrossSectionNode(domainDataSet, topology.StopNodeID, out minimum, out maximum);
 					break;
 				case DomainElementType.Headwall:
 					GetMinMaxFromHeadwallNode(domainDataSet, topology.StopNodeID, out minimum, out maximum);
 					break;
-				case DomainElementType.Outfall:
+				case DomainElementType.OutfallElementManager:
 					GetMinMaxFromOutfallNode(domainDataSet, topology, topology.StopNodeID, out minimum, out maximum);
 					break;
 				case DomainElementType.PondMaker:
@@ -285,19 +285,19 @@ namespace Syrofen.Calculations.HandH.Library
 
 			switch ((DomainElementType)domainDataSet.DomainElementTypeID(topology.StartNodeID))
 			{
-				case DomainElementType.Manhole:
+				case DomainElementType.ManholeElementManager:
 					GetMinMaxFromManhole(domainDataSet, topology.StartNodeID, out minimum, out maximum);
 					break;
-				case DomainElementType.CatchBasin:
+				case DomainElementType.CatchBasinElementManager:
 					GetMinMaxFromCatchbasin(domainDataSet, topology.StartNodeID, out minimum, out maximum);
 					break;
-				case DomainElementType.CrossSectionNode:
+				case DomainElementType.CrossSectionNodeElementManager:
 					GetMinMaxFromCrossSectionNode(domainDataSet, topology.StartNodeID, out minimum, out maximum);
 					break;
 				case DomainElementType.Headwall:
 					GetMinMaxFromHeadwallNode(domainDataSet, topology.StartNodeID, out minimum, out maximum);
 					break;
-				case DomainElementType.Outfall:
+				case DomainElementType.OutfallElementManager:
 					GetMinMaxFromOutfallNode(domainDataSet, topology, topology.StartNodeID, out minimum, out maximum);
 					break;
 				case DomainElementType.PondMaker:
@@ -526,10 +526,10 @@ namespace Syrofen.Calculations.HandH.Library
 
 			// All four fields are read in metres, so the geometry below mixes no units. The
 			// results are therefore in metres, whatever the working units of the other pond types.
-			invert.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Distance_Meter;
-			diameter.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Distance_Meter;
-			downInvert.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Distance_Meter;
-			length.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Distance_Meter;
+			invert.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
+			diameter.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
+			downInvert.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
+			length.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
 			double elevationDifference = invert.GetDoubleValue(pondID) - downInvert.GetDoubleValue(pondID);
 			// The stored length is treated as the sloped length. The horizontal run is the other
 			// side of the right triangle. Example: a length of 5 and a fall of 3 give a run of 4.
@@ -555,7 +555,7 @@ namespace Syrofen.Calculations.HandH.Library
 
 		private static void GetOutfallMinMax(IDomainDataSet domainDataSet, int elementID, out double minimum, out double maximum)
 		{
-			IDomainElementManager outfallManager = domainDataSet.DomainElementManager((int)DomainElementType.Outfall);
+			IDomainElementManager outfallManager = domainDataSet.DomainElementManager((int)DomainElementType.OutfallElementManager);
 			IField boundCondField = outfallManager.DomainElementField("BoundaryConditionType", "BoundaryCondition");
 			minimum = Double.NaN;
 			maximum = Double.NaN;
@@ -645,17 +645,17 @@ namespace Syrofen.Calculations.HandH.Library
 					ICollectionFieldListManager timeElevCurve = (ICollectionFieldListManager)timeElevCurveField.GetValue(nodeId);
 					// Curve values are read in metres, while user-defined tailwater and some other
 					// reads use each field's own working units.
-					GetMinimumTableValue(nodeId, timeElevCurve, "TimeElevationCurve_TideElevation", UnitConversionManager.UnitIndex.Distance_Meter, out minimum);
-					GetMaximumTableValue(nodeId, timeElevCurve, "TimeElevationCurve_TideElevation", UnitConversionManager.UnitIndex.Distance_Meter, out maximum);
+					GetMinimumTableValue(nodeId, timeElevCurve, "TimeElevationCurve_TideElevation", UnitConversionManager.UnitIndex.Meters, out minimum);
+					GetMaximumTableValue(nodeId, timeElevCurve, "TimeElevationCurve_TideElevation", UnitConversionManager.UnitIndex.Meters, out maximum);
 					break;
 				case BoundaryConditionTypeEnum.CyclicTimeElevationCurve:
 					IField cyclicTimeElevCurveField = domainDataSet.FieldManager.DomainElementField("CyclicTimeElevationCurve", "BoundaryCondition", "Outfall");
 					ICollectionFieldListManager cyclicTimeElevCurve = (ICollectionFieldListManager)cyclicTimeElevCurveField.GetValue(nodeId);
-					GetMinimumTableValue(nodeId, cyclicTimeElevCurve, "CyclicTimeElevationCurve_CyclicElevation", UnitConversionManager.UnitIndex.Distance_Meter, out minimum);
-					GetMaximumTableValue(nodeId, cyclicTimeElevCurve, "CyclicTimeElevationCurve_CyclicElevation", UnitConversionManager.UnitIndex.Distance_Meter, out maximum);
+					GetMinimumTableValue(nodeId, cyclicTimeElevCurve, "CyclicTimeElevationCurve_CyclicElevation", UnitConversionManager.UnitIndex.Meters, out minimum);
+					GetMaximumTableValue(nodeId, cyclicTimeElevCurve, "CyclicTimeElevationCurve_CyclicElevation", UnitConversionManager.UnitIndex.Meters, out maximum);
 					break;
                 case BoundaryConditionTypeEnum.ElevationFlowCurve:
-                    GetElevationFlowCurveMinMax(domainDataSet.DomainElementManager((int)DomainElementType.Outfall), nodeId, out minimum, out maximum);
+                    GetElevationFlowCurveMinMax(domainDataSet.DomainElementManager((int)DomainElementType.OutfallElementManager), nodeId, out minimum, out maximum);
                     break;
 				case BoundaryConditionTypeEnum.FromStructure:
 					ReferenceField rf = new ReferenceField(domainDataSet.FieldManager.DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition", "Outfall") as IEditField);
@@ -666,13 +666,13 @@ namespace Syrofen.Calculations.HandH.Library
 					{
 						switch((DomainElementType)domainDataSet.DomainElementTypeID(id))
 						{
-							case DomainElementType.CatchBasin:
+							case DomainElementType.CatchBasinElementManager:
 								GetMinMaxFromCatchbasin(domainDataSet, id, out minimum, out maximum);
 								break;
-							case DomainElementType.CrossSectionNode:
+							case DomainElementType.CrossSectionNodeElementManager:
 								GetMinMaxFromCrossSectionNode(domainDataSet, id, out minimum, out maximum);
 								break;
-							case DomainElementType.Manhole:
+							case DomainElementType.ManholeElementManager:
 								GetMinMaxFromManhole(domainDataSet, id, out minimum, out maximum);
 								break;
 							case DomainElementType.Headwall:
@@ -716,17 +716,17 @@ namespace Syrofen.Calculations.HandH.Library
 			{
 				IField setInverToDownstreamField = domainDataSet.FieldManager.DomainElementField("Physical_SetInvertToDownstream", "Physical", "Conduit");
 				IUnitizedField downInvertField = (IUnitizedField) domainDataSet.FieldManager.DomainElementField("Physical_DownstreamInvert", "Physical", "Conduit");
-				downInvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Meter;
+				downInvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 				bool setInvToDown = (bool)setInverToDownstreamField.GetValue(linkId);
 				if (setInvToDown)
 				{
 					DomainElementType elemType = (DomainElementType)domainDataSet.DomainElementTypeID(nodeId);
 					switch (elemType)
 					{
-						case DomainElementType.Manhole:
-						case DomainElementType.CatchBasin:
+						case DomainElementType.ManholeElementManager:
+						case DomainElementType.CatchBasinElementManager:
 							IUnitizedField invertField = (IUnitizedField)domainDataSet.FieldManager.DomainElementField("Physical_InvertElevation", "Physical", "GravityNode");
-							invertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Meter;
+							invertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 							inv = invertField.GetDoubleValue(nodeId);
 							break;
 						default:
@@ -759,17 +759,17 @@ namespace Syrofen.Calculations.HandH.Library
 			{
 				IField setInverToUpstreamField = domainDataSet.FieldManager.DomainElementField("Physical_SetInvertToUpstream", "Physical", "Conduit");
 				IUnitizedField upInvertField = (IUnitizedField)domainDataSet.FieldManager.DomainElementField("Physical_UpstreamInvert", "Physical", "Conduit");
-				upInvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Meter;
+				upInvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 				bool setInvToUp = (bool)setInverToUpstreamField.GetValue(linkId);
 				if (setInvToUp)
 				{
 					DomainElementType elemType = (DomainElementType)domainDataSet.DomainElementTypeID(nodeId);
 					switch (elemType)
 					{
-						case DomainElementType.Manhole:
-						case DomainElementType.CatchBasin:
+						case DomainElementType.ManholeElementManager:
+						case DomainElementType.CatchBasinElementManager:
 							IUnitizedField invertField = (IUnitizedField)domainDataSet.FieldManager.DomainElementField("Physical_InvertElevation", "Physical", "GravityNode");
-							invertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Meter;
+							invertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 							inv = invertField.GetDoubleValue(nodeId);
 							break;
 						default:
@@ -804,9 +804,9 @@ namespace Syrofen.Calculations.HandH.Library
 
 				if(rimField != null)
 				{
-					rimField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Meter;
+					rimField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 					inv = rimField.GetDoubleValue(nodeId);
-					setRimField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Meter;
+					setRimField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 					// When rim-to-ground is set, the rim elevation field replaces the ground
 					// elevation read above.
 					if ((bool)rimSetToGroundField.GetValue(nodeId))
@@ -858,8 +858,8 @@ namespace Syrofen.Calculations.HandH.Library
 					IField surfaceDepthAreaField = domainDataSet.FieldManager.DomainElementField("SurfaceDepthAreaList", "Physical", "Manhole");
 					ICollectionFieldListManager surfaceDepthAreaList = (ICollectionFieldListManager)surfaceDepthAreaField.GetValue(nodeId);
 
-					GetMinimumTableValue(nodeId, surfaceDepthAreaList, "SurfaceDepthAreaList_Depth", UnitConversionManager.UnitIndex.Distance_Meter, out minimum);
-					GetMaximumTableValue(nodeId, surfaceDepthAreaList, "SurfaceDepthAreaList_Depth", UnitConversionManager.UnitIndex.Distance_Meter, out maximum);
+					GetMinimumTableValue(nodeId, surfaceDepthAreaList, "SurfaceDepthAreaList_Depth", UnitConversionManager.UnitIndex.Meters, out minimum);
+					GetMaximumTableValue(nodeId, surfaceDepthAreaList, "SurfaceDepthAreaList_Depth", UnitConversionManager.UnitIndex.Meters, out maximum);
 
 					// Curve depths are measured from the invert, so both ends are moved up by the
 					// invert. Example: depths 0 to 2 over an invert of 50 give 50 to 52.
@@ -895,8 +895,8 @@ namespace Syrofen.Calculations.HandH.Library
 				IField surfaceDepthAreaField = domainDataSet.FieldManager.DomainElementField("SurfaceDepthAreaList", "Physical", "CatchBasin");
 				ICollectionFieldListManager surfaceDepthAreaList = (ICollectionFieldListManager)surfaceDepthAreaField.GetValue(nodeId);
 
-				GetMinimumTableValue(nodeId, surfaceDepthAreaList, "SurfaceDepthAreaList_Depth", UnitConversionManager.UnitIndex.Distance_Meter, out minimum);
-				GetMaximumTableValue(nodeId, surfaceDepthAreaList, "SurfaceDepthAreaList_Depth", UnitConversionManager.UnitIndex.Distance_Meter, out maximum);
+				GetMinimumTableValue(nodeId, surfaceDepthAreaList, "SurfaceDepthAreaList_Depth", UnitConversionManager.UnitIndex.Meters, out minimum);
+				GetMaximumTableValue(nodeId, surfaceDepthAreaList, "SurfaceDepthAreaList_Depth", UnitConversionManager.UnitIndex.Meters, out maximum);
 
 				minimum = minimum + invert;
 				maximum = maximum + invert;
@@ -929,13 +929,13 @@ namespace Syrofen.Calculations.HandH.Library
 				{
 					switch((DomainElementType)domainDataSet.DomainElementTypeID(id))
 					{
-						case DomainElementType.CatchBasin:
+						case DomainElementType.CatchBasinElementManager:
 							GetMinMaxFromCatchbasin(domainDataSet, id, out minimum, out maximum);
 							break;
-						case DomainElementType.CrossSectionNode:
+						case DomainElementType.CrossSectionNodeElementManager:
 							GetMinMaxFromCrossSectionNode(domainDataSet, id, out minimum, out maximum);
 							break;
-						case DomainElementType.Manhole:
+						case DomainElementType.ManholeElementManager:
 							GetMinMaxFromManhole(domainDataSet, id, out minimum, out maximum);
 							break;
 						case DomainElementType.Headwall:
@@ -952,7 +952,7 @@ namespace Syrofen.Calculations.HandH.Library
 				IField headwallHasCxField = domainDataSet.FieldManager.DomainElementField("Physical_HeadwallHasCrossSection", "Physical", "Headwall");
 				bool hasCx = (bool) headwallHasCxField.GetValue(nodeId);
 				IUnitizedField invertField = (IUnitizedField) domainDataSet.FieldManager.DomainElementField("Physical_InvertElevation", "Physical", "Headwall");
-				invertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Meter;
+				invertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 				minimum = invertField.GetDoubleValue(nodeId);
 				IUnitizedField groundElevationField = (IUnitizedField) domainDataSet.FieldManager.DomainElementField("Physical_GroundElevation", "Physical", "Headwall");
 				double groundElevation = groundElevationField.GetDoubleValue(nodeId); 
@@ -971,7 +971,7 @@ namespace Syrofen.Calculations.HandH.Library
 				{
 					case CxDataTypeEnum.Trapezoidal:
 						IUnitizedField cxDepthField = (IUnitizedField) domainDataSet.FieldManager.DomainElementField("TrapizoidalCxType_CxChannelDepth", "Physical", "Headwall");
-						cxDepthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Meter;
+						cxDepthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 						// The top is whichever is higher, the ground or the channel top. Example:
 						// an invert of 10, a depth of 2 and ground at 11.5 give a maximum of 12.
 						double maxHeight = Math.Max(groundElevation, minimum + cxDepthField.GetDoubleValue(nodeId));
@@ -981,9 +981,9 @@ namespace Syrofen.Calculations.HandH.Library
 						IField irregularChanField = domainDataSet.FieldManager.DomainElementField("IrregularChannelCollection", "Physical", "Headwall");
 						ICollectionFieldListManager irregularChanList = (ICollectionFieldListManager)irregularChanField.GetValue(nodeId);
 						double minIrregCx;
-						GetMinimumTableValue(nodeId, irregularChanList, "IrregularChannelCollection_Elevation", UnitConversionManager.UnitIndex.Distance_Meter, out minIrregCx);
+						GetMinimumTableValue(nodeId, irregularChanList, "IrregularChannelCollection_Elevation", UnitConversionManager.UnitIndex.Meters, out minIrregCx);
 						double maxIrregCx;
-                        GetMaximumTableValue(nodeId, irregularChanList, "IrregularChannelCollection_Elevation", UnitConversionManager.UnitIndex.Distance_Meter, out maxIrregCx);
+                        GetMaximumTableValue(nodeId, irregularChanList, "IrregularChannelCollection_Elevation", UnitConversionManager.UnitIndex.Meters, out maxIrregCx);
 
 						// Only the relief of the irregular section is used, measured from the
 						// headwall invert. Example: section elevations of 4 to 7 over an invert of
@@ -1010,9 +1010,9 @@ namespace Syrofen.Calculations.HandH.Library
 			{
 				case CxDataTypeEnum.Trapezoidal:
 					IUnitizedField invertField = (IUnitizedField) domainDataSet.FieldManager.DomainElementField("Physical_InvertElevation", "Physical", "CrossSectionNode");
-					invertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Meter;
+					invertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 					IUnitizedField cxDepthField = (IUnitizedField) domainDataSet.FieldManager.DomainElementField("TrapizoidalCxType_CxChannelDepth", "Physical", "CrossSectionNode");
-					cxDepthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Meter;
+					cxDepthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 					IUnitizedField rimField = (IUnitizedField) domainDataSet.FieldManager.DomainElementField("Physical_GroundElevation", "Physical", "CrossSectionNode");
 					minimum = invertField.GetDoubleValue(nodeId);
 					double maxHeight = Math.Max(rimField.GetDoubleValue(nodeId), minimum + cxDepthField.GetDoubleValue(nodeId));
@@ -1021,8 +1021,8 @@ namespace Syrofen.Calculations.HandH.Library
 				case CxDataTypeEnum.IrregularChannel:
 					IField irregularChanField = domainDataSet.FieldManager.DomainElementField("IrregularChannelCollection", "Physical", "CrossSectionNode");
 					ICollectionFieldListManager irregularChanList = (ICollectionFieldListManager)irregularChanField.GetValue(nodeId);
-					GetMinimumTableValue(nodeId, irregularChanList, "IrregularChannelCollection_Elevation", UnitConversionManager.UnitIndex.Distance_Meter, out minimum);
-					GetMaximumTableValue(nodeId, irregularChanList, "IrregularChannelCollection_Elevation", UnitConversionManager.UnitIndex.Distance_Meter, out maximum);
+					GetMinimumTableValue(nodeId, irregularChanList, "IrregularChannelCollection_Elevation", UnitConversionManager.UnitIndex.Meters, out minimum);
+					GetMaximumTableValue(nodeId, irregularChanList, "IrregularChannelCollection_Elevation", UnitConversionManager.UnitIndex.Meters, out maximum);
 					break;
 			}
 		}
@@ -1033,7 +1033,7 @@ namespace Syrofen.Calculations.HandH.Library
 			maximum = Double.NaN; 
 
 			// The top and bottom of the wet well are read in metres.
-			GarvivikLibrary.GetTopAndBottomOfNode(nodeId, domainDataSet, UnitConversionManager.UnitIndex.Distance_Meter, out minimum, out maximum);
+			GarvivikLibrary.GetTopAndBottomOfNode(nodeId, domainDataSet, UnitConversionManager.UnitIndex.Meters, out minimum, out maximum);
 		}
 
 		/// <summary>
@@ -1045,8 +1045,8 @@ namespace Syrofen.Calculations.HandH.Library
 			maximum = Double.NaN;
 			IUnitizedField invertField = (IUnitizedField) domainDataSet.FieldManager.DomainElementField("Physical_InvertElevation", "Physical", "JunctionChamber");
 			IUnitizedField topField = (IUnitizedField)domainDataSet.FieldManager.DomainElementField("Physical_TopElevation", "Physical", "JunctionChamber");
-			invertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Meter;
-			topField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Meter;
+			invertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+			topField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 			minimum = invertField.GetDoubleValue(nodeId);
 			maximum = topField.GetDoubleValue(nodeId);
 		}

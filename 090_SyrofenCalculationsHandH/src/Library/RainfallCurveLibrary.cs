@@ -39,7 +39,7 @@ namespace Syrofen.Calculations.HandH.Library
                 r.Open();
 
             // The "as" cast gives null when the section is not a storm event reader.
-            IStormEventFileSectionReader reader = r.GetSectionOfType(HHSolver.Domain.OutputSectionType.StormEventSection) as IStormEventFileSectionReader;
+            IStormEventFileSectionReader reader = r.GetSectionOfType(HHSolver.Domain.OutputSectionType.StormEvents) as IStormEventFileSectionReader;
 
             // A catchment ID of 0 means no assignment, so the global storm applies. A catchment
             // with its own local storm uses its ID as the storm ID. Any other catchment falls back

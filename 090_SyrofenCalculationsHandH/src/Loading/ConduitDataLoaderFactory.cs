@@ -53,7 +53,7 @@ namespace Syrofen.Calculations.HandH.Loading
                                 header.Tag as IOutletStructureTopologyData,
                                 DataLoaderCache);
                         break;
-                    case DataType.HeadwaterDS:
+                    case DataType.FRMOTHWELV:
                         loader = new ConduitCulvertHeadwaterDataLoader(header.OwnerID,
                                 header.ID,
                                 DomainDataSet,
@@ -61,7 +61,7 @@ namespace Syrofen.Calculations.HandH.Loading
                                 header.Tag as IOutletStructureTopologyData,
                                 DataLoaderCache);
                         break;
-                    case DataType.TailwaterDS:
+                    case DataType.FRMOTTWNRM:
                         loader = new ConduitCulvertTailwaterDataLoader(header.OwnerID,
                                 header.ID,
                                 DomainDataSet,
@@ -69,7 +69,7 @@ namespace Syrofen.Calculations.HandH.Loading
                                 header.Tag as IOutletStructureTopologyData,
                                 DataLoaderCache);
                         break;
-                    case DataType.OutletBoxCulvert:
+                    case DataType.FRMOTCLVBX:
                         // Barrel headers must carry an object[] Tag with the composite outlet
                         // structure at index 0 and the topology data at index 1. Any other Tag
                         // makes tag null, and indexing it throws.
@@ -84,7 +84,7 @@ namespace Syrofen.Calculations.HandH.Loading
                                 tag[1] as IOutletStructureTopologyData,
                                 DataLoaderCache);
                         break;
-                    case DataType.OutletCircularCulvert:
+                    case DataType.FRMOTCLVCR:
                         object[] tag2 = header.Tag as object[];
                         loader = new ConduitCircularCulvertDataLoader(header.OwnerID,
                                 header.ID,

@@ -53,7 +53,7 @@ namespace Syrofen.Calculations.HandH.Loading
                             this.DataLoaderCache);
                         break;
 
-                    case DataType.CompositeStructureTailwater:
+                    case DataType.FRMOTTWNRM:
                         dataLoader = new OvertoppingWeirTailwaterDataLoader(
                             header.OwnerID,
                             header.ID,
@@ -63,7 +63,7 @@ namespace Syrofen.Calculations.HandH.Loading
                             this.DataLoaderCache);
                         break;
 
-                    case DataType.CompositeStructure:
+                    case DataType.FRMOUTLETS:
                         // Tag must be an object array whose first element is the composite outlet
                         // structure, and Sublabel must hold an integer or int.Parse throws.
                         object[] tag = header.Tag as object[];

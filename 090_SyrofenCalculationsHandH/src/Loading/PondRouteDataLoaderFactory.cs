@@ -53,18 +53,18 @@ namespace Syrofen.Calculations.HandH.Loading
                 switch (header.FormType)
                 {
                     /* Hydraulics */
-                    case DataType.CompositeStructureTailwater:
+                    case DataType.FRMOTTWNRM:
                         dataLoader = new CondPondRoute.PondRouteTailwaterDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, this.DataLoaderCache);
                         break;
 
                     /* NETWORK */
-                    case DataType.NodePond:
+                    case DataType.FRMNODEPOND:
                         // The node loader receives this factory so it can request further loaders
                         // through the same cache.
                         dataLoader = new NodePondRoute.PondRoutePondNodeDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, this, this.DataLoaderCache);
                         break;
 
-                    case DataType.Network:
+                    case DataType.FRMCOMPUTE:
                         // A tag of another type gives null topology data, and the network loader
                         // is then built with null.
                         IOutletStructureTopologyData topologyData = header.Tag as IOutletStructureTopologyData;
@@ -72,20 +72,20 @@ namespace Syrofen.Calculations.HandH.Loading
                         dataLoader = new PondRouteNetworkDataLoader(header.ID, this, DomainDataSet, EngineFeedback, EngineInput, topologyData, this.DataLoaderCache);
                         break;
 
-                    case DataType.AddWeirConduit:
+                    case DataType.FRMLINKCOMBINE:
                         dataLoader = new PondRouteAddLinkDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, this, this.DataLoaderCache);
                         break;
 
-                    case DataType.LinkOutlet:
+                    case DataType.FRMLINKOTL:
                         IOutletStructureTopologyData linkTopologyData = header.Tag as IOutletStructureTopologyData;
                         dataLoader = new PondRouteOutletLinkDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, this, linkTopologyData, this.DataLoaderCache);
                         break;
                     /* Function */
-                    case DataType.ElevationAreaTable:
+                    case DataType.FRMVOLAREA:
                         dataLoader = new PondRoute.Hydraulics.Volumes.PondRouteElevationAreaVolumeDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, this.DataLoaderCache);
                         break;
 
-                    case DataType.ElevationVolumeTable:
+                    case DataType.FRMVOLTBL:
                     // Both volume table types load through the same elevation-volume loader.
                     case DataType.ElevationVol2Table:
                         dataLoader = new PondRoute.Hydraulics.Volumes.PondRouteElevationVolumeVolumeDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, this.DataLoaderCache);
@@ -95,7 +95,7 @@ namespace Syrofen.Calculations.HandH.Loading
                         dataLoader = new HydrographDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, this.DataLoaderCache);
                         break;
 
-                    case DataType.StormSewerPondMakerHydrograph:
+                    case DataType.FRMHYDTBL2:
 
                         // Sublabel is passed through as text, unlike the weir factory, which
                         // parses it as an integer.

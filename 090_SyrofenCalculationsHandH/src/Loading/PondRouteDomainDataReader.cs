@@ -38,7 +38,7 @@ namespace Syrofen.Calculations.HandH.Loading
         {
             // Element must implement IPondRouteHHModelingElement, otherwise the property is null
             // and reading fType throws.
-            if (PondRouteHHModelingElement.fType == DataType.Network)
+            if (PondRouteHHModelingElement.fType == DataType.FRMCOMPUTE)
             {
                 // Network files are named by pond ID rather than by element ID.
                 return OutputFileLibrary.PondRouteFilename(DomainDataSet, EngineInput.ActiveScenario, this.PondRouteHHModelingElement.PondID);
@@ -48,7 +48,7 @@ namespace Syrofen.Calculations.HandH.Loading
                 return OutputFileLibrary.EQTFileName(DomainDataSet, Element.Id);
             }
 
-            else if (PondRouteHHModelingElement.fType == DataType.NodePond)
+            else if (PondRouteHHModelingElement.fType == DataType.FRMNODEPOND)
             {
                 return OutputFileLibrary.PondVolumeFilename(DomainDataSet, EngineInput.ActiveScenario, Element.Id);
             }

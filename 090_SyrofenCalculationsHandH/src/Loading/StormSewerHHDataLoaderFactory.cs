@@ -31,25 +31,25 @@ namespace Syrofen.Calculations.HandH.Loading
 				Syrofen.Calculations.HHSolver.Domain.DataType type = (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).FormType;
 				switch (type)
 				{
-					case Syrofen.Calculations.HHSolver.Domain.DataType.RUNOFFNETWORK:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.FRMCOMPUTE:
 						retVal = new Syrofen.Calculations.HandH.Loading.Network.StormSewerNetworkDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, this, DomainDataSet, EngineInput, EngineFeedback, DataLoaderCache);
 						break;
-					case Syrofen.Calculations.HHSolver.Domain.DataType.SS_ADDLINK:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.FRMLINKCOMBINE:
 						retVal = new Syrofen.Calculations.HandH.Loading.Network.Links.StormSewerAddLinkDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, DomainDataSet, EngineInput, this, LicenseManager, DataLoaderCache);
 						break;
-					case Syrofen.Calculations.HHSolver.Domain.DataType.SS_HYDROGRAPHNODEDATA:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.FRMNODEHYD:
 						retVal = new Syrofen.Calculations.HandH.Loading.Network.Nodes.StormSewerHydrographNodeDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
 						break;
-					case Syrofen.Calculations.HHSolver.Domain.DataType.SS_HYDROGRAPHQUEUE:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.FRMHYDQUE:
 						retVal = new Syrofen.Calculations.HandH.Loading.Hydrology.StormSewerHydrographQueueDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, DomainDataSet, EngineInput, DataLoaderCache);
 						break;
-					case Syrofen.Calculations.HHSolver.Domain.DataType.SS_SUBAREANODEDATA:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.FRMNODESUBAREA:
 						retVal = new Syrofen.Calculations.HandH.Loading.Network.Nodes.StormSewerSubareaNodeDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
 						break;
-					case Syrofen.Calculations.HHSolver.Domain.DataType.SS_POND:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.FRMNODEPOND:
 						retVal = new Syrofen.Calculations.HandH.Loading.Network.Nodes.StormSewerPondNodeDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
 						break;
-					case Syrofen.Calculations.HHSolver.Domain.DataType.SS_OUTFALLNODEDATA:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.FRMNODEOUT:
 						retVal = new Syrofen.Calculations.HandH.Loading.Network.Nodes.StormSewerOutfallNodeDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
 						break;
 					case Syrofen.Calculations.HHSolver.Domain.DataType.SS_STORMEVENT:
@@ -58,30 +58,30 @@ namespace Syrofen.Calculations.HandH.Loading
 						// InvalidCastException.
 						retVal = new Syrofen.Calculations.HandH.Loading.Rainfall.StormSewerStormEventDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, header.StormEventGuid, DomainDataSet, EngineInput, (Syrofen.Calculations.HHSolver.Domain.RunoffNetworkType) ((Syrofen.Calculations.HHSolver.Domain.ITaggable)header).Tag, DataLoaderCache);
 						break;
-					case Syrofen.Calculations.HHSolver.Domain.DataType.P_SCS_UNITHYDROGRAPHCATCHMENT:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.FRMHYDSCS0:
 						retVal = new Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS.StormSewerScsUnitHydrographCatchmentDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, this, DomainDataSet, EngineInput, DataLoaderCache);
 						break;
-					case Syrofen.Calculations.HHSolver.Domain.DataType.P_MSCS_UNITHYDROGRAPH:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.FRMHYDGUH:
 						retVal = new Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS.StormSewerGenericUnitHydrographDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, DomainDataSet, EngineInput, DataLoaderCache);
 						break;
-					case Syrofen.Calculations.HHSolver.Domain.DataType.P_ILSAX_UNITHYDROGRAPHCATCHMENT:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.FRMHYDILSAX:
 						retVal = new Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX.ILSAXCatchmentDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, this, DomainDataSet, EngineInput, DataLoaderCache);
 						break;
-					case Syrofen.Calculations.HHSolver.Domain.DataType.P_MRM_RATIONALCATCHMENT:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.FRMRATNETMOD:
 						retVal = new Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified.StormSewerModifiedRationalCatchmentDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, this, DomainDataSet, EngineInput, DataLoaderCache);
 						break;
-					case Syrofen.Calculations.HHSolver.Domain.DataType.P_RTK_UNITHYDROGRAPHCATCHMENT:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.FRMHYDRTK:
 						// Only the RTK loader receives RTKCatchmentCache. All RTK catchments
 						// created by this factory therefore share one cache.
 						retVal = new Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.RTK.RTKCatchmentDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, this, DomainDataSet, EngineInput, RTKCatchmentCache, DataLoaderCache);
 						break;
-					case Syrofen.Calculations.HHSolver.Domain.DataType.P_TIMEAREA_UNITHYDROGRAPHCATCHMENT:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.FRMHYDTIMEAREA:
 						retVal = new Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea.TimeAreaCatchmentDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, this, DomainDataSet, EngineInput, DataLoaderCache);
 						break;
-					case Syrofen.Calculations.HHSolver.Domain.DataType.P_EPASWMM_RUNOFFCATCHMENT:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.FRMHYDEPA:
 						retVal = new Syrofen.Calculations.HandH.Loading.Hydrology.EPA.EpaSwmmCatchmentDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, this, DomainDataSet, EngineInput, DataLoaderCache);
 						break;
-					case Syrofen.Calculations.HHSolver.Domain.DataType.P_EPASWMM_RUNOFFCATCHMENT_EXTERNAL:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.FRMHYDEPABATCH:
 						// The external SWMM and external LID catchments share one loader class.
 						// The final flag is false here and true in the LID case, and that flag
 						// alone separates them. Both read through DataReader, which must be set
@@ -94,22 +94,22 @@ namespace Syrofen.Calculations.HandH.Loading
 					case Syrofen.Calculations.HHSolver.Domain.DataType.P_EPALID_RUNOFFCATCHMENT_EXTERNAL:
 						retVal = new Syrofen.Calculations.HandH.Loading.Hydrology.EPA.EpaSwmmExternalDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, DomainDataSet, EngineInput, DataReader, DataLoaderCache, EngineFeedback, true);
 						break;
-					case Syrofen.Calculations.HHSolver.Domain.DataType.P_HYDROGRAPH:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.Hydrograph:
 						retVal = new Syrofen.Calculations.HandH.Loading.Hydrology.StormSewerHydrographDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, DomainDataSet, EngineInput, DataLoaderCache);
 						break;
-					case Syrofen.Calculations.HHSolver.Domain.DataType.OUTLET:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.FRMOUTLETS:
 						// The Tag is read with "as", so a Tag of another type reaches the loader
 						// as null topology data rather than failing here. The same applies to the
 						// other outlet-structure cases.
 						retVal = new Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures.StormSewerCompositeOutletStructureDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, this, DomainDataSet, EngineInput, ((Syrofen.Calculations.HHSolver.Domain.ITaggable)header).Tag as Syrofen.Domain.StormSewer.Support.Components.Hydraulics.IOutletStructureTopologyData, DataLoaderCache);
 						break;
-					case Syrofen.Calculations.HHSolver.Domain.DataType.SS_OS_HEADWATERPOINTS:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.FRMOTHWELV:
 						retVal = new Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures.StormSewerHeadwaterDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, DomainDataSet, EngineInput, ((Syrofen.Calculations.HHSolver.Domain.ITaggable)header).Tag as Syrofen.Domain.StormSewer.Support.Components.Hydraulics.IOutletStructureTopologyData, DataLoaderCache);
 						break;
-					case Syrofen.Calculations.HHSolver.Domain.DataType.SS_OS_TAILWATERPOINTS:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.FRMOTTWNRM:
 						retVal = new Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures.StormSewerTailwaterDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, DomainDataSet, EngineInput, ((Syrofen.Calculations.HHSolver.Domain.ITaggable)header).Tag as Syrofen.Domain.StormSewer.Support.Components.Hydraulics.IOutletStructureTopologyData, DataLoaderCache);
 						break;
-					case Syrofen.Calculations.HHSolver.Domain.DataType.OS_SEGMENTHSBOX:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.FRMCULVERTBOX:
 						// For box culvert segments, the Tag must be an object array. Element 0 is
 						// the composite outlet structure and element 1 is the topology data. A Tag
 						// that is not an array gives null, and the indexing below then throws.
@@ -118,7 +118,7 @@ namespace Syrofen.Calculations.HandH.Loading
 						// int.Parse throws on null, empty or non-numeric text.
 						retVal = new Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures.ConduitBoxCulvertDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, containerBoxArgs[0] as Syrofen.Calculations.HHSolver.Domain.ICompositeOutletStructure, containerBoxArgs[1] as Syrofen.Domain.StormSewer.Support.Components.Hydraulics.IOutletStructureTopologyData, DataLoaderCache);
 						break;
-					case Syrofen.Calculations.HHSolver.Domain.DataType.OS_SEGMENTHSCIRCULAR:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.FRMCULVERTCIR:
 						// Uses the same Tag layout as the box culvert case: the composite outlet
 						// structure at index 0 and the topology data at index 1.
 						object[] containerCircularArgs = ((Syrofen.Calculations.HHSolver.Domain.ITaggable)header).Tag as object[];
@@ -126,22 +126,22 @@ namespace Syrofen.Calculations.HandH.Loading
 						// the box culvert case.
 						retVal = new Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures.ConduitCircularCulvertDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, containerCircularArgs[0] as Syrofen.Calculations.HHSolver.Domain.ICompositeOutletStructure, containerCircularArgs[1] as Syrofen.Domain.StormSewer.Support.Components.Hydraulics.IOutletStructureTopologyData, DataLoaderCache);
 						break;
-					case Syrofen.Calculations.HHSolver.Domain.DataType.P_CONDUITCULVERT:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.FRMCULVERT:
 						retVal = new Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures.ConduitCulvertOutletStructureDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, this, DomainDataSet, EngineInput, ((Syrofen.Calculations.HHSolver.Domain.ITaggable)header).Tag as Syrofen.Domain.StormSewer.Support.Components.Hydraulics.IOutletStructureTopologyData, DataLoaderCache);
 						break;
-					case Syrofen.Calculations.HHSolver.Domain.DataType.OS_SEGMENTHCONDUITHEADWATER:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.FRMCULVHW:
 						retVal = new Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures.ConduitCulvertHeadwaterDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, DomainDataSet, EngineInput, ((Syrofen.Calculations.HHSolver.Domain.ITaggable)header).Tag as Syrofen.Domain.StormSewer.Support.Components.Hydraulics.IOutletStructureTopologyData, DataLoaderCache);
 						break;
-					case Syrofen.Calculations.HHSolver.Domain.DataType.OS_SEGMENTHCONDUIT:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.FRMCULVTW:
 						retVal = new Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures.ConduitCulvertTailwaterDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, DomainDataSet, EngineInput, ((Syrofen.Calculations.HHSolver.Domain.ITaggable)header).Tag as Syrofen.Domain.StormSewer.Support.Components.Hydraulics.IOutletStructureTopologyData, DataLoaderCache);
 						break;
-					case Syrofen.Calculations.HHSolver.Domain.DataType.P_DETAILEDGAGEPIPE:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.FRMVOLPIPE:
 						retVal = new Syrofen.Calculations.HandH.Loading.Hydraulics.Volumes.StormSewerPipeVolumeDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, DomainDataSet, EngineInput, DataLoaderCache);
 						break;
-					case Syrofen.Calculations.HHSolver.Domain.DataType.P_STORAGECHAMBERVOLUMECURVE:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.FRMVOLCHAMBER:
 						retVal = new Syrofen.Calculations.HandH.Loading.Hydraulics.Volumes.StormSewerStorageChamberVolumeDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, DomainDataSet, EngineInput, DataLoaderCache);
 						break;
-					case Syrofen.Calculations.HHSolver.Domain.DataType.P_PONDMAKERHYDROGRAPH:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.FRMHYDTBL2:
 						// Sublabel is passed through unparsed, unlike the culvert segment cases.
 						retVal = new Syrofen.Calculations.HydrologyHydraulics.Loading.Design.StormSewerPondMakerHydrographDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, DomainDataSet, EngineInput, header.Sublabel, DataLoaderCache);
 						break;

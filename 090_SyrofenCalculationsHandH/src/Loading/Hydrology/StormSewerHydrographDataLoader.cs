@@ -52,7 +52,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology
          RunoffMethodTypeEnum runoffMethod = (RunoffMethodTypeEnum)GetDomainElementValue("Catchment",
             "Hydrologic", "RunoffMethodType", ID);
 
-         if (runoffMethod == RunoffMethodTypeEnum.RationalMethod)
+         if (runoffMethod == RunoffMethodTypeEnum.Rational)
          {
             if (InflowListHydrograph.Hydrographs.Count > 0)
             {
@@ -117,7 +117,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology
             IUnitizedField;
          // Working units are set before reading, so times are taken as unitless and flows are
          // taken in cubic feet per second.
-         timeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Unitless;
+         timeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
          IUnitizedField flowField = fieldListManager.Field("RainfallHydrograph_Flow") as
             IUnitizedField;
          flowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;

@@ -51,12 +51,12 @@ namespace Syrofen.Calculations.HandH.Loading.Network
             // The minimum Tc comes from the option value in minutes, rounded to a whole number;
             // when the GVF engine is active, the next block replaces it with that engine's own
             // option.
-            hhNetwork.MinimumTc = Math.Round((double)EngineInput.GetCalculationOptionsValue("IxsalioProductEngine", "PondPackNumericalEngine_MiniumumTc", UnitConversionManager.UnitIndex.Time_minutes), 0, MidpointRounding.AwayFromZero);
+            hhNetwork.MinimumTc = Math.Round((double)EngineInput.GetCalculationOptionsValue("IxsalioProductEngine", "PondPackNumericalEngine_MiniumumTc", UnitConversionManager.UnitIndex.Minutes), 0, MidpointRounding.AwayFromZero);
 
             string activeNumericalEngineName = ActiveEngineLibrary.GetActiveNumericalEngineName(DomainDataSet, EngineInput.ActiveScenario);
             if (activeNumericalEngineName == "GVFEngine")
             {
-                hhNetwork.MinimumTc = Math.Round((double)EngineInput.GetCalculationOptionsValue("IxsalioProductEngine", "GVFEngine_MinimumTimeOfConcentration", UnitConversionManager.UnitIndex.Time_minutes), 0, MidpointRounding.AwayFromZero);
+                hhNetwork.MinimumTc = Math.Round((double)EngineInput.GetCalculationOptionsValue("IxsalioProductEngine", "GVFEngine_MinimumTimeOfConcentration", UnitConversionManager.UnitIndex.Minutes), 0, MidpointRounding.AwayFromZero);
             }
 
             hhNetwork.UseTruncation = false;

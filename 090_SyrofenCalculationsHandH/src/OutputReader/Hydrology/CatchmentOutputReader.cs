@@ -187,7 +187,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
             // type reads the general hydrograph flow field.
             switch (DomainDataSet.DomainElementTypeID(elementId))
             {
-                case (int)DomainElementType.Outfall:
+                case (int)DomainElementType.OutfallElementManager:
                     flows = (double[])OutfallFlowField.GetValuesOverTime(elementId, scenarioId);
                     break;
                 case (int)DomainElementType.Inflow:
@@ -371,7 +371,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
             {
                 switch (DomainDataSet.DomainElementTypeID(id))
                 {
-                    case (int)DomainElementType.Outfall:
+                    case (int)DomainElementType.OutfallElementManager:
                         return (double)OutfallFlowField.GetValue(id, scenarioId, timeStepIndex);
                     case (int)DomainElementType.Inflow:
                         return (double)InflowFlowField.GetValue(id, scenarioId, timeStepIndex);
@@ -560,7 +560,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
 
             if (outputReader != null)
             {
-                var lidReader = outputReader.GetSectionOfType(OutputSectionType.LID_EventResults) as ITimeVariantFileSectionReader;
+                var lidReader = outputReader.GetSectionOfType(OutputSectionType.LIDResults) as ITimeVariantFileSectionReader;
 
                 if (lidReader != null)
                 {
@@ -579,7 +579,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
 
             if (outputReader != null)
             {
-                var lidReader = outputReader.GetSectionOfType(OutputSectionType.LID_EventResults) as ITimeVariantFileSectionReader;
+                var lidReader = outputReader.GetSectionOfType(OutputSectionType.LIDResults) as ITimeVariantFileSectionReader;
 
                 // Unlike the other LID methods, this one also requires the reader to be open.
                 // Otherwise it returns null.
@@ -622,7 +622,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
 
             if (outputReader != null)
             {
-                var lidReader = outputReader.GetSectionOfType(OutputSectionType.LID_EventResults) as ITimeVariantFileSectionReader;
+                var lidReader = outputReader.GetSectionOfType(OutputSectionType.LIDResults) as ITimeVariantFileSectionReader;
 
                 if (lidReader != null)
                 {
@@ -641,7 +641,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
 
             if (outputReader != null)
             {
-                var lidReader = outputReader.GetSectionOfType(OutputSectionType.LID_EventResults) as ITimeVariantFileSectionReader;
+                var lidReader = outputReader.GetSectionOfType(OutputSectionType.LIDResults) as ITimeVariantFileSectionReader;
 
                 if (lidReader != null)
                 {
@@ -706,42 +706,42 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
                                                                           "PondPackNumericalEngine",
                                                                           "HydrographResults") as IResultNonTimeVariantField;
 
-            ((IUnitizedField)RunoffDischargeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
+            ((IUnitizedField)RunoffDischargeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 
             RunoffVolumeField = DomainDataSet.FieldManager.ResultField("HydrographResults_RunoffVolume", 
                                                                        "PondPackNumericalEngine",
                                                                        "HydrographResults") as IResultNonTimeVariantField;
 
-            ((IUnitizedField)RunoffVolumeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Volume;
+            ((IUnitizedField)RunoffVolumeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeet;
 
 
             TimeToPeakField = DomainDataSet.FieldManager.ResultField("HydrographResults_TimeToPeak",
                                                                       "PondPackNumericalEngine",
                                                                       "HydrographResults") as IResultNonTimeVariantField;
 
-            ((IUnitizedField)TimeToPeakField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Time;
+            ((IUnitizedField)TimeToPeakField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 
 
             FlowField = DomainDataSet.FieldManager.ResultField("HydrographResults_Flow",
                                                                 "PondPackNumericalEngine",
                                                                 "HydrographResults") as IResultTimeVariantField;
 
-            ((IUnitizedField)FlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
+            ((IUnitizedField)FlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 
             InflowFlowField = DomainDataSet.FieldManager.ResultField("StandardInflowNodeResults_TotalInflowResult",
                                                                      "PondPackNumericalEngine",
                                                                      "StandardInflowNodeResults") as IResultTimeVariantField;
 
-            ((IUnitizedField)InflowFlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
+            ((IUnitizedField)InflowFlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 
             OutfallFlowField = DomainDataSet.FieldManager.ResultField("OutfallResults_Flow",
                                                                        "PondPackNumericalEngine",
                                                                        "OutfallResults") as IResultTimeVariantField;
 
-            ((IUnitizedField)OutfallFlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
+            ((IUnitizedField)OutfallFlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
         }
 
         private IHHResultsFileReader OpenResultsIfNeeded(int scenarioId)
@@ -820,9 +820,9 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
             bool multipleCatchments;
 
             // A catchment is never treated as having multiple catchments. Only nodes are queried.
-            if (DomainDataSet.DomainElementTypeID(elementId) != (int)DomainElementType.Catchment)
+            if (DomainDataSet.DomainElementTypeID(elementId) != (int)DomainElementType.CatchmentElementManager)
             {
-                IDomainElementManager dem = DomainDataSet.DomainElementManager((int)DomainElementType.Catchment);
+                IDomainElementManager dem = DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 
                 FilterContextCollection filterContext = new FilterContextCollection();
 
@@ -862,9 +862,9 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
 
         private int GetCatchmentID(int elementId)
         {
-            if (DomainDataSet.DomainElementTypeID(elementId) != (int) DomainElementType.Catchment)
+            if (DomainDataSet.DomainElementTypeID(elementId) != (int) DomainElementType.CatchmentElementManager)
             {
-                IDomainElementManager dem = DomainDataSet.DomainElementManager((int) DomainElementType.Catchment);
+                IDomainElementManager dem = DomainDataSet.DomainElementManager((int) DomainElementType.CatchmentElementManager);
 
                 IField isActiveTopologyField = dem.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
 
@@ -898,7 +898,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
 
         private HmIDCollection GetCatchmentIDs(int elementID)
         {
-            IDomainElementManager demCatchment = DomainDataSet.DomainElementManager((int)DomainElementType.Catchment);
+            IDomainElementManager demCatchment = DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
             IField isActiveTopologyField = demCatchment.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             IField outflowNodeField = demCatchment.DomainElementField("Hydrologic_OutflowNode", "Hydrologic");
             var catchmentFilterContext = new FilterContextCollection();
@@ -926,7 +926,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
         {
             switch (DomainDataSet.DomainElementTypeID(elementId))
             {
-                case (int)DomainElementType.Outfall:
+                case (int)DomainElementType.OutfallElementManager:
                         return (double[])OutfallFlowField.GetValuesOverTime(elementId, scenarioId);
 
                 case (int)DomainElementType.Inflow:

@@ -265,12 +265,12 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
                     {
                         switch (data.LinkType)
                         {
-                            case DomainElementType.Conduit:
+                            case DomainElementType.ConduitElementManager:
                                 ConduitElement conduitElement = (ConduitElement)((DynamicDomainDataSet)acompositeStructureManager.DomainDataSet).ConduitElementManager.Element(data.LinkId);
                                 originalStartNodeID = conduitElement.HMITopologyStartNodeID;
                                 originalStopNodeID = conduitElement.HMITopologyStopNodeID;
                                 break;
-                            case DomainElementType.Channel:
+                            case DomainElementType.ChannelElementManager:
                                 ChannelElement channelElement = (ChannelElement)((DynamicDomainDataSet)acompositeStructureManager.DomainDataSet).ChannelElementManager.Element(data.LinkId);
                                 originalStartNodeID = channelElement.HMITopologyStartNodeID;
                                 originalStopNodeID = channelElement.HMITopologyStopNodeID;
@@ -311,7 +311,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
                         {
                             // A link that ends at a manhole is also reversed, so the manhole
                             // becomes the start node and the original start becomes the stop.
-                            if (stopNodeType == DomainElementType.Manhole)
+                            if (stopNodeType == DomainElementType.ManholeElementManager)
                             {
                                 data.StopNodeID = data.StartNodeID;
                                 data.StartNodeID = originalStopNodeID;

@@ -174,7 +174,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
                 }
                 else
                 {
-                    _Factory.ValidationManager.ApplyMessage(MessageKeys.Model_Stormsewer_CulvertModel_ErrorOvertoppingWeirNotSupported, _CurrentLinkID, (int)DomainElementType.Conduit, string.Empty);
+                    _Factory.ValidationManager.ApplyMessage(MessageKeys.Model_Stormsewer_CulvertModel_ErrorOvertoppingWeirNotSupported, _CurrentLinkID, (int)DomainElementType.ConduitElementManager, string.Empty);
                     return false;
                 }
             }
@@ -187,7 +187,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
             // A weir is rejected when the start node is a manhole or an outline boundary node; any
             // other node type is accepted.
             return zeroHydGradeDomainElementType != DomainElementType.OutlineNodeBoundaryElement &&
-            zeroHydGradeDomainElementType != DomainElementType.Manhole;
+            zeroHydGradeDomainElementType != DomainElementType.ManholeElementManager;
         }
 
         private bool CurrentEngineSupportsOvertopping()
@@ -266,7 +266,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
 
         private IStormSewerHHModelingElement NewModelingElement(int id, DataType dataType)
         {
-            return new StormSewerHHModelingElement(id, (int)DomainElementType.Conduit, _ConduitManager, "", "", dataType);
+            return new StormSewerHHModelingElement(id, (int)DomainElementType.ConduitElementManager, _ConduitManager, "", "", dataType);
         }
 
         private bool ShowStatus
@@ -284,7 +284,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
                 // The field is looked up once and cached for the life of the calculator.
                 if (_HasOvertoppingWeirField == null)
                 {
-                    _HasOvertoppingWeirField = DomainDataSet.FieldManager.DomainElementField("Physical_HasOvertoppingWeir", PhysicalAlternativeTypeId, (int)DomainElementType.Conduit);
+                    _HasOvertoppingWeirField = DomainDataSet.FieldManager.DomainElementField("Physical_HasOvertoppingWeir", PhysicalAlternativeTypeId, (int)DomainElementType.ConduitElementManager);
                 }
                 return _HasOvertoppingWeirField;
             }

@@ -80,8 +80,8 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
       ( (OutletRatingCurve) prr.OutletRatingCurve ).Elevation = new double[0];
       ( (OutletRatingCurve) prr.OutletRatingCurve ).Flow      = new double[0];
 
-      IDomainElementManager hydDEM   = DomainDataSet.DomainElementManager( (int) DomainElementType.PondOutletStructure );
-      IDomainElementManager pondDEM  = DomainDataSet.DomainElementManager( (int) DomainElementType.PondOutletStructure );
+      IDomainElementManager hydDEM   = DomainDataSet.DomainElementManager( (int) DomainElementType.PondOutletStructureElementManager );
+      IDomainElementManager pondDEM  = DomainDataSet.DomainElementManager( (int) DomainElementType.PondOutletStructureElementManager );
 
       int pondOutletStructureNodeID = GetOutletStructureNodeForPondID( pondID );
 
@@ -136,7 +136,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
           int    rowCount        = MathLibrary.GetRowCount( 0, 0.05, 24, 6 ); 
           IScenario aScenario    = DomainDataSet.ScenarioManager.Element( ActiveScenarioID ) as IScenario;
          
-          PondRouteHHModelingElement hydMEPond = new PondRouteHHModelingElement( ActiveScenarioID, (int) DomainElementType.HydraulicStructure, DomainDataSet.ScenarioManager, aScenario.Label, string.Empty, DataType.PondRoute );
+          PondRouteHHModelingElement hydMEPond = new PondRouteHHModelingElement( ActiveScenarioID, (int) DomainElementType.HydraulicStructure, DomainDataSet.ScenarioManager, aScenario.Label, string.Empty, DataType.FRMROUTEPND );
           hydMEPond.PondID                      = pondID;
           hydMEPond.OutletStructureTopologyData = outLetStructureTopologyData;
           hydMEPond.InflowHydrograph            = new double[rowCount];
@@ -224,7 +224,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
           upstreamNode, (DomainElementType) DomainDataSet.DomainElementTypeID( outFallLink[0] ), pondID, domainElementID, downstreamNode );
 
 
-      routeModelingEntity = new PondRouteHHModelingElement( pondID, (int) DomainElementType.Pond, DomainDataSet.DomainElementManager( (int) DomainElementType.Pond ), String.Empty, String.Empty, DataType.PondRoute);
+      routeModelingEntity = new PondRouteHHModelingElement( pondID, (int) DomainElementType.PondElementManager, DomainDataSet.DomainElementManager( (int) DomainElementType.PondElementManager ), String.Empty, String.Empty, DataType.FRMROUTEPND);
       routeModelingEntity.PondID                        = pondID;
       routeModelingEntity.InflowHydrograph              = inflow;
       routeModelingEntity.TimeStep                      = timeStep;
@@ -273,8 +273,8 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
             double[] flows     = null;
 
             ITimeVariantFileSectionReader tvfsr = reader.GetSectionOfType( OutputSectionType.PondRouting ) as ITimeVariantFileSectionReader;
-            volumes   = tvfsr.GetValuesOverTime( pondID, (int) DomainElementType.Pond, TimeVariantFieldType.Volume );
-            elevation = tvfsr.GetValuesOverTime( pondID, (int) DomainElementType.Pond, TimeVariantFieldType.Elevation );
+            volumes   = tvfsr.GetValuesOverTime( pondID, (int) DomainElementType.PondElementManager, TimeVariantFieldType.Volume );
+            elevation = tvfsr.GetValuesOverTime( pondID, (int) DomainElementType.PondElementManager, TimeVariantFieldType.Elevation );
 
             // With no control structure, every elevation is replaced by the initial elevation,
             // whatever the engine wrote.
@@ -292,7 +292,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
               GetLowestControlElevation( hydraulicStructureNodeID, prr );
             }
 
-            flows     = tvfsr.GetValuesOverTime( pondID, (int) DomainElementType.Pond, TimeVariantFieldType.Flow );
+            flows     = tvfsr.GetValuesOverTime( pondID, (int) DomainElementType.PondElementManager, TimeVariantFieldType.Flow );
 
             prr.Outflow   = flows;
             prr.Elevation = elevation;
@@ -364,7 +364,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
         ( (OutletRatingCurve) outletRatingCurve ).Flow      = new double[0];
 
         IField outletDataTypeField                = fallDEM.DomainElementField( "PondOutletDataType", "Physical" );      
-        if ( nodeNumericTypeID != (int) DomainElementType.PondOutletStructure )
+        if ( nodeNumericTypeID != (int) DomainElementType.PondOutletStructureElementManager )
         {
           RatingCurveResults.Add( pondID, null );
         }
@@ -482,7 +482,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
     /// <returns>The ID for the outlet structure</returns>
     public int GetPondOutletStructureID( int pondID )
     {
-      IField field = m_domainDataSet.FieldManager.DomainElementField( "Physical_UpstreamPondID", FieldType.EntityReference, (int)DomainElementType.PondOutletStructure );
+      IField field = m_domainDataSet.FieldManager.DomainElementField( "Physical_UpstreamPondID", FieldType.EntityReference, (int)DomainElementType.PondOutletStructureElementManager );
       IDictionary dictionary = field.GetValues();
       IDictionaryEnumerator enumerator = dictionary.GetEnumerator();
       while ( enumerator.MoveNext() )
@@ -513,9 +513,9 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
       if ( !VolumeResults.ContainsKey( pondResultsID ) )
       {
 
-        IDomainElementManager pondDEM  = DomainDataSet.DomainElementManager( (int) DomainElementType.Pond );
+        IDomainElementManager pondDEM  = DomainDataSet.DomainElementManager( (int) DomainElementType.PondElementManager );
 
-        IPondRouteHHModelingElement tempRouteObject = new PondRouteHHModelingElement( DataType.PondVolumeTable, pondDEM, (int)DomainElementType.Pond, pondResultsID, pondResultsID, string.Empty, string.Empty );
+        IPondRouteHHModelingElement tempRouteObject = new PondRouteHHModelingElement( DataType.PondVolumeTable, pondDEM, (int)DomainElementType.PondElementManager, pondResultsID, pondResultsID, string.Empty, string.Empty );
 
         ModelingElementCollection hydModelingElements = new ModelingElementCollection();
         hydModelingElements.Add( tempRouteObject );
@@ -551,7 +551,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
               // sections and the pond fields are keyed by the positive ID. The sign is flipped
               // back in the finally block below.
               pondResultsID = Math.Abs( pondResultsID );
-              IVolumeFileSectionReader sectionReader = reader.GetSectionOfType( OutputSectionType.VolumeTable ) as IVolumeFileSectionReader;
+              IVolumeFileSectionReader sectionReader = reader.GetSectionOfType( OutputSectionType.Volumes ) as IVolumeFileSectionReader;
               IField useTypeField = pondDEM.DomainElementField( "VolumeType", "Physical" );
 
               DynamicVolumeType volumeType = (DynamicVolumeType)useTypeField.GetValue( pondResultsID );
@@ -700,7 +700,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
     private void HasControlStructure( int pondOutletStructureNodeID, IPondRouteResults results )
     {
       int nodeNumericTypeID = DomainDataSet.DomainElementTypeID( pondOutletStructureNodeID );
-      if ( nodeNumericTypeID == (int)DomainElementType.PondOutletStructure )
+      if ( nodeNumericTypeID == (int)DomainElementType.PondOutletStructureElementManager )
       {
         IDomainElementManager pondDEM = DomainDataSet.DomainElementManager( nodeNumericTypeID );
         IField outletDataTypeField = pondDEM.DomainElementField( "PondOutletDataType", "Physical" );
@@ -727,7 +727,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
     {
       // Pond outlet structures take priority. Stage structures are searched only when no pond
       // outlet is found, and 0 means neither was found.
-      int pondOutletStructureNodeID = GetOutletStructureNodeForPondIDImpl( pondID, (int)DomainElementType.PondOutletStructure );
+      int pondOutletStructureNodeID = GetOutletStructureNodeForPondIDImpl( pondID, (int)DomainElementType.PondOutletStructureElementManager );
 
       if ( pondOutletStructureNodeID > 0 )
       {
@@ -773,9 +773,9 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
     {
       int nodeNumericTypeID = DomainDataSet.DomainElementTypeID( pondOutletStructureNoeID );
       int structureNodeID   = 0;
-      if ( nodeNumericTypeID == (int) DomainElementType.PondOutletStructure )
+      if ( nodeNumericTypeID == (int) DomainElementType.PondOutletStructureElementManager )
       {
-        IDomainElementManager pondDEM                   = DomainDataSet.DomainElementManager( (int) DomainElementType.PondOutletStructure );
+        IDomainElementManager pondDEM                   = DomainDataSet.DomainElementManager( (int) DomainElementType.PondOutletStructureElementManager );
         ReferenceField structureReferenceField          = new ReferenceField( pondDEM.DomainElementField( "PondCompositeOutletType_CompositeOutletStrucuteID", "Physical" ) as IEditField );
         structureNodeID                                 = (int)structureReferenceField.GetValue( pondOutletStructureNoeID );
       }
@@ -795,7 +795,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
       {
         if ( reader.Open() )
         {
-          IOutletStructureFileSectionReader sectionReader     = reader.GetSectionOfType( OutputSectionType.OutletStructure ) as IOutletStructureFileSectionReader;
+          IOutletStructureFileSectionReader sectionReader     = reader.GetSectionOfType( OutputSectionType.OutletStructures ) as IOutletStructureFileSectionReader;
           IList<IOutletStructureRatingTable> outletRatingTable = sectionReader.ReadCompositeRatingTable( structureNodeID );
 
           // Only the first composite rating table is used. An empty table leaves the curve as it
@@ -839,7 +839,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
     {
       Syrofen.Hydraulics.VolumeElements.ElevationArea elevationArea = new Syrofen.Hydraulics.VolumeElements.ElevationArea();
 
-      IDomainElementManager pondDEM              = DomainDataSet.DomainElementManager( (int) DomainElementType.Pond );
+      IDomainElementManager pondDEM              = DomainDataSet.DomainElementManager( (int) DomainElementType.PondElementManager );
       IField dataTypeField                       = pondDEM.DomainElementField( "ElevationAreaListItem", "Physical" );
       ICollectionFieldListManager mgr            = (ICollectionFieldListManager) dataTypeField.GetValue( pondID );
 
@@ -886,7 +886,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
     {
       Syrofen.Hydraulics.VolumeElements.ElevationVolume elevationVolume = new Syrofen.Hydraulics.VolumeElements.ElevationVolume();
 
-      IDomainElementManager pondDEM              = DomainDataSet.DomainElementManager( (int) DomainElementType.Pond );
+      IDomainElementManager pondDEM              = DomainDataSet.DomainElementManager( (int) DomainElementType.PondElementManager );
       IField dataTypeField                       = pondDEM.DomainElementField( "ElevationVolumeListItem", "Physical" );
       ICollectionFieldListManager mgr            = (ICollectionFieldListManager) dataTypeField.GetValue( pondID );
 
@@ -974,7 +974,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
 
     private double GetPipeVolumeAt( int pondID, double elevation )
     {
-      IDomainElementManager pondDEM    = DomainDataSet.DomainElementManager( (int) DomainElementType.Pond );
+      IDomainElementManager pondDEM    = DomainDataSet.DomainElementManager( (int) DomainElementType.PondElementManager );
       IUnitizedField upstreamElevation = pondDEM.DomainElementField( "PipeVolumeType_UpstreamInvert", "Physical" ) as IUnitizedField;
       IUnitizedField downStreamElevation= pondDEM.DomainElementField( "PipeVolumeType_DownstreamInvert", "Physical" ) as IUnitizedField;
       IUnitizedField pipeDiameter      = pondDEM.DomainElementField( "PipeVolumeType_PipeDiameter", "Physical" ) as IUnitizedField;

@@ -238,13 +238,13 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
                 // IDColl[0] assumes the GUID filter matched at least one row. If it matched none,
                 // indexing fails. If it matched several, the first one is used.
                 HmIDCollection IDColl = ((ISelectableManager)varSet).SelectElementIDs(new SortContextCollection(), filterContextColl);
-                boxHeight_Ft = GetFieldValue(varSet, "ClassSizeCollection_Rise", IDColl[0], UnitConversionManager.UnitIndex.Foot);
+                boxHeight_Ft = GetFieldValue(varSet, "ClassSizeCollection_Rise", IDColl[0], UnitConversionManager.UnitIndex.Feet);
             }
-            else if (conduitType_conduitEnum == ConduitTypeEnum.UserDefinedConduit)
+            else if (conduitType_conduitEnum == ConduitTypeEnum.UserDefined)
             {
                 boxHeight_Ft = GetDomainElementDoubleValue("Conduit",
                     "Physical",
-                    "ConduitRise", Topology.LinkId, UnitConversionManager.UnitIndex.Foot);    
+                    "ConduitRise", Topology.LinkId, UnitConversionManager.UnitIndex.Feet);    
             }
 
             return boxHeight_Ft;
@@ -269,13 +269,13 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
                 FilterContextCollection filterContextColl = new FilterContextCollection();
                 filterContextColl.Add(guidField, ComparisonOperator.EqualTo, catalopPipeSizeClassGuid);
                 HmIDCollection IDColl = ((ISelectableManager)varSet).SelectElementIDs(new SortContextCollection(), filterContextColl);
-                boxWidth_Ft = GetFieldValue(varSet, "ClassSizeCollection_Span", IDColl[0], UnitConversionManager.UnitIndex.Foot);
+                boxWidth_Ft = GetFieldValue(varSet, "ClassSizeCollection_Span", IDColl[0], UnitConversionManager.UnitIndex.Feet);
             }
-            else if (conduitType_conduitEnum == ConduitTypeEnum.UserDefinedConduit)
+            else if (conduitType_conduitEnum == ConduitTypeEnum.UserDefined)
             {
                 boxWidth_Ft = GetDomainElementDoubleValue("Conduit",
                     "Physical",
-                    "ConduitSpan", Topology.LinkId, UnitConversionManager.UnitIndex.Foot);    
+                    "ConduitSpan", Topology.LinkId, UnitConversionManager.UnitIndex.Feet);    
             }
 
             return boxWidth_Ft;
@@ -306,7 +306,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
                     return false;
                 }           
             }
-            else if (conduitType_conduitEnum == ConduitTypeEnum.UserDefinedConduit)
+            else if (conduitType_conduitEnum == ConduitTypeEnum.UserDefined)
             {
                 ConduitShapeEnum shape = (ConduitShapeEnum)GetDomainElementValue("Conduit", 
                     "Physical", "ConduitShape", Topology.LinkId);
@@ -347,11 +347,11 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
                 HmIDCollection IDColl = ((ISelectableManager)varSet).SelectElementIDs(new SortContextCollection(), filterContextColl);
                 // All five values are read with the Foot unit index, including the full area, even
                 // though its name says square feet.
-                fullArea_SqFt = GetFieldValue(varSet, "ClassSizeCollection_FullArea", IDColl[0], UnitConversionManager.UnitIndex.Foot);
-                bottomDistance_Ft = GetFieldValue(varSet, "ClassSizeCollection_BottomDistance", IDColl[0], UnitConversionManager.UnitIndex.Foot);
-                bottomRadius_Ft = GetFieldValue(varSet, "ClassSizeCollection_BottomRadius", IDColl[0], UnitConversionManager.UnitIndex.Foot);
-                cornerRadius_Ft = GetFieldValue(varSet, "ClassSizeCollection_CornerRadius", IDColl[0], UnitConversionManager.UnitIndex.Foot);
-                topRadius_Ft = GetFieldValue(varSet, "ClassSizeCollection_TopRadius", IDColl[0], UnitConversionManager.UnitIndex.Foot);
+                fullArea_SqFt = GetFieldValue(varSet, "ClassSizeCollection_FullArea", IDColl[0], UnitConversionManager.UnitIndex.Feet);
+                bottomDistance_Ft = GetFieldValue(varSet, "ClassSizeCollection_BottomDistance", IDColl[0], UnitConversionManager.UnitIndex.Feet);
+                bottomRadius_Ft = GetFieldValue(varSet, "ClassSizeCollection_BottomRadius", IDColl[0], UnitConversionManager.UnitIndex.Feet);
+                cornerRadius_Ft = GetFieldValue(varSet, "ClassSizeCollection_CornerRadius", IDColl[0], UnitConversionManager.UnitIndex.Feet);
+                topRadius_Ft = GetFieldValue(varSet, "ClassSizeCollection_TopRadius", IDColl[0], UnitConversionManager.UnitIndex.Feet);
             }
         }
     }

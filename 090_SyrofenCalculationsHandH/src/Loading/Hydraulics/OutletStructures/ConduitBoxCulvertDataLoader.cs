@@ -213,13 +213,13 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
                 // Assumes the size GUID matches a catalog row. If there is no match, IDColl[0]
                 // fails. If there are several, the first is used.
                 HmIDCollection IDColl = ((ISelectableManager)varSet).SelectElementIDs(new SortContextCollection(), filterContextColl);
-                boxHeight_Ft = GetFieldValue(varSet, "ClassSizeCollection_Rise", IDColl[0], UnitConversionManager.UnitIndex.Foot);
+                boxHeight_Ft = GetFieldValue(varSet, "ClassSizeCollection_Rise", IDColl[0], UnitConversionManager.UnitIndex.Feet);
             }
-            else if (conduitType_conduitEnum == ConduitTypeEnum.UserDefinedConduit)
+            else if (conduitType_conduitEnum == ConduitTypeEnum.UserDefined)
             {
                 boxHeight_Ft = GetDomainElementDoubleValue("Conduit",
                     "Physical",
-                    "ConduitRise", Topology.LinkId, UnitConversionManager.UnitIndex.Foot);    
+                    "ConduitRise", Topology.LinkId, UnitConversionManager.UnitIndex.Feet);    
             }
 
             return boxHeight_Ft;
@@ -244,13 +244,13 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
                 FilterContextCollection filterContextColl = new FilterContextCollection();
                 filterContextColl.Add(guidField, ComparisonOperator.EqualTo, catalopPipeSizeClassGuid);
                 HmIDCollection IDColl = ((ISelectableManager)varSet).SelectElementIDs(new SortContextCollection(), filterContextColl);
-                boxWidth_Ft = GetFieldValue(varSet, "ClassSizeCollection_Span", IDColl[0], UnitConversionManager.UnitIndex.Foot);
+                boxWidth_Ft = GetFieldValue(varSet, "ClassSizeCollection_Span", IDColl[0], UnitConversionManager.UnitIndex.Feet);
             }
-            else if (conduitType_conduitEnum == ConduitTypeEnum.UserDefinedConduit)
+            else if (conduitType_conduitEnum == ConduitTypeEnum.UserDefined)
             {
                 boxWidth_Ft = GetDomainElementDoubleValue("Conduit",
                     "Physical",
-                    "ConduitSpan", Topology.LinkId, UnitConversionManager.UnitIndex.Foot);
+                    "ConduitSpan", Topology.LinkId, UnitConversionManager.UnitIndex.Feet);
             }
 
             return boxWidth_Ft;

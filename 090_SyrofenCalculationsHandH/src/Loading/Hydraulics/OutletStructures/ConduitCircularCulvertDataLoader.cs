@@ -117,7 +117,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 			double conduitDiameter = 0;
 			ConduitTypeEnum conduitType = (ConduitTypeEnum)GetDomainElementValue("Conduit", "Physical", "ConduitType", Topology.LinkId);
 
-			if (conduitType == ConduitTypeEnum.Catalog)
+			if (conduitType == ConduitTypeEnum.CatalogConduit)
 			{
 				// A catalog pipe is found by its catalog ID, and then its size is matched inside
 				// that catalog's size collection.

@@ -99,20 +99,20 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
       if (isCulvert)
       {
         var shape = (ConduitShapeEnum)GetDomainElementValue("Conduit", "Physical", "ConduitShape", Topology.LinkId);
-        var type = DataType.noData;
+        var type = DataType.FRMNONE;
         // Box and CatalogBox both map to the rectangular culvert; UserDefined and any unlisted
         // shape leave noData, so no header is made.
         switch (shape)
         {
-          case ConduitShapeEnum.Circular:
-            type = DataType.circularCulvert;
+          case ConduitShapeEnum.CircularConduitType:
+            type = DataType.FRMOTCLVCR;
             break;
           case ConduitShapeEnum.Elliptical:
             type = DataType.ellipseCulvert;
             break;
-          case ConduitShapeEnum.Box:
+          case ConduitShapeEnum.BoxConduitType:
           case ConduitShapeEnum.CatalogBox:
-            type = DataType.rectangularCulvert;
+            type = DataType.FRMOTCLVBX;
             break;
           case ConduitShapeEnum.PipeArch:
             type = DataType.pipeArchCulvert;
@@ -121,7 +121,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
             break;
         }
 
-        if (type != DataType.noData)
+        if (type != DataType.FRMNONE)
         {
           //index using max of culvertcount.
           culvertHeader = new DataHeader(type, 4, 2, ID, -1, (string)LabelField.GetValue(Topology.LinkId), (++CulvertCount).ToString());

@@ -146,7 +146,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
       var conduitType = (ConduitTypeEnum)GetDomainElementValue("Conduit", "Physical", "ConduitType", Topology.LinkId);
       if (conduitType == ConduitTypeEnum.UserDefined)
       {
-        height = GetDomainElementDoubleValue("Conduit", "Physical", "ConduitRise", Topology.LinkId, UnitConversionManager.UnitIndex.Length);
+        height = GetDomainElementDoubleValue("Conduit", "Physical", "ConduitRise", Topology.LinkId, UnitConversionManager.UnitIndex.Feet);
       }
       else if (conduitType == ConduitTypeEnum.StandardBoxCulvert)
       {
@@ -159,7 +159,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
         var fcc = new FilterContextCollection();
         fcc.Add(guid, ComparisonOperator.EqualTo, catalogSize);
         var ids = (HmIDCollection)catalog.SelectElementIDs(new SortContextCollection(), fcc);
-        height = GetFieldValue(catalog, "ClassSizeCollection_Rise", ids[0], UnitConversionManager.UnitIndex.Length);
+        height = GetFieldValue(catalog, "ClassSizeCollection_Rise", ids[0], UnitConversionManager.UnitIndex.Feet);
       }
 
       return height;
@@ -175,7 +175,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
       var conduitType = (ConduitTypeEnum)GetDomainElementValue("Conduit", "Physical", "ConduitType", Topology.LinkId);
       if (conduitType == ConduitTypeEnum.UserDefined)
       {
-        width = GetDomainElementDoubleValue("Conduit", "Physical", "ConduitSpan", Topology.LinkId, UnitConversionManager.UnitIndex.Length);
+        width = GetDomainElementDoubleValue("Conduit", "Physical", "ConduitSpan", Topology.LinkId, UnitConversionManager.UnitIndex.Feet);
       }
       else if (conduitType == ConduitTypeEnum.StandardBoxCulvert)
       {
@@ -186,7 +186,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
         var fcc = new FilterContextCollection();
         fcc.Add(guid, ComparisonOperator.EqualTo, catalogSize);
         var ids = (HmIDCollection)catalog.SelectElementIDs(new SortContextCollection(), fcc);
-        width = GetFieldValue(catalog, "ClassSizeCollection_Span", ids[0], UnitConversionManager.UnitIndex.Length);
+        width = GetFieldValue(catalog, "ClassSizeCollection_Span", ids[0], UnitConversionManager.UnitIndex.Feet);
       }
 
       return width;

@@ -36,9 +36,9 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 
       Headwater headwater = new Headwater(ID, Label);
 
-      double minimum = GetDomainElementDoubleValue("Conduit", "Physical", "Physical_RoadwayCrestElevation", OwnerID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length);
-      double increment = GetDomainElementDoubleValue("Conduit", "Physical", "Physical_CulvertDepthIncrement", OwnerID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length);
-      double overtopping = GetDomainElementDoubleValue("Conduit", "Physical", "Physical_MaximumOvertoppingDepth", OwnerID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length);
+      double minimum = GetDomainElementDoubleValue("Conduit", "Physical", "Physical_RoadwayCrestElevation", OwnerID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet);
+      double increment = GetDomainElementDoubleValue("Conduit", "Physical", "Physical_CulvertDepthIncrement", OwnerID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet);
+      double overtopping = GetDomainElementDoubleValue("Conduit", "Physical", "Physical_MaximumOvertoppingDepth", OwnerID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet);
       // The headwater runs from the roadway crest up to crest plus the maximum overtopping depth,
       // for example a crest of 100 with 2 of overtopping gives 100 to 102.
       double roadway = minimum + overtopping;

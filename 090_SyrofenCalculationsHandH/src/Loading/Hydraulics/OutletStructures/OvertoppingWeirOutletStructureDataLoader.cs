@@ -91,7 +91,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 
 		protected override IDataHeader ReadWeir(ICollectionFieldListManager cflm, int index)
 		{
-			IDataHeader weirHeader = new DataHeader(DataType.Weir,
+			IDataHeader weirHeader = new DataHeader(DataType.FRMOTWEIR,
 				3,
 				3,
 				ID,

@@ -37,8 +37,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 
       RectangularWeirStructure weirStructure = OutletStructure as RectangularWeirStructure;
 
-      double minimum = GetDomainElementDoubleValue("Conduit", "Physical", "Physical_RoadwayCrestElevation", OwnerID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length);
-      double length = GetDomainElementDoubleValue("Conduit", "Physical", "Physical_RoadwayCrossSectionLength", OwnerID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length);
+      double minimum = GetDomainElementDoubleValue("Conduit", "Physical", "Physical_RoadwayCrestElevation", OwnerID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet);
+      double length = GetDomainElementDoubleValue("Conduit", "Physical", "Physical_RoadwayCrossSectionLength", OwnerID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet);
       double weir = GetDomainElementDoubleValue("Conduit", "Physical", "Physical_RoadwayWeirCoefficient", OwnerID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.DischargeCoefficient);
       // E1 and E2 are zeroed and the weir type is fixed at 1, so only the crest, length and
       // coefficient come from the conduit.
@@ -69,7 +69,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
       bool isUserDef = (bool)GetDomainElementValue("Conduit", "Physical", "Physical_UseWeirDepthTable", OwnerID);
       if (isUserDef)
       {
-        IDataHeader weirTableHeader = new DataHeader(DataType.outletWeirDepthTable, 4, 111, OwnerID, OwnerID);
+        IDataHeader weirTableHeader = new DataHeader(DataType.FRMWEIRCTBL, 4, 111, OwnerID, OwnerID);
         weir.WeirDepthCoeffiientTable = weirTableHeader;
       }
     }

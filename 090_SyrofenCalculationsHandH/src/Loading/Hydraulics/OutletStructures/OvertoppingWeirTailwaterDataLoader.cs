@@ -37,11 +37,11 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
       tailwater.TailwaterType = TailwaterTypeEnum.ConstantTailwater;
       ReadTolerances(tailwater.Tolerances);
 
-      double minimum = GetDomainElementDoubleValue("Conduit", "Physical", "Physical_RoadwayCrestElevation", OwnerID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length);
-      double increment = GetDomainElementDoubleValue("Conduit", "Physical", "Physical_CulvertDepthIncrement", OwnerID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length);
+      double minimum = GetDomainElementDoubleValue("Conduit", "Physical", "Physical_RoadwayCrestElevation", OwnerID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet);
+      double increment = GetDomainElementDoubleValue("Conduit", "Physical", "Physical_CulvertDepthIncrement", OwnerID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet);
       bool isUserDef = (bool)GetDomainElementValue("Conduit", "Physical", "Physical_UserDefinedTailwater", OwnerID);
-      double userUpstreamChamber = GetDomainElementDoubleValue("Conduit", "Physical", "Physical_MaximumTailwaterElevation", OwnerID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length);
-      double overTopping = GetDomainElementDoubleValue("Conduit", "Physical", "Physical_MaximumOvertoppingDepth", OwnerID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length);
+      double userUpstreamChamber = GetDomainElementDoubleValue("Conduit", "Physical", "Physical_MaximumTailwaterElevation", OwnerID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet);
+      double overTopping = GetDomainElementDoubleValue("Conduit", "Physical", "Physical_MaximumOvertoppingDepth", OwnerID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet);
 
       tailwater.Minimum = minimum;
       tailwater.Increment = increment;

@@ -98,7 +98,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 				{
 					DomainElementType t = (DomainElementType)EngineInput.GetDomainElementTypeID(Topology.LinkId);
 
-					if (t != DomainElementType.Conduit)
+					if (t != DomainElementType.ConduitElementManager)
 					{
 						h = null;
 					}
@@ -116,21 +116,21 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 								"ConduitShape",
 								Topology.LinkId);
 
-							DataType dataType = DataType.NotSpecified;
+							DataType dataType = DataType.FRMNONE;
 
 							// Only box and circular shapes map to a culvert data type; any other
 							// shape leaves NotSpecified and no culvert is added.
 							switch (shape)
 							{
-								case ConduitShapeEnum.Box:
-									dataType = DataType.RectangularCulvert;
+								case ConduitShapeEnum.BoxConduitType:
+									dataType = DataType.FRMOTCLVBX;
 									break;
-								case ConduitShapeEnum.Circular:
-									dataType = DataType.CircularCulvert;
+								case ConduitShapeEnum.CircularConduitType:
+									dataType = DataType.FRMOTCLVCR;
 									break;
 							}
 
-							if (dataType != DataType.NotSpecified)
+							if (dataType != DataType.FRMNONE)
 							{
 								// The count is raised only when a header is actually built, so
 								// sublabels run 1, 2, ... over real culverts.

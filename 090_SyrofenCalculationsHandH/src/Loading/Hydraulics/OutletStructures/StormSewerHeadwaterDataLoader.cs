@@ -104,7 +104,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 
 					DomainElementType t = (DomainElementType)EngineInput.GetDomainElementTypeID(Topology.LinkId);
 
-					if (t == DomainElementType.Conduit)
+					if (t == DomainElementType.ConduitElementManager)
 					{
 						isCulvert = (bool)GetDomainElementValue("Conduit", "Physical", "isCulvert", Topology.LinkId);
 					}
@@ -119,7 +119,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 							"Physical",
 							"Physical_UpstreamInvert",
 							Topology.LinkId,
-							UnitConversionManager.UnitIndex.Length);
+							UnitConversionManager.UnitIndex.Feet);
 
 						// A zero invert is treated as unset and not checked against the range.
 						if (upstreamInvert != 0)
@@ -166,17 +166,17 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 						hw.Minimum = this.GetSupportElementDoubleValue("CompositeOutletStructure",
 							"UserDefinedType_Minimum",
 							this.ID,
-							UnitConversionManager.UnitIndex.Length);
+							UnitConversionManager.UnitIndex.Feet);
 
 						hw.Increment = this.GetSupportElementDoubleValue("CompositeOutletStructure",
 							"UserDefinedType_Step",
 							this.ID,
-							UnitConversionManager.UnitIndex.Length);
+							UnitConversionManager.UnitIndex.Feet);
 
 						hw.Maximum = this.GetSupportElementDoubleValue("CompositeOutletStructure",
 							"UserDefinedType_Maximum",
 							this.ID,
-							UnitConversionManager.UnitIndex.Length);
+							UnitConversionManager.UnitIndex.Feet);
 					}
 				}
 				else
@@ -184,17 +184,17 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 					hw.Minimum = this.GetSupportElementDoubleValue("CompositeOutletStructure",
 						"UserDefinedType_Minimum",
 						this.ID,
-						UnitConversionManager.UnitIndex.Length);
+						UnitConversionManager.UnitIndex.Feet);
 
 					hw.Increment = this.GetSupportElementDoubleValue("CompositeOutletStructure",
 						"UserDefinedType_Step",
 						this.ID,
-						UnitConversionManager.UnitIndex.Length);
+						UnitConversionManager.UnitIndex.Feet);
 
 					hw.Maximum = this.GetSupportElementDoubleValue("CompositeOutletStructure",
 						"UserDefinedType_Maximum",
 						this.ID,
-						UnitConversionManager.UnitIndex.Length);
+						UnitConversionManager.UnitIndex.Feet);
 				}
 			}
 		}

@@ -36,16 +36,16 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.Volumes
         {
             IVolumePipe pipeVolumeData = new PipeVolume(OwnerID, ID);
 
-            pipeVolumeData.UpstreamInvert = GetDomainElementDoubleValue("Pond", "Physical", "PipeVolumeType_UpstreamInvert", ID, UnitIndex.Distance_Feet);
-            pipeVolumeData.DownstreamInvert = GetDomainElementDoubleValue("Pond", "Physical", "PipeVolumeType_DownstreamInvert", ID, UnitIndex.Distance_Feet);
-            pipeVolumeData.BarrelLength = GetDomainElementDoubleValue("Pond", "Physical", "PipeVolumeType_Length", ID, UnitIndex.Distance_Feet);
-            pipeVolumeData.Diameter = GetDomainElementDoubleValue("Pond", "Physical", "PipeVolumeType_PipeDiameter", ID, UnitIndex.Distance_Feet);
+            pipeVolumeData.UpstreamInvert = GetDomainElementDoubleValue("Pond", "Physical", "PipeVolumeType_UpstreamInvert", ID, UnitIndex.Feet);
+            pipeVolumeData.DownstreamInvert = GetDomainElementDoubleValue("Pond", "Physical", "PipeVolumeType_DownstreamInvert", ID, UnitIndex.Feet);
+            pipeVolumeData.BarrelLength = GetDomainElementDoubleValue("Pond", "Physical", "PipeVolumeType_Length", ID, UnitIndex.Feet);
+            pipeVolumeData.Diameter = GetDomainElementDoubleValue("Pond", "Physical", "PipeVolumeType_PipeDiameter", ID, UnitIndex.Feet);
             // Barrel count and the void space flag are read without unit conversion and cast
             // directly.
             pipeVolumeData.NumberOfBarrels = (int)GetDomainElementValue("Pond", "Physical", "PipeVolumeType_NumberOfBarrels", ID);
-            pipeVolumeData.SliceWidth = GetDomainElementDoubleValue("Pond", "Physical", "PipeVolumeType_SliceWidth", ID, UnitIndex.Distance_Feet);
+            pipeVolumeData.SliceWidth = GetDomainElementDoubleValue("Pond", "Physical", "PipeVolumeType_SliceWidth", ID, UnitIndex.Feet);
             // The field key keeps its stored spelling, and the lookup has to match it exactly.
-            pipeVolumeData.VerticalIncrement = GetDomainElementDoubleValue("Pond", "Physical", "PipeVolumeType_VeritcalIncrement", ID, UnitIndex.Distance_Feet);
+            pipeVolumeData.VerticalIncrement = GetDomainElementDoubleValue("Pond", "Physical", "PipeVolumeType_VeritcalIncrement", ID, UnitIndex.Feet);
 
             pipeVolumeData.UseVoidSpace = (bool)GetDomainElementValue("Pond", "Physical", "Physical_UseVoidSpace", ID);
             // Void space is read even when UseVoidSpace is false, so the flag alone decides

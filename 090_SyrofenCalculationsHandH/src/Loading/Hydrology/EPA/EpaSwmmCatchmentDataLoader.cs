@@ -147,16 +147,16 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 			//EPA SWMM runoff parameters
 			double charWidth = GetDomainElementDoubleValue("Catchment", "Hydrologic", "EpaSwmmRunoffMethodType_CharacteristicWidth", ID, UnitConversionManager.UnitIndex.US_Swmm5FlowWidth);
 			double slope = GetDomainElementDoubleValue("Catchment", "Hydrologic", "EpaSwmmRunoffMethodType_Slope", ID, UnitConversionManager.UnitIndex.US_Swmm5Slope);
-			double manningsNPervious = GetDomainElementDoubleValue("Catchment", "Hydrologic", "EpaSwmmRunoffMethodType_ManningsNPervious", ID, UnitConversionManager.UnitIndex.US_Unitless);
-			double manningsNImpervious = GetDomainElementDoubleValue("Catchment", "Hydrologic", "EpaSwmmRunoffMethodType_ManningsNImpervious", ID, UnitConversionManager.UnitIndex.US_Unitless);
+			double manningsNPervious = GetDomainElementDoubleValue("Catchment", "Hydrologic", "EpaSwmmRunoffMethodType_ManningsNPervious", ID, UnitConversionManager.UnitIndex.UnitlessUnit);
+			double manningsNImpervious = GetDomainElementDoubleValue("Catchment", "Hydrologic", "EpaSwmmRunoffMethodType_ManningsNImpervious", ID, UnitConversionManager.UnitIndex.UnitlessUnit);
 
 			//unit hydrograph (SCS)
 			LossMethodTypeEnum lossMethodType = (LossMethodTypeEnum)GetDomainElementValue("Catchment", "Hydrologic", "LossMethodType", ID);
-			double CN = GetDomainElementDoubleValue("Catchment", "Hydrologic", "ScsCnType_CN", ID, UnitConversionManager.UnitIndex.US_Unitless);
+			double CN = GetDomainElementDoubleValue("Catchment", "Hydrologic", "ScsCnType_CN", ID, UnitConversionManager.UnitIndex.UnitlessUnit);
 
             //runoff
 		    bool useScaledArea = (bool)GetDomainElementValue("Catchment", "Hydrologic", "Hydrologic_UseScaledArea", ID);
-            double area = GetDomainElementDoubleValue("Catchment", "Hydrologic", "Hydrologic_Area", ID, UnitConversionManager.UnitIndex.US_Acre);
+            double area = GetDomainElementDoubleValue("Catchment", "Hydrologic", "Hydrologic_Area", ID, UnitConversionManager.UnitIndex.Acres);
 
 			//FA parameters
 			double ks = GetDomainElementDoubleValue("Catchment", "Hydrologic", "GreenAndAmptType_Ks", ID, UnitConversionManager.UnitIndex.US_InfiltrationRate);
@@ -301,7 +301,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 						var areaResult = DomainDataSet.FieldManager.ResultField("GravityDerivedPolygonResults_UnifiedArea", "GravityDerivedEngine", "GravityDerivedPolygonResults") as IResultNonTimeVariantField;
 						// The working unit is set before GetValue so that the area comes back in
 						// acres. The LID totals below are in acres too.
-						areaResult.WorkingUnitIndex = UnitConversionManager.UnitIndex.US_Acre;
+						areaResult.WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
 						double area = (double)areaResult.GetValue(ID, EngineInput.ActiveScenario);
 					    string label = Label;
 

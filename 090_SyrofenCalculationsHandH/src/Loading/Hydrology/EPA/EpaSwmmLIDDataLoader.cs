@@ -61,7 +61,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
             lIDData.Label = this.Label;
 
             lIDData.LIDControlID = StormSewerDataLoaderCache.LIDControlID(this.ID);
-            lIDData.TopWidthOverlandFlow = StormSewerDataLoaderCache.TopWidthOverlandFlow(this.ID, UnitIndex.Distance_Feet);
+            lIDData.TopWidthOverlandFlow = StormSewerDataLoaderCache.TopWidthOverlandFlow(this.ID, UnitIndex.Feet);
             lIDData.LIDUnderdrainOutflowElementID = StormSewerDataLoaderCache.LIDUnderdrainOutflowElementID(this.ID);
             lIDData.OccupiesFullCatchment = StormSewerDataLoaderCache.OccupiesFullSubcatchment(this.ID);
             // A control that fills the whole catchment always counts as exactly one unit, whatever
@@ -310,7 +310,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 
             // Warns when outflow does not go to the pervious area and the owner catchment runs any
             // method other than EPASWMM.
-            if (lIDData.SendOutflowToPerviousArea == false && parentCatchmentRunoffType != RunoffMethodTypeEnum.EPASWMM)
+            if (lIDData.SendOutflowToPerviousArea == false && parentCatchmentRunoffType != RunoffMethodTypeEnum.SWMM_EPA)
             {
                 exceptionUserNotification = new CalculationUserNotification(
                           701
@@ -362,7 +362,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
         private bool IsSupportedRunoffMethod(RunoffMethodTypeEnum runoffMethod)
         {
             return (runoffMethod == RunoffMethodTypeEnum.Overland
-                || runoffMethod == RunoffMethodTypeEnum.EPASWMM);
+                || runoffMethod == RunoffMethodTypeEnum.SWMM_EPA);
         }
 
         #endregion

@@ -50,18 +50,18 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Links
                 DomainElementType nodeElementType = (DomainElementType)EngineInput.GetDomainElementTypeID(startNodeID);
                 int start = (int)Syrofen.Calculations.StormSewer.Library.DomainElementType.Subarea;
                 int stop = (int)nodeElementType;
-                DataType fType = DataType.None;
+                DataType fType = DataType.FRMNONE;
 
                 // Catchments produce a hydrograph input, and the start type is always Subarea
                 // while the stop type is the element's own type.
-                if (nodeElementType == DomainElementType.Catchment)
+                if (nodeElementType == DomainElementType.CatchmentElementManager)
                 {
                     RunoffMethodTypeEnum runoffMethod = (RunoffMethodTypeEnum)GetDomainElementValue("Catchment", "Hydrologic", "RunoffMethodType", startNodeID);
                     UnitHydrographMethodTypeEnum unitHydrographMethod = UnitHydrographMethodTypeEnum.SCS;
 
                     switch (runoffMethod)
                     {
-                        case RunoffMethodTypeEnum.User_Defined_Hydrograph:
+                        case RunoffMethodTypeEnum.UserDefinedHydrograph:
                         case RunoffMethodTypeEnum.NoRunoffMethod:
                             fType = DataType.type_input_user_hydrograph;
                             break;
@@ -73,7 +73,7 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Links
                             unitHydrographMethod = (UnitHydrographMethodTypeEnum)GetDomainElementValue("Catchment", "Hydrologic", "UnitHydrographMethodType", startNodeID);
                             break;
                     }
-                    if (fType != DataType.None)
+                    if (fType != DataType.FRMNONE)
                     {
                         TrackRunoffMethod(runoffMethod, unitHydrographMethod);
                     }
@@ -83,7 +83,7 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Links
                     fType = DataType.type_storm_basin;
                 }
 
-                if (fType != DataType.None && startNodeID > 0)
+                if (fType != DataType.FRMNONE && startNodeID > 0)
                 {
                     string label = DataLoaderCache.GetLabel(startNodeID);
                     nodeHeader = new DataHeader(fType, start, stop, startNodeID, startNodeID, label, string.Empty);
@@ -103,13 +103,13 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Links
 				// A sign of -1 stores a catchment stop node under a negated ID, so it does not
 				// collide with the positive ID used for the same element as a start node.
 				int sign = 1;
-				DataType fType = DataType.None;
+				DataType fType = DataType.FRMNONE;
 
 				switch(nodeElementType)
 				{
                     case DomainElementType.Inlet:
                     case DomainElementType.JunctionNode:
-                    case DomainElementType.Pond:
+                    case DomainElementType.PondElementManager:
                     case DomainElementType.DropInlet:
                     case DomainElementType.GravityStormlessInlet:
                     case DomainElementType.Inlet_Basket:
@@ -127,14 +127,14 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Links
                         fType = DataType.type_storm_junction;
 						stopNodeID = GetStopNodeID(stopNodeID, ref fType);
                         break;
-					case DomainElementType.Catchment:
+					case DomainElementType.CatchmentElementManager:
                         fType = DataType.type_storm_basin;
                         sign = -1;
                         break;
 				}
 
 				// A resolved ID of zero or less leaves the header null.
-				if (fType != DataType.None && stopNodeID > 0)
+				if (fType != DataType.FRMNONE && stopNodeID > 0)
 				{
                     string label = DataLoaderCache.GetLabel(stopNodeID);
 					// The header is still typed by the original element, not by the resolved node.
@@ -180,7 +180,7 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Links
                         // Valid nodes.
                         case DomainElementType.Inlet:
                         case DomainElementType.JunctionNode:
-                        case DomainElementType.Pond:
+                        case DomainElementType.PondElementManager:
                         case DomainElementType.DropInlet:
                         case DomainElementType.GravityStormlessInlet:
                         case DomainElementType.Inlet_Basket:
@@ -254,7 +254,7 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Links
             Guid guid = Guid.Empty;            
             switch (runoffMethod)
             {
-                case RunoffMethodTypeEnum.User_Defined_Hydrograph:
+                case RunoffMethodTypeEnum.UserDefinedHydrograph:
                     guid = FeatureTrackingGUIDs.RunoffMethodType_UserDefinedHydrograph;
                     break;
                 case RunoffMethodTypeEnum.ILSAX:
@@ -263,13 +263,13 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Links
                 case RunoffMethodTypeEnum.NoRunoffMethod:
                     guid = FeatureTrackingGUIDs.RunoffMethodType_NoRunoffMethod;
                     break;
-                case RunoffMethodTypeEnum.RationalMethod:
+                case RunoffMethodTypeEnum.Rational:
                      guid = FeatureTrackingGUIDs.RunoffMethodType_RationalMethod;                     
                      break;
-                case RunoffMethodTypeEnum.ModifiedRationalMethod:
+                case RunoffMethodTypeEnum.ModifiedRational:
                       guid = FeatureTrackingGUIDs.RunoffMethodType_ModifiedRationalMethod;                      
                       break;
-                case RunoffMethodTypeEnum.Epa_Swmm_Runoff_Method:
+                case RunoffMethodTypeEnum.SWMM_EPA:
                       guid = FeatureTrackingGUIDs.RunoffMethodType_EpaSwmmRunoffMethod;
                       break;
                 case RunoffMethodTypeEnum.Time_Area_Method:

@@ -48,7 +48,7 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Nodes
             LoadInfiltration(ID, pond.Infiltration);
 
             pond.StartingWSElevationType = (StartingWSElevationType)GetDomainElementValue("Pond", "InitialSettings", "StartingWSType", ID);
-            pond.StartingWSElevation = GetDomainElementDoubleValue("Pond", "InitialSettings", "UserDefinedWSElevationType_InitialElevation", ID, UnitConversionManager.UnitIndex.LinearDimension_feet);
+            pond.StartingWSElevation = GetDomainElementDoubleValue("Pond", "InitialSettings", "UserDefinedWSElevationType_InitialElevation", ID, UnitConversionManager.UnitIndex.Feet);
 
             pond.DetentionTimeType = DetentionTimeEnum.HalfDrain;
 

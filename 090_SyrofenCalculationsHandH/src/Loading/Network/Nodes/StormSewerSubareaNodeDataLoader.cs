@@ -48,14 +48,14 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Nodes
                             break;
                     }
                     break;
-                case RunoffMethodTypeEnum.Epa_Swmm_Runoff_Method:
+                case RunoffMethodTypeEnum.SWMM_EPA:
                     subareaHeader = new DataHeader(DataType.type_input_epaswmm_hydrograph, start, stop, OwnerID, ID, Label, string.Empty);
                     break;
                 case RunoffMethodTypeEnum.ILSAX:
                     subareaHeader = new DataHeader(DataType.type_input_ilsax_hydrograph, start, stop, OwnerID, ID, Label, string.Empty);
                     break;
-                case RunoffMethodTypeEnum.ModifiedRationalMethod:
-                case RunoffMethodTypeEnum.RationalMethod:
+                case RunoffMethodTypeEnum.ModifiedRational:
+                case RunoffMethodTypeEnum.Rational:
                     subareaHeader = new DataHeader(DataType.type_input_rational_hydrograph, start, stop, OwnerID, ID, Label, string.Empty);
                     break;
                 case RunoffMethodTypeEnum.Time_Area_Method:
@@ -90,14 +90,14 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Nodes
                 case RunoffMethodTypeEnum.Unit_Hydrograph:
                     readType = DataType.type_input_unit_hydrograph;
                     break;
-                case RunoffMethodTypeEnum.Epa_Swmm_Runoff_Method:
+                case RunoffMethodTypeEnum.SWMM_EPA:
                     readType = DataType.type_input_epaswmm_hydrograph;
                     break;
                 case RunoffMethodTypeEnum.ILSAX:
                     readType = DataType.type_input_ilsax_hydrograph;
                     break;
-                case RunoffMethodTypeEnum.ModifiedRationalMethod:
-                case RunoffMethodTypeEnum.RationalMethod:
+                case RunoffMethodTypeEnum.ModifiedRational:
+                case RunoffMethodTypeEnum.Rational:
                     readType = DataType.type_input_rational_hydrograph;
                     break;
                 case RunoffMethodTypeEnum.Time_Area_Method:
@@ -106,7 +106,7 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Nodes
             }
 
             // With no matching method, the subarea is left null.
-            if (readType != DataType.None)
+            if (readType != DataType.FRMNONE)
             {
                 subareaHeader = new DataHeader(readType, (int)Syrofen.Calculations.StormSewer.Library.DomainElementType.Subarea, 6, OwnerID, ID, Label, string.Empty);
             }

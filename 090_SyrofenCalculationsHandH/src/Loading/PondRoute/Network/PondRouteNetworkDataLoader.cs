@@ -97,12 +97,12 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network
             {
                 // A compute run is tagged as a pond node; a validation run is tagged as a compute
                 // network and carries the scenario label.
-                header = new DataHeader(DataType.ComputeNetwork, DataDimension.threed, EngineObjectType.NodePond, OwnerID, ID);
+                header = new DataHeader(DataType.FRMCOMPUTE, DataDimension.threed, EngineObjectType.NodePond, OwnerID, ID);
             }
             else
             {
                 IScenario scenario = DomainDataSet.ScenarioManager.Element(ID) as IScenario;
-                header = new DataHeader(DataType.ComputeNetwork, DataDimension.twod, EngineObjectType.ComputeNetwork, OwnerID, ID, scenario.Label, String.Empty);
+                header = new DataHeader(DataType.FRMCOMPUTE, DataDimension.twod, EngineObjectType.ComputeNetwork, OwnerID, ID, scenario.Label, String.Empty);
             }
             header.Tag = Topology;
 
@@ -234,7 +234,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network
 
             // The label read here is the one that LoadHydrograph copied from the pond.
             string label = (string)LabelField.GetValue(hydrographID);
-            IDataHeader header = new DataHeader(DataType.AddLink, DataDimension.threed, 3, hydrographID, PondID, label, String.Empty);
+            IDataHeader header = new DataHeader(DataType.FRMLINKCOMBINE, DataDimension.threed, 3, hydrographID, PondID, label, String.Empty);
             IHHDataLoader loader = DataReader.GetDataLoader(header);
             linkHeaders = loader.ReadHeaders(IsValidating);
             ((List<IDataHeader>)headers["NODES"]).AddRange(linkHeaders);
@@ -303,7 +303,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network
             // The stop node here depicts the downstream node of the pond outlet
             int stopNodeID = GetDownstreamNodeID(pondOutletOutflowStructureID);
 
-            IDataHeader header = new DataHeader(DataType.PondRoute, DataDimension.threed, EngineObjectType.PondRoute, pondOutletID, stopNodeID, (string)LabelField.GetValue(PondID), String.Empty);
+            IDataHeader header = new DataHeader(DataType.FRMROUTEPND, DataDimension.threed, EngineObjectType.PondRoute, pondOutletID, stopNodeID, (string)LabelField.GetValue(PondID), String.Empty);
             header.Tag = Topology;
             IHHDataLoader loader = DataReader.GetDataLoader(header);
             IList<IDataHeader> headerObjects = loader.ReadHeaders(IsValidating);

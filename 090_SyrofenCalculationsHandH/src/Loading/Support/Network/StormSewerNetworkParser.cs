@@ -67,8 +67,8 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 				// lines.
 				const int activeTopologyAlternativeTypeID = 3;
 
-				IField parentCatchmentField = domainDataSet.FieldManager.DomainElementField("LID_ParentCatchment", DomainElementType.LowImpactDevelopmentControl);
-				IField isActiveField = domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", activeTopologyAlternativeTypeID, DomainElementType.LowImpactDevelopmentControl);
+				IField parentCatchmentField = domainDataSet.FieldManager.DomainElementField("LID_ParentCatchment", DomainElementType.LIDElementManager);
+				IField isActiveField = domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", activeTopologyAlternativeTypeID, DomainElementType.LIDElementManager);
 
 				FilterContext parentCatchmentIDFilter = new FilterContext(parentCatchmentField, ComparisonOperator.EqualTo, parentCatchmentDomainElementID);
 				FilterContext isActiveFilter = new FilterContext(isActiveField, ComparisonOperator.EqualTo, true);
@@ -79,12 +79,12 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 				// The result holds only LIDs that have this catchment as parent and are active in
 				// that topology. A catchment with no such LIDs gives an empty collection, not
 				// null.
-				return (HmIDCollection)domainDataSet.DomainElementManager(DomainElementType.LowImpactDevelopmentControl).SelectElementIDs(new SortContextCollection(), combinedFilter);
+				return (HmIDCollection)domainDataSet.DomainElementManager(DomainElementType.LIDElementManager).SelectElementIDs(new SortContextCollection(), combinedFilter);
 			}
 
 			protected override IUserNotification ValidateCatchments(HmIDCollection catchmentIDs)
 			{
-				IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager(DomainElementType.Catchment);
+				IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager(DomainElementType.CatchmentElementManager);
 				IField catchmentIsActiveField = catchmentManager.DomainElementField("HMIActiveTopologyIsActive", HMIActiveTopologyConstants.FieldFullName);
 				IField catchmentIsWillRunoffField = catchmentManager.DomainElementField("RunoffMethodType", HydrologicAlternativeConstants.FieldFullName);
 				IField lossMethodField = catchmentManager.DomainElementField("LossMethodType", HydrologicAlternativeConstants.FieldFullName);
@@ -148,7 +148,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 			/// </summary>
 			protected override int ValidateRationalMethodImpl(HmIDCollection catchmentIDs)
 			{
-				IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager(DomainElementType.Catchment);
+				IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager(DomainElementType.CatchmentElementManager);
 				IField catchmentIsWillRunoffField = catchmentManager.DomainElementField("RunoffMethodType", HydrologicAlternativeConstants.FieldFullName);
 				IField catchmentIsActiveField = catchmentManager.DomainElementField("HMIActiveTopologyIsActive", HMIActiveTopologyConstants.FieldFullName);
 
@@ -182,7 +182,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 				{
                     DomainElementType nodeType = (DomainElementType)DomainDataSet.DomainElementTypeID(outflowNodeID);
 
-                    if (nodeType == DomainElementType.Catchment)
+                    if (nodeType == DomainElementType.CatchmentElementManager)
                     {
                         // A catchment that names itself as outflow is left to the base validation.
                         if (catchmentID != outflowNodeID)
@@ -197,7 +197,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
                                     if (DataLoaderCache.GetRunoffMethodType(outflowNodeID) != RunoffMethodTypeEnum.SWMM_EPA)
                                     {
                                         IUserNotification n = new CalculationUserNotification(
-                                            DomainElementType.Catchment,
+                                            DomainElementType.CatchmentElementManager,
                                             NotificationLevel.Error, "ReferencedCatchmentMustUseEpaSwmmRunoff",
                                             "PreCalculationSource",
                                             catchmentID, string.Empty, EngineInput.ActiveScenario);
@@ -217,7 +217,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
                                          ValidatedCatchmentMap.ContainsKey(outflowNodeID) == false)
                                 {
                                     IUserNotification n = new CalculationUserNotification(
-                                        DomainElementType.Catchment,
+                                        DomainElementType.CatchmentElementManager,
                                         NotificationLevel.Error, "ReferencedCatchmentMustUseEpaSwmmRunoff",
                                         "PreCalculationSource",
                                         catchmentID, string.Empty, EngineInput.ActiveScenario);
@@ -250,7 +250,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 			/// </summary>
 			protected override void ProcessLIDs(bool isValidating)
 			{
-				IDomainElementManager lidManager = DomainDataSet.DomainElementManager(DomainElementType.LowImpactDevelopmentControl);
+				IDomainElementManager lidManager = DomainDataSet.DomainElementManager(DomainElementType.LIDElementManager);
 				IField lidIsActiveField = lidManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
                 
                 FilterContextCollection filterContext = new FilterContextCollection();
@@ -293,7 +293,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
                                         // holds junctions, conduits and catchments, so an outflow
                                         // that is not in it is treated as inactive.
                                         if (lidOutflowID != 0 && parentCatchmentID != lidOutflowID && lidOutflowID > 0 && DomainDataSet.Exists(lidOutflowID)
-                                            && (DomainElementType) DomainDataSet.DomainElementTypeID(lidOutflowID) != DomainElementType.Catchment &&
+                                            && (DomainElementType) DomainDataSet.DomainElementTypeID(lidOutflowID) != DomainElementType.CatchmentElementManager &&
                                             NodeIsActiveCache.Contains(lidOutflowID) && (bool) NodeIsActiveCache[lidOutflowID])
                                         {
                                             // A negated catchment ID marks a link that comes from
@@ -319,7 +319,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 			protected override IList<IDataHeader> CreateAddLink(int linkID, int upstreamNodeID, int downstreamNodeID, bool isValidating)
 			{
 				// code to prevent the same link coming from subcatchment and lid control
-				if (linkID < 0 && DomainDataSet.DomainElementTypeID(Math.Abs(linkID)) == (int)DomainElementType.Catchment)
+				if (linkID < 0 && DomainDataSet.DomainElementTypeID(Math.Abs(linkID)) == (int)DomainElementType.CatchmentElementManager)
 				{
 					ICompositeNumericalEngine collNumEng = DomainDataSet.NumericalEngine("IxsalioProductEngine") as ICompositeNumericalEngine;
 					string engineTypeName = collNumEng.GetActiveNumericalEngine(EngineInput.ActiveScenario).NumericalEngineTypeName;
@@ -410,7 +410,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 				m_cacheNodeIsActive = (IHmIDToObjectDictionary)junctionIsActiveField.GetValues();
 
 				// Add All Conduits to the Cache
-				IDomainElementManager conduitManager = DomainDataSet.DomainElementManager(DomainElementType.Conduit);
+				IDomainElementManager conduitManager = DomainDataSet.DomainElementManager(DomainElementType.ConduitElementManager);
 				IField conduitIsActiveField = conduitManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
 				IDictionary conduitIsActiveDictionairy = conduitIsActiveField.GetValues();
 				IDictionaryEnumerator enumerator = conduitIsActiveDictionairy.GetEnumerator();
@@ -420,7 +420,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 				}
 
 				// Add Catchment outflows
-				IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager(DomainElementType.Catchment);
+				IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager(DomainElementType.CatchmentElementManager);
 				IField catchmentIsActiveField = catchmentManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
 				IDictionary catchmentIsActiveDictionairy = catchmentIsActiveField.GetValues();
 				enumerator = catchmentIsActiveDictionairy.GetEnumerator();
@@ -454,7 +454,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 			protected override HmIDCollection GetActiveElementIDs(int elementTypeID)
 			{
 				HmIDCollection ids = base.GetActiveElementIDs(elementTypeID);
-				if (elementTypeID == (int) DomainElementType.Catchment)
+				if (elementTypeID == (int) DomainElementType.CatchmentElementManager)
 				{
 
 					ICompositeNumericalEngine collNumEng = DomainDataSet.NumericalEngine("IxsalioProductEngine") as ICompositeNumericalEngine;
@@ -465,7 +465,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 					{
 						FilterContextCollection filterContext = new FilterContextCollection();
 						filterContext.IdsToFilter = ids;
-						IDomainElementManager manager = DomainDataSet.DomainElementManager(DomainElementType.Catchment);
+						IDomainElementManager manager = DomainDataSet.DomainElementManager(DomainElementType.CatchmentElementManager);
 						IField runoffField = manager.DomainElementField("RunoffMethodType", HydrologicAlternativeConstants.FieldFullName);
 						IField isActiveField = manager.DomainElementField("HMIActiveTopologyIsActive", HMIActiveTopologyConstants.FieldFullName);
 						filterContext.Add(isActiveField, ComparisonOperator.EqualTo, true);
@@ -491,7 +491,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
                 // Only the epa swmm calc engine should produce this warning.
                 if (runoffType == 1)
                 {
-                    IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager(DomainElementType.Catchment);
+                    IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager(DomainElementType.CatchmentElementManager);
 
                     int hydrologicAltId = EngineInput.GetActiveAlternativeID("Hydrologic");
                     int hmiAltId = EngineInput.GetActiveAlternativeID(HMIActiveTopologyConstants.FieldFullName);
@@ -613,7 +613,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 			/// </summary>
 			private void ValidateLIDs()
 			{
-                IDomainElementManager lidManager = DomainDataSet.DomainElementManager(DomainElementType.LowImpactDevelopmentControl);
+                IDomainElementManager lidManager = DomainDataSet.DomainElementManager(DomainElementType.LIDElementManager);
                 IField isActiveField = lidManager.DomainElementField("HMIActiveTopologyIsActive", HMIActiveTopologyConstants.FieldFullName);
                 IField parentCatchmentIDField = new ReferenceField(lidManager.DomainElementField("LID_ParentCatchment") as IEditField);
 
@@ -627,7 +627,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
                 {
                     HmIDCollection lidCollection = new HmIDCollection((HmIDCollection)lidAllParentCatchmentNotNullCollection);
 
-                    IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager(DomainElementType.Catchment);
+                    IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager(DomainElementType.CatchmentElementManager);
                     IField catchmentIsActiveField = catchmentManager.DomainElementField("HMIActiveTopologyIsActive", HMIActiveTopologyConstants.FieldFullName);
                     IField catchmentIsWillRunoffField = catchmentManager.DomainElementField("RunoffMethodType", HydrologicAlternativeConstants.FieldFullName);
 
@@ -649,7 +649,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
                         if (parentCatchmentID <= 0 || catchmentManager.Exists(parentCatchmentID) == false)
                         {
                             // LID '{0}' has a missing or invalid parent catchment reference.
-                            IUserNotification n = new CalculationUserNotification(DomainElementType.LowImpactDevelopmentControl,
+                            IUserNotification n = new CalculationUserNotification(DomainElementType.LIDElementManager,
                                 NotificationLevel.Error, "SwmmLIDHasMissingParentCatchment", "SwmmValidationSource",
                                 lidCollection[j], string.Empty, EngineInput.ActiveScenario);
                             UserNotifications.Add(n);
@@ -664,7 +664,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
                             if (!isCatchmentActive || (isWillRunoff != RunoffMethodTypeEnum.SWMM_EPA && isWillRunoff != RunoffMethodTypeEnum.ModifiedRational ))
                             {
                                 // LID '{0}' has a parent catchment that is inactive or uses neither EPA-SWMM nor Modified Rational runoff.
-                                IUserNotification n = new CalculationUserNotification(DomainElementType.LowImpactDevelopmentControl,
+                                IUserNotification n = new CalculationUserNotification(DomainElementType.LIDElementManager,
                                     NotificationLevel.Error, "SwmmUnassociatedLIDElement", "SwmmValidationSource",
                                     lidCollection[j], string.Empty, EngineInput.ActiveScenario);
                                 UserNotifications.Add(n);
@@ -681,7 +681,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
                             if (lidOutflowID > 0 && DomainDataSet.Exists(lidOutflowID) == false)
 				            {
 					            // LID '{0}' has a missing or invalid Underdrain outflow element reference.
-					            IUserNotification n = new CalculationUserNotification(DomainElementType.LowImpactDevelopmentControl,
+					            IUserNotification n = new CalculationUserNotification(DomainElementType.LIDElementManager,
 					                        NotificationLevel.Error, "SwmmUnderdrainElementDoesNotExist", "SwmmValidationSource",
 					                        lidCollection[j], string.Empty, EngineInput.ActiveScenario);
 					            UserNotifications.Add(n);
@@ -694,7 +694,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 				                // parent uses Modified Rational, and then the target must use
 				                // Modified Rational too. If the parent was invalid,
 				                // parentCatchmentID is still 0 when it is read here.
-				                if (lidOutFlowNodeType == DomainElementType.Catchment)
+				                if (lidOutFlowNodeType == DomainElementType.CatchmentElementManager)
 				                {
 					                RunoffMethodTypeEnum parentRunoff = (RunoffMethodTypeEnum)catchmentIsWillRunoffField.GetValue(parentCatchmentID);
 					                RunoffMethodTypeEnum childRunoff = (RunoffMethodTypeEnum)catchmentIsWillRunoffField.GetValue(lidOutflowID);
@@ -703,7 +703,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 						                parentRunoff != childRunoff)
 					                {
 						                // LID '{0}' sends infiltration to a catchment that does not use the Modified Rational method.
-						                IUserNotification n = new CalculationUserNotification(DomainElementType.LowImpactDevelopmentControl,
+						                IUserNotification n = new CalculationUserNotification(DomainElementType.LIDElementManager,
 						                            NotificationLevel.Error, "SwmmInvalidUnderdrainElement", "SwmmValidationSource",
 						                            lidCollection[j], string.Empty, EngineInput.ActiveScenario);
 						                UserNotifications.Add(n);

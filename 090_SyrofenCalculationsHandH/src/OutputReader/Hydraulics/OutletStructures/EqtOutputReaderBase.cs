@@ -137,9 +137,9 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydraulics.OutletStructures
 						IUnitizedField unitizedField = collectionFieldListManager2.Field("OutletStructureRatingCurve_PondWaterSurfaceElevation") as IUnitizedField;
 						IUnitizedField unitizedField2 = collectionFieldListManager2.Field("OutletStructureRatingCurve_Q") as IUnitizedField;
 						IUnitizedField unitizedField3 = collectionFieldListManager2.Field("OutletStructureRatingCurve_TailwaterElevation") as IUnitizedField;
-						unitizedField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LockedUnitLength;
-						unitizedField2.WorkingUnitIndex = UnitConversionManager.UnitIndex.LockedUnitFlow;
-						unitizedField3.WorkingUnitIndex = UnitConversionManager.UnitIndex.LockedUnitLength;
+						unitizedField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+						unitizedField2.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+						unitizedField3.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 						for (int j = 0; j < collectionFieldListManager2.Count; j++)
 						{
 							double num = unitizedField.GetDoubleValue(j);
@@ -205,7 +205,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydraulics.OutletStructures
 				ICollectionFieldListManager collectionFieldListManager = (ICollectionFieldListManager)resultTimeVariantField.GetValue(aintId, aintId, 45);
 				double[] array = new double[collectionFieldListManager.Count];
 				IUnitizedField unitizedField = collectionFieldListManager.Field("CompositeStructureRatingCurve_TailwaterElevation") as IUnitizedField;
-				unitizedField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LockedUnitLength;
+				unitizedField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 				for (int i = 0; i < collectionFieldListManager.Count; i++)
 				{
 					array[i] = unitizedField.GetDoubleValue(i);
@@ -296,9 +296,9 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydraulics.OutletStructures
 				adoubleHW = new double[collectionFieldListManager2.Count];
 				adoubleFlow = new double[collectionFieldListManager2.Count];
 				IUnitizedField unitizedField = collectionFieldListManager2.Field("OutletStructureRatingCurve_PondWaterSurfaceElevation") as IUnitizedField;
-				unitizedField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LockedUnitLength;
+				unitizedField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 				IUnitizedField unitizedField2 = collectionFieldListManager2.Field("OutletStructureRatingCurve_Q") as IUnitizedField;
-				unitizedField2.WorkingUnitIndex = UnitConversionManager.UnitIndex.LockedUnitFlow;
+				unitizedField2.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 				for (int i = 0; i < collectionFieldListManager2.Count; i++)
 				{
 					adoubleHW[i] = unitizedField.GetDoubleValue(i);

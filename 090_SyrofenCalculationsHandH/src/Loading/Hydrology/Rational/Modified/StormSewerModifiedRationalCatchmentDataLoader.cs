@@ -121,7 +121,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
 
             // The critical storm duration is the system IDF duration, in hours. Validation rejects
             // values of zero or less, and values shorter than the composite Tc.
-            catchment.UserDefinedCriticalTD = (double)EngineInput.GetSystemRecordValue(SystemRecordType.RainfallRunoff, SystemRecordFieldKeys.SystemIDFDuration, UnitIndex.Hr);
+            catchment.UserDefinedCriticalTD = (double)EngineInput.GetSystemRecordValue(SystemRecordType.RainfallRunoff, SystemRecordFieldKeys.SystemIDFDuration, UnitIndex.Hours);
 
             catchment.TcMultiplier = (double)EngineInput.GetCalculationOptionsValue("IxsalioProductEngine", "CivilStormDynamicEngine_ReceedingLimbMultiplier", UnitIndex.Dimensionless_Ratio);
 
@@ -161,7 +161,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
             // If no Tc method was loaded, use a user-defined Tc equal to the minimum Tc.
 
             double minTc = (double)EngineInput.GetCalculationOptionsValue("IxsalioProductEngine",
-                "PondPackNumericalEngine_MiniumumTc", UnitIndex.Hr);
+                "PondPackNumericalEngine_MiniumumTc", UnitIndex.Hours);
 
             // The Tc compute type is read but not used in this method.
             TCInputTypeEnum tcComputeType = (TCInputTypeEnum)GetDomainElementValue(DomainDataSets.Catchment,
@@ -188,10 +188,10 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
         protected override void LoadUserDefinedTc(RationalCatchmentBase catchment)
         {
             double minTc = (double)EngineInput.GetCalculationOptionsValue("IxsalioProductEngine",
-                "PondPackNumericalEngine_MiniumumTc", UnitIndex.Hr);
+                "PondPackNumericalEngine_MiniumumTc", UnitIndex.Hours);
 
             double userDefinedTc = GetDomainElementDoubleValue(DomainDataSets.Catchment, DomainDataSets.Hydrologic,
-                PondedFlowCatchmentCols.Hydrologic_TimeOfConcentration, ID, UnitIndex.Hr);
+                PondedFlowCatchmentCols.Hydrologic_TimeOfConcentration, ID, UnitIndex.Hours);
 
             IUserDefinedTcMethod userDefinedTcMethod = catchment.TimeOfConcentration.AddTcMethod(
                 TcMethodTypeEnum.UserDefined) as IUserDefinedTcMethod;
@@ -220,7 +220,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
 
             // The unified area is read in acres, which sets the unit for every C-area entry added
             // below.
-            resultField.WorkingUnitIndex = UnitIndex.Acre;
+            resultField.WorkingUnitIndex = UnitIndex.Acres;
             double totalArea = (double)resultField.GetValue(ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
 
             AreaDefinitionTypeEnum areaDefinitionType = (AreaDefinitionTypeEnum)GetDomainElementValue(
@@ -263,7 +263,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
                 // loading can finish.
                 if (rationalCCoefficient <= 0)
                 {
-                    AddUserNotification(CalculationEngineType.StormSewerModifiedRational, NotificationLevel.FatalError,
+                    AddUserNotification(CalculationEngineType.StormSewerModifiedRational, NotificationLevel.Error,
                         MessageKeys.CatchmentRCInvalid.ToString(), ValidationSourceLogic,
                         ID, EngineInput.ActiveScenario, TextManager.Current[DomainDataSets.RationalCCoefficient]);
                   }
@@ -362,7 +362,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
             if (catchment.UserDefinedCriticalTD <= 0.0)
             {
                 AddUserNotification(CalculationEngineType.StormSewerModifiedRational,
-                    NotificationLevel.FatalError,
+                    NotificationLevel.Error,
                     MessageKeys.ModifiedRationalUserDefinedNonPositiveTd.ToString(),
                     ValidationSourceLogic,
                     ID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]
@@ -385,7 +385,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
             // counting as a failure. An equal Tc and Td passes.
             if (catchment.TimeOfConcentration.CompositeTc - catchment.UserDefinedCriticalTD > 0.00000001)
             {
-                IUserNotification rationalTdLtTcMessage = new CalculationUserNotification(CalculationEngineType.StormSewerModifiedRational, NotificationLevel.FatalError,
+                IUserNotification rationalTdLtTcMessage = new CalculationUserNotification(CalculationEngineType.StormSewerModifiedRational, NotificationLevel.Error,
                     "STSWModifiedRationalTdGreaterThanTc",
                     ValidationSourceLogic,
                     ID, String.Empty, EngineInput.ActiveScenario, new object[]
@@ -463,7 +463,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
                     if (count < 1)
                     {
                         CalculationUserNotification numOfRowsLtOneMessage = new CalculationUserNotification(
-                            CalculationEngineType.StormSewerModifiedRational, NotificationLevel.FatalError,
+                            CalculationEngineType.StormSewerModifiedRational, NotificationLevel.Error,
                             MessageKeys.FrequencyFactorCollectionCountLt1.ToString(),
                             "HydrologyValidationSource",
                             engineInputRecordID, String.Empty, this.DomainDataSet.ScenarioManager.ActiveScenarioID);
@@ -474,10 +474,10 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
                         // Return 100% -- no modification to C
                         return 1;
                     }
-                    else if (!ValidationLibrary.ValidateColumnDataIncludesValue(NotificationLevel.FatalError, returnEvent, ts))
+                    else if (!ValidationLibrary.ValidateColumnDataIncludesValue(NotificationLevel.Error, returnEvent, ts))
                     {
                         CalculationUserNotification valueNotInColumnMessage = new CalculationUserNotification(
-                            CalculationEngineType.StormSewerModifiedRational, NotificationLevel.FatalError,
+                            CalculationEngineType.StormSewerModifiedRational, NotificationLevel.Error,
                             MessageKeys.FreqFactorColumnDoesNotContainGivenValue.ToString(),
                             "HydrologyValidationSource",
                             engineInputRecordID, String.Empty, this.DomainDataSet.ScenarioManager.ActiveScenarioID,
@@ -493,10 +493,10 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
                         return 1;
                     }
                     string tLabel = TextManager.Current[DomainDataSets.FrequencyFactorsCollection_T];
-                    if (!ValidationLibrary.ValidateDataPositive(NotificationLevel.FatalError, ts))
+                    if (!ValidationLibrary.ValidateDataPositive(NotificationLevel.Error, ts))
                     {
                         CalculationUserNotification message = new CalculationUserNotification(
-                            0, NotificationLevel.FatalError,
+                            0, NotificationLevel.Error,
                             MessageKeys.NonPositiveCellTableValue.ToString(),
                             "HydrologyValidationSource",
                             engineInputRecordID, String.Empty, this.DomainDataSet.ScenarioManager.ActiveScenarioID,
@@ -508,10 +508,10 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
                     }
 
                     string mLabel = TextManager.Current[DomainDataSets.FrequencyFactorsCollection_Multiplier];
-                    if (!ValidationLibrary.ValidateDataPositive(NotificationLevel.FatalError, ms))
+                    if (!ValidationLibrary.ValidateDataPositive(NotificationLevel.Error, ms))
                     {
                         CalculationUserNotification message = new CalculationUserNotification(
-                            0, NotificationLevel.FatalError,
+                            0, NotificationLevel.Error,
                             MessageKeys.NonPositiveCellTableValue.ToString(),
                             "HydrologyValidationSource",
                             engineInputRecordID, String.Empty, this.DomainDataSet.ScenarioManager.ActiveScenarioID,
@@ -522,11 +522,11 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
                         this.WarningMessages.Add(message);
                     }
                     
-                    if (!ValidationLibrary.ValidateValuesInAscendingOrderAfterSortedByKeyColumn(NotificationLevel.FatalError,
+                    if (!ValidationLibrary.ValidateValuesInAscendingOrderAfterSortedByKeyColumn(NotificationLevel.Error,
                         t, m, true))
                     {
                         CalculationUserNotification message = new CalculationUserNotification(
-                            0, NotificationLevel.FatalError,
+                            0, NotificationLevel.Error,
                             MessageKeys.FreqFactorColumnNotAscending.ToString(),
                             "HydrologyValidationSource",
                             engineInputRecordID, String.Empty, this.DomainDataSet.ScenarioManager.ActiveScenarioID,

@@ -45,12 +45,12 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
       var ilsaxCatchment = element as ILSAXCatchment;
 
       // Lookup - selection.
-      ilsaxCatchment.MoistureCondition = GetDomainElementDoubleValue("Catchment", "Hydrologic", "ILSAXMethodType_MoistureCondition", ID, UnitConversionManager.UnitIndex.Unitless);
+      ilsaxCatchment.MoistureCondition = GetDomainElementDoubleValue("Catchment", "Hydrologic", "ILSAXMethodType_MoistureCondition", ID, UnitConversionManager.UnitIndex.UnitlessUnit);
 
       var perviousCoverDefinitionType = (ILSAXPerviousCoverDefinitionTypeEnum)GetDomainElementValue("Catchment", "Hydrologic", "ILSAXPerviousCoverDefinitionType", ID);
 
       // Default value is not supplied in model but retained here for backwards compatibility.
-      double soilType = GetDomainElementDoubleValue("Catchment", "Hydrologic", "NormalType_ILSAXSoilValue", ID, UnitConversionManager.UnitIndex.Unitless);
+      double soilType = GetDomainElementDoubleValue("Catchment", "Hydrologic", "NormalType_ILSAXSoilValue", ID, UnitConversionManager.UnitIndex.UnitlessUnit);
       // The Default cover definition always forces soil type 3, whatever value is stored.
       if (perviousCoverDefinitionType == ILSAXPerviousCoverDefinitionTypeEnum.Default)
         soilType = 3.0;
@@ -102,7 +102,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
       if (subareaCollectionCount > 0 && (isPerviousAndSupplementalCombinationInvalid == false) && !MathLibrary.EqualsWithinAbsoluteTolerance(catchmentTotalArea, totalArea, 1e-08))
       {
         AddUserNotification((int)DataType.CriticalInput,
-                            NotificationLevel.Fatal,
+                            NotificationLevel.Error,
                             "ILSAXCombinedSubareaAreaAndTotalAreaNotEqual",
                             "HydrologyValidationSource",
                             ID, DomainDataSet.ScenarioManager.ActiveScenarioID,
@@ -113,7 +113,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
       else if (subareaCollectionCount == 0)
       {        
         AddUserNotification((int)DataType.CriticalInput,
-                            NotificationLevel.Fatal,
+                            NotificationLevel.Error,
                             "ILSAXNoSubareasDefined",
                             "HydrologyValidationSource",
                             ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
@@ -202,7 +202,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
       // Moisture condition must lie in 1 to 4 inclusive. Non-integer values inside the range pass.
       if ((ilsaxCatchment.MoistureCondition < 1) || (ilsaxCatchment.MoistureCondition > 4))
       {
-        FatalErrorMessages.Add(new CalculationUserNotification((int)DataType.CriticalInput, NotificationLevel.Fatal, "ILSAXInvalidMoistureCondition", "PreCalculationSource", ID, string.Empty, EngineInput.ActiveScenario));
+        FatalErrorMessages.Add(new CalculationUserNotification((int)DataType.CriticalInput, NotificationLevel.Error, "ILSAXInvalidMoistureCondition", "PreCalculationSource", ID, string.Empty, EngineInput.ActiveScenario));
       }
     }
 
@@ -217,7 +217,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
     /// </summary>
     protected override IList<IDataHeader> GetLIDElementHeaders(int catchmentID)
     {
-      IDomainElementManager lidManager = DomainDataSet.DomainElementManager((int)DomainElementType.LowImpactDevelopment);
+      IDomainElementManager lidManager = DomainDataSet.DomainElementManager((int)DomainElementType.LIDElementManager);
 
       IField lidParentCatchmentField = lidManager.DomainElementField("LID_ParentCatchment");
       IField hmiActiveTopologyIsActiveField = lidManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
@@ -238,7 +238,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
           int relevantLidID = relevantLidIDs[i];
           dataHeaders.Add(new DataHeader(DataType.ILSAXLIDCollectionData,
                                          DataHeader.LIDLevel,
-                                         (int)DomainElementType.LowImpactDevelopment,
+                                         (int)DomainElementType.LIDElementManager,
                                          catchmentID,
                                          relevantLidID));
         }
@@ -366,7 +366,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
       percentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
 
       IUnitizedField lagTimeField = cflm.Field("SubareaCollection_LagTime") as IUnitizedField;
-      lagTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time;
+      lagTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 
       IUnitizedField depressionStorageField = cflm.Field("SubareaCollection_DepressionStorage") as IUnitizedField;
       depressionStorageField.WorkingUnitIndex = UnitConversionManager.UnitIndex.DepthSmall;
@@ -462,7 +462,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
       percentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
 
       IUnitizedField lagTimeField = cflm.Field("SubareaCollection_LagTime") as IUnitizedField;
-      lagTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time;
+      lagTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 
       IUnitizedField depressionStorageField = cflm.Field("SubareaCollection_DepressionStorage") as IUnitizedField;
       depressionStorageField.WorkingUnitIndex = UnitConversionManager.UnitIndex.DepthSmall;
@@ -504,7 +504,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
       if ((double.IsNaN(tocUserDefined.Tc)) || (double.IsInfinity(tocUserDefined.Tc)) || (double.IsNegativeInfinity(tocUserDefined.Tc)))
       {
         AddUserNotification((int)DataType.CriticalInput,
-                            NotificationLevel.Fatal,
+                            NotificationLevel.Error,
                             "ILSAXPerviousTcInvalid",
                             "HydrologyValidationSource",
                             ID,
@@ -542,7 +542,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
       if ((double.IsNaN(tocUserDefined.Tc)) || (double.IsInfinity(tocUserDefined.Tc)) || (double.IsNegativeInfinity(tocUserDefined.Tc)))
       {
         AddUserNotification((int)DataType.CriticalInput,
-                            NotificationLevel.Fatal,
+                            NotificationLevel.Error,
                             "ILSAXSupplementalTcInvalid",
                             "HydrologyValidationSource",
                             ID,
@@ -554,7 +554,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
       if (supplementalIndices.Count > 0 && perviousIndices.Count == 0)
       {
         AddUserNotification((int)DataType.CriticalInput,
-                            NotificationLevel.Fatal,
+                            NotificationLevel.Error,
                             "ILSAXSubareaHasSupplementalButNoPervious",
                             "HydrologyValidationSource",
                             ID,
@@ -590,7 +590,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
             )
           )
         {
-          FatalErrorMessages.Add(new CalculationUserNotification((int)DataType.CriticalInput, NotificationLevel.Fatal, "ILSAXInvalidAMCValues", "PreCalculationSource", ID, string.Empty, EngineInput.ActiveScenario));
+          FatalErrorMessages.Add(new CalculationUserNotification((int)DataType.CriticalInput, NotificationLevel.Error, "ILSAXInvalidAMCValues", "PreCalculationSource", ID, string.Empty, EngineInput.ActiveScenario));
         }
       }
       else if (catchment.PerviousCoverDefinitionType == ILSAXPerviousCoverDefinitionTypeEnum.Normal)
@@ -599,7 +599,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
         // Default forces 3 and UserDefined uses the AMC depths instead.
         if ((catchment.SoilType < 1) || (catchment.SoilType > 4))
         {
-          FatalErrorMessages.Add(new CalculationUserNotification((int)DataType.CriticalInput, NotificationLevel.Fatal, "ILSAXInvalidSoilType", "PreCalculationSource", ID, string.Empty, EngineInput.ActiveScenario));
+          FatalErrorMessages.Add(new CalculationUserNotification((int)DataType.CriticalInput, NotificationLevel.Error, "ILSAXInvalidSoilType", "PreCalculationSource", ID, string.Empty, EngineInput.ActiveScenario));
         }
       }
     }

@@ -91,7 +91,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.RTK
 
         protected override DataType GetCatchmentDataType()
         {
-            return DataType.RTKCatchment;
+            return DataType.FRMHYDRTK;
         }
 
         protected override void LoadRainfall(CatchmentBase catchment)
@@ -425,9 +425,9 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.RTK
 
             if (rtkID > 0 && EngineInput.IsValidElementID(ModelingElementType.RTKSet, rtkID))
             {
-                ptArray.Add(GetSupportElementDoubleValue("RTKSet", RTKSetFieldKeys.RTKSet_RapidInflowT, rtkID, UnitConversionManager.UnitIndex.Time));
-                ptArray.Add(GetSupportElementDoubleValue("RTKSet", RTKSetFieldKeys.RTKSet_ModInfiltrationT, rtkID, UnitConversionManager.UnitIndex.Time));
-                ptArray.Add(GetSupportElementDoubleValue("RTKSet", RTKSetFieldKeys.RTKSet_SlowInfiltrationT, rtkID, UnitConversionManager.UnitIndex.Time));
+                ptArray.Add(GetSupportElementDoubleValue("RTKSet", RTKSetFieldKeys.RTKSet_RapidInflowT, rtkID, UnitConversionManager.UnitIndex.Hours));
+                ptArray.Add(GetSupportElementDoubleValue("RTKSet", RTKSetFieldKeys.RTKSet_ModInfiltrationT, rtkID, UnitConversionManager.UnitIndex.Hours));
+                ptArray.Add(GetSupportElementDoubleValue("RTKSet", RTKSetFieldKeys.RTKSet_SlowInfiltrationT, rtkID, UnitConversionManager.UnitIndex.Hours));
             }
             else
             {

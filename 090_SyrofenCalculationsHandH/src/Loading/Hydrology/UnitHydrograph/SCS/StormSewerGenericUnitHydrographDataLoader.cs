@@ -55,10 +55,10 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
                 guhCurveCfLm.Field("GenericUnitHydrographCurve_UnitHydrographTime") as IUnitizedField;
             // The working units must be set before values are read, or GetDoubleValue returns
             // numbers in whatever units the field last used.
-            timeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Second;
+            timeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
             IUnitizedField flowField =
                 guhCurveCfLm.Field("GenericUnitHydrographCurve_UnitHydrographFlow") as IUnitizedField;
-            flowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFootPerSecond;
+            flowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
             // Check sorting order.
             if (!CollectionValidationLibrary.ValidateSortedFieldCounterFieldCollectionOrder(guhCurveCfLm, timeField, null))
             {

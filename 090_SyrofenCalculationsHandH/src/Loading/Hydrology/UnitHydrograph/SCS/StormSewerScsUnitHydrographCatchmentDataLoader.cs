@@ -75,7 +75,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
                                                                              "Catchment",
                                                                              "GravityDerivedPolygonResults_UnifiedArea",
                                                                              ID,
-                                                                             UnitConversionManager.UnitIndex.Acre);
+                                                                             UnitConversionManager.UnitIndex.Acres);
 
             // For a generic unit hydrograph the curve itself determines the area, which replaces
             // the polygon area set above.
@@ -216,7 +216,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
                     String engineName = DomainDataSet.DomainDataSetType().GetMainNumericalEngineTypeName();
                     // The minimum Tc is taken from the main engine's calculation options, in
                     // seconds.
-                    double minimumTc = (double)EngineInput.GetCalculationOptionsValue(engineName, "PondPackNumericalEngine_MiniumumTc", UnitConversionManager.UnitIndex.Second);
+                    double minimumTc = (double)EngineInput.GetCalculationOptionsValue(engineName, "PondPackNumericalEngine_MiniumumTc", UnitConversionManager.UnitIndex.Seconds);
 
                     tocCollection.Compute(minimumTc);
 
@@ -234,7 +234,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
                 {
                     catchment.TcInputType = TCInputTypeEnum.UserTc;
 
-                    double timeOfConcentration = CatchmentDataLoaderCache.TimeOfConcentration(ID, UnitConversionManager.UnitIndex.Second);
+                    double timeOfConcentration = CatchmentDataLoaderCache.TimeOfConcentration(ID, UnitConversionManager.UnitIndex.Seconds);
 
                     IUserDefinedTcMethod userDefinedTcMethod = catchment.TimeOfConcentration.AddTcMethod(TcMethodTypeEnum.UserTc);
                      
@@ -331,7 +331,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
                                                            "GravityDerivedPolygonResults")
                     as IUnitizedField;
 
-                areaResultField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Acre;
+                areaResultField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
 
                 // Subarea areas are rebuilt from the engine's composite polygon area and each
                 // subarea's stored fraction.
@@ -339,7 +339,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
 
                 IEditField areaField = scsPolygonCurveCFLM.Field("SubareaCollection_Area") as IEditField;
 
-                ((IUnitizedField)areaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Acre;
+                ((IUnitizedField)areaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
 
                 IUnitizedField percentField =
                     scsPolygonCurveCFLM.Field("SubareaCollection_PercentOfTotalArea") as IUnitizedField;
@@ -412,7 +412,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
             UnitHydrographMethodTypeEnum methodType = CatchmentDataLoaderCache.UnitHydrographMethodType(ID);
             if (methodType == UnitHydrographMethodTypeEnum.GenericUnitHydrograph)
             {
-                header = new DataHeader(DataType.GenericUnitHydrograph,
+                header = new DataHeader(DataType.FRMHYDGUH,
                                     3,
                                     6,
                                     ID,
@@ -470,7 +470,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
                                                              "Hydrologic",
                                                              "InitialLoss", 
                                                              ID, 
-                                                             UnitConversionManager.UnitIndex.Inch);
+                                                             UnitConversionManager.UnitIndex.Inches);
 
             method.LossFraction = GetDomainElementDoubleValue("Catchment",
                                                             "Hydrologic",
@@ -493,13 +493,13 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
                                                              "Hydrologic",
                                                              "InitialLoss",
                                                              ID,
-                                                             UnitConversionManager.UnitIndex.Inch);
+                                                             UnitConversionManager.UnitIndex.Inches);
 
             method.LossRate = GetDomainElementDoubleValue("Catchment",
                                                                  "Hydrologic",
                                                                  "ConstantLossRate", 
                                                                  ID,
-                                                                 UnitConversionManager.UnitIndex.InchPerHour);
+                                                                 UnitConversionManager.UnitIndex.InchesPerHour);
 
             return method;
         }

@@ -37,7 +37,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
       {
          // The minimum Tc is read once and then used as the lower bound for every Tc computed
          // here.
-         MinimumTc = (double)EngineInput.GetCalculationOptionsValue(DynamicDomainHelper.GetCalcOptionEngineName(DomainDataSet), "PondPackNumericalEngine_MiniumumTc", UnitConversionManager.UnitIndex.Time);
+         MinimumTc = (double)EngineInput.GetCalculationOptionsValue(DynamicDomainHelper.GetCalcOptionEngineName(DomainDataSet), "PondPackNumericalEngine_MiniumumTc", UnitConversionManager.UnitIndex.Hours);
 
          AreaDefinitionType = Val<AreaDefinitionTypeEnum>("AreaDefinitionType");
          LossMethod = Val<LossMethodTypeEnum>("LossMethodType");
@@ -156,7 +156,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
 
       protected override DataType GetCatchmentDataType()
       {
-         return DataType.TimeAreaCatchment;
+         return DataType.FRMHYDTIMEAREA;
       }
 
       protected override ICatchment NewCatchment()
@@ -260,7 +260,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
          {
 
             ICollectionFieldListManager collection = Val<ICollectionFieldListManager>("TimeAreaMethodCollection");
-            IUnitizedField timeField = StormSewerHelperLibrary.UnitizedField(collection, "TimeAreaMethodCollection_Time", UnitConversionManager.UnitIndex.Time);
+            IUnitizedField timeField = StormSewerHelperLibrary.UnitizedField(collection, "TimeAreaMethodCollection_Time", UnitConversionManager.UnitIndex.Hours);
             IUnitizedField areaField = StormSewerHelperLibrary.UnitizedField(collection, "TimeAreaMethodCollection_Area", UnitConversionManager.UnitIndex.Area);
             IUnitizedField runoffCoefField = StormSewerHelperLibrary.UnitizedField(collection, "TimeAreaMethodCollection_RunoffCoefficient", UnitConversionManager.UnitIndex.Ratio);
 
@@ -415,7 +415,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
          tcMethod.Tc = tcCollection.CompositeTc;
 
          cAreas.Compute();
-         TimeAreaSubarea subarea = new TimeAreaSubarea(DataType.TimeAreaCatchment, ID, label, cAreas.TotalArea, tcMethod, cAreas.CompositeC);
+         TimeAreaSubarea subarea = new TimeAreaSubarea(DataType.FRMHYDTIMEAREA, ID, label, cAreas.TotalArea, tcMethod, cAreas.CompositeC);
          ValidateCompositeRunoffCoefficient(cAreas.Count, subarea.RunoffCoefficient, failureKey);
 
          return subarea;
@@ -512,13 +512,13 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
       /// </summary>
       private IInfiltrationMethod GetSimpleConstantLossRateMethod(string initLossFieldName, string rateFieldName, string fractionFieldName, Func<string, UnitConversionManager.UnitIndex, double> valGetter)
       {
-         double initLoss = valGetter.Invoke(initLossFieldName, UnitConversionManager.UnitIndex.Depth);
+         double initLoss = valGetter.Invoke(initLossFieldName, UnitConversionManager.UnitIndex.Feet);
          // Only the two initial-loss methods are accepted here, and any other loss method throws.
          // The initial loss is read before the switch, so it is read in both cases.
          switch (LossMethod)
          {
             case LossMethodTypeEnum.InitialAndRate:
-               double lossRate = valGetter.Invoke(rateFieldName, UnitConversionManager.UnitIndex.Velocity);
+               double lossRate = valGetter.Invoke(rateFieldName, UnitConversionManager.UnitIndex.VelocityFeetPerSecond);
                return NewInitialLossAndConstantRate(initLoss, lossRate);
 
             case LossMethodTypeEnum.InitialAndFraction:

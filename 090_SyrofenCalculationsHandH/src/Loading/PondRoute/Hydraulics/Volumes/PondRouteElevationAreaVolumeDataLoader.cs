@@ -124,14 +124,14 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Hydraulics.Volumes
 
             infiltration.InfiltrationMethod = method;
             infiltration.ConstantInfiltration = GetDomainElementDoubleValue("Pond", "Physical", "ConstantFlowType_Flow", this.ID, UnitConversionManager.UnitIndex.UnitsPosition);
-            infiltration.AverageInfiltration = GetDomainElementDoubleValue("Pond", "Physical", "AverageInfiltrationType_AverageInfiltration", this.ID, UnitConversionManager.UnitIndex.UnitlessCoefficient);
+            infiltration.AverageInfiltration = GetDomainElementDoubleValue("Pond", "Physical", "AverageInfiltrationType_AverageInfiltration", this.ID, UnitConversionManager.UnitIndex.UnitlessUnit);
         }
 
         private void LoadElevationArea(ElevationAreaVolume elevationArea)
         {
             ICollectionFieldListManager collection = GetDomainElementValue("Pond", "Physical", "ElevationAreaListItem", this.ID) as ICollectionFieldListManager;
             IUnitizedField elevationField = collection.Field("ElevationAreaListItem_PondElevation") as IUnitizedField;
-            elevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PondElevation;
+            elevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             IUnitizedField areaField = collection.Field("ElevationAreaListItem_PondArea") as IUnitizedField;
             areaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
             IUnitizedField voidSpaceField = collection.Field("ElevationAreaListItem_VoidSpace") as IUnitizedField;
@@ -186,8 +186,8 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Hydraulics.Volumes
             double coeffA = GetDomainElementDoubleValue("Pond", "Physical", "VolumeFunctionType_PondCoeff", this.ID, UnitConversionManager.UnitIndex.UnitlessUnit);
             double exponent = GetDomainElementDoubleValue("Pond", "Physical", "VolumeFunctionType_PondExponent", this.ID, UnitConversionManager.UnitIndex.UnitlessUnit);
             double constant = GetDomainElementDoubleValue("Pond", "Physical", "VolumeFunctionType_PondConstant", this.ID, UnitConversionManager.UnitIndex.UnitlessUnit);
-            double maximumDepth = GetDomainElementDoubleValue("Pond", "Physical", "VolumeFunctionType_PondMaxDepth", this.ID, UnitConversionManager.UnitIndex.PondElevation);
-            double invert = GetDomainElementDoubleValue("Pond", "Physical", "VolumeFunctionType_PondInvertElevation", this.ID, UnitConversionManager.UnitIndex.PondElevation);
+            double maximumDepth = GetDomainElementDoubleValue("Pond", "Physical", "VolumeFunctionType_PondMaxDepth", this.ID, UnitConversionManager.UnitIndex.Feet);
+            double invert = GetDomainElementDoubleValue("Pond", "Physical", "VolumeFunctionType_PondInvertElevation", this.ID, UnitConversionManager.UnitIndex.Feet);
 
             return ValidateVolumeFunction(isComputing, coeffA, exponent, constant, maximumDepth, invert);
         }
@@ -252,8 +252,8 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Hydraulics.Volumes
                                                                 exponent);
             }
 
-            double maximumDepth = GetDomainElementDoubleValue("Pond", "Physical", "VolumeFunctionType_PondMaxDepth", this.ID, UnitConversionManager.UnitIndex.PondElevation);
-            double invert = GetDomainElementDoubleValue("Pond", "Physical", "VolumeFunctionType_PondInvertElevation", this.ID, UnitConversionManager.UnitIndex.PondElevation);
+            double maximumDepth = GetDomainElementDoubleValue("Pond", "Physical", "VolumeFunctionType_PondMaxDepth", this.ID, UnitConversionManager.UnitIndex.Feet);
+            double invert = GetDomainElementDoubleValue("Pond", "Physical", "VolumeFunctionType_PondInvertElevation", this.ID, UnitConversionManager.UnitIndex.Feet);
 
             if (ValidateVolumeFunction(true, coeffA, exponent, constant, maximumDepth, invert))
             {

@@ -94,16 +94,16 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Hydraulics.Volumes
 
             infiltration.InfiltrationMethod = method;
             infiltration.ConstantInfiltration = GetDomainElementDoubleValue("Pond", "Physical", "ConstantFlowType_Flow", this.ID, UnitConversionManager.UnitIndex.UnitsPosition);
-            infiltration.AverageInfiltration = GetDomainElementDoubleValue("Pond", "Physical", "AverageInfiltrationType_AverageInfiltration", this.ID, UnitConversionManager.UnitIndex.UnitlessCoefficient);
+            infiltration.AverageInfiltration = GetDomainElementDoubleValue("Pond", "Physical", "AverageInfiltrationType_AverageInfiltration", this.ID, UnitConversionManager.UnitIndex.UnitlessUnit);
         }
 
         private void LoadElevationVolume(ElevationVolumeVolume elevationVolume)
         {
             ICollectionFieldListManager collection = GetDomainElementValue("Pond", "Physical", "ElevationVolumeListItem", this.ID) as ICollectionFieldListManager;
             IUnitizedField elevationField = collection.Field("ElevationVolumeListItem_PondElevation") as IUnitizedField;
-            elevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PondElevation;
+            elevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             IUnitizedField volumeField = collection.Field("ElevationVolumeListItem_PondVolume") as IUnitizedField;
-            volumeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Volume;
+            volumeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeet;
             IUnitizedField voidSpaceField = collection.Field("ElevationVolumeListItem_VoidSpace") as IUnitizedField;
             voidSpaceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VoidSpace;
 

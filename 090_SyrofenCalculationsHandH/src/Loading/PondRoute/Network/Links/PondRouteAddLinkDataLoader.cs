@@ -32,7 +32,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network.Links
 
         protected override IDataHeader GetStopNodeHeader(ref int stopNodeID)
         {
-            return new DataHeader(DataType.NodePond, DataDimension.threed, EngineObjectType.NodePond, stopNodeID, stopNodeID, (String)LabelField.GetValue(stopNodeID), String.Empty);
+            return new DataHeader(DataType.FRMNODEPOND, DataDimension.threed, EngineObjectType.NodePond, stopNodeID, stopNodeID, (String)LabelField.GetValue(stopNodeID), String.Empty);
         }
         #endregion
     }

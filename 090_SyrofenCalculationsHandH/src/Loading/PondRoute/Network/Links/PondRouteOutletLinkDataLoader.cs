@@ -117,9 +117,9 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network.Links
             // cases only document the expected types and change nothing.
             switch ((DomainElementType)nDomElemTypeID)
             {
-                case DomainElementType.Outfall:
+                case DomainElementType.OutfallElementManager:
                     {
-                        dataType = DataType.HandHOutfall;
+                        dataType = DataType.FRMNODEOUT;
                         break;
                     }
                 case DomainElementType.Junction:
@@ -357,9 +357,9 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network.Links
             // drain into ponds in series.
             switch ((DomainElementType)this.DomainDataSet.DomainElementTypeID(intLinkDetailID))
             {
-                case DomainElementType.Outfall:
+                case DomainElementType.OutfallElementManager:
                     {
-                        dataType = DataType.HandHOutfall;
+                        dataType = DataType.FRMNODEOUT;
                         break;
                     }
                 case DomainElementType.SWMMPond:

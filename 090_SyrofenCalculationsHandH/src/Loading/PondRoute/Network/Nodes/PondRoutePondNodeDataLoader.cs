@@ -106,7 +106,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network.Nodes
         protected override IDataHeader GetVolumeHeader(int volumeType)
         {
             // A volume type not listed here leaves the data type Unknown.
-            DataType dataType = DataType.Unknown;
+            DataType dataType = DataType.FRMNONE;
 
             switch ((DynamicVolumeType)volumeType)
             {

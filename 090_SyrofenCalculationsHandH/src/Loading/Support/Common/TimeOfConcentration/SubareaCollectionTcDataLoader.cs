@@ -31,16 +31,16 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Common.TimeOfConcentration
             hydraulicLengthField = cflm.Field("TcMethodType_HydraulicLength") as IUnitizedField;
             // The field must exist and be unitized, because a failed 'as' cast leaves null and
             // setting the unit then throws.
-            hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitLength_Feet;
+            hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             slopeField = cflm.Field("TcMethodType_Slope") as IUnitizedField;
             // Slope is worked as a plain ratio, so 2% is read as 0.02.
-            slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.RatioUnits_FeetPerFoot;
+            slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 
             manningsNField = cflm.Field("TcMethodType_ManningsN") as IUnitizedField;
 
             userDefinedTcField = cflm.Field("SubareaCollection_TcValue") as IUnitizedField;
-            userDefinedTcField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitTime_Minutes;
+            userDefinedTcField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
 
             hydraulicRadiusField = cflm.Field("TcMethodType_HydraulicRadius") as IUnitizedField;
             overlandQLengthField = cflm.Field("FaaType_OverlandQLength") as IUnitizedField;
@@ -89,7 +89,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Common.TimeOfConcentration
                 hortonsRoughnessField = cflm.Field("FriendsType_HortonsRoughness") as IUnitizedField;
                 interceptCoeffField = cflm.Field("Hec22ShallowConcType_InterceptCoefficient") as IUnitizedField;
                 additionalTimeField = cflm.Field("TcMethodType_AdditionalTime") as IUnitizedField;
-                additionalTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitTime_Minutes;
+                additionalTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
 
                 // A direct cast throws if the field is not an IField, where 'as' would give null.
                 flowTypeField = (IField)cflm.Field("ShallowConcFlowType");

@@ -40,7 +40,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydraulics.Hydraulics.Volumes
 					double[] array2 = new double[collectionFieldListManager.Count];
 					IUnitizedField unitizedField = collectionFieldListManager.Field("VolumeResultsTable_Elevation") as IUnitizedField;
 					IUnitizedField unitizedField2 = collectionFieldListManager.Field("VolumeResultsTable_VolumeSum") as IUnitizedField;
-					unitizedField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LockedUnitLength;
+					unitizedField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					// The volume column is read in the locked area unit index, not a volume unit;
 					// callers get whatever that index converts to.
 					unitizedField2.WorkingUnitIndex = UnitConversionManager.UnitIndex.LockedUnitArea;

@@ -37,7 +37,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydraulics.Hydraulics.Volumes
 					double[] array2 = new double[collectionFieldListManager.Count];
 					IUnitizedField unitizedField = collectionFieldListManager.Field("VolumeResultsTable_Elevation") as IUnitizedField;
 					IUnitizedField unitizedField2 = collectionFieldListManager.Field("VolumeResultsTable_VolumeSum") as IUnitizedField;
-					unitizedField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LockedUnitLength;
+					unitizedField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					// Volume is read with the area unit index here too, matching the pipe reader.
 					unitizedField2.WorkingUnitIndex = UnitConversionManager.UnitIndex.LockedUnitArea;
 					for (int i = 0; i < collectionFieldListManager.Count; i++)

@@ -65,7 +65,7 @@ namespace Syrofen.Calculations.HydrologyHydraulics.Loading.Library.Hydrology
                 "GravityDerivedEngine",
                 "DerivedLinkResults")
                 as IResultNonTimeVariantField;
-            pipeSlopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetPerFoot;
+            pipeSlopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 
             IResultNonTimeVariantField unifiedLengthField = engineInput.DomainDataSet.FieldManager.ResultField(
                 "DerivedLinkResults_UnifiedLength",

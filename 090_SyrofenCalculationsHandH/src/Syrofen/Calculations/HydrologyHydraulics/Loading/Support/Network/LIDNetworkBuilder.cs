@@ -35,7 +35,7 @@ namespace Syrofen.Calculations.HydrologyHydraulics.Loading.Support.Network
         public override bool CanSearchStartAtNode(int domainElementTypeId)
         {
             DomainElementType elementType = (DomainElementType)domainElementTypeId;
-            if (elementType == DomainElementType.Catchment)
+            if (elementType == DomainElementType.CatchmentElementManager)
             {
                 return true;
             }
@@ -82,7 +82,7 @@ namespace Syrofen.Calculations.HydrologyHydraulics.Loading.Support.Network
             // AddVertex must see each ID once.
             IDictionary<int, int> usedNodeIDs = new Dictionary<int, int>();
 
-            IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager((int)DomainElementType.LID);
+            IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager((int)DomainElementType.LIDElementManager);
             IField isActiveCatchment = catchmentManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             IField parentCatchmentField = catchmentManager.DomainElementField("LID_ParentCatchment");
             IField lidOutflowElementField = catchmentManager.DomainElementField("Hydrologic_LIDUnderdrainOutflowElementID", "Hydrologic");
