@@ -33,7 +33,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology
 
         public bool HasHydrologyResults()
         {
-            IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager((int)HydrologyCatchmentHydraulicElementType.PpkStormSewerCatchmentType);
+            IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
             // With no catchments of this type at all, nothing needs results, so they count as
             // present. Inactive catchments are not considered here, unlike in CheckHydrology.
             if (catchmentManager.Count == 0)
@@ -57,7 +57,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology
             bool hasResults = false;
             try
             {
-                IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager((int)HydrologyCatchmentHydraulicElementType.PpkStormSewerCatchmentType);
+                IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
                 HmIDCollection activeCatchmentIds;
                 hasResults = HasActiveCatchments(catchmentManager, out activeCatchmentIds);
                 // With no active catchments there are no hydrology results to check, so the
@@ -98,7 +98,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology
 
         public override bool Calculate(ModelingElementCollection elements, Framework.Manager.IUserNotificationManager userNotificationManager, params object[] parameters)
         {
-            IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager((int)HydrologyCatchmentHydraulicElementType.PpkStormSewerCatchmentType);
+            IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
             HmIDCollection activeCatchmentIds;
             // No active catchments means nothing to compute, which counts as success.
             if (false == HasActiveCatchments(catchmentManager, out activeCatchmentIds))
@@ -171,7 +171,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology
         }
         public override bool Validate(ModelingElementCollection elements, Framework.Manager.IUserNotificationManager userNotificationManager, params object[] parameters)
         {
-            IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager((int)HydrologyCatchmentHydraulicElementType.PpkStormSewerCatchmentType);
+            IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
             HmIDCollection activeCatchmentIds;
             // Validation also counts as success when there are no active catchments.
             if (false == HasActiveCatchments(catchmentManager, out activeCatchmentIds))
@@ -248,7 +248,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology
                 // be EPA SWMM only; any other sub-engine falls through to false.
                 if (activeSubNumEngineTypeId == ppkNumEngineType.Id)
                 {
-                    IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager((int)HydrologyCatchmentHydraulicElementType.PpkStormSewerCatchmentType);
+                    IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
                     IField catchmentTopologyActiveField = catchmentManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
                     int allActiveCatchmentCount = 0;
                     FilterContextCollection catchmentTopologyActiveFc = new FilterContextCollection();

@@ -16,6 +16,8 @@ using Syrofen.Support.Units;
 
 namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
 {
+    // The storm-sewer enumerations (139), not 137's root-namespace copies of the same names.
+    using StormEventDepthTypeEnum = Syrofen.Domain.StormSewer.StormEventDepthTypeEnum;
     /// <summary>
     /// Hydrology Catchment Section Reader
     /// </summary>

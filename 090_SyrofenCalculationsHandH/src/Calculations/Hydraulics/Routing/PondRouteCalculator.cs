@@ -101,7 +101,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
         int nodeNumericTypeID = DomainDataSet.DomainElementTypeID( pondOutletStructureNodeID );
 
         // A stage structure never has a control structure, so engine validation is skipped for it.
-        if( nodeNumericTypeID == (int) DomainElementType.StageStructure )
+        if( nodeNumericTypeID == (int) DomainElementType.PondOutletStructureElementManager )
         {
           prr.HasControlStructure = 0;
         }
@@ -136,7 +136,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
           int    rowCount        = MathLibrary.GetRowCount( 0, 0.05, 24, 6 ); 
           IScenario aScenario    = DomainDataSet.ScenarioManager.Element( ActiveScenarioID ) as IScenario;
          
-          PondRouteHHModelingElement hydMEPond = new PondRouteHHModelingElement( ActiveScenarioID, (int) DomainElementType.HydraulicStructure, DomainDataSet.ScenarioManager, aScenario.Label, string.Empty, DataType.FRMROUTEPND );
+          PondRouteHHModelingElement hydMEPond = new PondRouteHHModelingElement( ActiveScenarioID, (int) DomainElementType.PondOutletStructureElementManager, DomainDataSet.ScenarioManager, aScenario.Label, string.Empty, DataType.FRMROUTEPND );
           hydMEPond.PondID                      = pondID;
           hydMEPond.OutletStructureTopologyData = outLetStructureTopologyData;
           hydMEPond.InflowHydrograph            = new double[rowCount];
@@ -272,7 +272,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
             double[] elevation = null;
             double[] flows     = null;
 
-            ITimeVariantFileSectionReader tvfsr = reader.GetSectionOfType( OutputSectionType.PondRouting ) as ITimeVariantFileSectionReader;
+            ITimeVariantFileSectionReader tvfsr = reader.GetSectionOfType( OutputSectionType.Ponds ) as ITimeVariantFileSectionReader;
             volumes   = tvfsr.GetValuesOverTime( pondID, (int) DomainElementType.PondElementManager, TimeVariantFieldType.Volume );
             elevation = tvfsr.GetValuesOverTime( pondID, (int) DomainElementType.PondElementManager, TimeVariantFieldType.Elevation );
 
@@ -374,12 +374,12 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
           ReferenceField structureReferenceField      = new ReferenceField( fallDEM.DomainElementField( "PondCompositeOutletType_CompositeOutletStrucuteID", "Physical" ) as IEditField );
           int structureNodeID                         = ( int )structureReferenceField.GetValue( pondOutletStructureNodeID );
 
-          ISupportElementManager supportElementManager      = DomainDataSet.SupportElementManager( (int) SupportElementType.HydraulicStructure );
+          ISupportElementManager supportElementManager      = DomainDataSet.SupportElementManager( (int) SupportElementType.CompositeOutletStructureElementManager );
 
           if ( structureNodeID > 0 && DomainDataSet.Exists( structureNodeID ) )
           {
             PondRouteHHModelingElement tempRouteObject        = new PondRouteHHModelingElement(
-              structureNodeID, (int) DomainElementType.HydraulicStructure, supportElementManager, string.Empty, string.Empty, DataType.OutletStructureRatingCurve );
+              structureNodeID, (int) DomainElementType.PondOutletStructureElementManager, supportElementManager, string.Empty, string.Empty, DataType.FRMOTRATEALL );
             tempRouteObject.OutletStructureTopologyData       = outLetStructureTopologyData;
 
             ModelingElementCollection hydModelingElements = new ModelingElementCollection();
@@ -440,7 +440,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
       DomainReferenceField compositOutletStructureReferenceField = new DomainReferenceField( DomainDataSet.FieldManager.DomainElementField( "PondCompositeOutletType_CompositeOutletStrucuteID", "Physical", "PondOutletStructure" ) as IEditField );
       int structureNodeID = (int) compositOutletStructureReferenceField.GetValue( pondOutletStructureNoeID );
 
-      ISupportElementManager supportElementManager = DomainDataSet.SupportElementManager( (int) SupportElementType.HydraulicStructure );
+      ISupportElementManager supportElementManager = DomainDataSet.SupportElementManager( (int) SupportElementType.CompositeOutletStructureElementManager );
       IField outletStructureListField = supportElementManager.SupportElementField( "OutletStructureList" );
       ICollectionFieldListManager supportStructureCollectionMgr = (ICollectionFieldListManager) outletStructureListField.GetValue( structureNodeID );
 
@@ -733,7 +733,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
       {
         return pondOutletStructureNodeID;
       }
-      return GetOutletStructureNodeForPondIDImpl( pondID, (int)DomainElementType.StageStructure );
+      return GetOutletStructureNodeForPondIDImpl( pondID, (int)DomainElementType.PondOutletStructureElementManager );
     }
 
     private int GetOutletStructureNodeForPondIDImpl( int pondID, int pondOutletDomainElementType )    

@@ -30,6 +30,9 @@ using Syrofen.Calculations.SWMMResultReader;
 
 namespace Syrofen.Calculations.HandH.Calculations.Hydrology.EPA
 {
+    // The storm-sewer enumerations (139), not 137's root-namespace copies of the same names.
+    using LossMethodTypeEnum = Syrofen.Domain.StormSewer.LossMethodTypeEnum;
+    using StormEventDepthTypeEnum = Syrofen.Domain.StormSewer.StormEventDepthTypeEnum;
   public class EpaSwmmCatchmentCalculator
   {
     public EpaSwmmCatchmentCalculator(IDomainDataSet domainDataSet, IStormSewerHHDomainDataReader dataReader, IEngineFeedback engineFeedback)

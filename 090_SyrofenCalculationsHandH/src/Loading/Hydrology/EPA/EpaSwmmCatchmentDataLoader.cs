@@ -19,6 +19,8 @@ using Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation;
 
 namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 {
+    // The storm-sewer enumerations (139), not 137's root-namespace copies of the same names.
+    using LossMethodTypeEnum = Syrofen.Domain.StormSewer.LossMethodTypeEnum;
 	public class EpaSwmmCatchmentDataLoader : CatchmentDataLoaderBase
 	{
       public EpaSwmmCatchmentDataLoader(int ownerId, int id, IDataLoaderFactory dataReader, IDomainDataSet domainDataSet, Syrofen.Calculations.Support.INumericalEngineInput engineInput, HHSolver.Domain.IDataLoaderCache dataLoaderCache)

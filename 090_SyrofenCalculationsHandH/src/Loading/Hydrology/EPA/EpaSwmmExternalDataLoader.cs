@@ -12,6 +12,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 {
     // The storm-sewer enumeration (139), not 137's root-namespace copy of the same name.
     using RunoffMethodTypeEnum = Syrofen.Domain.StormSewer.RunoffMethodTypeEnum;
+    using LossMethodTypeEnum = Syrofen.Domain.StormSewer.LossMethodTypeEnum;
     public class EpaSwmmExternalDataLoader : HHDomainElementLoaderBase, IEpaSwmmExternalDataLoader
     {
         #region Public Methods

@@ -15,6 +15,7 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Links
 {
     // The storm-sewer enumeration (139), not 137's root-namespace copy of the same name.
     using RunoffMethodTypeEnum = Syrofen.Domain.StormSewer.RunoffMethodTypeEnum;
+    using UnitHydrographMethodTypeEnum = Syrofen.Domain.StormSewer.UnitHydrographMethodTypeEnum;
     /// <summary>
     /// Link loader for storm sewer networks; it maps start and stop elements to solver node headers
     /// and records runoff methods for feature tracking.

@@ -20,6 +20,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 {
     // The storm-sewer enumeration (139), not 137's root-namespace copy of the same name.
     using RunoffMethodTypeEnum = Syrofen.Domain.StormSewer.RunoffMethodTypeEnum;
+    using LossMethodTypeEnum = Syrofen.Domain.StormSewer.LossMethodTypeEnum;
     ///<summary>
 		/// Parses the StormSewer element topology and loads the calculation tables.
 		///</summary>

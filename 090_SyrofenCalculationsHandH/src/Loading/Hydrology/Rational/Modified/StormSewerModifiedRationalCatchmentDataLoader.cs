@@ -2,6 +2,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
 {
     // The storm-sewer enumeration (139), not 137's root-namespace copy of the same name.
     using RunoffMethodTypeEnum = Syrofen.Domain.StormSewer.RunoffMethodTypeEnum;
+    using TcMethodTypeEnum = Syrofen.Domain.StormSewer.TcMethodTypeEnum;
     #region Using Directives
 
     using System;

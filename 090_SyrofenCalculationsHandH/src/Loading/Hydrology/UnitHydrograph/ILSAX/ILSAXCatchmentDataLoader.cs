@@ -18,6 +18,8 @@ using Syrofen.Support.User;
 
 namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
 {
+    // The storm-sewer enumerations (139), not 137's root-namespace copies of the same names.
+    using TcMethodTypeEnum = Syrofen.Domain.StormSewer.TcMethodTypeEnum;
   public class ILSAXCatchmentDataLoader : TimeAreaCatchmentDataLoaderBase
   {
     public ILSAXCatchmentDataLoader(

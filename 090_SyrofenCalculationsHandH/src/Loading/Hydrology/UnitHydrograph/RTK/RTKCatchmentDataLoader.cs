@@ -28,6 +28,8 @@ using System.Linq;
 
 namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.RTK
 {
+    // The storm-sewer enumerations (139), not 137's root-namespace copies of the same names.
+    using UnitHydrographMethodTypeEnum = Syrofen.Domain.StormSewer.UnitHydrographMethodTypeEnum;
     /// <summary>
     /// Loads data for a Unit Hydrograph catchment using the RTK space-time distribution method for runoff volume.
     /// </summary>

@@ -26,6 +26,10 @@ using Syrofen.Support.User;
 
 namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
 {
+    // The storm-sewer enumerations (139), not 137's root-namespace copies of the same names.
+    using LossMethodTypeEnum = Syrofen.Domain.StormSewer.LossMethodTypeEnum;
+    using TcMethodTypeEnum = Syrofen.Domain.StormSewer.TcMethodTypeEnum;
+    using UnitHydrographMethodTypeEnum = Syrofen.Domain.StormSewer.UnitHydrographMethodTypeEnum;
     /// <summary>
     /// Storm sewer catchment loader for SCS-style unit hydrographs. It takes area from
     /// gravity-derived polygon results and has its own loss, Tc and baseflow handling.

@@ -25,6 +25,9 @@ using Syrofen.Support.User;
 
 namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
 {
+    // The storm-sewer enumerations (139), not 137's root-namespace copies of the same names.
+    using LossMethodTypeEnum = Syrofen.Domain.StormSewer.LossMethodTypeEnum;
+    using UnitHydrographMethodTypeEnum = Syrofen.Domain.StormSewer.UnitHydrographMethodTypeEnum;
    public class TimeAreaCatchmentDataLoader : TimeAreaCatchmentDataLoaderBase
    {
       public TimeAreaCatchmentDataLoader(int ownerId, int id, IDataLoaderFactory dataReader, IDomainDataSet domainDataSet, INumericalEngineInput engineInput, IDataLoaderCache dataLoaderCache)

@@ -10,6 +10,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Common.TimeOfConcentration
 {
     // The storm-sewer enumeration (139), not 137's root-namespace copy of the same name.
     using RunoffMethodTypeEnum = Syrofen.Domain.StormSewer.RunoffMethodTypeEnum;
+    using TcMethodTypeEnum = Syrofen.Domain.StormSewer.TcMethodTypeEnum;
 	/// <summary>
 	/// Validates the time-of-concentration rows of one catchment and returns every out-of-range
 	/// input as an error notification, instead of stopping at the first failure.
