@@ -470,8 +470,8 @@ namespace Syrofen.Calculations.HandH.Library
                 case BoundaryConditionTypeEnum.Outlet:
                     GetElevationFlowCurveMinMax(domainDataSet.DomainElementManager((int)DomainElementType.OutfallElementManager), nodeId, out minimum, out maximum);
                     break;
-                case BoundaryConditionTypeEnum.FreeOutfall:
-                case BoundaryConditionTypeEnum.Normal:
+                case BoundaryConditionTypeEnum.FreeOutfallType:
+                case BoundaryConditionTypeEnum.BoundaryNormalType:
                     // For free and normal outfalls, the range is taken from the link's inverts.
                     // The minimum uses the stop node's downstream invert and the maximum uses the
                     // start node's upstream invert, whichever node nodeId names.
@@ -510,7 +510,7 @@ namespace Syrofen.Calculations.HandH.Library
 
                 // A single user-defined tailwater gives a range of zero width, with minimum equal
                 // to maximum.
-                case BoundaryConditionTypeEnum.UserDefined:
+                case BoundaryConditionTypeEnum.UserDefinedTwType:
                     IUnitizedField userDefinedField = domainDataSet.FieldManager.DomainElementField("UserDefinedTwType_UserDefinedTailwater", "BoundaryCondition", "Outfall") as IUnitizedField;
                     minimum = userDefinedField.GetDoubleValue(nodeId);
                     maximum = userDefinedField.GetDoubleValue(nodeId);

@@ -562,14 +562,14 @@ namespace Syrofen.Calculations.HandH.Library
 			BoundaryConditionTypeEnum boundCond = (BoundaryConditionTypeEnum)boundCondField.GetValue(elementID);
 			switch(boundCond)
 			{
-				case BoundaryConditionTypeEnum.TimeElevationCurve:
+				case BoundaryConditionTypeEnum.TimeElevationType:
 					GetTimeElevationMinMax(outfallManager, elementID, out minimum, out maximum);
 					break;
-				case BoundaryConditionTypeEnum.ElevationFlowCurve:
+				case BoundaryConditionTypeEnum.ElevationFlowCurveType:
 					GetElevationFlowCurveMinMax(outfallManager, elementID, out minimum, out maximum);
 					break;
 				case BoundaryConditionTypeEnum.NotSet:
-				case BoundaryConditionTypeEnum.UserDefined:
+				case BoundaryConditionTypeEnum.UserDefinedTwType:
 				case BoundaryConditionTypeEnum.FromStructure:
 					break;
 			}
@@ -640,7 +640,7 @@ namespace Syrofen.Calculations.HandH.Library
 
 			switch(boundCond)
 			{
-				case BoundaryConditionTypeEnum.TimeElevationCurve:
+				case BoundaryConditionTypeEnum.TimeElevationType:
 					IField timeElevCurveField = domainDataSet.FieldManager.DomainElementField("TimeElevationCurve", "BoundaryCondition", "Outfall");
 					ICollectionFieldListManager timeElevCurve = (ICollectionFieldListManager)timeElevCurveField.GetValue(nodeId);
 					// Curve values are read in metres, while user-defined tailwater and some other
@@ -654,7 +654,7 @@ namespace Syrofen.Calculations.HandH.Library
 					GetMinimumTableValue(nodeId, cyclicTimeElevCurve, "CyclicTimeElevationCurve_CyclicElevation", UnitConversionManager.UnitIndex.Meters, out minimum);
 					GetMaximumTableValue(nodeId, cyclicTimeElevCurve, "CyclicTimeElevationCurve_CyclicElevation", UnitConversionManager.UnitIndex.Meters, out maximum);
 					break;
-                case BoundaryConditionTypeEnum.ElevationFlowCurve:
+                case BoundaryConditionTypeEnum.ElevationFlowCurveType:
                     GetElevationFlowCurveMinMax(domainDataSet.DomainElementManager((int)DomainElementType.OutfallElementManager), nodeId, out minimum, out maximum);
                     break;
 				case BoundaryConditionTypeEnum.FromStructure:
@@ -684,7 +684,7 @@ namespace Syrofen.Calculations.HandH.Library
 						}
 					}
 					break;
-				case BoundaryConditionTypeEnum.FreeOutfall:
+				case BoundaryConditionTypeEnum.FreeOutfallType:
 				case BoundaryConditionTypeEnum.HydraulicGradeLine:
 					// For a free outfall or a hydraulic grade line the range runs from the
 					// downstream invert at the stop node up to the upstream invert. The upstream
@@ -693,7 +693,7 @@ namespace Syrofen.Calculations.HandH.Library
 					minimum = GetDownstreamInvertFromNode(domainDataSet, topology.LinkId, topology.StopNodeID);
 					maximum = GetUpstreamInvertFromNode(domainDataSet, topology.LinkId, topology.LinkId>0?topology.StartNodeID:topology.StopNodeID);
 					break;
-				case BoundaryConditionTypeEnum.UserDefined:
+				case BoundaryConditionTypeEnum.UserDefinedTwType:
                     IUnitizedField userDefinedTailwater = domainDataSet.FieldManager.DomainElementField("UserDefinedTwType_UserDefinedTailwater", "BoundaryCondition", "Outfall") as IUnitizedField;
                     minimum = userDefinedTailwater.GetDoubleValue(nodeId);
                     // A fixed tailwater gives a range of zero width, with minimum equal to

@@ -157,7 +157,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 				// when the type is UsePond.
 				if (pondId > 0)
 				{
-					if (hwType == HeadwaterTypeEnum.UsePond)
+					if (hwType == HeadwaterTypeEnum.Pond)
 					{
 						GetHeadwaterRange(hw, pondId);
 					}

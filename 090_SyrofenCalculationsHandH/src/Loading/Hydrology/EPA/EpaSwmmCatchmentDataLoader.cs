@@ -198,7 +198,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 			// other methods are read but ignored. HorstonRecovery has no checks here.
 			switch (lossMethodType)
 			{
-				case LossMethodTypeEnum.SCSCurveNumber:
+				case LossMethodTypeEnum.ScsCurveNumber:
 					// A valid curve number lies in (0, 100]. For example, 0 fails, 100 passes and
 					// 100.5 fails.
 					if (CN <= 0 || CN > 100)

@@ -58,7 +58,7 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Links
                 if (nodeElementType == DomainElementType.CatchmentElementManager)
                 {
                     RunoffMethodTypeEnum runoffMethod = (RunoffMethodTypeEnum)GetDomainElementValue("Catchment", "Hydrologic", "RunoffMethodType", startNodeID);
-                    UnitHydrographMethodTypeEnum unitHydrographMethod = UnitHydrographMethodTypeEnum.SCS;
+                    UnitHydrographMethodTypeEnum unitHydrographMethod = UnitHydrographMethodTypeEnum.Scs;
 
                     switch (runoffMethod)
                     {
@@ -283,7 +283,7 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Links
                             case UnitHydrographMethodTypeEnum.Generic:
                                 guid = FeatureTrackingGUIDs.RunoffMethodType_GenericUnitHydrograph;
                                 break;
-                            case UnitHydrographMethodTypeEnum.SCS:
+                            case UnitHydrographMethodTypeEnum.Scs:
                                 guid = FeatureTrackingGUIDs.RunoffMethodType_ScsUnitHydrographMethod;
                                 break;
                             case UnitHydrographMethodTypeEnum.RTK:

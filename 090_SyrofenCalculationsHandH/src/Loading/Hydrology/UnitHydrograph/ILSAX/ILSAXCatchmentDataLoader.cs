@@ -149,7 +149,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
         TcMethodTypeEnum tcMethodType = (TcMethodTypeEnum) tcMethodTypeField.GetValue(i);
 
         if ((coverTypeValue == SubareaCoverTypeEnum.Supplemental) &&
-          (tcMethodType == TcMethodTypeEnum.UserTcMethodType))
+          (tcMethodType == TcMethodTypeEnum.UserDefined))
         {
           // These are indices into the subarea collection. The Tc collection is cloned from one
           // built over the same collection, so its positions must match the subarea rows one to

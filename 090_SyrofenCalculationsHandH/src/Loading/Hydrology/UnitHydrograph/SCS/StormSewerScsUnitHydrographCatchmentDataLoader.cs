@@ -84,7 +84,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
             // For a generic unit hydrograph the curve itself determines the area, which replaces
             // the polygon area set above.
             UnitHydrographMethodTypeEnum methodType = CatchmentDataLoaderCache.UnitHydrographMethodType(ID);
-            if (methodType == UnitHydrographMethodTypeEnum.GenericUnitHydrograph)
+            if (methodType == UnitHydrographMethodTypeEnum.Generic)
             {
 
                 //Get GUH curve.
@@ -184,7 +184,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
         {
             UnitHydrographMethodTypeEnum unitHydrographMethodType = CatchmentDataLoaderCache.UnitHydrographMethodType(ID);
 
-            if (unitHydrographMethodType != UnitHydrographMethodTypeEnum.GenericUnitHydrograph)
+            if (unitHydrographMethodType != UnitHydrographMethodTypeEnum.Generic)
             {
                 TimeOfConcentrationDataLoader timeOfConcentrationDataLoader = 
                     new TimeOfConcentrationDataLoader(DomainDataSet, EngineInput);
@@ -204,10 +204,10 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
                 // user-defined Tc.
                 if (tcInputType == TCInputTypeEnum.UseSubareaTCs)
                 {
-                    catchment.TcInputType = TCInputTypeEnum.UserTc;
+                    catchment.TcInputType = TCInputTypeEnum.UserDefined;
 
                     //Create TC object
-                    IUserDefinedTcMethod userDefinedTcMethod = catchment.TimeOfConcentration.AddTcMethod(TcMethodTypeEnum.UserTc);
+                    IUserDefinedTcMethod userDefinedTcMethod = catchment.TimeOfConcentration.AddTcMethod(TcMethodTypeEnum.UserDefined);
 
                     //Load in subareas into a temporary holder and compute composite
                     ITimeOfConcentrationCollection tocCollection = new TimeOfConcentrationCollection();
@@ -234,19 +234,19 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
                     }
                 }
                 //One tc for whole catchment
-                else if (tcInputType == TCInputTypeEnum.UserTc)
+                else if (tcInputType == TCInputTypeEnum.UserDefined)
                 {
-                    catchment.TcInputType = TCInputTypeEnum.UserTc;
+                    catchment.TcInputType = TCInputTypeEnum.UserDefined;
 
                     double timeOfConcentration = CatchmentDataLoaderCache.TimeOfConcentration(ID, UnitConversionManager.UnitIndex.Seconds);
 
-                    IUserDefinedTcMethod userDefinedTcMethod = catchment.TimeOfConcentration.AddTcMethod(TcMethodTypeEnum.UserTc);
+                    IUserDefinedTcMethod userDefinedTcMethod = catchment.TimeOfConcentration.AddTcMethod(TcMethodTypeEnum.UserDefined);
                      
                     userDefinedTcMethod.Tc = timeOfConcentration;     
                 }
             }
 
-            else if (unitHydrographMethodType == UnitHydrographMethodTypeEnum.GenericUnitHydrograph)
+            else if (unitHydrographMethodType == UnitHydrographMethodTypeEnum.Generic)
             {
                 ((ScsUnitHydrographCatchment)catchment).GenericUnitHydrograph = LoadGenericUnitHydrographHeader();
             }
@@ -414,7 +414,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
             IDataHeader header = null;
 
             UnitHydrographMethodTypeEnum methodType = CatchmentDataLoaderCache.UnitHydrographMethodType(ID);
-            if (methodType == UnitHydrographMethodTypeEnum.GenericUnitHydrograph)
+            if (methodType == UnitHydrographMethodTypeEnum.Generic)
             {
                 header = new DataHeader(DataType.FRMHYDGUH,
                                     3,
@@ -436,7 +436,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
         {
 
             UnitHydrographMethodTypeEnum methodType = catchment.UnitHydrographMethod;
-            if (methodType != UnitHydrographMethodTypeEnum.GenericUnitHydrograph)
+            if (methodType != UnitHydrographMethodTypeEnum.Generic)
             {
                 TCInputTypeEnum tcInputType = CatchmentDataLoaderCache.TcComputeType(ID);
                 if (tcInputType == TCInputTypeEnum.UseSubareaTCs)

@@ -169,7 +169,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
 
       protected override void LoadUnitHydrographMethodType(UnitHydrographCatchmentBase catchment)
       {
-         catchment.UnitHydrographMethod = UnitHydrographMethodTypeEnum.NotApplicable;
+         catchment.UnitHydrographMethod = UnitHydrographMethodTypeEnum.None;
       }
 
       protected override void LoadCatchmentData(ICatchment element)

@@ -68,7 +68,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network.Nodes
 
             // Outflow averaging is off and detention time is computed, whatever is stored on the
             // pond.
-            node.StartingWSElevationType = StartingWSElevationType.ElevationBased;
+            node.StartingWSElevationType = StartingWSElevationType.UserDefined;
             node.StartingWSElevation = InitialElevation;
             node.DetentionTimeType = DetentionTimeEnum.Computed;
             node.UseOutflowAveraging = false;
@@ -140,7 +140,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network.Nodes
 
         protected override void LoadInfiltration(int id, IPondInfiltration infiltration)
         {
-            InfiltrationMethodEnum method = InfiltrationMethodEnum.Exclude;
+            InfiltrationMethodEnum method = InfiltrationMethodEnum.None;
 
             int tempMethod = (int)GetDomainElementValue("Pond", "Physical", "PondInfiltrationMethod", ID);
 
@@ -149,13 +149,13 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network.Nodes
                 // The stored codes map 0 to constant flow, 1 to average infiltration, and 2 to
                 // exclude. Any other value also means exclude.
                 case 0:
-                    method = InfiltrationMethodEnum.ConstantFlow;
+                    method = InfiltrationMethodEnum.Constant;
                     break;
                 case 1:
-                    method = InfiltrationMethodEnum.AverageInfiltration;
+                    method = InfiltrationMethodEnum.Average;
                     break;
                 case 2:
-                    method = InfiltrationMethodEnum.Exclude;
+                    method = InfiltrationMethodEnum.None;
                     break;
             }
             infiltration.InfiltrationMethod = method;

@@ -124,7 +124,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Common.TimeOfConcentration
 
 									break;
 								}
-							case TcMethodTypeEnum.Bransby_Williams:
+							case TcMethodTypeEnum.Bransby:
 								{
 									validationFieldMap.Add(fieldMap["TcMethodType_HydraulicLength"], new KeyValuePair<double, double>(MINIMUM, Double.NaN));
 									validationFieldMap.Add(fieldMap["TcMethodType_ManningsN"], new KeyValuePair<double, double>(MINIMUM, Double.NaN));
@@ -138,7 +138,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Common.TimeOfConcentration
 
 									break;
 								}
-							case TcMethodTypeEnum.Espey_Winslow:
+							case TcMethodTypeEnum.EspeyWinslow:
 								{
 									validationFieldMap.Add(fieldMap["EspeyWinslowType_ChannelFactor"], new KeyValuePair<double, double>(MINIMUM, Double.NaN));
 									validationFieldMap.Add(fieldMap["TcMethodType_HydraulicLength"], new KeyValuePair<double, double>(MINIMUM, Double.NaN));
@@ -155,7 +155,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Common.TimeOfConcentration
 
 									break;
 								}
-							case TcMethodTypeEnum.FAA_Equation:
+							case TcMethodTypeEnum.FAA:
 								{
 									validationFieldMap.Add(fieldMap["FaaType_OverlandQLength"], new KeyValuePair<double, double>(MINIMUM, Double.NaN));
 									validationFieldMap.Add(fieldMap["FaaType_RationalMethodC"], new KeyValuePair<double, double>(MINIMUM, CMAXIMUM));
@@ -296,7 +296,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Common.TimeOfConcentration
 
 									break;
 								}
-							case TcMethodTypeEnum.Kinematic_Wave:
+							case TcMethodTypeEnum.Kinematic:
 								{
 									validationFieldMap.Add(fieldMap["FaaType_OverlandQLength"], new KeyValuePair<double, double>(MINIMUM, Double.NaN));
 									validationFieldMap.Add(fieldMap["TcMethodType_Slope"], new KeyValuePair<double, double>(MINIMUM, Double.NaN));
