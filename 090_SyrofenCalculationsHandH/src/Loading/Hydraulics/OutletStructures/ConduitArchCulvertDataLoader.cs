@@ -237,7 +237,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
                 filterContextColl.Add(guidField, ComparisonOperator.EqualTo, catalopPipeSizeClassGuid);
                 // IDColl[0] assumes the GUID filter matched at least one row. If it matched none,
                 // indexing fails. If it matched several, the first one is used.
-                HmIDCollection IDColl = ((ISelectableManager)varSet).SelectElementIDs(new SortContextCollection(), filterContextColl);
+                HmIDCollection IDColl = (HmIDCollection)((ISelectableManager)varSet).SelectElementIDs(new SortContextCollection(), filterContextColl);
                 boxHeight_Ft = GetFieldValue(varSet, "ClassSizeCollection_Rise", IDColl[0], UnitConversionManager.UnitIndex.Feet);
             }
             else if (conduitType_conduitEnum == ConduitTypeEnum.UserDefined)
@@ -268,7 +268,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
                 IField guidField = varSet.Field("ClassSizeCollection_Guid");
                 FilterContextCollection filterContextColl = new FilterContextCollection();
                 filterContextColl.Add(guidField, ComparisonOperator.EqualTo, catalopPipeSizeClassGuid);
-                HmIDCollection IDColl = ((ISelectableManager)varSet).SelectElementIDs(new SortContextCollection(), filterContextColl);
+                HmIDCollection IDColl = (HmIDCollection)((ISelectableManager)varSet).SelectElementIDs(new SortContextCollection(), filterContextColl);
                 boxWidth_Ft = GetFieldValue(varSet, "ClassSizeCollection_Span", IDColl[0], UnitConversionManager.UnitIndex.Feet);
             }
             else if (conduitType_conduitEnum == ConduitTypeEnum.UserDefined)
@@ -344,7 +344,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
                 IField guidField = varSet.Field("ClassSizeCollection_Guid");
                 FilterContextCollection filterContextColl = new FilterContextCollection();
                 filterContextColl.Add(guidField, ComparisonOperator.EqualTo, catalopPipeSizeClassGuid);
-                HmIDCollection IDColl = ((ISelectableManager)varSet).SelectElementIDs(new SortContextCollection(), filterContextColl);
+                HmIDCollection IDColl = (HmIDCollection)((ISelectableManager)varSet).SelectElementIDs(new SortContextCollection(), filterContextColl);
                 // All five values are read with the Foot unit index, including the full area, even
                 // though its name says square feet.
                 fullArea_SqFt = GetFieldValue(varSet, "ClassSizeCollection_FullArea", IDColl[0], UnitConversionManager.UnitIndex.Feet);

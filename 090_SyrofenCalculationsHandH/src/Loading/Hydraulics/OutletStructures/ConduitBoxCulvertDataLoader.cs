@@ -212,7 +212,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
                 filterContextColl.Add(guidField, ComparisonOperator.EqualTo, catalopPipeSizeClassGuid);
                 // Assumes the size GUID matches a catalog row. If there is no match, IDColl[0]
                 // fails. If there are several, the first is used.
-                HmIDCollection IDColl = ((ISelectableManager)varSet).SelectElementIDs(new SortContextCollection(), filterContextColl);
+                HmIDCollection IDColl = (HmIDCollection)((ISelectableManager)varSet).SelectElementIDs(new SortContextCollection(), filterContextColl);
                 boxHeight_Ft = GetFieldValue(varSet, "ClassSizeCollection_Rise", IDColl[0], UnitConversionManager.UnitIndex.Feet);
             }
             else if (conduitType_conduitEnum == ConduitTypeEnum.UserDefined)
@@ -243,7 +243,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
                 IField guidField = varSet.Field("ClassSizeCollection_Guid");
                 FilterContextCollection filterContextColl = new FilterContextCollection();
                 filterContextColl.Add(guidField, ComparisonOperator.EqualTo, catalopPipeSizeClassGuid);
-                HmIDCollection IDColl = ((ISelectableManager)varSet).SelectElementIDs(new SortContextCollection(), filterContextColl);
+                HmIDCollection IDColl = (HmIDCollection)((ISelectableManager)varSet).SelectElementIDs(new SortContextCollection(), filterContextColl);
                 boxWidth_Ft = GetFieldValue(varSet, "ClassSizeCollection_Span", IDColl[0], UnitConversionManager.UnitIndex.Feet);
             }
             else if (conduitType_conduitEnum == ConduitTypeEnum.UserDefined)

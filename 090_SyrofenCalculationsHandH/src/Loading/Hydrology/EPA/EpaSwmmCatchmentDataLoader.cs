@@ -303,7 +303,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 						var areaResult = DomainDataSet.FieldManager.ResultField("GravityDerivedPolygonResults_UnifiedArea", "GravityDerivedEngine", "GravityDerivedPolygonResults") as IResultNonTimeVariantField;
 						// The working unit is set before GetValue so that the area comes back in
 						// acres. The LID totals below are in acres too.
-						areaResult.WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
+						((IUnitizedField)areaResult).WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
 						double area = (double)areaResult.GetValue(ID, EngineInput.ActiveScenario);
 					    string label = Label;
 

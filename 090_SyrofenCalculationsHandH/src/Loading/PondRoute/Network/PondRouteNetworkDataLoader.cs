@@ -256,9 +256,9 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network
             IEditField timeStartField = manager.SupportElementField("Hydrographs_StartTime") as IEditField;
             IEditField incrementField = manager.SupportElementField("Hydrographs_Increment") as IEditField;
             IEditField endTimeField = manager.SupportElementField("Hydrographs_EndTime") as IEditField;
-            timeStartField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
-            incrementField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
-            endTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
+            ((IUnitizedField)timeStartField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
+            ((IUnitizedField)incrementField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
+            ((IUnitizedField)endTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 
             timeStartField.SetValue(id, 0.0);
             incrementField.SetValue(id, OutputIncrementHours);
@@ -267,7 +267,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network
             IEditField timeSeriesCollectionField = manager.SupportElementField("HydrographCollection") as IEditField;
             ICollectionFieldListManager timeSeriesManager = (ICollectionFieldListManager)timeSeriesCollectionField.GetValue(id);
             IEditField flowField = timeSeriesManager.Field("HydrographCollection_Flow") as IEditField;
-            flowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+            ((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
             //Time Series
             double timetotal = -OutputIncrementHours;

@@ -221,7 +221,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
 
             // The unified area is read in acres, which sets the unit for every C-area entry added
             // below.
-            resultField.WorkingUnitIndex = UnitIndex.Acres;
+            ((IUnitizedField)resultField).WorkingUnitIndex = UnitIndex.Acres;
             double totalArea = (double)resultField.GetValue(ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
 
             AreaDefinitionTypeEnum areaDefinitionType = (AreaDefinitionTypeEnum)GetDomainElementValue(

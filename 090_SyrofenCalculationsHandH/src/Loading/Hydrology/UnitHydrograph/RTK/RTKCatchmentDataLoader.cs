@@ -234,7 +234,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.RTK
             // The area comes from a derived polygon result read in the working area unit, not from
             // a user-entered field.
             IResultNonTimeVariantField field = DomainDataSet.FieldManager.ResultField("GravityDerivedPolygonResults_UnifiedArea", "GravityDerivedEngine", "GravityDerivedPolygonResults") as IResultNonTimeVariantField;
-            field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
+            ((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
 
             // The whole area is stored as pervious, and ValidateArea checks only this value.
             catchment.PerviousArea = (double)field.GetValue(ID, EngineInput.ActiveScenario);

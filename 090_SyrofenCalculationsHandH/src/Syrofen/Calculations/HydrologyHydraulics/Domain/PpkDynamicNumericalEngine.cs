@@ -75,12 +75,12 @@ namespace Syrofen.Calculations.HydrologyHydraulics.Domain
 
             // The cast assumes any element that is not a pond-route element implements
             // IHHModelingElement.
-            if (((IHHModelingElement)element).fType == HHElemType.CONDUIT_CULVERT)
+            if (((IHHModelingElement)element).fType == Syrofen.Calculations.HHSolver.Domain.DataType.FRMCULVERT)
             {
                 return new ConduitCulvertHHSolverEngineAdapter(DomainDataSet, this, engineInput, element, LicenseManager);
             }
 
-            if (((IHHModelingElement)element).fType == HHElemType.CONDUIT_WEIR)
+            if (((IHHModelingElement)element).fType == Syrofen.Calculations.HHSolver.Domain.DataType.FRMOTWEIR)
             {
                 return new ConduitWeirHHSolverEngineAdapter(DomainDataSet, this, engineInput, element, LicenseManager);
             }

@@ -46,7 +46,7 @@ namespace Syrofen.Calculations.HydrologyHydraulics.Loading.Hydrology.UnitHydrogr
                 "GravityDerivedEngine",
                 "GravityDerivedPolygonResults")
                 as IResultNonTimeVariantField;
-            unifiedAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
+            ((IUnitizedField)unifiedAreaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
             return (double)unifiedAreaField.GetValue(ID, EngineInput.ActiveScenario);
         }
 

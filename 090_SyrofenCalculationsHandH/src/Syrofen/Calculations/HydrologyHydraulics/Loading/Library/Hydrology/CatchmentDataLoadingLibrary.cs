@@ -51,28 +51,28 @@ namespace Syrofen.Calculations.HydrologyHydraulics.Loading.Library.Hydrology
                 "GravityDerivedEngine",
                 "GravityDerivedCapacityResults")
                 as IResultNonTimeVariantField;
-            pipeCapacityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+            ((IUnitizedField)pipeCapacityField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
             IResultNonTimeVariantField pipeAreaField = engineInput.DomainDataSet.FieldManager.ResultField(
                 "DerivedPhysicalLinkResults_FullFlowArea",
                 "GravityDerivedEngine",
                 "DerivedPhysicalLinkResults")
                 as IResultNonTimeVariantField;
-            pipeAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeet;
+            ((IUnitizedField)pipeAreaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeet;
 
             IResultNonTimeVariantField pipeSlopeField = engineInput.DomainDataSet.FieldManager.ResultField(
                 "DerivedLinkResults_Slope",
                 "GravityDerivedEngine",
                 "DerivedLinkResults")
                 as IResultNonTimeVariantField;
-            pipeSlopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
+            ((IUnitizedField)pipeSlopeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 
             IResultNonTimeVariantField unifiedLengthField = engineInput.DomainDataSet.FieldManager.ResultField(
                 "DerivedLinkResults_UnifiedLength",
                 "GravityDerivedEngine",
                 "DerivedLinkResults")
                 as IResultNonTimeVariantField;
-            unifiedLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+            ((IUnitizedField)unifiedLengthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             double maxTime = 0.0;
             // Only the slowest active link counts. The result is the maximum travel time over the
