@@ -252,7 +252,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
 
         private IStormSewerHHModelingElement NewCulvertModelingElement()
         {
-            return NewModelingElement(_CurrentLinkID, DataType.Culverts);
+            return NewModelingElement(_CurrentLinkID, DataType.FRMCULVERT);
         }
 
        
@@ -261,7 +261,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
         {
             // The weir uses the negated link id so that its results stay separate from the culvert
             // results of the same conduit.
-            return NewModelingElement(-_CurrentLinkID, DataType.Weirs);
+            return NewModelingElement(-_CurrentLinkID, DataType.FRMOTWEIR);
         }
 
         private IStormSewerHHModelingElement NewModelingElement(int id, DataType dataType)
