@@ -593,7 +593,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
                     // feet, acres and void ratio, whatever units the user chose to display.
                     elevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                     areaField.WorkingUnitIndex      = UnitConversionManager.UnitIndex.Acres;
-                    voidSpaceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VoidRatio;
+                    voidSpaceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
                     volumeTemp = new Syrofen.Hydraulics.VolumeElements.ElevationArea();
                     for ( int i = 0; i < areaCollection.Count; i++ )
@@ -616,7 +616,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
                     // cubic feet.
                     elevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                     volumeField.WorkingUnitIndex    = UnitConversionManager.UnitIndex.AcreFeet;
-                    voidSpaceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VoidRatio;
+                    voidSpaceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
                     volumeTemp = new Syrofen.Hydraulics.VolumeElements.ElevationVolume();
                     for ( int i = 0; i < volumeCollection.Count; i++ )
@@ -872,7 +872,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
 
       elevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
       areaField.WorkingUnitIndex      = UnitConversionManager.UnitIndex.Acres;
-      void_SpaceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VoidRatio;
+      void_SpaceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
       for( int i = 0; i < mgr.Count; i++ )
       {
@@ -918,7 +918,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
 
       elevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
       volumeField.WorkingUnitIndex    = UnitConversionManager.UnitIndex.AcreFeet;
-      void_SpaceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VoidRatio;
+      void_SpaceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
       for ( int i = 0; i < mgr.Count; i++ )
       {

@@ -50,7 +50,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.Volumes
             pipeVolumeData.UseVoidSpace = (bool)GetDomainElementValue("Pond", "Physical", "Physical_UseVoidSpace", ID);
             // Void space is read even when UseVoidSpace is false, so the flag alone decides
             // whether it applies.
-            pipeVolumeData.VoidSpace = GetDomainElementDoubleValue("Pond", "Physical", "Physical_VoidSpace", ID, UnitIndex.Percentage_Ratio);
+            pipeVolumeData.VoidSpace = GetDomainElementDoubleValue("Pond", "Physical", "Physical_VoidSpace", ID, UnitIndex.PercentPercent);
 
             // The override below is empty, so this call leaves the infiltration values unset.
             LoadInfiltration(ID, (IPondInfiltration)pipeVolumeData);

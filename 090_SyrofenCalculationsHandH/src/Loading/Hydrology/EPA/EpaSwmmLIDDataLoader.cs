@@ -75,8 +75,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
                 lIDData.NumberOfReplicateUnits = StormSewerDataLoaderCache.LIDControlNumber(this.ID);                
             }
             lIDData.LIDControlArea = StormSewerDataLoaderCache.LIDControlArea(this.ID, UnitIndex.Area_Feet);
-            lIDData.PercentImperviousTreated = StormSewerDataLoaderCache.PercentImperviousTreated(this.ID, UnitIndex.Percentage_Ratio);
-            lIDData.PercentInitiallySaturated = StormSewerDataLoaderCache.PercentInitiallySaturated(this.ID, UnitIndex.Percentage_Ratio);
+            lIDData.PercentImperviousTreated = StormSewerDataLoaderCache.PercentImperviousTreated(this.ID, UnitIndex.PercentPercent);
+            lIDData.PercentInitiallySaturated = StormSewerDataLoaderCache.PercentInitiallySaturated(this.ID, UnitIndex.PercentPercent);
             lIDData.SendOutflowToPerviousArea = StormSewerDataLoaderCache.SendOutflowToPerviousArea(this.ID);
            
             return lIDData;

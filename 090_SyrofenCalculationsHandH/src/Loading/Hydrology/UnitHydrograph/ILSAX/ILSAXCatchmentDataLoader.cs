@@ -298,7 +298,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
       double catchmentTotalArea = (double)unifiedArea.GetValue(ID, EngineInput.ActiveScenario);
 
       IUnitizedField percentOfTotalAreaField = cflm.Field("SubareaCollection_PercentOfTotalArea") as IUnitizedField;
-      percentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
+      percentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
       IEditField areaField = cflm.Field("SubareaCollection_Area") as IEditField;
       ((IUnitizedField)areaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.AreaSmall;
@@ -365,7 +365,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
       ITimeOfConcentrationCollection tocc = new TimeOfConcentrationCollection();
 
       IUnitizedField percentOfTotalAreaField = cflm.Field("SubareaCollection_PercentOfTotalArea") as IUnitizedField;
-      percentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
+      percentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
       IUnitizedField lagTimeField = cflm.Field("SubareaCollection_LagTime") as IUnitizedField;
       lagTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
@@ -461,7 +461,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
       ITimeOfConcentrationCollection tocc = new TimeOfConcentrationCollection();
 
       IUnitizedField percentOfTotalAreaField = cflm.Field("SubareaCollection_PercentOfTotalArea") as IUnitizedField;
-      percentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
+      percentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
       IUnitizedField lagTimeField = cflm.Field("SubareaCollection_LagTime") as IUnitizedField;
       lagTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;

@@ -135,7 +135,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Hydraulics.Volumes
             IUnitizedField areaField = collection.Field("ElevationAreaListItem_PondArea") as IUnitizedField;
             areaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
             IUnitizedField voidSpaceField = collection.Field("ElevationAreaListItem_VoidSpace") as IUnitizedField;
-            voidSpaceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VoidSpace;
+            voidSpaceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
             // An empty table is reported while loading continues, so the sort check below and any
             // other messages are still raised.

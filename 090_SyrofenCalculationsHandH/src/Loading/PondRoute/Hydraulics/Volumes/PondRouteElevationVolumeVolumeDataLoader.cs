@@ -105,7 +105,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Hydraulics.Volumes
             IUnitizedField volumeField = collection.Field("ElevationVolumeListItem_PondVolume") as IUnitizedField;
             volumeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeet;
             IUnitizedField voidSpaceField = collection.Field("ElevationVolumeListItem_VoidSpace") as IUnitizedField;
-            voidSpaceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VoidSpace;
+            voidSpaceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
             // An empty volume table is reported, yet loading continues with no rows; MINROWS only
             // supplies text for the message.

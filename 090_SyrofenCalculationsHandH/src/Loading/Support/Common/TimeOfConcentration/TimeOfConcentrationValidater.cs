@@ -146,7 +146,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Common.TimeOfConcentration
 									// Compared against 1.0, so the check takes the stored value as
 									// a fraction (0.45 passes, 45 fails).
 									validationFieldMap.Add(fieldMap["EspeyWinslowType_PercentImpervious"], new KeyValuePair<double, double>(MINIMUM, CMAXIMUM));
-									((IUnitizedField)fieldMap["EspeyWinslowType_PercentImpervious"]).WorkingUnitIndex = UnitConversionManager.UnitIndex._PERCENT;
+									((IUnitizedField)fieldMap["EspeyWinslowType_PercentImpervious"]).WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
 									messageKeys.Add("HH_TcChannelFactorInvalid");
 									messageKeys.Add("HH_TcHydraulicLengthInvalid");
