@@ -297,7 +297,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
                 // Here the shape is read straight from the catalog entry, with no size-row lookup,
                 // unlike the dimension getters.
                 CatalogConduitShapeEnum shape = (CatalogConduitShapeEnum)this.GetSupportElementValue("CatalogConduit", "CatalogConduitShape", catalogPipeSizeClassID);
-                if (shape == CatalogConduitShapeEnum.Pipe_Arch)
+                if (shape == CatalogConduitShapeEnum.PipeArch)
                 {
                     return true;
                 }
@@ -310,7 +310,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
             {
                 ConduitShapeEnum shape = (ConduitShapeEnum)GetDomainElementValue("Conduit", 
                     "Physical", "ConduitShape", Topology.LinkId);
-                if (shape == ConduitShapeEnum.ARCH)
+                if (shape == ConduitShapeEnum.Arch)
                 {
                     return true;
                 }
