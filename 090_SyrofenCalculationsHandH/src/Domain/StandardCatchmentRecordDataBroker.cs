@@ -10,7 +10,6 @@ namespace Syrofen.Calculations.HandH.Domain
 	using Syrofen.Calculations.StormDerivedEngine;
 	using Syrofen.Domain;
 	using Syrofen.Domain.ModelingObjects;
-	using Syrofen.Domain.Queries;
 	using Syrofen.Domain.StormSewer;
 	using Syrofen.Support.Units;
 	using Syrofen.Support.Support;
@@ -244,12 +243,12 @@ namespace Syrofen.Calculations.HandH.Domain
 			// With no options retriever the minimum Tc is 0, so the computed Tc is used as is.
 			if (stormDerivedResultConnection.CalculationOptionsRetriever != null)
 			{
-				minTc = stormDerivedResultConnection.CalculationOptionsRetriever.MinimumTc(UnitConversionManager.UnitIndex.SecondsOriginal, scenarioID);
+				minTc = stormDerivedResultConnection.CalculationOptionsRetriever.MinimumTc(UnitConversionManager.UnitIndex.Seconds, scenarioID);
 			}
 
 			// The result is never below the scenario's minimum Tc; for example a computed 300 s
 			// with a 600 s minimum gives 600 s.
-			return Math.Max(minTc, TcDataListReader.Compute(elementID, this.ResultDataConnection.DomainDataSet, this.GetRainfallCurve(elementID, scenarioID), UnitConversionManager.UnitIndex.SecondsOriginal));
+			return Math.Max(minTc, TcDataListReader.Compute(elementID, this.ResultDataConnection.DomainDataSet, this.GetRainfallCurve(elementID, scenarioID), UnitConversionManager.UnitIndex.Seconds));
 		}
 
 		private IIntensityRainfallCurve GetRainfallCurve(int elementID, int scenarioID)
@@ -326,7 +325,7 @@ namespace Syrofen.Calculations.HandH.Domain
 			ICollectionFieldListManager stormEventCollectionFLManager = ((ICollectionField)stormEventCollectionField).GetEmptyCollectionFieldListManager();
 			IField stormEventIdentifierField = stormEventCollectionFLManager.Field("StormEventsCollection_StormIdentifier");
 			FilterContextCollection stormEventFilterContext = new FilterContextCollection();
-			stormEventFilterContext.Add(stormEventIdentifierField, ComparisonOperator.Equals, stormEventGuid);
+			stormEventFilterContext.Add(stormEventIdentifierField, ComparisonOperator.EqualTo, stormEventGuid);
 			ICrossElementFieldListManager stormEventResultsLM = stormEventSEManager.CrossElementFieldListManager("StormEventsCollection", new SortContextCollection(), stormEventFilterContext);
 			IField stormEventSEIDField = stormEventResultsLM.Field("ElementID");
 			// Reads the first row of the filtered list; no match yields DBNull or a non-int, and

@@ -8,8 +8,6 @@ using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HandH.Domain;
 using Syrofen.Calculations.SWMM5;
 using Syrofen.Network;
-using Syrofen.Calculations.SWMM5.OutputReader;
-using Syrofen.Calculations.SWMM5.Domain;
 using Syrofen.Support.Library;
 
 namespace Syrofen.Calculations.HandH.Library
@@ -41,7 +39,7 @@ namespace Syrofen.Calculations.HandH.Library
                 r.Open();
 
             // The "as" cast gives null when the section is not a storm event reader.
-            IStormEventFileSectionReader reader = r.GetSectionOfType(HHSolver.Domain.OutputSectionType.StormEventSection) as IStormEventFileSectionReader;
+            IStormEventFileSectionReader reader = r.GetSectionOfType(HHSolver.Domain.OutputSectionType.StormEvents) as IStormEventFileSectionReader;
 
             // A catchment ID of 0 means no assignment, so the global storm applies. A catchment
             // with its own local storm uses its ID as the storm ID. Any other catchment falls back

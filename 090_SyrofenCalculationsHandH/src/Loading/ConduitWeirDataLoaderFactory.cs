@@ -20,7 +20,7 @@ namespace Syrofen.Calculations.HandH.Loading
         /// <param name="engineInput">The engine input.</param>
         /// <param name="licenseManager">The license manager.</param>
         /// <param name="engineFeedback">The engine feedback.</param>
-        public ConduitWeirDataLoaderFactory(IDomainDataSet domainDataSet, Calculations.Support.INumericalEngineInput engineInput, IStormSewerLicenseManager licenseManager, IEngineFeedback engineFeedback)
+        public ConduitWeirDataLoaderFactory(IDomainDataSet domainDataSet, Syrofen.Calculations.Support.INumericalEngineInput engineInput, IStormSewerLicenseManager licenseManager, IEngineFeedback engineFeedback)
             : base(domainDataSet,engineInput, licenseManager, engineFeedback)
         {
         }
@@ -53,7 +53,7 @@ namespace Syrofen.Calculations.HandH.Loading
                             this.DataLoaderCache);
                         break;
 
-                    case DataType.CompositeStructureTailwater:
+                    case DataType.FRMOTTWNRM:
                         dataLoader = new OvertoppingWeirTailwaterDataLoader(
                             header.OwnerID,
                             header.ID,
@@ -63,7 +63,7 @@ namespace Syrofen.Calculations.HandH.Loading
                             this.DataLoaderCache);
                         break;
 
-                    case DataType.CompositeStructure:
+                    case DataType.FRMOUTLETS:
                         // Tag must be an object array whose first element is the composite outlet
                         // structure, and Sublabel must hold an integer or int.Parse throws.
                         object[] tag = header.Tag as object[];

@@ -4,18 +4,14 @@ using Syrofen.Calculations.StormSewer;
 using Syrofen.Calculations.StormSewer.Library;
 using Syrofen.Calculations.HandH.OutputReader.Hydrology;
 using Syrofen.Calculations.SWMM5;
-using Syrofen.Calculations.SWMM5.OutputReader;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework;
-using Syrofen.Framework.Windows.UI;
 using Syrofen.LicensingFacade;
-using Syrofen.Support.Model;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Calculations.Support;
 using Syrofen.Calculations.HandH.Domain;
-using Syrofen.Calculations.HandH.Calculations.Hydrographs;
 using Syrofen.Calculations.HandH.OutputReader;
 
 namespace Syrofen.Calculations.HandH.Calculations.Hydrology
@@ -37,7 +33,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology
 
         public bool HasHydrologyResults()
         {
-            IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager((int)HydrologyCatchmentHydraulicElementType.PpkStormSewerCatchmentType);
+            IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
             // With no catchments of this type at all, nothing needs results, so they count as
             // present. Inactive catchments are not considered here, unlike in CheckHydrology.
             if (catchmentManager.Count == 0)
@@ -61,7 +57,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology
             bool hasResults = false;
             try
             {
-                IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager((int)HydrologyCatchmentHydraulicElementType.PpkStormSewerCatchmentType);
+                IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
                 HmIDCollection activeCatchmentIds;
                 hasResults = HasActiveCatchments(catchmentManager, out activeCatchmentIds);
                 // With no active catchments there are no hydrology results to check, so the
@@ -102,7 +98,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology
 
         public override bool Calculate(ModelingElementCollection elements, Framework.Manager.IUserNotificationManager userNotificationManager, params object[] parameters)
         {
-            IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager((int)HydrologyCatchmentHydraulicElementType.PpkStormSewerCatchmentType);
+            IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
             HmIDCollection activeCatchmentIds;
             // No active catchments means nothing to compute, which counts as success.
             if (false == HasActiveCatchments(catchmentManager, out activeCatchmentIds))
@@ -175,7 +171,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology
         }
         public override bool Validate(ModelingElementCollection elements, Framework.Manager.IUserNotificationManager userNotificationManager, params object[] parameters)
         {
-            IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager((int)HydrologyCatchmentHydraulicElementType.PpkStormSewerCatchmentType);
+            IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
             HmIDCollection activeCatchmentIds;
             // Validation also counts as success when there are no active catchments.
             if (false == HasActiveCatchments(catchmentManager, out activeCatchmentIds))
@@ -225,7 +221,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology
 
             IField catchmentTopologyActiveField = catchmentManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             FilterContextCollection catchmentTopologyActiveFc = new FilterContextCollection();
-            catchmentTopologyActiveFc.Add(catchmentTopologyActiveField, ComparisonOperator.eEqualTo, true);
+            catchmentTopologyActiveFc.Add(catchmentTopologyActiveField, ComparisonOperator.EqualTo, true);
             // The delayed ID collection is copied into an owned HmIDCollection before it is
             // disposed, so the ids stay usable after this block.
             using (IHmIDDelayedCollection activeCatchmentIds = catchmentManager.SelectElementIDs(new SortContextCollection(), catchmentTopologyActiveFc))
@@ -252,11 +248,11 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology
                 // be EPA SWMM only; any other sub-engine falls through to false.
                 if (activeSubNumEngineTypeId == ppkNumEngineType.Id)
                 {
-                    IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager((int)HydrologyCatchmentHydraulicElementType.PpkStormSewerCatchmentType);
+                    IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
                     IField catchmentTopologyActiveField = catchmentManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
                     int allActiveCatchmentCount = 0;
                     FilterContextCollection catchmentTopologyActiveFc = new FilterContextCollection();
-                    catchmentTopologyActiveFc.Add(catchmentTopologyActiveField, ComparisonOperator.eEqualTo, true);
+                    catchmentTopologyActiveFc.Add(catchmentTopologyActiveField, ComparisonOperator.EqualTo, true);
                     using (IHmIDDelayedCollection allActiveCatchmentIds = catchmentManager.SelectElementIDs(new SortContextCollection(), catchmentTopologyActiveFc))
                     {
                         allActiveCatchmentCount = allActiveCatchmentIds.Count;
@@ -266,8 +262,8 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology
                     // runoff-method condition.
                     catchmentTopologyActiveFc.Clear();
                     IField catchmentRunoffMethodField = catchmentManager.DomainElementField("RunoffMethodType", "Hydrologic");
-                    catchmentTopologyActiveFc.Add(catchmentTopologyActiveField, ComparisonOperator.eEqualTo, true);
-                    catchmentTopologyActiveFc.Add(catchmentRunoffMethodField, ComparisonOperator.eEqualTo, (int)RunoffMethodType.eSCS);
+                    catchmentTopologyActiveFc.Add(catchmentTopologyActiveField, ComparisonOperator.EqualTo, true);
+                    catchmentTopologyActiveFc.Add(catchmentRunoffMethodField, ComparisonOperator.EqualTo, (int)RunoffMethodType.eSCS);
                     int scsRunoffActiveCatchmentCount = 0;
                     using (IHmIDDelayedCollection scsRunoffActiveCatchmentIds = catchmentManager.SelectElementIDs(new SortContextCollection(), catchmentTopologyActiveFc))
                     {

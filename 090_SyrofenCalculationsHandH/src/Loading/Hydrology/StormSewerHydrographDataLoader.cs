@@ -13,6 +13,8 @@ using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology;
 
 namespace Syrofen.Calculations.HandH.Loading.Hydrology
 {
+    // The storm-sewer enumeration (139), not 137's root-namespace copy of the same name.
+    using RunoffMethodTypeEnum = Syrofen.Domain.StormSewer.RunoffMethodTypeEnum;
    /// <summary>
    /// Builds a catchment's inflow hydrograph at the output increment over the run length.
    /// Rational-method catchments take only upstream inflows; other runoff methods add the
@@ -50,7 +52,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology
          RunoffMethodTypeEnum runoffMethod = (RunoffMethodTypeEnum)GetDomainElementValue("Catchment",
             "Hydrologic", "RunoffMethodType", ID);
 
-         if (runoffMethod == RunoffMethodTypeEnum.RationalMethod)
+         if (runoffMethod == RunoffMethodTypeEnum.Rational)
          {
             if (InflowListHydrograph.Hydrographs.Count > 0)
             {
@@ -115,7 +117,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology
             IUnitizedField;
          // Working units are set before reading, so times are taken as unitless and flows are
          // taken in cubic feet per second.
-         timeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Unitless;
+         timeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
          IUnitizedField flowField = fieldListManager.Field("RainfallHydrograph_Flow") as
             IUnitizedField;
          flowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;

@@ -16,6 +16,8 @@ using Syrofen.Support.Units;
 
 namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
 {
+    // The storm-sewer enumerations (139), not 137's root-namespace copies of the same names.
+    using StormEventDepthTypeEnum = Syrofen.Domain.StormSewer.StormEventDepthTypeEnum;
     /// <summary>
     /// Hydrology Catchment Section Reader
     /// </summary>
@@ -187,7 +189,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
             // type reads the general hydrograph flow field.
             switch (DomainDataSet.DomainElementTypeID(elementId))
             {
-                case (int)DomainElementType.Outfall:
+                case (int)DomainElementType.OutfallElementManager:
                     flows = (double[])OutfallFlowField.GetValuesOverTime(elementId, scenarioId);
                     break;
                 case (int)DomainElementType.Inflow:
@@ -371,7 +373,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
             {
                 switch (DomainDataSet.DomainElementTypeID(id))
                 {
-                    case (int)DomainElementType.Outfall:
+                    case (int)DomainElementType.OutfallElementManager:
                         return (double)OutfallFlowField.GetValue(id, scenarioId, timeStepIndex);
                     case (int)DomainElementType.Inflow:
                         return (double)InflowFlowField.GetValue(id, scenarioId, timeStepIndex);
@@ -560,7 +562,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
 
             if (outputReader != null)
             {
-                var lidReader = outputReader.GetSectionOfType(OutputSectionType.LID_EventResults) as ITimeVariantFileSectionReader;
+                var lidReader = outputReader.GetSectionOfType(OutputSectionType.LIDResults) as ITimeVariantFileSectionReader;
 
                 if (lidReader != null)
                 {
@@ -579,7 +581,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
 
             if (outputReader != null)
             {
-                var lidReader = outputReader.GetSectionOfType(OutputSectionType.LID_EventResults) as ITimeVariantFileSectionReader;
+                var lidReader = outputReader.GetSectionOfType(OutputSectionType.LIDResults) as ITimeVariantFileSectionReader;
 
                 // Unlike the other LID methods, this one also requires the reader to be open.
                 // Otherwise it returns null.
@@ -622,7 +624,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
 
             if (outputReader != null)
             {
-                var lidReader = outputReader.GetSectionOfType(OutputSectionType.LID_EventResults) as ITimeVariantFileSectionReader;
+                var lidReader = outputReader.GetSectionOfType(OutputSectionType.LIDResults) as ITimeVariantFileSectionReader;
 
                 if (lidReader != null)
                 {
@@ -641,7 +643,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
 
             if (outputReader != null)
             {
-                var lidReader = outputReader.GetSectionOfType(OutputSectionType.LID_EventResults) as ITimeVariantFileSectionReader;
+                var lidReader = outputReader.GetSectionOfType(OutputSectionType.LIDResults) as ITimeVariantFileSectionReader;
 
                 if (lidReader != null)
                 {
@@ -706,42 +708,42 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
                                                                           "PondPackNumericalEngine",
                                                                           "HydrographResults") as IResultNonTimeVariantField;
 
-            ((IUnitizedField)RunoffDischargeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
+            ((IUnitizedField)RunoffDischargeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 
             RunoffVolumeField = DomainDataSet.FieldManager.ResultField("HydrographResults_RunoffVolume", 
                                                                        "PondPackNumericalEngine",
                                                                        "HydrographResults") as IResultNonTimeVariantField;
 
-            ((IUnitizedField)RunoffVolumeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Volume;
+            ((IUnitizedField)RunoffVolumeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeet;
 
 
             TimeToPeakField = DomainDataSet.FieldManager.ResultField("HydrographResults_TimeToPeak",
                                                                       "PondPackNumericalEngine",
                                                                       "HydrographResults") as IResultNonTimeVariantField;
 
-            ((IUnitizedField)TimeToPeakField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Time;
+            ((IUnitizedField)TimeToPeakField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 
 
             FlowField = DomainDataSet.FieldManager.ResultField("HydrographResults_Flow",
                                                                 "PondPackNumericalEngine",
                                                                 "HydrographResults") as IResultTimeVariantField;
 
-            ((IUnitizedField)FlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
+            ((IUnitizedField)FlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 
             InflowFlowField = DomainDataSet.FieldManager.ResultField("StandardInflowNodeResults_TotalInflowResult",
                                                                      "PondPackNumericalEngine",
                                                                      "StandardInflowNodeResults") as IResultTimeVariantField;
 
-            ((IUnitizedField)InflowFlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
+            ((IUnitizedField)InflowFlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 
             OutfallFlowField = DomainDataSet.FieldManager.ResultField("OutfallResults_Flow",
                                                                        "PondPackNumericalEngine",
                                                                        "OutfallResults") as IResultTimeVariantField;
 
-            ((IUnitizedField)OutfallFlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
+            ((IUnitizedField)OutfallFlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
         }
 
         private IHHResultsFileReader OpenResultsIfNeeded(int scenarioId)
@@ -820,9 +822,9 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
             bool multipleCatchments;
 
             // A catchment is never treated as having multiple catchments. Only nodes are queried.
-            if (DomainDataSet.DomainElementTypeID(elementId) != (int)DomainElementType.Catchment)
+            if (DomainDataSet.DomainElementTypeID(elementId) != (int)DomainElementType.CatchmentElementManager)
             {
-                IDomainElementManager dem = DomainDataSet.DomainElementManager((int)DomainElementType.Catchment);
+                IDomainElementManager dem = DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 
                 FilterContextCollection filterContext = new FilterContextCollection();
 
@@ -830,9 +832,9 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
 
                 IField outflowNodeField = dem.DomainElementField("Hydrologic_OutflowNode", "Hydrologic");
 
-                filterContext.Add(isActiveTopologyField, ComparisonOperator.Equal, true);
+                filterContext.Add(isActiveTopologyField, ComparisonOperator.EqualTo, true);
 
-                filterContext.Add(outflowNodeField, ComparisonOperator.Equal, elementId);
+                filterContext.Add(outflowNodeField, ComparisonOperator.EqualTo, elementId);
 
                 using (IHmIDDelayedCollection catchmentIDs = dem.SelectElementIDs(new SortContextCollection(), filterContext))
                 {
@@ -862,9 +864,9 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
 
         private int GetCatchmentID(int elementId)
         {
-            if (DomainDataSet.DomainElementTypeID(elementId) != (int) DomainElementType.Catchment)
+            if (DomainDataSet.DomainElementTypeID(elementId) != (int) DomainElementType.CatchmentElementManager)
             {
-                IDomainElementManager dem = DomainDataSet.DomainElementManager((int) DomainElementType.Catchment);
+                IDomainElementManager dem = DomainDataSet.DomainElementManager((int) DomainElementType.CatchmentElementManager);
 
                 IField isActiveTopologyField = dem.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
 
@@ -872,9 +874,9 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
 
                 FilterContextCollection filterContext = new FilterContextCollection();
 
-                filterContext.Add(isActiveTopologyField, ComparisonOperator.Equal, true);
+                filterContext.Add(isActiveTopologyField, ComparisonOperator.EqualTo, true);
 
-                filterContext.Add(outflowNodeField, ComparisonOperator.Equal, elementId);
+                filterContext.Add(outflowNodeField, ComparisonOperator.EqualTo, elementId);
 
                 using (IHmIDDelayedCollection catchmentIDs = dem.SelectElementIDs(new SortContextCollection(), filterContext))
                 {
@@ -898,12 +900,12 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
 
         private HmIDCollection GetCatchmentIDs(int elementID)
         {
-            IDomainElementManager demCatchment = DomainDataSet.DomainElementManager((int)DomainElementType.Catchment);
+            IDomainElementManager demCatchment = DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
             IField isActiveTopologyField = demCatchment.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             IField outflowNodeField = demCatchment.DomainElementField("Hydrologic_OutflowNode", "Hydrologic");
             var catchmentFilterContext = new FilterContextCollection();
-            catchmentFilterContext.Add(isActiveTopologyField, ComparisonOperator.Equal, true);
-            catchmentFilterContext.Add(outflowNodeField, ComparisonOperator.Equal, elementID);
+            catchmentFilterContext.Add(isActiveTopologyField, ComparisonOperator.EqualTo, true);
+            catchmentFilterContext.Add(outflowNodeField, ComparisonOperator.EqualTo, elementID);
 
             using (IHmIDDelayedCollection catchmentIDs = demCatchment.SelectElementIDs(new SortContextCollection(), catchmentFilterContext))
             {
@@ -926,7 +928,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
         {
             switch (DomainDataSet.DomainElementTypeID(elementId))
             {
-                case (int)DomainElementType.Outfall:
+                case (int)DomainElementType.OutfallElementManager:
                         return (double[])OutfallFlowField.GetValuesOverTime(elementId, scenarioId);
 
                 case (int)DomainElementType.Inflow:

@@ -3,18 +3,15 @@ using System.Collections.Generic;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain;
 using Syrofen.Calculations.StormSewer;
-using Syrofen.Calculations.Culverts;
 using Syrofen.Calculations.StormSewer.Library;
 using Syrofen.Calculations.HandH.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.LicensingFacade;
-using Syrofen.Calculations.HandH.Calculations.Library;
 using Syrofen.Support.User;
 using Syrofen.Domain.StormSewer.Support.Components.Hydraulics;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.StormSewer.Support.Components.Hydraulics.InletStructure;
 using Syrofen.Domain.StormSewer.Support.Components;
 using Syrofen.Calculations.HandH.OutputReader.Hydraulics.OutletStructures;
 using Syrofen.Support.Library;
@@ -22,7 +19,6 @@ using Syrofen.Framework.Manager;
 using Syrofen.Domain.StormSewer.Library.DataLoaders;
 using Syrofen.Calculations.HydrologyAndHydraulics.Domain;
 using Syrofen.Calculations.HydrologyAndHydraulics.Domain.Library;
-using Syrofen.Domain.StormSewer.Support.Components.Hydraulics.OutletStructure;
 using Syrofen.Framework.Dialogs;
 using System.Windows.Forms;
 
@@ -269,12 +265,12 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
                     {
                         switch (data.LinkType)
                         {
-                            case DomainElementType.Conduit:
+                            case DomainElementType.ConduitElementManager:
                                 ConduitElement conduitElement = (ConduitElement)((DynamicDomainDataSet)acompositeStructureManager.DomainDataSet).ConduitElementManager.Element(data.LinkId);
                                 originalStartNodeID = conduitElement.HMITopologyStartNodeID;
                                 originalStopNodeID = conduitElement.HMITopologyStopNodeID;
                                 break;
-                            case DomainElementType.Channel:
+                            case DomainElementType.ChannelElementManager:
                                 ChannelElement channelElement = (ChannelElement)((DynamicDomainDataSet)acompositeStructureManager.DomainDataSet).ChannelElementManager.Element(data.LinkId);
                                 originalStartNodeID = channelElement.HMITopologyStartNodeID;
                                 originalStopNodeID = channelElement.HMITopologyStopNodeID;
@@ -315,7 +311,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
                         {
                             // A link that ends at a manhole is also reversed, so the manhole
                             // becomes the start node and the original start becomes the stop.
-                            if (stopNodeType == DomainElementType.Manhole)
+                            if (stopNodeType == DomainElementType.ManholeElementManager)
                             {
                                 data.StopNodeID = data.StartNodeID;
                                 data.StartNodeID = originalStopNodeID;

@@ -3,18 +3,15 @@ using System.Windows.Forms;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain;
 using Syrofen.Calculations.StormSewer;
-using Syrofen.Calculations.Culverts;
 using Syrofen.Calculations.StormSewer.Library;
 using Syrofen.Calculations.HandH.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.LicensingFacade;
-using Syrofen.Calculations.HandH.Calculations.Library;
 using Syrofen.Support.User;
 using Syrofen.Domain.StormSewer.Support.Components.Hydraulics;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.StormSewer.Support.Components.Hydraulics.InletStructure;
 using Syrofen.Domain.StormSewer.Support.Components;
 using Syrofen.Calculations.HandH.OutputReader.Hydraulics.OutletStructures;
 using Syrofen.Support.Library;
@@ -22,7 +19,6 @@ using Syrofen.Framework.Manager;
 using Syrofen.Domain.StormSewer.Library.DataLoaders;
 using Syrofen.Calculations.HydrologyAndHydraulics.Domain;
 using Syrofen.Calculations.HydrologyAndHydraulics.Domain.Library;
-using Syrofen.Domain.StormSewer.Support.Components.Hydraulics.OutletStructure;
 
 namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
 {
@@ -178,7 +174,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
                 }
                 else
                 {
-                    _Factory.ValidationManager.ApplyMessage(MessageKeys.Model_Stormsewer_CulvertModel_ErrorOvertoppingWeirNotSupported, _CurrentLinkID, (int)DomainElementType.Conduit, string.Empty);
+                    _Factory.ValidationManager.ApplyMessage(MessageKeys.Model_Stormsewer_CulvertModel_ErrorOvertoppingWeirNotSupported, _CurrentLinkID, (int)DomainElementType.ConduitElementManager, string.Empty);
                     return false;
                 }
             }
@@ -191,7 +187,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
             // A weir is rejected when the start node is a manhole or an outline boundary node; any
             // other node type is accepted.
             return zeroHydGradeDomainElementType != DomainElementType.OutlineNodeBoundaryElement &&
-            zeroHydGradeDomainElementType != DomainElementType.Manhole;
+            zeroHydGradeDomainElementType != DomainElementType.ManholeElementManager;
         }
 
         private bool CurrentEngineSupportsOvertopping()
@@ -256,7 +252,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
 
         private IStormSewerHHModelingElement NewCulvertModelingElement()
         {
-            return NewModelingElement(_CurrentLinkID, DataType.Culverts);
+            return NewModelingElement(_CurrentLinkID, DataType.FRMCULVERT);
         }
 
        
@@ -265,12 +261,12 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
         {
             // The weir uses the negated link id so that its results stay separate from the culvert
             // results of the same conduit.
-            return NewModelingElement(-_CurrentLinkID, DataType.Weirs);
+            return NewModelingElement(-_CurrentLinkID, DataType.FRMOTWEIR);
         }
 
         private IStormSewerHHModelingElement NewModelingElement(int id, DataType dataType)
         {
-            return new StormSewerHHModelingElement(id, (int)DomainElementType.Conduit, _ConduitManager, "", "", dataType);
+            return new StormSewerHHModelingElement(id, (int)DomainElementType.ConduitElementManager, _ConduitManager, "", "", dataType);
         }
 
         private bool ShowStatus
@@ -288,7 +284,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
                 // The field is looked up once and cached for the life of the calculator.
                 if (_HasOvertoppingWeirField == null)
                 {
-                    _HasOvertoppingWeirField = DomainDataSet.FieldManager.DomainElementField("Physical_HasOvertoppingWeir", PhysicalAlternativeTypeId, (int)DomainElementType.Conduit);
+                    _HasOvertoppingWeirField = DomainDataSet.FieldManager.DomainElementField("Physical_HasOvertoppingWeir", PhysicalAlternativeTypeId, (int)DomainElementType.ConduitElementManager);
                 }
                 return _HasOvertoppingWeirField;
             }

@@ -1,29 +1,23 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Syrofen.Calculations.Framework.Results;
 using Syrofen.Calculations.GVFSolver;
 using Syrofen.Calculations.HandH.Domain;
 using Syrofen.Calculations.HandH.Output.Hydraulics.OutletStructures;
 using Syrofen.Calculations.HandH.Output.Hydraulics.Routing;
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Calculations.HydrologyAndHydraulics.Calculations.Hydraulics.OutletStructure;
-using Syrofen.Calculations.HydrologyAndHydraulics.HmReaderLibrary;
 using Syrofen.Calculations.HydrologyAndHydraulics.OutputReader;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.StormSewer.Schema;
 using Syrofen.Domain.StormSewer.Support.Components.Hydraulics;
 using Syrofen.Hydraulics.VolumeElements;
 using Syrofen.Support.Library;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
-using Syrofen.Support.Support.Schema;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Calculations.HydrologyAndHydraulics.Calculations.Hydraulics.Routing;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library;
 
 namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
@@ -86,8 +80,8 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
       ( (OutletRatingCurve) prr.OutletRatingCurve ).Elevation = new double[0];
       ( (OutletRatingCurve) prr.OutletRatingCurve ).Flow      = new double[0];
 
-      IDomainElementManager hydDEM   = DomainDataSet.DomainElementManager( (int) DomainElementType.PondOutletStructure );
-      IDomainElementManager pondDEM  = DomainDataSet.DomainElementManager( (int) DomainElementType.PondOutletStructure );
+      IDomainElementManager hydDEM   = DomainDataSet.DomainElementManager( (int) DomainElementType.PondOutletStructureElementManager );
+      IDomainElementManager pondDEM  = DomainDataSet.DomainElementManager( (int) DomainElementType.PondOutletStructureElementManager );
 
       int pondOutletStructureNodeID = GetOutletStructureNodeForPondID( pondID );
 
@@ -107,7 +101,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
         int nodeNumericTypeID = DomainDataSet.DomainElementTypeID( pondOutletStructureNodeID );
 
         // A stage structure never has a control structure, so engine validation is skipped for it.
-        if( nodeNumericTypeID == (int) DomainElementType.StageStructure )
+        if( nodeNumericTypeID == (int) DomainElementType.PondOutletStructureElementManager )
         {
           prr.HasControlStructure = 0;
         }
@@ -142,7 +136,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
           int    rowCount        = MathLibrary.GetRowCount( 0, 0.05, 24, 6 ); 
           IScenario aScenario    = DomainDataSet.ScenarioManager.Element( ActiveScenarioID ) as IScenario;
          
-          PondRouteHHModelingElement hydMEPond = new PondRouteHHModelingElement( ActiveScenarioID, (int) DomainElementType.HydraulicStructure, DomainDataSet.ScenarioManager, aScenario.Label, string.Empty, DataType.PondRoute );
+          PondRouteHHModelingElement hydMEPond = new PondRouteHHModelingElement( ActiveScenarioID, (int) DomainElementType.PondOutletStructureElementManager, DomainDataSet.ScenarioManager, aScenario.Label, string.Empty, DataType.FRMROUTEPND );
           hydMEPond.PondID                      = pondID;
           hydMEPond.OutletStructureTopologyData = outLetStructureTopologyData;
           hydMEPond.InflowHydrograph            = new double[rowCount];
@@ -230,7 +224,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
           upstreamNode, (DomainElementType) DomainDataSet.DomainElementTypeID( outFallLink[0] ), pondID, domainElementID, downstreamNode );
 
 
-      routeModelingEntity = new PondRouteHHModelingElement( pondID, (int) DomainElementType.Pond, DomainDataSet.DomainElementManager( (int) DomainElementType.Pond ), String.Empty, String.Empty, DataType.PondRoute);
+      routeModelingEntity = new PondRouteHHModelingElement( pondID, (int) DomainElementType.PondElementManager, DomainDataSet.DomainElementManager( (int) DomainElementType.PondElementManager ), String.Empty, String.Empty, DataType.FRMROUTEPND);
       routeModelingEntity.PondID                        = pondID;
       routeModelingEntity.InflowHydrograph              = inflow;
       routeModelingEntity.TimeStep                      = timeStep;
@@ -278,9 +272,9 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
             double[] elevation = null;
             double[] flows     = null;
 
-            ITimeVariantFileSectionReader tvfsr = reader.GetSectionOfType( OutputSectionType.PondRouting ) as ITimeVariantFileSectionReader;
-            volumes   = tvfsr.GetValuesOverTime( pondID, (int) DomainElementType.Pond, TimeVariantFieldType.Volume );
-            elevation = tvfsr.GetValuesOverTime( pondID, (int) DomainElementType.Pond, TimeVariantFieldType.Elevation );
+            ITimeVariantFileSectionReader tvfsr = reader.GetSectionOfType( OutputSectionType.Ponds ) as ITimeVariantFileSectionReader;
+            volumes   = tvfsr.GetValuesOverTime( pondID, (int) DomainElementType.PondElementManager, TimeVariantFieldType.Volume );
+            elevation = tvfsr.GetValuesOverTime( pondID, (int) DomainElementType.PondElementManager, TimeVariantFieldType.Elevation );
 
             // With no control structure, every elevation is replaced by the initial elevation,
             // whatever the engine wrote.
@@ -298,7 +292,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
               GetLowestControlElevation( hydraulicStructureNodeID, prr );
             }
 
-            flows     = tvfsr.GetValuesOverTime( pondID, (int) DomainElementType.Pond, TimeVariantFieldType.Flow );
+            flows     = tvfsr.GetValuesOverTime( pondID, (int) DomainElementType.PondElementManager, TimeVariantFieldType.Flow );
 
             prr.Outflow   = flows;
             prr.Elevation = elevation;
@@ -370,7 +364,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
         ( (OutletRatingCurve) outletRatingCurve ).Flow      = new double[0];
 
         IField outletDataTypeField                = fallDEM.DomainElementField( "PondOutletDataType", "Physical" );      
-        if ( nodeNumericTypeID != (int) DomainElementType.PondOutletStructure )
+        if ( nodeNumericTypeID != (int) DomainElementType.PondOutletStructureElementManager )
         {
           RatingCurveResults.Add( pondID, null );
         }
@@ -380,12 +374,12 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
           ReferenceField structureReferenceField      = new ReferenceField( fallDEM.DomainElementField( "PondCompositeOutletType_CompositeOutletStrucuteID", "Physical" ) as IEditField );
           int structureNodeID                         = ( int )structureReferenceField.GetValue( pondOutletStructureNodeID );
 
-          ISupportElementManager supportElementManager      = DomainDataSet.SupportElementManager( (int) SupportElementType.HydraulicStructure );
+          ISupportElementManager supportElementManager      = DomainDataSet.SupportElementManager( (int) SupportElementType.CompositeOutletStructureElementManager );
 
           if ( structureNodeID > 0 && DomainDataSet.Exists( structureNodeID ) )
           {
             PondRouteHHModelingElement tempRouteObject        = new PondRouteHHModelingElement(
-              structureNodeID, (int) DomainElementType.HydraulicStructure, supportElementManager, string.Empty, string.Empty, DataType.OutletStructureRatingCurve );
+              structureNodeID, (int) DomainElementType.PondOutletStructureElementManager, supportElementManager, string.Empty, string.Empty, DataType.FRMOTRATEALL );
             tempRouteObject.OutletStructureTopologyData       = outLetStructureTopologyData;
 
             ModelingElementCollection hydModelingElements = new ModelingElementCollection();
@@ -446,7 +440,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
       DomainReferenceField compositOutletStructureReferenceField = new DomainReferenceField( DomainDataSet.FieldManager.DomainElementField( "PondCompositeOutletType_CompositeOutletStrucuteID", "Physical", "PondOutletStructure" ) as IEditField );
       int structureNodeID = (int) compositOutletStructureReferenceField.GetValue( pondOutletStructureNoeID );
 
-      ISupportElementManager supportElementManager = DomainDataSet.SupportElementManager( (int) SupportElementType.HydraulicStructure );
+      ISupportElementManager supportElementManager = DomainDataSet.SupportElementManager( (int) SupportElementType.CompositeOutletStructureElementManager );
       IField outletStructureListField = supportElementManager.SupportElementField( "OutletStructureList" );
       ICollectionFieldListManager supportStructureCollectionMgr = (ICollectionFieldListManager) outletStructureListField.GetValue( structureNodeID );
 
@@ -488,7 +482,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
     /// <returns>The ID for the outlet structure</returns>
     public int GetPondOutletStructureID( int pondID )
     {
-      IField field = m_domainDataSet.FieldManager.DomainElementField( "Physical_UpstreamPondID", FieldType.EntityReference, (int)DomainElementType.PondOutletStructure );
+      IField field = m_domainDataSet.FieldManager.DomainElementField( "Physical_UpstreamPondID", FieldType.EntityReference, (int)DomainElementType.PondOutletStructureElementManager );
       IDictionary dictionary = field.GetValues();
       IDictionaryEnumerator enumerator = dictionary.GetEnumerator();
       while ( enumerator.MoveNext() )
@@ -519,9 +513,9 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
       if ( !VolumeResults.ContainsKey( pondResultsID ) )
       {
 
-        IDomainElementManager pondDEM  = DomainDataSet.DomainElementManager( (int) DomainElementType.Pond );
+        IDomainElementManager pondDEM  = DomainDataSet.DomainElementManager( (int) DomainElementType.PondElementManager );
 
-        IPondRouteHHModelingElement tempRouteObject = new PondRouteHHModelingElement( DataType.PondVolumeTable, pondDEM, (int)DomainElementType.Pond, pondResultsID, pondResultsID, string.Empty, string.Empty );
+        IPondRouteHHModelingElement tempRouteObject = new PondRouteHHModelingElement( DataType.PondVolumeTable, pondDEM, (int)DomainElementType.PondElementManager, pondResultsID, pondResultsID, string.Empty, string.Empty );
 
         ModelingElementCollection hydModelingElements = new ModelingElementCollection();
         hydModelingElements.Add( tempRouteObject );
@@ -557,7 +551,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
               // sections and the pond fields are keyed by the positive ID. The sign is flipped
               // back in the finally block below.
               pondResultsID = Math.Abs( pondResultsID );
-              IVolumeFileSectionReader sectionReader = reader.GetSectionOfType( OutputSectionType.VolumeTable ) as IVolumeFileSectionReader;
+              IVolumeFileSectionReader sectionReader = reader.GetSectionOfType( OutputSectionType.Volumes ) as IVolumeFileSectionReader;
               IField useTypeField = pondDEM.DomainElementField( "VolumeType", "Physical" );
 
               DynamicVolumeType volumeType = (DynamicVolumeType)useTypeField.GetValue( pondResultsID );
@@ -599,7 +593,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
                     // feet, acres and void ratio, whatever units the user chose to display.
                     elevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                     areaField.WorkingUnitIndex      = UnitConversionManager.UnitIndex.Acres;
-                    voidSpaceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VoidRatio;
+                    voidSpaceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
                     volumeTemp = new Syrofen.Hydraulics.VolumeElements.ElevationArea();
                     for ( int i = 0; i < areaCollection.Count; i++ )
@@ -622,7 +616,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
                     // cubic feet.
                     elevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                     volumeField.WorkingUnitIndex    = UnitConversionManager.UnitIndex.AcreFeet;
-                    voidSpaceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VoidRatio;
+                    voidSpaceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
                     volumeTemp = new Syrofen.Hydraulics.VolumeElements.ElevationVolume();
                     for ( int i = 0; i < volumeCollection.Count; i++ )
@@ -706,7 +700,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
     private void HasControlStructure( int pondOutletStructureNodeID, IPondRouteResults results )
     {
       int nodeNumericTypeID = DomainDataSet.DomainElementTypeID( pondOutletStructureNodeID );
-      if ( nodeNumericTypeID == (int)DomainElementType.PondOutletStructure )
+      if ( nodeNumericTypeID == (int)DomainElementType.PondOutletStructureElementManager )
       {
         IDomainElementManager pondDEM = DomainDataSet.DomainElementManager( nodeNumericTypeID );
         IField outletDataTypeField = pondDEM.DomainElementField( "PondOutletDataType", "Physical" );
@@ -733,13 +727,13 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
     {
       // Pond outlet structures take priority. Stage structures are searched only when no pond
       // outlet is found, and 0 means neither was found.
-      int pondOutletStructureNodeID = GetOutletStructureNodeForPondIDImpl( pondID, (int)DomainElementType.PondOutletStructure );
+      int pondOutletStructureNodeID = GetOutletStructureNodeForPondIDImpl( pondID, (int)DomainElementType.PondOutletStructureElementManager );
 
       if ( pondOutletStructureNodeID > 0 )
       {
         return pondOutletStructureNodeID;
       }
-      return GetOutletStructureNodeForPondIDImpl( pondID, (int)DomainElementType.StageStructure );
+      return GetOutletStructureNodeForPondIDImpl( pondID, (int)DomainElementType.PondOutletStructureElementManager );
     }
 
     private int GetOutletStructureNodeForPondIDImpl( int pondID, int pondOutletDomainElementType )    
@@ -753,8 +747,8 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
 
       // Only outlets in the active topology count, so a deleted or inactive outlet is never
       // chosen.
-      isActiveTopologyFilters.Add( isActiveTopologyField, ComparisonOperator.Equal, true );
-      isActiveTopologyFilters.Add( pondIDField, ComparisonOperator.Equal, pondID );
+      isActiveTopologyFilters.Add( isActiveTopologyField, ComparisonOperator.EqualTo, true );
+      isActiveTopologyFilters.Add( pondIDField, ComparisonOperator.EqualTo, pondID );
 
       HmIDCollection pondOutletIDs = null;
       int pondOutletStructureNodeID = 0;
@@ -779,9 +773,9 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
     {
       int nodeNumericTypeID = DomainDataSet.DomainElementTypeID( pondOutletStructureNoeID );
       int structureNodeID   = 0;
-      if ( nodeNumericTypeID == (int) DomainElementType.PondOutletStructure )
+      if ( nodeNumericTypeID == (int) DomainElementType.PondOutletStructureElementManager )
       {
-        IDomainElementManager pondDEM                   = DomainDataSet.DomainElementManager( (int) DomainElementType.PondOutletStructure );
+        IDomainElementManager pondDEM                   = DomainDataSet.DomainElementManager( (int) DomainElementType.PondOutletStructureElementManager );
         ReferenceField structureReferenceField          = new ReferenceField( pondDEM.DomainElementField( "PondCompositeOutletType_CompositeOutletStrucuteID", "Physical" ) as IEditField );
         structureNodeID                                 = (int)structureReferenceField.GetValue( pondOutletStructureNoeID );
       }
@@ -801,7 +795,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
       {
         if ( reader.Open() )
         {
-          IOutletStructureFileSectionReader sectionReader     = reader.GetSectionOfType( OutputSectionType.OutletStructure ) as IOutletStructureFileSectionReader;
+          IOutletStructureFileSectionReader sectionReader     = reader.GetSectionOfType( OutputSectionType.OutletStructures ) as IOutletStructureFileSectionReader;
           IList<IOutletStructureRatingTable> outletRatingTable = sectionReader.ReadCompositeRatingTable( structureNodeID );
 
           // Only the first composite rating table is used. An empty table leaves the curve as it
@@ -845,7 +839,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
     {
       Syrofen.Hydraulics.VolumeElements.ElevationArea elevationArea = new Syrofen.Hydraulics.VolumeElements.ElevationArea();
 
-      IDomainElementManager pondDEM              = DomainDataSet.DomainElementManager( (int) DomainElementType.Pond );
+      IDomainElementManager pondDEM              = DomainDataSet.DomainElementManager( (int) DomainElementType.PondElementManager );
       IField dataTypeField                       = pondDEM.DomainElementField( "ElevationAreaListItem", "Physical" );
       ICollectionFieldListManager mgr            = (ICollectionFieldListManager) dataTypeField.GetValue( pondID );
 
@@ -878,7 +872,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
 
       elevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
       areaField.WorkingUnitIndex      = UnitConversionManager.UnitIndex.Acres;
-      void_SpaceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VoidRatio;
+      void_SpaceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
       for( int i = 0; i < mgr.Count; i++ )
       {
@@ -892,7 +886,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
     {
       Syrofen.Hydraulics.VolumeElements.ElevationVolume elevationVolume = new Syrofen.Hydraulics.VolumeElements.ElevationVolume();
 
-      IDomainElementManager pondDEM              = DomainDataSet.DomainElementManager( (int) DomainElementType.Pond );
+      IDomainElementManager pondDEM              = DomainDataSet.DomainElementManager( (int) DomainElementType.PondElementManager );
       IField dataTypeField                       = pondDEM.DomainElementField( "ElevationVolumeListItem", "Physical" );
       ICollectionFieldListManager mgr            = (ICollectionFieldListManager) dataTypeField.GetValue( pondID );
 
@@ -924,7 +918,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
 
       elevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
       volumeField.WorkingUnitIndex    = UnitConversionManager.UnitIndex.AcreFeet;
-      void_SpaceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VoidRatio;
+      void_SpaceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
       for ( int i = 0; i < mgr.Count; i++ )
       {
@@ -980,7 +974,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
 
     private double GetPipeVolumeAt( int pondID, double elevation )
     {
-      IDomainElementManager pondDEM    = DomainDataSet.DomainElementManager( (int) DomainElementType.Pond );
+      IDomainElementManager pondDEM    = DomainDataSet.DomainElementManager( (int) DomainElementType.PondElementManager );
       IUnitizedField upstreamElevation = pondDEM.DomainElementField( "PipeVolumeType_UpstreamInvert", "Physical" ) as IUnitizedField;
       IUnitizedField downStreamElevation= pondDEM.DomainElementField( "PipeVolumeType_DownstreamInvert", "Physical" ) as IUnitizedField;
       IUnitizedField pipeDiameter      = pondDEM.DomainElementField( "PipeVolumeType_PipeDiameter", "Physical" ) as IUnitizedField;

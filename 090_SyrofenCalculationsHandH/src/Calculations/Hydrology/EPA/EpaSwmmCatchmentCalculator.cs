@@ -30,6 +30,9 @@ using Syrofen.Calculations.SWMMResultReader;
 
 namespace Syrofen.Calculations.HandH.Calculations.Hydrology.EPA
 {
+    // The storm-sewer enumerations (139), not 137's root-namespace copies of the same names.
+    using LossMethodTypeEnum = Syrofen.Domain.StormSewer.LossMethodTypeEnum;
+    using StormEventDepthTypeEnum = Syrofen.Domain.StormSewer.StormEventDepthTypeEnum;
   public class EpaSwmmCatchmentCalculator
   {
     public EpaSwmmCatchmentCalculator(IDomainDataSet domainDataSet, IStormSewerHHDomainDataReader dataReader, IEngineFeedback engineFeedback)
@@ -334,8 +337,8 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology.EPA
       IField parentCatchmentField = lidManager.DomainElementField("LID_ParentCatchment");
 
       FilterContextCollection filterModel = new FilterContextCollection();
-      filterModel.Add(activeField, ComparisonOperator.IsEqual, true);
-      filterModel.Add(parentCatchmentField, ComparisonOperator.IsEqual, catchmentID);
+      filterModel.Add(activeField, ComparisonOperator.EqualTo, true);
+      filterModel.Add(parentCatchmentField, ComparisonOperator.EqualTo, catchmentID);
       HmIDCollection lidids = null;
 
       using(IHmIDDelayedCollection resultIDs = lidManager.SelectElementIDs(new SortContextCollection(), filterModel))

@@ -237,14 +237,14 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
                 filterContextColl.Add(guidField, ComparisonOperator.EqualTo, catalopPipeSizeClassGuid);
                 // IDColl[0] assumes the GUID filter matched at least one row. If it matched none,
                 // indexing fails. If it matched several, the first one is used.
-                HmIDCollection IDColl = ((ISelectableManager)varSet).SelectElementIDs(new SortContextCollection(), filterContextColl);
-                boxHeight_Ft = GetFieldValue(varSet, "ClassSizeCollection_Rise", IDColl[0], UnitConversionManager.UnitIndex.Foot);
+                HmIDCollection IDColl = (HmIDCollection)((ISelectableManager)varSet).SelectElementIDs(new SortContextCollection(), filterContextColl);
+                boxHeight_Ft = GetFieldValue(varSet, "ClassSizeCollection_Rise", IDColl[0], UnitConversionManager.UnitIndex.Feet);
             }
-            else if (conduitType_conduitEnum == ConduitTypeEnum.UserDefinedConduit)
+            else if (conduitType_conduitEnum == ConduitTypeEnum.UserDefined)
             {
                 boxHeight_Ft = GetDomainElementDoubleValue("Conduit",
                     "Physical",
-                    "ConduitRise", Topology.LinkId, UnitConversionManager.UnitIndex.Foot);    
+                    "ConduitRise", Topology.LinkId, UnitConversionManager.UnitIndex.Feet);    
             }
 
             return boxHeight_Ft;
@@ -268,14 +268,14 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
                 IField guidField = varSet.Field("ClassSizeCollection_Guid");
                 FilterContextCollection filterContextColl = new FilterContextCollection();
                 filterContextColl.Add(guidField, ComparisonOperator.EqualTo, catalopPipeSizeClassGuid);
-                HmIDCollection IDColl = ((ISelectableManager)varSet).SelectElementIDs(new SortContextCollection(), filterContextColl);
-                boxWidth_Ft = GetFieldValue(varSet, "ClassSizeCollection_Span", IDColl[0], UnitConversionManager.UnitIndex.Foot);
+                HmIDCollection IDColl = (HmIDCollection)((ISelectableManager)varSet).SelectElementIDs(new SortContextCollection(), filterContextColl);
+                boxWidth_Ft = GetFieldValue(varSet, "ClassSizeCollection_Span", IDColl[0], UnitConversionManager.UnitIndex.Feet);
             }
-            else if (conduitType_conduitEnum == ConduitTypeEnum.UserDefinedConduit)
+            else if (conduitType_conduitEnum == ConduitTypeEnum.UserDefined)
             {
                 boxWidth_Ft = GetDomainElementDoubleValue("Conduit",
                     "Physical",
-                    "ConduitSpan", Topology.LinkId, UnitConversionManager.UnitIndex.Foot);    
+                    "ConduitSpan", Topology.LinkId, UnitConversionManager.UnitIndex.Feet);    
             }
 
             return boxWidth_Ft;
@@ -297,7 +297,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
                 // Here the shape is read straight from the catalog entry, with no size-row lookup,
                 // unlike the dimension getters.
                 CatalogConduitShapeEnum shape = (CatalogConduitShapeEnum)this.GetSupportElementValue("CatalogConduit", "CatalogConduitShape", catalogPipeSizeClassID);
-                if (shape == CatalogConduitShapeEnum.Pipe_Arch)
+                if (shape == CatalogConduitShapeEnum.PipeArch)
                 {
                     return true;
                 }
@@ -306,11 +306,11 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
                     return false;
                 }           
             }
-            else if (conduitType_conduitEnum == ConduitTypeEnum.UserDefinedConduit)
+            else if (conduitType_conduitEnum == ConduitTypeEnum.UserDefined)
             {
                 ConduitShapeEnum shape = (ConduitShapeEnum)GetDomainElementValue("Conduit", 
                     "Physical", "ConduitShape", Topology.LinkId);
-                if (shape == ConduitShapeEnum.ARCH)
+                if (shape == ConduitShapeEnum.Arch)
                 {
                     return true;
                 }
@@ -344,14 +344,14 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
                 IField guidField = varSet.Field("ClassSizeCollection_Guid");
                 FilterContextCollection filterContextColl = new FilterContextCollection();
                 filterContextColl.Add(guidField, ComparisonOperator.EqualTo, catalopPipeSizeClassGuid);
-                HmIDCollection IDColl = ((ISelectableManager)varSet).SelectElementIDs(new SortContextCollection(), filterContextColl);
+                HmIDCollection IDColl = (HmIDCollection)((ISelectableManager)varSet).SelectElementIDs(new SortContextCollection(), filterContextColl);
                 // All five values are read with the Foot unit index, including the full area, even
                 // though its name says square feet.
-                fullArea_SqFt = GetFieldValue(varSet, "ClassSizeCollection_FullArea", IDColl[0], UnitConversionManager.UnitIndex.Foot);
-                bottomDistance_Ft = GetFieldValue(varSet, "ClassSizeCollection_BottomDistance", IDColl[0], UnitConversionManager.UnitIndex.Foot);
-                bottomRadius_Ft = GetFieldValue(varSet, "ClassSizeCollection_BottomRadius", IDColl[0], UnitConversionManager.UnitIndex.Foot);
-                cornerRadius_Ft = GetFieldValue(varSet, "ClassSizeCollection_CornerRadius", IDColl[0], UnitConversionManager.UnitIndex.Foot);
-                topRadius_Ft = GetFieldValue(varSet, "ClassSizeCollection_TopRadius", IDColl[0], UnitConversionManager.UnitIndex.Foot);
+                fullArea_SqFt = GetFieldValue(varSet, "ClassSizeCollection_FullArea", IDColl[0], UnitConversionManager.UnitIndex.Feet);
+                bottomDistance_Ft = GetFieldValue(varSet, "ClassSizeCollection_BottomDistance", IDColl[0], UnitConversionManager.UnitIndex.Feet);
+                bottomRadius_Ft = GetFieldValue(varSet, "ClassSizeCollection_BottomRadius", IDColl[0], UnitConversionManager.UnitIndex.Feet);
+                cornerRadius_Ft = GetFieldValue(varSet, "ClassSizeCollection_CornerRadius", IDColl[0], UnitConversionManager.UnitIndex.Feet);
+                topRadius_Ft = GetFieldValue(varSet, "ClassSizeCollection_TopRadius", IDColl[0], UnitConversionManager.UnitIndex.Feet);
             }
         }
     }

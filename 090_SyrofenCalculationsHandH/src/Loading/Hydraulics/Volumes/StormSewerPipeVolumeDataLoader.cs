@@ -9,7 +9,6 @@ using Syrofen.Calculations.HHSolver.Domain.Hydraulics.Volumes;
 using Syrofen.Domain;
 
 using Syrofen.Support.User;
-using Syrofen.Calculations.SWMM5.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
 using UnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex;
@@ -37,21 +36,21 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.Volumes
         {
             IVolumePipe pipeVolumeData = new PipeVolume(OwnerID, ID);
 
-            pipeVolumeData.UpstreamInvert = GetDomainElementDoubleValue("Pond", "Physical", "PipeVolumeType_UpstreamInvert", ID, UnitIndex.Distance_Feet);
-            pipeVolumeData.DownstreamInvert = GetDomainElementDoubleValue("Pond", "Physical", "PipeVolumeType_DownstreamInvert", ID, UnitIndex.Distance_Feet);
-            pipeVolumeData.BarrelLength = GetDomainElementDoubleValue("Pond", "Physical", "PipeVolumeType_Length", ID, UnitIndex.Distance_Feet);
-            pipeVolumeData.Diameter = GetDomainElementDoubleValue("Pond", "Physical", "PipeVolumeType_PipeDiameter", ID, UnitIndex.Distance_Feet);
+            pipeVolumeData.UpstreamInvert = GetDomainElementDoubleValue("Pond", "Physical", "PipeVolumeType_UpstreamInvert", ID, UnitIndex.Feet);
+            pipeVolumeData.DownstreamInvert = GetDomainElementDoubleValue("Pond", "Physical", "PipeVolumeType_DownstreamInvert", ID, UnitIndex.Feet);
+            pipeVolumeData.BarrelLength = GetDomainElementDoubleValue("Pond", "Physical", "PipeVolumeType_Length", ID, UnitIndex.Feet);
+            pipeVolumeData.Diameter = GetDomainElementDoubleValue("Pond", "Physical", "PipeVolumeType_PipeDiameter", ID, UnitIndex.Feet);
             // Barrel count and the void space flag are read without unit conversion and cast
             // directly.
             pipeVolumeData.NumberOfBarrels = (int)GetDomainElementValue("Pond", "Physical", "PipeVolumeType_NumberOfBarrels", ID);
-            pipeVolumeData.SliceWidth = GetDomainElementDoubleValue("Pond", "Physical", "PipeVolumeType_SliceWidth", ID, UnitIndex.Distance_Feet);
+            pipeVolumeData.SliceWidth = GetDomainElementDoubleValue("Pond", "Physical", "PipeVolumeType_SliceWidth", ID, UnitIndex.Feet);
             // The field key keeps its stored spelling, and the lookup has to match it exactly.
-            pipeVolumeData.VerticalIncrement = GetDomainElementDoubleValue("Pond", "Physical", "PipeVolumeType_VeritcalIncrement", ID, UnitIndex.Distance_Feet);
+            pipeVolumeData.VerticalIncrement = GetDomainElementDoubleValue("Pond", "Physical", "PipeVolumeType_VeritcalIncrement", ID, UnitIndex.Feet);
 
             pipeVolumeData.UseVoidSpace = (bool)GetDomainElementValue("Pond", "Physical", "Physical_UseVoidSpace", ID);
             // Void space is read even when UseVoidSpace is false, so the flag alone decides
             // whether it applies.
-            pipeVolumeData.VoidSpace = GetDomainElementDoubleValue("Pond", "Physical", "Physical_VoidSpace", ID, UnitIndex.Percentage_Ratio);
+            pipeVolumeData.VoidSpace = GetDomainElementDoubleValue("Pond", "Physical", "Physical_VoidSpace", ID, UnitIndex.PercentPercent);
 
             // The override below is empty, so this call leaves the infiltration values unset.
             LoadInfiltration(ID, (IPondInfiltration)pipeVolumeData);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Syrofen.Calculations.HandH.DataLoading;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Hydrology.UnitHydrograph.EPA;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading;
@@ -15,15 +14,16 @@ using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Domain.Selectable;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation;
 
 namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 {
+    // The storm-sewer enumerations (139), not 137's root-namespace copies of the same names.
+    using LossMethodTypeEnum = Syrofen.Domain.StormSewer.LossMethodTypeEnum;
 	public class EpaSwmmCatchmentDataLoader : CatchmentDataLoaderBase
 	{
-      public EpaSwmmCatchmentDataLoader(int ownerId, int id, IDataLoaderFactory dataReader, IDomainDataSet domainDataSet, Support.INumericalEngineInput engineInput, HHSolver.Domain.IDataLoaderCache dataLoaderCache)
+      public EpaSwmmCatchmentDataLoader(int ownerId, int id, IDataLoaderFactory dataReader, IDomainDataSet domainDataSet, Syrofen.Calculations.Support.INumericalEngineInput engineInput, HHSolver.Domain.IDataLoaderCache dataLoaderCache)
 			: base(ownerId, id, dataReader, domainDataSet, engineInput, dataLoaderCache)
 		{
 		}
@@ -149,16 +149,16 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 			//EPA SWMM runoff parameters
 			double charWidth = GetDomainElementDoubleValue("Catchment", "Hydrologic", "EpaSwmmRunoffMethodType_CharacteristicWidth", ID, UnitConversionManager.UnitIndex.US_Swmm5FlowWidth);
 			double slope = GetDomainElementDoubleValue("Catchment", "Hydrologic", "EpaSwmmRunoffMethodType_Slope", ID, UnitConversionManager.UnitIndex.US_Swmm5Slope);
-			double manningsNPervious = GetDomainElementDoubleValue("Catchment", "Hydrologic", "EpaSwmmRunoffMethodType_ManningsNPervious", ID, UnitConversionManager.UnitIndex.US_Unitless);
-			double manningsNImpervious = GetDomainElementDoubleValue("Catchment", "Hydrologic", "EpaSwmmRunoffMethodType_ManningsNImpervious", ID, UnitConversionManager.UnitIndex.US_Unitless);
+			double manningsNPervious = GetDomainElementDoubleValue("Catchment", "Hydrologic", "EpaSwmmRunoffMethodType_ManningsNPervious", ID, UnitConversionManager.UnitIndex.UnitlessUnit);
+			double manningsNImpervious = GetDomainElementDoubleValue("Catchment", "Hydrologic", "EpaSwmmRunoffMethodType_ManningsNImpervious", ID, UnitConversionManager.UnitIndex.UnitlessUnit);
 
 			//unit hydrograph (SCS)
 			LossMethodTypeEnum lossMethodType = (LossMethodTypeEnum)GetDomainElementValue("Catchment", "Hydrologic", "LossMethodType", ID);
-			double CN = GetDomainElementDoubleValue("Catchment", "Hydrologic", "ScsCnType_CN", ID, UnitConversionManager.UnitIndex.US_Unitless);
+			double CN = GetDomainElementDoubleValue("Catchment", "Hydrologic", "ScsCnType_CN", ID, UnitConversionManager.UnitIndex.UnitlessUnit);
 
             //runoff
 		    bool useScaledArea = (bool)GetDomainElementValue("Catchment", "Hydrologic", "Hydrologic_UseScaledArea", ID);
-            double area = GetDomainElementDoubleValue("Catchment", "Hydrologic", "Hydrologic_Area", ID, UnitConversionManager.UnitIndex.US_Acre);
+            double area = GetDomainElementDoubleValue("Catchment", "Hydrologic", "Hydrologic_Area", ID, UnitConversionManager.UnitIndex.Acres);
 
 			//FA parameters
 			double ks = GetDomainElementDoubleValue("Catchment", "Hydrologic", "GreenAndAmptType_Ks", ID, UnitConversionManager.UnitIndex.US_InfiltrationRate);
@@ -198,7 +198,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 			// other methods are read but ignored. HorstonRecovery has no checks here.
 			switch (lossMethodType)
 			{
-				case LossMethodTypeEnum.SCSCurveNumber:
+				case LossMethodTypeEnum.ScsCurveNumber:
 					// A valid curve number lies in (0, 100]. For example, 0 fails, 100 passes and
 					// 100.5 fails.
 					if (CN <= 0 || CN > 100)
@@ -303,7 +303,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 						var areaResult = DomainDataSet.FieldManager.ResultField("GravityDerivedPolygonResults_UnifiedArea", "GravityDerivedEngine", "GravityDerivedPolygonResults") as IResultNonTimeVariantField;
 						// The working unit is set before GetValue so that the area comes back in
 						// acres. The LID totals below are in acres too.
-						areaResult.WorkingUnitIndex = UnitConversionManager.UnitIndex.US_Acre;
+						((IUnitizedField)areaResult).WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
 						double area = (double)areaResult.GetValue(ID, EngineInput.ActiveScenario);
 					    string label = Label;
 
@@ -351,8 +351,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 	       var parentCompareField = manager.DomainElementField("LID_ParentCatchment");
 
 	       var filtersContext = new FilterContextCollection();
-	       filtersContext.Add(isActiveField, ComparisonOperator.Equal, true);
-	       filtersContext.Add(parentCompareField, ComparisonOperator.Equal, catchmentID);
+	       filtersContext.Add(isActiveField, ComparisonOperator.EqualTo, true);
+	       filtersContext.Add(parentCompareField, ComparisonOperator.EqualTo, catchmentID);
 
 	       // The selected ID collection is disposable and is released once the headers are built.
 	       using (Syrofen.Domain.IHmIDDelayedCollection lidElements =manager.SelectElementIDs(new SortContextCollection(), filtersContext))
@@ -380,8 +380,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 	       var correctParentContext = DomainDataSet.FieldManager.DomainElementField("LID_ParentCatchment", (int)ElementTypes.LowImpactDevelopment);
 	       var correctIsActiveContext = DomainDataSet.FieldManager.DomainElementField(FieldNameConstants.HMIActiveTopologyIsActive, 3, (int)ElementTypes.LowImpactDevelopment);
 
-	       var filterOne = new FilterContext(correctParentContext, ComparisonOperator.Equal, ID);
-           var filterTwo = new FilterContext(correctIsActiveContext, ComparisonOperator.Equal, true);
+	       var filterOne = new FilterContext(correctParentContext, ComparisonOperator.EqualTo, ID);
+           var filterTwo = new FilterContext(correctIsActiveContext, ComparisonOperator.EqualTo, true);
 
            var filtersContext = new FilterContextCollection(2);
            filtersContext.Add(filterOne);

@@ -1,11 +1,7 @@
 #region Using Directives
 
-using Syrofen.Calculations.HandH.Calculations.Hydrology.EPA.Domain;
-using Syrofen.Calculations.HandH.Domain.StormSewer;
-using Syrofen.Calculations.HandH.Loading.Hydrology.StormSewer;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading;
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Calculations.HHSolver.Domain.Hydrology.LID;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
@@ -18,6 +14,8 @@ using UnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex;
 
 namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 {
+    // The storm-sewer enumeration (139), not 137's root-namespace copy of the same name.
+    using RunoffMethodTypeEnum = Syrofen.Domain.StormSewer.RunoffMethodTypeEnum;
     /// <summary>
     /// Loads one LID control placed on a catchment and validates it. OwnerID is the catchment and
     /// ID is the LID usage.
@@ -63,7 +61,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
             lIDData.Label = this.Label;
 
             lIDData.LIDControlID = StormSewerDataLoaderCache.LIDControlID(this.ID);
-            lIDData.TopWidthOverlandFlow = StormSewerDataLoaderCache.TopWidthOverlandFlow(this.ID, UnitIndex.Distance_Feet);
+            lIDData.TopWidthOverlandFlow = StormSewerDataLoaderCache.TopWidthOverlandFlow(this.ID, UnitIndex.Feet);
             lIDData.LIDUnderdrainOutflowElementID = StormSewerDataLoaderCache.LIDUnderdrainOutflowElementID(this.ID);
             lIDData.OccupiesFullCatchment = StormSewerDataLoaderCache.OccupiesFullSubcatchment(this.ID);
             // A control that fills the whole catchment always counts as exactly one unit, whatever
@@ -77,8 +75,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
                 lIDData.NumberOfReplicateUnits = StormSewerDataLoaderCache.LIDControlNumber(this.ID);                
             }
             lIDData.LIDControlArea = StormSewerDataLoaderCache.LIDControlArea(this.ID, UnitIndex.Area_Feet);
-            lIDData.PercentImperviousTreated = StormSewerDataLoaderCache.PercentImperviousTreated(this.ID, UnitIndex.Percentage_Ratio);
-            lIDData.PercentInitiallySaturated = StormSewerDataLoaderCache.PercentInitiallySaturated(this.ID, UnitIndex.Percentage_Ratio);
+            lIDData.PercentImperviousTreated = StormSewerDataLoaderCache.PercentImperviousTreated(this.ID, UnitIndex.PercentPercent);
+            lIDData.PercentInitiallySaturated = StormSewerDataLoaderCache.PercentInitiallySaturated(this.ID, UnitIndex.PercentPercent);
             lIDData.SendOutflowToPerviousArea = StormSewerDataLoaderCache.SendOutflowToPerviousArea(this.ID);
            
             return lIDData;
@@ -312,7 +310,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 
             // Warns when outflow does not go to the pervious area and the owner catchment runs any
             // method other than EPASWMM.
-            if (lIDData.SendOutflowToPerviousArea == false && parentCatchmentRunoffType != RunoffMethodTypeEnum.EPASWMM)
+            if (lIDData.SendOutflowToPerviousArea == false && parentCatchmentRunoffType != RunoffMethodTypeEnum.SWMM_EPA)
             {
                 exceptionUserNotification = new CalculationUserNotification(
                           701
@@ -364,7 +362,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
         private bool IsSupportedRunoffMethod(RunoffMethodTypeEnum runoffMethod)
         {
             return (runoffMethod == RunoffMethodTypeEnum.Overland
-                || runoffMethod == RunoffMethodTypeEnum.EPASWMM);
+                || runoffMethod == RunoffMethodTypeEnum.SWMM_EPA);
         }
 
         #endregion

@@ -9,6 +9,9 @@ using System.Collections.Generic;
 
 namespace Syrofen.Calculations.HandH.Loading.Network.Nodes
 {
+    // The storm-sewer enumeration (139), not 137's root-namespace copy of the same name.
+    using RunoffMethodTypeEnum = Syrofen.Domain.StormSewer.RunoffMethodTypeEnum;
+    using UnitHydrographMethodTypeEnum = Syrofen.Domain.StormSewer.UnitHydrographMethodTypeEnum;
     public class StormSewerSubareaNodeDataLoader : SubareaNodeDataLoader
     {
         public StormSewerSubareaNodeDataLoader(int ownerId, int id, IDomainDataSet domainDataSet, INumericalEngineInput engineInput, IDataLoaderFactory dataReader, Syrofen.Calculations.HHSolver.Domain.IDataLoaderCache dataLoaderCache)
@@ -46,14 +49,14 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Nodes
                             break;
                     }
                     break;
-                case RunoffMethodTypeEnum.Epa_Swmm_Runoff_Method:
+                case RunoffMethodTypeEnum.SWMM_EPA:
                     subareaHeader = new DataHeader(DataType.type_input_epaswmm_hydrograph, start, stop, OwnerID, ID, Label, string.Empty);
                     break;
                 case RunoffMethodTypeEnum.ILSAX:
                     subareaHeader = new DataHeader(DataType.type_input_ilsax_hydrograph, start, stop, OwnerID, ID, Label, string.Empty);
                     break;
-                case RunoffMethodTypeEnum.ModifiedRationalMethod:
-                case RunoffMethodTypeEnum.RationalMethod:
+                case RunoffMethodTypeEnum.ModifiedRational:
+                case RunoffMethodTypeEnum.Rational:
                     subareaHeader = new DataHeader(DataType.type_input_rational_hydrograph, start, stop, OwnerID, ID, Label, string.Empty);
                     break;
                 case RunoffMethodTypeEnum.Time_Area_Method:
@@ -88,14 +91,14 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Nodes
                 case RunoffMethodTypeEnum.Unit_Hydrograph:
                     readType = DataType.type_input_unit_hydrograph;
                     break;
-                case RunoffMethodTypeEnum.Epa_Swmm_Runoff_Method:
+                case RunoffMethodTypeEnum.SWMM_EPA:
                     readType = DataType.type_input_epaswmm_hydrograph;
                     break;
                 case RunoffMethodTypeEnum.ILSAX:
                     readType = DataType.type_input_ilsax_hydrograph;
                     break;
-                case RunoffMethodTypeEnum.ModifiedRationalMethod:
-                case RunoffMethodTypeEnum.RationalMethod:
+                case RunoffMethodTypeEnum.ModifiedRational:
+                case RunoffMethodTypeEnum.Rational:
                     readType = DataType.type_input_rational_hydrograph;
                     break;
                 case RunoffMethodTypeEnum.Time_Area_Method:
@@ -104,7 +107,7 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Nodes
             }
 
             // With no matching method, the subarea is left null.
-            if (readType != DataType.None)
+            if (readType != DataType.FRMNONE)
             {
                 subareaHeader = new DataHeader(readType, (int)Syrofen.Calculations.StormSewer.Library.DomainElementType.Subarea, 6, OwnerID, ID, Label, string.Empty);
             }

@@ -7,12 +7,9 @@ using Syrofen.Calculations.HHSolver.Domain.Network;
 using Syrofen.Calculations.HHSolver.Domain.Network.Links;
 using Syrofen.Calculations.HHSolver.Domain.Network.Nodes;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading;
-using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Allocation.Nodes;
-using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Allocation.SubBasins;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes;
-using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.SubBasins;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
@@ -25,6 +22,8 @@ using Syrofen.Support.User;
 
 namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network
 {
+    // The storm-sewer enumeration (139), not 137's root-namespace copy of the same name.
+    using PondOutletDataTypeEnum = Syrofen.Domain.StormSewer.PondOutletDataTypeEnum;
     /// <summary>
     /// Builds the solver input for routing one inflow hydrograph through one pond: a temporary
     /// hydrograph element, an add link into the pond, and the pond route to the outlet's downstream
@@ -98,12 +97,12 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network
             {
                 // A compute run is tagged as a pond node; a validation run is tagged as a compute
                 // network and carries the scenario label.
-                header = new DataHeader(DataType.ComputeNetwork, DataDimension.threed, EngineObjectType.NodePond, OwnerID, ID);
+                header = new DataHeader(DataType.FRMCOMPUTE, DataDimension.threed, EngineObjectType.NodePond, OwnerID, ID);
             }
             else
             {
                 IScenario scenario = DomainDataSet.ScenarioManager.Element(ID) as IScenario;
-                header = new DataHeader(DataType.ComputeNetwork, DataDimension.twod, EngineObjectType.ComputeNetwork, OwnerID, ID, scenario.Label, String.Empty);
+                header = new DataHeader(DataType.FRMCOMPUTE, DataDimension.twod, EngineObjectType.ComputeNetwork, OwnerID, ID, scenario.Label, String.Empty);
             }
             header.Tag = Topology;
 
@@ -235,7 +234,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network
 
             // The label read here is the one that LoadHydrograph copied from the pond.
             string label = (string)LabelField.GetValue(hydrographID);
-            IDataHeader header = new DataHeader(DataType.AddLink, DataDimension.threed, 3, hydrographID, PondID, label, String.Empty);
+            IDataHeader header = new DataHeader(DataType.FRMLINKCOMBINE, DataDimension.threed, 3, hydrographID, PondID, label, String.Empty);
             IHHDataLoader loader = DataReader.GetDataLoader(header);
             linkHeaders = loader.ReadHeaders(IsValidating);
             ((List<IDataHeader>)headers["NODES"]).AddRange(linkHeaders);
@@ -257,9 +256,9 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network
             IEditField timeStartField = manager.SupportElementField("Hydrographs_StartTime") as IEditField;
             IEditField incrementField = manager.SupportElementField("Hydrographs_Increment") as IEditField;
             IEditField endTimeField = manager.SupportElementField("Hydrographs_EndTime") as IEditField;
-            timeStartField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
-            incrementField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
-            endTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
+            ((IUnitizedField)timeStartField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
+            ((IUnitizedField)incrementField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
+            ((IUnitizedField)endTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 
             timeStartField.SetValue(id, 0.0);
             incrementField.SetValue(id, OutputIncrementHours);
@@ -268,7 +267,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network
             IEditField timeSeriesCollectionField = manager.SupportElementField("HydrographCollection") as IEditField;
             ICollectionFieldListManager timeSeriesManager = (ICollectionFieldListManager)timeSeriesCollectionField.GetValue(id);
             IEditField flowField = timeSeriesManager.Field("HydrographCollection_Flow") as IEditField;
-            flowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+            ((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
             //Time Series
             double timetotal = -OutputIncrementHours;
@@ -304,7 +303,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network
             // The stop node here depicts the downstream node of the pond outlet
             int stopNodeID = GetDownstreamNodeID(pondOutletOutflowStructureID);
 
-            IDataHeader header = new DataHeader(DataType.PondRoute, DataDimension.threed, EngineObjectType.PondRoute, pondOutletID, stopNodeID, (string)LabelField.GetValue(PondID), String.Empty);
+            IDataHeader header = new DataHeader(DataType.FRMROUTEPND, DataDimension.threed, EngineObjectType.PondRoute, pondOutletID, stopNodeID, (string)LabelField.GetValue(PondID), String.Empty);
             header.Tag = Topology;
             IHHDataLoader loader = DataReader.GetDataLoader(header);
             IList<IDataHeader> headerObjects = loader.ReadHeaders(IsValidating);
@@ -397,8 +396,8 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network
             FilterContextCollection filters = new FilterContextCollection();
             IField activeField = pondOutletNodeManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             IField upstreamId = pondOutletNodeManager.DomainElementField("Physical_UpstreamPondID", "Physical");
-            filters.Add(activeField, ComparisonOperator.Equal, true);
-            filters.Add(upstreamId, ComparisonOperator.Equal, PondID);
+            filters.Add(activeField, ComparisonOperator.EqualTo, true);
+            filters.Add(upstreamId, ComparisonOperator.EqualTo, PondID);
             int pondOutletNodeID = 0;
             using (IHmIDDelayedCollection pondOutletNodeIds = pondOutletNodeManager.SelectElementIDs(new SortContextCollection(), filters))
             {
@@ -414,8 +413,8 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network
                     upstreamId = pondOutletSubcomponentManager.DomainElementField("Physical_UpstreamPondID", "Physical");
                     
                     filters.Clear();
-                    filters.Add(activeField, ComparisonOperator.Equal, true);
-                    filters.Add(upstreamId, ComparisonOperator.Equal, PondID);
+                    filters.Add(activeField, ComparisonOperator.EqualTo, true);
+                    filters.Add(upstreamId, ComparisonOperator.EqualTo, PondID);
 
                     using (IHmIDDelayedCollection pondOutletSubcomponentIds = pondOutletSubcomponentManager.SelectElementIDs(new SortContextCollection(), filters))
                     {

@@ -18,6 +18,9 @@ using Syrofen.Support.User;
 
 namespace Syrofen.Calculations.HandH.Loading.Support.Network
 {
+    // The storm-sewer enumeration (139), not 137's root-namespace copy of the same name.
+    using RunoffMethodTypeEnum = Syrofen.Domain.StormSewer.RunoffMethodTypeEnum;
+    using LossMethodTypeEnum = Syrofen.Domain.StormSewer.LossMethodTypeEnum;
     ///<summary>
 		/// Parses the StormSewer element topology and loads the calculation tables.
 		///</summary>
@@ -65,11 +68,11 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 				// lines.
 				const int activeTopologyAlternativeTypeID = 3;
 
-				IField parentCatchmentField = domainDataSet.FieldManager.DomainElementField("LID_ParentCatchment", DomainElementType.LowImpactDevelopmentControl);
-				IField isActiveField = domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", activeTopologyAlternativeTypeID, DomainElementType.LowImpactDevelopmentControl);
+				IField parentCatchmentField = domainDataSet.FieldManager.DomainElementField("LID_ParentCatchment", DomainElementType.LIDElementManager);
+				IField isActiveField = domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", activeTopologyAlternativeTypeID, DomainElementType.LIDElementManager);
 
-				FilterContext parentCatchmentIDFilter = new FilterContext(parentCatchmentField, ComparisonOperator.Equal, parentCatchmentDomainElementID);
-				FilterContext isActiveFilter = new FilterContext(isActiveField, ComparisonOperator.Equal, true);
+				FilterContext parentCatchmentIDFilter = new FilterContext(parentCatchmentField, ComparisonOperator.EqualTo, parentCatchmentDomainElementID);
+				FilterContext isActiveFilter = new FilterContext(isActiveField, ComparisonOperator.EqualTo, true);
 				FilterContextCollection combinedFilter = new FilterContextCollection(2);
 				combinedFilter.Add(parentCatchmentIDFilter);
 				combinedFilter.Add(isActiveFilter);
@@ -77,12 +80,12 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 				// The result holds only LIDs that have this catchment as parent and are active in
 				// that topology. A catchment with no such LIDs gives an empty collection, not
 				// null.
-				return (HmIDCollection)domainDataSet.DomainElementManager(DomainElementType.LowImpactDevelopmentControl).SelectElementIDs(new SortContextCollection(), combinedFilter);
+				return (HmIDCollection)domainDataSet.DomainElementManager(DomainElementType.LIDElementManager).SelectElementIDs(new SortContextCollection(), combinedFilter);
 			}
 
 			protected override IUserNotification ValidateCatchments(HmIDCollection catchmentIDs)
 			{
-				IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager(DomainElementType.Catchment);
+				IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager(DomainElementType.CatchmentElementManager);
 				IField catchmentIsActiveField = catchmentManager.DomainElementField("HMIActiveTopologyIsActive", HMIActiveTopologyConstants.FieldFullName);
 				IField catchmentIsWillRunoffField = catchmentManager.DomainElementField("RunoffMethodType", HydrologicAlternativeConstants.FieldFullName);
 				IField lossMethodField = catchmentManager.DomainElementField("LossMethodType", HydrologicAlternativeConstants.FieldFullName);
@@ -93,11 +96,11 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 				
 
 				FilterContextCollection filterContext = new FilterContextCollection();
-				filterContext.Add(catchmentIsActiveField, ComparisonOperator.Equal, true);
+				filterContext.Add(catchmentIsActiveField, ComparisonOperator.EqualTo, true);
 				// Runoff method type 1 picks out the catchments that produce runoff. These are the
 				// only ones checked against the default loss method.
-				filterContext.Add(catchmentIsWillRunoffField, ComparisonOperator.Equal, 1);
-				filterContext.Add(lossMethodField, ComparisonOperator.NotEqual, GetCatchmentLossMethod(catchmentLossMethod));
+				filterContext.Add(catchmentIsWillRunoffField, ComparisonOperator.EqualTo, 1);
+				filterContext.Add(lossMethodField, ComparisonOperator.NotEqualTo, GetCatchmentLossMethod(catchmentLossMethod));
 
 				// One active catchment of this kind with a different loss method ends validation
 				// here. The error is returned at once, so the UK check, the LID checks and the
@@ -117,8 +120,8 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 				// The same filter collection is reused for the next query. It has to be cleared
 				// first, or the old loss-method condition would still narrow the query.
 				filterContext.Clear();
-				filterContext.Add(catchmentIsActiveField, ComparisonOperator.Equal, true);
-				filterContext.Add(catchmentIsWillRunoffField, ComparisonOperator.Equal, (int)RunoffMethodTypeEnum.ModifiedRational_UK);
+				filterContext.Add(catchmentIsActiveField, ComparisonOperator.EqualTo, true);
+				filterContext.Add(catchmentIsWillRunoffField, ComparisonOperator.EqualTo, (int)RunoffMethodTypeEnum.ModifiedRational_UK);
 				using (IHmIDDelayedCollection modifiedRationalUkCatchments = catchmentManager.SelectElementIDs(new SortContextCollection(), filterContext))
 				{
 					if (modifiedRationalUkCatchments.Count > 0)
@@ -146,13 +149,13 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 			/// </summary>
 			protected override int ValidateRationalMethodImpl(HmIDCollection catchmentIDs)
 			{
-				IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager(DomainElementType.Catchment);
+				IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager(DomainElementType.CatchmentElementManager);
 				IField catchmentIsWillRunoffField = catchmentManager.DomainElementField("RunoffMethodType", HydrologicAlternativeConstants.FieldFullName);
 				IField catchmentIsActiveField = catchmentManager.DomainElementField("HMIActiveTopologyIsActive", HMIActiveTopologyConstants.FieldFullName);
 
 				FilterContextCollection filterContext = new FilterContextCollection();
-				filterContext.Add(catchmentIsWillRunoffField, ComparisonOperator.Equal, (int)RunoffMethodTypeEnum.Rational);
-				filterContext.Add(catchmentIsActiveField, ComparisonOperator.Equal, true);
+				filterContext.Add(catchmentIsWillRunoffField, ComparisonOperator.EqualTo, (int)RunoffMethodTypeEnum.Rational);
+				filterContext.Add(catchmentIsActiveField, ComparisonOperator.EqualTo, true);
 
 				int rationalCatchmentsCount = 0;
 				using(IHmIDDelayedCollection rationalCatchments = catchmentManager.SelectElementIDs(new SortContextCollection(), filterContext) )
@@ -180,7 +183,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 				{
                     DomainElementType nodeType = (DomainElementType)DomainDataSet.DomainElementTypeID(outflowNodeID);
 
-                    if (nodeType == DomainElementType.Catchment)
+                    if (nodeType == DomainElementType.CatchmentElementManager)
                     {
                         // A catchment that names itself as outflow is left to the base validation.
                         if (catchmentID != outflowNodeID)
@@ -195,7 +198,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
                                     if (DataLoaderCache.GetRunoffMethodType(outflowNodeID) != RunoffMethodTypeEnum.SWMM_EPA)
                                     {
                                         IUserNotification n = new CalculationUserNotification(
-                                            DomainElementType.Catchment,
+                                            DomainElementType.CatchmentElementManager,
                                             NotificationLevel.Error, "ReferencedCatchmentMustUseEpaSwmmRunoff",
                                             "PreCalculationSource",
                                             catchmentID, string.Empty, EngineInput.ActiveScenario);
@@ -215,7 +218,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
                                          ValidatedCatchmentMap.ContainsKey(outflowNodeID) == false)
                                 {
                                     IUserNotification n = new CalculationUserNotification(
-                                        DomainElementType.Catchment,
+                                        DomainElementType.CatchmentElementManager,
                                         NotificationLevel.Error, "ReferencedCatchmentMustUseEpaSwmmRunoff",
                                         "PreCalculationSource",
                                         catchmentID, string.Empty, EngineInput.ActiveScenario);
@@ -248,11 +251,11 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 			/// </summary>
 			protected override void ProcessLIDs(bool isValidating)
 			{
-				IDomainElementManager lidManager = DomainDataSet.DomainElementManager(DomainElementType.LowImpactDevelopmentControl);
+				IDomainElementManager lidManager = DomainDataSet.DomainElementManager(DomainElementType.LIDElementManager);
 				IField lidIsActiveField = lidManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
                 
                 FilterContextCollection filterContext = new FilterContextCollection();
-                filterContext.Add(lidIsActiveField, ComparisonOperator.Equal, true);
+                filterContext.Add(lidIsActiveField, ComparisonOperator.EqualTo, true);
 
                 IField lidParentCatchmentIDField = new ReferenceField(lidManager.DomainElementField("LID_ParentCatchment") as IEditField);
 
@@ -291,7 +294,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
                                         // holds junctions, conduits and catchments, so an outflow
                                         // that is not in it is treated as inactive.
                                         if (lidOutflowID != 0 && parentCatchmentID != lidOutflowID && lidOutflowID > 0 && DomainDataSet.Exists(lidOutflowID)
-                                            && (DomainElementType) DomainDataSet.DomainElementTypeID(lidOutflowID) != DomainElementType.Catchment &&
+                                            && (DomainElementType) DomainDataSet.DomainElementTypeID(lidOutflowID) != DomainElementType.CatchmentElementManager &&
                                             NodeIsActiveCache.Contains(lidOutflowID) && (bool) NodeIsActiveCache[lidOutflowID])
                                         {
                                             // A negated catchment ID marks a link that comes from
@@ -317,7 +320,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 			protected override IList<IDataHeader> CreateAddLink(int linkID, int upstreamNodeID, int downstreamNodeID, bool isValidating)
 			{
 				// code to prevent the same link coming from subcatchment and lid control
-				if (linkID < 0 && DomainDataSet.DomainElementTypeID(Math.Abs(linkID)) == (int)DomainElementType.Catchment)
+				if (linkID < 0 && DomainDataSet.DomainElementTypeID(Math.Abs(linkID)) == (int)DomainElementType.CatchmentElementManager)
 				{
 					ICompositeNumericalEngine collNumEng = DomainDataSet.NumericalEngine("IxsalioProductEngine") as ICompositeNumericalEngine;
 					string engineTypeName = collNumEng.GetActiveNumericalEngine(EngineInput.ActiveScenario).NumericalEngineTypeName;
@@ -408,7 +411,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 				m_cacheNodeIsActive = (IHmIDToObjectDictionary)junctionIsActiveField.GetValues();
 
 				// Add All Conduits to the Cache
-				IDomainElementManager conduitManager = DomainDataSet.DomainElementManager(DomainElementType.Conduit);
+				IDomainElementManager conduitManager = DomainDataSet.DomainElementManager(DomainElementType.ConduitElementManager);
 				IField conduitIsActiveField = conduitManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
 				IDictionary conduitIsActiveDictionairy = conduitIsActiveField.GetValues();
 				IDictionaryEnumerator enumerator = conduitIsActiveDictionairy.GetEnumerator();
@@ -418,7 +421,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 				}
 
 				// Add Catchment outflows
-				IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager(DomainElementType.Catchment);
+				IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager(DomainElementType.CatchmentElementManager);
 				IField catchmentIsActiveField = catchmentManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
 				IDictionary catchmentIsActiveDictionairy = catchmentIsActiveField.GetValues();
 				enumerator = catchmentIsActiveDictionairy.GetEnumerator();
@@ -452,7 +455,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 			protected override HmIDCollection GetActiveElementIDs(int elementTypeID)
 			{
 				HmIDCollection ids = base.GetActiveElementIDs(elementTypeID);
-				if (elementTypeID == (int) DomainElementType.Catchment)
+				if (elementTypeID == (int) DomainElementType.CatchmentElementManager)
 				{
 
 					ICompositeNumericalEngine collNumEng = DomainDataSet.NumericalEngine("IxsalioProductEngine") as ICompositeNumericalEngine;
@@ -463,11 +466,11 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 					{
 						FilterContextCollection filterContext = new FilterContextCollection();
 						filterContext.IdsToFilter = ids;
-						IDomainElementManager manager = DomainDataSet.DomainElementManager(DomainElementType.Catchment);
+						IDomainElementManager manager = DomainDataSet.DomainElementManager(DomainElementType.CatchmentElementManager);
 						IField runoffField = manager.DomainElementField("RunoffMethodType", HydrologicAlternativeConstants.FieldFullName);
 						IField isActiveField = manager.DomainElementField("HMIActiveTopologyIsActive", HMIActiveTopologyConstants.FieldFullName);
-						filterContext.Add(isActiveField, ComparisonOperator.Equal, true);
-						filterContext.Add(runoffField, ComparisonOperator.NotEqual, RunoffMethodTypeEnum.SWMM_EPA);
+						filterContext.Add(isActiveField, ComparisonOperator.EqualTo, true);
+						filterContext.Add(runoffField, ComparisonOperator.NotEqualTo, RunoffMethodTypeEnum.SWMM_EPA);
 						SortContextCollection sortContext = new SortContextCollection();
 						sortContext.UseSmartLabels = true;
 
@@ -489,7 +492,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
                 // Only the epa swmm calc engine should produce this warning.
                 if (runoffType == 1)
                 {
-                    IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager(DomainElementType.Catchment);
+                    IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager(DomainElementType.CatchmentElementManager);
 
                     int hydrologicAltId = EngineInput.GetActiveAlternativeID("Hydrologic");
                     int hmiAltId = EngineInput.GetActiveAlternativeID(HMIActiveTopologyConstants.FieldFullName);
@@ -502,7 +505,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
                     FilterContextCollection filterContext = new FilterContextCollection();
 
                     int activeCount = 0;
-                    filterContext.Add(isActiveField, ComparisonOperator.Equal, true);
+                    filterContext.Add(isActiveField, ComparisonOperator.EqualTo, true);
 
                     using (IHmIDDelayedCollection catchments = catchmentManager.SelectElementIDs(new SortContextCollection(), filterContext))
                     {
@@ -512,8 +515,8 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
                     int isWillRunoffcatchmentsCount = 0;
 
                     filterContext.Clear();
-                    filterContext.Add(isActiveField, ComparisonOperator.Equal, true);
-                    filterContext.Add(isWillRunoffField, ComparisonOperator.Equal, RunoffMethodTypeEnum.UserDefinedHydrograph);
+                    filterContext.Add(isActiveField, ComparisonOperator.EqualTo, true);
+                    filterContext.Add(isWillRunoffField, ComparisonOperator.EqualTo, RunoffMethodTypeEnum.UserDefinedHydrograph);
 
                     using (IHmIDDelayedCollection isWillRunoffCatchments = catchmentManager.SelectElementIDs(new SortContextCollection(), filterContext))
                     {
@@ -526,15 +529,15 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 
                     int isRainfallAvgGridersCreated = 0;
                     filterContext.Clear();
-                    filterContext.Add(isActiveField, ComparisonOperator.Equal, true);
-                    filterContext.Add(isWillRunoffField, ComparisonOperator.NotEqual, RunoffMethodTypeEnum.CarryOver);
-                    filterContext.Add(isWillRunoffField, ComparisonOperator.NotEqual, RunoffMethodTypeEnum.UserDefinedHydrograph);
-                    filterContext.Add(isWillRunoffField, ComparisonOperator.NotEqual, RunoffMethodTypeEnum.Rational);
-                    filterContext.Add(isWillRunoffField, ComparisonOperator.NotEqual, RunoffMethodTypeEnum.Rational_STSW);
+                    filterContext.Add(isActiveField, ComparisonOperator.EqualTo, true);
+                    filterContext.Add(isWillRunoffField, ComparisonOperator.NotEqualTo, RunoffMethodTypeEnum.CarryOver);
+                    filterContext.Add(isWillRunoffField, ComparisonOperator.NotEqualTo, RunoffMethodTypeEnum.UserDefinedHydrograph);
+                    filterContext.Add(isWillRunoffField, ComparisonOperator.NotEqualTo, RunoffMethodTypeEnum.Rational);
+                    filterContext.Add(isWillRunoffField, ComparisonOperator.NotEqualTo, RunoffMethodTypeEnum.Rational_STSW);
                     // This counts active catchments that use local rainfall and are not
                     // carry-over, hydrograph, Rational or Rational_STSW. The rainfall
                     // notifications are added only when this count differs from the figure above.
-                    filterContext.Add(useLocalRainfallField, ComparisonOperator.Equal, true);
+                    filterContext.Add(useLocalRainfallField, ComparisonOperator.EqualTo, true);
                     using (IHmIDDelayedCollection isWillRunoffCatchments = catchmentManager.SelectElementIDs(new SortContextCollection(), filterContext))
                     {
                         isRainfallAvgGridersCreated = isWillRunoffCatchments.Count;
@@ -611,21 +614,21 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 			/// </summary>
 			private void ValidateLIDs()
 			{
-                IDomainElementManager lidManager = DomainDataSet.DomainElementManager(DomainElementType.LowImpactDevelopmentControl);
+                IDomainElementManager lidManager = DomainDataSet.DomainElementManager(DomainElementType.LIDElementManager);
                 IField isActiveField = lidManager.DomainElementField("HMIActiveTopologyIsActive", HMIActiveTopologyConstants.FieldFullName);
                 IField parentCatchmentIDField = new ReferenceField(lidManager.DomainElementField("LID_ParentCatchment") as IEditField);
 
                 FilterContextCollection filterContext = new FilterContextCollection();
-                filterContext.Add(isActiveField, ComparisonOperator.Equal, true);
+                filterContext.Add(isActiveField, ComparisonOperator.EqualTo, true);
                 // Only active LIDs that have a parent reference are checked. A parent of zero or
                 // one that no longer exists is still reported below.
-                filterContext.Add(parentCatchmentIDField, ComparisonOperator.NotEqual, null);
+                filterContext.Add(parentCatchmentIDField, ComparisonOperator.NotEqualTo, null);
 
                 using (IHmIDDelayedCollection lidAllParentCatchmentNotNullCollection = lidManager.SelectElementIDs(new SortContextCollection(), filterContext))
                 {
                     HmIDCollection lidCollection = new HmIDCollection((HmIDCollection)lidAllParentCatchmentNotNullCollection);
 
-                    IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager(DomainElementType.Catchment);
+                    IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager(DomainElementType.CatchmentElementManager);
                     IField catchmentIsActiveField = catchmentManager.DomainElementField("HMIActiveTopologyIsActive", HMIActiveTopologyConstants.FieldFullName);
                     IField catchmentIsWillRunoffField = catchmentManager.DomainElementField("RunoffMethodType", HydrologicAlternativeConstants.FieldFullName);
 
@@ -647,7 +650,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
                         if (parentCatchmentID <= 0 || catchmentManager.Exists(parentCatchmentID) == false)
                         {
                             // LID '{0}' has a missing or invalid parent catchment reference.
-                            IUserNotification n = new CalculationUserNotification(DomainElementType.LowImpactDevelopmentControl,
+                            IUserNotification n = new CalculationUserNotification(DomainElementType.LIDElementManager,
                                 NotificationLevel.Error, "SwmmLIDHasMissingParentCatchment", "SwmmValidationSource",
                                 lidCollection[j], string.Empty, EngineInput.ActiveScenario);
                             UserNotifications.Add(n);
@@ -662,7 +665,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
                             if (!isCatchmentActive || (isWillRunoff != RunoffMethodTypeEnum.SWMM_EPA && isWillRunoff != RunoffMethodTypeEnum.ModifiedRational ))
                             {
                                 // LID '{0}' has a parent catchment that is inactive or uses neither EPA-SWMM nor Modified Rational runoff.
-                                IUserNotification n = new CalculationUserNotification(DomainElementType.LowImpactDevelopmentControl,
+                                IUserNotification n = new CalculationUserNotification(DomainElementType.LIDElementManager,
                                     NotificationLevel.Error, "SwmmUnassociatedLIDElement", "SwmmValidationSource",
                                     lidCollection[j], string.Empty, EngineInput.ActiveScenario);
                                 UserNotifications.Add(n);
@@ -679,7 +682,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
                             if (lidOutflowID > 0 && DomainDataSet.Exists(lidOutflowID) == false)
 				            {
 					            // LID '{0}' has a missing or invalid Underdrain outflow element reference.
-					            IUserNotification n = new CalculationUserNotification(DomainElementType.LowImpactDevelopmentControl,
+					            IUserNotification n = new CalculationUserNotification(DomainElementType.LIDElementManager,
 					                        NotificationLevel.Error, "SwmmUnderdrainElementDoesNotExist", "SwmmValidationSource",
 					                        lidCollection[j], string.Empty, EngineInput.ActiveScenario);
 					            UserNotifications.Add(n);
@@ -692,7 +695,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 				                // parent uses Modified Rational, and then the target must use
 				                // Modified Rational too. If the parent was invalid,
 				                // parentCatchmentID is still 0 when it is read here.
-				                if (lidOutFlowNodeType == DomainElementType.Catchment)
+				                if (lidOutFlowNodeType == DomainElementType.CatchmentElementManager)
 				                {
 					                RunoffMethodTypeEnum parentRunoff = (RunoffMethodTypeEnum)catchmentIsWillRunoffField.GetValue(parentCatchmentID);
 					                RunoffMethodTypeEnum childRunoff = (RunoffMethodTypeEnum)catchmentIsWillRunoffField.GetValue(lidOutflowID);
@@ -701,7 +704,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 						                parentRunoff != childRunoff)
 					                {
 						                // LID '{0}' sends infiltration to a catchment that does not use the Modified Rational method.
-						                IUserNotification n = new CalculationUserNotification(DomainElementType.LowImpactDevelopmentControl,
+						                IUserNotification n = new CalculationUserNotification(DomainElementType.LIDElementManager,
 						                            NotificationLevel.Error, "SwmmInvalidUnderdrainElement", "SwmmValidationSource",
 						                            lidCollection[j], string.Empty, EngineInput.ActiveScenario);
 						                UserNotifications.Add(n);

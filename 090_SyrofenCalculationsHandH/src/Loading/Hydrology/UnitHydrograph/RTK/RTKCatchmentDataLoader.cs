@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using Syrofen.Calculations.HandH.Loading.Support.Hydrology.RTK;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Hydrology;
+using Syrofen.Calculations.HHSolver.Domain.Hydrology.UnitHydrograph;
 using Syrofen.Calculations.HHSolver.Domain.Hydrology.UnitHydrograph.RTK;
 using Syrofen.Calculations.HHSolver.Domain.Library.Rainfall;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading;
@@ -27,6 +28,8 @@ using System.Linq;
 
 namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.RTK
 {
+    // The storm-sewer enumerations (139), not 137's root-namespace copies of the same names.
+    using UnitHydrographMethodTypeEnum = Syrofen.Domain.StormSewer.UnitHydrographMethodTypeEnum;
     /// <summary>
     /// Loads data for a Unit Hydrograph catchment using the RTK space-time distribution method for runoff volume.
     /// </summary>
@@ -90,7 +93,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.RTK
 
         protected override DataType GetCatchmentDataType()
         {
-            return DataType.RTKCatchment;
+            return DataType.FRMHYDRTK;
         }
 
         protected override void LoadRainfall(CatchmentBase catchment)
@@ -231,7 +234,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.RTK
             // The area comes from a derived polygon result read in the working area unit, not from
             // a user-entered field.
             IResultNonTimeVariantField field = DomainDataSet.FieldManager.ResultField("GravityDerivedPolygonResults_UnifiedArea", "GravityDerivedEngine", "GravityDerivedPolygonResults") as IResultNonTimeVariantField;
-            field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
+            ((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
 
             // The whole area is stored as pervious, and ValidateArea checks only this value.
             catchment.PerviousArea = (double)field.GetValue(ID, EngineInput.ActiveScenario);
@@ -424,9 +427,9 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.RTK
 
             if (rtkID > 0 && EngineInput.IsValidElementID(ModelingElementType.RTKSet, rtkID))
             {
-                ptArray.Add(GetSupportElementDoubleValue("RTKSet", RTKSetFieldKeys.RTKSet_RapidInflowT, rtkID, UnitConversionManager.UnitIndex.Time));
-                ptArray.Add(GetSupportElementDoubleValue("RTKSet", RTKSetFieldKeys.RTKSet_ModInfiltrationT, rtkID, UnitConversionManager.UnitIndex.Time));
-                ptArray.Add(GetSupportElementDoubleValue("RTKSet", RTKSetFieldKeys.RTKSet_SlowInfiltrationT, rtkID, UnitConversionManager.UnitIndex.Time));
+                ptArray.Add(GetSupportElementDoubleValue("RTKSet", RTKSetFieldKeys.RTKSet_RapidInflowT, rtkID, UnitConversionManager.UnitIndex.Hours));
+                ptArray.Add(GetSupportElementDoubleValue("RTKSet", RTKSetFieldKeys.RTKSet_ModInfiltrationT, rtkID, UnitConversionManager.UnitIndex.Hours));
+                ptArray.Add(GetSupportElementDoubleValue("RTKSet", RTKSetFieldKeys.RTKSet_SlowInfiltrationT, rtkID, UnitConversionManager.UnitIndex.Hours));
             }
             else
             {

@@ -1,5 +1,3 @@
-using Syrofen.Calculations.HandH.Domain.ModelingObjects.Hydrology.UnitHydrograph.SCS;
-using Syrofen.Calculations.HandH.Support.CalculationServices.StormSewer.Loading;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Hydrology.UnitHydrograph.SCS;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library;
@@ -9,7 +7,6 @@ using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Support.Utility;
 
 namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
 {
@@ -58,10 +55,10 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
                 guhCurveCfLm.Field("GenericUnitHydrographCurve_UnitHydrographTime") as IUnitizedField;
             // The working units must be set before values are read, or GetDoubleValue returns
             // numbers in whatever units the field last used.
-            timeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Second;
+            timeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
             IUnitizedField flowField =
                 guhCurveCfLm.Field("GenericUnitHydrographCurve_UnitHydrographFlow") as IUnitizedField;
-            flowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFootPerSecond;
+            flowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
             // Check sorting order.
             if (!CollectionValidationLibrary.ValidateSortedFieldCounterFieldCollectionOrder(guhCurveCfLm, timeField, null))
             {

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 
-using Syrofen.Calculations.HandH.Domain.ModelingObjects.Hydrology.UnitHydrograph.SCS;
 using Syrofen.Calculations.HandH.Loading.Support.Common.TimeOfConcentration;
 using Syrofen.Calculations.HandH.Support;
-using Syrofen.Calculations.HandH.Support.CalculationServices.StormSewer;
-using Syrofen.Calculations.HandH.Support.CalculationServices.StormSewer.Loading;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Common.Hydrology;
 using Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration;
@@ -18,7 +15,6 @@ using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydrogra
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common.Hydrology;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common.TimeOfConcentration;
-using Syrofen.Calculations.StormSewer.Information;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
@@ -27,10 +23,13 @@ using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Support.Utility;
 
 namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
 {
+    // The storm-sewer enumerations (139), not 137's root-namespace copies of the same names.
+    using LossMethodTypeEnum = Syrofen.Domain.StormSewer.LossMethodTypeEnum;
+    using TcMethodTypeEnum = Syrofen.Domain.StormSewer.TcMethodTypeEnum;
+    using UnitHydrographMethodTypeEnum = Syrofen.Domain.StormSewer.UnitHydrographMethodTypeEnum;
     /// <summary>
     /// Storm sewer catchment loader for SCS-style unit hydrographs. It takes area from
     /// gravity-derived polygon results and has its own loss, Tc and baseflow handling.
@@ -80,12 +79,12 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
                                                                              "Catchment",
                                                                              "GravityDerivedPolygonResults_UnifiedArea",
                                                                              ID,
-                                                                             UnitConversionManager.UnitIndex.Acre);
+                                                                             UnitConversionManager.UnitIndex.Acres);
 
             // For a generic unit hydrograph the curve itself determines the area, which replaces
             // the polygon area set above.
             UnitHydrographMethodTypeEnum methodType = CatchmentDataLoaderCache.UnitHydrographMethodType(ID);
-            if (methodType == UnitHydrographMethodTypeEnum.GenericUnitHydrograph)
+            if (methodType == UnitHydrographMethodTypeEnum.Generic)
             {
 
                 //Get GUH curve.
@@ -185,7 +184,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
         {
             UnitHydrographMethodTypeEnum unitHydrographMethodType = CatchmentDataLoaderCache.UnitHydrographMethodType(ID);
 
-            if (unitHydrographMethodType != UnitHydrographMethodTypeEnum.GenericUnitHydrograph)
+            if (unitHydrographMethodType != UnitHydrographMethodTypeEnum.Generic)
             {
                 TimeOfConcentrationDataLoader timeOfConcentrationDataLoader = 
                     new TimeOfConcentrationDataLoader(DomainDataSet, EngineInput);
@@ -205,10 +204,10 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
                 // user-defined Tc.
                 if (tcInputType == TCInputTypeEnum.UseSubareaTCs)
                 {
-                    catchment.TcInputType = TCInputTypeEnum.UserTc;
+                    catchment.TcInputType = TCInputTypeEnum.UserDefined;
 
                     //Create TC object
-                    IUserDefinedTcMethod userDefinedTcMethod = catchment.TimeOfConcentration.AddTcMethod(TcMethodTypeEnum.UserTc);
+                    IUserDefinedTcMethod userDefinedTcMethod = catchment.TimeOfConcentration.AddTcMethod(TcMethodTypeEnum.UserDefined);
 
                     //Load in subareas into a temporary holder and compute composite
                     ITimeOfConcentrationCollection tocCollection = new TimeOfConcentrationCollection();
@@ -221,7 +220,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
                     String engineName = DomainDataSet.DomainDataSetType().GetMainNumericalEngineTypeName();
                     // The minimum Tc is taken from the main engine's calculation options, in
                     // seconds.
-                    double minimumTc = (double)EngineInput.GetCalculationOptionsValue(engineName, "PondPackNumericalEngine_MiniumumTc", UnitConversionManager.UnitIndex.Second);
+                    double minimumTc = (double)EngineInput.GetCalculationOptionsValue(engineName, "PondPackNumericalEngine_MiniumumTc", UnitConversionManager.UnitIndex.Seconds);
 
                     tocCollection.Compute(minimumTc);
 
@@ -235,19 +234,19 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
                     }
                 }
                 //One tc for whole catchment
-                else if (tcInputType == TCInputTypeEnum.UserTc)
+                else if (tcInputType == TCInputTypeEnum.UserDefined)
                 {
-                    catchment.TcInputType = TCInputTypeEnum.UserTc;
+                    catchment.TcInputType = TCInputTypeEnum.UserDefined;
 
-                    double timeOfConcentration = CatchmentDataLoaderCache.TimeOfConcentration(ID, UnitConversionManager.UnitIndex.Second);
+                    double timeOfConcentration = CatchmentDataLoaderCache.TimeOfConcentration(ID, UnitConversionManager.UnitIndex.Seconds);
 
-                    IUserDefinedTcMethod userDefinedTcMethod = catchment.TimeOfConcentration.AddTcMethod(TcMethodTypeEnum.UserTc);
+                    IUserDefinedTcMethod userDefinedTcMethod = catchment.TimeOfConcentration.AddTcMethod(TcMethodTypeEnum.UserDefined);
                      
                     userDefinedTcMethod.Tc = timeOfConcentration;     
                 }
             }
 
-            else if (unitHydrographMethodType == UnitHydrographMethodTypeEnum.GenericUnitHydrograph)
+            else if (unitHydrographMethodType == UnitHydrographMethodTypeEnum.Generic)
             {
                 ((ScsUnitHydrographCatchment)catchment).GenericUnitHydrograph = LoadGenericUnitHydrographHeader();
             }
@@ -336,7 +335,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
                                                            "GravityDerivedPolygonResults")
                     as IUnitizedField;
 
-                areaResultField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Acre;
+                areaResultField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
 
                 // Subarea areas are rebuilt from the engine's composite polygon area and each
                 // subarea's stored fraction.
@@ -344,7 +343,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
 
                 IEditField areaField = scsPolygonCurveCFLM.Field("SubareaCollection_Area") as IEditField;
 
-                ((IUnitizedField)areaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Acre;
+                ((IUnitizedField)areaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
 
                 IUnitizedField percentField =
                     scsPolygonCurveCFLM.Field("SubareaCollection_PercentOfTotalArea") as IUnitizedField;
@@ -415,9 +414,9 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
             IDataHeader header = null;
 
             UnitHydrographMethodTypeEnum methodType = CatchmentDataLoaderCache.UnitHydrographMethodType(ID);
-            if (methodType == UnitHydrographMethodTypeEnum.GenericUnitHydrograph)
+            if (methodType == UnitHydrographMethodTypeEnum.Generic)
             {
-                header = new DataHeader(DataType.GenericUnitHydrograph,
+                header = new DataHeader(DataType.FRMHYDGUH,
                                     3,
                                     6,
                                     ID,
@@ -437,7 +436,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
         {
 
             UnitHydrographMethodTypeEnum methodType = catchment.UnitHydrographMethod;
-            if (methodType != UnitHydrographMethodTypeEnum.GenericUnitHydrograph)
+            if (methodType != UnitHydrographMethodTypeEnum.Generic)
             {
                 TCInputTypeEnum tcInputType = CatchmentDataLoaderCache.TcComputeType(ID);
                 if (tcInputType == TCInputTypeEnum.UseSubareaTCs)
@@ -475,7 +474,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
                                                              "Hydrologic",
                                                              "InitialLoss", 
                                                              ID, 
-                                                             UnitConversionManager.UnitIndex.Inch);
+                                                             UnitConversionManager.UnitIndex.Inches);
 
             method.LossFraction = GetDomainElementDoubleValue("Catchment",
                                                             "Hydrologic",
@@ -498,13 +497,13 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
                                                              "Hydrologic",
                                                              "InitialLoss",
                                                              ID,
-                                                             UnitConversionManager.UnitIndex.Inch);
+                                                             UnitConversionManager.UnitIndex.Inches);
 
             method.LossRate = GetDomainElementDoubleValue("Catchment",
                                                                  "Hydrologic",
                                                                  "ConstantLossRate", 
                                                                  ID,
-                                                                 UnitConversionManager.UnitIndex.InchPerHour);
+                                                                 UnitConversionManager.UnitIndex.InchesPerHour);
 
             return method;
         }

@@ -5,8 +5,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Domain.StormSewer.Library;
-using Syrofen.Calculations.HandH.Loading.Common;
-using Syrofen.Calculations.HandH.Loading.Hydrology.Dynamic;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Common.Hydrology;
 using Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration;
@@ -27,6 +25,9 @@ using Syrofen.Support.User;
 
 namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
 {
+    // The storm-sewer enumerations (139), not 137's root-namespace copies of the same names.
+    using LossMethodTypeEnum = Syrofen.Domain.StormSewer.LossMethodTypeEnum;
+    using UnitHydrographMethodTypeEnum = Syrofen.Domain.StormSewer.UnitHydrographMethodTypeEnum;
    public class TimeAreaCatchmentDataLoader : TimeAreaCatchmentDataLoaderBase
    {
       public TimeAreaCatchmentDataLoader(int ownerId, int id, IDataLoaderFactory dataReader, IDomainDataSet domainDataSet, INumericalEngineInput engineInput, IDataLoaderCache dataLoaderCache)
@@ -39,7 +40,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
       {
          // The minimum Tc is read once and then used as the lower bound for every Tc computed
          // here.
-         MinimumTc = (double)EngineInput.GetCalculationOptionsValue(DynamicDomainHelper.GetCalcOptionEngineName(DomainDataSet), "PondPackNumericalEngine_MiniumumTc", UnitConversionManager.UnitIndex.Time);
+         MinimumTc = (double)EngineInput.GetCalculationOptionsValue(DynamicDomainHelper.GetCalcOptionEngineName(DomainDataSet), "PondPackNumericalEngine_MiniumumTc", UnitConversionManager.UnitIndex.Hours);
 
          AreaDefinitionType = Val<AreaDefinitionTypeEnum>("AreaDefinitionType");
          LossMethod = Val<LossMethodTypeEnum>("LossMethodType");
@@ -158,7 +159,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
 
       protected override DataType GetCatchmentDataType()
       {
-         return DataType.TimeAreaCatchment;
+         return DataType.FRMHYDTIMEAREA;
       }
 
       protected override ICatchment NewCatchment()
@@ -168,7 +169,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
 
       protected override void LoadUnitHydrographMethodType(UnitHydrographCatchmentBase catchment)
       {
-         catchment.UnitHydrographMethod = UnitHydrographMethodTypeEnum.NotApplicable;
+         catchment.UnitHydrographMethod = UnitHydrographMethodTypeEnum.None;
       }
 
       protected override void LoadCatchmentData(ICatchment element)
@@ -262,7 +263,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
          {
 
             ICollectionFieldListManager collection = Val<ICollectionFieldListManager>("TimeAreaMethodCollection");
-            IUnitizedField timeField = StormSewerHelperLibrary.UnitizedField(collection, "TimeAreaMethodCollection_Time", UnitConversionManager.UnitIndex.Time);
+            IUnitizedField timeField = StormSewerHelperLibrary.UnitizedField(collection, "TimeAreaMethodCollection_Time", UnitConversionManager.UnitIndex.Hours);
             IUnitizedField areaField = StormSewerHelperLibrary.UnitizedField(collection, "TimeAreaMethodCollection_Area", UnitConversionManager.UnitIndex.Area);
             IUnitizedField runoffCoefField = StormSewerHelperLibrary.UnitizedField(collection, "TimeAreaMethodCollection_RunoffCoefficient", UnitConversionManager.UnitIndex.Ratio);
 
@@ -353,7 +354,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
       {
          ICollectionFieldListManager subareas = Val<ICollectionFieldListManager>("SubareaCollection");
 
-         IUnitizedField percentAreaField = StormSewerHelperLibrary.UnitizedField(subareas, "SubareaCollection_PercentOfTotalArea", UnitConversionManager.UnitIndex.Percent);
+         IUnitizedField percentAreaField = StormSewerHelperLibrary.UnitizedField(subareas, "SubareaCollection_PercentOfTotalArea", UnitConversionManager.UnitIndex.PercentPercent);
          IField coverTypeField = subareas.Field("CoverType");
          IUnitizedField runoffCoefficientField = StormSewerHelperLibrary.UnitizedField(subareas, "SubareaCollection_RunoffCoefficient", UnitConversionManager.UnitIndex.Ratio);
 
@@ -417,7 +418,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
          tcMethod.Tc = tcCollection.CompositeTc;
 
          cAreas.Compute();
-         TimeAreaSubarea subarea = new TimeAreaSubarea(DataType.TimeAreaCatchment, ID, label, cAreas.TotalArea, tcMethod, cAreas.CompositeC);
+         TimeAreaSubarea subarea = new TimeAreaSubarea(DataType.FRMHYDTIMEAREA, ID, label, cAreas.TotalArea, tcMethod, cAreas.CompositeC);
          ValidateCompositeRunoffCoefficient(cAreas.Count, subarea.RunoffCoefficient, failureKey);
 
          return subarea;
@@ -514,13 +515,13 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
       /// </summary>
       private IInfiltrationMethod GetSimpleConstantLossRateMethod(string initLossFieldName, string rateFieldName, string fractionFieldName, Func<string, UnitConversionManager.UnitIndex, double> valGetter)
       {
-         double initLoss = valGetter.Invoke(initLossFieldName, UnitConversionManager.UnitIndex.Depth);
+         double initLoss = valGetter.Invoke(initLossFieldName, UnitConversionManager.UnitIndex.Feet);
          // Only the two initial-loss methods are accepted here, and any other loss method throws.
          // The initial loss is read before the switch, so it is read in both cases.
          switch (LossMethod)
          {
             case LossMethodTypeEnum.InitialAndRate:
-               double lossRate = valGetter.Invoke(rateFieldName, UnitConversionManager.UnitIndex.Velocity);
+               double lossRate = valGetter.Invoke(rateFieldName, UnitConversionManager.UnitIndex.VelocityFeetPerSecond);
                return NewInitialLossAndConstantRate(initLoss, lossRate);
 
             case LossMethodTypeEnum.InitialAndFraction:
@@ -586,7 +587,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
          catchment.TimeAreaMethod = TimeAreaMethod;
          // Area equals the total area times the unitized percent for this row. For example, 25% of
          // 8 acres gives 2 acres.
-         catchment.PerviousArea = (TotalAreaInAcres) * (StormSewerHelperLibrary.GetUnitizedValueAt(subareas, "SubareaCollection_PercentOfTotalArea", index, UnitConversionManager.UnitIndex.Percent));
+         catchment.PerviousArea = (TotalAreaInAcres) * (StormSewerHelperLibrary.GetUnitizedValueAt(subareas, "SubareaCollection_PercentOfTotalArea", index, UnitConversionManager.UnitIndex.PercentPercent));
          catchment.TimeMode = TimeModeType.Unspecified;
          catchment.TimeOfConcentration = tocCollection;
          catchment.LocalStormEvent = parent.LocalStormEvent;
@@ -648,8 +649,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
          IField lidParentCatchmentIDField = lidElements.DomainElementField("LID_ParentCatchment");
 
          FilterContextCollection filterContext = new FilterContextCollection();
-         filterContext.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.Equals, true);
-         filterContext.Add(lidParentCatchmentIDField, ComparisonOperator.Equals, catchmentID);
+         filterContext.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.EqualTo, true);
+         filterContext.Add(lidParentCatchmentIDField, ComparisonOperator.EqualTo, catchmentID);
 
          using (var ids = lidElements.SelectElementIDs(new SortContextCollection(), filterContext))
          {
@@ -676,11 +677,11 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
             IField lidUnderdrainOutflowIDField = lidElements.DomainElementField("Hydrologic_LIDUnderdrainOutflowElementID","Hydrologic");
 
             FilterContextCollection filterContext = new FilterContextCollection();
-            filterContext.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.Equals, true);
+            filterContext.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.EqualTo, true);
             // The first query finds active features owned by another catchment whose underdrain
             // drains into this one.
-            filterContext.Add(lidParentCatchmentIDField, ComparisonOperator.NotEquals, catchmentID);
-            filterContext.Add(lidUnderdrainOutflowIDField, ComparisonOperator.Equals, catchmentID);
+            filterContext.Add(lidParentCatchmentIDField, ComparisonOperator.NotEqualTo, catchmentID);
+            filterContext.Add(lidUnderdrainOutflowIDField, ComparisonOperator.EqualTo, catchmentID);
 
             using (var ids = lidElements.SelectElementIDs(new SortContextCollection(), filterContext))
             {
@@ -691,9 +692,9 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
                if (ids.Count == 0)
                {
                   FilterContextCollection filterContext2 = new FilterContextCollection();
-                  filterContext2.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.Equals, true);
-                  filterContext2.Add(lidParentCatchmentIDField, ComparisonOperator.Equals, catchmentID);
-                  filterContext2.Add(lidUnderdrainOutflowIDField, ComparisonOperator.Equals, null);
+                  filterContext2.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.EqualTo, true);
+                  filterContext2.Add(lidParentCatchmentIDField, ComparisonOperator.EqualTo, catchmentID);
+                  filterContext2.Add(lidUnderdrainOutflowIDField, ComparisonOperator.EqualTo, null);
 
                   using (var ids2 = lidElements.SelectElementIDs(new SortContextCollection(), filterContext2))
                   {
@@ -720,9 +721,9 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
          IField lidUnderdrainOutflowIDField = lidElements.DomainElementField("Hydrologic_LIDUnderdrainOutflowElementID", "Hydrologic");
 
          FilterContextCollection filterContext = new FilterContextCollection();
-         filterContext.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.Equals, true);
-         filterContext.Add(lidParentCatchmentIDField, ComparisonOperator.NotEquals, catchment.ID);
-         filterContext.Add(lidUnderdrainOutflowIDField, ComparisonOperator.Equals, catchment.ID);
+         filterContext.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.EqualTo, true);
+         filterContext.Add(lidParentCatchmentIDField, ComparisonOperator.NotEqualTo, catchment.ID);
+         filterContext.Add(lidUnderdrainOutflowIDField, ComparisonOperator.EqualTo, catchment.ID);
 
          using (var ids = lidElements.SelectElementIDs(new SortContextCollection(), filterContext)) 
          {
@@ -731,8 +732,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
             if (ids.Count > 0)
             {
                FilterContextCollection filterContext2 = new FilterContextCollection();
-               filterContext2.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.Equals, true);
-               filterContext2.Add(lidParentCatchmentIDField, ComparisonOperator.Equals, catchment.ID);
+               filterContext2.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.EqualTo, true);
+               filterContext2.Add(lidParentCatchmentIDField, ComparisonOperator.EqualTo, catchment.ID);
                using (var ids2 = lidElements.SelectElementIDs(new SortContextCollection(), filterContext2))
                {
                   for (int i = 0; i < ids2.Count; ++i)
@@ -779,9 +780,9 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
 
          //Linked Underdrain
          filterContext.Clear();
-         filterContext.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.Equals, true);
-         filterContext.Add(lidParentCatchmentIDField, ComparisonOperator.Equals, catchment.ID);
-         filterContext.Add(lidUnderdrainOutflowIDField, ComparisonOperator.Equals, catchment.ID);
+         filterContext.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.EqualTo, true);
+         filterContext.Add(lidParentCatchmentIDField, ComparisonOperator.EqualTo, catchment.ID);
+         filterContext.Add(lidUnderdrainOutflowIDField, ComparisonOperator.EqualTo, catchment.ID);
          
          using (var ids = lidElements.SelectElementIDs(new SortContextCollection(), filterContext))
          {

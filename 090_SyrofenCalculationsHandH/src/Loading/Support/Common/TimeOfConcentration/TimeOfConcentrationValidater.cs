@@ -8,6 +8,9 @@ using Syrofen.Support.User;
 
 namespace Syrofen.Calculations.HandH.Loading.Support.Common.TimeOfConcentration
 {
+    // The storm-sewer enumeration (139), not 137's root-namespace copy of the same name.
+    using RunoffMethodTypeEnum = Syrofen.Domain.StormSewer.RunoffMethodTypeEnum;
+    using TcMethodTypeEnum = Syrofen.Domain.StormSewer.TcMethodTypeEnum;
 	/// <summary>
 	/// Validates the time-of-concentration rows of one catchment and returns every out-of-range
 	/// input as an error notification, instead of stopping at the first failure.
@@ -121,7 +124,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Common.TimeOfConcentration
 
 									break;
 								}
-							case TcMethodTypeEnum.Bransby_Williams:
+							case TcMethodTypeEnum.Bransby:
 								{
 									validationFieldMap.Add(fieldMap["TcMethodType_HydraulicLength"], new KeyValuePair<double, double>(MINIMUM, Double.NaN));
 									validationFieldMap.Add(fieldMap["TcMethodType_ManningsN"], new KeyValuePair<double, double>(MINIMUM, Double.NaN));
@@ -135,7 +138,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Common.TimeOfConcentration
 
 									break;
 								}
-							case TcMethodTypeEnum.Espey_Winslow:
+							case TcMethodTypeEnum.EspeyWinslow:
 								{
 									validationFieldMap.Add(fieldMap["EspeyWinslowType_ChannelFactor"], new KeyValuePair<double, double>(MINIMUM, Double.NaN));
 									validationFieldMap.Add(fieldMap["TcMethodType_HydraulicLength"], new KeyValuePair<double, double>(MINIMUM, Double.NaN));
@@ -143,7 +146,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Common.TimeOfConcentration
 									// Compared against 1.0, so the check takes the stored value as
 									// a fraction (0.45 passes, 45 fails).
 									validationFieldMap.Add(fieldMap["EspeyWinslowType_PercentImpervious"], new KeyValuePair<double, double>(MINIMUM, CMAXIMUM));
-									((IUnitizedField)fieldMap["EspeyWinslowType_PercentImpervious"]).WorkingUnitIndex = UnitConversionManager.UnitIndex._PERCENT;
+									((IUnitizedField)fieldMap["EspeyWinslowType_PercentImpervious"]).WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
 									messageKeys.Add("HH_TcChannelFactorInvalid");
 									messageKeys.Add("HH_TcHydraulicLengthInvalid");
@@ -152,7 +155,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Common.TimeOfConcentration
 
 									break;
 								}
-							case TcMethodTypeEnum.FAA_Equation:
+							case TcMethodTypeEnum.FAA:
 								{
 									validationFieldMap.Add(fieldMap["FaaType_OverlandQLength"], new KeyValuePair<double, double>(MINIMUM, Double.NaN));
 									validationFieldMap.Add(fieldMap["FaaType_RationalMethodC"], new KeyValuePair<double, double>(MINIMUM, CMAXIMUM));
@@ -293,7 +296,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Common.TimeOfConcentration
 
 									break;
 								}
-							case TcMethodTypeEnum.Kinematic_Wave:
+							case TcMethodTypeEnum.Kinematic:
 								{
 									validationFieldMap.Add(fieldMap["FaaType_OverlandQLength"], new KeyValuePair<double, double>(MINIMUM, Double.NaN));
 									validationFieldMap.Add(fieldMap["TcMethodType_Slope"], new KeyValuePair<double, double>(MINIMUM, Double.NaN));

@@ -12,74 +12,17 @@ using Syrofen.Calculations.Support;
 using Syrofen.Calculations.HHSolver.Domain.Hydrology.UnitHydrograph;
 using Syrofen.Calculations.HandH.Support;
 using Syrofen.Calculations.HandH.Domain;
-using Syrofen.Calculations.HandH.Support.DataManagement;
-using Syrofen.Calculations.HandH.Support.Resources;
-using Syrofen.Calculations.HandH.Operation.Hydraulics.HydraulicNetwork;
-using Syrofen.Calculations.HandH.Operation.Hydraulics.HydraulicLinks.CrossSections;
-using Syrofen.Calculations.HandH.Operation.Hydraulics;
-using Syrofen.Calculations.HandH.Operation.Hydraulics.HydraulicNodes;
-using Syrofen.Calculations.HandH.Operation.Hydraulics.HydraulicLinks;
-using Syrofen.Calculations.HandH.Operation.Hydraulics.HydraulicLinks.Structures;
-using Syrofen.Calculations.HandH.Operation.Hydraulics.HydraulicLinks.SpecialFeatures;
-using Syrofen.Calculations.HandH.Operation.Hydrology;
-using Syrofen.Calculations.HandH.Operation.Hydrology.HydraulicNetwork;
-using Syrofen.Calculations.HandH.Operation.Hydrology.HydrologyCatchments;
-using Syrofen.Calculations.HandH.Operation.Hydrology.Prf;
-using Syrofen.Calculations.HandH.Operation.Hydrology.UnitHydrograph;
-using Syrofen.Calculations.HandH.Operation.Hydrology.Collectors;
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Calculations.HandH.Operation.Hydraulics.OperationalElements.RuleDataManagement;
-using Syrofen.Support.LinearAlgebra;
-using Syrofen.Calculations.HandH.Operation.Hydraulics.InitialConditions;
-using Syrofen.Calculations.HandH.Operation.Hydrology.Tc;
-using Syrofen.Calculations.HandH.Calculations.Hydraulics.Standard;
-using Syrofen.Calculations.HandH.Calculations.Hydrology.UnitHydrograph;
-using Syrofen.Calculations.HandH.Operation.Hydrology.ClimateAndRainfall;
-using Syrofen.Calculations.HandH.Operation.Hydrology.Additions.Generating;
-using Syrofen.Calculations.HandH.Operation.Hydraulics.Controls;
 using System.Linq;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydrograph;
-using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Tc;
 using Syrofen.Calculations.HandH.Loading.Support;
-using Syrofen.Domain.MapManagement;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Calculations.HandH.Calculations.Hydraulics.OperationalControls;
-using Syrofen.Calculations.HandH.Calculations.Hydraulics.HydraulicNodes.StormwaterOutfall;
-using Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures.Culverts;
-using Syrofen.Calculations.HandH.Calculations.Hydraulics.HeadlossCoefficientCalcs;
-using Syrofen.Support.Extensions;
-using Syrofen.Calculations.HandH.Operation.Hydrology.UnitHydrograph.Scs;
-using Syrofen.Calculations.HandH.Loading.Hydrograph;
-using Syrofen.Calculations.HandH.Operation.Hydrology.BaseFlow.StormwaterPlanning;
-using Syrofen.Calculations.HandH.Calculations.Hydrology.UnitHydrograph.StormwaterPlanning;
 using Syrofen.Calculations.HandH.Loading.Support.Common.TimeOfConcentration;
-using Syrofen.Support.Math;
-using Syrofen.Calculations.HandH.Domain.ClimateAndRainfall;
-using Syrofen.Calculations.HandH.Loading.Support.ClimateAndRainfall;
-using Syrofen.Calculations.HandH.Calculations.Hydraulics.OperationalElements.RuleProcessor;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Calculations.SWMM5;
-using Syrofen.Calculations.HandH.Operation.Hydraulics.HydraulicLinks.Streets.Segments;
-using Syrofen.Calculations.HandH.Operation.Hydraulics.OperationalElements.AreaData;
-using Syrofen.Calculations.HandH.Operation.Hydraulics.HydraulicLinks.Streets;
-using Syrofen.Calculations.HandH.Operation.Hydraulics.HydraulicLinks.Streets.Segments.Sections;
-using Syrofen.Calculations.HandH.Operation.Hydraulics.Pavement;
-using Syrofen.Calculations.HandH.Operation.Hydraulics.HydraulicLinks.Streets.Inlets;
-using Syrofen.Calculations.HandH.Operation.Hydraulics.GradeAndRendatia.Segments.Results;
-using Syrofen.Domain.Components;
-using Syrofen.Calculations.HandH.Calculations.Hydraulics.HydraulicLinks.Streets;
-using Syrofen.Calculations.HandH.Operation.Hydraulics.OperationalElements.DataCollectors;
-using Syrofen.Calculations.HandH.Loading.CommandManagement;
-using Syrofen.Calculations.HandH.Operation.Hydraulics.OperationalElements.Weirs;
-using Syrofen.Calculations.HandH.Operation.Hydraulics.Utilities;
 using Syrofen.Calculations.HandH.Calculations.Hydrology;
 using Syrofen.Domain.ModelingObjects.Dynamic;
-using Syrofen.Calculations.HandH.StormSewerScenarioSensitivity;
-using Syrofen.Calculations.HandH.Operation.Hydraulics.OutletStructures;
-using Syrofen.Calculations.HandH.Loading.Library.Hydrology;
-using Syrofen.Calculations.HandH.Operation.Hydraulics.InitialConditions.ControlElements;
-using Syrofen.Calculations.HandH.Operation.Hydraulics.OperationalElements;
 
 #endregion
 
@@ -108,28 +51,28 @@ namespace Syrofen.Calculations.HydrologyHydraulics.Loading.Library.Hydrology
                 "GravityDerivedEngine",
                 "GravityDerivedCapacityResults")
                 as IResultNonTimeVariantField;
-            pipeCapacityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+            ((IUnitizedField)pipeCapacityField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
             IResultNonTimeVariantField pipeAreaField = engineInput.DomainDataSet.FieldManager.ResultField(
                 "DerivedPhysicalLinkResults_FullFlowArea",
                 "GravityDerivedEngine",
                 "DerivedPhysicalLinkResults")
                 as IResultNonTimeVariantField;
-            pipeAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeet;
+            ((IUnitizedField)pipeAreaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeet;
 
             IResultNonTimeVariantField pipeSlopeField = engineInput.DomainDataSet.FieldManager.ResultField(
                 "DerivedLinkResults_Slope",
                 "GravityDerivedEngine",
                 "DerivedLinkResults")
                 as IResultNonTimeVariantField;
-            pipeSlopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetPerFoot;
+            ((IUnitizedField)pipeSlopeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 
             IResultNonTimeVariantField unifiedLengthField = engineInput.DomainDataSet.FieldManager.ResultField(
                 "DerivedLinkResults_UnifiedLength",
                 "GravityDerivedEngine",
                 "DerivedLinkResults")
                 as IResultNonTimeVariantField;
-            unifiedLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+            ((IUnitizedField)unifiedLengthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             double maxTime = 0.0;
             // Only the slowest active link counts. The result is the maximum travel time over the
