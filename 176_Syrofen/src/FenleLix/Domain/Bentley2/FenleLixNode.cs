@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Syrofen.FenleLix.Domain.Bentley;
 using Syrofen.Support.Support;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Units;
 
 namespace Syrofen.FenleLix.Domain.Bentley2

@@ -1,6 +1,5 @@
 using System;
 using Syrofen.FenleLix.Domain.Xml;
-using Syrofen.Domain.MD;
 using Syrofen.Domain;
 using Syrofen.Support.Units;
 

@@ -1,5 +1,4 @@
 using System.Linq;
-using Syrofen.FenleLix.Domain.Extensions;
 using Syrofen.FenleLix.Domain.Xml;
 
 namespace Syrofen.FenleLix.Domain.MDX

@@ -331,7 +331,7 @@ namespace Syrofen.FenleLix.Domain.SEC
             AddSecFieldData(rowField, startIndex, stopIndex, unititzedField);
         }
 
-        private void AddSecFieldData(SECRowField rowField, int startIndex, int length, Domain.SWS.IFenleLixField dataField)
+        private void AddSecFieldData(SECRowField rowField, int startIndex, int length, IFenleLixField dataField)
         {
             _Fields[(int)rowField-1] = new FenleLixSECFieldData(rowField, startIndex, length, dataField);
         }

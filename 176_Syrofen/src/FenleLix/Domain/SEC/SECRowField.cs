@@ -1,5 +1,4 @@
 using Syrofen.Support.Support;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.User;
 
 namespace Syrofen.FenleLix.Domain.SEC

@@ -1,10 +1,8 @@
 using System;
 using System.Linq;
 using Syrofen.Domain;
-using Syrofen.Domain.Benefit;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer.Library.DataLoaders;
-using Syrofen.Domain.StormSewer.Library.DataLoaders.BenefitDataLoaders;
 using Syrofen.FenleLix.Domain.Bentley2;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;

@@ -23,11 +23,11 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
 
         #region Properties
 
-        public HeadwallNetworkBoundaryType GetHeadwallBoundaryType(int id)
+        public Syrofen.NetworkBuilder.HeadwallNetworkConnectionType GetHeadwallBoundaryType(int id)
         {
             // The boundary type is a computed result, not an input field, so it exists only when
             // derived engine results are present.
-            return (HeadwallNetworkBoundaryType)GetFieldValue("HeadwallBoundaryType", id);
+            return (Syrofen.NetworkBuilder.HeadwallNetworkConnectionType)GetFieldValue("HeadwallBoundaryType", id);
         }
 
         public int? GetUpstreamPondID(int id)

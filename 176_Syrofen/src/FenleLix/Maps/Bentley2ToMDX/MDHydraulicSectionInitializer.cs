@@ -1,8 +1,5 @@
 using System;
 using Syrofen.Hydraulics.UniformFlowSections;
-using Syrofen.Hydraulics.ChannelSectionDetails;
-using Syrofen.Hydraulics.Tables;
-using Syrofen.MathLibrary;
 using Syrofen.StormSewerProduct.Support.File.FenleLix.Data;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Syrofen.Domain;
-using Syrofen.Domain.FenleLix;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
 using Syrofen.FenleLix.Domain.Bentley;

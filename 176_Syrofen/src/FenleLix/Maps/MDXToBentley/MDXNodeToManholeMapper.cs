@@ -1,4 +1,3 @@
-using Syrofen.Domain.FenleLix;
 using Syrofen.Domain.StormSewer;
 using Syrofen.FenleLix.Domain.Bentley;
 using Syrofen.Support.Units;

@@ -1,4 +1,3 @@
-using Syrofen.Domain.FenleLix;
 using Syrofen.FenleLix.Domain.Bentley;
 using Syrofen.Support.Units;
 using Syrofen.Support.Support;

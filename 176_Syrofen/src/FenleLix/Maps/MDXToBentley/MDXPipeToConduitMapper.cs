@@ -1,5 +1,4 @@
 using Syrofen.Domain;
-using Syrofen.Domain.FenleLix;
 using Syrofen.FenleLix.Domain.Bentley;
 using Syrofen.FenleLix.Domain.MDX;
 using Syrofen.FenleLix.Domain.Xml;

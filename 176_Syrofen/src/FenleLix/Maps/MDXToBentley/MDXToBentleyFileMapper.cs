@@ -25,7 +25,7 @@ namespace Syrofen.FenleLix.Maps.MDXToBentley
             var site = LoadSiteData(filePath);
 
             // All networks go through the same factory, so their elements end up in one document.
-            foreach (Network network in site.GetChild("Networks").GetChildren())
+            foreach (Domain.MDX.Network network in site.GetChild("Networks").GetChildren())
             {
                 LoadNetwork(network);
             }
@@ -47,7 +47,7 @@ namespace Syrofen.FenleLix.Maps.MDXToBentley
             return _Factory.GetAllNotificationGenerators();
         }
 
-        private void LoadNetwork(Network net)
+        private void LoadNetwork(Domain.MDX.Network net)
         {
             // Cv stays 0 when the network has no design criteria holding FSR rainfall.
             double cv = 0;

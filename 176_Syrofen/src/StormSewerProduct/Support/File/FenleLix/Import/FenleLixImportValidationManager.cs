@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer.Library.DataLoaders;
 using Syrofen.Framework.Application;
-using Syrofen.Support.Application;
 using Syrofen.Support.User;
 
 namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Import

@@ -1,7 +1,6 @@
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.FenleLix.Domain.Bentley2;
-using Syrofen.FenleLix.Support.File.v2;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
 using Syrofen.Support.NumericalMethods;

@@ -1,0 +1,74 @@
+// Written for the build: the export's conduit loader, which MDDataLoaderFactory makes and the
+// export processors read (GetElement), but no file of the first commit holds. Only what its
+// callers use: it loads one conduit with its end nodes, section, inverts, catchments and loads.
+using Syrofen.Domain;
+using Syrofen.Domain.StormSewer;
+using Syrofen.FenleLix.Domain.Bentley2;
+using Syrofen.Support.Units;
+using unitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex;
+
+namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
+{
+    /// <summary>
+    /// Loads a conduit as a FenleLixConduit joined to its start and stop nodes (loaded through the
+    /// factory, so each node is shared by all its conduits).
+    /// </summary>
+    public class MDConduitDataLoader : MDDomainElementDataLoader<FenleLixConduit>
+    {
+        private readonly bool _SupportsNoncircularConduits;
+
+        public MDConduitDataLoader(MDDataLoaderFactory factory, bool supportsNoncircularConduits)
+            : base(DomainElementType.Conduit, factory)
+        {
+            _SupportsNoncircularConduits = supportsNoncircularConduits;
+        }
+
+        protected override void InitializeFields()
+        {
+            AddFieldsToDataMap(AlternativeType.HMIDataSetTopologyAlternative, DomType, "HMITopologyStartNodeID", "HMITopologyStopNodeID");
+            AddFieldsToDataMap(AlternativeType.PhysicalAlternative, DomType, "ConduitShape", "Physical_NumberOfBarrels",
+                "Physical_SetInvertToUpstream", "Physical_SetInvertToDownstream", "Physical_IsUserDefinedLength", "Physical_ManningsN");
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, unitIndex.Diameter, "ConduitDiameter");
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, unitIndex.Diameter, "ConduitRise");
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, unitIndex.Diameter, "Physical_DarcyWeisbachE");
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, unitIndex.Length, "Physical_UserDefinedLength");
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, unitIndex.Length, "Physical_UpstreamInvert");
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, unitIndex.Length, "Physical_DownstreamInvert");
+            AddFieldToDataMap(AlternativeType.HmiDataSetGeometryAlternative, DomType, unitIndex.Length, "HMIGeometryScaledLength");
+        }
+
+        protected override FenleLixConduit GetNewElementImpl()
+        {
+            FenleLixConduit conduit = new FenleLixConduit();
+            conduit.ID = CurrentID;
+            conduit.Label = Data.GetLabelForDomainElement(CurrentID);
+
+            conduit.StartNode = MDFactory.GetFenleLixNodeData((int)GetFieldValue(CurrentID, DomType, "HMITopologyStartNodeID"));
+            conduit.StopNode = MDFactory.GetFenleLixNodeData((int)GetFieldValue(CurrentID, DomType, "HMITopologyStopNodeID"));
+            conduit.StartNode.ApplyLink(conduit, false);
+            conduit.StopNode.ApplyLink(conduit, true);
+
+            // A non-circular conduit is written with its rise as the diameter unless the target
+            // holds other sections.
+            bool isCircular = (int)GetFieldValue(CurrentID, DomType, "ConduitShape") == (int)ConduitShapeEnum.CircularConduitType;
+            conduit.SectionType = isCircular || !_SupportsNoncircularConduits ? FenleLixConduitSectionType.CircularSection : FenleLixConduitSectionType.DefaultSection;
+            conduit.Diameter = (double)GetFieldValue(CurrentID, DomType, isCircular ? "ConduitDiameter" : "ConduitRise");
+            conduit.BarrelCount = (int)GetFieldValue(CurrentID, DomType, "Physical_NumberOfBarrels");
+            conduit.ManningsRoughness = (double)GetFieldValue(CurrentID, DomType, "Physical_ManningsN");
+            conduit.DarcyE = (double)GetFieldValue(CurrentID, DomType, "Physical_DarcyWeisbachE");
+            conduit.Length = (bool)GetFieldValue(CurrentID, DomType, "Physical_IsUserDefinedLength")
+                ? (double)GetFieldValue(CurrentID, DomType, "Physical_UserDefinedLength")
+                : (double)GetFieldValue(CurrentID, DomType, "HMIGeometryScaledLength");
+
+            conduit.SetInvertToUpstream = (bool)GetFieldValue(CurrentID, DomType, "Physical_SetInvertToUpstream");
+            conduit.SetInvertToDownstream = (bool)GetFieldValue(CurrentID, DomType, "Physical_SetInvertToDownstream");
+            conduit.UpstreamInvert = (double)GetFieldValue(CurrentID, DomType, "Physical_UpstreamInvert");
+            conduit.DownstramInvert = (double)GetFieldValue(CurrentID, DomType, "Physical_DownstreamInvert");
+
+            conduit.Catchments.AddRange(MDFactory.CatchmentConsolidator.FindAllCatchmentsLaterallyConnectedToLink(CurrentID));
+            conduit.InjectedFlow = MDFactory.LoadConsolidator.GetLateralConnectedLoadForLink(CurrentID);
+
+            return conduit;
+        }
+    }
+}
