@@ -3470,6 +3470,23 @@ namespace Syrofen.Support.User
         swmVerySlopedChannel = 107357, swmmHGTTC_Ideal = 107358, swmmHGTTC_LowEnd = 107359,
         swmmHGTTC_LowPractical = 107360, swmmHGTTC_PublishedAvg = 107361,
         // The gravity engine's warning (104) for a diversion link that flows into an AASHTO or user-defined headloss node.
-        GVFEngineDiversionLinkFlowsIntoAashtoWarning = 107362
+        GVFEngineDiversionLinkFlowsIntoAashtoWarning = 107362,
+        // The FenleLix (176) export checks and import messages.
+        UnsupportedElementCollection = 107363,
+        UnsupportedElementUnsupportedOption = 107364,
+        UnsupportedElementConversionNotAvailable = 107365,
+        UnsupportedOptionDelegatedToLateral = 107366,
+        UnsupportedPollutantNotConverted = 107367,
+        UnsupportedElementConversionFailed = 107368,
+        UnsupportedDefaultElementOverFlowerNode = 107369,
+        UnsupportedControlThreshold = 107370,
+        UnsupportedCrownOutletType = 107371,
+        UnsupportedElementCondition = 107372,
+        FileImportConversionStarted = 107373,
+        UnsupportedElementGeneric = 107374,
+        FileImportConversionCompleted = 107375,
+        FenleLixImportState_Invalid = 107376,
+        FenleLixImportUserID_Missing = 107377,
+        FenleLixImportStartTime_Missing = 107378
     }
 }
