@@ -18,7 +18,7 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
         private readonly bool _SupportsNoncircularConduits;
 
         public MDConduitDataLoader(MDDataLoaderFactory factory, bool supportsNoncircularConduits)
-            : base(DomainElementType.Conduit, factory)
+            : base(DomainElementType.ConduitElementManager, factory)
         {
             _SupportsNoncircularConduits = supportsNoncircularConduits;
         }
@@ -28,15 +28,19 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
             AddFieldsToDataMap(AlternativeType.HMIDataSetTopologyAlternative, DomType, "HMITopologyStartNodeID", "HMITopologyStopNodeID");
             AddFieldsToDataMap(AlternativeType.PhysicalAlternative, DomType, "ConduitShape", "Physical_NumberOfBarrels",
                 "Physical_SetInvertToUpstream", "Physical_SetInvertToDownstream", "Physical_IsUserDefinedLength", "Physical_ManningsN");
-            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, unitIndex.Diameter, "ConduitDiameter");
-            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, unitIndex.Diameter, "ConduitRise");
-            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, unitIndex.Diameter, "Physical_DarcyWeisbachE");
-            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, unitIndex.Length, "Physical_UserDefinedLength");
-            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, unitIndex.Length, "Physical_UpstreamInvert");
-            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, unitIndex.Length, "Physical_DownstreamInvert");
-            AddFieldToDataMap(AlternativeType.HmiDataSetGeometryAlternative, DomType, unitIndex.Length, "HMIGeometryScaledLength");
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, unitIndex.Millimeters, "ConduitDiameter");
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, unitIndex.Millimeters, "ConduitRise");
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, unitIndex.Millimeters, "Physical_DarcyWeisbachE");
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, unitIndex.Meters, "Physical_UserDefinedLength");
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, unitIndex.Meters, "Physical_UpstreamInvert");
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, unitIndex.Meters, "Physical_DownstreamInvert");
+            AddFieldToDataMap(AlternativeType.HmiDataSetGeometryAlternative, DomType, unitIndex.Meters, "HMIGeometryScaledLength");
         }
 
+        /// <summary>
+        /// Sizes are read in millimetres and lengths and inverts in metres, the units of the MDX
+        /// pipe record.
+        /// </summary>
         protected override FenleLixConduit GetNewElementImpl()
         {
             FenleLixConduit conduit = new FenleLixConduit();
