@@ -3492,6 +3492,23 @@ namespace Syrofen.Support.User
         Calculation_ZendadexSubNetworkHasNoPressureElement = 109812,
         CSDLinkStartStopNodeShouldBeActive = 109813,
         StandAlonePipeInvertIsBelowNodeInvert = 109814,
-        StandAlonePipeInvertIsAboveWetWellBase = 109815
+        StandAlonePipeInvertIsAboveWetWellBase = 109815,
+        // The FenleLix (176) export checks and import messages.
+        UnsupportedElementCollection = 107367,
+        UnsupportedElementUnsupportedOption = 107368,
+        UnsupportedElementConversionNotAvailable = 107369,
+        UnsupportedOptionDelegatedToLateral = 107370,
+        UnsupportedPollutantNotConverted = 107371,
+        UnsupportedElementConversionFailed = 107372,
+        UnsupportedDefaultElementOverFlowerNode = 107373,
+        UnsupportedControlThreshold = 107374,
+        UnsupportedCrownOutletType = 107375,
+        UnsupportedElementCondition = 107376,
+        FileImportConversionStarted = 107377,
+        UnsupportedElementGeneric = 107378,
+        FileImportConversionCompleted = 107379,
+        FenleLixImportState_Invalid = 107380,
+        FenleLixImportUserID_Missing = 107381,
+        FenleLixImportStartTime_Missing = 107382
     }
 }
