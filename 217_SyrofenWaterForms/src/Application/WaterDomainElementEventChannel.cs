@@ -22,7 +22,7 @@ namespace Syrofen.Water.Forms.Application
         /// targets. The base class results are then appended without that check, so the returned
         /// list may hold duplicates.
         /// </summary>
-        protected override Support.Support.HmIDCollection AddDependentAttributes(int elementTypeID, Support.Support.HmIDCollection elementIDs, Support.Support.HmIDCollection attributeIds, IDomainProject project)
+        protected override Syrofen.Support.Support.HmIDCollection AddDependentAttributes(int elementTypeID, Syrofen.Support.Support.HmIDCollection elementIDs, Syrofen.Support.Support.HmIDCollection attributeIds, IDomainProject project)
         {
             IDictionary<int, HmIDCollection> attributeMap = GetAttributeMap(elementTypeID, project);
             HmIDCollection list = new HmIDCollection();

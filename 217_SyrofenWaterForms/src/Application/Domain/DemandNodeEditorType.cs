@@ -15,5 +15,5 @@ namespace Syrofen.Water.Forms.Application.Domain
 		UnitDemand
 	}
 
-	public delegate GraphicalDomainElementEditorModelBase GetDemandNodeEditorModelDelegate();
+	// GetDemandNodeEditorModelDelegate is declared in DemandNodeEditorFormModel.cs (it stood here a second time).
 }

@@ -54,7 +54,7 @@ namespace Syrofen.Water.Forms.EditorModel.Domain
 			ElementIds = (HmIDCollection)((ISelectableManager)Manager).SelectElementIDs(new SortContextCollection(), filterContextCollection);
 			// Every listed row starts out selected.
 			SelectedIds = ElementIds;
-			this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Refreshed, new ArrayList()));
+			this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
 
 		/// <summary>

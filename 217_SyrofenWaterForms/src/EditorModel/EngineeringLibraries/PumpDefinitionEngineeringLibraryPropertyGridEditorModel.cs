@@ -67,14 +67,14 @@ namespace Syrofen.Water.Forms.EditorModel.EngineeringLibraries
             // ones that follow.
             switch ((PumpDefinitionTypeEnum)pumpDefinitionTypeDef.Value)
             {
-                case PumpDefinitionTypeEnum.ConstantPower:
+                case PumpDefinitionTypeEnum.ConstantPowerType:
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("ConstantPowerType_PumpPower"));
                     break;
 
                 case PumpDefinitionTypeEnum.ThreeOptionStandard:
                 case PumpDefinitionTypeEnum.CustomStandard:
                 case PumpDefinitionTypeEnum.ThreeOptionExtended:
-                case PumpDefinitionTypeEnum.CustomExtended:
+                case PumpDefinitionTypeEnum.CustomExtendedType:
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("ShutoffDischarge"));
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("ShutoffHead"));
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("DesignDischarge"));
@@ -85,7 +85,7 @@ namespace Syrofen.Water.Forms.EditorModel.EngineeringLibraries
                     // Only the extended variants add the two extended-range fields on top of the
                     // six shutoff, design and max operating points.
                     if (((PumpDefinitionTypeEnum)pumpDefinitionTypeDef.Value == PumpDefinitionTypeEnum.ThreeOptionExtended) ||
-                        ((PumpDefinitionTypeEnum)pumpDefinitionTypeDef.Value == PumpDefinitionTypeEnum.CustomExtended))
+                        ((PumpDefinitionTypeEnum)pumpDefinitionTypeDef.Value == PumpDefinitionTypeEnum.CustomExtendedType))
                     {
                         filteredFieldDefinitions.Add(FieldDefinitionNamed("CustomExtendedType_MaxExtendedDischarge"));
                         filteredFieldDefinitions.Add(FieldDefinitionNamed("CustomExtendedType_MaxExtendedHead"));
@@ -113,10 +113,10 @@ namespace Syrofen.Water.Forms.EditorModel.EngineeringLibraries
             // An efficiency type not listed here shows the type selector with no dependent fields.
             switch ((PumpEfficiencyTypeEnum)pumpEfficiencyTypeDef.Value)
             {
-                case PumpEfficiencyTypeEnum.ConstantEfficiency:
+                case PumpEfficiencyTypeEnum.ConstantEfficiencyType:
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("ConstantEfficiencyType_PumpEfficiency"));
                     break;
-                case PumpEfficiencyTypeEnum.BestEfficiencyPoint:
+                case PumpEfficiencyTypeEnum.BestEfficiencyPointType:
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("BestEfficiencyPointType_BEPEfficiency"));
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("BestEfficiencyPointType_BEPFlow"));
                     break;

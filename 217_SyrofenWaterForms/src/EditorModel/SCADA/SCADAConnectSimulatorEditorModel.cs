@@ -62,7 +62,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
 
             // StructureReplace with an empty list asks views to rebuild everything, which calls
             // GetScenarios again.
-            this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.StructureReplace, new ArrayList()));
+            this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
         protected override void InitializeFieldDefinitions()
@@ -153,7 +153,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
             m_manager = null;
             SetNumericPresentationManager(null);
 
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.StructureReplace, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
         private IList GetScenarios(IFieldDefinition fd, int id)
@@ -235,7 +235,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
         {
             ConfigureCurrentProject(apea);
 
-            this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.StructureReplace, new ArrayList()));
+            this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
         private void ProjectManager_ProjectChanged(object aobject, ProjectEventArgs apea)
@@ -244,7 +244,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
             {
                 ConfigureCurrentProject(apea);
 
-                this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.StructureReplace, new ArrayList()));
+                this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
             }
         }
 
@@ -259,7 +259,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
             // kinds of scenario change are ignored.
             if(e.ScenarioChangeType == ScenarioChangeType.CalcOptsChanged)
             {
-                this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.StructureReplace, new ArrayList()));
+                this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
             }
         }
 
@@ -268,7 +268,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
             // Refresh element property when adding/deleting scenario(s).
             if (e.ElementChangeType == ElementChangeType.StructureReplace && e.ElementTypeID == (int)ElementType.Scenario)
             {
-                this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.StructureReplace, new ArrayList()));
+                this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
             }
         }
 
@@ -302,7 +302,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
             if (field > 0 && field != e.ScenarioID)
             {
                 fielddefinition.SetValue(ElementId, 0);
-                this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.StructureReplace, new ArrayList()));
+                this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
             }
         }
     }

@@ -113,7 +113,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
 
 			((PressureCalcSummaryTimeStepFieldDefinition) FieldDefinitions[0]).SetValueAt(0, TimeSteps);
 
-			if (refresh) OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ListUpdated, new ArrayList()));
+			if (refresh) OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 			this.Position = -1;
 		}
 
@@ -198,7 +198,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
 			FieldDefinitions.Clear();
 			ColumnDefinitions.Clear();
 
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ListUpdated, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
 
 		/// <summary>
@@ -219,7 +219,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
 				default:
 					break;
 			}
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ListUpdated, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
 
 		/// <summary>
@@ -244,7 +244,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
 			InitializeFieldDefinitions();
 			InitializeColumnDefinitions();
 
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ListUpdated, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 
 		}
 

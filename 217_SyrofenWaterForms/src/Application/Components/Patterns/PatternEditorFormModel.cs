@@ -155,7 +155,7 @@ namespace Syrofen.Water.Forms.Application.Components.Patterns
 				// by type depend on this.
 				throw new System.IndexOutOfRangeException();
 			}
-			if( patternCategory == PatternCategoryEnum.OperationalValveType )
+			if( patternCategory == PatternCategoryEnum.OperationalValve )
 			{
 				return new OperationalValvePatternGraphModel(
 					DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
@@ -163,7 +163,7 @@ namespace Syrofen.Water.Forms.Application.Components.Patterns
 					PatternTreeViewUserControlModel.PatternEditorModel.ElementId,
 					currentPatternPoints);
 			}
-			if( patternCategory == PatternCategoryEnum.OperationalPumpType )
+			if( patternCategory == PatternCategoryEnum.OperationalPump )
 			{
 				return new OperationalPumpPatternGraphModel(
 					DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
@@ -171,7 +171,7 @@ namespace Syrofen.Water.Forms.Application.Components.Patterns
 					PatternTreeViewUserControlModel.PatternEditorModel.ElementId,
 					currentPatternPoints);
 			}
-			if( patternCategory == PatternCategoryEnum.OperationalTurbineType )
+			if( patternCategory == PatternCategoryEnum.OperationalTurbine )
 			{
 				return new OperationalTurbinePatternGraphModel(
 					DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
@@ -179,7 +179,7 @@ namespace Syrofen.Water.Forms.Application.Components.Patterns
 					PatternTreeViewUserControlModel.PatternEditorModel.ElementId,
 					currentPatternPoints);
 			}
-			if (patternCategory == PatternCategoryEnum.ValveRelativeClosureType)
+			if (patternCategory == PatternCategoryEnum.ValveRelativeClosure)
 			{
 				return new ValveRelativeClosurePatternGraphModel(
 					DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
@@ -211,40 +211,40 @@ namespace Syrofen.Water.Forms.Application.Components.Patterns
 			// still formatted.
 			switch( (PatternCategoryEnum)patternCategoryField.Value)
 			{
-				case PatternCategoryEnum.ConstituentType:
+				case PatternCategoryEnum.Constituent:
 					chartPatternTypeText = TextManager.Current[ "patterncategory_constituenttype" ];
 					break;
-				case PatternCategoryEnum.HydraulicType:
+				case PatternCategoryEnum.Hydraulic:
 					chartPatternTypeText = TextManager.Current[ "patterncategory_hydraulictype" ];
 					break;
-				case PatternCategoryEnum.PumpType:
+				case PatternCategoryEnum.Pump:
 					chartPatternTypeText = TextManager.Current[ "patterncategory_pumptype" ];
 					break;
-				case PatternCategoryEnum.ReservoirType:
+				case PatternCategoryEnum.Reservoir:
 					chartPatternTypeText = TextManager.Current[ "patterncategory_reservoirtype" ];
 					break;
-				case PatternCategoryEnum.OperationalValveType:
+				case PatternCategoryEnum.OperationalValve:
 					chartPatternTypeText = TextManager.Current[ "patterncategory_operationalvalvetype" ];
 					showTimeFrequency = false;
 					break;
-				case PatternCategoryEnum.OperationalTurbineType:
+				case PatternCategoryEnum.OperationalTurbine:
 					chartPatternTypeText = TextManager.Current[ "patterncategory_operationalturbinetype" ];
 					showTimeFrequency = false;
 					break;
-				case PatternCategoryEnum.OperationalPumpType:
+				case PatternCategoryEnum.OperationalPump:
 					chartPatternTypeText = TextManager.Current[ "patterncategory_operationalpumptype" ];
 					showTimeFrequency = false;
 					break;
-				case PatternCategoryEnum.ValveType:
+				case PatternCategoryEnum.Valve:
 					chartPatternTypeText = TextManager.Current[ "patterncategory_valvetype" ];
 					break;
-				case PatternCategoryEnum.ValveRelativeClosureType:
+				case PatternCategoryEnum.ValveRelativeClosure:
 					chartPatternTypeText = TextManager.Current[ "patterncategory_valverelativeclosuretype" ];
 					break;
-				case PatternCategoryEnum.EnergyUseType:
+				case PatternCategoryEnum.EnergyUse:
 					chartPatternTypeText = TextManager.Current[ "patterncategory_energyusetype" ];
 					break;
-				case PatternCategoryEnum.PressureSettingType:
+				case PatternCategoryEnum.PressureSetting:
 					chartPatternTypeText = TextManager.Current[ "patterncategory_pressuresettingtype" ];
 					break;
 			}

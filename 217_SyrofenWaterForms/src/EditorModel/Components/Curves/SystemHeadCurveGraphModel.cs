@@ -395,7 +395,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 			Syrofen.Domain.ISupportElementManager SEM = DomainDataSet.SupportElementManager(StandardDomainSupportElementType.PumpDefinition);
 			switch (pumpDefinitionType)
 			{
-				case PumpDefinitionTypeEnum.ConstantPower:
+				case PumpDefinitionTypeEnum.ConstantPowerType:
 					calculator = new PumpDefinitionConstantPowerCalculator(SEM);
 					break;
 				case PumpDefinitionTypeEnum.IdealPump:

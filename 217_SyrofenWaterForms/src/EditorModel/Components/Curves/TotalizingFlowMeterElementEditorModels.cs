@@ -133,13 +133,13 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 			// Listeners get one list-wide change notice, and only when Refresh is set;
 			// OnItemsChanged below applies the same check.
 			if ( this.Refresh == true )
-				OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.List, new ArrayList() ) );
+				OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList() ) );
 		}
 
         public void Clear()
         {
             ((IObjectListManager)ElementManager).Elements().Clear();
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.List, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
 
@@ -150,7 +150,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 		public void RefreshTable()
 		{
 			Refresh = true;
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.List,new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset,new ArrayList()));
 		}
 		
 		#endregion
@@ -307,20 +307,20 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
                                                              progressIndicator);
             InitializeElementIds();
 
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.List,new ArrayList() ) );
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset,new ArrayList() ) );
 		}
 
 	
 		public void Clear()
 		{
 			((IObjectListManager)ElementManager).Elements().Clear();
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.List, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
 	
 		public void RefreshTable()
 		{
 			Refresh = true;
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.List,new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset,new ArrayList()));
 		}
 
 		#endregion
@@ -602,7 +602,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 			this.InitializeFieldDefinitions();
 			this.InitializeColumnDefinitions();
 			this.SetPosition((0 < this.Count) ? 0 : -1, false, true);
-			this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.List, new ArrayList()));
+			this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
 
 		private void ProjectEventChannel_ProjectChanged(object aobject, ProjectEventArgs apea)
@@ -634,7 +634,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 				this.InitializeColumnDefinitions();
 				base.SetPosition(-1, false, true);
 			}
-			this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.List, new ArrayList()));
+			this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
 
 		/// <summary>
@@ -649,7 +649,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 			this.InitializeFieldDefinitions();
 			this.InitializeColumnDefinitions();
 			this.SetPosition(-1, false, true);
-			this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.List, new ArrayList()));
+			this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
 
 		#endregion

@@ -227,7 +227,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                   ElementIds = filteredControls;
                   InitializePosition();
                   OnControlsFiltered(ControlToolbarType.Controls, filteredControls.Count, Manager.Count, false);
-                  OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemListChanged, new ArrayList()));
+                  OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
                   return;
                }
             }
@@ -301,7 +301,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                // reached.
                ElementIds = new HmIDCollection();
                InitializePosition();
-               OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemListChanged, new ArrayList()));
+               OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
                return;
             }
          }
@@ -346,7 +346,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             {
                ElementIds = new HmIDCollection();
                InitializePosition();
-               OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemListChanged, new ArrayList()));
+               OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
                return;
             }
          }
@@ -393,7 +393,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             {
                ElementIds = new HmIDCollection();
                InitializePosition();
-               OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemListChanged, new ArrayList()));
+               OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
                return;
             }
          }
@@ -448,7 +448,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             {
                ElementIds = new HmIDCollection();
                InitializePosition();
-               OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemListChanged, new ArrayList()));
+               OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
                return;
             }
          }
@@ -473,7 +473,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 
             if (count != ElementIds.Count)
             {
-               OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemListChanged, new ArrayList()));
+               OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
             }
 
             InitializePosition();

@@ -48,7 +48,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 				this.NewElementId = (int)valueAt;
 				int item = this.AddNew();
 			}
-			this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Refreshed, arrayList));
+			this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, arrayList));
 		}
 		/// <summary>
 		/// Both removal methods go through RemoveIndices, so they work even though AllowRemove

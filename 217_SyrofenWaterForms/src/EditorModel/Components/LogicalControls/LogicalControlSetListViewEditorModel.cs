@@ -35,7 +35,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 		{
 			this.UnloadManager();
 			this.UpdateManager((IDomainProject)apea.Project);
-			this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Refreshed, null));
+			this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, null));
 		}
 		/// <summary>
 		/// A change with no previous project is skipped, and nothing reloads unless the new project
@@ -51,7 +51,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 			{
 				this.UnloadManager();
 				this.UpdateManager((IDomainProject)apea.Project);
-				this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Refreshed, null));
+				this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, null));
 			}
 		}
 		/// <summary>
@@ -65,11 +65,11 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 				return;
 			}
 			this.UnloadManager();
-			this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Refreshed, null));
+			this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, null));
 		}
 		public void Refresh()
 		{
-			this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Refreshed, new ArrayList()));
+			this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
 		public bool GetCheckedAt(int aposition)
 		{

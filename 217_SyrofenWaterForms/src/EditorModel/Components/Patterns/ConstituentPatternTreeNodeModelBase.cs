@@ -13,7 +13,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
     {
         public ConstituentPatternTreeNodeModelBase(int id,
                                                    ISupportElementManager amanager)
-            : base(PatternCategoryEnum.ConstituentType, amanager, id)
+            : base(PatternCategoryEnum.Constituent, amanager, id)
         {
         }
     }

@@ -33,7 +33,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
                 = new DailyMonthlyMultiplierGraphUnitizedField(
                     "DailyMultiplierUnitizedField");
 
-            dailyField.SetValues(SetValuesOperation.ReplaceAllCurrentValues,
+            dailyField.SetValues(SetValuesOperation.Modify,
                                  multipliers);
 
             // Values are shown with six fixed decimal places, so small differences between
@@ -57,7 +57,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
             DailyMonthlyLabelGraphField dailyLabelField
                 = new DailyMonthlyLabelGraphField("DailyLabelGraphField");
 
-            dailyLabelField.SetValues(SetValuesOperation.ReplaceAllCurrentValues,
+            dailyLabelField.SetValues(SetValuesOperation.Modify,
                                       dayNames);
 
             // Passing true selects daily labels when the definition fetches its graph values.

@@ -11,7 +11,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
     public abstract class HydraulicPatternTreeNodeModelBase : PatternTreeNodeModelBase
     {
         public HydraulicPatternTreeNodeModelBase(int id, ISupportElementManager amanager)
-            : base(PatternCategoryEnum.HydraulicType, amanager, id)
+            : base(PatternCategoryEnum.Hydraulic, amanager, id)
         {
         }
     }

@@ -32,7 +32,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
                 = new DailyMonthlyMultiplierGraphUnitizedField(
                     "MonthlyMultiplierUnitizedField");
  
-            monthlyField.SetValues(SetValuesOperation.ReplaceAllCurrentValues,
+            monthlyField.SetValues(SetValuesOperation.Modify,
                                    multipliers);
 
             // The six-decimal fixed format matches the daily chart, so both patterns display with
@@ -61,7 +61,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
             DailyMonthlyLabelGraphField monthlyLabelField
                 = new DailyMonthlyLabelGraphField("MonthlyLabelGraphField");
 
-            monthlyLabelField.SetValues(SetValuesOperation.ReplaceAllCurrentValues,
+            monthlyLabelField.SetValues(SetValuesOperation.Modify,
                                         monthNames);
 
             // Passing false selects monthly labels for the bottom axis values.

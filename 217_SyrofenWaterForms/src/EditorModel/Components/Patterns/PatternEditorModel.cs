@@ -181,11 +181,11 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
             // starting relative closure, and every other category a starting multiplier.
             switch (value)
             {
-                case PatternCategoryEnum.OperationalTurbineType:
+                case PatternCategoryEnum.OperationalTurbine:
                     patternSummarySection.FieldDefinitions.Add(this.FieldDefinitionNamed("IdahoPattern_PatternStartingGateOpening"));
                     break;
-                case PatternCategoryEnum.OperationalValveType:
-                case PatternCategoryEnum.ValveRelativeClosureType:
+                case PatternCategoryEnum.OperationalValve:
+                case PatternCategoryEnum.ValveRelativeClosure:
                     patternSummarySection.FieldDefinitions.Add(this.FieldDefinitionNamed("IdahoPattern_PatternStartingRelativeClosure"));
                     break;
                 default:
@@ -201,7 +201,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
             // multiplier tables.
             switch (value)
             {
-                case PatternCategoryEnum.OperationalPumpType:
+                case PatternCategoryEnum.OperationalPump:
                     {
                         ITableReportSection tableSection = new XtraReportCollectionSection("TransientPumpCurve",
                             Syrofen.Support.Support.TextManager.Current["TransientPumpCurve"],
@@ -216,7 +216,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
                         report.ReportSections.Add(tableSection);
                     }
                     break;
-                case PatternCategoryEnum.OperationalTurbineType:
+                case PatternCategoryEnum.OperationalTurbine:
                     {
                         ITableReportSection tableSection = new XtraReportCollectionSection("TransientTurbineCurve",
                             Syrofen.Support.Support.TextManager.Current["TransientTurbineCurve"],
@@ -231,7 +231,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
                         report.ReportSections.Add(tableSection);
                     }
                     break;
-                case PatternCategoryEnum.OperationalValveType:
+                case PatternCategoryEnum.OperationalValve:
                     {
                         ITableReportSection tableSection = new XtraReportCollectionSection("TransientValveCurve",
                             Syrofen.Support.Support.TextManager.Current["TransientValveCurve"],
@@ -246,7 +246,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
                         report.ReportSections.Add(tableSection);
                     }
                     break;
-                case PatternCategoryEnum.ValveRelativeClosureType:
+                case PatternCategoryEnum.ValveRelativeClosure:
                     {
                         ITableReportSection tableSection = new XtraReportCollectionSection("ValveRelativeClosureCurve",
                             Syrofen.Support.Support.TextManager.Current["ValveRelativeClosureCurve"],
@@ -551,27 +551,27 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
                 // not listed here yields an empty label.
                 switch (NewPatternCategory)
                 {
-                    case PatternCategoryEnum.HydraulicType:
+                    case PatternCategoryEnum.Hydraulic:
                         return UntitledNameLibrary.NewElementLabel(Syrofen.Support.Support.TextManager.Current["PatternCategory_HydraulicTypeLabel"], Manager);
-                    case PatternCategoryEnum.ConstituentType:
+                    case PatternCategoryEnum.Constituent:
                         return UntitledNameLibrary.NewElementLabel(Syrofen.Support.Support.TextManager.Current["PatternCategory_ConstituentTypeLabel"], Manager);
-                    case PatternCategoryEnum.PumpType:
+                    case PatternCategoryEnum.Pump:
                         return UntitledNameLibrary.NewElementLabel(Syrofen.Support.Support.TextManager.Current["PatternCategory_PumpTypeLabel"], Manager);
-                    case PatternCategoryEnum.ReservoirType:
+                    case PatternCategoryEnum.Reservoir:
                         return UntitledNameLibrary.NewElementLabel(Syrofen.Support.Support.TextManager.Current["PatternCategory_ReservoirTypeLabel"], Manager);
-                    case PatternCategoryEnum.OperationalValveType:
+                    case PatternCategoryEnum.OperationalValve:
                         return UntitledNameLibrary.NewElementLabel(Syrofen.Support.Support.TextManager.Current["PatternCategory_OperationalValveTypeLabel"], Manager);
-                    case PatternCategoryEnum.OperationalPumpType:
+                    case PatternCategoryEnum.OperationalPump:
                         return UntitledNameLibrary.NewElementLabel(Syrofen.Support.Support.TextManager.Current["PatternCategory_OperationalPumpTypeLabel"], Manager);
-                    case PatternCategoryEnum.OperationalTurbineType:
+                    case PatternCategoryEnum.OperationalTurbine:
                         return UntitledNameLibrary.NewElementLabel(Syrofen.Support.Support.TextManager.Current["PatternCategory_OperationalTurbineTypeLabel"], Manager);
-                    case PatternCategoryEnum.ValveType:
+                    case PatternCategoryEnum.Valve:
                         return UntitledNameLibrary.NewElementLabel(Syrofen.Support.Support.TextManager.Current["PatternCategory_ValveTypeLabel"], Manager);
-                    case PatternCategoryEnum.ValveRelativeClosureType:
+                    case PatternCategoryEnum.ValveRelativeClosure:
                         return UntitledNameLibrary.NewElementLabel(Syrofen.Support.Support.TextManager.Current["PatternCategory_ValveRelativeClosureTypeLabel"], Manager);
-                    case PatternCategoryEnum.EnergyUseType:
+                    case PatternCategoryEnum.EnergyUse:
                         return UntitledNameLibrary.NewElementLabel(Syrofen.Support.Support.TextManager.Current["PatternCategory_EnergyUseTypeLabel"], Manager);
-                    case PatternCategoryEnum.PressureSettingType:
+                    case PatternCategoryEnum.PressureSetting:
                         return UntitledNameLibrary.NewElementLabel(Syrofen.Support.Support.TextManager.Current["PatternCategory_PressureSettingLabel"], Manager);
                     default:
                         return "";
@@ -597,13 +597,13 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
             switch (NewPatternCategory)
             {
                     //If this is a pattern type that relies upon specific discrete timing, then set it to a valid default value of 1 hour.
-                case PatternCategoryEnum.OperationalPumpType:
-                case PatternCategoryEnum.OperationalTurbineType:
-                case PatternCategoryEnum.OperationalValveType:
-                case PatternCategoryEnum.ValveRelativeClosureType:
+                case PatternCategoryEnum.OperationalPump:
+                case PatternCategoryEnum.OperationalTurbine:
+                case PatternCategoryEnum.OperationalValve:
+                case PatternCategoryEnum.ValveRelativeClosure:
                     // Categories whose start time or format are read-only rely on this valid
                     // default, since the user cannot change the format later.
-                    fieldEditPatternFormat.SetValue(id, PatternFormatEnum.OneHour);
+                    fieldEditPatternFormat.SetValue(id, PatternFormatEnum.Stepwise);
                     break;
                 default: break;
             }
@@ -640,7 +640,6 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
             switch (afieldEdit.FieldDataType)
             {
                 case FieldDataType.Boolean:
-                case FieldDataType.DateTime:
                 case FieldDataType.Integer:
                 case FieldDataType.Text:
                     fieldDefinition = new DomainFieldDefinition(this, afieldEdit, afieldEdit.Name, afieldEdit.DefaultValue);
@@ -719,9 +718,9 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
             PatternCategoryEnum pce = (PatternCategoryEnum)patternCategoryfd.GetValue(id);
             switch (pce)
             {
-                case PatternCategoryEnum.OperationalValveType:
-                case PatternCategoryEnum.OperationalPumpType:
-                case PatternCategoryEnum.OperationalTurbineType:
+                case PatternCategoryEnum.OperationalValve:
+                case PatternCategoryEnum.OperationalPump:
+                case PatternCategoryEnum.OperationalTurbine:
                     return true;
                 default: break;
             }
@@ -740,10 +739,10 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
             PatternCategoryEnum pce = (PatternCategoryEnum)patternCategoryfd.GetValue(id);
             switch (pce)
             {
-                case PatternCategoryEnum.OperationalValveType:
-                case PatternCategoryEnum.OperationalTurbineType:
-                case PatternCategoryEnum.OperationalPumpType:
-                case PatternCategoryEnum.ValveRelativeClosureType:
+                case PatternCategoryEnum.OperationalValve:
+                case PatternCategoryEnum.OperationalTurbine:
+                case PatternCategoryEnum.OperationalPump:
+                case PatternCategoryEnum.ValveRelativeClosure:
                     return true;
                 default: break;
             }

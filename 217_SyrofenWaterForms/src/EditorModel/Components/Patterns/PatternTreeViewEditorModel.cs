@@ -354,40 +354,40 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 			// supported now and entries point at the newest node objects.
 			RootNodes.Clear();
 
-			if( SupportedPatternTypes.Contains( PatternCategoryEnum.HYDRAULIC ) )
+			if( SupportedPatternTypes.Contains( PatternCategoryEnum.Hydraulic ) )
 			{
 				treeNodeModels.Add( new HydraulicRootPatternTreeNodeModel( PatternManager ) );
-				RootNodes[(int)PatternCategoryEnum.HYDRAULIC] = treeNodeModels[treeNodeModels.Count - 1];
+				RootNodes[(int)PatternCategoryEnum.Hydraulic] = treeNodeModels[treeNodeModels.Count - 1];
 			}
 
-			if( SupportedPatternTypes.Contains( PatternCategoryEnum.CONSTITUENT ) )
+			if( SupportedPatternTypes.Contains( PatternCategoryEnum.Constituent ) )
 			{
 				treeNodeModels.Add( new ConstituentRootPatternTreeNodeModel( PatternManager ) );
-				RootNodes[(int)PatternCategoryEnum.CONSTITUENT] = treeNodeModels[treeNodeModels.Count - 1];
+				RootNodes[(int)PatternCategoryEnum.Constituent] = treeNodeModels[treeNodeModels.Count - 1];
 			}
 							
-			if( SupportedPatternTypes.Contains( PatternCategoryEnum.PUMP ) )
+			if( SupportedPatternTypes.Contains( PatternCategoryEnum.Pump ) )
 			{
 				treeNodeModels.Add( new PumpRootPatternTreeNodeModel( PatternManager ) );
-				RootNodes[(int)PatternCategoryEnum.PUMP] = treeNodeModels[treeNodeModels.Count - 1];
+				RootNodes[(int)PatternCategoryEnum.Pump] = treeNodeModels[treeNodeModels.Count - 1];
 			}
 			
-			if( SupportedPatternTypes.Contains( PatternCategoryEnum.RESERVOIR ) )
+			if( SupportedPatternTypes.Contains( PatternCategoryEnum.Reservoir ) )
 			{
 				treeNodeModels.Add( new ReservoirRootPatternTreeNodeModel( PatternManager ) );
-				RootNodes[(int)PatternCategoryEnum.RESERVOIR] = treeNodeModels[treeNodeModels.Count - 1];
+				RootNodes[(int)PatternCategoryEnum.Reservoir] = treeNodeModels[treeNodeModels.Count - 1];
 			}
 			
-			if( SupportedPatternTypes.Contains( PatternCategoryEnum.VALVE ) )
+			if( SupportedPatternTypes.Contains( PatternCategoryEnum.Valve ) )
 			{
 				treeNodeModels.Add( new ValveRootPatternTreeNodeModel( PatternManager ) );
-				RootNodes[(int)PatternCategoryEnum.VALVE] = treeNodeModels[treeNodeModels.Count - 1];
+				RootNodes[(int)PatternCategoryEnum.Valve] = treeNodeModels[treeNodeModels.Count - 1];
 			}
 
-            if (SupportedPatternTypes.Contains(PatternCategoryEnum.VALVE_RELATIVE_CLOSURE))
+            if (SupportedPatternTypes.Contains(PatternCategoryEnum.ValveRelativeClosure))
             {
                 treeNodeModels.Add(new ValveRelativeClosureRootPatternTreeNodeModel(PatternManager));
-                RootNodes[(int)PatternCategoryEnum.VALVE_RELATIVE_CLOSURE] = treeNodeModels[treeNodeModels.Count - 1];
+                RootNodes[(int)PatternCategoryEnum.ValveRelativeClosure] = treeNodeModels[treeNodeModels.Count - 1];
             }
 			
 			// The three transient roots are added together, keyed only on the upstream category
@@ -1173,6 +1173,6 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
     /// </summary>
     public abstract class PumpPatternTreeNodeModelBase : PatternTreeNodeModelBase
     {
-        public PumpPatternTreeNodeModelBase(int id, ISupportElementManager amanager) : base( PatternCategoryEnum.PUMP, amanager, id){}
+        public PumpPatternTreeNodeModelBase(int id, ISupportElementManager amanager) : base( PatternCategoryEnum.Pump, amanager, id){}
     }
 }

@@ -13,7 +13,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
     {
         public PressureSettingPatternTreeNodeModelBase(int id,
                                                        ISupportElementManager amanager)
-            : base(PatternCategoryEnum.PressureSettingType, amanager, id)
+            : base(PatternCategoryEnum.PressureSetting, amanager, id)
         {
         }
     }

@@ -35,16 +35,16 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 		/// </summary>
 		public override bool AllowDrop( ITreeNodeModel anodeTarget )
 		{
-			if( ((PatternTreeNodeModelBase)anodeTarget).Type == (int)PatternCategoryEnum.PumpType )
+			if( ((PatternTreeNodeModelBase)anodeTarget).Type == (int)PatternCategoryEnum.Pump )
 				return false;
 
-			if( ((PatternTreeNodeModelBase)anodeTarget).Type == (int)PatternCategoryEnum.ReservoirType )
+			if( ((PatternTreeNodeModelBase)anodeTarget).Type == (int)PatternCategoryEnum.Reservoir )
 				return false;
 
 			if( ((PatternTreeNodeModelBase)anodeTarget).Type == (int)PatternCategoryEnum.System )
 				return false;
 
-			if( ((PatternTreeNodeModelBase)anodeTarget).Type == (int)PatternCategoryEnum.ValveType )
+			if( ((PatternTreeNodeModelBase)anodeTarget).Type == (int)PatternCategoryEnum.Valve )
 				return false;
 
 			if( ((PatternTreeNodeModelBase)anodeTarget).IsRootNode )

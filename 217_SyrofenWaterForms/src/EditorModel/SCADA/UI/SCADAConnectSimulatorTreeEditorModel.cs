@@ -765,7 +765,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
                             nodeToRefresh = RootNodes[CONTROLOVERRIDESNODEINDEX] as SCADAConnectSimulatorTreeNodeModelBase;
                             if (e.AttributeIds.Contains(CalcOptionsOverrideTypeField.Id))
                             {
-                                refreshType = TreeNodeChangedType.Move;
+                                refreshType = TreeNodeChangedType.Moved;
                                 moveChildren = true;
                             }
                         }
@@ -774,7 +774,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
                             nodeToRefresh = RootNodes[DAILYDEMANDADJUSTMENTSNODEINDEX] as SCADAConnectSimulatorTreeNodeModelBase;
                             if (e.AttributeIds.Contains(CalcOptionsDemAdjTypeField.Id) || e.AttributeIds.Contains(CalcOptionsDemAdUnitTypeField.Id))
                             {
-                                refreshType = TreeNodeChangedType.Move;
+                                refreshType = TreeNodeChangedType.Moved;
                                 moveChildren = true;
                             }
                         }
@@ -783,7 +783,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
                             nodeToRefresh = RootNodes[FIREDEMANDSNODEINDEX] as SCADAConnectSimulatorTreeNodeModelBase;
                             if (e.AttributeIds.Contains(CalcOptionsFireTypeField.Id))
                             {
-                                refreshType = TreeNodeChangedType.Move;
+                                refreshType = TreeNodeChangedType.Moved;
                                 moveChildren = true;
                             }
                         }
@@ -792,7 +792,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
                             nodeToRefresh = RootNodes[PIPEBREAKSNODEINDEX] as SCADAConnectSimulatorTreeNodeModelBase;
                             if (e.AttributeIds.Contains(CalcOptionsPBTypeField.Id))
                             {
-                                refreshType = TreeNodeChangedType.Move;
+                                refreshType = TreeNodeChangedType.Moved;
                                 moveChildren = true;
                             }
                         }
@@ -801,7 +801,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
                             nodeToRefresh = RootNodes[SHUTDOWNNODEINDEX] as SCADAConnectSimulatorTreeNodeModelBase;
                             if (e.AttributeIds.Contains(CalcOptionsPumpShtTypeField.Id))
                             {
-                                refreshType = TreeNodeChangedType.Move;
+                                refreshType = TreeNodeChangedType.Moved;
                                 moveChildren = true;
                             }
                         }
@@ -810,7 +810,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
                             nodeToRefresh = RootNodes[OUTAGENODEINDEX] as SCADAConnectSimulatorTreeNodeModelBase;
                             if (e.AttributeIds.Contains(CalcOptionsPowerOutageTypeField.Id))
                             {
-                                refreshType = TreeNodeChangedType.Move;
+                                refreshType = TreeNodeChangedType.Moved;
                                 moveChildren = true;
                             }
                         }

@@ -71,7 +71,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpDefinitions {
 
         public string FormatSmallCoefficient( double coefficient ) {
             Syrofen.Support.Units.NumericFormatter formatter = DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager[
-                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DecimalNumberSmall )];
+                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SmallCoefficient )];
             NumericConversionHandler nch = new NumericConversionHandler( Unit.UnitlessUnit, formatter );
             return nch.ViewStringFromStorageDouble( coefficient );
         }

@@ -47,7 +47,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns
             fieldDefinitions[0] = new PatternCurveUnitizedGraphFieldDefinition(AxisType.BottomAxis, this, new PatternCurveCollectionGraphField(ArrayToHashtable(times), UnitConversionManager.UnitIndex.dTime, UnitConversionManager.UnitIndex.tSeconds, TextManager.Current["Time"], "Time"), NumericPresentationManager[StandardNumericFormatters.Time.ToString().ToLowerInvariant()]);
             fieldDefinitions[0].Label = TextManager.Current["time"];
 
-            fieldDefinitions[1] = new PatternCurveUnitizedGraphFieldDefinition(AxisType.LeftAxis, this, new PatternCurveCollectionGraphField(ArrayToHashtable(multipliers), UnitConversionManager.UnitIndex.dPressurizedOperatingCostRatio, UnitConversionManager.UnitIndex.dPressurizedOperatingCostRatio, TextManager.Current["Multiplier"], "PatternCurve_Multiplier"), NumericPresentationManager[StandardNumericFormatters.TwoDecimalPlaces.ToString().ToLowerInvariant()]);
+            fieldDefinitions[1] = new PatternCurveUnitizedGraphFieldDefinition(AxisType.LeftAxis, this, new PatternCurveCollectionGraphField(ArrayToHashtable(multipliers), UnitConversionManager.UnitIndex.dPressurizedOperatingCostRatio, UnitConversionManager.UnitIndex.dPressurizedOperatingCostRatio, TextManager.Current["Multiplier"], "PatternCurve_Multiplier"), NumericPresentationManager[StandardNumericFormatters.Precision2DecimalPlaces.ToString().ToLowerInvariant()]);
             fieldDefinitions[1].Label = TextManager.Current["multiplier"];
             SetFieldDefinitions(fieldDefinitions);
 		}

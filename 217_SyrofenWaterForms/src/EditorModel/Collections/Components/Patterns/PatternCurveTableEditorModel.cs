@@ -141,7 +141,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns
             editField = (IEditField)CollectionFieldListManager.Field("PatternCurve_TimeFromStart");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)]));
             editField = (IEditField)CollectionFieldListManager.Field("PatternCurve_Multiplier");
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TwoDecimalPlaces)]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Precision2DecimalPlaces)]));
         }
 
         protected override void InitializeColumnDefinitions()

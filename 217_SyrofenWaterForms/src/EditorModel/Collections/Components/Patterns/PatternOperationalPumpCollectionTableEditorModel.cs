@@ -49,7 +49,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns
             if (numericFormatterName == null)
             {
                 // Time-only formatter used as the fallback for the time column.
-                numericFormatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.patternTimeOnly);
+                numericFormatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time);
             }
             // The field's own default value seeds new rows, and the formatter decides how the
             // value is shown.
@@ -66,7 +66,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns
             if (numericFormatterName == null)
             {
                 // Multiplier formatter used as the fallback for the relative speed column.
-                numericFormatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.patternMultiplier);
+                numericFormatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Multiplier);
             }
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this,
                                                             field,

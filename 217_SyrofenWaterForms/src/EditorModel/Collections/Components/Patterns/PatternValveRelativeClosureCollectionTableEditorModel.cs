@@ -49,7 +49,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns
             if (numericFormatterName == null)
             {
                 // Time-only formatter used as the fallback for the time column.
-                numericFormatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.patternTimeOnly);
+                numericFormatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time);
             }
             // The field's own default value seeds new rows, and the formatter decides how the
             // value is shown.
@@ -66,7 +66,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns
             if (numericFormatterName == null)
             {
                 // Percentage formatter used as the fallback for the relative closure column.
-                numericFormatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.patternPercentage);
+                numericFormatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Percentage);
             }
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this,
                                                             field,

@@ -54,7 +54,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns
                      UnitConversionManager.UnitIndex.hours,
                      TextManager.Current["Time"],
                     "Time"),
-                  NumericPresentationManager[StandardNumericFormatters.patternTimeOnly.ToString().ToLowerInvariant()]);
+                  NumericPresentationManager[StandardNumericFormatters.Time.ToString().ToLowerInvariant()]);
 
             ((FieldDefinitionBase)graphFieldDefinitions[0]).Label = TextManager.Current["time"];
 
@@ -67,7 +67,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns
                     UnitConversionManager.UnitIndex.empty,
                     TextManager.Current["RelativeClosure"],
                     "TransientValveCurve_RelativeClosure"),
-                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.patternPercentage)]);
+                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Percentage)]);
 
             ((FieldDefinitionBase)graphFieldDefinitions[1]).Label = TextManager.Current["relativeclosure"];
 

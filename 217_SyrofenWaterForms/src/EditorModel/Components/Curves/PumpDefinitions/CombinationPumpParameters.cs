@@ -216,16 +216,16 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
          // type asserts in debug builds and returns null.
          switch (pumpDefinitionType)
          {
-            case PumpDefinitionTypeEnum.ConstantPower:
+            case PumpDefinitionTypeEnum.ConstantPowerType:
                return new PumpDefinitionConstantPowerCalculator(m_pumpDefinitionManager);
             case PumpDefinitionTypeEnum.StandardEquation:
-            case PumpDefinitionTypeEnum.DesignPoint:
+            case PumpDefinitionTypeEnum.DesignPointType:
                return new PumpDefinitionDesignPointCalculator(m_pumpDefinitionManager);
             case PumpDefinitionTypeEnum.DesignPointExtendedCubic:
                return new PumpDefinitionDesignPointExtendedCalculator(m_pumpDefinitionManager, ExtendedPumpDefinitionType.ExtendedCubic);
             case PumpDefinitionTypeEnum.DesignPointExtendedWellDrawdown:
                return new PumpDefinitionDesignPointExtendedCalculator(m_pumpDefinitionManager, ExtendedPumpDefinitionType.ExtendedWellDrawdown);
-            case PumpDefinitionTypeEnum.MultiplePoint:
+            case PumpDefinitionTypeEnum.MultiplePointType:
                return new PumpDefinitionMultiplePointCalculator(m_pumpDefinitionManager);
             default:
                System.Diagnostics.Debug.Assert(false, "can't convert pump definition to a combination pump type");

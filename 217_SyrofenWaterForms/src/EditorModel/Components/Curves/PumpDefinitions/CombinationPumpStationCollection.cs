@@ -119,7 +119,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 							PumpDefinitionTypeEnum currentPumpDefinitionType =
 								(PumpDefinitionTypeEnum) pumpDefinitionTypeField.GetValue(currentPumpDefinitionID);
 
-							if (currentPumpDefinitionType == PumpDefinitionTypeEnum.ConstantPower)
+							if (currentPumpDefinitionType == PumpDefinitionTypeEnum.ConstantPowerType)
 							{
 								m_hasConstantPowerPump = true;
 							}

@@ -740,14 +740,14 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
             // zero.
             switch (pumpEfficiencyType)
             {
-                case PumpEfficiencyTypeEnum.ConstantEfficiency:
+                case PumpEfficiencyTypeEnum.ConstantEfficiencyType:
                     
                     IUnitizedField constantEfficiencyField = (IUnitizedField)
                         PumpDefinitionElementManager.SupportElementField("ConstantEfficiencyType_PumpEfficiency");
                     constantEfficiencyField.WorkingUnitIndex = UnitConversionManager.UnitIndex.ValueGraphPercent;
                     bep = constantEfficiencyField.GetDoubleValue(id);
                     break;
-                case PumpEfficiencyTypeEnum.BestEfficiencyPoint:
+                case PumpEfficiencyTypeEnum.BestEfficiencyPointType:
                     IUnitizedField becEfficiencyField = (IUnitizedField)
                         PumpDefinitionElementManager.SupportElementField("BestEfficiencyPointType_BEPEfficiency");
                     becEfficiencyField.WorkingUnitIndex = UnitConversionManager.UnitIndex.ValueGraphPercent;

@@ -78,10 +78,10 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 
 			// Each call creates a manager and table model pair for one definition type. Other enum
 			// values are ignored by InitializeTableModel.
-			InitializeTableModel(PumpDefinitionTypeEnum.DesignPoint);
-			InitializeTableModel(PumpDefinitionTypeEnum.Standard);
-			InitializeTableModel(PumpDefinitionTypeEnum.StandardExtended);
-			InitializeTableModel(PumpDefinitionTypeEnum.CustomExtended);
+			InitializeTableModel(PumpDefinitionTypeEnum.DesignPointType);
+			InitializeTableModel(PumpDefinitionTypeEnum.StandardType);
+			InitializeTableModel(PumpDefinitionTypeEnum.StandardExtendedType);
+			InitializeTableModel(PumpDefinitionTypeEnum.CustomExtendedType);
 
 			m_boolInitialized = true;
 			InitializeFieldDefinitions();
@@ -203,7 +203,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 			FieldDefinitions.Add(new Syrofen.Framework.Adapting.DomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue));
 
 			editField = EditableSupportElementField("ConstantPowerType_PumpPower");
-			FieldDefinitions.Add(new Syrofen.Framework.Adapting.UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Power)]));
+			FieldDefinitions.Add(new Syrofen.Framework.Adapting.UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.PowerFormatter)]));
 
 			
 			editField = EditableSupportElementField("PumpDefinitionType");
@@ -455,21 +455,21 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 		{
 			switch(pumpDefinitionType)
 			{
-				case PumpDefinitionTypeEnum.DesignPoint:
+				case PumpDefinitionTypeEnum.DesignPointType:
 					// The element id is passed as a delegate, so the table always follows the
 					// current element rather than the id at construction time.
 					m_managerDesignPoint = new PumpDesignPointElementManager(Manager.DomainDataSet, new ElementIdDelegate(this.GetElementId), pumpDefinitionType);
 					m_tableModelDesignPoint = new PumpDesignPointTableEditorModel(m_managerDesignPoint, this.NumericPresentationManager, pumpDefinitionType);
 					break;
-				case PumpDefinitionTypeEnum.Standard:
+				case PumpDefinitionTypeEnum.StandardType:
 					m_managerStandard = new PumpDesignPointElementManager(Manager.DomainDataSet, new ElementIdDelegate(this.GetElementId), pumpDefinitionType);
 					m_tableModelStandard = new PumpDesignPointTableEditorModel(m_managerStandard, this.NumericPresentationManager, pumpDefinitionType);
 					break;
-				case PumpDefinitionTypeEnum.StandardExtended:
+				case PumpDefinitionTypeEnum.StandardExtendedType:
 					m_managerStandardExtended = new PumpDesignPointElementManager(Manager.DomainDataSet, new ElementIdDelegate(this.GetElementId), pumpDefinitionType);
 					m_tableModelStandardExtended = new PumpDesignPointTableEditorModel(m_managerStandardExtended, this.NumericPresentationManager, pumpDefinitionType);
 					break;
-				case PumpDefinitionTypeEnum.CustomExtended:
+				case PumpDefinitionTypeEnum.CustomExtendedType:
 					m_managerCustomExtended = new PumpDesignPointElementManager(Manager.DomainDataSet, new ElementIdDelegate(this.GetElementId), pumpDefinitionType);
 					m_tableModelCustomExtended = new PumpDesignPointTableEditorModel(m_managerCustomExtended, this.NumericPresentationManager, pumpDefinitionType);
 					break;

@@ -205,15 +205,15 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 			m_typeCurrentPumpDefinitionType = (PumpDefinitionTypeEnum)PumpDefinitionType.GetValue(id);
 			switch (m_typeCurrentPumpDefinitionType)
 			{
-				case PumpDefinitionTypeEnum.ConstantPower:
+				case PumpDefinitionTypeEnum.ConstantPowerType:
 					return new PumpDefinitionConstantPowerCalculator(PumpDefinitionManager);
-				case PumpDefinitionTypeEnum.DesignPoint:
+				case PumpDefinitionTypeEnum.DesignPointType:
 				// DesignPoint and Standard share one calculator class.
-				case PumpDefinitionTypeEnum.Standard:
+				case PumpDefinitionTypeEnum.StandardType:
 					return new PumpDefinitionDesignPointCalculator(PumpDefinitionManager);
-                case PumpDefinitionTypeEnum.StandardExtended:
+                case PumpDefinitionTypeEnum.StandardExtendedType:
                     return new PumpDefinitionDesignPointExtendedCalculator(PumpDefinitionManager, ExtendedPumpDefinitionType.Standard);
-                case PumpDefinitionTypeEnum.CustomExtended:
+                case PumpDefinitionTypeEnum.CustomExtendedType:
                     return new PumpDefinitionDesignPointExtendedCalculator(PumpDefinitionManager, ExtendedPumpDefinitionType.Custom);
                 case PumpDefinitionTypeEnum.Custom:
 					return new PumpDefinitionMultiplePointCalculator(PumpDefinitionManager);

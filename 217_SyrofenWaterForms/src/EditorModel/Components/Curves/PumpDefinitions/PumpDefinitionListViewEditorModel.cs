@@ -37,16 +37,16 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 			// Custom and unknown types do nothing.
 			switch (CurrentPumpDefinitionType)
 			{
-				case PumpDefinitionTypeEnum.DesignPoint:
+				case PumpDefinitionTypeEnum.DesignPointType:
 					DesignPointTableModel.Refresh();
 					break;
-				case PumpDefinitionTypeEnum.Standard:
+				case PumpDefinitionTypeEnum.StandardType:
 					StandardTableModel.Refresh();
 					break;
-                case PumpDefinitionTypeEnum.StandardExtended:
+                case PumpDefinitionTypeEnum.StandardExtendedType:
                     StandardExtendedTableModel.Refresh();
                     break;
-                case PumpDefinitionTypeEnum.CustomExtended:
+                case PumpDefinitionTypeEnum.CustomExtendedType:
                     CustomExtendedTableModel.Refresh();
                     break;
 			}
@@ -73,7 +73,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 			{
 				// With no valid element selected the type is reported as ConstantPower, which
 				// RefreshTable treats as having no table.
-				if (ElementId <= 0) {return PumpDefinitionTypeEnum.ConstantPower;}
+				if (ElementId <= 0) {return PumpDefinitionTypeEnum.ConstantPowerType;}
 				if (m_fieldPumpDefinitionType == null) {m_fieldPumpDefinitionType = ((ISupportElementManager)Manager).SupportElementField("PumpDefinitionType");}
 				return (PumpDefinitionTypeEnum)m_fieldPumpDefinitionType.GetValue(ElementId);
 			}

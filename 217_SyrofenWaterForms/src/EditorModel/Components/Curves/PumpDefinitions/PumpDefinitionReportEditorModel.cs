@@ -44,13 +44,13 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 			// the flat field list matches the printed sections.
 			switch ((PumpDefinitionTypeEnum)pumpDefinitionType.Value)
 			{
-				case PumpDefinitionTypeEnum.ConstantPower:
+				case PumpDefinitionTypeEnum.ConstantPowerType:
 					defs.Add(FieldDefinitionNamed("ConstantPowerType_PumpPower"));
 					break;
-				case PumpDefinitionTypeEnum.DesignPoint:
-				case PumpDefinitionTypeEnum.Standard:
-                case PumpDefinitionTypeEnum.StandardExtended:
-                case PumpDefinitionTypeEnum.CustomExtended:
+				case PumpDefinitionTypeEnum.DesignPointType:
+				case PumpDefinitionTypeEnum.StandardType:
+                case PumpDefinitionTypeEnum.StandardExtendedType:
+                case PumpDefinitionTypeEnum.CustomExtendedType:
 					defs.Add(FieldDefinitionNamed("ShutoffDischarge"));
 					defs.Add(FieldDefinitionNamed("ShutoffHead"));
 					defs.Add(FieldDefinitionNamed("DesignDischarge"));
@@ -59,7 +59,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 					defs.Add(FieldDefinitionNamed("MaxOperatingHead"));
                     // The extended types add the extended maximum point after the six design-point
                     // fields.
-                    if ((PumpDefinitionTypeEnum)pumpDefinitionType.Value == PumpDefinitionTypeEnum.StandardExtended || (PumpDefinitionTypeEnum)pumpDefinitionType.Value == PumpDefinitionTypeEnum.CustomExtended) {
+                    if ((PumpDefinitionTypeEnum)pumpDefinitionType.Value == PumpDefinitionTypeEnum.StandardExtendedType || (PumpDefinitionTypeEnum)pumpDefinitionType.Value == PumpDefinitionTypeEnum.CustomExtendedType) {
 						defs.Add(FieldDefinitionNamed("CustomExtendedType_MaxExtendedDischarge"));
 						defs.Add(FieldDefinitionNamed("CustomExtendedType_MaxExtendedHead"));
 					}
@@ -73,10 +73,10 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 
 			switch ((PumpEfficiencyTypeEnum)pumpEfficiencyType.Value)
 			{
-				case PumpEfficiencyTypeEnum.Constant:
+				case PumpEfficiencyTypeEnum.ConstantEfficiencyType:
 					defs.Add(FieldDefinitionNamed("ConstantEfficiencyType_PumpEfficiency"));
 					break;
-				case PumpEfficiencyTypeEnum.BestEfficiencyPoint:
+				case PumpEfficiencyTypeEnum.BestEfficiencyPointType:
 					defs.Add(FieldDefinitionNamed("BestEfficiencyPointType_BEPEfficiency"));
 					defs.Add(FieldDefinitionNamed("BestEfficiencyPointType_BEPFlow"));
 					break;
@@ -118,20 +118,20 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 
 			switch ((PumpDefinitionTypeEnum)pumpDefinitionType.Value)
 			{
-				case PumpDefinitionTypeEnum.ConstantPower:
+				case PumpDefinitionTypeEnum.ConstantPowerType:
 					pumpDefinitionTypeSection.FieldDefinitions.Add(FieldDefinitionNamed("ConstantPowerType_PumpPower"));
 					break;
-				case PumpDefinitionTypeEnum.DesignPoint:
-				case PumpDefinitionTypeEnum.Standard:
-                case PumpDefinitionTypeEnum.StandardExtended:
-                case PumpDefinitionTypeEnum.CustomExtended:
+				case PumpDefinitionTypeEnum.DesignPointType:
+				case PumpDefinitionTypeEnum.StandardType:
+                case PumpDefinitionTypeEnum.StandardExtendedType:
+                case PumpDefinitionTypeEnum.CustomExtendedType:
 					pumpDefinitionTypeSection.FieldDefinitions.Add(FieldDefinitionNamed("ShutoffDischarge"));
 					pumpDefinitionTypeSection.FieldDefinitions.Add(FieldDefinitionNamed("ShutoffHead"));
 					pumpDefinitionTypeSection.FieldDefinitions.Add(FieldDefinitionNamed("DesignDischarge"));
 					pumpDefinitionTypeSection.FieldDefinitions.Add(FieldDefinitionNamed("DesignHead"));
 					pumpDefinitionTypeSection.FieldDefinitions.Add(FieldDefinitionNamed("MaxOperatingDischarge"));
 					pumpDefinitionTypeSection.FieldDefinitions.Add(FieldDefinitionNamed("MaxOperatingHead"));
-                    if ((PumpDefinitionTypeEnum)pumpDefinitionType.Value == PumpDefinitionTypeEnum.StandardExtended || (PumpDefinitionTypeEnum)pumpDefinitionType.Value == PumpDefinitionTypeEnum.CustomExtended) {
+                    if ((PumpDefinitionTypeEnum)pumpDefinitionType.Value == PumpDefinitionTypeEnum.StandardExtendedType || (PumpDefinitionTypeEnum)pumpDefinitionType.Value == PumpDefinitionTypeEnum.CustomExtendedType) {
 						pumpDefinitionTypeSection.FieldDefinitions.Add(FieldDefinitionNamed("CustomExtendedType_MaxExtendedDischarge"));
 						pumpDefinitionTypeSection.FieldDefinitions.Add(FieldDefinitionNamed("CustomExtendedType_MaxExtendedHead"));
 					}
@@ -163,10 +163,10 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 
 			switch ((PumpEfficiencyTypeEnum)pumpEfficiencyType.Value)
 			{
-				case PumpEfficiencyTypeEnum.Constant:
+				case PumpEfficiencyTypeEnum.ConstantEfficiencyType:
 					pumpEfficiencyTypeSection.FieldDefinitions.Add(FieldDefinitionNamed("ConstantEfficiencyType_PumpEfficiency"));
 					break;
-				case PumpEfficiencyTypeEnum.BestEfficiencyPoint:
+				case PumpEfficiencyTypeEnum.BestEfficiencyPointType:
 					pumpEfficiencyTypeSection.FieldDefinitions.Add(FieldDefinitionNamed("BestEfficiencyPointType_BEPEfficiency"));
 					pumpEfficiencyTypeSection.FieldDefinitions.Add(FieldDefinitionNamed("BestEfficiencyPointType_BEPFlow"));
 					break;

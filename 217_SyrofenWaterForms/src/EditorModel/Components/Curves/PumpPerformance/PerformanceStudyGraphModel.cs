@@ -380,12 +380,12 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
             // Unknown leaves both at 0.
             switch (pumpEfficiencyTypeEnum) 
             {
-                case PumpEfficiencyTypeEnum.Constant:
+                case PumpEfficiencyTypeEnum.ConstantEfficiencyType:
                     IUnitizedField constantEfficiencyValue = (IUnitizedField)PumpDefinitionElementManager.SupportElementField("ConstantEfficiencyType_PumpEfficiency");
                     constantEfficiencyValue.WorkingUnitIndex = UnitConversionManager.UnitIndex.Efficiency;
                     bestEfficiencyPoint = constantEfficiencyValue.GetDoubleValue(id);
                     break;
-                case PumpEfficiencyTypeEnum.BestEfficiencyPoint:
+                case PumpEfficiencyTypeEnum.BestEfficiencyPointType:
                     IUnitizedField bestEfficiencyValue = (IUnitizedField)PumpDefinitionElementManager.SupportElementField("BestEfficiencyPointType_BEPEfficiency");
                     bestEfficiencyValue.WorkingUnitIndex = UnitConversionManager.UnitIndex.Efficiency;
 

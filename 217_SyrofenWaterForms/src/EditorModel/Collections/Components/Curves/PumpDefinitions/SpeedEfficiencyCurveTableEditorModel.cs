@@ -107,7 +107,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Curves.PumpDefi
 				field, 
 				field.Name,
 				field.DefaultValue, 
-				NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Percentage2)]));
+				NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Percentage)]));
 
 			field = (IEditField)CollectionFieldListManager.Field("SpeedEfficiencyCurve_Efficiency");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this,
