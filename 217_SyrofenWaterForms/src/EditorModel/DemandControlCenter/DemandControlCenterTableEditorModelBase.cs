@@ -852,7 +852,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 
 				IField patternCategoryField = dataSet.SupportElementManager(ElementType.Pattern).SupportElementField("PatternCategory");
 				IFilterContext patternFilterContext = new FilterContext(patternCategoryField,
-					ComparisonOperator.IsNotEqualTo, (int)PatternCategoryType.CodeDefault);
+					ComparisonOperator.NotEqualTo, (int)PatternCategoryType.CodeDefault);
 				FilterContextCollection filterContextCollection = new FilterContextCollection(new IFilterContext[] {patternFilterContext});
 				HmIDCollection patternIds = (HmIDCollection)dataSet.SupportElementManager(ElementType.Pattern).SelectElementIDs(new SortContextCollection(), filterContextCollection);
 

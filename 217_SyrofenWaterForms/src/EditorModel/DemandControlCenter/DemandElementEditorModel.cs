@@ -82,7 +82,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 			{
 				IField patternCategoryField = DomainDataSet.SupportElementManager(ElementType.Pattern).SupportElementField("PatternCategory");
 				IFilterContext patternFilterContext = new FilterContext(patternCategoryField,
-					ComparisonOperator.IsNotEqualTo, (int)PatternCategoryType.CodeDefault);
+					ComparisonOperator.NotEqualTo, (int)PatternCategoryType.CodeDefault);
 				FilterContextCollection filterContextCollection = new FilterContextCollection(new IFilterContext[] {patternFilterContext});
 				HmIDCollection patternIds = (HmIDCollection)DomainDataSet.SupportElementManager(ElementType.Pattern).SelectElementIDs(new SortContextCollection(), filterContextCollection);
 				IField labelField = DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.SupportElement, (int)ElementType.Pattern );

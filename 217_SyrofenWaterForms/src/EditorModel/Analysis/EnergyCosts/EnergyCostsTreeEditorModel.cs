@@ -303,8 +303,8 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
             IField activeField = manager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
 
             FilterContextCollection filterContexts = new FilterContextCollection();
-            filterContexts.Add(activeField, ComparisonOperator.Identical, true);
-            filterContexts.Add(energyCostMarkerField, ComparisonOperator.Identical, true);
+            filterContexts.Add(activeField, ComparisonOperator.EqualTo, true);
+            filterContexts.Add(energyCostMarkerField, ComparisonOperator.EqualTo, true);
             return manager.SelectElementIDs(new SortContextCollection(), filterContexts) as HmIDCollection;
         }
 
@@ -323,7 +323,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
             IField nameField = manager.DomainElementField(fieldName, alternativeName);
 
             FilterContextCollection filterContexts = new FilterContextCollection();
-            filterContexts.Add(nameField, ComparisonOperator.Identical, filterValue);
+            filterContexts.Add(nameField, ComparisonOperator.EqualTo, filterValue);
             return manager.SelectElementIDs(new SortContextCollection(), filterContexts) as HmIDCollection;
         }
 
@@ -961,7 +961,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
         
         private string m_stringLabel = string.Empty;
         
-        public EnergyCostsTreeNodeModel(int atype, string alabel) : base(atype, atype)
+        public EnergyCostsTreeNodeModel(EnergyCostsTreeNodeType atype, string alabel) : base((int)atype, (int)atype)
         {
             m_stringLabel = alabel;
         }

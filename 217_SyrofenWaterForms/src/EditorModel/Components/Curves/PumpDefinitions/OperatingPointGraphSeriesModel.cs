@@ -11,7 +11,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 	public class OperatingPointGraphSeriesModel : GraphSeriesModelBase, IOperatingPointGraphSeriesModel
 	{
 		public OperatingPointGraphSeriesModel(IOperatingPointUnitizedGraphFieldDefinition verticalAxisGraphFieldDefinition, IOperatingPointUnitizedGraphFieldDefinition horizontalAxisGraphFieldDefinition)
-			: base(1, TextManager.Current[ "operatingPoint" ], ChartType.point, new IGraphFieldDefinition[] { verticalAxisGraphFieldDefinition, horizontalAxisGraphFieldDefinition }) {}
+			: base(1, TextManager.Current[ "operatingPoint" ], ChartType.XYPoint, new IGraphFieldDefinition[] { verticalAxisGraphFieldDefinition, horizontalAxisGraphFieldDefinition }) {}
 
 		public IOperatingPointUnitizedGraphFieldDefinition VerticalAxisGraphFieldDefinition { get { return (IOperatingPointUnitizedGraphFieldDefinition)FieldDefinitions[ 0 ]; } }
 

@@ -40,7 +40,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 					{
 						return 0;
 					}
-					if((PumpStatusEnum)PumpStatus.GetValue(m_elementID) == PumpStatusEnum.Off)
+					if((PumpStatusEnum)PumpStatus.GetValue(m_elementID) == PumpStatusEnum.PumpOffType)
 					{
 						return 0;
 					}
