@@ -101,9 +101,9 @@ namespace VALMEBEX.IceLink.WinForms
                 localView.Location = new System.Drawing.Point(localFrame.X, localFrame.Y);
                 localView.Width = localFrame.Width;
                 localView.Height = localFrame.Height;
-                // In local preview mode the local view is raised above the others so it stays
+                // In float-local mode the local view is raised above the others so it stays
                 // visible where it overlaps the remote views.
-                if (Mode == LayoutMode.LocalPreview)
+                if (Mode == LayoutMode.FloatLocal)
                 {
                     localView.BringToFront();
                 }
@@ -120,9 +120,9 @@ namespace VALMEBEX.IceLink.WinForms
                 remoteView.Location = new System.Drawing.Point(remoteFrame.X, remoteFrame.Y);
                 remoteView.Width = remoteFrame.Width;
                 remoteView.Height = remoteFrame.Height;
-                // In remote preview mode each remote view is raised in turn, so the last one in
+                // In float-remote mode each remote view is raised in turn, so the last one in
                 // the list ends up on top.
-                if (Mode == LayoutMode.RemotePreview)
+                if (Mode == LayoutMode.FloatRemote)
                 {
                     remoteView.BringToFront();
                 }

@@ -9,21 +9,21 @@ namespace VALMEBEX.IceLink.WinForms
     /// </summary>
     public class PictureBoxControl : PictureBox
     {
-        private LayoutScale _Scale = LayoutScale.Fit;
+        private LayoutScale _Scale = LayoutScale.Contain;
 
         internal LayoutScale InternalScale
         {
             get { return _Scale; }
-            // Fill has no matching PictureBox size mode, so it only turns on full repaint on
+            // Cover has no matching PictureBox size mode, so it only turns on full repaint on
             // resize and OnPaint does the drawing itself.
             set
             {
                 switch(value)
                 {
-                    case LayoutScale.Fit:
+                    case LayoutScale.Contain:
                         this.SizeMode = PictureBoxSizeMode.Zoom;
                         break;
-                    case LayoutScale.Fill:
+                    case LayoutScale.Cover:
                         this.ResizeRedraw = true;
                         break;
                     case LayoutScale.Stretch:
@@ -36,9 +36,9 @@ namespace VALMEBEX.IceLink.WinForms
 
         protected override void OnPaint(PaintEventArgs pe)
         {
-            // Only Fill with an image takes the custom path; every other case falls back to the
+            // Only Cover with an image takes the custom path; every other case falls back to the
             // PictureBox drawing chosen by SizeMode.
-            if (_Scale == LayoutScale.Fill && Image != null)
+            if (_Scale == LayoutScale.Cover && Image != null)
             {
                 // The scaled frame can be larger than the control, and drawing it there crops the
                 // overflow so the view is fully covered.
