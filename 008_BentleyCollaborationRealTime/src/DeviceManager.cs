@@ -1,6 +1,5 @@
 using VALMEBEX.IceLink;
 using VALMEBEX.IceLink.NAudio;
-using Bentley.Collaboration.Logging;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,9 +23,9 @@ namespace Bentley.Collaboration.RealTime
         private static readonly SemaphoreSlim audioSinksSemaphoreSlim = new SemaphoreSlim(1);
 
         internal RenderApi[] AudioSinkAPIs = new RenderApi[] {
-            RenderApi.WinMM,
-            RenderApi.WaveX,
-            RenderApi.WASAPI,
+            RenderApi.DirectSound,
+            RenderApi.Wave,
+            RenderApi.Wasapi,
         };
 
         internal CaptureApi[] AudioSourceAPIs = new CaptureApi[] {
@@ -464,7 +463,7 @@ namespace Bentley.Collaboration.RealTime
                 {
                     try
                     {
-                        if (CurrentAudioSinkAPI == RenderApi.WinMM)
+                        if (CurrentAudioSinkAPI == RenderApi.DirectSound)
                         {
                             // The first listed DirectSound device that survives the filter is
                             // treated as the default.
@@ -488,10 +487,10 @@ namespace Bentley.Collaboration.RealTime
                             this.CurrentAudioSinkAPI = CurrentAudioSinkAPI;
                             return devices;
                         }
-                        else if (CurrentAudioSinkAPI == RenderApi.WASAPI)
+                        else if (CurrentAudioSinkAPI == RenderApi.Wasapi)
                         {
                             MMDeviceEnumerator enumerator = new MMDeviceEnumerator();
-                            MMDeviceCollection deviceCollection = enumerator.EnumerateAudioEndPoints(dataFlow: DataFlow.Render, stateMask: DeviceState.Active);
+                            MMDeviceCollection deviceCollection = enumerator.EnumerateAudioEndPoints(dataFlow: DataFlow.Render, dwStateMask: DeviceState.Active);
                             foreach (MMDevice device in deviceCollection)
                             {
                                 // The default is the render endpoint for the communications role,
@@ -501,7 +500,7 @@ namespace Bentley.Collaboration.RealTime
                             this.CurrentAudioSinkAPI = CurrentAudioSinkAPI;
                             return devices;
                         }
-                        else if (CurrentAudioSinkAPI == RenderApi.WaveX)
+                        else if (CurrentAudioSinkAPI == RenderApi.Wave)
                         {
                             // On the WaveX path the loop walks the WaveIn devices; index 0 is
                             // treated as the default, and Native holds the index.

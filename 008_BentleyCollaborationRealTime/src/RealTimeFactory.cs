@@ -74,7 +74,7 @@ namespace Bentley.Collaboration.RealTime
         VALMEBEX.IceLink.FileStream openh264File = new VALMEBEX.IceLink.FileStream(libraryPath);
         if (!openh264File.Exists())
         {
-          string downloadUrl = OpenH264.Utility.GetDownloadUrl();
+          string downloadUrl = VALMEBEX.IceLink.OpenH264.Utility.GetDownloadUrl();
           Logging.Info("OpenH264 library missing. Downloading now from: " + downloadUrl + ".");
 
           await Task.Run(() =>

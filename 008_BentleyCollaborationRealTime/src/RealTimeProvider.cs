@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Bentley.Collaboration.Logging;
 using System.Windows;
 using System.Threading;
 using System.Threading.Tasks;
@@ -263,7 +262,7 @@ namespace Bentley.Collaboration.RealTime
                                 // Only a notification starts local audio before signalling handles
                                 // it. Other data types go straight to signalling without touching
                                 // media.
-                                if (sessionInfo.DataType == MQTTTypes.notification)
+                                if (sessionInfo.DataType == SessionInfoDataType.Notification)
                                 {
                                     await m_MediaProvider.StartAudioLocalMedia();
                                 }

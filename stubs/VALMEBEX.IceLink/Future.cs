@@ -28,6 +28,17 @@ namespace VALMEBEX.IceLink
             return m_settled.WaitOne(timeoutMilliseconds);
         }
 
+        /// <summary>Blocks until the future is settled; returns its result or throws its error.</summary>
+        public T WaitForResult()
+        {
+            m_settled.WaitOne();
+            if (State == FutureState.Rejected)
+            {
+                throw Exception;
+            }
+            return Result;
+        }
+
         protected void Settle(FutureState state, T result, Exception exception)
         {
             lock (m_settled)
@@ -54,6 +65,20 @@ namespace VALMEBEX.IceLink
         public void Reject(Exception exception)
         {
             Settle(FutureState.Rejected, default(T), exception);
+        }
+
+        public static Promise<T> ResolveNow(T result)
+        {
+            var promise = new Promise<T>();
+            promise.Resolve(result);
+            return promise;
+        }
+
+        public static Promise<T> RejectNow(Exception exception)
+        {
+            var promise = new Promise<T>();
+            promise.Reject(exception);
+            return promise;
         }
 
         public static Future<object> WrapAsync(Action0 action)

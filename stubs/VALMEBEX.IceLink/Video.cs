@@ -10,10 +10,12 @@ namespace VALMEBEX.IceLink
         public const string BgrName = "BGR";
         public const string RgbName = "RGB";
         public const string BgraName = "BGRA";
+        public const string I420Name = "I420";
 
         public static readonly VideoFormat Bgr = new VideoFormat(BgrName, 3);
         public static readonly VideoFormat Rgb = new VideoFormat(RgbName, 3);
         public static readonly VideoFormat Bgra = new VideoFormat(BgraName, 4);
+        public static readonly VideoFormat I420 = new VideoFormat(I420Name, 0);
 
         public VideoFormat(string name, int bytesPerPixel)
         {
@@ -44,6 +46,17 @@ namespace VALMEBEX.IceLink
             Data = data;
             Index = index;
             Length = length;
+        }
+
+        public static DataBuffer Allocate(int length)
+        {
+            return new DataBuffer(new byte[length], 0, length);
+        }
+
+        /// <summary>Copies the bytes in at the start of the buffer.</summary>
+        public void WriteBytes(byte[] bytes)
+        {
+            System.Buffer.BlockCopy(bytes, 0, Data, Index, Math.Min(bytes.Length, Length));
         }
 
         public byte[] Data { get; private set; }

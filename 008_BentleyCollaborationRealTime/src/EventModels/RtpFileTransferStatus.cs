@@ -1,4 +1,3 @@
-using Bentley.Collaboration.Logging;
 
 namespace Bentley.Collaboration.RealTime.EventModels
 {

@@ -1,4 +1,3 @@
-using Bentley.Collaboration.RealTime.SignalR;
 
 namespace Bentley.Collaboration.RealTime.Models
 {

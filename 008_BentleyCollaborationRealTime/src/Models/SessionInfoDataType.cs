@@ -10,6 +10,11 @@ namespace Bentley.Collaboration.RealTime.Models
         /// </summary>
         Offer,
         Answer,
-        Candidate
+        Candidate,
+        /// <summary>
+        /// A call notification (RealTimeProvider starts local audio on one; it named it
+        /// MQTTTypes.notification, a type declared nowhere).
+        /// </summary>
+        Notification
     }
 }

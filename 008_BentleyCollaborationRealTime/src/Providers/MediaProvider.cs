@@ -1,10 +1,8 @@
 #region Usings
-using Bentley.Collaboration.Logging;
 using Bentley.Collaboration.RealTime.EventModels;
 using Bentley.Collaboration.RealTime.Media;
 using Bentley.Collaboration.RealTime.Models;
 using Bentley.Collaboration.RealTime.Properties;
-using Bentley.Collaboration.RealTime.PubSub;
 using VALMEBEX.IceLink;
 using VALMEBEX.IceLink.XirSys.V3;
 using System;
@@ -124,7 +122,7 @@ namespace Bentley.Collaboration.RealTime.Providers
             }
             catch (Exception ex)
             {
-                Logging.Logging.OperationError("Exception in constructor of MediaProvider.", ex);
+                Logging.OperationError("Exception in constructor of MediaProvider.", ex);
             }
         }
         #endregion Constructor
@@ -143,7 +141,7 @@ namespace Bentley.Collaboration.RealTime.Providers
             }
             catch (Exception ex)
             {
-                Logging.Logging.OperationError("Exception in Dispose method of MediaProvider.", ex);
+                Logging.OperationError("Exception in Dispose method of MediaProvider.", ex);
             }
         }
 
@@ -216,7 +214,7 @@ namespace Bentley.Collaboration.RealTime.Providers
             }
             catch (Exception ex)
             {
-                Logging.Logging.OperationError("Exception in AudioConnection method of MediaProvider.", ex);
+                Logging.OperationError("Exception in AudioConnection method of MediaProvider.", ex);
             }
             return connection;
         }
@@ -296,7 +294,7 @@ namespace Bentley.Collaboration.RealTime.Providers
             }
             catch (Exception ex)
             {
-                Logging.Logging.OperationError("Exception in ScreenConnection method of MediaProvider.", ex);
+                Logging.OperationError("Exception in ScreenConnection method of MediaProvider.", ex);
             }
             return connection;
         }
@@ -459,7 +457,7 @@ namespace Bentley.Collaboration.RealTime.Providers
                     }
                     catch (Exception ex)
                     {
-                        Logging.Logging.OperationError("Exception in OnRecieve () event of DataChannel in FileConnection method of MediaProvider.", ex);
+                        Logging.OperationError("Exception in OnRecieve () event of DataChannel in FileConnection method of MediaProvider.", ex);
                     }
                 };
                 connection.OnStateChange += c =>
@@ -584,7 +582,7 @@ namespace Bentley.Collaboration.RealTime.Providers
                     }
                     catch (Exception ex)
                     {
-                        Logging.Logging.OperationError("Exception in FileConnection OnStateChange event in MediaProvider.", ex);
+                        Logging.OperationError("Exception in FileConnection OnStateChange event in MediaProvider.", ex);
                     }
                 };
 
@@ -593,7 +591,7 @@ namespace Bentley.Collaboration.RealTime.Providers
             }
             catch (Exception ex)
             {
-                Logging.Logging.OperationError("Exception in FileConnection method of MediaProvider.", ex);
+                Logging.OperationError("Exception in FileConnection method of MediaProvider.", ex);
             }
             return connection;
         }
@@ -609,7 +607,7 @@ namespace Bentley.Collaboration.RealTime.Providers
             }
             catch (Exception ex)
             {
-                Logging.Logging.OperationError("Exception in StartAudioLocalMedia () method of MediaProvider.", ex);
+                Logging.OperationError("Exception in StartAudioLocalMedia () method of MediaProvider.", ex);
             }
         }
 
@@ -647,7 +645,7 @@ namespace Bentley.Collaboration.RealTime.Providers
             }
             catch (Exception ex)
             {
-                Logging.Logging.OperationError("Exception in StartScreenLocalMedia () method of MediaProvider.", ex);
+                Logging.OperationError("Exception in StartScreenLocalMedia () method of MediaProvider.", ex);
             }
 
         }
@@ -663,7 +661,7 @@ namespace Bentley.Collaboration.RealTime.Providers
             }
             catch (Exception ex)
             {
-                Logging.Logging.OperationError("Exception in StopAudioLocalMedia () method of MediaProvider.", ex);
+                Logging.OperationError("Exception in StopAudioLocalMedia () method of MediaProvider.", ex);
             }
         }
 
@@ -678,7 +676,7 @@ namespace Bentley.Collaboration.RealTime.Providers
             }
             catch (Exception ex)
             {
-                Logging.Logging.OperationError("Exception in StopScreenLocalMedia () method of MediaProvider.", ex);
+                Logging.OperationError("Exception in StopScreenLocalMedia () method of MediaProvider.", ex);
             }
         }
 
@@ -713,7 +711,7 @@ namespace Bentley.Collaboration.RealTime.Providers
             }
             catch (Exception ex)
             {
-                Logging.Logging.OperationError("Exception in ChangeVideoSourceInput method of MediaProvider.", ex);
+                Logging.OperationError("Exception in ChangeVideoSourceInput method of MediaProvider.", ex);
             }
         }
 
@@ -740,7 +738,7 @@ namespace Bentley.Collaboration.RealTime.Providers
             }
             catch (Exception ex)
             {
-                Logging.Logging.OperationError("Exception in SetAudioSinkOutput method of MediaProvider.", ex);
+                Logging.OperationError("Exception in SetAudioSinkOutput method of MediaProvider.", ex);
             }
         }
 
@@ -825,7 +823,7 @@ namespace Bentley.Collaboration.RealTime.Providers
             }
             catch (Exception e1)
             {
-                Logging.Logging.OperationError("execute FileToBufferByteArray () in MediaProvider", e1);
+                Logging.OperationError("execute FileToBufferByteArray () in MediaProvider", e1);
             }
             return bufferList.ToArray();
         }
@@ -852,7 +850,7 @@ namespace Bentley.Collaboration.RealTime.Providers
             }
             catch (Exception ex)
             {
-                Logging.Logging.OperationError("Exception in DeviceManager_OnDesiredAudioSourceChanged event of MediaProvider.", ex);
+                Logging.OperationError("Exception in DeviceManager_OnDesiredAudioSourceChanged event of MediaProvider.", ex);
             }
         }
 
@@ -886,7 +884,7 @@ namespace Bentley.Collaboration.RealTime.Providers
             }
             catch (Exception ex)
             {
-                Logging.Logging.OperationError("Exception in DeviceManager_OnDesiredAudioSinkChanged event of MediaProvider.", ex);
+                Logging.OperationError("Exception in DeviceManager_OnDesiredAudioSinkChanged event of MediaProvider.", ex);
             }
         }
 
@@ -903,7 +901,7 @@ namespace Bentley.Collaboration.RealTime.Providers
             }
             catch (Exception ex)
             {
-                Logging.Logging.OperationError("Exception in DeviceManager_OnDesiredVideoSourceChanged event of MediaProvider.", ex);
+                Logging.OperationError("Exception in DeviceManager_OnDesiredVideoSourceChanged event of MediaProvider.", ex);
             }
         }
 

@@ -1,0 +1,39 @@
+using System;
+using System.Diagnostics;
+
+namespace Bentley.Collaboration.RealTime
+{
+    /// <summary>
+    /// The real-time part's log, written here because no part declares it (its callers name it
+    /// Logging, some through the namespace Bentley.Collaboration.Logging that nothing declares).
+    /// Lines go to System.Diagnostics.Trace.
+    /// </summary>
+    internal static class Logging
+    {
+        public static void Debug(string message)
+        {
+            Write("DEBUG", message, null);
+        }
+
+        public static void Info(string message)
+        {
+            Write("INFO", message, null);
+        }
+
+        public static void Error(string message)
+        {
+            Write("ERROR", message, null);
+        }
+
+        /// <summary>An operation that failed, with the exception that ended it.</summary>
+        public static void OperationError(string operation, Exception ex)
+        {
+            Write("ERROR", operation, ex);
+        }
+
+        private static void Write(string level, string message, Exception ex)
+        {
+            Trace.WriteLine(string.Format("{0} Bentley.Collaboration.RealTime: {1}{2}", level, message, ex == null ? string.Empty : " " + ex.GetType().Name + ": " + ex.Message));
+        }
+    }
+}
