@@ -456,7 +456,7 @@ namespace Bentley.Collaboration.RealTime
             List<DeviceInfo> devices = new List<DeviceInfo>();
             return Task<List<DeviceInfo>>.Run(() =>
             {
-                // The APIs are tried in array order: WinMM, then WaveX, then WASAPI. The first
+                // The APIs are tried in array order: DirectSound, then Wave, then Wasapi. The first
                 // branch that completes without throwing returns, so later APIs are consulted only
                 // after an exception.
                 foreach (RenderApi CurrentAudioSinkAPI in AudioSinkAPIs)
@@ -502,7 +502,7 @@ namespace Bentley.Collaboration.RealTime
                         }
                         else if (CurrentAudioSinkAPI == RenderApi.Wave)
                         {
-                            // On the WaveX path the loop walks the WaveIn devices; index 0 is
+                            // On the Wave path the loop walks the WaveIn devices; index 0 is
                             // treated as the default, and Native holds the index.
                             for (int i = 0; i < NAudio.Wave.WaveIn.DeviceCount; i++)
                             {

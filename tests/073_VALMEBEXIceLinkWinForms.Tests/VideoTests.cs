@@ -61,6 +61,35 @@ namespace VALMEBEX.IceLink.WinForms.Tests
         }
 
         [Fact]
+        public void OddRegionIsCapturedAtEvenSize()
+        {
+            using (var target = new Form { StartPosition = FormStartPosition.Manual, Location = new Point(0, 0), Size = new Size(200, 150), BackColor = Marker, FormBorderStyle = FormBorderStyle.None })
+            {
+                target.Show();
+                PumpUntil(() => false, 300);
+                var origin = target.PointToScreen(new Point(10, 10));
+                var source = new ScreenSource(new Rectangle(origin.X, origin.Y, 65, 49), 20);
+                var sink = new PictureBoxSink(source);
+                target.Controls.Add(sink.View);
+                sink.View.Location = new Point(150, 100);
+
+                Assert.True(source.Start().Wait(5000));
+                try
+                {
+                    Assert.True(PumpUntil(() => sink.View.Image != null, 10000), "no frame reached the picture box");
+                }
+                finally
+                {
+                    Assert.True(source.Stop().Wait(5000));
+                }
+
+                var image = (Bitmap)sink.View.Image;
+                Assert.Equal(new Size(64, 48), image.Size);
+                Assert.Equal(Marker.ToArgb(), image.GetPixel(63, 47).ToArgb());
+            }
+        }
+
+        [Fact]
         public void MadeBitmapRaisedThroughSinkEndsUpInPictureBoxMirroredWhenAsked()
         {
             using (var host = new Form { Size = new Size(200, 200) })
