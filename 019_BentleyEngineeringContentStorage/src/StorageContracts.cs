@@ -189,6 +189,9 @@ namespace Bentley.EngineeringContent.Storage
 
         /// <summary>Whether the storage takes criteria of that kind (an IEC...Criteria type).</summary>
         bool SupportsQueryType(Type criteriaType);
+
+        IECInstanceCursor ExecuteQuery(IECCriteria criteria);
+        IECInstanceCursor ExecuteQuery(IECCriteria criteria, ECCursorModifiers modifiers);
     }
 
     /// <summary>A storage that keeps EC schemas.</summary>
@@ -204,14 +207,23 @@ namespace Bentley.EngineeringContent.Storage
 
     public interface IECInsertableStorage : IECStorage
     {
+        void InsertObject(IECInstance newObject);
+        event ECInsertingObjectEventHandler InsertingObject;
+        event ECInsertedObjectEventHandler InsertedObject;
     }
 
     public interface IECDeleteableStorage : IECStorage
     {
+        void DeleteObject(IECInstanceReference instanceToDelete);
+        event ECDeletingObjectEventHandler DeletingObject;
+        event ECDeletedObjectEventHandler DeletedObject;
     }
 
     public interface IECUpdateableStorage : IECStorage
     {
+        void UpdateObject(IECInstance updatedObject);
+        event ECUpdatingObjectEventHandler UpdatingObject;
+        event ECUpdatedObjectEventHandler UpdatedObject;
     }
 
     /// <summary>A storage that keeps versions and locks of its instances.</summary>
@@ -230,6 +242,31 @@ namespace Bentley.EngineeringContent.Storage
     /// <summary>A working storage: a local copy that instances are edited in before they are posted.</summary>
     public interface IECObjectToWorkingStorage : IECStorage
     {
+        /// <summary>Puts an instance read from the permanent storage into the working storage, with its lock.</summary>
+        void PopulateInstance(IECInstance instance, bool locked, IECLockInfo lockInfo);
+    }
+
+    /// <summary>
+    /// A storage that tracks the changes made to its instances (new, modified, deleted) so that they can
+    /// be posted elsewhere; populating it while tracking is suspended records no change.
+    /// </summary>
+    public interface IECChangeTrackedStorage : IECStorage
+    {
+        void SuspendChangeTracking();
+        void ResumeChangeTracking();
+        void PopulateInstance(IECInstance instance);
+        IECWorkingStateInstanceCursor ExecuteStateQuery(ECWorkingDataStates states);
+        IECWorkingStateInstanceCursor ExecuteStateQuery(ECWorkingDataStates states, IECCriteria criteria, ECCursorModifiers modifiers);
+        IECInstanceReference InstanceRequiresResynchronization(IECInstance instance);
+        void ReplaceInstance(IECInstanceReference instanceRef, IECInstance instance);
+        void RemoveInstance(IECInstanceReference instanceRef);
+        void ClearChangeHistory();
+    }
+
+    /// <summary>A storage whose instances can all be read through one cursor.</summary>
+    public interface IECIterableStorage : IECStorage
+    {
+        IECInstanceCursor GetInstanceCursor();
     }
 }
 

@@ -11,6 +11,7 @@ namespace Bentley.EngineeringContent.Storage
     /// <summary>A storage whose instances can be read back by reference.</summary>
     public interface IECRetrieveableStorage : IECStorage
     {
+        IECInstance RetrieveObject(IECInstanceReference instanceToRetrieve);
     }
 
     /// <summary>A storage (or session) that groups its changes into logical units.</summary>
@@ -39,6 +40,10 @@ namespace Bentley.EngineeringContent.Storage
     /// <summary>A storage that answers queries at a point in time.</summary>
     public interface IECTemporalStorage : IECStorage
     {
+        DateTime StorageDate { get; set; }
+        DateTime StartDate { get; set; }
+        DateTime EndDate { get; set; }
+        bool MakeSequencedChanges { get; set; }
     }
 
     /// <summary>A storage that validates instances before they are written.</summary>

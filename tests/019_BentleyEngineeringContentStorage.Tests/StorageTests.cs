@@ -23,6 +23,16 @@ namespace Bentley.EngineeringContent.Storage.Tests
 			{
 				return criteriaType != typeof(IECSortedClassCriteria);
 			}
+
+			public IECInstanceCursor ExecuteQuery(IECCriteria criteria)
+			{
+				throw new NotSupportedException();
+			}
+
+			public IECInstanceCursor ExecuteQuery(IECCriteria criteria, ECCursorModifiers modifiers)
+			{
+				throw new NotSupportedException();
+			}
 		}
 
 		/// <summary>
