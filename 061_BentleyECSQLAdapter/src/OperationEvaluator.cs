@@ -21,7 +21,7 @@ namespace Bentley.EC.SQLAdapter
             {
             switch (constColumn.ComparisonOperation)
                 {
-                case ValueComparisonOperation.MultiEq:
+                case ValueComparisonOperation.EqualsValueList:
                     // Null or DBNull never matches a list of values.
                     if ((value == null) || (value == DBNull.Value))
                         return false;
@@ -61,9 +61,9 @@ namespace Bentley.EC.SQLAdapter
                         {
                         case ValueComparisonOperation.Like:
                             return Like(value, parsedValue);
-                        case ValueComparisonOperation.Equal:
+                        case ValueComparisonOperation.EqualsValue:
                             return Equal(value, parsedValue);
-                        case ValueComparisonOperation.NotEqual:
+                        case ValueComparisonOperation.NotEqualsValue:
                             return NotEqual(value, parsedValue);
                         default:
                             return false;

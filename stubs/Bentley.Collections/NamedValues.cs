@@ -24,6 +24,9 @@ namespace Bentley.Collections
     {
         void Add(string key, T value);
         void Set(string key, T value);
+
+        /// <summary>Sets the value of that key, adding the key where it is missing.</summary>
+        T this[string key] { set; }
     }
 
     /// <summary>An object that carries extended data.</summary>
@@ -116,6 +119,10 @@ namespace Bentley.Collections
                 T value;
                 m_values.TryGetValue(key, out value);
                 return value;
+            }
+            set
+            {
+                m_values[key] = value;
             }
         }
 

@@ -21,6 +21,7 @@ namespace Bentley.Exceptions
         public ProgrammerException() { }
         public ProgrammerException(string message) : base(message) { }
         public ProgrammerException(string message, Exception innerException) : base(message, innerException) { }
+        protected ProgrammerException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context) { }
 
         public ProgrammerException(string message, params object[] messageArgs)
             : base(messageArgs == null || messageArgs.Length == 0 ? message : string.Format(CultureInfo.CurrentCulture, message, messageArgs)) { }
