@@ -24,7 +24,7 @@ namespace Bentley.EngineeringContent.StorageTranslation.Tests
         protected abstract void Insert(IECInstance instance);
         protected abstract void Update(IECInstance instance);
         protected abstract void Delete(IECInstanceReference reference);
-        protected abstract IList<IECInstance> ReadAll();
+        public abstract IList<IECInstance> ReadAll();
 
         public virtual void StartLogicalGroup() { }
         public virtual void EndLogicalGroup() { }
