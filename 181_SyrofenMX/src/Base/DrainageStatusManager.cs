@@ -18,7 +18,7 @@ namespace Syrofen.MX.Base
         public DrainageStatusManager(string Filename, object oOwnerWindow)
 		{
             OwnerWindow = oOwnerWindow;
-            Progress = new ProgressIndicatorForm();
+            Progress = new ProgressIndicatorForm(false);
 
 			Progress.CanCancel = true;
 			Status = new StatusManager(Filename, string.Empty, Progress);

@@ -48,40 +48,40 @@ namespace Syrofen.MX.Base
             base.InitializeFields(useUdx);
             // Geometry and scaled area come from the Geometry alternative. Every other area
             // setting below comes from the Hydrologic alternative.
-            int Alternative = GetAlternativeId(AlternativeType.Geometry);
-            m_linkGeometryField = DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.Geometry, (int)DomainElementTypes.MXArea, Alternative);
+            int Alternative = GetAlternativeId(AlternativeType.HmiDataSetGeometryAlternative);
+            m_linkGeometryField = DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.CatchmentElementManager, Alternative);
             
             // Geometry is unitized as length and scaled area as area. Values read from these
             // fields are in the project's working units.
             SetUnits(m_linkGeometryField, ProjectData.Units.LengthUnit);
-            ScaledAreaField = DomainDataSet.FieldManager.AlternativeField("HMIGeometryScaledArea", (int)AlternativeType.Geometry, (int)DomainElementTypes.MXArea, Alternative);
+            ScaledAreaField = DomainDataSet.FieldManager.AlternativeField("HMIGeometryScaledArea", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.CatchmentElementManager, Alternative);
             SetUnits(ScaledAreaField, ProjectData.Units.AreaUnit);
 
-            int HydrologicID = GetAlternativeId(AlternativeType.Hydrologic);
-            m_OutflowNodeField = DomainDataSet.FieldManager.AlternativeField("Hydrologic_OutflowNode", (int)AlternativeType.Hydrologic, (int)DomainElementTypes.MXArea, HydrologicID);
-            m_UseScaledAreaField = DomainDataSet.FieldManager.AlternativeField("Hydrologic_UseScaledArea", (int)AlternativeType.Hydrologic, (int)DomainElementTypes.MXArea, HydrologicID);
+            int HydrologicID = GetAlternativeId(AlternativeType.HydrologicAlternative);
+            m_OutflowNodeField = DomainDataSet.FieldManager.AlternativeField("Hydrologic_OutflowNode", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.CatchmentElementManager, HydrologicID);
+            m_UseScaledAreaField = DomainDataSet.FieldManager.AlternativeField("Hydrologic_UseScaledArea", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.CatchmentElementManager, HydrologicID);
 
-            m_UserDefinedAreaField = DomainDataSet.FieldManager.AlternativeField("Hydrologic_Area", (int)AlternativeType.Hydrologic, (int)DomainElementTypes.MXArea, HydrologicID);
+            m_UserDefinedAreaField = DomainDataSet.FieldManager.AlternativeField("Hydrologic_Area", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.CatchmentElementManager, HydrologicID);
             // The user-defined area shares the area unit with the scaled area, so the two can be
             // compared or swapped without converting.
             SetUnits(m_UserDefinedAreaField, ProjectData.Units.AreaUnit);
-            m_RunoffMethodTypeField = DomainDataSet.FieldManager.AlternativeField("RunoffMethodType", (int)AlternativeType.Hydrologic, (int)DomainElementTypes.MXArea, HydrologicID);
-            m_TimeAreaMethodTypeField = DomainDataSet.FieldManager.AlternativeField("TimeAreaMethodType", (int)AlternativeType.Hydrologic, (int)DomainElementTypes.MXArea, HydrologicID);
-            m_LossMethodTypeField = DomainDataSet.FieldManager.AlternativeField("LossMethodType", (int)AlternativeType.Hydrologic, (int)DomainElementTypes.MXArea, HydrologicID);
-            m_TcComputeTypeField = DomainDataSet.FieldManager.AlternativeField("TcComputeType", (int)AlternativeType.Hydrologic, (int)DomainElementTypes.MXArea, HydrologicID);
-            m_TimeOfConcentrationField = DomainDataSet.FieldManager.AlternativeField("Hydrologic_TimeOfConcentration", (int)AlternativeType.Hydrologic, (int)DomainElementTypes.MXArea, HydrologicID);
-            m_TcMethodTypeField = DomainDataSet.FieldManager.AlternativeField("TcMethodType", (int)AlternativeType.Hydrologic, (int)DomainElementTypes.MXArea, HydrologicID);
-            m_TcMethodType_AdditionalTimeField = DomainDataSet.FieldManager.AlternativeField("TcMethodType_AdditionalTime", (int)AlternativeType.Hydrologic, (int)DomainElementTypes.MXArea, HydrologicID);
-            m_TcMethodType_HydraulicLengthField = DomainDataSet.FieldManager.AlternativeField("TcMethodType_HydraulicLength", (int)AlternativeType.Hydrologic, (int)DomainElementTypes.MXArea, HydrologicID);
-            m_TcMethodType_SlopeField = DomainDataSet.FieldManager.AlternativeField("TcMethodType_Slope", (int)AlternativeType.Hydrologic, (int)DomainElementTypes.MXArea, HydrologicID);
-            m_AreaDefinitionType = DomainDataSet.FieldManager.AlternativeField("AreaDefinitionType", (int)AlternativeType.Hydrologic, (int)DomainElementTypes.MXArea, HydrologicID);
-            m_SubareaRoutingField = DomainDataSet.FieldManager.AlternativeField("SubareaRouting", (int)AlternativeType.Hydrologic, (int)DomainElementTypes.MXArea, HydrologicID);            
-            m_SubareaCollectionField = DomainDataSet.FieldManager.AlternativeField("SubareaCollection", (int)AlternativeType.Hydrologic, (int)DomainElementTypes.MXArea, HydrologicID);
-            m_TcDataListCollectionField = DomainDataSet.FieldManager.AlternativeField("TcDataList", (int)AlternativeType.Hydrologic, (int)DomainElementTypes.MXArea, HydrologicID);
+            m_RunoffMethodTypeField = DomainDataSet.FieldManager.AlternativeField("RunoffMethodType", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.CatchmentElementManager, HydrologicID);
+            m_TimeAreaMethodTypeField = DomainDataSet.FieldManager.AlternativeField("TimeAreaMethodType", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.CatchmentElementManager, HydrologicID);
+            m_LossMethodTypeField = DomainDataSet.FieldManager.AlternativeField("LossMethodType", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.CatchmentElementManager, HydrologicID);
+            m_TcComputeTypeField = DomainDataSet.FieldManager.AlternativeField("TcComputeType", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.CatchmentElementManager, HydrologicID);
+            m_TimeOfConcentrationField = DomainDataSet.FieldManager.AlternativeField("Hydrologic_TimeOfConcentration", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.CatchmentElementManager, HydrologicID);
+            m_TcMethodTypeField = DomainDataSet.FieldManager.AlternativeField("TcMethodType", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.CatchmentElementManager, HydrologicID);
+            m_TcMethodType_AdditionalTimeField = DomainDataSet.FieldManager.AlternativeField("TcMethodType_AdditionalTime", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.CatchmentElementManager, HydrologicID);
+            m_TcMethodType_HydraulicLengthField = DomainDataSet.FieldManager.AlternativeField("TcMethodType_HydraulicLength", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.CatchmentElementManager, HydrologicID);
+            m_TcMethodType_SlopeField = DomainDataSet.FieldManager.AlternativeField("TcMethodType_Slope", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.CatchmentElementManager, HydrologicID);
+            m_AreaDefinitionType = DomainDataSet.FieldManager.AlternativeField("AreaDefinitionType", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.CatchmentElementManager, HydrologicID);
+            m_SubareaRoutingField = DomainDataSet.FieldManager.AlternativeField("SubareaRouting", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.CatchmentElementManager, HydrologicID);            
+            m_SubareaCollectionField = DomainDataSet.FieldManager.AlternativeField("SubareaCollection", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.CatchmentElementManager, HydrologicID);
+            m_TcDataListCollectionField = DomainDataSet.FieldManager.AlternativeField("TcDataList", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.CatchmentElementManager, HydrologicID);
 
             // Feature definition is a domain element field, not an alternative field, so it does
             // not change with the scenario.
-            m_featureDefinitionField = DomainDataSet.FieldManager.DomainElementField("FeatureDefinition", (int)DomainElementTypes.FeatureDefinition);
+            m_featureDefinitionField = DomainDataSet.FieldManager.DomainElementField("FeatureDefinition", (int)DomainElementType.CatchmentElementManager);
 
             GetAlternativeId((AlternativeType)ProjectData.MXAlternativeTypeId);
             
@@ -98,7 +98,7 @@ namespace Syrofen.MX.Base
         /// </summary>
         public override int DomainElementRefType()
         {
-            return (int)DomainElementTypes.MXArea;
+            return (int)DomainElementType.CatchmentElementManager;
         }
 
         protected IField AreaDefinitionType

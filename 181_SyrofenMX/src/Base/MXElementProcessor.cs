@@ -46,10 +46,10 @@ namespace Syrofen.MX.Base
 
         protected virtual void InitializeModelingElementFields()
         {
-            m_labelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.NamedElement, DomainElementRefType());
-            m_notesField = DomainDataSet.FieldManager.ModelingElementField("Notes", ModelingElementType.NamedElement, DomainElementRefType());
+            m_labelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, DomainElementRefType());
+            m_notesField = DomainDataSet.FieldManager.ModelingElementField("Notes", ModelingElementType.DomainElement, DomainElementRefType());
             int paIDRefSet = GetAlternativeId(AlternativeType.Prototype);
-            m_activeTopologyField = DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)ModelingElementType.ActiveTopology, DomainElementRefType(), paIDRefSet);
+            m_activeTopologyField = DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, DomainElementRefType(), paIDRefSet);
         }
 
         /// <summary>

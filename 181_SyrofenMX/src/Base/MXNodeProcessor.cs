@@ -1,12 +1,9 @@
 using System.Collections;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Support.Addins;
 using Syrofen.Framework;
-using Syrofen.Framework.Applications;
 using Syrofen.Framework.Support;
 using System.Collections.Generic;
-using BCMXDRAINLib;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Domain.ModelingObjects;
@@ -164,19 +161,19 @@ namespace Syrofen.MX.Base
          // This one is a derived result field taken from the element manager. It is not an
          // alternative field, so it has no alternative id and no unit.
          m_headwallBoundaryTypeField = ProjectData.DomainDataSet.DomainElementManager(HeadwallElementTypeId).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
-         int rlAlt = GetAlternativeId(AlternativeType.ResultsAlternative);
+         int rlAlt = GetAlternativeId(AlternativeType.BoundaryConditionAlternative);
          // The tailwater value lives in the results alternative, not the physical one, so it takes
          // the results alternative id read just above.
-         m_tailWaterHeadwallField = DomainDataSet.FieldManager.AlternativeField("UserDefinedTwType_UserDefinedTailwater", (int)AlternativeType.ResultsAlternative, HeadwallElementTypeId, rlAlt);
+         m_tailWaterHeadwallField = DomainDataSet.FieldManager.AlternativeField("UserDefinedTwType_UserDefinedTailwater", (int)AlternativeType.BoundaryConditionAlternative, HeadwallElementTypeId, rlAlt);
          SetUnits(m_tailWaterHeadwallField, ProjectData.Units.LengthUnit);
-         m_boundaryConditionHeadwallField = DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.ResultsAlternative, HeadwallElementTypeId, rlAlt);
-         int pAlt = GetAlternativeId(AlternativeType.Physical);
-         m_invertHeadwallField = DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.Physical, HeadwallElementTypeId, pAlt);
+         m_boundaryConditionHeadwallField = DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.BoundaryConditionAlternative, HeadwallElementTypeId, rlAlt);
+         int pAlt = GetAlternativeId(AlternativeType.PhysicalAlternative);
+         m_invertHeadwallField = DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, HeadwallElementTypeId, pAlt);
          SetUnits(m_invertHeadwallField, ProjectData.Units.LengthUnit);
-         m_groundHeadwallField = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.Physical, HeadwallElementTypeId, pAlt);
+         m_groundHeadwallField = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.PhysicalAlternative, HeadwallElementTypeId, pAlt);
          SetUnits(m_groundHeadwallField, ProjectData.Units.LengthUnit);
-         int geoAlt = GetAlternativeId(AlternativeType.HydraulicsGeometry);
-         m_headwallPointField = DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.HydraulicsGeometry, HeadwallElementTypeId, geoAlt);
+         int geoAlt = GetAlternativeId(AlternativeType.HmiDataSetGeometryAlternative);
+         m_headwallPointField = DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, HeadwallElementTypeId, geoAlt);
          SetUnits(m_headwallPointField, ProjectData.Units.LengthUnit);
       }
 
@@ -187,10 +184,10 @@ namespace Syrofen.MX.Base
       /// </summary>
       protected virtual void InitializeBaseGeometryFields()
       {
-         int geoAlt = GetAlternativeId(AlternativeType.HydraulicsGeometry);
+         int geoAlt = GetAlternativeId(AlternativeType.HmiDataSetGeometryAlternative);
          // The geometry field is bound to the generic drainage-node type, so one field covers
          // every node kind. Headwalls have their own geometry field in InitializeHeadwallFields.
-         m_pointField = DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.HydraulicsGeometry, DrainageNodeElementTypeId, geoAlt);
+         m_pointField = DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, DrainageNodeElementTypeId, geoAlt);
          SetUnits(m_pointField, ProjectData.Units.LengthUnit);
       }
 
@@ -198,30 +195,30 @@ namespace Syrofen.MX.Base
       {
          InitializeBaseGeometryFields();
 
-         int geoAlt = GetAlternativeId(AlternativeType.HydraulicsGeometry);
-         m_NodeRotationField = DomainDataSet.FieldManager.AlternativeField("HmiDataSetGeometry_NodeRotation", (int)AlternativeType.HydraulicsGeometry, DrainageNodeElementTypeId, geoAlt);
+         int geoAlt = GetAlternativeId(AlternativeType.HmiDataSetGeometryAlternative);
+         m_NodeRotationField = DomainDataSet.FieldManager.AlternativeField("HmiDataSetGeometry_NodeRotation", (int)AlternativeType.HmiDataSetGeometryAlternative, DrainageNodeElementTypeId, geoAlt);
          // Rotation takes the angle unit index, not a project unit, so it is shown in the angle
          // unit whatever the length setting.
-         SetUnits(m_NodeRotationField, UnitConversionManager.UnitIndex.Angle);
+         SetUnits(m_NodeRotationField, UnitConversionManager.UnitIndex.AngleDegrees);
 
-         int localMatchAlt = GetAlternativeId((AlternativeType.LocalHydraulics));
+         int localMatchAlt = GetAlternativeId((AlternativeType.DesignAlternative));
          // LocalPipeMatching is first bound to the gravity-node type here. InitializeManholeFields
          // binds it again to the manhole type, and that later lookup is the one kept.
-         m_localPipeMatchingField = DomainDataSet.FieldManager.AlternativeField("LocalPipeMatching", (int)AlternativeType.LocalHydraulics, GravityNodeElementTypeId, localMatchAlt);
-         m_sumpDepthField = DomainDataSet.FieldManager.AlternativeField("Design_DesiredSumpDepth", (int)AlternativeType.LocalHydraulics, GravityNodeElementTypeId, localMatchAlt);
+         m_localPipeMatchingField = DomainDataSet.FieldManager.AlternativeField("LocalPipeMatching", (int)AlternativeType.DesignAlternative, GravityNodeElementTypeId, localMatchAlt);
+         m_sumpDepthField = DomainDataSet.FieldManager.AlternativeField("Design_DesiredSumpDepth", (int)AlternativeType.DesignAlternative, GravityNodeElementTypeId, localMatchAlt);
          SetUnits(m_sumpDepthField, ProjectData.Units.LengthUnit);
-         m_designStructureElevationField = DomainDataSet.FieldManager.AlternativeField("Design_DesignStructureElevation", (int)AlternativeType.LocalHydraulics, GravityNodeElementTypeId, localMatchAlt);
-         m_designLocalMatchlineOffset = DomainDataSet.FieldManager.AlternativeField("Design_LocalMatchlineOffset", (int)AlternativeType.LocalHydraulics, GravityNodeElementTypeId, localMatchAlt);
+         m_designStructureElevationField = DomainDataSet.FieldManager.AlternativeField("Design_DesignStructureElevation", (int)AlternativeType.DesignAlternative, GravityNodeElementTypeId, localMatchAlt);
+         m_designLocalMatchlineOffset = DomainDataSet.FieldManager.AlternativeField("Design_LocalMatchlineOffset", (int)AlternativeType.DesignAlternative, GravityNodeElementTypeId, localMatchAlt);
          SetUnits(m_designLocalMatchlineOffset, ProjectData.Units.LengthUnit);
 
-         int knownFlowFieldAltId = GetAlternativeId(AlternativeType.KnownFlows);
+         int knownFlowFieldAltId = GetAlternativeId(AlternativeType.SystemFlowsAlternative);
          // Additional flow and external Tc get no unit here. Only C·Area and known flow have units
          // set, as area and discharge.
-         m_additionFlow = DomainDataSet.FieldManager.AlternativeField("SystemFlows_AdditionalFlow", (int)AlternativeType.KnownFlows, GravityNodeElementTypeId, knownFlowFieldAltId);
-         m_externalTc = DomainDataSet.FieldManager.AlternativeField("SystemFlows_ExternalTc", (int)AlternativeType.KnownFlows, GravityNodeElementTypeId, knownFlowFieldAltId);
-         m_externalCArea = DomainDataSet.FieldManager.AlternativeField("SystemFlows_ExternalCArea", (int)AlternativeType.KnownFlows, GravityNodeElementTypeId, knownFlowFieldAltId);
+         m_additionFlow = DomainDataSet.FieldManager.AlternativeField("SystemFlows_AdditionalFlow", (int)AlternativeType.SystemFlowsAlternative, GravityNodeElementTypeId, knownFlowFieldAltId);
+         m_externalTc = DomainDataSet.FieldManager.AlternativeField("SystemFlows_ExternalTc", (int)AlternativeType.SystemFlowsAlternative, GravityNodeElementTypeId, knownFlowFieldAltId);
+         m_externalCArea = DomainDataSet.FieldManager.AlternativeField("SystemFlows_ExternalCArea", (int)AlternativeType.SystemFlowsAlternative, GravityNodeElementTypeId, knownFlowFieldAltId);
          SetUnits(m_externalCArea, ProjectData.Units.AreaUnit);
-         m_knownFlow = DomainDataSet.FieldManager.AlternativeField("SystemFlows_KnownFlow", (int)AlternativeType.KnownFlows, GravityNodeElementTypeId, knownFlowFieldAltId);
+         m_knownFlow = DomainDataSet.FieldManager.AlternativeField("SystemFlows_KnownFlow", (int)AlternativeType.SystemFlowsAlternative, GravityNodeElementTypeId, knownFlowFieldAltId);
          SetUnits(m_knownFlow, ProjectData.Units.DischargeUnit);
          // The feature definition is a plain element field with no alternative, and is stored in
          // the member the base class declares.
@@ -236,82 +233,82 @@ namespace Syrofen.MX.Base
       /// </summary>
       public void InitializeCatchBasinFields()
       {
-         int pAlt = GetAlternativeId(AlternativeType.Physical);
-         m_rimField = DomainDataSet.FieldManager.AlternativeField("Physical_RimElevation", (int)AlternativeType.Physical, StructureElementTypeId, pAlt);
+         int pAlt = GetAlternativeId(AlternativeType.PhysicalAlternative);
+         m_rimField = DomainDataSet.FieldManager.AlternativeField("Physical_RimElevation", (int)AlternativeType.PhysicalAlternative, StructureElementTypeId, pAlt);
          SetUnits(m_rimField, ProjectData.Units.LengthUnit);
          // Ground and invert are bound to the gravity-node type. These shared fields are also what
          // manholes and junction chambers read.
-         m_groundField = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.Physical, GravityNodeElementTypeId, pAlt);
+         m_groundField = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.PhysicalAlternative, GravityNodeElementTypeId, pAlt);
          SetUnits(m_groundField, ProjectData.Units.LengthUnit);
-         m_invertField = DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.Physical, GravityNodeElementTypeId, pAlt);
+         m_invertField = DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, GravityNodeElementTypeId, pAlt);
          SetUnits(m_invertField, ProjectData.Units.LengthUnit);
-         m_setRimToGroundField = DomainDataSet.FieldManager.AlternativeField("Physical_SetRimToGroundElevation", (int)AlternativeType.Physical, StructureElementTypeId, pAlt);
-         m_longitudinalSlopeField = DomainDataSet.FieldManager.AlternativeField("OnGradeType_LongitudinalSlope", (int)AlternativeType.Physical, CatchBasinElementTypeId, pAlt);
+         m_setRimToGroundField = DomainDataSet.FieldManager.AlternativeField("Physical_SetRimToGroundElevation", (int)AlternativeType.PhysicalAlternative, StructureElementTypeId, pAlt);
+         m_longitudinalSlopeField = DomainDataSet.FieldManager.AlternativeField("OnGradeType_LongitudinalSlope", (int)AlternativeType.PhysicalAlternative, CatchBasinElementTypeId, pAlt);
          SetUnits(m_longitudinalSlopeField, ProjectData.Units.SlopeUnit);
-         m_gradeManningsN = DomainDataSet.FieldManager.AlternativeField("OnGradeType_ManningsN", (int)AlternativeType.Physical, CatchBasinElementTypeId, pAlt);
+         m_gradeManningsN = DomainDataSet.FieldManager.AlternativeField("OnGradeType_ManningsN", (int)AlternativeType.PhysicalAlternative, CatchBasinElementTypeId, pAlt);
 
          // All headloss fields share one headloss alternative id and the headloss-node type. None
          // of them get a unit.
-         int headlossAlt = GetAlternativeId(AlternativeType.HeadLoss);
-         m_headlossType = DomainDataSet.FieldManager.AlternativeField("HeadlossMethod", (int)AlternativeType.HeadLoss, HeadlossNodeElementTypeId, headlossAlt);
-         m_standardHeadloss = DomainDataSet.FieldManager.AlternativeField("StandardType_StandardHeadlossCoefficient", (int)AlternativeType.HeadLoss, HeadlossNodeElementTypeId, headlossAlt);
-         m_hec22BenchingMethod = DomainDataSet.FieldManager.AlternativeField("Hec22BenchingMethod", (int)AlternativeType.HeadLoss, HeadlossNodeElementTypeId, headlossAlt);
-         m_headlossDownstream = DomainDataSet.FieldManager.AlternativeField("GenericType_DownstreamHeadlossCoefficient", (int)AlternativeType.HeadLoss, HeadlossNodeElementTypeId, headlossAlt);
-         m_headlossUpstream = DomainDataSet.FieldManager.AlternativeField("GenericType_UpstreamHeadlossCoefficient", (int)AlternativeType.HeadLoss, HeadlossNodeElementTypeId, headlossAlt);
+         int headlossAlt = GetAlternativeId(AlternativeType.HeadlossAlternative);
+         m_headlossType = DomainDataSet.FieldManager.AlternativeField("HeadlossMethod", (int)AlternativeType.HeadlossAlternative, HeadlossNodeElementTypeId, headlossAlt);
+         m_standardHeadloss = DomainDataSet.FieldManager.AlternativeField("StandardType_StandardHeadlossCoefficient", (int)AlternativeType.HeadlossAlternative, HeadlossNodeElementTypeId, headlossAlt);
+         m_hec22BenchingMethod = DomainDataSet.FieldManager.AlternativeField("Hec22BenchingMethod", (int)AlternativeType.HeadlossAlternative, HeadlossNodeElementTypeId, headlossAlt);
+         m_headlossDownstream = DomainDataSet.FieldManager.AlternativeField("GenericType_DownstreamHeadlossCoefficient", (int)AlternativeType.HeadlossAlternative, HeadlossNodeElementTypeId, headlossAlt);
+         m_headlossUpstream = DomainDataSet.FieldManager.AlternativeField("GenericType_UpstreamHeadlossCoefficient", (int)AlternativeType.HeadlossAlternative, HeadlossNodeElementTypeId, headlossAlt);
          // This looks up the same field name as StandardHeadloss, so both properties point at the
          // standard headloss coefficient.
-         m_headlossCoefficient = DomainDataSet.FieldManager.AlternativeField("StandardType_StandardHeadlossCoefficient", (int)AlternativeType.HeadLoss, HeadlossNodeElementTypeId, headlossAlt);
+         m_headlossCoefficient = DomainDataSet.FieldManager.AlternativeField("StandardType_StandardHeadlossCoefficient", (int)AlternativeType.HeadlossAlternative, HeadlossNodeElementTypeId, headlossAlt);
 
-         m_depressedGutterField = DomainDataSet.FieldManager.AlternativeField("Physical_DepressedGutter", (int)AlternativeType.Physical, CatchBasinElementTypeId, pAlt);
-         m_gutterCrossSlope = DomainDataSet.FieldManager.AlternativeField("Physical_GutterCrossSlope", (int)AlternativeType.Physical, CatchBasinElementTypeId, pAlt);
+         m_depressedGutterField = DomainDataSet.FieldManager.AlternativeField("Physical_DepressedGutter", (int)AlternativeType.PhysicalAlternative, CatchBasinElementTypeId, pAlt);
+         m_gutterCrossSlope = DomainDataSet.FieldManager.AlternativeField("Physical_GutterCrossSlope", (int)AlternativeType.PhysicalAlternative, CatchBasinElementTypeId, pAlt);
          SetUnits(m_gutterCrossSlope, ProjectData.Units.SlopeUnit);
-         m_roadCrossSlope = DomainDataSet.FieldManager.AlternativeField("Physical_RoadCrossSlope", (int)AlternativeType.Physical, CatchBasinElementTypeId, pAlt);
+         m_roadCrossSlope = DomainDataSet.FieldManager.AlternativeField("Physical_RoadCrossSlope", (int)AlternativeType.PhysicalAlternative, CatchBasinElementTypeId, pAlt);
          SetUnits(m_roadCrossSlope, ProjectData.Units.SlopeUnit);
-         m_gutterWidthField = DomainDataSet.FieldManager.AlternativeField("Physical_GutterWidth", (int)AlternativeType.Physical, CatchBasinElementTypeId, pAlt);
+         m_gutterWidthField = DomainDataSet.FieldManager.AlternativeField("Physical_GutterWidth", (int)AlternativeType.PhysicalAlternative, CatchBasinElementTypeId, pAlt);
          SetUnits(m_gutterWidthField, ProjectData.Units.LengthUnit);
-         m_gutterMaxDepthField = DomainDataSet.FieldManager.AlternativeField("Physical_MaximumGutterDepth", (int)AlternativeType.Physical, CatchBasinElementTypeId, pAlt);
+         m_gutterMaxDepthField = DomainDataSet.FieldManager.AlternativeField("Physical_MaximumGutterDepth", (int)AlternativeType.PhysicalAlternative, CatchBasinElementTypeId, pAlt);
          SetUnits(m_gutterMaxDepthField, ProjectData.Units.LengthUnit);
 
-         m_curbLengthField = DomainDataSet.FieldManager.AlternativeField("Physical_CurbOpeningLength", (int)AlternativeType.Physical, CatchBasinElementTypeId, pAlt);
+         m_curbLengthField = DomainDataSet.FieldManager.AlternativeField("Physical_CurbOpeningLength", (int)AlternativeType.PhysicalAlternative, CatchBasinElementTypeId, pAlt);
          SetUnits(m_curbLengthField, ProjectData.Units.LengthUnit);
-         m_slotLengthField = DomainDataSet.FieldManager.AlternativeField("Physical_SlotLength", (int)AlternativeType.Physical, CatchBasinElementTypeId, pAlt);
+         m_slotLengthField = DomainDataSet.FieldManager.AlternativeField("Physical_SlotLength", (int)AlternativeType.PhysicalAlternative, CatchBasinElementTypeId, pAlt);
          SetUnits(m_slotLengthField, ProjectData.Units.LengthUnit);
-         m_grateLengthField = DomainDataSet.FieldManager.AlternativeField("Physical_GrateLength", (int)AlternativeType.Physical, CatchBasinElementTypeId, pAlt);
+         m_grateLengthField = DomainDataSet.FieldManager.AlternativeField("Physical_GrateLength", (int)AlternativeType.PhysicalAlternative, CatchBasinElementTypeId, pAlt);
          SetUnits(m_grateLengthField, ProjectData.Units.LengthUnit);
 
-         m_inletTypeField = DomainDataSet.FieldManager.AlternativeField("InletType", (int)AlternativeType.Physical, CatchBasinElementTypeId, pAlt);
-         m_inletLibraryField = DomainDataSet.FieldManager.AlternativeField("CatalogInletType_InletID", (int)AlternativeType.Physical, CatchBasinElementTypeId, pAlt);
-         m_maxCapacityField = DomainDataSet.FieldManager.AlternativeField("MaximumCapacityType_MaximumInflow", (int)AlternativeType.Physical, CatchBasinElementTypeId, pAlt);
+         m_inletTypeField = DomainDataSet.FieldManager.AlternativeField("InletType", (int)AlternativeType.PhysicalAlternative, CatchBasinElementTypeId, pAlt);
+         m_inletLibraryField = DomainDataSet.FieldManager.AlternativeField("CatalogInletType_InletID", (int)AlternativeType.PhysicalAlternative, CatchBasinElementTypeId, pAlt);
+         m_maxCapacityField = DomainDataSet.FieldManager.AlternativeField("MaximumCapacityType_MaximumInflow", (int)AlternativeType.PhysicalAlternative, CatchBasinElementTypeId, pAlt);
          SetUnits(m_maxCapacityField, ProjectData.Units.DischargeUnit);
-         m_percentCaptureEfficiency = DomainDataSet.FieldManager.AlternativeField("PercentCaptureType_PercentCaptureEfficiency", (int)AlternativeType.Physical, CatchBasinElementTypeId, pAlt);
+         m_percentCaptureEfficiency = DomainDataSet.FieldManager.AlternativeField("PercentCaptureType_PercentCaptureEfficiency", (int)AlternativeType.PhysicalAlternative, CatchBasinElementTypeId, pAlt);
          // The profile type is the inlet location field (on grade or in sag). InletLocationField
          // itself is not looked up here.
-         m_profileTypeField = DomainDataSet.FieldManager.AlternativeField("InletLocation", (int)AlternativeType.Physical, CatchBasinElementTypeId, pAlt);
+         m_profileTypeField = DomainDataSet.FieldManager.AlternativeField("InletLocation", (int)AlternativeType.PhysicalAlternative, CatchBasinElementTypeId, pAlt);
 
-         int localAlt = GetAlternativeId(AlternativeType.LocalHydraulics);
-         m_spreadInSagField = DomainDataSet.FieldManager.AlternativeField("Design_LocalMaximumSpreadInSag", (int)AlternativeType.LocalHydraulics, CatchBasinElementTypeId, localAlt);
+         int localAlt = GetAlternativeId(AlternativeType.DesignAlternative);
+         m_spreadInSagField = DomainDataSet.FieldManager.AlternativeField("Design_LocalMaximumSpreadInSag", (int)AlternativeType.DesignAlternative, CatchBasinElementTypeId, localAlt);
          SetUnits(m_spreadInSagField, ProjectData.Units.LengthUnit);
-         m_depthInSagField = DomainDataSet.FieldManager.AlternativeField("Design_LocalMaximumDepthInSag", (int)AlternativeType.LocalHydraulics, CatchBasinElementTypeId, localAlt);
+         m_depthInSagField = DomainDataSet.FieldManager.AlternativeField("Design_LocalMaximumDepthInSag", (int)AlternativeType.DesignAlternative, CatchBasinElementTypeId, localAlt);
          SetUnits(m_depthInSagField, ProjectData.Units.LengthUnit);
-         m_specifyLocalInletConstraintsField = DomainDataSet.FieldManager.AlternativeField("Design_SpecifyLocalInletConstraints", (int)AlternativeType.LocalHydraulics, CatchBasinElementTypeId, localAlt);
+         m_specifyLocalInletConstraintsField = DomainDataSet.FieldManager.AlternativeField("Design_SpecifyLocalInletConstraints", (int)AlternativeType.DesignAlternative, CatchBasinElementTypeId, localAlt);
 
          // Gutter topology and gutter geometry sit in different alternatives, so each needs its
          // own alternative id.
-         int top1Alt = GetAlternativeId(AlternativeType.TopologyFlow);
-         int geoAlt = GetAlternativeId(AlternativeType.HydraulicsGeometry);
-         m_gutterDownstreamField = DomainDataSet.FieldManager.AlternativeField("HMITopologyStopNodeID", (int)AlternativeType.TopologyFlow, GutterElementTypeId, top1Alt);
-         m_gutterUpstreamField = DomainDataSet.FieldManager.AlternativeField("HMITopologyStartNodeID", (int)AlternativeType.TopologyFlow, GutterElementTypeId, top1Alt);
-         m_gutterGeometryField = DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.HydraulicsGeometry, GutterElementTypeId, geoAlt);
+         int top1Alt = GetAlternativeId(AlternativeType.HMIDataSetTopologyAlternative);
+         int geoAlt = GetAlternativeId(AlternativeType.HmiDataSetGeometryAlternative);
+         m_gutterDownstreamField = DomainDataSet.FieldManager.AlternativeField("HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, GutterElementTypeId, top1Alt);
+         m_gutterUpstreamField = DomainDataSet.FieldManager.AlternativeField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, GutterElementTypeId, top1Alt);
+         m_gutterGeometryField = DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, GutterElementTypeId, geoAlt);
          // The gutter label is a modeling-element field, so it takes no alternative id.
-         m_gutterLabelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.HydraulicsNode, GutterElementTypeId);
+         m_gutterLabelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, GutterElementTypeId);
          // The downstream node ids of all gutters are read once, here. GutterDownstreamNodeIds
          // stays null until InitializeCatchBasinFields has run.
          m_downstreamGutterIDs = m_gutterDownstreamField.GetValues();
 
-         m_grateCloggingFactor = DomainDataSet.FieldManager.AlternativeField("Physical_GrateCloggingFactor", (int)AlternativeType.Physical, CatchBasinElementTypeId, pAlt);
+         m_grateCloggingFactor = DomainDataSet.FieldManager.AlternativeField("Physical_GrateCloggingFactor", (int)AlternativeType.PhysicalAlternative, CatchBasinElementTypeId, pAlt);
          // The inlet design flag belongs to local hydraulics, so it reuses localAlt rather than
          // the physical id.
-         m_designInletDesignField = DomainDataSet.FieldManager.AlternativeField("Design_DesignInletDesign", (int)AlternativeType.LocalHydraulics, CatchBasinElementTypeId, localAlt);
+         m_designInletDesignField = DomainDataSet.FieldManager.AlternativeField("Design_DesignInletDesign", (int)AlternativeType.DesignAlternative, CatchBasinElementTypeId, localAlt);
       }
 
       /// <summary>
@@ -320,47 +317,47 @@ namespace Syrofen.MX.Base
       /// </summary>
       public void InitializeOutfallFields()
       {
-         int pAlt = GetAlternativeId(AlternativeType.Physical);
-         m_outfallRimField = DomainDataSet.FieldManager.AlternativeField("Physical_RimElevation", (int)AlternativeType.Physical, OutfallElementTypeId, pAlt);
+         int pAlt = GetAlternativeId(AlternativeType.PhysicalAlternative);
+         m_outfallRimField = DomainDataSet.FieldManager.AlternativeField("Physical_RimElevation", (int)AlternativeType.PhysicalAlternative, OutfallElementTypeId, pAlt);
          SetUnits(m_outfallRimField, ProjectData.Units.LengthUnit);
-         m_outfallSetRimToGroundField = DomainDataSet.FieldManager.AlternativeField("Physical_SetRimToGroundElevation", (int)AlternativeType.Physical, OutfallElementTypeId, pAlt);
+         m_outfallSetRimToGroundField = DomainDataSet.FieldManager.AlternativeField("Physical_SetRimToGroundElevation", (int)AlternativeType.PhysicalAlternative, OutfallElementTypeId, pAlt);
 
-         int reAlt = GetAlternativeId(AlternativeType.ResultsAlternative);
+         int reAlt = GetAlternativeId(AlternativeType.BoundaryConditionAlternative);
          // The tailwater and boundary condition are read from the results alternative, as for
          // headwalls.
-         m_tailwaterField = DomainDataSet.FieldManager.AlternativeField("UserDefinedTwType_UserDefinedTailwater", (int)AlternativeType.ResultsAlternative, OutfallElementTypeId, reAlt);
+         m_tailwaterField = DomainDataSet.FieldManager.AlternativeField("UserDefinedTwType_UserDefinedTailwater", (int)AlternativeType.BoundaryConditionAlternative, OutfallElementTypeId, reAlt);
          SetUnits(m_tailwaterField, ProjectData.Units.LengthUnit);
-         m_boundaryConditionField = DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.ResultsAlternative, OutfallElementTypeId, reAlt);
+         m_boundaryConditionField = DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.BoundaryConditionAlternative, OutfallElementTypeId, reAlt);
       }
 
       public void InitializeManholeFields()
       {
-         int pAlt = GetAlternativeId(AlternativeType.Physical);
+         int pAlt = GetAlternativeId(AlternativeType.PhysicalAlternative);
          // Diameter applies to circular structures. Length and width apply to box structures. All
          // three are looked up whatever shape a manhole actually has.
-         m_diameterField = DomainDataSet.FieldManager.AlternativeField("CircularStructureType_Diameter", (int)AlternativeType.Physical, ManholeElementTypeId, pAlt);
+         m_diameterField = DomainDataSet.FieldManager.AlternativeField("CircularStructureType_Diameter", (int)AlternativeType.PhysicalAlternative, ManholeElementTypeId, pAlt);
          SetUnits(m_diameterField, ProjectData.Units.LengthUnit);
-         m_lengthField = DomainDataSet.FieldManager.AlternativeField("BoxStructureType_Length", (int)AlternativeType.Physical, ManholeElementTypeId, pAlt);
+         m_lengthField = DomainDataSet.FieldManager.AlternativeField("BoxStructureType_Length", (int)AlternativeType.PhysicalAlternative, ManholeElementTypeId, pAlt);
          SetUnits(m_lengthField, ProjectData.Units.LengthUnit);
-         m_widthField = DomainDataSet.FieldManager.AlternativeField("BoxStructureType_Width", (int)AlternativeType.Physical, ManholeElementTypeId, pAlt);
+         m_widthField = DomainDataSet.FieldManager.AlternativeField("BoxStructureType_Width", (int)AlternativeType.PhysicalAlternative, ManholeElementTypeId, pAlt);
          SetUnits(m_widthField, ProjectData.Units.LengthUnit);
          // The structure shape selector is bound to the shared structure type, not the manhole
          // type.
-         m_structureType = DomainDataSet.FieldManager.AlternativeField("GravityStructureType", (int)AlternativeType.Physical, StructureElementTypeId, pAlt);
+         m_structureType = DomainDataSet.FieldManager.AlternativeField("GravityStructureType", (int)AlternativeType.PhysicalAlternative, StructureElementTypeId, pAlt);
 
-         int localAlt = GetAlternativeId(AlternativeType.LocalHydraulics);
+         int localAlt = GetAlternativeId(AlternativeType.DesignAlternative);
          // This replaces the gravity-node LocalPipeMatching lookup made in
          // InitializeBaseNodeFields, because it runs later in InitializeFields.
-         m_localPipeMatchingField = DomainDataSet.FieldManager.AlternativeField("LocalPipeMatching", (int)AlternativeType.LocalHydraulics, ManholeElementTypeId, localAlt);
+         m_localPipeMatchingField = DomainDataSet.FieldManager.AlternativeField("LocalPipeMatching", (int)AlternativeType.DesignAlternative, ManholeElementTypeId, localAlt);
       }
 
       public void InitializeJunctionChamberFields()
       {
-         int pAlt = GetAlternativeId(AlternativeType.Physical);
+         int pAlt = GetAlternativeId(AlternativeType.PhysicalAlternative);
          // Junction chambers use a top elevation and a set-top-to-ground flag in place of a rim.
-         m_topField = DomainDataSet.FieldManager.AlternativeField("Physical_TopElevation", (int)AlternativeType.Physical, JunctionChamberElementTypeId, pAlt);
+         m_topField = DomainDataSet.FieldManager.AlternativeField("Physical_TopElevation", (int)AlternativeType.PhysicalAlternative, JunctionChamberElementTypeId, pAlt);
          SetUnits(m_topField, ProjectData.Units.LengthUnit);
-         m_setTopToGroundField = DomainDataSet.FieldManager.AlternativeField("Physical_SetTopToGroundElevation", (int)AlternativeType.Physical, JunctionChamberElementTypeId, pAlt);
+         m_setTopToGroundField = DomainDataSet.FieldManager.AlternativeField("Physical_SetTopToGroundElevation", (int)AlternativeType.PhysicalAlternative, JunctionChamberElementTypeId, pAlt);
       }
 
       /// <summary>

@@ -1,7 +1,6 @@
 using System;
 
 using Syrofen.Support.Support;
-using Syrofen.Support.Tools;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.LibraryObjects;

@@ -140,187 +140,187 @@ namespace Syrofen.MX.Base
             Int32 altID = GetAlternativeId((AlternativeType)ProjectData.MXAlternativeTypeId);
 
             m_BaseNodeNetworkField = (IEditField)DomainDataSet.FieldManager.AlternativeField(ProjectData.Udx.FieldName(ProjectData.Udx.NetworkNameIndex),
-                ProjectData.MXAlternativeTypeId, (int)DomainElementType.NodeInfo, altID);
+                ProjectData.MXAlternativeTypeId, (int)DomainElementType.BaseNodeElementManager, altID);
             // Label is a modeling element field on nodes, so it needs no alternative id.
-            m_BaseNodeLabelField = (IEditField)DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Node, (int)DomainElementType.NodeInfo);
+            m_BaseNodeLabelField = (IEditField)DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, (int)DomainElementType.BaseNodeElementManager);
         }
 
         public void InitializeBaseLinkFields()
         {
-            Int32 calcAltID = GetAlternativeId(AlternativeType.Calculation);
-            Int32 hydAltID = GetAlternativeId(AlternativeType.HydraulicElements);
+            Int32 calcAltID = GetAlternativeId(AlternativeType.HmiDataSetGeometryAlternative);
+            Int32 hydAltID = GetAlternativeId(AlternativeType.HMIDataSetTopologyAlternative);
 
             // The real geometry is a domain element field with no alternative; the HMIGeometry
             // below belongs to the current calculation alternative and carries length units.
             m_geometryField = DomainDataSet.FieldManager.DomainElementField("HMIRealGeometry",
-                (int)DomainElementType.Link, (int)DomainElementType.LinkInfo);
+                (int)DomainElementType.BaseLinkElementManager);
 
             m_linkGeometryField = DomainDataSet.FieldManager.AlternativeField("HMIGeometry",
-                (int)AlternativeType.Calculation, (int)DomainElementType.LinkInfo, calcAltID);
+                (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.BaseLinkElementManager, calcAltID);
             SetUnits(m_linkGeometryField, ProjectData.Units.LengthUnit);
 
             // Start and stop node ids come from the hydraulic elements alternative, not from the
             // physical one used for sizes.
             m_startNodeField = DomainDataSet.FieldManager.AlternativeField("HMITopologyStartNodeID",
-                (int)AlternativeType.HydraulicElements, (int)DomainElementType.LinkInfo, hydAltID);
+                (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.BaseLinkElementManager, hydAltID);
 
             m_stopNodeField = DomainDataSet.FieldManager.AlternativeField("HMITopologyStopNodeID",
-                (int)AlternativeType.HydraulicElements, (int)DomainElementType.LinkInfo, hydAltID);
+                (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.BaseLinkElementManager, hydAltID);
 
             // These lookups pass raw table numbers where the other lookups use DomainElementType
             // values.
             m_referencedCulvertField = DomainDataSet.FieldManager.DomainElementField("HMIDataSetTopology_ReferencedCulvert", 2, 800);
-            m_featureDefinitionField = DomainDataSet.FieldManager.DomainElementField("FeatureDefinition", (int)DomainElementType.LinkInfo);
+            m_featureDefinitionField = DomainDataSet.FieldManager.DomainElementField("FeatureDefinition", (int)DomainElementType.BaseLinkElementManager);
         }
 
         public void InitializeConduitFields()
         {
-            Int32 calcAltID = GetAlternativeId(AlternativeType.Calculation);
+            Int32 calcAltID = GetAlternativeId(AlternativeType.HmiDataSetGeometryAlternative);
 
             // The scaled geometric length belongs to the calculation alternative, so it uses a
             // separate id from the physical fields below.
             this.GeometricLengthField = DomainDataSet.FieldManager.AlternativeField("HMIGeometryScaledLength",
-                (int)AlternativeType.Calculation, (int)DomainElementType.LinkInfo, calcAltID);
+                (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.BaseLinkElementManager, calcAltID);
 
-            Int32 physAltId = GetAlternativeId(AlternativeType.Physical);
+            Int32 physAltId = GetAlternativeId(AlternativeType.PhysicalAlternative);
 
             m_isCulvertField = DomainDataSet.FieldManager.AlternativeField("isCulvert",
-                (int)AlternativeType.Physical, (int)DomainElementType.ConduitInfo, physAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physAltId);
 
             m_diameterField = DomainDataSet.FieldManager.AlternativeField("ConduitDiameter",
-                (int)AlternativeType.Physical, (int)DomainElementType.ConduitInfo, physAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physAltId);
             SetUnits(m_diameterField, ProjectData.Units.LengthUnit);
 
             m_thicknessField = DomainDataSet.FieldManager.AlternativeField("ConduitThickness",
-                (int)AlternativeType.Physical, (int)DomainElementType.ConduitInfo, physAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physAltId);
             SetUnits(m_thicknessField, ProjectData.Units.LengthUnit);
 
-            m_conduitTypeField = DomainDataSet.FieldManager.AlternativeField("ConduitType", (int)AlternativeType.Physical, (int)DomainElementType.ConduitInfo, physAltId);
-            m_conduitLibraryField = DomainDataSet.FieldManager.AlternativeField("CatalogPipeType_CatalogPipeID", (int)AlternativeType.Physical, (int)DomainElementType.ConduitInfo, physAltId);
-            m_conduitSizeField = DomainDataSet.FieldManager.AlternativeField("CatalogPipeType_CatalogPipeSize", (int)AlternativeType.Physical, (int)DomainElementType.ConduitInfo, physAltId);
+            m_conduitTypeField = DomainDataSet.FieldManager.AlternativeField("ConduitType", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physAltId);
+            m_conduitLibraryField = DomainDataSet.FieldManager.AlternativeField("CatalogPipeType_CatalogPipeID", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physAltId);
+            m_conduitSizeField = DomainDataSet.FieldManager.AlternativeField("CatalogPipeType_CatalogPipeSize", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physAltId);
 
             m_materialField = DomainDataSet.FieldManager.AlternativeField("Physical_Material",
-                (int)AlternativeType.Physical, (int)DomainElementType.ConduitInfo, physAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physAltId);
 
             m_mannings = DomainDataSet.FieldManager.AlternativeField("Physical_ManningsN",
-                (int)AlternativeType.Physical, (int)DomainElementType.ConduitInfo, physAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physAltId);
 
             m_shapeType = DomainDataSet.FieldManager.AlternativeField("ConduitShape",
-                (int)AlternativeType.Physical, (int)DomainElementType.ConduitInfo, physAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physAltId);
 
             m_DarcyWeisbachEField = DomainDataSet.FieldManager.AlternativeField("Physical_DarcyWeisbachE",
-                (int)AlternativeType.Physical, (int)DomainElementType.ConduitInfo, physAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physAltId);
             // Darcy-Weisbach roughness uses the sub-length unit, unlike the other lengths here,
             // which use the main length unit.
             SetUnits(m_DarcyWeisbachEField, ProjectData.Units.SubLengthUnit);
 
             m_downstreamInvertField = DomainDataSet.FieldManager.AlternativeField("Physical_DownstreamInvert",
-                (int)AlternativeType.Physical, (int)DomainElementType.ConduitInfo, physAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physAltId);
             SetUnits(m_downstreamInvertField, ProjectData.Units.LengthUnit);
 
             m_upstreamInvertField = DomainDataSet.FieldManager.AlternativeField("Physical_UpstreamInvert",
-                (int)AlternativeType.Physical, (int)DomainElementType.ConduitInfo, physAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physAltId);
             SetUnits(m_upstreamInvertField, ProjectData.Units.LengthUnit);
 
             m_setUpField = DomainDataSet.FieldManager.AlternativeField("Physical_SetInvertToUpstream",
-                (int)AlternativeType.Physical, (int)DomainElementType.ConduitInfo, physAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physAltId);
 
             m_setDownField = DomainDataSet.FieldManager.AlternativeField("Physical_SetInvertToDownstream",
-                (int)AlternativeType.Physical, (int)DomainElementType.ConduitInfo, physAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physAltId);
 
             // These share field names with the conduit set-invert fields but are read from the
             // gutter table, so lateral and conduit flags are kept apart.
             m_LateralSetUpField = DomainDataSet.FieldManager.AlternativeField("Physical_SetInvertToUpstream",
-                (int)AlternativeType.Physical, (int)DomainElementType.GutterInfo, physAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.GutterLinkElementManager, physAltId);
 
             m_LateralSetDownField = DomainDataSet.FieldManager.AlternativeField("Physical_SetInvertToDownstream",
-                (int)AlternativeType.Physical, (int)DomainElementType.GutterInfo, physAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.GutterLinkElementManager, physAltId);
 
             m_riseField = DomainDataSet.FieldManager.AlternativeField("ConduitRise",
-                (int)AlternativeType.Physical, (int)DomainElementType.ConduitInfo, physAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physAltId);
             SetUnits(m_riseField, ProjectData.Units.LengthUnit);
 
             m_spanField = DomainDataSet.FieldManager.AlternativeField("ConduitSpan",
-                (int)AlternativeType.Physical, (int)DomainElementType.ConduitInfo, physAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physAltId);
             SetUnits(m_spanField, ProjectData.Units.LengthUnit);
 
             m_isUserDefinedLengthField = DomainDataSet.FieldManager.AlternativeField("Physical_IsUserDefinedLength",
-                (int)AlternativeType.Physical, (int)DomainElementType.ConduitInfo, physAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physAltId);
 
             m_scaleLengthField = DomainDataSet.FieldManager.AlternativeField("Physical_UserDefinedLength",
-                (int)AlternativeType.Physical, (int)DomainElementType.ConduitInfo, physAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physAltId);
             SetUnits(m_scaleLengthField, ProjectData.Units.LengthUnit);
 
             // The design constraint fields below come from the design alternative; mixing up the
             // alternative ids would read another scenario's values.
             IFieldManager fm = DomainDataSet.FieldManager;
 
-            Int32 designAltID = GetAlternativeId(AlternativeType.Design);
+            Int32 designAltID = GetAlternativeId(AlternativeType.DesignAlternative);
 
             m_holdUpstreamField = fm.AlternativeField("Design_DesignStartInvert",
-                (int)AlternativeType.Design, (int)DomainElementType.ConduitInfo, designAltID);
+                (int)AlternativeType.DesignAlternative, (int)DomainElementType.ConduitElementManager, designAltID);
 
             m_holdDownstreamField = fm.AlternativeField("Design_DesignStopInvert",
-                (int)AlternativeType.Design, (int)DomainElementType.ConduitInfo, designAltID);
+                (int)AlternativeType.DesignAlternative, (int)DomainElementType.ConduitElementManager, designAltID);
 
             m_minimumSlopeField = fm.AlternativeField("Design_LocalMinSlope",
-                (int)AlternativeType.Design, (int)DomainElementType.ConduitInfo, designAltID);
+                (int)AlternativeType.DesignAlternative, (int)DomainElementType.ConduitElementManager, designAltID);
             // Design slope limits use a slope fraction unit, not a length unit.
-            SetUnits(m_minimumSlopeField, UnitConversionManager.UnitIndex.SlopeFractionos);
+            SetUnits(m_minimumSlopeField, UnitConversionManager.UnitIndex.FootPerFoot);
 
             m_maximumSlopeField = fm.AlternativeField("Design_LocalMaxSlope",
-                (int)AlternativeType.Design, (int)DomainElementType.ConduitInfo, designAltID);
-            SetUnits(m_maximumSlopeField, UnitConversionManager.UnitIndex.SlopeFractionos);
+                (int)AlternativeType.DesignAlternative, (int)DomainElementType.ConduitElementManager, designAltID);
+            SetUnits(m_maximumSlopeField, UnitConversionManager.UnitIndex.FootPerFoot);
 
             m_isDesignField = fm.AlternativeField("Design_DesignConduit",
-                (int)AlternativeType.Design, (int)DomainElementType.ConduitInfo, designAltID);
+                (int)AlternativeType.DesignAlternative, (int)DomainElementType.ConduitElementManager, designAltID);
 
             m_allowMultipleBarrelsField = fm.AlternativeField("Design_LocalAllowMultipleBarrels",
-                (int)AlternativeType.Design, (int)DomainElementType.ConduitInfo, designAltID);
+                (int)AlternativeType.DesignAlternative, (int)DomainElementType.ConduitElementManager, designAltID);
 
             m_localConstraintField = fm.AlternativeField("Design_SpecifyLocalConduitConstraint",
-                (int)AlternativeType.Design, (int)DomainElementType.ConduitInfo, designAltID);
+                (int)AlternativeType.DesignAlternative, (int)DomainElementType.ConduitElementManager, designAltID);
 
             m_maximumVelocityField = fm.AlternativeField("Design_LocalMaxVelocity",
-                (int)AlternativeType.Design, (int)DomainElementType.ConduitInfo, designAltID);
+                (int)AlternativeType.DesignAlternative, (int)DomainElementType.ConduitElementManager, designAltID);
             SetUnits(MaximumVelocityField, ProjectData.Units.VelocityUnit);
 
             m_minimumVelocityField = fm.AlternativeField("Design_LocalMinVelocity",
-                (int)AlternativeType.Design, (int)DomainElementType.ConduitInfo, designAltID);
+                (int)AlternativeType.DesignAlternative, (int)DomainElementType.ConduitElementManager, designAltID);
             SetUnits(MinimumVelocityField, ProjectData.Units.VelocityUnit);
 
             m_minimumCoverField = fm.AlternativeField("Design_LocalMinCover",
-                (int)AlternativeType.Design, (int)DomainElementType.ConduitInfo, designAltID);
+                (int)AlternativeType.DesignAlternative, (int)DomainElementType.ConduitElementManager, designAltID);
             SetUnits(MinimumCoverField, ProjectData.Units.LengthUnit);
 
             m_maximumCoverField = fm.AlternativeField("Design_LocalMaxCover",
-                (int)AlternativeType.Design, (int)DomainElementType.ConduitInfo, designAltID);
+                (int)AlternativeType.DesignAlternative, (int)DomainElementType.ConduitElementManager, designAltID);
             SetUnits(MaximumCoverField, ProjectData.Units.LengthUnit);
 
             // ConduitShape is looked up a second time here; ShapeType and ConduitShapeField name
             // the same stored field.
-            this.ConduitShapeField = fm.AlternativeField("ConduitShape", (int)AlternativeType.Physical, (int)DomainElementType.ConduitInfo, physAltId);
+            this.ConduitShapeField = fm.AlternativeField("ConduitShape", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physAltId);
 
             this.BarrelsField = fm.AlternativeField("Physical_NumberOfBarrels",
-                (int)AlternativeType.Physical, (int)DomainElementType.ConduitInfo, physAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physAltId);
 
             this.BaseWidthField = fm.AlternativeField("TrapezoidalChannelType_BaseWidth",
-                (int)AlternativeType.Physical, (int)DomainElementType.ConduitInfo, physAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physAltId);
             SetUnits(BaseWidthField, ProjectData.Units.LengthUnit);
 
             // Side slopes get no working unit, unlike the cross-section side slopes, which are set
             // to horizontal per one vertical.
             this.LeftSideSlopeField = fm.AlternativeField("TrapezoidalChannelType_LeftSideSlope",
-                (int)AlternativeType.Physical, (int)DomainElementType.ConduitInfo, physAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physAltId);
 
             this.RightSideSlopeField = fm.AlternativeField("TrapezoidalChannelType_RightSideSlope",
-                (int)AlternativeType.Physical, (int)DomainElementType.ConduitInfo, physAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physAltId);
 
             this.UseLocalShapeLabelField = fm.AlternativeField("Physical_UseLocalConduitShapeLabel",
-                (int)AlternativeType.Physical, (int)DomainElementType.ConduitInfo, physAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physAltId);
 
             this.ShapeLabelField = fm.AlternativeField("Physical_ConduitShapeLabel",
-                (int)AlternativeType.Physical, (int)DomainElementType.ConduitInfo, physAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physAltId);
         }
 
         public void InitializeGutterFields()
@@ -330,68 +330,68 @@ namespace Syrofen.MX.Base
 
         public void InitializeLateralFields()
         {
-            Int32 physAltId = GetAlternativeId(AlternativeType.Physical);
+            Int32 physAltId = GetAlternativeId(AlternativeType.PhysicalAlternative);
 
             m_lateralDiameterField = DomainDataSet.FieldManager.AlternativeField("Physical_LateralDiameter",
-                (int)AlternativeType.Physical, (int)DomainElementType.GutterInfo, physAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.GutterLinkElementManager, physAltId);
             SetUnits(m_lateralDiameterField, ProjectData.Units.LengthUnit);
 
             m_lateralMaterialField = DomainDataSet.FieldManager.AlternativeField("Physical_LateralMaterial",
-                (int)AlternativeType.Physical, (int)DomainElementType.GutterInfo, physAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.GutterLinkElementManager, physAltId);
 
             m_lateralMannings = DomainDataSet.FieldManager.AlternativeField("Physical_LateralManningsN",
-                (int)AlternativeType.Physical, (int)DomainElementType.GutterInfo, physAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.GutterLinkElementManager, physAltId);
 
             // Lateral inverts use the same field names as the conduit inverts but the gutter
             // table, so each needs its own lookup.
             m_lateralDownstreamInvertField = DomainDataSet.FieldManager.AlternativeField("Physical_DownstreamInvert",
-                (int)AlternativeType.Physical, (int)DomainElementType.GutterInfo, physAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.GutterLinkElementManager, physAltId);
             SetUnits(m_lateralDownstreamInvertField, ProjectData.Units.LengthUnit);
 
             m_lateralUpstreamInvertField = DomainDataSet.FieldManager.AlternativeField("Physical_UpstreamInvert",
-                (int)AlternativeType.Physical, (int)DomainElementType.GutterInfo, physAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.GutterLinkElementManager, physAltId);
             SetUnits(m_lateralUpstreamInvertField, ProjectData.Units.LengthUnit);
 
             // The tap label and tap notes fields both look up Label on connection structures, so
             // both return the same field.
             m_tapLabelField = DomainDataSet.FieldManager.ModelingElementField("Label",
-                ModelingElementType.Node, (int)DomainElementType.ConnectionStructureInfo);
+                ModelingElementType.DomainElement, (int)DomainElementType.TapNodeElementManager);
 
             m_tapNotesField = DomainDataSet.FieldManager.ModelingElementField("Label",
-                ModelingElementType.Node, (int)DomainElementType.ConnectionStructureInfo);
+                ModelingElementType.DomainElement, (int)DomainElementType.TapNodeElementManager);
 
             SetUnits(m_lateralUpstreamInvertField, ProjectData.Units.LengthUnit);
         }
 
         private void InitializeCrossSectionFields()
         {
-            Int32 physAltId = GetAlternativeId(AlternativeType.Physical);
+            Int32 physAltId = GetAlternativeId(AlternativeType.PhysicalAlternative);
 
             // The cross-section fields are cast to IEditField by GetField, so they can be written
             // as well as read.
             m_cxTypeField = GetField(
                 "CrossSectionType",
-                AlternativeType.Physical,
-                DomainElementType.GutterCrossSectionInfo,
+                AlternativeType.PhysicalAlternative,
+                DomainElementType.CrossSectionNodeElementManager,
                 physAltId);
 
             m_cxShapeField = GetField(
                 "CxDataType",
-                AlternativeType.Physical,
-                DomainElementType.GutterCrossSectionInfo,
+                AlternativeType.PhysicalAlternative,
+                DomainElementType.CrossSectionNodeElementManager,
                 physAltId);
 
             m_cxBaseWidthField = GetField(
                 "TrapizoidalCxType_CxBottomWidth",
-                AlternativeType.Physical,
-                DomainElementType.GutterCrossSectionInfo,
+                AlternativeType.PhysicalAlternative,
+                DomainElementType.CrossSectionNodeElementManager,
                 physAltId,
                 ProjectData.Units.LengthUnit);
 
             m_cxDepthField = GetField(
                 "TrapizoidalCxType_CxChannelDepth",
-                AlternativeType.Physical,
-                DomainElementType.GutterCrossSectionInfo,
+                AlternativeType.PhysicalAlternative,
+                DomainElementType.CrossSectionNodeElementManager,
                 physAltId,
                 ProjectData.Units.LengthUnit);
 
@@ -399,50 +399,50 @@ namespace Syrofen.MX.Base
             // horizontal to 1 vertical.
             m_cxLSSField = GetField(
                 "TrapizoidalCxType_CxLeftSideSlope",
-                AlternativeType.Physical,
-                DomainElementType.GutterCrossSectionInfo,
+                AlternativeType.PhysicalAlternative,
+                DomainElementType.CrossSectionNodeElementManager,
                 physAltId,
-                UnitConversionManager.UnitIndex.SlopeFractionHorizontal1Vertical);
+                UnitConversionManager.UnitIndex.FootHorizontalPerFootVertical);
 
             m_cxRSSField = GetField(
                 "TrapizoidalCxType_CxRightSideSlope",
-                AlternativeType.Physical,
-                DomainElementType.GutterCrossSectionInfo,
+                AlternativeType.PhysicalAlternative,
+                DomainElementType.CrossSectionNodeElementManager,
                 physAltId,
-                UnitConversionManager.UnitIndex.SlopeFractionHorizontal1Vertical);
+                UnitConversionManager.UnitIndex.FootHorizontalPerFootVertical);
 
             // Cross sections and transitions both use the invert and ground elevation names, but
             // each is read from its own table.
             m_cxInvertField = GetField(
                 "Physical_InvertElevation",
-                AlternativeType.Physical,
-                DomainElementType.GutterCrossSectionInfo,
+                AlternativeType.PhysicalAlternative,
+                DomainElementType.CrossSectionNodeElementManager,
                 physAltId,
                 ProjectData.Units.LengthUnit);
 
             m_cxGroundElevationField = GetField(
                 "Physical_GroundElevation",
-                AlternativeType.Physical,
-                DomainElementType.GutterCrossSectionInfo,
+                AlternativeType.PhysicalAlternative,
+                DomainElementType.CrossSectionNodeElementManager,
                 physAltId,
                 ProjectData.Units.LengthUnit);
         }
 
         private void InitializeTransitionFields()
         {
-            Int32 physAltId = GetAlternativeId(AlternativeType.Physical);
+            Int32 physAltId = GetAlternativeId(AlternativeType.PhysicalAlternative);
 
             m_TransitionInvertField = GetField(
                 "Physical_InvertElevation",
-                AlternativeType.Physical,
-                DomainElementType.TransitionDataInfo,
+                AlternativeType.PhysicalAlternative,
+                DomainElementType.Transition,
                 physAltId,
                 ProjectData.Units.LengthUnit);
 
             m_TransitionTopField = GetField(
                 "Physical_GroundElevation",
-                AlternativeType.Physical,
-                DomainElementType.TransitionDataInfo,
+                AlternativeType.PhysicalAlternative,
+                DomainElementType.Transition,
                 physAltId,
                 ProjectData.Units.LengthUnit);
 
@@ -453,14 +453,14 @@ namespace Syrofen.MX.Base
         /// one is given. With the default or Dimensionless unit, the stored unit is left as it is,
         /// so those fields are not cast to IUnitizedField.
         /// </summary>
-        private IEditField GetField(string fieldName, AlternativeType altType, DomainElementType domType, Int32 altID, UnitConversionManager.UnitIndex workingUnit = UnitConversionManager.UnitIndex._default)
+        private IEditField GetField(string fieldName, AlternativeType altType, DomainElementType domType, Int32 altID, UnitConversionManager.UnitIndex workingUnit = UnitConversionManager.UnitIndex.None)
         {
             // The cast throws if the field manager returns a field that is not an IEditField.
             IEditField tempField = (IEditField)DomainDataSet.FieldManager.AlternativeField(fieldName,
                             (int)altType, (int)domType, altID);
 
-            if (workingUnit != UnitConversionManager.UnitIndex._default
-                && workingUnit != UnitConversionManager.UnitIndex.Dimensionless)
+            if (workingUnit != UnitConversionManager.UnitIndex.None
+                && workingUnit != UnitConversionManager.UnitIndex.UnitlessUnit)
             {
                 ((IUnitizedField)tempField).WorkingUnitIndex = workingUnit;
             }
@@ -478,16 +478,16 @@ namespace Syrofen.MX.Base
             // project's own alternative type on the link table.
             NetworkField = fm.AlternativeField(ProjectData.Udx.FieldName(ProjectData.Udx.NetworkNameIndex),
                                                ProjectData.MXAlternativeTypeId,
-                                               (int)DomainElementType.LinkInfo, mxDatAltId);
+                                               (int)DomainElementType.BaseLinkElementManager, mxDatAltId);
             LibraryField = fm.AlternativeField(ProjectData.Udx.FieldName(ProjectData.Udx.LibraryItemIndex),
                                                ProjectData.MXAlternativeTypeId,
-                                               (int)DomainElementType.LinkInfo, mxDatAltId);
+                                               (int)DomainElementType.BaseLinkElementManager, mxDatAltId);
             LibraryDescriptionField = fm.AlternativeField(ProjectData.Udx.FieldName(ProjectData.Udx.LibraryItemDescriptionIndex),
                                                ProjectData.MXAlternativeTypeId,
-                                               (int)DomainElementType.LinkInfo, mxDatAltId);
+                                               (int)DomainElementType.BaseLinkElementManager, mxDatAltId);
             m_offsetStringName = fm.AlternativeField(ProjectData.Udx.FieldName(ProjectData.Udx.OffsetStringNameIndex),
                                                ProjectData.MXAlternativeTypeId,
-                                               (int)DomainElementType.LinkInfo, mxDatAltId);
+                                               (int)DomainElementType.BaseLinkElementManager, mxDatAltId);
         }
 
         /// <summary>
@@ -503,7 +503,7 @@ namespace Syrofen.MX.Base
         /// </summary>
         public override Int32 DomainElementRefType()
         {
-            return (Int32)DomainElementType.LinkInfo;
+            return (Int32)DomainElementType.BaseLinkElementManager;
         }
 
         #region Properties

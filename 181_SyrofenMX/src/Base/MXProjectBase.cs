@@ -6,7 +6,6 @@ using Syrofen.Support.User;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Units;
-using Syrofen.Support.Os;
 
 using Syrofen.Framework.Windows.Forms.Forms;
 
@@ -94,7 +93,7 @@ namespace Syrofen.MX.Base
 			// overwrites the stored name.
 			if (!DomainDataSet.DomainDataSetType().FieldTypeExists(MXFileNameField))
 			{
-				DomainDataSet.DomainDataSetType().AddFieldType(MXFileNameField, FieldDataType.String);
+				DomainDataSet.DomainDataSetType().AddFieldType(MXFileNameField, FieldDataType.Text);
 			}
 
 			// The "as" cast gives null if the field does not implement IEditField, and SetValue

@@ -197,25 +197,25 @@ namespace Syrofen.MX.Base
 			
 			m_pArray[m_LibraryItem] = new ElementUdxData(
                 "LibraryItem", "MX Drainage Data", 
-                TextManager.Current["LibraryItem"], FieldDataType.String,
+                TextManager.Current["LibraryItem"], FieldDataType.Text,
                 1, true, true, false);
 
 			m_pArray[m_LibraryItemDescription] = new ElementUdxData(
                 "LibraryItemDescription", "MX Drainage Data",
-                TextManager.Current["LibraryItemDescription"], FieldDataType.String,
+                TextManager.Current["LibraryItemDescription"], FieldDataType.Text,
                 2, true, true, false);
 
             // This is the only field whose display name is a literal rather than localised text,
             // and the only one used for links only.
             m_pArray[m_OffsetStringName] = new ElementUdxData(
                 "OffsetStringName", "MX Drainage Data",
-                "Offset String Name", FieldDataType.String,
+                "Offset String Name", FieldDataType.Text,
                 8, false, true, false);
 
 			// NetworkName is stored last in the array but shows first, because its order is 0.
 			m_pArray[m_NetworkName] = new ElementUdxData(
                 "NetworkName", "MX Drainage Data",
-                TextManager.Current["NetworkName"], FieldDataType.String,
+                TextManager.Current["NetworkName"], FieldDataType.Text,
                 0, true, true, false);
 		}
         
@@ -342,11 +342,11 @@ namespace Syrofen.MX.Base
 			{
 				if (m_metric)
 				{
-					return UnitConversionManager.UnitIndex.AreaHectares;
+					return UnitConversionManager.UnitIndex.Hectares;
 				}
 				else
 				{
-					return UnitConversionManager.UnitIndex.AreaAcres;
+					return UnitConversionManager.UnitIndex.Acres;
 				}
 			}
 		}
@@ -357,11 +357,11 @@ namespace Syrofen.MX.Base
 			{
 				if (m_metric)
 				{
-					return UnitConversionManager.UnitIndex.LengthCentimeters;
+					return UnitConversionManager.UnitIndex.Centimeters;
 				}
 				else
 				{
-					return UnitConversionManager.UnitIndex.LengthInches;
+					return UnitConversionManager.UnitIndex.Inches;
 				}
 			}
 		}
@@ -372,17 +372,17 @@ namespace Syrofen.MX.Base
 			{
 				if (m_metric)
 				{
-					return UnitConversionManager.UnitIndex.LengthMeters;
+					return UnitConversionManager.UnitIndex.Meters;
 				}
 				else
 				{
 					if (m_isSurveyFeet)
 					{
-						return UnitConversionManager.UnitIndex.LengthSurveyorsFeet;
+						return UnitConversionManager.UnitIndex.USSurveyFoot;
 					}
 					else
 					{
-						return UnitConversionManager.UnitIndex.LengthFeet;
+						return UnitConversionManager.UnitIndex.Feet;
 					}
 				}
 			}
@@ -410,11 +410,11 @@ namespace Syrofen.MX.Base
 			{
 				if (m_metric)
 				{
-					return UnitConversionManager.UnitIndex.FlowCubicMetersPerSecond  ;
+					return UnitConversionManager.UnitIndex.CubicMetersPerSecond  ;
 				}
 				else
 				{
-					return UnitConversionManager.UnitIndex.FlowCubicFeetPerSecond ;
+					return UnitConversionManager.UnitIndex.CubicFeetPerSecond ;
 				}
 			}
 		}
@@ -439,11 +439,11 @@ namespace Syrofen.MX.Base
 			{
 				if (m_metric)
 				{
-					return UnitConversionManager.UnitIndex.IntensityMillimetersPerHour;
+					return UnitConversionManager.UnitIndex.MilliMetersPerHour;
 				}
 				else
 				{
-					return UnitConversionManager.UnitIndex.IntensityInchesPerHour;
+					return UnitConversionManager.UnitIndex.InchesPerHour;
 				}
 			}
 		}
@@ -455,7 +455,7 @@ namespace Syrofen.MX.Base
 		{
 			get
 			{
-				return UnitConversionManager.UnitIndex.Slope;
+				return UnitConversionManager.UnitIndex.FootPerFoot;
 			}
 		}
 	}

@@ -88,7 +88,7 @@ namespace Syrofen.MX.Data
             // Starting at Drainage_Node is what lets DomainElementType fall through to the
             // cross-section check and the MXType mapping; any other value set here is returned
             // unchanged.
-            m_DomainElementTypeID = (int)Syrofen.Support.Support.DomainElementType.Drainage_Node;
+            m_DomainElementTypeID = (int)Syrofen.Domain.DomainElementType.BaseNodeElementManager;
             // A new node is not a cross section, so it is mapped by its MXType unless this is set
             // later.
             this.IsACrossSection = false;
@@ -251,12 +251,12 @@ namespace Syrofen.MX.Data
         /// </summary>
         public override int DomainElementType()
         {
-            if (m_DomainElementTypeID != (int) Syrofen.Support.Support.DomainElementType.Drainage_Node)
+            if (m_DomainElementTypeID != (int) Syrofen.Domain.DomainElementType.BaseNodeElementManager)
                 return m_DomainElementTypeID;
 
             if (IsACrossSection)
             {
-                return (int) Syrofen.Support.Support.DomainElementType.Ditch_XS;
+                return (int) Syrofen.Domain.DomainElementType.CrossSectionNodeElementManager;
             }
 
             switch (m_type)
@@ -459,13 +459,13 @@ namespace Syrofen.MX.Data
             get
             {
                 if (m_profileType == (int)MXD.SumpProfileType.PROFILEONGRADE)
-                    return (int)DrainageInletLocationType.ONGRADE;
+                    return (int)Syrofen.Domain.StormSewer.InletLocation.OnGrade;
                 else
-                    return (int)DrainageInletLocationType.SUMP;
+                    return (int)Syrofen.Domain.StormSewer.InletLocation.InSag;
             }
             set
             {
-                if (value == (int)DrainageInletLocationType.ONGRADE)
+                if (value == (int)Syrofen.Domain.StormSewer.InletLocation.OnGrade)
                     m_profileType = (int)MXD.SumpProfileType.PROFILEONGRADE;
                 else
                     m_profileType = (int)MXD.SumpProfileType.PROFILESUMP;

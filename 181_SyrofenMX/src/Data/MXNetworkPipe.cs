@@ -77,7 +77,7 @@ namespace Syrofen.MX.Data
         {
             m_DownstreamNode = null;
             m_UpstreamNode = null;
-            m_DomainElementType = (int)Syrofen.Support.Support.DomainElementType.Drainage_Link;
+            m_DomainElementType = (int)Syrofen.Domain.DomainElementType.ConduitElementManager;
         }
 
         /// <summary>
@@ -95,7 +95,7 @@ namespace Syrofen.MX.Data
         /// </summary>
         public bool InitializeLateral(MXD.IntConnectItem intConnect, int count, string upstreamNodeKey, string downstreamNodeKey, Hashtable nodeMap, Hashtable coordsMap, MXD.SchemeItem oMXSchemeData, MXProjectBase projectData)
         {
-            m_DomainElementType = (int)Syrofen.Support.Support.DomainElementType.Drainage_Lateral;
+            m_DomainElementType = (int)Syrofen.Domain.DomainElementType.LateralLinkElementManager;
             
             if (intConnect == null)
                 return false;
@@ -146,7 +146,7 @@ namespace Syrofen.MX.Data
             if ((this.IsDitch)
                  && (this.ChannelShape == (byte) MXD.PipeChannelShapeType.PIPECHANNELTRAPEZOID))
             {
-                return (int)Syrofen.Support.Support.DomainElementType.Open_Channel;
+                return (int)Syrofen.Domain.DomainElementType.ChannelElementManager;
             }
 
             return this.m_DomainElementType;

@@ -4,9 +4,7 @@ using Bentley.Civil.MX.Interop.MXDrainage;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.MX.Base;
-using Syrofen.MX.Base.DRN;
-using Syrofen.Support.Attributes;
-using Syrofen.Support.UI;
+using static Syrofen.MX.Base.DRN;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 

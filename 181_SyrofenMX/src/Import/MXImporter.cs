@@ -9,7 +9,6 @@ using Syrofen.Domain.DaoInterop;
 using System.IO;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
-using Syrofen.Support.Base;
 using Syrofen.MX.Base;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Application;
@@ -127,7 +126,7 @@ namespace Syrofen.MX.Import
 					// UseStandardField stays on only for the bulk import; the finally block turns
 					// it off on every path.
 					fm.UseStandardField = true;
-					this.BulkOperations.EnterBulkOperationState(BulkOperationType.BulkModification);
+					this.BulkOperations.EnterBulkOperationState(BulkOperationType.Insert);
 					bulkOpsEntered = true;
 
 					//Import all library objects

@@ -73,7 +73,7 @@ namespace Syrofen.MX.Import
       /// <returns>The id of the new junction node</returns>
       public int MorphTapNodeIntoJunctionNode( int tapNodeDomainElementID )
       {
-         IDomainElementManager tapNodeManager = DomainDataSet.DomainElementManager( (int)DomainElementType.TAPNODE );
+         IDomainElementManager tapNodeManager = DomainDataSet.DomainElementManager( (int)DomainElementType.TapNodeElementManager );
 
          // A junction node is created even when no element with this id exists, so callers always
          // get a new junction id back. The tap node is only deleted.
@@ -83,7 +83,7 @@ namespace Syrofen.MX.Import
          }
 
          // Create a new junction node.
-         int junctionDomainID = CreateDomainElement( DomainElementType.JUNCTION_NODE );
+         int junctionDomainID = CreateDomainElement( DomainElementType.JunctionChamberElementManager );
 
          return junctionDomainID;
       }

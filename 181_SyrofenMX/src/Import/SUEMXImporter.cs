@@ -9,7 +9,6 @@ using Syrofen.Domain.DaoInterop;
 using System.IO;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
-using Syrofen.Support.Base;
 using Syrofen.MX.Base;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Application;

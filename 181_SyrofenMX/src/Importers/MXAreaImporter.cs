@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Syrofen.Support.Library;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.StormSewerStructures;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.Support;
@@ -84,8 +83,8 @@ namespace Syrofen.MX.Importers {
 				}
 
 				SetValue(this.RunoffMethodTypeField, recordId, area.RunoffMethod);
-				SetValue(this.TimeAreaMethodTypeField, recordId, TimeAreaMethodEnum.LinearApproximation);
-				SetValue(this.LossMethodTypeField, recordId, LossMethodTypeEnum.SCS);
+				SetValue(this.TimeAreaMethodTypeField, recordId, TimeAreaMethodEnum.Linear);
+				SetValue(this.LossMethodTypeField, recordId, LossMethodTypeEnum.ScsCurveNumber);
 				// Subarea routing is written only for the SCS runoff method.
 				if (area.RunoffMethod == (int)DomainSubareaRunoffMethodTypeEnum.SCSMethod) {
 					SetValue(this.SubareaRoutingField, recordId, (int)area.SubareaRouting);
@@ -108,7 +107,7 @@ namespace Syrofen.MX.Importers {
 					fTcTypeQVal.SetValue(listRow, area.HydraulicLength);
 					if (area.AdditionalTime > 0) {
 						listRow = listManager.Add();
-						fTcType.SetValue(listRow, (int)TcMethodTypeEnum.FixedTime);
+						fTcType.SetValue(listRow, (int)TcMethodTypeEnum.UserDefined);
 						// The additional time is multiplied by 60, so 5 becomes 300.
 						fUserTcVal.SetValue(listRow, area.AdditionalTime * 60);
 					}
@@ -116,7 +115,7 @@ namespace Syrofen.MX.Importers {
 					SetValue(TcComputeTypeField, recordId, 1);
 				}
 				SetValue(this.TimeOfConcentrationField, recordId, area.TOC);
-				SetValue(this.AreaDefinitionType, recordId, AreaDefinitionTypeEnum.Manual);
+				SetValue(this.AreaDefinitionType, recordId, AreaDefinitionTypeEnum.Basic);
 
 				// A subarea table is written only when there are at least two subareas.
 				if (area.NumberOfSubAreas > 1) {

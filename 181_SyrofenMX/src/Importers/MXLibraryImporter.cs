@@ -7,13 +7,11 @@ using Syrofen.Support.Support;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.StormSewer;
 
-using Syrofen.MX.Base.Messaging;
 using Syrofen.MX.Base;
 using Syrofen.MX.Processors;
 using Syrofen.MX.Importers;
 
 
-using Point = Syrofen.Framework.Point;
 using UnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex;
 using Syrofen.Domain.ModelingObjects;
 using Bentley.Civil.MX.Interop.MXDrainage;
@@ -60,7 +58,7 @@ namespace Syrofen.MX.Importers
         {
             // Each call adds a new row, so importing the same inletId twice creates two inlet
             // types with the same label.
-            ISupportElementManager inletGroupManager = DomainDataSet.SupportElementManager(ManagerFlags.InletType);
+            ISupportElementManager inletGroupManager = DomainDataSet.SupportElementManager((int)SupportElementType.InletElementManager);
             int id = inletGroupManager.Add();
 
             this.UpdateField(inletGroupManager.ModelingElementField("Label"), id, inletId);
@@ -76,7 +74,7 @@ namespace Syrofen.MX.Importers
         /// </summary>
         public int AddGrateItem(INLET_LIBRARY_ITEM inletItem, ref string inletId)
         {
-            ISupportElementManager inletGroupManager = DomainDataSet.SupportElementManager(ManagerFlags.InletType);
+            ISupportElementManager inletGroupManager = DomainDataSet.SupportElementManager((int)SupportElementType.InletElementManager);
             int id = inletGroupManager.Add();
 
             this.UpdateField(inletGroupManager.ModelingElementField("Label"), id, inletId);
@@ -210,7 +208,7 @@ namespace Syrofen.MX.Importers
                     // default is read in ft/s.
                     if (darcyNumber == 0.0)
                     {
-                        DarcyField.WorkingUnitIndex = UnitIndex.FtPerSec;
+                        DarcyField.WorkingUnitIndex = UnitIndex.VelocityFeetPerSecond;
                         sizeData.darcy = (Double)DarcyField.GetValue(index);
                     }
                     else
@@ -224,7 +222,7 @@ namespace Syrofen.MX.Importers
             }
             // Every imported conduit is filed as circular. Span stays 0, so the size label carries
             // only the rise.
-            shape = CatalogConduitShapeEnum.Circular;
+            shape = CatalogConduitShapeEnum.CircularPipe;
 
             sizeData.rise = diameter;  //Tube height
             sizeData.span = 0.0;       //Tube width
@@ -278,7 +276,7 @@ namespace Syrofen.MX.Importers
         /// </summary>
         public int loadConduitCatalog(IDictionary<CatalogConduitShapeEnum, IDictionary<string, IList<SizeData>>> catalogClassMap)
         {
-            ISupportElementManager catalogConduitManager = DomainDataSet.SupportElementManager(ManagerFlags.CatalogConduit);
+            ISupportElementManager catalogConduitManager = DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
 
             IEditField label = (IEditField)catalogConduitManager.ModelingElementField("Label");
             IEditField shape = (IEditField)catalogConduitManager.SupportElementField("CatalogConduitShape");
@@ -333,7 +331,7 @@ namespace Syrofen.MX.Importers
                 CatalogConduitShapeEnum key = shapesPair.Key;
                 // Irregular tunnel and custom finite element shapes are never written to the
                 // catalog.
-                if (key != CatalogConduitShapeEnum.IrregularTunnel && key != CatalogConduitShapeEnum.CustomFiniteElement)
+                if (key != CatalogConduitShapeEnum.IrregularClosedSectionPipe && key != CatalogConduitShapeEnum.CustomPipe)
                 {
                     foreach (KeyValuePair<string, IList<SizeData>> materialsPair in shapesPair.Value)
                     {
@@ -450,7 +448,7 @@ namespace Syrofen.MX.Importers
         /// </summary>
         public void setUnitsAndValue(IEditField field, int rowID, Double value, bool isMetric, bool isSurveyFeet, bool isLinear)
         {
-            if ((field as IField).FieldDataType == FieldDataType.UnitizedField)
+            if ((field as IField).FieldDataType == FieldDataType.Real)
             {
                 if (isLinear)
                 {
@@ -461,7 +459,7 @@ namespace Syrofen.MX.Importers
                         if (isSurveyFeet) 
                             UpdateField(field, rowID, value, UnitIndex.Feet);
                         else
-                            UpdateField(field, rowID, value, UnitIndex.DecimalFeet);
+                            UpdateField(field, rowID, value, UnitIndex.Feet);
                     }
                 }
                 else

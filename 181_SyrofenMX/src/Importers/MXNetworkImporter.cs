@@ -1,9 +1,7 @@
 using Syrofen.Domain;
 using Syrofen.MX.Base;
 using Syrofen.MX.Data;
-using Syrofen.MX.Data.BaseClass;
 using Syrofen.MX.Import;
-using Syrofen.MX.Processors.StormProcessor;
 using Syrofen.Support.Support;
 
 namespace Syrofen.MX.Importers
@@ -121,7 +119,7 @@ namespace Syrofen.MX.Importers
                             MXNetworkTapNode tap = ProjectData.TapNode(lateral);
                             if (tap.HMId <= 0)
                             {
-                                tap.HMId = ProjectData.CreateDomainElement(DomainElementType.STORMDrainageNetworkTapNode);
+                                tap.HMId = ProjectData.CreateDomainElement(DomainElementType.TapNodeElementManager);
                                 tap.NetworkName = network.Name;
                                 lateral.SetTapAsDownstreamNode(tap);
                             }

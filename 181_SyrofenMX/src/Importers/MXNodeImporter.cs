@@ -7,7 +7,7 @@ using Syrofen.Framework;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.MX.Base;
-using Syrofen.MX.Base.DRN;
+using static Syrofen.MX.Base.DRN;
 using Syrofen.MX.Data;
 using Syrofen.MX.Import;
 
@@ -35,7 +35,7 @@ namespace Syrofen.MX.Importers
     /// <returns> An integer corresponding to the DomainElementType </returns>
     public override int DomainElementRefType()
     {
-      return (int)DomainElementType.StormNodeElement;
+      return (int)DomainElementType.BaseNodeElementManager;
     }
 
     /// <summary>
@@ -94,7 +94,7 @@ namespace Syrofen.MX.Importers
       {
         this.InitializeFields(true);
       }
-      if (node != null && node.DomainElementType() == (int)DomainElementType.NonModelElement)
+      if (node != null && node.DomainElementType() == (int)DomainElementType.TapNodeElementManager)
       {
         // A non-model (tap) node is turned into a junction and gets a new HMId. This must run
         // before CurrentId is read, or all later values would go to the old id.
@@ -141,35 +141,35 @@ namespace Syrofen.MX.Importers
         DomainElementType domElementType = (DomainElementType)DomainDataSet.DomainElementTypeID(CurrentId);
         switch (domElementType) //Conditionally sets data based on the type of node
         {
-          case DomainElementType.CatchBasinElementType:
+          case DomainElementType.CatchBasinElementManager:
             {
               SetCatchBasinData(node, CurrentId);
               break;
             }
-          case DomainElementType.OutfallElementType:
+          case DomainElementType.OutfallElementManager:
             {
               SetOutfallData(node, CurrentId);
               break;
             }
-          case DomainElementType.ManholeElementType:
+          case DomainElementType.ManholeElementManager:
             {
               SetManholeData(node, CurrentId);
               break;
             }
-          case DomainElementType.JunctionElementType:
+          case DomainElementType.JunctionChamberElementManager:
             {
               SetJunctionChamberData(node, CurrentId);
               break;
             }
-          case DomainElementType.InletElementType:
+          case DomainElementType.InletJunction:
             {
               break;
             }
-          case DomainElementType.StormGeneralNodeElementType:
+          case DomainElementType.GenericNode:
             {
               break;
             }
-          case DomainElementType.HeadwallElementType:
+          case DomainElementType.Headwall:
             {
               SetHeadwallData(node, CurrentId);
               break;
@@ -198,7 +198,7 @@ namespace Syrofen.MX.Importers
       {
         SetValue(this.SetTopToGroundField, CurrentId, true);
         SetValue(this.TopField, CurrentId, node.GroundElevation);
-        SetValue(this.StructureType, CurrentId, GravityStructureType.Other_Unspecified);
+        SetValue(this.StructureType, CurrentId, GravityStructureType.NoStructureType);
       }
       else
       {
@@ -213,7 +213,7 @@ namespace Syrofen.MX.Importers
         {
           SetValue(this.LengthField, CurrentId, node.Length);
           SetValue(this.WidthField, CurrentId, node.Width);
-          SetValue(this.StructureType, CurrentId, GravityStructureType.Rectangular);
+          SetValue(this.StructureType, CurrentId, GravityStructureType.Box);
         }
         SetValue(this.RimField, CurrentId, node.RimElevation);
         SetValue(this.SetRimToGroundField, CurrentId, node.SetRimToGroundElevation);
@@ -241,44 +241,44 @@ namespace Syrofen.MX.Importers
       //Junction loss Method
       switch (node.JunctionLossType)
       {
-        case( (int)JunctionLossCode.K_USER ):
+        case( (int)JunctionLoss.SELECTED ):
           {
             SetValue(this.HeadlossType, CurrentId, HeadlossMethodType.Standard);
             SetValue(this.StandardHeadloss, CurrentId, node.JunctionLossValue);
             break;
           }
-        case( (int)JunctionLossCode.SPECIFY ):
+        case( (int)JunctionLoss.SPECIFIED ):
           {
             SetValue(this.HeadlossType, CurrentId, HeadlossMethodType.Standard);
             SetValue(this.StandardHeadloss, CurrentId, node.JunctionLossValue);
             break;
           }
-        case( (int)JunctionLossCode.HEC22 ):
+        case( (int)JunctionLoss.HEC22 ):
           {
-            SetValue(this.HeadlossType, CurrentId, HeadlossMethodType.Hec22);
+            SetValue(this.HeadlossType, CurrentId, HeadlossMethodType.Manhole_HEC22);
             switch (node.Hec22BenchType)
             {
-              case( (int)Hec22Code.CIRCULAR ):
+              case( (int)Hec22Bench.FULL ):
                 {
-                  SetValue(this.Hec22BenchMethod, CurrentId, Hec22BenchingMethod.Circular);
+                  SetValue(this.Hec22BenchMethod, CurrentId, Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.FullBench);
                   break;
                 }
-              case( (int)Hec22Code.PARTIAL_C ):
+              case( (int)Hec22Bench.HALF ):
                 {
-                  SetValue(this.Hec22BenchMethod, CurrentId, Hec22BenchingMethod.PartialCircle);
+                  SetValue(this.Hec22BenchMethod, CurrentId, Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.HalfBench);
                   break;
                 }
               // Unbenched HEC-22 becomes benched-sump-water when a sump exists (SumpDepth > 0).
               // Otherwise it becomes no-benching.
-              case( (int)Hec22Code.NO_BENCHINGS ):
+              case( (int)Hec22Bench.FLAT ):
                 {
                   if (node.SumpDepth > 0)
                   {
-                    SetValue(this.Hec22BenchMethod, CurrentId, Hec22BenchingMethod.BenchedSumpWater);
+                    SetValue(this.Hec22BenchMethod, CurrentId, Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.DepressedFloor);
                   }
                   else
                   {
-                    SetValue(this.Hec22BenchMethod, CurrentId, Hec22BenchingMethod.NoBenching);
+                    SetValue(this.Hec22BenchMethod, CurrentId, Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.None);
                   }
                   break;
                 }
@@ -302,12 +302,12 @@ namespace Syrofen.MX.Importers
       // Boundary Conditions
       if (node.HasUserDefinedTailwater)
       {
-        SetValue(this.BoundaryConditionField, CurrentId, BoundaryConditionTypeEnum.Elevation);
+        SetValue(this.BoundaryConditionField, CurrentId, BoundaryConditionTypeEnum.UserDefinedTwType);
         SetValue(this.TailwaterField, CurrentId, node.Tailwater);
       }
       else //No Boundary Conditions
       {
-        SetValue(this.BoundaryConditionField, CurrentId, BoundaryConditionTypeEnum.Normal);
+        SetValue(this.BoundaryConditionField, CurrentId, BoundaryConditionTypeEnum.BoundaryNormalType);
       }
       // Top Properties
       SetValue(this.OutfallRimField, CurrentId, node.RimElevation);
@@ -358,9 +358,9 @@ namespace Syrofen.MX.Importers
     protected override void InitializeModelingElementFields()
     {
       //Label and Notes are shared accross the modeling domain, so we need to get the fields different
-      this.LabelField = this.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Node, 20);
-      this.NotesField = this.DomainDataSet.FieldManager.ModelingElementField("Notes", ModelingElementType.Node, 20);
-      Int32 stormCriteriaAlt = GetAlternativeId(AlternativeType.StormCriteria);
+      this.LabelField = this.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 20);
+      this.NotesField = this.DomainDataSet.FieldManager.ModelingElementField("Notes", ModelingElementType.DomainElement, 20);
+      Int32 stormCriteriaAlt = GetAlternativeId(AlternativeType.HMIActiveTopologyAlternative);
       this.ActiveTopologyField = this.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", 3, 20, stormCriteriaAlt);
     }
 
@@ -376,7 +376,7 @@ namespace Syrofen.MX.Importers
       // Nodes are looked up by the text form of the numeric bypass target id.
       Boolean HasTarget = ProjectData.NodeExists(theGuy.ToString());
       MXNetworkNode TargetNode = new MXNetworkNode();
-      DomainElementType targetElemType = DomainElementType.ManholeElementType; 
+      DomainElementType targetElemType = DomainElementType.ManholeElementManager; 
 
       if (HasTarget)
       {
@@ -390,11 +390,11 @@ namespace Syrofen.MX.Importers
           targetElemType = (DomainElementType)DomainDataSet.DomainElementTypeID(TargetIndex);
         }
       }
-      if ((HasTarget) && ((targetElemType == DomainElementType.CatchBasinElementType) ||(targetElemType == DomainElementType.OutfallElementType)))
+      if ((HasTarget) && ((targetElemType == DomainElementType.CatchBasinElementManager) ||(targetElemType == DomainElementType.OutfallElementManager)))
       {
         String NodeLabel = String.Empty; //used for description
         String TargetNodeLabel = String.Empty; //used for description
-        Int32 GutterIndex = ((IListManager)this.DomainDataSet.DomainElementManager((int)DomainElementType.GutterElementType)).Add();
+        Int32 GutterIndex = ((IListManager)this.DomainDataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager)).Add();
         // The flag is set once the gutter element exists, so SetCatchBasinData will not build a
         // second gutter for this node.
         node.GutterHasBeenCreated = true;
@@ -418,7 +418,7 @@ namespace Syrofen.MX.Importers
       
         // The same HMIActiveTopologyIsActive field is looked up with element type 21 for gutters,
         // against 20 for nodes.
-        Int32 stormCriteriaAlt = GetAlternativeId(AlternativeType.StormCriteria); 
+        Int32 stormCriteriaAlt = GetAlternativeId(AlternativeType.HMIActiveTopologyAlternative); 
         this.GutterActiveTopologyField = this.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", 3, 21, stormCriteriaAlt);
         SetValue(GutterActiveTopologyField, GutterIndex, true);
       
@@ -480,7 +480,7 @@ namespace Syrofen.MX.Importers
         SetValue(GutterDownstreamField, GutterIndex, TargetIndex);
         return;
        }
-      ProjectData.AddNotification((int)DomainElementType.CatchBasinElementType, CurrentId, NotificationLevel.Major, "MXInvalidTargetNode");
+      ProjectData.AddNotification((int)DomainElementType.CatchBasinElementManager, CurrentId, NotificationLevel.Error, "MXInvalidTargetNode");
     }
 
     /// <summary>
@@ -500,7 +500,7 @@ namespace Syrofen.MX.Importers
       {
         SetValue(this.LengthField, CurrentId, node.Length);
         SetValue(this.WidthField, CurrentId, node.Width);
-        SetValue(this.StructureType, CurrentId, GravityStructureType.Rectangular);
+        SetValue(this.StructureType, CurrentId, GravityStructureType.Box);
       }
       // Inlet Properties
       if (node.DisableInletCalculation)
@@ -612,42 +612,42 @@ namespace Syrofen.MX.Importers
       //Junction Loss Method
       switch (node.JunctionLossType)
       {
-        case ((int)JunctionLossCode.K_USER):
+        case ((int)JunctionLoss.SELECTED):
           {
             SetValue(this.HeadlossType, CurrentId, HeadlossMethodType.Standard);
             SetValue(this.StandardHeadloss, CurrentId, node.JunctionLossValue);
             break;
           }
-        case ((int)JunctionLossCode.SPECIFY):
+        case ((int)JunctionLoss.SPECIFIED):
           {
             SetValue(this.HeadlossType, CurrentId, HeadlossMethodType.Standard);
             SetValue(this.StandardHeadloss, CurrentId, node.JunctionLossValue);
             break;
           }
-        case ((int)JunctionLossCode.HEC22):
+        case ((int)JunctionLoss.HEC22):
           {
-            SetValue(this.HeadlossType, CurrentId, HeadlossMethodType.Hec22);
+            SetValue(this.HeadlossType, CurrentId, HeadlossMethodType.Manhole_HEC22);
             switch (node.Hec22BenchType)
             {
-              case ((int)Hec22Code.CIRCULAR):
+              case ((int)Hec22Bench.FULL):
                 {
-                  SetValue(this.Hec22BenchMethod, CurrentId, Hec22BenchingMethod.Circular);
+                  SetValue(this.Hec22BenchMethod, CurrentId, Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.FullBench);
                   break;
                 }
-              case ((int)Hec22Code.PARTIAL_C):
+              case ((int)Hec22Bench.HALF):
                 {
-                  SetValue(this.Hec22BenchMethod, CurrentId, Hec22BenchingMethod.PartialCircle);
+                  SetValue(this.Hec22BenchMethod, CurrentId, Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.HalfBench);
                   break;
                 }
-              case ((int)Hec22Code.NO_BENCHINGS):
+              case ((int)Hec22Bench.FLAT):
                 {
                   if (node.SumpDepth > 0)
                   {
-                    SetValue(this.Hec22BenchMethod, CurrentId, Hec22BenchingMethod.BenchedSumpWater);
+                    SetValue(this.Hec22BenchMethod, CurrentId, Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.DepressedFloor);
                   }
                   else
                   {
-                    SetValue(this.Hec22BenchMethod, CurrentId, Hec22BenchingMethod.NoBenching);
+                    SetValue(this.Hec22BenchMethod, CurrentId, Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.None);
                   }
                   break;
                 }

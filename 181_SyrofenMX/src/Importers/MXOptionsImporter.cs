@@ -47,7 +47,7 @@ namespace Syrofen.MX.Importers
 
       if (ProjectData.SchemeParameter.CompMethod == 2)
       {
-        SetValue(FrictionMethodField, CalcOptId, HmFrictionMethodEnum.Manning);
+        SetValue(FrictionMethodField, CalcOptId, HmFrictionMethodEnum.Mannings);
       }
       else
       {
@@ -66,7 +66,7 @@ namespace Syrofen.MX.Importers
       if (ProjectData.SchemeParameter.FlowMethod == 1)
       {
         SetValue(ActiveSolverField, CalcOptId, ((IElementType)stormEngine).Id);
-        SetValue(TimeAnalysisTypeField, CalcOptId, TimeAreaMethodEnum.RouteInDetails);
+        SetValue(TimeAnalysisTypeField, CalcOptId, TimeAreaMethodEnum.HEC);
       }
       else
       {

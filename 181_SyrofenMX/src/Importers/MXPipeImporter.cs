@@ -1,20 +1,19 @@
 using System;
 using System.Collections;
-using Syrofen.MX.Base.DRN;
+using static Syrofen.MX.Base.DRN;
 using Syrofen.MX.Data;
 using Syrofen.MX.Base;
 using Syrofen.Support.Support;
 using Bentley.Civil.MX.Interop.MXDrainage;
 using System.Diagnostics;
 using Syrofen.Support.Units;
-using Syrofen.StormSewer;
 using Syrofen.Framework;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.CrossSection;
 using Syrofen.MX.Import;
 using Syrofen.Framework.Support;
+using ConduitShapeType = Syrofen.Framework.Support.ConduitShapeType; //TMP
 
 namespace Syrofen.MX.Importers
 {
@@ -39,7 +38,7 @@ namespace Syrofen.MX.Importers
 		//Method to return the DomainElementRef type
 		public override int DomainElementRefType()
 		{
-			return (int)DomainElementsRefType.Pipe;
+			return (int)DomainElementType.ConduitElementManager;
 		}
 
 		#region Import MX Pipes
@@ -169,11 +168,11 @@ namespace Syrofen.MX.Importers
 
 				// Laterals and channels skip SetConduitData, so only ordinary pipes receive
 				// conduit, invert and constraint data. Geometry is set for every kind.
-				if (oPipe.DomainElementType() == (int)LibObjects.DomainElementType.LateralPipe)
+				if (oPipe.DomainElementType() == (int)DomainElementType.LateralLinkElementManager)
 				{
 					SetLateralData(oPipe as MXNetworkLateralPipe, CurrentId);
 				}
-				else if(oPipe.DomainElementType() == (int)LibObjects.DomainElementType.Channel)
+				else if(oPipe.DomainElementType() == (int)DomainElementType.ChannelElementManager)
 				{
 					SetChannelData(CurrentId);
 				}
@@ -244,7 +243,7 @@ namespace Syrofen.MX.Importers
             // of the lateral pipe and not the upstream node.  So, in the case where the downstream node is
             // a user defined node (not a tap node) then we want to update the network , label and the network name
             // to the downstream node.
-            if( DomainDataSet.DomainElementTypeID(oLateralPipe.DownstreamNode.HMId) != (int)(DomainElementType.TapNode)) {
+            if( DomainDataSet.DomainElementTypeID(oLateralPipe.DownstreamNode.HMId) != (int)(DomainElementType.TapNodeElementManager)) {
                 // The network comparison is ordinal string equality. When the names match, the
                 // lateral keeps its label and network.
                 string existingNetworkName = (string)NetworkField.GetValue(CurrentId);
@@ -326,7 +325,7 @@ namespace Syrofen.MX.Importers
 
                     // A culvert-crossing node at either end is given a back-reference to this
                     // link.
-                    if (((int) DomainElementType.Cross).Equals( DomainDataSet.DomainElementTypeID(oPipe.UpstreamNode.HMId)))
+                    if (((int) DomainElementType.CrossSectionNodeElementManager).Equals( DomainDataSet.DomainElementTypeID(oPipe.UpstreamNode.HMId)))
                     {
                         SetValue(ReferencedCulvertField, oPipe.UpstreamNode.HMId, CurrentId);
                     }
@@ -336,7 +335,7 @@ namespace Syrofen.MX.Importers
                 {
                     SetValue(StopNodeField, CurrentId, oPipe.DownstreamNode.HMId);
 
-                    if (((int) DomainElementType.Cross).Equals( DomainDataSet.DomainElementTypeID(oPipe.DownstreamNode.HMId)))
+                    if (((int) DomainElementType.CrossSectionNodeElementManager).Equals( DomainDataSet.DomainElementTypeID(oPipe.DownstreamNode.HMId)))
                     {
                         SetValue(ReferencedCulvertField, oPipe.DownstreamNode.HMId, CurrentId);
                     }
@@ -655,7 +654,7 @@ namespace Syrofen.MX.Importers
 
             switch (elementType)
             {
-                case DomainElementType.StormCrossSection:
+                case DomainElementType.CrossSectionNodeElementManager:
                     UpdateCrossSectionData(node.HMId, channelShape, sourceChannel, invert);
                     break;
 

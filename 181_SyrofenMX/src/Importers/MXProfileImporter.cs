@@ -133,7 +133,7 @@ namespace Syrofen.MX.Importers
 
 		public override int DomainElementRefType()
 		{
-			return (int)DomainElementsRefType.Profile;
+			return (int)DomainElementType.Profile;
 		}
 	}
 }

@@ -1,19 +1,15 @@
 using System;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.SanitarySewer;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.Support.Library;
 using Syrofen.Drawing.Domain;
-using Syrofen.Drawing.Domain.IconD;
-using Syrofen.Drawing.Domain.LineWork;
 using Syrofen.Framework;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Framework.Windows.Forms.Drawing;
 using Syrofen.MX;
 using Syrofen.MX.Data;
 using Syrofen.MX.Base;
@@ -42,7 +38,7 @@ namespace Syrofen.MX.Importers {
 			int mapID = tapNode.HMId;
 			// A tap node whose element type is not TapNode is written as a plain node; the
 			// carrier-pipe fields below are still written for it.
-			if (tapNode.DomainElementType() != (int)Syrofen.Domain.StormSewer.DomainElementTypeEnum.TapNode) {
+			if (tapNode.DomainElementType() != (int)DomainElementType.TapNodeElementManager) {
 				SetData(tapNode);
 			}
 			else {
@@ -84,7 +80,7 @@ namespace Syrofen.MX.Importers {
 			}
 		}
 		public override int DomainElementRefType() {
-			return (int)Syrofen.Domain.StormSewer.DomainElementTypeEnum.TapNode;
+			return (int)DomainElementType.TapNodeElementManager;
 		}
 		protected IField ReferencedConduitField {
 			get { return m_referencedConduitField; }
@@ -101,10 +97,10 @@ namespace Syrofen.MX.Importers {
 		/// </summary>
 		protected void InitializeTapNodeModelingElementFields() {
 			IFieldManager fieldManager = this.DomainDataSet.FieldManager;
-			base.LabelField = fieldManager.ModelingElementField("Label", ModelingElementType.Node, (int)Syrofen.Domain.StormSewer.DomainElementTypeEnum.TapNode);
-			base.NotesField = fieldManager.ModelingElementField("Notes", ModelingElementType.Node, (int)Syrofen.Domain.StormSewer.DomainElementTypeEnum.TapNode);
-			int topologyAltId = this.GetAlternativeId(AlternativeType.ActiveTopology);
-			base.ActiveTopologyField = fieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.ActiveTopology, (int)Syrofen.Domain.StormSewer.DomainElementTypeEnum.TapNode, topologyAltId);
+			base.LabelField = fieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, (int)DomainElementType.TapNodeElementManager);
+			base.NotesField = fieldManager.ModelingElementField("Notes", ModelingElementType.DomainElement, (int)DomainElementType.TapNodeElementManager);
+			int topologyAltId = this.GetAlternativeId(AlternativeType.HMIActiveTopologyAlternative);
+			base.ActiveTopologyField = fieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.TapNodeElementManager, topologyAltId);
 		}
 		/// <summary>
 		/// The flag is set only after every group of fields has been resolved.
@@ -112,19 +108,19 @@ namespace Syrofen.MX.Importers {
 		protected void InitializeTapNodeFields(bool useUdx) {
 			this.InitializeTapNodeModelingElementFields();
 			IFieldManager fieldManager = this.DomainDataSet.FieldManager;
-			m_referencedConduitField = fieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", (int)DomainDataTypeEnum.LongInteger, (int)Syrofen.Domain.StormSewer.DomainElementTypeEnum.TapNode);
-			m_tapElevationOffsetField = (IUnitizedField)fieldManager.DomainElementField("TapElevationOffset", (int)DomainDataTypeEnum.Double, (int)Syrofen.Domain.StormSewer.DomainElementTypeEnum.TapNode);
-			m_tapConnectsAtField = fieldManager.DomainElementField("TapConnectsAt", (int)DomainDataTypeEnum.Double, (int)Syrofen.Domain.StormSewer.DomainElementTypeEnum.TapNode);
+			m_referencedConduitField = fieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", (int)DomainElementType.TapNodeElementManager);
+			m_tapElevationOffsetField = (IUnitizedField)fieldManager.DomainElementField("TapElevationOffset", (int)DomainElementType.TapNodeElementManager);
+			m_tapConnectsAtField = fieldManager.DomainElementField("TapConnectsAt", (int)DomainElementType.TapNodeElementManager);
 			this.InitializeTapNodeGeometryFields();
 			this.InitializeTapNodeUdxFields();
 			TapNodeFieldsAreInitialized = true;
 		}
 		protected void InitializeTapNodeGeometryFields() {
 			IFieldManager fieldManager = this.DomainDataSet.FieldManager;
-			int topologyAltId = this.GetAlternativeId(AlternativeType.Topology);
+			int topologyAltId = this.GetAlternativeId(AlternativeType.HMIDataSetTopologyAlternative);
 			// Geometry is kept in the Topology alternative, while active-topology state is kept in
 			// the ActiveTopology alternative.
-			base.PointField = fieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.Topology, (int)Syrofen.Domain.StormSewer.DomainElementTypeEnum.TapNode, topologyAltId);
+			base.PointField = fieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.TapNodeElementManager, topologyAltId);
 			this.SetUnits(base.PointField, ProjectData.Units.LengthUnit);
 		}
 		/// <summary>

@@ -1,18 +1,14 @@
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.SanitarySewer;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.Support.Library;
 using Syrofen.Drawing.Domain;
-using Syrofen.Drawing.Domain.IconD;
-using Syrofen.Drawing.Domain.LineWork;
 using Syrofen.Framework;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Framework.Windows.Forms.Drawing;
 using Syrofen.MX;
 using Syrofen.MX.Data;
 using Syrofen.MX.Base;
@@ -57,15 +53,15 @@ namespace Syrofen.MX.Importers {
 					// One field type can be attached to nodes, links and catchment areas all at
 					// once.
 					if (udxData.ForNodes) {
-						IDomainElementType domainNodeType = dataSetType.DomainElementType((int)DomainElementTypeEnum.Node);
+						IDomainElementType domainNodeType = dataSetType.DomainElementType((int)DomainElementType.BaseNodeElementManager);
 						domainNodeType.AddFieldType(udxData.Id);
 					}
 					if (udxData.ForLinks) {
-						IDomainElementType domainLinkType = dataSetType.DomainElementType((int)DomainElementTypeEnum.Link);
+						IDomainElementType domainLinkType = dataSetType.DomainElementType((int)DomainElementType.BaseLinkElementManager);
 						domainLinkType.AddFieldType(udxData.Id);
 					}
 					if (udxData.ForAreas) {
-						IDomainElementType domainAreaType = dataSetType.DomainElementType((int)DomainElementTypeEnum.CatchmentArea);
+						IDomainElementType domainAreaType = dataSetType.DomainElementType((int)DomainElementType.CatchmentElementManager);
 						domainAreaType.AddFieldType(udxData.Id);
 					}
 				}

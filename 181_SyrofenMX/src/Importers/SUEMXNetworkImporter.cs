@@ -1,14 +1,11 @@
 using Syrofen.Domain;
 using Syrofen.Domain.DaoInterop;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.StormSewerStructures;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.Framework.Support;
 using Syrofen.Drawing.Domain;
-using Syrofen.Drawing.Domain.IconD;
-using Syrofen.Drawing.Domain.LineWork;
 using Syrofen.MX.Importers;
 using Syrofen.MX.Data;
 using Bentley.MXDrainage.Interop.MXDrainage;

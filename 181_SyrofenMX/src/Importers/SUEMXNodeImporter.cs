@@ -2,18 +2,14 @@ using System;
 using System.Collections;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.SanitarySewer;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.Support.Library;
 using Syrofen.Drawing.Domain;
-using Syrofen.Drawing.Domain.IconD;
-using Syrofen.Drawing.Domain.LineWork;
 using Syrofen.Framework;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Windows.Forms.Drawing;
 using Syrofen.MX;
 using Syrofen.MX.Data;
 using Syrofen.MX.Base;
@@ -34,7 +30,7 @@ namespace Syrofen.MX.Importers {
 		public SUEMXNodeImporter(Syrofen.MX.Import.MXProjectImporter proj) : base(proj) {
 		}
 		public override int DomainElementRefType() {
-			return (int)DomainElementTypeEnum.Node;
+			return (int)DomainElementType.BaseNodeElementManager;
 		}
 		#region fill fields with proj data
 		public void SetData() {

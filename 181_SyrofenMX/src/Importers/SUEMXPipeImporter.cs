@@ -2,19 +2,15 @@ using System;
 using System.Collections;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.SanitarySewer;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.Support.Library;
 using Syrofen.Drawing.Domain;
-using Syrofen.Drawing.Domain.IconD;
-using Syrofen.Drawing.Domain.LineWork;
 using Syrofen.Framework;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Windows.Forms.Drawing;
 using Syrofen.MX;
 using Syrofen.MX.Data;
 using Syrofen.MX.Base;
@@ -33,7 +29,7 @@ namespace Syrofen.MX.Importers {
 		public SUEMXPipeImporter(Syrofen.MX.Import.MXProjectImporter proj) : base(proj) {
 		}
 		public override int DomainElementRefType() {
-			return (int)DomainElementTypeEnum.Link;
+			return (int)DomainElementType.BaseLinkElementManager;
 		}
 		#region fill fields with proj data
 		public void SetData() {
@@ -173,7 +169,7 @@ namespace Syrofen.MX.Importers {
 					// The 3D points are encoded as a well-known-binary line and converted from
 					// feet to meters.
 					geoBytes = RealGeometryHelper.WritePoints(props3D,
-						wkbGeometryType.Line,
+						wkbGeometryType.wkbLineString,
 						Unit.Feet,
 						Unit.Meters);
 					SetValue(this.GeometryField, mapID, geoBytes);

@@ -5,7 +5,6 @@ using System.Collections;
 using Syrofen.Framework.Support;
 using Syrofen.MX.Data;
 using Syrofen.Domain;
-using Syrofen.Support.Pressures;
 using System.Windows.Forms;
 using Syrofen.Support.Support;
 using Bentley.Civil.MX.Interop.MXDrainage;

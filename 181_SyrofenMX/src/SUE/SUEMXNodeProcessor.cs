@@ -2,9 +2,7 @@ using System.Collections;
 
 using Syrofen.Domain;
 using Syrofen.Domain.LibraryObjects;
-using Syrofen.Domain.LibraryObjects.Hydrologic;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.Schema;
 using Syrofen.MX.Base;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
@@ -146,8 +144,8 @@ namespace Syrofen.MX.SUE {
             // Geometry fields are keyed to the Geometry alternative and physical elevations to the
             // HardyCross alternative. A field read with the wrong alternative id would not find
             // the values stored under the other one.
-            int alternativeId = GetAlternativeId(AlternativeType.Geometry);
-            int htAlternativeId = GetAlternativeId(AlternativeType.HardyCross);
+            int alternativeId = GetAlternativeId(AlternativeType.HmiDataSetGeometryAlternative);
+            int htAlternativeId = GetAlternativeId(AlternativeType.PhysicalAlternative);
 
             m_pointField = DomainDataSet.FieldManager.AlternativeField("HMIGeometry", 1, 20, alternativeId);
             // Coordinates are tagged with the project's length unit so they come back in the same
@@ -157,7 +155,7 @@ namespace Syrofen.MX.SUE {
             m_NodeRotationField = DomainDataSet.FieldManager.AlternativeField("HmiDataSetGeometry_NodeRotation", 1, 20, alternativeId);
             // Rotation is an angle, so it takes the angle unit rather than the project length
             // unit.
-            SetUnits(m_NodeRotationField, UnitConversionManager.UnitIndex.Angle);
+            SetUnits(m_NodeRotationField, UnitConversionManager.UnitIndex.AngleDegrees);
 
             // Top and elevation share the same field type and element type arguments and differ
             // only in field name.

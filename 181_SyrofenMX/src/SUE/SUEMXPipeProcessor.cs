@@ -1,9 +1,7 @@
 using System;
 using Syrofen.Domain;
 using Syrofen.Domain.LibraryObjects;
-using Syrofen.Domain.LibraryObjects.Hydrologic;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.Schema;
 using Syrofen.MX.Base;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
@@ -79,9 +77,9 @@ namespace Syrofen.MX.SUE {
         /// with the id it was bound to here.
         /// </summary>
         public void InitializeBaseLinkFields() {
-            int geometryAlternativeId = GetAlternativeId(AlternativeType.Geometry);
-            int geomAlternativeId = GetAlternativeId(AlternativeType.Pressure);
-            int htAlternativeId = GetAlternativeId(AlternativeType.HardyCross);
+            int geometryAlternativeId = GetAlternativeId(AlternativeType.HmiDataSetGeometryAlternative);
+            int geomAlternativeId = GetAlternativeId(AlternativeType.HMIDataSetTopologyAlternative);
+            int htAlternativeId = GetAlternativeId(AlternativeType.PhysicalAlternative);
             // The real geometry field is a plain domain element field and is given no unit here,
             // unlike the link geometry field below.
             m_geometryField = DomainDataSet.FieldManager.DomainElementField("HMIRealGeometry", 1, 21);
