@@ -38,6 +38,7 @@ namespace Bentley.Civil.MX.Interop.MXDrainage
 	}
 	public interface RegionItem
 	{
+		dynamic Name { get; set; }
 		dynamic CoordCount { get; set; }
 		dynamic Coords { get; set; }
 		dynamic Deleted { get; set; }
@@ -49,7 +50,7 @@ namespace Bentley.Civil.MX.Interop.MXDrainage
 		dynamic Deleted { get; set; }
 		dynamic DownStreamX { get; set; }
 		dynamic DownStreamY { get; set; }
-		dynamic GetSurface(params object[] args);
+		void GetSurface(int index, short count, ref SurfType[] surfaces);
 		dynamic IntConnect { get; set; }
 		dynamic LegNum { get; set; }
 		dynamic OffsetCoordID { get; set; }

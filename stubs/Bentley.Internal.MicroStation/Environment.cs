@@ -4,6 +4,12 @@ namespace Bentley.Internal.MicroStation
 {
     public static class Environment
     {
+        /// <summary>Whether the variable is defined (set in the process environment).</summary>
+        public static bool IsVariableDefined(string name)
+        {
+            return System.Environment.GetEnvironmentVariable(name) != null;
+        }
+
         /// <summary>The variable's value, or an empty string when it is not defined.</summary>
         public static string ExpandVariable(string name)
         {

@@ -30,5 +30,7 @@ namespace Syrofen.Framework.Support
         RectangularChannel = 21,
         IrregularClosedSectionType = 22,
         Arch = 30,
+        // The riser conduit of the SUE MX import (181), a shape no member above is.
+        Riser = 31,
     };
 }

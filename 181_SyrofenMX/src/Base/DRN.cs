@@ -91,7 +91,13 @@ namespace Syrofen.MX.Base
             GULLY_225DEG_CONNECT = 12,
             GULLY_450DEG_CONNECT = 13,
             GULLY_900DEG_CONNECT = 14,
-            OUTFALL = 15
+            OUTFALL = 15,
+
+            // Kinds the node importer (MXNodeImporter) names that no code above is: junction
+            // chambers, drop junctions and interceptor inlets.
+            J_CHAMBER = 16,
+            J_DROP = 17,
+            INTERCEPTOR = 18
         }
 
         /// <summary>

@@ -48,7 +48,7 @@ namespace Syrofen.MX.Base
         {
             m_labelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, DomainElementRefType());
             m_notesField = DomainDataSet.FieldManager.ModelingElementField("Notes", ModelingElementType.DomainElement, DomainElementRefType());
-            int paIDRefSet = GetAlternativeId(AlternativeType.Prototype);
+            int paIDRefSet = GetAlternativeId(AlternativeType.HMIActiveTopologyAlternative);
             m_activeTopologyField = DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, DomainElementRefType(), paIDRefSet);
         }
 

@@ -22,7 +22,7 @@ namespace Syrofen.MX.Base
 	/// tap nodes, areas, coordinates and profiles, plus notifications and unit settings. The Read
 	/// methods fill the maps; the lookup methods read them back.
 	/// </summary>
-	public class MXProjectBase
+	public partial class MXProjectBase
 	{
         private MXLibraryImporter m_libraryImporter;
 		private MXSchemeParameter m_SchemeParameter;

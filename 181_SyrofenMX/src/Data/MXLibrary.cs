@@ -5,7 +5,7 @@ using Syrofen.Support.Support;
 namespace Syrofen.MX.Data
 {
 	//***********************************************************************
-	public class MXLibrary
+	public partial class MXLibrary
 	{
 		private Hashtable m_pipeLibMap;
 		private Hashtable m_pipeLibDiaMap; 

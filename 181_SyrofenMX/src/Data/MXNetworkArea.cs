@@ -3,7 +3,7 @@ namespace Syrofen.MX.Data
 	/// <summary>
 	/// A catchment area, with its three parallel sub-area arrays: area, C factor and material.
 	/// </summary>
-	public class MXNetworkArea : MXNetworkElement
+	public partial class MXNetworkArea : MXNetworkElement
 	{
 		private string		m_Name; 
 		private double		m_Area; 

@@ -11,7 +11,7 @@ namespace Syrofen.MX.Data
     /// One structure in a drainage network read from the design package, with its elevations, inlet
     /// and gutter settings and design options, mapped to a node type in the hydraulic domain.
     /// </summary>
-    public class MXNetworkNode : MXNetworkElement
+    public partial class MXNetworkNode : MXNetworkElement
     {
         #region Private variables
         private double m_invert;

@@ -11,7 +11,7 @@ namespace Syrofen.MX.Data
     /// One pipe, channel or lateral in the drainage network, holding its ends, size, inverts,
     /// constraints and channel geometry.
     /// </summary>
-    public class MXNetworkPipe : MXNetworkElement
+    public partial class MXNetworkPipe : MXNetworkElement
     {
         #region Private variables
         private int m_type;

@@ -4,7 +4,6 @@ using Bentley.Civil.MX.Interop.MXDrainage;
 using Syrofen.MX.Data;
 using Syrofen.Framework.Support;
 using Syrofen.Drawing.Domain;
-using Syrofen.MX.Openings;
 using Syrofen.Domain.DaoInterop;
 using System.IO;
 using Syrofen.Domain;
@@ -37,7 +36,7 @@ namespace Syrofen.MX.Import
             
 		//Mx importer stuffs
 			SchemeList m_DRNReader = null; // The DRN file reader, bulk method
-			Syrofen.Domain.DomainElementType m_Dom=null;
+			Syrofen.Domain.IDomainElementType m_Dom=null;
 			ArrayList m_notifs = new ArrayList();	// a list of notifications
 			DaoDatabase m_db = new DaoDatabase();	// the database which is the library
 
@@ -551,7 +550,7 @@ namespace Syrofen.MX.Import
 					{
 						// Created on first use from the project's data set. Unlike the SUE
 						// importer, it is not marked SUDA.
-						m_ProjectData = new MXProjectImporter(this.GraphicalDomainProject.DomainDataSet, ((IApplicationModel)this.GraphicalDomainProject.ProjectManager.ApplicationModel).Description.HmiProduct);
+						m_ProjectData = new MXProjectImporter(this.GraphicalDomainProject.DomainDataSet, (HmiProductBeta)((IApplicationModel)this.GraphicalDomainProject.ProjectManager.ApplicationModel).Description.HmiProduct);
 					}
 
 					return m_ProjectData;

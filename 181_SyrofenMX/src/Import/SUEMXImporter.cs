@@ -4,7 +4,6 @@ using Bentley.Civil.MX.Interop.MXDrainage;
 using Syrofen.MX.Data;
 using Syrofen.Framework.Support;
 using Syrofen.Drawing.Domain;
-using Syrofen.MX.Openings;
 using Syrofen.Domain.DaoInterop;
 using System.IO;
 using Syrofen.Domain;
@@ -384,7 +383,7 @@ namespace Syrofen.MX.Import
 					{
 						// Created on first use from the project's data set. This needs the
 						// constructor's project to be a GraphicalDomainProjectBase.
-						m_ProjectData = new MXProjectImporter(this.GraphicalDomainProject.DomainDataSet, ((IApplicationModel)this.GraphicalDomainProject.ProjectManager.ApplicationModel).Description.HmiProduct);
+						m_ProjectData = new MXProjectImporter(this.GraphicalDomainProject.DomainDataSet, (HmiProductBeta)((IApplicationModel)this.GraphicalDomainProject.ProjectManager.ApplicationModel).Description.HmiProduct);
 						// Marks this project data as SUDA before any read uses it.
 						m_ProjectData.IsSUDA = true;
 					}

@@ -10,8 +10,6 @@ using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.MX.Data;
 using Syrofen.MX.Base;
-using Syrofen.MX.IO;
-using Syrofen.MX.Export;
 using Syrofen.MX.Import;
 
 namespace Syrofen.MX.Importers {
@@ -86,7 +84,7 @@ namespace Syrofen.MX.Importers {
 				SetValue(this.TimeAreaMethodTypeField, recordId, TimeAreaMethodEnum.Linear);
 				SetValue(this.LossMethodTypeField, recordId, LossMethodTypeEnum.ScsCurveNumber);
 				// Subarea routing is written only for the SCS runoff method.
-				if (area.RunoffMethod == (int)DomainSubareaRunoffMethodTypeEnum.SCSMethod) {
+				if (area.RunoffMethod == (int)RunoffMethodTypeEnum.ScsCurveNumber) {
 					SetValue(this.SubareaRoutingField, recordId, (int)area.SubareaRouting);
 				}
 				SetValue(this.TcComputeTypeField, recordId, 0);

@@ -465,9 +465,9 @@ namespace Syrofen.MX.Importers
                 else
                 {
                     if (isMetric)
-                        UpdateField(field, rowID, value, UnitIndex.MillimetersHg);
+                        UpdateField(field, rowID, value, UnitIndex.Millimeters);
                     else
-                        UpdateField(field, rowID, value, UnitIndex.InchesHg);
+                        UpdateField(field, rowID, value, UnitIndex.Inches);
                 }
             }
             else

@@ -505,7 +505,7 @@ namespace Syrofen.MX.Importers
       // Inlet Properties
       if (node.DisableInletCalculation)
       {
-        SetValue(this.InletTypeField, CurrentId, DomainInletTypeEnum.MaximumCapacityOnly);
+        SetValue(this.InletTypeField, CurrentId, Syrofen.Domain.LibraryObjects.InletType.Generic);
         SetValue(this.MaximumCapacityField, CurrentId, node.Capacity); 
       }
       else
@@ -558,17 +558,17 @@ namespace Syrofen.MX.Importers
       // Grate & Curb properties
       switch (node.MXType)
       {
-        case ((int)NodeType.GRATE): //Catch Basin With Grate
+        case ((int)NodeType.GRATED): //Catch Basin With Grate
           {
             SetValue(this.GrateLengthField, CurrentId, node.GrateLength);
             break;
           }
-        case ((int)NodeType.CURB): //Catch Basin With Curb
+        case ((int)NodeType.SIDEENTRY): //Catch Basin With Curb
           {
             SetValue(this.CurbLengthField, CurrentId, node.CurbLength);
             break;
           }
-        case ((int)NodeType.CURB_GRATE): //CatchBasin With Curb and Grate
+        case ((int)NodeType.GRATEDSIDEENTRY): //CatchBasin With Curb and Grate
           {
             SetValue(this.CurbLengthField, CurrentId, node.CurbLength);
             SetValue(this.GrateLengthField, CurrentId, node.GrateLength);

@@ -13,7 +13,7 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
 using Syrofen.MX.Import;
 using Syrofen.Framework.Support;
-using ConduitShapeType = Syrofen.Framework.Support.ConduitShapeType; //TMP
+using ConduitShapeType = Syrofen.Framework.Support.ConduitShapeType;
 
 namespace Syrofen.MX.Importers
 {
@@ -196,16 +196,16 @@ namespace Syrofen.MX.Importers
             switch(mxChannelShape)
             {
                 case 0: // cnLeftTriangleXSType:  // Type for ASCE Cross Section
-                    return ConduitShapeType.Trapezoid;
+                    return ConduitShapeType.TrapezoidalChannel;
 
                 case 1: //cnISCodeClosed: // for IS Code, entire section closed for channel
-                    return ConduitShapeType.Triangular;
+                    return ConduitShapeType.TriangularChannel;
 
                 case 2: //cnISCodeOpen: // Open section for ASCE Cross Section for channel
-                    return ConduitShapeType.Rectangular;
+                    return ConduitShapeType.RectangularChannel;
 
                 case 3: // cnCustomSection:  // Non standard sections
-                    return ConduitShapeType.ASCE;
+                    return ConduitShapeType.IrregularChannelType;
 
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -251,7 +251,7 @@ namespace Syrofen.MX.Importers
                 if (existingNetworkName != downstreamNetworkName)
                 {
                     oLateralPipe.NetworkName = downstreamNetworkName;
-                    UpdateNetworkForElement(CurrentId, NetworkField, LabelField, downstreamNetworkName);
+                    UpdateNetworkForElement(CurrentId, (IEditField)NetworkField, (IEditField)LabelField, downstreamNetworkName);
                 }
             }
             // Geometry is written here a second time (SetData writes it again afterwards). The two
@@ -444,13 +444,13 @@ namespace Syrofen.MX.Importers
 
 			SetValue(MaterialField, CurrentId, materialName);
 
-			SetValue(ConduitTypeField, CurrentId, (int)StormSewer.ConduitType.UserDefinedSize);
+			SetValue(ConduitTypeField, CurrentId, (int)ConduitTypeEnum.UserDefined);
 
-			SetValue(ShapeType, CurrentId, ConduitShapeType.Circular);
+			SetValue(ShapeType, CurrentId, ConduitShapeType.CircularPipeType);
 
-			if (oPipe.PipeType == (int)PipeType.CUSTOM_BOX)
+			if (oPipe.PipeType == (int)PipeType.CULVERT)
 			{
-				SetValue(ConduitTypeField, CurrentId, (int)StormSewer.ConduitType.UserDefinedSize);
+				SetValue(ConduitTypeField, CurrentId, (int)ConduitTypeEnum.UserDefined);
 
 				SetValue(IsCulvertField, CurrentId, true);
 
@@ -466,19 +466,19 @@ namespace Syrofen.MX.Importers
 				switch (oPipe.ShapeType)
 				{
 					case (int)CN_SectionShapes.FLAT:
-						SetValue(ShapeType, CurrentId, ConduitShapeType.HorizontalEllipse);
+						SetValue(ShapeType, CurrentId, ConduitShapeType.EllipticalPipeType);
 						break;
 					case (int)CN_SectionShapes.ARCH:
-						SetValue(ShapeType, CurrentId, ConduitShapeType.VerticalEllipse);
+						SetValue(ShapeType, CurrentId, ConduitShapeType.EllipticalPipeType);
 						break;
 					case (int)CN_SectionShapes.ARCH30:
-						SetValue(ShapeType, CurrentId, ConduitShapeType.Arch30);
+						SetValue(ShapeType, CurrentId, ConduitShapeType.Arch);
 						break;
 					case (int)CN_SectionShapes.ARCH60:
-						SetValue(ShapeType, CurrentId, ConduitShapeType.Arch60);
+						SetValue(ShapeType, CurrentId, ConduitShapeType.Arch);
 						break;
 					case (int)CN_SectionShapes.BOX:
-						SetValue(ShapeType, CurrentId, ConduitShapeType.Box);
+						SetValue(ShapeType, CurrentId, ConduitShapeType.BoxPipeType);
 						break;
 
 					default:
@@ -501,7 +501,7 @@ namespace Syrofen.MX.Importers
 
 					if (libItem != null)
 					{
-						SetValue(ConduitTypeField, CurrentId, (int)StormSewer.ConduitType.LibraryBased);
+						SetValue(ConduitTypeField, CurrentId, (int)ConduitTypeEnum.CatalogConduit);
 
 						SetValue(ConduitLibraryField, CurrentId, libItem.CatalogConduitClassID);
 
@@ -531,7 +531,7 @@ namespace Syrofen.MX.Importers
 
 			if (oPipe.IsDitch)
 			{
-                SetValue(ConduitTypeField, CurrentId, (int)StormSewer.ConduitType.UserDefinedSize);
+                SetValue(ConduitTypeField, CurrentId, (int)ConduitTypeEnum.UserDefined);
 
                 SetValue(LibraryDescriptionField, CurrentId, OPEN_CHANNEL);
                                 
@@ -544,7 +544,7 @@ namespace Syrofen.MX.Importers
                 switch (currentChannelShape)
                 {
                     // Trapezoid Channel 
-                    case ConduitShapeType.Trapezoid:
+                    case ConduitShapeType.TrapezoidalChannel:
                         SetValue(BaseWidthField, CurrentId, oPipe.DitchBottomWidth);
                         SetValue(LeftSideSlopeField, CurrentId, oPipe.ChannelLeftSlopeAtIndex(1));
                         SetValue(RightSideSlopeField, CurrentId, oPipe.ChannelRightSlopeAtIndex(1));
@@ -552,12 +552,12 @@ namespace Syrofen.MX.Importers
                         SetValue(SpanField, CurrentId, oPipe.Span);
                         break;
                     // ISCode Rectangular Channel
-                    case ConduitShapeType.Rectangular:
+                    case ConduitShapeType.RectangularChannel:
                         SetValue(RiseField, CurrentId, oPipe.Rise);
                         SetValue(SpanField, CurrentId, oPipe.Span);
                         break;
                     // ISCode Triangular Channel
-                    case ConduitShapeType.Triangular:
+                    case ConduitShapeType.TriangularChannel:
                          
                         // MX Triangular channel as following properties:
                         // Rise and Left slope and Right Slope
@@ -575,14 +575,14 @@ namespace Syrofen.MX.Importers
 
                         break;
 
-                    case ConduitShapeType.ASCE:  
+                    case ConduitShapeType.IrregularChannelType:  
                         break;
                     
                 }
 
                 // set the node geometry 
                 // for each channel there is a ds and us node that must be configured with cross section data
-                if(currentChannelShape != ConduitShapeType.ASCE)
+                if(currentChannelShape != ConduitShapeType.IrregularChannelType)
                 {
                     UpdateNodeData(oPipe.DownstreamNode, currentChannelShape,oPipe,oPipe.DownstreamInvert);
                     UpdateNodeData(oPipe.UpstreamNode, currentChannelShape,oPipe,oPipe.UpstreamInvert);
@@ -688,7 +688,7 @@ namespace Syrofen.MX.Importers
                     switch (channelShape)
                     {
                         // ISCode Triangular Channel
-                        case ConduitShapeType.Triangular:
+                        case ConduitShapeType.TriangularChannel:
                            
                            SetValue(m_cxBaseWidthField, nodeID,0.0);
                            SetValue(m_cxLSSField, nodeID,sourceChannel.ChannelLeftSlopeAtIndex(1));
@@ -696,7 +696,7 @@ namespace Syrofen.MX.Importers
                             break;
 
                         // Trapezoid Channel
-                        case ConduitShapeType.Trapezoid:
+                        case ConduitShapeType.TrapezoidalChannel:
                            
                            // For a trapezoid the base width is taken from Span, while the link
                            // itself stored DitchBottomWidth as its base width.
@@ -706,7 +706,7 @@ namespace Syrofen.MX.Importers
                             break;
 
                         // ISCode Rectangular Channel
-                        case ConduitShapeType.Rectangular:
+                        case ConduitShapeType.RectangularChannel:
                            
                            SetValue(m_cxBaseWidthField, nodeID,sourceChannel.Span);
                            

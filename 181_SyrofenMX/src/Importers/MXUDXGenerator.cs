@@ -12,7 +12,6 @@ using Syrofen.Framework.Windows.Forms;
 using Syrofen.MX;
 using Syrofen.MX.Data;
 using Syrofen.MX.Base;
-using Syrofen.MX.IO;
 using Syrofen.MX.SUE;
 using Bentley.MXDrainage.Interop.MXDrainage;
 using dbio = Syrofen.Domain.DaoInterop;
@@ -33,7 +32,7 @@ namespace Syrofen.MX.Importers {
 			IDomainDataSetType dataSetType = this.DomainDataSet.DomainDataSetType();
 			// Every custom field is put on the UserVariation1 alternative type, and its id is
 			// stored on the importer for later field lookups.
-			IAlternativeType mxAltType = dataSetType.AlternativeType((int)AlternativeType.UserVariation1);
+			IAlternativeType mxAltType = dataSetType.AlternativeType((int)AlternativeType.HMIUserDefinedExtensionsAlternative);
 			this.Importer.MXAlternativeTypeId = mxAltType.Id;
 			for (int ndx = 0; ndx < proj.Udx.Count; ndx++) {
 				ElementUdxData udxData = proj.Udx.FieldDefs(ndx);

@@ -9,10 +9,8 @@ using Syrofen.Drawing.Domain;
 using Syrofen.MX.Importers;
 using Syrofen.MX.Data;
 using Bentley.MXDrainage.Interop.MXDrainage;
-using Syrofen.MX.IO;
 
 using Syrofen.MX.SUE;
-using Syrofen.MX.Export;
 using Syrofen.Framework.Windows.Forms;
 
 namespace Syrofen.MX.Importers {

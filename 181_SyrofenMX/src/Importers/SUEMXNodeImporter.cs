@@ -13,7 +13,6 @@ using Syrofen.Framework.Support;
 using Syrofen.MX;
 using Syrofen.MX.Data;
 using Syrofen.MX.Base;
-using Syrofen.MX.IO;
 using Syrofen.MX.Importers;
 using Syrofen.MX.SUE;
 using Bentley.MXDrainage.Interop.MXDrainage;

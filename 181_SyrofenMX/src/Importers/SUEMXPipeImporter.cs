@@ -11,10 +11,10 @@ using Syrofen.Drawing.Domain;
 using Syrofen.Framework;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
+using ConduitShapeType = Syrofen.Framework.Support.ConduitShapeType;
 using Syrofen.MX;
 using Syrofen.MX.Data;
 using Syrofen.MX.Base;
-using Syrofen.MX.IO;
 using Syrofen.MX.Importers;
 using Syrofen.MX.SUE;
 using Bentley.MXDrainage.Interop.MXDrainage;
@@ -76,13 +76,13 @@ namespace Syrofen.MX.Importers {
 				// Shape types not listed here leave the shape field unchanged.
 				switch (pPipe.ShapeType) {
 					case (int)XPCondType.eXPCT_Circular:
-						SetValue(this.ShapeType, mapID, ConduitShapeType.Circular);
+						SetValue(this.ShapeType, mapID, ConduitShapeType.CircularPipeType);
 						break;
 					case (int)XPCondType.eXPCT_Elliptical:
-						SetValue(this.ShapeType, mapID, ConduitShapeType.Elliptical);
+						SetValue(this.ShapeType, mapID, ConduitShapeType.EllipticalPipeType);
 						break;
 					case (int)XPCondType.eXPCT_BoxCulvert:
-						SetValue(this.ShapeType, mapID, ConduitShapeType.Rectangular);
+						SetValue(this.ShapeType, mapID, ConduitShapeType.BoxPipeType);
 						break;
 					case (int)XPCondType.eXPCT_Arch:
 						SetValue(this.ShapeType, mapID, ConduitShapeType.Arch);

@@ -5,7 +5,6 @@ using Syrofen.Support.User;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.MX.Data;
-using Syrofen.MX.IO;
 using Bentley.MXDrainage.Interop.MXDrainage;
 
 namespace Syrofen.MX.Importers {

@@ -1,0 +1,16 @@
+using Bentley.Civil.MX.Interop.MXDrainage;
+using Syrofen.MX.Data;
+
+namespace Syrofen.MX.Base
+{
+    // The reading of the scheme's libraries (MXImporter.ReadLibraries); the file that held it is
+    // not in the tree.
+    public partial class MXProjectBase
+    {
+        public bool ReadLibraries(SchemeItem MXSchemeData)
+        {
+            m_library = new MXLibrary();
+            return m_library.Initialize(MXSchemeData);
+        }
+    }
+}
