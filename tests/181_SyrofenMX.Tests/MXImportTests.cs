@@ -86,6 +86,20 @@ namespace Syrofen.MX.Tests
             Assert.Empty(dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).ElementIDs());
             Assert.Empty(dataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).ElementIDs());
         }
+
+        [Fact]
+        public void SUEImportReportsTheRefusalAndLeavesNoNetwork()
+        {
+            string scheme = Path.Combine(m_directory, Path.GetRandomFileName() + ".drn");
+            File.WriteAllText(scheme, string.Empty);
+            IDomainDataSet dataSet = ((IDomainProject)Project).DomainDataSet;
+
+            SUEMXImporter importer = new SUEMXImporter(Project);
+            COMException error = Assert.Throws<COMException>(() => importer.Import(scheme, m_directory, m_directory, m_directory, m_window));
+
+            Assert.Contains(Path.GetFileName(scheme), error.Message);
+            Assert.Empty(dataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).ElementIDs());
+        }
     }
 
     /// <summary>
