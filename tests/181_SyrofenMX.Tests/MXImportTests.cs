@@ -112,6 +112,11 @@ namespace Syrofen.MX.Tests
         {
             string keyPath = MXDraiangeLibrary.GetMXDrainageRegistryPath();
             string program = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".exe");
+            bool keyExisted;
+            using (RegistryKey existing = Registry.LocalMachine.OpenSubKey(keyPath))
+            {
+                keyExisted = existing != null;
+            }
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(keyPath))
             {
                 object before = key.GetValue("PathName");
@@ -134,6 +139,10 @@ namespace Syrofen.MX.Tests
                         key.SetValue("PathName", before);
                     File.Delete(program);
                 }
+            }
+            if (!keyExisted)
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(keyPath, false);
             }
         }
     }
