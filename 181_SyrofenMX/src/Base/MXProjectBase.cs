@@ -6,7 +6,6 @@ using Syrofen.Support.User;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Units;
-using Syrofen.Support.Os;
 
 using Syrofen.Framework.Windows.Forms.Forms;
 
@@ -23,7 +22,7 @@ namespace Syrofen.MX.Base
 	/// tap nodes, areas, coordinates and profiles, plus notifications and unit settings. The Read
 	/// methods fill the maps; the lookup methods read them back.
 	/// </summary>
-	public class MXProjectBase
+	public partial class MXProjectBase
 	{
         private MXLibraryImporter m_libraryImporter;
 		private MXSchemeParameter m_SchemeParameter;
@@ -94,7 +93,7 @@ namespace Syrofen.MX.Base
 			// overwrites the stored name.
 			if (!DomainDataSet.DomainDataSetType().FieldTypeExists(MXFileNameField))
 			{
-				DomainDataSet.DomainDataSetType().AddFieldType(MXFileNameField, FieldDataType.String);
+				DomainDataSet.DomainDataSetType().AddFieldType(MXFileNameField, FieldDataType.Text);
 			}
 
 			// The "as" cast gives null if the field does not implement IEditField, and SetValue

@@ -11,7 +11,7 @@ namespace Syrofen.MX.Data
     /// One pipe, channel or lateral in the drainage network, holding its ends, size, inverts,
     /// constraints and channel geometry.
     /// </summary>
-    public class MXNetworkPipe : MXNetworkElement
+    public partial class MXNetworkPipe : MXNetworkElement
     {
         #region Private variables
         private int m_type;
@@ -77,7 +77,7 @@ namespace Syrofen.MX.Data
         {
             m_DownstreamNode = null;
             m_UpstreamNode = null;
-            m_DomainElementType = (int)Syrofen.Support.Support.DomainElementType.Drainage_Link;
+            m_DomainElementType = (int)Syrofen.Domain.DomainElementType.ConduitElementManager;
         }
 
         /// <summary>
@@ -95,7 +95,7 @@ namespace Syrofen.MX.Data
         /// </summary>
         public bool InitializeLateral(MXD.IntConnectItem intConnect, int count, string upstreamNodeKey, string downstreamNodeKey, Hashtable nodeMap, Hashtable coordsMap, MXD.SchemeItem oMXSchemeData, MXProjectBase projectData)
         {
-            m_DomainElementType = (int)Syrofen.Support.Support.DomainElementType.Drainage_Lateral;
+            m_DomainElementType = (int)Syrofen.Domain.DomainElementType.LateralLinkElementManager;
             
             if (intConnect == null)
                 return false;
@@ -146,7 +146,7 @@ namespace Syrofen.MX.Data
             if ((this.IsDitch)
                  && (this.ChannelShape == (byte) MXD.PipeChannelShapeType.PIPECHANNELTRAPEZOID))
             {
-                return (int)Syrofen.Support.Support.DomainElementType.Open_Channel;
+                return (int)Syrofen.Domain.DomainElementType.ChannelElementManager;
             }
 
             return this.m_DomainElementType;

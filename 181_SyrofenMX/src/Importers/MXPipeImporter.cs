@@ -1,20 +1,19 @@
 using System;
 using System.Collections;
-using Syrofen.MX.Base.DRN;
+using static Syrofen.MX.Base.DRN;
 using Syrofen.MX.Data;
 using Syrofen.MX.Base;
 using Syrofen.Support.Support;
 using Bentley.Civil.MX.Interop.MXDrainage;
 using System.Diagnostics;
 using Syrofen.Support.Units;
-using Syrofen.StormSewer;
 using Syrofen.Framework;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.CrossSection;
 using Syrofen.MX.Import;
 using Syrofen.Framework.Support;
+using ConduitShapeType = Syrofen.Framework.Support.ConduitShapeType;
 
 namespace Syrofen.MX.Importers
 {
@@ -39,7 +38,7 @@ namespace Syrofen.MX.Importers
 		//Method to return the DomainElementRef type
 		public override int DomainElementRefType()
 		{
-			return (int)DomainElementsRefType.Pipe;
+			return (int)DomainElementType.ConduitElementManager;
 		}
 
 		#region Import MX Pipes
@@ -169,11 +168,11 @@ namespace Syrofen.MX.Importers
 
 				// Laterals and channels skip SetConduitData, so only ordinary pipes receive
 				// conduit, invert and constraint data. Geometry is set for every kind.
-				if (oPipe.DomainElementType() == (int)LibObjects.DomainElementType.LateralPipe)
+				if (oPipe.DomainElementType() == (int)DomainElementType.LateralLinkElementManager)
 				{
 					SetLateralData(oPipe as MXNetworkLateralPipe, CurrentId);
 				}
-				else if(oPipe.DomainElementType() == (int)LibObjects.DomainElementType.Channel)
+				else if(oPipe.DomainElementType() == (int)DomainElementType.ChannelElementManager)
 				{
 					SetChannelData(CurrentId);
 				}
@@ -197,16 +196,16 @@ namespace Syrofen.MX.Importers
             switch(mxChannelShape)
             {
                 case 0: // cnLeftTriangleXSType:  // Type for ASCE Cross Section
-                    return ConduitShapeType.Trapezoid;
+                    return ConduitShapeType.TrapezoidalChannel;
 
                 case 1: //cnISCodeClosed: // for IS Code, entire section closed for channel
-                    return ConduitShapeType.Triangular;
+                    return ConduitShapeType.TriangularChannel;
 
                 case 2: //cnISCodeOpen: // Open section for ASCE Cross Section for channel
-                    return ConduitShapeType.Rectangular;
+                    return ConduitShapeType.RectangularChannel;
 
                 case 3: // cnCustomSection:  // Non standard sections
-                    return ConduitShapeType.ASCE;
+                    return ConduitShapeType.IrregularChannelType;
 
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -244,7 +243,7 @@ namespace Syrofen.MX.Importers
             // of the lateral pipe and not the upstream node.  So, in the case where the downstream node is
             // a user defined node (not a tap node) then we want to update the network , label and the network name
             // to the downstream node.
-            if( DomainDataSet.DomainElementTypeID(oLateralPipe.DownstreamNode.HMId) != (int)(DomainElementType.TapNode)) {
+            if( DomainDataSet.DomainElementTypeID(oLateralPipe.DownstreamNode.HMId) != (int)(DomainElementType.TapNodeElementManager)) {
                 // The network comparison is ordinal string equality. When the names match, the
                 // lateral keeps its label and network.
                 string existingNetworkName = (string)NetworkField.GetValue(CurrentId);
@@ -252,7 +251,7 @@ namespace Syrofen.MX.Importers
                 if (existingNetworkName != downstreamNetworkName)
                 {
                     oLateralPipe.NetworkName = downstreamNetworkName;
-                    UpdateNetworkForElement(CurrentId, NetworkField, LabelField, downstreamNetworkName);
+                    UpdateNetworkForElement(CurrentId, (IEditField)NetworkField, (IEditField)LabelField, downstreamNetworkName);
                 }
             }
             // Geometry is written here a second time (SetData writes it again afterwards). The two
@@ -326,7 +325,7 @@ namespace Syrofen.MX.Importers
 
                     // A culvert-crossing node at either end is given a back-reference to this
                     // link.
-                    if (((int) DomainElementType.Cross).Equals( DomainDataSet.DomainElementTypeID(oPipe.UpstreamNode.HMId)))
+                    if (((int) DomainElementType.CrossSectionNodeElementManager).Equals( DomainDataSet.DomainElementTypeID(oPipe.UpstreamNode.HMId)))
                     {
                         SetValue(ReferencedCulvertField, oPipe.UpstreamNode.HMId, CurrentId);
                     }
@@ -336,7 +335,7 @@ namespace Syrofen.MX.Importers
                 {
                     SetValue(StopNodeField, CurrentId, oPipe.DownstreamNode.HMId);
 
-                    if (((int) DomainElementType.Cross).Equals( DomainDataSet.DomainElementTypeID(oPipe.DownstreamNode.HMId)))
+                    if (((int) DomainElementType.CrossSectionNodeElementManager).Equals( DomainDataSet.DomainElementTypeID(oPipe.DownstreamNode.HMId)))
                     {
                         SetValue(ReferencedCulvertField, oPipe.DownstreamNode.HMId, CurrentId);
                     }
@@ -445,13 +444,13 @@ namespace Syrofen.MX.Importers
 
 			SetValue(MaterialField, CurrentId, materialName);
 
-			SetValue(ConduitTypeField, CurrentId, (int)StormSewer.ConduitType.UserDefinedSize);
+			SetValue(ConduitTypeField, CurrentId, (int)ConduitTypeEnum.UserDefined);
 
-			SetValue(ShapeType, CurrentId, ConduitShapeType.Circular);
+			SetValue(ShapeType, CurrentId, ConduitShapeType.CircularPipeType);
 
-			if (oPipe.PipeType == (int)PipeType.CUSTOM_BOX)
+			if (oPipe.PipeType == (int)PipeType.CULVERT)
 			{
-				SetValue(ConduitTypeField, CurrentId, (int)StormSewer.ConduitType.UserDefinedSize);
+				SetValue(ConduitTypeField, CurrentId, (int)ConduitTypeEnum.UserDefined);
 
 				SetValue(IsCulvertField, CurrentId, true);
 
@@ -467,19 +466,19 @@ namespace Syrofen.MX.Importers
 				switch (oPipe.ShapeType)
 				{
 					case (int)CN_SectionShapes.FLAT:
-						SetValue(ShapeType, CurrentId, ConduitShapeType.HorizontalEllipse);
+						SetValue(ShapeType, CurrentId, ConduitShapeType.EllipticalPipeType);
 						break;
 					case (int)CN_SectionShapes.ARCH:
-						SetValue(ShapeType, CurrentId, ConduitShapeType.VerticalEllipse);
+						SetValue(ShapeType, CurrentId, ConduitShapeType.EllipticalPipeType);
 						break;
 					case (int)CN_SectionShapes.ARCH30:
-						SetValue(ShapeType, CurrentId, ConduitShapeType.Arch30);
+						SetValue(ShapeType, CurrentId, ConduitShapeType.Arch);
 						break;
 					case (int)CN_SectionShapes.ARCH60:
-						SetValue(ShapeType, CurrentId, ConduitShapeType.Arch60);
+						SetValue(ShapeType, CurrentId, ConduitShapeType.Arch);
 						break;
 					case (int)CN_SectionShapes.BOX:
-						SetValue(ShapeType, CurrentId, ConduitShapeType.Box);
+						SetValue(ShapeType, CurrentId, ConduitShapeType.BoxPipeType);
 						break;
 
 					default:
@@ -502,7 +501,7 @@ namespace Syrofen.MX.Importers
 
 					if (libItem != null)
 					{
-						SetValue(ConduitTypeField, CurrentId, (int)StormSewer.ConduitType.LibraryBased);
+						SetValue(ConduitTypeField, CurrentId, (int)ConduitTypeEnum.CatalogConduit);
 
 						SetValue(ConduitLibraryField, CurrentId, libItem.CatalogConduitClassID);
 
@@ -532,7 +531,7 @@ namespace Syrofen.MX.Importers
 
 			if (oPipe.IsDitch)
 			{
-                SetValue(ConduitTypeField, CurrentId, (int)StormSewer.ConduitType.UserDefinedSize);
+                SetValue(ConduitTypeField, CurrentId, (int)ConduitTypeEnum.UserDefined);
 
                 SetValue(LibraryDescriptionField, CurrentId, OPEN_CHANNEL);
                                 
@@ -545,7 +544,7 @@ namespace Syrofen.MX.Importers
                 switch (currentChannelShape)
                 {
                     // Trapezoid Channel 
-                    case ConduitShapeType.Trapezoid:
+                    case ConduitShapeType.TrapezoidalChannel:
                         SetValue(BaseWidthField, CurrentId, oPipe.DitchBottomWidth);
                         SetValue(LeftSideSlopeField, CurrentId, oPipe.ChannelLeftSlopeAtIndex(1));
                         SetValue(RightSideSlopeField, CurrentId, oPipe.ChannelRightSlopeAtIndex(1));
@@ -553,12 +552,12 @@ namespace Syrofen.MX.Importers
                         SetValue(SpanField, CurrentId, oPipe.Span);
                         break;
                     // ISCode Rectangular Channel
-                    case ConduitShapeType.Rectangular:
+                    case ConduitShapeType.RectangularChannel:
                         SetValue(RiseField, CurrentId, oPipe.Rise);
                         SetValue(SpanField, CurrentId, oPipe.Span);
                         break;
                     // ISCode Triangular Channel
-                    case ConduitShapeType.Triangular:
+                    case ConduitShapeType.TriangularChannel:
                          
                         // MX Triangular channel as following properties:
                         // Rise and Left slope and Right Slope
@@ -576,14 +575,14 @@ namespace Syrofen.MX.Importers
 
                         break;
 
-                    case ConduitShapeType.ASCE:  
+                    case ConduitShapeType.IrregularChannelType:  
                         break;
                     
                 }
 
                 // set the node geometry 
                 // for each channel there is a ds and us node that must be configured with cross section data
-                if(currentChannelShape != ConduitShapeType.ASCE)
+                if(currentChannelShape != ConduitShapeType.IrregularChannelType)
                 {
                     UpdateNodeData(oPipe.DownstreamNode, currentChannelShape,oPipe,oPipe.DownstreamInvert);
                     UpdateNodeData(oPipe.UpstreamNode, currentChannelShape,oPipe,oPipe.UpstreamInvert);
@@ -655,7 +654,7 @@ namespace Syrofen.MX.Importers
 
             switch (elementType)
             {
-                case DomainElementType.StormCrossSection:
+                case DomainElementType.CrossSectionNodeElementManager:
                     UpdateCrossSectionData(node.HMId, channelShape, sourceChannel, invert);
                     break;
 
@@ -689,7 +688,7 @@ namespace Syrofen.MX.Importers
                     switch (channelShape)
                     {
                         // ISCode Triangular Channel
-                        case ConduitShapeType.Triangular:
+                        case ConduitShapeType.TriangularChannel:
                            
                            SetValue(m_cxBaseWidthField, nodeID,0.0);
                            SetValue(m_cxLSSField, nodeID,sourceChannel.ChannelLeftSlopeAtIndex(1));
@@ -697,7 +696,7 @@ namespace Syrofen.MX.Importers
                             break;
 
                         // Trapezoid Channel
-                        case ConduitShapeType.Trapezoid:
+                        case ConduitShapeType.TrapezoidalChannel:
                            
                            // For a trapezoid the base width is taken from Span, while the link
                            // itself stored DitchBottomWidth as its base width.
@@ -707,7 +706,7 @@ namespace Syrofen.MX.Importers
                             break;
 
                         // ISCode Rectangular Channel
-                        case ConduitShapeType.Rectangular:
+                        case ConduitShapeType.RectangularChannel:
                            
                            SetValue(m_cxBaseWidthField, nodeID,sourceChannel.Span);
                            

@@ -1,22 +1,17 @@
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.SanitarySewer;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.Support.Library;
 using Syrofen.Drawing.Domain;
-using Syrofen.Drawing.Domain.IconD;
-using Syrofen.Drawing.Domain.LineWork;
 using Syrofen.Framework;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Framework.Windows.Forms.Drawing;
 using Syrofen.MX;
 using Syrofen.MX.Data;
 using Syrofen.MX.Base;
-using Syrofen.MX.IO;
 using Syrofen.MX.SUE;
 using Bentley.MXDrainage.Interop.MXDrainage;
 using dbio = Syrofen.Domain.DaoInterop;
@@ -37,7 +32,7 @@ namespace Syrofen.MX.Importers {
 			IDomainDataSetType dataSetType = this.DomainDataSet.DomainDataSetType();
 			// Every custom field is put on the UserVariation1 alternative type, and its id is
 			// stored on the importer for later field lookups.
-			IAlternativeType mxAltType = dataSetType.AlternativeType((int)AlternativeType.UserVariation1);
+			IAlternativeType mxAltType = dataSetType.AlternativeType((int)AlternativeType.HMIUserDefinedExtensionsAlternative);
 			this.Importer.MXAlternativeTypeId = mxAltType.Id;
 			for (int ndx = 0; ndx < proj.Udx.Count; ndx++) {
 				ElementUdxData udxData = proj.Udx.FieldDefs(ndx);
@@ -57,15 +52,15 @@ namespace Syrofen.MX.Importers {
 					// One field type can be attached to nodes, links and catchment areas all at
 					// once.
 					if (udxData.ForNodes) {
-						IDomainElementType domainNodeType = dataSetType.DomainElementType((int)DomainElementTypeEnum.Node);
+						IDomainElementType domainNodeType = dataSetType.DomainElementType((int)DomainElementType.BaseNodeElementManager);
 						domainNodeType.AddFieldType(udxData.Id);
 					}
 					if (udxData.ForLinks) {
-						IDomainElementType domainLinkType = dataSetType.DomainElementType((int)DomainElementTypeEnum.Link);
+						IDomainElementType domainLinkType = dataSetType.DomainElementType((int)DomainElementType.BaseLinkElementManager);
 						domainLinkType.AddFieldType(udxData.Id);
 					}
 					if (udxData.ForAreas) {
-						IDomainElementType domainAreaType = dataSetType.DomainElementType((int)DomainElementTypeEnum.CatchmentArea);
+						IDomainElementType domainAreaType = dataSetType.DomainElementType((int)DomainElementType.CatchmentElementManager);
 						domainAreaType.AddFieldType(udxData.Id);
 					}
 				}

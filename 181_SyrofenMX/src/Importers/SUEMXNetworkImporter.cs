@@ -1,21 +1,16 @@
 using Syrofen.Domain;
 using Syrofen.Domain.DaoInterop;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.StormSewerStructures;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.Framework.Support;
 using Syrofen.Drawing.Domain;
-using Syrofen.Drawing.Domain.IconD;
-using Syrofen.Drawing.Domain.LineWork;
 using Syrofen.MX.Importers;
 using Syrofen.MX.Data;
 using Bentley.MXDrainage.Interop.MXDrainage;
-using Syrofen.MX.IO;
 
 using Syrofen.MX.SUE;
-using Syrofen.MX.Export;
 using Syrofen.Framework.Windows.Forms;
 
 namespace Syrofen.MX.Importers {

@@ -2,23 +2,19 @@ using System;
 using System.Collections;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.SanitarySewer;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.Support.Library;
 using Syrofen.Drawing.Domain;
-using Syrofen.Drawing.Domain.IconD;
-using Syrofen.Drawing.Domain.LineWork;
 using Syrofen.Framework;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Windows.Forms.Drawing;
+using ConduitShapeType = Syrofen.Framework.Support.ConduitShapeType;
 using Syrofen.MX;
 using Syrofen.MX.Data;
 using Syrofen.MX.Base;
-using Syrofen.MX.IO;
 using Syrofen.MX.Importers;
 using Syrofen.MX.SUE;
 using Bentley.MXDrainage.Interop.MXDrainage;
@@ -33,7 +29,7 @@ namespace Syrofen.MX.Importers {
 		public SUEMXPipeImporter(Syrofen.MX.Import.MXProjectImporter proj) : base(proj) {
 		}
 		public override int DomainElementRefType() {
-			return (int)DomainElementTypeEnum.Link;
+			return (int)DomainElementType.BaseLinkElementManager;
 		}
 		#region fill fields with proj data
 		public void SetData() {
@@ -80,13 +76,13 @@ namespace Syrofen.MX.Importers {
 				// Shape types not listed here leave the shape field unchanged.
 				switch (pPipe.ShapeType) {
 					case (int)XPCondType.eXPCT_Circular:
-						SetValue(this.ShapeType, mapID, ConduitShapeType.Circular);
+						SetValue(this.ShapeType, mapID, ConduitShapeType.CircularPipeType);
 						break;
 					case (int)XPCondType.eXPCT_Elliptical:
-						SetValue(this.ShapeType, mapID, ConduitShapeType.Elliptical);
+						SetValue(this.ShapeType, mapID, ConduitShapeType.EllipticalPipeType);
 						break;
 					case (int)XPCondType.eXPCT_BoxCulvert:
-						SetValue(this.ShapeType, mapID, ConduitShapeType.Rectangular);
+						SetValue(this.ShapeType, mapID, ConduitShapeType.BoxPipeType);
 						break;
 					case (int)XPCondType.eXPCT_Arch:
 						SetValue(this.ShapeType, mapID, ConduitShapeType.Arch);
@@ -173,7 +169,7 @@ namespace Syrofen.MX.Importers {
 					// The 3D points are encoded as a well-known-binary line and converted from
 					// feet to meters.
 					geoBytes = RealGeometryHelper.WritePoints(props3D,
-						wkbGeometryType.Line,
+						wkbGeometryType.wkbLineString,
 						Unit.Feet,
 						Unit.Meters);
 					SetValue(this.GeometryField, mapID, geoBytes);
