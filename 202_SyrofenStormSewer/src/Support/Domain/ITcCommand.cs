@@ -26,6 +26,6 @@ namespace Syrofen.StormSewer.Support.Domain
         /// <summary>
         /// Adds a Tc entry for the given method and returns an int for it.
         /// </summary>
-        int AddTc(TcMethodTypeEnum tcMethod);
+        int AddTc(Syrofen.Domain.StormSewer.TcMethodTypeEnum tcMethod);
     }
 }
