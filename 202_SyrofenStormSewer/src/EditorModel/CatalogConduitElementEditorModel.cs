@@ -107,7 +107,7 @@ namespace Syrofen.StormSewer.EditorModel
 		/// </summary>
 		public void FullRefresh()
 		{
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.AllChanged, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
 
 		public override void ImportFromLibrary(IEngineeringReference aengineeringreference)
@@ -137,7 +137,7 @@ namespace Syrofen.StormSewer.EditorModel
 			// will trigger domain updates when the Label editor is fired, but it can't hurt.
 			System.Collections.IList list = new System.Collections.ArrayList(1);
 			list.Add(itemAdded);
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Inserted, list));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsAdded, list));
 			IsSynchronizing = false;
 
 			// In a batch import the position is left alone, so importing many entries does not

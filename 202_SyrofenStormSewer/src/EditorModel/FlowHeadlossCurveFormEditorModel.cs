@@ -152,7 +152,7 @@ namespace Syrofen.StormSewer.EditorModel
 			IList newPosition = new ArrayList(1);
 			newPosition.Add(copiedFlowHeadlossCurveId);
 			// Listeners refresh every attribute of the new row, including the curve table.
-			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.AddItems, newPosition, ListViewItemAttributeChangeType.UpdateAll));
+			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsAdded, newPosition, ListViewItemAttributeChangeType.CheckChanged | ListViewItemAttributeChangeType.ImageChanged | ListViewItemAttributeChangeType.LabelChanged | ListViewItemAttributeChangeType.FieldsChanged));
 
 			return copiedFlowHeadlossCurveId;
 		}

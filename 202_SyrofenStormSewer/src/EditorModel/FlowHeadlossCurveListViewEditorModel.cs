@@ -48,7 +48,7 @@ namespace Syrofen.StormSewer.EditorModel
 			IList newPosition = new ArrayList(1);
 			newPosition.Add(copiedStructureId);
 			// Only the label of the new list row is refreshed here.
-			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.AddItems, newPosition, ListViewItemAttributeChangeType.UpdateElementLabel));
+			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsAdded, newPosition, ListViewItemAttributeChangeType.LabelChanged));
 
 			return copiedStructureId;
 		}

@@ -613,7 +613,7 @@ namespace Syrofen.StormSewer.EditorModel
 			itemList.Add(copyid);
 			// Listeners are told that exactly one item was added, with all of its attributes
 			// changed, so the list can show the copy.
-			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.Add, itemList, ListViewItemAttributeChangeType.All));
+			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsAdded, itemList, ListViewItemAttributeChangeType.CheckChanged | ListViewItemAttributeChangeType.ImageChanged | ListViewItemAttributeChangeType.LabelChanged | ListViewItemAttributeChangeType.FieldsChanged));
 			return copyid;
 		}
 

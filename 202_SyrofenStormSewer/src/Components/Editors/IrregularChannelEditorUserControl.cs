@@ -611,8 +611,8 @@ namespace Syrofen.StormSewer.Components.Editors {
          // Only adds and deletes are handled here. Cell edits reach validation and drawing through
          // AfterGlobalEdit.
          switch (e.ItemChangeType) {
-            case ItemChangeType.Add:
-            case ItemChangeType.Delete:
+            case ItemChangeType.ItemsAdded:
+            case ItemChangeType.ItemsRemoved:
                // Ends the pending grid edit and commits before validating, so validation and the
                // chart read the updated collection.
                collectionFieldDefinitionControlGeometry.HandleLeave();

@@ -456,11 +456,11 @@ namespace Syrofen.StormSewer.Components.Editors
 		{
 			// Only Cleared and Removed are handled. On removal, focus returns to the list so
 			// keyboard navigation continues.
-			if (e.ItemChangeType == ItemChangeType.Cleared)
+			if (e.ItemChangeType == ItemChangeType.ItemsReset)
 			{
 				RefreshBoundControls();
 			}
-			else if (e.ItemChangeType == ItemChangeType.Removed)
+			else if (e.ItemChangeType == ItemChangeType.ItemsRemoved)
 			{
 				this.listViewControlTcData.Focus();
 				this.listViewControlTcData.Select();

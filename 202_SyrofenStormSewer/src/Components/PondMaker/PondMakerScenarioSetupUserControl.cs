@@ -213,7 +213,7 @@ namespace Syrofen.StormSewer.Components.PondMaker
 
           // Only inserts are announced to listeners; edits and deletes are committed without
           // raising ScenarioSetupChanged.
-          if (ScenarioSetupChanged != null && e.ItemChangeType == ItemChangeType.InsertItem)
+          if (ScenarioSetupChanged != null && e.ItemChangeType == ItemChangeType.ItemsAdded)
           {
             ScenarioSetupChanged(this, EventArgs.Empty);
           }

@@ -801,7 +801,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
 		{
 			// A removal needs a full rebuild through RefreshAfterDelete. Every change still
 			// refreshes the views and marks the model dirty.
-			if (e.ItemChangeType == ItemChangeType.Remove)
+			if (e.ItemChangeType == ItemChangeType.ItemsRemoved)
 			{
 				RefreshAfterDelete();
 			}

@@ -324,7 +324,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
         {
             // Selection and other change types are ignored, so only a real edit recomputes the
             // table and marks the model dirty.
-            if (e.ItemChangeType == ItemChangeType.ItemModified)
+            if (e.ItemChangeType == ItemChangeType.ItemsModified)
             {
                 // The refresh is queued but MakeDirty runs immediately, so the model is already
                 // dirty when the queued refresh and Compute execute.

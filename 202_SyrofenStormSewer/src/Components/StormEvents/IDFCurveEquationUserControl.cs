@@ -508,8 +508,8 @@ namespace Syrofen.StormSewer.Components.StormEvents
 
       // Only deletes that carry item indices, and all inserts, trigger a rebuild; updates from the
       // editor model are left to the grid handlers.
-      if ((e.ItemIndices.Count > 0 && e.ItemChangeType == ItemChangeType.Delete) ||
-          (e.ItemChangeType == ItemChangeType.Insert))
+      if ((e.ItemIndices.Count > 0 && e.ItemChangeType == ItemChangeType.ItemsRemoved) ||
+          (e.ItemChangeType == ItemChangeType.ItemsAdded))
       {
         // The refresh is posted with BeginInvoke so that it runs after the editor model has
         // finished raising its event.

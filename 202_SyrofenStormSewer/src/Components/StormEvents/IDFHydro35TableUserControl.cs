@@ -308,7 +308,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
     {
       // Only deletions trigger recompute and dirtying; cell updates and inserts in this grid are
       // not handled here.
-      if (e.ItemChangeType == ItemChangeType.Delete)
+      if (e.ItemChangeType == ItemChangeType.ItemsRemoved)
       {
         RefreshBoundControls();
         IDFHydro35UserControlModel.MakeDirty();

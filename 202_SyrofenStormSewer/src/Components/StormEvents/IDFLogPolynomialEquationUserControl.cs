@@ -484,7 +484,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
 
     private void flexGridControlIDFCurve_ItemsChanged(object aobject, ItemsChangedEventArgs e)
     {
-      if (e.ItemChangeType == ItemChangeType.Add)
+      if (e.ItemChangeType == ItemChangeType.ItemsAdded)
       {
         // A newly added row is always committed, even when CommitData is off. The previous flag is
         // restored afterwards, even if Commit throws.

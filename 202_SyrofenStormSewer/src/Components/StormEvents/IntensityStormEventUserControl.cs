@@ -737,7 +737,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
         {
             // Deletes are committed and announced before the usual refresh, and every change marks
             // the model dirty.
-            if (e.ItemChangeType == ItemChangeType.Delete) {
+            if (e.ItemChangeType == ItemChangeType.ItemsRemoved) {
                 RefreshAfterDelete();
             }
             RefreshBoundControls();

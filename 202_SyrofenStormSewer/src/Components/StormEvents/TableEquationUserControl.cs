@@ -504,7 +504,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
         private void TableEquationEditorModel_ItemsChanged(object aobject, ItemsChangedEventArgs e)
         {
             //Add Refresh methods to the invoker methods
-            if (e.ItemChangeType == ItemChangeType.ItemInserted)
+            if (e.ItemChangeType == ItemChangeType.ItemsAdded)
             {
                 // Only an inserted item refreshes the controls and marks the model dirty. Other
                 // change types are ignored here.

@@ -36,7 +36,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
     {
       get
       {
-        return FieldDataType.String;
+        return FieldDataType.Text;
       }
     }
 

@@ -46,7 +46,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
 		public void UpdateElementIds(int selectionSetId)
 		{
 			StormSewerTableEditorModel.UpdateElementIds(selectionSetId);
-			this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reset, new ArrayList()));
+			this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
       #endregion constructors
 

@@ -168,12 +168,12 @@ namespace Syrofen.StormSewer.EditorModel.Collections
       // The "as" cast yields null if the field is not unitized, and the following FieldType access
       // would then throw.
       field = CollectionFieldListManager.Field( "DepthCapturedFlowCurve_Depth" ) as IUnitizedField;
-      definitions[ 0 ] = new UnitizedGraphFieldDefinition( AxisType.Primary , NewGenericCollectionGraphModel() , field ,
+      definitions[ 0 ] = new UnitizedGraphFieldDefinition( AxisType.LeftAxis , NewGenericCollectionGraphModel() , field ,
                                       NumericPresentationManager[ ( field as IDomainField ).FieldType.NumericFormatterName ] );
       definitions[ 0 ].Label = TextManager.Current[ "DepthCapturedFlowCurve_Depth" ];
 
       field = CollectionFieldListManager.Field( "DepthCapturedFlowCurve_CapturedFlow" ) as IUnitizedField;
-      definitions[ 1 ] = new UnitizedGraphFieldDefinition( AxisType.Secondary , NewGenericCollectionGraphModel() , field ,
+      definitions[ 1 ] = new UnitizedGraphFieldDefinition( AxisType.RightAxis , NewGenericCollectionGraphModel() , field ,
                                       NumericPresentationManager[ ( field as IDomainField ).FieldType.NumericFormatterName ] );
       definitions[ 1 ].Label = TextManager.Current[ "DepthCapturedFlowCurve_CapturedFlow" ];
 

@@ -148,11 +148,11 @@ namespace Syrofen.StormSewer.EditorModel.Collections
       IGraphFieldDefinition[] graphFieldDefinitions = new IGraphFieldDefinition[ 2 ];
 
       IUnitizedField field = CollectionFieldListManager.Field( "DiversionRatingCurve_SystemFlow" ) as IUnitizedField;
-      graphFieldDefinitions[ 0 ] = new UnitizedGraphFieldDefinition( AxisType.Secondary , NewGenericCollectionGraphModel() , field ,
+      graphFieldDefinitions[ 0 ] = new UnitizedGraphFieldDefinition( AxisType.RightAxis , NewGenericCollectionGraphModel() , field ,
                                       NumericPresentationManager[ ( field as IDomainField ).FieldType.NumericFormatterName ] );
 
       IUnitizedField field2 = CollectionFieldListManager.Field( "DiversionRatingCurve_DivertedFlow" ) as IUnitizedField;
-      graphFieldDefinitions[ 1 ] = new UnitizedGraphFieldDefinition( AxisType.Primary , NewGenericCollectionGraphModel() , field2 ,
+      graphFieldDefinitions[ 1 ] = new UnitizedGraphFieldDefinition( AxisType.LeftAxis , NewGenericCollectionGraphModel() , field2 ,
                                                                       NumericPresentationManager[ ( field2 as IDomainField ).FieldType.NumericFormatterName ] );
 
       return graphFieldDefinitions;

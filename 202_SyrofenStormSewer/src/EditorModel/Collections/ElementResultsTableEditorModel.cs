@@ -65,7 +65,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             def = new DomainFieldDefinition( this , field , field.Name , false ); 
             break;
 
-          case FieldDataType.Enumeration:
+          case FieldDataType.Enumerated:
             def = ChoiceFieldDefinitionFactory.New( field.Name , this , field as IEnumeratedField , true );
             break;
 
@@ -73,16 +73,16 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             def = new DomainFieldDefinition( this , field , field.Name , 0 );
             break;
 
-          case FieldDataType.Reference:
+          case FieldDataType.Referenced:
             def = ChoiceFieldDefinitionFactory.New( field.Name , this , field , (field as IReferenceField).ReferencedElementManager , ElementIdentifierFormat.ShortLabelResId );
             break;
 
-          case FieldDataType.Double:
+          case FieldDataType.Real:
             def = new UnitizedDomainFieldDefinition( this , field , field.Name ,
                                           0.0d , NumericPresentationManager[ ( field as IDomainField ).FieldType.NumericFormatterName ] );
             break;
 
-          case FieldDataType.String:
+          case FieldDataType.Text:
           case FieldDataType.Object:
             def = new DomainFieldDefinition( this , field , field.Name , string.Empty );
             break;

@@ -173,12 +173,12 @@ namespace Syrofen.StormSewer.EditorModel.Collections
       // A field that is not an IUnitizedField becomes null here, and the FieldType access then
       // throws.
       field = CollectionFieldListManager.Field( "GenericFlowHeadlossCurve_Flow" ) as IUnitizedField;
-      definitions[ 0 ] = new UnitizedGraphFieldDefinition( AxisType.Secondary , NewGenericCollectionGraphModel() , field ,
+      definitions[ 0 ] = new UnitizedGraphFieldDefinition( AxisType.RightAxis , NewGenericCollectionGraphModel() , field ,
                                       NumericPresentationManager[ ( field as IDomainField ).FieldType.NumericFormatterName ] );
       definitions[ 0 ].Label = TextManager.Current[ "GenericFlowHeadlossCurve_Flow" ];
 
       field = CollectionFieldListManager.Field( "GenericFlowHeadlossCurve_Headloss" ) as IUnitizedField;
-      definitions[ 1 ] = new UnitizedGraphFieldDefinition( AxisType.Primary , NewGenericCollectionGraphModel() , field ,
+      definitions[ 1 ] = new UnitizedGraphFieldDefinition( AxisType.LeftAxis , NewGenericCollectionGraphModel() , field ,
                                       NumericPresentationManager[ ( field as IDomainField ).FieldType.NumericFormatterName ] );
       definitions[ 1 ].Label = TextManager.Current[ "GenericFlowHeadlossCurve_Headloss" ];
 

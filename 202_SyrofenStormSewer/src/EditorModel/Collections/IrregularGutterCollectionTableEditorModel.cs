@@ -110,7 +110,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 			aIgraphfielddefinitions[0].Label = TextManager.Current["IrregularGutterCrossSection_RelativeElevation"];
 			//X Value
 			aIunitizedfield = (IUnitizedField)CollectionFieldListManager.Field("IrregularGutterCrossSection_Station");
-			aIgraphfielddefinitions[1] = new UnitizedGraphFieldDefinition(AxisType.Bottom, GenericCollectionGraphModel, aIunitizedfield, NumericPresentationManager[aIunitizedfield.FieldType.NumericFormatterName]);
+			aIgraphfielddefinitions[1] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, GenericCollectionGraphModel, aIunitizedfield, NumericPresentationManager[aIunitizedfield.FieldType.NumericFormatterName]);
 			aIgraphfielddefinitions[1].Label = TextManager.Current["IrregularGutterCrossSection_Station"];
 			return aIgraphfielddefinitions;
 		}

@@ -79,7 +79,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 			m_FlowsField = new SanitaryInflowCollectionGraphField(UnitConversionManager.UnitIndex.Flow_u_pl_Value, UnitConversionManager.UnitIndex.Flow_u_pl_Value, TextManager.Current["Flow"]);
 			
 			IGraphFieldDefinition[] fds = new IGraphFieldDefinition[2];
-			fds[0] = new UnitizedGraphFieldDefinition(AxisType.XAxis, this, m_TimesField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Duration3Format)]);
+			fds[0] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, this, m_TimesField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Duration3Format)]);
 			fds[1] = new UnitizedGraphFieldDefinition(AxisType.Series1XAxis, this, m_FlowsField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow1Format)]);
 			SetFieldDefinitions(fds);
 		}

@@ -72,7 +72,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 
          // Only hydrograph rows own stored hydrograph data, so pattern and unit rows need no extra
          // clean up here.
-         if (loadDefinitionEnum == LoadDefinitionEnum.Hydrograph)
+         if (loadDefinitionEnum == LoadDefinitionEnum.SanitaryHydrographType)
          {
             // The row keeps a hydrograph index rather than the curve itself, and this index picks
             // which stored hydrograph of the element is deleted.

@@ -115,7 +115,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 
          switch (loadDefinitionEnum)
          {
-            case LoadDefinitionEnum.Hydrograph:
+            case LoadDefinitionEnum.SanitaryHydrographType:
                 // editId is cleared while the hydrograph table is fetched and then put back, so it
                 // is -1 during that fetch and unchanged once this case ends.
                 int origId = editId;
@@ -140,14 +140,14 @@ namespace Syrofen.StormSewer.EditorModel.Collections
                ((ITableReportSection)reportSection).UseGroupHeader = true;
                ((ITableReportSection)reportSection).WrapTable = false;
                break;
-            case LoadDefinitionEnum.Pattern:
+            case LoadDefinitionEnum.SanitaryPatternLoadType:
                reportSection = new
                   XtraReportSection("SanitaryLoads", TextManager.Current["SanitaryLoads"], reportGenerator);
 
                reportSection.FieldDefinitions.Add(FieldDefinitionNamed("SanitaryPatternLoadType_SanitaryBaseFlow"));
                reportSection.FieldDefinitions.Add(FieldDefinitionNamed("SanitaryPatternLoadType_PatternID"));
                break;
-            case LoadDefinitionEnum.Unit:
+            case LoadDefinitionEnum.SanitaryUnitLoadType:
                reportSection = new
                   XtraReportSection("SanitaryLoads", TextManager.Current["SanitaryLoads"], reportGenerator);
 
@@ -178,14 +178,14 @@ namespace Syrofen.StormSewer.EditorModel.Collections
          LoadDefinitionEnum loadDefinitionEnum = (LoadDefinitionEnum)loadDefinitionField.GetValueAt(aintRow);
          switch (loadDefinitionEnum)
          {
-            case LoadDefinitionEnum.Hydrograph:
+            case LoadDefinitionEnum.SanitaryHydrographType:
                fieldDefinitions.Add(FieldDefinitionNamed("SanitaryInflowHydrographCurve"));
                break;
-            case LoadDefinitionEnum.Pattern:
+            case LoadDefinitionEnum.SanitaryPatternLoadType:
                fieldDefinitions.Add(FieldDefinitionNamed("SanitaryPatternLoadType_SanitaryBaseFlow"));
                fieldDefinitions.Add(FieldDefinitionNamed("SanitaryPatternLoadType_PatternID"));
                break;
-            case LoadDefinitionEnum.Unit:
+            case LoadDefinitionEnum.SanitaryUnitLoadType:
                fieldDefinitions.Add(FieldDefinitionNamed("SanitaryUnitLoadType_UnitSanitaryLoadId"));
                fieldDefinitions.Add(FieldDefinitionNamed("SanitaryUnitLoadType_LoadingUnitNumber"));
                break;

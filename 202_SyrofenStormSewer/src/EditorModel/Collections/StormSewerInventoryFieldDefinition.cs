@@ -59,7 +59,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 
         public override Syrofen.Support.Support.FieldDataType FieldDataType
         {
-            get { return FieldDataType.String; }
+            get { return FieldDataType.Text; }
         }
 
         /// <summary>

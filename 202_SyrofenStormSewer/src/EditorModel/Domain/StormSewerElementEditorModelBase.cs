@@ -169,7 +169,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
 
             // Reset tells bound views to reload everything, because the whole ID list was
             // replaced.
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reset, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
         /// <summary>

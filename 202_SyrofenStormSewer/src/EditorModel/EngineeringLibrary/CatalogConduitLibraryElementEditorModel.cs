@@ -72,7 +72,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
             // ItemUpdated is raised on every commit, even when the library commit was skipped. The
             // changed-item list is empty, so listeners refresh without being told which element
             // changed.
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemUpdated, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
             
             return returnValue;
         }

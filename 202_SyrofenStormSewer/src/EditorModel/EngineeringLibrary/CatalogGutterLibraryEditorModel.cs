@@ -67,7 +67,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 
 			// The empty list carries no specific items, so subscribers treat this as a general
 			// modification and must refresh everything.
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Modified,  new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified,  new ArrayList()));
 
 			return committedCount;
 			}

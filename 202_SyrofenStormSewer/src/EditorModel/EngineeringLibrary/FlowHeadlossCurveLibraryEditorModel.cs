@@ -57,7 +57,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 
             // The change list is empty, so listeners get no per-item detail and must refresh the
             // whole view.
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemEdited, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
 
             return returnVal;
         }

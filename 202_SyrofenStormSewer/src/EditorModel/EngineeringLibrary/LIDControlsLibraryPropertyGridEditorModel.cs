@@ -147,7 +147,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
                     break;
                 // Permeable pavement inserts the pavement fields between the surface fields and
                 // the storage fields.
-                case LIDControlType.PermeablePavement:
+                case LIDControlType.PorousPavement:
                     filteredDefinitions.Add(
                         FieldDefinitionNamed("LIDControl_SurfaceStorageDepth"));
                     filteredDefinitions.Add(

@@ -67,7 +67,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 			// Listeners are told that items were modified, but they get an empty list. They must
 			// treat the event as "something changed" and refresh, because no specific items are
 			// named.
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Modified, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
 
 			return count; 
 		}

@@ -71,7 +71,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 			{
 				this.EngineeringLibrary.Commit();
 			}
-			this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Modify, new System.Collections.ArrayList()));
+			this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new System.Collections.ArrayList()));
 			return id;
 		}
 		/// <summary>

@@ -122,7 +122,7 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
 			int Position = Math.Min(this.Position, base.Count - 1);
 			this.position = Position;
 
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Removed, DeletedIndices));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsRemoved, DeletedIndices));
 			this.position = oldPosition;
 			this.Position = Position;
 
@@ -406,7 +406,7 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
 			}
 
 			// Raised on success and on failure alike, so the grid always refreshes.
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Removed, 
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsRemoved, 
 				new ArrayList()));
 
 			return retVal;

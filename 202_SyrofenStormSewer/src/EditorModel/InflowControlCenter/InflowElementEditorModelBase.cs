@@ -125,7 +125,7 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
             IList choices = new ArrayList(2);
 
             choices.Add(new DictionaryEntryEx(TextManager.Current["inflowtype_fixedloadtype"], (int)InflowTypeEnum.FixedLoadType));
-            choices.Add(new DictionaryEntryEx(TextManager.Current["inflowtype_hydrographloadtype"], (int)InflowTypeEnum.InflowHydrographType));
+            choices.Add(new DictionaryEntryEx(TextManager.Current["inflowtype_hydrographloadtype"], (int)InflowTypeEnum.HydrographLoadType));
 
             return choices;
         }

@@ -122,8 +122,8 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
         {
             get
             {
-                IField field = Manager.ModelingElementField( "Label" );
-                return (string)field.GetValue( ElementIdAt( Position ) );
+                IField @field = Manager.ModelingElementField( "Label" );
+                return (string)@field.GetValue( ElementIdAt( Position ) );
             }
         }
 

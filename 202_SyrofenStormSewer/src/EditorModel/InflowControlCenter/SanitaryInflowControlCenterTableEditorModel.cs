@@ -165,7 +165,7 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
             PatternEditorForm ff = new PatternEditorForm( ef );
             FormLibrary.ShowDialog( ff, DomainApplicationModel.UserInterface.OwnerWindow, true );
             // Raised after the dialog closes so that views refresh the pattern choices.
-            OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.AddItems, new ArrayList() ) );
+            OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemsAdded, new ArrayList() ) );
         }
 
         private bool HandleInflowPatternReadOnly(IFieldDefinition fd, int id)

@@ -232,10 +232,10 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
 
             switch (afieldEdit.FieldDataType)
             {
-                case FieldDataType.kBool:
-                case FieldDataType.kInteger:
-                case FieldDataType.kReal:
-                case FieldDataType.kString:
+                case FieldDataType.Boolean:
+                case FieldDataType.Integer:
+                case FieldDataType.Real:
+                case FieldDataType.Text:
                     fieldDefinition = new DomainFieldDefinition(this, afieldEdit, afieldEdit.Name, afieldEdit.DefaultValue);
                     break;
 
@@ -246,15 +246,15 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
 
                 // Referenced fields are logged and left without a definition, so they do not
                 // appear in the grid.
-                case FieldDataType.kReferenced:
+                case FieldDataType.Referenced:
                     TraceLibrary.WriteLine(HmTraceLevel.kInfo, this, "NewFieldDefinition", "Ignoring Referenced field type.");
                     break;
 
-                case FieldDataType.kEnumerated:
+                case FieldDataType.Enumerated:
                     fieldDefinition = ChoiceFieldDefinitionFactory.New(afieldEdit.Name, this, afieldEdit as IEnumeratedField);
                     break;
 
-                case FieldDataType.kDate:
+                case FieldDataType.DateTime:
                     fieldDefinition = new DomainDateTimeFieldDefinition(this, afieldEdit, afieldEdit.Name, afieldEdit.DefaultValue);
                     break;
 

@@ -55,7 +55,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
         {
             get
             {
-                return (int)LoadDefinitionEnum.HYDROGRAPH_TYPE;
+                return (int)LoadDefinitionEnum.SanitaryHydrographType;
             }
         }
 
@@ -143,9 +143,9 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
 
             switch (newLoadDefinition)
             {
-                case LoadDefinitionEnum.HYDROGRAPH_TYPE:
+                case LoadDefinitionEnum.SanitaryHydrographType:
                     break; // no parameters to set
-                case LoadDefinitionEnum.UNIT_LOAD_TYPE:
+                case LoadDefinitionEnum.SanitaryUnitLoadType:
                     {
                         // set sanitary loading unit id
                         IEditField sanitaryUnitLoadTypeSanitaryLoadIdField = (IEditField)CrossElementFieldListManager.Field("SanitaryUnitLoadType_UnitSanitaryLoadId");
@@ -162,7 +162,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
                         sanitaryUnitLoadTypeLoadingUnitNumberField.SetValue(ElementIdAt(position), sanitaryUnitLoadTypeLoadingUnitNumber);
                     }
                     break;
-                case LoadDefinitionEnum.PATTERN_LOAD_TYPE:
+                case LoadDefinitionEnum.SanitaryPatternLoadType:
                     {
                         // set sanitary pattern id
                         IEditField sanitaryPatternLoadTypePatternIdField = (IEditField)CrossElementFieldListManager.Field("SanitaryPatternLoadType_PatternID");                        
@@ -347,19 +347,19 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
             IField loadDefinitionField = CrossElementFieldListManager.Field("LoadDefinition");
             // The pattern fields are editable only on rows whose load definition is the pattern
             // type. On every other row they are read-only, so each row edits just one load kind.
-            return !((LoadDefinitionEnum)loadDefinitionField.GetValue(index) == LoadDefinitionEnum.PATTERN_LOAD_TYPE);
+            return !((LoadDefinitionEnum)loadDefinitionField.GetValue(index) == LoadDefinitionEnum.SanitaryPatternLoadType);
         }
         private bool HandleUnitLoadReadOnly(IFieldDefinition fd, int index)
         {
             IField loadDefinitionField = CrossElementFieldListManager.Field("LoadDefinition");
             // The unit load fields are editable only on rows of the unit load type.
-            return !((LoadDefinitionEnum)loadDefinitionField.GetValue(index) == LoadDefinitionEnum.UNIT_LOAD_TYPE);
+            return !((LoadDefinitionEnum)loadDefinitionField.GetValue(index) == LoadDefinitionEnum.SanitaryUnitLoadType);
         }
         private bool HandleHydrographCurveReadOnly(IFieldDefinition fd, int index)
         {
             IField loadDefinitionField = CrossElementFieldListManager.Field("LoadDefinition");            
             // The hydrograph curve is editable only on rows of the hydrograph type.
-            return !((LoadDefinitionEnum)loadDefinitionField.GetValue(index) == LoadDefinitionEnum.HYDROGRAPH_TYPE);
+            return !((LoadDefinitionEnum)loadDefinitionField.GetValue(index) == LoadDefinitionEnum.SanitaryHydrographType);
         }
         private void EditPatterns()
         {
@@ -455,9 +455,9 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
         {
             IList choices = new ArrayList(3);
 
-            choices.Add(new DictionaryEntryEx(Syrofen.Support.Support.TextManager.Current["loaddefinition_sanitaryhydrographtype"], (int)LoadDefinitionEnum.HYDROGRAPH_TYPE));
-            choices.Add(new DictionaryEntryEx(Syrofen.Support.Support.TextManager.Current["loaddefinition_sanitaryunitloadtype"], (int)LoadDefinitionEnum.UNIT_LOAD_TYPE));
-            choices.Add(new DictionaryEntryEx(Syrofen.Support.Support.TextManager.Current["loaddefinition_sanitarypatternloadtype"], (int)LoadDefinitionEnum.PATTERN_LOAD_TYPE));
+            choices.Add(new DictionaryEntryEx(Syrofen.Support.Support.TextManager.Current["loaddefinition_sanitaryhydrographtype"], (int)LoadDefinitionEnum.SanitaryHydrographType));
+            choices.Add(new DictionaryEntryEx(Syrofen.Support.Support.TextManager.Current["loaddefinition_sanitaryunitloadtype"], (int)LoadDefinitionEnum.SanitaryUnitLoadType));
+            choices.Add(new DictionaryEntryEx(Syrofen.Support.Support.TextManager.Current["loaddefinition_sanitarypatternloadtype"], (int)LoadDefinitionEnum.SanitaryPatternLoadType));
 
             return choices;
         }

@@ -73,7 +73,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
 
 		public FieldDataType FieldDataType
 		{
-			get { return FieldDataType.Double; }
+			get { return FieldDataType.Real; }
 		}
 
 		public string Label

@@ -107,7 +107,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
       if (((BuildRNFFromIDFElement)Element).Reference != null)
       {
         IEngineeringReference eng = ((BuildRNFFromIDFElement)Element).Reference;
-        choices.Add(new DictionaryEntryEx(((IEditLabeled)eng).Label, eng, DictionaryEntryExStringType.DisplayMember));
+        choices.Add(new DictionaryEntryEx(((IEditLabeled)eng).Label, eng, DictionaryEntryExStringType.DisplayString));
       }
 
       return choices;

@@ -102,7 +102,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
             for (int i = 0; i < unitsList.Count; i++)
             {
                 objectList.Add(new DictionaryEntryEx(((Unit)unitsList[i]).Label,
-                    (int)UnitConversionManager.Current.UnitIndexFor((Unit)unitsList[i]), DictionaryEntryExStringType.Local));
+                    (int)UnitConversionManager.Current.UnitIndexFor((Unit)unitsList[i]), DictionaryEntryExStringType.DisplayString));
             }
 
             return objectList;

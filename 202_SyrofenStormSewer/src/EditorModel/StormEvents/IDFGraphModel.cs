@@ -19,7 +19,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
     {
         protected virtual UnitizedGraphFieldDefinitionBase NewBottomGraphFieldDefinition(IUnitizedField timeField, NumericFormatter timeFormatter)
         {
-            return new UnitizedGraphFieldDefinition(AxisType.Bottom, this, timeField, timeFormatter);
+            return new UnitizedGraphFieldDefinition(AxisType.BottomAxis, this, timeField, timeFormatter);
         }
 
         protected virtual void InitializeGraphModel()

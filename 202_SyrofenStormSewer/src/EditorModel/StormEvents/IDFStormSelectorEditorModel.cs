@@ -95,14 +95,14 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
         IField label = CollectionFieldListManager.Field("StormEventsCollection_Label");
         IField eventId = CollectionFieldListManager.Field("StormEventsCollection_StormIdentifier");
         for (int i = 0; i < CollectionFieldListManager.Count; i++)
-          choices.Add(new DictionaryEntryEx((string)label.GetValue(i), new Guid((string)eventId.GetValue(i)), DictionaryEntryExStringType.DisplayMember));
+          choices.Add(new DictionaryEntryEx((string)label.GetValue(i), new Guid((string)eventId.GetValue(i)), DictionaryEntryExStringType.DisplayString));
       }
       else
       {
         IList l = StormEventLibrary.AvailableStormEvents(DomainDataSet, new StormEventGroupTypeEnum[] { StormEventGroupTypeEnum.RainFile });
         foreach (DictionaryEntryEx d in l)
         {
-          choices.Add(new DictionaryEntryEx(d.Key, new Guid(d.Value.ToString()), DictionaryEntryExStringType.DisplayMember));
+          choices.Add(new DictionaryEntryEx(d.Key, new Guid(d.Value.ToString()), DictionaryEntryExStringType.DisplayString));
         }
       }
 

@@ -393,7 +393,7 @@ namespace Syrofen.StormSewer.EditorModel.Support
 
             IList changedpositions = new ArrayList(1);
             changedpositions.Add(iposition);
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Added, changedpositions));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsAdded, changedpositions));
 
             // Cleared only after the Added notification is raised, so handlers reacting to that
             // event still see the model as synchronizing. If SynchronizeFrom throws, the flag

@@ -77,7 +77,7 @@ namespace Syrofen.StormSewer.EditorModel.Support
             IList affectedpositions = new ArrayList(1);
             affectedpositions.Add(position);
             // Only the one new position is reported as modified, so views refresh that row alone.
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Modified, affectedpositions));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, affectedpositions));
             IsSynchronizing = false;
 
             // During a batch import the selection is left alone, so the view is not moved once per

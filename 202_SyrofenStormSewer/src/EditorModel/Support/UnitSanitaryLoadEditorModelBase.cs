@@ -78,7 +78,7 @@ namespace Syrofen.StormSewer.EditorModel.Support
 
             IList affectedpositions = new ArrayList(1);
             affectedpositions.Add(position);
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Modified, affectedpositions));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, affectedpositions));
             IsSynchronizing = false;
 
             // During a batch import the selection is left alone, so the view does not move once

@@ -85,10 +85,10 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Common
       IGraphFieldDefinition[] graphFieldDefinitions = new IGraphFieldDefinition[2];
       IGraphFieldDefinition gfd = null;
 
-      gfd = new UnitizedGraphFieldDefinition(AxisType.YAxisLeft, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("TimeAreaMethodCollection_Area"), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.AreaAcresCalculation)]);
+      gfd = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("TimeAreaMethodCollection_Area"), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.AreaAcresCalculation)]);
       graphFieldDefinitions[0] = gfd;
 
-      gfd = new UnitizedGraphFieldDefinition(AxisType.XAxisBottom, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("TimeAreaMethodCollection_Time"), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeMinutes5f)]);
+      gfd = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("TimeAreaMethodCollection_Time"), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeMinutes5f)]);
       graphFieldDefinitions[1] = gfd;
 
       return graphFieldDefinitions;

@@ -73,7 +73,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.ExtremeFlowFactors
 
       // One RowInserted notice covers every row added in the batch, then the element index list is
       // rebuilt.
-      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.RowInserted, BatchAddedIndicies));
+      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsAdded, BatchAddedIndicies));
       InitializeElementIndices();
     }
 
@@ -358,7 +358,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.ExtremeFlowFactors
       ModelingElementManagerWrapper managerWrap = new ModelingElementManagerWrapper(
         ExtremeFlowFactorManager,
             true, // showgroups
-            new DictionaryEntryEx(TextManager.Current["ConstantEFF"], 0, DictionaryEntryExStringType.DisplayOnly),
+            new DictionaryEntryEx(TextManager.Current["ConstantEFF"], 0, DictionaryEntryExStringType.DisplayString),
         ParentFormUIModel.SyrofenParentFormModel.CurrentProject.Options.ElementIdentifierFormat
         );
 

@@ -71,7 +71,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                     ObjectAttributeModelBase field      = (ObjectAttributeModelBase)supportedFields[i];
                     // Only double values get a unitized definition formatted by type category;
                     // other data types are shown as plain values.
-                    if ( field.FieldDataType == FieldDataType.Double )
+                    if ( field.FieldDataType == FieldDataType.Real )
                     {
                         FieldDefinitions.Add( new UnitizedFieldDefinition( this, field, field.Name, NumericPresentationManager[field.TypeCategory] ) );
                     }

@@ -125,7 +125,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                 // row; it is then restored, and the public Position is set to the last row.
                 position = this.Count - 1;
                 //do the ItemsChangedEventArgs event
-                OnItemsChanged(new ItemsChangedEventArgs(Syrofen.Framework.Adapting.ItemChangeType.ItemAdded, itemsToChange));
+                OnItemsChanged(new ItemsChangedEventArgs(Syrofen.Framework.Adapting.ItemChangeType.ItemsAdded, itemsToChange));
                 position = this.Count - 1;
                 position = temp;
                 this.Position = this.Count - 1;

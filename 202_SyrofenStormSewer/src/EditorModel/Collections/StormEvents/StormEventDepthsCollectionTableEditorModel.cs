@@ -219,7 +219,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                 this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.StormEventDepthFormatter )]);
 
             fd[1] = new UnitizedGraphFieldDefinition(
-                AxisType.Bottom,
+                AxisType.BottomAxis,
                 NewGenericCollectionGraphModel(),
                 this.TimeField,
                 this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.RainfallTableTimeFormatter )] );

@@ -183,7 +183,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             fd[0] = graphFieldDefinitionIntensity;
 
             IGraphFieldDefinition graphFieldDefinitionTime                  = new UnitizedGraphFieldDefinition(
-                                                                                AxisType.Bottom,
+                                                                                AxisType.BottomAxis,
                                                                                 NewGenericCollectionGraphModel(),
                                                                                 TimeField,
                                                                                 this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.RainfallTableTimeFormatter )] );

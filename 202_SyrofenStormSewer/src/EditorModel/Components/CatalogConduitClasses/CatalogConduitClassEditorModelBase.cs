@@ -134,7 +134,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.CatalogConduitClasses
 		/// </summary>
 		public void FullRefresh()
 		{
-			OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ChangedAll, new ArrayList() ) );
+			OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemsReset, new ArrayList() ) );
 		}
 
         #endregion

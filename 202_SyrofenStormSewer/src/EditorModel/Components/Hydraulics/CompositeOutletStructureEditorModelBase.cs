@@ -340,11 +340,11 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
             // An id of -1 gives the "none" entry; the connection is still opened for it first.
             if((id == -1) || (!this.Manager.DomainDataSet.NumericalEngine("PondPackNumericalEngine").ResultDataConnection.HasResults(id)))
             {
-                graphTypeList.Add(new DictionaryEntryEx(TextManager.Current["hfm.None"], -1, DictionaryEntryExStringType.DisplayMember));
+                graphTypeList.Add(new DictionaryEntryEx(TextManager.Current["hfm.None"], -1, DictionaryEntryExStringType.DisplayString));
             }
             else
             {
-                graphTypeList.Add(new DictionaryEntryEx(TextManager.Current["OutletStructureElevFlow"], 0, DictionaryEntryExStringType.DisplayMember));
+                graphTypeList.Add(new DictionaryEntryEx(TextManager.Current["OutletStructureElevFlow"], 0, DictionaryEntryExStringType.DisplayString));
 
                 IField tailwaterTypeField = this.SupportElementField("TailwaterType");
                 // This reads the tailwater type of this.ElementId, not of id, so the channel
@@ -357,12 +357,12 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
                     int channelId = (int)downstreamChannelFlowTypeField.GetValue(this.ElementId);
                     IField labelField = this.Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Conduit, 0);
                     string channelLabel = (string)labelField.GetValue(channelId);
-                    graphTypeList.Add(new DictionaryEntryEx(TextManager.Current["channelCrossSectionGraphDC", channelLabel], 1, DictionaryEntryExStringType.DisplayMember));
-                    graphTypeList.Add(new DictionaryEntryEx(TextManager.Current["channelElevFlowDC", channelLabel], 2, DictionaryEntryExStringType.DisplayMember));
-                    graphTypeList.Add(new DictionaryEntryEx(TextManager.Current["channelElevFlowAreaDC", channelLabel], 3, DictionaryEntryExStringType.DisplayMember));
-                    graphTypeList.Add(new DictionaryEntryEx(TextManager.Current["channelElevTopWidthDC", channelLabel], 4, DictionaryEntryExStringType.DisplayMember));
-                    graphTypeList.Add(new DictionaryEntryEx(TextManager.Current["channelElevVelocityDC", channelLabel], 5, DictionaryEntryExStringType.DisplayMember));
-                    graphTypeList.Add(new DictionaryEntryEx(TextManager.Current["channelElevWettedPerimDC", channelLabel], 6, DictionaryEntryExStringType.DisplayMember));
+                    graphTypeList.Add(new DictionaryEntryEx(TextManager.Current["channelCrossSectionGraphDC", channelLabel], 1, DictionaryEntryExStringType.DisplayString));
+                    graphTypeList.Add(new DictionaryEntryEx(TextManager.Current["channelElevFlowDC", channelLabel], 2, DictionaryEntryExStringType.DisplayString));
+                    graphTypeList.Add(new DictionaryEntryEx(TextManager.Current["channelElevFlowAreaDC", channelLabel], 3, DictionaryEntryExStringType.DisplayString));
+                    graphTypeList.Add(new DictionaryEntryEx(TextManager.Current["channelElevTopWidthDC", channelLabel], 4, DictionaryEntryExStringType.DisplayString));
+                    graphTypeList.Add(new DictionaryEntryEx(TextManager.Current["channelElevVelocityDC", channelLabel], 5, DictionaryEntryExStringType.DisplayString));
+                    graphTypeList.Add(new DictionaryEntryEx(TextManager.Current["channelElevWettedPerimDC", channelLabel], 6, DictionaryEntryExStringType.DisplayString));
                 }
             }
             return graphTypeList;
@@ -966,7 +966,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 			else
 			{
                 IList al = new ArrayList();
-                al.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], System.DBNull.Value, DictionaryEntryExStringType.DisplayMember));
+                al.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], System.DBNull.Value, DictionaryEntryExStringType.DisplayString));
 
                 return al;
             }
@@ -996,7 +996,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 			else
 			{
                 IList al = new ArrayList();
-                al.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], System.DBNull.Value, DictionaryEntryExStringType.DisplayMember));
+                al.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], System.DBNull.Value, DictionaryEntryExStringType.DisplayString));
 
                 return al;
             }
@@ -1022,7 +1022,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
             ISupportElementManager sem = this.Manager.DomainDataSet.SupportElementManager((int)SupportElementType.EQTWSeries);
             // The choices include a "new EQTW series" entry with value 0 ahead of the existing
             // series.
-            ModelingElementManagerWrapper newDefinition = new ModelingElementManagerWrapper((IModelingElementManager)sem, true, new DictionaryEntryEx(TextManager.Current["newEQTWSeries"], 0, DictionaryEntryExStringType.DisplayMember), this.Project.Options.ElementIdentifierFormat);
+            ModelingElementManagerWrapper newDefinition = new ModelingElementManagerWrapper((IModelingElementManager)sem, true, new DictionaryEntryEx(TextManager.Current["newEQTWSeries"], 0, DictionaryEntryExStringType.DisplayString), this.Project.Options.ElementIdentifierFormat);
 
             return newDefinition.AvailableChoices(fd, id);
         }

@@ -127,7 +127,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 			IList convertedList = new ArrayList();
 
 			foreach(DictionaryEntryEx entry in barrelShapesList) {
-				convertedList.Add(new DictionaryEntryEx(entry.Key.ToString(), entry.Key.ToString(), DictionaryEntryExStringType.LocalizedName));
+				convertedList.Add(new DictionaryEntryEx(entry.Key.ToString(), entry.Key.ToString(), DictionaryEntryExStringType.DisplayString));
 			}
 			
 			return convertedList;

@@ -1322,7 +1322,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 					field.SetValue(this.ElementId, materialLibraryReference.GetDoubleValue(element.Id));
 					Commit();
 					
-					this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Edit, new ArrayList()));
+					this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
 				}
 			}
 			finally
@@ -1469,7 +1469,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 					// coefficient set as a single change.
 					Commit();
 					
-					this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Edit, new ArrayList()));
+					this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
 				}
 			}
 			finally

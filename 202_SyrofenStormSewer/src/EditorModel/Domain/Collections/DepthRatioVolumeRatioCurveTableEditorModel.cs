@@ -135,8 +135,8 @@ namespace Syrofen.StormSewer.EditorModel.Domain.Collections
 			IUnitizedField				iufElev	= CollectionFieldListManager.Field("DepthRatioVolumeRatioCurve_VolumeRatio") as IUnitizedField;
 			
 			return new IGraphFieldDefinition[]	{
-													new UnitizedGraphFieldDefinition(AxisType.XAxis, NewGenericCollectionGraphModel(), iufPool, NumericPresentationManager[(iufPool as IDomainField).FieldType.NumericFormatterName]),
-													new UnitizedGraphFieldDefinition(AxisType.YPrimaryAxis, NewGenericCollectionGraphModel(), iufElev, NumericPresentationManager[(iufElev as IDomainField).FieldType.NumericFormatterName])
+													new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), iufPool, NumericPresentationManager[(iufPool as IDomainField).FieldType.NumericFormatterName]),
+													new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(), iufElev, NumericPresentationManager[(iufElev as IDomainField).FieldType.NumericFormatterName])
 												};
 		}
 

@@ -55,7 +55,7 @@ namespace Syrofen.StormSewer.EditorModel.Support.ExtremeFlowFactors
         /// </summary>
         public void FullRefresh()
         {
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Sorted, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Sort, new ArrayList()));
         }
 
 		public override void ImportFromLibrary(IEngineeringReference aengineeringreference)
@@ -79,7 +79,7 @@ namespace Syrofen.StormSewer.EditorModel.Support.ExtremeFlowFactors
 			IList positions = new System.Collections.ArrayList(1);
 			positions.Add(position);
 			// Listeners get exactly one position, the row just added.
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Added, positions));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsAdded, positions));
 
 			IsSynchronizing = false;
 

@@ -68,7 +68,7 @@ namespace Syrofen.StormSewer.EditorModel.Support.SWMM
          {
             // This type uses the surface, soil, storage and underdrain groups, with no pavement or
             // drainage-mat fields.
-            case LIDControlType.lidcBioretentionCell:
+            case LIDControlType.BioRetentionCell:
                slFieldDefinitions.Add(FieldDefinitionNamed("LIDControl_SurfaceStorageDepth"));
                slFieldDefinitions.Add(FieldDefinitionNamed("LIDControl_VegetativeCoverFraction"));
                slFieldDefinitions.Add(FieldDefinitionNamed("LIDControl_SurfaceManningsN"));
@@ -108,7 +108,7 @@ namespace Syrofen.StormSewer.EditorModel.Support.SWMM
             // This type has the most fields. Pavement comes before storage and underdrain, and the
             // soil group comes last, so the display order differs from the bioretention cell even
             // where the fields are shared.
-            case LIDControlType.lidcGreenRoof:
+            case LIDControlType.GreenRoof:
                slFieldDefinitions.Add(FieldDefinitionNamed("LIDControl_SurfaceStorageDepth"));
                slFieldDefinitions.Add(FieldDefinitionNamed("LIDControl_VegetativeCoverFraction"));
                slFieldDefinitions.Add(FieldDefinitionNamed("LIDControl_SurfaceManningsN"));
@@ -136,7 +136,7 @@ namespace Syrofen.StormSewer.EditorModel.Support.SWMM
 
             // This is the only type that shows UnderdrainDelay, and it has no surface fields at
             // all.
-            case LIDControlType.lidcInfiltrationTrench:
+            case LIDControlType.InfiltrationTrench:
                slFieldDefinitions.Add(FieldDefinitionNamed("LIDControl_StorageHeight"));
                slFieldDefinitions.Add(FieldDefinitionNamed("LIDControl_UnderdrainCoefficient"));
                slFieldDefinitions.Add(FieldDefinitionNamed("LIDControl_UnderdrainExponent"));
@@ -144,7 +144,7 @@ namespace Syrofen.StormSewer.EditorModel.Support.SWMM
                slFieldDefinitions.Add(FieldDefinitionNamed("LIDControl_UnderdrainDelay"));
                break;
 
-            case LIDControlType.lidcRainBarrel:
+            case LIDControlType.RainBarrel:
                slFieldDefinitions.Add(FieldDefinitionNamed("LIDControl_SurfaceStorageDepth"));
                slFieldDefinitions.Add(FieldDefinitionNamed("LIDControl_VegetativeCoverFraction"));
                slFieldDefinitions.Add(FieldDefinitionNamed("LIDControl_SurfaceManningsN"));
@@ -152,7 +152,7 @@ namespace Syrofen.StormSewer.EditorModel.Support.SWMM
                slFieldDefinitions.Add(FieldDefinitionNamed("LIDControl_SwaleSideSlope"));
                break;
 
-            case LIDControlType.lidcVegetativeSwale:
+            case LIDControlType.VegetativeSwale:
                slFieldDefinitions.Add(FieldDefinitionNamed("LIDControl_SurfaceStorageDepth"));
                slFieldDefinitions.Add(FieldDefinitionNamed("LIDControl_VegetativeCoverFraction"));
                slFieldDefinitions.Add(FieldDefinitionNamed("LIDControl_SurfaceManningsN"));
@@ -168,7 +168,7 @@ namespace Syrofen.StormSewer.EditorModel.Support.SWMM
                break;
 
             // This type alone shows the three drainage-mat fields, after the soil group.
-            case LIDControlType.lidcPermeablePavement:
+            case LIDControlType.PorousPavement:
                slFieldDefinitions.Add(FieldDefinitionNamed("LIDControl_SurfaceStorageDepth"));
                slFieldDefinitions.Add(FieldDefinitionNamed("LIDControl_VegetativeCoverFraction"));
                slFieldDefinitions.Add(FieldDefinitionNamed("LIDControl_SurfaceManningsN"));
@@ -187,7 +187,7 @@ namespace Syrofen.StormSewer.EditorModel.Support.SWMM
 
             // This type shows no vegetative cover fraction, and it alone shows
             // RoofDrainFlowCapacity.
-            case LIDControlType.lidcRoofDisconnection:
+            case LIDControlType.RooftopDisconnection:
                slFieldDefinitions.Add(FieldDefinitionNamed("LIDControl_SurfaceStorageDepth"));
                slFieldDefinitions.Add(FieldDefinitionNamed("LIDControl_SurfaceManningsN"));
                slFieldDefinitions.Add(FieldDefinitionNamed("LIDControl_SurfaceSlope"));

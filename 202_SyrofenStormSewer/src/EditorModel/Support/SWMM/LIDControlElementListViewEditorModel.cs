@@ -67,7 +67,7 @@ namespace Syrofen.StormSewer.EditorModel.Support.SWMM
          // editor.
          switch (pLIDControlType)
          {
-            case LIDControlType.lidcBioretentionCell:
+            case LIDControlType.BioRetentionCell:
                pProfileSummaryReportSection.FieldDefinitions.Add(FieldDefinitionNamed("LIDControl_SurfaceStorageDepth"));
                pProfileSummaryReportSection.FieldDefinitions.Add(FieldDefinitionNamed("LIDControl_VegetativeCoverFraction"));
                pProfileSummaryReportSection.FieldDefinitions.Add(FieldDefinitionNamed("LIDControl_SurfaceManningsN"));
@@ -102,7 +102,7 @@ namespace Syrofen.StormSewer.EditorModel.Support.SWMM
                pProfileSummaryReportSection.FieldDefinitions.Add(FieldDefinitionNamed("LIDControl_UnderdrainHeights"));
                break;
 
-            case LIDControlType.lidcGreenRoof:
+            case LIDControlType.GreenRoof:
                pProfileSummaryReportSection.FieldDefinitions.Add(FieldDefinitionNamed("LIDControl_SurfaceStorageDepth"));
                pProfileSummaryReportSection.FieldDefinitions.Add(FieldDefinitionNamed("LIDControl_VegetativeCoverFraction"));
                pProfileSummaryReportSection.FieldDefinitions.Add(FieldDefinitionNamed("LIDControl_SurfaceManningsN"));
@@ -129,7 +129,7 @@ namespace Syrofen.StormSewer.EditorModel.Support.SWMM
                break;
 
             // This is the only branch in the report that prints UnderdrainDelay.
-            case LIDControlType.lidcInfiltrationTrench:
+            case LIDControlType.InfiltrationTrench:
                pProfileSummaryReportSection.FieldDefinitions.Add(FieldDefinitionNamed("LIDControl_StorageHeight"));
                pProfileSummaryReportSection.FieldDefinitions.Add(FieldDefinitionNamed("LIDControl_UnderdrainCoefficient"));
                pProfileSummaryReportSection.FieldDefinitions.Add(FieldDefinitionNamed("LIDControl_UnderdrainExponent"));
@@ -137,7 +137,7 @@ namespace Syrofen.StormSewer.EditorModel.Support.SWMM
                pProfileSummaryReportSection.FieldDefinitions.Add(FieldDefinitionNamed("LIDControl_UnderdrainDelay"));
                break;
 
-            case LIDControlType.lidcRainBarrel:
+            case LIDControlType.RainBarrel:
                pProfileSummaryReportSection.FieldDefinitions.Add(FieldDefinitionNamed("LIDControl_SurfaceStorageDepth"));
                pProfileSummaryReportSection.FieldDefinitions.Add(FieldDefinitionNamed("LIDControl_VegetativeCoverFraction"));
                pProfileSummaryReportSection.FieldDefinitions.Add(FieldDefinitionNamed("LIDControl_SurfaceManningsN"));
@@ -145,7 +145,7 @@ namespace Syrofen.StormSewer.EditorModel.Support.SWMM
                pProfileSummaryReportSection.FieldDefinitions.Add(FieldDefinitionNamed("LIDControl_SwaleSideSlope"));
                break;
 
-            case LIDControlType.lidcRoofDisconnection:
+            case LIDControlType.RooftopDisconnection:
                pProfileSummaryReportSection.FieldDefinitions.Add(FieldDefinitionNamed("LIDControl_SurfaceManningsN"));
                pProfileSummaryReportSection.FieldDefinitions.Add(FieldDefinitionNamed("LIDControl_SurfaceSlope"));
                pProfileSummaryReportSection.FieldDefinitions.Add(FieldDefinitionNamed("LIDControl_StorageDepth"));

@@ -180,7 +180,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.Hydraulics
 
 					switch (f.FieldDataType)
 					{
-						case FieldDataType.Double:
+						case FieldDataType.Real:
 							// The generic path gives the tailwater definition only to
 							// ConvergeDSHGL, not to NextDownstreamRENDATIA.
 							if (f.Name == "SingleStructureInSeriesRatingCurve_ConvergeDSHGL")
@@ -204,7 +204,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.Hydraulics
 
 							this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
 							break;
-						case FieldDataType.String:
+						case FieldDataType.Text:
 							this.FieldDefinitions.Add(new DomainFieldDefinition(
 								this,
 								f,

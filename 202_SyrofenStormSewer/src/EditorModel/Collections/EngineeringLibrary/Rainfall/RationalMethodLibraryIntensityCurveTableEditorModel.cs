@@ -129,7 +129,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.Rainfall
 			ef = (IUnitizedField)CollectionFieldListManager.Field("IDFCurve_IDFTime");
 			agraphfielddefinitions[0] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(), ef, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.xShortDefault)]);
 			ef = (IUnitizedField)CollectionFieldListManager.Field("IDFCurve_IDFIntensity");
-			agraphfielddefinitions[1] = new UnitizedGraphFieldDefinition(AxisType.Bottom, NewGenericCollectionGraphModel(), ef, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.xDiameterDefault)]);
+			agraphfielddefinitions[1] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), ef, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.xDiameterDefault)]);
 
 			return agraphfielddefinitions;
 		}

@@ -201,7 +201,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.Rainfall
 		{
 			IGraphFieldDefinition[] agraphfielddefinitions = new IGraphFieldDefinition[2];
 
-			agraphfielddefinitions[0] = new UnitizedGraphFieldDefinition(AxisType.Bottom, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("StormEventDepths_StormEventDepth"), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.xVelocityDefault)]);
+			agraphfielddefinitions[0] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("StormEventDepths_StormEventDepth"), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.xVelocityDefault)]);
 			agraphfielddefinitions[1] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(), TimeField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.xShortDefault)]);
 
 			return agraphfielddefinitions;

@@ -165,7 +165,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.Rainfall
 		{
 			IGraphFieldDefinition[] agraphfielddefinitions = new IGraphFieldDefinition[2];
 
-			agraphfielddefinitions[0] = new UnitizedGraphFieldDefinition(AxisType.Bottom, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("StormEventIntensities_StormEventIntensity"), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.xDiameterDefault)]);
+			agraphfielddefinitions[0] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("StormEventIntensities_StormEventIntensity"), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.xDiameterDefault)]);
 			agraphfielddefinitions[1] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(), TimeField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.xShortDefault)]);
 
 			return agraphfielddefinitions;
