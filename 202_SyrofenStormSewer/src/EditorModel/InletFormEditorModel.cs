@@ -345,42 +345,42 @@ namespace Syrofen.StormSewer.EditorModel
 																	field,  
 																	field.Name, 
 																	field.DefaultValue,
-																	NumericPresentationManager[field.FieldType.NumericFormatterName]));
+																	NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
 			field = EditableSupportElementField("Inlet_StructureWidth");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, 
 																	field, 
 																	field.Name, 
 																	field.DefaultValue,
-																	NumericPresentationManager[field.FieldType.NumericFormatterName]));
+																	NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
 			field = EditableSupportElementField("InletType_CurbOpeningHeight");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, 
 																	field, 
 																	field.Name, 
 																	field.DefaultValue,
-																	NumericPresentationManager[field.FieldType.NumericFormatterName]));
+																	NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
 			field = EditableSupportElementField("InletType_DefaultCurbOpeningLength");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, 
 																	field, 
 																	field.Name, 
 																	field.DefaultValue,
-																	NumericPresentationManager[field.FieldType.NumericFormatterName]));
+																	NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
 			field = EditableSupportElementField("InletType_LocalDepression");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, 
 																	field, 
 																	field.Name, 
 																	field.DefaultValue,
-																	NumericPresentationManager[field.FieldType.NumericFormatterName]));
+																	NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
 			field = EditableSupportElementField("InletType_ThroatAngle");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, 
 																	field, 
 																	field.Name, 
 																	field.DefaultValue,
-																	NumericPresentationManager[field.FieldType.NumericFormatterName]));
+																	NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
             (FieldDefinitions[FieldDefinitions.Count-1] as UnitizedDomainFieldDefinition).ReadOnlyDelegate = HandleThroatAngleReadOnly;
 
             field = EditableSupportElementField("InletType_DepressionWidth");
@@ -388,7 +388,7 @@ namespace Syrofen.StormSewer.EditorModel
 																	field, 
 																	field.Name, 
 																	field.DefaultValue,
-																	NumericPresentationManager[field.FieldType.NumericFormatterName]));
+																	NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
 			field = EditableSupportElementField("CurbInletThroatType");
 			FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name,
@@ -400,14 +400,14 @@ namespace Syrofen.StormSewer.EditorModel
 																	field, 
 																	field.Name, 
 																	field.DefaultValue,
-																	NumericPresentationManager[field.FieldType.NumericFormatterName]));
+																	NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
 			field = EditableSupportElementField("KerbUK_AngleBeta");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, 
 																	field, 
 																	field.Name, 
 																	field.DefaultValue,
-																	NumericPresentationManager[field.FieldType.NumericFormatterName]));
+																	NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
 			field = EditableSupportElementField("CatchBasinGratingType");
 			FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name,
@@ -419,14 +419,14 @@ namespace Syrofen.StormSewer.EditorModel
 																	field, 
 																	field.Name, 
 																	field.DefaultValue,
-																	NumericPresentationManager[field.FieldType.NumericFormatterName]));
+																	NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 			
 			field = EditableSupportElementField("GratingUKType_GratingLength");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, 
 																	field, 
 																	field.Name, 
 																	field.DefaultValue,
-																	NumericPresentationManager[field.FieldType.NumericFormatterName]));
+																	NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
 			field = EditableSupportElementField("GrateType");
 			FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name,
@@ -438,28 +438,28 @@ namespace Syrofen.StormSewer.EditorModel
 																	field, 
 																	field.Name, 
 																	field.DefaultValue,
-																	NumericPresentationManager[field.FieldType.NumericFormatterName]));
+																	NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
 			field = EditableSupportElementField("InletType_GrateWidth");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, 
 																	field, 
 																	field.Name, 
 																	field.DefaultValue,
-																	NumericPresentationManager[field.FieldType.NumericFormatterName]));
+																	NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
 			field = EditableSupportElementField("SlotType_DefaultSlotLength");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, 
 																	field, 
 																	field.Name, 
 																	field.DefaultValue,
-																	NumericPresentationManager[field.FieldType.NumericFormatterName]));
+																	NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
 			field = EditableSupportElementField("SlotType_SlotWidth");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, 
 																	field, 
 																	field.Name, 
 																	field.DefaultValue,
-																	NumericPresentationManager[field.FieldType.NumericFormatterName]));
+																	NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
 			// Collection fields are added after the scalar fields. The names passed in here must
 			// match the names the report methods look up.

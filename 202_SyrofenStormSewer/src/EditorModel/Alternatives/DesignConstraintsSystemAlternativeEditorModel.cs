@@ -357,7 +357,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
 																	((IEditField) field).DefaultValue));
 			// Part-full design drives HandlePercentageFullReadOnly, so a change is committed
 			// immediately for the dependent fields to re-evaluate.
-			FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += DesignConstraint_ValueSet;
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += DesignConstraint_ValueSet;
 
 			field = Alternative.SystemRecordField("Design_SystemPercentageFull");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition( this,
@@ -366,8 +366,8 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
 																	((IEditField) field).DefaultValue,
 																	NumericPresentationManager[((IDomainField) field).FieldType.NumericFormatterName]));
 			// Editable only while Design_SystemIsPartFullDesign is true.
-			FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = HandlePercentageFullReadOnly;
-			FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += DesignConstraint_ValueSet;
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = HandlePercentageFullReadOnly;
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += DesignConstraint_ValueSet;
 
 			// Pipe Restrictions Section
 
@@ -377,15 +377,15 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
 																	field.Name,
 																	((IEditField) field).DefaultValue));
 			// Committing here lets HandleMaxBarrelsReadOnly see the new flag at once.
-			FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += DesignConstraint_ValueSet;
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += DesignConstraint_ValueSet;
 
 			field = Alternative.SystemRecordField("Design_SystemMaxBarrels");
 			FieldDefinitions.Add(new DomainFieldDefinition(this,
 																	field,
 																	field.Name,
 																	((IEditField) field).DefaultValue));
-			FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = HandleMaxBarrelsReadOnly;
-			FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += DesignConstraint_ValueSet;
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = HandleMaxBarrelsReadOnly;
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += DesignConstraint_ValueSet;
 
 
 			field = Alternative.SystemRecordField("Design_SystemLimitSectionSize");
@@ -394,7 +394,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
 																	field.Name,
 																	((IEditField) field).DefaultValue));
 			// Committing here lets HandleMaxRiseReadOnly see the new flag at once.
-			FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += DesignConstraint_ValueSet;
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += DesignConstraint_ValueSet;
 
 			field = Alternative.SystemRecordField("Design_SystemMaxRise");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition( this,
@@ -402,8 +402,8 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
 																	field.Name,
 																	((IEditField) field).DefaultValue,
 																	NumericPresentationManager[((IDomainField) field).FieldType.NumericFormatterName]));
-			FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = HandleMaxRiseReadOnly;
-			FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += DesignConstraint_ValueSet;
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = HandleMaxRiseReadOnly;
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += DesignConstraint_ValueSet;
 
 			// Velocity Constraints Section
 
@@ -436,7 +436,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
 			field = Alternative.SystemRecordField("SystemPercentFullConstraintType");
 			FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name,this, (IEnumeratedField) field));
 			// The constraint type selector locks with the other part-full inputs.
-			FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = HandlePercentageFullReadOnly;
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = HandlePercentageFullReadOnly;
 
 			field = Alternative.SystemRecordField("SystemPercentFullVersusRiseTable");
 
@@ -448,7 +448,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
 																	 field.Name,
 																	 ((IEditField) field).DefaultValue));
 			// The percent-full table locks together with its selector and the percentage value.
-			FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = HandlePercentageFullReadOnly;
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = HandlePercentageFullReadOnly;
 
 			field = Alternative.SystemRecordField("SystemSlopeVersusRiseTable");
 
@@ -486,7 +486,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
 																	((IEditField) field).DefaultValue));
 			// Uses its own handler because it must also raise an item change, so the view
 			// re-evaluates the tractive stress minimum lock.
-			FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += IncludeTractiveStress_ValueSet;
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += IncludeTractiveStress_ValueSet;
 
 			field = Alternative.SystemRecordField("Design_SystemTractiveStressDesignMinimum");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this,
@@ -494,8 +494,8 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
 																	field.Name,
 																	((IEditField) field).DefaultValue,
 																	NumericPresentationManager[((IDomainField) field).FieldType.NumericFormatterName]));
-			FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = TractiveStressReadOnly;
-			FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += TracetiveStress_ValueSet;
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = TractiveStressReadOnly;
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += TracetiveStress_ValueSet;
 
 			// Display-only row backed by a NullField. It shows the terrain model used in design
 			// and has no stored system record value.

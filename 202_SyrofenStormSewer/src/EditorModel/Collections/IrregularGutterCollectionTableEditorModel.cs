@@ -106,11 +106,11 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 			aIunitizedfield = (IUnitizedField)CollectionFieldListManager.Field("IrregularGutterCrossSection_RelativeElevation");
 			// Bound to the lazily created graph model, so the axes and the series share one
 			// instance.
-			aIgraphfielddefinitions[0] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, GenericCollectionGraphModel, aIunitizedfield, NumericPresentationManager[aIunitizedfield.FieldType.NumericFormatterName]);
+			aIgraphfielddefinitions[0] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, GenericCollectionGraphModel, aIunitizedfield, NumericPresentationManager[((IDomainField)aIunitizedfield).FieldType.NumericFormatterName]);
 			aIgraphfielddefinitions[0].Label = TextManager.Current["IrregularGutterCrossSection_RelativeElevation"];
 			//X Value
 			aIunitizedfield = (IUnitizedField)CollectionFieldListManager.Field("IrregularGutterCrossSection_Station");
-			aIgraphfielddefinitions[1] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, GenericCollectionGraphModel, aIunitizedfield, NumericPresentationManager[aIunitizedfield.FieldType.NumericFormatterName]);
+			aIgraphfielddefinitions[1] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, GenericCollectionGraphModel, aIunitizedfield, NumericPresentationManager[((IDomainField)aIunitizedfield).FieldType.NumericFormatterName]);
 			aIgraphfielddefinitions[1].Label = TextManager.Current["IrregularGutterCrossSection_Station"];
 			return aIgraphfielddefinitions;
 		}

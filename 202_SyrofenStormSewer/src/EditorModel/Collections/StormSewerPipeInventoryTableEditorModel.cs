@@ -314,7 +314,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             FieldDefinitions.Add(columnDefinition.FieldDefinition);
 
 
-            NumericFormatter unitFormatter = NumericPresentationManager[unitizedField.FieldType.NumericFormatterName];
+            NumericFormatter unitFormatter = NumericPresentationManager[((IDomainField)unitizedField).FieldType.NumericFormatterName];
 
             for (int counter = 1; counter < Materials.Count + 1; counter ++ )
             {

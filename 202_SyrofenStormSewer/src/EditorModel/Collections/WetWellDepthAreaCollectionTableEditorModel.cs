@@ -75,7 +75,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 			IUnitizedField aIunitizedfield = null;
 			//x value
 			aIunitizedfield = (IUnitizedField)CollectionFieldListManager.Field("TankDepthAreaCurve_Depth");
-			aIgraphfielddefinitions[0] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), aIunitizedfield, NumericPresentationManager[aIunitizedfield.FieldType.NumericFormatterName]);
+			aIgraphfielddefinitions[0] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), aIunitizedfield, NumericPresentationManager[((IDomainField)aIunitizedfield).FieldType.NumericFormatterName]);
 			//y value
 			aIunitizedfield = (IUnitizedField)CollectionFieldListManager.Field("TankDepthAreaCurve_Area");
 			aIgraphfielddefinitions[1] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(), aIunitizedfield, NumericPresentationManager[(aIunitizedfield as IDomainField).FieldType.NumericFormatterName]);

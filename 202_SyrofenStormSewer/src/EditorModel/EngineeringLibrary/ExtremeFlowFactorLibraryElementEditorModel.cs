@@ -138,29 +138,29 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
             // stay read-only and always show the stored reference.
             IField fd = new EngineeringReferenceGuidField(GetReference);
             FieldDefinitions.Add(new DomainFieldDefinition(this, fd, fd.Name, 0));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             fd = new EngineeringLibrarySourceField(GetReference);
             FieldDefinitions.Add(new DomainFieldDefinition(this, fd, fd.Name, String.Empty));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             // Initialize general category fields.
             IEditField fdtype = (IEditField)Manager.ModelingElementField("ElementID");
             fdtype.Category = "GeneralCategory";
             FieldDefinitions.Add(new DomainFieldDefinition(this, fdtype, fdtype.Name, 0));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             fdtype = (IEditField)Manager.ModelingElementField("Label");
             fdtype.Category = "GeneralCategory";
             FieldDefinitions.Add(new DomainFieldDefinition(this, fdtype, fdtype.Name, fdtype.DefaultValue));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             fdtype = (IEditField)Manager.ModelingElementField("Notes");
             fdtype.Category = "GeneralCategory";
             FieldDefinitions.Add(new DomainFieldDefinition(this, fdtype, fdtype.Name, fdtype.DefaultValue));
             // Notes gets an extra Edit command that opens the separate notes dialog next to the
             // inline cell.
-            FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(
                 TextManager.Current["edit"], new SimpleCommand(EditNotes)));
 
             //SourceDataType

@@ -143,26 +143,26 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
             // they track the current ElementId rather than a value captured here.
             IField referenceGuidField = new EngineeringReferenceGuidField(GetReference);
             FieldDefinitions.Add(new DomainFieldDefinition(this, referenceGuidField, referenceGuidField.Name, 0));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             IField librarySourceField = new EngineeringLibrarySourceField(GetReference);
             FieldDefinitions.Add(new DomainFieldDefinition(this, librarySourceField, librarySourceField.Name, string.Empty));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             field = Manager.ModelingElementField("ElementID");
             field.Category = "GeneralCategory";
             FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, 0));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             field = Manager.ModelingElementField("Label");
             field.Category = "GeneralCategory";
             FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, ((IEditField)field).DefaultValue));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             field = Manager.ModelingElementField("Notes");
             field.Category = "GeneralCategory";
             FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, ((IEditField)field).DefaultValue));
-            FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit"], new SimpleCommand(EditNotes)));
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit"], new SimpleCommand(EditNotes)));
             
             InitializeFlowHeadlossCurveFieldDefinitions();
         }

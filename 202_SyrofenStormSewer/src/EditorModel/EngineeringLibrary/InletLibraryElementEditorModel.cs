@@ -105,13 +105,13 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 			FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, 0));
 			// The reference and source fields are derived from the library entry through
 			// GetReference and are shown for information only.
-			FieldDefinitions[FieldDefinitions.Count-1].ReadOnly = true;
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count-1]).ReadOnly = true;
 
 			// Add the egnieering library source
 			field = new Syrofen.Domain.LibraryObjects.EngineeringLibrarySourceField(new Syrofen.Domain.LibraryObjects.EngineeringReferenceDelegate(GetReference));
 			// Add into grid
 			FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, ""));
-			FieldDefinitions[FieldDefinitions.Count-1].ReadOnly = true;
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count-1]).ReadOnly = true;
 							
 			// The element ID and label are shown read-only, while the notes remain editable
 			// through the grid or the extra Edit command.
@@ -119,17 +119,17 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 			editField.Category = "GeneralCategory";
 			// Add into grid
 			FieldDefinitions.Add(new DomainFieldDefinition(this, editField, editField.Name, 0));
-			FieldDefinitions[FieldDefinitions.Count-1].ReadOnly = true;
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count-1]).ReadOnly = true;
 
 			editField = this.Manager.ModelingElementField("Label");
 			editField.Category = "GeneralCategory";
 			FieldDefinitions.Add(new DomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue));
-			FieldDefinitions[FieldDefinitions.Count-1].ReadOnly = true;
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count-1]).ReadOnly = true;
 
 			editField = this.Manager.ModelingElementField("Notes");
 			editField.Category = "GeneralCategory";
 			FieldDefinitions.Add(new DomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue));
-			FieldDefinitions[FieldDefinitions.Count-1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit"], new SimpleCommand(new CommandDelegate(this.EditNotes))));
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count-1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit"], new SimpleCommand(new CommandDelegate(this.EditNotes))));
 
 
 			// InletType is the choice that drives which category of fields

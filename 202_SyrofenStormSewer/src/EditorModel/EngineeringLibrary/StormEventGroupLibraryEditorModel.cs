@@ -162,36 +162,36 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 			FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, 0));
 			// ReadOnly is set on the definition just added, so this line must stay directly after
 			// its Add call.
-			FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
 			IField field2 = new EngineeringLibrarySourceField(new EngineeringReferenceDelegate(GetReference));
 			FieldDefinitions.Add(new DomainFieldDefinition(this, field2, field2.Name, ""));
-			FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
 			f = Manager.ModelingElementField("ElementID");
 			f.Category = "GeneralCategory";
 
 			FieldDefinitions.Add(new DomainFieldDefinition(this, f, f.Name, 0));
-			FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
 			f = Manager.ModelingElementField("Label");
 			f.Category = "GeneralCategory";
 
 			FieldDefinitions.Add(new DomainFieldDefinition(this, f, f.Name, (f as IEditField).DefaultValue));
-			FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
 			f = Manager.ModelingElementField("Notes");
 			f.Category = "GeneralCategory";
 			FieldDefinitions.Add(new DomainFieldDefinition(this, f, f.Name, (f as IEditField).DefaultValue));
 			// The extra command opens the notes dialog. The Notes field stays editable in place as
 			// well.
-			FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit"], new SimpleCommand(new CommandDelegate(EditNotes))));
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit"], new SimpleCommand(new CommandDelegate(EditNotes))));
 
 			f = EngineeringLibrary.EngineeringLibraryField("StormEventGroupType");
 			// Changing this choice triggers StormEventGroupType_ValueSet, which commits the whole
 			// editor.
 			FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(f.Name, this, (IEnumeratedField)f));
-			FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(StormEventGroupType_ValueSet);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(StormEventGroupType_ValueSet);
 
 			// Hydro35Type
 			f = EngineeringLibrary.EngineeringLibraryField("Hydro35Type_TwoYearFiveMinuteDepth");
@@ -240,23 +240,23 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 			// FieldDefinitionNamed. Renaming a definition here without also changing its lookup
 			// string makes the cast in the matching Edit method fail.
 			FieldDefinitions.Add(new CollectionDomainFieldDefinition("IDFCurveEquation", typeof(IDFCurveEquationCollectionTableEditorModel), this, NumericPresentationManager, f, "IDFCurveEquation", (f as IEditField).DefaultValue));
-			FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditIDFCurveEquation"], new SimpleCommand(new CommandDelegate(EditIDFCurveEquation))));
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditIDFCurveEquation"], new SimpleCommand(new CommandDelegate(EditIDFCurveEquation))));
 
 			//IDFPolplynomialLogCollection
 			FieldDefinitions.Add(new CollectionDomainFieldDefinition("IDFPolynomialLog", typeof(IDFPolynomialLogCollectionTableEditorModel), this, NumericPresentationManager, f, "IDFPolynomialLog", (f as IEditField).DefaultValue));
-			FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditIDFPolynomialLog"], new SimpleCommand(new CommandDelegate(EditIDFPolynomialLog))));
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditIDFPolynomialLog"], new SimpleCommand(new CommandDelegate(EditIDFPolynomialLog))));
 
 			//IDFUserDefinedCollection
 			FieldDefinitions.Add(new CollectionDomainFieldDefinition("IDFUserDefinedCollection", typeof(IDFUserDefinedCollectionTableEditorModel), this, NumericPresentationManager, f, "IDFUserDefinedCollection", (f as IEditField).DefaultValue));
-			FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditIDFUserDefinedCollection"], new SimpleCommand(new CommandDelegate(EditIDFUserDefinedCollection))));
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditIDFUserDefinedCollection"], new SimpleCommand(new CommandDelegate(EditIDFUserDefinedCollection))));
 
 			// RainFileStormEventsCollection
 			FieldDefinitions.Add(new CollectionDomainFieldDefinition("RainFileStormEventsCollection", typeof(RainFileStormEventsCollection), this, NumericPresentationManager, f, "RainFileStormEventsCollection", (CollectionEventArgs)null));
-			FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditRainFileStormEventsCollection"], new SimpleCommand(new CommandDelegate(EditRainFileStormEventsCollection))));
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditRainFileStormEventsCollection"], new SimpleCommand(new CommandDelegate(EditRainFileStormEventsCollection))));
 
 			// StormEventsCollection.
 			FieldDefinitions.Add(new CollectionDomainFieldDefinition(f.Name, typeof(DepthStormEventCollectionTableEditorModel), this, NumericPresentationManager, f, f.Name, new CollectionEventArgs(m_applicationModel)));
-			FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit"], new SimpleCommand(new CommandDelegate(EditDepthStormEventCollection))));
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit"], new SimpleCommand(new CommandDelegate(EditDepthStormEventCollection))));
 
 			f = EngineeringLibrary.EngineeringLibraryField("StormEventsCollectionCount");
 			FieldDefinitions.Add(new DomainFieldDefinition(this, f, f.Name, 0));

@@ -57,21 +57,21 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
             FieldDefinitions.Add(new InflowControlCenterIDFieldDefinition(this, IdField, IdField.Name, 0));
             // Element ID, label and inflow type are display only here; the inflow type is changed
             // through a single element editor.
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
             field = new ControlCenterLabelField(IdField, LabelField);
             FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, string.Empty));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
             // InflowType
             field = CrossElementFieldListManager.Field("InflowType");
             FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New( field.Name, this, (IEnumeratedField)field ));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
             // Fixed load - A double
             field = CrossElementFieldListManager.Field("FixedLoadType_FixedLoad");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name,
                 ((IEditField)field).DefaultValue,
                 NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow)]));
             // Fixed load is editable only on rows whose inflow type is the fixed load type.
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = new ReadOnlyDelegate(HandleFixedLoadReadOnly);
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(HandleFixedLoadReadOnly);
             // InflowHydrographList - A CollectionDomainFieldDefinition
             field = CrossElementFieldListManager.Field("InflowHydrographList");
             FieldDefinitions.Add(new CollectionDomainFieldDefinition(field.Name, typeof(Syrofen.StormSewer.EditorModel.Collections.InflowHydrographListCollectionTableEditorModel),
@@ -79,7 +79,7 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
                 field.Name));
             // HandleHydrographLoadReadOnly is not in this file; it decides when the hydrograph
             // list can be edited.
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = new ReadOnlyDelegate(HandleHydrographLoadReadOnly);
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(HandleHydrographLoadReadOnly);
             field = CrossElementFieldListManager.Field("InflowHydrographListCount");
             FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, 0));
         }

@@ -212,14 +212,14 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
             this.FieldDefinitions.Add(
                 new InflowControlCenterIDFieldDefinition(
                     this, IdField, IdField.Name, 0));
-            (FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
+            (FieldDefinitions[FieldDefinitions.Count - 1])((FieldDefinitionBase)).ReadOnly = true;
 
             // Control Center Label.
             field = new ControlCenterLabelField(IdField, LabelField);
             FieldDefinitions.Add(
                 new DomainFieldDefinition(this, field, field.Name, "")
                 );
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             // Load definition
             field = CrossElementFieldListManager.Field("LoadDefinition");
@@ -232,7 +232,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = new ChoicesDelegate(LoadDefinitionList);
             // The load kind is shown as a pick list but is read-only in the grid. A row's kind is
             // set when it is added, through BatchAddNew's first parameter.
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             // Pattern ID
             IField patternID = CrossElementFieldListManager.Field("SanitaryPatternLoadType_PatternID");
@@ -245,10 +245,10 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
                     this.PatternElementManager, 
                     DomainProject.Options.ElementIdentifierFormat)
                 );
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = new ReadOnlyDelegate(HandlePatternReadOnly);
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(HandlePatternReadOnly);
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = new ChoicesDelegate(this.GetPatternList);
             ((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(Syrofen.Support.Support.TextManager.Current["EditPattern"], new Syrofen.Framework.Support.SimpleCommand(new Syrofen.Framework.Support.CommandDelegate(EditPatterns))));
-            FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(this.PatternID_ValueSet);
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(this.PatternID_ValueSet);
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SupportsNoPositionChoicesDelegate = true;
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key";
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceValueMember = "Value";
@@ -258,7 +258,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
             field = CrossElementFieldListManager.Field("SanitaryPatternLoadType_SanitaryBaseFlow");
             this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(
                 this, field, field.Name, ((IEditField)field).DefaultValue, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = new ReadOnlyDelegate(HandlePatternReadOnly);
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(HandlePatternReadOnly);
 
 
             // Unit Load ID
@@ -279,9 +279,9 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
                     mewrap.NewChoicesDelegate())
                 );
 
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = new ReadOnlyDelegate(HandleUnitLoadReadOnly);
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(HandleUnitLoadReadOnly);
             ((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(Syrofen.Support.Support.TextManager.Current["EditUnitLoads"], new Syrofen.Framework.Support.SimpleCommand(new Syrofen.Framework.Support.CommandDelegate(EditUnitLoads))));
-            FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(this.UnitSanitaryLoadID_ValueSet);
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(this.UnitSanitaryLoadID_ValueSet);
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SupportsNoPositionChoicesDelegate = true;
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key";
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceValueMember = "Value";
@@ -290,7 +290,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
             // Loading Unit
             field = CrossElementFieldListManager.Field("SanitaryUnitLoadType_LoadingUnitNumber");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, ((IEditField)field).DefaultValue, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = new ReadOnlyDelegate(HandleUnitLoadReadOnly);
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(HandleUnitLoadReadOnly);
 
 
             // Hydrograph Curve
@@ -301,7 +301,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
                     typeof(SanitaryHydrographCurveCollectionTableEditorModel),
                                this, this.NumericPresentationManager, 
                                field, field.Name));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = new ReadOnlyDelegate(HandleHydrographCurveReadOnly);
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(HandleHydrographCurveReadOnly);
 
             // The hydrograph curve count is defined as a field but is not added as a column.
             field = CrossElementFieldListManager.Field("SanitaryInflowHydrographCurveCount");

@@ -205,7 +205,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
                 FieldDefinitions.Add(
                     new SummaryResultUnitizedFieldDefinition(this, currentResultAttribute, ScenarioManager,
                                                              NumericPresentationManager[
-                                                                 currentResultAttribute.FieldType.NumericFormatterName]
+                                                                 ((IDomainField)currentResultAttribute).FieldType.NumericFormatterName]
                                                              , null, ActiveScenarioId));
                 // The iteration count is a plain result field with no units formatter.
                 currentResultAttribute = ResultAttributeNamed("HmiScenarioResultRecord_TotalNRIterations",

@@ -92,7 +92,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 			FieldDefinitions.Add(new Syrofen.Framework.Adapting.UnitizedDomainFieldDefinition(this, new Syrofen.Framework.Adapting.FieldDelegate(GetField), field.Name, ((Syrofen.Domain.IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[((Syrofen.Domain.IDomainField)field).FieldType.NumericFormatterName]));
 			// Each validator is attached to the definition just added, so it relies on the Add
 			// right before it.
-			FieldDefinitions[FieldDefinitions.Count - 1].ValidateDelegate = new ValidateDelegate(ValidateReturnEvent);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValidateDelegate = new ValidateDelegate(ValidateReturnEvent);
 
 
 			//StormData Format Choice Field
@@ -110,40 +110,40 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 			//Coefficient A
 			field = CollectionFieldListManager.Field("ChicagoStormType_CoeffA");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, new FieldDelegate(GetField), field.Name, ((Syrofen.Domain.IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[((Syrofen.Domain.IDomainField)field).FieldType.NumericFormatterName]));
-			FieldDefinitions[FieldDefinitions.Count - 1].ValidateDelegate = new ValidateDelegate(ValidateCoefficientA);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValidateDelegate = new ValidateDelegate(ValidateCoefficientA);
 
 
 			//Constat B
 			field = CollectionFieldListManager.Field("ChicagoStormType_ConstB");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, new FieldDelegate(GetField), field.Name, ((Syrofen.Domain.IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[((Syrofen.Domain.IDomainField)field).FieldType.NumericFormatterName]));
-			FieldDefinitions[FieldDefinitions.Count - 1].ValidateDelegate = new ValidateDelegate(ValidateConstantB);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValidateDelegate = new ValidateDelegate(ValidateConstantB);
 
 			//Exponent C
 			field = CollectionFieldListManager.Field("ChicagoStormType_ExpoC");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, new FieldDelegate(GetField), field.Name, ((Syrofen.Domain.IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[((Syrofen.Domain.IDomainField)field).FieldType.NumericFormatterName]));
-			FieldDefinitions[FieldDefinitions.Count - 1].ValidateDelegate = new ValidateDelegate(ValidateExponentC);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValidateDelegate = new ValidateDelegate(ValidateExponentC);
 
 			//Fractional Constant R
 			field = CollectionFieldListManager.Field("ChicagoStormType_FractionR");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, new FieldDelegate(GetField), field.Name, ((Syrofen.Domain.IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[((Syrofen.Domain.IDomainField)field).FieldType.NumericFormatterName]));
-			FieldDefinitions[FieldDefinitions.Count - 1].ValidateDelegate = new ValidateDelegate(ValidateFractionR);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValidateDelegate = new ValidateDelegate(ValidateFractionR);
 			
 			//Storm-Event Duration
 			field = CollectionFieldListManager.Field("StormEvent_StormEventDuration");
 			FieldDefinitions.Add(new Syrofen.Framework.Adapting.UnitizedDomainFieldDefinition(this, new Syrofen.Framework.Adapting.FieldDelegate(GetField), field.Name, ((Syrofen.Domain.IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[((Syrofen.Domain.IDomainField)field).FieldType.NumericFormatterName]));
-			FieldDefinitions[FieldDefinitions.Count - 1].ValidateDelegate = new ValidateDelegate(ValidateDuration);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValidateDelegate = new ValidateDelegate(ValidateDuration);
 
 			//TimeInterval
 			field = CollectionFieldListManager.Field("RainDataFileType_TimeInterval");
 			FieldDefinitions.Add(new Syrofen.Framework.Adapting.UnitizedDomainFieldDefinition(this, new Syrofen.Framework.Adapting.FieldDelegate(GetField), field.Name, ((Syrofen.Domain.IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[((Syrofen.Domain.IDomainField)field).FieldType.NumericFormatterName]));
-			FieldDefinitions[FieldDefinitions.Count - 1].ValidateDelegate = new ValidateDelegate(ValidateTimeInterval);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValidateDelegate = new ValidateDelegate(ValidateTimeInterval);
 
 			//Intensities
 			field = CollectionFieldListManager.Field("ChicagoStormIntensities");
 			// The intensity table is edited through its own nested table editor model;
 			// ValidateIntensities gets that model as its value.
 			FieldDefinitions.Add(new CollectionDomainFieldDefinition(field.Name, typeof(ChicagoStormIDFTableEditorModel), this, NumericPresentationManager, new Syrofen.Framework.Adapting.FieldDelegate(GetField), field.Name));
-			FieldDefinitions[FieldDefinitions.Count - 1].ValidateDelegate = new ValidateDelegate(ValidateIntensities);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValidateDelegate = new ValidateDelegate(ValidateIntensities);
 			
 			//WasConstructed
 			field = CollectionFieldListManager.Field("ChicagoStormType_WasConstructed");

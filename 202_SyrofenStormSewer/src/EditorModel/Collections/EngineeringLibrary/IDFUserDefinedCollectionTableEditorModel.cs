@@ -83,7 +83,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary
                     (iBaseField as IEditField).DefaultValue));
             // Replaces the field's own caption with the localized "Label" text from the text
             // manager.
-            FieldDefinitions[FieldDefinitions.Count - 1].Label = TextManager.Current["Label"];
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).Label = TextManager.Current["Label"];
 
             iBaseField = CollectionFieldListManager.Field("StormEventsCollection_ReturnEvent");
 
@@ -103,7 +103,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary
 
             // Adds a command to this field that opens the curve editor dialog through
             // EditIDFCurve.
-            FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditIDFCurve"]
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditIDFCurve"]
                 , new SimpleCommand(new CommandDelegate(EditIDFCurve))));
 
             // The curve count is defined with a default of 0 but is given no column, so it never

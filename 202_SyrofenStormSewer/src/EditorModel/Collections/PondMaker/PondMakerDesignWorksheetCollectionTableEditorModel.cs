@@ -129,14 +129,14 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
         // Each setting below acts on the definition just added, through FieldDefinitions[Count -
         // 1]. It must stay directly after its Add, or it lands on a different field.
         FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(scenarioId.Name, this, scenarioId, scenarioManager, Project.Options.ElementIdentifierFormat));
-        (FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
+        (FieldDefinitions[FieldDefinitions.Count - 1])((FieldDefinitionBase)).ReadOnly = true;
         ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
         
         IField sescenarioReturnPeriod = new StormEventScenarioReturnPeriodField(DomainDataSet);
         // The return event is derived from the scenario id field passed in, so it shows only and
         // cannot be edited.
         FieldDefinitions.Add(new PondMakerReturnEventFieldDefinition(this, sescenarioReturnPeriod, "DesignScenarioReturnEvent", "", scenarioId, true));
-        (FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
+        (FieldDefinitions[FieldDefinitions.Count - 1])((FieldDefinitionBase)).ReadOnly = true;
 
         IEnumeratedField targetSource = (IEnumeratedField)CollectionFieldListManager.Field("PondMakerWorksheetCollection_TargetSource");
         FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(targetSource.Name, this, targetSource));
@@ -147,37 +147,37 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, sescenarioReturnPeriod, sescenarioReturnPeriod.Name, (sescenarioReturnPeriod as IEditField).DefaultValue, this.NumericPresentationManager[(sescenarioReturnPeriod as IDomainField).FieldType.NumericFormatterName]));
         // Editable only while the target source is Unsteady1DRoutedScenario. See
         // HandleTargetFlowReadOnly.
-        FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = new ReadOnlyDelegate(HandleTargetFlowReadOnly);
+        ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(HandleTargetFlowReadOnly);
         ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
         // Edits to the target flow are committed at once through the shared ValueSet handler.
-        FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(PondMakerDesignWorksheetCollectionTableEditorModel_ValueSet);
+        ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(PondMakerDesignWorksheetCollectionTableEditorModel_ValueSet);
         
         sescenarioReturnPeriod = CollectionFieldListManager.Field("PondMakerWorksheetCollection_TargetOutflowVolume");
         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, sescenarioReturnPeriod, sescenarioReturnPeriod.Name, (sescenarioReturnPeriod as IEditField).DefaultValue, this.NumericPresentationManager[(sescenarioReturnPeriod as IDomainField).FieldType.NumericFormatterName]));
         // Editable for both Unsteady1DRoutedScenario and EstimatedInflowScenario, which is wider
         // than the rule for target flow.
-        FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = new ReadOnlyDelegate(HandleTargetVolumeReadOnly);
+        ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(HandleTargetVolumeReadOnly);
         ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
-        FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(PondMakerDesignWorksheetCollectionTableEditorModel_ValueSet);
+        ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(PondMakerDesignWorksheetCollectionTableEditorModel_ValueSet);
 
         sescenarioReturnPeriod = CollectionFieldListManager.Field("PondMakerWorksheetCollection_PeakPondInflow");
         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, sescenarioReturnPeriod, sescenarioReturnPeriod.Name, (sescenarioReturnPeriod as IEditField).DefaultValue, this.NumericPresentationManager[(sescenarioReturnPeriod as IDomainField).FieldType.NumericFormatterName]));
-        (FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
+        (FieldDefinitions[FieldDefinitions.Count - 1])((FieldDefinitionBase)).ReadOnly = true;
         ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
 
         sescenarioReturnPeriod = CollectionFieldListManager.Field("PondMakerWorksheetCollection_TotalInflowVolume");
         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, sescenarioReturnPeriod, sescenarioReturnPeriod.Name, (sescenarioReturnPeriod as IEditField).DefaultValue, this.NumericPresentationManager[(sescenarioReturnPeriod as IDomainField).FieldType.NumericFormatterName]));
-        (FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
+        (FieldDefinitions[FieldDefinitions.Count - 1])((FieldDefinitionBase)).ReadOnly = true;
         ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
 
         sescenarioReturnPeriod = CollectionFieldListManager.Field("PondMakerWorksheetCollection_EstimatedStorage");
         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, sescenarioReturnPeriod, sescenarioReturnPeriod.Name, (sescenarioReturnPeriod as IEditField).DefaultValue, this.NumericPresentationManager[(sescenarioReturnPeriod as IDomainField).FieldType.NumericFormatterName]));
-        (FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
+        (FieldDefinitions[FieldDefinitions.Count - 1])((FieldDefinitionBase)).ReadOnly = true;
         ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
 
         sescenarioReturnPeriod = CollectionFieldListManager.Field("PondMakerWorksheetCollection_EstimatedMaxWaterSurfaceElevation");
         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, sescenarioReturnPeriod, sescenarioReturnPeriod.Name, (sescenarioReturnPeriod as IEditField).DefaultValue, this.NumericPresentationManager[(sescenarioReturnPeriod as IDomainField).FieldType.NumericFormatterName]));
-        (FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
+        (FieldDefinitions[FieldDefinitions.Count - 1])((FieldDefinitionBase)).ReadOnly = true;
         ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
 
         ISupportElementManager spManager = Project.DomainDataSet.SupportElementManager((int)StormSewerHydraulicSupportElementTypeEnum.PondMakerSetting);
@@ -202,7 +202,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
           // The freeboard pass/fail is worked out once, from the settings read here. Changing the
           // settings later has no effect on this model until it is built again.
           FieldDefinitions.Add(new PondMakerFreeboardPassFailFieldDefinition((IUnitizedField)sescenarioReturnPeriod, toleranceDisplay, requiredFreeboard, sescenarioReturnPeriod.Name, this, this.NumericPresentationManager));
-          FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+          ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
         sescenarioReturnPeriod = CollectionFieldListManager.Field("PondMakerWorksheetCollection_OrderIndex");
         // Not shown as a column. It is used only as the key for the descending sort in
@@ -213,12 +213,12 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
           IModelingElementManager structureManager = Project.DomainDataSet.SupportElementManager((int)StormSewerHydraulicSupportElementTypeEnum.Orifice);
           sescenarioReturnPeriod = CollectionFieldListManager.Field("PondMakerWorksheetCollection_OutletStructureUsedForDesign");
           FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(sescenarioReturnPeriod.Name, this, sescenarioReturnPeriod, structureManager, Project.Options.ElementIdentifierFormat));
-          FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+          ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
           ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
 
         sescenarioReturnPeriod = CollectionFieldListManager.Field("PondMakerWorksheetCollection_EstimatedPeakOutflow");
         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, sescenarioReturnPeriod, sescenarioReturnPeriod.Name, (sescenarioReturnPeriod as IEditField).DefaultValue, this.NumericPresentationManager[(sescenarioReturnPeriod as IDomainField).FieldType.NumericFormatterName]));
-        (FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
+        (FieldDefinitions[FieldDefinitions.Count - 1])((FieldDefinitionBase)).ReadOnly = true;
         ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
 
         

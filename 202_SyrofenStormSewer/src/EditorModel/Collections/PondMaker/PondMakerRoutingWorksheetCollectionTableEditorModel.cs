@@ -183,7 +183,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
                 // Each field definition is added and then modified by taking the last element of
                 // FieldDefinitions. Each property change must directly follow its Add, or it lands
                 // on the wrong definition.
-                FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+                ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
                 ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
 
             // Return Period
@@ -192,7 +192,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
             // under the literal name "DesignScenarioReturnEvent", and InitializeColumnDefinitions
             // looks it up by that same string, so the two must match.
             FieldDefinitions.Add(new PondMakerReturnEventFieldDefinition(this, field, "DesignScenarioReturnEvent", "", CollectionFieldListManager.Field(StormSewerFieldTypes.PondMakerWorksheetCollection_DesignScenarioID), true));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             // The target fields are stored in members because the pass/fail definitions added
             // later need them as their comparison targets. Both must be assigned before their
@@ -261,7 +261,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
             IModelingElementManager outAsm = Project.DomainDataSet.SupportElementManager(ElementTypeEnum.FlowHydraulicsDefinition);
             field = CollectionFieldListManager.Field(StormSewerFieldTypes.PondMakerWorksheetCollection_OutletStructureUsedForRouting);
             FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name, this, field, outAsm, Project.Options.ElementIdentifierFormat));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
             ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
 
             field = CollectionFieldListManager.Field(StormSewerFieldTypes.PondMakerWorksheetCollection_ComputedPeakOutflow);
@@ -279,7 +279,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
             // negated, so the check receives it as a signed offset under the target.
             FieldDefinitions.Add(new PondMakerPassFailFieldDefinition((IUnitizedField) field, m_TargetPeakOutflowAttribute, tolType, (int)aboveFlowTol, (int) -belowFlowTol, 
                StormSewerFieldTypes.PondMakerWorksheetCollection_ComputedPeakOutflowVsTarget, this, NumericPresentationManager));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             field = CollectionFieldListManager.Field(StormSewerFieldTypes.PondMakerWorksheetCollection_ComputedVolumeOutflow);
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this,
@@ -295,7 +295,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
             FieldDefinitions.Add(new PondMakerPassFailFieldDefinition((IUnitizedField)field,
                m_TargetVolumeOutflowAttribute, tolType, (int)aboveVolTol, (int)-belowVolTol, 
                StormSewerFieldTypes.PondMakerWorksheetCollection_ComputedVolumeOutflowVsTarget, this, NumericPresentationManager));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             field = CollectionFieldListManager.Field(StormSewerFieldTypes.PondMakerWorksheetCollection_ComputedMaxWaterElevation);
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this,
@@ -308,7 +308,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
             field = CollectionFieldListManager.Field(StormSewerFieldTypes.PondMakerWorksheetCollection_ComputedFreeboard);
             FieldDefinitions.Add(new PondMakerFreeboardPassFailFieldDefinition((IUnitizedField)field, 
                tolType, requiredFreeboardTol, field.Name, this, NumericPresentationManager));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             field = CollectionFieldListManager.Field(StormSewerFieldTypes.PondMakerWorksheetCollection_ComputedMaxStorage);
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this,

@@ -222,7 +222,7 @@ namespace Syrofen.StormSewer.EditorModel.Support.SWMM
          IField pIDField = Manager.ModelingElementField("ElementID");
          // The trailing 0 is passed as this field's default value.
          FieldDefinitions.Add(new DomainFieldDefinition(this, pIDField, pIDField.Name, 0));
-         FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true; // Prevent user from (re)setting the element Id
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true; // Prevent user from (re)setting the element Id
 
          // Create and add Label DomainFieldDefinition
          FieldDefinitions.Add(NewLabelFieldDefinition(this));

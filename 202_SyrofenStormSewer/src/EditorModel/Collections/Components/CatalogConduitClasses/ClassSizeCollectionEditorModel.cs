@@ -412,7 +412,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.CatalogConduitCl
             // The curve field opens a nested table editor. Its "edit" command runs
             // EditIrregClosed.
             FieldDefinitions.Add(new CollectionDomainFieldDefinition(field.Name, typeof(IrregClosedDepthWidthCurveTableEditorModel), this, NumericPresentationManager, GetField, field.Name, new CollectionEventArgs(ApplicationModel)));
-            FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem("edit", new SimpleCommand(EditIrregClosed)));
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem("edit", new SimpleCommand(EditIrregClosed)));
 
             // Holds the number of curve points for each row. It is resolved through GetCountField.
             field = CollectionFieldListManager.Field("IrregClosedDepthWidthCurveCount");

@@ -94,7 +94,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.Hydraulics
 					f.Name,
 					0d,
 					NumericPresentationManager[(f as Syrofen.Domain.IDomainField).FieldType.NumericFormatterName]));
-				this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+				((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 				f = this.CollectionFieldListManager.Field("SingleStructureInSeriesRatingCurve_Flow");
 				this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(
 					this,
@@ -102,7 +102,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.Hydraulics
 					f.Name,
 					0d,
 					NumericPresentationManager[(f as Syrofen.Domain.IDomainField).FieldType.NumericFormatterName]));
-				this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+				((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 				f = this.CollectionFieldListManager.Field("SingleStructureInSeriesRatingCurve_HeadwaterRENDATIA");
 				this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(
 					this,
@@ -110,7 +110,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.Hydraulics
 					f.Name,
 					0d,
 					NumericPresentationManager[(f as Syrofen.Domain.IDomainField).FieldType.NumericFormatterName]));
-				this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+				((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 				// The ConvergeDSHGL and NextDownstreamRENDATIA columns use the tailwater field
 				// definition rather than the plain unitized one.
 				f = this.CollectionFieldListManager.Field("SingleStructureInSeriesRatingCurve_ConvergeDSHGL");
@@ -120,7 +120,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.Hydraulics
 					f.Name,
 					0d,
 					NumericPresentationManager[(f as Syrofen.Domain.IDomainField).FieldType.NumericFormatterName]));
-				this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+				((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 				f = this.CollectionFieldListManager.Field("SingleStructureInSeriesRatingCurve_NextDownstreamRENDATIA");
 				this.FieldDefinitions.Add(new OutletStructureTailwaterFieldDefinition(
 					this,
@@ -128,7 +128,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.Hydraulics
 					f.Name,
 					0d,
 					NumericPresentationManager[(f as Syrofen.Domain.IDomainField).FieldType.NumericFormatterName]));
-				this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+				((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 				f = this.CollectionFieldListManager.Field("SingleStructureInSeriesRatingCurve_DownstreamRENDATIAError");
 				this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(
 					this,
@@ -136,7 +136,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.Hydraulics
 					f.Name,
 					0d,
 					NumericPresentationManager[(f as Syrofen.Domain.IDomainField).FieldType.NumericFormatterName]));
-				this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+				((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 				f = this.CollectionFieldListManager.Field("SingleStructureInSeriesRatingCurve_FlowSumError");
 				this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(
 					this,
@@ -144,7 +144,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.Hydraulics
 					f.Name,
 					0d,
 					NumericPresentationManager[(f as Syrofen.Domain.IDomainField).FieldType.NumericFormatterName]));
-				this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+				((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 				f = this.CollectionFieldListManager.Field("SingleStructureInSeriesRatingCurve_TailwaterElevation");
 				this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(
 					this,
@@ -152,7 +152,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.Hydraulics
 					f.Name,
 					0d,
 					NumericPresentationManager[(f as Syrofen.Domain.IDomainField).FieldType.NumericFormatterName]));
-				this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+				((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 				f = this.CollectionFieldListManager.Field("SingleStructureInSeriesRatingCurve_Error");
 				this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(
 					this,
@@ -160,7 +160,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.Hydraulics
 					f.Name,
 					0d,
 					NumericPresentationManager[(f as Syrofen.Domain.IDomainField).FieldType.NumericFormatterName]));
-				this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+				((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 				// Message is text, so it takes an empty-string default and no numeric formatter.
 				f = this.CollectionFieldListManager.Field("SingleStructureInSeriesRatingCurve_Message");
 				this.FieldDefinitions.Add(new DomainFieldDefinition(
@@ -168,7 +168,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.Hydraulics
 					f,
 					f.Name,
 					string.Empty));
-				this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+				((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 			}
 			else
 			{
@@ -202,7 +202,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.Hydraulics
 									NumericPresentationManager[(f as Syrofen.Domain.IDomainField).FieldType.NumericFormatterName]));
 							}
 
-							this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+							((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 							break;
 						case FieldDataType.Text:
 							this.FieldDefinitions.Add(new DomainFieldDefinition(
@@ -210,7 +210,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.Hydraulics
 								f,
 								f.Name,
 								0d));
-							this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+							((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 							break;
 						default:
 							break;

@@ -339,11 +339,11 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.CatalogC
             FieldDefinitions.Add (new DomainFieldDefinition (this, GetField, field.Name));
             // Only the label and availability fields take their caption from TextManager here. The
             // unitized fields are built with a storage unit and a numeric formatter instead.
-            FieldDefinitions[FieldDefinitions.Count - 1].Label = TextManager.Current[field.Name];
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).Label = TextManager.Current[field.Name];
 
             field = CollectionFieldListManager.Field ("ClassSizeCollection_AvailableForDesign");
             FieldDefinitions.Add (new DomainFieldDefinition (this, GetField, field.Name));
-            FieldDefinitions[FieldDefinitions.Count - 1].Label = TextManager.Current[field.Name];
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).Label = TextManager.Current[field.Name];
 
             field = CollectionFieldListManager.Field ("ClassSizeCollection_InsideDiameter");
             // Each unitized field is cast to IUnitizedField for its storage unit, so each named
