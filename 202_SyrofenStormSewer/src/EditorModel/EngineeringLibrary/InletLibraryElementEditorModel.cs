@@ -115,18 +115,18 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 							
 			// The element ID and label are shown read-only, while the notes remain editable
 			// through the grid or the extra Edit command.
-			editField = this.Manager.ModelingElementField("ElementID");
+			editField = (IEditField)this.Manager.ModelingElementField("ElementID");
 			editField.Category = "GeneralCategory";
 			// Add into grid
 			FieldDefinitions.Add(new DomainFieldDefinition(this, editField, editField.Name, 0));
 			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count-1]).ReadOnly = true;
 
-			editField = this.Manager.ModelingElementField("Label");
+			editField = (IEditField)this.Manager.ModelingElementField("Label");
 			editField.Category = "GeneralCategory";
 			FieldDefinitions.Add(new DomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue));
 			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count-1]).ReadOnly = true;
 
-			editField = this.Manager.ModelingElementField("Notes");
+			editField = (IEditField)this.Manager.ModelingElementField("Notes");
 			editField.Category = "GeneralCategory";
 			FieldDefinitions.Add(new DomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue));
 			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count-1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit"], new SimpleCommand(new CommandDelegate(this.EditNotes))));
@@ -134,73 +134,73 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 
 			// InletType is the choice that drives which category of fields
 			// FilteredFieldDefinitionsImpl shows, and it is cast to Hec22InletType there.
-			editField = this.EngineeringLibrary.EngineeringLibraryField("InletType");
+			editField = (IEditField)this.EngineeringLibrary.EngineeringLibraryField("InletType");
 			editField.Category = "GeneralCategory";
 			FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(editField.Name, this, (Syrofen.Domain.IEnumeratedField)editField));
 
 			// Structure length and width and the slot dimensions use the BasicLength formatter,
 			// while the curb and grate sizes below use DiameterSize, so the same stored unit can
 			// display differently.
-			editField = this.EngineeringLibrary.EngineeringLibraryField("Inlet_StructureLength");
+			editField = (IEditField)this.EngineeringLibrary.EngineeringLibraryField("Inlet_StructureLength");
 			editField.Category = "GeneralCategory";
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue, NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.BasicLength ) ]));
 
-			editField = this.EngineeringLibrary.EngineeringLibraryField("Inlet_StructureWidth");
+			editField = (IEditField)this.EngineeringLibrary.EngineeringLibraryField("Inlet_StructureWidth");
 			editField.Category = "GeneralCategory";
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue, NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.BasicLength ) ]));
 
-			editField = this.EngineeringLibrary.EngineeringLibraryField("InletType_DefaultCurbOpeningLength");
+			editField = (IEditField)this.EngineeringLibrary.EngineeringLibraryField("InletType_DefaultCurbOpeningLength");
 			editField.Category = "CurbCategory";
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue, NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.DiameterSize ) ]));
 
-			editField = this.EngineeringLibrary.EngineeringLibraryField("InletType_CurbOpeningHeight");
+			editField = (IEditField)this.EngineeringLibrary.EngineeringLibraryField("InletType_CurbOpeningHeight");
 			editField.Category = "CurbCategory";
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue, NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.DiameterSize ) ]));
 
-			editField = this.EngineeringLibrary.EngineeringLibraryField("InletType_LocalDepression");
+			editField = (IEditField)this.EngineeringLibrary.EngineeringLibraryField("InletType_LocalDepression");
 			editField.Category = "CurbCategory";
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DiameterSize)]));
 
-			editField = this.EngineeringLibrary.EngineeringLibraryField("InletType_DepressionWidth");
+			editField = (IEditField)this.EngineeringLibrary.EngineeringLibraryField("InletType_DepressionWidth");
 			editField.Category = "CurbCategory";
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DiameterSize)]));
 
 			//#852
-			editField = this.EngineeringLibrary.EngineeringLibraryField("InletType_ThroatAngle");
+			editField = (IEditField)this.EngineeringLibrary.EngineeringLibraryField("InletType_ThroatAngle");
 			// The throat angle is built with the FlowRate formatter, so its display units follow
 			// that formatter rather than an angle formatter.
 			editField.Category = "CurbCategory";
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FlowRate)]));
 
 			//#852
-			editField = this.EngineeringLibrary.EngineeringLibraryField("CurbInletThroatType");
+			editField = (IEditField)this.EngineeringLibrary.EngineeringLibraryField("CurbInletThroatType");
 			// CurbInletThroatType decides whether the throat angle is listed; only Inclined shows
 			// it.
 			editField.Category = "CurbCategory";
 			FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(editField.Name, this, (Syrofen.Domain.IEnumeratedField)editField));
 
 
-			editField = this.EngineeringLibrary.EngineeringLibraryField("InletType_GrateWidth");
+			editField = (IEditField)this.EngineeringLibrary.EngineeringLibraryField("InletType_GrateWidth");
 			editField.Category = "GrateCategory";
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue, NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.DiameterSize ) ]));
 
 
-			editField = this.EngineeringLibrary.EngineeringLibraryField("InletType_DefaultGrateLength");
+			editField = (IEditField)this.EngineeringLibrary.EngineeringLibraryField("InletType_DefaultGrateLength");
 			editField.Category = "GrateCategory";
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue, NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.DiameterSize ) ]));
 
-			editField = this.EngineeringLibrary.EngineeringLibraryField("GrateType");
+			editField = (IEditField)this.EngineeringLibrary.EngineeringLibraryField("GrateType");
 			editField.Category = "GrateCategory";
 			// The grate choices come from HandleGrateType, not from the field's own enumeration,
 			// so the list always offers every GrateTypeType value.
 			FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(editField.Name, this, (Syrofen.Domain.IEnumeratedField)editField));
 			((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = new ChoicesDelegate(HandleGrateType);
 
-			editField = this.EngineeringLibrary.EngineeringLibraryField("SlotType_DefaultSlotLength");
+			editField = (IEditField)this.EngineeringLibrary.EngineeringLibraryField("SlotType_DefaultSlotLength");
 			editField.Category = "SlotCategory";
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue, NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.BasicLength ) ]));
 
-			editField = this.EngineeringLibrary.EngineeringLibraryField("SlotType_SlotWidth");
+			editField = (IEditField)this.EngineeringLibrary.EngineeringLibraryField("SlotType_SlotWidth");
 			editField.Category = "SlotCategory";
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue, NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.BasicLength ) ]));
 
@@ -215,7 +215,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 			FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, 0));
 
 			//Design Flow UK
-			editField = this.EngineeringLibrary.EngineeringLibraryField("CatchBasinGratingType");
+			editField = (IEditField)this.EngineeringLibrary.EngineeringLibraryField("CatchBasinGratingType");
 			// The UK grating choice takes no category, unlike the other inlet fields.
 			FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(editField.Name, this, (Syrofen.Domain.IEnumeratedField)editField));
 
@@ -340,7 +340,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 		{
 			// The value is read for the first element ID in the library and the result is
 			// discarded; this throws if the library holds no elements.
-			IEditField field = this.EngineeringLibrary.EngineeringLibraryField("DesignGratingTypes");
+			IEditField field = (IEditField)this.EngineeringLibrary.EngineeringLibraryField("DesignGratingTypes");
 			field.GetValue(this.EngineeringLibrary.ElementIDs()[0]);
 			field.Category = "DesignCategory";
 			CollectionDomainFieldDefinition retVal = new CollectionDomainFieldDefinition(field.Name, typeof(Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.InletDesignGratingTypesEngineeringLibraryCollectionEditorModel), this, this.NumericPresentationManager, field);
@@ -369,7 +369,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 		{
 			// Both curve collections go in GenericCategory, while the filter shows each one for
 			// only its own inlet kind.
-			IEditField field = this.EngineeringLibrary.EngineeringLibraryField("InletInflowCaptureCurve");
+			IEditField field = (IEditField)this.EngineeringLibrary.EngineeringLibraryField("InletInflowCaptureCurve");
 			field.Category = "GenericCategory";
 			CollectionDomainFieldDefinition retVal = new CollectionDomainFieldDefinition(field.Name, typeof(Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.EngLibraryInletInflowCaptureCurveTableEditorModel), this, this.NumericPresentationManager, field);
 			retVal.ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditInletInflowCaptureCurve"], new SimpleCommand(new CommandDelegate(this.HandleEditInletInflowCaptureCurve))));
@@ -378,7 +378,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 
 		private CollectionDomainFieldDefinition NewDepthCapturedFlowCurveCollection()
 		{
-			IEditField field = this.EngineeringLibrary.EngineeringLibraryField("DepthCapturedFlowCurve");
+			IEditField field = (IEditField)this.EngineeringLibrary.EngineeringLibraryField("DepthCapturedFlowCurve");
 			field.Category = "GenericCategory";
 			CollectionDomainFieldDefinition retVal = new CollectionDomainFieldDefinition(field.Name, typeof(Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.EngLibraryDepthCapturedFlowCurveTableEditorModel), this, this.NumericPresentationManager, field);
 			retVal.ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditDepthCaptureFlowCurve"], new SimpleCommand(new CommandDelegate(this.HandleEditDepthCapturedFlowCurve))));
@@ -387,7 +387,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 
 		private CollectionDomainFieldDefinition NewInletDesignLengthCollection()
 		{
-			IEditField field = this.EngineeringLibrary.EngineeringLibraryField("DesignLengthCollection");
+			IEditField field = (IEditField)this.EngineeringLibrary.EngineeringLibraryField("DesignLengthCollection");
 			field.Category = "DesignCategory";
 			CollectionDomainFieldDefinition retVal = new CollectionDomainFieldDefinition(field.Name, typeof(Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.EngLibraryInletDesignLengthCollectionEditorModel), this, this.NumericPresentationManager, field);
 			retVal.ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditInletDesignLengthCollection"], new SimpleCommand(new CommandDelegate(this.HandleEditInletDesignLengthCollection))));

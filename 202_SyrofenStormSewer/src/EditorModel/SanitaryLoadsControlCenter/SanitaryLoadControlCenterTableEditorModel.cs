@@ -212,7 +212,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
             this.FieldDefinitions.Add(
                 new InflowControlCenterIDFieldDefinition(
                     this, IdField, IdField.Name, 0));
-            (FieldDefinitions[FieldDefinitions.Count - 1])((FieldDefinitionBase)).ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             // Control Center Label.
             field = new ControlCenterLabelField(IdField, LabelField);

@@ -11,6 +11,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
 	using Syrofen.Framework.Support;
 	using Syrofen.Support.Units;
+	using Syrofen.Calculations.StormDerivedEngine.Support.StormEvents;
 
 
 	#endregion
@@ -184,7 +185,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 			System.Collections.IList intensityUnits = new System.Collections.ArrayList(units.Count);
 
 			for (int i = 0; i < units.Count; i++)
-				intensityUnits.Add(new DictionaryEntryEx(((Unit)units[i]).Label, (int)UnitConversionManager.Current.UnitIndexFor((Unit)units[i]), DictionaryEntryExStringType.ListItem));
+				intensityUnits.Add(new DictionaryEntryEx(((Unit)units[i]).Label, (int)UnitConversionManager.Current.UnitIndexFor((Unit)units[i]), DictionaryEntryExStringType.DisplayString));
 
 			return intensityUnits;
 		}
@@ -223,7 +224,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
 			// In the table input format the coefficients, return period, duration and interval are
 			// not used, so their checks are skipped.
-			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFTimeAndIntensities)
+			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFCurve_AltBlocks)
 			{
 				return null;
 			}
@@ -249,7 +250,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
 			IBindingFieldDefinition binding = this.BindingFieldDefinitionNamed("ChicagoStormDataFormatType");
 
-			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFTimeAndIntensities)
+			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFCurve_AltBlocks)
 			{
 				return null;
 			}
@@ -273,7 +274,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
 			IBindingFieldDefinition binding = this.BindingFieldDefinitionNamed("ChicagoStormDataFormatType");
 
-			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFTimeAndIntensities)
+			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFCurve_AltBlocks)
 			{
 				return null;
 			}
@@ -299,7 +300,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
 			IBindingFieldDefinition binding = this.BindingFieldDefinitionNamed("ChicagoStormDataFormatType");
 
-			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFTimeAndIntensities)
+			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFCurve_AltBlocks)
 			{
 				return null;
 			}
@@ -323,7 +324,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
 			IBindingFieldDefinition binding = this.BindingFieldDefinitionNamed("ChicagoStormDataFormatType");
 
-			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFTimeAndIntensities)
+			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFCurve_AltBlocks)
 			{
 				return null;
 			}
@@ -348,7 +349,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
 			IBindingFieldDefinition binding = this.BindingFieldDefinitionNamed("ChicagoStormDataFormatType");
 
-			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFTimeAndIntensities)
+			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFCurve_AltBlocks)
 			{
 				return null;
 			}
@@ -373,7 +374,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
 			IBindingFieldDefinition binding = this.BindingFieldDefinitionNamed("ChicagoStormDataFormatType");
 
-			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFTimeAndIntensities)
+			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFCurve_AltBlocks)
 			{
 				return null;
 			}
@@ -448,7 +449,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
 			// The table is only checked in the table input format, and only when the value is a
 			// table editor model; otherwise nothing is reported.
-			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFTimeAndIntensities && aobject is CollectionElementTableEditorModelBase)
+			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFCurve_AltBlocks && aobject is CollectionElementTableEditorModelBase)
 			{
 				CollectionElementTableEditorModelBase editorModel = aobject as CollectionElementTableEditorModelBase;
 				Syrofen.Domain.ICollectionFieldListManager cflm = editorModel.CollectionFieldListManager;
@@ -467,7 +468,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 				}
 
 				Syrofen.Calculations.StormDerivedEngine.Support.StormEvents.ChicagoStormDataInput input = new Syrofen.Calculations.StormDerivedEngine.Support.StormEvents.ChicagoStormDataInput();
-				input.DataFormat  = ChicagoStormDataFormatType.IDFTimeAndIntensities;
+				input.DataFormat  = ChicagoStormDataFormatType.IDFCurve_AltBlocks;
 				input.IDFTimes = times;
 				input.IDFIntensities = intensities;
 

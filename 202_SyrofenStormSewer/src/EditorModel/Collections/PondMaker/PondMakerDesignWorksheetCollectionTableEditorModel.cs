@@ -129,14 +129,14 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
         // Each setting below acts on the definition just added, through FieldDefinitions[Count -
         // 1]. It must stay directly after its Add, or it lands on a different field.
         FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(scenarioId.Name, this, scenarioId, scenarioManager, Project.Options.ElementIdentifierFormat));
-        (FieldDefinitions[FieldDefinitions.Count - 1])((FieldDefinitionBase)).ReadOnly = true;
+        ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
         ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
         
         IField sescenarioReturnPeriod = new StormEventScenarioReturnPeriodField(DomainDataSet);
         // The return event is derived from the scenario id field passed in, so it shows only and
         // cannot be edited.
         FieldDefinitions.Add(new PondMakerReturnEventFieldDefinition(this, sescenarioReturnPeriod, "DesignScenarioReturnEvent", "", scenarioId, true));
-        (FieldDefinitions[FieldDefinitions.Count - 1])((FieldDefinitionBase)).ReadOnly = true;
+        ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
         IEnumeratedField targetSource = (IEnumeratedField)CollectionFieldListManager.Field("PondMakerWorksheetCollection_TargetSource");
         FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(targetSource.Name, this, targetSource));
@@ -162,22 +162,22 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
 
         sescenarioReturnPeriod = CollectionFieldListManager.Field("PondMakerWorksheetCollection_PeakPondInflow");
         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, sescenarioReturnPeriod, sescenarioReturnPeriod.Name, (sescenarioReturnPeriod as IEditField).DefaultValue, this.NumericPresentationManager[(sescenarioReturnPeriod as IDomainField).FieldType.NumericFormatterName]));
-        (FieldDefinitions[FieldDefinitions.Count - 1])((FieldDefinitionBase)).ReadOnly = true;
+        ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
         ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
 
         sescenarioReturnPeriod = CollectionFieldListManager.Field("PondMakerWorksheetCollection_TotalInflowVolume");
         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, sescenarioReturnPeriod, sescenarioReturnPeriod.Name, (sescenarioReturnPeriod as IEditField).DefaultValue, this.NumericPresentationManager[(sescenarioReturnPeriod as IDomainField).FieldType.NumericFormatterName]));
-        (FieldDefinitions[FieldDefinitions.Count - 1])((FieldDefinitionBase)).ReadOnly = true;
+        ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
         ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
 
         sescenarioReturnPeriod = CollectionFieldListManager.Field("PondMakerWorksheetCollection_EstimatedStorage");
         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, sescenarioReturnPeriod, sescenarioReturnPeriod.Name, (sescenarioReturnPeriod as IEditField).DefaultValue, this.NumericPresentationManager[(sescenarioReturnPeriod as IDomainField).FieldType.NumericFormatterName]));
-        (FieldDefinitions[FieldDefinitions.Count - 1])((FieldDefinitionBase)).ReadOnly = true;
+        ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
         ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
 
         sescenarioReturnPeriod = CollectionFieldListManager.Field("PondMakerWorksheetCollection_EstimatedMaxWaterSurfaceElevation");
         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, sescenarioReturnPeriod, sescenarioReturnPeriod.Name, (sescenarioReturnPeriod as IEditField).DefaultValue, this.NumericPresentationManager[(sescenarioReturnPeriod as IDomainField).FieldType.NumericFormatterName]));
-        (FieldDefinitions[FieldDefinitions.Count - 1])((FieldDefinitionBase)).ReadOnly = true;
+        ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
         ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
 
         ISupportElementManager spManager = Project.DomainDataSet.SupportElementManager((int)StormSewerHydraulicSupportElementTypeEnum.PondMakerSetting);
@@ -218,7 +218,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
 
         sescenarioReturnPeriod = CollectionFieldListManager.Field("PondMakerWorksheetCollection_EstimatedPeakOutflow");
         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, sescenarioReturnPeriod, sescenarioReturnPeriod.Name, (sescenarioReturnPeriod as IEditField).DefaultValue, this.NumericPresentationManager[(sescenarioReturnPeriod as IDomainField).FieldType.NumericFormatterName]));
-        (FieldDefinitions[FieldDefinitions.Count - 1])((FieldDefinitionBase)).ReadOnly = true;
+        ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
         ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
 
         
