@@ -37,7 +37,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
 			FieldDefinitions.Add( new UnitizedDomainFieldDefinition(
 				this, field, field.Name, 
 				(field as IEditField).DefaultValue, 
-				NumericPresentationManager[ (field as Domain.IDomainField).FieldType.NumericFormatterName ]) );
+				NumericPresentationManager[ (field as Syrofen.Domain.IDomainField).FieldType.NumericFormatterName ]) );
 
 			// Intensity uses its own field's formatter, so time and intensity can show different
 			// units and precision.
@@ -45,7 +45,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
 			FieldDefinitions.Add( new UnitizedDomainFieldDefinition(
 				this, field, field.Name, 
 				(field as IEditField).DefaultValue,
-				NumericPresentationManager[ (field as Domain.IDomainField).FieldType.NumericFormatterName ]) );
+				NumericPresentationManager[ (field as Syrofen.Domain.IDomainField).FieldType.NumericFormatterName ]) );
 		}
 
 		protected override void InitializeColumnDefinitions() 

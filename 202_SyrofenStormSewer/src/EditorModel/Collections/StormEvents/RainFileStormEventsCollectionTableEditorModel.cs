@@ -100,13 +100,13 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
 			field = CollectionFieldListManager.Field( "RainDataFileType_TimeInterval" );
 			FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, field, field.Name, 
 				(field as IEditField).DefaultValue,
-				NumericPresentationManager[ (field as Domain.IDomainField).FieldType.NumericFormatterName ]) );
+				NumericPresentationManager[ (field as Syrofen.Domain.IDomainField).FieldType.NumericFormatterName ]) );
 
             IField snowCatchFactor = CollectionFieldListManager.Field("StormEventsCollection_SnowCatchFactor");
 			FieldDefinitions.Add( new UnitizedDomainFieldDefinition( 
 				this, snowCatchFactor, snowCatchFactor.Name, 
 				(snowCatchFactor as IEditField).DefaultValue, 
-				NumericPresentationManager[ (snowCatchFactor as Domain.IDomainField).FieldType.NumericFormatterName ]) );			
+				NumericPresentationManager[ (snowCatchFactor as Syrofen.Domain.IDomainField).FieldType.NumericFormatterName ]) );			
 		}
 
 		protected override void InitializeColumnDefinitions() 
