@@ -185,8 +185,8 @@ namespace Syrofen.StormSewer.EditorModel
 			FilterContextCollection filterCollection = new FilterContextCollection();
 			// Both filters must match, so inactive elements are never counted even when their
 			// field value matches.
-			filterCollection.Add(isActiveTopologyField, ComparisonOperator.Equal, true);
-			filterCollection.Add(valueField, ComparisonOperator.Equal, value);
+			filterCollection.Add(isActiveTopologyField, ComparisonOperator.EqualTo, true);
+			filterCollection.Add(valueField, ComparisonOperator.EqualTo, value);
 
 			// The ID collection is disposed once its count has been read; only the count leaves
 			// this method.
@@ -209,8 +209,8 @@ namespace Syrofen.StormSewer.EditorModel
 			IField isActiveTopologyField = domainManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
 
 			FilterContextCollection filterCollection = new FilterContextCollection();
-			filterCollection.Add(isActiveTopologyField, ComparisonOperator.Equal, true);
-			filterCollection.Add(valueField, ComparisonOperator.Equal, value);
+			filterCollection.Add(isActiveTopologyField, ComparisonOperator.EqualTo, true);
+			filterCollection.Add(valueField, ComparisonOperator.EqualTo, value);
 
 			HmIDCollection selectedIDs = (HmIDCollection)domainManager.SelectElementIDs(new SortContextCollection(), filterCollection);
 			int count = 0;

@@ -105,7 +105,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 				IField workingSupportField = sem.SupportElementField("PatternCategory");
 				FilterContextCollection fcc = new FilterContextCollection();
 				// Only patterns whose PatternCategory equals 0 are offered.
-				FilterContext fc = new FilterContext(workingSupportField, ComparisonOperator.Equal, 0);
+				FilterContext fc = new FilterContext(workingSupportField, ComparisonOperator.EqualTo, 0);
 				fcc.Add(fc);
 				HmIDCollection choiceids = (HmIDCollection)((ISelectableManager)sem).SelectElementIDs(new SortContextCollection(), fcc);
 				// The wrapper adds a leading "fixed" entry with value 0, so a row can hold no

@@ -322,7 +322,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             IField categoryField = ((ISupportElementManager)PatternLoadManager).SupportElementField("PatternCategory");
 
             FilterContextCollection filters = new FilterContextCollection();
-            filters.Add(categoryField, ComparisonOperator.Equal, 0);
+            filters.Add(categoryField, ComparisonOperator.EqualTo, 0);
 
             HmIDCollection patternIDs = (HmIDCollection)((ISelectableManager)PatternLoadManager).SelectElementIDs(new SortContextCollection(), filters);
 

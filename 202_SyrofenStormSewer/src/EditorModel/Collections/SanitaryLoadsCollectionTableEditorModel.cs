@@ -408,7 +408,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
          FilterContextCollection filter = new FilterContextCollection();
          // Only patterns whose category equals 0 are listed; the inline comment marks this as the
          // fixed category.
-         filter.Add(patternCategoryField, ComparisonOperator.Equal, 0); // Fixed
+         filter.Add(patternCategoryField, ComparisonOperator.EqualTo, 0); // Fixed
 
          HmIDCollection selectedIds = (HmIDCollection)PatternLoadManager.SelectElementIDs(new SortContextCollection(), filter);
 

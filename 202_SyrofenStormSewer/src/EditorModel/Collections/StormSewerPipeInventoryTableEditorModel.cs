@@ -55,11 +55,11 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             
 		    FilterContextCollection filterContextCollection = new FilterContextCollection();
 		    // Only active-topology conduits count toward the barrel total.
-		    filterContextCollection.Add( factiveTopologyField, ComparisonOperator.Equal, true );
+		    filterContextCollection.Add( factiveTopologyField, ComparisonOperator.EqualTo, true );
             
             if (ConduitShape > -1)
             {
-                filterContextCollection.Add(shapeField, ComparisonOperator.Equal, ConduitShape);
+                filterContextCollection.Add(shapeField, ComparisonOperator.EqualTo, ConduitShape);
             }
             
             using (HmIDCollection selectIds = (HmIDCollection)

@@ -144,7 +144,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
                     SortContextCollection sortContextCollection = new SortContextCollection();
 
                     FilterContextCollection filterContextCollection = new FilterContextCollection();
-                    filterContextCollection.Add(fieldAlternativeCatchmentID, ComparisonOperator.Equals, ids[i]);
+                    filterContextCollection.Add(fieldAlternativeCatchmentID, ComparisonOperator.EqualTo, ids[i]);
 
                     HmIDCollection nonHydrologicSubnetworkOutfallCollection = (HmIDCollection)((ISelectableManager)Manager).SelectElementIDs(sortContextCollection, filterContextCollection); 
 
@@ -1860,7 +1860,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
             {
                 int outfallId = outfallIds[i];
                 FilterContextCollection filterContextCollection = new FilterContextCollection();
-                filterContextCollection.Add(outfallIDField, ComparisonOperator.Equals, outfallId);
+                filterContextCollection.Add(outfallIDField, ComparisonOperator.EqualTo, outfallId);
                 filterContextCollection.IdsToFilter = selectedIds;
 
                 HmIDCollection matchingIds = (HmIDCollection)((ISelectableManager)Manager).SelectElementIDs(new SortContextCollection(), filterContextCollection);

@@ -169,7 +169,7 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
 
             // Only hydrographs in the fixed-load pattern category are offered. Other
             // inflow/outflow hydrographs are left out of the list.
-            cfc.Add(hmField, ComparisonOperator.Equals, (int)Syrofen.Support.Support.InflowControl.HydrographPatternCategory.FixedLoad);
+            cfc.Add(hmField, ComparisonOperator.EqualTo, (int)Syrofen.Support.Support.InflowControl.HydrographPatternCategory.FixedLoad);
             HmIDCollection ids =
                 (HmIDCollection)DomainDataSet.SupportElementManager((int)SupportElementTypes.InflowOutflowHydrograph).SelectElementIDs(
                                                                                 new SortContextCollection(), cfc);

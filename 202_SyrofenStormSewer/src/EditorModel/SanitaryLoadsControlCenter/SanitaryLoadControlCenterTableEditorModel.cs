@@ -482,7 +482,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
             FilterContextCollection contexts = new FilterContextCollection();
             // Compares the category field against the FIXED enum value as an int. Patterns of any
             // other category never show up in the choices.
-            contexts.Add(categoryField, ComparisonOperator.IsEqualTo, (int)Syrofen.Domain.LibraryObjects.PatternCategoryEnum.FIXED);
+            contexts.Add(categoryField, ComparisonOperator.EqualTo, (int)Syrofen.Domain.LibraryObjects.PatternCategoryEnum.FIXED);
             HmIDCollection ids = (HmIDCollection)sem.SelectElementIDs(new SortContextCollection(), contexts);
 
             ModelingElementManagerWrapper wrapper = new ModelingElementManagerWrapper(

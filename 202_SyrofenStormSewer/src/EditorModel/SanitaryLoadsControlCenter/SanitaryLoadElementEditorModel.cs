@@ -218,7 +218,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
             IField field = DomainDataSet.FieldManager.SupportElementField("PatternCategory", 50);
 
             FilterContextCollection filters = new FilterContextCollection();
-            filters.Add(field, ComparisonOperator.NotEqual, (int)PatternCategoryEnum.UnitLoad);
+            filters.Add(field, ComparisonOperator.NotEqualTo, (int)PatternCategoryEnum.UnitLoad);
 
             HmIDCollection ids = DomainDataSet.SupportElementManager(50).SelectElementIDs(
                            new SortContextCollection(), filters);

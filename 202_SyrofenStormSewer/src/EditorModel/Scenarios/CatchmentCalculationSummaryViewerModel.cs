@@ -63,7 +63,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
             IField currentAttribute = ((IDomainElementManager) Manager).DomainElementField("HMIActiveTopologyIsActive",
                                                                  "HMIActiveTopology");
             FilterContextCollection filterCollection = new FilterContextCollection(1);
-            FilterContext filterContext = new FilterContext(currentAttribute, ComparisonOperator.Equals, true);
+            FilterContext filterContext = new FilterContext(currentAttribute, ComparisonOperator.EqualTo, true);
             filterCollection.Add(filterContext);
 
             // The delayed collection is disposed after its ids are copied into a fresh

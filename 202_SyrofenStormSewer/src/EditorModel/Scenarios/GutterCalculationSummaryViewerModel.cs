@@ -88,7 +88,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
 
             // The capacity of one matches the single filter condition added below.
             FilterContextCollection filterCollection = new FilterContextCollection(1);
-            FilterContext filterContext = new FilterContext(FilterField, ComparisonOperator.Equals, true);
+            FilterContext filterContext = new FilterContext(FilterField, ComparisonOperator.EqualTo, true);
             filterCollection.Add(filterContext);
 
             // The delayed collection is disposed at the end of the block, so its IDs are copied

@@ -307,7 +307,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             IField inpStormEventGUID = CollectionFieldListManager.Field("StormEventsCollection_StormIdentifier");
 
             FilterContextCollection ssfcc = new FilterContextCollection();
-            ssfcc.Add(inpStormEventGUID, ComparisonOperator.Equal, guid.ToString());
+            ssfcc.Add(inpStormEventGUID, ComparisonOperator.EqualTo, guid.ToString());
 
             HmIDCollection aSelectedIDs = (HmIDCollection)CollectionFieldListManager.SelectElementIDs(
                 new SortContextCollection(), ssfcc);
@@ -431,7 +431,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             IField inpStormEventGUID = CollectionFieldListManager.Field("StormEventsCollection_StormIdentifier");
 
             FilterContextCollection ssfcc = new FilterContextCollection();
-            ssfcc.Add(inpStormEventGUID, ComparisonOperator.Equal, guid.ToString());
+            ssfcc.Add(inpStormEventGUID, ComparisonOperator.EqualTo, guid.ToString());
 
             HmIDCollection aSelectedIDs = (HmIDCollection)CollectionFieldListManager.SelectElementIDs(
                 new SortContextCollection(), ssfcc);
@@ -549,7 +549,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             IField inpStormEventGUID = CollectionFieldListManager.Field("StormEventsCollection_StormIdentifier");
 
             FilterContextCollection ssfcc = new FilterContextCollection();
-            ssfcc.Add(inpStormEventGUID, ComparisonOperator.Equal, guid.ToString());
+            ssfcc.Add(inpStormEventGUID, ComparisonOperator.EqualTo, guid.ToString());
 
             HmIDCollection aSelectedIDs = (HmIDCollection)CollectionFieldListManager.SelectElementIDs(
                 new SortContextCollection(), ssfcc);

@@ -309,7 +309,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             ResetEditorModel((ICollectionFieldListManager)StormEventsCollectionField.GetValue(StormEventGroupID));
             IField guidField = CollectionFieldListManager.Field("StormEventsCollection_StormIdentifier");
             FilterContextCollection filters = new FilterContextCollection();
-            filters.Add(guidField, ComparisonOperator.Equals, guid.ToString());
+            filters.Add(guidField, ComparisonOperator.EqualTo, guid.ToString());
             HmIDCollection ids = (HmIDCollection)((ISelectableManager)CollectionFieldListManager).SelectElementIDs(new SortContextCollection(), filters);
             int position = -1;
             // Only an exact match on the storm identifier is updated. With no match, or more than
@@ -429,7 +429,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             IField retEventField = CollectionFieldListManager.Field("StormEventsCollection_ReturnEvent");
             IField guidField = CollectionFieldListManager.Field("StormEventsCollection_StormIdentifier");
             FilterContextCollection filters = new FilterContextCollection();
-            filters.Add(guidField, ComparisonOperator.Equals, guid.ToString());
+            filters.Add(guidField, ComparisonOperator.EqualTo, guid.ToString());
             HmIDCollection ids = (HmIDCollection)((ISelectableManager)CollectionFieldListManager).SelectElementIDs(new SortContextCollection(), filters);
             if (ids.Count == 1)
             {
@@ -534,7 +534,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             IField retEventField = CollectionFieldListManager.Field("StormEventsCollection_ReturnEvent");
             IField guidField = CollectionFieldListManager.Field("StormEventsCollection_StormIdentifier");
             FilterContextCollection filters = new FilterContextCollection();
-            filters.Add(guidField, ComparisonOperator.Equals, guid.ToString());
+            filters.Add(guidField, ComparisonOperator.EqualTo, guid.ToString());
             HmIDCollection ids = (HmIDCollection)((ISelectableManager)CollectionFieldListManager).SelectElementIDs(new SortContextCollection(), filters);
 
             // A NaN new duration means keep the current duration.

@@ -31,7 +31,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.Rainfall
         /// </summary>
         protected override ITableEditorModel NewTableEditorModelFor(object acollection)
         {
-            return new StormEventLibraryDepthsCollectionTableEditorModel((Domain.ICollectionFieldListManager)acollection, CollectionEditorModelName, NumericPresentationManager, RainfallCurveFields, (StormEventEngineeringLibraryElementEditorModel)EditorModel);
+            return new StormEventLibraryDepthsCollectionTableEditorModel((Syrofen.Domain.ICollectionFieldListManager)acollection, CollectionEditorModelName, NumericPresentationManager, RainfallCurveFields, (StormEventEngineeringLibraryElementEditorModel)EditorModel);
         }
 		#endregion Methods
     }

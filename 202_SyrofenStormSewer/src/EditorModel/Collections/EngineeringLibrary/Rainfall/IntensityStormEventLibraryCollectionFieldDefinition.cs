@@ -24,7 +24,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.Rainfall
 		#region Methods
         protected override ITableEditorModel NewTableEditorModelFor(object acollection)
         {
-            return new StormEventLibraryIntensitiesCollectionTableEditorModel((Domain.ICollectionFieldListManager)acollection, CollectionEditorModelName, NumericPresentationManager, RainfallCurveFields, (StormEventEngineeringLibraryElementEditorModel)EditorModel);
+            return new StormEventLibraryIntensitiesCollectionTableEditorModel((Syrofen.Domain.ICollectionFieldListManager)acollection, CollectionEditorModelName, NumericPresentationManager, RainfallCurveFields, (StormEventEngineeringLibraryElementEditorModel)EditorModel);
         }
 		#endregion Methods
     }
