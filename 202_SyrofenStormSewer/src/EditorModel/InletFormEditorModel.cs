@@ -45,7 +45,7 @@ namespace Syrofen.StormSewer.EditorModel
 
 	    public void FullRefresh()
 	    {
-	        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Refresh, new ArrayList()));
+	        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 	    }
 
 		public override IList ReportFieldDefinitions()

@@ -187,7 +187,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 
             // Only the selected node's label is refreshed. A null selection is passed on to
             // GetNodeModelPath as it is.
-            OnTreeNodeChanged(GetNodeModelPath(SelectedNodeModel), TreeNodeChangedType.__Label);
+            OnTreeNodeChanged(GetNodeModelPath(SelectedNodeModel), TreeNodeChangedType.LabelChanged);
 
         }
 
@@ -287,7 +287,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 
             // A label refresh follows the add, so the copy's generated label shows up after it is
             // inserted.
-            OnTreeNodeChanged(GetNodeModelPath(newElementNode), TreeNodeChangedType.__Label);
+            OnTreeNodeChanged(GetNodeModelPath(newElementNode), TreeNodeChangedType.LabelChanged);
 
 
 

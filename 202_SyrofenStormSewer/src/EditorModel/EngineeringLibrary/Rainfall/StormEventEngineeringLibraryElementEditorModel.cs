@@ -56,7 +56,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary.Rainfall
 			// returned.
 			StormEventDataType type = (StormEventDataType) binding.Value;
 
-			if (type == StormEventDataType.DepthCurve)
+			if (type == StormEventDataType.DepthStormEvent)
 			{
 				fieldDefinitions.Add(FieldDefinitionNamed("StormEvent_StartTime"));
 				fieldDefinitions.Add(FieldDefinitionNamed("StormEvent_Increment"));
@@ -65,7 +65,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary.Rainfall
 				fieldDefinitions.Add(FieldDefinitionNamed("StormEventDepthType"));
 				fieldDefinitions.Add(FieldDefinitionNamed("StormEventDepths"));
 			}
-			else if (type == StormEventDataType.IntensityCurve)
+			else if (type == StormEventDataType.IntensityStormEvent)
 			{
 				fieldDefinitions.Add(FieldDefinitionNamed("StormEvent_StartTime"));
 				fieldDefinitions.Add(FieldDefinitionNamed("StormEvent_Increment"));
@@ -276,13 +276,13 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary.Rainfall
 
 		private void EditDepthList()
 		{
-			StormEventLibraryElementEditorFormModel formModel = new StormEventLibraryElementEditorFormModel(this, StormEventDataType.DepthCurve);
+			StormEventLibraryElementEditorFormModel formModel = new StormEventLibraryElementEditorFormModel(this, StormEventDataType.DepthStormEvent);
 			ShowStormEventEditor(formModel);
 		}
 
 		private void EditIntensities()
 		{
-			StormEventLibraryElementEditorFormModel formModel = new StormEventLibraryElementEditorFormModel(this, StormEventDataType.IntensityCurve);
+			StormEventLibraryElementEditorFormModel formModel = new StormEventLibraryElementEditorFormModel(this, StormEventDataType.IntensityStormEvent);
 			ShowStormEventEditor(formModel);
 		}
 

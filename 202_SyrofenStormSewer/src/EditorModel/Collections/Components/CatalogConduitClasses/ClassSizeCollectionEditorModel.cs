@@ -192,7 +192,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.CatalogConduitCl
             // because it runs during setup.
             if (refresh)
             {
-                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Refresh, new ArrayList()));
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
             }
         }
 
@@ -318,7 +318,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.CatalogConduitCl
         {
             CollectionFieldListManager = amanager as ICollectionFieldListManager;
 
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Refresh, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
         #endregion
 

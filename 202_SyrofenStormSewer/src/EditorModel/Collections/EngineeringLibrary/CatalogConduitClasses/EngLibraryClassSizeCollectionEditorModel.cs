@@ -177,7 +177,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.CatalogC
             // while it is still being built.
             if (refresh)
             {
-                OnItemsChanged (new ItemsChangedEventArgs (ItemChangeType.ListRefresh, new ArrayList ()));
+                OnItemsChanged (new ItemsChangedEventArgs (ItemChangeType.ItemsReset, new ArrayList ()));
             }
         }
 
@@ -307,7 +307,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.CatalogC
         public override void ResetEditorModel (object amanager)
         {
             CollectionFieldListManager = amanager as ICollectionFieldListManager;
-            OnItemsChanged (new ItemsChangedEventArgs (ItemChangeType.ListRefresh, new ArrayList ()));
+            OnItemsChanged (new ItemsChangedEventArgs (ItemChangeType.ItemsReset, new ArrayList ()));
         }
 
         /// <summary>
