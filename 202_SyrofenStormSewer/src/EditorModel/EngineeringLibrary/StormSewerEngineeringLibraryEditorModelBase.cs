@@ -111,7 +111,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
                 EngineeringLibrary.Commit();
             }
             // Tell the form about the relative position of the element.
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Replaced, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
             {
                 EngineeringLibrary.Commit();
             }
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Replaced, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
         protected void InitializePropertyGridEvents()
