@@ -55,7 +55,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
         {
             get
             {
-                return (int)LoadDefinitionEnum.HYDROGRAPH_TYPE;
+                return (int)LoadDefinitionEnum.SanitaryHydrographType;
             }
         }
 
@@ -143,9 +143,9 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
 
             switch (newLoadDefinition)
             {
-                case LoadDefinitionEnum.HYDROGRAPH_TYPE:
+                case LoadDefinitionEnum.SanitaryHydrographType:
                     break; // no parameters to set
-                case LoadDefinitionEnum.UNIT_LOAD_TYPE:
+                case LoadDefinitionEnum.SanitaryUnitLoadType:
                     {
                         // set sanitary loading unit id
                         IEditField sanitaryUnitLoadTypeSanitaryLoadIdField = (IEditField)CrossElementFieldListManager.Field("SanitaryUnitLoadType_UnitSanitaryLoadId");
@@ -162,7 +162,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
                         sanitaryUnitLoadTypeLoadingUnitNumberField.SetValue(ElementIdAt(position), sanitaryUnitLoadTypeLoadingUnitNumber);
                     }
                     break;
-                case LoadDefinitionEnum.PATTERN_LOAD_TYPE:
+                case LoadDefinitionEnum.SanitaryPatternLoadType:
                     {
                         // set sanitary pattern id
                         IEditField sanitaryPatternLoadTypePatternIdField = (IEditField)CrossElementFieldListManager.Field("SanitaryPatternLoadType_PatternID");                        
@@ -212,14 +212,14 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
             this.FieldDefinitions.Add(
                 new InflowControlCenterIDFieldDefinition(
                     this, IdField, IdField.Name, 0));
-            (FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             // Control Center Label.
             field = new ControlCenterLabelField(IdField, LabelField);
             FieldDefinitions.Add(
                 new DomainFieldDefinition(this, field, field.Name, "")
                 );
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             // Load definition
             field = CrossElementFieldListManager.Field("LoadDefinition");
@@ -232,7 +232,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = new ChoicesDelegate(LoadDefinitionList);
             // The load kind is shown as a pick list but is read-only in the grid. A row's kind is
             // set when it is added, through BatchAddNew's first parameter.
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             // Pattern ID
             IField patternID = CrossElementFieldListManager.Field("SanitaryPatternLoadType_PatternID");
@@ -245,10 +245,10 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
                     this.PatternElementManager, 
                     DomainProject.Options.ElementIdentifierFormat)
                 );
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = new ReadOnlyDelegate(HandlePatternReadOnly);
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(HandlePatternReadOnly);
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = new ChoicesDelegate(this.GetPatternList);
             ((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(Syrofen.Support.Support.TextManager.Current["EditPattern"], new Syrofen.Framework.Support.SimpleCommand(new Syrofen.Framework.Support.CommandDelegate(EditPatterns))));
-            FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(this.PatternID_ValueSet);
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(this.PatternID_ValueSet);
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SupportsNoPositionChoicesDelegate = true;
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key";
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceValueMember = "Value";
@@ -258,7 +258,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
             field = CrossElementFieldListManager.Field("SanitaryPatternLoadType_SanitaryBaseFlow");
             this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(
                 this, field, field.Name, ((IEditField)field).DefaultValue, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = new ReadOnlyDelegate(HandlePatternReadOnly);
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(HandlePatternReadOnly);
 
 
             // Unit Load ID
@@ -279,9 +279,9 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
                     mewrap.NewChoicesDelegate())
                 );
 
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = new ReadOnlyDelegate(HandleUnitLoadReadOnly);
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(HandleUnitLoadReadOnly);
             ((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(Syrofen.Support.Support.TextManager.Current["EditUnitLoads"], new Syrofen.Framework.Support.SimpleCommand(new Syrofen.Framework.Support.CommandDelegate(EditUnitLoads))));
-            FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(this.UnitSanitaryLoadID_ValueSet);
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(this.UnitSanitaryLoadID_ValueSet);
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SupportsNoPositionChoicesDelegate = true;
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key";
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceValueMember = "Value";
@@ -290,7 +290,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
             // Loading Unit
             field = CrossElementFieldListManager.Field("SanitaryUnitLoadType_LoadingUnitNumber");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, ((IEditField)field).DefaultValue, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = new ReadOnlyDelegate(HandleUnitLoadReadOnly);
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(HandleUnitLoadReadOnly);
 
 
             // Hydrograph Curve
@@ -301,7 +301,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
                     typeof(SanitaryHydrographCurveCollectionTableEditorModel),
                                this, this.NumericPresentationManager, 
                                field, field.Name));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = new ReadOnlyDelegate(HandleHydrographCurveReadOnly);
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(HandleHydrographCurveReadOnly);
 
             // The hydrograph curve count is defined as a field but is not added as a column.
             field = CrossElementFieldListManager.Field("SanitaryInflowHydrographCurveCount");
@@ -347,19 +347,19 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
             IField loadDefinitionField = CrossElementFieldListManager.Field("LoadDefinition");
             // The pattern fields are editable only on rows whose load definition is the pattern
             // type. On every other row they are read-only, so each row edits just one load kind.
-            return !((LoadDefinitionEnum)loadDefinitionField.GetValue(index) == LoadDefinitionEnum.PATTERN_LOAD_TYPE);
+            return !((LoadDefinitionEnum)loadDefinitionField.GetValue(index) == LoadDefinitionEnum.SanitaryPatternLoadType);
         }
         private bool HandleUnitLoadReadOnly(IFieldDefinition fd, int index)
         {
             IField loadDefinitionField = CrossElementFieldListManager.Field("LoadDefinition");
             // The unit load fields are editable only on rows of the unit load type.
-            return !((LoadDefinitionEnum)loadDefinitionField.GetValue(index) == LoadDefinitionEnum.UNIT_LOAD_TYPE);
+            return !((LoadDefinitionEnum)loadDefinitionField.GetValue(index) == LoadDefinitionEnum.SanitaryUnitLoadType);
         }
         private bool HandleHydrographCurveReadOnly(IFieldDefinition fd, int index)
         {
             IField loadDefinitionField = CrossElementFieldListManager.Field("LoadDefinition");            
             // The hydrograph curve is editable only on rows of the hydrograph type.
-            return !((LoadDefinitionEnum)loadDefinitionField.GetValue(index) == LoadDefinitionEnum.HYDROGRAPH_TYPE);
+            return !((LoadDefinitionEnum)loadDefinitionField.GetValue(index) == LoadDefinitionEnum.SanitaryHydrographType);
         }
         private void EditPatterns()
         {
@@ -455,9 +455,9 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
         {
             IList choices = new ArrayList(3);
 
-            choices.Add(new DictionaryEntryEx(Syrofen.Support.Support.TextManager.Current["loaddefinition_sanitaryhydrographtype"], (int)LoadDefinitionEnum.HYDROGRAPH_TYPE));
-            choices.Add(new DictionaryEntryEx(Syrofen.Support.Support.TextManager.Current["loaddefinition_sanitaryunitloadtype"], (int)LoadDefinitionEnum.UNIT_LOAD_TYPE));
-            choices.Add(new DictionaryEntryEx(Syrofen.Support.Support.TextManager.Current["loaddefinition_sanitarypatternloadtype"], (int)LoadDefinitionEnum.PATTERN_LOAD_TYPE));
+            choices.Add(new DictionaryEntryEx(Syrofen.Support.Support.TextManager.Current["loaddefinition_sanitaryhydrographtype"], (int)LoadDefinitionEnum.SanitaryHydrographType));
+            choices.Add(new DictionaryEntryEx(Syrofen.Support.Support.TextManager.Current["loaddefinition_sanitaryunitloadtype"], (int)LoadDefinitionEnum.SanitaryUnitLoadType));
+            choices.Add(new DictionaryEntryEx(Syrofen.Support.Support.TextManager.Current["loaddefinition_sanitarypatternloadtype"], (int)LoadDefinitionEnum.SanitaryPatternLoadType));
 
             return choices;
         }
@@ -482,7 +482,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
             FilterContextCollection contexts = new FilterContextCollection();
             // Compares the category field against the FIXED enum value as an int. Patterns of any
             // other category never show up in the choices.
-            contexts.Add(categoryField, ComparisonOperator.IsEqualTo, (int)Syrofen.Domain.LibraryObjects.PatternCategoryEnum.FIXED);
+            contexts.Add(categoryField, ComparisonOperator.EqualTo, (int)Syrofen.Domain.LibraryObjects.PatternCategoryEnum.FIXED);
             HmIDCollection ids = (HmIDCollection)sem.SelectElementIDs(new SortContextCollection(), contexts);
 
             ModelingElementManagerWrapper wrapper = new ModelingElementManagerWrapper(

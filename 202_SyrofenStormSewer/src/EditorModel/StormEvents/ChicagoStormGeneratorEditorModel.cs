@@ -11,6 +11,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
 	using Syrofen.Framework.Support;
 	using Syrofen.Support.Units;
+	using Syrofen.Calculations.StormDerivedEngine.Support.StormEvents;
 
 
 	#endregion
@@ -92,7 +93,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 			FieldDefinitions.Add(new Syrofen.Framework.Adapting.UnitizedDomainFieldDefinition(this, new Syrofen.Framework.Adapting.FieldDelegate(GetField), field.Name, ((Syrofen.Domain.IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[((Syrofen.Domain.IDomainField)field).FieldType.NumericFormatterName]));
 			// Each validator is attached to the definition just added, so it relies on the Add
 			// right before it.
-			FieldDefinitions[FieldDefinitions.Count - 1].ValidateDelegate = new ValidateDelegate(ValidateReturnEvent);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValidateDelegate = new ValidateDelegate(ValidateReturnEvent);
 
 
 			//StormData Format Choice Field
@@ -110,40 +111,40 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 			//Coefficient A
 			field = CollectionFieldListManager.Field("ChicagoStormType_CoeffA");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, new FieldDelegate(GetField), field.Name, ((Syrofen.Domain.IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[((Syrofen.Domain.IDomainField)field).FieldType.NumericFormatterName]));
-			FieldDefinitions[FieldDefinitions.Count - 1].ValidateDelegate = new ValidateDelegate(ValidateCoefficientA);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValidateDelegate = new ValidateDelegate(ValidateCoefficientA);
 
 
 			//Constat B
 			field = CollectionFieldListManager.Field("ChicagoStormType_ConstB");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, new FieldDelegate(GetField), field.Name, ((Syrofen.Domain.IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[((Syrofen.Domain.IDomainField)field).FieldType.NumericFormatterName]));
-			FieldDefinitions[FieldDefinitions.Count - 1].ValidateDelegate = new ValidateDelegate(ValidateConstantB);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValidateDelegate = new ValidateDelegate(ValidateConstantB);
 
 			//Exponent C
 			field = CollectionFieldListManager.Field("ChicagoStormType_ExpoC");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, new FieldDelegate(GetField), field.Name, ((Syrofen.Domain.IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[((Syrofen.Domain.IDomainField)field).FieldType.NumericFormatterName]));
-			FieldDefinitions[FieldDefinitions.Count - 1].ValidateDelegate = new ValidateDelegate(ValidateExponentC);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValidateDelegate = new ValidateDelegate(ValidateExponentC);
 
 			//Fractional Constant R
 			field = CollectionFieldListManager.Field("ChicagoStormType_FractionR");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, new FieldDelegate(GetField), field.Name, ((Syrofen.Domain.IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[((Syrofen.Domain.IDomainField)field).FieldType.NumericFormatterName]));
-			FieldDefinitions[FieldDefinitions.Count - 1].ValidateDelegate = new ValidateDelegate(ValidateFractionR);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValidateDelegate = new ValidateDelegate(ValidateFractionR);
 			
 			//Storm-Event Duration
 			field = CollectionFieldListManager.Field("StormEvent_StormEventDuration");
 			FieldDefinitions.Add(new Syrofen.Framework.Adapting.UnitizedDomainFieldDefinition(this, new Syrofen.Framework.Adapting.FieldDelegate(GetField), field.Name, ((Syrofen.Domain.IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[((Syrofen.Domain.IDomainField)field).FieldType.NumericFormatterName]));
-			FieldDefinitions[FieldDefinitions.Count - 1].ValidateDelegate = new ValidateDelegate(ValidateDuration);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValidateDelegate = new ValidateDelegate(ValidateDuration);
 
 			//TimeInterval
 			field = CollectionFieldListManager.Field("RainDataFileType_TimeInterval");
 			FieldDefinitions.Add(new Syrofen.Framework.Adapting.UnitizedDomainFieldDefinition(this, new Syrofen.Framework.Adapting.FieldDelegate(GetField), field.Name, ((Syrofen.Domain.IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[((Syrofen.Domain.IDomainField)field).FieldType.NumericFormatterName]));
-			FieldDefinitions[FieldDefinitions.Count - 1].ValidateDelegate = new ValidateDelegate(ValidateTimeInterval);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValidateDelegate = new ValidateDelegate(ValidateTimeInterval);
 
 			//Intensities
 			field = CollectionFieldListManager.Field("ChicagoStormIntensities");
 			// The intensity table is edited through its own nested table editor model;
 			// ValidateIntensities gets that model as its value.
 			FieldDefinitions.Add(new CollectionDomainFieldDefinition(field.Name, typeof(ChicagoStormIDFTableEditorModel), this, NumericPresentationManager, new Syrofen.Framework.Adapting.FieldDelegate(GetField), field.Name));
-			FieldDefinitions[FieldDefinitions.Count - 1].ValidateDelegate = new ValidateDelegate(ValidateIntensities);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValidateDelegate = new ValidateDelegate(ValidateIntensities);
 			
 			//WasConstructed
 			field = CollectionFieldListManager.Field("ChicagoStormType_WasConstructed");
@@ -184,7 +185,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 			System.Collections.IList intensityUnits = new System.Collections.ArrayList(units.Count);
 
 			for (int i = 0; i < units.Count; i++)
-				intensityUnits.Add(new DictionaryEntryEx(((Unit)units[i]).Label, (int)UnitConversionManager.Current.UnitIndexFor((Unit)units[i]), DictionaryEntryExStringType.ListItem));
+				intensityUnits.Add(new DictionaryEntryEx(((Unit)units[i]).Label, (int)UnitConversionManager.Current.UnitIndexFor((Unit)units[i]), DictionaryEntryExStringType.DisplayString));
 
 			return intensityUnits;
 		}
@@ -223,7 +224,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
 			// In the table input format the coefficients, return period, duration and interval are
 			// not used, so their checks are skipped.
-			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFTimeAndIntensities)
+			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFCurve_AltBlocks)
 			{
 				return null;
 			}
@@ -249,7 +250,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
 			IBindingFieldDefinition binding = this.BindingFieldDefinitionNamed("ChicagoStormDataFormatType");
 
-			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFTimeAndIntensities)
+			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFCurve_AltBlocks)
 			{
 				return null;
 			}
@@ -273,7 +274,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
 			IBindingFieldDefinition binding = this.BindingFieldDefinitionNamed("ChicagoStormDataFormatType");
 
-			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFTimeAndIntensities)
+			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFCurve_AltBlocks)
 			{
 				return null;
 			}
@@ -299,7 +300,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
 			IBindingFieldDefinition binding = this.BindingFieldDefinitionNamed("ChicagoStormDataFormatType");
 
-			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFTimeAndIntensities)
+			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFCurve_AltBlocks)
 			{
 				return null;
 			}
@@ -323,7 +324,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
 			IBindingFieldDefinition binding = this.BindingFieldDefinitionNamed("ChicagoStormDataFormatType");
 
-			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFTimeAndIntensities)
+			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFCurve_AltBlocks)
 			{
 				return null;
 			}
@@ -348,7 +349,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
 			IBindingFieldDefinition binding = this.BindingFieldDefinitionNamed("ChicagoStormDataFormatType");
 
-			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFTimeAndIntensities)
+			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFCurve_AltBlocks)
 			{
 				return null;
 			}
@@ -373,7 +374,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
 			IBindingFieldDefinition binding = this.BindingFieldDefinitionNamed("ChicagoStormDataFormatType");
 
-			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFTimeAndIntensities)
+			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFCurve_AltBlocks)
 			{
 				return null;
 			}
@@ -448,7 +449,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
 			// The table is only checked in the table input format, and only when the value is a
 			// table editor model; otherwise nothing is reported.
-			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFTimeAndIntensities && aobject is CollectionElementTableEditorModelBase)
+			if (((ChicagoStormDataFormatType)binding.Value) == ChicagoStormDataFormatType.IDFCurve_AltBlocks && aobject is CollectionElementTableEditorModelBase)
 			{
 				CollectionElementTableEditorModelBase editorModel = aobject as CollectionElementTableEditorModelBase;
 				Syrofen.Domain.ICollectionFieldListManager cflm = editorModel.CollectionFieldListManager;
@@ -467,7 +468,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 				}
 
 				Syrofen.Calculations.StormDerivedEngine.Support.StormEvents.ChicagoStormDataInput input = new Syrofen.Calculations.StormDerivedEngine.Support.StormEvents.ChicagoStormDataInput();
-				input.DataFormat  = ChicagoStormDataFormatType.IDFTimeAndIntensities;
+				input.DataFormat  = ChicagoStormDataFormatType.IDFCurve_AltBlocks;
 				input.IDFTimes = times;
 				input.IDFIntensities = intensities;
 

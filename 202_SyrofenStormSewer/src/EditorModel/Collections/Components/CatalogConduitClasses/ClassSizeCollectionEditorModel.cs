@@ -192,7 +192,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.CatalogConduitCl
             // because it runs during setup.
             if (refresh)
             {
-                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Refresh, new ArrayList()));
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
             }
         }
 
@@ -318,7 +318,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.CatalogConduitCl
         {
             CollectionFieldListManager = amanager as ICollectionFieldListManager;
 
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Refresh, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
         #endregion
 
@@ -412,7 +412,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.CatalogConduitCl
             // The curve field opens a nested table editor. Its "edit" command runs
             // EditIrregClosed.
             FieldDefinitions.Add(new CollectionDomainFieldDefinition(field.Name, typeof(IrregClosedDepthWidthCurveTableEditorModel), this, NumericPresentationManager, GetField, field.Name, new CollectionEventArgs(ApplicationModel)));
-            FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem("edit", new SimpleCommand(EditIrregClosed)));
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem("edit", new SimpleCommand(EditIrregClosed)));
 
             // Holds the number of curve points for each row. It is resolved through GetCountField.
             field = CollectionFieldListManager.Field("IrregClosedDepthWidthCurveCount");
