@@ -22,7 +22,7 @@ namespace Syrofen.Support.Support
 			m_stringType = stringType;
 		}
 
-		public object Key
+		public virtual object Key
 		{
 			get { return m_key; }
 		}

@@ -125,13 +125,13 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
       
       public UnitConversionManager.UnitIndex WorkingUnitIndex
       {
-         get { return UnitConversionManager.UnitIndex.FlowUsgpm; }
+         get { return UnitConversionManager.UnitIndex.GallonsPerMinute; }
          set { }
       }
 
       public UnitConversionManager.UnitIndex StorageUnitIndex
       {
-         get { return UnitConversionManager.UnitIndex.FlowEpscfs; }
+         get { return UnitConversionManager.UnitIndex.CubicFeetPerSecond; }
       } 
       #endregion
 

@@ -117,13 +117,13 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
       
       public UnitConversionManager.UnitIndex WorkingUnitIndex
       {
-         get { return UnitConversionManager.UnitIndex.LengthUsfeet; }
+         get { return UnitConversionManager.UnitIndex.Feet; }
          set { }
       }
 
       public UnitConversionManager.UnitIndex StorageUnitIndex
       {
-         get { return UnitConversionManager.UnitIndex.LengthUsfeet; }
+         get { return UnitConversionManager.UnitIndex.Feet; }
       } 
       #endregion
 

@@ -117,13 +117,13 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
       
       public UnitConversionManager.UnitIndex WorkingUnitIndex
       {
-         get { return UnitConversionManager.UnitIndex.PressureUSpsi; }
+         get { return UnitConversionManager.UnitIndex.PoundsPerSquareInch; }
          set { }
       }
 
       public UnitConversionManager.UnitIndex StorageUnitIndex
       {
-         get { return UnitConversionManager.UnitIndex.PressureUSpsi; }
+         get { return UnitConversionManager.UnitIndex.PoundsPerSquareInch; }
       } 
       #endregion
 

@@ -7,7 +7,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
     /// <summary>
     /// This field class either automatically generates Control Action descriptions on the fly or returns search and replace
     /// definition strings from the database.  Note that the database will hold the value "%v" when the field ActionType equals
-    /// the value ControlActionTypeEnum.Expression.
+    /// the value ControlActionTypeEnum.CompositeActionType.
     /// </summary>
     public class ControlActionDescriptionField : ControlDescriptionFieldBase
     {
@@ -61,7 +61,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
 
             // Expression actions keep only the value placeholder, because the expression itself is
             // the whole action.
-            if (fieldActionType == ControlActionTypeEnum.Expression)
+            if (fieldActionType == ControlActionTypeEnum.CompositeActionType)
             {
                 m_intTempId = (-1);
                 return "%v";
@@ -132,7 +132,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.FIELD_LONG; }
+            get { return FieldDataType.LongText; }
         }
 
         public string Label

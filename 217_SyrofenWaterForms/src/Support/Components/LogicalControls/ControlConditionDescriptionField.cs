@@ -52,7 +52,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
 				
 			ConditionTypeEnum conditionType = (ConditionTypeEnum)ConditionTypeField.GetValue(elementId);
 				
-			if (conditionType == ConditionTypeEnum.Custom)
+			if (conditionType == ConditionTypeEnum.CompositeConditionType)
 			{
 				m_intTempId = -1;
 				return "%v";	

@@ -165,7 +165,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
             }
 
             astringDescription = astringUnExpandedDescription;
-            boolSimpleConditionType = boolSimpleConditionType = (ConditionTypeEnum)ConditionTypeField.GetValue(aintId) == ConditionTypeEnum.Simple;
+            boolSimpleConditionType = boolSimpleConditionType = (ConditionTypeEnum)ConditionTypeField.GetValue(aintId) == ConditionTypeEnum.SimpleConditionType;
 
             // When the user has not chosen to define the description, a fresh mask template is
             // built from the condition type. In that case the stored description and the argument
@@ -399,10 +399,10 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
 
             switch (type)
             {
-                case ConditionTypeEnum.Simple:
+                case ConditionTypeEnum.SimpleConditionType:
                     return this.GetSimpleConditionValue(astringMask, aintId);
 
-                case ConditionTypeEnum.Collection:
+                case ConditionTypeEnum.CompositeConditionType:
                     return this.GetCompositeConditionValue(astringMask, aintId);
 
                 default:
@@ -423,7 +423,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
 
             // Only simple conditions have a unit. A collection's %u becomes empty because each
             // member carries its own unit.
-            if (type == ConditionTypeEnum.Simple)
+            if (type == ConditionTypeEnum.SimpleConditionType)
             {
                 if (m_boolSimpleConditionTypeSet == false)
                 {
@@ -459,7 +459,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
         /// </summary>
         protected override bool GetIsComposite(int id)
         {
-            return (ConditionTypeEnum)ConditionTypeField.GetValue(id) == ConditionTypeEnum.Collection;
+            return (ConditionTypeEnum)ConditionTypeField.GetValue(id) == ConditionTypeEnum.CompositeConditionType;
         }
 
         /// <summary>
@@ -530,7 +530,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
             ConditionTypeEnum conditionType = (ConditionTypeEnum)ConditionTypeField.GetValue(id);
             // A collection's description is always just its members' values, so only %v is
             // returned.
-            if (conditionType == ConditionTypeEnum.Collection)
+            if (conditionType == ConditionTypeEnum.CompositeConditionType)
             {
                 return "%v";
             }
@@ -642,16 +642,16 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
                 int id = (int)elementValue;
                 switch ((DomainElementType)DomainDataSet.DomainElementTypeID(id))
                 {
-                    case DomainElementType.Culverts:
+                    case DomainElementType.Culvert:
                     case DomainElementType.ConduitElementManager:
                         return this.GetPipeAttribute(astringMask, aintId);
 
                     case DomainElementType.PumpElementManager:
                         return this.GetPumpAttribute(astringMask, aintId);
 
-                    case DomainElementType.JunctionNode:
-                    case DomainElementType.FireHydrant:
-                    case DomainElementType.Client:
+                    case DomainElementType.IdahoJunctionElementManager:
+                    case DomainElementType.IdahoHydrantElementManager:
+                    case DomainElementType.CustomerNodeElementManager:
                     case DomainElementType.IdahoDemandNodeElementManager:
                         return this.GetNodeAttribute(astringMask, aintId);
 
@@ -1012,16 +1012,16 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
                 int id = (int)elementValue;
                 switch ((DomainElementType)DomainDataSet.DomainElementTypeID(id))
                 {
-                    case DomainElementType.Culverts:
+                    case DomainElementType.Culvert:
                     case DomainElementType.ConduitElementManager:
                         return this.GetPipeValueUnit(astringMask, aintId);
 
                     case DomainElementType.PumpElementManager:
                         return this.GetPumpValueUnit(astringMask, aintId);
 
-                    case DomainElementType.JunctionNode:
-                    case DomainElementType.FireHydrant:
-                    case DomainElementType.Client:
+                    case DomainElementType.IdahoJunctionElementManager:
+                    case DomainElementType.IdahoHydrantElementManager:
+                    case DomainElementType.CustomerNodeElementManager:
                     case DomainElementType.IdahoDemandNodeElementManager:
                         return this.GetNodeValueUnit(astringMask, aintId);
 
@@ -1073,16 +1073,16 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
                 int id = (int)elementValue;
                 switch ((DomainElementType)DomainDataSet.DomainElementTypeID(id))
                 {
-                    case DomainElementType.Culverts:
+                    case DomainElementType.Culvert:
                     case DomainElementType.ConduitElementManager:
                         return this.GetPipeValue(astringMask, aintId);
 
                     case DomainElementType.PumpElementManager:
                         return this.GetPumpValue(astringMask, aintId);
 
-                    case DomainElementType.JunctionNode:
-                    case DomainElementType.FireHydrant:
-                    case DomainElementType.Client:
+                    case DomainElementType.IdahoJunctionElementManager:
+                    case DomainElementType.IdahoHydrantElementManager:
+                    case DomainElementType.CustomerNodeElementManager:
                     case DomainElementType.IdahoDemandNodeElementManager:
                         return this.GetNodeValue(astringMask, aintId);
 
@@ -1948,10 +1948,10 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
                         {
                             switch ((LogicalOperatorEnum)operators[i])
                             {
-                                case LogicalOperatorEnum.And:
+                                case LogicalOperatorEnum.OperatorAndType:
                                     summaryBuilder.Append(" " + FastGetResourceStringForKey("logicaloperator_operatorandtype") + " ");
                                     break;
-                                case LogicalOperatorEnum.Or:
+                                case LogicalOperatorEnum.OperatorOrType:
                                     summaryBuilder.Append(" " + FastGetResourceStringForKey("logicaloperator_operatorortype") + " ");
                                     break;
                             }
@@ -2139,7 +2139,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
             {
                 if (m_fieldControlConditionLabelField == null)
                 {
-                    m_fieldControlConditionLabelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Attribute, ControlConditionElementType);
+                    m_fieldControlConditionLabelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, ControlConditionElementType);
                 }
 
                 return m_fieldControlConditionLabelField;
@@ -2180,7 +2180,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
             {
                 if (m_fieldNotes == null)
                 {
-                    m_fieldNotes = DomainDataSet.FieldManager.ModelingElementField("Notes", ModelingElementType.Attribute, ControlConditionElementType);
+                    m_fieldNotes = DomainDataSet.FieldManager.ModelingElementField("Notes", ModelingElementType.SupportElement, ControlConditionElementType);
                 }
                 return m_fieldNotes;
             }

@@ -110,7 +110,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
             string stringThenAction = FastGetResourceStringForKey("NoControlElement");
             string stringElseAction = "";
             // Unboxing casts: ControlType and HasPriority must hold values for every id passed in.
-            bool isSimple = ((ControlTypeEnum)ControlType.GetValue(aintId) == ControlTypeEnum.ControlSimple);
+            bool isSimple = ((ControlTypeEnum)ControlType.GetValue(aintId) == ControlTypeEnum.SimpleType);
             bool hasPriority = (bool)HasPriority.GetValue(aintId);
 
             
@@ -269,7 +269,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
             // Only generated text is stored; a user-defined description is never overwritten.
             if (!IsPrefixed && !(bool)DefineDescription.GetValue(aintId))
             { 
-                Description.SetValue(aintId, stringDescription);
+                ((IEditField)Description).SetValue(aintId, stringDescription);
             }
             #endregion
             return stringDescription;
@@ -305,7 +305,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
         protected override void SaveSummary(int aintId, string astringSummary)
         {
             // Prefixed summaries are stored in the Notes field.
-            NotesField.SetValue(aintId, astringSummary);
+            ((IEditField)NotesField).SetValue(aintId, astringSummary);
         }
         protected override void SaveExpandedDescription(int aintId, string astringDescription)
         {
@@ -314,7 +314,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
             string valueExpandedDescrtiption = (string)ExpandedDescription.GetValue(aintId);
             if (valueExpandedDescrtiption != astringDescription)
             {
-                ExpandedDescription.SetValue(aintId, astringDescription);
+                ((IEditField)ExpandedDescription).SetValue(aintId, astringDescription);
             }
         }
         #endregion

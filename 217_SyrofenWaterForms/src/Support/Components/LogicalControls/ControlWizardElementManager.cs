@@ -81,14 +81,13 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
             switch (Product)
             {
                 case HmiProductBeta.WaterCAD:
-                case HmiProductBeta.WaterCADCivil3D:
                 case HmiProductBeta.WaterGEMS:
-                    cwe.OnOperator = ComparisonOperator.LessOrEqual;
-                    cwe.OffOperator = ComparisonOperator.GreaterOrEqual;
+                    cwe.OnOperator = ComparisonOperator.LessThanOrEqualTo;
+                    cwe.OffOperator = ComparisonOperator.GreaterThanOrEqualTo;
                     break;
                 default:
-                    cwe.OnOperator = ComparisonOperator.GreaterOrEqual;
-                    cwe.OffOperator = ComparisonOperator.LessOrEqual;
+                    cwe.OnOperator = ComparisonOperator.GreaterThanOrEqualTo;
+                    cwe.OffOperator = ComparisonOperator.LessThanOrEqualTo;
                     break;
             }
         }
@@ -124,7 +123,6 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
                 switch (Product)
                 {
                     case HmiProductBeta.WaterCAD:
-                    case HmiProductBeta.WaterCADCivil3D:
                     case HmiProductBeta.WaterGEMS:
                         withSpentSubstring = "ControlWizard_WetWell";
                         break;
@@ -146,7 +144,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
                 //On RENDATIA
                 ad = new DisconnectedAttributeDefinition("OnRENDATIA",
                     typeof(Double),
-                    StandardNumericFormatters.MaximumPrecision.ToString().ToLowerInvariant(),
+                    StandardNumericFormatters.Length.ToString().ToLowerInvariant(),
                     Unit.Feet,
                     ChoiceValidaterFactory.Current.None(),
                     "ControlWizard_OnRENDATIALabel", string.Empty,
@@ -158,7 +156,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
                 //Off RENDATIA
                 ad = new DisconnectedAttributeDefinition("OffRENDATIA",
                     typeof(Double),
-                    StandardNumericFormatters.MaximumPrecision.ToString().ToLowerInvariant(), Unit.Feet,
+                    StandardNumericFormatters.Length.ToString().ToLowerInvariant(), Unit.Feet,
                     ChoiceValidaterFactory.Current.None(),
                     "ControlWizard_OffRENDATIALabel", string.Empty,
                     string.Empty, 0.0);

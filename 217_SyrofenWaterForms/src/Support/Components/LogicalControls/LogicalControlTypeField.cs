@@ -58,9 +58,9 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
         public void SetValue(int id, object value)
         {
             if ((bool)value)
-                ControlTypeField.SetValue(id, ControlTypeEnum.PressureControl);
+                ControlTypeField.SetValue(id, ControlTypeEnum.SimpleType);
             else
-                ControlTypeField.SetValue(id, ControlTypeEnum.TimerControl);
+                ControlTypeField.SetValue(id, ControlTypeEnum.LogicalType);
         }
 
         #endregion
@@ -70,7 +70,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
 
         public object GetValue(int id)
         {
-            return ((ControlTypeEnum)ControlTypeField.GetValue(id) == ControlTypeEnum.PressureControl) ? true : false;
+            return ((ControlTypeEnum)ControlTypeField.GetValue(id) == ControlTypeEnum.SimpleType) ? true : false;
         }
 
         /// <summary>
@@ -99,7 +99,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.Analog; }
+            get { return FieldDataType.Boolean; }
         }
 
         public string Label

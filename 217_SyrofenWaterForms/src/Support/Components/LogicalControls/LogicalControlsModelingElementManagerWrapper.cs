@@ -97,7 +97,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
                 // A null label becomes an empty string, so the comparer never sees a null key
                 // coming from an element.
                 string strId = objectsWithIds[ids[i]] == null ? string.Empty : (string)objectsWithIds[ids[i]];
-                entryExes.Add(new DictionaryEntryEx(strId, ids[i], DictionaryEntryExStringType.Qualified));
+                entryExes.Add(new DictionaryEntryEx(strId, ids[i], DictionaryEntryExStringType.Key));
             }
 
             if (DefaultEntry != null)
@@ -134,7 +134,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
                 int iIdx = ListCache.FindIndex(delegate(DictionaryEntryEx de) { return (int)de.Value == id; });
                 if (iIdx > -1)
                 {
-                    ListCache[iIdx] = new DictionaryEntryEx(value, id, DictionaryEntryExStringType.Qualified);
+                    ListCache[iIdx] = new DictionaryEntryEx(value, id, DictionaryEntryExStringType.Key);
                     if (SummaryField != null)
                         ((IEditField)SummaryField).SetValue(id, value);
                 }

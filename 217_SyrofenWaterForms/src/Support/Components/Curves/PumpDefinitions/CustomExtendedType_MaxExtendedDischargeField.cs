@@ -77,12 +77,12 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
         /// </summary>
         public void SetValues(SetValuesOperation operation, object value)
         {
-            ExtMaxOperatingFlow.SetValues(operation, value);
+            ((IEditField)ExtMaxOperatingFlow).SetValues(operation, value);
         }
 
         public void SetValue(int id, object value)
         {
-            ExtMaxOperatingFlow.SetValue(id, value);
+            ((IEditField)ExtMaxOperatingFlow).SetValue(id, value);
         }
 
         public int Id
@@ -131,7 +131,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
 
         public object DefaultValue
         {
-            get { return ExtMaxOperatingFlow.DefaultValue; }
+            get { return ((IEditField)ExtMaxOperatingFlow).DefaultValue; }
         }
 
         /// <summary>
@@ -140,14 +140,14 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
         /// </summary>
         private bool ComputeValue(int id)
         {
-            return (PumpDefinitionTypeEnum)PumpDefinitionType.GetValue(id) == PumpDefinitionTypeEnum.CustomExtended;
+            return (PumpDefinitionTypeEnum)PumpDefinitionType.GetValue(id) == PumpDefinitionTypeEnum.CustomExtendedType;
         }
 
         private IPumpDefinitionDesignPointExtendedCalculator NewDesignPointExtendedCalculator(int id)
         {
             // Called only after ComputeValue has returned true, so in practice FlowMaxHeadShutoff
             // is always picked.
-            ExtendedPumpDefinitionType extendedPumpDefinitionType = (ComputeValue(id)) ? ExtendedPumpDefinitionType.FlowMaxHeadShutoff : ExtendedPumpDefinitionType.FlowNormHeadShutoff;
+            ExtendedPumpDefinitionType extendedPumpDefinitionType = (ComputeValue(id)) ? ExtendedPumpDefinitionType.Custom : ExtendedPumpDefinitionType.Standard;
             return new PumpDefinitionDesignPointExtendedCalculator(PumpDefinitionManager, extendedPumpDefinitionType);
         }
 

@@ -76,13 +76,13 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
         {
             // The unit indexes are fixed and ignore any assignment. Since every value is 0, no
             // conversion changes what is shown.
-            get { return UnitConversionManager.UnitIndex.FlowLiterPerSecond; }
+            get { return UnitConversionManager.UnitIndex.LitersPerSecond; }
             set { }
         }
 
         public UnitConversionManager.UnitIndex StorageUnitIndex
         {
-            get { return UnitConversionManager.UnitIndex.VelocityFtPerSec; }
+            get { return UnitConversionManager.UnitIndex.VelocityFeetPerSecond; }
         }
 
         public string Name

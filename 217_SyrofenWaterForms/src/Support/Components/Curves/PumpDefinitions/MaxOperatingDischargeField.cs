@@ -57,12 +57,12 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
 
         public void SetValues(SetValuesOperation operation, object value)
         {
-            MaxOperatingFlow.SetValues(operation, value);
+            ((IEditField)MaxOperatingFlow).SetValues(operation, value);
         }
 
         public void SetValue(int id, object value)
         {
-            MaxOperatingFlow.SetValue(id, value);
+            ((IEditField)MaxOperatingFlow).SetValue(id, value);
         }
 
         public int Id
@@ -111,14 +111,14 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
 
         public object DefaultValue
         {
-            get { return MaxOperatingFlow.DefaultValue; }
+            get { return ((IEditField)MaxOperatingFlow).DefaultValue; }
         }
 
         private bool ComputeValue(int id)
         {
             // The cast assumes the type field stores a boxed PumpDefinitionTypeEnum. Any other
             // boxed type would throw.
-            return (PumpDefinitionTypeEnum)PumpDefinitionType.GetValue(id) == PumpDefinitionTypeEnum.ConstantPower;
+            return (PumpDefinitionTypeEnum)PumpDefinitionType.GetValue(id) == PumpDefinitionTypeEnum.ConstantPowerType;
         }
 
         private IUnitizedField MaxOperatingFlow

@@ -54,12 +54,12 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
 
         public void SetValues(SetValuesOperation operation, object value)
         {
-            MaxOperatingHead.SetValues(operation, value);
+            ((IEditField)MaxOperatingHead).SetValues(operation, value);
         }
 
         public void SetValue(int id, object value)
         {
-            MaxOperatingHead.SetValue(id, value);
+            ((IEditField)MaxOperatingHead).SetValue(id, value);
         }
 
         public int Id
@@ -108,7 +108,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
 
         public object DefaultValue
         {
-            get { return MaxOperatingHead.DefaultValue; }
+            get { return ((IEditField)MaxOperatingHead).DefaultValue; }
         }
 
         /// <summary>
@@ -117,7 +117,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
         /// </summary>
         private bool ComputeValue(int id)
         {
-            return (PumpDefinitionTypeEnum)PumpDefinitionType.GetValue(id) == PumpDefinitionTypeEnum.ConstantPower;
+            return (PumpDefinitionTypeEnum)PumpDefinitionType.GetValue(id) == PumpDefinitionTypeEnum.ConstantPowerType;
         }
 
         private IUnitizedField MaxOperatingHead

@@ -20,7 +20,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
             // from a previous pump.
             Reset();
 
-            CalculationType = (isExtended ? PumpCalculationType.Extended : PumpCalculationType.Standard);
+            CalculationType = (isExtended ? PumpCalculationType.Extended : PumpCalculationType.DesignPoint);
             m_doubleShutoffHead = shutoffHead;
             m_doubleDesignFlow = designFlow;
             m_doubleDesignHead = designHead;

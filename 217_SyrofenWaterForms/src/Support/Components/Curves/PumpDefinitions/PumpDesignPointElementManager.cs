@@ -158,15 +158,15 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
             // types; other types get no rows.
             switch (PumpDefinitionType)
             {
-                case PumpDefinitionTypeEnum.SingularDesignPoint:
-                case PumpDefinitionTypeEnum.StandardTypical:
+                case PumpDefinitionTypeEnum.DesignPointType:
+                case PumpDefinitionTypeEnum.StandardType:
                     Add(new object[] { ShutoffFlowFieldName, ShutoffHeadFieldName });
                     Add(new object[] { DesignDischargeFieldName, DesignHeadFieldName });
                     Add(new object[] { MaxOperatingDischargeFieldName, MaxOperatingHeadFieldName });
                     break;
 
-                case PumpDefinitionTypeEnum.Extended:
-                case PumpDefinitionTypeEnum.CustomExtended:
+                case PumpDefinitionTypeEnum.StandardExtendedType:
+                case PumpDefinitionTypeEnum.CustomExtendedType:
                     Add(new object[] { ShutoffFlowFieldName, ShutoffHeadFieldName });
                     Add(new object[] { DesignDischargeFieldName, DesignHeadFieldName });
                     Add(new object[] { MaxOperatingDischargeFieldName, MaxOperatingHeadFieldName });
@@ -236,11 +236,11 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
             {
                 switch (PumpDefinitionType)
                 {
-                    case PumpDefinitionTypeEnum.SingularDesignPoint:
-                    case PumpDefinitionTypeEnum.StandardTypical:
+                    case PumpDefinitionTypeEnum.DesignPointType:
+                    case PumpDefinitionTypeEnum.StandardType:
                         return 3;
-                    case PumpDefinitionTypeEnum.Extended:
-                    case PumpDefinitionTypeEnum.CustomExtended:
+                    case PumpDefinitionTypeEnum.StandardExtendedType:
+                    case PumpDefinitionTypeEnum.CustomExtendedType:
                         return 4;
                     default:
                         // Zero makes every argument-based Add return null for unlisted definition

@@ -84,7 +84,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.Estimated; }
+            get { return FieldDataType.Real; }
         }
         public string Label
         {

@@ -153,7 +153,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
         {
             // The pump definition type value must cast to PumpDefinitionTypeEnum; any value other
             // than Computed means the stored shutoff head is used.
-            return (PumpDefinitionTypeEnum)(PumpDefinitionType.GetValue( id )) == PumpDefinitionTypeEnum.Computed;
+            return (PumpDefinitionTypeEnum)(PumpDefinitionType.GetValue( id )) == PumpDefinitionTypeEnum.DesignPointType;
         }
 
         private IUnitizedField ShutoffHead
