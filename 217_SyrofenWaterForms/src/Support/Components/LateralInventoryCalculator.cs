@@ -44,7 +44,7 @@ namespace Syrofen.Water.Forms.Support.Components
 			activePipeReader = activePipeRecord.GetDataReader(new String[] { GetMaterialFieldName(), GetDiameterFieldName() });
 			MaterialDictionary = activePipeReader.GetValues(GetMaterialFieldName());
 			// Diameters are read in the small length unit, not in storage units.
-			DiameterDictionary = activePipeReader.GetValues(GetDiameterFieldName(), Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length_Small);
+			DiameterDictionary = activePipeReader.GetValues(GetDiameterFieldName(), Syrofen.Support.Units.UnitConversionManager.UnitIndex.Inches);
 		}
 
 		protected override string GetDiameterFieldName()

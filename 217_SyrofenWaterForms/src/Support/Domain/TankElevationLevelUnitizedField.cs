@@ -355,14 +355,14 @@ namespace Syrofen.Water.Forms.Support.Domain
 		/// </summary>
 		private void Compute(int id)
 		{
-			OperandField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length_Primary;
-			PrimaryField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length_Primary;
-			BaseElevationField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length_Primary;
+			OperandField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
+			PrimaryField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
+			BaseElevationField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
 
 			 // Any range type other than FromMinimum or ToMaximum leaves every field untouched.
 			 switch ((OperatingRangeTypeEnum)(OperatingRangeTypeField.GetValue(id)))
 			{
-				case OperatingRangeTypeEnum.FromMinimum :
+				case OperatingRangeTypeEnum.OperatingRange_ElevationType :
 				// Chosen by the operand field's name: a "Level" operand receives primary minus
 				// base, e.g. primary 105 and base 100 give a level of 5.
 				if (OperandField.Name.IndexOf("Level") > -1)
@@ -399,7 +399,7 @@ namespace Syrofen.Water.Forms.Support.Domain
 
 				break;
 
-				case OperatingRangeTypeEnum.ToMaximum:
+				case OperatingRangeTypeEnum.OperatingRange_LevelType:
 
 				// An "Elevation" operand receives primary plus base, e.g. a level of 5 over a base
 				// of 100 gives 105.

@@ -170,13 +170,13 @@ namespace Syrofen.Water.Forms.Support.Domain
 					UnitDemandLoadTypeEnum unitLoadType = (UnitDemandLoadTypeEnum)loadType;
 					switch (unitLoadType)
 					{
-						case UnitDemandLoadTypeEnum.Area:
+						case UnitDemandLoadTypeEnum.AreaBasedType:
 							CurrentField = AreaUnitField;
 							break;
-						case UnitDemandLoadTypeEnum.Count:
+						case UnitDemandLoadTypeEnum.CountUnitType:
 							CurrentField = CountUnitField;
 							break;
-						case UnitDemandLoadTypeEnum.Population:
+						case UnitDemandLoadTypeEnum.PopulationBasedType:
 							CurrentField = PopulationUnitField;
 							break;
 						default:

@@ -155,8 +155,6 @@ namespace Syrofen.Water.Forms.Library.Components.LogicalControls
                 // choices from GetChoicesFor.
                 switch( product )
                 {
-                     case HmiProductBeta.H2OMap_Water_Professional:
-                     case HmiProductBeta.Xstream_Professional:
                      case HmiProductBeta.WaterGEMS:
 
                     // The negative keys identify group targets rather than element IDs. Keep them
@@ -194,34 +192,11 @@ namespace Syrofen.Water.Forms.Library.Components.LogicalControls
 
                     break;
 
-                case HmiProductBeta.Cooper_ProHydraulics:
-                case HmiProductBeta.WFS_Sewerage:
-                case HmiProductBeta.OpenFlows_Fullbore:
-                    dictAllValves = new DictionaryEntryEx(TextManager.Current["Actions_AllPumpStations"], -700);
-                    ((ArrayList)m_listElementList).Insert(0, dictAllValves);
+                // The products Cooper_ProHydraulics, WFS_Sewerage and OpenFlows_Fullbore had a case here (all pump
+                // stations, all pumps, all pressure pipes, current selection); HmiProductBeta names none of them.
 
-                    dictAllValves = new DictionaryEntryEx(TextManager.Current["Actions_AllPumps"], -68);
-                    ((ArrayList)m_listElementList).Insert(0, dictAllValves);
-
-                    dictAllValves = new DictionaryEntryEx(TextManager.Current["Actions_AllPressurePipes"], -14);
-                    ((ArrayList)m_listElementList).Insert(0, dictAllValves);
-
-                    dictAllValves = new DictionaryEntryEx(TextManager.Current["Actions_CurrentSelection"], -20);
-                    ((ArrayList)m_listElementList).Insert(0, dictAllValves);
-
-
-                    break;
-
-                // These editions add no group entries and get only "All" in front of the element
-                // choices.
-                case HmiProductBeta.WaterGEMS_DC_Standalone:
-                    break;
-
-                case HmiProductBeta.WaterGEMS_DC_Engine:
-                    break;
-
-                case HmiProductBeta.H2OMap_DC_Engine:
-                    break;
+                // The DC editions (WaterGEMS_DC_Standalone, WaterGEMS_DC_Engine, H2OMap_DC_Engine) added no group
+                // entries; HmiProductBeta names none of them.
                 }
 
                 ((ArrayList)m_listElementList).Insert(0, dictAll);
@@ -242,7 +217,7 @@ namespace Syrofen.Water.Forms.Library.Components.LogicalControls
             if( m_supportsPumpPressureSettingTargetPressure == null ) 
             {
                 // Null means not yet computed. After the first call the lookup is never repeated.
-                m_supportsPumpPressureSettingTargetPressure =(domainDataSet.DomainDataSetType().SupportElementType((int)SupportElementType.PumpActionSetting).FieldTypeExists("ActionPumpPressureSettingType_TargetPressure"));
+                m_supportsPumpPressureSettingTargetPressure =(domainDataSet.DomainDataSetType().SupportElementType((int)SupportElementType.IdahoControlActionElementManager).FieldTypeExists("ActionPumpPressureSettingType_TargetPressure"));
             }
 
             return m_supportsPumpPressureSettingTargetPressure.Value;

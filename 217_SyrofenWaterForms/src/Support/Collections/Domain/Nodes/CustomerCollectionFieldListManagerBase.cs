@@ -16,7 +16,7 @@ namespace Syrofen.Water.Forms.Support.Collections.Domain.Nodes
     /// Builds CollectionFieldManagers of Customer Demand and Customer Unit Demand (allows
     /// user to create/change/delete different customer demands at each node).
     /// </summary>
-    public abstract class CustomerCollectionFieldListManagerBase : ICollectionFieldListManager, IOrderedListManager, IListManager, ISelectableManager
+    public abstract class CustomerCollectionFieldListManagerBase : ICollectionFieldListManager, Syrofen.Support.Support.IOrderedListManager, IListManager, ISelectableManager
     {
         #region Constructor
       

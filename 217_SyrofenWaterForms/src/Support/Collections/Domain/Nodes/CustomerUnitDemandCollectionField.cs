@@ -202,7 +202,7 @@ namespace Syrofen.Water.Forms.Support.Collections.Domain.Nodes
         {
             get
             {
-                return FieldDataType.FieldCollection;
+                return FieldDataType.Collection;
             }
         }
 

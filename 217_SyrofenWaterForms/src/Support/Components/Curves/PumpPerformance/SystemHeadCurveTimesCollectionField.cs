@@ -193,7 +193,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance
         {
             get
             {
-                return FieldDataType.FieldCollection;
+                return FieldDataType.Collection;
             }
         }
 

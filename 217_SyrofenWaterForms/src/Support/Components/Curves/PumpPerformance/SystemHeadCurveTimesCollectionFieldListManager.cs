@@ -15,7 +15,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance
     /// Detached in-memory table of time steps. It has two columns, a selection flag and a time in
     /// seconds, and rows are addressed only by their position.
     /// </summary>
-    public class SystemHeadCurveTimesCollectionFieldListManager : IDataTableManager, IDisconnectedElementManager, IListManager, ISelectableManager, IOrderedListManager, ICollectionFieldListManager
+    public class SystemHeadCurveTimesCollectionFieldListManager : IDataTableManager, IDisconnectedElementManager, IListManager, ISelectableManager, Syrofen.Support.Support.IOrderedListManager, ICollectionFieldListManager
     {
         #region Constructors
         /// <summary>
