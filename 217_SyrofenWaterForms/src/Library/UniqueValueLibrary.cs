@@ -105,7 +105,7 @@ namespace Syrofen.Water.Forms.Library
 			}
 
 			ModelingElementManagerWrapper wrapper = new ModelingElementManagerWrapper(ids, manager, true, null, elementIdentifierFormat);
-			wrapper.LabelField = manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.General, 0);
+			wrapper.LabelField = manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.All, 0);
 
 			IList retval = new ArrayList(ids.Count);
 			for (int i = 0; i < ids.Count; i++)
@@ -116,12 +116,12 @@ namespace Syrofen.Water.Forms.Library
 				{
 					retval.Add(new DictionaryEntryEx(
 						wrapper.DisplayLabel(ids[i], (string)wrapper.LabelField.GetValue(ids[i])),
-						ids[i], DictionaryEntryExStringType.PropertyWindowFormat));
+						ids[i], DictionaryEntryExStringType.Key));
 				}
 				else
 				{
 					retval.Add(new DictionaryEntryEx(TextManager.Current["deletedElement"],
-						ids[i], DictionaryEntryExStringType.PropertyWindowFormat));
+						ids[i], DictionaryEntryExStringType.Key));
 				}
 			}
 
@@ -223,7 +223,7 @@ namespace Syrofen.Water.Forms.Library
 							HmIDCollection pumpIDs = null;
 							// A selected pump station matches conditions that refer to any pump
 							// belonging to it, rather than to the station's own ID.
-							if (ei.ElementTypeID == (int)SupportElementTypeID.PumpStation)
+							if (ei.ElementTypeID == (int)DomainElementType.PumpStationElementManager)
 							{
 								pumpIDs = new HmIDCollection();
 								pumpIDs.AddRange(PumpIdsForStation(ei.ID, 
@@ -244,7 +244,7 @@ namespace Syrofen.Water.Forms.Library
 									#region Pump Station Workaround
 
 									bool matches = false;
-									if (ei.ElementTypeID == (int)SupportElementTypeID.PumpStation)
+									if (ei.ElementTypeID == (int)DomainElementType.PumpStationElementManager)
 									{
 										// pumpIDs is only non-null for a pump station, which is
 										// exactly the case tested here.
@@ -308,11 +308,11 @@ namespace Syrofen.Water.Forms.Library
 				#region Pump Station Workaround
 
 				HmIDCollection pumpIDs = null;
-				if (elementTypeID == (int)SupportElementTypeID.PumpStation)
+				if (elementTypeID == (int)DomainElementType.PumpStationElementManager)
 				{
 					// Every pump station in the data set contributes its pumps, so each station
 					// costs one full scan of the station-reference field.
-					HmIDCollection stationIDs = conditionElementManager.DomainDataSet.DomainElementManager((int)SupportElementTypeID.PumpStation).ElementIDs();
+					HmIDCollection stationIDs = conditionElementManager.DomainDataSet.DomainElementManager((int)DomainElementType.PumpStationElementManager).ElementIDs();
 					pumpIDs = new HmIDCollection(stationIDs.Count);
 					for (int i = 0; i < stationIDs.Count; i++)
 					{
@@ -333,7 +333,7 @@ namespace Syrofen.Water.Forms.Library
 
 						#region Pump Station Workaround
 
-						if (elementTypeID == (int)SupportElementTypeID.PumpStation)
+						if (elementTypeID == (int)DomainElementType.PumpStationElementManager)
 						{
 							if (pumpIDs.Contains(refID))
 								matches = true;
@@ -411,7 +411,7 @@ namespace Syrofen.Water.Forms.Library
 							#region Pump Station Workaround
 
 							HmIDCollection pumpIDs = null;
-							if (ei.ElementTypeID == (int)SupportElementTypeID.PumpStation)
+							if (ei.ElementTypeID == (int)DomainElementType.PumpStationElementManager)
 							{
 								pumpIDs = new HmIDCollection();
 								pumpIDs.AddRange(PumpIdsForStation(ei.ID,
@@ -431,7 +431,7 @@ namespace Syrofen.Water.Forms.Library
 									#region Pump Station Workaround
 
 									bool matches = false;
-									if (ei.ElementTypeID == (int)SupportElementTypeID.PumpStation)
+									if (ei.ElementTypeID == (int)DomainElementType.PumpStationElementManager)
 									{
 										if (pumpIDs.Contains(intVal))
 											matches = true;
@@ -490,9 +490,9 @@ namespace Syrofen.Water.Forms.Library
 				#region Pump Station Workaround
 
 				HmIDCollection pumpIDs = null;
-				if (elementTypeID == (int)SupportElementTypeID.PumpStation)
+				if (elementTypeID == (int)DomainElementType.PumpStationElementManager)
 				{
-					HmIDCollection stationIDs = actionElementManager.DomainDataSet.DomainElementManager((int)SupportElementTypeID.PumpStation).ElementIDs();
+					HmIDCollection stationIDs = actionElementManager.DomainDataSet.DomainElementManager((int)DomainElementType.PumpStationElementManager).ElementIDs();
 					pumpIDs = new HmIDCollection(stationIDs.Count);
 					for (int i = 0; i < stationIDs.Count; i++)
 					{
@@ -511,7 +511,7 @@ namespace Syrofen.Water.Forms.Library
 						#region Pump Station Workaround
 
 						bool matches = false;
-						if (elementTypeID == (int)SupportElementTypeID.PumpStation)
+						if (elementTypeID == (int)DomainElementType.PumpStationElementManager)
 						{
 							if (pumpIDs.Contains(refID))
 								matches = true;
@@ -762,7 +762,7 @@ namespace Syrofen.Water.Forms.Library
 			// indices stay valid.
 			if (field is IDomainField)
 			{
-				HmIDCollection retval = new HmIDCollection(((IDomainField)field).GetUniqueValues());
+				HmIDCollection retval = new HmIDCollection(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(System.Linq.Enumerable.Cast<object>(((IDomainField)field).GetUniqueValues()), Convert.ToInt32)));
 				for (int i = retval.Count - 1; i > -1; i--)
 				{
 					if (!domainDataSet.Exists(retval[i]))

@@ -29,9 +29,9 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
       private bool m_boolPumpAttributeSet;
       private TCVAttributeEnum m_typeTCVAttribute;
       private bool m_boolTCVAttributeSet;
-      private FCVAttributeEnum m_typeFCVAttribute = FCVAttributeEnum.FCVStatus;
+      private FCVAttributeEnum m_typeFCVAttribute = FCVAttributeEnum.ActionFCVStatusType;
       private bool m_boolFCVAttributeSet;
-      private PRVAttributeEnum m_typePRVAttribute = PRVAttributeEnum.PRVStatus;
+      private PRVAttributeEnum m_typePRVAttribute = PRVAttributeEnum.ActionPressureValveStatusType;
       private bool m_boolPRVAttributeSet;
       private IHmIDToObjectDictionary m_dictionaryLabelFields;
       private IField m_fieldDescriptionField;
@@ -99,7 +99,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
             m_intTempId = intTempId;
          }
 
-         bool boolIsSimple = ((ControlActionTypeEnum)ControlActionTypeField.GetValue(aintId) == ControlActionTypeEnum.ControlActionSimpleType);
+         bool boolIsSimple = ((ControlActionTypeEnum)ControlActionTypeField.GetValue(aintId) == ControlActionTypeEnum.SimpleActionType);
 
          IField fieldControlActionDefineDescription = DomainDataSet.FieldManager.SupportElementField("IdahoControlAction_DefineDescription",
              55);
@@ -237,27 +237,26 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
             {
                switch ((DomainElementType)DomainDataSet.DomainElementTypeID(intTargetElementTypeId))
                {
-                  case DomainElementType.PipeId:
-                  case DomainElementType.PumpStationPipeId:
+                  case DomainElementType.IdahoPipeElementManager:
                      return GetPipeAttribute(astringMask, aintId, dictionaryFields);
 
-                  case DomainElementType.PumpId:
-                  case DomainElementType.VariableSpeedPumpBatteryId:
+                  case DomainElementType.StandardPumpElementManager:
+                  case DomainElementType.VariableSpeedPumpBatteryElementManager:
                      return GetPumpAttribute(astringMask, aintId, dictionaryFields);
 
-                  case DomainElementType.TCVId:
+                  case DomainElementType.TCVElementManager:
                      return GetTCVAttribute(astringMask, aintId, dictionaryFields);
 
                   // GPVs have only one action attribute, so no attribute field is read and nothing
                   // is cached.
-                  case DomainElementType.GPVId:
+                  case DomainElementType.GPVElementManager:
                      return FastGetResourceStringForKey("gpvattribute_actiongpvstatustype");
-                  case DomainElementType.FCVId:
+                  case DomainElementType.FCVElementManager:
                      return GetFCVAttribute(astringMask, aintId, dictionaryFields);
 
-                  case DomainElementType.PRVId:
-                  case DomainElementType.PSVId:
-                  case DomainElementType.PBVId:
+                  case DomainElementType.PRVElementManager:
+                  case DomainElementType.PSVElementManager:
+                  case DomainElementType.PBVElementManager:
                      return GetPressureValveAttribute(astringMask, aintId, dictionaryFields);
                }
             }
@@ -274,10 +273,10 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
       {
          switch ((ControlActionTypeEnum)ControlActionTypeField.GetValue(aintId))
          {
-            case ControlActionTypeEnum.ControlActionSimpleType:
+            case ControlActionTypeEnum.SimpleActionType:
                return ExpandSimpleActionValueMask(astringMask, aintId);
 
-            case ControlActionTypeEnum.ControlActionCompositeType:
+            case ControlActionTypeEnum.CompositeActionType:
                return ExpandCompositeActionValueMask(astringMask, aintId);
          }
 
@@ -303,16 +302,16 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
             {
                switch ((DomainElementType)DomainDataSet.DomainElementTypeID(intTargetElementTypeId))
                {
-                  case DomainElementType.FCVId:
+                  case DomainElementType.FCVElementManager:
                      return GetFCVUnit(astringMask, aintId, dictionaryFields);
 
-                  case DomainElementType.PRVId:
-                  case DomainElementType.PSVId:
-                  case DomainElementType.PBVId:
+                  case DomainElementType.PRVElementManager:
+                  case DomainElementType.PSVElementManager:
+                  case DomainElementType.PBVElementManager:
                      return GetPressureValveUnit(astringMask, aintId, dictionaryFields);
 
-                  case DomainElementType.PumpId:
-                  case DomainElementType.VariableSpeedPumpBatteryId:
+                  case DomainElementType.StandardPumpElementManager:
+                  case DomainElementType.VariableSpeedPumpBatteryElementManager:
                      return GetPumpActionUnit(astringMask, aintId, dictionaryFields);
 
                   default:
@@ -326,7 +325,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
 
       protected override bool GetIsComposite(int id)
       {
-         return (ControlActionTypeEnum)ControlActionTypeField.GetValue(id) == ControlActionTypeEnum.ControlActionCompositeType;
+         return (ControlActionTypeEnum)ControlActionTypeField.GetValue(id) == ControlActionTypeEnum.CompositeActionType;
       }
 
       /// <summary>
@@ -389,7 +388,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
             return @"{" + COLON + @"%e" + COLON + @" %a %o %v}";
          }
 
-         if ((ControlActionTypeEnum)ControlActionTypeField.GetValue(elementId) == ControlActionTypeEnum.ControlActionCompositeType)
+         if ((ControlActionTypeEnum)ControlActionTypeField.GetValue(elementId) == ControlActionTypeEnum.CompositeActionType)
          {
             return "%v";
          }
@@ -436,26 +435,25 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
             {
                switch ((DomainElementType)DomainDataSet.DomainElementTypeID(intTargetElementTypeId))
                {
-                  case DomainElementType.PipeId:
-                  case DomainElementType.PumpStationPipeId:
+                  case DomainElementType.IdahoPipeElementManager:
                      return GetPipeStatus(astringMask, aintId, dictionaryFields);
 
-                  case DomainElementType.PumpId:
-                  case DomainElementType.VariableSpeedPumpBatteryId:
+                  case DomainElementType.StandardPumpElementManager:
+                  case DomainElementType.VariableSpeedPumpBatteryElementManager:
                      return GetPumpAction(astringMask, aintId, dictionaryFields);
 
-                  case DomainElementType.TCVId:
+                  case DomainElementType.TCVElementManager:
                      return GetTCVAction(astringMask, aintId, dictionaryFields);
 
-                  case DomainElementType.FCVId:
+                  case DomainElementType.FCVElementManager:
                      return GetFCVAction(astringMask, aintId, dictionaryFields);
 
-                  case DomainElementType.PRVId:
-                  case DomainElementType.PSVId:
-                  case DomainElementType.PBVId:
+                  case DomainElementType.PRVElementManager:
+                  case DomainElementType.PSVElementManager:
+                  case DomainElementType.PBVElementManager:
                      return GetPressureValveAction(astringMask, aintId, dictionaryFields);
 
-                  case DomainElementType.GPVId:
+                  case DomainElementType.GPVElementManager:
                      return GetGPVAction(astringMask, aintId, dictionaryFields);
                }
             }
@@ -584,10 +582,10 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
          {
             switch ((ActionPipeStatusEnum)objectStatus)
             {
-               case ActionPipeStatusEnum.ActionPipeOpen:
+               case ActionPipeStatusEnum.OpenType:
                   return FastGetResourceStringForKey("actionpipestatus_opentype");
 
-               case ActionPipeStatusEnum.ActionPipeClosed:
+               case ActionPipeStatusEnum.OffType:
                   return FastGetResourceStringForKey("actionpipestatus_offtype");
 
                default:
@@ -610,30 +608,30 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
          IField fieldElementStatusType = (IField)afieldsAction["PumpAttribute"];
          switch ((PumpAttributeEnum)fieldElementStatusType.GetValue(aintId))
          {
-            case PumpAttributeEnum.PumpStatus:
+            case PumpAttributeEnum.ActionPumpStatusType:
                {
-                  m_typePumpAttribute = PumpAttributeEnum.PumpStatus;
+                  m_typePumpAttribute = PumpAttributeEnum.ActionPumpStatusType;
                   m_boolPumpAttributeSet = true;
                   return FastGetResourceStringForKey("pumpattribute_actionpumpstatustype");
                }
 
-            case PumpAttributeEnum.PumpSetting:
+            case PumpAttributeEnum.ActionPumpSettingType:
                {
-                  m_typePumpAttribute = PumpAttributeEnum.PumpSetting;
+                  m_typePumpAttribute = PumpAttributeEnum.ActionPumpSettingType;
                   m_boolPumpAttributeSet = true;
                   return FastGetResourceStringForKey("pumpattribute_actionpumpsettingtype");
                }
 
-            case PumpAttributeEnum.PumpPressureSetting:
+            case PumpAttributeEnum.ActionPumpPressureSetting:
                {
-                  m_typePumpAttribute = PumpAttributeEnum.PumpPressureSetting;
+                  m_typePumpAttribute = PumpAttributeEnum.ActionPumpPressureSetting;
                   m_boolPumpAttributeSet = true;
                   return FastGetResourceStringForKey("pumpattribute_actionpumppressuresettingtype");
                }
 
-            case PumpAttributeEnum.PumpHeadSetting:
+            case PumpAttributeEnum.ActionPumpHeadSetting:
                {
-                  m_typePumpAttribute = PumpAttributeEnum.PumpHeadSetting;
+                  m_typePumpAttribute = PumpAttributeEnum.ActionPumpHeadSetting;
                   m_boolPumpAttributeSet = true;
                   return FastGetResourceStringForKey("pumpattribute_actionpumpheadsettingtype");
                }
@@ -658,11 +656,11 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
 
          switch (m_typePumpAttribute)
          {
-            case PumpAttributeEnum.PumpStatus:
+            case PumpAttributeEnum.ActionPumpStatusType:
                m_boolPumpAttributeSet = false;
                return GetPumpStatus(astringMask, aintId, afieldsValue);
 
-            case PumpAttributeEnum.PumpSetting:
+            case PumpAttributeEnum.ActionPumpSettingType:
                {
                   m_boolPumpAttributeSet = false;
                   IField fieldRelativeSpeedOrEfficiency
@@ -674,7 +672,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
                   return GetNumericValue((IUnitizedField)fieldRelativeSpeedOrEfficiency, fieldTypeRelativeSpeedOrEfficiency, aintId);
                }
 
-            case PumpAttributeEnum.PumpPressureSetting:
+            case PumpAttributeEnum.ActionPumpPressureSetting:
                {
                   m_boolPumpAttributeSet = false;
 
@@ -690,7 +688,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
                   return GetNumericValue((IUnitizedField)fieldPressure, fieldTypePressure, aintId);
                }
 
-            case PumpAttributeEnum.PumpHeadSetting:
+            case PumpAttributeEnum.ActionPumpHeadSetting:
                {
                   m_boolPumpAttributeSet = false;
 
@@ -717,10 +715,10 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
 
          switch ((ActionPumpStatusEnum)fieldElementStatusType.GetValue(aintId))
          {
-            case ActionPumpStatusEnum.ActionPumpOn:
+            case ActionPumpStatusEnum.OnType:
                return FastGetResourceStringForKey("actionpumpstatus_ontype");
 
-            case ActionPumpStatusEnum.ActionPumpOff:
+            case ActionPumpStatusEnum.OffType:
                return FastGetResourceStringForKey("actionpumpstatus_offtype");
 
             default:
@@ -742,7 +740,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
 
          switch (m_typePumpAttribute)
          {
-            case PumpAttributeEnum.PumpPressureSetting:
+            case PumpAttributeEnum.ActionPumpPressureSetting:
                {
                   m_boolPumpAttributeSet = false;
                   IField fieldPressure
@@ -752,7 +750,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
                   return GetNumericValueUnit((IUnitizedField)fieldPressure, fieldTypePressure, aintId);
                }
 
-            case PumpAttributeEnum.PumpHeadSetting:
+            case PumpAttributeEnum.ActionPumpHeadSetting:
                {
                   m_boolPumpAttributeSet = false;
 
@@ -768,7 +766,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
                   return GetNumericValueUnit((IUnitizedField)fieldHead, fieldTypeHead, aintId);
                }
 
-            case PumpAttributeEnum.PumpSetting:
+            case PumpAttributeEnum.ActionPumpSettingType:
                {
                   m_boolPumpAttributeSet = false;
 
@@ -778,7 +776,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
                   return GetNumericValueUnit((IUnitizedField)fieldElementStatusType, fieldTypeElementStatusType, aintId);
                }
 
-            case PumpAttributeEnum.PumpStatus:
+            case PumpAttributeEnum.ActionPumpStatusType:
                m_boolPumpAttributeSet = false;
                return string.Empty;
 
@@ -799,16 +797,16 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
          IField fieldElementStatusType = (IField)afieldsAction["TCVAttribute"];
          switch ((TCVAttributeEnum)fieldElementStatusType.GetValue(aintId))
          {
-            case TCVAttributeEnum.TCVStatus:
+            case TCVAttributeEnum.ActionTCVStatusType:
                {
-                  m_typeTCVAttribute = TCVAttributeEnum.TCVStatus;
+                  m_typeTCVAttribute = TCVAttributeEnum.ActionTCVStatusType;
                   m_boolTCVAttributeSet = true;
                   return FastGetResourceStringForKey("tcvattribute_actiontcvstatustype");
                }
 
-            case TCVAttributeEnum.TCVSetting:
+            case TCVAttributeEnum.ActionTCVSettingType:
                {
-                  m_typeTCVAttribute = TCVAttributeEnum.TCVSetting;
+                  m_typeTCVAttribute = TCVAttributeEnum.ActionTCVSettingType;
                   m_boolTCVAttributeSet = true;
                   return FastGetResourceStringForKey("tcvattribute_actiontcvsettingtype");
                }
@@ -831,11 +829,11 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
 
          switch (m_typeTCVAttribute)
          {
-            case TCVAttributeEnum.TCVStatus:
+            case TCVAttributeEnum.ActionTCVStatusType:
                m_boolTCVAttributeSet = false;
                return GetTCVStatus(astringMask, aintId, afieldsValue);
 
-            case TCVAttributeEnum.TCVSetting:
+            case TCVAttributeEnum.ActionTCVSettingType:
                {
                   m_boolTCVAttributeSet = false;
                   IField fieldElementStatusType
@@ -856,10 +854,10 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
 
          switch ((TCVStatusEnum)fieldElementStatusType.GetValue(aintId))
          {
-            case TCVStatusEnum.TCVClosed:
+            case TCVStatusEnum.ClosedType:
                return FastGetResourceStringForKey("tcvstatus_closedtype");
 
-            case TCVStatusEnum.TCVInactive:
+            case TCVStatusEnum.InactiveType:
                return FastGetResourceStringForKey("tcvstatus_inactivetype");
 
             default:
@@ -878,10 +876,10 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
 
          switch ((GPVStatusEnum)fieldElementStatusType.GetValue(aintId))
          {
-            case GPVStatusEnum.GpvClosed:
+            case GPVStatusEnum.ClosedType:
                return FastGetResourceStringForKey("gpvstatus_closedtype");
 
-            case GPVStatusEnum.GpvActive:
+            case GPVStatusEnum.ActiveType:
                return FastGetResourceStringForKey("gpvstatus_activetype");
 
             default:
@@ -899,16 +897,16 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
          IField fieldElementStatusType = (IField)afieldsAction["FCVAttribute"];
          switch ((FCVAttributeEnum)fieldElementStatusType.GetValue(aintId))
          {
-            case FCVAttributeEnum.FCVSetting:
+            case FCVAttributeEnum.ActionFCVSettingType:
                {
-                  m_typeFCVAttribute = FCVAttributeEnum.FCVSetting;
+                  m_typeFCVAttribute = FCVAttributeEnum.ActionFCVSettingType;
                   m_boolFCVAttributeSet = true;
                   return FastGetResourceStringForKey("fcvattribute_actionfcvsettingtype");
                }
 
-            case FCVAttributeEnum.FCVStatus:
+            case FCVAttributeEnum.ActionFCVStatusType:
                {
-                  m_typeFCVAttribute = FCVAttributeEnum.FCVStatus;
+                  m_typeFCVAttribute = FCVAttributeEnum.ActionFCVStatusType;
                   m_boolFCVAttributeSet = true;
                   return FastGetResourceStringForKey("fcvattribute_actionfcvstatustype");
                }
@@ -930,7 +928,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
 
          switch (m_typeFCVAttribute)
          {
-            case (FCVAttributeEnum.FCVSetting):
+            case (FCVAttributeEnum.ActionFCVSettingType):
                {
                   m_boolFCVAttributeSet = false;
                   IField fieldElementStatusType
@@ -941,7 +939,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
                }
 
 
-            case (FCVAttributeEnum.FCVStatus):
+            case (FCVAttributeEnum.ActionFCVStatusType):
                {
                   m_boolFCVAttributeSet = false;
                   return GetFCVStatus(astringMask, aintId, afieldsValue);
@@ -958,10 +956,10 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
 
          switch ((FCVStatusEnum)fieldElementStatusType.GetValue(aintId))
          {
-            case FCVStatusEnum.FCVClosed:
+            case FCVStatusEnum.ClosedType:
                return FastGetResourceStringForKey("fcvstatus_closedtype");
 
-            case FCVStatusEnum.FCVInactive:
+            case FCVStatusEnum.InactiveType:
                return FastGetResourceStringForKey("fcvstatus_inactivetype");
 
             default:
@@ -983,7 +981,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
 
          switch (m_typeFCVAttribute)
          {
-            case FCVAttributeEnum.FCVSetting:
+            case FCVAttributeEnum.ActionFCVSettingType:
                {
                   m_boolFCVAttributeSet = false;
                   IField fieldElementStatusType
@@ -993,7 +991,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
                   return GetNumericValueUnit((IUnitizedField)fieldElementStatusType, fieldTypeElementStatusType, aintId);
                }
 
-            case FCVAttributeEnum.FCVStatus:
+            case FCVAttributeEnum.ActionFCVStatusType:
                {
                   return string.Empty;
                }
@@ -1014,23 +1012,23 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
          IField fieldElementStatusType = (IField)afieldsAction["PRVAttribute"];
          switch ((PRVAttributeEnum)fieldElementStatusType.GetValue(aintId))
          {
-            case (PRVAttributeEnum.PRVSetting):
+            case (PRVAttributeEnum.ActionPressureValveSettingType):
                {
-                  m_typePRVAttribute = PRVAttributeEnum.PRVSetting;
+                  m_typePRVAttribute = PRVAttributeEnum.ActionPressureValveSettingType;
                   m_boolPRVAttributeSet = true;
                   return FastGetResourceStringForKey("prvattribute_actionpressurevalvesettingtype");
                }
 
-            case (PRVAttributeEnum.PRVPressureSetting):
+            case (PRVAttributeEnum.ActionPressureValveSettingPressure):
                {
-                  m_typePRVAttribute = PRVAttributeEnum.PRVPressureSetting;
+                  m_typePRVAttribute = PRVAttributeEnum.ActionPressureValveSettingPressure;
                   m_boolPRVAttributeSet = true;
                   return FastGetResourceStringForKey("prvattribute_actionpressurevalvesettingpressuretype");
                }
 
-            case (PRVAttributeEnum.PRVStatus):
+            case (PRVAttributeEnum.ActionPressureValveStatusType):
                {
-                  m_typePRVAttribute = PRVAttributeEnum.PRVStatus;
+                  m_typePRVAttribute = PRVAttributeEnum.ActionPressureValveStatusType;
                   m_boolPRVAttributeSet = true;
                   return FastGetResourceStringForKey("prvattribute_actionpressurevalvestatustype");
                }
@@ -1052,7 +1050,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
          }
          switch (m_typePRVAttribute)
          {
-            case (PRVAttributeEnum.PRVSetting):
+            case (PRVAttributeEnum.ActionPressureValveSettingType):
                {
                   m_boolPRVAttributeSet = false;
                   IField fieldElementStatusType
@@ -1063,7 +1061,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
                }
 
 
-            case (PRVAttributeEnum.PRVPressureSetting):
+            case (PRVAttributeEnum.ActionPressureValveSettingPressure):
                {
                   m_boolPRVAttributeSet = false;
                   IField fieldElementStatusType
@@ -1073,7 +1071,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
                   return GetNumericValue((IUnitizedField)fieldElementStatusType, fieldTypeElementStatusType, aintId);
                }
 
-            case (PRVAttributeEnum.PRVStatus):
+            case (PRVAttributeEnum.ActionPressureValveStatusType):
                {
                   m_boolPRVAttributeSet = false;
                   return GetPRVStatus(astringMask, aintId, afieldsValue);
@@ -1090,10 +1088,10 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
 
          switch ((ActionPressureValveStatusEnum)fieldElementStatusType.GetValue(aintId))
          {
-            case ActionPressureValveStatusEnum.ActionPressureValveClosed:
+            case ActionPressureValveStatusEnum.ClosedType:
                return FastGetResourceStringForKey("actionpressurevalvestatus_closedtype");
 
-            case ActionPressureValveStatusEnum.ActionPressureValveInactive:
+            case ActionPressureValveStatusEnum.InactiveType:
                return FastGetResourceStringForKey("actionpressurevalvestatus_inactivetype");
 
             default:
@@ -1113,7 +1111,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
          }
          switch (m_typePRVAttribute)
          {
-            case PRVAttributeEnum.PRVSetting:
+            case PRVAttributeEnum.ActionPressureValveSettingType:
                {
                   m_boolPRVAttributeSet = false;
                   IField fieldElementStatusType
@@ -1123,7 +1121,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
                   return GetNumericValueUnit((IUnitizedField)fieldElementStatusType, fieldTypeElementStatusType, aintId);
                }
 
-            case PRVAttributeEnum.PRVPressureSetting:
+            case PRVAttributeEnum.ActionPressureValveSettingPressure:
                {
                   m_boolPRVAttributeSet = false;
                   IField fieldElementStatusType
@@ -1133,7 +1131,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
                   return GetNumericValueUnit((IUnitizedField)fieldElementStatusType, fieldTypeElementStatusType, aintId);
                }
 
-            case PRVAttributeEnum.PRVStatus:
+            case PRVAttributeEnum.ActionPressureValveStatusType:
                {
                   m_boolPRVAttributeSet = false;
                   return string.Empty;

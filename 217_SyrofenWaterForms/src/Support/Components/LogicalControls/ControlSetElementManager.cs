@@ -451,7 +451,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
 
                     // Only logical controls have an alternative action, and it is shown only when
                     // the has-else flag is set.
-                    if ((ControlTypeEnum)controlTypeField.GetValue(controlID) == ControlTypeEnum.LogicalControl)
+                    if ((ControlTypeEnum)controlTypeField.GetValue(controlID) == ControlTypeEnum.LogicalType)
                     {
                         actionID = (int)elseActionIDField.GetValue(controlID);
 
