@@ -165,7 +165,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
 			{
 				// Adds the single TimeInSeconds column only while m_fields is still null, so this
 				// runs on the first call only.
-				Fields.Add(new UnitizedObjectListAttributeModel(new DisconnectedAttributeDefinition("TimeInSeconds", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DecimalDuration), Syrofen.Support.Units.Unit.Seconds, ChoiceValidaterFactory.Current.None(), "TimeRangeTimeInSecondsLabel", "domainStandardFieldsCategory", default(string), (object)0.0), this, "TimeInSeconds"));
+				Fields.Add(new UnitizedObjectListAttributeModel(new DisconnectedAttributeDefinition("TimeInSeconds", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time), Syrofen.Support.Units.Unit.Seconds, ChoiceValidaterFactory.Current.None(), "TimeRangeTimeInSecondsLabel", "domainStandardFieldsCategory", default(string), (object)0.0), this, "TimeInSeconds"));
 			}
 
 			return Fields;
@@ -214,22 +214,22 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
 
 			IUnitizedField duration = (IUnitizedField)calcMan.CalculationOptionsField("EpsType_Duration");
 			// Both fields are switched to minutes before their values are read.
-			duration.WorkingUnitIndex = Syrofen.Support.Units.Unit.Minutes;
+			duration.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Minutes;
 			IUnitizedField stepSize = (IUnitizedField)calcMan.CalculationOptionsField("EpsType_HydraulicTimeStep");
-			stepSize.WorkingUnitIndex = Syrofen.Support.Units.Unit.Minutes;
+			stepSize.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Minutes;
 
 			// The field defaults are used unless the analysis type is extended period.
 			double stepSizeValue = (double)((IEditField)(stepSize)).DefaultValue;
 			double durationValue = (double)((IEditField)(duration)).DefaultValue;
 
 			IField timeAnalysisTypeField = calcMan.CalculationOptionsField("TimeAnalysisType");
-			if ((EpaNetEngine_TimeAnalysisTypeEnum)timeAnalysisTypeField.GetValue(navigatorHydraulicOptionsId) == EpaNetEngine_TimeAnalysisTypeEnum.SteadyStateAnalysis)
+			if ((EpaNetEngine_TimeAnalysisTypeEnum)timeAnalysisTypeField.GetValue(navigatorHydraulicOptionsId) == EpaNetEngine_TimeAnalysisTypeEnum.SteadyStateType)
 			{
 				// A steady state analysis has a single time step at 0.
 				Add(0.0);
 				return;
 			}
-			else if ((EpaNetEngine_TimeAnalysisTypeEnum)timeAnalysisTypeField.GetValue(navigatorHydraulicOptionsId) == EpaNetEngine_TimeAnalysisTypeEnum.ExtendedPeriodSimulation)
+			else if ((EpaNetEngine_TimeAnalysisTypeEnum)timeAnalysisTypeField.GetValue(navigatorHydraulicOptionsId) == EpaNetEngine_TimeAnalysisTypeEnum.EpsType)
 			{
 				stepSizeValue = stepSize.GetDoubleValue(navigatorHydraulicOptionsId);
 				durationValue = duration.GetDoubleValue(navigatorHydraulicOptionsId);

@@ -163,7 +163,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Patterns
             {
                 // Relies on the enum values from Left onwards being consecutive, one per stacked
                 // axis.
-                axisType = (AxisType)(((int)AxisType.Left) + i);
+                axisType = (AxisType)(((int)AxisType.LeftAxis) + i);
                 axis = this.AxisFor(axisType);
                 axis.StartPosition = axisPosition;
                 axisPosition += axisLength;
@@ -176,7 +176,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Patterns
                         // Adds half the field's minimum y value as headroom above the data and 1.5
                         // percent of the range below it.
                         double margin = fd.GetMinYValue() / 2d;
-                        Steema.TeeChart.Axis scaledAxis = axisType == AxisType.Left ? this.Chart.Axes.Left : axis;
+                        Steema.TeeChart.Axis scaledAxis = axisType == AxisType.LeftAxis ? this.Chart.Axes.Left : axis;
                         double range = axis.MaxYValue + margin - axis.MinYValue;
                         scaledAxis.SetMinMax(axis.MinYValue - 0.015 * range, axis.MaxYValue + margin);
                         break;
@@ -203,29 +203,29 @@ namespace Syrofen.Water.Forms.UserControls.Components.Patterns
                 AxisType at = fd.AxisType;
                 switch (at)
                 {
-                    case AxisType.XValues:
-                    case AxisType.List:
-                    case AxisType.RowKeys:
+                    case AxisType.PointsLegend:
+                    case AxisType.ZValues:
+                    case AxisType.PointColor:
                         break;
 
-                    case AxisType.XValue:
+                    case AxisType.BottomAxis:
                         series.HorizAxis = HorizontalAxis.Bottom;
                         break;
 
-                    case AxisType.Left:
+                    case AxisType.LeftAxis:
                         series.VertAxis = VerticalAxis.Left;
                         break;
 
-                    case AxisType.Hour1:
-                    case AxisType.Hour2:
-                    case AxisType.Hour3:
-                    case AxisType.Hour4:
-                    case AxisType.Hour5:
+                    case AxisType.CustomLeftAxis1:
+                    case AxisType.CustomLeftAxis2:
+                    case AxisType.CustomLeftAxis3:
+                    case AxisType.CustomLeftAxis4:
+                    case AxisType.CustomLeftAxis5:
                         series.VertAxis = VerticalAxis.Custom;
                         series.CustomVertAxis = this.CustomAxis(at);
                         break;
 
-                    case AxisType.Right:
+                    case AxisType.RightAxis:
                         series.VertAxis = VerticalAxis.Right;
                         break;
 
@@ -250,28 +250,28 @@ namespace Syrofen.Water.Forms.UserControls.Components.Patterns
             {
                 switch (fd.AxisType)
                 { 
-                    case AxisType.XValue:
+                    case AxisType.BottomAxis:
                         xFD = fd;
                         break;
 
-                    case AxisType.Right:
+                    case AxisType.RightAxis:
                         dataFD = fd;
                         break;
 
-                    case AxisType.Left:
-                    case AxisType.Hour1:
-                    case AxisType.Hour2:
-                    case AxisType.Hour3:
-                    case AxisType.Hour4:
-                    case AxisType.Hour5:
+                    case AxisType.LeftAxis:
+                    case AxisType.CustomLeftAxis1:
+                    case AxisType.CustomLeftAxis2:
+                    case AxisType.CustomLeftAxis3:
+                    case AxisType.CustomLeftAxis4:
+                    case AxisType.CustomLeftAxis5:
                         dataFD = fd;
                         break;
 
-                    case AxisType.List:
+                    case AxisType.ZValues:
                         labelFD = fd;
                         break;
 
-                    case AxisType.RowKeys:
+                    case AxisType.PointColor:
                         colorFD = fd;
                         break;
 
