@@ -77,14 +77,14 @@ namespace Syrofen.Water.Forms.Support.Domain
                     IDomainProject dp = ((IProjectApplicationModel)(CollectionArguments.ApplicationModel as IDomainApplicationModel)).ProjectManager.CurrentProject as IDomainProject;
                     // Pump choices come from the domain element manager for the Pump element type,
                     // labelled with the project's element identifier format.
-                    IDomainElementManager idem = dp.DomainDataSet.DomainElementManager((int)ModelingElementType.Pump);
+                    IDomainElementManager idem = dp.DomainDataSet.DomainElementManager((int)DomainElementType.StandardPumpElementManager);
                     ModelingElementManagerWrapper wrapper = new ModelingElementManagerWrapper(
                         idem, true, dp.Options.ElementIdentifierFormat );
                     // Choices are shown by their Key and stored by their Value, as set by the
                     // display and value members above.
                     return wrapper.AvailableChoices(choiceIfd, id);
                 };
-            FieldDefinitions[FieldDefinitions.Count-1].ReadOnly = true;
+            ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count-1]).ReadOnly = true;
 
 			#endregion
 
@@ -107,7 +107,7 @@ namespace Syrofen.Water.Forms.Support.Domain
                         idem, true, dp.Options.ElementIdentifierFormat );
                     return wrapper.AvailableChoices(choiceIfd, id);
                 };
-			FieldDefinitions[FieldDefinitions.Count-1].ReadOnly = true;
+			((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count-1]).ReadOnly = true;
 			#endregion
 		}
 
