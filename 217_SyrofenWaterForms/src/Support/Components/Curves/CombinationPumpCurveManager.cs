@@ -111,7 +111,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
 
          for(int i =0; i<liCount; i++)
          {
-            CombinationPumpCurveElement lelement = (CombinationPumpCurveElement)Add(); 
+            CombinationPumpCurveElement lelement = (CombinationPumpCurveElement)Add(new object[0]); 
         
             if(lxmlReader.NextContentNode())
             {
@@ -199,7 +199,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
             Fields.Add(new ObjectListAttributeModel(NewIntervalsAttributeDefinition(), this, "NumberOfIntervals"));
             // MaximumFlow is edited in gallons per minute, shown with one decimal and defaults to
             // 0.
-            IAttributeDefinition lDefinition = new DisconnectedAttributeDefinition("MaximumFlow", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.OneDecimal), Unit.GPM, ChoiceValidaterFactory.Current.None(), lsuffix, string.Empty, null, 0d);
+            IAttributeDefinition lDefinition = new DisconnectedAttributeDefinition("MaximumFlow", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow), Unit.GPM, ChoiceValidaterFactory.Current.None(), lsuffix, string.Empty, null, 0d);
             Fields.Add(new ObjectListAttributeModel(lDefinition, this, "MaximumFlow"));
          }			
       }

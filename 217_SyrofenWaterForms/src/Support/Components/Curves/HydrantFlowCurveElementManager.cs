@@ -65,7 +65,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
 			// keeps the values set by SetDefaultValues.
 			for (int i = 0; i < intCount; i++)
 			{
-				HydrantFlowCurveElement element = (HydrantFlowCurveElement)Add();
+				HydrantFlowCurveElement element = (HydrantFlowCurveElement)Add(new object[0]);
 				if (stream.NextContentNode())
 				{
 					element.Label = stream.ReadStringAttribute("Label", String.Empty);

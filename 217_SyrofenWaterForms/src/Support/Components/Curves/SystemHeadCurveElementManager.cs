@@ -112,7 +112,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
 			// values from SetDefaultValues.
 			for (int i = 0; i < intCount; i++)
 			{
-				SystemHeadCurveElement element = (SystemHeadCurveElement)Add();
+				SystemHeadCurveElement element = (SystemHeadCurveElement)Add(new object[0]);
 				if (stream.NextContentNode())
 				{
 					element.Label = stream.ReadStringAttribute("Label", String.Empty);
