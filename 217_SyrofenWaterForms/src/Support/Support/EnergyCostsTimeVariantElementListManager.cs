@@ -79,7 +79,7 @@ namespace Syrofen.Water.Forms.Support.Support
         private IAttributeDefinition NewTimeAttributeDefinition()
         {
             return new DisconnectedAttributeDefinition("TimeField", typeof(double),
-                StandardNumericFormatters.Decimal_3.ToString().ToLower(),
+                StandardNumericFormatters.ThreeDecimalPlaces.ToString().ToLower(),
                 Unit.Seconds, ChoiceValidaterFactory.Current.None(), "Time", TextManager.Current["category_general"],
                 null, 0.0);
         }

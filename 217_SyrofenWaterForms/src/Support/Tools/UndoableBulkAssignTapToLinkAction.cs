@@ -84,7 +84,7 @@ namespace Syrofen.Water.Forms.Support.Tools
             }
             else // Long operation, show progress indicator
             {
-                ProgressIndicatorForm progress = new ProgressIndicatorForm();
+                ProgressIndicatorForm progress = new ProgressIndicatorForm(true);
                 // Cancelling is turned off because stopping partway would leave some taps changed
                 // with no matching undo state.
                 progress.CanCancel = false;
@@ -121,7 +121,7 @@ namespace Syrofen.Water.Forms.Support.Tools
             }
             else // Long operation, show progress indicator
             {
-                ProgressIndicatorForm progress = new ProgressIndicatorForm();
+                ProgressIndicatorForm progress = new ProgressIndicatorForm(true);
                 progress.CanCancel = false;
                 progress.AddTask(TextManager.Current["undoBulkAssignTapsToLinks"]);
                 progress.IncrementTask();

@@ -116,7 +116,7 @@ namespace Syrofen.Water.Forms.Support.Tools
 
         private void DoActionImplWithProgress()
         {
-            ProgressIndicatorForm progress = new ProgressIndicatorForm();
+            ProgressIndicatorForm progress = new ProgressIndicatorForm(true);
             // Cancel is disabled so a redo can't stop halfway and leave the model out of step with
             // the undo stack.
             progress.CanCancel = false;
@@ -159,7 +159,7 @@ namespace Syrofen.Water.Forms.Support.Tools
 
         private void UndoActionImplWithProgress()
         {
-            ProgressIndicatorForm progress = new ProgressIndicatorForm();
+            ProgressIndicatorForm progress = new ProgressIndicatorForm(true);
             progress.CanCancel = false;
             progress.AddTask(TextManager.Current["ia.undobulkassignpipereferences"]);
             progress.IncrementTask();
