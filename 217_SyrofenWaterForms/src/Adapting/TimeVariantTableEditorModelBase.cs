@@ -126,7 +126,7 @@ namespace Syrofen.Water.Forms.Adapting
 
 		protected override object ElementAt(int aiIndex)
 		{
-			return ElementManager.ElementAt(aiIndex);
+			return ((ElementListManagerBase)ElementManager).ElementAt(aiIndex);
 		}
 
 		public bool SupportsRowReordering
