@@ -6,7 +6,6 @@ namespace Syrofen.Water.Forms.Forms.Components.LogicalControls
    using System.Data;
    using System.Windows.Forms;
 
-   using Rules;
    using Support;
    using UserControls.Components.LogicalControls;
 
