@@ -60,7 +60,7 @@ namespace Bentley.Collections
 
     /// <summary>A dictionary by name, made by its owner on first write.</summary>
     [Serializable]
-    public class OptimizedDictionary<T> : IReadAndRemoveNamedValues<T>, IAddAndSetNamedValues<T>
+    public class OptimizedDictionary<T> : IReadAndRemoveNamedValues<T>, IAddAndSetNamedValues<T>, IEnumerable<KeyValuePair<string, T>>
     {
         private readonly Dictionary<string, T> m_values = new Dictionary<string, T>();
 
@@ -135,6 +135,16 @@ namespace Bentley.Collections
         public void Set(string key, T value)
         {
             m_values[key] = value;
+        }
+
+        public IEnumerator<KeyValuePair<string, T>> GetEnumerator()
+        {
+            return m_values.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
     }
 

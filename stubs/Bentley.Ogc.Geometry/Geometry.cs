@@ -43,6 +43,8 @@ namespace Bentley.Ogc.Geometry
 
     public interface IOgcArc : IOgcCurveSegment
     {
+        new IOgcPoint StartPoint { get; set; }
+        new IOgcPoint EndPoint { get; set; }
         IOgcPoint Center { get; set; }
         double Rotation { get; set; }
         double PrimaryAxisLength { get; set; }
@@ -80,7 +82,7 @@ namespace Bentley.Ogc.Geometry
     /// <summary>A patch of surface bounded by an exterior ring, less its interior rings.</summary>
     public interface IOgcSurfacePatch : IOgcGeometry
     {
-        IOgcCurveRing Exterior { get; }
+        IOgcCurveRing Exterior { get; set; }
         IList Interiors { get; }
     }
 
