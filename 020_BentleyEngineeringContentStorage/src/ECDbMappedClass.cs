@@ -380,7 +380,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                         // SRID stays unset.
                         if (0 < srid)
                             {
-                            columnInfo.CoordinateReference = (new SpatialReferenceHelper()).GetSRS(srid);
+                            columnInfo.CoordinateReference = (new SpatialReferenceHelper()).GetSRS(srid.ToString());
                             columnInfo.SRID = srid;
                             }
 
