@@ -34,12 +34,17 @@ namespace Bentley.Geospatial.GeometryConvert.Tests
 
 		private static SRSProjectedCoordinateReferenceSystem TransverseMercator(string name, SRSGeographicCoordinateReferenceSystem geographic)
 		{
+			return TransverseMercator(name, geographic, FalseEasting);
+		}
+
+		private static SRSProjectedCoordinateReferenceSystem TransverseMercator(string name, SRSGeographicCoordinateReferenceSystem geographic, double falseEasting)
+		{
 			SRSTransverseMercatorMethod method = new SRSTransverseMercatorMethod(true);
 			SRSCartographicProjection projection = new SRSCartographicProjection();
 			projection.SetProjectionMethod(method);
 			projection.AddParameter(SRSCartographicProjectionParameter.CreateParameter(null, method.GetParameterType(ParamTypeID.Longitude_of_natural_origin), 9.0 * Math.PI / 180.0));
 			projection.AddParameter(SRSCartographicProjectionParameter.CreateParameter(null, method.GetParameterType(ParamTypeID.Scale_factor_at_natural_origin), 0.9996));
-			projection.AddParameter(SRSCartographicProjectionParameter.CreateParameter(null, method.GetParameterType(ParamTypeID.False_easting), FalseEasting));
+			projection.AddParameter(SRSCartographicProjectionParameter.CreateParameter(null, method.GetParameterType(ParamTypeID.False_easting), falseEasting));
 			projection.AddParameter(SRSCartographicProjectionParameter.CreateParameter(null, method.GetParameterType(ParamTypeID.False_northing), FalseNorthing));
 			projection.SetSource(geographic);
 			SRSProjectedCoordinateReferenceSystem projected = new SRSProjectedCoordinateReferenceSystem();
@@ -117,6 +122,37 @@ namespace Bentley.Geospatial.GeometryConvert.Tests
 			SRSProjectedCoordinateReferenceSystem tmOnClarke = TransverseMercator("TM9-" + Guid.NewGuid(), clarke);
 
 			Assert.Throws<InvalidOperationException>(() => GeometryConverter.GetOgcGeometryInSpatialReference(Point(9.0, 0.0, wgs84), tmOnClarke, 1.0));
+		}
+
+		/// <summary>
+		/// Between two transverse Mercator systems that differ only in false easting (100 km), a circular arc is
+		/// rebuilt through its transformed start, middle and end points: the same circle moved 100 km east, with the
+		/// same start angle and sweep.
+		/// </summary>
+		[Fact]
+		public void MovesACircularArcBetweenSystemsThatDifferInFalseEasting()
+		{
+			SRSGeographicCoordinateReferenceSystem wgs84 = Geographic("WGS84-" + Guid.NewGuid(), 6378137.0, 298.257223563);
+			SRSProjectedCoordinateReferenceSystem west = TransverseMercator("TM9-" + Guid.NewGuid(), wgs84, FalseEasting);
+			SRSProjectedCoordinateReferenceSystem east = TransverseMercator("TM9E-" + Guid.NewGuid(), wgs84, FalseEasting + 100000.0);
+			ECArcValue arc = new ECArcValue(null, null, -1);
+			arc.SpatialReference = west;
+			arc.Center = Point(500000.0, 5000000.0, west);
+			arc.PrimaryAxisLength = 200.0;
+			arc.SecondaryAxisLength = 200.0;
+			arc.StartAngle = 0.0;
+			arc.SweepAngle = Math.PI / 2.0;
+			arc.StartPoint = Point(500100.0, 5000000.0, west);
+			arc.EndPoint = Point(500000.0, 5000100.0, west);
+
+			IOgcArc moved = (IOgcArc)GeometryConverter.GetOgcGeometryInSpatialReference(arc, east, 1.0);
+
+			Assert.Equal(600000.0, moved.Center.X, 3);
+			Assert.Equal(5000000.0, moved.Center.Y, 3);
+			Assert.Equal(200.0, moved.PrimaryAxisLength, 3);
+			Assert.Equal(0.0, moved.StartAngle, 6);
+			Assert.Equal(Math.PI / 2.0, moved.SweepAngle, 6);
+			Assert.Equal(600000.0, moved.EndPoint.X, 3);
 		}
 
 		/// <summary>A dictionary that knows one projected system by its key (it plays a dictionary of systems).</summary>
