@@ -11,8 +11,6 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using Application = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 
-using Syrofen.Arx.Managed.Loader.Forms;
-using Autodesk.AutoCAD.Ribbon;
 
 namespace Syrofen.Arx.Managed.Loader.Application
 {
