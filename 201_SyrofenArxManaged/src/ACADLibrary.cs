@@ -360,10 +360,12 @@ namespace Syrofen.Arx.Managed
         }
 
         /// <summary>
-        /// Sends the expression as UTF-16 bytes. 64-bit hosts always use the undecorated export.
+        /// Sends the expression as UTF-16 bytes, ended by a NUL, as the host reads a C string.
+        /// 64-bit hosts always use the undecorated export.
         /// </summary>
         private static void Execute_ads_queueexpr(string cmd)
         {
+            cmd += "\0";
             UnicodeEncoding unicodeEncoding = new UnicodeEncoding();
             /// Civil3d 2D 32 bit ADSQueueExpr function is not exported
             ACADProductNameEnum ACADProductName = Library.GetAutoCADProductName();
