@@ -672,7 +672,7 @@ namespace Syrofen.Arx.Managed.Loader.Application
                     case "sewergems":
                         product_abbrev = "swrg";
                         break;
-                    case "civilstorn":
+                    case "civilstorm":
                         product_abbrev = "csdw";
                         break;
                 }
