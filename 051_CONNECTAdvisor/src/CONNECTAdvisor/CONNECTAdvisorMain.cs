@@ -9,9 +9,7 @@ using System.Windows.Forms;
 using MicroStationDGN = Bentley.Interop.MicroStationDGN;
 using System.Diagnostics.CodeAnalysis;
 using Bentley.MicroStation;
-using Bentley.MicroStation.InteropServices;
 using Bentley.Logging;
-using Bentley.PowerPlatform.FeatureAspects;
 
 namespace CONNECTAdvisor
 {
@@ -181,6 +179,28 @@ namespace CONNECTAdvisor
             {
                 Logging.Log.error("Error while reading variable 'InProcessImplementation' from config file." + e.Message);
             }
+        }
+
+        /// <summary>
+        /// Called by the host once the add-in is loaded: reads the add-in's settings, then asks the
+        /// advisor's API for the host product's advisor (the product settings are the host's) and
+        /// starts it. Answers the API's status: 0 when the advisor started, -1 when it cannot.
+        /// </summary>
+        protected override int Run(string[] commandLine)
+        {
+            ReadConfigVars();
+            Bentley.Connect.Advisor.Api.ICAApi api = Bentley.Connect.Advisor.Api.CAApiFactory.CreateApi();
+            if (api == null)
+            {
+                Logging.Log.error("CONNECT Advisor API could not be created.");
+                return -1;
+            }
+            int status = api.BeginInitialize();
+            if (status != 0)
+            {
+                Logging.Log.error("CONNECT Advisor could not be started: " + status);
+            }
+            return status;
         }
 
         public static bool isInProcessImplementation()

@@ -2,11 +2,10 @@ namespace CONNECTAdvisor
 {
     internal class Logging
     {
-        private static Bentley.Logging.ILogger s_log;
+        private static Bentley.Logging.ILogger s_log = Bentley.Logging.LoggerFactory.createLogger("CONNECTAdvisor");
 
         /// <summary>
-        /// Returns the shared logger held in s_log; nothing in this class assigns it, so callers
-        /// get whatever was stored there, possibly null.
+        /// Returns the shared logger held in s_log, the add-in's logger.
         /// </summary>
         public static Bentley.Logging.ILogger Log
         {
