@@ -63,6 +63,18 @@ namespace Syrofen.Arx.Managed.Tests
 
             checkBox.CommandHandler.Execute(checkBox);
             Assert.Contains("Command: _stmcTrackChanges", m_commandLine.ToString());
+
+            // A workspace switch rebuilds the ribbon: the check box goes onto the new Review panel.
+            RibbonTab newReview = new RibbonTab { Name = "Review", Tag = Alias("StormCAD_RIBBON_TABS_REVIEW") };
+            RibbonPanel newPanel = new RibbonPanel { Source = new RibbonPanelSource { Tag = Alias("StormCAD_RIBBON_PANELS_REVIEW_REVIEW") } };
+            newPanel.Source.Items.Add(new RibbonPanelBreak());
+            newReview.Panels.Add(newPanel);
+            RibbonControl rebuilt = new RibbonControl();
+            rebuilt.Tabs.Add(newReview);
+            ComponentManager.Ribbon = rebuilt;
+            Autodesk.AutoCAD.ApplicationServices.Core.Application.SetSystemVariable("WSCURRENT", "3D Modeling");
+            rebuilt.ActiveTab = newReview;
+            Assert.IsType<RibbonCheckBox>(Assert.Single(Assert.IsType<RibbonRowPanel>(newPanel.Source.Items[0]).Items));
         }
 
         [Fact]
