@@ -15,6 +15,7 @@
 typedef int32_t HRESULT;
 typedef struct { uint32_t d1; uint16_t d2, d3; uint8_t d4[8]; } GUID;
 typedef uint16_t *BSTR;
+typedef int16_t VARIANT_BOOL; /* the servers' bool answers: 0 false, -1 true */
 
 #define S_OK 0
 #define E_NOINTERFACE ((HRESULT)0x80004002)
@@ -67,15 +68,15 @@ static BSTR NewBstr(const uint16_t *text, uint32_t chars)
 /* The signed-in user: nobody is signed in, so the name and e-mail are empty. */
 static HRESULT GetCONNECTName(Object *self, BSTR *ret) { (void)self; *ret = NewBstr(NULL, 0); return S_OK; }
 static HRESULT GetCONNECTEmail(Object *self, BSTR *ret) { (void)self; *ret = NewBstr(NULL, 0); return S_OK; }
-static HRESULT GetCONNECTStatus(Object *self, int32_t *ret) { (void)self; *ret = 0; return S_OK; }
-static HRESULT GetCONNECTProject(Object *self, BSTR *projectName, int32_t *ret)
+static HRESULT GetCONNECTStatus(Object *self, VARIANT_BOOL *ret) { (void)self; *ret = 0; return S_OK; }
+static HRESULT GetCONNECTProject(Object *self, BSTR *projectName, VARIANT_BOOL *ret)
 {
     (void)self;
     *projectName = NULL;
     *ret = 0;
     return S_OK;
 }
-static HRESULT GetChangeLoggingEnabled(Object *self, int32_t *ret) { (void)self; *ret = 0; return S_OK; }
+static HRESULT GetChangeLoggingEnabled(Object *self, VARIANT_BOOL *ret) { (void)self; *ret = 0; return S_OK; }
 
 static void *ConnectManagerVtbl[] = {(void *)QueryInterface, (void *)AddRef, (void *)Release,
     (void *)GetCONNECTName, (void *)GetCONNECTEmail, (void *)GetCONNECTStatus, (void *)GetCONNECTProject};
