@@ -4,7 +4,7 @@ using Syrofen.Support.Support;		     // Syrofen IDictionary/IList/ICollection
 
 namespace Syrofen.Water.Skeletonizer.Engine
 {
-	public class CCandidateElementManager
+	public partial class CCandidateElementManager
 	{
 
 		private unsafe COperation*					m_pOperation;

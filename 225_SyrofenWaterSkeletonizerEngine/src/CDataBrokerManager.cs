@@ -3,14 +3,9 @@ using System.Collections;
 using System.Collections.Specialized;
 
 using Syrofen.Domain;
-using Syrofen.Framework;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
 using Syrofen.Network;
-using Syrofen.Network.Editing;
-using Syrofen.Network.Adapters;
-using Syrofen.Network.Unit;
-using Syrofen.iFWIS.Unit;
 
 using IDictionary = System.Collections.IDictionary;
 
@@ -18,7 +13,7 @@ namespace Syrofen.Water.Skeletonizer.Engine
 {
     // will act as a global class that will manage the connection to all the data that the Skeletonizer will need
     // + lowers the cyclomatic complexity of CSkeProcess class
-    public class CDataBrokerManager
+    public partial class CDataBrokerManager
     {
         // contains all the different types of data brokers
         #region Fields (30) 

@@ -5,7 +5,7 @@ namespace Syrofen.Water.Skeletonizer.Engine
 	/// Holds native maps of immune pipes, nodes and valves; the clear methods empty the maps but do
 	/// not free the map objects themselves.
 	/// </summary>
-	public class CImmuneElementManager
+	public partial class CImmuneElementManager
 	{
 		// Pipe immunity is stored in a binary tree
 

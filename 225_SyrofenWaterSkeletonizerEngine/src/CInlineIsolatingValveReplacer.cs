@@ -1,9 +1,6 @@
 using Syrofen.Support.Support;
 using Syrofen.Domain;
-using Syrofen.Networking;
-using Syrofen.Network.Support;
 using Syrofen.Network;
-using Syrofen.Network.Types.Domain;
 
 namespace Syrofen.Water.Skeletonizer.Engine
 {

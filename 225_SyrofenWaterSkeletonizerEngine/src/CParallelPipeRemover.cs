@@ -1,10 +1,5 @@
-using Syrofen.Networking;
-using Syrofen.Network.Support;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
-using Syrofen.Properties.Hydraulics;
-using Syrofen.Properties.Hydraulics.Catalog;
-using Syrofen.Analysis;
 
 namespace Syrofen.Water.Skeletonizer.Engine
 {

@@ -1,4 +1,3 @@
-using Syrofen.Networking;
 
 namespace Syrofen.Water.Skeletonizer.Engine
 {

@@ -1,8 +1,5 @@
 using Syrofen.Support.Support;
 using Syrofen.Domain;
-using Syrofen.Networking;
-using Syrofen.Network.Types.Domain;
-using Syrofen.Network.Support;
 using Syrofen.Network;
 
 namespace Syrofen.Water.Skeletonizer.Engine
@@ -11,7 +8,7 @@ namespace Syrofen.Water.Skeletonizer.Engine
     /// Merges pairs of pipes in series at a node of degree two, using the shared logic in
     /// CSeriesPipeMergeBase.
     /// </summary>
-    public class CSeriesPipeRemover : CSeriesPipeMergeBase
+    public partial class CSeriesPipeRemover : CSeriesPipeMergeBase
     {
         #region Member Variable Declarations
 

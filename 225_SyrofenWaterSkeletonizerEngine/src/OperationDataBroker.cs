@@ -5,7 +5,7 @@ using Syrofen.Support.Support;
 
 namespace Syrofen.Water.Skeletonizer.Engine
 {
-	public class OperationDataBroker
+	public partial class OperationDataBroker
    {
       private ISupportElementManager skelebratorManager;
       private IDomainDataSet dataSet;

@@ -3,7 +3,7 @@ using Syrofen.Support.Support;
 
 namespace Syrofen.Water.Skeletonizer.Engine
 {
-   public class ValveDataBroker
+   public partial class ValveDataBroker
    {
       IDomainElementManager ValveManager;
       IDomainDataSet dataSet;
@@ -52,7 +52,7 @@ namespace Syrofen.Water.Skeletonizer.Engine
       {
          this.ValveManager = dataSet.DomainElementManager(this.valveType);
          this.valveSettingField = ValveManager.DomainElementField("ValveSetting", "InitialSettings");
-         this.geometryField = ValveManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry") ;
+         this.geometryField = (IGeometryPointField)ValveManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry") ;
          this.isActiveField = ValveManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
          this.minorLossField = ValveManager.DomainElementField("Physical_CompositeMinorLoss", "Physical");
          // valveStatusField reads the same field as valveSettingField.

@@ -547,7 +547,7 @@ public struct CAction
 [Microsoft.VisualC.MiscellaneousBits(64)]
 [System.Runtime.CompilerServices.NativeCppClass]
 [Microsoft.VisualC.DebugInfoInPDB]
-internal struct CActionManager
+internal partial struct CActionManager
 {
     private long data;
 }

@@ -1,0 +1,18 @@
+namespace Syrofen.Domain.ModelingElementSupport
+{
+	/// <summary>
+	/// The rule by which a skeletonizing operation picks the dominant pipe of a merged pair, as
+	/// the skeletonizer's operation broker (225) reads it. Declared nowhere in the first commit.
+	/// </summary>
+	public enum DominantPipeCriteriaType
+	{
+		MinimumLength,
+		MaximumLength,
+		MinimumPipeDiameter,
+		MaximumPipeDiameter,
+		MinimumPipeRoughness,
+		MaximumPipeRoughness,
+		LongestPipe,
+		LargestPipeDiameter,
+	}
+}
