@@ -485,6 +485,12 @@ namespace Syrofen.Water.Skeletonizer.Engine
 			if (!ids.Contains(id))
 				ids.Add(id);
 		}
+
+		internal static void RemoveIfThere(HmIDCollection ids, int id)
+		{
+			if (ids.Contains(id))
+				ids.Remove(id);
+		}
 	}
 
 	public unsafe struct EXECUTION_RESULT
@@ -520,10 +526,10 @@ namespace Syrofen.Water.Skeletonizer.Engine
 				State.CreatedPipes.Remove(id);
 			else
 				ExecutionResultState.AddOnce(State.DeletedPipes, id);
-			State.UpdatedPipes.Remove(id);
+			ExecutionResultState.RemoveIfThere(State.UpdatedPipes, id);
 		}
 		public void AddUpdatedPipe(int id) { ExecutionResultState.AddOnce(State.UpdatedPipes, id); }
-		public void AddDeletedNode(int id) { ExecutionResultState.AddOnce(State.DeletedNodes, id); State.UpdatedNodes.Remove(id); }
+		public void AddDeletedNode(int id) { ExecutionResultState.AddOnce(State.DeletedNodes, id); ExecutionResultState.RemoveIfThere(State.UpdatedNodes, id); }
 		public void AddUpdatedNode(int id)
 		{
 			if (!State.DeletedNodes.Contains(id))

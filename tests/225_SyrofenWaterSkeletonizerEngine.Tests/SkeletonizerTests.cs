@@ -1,0 +1,156 @@
+using System;
+using System.IO;
+using Syrofen.Domain;
+using Syrofen.Domain.ModelingObjects.Water;
+using Syrofen.Network;
+using Syrofen.Support.Support;
+using Syrofen.Support.Units;
+using Xunit;
+
+namespace Syrofen.Water.Skeletonizer.Engine.Tests
+{
+	public class SkeletonizerTests
+	{
+		/// <summary>
+		/// A new water model on SQLite, made as the program makes one.
+		/// </summary>
+		private sealed class WaterModel : IDisposable
+		{
+			public readonly string FileName = Path.Combine(Path.GetTempPath(), "ske225-" + Path.GetRandomFileName() + ".sqlite");
+			public readonly IdahoDataSource Source = new IdahoDataSource();
+			public IdahoDomainDataSet DataSet { get { return Source.IdahoDomainDataSet; } }
+			public readonly HmiIdahoNetwork Network = new HmiIdahoNetwork();
+			public int Pattern;
+
+			public WaterModel()
+			{
+				Source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
+				Source.SetConnectionProperty(ConnectionProperty.FileName, FileName);
+				Source.Create();
+				Source.Open();
+				Source.BeginSchemaEdit();
+				Source.AddDomainDataSetType(Source.ExpectedDomainDataSetTypeName);
+				Source.EndSchemaEdit();
+				Pattern = DataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager).Add();
+			}
+
+			public int Node(IDomainElementManager manager, double demand)
+			{
+				int id = manager.Add();
+				Network.AddVertex(id, HmiIdahoNetwork.JUNCTION, true);
+				if (demand > 0)
+				{
+					IEditField demands = (IEditField)manager.DomainElementField("DemandCollection", "Demand");
+					ICollectionFieldListManager list = (ICollectionFieldListManager)demands.GetValue(id);
+					int row = list.Add();
+					((IEditField)list.Field("DemandCollection_BaseFlow")).SetValue(row, demand);
+					((IEditField)list.Field("DemandCollection_DemandPattern")).SetValue(row, Pattern);
+					demands.SetValue(id, list);
+				}
+				return id;
+			}
+
+			public int Pipe(int start, int stop, double diameter, double length)
+			{
+				IDomainElementManager pipes = DataSet.IdahoPipeElementManager;
+				int id = pipes.Add();
+				((IEditField)pipes.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology")).SetValue(id, start);
+				((IEditField)pipes.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology")).SetValue(id, stop);
+				((IEditField)pipes.DomainElementField("Physical_PipeDiameter", "Physical")).SetValue(id, diameter);
+				((IEditField)pipes.DomainElementField("Physical_IsUserDefinedLength", "Physical")).SetValue(id, true);
+				((IEditField)pipes.DomainElementField("Physical_UserDefinedLength", "Physical")).SetValue(id, length);
+				Network.AddEdge(id, start, stop, HmiIdahoNetwork.PIPE, true);
+				return id;
+			}
+
+			public double Demand(int node)
+			{
+				ICollectionFieldListManager list = (ICollectionFieldListManager)DataSet.IdahoJunctionElementManager.DomainElementField("DemandCollection", "Demand").GetValue(node);
+				double total = 0;
+				for (int row = 0; row < list.Count; row++)
+					total += Convert.ToDouble(list.Field("DemandCollection_BaseFlow").GetValue(row));
+				return total;
+			}
+
+			public void Dispose()
+			{
+				Source.Close();
+				if (File.Exists(FileName))
+					File.Delete(FileName);
+			}
+		}
+
+		/// <summary>
+		/// Runs one worker over the model as the native process did: the data brokers, candidate
+		/// manager, operation and property cache handed to InitializeOperation, then Run.
+		/// </summary>
+		private static unsafe void RunOperation(CWorker worker, WaterModel model, CSkeProcessRunManager run, double diameterTolerance)
+		{
+			CDataBrokerManager dataMan = new CDataBrokerManager(model.DataSet, 1, 1e-6);
+			CCandidateElementManager candidates = new CCandidateElementManager(dataMan, new CImmuneElementManager(dataMan), true, false);
+			COperation* operation = COperation.Create();
+			CPropertyCache* cache = CPropertyCache.Create();
+			try
+			{
+				((CToleranceBasedOperation*)operation)->set_tolerance(CToleranceBasedWorker.PipeDiameterTolerance, diameterTolerance);
+				worker.InitializeOperation(run, operation, candidates, dataMan, model.Network, false, cache);
+				worker.Run();
+				Assert.True(worker.OperationComplete());
+			}
+			finally
+			{
+				COperation.Delete(operation);
+				CPropertyCache.Delete(cache);
+			}
+		}
+
+		[Fact]
+		public void TrimmingAndSeriesRemovalTakeOutTheBranchAndTheSeriesPipes()
+		{
+			using (WaterModel model = new WaterModel())
+			{
+				UnitConversionManager.UnitIndex metres = UnitConversionManager.UnitIndex.Meters;
+				int reservoir = model.Node(model.DataSet.IdahoReservoirElementManager, 0);
+				int j1 = model.Node(model.DataSet.IdahoJunctionElementManager, 0.002);
+				int j2 = model.Node(model.DataSet.IdahoJunctionElementManager, 0);
+				int j3 = model.Node(model.DataSet.IdahoJunctionElementManager, 0.001);
+				int tank = model.Node(model.DataSet.IdahoTankElementManager, 0);
+				// reservoir -p1- j1 -p2- j2 -p3- tank, and the dead-end branch j1 -p4- j3. p1 is
+				// wider than the tolerance allows, so j1 stays once the branch is gone.
+				int p1 = model.Pipe(reservoir, j1, 0.5, 100);
+				int p2 = model.Pipe(j1, j2, 0.2, 120);
+				int p3 = model.Pipe(j2, tank, 0.2, 80);
+				int p4 = model.Pipe(j1, j3, 0.1, 50);
+
+				CSkeProcessRunManager run = new CSkeProcessRunManager();
+				RunOperation(new CBranchTrimmer(), model, run, 0.01);
+				RunOperation(new CSeriesPipeRemover(), model, run, 0.01);
+
+				IProcessStatistics statistics = run.Statistics;
+				Assert.Equal(new[] { p2, p3, p4 }, Sorted(statistics.DeletedPipes));
+				Assert.Equal(new[] { j2, j3 }, Sorted(statistics.DeletedNodes));
+				Assert.Equal(1, statistics.PipesCreatedCount);
+				int merged = statistics.CreatedPipes[0];
+
+				// The data set holds the trimmed, merged network; the branch's demand went to j1.
+				IDomainElementManager pipes = model.DataSet.IdahoPipeElementManager;
+				Assert.Equal(new[] { p1, merged }, Sorted(pipes.ElementIDs()));
+				Assert.Equal(j1, pipes.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology").GetValue(merged));
+				Assert.Equal(tank, pipes.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology").GetValue(merged));
+				Assert.Equal(200.0, Convert.ToDouble(pipes.DomainElementField("Physical_UserDefinedLength", "Physical").GetValue(merged)), 6);
+				Assert.Equal(new[] { j1 }, Sorted(model.DataSet.IdahoJunctionElementManager.ElementIDs()));
+				Assert.Equal(0.003, model.Demand(j1), 9);
+				Assert.Equal(2, model.Network.NumberOfEdges);
+				run.CloseProcess();
+			}
+		}
+
+		private static int[] Sorted(HmIDCollection ids)
+		{
+			int[] array = new int[ids.Count];
+			ids.CopyTo(array);
+			Array.Sort(array);
+			return array;
+		}
+	}
+}
