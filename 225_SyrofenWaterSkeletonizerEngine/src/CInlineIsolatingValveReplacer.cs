@@ -8,7 +8,7 @@ namespace Syrofen.Water.Skeletonizer.Engine
     /// Replaces an inline isolation valve by merging the two pipes on either side of it. The
     /// candidate search is handed off to m_candidateListBuilder.
     /// </summary>
-    public class CInlineIsolatingValveReplacer:CSeriesPipeMergeBase
+    public partial class CInlineIsolatingValveReplacer:CSeriesPipeMergeBase
     {
         #region Member Variable Declarations
 

@@ -8,7 +8,7 @@ namespace Syrofen.Water.Skeletonizer.Engine
     /// Removes parallel pipes that share both end nodes. How the minor-loss strategy applies is
     /// bounded by m_maximum_minor_loss.
     /// </summary>
-    public class CParallelPipeRemover : CToleranceBasedWorker
+    public partial class CParallelPipeRemover : CToleranceBasedWorker
     {
         #region Member Variable Declarations
 

@@ -84,15 +84,21 @@ namespace Syrofen.Water.Skeletonizer.Engine.Tests
 		/// Runs one worker over the model as the native process did: the data brokers, candidate
 		/// manager, operation and property cache handed to InitializeOperation, then Run.
 		/// </summary>
-		private static unsafe void RunOperation(CWorker worker, WaterModel model, CSkeProcessRunManager run, double diameterTolerance)
+		private static unsafe void RunOperation(CWorker worker, WaterModel model, CSkeProcessRunManager run, double diameterTolerance,
+			string option = null, int immuneNode = 0)
 		{
 			CDataBrokerManager dataMan = new CDataBrokerManager(model.DataSet, 1, 1e-6);
-			CCandidateElementManager candidates = new CCandidateElementManager(dataMan, new CImmuneElementManager(dataMan), true, false);
+			CImmuneElementManager immune = new CImmuneElementManager(dataMan);
+			if (immuneNode != 0)
+				immune.AddNode(immuneNode);
+			CCandidateElementManager candidates = new CCandidateElementManager(dataMan, immune, true, false);
 			COperation* operation = COperation.Create();
 			CPropertyCache* cache = CPropertyCache.Create();
 			try
 			{
 				((CToleranceBasedOperation*)operation)->set_tolerance(CToleranceBasedWorker.PipeDiameterTolerance, diameterTolerance);
+				if (option != null)
+					operation->set_option(option, 1);
 				worker.InitializeOperation(run, operation, candidates, dataMan, model.Network, false, cache);
 				worker.Run();
 				Assert.True(worker.OperationComplete());
@@ -142,6 +148,71 @@ namespace Syrofen.Water.Skeletonizer.Engine.Tests
 				Assert.Equal(0.003, model.Demand(j1), 9);
 				Assert.Equal(2, model.Network.NumberOfEdges);
 				run.CloseProcess();
+			}
+		}
+
+		[Fact]
+		public void AProtectedDeadEndStaysAndSoDoesItsBranch()
+		{
+			using (WaterModel model = new WaterModel())
+			{
+				int reservoir = model.Node(model.DataSet.IdahoReservoirElementManager, 0);
+				int j1 = model.Node(model.DataSet.IdahoJunctionElementManager, 0);
+				int j2 = model.Node(model.DataSet.IdahoJunctionElementManager, 0);
+				int p1 = model.Pipe(reservoir, j1, 0.2, 100);
+				int p2 = model.Pipe(j1, j2, 0.2, 100);
+
+				CSkeProcessRunManager run = new CSkeProcessRunManager();
+				RunOperation(new CBranchTrimmer(), model, run, 0.01, null, j2);
+
+				Assert.Equal(0, run.Statistics.PipesDeletedCount);
+				Assert.Equal(new[] { p1, p2 }, Sorted(model.DataSet.IdahoPipeElementManager.ElementIDs()));
+			}
+		}
+
+		[Fact]
+		public void ParallelRemovalKeepsTheWiderPipeAtTheEquivalentDiameter()
+		{
+			using (WaterModel model = new WaterModel())
+			{
+				int j1 = model.Node(model.DataSet.IdahoJunctionElementManager, 0);
+				int j2 = model.Node(model.DataSet.IdahoJunctionElementManager, 0);
+				int narrow = model.Pipe(j1, j2, 0.2, 100);
+				int wide = model.Pipe(j2, j1, 0.3, 100);
+
+				CSkeProcessRunManager run = new CSkeProcessRunManager();
+				RunOperation(new CParallelPipeRemover(), model, run, 0.5, "UseEquivalentPipes");
+
+				Assert.Equal(new[] { narrow }, Sorted(run.Statistics.DeletedPipes));
+				Assert.Equal(new[] { wide }, Sorted(run.Statistics.UpdatedPipes));
+				// Equal lengths and Hazen-Williams C: D^2.63 = 0.3^2.63 + 0.2^2.63.
+				double expected = Math.Pow(Math.Pow(0.3, 2.63) + Math.Pow(0.2, 2.63), 1 / 2.63);
+				Assert.Equal(expected, Convert.ToDouble(model.DataSet.IdahoPipeElementManager.DomainElementField("Physical_PipeDiameter", "Physical").GetValue(wide)), 6);
+			}
+		}
+
+		[Fact]
+		public void AnInlineTCVBecomesAnIsolationValveOnTheMergedPipe()
+		{
+			using (WaterModel model = new WaterModel())
+			{
+				int j1 = model.Node(model.DataSet.IdahoJunctionElementManager, 0);
+				int tcv = model.Node(model.DataSet.DomainElementManager("TCV"), 0);
+				int j2 = model.Node(model.DataSet.IdahoJunctionElementManager, 0);
+				int p1 = model.Pipe(j1, tcv, 0.2, 30);
+				int p2 = model.Pipe(tcv, j2, 0.2, 40);
+
+				CSkeProcessRunManager run = new CSkeProcessRunManager();
+				RunOperation(new CInlineIsolatingValveReplacer(), model, run, 0.01, "AllowRemovalOfTCVs");
+
+				IProcessStatistics statistics = run.Statistics;
+				Assert.Equal(new[] { tcv }, Sorted(statistics.DeletedTcvs));
+				Assert.Equal(new[] { p1, p2 }, Sorted(statistics.DeletedPipes));
+				int merged = statistics.CreatedPipes[0];
+				int valve = statistics.CreatedIsolationValves[0];
+				IDomainElementManager isolationValves = model.DataSet.DomainElementManager("PressureIsolationValve");
+				Assert.Equal(merged, isolationValves.DomainElementField("HMITopologyReferenceNodeLinkID", "HMIDataSetTopology").GetValue(valve));
+				Assert.Equal(0, model.DataSet.DomainElementManager("TCV").ElementIDs().Count);
 			}
 		}
 

@@ -26,45 +26,6 @@ namespace Syrofen.Water.Skeletonizer.Engine
 		}
 
 		/// <summary>
-		/// Picks the dominant pipe of the pair by the criterion; on a tie the first pipe is
-		/// dominant.
-		/// </summary>
-		protected unsafe void GetDominantPipe(int first_pipe, int second_pipe, EDominantPipeCriteria criteria,
-			int* dominant_pipe, int* non_dominant_pipe)
-		{
-			CPipeData one, two;
-			GetPipeComparisonDataByID(first_pipe, second_pipe, &one, &two);
-			bool secondDominates;
-			switch (criteria)
-			{
-				case EDominantPipeCriteria.MinimumLength:
-					secondDominates = two.Length < one.Length;
-					break;
-				case EDominantPipeCriteria.MaximumLength:
-				case EDominantPipeCriteria.LongestPipe:
-					secondDominates = two.Length > one.Length;
-					break;
-				case EDominantPipeCriteria.MinimumDiameter:
-					secondDominates = two.Diameter < one.Diameter;
-					break;
-				case EDominantPipeCriteria.MaximumDiameter:
-				case EDominantPipeCriteria.LargestDiameter:
-					secondDominates = two.Diameter > one.Diameter;
-					break;
-				case EDominantPipeCriteria.MinimumRoughness:
-					secondDominates = two.Roughness < one.Roughness;
-					break;
-				case EDominantPipeCriteria.MaximumRoughness:
-					secondDominates = two.Roughness > one.Roughness;
-					break;
-				default:
-					throw new Exception("Dominant pipe criteria not supported");
-			}
-			*dominant_pipe = secondDominates ? second_pipe : first_pipe;
-			*non_dominant_pipe = secondDominates ? first_pipe : second_pipe;
-		}
-
-		/// <summary>
 		/// The merged pipe takes the dominant pipe's properties and the summed length; minor losses
 		/// are summed unless ignored (then the dominant pipe's stand). With equivalent pipes, the
 		/// diameter is the one that gives the pair's head loss over the summed length
@@ -152,11 +113,11 @@ namespace Syrofen.Water.Skeletonizer.Engine
 		/// <summary>
 		/// Merges two pipes that meet at a node into one new pipe, moves the node's demands to the
 		/// new pipe's ends in proportion to their own, and deletes the old pipes and the node.
-		/// Returns false when the pair has no routing.
+		/// Returns false when the pair has no routing; new_pipe_id receives the new pipe.
 		/// </summary>
 		protected unsafe bool MergeSeriesPipes(int first_pipe_to_remove, int second_pipe_to_remove, EXECUTION_RESULT* execution_result,
 			int processType, EDominantPipeCriteria dominantPipeCriteria, bool ignoreMinorLosses, bool useEquivalentPipes,
-			CEquivalentPipeCalculator* pEquivalentPipeCalculator)
+			CEquivalentPipeCalculator* pEquivalentPipeCalculator, int* new_pipe_id)
 		{
 			int dominant_pipe, non_dominant_pipe, series_check_valves, vertice_order, pipe_order;
 			int target_node_one, target_node_two, node_to_remove;
@@ -218,10 +179,15 @@ namespace Syrofen.Water.Skeletonizer.Engine
 					UpdateDirectionalNode(node, second_pipe_to_remove, newPipeID, execution_result, processType);
 			}
 
-			MoveDemands(node_to_remove, target_node_one, proportion);
-			MoveDemands(node_to_remove, target_node_two, 1 - proportion);
-			MoveEmitterCoefficient(node_to_remove, target_node_one, proportion);
-			MoveEmitterCoefficient(node_to_remove, target_node_two, 1 - proportion);
+			// Only junctions and hydrants carry demands and emitters; a removed valve has none.
+			int removedNodeType = GetNodeType(node_to_remove);
+			if (removedNodeType == 0 || removedNodeType == 8)
+			{
+				MoveDemands(node_to_remove, target_node_one, proportion);
+				MoveDemands(node_to_remove, target_node_two, 1 - proportion);
+				MoveEmitterCoefficient(node_to_remove, target_node_one, proportion);
+				MoveEmitterCoefficient(node_to_remove, target_node_two, 1 - proportion);
+			}
 
 			DeletePipe(first_pipe_to_remove, execution_result);
 			DeletePipe(second_pipe_to_remove, execution_result);
@@ -229,6 +195,7 @@ namespace Syrofen.Water.Skeletonizer.Engine
 			AddNewPipe(newPipeID, target_node_one, target_node_two, execution_result);
 			SetUpdatedNodeResults(target_node_one, execution_result);
 			SetUpdatedNodeResults(target_node_two, execution_result);
+			*new_pipe_id = newPipeID;
 			return true;
 		}
 	}

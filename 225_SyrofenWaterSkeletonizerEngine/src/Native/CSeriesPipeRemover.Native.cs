@@ -64,8 +64,9 @@ namespace Syrofen.Water.Skeletonizer.Engine
 			int[] pipes = GetAdjacentEdgeIDs(ActionID);
 			if (pipes.Length != 2)
 				return;
+			int newPipeID;
 			MergeSeriesPipes(pipes[0], pipes[1], execution_result, 2, m_dominant_pipe_criteria,
-				m_ignore_minor_losses, m_use_equivalent_pipes, m_pEquivalentPipeCalculator);
+				m_ignore_minor_losses, m_use_equivalent_pipes, m_pEquivalentPipeCalculator, &newPipeID);
 		}
 
 		/// <summary>

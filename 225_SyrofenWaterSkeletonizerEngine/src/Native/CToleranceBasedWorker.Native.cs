@@ -90,6 +90,45 @@ namespace Syrofen.Water.Skeletonizer.Engine
 			return Abs(value_one - value_two) <= tolerance + 0.000001;
 		}
 
+		/// <summary>
+		/// Picks the dominant pipe of the pair by the criterion; on a tie the first pipe is
+		/// dominant.
+		/// </summary>
+		protected unsafe void GetDominantPipe(int first_pipe, int second_pipe, EDominantPipeCriteria criteria,
+			int* dominant_pipe, int* non_dominant_pipe)
+		{
+			CPipeData one, two;
+			GetPipeComparisonDataByID(first_pipe, second_pipe, &one, &two);
+			bool secondDominates;
+			switch (criteria)
+			{
+				case EDominantPipeCriteria.MinimumLength:
+					secondDominates = two.Length < one.Length;
+					break;
+				case EDominantPipeCriteria.MaximumLength:
+				case EDominantPipeCriteria.LongestPipe:
+					secondDominates = two.Length > one.Length;
+					break;
+				case EDominantPipeCriteria.MinimumDiameter:
+					secondDominates = two.Diameter < one.Diameter;
+					break;
+				case EDominantPipeCriteria.MaximumDiameter:
+				case EDominantPipeCriteria.LargestDiameter:
+					secondDominates = two.Diameter > one.Diameter;
+					break;
+				case EDominantPipeCriteria.MinimumRoughness:
+					secondDominates = two.Roughness < one.Roughness;
+					break;
+				case EDominantPipeCriteria.MaximumRoughness:
+					secondDominates = two.Roughness > one.Roughness;
+					break;
+				default:
+					throw new Exception("Dominant pipe criteria not supported");
+			}
+			*dominant_pipe = secondDominates ? second_pipe : first_pipe;
+			*non_dominant_pipe = secondDominates ? first_pipe : second_pipe;
+		}
+
 		protected unsafe double GetTotalBaseDemand(int nodeID)
 		{
 			NativeDemandVector* demands = RetrieveDemands(nodeID);

@@ -97,21 +97,41 @@ namespace Syrofen.Water.Skeletonizer.Engine
 		}
 
 		/// <summary>
-		/// Deletes a junction or hydrant from the data set (outside Preview Mode) and from the
+		/// Deletes a junction, hydrant or TCV, PBV or GPV valve from the data set (outside Preview Mode) and from the
 		/// network, and records it.
 		/// </summary>
 		protected unsafe void DeleteNode(int nodeID, EXECUTION_RESULT* execution_result)
 		{
+			int nodeType = GetNodeType(nodeID);
 			if (!m_PreviewMode)
 			{
-				if (GetNodeType(nodeID) == 8)
-					dataMan.HydrantBroker().DeleteHydrant(nodeID);
-				else
-					dataMan.JunctionBroker().DeleteJunction(nodeID);
+				switch (nodeType)
+				{
+					case 5:
+						dataMan.TCVBroker().DeleteValve(nodeID);
+						break;
+					case 6:
+						dataMan.PBVBroker().DeleteValve(nodeID);
+						break;
+					case 7:
+						dataMan.GPVBroker().DeleteValve(nodeID);
+						break;
+					case 8:
+						dataMan.HydrantBroker().DeleteHydrant(nodeID);
+						break;
+					default:
+						dataMan.JunctionBroker().DeleteJunction(nodeID);
+						break;
+				}
+				if (nodeType >= 5 && nodeType <= 7)
+					dataMan.DeleteValveGISID(nodeID);
 			}
 			RemoveVertice(nodeID);
 			m_pPropertyCache->RemoveNode(nodeID);
-			execution_result->AddDeletedNode(nodeID);
+			if (nodeType >= 5 && nodeType <= 7)
+				execution_result->AddDeletedValve(nodeType, nodeID);
+			else
+				execution_result->AddDeletedNode(nodeID);
 		}
 
 		/// <summary>

@@ -350,3 +350,17 @@ namespace Syrofen.Water.Skeletonizer.Engine
 		}
 	}
 }
+
+namespace Syrofen.Water.Skeletonizer.Engine
+{
+	public partial class IsolationValveDataBroker
+	{
+		/// <summary>
+		/// False where the data set's isolation valves have no initial setting field.
+		/// </summary>
+		internal bool HasInitialSettings
+		{
+			get { return initialSettingsField != null; }
+		}
+	}
+}

@@ -535,6 +535,19 @@ namespace Syrofen.Water.Skeletonizer.Engine
 			if (!State.DeletedNodes.Contains(id))
 				ExecutionResultState.AddOnce(State.UpdatedNodes, id);
 		}
+		/// <summary>
+		/// Records a deleted TCV (node type 5), PBV (6) or GPV (7).
+		/// </summary>
+		public void AddDeletedValve(int nodeType, int id)
+		{
+			switch (nodeType)
+			{
+				case 5: ExecutionResultState.AddOnce(State.DeletedTcvs, id); break;
+				case 6: ExecutionResultState.AddOnce(State.DeletedPbvs, id); break;
+				case 7: ExecutionResultState.AddOnce(State.DeletedGpvs, id); break;
+			}
+		}
+		public void AddCreatedIsolationValve(int id) { ExecutionResultState.AddOnce(State.CreatedIsolationValves, id); }
 		public void AddFailedPipe(int id) { ExecutionResultState.AddOnce(State.FailedPipes, id); }
 		public void AddFailedNode(int id) { ExecutionResultState.AddOnce(State.FailedNodes, id); }
 	}
