@@ -6,7 +6,7 @@ namespace Syrofen.Water.Skeletonizer.Engine
     /// Clean-up worker that removes nodes which no longer carry flow between pipes. It may also
     /// remove orphaned elements.
     /// </summary>
-    public class CScrubber : CWorker
+    public partial class CScrubber : CWorker
     {
         #region Member Variable Declarations
 

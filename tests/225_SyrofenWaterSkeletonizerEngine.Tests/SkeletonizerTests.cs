@@ -85,7 +85,7 @@ namespace Syrofen.Water.Skeletonizer.Engine.Tests
 		/// manager, operation and property cache handed to InitializeOperation, then Run.
 		/// </summary>
 		private static unsafe void RunOperation(CWorker worker, WaterModel model, CSkeProcessRunManager run, double diameterTolerance,
-			string option = null, int immuneNode = 0)
+			string option = null, int immuneNode = 0, double diameterBelow = 0)
 		{
 			CDataBrokerManager dataMan = new CDataBrokerManager(model.DataSet, 1, 1e-6);
 			CImmuneElementManager immune = new CImmuneElementManager(dataMan);
@@ -99,6 +99,8 @@ namespace Syrofen.Water.Skeletonizer.Engine.Tests
 				((CToleranceBasedOperation*)operation)->set_tolerance(CToleranceBasedWorker.PipeDiameterTolerance, diameterTolerance);
 				if (option != null)
 					operation->set_option(option, 1);
+				if (diameterBelow > 0)
+					operation->add_condition(CScrubber.PipeDiameterAttribute, 2, diameterBelow);
 				worker.InitializeOperation(run, operation, candidates, dataMan, model.Network, false, cache);
 				worker.Run();
 				Assert.True(worker.OperationComplete());
@@ -213,6 +215,31 @@ namespace Syrofen.Water.Skeletonizer.Engine.Tests
 				IDomainElementManager isolationValves = model.DataSet.DomainElementManager("PressureIsolationValve");
 				Assert.Equal(merged, isolationValves.DomainElementField("HMITopologyReferenceNodeLinkID", "HMIDataSetTopology").GetValue(valve));
 				Assert.Equal(0, model.DataSet.DomainElementManager("TCV").ElementIDs().Count);
+			}
+		}
+
+		[Fact]
+		public void TheScrubberRemovesASmallLoopPipeButNotASmallBranch()
+		{
+			using (WaterModel model = new WaterModel())
+			{
+				int reservoir = model.Node(model.DataSet.IdahoReservoirElementManager, 0);
+				int j1 = model.Node(model.DataSet.IdahoJunctionElementManager, 0);
+				int j2 = model.Node(model.DataSet.IdahoJunctionElementManager, 0);
+				int j3 = model.Node(model.DataSet.IdahoJunctionElementManager, 0);
+				int j4 = model.Node(model.DataSet.IdahoJunctionElementManager, 0);
+				model.Pipe(reservoir, j1, 0.3, 100);
+				model.Pipe(j1, j2, 0.3, 100);
+				model.Pipe(j2, j3, 0.3, 100);
+				int loop = model.Pipe(j3, j1, 0.1, 100);
+				model.Pipe(j3, j4, 0.1, 100);
+
+				CSkeProcessRunManager run = new CSkeProcessRunManager();
+				RunOperation(new CScrubber(), model, run, 0.01, null, 0, 0.15);
+
+				// The branch to j4 is the only way to j4, so integrity keeps it.
+				Assert.Equal(new[] { loop }, Sorted(run.Statistics.DeletedPipes));
+				Assert.Equal(0, run.Statistics.NodesDeletedCount);
 			}
 		}
 
