@@ -73,6 +73,7 @@ namespace Syrofen.Domain
 		CacheConnection = 18,
 		Location = 19,
 		RequireMetaDataPreCheck = 20,
+		AccessType = 23, // set by the UDX extender (213) to open a model for schema editing
 	}
 
 	/// <summary>
@@ -88,5 +89,8 @@ namespace Syrofen.Domain
 
         // A local data source, which no storage engine above stands for.
         Local = 100,
+
+        // The access type (ConnectionProperty.AccessType) of a connection that edits the schema (213).
+        Schema = 101,
 	}
 }

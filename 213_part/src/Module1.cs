@@ -20,7 +20,7 @@ internal static class CUDXExtenderApi
       CUDXExtenderPriv.CurrentDataSource = new GenericDataSource();
       IDataSourceConnection currentConnection = (IDataSourceConnection)CUDXExtenderPriv.CurrentDataSource;
       currentConnection.SetConnectionProperty( ConnectionProperty.AccessType, ConnectionType.Schema);
-      currentConnection.SetConnectionProperty( ConnectionProperty.Path, new string( path));
+      currentConnection.SetConnectionProperty( ConnectionProperty.FileName, new string( path));
       currentConnection.Open();
       currentConnection.BeginSchemaEdit();
       return 0;
