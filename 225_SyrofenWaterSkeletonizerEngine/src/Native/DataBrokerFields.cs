@@ -297,7 +297,11 @@ namespace Syrofen.Water.Skeletonizer.Engine
 			labelField = isolationValveManager.ModelingElementField("Label");
 			valveIdReferencePipeIdDic = new Hashtable(referencePipeField.GetValues());
 			pipeHasIsolationValveDic = new Hashtable();
-			pointMap = null;
+			// The valves' points, as GetIsolationValveGeometryPoints reads them.
+			pointMap = new HmIDToObjectHashtable();
+			if (geometryField != null)
+				foreach (int id in isolationValveManager.ElementIDs())
+					pointMap[id] = geometryField.GetPoint(id);
 		}
 	}
 
