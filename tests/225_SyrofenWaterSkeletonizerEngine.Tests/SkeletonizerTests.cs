@@ -85,13 +85,13 @@ namespace Syrofen.Water.Skeletonizer.Engine.Tests
 		/// manager, operation and property cache handed to InitializeOperation, then Run.
 		/// </summary>
 		private static unsafe void RunOperation(CWorker worker, WaterModel model, CSkeProcessRunManager run, double diameterTolerance,
-			string option = null, int immuneNode = 0, double diameterBelow = 0)
+			string option = null, int immuneNode = 0, double diameterBelow = 0, bool preview = false)
 		{
 			CDataBrokerManager dataMan = new CDataBrokerManager(model.DataSet, 1, 1e-6);
 			CImmuneElementManager immune = new CImmuneElementManager(dataMan);
 			if (immuneNode != 0)
 				immune.AddNode(immuneNode);
-			CCandidateElementManager candidates = new CCandidateElementManager(dataMan, immune, true, false);
+			CCandidateElementManager candidates = new CCandidateElementManager(dataMan, immune, true, preview);
 			COperation* operation = COperation.Create();
 			CPropertyCache* cache = CPropertyCache.Create();
 			try
@@ -101,7 +101,7 @@ namespace Syrofen.Water.Skeletonizer.Engine.Tests
 					operation->set_option(option, 1);
 				if (diameterBelow > 0)
 					operation->add_condition(CScrubber.PipeDiameterAttribute, 2, diameterBelow);
-				worker.InitializeOperation(run, operation, candidates, dataMan, model.Network, false, cache);
+				worker.InitializeOperation(run, operation, candidates, dataMan, model.Network, preview, cache);
 				worker.Run();
 				Assert.True(worker.OperationComplete());
 			}
@@ -169,6 +169,28 @@ namespace Syrofen.Water.Skeletonizer.Engine.Tests
 
 				Assert.Equal(0, run.Statistics.PipesDeletedCount);
 				Assert.Equal(new[] { p1, p2 }, Sorted(model.DataSet.IdahoPipeElementManager.ElementIDs()));
+			}
+		}
+
+		[Fact]
+		public void PreviewModeReportsTheTrimButLeavesTheModel()
+		{
+			using (WaterModel model = new WaterModel())
+			{
+				int reservoir = model.Node(model.DataSet.IdahoReservoirElementManager, 0);
+				int j1 = model.Node(model.DataSet.IdahoJunctionElementManager, 0);
+				int j2 = model.Node(model.DataSet.IdahoJunctionElementManager, 0.001);
+				int p1 = model.Pipe(reservoir, j1, 0.2, 100);
+				int p2 = model.Pipe(j1, j2, 0.2, 100);
+
+				CSkeProcessRunManager run = new CSkeProcessRunManager();
+				RunOperation(new CBranchTrimmer(), model, run, 0.01, null, 0, 0, true);
+
+				// j1 then ends the branch but joins the reservoir, which takes no load: it stays.
+				Assert.Equal(new[] { p2 }, Sorted(run.Statistics.DeletedPipes));
+				Assert.Equal(new[] { p1, p2 }, Sorted(model.DataSet.IdahoPipeElementManager.ElementIDs()));
+				Assert.Equal(new[] { j1, j2 }, Sorted(model.DataSet.IdahoJunctionElementManager.ElementIDs()));
+				Assert.Equal(0.0, model.Demand(j1), 9);
 			}
 		}
 

@@ -69,7 +69,8 @@ namespace Syrofen.Water.Skeletonizer.Engine
 		}
 
 		/// <summary>
-		/// A junction or hydrant with a single pipe, where both it and its pipe are candidates.
+		/// A junction or hydrant with a single pipe to a demand node, where both it and its pipe
+		/// are candidates.
 		/// </summary>
 		private unsafe bool IsTrimmable(int node)
 		{
@@ -82,7 +83,13 @@ namespace Syrofen.Water.Skeletonizer.Engine
 				return false;
 			if (!m_pCandidateElementManager.IsNodeCandidate(node))
 				return false;
-			return m_pCandidateElementManager.IsPipeCandidate(GetAdjacentEdgeID(node, 0));
+			// The branch's loads go to the node at the pipe's other end, which must take them.
+			int pipe = GetAdjacentEdgeID(node, 0);
+			int start, stop;
+			GetEdgeVertices(pipe, &start, &stop);
+			if (!IsDemandNode(start == node ? stop : start))
+				return false;
+			return m_pCandidateElementManager.IsPipeCandidate(pipe);
 		}
 	}
 }

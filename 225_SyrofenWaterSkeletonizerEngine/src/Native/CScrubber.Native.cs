@@ -2,7 +2,7 @@
 // the operation are removed, smallest diameter first, where both end nodes pass CheckConnection
 // and, with integrity enforced, another path within the loop sensitivity joins the pipe's ends;
 // nodes left without pipes go too where orphans are removed, their loads moving to the removed
-// pipe's other end.
+// pipe's other end where that is a demand node.
 using System;
 using System.Collections.Generic;
 using NativeStandard;
@@ -84,6 +84,8 @@ namespace Syrofen.Water.Skeletonizer.Engine
 				if (count != 0 || (nodeType != 0 && nodeType != 8) || !m_pCandidateElementManager.IsNodeCandidate(node))
 					continue;
 				int other = node == start ? stop : start;
+				if (!IsDemandNode(other))
+					continue;
 				MoveDemands(node, other, 1.0);
 				MoveEmitterCoefficient(node, other, 1.0);
 				DeleteNode(node, execution_result);

@@ -130,7 +130,21 @@ namespace Syrofen.Water.Skeletonizer.Engine
 				return false;
 			}
 
-			double proportion = GetProportionMultiplier(target_node_one, target_node_two);
+			// The removed node's loads go to the ends that are demand nodes, in proportion to
+			// their own where both are; with neither, a loaded node stays.
+			int removedNodeType = GetNodeType(node_to_remove);
+			bool carriesLoad = removedNodeType == 0 || removedNodeType == 8;
+			bool oneTakesLoad = IsDemandNode(target_node_one);
+			bool twoTakesLoad = IsDemandNode(target_node_two);
+			double proportion;
+			if (oneTakesLoad && twoTakesLoad)
+				proportion = GetProportionMultiplier(target_node_one, target_node_two);
+			else if (oneTakesLoad || twoTakesLoad)
+				proportion = oneTakesLoad ? 1 : 0;
+			else if (carriesLoad && GetTotalBaseDemand(node_to_remove) + GetTotalBaseUnitDemand(node_to_remove) > 0)
+				return false;
+			else
+				proportion = 0.5;
 
 			int newPipeID;
 			if (!m_PreviewMode)
@@ -180,8 +194,7 @@ namespace Syrofen.Water.Skeletonizer.Engine
 			}
 
 			// Only junctions and hydrants carry demands and emitters; a removed valve has none.
-			int removedNodeType = GetNodeType(node_to_remove);
-			if (removedNodeType == 0 || removedNodeType == 8)
+			if (carriesLoad && (oneTakesLoad || twoTakesLoad))
 			{
 				MoveDemands(node_to_remove, target_node_one, proportion);
 				MoveDemands(node_to_remove, target_node_two, 1 - proportion);

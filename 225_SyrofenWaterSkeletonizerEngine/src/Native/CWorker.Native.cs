@@ -36,6 +36,15 @@ namespace Syrofen.Water.Skeletonizer.Engine
 		}
 
 		/// <summary>
+		/// Junctions, tanks and hydrants carry demands; loads may move only to them.
+		/// </summary>
+		protected bool IsDemandNode(int nodeID)
+		{
+			int nodeType = GetNodeType(nodeID);
+			return nodeType == 0 || nodeType == 3 || nodeType == 8;
+		}
+
+		/// <summary>
 		/// The cached emitter coefficient where one is cached, else the data set's.
 		/// </summary>
 		protected unsafe double GetEmitterCoefficient(int junctionID)

@@ -187,7 +187,7 @@ namespace Syrofen.Water.Skeletonizer.Engine
 		public unsafe NativeDemandVector* GetDemandVector(int id)
 		{
 			NativeDemandVector* vector = NativeDemandVector.Create();
-			ICollectionFieldListManager list = (ICollectionFieldListManager)demandCollectionField.GetValue(id);
+			ICollectionFieldListManager list = IsDemandNode(id) ? (ICollectionFieldListManager)demandCollectionField.GetValue(id) : null;
 			if (list != null)
 			{
 				IField baseFlow = list.Field("DemandCollection_BaseFlow");
@@ -211,7 +211,7 @@ namespace Syrofen.Water.Skeletonizer.Engine
 		public unsafe NativeUnitDemandVector* GetUnitDemandVector(int id)
 		{
 			NativeUnitDemandVector* vector = NativeUnitDemandVector.Create();
-			ICollectionFieldListManager list = (ICollectionFieldListManager)unitDemandLoadCollectionField.GetValue(id);
+			ICollectionFieldListManager list = IsDemandNode(id) ? (ICollectionFieldListManager)unitDemandLoadCollectionField.GetValue(id) : null;
 			if (list != null)
 			{
 				IField load = list.Field("UnitDemandLoadCollection_UnitDemandLoadID");
@@ -240,6 +240,16 @@ namespace Syrofen.Water.Skeletonizer.Engine
 				foreach (int meter in meters)
 					vector->push_back(meter);
 			return vector;
+		}
+
+		/// <summary>
+		/// Only demand nodes (junctions, hydrants, tanks and the other fire-flow and demand node
+		/// types) have demand collections; other nodes have no demands.
+		/// </summary>
+		private bool IsDemandNode(int id)
+		{
+			int typeId = dataSet.DomainElementTypeID(id);
+			return typeId >= 51 && typeId <= 55;
 		}
 
 		/// <summary>
