@@ -1,9 +1,6 @@
 using Syrofen.Support.Support;
 using Syrofen.Domain;
-using Syrofen.Networking;
-using Syrofen.Network.Support;
 using Syrofen.Network;
-using Syrofen.Network.Types.Domain;
 
 namespace Syrofen.Water.Skeletonizer.Engine
 {
@@ -11,7 +8,7 @@ namespace Syrofen.Water.Skeletonizer.Engine
     /// Replaces an inline isolation valve by merging the two pipes on either side of it. The
     /// candidate search is handed off to m_candidateListBuilder.
     /// </summary>
-    public class CInlineIsolatingValveReplacer:CSeriesPipeMergeBase
+    public partial class CInlineIsolatingValveReplacer:CSeriesPipeMergeBase
     {
         #region Member Variable Declarations
 

@@ -1,10 +1,5 @@
-using Syrofen.Networking;
-using Syrofen.Network.Support;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
-using Syrofen.Properties.Hydraulics;
-using Syrofen.Properties.Hydraulics.Catalog;
-using Syrofen.Analysis;
 
 namespace Syrofen.Water.Skeletonizer.Engine
 {
@@ -13,7 +8,7 @@ namespace Syrofen.Water.Skeletonizer.Engine
     /// Removes parallel pipes that share both end nodes. How the minor-loss strategy applies is
     /// bounded by m_maximum_minor_loss.
     /// </summary>
-    public class CParallelPipeRemover : CToleranceBasedWorker
+    public partial class CParallelPipeRemover : CToleranceBasedWorker
     {
         #region Member Variable Declarations
 
