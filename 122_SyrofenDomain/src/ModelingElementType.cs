@@ -43,5 +43,7 @@ namespace Syrofen.Domain
         TableDefinition = 321,
         // The flushing operations of a water model (092 reads their results files).
         FlushingOperation = 322,
+        // A drainage network of the CAD-side drainage library (156), which its notifications name.
+        DrainageNetwork = 323,
     }
 }

@@ -21,7 +21,7 @@ namespace Zalveria.MicroStation.Telremex
 
 		protected override int DomainElementRefType()
 		{
-			return((int)Syrofen.Domain.Hydrology.HydrologyElementType.DrainageArea);
+			return((int)Syrofen.Domain.DomainElementType.CatchmentElementManager);
 		}
 
 		/// <summary>
@@ -32,33 +32,33 @@ namespace Zalveria.MicroStation.Telremex
 		{
 			base.InitializeFields(useUdx);
 
-			int areaAltId = GetAlternativeId(AlternativeType.Existing);
+			int areaAltId = GetAlternativeId(AlternativeType.HmiDataSetGeometryAlternative);
 			// Geometry and scaled area fields come from the existing alternative and are given
 			// length and area units.
-			m_linkGeometryField = ProjectData.DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.Existing, DomainElementRefType(), areaAltId);
+			m_linkGeometryField = ProjectData.DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, DomainElementRefType(), areaAltId);
 			SetUnits(m_linkGeometryField, (UnitConversionManager.UnitIndex)ProjectData.Units.LengthUnit);
 
-			m_ScaledAreaField = ProjectData.DomainDataSet.FieldManager.AlternativeField("HMIGeometryScaledArea", (int)AlternativeType.Existing, DomainElementRefType(), areaAltId);
+			m_ScaledAreaField = ProjectData.DomainDataSet.FieldManager.AlternativeField("HMIGeometryScaledArea", (int)AlternativeType.HmiDataSetGeometryAlternative, DomainElementRefType(), areaAltId);
 			SetUnits(m_ScaledAreaField, (UnitConversionManager.UnitIndex)ProjectData.Units.AreaUnit);
 
 			// Outflow node, area, runoff method, C value, time of concentration and the subarea
 			// collection all come from the active hydrology alternative.
-			int tstAlt = GetAlternativeId(AlternativeType.Hydrology);
+			int tstAlt = GetAlternativeId(AlternativeType.HydrologicAlternative);
 
-			m_OutflowNodeField = ProjectData.DomainDataSet.FieldManager.AlternativeField("Hydrologic_OutflowNode", (int)AlternativeType.Hydrology, DomainElementRefType(), tstAlt);
-			m_UseScaledAreaField = ProjectData.DomainDataSet.FieldManager.AlternativeField("Hydrologic_UseScaledArea", (int)AlternativeType.Hydrology, DomainElementRefType(), tstAlt);
-			m_UserDefinedAreaField = ProjectData.DomainDataSet.FieldManager.AlternativeField("Hydrologic_Area", (int)AlternativeType.Hydrology, DomainElementRefType(), tstAlt);
+			m_OutflowNodeField = ProjectData.DomainDataSet.FieldManager.AlternativeField("Hydrologic_OutflowNode", (int)AlternativeType.HydrologicAlternative, DomainElementRefType(), tstAlt);
+			m_UseScaledAreaField = ProjectData.DomainDataSet.FieldManager.AlternativeField("Hydrologic_UseScaledArea", (int)AlternativeType.HydrologicAlternative, DomainElementRefType(), tstAlt);
+			m_UserDefinedAreaField = ProjectData.DomainDataSet.FieldManager.AlternativeField("Hydrologic_Area", (int)AlternativeType.HydrologicAlternative, DomainElementRefType(), tstAlt);
 			SetUnits(m_UserDefinedAreaField, (UnitConversionManager.UnitIndex)ProjectData.Units.AreaUnit);
 
-			m_RunoffMethodField = ProjectData.DomainDataSet.FieldManager.AlternativeField("RunoffMethodType", (int)AlternativeType.Hydrology, DomainElementRefType(), tstAlt);
+			m_RunoffMethodField = ProjectData.DomainDataSet.FieldManager.AlternativeField("RunoffMethodType", (int)AlternativeType.HydrologicAlternative, DomainElementRefType(), tstAlt);
 
-			m_CValueField = ProjectData.DomainDataSet.FieldManager.AlternativeField("RationalMethodType_RationalCCoefficient", (int)AlternativeType.Hydrology, DomainElementRefType(), tstAlt);
+			m_CValueField = ProjectData.DomainDataSet.FieldManager.AlternativeField("RationalMethodType_RationalCCoefficient", (int)AlternativeType.HydrologicAlternative, DomainElementRefType(), tstAlt);
 
-			m_TOCField = ProjectData.DomainDataSet.FieldManager.AlternativeField("Hydrologic_TimeOfConcentration", (int)AlternativeType.Hydrology, DomainElementRefType(), tstAlt);
+			m_TOCField = ProjectData.DomainDataSet.FieldManager.AlternativeField("Hydrologic_TimeOfConcentration", (int)AlternativeType.HydrologicAlternative, DomainElementRefType(), tstAlt);
 
-			m_RationalCollectionField = ProjectData.DomainDataSet.FieldManager.AlternativeField("SubareaCollection", (int)AlternativeType.Hydrology, DomainElementRefType(), tstAlt);
+			m_RationalCollectionField = ProjectData.DomainDataSet.FieldManager.AlternativeField("SubareaCollection", (int)AlternativeType.HydrologicAlternative, DomainElementRefType(), tstAlt);
 
-			m_AreaDefinitionTypeField = ProjectData.DomainDataSet.FieldManager.AlternativeField("AreaDefinitionType", (int)AlternativeType.Hydrology, DomainElementRefType(), tstAlt);
+			m_AreaDefinitionTypeField = ProjectData.DomainDataSet.FieldManager.AlternativeField("AreaDefinitionType", (int)AlternativeType.HydrologicAlternative, DomainElementRefType(), tstAlt);
 
 			// The TELREMEX alternative type id is cast to AlternativeType to look up the matching
 			// alternative of the active scenario.

@@ -82,12 +82,12 @@ namespace Zalveria.MicroStation.Telremex
 		/// </summary>
 		protected virtual void InitializeFields([MarshalAs(UnmanagedType.U1)] bool useUdx)
 		{
-			m_labelField = m_pDrainageProject.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.StormSewerModelingElement, DomainElementRefType());
+			m_labelField = m_pDrainageProject.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, DomainElementRefType());
 
-			m_notesField = m_pDrainageProject.DomainDataSet.FieldManager.ModelingElementField("Notes", ModelingElementType.StormSewerModelingElement, DomainElementRefType());
+			m_notesField = m_pDrainageProject.DomainDataSet.FieldManager.ModelingElementField("Notes", ModelingElementType.DomainElement, DomainElementRefType());
 
-			int tstAlt = GetAlternativeId(AlternativeType.Analysis);
-			m_activeTopologyField = m_pDrainageProject.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.Analysis, DomainElementRefType(), tstAlt);
+			int tstAlt = GetAlternativeId(AlternativeType.HMIActiveTopologyAlternative);
+			m_activeTopologyField = m_pDrainageProject.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, DomainElementRefType(), tstAlt);
 		}
 
 		/// <summary>

@@ -1,9 +1,7 @@
 using Syrofen.Support.Support;
-using Syrofen.Support.Utility;
 using Syrofen.Domain;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.IDFTables;
 
 namespace Zalveria.MicroStation.Telremex
 {

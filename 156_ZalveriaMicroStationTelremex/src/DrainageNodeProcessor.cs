@@ -149,7 +149,7 @@ namespace Zalveria.MicroStation.Telremex
 		{
 			// The existing alternative id is needed in both branches, for the geometry and
 			// rotation fields.
-			int existingId = GetAlternativeId(AlternativeType.ExistingAlternative);
+			int existingId = GetAlternativeId(AlternativeType.HmiDataSetGeometryAlternative);
 			IDomainDataSet dataSet = ProjectData.DomainDataSet;
 
 			if ((ProjectData.Flags & ProjectFlags.IsSUE) == ProjectFlags.IsSUE)
@@ -158,7 +158,7 @@ namespace Zalveria.MicroStation.Telremex
 				// of the storm sewer node type, not from the catch basin fields.
 				int physicalId = GetAlternativeId(AlternativeType.PhysicalAlternative);
 
-				m_pointField = (ProjectData.DomainDataSet).FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.ExistingAlternative, (int)DomainElementTypeEnum.Manhole, existingId);
+				m_pointField = (ProjectData.DomainDataSet).FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementTypeEnum.Manhole, existingId);
 
 				// Geometry is unitized with the project length unit, so coordinates read through
 				// PointField are in the user's length unit.
@@ -171,7 +171,7 @@ namespace Zalveria.MicroStation.Telremex
 				SetUnits(m_topElevationField, ProjectData.Units.LengthUnit);
 
 				// Rotation is requested without SetUnits and keeps the field's own storage unit.
-				m_rotationAngleField = dataSet.FieldManager.AlternativeField("HmiDataSetGeometry_NodeRotation", (int)AlternativeType.ExistingAlternative, (int)DomainElementTypeEnum.Manhole, existingId);
+				m_rotationAngleField = dataSet.FieldManager.AlternativeField("HmiDataSetGeometry_NodeRotation", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementTypeEnum.Manhole, existingId);
 
 				// Feature definition is a plain domain element field, so it has no alternative and
 				// no alternative id.
@@ -179,7 +179,7 @@ namespace Zalveria.MicroStation.Telremex
 			}
 			else
 			{
-				m_pointField = (ProjectData.DomainDataSet).FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.ExistingAlternative, (int)DomainElementTypeEnum.Manhole, existingId);
+				m_pointField = (ProjectData.DomainDataSet).FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementTypeEnum.Manhole, existingId);
 
 				SetUnits(m_pointField, ProjectData.Units.LengthUnit);
 
@@ -191,7 +191,7 @@ namespace Zalveria.MicroStation.Telremex
 				m_sumpDepthField = dataSet.FieldManager.AlternativeField("Design_DesiredSumpDepth", (int) AlternativeType.DesignAlternative, (int) ModelingElementTypeEnum.OutletControlStructure, designId);
 				SetUnits(m_sumpDepthField, ProjectData.Units.LengthUnit);
 				m_designStructureElevationField = dataSet.FieldManager.AlternativeField("Design_DesignStructureElevation", (int) AlternativeType.DesignAlternative, (int) ModelingElementTypeEnum.OutletControlStructure, designId);
-				m_rotationAngleField = dataSet.FieldManager.AlternativeField("HmiDataSetGeometry_NodeRotation", (int)AlternativeType.ExistingAlternative, (int)DomainElementTypeEnum.Manhole, existingId);
+				m_rotationAngleField = dataSet.FieldManager.AlternativeField("HmiDataSetGeometry_NodeRotation", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementTypeEnum.Manhole, existingId);
 
 				m_featureDefinitionField = dataSet.FieldManager.DomainElementField("FeatureDefinition", (int)DomainElementTypeEnum.Manhole);
 			}
@@ -296,17 +296,17 @@ namespace Zalveria.MicroStation.Telremex
 
 			// This is a odd one. The gutter field is the only one where we need to pull up the id for analysis. We possibly need to modify this
 			// to be a combination of analysis, etc...our overall story here has to be improved.
-			int analysisId = GetAlternativeId(AlternativeType.AnalysisAlternative);
+			int analysisId = GetAlternativeId(AlternativeType.HMIActiveTopologyAlternative);
 			// The gutter topology fields use three different alternatives. Active state comes from
 			// analysis, start and stop nodes from the project base, and geometry from existing.
 			// Each id has to match its alternative type.
 			int scenarioId = GetAlternativeId(AlternativeType.ProjectBase);
-			int alternativeId = GetAlternativeId(AlternativeType.ExistingAlternative);
+			int alternativeId = GetAlternativeId(AlternativeType.HmiDataSetGeometryAlternative);
 
-			m_gutterActiveTopologyField = DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.AnalysisAlternative, (int)DomainElementTypeEnum.GutterLink, analysisId);
+			m_gutterActiveTopologyField = DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementTypeEnum.GutterLink, analysisId);
 			m_gutterDownstreamField = DomainDataSet.FieldManager.AlternativeField("HMITopologyStopNodeID", (int)AlternativeType.ProjectBase, (int)ModelingElementTypeEnum.GutterSpread, scenarioId);
 			m_gutterUpstreamField = DomainDataSet.FieldManager.AlternativeField("HMITopologyStartNodeID", (int)AlternativeType.ProjectBase, (int)ModelingElementTypeEnum.GutterSpread, scenarioId);
-			m_gutterGeometryField = DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.ExistingAlternative, (int)ModelingElementTypeEnum.GutterSpread, alternativeId);
+			m_gutterGeometryField = DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)ModelingElementTypeEnum.GutterSpread, alternativeId);
 			// The label is a modeling element field, so it takes no alternative id.
 			m_gutterLabelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, (int)ModelingElementTypeEnum.GutterSpread);
 			// The stop node ids are read once, here, for all gutters. GutterDownstreamNodeIds
@@ -364,10 +364,10 @@ namespace Zalveria.MicroStation.Telremex
 			SetUnits(m_invertHeadwallField, ProjectData.Units.LengthUnit);
 			m_groundElevationHeadwallField = (ProjectData.DomainDataSet).FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementTypeEnum.Headwall, physicalId);
 			SetUnits(m_groundElevationHeadwallField, ProjectData.Units.LengthUnit);
-			int existingId = GetAlternativeId(AlternativeType.ExistingAlternative);
+			int existingId = GetAlternativeId(AlternativeType.HmiDataSetGeometryAlternative);
 
 			// Add the point field
-			m_headwallPointField = (ProjectData.DomainDataSet).FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.ExistingAlternative, (int)DomainElementTypeEnum.Headwall, existingId);
+			m_headwallPointField = (ProjectData.DomainDataSet).FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementTypeEnum.Headwall, existingId);
 			SetUnits(m_headwallPointField, ProjectData.Units.LengthUnit);
 		}
 		

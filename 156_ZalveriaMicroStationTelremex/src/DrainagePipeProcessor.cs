@@ -225,9 +225,9 @@ namespace Zalveria.MicroStation.Telremex
             m_minimumSlopeField = structureFieldManager.AlternativeField("Design_LocalMinSlope", (int)AlternativeType.ConduitDesign, 3, structureDesignId);
             // Slopes are ratios, so they take no unit; giving them a length unit would scale them
             // wrongly.
-            SetUnits(m_minimumSlopeField, UnitConversionManager.UnitIndex.eUnitNone);
+            SetUnits(m_minimumSlopeField, UnitConversionManager.UnitIndex.None);
             m_maximumSlopeField = structureFieldManager.AlternativeField("Design_LocalMaxSlope", (int)AlternativeType.ConduitDesign, 3, structureDesignId);
-            SetUnits(m_maximumSlopeField , UnitConversionManager.UnitIndex.eUnitNone);
+            SetUnits(m_maximumSlopeField , UnitConversionManager.UnitIndex.None);
 
             IsDesignField = structureFieldManager.AlternativeField("Design_DesignConduit", (int)AlternativeType.ConduitDesign, 3, structureDesignId);
 

@@ -10,7 +10,7 @@ namespace Zalveria.MicroStation.Telremex
 	/// <summary>
 	/// Holds TELREMEX drainage settings and the active storm event read from the model.
 	/// </summary>
-	public class DrainagePreferences 
+	public partial class DrainagePreferences 
 	{
 		#region private members
 
@@ -176,14 +176,14 @@ namespace Zalveria.MicroStation.Telremex
 			IField fldReturnEvent;
 			string activeStormEventID = (string)fldSystemStormEventID.GetValue( activeScenario.AlternativeID("RainfallRunoff") );
 
-			ISupportElementManager stormEventElements = currentModel.SupportElementManager(ProjectSupportElementType.StormEventsCollection );
+			ISupportElementManager stormEventElements = currentModel.SupportElementManager((int)SupportElementType.StormEventGroup );
 			ICrossElementFieldListManager stormEvents = stormEventElements.CrossElementFieldListManager("StormEventsCollection", new SortContextCollection(), new FilterContextCollection());
 		
 			IField fldStormEventID = stormEvents.Field("StormEventsCollection_StormIdentifier");
 			FilterContextCollection filterContexts = new FilterContextCollection();
 			// The event list is filtered to the active storm id, so row 0 is the matching event,
 			// if there is one.
-			filterContexts.Add(fldStormEventID, ComparisonOperator.Equal, activeStormEventID);
+			filterContexts.Add(fldStormEventID, ComparisonOperator.EqualTo, activeStormEventID);
 
 			stormEvents.Reload(new SortContextCollection(), filterContexts);
 
@@ -201,7 +201,7 @@ namespace Zalveria.MicroStation.Telremex
 				fldReturnEvent = stormEvents.Field("StormEventsCollection_ReturnEvent");
 				IUnitizedField unitizedfld = fldReturnEvent as IUnitizedField;
 				// The return event is read with no unit, as a plain number.
-				unitizedfld.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.ucDimensionless;
+				unitizedfld.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.UnitlessUnit;
 				dbIntensity = unitizedfld.GetDoubleValue(0);
 			}
 

@@ -175,7 +175,7 @@ namespace Zalveria.MicroStation.Telremex
 					source.BeginSchemaEdit();
 
 				string str2 = TelremexFileNameField;
-				m_pDomainDataSet.DomainDataSetType().AddFieldType(str2, FieldDataType.dtString);
+				m_pDomainDataSet.DomainDataSetType().AddFieldType(str2, FieldDataType.Text);
 				source.EndSchemaEdit();
 			}
 		}
@@ -355,7 +355,7 @@ namespace Zalveria.MicroStation.Telremex
 			{
 				if (m_TelremexAlternativeId <= 0)
 				{
-					IAlternativeType alternativeType = m_pDomainDataSet.DomainDataSetType().AlternativeType((int)Syrofen.Domain.AlternativeType.AlternativeTypeTelremex);
+					IAlternativeType alternativeType = m_pDomainDataSet.DomainDataSetType().AlternativeType((int)Syrofen.Domain.AlternativeType.HMIUserDefinedExtensionsAlternative);
 					m_TelremexAlternativeId = alternativeType.Id;
 				}
 				return m_TelremexAlternativeId;

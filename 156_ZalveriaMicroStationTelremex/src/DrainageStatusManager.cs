@@ -22,7 +22,7 @@ namespace Zalveria.MicroStation.Telremex
 		{
             m_pOwnerWindow = pOwnerWindow;
             // CanCancel lets the user abort; callers poll IsCanceled to stop the work.
-            m_pProgressIndicator = new ProgressIndicatorForm { CanCancel = true };
+            m_pProgressIndicator = new ProgressIndicatorForm(false) { CanCancel = true };
             m_pStatusManager = new Syrofen.Support.User.StatusManager(pFileName, string.Empty, m_pProgressIndicator);
 		}
 		public void Show()

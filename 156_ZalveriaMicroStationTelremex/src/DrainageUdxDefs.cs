@@ -49,36 +49,36 @@ namespace Zalveria.MicroStation.Telremex
 			// Order values are not unique across the table; node-only, link-only and area-only
 			// fields restart near 7, so order is only meaningful among fields for the same element
 			// kind.
-			m_pArray[m_LibraryItem] = new ElementUdxData("LibraryItem", "TELREMEX Drainage Data", TextManager.Current["LibraryItem"], FieldDataType.FDT_CHAR, 1, true, true, false);
-			m_pArray[m_LibraryItemDescription] = new ElementUdxData("LibraryItemDescription", "TELREMEX Drainage Data", TextManager.Current["LibraryItemDescription"], FieldDataType.FDT_CHAR, 2, true, true, false);
-			m_pArray[m_IsMSElement] = new ElementUdxData("IsMSElement", "TELREMEX Drainage Data", TextManager.Current["IsMSElement"], FieldDataType.FDT_BOOLEAN, 3, true, true, true);
-			m_pArray[m_ElementRef] = new ElementUdxData("ElementRef", "TELREMEX Drainage Data", TextManager.Current["ElementRef"], FieldDataType.FDT_CHAR, 4, true, true, true);
-			m_pArray[m_OverridePayItemBoolean] = new ElementUdxData("IsOverridePI", "TELREMEX Drainage Data", TextManager.Current["IsOverridePI"], FieldDataType.FDT_BOOLEAN, 5, true, true, false);
-			m_pArray[m_OverridePayItem] = new ElementUdxData("OverridePI", "TELREMEX Drainage Data", TextManager.Current["OverridePI"], FieldDataType.FDT_CHAR, 6, true, true, false);
-			m_pArray[m_HoldSlope] = new ElementUdxData("HoldSlope", "TELREMEX Drainage Data", TextManager.Current["HoldSlope"], FieldDataType.FDT_BOOLEAN, 7, false, true, false);
-			m_pArray[m_Corrugations] = new ElementUdxData("Corrugations", "TELREMEX Drainage Data", TextManager.Current["Corrugations"], FieldDataType.FDT_INTEGER, 8, false, true, false);
-			m_pArray[m_MaximumRise] = new ElementUdxData("MaximumRise", "TELREMEX Drainage Data", TextManager.Current["MaximumRise"], FieldDataType.FDT_DOUBLE, 9, false, true, false, true, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.LinearShort), m_pDrainageUnits.LengthUnit);
-			m_pArray[m_MinimumRise] = new ElementUdxData("MinimumRise", "TELREMEX Drainage Data", TextManager.Current["MinimumRise"], FieldDataType.FDT_DOUBLE, 10, false, true, false, true, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.LinearShort), m_pDrainageUnits.LengthUnit);
+			m_pArray[m_LibraryItem] = new ElementUdxData("LibraryItem", "TELREMEX Drainage Data", TextManager.Current["LibraryItem"], FieldDataType.Text, 1, true, true, false);
+			m_pArray[m_LibraryItemDescription] = new ElementUdxData("LibraryItemDescription", "TELREMEX Drainage Data", TextManager.Current["LibraryItemDescription"], FieldDataType.Text, 2, true, true, false);
+			m_pArray[m_IsMSElement] = new ElementUdxData("IsMSElement", "TELREMEX Drainage Data", TextManager.Current["IsMSElement"], FieldDataType.Boolean, 3, true, true, true);
+			m_pArray[m_ElementRef] = new ElementUdxData("ElementRef", "TELREMEX Drainage Data", TextManager.Current["ElementRef"], FieldDataType.Text, 4, true, true, true);
+			m_pArray[m_OverridePayItemBoolean] = new ElementUdxData("IsOverridePI", "TELREMEX Drainage Data", TextManager.Current["IsOverridePI"], FieldDataType.Boolean, 5, true, true, false);
+			m_pArray[m_OverridePayItem] = new ElementUdxData("OverridePI", "TELREMEX Drainage Data", TextManager.Current["OverridePI"], FieldDataType.Text, 6, true, true, false);
+			m_pArray[m_HoldSlope] = new ElementUdxData("HoldSlope", "TELREMEX Drainage Data", TextManager.Current["HoldSlope"], FieldDataType.Boolean, 7, false, true, false);
+			m_pArray[m_Corrugations] = new ElementUdxData("Corrugations", "TELREMEX Drainage Data", TextManager.Current["Corrugations"], FieldDataType.Integer, 8, false, true, false);
+			m_pArray[m_MaximumRise] = new ElementUdxData("MaximumRise", "TELREMEX Drainage Data", TextManager.Current["MaximumRise"], FieldDataType.Real, 9, false, true, false, true, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Length_Short), m_pDrainageUnits.LengthUnit);
+			m_pArray[m_MinimumRise] = new ElementUdxData("MinimumRise", "TELREMEX Drainage Data", TextManager.Current["MinimumRise"], FieldDataType.Real, 10, false, true, false, true, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Length_Short), m_pDrainageUnits.LengthUnit);
 			// UseBottomNode shares order 7 with HoldSlope and BaseCValue, but they apply to
 			// different element kinds (node, link and area).
-			m_pArray[m_UseBottomNode] = new ElementUdxData("UseBottomNode", "TELREMEX Drainage Data", TextManager.Current["UseBottomNode"], FieldDataType.FDT_BOOLEAN, 7, true, false, false);
-			m_pArray[m_BottomLibrary] = new ElementUdxData("BottomLib", "TELREMEX Drainage Data", TextManager.Current["BottomLib"], FieldDataType.FDT_CHAR, 8, true, false, false);
-			m_pArray[m_BottomLibraryDescription] = new ElementUdxData("BottomLibDescr", "TELREMEX Drainage Data", TextManager.Current["BottomLibDescr"], FieldDataType.FDT_CHAR, 9, true, false, false);
-			m_pArray[m_Chain] = new ElementUdxData("Chain", "TELREMEX Drainage Data", TextManager.Current["Chain"], FieldDataType.FDT_CHAR, 10, true, false, false);
-			m_pArray[m_ReferenceSurface] = new ElementUdxData("RefSurface", "TELREMEX Drainage Data", TextManager.Current["RefSurface"], FieldDataType.FDT_CHAR, 11, true, false, false);
-			m_pArray[m_Station] = new ElementUdxData("Station", "TELREMEX Drainage Data", TextManager.Current["Station"], FieldDataType.FDT_CHAR, 12, true, false, false);
+			m_pArray[m_UseBottomNode] = new ElementUdxData("UseBottomNode", "TELREMEX Drainage Data", TextManager.Current["UseBottomNode"], FieldDataType.Boolean, 7, true, false, false);
+			m_pArray[m_BottomLibrary] = new ElementUdxData("BottomLib", "TELREMEX Drainage Data", TextManager.Current["BottomLib"], FieldDataType.Text, 8, true, false, false);
+			m_pArray[m_BottomLibraryDescription] = new ElementUdxData("BottomLibDescr", "TELREMEX Drainage Data", TextManager.Current["BottomLibDescr"], FieldDataType.Text, 9, true, false, false);
+			m_pArray[m_Chain] = new ElementUdxData("Chain", "TELREMEX Drainage Data", TextManager.Current["Chain"], FieldDataType.Text, 10, true, false, false);
+			m_pArray[m_ReferenceSurface] = new ElementUdxData("RefSurface", "TELREMEX Drainage Data", TextManager.Current["RefSurface"], FieldDataType.Text, 11, true, false, false);
+			m_pArray[m_Station] = new ElementUdxData("Station", "TELREMEX Drainage Data", TextManager.Current["Station"], FieldDataType.Text, 12, true, false, false);
 			// MaxBypass and the two spread widths use a flow formatter name with the length unit,
 			// so unit conversion and display formatting come from different sources.
-			m_pArray[m_MaxBypass] = new ElementUdxData("MaxBypass", "TELREMEX Drainage Data", TextManager.Current["MaxBypass"], FieldDataType.FDT_DOUBLE, 13, true, false, false, true, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DrainageElementFlow_US), m_pDrainageUnits.LengthUnit);
+			m_pArray[m_MaxBypass] = new ElementUdxData("MaxBypass", "TELREMEX Drainage Data", TextManager.Current["MaxBypass"], FieldDataType.Real, 13, true, false, false, true, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DrainageElementFlow_US), m_pDrainageUnits.LengthUnit);
 			// Spread slope is stored in percent whatever the metric setting.
-			m_pArray[m_InletSpreadSlope3] = new ElementUdxData("InletSSThree", "TELREMEX Drainage Data", TextManager.Current["InletSpreadSlope3"], FieldDataType.FDT_DOUBLE, 14, true, false, false, true, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Slope), UnitConversionManager.UnitIndex.uiPercent);
-			m_pArray[m_InletSpreadWidth2] = new ElementUdxData("InletSWTwo", "TELREMEX Drainage Data", TextManager.Current["InletSpreadWidth2"], FieldDataType.FDT_DOUBLE, 15, true, false, false, true, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DrainageElementFlow_US), m_pDrainageUnits.LengthUnit);
-			m_pArray[m_InletSpreadWidth3] = new ElementUdxData("InletSWThree", "TELREMEX Drainage Data", TextManager.Current["InletSpreadWidth3"], FieldDataType.FDT_DOUBLE, 16, true, false, false, true, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DrainageElementFlow_US), m_pDrainageUnits.LengthUnit);
+			m_pArray[m_InletSpreadSlope3] = new ElementUdxData("InletSSThree", "TELREMEX Drainage Data", TextManager.Current["InletSpreadSlope3"], FieldDataType.Real, 14, true, false, false, true, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Slope), UnitConversionManager.UnitIndex.PercentSlope);
+			m_pArray[m_InletSpreadWidth2] = new ElementUdxData("InletSWTwo", "TELREMEX Drainage Data", TextManager.Current["InletSpreadWidth2"], FieldDataType.Real, 15, true, false, false, true, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DrainageElementFlow_US), m_pDrainageUnits.LengthUnit);
+			m_pArray[m_InletSpreadWidth3] = new ElementUdxData("InletSWThree", "TELREMEX Drainage Data", TextManager.Current["InletSpreadWidth3"], FieldDataType.Real, 16, true, false, false, true, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DrainageElementFlow_US), m_pDrainageUnits.LengthUnit);
 			// BaseCValue applies only to areas and always carries this SI unit, even when metric
 			// is false.
-			m_pArray[m_BaseCValue] = new ElementUdxData("BaseCValue", "TELREMEX Drainage Data", TextManager.Current["BaseCValue"], FieldDataType.FDT_DOUBLE, 7, false, false, true, true, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DrainageBaseC_US), UnitConversionManager.UnitIndex.uiSIMillimetersPerMetersAndCentimeters);
+			m_pArray[m_BaseCValue] = new ElementUdxData("BaseCValue", "TELREMEX Drainage Data", TextManager.Current["BaseCValue"], FieldDataType.Real, 7, false, false, true, true, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DrainageBaseC_US), UnitConversionManager.UnitIndex.UnitlessUnit);
 			// NetworkName has order 0 so it sorts ahead of all other fields for nodes and links.
-			m_pArray[m_NetworkName] = new ElementUdxData("NetworkName", "TELREMEX Drainage Data", TextManager.Current["NetworkName"], FieldDataType.FDT_CHAR, 0, true, true, false);
+			m_pArray[m_NetworkName] = new ElementUdxData("NetworkName", "TELREMEX Drainage Data", TextManager.Current["NetworkName"], FieldDataType.Text, 0, true, true, false);
 		}
 		#region Private Data and methods
 

@@ -39,11 +39,11 @@ namespace Zalveria.MicroStation.Telremex
 			{
 				if(!m_metric)
 				{
-					return UnitConversionManager.UnitIndex.uiUSAcres;
+					return UnitConversionManager.UnitIndex.Acres;
 				}
 				else
 				{
-					return UnitConversionManager.UnitIndex.uiSIHectares;
+					return UnitConversionManager.UnitIndex.Hectares;
 				}
 			}
 		}
@@ -54,11 +54,11 @@ namespace Zalveria.MicroStation.Telremex
 			{
 				if(!m_metric)
 				{
-					return UnitConversionManager.UnitIndex.uiUSInches;
+					return UnitConversionManager.UnitIndex.Inches;
 				}
 				else
 				{
-					return UnitConversionManager.UnitIndex.uiSIMillimeters;
+					return UnitConversionManager.UnitIndex.Millimeters;
 				}
 			}
 		}
@@ -73,15 +73,15 @@ namespace Zalveria.MicroStation.Telremex
 			{
 				if(m_metric)
 				{
-					return UnitConversionManager.UnitIndex.uiSIMeters;
+					return UnitConversionManager.UnitIndex.Meters;
 				}
 				if(!m_isSurveyFeet)
 				{
-					return UnitConversionManager.UnitIndex.uiUSFeet;
+					return UnitConversionManager.UnitIndex.Feet;
 				}
 				else
 				{
-					return UnitConversionManager.UnitIndex.uiUSSurveyFeet;
+					return UnitConversionManager.UnitIndex.USSurveyFoot;
 				}
 			}
 		}
@@ -92,11 +92,11 @@ namespace Zalveria.MicroStation.Telremex
 			{
 				if(!m_metric)
 				{
-					return UnitConversionManager.UnitIndex.uiUSCFS;
+					return UnitConversionManager.UnitIndex.CFS;
 				}
 				else
 				{
-					return UnitConversionManager.UnitIndex.uiSICubicMetersPerSecond;
+					return UnitConversionManager.UnitIndex.CubicMetersPerSecond;
 				}
 			}
 		}
@@ -107,11 +107,11 @@ namespace Zalveria.MicroStation.Telremex
 			{
 				if(!m_metric)
 				{
-					return UnitConversionManager.UnitIndex.uiUSFeetPerSecond;
+					return UnitConversionManager.UnitIndex.VelocityFeetPerSecond;
 				}
 				else
 				{
-					return UnitConversionManager.UnitIndex.uiSIMetersPerSecond;
+					return UnitConversionManager.UnitIndex.VelocityMetersPerSecond;
 				}
 			}
 		}
@@ -122,11 +122,11 @@ namespace Zalveria.MicroStation.Telremex
 			{
 				if(!m_metric)
 				{
-					return UnitConversionManager.UnitIndex.uiUSInchesPerHour;
+					return UnitConversionManager.UnitIndex.InchesPerHour;
 				}
 				else
 				{
-					return UnitConversionManager.UnitIndex.uiSIMillimetersPerHour;
+					return UnitConversionManager.UnitIndex.MilliMetersPerHour;
 				}
 			}
 		}
@@ -136,12 +136,12 @@ namespace Zalveria.MicroStation.Telremex
 		/// </summary>
 		public UnitConversionManager.UnitIndex SlopeUnit
 		{
-			get{return UnitConversionManager.UnitIndex.uiPercent;}
+			get{return UnitConversionManager.UnitIndex.PercentSlope;}
 		}
 
 		public UnitConversionManager.UnitIndex LongSlopeUnit
 		{
-			get{return UnitConversionManager.UnitIndex.uiPercentPerHundred;}
+			get{return UnitConversionManager.UnitIndex.PercentPercent;}
 		}
 	}
 }

@@ -113,5 +113,7 @@ namespace Syrofen.Support.Support
       // Products whose own element types the ribbon's commands (143) choose; no product built here is them.
       HydroFlowModeler = 60, HydroFlowPlus = 61, HydroFlowEngine = 62, FpWater = 63, FpWastewater = 64, FpWaterOld = 65,
       HestiaAir = 66, HestiaWater = 67, HammerStudio = 68, SewerCad = 69,
+      // The storm-sewer product whose engineering libraries (material library) the CAD-side drainage import (156) reads.
+      StormCAD = 70,
       }
    }

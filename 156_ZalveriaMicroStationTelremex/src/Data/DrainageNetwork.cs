@@ -57,7 +57,7 @@ namespace Zalveria.MicroStation.Telremex.Data
 
 		public override int DomainElementType()
 		{
-			return ((int)Syrofen.Domain.ModelingObjects.ModelingElementType.DrainageNetwork);
+			return ((int)Syrofen.Domain.ModelingElementType.DrainageNetwork);
 		}
 
 		public string OutletName

@@ -586,11 +586,11 @@ namespace Zalveria.MicroStation.Telremex.Data
 		/// other than 1 set here, is read back as 0. A profile type loaded as, say, 2 is lost once
 		/// it passes through the setter.
 		/// </summary>
-		public Syrofen.StormSewer.InletLocation InletLocationType
+		public Syrofen.Domain.StormSewer.InletLocation InletLocationType
 		{
 			get
 			{
-				return (Syrofen.StormSewer.InletLocation)(m_profileType == 1 ? 1 : 0);
+				return (Syrofen.Domain.StormSewer.InletLocation)(m_profileType == 1 ? 1 : 0);
 			}
 			set
 			{

@@ -12,7 +12,6 @@ using Syrofen.Support.User;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Manager;
-using Syrofen.Domain.StormSewer.Hydrograph;
 
 namespace Zalveria.MicroStation.Telremex.Import
 {
@@ -74,7 +73,7 @@ namespace Zalveria.MicroStation.Telremex.Import
 			// pipes by their HMId.
 			try
 			{
-				returnValue = Zalveria.MicroStation.Telremex.Import.Module1.gdLibrary_initialize();
+				returnValue = Module1.gdLibrary_initialize();
 
 				m_pStatus.AddTask( m_pFileName );
 				// The raw pointer is passed on rather than lFileName, so the native reader gets
@@ -96,7 +95,7 @@ namespace Zalveria.MicroStation.Telremex.Import
 				// block.
 				manager.UseStandardField = true;
 
-				BulkOperations.EnterBulkOperationState( Syrofen.Domain.BulkOperationType.BulkDataEntry );
+				BulkOperations.EnterBulkOperationState( Syrofen.Domain.BulkOperationType.Insert );
 				// Set only after entering bulk state, so the finally block exits bulk state only
 				// when it was actually entered.
 				bBulkOperations = true;
@@ -131,7 +130,7 @@ namespace Zalveria.MicroStation.Telremex.Import
 			{
 				// gdLibrary_close runs even when an import step throws, and its result replaces
 				// the value from gdLibrary_initialize.
-				returnValue = Zalveria.MicroStation.Telremex.Import.Module1.gdLibrary_close();
+				returnValue = Module1.gdLibrary_close();
 				if( bBulkOperations ) BulkOperations.ExitBulkOperationState();
 				manager.UseStandardField = false;
 
@@ -215,12 +214,12 @@ namespace Zalveria.MicroStation.Telremex.Import
 			IDomainDataSetBulkOperations dataSetBulk = drainageProject.DomainDataSet as IDomainDataSetBulkOperations;
 			// Entered before the try block, so the finally block always pairs it with
 			// ExitBulkOperationState.
-			dataSetBulk.EnterBulkOperationState( BulkOperationType.BulkDataEntry );
+			dataSetBulk.EnterBulkOperationState( BulkOperationType.Insert );
 
 
 			try
 			{
-				returnValue = Zalveria.MicroStation.Telremex.Import.Module1.gdLibrary_initialize();
+				returnValue = Module1.gdLibrary_initialize();
 
 				m_pStatus.AddTask( m_pFileName );
 				DrainageLibraryImporter libraryImporter = new DrainageLibraryImporter( ProjectData );
@@ -232,7 +231,7 @@ namespace Zalveria.MicroStation.Telremex.Import
 			}
 			finally
 			{
-				returnValue = Zalveria.MicroStation.Telremex.Import.Module1.gdLibrary_close();
+				returnValue = Module1.gdLibrary_close();
 				dataSetBulk.ExitBulkOperationState();
 
 				if( this.m_pProject != null )

@@ -3,12 +3,9 @@ using Syrofen.Support.Library;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.Hydrology;
 using System;
 using System.Windows.Forms;
 using Zalveria.MicroStation.Telremex.Data;
-using Syrofen.Drawing.Domain.Generic;
-using Syrofen.Domain.LibraryObjects.DrainageLibraryExtension;
 
 namespace Zalveria.MicroStation.Telremex.Import
 {
@@ -95,7 +92,7 @@ namespace Zalveria.MicroStation.Telremex.Import
                     this.SetValue( IsMSElementField, area_id, pArea.HasMSElement );
                     this.SetValue( MSElementField, area_id, pArea.ElementRef );
                     this.SetValue( BaseCValueField, area_id, pArea.BaseCValue );
-                    this.SetValue( RunoffMethodField, area_id, RunoffCalculationMethod.Rational );
+                    this.SetValue( RunoffMethodField, area_id, Syrofen.StormSewer.RunoffMethodTypeEnum.RationalMethodType );
                     DrainageNetworkNode drainageNetworkNode = ( ( DrainageImporterProject )ProjectData ).Node( pArea.Name );
                     // The outflow node is linked only once it exists and has its own element, so
                     // nodes must be created before this runs.

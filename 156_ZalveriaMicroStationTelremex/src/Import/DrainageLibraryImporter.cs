@@ -16,7 +16,7 @@ namespace Zalveria.MicroStation.Telremex.Import
     /// Adds rainfall, inlet and conduit library items to the project's support element tables, and
     /// collects conduit sizes grouped by shape and material.
     /// </summary>
-    public class DrainageLibraryImporter : DrainageLibrary
+    public partial class DrainageLibraryImporter : DrainageLibrary
     {
         /// <summary>
         /// Number of doubles in one intensity row, one row per return period.
@@ -74,16 +74,16 @@ namespace Zalveria.MicroStation.Telremex.Import
             ((IEditField)pStormEventsManager.ModelingElementField("Label")).SetValue(recordId, new string(rainfallId));
 
             ((IEditField)pStormEventsManager.SupportElementField("StormEventGroupType")).SetValue(recordId,
-                Syrofen.StormSewer.Support.StormEvents.IDFStormEventTreeNodeType.StormEventIDFTableGroup);
+                Syrofen.StormSewer.Support.StormEvents.IDFStormEventTreeNodeType.IdfTable);
             ((IEditField)pStormEventsManager.SupportElementField("TableEquationType_DurationUnit")).SetValue(recordId,
-                (int)UnitConversionManager.UnitIndex.ConvertInHours);
+                (int)UnitConversionManager.UnitIndex.Hours);
             ((IEditField)pStormEventsManager.SupportElementField("TableEquationType_IntensityUnit")).SetValue(recordId,
                 (int)ProjectData.Units.IntensityUnit);
             var setLookupTable = (IEditField)pStormEventsManager.SupportElementField("StormEventsCollection");
             stormIdf = setLookupTable.GetValue(recordId) as Syrofen.Domain.ICollectionFieldListManager;
 
             var edPeriod = (IEditField)stormIdf.Field("StormEventsCollection_ReturnEvent");
-            (edPeriod as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.ConvertOutYears;
+            (edPeriod as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
             var edStormIdentifier = (IEditField)stormIdf.Field("StormEventsCollection_StormIdentifier");
             var edStormEventType = (IEditField)stormIdf.Field("StormEventType");
             var idfCurveField = (IEditField)stormIdf.Field("IDFCurve");
@@ -110,7 +110,7 @@ namespace Zalveria.MicroStation.Telremex.Import
                 subLookupTable = idfCurveField.GetValue(stormIdfRow) as Syrofen.Domain.ICollectionFieldListManager;
 
                 var subEdDuration = (IEditField)subLookupTable.Field("IDFCurve_IDFTime");
-                (subEdDuration as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.ConvertInTime;
+                (subEdDuration as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
                 var subEdIntensity = (IEditField)subLookupTable.Field("IDFCurve_IDFIntensity");
                 (subEdIntensity as IUnitizedField).WorkingUnitIndex = ProjectData.Units.IntensityUnit;
 
@@ -163,16 +163,16 @@ namespace Zalveria.MicroStation.Telremex.Import
             ((IEditField)pStormEventsManager.ModelingElementField("Label")).SetValue(recordId, new string(rainfallId));
 
             ((IEditField)pStormEventsManager.SupportElementField("StormEventGroupType")).SetValue(recordId,
-                Syrofen.StormSewer.Support.StormEvents.IDFStormEventTreeNodeType.StormEventIDFEquationGroup);
+                Syrofen.StormSewer.Support.StormEvents.IDFStormEventTreeNodeType.TableEquation);
             ((IEditField)pStormEventsManager.SupportElementField("TableEquationType_DurationUnit")).SetValue(recordId,
-                (int)UnitConversionManager.UnitIndex.ConvertInHours);
+                (int)UnitConversionManager.UnitIndex.Hours);
             ((IEditField)pStormEventsManager.SupportElementField("TableEquationType_IntensityUnit")).SetValue(recordId,
                 (int)ProjectData.Units.IntensityUnit);
             var setLookupTable = (IEditField)pStormEventsManager.SupportElementField("StormEventsCollection");
             stormIdf = setLookupTable.GetValue(recordId) as Syrofen.Domain.ICollectionFieldListManager;
 
             var edPeriod = (IEditField)stormIdf.Field("StormEventsCollection_ReturnEvent");
-            (edPeriod as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.ConvertOutYears;
+            (edPeriod as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
             var edStormIdentifier = (IEditField)stormIdf.Field("StormEventsCollection_StormIdentifier");
             var stormEventType = (IEditField)stormIdf.Field("StormEventType");
             var idfCurveField = (IEditField)stormIdf.Field("IDFCurve");
@@ -205,7 +205,7 @@ namespace Zalveria.MicroStation.Telremex.Import
                 subLookupTable = idfCurveField.GetValue(stormIdfRow) as Syrofen.Domain.ICollectionFieldListManager;
 
                 (subLookupTable.Field("IDFCurve_IDFTime") as IEditField as IUnitizedField).WorkingUnitIndex =
-                    UnitConversionManager.UnitIndex.ConvertInTime;
+                    UnitConversionManager.UnitIndex.Minutes;
                 coeffA.SetValue(stormIdfRow, pItem[0]);
                 coeffB.SetValue(stormIdfRow, pItem[1]);
                 exponM.SetValue(stormIdfRow, pItem[2]);
@@ -246,16 +246,16 @@ namespace Zalveria.MicroStation.Telremex.Import
             ((IEditField)pStormEventsManager.ModelingElementField("Label")).SetValue(recordId, new string(rainfallId));
 
             ((IEditField)pStormEventsManager.SupportElementField("StormEventGroupType")).SetValue(recordId,
-                Syrofen.StormSewer.Support.StormEvents.IDFStormEventTreeNodeType.StormEventIDFCurveEquationGroup);
+                Syrofen.StormSewer.Support.StormEvents.IDFStormEventTreeNodeType.IdfCurveEquation);
             ((IEditField)pStormEventsManager.SupportElementField("TableEquationType_DurationUnit")).SetValue(recordId,
-                (int)UnitConversionManager.UnitIndex.ConvertInTime);
+                (int)UnitConversionManager.UnitIndex.Minutes);
             ((IEditField)pStormEventsManager.SupportElementField("TableEquationType_IntensityUnit")).SetValue(recordId,
                 (int)ProjectData.Units.IntensityUnit);
             var setLookupTable = (IEditField)pStormEventsManager.SupportElementField("StormEventsCollection");
             stormIdf = setLookupTable.GetValue(recordId) as Syrofen.Domain.ICollectionFieldListManager;
 
             var edPeriod = (IEditField)stormIdf.Field("StormEventsCollection_ReturnEvent");
-            (edPeriod as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.ConvertOutYears;
+            (edPeriod as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
             var edStormIdentifier = (IEditField)stormIdf.Field("StormEventsCollection_StormIdentifier");
             var stormEventType = (IEditField)stormIdf.Field("StormEventType");
             var idfCurveField = (IEditField)stormIdf.Field("IDFCurve");
@@ -282,7 +282,7 @@ namespace Zalveria.MicroStation.Telremex.Import
                 subLookupTable = idfCurveField.GetValue(stormIdfRow) as Syrofen.Domain.ICollectionFieldListManager;
 
                 (subLookupTable.Field("IDFCurve_IDFTime") as IEditField as IUnitizedField).WorkingUnitIndex =
-                    UnitConversionManager.UnitIndex.ConvertInTime;
+                    UnitConversionManager.UnitIndex.Minutes;
                 // Type II reads three values at record offsets 1 to 3. The fifth double of the
                 // record is not read.
                 coeffA.SetValue(stormIdfRow, pItem[0]);
@@ -325,16 +325,16 @@ namespace Zalveria.MicroStation.Telremex.Import
             ((IEditField)pStormEventsManager.ModelingElementField("Label")).SetValue(recordId, new string(rainfallId));
 
             ((IEditField)pStormEventsManager.SupportElementField("StormEventGroupType")).SetValue(recordId,
-                Syrofen.StormSewer.Support.StormEvents.IDFStormEventTreeNodeType.StormEventIDFPolynomialLogGroup);
+                Syrofen.StormSewer.Support.StormEvents.IDFStormEventTreeNodeType.IdfLogPolynomial);
             ((IEditField)pStormEventsManager.SupportElementField("TableEquationType_DurationUnit")).SetValue(recordId,
-                (int)UnitConversionManager.UnitIndex.ConvertInTime);
+                (int)UnitConversionManager.UnitIndex.Minutes);
             ((IEditField)pStormEventsManager.SupportElementField("TableEquationType_IntensityUnit")).SetValue(recordId,
                 (int)ProjectData.Units.IntensityUnit);
             var setLookupTable = (IEditField)pStormEventsManager.SupportElementField("StormEventsCollection");
             stormIdf = setLookupTable.GetValue(recordId) as Syrofen.Domain.ICollectionFieldListManager;
 
             var edPeriod = (IEditField)stormIdf.Field("StormEventsCollection_ReturnEvent");
-            (edPeriod as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.ConvertOutYears;
+            (edPeriod as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
             var edStormIdentifier = (IEditField)stormIdf.Field("StormEventsCollection_StormIdentifier");
             var stormEventType = (IEditField)stormIdf.Field("StormEventType");
             var idfCurveField = (IEditField)stormIdf.Field("IDFCurve");
@@ -362,7 +362,7 @@ namespace Zalveria.MicroStation.Telremex.Import
                 subLookupTable = idfCurveField.GetValue(stormIdfRow) as Syrofen.Domain.ICollectionFieldListManager;
 
                 (subLookupTable.Field("IDFCurve_IDFTime") as IEditField as IUnitizedField).WorkingUnitIndex =
-                    UnitConversionManager.UnitIndex.ConvertInTime;
+                    UnitConversionManager.UnitIndex.Minutes;
                 // Type III reads four values at record offsets 1 to 4.
                 coeffA.SetValue(stormIdfRow, pItem[0]);
                 coeffB.SetValue(stormIdfRow, pItem[1]);
@@ -450,7 +450,7 @@ namespace Zalveria.MicroStation.Telremex.Import
             }
 
             var sizeData = new SizeData();
-            Module1.initializeSizeData(sizeData);
+            ImportFunctions.initializeSizeData(sizeData);
             sizeData.id = pipeId;
 
             CatalogConduitShapeEnum shape = 0;
@@ -488,7 +488,7 @@ namespace Zalveria.MicroStation.Telremex.Import
                 // radii.
                 case 0:
                 case 4:
-                    shape = CatalogConduitShapeEnum.ConduitShape_Arch;
+                    shape = CatalogConduitShapeEnum.PipeArch;
                     sizeData.rise = pPipeLibraryItem->vertical;
                     sizeData.span = pPipeLibraryItem->span;
                     sizeData.topRadius = pPipeLibraryItem->topRadius;
@@ -503,18 +503,18 @@ namespace Zalveria.MicroStation.Telremex.Import
                     sizeData.fullArea = ComputeArchArea(pPipeLibraryItem);
                     break;
                 case 1:
-                    shape = CatalogConduitShapeEnum.ConduitShape_Box;
+                    shape = CatalogConduitShapeEnum.BoxPipe;
                     sizeData.rise = pPipeLibraryItem->vertical;
                     sizeData.span = pPipeLibraryItem->span;
                     break;
                 case 2:
-                    shape = CatalogConduitShapeEnum.ConduitShape_Circular;
+                    shape = CatalogConduitShapeEnum.CircularPipe;
                     sizeData.rise = pPipeLibraryItem->vertical;
                     // A span of 0 makes createSizeLabel produce a single-dimension label.
                     sizeData.span = 0;
                     break;
                 case 3:
-                    shape = CatalogConduitShapeEnum.ConduitShape_Elliptical;
+                    shape = CatalogConduitShapeEnum.EllipticalPipe;
                     sizeData.rise = pPipeLibraryItem->vertical;
                     sizeData.span = pPipeLibraryItem->span;
                     break;
@@ -577,11 +577,11 @@ namespace Zalveria.MicroStation.Telremex.Import
             
             switch (shape)
             {
-                case CatalogConduitShapeEnum.ConduitShape_Circular:
+                case CatalogConduitShapeEnum.CircularPipe:
                     fields.Add(xcflm.Field("ClassSizeCollection_InsideDiameter"));
                     setUnitsAndValue((IEditField)fields[4], sizeID, sizeData.rise, isMetric, isSurveyFeet, true);
                     break;
-                case CatalogConduitShapeEnum.ConduitShape_Arch:
+                case CatalogConduitShapeEnum.PipeArch:
                     fields.Add(xcflm.Field("ClassSizeCollection_Rise"));
                     fields.Add(xcflm.Field("ClassSizeCollection_Span"));
                     fields.Add(xcflm.Field("ClassSizeCollection_FullArea"));
@@ -600,8 +600,8 @@ namespace Zalveria.MicroStation.Telremex.Import
                     setUnitsAndValue((IEditField)fields[10], sizeID, sizeData.bottomDistance, isMetric, isSurveyFeet, true);
                     
                     break;
-                case CatalogConduitShapeEnum.ConduitShape_Elliptical:
-                case CatalogConduitShapeEnum.ConduitShape_Box:
+                case CatalogConduitShapeEnum.EllipticalPipe:
+                case CatalogConduitShapeEnum.BoxPipe:
                     fields.Add(xcflm.Field("ClassSizeCollection_Rise"));
                     fields.Add(xcflm.Field("ClassSizeCollection_Span"));
 
@@ -659,7 +659,7 @@ namespace Zalveria.MicroStation.Telremex.Import
         protected void setUnitsAndValue(IEditField field, int rowID, double value,
             [MarshalAs(UnmanagedType.U1)] bool isMetric, [MarshalAs(UnmanagedType.U1)] bool isSurveyFeet, [MarshalAs(UnmanagedType.U1)] bool isLinear)
         {
-            if (field.FieldDataType == FieldDataType.Unit)
+            if (field.FieldDataType == FieldDataType.Real)
             {
                 if (isLinear)
                 {
@@ -667,15 +667,15 @@ namespace Zalveria.MicroStation.Telremex.Import
                     // survey feet are set in inches.
                     if (isMetric)
                     {
-                        UpdateField(field, rowID, value, UnitConversionManager.UnitIndex.ConvertInMeters);
+                        UpdateField(field, rowID, value, UnitConversionManager.UnitIndex.Meters);
                     }
                     else if (isSurveyFeet)
                     {
-                        UpdateField(field, rowID, value, UnitConversionManager.UnitIndex.ConvertInSurveyFeet);
+                        UpdateField(field, rowID, value, UnitConversionManager.UnitIndex.USSurveyFoot);
                     }
                     else
                     {
-                        UpdateField(field, rowID, value, UnitConversionManager.UnitIndex.ConvertInInches);
+                        UpdateField(field, rowID, value, UnitConversionManager.UnitIndex.Inches);
                     }
                 }
                 else //area
@@ -684,11 +684,11 @@ namespace Zalveria.MicroStation.Telremex.Import
                     // square feet.
                     if (isMetric)
                     {
-                        UpdateField(field, rowID, value, UnitConversionManager.UnitIndex.ConvertInSquareMeters);
+                        UpdateField(field, rowID, value, UnitConversionManager.UnitIndex.SquareMeters);
                     }
                     else
                     {
-                        UpdateField(field, rowID, value, UnitConversionManager.UnitIndex.ConvertInSquareFeet);
+                        UpdateField(field, rowID, value, UnitConversionManager.UnitIndex.SquareFeet);
                     }
                 }
             }

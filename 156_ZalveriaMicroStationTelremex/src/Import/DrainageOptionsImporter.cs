@@ -1,6 +1,5 @@
 using Syrofen.Domain;
 using System.Runtime.InteropServices;
-using Zalveria.MicroStation.Globals;
 using Syrofen.Domain.StormSewer;
 
 namespace Zalveria.MicroStation.Telremex.Import

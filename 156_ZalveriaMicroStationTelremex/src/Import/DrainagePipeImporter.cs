@@ -2,11 +2,9 @@ using Syrofen.Support.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Domain;
 using Syrofen.Support.User;
-using Syrofen.Support.ExceptionHandling;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
 using Zalveria.MicroStation.Telremex.Data;
-using Syrofen.Support.Optimization;
 using Syrofen.Support.Units;
 
 namespace Zalveria.MicroStation.Telremex.Import

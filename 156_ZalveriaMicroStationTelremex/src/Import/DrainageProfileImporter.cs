@@ -3,7 +3,6 @@ using System.Collections;
 
 using Syrofen.Domain;
 using Syrofen.Support.Support;
-using Zalveria.MicroStation.Globals;
 using Zalveria.MicroStation.Telremex.Data;
 
 

@@ -1,6 +1,5 @@
 using Syrofen.Domain;
 
-using Zalveria.MicroStation.Globals;
 
 namespace Zalveria.MicroStation.Telremex.Import
 {

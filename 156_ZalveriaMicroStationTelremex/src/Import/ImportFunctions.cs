@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using Bentley.Geometry;
-using Bentley.Ustn;
 
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
