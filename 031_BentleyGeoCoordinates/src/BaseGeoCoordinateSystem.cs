@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
 using System.ComponentModel;
 using Bentley.Geometry;
-using Bentley.Geometry.Rotation;
+
 using Bentley.Interop;
 
 namespace Bentley.GeoCoordinates

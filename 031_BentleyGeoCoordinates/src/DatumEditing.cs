@@ -628,7 +628,7 @@ namespace Bentley.GeoCoordinates
 
 #region DatumLibraryNode
 
-    public class DatumLibraryNode : DatumTreeNode
+    public partial class DatumLibraryNode : DatumTreeNode
     {
         private bool            m_isUserLib;
         private unsafe Library* m_library;

@@ -4,7 +4,7 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using Bentley.UI.Controls.WinForms.GroupPanel;
-using Bentley.MstnPlatformNET;
+
 
 namespace Bentley.GeoCoordinates
 {

@@ -194,7 +194,7 @@ namespace Bentley.GeoCoordinates
 		    }
 
         // This will always set the instance list containing coordinate system properties.
-        public override void ReloadInstanceLists()
+        protected override void ReloadInstanceLists()
             {
             // A new set is built on every reload, because the property instances are created again
             // for the current m_coordSys each time.
@@ -644,7 +644,7 @@ namespace Bentley.GeoCoordinates
     /// MemberTreeNode describes a leaf-node in a groupNode file which holds information for the leftside TreeBrowser for the GCSSelectionPanel.
     /// </summary>
 
-    class MemberTreeNode : SelectionPanelTreeNode, IDisposable
+    partial class MemberTreeNode : SelectionPanelTreeNode, IDisposable
     {
         //--------------------------------------------------------
         // Data Members

@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
 using System.Runtime;
 using Bentley.Geometry;
-using Bentley.Geometry.Rotation;
+
 using Bentley.Interop;
 using System.Resources;
 

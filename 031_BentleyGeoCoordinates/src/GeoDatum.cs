@@ -8,7 +8,7 @@ namespace Bentley.GeoCoordinates
     /// Provides geo-datum services. The GeoDatum object is used to access and create the datum definition that are found in a library.
     /// You can access the name, description, source, epsg code and other fields of the datum, through its properties.
     /// </summary>
-    public class GeoDatum : IDisposable
+    public partial class GeoDatum : IDisposable
     {
         /// <summary>
         /// Native datum owned by this wrapper and freed on Dispose; it is null when the keyed load
@@ -256,7 +256,7 @@ namespace Bentley.GeoCoordinates
         /// The library associated with this datum. This is only relevant if this datum has been de-serialized from a file.
         /// Otherwise it is null.
         /// </summary>
-        unsafe public Interop.Library* SourceLibrary { get { return m_datum->getSourceLibrary(); } }
+        unsafe public Library* SourceLibrary { get { return m_datum->getSourceLibrary(); } }
 
         /// <summary>
         /// The name of the ellipsoid.

@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime;
 using Bentley.Interop;
 using Bentley.Geometry;
-using Bentley.Geometry.Rotation;
+
 
 namespace Bentley.GeoCoordinates
 	{
@@ -12,7 +12,7 @@ namespace Bentley.GeoCoordinates
     /// Wraps a native ellipsoid definition. CanEdit is only a managed flag: it starts false in
     /// every constructor, and the native setters below do not check it.
     /// </summary>
-    public class GeoEllipsoid : IDisposable
+    public partial class GeoEllipsoid : IDisposable
         {
         
         /// <summary>

@@ -3,10 +3,10 @@ using Bentley.ECObjects.Instance;
 using Bentley.Collections;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.UI;
-using Bentley.ECObjects.Properties;
+
 using Bentley.UI;
 using Bentley.UI.Controls.WinForms.GroupPanel;
-using Bentley.MstnPlatformNET;
+
 
 namespace Bentley.GeoCoordinates
 {

@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Bentley.ECObjects.Instance;
 using Bentley.Collections;
-using Bentley.MstnPlatformNET;
+
 
 namespace Bentley.GeoCoordinates
 {

@@ -1,6 +1,6 @@
 using System.Runtime;
 using Bentley.Geometry;
-using Bentley.Geometry.Rotation;
+
 namespace Bentley.GeoCoordinates
 {
 	/// <summary>

@@ -3,6 +3,7 @@
 // of instances, and the number functions that take any numeric argument.
 using System;
 using System.Globalization;
+using Bentley.ECObjects.Instance;
 
 namespace Bentley.ECObjects.Expressions
 {

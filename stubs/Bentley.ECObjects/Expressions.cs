@@ -26,10 +26,6 @@ namespace Bentley.ECObjects.Expressions
         internal abstract object GetMember(string member, object[] arguments);
     }
 
-    public class ECInstanceList : List<IECInstance>
-    {
-    }
-
     /// <summary>Name.Property gives the property of the list's first instance.</summary>
     public class InstanceListSymbol : Symbol
     {

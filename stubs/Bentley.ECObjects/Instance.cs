@@ -326,3 +326,15 @@ namespace Bentley.ECObjects
         void Dump(System.IO.TextWriter writer, string prefix);
     }
 }
+
+namespace Bentley.ECObjects.Instance
+{
+    public class ECInstanceList : System.Collections.Generic.List<IECInstance>
+    {
+    }
+
+    /// <summary>The instance lists a property pane shows together.</summary>
+    public class ECInstanceListSet : System.Collections.Generic.List<ECInstanceList>
+    {
+    }
+}

@@ -1,14 +1,60 @@
 // Stand-in for the maker's EC property pane metadata (the pane itself is host UI, not rebuilt): a
 // property's category, priority, extended type, standard values and hiding are kept as custom
-// attributes on the property, where the property pane would read them.
+// attributes on the property, where the property pane would read them. The pane is also a control (031's
+// coordinate system, datum and ellipsoid panes derive from it): it lists the property values of the instance
+// lists set on it, one row per value (access string and value), and shows them read-only.
 using System;
+using System.Windows.Forms;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 
 namespace Bentley.ECObjects.UI
 {
-    public static class ECPropertyPane
+    public class ECFilterList : System.Collections.Generic.List<object> { }
+
+    public class ECMenuProviderList : System.Collections.Generic.List<object> { }
+
+    public class ECPropertyPane : Panel
     {
+        private readonly ListView m_list;
+        private ECInstanceListSet m_instanceListSet;
+
+        public ECPropertyPane(ECInstanceListSet instanceListSet, ECFilterList filters, ECMenuProviderList menuProviders, string name,
+            bool showToolbar, bool showDescriptions, bool mainToolbarShown, string stateFileName, int documentWidth)
+        {
+            Name = name;
+            m_list = new ListView { Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true, HeaderStyle = ColumnHeaderStyle.Nonclickable };
+            m_list.Columns.Add("Property", documentWidth / 2);
+            m_list.Columns.Add("Value", documentWidth / 2);
+            Controls.Add(m_list);
+            if (null != instanceListSet)
+                SetInstanceListSet(instanceListSet);
+        }
+
+        public Bentley.UI.Controls.WinForms.GroupPanel.GroupLayoutPreset LayoutPreset { get; set; }
+
+        public ECInstanceListSet InstanceListSet { get { return m_instanceListSet; } }
+
+        /// <summary>Builds the instance lists anew; a pane over its own model overrides this.</summary>
+        protected virtual void ReloadInstanceLists()
+        {
+            if (null != m_instanceListSet)
+                SetInstanceListSet(m_instanceListSet);
+        }
+
+        public void SetInstanceListSet(ECInstanceListSet instanceListSet)
+        {
+            m_instanceListSet = instanceListSet;
+            m_list.BeginUpdate();
+            m_list.Items.Clear();
+            if (null != instanceListSet)
+                foreach (ECInstanceList instanceList in instanceListSet)
+                    foreach (IECInstance instance in instanceList)
+                        foreach (IECPropertyValue value in instance)
+                            m_list.Items.Add(new ListViewItem(new string[] { value.AccessString, value.IsNull ? string.Empty : value.StringValue }));
+            m_list.EndUpdate();
+        }
+
         private static readonly ECClass s_category = MakeClass("Category", false,
             "Name", ECObjects.StringType, "DisplayLabel", ECObjects.StringType, "Description", ECObjects.StringType,
             "Priority", ECObjects.IntegerType, "Expand", ECObjects.BooleanType);
@@ -99,6 +145,60 @@ namespace Bentley.ECObjects.UI
                 entry["DisplayString"].StringValue = displayStrings[i];
             }
             property.SetCustomAttribute(attribute);
+        }
+    }
+}
+
+namespace Bentley.ECObjects.UI
+{
+    /// <summary>A value a property offers, with the text shown for it.</summary>
+    public class ECStandardValueMember
+    {
+        public ECStandardValueMember(string displayString, int value)
+        {
+            DisplayString = displayString;
+            Value = value;
+        }
+
+        public string DisplayString { get; private set; }
+        public int Value { get; private set; }
+    }
+
+    public class ECStandardValueMemberArray : System.Collections.Generic.List<ECStandardValueMember> { }
+
+    /// <summary>The property pane's descriptor of a property over the values it shows (one per instance).</summary>
+    public class ECEnumerablePropertyDescriptor : System.Collections.Generic.IEnumerable<IECPropertyValue>
+    {
+        private readonly System.Collections.Generic.List<IECPropertyValue> m_values;
+
+        public ECEnumerablePropertyDescriptor(System.Collections.Generic.IEnumerable<IECPropertyValue> values)
+        {
+            m_values = new System.Collections.Generic.List<IECPropertyValue>(values);
+        }
+
+        public System.Collections.Generic.IEnumerator<IECPropertyValue> GetEnumerator() { return m_values.GetEnumerator(); }
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
+    }
+
+    /// <summary>A converter of a property's text that the pane calls with the value and its descriptor.</summary>
+    public abstract class ECCustomFormatTypeConverter : System.ComponentModel.TypeConverter
+    {
+        public abstract object ConvertFromString(IECPropertyValue propVal, ECEnumerablePropertyDescriptor propertyDescriptor, int componentIndex,
+            System.Globalization.CultureInfo culture, string value);
+    }
+
+    /// <summary>A converter offering a list of standard values (each a text and an integer).</summary>
+    public class ECSimpleListTypeConverter : System.ComponentModel.TypeConverter
+    {
+        protected virtual ECStandardValueMemberArray GetStandardValueMemberArray(IECPropertyValue propVal, ECEnumerablePropertyDescriptor propertyDescriptor)
+        {
+            return new ECStandardValueMemberArray();
+        }
+
+        /// <summary>The standard values of the property value.</summary>
+        public ECStandardValueMemberArray GetStandardValues(IECPropertyValue propVal, ECEnumerablePropertyDescriptor propertyDescriptor)
+        {
+            return GetStandardValueMemberArray(propVal, propertyDescriptor);
         }
     }
 }

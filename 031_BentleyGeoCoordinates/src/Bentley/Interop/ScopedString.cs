@@ -12,7 +12,7 @@ namespace Bentley.Interop
     /// engine. Dispose frees those copies, so any pointer taken from it is valid only inside the
     /// using block that owns it.
     /// </summary>
-    internal class ScopedString : IDisposable
+    internal partial class ScopedString : IDisposable
     {
         bool isNull;
         string managedString;
