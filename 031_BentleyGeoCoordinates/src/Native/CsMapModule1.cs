@@ -421,9 +421,13 @@ internal static unsafe class Module1
 
 	// The ellipsoid definitions.
 	private static NativeRecord Ellipsoid(Ellipsoid* ellipsoid) { return NativePeer.Of<NativeRecord>(ellipsoid); }
+	/// <summary>The error of the last ellipsoid made from a key name (what the error query of a null ellipsoid reports).</summary>
+	private static int s_lastEllipsoidError;
+
 	internal static Ellipsoid* cs_GDLDefinition_createFromKeyname(sbyte* keyName)
 	{
 		NativeRecord record = NativeLibrary.FindEllipsoid(NativeText.Read(keyName));
+		s_lastEllipsoidError = null == record ? NativeLibrary.ErrorUnknownName : 0;
 		NativeRecord state = null != record ? record.Clone() : new NativeRecord { Owner = NativeLibrary.User, KeyField = "EL_NAME", IsValid = false };
 		return (Ellipsoid*)NativePeer.Make(state);
 	}
@@ -441,7 +445,12 @@ internal static unsafe class Module1
 	internal static Ellipsoid* cs_GDLDefinition_cloneEllipsoid(Ellipsoid* ellipsoid) { return (Ellipsoid*)NativePeer.Make(Ellipsoid(ellipsoid).Clone()); }
 	internal static void cs_GDLDefinition_destroy(Ellipsoid* ellipsoid) { NativePeer.Free(ellipsoid); }
 	internal static bool cs_GDLDefinition_isValid(Ellipsoid* ellipsoid) { return Ellipsoid(ellipsoid).IsValid; }
-	internal static int cs_GDLDefinition_getError(Ellipsoid* ellipsoid) { return Ellipsoid(ellipsoid).IsValid ? 0 : NativeLibrary.ErrorUnknownName; }
+	internal static int cs_GDLDefinition_getError(Ellipsoid* ellipsoid)
+	{
+		if (null == ellipsoid)
+			return s_lastEllipsoidError;
+		return Ellipsoid(ellipsoid).IsValid ? 0 : NativeLibrary.ErrorUnknownName;
+	}
 	internal static sbyte* cs_GDLDefinition_getName(Ellipsoid* ellipsoid) { return Ellipsoid(ellipsoid).Text("EL_NAME"); }
 	internal static void cs_GDLDefinition_setName(Ellipsoid* ellipsoid, sbyte* value) { Ellipsoid(ellipsoid).Values["EL_NAME"] = NativeText.Read(value); }
 	internal static sbyte* cs_GDLDefinition_getDescription(Ellipsoid* ellipsoid) { return Ellipsoid(ellipsoid).Text("DESC_NM"); }
