@@ -63,26 +63,3 @@ namespace Bentley.Civil.Geospatial
         }
     }
 }
-
-namespace Bentley.GeoCoordinates
-{
-    /// <summary>
-    /// Stands in for part 031's BaseGeoCoordinateSystem until 031 is built: the name and description
-    /// that 211 reads.
-    /// </summary>
-    public class BaseGeoCoordinateSystem
-    {
-        public string Name { get; set; }
-        public string Description { get; set; }
-    }
-
-    /// <summary>
-    /// Stands in for part 031's GeoCoordinateManager until 031 is built.
-    /// </summary>
-    public static class GeoCoordinateManager
-    {
-        public static void Initialize(string dataDirectory)
-        {
-        }
-    }
-}
