@@ -2,7 +2,7 @@ using Bentley.Ogc.SpatialReferenceSystems;
 
 namespace Bentley.Geospatial.SpatialReferenceSystems.MicroStationGCS
     {
-    public class GCSSRSAuthorityIndependentObjectNameConverter : ISRSAuthorityIndependentObjectNameConverter
+    public partial class GCSSRSAuthorityIndependentObjectNameConverter : ISRSAuthorityIndependentObjectNameConverter
         {
         public GCSSRSAuthorityIndependentObjectNameConverter ()
             {
@@ -22,7 +22,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems.MicroStationGCS
         /// </summary>
         public virtual IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID GetProjectionParameterTypeID (string parameterName, IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID methodID)
             {
-            return IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Unknown_Parameter;
+            return IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.UNDEFINED;
             }
         public virtual string GetDatumTransformationParameterTypeName (IOgcHorizontalDatumTransformationParameterType.OgcHorizontalDatumTransformationParameterTypeID paramType)
             {
@@ -33,7 +33,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems.MicroStationGCS
         /// </summary>
         public virtual IOgcHorizontalDatumTransformationParameterType.OgcHorizontalDatumTransformationParameterTypeID GetDatumTransformationParameterTypeID (string parameterName, IOgcHorizontalDatumTransformationMethod.OgcHorizontalDatumTransformationMethodID methodID)
             {
-            return IOgcHorizontalDatumTransformationParameterType.OgcHorizontalDatumTransformationParameterTypeID.Unknown_HorizontalDatumTransformationParameter;
+            return IOgcHorizontalDatumTransformationParameterType.OgcHorizontalDatumTransformationParameterTypeID.UNDEFINED;
             }
         public virtual string GetProjectionMethodName (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID methodID)
             {
@@ -41,7 +41,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems.MicroStationGCS
             }
         public virtual IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID GetProjectionMethodID (string methodName)
             {
-            return IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Unknown_Method;
+            return IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.UNDEFINED_PROJECTION;
             }
         public virtual string GetDatumTransformationMethodName (IOgcHorizontalDatumTransformationMethod.OgcHorizontalDatumTransformationMethodID paramType)
             {
@@ -49,7 +49,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems.MicroStationGCS
             }
         public virtual IOgcHorizontalDatumTransformationMethod.OgcHorizontalDatumTransformationMethodID GetDatumTransformationMethodID (string methodName)
             {
-            return IOgcHorizontalDatumTransformationMethod.OgcHorizontalDatumTransformationMethodID.Unknown_HorizontalDatumTransformationMethod;
+            return IOgcHorizontalDatumTransformationMethod.OgcHorizontalDatumTransformationMethodID.UNDEFINED;
             }
         }
     }
