@@ -141,8 +141,6 @@ namespace Bentley.GeoCoordinates
         /// <summary>The system selected in the tree (null while a group or nothing is selected).</summary>
         public BaseGeoCoordinateSystem SelectedGCS { get { return m_selectedGCS; } }
 
-        public TreeView Tree { get { return m_tree; } }
-
         private unsafe void FillTree (string favoritesFileList)
             {
             m_tree.BeginUpdate ();
@@ -190,7 +188,7 @@ namespace Bentley.GeoCoordinates
             }
 
         /// <summary>Opens the group of the system and selects its member node.</summary>
-        public bool Select (string keyName, string groupName)
+        private bool Select (string keyName, string groupName)
             {
             foreach (TreeNode fileNode in m_tree.Nodes)
                 foreach (TreeNode node in fileNode.Nodes)

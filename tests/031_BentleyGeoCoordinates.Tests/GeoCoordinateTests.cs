@@ -117,13 +117,14 @@ namespace Bentley.GeoCoordinates.Tests
                     timer.Stop();
                     GCSSelectionPanel panel = (GCSSelectionPanel)form.Controls[0];
                     initialSelection = panel.SelectedGCS.Name;
-                    TreeNode library = panel.Tree.Nodes[0];
+                    TreeView tree = Find<TreeView>(panel, t => true);
+                    TreeNode library = tree.Nodes[0];
                     TreeNode utmGroup = null;
                     foreach (TreeNode node in library.Nodes)
                         if (node.Text.StartsWith("UTM"))
                             utmGroup = node;
                     utmGroup.Expand();
-                    panel.Tree.SelectedNode = utmGroup.Nodes[1];
+                    tree.SelectedNode = utmGroup.Nodes[1];
                     ((Button)form.AcceptButton).PerformClick();
                 };
                 timer.Start();
