@@ -1,5 +1,5 @@
-// Declared nowhere in the part: the EC model the property panes show, one instance per coordinate system or
-// datum with its definition's values, and the organisation classes (groups of key names) that the selection
+// Declared nowhere in the part: the EC model the property panes show, one instance per coordinate system,
+// datum or ellipsoid with its definition's values (an edited value is written back to the object), and the organisation classes (groups of key names) that the selection
 // panel's favourites files are written in.
 using System;
 using System.Globalization;
@@ -69,6 +69,19 @@ namespace Bentley.GeoCoordinates
                 instance[property].StringValue = Convert.ToString (source.GetType ().GetProperty (property).GetValue (source, null), CultureInfo.InvariantCulture);
             foreach (string property in numbers)
                 instance[property].DoubleValue = (double)source.GetType ().GetProperty (property).GetValue (source, null);
+            // Only an object opened for editing (CanEdit, as the edit forms set it) can be changed in a pane.
+            System.Reflection.PropertyInfo canEdit = source.GetType ().GetProperty ("CanEdit");
+            instance.IsReadOnly = null == canEdit || !(bool)canEdit.GetValue (source, null);
+            // A value edited in a pane is written back to the object it was read from, where that property can be set.
+            instance.ECPropertyValueChanged += delegate (object sender, ECPropertyValueChangedEventArgs args)
+                {
+                System.Reflection.PropertyInfo property = source.GetType ().GetProperty (args.PropertyValue.AccessString);
+                if (null == property || !property.CanWrite)
+                    return;
+                object value = args.PropertyValue.NativeValue;
+                property.SetValue (source, property.PropertyType.IsEnum ? Enum.Parse (property.PropertyType, Convert.ToString (value, CultureInfo.InvariantCulture), true)
+                                                                       : Convert.ChangeType (value, property.PropertyType, CultureInfo.InvariantCulture), null);
+                };
             ECInstanceList list = new ECInstanceList ();
             list.Add (instance);
             return list;

@@ -2,7 +2,8 @@
 // property's category, priority, extended type, standard values and hiding are kept as custom
 // attributes on the property, where the property pane would read them. The pane is also a control (031's
 // coordinate system, datum and ellipsoid panes derive from it): it lists the property values of the instance
-// lists set on it, one row per value (access string and value), and shows them read-only.
+// lists set on it, one row per value (access string and value); an edited value is set on its instance, which
+// tells its listeners.
 using System;
 using System.Windows.Forms;
 using Bentley.ECObjects.Instance;
@@ -16,17 +17,23 @@ namespace Bentley.ECObjects.UI
 
     public class ECPropertyPane : Panel
     {
-        private readonly ListView m_list;
+        private readonly DataGridView m_grid;
         private ECInstanceListSet m_instanceListSet;
 
         public ECPropertyPane(ECInstanceListSet instanceListSet, ECFilterList filters, ECMenuProviderList menuProviders, string name,
             bool showToolbar, bool showDescriptions, bool mainToolbarShown, string stateFileName, int documentWidth)
         {
             Name = name;
-            m_list = new ListView { Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true, HeaderStyle = ColumnHeaderStyle.Nonclickable };
-            m_list.Columns.Add("Property", documentWidth / 2);
-            m_list.Columns.Add("Value", documentWidth / 2);
-            Controls.Add(m_list);
+            m_grid = new DataGridView
+            {
+                Dock = DockStyle.Fill, AllowUserToAddRows = false, AllowUserToDeleteRows = false, RowHeadersVisible = false,
+                AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill,
+            };
+            m_grid.Columns.Add("Property", "Property");
+            m_grid.Columns.Add("Value", "Value");
+            m_grid.Columns[0].ReadOnly = true;
+            m_grid.CellEndEdit += OnCellEndEdit;
+            Controls.Add(m_grid);
             if (null != instanceListSet)
                 SetInstanceListSet(instanceListSet);
         }
@@ -42,17 +49,44 @@ namespace Bentley.ECObjects.UI
                 SetInstanceListSet(m_instanceListSet);
         }
 
+        /// <summary>One row per property value of the instances (access string and value text); the values of a read-only instance can't be edited.</summary>
         public void SetInstanceListSet(ECInstanceListSet instanceListSet)
         {
             m_instanceListSet = instanceListSet;
-            m_list.BeginUpdate();
-            m_list.Items.Clear();
-            if (null != instanceListSet)
-                foreach (ECInstanceList instanceList in instanceListSet)
-                    foreach (IECInstance instance in instanceList)
-                        foreach (IECPropertyValue value in instance)
-                            m_list.Items.Add(new ListViewItem(new string[] { value.AccessString, value.IsNull ? string.Empty : value.StringValue }));
-            m_list.EndUpdate();
+            m_grid.Rows.Clear();
+            if (null == instanceListSet)
+                return;
+            foreach (ECInstanceList instanceList in instanceListSet)
+                foreach (IECInstance instance in instanceList)
+                    foreach (IECPropertyValue value in instance)
+                    {
+                        int row = m_grid.Rows.Add(value.AccessString, value.IsNull ? string.Empty : value.StringValue);
+                        m_grid.Rows[row].Tag = new object[] { instance, value.AccessString };
+                        m_grid.Rows[row].Cells[1].ReadOnly = instance.IsReadOnly;
+                    }
+        }
+
+        /// <summary>An edited value is set on its instance (as a number where the property is one), which then tells its listeners.</summary>
+        private void OnCellEndEdit(object sender, DataGridViewCellEventArgs e)
+        {
+            object[] tag = (object[])m_grid.Rows[e.RowIndex].Tag;
+            IECInstance instance = (IECInstance)tag[0];
+            IECPropertyValue value = instance[(string)tag[1]];
+            string text = Convert.ToString(m_grid.Rows[e.RowIndex].Cells[1].Value, System.Globalization.CultureInfo.CurrentCulture) ?? string.Empty;
+            IECPrimitiveType type = value.Type as IECPrimitiveType;
+            double number;
+            if (null != type && type.NativeCLRType == typeof(double))
+            {
+                if (!double.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.CurrentCulture, out number))
+                {
+                    m_grid.Rows[e.RowIndex].Cells[1].Value = value.StringValue;
+                    return;
+                }
+                value.DoubleValue = number;
+            }
+            else
+                value.StringValue = text;
+            instance.OnECPropertyValueChanged(value);
         }
 
         private static readonly ECClass s_category = MakeClass("Category", false,

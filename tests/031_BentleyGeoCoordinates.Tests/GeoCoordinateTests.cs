@@ -176,5 +176,41 @@ namespace Bentley.GeoCoordinates.Tests
                 Assert.False(Find<Button>(panel, b => b.Text == "Delete").Enabled);
             }
         }
+    
+        /// <summary>
+        /// In the ellipsoid editor a name already in the library is refused (OK disabled, the status says where it is);
+        /// a new name is accepted, written to the ellipsoid, and the ellipsoid then goes into the user library.
+        /// </summary>
+        [Fact]
+        public void EllipsoidEditorRefusesANameTakenInTheLibrary()
+        {
+            MakeLibrary();
+            using (Form form = new Form())
+            using (GeoEllipsoid ellipsoid = new GeoEllipsoid("WGS84"))
+            {
+                ellipsoid.CanEdit = true;
+                Button ok = new Button();
+                GeoEllipsoidPropertiesPanel panel = new GeoEllipsoidPropertiesPanel(ellipsoid, true, ok);
+                form.Controls.Add(panel);
+                form.Show();
+                Bentley.ECObjects.Instance.IECInstance shown = Find<Bentley.ECObjects.UI.ECPropertyPane>(panel, p => true).InstanceListSet[0][0];
+                Func<string, string> rename = name =>
+                {
+                    shown["Name"].StringValue = name;
+                    shown.OnECPropertyValueChanged(shown["Name"]);
+                    return Find<Label>(panel, l => l.Text.Length > 0)?.Text;
+                };
+
+                Assert.Equal("An ellipsoid of that name is in the system library.", rename("CLRK66"));
+                Assert.False(ok.Enabled);
+                Assert.Null(rename("MYELL"));
+                Assert.True(ok.Enabled);
+                Assert.Equal("MYELL", ellipsoid.Name);
+                Assert.Equal(0, ellipsoid.AddToLibrary());
+                bool inSystemLibrary;
+                Assert.False(ellipsoid.NameUnique(out inSystemLibrary));
+                Assert.False(inSystemLibrary);
+            }
+        }
     }
 }
