@@ -1,8 +1,10 @@
 // Declared nowhere in the part: the coordinate-system selection panel that BaseSelectorForm shows, written
 // from its callers. On the left a tree: the library's groups (their members filled in as a group is opened),
 // the library's systems in no group ("Uncategorized"), and one node per favourites file; on the right the
-// properties of the selected system; OK and Cancel close the host form. Favourites files hold the
-// organisation (groups of key names) as EC instance XML and are written by WriteOrganizationFiles.
+// properties of the selected system; OK and Cancel close the host form. The nodes' menu copies a system,
+// pastes it into a group of a favourites file, makes a new group there and shows a system's properties.
+// Favourites files hold the organisation (groups of key names) as EC instance XML and are written by
+// WriteOrganizationFiles.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -93,6 +95,8 @@ namespace Bentley.GeoCoordinates
         private readonly GCSFilterDelegate m_gcsFilter;
         private readonly IHostFormProvider2 m_hostFormProvider;
         private readonly List<FileTreeNode> m_favoritesNodes = new List<FileTreeNode> ();
+        private readonly ContextMenu m_menu = new ContextMenu ();
+        private readonly bool m_editCSMapData;
         private BaseGeoCoordinateSystem m_selectedGCS;
 
         public GCSSelectionPanel (BaseGeoCoordinateSystem initialCoordSys, string favoritesFileList, Form hostForm, GCSFilterDelegate gcsFilter,
@@ -101,6 +105,8 @@ namespace Bentley.GeoCoordinates
             m_hostForm = hostForm;
             m_gcsFilter = gcsFilter;
             m_hostFormProvider = hostFormProvider;
+            m_editCSMapData = editCSMapData;
+            m_menu.Popup += OnMenuPopup;
 
             ImageList images = new ImageList ();
             foreach (string key in new string[] { GroupImageKey, GCSImageKey, LibraryImageKey })
@@ -109,6 +115,7 @@ namespace Bentley.GeoCoordinates
             m_tree = new TreeView { Name = "GCSTree", Dock = DockStyle.Fill, ImageList = images, HideSelection = false };
             m_tree.BeforeExpand += OnBeforeExpand;
             m_tree.AfterSelect += OnAfterSelect;
+            m_tree.NodeMouseClick += delegate (object sender, TreeNodeMouseClickEventArgs e) { if (MouseButtons.Right == e.Button) m_tree.SelectedNode = e.Node; };
             m_propertiesHost = new Panel { Dock = DockStyle.Fill };
 
             SplitContainer split = new SplitContainer { Dock = DockStyle.Fill, SplitterDistance = 300 };
@@ -144,11 +151,11 @@ namespace Bentley.GeoCoordinates
         private unsafe void FillTree (string favoritesFileList)
             {
             m_tree.BeginUpdate ();
-            FileTreeNode library = new FileTreeNode (GeoCoordinateLocalization.GetLocalizedString ("Library"), null, false, false, null, m_gcsFilter);
+            FileTreeNode library = new FileTreeNode (GeoCoordinateLocalization.GetLocalizedString ("Library"), null, false, false, m_menu, m_gcsFilter);
             GCSGroupEnumerator groups = new GCSGroupEnumerator ();
             while (groups.MoveNext ())
-                library.Nodes.Add (new GroupTreeNode (groups.Current, null, m_gcsFilter));
-            UncategorizedTreeNode uncategorized = new UncategorizedTreeNode (Module1.cs_getSystemLibrary (), GeoCoordinateLocalization.GetLocalizedString ("Uncategorized"), null, m_gcsFilter);
+                library.Nodes.Add (new GroupTreeNode (groups.Current, m_menu, m_gcsFilter));
+            UncategorizedTreeNode uncategorized = new UncategorizedTreeNode (Module1.cs_getSystemLibrary (), GeoCoordinateLocalization.GetLocalizedString ("Uncategorized"), m_menu, m_gcsFilter);
             uncategorized.Nodes.Add (new TreeNode ());
             library.Nodes.Add (uncategorized);
             m_tree.Nodes.Add (library);
@@ -158,7 +165,7 @@ namespace Bentley.GeoCoordinates
                 foreach (string fileName in favoritesFileList.Split (new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
                     {
                     FileTreeNode favorites = new FileTreeNode (GeoCoordinateLocalization.GetLocalizedString ("Favorites") + " (" + Path.GetFileNameWithoutExtension (fileName) + ")",
-                                                               fileName, true, false, null, m_gcsFilter);
+                                                               fileName, true, false, m_menu, m_gcsFilter);
                     ReadOrganizationFile (favorites);
                     m_favoritesNodes.Add (favorites);
                     m_tree.Nodes.Add (favorites);
@@ -185,6 +192,68 @@ namespace Bentley.GeoCoordinates
             m_propertiesHost.Controls.Clear ();
             if (null != m_selectedGCS)
                 m_propertiesHost.Controls.Add (new PropertiesPanel (m_selectedGCS, false, null) { Dock = DockStyle.Fill });
+            }
+
+        /// <summary>The menu offers what the selected node allows.</summary>
+        private void OnMenuPopup (object sender, EventArgs e)
+            {
+            m_menu.MenuItems.Clear ();
+            SelectionPanelTreeNode node = m_tree.SelectedNode as SelectionPanelTreeNode;
+            if (null == node)
+                return;
+            if (node.CanCopyToClipboard)
+                m_menu.MenuItems.Add (GeoCoordinateLocalization.GetLocalizedString ("Copy"), delegate { CopySelected (); });
+            if (node.CanPasteFromClipboard)
+                m_menu.MenuItems.Add (GeoCoordinateLocalization.GetLocalizedString ("Paste"), delegate { PasteIntoSelected (); });
+            if (node.CanCreateSubgroupOf)
+                m_menu.MenuItems.Add (GeoCoordinateLocalization.GetLocalizedString ("New"), delegate { NewGroupInSelected (); });
+            if (node is MemberTreeNode)
+                m_menu.MenuItems.Add (GeoCoordinateLocalization.GetLocalizedString ("GCSProperties"), delegate { ShowSelectedProperties (); });
+            }
+
+        /// <summary>Puts the selected system's key name on the clipboard.</summary>
+        public void CopySelected ()
+            {
+            MemberTreeNode member = m_tree.SelectedNode as MemberTreeNode;
+            if (null != member)
+                Clipboard.SetDataObject (new DataObject (new MemberNodeInfo (member.KeyName)));
+            }
+
+        /// <summary>Pastes the system on the clipboard into the selected group, where the group allows it.</summary>
+        public bool PasteIntoSelected ()
+            {
+            GroupTreeNode group = m_tree.SelectedNode as GroupTreeNode;
+            return null != group && group.CanPasteFromClipboard && group.DoPaste (Clipboard.GetDataObject ());
+            }
+
+        /// <summary>Asks the host's group form for a name and description and adds the group under the selected one.</summary>
+        public void NewGroupInSelected ()
+            {
+            GroupTreeNode parent = m_tree.SelectedNode as GroupTreeNode;
+            if (null == parent || !parent.CanCreateSubgroupOf)
+                return;
+            Form form = m_hostFormProvider.GetGroupPropertiesForm ();
+            GroupPropertiesFormContents contents = new GroupPropertiesFormContents (form);
+            if (DialogResult.OK == m_hostFormProvider.ShowModal (form))
+                {
+                GroupTreeNode group = new GroupTreeNode (contents.Name, contents.Description, m_menu, m_gcsFilter);
+                parent.InsertGroupNode (group);
+                parent.FileNode.SetOrganizationChanged ();
+                m_tree.SelectedNode = group;
+                }
+            form.Dispose ();
+            }
+
+        /// <summary>Shows the selected system's properties in the host's properties form.</summary>
+        public void ShowSelectedProperties ()
+            {
+            MemberTreeNode member = m_tree.SelectedNode as MemberTreeNode;
+            if (null == member)
+                return;
+            Form form = m_hostFormProvider.GetShowPropertiesForm ();
+            new PropertiesFormContents (form, member.GCS, m_editCSMapData);
+            m_hostFormProvider.ShowModal (form);
+            form.Dispose ();
             }
 
         /// <summary>Opens the group of the system and selects its member node.</summary>
@@ -238,7 +307,7 @@ namespace Bentley.GeoCoordinates
             IECArrayValue groups = organization["Groups"] as IECArrayValue;
             for (int i = 0; null != groups && i < groups.Count; i++)
                 {
-                GroupTreeNode group = new GroupTreeNode (groups[i] as IECStructValue, null, m_gcsFilter);
+                GroupTreeNode group = new GroupTreeNode (groups[i] as IECStructValue, m_menu, m_gcsFilter);
                 group.ExtractSubGroups ();
                 fileNode.Nodes.Add (group);
                 }

@@ -281,8 +281,12 @@ namespace Bentley.ECObjects.Instance
     }
 
     /// <summary>An array value: its members are kept in order.</summary>
-    public class ECArrayValue : ECPropertyValue, IECStructArrayValue
+    public class ECArrayValue : ECPropertyValue, IECStructArrayValue, ICollection
     {
+        void ICollection.CopyTo(Array array, int index) { ((ICollection)m_members).CopyTo(array, index); }
+        bool ICollection.IsSynchronized { get { return false; } }
+        object ICollection.SyncRoot { get { return m_members; } }
+
         private List<IECPropertyValue> m_members = new List<IECPropertyValue>();
         private readonly IECType m_memberType;
 

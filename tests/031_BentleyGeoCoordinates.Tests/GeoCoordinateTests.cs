@@ -95,9 +95,55 @@ namespace Bentley.GeoCoordinates.Tests
                 Assert.NotEqual(0, unknown.Error);
         }
 
+        /// <summary>Shows the selector, driving it with a timer that runs the step on its dialog (and on any form the step opens).</summary>
+        private static DialogResult ShowSelector(BaseSelectorForm selector, Action<Form, GCSSelectionPanel, TreeView> step)
+        {
+            bool started = false;
+            Exception failure = null;
+            // A second timer answers the group form that the step opens (a timer's tick does not run again
+            // while its own handler waits in a nested dialog).
+            Timer groupTimer = new Timer { Interval = 100 };
+            groupTimer.Tick += (sender, args) =>
+            {
+                Form groupForm = Application.OpenForms["GCSGroupProperties"];
+                if (null != groupForm)
+                {
+                    Find<TextBox>(groupForm, t => true).Text = "Mine";
+                    ((Button)groupForm.AcceptButton).PerformClick();
+                }
+            };
+            groupTimer.Start();
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (sender, args) =>
+            {
+                Form form = Application.OpenForms["GCSDialog"];
+                if (null == form || started)
+                    return;
+                started = true;
+                try
+                {
+                    GCSSelectionPanel panel = Find<GCSSelectionPanel>(form, p => true);
+                    step(form, panel, Find<TreeView>(panel, t => true));
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                    form.DialogResult = DialogResult.Abort;
+                }
+                timer.Stop();
+            };
+            timer.Start();
+            DialogResult result = selector.ShowDialog();
+            groupTimer.Stop();
+            if (null != failure)
+                throw new InvalidOperationException("The dialog's step failed.", failure);
+            return result;
+        }
+
         /// <summary>
         /// The selection dialog opens on its initial system, a system is picked from the made library's tree (its group
-        /// filled when opened) and OK gives it back; the favourites file is written with its groups.
+        /// filled when opened) and OK gives it back; copied into a new group of the favourites file, it is written there
+        /// and read back when the dialog opens again.
         /// </summary>
         [Fact]
         public void SelectorDialogSelectsASystemFromTheLibrary()
@@ -108,35 +154,44 @@ namespace Bentley.GeoCoordinates.Tests
             using (BaseSelectorForm selector = new BaseSelectorForm("Select", initial, favorites))
             {
                 string initialSelection = null;
-                Timer timer = new Timer { Interval = 100 };
-                timer.Tick += (sender, args) =>
+                bool pasted = false;
+                DialogResult result = ShowSelector(selector, (form, panel, tree) =>
                 {
-                    Form form = Application.OpenForms["GCSDialog"];
-                    if (null == form)
-                        return;
-                    timer.Stop();
-                    GCSSelectionPanel panel = (GCSSelectionPanel)form.Controls[0];
                     initialSelection = panel.SelectedGCS.Name;
-                    TreeView tree = Find<TreeView>(panel, t => true);
-                    TreeNode library = tree.Nodes[0];
                     TreeNode utmGroup = null;
-                    foreach (TreeNode node in library.Nodes)
+                    foreach (TreeNode node in tree.Nodes[0].Nodes)
                         if (node.Text.StartsWith("UTM"))
                             utmGroup = node;
                     utmGroup.Expand();
                     tree.SelectedNode = utmGroup.Nodes[1];
+                    panel.CopySelected();
+                    tree.SelectedNode = tree.Nodes[1];
+                    panel.NewGroupInSelected();
+                    pasted = panel.PasteIntoSelected();
+                    tree.SelectedNode = utmGroup.Nodes[1];
                     ((Button)form.AcceptButton).PerformClick();
-                };
-                timer.Start();
-                Assert.Equal(DialogResult.OK, selector.ShowDialog());
+                });
+                Assert.Equal(DialogResult.OK, result);
                 Assert.Equal("LL84", initialSelection);
+                Assert.True(pasted);
                 Assert.Equal("UTM84-33N", selector.SelectedGCS.Name);
                 Assert.Equal(32633, selector.SelectedGCS.GetEPSGCode(true));
                 selector.SaveFavorites();
-                Assert.Contains("Organization", File.ReadAllText(favorites));
+            }
+            using (BaseSelectorForm again = new BaseSelectorForm("Select", null, favorites))
+            {
+                string readBack = null;
+                ShowSelector(again, (form, panel, tree) =>
+                {
+                    TreeNode mine = tree.Nodes[1].Nodes[0];
+                    mine.Expand();
+                    readBack = mine.Text + ": " + mine.Nodes[0].Text;
+                    ((Button)form.CancelButton).PerformClick();
+                });
+                Assert.Equal("Mine: UTM84-33N - UTM with WGS84, zone 33 North, Meter", readBack);
             }
         }
-    
+
         private static T Find<T>(Control parent, Func<T, bool> match) where T : Control
         {
             foreach (Control child in parent.Controls)
