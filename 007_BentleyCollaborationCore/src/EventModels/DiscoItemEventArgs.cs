@@ -55,7 +55,7 @@ namespace Bentley.Collaboration.Core.EventModels {
 					return m_discoIqEventArgs.Info.HasFeature(var);
 				}
 			} catch (System.Exception exception) {
-				Logging.OperationError("execute HasFeature () in DiscoItemEventArgs", exception);
+				Bentley.Collaboration.Logging.Logging.OperationError("execute HasFeature () in DiscoItemEventArgs", exception);
 			}
 			return false;
 		}

@@ -22,8 +22,8 @@ namespace Bentley.Collaboration.Core.EventModels {
 			get {
 				var output = new List<FieldItem>();
 				if (m_fields != null && m_fields.Count != 0) {
-					foreach (var field in m_fields) {
-						output.Add(new FieldItem(field));
+					foreach (var @field in m_fields) {
+						output.Add(new FieldItem(@field));
 					}
 				}
 				return output;

@@ -202,11 +202,11 @@ namespace Bentley.Collaboration.Core.Models
         {
             get
             {
-                return m_rosterItem.Ask;
+                return (AskType)m_rosterItem.Ask;
             }
             set
             {
-                m_rosterItem.Ask = value;
+                m_rosterItem.Ask = (Matrix.Xmpp.Roster.Ask)value;
                 OnPropertyChanged("Ask");
             }
         }
@@ -218,11 +218,11 @@ namespace Bentley.Collaboration.Core.Models
         {
             get
             {
-                return m_rosterItem.Subscription;
+                return (SubscriptionType)m_rosterItem.Subscription;
             }
             set
             {
-                m_rosterItem.Subscription = value;
+                m_rosterItem.Subscription = (Matrix.Xmpp.Roster.Subscription)value;
                 OnPropertyChanged("Subscription");
             }
         }

@@ -32,11 +32,11 @@ namespace Bentley.Collaboration.Core.Models
         {
             get
             {
-                return m_error.Condition;
+                return (ErrorItemCondition)m_error.Condition;
             }
             set
             {
-                m_error.Condition = value;
+                m_error.Condition = (Matrix.Xmpp.ErrorCondition)value;
                 OnPropertyChanged("Condition");
             }
         }
@@ -64,11 +64,11 @@ namespace Bentley.Collaboration.Core.Models
         {
             get
             {
-                return m_error.Type;
+                return (ErrorItemType)m_error.Type;
             }
             set
             {
-                m_error.Type = value;
+                m_error.Type = (Matrix.Xmpp.ErrorType)value;
                 OnPropertyChanged("Type");
             }
         }

@@ -51,10 +51,10 @@ namespace Bentley.Collaboration.Core.Models
 
         public FieldItemType Type
         {
-            get { return m_field.Type; }
+            get { return (FieldItemType)m_field.Type; }
             set
             {
-                m_field.Type = value;
+                m_field.Type = (Matrix.Xmpp.XData.FieldType)value;
                 OnPropertyChanged("Type");
             }
         }

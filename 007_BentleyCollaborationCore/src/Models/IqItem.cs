@@ -58,11 +58,11 @@ namespace Bentley.Collaboration.Core.Models
         {
             get
             {
-                return m_iq.Type;
+                return (IqItemType)m_iq.Type;
             }
             set
             {
-                m_iq.Type = value;
+                m_iq.Type = (Matrix.Xmpp.IqType)value;
                 OnPropertyChanged("Type");
             }
         }

@@ -129,11 +129,11 @@ namespace Bentley.Collaboration.Core.Models
         {
             get
             {
-                return m_message.Type;
+                return (MessageItemType)m_message.Type;
             }
             set
             {
-                m_message.Type = value;
+                m_message.Type = (Matrix.Xmpp.MessageType)value;
                 OnPropertyChanged("Type");
             }
         }

@@ -19,7 +19,7 @@ namespace Bentley.Collaboration.Core.Models
             {
                 // The error is only logged, so a failed creation leaves m_presence null for every
                 // later accessor.
-                Logging.OperationError("Exception in constructor of presence item.", ex);
+                Bentley.Collaboration.Logging.Logging.OperationError("Exception in constructor of presence item.", ex);
             }
         }
 
@@ -32,7 +32,7 @@ namespace Bentley.Collaboration.Core.Models
             }
             catch (Exception ex)
             {
-                Logging.OperationError("Exception in constructor of presence item.", ex);
+                Bentley.Collaboration.Logging.Logging.OperationError("Exception in constructor of presence item.", ex);
             }
         }
 
@@ -102,11 +102,11 @@ namespace Bentley.Collaboration.Core.Models
         {
             get
             {
-                return m_presence.Show;
+                return (ShowType)m_presence.Show;
             }
             set
             {
-                m_presence.Show = value;
+                m_presence.Show = (Matrix.Xmpp.Show)value;
                 OnPropertyChanged("Show");
             }
         }
@@ -128,11 +128,11 @@ namespace Bentley.Collaboration.Core.Models
         {
             get
             {
-                return m_presence.Type;
+                return (PresenceItemType)m_presence.Type;
             }
             set
             {
-                m_presence.Type = value;
+                m_presence.Type = (Matrix.Xmpp.PresenceType)value;
                 OnPropertyChanged("Type");
             }
         }
@@ -201,7 +201,7 @@ namespace Bentley.Collaboration.Core.Models
 
             catch(Exception ex)
             {
-                Logging.OperationError("Exception in presence to string formatted method.", ex);
+                Bentley.Collaboration.Logging.Logging.OperationError("Exception in presence to string formatted method.", ex);
             }
 
             return ret;
@@ -237,7 +237,7 @@ namespace Bentley.Collaboration.Core.Models
             }
             catch (Exception ex)
             {
-                Logging.OperationError("Exception in presence to string index method.", ex);
+                Bentley.Collaboration.Logging.Logging.OperationError("Exception in presence to string index method.", ex);
             }
 
             return ret;
@@ -278,7 +278,7 @@ namespace Bentley.Collaboration.Core.Models
             }
             catch(Exception ex)
             {
-                Logging.OperationError("Exception in update presence item from string method.", ex);
+                Bentley.Collaboration.Logging.Logging.OperationError("Exception in update presence item from string method.", ex);
                 Type = PresenceItemType.Unavailable;
             }
         }

@@ -28,10 +28,10 @@ namespace Bentley.Collaboration.Core.Models
 
         public ErrorConditionType Condition
         {
-            get { return m_error.Condition; }
+            get { return (ErrorConditionType)m_error.Condition; }
             set
             {
-                m_error.Condition = value;
+                m_error.Condition = (Matrix.Xmpp.Stream.ErrorCondition)value;
                 OnPropertyChanged("Condition");
             }
         }

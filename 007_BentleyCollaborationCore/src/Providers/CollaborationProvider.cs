@@ -52,9 +52,9 @@ namespace Bentley.Collaboration.Core.Providers
                 // The hidden FORM_TYPE field uses the same namespace as the query element so the
                 // server can recognise the form.
                 data.AddField(Utility.GetField("FORM_TYPE", FieldType.Hidden, "jabber:iq:collaboration"));
-                data.AddField(Utility.GetField("ProjectGUID", FieldType.Text_Single, projectGUID));
-                data.AddField(Utility.GetField("UserGUID", FieldType.Text_Single, userGUID));
-                data.AddField(Utility.GetField("UserToken", FieldType.Text_Single, userToken));
+                data.AddField(Utility.GetField("ProjectGUID", FieldType.TextSingle, projectGUID));
+                data.AddField(Utility.GetField("UserGUID", FieldType.TextSingle, userGUID));
+                data.AddField(Utility.GetField("UserToken", FieldType.TextSingle, userToken));
 
                 var iq = new Iq();
                 iq.GenerateId();
@@ -69,7 +69,7 @@ namespace Bentley.Collaboration.Core.Providers
             }
             catch (Exception ex)
             {
-                Logging.OperationError("execute Sync () in CollaborationProvider", ex);
+                Bentley.Collaboration.Logging.Logging.OperationError("execute Sync () in CollaborationProvider", ex);
             }
             // True means the request was handed to the client or an exception was logged; it does
             // not mean the server accepted the sync.
@@ -115,7 +115,7 @@ namespace Bentley.Collaboration.Core.Providers
             }
             catch (Exception ex)
             {
-                Logging.OperationError("execute event Client_OnCollaboration () in CollaborationProvider", ex);
+                Bentley.Collaboration.Logging.Logging.OperationError("execute event Client_OnCollaboration () in CollaborationProvider", ex);
             }
         }
         #endregion

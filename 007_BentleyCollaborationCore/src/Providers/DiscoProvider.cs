@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using Bentley.Collaboration.Core.EventModels;
 using Bentley.Collaboration.Core.Models;
-using Matrix.ComponentModel;
 using Matrix.Xmpp;
 using Matrix.Xmpp.Client;
 using Matrix.Xmpp.Disco;
@@ -41,7 +40,7 @@ namespace Bentley.Collaboration.Core.Providers
             }
             catch (Exception ex)
             {
-                Logging.OperationError("execute DiscoverInformation () in DiscoProvider", ex);
+                Bentley.Collaboration.Logging.Logging.OperationError("execute DiscoverInformation () in DiscoProvider", ex);
             }
             // Null covers both an exception and an unusable reply, so callers cannot tell them
             // apart.
@@ -63,7 +62,7 @@ namespace Bentley.Collaboration.Core.Providers
             }
             catch (Exception ex)
             {
-                Logging.OperationError("execute DiscoverItems () in DiscoProvider", ex);
+                Bentley.Collaboration.Logging.Logging.OperationError("execute DiscoverItems () in DiscoProvider", ex);
             }
             return null;
         }
@@ -80,7 +79,7 @@ namespace Bentley.Collaboration.Core.Providers
             }
             catch (Exception ex)
             {
-                Logging.OperationError("execute AddFeature () in DiscoProvider", ex);
+                Bentley.Collaboration.Logging.Logging.OperationError("execute AddFeature () in DiscoProvider", ex);
             }
         }
 
@@ -93,7 +92,7 @@ namespace Bentley.Collaboration.Core.Providers
             }
             catch (Exception ex)
             {
-                Logging.OperationError("execute Dispose () in DiscoProvider", ex);
+                Bentley.Collaboration.Logging.Logging.OperationError("execute Dispose () in DiscoProvider", ex);
             }
         }
         #endregion

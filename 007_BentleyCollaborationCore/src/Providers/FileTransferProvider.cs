@@ -55,11 +55,11 @@ namespace Bentley.Collaboration.Core.Providers
                 m_fileTransferManager.Blocking = false;
 
                 InitializeEvents();
-                Logging.Info("FileTransferProvider initialized");
+                Bentley.Collaboration.Logging.Logging.Info("FileTransferProvider initialized");
             }
             catch (Exception ex)
             {
-                Logging.OperationError("execute constructor FileTransferProvider () in FileTransferProvider", ex);
+                Bentley.Collaboration.Logging.Logging.OperationError("execute constructor FileTransferProvider () in FileTransferProvider", ex);
             }
         }
         #endregion
@@ -83,7 +83,7 @@ namespace Bentley.Collaboration.Core.Providers
             }
             catch (Exception ex)
             {
-                Logging.OperationError("execute method InitializeEvents () in FileTransferProvider", ex);
+                Bentley.Collaboration.Logging.Logging.OperationError("execute method InitializeEvents () in FileTransferProvider", ex);
             }
         }
         #endregion
@@ -112,11 +112,11 @@ namespace Bentley.Collaboration.Core.Providers
                 // file fields were already filled in.
                 fileTransferItemEventArgs.Jid = jid;
 
-                Logging.Info("File sending to the server");
+                Bentley.Collaboration.Logging.Logging.Info("File sending to the server");
             }
             catch (Exception ex)
             {
-                Logging.OperationError("execute method Send (JidItem, FileInfo, string) in FileTransferProvider", ex);
+                Bentley.Collaboration.Logging.Logging.OperationError("execute method Send (JidItem, FileInfo, string) in FileTransferProvider", ex);
             }
             return fileTransferItemEventArgs;
         }
@@ -139,7 +139,7 @@ namespace Bentley.Collaboration.Core.Providers
                 iq.Add(fileTransferExtension);
                 m_client.Send(iq);
             }
-            catch (Exception ex) { Logging.OperationError("execute method Send (JidItem, FileTransferExtension) in FileTransferProvider", ex); }
+            catch (Exception ex) { Bentley.Collaboration.Logging.Logging.OperationError("execute method Send (JidItem, FileTransferExtension) in FileTransferProvider", ex); }
         }
 
         public void Abort(FileTransferItemEventArgs fileTransferItemEventArgs)
@@ -161,10 +161,10 @@ namespace Bentley.Collaboration.Core.Providers
                     // recipient.
                     Send(fileTransferItemEventArgs.Jid, fileTransferExtensionClient);
 
-                    Logging.Info("File sending aborted");
+                    Bentley.Collaboration.Logging.Logging.Info("File sending aborted");
                 }
             }
-            catch (Exception ex) { Logging.OperationError("execute method Abort () in FileTransferProvider", ex); }
+            catch (Exception ex) { Bentley.Collaboration.Logging.Logging.OperationError("execute method Abort () in FileTransferProvider", ex); }
         }
 
         /// <param name="fileTransferItemEventArgs"></param>
@@ -179,10 +179,10 @@ namespace Bentley.Collaboration.Core.Providers
                     fileTransferItemEventArgs.Accept = true;
                     m_fileTransferManager.AcceptFile(fileTransferItemEventArgs.ToMatrix());
 
-                    Logging.Info("File transfer accepted");
+                    Bentley.Collaboration.Logging.Logging.Info("File transfer accepted");
                 }
             }
-            catch (Exception ex) { Logging.OperationError("execute method AcceptFile () in FileTransferProvider", ex); }
+            catch (Exception ex) { Bentley.Collaboration.Logging.Logging.OperationError("execute method AcceptFile () in FileTransferProvider", ex); }
         }
 
         /// <param name="fileTransferItemEventArgs"></param>
@@ -202,10 +202,10 @@ namespace Bentley.Collaboration.Core.Providers
                     fileTransferExtensionClient.Sid = fileTransferItemEventArgs.Sid;
                     Send(fileTransferItemEventArgs.Jid, fileTransferExtensionClient);
 
-                    Logging.Info("File transfer denied");
+                    Bentley.Collaboration.Logging.Logging.Info("File transfer denied");
                 }
             }
-            catch (Exception ex) { Logging.OperationError("execute method DenyFile () in FileTransferProvider", ex); }
+            catch (Exception ex) { Bentley.Collaboration.Logging.Logging.OperationError("execute method DenyFile () in FileTransferProvider", ex); }
         }
         #endregion
 
@@ -217,11 +217,11 @@ namespace Bentley.Collaboration.Core.Providers
         {
             try
             {
-                Logging.Info("File request received in core.");
+                Bentley.Collaboration.Logging.Logging.Info("File request received in core.");
                 if (OnFileEvent != null)
                     OnFileEvent(this, new FileTransferItemEventArgs(e));
             }
-            catch (Exception ex) { Logging.OperationError("execute event Client_OnFile () in FileTransferProvider", ex); }
+            catch (Exception ex) { Bentley.Collaboration.Logging.Logging.OperationError("execute event Client_OnFile () in FileTransferProvider", ex); }
         }
 
         /// <param name="sender"></param>
@@ -233,10 +233,10 @@ namespace Bentley.Collaboration.Core.Providers
                 if (OnStartEvent != null)
                 {
                     OnStartEvent(this, new FileTransferItemEventArgs(e));
-                    Logging.Info("File transfer started");
+                    Bentley.Collaboration.Logging.Logging.Info("File transfer started");
                 }
             }
-            catch (Exception ex) { Logging.OperationError("execute event Client_OnStart () in FileTransferProvider", ex); }
+            catch (Exception ex) { Bentley.Collaboration.Logging.Logging.OperationError("execute event Client_OnStart () in FileTransferProvider", ex); }
         }
 
         /// <param name="sender"></param>
@@ -248,7 +248,7 @@ namespace Bentley.Collaboration.Core.Providers
                 if (OnProgressEvent != null)
                     OnProgressEvent(this, new FileTransferItemEventArgs(e));
             }
-            catch (Exception ex) { Logging.OperationError("execute event Client_OnProgress () in FileTransferProvider", ex); }
+            catch (Exception ex) { Bentley.Collaboration.Logging.Logging.OperationError("execute event Client_OnProgress () in FileTransferProvider", ex); }
         }
 
         /// <param name="sender"></param>
@@ -265,11 +265,11 @@ namespace Bentley.Collaboration.Core.Providers
                     // so an incomplete copy is not left on disk. This happens only while
                     // OnAbortEvent has a subscriber and runs after the handlers, so they can still
                     // see the file.
-                    if (e.Direction == Direction.In && File.Exists(e.Directory + "\\" + e.Filename))
+                    if (e.Direction == Direction.Incoming && File.Exists(e.Directory + "\\" + e.Filename))
                         File.Delete(e.Directory + "\\" + e.Filename);
                 }
             }
-            catch (Exception ex) { Logging.OperationError("execute event Client_OnAbort () in FileTransferProvider", ex); }
+            catch (Exception ex) { Bentley.Collaboration.Logging.Logging.OperationError("execute event Client_OnAbort () in FileTransferProvider", ex); }
         }
 
         /// <param name="sender"></param>
@@ -281,7 +281,7 @@ namespace Bentley.Collaboration.Core.Providers
                 if (OnEndEvent != null)
                     OnEndEvent(this, new FileTransferItemEventArgs(e));
             }
-            catch (Exception ex) { Logging.OperationError("execute event Client_OnEnd () in FileTransferProvider", ex); }
+            catch (Exception ex) { Bentley.Collaboration.Logging.Logging.OperationError("execute event Client_OnEnd () in FileTransferProvider", ex); }
         }
 
         /// <param name="sender"></param>
@@ -297,9 +297,9 @@ namespace Bentley.Collaboration.Core.Providers
                     OnErrorEvent(this, new FileTransferItemExceptionEventArgs(fileTransferException));
 
                 // Logged even when no one subscribes to OnErrorEvent.
-                Logging.Info("An error occured while transferring file");
+                Bentley.Collaboration.Logging.Logging.Info("An error occured while transferring file");
             }
-            catch (Exception ex) { Logging.OperationError("execute event Client_OnError () in FileTransferProvider", ex); }
+            catch (Exception ex) { Bentley.Collaboration.Logging.Logging.OperationError("execute event Client_OnError () in FileTransferProvider", ex); }
         }
 
         /// <param name="sender"></param>
@@ -322,7 +322,7 @@ namespace Bentley.Collaboration.Core.Providers
                         OnDenyEvent(this, new FileTransferItemEventArgs() { Sid = fileTransferExtension.Sid, Jid = new JidItem(e.Iq.From), Status = FileTransferStatus.Declined });
                 }
             }
-            catch (Exception ex) { Logging.OperationError("execute event Client_OnIq () in FileTransferProvider", ex); }
+            catch (Exception ex) { Bentley.Collaboration.Logging.Logging.OperationError("execute event Client_OnIq () in FileTransferProvider", ex); }
         }
         #endregion
     }

@@ -55,7 +55,7 @@ namespace Bentley.Collaboration.Core.Providers
                 iq.Add(iceLinkFileItem);
                 m_client.Send(iq);
             }
-            catch (Exception ex) { Logging.OperationError("execute Send () in IceLinkFileTransferProvider", ex); }
+            catch (Exception ex) { Bentley.Collaboration.Logging.Logging.OperationError("execute Send () in IceLinkFileTransferProvider", ex); }
         }
         #endregion
 
@@ -67,7 +67,7 @@ namespace Bentley.Collaboration.Core.Providers
                 // further events are raised.
                 m_client.OnIq -= Client_OnIq;
             }
-            catch (Exception ex) { Logging.OperationError("execute Dispose () in IceLinkFileTransferProvider", ex); }
+            catch (Exception ex) { Bentley.Collaboration.Logging.Logging.OperationError("execute Dispose () in IceLinkFileTransferProvider", ex); }
         }
 
         #region Event Implementations
@@ -83,7 +83,7 @@ namespace Bentley.Collaboration.Core.Providers
                 if (OnIceLinkFileItemReceivedEvent != null && e.Iq.Type == IqType.Set && e.Iq.Query is IceLinkFile)
                     OnIceLinkFileItemReceivedEvent(this, new IceLinkFileItemEventArgs { IceLinkFileItem = new IceLinkFileItem(e.Iq.Query as IceLinkFile), Error = e.Iq.Error == null ? null : new ErrorItem(e.Iq.Error), Sender = new JidItem(e.Iq.From) });
             }
-            catch (Exception ex) { Logging.OperationError("execute event Client_OnIq () in IceLinkFileTransferProvider", ex); }
+            catch (Exception ex) { Bentley.Collaboration.Logging.Logging.OperationError("execute event Client_OnIq () in IceLinkFileTransferProvider", ex); }
         }
 
         #endregion

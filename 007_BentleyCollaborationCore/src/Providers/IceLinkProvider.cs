@@ -2,7 +2,6 @@ using Matrix;
 using Matrix.Xmpp;
 using Matrix.Xmpp.Client;
 using Bentley.Collaboration.Core.Models;
-using Bentley.Collaboration.Core.Conversions;
 using System;
 using Bentley.Collaboration.Logging;
 using Bentley.Collaboration.Core.EventModels;

@@ -6,7 +6,6 @@ using Matrix.Xmpp.XData;
 using Bentley.Collaboration.Core.EventModels;
 using Bentley.Collaboration.Core.Utilities;
 using Bentley.Collaboration.Core.Models;
-using Bentley.Collaboration.Core.Conversions;
 using System;
 using System.Linq;
 

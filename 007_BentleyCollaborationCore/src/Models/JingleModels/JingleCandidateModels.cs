@@ -82,10 +82,10 @@ namespace Bentley.Collaboration.Core.Models.JingleModels {
 
         public CandidateItemType Type {
             get {
-                return m_candidateRawUdp.Type;
+                return (CandidateItemType)m_candidateRawUdp.Type;
             }
             set {
-                m_candidateRawUdp.Type = value;
+                m_candidateRawUdp.Type = (Matrix.Xmpp.Jingle.Candidates.CandidateType)value;
             }
         }
     }
@@ -144,10 +144,10 @@ namespace Bentley.Collaboration.Core.Models.JingleModels {
         /// </summary>
         public ProtocolType Protocol {
             get {
-                return m_candidateIceUdp.Protocol;
+                return (ProtocolType)m_candidateIceUdp.Protocol;
             }
             set {
-                m_candidateIceUdp.Protocol = value;
+                m_candidateIceUdp.Protocol = (Matrix.Xmpp.Jingle.Candidates.ProtocolType)value;
             }
         }
 
