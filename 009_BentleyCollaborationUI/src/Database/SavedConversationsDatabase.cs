@@ -108,7 +108,7 @@ namespace Bentley.Collaboration.UI.Database
                 }
                 catch (Exception ex)
                 {
-                    Logging.OperationError("Exception in Clear method of SavedConversationsDatabase.", ex);
+                    Bentley.Collaboration.Logging.Logging.OperationError("Exception in Clear method of SavedConversationsDatabase.", ex);
                 }
             }
         }
@@ -158,7 +158,7 @@ namespace Bentley.Collaboration.UI.Database
                 }
                 catch (Exception ex)
                 {
-                    Logging.OperationError("Exception in StartupDb method of SavedConversationsDatabase.", ex);
+                    Bentley.Collaboration.Logging.Logging.OperationError("Exception in StartupDb method of SavedConversationsDatabase.", ex);
                     return false;
                 }
             }
@@ -179,7 +179,7 @@ namespace Bentley.Collaboration.UI.Database
                 }
                 catch (Exception ex)
                 {
-                    Logging.OperationError("Exception in DeleteDb method of SavedConversationsDatabase.", ex);
+                    Bentley.Collaboration.Logging.Logging.OperationError("Exception in DeleteDb method of SavedConversationsDatabase.", ex);
                 }
             }
         }
@@ -213,7 +213,7 @@ namespace Bentley.Collaboration.UI.Database
                 }
                 catch (Exception ex)
                 {
-                    Logging.OperationError("Exception in CreateAndOpenDb method of SavedConversationsDatabase.", ex);
+                    Bentley.Collaboration.Logging.Logging.OperationError("Exception in CreateAndOpenDb method of SavedConversationsDatabase.", ex);
                     // A null connection is the failure signal that the public methods test for.
                     s_sqliteConnection = null;
                 }
@@ -250,7 +250,7 @@ namespace Bentley.Collaboration.UI.Database
                 }
                 catch (Exception ex)
                 {
-                    Logging.OperationError("Exception in OpenDb method of SavedConversationsDatabase.", ex);
+                    Bentley.Collaboration.Logging.Logging.OperationError("Exception in OpenDb method of SavedConversationsDatabase.", ex);
                     // Null, not a half-open object, marks the failure for StartupDb and the public
                     // methods.
                     s_sqliteConnection = null;
@@ -291,7 +291,7 @@ namespace Bentley.Collaboration.UI.Database
                 }
                 catch (Exception ex)
                 {
-                    Logging.OperationError("Exception in TableExits method of SavedConversationsDatabase.", ex);
+                    Bentley.Collaboration.Logging.Logging.OperationError("Exception in TableExits method of SavedConversationsDatabase.", ex);
                     // An error reads as "missing", which makes callers try CREATE TABLE. If the
                     // table is there, that attempt fails and is logged.
                     return false;
@@ -316,7 +316,7 @@ namespace Bentley.Collaboration.UI.Database
                 }
                 catch (Exception ex)
                 {
-                    Logging.OperationError("Exception in CloseDb method of SavedConversationsDatabase.", ex);
+                    Bentley.Collaboration.Logging.Logging.OperationError("Exception in CloseDb method of SavedConversationsDatabase.", ex);
                     s_sqliteConnection = null;
                 }
             }
@@ -343,7 +343,7 @@ namespace Bentley.Collaboration.UI.Database
                 }
                 catch (Exception ex)
                 {
-                    Logging.OperationError("Exception in CreateSavedConversationsTable method of SavedConversationsDatabase.", ex);
+                    Bentley.Collaboration.Logging.Logging.OperationError("Exception in CreateSavedConversationsTable method of SavedConversationsDatabase.", ex);
                 }
             }
         }
@@ -405,7 +405,7 @@ namespace Bentley.Collaboration.UI.Database
 
                 catch (Exception ex)
                 {
-                    Logging.OperationError("Exception in SetSavedConversations method of SavedConversationsDatabase.", ex);
+                    Bentley.Collaboration.Logging.Logging.OperationError("Exception in SetSavedConversations method of SavedConversationsDatabase.", ex);
                 }
 
                 // The new ConversationID, or -1 when there is no connection or the write failed.
@@ -439,7 +439,7 @@ namespace Bentley.Collaboration.UI.Database
                 }
                 catch (Exception ex)
                 {
-                    Logging.OperationError("Exception in DeleteSavedConversations method of SavedConversationsDatabase.", ex);
+                    Bentley.Collaboration.Logging.Logging.OperationError("Exception in DeleteSavedConversations method of SavedConversationsDatabase.", ex);
                 }
 
                 return retVal;
@@ -468,7 +468,7 @@ namespace Bentley.Collaboration.UI.Database
             }
             catch (Exception ex)
             {
-                Logging.OperationError("Exception in ColumnExists method of SavedConversationsDatabase.", ex);
+                Bentley.Collaboration.Logging.Logging.OperationError("Exception in ColumnExists method of SavedConversationsDatabase.", ex);
             }
 
             return false;
@@ -545,7 +545,7 @@ namespace Bentley.Collaboration.UI.Database
                 {
                     // On error, the rows read so far are still returned. An empty list can
                     // therefore mean no connection, no matching rows, or a failure.
-                    Logging.OperationError("Exception in GetSavedConversations method of SavedConversationsDatabase.", ex);
+                    Bentley.Collaboration.Logging.Logging.OperationError("Exception in GetSavedConversations method of SavedConversationsDatabase.", ex);
                 }
             }
 
