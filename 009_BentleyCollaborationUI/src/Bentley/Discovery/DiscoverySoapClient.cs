@@ -47,7 +47,7 @@ namespace Bentley.Discovery
             }
             catch (Exception e)
             {
-                Bentley.Collaboration.Logging.OperationError("Exception in Retrieving a URL of DiscoverySoap.", e);
+                Bentley.Collaboration.Logging.Logging.OperationError("Exception in Retrieving a URL of DiscoverySoap.", e);
             }
             return url;
         }
