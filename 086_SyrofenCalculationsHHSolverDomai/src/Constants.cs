@@ -391,7 +391,9 @@ namespace Syrofen.Calculations.HHSolver.Domain
         // free outfall node.
         UnitHydrographCatchment = 618, FreeOutfallNode = 619,
         // The report's input and output page headers, which the H&H results (088) put first.
-        HMI_INPUT_PAGE = 620, HMI_OUTPUT_PAGE = 621
+        HMI_INPUT_PAGE = 620, HMI_OUTPUT_PAGE = 621,
+        // Kinds the storm-sewer H&H part (090) names: a pond's volume table run, and two unit hydrograph catchments.
+        PondVolumeTable = 622, CurveNumber_UnitHG = 623, Rl_Rs_TC_UnitHG = 624
     }
 
     public enum AddReportType

@@ -26,6 +26,8 @@ namespace Syrofen.Calculations.HHSolver.Domain
 		OutletStructures,
 		Worksheets,
 		NullSection,
-		Footer
+		Footer,
+		// The overtopping weirs' section that the storm-sewer EQT readers (090) look elements up in.
+		OspwWeirs = 100
 	}
 }

@@ -309,6 +309,8 @@ namespace Syrofen.Domain
         EnergyDissipatingValve = -1601, PumpBasedValve = -1602, PipeBreak = -1603, WaterTreatmentPlant = -1604, LabelCombinationOfIconsElement = -1605, CompositeLabelElement = -1606, DividedComposite = -1607,
         // The pressure sub-network input of the sewer engine (098) lists its junctions, wet wells and air valves together under this kind, which no data set here has.
         InternalUpstreamNodeDirectionElement = -1651,
+        // The outline boundary node that the storm-sewer culvert calculator (090) refuses as a weir's start node.
+        OutlineNodeBoundaryElement = -1652,
     }
 
 

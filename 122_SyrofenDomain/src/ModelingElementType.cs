@@ -43,5 +43,8 @@ namespace Syrofen.Domain
         TableDefinition = 321,
         // The flushing operations of a water model (092 reads their results files).
         FlushingOperation = 322,
+        // Kinds the storm-sewer H&H calculators and result connection (090) test elements for: links, conduits,
+        // outlet structures, activities and no kind.
+        Link = 323, Conduit = 324, OutletStructure = 325, Activity = 326, None = 327,
     }
 }

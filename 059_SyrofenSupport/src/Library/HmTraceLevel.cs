@@ -16,5 +16,7 @@ namespace Syrofen.Support.Library
       DebugShowStopper = 7,
       NonCriticalError = 8,
       On = 9,
+      // The level the storm-sewer H&H calculators (090) trace their caught errors at.
+      General = 10,
       }
    }

@@ -3509,6 +3509,10 @@ namespace Syrofen.Support.User
         FileImportConversionCompleted = 107379,
         FenleLixImportState_Invalid = 107380,
         FenleLixImportUserID_Missing = 107381,
-        FenleLixImportStartTime_Missing = 107382
+        FenleLixImportStartTime_Missing = 107382,
+        // The storm-sewer H&H calculators' (090) messages.
+        Hydraulics_NoDownstreamNodeFoundForPondOutletStructure = 20090001,
+        Model_Stormsewer_CulvertModel_ErrorOvertoppingWeirNotSupported = 20090002,
+        PondOutletsNotFullyConnected = 20090003
     }
 }

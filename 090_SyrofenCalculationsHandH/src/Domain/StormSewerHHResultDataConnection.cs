@@ -50,14 +50,14 @@ namespace Syrofen.Calculations.HandH.Domain
                         break;
                   }
                   break;
-               case ModelingElementType.Support:
+               case ModelingElementType.SupportElement:
                   // Control-measure support elements get the pond maker file; every other support
                   // type gets the general EQT file.
-                  if (DomainDataSet.SupportElementTypeID(elementId) != (int)DomainElementType.ControlMeasures)
+                  if (DomainDataSet.SupportElementTypeID(elementId) != (int)SupportElementType.PondMaker)
                   {
                      eqtFilename = OutputFileLibrary.EQTFileName(DomainDataSet, elementId);
                   }
-                  else if (DomainDataSet.SupportElementTypeID(elementId) == (int)DomainElementType.ControlMeasures)
+                  else if (DomainDataSet.SupportElementTypeID(elementId) == (int)SupportElementType.PondMaker)
                   {
                      eqtFilename = OutputFileLibrary.PondMakerFilename(DomainDataSet, elementId);
                   }

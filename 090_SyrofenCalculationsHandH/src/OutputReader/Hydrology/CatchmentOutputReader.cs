@@ -95,7 +95,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
 
                 if (outputReader != null && outputReader.IsValid)
                 {
-                    var timeVariantHeader = outputReader.GetSectionOfType(OutputSectionType.TimeVariantHeaderSection) as ITimeVariantHeaderFileSectionReader;
+                    var timeVariantHeader = outputReader.GetSectionOfType(OutputSectionType.TimeVariantHeader) as ITimeVariantHeaderFileSectionReader;
 
                     if (timeVariantHeader != null)
                     {
@@ -192,7 +192,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
                 case (int)DomainElementType.OutfallElementManager:
                     flows = (double[])OutfallFlowField.GetValuesOverTime(elementId, scenarioId);
                     break;
-                case (int)DomainElementType.Inflow:
+                case (int)DomainElementType.StormInflow:
                     flows = (double[])InflowFlowField.GetValuesOverTime(elementId, scenarioId);
                     break;
                 default:
@@ -241,7 +241,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
                     // trapezoidal hydrograph, so that the inflows are included.
                     if (!HasLocalInflow(catchmentElementID))
                     {
-                        var modRational = outputReader.GetSectionOfType(OutputSectionType.Modified_Rational_CatchmentOutputSection) as IModifiedRationalCatchmentFileSectionReader;
+                        var modRational = outputReader.GetSectionOfType(OutputSectionType.Catchments) as IModifiedRationalCatchmentFileSectionReader;
 
                         if(modRational != null)
                         {
@@ -272,7 +272,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
 
                     if (catchmentIDs.Count > 0)
                     {
-                        var modRational = outputReader.GetSectionOfType(OutputSectionType.Modified_Rational_CatchmentOutputSection) as IModifiedRationalCatchmentFileSectionReader;
+                        var modRational = outputReader.GetSectionOfType(OutputSectionType.Catchments) as IModifiedRationalCatchmentFileSectionReader;
 
                         if (modRational != null)
                         {
@@ -375,7 +375,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
                 {
                     case (int)DomainElementType.OutfallElementManager:
                         return (double)OutfallFlowField.GetValue(id, scenarioId, timeStepIndex);
-                    case (int)DomainElementType.Inflow:
+                    case (int)DomainElementType.StormInflow:
                         return (double)InflowFlowField.GetValue(id, scenarioId, timeStepIndex);
                     default:
                         return (double)FlowField.GetValue(id, scenarioId, timeStepIndex);
@@ -396,7 +396,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
 
             if (outputReader != null)
             {
-                var rainsfallSection = outputReader.GetSectionOfType(OutputSectionType.StormEvents_v2) as IStormEventFileSectionReader;
+                var rainsfallSection = outputReader.GetSectionOfType(OutputSectionType.StormEvents) as IStormEventFileSectionReader;
 
                 if (rainsfallSection != null)
                 {
@@ -430,7 +430,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
 
             if (outputReader != null)
             {
-                var rainsfallSection = outputReader.GetSectionOfType(OutputSectionType.StormEvents_v2) as IStormEventFileSectionReader;
+                var rainsfallSection = outputReader.GetSectionOfType(OutputSectionType.StormEvents) as IStormEventFileSectionReader;
 
                 if (rainsfallSection != null)
                 {
@@ -490,7 +490,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
 
             if (outputReader != null)
             {
-                var rainsfallSection = outputReader.GetSectionOfType(OutputSectionType.StormEvents_v2) as IStormEventFileSectionReader;
+                var rainsfallSection = outputReader.GetSectionOfType(OutputSectionType.StormEvents) as IStormEventFileSectionReader;
 
                 if (rainsfallSection != null)
                 {
@@ -521,7 +521,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
 
             if (outputReader != null)
             {
-                var rainsfallSection = outputReader.GetSectionOfType(OutputSectionType.StormEvents_v2) as IStormEventFileSectionReader;
+                var rainsfallSection = outputReader.GetSectionOfType(OutputSectionType.StormEvents) as IStormEventFileSectionReader;
 
                 if (rainsfallSection != null)
                 {
@@ -533,7 +533,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
                     }
 
                     // A missing event gives two empty arrays rather than null.
-                    if (outputReader.HeaderSection.ContainsElement(OutputSectionType.StormEvents_v2, globalStormEventId))
+                    if (outputReader.HeaderSection.ContainsElement(OutputSectionType.StormEvents, globalStormEventId))
                     {
                         var timeDepthCurve = rainsfallSection.GetTimeDepthCurve(globalStormEventId);
 
@@ -607,7 +607,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
 
             if (outputReader != null)
             {
-                var lidReader = outputReader.GetSectionOfType(OutputSectionType.TimeVariantHeaderSection) as ITimeVariantHeaderFileSectionReader;
+                var lidReader = outputReader.GetSectionOfType(OutputSectionType.TimeVariantHeader) as ITimeVariantHeaderFileSectionReader;
 
                 if (lidReader != null)
                 {
@@ -666,7 +666,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
 
             if (outputReader != null)
             {
-                ITimeVariantHeaderFileSectionReader headerSection = outputReader.GetSectionOfType(OutputSectionType.TimeVariantHeaderSection) as ITimeVariantHeaderFileSectionReader;
+                ITimeVariantHeaderFileSectionReader headerSection = outputReader.GetSectionOfType(OutputSectionType.TimeVariantHeader) as ITimeVariantHeaderFileSectionReader;
 
                 double minTemp = headerSection.Header.StatisticFor(elementTypeID, StatisticType.Minimum, lidFieldType);
                 double maxTemp = headerSection.Header.StatisticFor(elementTypeID, StatisticType.Maximum, lidFieldType);
@@ -803,7 +803,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
         {
             // Rational and unit hydrograph data types are both read from the modified-rational
             // catchment section.
-            var catchmentSection = outputReader.GetSectionOfType(OutputSectionType.Modified_Rational_CatchmentOutputSection) as ICatchmentsFileSectionReader;
+            var catchmentSection = outputReader.GetSectionOfType(OutputSectionType.Catchments) as ICatchmentsFileSectionReader;
 
             if (catchmentSection != null)
             {
@@ -811,7 +811,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
                 int catchmentID = GetCatchmentID(elementId);
 
 
-                return catchmentSection.GetDataTypeFor(catchmentID) == DataType.RationalMethod;
+                return catchmentSection.GetDataTypeFor(catchmentID) == DataType.FRMHYDRAT;
             }
 
             return false;
@@ -931,7 +931,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
                 case (int)DomainElementType.OutfallElementManager:
                         return (double[])OutfallFlowField.GetValuesOverTime(elementId, scenarioId);
 
-                case (int)DomainElementType.Inflow:
+                case (int)DomainElementType.StormInflow:
                         return (double[])InflowFlowField.GetValuesOverTime(elementId, scenarioId);
 
                 default:    
@@ -1040,7 +1040,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
         {
             IHHResultsFileReader outputReader = OpenResultsIfNeeded(scenarioId);
 
-            var catchmentSection = outputReader.GetSectionOfType(OutputSectionType.Modified_Rational_CatchmentOutputSection) as ICatchmentsFileSectionReader;
+            var catchmentSection = outputReader.GetSectionOfType(OutputSectionType.Catchments) as ICatchmentsFileSectionReader;
 
             DataType dataTypeFor = catchmentSection.GetDataTypeFor(catchmentID);
 

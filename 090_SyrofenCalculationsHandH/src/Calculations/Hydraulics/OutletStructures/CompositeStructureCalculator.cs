@@ -49,7 +49,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
             }
 
             CompositeOutletStructureElementManager compositeStructureManager =
-                (CompositeOutletStructureElementManager)DomainDataSet.SupportElementManager((int)DomainElementType.CompositeOutlet);
+                (CompositeOutletStructureElementManager)DomainDataSet.SupportElementManager((int)SupportElementType.CompositeOutletStructureElementManager);
             
             IList<IOutletStructureTopologyData> linkManagerData = (IList<IOutletStructureTopologyData>)parameters[0];
             
@@ -88,15 +88,15 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
                         "PreCalculationSource", linkid, String.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID);
                     
                     UserNotifications.Add(tempNotification);
-                    userNotificationManager.Add(tempNotification);
+                    userNotificationManager.Add(new object[] { tempNotification });
                     isSuccessful = false;
                     continue;  // continue b/c null topology link data should go to next component
                 }
 
                 IStormSewerHHModelingElement calcElement = new StormSewerHHModelingElement(
-                    linkManagerData[i].CompositeOutletStructureId, (int)DomainElementType.CompositeOutlet,
+                    linkManagerData[i].CompositeOutletStructureId, (int)SupportElementType.CompositeOutletStructureElementManager,
                     compositeStructureManager, elements[i].Label, elements[i].Notes,
-                    DataType.CommonCompositeStructure );
+                    DataType.FRMOUTLETS );
 
                 calcElement.OutletStructureTopologyData = linkManagerData[i];
                 ModelingElementCollection calcElements = new ModelingElementCollection();
@@ -109,12 +109,12 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
                 }
                 catch(EngineFatalErrorException e )
                 {
-                    UserNotifications.AddRange(e.UserNotifications);
+                    ((List<IUserNotification>)UserNotifications).AddRange(e.UserNotifications);
                     thisWasSuccessful = false;
                 }
                 catch (EngineWarningsException e)
                 {
-                    UserNotifications.AddRange(e.UserNotifications);
+                    ((List<IUserNotification>)UserNotifications).AddRange(e.UserNotifications);
                     thisWasSuccessful = true;
                 }
                 catch (EngineCancelException)
@@ -141,7 +141,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
             }
 
             CompositeOutletStructureElementManager compositeStructureManager =
-                (CompositeOutletStructureElementManager)DomainDataSet.SupportElementManager((int)DomainElementType.CompositeOutlet);
+                (CompositeOutletStructureElementManager)DomainDataSet.SupportElementManager((int)SupportElementType.CompositeOutletStructureElementManager);
 
             IList<IOutletStructureTopologyData> linkManagerData = (IList<IOutletStructureTopologyData>)parameters[0];
             
@@ -175,9 +175,9 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
                         continue;
                     }
                     IStormSewerHHModelingElement calcElement = new StormSewerHHModelingElement(
-                        linkManagerData[i].CompositeOutletStructureId, (int)DomainElementType.CompositeOutlet,
+                        linkManagerData[i].CompositeOutletStructureId, (int)SupportElementType.CompositeOutletStructureElementManager,
                         compositeStructureManager, elements[i].Label, elements[i].Notes,
-                        DataType.CommonCompositeStructure );
+                        DataType.FRMOUTLETS );
                     calcElement.OutletStructureTopologyData = linkManagerData[i];
                     // A zero structure id means no downstream node was found for this pond outlet,
                     // so the engine is not called for it.
@@ -189,7 +189,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
                             "PreCalculationSource", linkManagerData[i].PondOutletStructureNodeId, 
                             String.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID);
                         UserNotifications.Add(tempNotification);
-                        userNotificationManager.Add(tempNotification);
+                        userNotificationManager.Add(new object[] { tempNotification });
                         overallSuccessful = false;
                         continue;
                     }
@@ -296,7 +296,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
                         bool bFoundStartNode = false;
 
                         // Loop around inlet case
-                        if (startNodeType == DomainElementType.DetentionBasin)
+                        if (startNodeType == DomainElementType.PondElementManager)
                         {
                             data.StartNodeID = originalStopNodeID;
                             data.StopNodeID = originalStartNodeID;

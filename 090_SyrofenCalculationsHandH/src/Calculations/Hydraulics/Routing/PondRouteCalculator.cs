@@ -482,7 +482,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
     /// <returns>The ID for the outlet structure</returns>
     public int GetPondOutletStructureID( int pondID )
     {
-      IField field = m_domainDataSet.FieldManager.DomainElementField( "Physical_UpstreamPondID", FieldType.EntityReference, (int)DomainElementType.PondOutletStructureElementManager );
+      IField field = m_domainDataSet.DomainElementManager( (int)DomainElementType.PondOutletStructureElementManager ).DomainElementField( "Physical_UpstreamPondID", "Physical" );
       IDictionary dictionary = field.GetValues();
       IDictionaryEnumerator enumerator = dictionary.GetEnumerator();
       while ( enumerator.MoveNext() )
