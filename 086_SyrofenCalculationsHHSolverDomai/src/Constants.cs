@@ -393,7 +393,9 @@ namespace Syrofen.Calculations.HHSolver.Domain
         // The report's input and output page headers, which the H&H results (088) put first.
         HMI_INPUT_PAGE = 620, HMI_OUTPUT_PAGE = 621,
         // Kinds the storm-sewer H&H part (090) names: a pond's volume table run, and two unit hydrograph catchments.
-        PondVolumeTable = 622, CurveNumber_UnitHG = 623, Rl_Rs_TC_UnitHG = 624
+        PondVolumeTable = 622, CurveNumber_UnitHG = 623, Rl_Rs_TC_UnitHG = 624,
+        // The storm-sewer volume calculators' (090) pond runs and the catchment calculator's scenario run.
+        PpkStormSewer = 625, K_DOUBLE = 626
     }
 
     public enum AddReportType

@@ -72,6 +72,8 @@ namespace Syrofen.Support.Units
 								MilligramsPerSquareFeet, MicrogramsPerSquareFeet, MilligramsPerSquareMeter, MicrogramsPerSquareMeter, MilligramsPerSquareCentimeter, MicrogramsPerSquareCentimeter,
 								NumbersPerLiter, ThousandNumbersPerLiter, MillionNumbersPerLiter, NumbersPerSquareMeter, ThousandNumbersPerSquareMeter, MillionNumbersPerSquareMeter, NumbersPerSquareFeet, ThousandNumbersPerSquareFeet, MillionNumbersPerSquareFeet, NumbersPerSquareCentimeter, ThousandNumbersPerSquareCentimeter, MillionNumbersPerSquareCentimeter, 
 								MolesPerLiter, MilliMolesPerLiter, MolesPerSquareMeter, MilliMolesPerSquareMeter, MolesPerSquareFeet, MilliMolesPerSquareFeet, MolesPerSquareCentimeter, MilliMolesPerSquareCentimeter,
+								// The locked unit the storm-sewer volume readers (090) read a pond's volume column in: stored values, unconverted.
+								LockedUnitArea,
 
 }
 		/// <summary>
@@ -3150,7 +3152,12 @@ namespace Syrofen.Support.Units
 					DimensionAt(DimensionIndex.MolesPerArea),
 					UnitSystemAt(UnitSystemIndex.None),
 					0.1,
-					6, "")
+					6, ""),
+				new Unit("lockedUnitArea",
+					DimensionAt(DimensionIndex.Area),
+					UnitSystemAt(UnitSystemIndex.None),
+					1,
+					12, "")
 			};   // new units are appended to the end of the list (and of the enum)
 		}
 		

@@ -13,6 +13,7 @@ using Syrofen.Support.User;
 using Syrofen.Calculations.Support;
 using Syrofen.Calculations.HandH.Domain;
 using Syrofen.Calculations.HandH.OutputReader;
+using Syrofen.Calculations.HHSolver.Domain;
 
 namespace Syrofen.Calculations.HandH.Calculations.Hydrology
 {
@@ -149,7 +150,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology
             // but that override is only read in the EPA-only branch. Here it is always the active
             // scenario.
             IScenario activeScenario = DomainDataSet.ScenarioManager.Element(scenarioId) as IScenario;
-            IStormSewerHHModelingElement activeScenarioMe = new StormSewerHHModelingElement(scenarioId, (int)HHModelingElementTypes.ScenarioModelingInputType,
+            IStormSewerHHModelingElement activeScenarioMe = new StormSewerHHModelingElement(scenarioId, (int)ModelingElementType.Scenario,
                 DomainDataSet.ScenarioManager, activeScenario.Label, activeScenario.Notes, DataType.K_DOUBLE);
             ModelingElementCollection scenarioMeCollection = new ModelingElementCollection();
             scenarioMeCollection.Add(activeScenarioMe);
@@ -179,7 +180,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology
                 return true;
             }
             IScenario activeScenario = DomainDataSet.ScenarioManager.Element(DomainDataSet.ScenarioManager.ActiveScenarioID) as IScenario;
-            IStormSewerHHModelingElement activeScenarioMe = new StormSewerHHModelingElement(activeScenario.Id, (int)HHModelingElementTypes.ScenarioModelingInputType,
+            IStormSewerHHModelingElement activeScenarioMe = new StormSewerHHModelingElement(activeScenario.Id, (int)ModelingElementType.Scenario,
                 DomainDataSet.ScenarioManager, activeScenario.Label, activeScenario.Notes, DataType.K_DOUBLE);
             ModelingElementCollection scenarioMeCollection = new ModelingElementCollection();
             scenarioMeCollection.Add(activeScenarioMe);
@@ -226,7 +227,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology
             // disposed, so the ids stay usable after this block.
             using (IHmIDDelayedCollection activeCatchmentIds = catchmentManager.SelectElementIDs(new SortContextCollection(), catchmentTopologyActiveFc))
             {
-                ids = new HmIDCollection(activeCatchmentIds);
+                ids = new HmIDCollection(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Cast<int>(activeCatchmentIds)));
                 active = (ids.Count > 0);
             }
 
@@ -241,7 +242,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology
             INumericalEngineInput numInput = new GenericNumericalEngineInput(DomainDataSet, false); ;
             try
             {
-                numInput.SetActiveScenario(DomainDataSet.ScenarioManager.ActiveScenarioID);
+                numInput.SetActiveScenario(DomainDataSet.ScenarioManager.ActiveScenarioID, null);
                 int activeSubNumEngineTypeId = (int)numInput.GetCalculationOptionsValue("IxsalioProductEngine", "HmiActiveSubNumericalEngine");
                 INumericalEngineType ppkNumEngineType = DomainDataSet.DomainDataSetType().NumericalEngineType("SwmmEngine");
                 // Only when the active hydrology sub-engine is the SWMM engine type can the model
@@ -263,7 +264,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology
                     catchmentTopologyActiveFc.Clear();
                     IField catchmentRunoffMethodField = catchmentManager.DomainElementField("RunoffMethodType", "Hydrologic");
                     catchmentTopologyActiveFc.Add(catchmentTopologyActiveField, ComparisonOperator.EqualTo, true);
-                    catchmentTopologyActiveFc.Add(catchmentRunoffMethodField, ComparisonOperator.EqualTo, (int)RunoffMethodType.eSCS);
+                    catchmentTopologyActiveFc.Add(catchmentRunoffMethodField, ComparisonOperator.EqualTo, (int)Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.ScsCurveNumber);
                     int scsRunoffActiveCatchmentCount = 0;
                     using (IHmIDDelayedCollection scsRunoffActiveCatchmentIds = catchmentManager.SelectElementIDs(new SortContextCollection(), catchmentTopologyActiveFc))
                     {

@@ -17,7 +17,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Volumes
             Syrofen.Domain.ModelingObjects.Dynamic.PondElement pondElem = (Syrofen.Domain.ModelingObjects.Dynamic.PondElement) parameters[0];
 
             // Ponds of any other volume type are left alone and reported as not calculated.
-            if (pondElem.VolumeType != Syrofen.Domain.StormSewer.VolumeTypeEnum.WSEL)
+            if ((int)pondElem.VolumeType != (int)Syrofen.Domain.StormSewer.VolumeType.Pipe)
                 return false;
 
             // The temporary element reuses the pond's Id, so engine output is keyed to the pond

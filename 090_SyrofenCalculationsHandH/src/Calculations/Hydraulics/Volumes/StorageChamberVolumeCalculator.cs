@@ -15,7 +15,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Volumes
             Syrofen.Domain.ModelingObjects.Dynamic.PondElement pondElem = (Syrofen.Domain.ModelingObjects.Dynamic.PondElement) parameters[0];
 
             // Anything but WSEL_SCC returns false without running the engine.
-            if (pondElem.VolumeType != Syrofen.Domain.StormSewer.VolumeTypeEnum.WSEL_SCC)
+            if ((int)pondElem.VolumeType != (int)Syrofen.Domain.StormSewer.VolumeType.StorageChamber)
                 return false;
 
             // The element type is PipeVolume here too; only NewOutputReader tells the chamber

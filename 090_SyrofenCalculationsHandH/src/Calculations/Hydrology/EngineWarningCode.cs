@@ -1,0 +1,11 @@
+namespace Syrofen.Calculations.HandH.Calculations.Hydrology
+{
+    /// <summary>
+    /// The id that the catchment calculator's engine warnings carry (PpkStormSewerCatchmentCalculator
+    /// names it; no file declared it).
+    /// </summary>
+    public enum EngineWarningCode
+    {
+        WarningCode = 1,
+    }
+}
