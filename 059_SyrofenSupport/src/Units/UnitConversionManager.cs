@@ -3153,11 +3153,13 @@ namespace Syrofen.Support.Units
 					UnitSystemAt(UnitSystemIndex.None),
 					0.1,
 					6, ""),
+				// The storm-sewer volume readers' (090) locked unit: factor 1, so stored values pass
+				// unconverted; in the none dimension, so no unit choice lists it.
 				new Unit("lockedUnitArea",
-					DimensionAt(DimensionIndex.Area),
+					DimensionAt(DimensionIndex.None),
 					UnitSystemAt(UnitSystemIndex.None),
 					1,
-					12, "")
+					90, "")
 			};   // new units are appended to the end of the list (and of the enum)
 		}
 		
