@@ -99,6 +99,29 @@ namespace Syrofen.LicensingFacade
 		{
 			return Module1.LicenseClient_GetComputerName();
 		}
+		/// <summary>
+		/// Starts tracking the use of a feature; the cookie stops it again.
+		/// </summary>
+		public void StartFeatureTracking(Guid featureId, out int cookie)
+		{
+			cookie = m_licenseWrapper.StartFeatureTracking(featureId);
+		}
+
+		/// <summary>
+		/// Marks a feature as used, for a feature without a start and a stop.
+		/// </summary>
+		public void FeatureTrackingMark(Guid featureId)
+		{
+			m_licenseWrapper.FeatureTrackingMark(featureId);
+		}
+
+		/// <summary>
+		/// Stops tracking the feature that StartFeatureTracking gave the cookie for.
+		/// </summary>
+		public void StopFeatureTracking(int cookie)
+		{
+			m_licenseWrapper.StopFeatureTracking(cookie);
+		}
 		#endregion
 
 		#region public properties

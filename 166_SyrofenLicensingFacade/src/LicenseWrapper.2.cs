@@ -66,6 +66,24 @@ namespace Syrofen.LicensingFacade
 			return (LicenseStatus)status;
 		}
 
+		/// <summary>
+		/// Starts tracking a feature's use and returns the client's cookie for it.
+		/// </summary>
+		unsafe internal int StartFeatureTracking(Guid featureId)
+		{
+			return Module1.LicenseClient_StartFeatureTracking(LicenseNative, featureId);
+		}
+
+		unsafe internal void FeatureTrackingMark(Guid featureId)
+		{
+			Module1.LicenseClient_FeatureTrackingMark(LicenseNative, featureId);
+		}
+
+		unsafe internal void StopFeatureTracking(int cookie)
+		{
+			Module1.LicenseClient_StopFeatureTracking(LicenseNative, cookie);
+		}
+
 		[return: MarshalAs(UnmanagedType.U1)]
 		unsafe internal bool IsFeatureEnabled(string apstringKey)
 		{

@@ -114,6 +114,24 @@ internal partial class Module1
         return false;
     }
 
+    /// <summary>
+    /// Feature-usage tracking (which the storm-sewer engine (090) asks for): the client tracks a
+    /// feature only under a license it granted, and grants none, so no feature is tracked and the
+    /// cookie is 0.
+    /// </summary>
+    internal unsafe static int LicenseClient_StartFeatureTracking(LicenseNative* license, Guid featureId)
+    {
+        return 0;
+    }
+
+    internal unsafe static void LicenseClient_FeatureTrackingMark(LicenseNative* license, Guid featureId)
+    {
+    }
+
+    internal unsafe static void LicenseClient_StopFeatureTracking(LicenseNative* license, int cookie)
+    {
+    }
+
     internal static string LicenseClient_GetComputerName()
     {
         return Environment.MachineName;
