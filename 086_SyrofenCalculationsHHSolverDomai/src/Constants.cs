@@ -395,7 +395,9 @@ namespace Syrofen.Calculations.HHSolver.Domain
         // Kinds the storm-sewer H&H part (090) names: a pond's volume table run, and two unit hydrograph catchments.
         PondVolumeTable = 622, CurveNumber_UnitHG = 623, Rl_Rs_TC_UnitHG = 624,
         // The storm-sewer volume calculators' (090) pond runs and the catchment calculator's scenario run.
-        PpkStormSewer = 625, K_DOUBLE = 626
+        PpkStormSewer = 625, K_DOUBLE = 626,
+        // The storm-sewer IDF queue, the pond route's second elevation-volume table and the RENDATIA file (090).
+        StormSewerIDF = 627, ElevationVol2Table = 628, RENDATIAFile = 629
     }
 
     public enum AddReportType

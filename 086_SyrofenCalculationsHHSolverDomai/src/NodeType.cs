@@ -14,6 +14,8 @@ namespace Syrofen.Calculations.HHSolver.Domain
         NONE,
         // Kinds the H&H solver (085) uses that no member above is.
         SinkNode = 7, TailWaterAbutment = 8, TailWaterConstant = 9,
-        Mult = 10, Divert = 11, Outfall = 12, OpenChannel = 13, Compute = 14
+        Mult = 10, Divert = 11, Outfall = 12, OpenChannel = 13, Compute = 14,
+        // The kind the storm-sewer outfall node loader (090) gives its outfall nodes.
+        all = 15
     }
 }

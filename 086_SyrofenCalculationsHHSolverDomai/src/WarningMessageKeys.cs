@@ -92,6 +92,8 @@ namespace Syrofen.Calculations.HHSolver.Domain {
         BaseFlowHydrograph_PeakFlowOccursBeforeStartTime = 119, BaseFlowHydrograph_TruncatedAtRight = 120,
         RoundedTCTooLow = 121, RoundedTCTooHigh = 122, RoundedTTTooHigh = 123,
         NetworkIcprForDiversionNodeWarningNotProperDownstreamLinks = 124, CalcTable_HWM_Low = 125,
-        CalcTableLookup_LowRow = 126, HydBadData = 127, HydExceedsTableLimits = 128
+        CalcTableLookup_LowRow = 126, HydBadData = 127, HydExceedsTableLimits = 128,
+        // The network cycle warning that the storm-sewer message manager (090) words.
+        NetworkCycleExists = 129
     }
 }

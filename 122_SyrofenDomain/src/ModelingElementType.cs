@@ -45,6 +45,6 @@ namespace Syrofen.Domain
         FlushingOperation = 322,
         // Kinds the storm-sewer H&H calculators and result connection (090) test elements for: links, conduits,
         // outlet structures, activities and no kind.
-        Link = 323, Conduit = 324, OutletStructure = 325, Activity = 326, None = 327,
+        Link = 323, Conduit = 324, OutletStructure = 325, Activity = 326, None = 327, Pipe = 328,
     }
 }

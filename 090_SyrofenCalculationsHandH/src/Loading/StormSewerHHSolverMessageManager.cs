@@ -26,7 +26,7 @@ namespace Syrofen.Calculations.HandH.Loading
 			
 			switch ( message )
 			{
-				case WarningMessageKeys.ReverseFlowConditionsForHeadwater:
+				case WarningMessageKeys.OutletReverseFlowConditionsForHeadwater:
 					var headwaterHeaderData = args[ 0 ] as IDataHeader;
 
 					// The header ID is signed: its absolute value is the element ID, and the sign
