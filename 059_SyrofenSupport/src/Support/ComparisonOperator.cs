@@ -21,7 +21,5 @@ namespace Syrofen.Support.Support
       Between = 101,
       EndsWith = 102,
       NotBetween = 103,
-      // The check of values that may not be negative, which the storm-sewer time of concentration validation (090) makes.
-      NonNegative = 104,
       }
    }

@@ -15,9 +15,7 @@ namespace Syrofen.Support.User
 		// A level of its own that validation reports.
 		Caution = 4,
 		// The storm engine's input validation (100): an error that ends a run (outside a validation pass).
-		FatalError = 5,
-		// The level the storm-sewer unit hydrograph loader (090) gives its notes.
-		Important = 6
+		FatalError = 5
 	}
 
 

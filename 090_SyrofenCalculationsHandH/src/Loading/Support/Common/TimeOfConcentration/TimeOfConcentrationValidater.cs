@@ -105,7 +105,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Common.TimeOfConcentration
 						// of range.
 						IDictionary<IField, KeyValuePair<double, double>> validationFieldMap = new Dictionary<Syrofen.Support.Support.IField, KeyValuePair<double, double>>(5);
 						IList<string> messageKeys = new List<string>();
-						ComparisonOperator compareOperator = ComparisonOperator.Between;
+						ComparisonOperator compareOperator = ComparisonOperator.InclusiveBetween;
 						// Method is read per row, so each row of the list can use a different
 						// equation.
 						TcMethodTypeEnum theTcMethod = (TcMethodTypeEnum)tcMethodField.GetValue(index);
@@ -402,7 +402,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Common.TimeOfConcentration
 
 				IUserNotification notification = null;
 
-				if (compareOperator == ComparisonOperator.Between)
+				if (compareOperator == ComparisonOperator.InclusiveBetween)
 				{
 					if (!Double.IsNaN(maximumValue))
 					{
