@@ -43,7 +43,10 @@ namespace Syrofen.Domain
         TableDefinition = 321,
         // The flushing operations of a water model (092 reads their results files).
         FlushingOperation = 322,
+        // Kinds the storm-sewer H&H calculators and result connection (090) test elements for: links, conduits,
+        // outlet structures, activities and no kind.
+        Link = 323, Conduit = 324, OutletStructure = 325, Activity = 326, None = 327, Pipe = 328,
         // A drainage network of the CAD-side drainage library (156), which its notifications name.
-        DrainageNetwork = 323,
+        DrainageNetwork = 329,
     }
 }
