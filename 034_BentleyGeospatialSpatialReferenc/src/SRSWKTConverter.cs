@@ -129,11 +129,11 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         {
             // Linear and angular units go to their own writers; any other type is written with its
             // ratio to the master base.
-            if (unit.GetUnitType() == IOgcUnit.OgcUnitType.OGC_TYPE_Linear)
+            if (unit.GetUnitType() == IOgcUnit.OgcUnitType.Linear)
             {
                 return AppendLinearUnitToWKT(STLwkt, unit);
             }
-            else if (unit.GetUnitType() == IOgcUnit.OgcUnitType.OGC_TYPE_Angular)
+            else if (unit.GetUnitType() == IOgcUnit.OgcUnitType.Angular)
             {
                 return AppendAngleUnitToWKT(STLwkt, unit);
             }
@@ -169,7 +169,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 
             if (unit != null)
             {
-                unit.SetUnitType(IOgcUnit.OgcUnitType.OGC_TYPE_Linear);
+                unit.SetUnitType(IOgcUnit.OgcUnitType.Linear);
             }
 
             return unit;
@@ -185,7 +185,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 
             if (unit != null)
             {
-                unit.SetUnitType(IOgcUnit.OgcUnitType.OGC_TYPE_Angular);
+                unit.SetUnitType(IOgcUnit.OgcUnitType.Angular);
             }
 
             return unit;

@@ -630,14 +630,14 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
                 {
                     IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID ogcId = GetAuthorityIndependentObjectNameConverter().GetProjectionMethodID(projection.GetProjectionMethod().GetName());
 
-                    if (GetAuthorityIndependentObjectNameConverter() != null && ogcId == IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.IObliqueStereographic)
+                    if (GetAuthorityIndependentObjectNameConverter() != null && ogcId == IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.ObliqueStereoGraphic)
                     {
                         bool foundOrthographic = false;
                         for (int index = 0; index < projection.CountParameters(); index++)
                         {
                             foundOrthographic =
                                 (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.IOrthographicProjection == GetAuthorityIndependentObjectNameConverter().GetProjectionParameterTypeID(
-                                    projection.get_Parameter((uint)index).GetName(), IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.IObliqueStereographic));
+                                    projection[(uint)index].GetName(), IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.ObliqueStereoGraphic));
                             if (foundOrthographic)
                             {
                                 break;
@@ -653,7 +653,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
                     // For every method ID except the Wisconsin two-parallel Lambert variant, the
                     // lookup by authority-independent ID replaces the name-based match found
                     // above. For that variant the name-based match is kept, even if it is null.
-                    if (ogcId != IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.LambertConformalConicTwoParallelModifiedWisconsin)
+                    if (ogcId != IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.LambertWisconsin)
                     {
                         tmpMethod = GetDictionary().GetProjectionMethodByAuthorityIndependentID(ogcId);
                     }
@@ -688,31 +688,31 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
                 for (uint index = 0; index < projection.CountParameters(); index++)
                 {
                     IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID paramTypeID = 
-                        IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.UnknownParameterTypeID;
+                        IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.UNDEFINED;
 
                     if (GetAuthorityIndependentObjectNameConverter() != null)
                     {
                         paramTypeID =
-                            GetAuthorityIndependentObjectNameConverter().GetProjectionParameterTypeID(projection.get_Parameter(index).GetName(), projection.GetProjectionMethod().GetAuthorityIndependentID());
+                            GetAuthorityIndependentObjectNameConverter().GetProjectionParameterTypeID(projection[index].GetName(), projection.GetProjectionMethod().GetAuthorityIndependentID());
                     }
 
                     IOgcCartographicProjectionParameterType paramType = projection.GetProjectionMethod().GetParameterType(paramTypeID);
 
                     if (paramType != null)
                     {
-                        projection.get_Parameter(index).SetParameterType(paramType);
+                        projection[index].SetParameterType(paramType);
                         // Linear parameters take the CRS linear unit and angular ones take the
                         // geographic angular unit. Parameters of any other unit type keep the unit
                         // they were parsed with.
                         if (((IOgcQuantityType)paramType).GetUnitType() ==
                             IOgcUnit.OgcUnitType.Linear)
                         {
-                            ((IOgcQuantity)projection.get_Parameter(index)).SetUnit(linearUnit);
+                            ((IOgcQuantity)projection[index]).SetUnit(linearUnit);
                         }
                         else if (((IOgcQuantityType)paramType).GetUnitType() ==
                             IOgcUnit.OgcUnitType.Angular)
                         {
-                            ((IOgcQuantity)projection.get_Parameter(index)).SetUnit(angleUnit);
+                            ((IOgcQuantity)projection[index]).SetUnit(angleUnit);
                         }
                     }
                 }
@@ -721,7 +721,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
                 // If they have only one of the two possible required parameters
                 // then go ahead and add the redundant parameter to conform
                 // to some client implementations.
-                if (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.EquidistantCylindricalSpherical == projection.GetProjectionMethod().GetAuthorityIndependentID() ||
+                if (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Equirectangular == projection.GetProjectionMethod().GetAuthorityIndependentID() ||
                     IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.MercatorSpherical == projection.GetProjectionMethod().GetAuthorityIndependentID())
                 {
                     // For the spherical equidistant cylindrical and Mercator methods, a missing
@@ -750,15 +750,15 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 
                 // A spherical Mollweide projection with no longitude of center gets one with value
                 // 0 in the angular unit. A center at the prime meridian is used as the default.
-                if (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.MollweideSpherical == projection.GetProjectionMethod().GetAuthorityIndependentID() &&
-                        !projection.HasParameterOfType(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LongitudeOfCenter))
+                if (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Mollweide == projection.GetProjectionMethod().GetAuthorityIndependentID() &&
+                        !projection.HasParameterOfType(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_projection_centre))
                 {
                     IOgcCartographicProjectionParameter longitudeParameter = GetFactory().CreateCartographicProjectionParameter();
                     if (longitudeParameter != null)
                     {
                         longitudeParameter.SetValue(0);
                         longitudeParameter.SetUnit(angleUnit);
-                        longitudeParameter.SetParameterType(projection.GetProjectionMethod().GetParameterType(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LongitudeOfCenter));
+                        longitudeParameter.SetParameterType(projection.GetProjectionMethod().GetParameterType(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_projection_centre));
                         projection.AddParameter(longitudeParameter);
                     }
                 }

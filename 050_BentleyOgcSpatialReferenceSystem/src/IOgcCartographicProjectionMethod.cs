@@ -347,6 +347,10 @@ namespace Bentley.Ogc.SpatialReferenceSystems
       MinnesotaObliqueMercator = 108,
       //********************Projection defined outside Ogc bindings
       UNDEFINED_PROJECTION = 109,
+      // Named by the WKT converter of 034: an oblique stereographic given without its orthographic-projection
+      // parameter, and the Mercator on a sphere.
+      IObliqueStereographicModified = 110,
+      MercatorSpherical = 111,
     }
     /// <summary>
     /// Defines Cartographic Projection Method Families.

@@ -175,7 +175,9 @@ namespace Bentley.Ogc.SpatialReferenceSystems
             Tunisia_check_point_northings,
             Viewpoint_height,
             Diameter,
-            Polar_latitude_of_conformal_cone
+            Polar_latitude_of_conformal_cone,
+            // Named by the WKT converter of 034: the flag telling an oblique stereographic it is orthographic.
+            IOrthographicProjection
         }
     }
 }
