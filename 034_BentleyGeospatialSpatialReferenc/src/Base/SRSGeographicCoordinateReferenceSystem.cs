@@ -18,6 +18,9 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         private bool m_wgs84;
         private readonly ArrayList m_datumTransformations = new ArrayList();
 
+        /// <summary>A copy of the system sharing its pieces (the WKT converter's preformatting replaces them on the copy).</summary>
+        public override object Clone() { return MemberwiseClone(); }
+
         public IOgcSpatialReferenceGroupIdentifier MainGroup { get { return m_mainGroup; } set { m_mainGroup = value; } }
         public virtual IOgcSpatialReferenceGroupIdentifier GetMainGroup() { return m_mainGroup; }
         public virtual bool SetMainGroup(IOgcSpatialReferenceGroupIdentifier group) { m_mainGroup = group; return true; }

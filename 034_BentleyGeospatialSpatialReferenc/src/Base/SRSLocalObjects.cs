@@ -116,6 +116,9 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         private double m_xOffset;
         private double m_yOffset;
 
+        /// <summary>A copy of the system sharing its pieces (the WKT converter's preformatting replaces them on the copy).</summary>
+        public override object Clone() { return MemberwiseClone(); }
+
         public IOgcSpatialReferenceGroupIdentifier MainGroup { get { return m_mainGroup; } set { m_mainGroup = value; } }
         public virtual IOgcSpatialReferenceGroupIdentifier GetMainGroup() { return m_mainGroup; }
         public virtual bool SetMainGroup(IOgcSpatialReferenceGroupIdentifier group) { m_mainGroup = group; return true; }

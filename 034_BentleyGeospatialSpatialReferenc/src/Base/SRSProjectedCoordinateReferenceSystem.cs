@@ -20,6 +20,9 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         private IOgcCartographicProjection m_projection;
         private IOgcUnit m_unit;
 
+        /// <summary>A copy of the system sharing its pieces (the WKT converter's preformatting replaces them on the copy).</summary>
+        public override object Clone() { return MemberwiseClone(); }
+
         public IOgcSpatialReferenceGroupIdentifier MainGroup { get { return m_mainGroup; } set { m_mainGroup = value; } }
         public virtual IOgcSpatialReferenceGroupIdentifier GetMainGroup() { return m_mainGroup; }
         public virtual bool SetMainGroup(IOgcSpatialReferenceGroupIdentifier group) { m_mainGroup = group; return true; }
