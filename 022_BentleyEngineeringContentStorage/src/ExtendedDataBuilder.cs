@@ -335,7 +335,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle.Support
                 ringCoordinates.Add(coordinates.Current);
             }
 
-            AppearanceHelper.SetTextureCoordinatesIn(asCurveRing, ringCoordinates);
+            AppearanceHelper.SetTextureCoordinatesIn((IExtendable)asCurveRing, ringCoordinates);
         }
 
         private static void SetColor(

@@ -42,7 +42,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle.Support
 
         internal ThematicColumnInfo(
             ThematicColumnType thematicColumnType)
-            : base(null, null, ECRelationalDataTypes.VariableLengthBinaryLOB)
+            : base(null, null, ECRelationalDataTypes.RELDATATYPE_Binary)
         {
             m_thematicColumnType = thematicColumnType;
             m_themes = null;

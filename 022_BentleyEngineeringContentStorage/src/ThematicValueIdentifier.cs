@@ -187,7 +187,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle.Support
                 builder.Append("' as N ");
 
                 ECRelationalDataTypes type = pkCol.DataType;
-                if (type == ECRelationalDataTypes.String1_0)
+                if (type == ECRelationalDataTypes.RELDATATYPE_String)
                 {
                     builder.Append(", ''||" + colName + "||''");
                 }

@@ -141,10 +141,10 @@ namespace Bentley.EngineeringContent.Storage.Oracle.Support
 			// A binary column with a base expression gets two columns: the blob itself, typed
 			// STYLE_TEXTURE_BINARY, and a VARCHAR2 expression column that carries the merged
 			// features.
-			if (null != baseInstanceRefExpression && ECRelationalDataTypes.Binary == dataType)
+			if (null != baseInstanceRefExpression && ECRelationalDataTypes.RELDATATYPE_Binary == dataType)
 			{
 				appearanceColumn = CloneAsThematicColumnInfo(column, column.TableName, columnName, dataType, column.ElementType, column.ColumnType, themes, ThematicColumnType.STYLE_TEXTURE_BINARY, column.TypeForColumn);
-				syntheticColumn = CloneAsThematicColumnInfo(column, string.Empty, ThematicValueIdentifier.CompleteThematicValueSQLExpression(baseInstanceRefExpression, columnName), ECRelationalDataTypes.String, ECRelationalDataTypes.Undefined, "VARCHAR2", themes, mergedAppearanceFeature, ECObjects.StringType);
+				syntheticColumn = CloneAsThematicColumnInfo(column, string.Empty, ThematicValueIdentifier.CompleteThematicValueSQLExpression(baseInstanceRefExpression, columnName), ECRelationalDataTypes.RELDATATYPE_String, ECRelationalDataTypes.RELDATATYPE_Unknown, "VARCHAR2", themes, mergedAppearanceFeature, ECObjects.StringType);
 			}
 			else
 			{
@@ -365,7 +365,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle.Support
 			IList<IECColumnDefinition> geometryColumns = new List<IECColumnDefinition>();
 			foreach (IECColumnDefinition column in columns)
 			{
-				if (ECRelationalDataTypes.Geometry == column.DataType && column.TableName == tableName)
+				if (ECRelationalDataTypes.RELDATATYPE_Geometry == column.DataType && column.TableName == tableName)
 					geometryColumns.Add(column);
 			}
 
