@@ -235,26 +235,25 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
                 IECColumnDefinition columnDefinition = (m_def.Columns[i] as IECColumnDefinition);
                 switch (columnDefinition.DataType)
                     {
-                    case ECRelationalDataTypes.DateTime:
+                    case ECRelationalDataTypes.RELDATATYPE_Date:
                         row.SetDate(i, m_results.GetDateTime(i));
                         break;
-                    case ECRelationalDataTypes.Double:
-                    case ECRelationalDataTypes.Currency:
-                    case ECRelationalDataTypes.Single:
+                    // Currency and single columns come as RELDATATYPE_Double (ECRelationalDataTypes has no other member for them).
+                    case ECRelationalDataTypes.RELDATATYPE_Double:
                         row.SetDouble(i, GetDouble(i));
                         break;
-                    case ECRelationalDataTypes.Integer:
+                    case ECRelationalDataTypes.RELDATATYPE_Integer:
                         row.SetInteger(i, GetInteger(i));
                         break;
-                    case ECRelationalDataTypes.AnsiString:
-                    case ECRelationalDataTypes.Unicode:
+                    case ECRelationalDataTypes.RELDATATYPE_String:
+                    case ECRelationalDataTypes.RELDATATYPE_LargeString:
                         // GetValue with ToString accepts any column type as text.
                         row.SetString(i, m_results.GetValue(i).ToString());
                         break;
-                    case ECRelationalDataTypes.Geography:
+                    case ECRelationalDataTypes.RELDATATYPE_Geography:
                         PopulateGeography(row, i);
                         break;
-                    case ECRelationalDataTypes.Geometry:
+                    case ECRelationalDataTypes.RELDATATYPE_Geometry:
                         PopulateGeometry(row, i);
                         break;
                     default:

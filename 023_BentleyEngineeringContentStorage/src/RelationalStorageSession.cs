@@ -542,7 +542,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
       {
       // The column definition is built only as a lookup key. Its data type is not used by
       // GetDefaultSpatialReference.
-      ECColumnDefinition col = new ECColumnDefinition(tableName, columnName, ECRelationalDataTypes.RelationalGeometry);
+      ECColumnDefinition col = new ECColumnDefinition(tableName, columnName, ECRelationalDataTypes.RELDATATYPE_Geometry);
       IOgcSpatialReference targetSRS = GetDefaultSpatialReference(col);
 
       if (null == targetSRS)
@@ -581,7 +581,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
     /// <returns>extent of the column</returns>
     public IOgcGeometry GetColumnExtents (IECColumnDefinition column)
       {
-      if (column.DataType == ECRelationalDataTypes.RelationalGeography)
+      if (column.DataType == ECRelationalDataTypes.RELDATATYPE_Geography)
         {
         return GetGeographyColumnExtents (column);
         }
@@ -597,7 +597,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
     public IOgcGeometry ExecuteSpatialExtentQuery (IECQueryDefinition queryToExecute)
       {
       IECColumnDefinition column = queryToExecute.Columns [0] as IECColumnDefinition;
-      if (column.DataType == ECRelationalDataTypes.RelationalGeography)
+      if (column.DataType == ECRelationalDataTypes.RELDATATYPE_Geography)
         {
         return GetGeographyColumnExtents (column, queryToExecute);
         }
@@ -737,7 +737,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
             IOgcPolygon bounds = SqlGeometryConverter.Convert (extent) as IOgcPolygon;
             // Unlike the planar path, each box gets its SRS attached here, so MergeBoundary can
             // transform later groups into the first one's SRS.
-            bounds.SpatialReference = transformer.GetSRS (srid);
+            bounds.SpatialReference = transformer.GetSRS (srid.ToString());
             if (null == result)
               {
               result = bounds;
@@ -1122,8 +1122,8 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
           // cannot update explicitly; computed by the server.
           switch (col.DataType)
             {
-            case ECRelationalDataTypes.RelationalGeometricPropertyLength:
-            case ECRelationalDataTypes.RelationalGeometricPropertyArea:
+            case ECRelationalDataTypes.RELDATATYPE_LengthGeometricProperty:
+            case ECRelationalDataTypes.RELDATATYPE_AreaGeometricProperty:
               // continue inside the switch moves to the next column, so computed columns are
               // neither listed nor counted.
               continue;
@@ -1254,8 +1254,8 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
         // Every row column must be an IECColumnInfo, because col is dereferenced without a null
         // check.
         if (col.IsPartOfPrimaryKey
-            || col.DataType == ECRelationalDataTypes.RelationalGeometricPropertyArea
-            || col.DataType == ECRelationalDataTypes.RelationalGeometricPropertyLength)
+            || col.DataType == ECRelationalDataTypes.RELDATATYPE_AreaGeometricProperty
+            || col.DataType == ECRelationalDataTypes.RELDATATYPE_LengthGeometricProperty)
           {
           continue;
           }
@@ -1341,24 +1341,24 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
         SqlParameter param = new SqlParameter();
         switch (col.DataType)
           {
-          case ECRelationalDataTypes.RelationalGeometricPropertyLength:
-          case ECRelationalDataTypes.RelationalGeometricPropertyArea:
+          case ECRelationalDataTypes.RELDATATYPE_LengthGeometricProperty:
+          case ECRelationalDataTypes.RELDATATYPE_AreaGeometricProperty:
             // cannot set explicitly; computed by the server.
             continue;
-          case ECRelationalDataTypes.RelationalCharacter:
-          case ECRelationalDataTypes.RelationalString:
+          case ECRelationalDataTypes.RELDATATYPE_String:
+          case ECRelationalDataTypes.RELDATATYPE_LargeString:
             param.Value = row.GetString (i);
             break;
-          case ECRelationalDataTypes.RelationalInteger:
+          case ECRelationalDataTypes.RELDATATYPE_Integer:
             param.Value = row.GetInteger (i);
             break;
-          case ECRelationalDataTypes.RelationalDouble:
+          case ECRelationalDataTypes.RELDATATYPE_Double:
             param.Value = row.GetDouble (i);
             break;
-          case ECRelationalDataTypes.RelationalDateTime:
+          case ECRelationalDataTypes.RELDATATYPE_Date:
             param.Value = row.GetDate (i);
             break;
-          case ECRelationalDataTypes.RelationalGeometry:
+          case ECRelationalDataTypes.RELDATATYPE_Geometry:
             IOgcGeometry cygnusGeometry = row.GetGeometry (i);
             // A null input geometry yields a null parameter value. A non-null one is made valid
             // first, because the server rejects invalid planar instances in many spatial methods.
@@ -1376,7 +1376,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
             
             param.UdtTypeName = "Geometry";
             break;
-          case ECRelationalDataTypes.RelationalGeography:
+          case ECRelationalDataTypes.RELDATATYPE_Geography:
             IOgcGeometry value = row.GetGeometry (i);
             // Geography values are converted without MakeValid. The converter's result is bound as
             // is.
@@ -1877,7 +1877,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
         {
         // Loaded entries are keyed by their own TableName. That key must match the relationship
         // string for the next pass to see the table as present.
-        foreach (IECTableInfo xarray in GetTableInfo (ECPrivilege.Select, additionalObjects.GetKeyList()))
+        foreach (IECTableInfo xarray in GetTableInfo (ECPrivilege.RELPRIVILEGE_Select, additionalObjects.GetKeyList()))
           {
           index.Add (xarray.TableName, xarray);
           }
@@ -2182,7 +2182,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
               ECRelationalDataTypes spatialDataType = DecodeDataType (columnType, scale);
 
               // skip columns of unsupported types
-              if (ECRelationalDataTypes.NonSpatial == spatialDataType)
+              if (ECRelationalDataTypes.RELDATATYPE_Unsupported == spatialDataType)
                 {
                 // Unsupported types are skipped without updating currentOrdinal, so their later
                 // constraint rows also hit this branch and are skipped, instead of attaching to
@@ -2207,8 +2207,8 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
 
               currentCol.IsPartOfPrimaryKey = false; // assumed for this ordinal position until a key rule is seen
 
-              if (ECRelationalDataTypes.RelationalGeometry == spatialDataType
-                 || ECRelationalDataTypes.RelationalGeography == spatialDataType)
+              if (ECRelationalDataTypes.RELDATATYPE_Geometry == spatialDataType
+                 || ECRelationalDataTypes.RELDATATYPE_Geography == spatialDataType)
                 {
                 // Spatial columns are always reported as three-dimensional, whatever the stored
                 // data holds.
@@ -2233,7 +2233,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
                 pkInfo.ColumnOrder = (System.DBNull.Value != rowValues[12]) ? (int) rowValues[12] : 0;
                 currentCol.ConstraintInfo.Add (pkInfo);
 
-                if (ECRelationalDataTypes.RelationalInteger == currentCol.DataType
+                if (ECRelationalDataTypes.RELDATATYPE_Integer == currentCol.DataType
                     && IdentityManager.IsIdentity (currentCol.TableName))
                   {
                   // Integer key columns of identity tables are marked as server-generated, so
@@ -2327,7 +2327,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
           ECRelationalDataTypes spatialDataType = DecodeDataType (columnType, scale);
 
           // skip columns of unsupported types
-          if (ECRelationalDataTypes.NonSpatial == spatialDataType)
+          if (ECRelationalDataTypes.RELDATATYPE_Unsupported == spatialDataType)
             {
             continue;
             }
@@ -2348,8 +2348,8 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
 
           currentCol.IsPartOfPrimaryKey = false; // assumed for this ordinal position until a key rule is seen
 
-          if (ECRelationalDataTypes.RelationalGeometry == spatialDataType
-             || ECRelationalDataTypes.RelationalGeography == spatialDataType)
+          if (ECRelationalDataTypes.RELDATATYPE_Geometry == spatialDataType
+             || ECRelationalDataTypes.RELDATATYPE_Geography == spatialDataType)
             {
             currentCol.NumberOfSpatialDimensions = 3;
             }
@@ -2371,7 +2371,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
           pkInfo.ColumnOrder = 0;
           currentCol.ConstraintInfo.Add(pkInfo);
 
-          if (ECRelationalDataTypes.RelationalInteger == currentCol.DataType
+          if (ECRelationalDataTypes.RELDATATYPE_Integer == currentCol.DataType
               && IdentityManager.IsIdentity (currentCol.TableName))
             {
             currentCol.DefaultValue = "AUTOMATICALLY_GENERATED_BY_ENTITY";
@@ -2494,19 +2494,19 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
       {
       switch (typeCode)
         {
-        case ECRelationalDataTypes.RelationalDateTime:
+        case ECRelationalDataTypes.RELDATATYPE_Date:
           return ECObjects.ECObjects.DateTimeType;
-        case ECRelationalDataTypes.RelationalDouble:
-        case ECRelationalDataTypes.RelationalGeometricPropertyLength:
-        case ECRelationalDataTypes.RelationalGeometricPropertyArea:
+        case ECRelationalDataTypes.RELDATATYPE_Double:
+        case ECRelationalDataTypes.RELDATATYPE_LengthGeometricProperty:
+        case ECRelationalDataTypes.RELDATATYPE_AreaGeometricProperty:
           return ECObjects.ECObjects.DoubleType;
-        case ECRelationalDataTypes.RelationalInteger:
+        case ECRelationalDataTypes.RELDATATYPE_Integer:
           return ECObjects.ECObjects.IntegerType;
-        case ECRelationalDataTypes.RelationalGeometry:
-        case ECRelationalDataTypes.RelationalGeography:
+        case ECRelationalDataTypes.RELDATATYPE_Geometry:
+        case ECRelationalDataTypes.RELDATATYPE_Geography:
           return new ECChangeableGeometry();
-        case ECRelationalDataTypes.RelationalCharacter:
-        case ECRelationalDataTypes.RelationalString:
+        case ECRelationalDataTypes.RELDATATYPE_String:
+        case ECRelationalDataTypes.RELDATATYPE_LargeString:
           return ECObjects.ECObjects.StringType;
         default:
           return null;
@@ -2527,10 +2527,10 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
         case "smallint":
         case "tinyint":
         case "bigint":                                  
-          return ECRelationalDataTypes.RelationalInteger;
+          return ECRelationalDataTypes.RELDATATYPE_Integer;
         case "real":
         case "float":
-          return ECRelationalDataTypes.RelationalDouble;
+          return ECRelationalDataTypes.RELDATATYPE_Double;
         case "decimal":
         case "numeric":
         case "money":     
@@ -2539,38 +2539,38 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
           // double. Money normally reports scale 4 and so becomes a double.
           if (0 < scale)
             {
-            return ECRelationalDataTypes.RelationalDouble;
+            return ECRelationalDataTypes.RELDATATYPE_Double;
             }
 
-          return ECRelationalDataTypes.RelationalInteger;
+          return ECRelationalDataTypes.RELDATATYPE_Integer;
         case "text":
         case "ntext":
-          return ECRelationalDataTypes.RelationalString;
+          return ECRelationalDataTypes.RELDATATYPE_LargeString;
         case "varchar":
         case "char":
         case "nchar":
         case "nvarchar":
-          return ECRelationalDataTypes.RelationalCharacter;
+          return ECRelationalDataTypes.RELDATATYPE_String;
         // GUIDs are exposed as character data.
         case "uniqueidentifier":
-          return ECRelationalDataTypes.RelationalCharacter;
+          return ECRelationalDataTypes.RELDATATYPE_String;
         case "timestamp":
-          return ECRelationalDataTypes.RelationalBinary;
+          return ECRelationalDataTypes.RELDATATYPE_Binary;
         case "datetime":
         case "smalldatetime":
         case "date":
         case "time":
         case "datetime2":
-          return ECRelationalDataTypes.RelationalDateTime;
+          return ECRelationalDataTypes.RELDATATYPE_Date;
         case "geometry":
-          return ECRelationalDataTypes.RelationalGeometry;
+          return ECRelationalDataTypes.RELDATATYPE_Geometry;
         case "geography":
-          return ECRelationalDataTypes.RelationalGeography;
+          return ECRelationalDataTypes.RELDATATYPE_Geography;
         default:
           break;
         }
 
-      return ECRelationalDataTypes.NonSpatial;
+      return ECRelationalDataTypes.RELDATATYPE_Unsupported;
       }
 
     /// <summary>
@@ -2748,7 +2748,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
         if (getHashCode)
           {
           // The checksum is appended as a last integer column named "hashcode" on the first table.
-          rowDefinition.Columns.Add (new ECColumnInfo (queryToExecute.Tables[0].ToString(), "hashcode", ECRelationalDataTypes.RelationalInteger));
+          rowDefinition.Columns.Add (new ECColumnInfo (queryToExecute.Tables[0].ToString(), "hashcode", ECRelationalDataTypes.RELDATATYPE_Integer));
           }
         }
 
@@ -2893,13 +2893,13 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
           {
           // Spatial and large-object types cannot be compared, so they are left out of the
           // DISTINCT projection.
-          case ECRelationalDataTypes.RelationalGeometry: // spatial and unsupported types cannot be selected DISTINCT
-          case ECRelationalDataTypes.RelationalRaster:
-          case ECRelationalDataTypes.NonSpatial:
-          case ECRelationalDataTypes.RelationalTopology:
-          case ECRelationalDataTypes.RelationalBlob:
-          case ECRelationalDataTypes.RelationalClob:
-          case ECRelationalDataTypes.RelationalGeography:
+          case ECRelationalDataTypes.RELDATATYPE_Geometry: // spatial and unsupported types cannot be selected DISTINCT
+          case ECRelationalDataTypes.RELDATATYPE_RasterGeometry:
+          case ECRelationalDataTypes.RELDATATYPE_Unsupported:
+          case ECRelationalDataTypes.RELDATATYPE_TopoGeometry:
+          case ECRelationalDataTypes.RELDATATYPE_Binary:
+          case ECRelationalDataTypes.RELDATATYPE_LargeString:
+          case ECRelationalDataTypes.RELDATATYPE_Geography:
             continue;
           }
 
@@ -3142,7 +3142,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
       
       foreach (IECSpatialFilter filter in criteria.SpatialFilters)
         {
-        ECRelationalDataTypes spatialType = ECRelationalDataTypes.NonSpatial;
+        ECRelationalDataTypes spatialType = ECRelationalDataTypes.RELDATATYPE_Unsupported;
         string qualifiedOwnerName = queryToExecute.Tables [0].ToString();
         // The spatial column is looked up from the first table's name. Its type drives the
         // geometry/geography choice, and the filter's own column name is used only when the table
@@ -3202,13 +3202,13 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
               }
 
             // when the column type is unknown, derive it from the spatial reference.
-            if (ECRelationalDataTypes.NonSpatial == spatialType)
+            if (ECRelationalDataTypes.RELDATATYPE_Unsupported == spatialType)
               {
               // The first known SRS decides the type for this and all later references of the
               // filter: a geographic CRS means geography.
               spatialType = sRefSegment is IOgcGeographicCoordinateReferenceSystem 
-                              ? ECRelationalDataTypes.RelationalGeography 
-                              : ECRelationalDataTypes.RelationalGeometry;
+                              ? ECRelationalDataTypes.RELDATATYPE_Geography 
+                              : ECRelationalDataTypes.RELDATATYPE_Geometry;
               }
 
             // convert the filter geometry into the SRS of the column.
@@ -3217,7 +3217,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
             // its authority code as the SRID.
             ogcCurveRingCopy.SpatialReference = sRefSegment;
             
-            if (ECRelationalDataTypes.RelationalGeography == spatialType)
+            if (ECRelationalDataTypes.RELDATATYPE_Geography == spatialType)
               {
               bindValueNumber = AddGeographyFilter(queryToExecute, sw, bindValueNumber, filter, ogcCurveRingCopy);
               }
@@ -3253,7 +3253,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
     private int AddGeometryFilter (IECQueryDefinition queryToExecute, StringWriter writer, int counter,
       IECSpatialFilter filter, IOgcCurveRing filterRing)
       {
-      AddFilter (writer, queryToExecute, filter, filterRing, counter.ToString(), ECRelationalDataTypes.RelationalGeometry);
+      AddFilter (writer, queryToExecute, filter, filterRing, counter.ToString(), ECRelationalDataTypes.RELDATATYPE_Geometry);
       return counter + 1;
       }
 
@@ -3273,7 +3273,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
       
       // SQL Server cannot handle geographies larger than a hemisphere,
       // so the area is chopped into pieces combined in multiple conditions.
-      string compoundQueryOperator = (filter.SpatialComparisonOperator == ECSpatialComparisonOperations.Disjoint) ? " AND " : " OR ";
+      string compoundQueryOperator = (filter.SpatialComparisonOperator == ECSpatialComparisonOperations.SPATIALCOMP_Void) ? " AND " : " OR ";
 
       if (null != rings)
         {
@@ -3289,7 +3289,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
             {
             joinNeeded = true;
             }
-          AddFilter (writer, queryToExecute, filter, ring, counter.ToString(), ECRelationalDataTypes.RelationalGeography);
+          AddFilter (writer, queryToExecute, filter, ring, counter.ToString(), ECRelationalDataTypes.RELDATATYPE_Geography);
           counter++;
           }
 
@@ -3300,7 +3300,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
         // A ring with no area leaves no bind value and becomes a constant: "(0 = 0)", always true,
         // for disjoint and "(0 = 1)", never true, otherwise.
         writer.Write("(0 = ");
-        writer.Write((filter.SpatialComparisonOperator == ECSpatialComparisonOperations.Disjoint) ? "0)" : "1)");
+        writer.Write((filter.SpatialComparisonOperator == ECSpatialComparisonOperations.SPATIALCOMP_Void) ? "0)" : "1)");
         }
 
       return counter;
@@ -3599,7 +3599,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
         writer.Write (".");
         writer.Write (filter.SpatialColumn);
         writer.Write (".Filter(@geom" + suffix);
-        writer.Write (filter.SpatialComparisonOperator == ECSpatialComparisonOperations.Disjoint ? ") = 0" : ") = 1");
+        writer.Write (filter.SpatialComparisonOperator == ECSpatialComparisonOperations.SPATIALCOMP_Void ? ") = 0" : ") = 1");
         writer.Write (") and (");
         }
 
@@ -3615,7 +3615,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
         }
 
       writer.Write (".STIntersects (@geom" + suffix);
-      writer.Write (filter.SpatialComparisonOperator == ECSpatialComparisonOperations.Disjoint ? ") = 0" : ") = 1");
+      writer.Write (filter.SpatialComparisonOperator == ECSpatialComparisonOperations.SPATIALCOMP_Void ? ") = 0" : ") = 1");
 
       if (isGeometry)
         {
@@ -3634,7 +3634,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
     private static object ConstructGeometrySQL (IOgcCurveRing ring, ECRelationalDataTypes spatialType)
       {
       string ogcGeometryText = ConstructGeometryText (ring);
-      bool isPlanar = spatialType == ECRelationalDataTypes.RelationalGeometry;
+      bool isPlanar = spatialType == ECRelationalDataTypes.RELDATATYPE_Geometry;
 
       int srid;
       if (null == ring.SpatialReference || !int.TryParse (ring.SpatialReference.AuthorityCode, out srid))
@@ -3762,7 +3762,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
       // The spatial column found for the first geometric-property column is reused for later ones,
       // even if they belong to a different table.
       string geomColName = string.Empty;
-      ECRelationalDataTypes spatialType = ECRelationalDataTypes.NonSpatial;
+      ECRelationalDataTypes spatialType = ECRelationalDataTypes.RELDATATYPE_Unsupported;
       StringWriter colWriter = new StringWriter(CultureInfo.InvariantCulture);
       bool addedFirstColumn = true;
 
@@ -3781,11 +3781,11 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
         // The table name of the column, not its column name, despite the variable's name.
         string colName = col.TableName;
         
-        if (ECRelationalDataTypes.RelationalGeometricPropertyLength == col.DataType)
+        if (ECRelationalDataTypes.RELDATATYPE_LengthGeometricProperty == col.DataType)
           {
           colWriter.Write (GetGeometricPropertyExpression (colName, GeometryLengthSignature, ref geomColName, ref spatialType));
           }
-        else if (ECRelationalDataTypes.RelationalGeometricPropertyArea == col.DataType)
+        else if (ECRelationalDataTypes.RELDATATYPE_AreaGeometricProperty == col.DataType)
           {
           colWriter.Write (GetGeometricPropertyExpression(colName, GeometryAreaSignature, ref geomColName, ref spatialType));
           }
@@ -3839,7 +3839,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
 
       string whereAreaSig;
 
-      if (spatialType == ECRelationalDataTypes.RelationalGeometry)
+      if (spatialType == ECRelationalDataTypes.RELDATATYPE_Geometry)
         {
         whereAreaSig = GetGeometricPropertySignature (tableName, geomColName, GeometryIsValidSignature);
         return string.Format (caseSigFormat, whereAreaSig, sig);
@@ -3892,8 +3892,8 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
       foreach (IECColumnDefinition col in columns)
         {
         // text and computed columns are not used in the checksum.
-        if (col.DataType == ECRelationalDataTypes.RelationalString || col.DataType == ECRelationalDataTypes.RelationalGeometricPropertyLength
-          || col.DataType == ECRelationalDataTypes.RelationalGeometricPropertyArea)
+        if (col.DataType == ECRelationalDataTypes.RELDATATYPE_LargeString || col.DataType == ECRelationalDataTypes.RELDATATYPE_LengthGeometricProperty
+          || col.DataType == ECRelationalDataTypes.RELDATATYPE_AreaGeometricProperty)
           {
           continue;
           }
@@ -3909,7 +3909,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
 
         tableName = col.TableName;
 
-        if (col.DataType == ECRelationalDataTypes.RelationalGeometry || col.DataType == ECRelationalDataTypes.RelationalGeography)
+        if (col.DataType == ECRelationalDataTypes.RELDATATYPE_Geometry || col.DataType == ECRelationalDataTypes.RELDATATYPE_Geography)
           {
           if (null != tableName && 0 < tableName.Length)
             {
@@ -3922,7 +3922,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
           checkSumWriter.Write(col.ColumnName);
           checkSumWriter.Write(".STAsBinary()");
           }
-        else if (col.DataType == ECRelationalDataTypes.RelationalCharacter)
+        else if (col.DataType == ECRelationalDataTypes.RELDATATYPE_String)
           {
           checkSumWriter.Write("CONVERT (nvarchar(4000),");
           if (null != tableName && 0 < tableName.Length)
@@ -4063,7 +4063,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
               }
             if (0 != srid)
               {
-              IOgcSpatialReference sRef = transformer.GetSRS(srid);
+              IOgcSpatialReference sRef = transformer.GetSRS(srid.ToString());
               // known spatial references are preferred over the unspecified one (null).
               result.Insert (0, sRef );
               }
@@ -4307,16 +4307,16 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
       {
       switch (operation)
         {
-        case ECPropertyComparisonOperations.EqualTo:
-        case ECPropertyComparisonOperations.NotEqualTo:
-        case ECPropertyComparisonOperations.GreaterOrEqualTo:
-        case ECPropertyComparisonOperations.GreaterThan:
-        case ECPropertyComparisonOperations.LessOrEqualTo:
-        case ECPropertyComparisonOperations.LessThan:
-        case ECPropertyComparisonOperations.Like:
-        case ECPropertyComparisonOperations.NotLike:
-        case ECPropertyComparisonOperations.Between:
-        case ECPropertyComparisonOperations.NotBetween:  
+        case ECPropertyComparisonOperations.PROPCOMP_Equal:
+        case ECPropertyComparisonOperations.PROPCOMP_NotEqual:
+        case ECPropertyComparisonOperations.PROPCOMP_GreaterThanEqual:
+        case ECPropertyComparisonOperations.PROPCOMP_GreaterThan:
+        case ECPropertyComparisonOperations.PROPCOMP_LessThanEqual:
+        case ECPropertyComparisonOperations.PROPCOMP_LessThan:
+        case ECPropertyComparisonOperations.PROPCOMP_Like:
+        case ECPropertyComparisonOperations.PROPCOMP_NotLike:
+        case ECPropertyComparisonOperations.PROPCOMP_Between:
+        case ECPropertyComparisonOperations.PROPCOMP_NotBetween:  
           return true;
         }
 
@@ -4657,7 +4657,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
 
               // The type is geometry when the name matches case-insensitively, and geography
               // otherwise, since the query only returns those two types.
-              ECRelationalDataTypes type = (reader.GetString(3).Equals("geometry", StringComparison.InvariantCultureIgnoreCase)) ? ECRelationalDataTypes.RelationalGeometry : ECRelationalDataTypes.RelationalGeography;
+              ECRelationalDataTypes type = (reader.GetString(3).Equals("geometry", StringComparison.InvariantCultureIgnoreCase)) ? ECRelationalDataTypes.RELDATATYPE_Geometry : ECRelationalDataTypes.RELDATATYPE_Geography;
 
               IDictionary<string, IDictionary<string, ECRelationalDataTypes>> sRef = null;
               IDictionary<string, ECRelationalDataTypes> col = null;
@@ -5059,7 +5059,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
         AddToSpatialColumnNameMap (SpatialColumnNameMap, table.Catalog, false);
         if (!SpatialColumnNameMap.TryGetValue(table, out columns))
           {
-          dataType = ECRelationalDataTypes.NonSpatial;
+          dataType = ECRelationalDataTypes.RELDATATYPE_Unsupported;
           return string.Empty;
           }
         }
@@ -5073,7 +5073,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
           }
         }
 
-      dataType = ECRelationalDataTypes.NonSpatial;
+      dataType = ECRelationalDataTypes.RELDATATYPE_Unsupported;
       
       return string.Empty;
       }

@@ -800,7 +800,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
                 // An SRID of 0 is treated as having no reference system.
                 if (sridInt != 0)
                     {
-                    result.SpatialReference = new SpatialReferenceHelper().GetSRS(sridInt);
+                    result.SpatialReference = new SpatialReferenceHelper().GetSRS(sridInt.ToString());
                     }
                 }
 

@@ -445,7 +445,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
         {
             int srid = geom.STSrid.Value;
             if (0 != srid)
-                geo.SpatialReference = new SpatialReferenceHelper().GetSRS(srid);
+                geo.SpatialReference = new SpatialReferenceHelper().GetSRS(srid.ToString());
         }
 
         return geo;

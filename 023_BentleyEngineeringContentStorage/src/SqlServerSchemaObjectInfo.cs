@@ -1,4 +1,5 @@
-using Bentley.EngineeringContent.Storage.ObjectToRelational;
+using Bentley.EngineeringContent.Storage.ObjectToRelationalStorage;
+using Bentley.ECObjects.Schema;
 using Bentley.ECObjects;
 
 
@@ -34,7 +35,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
             // Name is built once here from Owner and NativeName, so it is "catalog.schema.name";
             // for catalog "Db", schema "dbo" and name "Parts" it is "Db.dbo.Parts". This line must
             // stay after the field assignments, since Owner reads m_catalog and m_schema.
-            this.m_name = new ECNamed(Owner + '.' + NativeName);
+            this.m_name = new ECNamed(Owner + '.' + NativeName, Owner + '.' + NativeName);
         }
 
         #region IECSchemaObjectInfo members

@@ -33,6 +33,26 @@ namespace Bentley.Geospatial.GeometryConvert
         }
 
         /// <summary>
+        /// Return the SRID of a spatial reference: the numeric key GetSRS looks it up by (its own key,
+        /// else the first alias whose key is a number); 0 when it has none.
+        /// </summary>
+        public int GetSRID(IOgcCoordinateReferenceSystem srs)
+        {
+            int srid;
+            if (null == srs)
+                return 0;
+            if (int.TryParse(srs.Key, out srid))
+                return srid;
+            for (uint index = 0; index < srs.CountAlias(); ++index)
+            {
+                Bentley.Ogc.IOgcIdentifier alias = srs.GetAlias(index);
+                if (null != alias && int.TryParse(alias.Key, out srid))
+                    return srid;
+            }
+            return 0;
+        }
+
+        /// <summary>
         /// Transform GML geometry.
         /// </summary>
         /// <param name="sourceGeometry">GML input geometry to be transformed.</param>

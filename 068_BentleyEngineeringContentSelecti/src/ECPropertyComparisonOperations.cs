@@ -62,6 +62,14 @@ namespace Bentley.EngineeringContent.SelectionCriteria
         Contains,
         NotContains,
         In,
-        NotIn
+        NotIn,
+        /// <summary>
+        /// Selects instances where this property lies between two values (named by the SQL Server session, 023)
+        /// </summary>
+        PROPCOMP_Between,
+        /// <summary>
+        /// Selects instances where this property lies outside two values (named by the SQL Server session, 023)
+        /// </summary>
+        PROPCOMP_NotBetween,
     }
 }

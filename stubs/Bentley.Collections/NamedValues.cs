@@ -89,6 +89,11 @@ namespace Bentley.Collections
             return m_values.Remove(key);
         }
 
+        public void Clear()
+        {
+            m_values.Clear();
+        }
+
         public bool TryGetValueAs<TValue>(string key, out TValue value)
         {
             T stored;

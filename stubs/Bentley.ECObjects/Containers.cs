@@ -35,6 +35,23 @@ namespace Bentley.ECObjects.Instance
         IECClass ClassDefinition { get; }
     }
 
+    /// <summary>The shorter forms of the container calls.</summary>
+    public static class ECNamedValueContainerExtensions
+    {
+        /// <summary>The value of that property, made neither when missing (null then).</summary>
+        public static IECPropertyValue FindPropertyValue(this IECNamedValueContainer container, string accessString)
+        {
+            return container.FindPropertyValue(accessString, false, false, false);
+        }
+
+        /// <summary>Removes the value from the container: it is null afterwards.</summary>
+        public static void RemoveValue(this IECNamedValueContainer container, IECPropertyValue value)
+        {
+            if (null != value)
+                value.SetToNull();
+        }
+    }
+
     /// <summary>A struct-valued property: its members are values by access string.</summary>
     public interface IECStructValue : IECPropertyValue, IECNamedValueContainer
     {

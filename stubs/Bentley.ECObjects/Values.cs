@@ -72,5 +72,28 @@ namespace Bentley.ECObjects.Schema
                 return a == b;
             return a.GetType() == b.GetType() && a.Name == b.Name && a.IsArray == b.IsArray;
         }
+
+        /// <summary>Whether the type is the primitive string type.</summary>
+        public static bool IsString(IECType type)
+        {
+            return IsPrimitiveNamed(type, "string");
+        }
+
+        /// <summary>Whether the type is a primitive integer type (int or long).</summary>
+        public static bool IsInteger(IECType type)
+        {
+            return IsPrimitiveNamed(type, "int") || IsPrimitiveNamed(type, "long");
+        }
+
+        /// <summary>Whether the type is the primitive double type.</summary>
+        public static bool IsDouble(IECType type)
+        {
+            return IsPrimitiveNamed(type, "double");
+        }
+
+        private static bool IsPrimitiveNamed(IECType type, string name)
+        {
+            return null != type && type.IsPrimitive && !type.IsArray && type.Name == name;
+        }
     }
 }
