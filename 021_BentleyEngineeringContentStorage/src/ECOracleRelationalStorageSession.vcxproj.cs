@@ -43,12 +43,13 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
   {
     public IList<ExecutingSQLEventHandler> m_executingSQLEventHandlers;
 
-    public virtual void add_ExecutingSQL(ExecutingSQLEventHandler a) {
-      m_executingSQLEventHandlers.Add(a);
-    }
-
-    public virtual void remove_ExecutingSQL(ExecutingSQLEventHandler a) {
-      m_executingSQLEventHandlers.Remove(a);
+    public virtual event ExecutingSQLEventHandler ExecutingSQL {
+      add {
+      m_executingSQLEventHandlers.Add(value);
+      }
+      remove {
+      m_executingSQLEventHandlers.Remove(value);
+      }
     }
 
     private static string FormatXmlText(string xmlText) {
@@ -139,7 +140,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
     /// <summary>
     /// Construct an OCI statement from the SQL given.
     /// </summary>
-    private unsafe Statement* CreateStatement(string statement) {
+    private unsafe Statement CreateStatement(string statement) {
       // Each ExecutingSQL handler gets the same args object and may rewrite args.SQL. The
       // statement that is finally prepared is whatever the last handler left. The args object is
       // built only when at least one handler is registered.
@@ -152,7 +153,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
         statement = args.SQL ;
       }
       
-      Statement* result = null ;
+      Statement result = null ;
 
       // The SQL is marshalled as a UTF-16 buffer on the unmanaged heap. The finally block frees it
       // whether or not statement creation throws, so the pointer must not be kept beyond this
@@ -174,7 +175,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
     /// <summary>
     /// Close the statement entirely.
     /// </summary>
-    private unsafe void TerminateStatement(Statement* statement) {
+    private unsafe void TerminateStatement(Statement statement) {
       try {
         SQLWrapper.TerminateStatement(m_connection, statement) ;
       } catch (SQLException e) {
@@ -1578,35 +1579,32 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
        private bool m_hasRasterGeometry;
        private bool m_isTopological;
 
-       public virtual IECNamed get_Name() {
-            return m_name;
+       public virtual IECNamed Name {
+            get { return m_name; }
         }
 
-        public virtual string get_Owner() {
-            return m_owner;
+        public virtual string Owner {
+            get { return m_owner; }
         }
 
-        public virtual string get_NativeName() {
-            return m_nativeName;
+        public virtual string NativeName {
+            get { return m_nativeName; }
         }
 
-        public virtual string get_ObjectType() {
-            return m_objectType;
+        public virtual string ObjectType {
+            get { return m_objectType; }
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
-        public virtual bool get_HasVectorGeometry() {
-            return m_hasVectorGeometry;
+        public virtual bool HasVectorGeometry {
+            get { return m_hasVectorGeometry; }
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
-        public virtual bool get_HasRasterGeometry() {
-            return m_hasRasterGeometry;
+        public virtual bool HasRasterGeometry {
+            get { return m_hasRasterGeometry; }
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
-        public virtual bool get_IsTopological() {
-            return m_isTopological;
+        public virtual bool IsTopological {
+            get { return m_isTopological; }
         }
 
         public void SetOwner(string owner) {

@@ -105,8 +105,8 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
         protected void ValidateInvariants() {
         }
         
-        private unsafe Statement* CreateStatement(string statement) {
-            Statement* returnStatement;
+        private unsafe Statement CreateStatement(string statement) {
+            Statement returnStatement;
             // The native call needs a null-terminated UTF-16 buffer, so the managed string is
             // copied to unmanaged memory first.
             System.IntPtr tmpIntPtr = System.Runtime.InteropServices.Marshal.StringToHGlobalUni(statement.ToString());
@@ -131,7 +131,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
         /// Releases a statement against the same connection that created it. Any failure surfaces
         /// as ApplicationException, just as in CreateStatement.
         /// </summary>
-        private unsafe void TerminateStatement(Statement *statement) {
+        private unsafe void TerminateStatement(Statement statement) {
             try {
                 global::Module1.bmi (m_connection, statement);
             }

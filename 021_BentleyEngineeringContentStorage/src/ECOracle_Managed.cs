@@ -72,6 +72,9 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
             // "RT:42" gives the table "RT" and id 42. With no colon, the table becomes empty and
             // the id becomes -1. A non-numeric id after the colon makes int.Parse throw, and a
             // null value throws when IndexOf is called.
+            get {
+                return m_rasterTableName + ':' + m_rid;
+            }
             set {
                 int index;
 
@@ -187,7 +190,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
         /// ECOracleRelationalStorageSession, because any other type makes the cast yield null and
         /// the call then throws.
         /// </summary>
-        public override void Close() {
+        public void Close() {
             if (this.IsOpen) {
                 // Release the extra references we hold to stuff we don't control
                 (this.m_relationalStorageSession as Bentley.EngineeringContent.Storage.Oracle.ECOracleRelationalStorageSession).ReleaseResources();
@@ -200,7 +203,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
         /// The storage counts as open only when a session exists and that session reports itself
         /// valid. A session that is still held but invalid counts as closed.
         /// </summary>
-        public override bool IsOpen {
+        public bool IsOpen {
             [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get {
                 bool returnIsOpen = false;

@@ -130,22 +130,21 @@ namespace Bentley.EngineeringContent.Storage.Oracle
 		private ECLayerType GetLayerType(string layerType)
 		{
 
-			// Matching ignores case, so "polygon" and "Polygon" both map to POLYGON; a null type
+			// Matching ignores case, so "polygon" and "Polygon" both map to LAYERTYPE_Polygon; a null type
 			// string throws NullReferenceException here rather than ArgumentException.
 			switch (layerType.ToUpper()) 
 			{
 				case "POINT":
-					return ECLayerType.POINT;
+					return ECLayerType.LAYERTYPE_Point;
 				case "LINE":
-					return ECLayerType.LINE;
+					return ECLayerType.LAYERTYPE_Line;
 				case "CURVE":
-					return ECLayerType.CURVE;
+					return ECLayerType.LAYERTYPE_Curve;
 				case "POLYGON":
-					return ECLayerType.POLYGON;
-				// The stored keyword is COLLECTION but the enum member is GEOMETRYCOLLECTION, so
-				// this mapping cannot be derived from the enum name.
+					return ECLayerType.LAYERTYPE_Polygon;
+				// The stored keyword is COLLECTION and the enum member is LAYERTYPE_Collection.
 				case "COLLECTION":
-					return ECLayerType.GEOMETRYCOLLECTION;
+					return ECLayerType.LAYERTYPE_Collection;
 			}
 			// Any unlisted type fails construction of the layer, with the rejected string as the
 			// exception message.

@@ -1,0 +1,39 @@
+using System;
+using Bentley.EngineeringContent.Storage.ObjectToRelationalStorage;
+using Bentley.EngineeringContent.Storage.Oracle;
+using Bentley.EngineeringContent.Utility;
+using Xunit;
+
+namespace Bentley.EngineeringContent.Storage.Oracle.Tests
+{
+    public class OracleConnectorTests
+    {
+        // The connector's licence (product 1691 at this assembly's version) is asked of the
+        // licence service, whose stand-in refuses: the connector is not licensed.
+        [Fact]
+        public void ConnectorLicenseIsRefused()
+        {
+            IConnectorLicensingFactory factory = new ConnectorLicensingFactory();
+            IConnectorLicensing license = factory.CreateConnectorLicense();
+            Assert.False(license.IsLicensed);
+            Assert.True(license.IsTimedOut);
+        }
+
+        // Topology layers read from the Oracle topology metadata: the stored keyword COLLECTION is a
+        // collection layer (any case), and a keyword the connector doesn't know is refused.
+        [Fact]
+        public void TopologyLayerTypesFromMetadata()
+        {
+            ECTopologyInfo topology = new ECTopologyInfo("CITY_TOPO", "GIS", 1, 0.005, 8307, "N_SEQ", "E_SEQ", "F_SEQ", "TG_SEQ");
+            topology.AddLayer(new ECTopologyLayerInfo("PARCELS", "GIS", "TOPO_GEOM", 2, "collection", 0, 0));
+
+            IECTopoLayerInfo[] layers = topology.GetTopoLayerInfo();
+            Assert.Single(layers);
+            Assert.Equal(ECLayerType.LAYERTYPE_Collection, layers[0].LayerType);
+
+            ArgumentException refusal = Assert.Throws<ArgumentException>(
+                () => new ECTopologyLayerInfo("ROADS", "GIS", "TOPO_GEOM", 3, "SURFACE", 0, 0));
+            Assert.Equal("SURFACE", refusal.Message);
+        }
+    }
+}
