@@ -15,16 +15,6 @@ namespace Bentley.EngineeringContent.Utility
             m_productVersion = productVersion;
         }
 
-        public int ProductId
-        {
-            get { return m_productId; }
-        }
-
-        public string ProductVersion
-        {
-            get { return m_productVersion; }
-        }
-
         public bool IsTimedOut
         {
             get { return true; }
