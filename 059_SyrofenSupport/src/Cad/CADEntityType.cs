@@ -13,6 +13,8 @@ namespace Syrofen.Support.Cad
         Points,
         Arc = 6,
         Circle = 7,
+        // A line element of a DGN data set (121's DgnDb loaders list it beside polylines).
+        Line = 8,
     }
 
 }

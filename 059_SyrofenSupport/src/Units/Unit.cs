@@ -84,6 +84,22 @@ namespace Syrofen.Support.Units
 		}
 
 		/// <summary>
+		/// The unit of the given dimension whose label is the given text, compared without case; null
+		/// when the dimension has no such unit (121's DgnDb data source reads its units by label).
+		/// </summary>
+		public static Unit FromLabel(Dimension adimension, string alabel)
+		{
+			foreach (Unit unit in AllUnits)
+			{
+				if (unit.Dimension == adimension && string.Equals(unit.Label, alabel, StringComparison.OrdinalIgnoreCase))
+				{
+					return unit;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
 		/// Every unit of the table, in UnitIndex order.
 		/// </summary>
 		internal static IList AllUnits

@@ -216,6 +216,11 @@ namespace Syrofen.DgnPlatform
 			throw new NotSupportedException();
 		}
 
+		public DateTime GetDateTime(int i)
+		{
+			return Convert.ToDateTime(this[i]);
+		}
+
 		public IDataReader GetData(int i)
 		{
 			throw new NotSupportedException();

@@ -110,7 +110,7 @@ namespace Syrofen.DgnPlatform
 					case CADEntityType.Polyline:
 						return new DgnDbPolylineDataIterator(iteratorNative);
 
-					case CADEntityType.Polygon:
+					case CADEntityType.Area:
 						return new DgnDbPolygonDataIterator(iteratorNative);
 
 					case CADEntityType.Text:
@@ -288,7 +288,7 @@ namespace Syrofen.DgnPlatform
 			{
 				substitutions = new string[] { unitLabel };
 				string message = TextManager.Current["DgnDbMatchingUnitNotFound", substitutions];
-				TraceLibrary.WriteLine(HmTraceLevel.Error, message);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, message);
 			}
 
 			return unit;
@@ -421,7 +421,7 @@ namespace Syrofen.DgnPlatform
 						unit = UnitConversionManager.Current.UnitAt(ui);
 						if (m_ecUnitNameToSyrofenUnitMap.ContainsKey(unit.BentleyName))
 						{
-							TraceLibrary.WriteLine(HmTraceLevel.Warning, "Non unique unit name: " +
+							TraceLibrary.WriteLine(HmTraceLevel.Caution, "Non unique unit name: " +
 								unit.BentleyName);
 						}
 						else

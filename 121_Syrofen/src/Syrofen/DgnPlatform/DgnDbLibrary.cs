@@ -5,7 +5,6 @@ using System.Runtime.InteropServices;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Cad;
-using Syrofen.Support.Settings;
 using System.IO;
 
 namespace Syrofen.DgnPlatform
@@ -55,7 +54,7 @@ namespace Syrofen.DgnPlatform
             bool isOK = converter.Convert(dgnV8Filename, dgndbFilename, modelname);
             if (!isOK)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Error, String.Format("Conversion from DgnV8 to iDgnDb ended with errors for file '{0}'", dgnV8Filename));
+                TraceLibrary.WriteLine(HmTraceLevel.Release, String.Format("Conversion from DgnV8 to iDgnDb ended with errors for file '{0}'", dgnV8Filename));
             }
 
             return isOK;
@@ -100,7 +99,7 @@ namespace Syrofen.DgnPlatform
                     {
                         return datasets;
                     }
-                    TraceLibrary.WriteLine(HmTraceLevel.Error, String.Format("Loading the DgnDb from the intermediate file '{0}' failed. Running the DgnV8Converter again.", intermediateFilename));
+                    TraceLibrary.WriteLine(HmTraceLevel.Release, String.Format("Loading the DgnDb from the intermediate file '{0}' failed. Running the DgnV8Converter again.", intermediateFilename));
                 }
             }
 
@@ -120,7 +119,7 @@ namespace Syrofen.DgnPlatform
                     new DgnDbFileDataSetProxy(loader, CADEntityType.Point),
                     new DgnDbFileDataSetProxy(loader, CADEntityType.Line),
                     new DgnDbFileDataSetProxy(loader, CADEntityType.Polyline),
-                    new DgnDbFileDataSetProxy(loader, CADEntityType.SimplePoly)
+                    new DgnDbFileDataSetProxy(loader, CADEntityType.Area)
                 };
             return datasets1;
         }
@@ -159,7 +158,7 @@ namespace Syrofen.DgnPlatform
                     {
                         return datasets;
                     }
-                    TraceLibrary.WriteLine(HmTraceLevel.Error, String.Format("Loading the DgnDb from the intermediate file '{0}' failed. Extracting the DgnDb from the i-Model again.", intermediateFilename));
+                    TraceLibrary.WriteLine(HmTraceLevel.Release, String.Format("Loading the DgnDb from the intermediate file '{0}' failed. Extracting the DgnDb from the i-Model again.", intermediateFilename));
                 }
             }
 
@@ -170,7 +169,7 @@ namespace Syrofen.DgnPlatform
                     new DgnDbFileDataSetProxy(loader, CADEntityType.Point),
                     new DgnDbFileDataSetProxy(loader, CADEntityType.Line),
                     new DgnDbFileDataSetProxy(loader, CADEntityType.Polyline),
-                    new DgnDbFileDataSetProxy(loader, CADEntityType.SimplePoly)
+                    new DgnDbFileDataSetProxy(loader, CADEntityType.Area)
                 };
             return datasets1;
         }

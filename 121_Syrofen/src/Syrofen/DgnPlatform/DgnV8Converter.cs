@@ -93,7 +93,7 @@ namespace Syrofen.DgnPlatform
                 // own progress output and dropped; everything else is logged as a warning.
                 bool messageIsFromIDgnDb = args.Data.Length > 1 && args.Data[0] == '[' && args.Data[1] != ' ';
                 if (!messageIsFromIDgnDb)
-                    TraceLibrary.WriteLine(HmTraceLevel.Warning, args.Data);
+                    TraceLibrary.WriteLine(HmTraceLevel.Caution, args.Data);
             }
         }
 
@@ -105,7 +105,7 @@ namespace Syrofen.DgnPlatform
             {
                 // Any stderr text at all, even a warning, marks the whole conversion as failed.
                 m_endedWithErrors = true;
-                TraceLibrary.WriteLine(HmTraceLevel.Error, args.Data);
+                TraceLibrary.WriteLine(HmTraceLevel.Release, args.Data);
             }
         }
 

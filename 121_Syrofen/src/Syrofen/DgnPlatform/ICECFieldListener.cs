@@ -7,7 +7,7 @@ namespace Syrofen.DgnPlatform
 	/// Point list of one part. Count, Points and the indexer all read m_points. The indexer throws
 	/// for an index outside 0..Count-1, unlike DgnDbPartsData.GetPart, which returns null.
 	/// </summary>
-	internal class DgnDbPointsData : Syrofen.Support.Cad.ICADPointsData
+	internal partial class DgnDbPointsData : Syrofen.Support.Cad.ICADPointsData
 	{
 		#region ICADPointsData Members
 
@@ -50,7 +50,7 @@ namespace Syrofen.DgnPlatform
 		{
 			get
 			{
-				return Syrofen.Support.Cad.CADEntityType.POINTSDATA;
+				return Syrofen.Support.Cad.CADEntityType.Points;
 			}
 		}
 
@@ -174,7 +174,7 @@ namespace Syrofen.DgnPlatform
 		{
 			get
 			{
-				return Syrofen.Support.Cad.CADEntityType.POINT;
+				return Syrofen.Support.Cad.CADEntityType.Point;
 			}
 		}
 
@@ -271,7 +271,7 @@ namespace Syrofen.DgnPlatform
 
         public override Syrofen.Support.Cad.CADEntityType EntityType
 		{
-            get { return Syrofen.Support.Cad.CADEntityType.POINT; }
+            get { return Syrofen.Support.Cad.CADEntityType.Point; }
 		}
 
         public override unsafe Syrofen.Support.Cad.ICADGeometryData GeometryData
@@ -313,20 +313,20 @@ namespace Syrofen.DgnPlatform
 		/// </summary>
 		protected override void BuildFieldCollection(Syrofen.DgnPlatform.DgnDbFieldCollection collection)
 		{
-			collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.ECClassId, Syrofen.Support.Cad.CADFieldType.INTEGER, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetEcClassId)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.ECInstanceId, Syrofen.Support.Cad.CADFieldType.INTEGER, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetEcInstanceId)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Text, Syrofen.Support.Cad.CADFieldType.STRING, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPointText)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Entity, Syrofen.Support.Cad.CADFieldType.STRING, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetEntity)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Handle, Syrofen.Support.Cad.CADFieldType.STRING, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetHandle)));
-			collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Category, Syrofen.Support.Cad.CADFieldType.STRING, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetLayer)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Elevation, Syrofen.Support.Cad.CADFieldType.DOUBLE, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPointElevation)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Color, Syrofen.Support.Cad.CADFieldType.STRING, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetColorArgb)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Thickness, Syrofen.Support.Cad.CADFieldType.DOUBLE, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPointThickness)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Linetype, Syrofen.Support.Cad.CADFieldType.STRING, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPointLinetype)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Priority, Syrofen.Support.Cad.CADFieldType.INTEGER, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPriority)));
+			collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.ECClassId, Syrofen.Support.Cad.CADFieldType.Long, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetEcClassId)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.ECInstanceId, Syrofen.Support.Cad.CADFieldType.Long, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetEcInstanceId)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Text, Syrofen.Support.Cad.CADFieldType.String, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPointText)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Entity, Syrofen.Support.Cad.CADFieldType.String, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetEntity)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Handle, Syrofen.Support.Cad.CADFieldType.String, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetHandle)));
+			collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Category, Syrofen.Support.Cad.CADFieldType.String, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetLayer)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Elevation, Syrofen.Support.Cad.CADFieldType.Double, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPointElevation)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Color, Syrofen.Support.Cad.CADFieldType.String, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetColorArgb)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Thickness, Syrofen.Support.Cad.CADFieldType.Double, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPointThickness)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Linetype, Syrofen.Support.Cad.CADFieldType.String, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPointLinetype)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Priority, Syrofen.Support.Cad.CADFieldType.Long, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPriority)));
             // Transparency is listed as DOUBLE here, while the element wrapper stores it as an
             // int.
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Transparency, Syrofen.Support.Cad.CADFieldType.DOUBLE, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetTransparency)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Transparency, Syrofen.Support.Cad.CADFieldType.Double, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetTransparency)));
 		}
 
 		private Syrofen.DgnPlatform.DgnDbPointData m_current = null;
@@ -380,7 +380,7 @@ namespace Syrofen.DgnPlatform
 		{
 			get
 			{
-				return Syrofen.Support.Cad.CADEntityType.POLYGON;
+				return Syrofen.Support.Cad.CADEntityType.Area;
 			}
 		}
 
@@ -517,7 +517,7 @@ namespace Syrofen.DgnPlatform
 
         public override Syrofen.Support.Cad.CADEntityType EntityType
 		{
-            get { return Syrofen.Support.Cad.CADEntityType.POLYGON; }
+            get { return Syrofen.Support.Cad.CADEntityType.Area; }
 		}
 
         public override unsafe Syrofen.Support.Cad.ICADGeometryData GeometryData
@@ -554,22 +554,22 @@ namespace Syrofen.DgnPlatform
 		/// </summary>
 		protected override void BuildFieldCollection(Syrofen.DgnPlatform.DgnDbFieldCollection collection)
 		{
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.ECClassId, Syrofen.Support.Cad.CADFieldType.INTEGER, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetEcClassId)));
-			collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.ECInstanceId, Syrofen.Support.Cad.CADFieldType.INTEGER, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetEcInstanceId)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Entity, Syrofen.Support.Cad.CADFieldType.STRING, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetEntity)));
-			collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Handle, Syrofen.Support.Cad.CADFieldType.STRING, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetHandle)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Category, Syrofen.Support.Cad.CADFieldType.STRING, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetLayer)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Elevation, Syrofen.Support.Cad.CADFieldType.DOUBLE, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPolygonElevation)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Area, Syrofen.Support.Cad.CADFieldType.DOUBLE, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPolygonArea)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Perimeter, Syrofen.Support.Cad.CADFieldType.DOUBLE, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPolygonPerimeter)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.CentroidX, Syrofen.Support.Cad.CADFieldType.DOUBLE, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPolygonCentroidX)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.CentroidY, Syrofen.Support.Cad.CADFieldType.DOUBLE, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPolygonCentroidY)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.CentroidZ, Syrofen.Support.Cad.CADFieldType.DOUBLE, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPolygonCentroidZ)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Color, Syrofen.Support.Cad.CADFieldType.STRING, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetColorArgb)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Thickness, Syrofen.Support.Cad.CADFieldType.DOUBLE, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPolygonThickness)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Linetype, Syrofen.Support.Cad.CADFieldType.STRING, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPolygonLinetype)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Priority, Syrofen.Support.Cad.CADFieldType.INTEGER, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPriority)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Transparency, Syrofen.Support.Cad.CADFieldType.DOUBLE, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetTransparency)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.ECClassId, Syrofen.Support.Cad.CADFieldType.Long, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetEcClassId)));
+			collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.ECInstanceId, Syrofen.Support.Cad.CADFieldType.Long, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetEcInstanceId)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Entity, Syrofen.Support.Cad.CADFieldType.String, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetEntity)));
+			collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Handle, Syrofen.Support.Cad.CADFieldType.String, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetHandle)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Category, Syrofen.Support.Cad.CADFieldType.String, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetLayer)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Elevation, Syrofen.Support.Cad.CADFieldType.Double, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPolygonElevation)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Area, Syrofen.Support.Cad.CADFieldType.Double, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPolygonArea)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Perimeter, Syrofen.Support.Cad.CADFieldType.Double, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPolygonPerimeter)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.CentroidX, Syrofen.Support.Cad.CADFieldType.Double, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPolygonCentroidX)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.CentroidY, Syrofen.Support.Cad.CADFieldType.Double, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPolygonCentroidY)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.CentroidZ, Syrofen.Support.Cad.CADFieldType.Double, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPolygonCentroidZ)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Color, Syrofen.Support.Cad.CADFieldType.String, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetColorArgb)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Thickness, Syrofen.Support.Cad.CADFieldType.Double, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPolygonThickness)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Linetype, Syrofen.Support.Cad.CADFieldType.String, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPolygonLinetype)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Priority, Syrofen.Support.Cad.CADFieldType.Long, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPriority)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Transparency, Syrofen.Support.Cad.CADFieldType.Double, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetTransparency)));
 		}
 
 		private Syrofen.DgnPlatform.DgnDbPolygonData m_current = null;
@@ -610,7 +610,7 @@ namespace Syrofen.DgnPlatform
 		{
 			get
 			{
-				return Syrofen.Support.Cad.CADEntityType.POLYLINE;
+				return Syrofen.Support.Cad.CADEntityType.Polyline;
 			}
 		}
 
@@ -731,7 +731,7 @@ namespace Syrofen.DgnPlatform
 		{
 			get
 			{
-				return Syrofen.Support.Cad.CADEntityType.EXTENDEDTEXT;
+				return Syrofen.Support.Cad.CADEntityType.Text;
 			}
 		}
 
@@ -896,7 +896,7 @@ namespace Syrofen.DgnPlatform
 
         public override Syrofen.Support.Cad.CADEntityType EntityType
 		{
-            get { return Syrofen.Support.Cad.CADEntityType.EXTENDEDTEXT; }
+            get { return Syrofen.Support.Cad.CADEntityType.Text; }
 		}
 
         public override unsafe Syrofen.Support.Cad.ICADGeometryData GeometryData
@@ -953,7 +953,7 @@ namespace Syrofen.DgnPlatform
 
         public override Syrofen.Support.Cad.CADEntityType EntityType
 		{
-            get { return Syrofen.Support.Cad.CADEntityType.POLYLINE; }
+            get { return Syrofen.Support.Cad.CADEntityType.Polyline; }
 		}
 
         public override unsafe Syrofen.Support.Cad.ICADGeometryData GeometryData
@@ -989,18 +989,18 @@ namespace Syrofen.DgnPlatform
 		/// </summary>
 		protected override void BuildFieldCollection(Syrofen.DgnPlatform.DgnDbFieldCollection collection)
 		{
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.ECClassId, Syrofen.Support.Cad.CADFieldType.INTEGER, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetEcClassId)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.ECInstanceId, Syrofen.Support.Cad.CADFieldType.INTEGER, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetEcInstanceId)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Entity, Syrofen.Support.Cad.CADFieldType.STRING, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetEntity)));
-			collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Handle, Syrofen.Support.Cad.CADFieldType.STRING, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetHandle)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Category, Syrofen.Support.Cad.CADFieldType.STRING, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetLayer)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Elevation, Syrofen.Support.Cad.CADFieldType.DOUBLE, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPolylineElevation)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Length, Syrofen.Support.Cad.CADFieldType.DOUBLE, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPolylineLength)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Color, Syrofen.Support.Cad.CADFieldType.STRING, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetColorArgb)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Thickness, Syrofen.Support.Cad.CADFieldType.DOUBLE, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPolylineThickness)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Linetype, Syrofen.Support.Cad.CADFieldType.STRING, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPolylineLinetype)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Priority, Syrofen.Support.Cad.CADFieldType.INTEGER, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPriority)));
-            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Transparency, Syrofen.Support.Cad.CADFieldType.DOUBLE, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetTransparency)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.ECClassId, Syrofen.Support.Cad.CADFieldType.Long, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetEcClassId)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.ECInstanceId, Syrofen.Support.Cad.CADFieldType.Long, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetEcInstanceId)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Entity, Syrofen.Support.Cad.CADFieldType.String, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetEntity)));
+			collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Handle, Syrofen.Support.Cad.CADFieldType.String, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetHandle)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Category, Syrofen.Support.Cad.CADFieldType.String, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetLayer)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Elevation, Syrofen.Support.Cad.CADFieldType.Double, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPolylineElevation)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Length, Syrofen.Support.Cad.CADFieldType.Double, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPolylineLength)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Color, Syrofen.Support.Cad.CADFieldType.String, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetColorArgb)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Thickness, Syrofen.Support.Cad.CADFieldType.Double, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPolylineThickness)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Linetype, Syrofen.Support.Cad.CADFieldType.String, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPolylineLinetype)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Priority, Syrofen.Support.Cad.CADFieldType.Long, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetPriority)));
+            collection.Add(new Syrofen.DgnPlatform.DgnDbField(this, Syrofen.DgnPlatform.DgnDbStaticFieldName.Transparency, Syrofen.Support.Cad.CADFieldType.Double, new Syrofen.DgnPlatform.DgnDbField.GetValueDelegate(Syrofen.DgnPlatform.Module1.GetTransparency)));
 		}
 
 		private Syrofen.DgnPlatform.DgnDbPolylineData m_current = null;
