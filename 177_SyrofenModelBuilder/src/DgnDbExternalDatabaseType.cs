@@ -256,7 +256,7 @@ namespace Syrofen.ModelBuilder
             IDictionary<long, object> keyValueToECInstanceIdMap = null;
             try
             {
-                using (var dataset = DgnDbFile.GetEntityDataIterator(CADEntityType.LineString))
+                using (var dataset = DgnDbFile.GetEntityDataIterator(CADEntityType.Polyline))
                 {
                     //For point type link, the type of the value of the label field may be double,but that of the value of the point key field may be string. 
                     //So we are distinguishing labelfield first.
@@ -368,7 +368,7 @@ namespace Syrofen.ModelBuilder
             IDictionary<long, object> keyValueToECInstanceIdMap = null;
             try
             {
-                using (var dataset = DgnDbFile.GetEntityDataIterator(CADEntityType.Polygon))
+                using (var dataset = DgnDbFile.GetEntityDataIterator(CADEntityType.Area))
                 {
                     //For point type link, the type of the value of the label field may be double,but that of the value of the point key field may be string. 
                     //So we are distinguishing labelfield first.
@@ -510,13 +510,13 @@ namespace Syrofen.ModelBuilder
             }
 
             //Polygon TableLinks
-            ArrayList polygonFeatures = GetFeatureNamesFromMapLayer(CADEntityType.Polygon, DgnDbStaticFieldName.Category);
+            ArrayList polygonFeatures = GetFeatureNamesFromMapLayer(CADEntityType.Area, DgnDbStaticFieldName.Category);
             foreach (KeyValuePair<long, string> pair in polygonFeatures)
             {
                 string description = TextManager.Current["MBPolygonTableDescription", pair.Value];
                 DgnDbExternalTableLink polygonLink = new DgnDbExternalTableLink(pair.Key, pair.Value,
                     description, HmEnumExternalTableLinkTypes.Polygon);
-                polygonLink.ExternalFieldLinks = GetFieldLinks(pair.Key, CADEntityType.Polygon);
+                polygonLink.ExternalFieldLinks = GetFieldLinks(pair.Key, CADEntityType.Area);
 
                 //Geometry is obtained from Polygons. Setup XField and YField.
                 polygonLink.ElementTypeDefinition.XField = HmExternalDatabaseLibrary.AutoField;
@@ -526,14 +526,14 @@ namespace Syrofen.ModelBuilder
             }
 
             //Polyline TableLinks
-            ArrayList polylineFeatures = GetFeatureNamesFromMapLayer(CADEntityType.LineString, DgnDbStaticFieldName.Category);
+            ArrayList polylineFeatures = GetFeatureNamesFromMapLayer(CADEntityType.Polyline, DgnDbStaticFieldName.Category);
 
             foreach (KeyValuePair<long, string> pair in polylineFeatures)
             {
                 string description = TextManager.Current["MBPolylineTableDescription", pair.Value];
                 DgnDbExternalTableLink polylineLink = new DgnDbExternalTableLink(pair.Key, pair.Value,
                     description, HmEnumExternalTableLinkTypes.Polyline);
-                polylineLink.ExternalFieldLinks = GetFieldLinks(pair.Key, CADEntityType.LineString);
+                polylineLink.ExternalFieldLinks = GetFieldLinks(pair.Key, CADEntityType.Polyline);
 
                 //Geometry is obtained from polylines. Setup XField and YField.
                 polylineLink.ElementTypeDefinition.XField = HmExternalDatabaseLibrary.AutoField;
@@ -610,13 +610,13 @@ namespace Syrofen.ModelBuilder
             {
                 featureValueFieldName = DgnDbStaticFieldName.Category;
                 dataTable.MinimumCapacity = DgnDbFile.LineCount;
-                entityDataSet = DgnDbFile.GetEntityDataIterator(CADEntityType.LineString);
+                entityDataSet = DgnDbFile.GetEntityDataIterator(CADEntityType.Polyline);
             }
             else if (dgndbTableLink.TableLinkType == HmEnumExternalTableLinkTypes.Polygon)
             {
                 featureValueFieldName = DgnDbStaticFieldName.Category;
                 dataTable.MinimumCapacity = DgnDbFile.PolygonCount;
-                entityDataSet = DgnDbFile.GetEntityDataIterator(CADEntityType.Polygon);
+                entityDataSet = DgnDbFile.GetEntityDataIterator(CADEntityType.Area);
             }
             else
             {
@@ -775,7 +775,7 @@ namespace Syrofen.ModelBuilder
                     DataRow dataRow;
                     if(!instanceIdToDataRow.TryGetValue(instanceId, out dataRow))
                     {
-                        TraceLibrary.WriteLine(HmTraceLevel.Error, string.Format("ECInstanceId={0} of grafics has no corresponding database row", instanceId));
+                        TraceLibrary.WriteLine(HmTraceLevel.Release, string.Format("ECInstanceId={0} of grafics has no corresponding database row", instanceId));
                     }
                     else
                     {
@@ -1192,14 +1192,14 @@ namespace Syrofen.ModelBuilder
                 case CADFieldType.Date:
                     return typeof(DateTime);
 
-                case CADFieldType.Integer:
+                case CADFieldType.Long:
                     // Integer fields map to a 64-bit long column.
                     return typeof(long);
 
                 case CADFieldType.Point:
                     return typeof(GeometryPoint);
 
-                case CADFieldType.Text:
+                case CADFieldType.String:
                     return typeof(string);
 
                 default:

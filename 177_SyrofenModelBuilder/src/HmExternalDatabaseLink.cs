@@ -714,10 +714,8 @@ namespace Syrofen.ModelBuilder
 		{
 			switch (name)
 			{
-#if DGNDB // DgnDb sources wait for 121 (the native DgnDb wrapper, not yet built)
 				case "DgnDbExternalDatabaseType":
 					return new DgnDbExternalDatabaseType();
-#endif
 				case "HmOleDBExternalDatabaseType":
 					return new HmOleDBExternalDatabaseType(HmEnumExternalDatabaseTypes.ArcGISGeometricNetwork, null, null, null);
 				case "HmOleDBMultifileExternalDatabaseType":
@@ -759,10 +757,8 @@ namespace Syrofen.ModelBuilder
 		{
 			switch (name)
 			{
-#if DGNDB // DgnDb sources wait for 121 (the native DgnDb wrapper, not yet built)
 				case "DgnDbExternalDatabaseType":
 					return new DgnDbExternalTableLink(null);
-#endif
 				case "HmOleDBExternalDatabaseType":
 				case "HmOleDBMultifileExternalDatabaseType":
 				case "HmOleDBUniversalDataLinkExternalDatabaseType":

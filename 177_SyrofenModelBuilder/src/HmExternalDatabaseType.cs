@@ -50,9 +50,7 @@ namespace Syrofen.ModelBuilder
 				new HmAutoCADExternalDatabaseType(HmEnumExternalDatabaseTypes.AutoCAD,
 					TextManager.Current[labelPrefix + HmEnumExternalDatabaseTypes.AutoCAD],
 					"", ""),
-#if DGNDB // DgnDb sources wait for 121 (the native DgnDb wrapper, not yet built)
 				new DgnDbExternalDatabaseType(),
-#endif
 				new HmOleDBMultifileExternalDatabaseType(HmEnumExternalDatabaseTypes.dBase50,
 					TextManager.Current[labelPrefix + HmEnumExternalDatabaseTypes.dBase50],
 					"*.dbf", "Provider=Microsoft.Jet.OLEDB.4.0;Extended Properties=\"DBASE 5.0;\";"),

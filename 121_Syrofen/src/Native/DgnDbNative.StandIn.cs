@@ -114,6 +114,17 @@ namespace Syrofen.DgnPlatform
         internal static ECClassMetaData* GetClassById(ECSqlAccessor* a, ulong classId) { throw DgnDbNativeLibrary.Refuse(); }
         internal static int IsClassDefined(ECClassMetaData* c) { throw DgnDbNativeLibrary.Refuse(); }
         internal static char* GetClassName(ECClassMetaData* c) { throw DgnDbNativeLibrary.Refuse(); }
+        internal static ECClassMetaData* FindClass(ECSqlAccessor* a, char* className) { throw DgnDbNativeLibrary.Refuse(); }
+        internal static char* GetSchemaName(ECClassMetaData* c) { throw DgnDbNativeLibrary.Refuse(); }
+        internal static int GetPropertyCount(ECClassMetaData* c) { throw DgnDbNativeLibrary.Refuse(); }
+        internal static char* GetPropertyName(ECClassMetaData* c, int index) { throw DgnDbNativeLibrary.Refuse(); }
+        internal static PropertyDataType GetPropertyType(ECClassMetaData* c, int index) { throw DgnDbNativeLibrary.Refuse(); }
+        internal static char* GetPropertyUnitName(ECClassMetaData* c, int index) { throw DgnDbNativeLibrary.Refuse(); }
+    }
+
+    internal static unsafe class NativeDgnDbStatement
+    {
+        internal static void Prepare(NativeSqlStatement* statement, char* ecsql) { throw DgnDbNativeLibrary.Refuse(); }
     }
 
     /// <summary>Picks the reader of a statement column by its type (Module1's GetResultDelegate).</summary>

@@ -14,7 +14,7 @@ namespace Syrofen.DgnPlatform
 	/// <summary>
 	/// This class handles all API calls to DgnDb.
 	/// </summary>
-	public class DgnDbDataSource : IDisposable
+	public partial class DgnDbDataSource : IDisposable
 	{
 		#region Fields(DgnDb fields represented as metadata in DgnDb.)
 		// available on Point, Polygon, PolyLine, and Annotations.
