@@ -134,6 +134,25 @@ namespace Syrofen.ModelBuilder.Tests
         }
 
         /// <summary>
+        /// A connection to a CAD database (a DgnDb file) offers no tables: the stand-in for the native
+        /// DgnDb library opens no file, and its last status says so.
+        /// </summary>
+        [Fact]
+        public void ADgnDbSourceOffersNoTablesAsItsLibraryOpensNoFile()
+        {
+            string dgndb = Path.Combine(m_directory, Path.GetRandomFileName() + ".idgndb");
+            File.WriteAllBytes(dgndb, new byte[] { 1, 2, 3 });
+            HmExternalDatabaseLink link = new HmExternalDatabaseLink(Model, m_directory, true, null);
+            link.ExternalDatabaseType = HmExternalDatabaseType.AvailableExternalDatabaseTypes(null).Cast<IExternalDatabaseType>()
+                .Single(t => t.ID == HmEnumExternalDatabaseTypes.DgnDb);
+            link.ExternalDataSource = dgndb;
+
+            Assert.IsType<DgnDbExternalDatabaseType>(link.ExternalDatabaseType);
+            Assert.Empty(link.ExternalTableLinks);
+            Assert.Equal("ERROR_NotOpen", Syrofen.DgnPlatform.DgnDbLibrary.LastErrorText);
+        }
+
+        /// <summary>
         /// The field on the active scenario's Physical alternative.
         /// </summary>
         private IField Physical(IDomainElementManager manager, string name)
