@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Runtime.InteropServices;
 using Bentley.ECObjects.XML;
+using Bentley.ECObjects.Expressions;
 using System.Xml;
 
 namespace Bentley.IModelToolkit.DgnUtilities

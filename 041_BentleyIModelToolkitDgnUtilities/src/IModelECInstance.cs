@@ -4,9 +4,6 @@ using System.Xml;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.XML;
-using Bentley.Ustn;
-using Bentley.DgnPlatformNET;
-using Bentley.DgnPlatformNET.DgnEC;
 
 namespace Bentley.IModelToolkit.DgnUtilities
 {

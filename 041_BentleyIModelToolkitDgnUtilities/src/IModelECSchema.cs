@@ -1,18 +1,36 @@
 using System;
 using System.IO;
 using Bentley.ECObjects.Schema;
-using Bentley.DgnPlatformNET.DgnEC;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.XML;
-using Bentley.ECObjects.IO.Json;
-using Bentley.ECObjects.IO;
 
-using Bentley.Ustn;
 
 namespace Bentley.IModelToolkit.DgnUtilities
 {
     internal class IModelECSchema
     {
+        /// <summary>
+        /// Reads the EC schema from its XML file; null (and a log line naming the schema) when the file
+        /// is missing or holds no schema.
+        /// </summary>
+        internal static IECSchema LocateECSchemaFromXMLFile(String schemaFullPath, int schemaMajorVersion, int schemaMinorVersion)
+        {
+            IECSchema schema = null;
+            if (File.Exists(schemaFullPath))
+            {
+                using (FileStream stream = File.OpenRead(schemaFullPath))
+                using (ECSchemaXmlStreamReader reader = new ECSchemaXmlStreamReader(stream))
+                {
+                    schema = reader.Deserialize();
+                }
+            }
+            if (null == schema)
+            {
+                DgnUtilitiesLogger.Log.info(String.Format(DgnUtilitiesLogger.GetLocalizedString("SchemaNotLocated"),
+                    ParseSchemaName(schemaFullPath), schemaMajorVersion, schemaMinorVersion, schemaFullPath));
+            }
+            return schema;
+        }
 
         /// <summary>
         /// Strips the last four dot-separated parts from the file name; with fewer than four dots

@@ -1,9 +1,6 @@
 using System;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
-using Bentley.Ustn;
-using Bentley.DgnPlatformNET;
-using Bentley.DgnPlatformNET.DgnEC;
 using Bentley.Geometry;
 using Bentley.Geometry.Common;
 
@@ -32,6 +29,17 @@ namespace Bentley.IModelToolkit.DgnUtilities
 			// Delegates to the overload taking geometry, which does the actual storing.
 			return StoreSchemaECXAttribute (dummyGeom, sendECInstance, dgnFilP, modelRef, elementIDOut, localKeyP);
 		}//StoreSchemaECXAttribute
+
+		/// <summary>
+		/// Writes an element with the geometry to the model and the instance on it as an XAttribute,
+		/// answering its element id and local key; the host writes elements and is not here (see
+		/// Native/Module1.StandIn.cs), so nothing is stored and the answer is false.
+		/// </summary>
+		internal static unsafe Boolean StoreSchemaECXAttribute (IGeometry geometry, IECInstance sendECInstance, DgnFile* dgnFilP, DgnModelRef* modelRef, ulong* elementIDOut, uint* localKeyP)
+		{
+			Module1.SaysNoHost("the instance '" + sendECInstance.InstanceId + "' is not stored.");
+			return false;
+		}
 
 
     }//class IModelECXAttributes

@@ -1,8 +1,5 @@
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
-using Bentley.DgnPlatformNET.DgnEC;
-using Bentley.DgnPlatformNET;
-using Bentley.Ustn;
 
 namespace Bentley.IModelToolkit.DgnUtilities
 {

@@ -1,14 +1,12 @@
+using System;
 using System.Xml;
+using Bentley.DgnECPlugin;
 
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.XML;
 
-using Bentley.DgnPlatformNET;
-using Bentley.DgnPlatformNET.DgnEC;
 
-using Bentley.Ustn;
-using Bentley.IModelToolkit.Api;
 
 
 namespace Bentley.IModelToolkit.DgnUtilities
@@ -19,6 +17,21 @@ namespace Bentley.IModelToolkit.DgnUtilities
 		/// Shared static writer, starts as null.
 		/// </summary>
 		internal static XmlTextWriter mXmlTextWriter = null;
+
+		/// <summary>
+		/// Exports the EC data of the open i-model to the XML file. Without a connection (no i-model
+		/// was opened) nothing is exported and the log says so; the elements of an open one are scanned
+		/// by the host, which is not here (see Native/Module1.StandIn.cs).
+		/// </summary>
+		internal static void ExportDgnFileToXml(DgnRepositoryConnection connection, string outputFileName)
+		{
+			if (null == connection)
+			{
+				DgnUtilitiesLogger.Log.info(String.Format(DgnUtilitiesLogger.GetLocalizedString("NoIModelToExport"), outputFileName));
+				return;
+			}
+			Module1.SaysNoHost("the elements are not scanned, and '" + outputFileName + "' is not written.");
+		}
 
     }//class IModelRead
 

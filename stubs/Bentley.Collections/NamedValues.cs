@@ -47,6 +47,14 @@ namespace Bentley.Collections
     {
         private OptimizedDictionary<object> m_values;
 
+        /// <summary>A set holding the one named value.</summary>
+        public static ExtendedParameters Create(string key, object value)
+        {
+            ExtendedParameters parameters = new ExtendedParameters();
+            parameters.ExtendedDataValueSetter[key] = value;
+            return parameters;
+        }
+
         public IReadAndRemoveNamedValues<object> ExtendedData
         {
             get { return OptimizedDictionary<object>.GetToReadAndRemoveNamedValues(m_values); }
