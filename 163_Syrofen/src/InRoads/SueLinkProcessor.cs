@@ -1,5 +1,4 @@
 using Syrofen.Domain;
-using Syrofen.InRoads.Framework;
 using Syrofen.StormSewer.Support.InRoads;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;

@@ -1,6 +1,5 @@
 using Syrofen.Drawing.Domain;
 using Syrofen.Domain;
-using Syrofen.InRoads.Data;
 namespace Syrofen.InRoads
 {
 	/// <summary>

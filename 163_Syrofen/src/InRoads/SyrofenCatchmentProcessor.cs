@@ -3,8 +3,6 @@ using Syrofen.Framework;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
-using Syrofen.Support.Environment;
-using Syrofen.Support.Diagnostics;
 using Syrofen.StormSewer;
 using Syrofen.StormSewer.Support.InRoads;
 

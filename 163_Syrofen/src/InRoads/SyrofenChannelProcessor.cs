@@ -1,10 +1,7 @@
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.StormSewer.Methods;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
-using Syrofen.Support.Extensions;
-using StringTable = Syrofen.Support.User.StringTable;
 
 namespace Syrofen.InRoads
 {

@@ -1,26 +1,14 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
 using Syrofen.Calculations.StormSewer;
-using StormSewerModelSetupData = Syrofen.StormSewer.StormSewerModelSetupData;
-using StormSewerModel = Syrofen.StormSewer.StormSewerModel;
-using StormSewer = Syrofen.StormSewer.StormSewer;
-using DataSet = Syrofen.Domain.DataSet;
 using Hw = Syrofen.StormSewer.Support.InRoads;
-using ES = Syrofen.Support.Extensions.ExtensionsForString;
-using AlternativeChecksum = Syrofen.Drawing.Domain.ModelingObjects.AlternativeChecksum;
 using Syrofen.Calculations.GravityDerived;
 using Syrofen.Support.User;
-using Syrofen.Support.Environment;
 using Syrofen.Support.Support;
-using CulvertDomain = Syrofen.StormSewer.CalcEngineContainer.CulvertContainer;
-using ConduitDomain = Syrofen.StormSewer.CalcEngineContainer.ConduitContainer;
-using StructureDomain = Syrofen.StormSewer.CalcEngineContainer.StructureContainer;
-using Support=Syrofen.Support.Extensions.ExtensionsForBool;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Network;
-using Syrofen.Support.Extensions;
 
 /** @addtogroup InRoads InRoads
 

@@ -1,8 +1,5 @@
 using Syrofen.Domain;
-using Syrofen.Domain.StormSewer.Methods;
-using Syrofen.Domain.StormSewer.OnGradeSpreadCapacity;
 using Syrofen.Framework.Application;
-using Syrofen.Support.Extensions;
 
 namespace Syrofen.InRoads
 {

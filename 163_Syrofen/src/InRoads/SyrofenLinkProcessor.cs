@@ -1,5 +1,4 @@
 using Syrofen.Domain;
-using Syrofen.Domain.StormSewerAddIn;
 using Syrofen.StormSewer.Support.InRoads;
 using Syrofen.Support.User;
 

@@ -12,7 +12,6 @@ using Syrofen.Support.User;
 using Syrofen.StormSewer.Support.InRoads;
 using Syrofen.StormSewer.Support.InRoads.Export;
 using Syrofen.StormSewer.Support.InRoads.Data;
-using Syrofen.StormSewer.Support.InRoads.FieldExport;
 
 namespace Syrofen.InRoads.Export
 {

@@ -4,7 +4,6 @@ using System.Collections;
 
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.Threading;
 
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;

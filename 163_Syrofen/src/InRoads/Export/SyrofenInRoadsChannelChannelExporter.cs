@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using Syrofen.Domain;
 using Syrofen.Domain.DaoInterop;
-using Syrofen.Domain.MultipleSystem;
 using Syrofen.StormSewer.Support.InRoads;
 using Syrofen.StormSewer.Support.InRoads.Data;
 using Syrofen.StormSewer.Support.InRoads.Export;
-using Syrofen.Support.Digests;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 

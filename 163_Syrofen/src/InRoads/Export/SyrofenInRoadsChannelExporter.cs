@@ -5,8 +5,6 @@ using Syrofen.Domain.DaoInterop;
 using Syrofen.StormSewer.Support.InRoads;
 using Syrofen.StormSewer.Support.InRoads.Data;
 using Syrofen.StormSewer.Support.InRoads.Export;
-using Syrofen.Support.Digests;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 

@@ -3,7 +3,6 @@ using System.Collections;
 
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.Threading;
 
 using Syrofen.Framework;
 

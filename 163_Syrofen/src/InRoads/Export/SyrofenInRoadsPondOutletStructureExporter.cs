@@ -1,6 +1,5 @@
 #region Namespaces
 
-using Syrofen.Support.Diagnostics;
 using Syrofen.StormSewer.Support.InRoads.Export;
 using Syrofen.StormSewer.Support.InRoads.Data;
 using Syrofen.Domain;

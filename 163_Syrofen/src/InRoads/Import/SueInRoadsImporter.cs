@@ -5,7 +5,6 @@ using Syrofen.StormSewer.Support.InRoads.Import;
 using Syrofen.StormSewer;
 using Syrofen.Support.Support;
 using Syrofen.InRoads;
-using Syrofen.InRoads.Data;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.StormSewer.Support.InRoads;

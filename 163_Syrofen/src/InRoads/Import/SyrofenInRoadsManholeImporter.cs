@@ -1,11 +1,9 @@
 using System.Collections;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Framework.Support.Semaphore;
 using Syrofen.StormSewer.Support.InRoads.Data;
 using Syrofen.StormSewer.Support.InRoads.Import;
 using Syrofen.Support.User;
-using Syrofen.Support.Extensions;
 
 namespace Syrofen.InRoads.Import
 {

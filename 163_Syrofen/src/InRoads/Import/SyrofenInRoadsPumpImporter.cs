@@ -3,13 +3,10 @@ using System.Collections;
 using System.Runtime.InteropServices;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Extensions;
-using Syrofen.Framework.Support.Semaphore;
 using Syrofen.StormSewer.Support.InRoads.Data;
 using Syrofen.StormSewer.Support.InRoads.Import;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
-using Syrofen.Support.Extensions;
 
 namespace Syrofen.InRoads.Import
 {

@@ -1,5 +1,4 @@
 using Syrofen.Support.Library;
-using Syrofen.StormSewer.Support.Library;
 
 namespace  Syrofen.StormSewer.Support.InRoads
 {

@@ -1,20 +1,13 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
 using Syrofen.Calculations.StormSewer;
-using StormSewer = Syrofen.StormSewer.StormSewer;
 using Syrofen.Domain;
-using DataSet=Syrofen.Domain.DataSet;
 using Hw=Syrofen.StormSewer.Support.InRoads;
-using ES=Syrofen.Support.Extensions.ExtensionsForString;
-using AlternativeChecksum=Syrofen.Drawing.Domain.ModelingObjects.AlternativeChecksum;
 using Syrofen.Calculations.GravityDerived;
 using Syrofen.Support.User;
-using Syrofen.Support.Environment;
 using Syrofen.Support.Support;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Network;
-using StormSewerModel = Syrofen.StormSewer.StormSewerModel;
-using StormSewerModelSetupData = Syrofen.StormSewer.StormSewerModelSetupData;
 
 
 /** @addtogroup InRoadsr InRoads Specific Routines

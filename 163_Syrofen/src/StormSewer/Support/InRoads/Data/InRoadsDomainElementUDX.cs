@@ -1,7 +1,6 @@
 using System;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
-using Syrofen.Support.Support.Units;
 using System.Globalization;
 
 namespace Syrofen.StormSewer.Support.InRoads.Data {

@@ -2,7 +2,6 @@ using System;
 using Syrofen.Domain;
 using Syrofen.Domain.DaoInterop;
 using Syrofen.Support.Support;
-using Syrofen.Support.OutputReportGeneration;
 using Syrofen.Framework.Application;
 
 namespace Syrofen.StormSewer.Support.InRoads.Data

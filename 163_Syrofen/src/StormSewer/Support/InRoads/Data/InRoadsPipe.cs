@@ -4,7 +4,6 @@ using Syrofen.Calculations.StormSewer;
 using Syrofen.Domain.DaoInterop;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Support;
-using Syrofen.Methods.StormSewer;
 using Syrofen.StormSewer.Support.InRoads.Data;
 using Syrofen.StormSewer.Support.InRoads.Import;
 using Syrofen.Support.Library;

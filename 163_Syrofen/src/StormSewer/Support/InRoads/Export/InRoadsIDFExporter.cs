@@ -4,7 +4,6 @@ using System.IO;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.StormSewer.Support.InRoads.Data;
-using Syrofen.StormSewer.Domain;
 using Syrofen.Domain;
 
 namespace Syrofen.StormSewer.Support.InRoads.Export

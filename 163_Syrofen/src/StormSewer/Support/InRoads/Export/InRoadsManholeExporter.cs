@@ -1,13 +1,11 @@
 using Syrofen.Framework;
 using Syrofen.Support.Support;
 using Syrofen.Support.NumericalMethods;
-using Syrofen.Support.Threading;
 using Syrofen.Support.User;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.LibraryObjects;
-using Syrofen.Domain.StormSewer.GravityMainValues;
 using Syrofen.Calculations.GravityDerived;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Drawing;
@@ -118,7 +116,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
             SetResultFieldUnit("TotalFlow", ProjectData.Units.DischargeUnit);
         }
 
-        protected override void ExportElementSpecificDesignData(DaoInterop.DaoRecordset recordset)
+        protected override void ExportElementSpecificDesignData(Syrofen.Domain.DaoInterop.DaoRecordset recordset)
         {
             recordset.SetFieldValue("SizedFrequency", GetCurrentFrequency());
 

@@ -6,11 +6,9 @@ using Syrofen.Domain.DataObjects;
 
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.Exceptions;
 
 using Syrofen.StormSewer.Support.InRoads.Data;
 
-using Syrofen.Domain.ModelingObjects.Results;
 using Syrofen.Domain.DaoInterop;
 
 namespace Syrofen.StormSewer.Support.InRoads.Export

@@ -6,7 +6,6 @@ using Syrofen.Domain.DataObjects;
 
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.Exceptions;
 
 using Syrofen.StormSewer.Support.InRoads.Data;
 

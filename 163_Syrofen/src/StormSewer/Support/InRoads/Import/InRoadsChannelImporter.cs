@@ -1,5 +1,4 @@
 using Syrofen.Framework.Support;
-using Syrofen.Methods.StormSewer;
 using Syrofen.StormSewer.Support.InRoads.Data;
 using Syrofen.Support.Support;
 using System;

@@ -1,9 +1,7 @@
 using System;
 using Syrofen.StormSewer.Support.InRoads.Data;
 
-using Pre2004ModelingFramework;
 
-using SyrofenMethods.Utilities.MPM;
 
 using Syrofen.Framework;
 using Syrofen.Framework.Support;

@@ -1,9 +1,7 @@
 using System.Collections;
 using Syrofen.StormSewer.Support.InRoads.Data;
 
-using Pre2004ModelingFramework;
 
-using SyrofenMethods.Utilities.MPM;
 
 namespace Syrofen.StormSewer.Support.InRoads.Import
 {

@@ -6,7 +6,6 @@ using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Support.User;
-using Syrofen.Domain.GraphTopology;
 using Syrofen.Support.Units;
 
 namespace Syrofen.StormSewer.Support.InRoads.Import

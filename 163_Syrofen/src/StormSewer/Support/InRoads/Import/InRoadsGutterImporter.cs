@@ -6,7 +6,6 @@ using Syrofen.Framework;
 using Syrofen.StormSewer.Support.InRoads.Data;
 using Syrofen.Support.User;
 
-using Pre2004ModelingFramework;
 using Syrofen.Domain;
 
 namespace Syrofen.StormSewer.Support.InRoads.Import

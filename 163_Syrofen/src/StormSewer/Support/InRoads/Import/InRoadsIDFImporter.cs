@@ -7,7 +7,6 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.StormSewer.Support.InRoads.Data;
 using HSupport = Syrofen.Support.Support;
-using Syrofen.Support.ErrorLogging;
 using System.IO;
 using System.Windows;
 

@@ -6,9 +6,6 @@ using Syrofen.Support.User;
 using Syrofen.Support.Support;
 using Syrofen.Drawing.Domain;
 using System.IO;
-using Syrofen.Domain.GraphTopology;
-using Syrofen.Domain.Support;
-using Syrofen.Support.Progress;
 using System.Diagnostics;
 
 

@@ -3,16 +3,11 @@ using System.Collections;
 using System.Windows.Forms;
 
 using Syrofen.Domain;
-using Syrofen.Domain.Import;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
-using Syrofen.Domain.Modeling;
 using Syrofen.Domain.LibraryObjects;
-using Syrofen.Calculations.Hydraulics;
-using Syrofen.Calculations.Hydrology;
 using Syrofen.Framework;
 using Syrofen.Mapping;
-using Syrofen.StormSewer.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Library;

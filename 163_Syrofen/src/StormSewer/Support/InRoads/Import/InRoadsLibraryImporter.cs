@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
 using Syrofen.Support.Support;
-using Syrofen.Support.Table;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.Domain;

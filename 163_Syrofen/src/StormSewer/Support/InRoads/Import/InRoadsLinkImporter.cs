@@ -3,10 +3,8 @@ using Syrofen.Support.Support;
 using Syrofen.Framework;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.StormSewer.ModelingObjects;
 using Syrofen.Mapping;
 using Syrofen.StormSewer.Support.InRoads.Data;
-using Syrofen.Support.Conversion;
 
 
 namespace Syrofen.StormSewer.Support.InRoads.Import

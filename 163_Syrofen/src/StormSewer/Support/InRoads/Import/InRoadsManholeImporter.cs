@@ -2,7 +2,6 @@ using System.Collections;
 using Syrofen.StormSewer.Support.InRoads.Data;
 using Syrofen.Support.User;
 
-using Pre2004ModelingFramework;
 
 namespace Syrofen.StormSewer.Support.InRoads.Import
 {

@@ -3,7 +3,6 @@ using System;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Domain;
-using Syrofen.Domain.StormSewerAddIn;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.StormSewer.Support.InRoads.Data;
 

@@ -3,7 +3,6 @@ using Syrofen.Domain.DaoInterop;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Support;
-using Syrofen.Methods.StormSewer;
 using Syrofen.StormSewer.Support.InRoads.Data;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;

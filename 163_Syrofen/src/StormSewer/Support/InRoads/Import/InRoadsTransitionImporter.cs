@@ -3,8 +3,6 @@ using System.Collections;
 using Syrofen.Framework;
 using Syrofen.StormSewer.Support.InRoads.Data;
 
-using Pre2004ModelingFramework;
-using SyrofenMethods.Utilities.MPM;
 
 namespace Syrofen.StormSewer.Support.InRoads.Import
 {

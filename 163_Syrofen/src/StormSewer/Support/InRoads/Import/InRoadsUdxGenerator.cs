@@ -5,8 +5,6 @@ using Syrofen.Domain;
 using Syrofen.StormSewer.Support.InRoads.Data;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.StormSewer.Domain;
-using Syrofen.Domain.UserDefinedData;
 using Syrofen.Domain.UserDefinedData.ModelingObjects;
 using Syrofen.Support.User;
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using Syrofen.StormSewer.Support.InRoads.Data;
-using Syrofen.StormSewer.Support.Support;
 
 namespace Syrofen.StormSewer.Support.InRoads.Import
 {

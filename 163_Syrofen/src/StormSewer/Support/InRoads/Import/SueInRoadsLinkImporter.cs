@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Syrofen.StormSewer.Support.InRoads.Data;
-using Syrofen.StormSewer.Support.Support;
 
 namespace Syrofen.StormSewer.Support.InRoads.Import
 {

@@ -9,7 +9,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 	/// </summary>
 	public class SueInRoadsTransitionImporter : InRoadsTransitionImporter
 	{
-		public SueInRoadsTransitionImporter(InRoadsProjectBase projData, InRoadsProcessorBase processor) : base(projData, processor) {}
+		public SueInRoadsTransitionImporter(InRoadsProjectBase projData, InRoadsElementProcessor processor) : base(projData, processor) {}
 
 		/// <summary>
 		/// Writes position, label, notes and elevations for one transition, keyed by the id it was

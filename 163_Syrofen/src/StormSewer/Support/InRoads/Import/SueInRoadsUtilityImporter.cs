@@ -13,7 +13,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 	/// </summary>
 	public class SueInRoadsUtilityImporter : InRoadsLinkImporter
 	{
-		public SueInRoadsUtilityImporter(InRoadsProjectBase projData, InRoadsProcessorBase processor) : base(projData, processor)
+		public SueInRoadsUtilityImporter(InRoadsProjectBase projData, InRoadsElementProcessor processor) : base(projData, processor)
 		{
 		}
 
