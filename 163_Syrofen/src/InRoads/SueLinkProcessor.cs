@@ -34,9 +34,9 @@ namespace Syrofen.InRoads
         {
             // Each alternative id is read once and reused for every field stored in that
             // alternative.
-            int physical = GetAlternativeId(AlternativeType.PhysicalAlternativeType);
-            int topo = GetAlternativeId(AlternativeType.TopoAlternativeType);
-            int geometry = GetAlternativeId(AlternativeType.GeometryAlternativeType);
+            int physical = GetAlternativeId(AlternativeType.PhysicalAlternative);
+            int topo = GetAlternativeId(AlternativeType.HMIDataSetTopologyAlternative);
+            int geometry = GetAlternativeId(AlternativeType.HmiDataSetGeometryAlternative);
 
             IField label = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Modeling, DomainElementRefType());
             IField notes = DomainDataSet.FieldManager.ModelingElementField("Notes", ModelingElementType.Modeling, DomainElementRefType());
@@ -50,20 +50,20 @@ namespace Syrofen.InRoads
 
             // Geometry is keyed by the geometry element type and converted with the length unit,
             // so coordinates follow the project length setting.
-            AddAlternativeField("HMIGeometry", AlternativeType.GeometryAlternativeType, GeometryElementType, geometry,  Units.LengthUnit);
+            AddAlternativeField("HMIGeometry", AlternativeType.HmiDataSetGeometryAlternative, GeometryElementType, geometry,  Units.LengthUnit);
             // Start and stop node ids are stored without a unit.
-            AddAlternativeField("HMITopologyStartNodeID", AlternativeType.TopoAlternativeType, SueLinkElementType, topo);
-            AddAlternativeField("HMITopologyStopNodeID", AlternativeType.TopoAlternativeType, SueLinkElementType, topo);
+            AddAlternativeField("HMITopologyStartNodeID", AlternativeType.HMIDataSetTopologyAlternative, SueLinkElementType, topo);
+            AddAlternativeField("HMITopologyStopNodeID", AlternativeType.HMIDataSetTopologyAlternative, SueLinkElementType, topo);
             
             // Inverts are elevations, so they use the length unit. The cross-section sizes below
             // use the dimension unit instead.
-            AddAlternativeField("Physical_DownstreamInvert", AlternativeType.PhysicalAlternativeType, SueLinkElementType, physical, Units.LengthUnit);
-            AddAlternativeField("Physical_UpstreamInvert", AlternativeType.PhysicalAlternativeType, SueLinkElementType, physical, Units.LengthUnit);
+            AddAlternativeField("Physical_DownstreamInvert", AlternativeType.PhysicalAlternative, SueLinkElementType, physical, Units.LengthUnit);
+            AddAlternativeField("Physical_UpstreamInvert", AlternativeType.PhysicalAlternative, SueLinkElementType, physical, Units.LengthUnit);
 
-            AddAlternativeField("SegmentShapeType", AlternativeType.PhysicalAlternativeType, SueLinkElementType, physical);
-            AddAlternativeField("SegmentDiameter", AlternativeType.PhysicalAlternativeType, SueLinkElementType, physical, Units.DimensionUnit);
-            AddAlternativeField("SegmentRise", AlternativeType.PhysicalAlternativeType, SueLinkElementType, physical, Units.DimensionUnit);
-            AddAlternativeField("SegmentSpan", AlternativeType.PhysicalAlternativeType, SueLinkElementType, physical, Units.DimensionUnit);
+            AddAlternativeField("SegmentShapeType", AlternativeType.PhysicalAlternative, SueLinkElementType, physical);
+            AddAlternativeField("SegmentDiameter", AlternativeType.PhysicalAlternative, SueLinkElementType, physical, Units.DimensionUnit);
+            AddAlternativeField("SegmentRise", AlternativeType.PhysicalAlternative, SueLinkElementType, physical, Units.DimensionUnit);
+            AddAlternativeField("SegmentSpan", AlternativeType.PhysicalAlternative, SueLinkElementType, physical, Units.DimensionUnit);
 
             // Set only after every field is registered.
             Initialized = true;

@@ -18,8 +18,8 @@ namespace Syrofen.InRoads
 
 		protected override void InitializeFields(bool useUdx)
 		{
-			int physTypeId = GetAlternativeId(AlternativeType.Physical);
-			int geomTypeId = GetAlternativeId(AlternativeType.HmiDataSetGeometry);
+			int physTypeId = GetAlternativeId(AlternativeType.PhysicalAlternative);
+			int geomTypeId = GetAlternativeId(AlternativeType.HmiDataSetGeometryAlternative);
 
 
 			// Label and Notes are plain modeling fields, while geometry, elevations and rotation
@@ -29,12 +29,12 @@ namespace Syrofen.InRoads
 			AddField("Label", labelField);
 			AddField("Notes", notesField);
 
-			AddAlternativeField("HMIGeometry", AlternativeType.HmiDataSetGeometry, (DomainElementType.HmiGeometry), ((int)(geomTypeId)), this.m_Units.LengthUnit);
+			AddAlternativeField("HMIGeometry", AlternativeType.HmiDataSetGeometryAlternative, (DomainElementType.HmiGeometry), ((int)(geomTypeId)), this.m_Units.LengthUnit);
 			// Invert and rim elevations are stored against the InpJunction element type and carry
 			// length units.
-			AddAlternativeField("Physical_Elevation", AlternativeType.Physical, (DomainElementType.InpJunction), ((int)(physTypeId)), this.m_Units.LengthUnit);
-			AddAlternativeField("Physical_TopElevation", AlternativeType.Physical, (DomainElementType.InpJunction), ((int)(physTypeId)), this.m_Units.LengthUnit);
-			AddAlternativeField("HmiDataSetGeometry_NodeRotation", AlternativeType.HmiDataSetGeometry, (DomainElementType.HmiGeometry), ((int)(geomTypeId)));
+			AddAlternativeField("Physical_Elevation", AlternativeType.PhysicalAlternative, (DomainElementType.InpJunction), ((int)(physTypeId)), this.m_Units.LengthUnit);
+			AddAlternativeField("Physical_TopElevation", AlternativeType.PhysicalAlternative, (DomainElementType.InpJunction), ((int)(physTypeId)), this.m_Units.LengthUnit);
+			AddAlternativeField("HmiDataSetGeometry_NodeRotation", AlternativeType.HmiDataSetGeometryAlternative, (DomainElementType.HmiGeometry), ((int)(geomTypeId)));
 		}
 	}
 }

@@ -15,14 +15,14 @@ namespace Syrofen.InRoads
 
 		protected override void InitializeFields(bool useUdx)
 		{
-			int physTypeId = GetAlternativeId(AlternativeType.Physical);
-			int geomTypeId = GetAlternativeId(AlternativeType.HmiDataSetGeometry);
+			int physTypeId = GetAlternativeId(AlternativeType.PhysicalAlternative);
+			int geomTypeId = GetAlternativeId(AlternativeType.HmiDataSetGeometryAlternative);
 
-			AddAlternativeField("HMIGeometry", AlternativeType.HmiDataSetGeometry, (DomainElementType.HmiGeometry), ((int)(geomTypeId)), this.m_Units.LengthUnit);
+			AddAlternativeField("HMIGeometry", AlternativeType.HmiDataSetGeometryAlternative, (DomainElementType.HmiGeometry), ((int)(geomTypeId)), this.m_Units.LengthUnit);
 			// Both elevation fields are keyed to InpOutfall, not to the sewer outfall type that
 			// DomainElementRefType returns.
-			AddAlternativeField("Physical_Elevation", AlternativeType.Physical, (DomainElementType.InpOutfall), ((int)(physTypeId)), this.m_Units.LengthUnit);
-			AddAlternativeField("Physical_TopElevation", AlternativeType.Physical, (DomainElementType.InpOutfall), ((int)(physTypeId)), this.m_Units.LengthUnit);
+			AddAlternativeField("Physical_Elevation", AlternativeType.PhysicalAlternative, (DomainElementType.InpOutfall), ((int)(physTypeId)), this.m_Units.LengthUnit);
+			AddAlternativeField("Physical_TopElevation", AlternativeType.PhysicalAlternative, (DomainElementType.InpOutfall), ((int)(physTypeId)), this.m_Units.LengthUnit);
 
 			// Label and Notes are looked up with the sewer outfall type from DomainElementRefType.
 			Syrofen.Support.Support.IField labelField = DomainDataSet.FieldManager.ModelingElementField("Label", Syrofen.Domain.ModelingElementType.PunctualSurface, DomainElementRefType());

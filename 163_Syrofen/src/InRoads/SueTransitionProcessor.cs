@@ -17,18 +17,18 @@ namespace Syrofen.InRoads
 		/// </summary>
 		protected override void InitializeFields(bool useUdx)
 		{
-			int physTypeId = GetAlternativeId(AlternativeType.Physical);
-			int geomTypeId = GetAlternativeId(AlternativeType.HmiDataSetGeometry);
+			int physTypeId = GetAlternativeId(AlternativeType.PhysicalAlternative);
+			int geomTypeId = GetAlternativeId(AlternativeType.HmiDataSetGeometryAlternative);
 
 			Syrofen.Support.Support.IField labelField = DomainDataSet.FieldManager.ModelingElementField("Label", Syrofen.Domain.ModelingElementType.PunctualSurface, DomainElementRefType());
 			Syrofen.Support.Support.IField notesField = DomainDataSet.FieldManager.ModelingElementField("Notes", Syrofen.Domain.ModelingElementType.PunctualSurface, DomainElementRefType());
 			AddField("Label", labelField);
 			AddField("Notes", notesField);
-			AddAlternativeField("HMIGeometryXCoordinate", AlternativeType.HmiDataSetGeometry, (DomainElementType.HmiGeometry), ((int)(geomTypeId)), this.m_Units.LengthUnit);
-			AddAlternativeField("HMIGeometryYCoordinate", AlternativeType.HmiDataSetGeometry, (DomainElementType.HmiGeometry), ((int)(geomTypeId)), this.m_Units.LengthUnit);
-			AddAlternativeField("HMIGeometry", AlternativeType.HmiDataSetGeometry, (DomainElementType.HmiGeometry), ((int)(geomTypeId)), this.m_Units.LengthUnit);
-			AddAlternativeField("Physical_TopElevation", AlternativeType.Physical, (DomainElementType.InpJunction), ((int)(physTypeId)), this.m_Units.LengthUnit);
-			AddAlternativeField("Physical_Elevation", AlternativeType.Physical, (DomainElementType.InpJunction), ((int)(physTypeId)), this.m_Units.LengthUnit);
+			AddAlternativeField("HMIGeometryXCoordinate", AlternativeType.HmiDataSetGeometryAlternative, (DomainElementType.HmiGeometry), ((int)(geomTypeId)), this.m_Units.LengthUnit);
+			AddAlternativeField("HMIGeometryYCoordinate", AlternativeType.HmiDataSetGeometryAlternative, (DomainElementType.HmiGeometry), ((int)(geomTypeId)), this.m_Units.LengthUnit);
+			AddAlternativeField("HMIGeometry", AlternativeType.HmiDataSetGeometryAlternative, (DomainElementType.HmiGeometry), ((int)(geomTypeId)), this.m_Units.LengthUnit);
+			AddAlternativeField("Physical_TopElevation", AlternativeType.PhysicalAlternative, (DomainElementType.InpJunction), ((int)(physTypeId)), this.m_Units.LengthUnit);
+			AddAlternativeField("Physical_Elevation", AlternativeType.PhysicalAlternative, (DomainElementType.InpJunction), ((int)(physTypeId)), this.m_Units.LengthUnit);
 
 			// Marks the field set as ready, so it is built only once.
 			Initialized = true;

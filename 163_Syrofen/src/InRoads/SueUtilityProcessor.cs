@@ -34,9 +34,9 @@ namespace Syrofen.InRoads
         {
             // Each alternative id is read once and reused for every field stored in that
             // alternative.
-            int physical = GetAlternativeId(AlternativeType.PhysicalAlternativeType);
-            int topo = GetAlternativeId(AlternativeType.TopoAlternativeType);
-            int geometry = GetAlternativeId(AlternativeType.GeometryAlternativeType);
+            int physical = GetAlternativeId(AlternativeType.PhysicalAlternative);
+            int topo = GetAlternativeId(AlternativeType.HMIDataSetTopologyAlternative);
+            int geometry = GetAlternativeId(AlternativeType.HmiDataSetGeometryAlternative);
 
             IField label = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Modeling, DomainElementRefType());
             IField notes = DomainDataSet.FieldManager.ModelingElementField("Notes", ModelingElementType.Modeling, DomainElementRefType());
@@ -48,15 +48,15 @@ namespace Syrofen.InRoads
 
             // Geometry is keyed by the geometry element type and length unit. Topology and
             // physical fields use the utility element type.
-            AddAlternativeField("HMIGeometry", AlternativeType.GeometryAlternativeType, GeometryElementType, geometry, Units.LengthUnit);
-            AddAlternativeField("HMITopologyStartNodeID", AlternativeType.TopoAlternativeType, SueUtilityElementType, topo);
-            AddAlternativeField("HMITopologyStopNodeID", AlternativeType.TopoAlternativeType, SueUtilityElementType, topo);
+            AddAlternativeField("HMIGeometry", AlternativeType.HmiDataSetGeometryAlternative, GeometryElementType, geometry, Units.LengthUnit);
+            AddAlternativeField("HMITopologyStartNodeID", AlternativeType.HMIDataSetTopologyAlternative, SueUtilityElementType, topo);
+            AddAlternativeField("HMITopologyStopNodeID", AlternativeType.HMIDataSetTopologyAlternative, SueUtilityElementType, topo);
 
             // Shape type carries no unit. Diameter, rise and span convert with the dimension unit.
-            AddAlternativeField("SegmentShapeType", AlternativeType.PhysicalAlternativeType, SueUtilityElementType, physical);
-            AddAlternativeField("SegmentDiameter", AlternativeType.PhysicalAlternativeType, SueUtilityElementType, physical, Units.DimensionUnit);
-            AddAlternativeField("SegmentRise", AlternativeType.PhysicalAlternativeType, SueUtilityElementType, physical, Units.DimensionUnit);
-            AddAlternativeField("SegmentSpan", AlternativeType.PhysicalAlternativeType, SueUtilityElementType, physical, Units.DimensionUnit);
+            AddAlternativeField("SegmentShapeType", AlternativeType.PhysicalAlternative, SueUtilityElementType, physical);
+            AddAlternativeField("SegmentDiameter", AlternativeType.PhysicalAlternative, SueUtilityElementType, physical, Units.DimensionUnit);
+            AddAlternativeField("SegmentRise", AlternativeType.PhysicalAlternative, SueUtilityElementType, physical, Units.DimensionUnit);
+            AddAlternativeField("SegmentSpan", AlternativeType.PhysicalAlternative, SueUtilityElementType, physical, Units.DimensionUnit);
 
             // Marked initialized only after every field has been added.
             Initialized = true;

@@ -16,7 +16,7 @@ namespace Syrofen.InRoads
 
         protected override int DomainElementRefType()
         {
-            return (int)DomainElementType.Catchment;
+            return (int)DomainElementType.CatchmentElementManager;
         }
 
         protected override void InitializeFields( bool useUdx )
@@ -28,27 +28,27 @@ namespace Syrofen.InRoads
             int alternativeId = GetAlternativeId( AlternativeType.Hydrograph );
 
             // Rational Method Options
-            AddAlternativeField(CatchmentSyrofenFields.RationalMethodType_RationalCCoefficient, AlternativeType.Hydrograph, DomainElementType.Catchment, alternativeId, UnitConversionManager.UnitIndex.SurfaceAreaSmall);
+            AddAlternativeField(CatchmentSyrofenFields.RationalMethodType_RationalCCoefficient, AlternativeType.Hydrograph, DomainElementType.CatchmentElementManager, alternativeId, UnitConversionManager.UnitIndex.SurfaceAreaSmall);
             // Method selectors like this one are passed no unit. The C coefficient, CN and shape
             // factor carry the small surface-area unit index.
-            AddAlternativeField(CatchmentSyrofenFields.UnitHydrographMethodType, AlternativeType.Hydrograph, DomainElementType.Catchment, alternativeId);
+            AddAlternativeField(CatchmentSyrofenFields.UnitHydrographMethodType, AlternativeType.Hydrograph, DomainElementType.CatchmentElementManager, alternativeId);
 
             // SCS Options
-            AddAlternativeField(CatchmentSyrofenFields.LossMethodType, AlternativeType.Hydrograph, DomainElementType.Catchment, alternativeId);
-            AddAlternativeField( CatchmentSyrofenFields.ScsCnType_CN, AlternativeType.Hydrograph, DomainElementType.Catchment, alternativeId, UnitConversionManager.UnitIndex.SurfaceAreaSmall );
-            AddAlternativeField(CatchmentSyrofenFields.ScsUnitHydrographMethodType, AlternativeType.Hydrograph, DomainElementType.Catchment, alternativeId);
-            AddAlternativeField(CatchmentSyrofenFields.TriangularType_ShapeFactor, AlternativeType.Hydrograph, DomainElementType.Catchment, alternativeId, UnitConversionManager.UnitIndex.SurfaceAreaSmall);
+            AddAlternativeField(CatchmentSyrofenFields.LossMethodType, AlternativeType.Hydrograph, DomainElementType.CatchmentElementManager, alternativeId);
+            AddAlternativeField( CatchmentSyrofenFields.ScsCnType_CN, AlternativeType.Hydrograph, DomainElementType.CatchmentElementManager, alternativeId, UnitConversionManager.UnitIndex.SurfaceAreaSmall );
+            AddAlternativeField(CatchmentSyrofenFields.ScsUnitHydrographMethodType, AlternativeType.Hydrograph, DomainElementType.CatchmentElementManager, alternativeId);
+            AddAlternativeField(CatchmentSyrofenFields.TriangularType_ShapeFactor, AlternativeType.Hydrograph, DomainElementType.CatchmentElementManager, alternativeId, UnitConversionManager.UnitIndex.SurfaceAreaSmall);
 
 
-            AddAlternativeField(CatchmentSyrofenFields.RunoffMethodType, AlternativeType.Hydrograph, DomainElementType.Catchment, alternativeId);
+            AddAlternativeField(CatchmentSyrofenFields.RunoffMethodType, AlternativeType.Hydrograph, DomainElementType.CatchmentElementManager, alternativeId);
 
 
             // Rainfall-Runoff Options
-            int alternativeId_RainfallRunoff = GetAlternativeId(AlternativeType.RainfallRunoff);
+            int alternativeId_RainfallRunoff = GetAlternativeId(AlternativeType.RainfallRunoffAlternative);
 
             // This flag belongs to the rainfall-runoff alternative, whose id is fetched separately
             // instead of reusing the hydrograph id.
-            AddAlternativeField(CatchmentSyrofenFields.RainfallRunoff_UseLocalRainfall, AlternativeType.RainfallRunoff, DomainElementType.Catchment, alternativeId_RainfallRunoff);
+            AddAlternativeField(CatchmentSyrofenFields.RainfallRunoff_UseLocalRainfall, AlternativeType.RainfallRunoffAlternative, DomainElementType.CatchmentElementManager, alternativeId_RainfallRunoff);
 
             // Set only after the fields of both alternatives are registered.
             Initialized = true;

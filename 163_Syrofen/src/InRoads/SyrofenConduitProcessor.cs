@@ -17,7 +17,7 @@ namespace Syrofen.InRoads
 
         protected override int DomainElementRefType()
         {
-            return (int)DomainElementType.Conduit;
+            return (int)DomainElementType.ConduitElementManager;
         }
 
         /// <summary>
@@ -27,16 +27,16 @@ namespace Syrofen.InRoads
         {
             base.InitializeFields( useUdx );
 
-            int alternativeId = GetAlternativeId( AlternativeType.Physical );
+            int alternativeId = GetAlternativeId( AlternativeType.PhysicalAlternative );
 
             // Barrel count and Manning's n are passed no unit, unlike the slopes and width below.
-            AddAlternativeField( ConduitSyrofenFields.Physical_NumberOfBarrels, AlternativeType.Physical, DomainElementType.Conduit, alternativeId );
-            AddAlternativeField( ConduitSyrofenFields.Physical_ManningsN, AlternativeType.Physical, DomainElementType.Conduit, alternativeId );
+            AddAlternativeField( ConduitSyrofenFields.Physical_NumberOfBarrels, AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager, alternativeId );
+            AddAlternativeField( ConduitSyrofenFields.Physical_ManningsN, AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager, alternativeId );
             // The side slopes use the slope unit index, while the base width uses the import's
             // length unit.
-            AddAlternativeField( "TrapezoidalChannelType_LeftSideSlope", AlternativeType.Physical, DomainElementType.Conduit, alternativeId, UnitConversionManager.UnitIndex.Slope );
-            AddAlternativeField( "TrapezoidalChannelType_RightSideSlope", AlternativeType.Physical, DomainElementType.Conduit, alternativeId, UnitConversionManager.UnitIndex.Slope );
-            AddAlternativeField( "TrapezoidalChannelType_BaseWidth", AlternativeType.Physical, DomainElementType.Conduit, alternativeId, Units.LengthUnit );
+            AddAlternativeField( "TrapezoidalChannelType_LeftSideSlope", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager, alternativeId, UnitConversionManager.UnitIndex.Slope );
+            AddAlternativeField( "TrapezoidalChannelType_RightSideSlope", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager, alternativeId, UnitConversionManager.UnitIndex.Slope );
+            AddAlternativeField( "TrapezoidalChannelType_BaseWidth", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager, alternativeId, Units.LengthUnit );
 
             // Set only after every conduit field is registered.
             Initialized = true;

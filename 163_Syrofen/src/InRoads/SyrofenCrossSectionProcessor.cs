@@ -17,7 +17,7 @@ namespace Syrofen.InRoads
 
         protected override int DomainElementRefType()
         {
-            return (int)DomainElementType.CrossSection;
+            return (int)DomainElementType.CrossSectionNodeElementManager;
         }
 
         /// <summary>
@@ -28,22 +28,22 @@ namespace Syrofen.InRoads
         {
             base.InitializeFields( useUdx );
 
-            int alternativeId = GetAlternativeId( AlternativeType.Physical );
+            int alternativeId = GetAlternativeId( AlternativeType.PhysicalAlternative );
 
-            AddAlternativeField( CrossSectionSyrofenFields.Physical_ManningsN, AlternativeType.Physical, DomainElementType.CrossSection, alternativeId );  // Must be before InvertElevation to prevent transient units issues.
-            AddAlternativeField( Cx.SectionFields.CxDataType, AlternativeType.Physical, DomainElementType.CrossSection, alternativeId );
-            AddAlternativeField( "TrapizoidalCxType_CxChannelDepth", AlternativeType.Physical, DomainElementType.CrossSection, alternativeId, Units.LengthUnit );
-            AddAlternativeField( "TrapizoidalCxType_CxRightSideSlope", AlternativeType.Physical, DomainElementType.CrossSection, alternativeId );
-            AddAlternativeField( "TrapizoidalCxType_CxLeftSideSlope", AlternativeType.Physical, DomainElementType.CrossSection, alternativeId );
+            AddAlternativeField( CrossSectionSyrofenFields.Physical_ManningsN, AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager, alternativeId );  // Must be before InvertElevation to prevent transient units issues.
+            AddAlternativeField( Cx.SectionFields.CxDataType, AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager, alternativeId );
+            AddAlternativeField( "TrapizoidalCxType_CxChannelDepth", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager, alternativeId, Units.LengthUnit );
+            AddAlternativeField( "TrapizoidalCxType_CxRightSideSlope", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager, alternativeId );
+            AddAlternativeField( "TrapizoidalCxType_CxLeftSideSlope", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager, alternativeId );
             // Removing InvertElevation before adding it back leaves a single entry for it, read in
             // the import's length unit.
             RemoveField( CrossSectionSyrofenFields.Physical_InvertElevation );
-            AddAlternativeField( CrossSectionSyrofenFields.Physical_InvertElevation, AlternativeType.Physical, DomainElementType.CrossSection, alternativeId, Units.LengthUnit );
-            AddAlternativeField( "TrapizoidalCxType_CxBottomWidth", AlternativeType.Physical, DomainElementType.CrossSection, alternativeId, Units.LengthUnit );
-            AddAlternativeField("RoughnessType", AlternativeType.Physical, DomainElementType.CrossSection, alternativeId);
+            AddAlternativeField( CrossSectionSyrofenFields.Physical_InvertElevation, AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager, alternativeId, Units.LengthUnit );
+            AddAlternativeField( "TrapizoidalCxType_CxBottomWidth", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager, alternativeId, Units.LengthUnit );
+            AddAlternativeField("RoughnessType", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager, alternativeId);
             RemoveField(CrossSectionSyrofenFields.Physical_ManningsN);
-            AddAlternativeField( CrossSectionSyrofenFields.Physical_ManningsN, AlternativeType.Physical, DomainElementType.CrossSection, alternativeId );
-            AddAlternativeField(CrossSectionSyrofenFields.Physical_Material, AlternativeType.Physical, DomainElementType.CrossSection, alternativeId);
+            AddAlternativeField( CrossSectionSyrofenFields.Physical_ManningsN, AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager, alternativeId );
+            AddAlternativeField(CrossSectionSyrofenFields.Physical_Material, AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager, alternativeId);
 
             // Value lists are built only after every field above is added, because the lookups
             // below index fieldVectors by these field names.

@@ -16,7 +16,7 @@ namespace Syrofen.InRoads
 
             var analysis = GetAlternativeId(AlternativeType.Analysis);
             // The flag is written to the active analysis alternative.
-            AddAlternativeField("isCulvert", AlternativeType.Analysis, DomainElementType.Conduit, analysis);
+            AddAlternativeField("isCulvert", AlternativeType.Analysis, DomainElementType.ConduitElementManager, analysis);
             Initialized = true;
         }
     }

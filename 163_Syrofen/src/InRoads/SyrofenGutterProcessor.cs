@@ -25,7 +25,7 @@ namespace Syrofen.InRoads
         /// </summary>
         protected override int DomainElementRefType()
         {
-            return (int)DomainElementType.Gutter;
+            return (int)DomainElementType.GutterLinkElementManager;
         }
 
         /// <summary>
@@ -38,41 +38,41 @@ namespace Syrofen.InRoads
             // gutter fields below are added.
             base.InitializeFields(useUdx);
             // Gutter fields share the Physical alternative ID that the link fields use.
-            int elementID = GetAlternativeId(AlternativeType.Physical);
+            int elementID = GetAlternativeId(AlternativeType.PhysicalAlternative);
 
             // Gutter element in "Physical" Alt
             AddAlternativeField(
-                "Physical_GutterManningsN", AlternativeType.Physical,
-                DomainElementType.Gutter, elementID);
+                "Physical_GutterManningsN", AlternativeType.PhysicalAlternative,
+                DomainElementType.GutterLinkElementManager, elementID);
 
             AddAlternativeField(
-                "GutterShape", AlternativeType.Physical, DomainElementType.Gutter,
+                "GutterShape", AlternativeType.PhysicalAlternative, DomainElementType.GutterLinkElementManager,
                 elementID);
 
             AddAlternativeField(
-                "Physical_DitchBottomWidth", AlternativeType.Physical,
-                DomainElementType.Gutter, elementID, Units.LengthUnit);
+                "Physical_DitchBottomWidth", AlternativeType.PhysicalAlternative,
+                DomainElementType.GutterLinkElementManager, elementID, Units.LengthUnit);
 
             // Side slopes and cross slope are ratios with no unit; only the bottom width and the
             // maximum depth are converted.
             AddAlternativeField(
-                "GutterShapeType_LeftSideSlope", AlternativeType.Physical,
-                DomainElementType.Gutter, elementID);
+                "GutterShapeType_LeftSideSlope", AlternativeType.PhysicalAlternative,
+                DomainElementType.GutterLinkElementManager, elementID);
 
             AddAlternativeField(
-                "GutterShapeType_RightSideSlope", AlternativeType.Physical,
-                DomainElementType.Gutter, elementID);
+                "GutterShapeType_RightSideSlope", AlternativeType.PhysicalAlternative,
+                DomainElementType.GutterLinkElementManager, elementID);
 
             AddAlternativeField(
-                "Physical_MaximumGutterDepth", AlternativeType.Physical,
-                DomainElementType.Gutter, elementID, Units.LengthUnit);
+                "Physical_MaximumGutterDepth", AlternativeType.PhysicalAlternative,
+                DomainElementType.GutterLinkElementManager, elementID, Units.LengthUnit);
 
             AddAlternativeField(
-                "Physical_GutterCrossSlope", AlternativeType.Physical,
-                DomainElementType.Gutter, elementID);
+                "Physical_GutterCrossSlope", AlternativeType.PhysicalAlternative,
+                DomainElementType.GutterLinkElementManager, elementID);
 
-            AddAlternativeField("Physical_DepressedGutter", AlternativeType.Physical,
-                DomainElementType.Gutter, elementID);
+            AddAlternativeField("Physical_DepressedGutter", AlternativeType.PhysicalAlternative,
+                DomainElementType.GutterLinkElementManager, elementID);
             // Set again so initialization is marked complete only once the gutter fields are in
             // place.
             Initialized = true;

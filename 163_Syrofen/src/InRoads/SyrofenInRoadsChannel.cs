@@ -10,6 +10,6 @@ namespace Syrofen.InRoads
         public SyrofenInRoadsChannel() : base()
 		{}
 
-        public override int DomainElementType() { return (int)Domain.DomainElementType.Channel; }
+        public override int DomainElementType() { return (int)Domain.DomainElementType.ChannelElementManager; }
     }
 }

@@ -40,7 +40,7 @@ namespace Syrofen.InRoads
 		/// </summary>
 		protected override int DomainElementRefType()
 		{
-			return (int)DomainElementType.StructureDomain;//204;
+			return (int)DomainElementType.GravityNodeElementManager;//204;
 		}
 
 		protected override void InitializeFields( bool useUdx)
@@ -50,25 +50,25 @@ namespace Syrofen.InRoads
 			base.InitializeFields(useUdx);
 
 			//add alternatives
-			int alternativeId = GetAlternativeId(AlternativeType.Dynamic); //4
-			AddAlternativeField("Physical_InvertElevation",AlternativeType.Dynamic ,DomainElementType.StructureDomain, alternativeId, Units.LengthUnit); //204
+			int alternativeId = GetAlternativeId(AlternativeType.PhysicalAlternative); //4
+			AddAlternativeField("Physical_InvertElevation",AlternativeType.PhysicalAlternative ,DomainElementType.GravityNodeElementManager, alternativeId, Units.LengthUnit); //204
 
-			AddAlternativeField("GravityStructureType", AlternativeType.Dynamic, DomainElementType.Structure, alternativeId);
+			AddAlternativeField("GravityStructureType", AlternativeType.PhysicalAlternative, DomainElementType.Structure, alternativeId);
 			// Diameter describes circular structures, and length and width describe box ones; all
 			// three are registered whatever GravityStructureType holds.
-			AddAlternativeField("CircularStructureType_Diameter",AlternativeType.Dynamic , DomainElementType.Structure, alternativeId, Units.LengthUnit);
-			AddAlternativeField("BoxStructureType_Length",AlternativeType.Dynamic ,DomainElementType.Structure, alternativeId, Units.LengthUnit);
-			AddAlternativeField("BoxStructureType_Width",AlternativeType.Dynamic ,DomainElementType.Structure, alternativeId, Units.LengthUnit);
+			AddAlternativeField("CircularStructureType_Diameter",AlternativeType.PhysicalAlternative , DomainElementType.Structure, alternativeId, Units.LengthUnit);
+			AddAlternativeField("BoxStructureType_Length",AlternativeType.PhysicalAlternative ,DomainElementType.Structure, alternativeId, Units.LengthUnit);
+			AddAlternativeField("BoxStructureType_Width",AlternativeType.PhysicalAlternative ,DomainElementType.Structure, alternativeId, Units.LengthUnit);
 			// Boolean flag; no unit is passed, so no length conversion applies.
-			AddAlternativeField("Physical_IsBolted",AlternativeType.Dynamic ,DomainElementType.TypeBool, alternativeId);
+			AddAlternativeField("Physical_IsBolted",AlternativeType.PhysicalAlternative ,DomainElementType.TypeBool, alternativeId);
 
 			// Headloss
-			int alternativeId3 = GetAlternativeId(AlternativeType.MinorHeadlossGeneric); //40
+			int alternativeId3 = GetAlternativeId(AlternativeType.HeadlossAlternative); //40
 
 			// Headloss fields use their own alternative, apart from the physical data above; the
 			// absolute amount is a length.
-			AddAlternativeField("HeadlossMethod", AlternativeType.MinorHeadlossGeneric, DomainElementType.MinorHeadlossAbsolute, alternativeId3);
-			AddAlternativeField("AbsoluteType_AbsoluteHeadloss",AlternativeType.MinorHeadlossGeneric ,DomainElementType.MinorHeadlossAbsolute, alternativeId3, Units.LengthUnit);
+			AddAlternativeField("HeadlossMethod", AlternativeType.HeadlossAlternative, DomainElementType.MinorHeadlossAbsolute, alternativeId3);
+			AddAlternativeField("AbsoluteType_AbsoluteHeadloss",AlternativeType.HeadlossAlternative ,DomainElementType.MinorHeadlossAbsolute, alternativeId3, Units.LengthUnit);
 			Initialized = true;
 		}
 

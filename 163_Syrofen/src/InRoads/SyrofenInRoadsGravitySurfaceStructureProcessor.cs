@@ -11,22 +11,22 @@ namespace Syrofen.InRoads {
 	/// </summary>
 	public class SyrofenInRoadsGravitySurfaceStructureProcessor : SyrofenInRoadsGravityNodeProcessor {
 		protected override int DomainElementRefType() {
-			return (int)DomainElementType.GravitySurfaceStructure;
+			return (int)DomainElementType.GravitySurfaceStructureElementManager;
 		}
 		protected override void InitializeFields(bool useUdx) {
 			base.InitializeFields(useUdx);
 
-			int physId = this.GetAlternativeId(AlternativeType.Physical);
+			int physId = this.GetAlternativeId(AlternativeType.PhysicalAlternative);
 
 			// Rim fields are registered under the StormDesignPublicInfrastructure type instead of
 			// GravitySurfaceStructure.
-			AddAlternativeField("Physical_RimElevation", AlternativeType.Physical,
+			AddAlternativeField("Physical_RimElevation", AlternativeType.PhysicalAlternative,
 				DomainElementType.StormDesignPublicInfrastructure, physId,
 				Units.LengthUnit);
 
 			// This is a flag-like field, so no working unit is assigned to it.
 			AddAlternativeField("Physical_SetRimToGroundElevation",
-				AlternativeType.Physical, DomainElementType.StormDesignPublicInfrastructure,
+				AlternativeType.PhysicalAlternative, DomainElementType.StormDesignPublicInfrastructure,
 				physId);
 
 
@@ -65,40 +65,40 @@ namespace Syrofen.InRoads {
 		protected override void InitializeFields(bool useUdx) {
 			base.InitializeFields(useUdx);
 
-			int designId = this.GetAlternativeId(AlternativeType.Design);
-			int physId = this.GetAlternativeId(AlternativeType.Physical);
-			int topologyId = this.GetAlternativeId(AlternativeType.HMIDataSetTopology);
+			int designId = this.GetAlternativeId(AlternativeType.DesignAlternative);
+			int physId = this.GetAlternativeId(AlternativeType.PhysicalAlternative);
+			int topologyId = this.GetAlternativeId(AlternativeType.HMIDataSetTopologyAlternative);
 
-			AddAlternativeField("Design_DesignStructureElevation", AlternativeType.Design,
+			AddAlternativeField("Design_DesignStructureElevation", AlternativeType.DesignAlternative,
 				DomainElementType.Headwall, designId);
 
-			AddAlternativeField("Physical_InvertElevation", AlternativeType.Physical,
+			AddAlternativeField("Physical_InvertElevation", AlternativeType.PhysicalAlternative,
 				DomainElementType.Headwall, physId,
 				Units.LengthUnit);
-			AddAlternativeField("Physical_GroundElevation", AlternativeType.Physical,
+			AddAlternativeField("Physical_GroundElevation", AlternativeType.PhysicalAlternative,
 				DomainElementType.Headwall, physId,
 				Units.LengthUnit);
 			AddAlternativeField("TrapizoidalCxType_CxChannelDepth",
-				AlternativeType.Physical, DomainElementType.Headwall, physId,
+				AlternativeType.PhysicalAlternative, DomainElementType.Headwall, physId,
 				Units.LengthUnit);
 			AddAlternativeField("TrapizoidalCxType_CxRightSideSlope",
-				AlternativeType.Physical, DomainElementType.Headwall, physId);
+				AlternativeType.PhysicalAlternative, DomainElementType.Headwall, physId);
 			AddAlternativeField("TrapizoidalCxType_CxLeftSideSlope",
-				AlternativeType.Physical, DomainElementType.Headwall, physId);
+				AlternativeType.PhysicalAlternative, DomainElementType.Headwall, physId);
 			AddAlternativeField("TrapizoidalCxType_CxBottomWidth",
-				AlternativeType.Physical, DomainElementType.Headwall, physId,
+				AlternativeType.PhysicalAlternative, DomainElementType.Headwall, physId,
 				Units.LengthUnit);
 			// A Manning's n field may already be registered for another element type; it is
 			// removed and registered again for the Headwall type.
 			RemoveField("Physical_ManningsN");
-			AddAlternativeField("Physical_ManningsN", AlternativeType.Physical,
+			AddAlternativeField("Physical_ManningsN", AlternativeType.PhysicalAlternative,
 				DomainElementType.Headwall, physId);
 
-			AddAlternativeField("Physical_Material", AlternativeType.Physical,
+			AddAlternativeField("Physical_Material", AlternativeType.PhysicalAlternative,
 				DomainElementType.Headwall, physId);
 
 			AddAlternativeField("HMIDataSetTopology_ReferencedCulvert",
-				AlternativeType.HMIDataSetTopology, DomainElementType.Headwall,
+				AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.Headwall,
 				topologyId);
 
 			// Must follow the AddAlternativeField call for Physical_InvertElevation, or the

@@ -23,54 +23,54 @@ namespace Syrofen.InRoads
 
             // Additional flow lives in the system flows alternative, so its id is fetched
             // separately before the analysis and design ids.
-            int idSystemFlows = GetAlternativeId(AlternativeType.SystemFlows);
-            AddAlternativeField("SystemFlows_AdditionalFlow", AlternativeType.SystemFlows, DomainElementType.Inlet,
+            int idSystemFlows = GetAlternativeId(AlternativeType.SystemFlowsAlternative);
+            AddAlternativeField("SystemFlows_AdditionalFlow", AlternativeType.SystemFlowsAlternative, DomainElementType.CatchBasinElementManager,
                                       idSystemFlows);
 
             idAnalysis = GetAlternativeId(AlternativeType.Analysis);
-            idDesign = GetAlternativeId(AlternativeType.Design);
+            idDesign = GetAlternativeId(AlternativeType.DesignAlternative);
 
             // Inlet type and rating curve are set before the physical fields because those fields
             // depend on the chosen type.
-            AddAlternativeField("InletType", AlternativeType.Analysis, DomainElementType.Inlet, idAnalysis);
-            AddAlternativeField("HydologicRatingCurveListItem", AlternativeType.Analysis, DomainElementType.Inlet, idAnalysis);
+            AddAlternativeField("InletType", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis);
+            AddAlternativeField("HydologicRatingCurveListItem", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis);
 
             // The local design constraints below are registered together with the flag that turns
             // them on.
-            AddAlternativeField("Design_DesignStructureElevation", AlternativeType.Design, DomainElementType.Inlet,
+            AddAlternativeField("Design_DesignStructureElevation", AlternativeType.DesignAlternative, DomainElementType.CatchBasinElementManager,
                                       idDesign);
-            AddAlternativeField("Design_SpecifyLocalInletConstraints", AlternativeType.Design, DomainElementType.Inlet,
+            AddAlternativeField("Design_SpecifyLocalInletConstraints", AlternativeType.DesignAlternative, DomainElementType.CatchBasinElementManager,
                                       idDesign);
-            AddAlternativeField("Design_LocalMaximumSpreadInSag", AlternativeType.Design, DomainElementType.Inlet, idDesign);
-            AddAlternativeField("Design_LocalMaximumDepthInSag", AlternativeType.Design, DomainElementType.Inlet, idDesign);
-            AddAlternativeField("Design_LocalMinimumEfficiencyGrade", AlternativeType.Design, DomainElementType.Inlet,
+            AddAlternativeField("Design_LocalMaximumSpreadInSag", AlternativeType.DesignAlternative, DomainElementType.CatchBasinElementManager, idDesign);
+            AddAlternativeField("Design_LocalMaximumDepthInSag", AlternativeType.DesignAlternative, DomainElementType.CatchBasinElementManager, idDesign);
+            AddAlternativeField("Design_LocalMinimumEfficiencyGrade", AlternativeType.DesignAlternative, DomainElementType.CatchBasinElementManager,
                                       idDesign);
-            AddAlternativeField("Design_DesignInletDesign", AlternativeType.Design, DomainElementType.Inlet, idDesign);
+            AddAlternativeField("Design_DesignInletDesign", AlternativeType.DesignAlternative, DomainElementType.CatchBasinElementManager, idDesign);
 
-            AddAlternativeField("InletLocation", AlternativeType.Analysis, DomainElementType.Inlet, idAnalysis);
-            AddAlternativeField("CatalogInletType_InletID", AlternativeType.Analysis, DomainElementType.Inlet,
+            AddAlternativeField("InletLocation", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis);
+            AddAlternativeField("CatalogInletType_InletID", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager,
                                       idAnalysis);
 
             // Only length-like fields get a unit; slopes, clogging factor and Manning's n are
             // registered without one.
             AddAlternativeField(
-                "Physical_CurbOpeningLength", AlternativeType.Analysis, DomainElementType.Inlet, idAnalysis, Units.LengthUnit);
-            AddAlternativeField("Physical_GrateLength", AlternativeType.Analysis, DomainElementType.Inlet, idAnalysis,
+                "Physical_CurbOpeningLength", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis, Units.LengthUnit);
+            AddAlternativeField("Physical_GrateLength", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis,
                                       Units.LengthUnit);
-            AddAlternativeField("Physical_GrateCloggingFactor", AlternativeType.Analysis, DomainElementType.Inlet, idAnalysis);
-            AddAlternativeField("Physical_DepressedGutter", AlternativeType.Analysis, DomainElementType.Inlet, idAnalysis);
+            AddAlternativeField("Physical_GrateCloggingFactor", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis);
+            AddAlternativeField("Physical_DepressedGutter", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis);
             AddAlternativeField(
-                "Physical_GutterCrossSlope", AlternativeType.Analysis, DomainElementType.Inlet, idAnalysis);
+                "Physical_GutterCrossSlope", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis);
             AddAlternativeField(
-                "Physical_RoadCrossSlope", AlternativeType.Analysis, DomainElementType.Inlet, idAnalysis);
+                "Physical_RoadCrossSlope", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis);
             AddAlternativeField("PercentCaptureType_PercentCaptureEfficiency", AlternativeType.Analysis,
-                                      DomainElementType.Inlet, idAnalysis);
+                                      DomainElementType.CatchBasinElementManager, idAnalysis);
             AddAlternativeField(
-                "Physical_GutterWidth", AlternativeType.Analysis, DomainElementType.Inlet, idAnalysis, Units.LengthUnit);
+                "Physical_GutterWidth", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis, Units.LengthUnit);
             AddAlternativeField(
-                "OnGradeType_LongitudinalSlope", AlternativeType.Analysis, DomainElementType.Inlet, idAnalysis);
+                "OnGradeType_LongitudinalSlope", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis);
             AddAlternativeField(
-                "OnGradeType_ManningsN", AlternativeType.Analysis, DomainElementType.Inlet, idAnalysis);
+                "OnGradeType_ManningsN", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis);
 
             // Catalog inlet fields are registered against both the inlet type and its default
             // family, combined as a flag set.

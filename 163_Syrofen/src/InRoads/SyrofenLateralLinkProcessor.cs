@@ -23,29 +23,29 @@ namespace Syrofen.InRoads
 
             // Each alternative ID is looked up once and reused for every field registered under
             // that alternative.
-            int ltSetID = GetAlternativeId(AlternativeType.Topology);
-            int ptSetID = GetAlternativeId(AlternativeType.Physical);
-            int ggSetID = GetAlternativeId(AlternativeType.Geometry);
+            int ltSetID = GetAlternativeId(AlternativeType.HMIDataSetTopologyAlternative);
+            int ptSetID = GetAlternativeId(AlternativeType.PhysicalAlternative);
+            int ggSetID = GetAlternativeId(AlternativeType.HmiDataSetGeometryAlternative);
 
-            AddAlternativeField("HMIGeometryScaledLength", AlternativeType.Geometry, DomainElementType.LateralConnection, ggSetID, Units.LengthUnit);
+            AddAlternativeField("HMIGeometryScaledLength", AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.LateralConnection, ggSetID, Units.LengthUnit);
 
-            AddAlternativeField("HMITopologyStartNodeID", AlternativeType.Topology, DomainElementType.LateralConnection, ltSetID);
-            AddAlternativeField("HMITopologyStopNodeID", AlternativeType.Topology, DomainElementType.LateralConnection, ltSetID);
+            AddAlternativeField("HMITopologyStartNodeID", AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.LateralConnection, ltSetID);
+            AddAlternativeField("HMITopologyStopNodeID", AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.LateralConnection, ltSetID);
 
-            AddAlternativeField("Physical_IsUserDefinedLength", AlternativeType.Physical, DomainElementType.LateralConnection, ptSetID);
-            AddAlternativeField("Physical_UserDefinedLength", AlternativeType.Physical, DomainElementType.LateralConnection, ptSetID, Units.LengthUnit);
+            AddAlternativeField("Physical_IsUserDefinedLength", AlternativeType.PhysicalAlternative, DomainElementType.LateralConnection, ptSetID);
+            AddAlternativeField("Physical_UserDefinedLength", AlternativeType.PhysicalAlternative, DomainElementType.LateralConnection, ptSetID, Units.LengthUnit);
             // From here the fields belong to the Lateral element type rather than
             // LateralConnection, though they share the same Physical alternative ID.
-            AddAlternativeField("Physical_DownstreamInvert", AlternativeType.Physical, DomainElementType.Lateral, ptSetID, Units.LengthUnit);
-            AddAlternativeField("Physical_UpstreamInvert", AlternativeType.Physical, DomainElementType.Lateral, ptSetID, Units.LengthUnit);
-            AddAlternativeField("Physical_SetInvertToUpstream", AlternativeType.Physical, DomainElementType.Lateral, ptSetID);
-            AddAlternativeField("Physical_SetInvertToDownstream", AlternativeType.Physical, DomainElementType.Lateral, ptSetID);
+            AddAlternativeField("Physical_DownstreamInvert", AlternativeType.PhysicalAlternative, DomainElementType.LateralLinkElementManager, ptSetID, Units.LengthUnit);
+            AddAlternativeField("Physical_UpstreamInvert", AlternativeType.PhysicalAlternative, DomainElementType.LateralLinkElementManager, ptSetID, Units.LengthUnit);
+            AddAlternativeField("Physical_SetInvertToUpstream", AlternativeType.PhysicalAlternative, DomainElementType.LateralLinkElementManager, ptSetID);
+            AddAlternativeField("Physical_SetInvertToDownstream", AlternativeType.PhysicalAlternative, DomainElementType.LateralLinkElementManager, ptSetID);
             // Diameter is converted with the dimension unit, not the length unit used for inverts
             // and lengths.
-            AddAlternativeField("Physical_LateralDiameter", AlternativeType.Physical, DomainElementType.Lateral, ptSetID, Units.DimensionUnit);
+            AddAlternativeField("Physical_LateralDiameter", AlternativeType.PhysicalAlternative, DomainElementType.LateralLinkElementManager, ptSetID, Units.DimensionUnit);
             // Material and Manning's n take no unit argument, like the boolean flags.
-            AddAlternativeField("Physical_LateralMaterial", AlternativeType.Physical, DomainElementType.Lateral, ptSetID);
-            AddAlternativeField("Physical_LateralManningsN", AlternativeType.Physical, DomainElementType.Lateral, ptSetID);
+            AddAlternativeField("Physical_LateralMaterial", AlternativeType.PhysicalAlternative, DomainElementType.LateralLinkElementManager, ptSetID);
+            AddAlternativeField("Physical_LateralManningsN", AlternativeType.PhysicalAlternative, DomainElementType.LateralLinkElementManager, ptSetID);
         }
     }
 }

@@ -24,7 +24,7 @@ namespace Syrofen.InRoads
         /// </summary>
         protected override int DomainElementRefType()
         {
-            return (int)DomainElementType.Link;
+            return (int)DomainElementType.BaseLinkElementManager;
         }
 
         /// <summary>
@@ -38,110 +38,110 @@ namespace Syrofen.InRoads
             base.InitializeFields(useUdx);
 
             // Topology fields are created within the Topology Alt
-            int topologyElementID = GetAlternativeId(AlternativeType.Topology);
+            int topologyElementID = GetAlternativeId(AlternativeType.HMIDataSetTopologyAlternative);
 
             // link is created within "Physical" Alt
-            int elementID = GetAlternativeId(AlternativeType.Physical);
+            int elementID = GetAlternativeId(AlternativeType.PhysicalAlternative);
 
             // Geometry fields are created within the Geometry Alt
-            int geometryElementID = GetAlternativeId(AlternativeType.Geometry);
+            int geometryElementID = GetAlternativeId(AlternativeType.HmiDataSetGeometryAlternative);
 
             // User Defined geometry is created within Design Alternative
-            int designElementID = GetAlternativeId(AlternativeType.Design);
+            int designElementID = GetAlternativeId(AlternativeType.DesignAlternative);
 
             // Geometry and Topology
 
             AddAlternativeField(
-                "HMIGeometryScaledLength", AlternativeType.Geometry, DomainElementType.Link,
+                "HMIGeometryScaledLength", AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.BaseLinkElementManager,
                 geometryElementID, Units.LengthUnit);
             // Start and stop node IDs are identifiers, so they take no unit conversion, unlike the
             // scaled length above.
             AddAlternativeField(
-                "HMITopologyStartNodeID", AlternativeType.Topology, DomainElementType.Link,
+                "HMITopologyStartNodeID", AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.BaseLinkElementManager,
                 topologyElementID);
             AddAlternativeField(
-                "HMITopologyStopNodeID", AlternativeType.Topology, DomainElementType.Link,
+                "HMITopologyStopNodeID", AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.BaseLinkElementManager,
                 topologyElementID);
 
             // Physical_CatalogConduit
             AddAlternativeField(
-                "ConduitType", AlternativeType.Physical, DomainElementType.Conduit,
+                "ConduitType", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager,
                 elementID);
             AddAlternativeField(
-                "ConduitShape", AlternativeType.Physical, DomainElementType.Conduit,
+                "ConduitShape", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager,
                 elementID);
             // Cross-section sizes use the dimension unit, while lengths and inverts use the length
             // unit.
             AddAlternativeField(
-                "ConduitDiameter", AlternativeType.Physical, DomainElementType.Conduit,
+                "ConduitDiameter", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager,
                 elementID, Units.DimensionUnit);
             AddAlternativeField(
-                "ConduitRise", AlternativeType.Physical, DomainElementType.Conduit,
+                "ConduitRise", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager,
                 elementID, Units.DimensionUnit);
             AddAlternativeField(
-                "ConduitSpan", AlternativeType.Physical, DomainElementType.Conduit,
+                "ConduitSpan", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager,
                 elementID, Units.DimensionUnit);
 
             // Physical_CatalogPipeType
             AddAlternativeField(
-                "CatalogPipeType_CatalogPipeID", AlternativeType.Physical,
-                DomainElementType.Conduit, elementID);
+                "CatalogPipeType_CatalogPipeID", AlternativeType.PhysicalAlternative,
+                DomainElementType.ConduitElementManager, elementID);
             // Catalog pipe ID and size are registered under the Conduit element type, not Link.
             AddAlternativeField(
-                "CatalogPipeType_CatalogPipeSize", AlternativeType.Physical,
-                DomainElementType.Conduit, elementID);
+                "CatalogPipeType_CatalogPipeSize", AlternativeType.PhysicalAlternative,
+                DomainElementType.ConduitElementManager, elementID);
 
             // Physical Link
-            AddAlternativeField("Physical_IsDivertedLink", AlternativeType.Physical, DomainElementType.Link, elementID);
+            AddAlternativeField("Physical_IsDivertedLink", AlternativeType.PhysicalAlternative, DomainElementType.BaseLinkElementManager, elementID);
 
             // Physical_IsUserDefinedLength
             AddAlternativeField(
-                "Physical_IsUserDefinedLength", AlternativeType.Physical,
-                DomainElementType.Link, elementID);
+                "Physical_IsUserDefinedLength", AlternativeType.PhysicalAlternative,
+                DomainElementType.BaseLinkElementManager, elementID);
             // The user-defined length is paired with the Physical_IsUserDefinedLength flag above;
             // only the length carries a unit.
             AddAlternativeField(
-                "Physical_UserDefinedLength", AlternativeType.Physical,
-                DomainElementType.Link, elementID, Units.LengthUnit);
+                "Physical_UserDefinedLength", AlternativeType.PhysicalAlternative,
+                DomainElementType.BaseLinkElementManager, elementID, Units.LengthUnit);
 
             // Pysical_LinkInverts
             AddAlternativeField(
-                "Physical_DownstreamInvert", AlternativeType.Physical,
+                "Physical_DownstreamInvert", AlternativeType.PhysicalAlternative,
                 DomainElementType.LinkInverts, elementID, Units.LengthUnit);
             AddAlternativeField(
-                "Physical_UpstreamInvert", AlternativeType.Physical,
+                "Physical_UpstreamInvert", AlternativeType.PhysicalAlternative,
                 DomainElementType.LinkInverts, elementID, Units.LengthUnit);
             // The set-invert flags are stored with the invert values under LinkInverts but have no
             // unit.
             AddAlternativeField(
-                "Physical_SetInvertToUpstream", AlternativeType.Physical,
+                "Physical_SetInvertToUpstream", AlternativeType.PhysicalAlternative,
                 DomainElementType.LinkInverts, elementID);
             AddAlternativeField(
-                "Physical_SetInvertToDownstream", AlternativeType.Physical,
+                "Physical_SetInvertToDownstream", AlternativeType.PhysicalAlternative,
                 DomainElementType.LinkInverts, elementID);
 
             // Physical_Material
             AddAlternativeField(
-                "Physical_Material", AlternativeType.Physical,
+                "Physical_Material", AlternativeType.PhysicalAlternative,
                 DomainElementType.Material, elementID);
 
             // Physical_DiversionLink
             AddAlternativeField(
-                "DiversionRatingCurve", AlternativeType.Physical,
-                DomainElementType.Conduit, elementID);
+                "DiversionRatingCurve", AlternativeType.PhysicalAlternative,
+                DomainElementType.ConduitElementManager, elementID);
             // System flow and diverted flow are the two columns of the diversion rating curve
             // registered above.
             AddAlternativeField(
-                "DiversionRatingCurve_SystemFlow", AlternativeType.Physical,
-                DomainElementType.Conduit, elementID);
+                "DiversionRatingCurve_SystemFlow", AlternativeType.PhysicalAlternative,
+                DomainElementType.ConduitElementManager, elementID);
             AddAlternativeField(
-                "DiversionRatingCurve_DivertedFlow", AlternativeType.Physical,
-                DomainElementType.Conduit, elementID);
+                "DiversionRatingCurve_DivertedFlow", AlternativeType.PhysicalAlternative,
+                DomainElementType.ConduitElementManager, elementID);
 
             // Design
             AddAlternativeField(
-                "Design_DesignConduit", AlternativeType.Design,
-                DomainElementType.Conduit, designElementID);
+                "Design_DesignConduit", AlternativeType.DesignAlternative,
+                DomainElementType.ConduitElementManager, designElementID);
 
             // Begin Results fields
             AddResultField("DerivedLinkResults_Slope",

@@ -20,10 +20,10 @@ namespace Syrofen.InRoads
         {
             base.InitializeFields(useUdx);
 
-            var active = GetAlternativeId(AlternativeType.Design);
+            var active = GetAlternativeId(AlternativeType.DesignAlternative);
             // The design structure elevation is read from the active design alternative only.
-            AddAlternativeField("Design_DesignStructureElevation", AlternativeType.Design, 
-                                      DomainElementType.Manhole, active);
+            AddAlternativeField("Design_DesignStructureElevation", AlternativeType.DesignAlternative, 
+                                      DomainElementType.ManholeElementManager, active);
 
         }
     }

@@ -20,10 +20,10 @@ namespace Syrofen.InRoads
         {
             base.InitializeFields(useUdx);
 
-            var active = GetAlternativeId(AlternativeType.BoundaryConditions);
+            var active = GetAlternativeId(AlternativeType.BoundaryConditionAlternative);
             // The boundary condition type is taken from the active boundary conditions
             // alternative.
-            AddAlternativeField("BoundaryConditionType", AlternativeType.BoundaryConditions, 
+            AddAlternativeField("BoundaryConditionType", AlternativeType.BoundaryConditionAlternative, 
                                       DomainElementType.OutfallNode, active);
 
         }

@@ -29,10 +29,10 @@ namespace Syrofen.InRoads
  	        base.InitializeFields(useUdx);
 
             // PCX: Physical
-            int ptSetID = GetAlternativeId(AlternativeType.Physical);
+            int ptSetID = GetAlternativeId(AlternativeType.PhysicalAlternative);
 
-            AddAlternativeField("Physical_GroundElevation", AlternativeType.Physical, DomainElementType.PropertyConnection, ptSetID, Units.LengthUnit);
-            AddAlternativeField("Physical_InvertElevation", AlternativeType.Physical, DomainElementType.PropertyConnection, ptSetID, Units.LengthUnit);
+            AddAlternativeField("Physical_GroundElevation", AlternativeType.PhysicalAlternative, DomainElementType.PropertyConnectionElementManager, ptSetID, Units.LengthUnit);
+            AddAlternativeField("Physical_InvertElevation", AlternativeType.PhysicalAlternative, DomainElementType.PropertyConnectionElementManager, ptSetID, Units.LengthUnit);
 
             // Set only after the base fields and both elevation fields have been registered.
             Initialized = true;

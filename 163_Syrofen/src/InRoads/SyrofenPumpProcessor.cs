@@ -18,7 +18,7 @@ namespace Syrofen.InRoads
 
         protected override int DomainElementRefType()
         {
-            return (int)DomainElementType.Pump;
+            return (int)DomainElementType.PumpElementManager;
         }
 
         /// <summary>
@@ -28,14 +28,14 @@ namespace Syrofen.InRoads
         {
             base.InitializeFields( useUdx );
 
-            int alternativeId = GetAlternativeId( AlternativeType.Physical );
+            int alternativeId = GetAlternativeId( AlternativeType.PhysicalAlternative );
 
             // Both elevations are read in the import's length unit.
-            AddAlternativeField( StormJunctionFields.Physical_InvertElevation, AlternativeType.Physical, DomainElementType.Pump, alternativeId, Units.LengthUnit );
+            AddAlternativeField( StormJunctionFields.Physical_InvertElevation, AlternativeType.PhysicalAlternative, DomainElementType.PumpElementManager, alternativeId, Units.LengthUnit );
             // Ground elevation is removed first so that only the copy carrying the length unit
             // stays registered.
             RemoveField( PumpSyrofenFields.Physical_GroundElevation );
-            AddAlternativeField( PumpSyrofenFields.Physical_GroundElevation, AlternativeType.Physical, DomainElementType.Pump, alternativeId, Units.LengthUnit );
+            AddAlternativeField( PumpSyrofenFields.Physical_GroundElevation, AlternativeType.PhysicalAlternative, DomainElementType.PumpElementManager, alternativeId, Units.LengthUnit );
         }
     }
 }

@@ -20,7 +20,7 @@ namespace Syrofen.InRoads
             base.InitializeFields(useUdx);
 
             var analysis = GetAlternativeId(AlternativeType.Analysis);
-            var design = GetAlternativeId(AlternativeType.Design);
+            var design = GetAlternativeId(AlternativeType.DesignAlternative);
             // Ground and top elevation go to the active analysis alternative, with the top
             // elevation carried in length units.
             AddAlternativeField(
@@ -28,8 +28,8 @@ namespace Syrofen.InRoads
             AddAlternativeField("Physical_TopElevation", AlternativeType.Analysis, DomainElementType.Structure,
                                       analysis, Units.LengthUnit);
 
-            AddAlternativeField("Design_DesignStructureElevation", AlternativeType.Design, 
-                                      DomainElementType.Manhole, design);
+            AddAlternativeField("Design_DesignStructureElevation", AlternativeType.DesignAlternative, 
+                                      DomainElementType.ManholeElementManager, design);
             // Marks field setup as done so the fields are registered once per processor.
             Initialized = true;
 

@@ -21,10 +21,10 @@ namespace Syrofen.InRoads
         {
             base.InitializeFields(useUdx);
 
-            int AlternativeId = GetAlternativeId(AlternativeType.Physical);
+            int AlternativeId = GetAlternativeId(AlternativeType.PhysicalAlternative);
             // Exported manholes keep the wet well's tank base, read from the active physical
             // alternative in length units.
-            AddAlternativeField("Physical_TankBaseElevation" , AlternativeType.Physical , DomainElementType.Manhole , AlternativeId , Units.LengthUnit);
+            AddAlternativeField("Physical_TankBaseElevation" , AlternativeType.PhysicalAlternative , DomainElementType.ManholeElementManager , AlternativeId , Units.LengthUnit);
         }
 
     }

@@ -580,12 +580,12 @@ namespace Syrofen.InRoads.Export
 			this.GenerateWarningsForUnsupportedForDomType(DomainElementType.PumpStation, "InRoadsPumpStationsNotSupported", true);
 			this.GenerateWarningsForUnsupportedForDomType(DomainElementType.AirValve, "InRoadsAirValvesNotSupported", true);
 			this.GenerateWarningsForUnsupportedForDomType(DomainElementType.LID, "InRoadsLIDNotSupported", true);
-			this.GenerateWarningsForUnsupportedForDomType(DomainElementType.Pond, "InRoadsPondsNotSupported", true);
+			this.GenerateWarningsForUnsupportedForDomType(DomainElementType.PondElementManager, "InRoadsPondsNotSupported", true);
 			this.GenerateWarningsForUnsupportedForDomType(DomainElementType.PressurePipe, "InRoadsPressurePipesNotSupported", true);
 
-			this.GenerateWarningsForUnsupportedForDomType(DomainElementType.PressureJunction, "InRoadsPressureJunctionsNotSupported", true);
+			this.GenerateWarningsForUnsupportedForDomType(DomainElementType.PressureJunctionElementManager, "InRoadsPressureJunctionsNotSupported", true);
 			// Tap nodes get one summary warning instead of one per node.
-			this.GenerateWarningsForUnsupportedForDomType(DomainElementType.TapNode, "InRoadsTapNodesNotSupported", false);
+			this.GenerateWarningsForUnsupportedForDomType(DomainElementType.TapNodeElementManager, "InRoadsTapNodesNotSupported", false);
 		}
 
 		protected virtual void GenerateWarningsForUnsupportedForDomType(DomainElementType domType, string warningMessage, bool forEachElement)
@@ -598,7 +598,7 @@ namespace Syrofen.InRoads.Export
 			if (forEachElement)
 			{
 				for (int i = 0; i < elementIds.Count; i++)
-					ProjectData.AddNotification((int)DomainElementType.PressureJunction, elementIds[i], NotificationLevel.Warning, warningMessage, "InRoads");
+					ProjectData.AddNotification((int)DomainElementType.PressureJunctionElementManager, elementIds[i], NotificationLevel.Warning, warningMessage, "InRoads");
 			}
 			else if (elementIds.Count > 0)
 			{
@@ -880,15 +880,15 @@ namespace Syrofen.InRoads.Export
 				if (m_nodeProcessorDictionary == null)
 				{
 					m_nodeProcessorDictionary = new System.Collections.Generic.Dictionary<DomainElementType, InRoadsNodeProcessor>();
-					m_nodeProcessorDictionary.Add(DomainElementType.Inlet, InletProcessor);
-					m_nodeProcessorDictionary.Add(DomainElementType.Manhole, ManholeProcessor);
+					m_nodeProcessorDictionary.Add(DomainElementType.CatchBasinElementManager, InletProcessor);
+					m_nodeProcessorDictionary.Add(DomainElementType.ManholeElementManager, ManholeProcessor);
 					m_nodeProcessorDictionary.Add(DomainElementType.ElementCrossSectionalStructure, CrossSectionProcessor);
-					m_nodeProcessorDictionary.Add(DomainElementType.WetWell, WetWellProcessor);
+					m_nodeProcessorDictionary.Add(DomainElementType.WetWellElementManager, WetWellProcessor);
 					m_nodeProcessorDictionary.Add(DomainElementType.OutletStructure, PondOutletStructureProcessor);
 					m_nodeProcessorDictionary.Add(DomainElementType.PumpLift, PumpProcessor);
 					m_nodeProcessorDictionary.Add(DomainElementType.Transition, TransitionProcessor);
 					m_nodeProcessorDictionary.Add(DomainElementType.Headwall, HeadwallProcessor);
-					m_nodeProcessorDictionary.Add(DomainElementType.TapNode, TapProcessor);
+					m_nodeProcessorDictionary.Add(DomainElementType.TapNodeElementManager, TapProcessor);
 
 				}
 				return m_nodeProcessorDictionary;
@@ -971,7 +971,7 @@ namespace Syrofen.InRoads.Export
 
 					// Laterals are not classified either: every LateralLink element is passed to
 					// the exporter.
-					HmIDCollection lateralIds = DataSet.DomainElementManager((int)DomainElementType.LateralLink).ElementIDs() as HmIDCollection;
+					HmIDCollection lateralIds = DataSet.DomainElementManager((int)DomainElementType.LateralLinkElementManager).ElementIDs() as HmIDCollection;
 					_lateralExporter.SetElementIds(lateralIds);
 
 				}

@@ -39,7 +39,7 @@ namespace Syrofen.InRoads.Export
 
         protected override DomainElementType GetDomainElementType()
         {
-            return DomainElementType.Lateral;
+            return DomainElementType.LateralLinkElementManager;
         }
 
         #region Overridden Methods
@@ -94,7 +94,7 @@ namespace Syrofen.InRoads.Export
 
         protected override void InitializeResultsFields()
         {
-            IDomainElementManager manager = ProjectData.DomainDataSet.DomainElementManager((int)DomainElementType.Lateral);
+            IDomainElementManager manager = ProjectData.DomainDataSet.DomainElementManager((int)DomainElementType.LateralLinkElementManager);
             // GVF gives a single flow value; the other engines give a maximum over time. Both are
             // stored under the same "TotalFlow" key.
             if (string.Equals(NumericalEngineName, "GVFEngine"))

@@ -37,7 +37,7 @@ namespace Syrofen.InRoads.Export
 
         protected override DomainElementType GetDomainElementType()
         {
-            return DomainElementType.Channel;
+            return DomainElementType.ChannelElementManager;
         }
 
         /// <summary>
@@ -76,7 +76,7 @@ namespace Syrofen.InRoads.Export
                     // values come from the processor registered for that node's element type.
                     if (Channel.DownstreamElement != null)
                     {
-                        if ((int)DomainElementType.CrossSection == DataSet.DomainElementTypeID(Channel.DownstreamElement.HMId))
+                        if ((int)DomainElementType.CrossSectionNodeElementManager == DataSet.DomainElementTypeID(Channel.DownstreamElement.HMId))
                         {
                             Channel.InvertOut = GetUpstreamCrossSectionValue("Physical_InvertElevation", Channel.DownstreamElement.HMId);
                         }
@@ -189,7 +189,7 @@ namespace Syrofen.InRoads.Export
             {
                 int upID = channel.UpstreamElement.HMId;
 
-                if ((int)DomainElementType.CrossSection == DataSet.DomainElementTypeID(upID)
+                if ((int)DomainElementType.CrossSectionNodeElementManager == DataSet.DomainElementTypeID(upID)
                     || IsHeadwallAndHasCrossSection(upID))
                     return upID;
             }
@@ -197,7 +197,7 @@ namespace Syrofen.InRoads.Export
             {
                 int downID = channel.DownstreamElement.HMId;
 
-                if ((int)DomainElementType.CrossSection == DataSet.DomainElementTypeID(downID)
+                if ((int)DomainElementType.CrossSectionNodeElementManager == DataSet.DomainElementTypeID(downID)
                     || IsHeadwallAndHasCrossSection(downID))
                     return downID;
             }
@@ -229,7 +229,7 @@ namespace Syrofen.InRoads.Export
 
         private bool IsCrossSectionElement(int elementId)
         {
-            return (int) DomainElementType.CrossSection == DataSet.DomainElementTypeID(elementId);
+            return (int) DomainElementType.CrossSectionNodeElementManager == DataSet.DomainElementTypeID(elementId);
         }
 
         /// <summary>

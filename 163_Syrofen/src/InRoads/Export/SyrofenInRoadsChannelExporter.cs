@@ -36,7 +36,7 @@ namespace Syrofen.InRoads.Export
 
         protected override DomainElementType GetDomainElementType()
         {
-            return DomainElementType.Channel;
+            return DomainElementType.ChannelElementManager;
         }
 
         protected override void SetData()
@@ -127,7 +127,7 @@ namespace Syrofen.InRoads.Export
         {
             base.InitializeResultsFields();
 
-            IDomainElementManager manager = ProjectData.DomainDataSet.DomainElementManager(DomainElementType.Conduit);
+            IDomainElementManager manager = ProjectData.DomainDataSet.DomainElementManager(DomainElementType.ConduitElementManager);
 
             if (String.Equals(NumericalEngineName, "GVFEngine"))
             {
@@ -146,10 +146,10 @@ namespace Syrofen.InRoads.Export
         protected int GetCrossSectionID(InRoadsChannel channel)
         {
             if (channel.UpstreamElement != null
-                && (int)DomainElementType.CrossSection == DataSet.DomainElementTypeID(channel.UpstreamElement.HMId))
+                && (int)DomainElementType.CrossSectionNodeElementManager == DataSet.DomainElementTypeID(channel.UpstreamElement.HMId))
                 return channel.UpstreamElement.HMId;
             if (channel.DownstreamElement != null
-                && (int)DomainElementType.CrossSection == DataSet.DomainElementTypeID(channel.DownstreamElement.HMId))
+                && (int)DomainElementType.CrossSectionNodeElementManager == DataSet.DomainElementTypeID(channel.DownstreamElement.HMId))
                 return channel.DownstreamElement.HMId;
 
             return -1;

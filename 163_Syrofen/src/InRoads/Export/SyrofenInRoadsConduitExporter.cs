@@ -24,7 +24,7 @@ namespace Syrofen.InRoads.Export
         protected override void InitializeResultsFields()
         {
             base.InitializeResultsFields();
-            Syrofen.Domain.IDomainElementManager manager = ProjectData.DomainDataSet.DomainElementManager( (int)Syrofen.Domain.DomainElementType.Link );
+            Syrofen.Domain.IDomainElementManager manager = ProjectData.DomainDataSet.DomainElementManager( (int)Syrofen.Domain.DomainElementType.BaseLinkElementManager );
             if ( string.Equals( NumericalEngineName, "GVFEngine" ) )
             { 
                 this.AddResultField( manager, "Velocity", "BasicVelocityResults_Velocity", "BasicVelocityResults", ProjectData.Units.VelocityUnit );
@@ -99,7 +99,7 @@ namespace Syrofen.InRoads.Export
                 // as 1.
                 if ((int)Processor.GetValue("Physical_NumberOfBarrels",CurrentId) > 1)
                 {
-                    ProjectData.AddNotification((int)Syrofen.Domain.DomainElementType.Link, CurrentId, Syrofen.Support.User.NotificationLevel.Warning, "InRoadsNoMultiBarrelExport", "InRoads");
+                    ProjectData.AddNotification((int)Syrofen.Domain.DomainElementType.BaseLinkElementManager, CurrentId, Syrofen.Support.User.NotificationLevel.Warning, "InRoadsNoMultiBarrelExport", "InRoads");
                 }
                 pipe.NumBarrels = 1;
                 SetUDXData(pipe.DomainElementType());

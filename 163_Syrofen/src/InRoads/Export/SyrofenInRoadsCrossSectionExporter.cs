@@ -71,7 +71,7 @@ namespace Syrofen.InRoads.Export
 		{
 			// Tells the base exporter that this exporter's elements are cross sections of the
 			// domain data set.
-			return DomainElementType.CrossSection;
+			return DomainElementType.CrossSectionNodeElementManager;
 		}
 		// End of Abstract Methods 
 		

@@ -24,7 +24,7 @@ namespace Syrofen.InRoads.Export
             // be a culvert.
             if ((int)Processor.GetValue("Physical_NumberOfBarrels",CurrentId) > 1)
             {
-                this.ProjectData.AddNotification((int)Syrofen.Domain.DomainElementType.Link, CurrentId, Syrofen.Support.User.NotificationLevel.Warning, "InRoadsNoMultiBarrelExport", "InRoads");
+                this.ProjectData.AddNotification((int)Syrofen.Domain.DomainElementType.BaseLinkElementManager, CurrentId, Syrofen.Support.User.NotificationLevel.Warning, "InRoadsNoMultiBarrelExport", "InRoads");
             }
             // Whatever the model holds, the export always writes one barrel with a limit of five.
             culvert.NumBarrels = 1;

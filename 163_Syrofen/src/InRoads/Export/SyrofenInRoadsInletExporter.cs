@@ -42,7 +42,7 @@ namespace Syrofen.InRoads.Export
             int count;
             double runOnSum = 0.0;
 
-            IDomainElementManager nodeMgr = DataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.Node);
+            IDomainElementManager nodeMgr = DataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.BaseNodeElementManager);
             IEditField inflowListField = nodeMgr.DomainElementField("InflowList", "InfiltrationAndInflow") as IEditField;
             IEditField typeField, valueField;
             double data;
@@ -89,7 +89,7 @@ namespace Syrofen.InRoads.Export
 
         protected override DomainElementType GetDomainElementType()
         {
-            return DomainElementType.Node;
+            return DomainElementType.BaseNodeElementManager;
         }
 
         protected override void SetData()
@@ -165,7 +165,7 @@ namespace Syrofen.InRoads.Export
             inlet.LongitudinalSlope = (double)Processor.GetValue("OnGradeType_LongitudinalSlope", CurrentId);
             inlet.GutterRoughness = (double)Processor.GetValue("OnGradeType_ManningsN", CurrentId);
 
-            IDomainElementManager nodeMgr = ProjectData.DomainDataSet.DomainElementManager((int)DomainElementType.Node);
+            IDomainElementManager nodeMgr = ProjectData.DomainDataSet.DomainElementManager((int)DomainElementType.BaseNodeElementManager);
             IField inletTypeFld = nodeMgr.DomainElementField("InletType", "Physical");
 
             double vaultLength = 0.0;
@@ -193,7 +193,7 @@ namespace Syrofen.InRoads.Export
             switch ((int)inletTypeFld.GetValue(CurrentId))
             {
                 case (int)StormSewer.StructureUsage.UsageManhole:
-                    ProjectData.AddNotification((int)DomainElementType.Node, CurrentId, Syrofen.Support.User.NotificationLevel.Warning, "InRoadsUnsupportedInletType", "InRoads");
+                    ProjectData.AddNotification((int)DomainElementType.BaseNodeElementManager, CurrentId, Syrofen.Support.User.NotificationLevel.Warning, "InRoadsUnsupportedInletType", "InRoads");
                     inlet.InletType = "Grate";
                     inlet.InterceptedFlow = 0;
 
@@ -225,7 +225,7 @@ namespace Syrofen.InRoads.Export
                     }
                     else
                     {
-                        ProjectData.AddNotification((int)DomainElementType.Node, CurrentId, Syrofen.Support.User.NotificationLevel.Warning, "InRoadsUnsupportedInletType", "InRoads");
+                        ProjectData.AddNotification((int)DomainElementType.BaseNodeElementManager, CurrentId, Syrofen.Support.User.NotificationLevel.Warning, "InRoadsUnsupportedInletType", "InRoads");
                         inlet.InletType = "Grate";
                         inlet.InterceptedFlow = 100;
                     }
@@ -283,13 +283,13 @@ namespace Syrofen.InRoads.Export
 
                             default:
                                 inlet.InletType = "Grate";
-                                ProjectData.AddNotification((int)DomainElementType.Node, CurrentId, Syrofen.Support.User.NotificationLevel.Warning, "InRoadsUnsupportedInletType", "InRoads");
+                                ProjectData.AddNotification((int)DomainElementType.BaseNodeElementManager, CurrentId, Syrofen.Support.User.NotificationLevel.Warning, "InRoadsUnsupportedInletType", "InRoads");
                                 break;
                         }
                     }
                     else
                     {
-                        ProjectData.AddNotification((int)DomainElementType.Node, CurrentId, Syrofen.Support.User.NotificationLevel.Error, "InRoadsBadCatalogReference", "InRoads");
+                        ProjectData.AddNotification((int)DomainElementType.BaseNodeElementManager, CurrentId, Syrofen.Support.User.NotificationLevel.Error, "InRoadsBadCatalogReference", "InRoads");
                         // A bad catalog reference returns early, so clogging, injected flow,
                         // design limits and UDX data are not set for this inlet.
                         return;
@@ -327,7 +327,7 @@ namespace Syrofen.InRoads.Export
 
         protected override void InitializeResultsFields()
         {
-            IDomainElementManager manager = ProjectData.DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.Node);
+            IDomainElementManager manager = ProjectData.DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.BaseNodeElementManager);
             bool isGvf = string.Equals(NumericalEngineName, "GVFEngine");
 
             // TotalFlow comes from maximum outflow for the dynamic engine and from total flow out
@@ -495,11 +495,11 @@ namespace Syrofen.InRoads.Export
             #region Gutters
             // After the base population, each active gutter links its start inlet to its end inlet
             // and passes its Manning's n to the start inlet.
-            int gutterCount = (DataSet.DomainElementManager((int)DomainElementType.Gutter) as IModelingElementManager).ElementIDs().Count; 
+            int gutterCount = (DataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager) as IModelingElementManager).ElementIDs().Count; 
             int gutterId;
             for (int i = 0; i < gutterCount; i++)
             {
-                gutterId = (DataSet.DomainElementManager((int)DomainElementType.Gutter) as IModelingElementManager).ElementIDs()[i];
+                gutterId = (DataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager) as IModelingElementManager).ElementIDs()[i];
                 if ((bool)this._gutterProcessor.GetValue("HMIActiveTopologyIsActive", gutterId))
                 {
                     IModelingElement startElement, endElement;
@@ -521,7 +521,7 @@ namespace Syrofen.InRoads.Export
                     }
                     else
                     {
-                        this.ProjectData.AddNotification((int)DomainElementType.Gutter, gutterId, Syrofen.Support.User.NotificationLevel.Warning, "InRoadsGutterExportEndPoint", "InRoads");
+                        this.ProjectData.AddNotification((int)DomainElementType.GutterLinkElementManager, gutterId, Syrofen.Support.User.NotificationLevel.Warning, "InRoadsGutterExportEndPoint", "InRoads");
                     }
                 }
             }
@@ -537,14 +537,14 @@ namespace Syrofen.InRoads.Export
             int alternativeId = this.Processor.GetAlternativeId(Syrofen.Domain.AlternativeType.Spread);
 
             HmIDCollection searchCollection = new HmIDCollection();
-            searchCollection.Add((int)DomainElementType.Gutter);
+            searchCollection.Add((int)DomainElementType.GutterLinkElementManager);
 
             HmIDCollection linkList = search.GetOutcomingLinkIDsFromNode(CurrentId, alternativeId, searchCollection);
 
             int elementId = -1;
             for (int i = 0; i < linkList.Count; i++)
             {
-                if (this.DataSet.DomainElementTypeID(linkList[i]) == (int)DomainElementType.Gutter)
+                if (this.DataSet.DomainElementTypeID(linkList[i]) == (int)DomainElementType.GutterLinkElementManager)
                 {
                     elementId = linkList[i];
                     break;

@@ -56,7 +56,7 @@ namespace Syrofen.InRoads.Export
 
         protected override DomainElementType GetDomainElementType()
         {
-            return DomainElementType.Link;
+            return DomainElementType.BaseLinkElementManager;
         }
 
         protected override void SetData()
@@ -98,7 +98,7 @@ namespace Syrofen.InRoads.Export
             // becomes "FREE_EXT".
             switch (eFromType)
             {
-                case DomainElementType.Inlet:
+                case DomainElementType.CatchBasinElementManager:
                     link.UpstreamID = startLabel;
                     InRoadsInlet inlet = ProjectData.GetNodeForLabel(startLabel) as InRoadsInlet;
                     if (inlet != null)
@@ -117,7 +117,7 @@ namespace Syrofen.InRoads.Export
                     }
                     link.UpstreamElement = inlet;
                     break;
-                case DomainElementType.Outfall:
+                case DomainElementType.OutfallElementManager:
                 case DomainElementType.MeshOutfall:
                     // Unlike the inlet and default branches, this branch does no null check, so an
                     // end node with no InRoads counterpart throws here.
@@ -225,7 +225,7 @@ namespace Syrofen.InRoads.Export
                             break;
                     }
                     break;
-                case DomainElementType.Outfall:
+                case DomainElementType.OutfallElementManager:
                 case DomainElementType.MeshOutfall:
                     link.DownstreamID = "FREE_EXT";
                     ProjectData.BoundaryLinks.Add(link);
@@ -313,9 +313,9 @@ namespace Syrofen.InRoads.Export
             {
                 return double.NaN;
             }
-            if (eType == DomainElementType.Manhole)
+            if (eType == DomainElementType.ManholeElementManager)
             {
-                return (double)_NodeProcessorDictionary[DomainElementType.Manhole].GetValue("Physical_InvertElevation", id); 
+                return (double)_NodeProcessorDictionary[DomainElementType.ManholeElementManager].GetValue("Physical_InvertElevation", id); 
             }
             else if (eType == DomainElementType.FreeOut)
             {

@@ -34,7 +34,7 @@ namespace Syrofen.InRoads.Export
 
         protected override DomainElementType GetDomainElementType()
         {
-            return DomainElementType.PondOutlet;
+            return DomainElementType.PondOutletStructureElementManager;
         }
 
         protected override string GetElementTable()

@@ -10,7 +10,7 @@ namespace Syrofen.InRoads.Export
     {
         protected override DomainElementType GetDomainElementType()
         {
-            return DomainElementType.PropertyConnection;
+            return DomainElementType.PropertyConnectionElementManager;
         }
 
         protected override InRoadsElement CreateElement(string label)
@@ -53,12 +53,12 @@ namespace Syrofen.InRoads.Export
             // outgoing conduits is reported and not exported.
             if (inrTransition.IncomingConduits.Count != 0 && inrTransition.OutgoingConduits.Count != 0)
             {
-                ProjectData.AddNotification((int)DomainElementType.PropertyConnection, CurrentId, Syrofen.Support.User.NotificationLevel.Error,
+                ProjectData.AddNotification((int)DomainElementType.PropertyConnectionElementManager, CurrentId, Syrofen.Support.User.NotificationLevel.Error,
                     "InRoadsLinkPropertyConnection", "InRoads");
                 return false;
             }
             //export is successful.. add export message
-            ProjectData.AddNotification((int)DomainElementType.PropertyConnection, CurrentId, Syrofen.Support.User.NotificationLevel.Error,
+            ProjectData.AddNotification((int)DomainElementType.PropertyConnectionElementManager, CurrentId, Syrofen.Support.User.NotificationLevel.Error,
                "InRoadsPropertyConnectionExport", "InRoads");
 
             return true;

@@ -40,7 +40,7 @@ namespace Syrofen.InRoads.Export
 
         protected override DomainElementType GetDomainElementType()
         {
-            return DomainElementType.WetWell;
+            return DomainElementType.WetWellElementManager;
         }
 
         protected override string GetElementTable()

@@ -16,6 +16,18 @@ namespace Syrofen.InRoads.Import
 	public class SueInRoadsNodeImporter : InRoadsNodeImporter
 	{
 		private DomainElementType m_domType;
+
+		public SueInRoadsNodeImporter(InRoadsImportProject pProj, InRoadsElementProcessor processorData, DomainElementType domType)
+			: base(pProj, processorData, domType)
+		{
+			m_domType = domType;
+		}
+
+		/// <summary>The utility nodes that the SUE import collected.</summary>
+		protected override System.Collections.IDictionaryEnumerator GetEnumerator()
+		{
+			return ImportProject.UtilityNodeMap.GetEnumerator();
+		}
 		/// <summary>
 		/// -99999.0 marks a missing invert. The lower of the two known inverts is used, minus the
 		/// depth. For example, inverts of 100.5 and 100.2 with a depth of 0.5 give 99.7.

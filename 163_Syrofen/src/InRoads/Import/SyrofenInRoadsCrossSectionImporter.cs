@@ -33,7 +33,7 @@ namespace Syrofen.InRoads.Import
 
                     // The injected flow is recorded with the manhole element manager even for
                     // cross sections.
-                    pElementManager = ImportProject.DomainDataSet.DomainElementManager(DomainElementType.Manhole);
+                    pElementManager = ImportProject.DomainDataSet.DomainElementManager(DomainElementType.ManholeElementManager);
 
                     //set the injection flow
                     injectionStormFlow = pLink.InjStormFlow;

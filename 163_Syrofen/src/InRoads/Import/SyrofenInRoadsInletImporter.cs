@@ -67,14 +67,14 @@ namespace Syrofen.InRoads.Import
             }
 
             //Get default domainElementManager.
-            IDomainElementManager deManager = ImportProject.DomainDataSet.DomainElementManager((int)DomainElementType.Inlet);
+            IDomainElementManager deManager = ImportProject.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager);
 
             //Set the inlet type.
             if (inlet.InletLocation == "Sump")
             {
                 SetValue("InletType", CurrentId, 2);
 
-                ImportProject.AddNotification((int)DomainElementType.Inlet, inlet.HMId, NotificationLevel.Warning, "NoInRoadsGutterDownstreamOfSump", "InRoads");
+                ImportProject.AddNotification((int)DomainElementType.CatchBasinElementManager, inlet.HMId, NotificationLevel.Warning, "NoInRoadsGutterDownstreamOfSump", "InRoads");
             }
 
             // InletType is written on every path of this block, whatever the sump check above
@@ -122,7 +122,7 @@ namespace Syrofen.InRoads.Import
                 }
                 else
                 {
-                    ImportProject.AddNotification((int)DomainElementType.Inlet, inlet.HMId, NotificationLevel.Warning, "OnGradeInletBypassGutterCannotBeCreated", "InRoads");
+                    ImportProject.AddNotification((int)DomainElementType.CatchBasinElementManager, inlet.HMId, NotificationLevel.Warning, "OnGradeInletBypassGutterCannotBeCreated", "InRoads");
                 }
 
                 // This write comes after the value set above and decides the final type for inlets

@@ -20,7 +20,7 @@ namespace Syrofen.InRoads.Import
             IDomainElementManager pElementManager;
             double injectionStormFlow;
 
-            pElementManager = ImportProject.DomainDataSet.DomainElementManager(DomainElementType.Manhole);
+            pElementManager = ImportProject.DomainDataSet.DomainElementManager(DomainElementType.ManholeElementManager);
 
             //set the injection flow
             injectionStormFlow = pStructure.InjSanitaryFlow;

@@ -29,6 +29,18 @@ namespace Syrofen.StormSewer.Support.InRoads {
 		protected abstract int DomainElementRefType();
 
 		/// <summary>
+		/// Takes the label and notes fields of the element type that this processor writes; the
+		/// processors for each element type add their own fields after this and then set
+		/// Initialized.
+		/// </summary>
+		protected virtual void InitializeFields(bool useUdx) {
+			LabelField = m_pDataSet.FieldManager.DomainElementField("Label", DomainElementRefType());
+			NotesField = m_pDataSet.FieldManager.DomainElementField("Notes", DomainElementRefType());
+			AddField("Label", LabelField);
+			AddField("Notes", NotesField);
+		}
+
+		/// <summary>
 		/// Removing a label that is not present does nothing.
 		/// </summary>
 		protected void RemoveField(string fieldLabel) {

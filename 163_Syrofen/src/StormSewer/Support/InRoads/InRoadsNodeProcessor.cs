@@ -53,17 +53,17 @@ namespace Syrofen.StormSewer.Support.InRoads
 			base.InitializeFields(useUdx);
 
 			//add alternative
-			int alternativeId = GetAlternativeId(AlternativeType.Dynamic); //4
+			int alternativeId = GetAlternativeId(AlternativeType.PhysicalAlternative); //4
 
-			AddAlternativeField("Physical_GroundElevation",AlternativeType.Dynamic ,DomainElementType.StructureDomain, alternativeId,Units.LengthUnit); //204
+			AddAlternativeField("Physical_GroundElevation",AlternativeType.PhysicalAlternative ,DomainElementType.GravityNodeElementManager, alternativeId,Units.LengthUnit); //204
 
 			// add alternative
-			int alternativeId2 = GetAlternativeId(AlternativeType.GeometricInformation); // 1;
+			int alternativeId2 = GetAlternativeId(AlternativeType.HmiDataSetGeometryAlternative); // 1;
 			// The coordinates and ground elevation pass Units.LengthUnit for conversion; rotation
 			// passes no unit, so no length conversion applies to it.
-			AddAlternativeField("HMIGeometryXCoordinate",AlternativeType.GeometricInformation ,DomainElementType.DomainNode, alternativeId2, Units.LengthUnit);
-			AddAlternativeField("HMIGeometryYCoordinate",AlternativeType.GeometricInformation ,DomainElementType.DomainNode, alternativeId2, Units.LengthUnit);
-			AddAlternativeField("HmiDataSetGeometry_NodeRotation", AlternativeType.GeometricInformation,DomainElementType.DomainNode, alternativeId2);
+			AddAlternativeField("HMIGeometryXCoordinate",AlternativeType.HmiDataSetGeometryAlternative ,DomainElementType.DomainNode, alternativeId2, Units.LengthUnit);
+			AddAlternativeField("HMIGeometryYCoordinate",AlternativeType.HmiDataSetGeometryAlternative ,DomainElementType.DomainNode, alternativeId2, Units.LengthUnit);
+			AddAlternativeField("HmiDataSetGeometry_NodeRotation", AlternativeType.HmiDataSetGeometryAlternative,DomainElementType.DomainNode, alternativeId2);
 
 
 			// add results

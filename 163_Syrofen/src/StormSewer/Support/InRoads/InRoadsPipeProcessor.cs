@@ -16,7 +16,7 @@ namespace Syrofen.StormSewer.Support.InRoads
 
         protected override int DomainElementRefType()
         {
-            return (int)DomainElementType.Conduit;
+            return (int)DomainElementType.ConduitElementManager;
         }
 
         protected override void InitializeFields(bool useUdx)
@@ -28,23 +28,23 @@ namespace Syrofen.StormSewer.Support.InRoads
 
             // Each field must be registered with the id of the alternative it is listed under, so
             // topology and geometry ids are looked up separately.
-            topologyId = GetAlternativeId(AlternativeType.Topology);
+            topologyId = GetAlternativeId(AlternativeType.HMIDataSetTopologyAlternative);
             geoId = GetAlternativeId(AlternativeType.HydraulicsModeling);
 
             AddAlternativeField("HMIGeometryScaledLength",
                 AlternativeType.HydraulicsModeling,
-                DomainElementType.Conduit,
+                DomainElementType.ConduitElementManager,
                 geoId,
                 Units.LengthUnit);
 
             AddAlternativeField("HMITopologyStartNodeID",
-                AlternativeType.Topology,
-                DomainElementType.Conduit,
+                AlternativeType.HMIDataSetTopologyAlternative,
+                DomainElementType.ConduitElementManager,
                 topologyId);
                 
             AddAlternativeField("HMITopologyStopNodeID",
-                AlternativeType.Topology,
-                DomainElementType.Conduit,
+                AlternativeType.HMIDataSetTopologyAlternative,
+                DomainElementType.ConduitElementManager,
                 topologyId);
 
 
@@ -123,7 +123,7 @@ namespace Syrofen.StormSewer.Support.InRoads
 
             AddAlternativeField("Physical_UserDefinedLength",
                 AlternativeType.SyrofenmethodsSWMMPhysical,
-                DomainElementType.Conduit,
+                DomainElementType.ConduitElementManager,
                 physId,
                 Units.DimensionUnit);
 

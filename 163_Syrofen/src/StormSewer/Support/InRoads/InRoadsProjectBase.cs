@@ -787,7 +787,7 @@ namespace Syrofen.StormSewer.Support.InRoads
                 {
                     dataSourceConnection.BeginSchemaEdit();
                 }
-                this.m_pDomainDataSet.DomainDataSetType().AddFieldType(fieldName, Syrofen.Support.Support.FieldDataType.String);
+                this.m_pDomainDataSet.DomainDataSetType().AddFieldType(fieldName, Syrofen.Support.Support.FieldDataType.Text);
                 dataSourceConnection.EndSchemaEdit();
             }
             (this.m_pDomainDataSet.FieldManager.DomainDataSetField(fieldName) as Syrofen.Support.Support.IEditField).SetValue(this.m_pDomainDataSet.Id, value);

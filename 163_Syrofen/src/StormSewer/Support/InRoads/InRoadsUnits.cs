@@ -23,10 +23,10 @@ namespace Syrofen.StormSewer.Support.InRoads {
 			get {
 				UnitConversionManager.UnitIndex ret;
 				if (!m_isMetric) {
-					ret = UnitConversionManager.UnitIndex.LengthSq_Ft;
+					ret = UnitConversionManager.UnitIndex.SquareFeet;
 				}
 				else {
-					ret = UnitConversionManager.UnitIndex.LengthSq_M;
+					ret = UnitConversionManager.UnitIndex.SquareMeters;
 				}
 				return ret;
 			}
@@ -39,11 +39,11 @@ namespace Syrofen.StormSewer.Support.InRoads {
 			get {
 				UnitConversionManager.UnitIndex ret;
 				if (m_isMetric) {
-					ret = UnitConversionManager.UnitIndex.Length_M;
+					ret = UnitConversionManager.UnitIndex.Meters;
 				} else if (!m_isUSSurvey) {
-					ret = UnitConversionManager.UnitIndex.Length_Ft;
+					ret = UnitConversionManager.UnitIndex.Feet;
 				} else {
-					ret = UnitConversionManager.UnitIndex.Length_USSurveyFt;
+					ret = UnitConversionManager.UnitIndex.USSurveyFoot;
 				}
 				return ret;
 			}
@@ -55,10 +55,10 @@ namespace Syrofen.StormSewer.Support.InRoads {
 			get {
 				UnitConversionManager.UnitIndex ret;
 				if (!m_isMetric) {
-					ret = UnitConversionManager.UnitIndex.FtIn;
+					ret = UnitConversionManager.UnitIndex.Inches;
 				}
 				else {
-					ret = UnitConversionManager.UnitIndex.MM;
+					ret = UnitConversionManager.UnitIndex.Millimeters;
 				}
 				return ret;
 			}
@@ -70,7 +70,7 @@ namespace Syrofen.StormSewer.Support.InRoads {
 					ret = UnitConversionManager.UnitIndex.CFS;
 				}
 				else {
-					ret = UnitConversionManager.UnitIndex.CMS;
+					ret = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
 				}
 				return ret;
 			}
@@ -79,10 +79,10 @@ namespace Syrofen.StormSewer.Support.InRoads {
 			get {
 				UnitConversionManager.UnitIndex ret;
 				if (!m_isMetric) {
-					ret = UnitConversionManager.UnitIndex.FtPerS;
+					ret = UnitConversionManager.UnitIndex.VelocityFeetPerSecond;
 				}
 				else {
-					ret = UnitConversionManager.UnitIndex.MPerS;
+					ret = UnitConversionManager.UnitIndex.MetersPerSecond;
 				}
 				return ret;
 			}
@@ -91,10 +91,10 @@ namespace Syrofen.StormSewer.Support.InRoads {
 			get {
 				UnitConversionManager.UnitIndex ret;
 				if (!m_isMetric) {
-					ret = UnitConversionManager.UnitIndex.InchPerHr;
+					ret = UnitConversionManager.UnitIndex.InchesPerHour;
 				}
 				else {
-					ret = UnitConversionManager.UnitIndex.MMPerHr;
+					ret = UnitConversionManager.UnitIndex.MilliMetersPerHour;
 				}
 				return ret;
 			}
@@ -106,10 +106,10 @@ namespace Syrofen.StormSewer.Support.InRoads {
 			get {
 				UnitConversionManager.UnitIndex ret;
 				if (!m_isMetric) {
-					ret = UnitConversionManager.UnitIndex.InchPerHr;
+					ret = UnitConversionManager.UnitIndex.InchesPerHour;
 				}
 				else {
-					ret = UnitConversionManager.UnitIndex.MMPerHr;
+					ret = UnitConversionManager.UnitIndex.MilliMetersPerHour;
 				}
 				return ret;
 			}

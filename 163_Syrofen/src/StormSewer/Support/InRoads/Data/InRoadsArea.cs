@@ -76,7 +76,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Data
                   if (outlet.UpstreamElement != null && outlet.UpstreamElement.HMId == m_AttachedToID)
                   {
                      m_AttachedTo = outlet.Name;
-                     projectBase.AddNotification( AreaElementTypeId, HMId, NotificationLevel.Moderate, "InRoadsAttachedToTransitionDownstream", "InRoads");
+                     projectBase.AddNotification( AreaElementTypeId, HMId, NotificationLevel.Warning, "InRoadsAttachedToTransitionDownstream", "InRoads");
 
                      return;
                   }
@@ -84,7 +84,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Data
 
                // When no outlet link is found, the target is cleared and a notification is raised.
                m_AttachedTo = "";
-               projectBase.AddNotification( AreaElementTypeId, HMId, NotificationLevel.Moderate, "InRoadsAttachedToTransition", "InRoads");
+               projectBase.AddNotification( AreaElementTypeId, HMId, NotificationLevel.Warning, "InRoadsAttachedToTransition", "InRoads");
             }
          }
       }

@@ -21,13 +21,13 @@ namespace Syrofen.StormSewer.Support.InRoads.Data {
         /// </summary>
         public string GetDDLText() {
             switch (_fieldDataType) {
-                case FieldDataType.Long:
+                case FieldDataType.Integer:
                     return "Long";
-                case FieldDataType.Double:
+                case FieldDataType.Real:
                     return "IEEEDouble";
-                case FieldDataType.String:
-                case FieldDataType.ShortString:
-                case FieldDataType.MediumString:
+                case FieldDataType.Text:
+                case FieldDataType.Text:
+                case FieldDataType.Text:
                     return string.Format(CultureInfo.InvariantCulture, "Text ({0})", 255);
                 case FieldDataType.DateTime:
                     return "DateTime";

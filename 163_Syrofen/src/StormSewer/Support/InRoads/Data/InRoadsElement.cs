@@ -292,7 +292,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Data
                // Runs only after the schema edit has ended, and binds the new alternative to the
                // scenario that is active now.
                domainScenario.AlternativeID(udxAlternativeType.Id, udxAlternativeId);
-               (domainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Global, 0) as IEditField).SetValue(udxAlternativeId, udxLabel);
+               (domainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Alternative, 0) as IEditField).SetValue(udxAlternativeId, udxLabel);
             }
             else {
                 
@@ -323,7 +323,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Data
 
                     //Add the TableName Field
 
-                    udx.FieldType = FieldDataType.ShortString;
+                    udx.FieldType = FieldDataType.Text;
                     int tableNameId = alternativeType.AddFieldType(fieldname, udx.FieldType).Id;
                     IFieldType tableNameFType = alternativeType.FieldType(tableNameId);
                     tableNameFType.Category = category;

@@ -1,4 +1,5 @@
 using System;
+using Syrofen.Support.Support;
 using System.Collections.Generic;
 using Syrofen.Domain.DaoInterop;
 
@@ -26,6 +27,30 @@ namespace Syrofen.StormSewer.Support.InRoads.Data {
 
 		#region Methods
 		public abstract bool IsTransition();
+
+		/// <summary>
+		/// Reads the node from the current record: its id, status, plan position and the
+		/// dimensions that SetValuesToRecordSet writes back. domainElementType is kept as the
+		/// node's element type. The inverts come later from the connected conduits.
+		/// </summary>
+		public virtual bool Initialize(int domainElementType) {
+			SetDomainElementType(domainElementType);
+			Name = GetRecordsetValue("ID", null) as string;
+			BasicInitialize();
+			m_X = Convert.ToDouble(GetRecordsetValue("X", 0.0));
+			m_Y = Convert.ToDouble(GetRecordsetValue("Y", 0.0));
+			m_Angle = Convert.ToDouble(GetRecordsetValue("Angle", 0.0));
+			m_Width = Convert.ToDouble(GetRecordsetValue("Width", 0.0));
+			m_MaxDepth = Convert.ToDouble(GetRecordsetValue("MaxDepth", 0.0));
+			m_DepthBelowInvert = Convert.ToDouble(GetRecordsetValue("DepthBelowInvert", 0.0));
+			m_Length = Convert.ToDouble(GetRecordsetValue("Length", 0.0));
+			m_ConnectionPoint = GetRecordsetValue("ConnectionPoint", m_ConnectionPoint) as string ?? m_ConnectionPoint;
+			m_PointFeature = GetRecordsetValue("PointFeature", m_PointFeature) as string ?? m_PointFeature;
+			GeometryPoint pt = new GeometryPoint(m_X, m_Y);
+			m_Point = pt;
+			m_pPoints = new GeometryPoint[] { pt };
+			return Name != null;
+		}
 
 		/// <summary>
 		/// Inverts are recomputed from the attached conduits before writing, so values set through

@@ -57,7 +57,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
                 // trapezoidal with a warning.
                 case (int)ConduitShapeType.Irregular:
                     ProjectData.AddNotification(
-                        (int)DomainElementType.Conduit,
+                        (int)DomainElementType.ConduitElementManager,
                         CurrentId,
                         NotificationLevel.Warning,
                         "InRoadsIrregularChannelExport",
@@ -79,14 +79,14 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
                     break;
             }
 
-            SetUDXData((int)DomainElementType.Conduit);
+            SetUDXData((int)DomainElementType.ConduitElementManager);
         }
 
         protected override void InitializeResultsFields()
         {
             base.InitializeResultsFields();
 
-            IDomainElementManager manager = ProjectData.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit);
+            IDomainElementManager manager = ProjectData.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 
             ResultsFields.Add("SumCA", manager.ResultField("GVFSystemFlowResults_SystemCA", "GVFSystemFlowResults"));
             SetResultFieldUnit("SumCA", ProjectData.Units.AreaUnit);

@@ -94,7 +94,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
             culvert.NumBarrels = (int)Processor.GetValue("Physical_NumberOfBarrels", CurrentId);
 
 
-            SetUDXData((int)DomainElementType.Conduit);
+            SetUDXData((int)DomainElementType.ConduitElementManager);
         }
     } 
 }

@@ -499,7 +499,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
         // The match is case-sensitive, unlike HasName.
         if (Array.IndexOf(elementTableFieldNames, domainElemUDX.FieldName) >= 0)
         {
-          if (domainElemUDX.FieldType == FieldDataType.String)
+          if (domainElemUDX.FieldType == FieldDataType.Text)
           {
             string str = (string)domainElemUDX.FieldValue;
 
@@ -510,7 +510,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
               _currentInRoadsElement.SetTextFieldValue(recordset, domainElemUDX.FieldName, (string)domainElemUDX.FieldValue, 255);
             }
           }
-          else if (domainElemUDX.FieldType == FieldDataType.Double)
+          else if (domainElemUDX.FieldType == FieldDataType.Real)
           {
             double val = (double)domainElemUDX.FieldValue;
 

@@ -29,7 +29,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
 
         protected override DomainElementType GetDomainElementType()
         {
-            return DomainElementType.CatchBasin;
+            return DomainElementType.CatchBasinElementManager;
         }
 
         /// <summary>
@@ -124,7 +124,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
             SetResultFieldUnit("EGL", ProjectData.Units.LengthUnit);
 
             //Catch basin node
-            IDomainElementManager cbElementManager = ProjectData.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasin);
+            IDomainElementManager cbElementManager = ProjectData.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager);
             ResultsFields.Add("TotalFlow", cbElementManager.ResultField(@"GVFGravityNodeResults_TotalFlowOut", "GVFGravityNodeResults"));
             SetResultFieldUnit("TotalFlow", ProjectData.Units.DischargeUnit);
 
@@ -228,7 +228,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
             int currentAlternativeID = Processor.GetAlternativeId(AlternativeType.GVF);
             IDomainDataSetSearch searchableData = DataSet as IDomainDataSetSearch;
             HmIDCollection idList = new HmIDCollection();
-            idList.Add((int)DomainElementType.Link);
+            idList.Add((int)DomainElementType.BaseLinkElementManager);
             HmIDCollection associatedIdList = searchableData.GetOutcomingLinkIDsFromNode(CurrentId, currentAlternativeID, idList);
             //No outcomming links... this is a special case that causes the bypass target to be empty
             for (int i = 0; i < associatedIdList.Count; i++)
@@ -236,7 +236,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
                 int linkID = associatedIdList[i];
                 // Only the first entry of Link type is looked at. Any later outgoing links are
                 // never checked.
-                if (DataSet.DomainElementTypeID(linkID) == (int)DomainElementType.Link)
+                if (DataSet.DomainElementTypeID(linkID) == (int)DomainElementType.BaseLinkElementManager)
                 {
                     if (linkID != -1)
                     {

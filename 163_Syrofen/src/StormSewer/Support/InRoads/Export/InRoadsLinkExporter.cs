@@ -53,7 +53,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
 
         protected override DomainElementType GetDomainElementType()
         {
-            return DomainElementType.Conduit;
+            return DomainElementType.ConduitElementManager;
         }
 
         protected override void InitializeElementIds()
@@ -123,7 +123,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
             // the downstream side is handled after the switch.
             switch (typeId)
             {
-                case (int)DomainElementType.Inlet:
+                case (int)DomainElementType.CatchBasinElementManager:
 
                     link.UpstreamID = fromNode;
 
@@ -147,7 +147,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
                     else
                     {
                         ProjectData.AddNotification(
-                            (int)DomainElementType.Conduit,
+                            (int)DomainElementType.ConduitElementManager,
                             CurrentId,
                             NotificationLevel.Warning,
                             "InRoadsInactiveNode",
@@ -192,7 +192,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
                     else
                     {
                         ProjectData.AddNotification(
-                            (int)DomainElementType.Conduit,
+                            (int)DomainElementType.ConduitElementManager,
                             CurrentId,
                             NotificationLevel.Warning,
                             "InRoadsInactiveNode",
@@ -219,7 +219,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
                 else
                 {
                     ProjectData.AddNotification(
-                            (int)DomainElementType.Conduit,
+                            (int)DomainElementType.ConduitElementManager,
                             CurrentId,
                             NotificationLevel.Warning,
                             "InRoadsInactiveNode",
@@ -272,7 +272,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
             if (barrels > 1)
             {
                 ProjectData.AddNotification(
-                        (int)DomainElementType.Conduit,
+                        (int)DomainElementType.ConduitElementManager,
                         CurrentId,
                         NotificationLevel.Warning,
                         "InRoadsNoMultiBarrelExport",
@@ -289,7 +289,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
         /// </summary>
         protected override void InitializeResultsFields()
         {
-            IDomainElementManager manager = ProjectData.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit);
+            IDomainElementManager manager = ProjectData.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 
             ResultsFields.Add("TotalFlow", manager.ResultField("GVFConduitResults_Flow", "GVFConduitResults"));
             SetResultFieldUnit("TotalFlow", ProjectData.Units.DischargeUnit);

@@ -22,7 +22,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
     {
         protected override DomainElementType GetDomainElementType()
         {
-            return DomainElementType.Manhole;
+            return DomainElementType.ManholeElementManager;
         }
 
         /// <summary>
@@ -74,7 +74,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
             bool bolted = (bool)Processor.GetValue("Physical_IsBolted", CurrentId);
             if (bolted)
             {
-                ProjectData.AddNotification((int)DomainElementType.Manhole, CurrentId, NotificationLevel.Warning, "InRoadsManholeIsBolted", "InRoads");
+                ProjectData.AddNotification((int)DomainElementType.ManholeElementManager, CurrentId, NotificationLevel.Warning, "InRoadsManholeIsBolted", "InRoads");
             }
             SetUDXData(CurrentInRoadsElement.DomainElementType());
         }

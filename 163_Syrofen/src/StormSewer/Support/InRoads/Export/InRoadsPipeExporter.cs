@@ -38,7 +38,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
         {
             base.InitializeResultsFields();
 
-            IDomainElementManager manager = ProjectData.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit);
+            IDomainElementManager manager = ProjectData.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 
 
 
@@ -184,7 +184,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
                     pipe.Height = 0;
 
                     ProjectData.AddNotification(
-                        (int)DomainElementType.Conduit,
+                        (int)DomainElementType.ConduitElementManager,
                         CurrentId,
                         NotificationLevel.Warning,
                         "InRoadsDiversionLinkExported",

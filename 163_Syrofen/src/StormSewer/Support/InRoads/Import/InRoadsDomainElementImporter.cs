@@ -76,6 +76,25 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 
     #region Methods
     /// <summary>
+    /// Adds one domain element of this importer's type for each element to import and records
+    /// its id on the element; SetData fills the fields afterwards. False when there is nothing
+    /// to enumerate.
+    /// </summary>
+    public virtual bool CreateAllElements()
+    {
+      IDictionaryEnumerator iDic = GetEnumerator();
+      if (iDic == null)
+        return false;
+      while (iDic.MoveNext())
+      {
+        InRoadsElement pElement = iDic.Value as InRoadsElement;
+        if (pElement != null)
+          pElement.HMId = _ImportProject.CreateDomainElement(_domType);
+      }
+      return true;
+    }
+
+    /// <summary>
     /// Both branches set the label. Only the non-product branch also activates the element and
     /// writes the design status.
     /// </summary>
@@ -182,7 +201,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
         IField pField = _pFieldManager.AlternativeField(inUDX.FieldName, _alternativeID, (DomainElementType)pElement.DomainElementType(), _userActAlternative);
         _value = inUDX.FieldValue;
 
-        if (pField.FieldDataType == FieldDataType.Double) //Check is it double data type.
+        if (pField.FieldDataType == FieldDataType.Real) //Check is it double data type.
         {
           IUnitizedField pUnitiField = pField as IUnitizedField;
           // Double values are treated as international units, so the working unit is switched

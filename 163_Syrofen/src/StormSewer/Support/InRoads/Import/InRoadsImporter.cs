@@ -75,7 +75,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 								if( inRoadsNode != null )
 								{
 									inRoadsArea.InitializeGeometryBasedOnOutflowNode( inRoadsNode.Point );
-									ImportProject.AddNotification( (int)DomainElementType.Area, CurrentId, NotificationLevel.Minor, "InRoads_UnknownCatchmentGeometry" );
+									ImportProject.AddNotification( (int)DomainElementType.Area, CurrentId, NotificationLevel.Information, "InRoads_UnknownCatchmentGeometry" );
 								}
 							}
 							catch( Exception ex )
@@ -91,11 +91,11 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 					// empty label is reported as missing.
 					if( inRoadsArea.AttachedTo != null && inRoadsArea.AttachedTo.Length > 0 )
 					{
-						ImportProject.AddNotification( (int)DomainElementType.Area, inRoadsArea.HMId, NotificationLevel.Minor, "InRoadsInvalidAttachedNode", "InRoads" );
+						ImportProject.AddNotification( (int)DomainElementType.Area, inRoadsArea.HMId, NotificationLevel.Information, "InRoadsInvalidAttachedNode", "InRoads" );
 					}
 					else
 					{
-						ImportProject.AddNotification( (int)DomainElementType.Area, inRoadsArea.HMId, NotificationLevel.Minor, "InRoadsNoAttachedNode", "InRoads" );
+						ImportProject.AddNotification( (int)DomainElementType.Area, inRoadsArea.HMId, NotificationLevel.Information, "InRoadsNoAttachedNode", "InRoads" );
 					}
 
 				}

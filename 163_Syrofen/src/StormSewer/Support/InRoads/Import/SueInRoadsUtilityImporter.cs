@@ -112,7 +112,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 				{
 					Processor.SetValue("SegmentDiameter", CurrentId,  line.XDimension);
 					Processor.SetValue("SegmentShapeType", CurrentId,  (int)SewerConduitShapeType.Round);
-					this.ImportProject.AddNotification(HMNotificationType.Info, CurrentId, Syrofen.Support.User.NotificationLevel.Minor, "ShapeTypeNotFound", "InRoads");
+					this.ImportProject.AddNotification(HMNotificationType.Info, CurrentId, Syrofen.Support.User.NotificationLevel.Information, "ShapeTypeNotFound", "InRoads");
 				}
 				else if (line.Shape.Equals(InRoadsPipe.SHAPE_CIRCLE))
 				{
