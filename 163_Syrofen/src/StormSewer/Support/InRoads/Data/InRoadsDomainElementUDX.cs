@@ -26,8 +26,6 @@ namespace Syrofen.StormSewer.Support.InRoads.Data {
                 case FieldDataType.Real:
                     return "IEEEDouble";
                 case FieldDataType.Text:
-                case FieldDataType.Text:
-                case FieldDataType.Text:
                     return string.Format(CultureInfo.InvariantCulture, "Text ({0})", 255);
                 case FieldDataType.DateTime:
                     return "DateTime";

@@ -73,6 +73,16 @@ namespace Syrofen.StormSewer.Support.InRoads.Data
             }
         }
 
+        /// <summary>
+        /// Gives the element its user-defined data for the table it was read from: the InRoads
+        /// alternative type for the table (made when missing) and the table-name field, made in
+        /// the schema only when create is true.
+        /// </summary>
+        public virtual void BuildUDXData(IDomainDataSet domainDataSet, string tableName, int domainElementType, bool create) {
+            IAlternativeType alternativeType = BuildAlternatives(domainDataSet, tableName);
+            AddTableNameUDX(domainDataSet, alternativeType, tableName, domainElementType, "InRoads", create);
+        }
+
         public virtual void BasicInitialize() {
             Status = GetRecordsetValue("Status", null) as string;
         }

@@ -111,7 +111,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Data
 
         public override int DomainElementType()
         {
-            return (int)ModelingElementType.StormSewerLink;
+            return (int)Syrofen.Domain.DomainElementType.BaseLinkElementManager;
         }
 
         /// <summary>
@@ -242,7 +242,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Data
                         // exit.
                         if (inRoadsDownNode.OutgoingConduits.Count == 0) {
 
-                            if (inRoadsDownNode.DomainElementType() == (int)ModelingElementType.StormSewerStructureOrCulvert) {
+                            if (inRoadsDownNode.DomainElementType() == (int)Syrofen.Domain.DomainElementType.GravityStructureElementManager) {
                                 downElementName = FREEEXT;
                             }
                             else {

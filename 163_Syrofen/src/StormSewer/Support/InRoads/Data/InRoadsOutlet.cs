@@ -58,6 +58,27 @@ namespace Syrofen.StormSewer.Support.InRoads.Data
             }
         }
 
+        /// <summary>
+        /// The outlet stands at the downstream end of its source link: it takes the link's
+        /// downstream id and end point, and the link's downstream invert as its invert and
+        /// elevation.
+        /// </summary>
+        public bool Initialize()
+        {
+            if (this.m_SourceLink == null)
+                return false;
+            this.Name = this.m_SourceLink.DownstreamID;
+            Syrofen.Support.Support.GeometryPoint[] pts = this.m_SourceLink.Points;
+            if (pts != null && pts.Length > 0)
+            {
+                this.m_Point = pts[pts.Length - 1];
+                this.Points = new Syrofen.Support.Support.GeometryPoint[] { pts[pts.Length - 1] };
+            }
+            this.m_InvertElevation = this.m_SourceLink.InvertOut;
+            this.m_elevation = this.m_InvertElevation;
+            return true;
+        }
+
         public InRoadsLink SourceLink
         {
             get

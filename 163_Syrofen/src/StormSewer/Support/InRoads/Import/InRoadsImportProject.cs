@@ -126,7 +126,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 
       coll = colFieldListMgr.Add();
 
-      flowType.SetValue(coll, (int)InflowTypesEnum.FixedLoad);
+      flowType.SetValue(coll, (int)InflowTypeEnum.FixedLoadType);
       (flow as IUnitizedField).WorkingUnitIndex = Units.DischargeUnit;
       flow.SetValue(coll, injFlow);
 
