@@ -8,6 +8,11 @@ namespace Syrofen.InRoads
 	/// </summary>
 	public class SueOutfallProcessor : SyrofenInRoadsGravityNodeProcessor
 	{
+        public SueOutfallProcessor(Syrofen.Domain.IDomainDataSet dataSet, Syrofen.StormSewer.Support.InRoads.InRoadsUnits units)
+            : base(dataSet, units)
+        {
+        }
+
 		protected override int DomainElementRefType()
 		{
 			return ((int)(DomainElementType.SewerOutfall));

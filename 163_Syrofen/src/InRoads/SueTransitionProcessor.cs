@@ -5,6 +5,11 @@ namespace Syrofen.InRoads
 {
 	public class SueTransitionProcessor : SyrofenInRoadsGravityNodeProcessor
 	{
+        public SueTransitionProcessor(Syrofen.Domain.IDomainDataSet dataSet, Syrofen.StormSewer.Support.InRoads.InRoadsUnits units)
+            : base(dataSet, units)
+        {
+        }
+
 		
 		protected override int DomainElementRefType()
 		{

@@ -11,6 +11,11 @@ namespace Syrofen.InRoads
     /// </summary>
     public class SyrofenChannelProcessor : SyrofenConduitProcessor
     {
+        public SyrofenChannelProcessor(Syrofen.Domain.IDomainDataSet dataSet, Syrofen.StormSewer.Support.InRoads.InRoadsUnits units)
+            : base(dataSet, units)
+        {
+        }
+
         protected override void InitializeFields(bool useUdx)
         {
             base.InitializeFields(useUdx);

@@ -10,6 +10,11 @@ namespace Syrofen.InRoads
     /// </summary>
     public class SyrofenCulvertProcessor : SyrofenConduitProcessor
     {
+        public SyrofenCulvertProcessor(Syrofen.Domain.IDomainDataSet dataSet, Syrofen.StormSewer.Support.InRoads.InRoadsUnits units)
+            : base(dataSet, units)
+        {
+        }
+
         protected override void InitializeFields(bool useUdx)
         {
             base.InitializeFields(useUdx);

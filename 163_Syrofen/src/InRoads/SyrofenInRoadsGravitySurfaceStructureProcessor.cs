@@ -10,6 +10,11 @@ namespace Syrofen.InRoads {
 	/// initialised only after they are registered.
 	/// </summary>
 	public class SyrofenInRoadsGravitySurfaceStructureProcessor : SyrofenInRoadsGravityNodeProcessor {
+        public SyrofenInRoadsGravitySurfaceStructureProcessor(Syrofen.Domain.IDomainDataSet dataSet, Syrofen.StormSewer.Support.InRoads.InRoadsUnits units)
+            : base(dataSet, units)
+        {
+        }
+
 		protected override int DomainElementRefType() {
 			return (int)DomainElementType.GravitySurfaceStructureElementManager;
 		}

@@ -11,6 +11,11 @@ namespace Syrofen.InRoads
     /// </summary>
     public class SyrofenOutfallProcessor : SyrofenInRoadsGravityNodeProcessor
     {
+        public SyrofenOutfallProcessor(Syrofen.Domain.IDomainDataSet dataSet, Syrofen.StormSewer.Support.InRoads.InRoadsUnits units)
+            : base(dataSet, units)
+        {
+        }
+
         protected override int DomainElementRefType()
         {
             return 5;

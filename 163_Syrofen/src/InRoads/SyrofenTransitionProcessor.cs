@@ -10,6 +10,11 @@ namespace Syrofen.InRoads
     /// </summary>
     public class SyrofenTransitionProcessor : SyrofenInRoadsGravityNodeProcessor
     {
+        public SyrofenTransitionProcessor(Syrofen.Domain.IDomainDataSet dataSet, Syrofen.StormSewer.Support.InRoads.InRoadsUnits units)
+            : base(dataSet, units)
+        {
+        }
+
         protected override int DomainElementRefType()
         {
             return 1;

@@ -8,6 +8,11 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 {
     public class InRoadsChannelImporter : InRoadsLinkImporter
     {
+        public InRoadsChannelImporter(InRoadsImportProject pProj, InRoadsElementProcessor processor)
+            : base(pProj, processor, Syrofen.Domain.DomainElementType.ChannelElementManager)
+        {
+        }
+
         /// <summary>
         /// Base data is set before the channel values, and user-defined fields are imported even
         /// when the element is not a channel.

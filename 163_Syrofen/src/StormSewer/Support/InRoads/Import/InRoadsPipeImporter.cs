@@ -13,6 +13,11 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 {
     public class InRoadsPipeImporter : InRoadsLinkImporter
     {
+        public InRoadsPipeImporter(InRoadsImportProject pProj, InRoadsElementProcessor processor)
+            : base(pProj, processor, Syrofen.Domain.DomainElementType.ConduitElementManager)
+        {
+        }
+
         protected override void SetData(InRoadsElement pElement)
         {
             // Base link data is written first, so the pipe-specific values below override any
