@@ -61,6 +61,18 @@ namespace Syrofen.InRoads.Tests
                     rs.SetFieldValue("Shape", "Circular");
                     rs.SetFieldValue("Status", "Proposed");
                     rs.Update();
+                    // A pipe whose upstream end is free and whose status was never filled in.
+                    rs.AddNew();
+                    rs.SetFieldValue("ID", "P-2");
+                    rs.SetFieldValue("UpstreamID", "FREE_ENT");
+                    rs.SetFieldValue("DownstreamID", "MH-1");
+                    rs.SetFieldValue("XBegin", 40.0);
+                    rs.SetFieldValue("YBegin", 200.0);
+                    rs.SetFieldValue("XEnd", 100.0);
+                    rs.SetFieldValue("YEnd", 200.0);
+                    rs.SetFieldValue("InvertIn", 103.0);
+                    rs.SetFieldValue("InvertOut", 102.2);
+                    rs.Update();
                 }
                 db.Close();
             }
@@ -155,6 +167,27 @@ namespace Syrofen.InRoads.Tests
             Assert.Equal(2, dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).Count);
             Assert.Equal(1, dataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).Count);
             Assert.NotEqual(mh1.HMId, mh2.HMId);
+        }
+
+        [Fact]
+        public void FreeUpstreamEndIsNamedAfterItsPipeAndAMissingStatusReadsEmpty()
+        {
+            MakeDrainageDatabase();
+            using (DaoDatabase db = new DaoDatabase())
+            {
+                db.OpenDatabase(mdb, false);
+                Hashset pipeFields = FieldSet(db, "Pipes");
+                using (DaoRecordset rs = db.OpenTable("Pipes"))
+                {
+                    rs.MoveNext();
+                    InRoadsPipe pipe = new InRoadsPipe();
+                    pipe.SetCurrentRecordset(rs, pipeFields);
+                    Assert.True(pipe.Initialize());
+                    Assert.Equal("P-2 FREE_ENT", pipe.UpstreamID);
+                    Assert.Equal("MH-1", pipe.DownstreamID);
+                    Assert.Equal(string.Empty, pipe.Status);
+                }
+            }
         }
     }
 }
