@@ -1,6 +1,5 @@
 using Syrofen.Drawing.Domain;
 using Syrofen.Domain;
-using Syrofen.InRoads.Data;
 
 namespace Syrofen.InRoads
 {
@@ -9,6 +8,11 @@ namespace Syrofen.InRoads
 	/// </summary>
 	public class SueOutfallProcessor : SyrofenInRoadsGravityNodeProcessor
 	{
+        public SueOutfallProcessor(Syrofen.Domain.IDomainDataSet dataSet, Syrofen.StormSewer.Support.InRoads.InRoadsUnits units)
+            : base(dataSet, units)
+        {
+        }
+
 		protected override int DomainElementRefType()
 		{
 			return ((int)(DomainElementType.SewerOutfall));
@@ -16,14 +20,14 @@ namespace Syrofen.InRoads
 
 		protected override void InitializeFields(bool useUdx)
 		{
-			int physTypeId = GetAlternativeId(AlternativeType.Physical);
-			int geomTypeId = GetAlternativeId(AlternativeType.HmiDataSetGeometry);
+			int physTypeId = GetAlternativeId(AlternativeType.PhysicalAlternative);
+			int geomTypeId = GetAlternativeId(AlternativeType.HmiDataSetGeometryAlternative);
 
-			AddAlternativeField("HMIGeometry", AlternativeType.HmiDataSetGeometry, (DomainElementType.HmiGeometry), ((int)(geomTypeId)), this.m_Units.LengthUnit);
+			AddAlternativeField("HMIGeometry", AlternativeType.HmiDataSetGeometryAlternative, (DomainElementType.HmiGeometry), ((int)(geomTypeId)), this.m_Units.LengthUnit);
 			// Both elevation fields are keyed to InpOutfall, not to the sewer outfall type that
 			// DomainElementRefType returns.
-			AddAlternativeField("Physical_Elevation", AlternativeType.Physical, (DomainElementType.InpOutfall), ((int)(physTypeId)), this.m_Units.LengthUnit);
-			AddAlternativeField("Physical_TopElevation", AlternativeType.Physical, (DomainElementType.InpOutfall), ((int)(physTypeId)), this.m_Units.LengthUnit);
+			AddAlternativeField("Physical_Elevation", AlternativeType.PhysicalAlternative, (DomainElementType.InpOutfall), ((int)(physTypeId)), this.m_Units.LengthUnit);
+			AddAlternativeField("Physical_TopElevation", AlternativeType.PhysicalAlternative, (DomainElementType.InpOutfall), ((int)(physTypeId)), this.m_Units.LengthUnit);
 
 			// Label and Notes are looked up with the sewer outfall type from DomainElementRefType.
 			Syrofen.Support.Support.IField labelField = DomainDataSet.FieldManager.ModelingElementField("Label", Syrofen.Domain.ModelingElementType.PunctualSurface, DomainElementRefType());

@@ -1,10 +1,7 @@
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.StormSewer.Methods;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
-using Syrofen.Support.Extensions;
-using StringTable = Syrofen.Support.User.StringTable;
 
 namespace Syrofen.InRoads
 {
@@ -14,6 +11,11 @@ namespace Syrofen.InRoads
     /// </summary>
     public class SyrofenChannelProcessor : SyrofenConduitProcessor
     {
+        public SyrofenChannelProcessor(Syrofen.Domain.IDomainDataSet dataSet, Syrofen.StormSewer.Support.InRoads.InRoadsUnits units)
+            : base(dataSet, units)
+        {
+        }
+
         protected override void InitializeFields(bool useUdx)
         {
             base.InitializeFields(useUdx);

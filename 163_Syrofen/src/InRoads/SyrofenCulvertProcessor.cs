@@ -1,10 +1,7 @@
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.StormSewer.Methods;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
-using Syrofen.Support.Extensions;
-using StringTable = Syrofen.Support.User.StringTable;
 
 namespace Syrofen.InRoads
 {
@@ -13,13 +10,18 @@ namespace Syrofen.InRoads
     /// </summary>
     public class SyrofenCulvertProcessor : SyrofenConduitProcessor
     {
+        public SyrofenCulvertProcessor(Syrofen.Domain.IDomainDataSet dataSet, Syrofen.StormSewer.Support.InRoads.InRoadsUnits units)
+            : base(dataSet, units)
+        {
+        }
+
         protected override void InitializeFields(bool useUdx)
         {
             base.InitializeFields(useUdx);
 
             var analysis = GetAlternativeId(AlternativeType.Analysis);
             // The flag is written to the active analysis alternative.
-            AddAlternativeField("isCulvert", AlternativeType.Analysis, DomainElementType.Conduit, analysis);
+            AddAlternativeField("isCulvert", AlternativeType.Analysis, DomainElementType.ConduitElementManager, analysis);
             Initialized = true;
         }
     }

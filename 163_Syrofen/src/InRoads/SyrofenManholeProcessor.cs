@@ -1,10 +1,7 @@
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.StormSewer.Methods;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
-using Syrofen.Support.Extensions;
-using StringTable = Syrofen.Support.User.StringTable;
 
 namespace Syrofen.InRoads
 {
@@ -23,10 +20,10 @@ namespace Syrofen.InRoads
         {
             base.InitializeFields(useUdx);
 
-            var active = GetAlternativeId(AlternativeType.Design);
+            var active = GetAlternativeId(AlternativeType.DesignAlternative);
             // The design structure elevation is read from the active design alternative only.
-            AddAlternativeField("Design_DesignStructureElevation", AlternativeType.Design, 
-                                      DomainElementType.Manhole, active);
+            AddAlternativeField("Design_DesignStructureElevation", AlternativeType.DesignAlternative, 
+                                      DomainElementType.ManholeElementManager, active);
 
         }
     }

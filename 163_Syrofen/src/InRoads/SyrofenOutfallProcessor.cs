@@ -1,10 +1,7 @@
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.StormSewer.Methods;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
-using Syrofen.Support.Extensions;
-using StringTable = Syrofen.Support.User.StringTable;
 
 namespace Syrofen.InRoads
 {
@@ -14,6 +11,11 @@ namespace Syrofen.InRoads
     /// </summary>
     public class SyrofenOutfallProcessor : SyrofenInRoadsGravityNodeProcessor
     {
+        public SyrofenOutfallProcessor(Syrofen.Domain.IDomainDataSet dataSet, Syrofen.StormSewer.Support.InRoads.InRoadsUnits units)
+            : base(dataSet, units)
+        {
+        }
+
         protected override int DomainElementRefType()
         {
             return 5;
@@ -23,10 +25,10 @@ namespace Syrofen.InRoads
         {
             base.InitializeFields(useUdx);
 
-            var active = GetAlternativeId(AlternativeType.BoundaryConditions);
+            var active = GetAlternativeId(AlternativeType.BoundaryConditionAlternative);
             // The boundary condition type is taken from the active boundary conditions
             // alternative.
-            AddAlternativeField("BoundaryConditionType", AlternativeType.BoundaryConditions, 
+            AddAlternativeField("BoundaryConditionType", AlternativeType.BoundaryConditionAlternative, 
                                       DomainElementType.OutfallNode, active);
 
         }

@@ -1,10 +1,7 @@
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.StormSewer.Methods;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
-using Syrofen.Support.Extensions;
-using StringTable = Syrofen.Support.User.StringTable;
 
 namespace Syrofen.InRoads
 {
@@ -13,6 +10,11 @@ namespace Syrofen.InRoads
     /// </summary>
     public class SyrofenTransitionProcessor : SyrofenInRoadsGravityNodeProcessor
     {
+        public SyrofenTransitionProcessor(Syrofen.Domain.IDomainDataSet dataSet, Syrofen.StormSewer.Support.InRoads.InRoadsUnits units)
+            : base(dataSet, units)
+        {
+        }
+
         protected override int DomainElementRefType()
         {
             return 1;
@@ -23,7 +25,7 @@ namespace Syrofen.InRoads
             base.InitializeFields(useUdx);
 
             var analysis = GetAlternativeId(AlternativeType.Analysis);
-            var design = GetAlternativeId(AlternativeType.Design);
+            var design = GetAlternativeId(AlternativeType.DesignAlternative);
             // Ground and top elevation go to the active analysis alternative, with the top
             // elevation carried in length units.
             AddAlternativeField(
@@ -31,8 +33,8 @@ namespace Syrofen.InRoads
             AddAlternativeField("Physical_TopElevation", AlternativeType.Analysis, DomainElementType.Structure,
                                       analysis, Units.LengthUnit);
 
-            AddAlternativeField("Design_DesignStructureElevation", AlternativeType.Design, 
-                                      DomainElementType.Manhole, design);
+            AddAlternativeField("Design_DesignStructureElevation", AlternativeType.DesignAlternative, 
+                                      DomainElementType.ManholeElementManager, design);
             // Marks field setup as done so the fields are registered once per processor.
             Initialized = true;
 

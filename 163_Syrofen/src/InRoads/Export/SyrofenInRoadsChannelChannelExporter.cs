@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using Syrofen.Domain;
 using Syrofen.Domain.DaoInterop;
-using Syrofen.Domain.MultipleSystem;
 using Syrofen.StormSewer.Support.InRoads;
 using Syrofen.StormSewer.Support.InRoads.Data;
 using Syrofen.StormSewer.Support.InRoads.Export;
-using Syrofen.Support.Digests;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 
@@ -40,7 +37,7 @@ namespace Syrofen.InRoads.Export
 
         protected override DomainElementType GetDomainElementType()
         {
-            return DomainElementType.Channel;
+            return DomainElementType.ChannelElementManager;
         }
 
         /// <summary>
@@ -79,7 +76,7 @@ namespace Syrofen.InRoads.Export
                     // values come from the processor registered for that node's element type.
                     if (Channel.DownstreamElement != null)
                     {
-                        if ((int)DomainElementType.CrossSection == DataSet.DomainElementTypeID(Channel.DownstreamElement.HMId))
+                        if ((int)DomainElementType.CrossSectionNodeElementManager == DataSet.DomainElementTypeID(Channel.DownstreamElement.HMId))
                         {
                             Channel.InvertOut = GetUpstreamCrossSectionValue("Physical_InvertElevation", Channel.DownstreamElement.HMId);
                         }
@@ -192,7 +189,7 @@ namespace Syrofen.InRoads.Export
             {
                 int upID = channel.UpstreamElement.HMId;
 
-                if ((int)DomainElementType.CrossSection == DataSet.DomainElementTypeID(upID)
+                if ((int)DomainElementType.CrossSectionNodeElementManager == DataSet.DomainElementTypeID(upID)
                     || IsHeadwallAndHasCrossSection(upID))
                     return upID;
             }
@@ -200,7 +197,7 @@ namespace Syrofen.InRoads.Export
             {
                 int downID = channel.DownstreamElement.HMId;
 
-                if ((int)DomainElementType.CrossSection == DataSet.DomainElementTypeID(downID)
+                if ((int)DomainElementType.CrossSectionNodeElementManager == DataSet.DomainElementTypeID(downID)
                     || IsHeadwallAndHasCrossSection(downID))
                     return downID;
             }
@@ -232,7 +229,7 @@ namespace Syrofen.InRoads.Export
 
         private bool IsCrossSectionElement(int elementId)
         {
-            return (int) DomainElementType.CrossSection == DataSet.DomainElementTypeID(elementId);
+            return (int) DomainElementType.CrossSectionNodeElementManager == DataSet.DomainElementTypeID(elementId);
         }
 
         /// <summary>

@@ -5,8 +5,6 @@ using Syrofen.Domain.DaoInterop;
 using Syrofen.StormSewer.Support.InRoads;
 using Syrofen.StormSewer.Support.InRoads.Data;
 using Syrofen.StormSewer.Support.InRoads.Export;
-using Syrofen.Support.Digests;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Support;
 
 namespace Syrofen.InRoads.Export
@@ -33,7 +31,7 @@ namespace Syrofen.InRoads.Export
 
         protected override DomainElementType GetDomainElementType()
         {
-            return DomainElementType.Channel;
+            return DomainElementType.ChannelElementManager;
         }
 
         /// <summary>
@@ -83,7 +81,7 @@ namespace Syrofen.InRoads.Export
                         ClosedLink.Height = (double)Processor.GetValue("ConduitRise", CurrentId);
                         break;                    
                     default:
-                        ProjectData.AddNotification(DomainElementType.Conduit, CurrentId, Syrofen.Support.User.NotificationLevel.Error, "InRoadsUnsupportedShapeExport", "InRoads");
+                        ProjectData.AddNotification(DomainElementType.ConduitElementManager, CurrentId, Syrofen.Support.User.NotificationLevel.Error, "InRoadsUnsupportedShapeExport", "InRoads");
                         break;
                 }
             }
@@ -148,7 +146,7 @@ namespace Syrofen.InRoads.Export
         /// </summary>
         protected override void InitializeResultsFields()
         {
-            IDomainElementManager manager = ProjectData.DomainDataSet.DomainElementManager(DomainElementType.Conduit);
+            IDomainElementManager manager = ProjectData.DomainDataSet.DomainElementManager(DomainElementType.ConduitElementManager);
             // System Results
             if (string.Equals(NumericalEngineName, "GVFEngine"))
             {

@@ -1,6 +1,5 @@
 #region Namespaces
 
-using Syrofen.Support.Diagnostics;
 using Syrofen.StormSewer.Support.InRoads.Export;
 using Syrofen.StormSewer.Support.InRoads.Data;
 using Syrofen.Domain;
@@ -35,7 +34,7 @@ namespace Syrofen.InRoads.Export
 
         protected override DomainElementType GetDomainElementType()
         {
-            return DomainElementType.PondOutlet;
+            return DomainElementType.PondOutletStructureElementManager;
         }
 
         protected override string GetElementTable()

@@ -1,12 +1,10 @@
 using System.Collections;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Framework.Support.Semaphore;
 using Syrofen.StormSewer.Support.InRoads.Data;
 using Syrofen.StormSewer.Support.InRoads.Import;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
-using Syrofen.Support.Extensions;
 
 namespace Syrofen.InRoads.Import
 {
@@ -35,7 +33,7 @@ namespace Syrofen.InRoads.Import
 
                     // The injected flow is recorded with the manhole element manager even for
                     // cross sections.
-                    pElementManager = ImportProject.DomainDataSet.DomainElementManager(DomainElementType.Manhole);
+                    pElementManager = ImportProject.DomainDataSet.DomainElementManager(DomainElementType.ManholeElementManager);
 
                     //set the injection flow
                     injectionStormFlow = pLink.InjStormFlow;

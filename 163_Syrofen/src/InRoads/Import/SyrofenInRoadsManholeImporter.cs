@@ -1,11 +1,9 @@
 using System.Collections;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Framework.Support.Semaphore;
 using Syrofen.StormSewer.Support.InRoads.Data;
 using Syrofen.StormSewer.Support.InRoads.Import;
 using Syrofen.Support.User;
-using Syrofen.Support.Extensions;
 
 namespace Syrofen.InRoads.Import
 {
@@ -22,7 +20,7 @@ namespace Syrofen.InRoads.Import
             IDomainElementManager pElementManager;
             double injectionStormFlow;
 
-            pElementManager = ImportProject.DomainDataSet.DomainElementManager(DomainElementType.Manhole);
+            pElementManager = ImportProject.DomainDataSet.DomainElementManager(DomainElementType.ManholeElementManager);
 
             //set the injection flow
             injectionStormFlow = pStructure.InjSanitaryFlow;

@@ -1,20 +1,13 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
 using Syrofen.Calculations.StormSewer;
-using StormSewer = Syrofen.StormSewer.StormSewer;
 using Syrofen.Domain;
-using DataSet=Syrofen.Domain.DataSet;
 using Hw=Syrofen.StormSewer.Support.InRoads;
-using ES=Syrofen.Support.Extensions.ExtensionsForString;
-using AlternativeChecksum=Syrofen.Drawing.Domain.ModelingObjects.AlternativeChecksum;
 using Syrofen.Calculations.GravityDerived;
 using Syrofen.Support.User;
-using Syrofen.Support.Environment;
 using Syrofen.Support.Support;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Network;
-using StormSewerModel = Syrofen.StormSewer.StormSewerModel;
-using StormSewerModelSetupData = Syrofen.StormSewer.StormSewerModelSetupData;
 
 
 /** @addtogroup InRoadsr InRoads Specific Routines
@@ -60,17 +53,17 @@ namespace Syrofen.StormSewer.Support.InRoads
 			base.InitializeFields(useUdx);
 
 			//add alternative
-			int alternativeId = GetAlternativeId(AlternativeType.Dynamic); //4
+			int alternativeId = GetAlternativeId(AlternativeType.PhysicalAlternative); //4
 
-			AddAlternativeField("Physical_GroundElevation",AlternativeType.Dynamic ,DomainElementType.StructureDomain, alternativeId,Units.LengthUnit); //204
+			AddAlternativeField("Physical_GroundElevation",AlternativeType.PhysicalAlternative ,DomainElementType.GravityNodeElementManager, alternativeId,Units.LengthUnit); //204
 
 			// add alternative
-			int alternativeId2 = GetAlternativeId(AlternativeType.GeometricInformation); // 1;
+			int alternativeId2 = GetAlternativeId(AlternativeType.HmiDataSetGeometryAlternative); // 1;
 			// The coordinates and ground elevation pass Units.LengthUnit for conversion; rotation
 			// passes no unit, so no length conversion applies to it.
-			AddAlternativeField("HMIGeometryXCoordinate",AlternativeType.GeometricInformation ,DomainElementType.DomainNode, alternativeId2, Units.LengthUnit);
-			AddAlternativeField("HMIGeometryYCoordinate",AlternativeType.GeometricInformation ,DomainElementType.DomainNode, alternativeId2, Units.LengthUnit);
-			AddAlternativeField("HmiDataSetGeometry_NodeRotation", AlternativeType.GeometricInformation,DomainElementType.DomainNode, alternativeId2);
+			AddAlternativeField("HMIGeometryXCoordinate",AlternativeType.HmiDataSetGeometryAlternative ,DomainElementType.DomainNode, alternativeId2, Units.LengthUnit);
+			AddAlternativeField("HMIGeometryYCoordinate",AlternativeType.HmiDataSetGeometryAlternative ,DomainElementType.DomainNode, alternativeId2, Units.LengthUnit);
+			AddAlternativeField("HmiDataSetGeometry_NodeRotation", AlternativeType.HmiDataSetGeometryAlternative,DomainElementType.DomainNode, alternativeId2);
 
 
 			// add results

@@ -1,7 +1,6 @@
 using System;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
-using Syrofen.Support.Support.Units;
 using System.Globalization;
 
 namespace Syrofen.StormSewer.Support.InRoads.Data {
@@ -22,13 +21,11 @@ namespace Syrofen.StormSewer.Support.InRoads.Data {
         /// </summary>
         public string GetDDLText() {
             switch (_fieldDataType) {
-                case FieldDataType.Long:
+                case FieldDataType.Integer:
                     return "Long";
-                case FieldDataType.Double:
+                case FieldDataType.Real:
                     return "IEEEDouble";
-                case FieldDataType.String:
-                case FieldDataType.ShortString:
-                case FieldDataType.MediumString:
+                case FieldDataType.Text:
                     return string.Format(CultureInfo.InvariantCulture, "Text ({0})", 255);
                 case FieldDataType.DateTime:
                     return "DateTime";

@@ -2,7 +2,6 @@ using System;
 using Syrofen.Domain;
 using Syrofen.Domain.DaoInterop;
 using Syrofen.Support.Support;
-using Syrofen.Support.OutputReportGeneration;
 using Syrofen.Framework.Application;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.StormSewer.Support.InRoads.Data;
@@ -72,6 +71,16 @@ namespace Syrofen.StormSewer.Support.InRoads.Data
                 BuildUDXData(pProject.DomainDataSet, tableName, domainElementType, true);
                 pProject.UDXFieldReference.Add(tableName, true);
             }
+        }
+
+        /// <summary>
+        /// Gives the element its user-defined data for the table it was read from: the InRoads
+        /// alternative type for the table (made when missing) and the table-name field, made in
+        /// the schema only when create is true.
+        /// </summary>
+        public virtual void BuildUDXData(IDomainDataSet domainDataSet, string tableName, int domainElementType, bool create) {
+            IAlternativeType alternativeType = BuildAlternatives(domainDataSet, tableName);
+            AddTableNameUDX(domainDataSet, alternativeType, tableName, domainElementType, "InRoads", create);
         }
 
         public virtual void BasicInitialize() {
@@ -293,7 +302,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Data
                // Runs only after the schema edit has ended, and binds the new alternative to the
                // scenario that is active now.
                domainScenario.AlternativeID(udxAlternativeType.Id, udxAlternativeId);
-               (domainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Global, 0) as IEditField).SetValue(udxAlternativeId, udxLabel);
+               (domainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Alternative, 0) as IEditField).SetValue(udxAlternativeId, udxLabel);
             }
             else {
                 
@@ -324,7 +333,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Data
 
                     //Add the TableName Field
 
-                    udx.FieldType = FieldDataType.ShortString;
+                    udx.FieldType = FieldDataType.Text;
                     int tableNameId = alternativeType.AddFieldType(fieldname, udx.FieldType).Id;
                     IFieldType tableNameFType = alternativeType.FieldType(tableNameId);
                     tableNameFType.Category = category;

@@ -6,7 +6,6 @@ using Syrofen.Domain.DataObjects;
 
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.Exceptions;
 
 using Syrofen.StormSewer.Support.InRoads.Data;
 
@@ -95,7 +94,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
             culvert.NumBarrels = (int)Processor.GetValue("Physical_NumberOfBarrels", CurrentId);
 
 
-            SetUDXData((int)DomainElementType.Conduit);
+            SetUDXData((int)DomainElementType.ConduitElementManager);
         }
     } 
 }

@@ -8,10 +8,8 @@ using Syrofen.Domain.DataObjects;
 
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.Exceptions;
 
 using Syrofen.StormSewer.Support.InRoads.Data;
-using Syrofen.Domain.ModelingObjects.Results;
 using Syrofen.Domain.DaoInterop;
 
 namespace Syrofen.StormSewer.Support.InRoads.Export
@@ -55,7 +53,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
 
         protected override DomainElementType GetDomainElementType()
         {
-            return DomainElementType.Conduit;
+            return DomainElementType.ConduitElementManager;
         }
 
         protected override void InitializeElementIds()
@@ -125,7 +123,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
             // the downstream side is handled after the switch.
             switch (typeId)
             {
-                case (int)DomainElementType.Inlet:
+                case (int)DomainElementType.CatchBasinElementManager:
 
                     link.UpstreamID = fromNode;
 
@@ -149,7 +147,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
                     else
                     {
                         ProjectData.AddNotification(
-                            (int)DomainElementType.Conduit,
+                            (int)DomainElementType.ConduitElementManager,
                             CurrentId,
                             NotificationLevel.Warning,
                             "InRoadsInactiveNode",
@@ -194,7 +192,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
                     else
                     {
                         ProjectData.AddNotification(
-                            (int)DomainElementType.Conduit,
+                            (int)DomainElementType.ConduitElementManager,
                             CurrentId,
                             NotificationLevel.Warning,
                             "InRoadsInactiveNode",
@@ -221,7 +219,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
                 else
                 {
                     ProjectData.AddNotification(
-                            (int)DomainElementType.Conduit,
+                            (int)DomainElementType.ConduitElementManager,
                             CurrentId,
                             NotificationLevel.Warning,
                             "InRoadsInactiveNode",
@@ -274,7 +272,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
             if (barrels > 1)
             {
                 ProjectData.AddNotification(
-                        (int)DomainElementType.Conduit,
+                        (int)DomainElementType.ConduitElementManager,
                         CurrentId,
                         NotificationLevel.Warning,
                         "InRoadsNoMultiBarrelExport",
@@ -291,7 +289,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
         /// </summary>
         protected override void InitializeResultsFields()
         {
-            IDomainElementManager manager = ProjectData.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit);
+            IDomainElementManager manager = ProjectData.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 
             ResultsFields.Add("TotalFlow", manager.ResultField("GVFConduitResults_Flow", "GVFConduitResults"));
             SetResultFieldUnit("TotalFlow", ProjectData.Units.DischargeUnit);

@@ -6,11 +6,9 @@ using Syrofen.Domain.DataObjects;
 
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.Exceptions;
 
 using Syrofen.StormSewer.Support.InRoads.Data;
 
-using Syrofen.Domain.ModelingObjects.Results;
 using Syrofen.Domain.DaoInterop;
 
 namespace Syrofen.StormSewer.Support.InRoads.Export
@@ -40,7 +38,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
         {
             base.InitializeResultsFields();
 
-            IDomainElementManager manager = ProjectData.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit);
+            IDomainElementManager manager = ProjectData.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 
 
 
@@ -186,7 +184,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
                     pipe.Height = 0;
 
                     ProjectData.AddNotification(
-                        (int)DomainElementType.Conduit,
+                        (int)DomainElementType.ConduitElementManager,
                         CurrentId,
                         NotificationLevel.Warning,
                         "InRoadsDiversionLinkExported",

@@ -6,9 +6,6 @@ using Syrofen.Support.User;
 using Syrofen.Support.Support;
 using Syrofen.Drawing.Domain;
 using System.IO;
-using Syrofen.Domain.GraphTopology;
-using Syrofen.Domain.Support;
-using Syrofen.Support.Progress;
 using System.Diagnostics;
 
 
@@ -129,7 +126,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 
       coll = colFieldListMgr.Add();
 
-      flowType.SetValue(coll, (int)InflowTypesEnum.FixedLoad);
+      flowType.SetValue(coll, (int)InflowTypeEnum.FixedLoadType);
       (flow as IUnitizedField).WorkingUnitIndex = Units.DischargeUnit;
       flow.SetValue(coll, injFlow);
 

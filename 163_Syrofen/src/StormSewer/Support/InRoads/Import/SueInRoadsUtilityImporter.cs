@@ -13,7 +13,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 	/// </summary>
 	public class SueInRoadsUtilityImporter : InRoadsLinkImporter
 	{
-		public SueInRoadsUtilityImporter(InRoadsProjectBase projData, InRoadsProcessorBase processor) : base(projData, processor)
+		public SueInRoadsUtilityImporter(InRoadsProjectBase projData, InRoadsElementProcessor processor) : base(projData, processor)
 		{
 		}
 
@@ -112,7 +112,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 				{
 					Processor.SetValue("SegmentDiameter", CurrentId,  line.XDimension);
 					Processor.SetValue("SegmentShapeType", CurrentId,  (int)SewerConduitShapeType.Round);
-					this.ImportProject.AddNotification(HMNotificationType.Info, CurrentId, Syrofen.Support.User.NotificationLevel.Minor, "ShapeTypeNotFound", "InRoads");
+					this.ImportProject.AddNotification(HMNotificationType.Info, CurrentId, Syrofen.Support.User.NotificationLevel.Information, "ShapeTypeNotFound", "InRoads");
 				}
 				else if (line.Shape.Equals(InRoadsPipe.SHAPE_CIRCLE))
 				{
