@@ -1061,7 +1061,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Support
             sw.Write( npm.Count.ToString() );
             sw.Write( "~" );
 
-            foreach ( var formatter in npm.Elements() )
+            foreach ( NumericFormatter formatter in npm.Elements() )
             {
                 sw.Write( formatter.NumericFormatterId.ToString() );
                 sw.Write( "!" );

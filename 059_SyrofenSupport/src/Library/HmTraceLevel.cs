@@ -16,5 +16,7 @@ namespace Syrofen.Support.Library
       DebugShowStopper = 7,
       NonCriticalError = 8,
       On = 9,
+      Informational = 10,
+      Error = 11,
       }
    }
