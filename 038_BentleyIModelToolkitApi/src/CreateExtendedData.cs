@@ -59,7 +59,10 @@ namespace Bentley.IModelToolkit.Api
             KeepIModelEngineRunning = 0x8,
             HideEngineProgressConsole = 0x10,
             EnablePublishingReferences = 0x20,
-            CreatePackage = 0x40
+            CreatePackage = 0x40,
+            DataLinksImportAsTables = 0x80,
+            IndexFieldsIfPossible = 0x100,
+            CreateFileProvenance = 0x200
         }
 
         public string DgnFileName

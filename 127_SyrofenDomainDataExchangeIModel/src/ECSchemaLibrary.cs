@@ -7,7 +7,6 @@ using Bentley.ECObjects.XML;
 using Bentley.ECObjects.Standards;
 using Bentley.ECObjects.Units;
 using Syrofen.Support.Support;
-using Bentley.Units.Core;
 using Syrofen.Support.Library;
 using Syrofen.Support.Units;
 using Syrofen.Domain.DataExchange.IModel.Support;
@@ -133,7 +132,7 @@ namespace Syrofen.Domain.DataExchange.IModel
             InstanceLabelSpecification instanceLabelSpec = new InstanceLabelSpecification("Label");
 
             // For each element type, create an ECClass
-            foreach (string elementTypeName in plugInContext.GetTypeNames(ModelingElementType.ModelingElement))
+            foreach (string elementTypeName in plugInContext.GetTypeNames(ModelingElementType.DomainElement))
             {
                 IECClass ecClass = new ECClass(elementTypeName, false);
                 IDomainElementType domainElementType = setType.DomainElementType(elementTypeName);
@@ -170,7 +169,7 @@ namespace Syrofen.Domain.DataExchange.IModel
                 }
 
                 // get all fields except any that failed to resolve
-                IList<FieldDescriptor> fieldProxies = plugInContext.GetFieldDescriptors(ModelingElementType.ModelingElement, elementTypeName);
+                IList<FieldDescriptor> fieldProxies = plugInContext.GetFieldDescriptors(ModelingElementType.DomainElement, elementTypeName);
                 FieldCollection fields = new FieldCollection (fieldProxies.Count);
                 bool hasSyncIDProperty = false;
                 bool hasLabelProperty = false;
@@ -318,7 +317,7 @@ namespace Syrofen.Domain.DataExchange.IModel
         {
             foreach(ICustomAttribute customAttribute in customAttributes)
             {       
-                if (customAttribute.Schema== SchemaType.SyrofenModelingSchema)
+                if (customAttribute.Schema== SchemaType.Custom)
                 {
                     // Several features can declare the same attribute, so the class is created
                     // only once. The first declaration's properties define it, and later
@@ -337,13 +336,13 @@ namespace Syrofen.Domain.DataExchange.IModel
                             // type leaves the type null when the property is created.
                             switch (attributePair.Value.TypeOfValue)
                             {
-                                case PropertyType.Integer:
+                                case PropertyType.INT:
                                     type = ECObjects.IntegerType;
                                     break;
-                                case PropertyType.Real:
+                                case PropertyType.DOUBLE:
                                     type = ECObjects.DoubleType;
                                     break;
-                                case PropertyType.String:
+                                case PropertyType.STRING:
                                     type = ECObjects.StringType;
                                     break;								
                             }
@@ -382,13 +381,13 @@ namespace Syrofen.Domain.DataExchange.IModel
                 // skipped.
                 switch (customAttribute.Schema)
                 {
-                    case SchemaType.Bentley_Standard_CustomAttributes:
+                    case SchemaType.Standard:
                         ecClass = standardCustomAttributeSchema.GetClass(customAttribute.Name);
                         break;
-                    case SchemaType.EditorCustomAttributes:
+                    case SchemaType.Editor:
                         ecClass = editorCustomattributesSchema.GetClass(customAttribute.Name);
                         break;
-                    case SchemaType.SyrofenModelingSchema:
+                    case SchemaType.Custom:
                         ecClass = schema.GetClass(customAttribute.Name);
                         break;
                     default:
@@ -428,13 +427,13 @@ namespace Syrofen.Domain.DataExchange.IModel
                             // int, double or string matching TypeOfValue, or the cast throws.
                             switch (attributeProperty.Value.TypeOfValue)
                             {
-                                case PropertyType.Integer:
+                                case PropertyType.INT:
                                     newCustomAttributeInstance[propertyName].IntValue = (int)attributeProperty.Value.Value;
                                     break;
-                                case PropertyType.Real:
+                                case PropertyType.DOUBLE:
                                     newCustomAttributeInstance[propertyName].DoubleValue = (double)attributeProperty.Value.Value;
                                     break;
-                                case PropertyType.String:
+                                case PropertyType.STRING:
                                     newCustomAttributeInstance[propertyName].StringValue = (string)attributeProperty.Value.Value;
                                     break;
                             }
@@ -502,10 +501,10 @@ namespace Syrofen.Domain.DataExchange.IModel
             // An element relation becomes two properties: the long id and a "_Label" string with
             // the same read-only flag, description and category, added to the class right after
             // it.
-            if (field.FieldDataType == FieldDataType.ElementRelation)
+            if (field.FieldDataType == FieldDataType.Referenced)
             {
                 // Element relationships are exposed as a long, with an additional name + '_Label' string property
-                additionalProperty = new ECProperty(field.Name + "_Label", GetECTypeForFieldDataType(FieldDataType.String));
+                additionalProperty = new ECProperty(field.Name + "_Label", GetECTypeForFieldDataType(FieldDataType.Text));
                 additionalProperty.DisplayLabel = TextManager.Current["hddi_info_ReferencedFieldLabelName", ecProperty.DisplayLabel];
                 additionalProperty.IsReadOnly = ecProperty.IsReadOnly;
                 additionalProperty.Description = ecProperty.Description;
@@ -560,7 +559,7 @@ namespace Syrofen.Domain.DataExchange.IModel
             }
 
             // Enumerations
-            if (field.FieldDataType == FieldDataType.Enumeration)
+            if (field.FieldDataType == FieldDataType.Enumerated)
             {
                 // Labels and codes are kept in parallel arrays at the same index, so the displayed
                 // label i stands for integer code i.
@@ -705,16 +704,16 @@ namespace Syrofen.Domain.DataExchange.IModel
                 case FieldDataType.Real:
                     return  ECObjects.DoubleType;
                 case FieldDataType.ModelingElementMappingValue:
-                case FieldDataType.String:
+                case FieldDataType.Text:
                     return ECObjects.StringType;
-                case FieldDataType.Enumeration:
+                case FieldDataType.Enumerated:
                     return ECObjects.IntegerType;
                 case FieldDataType.Integer:
-                case FieldDataType.ElementRelation:
+                case FieldDataType.Referenced:
                     return ECObjects.LongType;
                 case FieldDataType.Boolean:
                     return  ECObjects.BooleanType;
-                case FieldDataType.Time:
+                case FieldDataType.DateTime:
                     return  ECObjects.DateTimeType;
             }
 

@@ -250,7 +250,7 @@ namespace Syrofen.Domain.DataExchange.IModel
                     // so they can never be returned or promoted.
                     if (string.IsNullOrEmpty(enginTmp.ProgramFullPath))
                     {
-                        TraceLibrary.WriteLine(HmTraceLevel.Info, string.Format("IModelEngineImpl.DiscoverEngines() - skipped IModelEngine for Product '{0}' Version '{1}' since engine executable not found on programm path '{2}'.", enginTmp.DisplayName, enginTmp.DisplayVersion, enginTmp.ProgramPath));
+                        TraceLibrary.WriteLine(HmTraceLevel.Informational, string.Format("IModelEngineImpl.DiscoverEngines() - skipped IModelEngine for Product '{0}' Version '{1}' since engine executable not found on programm path '{2}'.", enginTmp.DisplayName, enginTmp.DisplayVersion, enginTmp.ProgramPath));
                     }
                     else
                     {
@@ -352,7 +352,7 @@ namespace Syrofen.Domain.DataExchange.IModel
                         }
                         else
                         {
-                            TraceLibrary.WriteLine(HmTraceLevel.Info, string.Format("IModelEngineImpl.GetEngine() - skipped IModelEngine for Product '{0}' Version '{1}' since engine executable not found on programm path '{2}'.", engine.DisplayName, engine.DisplayVersion, engine.ProgramPath));
+                            TraceLibrary.WriteLine(HmTraceLevel.Informational, string.Format("IModelEngineImpl.GetEngine() - skipped IModelEngine for Product '{0}' Version '{1}' since engine executable not found on programm path '{2}'.", engine.DisplayName, engine.DisplayVersion, engine.ProgramPath));
                         }
                     }
 

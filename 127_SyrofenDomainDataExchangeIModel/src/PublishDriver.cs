@@ -496,7 +496,7 @@ namespace Syrofen.Domain.DataExchange.IModel
 		{
 			using (var stream = new FileStream(schemaFullPath, FileMode.Create, FileAccess.ReadWrite, FileShare.None))
 			{
-				ECSchemaLibrary library = ECSchemaLibrary.Generate(domainDataSet, plugInContext, searchableAttributes, 
+				Bentley.ECObjects.Schema.IECSchema library = ECSchemaLibrary.Generate(domainDataSet, plugInContext, searchableAttributes, 
 					includeSyncId, includeGeometryHashProperty);
 				ECSchemaLibrary.Serialize(library, stream);
 			}
@@ -526,7 +526,7 @@ namespace Syrofen.Domain.DataExchange.IModel
 				throw new
 					ApplicationException(TextManager.Current["hddi_error_noimodelengineinstalled"]);
 			}
-			TraceLibrary.WriteLine(HmTraceLevel.Info,
+			TraceLibrary.WriteLine(HmTraceLevel.Informational,
 			                       string.Format("Running iModelEngine {0} Version={1}", engine.DisplayName,
 			                                     engine.DisplayVersion));
 			IModelApiDgnImplementation.Initialize(imodelProduct, engine);
@@ -645,7 +645,7 @@ namespace Syrofen.Domain.DataExchange.IModel
 					                           	                result.DisplayName, result.DisplayVersion,
 					                           	                result.ProgramFullPath);
 					string contextDescription = string.Format("Name={0}, Version={1}", context.Name, context.Version);
-					TraceLibrary.WriteLine(HmTraceLevel.Info,
+					TraceLibrary.WriteLine(HmTraceLevel.Informational,
 					                       string.Format("Discovering IModel Engine '{0}' for context '{1}'",
 					                                     engineDescription, contextDescription));
 				}
@@ -674,11 +674,11 @@ namespace Syrofen.Domain.DataExchange.IModel
 			// other unit falls back to US.
 			switch ((LengthUnit) coordinateFormatter.DisplayUnit.EnumValue)
 			{
-				case LengthUnit.Mile:
-				case LengthUnit.Kilometer:
-				case LengthUnit.Meter:
-				case LengthUnit.Centimeter:
-				case LengthUnit.Millimeter:
+				case LengthUnit.Miles:
+				case LengthUnit.Kilometers:
+				case LengthUnit.Meters:
+				case LengthUnit.Centimeters:
+				case LengthUnit.Millimeters:
 					return true;
 				default:
 					return false;
@@ -772,12 +772,12 @@ namespace Syrofen.Domain.DataExchange.IModel
 
 		private void RemoveUnsupportedFields(IDomainDataSet domainDataSet, IModelPlugInContext context)
 		{
-			IList<string> typeNames = context.GetTypeNames(ModelingElementType.Node);
+			IList<string> typeNames = context.GetTypeNames(ModelingElementType.Nodal);
 			foreach (string typeName in typeNames)
 			{
 				IDomainElementManager manager = domainDataSet.DomainElementManager(typeName);
 
-				IList<FieldDescriptor> fieldDescriptors = context.GetFieldDescriptors(ModelingElementType.Node, typeName);
+				IList<FieldDescriptor> fieldDescriptors = context.GetFieldDescriptors(ModelingElementType.Nodal, typeName);
 
 				// trim read only and calculated field that can't have default
 				// to avoid run time validation error in the plug in
@@ -788,7 +788,7 @@ namespace Syrofen.Domain.DataExchange.IModel
 				{
 					// Only field names that match an Auto or CalculatedValue field are removed,
 					// and only the first matching descriptor for each.
-					if (field.FieldDataType == FieldDataType.Auto
+					if (field.FieldDataType == FieldDataType.AutoNumber
 					    || field.FieldDataType == FieldDataType.CalculatedValue)
 					{
 						for (int j = 0; j < fieldDescriptors.Count; j++)

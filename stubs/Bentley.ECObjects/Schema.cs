@@ -235,12 +235,13 @@ namespace Bentley.ECObjects
     /// <summary>The primitive types.</summary>
     public static partial class ECObjects
     {
-        public static readonly IECType StringType = new ECPrimitiveType("string", typeof(string));
-        public static readonly IECType DoubleType = new ECPrimitiveType("double", typeof(double));
-        public static readonly IECType IntegerType = new ECPrimitiveType("int", typeof(int));
-        public static readonly IECType BooleanType = new ECPrimitiveType("boolean", typeof(bool));
-        public static readonly IECType DateTimeType = new ECPrimitiveType("dateTime", typeof(DateTime));
-        public static readonly IECType BinaryType = new ECPrimitiveType("binary", typeof(byte[]));
+        public static readonly IECPrimitiveType StringType = new ECPrimitiveType("string", typeof(string));
+        public static readonly IECPrimitiveType DoubleType = new ECPrimitiveType("double", typeof(double));
+        public static readonly IECPrimitiveType IntegerType = new ECPrimitiveType("int", typeof(int));
+        public static readonly IECPrimitiveType BooleanType = new ECPrimitiveType("boolean", typeof(bool));
+        public static readonly IECPrimitiveType DateTimeType = new ECPrimitiveType("dateTime", typeof(DateTime));
+        public static readonly IECPrimitiveType BinaryType = new ECPrimitiveType("binary", typeof(byte[]));
+        public static readonly IECPrimitiveType LongType = new ECPrimitiveType("long", typeof(long));
 
         /// <summary>The primitive type of a CLR value, or null for a type that has none.</summary>
         internal static IECType TypeOf(object value)

@@ -9,6 +9,31 @@ namespace Bentley.ECObjects.UI
 {
     public static class ECPropertyPane
     {
+        /// <summary>The property pane's standard categories, with their priorities.</summary>
+        public enum PropertyCategory
+        {
+            Miscellaneous = 0,
+            General = 1,
+            Extended = 2,
+            Geometry = 3,
+        }
+
+        private static readonly ECClass s_formatString = MakeClass("Format", false, "FormatString", ECObjects.StringType);
+
+        /// <summary>The category instance of a standard category.</summary>
+        public static IECInstance CreateStandardCategory(PropertyCategory category)
+        {
+            return CreateCategory(category.ToString(), category.ToString(), string.Empty, -(int)category, true);
+        }
+
+        /// <summary>The attribute that gives a property's display format (a .NET format string).</summary>
+        public static IECInstance CreateFormatStringAttribute(string formatString)
+        {
+            IECInstance attribute = s_formatString.CreateInstance();
+            attribute["FormatString"].StringValue = formatString;
+            return attribute;
+        }
+
         private static readonly ECClass s_category = MakeClass("Category", false,
             "Name", ECObjects.StringType, "DisplayLabel", ECObjects.StringType, "Description", ECObjects.StringType,
             "Priority", ECObjects.IntegerType, "Expand", ECObjects.BooleanType);

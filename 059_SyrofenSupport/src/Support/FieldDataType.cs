@@ -67,6 +67,9 @@ namespace Syrofen.Support.Support
       // Field kinds the model builder's field mapping page (179) offers as internal keys or skips.
       AutoNumber = 93,
       UserData = 94,
+      Reserved = 95,
+      ModelingElementMappingValue = 96,
+      CalculatedValue = 97,
       };
 
    }

@@ -161,17 +161,17 @@ namespace Syrofen.Domain.DataExchange.IModel.MapMobile.DgnDbCommunications
 
     public void LogWarning(string message)
     {
-      TraceLibrary.WriteLine(HmTraceLevel.INFO1, message);
+      TraceLibrary.WriteLine(HmTraceLevel.Informational, message);
     }
 
     public void LogDebug(string message)
     {
-      TraceLibrary.WriteLine(HmTraceLevel.INFO1, message);
+      TraceLibrary.WriteLine(HmTraceLevel.Informational, message);
     }
 
     public void LogError(string message)
     {
-      TraceLibrary.WriteLine(HmTraceLevel.INFO1, message);
+      TraceLibrary.WriteLine(HmTraceLevel.Informational, message);
     }
 
     /// <summary>

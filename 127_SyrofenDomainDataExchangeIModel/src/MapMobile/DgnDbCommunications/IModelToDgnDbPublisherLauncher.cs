@@ -95,7 +95,7 @@ namespace Syrofen.Domain.DataExchange.IModel.MapMobile.DgnDbCommunications
 
         // The argument string contains file and font paths, so trace output reveals where the
         // input and output files live.
-        TraceLibrary.WriteLine(HmTraceLevel.INFO1, this,
+        TraceLibrary.WriteLine(HmTraceLevel.Informational, this,
                                 String.Format("starting publisher with arguments: {0}", processStartInfo.Arguments));
 
         using (Process process = new Process())
@@ -122,7 +122,7 @@ namespace Syrofen.Domain.DataExchange.IModel.MapMobile.DgnDbCommunications
       {
         // Any failure to start or wait on the tool is only traced, so callers get no exception and
         // cannot tell success from failure.
-        TraceLibrary.WriteLine(HmTraceLevel.INFO1, this, "LaunchPublisher", ex);
+        TraceLibrary.WriteLine(HmTraceLevel.Informational, this, "LaunchPublisher", ex);
       }
     }
 
@@ -152,7 +152,7 @@ namespace Syrofen.Domain.DataExchange.IModel.MapMobile.DgnDbCommunications
       // closes is skipped.
       if (PublishingInfo.Debug && !string.IsNullOrEmpty(e.Data))
       {
-        TraceLibrary.WriteLine(HmTraceLevel.INFO1, this, e.Data.ToString());
+        TraceLibrary.WriteLine(HmTraceLevel.Informational, this, e.Data.ToString());
       }
     }
 
@@ -166,7 +166,7 @@ namespace Syrofen.Domain.DataExchange.IModel.MapMobile.DgnDbCommunications
       // Same filter as for stderr: stdout is traced only when Debug is set and the line has text.
       if (PublishingInfo.Debug && !string.IsNullOrEmpty(e.Data))
       {
-        TraceLibrary.WriteLine(HmTraceLevel.INFO1, this, e.Data.ToString());
+        TraceLibrary.WriteLine(HmTraceLevel.Informational, this, e.Data.ToString());
       }
     }
   }

@@ -17,7 +17,7 @@ using Syrofen.Domain.DataExchange.IModel.Support;
         /// Name must not be null because equality and the hash code both depend on it; Schema
         /// defaults to Point.
         /// </summary>
-        public CustomAttribute( string name, SchemaType schemaType = SchemaType.Point)
+        public CustomAttribute( string name, SchemaType schemaType = SchemaType.Custom)
             : this()
         {
             if (name == null)

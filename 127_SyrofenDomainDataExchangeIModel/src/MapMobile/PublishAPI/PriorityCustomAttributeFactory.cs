@@ -9,7 +9,7 @@ namespace Syrofen.Domain.DataExchange.IModel.MapMobile.PublishAPI
     {
         public override ICustomAttribute CreateCustomAttribute()
         {
-            return new CustomAttribute("ClassPriority", SchemaType.Area);
+            return new CustomAttribute("ClassPriority", SchemaType.Editor);
         }
     }
 }
