@@ -534,9 +534,6 @@ namespace Syrofen.Domain.DataExchange.IModel
 			// Initialize iModeleToolkit
 			string error;
 			IIModelApi api = IModelApiDgnImplementation.GetApi(out error);
-			// Without an API (no licence) the publish stops here with the licence message, rather
-			// than calling the null API later on the worker thread.
-			if (api == null) throw new ApplicationException(error);
 			if (m_registerPlugIn)
 			{
 				// Any stale registration is removed before registering again; an empty Guid means

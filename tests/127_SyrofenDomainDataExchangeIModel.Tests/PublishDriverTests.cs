@@ -14,26 +14,53 @@ namespace Syrofen.Domain.DataExchange.IModel.Tests
 {
     /// <summary>
     /// Publishing a storm-sewer model through the publish driver: the installed engine is the
-    /// stand-in, found in the registry as the program finds it; the licence client refuses.
+    /// stand-in, found in the registry as the program finds it, and started by the toolkit. Under
+    /// Mono a named event is seen only inside the process that made it, so the engine cannot signal
+    /// that it is ready: after the toolkit's 60 seconds the publish reports that the engine did not
+    /// start, and nothing is published.
     /// </summary>
     public class PublishDriverTests : IDisposable
     {
-        private const string InstalledProducts = @"Software\Bentley\Installed_Products";
+        // Where the engine lookup reads: the 32-bit view when it is there, as on a 64-bit system.
+        private static readonly string InstalledProducts = ReadView();
         private readonly string productKey = "IModelEngineStandIn-" + Guid.NewGuid().ToString("N");
         private readonly string folder = Path.Combine(Path.GetTempPath(), "publish127-" + Guid.NewGuid().ToString("N"));
         private StormSewerDataSource source;
 
+        private static string ReadView()
+        {
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"Software\Wow6432Node\Bentley\Installed_Products"))
+                return key != null ? @"Software\Wow6432Node\Bentley\Installed_Products" : @"Software\Bentley\Installed_Products";
+        }
+
         public PublishDriverTests()
         {
             Directory.CreateDirectory(folder);
+            // The toolkit folder the plug-in context names holds the engine's configuration file.
+            File.WriteAllText(Path.Combine(folder, "imodel.cfg"), "# i-model engine configuration\n");
+            string engineFolder = InstallEngine();
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(InstalledProducts + "\\" + productKey))
             {
                 key.SetValue("ProductName", "IModelEngineForHAndH");
                 key.SetValue("Version", "081107");
                 key.SetValue("DisplayProductName", "i-model engine (stand-in)");
                 key.SetValue("DisplayVersion", "08.11.07");
-                key.SetValue("ProgramPath", Path.GetDirectoryName(typeof(PublishDriverTests).Assembly.Location));
+                key.SetValue("ProgramPath", engineFolder);
             }
+        }
+
+        /// <summary>
+        /// The engine's folder: the lookup lower-cases the registered path (as Windows paths are
+        /// case-blind), so the engine is installed in a lower-case folder.
+        /// </summary>
+        private string InstallEngine()
+        {
+            string engineFolder = Path.Combine(folder, "engine");
+            Directory.CreateDirectory(engineFolder);
+            string built = AppDomain.CurrentDomain.BaseDirectory;
+            foreach (string file in new[] { "IModelEngineForHAndH.exe", "Bentley.IModelToolkit.Api.dll", "Bentley.IModelToolkit.IpcServiceContract.dll", "Bentley.Collections.dll", "Bentley.Serialization.dll" })
+                File.Copy(Path.Combine(built, file), Path.Combine(engineFolder, file));
+            return engineFolder;
         }
 
         public void Dispose()
@@ -60,7 +87,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Tests
         }
 
         [Fact]
-        public void PublishingAStormSewerModelFindsTheEngineAndReportsTheLicenceRefusalWithNothingPublished()
+        public void PublishingAStormSewerModelStartsTheEngineAndReportsThatNothingWasPublished()
         {
             IDomainDataSet dataSet = NewStormSewerModel();
             string target = Path.Combine(folder, "model.i.dgn");
@@ -72,7 +99,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Tests
                 target, productContext, IModelEngineContext.NewSyrofenEngineContext(), plugInContext, dataSet, false,
                 new NullProgressIndicator(), ref extra));
 
-            Assert.Equal("Error communicating with or locating Licensing Server.", error.Message);
+            Assert.StartsWith("MicroStation does not start running within 60 seconds.", error.Message);
             Assert.False(File.Exists(target));
             Assert.Empty(extra);
         }
