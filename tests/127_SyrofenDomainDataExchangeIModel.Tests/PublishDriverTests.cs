@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text;
+using Bentley.ECObjects.Schema;
 using Microsoft.Win32;
 using Syrofen.Domain;
 using Syrofen.Domain.DataExchange.IModel;
@@ -102,6 +104,28 @@ namespace Syrofen.Domain.DataExchange.IModel.Tests
             Assert.StartsWith("MicroStation does not start running within 60 seconds.", error.Message);
             Assert.False(File.Exists(target));
             Assert.Empty(extra);
+        }
+
+        [Fact]
+        public void SchemaOfAStormSewerModelHasAClassPerPublishedElementTypeWithItsFields()
+        {
+            IDomainDataSet dataSet = NewStormSewerModel();
+            string manhole = dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).DomainElementType().Name;
+            var context = new IModelPlugInContext();
+            context.AddModelingElementType(ModelingElementType.DomainElement, manhole,
+                new List<FieldDescriptor> { new FieldDescriptor(DomainFieldType.DomainElementField, "Physical_GroundElevation", "Physical", manhole) },
+                new HmIDCollection());
+
+            IECSchema schema = ECSchemaLibrary.Generate(dataSet, context);
+
+            IECClass ecClass = schema.GetClass(manhole);
+            Assert.NotNull(ecClass);
+            Assert.Same(Bentley.ECObjects.ECObjects.DoubleType, ecClass["Physical_GroundElevation"].Type);
+            var stream = new MemoryStream();
+            ECSchemaLibrary.Serialize(schema, stream);
+            string xml = Encoding.Unicode.GetString(stream.ToArray());
+            Assert.Contains(manhole, xml);
+            Assert.Contains("Physical_GroundElevation", xml);
         }
     }
 }
