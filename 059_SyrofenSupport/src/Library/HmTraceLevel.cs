@@ -18,5 +18,7 @@ namespace Syrofen.Support.Library
       On = 9,
       // The level the storm-sewer H&H calculators (090) trace their caught errors at.
       General = 10,
+      Informational = 11,
+      Error = 12,
       }
    }
