@@ -144,14 +144,14 @@ namespace Bentley.Geospatial.SpatialReferenceSystems.Oracle10
     public override IOgcHorizontalDatum.OgcHorizontalDatumID GetHorizontalDatumID(string datumName)
     {
       IOgcHorizontalDatum.OgcHorizontalDatumID retVal = base.GetHorizontalDatumID(datumName);
-      if (retVal == IOgcHorizontalDatum.OgcHorizontalDatumID.UNKNOWN)
+      if (retVal == IOgcHorizontalDatum.OgcHorizontalDatumID.OTHER_HORIZONTAL_DATUM)
       {
         // When the plain name is unknown, the name is parsed as an identifier key and its
         // authority code is tried as a second lookup.
         IOgcIdentifier identifier = new CIdentifier();
         identifier.SetKey(datumName);
         retVal = base.GetHorizontalDatumID(identifier.GetAuthorityCode());
-        if (retVal == IOgcHorizontalDatum.OgcHorizontalDatumID.UNKNOWN)
+        if (retVal == IOgcHorizontalDatum.OgcHorizontalDatumID.OTHER_HORIZONTAL_DATUM)
         {
           // If both lookups fail this throws, so this override never returns UNKNOWN to the
           // caller.
@@ -271,7 +271,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems.Oracle10
     protected virtual bool ValidateLinearUnit( IOgcUnit unit, ArrayList errors )
     {
       // A unit of the wrong type fails here without adding anything to the error list.
-      if (unit.GetUnitType() != IOgcUnit.OgcUnitType.LINEAR)
+      if (unit.GetUnitType() != IOgcUnit.OgcUnitType.Linear)
       {
         return false;
       }
@@ -284,7 +284,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems.Oracle10
     /// <param name="errors">The list of Errors.</param>
     protected virtual bool ValidateAngularUnit( IOgcUnit unit, ArrayList errors )
     {
-      if ( unit.GetUnitType() != IOgcUnit.OgcUnitType.ANGLE)
+      if ( unit.GetUnitType() != IOgcUnit.OgcUnitType.Angular)
       {
         return false;
       }
@@ -391,7 +391,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems.Oracle10
     protected virtual IOgcUnit PreformatLinearUnit(IOgcUnit unit, ArrayList errors)
     {
       // A null return marks a wrong unit type.
-      if (unit.GetUnitType() != IOgcUnit.OgcUnitType.LINEAR)
+      if (unit.GetUnitType() != IOgcUnit.OgcUnitType.Linear)
       {
         return null;
       }
@@ -404,7 +404,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems.Oracle10
     /// <param name="errors">The list of Errors.</param>
     protected virtual IOgcUnit PreformatAngularUnit(IOgcUnit unit, ArrayList errors)
     {
-      if (unit.GetUnitType() != IOgcUnit.OgcUnitType.ANGLE)
+      if (unit.GetUnitType() != IOgcUnit.OgcUnitType.Angular)
       {
         return null;
       }
@@ -515,26 +515,26 @@ namespace Bentley.Geospatial.SpatialReferenceSystems.Oracle10
         for (uint parameterIndex = 0; parameterIndex < projection.CountParameters(); ++parameterIndex)
         {
           // Get the parameter that matches the name for the given projection type.
-          IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID parameterID = GetProjectionParameterTypeID(projection.get_Parameter(parameterIndex).GetName(), projection.GetProjectionMethod().GetAuthorityIndependentID());
+          IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID parameterID = GetProjectionParameterTypeID(projection[parameterIndex].GetName(), projection.GetProjectionMethod().GetAuthorityIndependentID());
 
           IOgcCartographicProjectionParameterType parameterType = projection.GetProjectionMethod().GetParameterType(parameterID);
           if (null != parameterType)
           {
-            projection.get_Parameter(parameterIndex).SetParameterType(parameterType);
+            projection[parameterIndex].SetParameterType(parameterType);
             // Linear parameters take the system's linear unit and angular ones the geographic
             // angular unit; other unit types keep their unit.
-            if (parameterType.GetUnitType() == IOgcUnit.OgcUnitType.LINEAR)
-              projection.get_Parameter(parameterIndex).SetUnit(linearUnit);
-            else if (parameterType.GetUnitType() == IOgcUnit.OgcUnitType.ANGLE)
-              projection.get_Parameter(parameterIndex).SetUnit(angleUnit);
+            if (parameterType.GetUnitType() == IOgcUnit.OgcUnitType.Linear)
+              projection[parameterIndex].SetUnit(linearUnit);
+            else if (parameterType.GetUnitType() == IOgcUnit.OgcUnitType.Angular)
+              projection[parameterIndex].SetUnit(angleUnit);
           }
         }
         // Handle latitude of standard parallel for Mercator projections.
         if (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.MERCATOR ==  projection.GetProjectionMethod().GetAuthorityIndependentID() && 
-         !projection.HasParameterOfType(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LATITUDE_OF_STANDARD_PARALLEL) &&
-          projection.HasParameterOfType(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LATITUDE_OF_NATURAL_ORIGIN))
+         !projection.HasParameterOfType(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_standard_parallel) &&
+          projection.HasParameterOfType(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin))
         {
-          IOgcCartographicProjectionParameter lato = projection.GetParameterOfType(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LATITUDE_OF_NATURAL_ORIGIN);
+          IOgcCartographicProjectionParameter lato = projection.GetParameterOfType(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
           if(null != lato)
           {
             // Built from the factory so the new parameter matches objects made by the wrapped
@@ -544,7 +544,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems.Oracle10
             {
               param.SetValue(lato.GetValue());
               param.SetUnit(lato.GetUnit());
-              param.SetParameterType(projection.GetProjectionMethod().GetParameterType(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LATITUDE_OF_STANDARD_PARALLEL));
+              param.SetParameterType(projection.GetProjectionMethod().GetParameterType(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_standard_parallel));
               projection.AddParameter(param);
             }
           }

@@ -8,7 +8,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems.Oracle10
   /// <summary>
   /// Environment dependent (Oracle) generic dictionary (implemented as an adapter)
   /// </summary>
-  public abstract class SRSOracleGenericDictionary : SRSCachedDictionary
+  public abstract partial class SRSOracleGenericDictionary : SRSCachedDictionary
   {
     protected SRSOracleSRSConverter m_converter;
 
@@ -227,7 +227,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems.Oracle10
     {
       IOgcCartographicProjectionMethod pProjectionMethod = null;
       IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID methodID = m_converter.GetProjectionMethodID(pi_Code);
-      if (methodID != IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.SRSOracleMethodNotAssigned)
+      if (methodID != IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.UNDEFINED_PROJECTION)
       {
         pProjectionMethod = m_converter.GetFactory().CreateCartographicProjectionMethod();
         pProjectionMethod.SetAuthorityName(PrimaryAuthorityName());
@@ -246,7 +246,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems.Oracle10
         // method defines that parameter type.
         if (methodID == IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.ldmeCyl_GAFriendly)
         {
-          pType = pProjectionMethod.GetParameterType(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LongitudeOfNaturalOrigin);
+          pType = pProjectionMethod.GetParameterType(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
           if (pType != null)
           {
             pParam = m_converter.GetFactory().CreateCartographicProjectionParameter();
@@ -260,7 +260,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems.Oracle10
         // of natural origin; each is skipped when the method lacks that parameter type.
         if (methodID == IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.ldmeLambert_COCCustom)
         {
-          pType = pProjectionMethod.GetParameterType(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CentralMeridianLongitude);
+          pType = pProjectionMethod.GetParameterType(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_natural_origin);
 
           if (pType != null)
           {
@@ -269,7 +269,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems.Oracle10
             pParam.SetValue(0.0);
             pProjectionMethod.AddDefaultParameter(pParam);
           }
-          pType = pProjectionMethod.GetParameterType(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FirstStandardParallelLatitude);
+          pType = pProjectionMethod.GetParameterType(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_1st_standard_parallel);
 
           if (pType != null)
           {
@@ -278,7 +278,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems.Oracle10
             pParam.SetValue(0.0);
             pProjectionMethod.AddDefaultParameter(pParam);
           }
-          pType = pProjectionMethod.GetParameterType(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOfNaturalOrigin);
+          pType = pProjectionMethod.GetParameterType(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_natural_origin);
 
           if (pType != null)
           {
@@ -412,7 +412,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems.Oracle10
       if (String.Compare(pi_Code, SRSOracleGenericDictionary.MeterCode()) == 0)
       {
         pogcUnit = m_converter.GetFactory().CreateUnit();
-        pogcUnit.SetUnitType(IOgcUnit.OgcUnitType.Distance);
+        pogcUnit.SetUnitType(IOgcUnit.OgcUnitType.Linear);
         // Metre is its own master base with ratio 1.0 and no target unit; other distance units
         // would be expressed relative to it.
         pogcUnit.SetRatio(1.0);
@@ -438,7 +438,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems.Oracle10
       if (String.Compare(pi_Code, SRSOracleGenericDictionary.RadianCode()) == 0)
       {
         pogcUnit = m_converter.GetFactory().CreateUnit();
-        pogcUnit.SetUnitType(IOgcUnit.OgcUnitType.Angle);
+        pogcUnit.SetUnitType(IOgcUnit.OgcUnitType.Angular);
         pogcUnit.SetRatio(1.0);
         pogcUnit.SetTargetUnit(null);
         pogcUnit.SetMasterBase(true);
@@ -449,7 +449,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems.Oracle10
       else if (String.Compare(pi_Code, SRSOracleGenericDictionary.DegreeCode()) == 0)
       {
         pogcUnit = m_converter.GetFactory().CreateUnit();
-        pogcUnit.SetUnitType(IOgcUnit.OgcUnitType.Angle);
+        pogcUnit.SetUnitType(IOgcUnit.OgcUnitType.Angular);
         // Ratio is degrees per radian (180 / pi, so 1 radian = 57.29577951308232 degrees),
         // expressed against the radian unit set as target on the next line; with ratio 1.0 and no
         // target, radian is the angular master base.

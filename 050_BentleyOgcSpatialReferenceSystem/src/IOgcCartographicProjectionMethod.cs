@@ -138,6 +138,11 @@ namespace Bentley.Ogc.SpatialReferenceSystems
     bool AddDefaultParameter(IOgcCartographicProjectionParameter pi_rParameter);
 
     /// <summary>
+    /// Sets whether the method can be computed both ways (called by 036's Oracle dictionary).
+    /// </summary>
+    bool SetReversible(bool reversible);
+
+    /// <summary>
     /// Returns the number of Parameters required by this Cartographic Projection.
     /// </summary>
     /// <returns> The number of Parameters</returns>
@@ -351,6 +356,11 @@ namespace Bentley.Ogc.SpatialReferenceSystems
       // parameter, and the Mercator on a sphere.
       IObliqueStereographicModified = 110,
       MercatorSpherical = 111,
+      // Named by the Oracle converter and dictionary of 036: Oracle's plain Mercator (latitude of origin, no
+      // standard parallel) and two methods of the maker's own library.
+      MERCATOR = 112,
+      ldmeCyl_GAFriendly = 113,
+      ldmeLambert_COCCustom = 114,
     }
     /// <summary>
     /// Defines Cartographic Projection Method Families.

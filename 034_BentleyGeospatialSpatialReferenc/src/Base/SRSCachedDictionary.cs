@@ -9,9 +9,10 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
     /// <summary>
     /// The shared dictionary of spatial reference systems (Instance()): it answers from the dictionaries added
     /// to it, in the order they were added, and keeps each system it finds by its key so that the next lookup of
-    /// that key gets the same object.
+    /// that key gets the same object. A derived dictionary loads its objects on demand through the Load* hooks
+    /// (SRSCachedDictionary.Load.cs), which are asked before the added dictionaries.
     /// </summary>
-    public class SRSCachedDictionary : SRSComplexDictionary
+    public partial class SRSCachedDictionary : SRSComplexDictionary, ISRSTransformationFactoryProvider
     {
         private static SRSCachedDictionary s_instance;
         private readonly List<ISRSDictionary> m_sources = new List<ISRSDictionary>();
@@ -46,9 +47,10 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             return system;
         }
 
+        // A type kept in the parameter-type cache answers first.
         public override IOgcCartographicProjectionParameterType GetProjectionParameterTypeByAuthorityIndependentID(IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID paramID)
         {
-            return First(d => d.GetProjectionParameterTypeByAuthorityIndependentID(paramID));
+            return FindProjectionParameterTypeByAuthorityIndependentIDInCache(paramID) ?? First(d => d.GetProjectionParameterTypeByAuthorityIndependentID(paramID));
         }
 
         public override IOgcCartographicProjectionMethod GetProjectionMethodByAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID methodID)

@@ -101,6 +101,17 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             return null;
         }
 
+        /// <summary>The name that stands for the type under any method; null when no name does.</summary>
+        public virtual string GetProjectionParameterTypeName(ParamTypeID paramType)
+        {
+            foreach (object[] entry in s_parameters)
+            {
+                if (Array.IndexOf(entry, paramType, 1) > 0)
+                    return (string)entry[0];
+            }
+            return null;
+        }
+
         /// <summary>The first type the name stands for that the method has; UNDEFINED for an unknown name or none the method has.</summary>
         public virtual ParamTypeID GetProjectionParameterTypeID(string parameterName, MethodID methodID)
         {
