@@ -48,6 +48,15 @@ namespace Bentley.Geospatial.SpatialReferenceSystems.Oracle10
       return named ?? unit;
     }
 
+    // Oracle writes the OGC method names with spaces for underscores ("Transverse Mercator").
+    public override IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID GetProjectionMethodID(string methodName)
+    {
+      IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID retVal = base.GetProjectionMethodID(methodName);
+      if (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.UNDEFINED_PROJECTION == retVal && null != methodName)
+        retVal = base.GetProjectionMethodID(methodName.Replace(' ', '_'));
+      return retVal;
+    }
+
     protected virtual bool ValidateHorizontalDatum(IOgcHorizontalDatum datum, ArrayList errors)
     {
       if (null != datum && datum.IsComplete())

@@ -144,14 +144,14 @@ namespace Bentley.Geospatial.SpatialReferenceSystems.Oracle10
     public override IOgcHorizontalDatum.OgcHorizontalDatumID GetHorizontalDatumID(string datumName)
     {
       IOgcHorizontalDatum.OgcHorizontalDatumID retVal = base.GetHorizontalDatumID(datumName);
-      if (retVal == IOgcHorizontalDatum.OgcHorizontalDatumID.OTHER_HORIZONTAL_DATUM)
+      if (retVal == IOgcHorizontalDatum.OgcHorizontalDatumID.UNKNOWN)
       {
         // When the plain name is unknown, the name is parsed as an identifier key and its
         // authority code is tried as a second lookup.
         IOgcIdentifier identifier = new CIdentifier();
         identifier.SetKey(datumName);
         retVal = base.GetHorizontalDatumID(identifier.GetAuthorityCode());
-        if (retVal == IOgcHorizontalDatum.OgcHorizontalDatumID.OTHER_HORIZONTAL_DATUM)
+        if (retVal == IOgcHorizontalDatum.OgcHorizontalDatumID.UNKNOWN)
         {
           // If both lookups fail this throws, so this override never returns UNKNOWN to the
           // caller.

@@ -27,7 +27,10 @@ namespace Bentley.Ogc.SpatialReferenceSystems
 			GDA94							= 5,
 			NZGD2000						= 6,
 			ETRF89							= 7,
-			EUROP50							= 8
+			EUROP50							= 8,
+			// Named by 036's Oracle converter: a datum name no lookup resolves (OTHER_HORIZONTAL_DATUM is a
+			// datum outside this list, which 034's name converter answers for a name it does not list).
+			UNKNOWN							= 9
 			} ;
 
 		#region domainOfValidity
