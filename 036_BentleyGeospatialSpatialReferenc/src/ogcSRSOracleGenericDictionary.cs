@@ -221,7 +221,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems.Oracle10
 
     /// <summary>
     /// Builds a projection method from its code alone; returns null when the converter maps the
-    /// code to SRSOracleMethodNotAssigned, which callers of LoadProjectionMethod must handle.
+    /// code to UNDEFINED_PROJECTION (no method assigned), which callers of LoadProjectionMethod must handle.
     /// </summary>
     private IOgcCartographicProjectionMethod CreateProjectionMethodStub(string pi_Code)
     {
