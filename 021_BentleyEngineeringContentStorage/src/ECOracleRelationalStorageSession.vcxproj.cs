@@ -22,14 +22,12 @@ using Bentley.EngineeringContent.Storage;
 using Bentley.EngineeringContent.Storage.ObjectToRelationalStorage;
 using Bentley.EngineeringContent.Storage.Oracle;
 using Bentley.EngineeringContent.Storage.Oracle.Support;
-using Bentley.EngineeringContent.Storage.Oracle.TopologyInfo;
 using Bentley.EngineeringContent.TopologyPosting;
 using Bentley.EngineeringContent.Utility;
 using Bentley.Exceptions;
 using Bentley.Geospatial;
 using Bentley.Geospatial.GeometryConvert;
 using Bentley.Geospatial.SpatialReferenceSystems;
-using Bentley.Ogc.Base;
 using Bentley.Ogc.Geometry;
 using Bentley.Ogc.SpatialReferenceSystems;
 
@@ -324,7 +322,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
         IECColumnInfo[] theColsInTable = tableInfo.Columns;
         IECColumnInfo[] theColsInView  = viewInfo.Columns;
         foreach (IECColumnInfo sourceCol in theColsInTable) {
-          if ((null != sourceCol) && (ECRelationalDataTypes.SDO_GEOMETRY == sourceCol.DataType)) {
+          if ((null != sourceCol) && (ECRelationalDataTypes.RELDATATYPE_Geometry == sourceCol.DataType)) {
             foreach (IECColumnInfo destCol in theColsInView) {
               if ((null != destCol) && (0 == string.Compare(destCol.ColumnName, sourceCol.ColumnName, true))) {
                 destCol.TypeForColumn      = sourceCol.TypeForColumn;
@@ -348,7 +346,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
       // incrementing after a removal would skip the next one.
       for (int key = 0; key < tableInfoList.Count; ) {
         IECTableInfo asTableInfo = tableInfoList.GetValueList()[key] as IECTableInfo;
-        // A table is kept only if it holds every requested privilege bit. With ECPrivilege.None
+        // A table is kept only if it holds every requested privilege bit. With ECPrivilege.RELPRIVILEGE_None
         // (mask 0) nothing is removed.
         if (requiredPrivileges != (asTableInfo.Privileges & requiredPrivileges)) {
           tableInfoList.RemoveAt(key);
@@ -1011,7 +1009,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
     private IList GetTableInfo(string tableName) {
       IList tableList = new ArrayList();
       tableList.Add(tableName);
-      return(GetTableInfo(ECPrivilege.None, tableList));
+      return(GetTableInfo(ECPrivilege.RELPRIVILEGE_None, tableList, true));
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -1077,7 +1075,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
         if (ParseTopoColumnInfo(nextColumn.ColumnName, out topoName, out layerIn, out elementType, out tableName, out fieldName)) {
           // The ID column decoded from the first topology column becomes a single integer key on
           // the query's first table.
-          pkCols.Add(new ECColumnDefinition(currentTable, fieldName, ECRelationalDataTypes.Integer));
+          pkCols.Add(new ECColumnDefinition(currentTable, fieldName, ECRelationalDataTypes.RELDATATYPE_Integer));
           break;
         }
       }
@@ -1280,7 +1278,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
       public virtual bool SupportsComparisonType(ECPropertyComparisonOperations operation) {
           // Accepts only the contiguous range from Equals to SameValuesAsListValues, so this
           // relies on the enum's declared order.
-          if (((operation < ECPropertyComparisonOperations.Equals) || (operation > ECPropertyComparisonOperations.SameValuesAsListValues))) {
+          if (((operation < ECPropertyComparisonOperations.PROPCOMP_Equal) || (operation > ECPropertyComparisonOperations.SameValuesAsListValues))) {
               return false;
           }
           return true;

@@ -6,7 +6,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
     /// point coordinates and two native arrays. Only getters are exposed, so the fields are filled
     /// from outside this view and read-only to callers.
     /// </summary>
-    public class SDOGeometryWrapper : System.IDisposable {
+    public partial class SDOGeometryWrapper : System.IDisposable {
         private int m_SDO_GTYPE;
 
         private int m_SDO_SRID;
@@ -76,6 +76,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
         }
     }
     
+#if ORACLE10_SRS // left out: derives from 036's SRSOracleGenericDictionary (036 is not built)
     /// <summary>
     /// A coordinate dictionary that opens and closes without doing any work and offers no
     /// transformation factory. Callers get success from Open and Close and must handle a null
@@ -140,4 +141,5 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
             }
         }
     }
+#endif
 }

@@ -127,7 +127,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
                     if (((null != structInstance)
                                 && (null == geom))) {
                         global::Module1.bnq(structInstance, parent, pkValues);
-                        System.Collections.Generic.IList<string> childSubFeatureIds = global::Module1.bnp(structInstance);
+                        System.Collections.Generic.IList<string> childSubFeatureIds = OracleMethods.GetPrimaryKeyValues(structInstance);
                         this.ProcessPropertyValueCollectionAssignSubFeatureIds(session, structInstance, childSubFeatureIds);
                     }
                     else {
@@ -146,7 +146,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
                                 // generated properties before its own keys are read. Those keys
                                 // may depend on the generated values.
                                 this.UpdateGeneratedProperties(session, structInstance);
-                                System.Collections.Generic.IList<string> childSubFeatureIds = global::Module1.bnp(structInstance);
+                                System.Collections.Generic.IList<string> childSubFeatureIds = OracleMethods.GetPrimaryKeyValues(structInstance);
                                 this.ProcessPropertyValueCollectionAssignSubFeatureIds(session, structInstance, childSubFeatureIds);
                             }
                         }
@@ -178,7 +178,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
                 if ((null != session)) {
                     Bentley.ECObjects.Instance.IECInstance instance = args.Instance;
                     this.UpdateGeneratedProperties(session, instance);
-                    this.ProcessPropertyValueCollectionAssignSubFeatureIds(session, instance, global::Module1.bnp(instance));
+                    this.ProcessPropertyValueCollectionAssignSubFeatureIds(session, instance, OracleMethods.GetPrimaryKeyValues(instance));
                 }
             }
         }
@@ -193,7 +193,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
                 Bentley.EngineeringContent.Storage.ObjectToRelationalStorage.IECRelationalStorageSession session = objectToRelationalStorage.RelationalStorageSession;
                 if ((null != session)) {
                     Bentley.ECObjects.Instance.IECInstance instance = args.Instance;
-                    System.Collections.Generic.IList<string> pkValues = global::Module1.bnp(instance);
+                    System.Collections.Generic.IList<string> pkValues = OracleMethods.GetPrimaryKeyValues(instance);
                     this.ProcessPropertyValueCollectionAssignSubFeatureIds(session, instance, pkValues);
                 }
             }

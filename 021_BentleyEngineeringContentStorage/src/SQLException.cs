@@ -5,7 +5,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle
     /// <summary>
     /// Holds the message text and numeric code of an error reported by the database.
     /// </summary>
-    public class SQLException
+    public partial class SQLException
        {
        private String m_text;
        private int m_errorCode;

@@ -71,5 +71,9 @@ namespace Bentley.EngineeringContent.SelectionCriteria
         /// Selects instances where this property lies outside two values (named by the SQL Server session, 023)
         /// </summary>
         PROPCOMP_NotBetween,
+        /// <summary>
+        /// Selects instances whose list property holds the same values as the given list (named by the Oracle session, 021)
+        /// </summary>
+        SameValuesAsListValues,
     }
 }
