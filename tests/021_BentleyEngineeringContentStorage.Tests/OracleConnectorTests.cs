@@ -35,5 +35,15 @@ namespace Bentley.EngineeringContent.Storage.Oracle.Tests
                 () => new ECTopologyLayerInfo("ROADS", "GIS", "TOPO_GEOM", 3, "SURFACE", 0, 0));
             Assert.Equal("SURFACE", refusal.Message);
         }
+
+        // Logging on to an Oracle server: there is none here, so OCI refuses the logon and the
+        // session reports the refusal (with OCI's message) as it would a wrong password.
+        [Fact]
+        public void OracleLogonIsRefusedWithoutAServer()
+        {
+            ApplicationException refusal = Assert.Throws<ApplicationException>(
+                () => new ECOracleRelationalStorageSession("SCOTT", "TIGER", "ORCL_" + System.IO.Path.GetRandomFileName()));
+            Assert.StartsWith("ORA-12541", refusal.Message);
+        }
     }
 }
