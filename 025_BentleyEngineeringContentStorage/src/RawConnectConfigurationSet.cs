@@ -27,7 +27,7 @@ namespace Bentley.EngineeringContent.StorageConfiguration.Oracle
 			// description, host, port, service and user name. m_type is assigned only after that
 			// call returns.
 			m_rawConnectControl = new RawConnectEditControl(
-				this, EditControlFieldAccessEnum.Read, ConnectButtonModeEnum.TestConnection);
+				this, EditControlFieldAccessEnum.AllUpdateable, ConnectButtonModeEnum.Test);
 
 			m_relationalSession = null;
 			m_type = "OracleRawConnect";

@@ -81,8 +81,8 @@ namespace Bentley.EngineeringContent.StorageConfiguration.Oracle
 			// the writable state the designer gave them. No configuration set is bound here, and
 			// Synchronize, Connect and the text handlers all need one. m_preferredSize stays
 			// empty.
-			m_fieldAccess = EditControlFieldAccessEnum.Read;
-			ConnectButtonMode = ConnectButtonModeEnum.TestConnection;
+			m_fieldAccess = EditControlFieldAccessEnum.AllUpdateable;
+			ConnectButtonMode = ConnectButtonModeEnum.Test;
 
 			m_configSet = null;
 		}
@@ -144,7 +144,7 @@ namespace Bentley.EngineeringContent.StorageConfiguration.Oracle
 				string btnText;
 
 				// Any mode other than Connect shows the test text. The click handler also treats
-				// any mode other than TestConnection as Connect.
+				// any mode other than Test as Connect.
 				if (m_connectButtonMode == ConnectButtonModeEnum.Connect)
 				{
 					btnText = StringResourceManager.LocalizedString.GetString(
@@ -191,7 +191,7 @@ namespace Bentley.EngineeringContent.StorageConfiguration.Oracle
 
 				switch (m_fieldAccess)
 				{
-					case EditControlFieldAccessEnum.ReadAndMakeWriteable:
+					case EditControlFieldAccessEnum.AllReadOnly:
 						this.ConfigSetNameTextBox.ReadOnly = true;
 						this.ConfigSetDescrTextBox.ReadOnly = true;
 						this.HostTextBox.ReadOnly = true;
@@ -201,7 +201,7 @@ namespace Bentley.EngineeringContent.StorageConfiguration.Oracle
 						break;
 					// UserTextBox is not touched here or in the default case, so it keeps its
 					// earlier read-only state.
-					case EditControlFieldAccessEnum.ReadAndMakeUriWriteable:
+					case EditControlFieldAccessEnum.NameReadOnly:
 						this.ConfigSetNameTextBox.ReadOnly = true;
 						this.ConfigSetDescrTextBox.ReadOnly = false;
 						this.HostTextBox.ReadOnly = false;
@@ -211,7 +211,7 @@ namespace Bentley.EngineeringContent.StorageConfiguration.Oracle
 					// This is the only case that hides the password box, its label and the button.
 					// No other case makes them visible again, so they stay hidden after a later
 					// change of access.
-					case EditControlFieldAccessEnum.ReadOnly:
+					case EditControlFieldAccessEnum.Disabled:
 						this.ConfigSetNameTextBox.ReadOnly = true;
 						this.ConfigSetDescrTextBox.ReadOnly = true;
 						this.HostTextBox.ReadOnly = true;
@@ -390,7 +390,7 @@ namespace Bentley.EngineeringContent.StorageConfiguration.Oracle
 		{
 			try
 			{
-				if (m_connectButtonMode == ConnectButtonModeEnum.TestConnection)
+				if (m_connectButtonMode == ConnectButtonModeEnum.Test)
 				{
 					TestConnect();
 				}
@@ -406,7 +406,7 @@ namespace Bentley.EngineeringContent.StorageConfiguration.Oracle
 				// a message box shows them. An exception thrown by a subscriber during a
 				// successful attempt also lands here, so the same event is raised a second time,
 				// now with that exception.
-				if (m_connectButtonMode == ConnectButtonModeEnum.TestConnection
+				if (m_connectButtonMode == ConnectButtonModeEnum.Test
 					&& AttemptedTestConnection != null)
 				{
 					AttemptedTestConnection(this, exception);

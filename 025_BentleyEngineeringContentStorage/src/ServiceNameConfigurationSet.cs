@@ -36,8 +36,8 @@ public class ServiceNameConfigurationSet : ConfigurationSet
         // A single editor is built and bound to this set for its lifetime. EditorViewer hands out
         // this same instance.
         m_serviceNameConnectControl = new ServiceNameEditControl
-            (this, EditControlFieldAccessEnum.ReadWrite, 
-            ConnectButtonModeEnum.TestButtonEnabled);
+            (this, EditControlFieldAccessEnum.AllUpdateable, 
+            ConnectButtonModeEnum.Test);
         
         m_relationalSession = null;
         // Fixed at construction. The ConfigurationSetType setter throws, so this value cannot

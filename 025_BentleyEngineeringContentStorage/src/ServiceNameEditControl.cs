@@ -91,8 +91,8 @@ public class ServiceNameEditControl :
 
             // No set is bound here and Synchronize is not called. FieldAccess is stored without
             // touching the boxes, so they keep the designer's editable state.
-            m_fieldAccess = EditControlFieldAccessEnum.ReadWrite;
-            ConnectButtonMode = ConnectButtonModeEnum.TestButtonEnabled;
+            m_fieldAccess = EditControlFieldAccessEnum.AllUpdateable;
+            ConnectButtonMode = ConnectButtonModeEnum.Test;
             m_configSet = null;
         }
 
@@ -155,9 +155,9 @@ public class ServiceNameEditControl :
             {
                 m_connectButtonMode = value;
                 String txt;
-                // Only TestButtonDisabled labels the button Connect. Every other value labels it
+                // Only Connect labels the button Connect. Every other value labels it
                 // Test, which matches the branch taken on click.
-                if (m_connectButtonMode == ConnectButtonModeEnum.TestButtonDisabled)
+                if (m_connectButtonMode == ConnectButtonModeEnum.Connect)
                 {
                     txt = StringResourceManager.LocalizedString.GetString("BtnTextConnect");
                 }
@@ -191,7 +191,7 @@ public class ServiceNameEditControl :
                 // previous setting.
                 switch (m_fieldAccess)
                 {
-                    case EditControlFieldAccessEnum.ReadOnly:
+                    case EditControlFieldAccessEnum.AllReadOnly:
                     {
 	                    ConfigSetNameTextBox.ReadOnly = true;
 			            ConfigSetDescrTextBox.ReadOnly = true;
@@ -199,14 +199,14 @@ public class ServiceNameEditControl :
                         UserTextBox.ReadOnly = true;
                     }
                         break;
-                    case EditControlFieldAccessEnum.ReadWriteNonKeys:
+                    case EditControlFieldAccessEnum.NameReadOnly:
                     {
 	                    ConfigSetNameTextBox.ReadOnly = true;
 			            ConfigSetDescrTextBox.ReadOnly = false;
                         ServiceNameTextBox.ReadOnly = false;
                     }
                         break;
-                    case EditControlFieldAccessEnum.ReadWriteNonKeysNoPasswd:
+                    case EditControlFieldAccessEnum.Disabled:
                     {
 	                    ConfigSetNameTextBox.ReadOnly = true;
 			            ConfigSetDescrTextBox.ReadOnly = true;
@@ -217,7 +217,7 @@ public class ServiceNameEditControl :
                         PasswordTextBox.Visible = false;
                     }
                         break;
-                    case EditControlFieldAccessEnum.ReadWrite:
+                    case EditControlFieldAccessEnum.AllUpdateable:
                     default:
                     {
 	                    ConfigSetNameTextBox.ReadOnly = false;
@@ -357,8 +357,8 @@ public class ServiceNameEditControl :
         {
             try
             {
-                // Only TestButtonEnabled runs a test; any other mode connects.
-                if (m_connectButtonMode == ConnectButtonModeEnum.TestButtonEnabled)
+                // Only Test runs a test; any other mode connects.
+                if (m_connectButtonMode == ConnectButtonModeEnum.Test)
                     TestConnect();
                 else
                     Connect();
@@ -368,9 +368,9 @@ public class ServiceNameEditControl :
                 // The failure goes to the event that matches the mode, with the exception as the
                 // second argument. If no one subscribes, or the mode is neither of these values,
                 // it is shown in a warning box. Exceptions never leave this handler.
-                if (m_connectButtonMode == ConnectButtonModeEnum.TestButtonEnabled && AttemptedTestConnection != null)
+                if (m_connectButtonMode == ConnectButtonModeEnum.Test && AttemptedTestConnection != null)
                     AttemptedTestConnection(this, ex);
-                else if (m_connectButtonMode == ConnectButtonModeEnum.TestButtonDisabled && AttemptedConnection != null)
+                else if (m_connectButtonMode == ConnectButtonModeEnum.Connect && AttemptedConnection != null)
                     AttemptedConnection(this, ex);
                 else
                 {
