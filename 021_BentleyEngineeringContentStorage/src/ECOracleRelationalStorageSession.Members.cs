@@ -37,7 +37,8 @@ namespace Bentley.EngineeringContent.Storage.Oracle
       m_userName = userName;
       m_sessionId = string.Empty;
       m_editableTopoMap = string.Empty;
-      m_inClauseFormatString = "{0}";
+      // An IN list is bound as one collection and read back as a table.
+      m_inClauseFormatString = "SELECT COLUMN_VALUE FROM TABLE({0})";
 
       IntPtr user = Marshal.StringToHGlobalUni(userName);
       IntPtr pass = Marshal.StringToHGlobalUni(password);

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
 using Bentley.EngineeringContent.StorageConfiguration.Oracle;
 using Xunit;
 
@@ -7,22 +9,31 @@ namespace Bentley.EngineeringContent.StorageConfiguration.Oracle.Tests
 {
     public class OracleConfigurationSetTests
     {
-        // Connecting a set made of host, port and service parts: the parts become an Oracle connect
-        // descriptor, the logon to it is refused (no server here) and the set reports the failure.
+        // The Test button of a set made of host, port and service parts: the parts become an
+        // Oracle connect descriptor, the logon to it is refused (no server here) and the edit
+        // control hands the refusal to its listener.
         [Fact]
-        public void RawConnectRefusedWithoutAServer()
+        public void RawConnectTestButtonReportsTheRefusal()
         {
             RawConnectConfigurationSet set = new RawConnectConfigurationSet();
+            set.Name = "Roads";
             set.UserName = "SCOTT";
             set.Host = "dbsrv-" + Path.GetRandomFileName();
             set.Port = "1521";
             set.RemoteServiceName = "ORCL";
-
             Assert.Equal("(DESCRIPTION = (ADDRESS_LIST = (ADDRESS = (PROTOCOL = TCP)(HOST = " + set.Host + ")(PORT = 1521)))(CONNECT_DATA = (SERVICE_NAME = ORCL)))", set.ConnectionString);
-            ApplicationException refusal = Assert.Throws<ApplicationException>(() => set.Connect("TIGER"));
-            Assert.Equal("The connection to the database failed: " + refusal.InnerException.Message, refusal.Message);
-            Assert.Contains("ORA-12541", refusal.Message);
-            Assert.Contains(set.Host, refusal.Message);
+
+            RawConnectEditControl editor = (RawConnectEditControl)set.EditorViewer;
+            editor.Password = "TIGER";
+            Exception reported = null;
+            editor.AttemptedTestConnection += (sender, ex) => reported = ex;
+            Button testButton = (Button)typeof(RawConnectEditControl).GetField("TestOrConnectButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor);
+            typeof(Button).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(testButton, new object[] { EventArgs.Empty });
+
+            Assert.IsType<ApplicationException>(reported);
+            Assert.Equal("The connection to the database failed: " + reported.InnerException.Message, reported.Message);
+            Assert.Contains("ORA-12541", reported.Message);
+            Assert.Contains(set.Host, reported.Message);
         }
 
         // Testing a set named by a TNS service: the throwaway logon is refused the same way.
