@@ -76,7 +76,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
         }
     }
     
-#if ORACLE10_SRS // left out: derives from 036's SRSOracleGenericDictionary (036 is not built)
+#if ORACLE10_SRS // left out: its native half (GetWKTFromSRID, IsDatumKnown, the distance and angle unit loaders and the ellipsoid code cache over the connection) is not written
     /// <summary>
     /// A coordinate dictionary that opens and closes without doing any work and offers no
     /// transformation factory. Callers get success from Open and Close and must handle a null
