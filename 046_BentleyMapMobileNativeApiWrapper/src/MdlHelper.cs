@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using log4net;
 using Bentley.Map.Mobile.NativeApiWrapper;
 
 namespace Bentley.Map.Mobile.NativeApiWrapper
@@ -95,6 +96,20 @@ namespace Bentley.Map.Mobile.NativeApiWrapper
                 {
                     Marshal.FreeHGlobal(briefMessageString);
                 }
+            }
+        }
+
+        /// <summary>
+        /// Asks the host whether the product of this version is licensed; a refusal is logged and
+        /// thrown, so nothing is published without a licence.
+        /// </summary>
+        public static void CheckLicense(string productVersion, ILog logger)
+        {
+            if (!Module1.mdlLicense_isProductLicensed(productVersion))
+            {
+                string message = "Bentley Map Mobile Publisher " + productVersion + " is not licensed.";
+                logger.Error(message);
+                throw new UnauthorizedAccessException(message);
             }
         }
 
