@@ -219,8 +219,9 @@ namespace Bentley.Map.Mobile.DgnDbPublisher.Console
                 Worker worker = new Worker (args, progressForm);
                 Thread workerThread = new Thread (worker.DoWork);
                 // A new Thread is a foreground thread, so the process keeps running until
-                // publishing returns even if the window is closed earlier.
-                workerThread.Start ();
+                // publishing returns even if the window is closed earlier. It starts once the
+                // window is shown: a worker that ended before that could not close it.
+                progressForm.Shown += (sender, e) => workerThread.Start ();
 
                 // Blocks until the progress form closes; the exit code is whatever the worker has
                 // set.
