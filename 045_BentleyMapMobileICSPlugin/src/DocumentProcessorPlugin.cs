@@ -15,7 +15,6 @@ using Bentley.Automation.Messaging;
 using Bentley.Automation.iCS;
 using Bentley.Automation.JobConfiguration;
 
-using Bentley.Applications;
 using Bentley.Applications.iModel;
 
 namespace Bentley.Map.Mobile.ICS.Plugin

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Bentley.Applications;
 using Bentley.Applications.iModel;
 using Bentley.Orchestration.MSProcessor;
 using Bentley.Automation.Messaging;
