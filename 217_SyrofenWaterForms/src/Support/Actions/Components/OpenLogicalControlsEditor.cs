@@ -43,9 +43,9 @@ namespace Syrofen.Water.Forms.Support.Actions.Components
             IDomainProject project = queryApplicationState.QueryCurrentProject<IDomainProject>();
             // The three managers are fetched before the try so that the outer finally can always
             // reset their working units, even if building or showing the form throws.
-            IControlManager controlsManager = (IControlManager)project.DomainDataSet.SupportElementManager(ControlTypes.CONTROL);
-            IControlManager conditionsManager = (IControlManager)project.DomainDataSet.SupportElementManager(ControlTypes.CONDITION);
-            IControlManager actionsManager = (IControlManager)project.DomainDataSet.SupportElementManager(ControlTypes.ACTION);
+            IControlManager controlsManager = (IControlManager)project.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlElementManager);
+            IControlManager conditionsManager = (IControlManager)project.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlConditionElementManager);
+            IControlManager actionsManager = (IControlManager)project.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlActionElementManager);
             try
             {
                 LogicalControlsEditorFormModel formModel = new LogicalControlsEditorFormModel(applicationModel, project);
