@@ -1198,6 +1198,15 @@ namespace Syrofen.Framework.Support
         UnitlessNumberDefault = 319,
         // The formatters the CAD-side drainage import (156) gives its flow-width and base C value fields.
         DrainageElementFlow_US = 320, DrainageBaseC_US = 321,
+        // Formatters the storm-sewer application layer (202) names: storm events, IDF tables, rainfall tables and conduit shapes.
+        AlternativeTime = 322, Ang0 = 323, ConvertingMinutes = 324, CumulativeRainfall = 325, DIMENSIONLESS = 326, Decimal6DigitsPrecision = 327, DimensionlessTime = 328, Duration = 329,
+        ELAPSED_TIME = 330, Feet = 331, Flow3DecimalPlaces = 332, Frequency = 333, General_4Significant_DefaultUnit = 334, HydraulicsDecimal = 335, Hydrological_ElapsedTime = 336, HyetographDepth = 337,
+        IDF = 338, IDFDurationData = 339, IDFReturnEvent = 340, IDFTime = 341, InMm = 342, Inches = 343, IncrementalDepth = 344, Minutes = 345,
+        NumericDecimal1 = 346, OutPercent = 347, RainDepth = 348, RainfallDuration = 349, RainfallInHoursDividedByFeetSquared = 350, RainfallTableTimeFormatter = 351, ReturnEvent = 352, ReturnPeriodNumericFormatter = 353,
+        ReturnTime = 354, StormReturnPeriod = 355, Scalar = 356, ShortMediumCoefficient = 357, ShortMediumDepth = 358, ShortMediumElapsedTime = 359, ShortMediumYearFrequency = 360, SimpleSeconds = 361,
+        SimpleTime = 362, SixSignificantDigits = 363, StormEventDepthFormatter = 364, StormEventDuration = 365, StormEventDurationSecondsWithZeros = 366, StormEventIntensity = 367, StormEventIntensityFormatter = 368, StormIntensity = 369,
+        StormTime1Decimal = 370, Submergence = 371, TimeInHoursMinutesSeconds = 372, TimeInSeconds = 373, Time_SecondDecimals = 374, xDiameterDefault = 375, xShortDefault = 376, xVelocityDefault = 377,
+        Decimals2 = 378, TriangleHeight = 379, BottomRadius = 380, PowerPipeExponent = 381,
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);

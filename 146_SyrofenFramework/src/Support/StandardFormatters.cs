@@ -1342,5 +1342,262 @@ namespace Syrofen.Framework.Support {
          return new Units.NumericFormatter(66, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ZeroOrderSurfaceReactionRateFormatter), us, StandardFormat, 1, si, us);
       }
       #endregion
+
+      #region Storm-sewer formatters
+
+      /// <summary>
+      /// The formatters the storm-sewer application layer (202) names for storm events, IDF and rainfall tables
+      /// and conduit shapes: rainfall depths in inches or millimetres, intensities in inches or millimetres per
+      /// hour, durations and times in the units their callers set, return periods in whole years.
+      /// </summary>
+      public static Units.NumericFormatter AlternativeTimeFormatter() {
+         return new Units.NumericFormatter(322, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.AlternativeTime), Units.Unit.Years, StandardFormat, 0, Units.Unit.Years, Units.Unit.Years);
+      }
+      public static Units.NumericFormatter Ang0Formatter() {
+         return new Units.NumericFormatter(323, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Ang0), Units.Unit.AngleDegrees, StandardFormat, 0, Units.Unit.AngleDegrees, Units.Unit.AngleDegrees);
+      }
+      public static Units.NumericFormatter ConvertingMinutesFormatter() {
+         return new Units.NumericFormatter(324, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ConvertingMinutes), Units.Unit.Minutes, StandardFormat, 2, Units.Unit.Minutes, Units.Unit.Minutes);
+      }
+      public static Units.NumericFormatter CumulativeRainfallFormatter() {
+         return new Units.NumericFormatter(325, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.CumulativeRainfall), Units.Unit.Inches, StandardFormat, 2, Units.Unit.Millimeters, Units.Unit.Inches);
+      }
+      public static Units.NumericFormatter DIMENSIONLESSFormatter() {
+         return new Units.NumericFormatter(326, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DIMENSIONLESS), Units.Unit.UnitlessUnit, StandardFormat, 3, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
+      }
+      public static Units.NumericFormatter Decimal6DigitsPrecisionFormatter() {
+         return new Units.NumericFormatter(327, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal6DigitsPrecision), Units.Unit.UnitlessUnit, StandardFormat, 6, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
+      }
+      public static Units.NumericFormatter DimensionlessTimeFormatter() {
+         return new Units.NumericFormatter(328, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DimensionlessTime), Units.Unit.UnitlessUnit, StandardFormat, 3, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
+      }
+      public static Units.NumericFormatter DurationFormatter() {
+         return new Units.NumericFormatter(329, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Duration), Units.Unit.Minutes, StandardFormat, 1, Units.Unit.Minutes, Units.Unit.Minutes);
+      }
+      public static Units.NumericFormatter ELAPSED_TIMEFormatter() {
+         return new Units.NumericFormatter(330, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ELAPSED_TIME), Units.Unit.Hours, StandardFormat, 3, Units.Unit.Hours, Units.Unit.Hours);
+      }
+      public static Units.NumericFormatter FeetFormatter() {
+         return new Units.NumericFormatter(331, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Feet), Units.Unit.Feet, StandardFormat, 2, Units.Unit.Meters, Units.Unit.Feet);
+      }
+      public static Units.NumericFormatter Flow3DecimalPlacesFormatter() {
+         return new Units.NumericFormatter(332, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow3DecimalPlaces), Units.Unit.CubicFeetPerSecond, StandardFormat, 3, Units.Unit.CubicMetersPerSecond, Units.Unit.CubicFeetPerSecond);
+      }
+      public static Units.NumericFormatter FrequencyFormatter() {
+         return new Units.NumericFormatter(333, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Frequency), Units.Unit.Years, StandardFormat, 0, Units.Unit.Years, Units.Unit.Years);
+      }
+      public static Units.NumericFormatter General_4Significant_DefaultUnitFormatter() {
+         return new Units.NumericFormatter(334, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.General_4Significant_DefaultUnit), Units.Unit.UnitlessUnit, "g", 4, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
+      }
+      public static Units.NumericFormatter HydraulicsDecimalFormatter() {
+         return new Units.NumericFormatter(335, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HydraulicsDecimal), Units.Unit.UnitlessUnit, StandardFormat, 3, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
+      }
+      public static Units.NumericFormatter Hydrological_ElapsedTimeFormatter() {
+         return new Units.NumericFormatter(336, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Hydrological_ElapsedTime), Units.Unit.Hours, StandardFormat, 3, Units.Unit.Hours, Units.Unit.Hours);
+      }
+      public static Units.NumericFormatter HyetographDepthFormatter() {
+         return new Units.NumericFormatter(337, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HyetographDepth), Units.Unit.Inches, StandardFormat, 3, Units.Unit.Millimeters, Units.Unit.Inches);
+      }
+      public static Units.NumericFormatter IDFFormatter() {
+         return new Units.NumericFormatter(338, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.IDF), Units.Unit.InchesPerHour, StandardFormat, 3, Units.Unit.MilliMetersPerHour, Units.Unit.InchesPerHour);
+      }
+      public static Units.NumericFormatter IDFDurationDataFormatter() {
+         return new Units.NumericFormatter(339, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.IDFDurationData), Units.Unit.Minutes, StandardFormat, 1, Units.Unit.Minutes, Units.Unit.Minutes);
+      }
+      public static Units.NumericFormatter IDFReturnEventFormatter() {
+         return new Units.NumericFormatter(340, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.IDFReturnEvent), Units.Unit.Years, StandardFormat, 0, Units.Unit.Years, Units.Unit.Years);
+      }
+      public static Units.NumericFormatter IDFTimeFormatter() {
+         return new Units.NumericFormatter(341, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.IDFTime), Units.Unit.Minutes, StandardFormat, 1, Units.Unit.Minutes, Units.Unit.Minutes);
+      }
+      public static Units.NumericFormatter InMmFormatter() {
+         return new Units.NumericFormatter(342, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.InMm), Units.Unit.Inches, StandardFormat, 2, Units.Unit.Millimeters, Units.Unit.Inches);
+      }
+      public static Units.NumericFormatter InchesFormatter() {
+         return new Units.NumericFormatter(343, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Inches), Units.Unit.Inches, StandardFormat, 2, Units.Unit.Millimeters, Units.Unit.Inches);
+      }
+      public static Units.NumericFormatter IncrementalDepthFormatter() {
+         return new Units.NumericFormatter(344, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.IncrementalDepth), Units.Unit.Inches, StandardFormat, 3, Units.Unit.Millimeters, Units.Unit.Inches);
+      }
+      public static Units.NumericFormatter MinutesFormatter() {
+         return new Units.NumericFormatter(345, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Minutes), Units.Unit.Minutes, StandardFormat, 1, Units.Unit.Minutes, Units.Unit.Minutes);
+      }
+      public static Units.NumericFormatter NumericDecimal1Formatter() {
+         return new Units.NumericFormatter(346, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NumericDecimal1), Units.Unit.UnitlessUnit, StandardFormat, 1, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
+      }
+      public static Units.NumericFormatter OutPercentFormatter() {
+         return new Units.NumericFormatter(347, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.OutPercent), Units.Unit.PercentPercent, StandardFormat, 1, Units.Unit.PercentPercent, Units.Unit.PercentPercent);
+      }
+      public static Units.NumericFormatter RainDepthFormatter() {
+         return new Units.NumericFormatter(348, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.RainDepth), Units.Unit.Inches, StandardFormat, 2, Units.Unit.Millimeters, Units.Unit.Inches);
+      }
+      public static Units.NumericFormatter RainfallDurationFormatter() {
+         return new Units.NumericFormatter(349, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.RainfallDuration), Units.Unit.Hours, StandardFormat, 2, Units.Unit.Hours, Units.Unit.Hours);
+      }
+      public static Units.NumericFormatter RainfallInHoursDividedByFeetSquaredFormatter() {
+         return new Units.NumericFormatter(350, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.RainfallInHoursDividedByFeetSquared), Units.Unit.UnitlessUnit, StandardFormat, 3, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
+      }
+      public static Units.NumericFormatter RainfallTableTimeFormatterFormatter() {
+         return new Units.NumericFormatter(351, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.RainfallTableTimeFormatter), Units.Unit.Hours, StandardFormat, 3, Units.Unit.Hours, Units.Unit.Hours);
+      }
+      public static Units.NumericFormatter ReturnEventFormatter() {
+         return new Units.NumericFormatter(352, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ReturnEvent), Units.Unit.Years, StandardFormat, 0, Units.Unit.Years, Units.Unit.Years);
+      }
+      public static Units.NumericFormatter ReturnPeriodNumericFormatterFormatter() {
+         return new Units.NumericFormatter(353, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ReturnPeriodNumericFormatter), Units.Unit.Years, StandardFormat, 0, Units.Unit.Years, Units.Unit.Years);
+      }
+      public static Units.NumericFormatter ReturnTimeFormatter() {
+         return new Units.NumericFormatter(354, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ReturnTime), Units.Unit.Years, StandardFormat, 0, Units.Unit.Years, Units.Unit.Years);
+      }
+      public static Units.NumericFormatter StormReturnPeriodFormatter() {
+         return new Units.NumericFormatter(355, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormReturnPeriod), Units.Unit.Years, StandardFormat, 0, Units.Unit.Years, Units.Unit.Years);
+      }
+      public static Units.NumericFormatter ScalarFormatter() {
+         return new Units.NumericFormatter(356, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Scalar), Units.Unit.UnitlessUnit, StandardFormat, 2, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
+      }
+      public static Units.NumericFormatter ShortMediumCoefficientFormatter() {
+         return new Units.NumericFormatter(357, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ShortMediumCoefficient), Units.Unit.UnitlessUnit, StandardFormat, 3, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
+      }
+      public static Units.NumericFormatter ShortMediumDepthFormatter() {
+         return new Units.NumericFormatter(358, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ShortMediumDepth), Units.Unit.Inches, StandardFormat, 3, Units.Unit.Millimeters, Units.Unit.Inches);
+      }
+      public static Units.NumericFormatter ShortMediumElapsedTimeFormatter() {
+         return new Units.NumericFormatter(359, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ShortMediumElapsedTime), Units.Unit.Hours, StandardFormat, 3, Units.Unit.Hours, Units.Unit.Hours);
+      }
+      public static Units.NumericFormatter ShortMediumYearFrequencyFormatter() {
+         return new Units.NumericFormatter(360, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ShortMediumYearFrequency), Units.Unit.Years, StandardFormat, 0, Units.Unit.Years, Units.Unit.Years);
+      }
+      public static Units.NumericFormatter SimpleSecondsFormatter() {
+         return new Units.NumericFormatter(361, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SimpleSeconds), Units.Unit.Seconds, StandardFormat, 0, Units.Unit.Seconds, Units.Unit.Seconds);
+      }
+      public static Units.NumericFormatter SimpleTimeFormatter() {
+         return new Units.NumericFormatter(362, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SimpleTime), Units.Unit.Seconds, StandardFormat, 0, Units.Unit.Seconds, Units.Unit.Seconds);
+      }
+      public static Units.NumericFormatter SixSignificantDigitsFormatter() {
+         return new Units.NumericFormatter(363, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SixSignificantDigits), Units.Unit.UnitlessUnit, "g", 6, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
+      }
+      public static Units.NumericFormatter StormEventDepthFormatterFormatter() {
+         return new Units.NumericFormatter(364, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormEventDepthFormatter), Units.Unit.Inches, StandardFormat, 3, Units.Unit.Millimeters, Units.Unit.Inches);
+      }
+      public static Units.NumericFormatter StormEventDurationFormatter() {
+         return new Units.NumericFormatter(365, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormEventDuration), Units.Unit.Hours, StandardFormat, 2, Units.Unit.Hours, Units.Unit.Hours);
+      }
+      public static Units.NumericFormatter StormEventDurationSecondsWithZerosFormatter() {
+         return new Units.NumericFormatter(366, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormEventDurationSecondsWithZeros), Units.Unit.Seconds, StandardFormat, 0, Units.Unit.Seconds, Units.Unit.Seconds);
+      }
+      public static Units.NumericFormatter StormEventIntensityFormatter() {
+         return new Units.NumericFormatter(367, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormEventIntensity), Units.Unit.InchesPerHour, StandardFormat, 3, Units.Unit.MilliMetersPerHour, Units.Unit.InchesPerHour);
+      }
+      public static Units.NumericFormatter StormEventIntensityFormatterFormatter() {
+         return new Units.NumericFormatter(368, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormEventIntensityFormatter), Units.Unit.InchesPerHour, StandardFormat, 3, Units.Unit.MilliMetersPerHour, Units.Unit.InchesPerHour);
+      }
+      public static Units.NumericFormatter StormIntensityFormatter() {
+         return new Units.NumericFormatter(369, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormIntensity), Units.Unit.InchesPerHour, StandardFormat, 3, Units.Unit.MilliMetersPerHour, Units.Unit.InchesPerHour);
+      }
+      public static Units.NumericFormatter StormTime1DecimalFormatter() {
+         return new Units.NumericFormatter(370, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormTime1Decimal), Units.Unit.Minutes, StandardFormat, 1, Units.Unit.Minutes, Units.Unit.Minutes);
+      }
+      public static Units.NumericFormatter SubmergenceFormatter() {
+         return new Units.NumericFormatter(371, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Submergence), Units.Unit.UnitlessUnit, StandardFormat, 3, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
+      }
+      public static Units.NumericFormatter TimeInHoursMinutesSecondsFormatter() {
+         return new Units.NumericFormatter(372, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeInHoursMinutesSeconds), Units.Unit.Hours, StandardFormat, 3, Units.Unit.Hours, Units.Unit.Hours);
+      }
+      public static Units.NumericFormatter TimeInSecondsFormatter() {
+         return new Units.NumericFormatter(373, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeInSeconds), Units.Unit.Seconds, StandardFormat, 0, Units.Unit.Seconds, Units.Unit.Seconds);
+      }
+      public static Units.NumericFormatter Time_SecondDecimalsFormatter() {
+         return new Units.NumericFormatter(374, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_SecondDecimals), Units.Unit.Seconds, StandardFormat, 2, Units.Unit.Seconds, Units.Unit.Seconds);
+      }
+      public static Units.NumericFormatter xDiameterDefaultFormatter() {
+         return new Units.NumericFormatter(375, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.xDiameterDefault), Units.Unit.InchesPerHour, StandardFormat, 3, Units.Unit.MilliMetersPerHour, Units.Unit.InchesPerHour);
+      }
+      public static Units.NumericFormatter xShortDefaultFormatter() {
+         return new Units.NumericFormatter(376, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.xShortDefault), Units.Unit.Hours, StandardFormat, 3, Units.Unit.Hours, Units.Unit.Hours);
+      }
+      public static Units.NumericFormatter xVelocityDefaultFormatter() {
+         return new Units.NumericFormatter(377, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.xVelocityDefault), Units.Unit.Inches, StandardFormat, 3, Units.Unit.Millimeters, Units.Unit.Inches);
+      }
+      public static Units.NumericFormatter Decimals2Formatter() {
+         return new Units.NumericFormatter(378, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimals2), Units.Unit.UnitlessUnit, StandardFormat, 2, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
+      }
+      public static Units.NumericFormatter TriangleHeightFormatter() {
+         return new Units.NumericFormatter(379, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TriangleHeight), Units.Unit.Feet, StandardFormat, 2, Units.Unit.Meters, Units.Unit.Feet);
+      }
+      public static Units.NumericFormatter BottomRadiusFormatter() {
+         return new Units.NumericFormatter(380, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.BottomRadius), Units.Unit.Feet, StandardFormat, 2, Units.Unit.Meters, Units.Unit.Feet);
+      }
+      public static Units.NumericFormatter PowerPipeExponentFormatter() {
+         return new Units.NumericFormatter(381, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.PowerPipeExponent), Units.Unit.UnitlessUnit, StandardFormat, 3, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
+      }
+
+      /// <summary>
+      /// The storm-sewer formatters above, for a storm-sewer product's default formatter list.
+      /// </summary>
+      public static System.Collections.IList StormSewerFormatters() {
+         return new Units.NumericFormatter[] {
+            AlternativeTimeFormatter(),
+            Ang0Formatter(),
+            ConvertingMinutesFormatter(),
+            CumulativeRainfallFormatter(),
+            DIMENSIONLESSFormatter(),
+            Decimal6DigitsPrecisionFormatter(),
+            DimensionlessTimeFormatter(),
+            DurationFormatter(),
+            ELAPSED_TIMEFormatter(),
+            FeetFormatter(),
+            Flow3DecimalPlacesFormatter(),
+            FrequencyFormatter(),
+            General_4Significant_DefaultUnitFormatter(),
+            HydraulicsDecimalFormatter(),
+            Hydrological_ElapsedTimeFormatter(),
+            HyetographDepthFormatter(),
+            IDFFormatter(),
+            IDFDurationDataFormatter(),
+            IDFReturnEventFormatter(),
+            IDFTimeFormatter(),
+            InMmFormatter(),
+            InchesFormatter(),
+            IncrementalDepthFormatter(),
+            MinutesFormatter(),
+            NumericDecimal1Formatter(),
+            OutPercentFormatter(),
+            RainDepthFormatter(),
+            RainfallDurationFormatter(),
+            RainfallInHoursDividedByFeetSquaredFormatter(),
+            RainfallTableTimeFormatterFormatter(),
+            ReturnEventFormatter(),
+            ReturnPeriodNumericFormatterFormatter(),
+            ReturnTimeFormatter(),
+            StormReturnPeriodFormatter(),
+            ScalarFormatter(),
+            ShortMediumCoefficientFormatter(),
+            ShortMediumDepthFormatter(),
+            ShortMediumElapsedTimeFormatter(),
+            ShortMediumYearFrequencyFormatter(),
+            SimpleSecondsFormatter(),
+            SimpleTimeFormatter(),
+            SixSignificantDigitsFormatter(),
+            StormEventDepthFormatterFormatter(),
+            StormEventDurationFormatter(),
+            StormEventDurationSecondsWithZerosFormatter(),
+            StormEventIntensityFormatter(),
+            StormEventIntensityFormatterFormatter(),
+            StormIntensityFormatter(),
+            StormTime1DecimalFormatter(),
+            SubmergenceFormatter(),
+            TimeInHoursMinutesSecondsFormatter(),
+            TimeInSecondsFormatter(),
+            Time_SecondDecimalsFormatter(),
+            xDiameterDefaultFormatter(),
+            xShortDefaultFormatter(),
+            xVelocityDefaultFormatter(),
+            Decimals2Formatter(),
+            TriangleHeightFormatter(),
+            BottomRadiusFormatter(),
+            PowerPipeExponentFormatter(),
+         };
+      }
+      #endregion
    }
 }

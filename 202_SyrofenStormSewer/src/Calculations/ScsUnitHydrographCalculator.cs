@@ -51,23 +51,23 @@ namespace Syrofen.StormSewer.Calculations
                             // and feet in other branches; reading before setting would return
                             // whatever unit the last branch left behind.
                             IField lengthField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_HydraulicLength);
-                            ((IUnitizedField)lengthField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Length_Mile;
+                            ((IUnitizedField)lengthField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Miles;
                             IField slopeField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_Slope);
-                            ((IUnitizedField)slopeField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Dimensionless_FeetPerMile;
+                            ((IUnitizedField)slopeField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.FootPerMile;
                             normalizedTc = normalizedTc + Carter((double)lengthField.GetValue(i), (double)slopeField.GetValue(i));
                             break;
                         }
                     case TcMethodTypeEnum.Eagleson:
                         {
                             IField lengthField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_HydraulicLength);
-                            ((IUnitizedField)lengthField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Length_Foot;
+                            ((IUnitizedField)lengthField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Feet;
                             IField hydraulicRadiusField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_HydraulicRadius);
-                            ((IUnitizedField)hydraulicRadiusField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Length_Foot;
+                            ((IUnitizedField)hydraulicRadiusField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Feet;
                             // Manning's n is read without setting a working unit, as a plain
                             // coefficient.
                             IField manningsNField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_ManningsN);
                             IField slopeField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_Slope);
-                            ((IUnitizedField)slopeField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Dimensionless_MetersPerMeter;
+                            ((IUnitizedField)slopeField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.MeterPerMeter;
                             normalizedTc = normalizedTc + Eagleson((double)lengthField.GetValue(i), (double)manningsNField.GetValue(i), (double)hydraulicRadiusField.GetValue(i), (double)slopeField.GetValue(i));
                             break;
                         }
@@ -75,31 +75,31 @@ namespace Syrofen.StormSewer.Calculations
                         {
                             IField channelFactorField = collectionFieldListManager.Field(ResourcePropertyName.EspeyWinslowType_ChannelFactor);
                             IField lengthField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_HydraulicLength);
-                            ((IUnitizedField)lengthField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Length_Foot;
+                            ((IUnitizedField)lengthField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Feet;
                             IField imperviousField = collectionFieldListManager.Field(ResourcePropertyName.EspeyWinslowType_PercentImpervious);
                             IField slopeField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_Slope);
-                            ((IUnitizedField)slopeField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Dimensionless_MetersPerMeter;
+                            ((IUnitizedField)slopeField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.MeterPerMeter;
                             normalizedTc = normalizedTc + EspeyWinslow((double)channelFactorField.GetValue(i), (double)lengthField.GetValue(i), (double)slopeField.GetValue(i), (double)imperviousField.GetValue(i));
                             break;
                         }
                     case TcMethodTypeEnum.FAA:
                         {
                             IField lengthField = collectionFieldListManager.Field(ResourcePropertyName.FaaType_OverlandQLength);
-                            ((IUnitizedField)lengthField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Length_Foot;
+                            ((IUnitizedField)lengthField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Feet;
                             IField rationalMethodCField = collectionFieldListManager.Field(ResourcePropertyName.FaaType_RationalMethodC);
                             IField slopeField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_Slope);
-                            ((IUnitizedField)slopeField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Dimensionless_Percent;
+                            ((IUnitizedField)slopeField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.PercentPercent;
                             normalizedTc = normalizedTc + FAA((double)rationalMethodCField.GetValue(i), (double)lengthField.GetValue(i), (double)slopeField.GetValue(i));
                             break;
                         }
                     case TcMethodTypeEnum.HEC22ShallowConcentrated:
                     {
                         IUnitizedField lengthField = (IUnitizedField)collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_HydraulicLength);
-                        lengthField.WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Length_Foot;
+                        lengthField.WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Feet;
                         double hydraulicLength = lengthField.GetDoubleValue(i);
 
                         IUnitizedField slopeField = (IUnitizedField)collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_Slope);
-                        slopeField.WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Dimensionless_Percent;
+                        slopeField.WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.PercentPercent;
                         double slope = slopeField.GetDoubleValue(i);
 
                         // This reads the same slope field again with no unit, so slope and
@@ -118,11 +118,11 @@ namespace Syrofen.StormSewer.Calculations
                     case TcMethodTypeEnum.HEC22Sheet:
                     {
                         IUnitizedField lengthField = (IUnitizedField)collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_HydraulicLength);
-                        lengthField.WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Length_Foot;
+                        lengthField.WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Feet;
                         double hydraulicLength = lengthField.GetDoubleValue(i);
 
                         IUnitizedField slopeField = (IUnitizedField)collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_Slope);
-                        slopeField.WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Dimensionless_MetersPerMeter;
+                        slopeField.WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.MeterPerMeter;
                         double slope = slopeField.GetDoubleValue(i);
 
                         IUnitizedField manningsNField = (IUnitizedField)collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_ManningsN);
@@ -136,10 +136,10 @@ namespace Syrofen.StormSewer.Calculations
                     case TcMethodTypeEnum.Kertis:
                         {
                             IField lengthField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_HydraulicLength);
-                            ((IUnitizedField)lengthField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Length_Foot;
+                            ((IUnitizedField)lengthField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Feet;
                             IField manningsNField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_ManningsN);
                             IField slopeField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_Slope);
-                            ((IUnitizedField)slopeField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Dimensionless_MetersPerMeter;
+                            ((IUnitizedField)slopeField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.MeterPerMeter;
                             normalizedTc = normalizedTc + KerbyHathaway((double)lengthField.GetValue(i), (double)manningsNField.GetValue(i), (double)slopeField.GetValue(i));
                             break;
                         }
@@ -147,9 +147,9 @@ namespace Syrofen.StormSewer.Calculations
                     case TcMethodTypeEnum.KirpichPennsylvania:
                         {
                             IField lengthField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_HydraulicLength);
-                            ((IUnitizedField)lengthField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Length_Foot;
+                            ((IUnitizedField)lengthField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Feet;
                             IField slopeField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_Slope);
-                            ((IUnitizedField)slopeField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Dimensionless_MetersPerMeter;
+                            ((IUnitizedField)slopeField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.MeterPerMeter;
                             IField tcMultiplierField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_TcMultiplier);
                             normalizedTc = normalizedTc + KirpichPA((double)lengthField.GetValue(i), (double)slopeField.GetValue(i), (double)tcMultiplierField.GetValue(i));
                             break;
@@ -157,9 +157,9 @@ namespace Syrofen.StormSewer.Calculations
                     case TcMethodTypeEnum.KirpichTennessee:
                         {
                             IField lengthField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_HydraulicLength);
-                            ((IUnitizedField)lengthField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Length_Foot;
+                            ((IUnitizedField)lengthField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Feet;
                             IField slopeField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_Slope);
-                            ((IUnitizedField)slopeField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Dimensionless_MetersPerMeter;
+                            ((IUnitizedField)slopeField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.MeterPerMeter;
                             IField tcMultiplierField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_TcMultiplier);
                             normalizedTc = normalizedTc + KirpichTN((double)lengthField.GetValue(i), (double)slopeField.GetValue(i), (double)tcMultiplierField.GetValue(i));
                             break;
@@ -167,19 +167,19 @@ namespace Syrofen.StormSewer.Calculations
                     case TcMethodTypeEnum.LengthVelocity:
                         {
                             IField lengthField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_HydraulicLength);
-                            ((IUnitizedField)lengthField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Length_Foot;
+                            ((IUnitizedField)lengthField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Feet;
                             IField velocityField = collectionFieldListManager.Field(ResourcePropertyName.LengthAndVelocityType_Velocity);
-                            ((IUnitizedField)velocityField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Speed_FeetPerSecond;
+                            ((IUnitizedField)velocityField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.VelocityFeetPerSecond;
                             normalizedTc = normalizedTc + LengthVelocity((double)lengthField.GetValue(i), (double)velocityField.GetValue(i));
                             break;
                         }
                     case TcMethodTypeEnum.ScsLag:
                         {
                             IField lengthField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_HydraulicLength);
-                            ((IUnitizedField)lengthField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Length_Foot;
+                            ((IUnitizedField)lengthField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Feet;
                             IField cnField = collectionFieldListManager.Field(ResourcePropertyName.ScsLagType_ScsCN);
                             IField slopeField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_Slope);
-                            ((IUnitizedField)slopeField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Dimensionless_MetersPerMeter;
+                            ((IUnitizedField)slopeField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.MeterPerMeter;
                             normalizedTc = normalizedTc + SCSLag((double)lengthField.GetValue(i), (double)cnField.GetValue(i), (double)slopeField.GetValue(i));
                             break;
                         }
@@ -188,54 +188,54 @@ namespace Syrofen.StormSewer.Calculations
                     case TcMethodTypeEnum.HEC22Channel:
                         {
                             IField areaField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_FlowArea);
-                            ((IUnitizedField)areaField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Area_SquareFoot;
+                            ((IUnitizedField)areaField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.SquareFeet;
                             IField lengthField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_HydraulicLength);
-                            ((IUnitizedField)lengthField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Length_Foot;
+                            ((IUnitizedField)lengthField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Feet;
                             IField manningsNField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_ManningsN);
                             IField slopeField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_Slope);
-                            ((IUnitizedField)slopeField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Dimensionless_MetersPerMeter;
+                            ((IUnitizedField)slopeField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.MeterPerMeter;
                             IField wettedPerimeterField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_WettedPerimeter);
-                            ((IUnitizedField)wettedPerimeterField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Length_Foot;
+                            ((IUnitizedField)wettedPerimeterField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Feet;
                             normalizedTc = normalizedTc + TR55ChannelFlow((double)lengthField.GetValue(i), (double)areaField.GetValue(i), (double)wettedPerimeterField.GetValue(i), (double)slopeField.GetValue(i), (double)manningsNField.GetValue(i));
                             break;
                         }
                     case TcMethodTypeEnum.TR55ShallowConcentrated:
                         {
                             IField lengthField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_HydraulicLength);
-                            ((IUnitizedField)lengthField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Length_Foot;
+                            ((IUnitizedField)lengthField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Feet;
                             // Read as bool: for this method the paved-surface field holds
                             // true/false, not a number.
                             IField pavedField = collectionFieldListManager.Field(ResourcePropertyName.Tr55ShallowConcentratedFlowType_isPaved);
                             IField slopeField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_Slope);
-                            ((IUnitizedField)slopeField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Dimensionless_MetersPerMeter;
+                            ((IUnitizedField)slopeField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.MeterPerMeter;
                             normalizedTc = normalizedTc + TR55ShallowConcentrated((double)lengthField.GetValue(i), (double)slopeField.GetValue(i), (bool)pavedField.GetValue(i));
                             break;
                         }
                     case TcMethodTypeEnum.TR55Sheet:
                         {
                             IField lengthField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_HydraulicLength);
-                            ((IUnitizedField)lengthField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Length_Foot;
+                            ((IUnitizedField)lengthField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Feet;
                             IField manningsNField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_ManningsN);
                             IField slopeField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_Slope);
-                            ((IUnitizedField)slopeField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Dimensionless_MetersPerMeter;
+                            ((IUnitizedField)slopeField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.MeterPerMeter;
                             IField p2yearField = collectionFieldListManager.Field(ResourcePropertyName.Tr55SheetFlowType_TwoYearTwentyFourHourPrecip);
-                            ((IUnitizedField)p2yearField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Length_Inch;
+                            ((IUnitizedField)p2yearField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Inches;
                             normalizedTc = normalizedTc + TR55SheetFlow((double)manningsNField.GetValue(i), (double)lengthField.GetValue(i), (double)p2yearField.GetValue(i), (double)slopeField.GetValue(i));
                             break;
                         }
                     case TcMethodTypeEnum.UserDefined:
                         {
                             IField tcField = collectionFieldListManager.Field(ResourcePropertyName.UserDefinedTcType_TcValue);
-                            ((IUnitizedField)tcField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Time_Minute;
+                            ((IUnitizedField)tcField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Minutes;
                             normalizedTc = normalizedTc + UserDefined((double)tcField.GetValue(i));
                             break;
                         }
                     case TcMethodTypeEnum.BransbyWilliams:
                         {
                             IField lengthField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_HydraulicLength);
-                            ((IUnitizedField)lengthField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Length_Foot;
+                            ((IUnitizedField)lengthField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Feet;
                             IField slopeField = collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_Slope);
-                            ((IUnitizedField)slopeField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Dimensionless_MetersPerMeter;
+                            ((IUnitizedField)slopeField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.MeterPerMeter;
                             normalizedTc = normalizedTc + BransbyWilliamsEq((double)lengthField.GetValue(i), (double)slopeField.GetValue(i));
                             break;
                         }
@@ -247,7 +247,7 @@ namespace Syrofen.StormSewer.Calculations
                     // Friends and KinWave read their length from the FAA overland length field,
                     // not the hydraulic length field.
                     IUnitizedField lengthFeild1 = (IUnitizedField)collectionFieldListManager.Field(ResourcePropertyName.FaaType_OverlandQLength);
-                    lengthFeild1.WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Length_Foot;
+                    lengthFeild1.WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Feet;
                     double flowLengthFeet = lengthFeild1.GetDoubleValue(i); 
                     
                     IUnitizedField roughnessCoefField = (IUnitizedField)collectionFieldListManager.Field(ResourcePropertyName.FriendsType_HortonsRoughness);
@@ -255,21 +255,21 @@ namespace Syrofen.StormSewer.Calculations
                     double roughnessCoeffValue = roughnessCoefField.GetDoubleValue(i);
                    
                     IUnitizedField slopeField2 = (IUnitizedField)collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_Slope);
-                    slopeField2.WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Dimensionless_MetersPerMeter;
+                    slopeField2.WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.MeterPerMeter;
                     double slopeFtToFt = slopeField2.GetDoubleValue(i);  
                     normalizedTc = normalizedTc + FriendsEq(roughnessCoeffValue, flowLengthFeet, slopeFtToFt);
                     break;
 
                     case TcMethodTypeEnum.KinWave:
                     IUnitizedField lengthFeild2 = (IUnitizedField)collectionFieldListManager.Field(ResourcePropertyName.FaaType_OverlandQLength);
-                    lengthFeild2.WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Length_Foot;
+                    lengthFeild2.WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Feet;
                     double flowLengthFeet2 = lengthFeild2.GetDoubleValue(i); 
                     
                     IUnitizedField manningsField = (IUnitizedField)collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_ManningsN);
                     double manningsNValue = manningsField.GetDoubleValue(i);
                    
                     IUnitizedField slopeField3 = (IUnitizedField)collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_Slope);
-                    slopeField3.WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Dimensionless_MetersPerMeter;
+                    slopeField3.WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.MeterPerMeter;
                     
                     double slopeFtToFt2 = slopeField3.GetDoubleValue(i);  
                     
@@ -280,10 +280,10 @@ namespace Syrofen.StormSewer.Calculations
                     case TcMethodTypeEnum.Walligford:
                     {
                         IUnitizedField lengthField = (IUnitizedField)collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_HydraulicLength);
-                        lengthField.WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Length_Meter;
+                        lengthField.WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Meters;
 
                         IUnitizedField slopeField = (IUnitizedField)collectionFieldListManager.Field(ResourcePropertyName.TcMethodType_Slope);
-                        slopeField.WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Dimensionless_Percent;
+                        slopeField.WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.PercentPercent;
                         
                         double timeInMinutes = WallingfordTc(lengthField.GetDoubleValue(i),
                                                              slopeField.GetDoubleValue(i));

@@ -62,7 +62,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 			IUnitizedField timeField = idfCurveCollection.Field("IDFCurve_IDFTime") as IUnitizedField;
 			// Setting seconds here puts the curve times in the same unit as MinimumTd and
 			// Duration, which are formatted as seconds below.
-			timeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.SecondsShort;
+			timeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 			// Every GetDoubleValue call below needs at least one curve row, so an empty curve has
 			// to stop here.
 			if (idfCurveCollection.Count == 0)

@@ -98,7 +98,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
                 ICollectionFieldListManager chicagoIDFCurveCFLM = (ICollectionFieldListManager)chicagoStormIDFCurveField.GetValue(0);
 
                 IEditField chicagoStormIDFTimeField = chicagoIDFCurveCFLM.Field("IDFCurve_IDFTime") as IEditField;
-                ((IUnitizedField)chicagoStormIDFTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Second;
+                ((IUnitizedField)chicagoStormIDFTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
                 IEditField chicagoStormIDFIntensityField = chicagoIDFCurveCFLM.Field("IDFCurve_IDFIntensity") as IEditField;
                 ((IUnitizedField)chicagoStormIDFIntensityField).WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
 
@@ -322,12 +322,12 @@ namespace Syrofen.StormSewer.Application.StormEvents
                     ICollectionFieldListManager idfCurveCDLM = collectionEditorModel.CollectionFieldListManager;
 
                     IEditField chicagoStormIDFTimeField = idfCurveCDLM.Field("ChicagoStormIntensities_IDFTime") as IEditField;
-                    ((IUnitizedField)chicagoStormIDFTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Second;
+                    ((IUnitizedField)chicagoStormIDFTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
                     IEditField chicagoStormIDFIntensityField = idfCurveCDLM.Field("ChicagoStormIntensities_IDFIntensity") as IEditField;
                     ((IUnitizedField)chicagoStormIDFIntensityField).WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
 
                     IUnitizedField chicagoIDFTimeField = chicagoIDFCurveCFLM.Field("IDFCurve_IDFTime") as IUnitizedField;
-                    chicagoIDFTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Second;
+                    chicagoIDFTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
                     IUnitizedField chicagoIDFIntensityField = chicagoIDFCurveCFLM.Field("IDFCurve_IDFIntensity") as IUnitizedField;
                     chicagoIDFIntensityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
 
@@ -391,12 +391,12 @@ namespace Syrofen.StormSewer.Application.StormEvents
                     chicagoIDFCurveField.Value = collectionEditorModel;
 
                     IUnitizedField returnCEventField = cflm.Field("StormEventsCollection_ReturnEvent") as IUnitizedField;
-                    returnCEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Year;
+                    returnCEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
                     IField field2 = cflm.Field("StormEventsCollection_Label");
                     // Both return event fields work in years, so the value is copied without
                     // conversion.
                     IEditField returnCurveEvent = CollectionFieldListManager.Field("StormEventsCollection_ReturnEvent") as IEditField;
-                    ((IUnitizedField)returnCurveEvent).WorkingUnitIndex = UnitConversionManager.UnitIndex.Year;
+                    ((IUnitizedField)returnCurveEvent).WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 
                     IEditField label = CollectionFieldListManager.Field("StormEventsCollection_Label") as IEditField;
                     label.SetValue(Index, field2.GetValue(id));
@@ -458,9 +458,9 @@ namespace Syrofen.StormSewer.Application.StormEvents
             IUnitizedField durationField = CollectionFieldListManager.Field("StormEvent_StormEventDuration") as IUnitizedField;
             IUnitizedField timeIntervalField = CollectionFieldListManager.Field("RainDataFileType_TimeInterval") as IUnitizedField;
             IField intensityUnitField = CollectionFieldListManager.Field("IdfDataInputMethod_IntensityUnit");
-            constantBField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Second;
-            durationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Second;
-            timeIntervalField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Second;
+            constantBField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+            durationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+            timeIntervalField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
             
             // The intensity unit is read at Index while the other values use position. Every call
             // here passes Index, so both refer to the same row.
@@ -486,7 +486,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
                 IUnitizedField idfCurveTableIntensityField = idfCurveTableCflm.Field("ChicagoStormIntensities_IDFIntensity") as IUnitizedField;
                 // The tabulated points are handed over in seconds and in/hr, the same units the
                 // graph and import paths use.
-                idfCurveTableTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Second;
+                idfCurveTableTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
                 idfCurveTableIntensityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
 
                 PopulateIDFCurve(chicagoStormDataInput, idfCurveTableCflm, idfCurveTableTimeField, idfCurveTableIntensityField);
@@ -528,12 +528,12 @@ namespace Syrofen.StormSewer.Application.StormEvents
             }
 
             IUnitizedField sourceTimeField = source.Field(idfTime1) as IUnitizedField;
-            sourceTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Second;
+            sourceTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
             IUnitizedField sourceintensityField = source.Field(idfINtensity1) as IUnitizedField;
             sourceintensityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
 
             IUnitizedField destinationTimeField = destination.Field(idfTime2) as IUnitizedField;
-            destinationTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Second;
+            destinationTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
             IUnitizedField destinationintensityField = destination.Field(idfIntensity2) as IUnitizedField;
             destinationintensityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
 

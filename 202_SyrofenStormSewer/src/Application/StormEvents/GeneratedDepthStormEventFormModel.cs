@@ -92,7 +92,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
                     IUnitizedField tempField = Reference.EngineeringReferenceField("StopTime") as IUnitizedField;
                     // The stop time is read in hours so it can be compared directly with
                     // Element.StartTime.
-                    tempField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Hr;
+                    tempField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Hours;
                     double stopTumInHours = tempField.GetDoubleValue(Reference.Id);
 
                     // A start time equal to the stop time passes; only a strictly later start is

@@ -481,7 +481,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
       }
       else
       {
-        OnGraphRefreshed(new NullIDFCollectionFieldListManager(), UnitConversionManager.UnitIndex.TimeMinutes, UnitConversionManager.UnitIndex.IntensityInchesPerHour);
+        OnGraphRefreshed(new NullIDFCollectionFieldListManager(), UnitConversionManager.UnitIndex.Minutes, UnitConversionManager.UnitIndex.InchesPerHour);
       }
 
       // Remove is enabled only when at least one return event row exists; with no table model it

@@ -142,7 +142,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 
       editField = CollectionFieldListManager.Field( "DepthCapturedFlowCurve_CapturedFlow" );
       FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this , editField , editField.Name , ( editField as IEditField ).DefaultValue ,
-                                                              NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Volume ) ] ) );
+                                                              NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.VolumeUnit ) ] ) );
 
     }
 

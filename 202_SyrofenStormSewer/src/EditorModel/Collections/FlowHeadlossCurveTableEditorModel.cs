@@ -144,7 +144,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 
       ief = CollectionFieldListManager.Field( "GenericFlowHeadlossCurve_Flow" ) as IEditField;
       FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, ief as IField, ( ief as IField ).Name, ief.DefaultValue,
-                              NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Volume) ] ) );
+                              NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.VolumeUnit) ] ) );
 
       ief = CollectionFieldListManager.Field( "GenericFlowHeadlossCurve_Headloss" ) as IEditField;
       FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, ief as IField, ( ief as IField ).Name, ief.DefaultValue,

@@ -75,7 +75,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 		{
 			IField aIfield = null;
 			aIfield = CollectionFieldListManager.Field("IrregularGutterCrossSection_Station");
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, aIfield, aIfield.Name, (aIfield as IEditField).DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Station)]));
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, aIfield, aIfield.Name, (aIfield as IEditField).DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StationFormatter)]));
 
 			aIfield = CollectionFieldListManager.Field("IrregularGutterCrossSection_RelativeElevation");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, aIfield, aIfield.Name, (aIfield as IEditField).DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Depth)]));

@@ -46,7 +46,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 			((FieldDefinitionBase)graphDefs[0]).Label = TextManager.Current["time"];
 			graphDefs[1] = new PatternCurveUnitizedGraphFieldDefinition(
 				AxisType.LeftAxis, this,
-				new PatternCurveCollectionGraphField(ArrayToHashtable(multipliers), UnitConversionManager.UnitIndex.Unitless, UnitConversionManager.UnitIndex.Unitless, TextManager.Current["Multiplier"], "PatternCurve_PatternMultiplier"),
+				new PatternCurveCollectionGraphField(ArrayToHashtable(multipliers), UnitConversionManager.UnitIndex.UnitlessUnit, UnitConversionManager.UnitIndex.UnitlessUnit, TextManager.Current["Multiplier"], "PatternCurve_PatternMultiplier"),
 				NumericPresentationManager[StandardNumericFormatters.BaseNumericFormatter.ToString().ToLowerInvariant()]);
 			((FieldDefinitionBase)graphDefs[1]).Label = TextManager.Current["multiplier"];
 

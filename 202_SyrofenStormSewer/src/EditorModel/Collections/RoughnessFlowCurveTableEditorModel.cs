@@ -46,7 +46,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 
       editField = CollectionFieldListManager.Field( "RoughnessFlowCurve_Flow" );
       FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this , editField , editField.Name , ( editField as IEditField ).DefaultValue ,
-                                                              NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Volume ) ] ) );
+                                                              NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.VolumeUnit ) ] ) );
     }
 
     /// <summary>

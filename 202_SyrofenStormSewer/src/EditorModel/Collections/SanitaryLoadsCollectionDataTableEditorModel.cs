@@ -163,7 +163,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
                     ilfII.GetValue(this.DomainElementID);
 
                 IField ilfIII = clf.Field("SanitaryInflowHydrographCurve_SanitaryHydTime");
-                ((IUnitizedField)ilfIII).WorkingUnitIndex = (UnitConversionManager.UnitIndex)(int)UnitIndex.Time_Hours;                
+                ((IUnitizedField)ilfIII).WorkingUnitIndex = (UnitConversionManager.UnitIndex)(int)UnitIndex.Hours;                
                 
                 double[] lsiaHours = HashtableToArray((Hashtable)ilfIII.GetValues());
 

@@ -330,37 +330,37 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 
             attribute = (IEditField)EngineeringLibrary.EngineeringLibraryField("BankChannelType_LeftKuttersN");
             attribute.Category = "CatalogConduitCategory";
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, attribute, attribute.Name, attribute.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.KuttersN)]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, attribute, attribute.Name, attribute.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Roughness_Kutters)]));
             
             //--------------------------------------------------- Right Kutter's N Chan E -----------------------------------------------------------
 
             attribute = (IEditField)EngineeringLibrary.EngineeringLibraryField("BankChannelType_RightKuttersN");
             attribute.Category = "CatalogConduitCategory";
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, attribute, attribute.Name, attribute.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.KuttersN)]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, attribute, attribute.Name, attribute.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Roughness_Kutters)]));
 
             //--------------------------------------------------- Channel Kutter's N Chan E -----------------------------------------------------------
 
             attribute = (IEditField)EngineeringLibrary.EngineeringLibraryField("BankChannelType_ChannelKuttersN");
             attribute.Category = "CatalogConduitCategory";
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, attribute, attribute.Name, attribute.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.KuttersN)]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, attribute, attribute.Name, attribute.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Roughness_Kutters)]));
 
 
             //--------------------------------------------------- Left Manning's N Chan E -----------------------------------------------------------
             attribute = (IEditField)EngineeringLibrary.EngineeringLibraryField("BankChannelType_LeftManningsN");
             attribute.Category = "CatalogConduitCategory";
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, attribute, attribute.Name, attribute.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ManningsN)]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, attribute, attribute.Name, attribute.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Roughness_Mannings)]));
 
             //--------------------------------------------------- Right Manning's N Chan E -----------------------------------------------------------
 
             attribute = (IEditField)EngineeringLibrary.EngineeringLibraryField("BankChannelType_RightManningsN");
             attribute.Category = "CatalogConduitCategory";
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, attribute, attribute.Name, attribute.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ManningsN)]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, attribute, attribute.Name, attribute.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Roughness_Mannings)]));
 
             //--------------------------------------------------- Channel Manning's N Chan E -----------------------------------------------------------
 
             attribute = (IEditField)EngineeringLibrary.EngineeringLibraryField("BankChannelType_ChannelManningsN");
             attribute.Category = "CatalogConduitCategory";
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, attribute, attribute.Name, attribute.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ManningsN)]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, attribute, attribute.Name, attribute.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Roughness_Mannings)]));
             //---------------------------------------------------------------------------------------------------------
 
             attribute = (IEditField)EngineeringLibrary.EngineeringLibraryField("RoughnessDepthCurve");

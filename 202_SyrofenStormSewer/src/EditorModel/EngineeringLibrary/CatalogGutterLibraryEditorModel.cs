@@ -267,7 +267,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 
 			editField = (IEditField)EngineeringLibrary.EngineeringLibraryField("CatalogGutter_ManningsN");
 			((IField)editField).Category = "CatalogGutterRoughnessCategory";
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, ((IField)editField).Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ManningsN )]));
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, ((IField)editField).Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Roughness_Mannings )]));
 
 			editField = (IEditField)EngineeringLibrary.EngineeringLibraryField("CatalogGutter_DarcyWeisbachE");
 			((IField)editField).Category = "CatalogGutterRoughnessCategory";
@@ -275,11 +275,11 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 
 			editField = (IEditField)EngineeringLibrary.EngineeringLibraryField("CatalogGutter_HazenWilliamsC");
 			((IField)editField).Category = "CatalogGutterRoughnessCategory";
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, ((IField)editField).Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HazenWilliamsC )]));
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, ((IField)editField).Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Roughness_HazenWilliams )]));
 
 			editField = (IEditField)EngineeringLibrary.EngineeringLibraryField("CatalogGutter_KuttersN");
 			((IField)editField).Category = "CatalogGutterRoughnessCategory";
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, ((IField)editField).Name, editField.DefaultValue,  NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.KuttersN )]));
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, ((IField)editField).Name, editField.DefaultValue,  NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Roughness_Kutters )]));
 			}
 
 

@@ -170,7 +170,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 			// The throat angle is built with the FlowRate formatter, so its display units follow
 			// that formatter rather than an angle formatter.
 			editField.Category = "CurbCategory";
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FlowRate)]));
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow)]));
 
 			//#852
 			editField = (IEditField)this.EngineeringLibrary.EngineeringLibraryField("CurbInletThroatType");

@@ -165,7 +165,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary {
 			// family, such as depth, slope, fraction or time.
 			InitializeFieldDefinition("LIDControl_SurfaceStorageDepth", "LIDControlsCategory", StandardNumericFormatters.Depth);
 			InitializeFieldDefinition("LIDControl_VegetativeCoverFraction", "LIDControlsCategory", StandardNumericFormatters.FractionLabel);
-			InitializeFieldDefinition("LIDControl_SurfaceManningsN", "LIDControlsCategory", StandardNumericFormatters.ManningsN);
+			InitializeFieldDefinition("LIDControl_SurfaceManningsN", "LIDControlsCategory", StandardNumericFormatters.Roughness_Mannings);
 			InitializeFieldDefinition("LIDControl_SurfaceSlope", "LIDControlsCategory", StandardNumericFormatters.Slope);
 			InitializeFieldDefinition("LIDControl_SwaleSideSlope", "LIDControlsCategory", StandardNumericFormatters.Slope2);
 
@@ -182,7 +182,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary {
 			InitializeFieldDefinition("LIDControl_StorageConductivity", "LIDControlsCategory", StandardNumericFormatters.VelocityPreferenceFormatter);
 			InitializeFieldDefinition("LIDControl_StorageCloggingFactor", "LIDControlsCategory", StandardNumericFormatters.UnitPreferenceFormatter);
 
-			InitializeFieldDefinition("LIDControl_UnderdrainCoefficient", "LIDControlsCategory", StandardNumericFormatters.UnderdrainCoefficient);
+			InitializeFieldDefinition("LIDControl_UnderdrainCoefficient", "LIDControlsCategory", StandardNumericFormatters.UnderdrainCoefficientFormatter);
 			InitializeFieldDefinition("LIDControl_UnderdrainExponent", "LIDControlsCategory", StandardNumericFormatters.UnitPreferenceFormatter);
 			InitializeFieldDefinition("LIDControl_UnderdrainHeights", "LIDControlsCategory", StandardNumericFormatters.Depth);
 			InitializeFieldDefinition("LIDControl_UnderdrainDelay", "LIDControlsCategory", StandardNumericFormatters.Time);

@@ -272,31 +272,31 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 
 			// UKStandard
 			f = EngineeringLibrary.EngineeringLibraryField("UKStandardType_R");
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, UnitConversionManager.UnitIndex.Percent, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.OutPercent)]));
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, UnitConversionManager.UnitIndex.PercentPercent, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.OutPercent)]));
 
 			f = EngineeringLibrary.EngineeringLibraryField("UKStandardType_M560");
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, UnitConversionManager.UnitIndex.Percent, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.InMm)]));
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, UnitConversionManager.UnitIndex.PercentPercent, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.InMm)]));
 
 			f = EngineeringLibrary.EngineeringLibraryField("UKStandardLocation");
 			FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(f.Name, this, (IEnumeratedField)f));
 
 			f = EngineeringLibrary.EngineeringLibraryField("FloodEstimationHandbookUKType_C");
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, UnitConversionManager.UnitIndex.Percent, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Scalar)]));
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, UnitConversionManager.UnitIndex.PercentPercent, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Scalar)]));
 
 			f = EngineeringLibrary.EngineeringLibraryField("FloodEstimationHandbookUKType_d1");
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, UnitConversionManager.UnitIndex.Percent, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Scalar)]));
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, UnitConversionManager.UnitIndex.PercentPercent, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Scalar)]));
 
 			f = EngineeringLibrary.EngineeringLibraryField("FloodEstimationHandbookUKType_d2");
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, UnitConversionManager.UnitIndex.Percent, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Scalar)]));
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, UnitConversionManager.UnitIndex.PercentPercent, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Scalar)]));
 
 			f = EngineeringLibrary.EngineeringLibraryField("FloodEstimationHandbookUKType_d3");
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, UnitConversionManager.UnitIndex.Percent, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Scalar)]));
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, UnitConversionManager.UnitIndex.PercentPercent, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Scalar)]));
 
 			f = EngineeringLibrary.EngineeringLibraryField("FloodEstimationHandbookUKType_e");
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, UnitConversionManager.UnitIndex.Percent, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Scalar)]));
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, UnitConversionManager.UnitIndex.PercentPercent, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Scalar)]));
 
 			f = EngineeringLibrary.EngineeringLibraryField("FloodEstimationHandbookUKType_f");
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, UnitConversionManager.UnitIndex.Percent, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Scalar)]));
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, UnitConversionManager.UnitIndex.PercentPercent, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Scalar)]));
 		}
 
 

@@ -96,7 +96,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
 		{
 			get
 			{
-				return UnitConversionManager.UnitIndex.Rainfall_in;
+				return UnitConversionManager.UnitIndex.Inches;
 			}
 			set
 			{
@@ -108,7 +108,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
 
 		public UnitConversionManager.UnitIndex StorageUnitIndex
 		{
-			get { return UnitConversionManager.UnitIndex.Rainfall_in; }
+			get { return UnitConversionManager.UnitIndex.Inches; }
 		}
 
 		#endregion

@@ -697,7 +697,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
                 IUnitizedField vReturnEv = collectionFieldListMgr.Field("StormEventsCollection_ReturnEvent") as IUnitizedField;
                 // The working unit is set before the loop so stored values are read in years, the
                 // same unit as the returnEvent argument they are compared with.
-                vReturnEv.WorkingUnitIndex = UnitConversionManager.UnitIndex.YearsIdfStormEvent;
+                vReturnEv.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 
                 // If we don't find anything else, we're inserting at the end of the list...
                 int targetIndex = -1;

@@ -74,7 +74,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
                 IEditField collectionFieldStormIdentifier = idfs.Field( "StormEventsCollection_StormIdentifier" ) as IEditField;
                 IEditField collectionFieldStormEventType = idfs.Field( "StormEventType" ) as IEditField;
                 IEditField collectionReturnPeriod = idfs.Field( "StormEventsCollection_ReturnEvent" ) as IEditField;
-                ( (IUnitizedField)collectionReturnPeriod ).WorkingUnitIndex = UnitConversionManager.UnitIndex.RainfallInches;
+                ( (IUnitizedField)collectionReturnPeriod ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
                 // The group is rebuilt when either collection is empty. The rebuild replaces all
                 // stored storm events with the twelve standard return periods, and it reuses
@@ -243,14 +243,14 @@ namespace Syrofen.StormSewer.Library.StormEvents
         public static NumericFormatter NewTimeLongFormatter()
         {
             return new NumericFormatter( 1,
-                                         NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.TimeLong ),
+                                         NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Time_Long ),
                                          Unit.Years,
                                          "f",
                                          0,
                                          Unit.Years,
                                          Unit.Years,
                                          true,
-                                         TextManager.Current[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.TimeLong ) ] );
+                                         TextManager.Current[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Time_Long ) ] );
         }
 
         public static void AdjustDecimalDigits( NumericFormatter formatter, double rp )
@@ -326,7 +326,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
             sortContext.Add( returnEventField, SortOrder.Ascending );
             stormEvents.Reload( sortContext, filterContext );
 
-            returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.RainfallInches;
+            returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
             NumericFormatter formatter = NewTimeLongFormatter();
 
             // Reads rows until the ID field returns DBNull, which marks the row after the last
@@ -388,7 +388,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
                     IUnitizedField returnPeriod = stormEvents.Field( "StormEventsCollection_ReturnEvent" ) as IUnitizedField;
                     // End collection of StormEvent types requested.
 
-                    returnPeriod.WorkingUnitIndex = UnitConversionManager.UnitIndex.RainfallInches;
+                    returnPeriod.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
                     NumericFormatter formatter = NewTimeLongFormatter();
 
                     for ( int i = 0; idField.GetValue( i ) != DBNull.Value; i++ )
@@ -430,7 +430,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
             stormEvents.Reload( new SortContextCollection(), filterContext );
 
             IUnitizedField returnEventField = stormEvents.Field( "StormEventsCollection_ReturnEvent" ) as IUnitizedField;
-            returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.RainfallInches;
+            returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
             NumericFormatter formatter = NewTimeLongFormatter();
 
             int index = 0;
@@ -678,13 +678,13 @@ namespace Syrofen.StormSewer.Library.StormEvents
 
             if ( compositeAction == null )
             {
-                ( (IEditField)durationField ).SetValue( id, (int)UnitConversionManager.UnitIndex.TimeHours );
-                ( (IEditField)intensityField ).SetValue( id, (int)UnitConversionManager.UnitIndex.RainfallRateInchesPerHour );
+                ( (IEditField)durationField ).SetValue( id, (int)UnitConversionManager.UnitIndex.Hours );
+                ( (IEditField)intensityField ).SetValue( id, (int)UnitConversionManager.UnitIndex.InchesPerHour );
                 return;
             }
 
-            new UndoableSupportFieldModifiedAction( (int)DomainElementType.StormSewerEventGroup, id, durationField as IEditField, (int)UnitConversionManager.UnitIndex.TimeHours, stormEventGroupManager.DomainDataSet ).DoAction( compositeAction );
-            new UndoableSupportFieldModifiedAction( (int)DomainElementType.StormSewerEventGroup, id, intensityField as IEditField, (int)UnitConversionManager.UnitIndex.RainfallRateInchesPerHour, stormEventGroupManager.DomainDataSet ).DoAction( compositeAction );
+            new UndoableSupportFieldModifiedAction( (int)DomainElementType.StormSewerEventGroup, id, durationField as IEditField, (int)UnitConversionManager.UnitIndex.Hours, stormEventGroupManager.DomainDataSet ).DoAction( compositeAction );
+            new UndoableSupportFieldModifiedAction( (int)DomainElementType.StormSewerEventGroup, id, intensityField as IEditField, (int)UnitConversionManager.UnitIndex.InchesPerHour, stormEventGroupManager.DomainDataSet ).DoAction( compositeAction );
         }
 
         /// <summary>
@@ -704,11 +704,11 @@ namespace Syrofen.StormSewer.Library.StormEvents
             IEditField dataType = stormEvents.Field( "StormEventType" ) as IEditField;
             IEditField depthType = stormEvents.Field( "StormEventDepthType" ) as IEditField;
             IEditField startTime = stormEvents.Field( "StormEvent_StartTime" ) as IEditField;
-            (startTime as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.TimeSeconds;
+            (startTime as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
             IEditField increment = stormEvents.Field( "StormEvent_Increment" ) as IEditField;
-            (increment as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.TimeSeconds;
+            (increment as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
             IEditField endTime = stormEvents.Field( "StormEvent_EndTime" ) as IEditField;
-            (endTime as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.TimeSeconds;
+            (endTime as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
             try
             {
@@ -749,7 +749,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
             IEditField field = stormEventGroupManager.SupportElementField( "StormEventsCollection" ) as IEditField;
             ICollectionFieldListManager stormEvents = field.GetValue( id ) as ICollectionFieldListManager;
             IEditField returnPeriodField = stormEvents.Field( "StormEventsCollection_ReturnEvent" ) as IEditField;
-            ( (IUnitizedField)returnPeriodField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.RainfallInches;
+            ( (IUnitizedField)returnPeriodField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
             IEditField dataGuidField = stormEvents.Field( "StormEventsCollection_StormIdentifier" ) as IEditField;
             IEditField labelField = stormEvents.Field( "StormEventsCollection_Label" ) as IEditField;
             IEditField dataType = stormEvents.Field( "StormEventType" ) as IEditField;
@@ -767,7 +767,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
 
                 ICollectionFieldListManager idfData = (ICollectionFieldListManager)stormEventDataField.GetValue( index );
                 IEditField idfDataTimeField = idfData.Field( "IDFCurve_IDFTime" ) as IEditField;
-                ( (IUnitizedField)idfDataTimeField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.TimeHours;
+                ( (IUnitizedField)idfDataTimeField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
                 for ( int k = 0; k < durs.Length; k++ )
                 {
                     int dataIndex = idfData.Add();
@@ -987,7 +987,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
                             // The increment is read in minutes while intensities are in inches per
                             // hour, so the product is not in a single unit. For example, 2 in/h
                             // over 5 minutes gives 10.
-                            increment.WorkingUnitIndex = UnitConversionManager.UnitIndex.TimeMinutes;
+                            increment.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
                             double dIncrement = increment.GetDoubleValue( 0 );
                             return GetIntensityDepth( dataRecord.Field( "StormEventIntensities" ).GetValue( index ) as ICollectionFieldListManager, dIncrement );
                         }
@@ -999,7 +999,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
         private static double GetIntensityDepth( ICollectionFieldListManager intensityCollection, double increment )
         {
             IUnitizedField intensityField = intensityCollection.Field( "StormEventIntensities_StormEventIntensity" ) as IUnitizedField;
-            intensityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.RainfallRateInchesPerHour;
+            intensityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
 
             double timeInterval = increment;
             double sum = 0;
@@ -1018,7 +1018,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
         private static double GetTotalDepth( ICollectionFieldListManager depthCollection, StormEventDepthTypeEnum depthType )
         {
             IUnitizedField depthField = depthCollection.Field( "StormEventDepths_StormEventDepth" ) as IUnitizedField;
-            depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.RainfallMillimeters;
+            depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
 
             double sum = 0;
             switch ( depthType )
@@ -1126,7 +1126,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
             IField collectionField = stormEventGroupManager.SupportElementField( "StormEventsCollection" );
             ICollectionFieldListManager dataRecord = (ICollectionFieldListManager)collectionField.GetValue( id );
             IField returnPeriods = dataRecord.Field( "StormEventsCollection_ReturnEvent" );
-            ( returnPeriods as IUnitizedField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.RainfallInches;
+            ( returnPeriods as IUnitizedField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
             HmIDCollection ids2Delete = new HmIDCollection( dataRecord.Count );
             IDictionary dic = new Hashtable( dataRecord.Count );

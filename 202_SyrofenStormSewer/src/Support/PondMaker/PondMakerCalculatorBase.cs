@@ -312,10 +312,10 @@ namespace Syrofen.StormSewer.Support.PondMaker
          ValidatePondElevationVolumeResults( pondElevations, pondVolumes );
 
          IUnitizedField maxWaterElevationField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_EstimatedMaxWaterSurfaceElevation" );
-         maxWaterElevationField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.LengthFeet;
+         maxWaterElevationField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.Feet;
 
          IUnitizedField freeboardField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_EstimatedFreeboardDepth" );
-         freeboardField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.LengthFeet;
+         freeboardField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.Feet;
 
          double initialPondVolume = GetInitialPondVolume( pondElevations, pondVolumes );
 
@@ -381,10 +381,10 @@ namespace Syrofen.StormSewer.Support.PondMaker
          IUnitizedField peakOutflowField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_EstimatedPeakOutflow" );
          IUnitizedField peakOutflowTargetDiffField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_EstimatedPeakOutflowVsTarget" );
 
-         maxWSEfield.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.LengthFeet;
-         peakTargetOutflowField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.FlowCubicFeetPerSecond;
-         peakOutflowField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.FlowCubicFeetPerSecond;
-         peakOutflowTargetDiffField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.FlowCubicFeetPerSecond;
+         maxWSEfield.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.Feet;
+         peakTargetOutflowField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+         peakOutflowField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+         peakOutflowTargetDiffField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
          double[] elevations;
          double[] flows;
@@ -458,17 +458,17 @@ namespace Syrofen.StormSewer.Support.PondMaker
          IUnitizedField freeboardField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_ComputedFreeboard" );
          IUnitizedField computedMaxStorageField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_ComputedMaxStorage" );
 
-         peakTargetField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.FlowCubicFeetPerSecond;
+         peakTargetField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeetPerSecond;
          targetVolumeField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.VolumeCubicFeetMillions;
 
-         peakComputedField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.FlowCubicFeetPerSecond;
-         peakComputedMinusTargetField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.FlowCubicFeetPerSecond;
+         peakComputedField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+         peakComputedMinusTargetField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
          targetVolumeComputedField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.VolumeCubicFeetMillions;
          targetVolumeComputedMinusTargetField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.VolumeCubicFeetMillions;
 
-         maxWaterElevationField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.LengthFeet;
-         freeboardField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.LengthFeet;
+         maxWaterElevationField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.Feet;
+         freeboardField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.Feet;
 
          computedMaxStorageField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.VolumeCubicFeetMillions;
 
@@ -994,7 +994,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
          IUnitizedField designPeakFlowField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_PeakPondInflow" );
          IUnitizedField designVolumeField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_TotalInflowVolume" );
 
-         designPeakFlowField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.FlowCubicFeetPerSecond;
+         designPeakFlowField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeetPerSecond;
          designVolumeField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.VolumeCubicFeetMillions;
 
          for( int index = 0; index < worksheetCollection.Count; index++ )
@@ -1079,7 +1079,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
          IUnitizedField peakTargetField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_TargetPeakOutflow" );
          IUnitizedField targetVolumeField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_TargetOutflowVolume" );
 
-         peakTargetField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.FlowCubicFeetPerSecond;
+         peakTargetField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeetPerSecond;
          targetVolumeField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.VolumeCubicFeetMillions;
 
          for( int index = 0; index < targetScenarios.Length; index++ )
@@ -1132,7 +1132,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
          IUnitizedField peakTargetField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_TargetPeakOutflow" );
          IUnitizedField targetVolumeField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_TargetOutflowVolume" );
 
-         peakTargetField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.FlowCubicFeetPerSecond;
+         peakTargetField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeetPerSecond;
          targetVolumeField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.VolumeCubicFeetMillions;
 
          for( int index = 0; index < targetHydrographIndexes.Count; index++ )

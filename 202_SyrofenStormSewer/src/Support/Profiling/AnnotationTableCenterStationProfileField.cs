@@ -30,7 +30,7 @@ namespace Syrofen.StormSewer.Support.Profiling
       {
          // Looked up on every read rather than stored, so a change to the project's station
          // formatting shows without rebuilding the field.
-         get { return this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Station)]; }
+         get { return this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StationFormatter)]; }
       }
 
       public override ProfileFieldType ProfileFieldType

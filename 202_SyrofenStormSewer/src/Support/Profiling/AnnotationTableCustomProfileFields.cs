@@ -133,7 +133,7 @@ namespace Syrofen.StormSewer.Support.Profiling
         {
             get
             {
-                return UnitConversionManager.UnitIndex.length_feet;
+                return UnitConversionManager.UnitIndex.Feet;
             }
         }
 

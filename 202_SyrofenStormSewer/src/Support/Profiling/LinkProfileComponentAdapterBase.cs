@@ -462,22 +462,22 @@ namespace Syrofen.StormSewer.Support.Profiling
                     // length units and stays 32.174 otherwise.
                     switch (lRENDATIAField.WorkingUnitIndex)
                     {
-                        case UnitConversionManager.UnitIndex.feet:
-                            lVelocityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.feetPerSecond;
+                        case UnitConversionManager.UnitIndex.Feet:
+                            lVelocityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VelocityFeetPerSecond;
                             break;
-                        case UnitConversionManager.UnitIndex.inches:
-                            lVelocityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.inchesPerSecond;
+                        case UnitConversionManager.UnitIndex.Inches:
+                            lVelocityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VelocityInchesPerSecond;
                             break;
-                        case UnitConversionManager.UnitIndex.meters:
-                            lVelocityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.metersPerSecond;
+                        case UnitConversionManager.UnitIndex.Meters:
+                            lVelocityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VelocityMetersPerSecond;
                             gravity = 9.80665; // m/sec2
                             break;
-                        case UnitConversionManager.UnitIndex.centimeters:
-                            lVelocityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.centimetersPerSecond;
+                        case UnitConversionManager.UnitIndex.Centimeters:
+                            lVelocityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VelocityCentimetersPerSecond;
                             gravity = 9.80665; // m/sec2
                             break;
                         default:
-                            lVelocityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.feetPerSecond;
+                            lVelocityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VelocityFeetPerSecond;
                             break;
                     }
 

@@ -109,7 +109,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                             // Get the tap height.
                             IField diameterField = DomainProject.DomainDataSet.FieldManager.DomainElementField(
                                 "Physical_LateralDiameter", 4, 24);
-                            ((IUnitizedField)diameterField).WorkingUnitIndex = (UnitConversionManager.UnitIndex.inches);
+                            ((IUnitizedField)diameterField).WorkingUnitIndex = (UnitConversionManager.UnitIndex.Inches);
                             // The working unit is set to inches before reading, so tapHeight is
                             // always an inch value here.
                             tapHeight = (double)diameterField.GetValue(attachedLateralId);

@@ -261,35 +261,35 @@ namespace Syrofen.StormSewer.Support.Profiling
         /// </summary>
         protected UnitConversionManager.UnitIndex GetAreaUnitIndexToMatchLengthUnitIndex( UnitConversionManager.UnitIndex stationUnitIndex )
         {
-            UnitConversionManager.UnitIndex aut = UnitConversionManager.UnitIndex.squareFeetArea;
+            UnitConversionManager.UnitIndex aut = UnitConversionManager.UnitIndex.SquareFeet;
             switch( stationUnitIndex )
             {
-                case UnitConversionManager.UnitIndex.inches:
-                    aut = UnitConversionManager.UnitIndex.squareInchesArea;
+                case UnitConversionManager.UnitIndex.Inches:
+                    aut = UnitConversionManager.UnitIndex.SquareInches;
                     break;
-                case UnitConversionManager.UnitIndex.meters:
-                    aut = UnitConversionManager.UnitIndex.squareMetersArea;
+                case UnitConversionManager.UnitIndex.Meters:
+                    aut = UnitConversionManager.UnitIndex.SquareMeters;
                     break;
-                case UnitConversionManager.UnitIndex.feet:
-                    aut = UnitConversionManager.UnitIndex.squareFeetArea;
+                case UnitConversionManager.UnitIndex.Feet:
+                    aut = UnitConversionManager.UnitIndex.SquareFeet;
                     break;
-                case UnitConversionManager.UnitIndex.kilometers:
-                    aut = UnitConversionManager.UnitIndex.squareKilometersArea;
+                case UnitConversionManager.UnitIndex.Kilometers:
+                    aut = UnitConversionManager.UnitIndex.SquareKilometers;
                     break;
-                case UnitConversionManager.UnitIndex.miles:
-                    aut = UnitConversionManager.UnitIndex.squareMilesArea;
+                case UnitConversionManager.UnitIndex.Miles:
+                    aut = UnitConversionManager.UnitIndex.SquareMiles;
                     break;
-                case UnitConversionManager.UnitIndex.centimeters:
-                    aut = UnitConversionManager.UnitIndex.squareCentimetersArea;
+                case UnitConversionManager.UnitIndex.Centimeters:
+                    aut = UnitConversionManager.UnitIndex.SquareCentimeters;
                     break;
-                case UnitConversionManager.UnitIndex.millimeters:
-                    aut = UnitConversionManager.UnitIndex.squareMillimetersArea;
+                case UnitConversionManager.UnitIndex.Millimeters:
+                    aut = UnitConversionManager.UnitIndex.SquareMillimeters;
                     break;
-                case UnitConversionManager.UnitIndex.yards:
-                    aut = UnitConversionManager.UnitIndex.squareYardsArea;
+                case UnitConversionManager.UnitIndex.Yards:
+                    aut = UnitConversionManager.UnitIndex.SquareYards;
                     break;
                 default:
-                    aut = UnitConversionManager.UnitIndex.squareFeetArea;
+                    aut = UnitConversionManager.UnitIndex.SquareFeet;
                     break;
             }
 

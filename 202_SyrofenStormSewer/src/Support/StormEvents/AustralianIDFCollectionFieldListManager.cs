@@ -213,7 +213,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                                 IEditField returnPeriodField = (IEditField)rainfallDataManager.Field(DomainElementPropertyType.StormEventsCollection_ReturnEvent);
                                 IEditField stormEventCurveField = rainfallDataManager.Field("StormEvent_DimensionlessCurveLibraryGUID") as IEditField;
                                 IUnitizedField returnPeriodUnitizedField = (IUnitizedField)returnPeriodField;
-                                returnPeriodUnitizedField.WorkingUnitIndex = UnitConversionManager.UnitIndex.ReturnEvent___Year;
+                                returnPeriodUnitizedField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 
                                 // Columns 0 and 1 hold no curves; a curve is created for each
                                 // later column whose name parses as a number of years.
@@ -259,14 +259,14 @@ namespace Syrofen.StormSewer.Support.StormEvents
                                     double duration = (double)rainfallDataTable.Rows[r][1];
 
                                     // Durations in column 1 are in minutes.
-                                    int rainfallRow = AddDuration(duration, UnitConversionManager.UnitIndex.TimeOfConcentration___Minute);
+                                    int rainfallRow = AddDuration(duration, UnitConversionManager.UnitIndex.Minutes);
                                     for (int c = 2; c < rainfallDataTable.Columns.Count; c++)
                                     {
                                         double depth = (double)rainfallDataTable.Rows[r][c];
                                         IUnitizedField rainfallCurveUnitField = (IUnitizedField)rainfallColumns[c - 2];
                                         // The working unit is changed only for this write and then
                                         // put back to the storage unit.
-                                        rainfallCurveUnitField.WorkingUnitIndex = UnitConversionManager.UnitIndex.IDFCurve_IDFTime___Minute;
+                                        rainfallCurveUnitField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
                                         ((IEditField)rainfallColumns[c - 2]).SetValue(rainfallRow, depth);
                                         rainfallCurveUnitField.WorkingUnitIndex = rainfallCurveUnitField.StorageUnitIndex;
                                     }

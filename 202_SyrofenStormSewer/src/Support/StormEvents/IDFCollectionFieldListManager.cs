@@ -189,7 +189,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                 }
                 else
                 {
-                    NumericFormatter timeShortFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeShort)];
+                    NumericFormatter timeShortFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_Short)];
                     
                     // We have to compare our result in minutes in the data store's unit of choice...
                     
@@ -270,7 +270,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
             savedDurationWorkingUnitIndex = ((IUnitizedField)duration_minsField).WorkingUnitIndex;
             try
             {
-                NumericFormatter timeShort=NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeShort)];
+                NumericFormatter timeShort=NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_Short)];
                 ((IUnitizedField)duration_minsField).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(timeShort.DisplayUnit);
 
                 int index = -1;
@@ -767,7 +767,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                                 // fields for
                                 FieldCollection returnEventFields = Columns();
                                 IEditField durationField=(IEditField) Field("IDFCurve_IDFTime");
-                                NumericFormatter shortDuration=NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeShort)];
+                                NumericFormatter shortDuration=NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_Short)];
                                 ((IUnitizedField)durationField).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(shortDuration.DisplayUnit);
 
                                 NumericFormatter rainDepthFormatter=NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.RainDepth)];
@@ -1013,7 +1013,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                     // Column index matches the return period index, so extraReturnEvents must be
                     // in the same order as the columns.
                     IEditField field=(IEditField)fields[currentReturnEvent];
-                    ((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.MillimetersPerHour;
+                    ((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.MilliMetersPerHour;
                     ((IIDFUnitizedCollectionField)field).StorageUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
                     field.SetValue(currentDuration, intensity);
                 }

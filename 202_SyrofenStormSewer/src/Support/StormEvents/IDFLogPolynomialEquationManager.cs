@@ -150,7 +150,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 				IEditField fieldCoeffB = StormEventsCollection.Field("IdfPolynomialLogType_CoeffB") as IEditField;
 				IEditField fieldCoeffC = StormEventsCollection.Field("IdfPolynomialLogType_CoeffC") as IEditField;
 				IEditField fieldCoeffD = StormEventsCollection.Field("IdfPolynomialLogType_CoeffD") as IEditField;
-				((IUnitizedField)fieldReturnEvents).WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_year_;
+				((IUnitizedField)fieldReturnEvents).WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 				IEditField fieldType = StormEventsCollection.Field("StormEventType") as IEditField;
 				IEditField  fieldIdentifier = StormEventsCollection.Field("StormEventsCollection_StormIdentifier") as IEditField;
 				
@@ -503,7 +503,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 					// fill in idf values with default storm event values.
 					for (int i = 0; i < durations.Length; i++)
 					{
-						Results.AddDuration(durations[i], UnitConversionManager.UnitIndex.Time_min_);
+						Results.AddDuration(durations[i], UnitConversionManager.UnitIndex.Minutes);
 					}
 				}
 				finally

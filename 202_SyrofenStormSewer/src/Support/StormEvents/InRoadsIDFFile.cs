@@ -198,7 +198,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 			// A row whose first token is not a number is skipped entirely.
 			if (double.IsNaN(duration) == false)
 			{
-				int rowIndex = idfCollection.AddDuration(duration, UnitConversionManager.UnitIndex.Time_min_);
+				int rowIndex = idfCollection.AddDuration(duration, UnitConversionManager.UnitIndex.Minutes);
 
 				// Token i goes to column i-1, because token 0 is the duration. Intensities that do
 				// not parse leave that cell unset.
@@ -210,11 +210,11 @@ namespace Syrofen.StormSewer.Support.StormEvents
 						//set unit index;
 						if (unitSystem == UnitSystem.Si)
 						{
-							(fields[i - 1] as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Velocity_mmhr_;
+							(fields[i - 1] as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.MilliMetersPerHour;
 						}
 						else if (unitSystem == UnitSystem.UsCustomary)
 						{
-							(fields[i - 1] as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Velocity_inhr_;
+							(fields[i - 1] as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
 						}
 						(fields[i - 1] as IEditField).SetValue(rowIndex, intensity);
 					}

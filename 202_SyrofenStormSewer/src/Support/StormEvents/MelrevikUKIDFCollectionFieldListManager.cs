@@ -41,7 +41,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
             bool isUKStandardLocationLondon = standardUKLocation == 0;
             // The working unit is set before each read so r comes back dimensionless and m560 as a
             // rainfall depth, whatever unit was set earlier.
-            rChoiceField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Dimensionless;
+            rChoiceField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.UnitlessUnit;
             double r = rChoiceField.GetDoubleValue(stormEventGroupID);
             m560ChoiceField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.RainfallDepth;
             double m560 = m560ChoiceField.GetDoubleValue(stormEventGroupID);
@@ -64,7 +64,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
             int standardUKLocation = (int)standardUKLocationField.GetValue(stormEventGroupID);
             // Location code 0 selects the London form of the intensity equation.
             bool isUKStandardLocationLondon = standardUKLocation == 0;
-            rChoiceField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Dimensionless;
+            rChoiceField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.UnitlessUnit;
             double r = rChoiceField.GetDoubleValue(stormEventGroupID);
             m560ChoiceField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.RainfallDepth;
             double m560 = m560ChoiceField.GetDoubleValue(stormEventGroupID);
@@ -150,7 +150,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                     IsLoading = true;
                     for (int intIndex = 0; intIndex < arrayDurations.Length; intIndex++)
                     {
-                        AddDuration(arrayDurations[intIndex], Syrofen.Support.Units.UnitConversionManager.UnitIndex.Time_Minutes);
+                        AddDuration(arrayDurations[intIndex], Syrofen.Support.Units.UnitConversionManager.UnitIndex.Minutes);
                     }
                 }
                 finally

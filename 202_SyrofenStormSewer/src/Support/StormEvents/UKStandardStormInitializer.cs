@@ -48,14 +48,14 @@ namespace Syrofen.StormSewer.Support.StormEvents
 		private void LoadReturnPeriod(double rp)
 		{
 			int rpId = _BaseCollection.Add();
-			StormSewerHelperLibrary.SetValueAt(_BaseCollection, "StormEventType", rpId, StormEventTypes.Synthetic, UnitIndex.UnitLess);
+			StormSewerHelperLibrary.SetValueAt(_BaseCollection, "StormEventType", rpId, StormEventTypes.Synthetic, UnitIndex.UnitlessUnit);
 			string guid = Guid.NewGuid().ToString();
 			// Example: an rp of 10 gives the label ending "- 10 Year".
 			string label =  "MDX-Imported-Rain - " + Convert.ToInt32(rp) + " Year";
 			_rpToGuidMap.Add(Convert.ToInt32(rp), guid);
-			StormSewerHelperLibrary.SetValueAt(_BaseCollection, "StormEventsCollection_StormIdentifier", rpId, guid, UnitIndex.UnitLess);
-			StormSewerHelperLibrary.SetValueAt(_BaseCollection, "StormEventsCollection_Label", rpId, label, UnitIndex.UnitLess);
-			StormSewerHelperLibrary.SetValueAt(_BaseCollection, "StormEventsCollection_ReturnEvent", rpId, rp, UnitIndex.UnitLess);
+			StormSewerHelperLibrary.SetValueAt(_BaseCollection, "StormEventsCollection_StormIdentifier", rpId, guid, UnitIndex.UnitlessUnit);
+			StormSewerHelperLibrary.SetValueAt(_BaseCollection, "StormEventsCollection_Label", rpId, label, UnitIndex.UnitlessUnit);
+			StormSewerHelperLibrary.SetValueAt(_BaseCollection, "StormEventsCollection_ReturnEvent", rpId, rp, UnitIndex.UnitlessUnit);
 			// The IDF table is read from the storm row just added, and LoadDuration writes into
 			// it, so its rows belong to this storm.
 			_IDFCollection = StormSewerHelperLibrary.GetValueAt<ICollectionFieldListManager>(_BaseCollection, "IDFCurve", rpId);

@@ -336,13 +336,13 @@ namespace Syrofen.StormSewer.Support.Tools
 			if((bool)UserDefinedLengthUsedField.GetValue(linkID))
 			{
 				IUnitizedField LinkLengthField	= DomainDataSet.FieldManager.AlternativeField("Physical_UserDefinedLength", (int)AlternativeType.Physical, ElementTypeID, IPhysicalID) as IUnitizedField;
-				LinkLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFoot;
+				LinkLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 				return LinkLengthField.GetDoubleValue(linkID);
 			}
 			else
 			{
 				IGeometryPolylineField LinkGeometryField	= DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.Geometry, ElementTypeID, IDataSetGeometryID) as IGeometryPolylineField;
-				((IUnitizedField)LinkGeometryField).WorkingUnitIndex	= UnitConversionManager.UnitIndex.LengthFoot;
+				((IUnitizedField)LinkGeometryField).WorkingUnitIndex	= UnitConversionManager.UnitIndex.Feet;
 
 				GeometryPoint[] LinkGeometries = LinkGeometryField.GetPoints(linkID);
 
@@ -357,7 +357,7 @@ namespace Syrofen.StormSewer.Support.Tools
 				else
 				{
 					IGeometryPointField NodeGeometryField	= DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.Geometry, (int)StormSewerElementType.Node, IDataSetGeometryID) as IGeometryPointField;
-					((IUnitizedField)NodeGeometryField).WorkingUnitIndex	= UnitConversionManager.UnitIndex.LengthFoot;
+					((IUnitizedField)NodeGeometryField).WorkingUnitIndex	= UnitConversionManager.UnitIndex.Feet;
 
 					GeometryPoint UpstreamNodeGeometry	= NodeGeometryField.GetPoint(Element.UpstreamNodeID);
 					GeometryPoint DownstreamNodeGeometry	= NodeGeometryField.GetPoint(Element.DownstreamNodeID);
@@ -551,7 +551,7 @@ namespace Syrofen.StormSewer.Support.Tools
 			int ElementTypeID = DomainDataSet.DomainElementTypeID( nodeID );
 
 			IGeometryPointField NodeField = DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.Geometry, ElementTypeID, geometryAlternativeID) as IGeometryPointField;
-			((IUnitizedField)NodeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFoot;
+			((IUnitizedField)NodeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			GeometryPoint RetPoint = NodeField.GetPoint( nodeID );
 
@@ -565,7 +565,7 @@ namespace Syrofen.StormSewer.Support.Tools
 			int ElementTypeID = DomainDataSet.DomainElementTypeID( nodeID );
 
 			IUnitizedField GroundField = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.Physical, ElementTypeID, physicalAlternativeID) as IUnitizedField;
-			GroundField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFoot;
+			GroundField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			return GroundField.GetDoubleValue(nodeID);
 		}
@@ -575,7 +575,7 @@ namespace Syrofen.StormSewer.Support.Tools
 			int ElementTypeID = DomainDataSet.DomainElementTypeID( nodeID );
 
 			IUnitizedField GroundField = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.Physical, ElementTypeID, physicalAlternativeID) as IUnitizedField;
-			GroundField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFoot;
+			GroundField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			((IEditField)GroundField).SetValue(nodeID, groundElevFt);
 		}
@@ -585,7 +585,7 @@ namespace Syrofen.StormSewer.Support.Tools
 			int ElementTypeID = DomainDataSet.DomainElementTypeID( nodeID );
 
 			IUnitizedField InvertField = DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.Physical, ElementTypeID, physicalAlternativeID) as IUnitizedField;
-			InvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFoot;
+			InvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			return InvertField.GetDoubleValue(nodeID);
 		}
@@ -595,7 +595,7 @@ namespace Syrofen.StormSewer.Support.Tools
 			int ElementTypeID = DomainDataSet.DomainElementTypeID(nodeID);
 
 			IUnitizedField InvertField = DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.Physical, ElementTypeID, physicalAlternativeID) as IUnitizedField;
-			InvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFoot;
+			InvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			((IEditField)InvertField).SetValue(nodeID, invertElevFt);
 		}
@@ -690,13 +690,13 @@ namespace Syrofen.StormSewer.Support.Tools
 					{
 						//...and this channel is not catalog, so we just get the channel height.
 						IUnitizedField TrapCxHeightField = (IUnitizedField)DomainElementManager.DomainElementField("TrapizoidalCxType_CxChannelDepth", "Physical");
-						TrapCxHeightField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFoot;
+						TrapCxHeightField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 						channelHeight = TrapCxHeightField.GetDoubleValue(nodeID);
 					}
 					else if(IsCatalogCxSectionValid) //and this channel is a valid catalog channel.
 					{
 						IUnitizedField RiseField = ClassSizeCollectionManager.Field("ClassSizeCollection_Rise") as IUnitizedField;
-						RiseField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFoot;
+						RiseField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 						channelHeight = RiseField.GetDoubleValue(ClassSizeID);
 					}
 					break;
@@ -722,8 +722,8 @@ namespace Syrofen.StormSewer.Support.Tools
 						IUnitizedField SectionElevField = (IUnitizedField)XYCollectionManager.Field("IrregularChannelCollection_Elevation");
 						IUnitizedField SectionStationField = (IUnitizedField)XYCollectionManager.Field("IrregularChannelCollection_Station");
 
-						SectionElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFoot;
-						SectionStationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFoot;
+						SectionElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+						SectionStationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 						IDictionary SectionElevationValues = SectionElevField.GetValues();
 
@@ -790,7 +790,7 @@ namespace Syrofen.StormSewer.Support.Tools
 
 			if(PipeHeightField != null)
 			{
-				PipeHeightField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFoot;
+				PipeHeightField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 				m_doubleLinkHeight = PipeHeightField.GetDoubleValue(Element.DownstreamPipeID);
 			}
 		}
@@ -839,7 +839,7 @@ namespace Syrofen.StormSewer.Support.Tools
 
 			if(PipeDiameterOrRiseField != null)
 			{
-				PipeDiameterOrRiseField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFoot;
+				PipeDiameterOrRiseField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 				return PipeDiameterOrRiseField.GetDoubleValue(CatalogConduitTypeID);
 			}
 

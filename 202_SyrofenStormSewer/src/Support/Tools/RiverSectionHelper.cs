@@ -26,11 +26,11 @@ namespace Syrofen.StormSewer.Support.Tools
             IUnitizedField stationsField = (IUnitizedField)channelPointCollection.Field(DomainElementPropertyType.IrregularChannelCollection_Station);
             // Working units are forced to meters so the raw metric arrays are stored without
             // conversion.
-            stationsField.WorkingUnitIndex = UnitConversionManager.UnitIndex.IrregularChannelCollection_Station___Meters;
+            stationsField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
             IUnitizedField relElevField = (IUnitizedField)channelPointCollection.Field(DomainElementPropertyType.IrregularChannelCollection_Elevation);
-            relElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.IrregularChannelCollection_Elevation___Meter;
+            relElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
             IUnitizedField channelGround = (IUnitizedField)channelPointManager.DomainElementField("Physical_GroundElevation", ModelingElementProperty.PhysicalProperty);
-            channelGround.WorkingUnitIndex = UnitConversionManager.UnitIndex.Physical_GroundElevation___Meter;
+            channelGround.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 
             // RelElevs_Meters must be at least as long as Stations_Meters, or the loop throws.
             int pointCount = riverSection.Stations_Meters.Length;
@@ -61,9 +61,9 @@ namespace Syrofen.StormSewer.Support.Tools
             IEditField channelPoints = (IEditField)channelPointManager.DomainElementField(DomainElementPropertyType.IrregularChannelCollection, ModelingElementProperty.PhysicalProperty);
             ICollectionFieldListManager channelPointCollection = (ICollectionFieldListManager)channelPoints.GetValue(riverSection.ID);
             IUnitizedField stationsField = (IUnitizedField)channelPointCollection.Field(DomainElementPropertyType.IrregularChannelCollection_Station);
-            stationsField.WorkingUnitIndex = UnitConversionManager.UnitIndex.IrregularChannelCollection_Station___Meters;
+            stationsField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
             IUnitizedField relElevField = (IUnitizedField)channelPointCollection.Field(DomainElementPropertyType.IrregularChannelCollection_Elevation);
-            relElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.IrregularChannelCollection_Elevation___Meter;
+            relElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
             IUnitizedField channelInvert = (IUnitizedField)channelPointManager.DomainElementField("Physical_InvertElevation", ModelingElementProperty.PhysicalProperty);
 
             riverSection.Label = (string)channelPointLabel.GetValue(crossSectionElementID);

@@ -468,7 +468,7 @@ namespace Syrofen.StormSewer.Application.CrossSections.GutterSections
             {
                 // Units are read from the manager each time a plot is built, so each new plot uses
                 // the current display units.
-                return NPM[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Station)];
+                return NPM[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StationFormatter)];
             }
         }
 

@@ -64,7 +64,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary
 			this.FieldDefinitions.Add( new UnitizedDomainFieldDefinition(
 				this, field, field.Name, ( field as Syrofen.Support.Support.IEditField ).DefaultValue,
 				this.NumericPresentationManager[ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(
-					StandardNumericFormatters.Station ) ] ) );
+					StandardNumericFormatters.StationFormatter ) ] ) );
 
 			// Elevation
 			field = this.CollectionFieldListManager.Field( "IrregularChannelCollection_Elevation" );
@@ -79,7 +79,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary
 			this.FieldDefinitions.Add( new UnitizedDomainFieldDefinition(
 				this, field, field.Name, ( field as Syrofen.Support.Support.IEditField ).DefaultValue,
 				this.NumericPresentationManager[ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(
-					StandardNumericFormatters.ManningsN ) ] ) );
+					StandardNumericFormatters.Roughness_Mannings ) ] ) );
 
 			field = this.CollectionFieldListManager.Field( "IrregularChannelCollection_DarcyWeisbachE" );
 
@@ -93,14 +93,14 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary
 			this.FieldDefinitions.Add( new UnitizedDomainFieldDefinition(
 				this, field, field.Name, ( field as Syrofen.Support.Support.IEditField ).DefaultValue,
 				this.NumericPresentationManager[ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(
-					StandardNumericFormatters.HazenWilliamsC ) ] ) );
+					StandardNumericFormatters.Roughness_HazenWilliams ) ] ) );
 
 			field = this.CollectionFieldListManager.Field( "IrregularChannelCollection_KuttersN" );
 
 			this.FieldDefinitions.Add( new UnitizedDomainFieldDefinition(
 				this, field, field.Name, ( field as Syrofen.Support.Support.IEditField ).DefaultValue,
 				this.NumericPresentationManager[ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(
-					StandardNumericFormatters.KuttersN ) ] ) );		
+					StandardNumericFormatters.Roughness_Kutters ) ] ) );		
 
 			// Only allow viewing, no editing, in order to avoid the relationship mapping complexity
 			for( int i = 0; i < this.FieldDefinitions.Count; i++ )

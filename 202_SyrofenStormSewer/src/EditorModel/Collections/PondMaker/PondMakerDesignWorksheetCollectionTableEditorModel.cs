@@ -185,7 +185,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
         IUnitizedField requiredFreeboardField = (IUnitizedField)spManager.SupportElementField("PondMaker_RequiredFreeboard");
         // The working unit is set before the value is read, so the required freeboard is taken in
         // feet.
-        requiredFreeboardField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hydraulic_Length_foot;
+        requiredFreeboardField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
         // Defaults apply while no pond is set (id 0 or less): show by percentage, with a required
         // freeboard of 1 ft.
         PondMakerToleranceDisplayTypeEnum toleranceDisplay = PondMakerToleranceDisplayTypeEnum.ShowByPercentage;
@@ -231,8 +231,8 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
           IUnitizedField designFlowAboveTargetToleranceField = (IUnitizedField)spManager.SupportElementField("PondMaker_DesignFlowAboveTargetTolerance");
           IUnitizedField designFlowBelowTargetToleranceField = (IUnitizedField)spManager.SupportElementField("PondMaker_DesignFlowBelowTargetTolerance");
           // Both tolerances are read in cubic feet per second.
-          designFlowAboveTargetToleranceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.HydraulicFlow_cubicFootPerSecond;
-          designFlowBelowTargetToleranceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.HydraulicFlow_cubicFootPerSecond;
+          designFlowAboveTargetToleranceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+          designFlowBelowTargetToleranceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
           designFlowAboveTargetTolerance = designFlowAboveTargetToleranceField.GetDoubleValue(m_PondMakerId);
           designFlowBelowTargetTolerance = designFlowBelowTargetToleranceField.GetDoubleValue(m_PondMakerId);
         }

@@ -246,11 +246,11 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
                // GetDoubleValue returns values in these units rather than the user's display
                // units. The four flow and volume tolerances are all read in the cfs unit index.
                // The required freeboard is read in feet.
-               aboveFlowTolField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CfsUsCustomary;
-               belowFlowTolField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CfsUsCustomary;
-               aboveVolTolField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CfsUsCustomary;
-               belowVolTolField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CfsUsCustomary;
-               requiredFreeboardField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetUsCustomary;
+               aboveFlowTolField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+               belowFlowTolField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+               aboveVolTolField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+               belowVolTolField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+               requiredFreeboardField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                aboveFlowTol = aboveFlowTolField.GetDoubleValue(m_PondMakerId);
                belowFlowTol = belowFlowTolField.GetDoubleValue(m_PondMakerId);
                aboveVolTol = aboveVolTolField.GetDoubleValue(m_PondMakerId);

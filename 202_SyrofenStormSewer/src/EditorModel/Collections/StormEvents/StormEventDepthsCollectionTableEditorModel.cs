@@ -58,7 +58,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             // Forcing the working unit to inches means the resampling works in one unit whatever
             // the user is displaying.
             IField fieldDepth           = this.CollectionFieldListManager.Field( "StormEventDepths_StormEventDepth" );
-            ((IUnitizedField)fieldDepth).WorkingUnitIndex = UnitConversionManager.UnitIndex.in_US;
+            ((IUnitizedField)fieldDepth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
             IDictionary hashtable       = fieldDepth.GetValues();
             IList list                  = new ArrayList( hashtable.Values );
             double[] doubleArrayDepths  = (double [])((ArrayList)list).ToArray( typeof( double ) );
@@ -173,11 +173,11 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                 if ( this.StormEventElementEditorModel != null && this.StormEventElementEditorModel.Position > NO_POSITION )
                 {
                     IField fieldStart               = (IField)this.TimeFields["StormEvent_StartTime"];
-                    ((IUnitizedField)fieldStart).WorkingUnitIndex = UnitConversionManager.UnitIndex.h;
+                    ((IUnitizedField)fieldStart).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
                     IField fieldIncrement           = (IField)this.TimeFields["StormEvent_Increment"];
-                    ((IUnitizedField)fieldIncrement).WorkingUnitIndex = UnitConversionManager.UnitIndex.h;
+                    ((IUnitizedField)fieldIncrement).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
                     IField fieldEnd                 = this.TimeFields["StormEvent_EndTime"] as IField;
-                    ((IUnitizedField)fieldEnd).WorkingUnitIndex = UnitConversionManager.UnitIndex.h;
+                    ((IUnitizedField)fieldEnd).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 
                     // round start and step times
                     double unitStart                = Math.Round((double)fieldStart.GetValue( this.StormEventElementEditorModel.ElementId ), 0);

@@ -48,7 +48,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             // Intensities are read in inches per hour, matching the hour-based steps used in the
             // conversion.
             IField fieldIntensity       = this.CollectionFieldListManager.Field( "StormEventIntensities_StormEventIntensity" );
-            ((IUnitizedField)fieldIntensity).WorkingUnitIndex = UnitConversionManager.UnitIndex.in_per_h;
+            ((IUnitizedField)fieldIntensity).WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
             IDictionary hashtable       = fieldIntensity.GetValues();
             IList list                  = new ArrayList( hashtable.Values );
             double[] doubleArrayIntensities = (double [])((ArrayList)list).ToArray( typeof( double ) );
@@ -140,9 +140,9 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                 if ( this.StormEventElementEditorModel != null && this.StormEventElementEditorModel.Position > NO_POSITION )
                 {
                     IField fieldStart               = (IField)this.TimeFields["StormEvent_StartTime"];
-                    ((IUnitizedField)fieldStart).WorkingUnitIndex = UnitConversionManager.UnitIndex.h;
+                    ((IUnitizedField)fieldStart).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
                     IField fieldIncrement           = (IField)this.TimeFields["StormEvent_Increment"];
-                    ((IUnitizedField)fieldIncrement).WorkingUnitIndex = UnitConversionManager.UnitIndex.h;
+                    ((IUnitizedField)fieldIncrement).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 
                     // round start and step times
                     double unitStart                = Math.Round((double)fieldStart.GetValue( this.StormEventElementEditorModel.ElementId ), 0);

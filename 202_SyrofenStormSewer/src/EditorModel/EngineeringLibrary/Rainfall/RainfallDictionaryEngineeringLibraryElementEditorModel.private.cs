@@ -217,7 +217,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary.Rainfall
             {
                 // populate required fields
                 IEditField StopDimTime = EngineeringLibraryEditFieldNamed("StopDimTime");
-                ((IUnitizedField)StopDimTime).WorkingUnitIndex = UnitConversionManager.UnitIndex.Unitless;
+                ((IUnitizedField)StopDimTime).WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
                 // The dimensionless stop time is fixed at 100 in unitless units before the editor
                 // opens.
                 StopDimTime.SetValue(ElementId, 100.0);

@@ -217,13 +217,13 @@ namespace Syrofen.StormSewer.Forms.Components.Rainfall
 				// The working unit is set before each read, so the values come back in hours here
 				// and in percent in the other branch.
 				fieldStart = DimensionlessCurveFormModel.EngineeringLibraryAttributeNamed("StartTime");
-				((Syrofen.Domain.IUnitizedField)fieldStart).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Time_Hours;
+				((Syrofen.Domain.IUnitizedField)fieldStart).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Hours;
 
 				fieldIncrement = DimensionlessCurveFormModel.EngineeringLibraryAttributeNamed("IncrementTime");
-				((Syrofen.Domain.IUnitizedField)fieldIncrement).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Time_Hours;
+				((Syrofen.Domain.IUnitizedField)fieldIncrement).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Hours;
 
 				fieldEnd = DimensionlessCurveFormModel.EngineeringLibraryAttributeNamed("StopTime");
-				((Syrofen.Domain.IUnitizedField)fieldEnd).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Time_Hours;
+				((Syrofen.Domain.IUnitizedField)fieldEnd).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Hours;
 
 				adoubleStart = (double)fieldStart.GetValue(DimensionlessCurveFormModel.LibraryEditorModel.ElementId);
 				// The step is rounded to 6 decimals before it is compared with the previous step,
@@ -234,13 +234,13 @@ namespace Syrofen.StormSewer.Forms.Components.Rainfall
 			else
 			{
 				fieldStart = DimensionlessCurveFormModel.EngineeringLibraryAttributeNamed("StartDimTime");
-				((Syrofen.Domain.IUnitizedField)fieldStart).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Percentage;
+				((Syrofen.Domain.IUnitizedField)fieldStart).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.PercentPercent;
 
 				fieldIncrement = DimensionlessCurveFormModel.EngineeringLibraryAttributeNamed("DimIncrement");
-				((Syrofen.Domain.IUnitizedField)fieldIncrement).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Percentage;
+				((Syrofen.Domain.IUnitizedField)fieldIncrement).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.PercentPercent;
 
 				fieldEnd = DimensionlessCurveFormModel.EngineeringLibraryAttributeNamed("StopDimTime");
-				((Syrofen.Domain.IUnitizedField)fieldEnd).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Percentage;
+				((Syrofen.Domain.IUnitizedField)fieldEnd).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.PercentPercent;
 
 				adoubleStart = (double)fieldStart.GetValue(DimensionlessCurveFormModel.LibraryEditorModel.ElementId);
 				adoubleIncrement = System.Math.Round((double)fieldIncrement.GetValue(DimensionlessCurveFormModel.LibraryEditorModel.ElementId), 6);

@@ -227,11 +227,11 @@ namespace Syrofen.StormSewer.Forms.Components.Rainfall
 		private void InitializeRainfallCurve(double adoublePreviousStart, double adoublePreviousStep, double adoublePreviousEnd, bool aboolChangeIncrement)
 		{
 			IField fieldStart = StormEventElementUserControlModel.AttributeNamed("StormEvent_StartTime");
-			((IUnitizedField) fieldStart).WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_Hours;
+			((IUnitizedField) fieldStart).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 			IField fieldIncrement = StormEventElementUserControlModel.AttributeNamed("StormEvent_Increment");
-			((IUnitizedField) fieldIncrement).WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_Hours;
+			((IUnitizedField) fieldIncrement).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 			IField fieldEnd = StormEventElementUserControlModel.AttributeNamed("StormEvent_EndTime");
-			((IUnitizedField) fieldEnd).WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_Hours;
+			((IUnitizedField) fieldEnd).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 			double adoubleStart = (double) fieldStart.GetValue(StormEventElementUserControlModel.LibraryEditorModel.ElementId);
 			double adoubleIncrement = (double) fieldIncrement.GetValue(StormEventElementUserControlModel.LibraryEditorModel.ElementId);
 			double adoubleEnd = (double) fieldEnd.GetValue(StormEventElementUserControlModel.LibraryEditorModel.ElementId);
@@ -311,7 +311,7 @@ namespace Syrofen.StormSewer.Forms.Components.Rainfall
 				// The end time is written back in hours through a Duration unit index, unlike the
 				// Time index used when the fields are read.
 				IField fieldEndTime = StormEventElementUserControlModel.AttributeNamed("StormEvent_EndTime");
-				((IUnitizedField) fieldEndTime).WorkingUnitIndex = UnitConversionManager.UnitIndex.Duration_Hours;
+				((IUnitizedField) fieldEndTime).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 				((IEditField) fieldEndTime).SetValue(StormEventElementUserControlModel.LibraryEditorModel.ElementId, adoubleIncrement);
 				adoubleEndTime = adoubleIncrement;
 			}

@@ -114,15 +114,15 @@ namespace Syrofen.StormSewer.Application.Components.EngineeringLibraries.Rainfal
                         }
 
                         startTime = LibraryEditorModel.EngineeringLibraryAttributeNamed("StartDimTime") as IUnitizedField;
-                        startTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
+                        startTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
                         valueStart = Math.Round(startTime.GetDoubleValue(LibraryEditorModel.ElementId), idisplayPercision);
 
                         increment = LibraryEditorModel.EngineeringLibraryAttributeNamed("DimIncrement") as IUnitizedField;
-                        increment.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
+                        increment.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
                         valueIncrement = Math.Round(increment.GetDoubleValue(LibraryEditorModel.ElementId), idisplayPercision);
 
                         endTime = LibraryEditorModel.EngineeringLibraryAttributeNamed("StopDimTime") as IUnitizedField;
-                        endTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
+                        endTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
                         valueEnd = Math.Round(endTime.GetDoubleValue(LibraryEditorModel.ElementId), idisplayPercision);
 
                         // Dimensionless values are checked as percentages, using the percent

@@ -58,7 +58,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.Rainfall
             // Reads depths in dimensionless units so that resampling works on raw values rather
             // than display units.
             IField iField = CollectionFieldListManager.Field("DimensionlessDepth");
-            ((IUnitizedField)iField).WorkingUnitIndex = UnitConversionManager.UnitIndex.dimensionless;
+            ((IUnitizedField)iField).WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
             IDictionary iDictDepth = iField.GetValues();
             IList iListDepth = new ArrayList(iDictDepth.Values);
             double[] depthValues = (double[])((ArrayList)iListDepth).ToArray(typeof(double));
@@ -182,9 +182,9 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.Rainfall
                 //Need to convert back to the real values since in the library they are stored
                 //differently than in clients.  Use Math.Round to prevent little errors
                 IField iField = (IField)TimeFields["StartTime"];
-                ((IUnitizedField)iField).WorkingUnitIndex = UnitConversionManager.UnitIndex.hours;
+                ((IUnitizedField)iField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
                 IField iField2 = (IField)TimeFields["IncrementTime"];
-                ((IUnitizedField)iField2).WorkingUnitIndex = UnitConversionManager.UnitIndex.hours;
+                ((IUnitizedField)iField2).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
                 // Hours are rounded to whole numbers to absorb conversion error, so 0.9999 becomes
                 // 1. Any fractional start or step in hours is lost as well.
                 TimeField.Start = Math.Round((double)iField.GetValue(RainfallDictionaryEditorModel.ElementId), 0);

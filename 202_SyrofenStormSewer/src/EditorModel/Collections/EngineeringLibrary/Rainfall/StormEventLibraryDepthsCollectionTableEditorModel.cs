@@ -58,7 +58,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.Rainfall
 			StormEventDepthType stormeventdepthtype = (StormEventDepthType)bindingfielddefinition.Value;
 
 			IField field = CollectionFieldListManager.Field("StormEventDepths_StormEventDepth");
-			( (IUnitizedField)field ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Depth_Incremental_inch;
+			( (IUnitizedField)field ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 			IDictionary dictionaryData = field.GetValues();
 			IList arraylistData = new System.Collections.ArrayList(dictionaryData.Values); 
 			double[] adoubleData = (double[])((System.Collections.ArrayList)arraylistData).ToArray(typeof(double));

@@ -54,7 +54,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.Rainfall
         public override void ChangeIncrement( double adoubleStart, double adoubleIncrement, double adoubleEnd, double adoublePreviousStart, double adoublePreviousIncrement, double adoublePreviousEnd)
 		{
 			IField field = CollectionFieldListManager.Field("StormEventIntensities_StormEventIntensity");
-			( (IUnitizedField)field ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Depth_Incremental_mmPerHr;
+			( (IUnitizedField)field ).WorkingUnitIndex = UnitConversionManager.UnitIndex.MilliMetersPerHour;
 			IDictionary dictionaryData = field.GetValues();
 			IList arraylistData = new System.Collections.ArrayList(dictionaryData.Values); 
 			double[] adoubleData = (double[])((System.Collections.ArrayList)arraylistData).ToArray(typeof(double));
@@ -125,9 +125,9 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.Rainfall
 				if ( StormEventElementEditorModel != null && StormEventElementEditorModel.Position > NO_POSITION )
 				{
 					IField startTimeField = (IField)TimeFields[ "StormEvent_StartTime" ];
-					( (IUnitizedField)startTimeField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Interval_Hours;
+					( (IUnitizedField)startTimeField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 					IField incrementField = (IField)TimeFields[ "StormEvent_Increment" ];
-					( (IUnitizedField)incrementField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Interval_Hours;
+					( (IUnitizedField)incrementField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 					TimeField.Start = (double) startTimeField.GetValue( StormEventElementEditorModel.ElementId );
 					TimeField.Step = (double) incrementField.GetValue( StormEventElementEditorModel.ElementId );
 				}
