@@ -1207,6 +1207,21 @@ namespace Syrofen.Framework.Support
         SimpleTime = 362, SixSignificantDigits = 363, StormEventDepthFormatter = 364, StormEventDuration = 365, StormEventDurationSecondsWithZeros = 366, StormEventIntensity = 367, StormEventIntensityFormatter = 368, StormIntensity = 369,
         StormTime1Decimal = 370, Submergence = 371, TimeInHoursMinutesSeconds = 372, TimeInSeconds = 373, Time_SecondDecimals = 374, xDiameterDefault = 375, xShortDefault = 376, xVelocityDefault = 377,
         Decimals2 = 378, TriangleHeight = 379, BottomRadius = 380, PowerPipeExponent = 381,
+        // Formatters the storm-sewer application layer (202) names for its libraries, tables, profiles and summaries.
+        Area1dp = 382, AreaAcresCalculation = 383, BaseNumericFormatter = 384, BasicLength = 385, BoundaryElevationValueToPlot = 386, BoundaryFlowValueToPlot = 387, CoefficientI = 388, ConduitFlowProfile = 389,
+        ConduitShapeRadius = 390, ConduitShapeSpan = 391, ConduitSpan = 392, CountMax0 = 393, CrossSectionArea = 394, Decimal0 = 395, Decimals0 = 396, DecimalsAccuracy = 397,
+        DecimalsSmartAccuracy = 398, DefaultLengthExtraSmall = 399, DefaultLengthSmall = 400, DiameterSize = 401, DimensionProfile = 402, Dimensionless = 403, DimensionlessLowPrecision = 404, DischargeOrFlow = 405,
+        Distance = 406, Double3Dot3 = 407, Duration3Format = 408, ElevationDepth = 409, ElevationRelative = 410, FixedSeven = 411, FixedSix = 412, FixedTen = 413,
+        FixedThreeDigitsZeroOff = 414, Flow1Format = 415, FlowNonLengthBased = 416, FlowNumericFormatter = 417, FootDecimal2 = 418, FractionLabel = 419, FullArea = 420, General_WithPrecision = 421,
+        Genericunit = 422, GradeNumericFormatter = 423, HorizontalDistance = 424, HorizontalLength = 425, IncrementalAreaNumericFormatter = 426, IrregularStationValue = 427, Length3dp = 428, LengthFourDigits = 429,
+        LengthInches = 430, LengthLargeUnit = 431, LengthThreeFractionDigitsZerosOff = 432, LineElevationProfile = 433, LineLongProfile = 434, LinePercentageSlopeProfile = 435, LinearDistance = 436, NinetyTwoDecimalPlaces = 437,
+        NoDecimalPlaces = 438, NoDecimals = 439, Partial = 440, PassFail_DoublePrecision = 441, PlatStationNumericFormatter = 442, PondDepthVolumeCurvePerLengthVolumePerLength = 443, PondHeightRatio = 444, Q = 445,
+        RoadSlopeBase = 446, RoughnessDepthCurveDepth = 447, RoughnessHeightUnits = 448, SixSigFigures = 449, Slope2 = 450, SlopeAsPercent = 451, SmallDistance = 452, Stage = 453,
+        StageAndElevation = 454, TextFourSigDigRaw = 455, TextThreeSigDigNudgeRaw = 456, Thickness = 457, TimeHMS = 458, TimeInSecondsAs3dp = 459, TimeInSecondsAs4dp = 460, TimeLarge = 461,
+        TimeMinutes5f = 462, TimeNumericFormatter = 463, TwoDecimalPlaces = 464, TwoDecimals = 465, Unclassified = 466, UnitPreferenceFormatter = 467, ValuelessNumber = 468, VelocityHead = 469,
+        VelocityPreferenceFormatter = 470, VerticalDistance = 471, Volume3dp = 472, VolumeDecimalsSmartAccuracy = 473, WaterLevel = 474, WeirHeadLossCoefficient = 475, Whole = 476, WholeFlowAdaptiveDecimalPlaces = 477,
+        WholeNumber = 478, X2500 = 479,
+        ContinuityErrorNumericFormatter = 480, DensityNumericFormatter = 481, HighPrecisionTotalDepthNumericFormatter = 482, HighPrecisionVolumeNumericFormatter = 483, NetworkTimeStepNumericFormatter = 484, PreciseDepthNumericFormatter = 485, RateOfFlowNumericFormatter = 486,
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);

@@ -75,7 +75,7 @@ namespace Syrofen.StormSewer.Drawing
             Unit trapezoidalChannelSlopeUnit = CurrentProject.NumericPresentationManager[((IDomainField)leftSideSlopeField).FieldType.NumericFormatterName].DisplayUnit;
             Unit baseWidthUnit = CurrentProject.NumericPresentationManager[((IDomainField)baseWidthField).FieldType.NumericFormatterName].DisplayUnit;
             Unit spanUnit = CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ConduitSpan)].DisplayUnit;
-            Unit diameterUnit = CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ConduitDiameter)].DisplayUnit;
+            Unit diameterUnit = CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Diameter)].DisplayUnit;
             Unit diameterHeightFootUnit = CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FootDecimal2)].DisplayUnit;
 
             // Shapes are read in one call for all ids. Every id must have a shape value for the

@@ -413,7 +413,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 				AddNewDomainFieldDefinition( "PerpendicularOrificeType_TopElevation", FieldDefinitionType.UnitizedDomainFieldDefinition, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Elevation )] );
 
 				// Orifice Diameter
-				AddNewDomainFieldDefinition( "CircularOrificeType_OrificeDiameter", FieldDefinitionType.UnitizedDomainFieldDefinition, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.ConduitDiameter )] );
+				AddNewDomainFieldDefinition( "CircularOrificeType_OrificeDiameter", FieldDefinitionType.UnitizedDomainFieldDefinition, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Diameter )] );
 
 				// Number of Openings
 				AddNewDomainFieldDefinition( "OrificeType_NumberOfOpenings", FieldDefinitionType.DomainFieldDefinition);
@@ -432,7 +432,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 				AddNewDomainFieldDefinition( "RiserType_TransitionElevation", FieldDefinitionType.UnitizedDomainFieldDefinition, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Elevation )] );
 
 				// Transition Height
-				AddNewDomainFieldDefinition( "RiserType_TransitionHeight", FieldDefinitionType.UnitizedDomainFieldDefinition, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.ConduitLength )] );
+				AddNewDomainFieldDefinition( "RiserType_TransitionHeight", FieldDefinitionType.UnitizedDomainFieldDefinition, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Length )] );
 
 				// Weir Coefficient
 				AddNewDomainFieldDefinition( "RiserType_WeirCoefficient", FieldDefinitionType.UnitizedDomainFieldDefinition, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.DimensionlessLowPrecision )] );
@@ -441,10 +441,10 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 				AddNewDomainFieldDefinition( "InletBoxType_OrificeArea", FieldDefinitionType.UnitizedDomainFieldDefinition, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Area )] );
 
 				// Weir Length
-				AddNewDomainFieldDefinition( "InletBoxType_WeirLength", FieldDefinitionType.UnitizedDomainFieldDefinition, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.ConduitLength )] );
+				AddNewDomainFieldDefinition( "InletBoxType_WeirLength", FieldDefinitionType.UnitizedDomainFieldDefinition, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Length )] );
 
 				// Diameter
-				AddNewDomainFieldDefinition( "StandPipeType_Diameter", FieldDefinitionType.UnitizedDomainFieldDefinition, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.ConduitDiameter )] );
+				AddNewDomainFieldDefinition( "StandPipeType_Diameter", FieldDefinitionType.UnitizedDomainFieldDefinition, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Diameter )] );
 
 
 				// Weir Type
@@ -454,7 +454,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 				AddNewDomainFieldDefinition( "WeirType_WeirCoefficient", FieldDefinitionType.UnitizedDomainFieldDefinition, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.DimensionlessLowPrecision )] );
 				
 				// Weir Length
-				AddNewDomainFieldDefinition( "RectangularWeirType_WeirLength", FieldDefinitionType.UnitizedDomainFieldDefinition, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.ConduitLength )] );
+				AddNewDomainFieldDefinition( "RectangularWeirType_WeirLength", FieldDefinitionType.UnitizedDomainFieldDefinition, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Length )] );
 
 				// V-Notch Angle
 				AddNewDomainFieldDefinition( "VNotchWeirType_VNotchAngle", FieldDefinitionType.UnitizedDomainFieldDefinition, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Angle )] );

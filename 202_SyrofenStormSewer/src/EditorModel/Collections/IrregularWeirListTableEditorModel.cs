@@ -63,7 +63,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 		protected override void InitializeFieldDefinitions()
 		{
 			FieldDefinitions.Clear();
-			AddNewDomainFieldDefinition( "IrregularWeirList_WeirX", StormSewerCollectionElementTableEditorModelBase.FieldDefinitionType.UnitizedDomainFieldDefinition, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.ConduitLength )] );
+			AddNewDomainFieldDefinition( "IrregularWeirList_WeirX", StormSewerCollectionElementTableEditorModelBase.FieldDefinitionType.UnitizedDomainFieldDefinition, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Length )] );
 			AddNewDomainFieldDefinition( "IrregularWeirList_WeirY", StormSewerCollectionElementTableEditorModelBase.FieldDefinitionType.UnitizedDomainFieldDefinition, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Elevation )] );
 		}
 		# endregion InitializeFieldDefinitions

@@ -242,7 +242,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 
             attribute = (IEditField)EngineeringLibrary.EngineeringLibraryField("ConstantRoughnessType_DarcyWeisbachE");
             attribute.Category = "CatalogConduitCategory";
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, attribute, attribute.Name, attribute.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.PipeDiameter)]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, attribute, attribute.Name, attribute.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Diameter)]));
 
             //--------------------------------------------------- Hazen Williams C  -----------------------------------------------------------
 

@@ -86,7 +86,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary
 			this.FieldDefinitions.Add( new UnitizedDomainFieldDefinition(
 				this, field, field.Name, ( field as Syrofen.Support.Support.IEditField ).DefaultValue,
 				this.NumericPresentationManager[ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(
-					StandardNumericFormatters.DarcyWeisbachE ) ] ) );
+					StandardNumericFormatters.Roughness_DarcyWeisbach ) ] ) );
 
 			field = this.CollectionFieldListManager.Field( "IrregularChannelCollection_HazenWilliamsC" );
 

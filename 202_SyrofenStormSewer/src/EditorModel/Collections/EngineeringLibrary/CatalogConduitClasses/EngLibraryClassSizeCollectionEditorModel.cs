@@ -348,7 +348,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.CatalogC
             field = CollectionFieldListManager.Field ("ClassSizeCollection_InsideDiameter");
             // Each unitized field is cast to IUnitizedField for its storage unit, so each named
             // field must implement it or the cast throws.
-            FieldDefinitions.Add (new UnitizedDomainFieldDefinition (this, GetField, field.Name, ((IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName (StandardNumericFormatters.InsideDiameter)]));
+            FieldDefinitions.Add (new UnitizedDomainFieldDefinition (this, GetField, field.Name, ((IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName (StandardNumericFormatters.Diameter)]));
 
             field = CollectionFieldListManager.Field ("ClassSizeCollection_WallWidth");
             FieldDefinitions.Add (new UnitizedDomainFieldDefinition (this, GetField, field.Name, ((IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName (StandardNumericFormatters.ConduitShapeSpan)]));
@@ -365,10 +365,10 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.CatalogC
             field = CollectionFieldListManager.Field ("ClassSizeCollection_Rise");
             // Rise, Span and the elliptical radii use the InsideDiameter formatter, so they
             // display the same way as a circle's diameter.
-            FieldDefinitions.Add (new UnitizedDomainFieldDefinition (this, GetField, field.Name, ((IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName (StandardNumericFormatters.InsideDiameter)]));
+            FieldDefinitions.Add (new UnitizedDomainFieldDefinition (this, GetField, field.Name, ((IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName (StandardNumericFormatters.Diameter)]));
 
             field = CollectionFieldListManager.Field ("ClassSizeCollection_Span");
-            FieldDefinitions.Add (new UnitizedDomainFieldDefinition (this, GetField, field.Name, ((IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName (StandardNumericFormatters.InsideDiameter)]));
+            FieldDefinitions.Add (new UnitizedDomainFieldDefinition (this, GetField, field.Name, ((IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName (StandardNumericFormatters.Diameter)]));
 
             field = CollectionFieldListManager.Field ("ClassSizeCollection_BottomWidth");
             FieldDefinitions.Add (new UnitizedDomainFieldDefinition (this, GetField, field.Name, ((IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName (StandardNumericFormatters.ConduitShapeSpan)]));
@@ -383,16 +383,16 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.CatalogC
             FieldDefinitions.Add (new UnitizedDomainFieldDefinition (this, GetField, field.Name, ((IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName (StandardNumericFormatters.FullArea)]));
 
             field = CollectionFieldListManager.Field ("ClassSizeCollection_BottomRadius");
-            FieldDefinitions.Add (new UnitizedDomainFieldDefinition (this, GetField, field.Name, ((IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName (StandardNumericFormatters.InsideDiameter)]));
+            FieldDefinitions.Add (new UnitizedDomainFieldDefinition (this, GetField, field.Name, ((IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName (StandardNumericFormatters.Diameter)]));
 
             field = CollectionFieldListManager.Field ("ClassSizeCollection_CornerRadius");
-            FieldDefinitions.Add (new UnitizedDomainFieldDefinition (this, GetField, field.Name, ((IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName (StandardNumericFormatters.InsideDiameter)]));
+            FieldDefinitions.Add (new UnitizedDomainFieldDefinition (this, GetField, field.Name, ((IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName (StandardNumericFormatters.Diameter)]));
 
             field = CollectionFieldListManager.Field ("ClassSizeCollection_TopRadius");
-            FieldDefinitions.Add (new UnitizedDomainFieldDefinition (this, GetField, field.Name, ((IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName (StandardNumericFormatters.InsideDiameter)]));
+            FieldDefinitions.Add (new UnitizedDomainFieldDefinition (this, GetField, field.Name, ((IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName (StandardNumericFormatters.Diameter)]));
 
             field = CollectionFieldListManager.Field ("ClassSizeCollection_BottomDistance");
-            FieldDefinitions.Add (new UnitizedDomainFieldDefinition (this, GetField, field.Name, ((IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName (StandardNumericFormatters.InsideDiameter)]));
+            FieldDefinitions.Add (new UnitizedDomainFieldDefinition (this, GetField, field.Name, ((IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName (StandardNumericFormatters.Diameter)]));
 
             field = CollectionFieldListManager.Field ("ClassSizeCollection_RectBottomRadius");
             FieldDefinitions.Add (new UnitizedDomainFieldDefinition (this, GetField, field.Name, ((IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName (StandardNumericFormatters.ConduitShapeRadius)]));
@@ -407,13 +407,13 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.CatalogC
             FieldDefinitions.Add (new UnitizedDomainFieldDefinition (this, GetField, field.Name, ((IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName (StandardNumericFormatters.Roughness)]));
 
             field = CollectionFieldListManager.Field ("ClassSizeCollection_KuttersN");
-            FieldDefinitions.Add (new UnitizedDomainFieldDefinition (this, GetField, field.Name, ((IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName (StandardNumericFormatters.KuttersRoughness)]));
+            FieldDefinitions.Add (new UnitizedDomainFieldDefinition (this, GetField, field.Name, ((IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName (StandardNumericFormatters.Roughness_Kutters)]));
 
             field = CollectionFieldListManager.Field ("ClassSizeCollection_DarcyWeisbachE");
-            FieldDefinitions.Add (new UnitizedDomainFieldDefinition (this, GetField, field.Name, ((IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName (StandardNumericFormatters.DarcyRoughness)]));
+            FieldDefinitions.Add (new UnitizedDomainFieldDefinition (this, GetField, field.Name, ((IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName (StandardNumericFormatters.Roughness_DarcyWeisbach)]));
 
             field = CollectionFieldListManager.Field ("ClassSizeCollection_HazenWilliamsC");
-            FieldDefinitions.Add (new UnitizedDomainFieldDefinition (this, GetField, field.Name, ((IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName (StandardNumericFormatters.HWRoughness)]));
+            FieldDefinitions.Add (new UnitizedDomainFieldDefinition (this, GetField, field.Name, ((IUnitizedField)field).StorageUnitIndex, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName (StandardNumericFormatters.Roughness_HazenWilliams)]));
 
             field = CollectionFieldListManager.Field ("IrregClosedDepthWidthCurve");
             // The curve column opens its own table editor model. It gets fresh CollectionEventArgs
