@@ -1198,6 +1198,30 @@ namespace Syrofen.Framework.Support
         UnitlessNumberDefault = 319,
         // The formatters the CAD-side drainage import (156) gives its flow-width and base C value fields.
         DrainageElementFlow_US = 320, DrainageBaseC_US = 321,
+        // Formatters the storm-sewer application layer (202) names: storm events, IDF tables, rainfall tables and conduit shapes.
+        AlternativeTime = 322, Ang0 = 323, ConvertingMinutes = 324, CumulativeRainfall = 325, DIMENSIONLESS = 326, Decimal6DigitsPrecision = 327, DimensionlessTime = 328, Duration = 329,
+        ELAPSED_TIME = 330, Feet = 331, Flow3DecimalPlaces = 332, Frequency = 333, General_4Significant_DefaultUnit = 334, HydraulicsDecimal = 335, Hydrological_ElapsedTime = 336, HyetographDepth = 337,
+        IDF = 338, IDFDurationData = 339, IDFReturnEvent = 340, IDFTime = 341, InMm = 342, Inches = 343, IncrementalDepth = 344, Minutes = 345,
+        NumericDecimal1 = 346, OutPercent = 347, RainDepth = 348, RainfallDuration = 349, RainfallInHoursDividedByFeetSquared = 350, RainfallTableTimeFormatter = 351, ReturnEvent = 352, ReturnPeriodNumericFormatter = 353,
+        ReturnTime = 354, StormReturnPeriod = 355, Scalar = 356, ShortMediumCoefficient = 357, ShortMediumDepth = 358, ShortMediumElapsedTime = 359, ShortMediumYearFrequency = 360, SimpleSeconds = 361,
+        SimpleTime = 362, SixSignificantDigits = 363, StormEventDepthFormatter = 364, StormEventDuration = 365, StormEventDurationSecondsWithZeros = 366, StormEventIntensity = 367, StormEventIntensityFormatter = 368, StormIntensity = 369,
+        StormTime1Decimal = 370, Submergence = 371, TimeInHoursMinutesSeconds = 372, TimeInSeconds = 373, Time_SecondDecimals = 374, xDiameterDefault = 375, xShortDefault = 376, xVelocityDefault = 377,
+        Decimals2 = 378, TriangleHeight = 379, BottomRadius = 380, PowerPipeExponent = 381,
+        // Formatters the storm-sewer application layer (202) names for its libraries, tables, profiles and summaries.
+        Area1dp = 382, AreaAcresCalculation = 383, BaseNumericFormatter = 384, BasicLength = 385, BoundaryElevationValueToPlot = 386, BoundaryFlowValueToPlot = 387, CoefficientI = 388, ConduitFlowProfile = 389,
+        ConduitShapeRadius = 390, ConduitShapeSpan = 391, ConduitSpan = 392, CountMax0 = 393, CrossSectionArea = 394, Decimal0 = 395, Decimals0 = 396, DecimalsAccuracy = 397,
+        DecimalsSmartAccuracy = 398, DefaultLengthExtraSmall = 399, DefaultLengthSmall = 400, DiameterSize = 401, DimensionProfile = 402, Dimensionless = 403, DimensionlessLowPrecision = 404, DischargeOrFlow = 405,
+        Distance = 406, Double3Dot3 = 407, Duration3Format = 408, ElevationDepth = 409, ElevationRelative = 410, FixedSeven = 411, FixedSix = 412, FixedTen = 413,
+        FixedThreeDigitsZeroOff = 414, Flow1Format = 415, FlowNonLengthBased = 416, FlowNumericFormatter = 417, FootDecimal2 = 418, FractionLabel = 419, FullArea = 420, General_WithPrecision = 421,
+        Genericunit = 422, GradeNumericFormatter = 423, HorizontalDistance = 424, HorizontalLength = 425, IncrementalAreaNumericFormatter = 426, IrregularStationValue = 427, Length3dp = 428, LengthFourDigits = 429,
+        LengthInches = 430, LengthLargeUnit = 431, LengthThreeFractionDigitsZerosOff = 432, LineElevationProfile = 433, LineLongProfile = 434, LinePercentageSlopeProfile = 435, LinearDistance = 436, NinetyTwoDecimalPlaces = 437,
+        NoDecimalPlaces = 438, NoDecimals = 439, Partial = 440, PassFail_DoublePrecision = 441, PlatStationNumericFormatter = 442, PondDepthVolumeCurvePerLengthVolumePerLength = 443, PondHeightRatio = 444, Q = 445,
+        RoadSlopeBase = 446, RoughnessDepthCurveDepth = 447, RoughnessHeightUnits = 448, SixSigFigures = 449, Slope2 = 450, SlopeAsPercent = 451, SmallDistance = 452, Stage = 453,
+        StageAndElevation = 454, TextFourSigDigRaw = 455, TextThreeSigDigNudgeRaw = 456, Thickness = 457, TimeHMS = 458, TimeInSecondsAs3dp = 459, TimeInSecondsAs4dp = 460, TimeLarge = 461,
+        TimeMinutes5f = 462, TimeNumericFormatter = 463, TwoDecimalPlaces = 464, TwoDecimals = 465, Unclassified = 466, UnitPreferenceFormatter = 467, ValuelessNumber = 468, VelocityHead = 469,
+        VelocityPreferenceFormatter = 470, VerticalDistance = 471, Volume3dp = 472, VolumeDecimalsSmartAccuracy = 473, WaterLevel = 474, WeirHeadLossCoefficient = 475, Whole = 476, WholeFlowAdaptiveDecimalPlaces = 477,
+        WholeNumber = 478, X2500 = 479,
+        ContinuityErrorNumericFormatter = 480, DensityNumericFormatter = 481, HighPrecisionTotalDepthNumericFormatter = 482, HighPrecisionVolumeNumericFormatter = 483, NetworkTimeStepNumericFormatter = 484, PreciseDepthNumericFormatter = 485, RateOfFlowNumericFormatter = 486,
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);
