@@ -187,7 +187,8 @@ namespace Syrofen.FlowMaster.Forms.Tests
 
         /// <summary>
         /// The detailed report (File > Print, Analysis > Report) files the worksheet's fields,
-        /// which have no category, under "General": a section with no name has no data set.
+        /// which have no category, under "General": a section with no name has no data set. Its
+        /// field labels and footer are texts, not string keys.
         /// </summary>
         [Fact]
         public void DetailedReportFilesTheFieldsUnderGeneral()
@@ -197,6 +198,10 @@ namespace Syrofen.FlowMaster.Forms.Tests
             var sections = worksheet.Print("Trapezoidal").ReportSections.Cast<Syrofen.Framework.Windows.Forms.Reporting.Support.ReportSectionBase>();
 
             Assert.Contains("General", sections.Select(section => section.Name));
+            // The report shows texts, not string keys: the standard fields' labels and the footer's.
+            Assert.DoesNotContain(sections.SelectMany(section => section.FieldDefinitions.Cast<IFieldDefinition>()), field => field.Label.StartsWith("domain"));
+            foreach (string key in new[] { "bentleySystemsInc", "bentleySystemsAddress", "hfwfds.BasicReportFooterSectionFieldControlApplicationDescriptionDisplayVersionNumber" })
+                Assert.NotEqual(key, TextManager.Current[key]);
         }
 
         [Fact]
