@@ -62,7 +62,8 @@ namespace Bentley.IModelToolkit.Api
             CreatePackage = 0x40,
             DataLinksImportAsTables = 0x80,
             IndexFieldsIfPossible = 0x100,
-            CreateFileProvenance = 0x200
+            CreateFileProvenance = 0x200,
+            UseBisFormat = 0x400 // publish in the BIS (DgnDb) format; 040's IModelDgnServices reads it
         }
 
         public string DgnFileName

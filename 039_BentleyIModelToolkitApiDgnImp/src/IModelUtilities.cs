@@ -181,5 +181,25 @@ namespace Bentley.IModelToolkit.ApiDgnImp
 
             return false;
         }
+
+        /// <summary>
+        /// Written for the build (040 calls it around publishing): keeps the design file that the
+        /// extended data names, so that it can be put back after the publish.
+        /// </summary>
+        public static string ReplaceExtendedData(API.IExtendedData extendedData)
+        {
+            API.CreateExtendedData createData = extendedData as API.CreateExtendedData;
+            return null == createData ? null : createData.DgnFileName;
+        }
+
+        /// <summary>Puts back the design file that ReplaceExtendedData kept.</summary>
+        public static void ReplaceExtendedData(string originalFile, API.IExtendedData extendedData)
+        {
+            API.CreateExtendedData createData = extendedData as API.CreateExtendedData;
+            if (null != createData)
+            {
+                createData.DgnFileName = originalFile;
+            }
+        }
     }
 }

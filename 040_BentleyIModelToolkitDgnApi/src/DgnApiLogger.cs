@@ -48,7 +48,7 @@ namespace Bentley.IModelToolkit.DgnApi
             {
             // All tracking is skipped unless trace severity is enabled on the performance logger,
             // so with tracing off a start/end pair costs nothing.
-            if (s_performanceLog.isSeverityEnabled(SEVERITY.LOG_TRACE))
+            if (s_performanceLog.isSeverityEnabled(SEVERITY.TRACE))
                 {
                 // Any task still open is logged and closed first, so starting a new task never
                 // silently drops the numbers of the previous one.
@@ -90,7 +90,7 @@ namespace Bentley.IModelToolkit.DgnApi
             {
             // Both the trace check and a non-empty task name are needed, so calling this without a
             // matching start does nothing.
-            if (s_performanceLog.isSeverityEnabled(SEVERITY.LOG_TRACE) &&
+            if (s_performanceLog.isSeverityEnabled(SEVERITY.TRACE) &&
                 (string.Empty != s_taskName))
                 {
                 string logString;

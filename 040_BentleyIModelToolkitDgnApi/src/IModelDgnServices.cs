@@ -143,11 +143,11 @@ namespace Bentley.IModelToolkit.DgnApi
                     throw ThrowingPolicy.Apply( new Exception(errorMessage) );
                 }
 
-                if ((createData.Policy & CreatePolicy.UseBisFormat) == CreatePolicy.UseBisFormat)
+                if ((createData.Policy & CreateExtendedData.PolicyOptions.UseBisFormat) == CreateExtendedData.PolicyOptions.UseBisFormat)
                 {
                     bisIModel = true;
                 }
-                if (((createData.Policy & CreatePolicy.UseSeed) == CreatePolicy.UseSeed) && File.Exists(createData.SeedFilePath))
+                if (((createData.Policy & CreateExtendedData.PolicyOptions.UseCustomSeedFile) == CreateExtendedData.PolicyOptions.UseCustomSeedFile) && File.Exists(createData.SeedFilePath))
                 {
                     iModelServices = new IModelServices(location, createData.SeedFilePath, bisIModel);
                 }
@@ -174,7 +174,7 @@ namespace Bentley.IModelToolkit.DgnApi
                 iModelServices.SaveChanges();  // Do an intermediate save.
 
                 string provenanceFile = null;
-                if (((createData.Policy & CreatePolicy.HaveProvenanceFile) == CreatePolicy.HaveProvenanceFile) && File.Exists(createData.ProvenanceSourceFilePath))
+                if (((createData.Policy & CreateExtendedData.PolicyOptions.UseCustomProvenanceSourceFile) == CreateExtendedData.PolicyOptions.UseCustomProvenanceSourceFile) && File.Exists(createData.ProvenanceSourceFilePath))
                 {
                     provenanceFile = createData.ProvenanceSourceFilePath;
                 }
@@ -194,7 +194,7 @@ namespace Bentley.IModelToolkit.DgnApi
 
                 string originalFile = IModelUtilities.ReplaceExtendedData(extendedData);
 
-                if (((createData.Policy & CreatePolicy.Package) == CreatePolicy.Package) && (createData.CreatePackageSettings != null))
+                if (((createData.Policy & CreateExtendedData.PolicyOptions.CreatePackage) == CreateExtendedData.PolicyOptions.CreatePackage) && (createData.CreatePackageSettings != null))
                 {
                     idgnFile = iModelServices.CreatePackage(createData.CreatePackageSettings);
 
@@ -280,7 +280,7 @@ namespace Bentley.IModelToolkit.DgnApi
                     errorMessage = String.Format(DgnApiLogger.GetLocalizedString("PluginNotFound"), identifier);
                     throw ThrowingPolicy.Apply( new Exception(errorMessage) );
                 }
-                if ((createData.Policy & CreatePolicy.UseBisFormat) == CreatePolicy.UseBisFormat)
+                if ((createData.Policy & CreateExtendedData.PolicyOptions.UseBisFormat) == CreateExtendedData.PolicyOptions.UseBisFormat)
                 {
                     bisIModel = true;
                 }
@@ -301,7 +301,7 @@ namespace Bentley.IModelToolkit.DgnApi
                 }
 
                 string provenanceFile = null;
-                if (((createData.Policy & CreatePolicy.HaveProvenanceFile) == CreatePolicy.HaveProvenanceFile) && File.Exists(createData.ProvenanceSourceFilePath))
+                if (((createData.Policy & CreateExtendedData.PolicyOptions.UseCustomProvenanceSourceFile) == CreateExtendedData.PolicyOptions.UseCustomProvenanceSourceFile) && File.Exists(createData.ProvenanceSourceFilePath))
                 {
                     provenanceFile = createData.ProvenanceSourceFilePath;
                 }
@@ -321,7 +321,7 @@ namespace Bentley.IModelToolkit.DgnApi
 
                 string originalFile = IModelUtilities.ReplaceExtendedData(extendedData);
 
-                if (((createData.Policy & CreatePolicy.Package) == CreatePolicy.Package) && (createData.CreatePackageSettings != null))
+                if (((createData.Policy & CreateExtendedData.PolicyOptions.CreatePackage) == CreateExtendedData.PolicyOptions.CreatePackage) && (createData.CreatePackageSettings != null))
                 {
                     idgnFile = iModelServices.CreatePackage(createData.CreatePackageSettings, basefileName);
 
@@ -349,7 +349,7 @@ namespace Bentley.IModelToolkit.DgnApi
             }
             finally
             {
-                if ((null != createData) && ((createData.Policy & CreatePolicy.DeleteIntermediateIDGN) == CreatePolicy.DeleteIntermediateIDGN))
+                if ((null != createData) && ((createData.Policy & CreateExtendedData.PolicyOptions.DeleteTemporaryDgnFile) == CreateExtendedData.PolicyOptions.DeleteTemporaryDgnFile))
                 {
                     if (File.Exists(basefileName))
                     {
@@ -487,7 +487,7 @@ namespace Bentley.IModelToolkit.DgnApi
                 schemaName = schema.Name;
 
                 ECInstanceXmlStringReader reader = new ECInstanceXmlStringReader(schema, relationshipInstanceXml);
-                IECRelationshipInstance relationshipInstance = reader.Deserialize();
+                IECRelationshipInstance relationshipInstance = (IECRelationshipInstance)reader.Deserialize();
 
                 createdInstance = iModelServices.AddECRelationship(relationshipInstance);
             }

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using Bentley.IModelToolkit.Api;
-using Bentley.IModelToolkit.ApiDgn;
 
 namespace Bentley.IModelToolkit.DgnApi
     {

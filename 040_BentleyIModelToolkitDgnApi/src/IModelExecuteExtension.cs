@@ -3,9 +3,6 @@ using System.Resources;
 using Bentley.ECObjects.Schema;
 using Bentley.IModelToolkit.DgnUtilities;
 using Bentley.IModelToolkit.Api;
-using Bentley.IModelToolkit.ApiDgn;
-using Bentley.ECObjects.Persistence;
-using Bentley.ECObjects.XmlSerialization;
 using Bentley.ExtensionDiscovery;
 using Bentley.Exceptions;
 

@@ -29,11 +29,33 @@ namespace Bentley.IModelToolkit.DgnUtilities
             mActiveModelRefP = null == mDgnFileP ? null : Module1.fh();
         }
 
-        /// <summary>Publishes the design file as an i-model and answers its path; nothing is published here.</summary>
-        private string CreatePackage(string packageName, string dgnName)
+        /// <summary>
+        /// Publishes the design file as an i-model (a package with the given settings, none for a plain
+        /// publish) and answers its path; nothing is published here.
+        /// </summary>
+        public string CreatePackage(string[] packageSettings, string dgnName)
         {
             Module1.SaysNoHost("'" + dgnName + "' is not published.");
             return null;
+        }
+
+        /// <summary>Saves the open design file (the host's work): nothing is saved here.</summary>
+        public void SaveChanges()
+        {
+            Module1.SaysNoHost("'" + mDgnName + "' is not saved.");
+        }
+
+        /// <summary>Publishes the open design file as a package with the given settings (passed to the host).</summary>
+        public string CreatePackage(string[] packageSettings)
+        {
+            return CreatePackage(packageSettings, mDgnName);
+        }
+
+        /// <summary>Writes the relationship instance into the open design file (the host's work): none is written here.</summary>
+        public bool AddECRelationship(Bentley.ECObjects.Instance.IECRelationshipInstance relationshipInstance)
+        {
+            Module1.SaysNoHost("the relationship '" + relationshipInstance.InstanceId + "' is not written to '" + mDgnName + "'.");
+            return false;
         }
 
         /// <summary>

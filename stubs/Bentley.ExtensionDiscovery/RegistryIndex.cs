@@ -79,3 +79,15 @@ namespace Bentley.ExtensionDiscovery
         }
     }
 }
+
+namespace Bentley.ExtensionDiscovery
+{
+    /// <summary>Searches the registered extensions (the same registry index, any location).</summary>
+    public class RegistrySearch
+    {
+        public IList<ExtensionDescriptor> FindExtensions(string category, string compatibility)
+        {
+            return RegistryIndex.FindExtensions(category, compatibility, null);
+        }
+    }
+}
