@@ -16,10 +16,10 @@ namespace Bentley.IModelToolkit.IpcServiceContract
         void Exit();
 
         [OperationContract]
-        void DoMessageBox(string message);
+        string DoMessageBox(string message);
 
         [OperationContract]
-        void DoEngineUI();
+        string DoEngineUI();
 
         [OperationContract]
         string CreateIDgn(string fileNamePath, string schemaFullPath, int schemaMajorVersion, int schemaMinorVersion,

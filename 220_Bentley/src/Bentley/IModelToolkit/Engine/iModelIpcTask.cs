@@ -199,7 +199,7 @@ namespace Bentley.IModelToolkit.Engine
 
             // Unless the KeepEngineOpen flag is set, the engine closes after this request, even if
             // the creation fails.
-            IModelIpcMicrostationSide.CloseServerImmediately = !((m_extendedData.Policy & CreateExtendedData.PolicyFlags.KeepEngineOpen) == CreateExtendedData.PolicyFlags.KeepEngineOpen);
+            IModelIpcMicrostationSide.CloseServerImmediately = !((m_extendedData.Policy & CreateExtendedData.PolicyOptions.KeepIModelEngineRunning) == CreateExtendedData.PolicyOptions.KeepIModelEngineRunning);
             strRetVal = IModelEngineUtilities.CreateIDgn(m_fileNamePath, m_schemaFullPath, m_schemaMajorVersion, m_schemaMinorVersion, m_productName, m_productVersion, m_identifier, m_extendedData, out m_idgnPath);
             return strRetVal;
         }
@@ -240,7 +240,7 @@ namespace Bentley.IModelToolkit.Engine
             String logMessage = String.Format("CreateIDgnInternal: {0}", m_fileNamePath);
             IModelEngineAddIn.IModelEngineAddIn.Log.info(logMessage);
 
-            IModelIpcMicrostationSide.CloseServerImmediately = !((m_extendedData.Policy & CreateExtendedData.PolicyFlags.KeepEngineOpen) == CreateExtendedData.PolicyFlags.KeepEngineOpen);
+            IModelIpcMicrostationSide.CloseServerImmediately = !((m_extendedData.Policy & CreateExtendedData.PolicyOptions.KeepIModelEngineRunning) == CreateExtendedData.PolicyOptions.KeepIModelEngineRunning);
             strRetVal = IModelEngineUtilities.CreateIDgnInternal(m_fileNamePath, m_schemaFullPath, m_schemaMajorVersion, m_schemaMinorVersion, m_productName, m_productVersion, m_identifier, m_extendedData, out m_idgnPath);
             return strRetVal;
         }
@@ -269,7 +269,7 @@ namespace Bentley.IModelToolkit.Engine
             String logMessage = String.Format("ExecuteOperation: {0}::{1}::{2}", m_productName, m_productVersion, m_identifier);
             IModelEngineAddIn.IModelEngineAddIn.Log.info(logMessage);
 
-            IModelIpcMicrostationSide.CloseServerImmediately = !((m_extendedData.Policy & ExecuteExtendedData.PolicyFlags.KeepEngineOpen) == ExecuteExtendedData.PolicyFlags.KeepEngineOpen);
+            IModelIpcMicrostationSide.CloseServerImmediately = !((m_extendedData.Policy & ExecuteExtendedData.PolicyOptions.KeepIModelEngineRunning) == ExecuteExtendedData.PolicyOptions.KeepIModelEngineRunning);
             strRetVal = IModelEngineUtilities.ExecuteOperation(m_productName, m_productVersion, m_identifier, m_extendedData);
             return strRetVal;
 
