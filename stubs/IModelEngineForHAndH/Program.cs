@@ -29,14 +29,16 @@ namespace IModelEngineForHAndH
             ExitRequested.Set();
         }
 
-        public void DoMessageBox(string message)
+        public string DoMessageBox(string message)
         {
             Console.WriteLine(message);
+            return null;
         }
 
-        public void DoEngineUI()
+        public string DoEngineUI()
         {
             Console.WriteLine("The i-model publishing engine has no user interface here.");
+            return null;
         }
 
         public string CreateIDgn(string fileNamePath, string schemaFullPath, int schemaMajorVersion, int schemaMinorVersion,
