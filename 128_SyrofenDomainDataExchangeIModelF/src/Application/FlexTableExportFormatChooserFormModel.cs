@@ -4,9 +4,6 @@ using Syrofen.Framework.Windows.Forms.Grid;
 using Syrofen.Framework.Windows.Forms.Grid.Support;
 using Syrofen.Framework.Support;
 using Syrofen.Support.User;
-using Syrofen.Framework.Logging;
-using Syrofen.Support.ProgressIndicator;
-using Syrofen.Support.Extensions;
 using Syrofen.Domain.DataExchange.IModel.Support;
 
 namespace Syrofen.Domain.DataExchange.IModel.Forms.Application

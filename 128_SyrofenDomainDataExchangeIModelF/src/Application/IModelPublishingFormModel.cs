@@ -6,7 +6,6 @@ using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using Syrofen.ConnectClientIntegration;
-using Syrofen.Domain.DataExchange.IModel.Adapting;
 using Syrofen.Domain.DataExchange.IModel.Forms.Adapting;
 using Syrofen.Domain.DataExchange.IModel.Forms.Forms;
 using Syrofen.Domain.DataExchange.IModel.Forms.Support;
@@ -19,13 +18,10 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.RepresentationLibrary;
-using Syrofen.Framework.Units;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Grid;
 using Syrofen.Framework.Windows.Forms.Grid.Support;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.Framework.Windows.Forms.Units;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
@@ -377,7 +373,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
             if (FormLibrary.ShowDialog(new FlexTableExportFormatChooserForm(m_exportFormatChooserFormModel, ApplicationModel, elementTypeLabels), ApplicationModel.UserInterface.OwnerWindow) == DialogResult.OK)
             {
 
-                if (m_exportFormatChooserFormModel.FlexTableExportType == ExportType.CSV)
+                if (m_exportFormatChooserFormModel.FlexTableExportType == ExportType.CommaDelimitedFile)
                 {
                     return new Pair(m_exportFormatChooserFormModel.FlexTableExportType, m_exportFormatChooserFormModel.CSVFilePath);
                 }

@@ -11,7 +11,6 @@ using Syrofen.Framework.Support.Actions;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Grid.Support;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.Framework.Windows.Forms.ProjectWise;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Support.Support;
 

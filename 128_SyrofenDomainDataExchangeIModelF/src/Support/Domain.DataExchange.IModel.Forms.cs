@@ -772,7 +772,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
 {
     #region Class PublishIModelFlexTableChooserControlModel
 
-    public class PublishIModelFlexTableChooserControlModel : Framework.Windows.Forms.Application.FlexTableEditGroupUserControlModel
+    public class PublishIModelFlexTableChooserControlModel : Framework.Application.FlexTableEditGroupUserControlModel
     {
         #region Fields
 
@@ -828,7 +828,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
 {
     #region Class PublishIModelFlexTableChooserFormModel
 
-    public class PublishIModelFlexTableChooserFormModel : Framework.Windows.Forms.Application.FlexTableEditGroupFormModel
+    public class PublishIModelFlexTableChooserFormModel : Framework.Application.FlexTableEditGroupFormModel
     {
         #region Fields
 
@@ -852,7 +852,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
 
         #region PublishIModelFlexTableChooserFormModel Overrides
 
-        protected override Framework.Windows.Forms.Application.FlexTableEditGroupUserControlModel CreateUserControlModel()
+        protected override Framework.Application.FlexTableEditGroupUserControlModel CreateUserControlModel()
         {
             return new PublishIModelFlexTableChooserControlModel("PublishIModelFlexTableChooserControlModel",
                 DomainApplicationModel, TableEditorModelProvider, m_currentElementId);

@@ -71,11 +71,18 @@ namespace Syrofen.Framework.Application
                 if (m_controlModelFlexTableEditGroup == null)
                 {
                     // Built on first read from the provider given at construction.
-                    m_controlModelFlexTableEditGroup =
-                        new FlexTableEditGroupUserControlModel("FlexTableEditGroupUserControlModel", DomainApplicationModel, TableEditorModelProvider);
+                    m_controlModelFlexTableEditGroup = CreateUserControlModel();
                 }
                 return m_controlModelFlexTableEditGroup;
             }
+        }
+
+        /// <summary>
+        /// Builds the edit group control model; derived choosers supply their own.
+        /// </summary>
+        protected virtual FlexTableEditGroupUserControlModel CreateUserControlModel()
+        {
+            return new FlexTableEditGroupUserControlModel("FlexTableEditGroupUserControlModel", DomainApplicationModel, TableEditorModelProvider);
         }
 
         /// <summary>
