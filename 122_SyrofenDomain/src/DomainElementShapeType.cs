@@ -28,6 +28,8 @@ namespace Syrofen.Domain
 		Reservoir = 46,
         // Shapes the model builder's field mapping pages (179) list types of that no element type here has.
         LabelAnnotation = 47, NoteAnnotation = 48, WaterQualityAndPressureNode = 49, PressureOnlyNode = 50,
+        // Shapes the i-model publisher (128) maps to image monikers.
+        Network = 51, Text = 52, Path = 53, Profile = 54, NoGeometry = 55,
     }
 
     /// <summary>

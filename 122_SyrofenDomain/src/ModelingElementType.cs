@@ -38,6 +38,8 @@ namespace Syrofen.Domain
         Pattern = 316,
         PinPoint = 317,
         Standard = 318,
+        // The kind the i-model publisher (128) gives the element types it publishes.
+        Updatable = 319,
         StructuralNode = 319,
         SystemAttribute = 320,
         TableDefinition = 321,

@@ -11,7 +11,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Support
 	/// <summary>
 	/// Kinds of schema the exchanged model data can follow.
 	/// </summary>
-	public enum SchemaType { Standard, Editor, Custom };
+	public enum SchemaType { Standard, Editor, Custom, Dictionary, Document };
 	#endregion // Enumerations
 
 	#region Interfaces

@@ -70,6 +70,8 @@ namespace Syrofen.Support.Support
       Reserved = 95,
       ModelingElementMappingValue = 96,
       CalculatedValue = 97,
+      // The FlexTable column the i-model publisher (128) lists its tables in.
+      FlexTableType = 98,
       };
 
    }

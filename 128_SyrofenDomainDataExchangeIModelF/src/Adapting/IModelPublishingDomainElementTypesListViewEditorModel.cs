@@ -56,7 +56,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Adapting
       /// </summary>
       public void SetFilterFieldValue(IModelPublishingElementTypeManagerElement element)
       {
-         string filterString = GetSelectedTableFilter(element.FlexTableManagerElement);
+         string filterString = GetSelectedTableFilter((Syrofen.Framework.Manager.FlexTableManagerElement)element.FlexTableManagerElement);
          if (filterString == string.Empty)
          {
             element.SelectedTableFilter = TextManager.Current["none"];
@@ -81,8 +81,8 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Adapting
 
       public void SetSelectedTablePathFieldValue(IModelPublishingElementTypeManagerElement element)
       {
-         FlexTableType flexTableType = GetFlexTableType(element.FlexTableManagerElement);
-         string pathMenuString = GetSelectedTablePath(element.FlexTableManagerElement, flexTableType);
+         FlexTableType flexTableType = GetFlexTableType((Syrofen.Framework.Manager.FlexTableManagerElement)element.FlexTableManagerElement);
+         string pathMenuString = GetSelectedTablePath((Syrofen.Framework.Manager.FlexTableManagerElement)element.FlexTableManagerElement, flexTableType);
 
          // The display path shows '/' between segments, while TablePath keeps the '|' form that
          // CheckTablePath splits on.
@@ -312,7 +312,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Adapting
    /// </summary>
    public void Refresh()
    {
-      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.FullRebuild,new ArrayList()));
+      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset,new ArrayList()));
    }
 
    
@@ -328,7 +328,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Adapting
 	    SetCheckedAt(i,false);
         changedIndexes.Add(i);
       }
-      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsEdited,changedIndexes));
+      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified,changedIndexes));
    }
 
    /// <summary>
@@ -342,7 +342,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Adapting
        SetCheckedAt(i,true);
        changedIndexes.Add(i);
       }
-      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsEdited,changedIndexes));
+      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified,changedIndexes));
    }
 
    /// <summary>

@@ -117,7 +117,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Adapting
             // editable searchable flag.
             IField field = ((IListManager)ElementManager).SupportedFields()[0];
             FieldDefinitions.Add(Syrofen.Framework.Adapting.FieldDefinition.NewFieldDefinition(this, field, field.Name));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((Syrofen.Framework.Adapting.FieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             field = ((IListManager)ElementManager).SupportedFields()[1];
             FieldDefinitions.Add(Syrofen.Framework.Adapting.FieldDefinition.NewFieldDefinition(this, field, field.Name));

@@ -445,8 +445,8 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
             }
             else
             {
-                pluginContext.DataSourceConnectionType = (Domain.ConnectionType) DomainDataSet.DomainDataSetManager.DataSource.GetConnectionProperty(Domain.ConnectionProperty.DataSourceType);
-                pluginContext.DataSourceFileName = (string) DomainDataSet.DomainDataSetManager.DataSource.GetConnectionProperty(Domain.ConnectionProperty.DataSource);
+                pluginContext.DataSourceConnectionType = (Domain.ConnectionType) ((Domain.IDataSourceConnection)DomainDataSet.DomainDataSetManager.DataSource).GetConnectionProperty(Domain.ConnectionProperty.ConnectionType);
+                pluginContext.DataSourceFileName = (string) ((Domain.IDataSourceConnection)DomainDataSet.DomainDataSetManager.DataSource).GetConnectionProperty(Domain.ConnectionProperty.FileName);
             }
 
 			string noFilterText = TextManager.Current["none"];
@@ -582,7 +582,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
 
             while (listEnumerator.MoveNext())
             {
-                sortedList.Add(new DictionaryEntryEx(listEnumerator.Value, listEnumerator.Key, DictionaryEntryExStringType.Default));
+                sortedList.Add(new DictionaryEntryEx(listEnumerator.Value, listEnumerator.Key, DictionaryEntryExStringType.Key));
             }
 
             ((ArrayList)sortedList).Sort(new StringKeyDictionaryEntryExComparer());
@@ -745,7 +745,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
             }
             catch (Exception e)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Information, this, "MovingExtraDgnsGeneratedLocally", e);
+                TraceLibrary.WriteLine(HmTraceLevel.Informational, this, "MovingExtraDgnsGeneratedLocally", e);
             }
         }
 
@@ -779,7 +779,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
                 }
                 catch (Exception e)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Information, this, "DeletingFile", e);
+                    TraceLibrary.WriteLine(HmTraceLevel.Informational, this, "DeletingFile", e);
                 }
             }
         }
@@ -832,7 +832,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
 
         private FlexTableManager ProjectFlexTableManager
         {
-            get { return MappingProject.FlexTableManager; }
+            get { return ((DomainProjectBase)MappingProject).FlexTableManager; }
         }
 
         private FlexTableManager SharedFlextableManager
@@ -942,7 +942,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
             }
             catch (ProjectWiseException e)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Information, this, "UpdateFileInProjectWise", e);
+                TraceLibrary.WriteLine(HmTraceLevel.Informational, this, "UpdateFileInProjectWise", e);
             }
         }
 
@@ -963,7 +963,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
             }
             catch (ProjectWiseException e)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Information, this, "CreateNewProjectWiseDocument", e);
+                TraceLibrary.WriteLine(HmTraceLevel.Informational, this, "CreateNewProjectWiseDocument", e);
             }
         }
 
@@ -992,7 +992,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
             }
             catch (Exception exception)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Information, this, "CopyingFileToTempLocation", exception);
+                TraceLibrary.WriteLine(HmTraceLevel.Informational, this, "CopyingFileToTempLocation", exception);
             }
         }
 
@@ -1014,7 +1014,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
             }
             catch (ProjectWiseException e)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Information, this, "CheckOutFile", e);
+                TraceLibrary.WriteLine(HmTraceLevel.Informational, this, "CheckOutFile", e);
             }
             return doc;
         }
@@ -1161,14 +1161,14 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
                     if (descriptor.MinimumZoomThreshold >= 0)
                     {
                         IPropertyValue propertyValue =
-                            new PropertyValue(ConvertToUors(descriptor.MinZoomWidth, descriptor.Multiplier), PropertyType.Number);
+                            new PropertyValue(ConvertToUors(descriptor.MinZoomWidth, descriptor.Multiplier), PropertyType.DOUBLE);
 
                         AddCustomAttribute(feature, propertyValue, "FeatureZoomMin", "PropertyValue", SchemaType.Dictionary);
                     }
 
                     if (descriptor.MaximumZoomThreshold >= 0)
                     {
-                        IPropertyValue propertyValue = new PropertyValue(ConvertToUors(descriptor.MaxZoomWidth, descriptor.Multiplier), PropertyType.Number);
+                        IPropertyValue propertyValue = new PropertyValue(ConvertToUors(descriptor.MaxZoomWidth, descriptor.Multiplier), PropertyType.DOUBLE);
 
                         AddCustomAttribute(feature, propertyValue, "FeatureZoomMax", "PropertyValue", SchemaType.Dictionary);
                     }
@@ -1177,7 +1177,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
 
                 IDomainElementType type = DomainDataSet.DomainDataSetType().DomainElementType(var.DomainElementTypeID);
 
-                IPropertyValue propval = new PropertyValue(GetGisType(type.DomainElementShapeType()), PropertyType.String);
+                IPropertyValue propval = new PropertyValue(GetGisType(type.DomainElementShapeType()), PropertyType.STRING);
 
                 AddCustomAttribute(feature, propval, "CustomImageSpecification", "Moniker_Default", SchemaType.Document);
 
@@ -1191,7 +1191,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
 
                 ICustomAttribute attribute = factory.CreateCustomAttribute();
 
-                attribute.AttributeProperties.Add("Priority", new PropertyValue(descriptor.ZOrder, PropertyType.Integer));
+                attribute.AttributeProperties.Add("Priority", new PropertyValue(descriptor.ZOrder, PropertyType.INT));
 
                 feature.CustomAttributes.Add(attribute);
 

@@ -23,7 +23,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Forms
 
         #endregion//Fields
 
-        public FlexTableChooserForm( SyrofenFormModel model ) : base( model )
+        public FlexTableChooserForm( SyrofenFormModel model ) : base( (FlexTableEditGroupFormModel)model )
         {
             // Stored as object and cast to PublishIModelFlexTableChooserFormModel in the closing
             // check, so a model of any other type makes closing throw.

@@ -79,7 +79,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Forms
         
         private void UpdateFormModelFilePath( object sender, EventArgs e )
         {
-            if( (ExportType)Enum.Parse( typeof(ExportType), m_comboBoxExportType.SelectedValue.ToString() ) == ExportType.CSV )
+            if( (ExportType)Enum.Parse( typeof(ExportType), m_comboBoxExportType.SelectedValue.ToString() ) == ExportType.CommaDelimitedFile )
             {
                 FlexTableExportFormatChooserFormModel.CSVFilePath = m_textboxFilename.Text;
             }
@@ -102,7 +102,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Forms
 
             // Each check returns on failure, so DialogResult.OK is set only when the chosen export
             // passed its test.
-            if( FlexTableExportFormatChooserFormModel.FlexTableExportType == ExportType.CSV )
+            if( FlexTableExportFormatChooserFormModel.FlexTableExportType == ExportType.CommaDelimitedFile )
             {
                 // A CSV folder must already exist; it is not created here.
                 if( !Directory.Exists( folder ) )
@@ -182,7 +182,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Forms
         private void buttonFolderChooser_Click( object sender, EventArgs e )
         {
             ExportType exportType = (ExportType)Enum.Parse( typeof( ExportType ), m_comboBoxExportType.SelectedValue.ToString() );
-            if( exportType == ExportType.CSV )
+            if( exportType == ExportType.CommaDelimitedFile )
             {
                 var result = m_folderBrowserDialog.ShowDialog();
                 if( result == DialogResult.OK )

@@ -811,6 +811,25 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
 
         #endregion Protected Members
 
+        #region Label
+
+        private string m_label;
+
+        /// <summary>
+        /// Sets the dialog's title (the chooser names the element type it picks a table for).
+        /// </summary>
+        public void SetLabel(string label)
+        {
+            m_label = label;
+        }
+
+        public override string Label
+        {
+            get { return m_label ?? base.Label; }
+        }
+
+        #endregion Label
+
         #region Properties
 
         private object TableEditorModelProvider
@@ -919,7 +938,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
             }
             catch (Exception ex)
             {
-                Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Warning, this, "SerializeData", ex);
+                Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Caution, this, "SerializeData", ex);
             }
         }
 
@@ -939,7 +958,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
             }
             catch (Exception ex)
             {
-                Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Warning, this, "DeserializeData", ex);
+                Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Caution, this, "DeserializeData", ex);
             }
             return IModelPublishingManager;
         }

@@ -71,7 +71,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
         {
             get
             {
-                return FieldDataType.String;
+                return FieldDataType.Text;
             }
         }
 

@@ -45,6 +45,25 @@ namespace Syrofen.Framework.Application
             // is first built.
             m_tableEditorModelProvider = tableEditorModelProvider;
         }
+
+        /// <summary>
+        /// Initializes the form model for choosers that also know the selected elements.
+        /// </summary>
+        public FlexTableEditGroupFormModel(IDomainApplicationModel aapplicationModel, object tableEditorModelProvider, Syrofen.Framework.Support.ISelectedElementsProvider selectionProvider) :
+            this(aapplicationModel, tableEditorModelProvider)
+        {
+            m_selectionProvider = selectionProvider;
+        }
+
+        /// <summary>
+        /// The selected elements the chooser was opened for (null when none was given).
+        /// </summary>
+        public Syrofen.Framework.Support.ISelectedElementsProvider SelectionProvider
+        {
+            get { return m_selectionProvider; }
+        }
+
+        private Syrofen.Framework.Support.ISelectedElementsProvider m_selectionProvider;
         #endregion
         #region IDisposable
 

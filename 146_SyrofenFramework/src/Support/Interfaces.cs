@@ -1196,6 +1196,8 @@ namespace Syrofen.Framework.Support
         ModeledArea = 317,
         Real6DPrecisionNumericFormatter = 318,
         UnitlessNumberDefault = 319,
+        // The i-model publisher (128) scales feature zoom widths by the drawing length formatter.
+        DrawingLength = 322,
         // The formatters the CAD-side drainage import (156) gives its flow-width and base C value fields.
         DrainageElementFlow_US = 320, DrainageBaseC_US = 321,
     }
