@@ -325,6 +325,36 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
         }
 
 
+        /// <summary>
+        /// Exports the FlexTable chosen for each checked element type (over the publishing scope) to
+        /// path through the product's CSV or Excel export action; false when nothing was exported.
+        /// </summary>
+        public bool ExportFlexTables(string path, ExportType type)
+        {
+            IList list = m_domainElementTypesListViewEditorModel.Elements;
+            DomainApplicationModel applicationModel = (DomainApplicationModel)ApplicationModel;
+            Dictionary<ITableEditorModel, FlexTableExportInformationHolder> models = new Dictionary<ITableEditorModel, FlexTableExportInformationHolder>();
+
+            foreach (IModelPublishingElementTypeManagerElement mapping in list)
+            {
+                FlexTableManagerElement element = mapping.FlexTableManagerElement as FlexTableManagerElement;
+                if (element == null || !m_domainElementTypesListViewEditorModel.GetCheckedAt(list.IndexOf(mapping)))
+                    continue;
+
+                ITableEditorModel table = applicationModel.EditorModelFactory.NewFlexTableEditorModel(element, element.Label, null, mapping.DomainElementTypeID, null);
+                Syrofen.Framework.Windows.Forms.Application.FlexTableFormModel formModel = new Syrofen.Framework.Windows.Forms.Application.FlexTableFormModel(applicationModel, table, null, null, HelpId, null, false, element);
+                HmIDCollection ids = GetScope(m_project.DomainDataSet.DomainElementManager(mapping.DomainElementTypeID));
+                models.Add(table, new FlexTableExportInformationHolder(formModel, ids, null, false, false));
+            }
+
+            using (Syrofen.Framework.Windows.Forms.Forms.ProgressIndicatorForm progressForm = new Syrofen.Framework.Windows.Forms.Forms.ProgressIndicatorForm(true, applicationModel.UserInterface.OwnerWindow))
+            {
+                object data = new object[] { models, path, progressForm };
+                Syrofen.Framework.Support.Actions.ActionFactory factory = applicationModel.GetActionFactory<Syrofen.Framework.Support.Actions.ActionFactory>();
+                return type == ExportType.CommaDelimitedFile ? factory.GetCSVExportAction(data).Execute() : factory.GetExcelExportAction(data).Execute();
+            }
+        }
+
         public List<string> GetElementTypeList()
         {
             // The list model must already have been created through

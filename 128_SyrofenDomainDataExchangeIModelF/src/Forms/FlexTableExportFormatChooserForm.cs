@@ -114,7 +114,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Forms
                 
                 // Runs a trial export so errors are reported while the user can still change the
                 // destination.
-                ITestableExportAction csvExportAction = (ITestableExportAction)ApplicationModel.GetActionFactory<ActionFactory>().GetCSVExportAction(m_elementTypeList, folder);
+                ITestableExportAction csvExportAction = (ITestableExportAction)ApplicationModel.GetActionFactory<ActionFactory>().GetCSVExportAction(new object[] { m_elementTypeList, folder });
                 try
                 {
                     csvExportAction.TestExport();
@@ -130,7 +130,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Forms
             {
                 // For Excel, folder holds the workbook file path from the save dialog, not a
                 // directory.
-                ITestableExportAction excelExportAction = (ITestableExportAction)ApplicationModel.GetActionFactory<ActionFactory>().GetExcelExportAction( null, folder );
+                ITestableExportAction excelExportAction = (ITestableExportAction)ApplicationModel.GetActionFactory<ActionFactory>().GetExcelExportAction( new object[] { null, folder } );
 
                 try
                 {

@@ -105,9 +105,9 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Forms
          if (IModelPublishingFormModel.HasSelection)
             m_radioButtonCurrentSelection.PerformClick();
 
-         fdcAvailableProperties.FieldDefinition = IModelPublishingFormModel.DomainElementTypesListViewEditorModel.FieldDefinitionNamed("IModelPublishingFlexTableManagerElementField");
-         fdcTablePathFieldName.FieldDefinition = IModelPublishingFormModel.DomainElementTypesListViewEditorModel.FieldDefinitionNamed("IModelPublishingSelectedTablePathField");
-         fdcSelectedTableFilterFieldName.FieldDefinition = IModelPublishingFormModel.DomainElementTypesListViewEditorModel.FieldDefinitionNamed("IModelPublishingSelectedTableFilterField");
+         fdcAvailableProperties.FieldDefinition = (IBindingFieldDefinition)IModelPublishingFormModel.DomainElementTypesListViewEditorModel.FieldDefinitionNamed("IModelPublishingFlexTableManagerElementField");
+         fdcTablePathFieldName.FieldDefinition = (IBindingFieldDefinition)IModelPublishingFormModel.DomainElementTypesListViewEditorModel.FieldDefinitionNamed("IModelPublishingSelectedTablePathField");
+         fdcSelectedTableFilterFieldName.FieldDefinition = (IBindingFieldDefinition)IModelPublishingFormModel.DomainElementTypesListViewEditorModel.FieldDefinitionNamed("IModelPublishingSelectedTableFilterField");
 
          // Initialize the control models
          listViewControlDomainElementTypes.ListViewModel = IModelPublishingFormModel.DomainElementTypesListViewEditorModel;
@@ -534,7 +534,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Forms
                return false;
             }
 
-            ITestableExportAction action = (ITestableExportAction)FormModel.GetActionFactory<ActionFactory>().GetCSVExportAction( IModelPublishingFormModel.GetElementTypeList(), path ) ;
+            ITestableExportAction action = (ITestableExportAction)FormModel.GetActionFactory<ActionFactory>().GetCSVExportAction( new object[] { IModelPublishingFormModel.GetElementTypeList(), path } ) ;
             try
             {
                action.TestExport();
@@ -548,7 +548,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Forms
 
          if( exportType == ExportType.Excel )
          {
-            ITestableExportAction action = (ITestableExportAction)FormModel.GetActionFactory<ActionFactory>().GetExcelExportAction( null, path ) ;
+            ITestableExportAction action = (ITestableExportAction)FormModel.GetActionFactory<ActionFactory>().GetExcelExportAction( new object[] { null, path } ) ;
 
             try
             {
@@ -656,7 +656,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Forms
          // the ref argument is not reassigned here.
          IList<string> extraIDgnsGenerated = ( IList<string>)param;
 
-         using( ProgressIndicatorForm progressIndicator = new ProgressIndicatorForm() )
+         using( ProgressIndicatorForm progressIndicator = new ProgressIndicatorForm(false) )
          {
             progressIndicator.CanCancel = true;
             try

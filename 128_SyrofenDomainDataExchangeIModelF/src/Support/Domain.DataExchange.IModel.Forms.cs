@@ -811,25 +811,6 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
 
         #endregion Protected Members
 
-        #region Label
-
-        private string m_label;
-
-        /// <summary>
-        /// Sets the dialog's title (the chooser names the element type it picks a table for).
-        /// </summary>
-        public void SetLabel(string label)
-        {
-            m_label = label;
-        }
-
-        public override string Label
-        {
-            get { return m_label ?? base.Label; }
-        }
-
-        #endregion Label
-
         #region Properties
 
         private object TableEditorModelProvider
@@ -880,6 +861,25 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
         #endregion PublishIModelFlexTableChooserFormModel Overrides
 
         #endregion Protected Members
+
+        #region Label
+
+        private string m_label;
+
+        /// <summary>
+        /// Sets the dialog's title (the chooser names the element type it picks a table for).
+        /// </summary>
+        public void SetLabel(string label)
+        {
+            m_label = label;
+        }
+
+        public override string Label
+        {
+            get { return m_label ?? base.Label; }
+        }
+
+        #endregion Label
 
         #region Properties
 
