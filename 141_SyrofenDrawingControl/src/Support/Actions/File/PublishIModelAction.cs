@@ -703,6 +703,22 @@ namespace Syrofen.Drawing.Control.Support.Actions.File
 				throw new NotImplementedException();
 			}
 
+			// The symbology updates hand back to the collection, which colours through UpdateFeaturesColor.
+			public void UpdateSymbology(ElementSymbologyManagerCollection elementSymbologyManagercollection, DomainElementsChangedEventArgs e, IDomainElementManager manager)
+			{
+				elementSymbologyManagercollection.UpdateSymbology(e, manager, this);
+			}
+
+			public void UpdateTimeVariantResultsSymbology(ElementSymbologyManagerCollection elementSymbologyManagercollection, IDomainApplicationModel domainApplicationModel)
+			{
+				elementSymbologyManagercollection.UpdateTimeVariantSymbology(this, domainApplicationModel);
+			}
+
+			public void UpdateNonTimeVariantResultsSymbology(ElementSymbologyManagerCollection elementSymbologyManagerCollection, IDomainApplicationModel domainApplicationModel)
+			{
+				elementSymbologyManagerCollection.UpdateNonTimeVariantResultsSymbology(this, domainApplicationModel);
+			}
+
 			public void UpdateNodeFeatureGeometry(
 				IDomainProject project,
 				int elementTypeID,
