@@ -38,8 +38,6 @@ namespace Syrofen.Domain
         Pattern = 316,
         PinPoint = 317,
         Standard = 318,
-        // The kind the i-model publisher (128) gives the element types it publishes.
-        Updatable = 319,
         StructuralNode = 319,
         SystemAttribute = 320,
         TableDefinition = 321,
@@ -50,5 +48,7 @@ namespace Syrofen.Domain
         Link = 323, Conduit = 324, OutletStructure = 325, Activity = 326, None = 327, Pipe = 328,
         // A drainage network of the CAD-side drainage library (156), which its notifications name.
         DrainageNetwork = 329,
+        // The kind the i-model publisher (128) gives the element types it publishes.
+        Updatable = 330,
     }
 }
