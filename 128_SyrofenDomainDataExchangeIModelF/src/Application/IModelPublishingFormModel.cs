@@ -6,7 +6,6 @@ using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using Syrofen.ConnectClientIntegration;
-using Syrofen.Domain.DataExchange.IModel.Adapting;
 using Syrofen.Domain.DataExchange.IModel.Forms.Adapting;
 using Syrofen.Domain.DataExchange.IModel.Forms.Forms;
 using Syrofen.Domain.DataExchange.IModel.Forms.Support;
@@ -19,13 +18,10 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.RepresentationLibrary;
-using Syrofen.Framework.Units;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Grid;
 using Syrofen.Framework.Windows.Forms.Grid.Support;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.Framework.Windows.Forms.Units;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
@@ -329,6 +325,36 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
         }
 
 
+        /// <summary>
+        /// Exports the FlexTable chosen for each checked element type (over the publishing scope) to
+        /// path through the product's CSV or Excel export action; false when nothing was exported.
+        /// </summary>
+        public bool ExportFlexTables(string path, ExportType type)
+        {
+            IList list = m_domainElementTypesListViewEditorModel.Elements;
+            DomainApplicationModel applicationModel = (DomainApplicationModel)ApplicationModel;
+            Dictionary<ITableEditorModel, FlexTableExportInformationHolder> models = new Dictionary<ITableEditorModel, FlexTableExportInformationHolder>();
+
+            foreach (IModelPublishingElementTypeManagerElement mapping in list)
+            {
+                FlexTableManagerElement element = mapping.FlexTableManagerElement as FlexTableManagerElement;
+                if (element == null || !m_domainElementTypesListViewEditorModel.GetCheckedAt(list.IndexOf(mapping)))
+                    continue;
+
+                ITableEditorModel table = applicationModel.EditorModelFactory.NewFlexTableEditorModel(element, element.Label, null, mapping.DomainElementTypeID, null);
+                Syrofen.Framework.Windows.Forms.Application.FlexTableFormModel formModel = new Syrofen.Framework.Windows.Forms.Application.FlexTableFormModel(applicationModel, table, null, null, HelpId, null, false, element);
+                HmIDCollection ids = GetScope(m_project.DomainDataSet.DomainElementManager(mapping.DomainElementTypeID));
+                models.Add(table, new FlexTableExportInformationHolder(formModel, ids, null, false, false));
+            }
+
+            using (Syrofen.Framework.Windows.Forms.Forms.ProgressIndicatorForm progressForm = new Syrofen.Framework.Windows.Forms.Forms.ProgressIndicatorForm(true, applicationModel.UserInterface.OwnerWindow))
+            {
+                object data = new object[] { models, path, progressForm };
+                Syrofen.Framework.Support.Actions.ActionFactory factory = applicationModel.GetActionFactory<Syrofen.Framework.Support.Actions.ActionFactory>();
+                return type == ExportType.CommaDelimitedFile ? factory.GetCSVExportAction(data).Execute() : factory.GetExcelExportAction(data).Execute();
+            }
+        }
+
         public List<string> GetElementTypeList()
         {
             // The list model must already have been created through
@@ -377,7 +403,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
             if (FormLibrary.ShowDialog(new FlexTableExportFormatChooserForm(m_exportFormatChooserFormModel, ApplicationModel, elementTypeLabels), ApplicationModel.UserInterface.OwnerWindow) == DialogResult.OK)
             {
 
-                if (m_exportFormatChooserFormModel.FlexTableExportType == ExportType.CSV)
+                if (m_exportFormatChooserFormModel.FlexTableExportType == ExportType.CommaDelimitedFile)
                 {
                     return new Pair(m_exportFormatChooserFormModel.FlexTableExportType, m_exportFormatChooserFormModel.CSVFilePath);
                 }
@@ -449,8 +475,8 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
             }
             else
             {
-                pluginContext.DataSourceConnectionType = (Domain.ConnectionType) DomainDataSet.DomainDataSetManager.DataSource.GetConnectionProperty(Domain.ConnectionProperty.DataSourceType);
-                pluginContext.DataSourceFileName = (string) DomainDataSet.DomainDataSetManager.DataSource.GetConnectionProperty(Domain.ConnectionProperty.DataSource);
+                pluginContext.DataSourceConnectionType = (Domain.ConnectionType) ((Domain.IDataSourceConnection)DomainDataSet.DomainDataSetManager.DataSource).GetConnectionProperty(Domain.ConnectionProperty.ConnectionType);
+                pluginContext.DataSourceFileName = (string) ((Domain.IDataSourceConnection)DomainDataSet.DomainDataSetManager.DataSource).GetConnectionProperty(Domain.ConnectionProperty.FileName);
             }
 
 			string noFilterText = TextManager.Current["none"];
@@ -586,7 +612,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
 
             while (listEnumerator.MoveNext())
             {
-                sortedList.Add(new DictionaryEntryEx(listEnumerator.Value, listEnumerator.Key, DictionaryEntryExStringType.Default));
+                sortedList.Add(new DictionaryEntryEx(listEnumerator.Value, listEnumerator.Key, DictionaryEntryExStringType.Key));
             }
 
             ((ArrayList)sortedList).Sort(new StringKeyDictionaryEntryExComparer());
@@ -749,7 +775,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
             }
             catch (Exception e)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Information, this, "MovingExtraDgnsGeneratedLocally", e);
+                TraceLibrary.WriteLine(HmTraceLevel.Informational, this, "MovingExtraDgnsGeneratedLocally", e);
             }
         }
 
@@ -783,7 +809,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
                 }
                 catch (Exception e)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Information, this, "DeletingFile", e);
+                    TraceLibrary.WriteLine(HmTraceLevel.Informational, this, "DeletingFile", e);
                 }
             }
         }
@@ -836,7 +862,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
 
         private FlexTableManager ProjectFlexTableManager
         {
-            get { return MappingProject.FlexTableManager; }
+            get { return ((DomainProjectBase)MappingProject).FlexTableManager; }
         }
 
         private FlexTableManager SharedFlextableManager
@@ -946,7 +972,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
             }
             catch (ProjectWiseException e)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Information, this, "UpdateFileInProjectWise", e);
+                TraceLibrary.WriteLine(HmTraceLevel.Informational, this, "UpdateFileInProjectWise", e);
             }
         }
 
@@ -967,7 +993,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
             }
             catch (ProjectWiseException e)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Information, this, "CreateNewProjectWiseDocument", e);
+                TraceLibrary.WriteLine(HmTraceLevel.Informational, this, "CreateNewProjectWiseDocument", e);
             }
         }
 
@@ -996,7 +1022,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
             }
             catch (Exception exception)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Information, this, "CopyingFileToTempLocation", exception);
+                TraceLibrary.WriteLine(HmTraceLevel.Informational, this, "CopyingFileToTempLocation", exception);
             }
         }
 
@@ -1018,7 +1044,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
             }
             catch (ProjectWiseException e)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Information, this, "CheckOutFile", e);
+                TraceLibrary.WriteLine(HmTraceLevel.Informational, this, "CheckOutFile", e);
             }
             return doc;
         }
@@ -1165,14 +1191,14 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
                     if (descriptor.MinimumZoomThreshold >= 0)
                     {
                         IPropertyValue propertyValue =
-                            new PropertyValue(ConvertToUors(descriptor.MinZoomWidth, descriptor.Multiplier), PropertyType.Number);
+                            new PropertyValue(ConvertToUors(descriptor.MinZoomWidth, descriptor.Multiplier), PropertyType.DOUBLE);
 
                         AddCustomAttribute(feature, propertyValue, "FeatureZoomMin", "PropertyValue", SchemaType.Dictionary);
                     }
 
                     if (descriptor.MaximumZoomThreshold >= 0)
                     {
-                        IPropertyValue propertyValue = new PropertyValue(ConvertToUors(descriptor.MaxZoomWidth, descriptor.Multiplier), PropertyType.Number);
+                        IPropertyValue propertyValue = new PropertyValue(ConvertToUors(descriptor.MaxZoomWidth, descriptor.Multiplier), PropertyType.DOUBLE);
 
                         AddCustomAttribute(feature, propertyValue, "FeatureZoomMax", "PropertyValue", SchemaType.Dictionary);
                     }
@@ -1181,7 +1207,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
 
                 IDomainElementType type = DomainDataSet.DomainDataSetType().DomainElementType(var.DomainElementTypeID);
 
-                IPropertyValue propval = new PropertyValue(GetGisType(type.DomainElementShapeType()), PropertyType.String);
+                IPropertyValue propval = new PropertyValue(GetGisType(type.DomainElementShapeType()), PropertyType.STRING);
 
                 AddCustomAttribute(feature, propval, "CustomImageSpecification", "Moniker_Default", SchemaType.Document);
 
@@ -1195,7 +1221,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
 
                 ICustomAttribute attribute = factory.CreateCustomAttribute();
 
-                attribute.AttributeProperties.Add("Priority", new PropertyValue(descriptor.ZOrder, PropertyType.Integer));
+                attribute.AttributeProperties.Add("Priority", new PropertyValue(descriptor.ZOrder, PropertyType.INT));
 
                 feature.CustomAttributes.Add(attribute);
 

@@ -11,7 +11,6 @@ using Syrofen.Framework.Support.Actions;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Grid.Support;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.Framework.Windows.Forms.ProjectWise;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Support.Support;
 
@@ -80,7 +79,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Forms
         
         private void UpdateFormModelFilePath( object sender, EventArgs e )
         {
-            if( (ExportType)Enum.Parse( typeof(ExportType), m_comboBoxExportType.SelectedValue.ToString() ) == ExportType.CSV )
+            if( (ExportType)Enum.Parse( typeof(ExportType), m_comboBoxExportType.SelectedValue.ToString() ) == ExportType.CommaDelimitedFile )
             {
                 FlexTableExportFormatChooserFormModel.CSVFilePath = m_textboxFilename.Text;
             }
@@ -103,7 +102,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Forms
 
             // Each check returns on failure, so DialogResult.OK is set only when the chosen export
             // passed its test.
-            if( FlexTableExportFormatChooserFormModel.FlexTableExportType == ExportType.CSV )
+            if( FlexTableExportFormatChooserFormModel.FlexTableExportType == ExportType.CommaDelimitedFile )
             {
                 // A CSV folder must already exist; it is not created here.
                 if( !Directory.Exists( folder ) )
@@ -115,7 +114,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Forms
                 
                 // Runs a trial export so errors are reported while the user can still change the
                 // destination.
-                ITestableExportAction csvExportAction = (ITestableExportAction)ApplicationModel.GetActionFactory<ActionFactory>().GetCSVExportAction(m_elementTypeList, folder);
+                ITestableExportAction csvExportAction = (ITestableExportAction)ApplicationModel.GetActionFactory<ActionFactory>().GetCSVExportAction(new object[] { m_elementTypeList, folder });
                 try
                 {
                     csvExportAction.TestExport();
@@ -131,7 +130,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Forms
             {
                 // For Excel, folder holds the workbook file path from the save dialog, not a
                 // directory.
-                ITestableExportAction excelExportAction = (ITestableExportAction)ApplicationModel.GetActionFactory<ActionFactory>().GetExcelExportAction( null, folder );
+                ITestableExportAction excelExportAction = (ITestableExportAction)ApplicationModel.GetActionFactory<ActionFactory>().GetExcelExportAction( new object[] { null, folder } );
 
                 try
                 {
@@ -183,7 +182,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Forms
         private void buttonFolderChooser_Click( object sender, EventArgs e )
         {
             ExportType exportType = (ExportType)Enum.Parse( typeof( ExportType ), m_comboBoxExportType.SelectedValue.ToString() );
-            if( exportType == ExportType.CSV )
+            if( exportType == ExportType.CommaDelimitedFile )
             {
                 var result = m_folderBrowserDialog.ShowDialog();
                 if( result == DialogResult.OK )

@@ -772,7 +772,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
 {
     #region Class PublishIModelFlexTableChooserControlModel
 
-    public class PublishIModelFlexTableChooserControlModel : Framework.Windows.Forms.Application.FlexTableEditGroupUserControlModel
+    public class PublishIModelFlexTableChooserControlModel : Framework.Application.FlexTableEditGroupUserControlModel
     {
         #region Fields
 
@@ -828,7 +828,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
 {
     #region Class PublishIModelFlexTableChooserFormModel
 
-    public class PublishIModelFlexTableChooserFormModel : Framework.Windows.Forms.Application.FlexTableEditGroupFormModel
+    public class PublishIModelFlexTableChooserFormModel : Framework.Application.FlexTableEditGroupFormModel
     {
         #region Fields
 
@@ -852,7 +852,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
 
         #region PublishIModelFlexTableChooserFormModel Overrides
 
-        protected override Framework.Windows.Forms.Application.FlexTableEditGroupUserControlModel CreateUserControlModel()
+        protected override Framework.Application.FlexTableEditGroupUserControlModel CreateUserControlModel()
         {
             return new PublishIModelFlexTableChooserControlModel("PublishIModelFlexTableChooserControlModel",
                 DomainApplicationModel, TableEditorModelProvider, m_currentElementId);
@@ -861,6 +861,25 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
         #endregion PublishIModelFlexTableChooserFormModel Overrides
 
         #endregion Protected Members
+
+        #region Label
+
+        private string m_label;
+
+        /// <summary>
+        /// Sets the dialog's title (the chooser names the element type it picks a table for).
+        /// </summary>
+        public void SetLabel(string label)
+        {
+            m_label = label;
+        }
+
+        public override string Label
+        {
+            get { return m_label ?? base.Label; }
+        }
+
+        #endregion Label
 
         #region Properties
 
@@ -919,7 +938,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
             }
             catch (Exception ex)
             {
-                Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Warning, this, "SerializeData", ex);
+                Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Caution, this, "SerializeData", ex);
             }
         }
 
@@ -939,7 +958,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
             }
             catch (Exception ex)
             {
-                Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Warning, this, "DeserializeData", ex);
+                Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Caution, this, "DeserializeData", ex);
             }
             return IModelPublishingManager;
         }
