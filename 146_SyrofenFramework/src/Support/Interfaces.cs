@@ -1197,7 +1197,7 @@ namespace Syrofen.Framework.Support
         Real6DPrecisionNumericFormatter = 318,
         UnitlessNumberDefault = 319,
         // The i-model publisher (128) scales feature zoom widths by the drawing length formatter.
-        DrawingLength = 322,
+        DrawingLength = 487,
         // The formatters the CAD-side drainage import (156) gives its flow-width and base C value fields.
         DrainageElementFlow_US = 320, DrainageBaseC_US = 321,
         // Formatters the storm-sewer application layer (202) names: storm events, IDF tables, rainfall tables and conduit shapes.
