@@ -126,7 +126,7 @@ namespace Syrofen.ModelBuilder.BatchImport.Tests
             new ModelBuilderFacade(new[] { mbc }, new ExistingModelManager(m_modelPath)).ImportDataFromExternalSources();
 
             string log = Log();
-            Assert.Contains(TextManager.Current["mbbiImportResultsFor", mbc], log);
+            Assert.Contains(TextManager.Current["mbbiImportingFrom", mbc], log);
             Assert.Contains(TextManager.Current["mbbiDivider"], log);
             Assert.Contains(TextManager.Current["mbbiMessages"], log);
             StormSewerDataSource model = OpenModel(m_modelPath, false);
@@ -148,7 +148,9 @@ namespace Syrofen.ModelBuilder.BatchImport.Tests
         [Fact]
         public void AMissingConnectionFileStopsTheRunWithItsNotFoundError()
         {
-            OpenModel(m_modelPath, true).Close();
+            StormSewerDataSource model = OpenModel(m_modelPath, true);
+            Assert.NotNull(model.StormSewerDomainDataSet);
+            model.Close();
             DateTime written = File.GetLastWriteTimeUtc(m_modelPath);
             string mbc = Path.Combine(m_directory, Path.GetRandomFileName() + ".mbc");
 
