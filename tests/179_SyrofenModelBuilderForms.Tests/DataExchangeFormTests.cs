@@ -103,6 +103,35 @@ namespace Syrofen.ModelBuilder.Forms.Tests
         }
 
         /// <summary>
+        /// The wizard's first page shows its texts from 179's string table, not their keys.
+        /// </summary>
+        [Fact]
+        public void TheWizardsFirstPageShowsItsTextsRatherThanTheirKeys()
+        {
+            string caption = null;
+            string[] labels = null;
+            WhenShown<DataExchangeForm>(form =>
+            {
+                WhenShown<ModelBuilderWizardForm>(wizard =>
+                {
+                    caption = wizard.Text;
+                    labels = Descendants(wizard).OfType<Label>().Where(l => l.Visible).Select(l => l.Text).ToArray();
+                });
+                ToolStrip tools = (ToolStrip)form.Controls.Find("m_toolStrip", true).Single();
+                ToolStripItem newButton = tools.Items.Cast<ToolStripItem>().Single(i => "New".Equals(i.Tag));
+                typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tools, new object[] { new ToolStripItemClickedEventArgs(newButton) });
+            });
+            using (DataExchangeForm form = new DataExchangeForm())
+            {
+                form.ShowDialog(m_model.UserInterface.OwnerWindow, m_model.ProjectManager.CurrentProject, null, true, false);
+            }
+            Assert.Empty(m_errors);
+            Assert.StartsWith("Model Builder Wizard - ", caption);
+            Assert.Contains("Data source", labels);
+            Assert.DoesNotContain("MBDataSourceTitle", labels);
+        }
+
+        /// <summary>
         /// Runs act on the first visible form of type T once it appears (a modal dialog keeps the
         /// message loop running); the form is closed afterwards if act left it open.
         /// </summary>

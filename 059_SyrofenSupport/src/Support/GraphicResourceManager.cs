@@ -211,7 +211,8 @@ namespace Syrofen.Support.Support
 
             lock (ResourceManagers) 
             {                
-                IDictionaryEnumerator ide = ResourceManagers.GetEnumerator();
+                // A snapshot: a lookup may load an assembly (a resource's reader), whose manager is then added.
+                IDictionaryEnumerator ide = new Hashtable(ResourceManagers).GetEnumerator();
                 
                 while (ide.MoveNext()) 
                 {
