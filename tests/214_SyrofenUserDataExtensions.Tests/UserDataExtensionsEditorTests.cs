@@ -82,6 +82,12 @@ namespace Syrofen.UserDataExtensions.Tests
             // runs on the machine wrote under the local application data folder.
             string userData = Path.ChangeExtension(fileName, ".userdata");
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", userData);
+            // Mono's file dialog keeps its last folder, size and names in the user's shared dialog settings,
+            // which other runs leave behind; with them the dialog here does not take the name typed into it,
+            // so it starts without them.
+            typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig")
+                ?.GetMethod("RemoveAllClassValues", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
+                ?.Invoke(null, new object[] { "FileDialog" });
             GenericDataSource source = NewModel(fileName);
             try
             {
