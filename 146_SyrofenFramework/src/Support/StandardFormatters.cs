@@ -1350,673 +1350,182 @@ namespace Syrofen.Framework.Support {
       /// and conduit shapes: rainfall depths in inches or millimetres, intensities in inches or millimetres per
       /// hour, durations and times in the units their callers set, return periods in whole years.
       /// </summary>
-      public static Units.NumericFormatter AlternativeTimeFormatter() {
-         return new Units.NumericFormatter(322, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.AlternativeTime), Units.Unit.Years, StandardFormat, 0, Units.Unit.Years, Units.Unit.Years);
-      }
-      public static Units.NumericFormatter Ang0Formatter() {
-         return new Units.NumericFormatter(323, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Ang0), Units.Unit.AngleDegrees, StandardFormat, 0, Units.Unit.AngleDegrees, Units.Unit.AngleDegrees);
-      }
-      public static Units.NumericFormatter ConvertingMinutesFormatter() {
-         return new Units.NumericFormatter(324, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ConvertingMinutes), Units.Unit.Minutes, StandardFormat, 2, Units.Unit.Minutes, Units.Unit.Minutes);
-      }
-      public static Units.NumericFormatter CumulativeRainfallFormatter() {
-         return new Units.NumericFormatter(325, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.CumulativeRainfall), Units.Unit.Inches, StandardFormat, 2, Units.Unit.Millimeters, Units.Unit.Inches);
-      }
-      public static Units.NumericFormatter DIMENSIONLESSFormatter() {
-         return new Units.NumericFormatter(326, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DIMENSIONLESS), Units.Unit.UnitlessUnit, StandardFormat, 3, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter Decimal6DigitsPrecisionFormatter() {
-         return new Units.NumericFormatter(327, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal6DigitsPrecision), Units.Unit.UnitlessUnit, StandardFormat, 6, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter DimensionlessTimeFormatter() {
-         return new Units.NumericFormatter(328, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DimensionlessTime), Units.Unit.UnitlessUnit, StandardFormat, 3, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter DurationFormatter() {
-         return new Units.NumericFormatter(329, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Duration), Units.Unit.Minutes, StandardFormat, 1, Units.Unit.Minutes, Units.Unit.Minutes);
-      }
-      public static Units.NumericFormatter ELAPSED_TIMEFormatter() {
-         return new Units.NumericFormatter(330, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ELAPSED_TIME), Units.Unit.Hours, StandardFormat, 3, Units.Unit.Hours, Units.Unit.Hours);
-      }
-      public static Units.NumericFormatter FeetFormatter() {
-         return new Units.NumericFormatter(331, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Feet), Units.Unit.Feet, StandardFormat, 2, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter Flow3DecimalPlacesFormatter() {
-         return new Units.NumericFormatter(332, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow3DecimalPlaces), Units.Unit.CubicFeetPerSecond, StandardFormat, 3, Units.Unit.CubicMetersPerSecond, Units.Unit.CubicFeetPerSecond);
-      }
-      public static Units.NumericFormatter FrequencyFormatter() {
-         return new Units.NumericFormatter(333, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Frequency), Units.Unit.Years, StandardFormat, 0, Units.Unit.Years, Units.Unit.Years);
-      }
-      public static Units.NumericFormatter General_4Significant_DefaultUnitFormatter() {
-         return new Units.NumericFormatter(334, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.General_4Significant_DefaultUnit), Units.Unit.UnitlessUnit, "g", 4, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter HydraulicsDecimalFormatter() {
-         return new Units.NumericFormatter(335, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HydraulicsDecimal), Units.Unit.UnitlessUnit, StandardFormat, 3, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter Hydrological_ElapsedTimeFormatter() {
-         return new Units.NumericFormatter(336, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Hydrological_ElapsedTime), Units.Unit.Hours, StandardFormat, 3, Units.Unit.Hours, Units.Unit.Hours);
-      }
-      public static Units.NumericFormatter HyetographDepthFormatter() {
-         return new Units.NumericFormatter(337, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HyetographDepth), Units.Unit.Inches, StandardFormat, 3, Units.Unit.Millimeters, Units.Unit.Inches);
-      }
-      public static Units.NumericFormatter IDFFormatter() {
-         return new Units.NumericFormatter(338, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.IDF), Units.Unit.InchesPerHour, StandardFormat, 3, Units.Unit.MilliMetersPerHour, Units.Unit.InchesPerHour);
-      }
-      public static Units.NumericFormatter IDFDurationDataFormatter() {
-         return new Units.NumericFormatter(339, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.IDFDurationData), Units.Unit.Minutes, StandardFormat, 1, Units.Unit.Minutes, Units.Unit.Minutes);
-      }
-      public static Units.NumericFormatter IDFReturnEventFormatter() {
-         return new Units.NumericFormatter(340, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.IDFReturnEvent), Units.Unit.Years, StandardFormat, 0, Units.Unit.Years, Units.Unit.Years);
-      }
-      public static Units.NumericFormatter IDFTimeFormatter() {
-         return new Units.NumericFormatter(341, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.IDFTime), Units.Unit.Minutes, StandardFormat, 1, Units.Unit.Minutes, Units.Unit.Minutes);
-      }
-      public static Units.NumericFormatter InMmFormatter() {
-         return new Units.NumericFormatter(342, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.InMm), Units.Unit.Inches, StandardFormat, 2, Units.Unit.Millimeters, Units.Unit.Inches);
-      }
-      public static Units.NumericFormatter InchesFormatter() {
-         return new Units.NumericFormatter(343, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Inches), Units.Unit.Inches, StandardFormat, 2, Units.Unit.Millimeters, Units.Unit.Inches);
-      }
-      public static Units.NumericFormatter IncrementalDepthFormatter() {
-         return new Units.NumericFormatter(344, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.IncrementalDepth), Units.Unit.Inches, StandardFormat, 3, Units.Unit.Millimeters, Units.Unit.Inches);
-      }
-      public static Units.NumericFormatter MinutesFormatter() {
-         return new Units.NumericFormatter(345, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Minutes), Units.Unit.Minutes, StandardFormat, 1, Units.Unit.Minutes, Units.Unit.Minutes);
-      }
-      public static Units.NumericFormatter NumericDecimal1Formatter() {
-         return new Units.NumericFormatter(346, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NumericDecimal1), Units.Unit.UnitlessUnit, StandardFormat, 1, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter OutPercentFormatter() {
-         return new Units.NumericFormatter(347, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.OutPercent), Units.Unit.PercentPercent, StandardFormat, 1, Units.Unit.PercentPercent, Units.Unit.PercentPercent);
-      }
-      public static Units.NumericFormatter RainDepthFormatter() {
-         return new Units.NumericFormatter(348, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.RainDepth), Units.Unit.Inches, StandardFormat, 2, Units.Unit.Millimeters, Units.Unit.Inches);
-      }
-      public static Units.NumericFormatter RainfallDurationFormatter() {
-         return new Units.NumericFormatter(349, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.RainfallDuration), Units.Unit.Hours, StandardFormat, 2, Units.Unit.Hours, Units.Unit.Hours);
-      }
-      public static Units.NumericFormatter RainfallInHoursDividedByFeetSquaredFormatter() {
-         return new Units.NumericFormatter(350, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.RainfallInHoursDividedByFeetSquared), Units.Unit.UnitlessUnit, StandardFormat, 3, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter RainfallTableTimeFormatter() {
-         return new Units.NumericFormatter(351, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.RainfallTableTimeFormatter), Units.Unit.Hours, StandardFormat, 3, Units.Unit.Hours, Units.Unit.Hours);
-      }
-      public static Units.NumericFormatter ReturnEventFormatter() {
-         return new Units.NumericFormatter(352, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ReturnEvent), Units.Unit.Years, StandardFormat, 0, Units.Unit.Years, Units.Unit.Years);
-      }
-      public static Units.NumericFormatter ReturnPeriodNumericFormatter() {
-         return new Units.NumericFormatter(353, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ReturnPeriodNumericFormatter), Units.Unit.Years, StandardFormat, 0, Units.Unit.Years, Units.Unit.Years);
-      }
-      public static Units.NumericFormatter ReturnTimeFormatter() {
-         return new Units.NumericFormatter(354, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ReturnTime), Units.Unit.Years, StandardFormat, 0, Units.Unit.Years, Units.Unit.Years);
-      }
-      public static Units.NumericFormatter StormReturnPeriodFormatter() {
-         return new Units.NumericFormatter(355, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormReturnPeriod), Units.Unit.Years, StandardFormat, 0, Units.Unit.Years, Units.Unit.Years);
-      }
-      public static Units.NumericFormatter ScalarFormatter() {
-         return new Units.NumericFormatter(356, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Scalar), Units.Unit.UnitlessUnit, StandardFormat, 2, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter ShortMediumCoefficientFormatter() {
-         return new Units.NumericFormatter(357, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ShortMediumCoefficient), Units.Unit.UnitlessUnit, StandardFormat, 3, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter ShortMediumDepthFormatter() {
-         return new Units.NumericFormatter(358, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ShortMediumDepth), Units.Unit.Inches, StandardFormat, 3, Units.Unit.Millimeters, Units.Unit.Inches);
-      }
-      public static Units.NumericFormatter ShortMediumElapsedTimeFormatter() {
-         return new Units.NumericFormatter(359, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ShortMediumElapsedTime), Units.Unit.Hours, StandardFormat, 3, Units.Unit.Hours, Units.Unit.Hours);
-      }
-      public static Units.NumericFormatter ShortMediumYearFrequencyFormatter() {
-         return new Units.NumericFormatter(360, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ShortMediumYearFrequency), Units.Unit.Years, StandardFormat, 0, Units.Unit.Years, Units.Unit.Years);
-      }
-      public static Units.NumericFormatter SimpleSecondsFormatter() {
-         return new Units.NumericFormatter(361, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SimpleSeconds), Units.Unit.Seconds, StandardFormat, 0, Units.Unit.Seconds, Units.Unit.Seconds);
-      }
-      public static Units.NumericFormatter SimpleTimeFormatter() {
-         return new Units.NumericFormatter(362, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SimpleTime), Units.Unit.Seconds, StandardFormat, 0, Units.Unit.Seconds, Units.Unit.Seconds);
-      }
-      public static Units.NumericFormatter SixSignificantDigitsFormatter() {
-         return new Units.NumericFormatter(363, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SixSignificantDigits), Units.Unit.UnitlessUnit, "g", 6, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter StormEventDepthFormatter() {
-         return new Units.NumericFormatter(364, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormEventDepthFormatter), Units.Unit.Inches, StandardFormat, 3, Units.Unit.Millimeters, Units.Unit.Inches);
-      }
-      public static Units.NumericFormatter StormEventDurationFormatter() {
-         return new Units.NumericFormatter(365, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormEventDuration), Units.Unit.Hours, StandardFormat, 2, Units.Unit.Hours, Units.Unit.Hours);
-      }
-      public static Units.NumericFormatter StormEventDurationSecondsWithZerosFormatter() {
-         return new Units.NumericFormatter(366, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormEventDurationSecondsWithZeros), Units.Unit.Seconds, StandardFormat, 0, Units.Unit.Seconds, Units.Unit.Seconds);
-      }
-      public static Units.NumericFormatter StormEventIntensityFormatter() {
-         return new Units.NumericFormatter(367, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormEventIntensity), Units.Unit.InchesPerHour, StandardFormat, 3, Units.Unit.MilliMetersPerHour, Units.Unit.InchesPerHour);
-      }
-      public static Units.NumericFormatter StormEventIntensityFormatterFormatter() {
-         return new Units.NumericFormatter(368, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormEventIntensityFormatter), Units.Unit.InchesPerHour, StandardFormat, 3, Units.Unit.MilliMetersPerHour, Units.Unit.InchesPerHour);
-      }
-      public static Units.NumericFormatter StormIntensityFormatter() {
-         return new Units.NumericFormatter(369, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormIntensity), Units.Unit.InchesPerHour, StandardFormat, 3, Units.Unit.MilliMetersPerHour, Units.Unit.InchesPerHour);
-      }
-      public static Units.NumericFormatter StormTime1DecimalFormatter() {
-         return new Units.NumericFormatter(370, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormTime1Decimal), Units.Unit.Minutes, StandardFormat, 1, Units.Unit.Minutes, Units.Unit.Minutes);
-      }
-      public static Units.NumericFormatter SubmergenceFormatter() {
-         return new Units.NumericFormatter(371, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Submergence), Units.Unit.UnitlessUnit, StandardFormat, 3, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter TimeInHoursMinutesSecondsFormatter() {
-         return new Units.NumericFormatter(372, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeInHoursMinutesSeconds), Units.Unit.Hours, StandardFormat, 3, Units.Unit.Hours, Units.Unit.Hours);
-      }
-      public static Units.NumericFormatter TimeInSecondsFormatter() {
-         return new Units.NumericFormatter(373, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeInSeconds), Units.Unit.Seconds, StandardFormat, 0, Units.Unit.Seconds, Units.Unit.Seconds);
-      }
-      public static Units.NumericFormatter Time_SecondDecimalsFormatter() {
-         return new Units.NumericFormatter(374, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_SecondDecimals), Units.Unit.Seconds, StandardFormat, 2, Units.Unit.Seconds, Units.Unit.Seconds);
-      }
-      public static Units.NumericFormatter xDiameterDefaultFormatter() {
-         return new Units.NumericFormatter(375, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.xDiameterDefault), Units.Unit.InchesPerHour, StandardFormat, 3, Units.Unit.MilliMetersPerHour, Units.Unit.InchesPerHour);
-      }
-      public static Units.NumericFormatter xShortDefaultFormatter() {
-         return new Units.NumericFormatter(376, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.xShortDefault), Units.Unit.Hours, StandardFormat, 3, Units.Unit.Hours, Units.Unit.Hours);
-      }
-      public static Units.NumericFormatter xVelocityDefaultFormatter() {
-         return new Units.NumericFormatter(377, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.xVelocityDefault), Units.Unit.Inches, StandardFormat, 3, Units.Unit.Millimeters, Units.Unit.Inches);
-      }
-      public static Units.NumericFormatter Decimals2Formatter() {
-         return new Units.NumericFormatter(378, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimals2), Units.Unit.UnitlessUnit, StandardFormat, 2, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter TriangleHeightFormatter() {
-         return new Units.NumericFormatter(379, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TriangleHeight), Units.Unit.Feet, StandardFormat, 2, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter BottomRadiusFormatter() {
-         return new Units.NumericFormatter(380, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.BottomRadius), Units.Unit.Feet, StandardFormat, 2, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter PowerPipeExponentFormatter() {
-         return new Units.NumericFormatter(381, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.PowerPipeExponent), Units.Unit.UnitlessUnit, StandardFormat, 3, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter Area1dpFormatter() {
-         return new Units.NumericFormatter(382, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Area1dp), Units.Unit.SquareFeet, StandardFormat, 1, Units.Unit.SquareMeters, Units.Unit.SquareFeet);
-      }
-      public static Units.NumericFormatter AreaAcresCalculationFormatter() {
-         return new Units.NumericFormatter(383, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.AreaAcresCalculation), Units.Unit.Acres, StandardFormat, 3, Units.Unit.Hectares, Units.Unit.Acres);
-      }
-      public static Units.NumericFormatter BaseNumericFormatter() {
-         return new Units.NumericFormatter(384, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.BaseNumericFormatter), Units.Unit.UnitlessUnit, StandardFormat, 3, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter BasicLengthFormatter() {
-         return new Units.NumericFormatter(385, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.BasicLength), Units.Unit.Feet, StandardFormat, 2, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter BoundaryElevationValueToPlotFormatter() {
-         return new Units.NumericFormatter(386, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.BoundaryElevationValueToPlot), Units.Unit.Feet, StandardFormat, 2, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter BoundaryFlowValueToPlotFormatter() {
-         return new Units.NumericFormatter(387, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.BoundaryFlowValueToPlot), Units.Unit.CubicFeetPerSecond, StandardFormat, 2, Units.Unit.CubicMetersPerSecond, Units.Unit.CubicFeetPerSecond);
-      }
-      public static Units.NumericFormatter CoefficientIFormatter() {
-         return new Units.NumericFormatter(388, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.CoefficientI), Units.Unit.UnitlessUnit, StandardFormat, 3, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter ConduitFlowProfileFormatter() {
-         return new Units.NumericFormatter(389, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ConduitFlowProfile), Units.Unit.CubicFeetPerSecond, StandardFormat, 2, Units.Unit.CubicMetersPerSecond, Units.Unit.CubicFeetPerSecond);
-      }
-      public static Units.NumericFormatter ConduitShapeRadiusFormatter() {
-         return new Units.NumericFormatter(390, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ConduitShapeRadius), Units.Unit.Inches, StandardFormat, 1, Units.Unit.Millimeters, Units.Unit.Inches);
-      }
-      public static Units.NumericFormatter ConduitShapeSpanFormatter() {
-         return new Units.NumericFormatter(391, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ConduitShapeSpan), Units.Unit.Inches, StandardFormat, 1, Units.Unit.Millimeters, Units.Unit.Inches);
-      }
-      public static Units.NumericFormatter ConduitSpanFormatter() {
-         return new Units.NumericFormatter(392, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ConduitSpan), Units.Unit.Inches, StandardFormat, 1, Units.Unit.Millimeters, Units.Unit.Inches);
-      }
-      public static Units.NumericFormatter CountMax0Formatter() {
-         return new Units.NumericFormatter(393, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.CountMax0), Units.Unit.UnitlessUnit, StandardFormat, 0, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter CrossSectionAreaFormatter() {
-         return new Units.NumericFormatter(394, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.CrossSectionArea), Units.Unit.SquareFeet, StandardFormat, 2, Units.Unit.SquareMeters, Units.Unit.SquareFeet);
-      }
-      public static Units.NumericFormatter Decimal0Formatter() {
-         return new Units.NumericFormatter(395, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal0), Units.Unit.UnitlessUnit, StandardFormat, 0, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter Decimals0Formatter() {
-         return new Units.NumericFormatter(396, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimals0), Units.Unit.UnitlessUnit, StandardFormat, 0, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter DecimalsAccuracyFormatter() {
-         return new Units.NumericFormatter(397, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DecimalsAccuracy), Units.Unit.UnitlessUnit, StandardFormat, 3, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter DecimalsSmartAccuracyFormatter() {
-         return new Units.NumericFormatter(398, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DecimalsSmartAccuracy), Units.Unit.UnitlessUnit, StandardFormat, 3, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter DefaultLengthExtraSmallFormatter() {
-         return new Units.NumericFormatter(399, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DefaultLengthExtraSmall), Units.Unit.Inches, StandardFormat, 2, Units.Unit.Millimeters, Units.Unit.Inches);
-      }
-      public static Units.NumericFormatter DefaultLengthSmallFormatter() {
-         return new Units.NumericFormatter(400, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DefaultLengthSmall), Units.Unit.Feet, StandardFormat, 2, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter DiameterSizeFormatter() {
-         return new Units.NumericFormatter(401, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DiameterSize), Units.Unit.Inches, StandardFormat, 1, Units.Unit.Millimeters, Units.Unit.Inches);
-      }
-      public static Units.NumericFormatter DimensionProfileFormatter() {
-         return new Units.NumericFormatter(402, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DimensionProfile), Units.Unit.Inches, StandardFormat, 1, Units.Unit.Millimeters, Units.Unit.Inches);
-      }
-      public static Units.NumericFormatter DimensionlessFormatter() {
-         return new Units.NumericFormatter(403, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Dimensionless), Units.Unit.UnitlessUnit, StandardFormat, 3, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter DimensionlessLowPrecisionFormatter() {
-         return new Units.NumericFormatter(404, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DimensionlessLowPrecision), Units.Unit.UnitlessUnit, StandardFormat, 2, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter DischargeOrFlowFormatter() {
-         return new Units.NumericFormatter(405, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DischargeOrFlow), Units.Unit.CubicFeetPerSecond, StandardFormat, 3, Units.Unit.CubicMetersPerSecond, Units.Unit.CubicFeetPerSecond);
-      }
-      public static Units.NumericFormatter DistanceFormatter() {
-         return new Units.NumericFormatter(406, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Distance), Units.Unit.Feet, StandardFormat, 2, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter Double3Dot3Formatter() {
-         return new Units.NumericFormatter(407, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Double3Dot3), Units.Unit.UnitlessUnit, StandardFormat, 3, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter Duration3FormatFormatter() {
-         return new Units.NumericFormatter(408, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Duration3Format), Units.Unit.Hours, StandardFormat, 3, Units.Unit.Hours, Units.Unit.Hours);
-      }
-      public static Units.NumericFormatter ElevationDepthFormatter() {
-         return new Units.NumericFormatter(409, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ElevationDepth), Units.Unit.Feet, StandardFormat, 2, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter ElevationRelativeFormatter() {
-         return new Units.NumericFormatter(410, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ElevationRelative), Units.Unit.Feet, StandardFormat, 2, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter FixedSevenFormatter() {
-         return new Units.NumericFormatter(411, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FixedSeven), Units.Unit.UnitlessUnit, StandardFormat, 7, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter FixedSixFormatter() {
-         return new Units.NumericFormatter(412, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FixedSix), Units.Unit.UnitlessUnit, StandardFormat, 6, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter FixedTenFormatter() {
-         return new Units.NumericFormatter(413, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FixedTen), Units.Unit.UnitlessUnit, StandardFormat, 10, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter FixedThreeDigitsZeroOffFormatter() {
-         return new Units.NumericFormatter(414, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FixedThreeDigitsZeroOff), Units.Unit.UnitlessUnit, StandardFormat, 3, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter Flow1FormatFormatter() {
-         return new Units.NumericFormatter(415, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow1Format), Units.Unit.CubicFeetPerSecond, StandardFormat, 1, Units.Unit.CubicMetersPerSecond, Units.Unit.CubicFeetPerSecond);
-      }
-      public static Units.NumericFormatter FlowNonLengthBasedFormatter() {
-         return new Units.NumericFormatter(416, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FlowNonLengthBased), Units.Unit.CubicFeetPerSecond, StandardFormat, 3, Units.Unit.CubicMetersPerSecond, Units.Unit.CubicFeetPerSecond);
-      }
-      public static Units.NumericFormatter FlowNumericFormatter() {
-         return new Units.NumericFormatter(417, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FlowNumericFormatter), Units.Unit.CubicFeetPerSecond, StandardFormat, 2, Units.Unit.CubicMetersPerSecond, Units.Unit.CubicFeetPerSecond);
-      }
-      public static Units.NumericFormatter FootDecimal2Formatter() {
-         return new Units.NumericFormatter(418, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FootDecimal2), Units.Unit.Feet, StandardFormat, 2, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter FractionLabelFormatter() {
-         return new Units.NumericFormatter(419, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FractionLabel), Units.Unit.UnitlessUnit, StandardFormat, 3, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter FullAreaFormatter() {
-         return new Units.NumericFormatter(420, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FullArea), Units.Unit.SquareFeet, StandardFormat, 2, Units.Unit.SquareMeters, Units.Unit.SquareFeet);
-      }
-      public static Units.NumericFormatter General_WithPrecisionFormatter() {
-         return new Units.NumericFormatter(421, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.General_WithPrecision), Units.Unit.UnitlessUnit, StandardFormat, 2, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter GenericunitFormatter() {
-         return new Units.NumericFormatter(422, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Genericunit), Units.Unit.UnitlessUnit, StandardFormat, 2, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter GradeNumericFormatter() {
-         return new Units.NumericFormatter(423, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GradeNumericFormatter), Units.Unit.Feet, StandardFormat, 2, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter HorizontalDistanceFormatter() {
-         return new Units.NumericFormatter(424, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HorizontalDistance), Units.Unit.Feet, StandardFormat, 2, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter HorizontalLengthFormatter() {
-         return new Units.NumericFormatter(425, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HorizontalLength), Units.Unit.Feet, StandardFormat, 2, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter IncrementalAreaNumericFormatter() {
-         return new Units.NumericFormatter(426, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.IncrementalAreaNumericFormatter), Units.Unit.Acres, StandardFormat, 3, Units.Unit.Hectares, Units.Unit.Acres);
-      }
-      public static Units.NumericFormatter IrregularStationValueFormatter() {
-         return new Units.NumericFormatter(427, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.IrregularStationValue), Units.Unit.Feet, StandardFormat, 2, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter Length3dpFormatter() {
-         return new Units.NumericFormatter(428, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Length3dp), Units.Unit.Feet, StandardFormat, 3, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter LengthFourDigitsFormatter() {
-         return new Units.NumericFormatter(429, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.LengthFourDigits), Units.Unit.Feet, StandardFormat, 4, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter LengthInchesFormatter() {
-         return new Units.NumericFormatter(430, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.LengthInches), Units.Unit.Inches, StandardFormat, 2, Units.Unit.Millimeters, Units.Unit.Inches);
-      }
-      public static Units.NumericFormatter LengthLargeUnitFormatter() {
-         return new Units.NumericFormatter(431, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.LengthLargeUnit), Units.Unit.Feet, StandardFormat, 2, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter LengthThreeFractionDigitsZerosOffFormatter() {
-         return new Units.NumericFormatter(432, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.LengthThreeFractionDigitsZerosOff), Units.Unit.Feet, StandardFormat, 3, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter LineElevationProfileFormatter() {
-         return new Units.NumericFormatter(433, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.LineElevationProfile), Units.Unit.Feet, StandardFormat, 2, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter LineLongProfileFormatter() {
-         return new Units.NumericFormatter(434, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.LineLongProfile), Units.Unit.Feet, StandardFormat, 2, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter LinePercentageSlopeProfileFormatter() {
-         return new Units.NumericFormatter(435, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.LinePercentageSlopeProfile), Units.Unit.PercentPercent, StandardFormat, 2, Units.Unit.PercentPercent, Units.Unit.PercentPercent);
-      }
-      public static Units.NumericFormatter LinearDistanceFormatter() {
-         return new Units.NumericFormatter(436, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.LinearDistance), Units.Unit.Feet, StandardFormat, 2, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter NinetyTwoDecimalPlacesFormatter() {
-         return new Units.NumericFormatter(437, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NinetyTwoDecimalPlaces), Units.Unit.UnitlessUnit, StandardFormat, 2, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter NoDecimalPlacesFormatter() {
-         return new Units.NumericFormatter(438, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NoDecimalPlaces), Units.Unit.UnitlessUnit, StandardFormat, 0, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter NoDecimalsFormatter() {
-         return new Units.NumericFormatter(439, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NoDecimals), Units.Unit.UnitlessUnit, StandardFormat, 0, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter PartialFormatter() {
-         return new Units.NumericFormatter(440, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Partial), Units.Unit.UnitlessUnit, StandardFormat, 2, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter PassFail_DoublePrecisionFormatter() {
-         return new Units.NumericFormatter(441, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.PassFail_DoublePrecision), Units.Unit.UnitlessUnit, StandardFormat, 2, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter PlatStationNumericFormatter() {
-         return new Units.NumericFormatter(442, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.PlatStationNumericFormatter), Units.Unit.Feet, StandardFormat, 2, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter PondDepthVolumeCurvePerLengthVolumePerLengthFormatter() {
-         return new Units.NumericFormatter(443, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.PondDepthVolumeCurvePerLengthVolumePerLength), Units.Unit.CubicFeetPerFoot, StandardFormat, 2, Units.Unit.CubicMetersPerMeter, Units.Unit.CubicFeetPerFoot);
-      }
-      public static Units.NumericFormatter PondHeightRatioFormatter() {
-         return new Units.NumericFormatter(444, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.PondHeightRatio), Units.Unit.UnitlessUnit, StandardFormat, 3, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter QFormatter() {
-         return new Units.NumericFormatter(445, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Q), Units.Unit.CubicFeetPerSecond, StandardFormat, 2, Units.Unit.CubicMetersPerSecond, Units.Unit.CubicFeetPerSecond);
-      }
-      public static Units.NumericFormatter RoadSlopeBaseFormatter() {
-         return new Units.NumericFormatter(446, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.RoadSlopeBase), Units.Unit.FootPerFoot, StandardFormat, 3, Units.Unit.MeterPerMeter, Units.Unit.FootPerFoot);
-      }
-      public static Units.NumericFormatter RoughnessDepthCurveDepthFormatter() {
-         return new Units.NumericFormatter(447, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.RoughnessDepthCurveDepth), Units.Unit.Feet, StandardFormat, 2, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter RoughnessHeightUnitsFormatter() {
-         return new Units.NumericFormatter(448, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.RoughnessHeightUnits), Units.Unit.Feet, StandardFormat, 5, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter SixSigFiguresFormatter() {
-         return new Units.NumericFormatter(449, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SixSigFigures), Units.Unit.UnitlessUnit, "g", 6, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter Slope2Formatter() {
-         return new Units.NumericFormatter(450, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Slope2), Units.Unit.FootPerFoot, StandardFormat, 2, Units.Unit.MeterPerMeter, Units.Unit.FootPerFoot);
-      }
-      public static Units.NumericFormatter SlopeAsPercentFormatter() {
-         return new Units.NumericFormatter(451, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SlopeAsPercent), Units.Unit.PercentPercent, StandardFormat, 2, Units.Unit.PercentPercent, Units.Unit.PercentPercent);
-      }
-      public static Units.NumericFormatter SmallDistanceFormatter() {
-         return new Units.NumericFormatter(452, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SmallDistance), Units.Unit.Feet, StandardFormat, 3, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter StageFormatter() {
-         return new Units.NumericFormatter(453, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Stage), Units.Unit.Feet, StandardFormat, 2, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter StageAndElevationFormatter() {
-         return new Units.NumericFormatter(454, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StageAndElevation), Units.Unit.Feet, StandardFormat, 2, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter TextFourSigDigRawFormatter() {
-         return new Units.NumericFormatter(455, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TextFourSigDigRaw), Units.Unit.UnitlessUnit, "g", 4, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter TextThreeSigDigNudgeRawFormatter() {
-         return new Units.NumericFormatter(456, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TextThreeSigDigNudgeRaw), Units.Unit.UnitlessUnit, "g", 3, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter ThicknessFormatter() {
-         return new Units.NumericFormatter(457, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Thickness), Units.Unit.Inches, StandardFormat, 2, Units.Unit.Millimeters, Units.Unit.Inches);
-      }
-      public static Units.NumericFormatter TimeHMSFormatter() {
-         return new Units.NumericFormatter(458, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeHMS), Units.Unit.Hours, StandardFormat, 3, Units.Unit.Hours, Units.Unit.Hours);
-      }
-      public static Units.NumericFormatter TimeInSecondsAs3dpFormatter() {
-         return new Units.NumericFormatter(459, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeInSecondsAs3dp), Units.Unit.Seconds, StandardFormat, 3, Units.Unit.Seconds, Units.Unit.Seconds);
-      }
-      public static Units.NumericFormatter TimeInSecondsAs4dpFormatter() {
-         return new Units.NumericFormatter(460, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeInSecondsAs4dp), Units.Unit.Seconds, StandardFormat, 4, Units.Unit.Seconds, Units.Unit.Seconds);
-      }
-      public static Units.NumericFormatter TimeLargeFormatter() {
-         return new Units.NumericFormatter(461, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeLarge), Units.Unit.Hours, StandardFormat, 2, Units.Unit.Hours, Units.Unit.Hours);
-      }
-      public static Units.NumericFormatter TimeMinutes5fFormatter() {
-         return new Units.NumericFormatter(462, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeMinutes5f), Units.Unit.Minutes, StandardFormat, 5, Units.Unit.Minutes, Units.Unit.Minutes);
-      }
-      public static Units.NumericFormatter TimeNumericFormatter() {
-         return new Units.NumericFormatter(463, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeNumericFormatter), Units.Unit.Hours, StandardFormat, 3, Units.Unit.Hours, Units.Unit.Hours);
-      }
-      public static Units.NumericFormatter TwoDecimalPlacesFormatter() {
-         return new Units.NumericFormatter(464, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TwoDecimalPlaces), Units.Unit.UnitlessUnit, StandardFormat, 2, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter TwoDecimalsFormatter() {
-         return new Units.NumericFormatter(465, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TwoDecimals), Units.Unit.UnitlessUnit, StandardFormat, 2, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter UnclassifiedFormatter() {
-         return new Units.NumericFormatter(466, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Unclassified), Units.Unit.UnitlessUnit, StandardFormat, 2, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter UnitPreferenceFormatter() {
-         return new Units.NumericFormatter(467, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.UnitPreferenceFormatter), Units.Unit.UnitlessUnit, StandardFormat, 3, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter ValuelessNumberFormatter() {
-         return new Units.NumericFormatter(468, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ValuelessNumber), Units.Unit.UnitlessUnit, StandardFormat, 3, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter VelocityHeadFormatter() {
-         return new Units.NumericFormatter(469, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.VelocityHead), Units.Unit.Feet, StandardFormat, 3, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter VelocityPreferenceFormatter() {
-         return new Units.NumericFormatter(470, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.VelocityPreferenceFormatter), Units.Unit.InchesPerHour, StandardFormat, 3, Units.Unit.MilliMetersPerHour, Units.Unit.InchesPerHour);
-      }
-      public static Units.NumericFormatter VerticalDistanceFormatter() {
-         return new Units.NumericFormatter(471, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.VerticalDistance), Units.Unit.Feet, StandardFormat, 2, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter Volume3dpFormatter() {
-         return new Units.NumericFormatter(472, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Volume3dp), Units.Unit.CubicFeet, StandardFormat, 3, Units.Unit.CubicMeters, Units.Unit.CubicFeet);
-      }
-      public static Units.NumericFormatter VolumeDecimalsSmartAccuracyFormatter() {
-         return new Units.NumericFormatter(473, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.VolumeDecimalsSmartAccuracy), Units.Unit.CubicFeet, StandardFormat, 3, Units.Unit.CubicMeters, Units.Unit.CubicFeet);
-      }
-      public static Units.NumericFormatter WaterLevelFormatter() {
-         return new Units.NumericFormatter(474, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.WaterLevel), Units.Unit.Feet, StandardFormat, 2, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter WeirHeadLossCoefficientFormatter() {
-         return new Units.NumericFormatter(475, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.WeirHeadLossCoefficient), Units.Unit.UnitlessUnit, StandardFormat, 3, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter WholeFormatter() {
-         return new Units.NumericFormatter(476, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Whole), Units.Unit.UnitlessUnit, StandardFormat, 0, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter WholeFlowAdaptiveDecimalPlacesFormatter() {
-         return new Units.NumericFormatter(477, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.WholeFlowAdaptiveDecimalPlaces), Units.Unit.CubicFeetPerSecond, StandardFormat, 0, Units.Unit.CubicMetersPerSecond, Units.Unit.CubicFeetPerSecond);
-      }
-      public static Units.NumericFormatter WholeNumberFormatter() {
-         return new Units.NumericFormatter(478, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.WholeNumber), Units.Unit.UnitlessUnit, StandardFormat, 0, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter X2500Formatter() {
-         return new Units.NumericFormatter(479, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.X2500), Units.Unit.UnitlessUnit, StandardFormat, 0, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter ContinuityErrorNumericFormatter() {
-         return new Units.NumericFormatter(480, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ContinuityErrorNumericFormatter), Units.Unit.PercentPercent, StandardFormat, 3, Units.Unit.PercentPercent, Units.Unit.PercentPercent);
-      }
-      public static Units.NumericFormatter DensityNumericFormatter() {
-         return new Units.NumericFormatter(481, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DensityNumericFormatter), Units.Unit.UnitlessUnit, StandardFormat, 3, Units.Unit.UnitlessUnit, Units.Unit.UnitlessUnit);
-      }
-      public static Units.NumericFormatter HighPrecisionTotalDepthNumericFormatter() {
-         return new Units.NumericFormatter(482, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HighPrecisionTotalDepthNumericFormatter), Units.Unit.Inches, StandardFormat, 4, Units.Unit.Millimeters, Units.Unit.Inches);
-      }
-      public static Units.NumericFormatter HighPrecisionVolumeNumericFormatter() {
-         return new Units.NumericFormatter(483, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HighPrecisionVolumeNumericFormatter), Units.Unit.CubicFeet, StandardFormat, 4, Units.Unit.CubicMeters, Units.Unit.CubicFeet);
-      }
-      public static Units.NumericFormatter NetworkTimeStepNumericFormatter() {
-         return new Units.NumericFormatter(484, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NetworkTimeStepNumericFormatter), Units.Unit.Seconds, StandardFormat, 2, Units.Unit.Seconds, Units.Unit.Seconds);
-      }
-      public static Units.NumericFormatter PreciseDepthNumericFormatter() {
-         return new Units.NumericFormatter(485, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.PreciseDepthNumericFormatter), Units.Unit.Feet, StandardFormat, 4, Units.Unit.Meters, Units.Unit.Feet);
-      }
-      public static Units.NumericFormatter RateOfFlowNumericFormatter() {
-         return new Units.NumericFormatter(486, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.RateOfFlowNumericFormatter), Units.Unit.CubicFeetPerSecond, StandardFormat, 4, Units.Unit.CubicMetersPerSecond, Units.Unit.CubicFeetPerSecond);
+      public static System.Collections.IList StormSewerFormatters() {
+         return new Units.NumericFormatter[] {
+            StormSewer(StandardNumericFormatters.AlternativeTime, Units.Unit.Years, 0, Units.Unit.Years),
+            StormSewer(StandardNumericFormatters.Ang0, Units.Unit.AngleDegrees, 0, Units.Unit.AngleDegrees),
+            StormSewer(StandardNumericFormatters.ConvertingMinutes, Units.Unit.Minutes, 2, Units.Unit.Minutes),
+            StormSewer(StandardNumericFormatters.CumulativeRainfall, Units.Unit.Inches, 2, Units.Unit.Millimeters),
+            StormSewer(StandardNumericFormatters.DIMENSIONLESS, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.Decimal6DigitsPrecision, Units.Unit.UnitlessUnit, 6, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.DimensionlessTime, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.Duration, Units.Unit.Minutes, 1, Units.Unit.Minutes),
+            StormSewer(StandardNumericFormatters.ELAPSED_TIME, Units.Unit.Hours, 3, Units.Unit.Hours),
+            StormSewer(StandardNumericFormatters.Feet, Units.Unit.Feet, 2, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.Flow3DecimalPlaces, Units.Unit.CubicFeetPerSecond, 3, Units.Unit.CubicMetersPerSecond),
+            StormSewer(StandardNumericFormatters.Frequency, Units.Unit.Years, 0, Units.Unit.Years),
+            StormSewer(StandardNumericFormatters.General_4Significant_DefaultUnit, Units.Unit.UnitlessUnit, 4, Units.Unit.UnitlessUnit, "g"),
+            StormSewer(StandardNumericFormatters.HydraulicsDecimal, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.Hydrological_ElapsedTime, Units.Unit.Hours, 3, Units.Unit.Hours),
+            StormSewer(StandardNumericFormatters.HyetographDepth, Units.Unit.Inches, 3, Units.Unit.Millimeters),
+            StormSewer(StandardNumericFormatters.IDF, Units.Unit.InchesPerHour, 3, Units.Unit.MilliMetersPerHour),
+            StormSewer(StandardNumericFormatters.IDFDurationData, Units.Unit.Minutes, 1, Units.Unit.Minutes),
+            StormSewer(StandardNumericFormatters.IDFReturnEvent, Units.Unit.Years, 0, Units.Unit.Years),
+            StormSewer(StandardNumericFormatters.IDFTime, Units.Unit.Minutes, 1, Units.Unit.Minutes),
+            StormSewer(StandardNumericFormatters.InMm, Units.Unit.Inches, 2, Units.Unit.Millimeters),
+            StormSewer(StandardNumericFormatters.Inches, Units.Unit.Inches, 2, Units.Unit.Millimeters),
+            StormSewer(StandardNumericFormatters.IncrementalDepth, Units.Unit.Inches, 3, Units.Unit.Millimeters),
+            StormSewer(StandardNumericFormatters.Minutes, Units.Unit.Minutes, 1, Units.Unit.Minutes),
+            StormSewer(StandardNumericFormatters.NumericDecimal1, Units.Unit.UnitlessUnit, 1, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.OutPercent, Units.Unit.PercentPercent, 1, Units.Unit.PercentPercent),
+            StormSewer(StandardNumericFormatters.RainDepth, Units.Unit.Inches, 2, Units.Unit.Millimeters),
+            StormSewer(StandardNumericFormatters.RainfallDuration, Units.Unit.Hours, 2, Units.Unit.Hours),
+            StormSewer(StandardNumericFormatters.RainfallInHoursDividedByFeetSquared, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.RainfallTableTimeFormatter, Units.Unit.Hours, 3, Units.Unit.Hours),
+            StormSewer(StandardNumericFormatters.ReturnEvent, Units.Unit.Years, 0, Units.Unit.Years),
+            StormSewer(StandardNumericFormatters.ReturnPeriodNumericFormatter, Units.Unit.Years, 0, Units.Unit.Years),
+            StormSewer(StandardNumericFormatters.ReturnTime, Units.Unit.Years, 0, Units.Unit.Years),
+            StormSewer(StandardNumericFormatters.StormReturnPeriod, Units.Unit.Years, 0, Units.Unit.Years),
+            StormSewer(StandardNumericFormatters.Scalar, Units.Unit.UnitlessUnit, 2, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.ShortMediumCoefficient, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.ShortMediumDepth, Units.Unit.Inches, 3, Units.Unit.Millimeters),
+            StormSewer(StandardNumericFormatters.ShortMediumElapsedTime, Units.Unit.Hours, 3, Units.Unit.Hours),
+            StormSewer(StandardNumericFormatters.ShortMediumYearFrequency, Units.Unit.Years, 0, Units.Unit.Years),
+            StormSewer(StandardNumericFormatters.SimpleSeconds, Units.Unit.Seconds, 0, Units.Unit.Seconds),
+            StormSewer(StandardNumericFormatters.SimpleTime, Units.Unit.Seconds, 0, Units.Unit.Seconds),
+            StormSewer(StandardNumericFormatters.SixSignificantDigits, Units.Unit.UnitlessUnit, 6, Units.Unit.UnitlessUnit, "g"),
+            StormSewer(StandardNumericFormatters.StormEventDepthFormatter, Units.Unit.Inches, 3, Units.Unit.Millimeters),
+            StormSewer(StandardNumericFormatters.StormEventDuration, Units.Unit.Hours, 2, Units.Unit.Hours),
+            StormSewer(StandardNumericFormatters.StormEventDurationSecondsWithZeros, Units.Unit.Seconds, 0, Units.Unit.Seconds),
+            StormSewer(StandardNumericFormatters.StormEventIntensity, Units.Unit.InchesPerHour, 3, Units.Unit.MilliMetersPerHour),
+            StormSewer(StandardNumericFormatters.StormEventIntensityFormatter, Units.Unit.InchesPerHour, 3, Units.Unit.MilliMetersPerHour),
+            StormSewer(StandardNumericFormatters.StormIntensity, Units.Unit.InchesPerHour, 3, Units.Unit.MilliMetersPerHour),
+            StormSewer(StandardNumericFormatters.StormTime1Decimal, Units.Unit.Minutes, 1, Units.Unit.Minutes),
+            StormSewer(StandardNumericFormatters.Submergence, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.TimeInHoursMinutesSeconds, Units.Unit.Hours, 3, Units.Unit.Hours),
+            StormSewer(StandardNumericFormatters.TimeInSeconds, Units.Unit.Seconds, 0, Units.Unit.Seconds),
+            StormSewer(StandardNumericFormatters.Time_SecondDecimals, Units.Unit.Seconds, 2, Units.Unit.Seconds),
+            StormSewer(StandardNumericFormatters.xDiameterDefault, Units.Unit.InchesPerHour, 3, Units.Unit.MilliMetersPerHour),
+            StormSewer(StandardNumericFormatters.xShortDefault, Units.Unit.Hours, 3, Units.Unit.Hours),
+            StormSewer(StandardNumericFormatters.xVelocityDefault, Units.Unit.Inches, 3, Units.Unit.Millimeters),
+            StormSewer(StandardNumericFormatters.Decimals2, Units.Unit.UnitlessUnit, 2, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.TriangleHeight, Units.Unit.Feet, 2, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.BottomRadius, Units.Unit.Feet, 2, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.PowerPipeExponent, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.Area1dp, Units.Unit.SquareFeet, 1, Units.Unit.SquareMeters),
+            StormSewer(StandardNumericFormatters.AreaAcresCalculation, Units.Unit.Acres, 3, Units.Unit.Hectares),
+            StormSewer(StandardNumericFormatters.BaseNumericFormatter, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.BasicLength, Units.Unit.Feet, 2, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.BoundaryElevationValueToPlot, Units.Unit.Feet, 2, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.BoundaryFlowValueToPlot, Units.Unit.CubicFeetPerSecond, 2, Units.Unit.CubicMetersPerSecond),
+            StormSewer(StandardNumericFormatters.CoefficientI, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.ConduitFlowProfile, Units.Unit.CubicFeetPerSecond, 2, Units.Unit.CubicMetersPerSecond),
+            StormSewer(StandardNumericFormatters.ConduitShapeRadius, Units.Unit.Inches, 1, Units.Unit.Millimeters),
+            StormSewer(StandardNumericFormatters.ConduitShapeSpan, Units.Unit.Inches, 1, Units.Unit.Millimeters),
+            StormSewer(StandardNumericFormatters.ConduitSpan, Units.Unit.Inches, 1, Units.Unit.Millimeters),
+            StormSewer(StandardNumericFormatters.CountMax0, Units.Unit.UnitlessUnit, 0, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.CrossSectionArea, Units.Unit.SquareFeet, 2, Units.Unit.SquareMeters),
+            StormSewer(StandardNumericFormatters.Decimal0, Units.Unit.UnitlessUnit, 0, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.Decimals0, Units.Unit.UnitlessUnit, 0, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.DecimalsAccuracy, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.DecimalsSmartAccuracy, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.DefaultLengthExtraSmall, Units.Unit.Inches, 2, Units.Unit.Millimeters),
+            StormSewer(StandardNumericFormatters.DefaultLengthSmall, Units.Unit.Feet, 2, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.DiameterSize, Units.Unit.Inches, 1, Units.Unit.Millimeters),
+            StormSewer(StandardNumericFormatters.DimensionProfile, Units.Unit.Inches, 1, Units.Unit.Millimeters),
+            StormSewer(StandardNumericFormatters.Dimensionless, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.DimensionlessLowPrecision, Units.Unit.UnitlessUnit, 2, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.DischargeOrFlow, Units.Unit.CubicFeetPerSecond, 3, Units.Unit.CubicMetersPerSecond),
+            StormSewer(StandardNumericFormatters.Distance, Units.Unit.Feet, 2, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.Double3Dot3, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.Duration3Format, Units.Unit.Hours, 3, Units.Unit.Hours),
+            StormSewer(StandardNumericFormatters.ElevationDepth, Units.Unit.Feet, 2, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.ElevationRelative, Units.Unit.Feet, 2, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.FixedSeven, Units.Unit.UnitlessUnit, 7, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.FixedSix, Units.Unit.UnitlessUnit, 6, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.FixedTen, Units.Unit.UnitlessUnit, 10, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.FixedThreeDigitsZeroOff, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.Flow1Format, Units.Unit.CubicFeetPerSecond, 1, Units.Unit.CubicMetersPerSecond),
+            StormSewer(StandardNumericFormatters.FlowNonLengthBased, Units.Unit.CubicFeetPerSecond, 3, Units.Unit.CubicMetersPerSecond),
+            StormSewer(StandardNumericFormatters.FlowNumericFormatter, Units.Unit.CubicFeetPerSecond, 2, Units.Unit.CubicMetersPerSecond),
+            StormSewer(StandardNumericFormatters.FootDecimal2, Units.Unit.Feet, 2, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.FractionLabel, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.FullArea, Units.Unit.SquareFeet, 2, Units.Unit.SquareMeters),
+            StormSewer(StandardNumericFormatters.General_WithPrecision, Units.Unit.UnitlessUnit, 2, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.Genericunit, Units.Unit.UnitlessUnit, 2, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.GradeNumericFormatter, Units.Unit.Feet, 2, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.HorizontalDistance, Units.Unit.Feet, 2, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.HorizontalLength, Units.Unit.Feet, 2, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.IncrementalAreaNumericFormatter, Units.Unit.Acres, 3, Units.Unit.Hectares),
+            StormSewer(StandardNumericFormatters.IrregularStationValue, Units.Unit.Feet, 2, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.Length3dp, Units.Unit.Feet, 3, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.LengthFourDigits, Units.Unit.Feet, 4, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.LengthInches, Units.Unit.Inches, 2, Units.Unit.Millimeters),
+            StormSewer(StandardNumericFormatters.LengthLargeUnit, Units.Unit.Feet, 2, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.LengthThreeFractionDigitsZerosOff, Units.Unit.Feet, 3, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.LineElevationProfile, Units.Unit.Feet, 2, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.LineLongProfile, Units.Unit.Feet, 2, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.LinePercentageSlopeProfile, Units.Unit.PercentPercent, 2, Units.Unit.PercentPercent),
+            StormSewer(StandardNumericFormatters.LinearDistance, Units.Unit.Feet, 2, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.NinetyTwoDecimalPlaces, Units.Unit.UnitlessUnit, 2, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.NoDecimalPlaces, Units.Unit.UnitlessUnit, 0, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.NoDecimals, Units.Unit.UnitlessUnit, 0, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.Partial, Units.Unit.UnitlessUnit, 2, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.PassFail_DoublePrecision, Units.Unit.UnitlessUnit, 2, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.PlatStationNumericFormatter, Units.Unit.Feet, 2, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.PondDepthVolumeCurvePerLengthVolumePerLength, Units.Unit.CubicFeetPerFoot, 2, Units.Unit.CubicMetersPerMeter),
+            StormSewer(StandardNumericFormatters.PondHeightRatio, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.Q, Units.Unit.CubicFeetPerSecond, 2, Units.Unit.CubicMetersPerSecond),
+            StormSewer(StandardNumericFormatters.RoadSlopeBase, Units.Unit.FootPerFoot, 3, Units.Unit.MeterPerMeter),
+            StormSewer(StandardNumericFormatters.RoughnessDepthCurveDepth, Units.Unit.Feet, 2, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.RoughnessHeightUnits, Units.Unit.Feet, 5, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.SixSigFigures, Units.Unit.UnitlessUnit, 6, Units.Unit.UnitlessUnit, "g"),
+            StormSewer(StandardNumericFormatters.Slope2, Units.Unit.FootPerFoot, 2, Units.Unit.MeterPerMeter),
+            StormSewer(StandardNumericFormatters.SlopeAsPercent, Units.Unit.PercentPercent, 2, Units.Unit.PercentPercent),
+            StormSewer(StandardNumericFormatters.SmallDistance, Units.Unit.Feet, 3, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.Stage, Units.Unit.Feet, 2, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.StageAndElevation, Units.Unit.Feet, 2, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.TextFourSigDigRaw, Units.Unit.UnitlessUnit, 4, Units.Unit.UnitlessUnit, "g"),
+            StormSewer(StandardNumericFormatters.TextThreeSigDigNudgeRaw, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit, "g"),
+            StormSewer(StandardNumericFormatters.Thickness, Units.Unit.Inches, 2, Units.Unit.Millimeters),
+            StormSewer(StandardNumericFormatters.TimeHMS, Units.Unit.Hours, 3, Units.Unit.Hours),
+            StormSewer(StandardNumericFormatters.TimeInSecondsAs3dp, Units.Unit.Seconds, 3, Units.Unit.Seconds),
+            StormSewer(StandardNumericFormatters.TimeInSecondsAs4dp, Units.Unit.Seconds, 4, Units.Unit.Seconds),
+            StormSewer(StandardNumericFormatters.TimeLarge, Units.Unit.Hours, 2, Units.Unit.Hours),
+            StormSewer(StandardNumericFormatters.TimeMinutes5f, Units.Unit.Minutes, 5, Units.Unit.Minutes),
+            StormSewer(StandardNumericFormatters.TimeNumericFormatter, Units.Unit.Hours, 3, Units.Unit.Hours),
+            StormSewer(StandardNumericFormatters.TwoDecimalPlaces, Units.Unit.UnitlessUnit, 2, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.TwoDecimals, Units.Unit.UnitlessUnit, 2, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.Unclassified, Units.Unit.UnitlessUnit, 2, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.UnitPreferenceFormatter, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.ValuelessNumber, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.VelocityHead, Units.Unit.Feet, 3, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.VelocityPreferenceFormatter, Units.Unit.InchesPerHour, 3, Units.Unit.MilliMetersPerHour),
+            StormSewer(StandardNumericFormatters.VerticalDistance, Units.Unit.Feet, 2, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.Volume3dp, Units.Unit.CubicFeet, 3, Units.Unit.CubicMeters),
+            StormSewer(StandardNumericFormatters.VolumeDecimalsSmartAccuracy, Units.Unit.CubicFeet, 3, Units.Unit.CubicMeters),
+            StormSewer(StandardNumericFormatters.WaterLevel, Units.Unit.Feet, 2, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.WeirHeadLossCoefficient, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.Whole, Units.Unit.UnitlessUnit, 0, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.WholeFlowAdaptiveDecimalPlaces, Units.Unit.CubicFeetPerSecond, 0, Units.Unit.CubicMetersPerSecond),
+            StormSewer(StandardNumericFormatters.WholeNumber, Units.Unit.UnitlessUnit, 0, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.X2500, Units.Unit.UnitlessUnit, 0, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.ContinuityErrorNumericFormatter, Units.Unit.PercentPercent, 3, Units.Unit.PercentPercent),
+            StormSewer(StandardNumericFormatters.DensityNumericFormatter, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.HighPrecisionTotalDepthNumericFormatter, Units.Unit.Inches, 4, Units.Unit.Millimeters),
+            StormSewer(StandardNumericFormatters.HighPrecisionVolumeNumericFormatter, Units.Unit.CubicFeet, 4, Units.Unit.CubicMeters),
+            StormSewer(StandardNumericFormatters.NetworkTimeStepNumericFormatter, Units.Unit.Seconds, 2, Units.Unit.Seconds),
+            StormSewer(StandardNumericFormatters.PreciseDepthNumericFormatter, Units.Unit.Feet, 4, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.RateOfFlowNumericFormatter, Units.Unit.CubicFeetPerSecond, 4, Units.Unit.CubicMetersPerSecond),
+         };
       }
 
       /// <summary>
-      /// The storm-sewer formatters above, for a storm-sewer product's default formatter list.
+      /// One storm-sewer formatter: its id is its StandardNumericFormatters value; us is also its default unit,
+      /// and the format is StandardFormat unless another is given.
       /// </summary>
-      public static System.Collections.IList StormSewerFormatters() {
-         return new Units.NumericFormatter[] {
-            AlternativeTimeFormatter(),
-            Ang0Formatter(),
-            ConvertingMinutesFormatter(),
-            CumulativeRainfallFormatter(),
-            DIMENSIONLESSFormatter(),
-            Decimal6DigitsPrecisionFormatter(),
-            DimensionlessTimeFormatter(),
-            DurationFormatter(),
-            ELAPSED_TIMEFormatter(),
-            FeetFormatter(),
-            Flow3DecimalPlacesFormatter(),
-            FrequencyFormatter(),
-            General_4Significant_DefaultUnitFormatter(),
-            HydraulicsDecimalFormatter(),
-            Hydrological_ElapsedTimeFormatter(),
-            HyetographDepthFormatter(),
-            IDFFormatter(),
-            IDFDurationDataFormatter(),
-            IDFReturnEventFormatter(),
-            IDFTimeFormatter(),
-            InMmFormatter(),
-            InchesFormatter(),
-            IncrementalDepthFormatter(),
-            MinutesFormatter(),
-            NumericDecimal1Formatter(),
-            OutPercentFormatter(),
-            RainDepthFormatter(),
-            RainfallDurationFormatter(),
-            RainfallInHoursDividedByFeetSquaredFormatter(),
-            RainfallTableTimeFormatter(),
-            ReturnEventFormatter(),
-            ReturnPeriodNumericFormatter(),
-            ReturnTimeFormatter(),
-            StormReturnPeriodFormatter(),
-            ScalarFormatter(),
-            ShortMediumCoefficientFormatter(),
-            ShortMediumDepthFormatter(),
-            ShortMediumElapsedTimeFormatter(),
-            ShortMediumYearFrequencyFormatter(),
-            SimpleSecondsFormatter(),
-            SimpleTimeFormatter(),
-            SixSignificantDigitsFormatter(),
-            StormEventDepthFormatter(),
-            StormEventDurationFormatter(),
-            StormEventDurationSecondsWithZerosFormatter(),
-            StormEventIntensityFormatter(),
-            StormEventIntensityFormatterFormatter(),
-            StormIntensityFormatter(),
-            StormTime1DecimalFormatter(),
-            SubmergenceFormatter(),
-            TimeInHoursMinutesSecondsFormatter(),
-            TimeInSecondsFormatter(),
-            Time_SecondDecimalsFormatter(),
-            xDiameterDefaultFormatter(),
-            xShortDefaultFormatter(),
-            xVelocityDefaultFormatter(),
-            Decimals2Formatter(),
-            TriangleHeightFormatter(),
-            BottomRadiusFormatter(),
-            PowerPipeExponentFormatter(),
-            Area1dpFormatter(),
-            AreaAcresCalculationFormatter(),
-            BaseNumericFormatter(),
-            BasicLengthFormatter(),
-            BoundaryElevationValueToPlotFormatter(),
-            BoundaryFlowValueToPlotFormatter(),
-            CoefficientIFormatter(),
-            ConduitFlowProfileFormatter(),
-            ConduitShapeRadiusFormatter(),
-            ConduitShapeSpanFormatter(),
-            ConduitSpanFormatter(),
-            CountMax0Formatter(),
-            CrossSectionAreaFormatter(),
-            Decimal0Formatter(),
-            Decimals0Formatter(),
-            DecimalsAccuracyFormatter(),
-            DecimalsSmartAccuracyFormatter(),
-            DefaultLengthExtraSmallFormatter(),
-            DefaultLengthSmallFormatter(),
-            DiameterSizeFormatter(),
-            DimensionProfileFormatter(),
-            DimensionlessFormatter(),
-            DimensionlessLowPrecisionFormatter(),
-            DischargeOrFlowFormatter(),
-            DistanceFormatter(),
-            Double3Dot3Formatter(),
-            Duration3FormatFormatter(),
-            ElevationDepthFormatter(),
-            ElevationRelativeFormatter(),
-            FixedSevenFormatter(),
-            FixedSixFormatter(),
-            FixedTenFormatter(),
-            FixedThreeDigitsZeroOffFormatter(),
-            Flow1FormatFormatter(),
-            FlowNonLengthBasedFormatter(),
-            FlowNumericFormatter(),
-            FootDecimal2Formatter(),
-            FractionLabelFormatter(),
-            FullAreaFormatter(),
-            General_WithPrecisionFormatter(),
-            GenericunitFormatter(),
-            GradeNumericFormatter(),
-            HorizontalDistanceFormatter(),
-            HorizontalLengthFormatter(),
-            IncrementalAreaNumericFormatter(),
-            IrregularStationValueFormatter(),
-            Length3dpFormatter(),
-            LengthFourDigitsFormatter(),
-            LengthInchesFormatter(),
-            LengthLargeUnitFormatter(),
-            LengthThreeFractionDigitsZerosOffFormatter(),
-            LineElevationProfileFormatter(),
-            LineLongProfileFormatter(),
-            LinePercentageSlopeProfileFormatter(),
-            LinearDistanceFormatter(),
-            NinetyTwoDecimalPlacesFormatter(),
-            NoDecimalPlacesFormatter(),
-            NoDecimalsFormatter(),
-            PartialFormatter(),
-            PassFail_DoublePrecisionFormatter(),
-            PlatStationNumericFormatter(),
-            PondDepthVolumeCurvePerLengthVolumePerLengthFormatter(),
-            PondHeightRatioFormatter(),
-            QFormatter(),
-            RoadSlopeBaseFormatter(),
-            RoughnessDepthCurveDepthFormatter(),
-            RoughnessHeightUnitsFormatter(),
-            SixSigFiguresFormatter(),
-            Slope2Formatter(),
-            SlopeAsPercentFormatter(),
-            SmallDistanceFormatter(),
-            StageFormatter(),
-            StageAndElevationFormatter(),
-            TextFourSigDigRawFormatter(),
-            TextThreeSigDigNudgeRawFormatter(),
-            ThicknessFormatter(),
-            TimeHMSFormatter(),
-            TimeInSecondsAs3dpFormatter(),
-            TimeInSecondsAs4dpFormatter(),
-            TimeLargeFormatter(),
-            TimeMinutes5fFormatter(),
-            TimeNumericFormatter(),
-            TwoDecimalPlacesFormatter(),
-            TwoDecimalsFormatter(),
-            UnclassifiedFormatter(),
-            UnitPreferenceFormatter(),
-            ValuelessNumberFormatter(),
-            VelocityHeadFormatter(),
-            VelocityPreferenceFormatter(),
-            VerticalDistanceFormatter(),
-            Volume3dpFormatter(),
-            VolumeDecimalsSmartAccuracyFormatter(),
-            WaterLevelFormatter(),
-            WeirHeadLossCoefficientFormatter(),
-            WholeFormatter(),
-            WholeFlowAdaptiveDecimalPlacesFormatter(),
-            WholeNumberFormatter(),
-            X2500Formatter(),
-            ContinuityErrorNumericFormatter(),
-            DensityNumericFormatter(),
-            HighPrecisionTotalDepthNumericFormatter(),
-            HighPrecisionVolumeNumericFormatter(),
-            NetworkTimeStepNumericFormatter(),
-            PreciseDepthNumericFormatter(),
-            RateOfFlowNumericFormatter(),
-         };
+      private static Units.NumericFormatter StormSewer(StandardNumericFormatters name, Units.Unit us, int digits, Units.Unit si, string format = null) {
+         return new Units.NumericFormatter((int)name, NumericFormatterLibrary.GetNumericFormatterName(name), us, format ?? StandardFormat, digits, si, us);
       }
       #endregion
    }
