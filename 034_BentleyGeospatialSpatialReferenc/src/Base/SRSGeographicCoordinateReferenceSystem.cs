@@ -5,12 +5,8 @@ using Bentley.Ogc.SpatialReferenceSystems;
 namespace Bentley.Geospatial.SpatialReferenceSystems
 {
     /// <summary>A geographic coordinate reference system: longitude and latitude on a horizontal datum.</summary>
-    public class SRSGeographicCoordinateReferenceSystem : CDescribedObject, IOgcGeographicCoordinateReferenceSystem
+    public class SRSGeographicCoordinateReferenceSystem : SRSCoordinateReferenceSystemBase, IOgcGeographicCoordinateReferenceSystem
     {
-        private IOgcSpatialReferenceGroupIdentifier m_mainGroup;
-        private int m_dimensions = 2;
-        private IOgcCoordinateSystemKind m_kind;
-        private string m_scope;
         private IOgcGeographicDomain m_domain;
         private IOgcHorizontalDatum m_datum;
         private IOgcMeridian m_primeMeridian;
@@ -20,10 +16,6 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 
         /// <summary>A copy of the system sharing its pieces (the WKT converter's preformatting replaces them on the copy).</summary>
         public override object Clone() { return MemberwiseClone(); }
-
-        public IOgcSpatialReferenceGroupIdentifier MainGroup { get { return m_mainGroup; } set { m_mainGroup = value; } }
-        public virtual IOgcSpatialReferenceGroupIdentifier GetMainGroup() { return m_mainGroup; }
-        public virtual bool SetMainGroup(IOgcSpatialReferenceGroupIdentifier group) { m_mainGroup = group; return true; }
 
         /// <summary>Converts through the projection that the target system names, when it is one projected from this system.</summary>
         public virtual bool ConvertTo(IOgcSpatialReference toSpatialReference, IOgcCoordinate coordinate)
@@ -35,30 +27,14 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             return projection != null && projection.GetSource() == this && projection.Convert(coordinate);
         }
 
-        public int Dimensions { get { return m_dimensions; } set { m_dimensions = value; } }
-        public virtual int GetDimensions() { return m_dimensions; }
-        public virtual bool SetDimensions(int dimensions) { m_dimensions = dimensions; return dimensions == 2 || dimensions == 3; }
-
         public IOgcCoordinateReferenceSystem.OgcCoordinateReferenceSystemType CoordinateReferenceSystemType { get { return GetCoordinateReferenceSystemType(); } }
         public virtual IOgcCoordinateReferenceSystem.OgcCoordinateReferenceSystemType GetCoordinateReferenceSystemType() { return IOgcCoordinateReferenceSystem.OgcCoordinateReferenceSystemType.GEOGRAPHIC; }
 
-        public IOgcCoordinateSystemKind CoordinateSystemKind { get { return m_kind; } set { m_kind = value; } }
-        public virtual IOgcCoordinateSystemKind GetCoordinateSystemKind() { return m_kind; }
-        public virtual bool SetCoordinateSystemKind(IOgcCoordinateSystemKind kind) { m_kind = kind; return true; }
-
-        public string Scope { get { return m_scope; } set { m_scope = value; } }
-        public virtual string GetScope() { return m_scope; }
-        public virtual bool SetScope(string scope) { m_scope = scope; return true; }
-
-        public virtual bool IsEqualTo(IOgcCoordinateReferenceSystem other, ArrayList errors)
+        public override bool IsEqualTo(IOgcCoordinateReferenceSystem other, ArrayList errors)
         {
             IOgcGeographicCoordinateReferenceSystem geographic = other as IOgcGeographicCoordinateReferenceSystem;
             return geographic != null && IsEquivalentTo(geographic, errors);
         }
-
-        public bool IsEqualTo(IOgcCoordinateReferenceSystem other, bool checkDatumTransformations, ArrayList errors) { return IsEqualTo(other, errors); }
-
-        public bool IsEqualTo(IOgcCoordinateReferenceSystem other) { return IsEqualTo(other, null); }
 
         public virtual bool CompleteCRSWith(IOgcCoordinateReferenceSystem other)
         {

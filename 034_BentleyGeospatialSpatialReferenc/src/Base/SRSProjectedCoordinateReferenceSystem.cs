@@ -8,12 +8,8 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
     /// A projected coordinate reference system: a geographic system, a cartographic projection from it and a
     /// linear unit. Coordinates are easting and northing.
     /// </summary>
-    public class SRSProjectedCoordinateReferenceSystem : CDescribedObject, IOgcProjectedCoordinateReferenceSystem
+    public class SRSProjectedCoordinateReferenceSystem : SRSCoordinateReferenceSystemBase, IOgcProjectedCoordinateReferenceSystem
     {
-        private IOgcSpatialReferenceGroupIdentifier m_mainGroup;
-        private int m_dimensions = 2;
-        private IOgcCoordinateSystemKind m_kind;
-        private string m_scope;
         private IOgcCartesianDomain m_cartesianDomain;
         private IOgcGeographicDomain m_geographicDomain;
         private IOgcGeographicCoordinateReferenceSystem m_geographic;
@@ -22,10 +18,6 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 
         /// <summary>A copy of the system sharing its pieces (the WKT converter's preformatting replaces them on the copy).</summary>
         public override object Clone() { return MemberwiseClone(); }
-
-        public IOgcSpatialReferenceGroupIdentifier MainGroup { get { return m_mainGroup; } set { m_mainGroup = value; } }
-        public virtual IOgcSpatialReferenceGroupIdentifier GetMainGroup() { return m_mainGroup; }
-        public virtual bool SetMainGroup(IOgcSpatialReferenceGroupIdentifier group) { m_mainGroup = group; return true; }
 
         /// <summary>
         /// Converts back to this system's geographic system through the inverse of its projection, and on to a
@@ -44,29 +36,14 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             return projected == null || m_geographic.ConvertTo(projected, coordinate);
         }
 
-        public int Dimensions { get { return m_dimensions; } set { m_dimensions = value; } }
-        public virtual int GetDimensions() { return m_dimensions; }
-        public virtual bool SetDimensions(int dimensions) { m_dimensions = dimensions; return dimensions == 2 || dimensions == 3; }
-
         public IOgcCoordinateReferenceSystem.OgcCoordinateReferenceSystemType CoordinateReferenceSystemType { get { return GetCoordinateReferenceSystemType(); } }
         public virtual IOgcCoordinateReferenceSystem.OgcCoordinateReferenceSystemType GetCoordinateReferenceSystemType() { return IOgcCoordinateReferenceSystem.OgcCoordinateReferenceSystemType.PROJECTED; }
 
-        public IOgcCoordinateSystemKind CoordinateSystemKind { get { return m_kind; } set { m_kind = value; } }
-        public virtual IOgcCoordinateSystemKind GetCoordinateSystemKind() { return m_kind; }
-        public virtual bool SetCoordinateSystemKind(IOgcCoordinateSystemKind kind) { m_kind = kind; return true; }
-
-        public string Scope { get { return m_scope; } set { m_scope = value; } }
-        public virtual string GetScope() { return m_scope; }
-        public virtual bool SetScope(string scope) { m_scope = scope; return true; }
-
-        public virtual bool IsEqualTo(IOgcCoordinateReferenceSystem other, ArrayList errors)
+        public override bool IsEqualTo(IOgcCoordinateReferenceSystem other, ArrayList errors)
         {
             IOgcProjectedCoordinateReferenceSystem projected = other as IOgcProjectedCoordinateReferenceSystem;
             return projected != null && IsEquivalentTo(projected, errors);
         }
-
-        public bool IsEqualTo(IOgcCoordinateReferenceSystem other, bool checkDatumTransformations, ArrayList errors) { return IsEqualTo(other, errors); }
-        public bool IsEqualTo(IOgcCoordinateReferenceSystem other) { return IsEqualTo(other, null); }
 
         public virtual bool CompleteCRSWith(IOgcCoordinateReferenceSystem other)
         {
