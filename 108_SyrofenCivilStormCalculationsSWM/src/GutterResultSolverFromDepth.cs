@@ -4,7 +4,7 @@ using Syrofen.Domain.StormSewer;
 using Syrofen.Hydraulics;
 using Syrofen.Hydraulics.UniformFlowSections;
 using Syrofen.SwmmInputBuilder;
-using Syrofen.SwmmInputBuilder.SwmmDataHelper;
+using static Syrofen.SwmmInputBuilder.SwmmDataHelper;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;

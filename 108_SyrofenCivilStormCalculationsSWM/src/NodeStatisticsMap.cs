@@ -37,7 +37,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             nodeStatisticsData.MaxRENDATIA = maxRENDATIA;
             nodeStatisticsData.TimeStepToMaxRENDATIA = timeStepAtMaxRENDATIA;
             // The flag is ORed in, so setting RENDATIA data keeps an earlier Flooded flag.
-            nodeStatisticsData.CachedDataTypes |= (int)SWMMCachedDataTypes.RENDATIA;
+            nodeStatisticsData.CachedDataTypes |= (int)SWMMCachedDataTypes.MaxRENDATIA;
             m_ElementIdToMaxRENDATIADataMap[elementId] = nodeStatisticsData;
         }
 
@@ -45,7 +45,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         {
             NodeStatisticsData nodeStatisticsData = GetNodeStatistics(elementId);
             nodeStatisticsData.IsFloodedEver = isFloodedEver;
-            nodeStatisticsData.CachedDataTypes |= (int)SWMMCachedDataTypes.Flooded;
+            nodeStatisticsData.CachedDataTypes |= (int)SWMMCachedDataTypes.EverFlooded;
             m_ElementIdToMaxRENDATIADataMap[elementId] = nodeStatisticsData;
         }
 

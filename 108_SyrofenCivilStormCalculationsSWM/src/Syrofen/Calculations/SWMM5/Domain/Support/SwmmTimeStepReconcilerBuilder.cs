@@ -38,7 +38,7 @@ namespace Syrofen.Calculations.SWMM5.Domain.Support
                         _DataSet,
                         calcOptionsID,
                         "SwmmCalcOptionsType_SwmmOutputIncrement",
-                        UnitConversionManager.UnitIndex.Time ),
+                        UnitConversionManager.UnitIndex.Seconds ),
 
                 SimulationStartTime = ConsolidateDateTimes(
                     calcOptionsID,
@@ -68,11 +68,11 @@ namespace Syrofen.Calculations.SWMM5.Domain.Support
                     _DataSet,
                     calcOptionsID,
                     "DurationType",
-                    UnitConversionManager.UnitIndex.NotUsed );
+                    UnitConversionManager.UnitIndex.None );
 
             switch( durationType )
             {
-                case DurationTypeEnum.Eps:
+                case DurationTypeEnum.UserDefinedDuration:
 
                     //
                     // In the UI, the user inputs a time-span to define the amount of time in the storm domain.  It's saved to disk as HRS.
@@ -82,7 +82,7 @@ namespace Syrofen.Calculations.SWMM5.Domain.Support
                             _DataSet,
                             calcOptionsID,
                             "EpsType_Duration",
-                            UnitConversionManager.UnitIndex.Duration );
+                            UnitConversionManager.UnitIndex.Hours );
 
 
                     // Example: a start of 00:00 with a duration of 24.5 gives an end of 00:30 on
@@ -90,7 +90,7 @@ namespace Syrofen.Calculations.SWMM5.Domain.Support
                     startDateTime = startDateTime.AddHours( duration );
                     return startDateTime;
 
-                case DurationTypeEnum.Analysis:
+                case DurationTypeEnum.EndDateEndTime:
 
                     return ConsolidateDateTimes(
                         calcOptionsID,
@@ -113,14 +113,14 @@ namespace Syrofen.Calculations.SWMM5.Domain.Support
                     _DataSet,
                     calcOptionsID,
                     dateField,
-                    UnitConversionManager.UnitIndex.NotUsed );
+                    UnitConversionManager.UnitIndex.None );
 
             DateTime simulationTime = ( DateTime )
                 StormDomainLibrary.GetCalcOptionsValue(
                     _DataSet,
                     calcOptionsID,
                     timeField,
-                    UnitConversionManager.UnitIndex.NotUsed );
+                    UnitConversionManager.UnitIndex.None );
 
             // The DateTime constructor sets Kind to Unspecified, so start and end values compare
             // as plain clock times.
