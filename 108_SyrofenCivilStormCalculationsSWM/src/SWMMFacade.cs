@@ -208,7 +208,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         {
             if (InSuccesfulState || (InCancelState && !InErrorState))
             {
-                CheckOutput(_SwmmPuter.End());
+                bool cancelled = InCancelState;
+                // A cancelled run stays cancelled when the engine ends it without error.
+                if (CheckOutput(_SwmmPuter.End()) && cancelled) CurrentResult = SWMMEngineResult.Cancelled;
             }
         }
 
