@@ -19,7 +19,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         /// </summary>
         public override object GetValue( int elementID, int scenarioID, string fieldTypeName, int timeStep )
         {
-            SWMMResultReader.SWMMResultReader reader = this.SWMMResultDataConnection.OutputReader( scenarioID );
+            Syrofen.Calculations.SWMMResultReader.SWMMResultReader reader = this.SWMMResultDataConnection.OutputReader( scenarioID );
             if ( reader.IsOpen() && this.SWMMResultDataConnection.IsMappedNode( elementID, scenarioID ) )
             {
                 int elementIndex = this.SWMMResultDataConnection.NodeIndex( elementID, scenarioID );
@@ -42,7 +42,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
         public override Array GetValuesOverTime( int elementID, int scenarioID, string fieldTypeName )
         {
-            SWMMResultReader.SWMMResultReader reader = SWMMResultDataConnection.OutputReader( scenarioID );
+            Syrofen.Calculations.SWMMResultReader.SWMMResultReader reader = SWMMResultDataConnection.OutputReader( scenarioID );
             if ( reader.IsOpen() && this.SWMMResultDataConnection.IsMappedNode( elementID, scenarioID ) )
             {
                 int elementIndex = this.SWMMResultDataConnection.NodeIndex( elementID, scenarioID );

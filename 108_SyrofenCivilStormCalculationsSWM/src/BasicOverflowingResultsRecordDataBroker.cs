@@ -22,7 +22,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
         public override object GetValue( int elementID, int scenarioID, string fieldTypeName, int timeStep )
         {
-            SWMMResultReader.SWMMResultReader reader = SWMMResultDataConnection.OutputReader( scenarioID );
+            Syrofen.Calculations.SWMMResultReader.SWMMResultReader reader = SWMMResultDataConnection.OutputReader( scenarioID );
             if ( reader.IsOpen() )
             {
                 // Nodes are tried before links, so an ID mapped as both is treated as a node.
@@ -39,7 +39,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             return Double.NaN;
         }
 
-        object GetNodeValue( int elementID, int scenarioID, string fieldTypeName, int timeStep, SWMMResultReader.SWMMResultReader reader )
+        object GetNodeValue( int elementID, int scenarioID, string fieldTypeName, int timeStep, Syrofen.Calculations.SWMMResultReader.SWMMResultReader reader )
         {
             int elementIndex = GetNodeIndex( elementID, scenarioID );
             switch ( fieldTypeName )
@@ -63,7 +63,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             }
         }
 
-        bool GetIsOverFlowingAtTime( int nodeIndex, int scenarioID, int timeStepIndex, SWMMResultReader.SWMMResultReader reader )
+        bool GetIsOverFlowingAtTime( int nodeIndex, int scenarioID, int timeStepIndex, Syrofen.Calculations.SWMMResultReader.SWMMResultReader reader )
         {
             float depth, head, inflow, overflow, quality, totalInflow;
             float[] newVolumes;
@@ -80,7 +80,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             return reader.NodeStatistics.GetResult(NodeStatistics.MaxOverflow , nodeIndex ) > 0;
         }
 
-        object GetLinkValue( int elementID, int scenarioID, string fieldTypeName, int timeStep, SWMMResultReader.SWMMResultReader reader )
+        object GetLinkValue( int elementID, int scenarioID, string fieldTypeName, int timeStep, Syrofen.Calculations.SWMMResultReader.SWMMResultReader reader )
         {
             switch ( fieldTypeName )
             {
@@ -107,7 +107,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         /// The link overflows at a time step when either end's depth from the BoundingDepthResults
         /// broker exceeds the link's maximum depth. The inlet is checked first and returns early.
         /// </summary>
-        bool GetIsLinkOverflowing( int linkID, int scenarioID, int time, SWMMResultReader.SWMMResultReader reader )
+        bool GetIsLinkOverflowing( int linkID, int scenarioID, int time, Syrofen.Calculations.SWMMResultReader.SWMMResultReader reader )
         {
             double possibleValue = GetMaxDepthForLink( linkID, scenarioID, reader );
             // The cast requires that broker to return a boxed double.
@@ -124,7 +124,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         /// Checks the start node first, then the stop node. A missing node index (-1) gives NaN
         /// instead of false.
         /// </summary>
-        object IsEverOverFlowing( int linkID, int scenarioID, SWMMResultReader.SWMMResultReader reader, SW2ResultReader sw2Reader )
+        object IsEverOverFlowing( int linkID, int scenarioID, Syrofen.Calculations.SWMMResultReader.SWMMResultReader reader, SW2ResultReader sw2Reader )
         {
             double maxDepthAvailable = GetMaxDepthForLink( linkID, scenarioID, reader );
             int startNodeIndex = _BoundedResultHelper.GetStartNodeIndex( linkID, scenarioID );
@@ -165,7 +165,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         /// <summary>
         /// Maximum depth comes from the link's prolog input data in the output file.
         /// </summary>
-        double GetMaxDepthForLink( int linkID, int scenarioID, SWMMResultReader.SWMMResultReader reader )
+        double GetMaxDepthForLink( int linkID, int scenarioID, Syrofen.Calculations.SWMMResultReader.SWMMResultReader reader )
         {
             int linkIndex = SWMMResultDataConnection.LinkIndex( linkID, scenarioID );
             LinkPrologInputData linkPrologData = ( LinkPrologInputData )reader.LinkPrologInputDataSection.PrologInputDataAt( linkIndex );
@@ -174,7 +174,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
         public override Array GetValuesOverTime( int elementID, int scenarioID, string fieldTypeName )
         {
-            SWMMResultReader.SWMMResultReader reader = SWMMResultDataConnection.OutputReader( scenarioID );
+            Syrofen.Calculations.SWMMResultReader.SWMMResultReader reader = SWMMResultDataConnection.OutputReader( scenarioID );
             if ( reader.IsOpen() )
             {
                 if( fieldTypeName == "BasicOverflowingResults_IsOverflowing" )
@@ -205,7 +205,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         /// A node is flooding at a step when its flooding value is positive. The result is one bool
         /// per reported time step.
         /// </summary>
-        bool[] GetIsOverflowingOverTime( int nodeID, int scenarioID, SWMMResultReader.SWMMResultReader reader )
+        bool[] GetIsOverflowingOverTime( int nodeID, int scenarioID, Syrofen.Calculations.SWMMResultReader.SWMMResultReader reader )
         {
             var nodeIndex = GetNodeIndex( nodeID, scenarioID );
             var values = reader.DynamicResults.NodeResult.GetFloodingOverTime( nodeIndex );
@@ -221,7 +221,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         /// Requires both bounding-depth series to be double arrays. The output length follows the
         /// inlet series, so the outlet series must be at least as long.
         /// </summary>
-        bool[] GetLinkIsOverflowingOverTime( int linkID, int scenarioID, SWMMResultReader.SWMMResultReader reader )
+        bool[] GetLinkIsOverflowingOverTime( int linkID, int scenarioID, Syrofen.Calculations.SWMMResultReader.SWMMResultReader reader )
         {
             double possibleValue = GetMaxDepthForLink( linkID, scenarioID, reader );
             IResultRecordDataBroker rdb = SWMMResultDataConnection.ResultRecordDataBroker( "BoundingDepthResults" );

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Syrofen.Domain;
 
 namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 {

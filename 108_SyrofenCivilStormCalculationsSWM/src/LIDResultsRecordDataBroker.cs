@@ -6,10 +6,8 @@ using Syrofen.Calculations.SWMM5;
 using Syrofen.Support.Library;
 using Syrofen.Domain;
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Calculations.HHSolver.OutputReader;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Support.UnitsConversion;
 
 namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 {

@@ -4,10 +4,6 @@ using Syrofen.Support.Support;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Calculations.SWMMResultReader;
 using Syrofen.Calculations.SWMMResultReader.SW2Results;
-using Syrofen.Calculations.SWMMResultReader.DMWResults;
-using Syrofen.CivilStorm.Calculations.Dynamic.ResultReader.OutApi;
-using Syrofen.Calculations.CivilStormSim;
-using Syrofen.Support.UnitsConversion;
 
 namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 {

@@ -3,10 +3,7 @@ using Syrofen.Calculations.SWMM5;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 using Syrofen.Calculations.SWMMResultReader;
-using Syrofen.CivilStorm.Calculations.Dynamic.ResultReader.OutApi;
 using Syrofen.Domain.ModelingObjects.Dynamic;
-using Syrofen.Calculations.CivilStormSim;
-using Syrofen.Support.UnitsConversion;
 
 namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 {

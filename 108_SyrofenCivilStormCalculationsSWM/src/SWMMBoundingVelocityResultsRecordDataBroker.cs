@@ -61,7 +61,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             double velocity = sw2Reader.DynamicResults.GetLinkValueAtTime(timeStep, linkIndex, SW2LinkResults.Velocity2);
             return velocity;
         }
-        private double GetNodeVelocityInAtTime(SWMMResultReader.SWMMResultReader reader, ISW2ResultReader sw2Reader, int nodeID, int scenarioID, int timeStep)
+        private double GetNodeVelocityInAtTime(Syrofen.Calculations.SWMMResultReader.SWMMResultReader reader, ISW2ResultReader sw2Reader, int nodeID, int scenarioID, int timeStep)
         {
             var incomingLinks = GetMappedLinkedIndicesForNode(PipeDirectionEnum.Incoming, nodeID, scenarioID);
             // An incoming link feeds this node with its downstream-end velocity (Velocity2), but
@@ -77,7 +77,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             // node with no mapped flowing links reports 0, not NaN.
             return Math.Max(maxIncomingVelocity, maxOutgoingVelocity);
         }
-        private double GetNodeVelocityOutAtTime(SWMMResultReader.SWMMResultReader reader, ISW2ResultReader sw2Reader, int nodeID, int scenarioID, int timeStep)
+        private double GetNodeVelocityOutAtTime(Syrofen.Calculations.SWMMResultReader.SWMMResultReader reader, ISW2ResultReader sw2Reader, int nodeID, int scenarioID, int timeStep)
         {
             var incomingLinks = GetMappedLinkedIndicesForNode(PipeDirectionEnum.Incoming, nodeID, scenarioID);
             // For outflow the roles swap: a reversed incoming link carries water away from this
@@ -89,19 +89,19 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
             return Math.Max(maxIncomingVelocity, maxOutgoingVelocity);
         }
-        private double GetMaxDirectionalVelocityForLinks(IEnumerable<int> linkIndices, ISW2ResultReader sw2Reader, SWMMResultReader.SWMMResultReader reader, SW2LinkResults velocityResult, bool shouldBeReversed, int timeStep)
+        private double GetMaxDirectionalVelocityForLinks(IEnumerable<int> linkIndices, ISW2ResultReader sw2Reader, Syrofen.Calculations.SWMMResultReader.SWMMResultReader reader, SW2LinkResults velocityResult, bool shouldBeReversed, int timeStep)
         {
             // Reversal comes from the SWMM reader's velocity sign, while the reported magnitude
             // comes from the SW2 reader, so the two readers must index links the same way. An
             // empty selection gives 0.0 rather than throwing from Max.
             return linkIndices.Where(linkIndex => IsFlowReversedInLink(reader, linkIndex, timeStep) == shouldBeReversed).Select(linkIndex => (double)sw2Reader.DynamicResults.GetLinkValueAtTime(timeStep, linkIndex, velocityResult)).DefaultIfEmpty().Max();
         }
-        private bool IsFlowReversedInLink(SWMMResultReader.SWMMResultReader reader, int linkIndex, int timeStep)
+        private bool IsFlowReversedInLink(Syrofen.Calculations.SWMMResultReader.SWMMResultReader reader, int linkIndex, int timeStep)
         {
             // Zero velocity counts as not reversed, so a still link is grouped with forward flow.
             return GetSwmmLinkVelocityAtTime(reader, linkIndex, timeStep) < 0.0;
         }
-        private double GetSwmmLinkVelocityAtTime(SWMMResultReader.SWMMResultReader reader, int linkIndex, int timeStep) {
+        private double GetSwmmLinkVelocityAtTime(Syrofen.Calculations.SWMMResultReader.SWMMResultReader reader, int linkIndex, int timeStep) {
             float flow, depth, velocity,capacity,froude,cusec;
             float[] cusecsOverPeriod;
             // Only velocity is used; the other outputs are required by the GetValues signature.
@@ -140,7 +140,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             // by links that have results.
             return (from linkID in links where SWMMResultDataConnection.IsMappedLink(linkID, scenarioID) select SWMMResultDataConnection.LinkIndex(linkID, scenarioID));
         }
-        private double[] GetNodeVelocitiesInOverTime(SWMMResultReader.SWMMResultReader reader, ISW2ResultReader sw2Reader, int nodeID, int scenarioID)
+        private double[] GetNodeVelocitiesInOverTime(Syrofen.Calculations.SWMMResultReader.SWMMResultReader reader, ISW2ResultReader sw2Reader, int nodeID, int scenarioID)
         {
             // The flag passed here is not read by GetBoundingVelocityDataForNode; direction is
             // applied in the loop below.
@@ -160,7 +160,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             }
             return maxVelocities;
         }
-        private double[] GetNodeVelocitiesOutOverTime(SWMMResultReader.SWMMResultReader reader,
+        private double[] GetNodeVelocitiesOutOverTime(Syrofen.Calculations.SWMMResultReader.SWMMResultReader reader,
             ISW2ResultReader sw2Reader, int nodeID, int scenarioID)
         {
             var linkData = this.GetBoundingVelocityDataForNode(nodeID, scenarioID, reader, sw2Reader, false);
@@ -177,7 +177,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             return maxVelocities;
         }
 
-        private SWMMBoundingVelocityResultsRecordDataBroker.LinkVelocityData GetBoundingVelocityDataForNode(int nodeID, int scenarioID, SWMMResultReader.SWMMResultReader reader, ISW2ResultReader sw2Reader, bool isIn)
+        private SWMMBoundingVelocityResultsRecordDataBroker.LinkVelocityData GetBoundingVelocityDataForNode(int nodeID, int scenarioID, Syrofen.Calculations.SWMMResultReader.SWMMResultReader reader, ISW2ResultReader sw2Reader, bool isIn)
         {
             // Each series is read once per link and reused for every time step, rather than read
             // again at each step as in GetValue.
@@ -203,11 +203,11 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         {
             return sw2Reader.DynamicResults.GetLinkValuesOverTime(linkIndex, SW2LinkResults.Velocity2);
         }
-        private bool[] GetIsReversedOverTimeForLinkIndex(SWMMResultReader.SWMMResultReader reader, int linkIndex)
+        private bool[] GetIsReversedOverTimeForLinkIndex(Syrofen.Calculations.SWMMResultReader.SWMMResultReader reader, int linkIndex)
         {
             return (from velocity in GetLinkVelocitiesOverTime(reader, linkIndex) select velocity < 0.0f).ToArray();
         }
-        private float[] GetLinkVelocitiesOverTime(SWMMResultReader.SWMMResultReader reader, int linkIndex)
+        private float[] GetLinkVelocitiesOverTime(Syrofen.Calculations.SWMMResultReader.SWMMResultReader reader, int linkIndex)
         {
             return reader.DynamicResults.LinkResult.GetVelocityOverTime(linkIndex);
         }

@@ -6,7 +6,6 @@ using Syrofen.Domain;
 using Syrofen.Calculations.SWMM5.Domain.Support;
 using Syrofen.Calculations.SWMM5.Library;
 using Syrofen.Calculations.StormSewer;
-using Syrofen.Calculations.SWMMCommon.OutputReader;
 using Syrofen.Support.Library;
 using Syrofen.Calculations.SWMMResultReader;
 using Syrofen.Support.Support;

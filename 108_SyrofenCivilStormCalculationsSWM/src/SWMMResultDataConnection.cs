@@ -8,62 +8,36 @@ using System.Runtime.InteropServices ;
 using Syrofen.Support.Library ;
 using Syrofen.Support.Support ;
 using Syrofen.Framework ;
-using Syrofen.Support.ProgressReporting ;
 using Syrofen.Support.User ;
-using Syrofen.Support.UDF ;
-using Syrofen.Support.Agent ;
 using Syrofen.Support.Units;
 using Syrofen.Domain ;
 using Syrofen.Domain.ModelingObjects ;
-using Syrofen.Domain.LayoutNetworkModeling ;
-using Syrofen.Domain.ModelingObjects.UtilityManagers ;
-using Syrofen.Domain.ModelingObjects.CrossSections ;
-using Syrofen.Domain.ModelingObjects.HydrologicCatchments ;
-using Syrofen.Domain.ModelingObjects.FlowElements ;
 using Syrofen.Domain.ModelingObjects.Dynamic ;
-using Syrofen.Domain.ModelingObjects.Pump;
 
 using Syrofen.Domain.StormSewer;
 using Syrofen.Calculations.StormSewer.OutputReader;
 using Syrofen.Calculations.StormSewer.Domain;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Calculations.StormSewer.Library;
-using Syrofen.Calculations.HandH.Domain.Hydraulics;
 using Syrofen.Calculations.HHSolver.Domain ;
 using Syrofen.Calculations.HandH.OutputReader.Hydraulics.OutletStructures;
 using Syrofen.Calculations.HandH ;
-using Syrofen.Calculations.StormSewer.OutputReader.Catchments;
-using Syrofen.Domain.ModelingObjects.BoundedResults;
 
 using Syrofen.Calculations.SWMM5;
 using Syrofen.Calculations.SWMMResultReader;
 using Syrofen.Calculations.SWMMResultReader.SW2Results;
 
-using Syrofen.Calculations.SWMM5.OutputWriter;
 using Syrofen.Calculations.SWMM5.Library;
 using Syrofen.CivilStorm.Calculations.SWMM5.Domain;
-using Syrofen.Calculations.HydrologyAndHydraulics.Domain.Dynamic;
 using Syrofen.Calculations.Support;
-using Syrofen.Support.Scheduler.Configuration;
-using Syrofen.Support.Scheduler;
 using Syrofen.Calculations.SWMM5.Domain.Support;
-using Syrofen.Calculations.SWMM5.Domain.DataBroker;
-using Syrofen.Calculations.HydrologyHydraulics.LIDModule;
-using Syrofen.Calculations.SWMM5.Domain.DataBroker.Statistics;
 using Syrofen.Calculations.Dynamic.Domain;
 using Syrofen.Calculations.SWMM5.Output;
 using Syrofen.Calculations.SWMM5.Helper;
-using Syrofen.Support.LicensingFacade;
 using System.IO;
-using Syrofen.Calculations.SWMM5.Domain.DataBroker.Profiling;
-using Syrofen.Calculations.SWMM5.Domain.DataBroker.Statistics.Storage;
-using Syrofen.Domain.ModelingObjects.Links;
 using Syrofen.Calculations.HandH.OutputReader.Hydrology;
 using Syrofen.Calculations.HandH.OutputReader;
 using Syrofen.Calculations.HandH.Domain;
-using StormSewerRuntimeSettings = Syrofen.Calculations.StormSewer.Runtime.StormSewerRuntimeSettings;
-using SWMMRuntimeSettings =  Syrofen.Calculations.SWMM5.Runtime.SWMMRuntimeSettings;
-using Syrofen.Support.LicensingFacade.LicensingFacade;
 
 namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain {
 	/// <summary>

@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using System.Data;
 using Syrofen.Domain;
 using Syrofen.Calculations.SWMMResultReader;
+using SW2Results = Syrofen.Calculations.SWMMResultReader.SW2Results;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Library;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.HydraulicAnalysis;
 using Syrofen.Support.Support;
 
 namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
@@ -35,7 +35,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             // Every case, including the header and summary fields that read through
             // SWOutputReader, is reached only while this output reader is open. A closed reader
             // yields NaN for all of them.
-            SWMMResultReader.SWMMResultReader reader = SWMMResultDataConnection.OutputReader(scenarioID);
+            Syrofen.Calculations.SWMMResultReader.SWMMResultReader reader = SWMMResultDataConnection.OutputReader(scenarioID);
             if (reader.IsOpen())
             {
                 SWMMResultReader.SystemResultFacade systemResult  = reader.DynamicResults.SystemResult;
@@ -485,7 +485,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         /// </summary>
         public override Array GetValuesOverTime(int elementID, int scenarioID, string fieldTypeName)
         {
-            SWMMResultReader.SWMMResultReader reader = SWMMResultDataConnection.OutputReader(scenarioID);
+            Syrofen.Calculations.SWMMResultReader.SWMMResultReader reader = SWMMResultDataConnection.OutputReader(scenarioID);
             if (reader.IsOpen())
             {
                 // Stays null for field names that are not matched below. That null is the signal

@@ -2,10 +2,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain {
 	using System;
 	using System.Diagnostics;
 	using Syrofen.Calculations.SWMMResultReader;
-	using Syrofen.Calculations.StormSewer.Dynamic;
 	using Syrofen.Domain;
 	using Syrofen.Domain.ModelingObjects;
-	using Syrofen.Support.Diagnostics;
 	using Syrofen.Support.Library;
 	using Syrofen.Support.Support;
 

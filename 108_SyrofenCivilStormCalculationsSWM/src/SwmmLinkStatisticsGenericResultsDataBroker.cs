@@ -1,5 +1,4 @@
 using System;
-using Syrofen.Calculations.SWMM5.OutputReader;
 using Syrofen.Calculations.SWMMResultReader.SW2Results;
 
 namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
@@ -38,6 +37,14 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             }
 
             return double.NaN;
+        }
+
+        /// <summary>
+        /// Whole-run statistics have no values over time, as with the other statistics brokers.
+        /// </summary>
+        public override Array GetValuesOverTime(int elementID, int scenarioID, string fieldTypeName)
+        {
+            return NaNDoubleArray(scenarioID);
         }
 
         private double GetLinkStatValueForFieldName(int scenarioID, string fieldName, int linkIndex)
