@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Syrofen.CivilStorm.Calculations.SWMM5.Domain;
+using Syrofen.CivilStorm.Calculations.V2005_1.SWMM5.Domain;
 using Syrofen.Support.User;
 using Xunit;
 
@@ -50,11 +51,13 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain.Tests
             var events = new List<string>();
             var hours = new List<double>();
             var progress = new List<int>();
+            var descriptions = new List<string>();
             facade.ProcessStarted += (s, e) => events.Add("started");
             facade.ProcessUpdated += (s, e) =>
             {
                 hours.Add(((SWMMFacade.SwmmEngineArgs)e).CurrentTimeSpan.TotalHours);
                 progress.Add(facade.ProgressValue);
+                descriptions.Add(facade.ProgressDescription);
             };
             facade.ProcessFinished += (s, e) => events.Add("finished " + ((SWMMFacade.SwmmEngineArgs)e).Result);
             facade.ProcessFailed += (s, e) => events.Add("failed");
@@ -71,6 +74,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain.Tests
                 Assert.InRange(hours[hour], hour, hour + 1.0 / 60 + 1e-9);
             Assert.Equal(0, progress[0]);
             Assert.Equal(83, progress[5]);
+            Assert.Equal("Calculating Hour: 5", descriptions[5]);
             Assert.True(File.Exists(rpt));
         }
 
@@ -95,19 +99,25 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain.Tests
         [Fact]
         public void ACancelledRunEndsTheEngineAndStaysCancelled()
         {
-            var process = new GenericProcessInProgress("swmm", "swmm", true);
-            int checks = 0;
-            var facade = new SWMMFacadeWithProcess(new SwmmPuterBentley(), process, () => ++checks > 10);
+            // The engine's own process (SWMMProcess): the user cancels it while the run reports.
+            var process = new SWMMProcess("swmm", "swmm", true);
+            int updates = 0;
+            process.ProcessStarted += (s, e) => { };
+            process.ProcessUpdated += (s, e) => { if (++updates == 10) process.CancelProcess(this, EventArgs.Empty); };
+            var facade = new SWMMFacadeWithProcess(new SwmmPuterBentley(), process, () => process.ProcessCancelled);
 
             var result = facade.ComputeSwmmFile(WriteInput("06:00:00"), FileIn(".rpt"), FileIn(".out"),
                 SWMMFacade.UpdateTypeEnum.AllSteps, 0.25);
 
             Assert.Equal(SWMMFacade.SWMMEngineResult.Cancelled, result);
-            // The run stopped after a few of its 360 steps, at a progress below 1 %.
-            Assert.InRange(process.ProgressValue, 0, 1);
+            Assert.Equal("Calculating Hydrology Only", process.ProgressDescription);
+            // The run stopped at its tenth report of progress: the process reports each new percentage
+            // (0 % at the first step, then 1 % to 9 %) and not each of the one-minute steps.
+            Assert.Equal(10, updates);
+            Assert.Equal(9, process.ProgressValue);
             // The engine was ended and closed: a new run opens it again.
             Assert.Equal(SWMMFacade.SWMMEngineResult.Success,
-                new SWMMFacadeWithProcess(new SwmmPuterBentley(), process, null).ComputeSwmmFile(
+                new SWMMFacadeWithProcess(new SwmmPuterBentley(), new SWMMProcess("swmm", "swmm", true), null).ComputeSwmmFile(
                     WriteInput("00:10:00"), FileIn(".rpt"), FileIn(".out"), SWMMFacade.UpdateTypeEnum.AllSteps));
         }
     }
