@@ -164,7 +164,7 @@ namespace Syrofen.Calculations.Support.CapacityResults
 			// Only a constant n value is read from the data; any other roughness type yields NaN
 			// here unless a subclass overrides this.
 			RoughnessTypeEnum roughnessType = (RoughnessTypeEnum)FieldCache[ROUGHNESS_TYPE_FLD].GetValue(ConduitID);
-			if (roughnessType == RoughnessTypeEnum.ConstantNValue) {
+			if (roughnessType == RoughnessTypeEnum.Single_RoughnessType) {
 				return (double)(FieldCache[ROUGHNESS_FLD].GetValue(ConduitID));
 			}
 			else {
