@@ -105,4 +105,6 @@ public enum ConduitShapeEnum
 	Ellipse, ArchFrenchedCasing, LowProfileArch, HighProfileArch, Pipe_Arch_18, Pipe_Arch_25, Pipe_Arch_31, Pipe_Arch_38,
 	// Shapes of their own that the SWMM input builder (107) writes: a masonry arch and a custom shape.
 	MasonryArchConduitType, CustomConduitType,
+	// Ellipses of their own that the SWMM input calculator (103) takes rise and span of: placed away from the others.
+	HorizontalEllipse = 152, VerticalEllipse = 153,
 }

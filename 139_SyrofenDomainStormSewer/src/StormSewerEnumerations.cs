@@ -53,7 +53,14 @@ public enum CatalogConduitShapeEnum
 	Rectangle12, Rectangle14, Rectangle23, Rectangle34, Circular23, Circular34, Circular58,
 	ArbitraryBottom, IrregularNatural, IrregularModified, IrregularStandard, Modified,
 	// Catalog shapes of their own that the SWMM input builder (107) writes.
-	ModBasketHandlePipe, GothicPipe, CatenaryPipe, SemiCircularPipe, CustomPipe
+	ModBasketHandlePipe, GothicPipe, CatenaryPipe, SemiCircularPipe, CustomPipe,
+	// Catalog shapes of their own that the SWMM input calculator (103) reads rise and span for (the
+	// dynamic-wave result brokers of 077 need it): placed away from the other members.
+	ClassI = 169, ClassII, ClassIII, ClassIV, ClassV, HDPEPipe_Corrugated, MasterFormatAluminumPipe, MasterFormatHDPipe,
+	MasterFormatReinforcedConcrete, MasterFormatSteelPipe, AbsNonReinforced_TriWall, ConcreteHorseshoe, DuPontFEP_TFE_TeflonTubing,
+	FBERPLPolyester_FiberGlassTanksAndDuctwork, FBERPManningsFullCircular, FBERPPL_Polyester_FiberReinforced_Liner,
+	FBERPPolyester_FiberReinforcedPipe, MetalPipeArchAisi121925x12Spirallycorrugated, MetalPipeCsp2x625shapedPlate,
+	MetalPipeSuperCorrVeryDeep5x1Spirallycorrugated, PipeArchCorrugatedstyle1324x2648plateinches, PVC_SDR_Pipes, StorageTank_Rectangular
 }
 
 /// <summary>

@@ -28,10 +28,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             IDomainElement el = dataSet.DomainElementManager((int)elementType).Element(nodeID) as IDomainElement;
             switch (elementType)
             {
-                case DomainElementType.JunctionElement:
+                case DomainElementType.ManholeElementManager:
                     GetTopAndBottomOfGravityNode(el, out bottom, out top);
                     break;
-                case DomainElementType.StructureElement:
+                case DomainElementType.CatchBasinElementManager:
                     GetTopAndBottomOfGravityNode(el, out bottom, out top);
                     break;
                 case DomainElementType.PondElementManager:
@@ -43,7 +43,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     GetBottomOfOutfall(nodeID, dataSet, out bottom); //the ground elevation
                     top = bottom; //the weir with length set to zero
                     break;
-                case DomainElementType.UserDefinedIrregularChannelElement:
+                case DomainElementType.CrossSectionNodeElementManager:
                     GetTopAndBottomOfCrossSection(el, out bottom, out top);
                     break;
                 case DomainElementType.Headwall:
@@ -147,15 +147,15 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             switch (type)
             {
-                case BoundaryConditionTypeEnum.FreeOutfall:
-                case BoundaryConditionTypeEnum.NormalFlowOutfall:
-                case BoundaryConditionTypeEnum.FixedStageDischargeOutfall:
-                case BoundaryConditionTypeEnum.SpecifiedStageDischargeOutfall:
-                case BoundaryConditionTypeEnum.TidalStageDischargeOutfall:
-                case BoundaryConditionTypeEnum.TimeSeriesDischargeOutfall:
+                case BoundaryConditionTypeEnum.FreeOutfallType:
+                case BoundaryConditionTypeEnum.BoundaryNormalType:
+                case BoundaryConditionTypeEnum.UserDefinedTwType:
+                case BoundaryConditionTypeEnum.ElevationFlowCurveType:
+                case BoundaryConditionTypeEnum.BoundaryTidalType:
+                case BoundaryConditionTypeEnum.TimeElevationType:
                     bottom = element.Physical_GroundElevation;
                     return;
-                case BoundaryConditionTypeEnum.OtherOutlet:
+                case BoundaryConditionTypeEnum.BoundaryElementType:
                     BoundaryConditionTypeObject_BoundaryElementType type2 =  (BoundaryConditionTypeObject_BoundaryElementType)
                                                                              element.BoundaryConditionTypeObject();
 
@@ -256,15 +256,15 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             PondElement ele = el as PondElement;
             switch (ele.VolumeType)
             {
-                case VolumeTypeEnum.ElevationArea:
+                case VolumeTypeEnum.ElevationAreaType:
                     // Pond elevations span the lowest to highest elevation in the stage table; a
                     // functional or unknown volume type gives 0 for both.
                     GetTopAndBottomOfCurve(el, "ElevationAreaListItem", "Physical", "ElevationAreaListItem_PondElevation", out bottom, out top);
                     break;
-                case VolumeTypeEnum.ElevationVolume:
+                case VolumeTypeEnum.ElevationVolumeType:
                     GetTopAndBottomOfCurve(el, "ElevationVolumeListItem", "Physical", "ElevationVolumeListItem_PondElevation", out bottom, out top);
                     break;
-                case VolumeTypeEnum.Functional:
+                case VolumeTypeEnum.VolumeFunctionType:
                     bottom = 0;
                     top = 0;
                     break;
@@ -315,14 +315,14 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             CxDataTypeEnum type = (CxDataTypeEnum)typeField.GetValue(el.Id);
             switch (type)
             {
-                case CxDataTypeEnum.TrapizoidalChannel:
+                case CxDataTypeEnum.TrapizoidalCxType:
                     IField depthField = el.Manager.DomainDataSet.DomainElementManager(el.DomainElementTypeID).DomainElementField("TrapizoidalCxType_CxChannelDepth", "Physical");
                     // A trapezoidal top is the invert plus the channel depth; for example, an
                     // invert of 100 with a depth of 3 gives 103.
                     top = (double)depthField.GetValue(el.Id);
                     top = top + bottom;
                     break;
-                case CxDataTypeEnum.IrregularChannel:
+                case CxDataTypeEnum.GenericCxType:
                     double temptop;
                     double tempbottom;
                     GetTopAndBottomOfCurve(el, "IrregularChannelCollection", "Physical", "IrregularChannelCollection_Elevation", out tempbottom, out temptop);
@@ -355,13 +355,13 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             {
                 return 0.0;
             }
-            else if(elementType == (int)DomainElementType.JunctionElement || elementType == (int)DomainElementType.StructureElement)
+            else if(elementType == (int)DomainElementType.ManholeElementManager || elementType == (int)DomainElementType.CatchBasinElementManager)
             {
-                return (double)GetField(domainDataSet, elementType, (int)DomainElementAlternativeType.DomainElementAlternative_Physical, "Physical_InvertElevation").GetValue(elementID);
+                return (double)GetField(domainDataSet, elementType, (int)AlternativeType.PhysicalAlternative, "Physical_InvertElevation").GetValue(elementID);
             }
-            else if (elementType == (int)DomainElementType.UserDefinedIrregularChannelElement)
+            else if (elementType == (int)DomainElementType.CrossSectionNodeElementManager)
             {
-                return (double)GetField(domainDataSet, elementType, (int)DomainElementAlternativeType.DomainElementAlternative_Physical, "Physical_InvertElevation").GetValue(elementID);
+                return (double)GetField(domainDataSet, elementType, (int)AlternativeType.PhysicalAlternative, "Physical_InvertElevation").GetValue(elementID);
             }
             else
             {
@@ -382,15 +382,15 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             ConduitTypeEnum type = el.ConduitType;
             switch (type)
             {
-                case ConduitTypeEnum.UserDefinedConduitType:
+                case ConduitTypeEnum.UserDefined:
                     GetRiseAndSpanForUserDefinedConduit(el, out rise, out span, out numberOfBarrels);
                     break;
-                case ConduitTypeEnum.CatalogConduitType:
+                case ConduitTypeEnum.CatalogConduit:
                     // Catalog sizes are looked up in the catalog element by the class-size key;
                     // barrels come from the conduit itself.
                     ConduitTypeObject_CatalogConduitType id = el.ConduitTypeObject() as ConduitTypeObject_CatalogConduitType;
                     int pipeID = id.CatalogPipeType_CatalogPipeID;
-                    CatalogConduitElement pipe = el.Manager.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduit).Element(pipeID) as CatalogConduitElement;
+                    CatalogConduitElement pipe = el.Manager.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogPipeElementManager).Element(pipeID) as CatalogConduitElement;
                     GetRiseAndSpanForCatalogPipe(pipe, classSize, out rise, out span);
                     // this is okay, there is no point in getting the rise and span again
                     numberOfBarrels = el.Physical_NumberOfBarrels;
@@ -416,11 +416,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             ConduitShapeEnum conduitShape = el.ConduitShape;
             switch (conduitShape)
             {
-                case ConduitShapeEnum.BasketHandleArch:
+                case ConduitShapeEnum.BasketHandleConduitType:
                 case ConduitShapeEnum.HorizontalEllipse:
                 case ConduitShapeEnum.HorseshoeConduitType:
-                case ConduitShapeEnum.Rectangular:
-                case ConduitShapeEnum.SemiEllipse:
+                case ConduitShapeEnum.BoxConduitType:
+                case ConduitShapeEnum.SemiEllipseConduitType:
                 case ConduitShapeEnum.VerticalEllipse:
                     rise = el.ConduitRise;
                     span = el.ConduitSpan;
@@ -432,7 +432,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     span = rise;
                     numberOfBarrels = el.Physical_NumberOfBarrels;
                     break;
-                case ConduitShapeEnum.Irregular:
+                case ConduitShapeEnum.IrregularClosedSectionType:
                     // An irregular shape gives 0 barrels, while an unknown shape gives 1 barrel
                     // with zero size.
                     rise = 0;
@@ -465,7 +465,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             // Rows are filtered by the class-size Guid, and a row is used only when exactly one
             // matches; none or several leave rise and span at 0.
             filters.Add(filterField, ComparisonOperator.EqualTo, classSize);
-            HmIDCollection rowIDs = classSizeList.SelectElementIDs(new SortContextCollection(), filters) as HmIDCollection;;
+            HmIDCollection rowIDs = ((ISelectableManager)classSizeList).SelectElementIDs(new SortContextCollection(), filters) as HmIDCollection;;
 
             int rowIndex = -1;
             rise = 0;
@@ -510,7 +510,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                         span = spanField.GetDoubleValue(rowIndex);
                     }
                     break;
-                case CatalogConduitShapeEnum.CircularConduitType:
+                case CatalogConduitShapeEnum.CircularPipe:
                     if (rowIndex > -1)
                     {
                         // Circular catalog pipes store the inside diameter rather than rise and
@@ -554,7 +554,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             Support.Units.Unit linearUnit1 = Support.Units.Unit.Meters;
             Support.Units.Unit linearUnit2 = Support.Units.Unit.Feet;
 
-            if (toSystem == UnitConversionManager.UnitSystemIndex.SI)
+            if (toSystem == UnitConversionManager.UnitSystemIndex.Si)
             {
                 unit1 = Support.Units.Unit.SquareFeet;
                 unit2 = Support.Units.Unit.SquareMeters;
@@ -604,11 +604,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 coeff = UnitAt(toFlowUnit).ConvertFrom(coeff, UnitAt(fromFlowUnit));
 
                 Support.Units.Unit fromLinearUnit =
-                    (fromSystem == UnitConversionManager.UnitSystemIndex.SI)
+                    (fromSystem == UnitConversionManager.UnitSystemIndex.Si)
                         ? Support.Units.Unit.Meters
                         : Support.Units.Unit.Feet;
                 Support.Units.Unit toLinearUnit =
-                    (toSystem == UnitConversionManager.UnitSystemIndex.SI)
+                    (toSystem == UnitConversionManager.UnitSystemIndex.Si)
                         ? Support.Units.Unit.Meters
                         : Support.Units.Unit.Feet;
                 //convert units
