@@ -313,6 +313,8 @@ namespace Syrofen.Domain
         InternalUpstreamNodeDirectionElement = -1651,
         // The outline boundary node that the storm-sewer culvert calculator (090) refuses as a weir's start node.
         OutlineNodeBoundaryElement = -1652,
+        // The free outlet node of the dynamic-wave solver's links (076's slope results), which no data set here has; placed away from the others.
+        FreeOutlet = 3238,
     }
 
 

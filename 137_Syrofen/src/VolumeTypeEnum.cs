@@ -19,4 +19,9 @@ public enum VolumeTypeEnum
 	/// Enumerated value "VolumeFunctionType".
 	/// </summary>
 	VolumeFunctionType = 3,
+	// Storage kinds of their own that the dynamic-wave storage results (076) read: the two storage
+	// equations and the storm chamber; placed away from the others.
+	StorageEquationType1 = 120,
+	StorageEquationType2 = 121,
+	StormChamberDefinition = 122,
 }

@@ -29,6 +29,8 @@ namespace Syrofen.Domain.StormSewer
 		NonCircularTankSectionType,
 		VariableAreaTankSectionType,
 		DepthAreaTankSectionType,
-		VolumeFunctionTankSectionType
+		VolumeFunctionTankSectionType,
+		// The constant-area equation kind that the dynamic-wave wet-well storage (076) reads; placed away from the others.
+		Constant = 121
 	}
 }

@@ -17,7 +17,7 @@ namespace Syrofen.Calculations.Support
 		{
 			this.m_DomainDataSet = project;
 			m_FieldCache = new FieldCache(project.FieldManager);
-			CONDUIT_TYPE_FLD = m_FieldCache.AddField("ConduitShape", AlternativeType.PhysicalAlternative, DomainElementType.DynamicConduit);
+			CONDUIT_TYPE_FLD = m_FieldCache.AddField("ConduitShape", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
 		}
 
 		#region Full Capacity
@@ -64,17 +64,17 @@ namespace Syrofen.Calculations.Support
 
 			switch(conduitType)
 			{
-				case ConduitShapeEnum.Circular:
+				case ConduitShapeEnum.CircularConduitType:
 					return CircularCapacityResult;
-				case ConduitShapeEnum.Box:
+				case ConduitShapeEnum.BoxConduitType:
 					return BoxCapacityResult;
-				case ConduitShapeEnum.Trapezoidal:
+				case ConduitShapeEnum.TrapezoidalConduitType:
 					return TrapezoidalCapacityResult;
-				case ConduitShapeEnum.Rectangle:
+				case ConduitShapeEnum.RectangularChannelType:
 					return RectangularChannelCapacityResult;
-				case ConduitShapeEnum.Triangular:
+				case ConduitShapeEnum.TriangularChannelType:
 					return TriangularChannelCapacityResult;
-				case ConduitShapeEnum.Elliptical:
+				case ConduitShapeEnum.EllipseConduitType:
 					return EllipticalConduitCapacityResult;
 				default:
 					return null;

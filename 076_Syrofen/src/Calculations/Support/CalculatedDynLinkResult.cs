@@ -121,7 +121,7 @@ namespace Syrofen.Calculations.Support
 					case DomainElementType.AirValveElementManager:
 						// These node types give their bottom in meters.
 						return GarvivikLibrary.GetBottomOfNode(id, IDomainDataSet, UnitConversionManager.UnitIndex.Meters, ScenarioID);
-					case DomainElementType.Discharge:
+					case DomainElementType.OutfallElementManager:
 						double dblInvert = (double)OutfallInvertField.GetValue(id);
 						return dblInvert;
 					case DomainElementType.ConduitElementManager:

@@ -52,7 +52,7 @@ namespace Syrofen.Calculations.Support
 						dblInvert = (double)FieldCache[RIM_ELEVATION_FLD].GetValue(id);
 					}
 					return dblInvert;
-				case DomainElementType.Discharge:
+				case DomainElementType.OutfallElementManager:
 					return (double)GroundElevationField.GetValue(id);
 				case DomainElementType.ConduitElementManager:
 				case DomainElementType.Headwall:

@@ -261,10 +261,10 @@ namespace Syrofen.Calculations.Support
             IScenario scenario = (IScenario)m_domainDataSet.ScenarioManager.Element(scenarioID);
             m_intPhysAltID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
             m_intTopAltID = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
-            m_intBoundaryAltID = scenario.AlternativeID((int)AlternativeType.TopologicalBoundaryConditions);
+            m_intBoundaryAltID = scenario.AlternativeID((int)AlternativeType.BoundaryConditionAlternative);
             m_FieldCache.SetCurrentAlternativeID(AlternativeType.PhysicalAlternative, m_intPhysAltID);
             m_FieldCache.SetCurrentAlternativeID(AlternativeType.HMIActiveTopologyAlternative, scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative));
-            m_FieldCache.SetCurrentAlternativeID(AlternativeType.TopologicalBoundaryConditions, m_intBoundaryAltID);
+            m_FieldCache.SetCurrentAlternativeID(AlternativeType.BoundaryConditionAlternative, m_intBoundaryAltID);
 
         }
 
@@ -273,8 +273,8 @@ namespace Syrofen.Calculations.Support
 			//Initialize fields
 			m_UpstreamPondField = m_domainDataSet.FieldManager.AlternativeField("Physical_UpstreamPondID", (int)AlternativeType.PhysicalAlternative, 8, m_intPhysAltID);
 			m_HeadwallUpstreamPondField = m_domainDataSet.FieldManager.AlternativeField("Physical_UpstreamPondID", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.Headwall, m_intPhysAltID);
-			m_BoundaryOutfallField = m_domainDataSet.FieldManager.AlternativeField("BoundaryElementType_ElementID", (int)AlternativeType.TopologicalBoundaryConditions, 5, m_intBoundaryAltID);
-			m_HeadwallBoundaryOutfallField = m_domainDataSet.FieldManager.AlternativeField("BoundaryElementType_ElementID", (int)AlternativeType.TopologicalBoundaryConditions, (int)DomainElementType.Headwall, m_intBoundaryAltID);
+			m_BoundaryOutfallField = m_domainDataSet.FieldManager.AlternativeField("BoundaryElementType_ElementID", (int)AlternativeType.BoundaryConditionAlternative, 5, m_intBoundaryAltID);
+			m_HeadwallBoundaryOutfallField = m_domainDataSet.FieldManager.AlternativeField("BoundaryElementType_ElementID", (int)AlternativeType.BoundaryConditionAlternative, (int)DomainElementType.Headwall, m_intBoundaryAltID);
 		}
 
 		/// <summary>
@@ -411,21 +411,21 @@ namespace Syrofen.Calculations.Support
 							break;
 						}
 					}
-				} else if( type == DomainElementType.ChannelConduit ) {
+				} else if( type == DomainElementType.ChannelElementManager ) {
 					// check if this is a virtual link
-					IField isVirtual		= m_domainDataSet.FieldManager.DomainElementField("Physical_IsVirtual", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ChannelConduit );
+					IField isVirtual		= m_domainDataSet.FieldManager.DomainElementField("Physical_IsVirtual", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ChannelElementManager );
 
 					if( (bool) isVirtual.GetValue( id ) ) {
-						IField startNode	= m_domainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ChannelConduit );
+						IField startNode	= m_domainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ChannelElementManager );
 						int virtualNodeID	= (int)startNode.GetValue( id );
 						
 						if( virtualNodeID == nodeId ) {
-							IField endNode	= m_domainDataSet.FieldManager.DomainElementField( "HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ChannelConduit );
+							IField endNode	= m_domainDataSet.FieldManager.DomainElementField( "HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ChannelElementManager );
 							virtualNodeID	= (int)endNode.GetValue( id );
 						}
 
 						// at this point, check to see if the virtual node is actually a pump station node
-						if( m_domainDataSet.DomainElementTypeID( virtualNodeID ) == (int)DomainElementType.ChannelPumpStation ) {
+						if( m_domainDataSet.DomainElementTypeID( virtualNodeID ) == (int)DomainElementType.PumpStationElementManager ) {
 							pumpId			= virtualNodeID;
 							break;
 						}

@@ -57,30 +57,30 @@ namespace Syrofen.Calculations.Support
 		private const int VOLUME_ELEVATION_SLICES = 20;
 
         public CalculatedPondStorageResult(Syrofen.Domain.IDomainDataSet project)
-            : base(project, DomainElementType.StormPond)
+            : base(project, DomainElementType.PondElementManager)
         {
 
         }
 
         protected override void InitializeFields()
         {
-            m_VolumeTypeField = DomainDataSet.FieldManager.AlternativeField("VolumeType", AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
-            m_ElevationAreaField = DomainDataSet.FieldManager.AlternativeField("ElevationAreaListItem", AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
-            m_ElevationVolumeField = DomainDataSet.FieldManager.AlternativeField("ElevationVolumeListItem", AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
-            m_UpInvertField = DomainDataSet.FieldManager.AlternativeField("PipeVolumeType_UpstreamInvert", AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
-            m_DownInvertField = DomainDataSet.FieldManager.AlternativeField("PipeVolumeType_DownstreamInvert", AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
-            m_DiameterField = DomainDataSet.FieldManager.AlternativeField("PipeVolumeType_PipeDiameter", AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
-            m_LengthField = DomainDataSet.FieldManager.AlternativeField("PipeVolumeType_Length", AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
-            m_NumBarrelsField = DomainDataSet.FieldManager.AlternativeField("PipeVolumeType_NumberOfBarrels", AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
+            m_VolumeTypeField = DomainDataSet.FieldManager.AlternativeField("VolumeType", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
+            m_ElevationAreaField = DomainDataSet.FieldManager.AlternativeField("ElevationAreaListItem", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
+            m_ElevationVolumeField = DomainDataSet.FieldManager.AlternativeField("ElevationVolumeListItem", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
+            m_UpInvertField = DomainDataSet.FieldManager.AlternativeField("PipeVolumeType_UpstreamInvert", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
+            m_DownInvertField = DomainDataSet.FieldManager.AlternativeField("PipeVolumeType_DownstreamInvert", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
+            m_DiameterField = DomainDataSet.FieldManager.AlternativeField("PipeVolumeType_PipeDiameter", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
+            m_LengthField = DomainDataSet.FieldManager.AlternativeField("PipeVolumeType_Length", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
+            m_NumBarrelsField = DomainDataSet.FieldManager.AlternativeField("PipeVolumeType_NumberOfBarrels", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
 
             // if this is in the pond base class instead of the derived class it's all borked up
-            if (this.DomainElementType == DomainElementType.StormPond)
+            if (this.DomainElementType == DomainElementType.PondElementManager)
             {
                 // Void space fields are looked up only for StormPond, and
                 // ReadStorageChamberResults reads m_useVoidSpace without a null check, so chamber
                 // volumes need this element type.
-                m_useVoidSpace = DomainDataSet.FieldManager.AlternativeField("Physical_UseVoidSpace", AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
-                m_voidSpace = DomainDataSet.FieldManager.AlternativeField("Physical_VoidSpace", AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
+                m_useVoidSpace = DomainDataSet.FieldManager.AlternativeField("Physical_UseVoidSpace", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
+                m_voidSpace = DomainDataSet.FieldManager.AlternativeField("Physical_VoidSpace", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType, PhysicalAltID);
                 ((IUnitizedField)m_voidSpace).WorkingUnitIndex = UnitConversionManager.UnitIndex.None;
             }
         }
@@ -93,11 +93,11 @@ namespace Syrofen.Calculations.Support
         {
             switch (m_VolumeType)
             {
-                case VolumeTypeEnum.Pipe:
+                case VolumeTypeEnum.PipeVolumeType:
                     return GetPipeVolume(elevation);
                 case VolumeTypeEnum.StormChamberDefinition:
                     return GetStorageChamberVolume(elementID, scenarioID, elevation);
-                case VolumeTypeEnum.AreaTable:
+                case VolumeTypeEnum.ElevationAreaType:
                     // Area table volumes are built from GetVolumeAtIndex and InterpolateVolume,
                     // not from this method, so zero is returned here.
                     return 0.0;
@@ -110,10 +110,10 @@ namespace Syrofen.Calculations.Support
         {
             switch (m_VolumeType)
             {
-                case VolumeTypeEnum.AreaTable:
+                case VolumeTypeEnum.ElevationAreaType:
                     return (double)m_AreaCurveElevationField.GetValue(index);
 
-                case VolumeTypeEnum.VolumeTable:
+                case VolumeTypeEnum.ElevationVolumeType:
                     return (double)m_VolumeCurveElevationField.GetValue(index);
 
                 case VolumeTypeEnum.StorageEquationType1:
@@ -121,7 +121,7 @@ namespace Syrofen.Calculations.Support
                     // we're hijacking this a tad, fake the user into getting elevations by again using the count, but now we're returning results that don't intersect with the original elevations
                     return m_VolumeFunctionData.invertElevation + m_VolumeFunctionData.maxDepth / VOLUME_ELEVATION_SLICES * index;
 
-                case VolumeTypeEnum.Pipe:
+                case VolumeTypeEnum.PipeVolumeType:
                 default:
                     break;
             }
@@ -132,10 +132,10 @@ namespace Syrofen.Calculations.Support
         {
             switch (m_VolumeType)
             {
-                case VolumeTypeEnum.AreaTable:
+                case VolumeTypeEnum.ElevationAreaType:
                     return (double)m_AreaCurveVoidField.GetValue(index);
 
-                case VolumeTypeEnum.VolumeTable:
+                case VolumeTypeEnum.ElevationVolumeType:
                     return (double)m_VolumeCurveVoidField.GetValue(index);
             }
             // Types with no void column count as fully open, 100 percent.
@@ -148,7 +148,7 @@ namespace Syrofen.Calculations.Support
             // slice volume uses the trapezoid of the lower area and the area found at the target.
             // Example: areas 100 and 200 over elevations 10 to 12, target 11, gives area 150 and
             // volume vol1 + (100 + 150) / 2 * 1 * void / 100.
-            if (m_VolumeType == VolumeTypeEnum.AreaTable)
+            if (m_VolumeType == VolumeTypeEnum.ElevationAreaType)
             {
                 double area1 = (double)m_AreaCurveAreaField.GetValue(index - 1);
                 double area2 = (double)m_AreaCurveAreaField.GetValue(index);
@@ -169,7 +169,7 @@ namespace Syrofen.Calculations.Support
         {
             switch (m_VolumeType)
             {
-                case VolumeTypeEnum.AreaTable:
+                case VolumeTypeEnum.ElevationAreaType:
                     double area1 = (double)m_AreaCurveAreaField.GetValue(index - 1);
                     double area2 = (double)m_AreaCurveAreaField.GetValue(index);
                     double el1 = (double)m_AreaCurveElevationField.GetValue(index - 1);
@@ -180,7 +180,7 @@ namespace Syrofen.Calculations.Support
                     // 120.
                     return (area1 + area2) / 2.0 * (el2 - el1) * voidSpace / 100.0;
 
-                case VolumeTypeEnum.VolumeTable:
+                case VolumeTypeEnum.ElevationVolumeType:
                     double volume1 = (double)m_VolumeCurveVolumeField.GetValue(index - 1);
                     double volume2 = (double)m_VolumeCurveVolumeField.GetValue(index);
                     double voidSpace2 = (double)m_VolumeCurveVoidField.GetValue(index);
@@ -198,7 +198,7 @@ namespace Syrofen.Calculations.Support
                     // with 100 steps.
                     return SolveForVolumeFromArea(el3, el4, ar1, ar2, 100);
 
-                case VolumeTypeEnum.Pipe:
+                case VolumeTypeEnum.PipeVolumeType:
                 default:
                     break;
             }
@@ -429,19 +429,19 @@ namespace Syrofen.Calculations.Support
         {
             m_ElevAreaCurve = (Syrofen.Domain.ICollectionFieldListManager)m_ElevationAreaField.GetValue(ElementID);
             m_AreaCurveElevationField = m_ElevAreaCurve.Field("ElevationAreaListItem_PondElevation");
-            ((IUnitizedField)m_AreaCurveElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_InLength;
+            ((IUnitizedField)m_AreaCurveElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             m_AreaCurveAreaField = m_ElevAreaCurve.Field("ElevationAreaListItem_PondArea");
-            ((IUnitizedField)m_AreaCurveAreaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area_InArea;
+            ((IUnitizedField)m_AreaCurveAreaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeet;
             m_AreaCurveVoidField = m_ElevAreaCurve.Field("ElevationAreaListItem_VoidSpace");
-            ((IUnitizedField)m_AreaCurveVoidField).WorkingUnitIndex = UnitConversionManager.UnitIndex.DimensionlessMillionth;
+            ((IUnitizedField)m_AreaCurveVoidField).WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
             m_ElevVolumeCurve = (Syrofen.Domain.ICollectionFieldListManager)m_ElevationVolumeField.GetValue(ElementID);
             m_VolumeCurveElevationField = m_ElevVolumeCurve.Field("ElevationVolumeListItem_PondElevation");
-            ((IUnitizedField)m_VolumeCurveElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_InLength;
+            ((IUnitizedField)m_VolumeCurveElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             m_VolumeCurveVolumeField = m_ElevVolumeCurve.Field("ElevationVolumeListItem_PondVolume");
             ((IUnitizedField)m_VolumeCurveVolumeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeet;
             m_VolumeCurveVoidField = m_ElevVolumeCurve.Field("ElevationVolumeListItem_VoidSpace");
-            ((IUnitizedField)m_VolumeCurveVoidField).WorkingUnitIndex = UnitConversionManager.UnitIndex.DimensionlessMillionth;
+            ((IUnitizedField)m_VolumeCurveVoidField).WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
             // Equation inputs are read and stored once per element, so CalcAreaAtElevation and
             // GetElevationAtIndex see the same data.
@@ -462,7 +462,7 @@ namespace Syrofen.Calculations.Support
                 // units to US units. The exponent is passed in but not changed.
                 if (m_VolumeType == VolumeTypeEnum.StorageEquationType2)
                     Syrofen.Garvivik.Tools.SwmmInputBuilder.SwmmInputCalculator.ConvertStorageFunctionUnits(
-                            UnitConversionManager.UnitSystemIndex.InternationalSystem, UnitConversionManager.UnitSystemIndex.US,
+                            UnitConversionManager.UnitSystemIndex.Si, UnitConversionManager.UnitSystemIndex.UsCustomary,
                             ref coeff, ref cons, exp);
 
                 m_VolumeFunctionData.invertElevation = (double)invert.GetValue(ElementID);
@@ -477,11 +477,11 @@ namespace Syrofen.Calculations.Support
         {
             switch (m_VolumeType)
             {
-                case VolumeTypeEnum.AreaTable:
+                case VolumeTypeEnum.ElevationAreaType:
                     Count = m_ElevAreaCurve.Count;
                     break;
 
-                case VolumeTypeEnum.VolumeTable:
+                case VolumeTypeEnum.ElevationVolumeType:
                     Count = m_ElevVolumeCurve.Count;
                     break;
 
@@ -505,14 +505,14 @@ namespace Syrofen.Calculations.Support
 
             switch (m_VolumeType)
             {
-                case VolumeTypeEnum.AreaTable:
-                case VolumeTypeEnum.VolumeTable:
+                case VolumeTypeEnum.ElevationAreaType:
+                case VolumeTypeEnum.ElevationVolumeType:
                 case VolumeTypeEnum.StorageEquationType1:
                 case VolumeTypeEnum.StorageEquationType2:
                     retVal = false;
                     break;
 
-                case VolumeTypeEnum.Pipe:
+                case VolumeTypeEnum.PipeVolumeType:
                 case VolumeTypeEnum.StormChamberDefinition:
                     retVal = true;
                     break;

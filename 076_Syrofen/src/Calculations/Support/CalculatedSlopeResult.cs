@@ -1,3 +1,4 @@
+using Syrofen.Garvivik.Tools.SwmmInputBuilder;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
@@ -53,8 +54,8 @@ namespace Syrofen.Calculations.Support
             CHANNEL_TYPE_FLD = FieldCache.AddField("CxDataType", AlternativeType.PhysicalAlternative, DomainElementType.ChannelElementManager);
             TRAP_INVERT_FLD = FieldCache.AddField("Physical_InvertElevation", AlternativeType.PhysicalAlternative, DomainElementType.ChannelElementManager);
             CHANNEL_DATA_FLD = FieldCache.AddField("IrregularChannelCollection", AlternativeType.PhysicalAlternative, DomainElementType.ChannelElementManager);
-            GROUND_ELEVATION_FLD = FieldCache.AddField("Physical_GroundElevation", AlternativeType.PhysicalAlternative, DomainElementType.ModeledOutfall);
-            OUTFALL_INVERT_FLD = FieldCache.AddField("Physical_InvertElevation", AlternativeType.PhysicalAlternative, DomainElementType.ModeledOutfall);
+            GROUND_ELEVATION_FLD = FieldCache.AddField("Physical_GroundElevation", AlternativeType.PhysicalAlternative, DomainElementType.OutfallElementManager);
+            OUTFALL_INVERT_FLD = FieldCache.AddField("Physical_InvertElevation", AlternativeType.PhysicalAlternative, DomainElementType.OutfallElementManager);
         }
 
         /// <summary>
@@ -101,9 +102,9 @@ namespace Syrofen.Calculations.Support
                 ScenarioID = scenarioID;
                 Syrofen.Domain.IScenario scenario =
                     (Syrofen.Domain.IScenario)((IModelingElementManager)IDomainDataSet.ScenarioManager).Element(scenarioID);
-                this.m_intPhysAltID = scenario.AlternativeID(AlternativeType.PhysicalAlternative);
-                this.m_intTopAltID = scenario.AlternativeID(AlternativeType.HMIDataSetTopologyAlternative);
-                this.m_intGeomID = scenario.AlternativeID(AlternativeType.HmiDataSetGeometryAlternative);
+                this.m_intPhysAltID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
+                this.m_intTopAltID = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
+                this.m_intGeomID = scenario.AlternativeID((int)AlternativeType.HmiDataSetGeometryAlternative);
                 // Alternative IDs must be pushed into FieldCache before InitializeValues reads any
                 // cached field.
                 InitializeFields();
@@ -137,11 +138,11 @@ namespace Syrofen.Calculations.Support
             // elevation in the cross section curve. Any other type returns zero.
             switch ((CxDataTypeEnum)ChannelTypeField.GetValue(id))
             {
-                case CxDataTypeEnum.Trapezoidal:
+                case CxDataTypeEnum.TrapizoidalCxType:
                     object result = TrapInvertField.GetValue(id);
                     return (double)result;
 
-                case CxDataTypeEnum.Irregular:
+                case CxDataTypeEnum.GenericCxType:
                     double min, max;
                     ICollectionFieldListManager xSection = (ICollectionFieldListManager)ChannelDataField.GetValue(id);
                     SwmmInputCalculator.GetTopAndBottomOfCurve(xSection, "IrregularChannelCollection_Elevation", out min, out max);

@@ -17,9 +17,9 @@ namespace Syrofen.Calculations.Support
 		#region Constructor
 
 		public CalculatedWetWellStorageResult(IDomainDataSet project)
-			:base(project, DomainElementType.DynamicWetWell)
+			:base(project, DomainElementType.WetWellElementManager)
 		{
-			DomainElementType wetWellType = DomainElementType.DynamicWetWell;
+			DomainElementType wetWellType = DomainElementType.WetWellElementManager;
 			WET_WELL_TYPE_FLD = FieldCache.AddField("TankSection", AlternativeType.PhysicalAlternative, wetWellType);
 			WET_WELL_BASE_FLD = FieldCache.AddField("Physical_TankBaseElevation", AlternativeType.PhysicalAlternative, wetWellType);
 			WET_WELL_OP_RANGE_FLD = FieldCache.AddField("OperatingRangeType", AlternativeType.PhysicalAlternative, wetWellType);
@@ -49,18 +49,18 @@ namespace Syrofen.Calculations.Support
 		{
 			switch(m_VolumeType)
 			{
-				case TankSectionType.Conical:
-				case TankSectionType.Rectangular:
+				case TankSectionType.CircularTankSectionType:
+				case TankSectionType.NonCircularTankSectionType:
 				case TankSectionType.Constant:
-				case TankSectionType.Function:
+				case TankSectionType.VolumeFunctionTankSectionType:
 					Count = 0;
 					break;
-				case TankSectionType.TableSectionArea:
+				case TankSectionType.DepthAreaTankSectionType:
 					// Table has no branch and so keeps whatever Count was last set;
 					// IsDirectlySolvable also routes it to the table path.
 					Count = m_DepthAreaCurve.Count;
 					break;
-				case TankSectionType.Table:
+				case TankSectionType.VariableAreaTankSectionType:
 					break;
 				default:
 					Count = 0;
@@ -73,14 +73,14 @@ namespace Syrofen.Calculations.Support
 			double depth = 0;
 			switch(m_VolumeType)
 			{
-				case TankSectionType.Rectangular:
+				case TankSectionType.NonCircularTankSectionType:
 				{
 					if ( m_Area == -1)
 						m_Area = (double) FieldCache[WET_WELL_CONSTANT_AREA_FLD].GetValue(ElementID);
 					depth = elevation - m_doubleInvert;
 					return depth*m_Area;
 				}
-				case TankSectionType.Conical:
+				case TankSectionType.CircularTankSectionType:
 				{
 					if ( m_Area == -1)
 					{
@@ -94,7 +94,7 @@ namespace Syrofen.Calculations.Support
 				}
 
 				case TankSectionType.Constant:
-				case TankSectionType.Function:
+				case TankSectionType.VolumeFunctionTankSectionType:
 				
 				{
 					// The exponent doubles as the loaded flag; the three equation values are read
@@ -107,9 +107,9 @@ namespace Syrofen.Calculations.Support
 
 						// Function coefficients and constant are converted between unit systems
 						// before use; Constant types are used as stored.
-						if (m_VolumeType == TankSectionType.Function)
+						if (m_VolumeType == TankSectionType.VolumeFunctionTankSectionType)
 							Garvivik.Tools.SwmmInputBuilder.SwmmInputCalculator.ConvertStorageFunctionUnits(
-								 UnitConversionManager.UnitSystemIndex.SI, UnitConversionManager.UnitSystemIndex.English,
+								 UnitConversionManager.UnitSystemIndex.Si, UnitConversionManager.UnitSystemIndex.UsCustomary,
 								ref m_EquationCoefficient, ref m_EquationConstant, m_EquationExponent);
 				
 					}
@@ -174,14 +174,14 @@ namespace Syrofen.Calculations.Support
 			bool isDirectlySolvable = true;
 			switch(m_VolumeType)
 			{
-				case TankSectionType.Table:
-				case TankSectionType.TableSectionArea:
+				case TankSectionType.VariableAreaTankSectionType:
+				case TankSectionType.DepthAreaTankSectionType:
 					isDirectlySolvable = false;
 					break;
-				case TankSectionType.Conical:
-				case TankSectionType.Rectangular:
+				case TankSectionType.CircularTankSectionType:
+				case TankSectionType.NonCircularTankSectionType:
 				case TankSectionType.Constant:
-				case TankSectionType.Function:
+				case TankSectionType.VolumeFunctionTankSectionType:
 					isDirectlySolvable = true;
 					break;
 			}
@@ -207,14 +207,14 @@ namespace Syrofen.Calculations.Support
 
 			switch(m_VolumeType)
 			{
-				case TankSectionType.TableSectionArea:
+				case TankSectionType.DepthAreaTankSectionType:
 					m_doubleInvert = baseElevation;
 					break;
 
-				case TankSectionType.Conical:
-				case TankSectionType.Rectangular:
-				case TankSectionType.Table:
-				case TankSectionType.Function:
+				case TankSectionType.CircularTankSectionType:
+				case TankSectionType.NonCircularTankSectionType:
+				case TankSectionType.VariableAreaTankSectionType:
+				case TankSectionType.VolumeFunctionTankSectionType:
 				case TankSectionType.Constant:
 					OperatingRangeTypeEnum v_OpRangeType;
 					v_OpRangeType = (OperatingRangeTypeEnum) FieldCache[WET_WELL_OP_RANGE_FLD].GetValue(ElementID);
@@ -222,12 +222,12 @@ namespace Syrofen.Calculations.Support
 					// previous solve.
 					switch(v_OpRangeType)
 					{
-						case OperatingRangeTypeEnum.MinimumOperationElevation:
+						case OperatingRangeTypeEnum.OperatingRange_ElevationType:
 						{
 							m_doubleInvert = (double) FieldCache[WET_WELL_MIN_ELEV_FLD].GetValue(ElementID);
 							break;
 						}
-						case OperatingRangeTypeEnum.MinimumOperationLevel:
+						case OperatingRangeTypeEnum.OperatingRange_LevelType:
 						{
 							double baseOffsetLevel = (double) FieldCache[WET_WELL_MIN_LEVEL_FLD].GetValue(ElementID);
 							m_doubleInvert = baseElevation + baseOffsetLevel;

@@ -50,7 +50,7 @@ namespace Syrofen.Calculations.Support
 		protected virtual CalculatedSlopeResult NewSlopeResultObject(DomainElementType linkType)
 		{
 			CalculatedSlopeResult result;
-			if (linkType == DomainElementType.DynamicGutter)
+			if (linkType == DomainElementType.GutterLinkElementManager)
 				result = new CalculatedGutterSlopeResult(ResultDataConnection.DomainDataSet);
 			else
 				result = new CalculatedDynLinkResult(ResultDataConnection.DomainDataSet, linkType);
@@ -67,17 +67,17 @@ namespace Syrofen.Calculations.Support
 			CalculatedSlopeResult result = null;
 			switch (elementType)
 			{
-				case DomainElementType.DynamicConduit:
+				case DomainElementType.ConduitElementManager:
 					result = ConduitSlopeResult;
 					break;
 
-				case DomainElementType.DynamicChannel:
+				case DomainElementType.ChannelElementManager:
 					result = ChannelSlopeResult;
                     break;
-				case DomainElementType.DynamicPressurePipe:
+				case DomainElementType.PressurePipeElementManager:
 					result = PressurePipeSlopeResult;
 					break;
-				case DomainElementType.DynamicGutter:
+				case DomainElementType.GutterLinkElementManager:
 					result = GutterSlopeResult;
 					break;
 					
@@ -124,7 +124,7 @@ namespace Syrofen.Calculations.Support
 			get 
 			{
 				if (m_ChannelSlopeResult == null )
-					m_ChannelSlopeResult = NewSlopeResultObject(DomainElementType.DynamicChannel);
+					m_ChannelSlopeResult = NewSlopeResultObject(DomainElementType.ChannelElementManager);
 				return m_ChannelSlopeResult;
 			}
 		}
@@ -134,7 +134,7 @@ namespace Syrofen.Calculations.Support
 			get 
 			{
 				if (m_ConduitSlopeResult == null )
-					m_ConduitSlopeResult = NewSlopeResultObject(DomainElementType.DynamicConduit);	
+					m_ConduitSlopeResult = NewSlopeResultObject(DomainElementType.ConduitElementManager);	
 				return m_ConduitSlopeResult;
 			}
 		}
@@ -144,7 +144,7 @@ namespace Syrofen.Calculations.Support
 			get 
 			{
 				if (m_GutterSlopeResult == null )
-					m_GutterSlopeResult = NewSlopeResultObject(DomainElementType.DynamicGutter);	
+					m_GutterSlopeResult = NewSlopeResultObject(DomainElementType.GutterLinkElementManager);	
 				return m_GutterSlopeResult;
 			}
 		}
@@ -154,7 +154,7 @@ namespace Syrofen.Calculations.Support
 			get 
 			{
 				if (m_PressurePipeSlopeResult == null )
-					m_PressurePipeSlopeResult = NewSlopeResultObject(DomainElementType.DynamicPressurePipe);	
+					m_PressurePipeSlopeResult = NewSlopeResultObject(DomainElementType.PressurePipeElementManager);	
 				return m_PressurePipeSlopeResult;
 			}
 		}
