@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Calculations.Dynamic.OutputReader
@@ -40,6 +41,86 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
 				linkResults.Add(linkId, resultValue);
 			}
 			return linkResults;
+		}
+
+		/// <summary>
+		/// One link's value at one time step, as GetDoubleLinkResults gives it for that link alone
+		/// (NaN for a link the file does not hold).
+		/// </summary>
+		public double GetDoubleLinkResult(int timeIndex, int linkId, SectionResultFields resultField, SectionPositions sectionPosition)
+		{
+			return GetDoubleLinkResults(timeIndex, new HmIDCollection(new int[] { linkId }), resultField, sectionPosition)[linkId];
+		}
+
+		/// <summary>
+		/// One link's value at every time step of the file: the section at the asked position, the
+		/// two sections averaged for the middle of a link of two sections, signed as the link is
+		/// drawn. A link the file does not hold gives NaN at every step.
+		/// </summary>
+		public double[] GetDoubleLinkResultOverTime(int linkId, SectionResultFields resultField, SectionPositions sectionPosition)
+		{
+			double[] values = new double[OutputReader.Footer.NumberOfTimeSteps];
+			if (!OutputReader.ElementIDIndexMap.LinkIdFirstSectionIndexMap.Contains(linkId))
+			{
+				for (int i = 0; i < values.Length; i++)
+					values[i] = Double.NaN;
+				return values;
+			}
+			bool isForwardInUI;
+			int resultIndex, sectionCount, endSectionResultIndex, startSectionIndex, endSectionIndex;
+			int sectionIndex = GetSectionIndexOfLinkResult(linkId, sectionPosition, out isForwardInUI, out resultIndex,
+				out sectionCount, out endSectionResultIndex, out startSectionIndex, out endSectionIndex);
+			values = OutputReader.DynamicResults.GetDoubleSectionResultOverTime(sectionIndex, resultField);
+			double[] endValues = sectionPosition == SectionPositions.MiddleSection && sectionCount == 2
+				? OutputReader.DynamicResults.GetDoubleSectionResultOverTime(endSectionResultIndex, resultField) : null;
+			for (int i = 0; i < values.Length; i++)
+			{
+				if (endValues != null)
+					values[i] = (values[i] + endValues[i]) / 2.0;
+				values[i] = GetDoubleLinkDirectionResult(linkId, values[i], resultField, isForwardInUI);
+			}
+			return values;
+		}
+
+		/// <summary>
+		/// A gutter's value at one time step (NaN for a gutter the file does not hold); flow and
+		/// velocity change sign where the gutter runs against its drawn direction.
+		/// </summary>
+		public double GetDoubleGutterResult(int timeIndex, int gutterId, GutterResultFields resultField)
+		{
+			if (!OutputReader.ElementIDIndexMap.GutterIdGutterIndexMap.Contains(gutterId))
+				return Double.NaN;
+			int index = (int)OutputReader.ElementIDIndexMap.GutterIdGutterIndexMap[gutterId];
+			return GetDoubleGutterDirectionResult(gutterId, OutputReader.DynamicResults.GetDoubleGutterResult(timeIndex, index, resultField), resultField);
+		}
+
+		/// <summary>
+		/// A gutter's value at every time step of the file, NaN throughout for a gutter it does not hold.
+		/// </summary>
+		public double[] GetDoubleGutterResultOverTime(int gutterId, GutterResultFields resultField)
+		{
+			double[] values;
+			if (!OutputReader.ElementIDIndexMap.GutterIdGutterIndexMap.Contains(gutterId))
+			{
+				values = new double[OutputReader.Footer.NumberOfTimeSteps];
+				for (int i = 0; i < values.Length; i++)
+					values[i] = Double.NaN;
+				return values;
+			}
+			int index = (int)OutputReader.ElementIDIndexMap.GutterIdGutterIndexMap[gutterId];
+			values = OutputReader.DynamicResults.GetDoubleGutterResultOverTime(index, resultField);
+			for (int i = 0; i < values.Length; i++)
+				values[i] = GetDoubleGutterDirectionResult(gutterId, values[i], resultField);
+			return values;
+		}
+
+		private double GetDoubleGutterDirectionResult(int gutterId, double value, GutterResultFields resultField)
+		{
+			IDictionary sameDirection = OutputReader.ElementIDIndexMap.GutterIdSameDirectionAsUIMap;
+			bool isForwardInUI = !sameDirection.Contains(gutterId) || (bool)sameDirection[gutterId];
+			if (!isForwardInUI && (resultField == GutterResultFields.Flow || resultField == GutterResultFields.Velocity))
+				return -value;
+			return value;
 		}
 
 		/// <summary>

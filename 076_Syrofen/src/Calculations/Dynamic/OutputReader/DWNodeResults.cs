@@ -37,5 +37,53 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
 			}
 			return results;
 		}
+
+		/// <summary>
+		/// A node's value at one time step from the file's node results (NaN for a node it does not hold).
+		/// </summary>
+		public double GetDoubleNodeResult(int timeIndex, int nodeId, NodeResultFields resultField)
+		{
+			if (!OutputReader.ElementIDIndexMap.NodeIdNodeIndexMap.Contains(nodeId))
+				return Double.NaN;
+			return OutputReader.DynamicResults.GetDoubleNodeResult(timeIndex, (int)OutputReader.ElementIDIndexMap.NodeIdNodeIndexMap[nodeId], resultField);
+		}
+
+		/// <summary>
+		/// A node's value at every time step of the file, NaN throughout for a node it does not hold.
+		/// </summary>
+		public double[] GetDoubleNodeResultOverTime(int nodeId, NodeResultFields resultField)
+		{
+			if (!OutputReader.ElementIDIndexMap.NodeIdNodeIndexMap.Contains(nodeId))
+				return NaNOverTime();
+			return OutputReader.DynamicResults.GetDoubleNodeResultOverTime((int)OutputReader.ElementIDIndexMap.NodeIdNodeIndexMap[nodeId], resultField);
+		}
+
+		/// <summary>
+		/// A pump's value at one time step (NaN for a pump the file does not hold).
+		/// </summary>
+		public double GetDoublePumpResult(int timeIndex, int pumpId, PumpResultFields resultField)
+		{
+			if (!OutputReader.ElementIDIndexMap.PumpIdPumpIndexMap.Contains(pumpId))
+				return Double.NaN;
+			return OutputReader.DynamicResults.GetDoublePumpResult(timeIndex, (int)OutputReader.ElementIDIndexMap.PumpIdPumpIndexMap[pumpId], resultField);
+		}
+
+		/// <summary>
+		/// A pump's value at every time step of the file, NaN throughout for a pump it does not hold.
+		/// </summary>
+		public double[] GetDoublePumpResultOverTime(int pumpId, PumpResultFields resultField)
+		{
+			if (!OutputReader.ElementIDIndexMap.PumpIdPumpIndexMap.Contains(pumpId))
+				return NaNOverTime();
+			return OutputReader.DynamicResults.GetDoublePumpResultOverTime((int)OutputReader.ElementIDIndexMap.PumpIdPumpIndexMap[pumpId], resultField);
+		}
+
+		private double[] NaNOverTime()
+		{
+			double[] values = new double[OutputReader.Footer.NumberOfTimeSteps];
+			for (int i = 0; i < values.Length; i++)
+				values[i] = Double.NaN;
+			return values;
+		}
 	}
 }
