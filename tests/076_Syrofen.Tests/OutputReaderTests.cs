@@ -86,6 +86,39 @@ namespace Syrofen.Calculations.Dynamic.Tests
                 Directory.Delete(folder, true);
             }
         }
+        /// <summary>
+        /// One element over every time step, as the result brokers and the pond outflow result read
+        /// it: the middle of a link of two sections is their average, signed as the link is drawn;
+        /// a node through the element map; an element the file does not hold gives NaN.
+        /// </summary>
+        [Fact]
+        public void ReadsOneLinkAndNodeOverTime()
+        {
+            string fileName = Path.Combine(Path.GetTempPath(), "076_Syrofen.Tests-" + Path.GetRandomFileName() + ".dd");
+            WriteFile(fileName);
+            try
+            {
+                using (DWOutputReader reader = new DWOutputReader())
+                {
+                    reader.Open(fileName);
+                    ElementIDIndexMap map = new ElementIDIndexMap();
+                    map.LinkIdFirstSectionIndexMap.Add(20, 0);
+                    map.LinkIdLastSectionIndexMap.Add(20, 1);
+                    map.LinkIdSameDirectionAsUIMap.Add(20, false);
+                    map.NodeIdNodeIndexMap.Add(2, 1);
+                    reader.ElementIDIndexMap = map;
+                    Assert.Equal(new[] { -10.5, -110.5 }, reader.LinkResults.GetDoubleLinkResultOverTime(20, SectionResultFields.Flow, SectionPositions.MiddleSection));
+                    Assert.Equal(-110.5, reader.LinkResults.GetDoubleLinkResult(1, 20, SectionResultFields.Flow, SectionPositions.MiddleSection));
+                    Assert.Equal(new[] { 1021.0, 1121.0 }, reader.NodeResults.GetDoubleNodeResultOverTime(2, NodeResultFields.CapturedFlow));
+                    Assert.True(double.IsNaN(reader.NodeResults.GetDoubleNodeResult(0, 3, NodeResultFields.CapturedFlow)));
+                }
+            }
+            finally
+            {
+                File.Delete(fileName);
+            }
+        }
+
             /// <summary>
         /// The older engine file that FLDOutputReader reads: floats only, a header of counts,
         /// positions and bottom elevations, then per calculation the elevation, flow and velocity
