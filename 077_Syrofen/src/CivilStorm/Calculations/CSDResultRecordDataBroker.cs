@@ -2,7 +2,6 @@ using Syrofen.Calculations.StormSewer;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 
-using DomainHHResultsRecordDataBroker = Syrofen.Calculations.HHSolver.Domain.HHResultsRecordDataBroker;
 
 namespace Syrofen.CivilStorm.Calculations
 {

@@ -1,7 +1,6 @@
 using System;
 using Syrofen.Calculations.HydrologyHydraulics;
 using Syrofen.Calculations.Support;
-using Syrofen.Data;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;

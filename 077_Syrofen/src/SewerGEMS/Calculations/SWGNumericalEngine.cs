@@ -1,7 +1,6 @@
 using System;
 
 using Syrofen.CivilStorm.Calculations;
-using Syrofen.CivilStorm.Domain;
 using Syrofen.Ixsalio.ModelingObjects.Dynamic;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;

@@ -1,9 +1,6 @@
 using Syrofen.Calculations.Dynamic.OutputReader;
-using Syrofen.Calculations.HydrologyHydraulics.Trackers;
 using Syrofen.Calculations.StormSewer.Domain;
 using Syrofen.Calculations.StormSewer.OutputReader;
-using Syrofen.Calculations.Support.ModelElements;
-using Syrofen.Calculations.Support.Trackers;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;

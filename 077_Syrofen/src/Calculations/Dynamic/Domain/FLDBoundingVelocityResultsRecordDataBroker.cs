@@ -1,6 +1,4 @@
 using Syrofen.Calculations.Dynamic.OutputReader;
-using Syrofen.Calculations.Support.ModelElements;
-using Syrofen.Calculations.Support.Trackers;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;

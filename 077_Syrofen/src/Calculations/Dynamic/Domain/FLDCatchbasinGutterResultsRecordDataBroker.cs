@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
 using Syrofen.Domain;  //For ModelingObjectResult.
-using Syrofen.Calculations.Support.ModelElements;
 using Syrofen.Calculations.Dynamic.OutputReader;
-using Syrofen.Calculations.Support.Trackers;
 using Syrofen.Support.NumericalMethods.Interpolation;
 using Syrofen.Domain.ModelingObjects;
 

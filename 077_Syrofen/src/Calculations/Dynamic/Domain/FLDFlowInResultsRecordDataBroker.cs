@@ -9,7 +9,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Support.Library;
-using Syrofen.Support.NumericalMethods.StageStorage;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Calculations.Dynamic.Domain

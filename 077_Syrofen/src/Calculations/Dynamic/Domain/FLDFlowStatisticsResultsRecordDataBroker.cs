@@ -2,7 +2,6 @@ using System;
 using Syrofen.Support.Support;
 
 using Syrofen.Domain;
-using Syrofen.Domain.Dynamic;
 using Syrofen.Calculations.Dynamic;
 using Syrofen.Calculations.Dynamic.OutputReader;
 using Syrofen.Domain.ModelingObjects;

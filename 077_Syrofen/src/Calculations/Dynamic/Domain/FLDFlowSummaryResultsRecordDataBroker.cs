@@ -6,7 +6,6 @@ using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 
 using Syrofen.Domain;
-using Syrofen.Domain.Dynamic;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Calculations.Dynamic;
 using Syrofen.Calculations.Dynamic.Domain;

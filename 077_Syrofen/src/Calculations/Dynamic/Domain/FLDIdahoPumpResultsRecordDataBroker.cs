@@ -1,6 +1,5 @@
 using System;
 using Syrofen.Calculations.Dynamic.OutputReader;
-using Syrofen.Domain.Dynamic;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain;
 using System.Linq;

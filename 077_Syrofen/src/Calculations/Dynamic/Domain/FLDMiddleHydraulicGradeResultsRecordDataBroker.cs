@@ -4,7 +4,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
-using Syrofen.Support.UnitConversions;
 using Syrofen.Calculations.Dynamic;
 using Syrofen.Calculations.Dynamic.OutputReader;
 

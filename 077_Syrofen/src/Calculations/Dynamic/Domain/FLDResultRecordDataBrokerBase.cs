@@ -3,8 +3,6 @@ using System.Collections;
 using System.Data;
 using System.Linq;
 using Syrofen.Support.Support;
-using Syrofen.Support.Extensions;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Support.Units;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
@@ -16,7 +14,6 @@ using Syrofen.Calculations.Dynamic.Domain.Support;
 using Syrofen.Calculations.Dynamic;
 using Syrofen.CivilStorm.Calculations;
 using Syrofen.Domain.StormSewer.Library;
-using Syrofen.Support.Resources;
 
 namespace Syrofen.Calculations.Dynamic.Domain
 {

@@ -1,6 +1,5 @@
 using System;
 using Syrofen.Calculations.Dynamic.OutputReader;
-using Syrofen.Framework.Support.Extensions;
 using _OutputReader = Syrofen.Calculations.Dynamic.OutputReader;
 
 namespace Syrofen.Calculations.Dynamic.Domain

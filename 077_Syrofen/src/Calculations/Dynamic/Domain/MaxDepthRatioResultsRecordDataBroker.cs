@@ -1,6 +1,5 @@
 using System;
 using Syrofen.Domain;
-using Syrofen.Domain.Dynamic;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 using Syrofen.Calculations.Dynamic;

@@ -1,8 +1,5 @@
 using System;
 using Syrofen.Support.Support;
-using Syrofen.Support.Extensions;
-using Syrofen.Support.Resources;
-using SupportResources = Syrofen.Support.Resources.SupportResources;
 
 namespace Syrofen.Calculations.Dynamic.Domain
 {

@@ -15,12 +15,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
 	using Syrofen.Domain.ModelingObjects;
 	using Syrofen.Domain.ModelingObjects.Dynamic;
 	using Syrofen.Domain.StormSewer;
-	using Syrofen.Domain.ModelingObjectInfo;
 	using Syrofen.Support.Support;
 	using Syrofen.Support.Units;
-	using Syrofen.Support.Commands;
-	using Syrofen.Support.Collections;
-	using Syrofen.Support.Search;
 	using Syrofen.Support.NumericalMethods;
 	using Syrofen.Support.NumericalMethods.Interpolation;
     #endregion

@@ -1,7 +1,5 @@
 using Syrofen.Calculations.Dynamic;
 using Syrofen.Calculations.Dynamic.Domain;
-using Syrofen.CivilStorm.Domain;
-using Syrofen.CivilStorm.Domain.StormSewer;
 using Syrofen.Ixsalio.ModelingObjects.Dynamic;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
