@@ -29,9 +29,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
             // Field cache slots are registered once per broker. The stored indexes are only valid
             // for this broker's FieldCache.
-            IS_BOLTED_FLD = FieldCache.AddField("Physical_IsBolted", AlternativeType.Physical, DomainElementType.MHManhole);
-            OUTFALL_TYPE_FLD = FieldCache.AddField("BoundaryConditionType", AlternativeType.BaseCondition, DomainElementType.Outfall);
-            BOUNDARY_ELEMENT_FLD = FieldCache.AddField("BoundaryElementType_ElementID", AlternativeType.BaseCondition, DomainElementType.Outfall);
+            IS_BOLTED_FLD = FieldCache.AddField("Physical_IsBolted", AlternativeType.PhysicalAlternative, DomainElementType.MHManhole);
+            OUTFALL_TYPE_FLD = FieldCache.AddField("BoundaryConditionType", AlternativeType.BaseCondition, DomainElementType.OutfallElementManager);
+            BOUNDARY_ELEMENT_FLD = FieldCache.AddField("BoundaryElementType_ElementID", AlternativeType.BaseCondition, DomainElementType.OutfallElementManager);
         }
 
         public override object GetValue(int elementID, int scenarioID, string fieldTypeName, int timeStep)
@@ -105,7 +105,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 }
             }
             
-            else if (elementType == DomainElementType.Outfall)
+            else if (elementType == DomainElementType.OutfallElementManager)
             {
                 return GetRENDATIAAtOutfall(elementID, scenarioID, timeStep, outReader);
 
@@ -198,7 +198,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
         }
 
-        else if (elementType == DomainElementType.Outfall)
+        else if (elementType == DomainElementType.OutfallElementManager)
         {
             // Outfalls never read the node record directly here. The gutter, tidal or section
             // choice is made inside the outfall method.
@@ -308,7 +308,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
             DomainElementType elementType = (DomainElementType)this.FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
 
-            if (elementType == DomainElementType.HeadwallNode || elementType == DomainElementType.Outfall)
+            if (elementType == DomainElementType.HeadwallNode || elementType == DomainElementType.OutfallElementManager)
             {
                 IDomainElementManager elementManager = this.FLDResultDataConnection.DomainDataSet.DomainElementManager((int)elementType);
 
@@ -443,10 +443,10 @@ namespace Syrofen.Calculations.Dynamic.Domain
             }
 
             IScenario scenario = (IScenario)this.FLDResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int alternativeID = scenario.AlternativeID((int)AlternativeType.Physical);
+            int alternativeID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
             // This must come before the read, or the flag would come from whichever alternative
             // the cache last held.
-            FieldCache.SetCurrentAlternativeID(AlternativeType.Physical, alternativeID);
+            FieldCache.SetCurrentAlternativeID(AlternativeType.PhysicalAlternative, alternativeID);
             return (bool)((IField)FieldCache[IS_BOLTED_FLD]).GetValue(elementID);
         }
 
@@ -468,7 +468,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         private bool IsOutfallCollection(HmIDCollection ids)
         {
             // The type is cast to Int32 to compare it with the type ID number.
-            return this.FLDResultDataConnection.DomainDataSet.DomainElementTypeID(ids[0]) == (System.Int32)DomainElementType.Outfall;
+            return this.FLDResultDataConnection.DomainDataSet.DomainElementTypeID(ids[0]) == (System.Int32)DomainElementType.OutfallElementManager;
         }
 
         /// <summary>
@@ -480,9 +480,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
             IScenario scenario = (IScenario)this.FLDResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
             int inactiveAltID = scenario.AlternativeID((int)AlternativeType.Inactive);
-            int activeTopAltID = scenario.AlternativeID((int)AlternativeType.ActiveTopology);
+            int activeTopAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
 
-            IField linkActiveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.ActiveTopology, (int)DomainElementType.Gutter, activeTopAltID);
+            IField linkActiveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.Gutter, activeTopAltID);
 
             IDomainDataSet dataSet = this.FLDResultDataConnection.DomainDataSet;
             HmIDCollection supportedLinkTypes = this.GetSupportedLinkTypes();
@@ -504,8 +504,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
             {
                 int connectedElementID = incomingElements[i];
                 DomainElementType testType = (DomainElementType)dataSet.DomainElementTypeID(connectedElementID);
-                if (testType == DomainElementType.Conduit || testType == DomainElementType.Channel ||
-                    testType == DomainElementType.PressurePipe)
+                if (testType == DomainElementType.ConduitElementManager || testType == DomainElementType.ChannelElementManager ||
+                    testType == DomainElementType.PressurePipeElementManager)
                 {
                     guttersOnly = false;
                     break;
@@ -548,13 +548,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
             IScenario scenario = (IScenario)this.FLDResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
             int inactiveAltID = scenario.AlternativeID((int)AlternativeType.Inactive);
             int baseConditionsID = scenario.AlternativeID((int)AlternativeType.BaseCondition);
-            int physicalAltID = scenario.AlternativeID((int)AlternativeType.Physical);
-            int activeTopAltID = scenario.AlternativeID((int)AlternativeType.ActiveTopology);
+            int physicalAltID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
+            int activeTopAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
 
-            IField linkActiveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.ActiveTopology, (int)DomainElementType.Gutter, activeTopAltID);
+            IField linkActiveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.Gutter, activeTopAltID);
 
-            IField boundaryConditionField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.BaseCondition, (int)DomainElementType.Outfall, baseConditionsID);
-            IUnitizedField invertField = (IUnitizedField)this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.Physical, (int)DomainElementType.Outfall, physicalAltID);
+            IField boundaryConditionField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.BaseCondition, (int)DomainElementType.OutfallElementManager, baseConditionsID);
+            IUnitizedField invertField = (IUnitizedField)this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.OutfallElementManager, physicalAltID);
             
             IDomainDataSet dataSet = this.FLDResultDataConnection.DomainDataSet;
             HmIDCollection supportedLinkTypes = this.GetSupportedLinkTypes();
@@ -592,8 +592,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
             {
                 int connectedElementID = incomingElements[i];
                 DomainElementType testType = (DomainElementType)dataSet.DomainElementTypeID(connectedElementID);
-                if (testType == DomainElementType.Conduit || testType == DomainElementType.Channel ||
-                    testType == DomainElementType.PressurePipe)
+                if (testType == DomainElementType.ConduitElementManager || testType == DomainElementType.ChannelElementManager ||
+                    testType == DomainElementType.PressurePipeElementManager)
                 {
                     guttersOnly = false;
                     break;
@@ -658,13 +658,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
             IScenario scenario = (IScenario)this.FLDResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
             int inactiveAltID = scenario.AlternativeID((int)AlternativeType.Inactive);
             int baseConditionsID = scenario.AlternativeID((int)AlternativeType.BaseCondition);
-            int physicalAltID = scenario.AlternativeID((int)AlternativeType.Physical);
-            int activeTopAltID = scenario.AlternativeID((int)AlternativeType.ActiveTopology);
+            int physicalAltID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
+            int activeTopAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
 
-            IField linkActiveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.ActiveTopology, (int)DomainElementType.Gutter, activeTopAltID);
+            IField linkActiveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.Gutter, activeTopAltID);
 
             IField boundaryConditionField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.BaseCondition, elementType, baseConditionsID);
-            IUnitizedField invertField = (IUnitizedField)this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.Physical, elementType, physicalAltID);
+            IUnitizedField invertField = (IUnitizedField)this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, elementType, physicalAltID);
 
             IDomainDataSet dataSet = this.FLDResultDataConnection.DomainDataSet;
             HmIDCollection supportedLinkTypes = this.GetSupportedLinkTypes();
@@ -686,8 +686,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
             {
                 int connectedElementID = incomingElements[i];
                 DomainElementType testType = (DomainElementType)dataSet.DomainElementTypeID(connectedElementID);
-                if (testType == DomainElementType.Conduit || testType == DomainElementType.Channel ||
-                    testType == DomainElementType.PressurePipe)
+                if (testType == DomainElementType.ConduitElementManager || testType == DomainElementType.ChannelElementManager ||
+                    testType == DomainElementType.PressurePipeElementManager)
                 {
                     guttersOnly = false;
                     break;
@@ -745,7 +745,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             }
             else if (isTailWater)
             {
-                IField timeElevationCurveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("TimeElevationCurve", (int)AlternativeType.BaseCondition, (int)DomainElementType.Outfall, baseConditionsID);
+                IField timeElevationCurveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("TimeElevationCurve", (int)AlternativeType.BaseCondition, (int)DomainElementType.OutfallElementManager, baseConditionsID);
                 ICollectionFieldListManager tideManager = (ICollectionFieldListManager)timeElevationCurveField.GetValue(elementID);
                 int count = tideManager.Count;
                 IField tideTimeField = tideManager.Field("TimeElevationCurve_TideTime");
@@ -784,9 +784,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
             IScenario scenario = (IScenario)this.FLDResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
             int inactiveAltID = scenario.AlternativeID((int)AlternativeType.Inactive);
-            int activeTopAltID = scenario.AlternativeID((int)AlternativeType.ActiveTopology);
+            int activeTopAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
 
-            IField linkActiveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.ActiveTopology, (int)DomainElementType.Gutter, activeTopAltID);
+            IField linkActiveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.Gutter, activeTopAltID);
 
             IDomainDataSet dataSet = this.FLDResultDataConnection.DomainDataSet;
             HmIDCollection supportedLinkTypes = this.GetSupportedLinkTypes();
@@ -803,8 +803,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
             {
                 int connectedElementID = incomingElements[i];
                 DomainElementType testType = (DomainElementType)dataSet.DomainElementTypeID(connectedElementID);
-                if (testType == DomainElementType.Conduit || testType == DomainElementType.Channel ||
-                    testType == DomainElementType.PressurePipe)
+                if (testType == DomainElementType.ConduitElementManager || testType == DomainElementType.ChannelElementManager ||
+                    testType == DomainElementType.PressurePipeElementManager)
                 {
                     guttersOnly = false;
                     break;

@@ -158,7 +158,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
           // Manholes and catch basins share one solver class, told apart by the element type
           // passed in, and each has its own cached instance.
-          m_ManholeResult = new Syrofen.Calculations.Support.CalculatedGravityNodeStorageResult(this.FLDResultDataConnection.DomainDataSet, Syrofen.Domain.DomainElementType.Manhole);
+          m_ManholeResult = new Syrofen.Calculations.Support.CalculatedGravityNodeStorageResult(this.FLDResultDataConnection.DomainDataSet, Syrofen.Domain.DomainElementType.ManholeElementManager);
         }
 
         return m_ManholeResult;

@@ -26,8 +26,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			: base(resultDataConnection, "BoundingDepthResults")
 		{
 			IS_BOLTED_FLD = FieldCache.AddField("Physical_IsBolted", AlternativeType.PhysicalDefault, DomainElementType.ManholeNode);
-			OUTFALL_TYPE_FLD = FieldCache.AddField("BoundaryConditionType", AlternativeType.BoundaryCondition, DomainElementType.OutfallNode);
-			BOUNDARY_ELEMENT_FLD = FieldCache.AddField("BoundaryElementType_ElementID", AlternativeType.BoundaryCondition, DomainElementType.OutfallNode);
+			OUTFALL_TYPE_FLD = FieldCache.AddField("BoundaryConditionType", AlternativeType.BoundaryConditionAlternative, DomainElementType.OutfallNode);
+			BOUNDARY_ELEMENT_FLD = FieldCache.AddField("BoundaryElementType_ElementID", AlternativeType.BoundaryConditionAlternative, DomainElementType.OutfallNode);
 		}
 
 		public override object GetValue(int elementID, int scenarioID, string fieldTypeName, int timeStep)
@@ -382,7 +382,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			int outletLinkID = 0;
 			HmIDCollection linkIDs = GetSupportedLinkTypes();
 			IScenario scenario = (IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-			int canalAlt = scenario.AlternativeID((int)AlternativeType.ActiveTopology);
+			int canalAlt = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
 			IDomainDataSetSearch domainSearch = ResultDataConnection.DomainDataSet as IDomainDataSetSearch;
 			HmIDCollection ids = domainSearch.GetOutcomingLinkIDsFromNode(pondOutletHeadwallNodeID, canalAlt, linkIDs);
 			if (ids.Count > 0)
@@ -653,7 +653,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		private double GetDepthAtOutfall(int elementID, int scenarioID, int timeStep, DWOutputReader outReader)
 		{
 			IScenario scenario = (IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element( scenarioID );
-			int nodeAltID = scenario.AlternativeID( (int)AlternativeType.ActiveTopology );
+			int nodeAltID = scenario.AlternativeID( (int)AlternativeType.HMIActiveTopologyAlternative );
 			int linkAltID = scenario.AlternativeID( (int)AlternativeType.Canalization );
 			IField activeTopologyField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.Canalization, (int)DomainElementType.CatchBasinGutterLink, linkAltID );
 			IDomainDataSet dset=ResultDataConnection.DomainDataSet;
@@ -672,7 +672,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 				DomainElementType domType=(DomainElementType)dset.DomainElementTypeID(id);
 				// One connection of these types is enough to stop the scan and use the node grade,
 				// whatever gutters were seen before it.
-				if(domType==DomainElementType.GutterLink||domType==DomainElementType.UnitInlet|| domType==DomainElementType.CatchBasinInflowNode)
+				if(domType==DomainElementType.GutterLinkElementManager||domType==DomainElementType.UnitInlet|| domType==DomainElementType.CatchBasinInflowNode)
 				{
 					haveGutter = false;
 					break;
@@ -709,13 +709,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		{
 			DomainElementType outfallDeEleType=(DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
 			IScenario scenario = (IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element( scenarioID );
-			int nodeAltID = scenario.AlternativeID( (int)AlternativeType.ActiveTopology );
-			int outfallAltID = scenario.AlternativeID( (int)AlternativeType.BoundaryCondition );
+			int nodeAltID = scenario.AlternativeID( (int)AlternativeType.HMIActiveTopologyAlternative );
+			int outfallAltID = scenario.AlternativeID( (int)AlternativeType.BoundaryConditionAlternative );
 			int physAltID = scenario.AlternativeID( (int)AlternativeType.PhysicalDefault );
 			int linkAltID = scenario.AlternativeID( (int)AlternativeType.Canalization );
 			
 			IField activeTopologyField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.Canalization, (int)DomainElementType.CatchBasinGutterLink, linkAltID );
-			IField boundaryConditionTimeElevationCurves = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.BoundaryCondition, (int)outfallDeEleType, outfallAltID);
+			IField boundaryConditionTimeElevationCurves = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.BoundaryConditionAlternative, (int)outfallDeEleType, outfallAltID);
 			IUnitizedField invertField = (IUnitizedField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalDefault, (int)outfallDeEleType, physAltID);
 			IDomainDataSet dset=ResultDataConnection.DomainDataSet;
 			HmIDCollection linkIDs = GetSupportedLinkTypes();
@@ -737,7 +737,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 				{
 					int id = ids[i];
 					DomainElementType domType=(DomainElementType)dset.DomainElementTypeID(id);
-					if(domType==DomainElementType.GutterLink||domType==DomainElementType.UnitInlet|| domType==DomainElementType.CatchBasinInflowNode)
+					if(domType==DomainElementType.GutterLinkElementManager||domType==DomainElementType.UnitInlet|| domType==DomainElementType.CatchBasinInflowNode)
 					{
 						haveGutter = false;
 						break;
@@ -809,12 +809,12 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		private double[] GetRENDATIAAtOutfallsOverTime(int elementID, int scenarioID, DWOutputReader outReader)
 		{
 			IScenario scenario = (IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element( scenarioID );
-			int nodeAltID = scenario.AlternativeID( (int)AlternativeType.ActiveTopology );
-			int outfallAltID = scenario.AlternativeID( (int)AlternativeType.BoundaryCondition );
+			int nodeAltID = scenario.AlternativeID( (int)AlternativeType.HMIActiveTopologyAlternative );
+			int outfallAltID = scenario.AlternativeID( (int)AlternativeType.BoundaryConditionAlternative );
 			int physAltID = scenario.AlternativeID( (int)AlternativeType.PhysicalDefault );
 			int linkAltID = scenario.AlternativeID( (int)AlternativeType.Canalization );
 			IField activeTopologyField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.Canalization, (int)DomainElementType.CatchBasinGutterLink, linkAltID );
-			IField boundaryConditionTimeElevationCurves = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.BoundaryCondition, (int)DomainElementType.OutfallNode, outfallAltID );
+			IField boundaryConditionTimeElevationCurves = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.BoundaryConditionAlternative, (int)DomainElementType.OutfallNode, outfallAltID );
 			IUnitizedField invertField = (IUnitizedField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalDefault, (int)DomainElementType.OutfallNode, physAltID );
 			IDomainDataSet dset=ResultDataConnection.DomainDataSet;
 			HmIDCollection linkIDs = GetSupportedLinkTypes();
@@ -832,7 +832,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			{
 				int id = ids[i];
 				DomainElementType domType=(DomainElementType)dset.DomainElementTypeID(id);
-				if(domType==DomainElementType.GutterLink||domType==DomainElementType.UnitInlet|| domType==DomainElementType.CatchBasinInflowNode)
+				if(domType==DomainElementType.GutterLinkElementManager||domType==DomainElementType.UnitInlet|| domType==DomainElementType.CatchBasinInflowNode)
 				{
 					haveGutter = false;
 					break;
@@ -851,7 +851,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			{
 				if( hasBoundaryConditionCurives )
 				{
-					IField timeElevationCurveField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("TimeElevationCurve", (int)AlternativeType.BoundaryCondition, (int)DomainElementType.OutfallNode, outfallAltID );
+					IField timeElevationCurveField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("TimeElevationCurve", (int)AlternativeType.BoundaryConditionAlternative, (int)DomainElementType.OutfallNode, outfallAltID );
 					ICollectionFieldListManager curveManager = (ICollectionFieldListManager)timeElevationCurveField.GetValue( elementID );
 					int pointCount = ((IListManager)curveManager).Count;
 					IField tideTimeField = curveManager.Field("TimeElevationCurve_TideTime");
@@ -917,7 +917,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		private double GetRENDATIAAtOutfall(int elementID, int scenarioID, int timeStep, DWOutputReader outReader)
 		{
 			IScenario scenario = (IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element( scenarioID );
-			int nodeAltID = scenario.AlternativeID( (int)AlternativeType.ActiveTopology );
+			int nodeAltID = scenario.AlternativeID( (int)AlternativeType.HMIActiveTopologyAlternative );
 			int linkAltID = scenario.AlternativeID( (int)AlternativeType.Canalization );
 			IField activeTopologyField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.Canalization, (int)DomainElementType.CatchBasinGutterLink, linkAltID );
 			IDomainDataSet dset=ResultDataConnection.DomainDataSet;
@@ -934,7 +934,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			{
 				int id = ids[i];
 				DomainElementType domType=(DomainElementType)dset.DomainElementTypeID(id);
-				if(domType==DomainElementType.GutterLink||domType==DomainElementType.UnitInlet|| domType==DomainElementType.CatchBasinInflowNode)
+				if(domType==DomainElementType.GutterLinkElementManager||domType==DomainElementType.UnitInlet|| domType==DomainElementType.CatchBasinInflowNode)
 				{
 					haveGutter = false;
 					break;

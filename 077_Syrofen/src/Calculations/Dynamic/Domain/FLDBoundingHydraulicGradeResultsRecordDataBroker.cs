@@ -345,16 +345,16 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			{
 				// All pump kinds read "PumpResults_DownstreamHead" through the Pump type manager,
 				// whatever the actual pump type of the node.
-				case ( int )DomainElementType.Pump:
+				case ( int )DomainElementType.PumpElementManager:
 				case ( int )DomainElementType.PumpStation:
 				case ( int )DomainElementType.PumpStationSinglePump:
 				{
-					IDomainElementManager pumpTypeMgr = ResultDataConnection.DomainDataSet.DomainElementManager( ( int )DomainElementType.Pump );
+					IDomainElementManager pumpTypeMgr = ResultDataConnection.DomainDataSet.DomainElementManager( ( int )DomainElementType.PumpElementManager );
 					IUnitizedField downstreamHeadField = ( IUnitizedField )pumpTypeMgr.ResultField( "PumpResults_DownstreamHead", "PumpResults" );
 					return downstreamHeadField.GetDoubleValue( startnodeID );
 				}
 				// For these node types, the node's Out RENDATIA is the grade leaving into the pipe.
-				case ( int )DomainElementType.Manhole:
+				case ( int )DomainElementType.ManholeElementManager:
 				case ( int )DomainElementType.Junction:
 				case ( int )DomainElementType.StormSewerInlet:
 				{
@@ -386,15 +386,15 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			int stopNodeTypeID = ResultDataConnection.DomainDataSet.DomainElementTypeID( stopnodeID );
 			switch ( stopNodeTypeID )
 			{
-				case ( int )DomainElementType.Pump:
+				case ( int )DomainElementType.PumpElementManager:
 				case ( int )DomainElementType.PumpStation:
 				case ( int )DomainElementType.PumpStationSinglePump:
 				{
-					IDomainElementManager pumpTypeMgr = ResultDataConnection.DomainDataSet.DomainElementManager( ( int )DomainElementType.Pump );
+					IDomainElementManager pumpTypeMgr = ResultDataConnection.DomainDataSet.DomainElementManager( ( int )DomainElementType.PumpElementManager );
 					IUnitizedField upstreamHeadField = ( IUnitizedField )pumpTypeMgr.ResultField( "PumpResults_UpstreamHead", "PumpResults" );
 					return upstreamHeadField.GetDoubleValue( stopnodeID );
 				}
-				case ( int )DomainElementType.Manhole:
+				case ( int )DomainElementType.ManholeElementManager:
 				case ( int )DomainElementType.Junction:
 				case ( int )DomainElementType.StormSewerInlet:
 				{
@@ -422,13 +422,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		public FLDBoundingHydraulicGradeResultsRecordDataBroker( FLDResultDataConnection resultDataConnection ) :
 			base( resultDataConnection, "BoundingHydraulicGradeResults" )
 		{
-			IS_BOLTED_FLD = FieldCache.AddField( "Physical_IsBolted", AlternativeType.Physical, DomainElementType.Manhole );
+			IS_BOLTED_FLD = FieldCache.AddField( "Physical_IsBolted", AlternativeType.PhysicalAlternative, DomainElementType.ManholeElementManager );
 
-			OUTFALL_TYPE_FLD = FieldCache.AddField( "BoundaryConditionType", AlternativeType.BoundaryCondition, DomainElementType.Outlet );
-			BOUNDARY_ELEMENT_FLD = FieldCache.AddField( "BoundaryElementType_ElementID", AlternativeType.BoundaryCondition, DomainElementType.Outlet );
+			OUTFALL_TYPE_FLD = FieldCache.AddField( "BoundaryConditionType", AlternativeType.BoundaryConditionAlternative, DomainElementType.Outlet );
+			BOUNDARY_ELEMENT_FLD = FieldCache.AddField( "BoundaryElementType_ElementID", AlternativeType.BoundaryConditionAlternative, DomainElementType.Outlet );
 
-			HW_OUTFALL_TYPE_FLD = FieldCache.AddField( "BoundaryConditionType", AlternativeType.BoundaryCondition, DomainElementType.Headwall );
-			HW_BOUNDARY_ELEMENT_FLD = FieldCache.AddField( "BoundaryElementType_ElementID", AlternativeType.BoundaryCondition, DomainElementType.Headwall );
+			HW_OUTFALL_TYPE_FLD = FieldCache.AddField( "BoundaryConditionType", AlternativeType.BoundaryConditionAlternative, DomainElementType.Headwall );
+			HW_BOUNDARY_ELEMENT_FLD = FieldCache.AddField( "BoundaryElementType_ElementID", AlternativeType.BoundaryConditionAlternative, DomainElementType.Headwall );
 		}
 		#endregion
 
@@ -660,18 +660,18 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		private bool IsBoltedManhole( int elementID, int scenarioID )
 		{
 			DomainElementType domainElementtype = ( DomainElementType )( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet.DomainElementTypeID( elementID );
-			if ( domainElementtype != DomainElementType.Manhole )
+			if ( domainElementtype != DomainElementType.ManholeElementManager )
 			{
 				return false;
 			}
 			else
 			{
 				IScenario scenario = ( IScenario )( ( IModelingElementManager )( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet.ScenarioManager ).Element( scenarioID );
-				int alternateID = scenario.AlternativeID( ( int )AlternativeType.Physical );
+				int alternateID = scenario.AlternativeID( ( int )AlternativeType.PhysicalAlternative );
 				// The shared field cache must be pointed at this scenario's physical alternative
 				// before reading. Otherwise the bolted flag would come from whatever alternative
 				// was set last.
-				FieldCache.SetCurrentAlternativeID( AlternativeType.Physical, alternateID );
+				FieldCache.SetCurrentAlternativeID( AlternativeType.PhysicalAlternative, alternateID );
 
 				IField bolted = ( IField )FieldCache[ IS_BOLTED_FLD ];
 				return ( bool )bolted.GetValue( elementID );
@@ -777,13 +777,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
 			IScenario scenario = ( IScenario )( ( IModelingElementManager )( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet.ScenarioManager ).Element( scenarioID );
 			int alternateID = scenario.AlternativeID( ( int )AlternativeType.BaseDesign );
-			int boundaryTypeAlternateID = scenario.AlternativeID( ( int )AlternativeType.BoundaryCondition );
-			int horizontalAlternateID = scenario.AlternativeID( ( int )AlternativeType.Physical );
+			int boundaryTypeAlternateID = scenario.AlternativeID( ( int )AlternativeType.BoundaryConditionAlternative );
+			int horizontalAlternateID = scenario.AlternativeID( ( int )AlternativeType.PhysicalAlternative );
 			int topoAlternateID = scenario.AlternativeID( ( int )AlternativeType.TopologyStructure );
 
 			IField activeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "HMIActiveTopologyIsActive", ( int )AlternativeType.TopologyStructure, ( int )DomainElementType.GenericPipe, topoAlternateID );
-			IField boundaryTypeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "BoundaryConditionType", ( int )AlternativeType.BoundaryCondition, ( int )DomainElementType.Outlet, boundaryTypeAlternateID );
-			IUnitizedField elevationField = ( IUnitizedField )FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "Physical_InvertElevation", ( int )AlternativeType.Physical, ( int )DomainElementType.Outlet, horizontalAlternateID );
+			IField boundaryTypeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "BoundaryConditionType", ( int )AlternativeType.BoundaryConditionAlternative, ( int )DomainElementType.Outlet, boundaryTypeAlternateID );
+			IUnitizedField elevationField = ( IUnitizedField )FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "Physical_InvertElevation", ( int )AlternativeType.PhysicalAlternative, ( int )DomainElementType.Outlet, horizontalAlternateID );
 			IDomainDataSet dataset = FLDResultDataConnection.DomainDataSet;
 			HmIDCollection types = GetSupportedLinkTypes();
 			IDomainDataSetSearch search = ( IDomainDataSetSearch )dataset;
@@ -891,15 +891,15 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			int elementTypeID = ResultDataConnection.DomainDataSet.DomainElementTypeID( elementID );
 			IScenario scenario = ( IScenario )( ( IModelingElementManager )FLDResultDataConnection.DomainDataSet.ScenarioManager ).Element( scenarioID );
 			int alternateID = scenario.AlternativeID( ( int )AlternativeType.BaseDesign );
-			int boundaryTypeAlternateID = scenario.AlternativeID( ( int )AlternativeType.BoundaryCondition );
-			int horizontalAlternateID = scenario.AlternativeID( ( int )AlternativeType.Physical );
+			int boundaryTypeAlternateID = scenario.AlternativeID( ( int )AlternativeType.BoundaryConditionAlternative );
+			int horizontalAlternateID = scenario.AlternativeID( ( int )AlternativeType.PhysicalAlternative );
 			int topoAlternateID = scenario.AlternativeID( ( int )AlternativeType.TopologyStructure );
 
 			IField activeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "HMIActiveTopologyIsActive", ( int )AlternativeType.TopologyStructure, ( int )DomainElementType.GenericPipe, topoAlternateID );
 			// The boundary-type and invert fields are looked up for the element's own type, so
 			// headwall boundaries work here as well as outlets.
-			IField boundaryTypeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "BoundaryConditionType", ( int )AlternativeType.BoundaryCondition, elementTypeID, boundaryTypeAlternateID );
-			IUnitizedField elevationField = (IUnitizedField)FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "Physical_InvertElevation", ( int )AlternativeType.Physical, elementTypeID, horizontalAlternateID );
+			IField boundaryTypeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "BoundaryConditionType", ( int )AlternativeType.BoundaryConditionAlternative, elementTypeID, boundaryTypeAlternateID );
+			IUnitizedField elevationField = (IUnitizedField)FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "Physical_InvertElevation", ( int )AlternativeType.PhysicalAlternative, elementTypeID, horizontalAlternateID );
 
             IDomainDataSet dataset = FLDResultDataConnection.DomainDataSet;
 			HmIDCollection types = GetSupportedLinkTypes();
@@ -980,7 +980,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			}
 			else if ( usesCustomTidalForOutfall ) //do custom tec
 			{
-				IField tecListField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "TimeElevationCurve", ( int )AlternativeType.BoundaryCondition, elementTypeID, boundaryTypeAlternateID );
+				IField tecListField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "TimeElevationCurve", ( int )AlternativeType.BoundaryConditionAlternative, elementTypeID, boundaryTypeAlternateID );
 				ICollectionFieldListManager cfListManager = ( ICollectionFieldListManager )tecListField.GetValue( elementID );
 
 				int count = ( ( IListManager )cfListManager ).Count;

@@ -27,10 +27,10 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					switch (fieldTypeName)
 					{
 						case BoundingVelocityResults.VelocityInFieldName:
-							return outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.Velocity, SectionPositions.StartingSection);
+							return outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.Velocity, SectionPositions.StartSection);
 
 						case BoundingVelocityResults.VelocityOutFieldName:
-							return outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.Velocity, SectionPositions.EndingSection);
+							return outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.Velocity, SectionPositions.EndSection);
 
 						default:
 							// An unknown field name throws here rather than returning NaN, unlike
@@ -77,10 +77,10 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     switch (fieldTypeName)
                     {
                         case BoundingVelocityResults.VelocityInFieldName:
-                            return outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.Velocity, SectionPositions.StartingSection);
+                            return outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.Velocity, SectionPositions.StartSection);
 
                         case BoundingVelocityResults.VelocityOutFieldName:
-                            return outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.Velocity, SectionPositions.EndingSection);
+                            return outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.Velocity, SectionPositions.EndSection);
 
                         default:
                             throw (new IndexOutOfRangeException());

@@ -28,14 +28,14 @@ namespace Syrofen.Calculations.Dynamic.Domain
             DWOutputReader reader = FLDResultDataConnection.OutputReader(scenarioID);
             var elementType = (DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
 
-            bool isCatchment = (elementType == DomainElementType.Catchment);
+            bool isCatchment = (elementType == DomainElementType.CatchmentElementManager);
 
             // Outfalls, headwalls, junctions and catchments are always computed, even when the
             // reader has no node entry for them. Other types need a valid, mapped node in an open
             // reader.
             if ((reader.IsOpen() && reader.IsNodeValid(elementID) &&
                 reader.ElementIDIndexMap.NodeIdNodeIndexMap.Contains(elementID)) ||
-                (elementType == DomainElementType.Outfall) || (elementType == DomainElementType.HeadwallNode)
+                (elementType == DomainElementType.OutfallElementManager) || (elementType == DomainElementType.HeadwallNode)
                 || (elementType == DomainElementType.JunctionNode) || isCatchment)
             {
                 // TotalFlowIn is the only field this broker serves. Any other name throws.
@@ -56,11 +56,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
             DWOutputReader reader = FLDResultDataConnection.OutputReader(scenarioID);
             var elementType = (DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
-            bool isCatchment = (elementType == DomainElementType.Catchment);
+            bool isCatchment = (elementType == DomainElementType.CatchmentElementManager);
 
             if ((reader.IsOpen() && reader.IsNodeValid(elementID) && 
                 reader.ElementIDIndexMap.NodeIdNodeIndexMap.Contains(elementID)) ||
-                (elementType == DomainElementType.Outfall) || (elementType == DomainElementType.HeadwallNode) 
+                (elementType == DomainElementType.OutfallElementManager) || (elementType == DomainElementType.HeadwallNode) 
                 || (elementType == DomainElementType.JunctionNode) || isCatchment)
             {
                 if (fieldTypeName == ResultFieldNames.FlowInResults.TotalFlowIn)
@@ -171,7 +171,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
                     // Ponds get their bounding links and pumps from the pond result. All other
                     // nodes use the topology map built above.
-                    if (ResultDataConnection.DomainDataSet.DomainElementTypeID(nodeID) == (int)DomainElementType.Pond)
+                    if (ResultDataConnection.DomainDataSet.DomainElementTypeID(nodeID) == (int)DomainElementType.PondElementManager)
                     {
                         // Created lazily once per call and reused for every pond and every time
                         // step.
@@ -197,7 +197,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
                             // Gutters are skipped because the discharge dictionary only holds
                             // conduit, channel and pump IDs; reading a gutter would fail the cast.
-                            if (ResultDataConnection.DomainDataSet.DomainElementTypeID(outgoingID) != (int)DomainElementType.GutterLink)
+                            if (ResultDataConnection.DomainDataSet.DomainElementTypeID(outgoingID) != (int)DomainElementType.GutterLinkElementManager)
                             {
                                 double flow = (double)flowInOut[outgoingID];
 
@@ -214,7 +214,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
                     // For ponds the incoming IDs already came from the pond result and must not be
                     // overwritten by the topology map.
-                    if (ResultDataConnection.DomainDataSet.DomainElementTypeID(nodeID) != (int)DomainElementType.Pond)
+                    if (ResultDataConnection.DomainDataSet.DomainElementTypeID(nodeID) != (int)DomainElementType.PondElementManager)
                         incomingIDs = (HmIDCollection)incomming[nodeID];
 
                     if (incomingIDs != null)
@@ -225,7 +225,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         {
                             int incomingID = incomingIDs[incomingIndex];
 
-                            if (ResultDataConnection.DomainDataSet.DomainElementTypeID(incomingID) != (int)DomainElementType.GutterLink)
+                            if (ResultDataConnection.DomainDataSet.DomainElementTypeID(incomingID) != (int)DomainElementType.GutterLinkElementManager)
                             {
                                 double flow = (double)flowInOut[incomingID];
 
@@ -274,7 +274,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
         private HmIDCollection GetCatchmentIDsForElementID(int outflowNodeID)
         {
-            IDomainElementManager manager = ResultDataConnection.DomainDataSet.DomainElementManager(DomainElementType.Catchment);
+            IDomainElementManager manager = ResultDataConnection.DomainDataSet.DomainElementManager(DomainElementType.CatchmentElementManager);
 
             // Catchments are matched by their hydrologic outflow node, so every catchment draining
             // to the node is returned.
@@ -313,11 +313,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
             var elementType = (DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
             switch (elementType)
             {
-                case DomainElementType.Outfall:
+                case DomainElementType.OutfallElementManager:
                     return GetTotalOutfallInflowOutflow(timeStep, elementID, scenarioID, reader);
                 case DomainElementType.JunctionNode:
                     return GetTotalInflowToNode(elementID, scenarioID, timeStep);
-                case DomainElementType.Catchment:
+                case DomainElementType.CatchmentElementManager:
                     // A catchment without local inflow contributes 0, not the engine value.
                     if (GetHasLocalInflow(elementID))
                     {
@@ -370,11 +370,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
             switch (elementType)
             {
-                case DomainElementType.Outfall:
+                case DomainElementType.OutfallElementManager:
                     return GetTotalOutfallInflowOutflowOverTime(elementID, scenarioID, reader);
                 case DomainElementType.JunctionNode:
                     return GetTotalInflowToNodeOverTime(elementID, scenarioID);
-                case DomainElementType.Catchment:
+                case DomainElementType.CatchmentElementManager:
                     if (GetHasLocalInflow(elementID))
                     {
                         return LocalInflowResult.Solve(elementID, scenarioID, ResultDataConnection.TimeStepsInSeconds(scenarioID));
@@ -464,7 +464,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         if (!reader.IsLinkValid(linkID)) continue;
                         inflow += reader.LinkResults.GetDoubleLinkResult(timeStep, linkID, SectionResultFields.Flow, SectionPositions.Last);
                         break;
-                    case DomainElementType.GutterLink:
+                    case DomainElementType.GutterLinkElementManager:
                         if (!reader.IsLinkValid(linkID)) continue;
                         // Gutter flow is added as a magnitude whichever way the gutter is listed,
                         // so it is never subtracted.
@@ -490,7 +490,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         if (!reader.IsLinkValid(linkID)) continue;
                         inflow -= reader.LinkResults.GetDoubleLinkResult(timeStep, linkID, SectionResultFields.Flow, SectionPositions.Last);
                         break;
-                    case DomainElementType.GutterLink:
+                    case DomainElementType.GutterLinkElementManager:
                         if (!reader.IsLinkValid(linkID)) continue;
                         inflow += Math.Abs(reader.LinkResults.GetDoubleGutterResult(timeStep, linkID, GutterResultFields.D));
                         break;
@@ -583,7 +583,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         if (!reader.IsLinkValid(linkID)) continue;
                         incomingLinksInfo.Add(reader.LinkResults.GetDoubleLinkResultOverTime(linkID, SectionResultFields.Flow, SectionPositions.Last));
                          break;
-                    case DomainElementType.GutterLink:
+                    case DomainElementType.GutterLinkElementManager:
                         if (!reader.IsLinkValid(linkID)) continue;
                         incomingLinksInfo.Add(reader.LinkResults.GetDoubleGutterResultOverTime(linkID, GutterResultFields.D));
                         break;
@@ -606,7 +606,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         if (!reader.IsLinkValid(linkID)) continue;
                         outgoingLinksInfo.Add(reader.LinkResults.GetDoubleLinkResultOverTime(linkID, SectionResultFields.Flow, SectionPositions.Last));
                         break;
-                    case DomainElementType.GutterLink:
+                    case DomainElementType.GutterLinkElementManager:
                         if (!reader.IsLinkValid(linkID)) continue;
                         incomingLinksInfo.Add(reader.LinkResults.GetDoubleGutterResultOverTime(linkID, GutterResultFields.D));
                         break;
@@ -784,7 +784,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 int linkID = validatedLinks[i];
 
                 // Gutters have no sectional discharge here and are left out of the sum.
-                if (ResultDataConnection.DomainDataSet.DomainElementTypeID(linkID) != (int)DomainElementType.GutterLink)
+                if (ResultDataConnection.DomainDataSet.DomainElementTypeID(linkID) != (int)DomainElementType.GutterLinkElementManager)
                 {
                     totalInflow += Math.Abs(
                     (double)broker.GetValue(linkID, scenarioID, ResultFieldNames.SectionalLinkResults.StartSectionDischarge, timeStep));

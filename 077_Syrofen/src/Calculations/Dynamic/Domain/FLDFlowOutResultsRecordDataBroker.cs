@@ -32,7 +32,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
             var reader = FLDResultDataConnection.OutputReader(scenarioID);
             var domainElementTypeID = (DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
-            bool isCatchmentInFLD = domainElementTypeID == DomainElementType.Catchment;
+            bool isCatchmentInFLD = domainElementTypeID == DomainElementType.CatchmentElementManager;
             // These element types are always routed to the computed outflow path even when the
             // output reader has no node entry for them, since their flow is assembled from links,
             // local inflow or catchments.
@@ -82,7 +82,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                      || domainElementTypeID == DomainElementType.OutfallWithInflow
                      || domainElementTypeID == DomainElementType.InflowNodeWithInflow
                      || (int)domainElementTypeID == DomainElementTypeVSpecific.ElementTypeID_HeadwallNodeDerived
-                     || domainElementTypeID == DomainElementType.Catchment
+                     || domainElementTypeID == DomainElementType.CatchmentElementManager
                      ))
             {
                 if (fieldTypeName == "FlowOutResults_TotalFlowOut")
@@ -137,7 +137,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             // For a set made only of catchments, the engine's stored hydrograph statistics are
             // used instead of going through every time step; the unit index is set first so the
             // minimum and maximum come back as volumetric flow.
-            if (domainElementTypeIDs.Count == 1 && domainElementTypeIDs[0] == (int)DomainElementType.Catchment && fieldTypeName == "FlowOutResults_TotalFlowOut")
+            if (domainElementTypeIDs.Count == 1 && domainElementTypeIDs[0] == (int)DomainElementType.CatchmentElementManager && fieldTypeName == "FlowOutResults_TotalFlowOut")
             {
                 var dmwResultField = ResultDataConnection.DomainDataSet.FieldManager.ResultField("HydrographResults_Flow", "PondPackNumericalEngine", "HydrographResults") as IResultFieldStatistics;
                 ((IUnitizedField)dmwResultField).WorkingUnitIndex = UnitConversionManager.UnitIndex.VolumetricFlow2;
@@ -184,8 +184,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
             var slrb = ResultDataConnection.ResultRecordDataBroker("SectionalLinkResults");
             var dse = ((IModelingElementManager)ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Weir)).ElementIDs();
-            dse.AddRange(((IModelingElementManager)ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Channel)).ElementIDs());
-            dse.AddRange(((IModelingElementManager)ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Pump)).ElementIDs());
+            dse.AddRange(((IModelingElementManager)ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.ChannelElementManager)).ElementIDs());
+            dse.AddRange(((IModelingElementManager)ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.PumpElementManager)).ElementIDs());
 
             IHmIDToObjectDictionary upstreamTopology, downstreamTopology;
             FLDResultLibrary.GetTopologyForAllNodes(ResultDataConnection.DomainDataSet, scenarioID, out upstreamTopology, out downstreamTopology);
@@ -202,7 +202,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     double Q = 0.0;
                     HmIDCollection downstreamLinks = null, upstreamLinks = null, pumps = null;
                     // upstream stuff
-                    if (ResultDataConnection.DomainDataSet.DomainElementTypeID(id) == (int)DomainElementType.Pond)
+                    if (ResultDataConnection.DomainDataSet.DomainElementTypeID(id) == (int)DomainElementType.PondElementManager)
                     {
                         // The pond result object is built once per call and reused for every pond
                         // id and time step, because initialising its alternative ids and fields is
@@ -249,7 +249,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         }
                     }
                     // downstream stuff
-                    if (ResultDataConnection.DomainDataSet.DomainElementTypeID(id) != (int)DomainElementType.Pond)
+                    if (ResultDataConnection.DomainDataSet.DomainElementTypeID(id) != (int)DomainElementType.PondElementManager)
                     {
                         upstreamLinks = upstreamTopology[id] as HmIDCollection;
                     }
@@ -279,7 +279,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         }
                     }
                     // pump stuff
-                    if (ResultDataConnection.DomainDataSet.DomainElementTypeID(id) == (int)DomainElementType.Pond)
+                    if (ResultDataConnection.DomainDataSet.DomainElementTypeID(id) == (int)DomainElementType.PondElementManager)
                     {
                         if (pumps != null)
                         {
@@ -338,8 +338,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 switch (linkType)
                 {
                     case DomainElementType.Weir:
-                    case DomainElementType.Channel:
-                    case DomainElementType.Pump:
+                    case DomainElementType.ChannelElementManager:
+                    case DomainElementType.PumpElementManager:
                         if (reader.IsLinkValid(linkID))
                             totalOutflow += reader.LinkResults.GetDoubleLinkResult(timeStep, linkID, SectionResultFields.Discharge, SectionPositions.DownstreamEnd);
                         break;
@@ -363,8 +363,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 switch (linkType)
                 {
                     case DomainElementType.Weir:
-                    case DomainElementType.Channel:
-                    case DomainElementType.Pump:
+                    case DomainElementType.ChannelElementManager:
+                    case DomainElementType.PumpElementManager:
                         if (reader.IsLinkValid(linkID))
                             totalOutflow -= reader.LinkResults.GetDoubleLinkResult(timeStep, linkID, SectionResultFields.Discharge, SectionPositions.DownstreamEnd);
                         break;
@@ -463,8 +463,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 switch (linkType)
                 {
                     case DomainElementType.Weir:
-                    case DomainElementType.Channel:
-                    case DomainElementType.Pump:
+                    case DomainElementType.ChannelElementManager:
+                    case DomainElementType.PumpElementManager:
                         if (reader.IsLinkValid(linkID))
                             summedFlow.Add(reader.LinkResults.GetDoubleLinkResultOverTime(linkID, SectionResultFields.Discharge, SectionPositions.DownstreamEnd));
                         break;
@@ -482,8 +482,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 switch (linkType)
                 {
                     case DomainElementType.Weir:
-                    case DomainElementType.Channel:
-                    case DomainElementType.Pump:
+                    case DomainElementType.ChannelElementManager:
+                    case DomainElementType.PumpElementManager:
                         if (reader.IsLinkValid(linkID))
                             netFlows.Add(reader.LinkResults.GetDoubleLinkResultOverTime(linkID, SectionResultFields.Discharge, SectionPositions.DownstreamEnd));
                         break;
@@ -577,7 +577,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             var elementType = (DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
             switch (elementType)
             {
-                case DomainElementType.Pond:
+                case DomainElementType.PondElementManager:
                     if (!reader.IsNodeValid(elementID))
                         return double.NaN;
                     totalOutflow = PondOutflowResult.Solve(elementID, scenarioID, timeStepIndex, reader);
@@ -592,7 +592,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 case DomainElementType.EndOfChannel:
                 case DomainElementType.HydraulicStructure:
                     return GetTotalOutflowFromNode(elementID, scenarioID, timeStepIndex);
-                case DomainElementType.Catchment:
+                case DomainElementType.CatchmentElementManager:
                     return CatchmentOutflowResult.GetValue(elementID, scenarioID, timeStepIndex, FLDResultDataConnection.DMWHydrographOutputReader(scenarioID));
                 case (DomainElementType)DomainElementTypeVSpecific.ElementTypeID_HeadwallNodeDerived:
                     var demh = ResultDataConnection.DomainDataSet.DomainElementManager(DomainElementTypeVSpecific.ElementTypeID_HeadwallNodeDerived);
@@ -682,15 +682,15 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.HydraulicStructure)
                     {
                         var linktype = (DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(linkID);
-                        if (linktype == DomainElementType.Pump)
+                        if (linktype == DomainElementType.PumpElementManager)
                         {
-                            var field = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)DomainElementType.COMDERIVEDNODE, (int)DomainElementType.Pump);
+                            var field = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)DomainElementType.COMDERIVEDNODE, (int)DomainElementType.PumpElementManager);
                             bool isActive = (bool)field.GetValue(linkID);
                             if (!isActive)
                             {
                                 continue;
                             }
-                            var field2 = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)DomainElementType.SIMULATIONNODE, (int)DomainElementType.Pump);
+                            var field2 = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)DomainElementType.SIMULATIONNODE, (int)DomainElementType.PumpElementManager);
                             int nodeEnd = (int)field2.GetValue(linkID);
                             if (ResultDataConnection.DomainDataSet.DomainElementTypeID(nodeEnd) == DomainElementTypeVSpecific.ElementTypeID_Pond)
                             {
@@ -702,7 +702,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         {
                             // Weirs use the pump field for the stop node id; the lookup depends on
                             // that field also holding weir ids.
-                            var field2 = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)DomainElementType.SIMULATIONNODE, (int)DomainElementType.Pump);
+                            var field2 = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)DomainElementType.SIMULATIONNODE, (int)DomainElementType.PumpElementManager);
                             int nodeEnd = (int)field2.GetValue(linkID);
                             if (ResultDataConnection.DomainDataSet.DomainElementTypeID(nodeEnd) == DomainElementTypeVSpecific.ElementTypeID_Pond)
                             {
@@ -811,7 +811,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             var elementType = (DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
             switch (elementType)
             {
-                case DomainElementType.Pond:
+                case DomainElementType.PondElementManager:
                     if (reader.IsOpen() && reader.IsNodeValid(elementID))
                     {
                         outflows = PondOutflowResult.Solve(elementID, scenarioID, reader);
@@ -844,7 +844,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         outflows = GetTotalOutflowFromNodeOverTime(elementID, scenarioID);
                     }
                     break;
-                case DomainElementType.Catchment:
+                case DomainElementType.CatchmentElementManager:
                     var dmwReader = FLDResultDataConnection.DMWHydrographOutputReader(scenarioID);
                     // Catchments use the hydrograph reader, so the main output reader being open
                     // does not matter here.
@@ -956,7 +956,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
         private HmIDCollection GetCatchmentIDsForElementID(int outflowNodeID)
         {
-            var dem = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Catchment);
+            var dem = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
             var onf = dem.DomainElementField("Hydrologic_OutflowNode", "Hydrologic");
             var filters = new FilterContextCollection();
             // Catchments are chosen by their hydrologic outflow node, so every catchment draining

@@ -47,7 +47,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     conduitStartNodeIDField = DomainDataSet.FieldManager.DomainElementField(
                         "HMITopologyStartNodeID",
                         DomainDataSet.DomainDataSetType().AlternativeType("HMIDataSetTopology").Id,
-                        (int)DomainElementType.Conduit);
+                        (int)DomainElementType.ConduitElementManager);
                 }
                 return conduitStartNodeIDField;
             }
@@ -62,7 +62,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     channelStartNodeIDField = DomainDataSet.FieldManager.DomainElementField(
                         "HMITopologyStartNodeID",
                         DomainDataSet.DomainDataSetType().AlternativeType("HMIDataSetTopology").Id,
-                        (int)DomainElementType.Channel);
+                        (int)DomainElementType.ChannelElementManager);
                 }
                 return channelStartNodeIDField;
             }
@@ -631,11 +631,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
                 switch ((DomainElementType)DomainDataSet.DomainElementTypeID(elementID))
                 {
-                    case DomainElementType.Conduit:
+                    case DomainElementType.ConduitElementManager:
                         startNodeID = (int)ConduitStartNodeIDField.GetValue(elementID);
                         break;
 
-                    case DomainElementType.Channel:
+                    case DomainElementType.ChannelElementManager:
                         startNodeID = (int)ChannelStartNodeIDField.GetValue(elementID);
                         break;
 
@@ -688,7 +688,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 IScenario scenario = (IScenario)DomainDataSet.ScenarioManager.Element(scenarioId);
 
                 int alternativeId = scenario.AlternativeID(PhysicalDataSetTypeID);
-                HmIDCollection pumpCollection = DomainDataSet.DomainElementManager((int)DomainElementType.Pump).ElementIDs();
+                HmIDCollection pumpCollection = DomainDataSet.DomainElementManager((int)DomainElementType.PumpElementManager).ElementIDs();
                 for (int i = 0; i < pumpCollection.Count; i++)
                 {
                     HmIDCollection pumpLinks = ((IDomainDataSetSearch)DomainDataSet).GetIncomingLinkIDsToNode(pumpCollection[i]);
@@ -701,7 +701,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         {                            
                             int linkId = pumpLinks[j];
                             int domainElementTypeId = DomainDataSet.DomainElementTypeID(linkId);
-                            if (domainElementTypeId == (int)DomainElementType.Conduit)
+                            if (domainElementTypeId == (int)DomainElementType.ConduitElementManager)
                             {                                
                                 IField conduitShapeField = DomainDataSet.FieldManager.AlternativeField("ConduitShape", PhysicalDataSetTypeID, domainElementTypeId, alternativeId);
                                 ConduitShapeEnum shape = (ConduitShapeEnum)conduitShapeField.GetValue(linkId);
@@ -981,11 +981,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
             // Whole-run summary built from the accumulated section status; element and time step
             // are given as -1.
-            return GetUserNotifications(reader => reader.Summary.AccumulatedSectionSystemStatus, scenarioID, -1, -1, "RunSummary", ElementStatus.Dry, ElementStatus.Flooded, ElementStatus.NotConverging, ElementStatus.PossibleHydraulicJump, ElementStatus.SuperCritical, ElementStatus.Surcharged);
+            return GetUserNotifications(reader => reader.Summary.AccumulatedSectionSystemStatus, scenarioID, -1, -1, "RunSummary", ElementStatus.IsDry, ElementStatus.IsFlooded, ElementStatus.IsNotConverging, ElementStatus.IsPossibleHydraulicJump, ElementStatus.IsSuperCritical, ElementStatus.IsSurcharged);
         }
         public override IUserNotification[] GetTimeStepUserNotificationsSummary(int scenarioID, int timeStepIndex)
         {
-            return GetUserNotifications(reader => reader.DynamicResults.TimeStepBroker.DynamicSectionStatus(timeStepIndex), scenarioID, timeStepIndex, -1, "TimeStepSummary", ElementStatus.Dry, ElementStatus.Flooded, ElementStatus.NotConverging, ElementStatus.PossibleHydraulicJump, ElementStatus.SuperCritical, ElementStatus.Surcharged);
+            return GetUserNotifications(reader => reader.DynamicResults.TimeStepBroker.DynamicSectionStatus(timeStepIndex), scenarioID, timeStepIndex, -1, "TimeStepSummary", ElementStatus.IsDry, ElementStatus.IsFlooded, ElementStatus.IsNotConverging, ElementStatus.IsPossibleHydraulicJump, ElementStatus.IsSuperCritical, ElementStatus.IsSurcharged);
         }
 
         /// <summary>
@@ -1020,12 +1020,12 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 {
                     var gutterIndex = (int) reader.ElementIDIndexMap.GutterIdGutterIndexMap[elementID];
                     // Surcharged and Flooded are not checked for gutters.
-                    return GetUserNotifications(reader1 => reader.DynamicResults.GetInt32GutterResult(timeStepIndex, gutterIndex, GutterResultFields.SectionBit), scenarioID, timeStepIndex, elementID, "", ElementStatus.Dry, ElementStatus.NotConverging, ElementStatus.PossibleHydraulicJump, ElementStatus.SuperCritical);
+                    return GetUserNotifications(reader1 => reader.DynamicResults.GetInt32GutterResult(timeStepIndex, gutterIndex, GutterResultFields.SectionBit), scenarioID, timeStepIndex, elementID, "", ElementStatus.IsDry, ElementStatus.IsNotConverging, ElementStatus.IsPossibleHydraulicJump, ElementStatus.IsSuperCritical);
                 }
 
                 if (reader.IsLinkValid(elementID))
                 {
-                    return GetUserNotifications(reader1 => GetConsolidatedLinkBitMask(reader, elementID, timeStepIndex), scenarioID, timeStepIndex, elementID, "", ElementStatus.Dry, ElementStatus.NotConverging, ElementStatus.PossibleHydraulicJump, ElementStatus.SuperCritical, ElementStatus.Surcharged);
+                    return GetUserNotifications(reader1 => GetConsolidatedLinkBitMask(reader, elementID, timeStepIndex), scenarioID, timeStepIndex, elementID, "", ElementStatus.IsDry, ElementStatus.IsNotConverging, ElementStatus.IsPossibleHydraulicJump, ElementStatus.IsSuperCritical, ElementStatus.IsSurcharged);
                 }
 
                 // A node missing from the map gives null here, and then no notifications are
@@ -1034,7 +1034,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 if (sectionIndex.HasValue)
                 {
                         
-                    return GetUserNotifications(reader1 => reader.DynamicResults.GetInt32SectionResult(timeStepIndex, sectionIndex.Value, SectionResultFields.BitMask), scenarioID, timeStepIndex, elementID, "", ElementStatus.Dry, ElementStatus.Flooded, ElementStatus.NotConverging);
+                    return GetUserNotifications(reader1 => reader.DynamicResults.GetInt32SectionResult(timeStepIndex, sectionIndex.Value, SectionResultFields.BitMask), scenarioID, timeStepIndex, elementID, "", ElementStatus.IsDry, ElementStatus.IsFlooded, ElementStatus.IsNotConverging);
                     
                 }
             }
@@ -1066,25 +1066,25 @@ namespace Syrofen.Calculations.Dynamic.Domain
 	    {
 	        switch (status)
 	        {
-                case ElementStatus.Dry:
+                case ElementStatus.IsDry:
                     return true;
                     
-                case ElementStatus.Flooded:
+                case ElementStatus.IsFlooded:
 	                return true;
 
-                case ElementStatus.NotConverging:
+                case ElementStatus.IsNotConverging:
                     return false;
 
-	            case ElementStatus.PossibleHydraulicJump:
+	            case ElementStatus.IsPossibleHydraulicJump:
 	                return true;
                     
-                case ElementStatus.Overflowing:
+                case ElementStatus.IsOverflowing:
 	                return true;
 
-                case ElementStatus.SuperCritical:
+                case ElementStatus.IsSuperCritical:
 	                return true;
 
-                case ElementStatus.Surcharged:
+                case ElementStatus.IsSurcharged:
                     return true;
             }
 	        return true;
@@ -1098,19 +1098,19 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
             switch (status)
             {
-                case ElementStatus.Dry:
+                case ElementStatus.IsDry:
                     return "DWEngineIsDry";
-                case ElementStatus.Flooded:
+                case ElementStatus.IsFlooded:
                     return "DWEngineIsFlooded";
-                case ElementStatus.NotConverging:
+                case ElementStatus.IsNotConverging:
                     return "DWEngineIsNotConverging";
-                case ElementStatus.Overflowing:
+                case ElementStatus.IsOverflowing:
                     return "DWEngineIsOverflowing";
-                case ElementStatus.PossibleHydraulicJump:
+                case ElementStatus.IsPossibleHydraulicJump:
                     return "DWEngineIsPossibleHydraulicJump";
-                case ElementStatus.SuperCritical:
+                case ElementStatus.IsSuperCritical:
                     return "DWEngineIsSuperCritical";
-                case ElementStatus.Surcharged:
+                case ElementStatus.IsSurcharged:
                     return "DWEngineIsSurcharged";
             }
             throw new ArgumentOutOfRangeException();

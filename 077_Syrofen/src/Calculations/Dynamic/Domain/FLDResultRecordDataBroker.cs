@@ -51,7 +51,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
                             // The masked value is compared to the whole flag, so every bit of
                             // Overflowing must be set, not just any one of them.
-                            return ((statusValue & (int)DWStatusFlags.Overflowing) == (int)DWStatusFlags.Overflowing);
+                            return ((statusValue & (int)ElementStatus.IsOverflowing) == (int)ElementStatus.IsOverflowing);
                         }
                     case "BasicOverflowingResults_IsOverflowing":
                         {
@@ -60,7 +60,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                             // a valid index into the time step results.
                             int statusValue = outputReader.DynamicResults.TimeStepBroker.SectionInt32ResultAt(timeStep, sectionIndex, (int)SectionResultFields.Status);
 
-                            return ((statusValue & (int)DWStatusFlags.Overflowing) == (int)DWStatusFlags.Overflowing);
+                            return ((statusValue & (int)ElementStatus.IsOverflowing) == (int)ElementStatus.IsOverflowing);
                         }
                     default:
                         throw new IndexOutOfRangeException();
@@ -87,7 +87,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                                 sectionIndex = (int)outputReader.ElementIDIndexMap.LinkIdLastSectionIndexMap[elementID];
                             }
                             int statusValue = outputReader.Summary.GetAccumulatedSectionStatus(sectionIndex) ;
-                            return ((statusValue & (int)DWStatusFlags.Overflowing) == (int)DWStatusFlags.Overflowing);
+                            return ((statusValue & (int)ElementStatus.IsOverflowing) == (int)ElementStatus.IsOverflowing);
                         }
                     case "BasicOverflowingResults_IsOverflowing":
                         {
@@ -100,7 +100,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                                 sectionIndex = (int)outputReader.ElementIDIndexMap.LinkIdLastSectionIndexMap[elementID];
                             }
                             int statusValue = outputReader.DynamicResults.TimeStepBroker.SectionInt32ResultAt(timeStep, sectionIndex, (int)SectionResultFields.Status);
-                            return ((statusValue & (int)DWStatusFlags.Overflowing) == (int)DWStatusFlags.Overflowing);
+                            return ((statusValue & (int)ElementStatus.IsOverflowing) == (int)ElementStatus.IsOverflowing);
                         }
                     default:
                         throw new IndexOutOfRangeException();
@@ -147,7 +147,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                             bool _isOverflowing = false;
                             for(int i = 0; i < returnValues.Length; ++i)
                             {
-                                _isOverflowing = ((results[i] & (int)DWStatusFlags.Overflowing) == (int)DWStatusFlags.Overflowing);
+                                _isOverflowing = ((results[i] & (int)ElementStatus.IsOverflowing) == (int)ElementStatus.IsOverflowing);
                                 // Stops at the first overflowing step. For statuses [0,
                                 // Overflowing, 0], the result is true, so every entry becomes
                                 // true.
@@ -171,7 +171,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                             {
                                 // Each entry is evaluated on its own, unlike the "ever" case
                                 // above.
-                                returnValues[i] = ((results[i] & (int)DWStatusFlags.Overflowing) == (int)DWStatusFlags.Overflowing);
+                                returnValues[i] = ((results[i] & (int)ElementStatus.IsOverflowing) == (int)ElementStatus.IsOverflowing);
                             }
                             return returnValues;
                         }
@@ -200,7 +200,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                             bool _isOverflowing = false;
                             for (int i = 0; i < returnValues.Length; ++i)
                             {
-                                _isOverflowing = ((results[i] & (int)DWStatusFlags.Overflowing) == (int)DWStatusFlags.Overflowing);
+                                _isOverflowing = ((results[i] & (int)ElementStatus.IsOverflowing) == (int)ElementStatus.IsOverflowing);
                                 if (_isOverflowing) { break; }
                             }
                             for (int i = 0; i < returnValues.Length; ++i)
@@ -224,7 +224,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                             bool[] returnValues = new bool[results.Length];
                             for (int i = 0; i < returnValues.Length; ++i)
                             {
-                                returnValues[i] = ((results[i] & (int)DWStatusFlags.Overflowing) == (int)DWStatusFlags.Overflowing);
+                                returnValues[i] = ((results[i] & (int)ElementStatus.IsOverflowing) == (int)ElementStatus.IsOverflowing);
                             }
                             return returnValues;
                         }
@@ -286,7 +286,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                             int statusValue = outputReader.Summary.GetAccumulatedSectionStatus(sectionIndex);
                             // If the node itself was never surcharged, the links are not checked
                             // and the answer is false.
-                            if ((statusValue & (int)DWStatusFlags.Surcharged) != (int)DWStatusFlags.Surcharged)
+                            if ((statusValue & (int)ElementStatus.IsSurcharged) != (int)ElementStatus.IsSurcharged)
                             {
                                 return false;
                             }
@@ -297,7 +297,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     case "BasicSurchargedResults_IsSurcharged":
                         {
                             int statusValue = outputReader.DynamicResults.TimeStepBroker.SectionInt32ResultAt(timeStep, sectionIndex, (int)SectionResultFields.Status);
-                            if ((statusValue & (int)DWStatusFlags.Surcharged) == (int)DWStatusFlags.Surcharged)
+                            if ((statusValue & (int)ElementStatus.IsSurcharged) == (int)ElementStatus.IsSurcharged)
                             {
                                 break;
                             }
@@ -339,7 +339,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                             {
                                 linkStatusValue = outputReader.Summary.GetAccumulatedSectionStatus(linkSectionIndex);
                             }
-                            if ((linkStatusValue & (int)DWStatusFlags.Surcharged) != (int)DWStatusFlags.Surcharged)
+                            if ((linkStatusValue & (int)ElementStatus.IsSurcharged) != (int)ElementStatus.IsSurcharged)
                             {
                                 // A single unsurcharged adjoining section is enough to make the
                                 // node not surcharged.
@@ -364,7 +364,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                                 // Gutters have their own accumulated status, separate from section
                                 // statuses.
                                 int gutterStatusValue = outputReader.Summary.GetAccumulatedGutterStatus(sectionIndex);
-                                return ((gutterStatusValue & (int)DWStatusFlags.Surcharged) == (int)DWStatusFlags.Surcharged);
+                                return ((gutterStatusValue & (int)ElementStatus.IsSurcharged) == (int)ElementStatus.IsSurcharged);
                             }
                             else
                             {
@@ -376,8 +376,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
                                 // A pipe counts as surcharged when either its first or its last
                                 // section is surcharged. Middle sections are not read.
-                                return ((firstSectionStatus & (int)DWStatusFlags.Surcharged) == (int)DWStatusFlags.Surcharged ||
-                                    (lastSectionStatus & (int)DWStatusFlags.Surcharged) == (int)DWStatusFlags.Surcharged);
+                                return ((firstSectionStatus & (int)ElementStatus.IsSurcharged) == (int)ElementStatus.IsSurcharged ||
+                                    (lastSectionStatus & (int)ElementStatus.IsSurcharged) == (int)ElementStatus.IsSurcharged);
                             }
                         }
                     case "BasicSurchargedResults_IsSurcharged":
@@ -388,7 +388,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                                 // Gutter time step results are read through the gutter result
                                 // fields, not the section result fields.
                                 int gutterStatus = outputReader.DynamicResults.TimeStepBroker.GutterInt32ResultAt(timeStep, sectionIndex, (int)GutterResultFields.Status);
-                                return ((gutterStatus & (int)DWStatusFlags.Surcharged) == (int)DWStatusFlags.Surcharged);
+                                return ((gutterStatus & (int)ElementStatus.IsSurcharged) == (int)ElementStatus.IsSurcharged);
                             }
                             else
                             {
@@ -398,8 +398,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
                                 int firstSectionStatus = outputReader.DynamicResults.TimeStepBroker.SectionInt32ResultAt(timeStep, firstSectionIndex, (int)SectionResultFields.Status);
                                 int lastSectionStatus = outputReader.DynamicResults.TimeStepBroker.SectionInt32ResultAt(timeStep, lastSectionIndex, (int)SectionResultFields.Status);
 
-                                return ((firstSectionStatus & (int)DWStatusFlags.Surcharged) == (int)DWStatusFlags.Surcharged ||
-                                    (lastSectionStatus & (int)DWStatusFlags.Surcharged) == (int)DWStatusFlags.Surcharged);
+                                return ((firstSectionStatus & (int)ElementStatus.IsSurcharged) == (int)ElementStatus.IsSurcharged ||
+                                    (lastSectionStatus & (int)ElementStatus.IsSurcharged) == (int)ElementStatus.IsSurcharged);
                             }
                         }
                     default:
@@ -495,7 +495,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                             statusValue = outputReader.Summary.GetAccumulatedSectionStatus(sectionIndex);
                             // If the node never surcharged, the result is all false and the link
                             // series are not loaded.
-                            if ((statusValue & (int)DWStatusFlags.Surcharged) != (int)DWStatusFlags.Surcharged)
+                            if ((statusValue & (int)ElementStatus.IsSurcharged) != (int)ElementStatus.IsSurcharged)
                             {
                                 for (int i = 0; i < returnValues.Length; ++i)
                                 {
@@ -550,7 +550,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         {
                             statusValue = ((int[])surchargedTimeSteps[j])[i];
 
-                            if ((statusValue & (int)DWStatusFlags.Surcharged) != (int)DWStatusFlags.Surcharged)
+                            if ((statusValue & (int)ElementStatus.IsSurcharged) != (int)ElementStatus.IsSurcharged)
                             {
                                 isSurchargedAtTimeStep = false;
                             }
@@ -574,7 +574,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     {
                         statusValue = ((int[])surchargedTimeSteps[j])[i];
 
-                        if ((statusValue & (int)DWStatusFlags.Surcharged) != (int)DWStatusFlags.Surcharged)
+                        if ((statusValue & (int)ElementStatus.IsSurcharged) != (int)ElementStatus.IsSurcharged)
                         {
                             _isSurcharged = false;
                         }
@@ -610,7 +610,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                                 bool[] returnValues = new bool[numberOfTimeSteps];
                                 // Gutters use the accumulated summary, while pipes below scan the
                                 // per-step series. Both paths fill the array with one value.
-                                bool _isSurcharged = (statusValue & (int)DWStatusFlags.Surcharged) == (int)DWStatusFlags.Surcharged;
+                                bool _isSurcharged = (statusValue & (int)ElementStatus.IsSurcharged) == (int)ElementStatus.IsSurcharged;
 
                                 for (int i = 0; i < numberOfTimeSteps; ++i)
                                 {
@@ -634,8 +634,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
                                 for(int i = 0; i < returnValues.Length; ++i)
                                 {
                                     _isSurcharged = 
-                                        (firstSectionResults[i] & (int)DWStatusFlags.Surcharged) == (int)DWStatusFlags.Surcharged ||
-                                        (lastSectionResults[i] & (int)DWStatusFlags.Surcharged) == (int)DWStatusFlags.Surcharged;
+                                        (firstSectionResults[i] & (int)ElementStatus.IsSurcharged) == (int)ElementStatus.IsSurcharged ||
+                                        (lastSectionResults[i] & (int)ElementStatus.IsSurcharged) == (int)ElementStatus.IsSurcharged;
 
                                     // The scan stops at the first step where either end section is
                                     // surcharged.
@@ -665,7 +665,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                                 bool[] returnValues = new bool[outputReader.Footer.NumberOfTimeSteps];
                                 for (int i = 0; i < gutterResults.Length; ++i)
                                 {
-                                    bool _isSurcharged = (gutterResults[i] & (int)DWStatusFlags.Surcharged) == (int)DWStatusFlags.Surcharged;
+                                    bool _isSurcharged = (gutterResults[i] & (int)ElementStatus.IsSurcharged) == (int)ElementStatus.IsSurcharged;
                                     returnValues[i] = _isSurcharged;
                                 }
 
@@ -685,8 +685,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
                                 for (int i = 0; i < returnValues.Length; ++i)
                                 {
                                     bool _isSurcharged =
-                                        (firstSectionResults[i] & (int)DWStatusFlags.Surcharged) == (int)DWStatusFlags.Surcharged ||
-                                        (lastSectionResults[i] & (int)DWStatusFlags.Surcharged) == (int)DWStatusFlags.Surcharged;
+                                        (firstSectionResults[i] & (int)ElementStatus.IsSurcharged) == (int)ElementStatus.IsSurcharged ||
+                                        (lastSectionResults[i] & (int)ElementStatus.IsSurcharged) == (int)ElementStatus.IsSurcharged;
 
                                     returnValues[i] = _isSurcharged;
                                 }

@@ -152,11 +152,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		{
 			// The elevation field is re-fetched only when the physical alternative changes.
 			// m_intPhysAltID starts at -1 so the first call always loads it.
-			int physAltID = scen.AlternativeID((int)AlternativeType.Physical);
+			int physAltID = scen.AlternativeID((int)AlternativeType.PhysicalAlternative);
 			if(physAltID != m_intPhysAltID)
 			{
 				m_intPhysAltID = physAltID;
-				m_NodeElevationField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_PressureJunctionElevation", (int)AlternativeType.Physical, (int)DomainElementType.PressureJunction, m_intPhysAltID);
+				m_NodeElevationField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_PressureJunctionElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressureJunction, m_intPhysAltID);
 			}
 		}
 	}

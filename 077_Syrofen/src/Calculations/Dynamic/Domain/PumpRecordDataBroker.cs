@@ -255,13 +255,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
 				case DomainElementType.FreeOutfall:
 				case DomainElementType.RENDATIASpecifiedBoundary:
 				case DomainElementType.TidalOutfall:
-				case DomainElementType.Pump:
+				case DomainElementType.PumpElementManager:
 				case DomainElementType.TimeSeriesBoundary:
 				case DomainElementType.TankOrReservoir:
 					var standardNodeDataBroker = FLDResultDataConnection.ResultRecordDataBroker("StandardNodeResults");
 					return (double)standardNodeDataBroker.GetValue(sourceID, scenarioID, "StandardNodeResults_HydraulicGrade", timeStep);
 
-				case DomainElementType.Conduit:
+				case DomainElementType.ConduitElementManager:
 				case DomainElementType.Weir:
 				case DomainElementType.Orifice:
 					var stopNodeRENDATIAByLink = FLDResultDataConnection.ResultRecordDataBroker("SectionalLinkResults");
@@ -281,7 +281,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		{
 			// IS_LINK_ACTIVE_ID is registered once per broker. GetUpstreamElementID reads it
 			// through FieldCache after the alternatives are set.
-			IS_LINK_ACTIVE_ID = base.FieldCache.AddField("HMIActiveTopologyIsActive", AlternativeType.ActiveTopology, DomainElementType.PipePressure);
+			IS_LINK_ACTIVE_ID = base.FieldCache.AddField("HMIActiveTopologyIsActive", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.PipePressure);
 		}
 
 		private int GetNonPumpNode(int pumpID, int linkID)
@@ -316,24 +316,24 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		void InitializeAlternativeFields(IScenario scen)
 		{
 
-			int physAltID = scen.AlternativeID((int)AlternativeType.Physical);
-			int topAltID = scen.AlternativeID((int)AlternativeType.ActiveTopology);
-			base.FieldCache.SetCurrentAlternativeID(AlternativeType.Physical, physAltID);
-			base.FieldCache.SetCurrentAlternativeID(AlternativeType.ActiveTopology, topAltID);
+			int physAltID = scen.AlternativeID((int)AlternativeType.PhysicalAlternative);
+			int topAltID = scen.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
+			base.FieldCache.SetCurrentAlternativeID(AlternativeType.PhysicalAlternative, physAltID);
+			base.FieldCache.SetCurrentAlternativeID(AlternativeType.HMIActiveTopologyAlternative, topAltID);
 		}
 
 		void InitializePumpTopologyFields(IScenario scen)
 		{
 			//Initialize the fields to point to the current scenario ids
-			int topAltID = scen.AlternativeID((int)AlternativeType.Topology);
+			int topAltID = scen.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
 			// This is re-fetched on every call, unlike the link fields, which are cached by
 			// alternative and link type.
-			m_DownstreamLinkIDField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyDownstreamLinkID", (int)AlternativeType.Topology, (int)DomainElementType.Pump, topAltID);
+			m_DownstreamLinkIDField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyDownstreamLinkID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.PumpElementManager, topAltID);
 		}
 
 		void InitializeLinkTopologyFields(int linkID, int linkType, IScenario scen)
 		{
-			int topAltID = scen.AlternativeID((int)AlternativeType.Topology);
+			int topAltID = scen.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
 			bool bnotifyAlt = false;
 			bool bnotifyLink = false;
 			// m_intTopID starts at 0, so a topology alternative ID of 0 alone does not trigger a
@@ -351,8 +351,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			// The non-short-circuit | is harmless here, because both flags are already computed.
 			if (bnotifyLink | bnotifyAlt)
 			{
-				m_StartNodeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyStartNodeID", (int)AlternativeType.Topology, m_CurrentLinkType, m_intTopID);
-				m_StopNodeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyStopNodeID", (int)AlternativeType.Topology, m_CurrentLinkType, m_intTopID);
+				m_StartNodeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, m_CurrentLinkType, m_intTopID);
+				m_StopNodeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, m_CurrentLinkType, m_intTopID);
 			}
 		}
 

@@ -30,8 +30,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
          // These register the upstream and downstream invert fields for conduits in the field
          // cache once, when the broker is built. The returned indexes are kept in the readonly
          // fields.
-         UPSTREAM_INVERT_FLD = FieldCache.AddField("Physical_UpstreamInvert", AlternativeType.HHSolver, DomainElementType.Conduit);
-         DOWNSTREAM_INVERT_FLD = FieldCache.AddField("Physical_DownstreamInvert", AlternativeType.HHSolver, DomainElementType.Conduit);
+         UPSTREAM_INVERT_FLD = FieldCache.AddField("Physical_UpstreamInvert", AlternativeType.HHSolver, DomainElementType.ConduitElementManager);
+         DOWNSTREAM_INVERT_FLD = FieldCache.AddField("Physical_DownstreamInvert", AlternativeType.HHSolver, DomainElementType.ConduitElementManager);
       }
 
 
@@ -105,19 +105,19 @@ namespace Syrofen.Calculations.Dynamic.Domain
                   return Math.Max(depth, 0);
 
                case "SectionalLinkResults_StopSection_RENDATIA":
-                  return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.RENDATIA, SectionPositions.StopSection);
+                  return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.RENDATIA, SectionPositions.EndSection);
 
                case "SectionalLinkResults_StopSection_Velocity":
-                  return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.Velocity, SectionPositions.StopSection);
+                  return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.Velocity, SectionPositions.EndSection);
 
                case "SectionalLinkResults_StopSection_FlowWidth":
-                  return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.FlowTopWidth, SectionPositions.StopSection);
+                  return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.FlowTopWidth, SectionPositions.EndSection);
 
                case "SectionalLinkResults_StopSection_FlowArea":
-                  return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.FlowArea, SectionPositions.StopSection);
+                  return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.FlowArea, SectionPositions.EndSection);
 
                case "SectionalLinkResults_StopSection_IsOverflowing":
-                  return FLDResultLibrary.GetIsOverToppingStatus(_outputReader, elementID, scenarioID, timeStep, SectionPositions.StopSection);
+                  return FLDResultLibrary.GetIsOverToppingStatus(_outputReader, elementID, scenarioID, timeStep, SectionPositions.EndSection);
 
                case "SectionalLinkResults_StartSection_Discharge":
                   return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.Discharge, SectionPositions.StartSection);
@@ -126,7 +126,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                   return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.Discharge, SectionPositions.MiddleSection);
 
                case "SectionalLinkResults_StopSection_Discharge":
-                  return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.Discharge, SectionPositions.StopSection);
+                  return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.Discharge, SectionPositions.EndSection);
 
                case "SectionsResults":
                   return NewLinkSectionCollection(elementID, scenarioID, timeStep);
@@ -241,24 +241,24 @@ namespace Syrofen.Calculations.Dynamic.Domain
                       downstreamInvertElevationFeet);
 
                case "SectionalLinkResults_StopSection_RENDATIA":
-                  return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.RENDATIA, SectionPositions.StopSection);
+                  return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.RENDATIA, SectionPositions.EndSection);
 
                case "SectionalLinkResults_StopSection_Velocity":
-                  return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.Velocity, SectionPositions.StopSection);
+                  return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.Velocity, SectionPositions.EndSection);
 
                case "SectionalLinkResults_StopSection_FlowWidth":
-                  return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.FlowTopWidth, SectionPositions.StopSection);
+                  return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.FlowTopWidth, SectionPositions.EndSection);
 
                case "SectionalLinkResults_StopSection_FlowArea":
-                  return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.FlowArea, SectionPositions.StopSection);
+                  return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.FlowArea, SectionPositions.EndSection);
 
                case "SectionalLinkResults_StopSection_IsOverflowing":
-                  return FLDResultLibrary.GetIsOverToppingStatusOverTime(_outputReader, elementID, scenarioID, SectionPositions.StopSection);
+                  return FLDResultLibrary.GetIsOverToppingStatusOverTime(_outputReader, elementID, scenarioID, SectionPositions.EndSection);
 
                // The stop-section Froude number is available only over time. The per-time-step
                // switch has no matching case, so it returns NaN there.
                case "SectionalLinkResults_StopSection_Froude":
-                  return FLDResultLibrary.GetFroudeNumberOverTime(_outputReader, elementID, scenarioID, SectionPositions.StopSection);
+                  return FLDResultLibrary.GetFroudeNumberOverTime(_outputReader, elementID, scenarioID, SectionPositions.EndSection);
 
                case "SectionalLinkResults_StartSection_Discharge":
                   return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.Discharge, SectionPositions.StartSection);
@@ -267,7 +267,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                   return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.Discharge, SectionPositions.MiddleSection);
 
                case "SectionalLinkResults_StopSection_Discharge":
-                  return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.Discharge, SectionPositions.StopSection);
+                  return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.Discharge, SectionPositions.EndSection);
 
                default:
                   // An unknown field over time throws IndexOutOfRangeException rather than
@@ -332,7 +332,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                break;
 
             case "SectionalLinkResults_StopSection_Depth":
-               minMaxCalculated = GetDepthMinMax(scenarioID, ids, SectionPositions.StopSection, out max, out min);
+               minMaxCalculated = GetDepthMinMax(scenarioID, ids, SectionPositions.EndSection, out max, out min);
                break;
 
          }
@@ -376,16 +376,16 @@ namespace Syrofen.Calculations.Dynamic.Domain
                return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.FlowArea, SectionPositions.MiddleSection);
 
             case "SectionalLinkResults_StopSection_RENDATIA":
-               return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.RENDATIA, SectionPositions.StopSection);
+               return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.RENDATIA, SectionPositions.EndSection);
 
             case "SectionalLinkResults_StopSection_Velocity":
-               return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.Velocity, SectionPositions.StopSection);
+               return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.Velocity, SectionPositions.EndSection);
 
             case "SectionalLinkResults_StopSection_FlowWidth":
-               return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.FlowTopWidth, SectionPositions.StopSection);
+               return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.FlowTopWidth, SectionPositions.EndSection);
 
             case "SectionalLinkResults_StopSection_FlowArea":
-               return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.FlowArea, SectionPositions.StopSection);
+               return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.FlowArea, SectionPositions.EndSection);
 
             case "SectionalLinkResults_StartSection_Discharge":
                return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.Discharge, SectionPositions.StartSection);
@@ -394,7 +394,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.Discharge, SectionPositions.MiddleSection);
 
             case "SectionalLinkResults_StopSection_Discharge":
-               return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.Discharge, SectionPositions.StopSection);
+               return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.Discharge, SectionPositions.EndSection);
 
             default: return optResults;
          }
@@ -631,29 +631,29 @@ namespace Syrofen.Calculations.Dynamic.Domain
          directionSign = 1;
          var domainDataSet = ((ResultDataConnectionBase)FLDResultDataConnection).DomainDataSet;
          int elementType = domainDataSet.DomainElementTypeID(linkId);
-         if (elementType == (int)DomainElementType.Conduit)
+         if (elementType == (int)DomainElementType.ConduitElementManager)
          {
             // An inactive conduit is never treated as a pump's virtual link.
-            IField isActiveField = domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeType.ActiveTopology, (int)DomainElementType.Conduit);
+            IField isActiveField = domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.ConduitElementManager);
             if (!(bool)isActiveField.GetValue(linkId))
             {
                return false;
             }
-            IField shapeTypeField = domainDataSet.FieldManager.DomainElementField("ConduitShape", (int)AlternativeType.HHSolver, (int)DomainElementType.Conduit);
+            IField shapeTypeField = domainDataSet.FieldManager.DomainElementField("ConduitShape", (int)AlternativeType.HHSolver, (int)DomainElementType.ConduitElementManager);
             int shapeType = (int)shapeTypeField.GetValue(linkId);
             // Only conduits whose shape is Virtual qualify. Their ends are read from the default
             // topology alternative.
             if (shapeType == (int)ConduitShapeAlternativeType.Virtual)
             {
-               IField nodeField1 = domainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.Default, (int)DomainElementType.Conduit);
-               IField nodeField2 = domainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)AlternativeType.Default, (int)DomainElementType.Conduit);
+               IField nodeField1 = domainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.Default, (int)DomainElementType.ConduitElementManager);
+               IField nodeField2 = domainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)AlternativeType.Default, (int)DomainElementType.ConduitElementManager);
                int nodeID1 = (int)nodeField1.GetValue(linkId);
                int nodeID2 = (int)nodeField2.GetValue(linkId);
                int element1Type = domainDataSet.DomainElementTypeID(nodeID1);
                int element2Type = domainDataSet.DomainElementTypeID(nodeID2);
                // The stop node is checked first, so a link with pumps at both ends always reports
                // the stop-node pump.
-               if (element2Type == (int)DomainElementType.Pump)
+               if (element2Type == (int)DomainElementType.PumpElementManager)
                {
                   pumpId = nodeID2;
                   // The stop node is a pump. The sign is +1 only when the start node is an
@@ -668,7 +668,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                   }
                   return true;
                }
-               else if (element1Type == (int)DomainElementType.Pump)
+               else if (element1Type == (int)DomainElementType.PumpElementManager)
                {
                   pumpId = nodeID1;
                   // The start node is a pump. The sign is -1 when the stop node is an internal
@@ -691,7 +691,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
          }
          else if (elementType == (int)DomainElementType.Link)
          {
-            IField isActiveField = domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeType.ActiveTopology, (int)DomainElementType.Link);
+            IField isActiveField = domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.Link);
             if (!(bool)isActiveField.GetValue(linkId))
             {
                return false;
@@ -710,7 +710,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                int element2Type = domainDataSet.DomainElementTypeID(nodeID2);
                // This repeats the conduit rules for plain links: the stop-node pump wins, and the
                // sign depends on whether the opposite node is an internal node.
-               if (element2Type == (int)DomainElementType.Pump)
+               if (element2Type == (int)DomainElementType.PumpElementManager)
                {
                   pumpId = nodeID2;
                   if (element1Type == (int)DomainElementType.InternalNode)
@@ -723,7 +723,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                   }
                   return true;
                }
-               else if (element1Type == (int)DomainElementType.Pump)
+               else if (element1Type == (int)DomainElementType.PumpElementManager)
                {
                   pumpId = nodeID1;
                   if (element2Type == (int)DomainElementType.InternalNode)

@@ -75,7 +75,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
       IResultRecordDataBroker sectionalBroker = this.FLDResultDataConnection.ResultRecordDataBroker("SectionalLinkResults");
 
       HmIDCollection nodeLinkIds = FLDResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Pipe).ElementIDs();
-      nodeLinkIds.AddRange(FLDResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit).ElementIDs());
+      nodeLinkIds.AddRange(FLDResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).ElementIDs());
       nodeLinkIds.AddRange(FLDResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.SmallCulvert).ElementIDs());
 
       IHmIDToObjectDictionary allInLinks, allOutLinks;
@@ -97,7 +97,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
           HmIDCollection incomingLinkIds = null; ;
           // For a pond the bounding links come from the pond outflow result instead of the node
           // topology: the outflow gate links act as outgoing and the tailwater links as incoming.
-          if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(nodeId) == (int)(DomainElementType.Pond))
+          if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(nodeId) == (int)(DomainElementType.PondElementManager))
           {
             // The pond outflow result is built once on first use and reused for every pond and
             // time step in this pass.
@@ -142,7 +142,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
           // Ponds already set their incoming links above, so only other nodes take them from the
           // topology map here.
-          if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(nodeId) != (int)DomainElementType.Pond)
+          if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(nodeId) != (int)DomainElementType.PondElementManager)
           {
             incomingLinkIds = (HmIDCollection)allInLinks[nodeId];
           }
@@ -193,12 +193,12 @@ namespace Syrofen.Calculations.Dynamic.Domain
     {
       DWOutputReader reader = this.FLDResultDataConnection.OutputReader(scenarioID);
       DomainElementType dmt = (DomainElementType) FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
-      bool isChannel = dmt == DomainElementType.Channel;
+      bool isChannel = dmt == DomainElementType.ChannelElementManager;
       // Outfalls, standard structures, junctions and channels are answered even when the output
       // reader has no valid node entry for them, since their values are computed from links, local
       // inflow or hydrographs.
       if ((reader.IsOpen() && reader.IsNodeValid(elementID) && reader.ElementIDIndexMap.NodeIdNodeIndexMap.Contains(elementID)) ||
-        (dmt == DomainElementType.Outfall) || (dmt == DomainElementType.StandardStructure) || (dmt == DomainElementType.JunctionNode) || isChannel)
+        (dmt == DomainElementType.OutfallElementManager) || (dmt == DomainElementType.StandardStructure) || (dmt == DomainElementType.JunctionNode) || isChannel)
       {
         switch (fieldTypeName)
         {
@@ -227,9 +227,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
       DWOutputReader reader = this.FLDResultDataConnection.OutputReader(scenarioID);
 
       DomainElementType dmt = (DomainElementType) FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
-      bool isChannel = dmt == DomainElementType.Channel;
+      bool isChannel = dmt == DomainElementType.ChannelElementManager;
       if ((reader.IsOpen() && reader.IsNodeValid(elementID) && reader.ElementIDIndexMap.NodeIdNodeIndexMap.Contains(elementID)) ||
-        (dmt == DomainElementType.Outfall) || (dmt == DomainElementType.StandardStructure) || (dmt == DomainElementType.JunctionNode) || isChannel)
+        (dmt == DomainElementType.OutfallElementManager) || (dmt == DomainElementType.StandardStructure) || (dmt == DomainElementType.JunctionNode) || isChannel)
       {
         switch (fieldTypeName)
         {
@@ -267,7 +267,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
       DWOutputReader reader = this.FLDResultDataConnection.OutputReader(scenarioID);
 
       DomainElementType dmt = (DomainElementType)FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
-      if (dmt == DomainElementType.Outfall) //Outfall
+      if (dmt == DomainElementType.OutfallElementManager) //Outfall
       {
         return GetTotalOutfallInflowOutflow(timeStep, elementID, scenarioID, reader); 
       }
@@ -275,7 +275,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
       {
         return GetTotalInflowToNode(elementID, scenarioID, timeStep);
       }
-      else if(dmt == DomainElementType.Channel)
+      else if(dmt == DomainElementType.ChannelElementManager)
       {
         // A channel's total inflow is just its local inflow, or 0 when it has none.
         if (GetHasLocalInflow(elementID))
@@ -295,7 +295,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
       DWOutputReader reader = this.FLDResultDataConnection.OutputReader(scenarioID);
 
       DomainElementType dmt = (DomainElementType)FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
-      if (dmt == DomainElementType.Outfall) //Outfall
+      if (dmt == DomainElementType.OutfallElementManager) //Outfall
       {
         return GetTotalOutfallInflowOutflowOverTime(elementID, scenarioID, reader); 
       }
@@ -303,7 +303,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
       {
         return GetTotalInflowToNodeOverTime(elementID, scenarioID);
       }
-      else if(dmt == DomainElementType.Channel)
+      else if(dmt == DomainElementType.ChannelElementManager)
       {
           double[] totalInflow;
           if (GetHasLocalInflow(elementID))
@@ -341,7 +341,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         int id = incoming[i];
         switch ((DomainElementType)dds.DomainElementTypeID(id))
         {
-          case (DomainElementType.Conduit):case (DomainElementType.Pipe):case (DomainElementType.SmallCulvert):
+          case (DomainElementType.ConduitElementManager):case (DomainElementType.Pipe):case (DomainElementType.SmallCulvert):
             {
               if (!reader.IsLinkValid(id))
               {
@@ -369,7 +369,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         int id = outgoing[i];
         switch ((DomainElementType)dds.DomainElementTypeID(id))
         {
-          case (DomainElementType.Conduit):case (DomainElementType.Pipe):case (DomainElementType.SmallCulvert):
+          case (DomainElementType.ConduitElementManager):case (DomainElementType.Pipe):case (DomainElementType.SmallCulvert):
             {
               if (!reader.IsLinkValid(id))
               {
@@ -459,7 +459,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         int id = incoming[i];
         switch ((DomainElementType)FLDResultDataConnection.DomainDataSet.DomainElementTypeID(id))
         {
-          case (DomainElementType.Conduit):case (DomainElementType.Pipe):case (DomainElementType.SmallCulvert):
+          case (DomainElementType.ConduitElementManager):case (DomainElementType.Pipe):case (DomainElementType.SmallCulvert):
             {
               if (!reader.IsLinkValid(id))
               {
@@ -485,7 +485,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         int id = outgoing[i];
         switch ((DomainElementType)FLDResultDataConnection.DomainDataSet.DomainElementTypeID(id))
         {
-          case (DomainElementType.Conduit):case (DomainElementType.Pipe):case (DomainElementType.SmallCulvert):
+          case (DomainElementType.ConduitElementManager):case (DomainElementType.Pipe):case (DomainElementType.SmallCulvert):
             {
               if (!reader.IsLinkValid(id))
               {
@@ -624,7 +624,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
       DWOutputReader reader = this.FLDResultDataConnection.OutputReader(scenarioID);
       switch((DomainElementType)FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID))
       {
-        case DomainElementType.Pond:
+        case DomainElementType.PondElementManager:
 
           if (reader.IsOpen() && reader.IsNodeValid(elementID))
           {
@@ -636,7 +636,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
           }
 
           break;
-        case DomainElementType.Outfall:
+        case DomainElementType.OutfallElementManager:
           retVal = GetTotalOutfallInflowOutflow(timeStepIndex, elementID, scenarioID, reader); 
           break;
         case DomainElementType.StandardStructure:
@@ -697,7 +697,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                   (int)DomainFieldType.IntegerType, (int)DomainElementType.SmallCulvert);
                 int stopNodeId = (int)stopNodeField.GetValue(outgoingLinkId);
 
-                if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(stopNodeId) == (int)DomainElementType.Pump)
+                if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(stopNodeId) == (int)DomainElementType.PumpElementManager)
                 {
                   IResultRecordDataBroker pumpBroker = FLDResultDataConnection.ResultRecordDataBroker("PumpResults");
                   retVal += (double)pumpBroker.GetValue(stopNodeId, scenarioID, "PumpResults_PumpDischarge", timeStep);
@@ -710,7 +710,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                   (int)DomainFieldType.IntegerType, (int)DomainElementType.SmallCulvert);
                 int stopNodeId = (int)stopNodeField.GetValue(outgoingLinkId);
 
-                if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(stopNodeId) == (int)DomainElementType.Pump)
+                if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(stopNodeId) == (int)DomainElementType.PumpElementManager)
                 {
                   IResultRecordDataBroker pumpBroker = FLDResultDataConnection.ResultRecordDataBroker("PumpResults");
                   retVal += (double)pumpBroker.GetValue(stopNodeId, scenarioID, "PumpResults_PumpDischarge", timeStep);
@@ -844,7 +844,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
       DWOutputReader reader = this.FLDResultDataConnection.OutputReader(scenarioID);
       switch ((DomainElementType)FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID))
       {
-        case (DomainElementType.Pond):
+        case (DomainElementType.PondElementManager):
 
           if (reader.IsOpen() && reader.IsNodeValid(elementID))
           {
@@ -856,7 +856,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
           }
 
           break;
-        case (DomainElementType.Outfall):
+        case (DomainElementType.OutfallElementManager):
           if (reader.IsOpen())
           {
             retVal = GetTotalOutfallInflowOutflowOverTime(elementID, scenarioID, reader); 
@@ -877,7 +877,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             retVal = GetTotalOutflowFromNodeOverTime(elementID, scenarioID);
           }
           break;
-        case (DomainElementType.Channel):
+        case (DomainElementType.ChannelElementManager):
           // Channels have no total outflow series and return null rather than a NaN array.
           return null;
       }

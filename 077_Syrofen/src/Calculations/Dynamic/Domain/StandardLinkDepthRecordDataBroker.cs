@@ -152,7 +152,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
       double linkDepth =
         reader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.Depth, 
-                                                     SectionPositions.Middle);
+                                                     SectionPositions.MiddleSection);
 
       HmIDToDoubleHashtable depths = new HmIDToDoubleHashtable(1);
       depths[elementID] = linkDepth;
@@ -171,7 +171,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
       double[] linkDepths =
         reader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.Depth,
-                                                             SectionPositions.Middle);
+                                                             SectionPositions.MiddleSection);
 
       return GetLinkDepthRiseOverTime(elementID, scenarioID, linkDepths);
     }
@@ -193,7 +193,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
       {
         IHmIDToDoubleDictionary linkDepths =
           reader.LinkResults.GetDoubleLinkResults(timeStep, ids, SectionResultFields.Depth, 
-          SectionPositions.Middle);
+          SectionPositions.MiddleSection);
         depthRise = GetLinkDepthRises(ids, scenarioID, linkDepths, timeStep);
       }
       else
@@ -247,7 +247,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
       GetRiseData(scenarioID, ids, out linkRises);
 
       FLDResultLibrary.GetElevationOffsets(FLDResultDataConnection, scenarioID,
-                                                 ids, SectionPositions.Middle, out elevations);
+                                                 ids, SectionPositions.MiddleSection, out elevations);
 
       for (int i = 0; i < reader.Footer.NumberOfTimeSteps; i++)
       {
@@ -256,7 +256,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
           {
               sectionDepths =
                   reader.LinkResults.GetDoubleLinkResults(i, ids, SectionResultFields.Depth,
-                  SectionPositions.Middle);
+                  SectionPositions.MiddleSection);
           }
           else
           {
@@ -374,7 +374,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
       double elevation =
         reader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.Depth, 
-                                                     SectionPositions.Middle);
+                                                     SectionPositions.MiddleSection);
 
       HmIDToDoubleHashtable elevations = new HmIDToDoubleHashtable(1);
       elevations[elementID] = elevation;
@@ -391,7 +391,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
       double[] linkElevations =
         reader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.Depth, 
-                                                             SectionPositions.Middle);
+                                                             SectionPositions.MiddleSection);
 
       return GetLinkDepthsOverTime(elementID, scenarioID, linkElevations);
     }
@@ -408,7 +408,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
       else
       {
         IHmIDToDoubleDictionary linkElevation = reader.LinkResults.GetDoubleLinkResults(timeStep, ids,
-          SectionResultFields.Depth, SectionPositions.Middle);
+          SectionResultFields.Depth, SectionPositions.MiddleSection);
         depths = GetLinkDepths(ids, scenarioID, linkElevation, timeStep);
       }
 
@@ -422,7 +422,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                                 out double min)
     {
       FLDResultLibrary.GetDepthMinMax(FLDResultDataConnection, scenarioID, ids,
-                                            SectionPositions.Middle, out max, out min);
+                                            SectionPositions.MiddleSection, out max, out min);
       return true;
     }
 
@@ -441,7 +441,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
       double[] chanSectionOffset;
       FLDResultLibrary.GetElevationOffsets(FLDResultDataConnection, scenarioID, ids,
-                                                 SectionPositions.Middle, out chanSectionOffset);
+                                                 SectionPositions.MiddleSection, out chanSectionOffset);
 
       double[] rises;
       FLDResultLibrary.GetClosedLinkRises(FLDResultDataConnection, scenarioID, ids, out rises);
@@ -531,7 +531,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
     {
       m_DomainElementType = FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
 
-      if (m_DomainElementType == (int) DomainElementType.Channel ||
+      if (m_DomainElementType == (int) DomainElementType.ChannelElementManager ||
           m_DomainElementType == (int) DomainElementType.SMM3_Xsection)
       {
         m_IsClosedLink = true;

@@ -565,11 +565,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
             IScenario scenario = (IScenario)this.ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
             int topologyAlternative = scenario.AlternativeID((int)AlternativeType.ScenarioTopology);
-            int activeTopologyAlternative = scenario.AlternativeID((int)AlternativeType.ActiveTopology);
+            int activeTopologyAlternative = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
             IField activeTopologyField =
                 this.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
                 "HMIActiveTopologyIsActive",
-                (int)AlternativeType.ActiveTopology,
+                (int)AlternativeType.HMIActiveTopologyAlternative,
                 (int)DomainElementType.CircularCulvert,
                 activeTopologyAlternative);
             IDomainDataSet dds = this.ResultDataConnection.DomainDataSet;
@@ -652,11 +652,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
             int topologyAlternative = scenario.AlternativeID((int)AlternativeType.ScenarioTopology);
             int boundaryAlternative = scenario.AlternativeID((int)AlternativeType.ScenarioElements);
             int invertAlternative = scenario.AlternativeID((int)AlternativeType.BaseConditions);
-            int activeTopologyAlternative = scenario.AlternativeID((int)AlternativeType.ActiveTopology);
+            int activeTopologyAlternative = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
             IField activeTopologyField =
                 this.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
                 "HMIActiveTopologyIsActive",
-                (int)AlternativeType.ActiveTopology,
+                (int)AlternativeType.HMIActiveTopologyAlternative,
                 (int)DomainElementType.CircularCulvert,
                 activeTopologyAlternative);
             IField conditionTypeField =
@@ -783,11 +783,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
             int topologyAlternative = scenario.AlternativeID((int)AlternativeType.ScenarioTopology);
             int boundaryAlternative = scenario.AlternativeID((int)AlternativeType.ScenarioElements);
             int invertAlternative = scenario.AlternativeID((int)AlternativeType.BaseConditions);
-            int activeTopologyAlternative = scenario.AlternativeID((int)AlternativeType.ActiveTopology);
+            int activeTopologyAlternative = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
             IField activeTopologyField =
                 this.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
                 "HMIActiveTopologyIsActive",
-                (int)AlternativeType.ActiveTopology,
+                (int)AlternativeType.HMIActiveTopologyAlternative,
                 (int)DomainElementType.CircularCulvert,
                 activeTopologyAlternative);
             IField conditionTypeField =
@@ -933,11 +933,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
             IScenario scenario = (IScenario)this.ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
             int topologyAlternative = scenario.AlternativeID((int)AlternativeType.ScenarioTopology);
-            int activeTopologyAlternative = scenario.AlternativeID((int)AlternativeType.ActiveTopology);
+            int activeTopologyAlternative = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
             IField activeTopologyField =
                 this.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
                 "HMIActiveTopologyIsActive",
-                (int)AlternativeType.ActiveTopology,
+                (int)AlternativeType.HMIActiveTopologyAlternative,
                 (int)DomainElementType.CircularCulvert,
                 activeTopologyAlternative);
             IDomainDataSet dds = this.ResultDataConnection.DomainDataSet;

@@ -316,7 +316,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
     if (m_ManholeResult == null)
     {
      m_ManholeResult = new Syrofen.Calculations.Support.CalculatedGravityNodeStorageResult(
-      this.ResultDataConnection.DomainDataSet, DomainElementType.Manhole);
+      this.ResultDataConnection.DomainDataSet, DomainElementType.ManholeElementManager);
     }
 
     return m_ManholeResult;
