@@ -15,12 +15,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
 	using Syrofen.Domain.ModelingObjects;
 	using Syrofen.Domain.ModelingObjects.Dynamic;
 	using Syrofen.Domain.StormSewer;
-	using Syrofen.Domain.ModelingObjectInfo;
 	using Syrofen.Support.Support;
 	using Syrofen.Support.Units;
-	using Syrofen.Support.Commands;
-	using Syrofen.Support.Collections;
-	using Syrofen.Support.Search;
 	using Syrofen.Support.NumericalMethods;
 	using Syrofen.Support.NumericalMethods.Interpolation;
     #endregion
@@ -569,11 +565,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
             IScenario scenario = (IScenario)this.ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
             int topologyAlternative = scenario.AlternativeID((int)AlternativeType.ScenarioTopology);
-            int activeTopologyAlternative = scenario.AlternativeID((int)AlternativeType.ActiveTopology);
+            int activeTopologyAlternative = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
             IField activeTopologyField =
                 this.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
                 "HMIActiveTopologyIsActive",
-                (int)AlternativeType.ActiveTopology,
+                (int)AlternativeType.HMIActiveTopologyAlternative,
                 (int)DomainElementType.CircularCulvert,
                 activeTopologyAlternative);
             IDomainDataSet dds = this.ResultDataConnection.DomainDataSet;
@@ -656,11 +652,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
             int topologyAlternative = scenario.AlternativeID((int)AlternativeType.ScenarioTopology);
             int boundaryAlternative = scenario.AlternativeID((int)AlternativeType.ScenarioElements);
             int invertAlternative = scenario.AlternativeID((int)AlternativeType.BaseConditions);
-            int activeTopologyAlternative = scenario.AlternativeID((int)AlternativeType.ActiveTopology);
+            int activeTopologyAlternative = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
             IField activeTopologyField =
                 this.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
                 "HMIActiveTopologyIsActive",
-                (int)AlternativeType.ActiveTopology,
+                (int)AlternativeType.HMIActiveTopologyAlternative,
                 (int)DomainElementType.CircularCulvert,
                 activeTopologyAlternative);
             IField conditionTypeField =
@@ -787,11 +783,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
             int topologyAlternative = scenario.AlternativeID((int)AlternativeType.ScenarioTopology);
             int boundaryAlternative = scenario.AlternativeID((int)AlternativeType.ScenarioElements);
             int invertAlternative = scenario.AlternativeID((int)AlternativeType.BaseConditions);
-            int activeTopologyAlternative = scenario.AlternativeID((int)AlternativeType.ActiveTopology);
+            int activeTopologyAlternative = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
             IField activeTopologyField =
                 this.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
                 "HMIActiveTopologyIsActive",
-                (int)AlternativeType.ActiveTopology,
+                (int)AlternativeType.HMIActiveTopologyAlternative,
                 (int)DomainElementType.CircularCulvert,
                 activeTopologyAlternative);
             IField conditionTypeField =
@@ -937,11 +933,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
             IScenario scenario = (IScenario)this.ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
             int topologyAlternative = scenario.AlternativeID((int)AlternativeType.ScenarioTopology);
-            int activeTopologyAlternative = scenario.AlternativeID((int)AlternativeType.ActiveTopology);
+            int activeTopologyAlternative = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
             IField activeTopologyField =
                 this.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
                 "HMIActiveTopologyIsActive",
-                (int)AlternativeType.ActiveTopology,
+                (int)AlternativeType.HMIActiveTopologyAlternative,
                 (int)DomainElementType.CircularCulvert,
                 activeTopologyAlternative);
             IDomainDataSet dds = this.ResultDataConnection.DomainDataSet;
