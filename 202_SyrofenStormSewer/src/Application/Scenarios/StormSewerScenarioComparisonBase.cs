@@ -226,10 +226,10 @@ namespace Syrofen.StormSewer.Application.Scenarios
             IField constFieldAlt2 = domainAlternativeManager.SystemRecordField(fieldname);
             Syrofen.Calculations.GVFSolver.Design.ConstraintType constType2 = (Syrofen.Calculations.GVFSolver.Design.ConstraintType)constFieldAlt2.GetValue(alternative2);
 
-            // Tables are compared only when both alternatives use the Specified constraint type;
+            // Tables are compared only when both alternatives use the Table constraint type;
             // if either uses another type the table is skipped.
-            if (constType1 != Syrofen.Calculations.GVFSolver.Design.ConstraintType.Specified || 
-                constType2 != Syrofen.Calculations.GVFSolver.Design.ConstraintType.Specified)
+            if (constType1 != Syrofen.Calculations.GVFSolver.Design.ConstraintType.Table || 
+                constType2 != Syrofen.Calculations.GVFSolver.Design.ConstraintType.Table)
             {
                 skipFieldComparison = true;
             }
@@ -248,11 +248,11 @@ namespace Syrofen.StormSewer.Application.Scenarios
             }
             if (checkRoughnessField)
             {
-                SetDomainElementTypeToFilterOn((int)StormSewerElementTypeEnum.Conduit);
+                SetDomainElementTypeToFilterOn((int)DomainElementType.ConduitElementManager);
             }
             else if (checkPressureRoughnessField)
             {
-                SetDomainElementTypeToFilterOn((int)StormSewerElementTypeEnum.ConduitPressurePart);
+                SetDomainElementTypeToFilterOn((int)DomainElementType.PressurePipeElementManager);
             }
             else
             {

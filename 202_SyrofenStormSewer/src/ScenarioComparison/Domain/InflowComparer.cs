@@ -32,7 +32,7 @@ namespace Syrofen.StormSewer.ScenarioComparison.Domain
 
 		override protected int LoadAlternativeType
 		{
-			get { return (int)LoadTypeEnum.InflowAndInfiltration; }
+			get { return (int)AlternativeType.InfiltrationAndInflowAlternative; }
 		}
 
 		override protected string LoadAlternativeName

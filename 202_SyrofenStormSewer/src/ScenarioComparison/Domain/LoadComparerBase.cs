@@ -329,7 +329,7 @@ namespace Syrofen.StormSewer.ScenarioComparison.Domain
 			FilterContextCollection filterContextCollection = new FilterContextCollection();
 
 			SortContextCollection sortContextCollection = new SortContextCollection();
-			sortContextCollection.Add(new SortContext(DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.Inflow, domainElementTypeID), SortOrder.Ascending));
+			sortContextCollection.Add(new SortContext(DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.DomainElement, domainElementTypeID), SortOrder.Ascending));
 
 			return
 				DomainDataSet.DomainElementManager(domainElementTypeID).CrossElementFieldListManager(fieldName,

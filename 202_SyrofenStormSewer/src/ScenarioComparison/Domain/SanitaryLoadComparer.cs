@@ -27,7 +27,7 @@ namespace Syrofen.StormSewer.ScenarioComparison.Domain
         /// </summary>
         protected override bool IsHydrographLoadType(int loadType)
         {
-            return loadType == ((int)LoadDefinitionEnum.Hydrograph);
+            return loadType == ((int)LoadDefinitionEnum.SanitaryHydrographType);
         }
 
         #endregion Overrides
@@ -38,7 +38,7 @@ namespace Syrofen.StormSewer.ScenarioComparison.Domain
         {
             get
             {
-                return (int)AlternativeTypeEnum.SanitaryLoading;
+                return (int)AlternativeType.SanitaryLoadingAlternative;
             }
         }
 
