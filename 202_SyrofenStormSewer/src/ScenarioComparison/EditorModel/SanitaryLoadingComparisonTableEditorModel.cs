@@ -35,11 +35,11 @@ namespace Syrofen.StormSewer.ScenarioComparison.EditorModel
             int domainElementTypeID = DomainDataSet.DomainElementTypeID(this.ParentElementID);
           
             // Alternative ID 0 is only a placeholder; the active alternative is switched to each
-            // scenario's dry alternative before every read.
-            IField sanLoadCollectionField1 = DomainDataSet.FieldManager.AlternativeField("SanitaryLoads", (int)HmAlternativeTypeID.Dry, domainElementTypeID, 0);
-            IField sanHydCollectionField1 = DomainDataSet.FieldManager.AlternativeField("SanitaryInflowHydrographCurve", (int)HmAlternativeTypeID.Dry, domainElementTypeID, 0);
+            // scenario's sanitary loading alternative before every read.
+            IField sanLoadCollectionField1 = DomainDataSet.FieldManager.AlternativeField("SanitaryLoads", (int)AlternativeType.SanitaryLoadingAlternative, domainElementTypeID, 0);
+            IField sanHydCollectionField1 = DomainDataSet.FieldManager.AlternativeField("SanitaryInflowHydrographCurve", (int)AlternativeType.SanitaryLoadingAlternative, domainElementTypeID, 0);
 
-            ((IAlternativeField)sanLoadCollectionField1).ActiveAlternativeID = Scenario1.AlternativeID(HmAlternativeTypeID.Dry);
+            ((IAlternativeField)sanLoadCollectionField1).ActiveAlternativeID = Scenario1.AlternativeID((int)AlternativeType.SanitaryLoadingAlternative);
             ICollectionFieldListManager sanLoadColl1 = (ICollectionFieldListManager)sanLoadCollectionField1.GetValue(this.ParentElementID);
             ICollectionFieldListManager sanHydrographColl1;
 
@@ -67,7 +67,7 @@ namespace Syrofen.StormSewer.ScenarioComparison.EditorModel
                 sanHydrographColl1 = ((ICollectionField)sanHydCollectionField1).GetEmptyCollectionFieldListManager();
             }
 
-            ((IAlternativeField)sanLoadCollectionField1).ActiveAlternativeID = Scenario2.AlternativeID(HmAlternativeTypeID.Dry);
+            ((IAlternativeField)sanLoadCollectionField1).ActiveAlternativeID = Scenario2.AlternativeID((int)AlternativeType.SanitaryLoadingAlternative);
             ICollectionFieldListManager sanLoadColl2 = (ICollectionFieldListManager)sanLoadCollectionField1.GetValue(this.ParentElementID);
             ICollectionFieldListManager sanHydrographColl2;
             if (sanLoadColl2.Count > positionAtParent)
@@ -99,13 +99,13 @@ namespace Syrofen.StormSewer.ScenarioComparison.EditorModel
 		}
 
 		/// <summary>
-		/// Sanitary loads live in the dry alternative type.
+		/// Sanitary loads live in the sanitary loading alternative type.
 		/// </summary>
 		protected override int LoadAlternativeType
 		{
 			get 
 			{
-				return (int)HmAlternativeTypeID.Dry;
+				return (int)AlternativeType.SanitaryLoadingAlternative;
 			}
 		}
         
