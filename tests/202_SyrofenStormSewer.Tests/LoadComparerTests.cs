@@ -4,8 +4,9 @@ using System.IO;
 using System.Linq;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
-using Syrofen.StormSewer.ScenarioComparison.Domain;
-using Syrofen.StormSewer.ScenarioComparison.Support;
+using Syrofen.ScenarioComparison.Domain;
+using Syrofen.ScenarioComparison.Domain.DataObjects;
+using Syrofen.StormSewer.Application.Scenarios;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
@@ -14,9 +15,10 @@ using Xunit;
 namespace Syrofen.StormSewer.Tests
 {
     /// <summary>
-    /// The scenario comparison's sanitary load comparer: two sanitary loading alternatives of a
-    /// storm-sewer model (139) whose manhole hydrographs differ in one flow are walked side by
-    /// side, and the differing point is handed to the comparison's result writer. The test adds
+    /// The scenario comparison's sanitary load comparer: two scenarios of a storm-sewer model (139)
+    /// whose sanitary loading alternatives give a manhole hydrographs that differ in one flow are
+    /// compared by the storm-sewer comparison, which hands the hydrographs to the sanitary load
+    /// comparer; the differing point is stored in the comparison store. The test adds
     /// the sanitary load collections (as 139's SanitaryLoads fields read them) to the model's
     /// SanitaryLoading alternative, which 139's schema table lists without fields.
     /// </summary>
@@ -35,27 +37,6 @@ namespace Syrofen.StormSewer.Tests
             if (m_source.IsOpen())
                 m_source.Close();
             Directory.Delete(m_directory, true);
-        }
-
-        /// <summary>What the comparison is handed: per call, the field and the element's differing rows.</summary>
-        private sealed class Writer : IScenarioComparisonResultWriterCallback
-        {
-            public readonly List<string> Written = new List<string>();
-
-            public void WriteAlternativeResults(IList<KeyValuePair<ElementIdentifier, IList<int>>> elementIdentifiers, int alternativeTypeID, IFieldType fieldType, IDictionary<int, bool> collectionFieldDiffWrittenMap, int? indexAtParentCollection, IFieldType parentCollectionFieldType, IProgressIndicator progress)
-            {
-                Written.Add(fieldType.Name + ":" + string.Join(";", elementIdentifiers.Select(pair => pair.Key.ID + "=" + string.Join(",", pair.Value))));
-            }
-
-            public void WriteAlternativeResults(IList<KeyValuePair<ElementIdentifier, IList<int>>> elementIdentifiers, int alternativeTypeID, IFieldType fieldType, IDictionary<int, bool> collectionFieldDiffWrittenMap, int? indexAtParentCollection, IProgressIndicator progress)
-            {
-                Written.Add(fieldType.Name + "@" + indexAtParentCollection + ":" + string.Join(";", elementIdentifiers.Select(pair => pair.Key.ID + "=" + string.Join(",", pair.Value))));
-            }
-
-            public void WriteAlternativeResults(ElementIdentifierCollection elementIdentifiers, int alternativeTypeID, IFieldType fieldType, IProgressIndicator progress)
-            {
-                Written.Add(fieldType.Name + ":" + string.Join(",", elementIdentifiers.Cast<ElementIdentifier>().Select(element => element.ID)));
-            }
         }
 
         private static void AddSanitaryLoadFields(IDomainDataSetType dataSetType)
@@ -103,8 +84,38 @@ namespace Syrofen.StormSewer.Tests
             curveField.SetValue(manholeID, curve);
         }
 
+        /// <summary>The storm-sewer comparison as the product (204) makes it: manholes take sanitary loads.</summary>
+        private sealed class Comparison : StormSewerScenarioComparisonBase
+        {
+            public Comparison(int id, IScenarioComparisonDataBroker broker, IDomainDataSet dataSet)
+                : base(id, broker, dataSet)
+            {
+            }
+
+            protected override HmIDCollection GetElementTypesThatSupportInflow()
+            {
+                HmIDCollection types = new HmIDCollection();
+                types.Add((int)DomainElementType.ManholeElementManager);
+                return types;
+            }
+        }
+
+        /// <summary>The comparison manager as the product's (204) makes comparisons, over the comparison store.</summary>
+        private sealed class Manager : ScenarioComparisonManagerBase
+        {
+            protected override IScenarioComparisonDataBroker NewScenarioComparisonDataBroker()
+            {
+                return new SQLiteScenarioComparisonDataBroker();
+            }
+
+            protected override IScenarioComparison NewScenarioComparison(int comparisonID)
+            {
+                return new Comparison(comparisonID, ScenarioComparisonDataBroker, CurrentDomainDataSet);
+            }
+        }
+
         [Fact]
-        public void AFlowThatDiffersBetweenTwoSanitaryLoadingAlternativesIsWrittenForItsManhole()
+        public void AFlowThatDiffersBetweenTwoScenariosSanitaryLoadsIsStoredForItsManhole()
         {
             m_source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(m_directory, "model.sqlite"));
             m_source.Create();
@@ -116,24 +127,27 @@ namespace Syrofen.StormSewer.Tests
 
             IDomainElementManager manholes = dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager);
             int manhole = manholes.Add();
-            IScenario scenario = (IScenario)dataSet.ScenarioManager.Element(dataSet.ScenarioManager.ActiveScenarioID);
-            int baseLoading = scenario.AlternativeID("SanitaryLoading");
+            int scenario1 = dataSet.ScenarioManager.ActiveScenarioID;
+            int baseLoading = ((IScenario)dataSet.ScenarioManager.Element(scenario1)).AlternativeID("SanitaryLoading");
             int otherLoading = dataSet.AlternativeManager("SanitaryLoading").Add();
+            int scenario2 = dataSet.ScenarioManager.Copy(scenario1);
+            ((IScenario)dataSet.ScenarioManager.Element(scenario2)).AlternativeID("SanitaryLoading", otherLoading);
             SetHydrographLoad(dataSet, baseLoading, manhole, 0.0, 2.0, 1.0);
             SetHydrographLoad(dataSet, otherLoading, manhole, 0.0, 3.0, 1.0);
 
-            Writer writer = new Writer();
-            IDomainElementFieldType curveType = (IDomainElementFieldType)dataSet.DomainDataSetType().AlternativeType("SanitaryLoading").FieldType("SanitaryInflowHydrographCurve");
-            new SanitaryLoadComparer(dataSet, writer).CompareLoadHydrographsForElementType((int)DomainElementType.ManholeElementManager, curveType,
-                baseLoading, otherLoading, new NullProgressIndicator());
-
-            Assert.Equal(new[]
+            using (IScenarioComparisonManager manager = new Manager())
             {
-                "SanitaryInflowHydrographCurve_SanitaryHydTime@0:" + manhole + "=",
-                "SanitaryInflowHydrographCurve_SanitaryHydFlow@0:" + manhole + "=1",
-                "SanitaryLoads:" + manhole,
-                "SanitaryInflowHydrographCurve:" + manhole + "=0",
-            }, writer.Written);
+                manager.Open(dataSet, Path.Combine(m_directory, "comparisons.sqlite"));
+                IScenarioComparison comparison = manager.Comparison(manager.Add(scenario1, scenario2));
+                comparison.ComputeAlternativeTypeDiffs((int)AlternativeType.SanitaryLoadingAlternative, new NullProgressIndicator());
+
+                IScenarioComparisonAlternativeTypeReader reader = comparison.ComparisonResultConnection.GetAlternativeTypeReader((int)AlternativeType.SanitaryLoadingAlternative);
+                Assert.Equal(new[] { manhole }, reader.GetElementIDs().Cast<int>());
+                Assert.True(reader.IsFieldDifferent("SanitaryInflowHydrographCurve", manhole));
+                IFieldType flow = dataSet.DomainDataSetType().AlternativeType("SanitaryLoading").FieldType("SanitaryInflowHydrographCurve").CollectionFieldType("SanitaryInflowHydrographCurve_SanitaryHydFlow");
+                Assert.Equal(new[] { 1 }, reader.GetCollectionIndicesDiffs(flow, manhole, 0));
+                manager.Close();
+            }
         }
     }
 }
