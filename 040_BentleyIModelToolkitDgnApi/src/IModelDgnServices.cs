@@ -11,7 +11,7 @@ using System.Runtime.InteropServices;
 
 namespace Bentley.IModelToolkit.DgnApi
 {
-    public class IModelDgnServices
+    public partial class IModelDgnServices
     {
         static private IModelEngineApi              s_api = null;
 

@@ -74,6 +74,7 @@ namespace Syrofen.Domain
 		Location = 19,
 		RequireMetaDataPreCheck = 20,
 		AccessType = 23, // set by the UDX extender (213) to open a model for schema editing
+		LongFileNames = 193, ParseOutShortFileNames = 194, // set by the i-model plug-in (130) before it opens the model
 	}
 
 	/// <summary>

@@ -50,5 +50,7 @@ namespace Syrofen.Domain
         DrainageNetwork = 329,
         // The kind the i-model publisher (128) gives the element types it publishes.
         Updatable = 330,
+        // The kind the i-model plug-in (130) names for an element's physical properties (its label).
+        Physical = 501,
     }
 }

@@ -82,11 +82,11 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn {
 			IDomainElementManager manager = m_dataSet.DomainElementManager( (int)domainElementType );
 			String otClassName = manager.DomainElementType().Name;
 			HmIDCollection ids = m_context.GetElementIds(
-				ModelingElementType.TopologyElement, otClassName );
+				ModelingElementType.Updatable, otClassName );
 
 			// Only hydraulic element types carry the active-topology field, so other types are not
 			// filtered.
-			if ( m_context.ExcludeInactiveElements && manager.DomainElementType().SupportsAlternativeType( ModelingElementType.HydraulicElement, true ) ) {
+			if ( m_context.ExcludeInactiveElements && manager.DomainElementType().SupportsAlternativeType( (int)AlternativeType.HMIActiveTopologyAlternative, true ) ) {
 				IField field = manager.DomainElementField( "HMIActiveTopologyIsActive", "HMIActiveTopology" );
 
 				// The loop walks backwards so RemoveAt does not shift the indexes that are still

@@ -13,7 +13,6 @@ using System.Xml;
 using Syrofen.Domain.DataExchange.IModel.Support;
 using Syrofen.Support.Support;
 using System.Globalization;
-using Syrofen.Support.Diagnostics;
 
 #endregion
 
@@ -305,7 +304,7 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
 					return 2100;
 				case LengthUnit.Feet :
 					return 2125;
-				case LengthUnit.UsSurveyFeet :
+				case LengthUnit.USSurveyFoot :
 					return 2090;
 				case LengthUnit.Meters :
 					return 1100;
@@ -380,7 +379,7 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
 				unit == LengthUnit.Kilometers ||
 				unit == LengthUnit.Inches ||
 				unit == LengthUnit.Feet ||
-				unit == LengthUnit.UsSurveyFeet ) {
+				unit == LengthUnit.USSurveyFoot ) {
 				fileName = "hmimodelseed2dsi.dgn";
 			}
 			else {

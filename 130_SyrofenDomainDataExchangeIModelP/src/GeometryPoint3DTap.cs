@@ -2,7 +2,7 @@ using System;
 using Syrofen.Domain;
 using Syrofen.Domain.DataExchange;
 using Syrofen.Support.Support;
-using Syrofen.Support.Units.UnitConversionManager;
+using static Syrofen.Support.Units.UnitConversionManager;
 
 namespace Syrofen.Domain.DataExchange.IModelPlugIn
 {

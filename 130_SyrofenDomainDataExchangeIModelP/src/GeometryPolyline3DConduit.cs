@@ -4,7 +4,6 @@ using Syrofen.Framework;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.IModel.RemoteSupport.Diagram;
-using Syrofen.IModel.RemoteSupport.Diagram.Channel;
 namespace Syrofen.Domain.DataExchange.IModelPlugIn
 {
     public partial class GeometryPolyline3DConduit : GeometryPolyline3DMultiShape
@@ -146,10 +145,10 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
             m_catalogTrapezoidalWidthField.WorkingUnitIndex = workingLengthUnit;
             m_catalogTrapezoidalLeftSlopeField = (IUnitizedField)m_importer.DomainDataSet.FieldManager.SupportElementField("TrapezoidalChannelType_LeftSideSlope",
                 DomainElementTypeAlternativeNames.CatalogConduit);
-            m_catalogTrapezoidalLeftSlopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.F34_FT_FT;
+            m_catalogTrapezoidalLeftSlopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
             m_catalogTrapezoidalRightSlopeField = (IUnitizedField)m_importer.DomainDataSet.FieldManager.SupportElementField("TrapezoidalChannelType_RightSideSlope",
                 DomainElementTypeAlternativeNames.CatalogConduit);
-            m_catalogTrapezoidalRightSlopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.F34_FT_FT;
+            m_catalogTrapezoidalRightSlopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
             
             m_irregularChannelCollField = m_importer.DomainDataSet.FieldManager.SupportElementField(
                 "IrregularChannelCollection", DomainElementTypeAlternativeNames.CatalogConduit);
@@ -202,11 +201,11 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
 
             m_leftSlopeField = (IUnitizedField)m_importer.DomainDataSet.FieldManager.DomainElementField(DomainElementFields.TrapezoidalChannelType_LeftSideSlope,
                 DomainElementTypeAlternativeNames.Physical, GeneralDomainElementTypes.Conduit);
-            m_leftSlopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.F34_FT_FT;
+            m_leftSlopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 
             m_rightSlopeField = (IUnitizedField)m_importer.DomainDataSet.FieldManager.DomainElementField(DomainElementFields.TrapezoidalChannelType_RightSideSlope,
                 DomainElementTypeAlternativeNames.Physical, GeneralDomainElementTypes.Conduit);
-            m_rightSlopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.F34_FT_FT;
+            m_rightSlopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 
             m_bottomWidthField = (IUnitizedField)m_importer.DomainDataSet.FieldManager.DomainElementField("TrapezoidalChannelType_BaseWidth",
                 DomainElementTypeAlternativeNames.Physical, GeneralDomainElementTypes.Conduit);

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using Syrofen.Domain;
 using Syrofen.Domain.DataExchange;
 using Syrofen.Support.Support;
-using Syrofen.Support.Units.UnitConversionManager;
+using static Syrofen.Support.Units.UnitConversionManager;
 
 namespace Syrofen.Domain.DataExchange.IModelPlugIn
 {
@@ -167,11 +167,11 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
                 "Physical", "CrossSectionNode");
             // Side slopes are ratios, so they stay unitless and are not converted to the length
             // unit.
-            m_leftSlopeField.WorkingUnitIndex = UnitIndex.Dimensionless_Unitless;
+            m_leftSlopeField.WorkingUnitIndex = UnitIndex.UnitlessUnit;
             m_rightSlopeField =
                 (IUnitizedField)m_importer.DomainDataSet.FieldManager.DomainElementField("TrapizoidalCxType_CxRightSideSlope",
                 "Physical", "CrossSectionNode");
-            m_rightSlopeField.WorkingUnitIndex = UnitIndex.Dimensionless_Unitless;
+            m_rightSlopeField.WorkingUnitIndex = UnitIndex.UnitlessUnit;
         }
 
         private IField m_crossSectionTypeField;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Syrofen.Domain;
 using Syrofen.Domain.DataExchange;
 using Syrofen.Support.Support;
-using Syrofen.Support.Units.UnitConversionManager;
+using static Syrofen.Support.Units.UnitConversionManager;
 
 namespace Syrofen.Domain.DataExchange.IModelPlugIn
 {
@@ -28,11 +28,11 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
             m_gutterLeftSlopeField = (IUnitizedField)
                 m_importer.DomainDataSet.FieldManager.DomainElementField("GutterShapeType_LeftSideSlope", "Physical",
                 "GutterLink");
-            m_gutterLeftSlopeField.WorkingUnitIndex = UnitIndex.Dimensionless_Unitless;
+            m_gutterLeftSlopeField.WorkingUnitIndex = UnitIndex.UnitlessUnit;
             m_gutterRightSlopeField = (IUnitizedField)
                 m_importer.DomainDataSet.FieldManager.DomainElementField("GutterShapeType_RightSideSlope", "Physical",
                 "GutterLink");
-            m_gutterRightSlopeField.WorkingUnitIndex = UnitIndex.Dimensionless_Unitless;
+            m_gutterRightSlopeField.WorkingUnitIndex = UnitIndex.UnitlessUnit;
             m_gutterMaxDepthField = (IUnitizedField)
                 m_importer.DomainDataSet.FieldManager.DomainElementField("Physical_MaximumGutterDepth", "Physical",
                 "GutterLink");
@@ -46,10 +46,10 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
             m_catalogShapeField = m_importer.DomainDataSet.FieldManager.SupportElementField("GutterShape", "CatalogGutter");
             m_catalogRightSlopeField = (IUnitizedField)m_importer.DomainDataSet.FieldManager.SupportElementField(
                 "GutterShapeType_RightSideSlope", "CatalogGutter");
-            m_catalogRightSlopeField.WorkingUnitIndex = UnitIndex.Dimensionless_Unitless;
+            m_catalogRightSlopeField.WorkingUnitIndex = UnitIndex.UnitlessUnit;
             m_catalogLeftSlopeField = (IUnitizedField)m_importer.DomainDataSet.FieldManager.SupportElementField(
                 "GutterShapeType_LeftSideSlope", "CatalogGutter");
-            m_catalogLeftSlopeField.WorkingUnitIndex = UnitIndex.Dimensionless_Unitless;
+            m_catalogLeftSlopeField.WorkingUnitIndex = UnitIndex.UnitlessUnit;
             m_catalogConvWidthField = (IUnitizedField)m_importer.DomainDataSet.FieldManager.SupportElementField(
                 "ConventionalGutterType_GutterWidth", "CatalogGutter");
             m_catalogConvWidthField.WorkingUnitIndex = workingLengthUnit;

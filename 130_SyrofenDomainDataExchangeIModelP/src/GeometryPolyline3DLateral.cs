@@ -1,6 +1,6 @@
 using Syrofen.Domain.DataExchange;
 using Syrofen.Support.Support;
-using Syrofen.Support.Units.UnitConversionManager;
+using static Syrofen.Support.Units.UnitConversionManager;
 using Syrofen.Domain;
 
 namespace Syrofen.Domain.DataExchange.IModelPlugIn

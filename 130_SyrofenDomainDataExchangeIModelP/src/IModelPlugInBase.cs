@@ -2,7 +2,6 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
 {
     using Bentley.IModelToolkit.Api;
     using Bentley.IModelToolkit.DgnApi;
-    using Bentley.Ustn;
     using Syrofen.Domain;
     using Syrofen.Domain.DataExchange.IModel.Support;
     using Syrofen.Framework.Support;
@@ -88,12 +87,12 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
             Type type = this.LoadType(this.currentContext.GetCredential(StandardCredentials.DomainDataSourceAssemblyName), this.currentContext.GetCredential(StandardCredentials.DomainDataSourceClassName)) ?? this.LoadType("Syrofen.Domain.ModelingObjects.dll", "Syrofen.Domain.ModelingObjects.GenericDataSource");
             // The chosen type must have a public parameterless constructor.
             IDataSourceConnection connection = (IDataSourceConnection)type.GetConstructor(new Type[0]).Invoke(new object[0]);
-            connection.SetConnectionProperty(ConnectionProperty.DataSourceConnectionType, this.currentContext.DataSourceConnectionType);
-            connection.SetConnectionProperty(ConnectionProperty.FilePath, this.currentContext.DataSourceFileName);
+            connection.SetConnectionProperty(ConnectionProperty.ConnectionType, this.currentContext.DataSourceConnectionType);
+            connection.SetConnectionProperty(ConnectionProperty.FileName, this.currentContext.DataSourceFileName);
             // These properties are set before Open so that they take effect for this connection.
             connection.SetConnectionProperty(ConnectionProperty.LongFileNames, false);
             connection.SetConnectionProperty(ConnectionProperty.ParseOutShortFileNames, false);
-            connection.SetConnectionProperty(ConnectionProperty.ReadOnly, false);
+            connection.SetConnectionProperty(ConnectionProperty.ReadOnlyFlag, false);
             connection.Open();
             return connection;
         }
@@ -260,9 +259,9 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
                 if (File.Exists(logFileName))
                 {
                     this.m_syrofenLog = new SyrofenLog(logFileName);
-                    if (TraceLibrary.CurrentTraceLevel < HmTraceLevel.Information)
+                    if (TraceLibrary.CurrentTraceLevel < HmTraceLevel.Informational)
                     {
-                        TraceLibrary.CurrentTraceLevel = HmTraceLevel.Information;
+                        TraceLibrary.CurrentTraceLevel = HmTraceLevel.Informational;
                     }
                 }
             }

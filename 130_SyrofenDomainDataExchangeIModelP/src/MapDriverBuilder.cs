@@ -71,13 +71,13 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
 			writer.WriteEndElement();
 			// </customaction>
 
-			FieldDescriptor geometryFieldDescriptor = new FieldDescriptor( DomainFieldType.Alternative, "HMIGeometry", "HmiDataSetGeometry", String.Empty );
+			FieldDescriptor geometryFieldDescriptor = new FieldDescriptor( DomainFieldType.AlternativeField, "HMIGeometry", "HmiDataSetGeometry", String.Empty );
 			
 			// Field groups whose type matches this primary type name go to domainelementfields
 			// instead of modelingelementfields.
-			String primaryModelingElementTypeName = ModelingElementType.Topology.ToString();
+			String primaryModelingElementTypeName = ModelingElementType.Updatable.ToString();
 
-			foreach ( String typeName in context.GetTypeNames( ModelingElementType.Topology ) ) {
+			foreach ( String typeName in context.GetTypeNames( ModelingElementType.Updatable ) ) {
 				// <domainelementmanager>
 				writer.WriteStartElement( "domainelementmanager" );
 				writer.WriteAttributeString( "type", typeName );
@@ -86,7 +86,7 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
 				String group1 = null;
 				String group2 = null;
 
-				IList<FieldDescriptor> fieldDescriptors = context.GetFieldDescriptors( ModelingElementType.Topology, typeName );
+				IList<FieldDescriptor> fieldDescriptors = context.GetFieldDescriptors( ModelingElementType.Updatable, typeName );
 				// Sorting brings descriptors that share a field type and both descriptors
 				// together, so each group is opened only once.
 				FieldDescriptor[] sortedFieldDescriptor = GetSortedFieldDescriptors( fieldDescriptors );
@@ -117,7 +117,7 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
 
 						switch ( fieldDescriptor.DomainFieldType ) {
 						// None indicates a Modeling Element
-						case DomainFieldType.None:
+						case DomainFieldType.ModelingElementField:
 							fieldGroupElementName = "modelingelementfields";
 							fieldGroupType = fieldDescriptor.Descriptor1;
 
@@ -137,7 +137,7 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
 							break;
 
 						// Alternative is used for System Records, Results.
-						case DomainFieldType.Alternative:
+						case DomainFieldType.AlternativeField:
 							fieldGroupElementName = "alternativefields";
 							fieldGroupType = fieldDescriptor.Descriptor1;
 							break;
@@ -147,7 +147,7 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
 
 						// Variant is used for Results, AtomicProperties (HmiDataSetGeometry), AtomicProperties (Others).
 						// AtomicProperties are not indexed via the TopologyCollection.
-						case DomainFieldType.Variant:
+						case DomainFieldType.ResultField:
 							fieldGroupElementName = "resultfields";
 							fieldGroupSubType = fieldDescriptor.Descriptor2;
 							fieldGroupSubTypeName = "enginetype";
@@ -252,7 +252,7 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
 
 			// The modeling element type is written only for None fields whose second descriptor is
 			// exactly "0".
-			if ( fd.DomainFieldType == DomainFieldType.None &&
+			if ( fd.DomainFieldType == DomainFieldType.ModelingElementField &&
 				!String.IsNullOrEmpty( fd.Descriptor1 ) &&
 				!String.IsNullOrEmpty( fd.Descriptor2 ) &&
 				fd.Descriptor2.Equals( "0" ) ) {
@@ -269,9 +269,9 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
 				// The transformation class depends on the element shape and on 2D or 3D. Nodes,
 				// connection points and labels all use the point class.
 				switch ( dataSetType.DomainElementType( typeName ).DomainElementShapeType() ) {
-					case DomainElementShapeType.Node:
-					case DomainElementShapeType.ConnectionPoint:
-					case DomainElementShapeType.Label:
+					case DomainElementShapeType.Point:
+					case DomainElementShapeType.ReferenceNode:
+					case DomainElementShapeType.LabelAnnotation:
 						classString = "Syrofen.Domain.DataExchange.IModelPlugIn.GeometryPoint3DDataTransformation";
 						break;
 					case DomainElementShapeType.Polyline:
@@ -286,9 +286,9 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
 			}
 			else {
 				switch ( dataSetType.DomainElementType( typeName ).DomainElementShapeType() ) {
-					case DomainElementShapeType.Node:
-					case DomainElementShapeType.ConnectionPoint:
-					case DomainElementShapeType.Label:
+					case DomainElementShapeType.Point:
+					case DomainElementShapeType.ReferenceNode:
+					case DomainElementShapeType.LabelAnnotation:
 						classString = "Syrofen.Domain.DataExchange.IModelPlugIn.GeometryPoint2DDataTransformation";
 						break;
 					case DomainElementShapeType.Polyline:

@@ -1,14 +1,14 @@
 using Syrofen.Domain;
 using Syrofen.Domain.DataExchange;
 using Syrofen.Support.Support;
-using Syrofen.Support.Units.UnitConversionManager;
+using static Syrofen.Support.Units.UnitConversionManager;
 
 namespace Syrofen.Domain.DataExchange.IModelPlugIn
 {
     /// <summary>
     /// Data transformation that holds the physical Label field when it is constructed.
     /// </summary>
-    public class ReferencedDataTransformation : DataTransformationBase
+    public partial class ReferencedDataTransformation : DataTransformationBase
     {
         public ReferencedDataTransformation(IField field, System.Collections.IDictionary fieldAttributes,
             DataExchangeBase dataExchange)

@@ -2,7 +2,7 @@ using System;
 using Syrofen.Domain;
 using Syrofen.Domain.DataExchange;
 using Syrofen.Support.Support;
-using Syrofen.Support.Units.UnitConversionManager;
+using static Syrofen.Support.Units.UnitConversionManager;
 
 namespace Syrofen.Domain.DataExchange.IModelPlugIn
 {
@@ -10,7 +10,7 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
     /// Pulls the double extremes in from the edge before the base transform runs, so a later unit
     /// conversion cannot overflow to infinity.
     /// </summary>
-    internal class UnitizedFieldDataTransformation : GenericDataTransformation
+    internal partial class UnitizedFieldDataTransformation : GenericDataTransformation
     {
         protected override object TransformValueImpl(DataTransformationContext context, object sourceValue)
         {

@@ -18,6 +18,9 @@ namespace Syrofen.Support.Units
 		Yards,
       Miles,
 		Decimeters,
-		USSurveyFoot
+		USSurveyFoot,
+		// Units the i-model plug-in (130) maps to design-file units.
+		Fathoms = 182,
+		NauticalMiles = 183
 	};
 }

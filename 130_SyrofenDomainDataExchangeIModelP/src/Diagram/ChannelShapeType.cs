@@ -1,0 +1,31 @@
+namespace Syrofen.IModel.RemoteSupport.Diagram
+{
+    /// <summary>
+    /// Cross-section shapes of a channel or conduit as the geometry transformations read them from
+    /// a conduit's shape field and its catalog. Declared nowhere in the tree; the values that the
+    /// transformations give as numbers are kept: -1 unknown, 0 irregular, 1 trapezoidal (cross
+    /// sections and gutters), 19 parabolic and 20 triangular right-angle (gutters).
+    /// </summary>
+    public enum ChannelShapeType
+    {
+        Undefined = -1,
+        Irregular = 0,
+        Trapezoidal = 1,
+        Rectangular = 2,
+        RectangularClosed = 3,
+        Circular = 4,
+        Arch = 5,
+        U = 6,
+        InvertedArch = 7,
+        Catenary = 8,
+        GOST = 9,
+        HorseShoe = 10,
+        PowerLine = 11,
+        Chilindro = 12,
+        TriangularSymmetric = 13,
+        Egg = 14,
+        HorseShoe2 = 15,
+        Parabolic = 19,
+        TriangularRightAngle = 20
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using System.Collections;
+using Syrofen.Support.Support;
+
+namespace Syrofen.Domain.DataExchange.IModelPlugIn
+{
+	// The half of GeometryPoint3DDataTransformation declared nowhere in the tree: the elevation
+	// field the map names for the element type ("elevationfieldname", "elevationalternativetype"
+	// and "elementtype"), read in the geometry's working unit. Without one, points sit at zero.
+	partial class GeometryPoint3DDataTransformation
+	{
+		protected virtual void CacheElevationField(IDictionary fieldAttributes)
+		{
+			string fieldName = (string)fieldAttributes["elevationfieldname"];
+			if (String.IsNullOrEmpty(fieldName))
+			{
+				return;
+			}
+			m_elevationField = (IUnitizedField)m_importer.DomainDataSet.FieldManager.DomainElementField(fieldName,
+				(string)fieldAttributes["elevationalternativetype"], (string)fieldAttributes["elementtype"]);
+			m_elevationField.WorkingUnitIndex = ((IUnitizedField)m_field).WorkingUnitIndex;
+		}
+	}
+}

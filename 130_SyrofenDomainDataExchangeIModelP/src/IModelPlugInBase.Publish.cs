@@ -1,0 +1,54 @@
+namespace Syrofen.Domain.DataExchange.IModelPlugIn
+{
+    using Bentley.IModelToolkit.Api;
+    using Syrofen.Domain.DataExchange.IModel.Support;
+    using System;
+    using System.IO;
+
+    // The create half of IModelPlugInBase, declared nowhere in the tree: the plug-in context is
+    // read from the file its credential names, the model is opened, its active scenario set to the
+    // one to publish, and the exporter writes each element (business data and graphics) into the
+    // design file through the target.
+    public abstract partial class IModelPlugInBase
+    {
+        private void PublishImpl(string fileNamePath, string schemaFullPath, int schemaMajorVersion, int schemaMinorVersion, string productName, string productVersion, IExtendedData extendedData)
+        {
+            using (FileStream stream = new FileStream((string)extendedData.GetCredential(StandardCredentials.PlugInContextFilePath), FileMode.Open, FileAccess.Read))
+            {
+                this.currentContext = new IModelPlugInContext(stream);
+            }
+            ResolveEventHandler resolver = new ResolveEventHandler(this.HandleAssemblyResolve);
+            AppDomain.CurrentDomain.AssemblyResolve += resolver;
+            IDataSourceConnection connection = null;
+            try
+            {
+                connection = this.OpenDataSource();
+                IDataSource dataSource = (IDataSource)connection;
+                int dataSetTypeID = dataSource.GetDomainDataSetTypeID(this.currentContext.DataSetTypeName);
+                IDomainDataSet dataSet = dataSource.DomainDataSetManager.DomainDataSets(dataSetTypeID)[0];
+                if (this.currentContext.DataSourceScenarioIDToPublish > 0)
+                {
+                    dataSet.ScenarioManager.ActiveScenarioID = this.currentContext.DataSourceScenarioIDToPublish;
+                }
+
+                IModelCreateContext createContext = new IModelCreateContext(fileNamePath, schemaFullPath, schemaMajorVersion,
+                    schemaMinorVersion, productName, productVersion, extendedData);
+                // The design file's dimension is the one of the seed it was made from.
+                bool is3DDgn = Module1.mdlModelRef_is3D();
+                IExporterDataTarget target = this.NewExporterDataTarget(createContext, dataSet, is3DDgn);
+                IImporterDataSource source = this.NewImporterDataSource(dataSet);
+                Exporter exporter = new Exporter(source, target, dataSet, this.currentContext.NumericPresentationManager);
+                exporter.Execute();
+                target.Close();
+            }
+            finally
+            {
+                if (connection != null && connection.IsOpen())
+                {
+                    connection.Close();
+                }
+                AppDomain.CurrentDomain.AssemblyResolve -= resolver;
+            }
+        }
+    }
+}
