@@ -5,8 +5,9 @@ using Syrofen.Support.Support;
 namespace Syrofen.Domain.DataExchange.IModelPlugIn
 {
 	// The half of GeometryPoint3DDataTransformation declared nowhere in the tree: the elevation
-	// field the map names for the element type ("elevationfieldname", "elevationalternativetype"
-	// and "elementtype"), read in the geometry's working unit. Without one, points sit at zero.
+	// field the map names for the geometry's element type ("elevationfieldname" and
+	// "elevationalternativetype", Physical by default), read in the geometry's working unit.
+	// Without one, points sit at zero.
 	partial class GeometryPoint3DDataTransformation
 	{
 		protected virtual void CacheElevationField(IDictionary fieldAttributes)
@@ -17,7 +18,7 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
 				return;
 			}
 			m_elevationField = (IUnitizedField)m_importer.DomainDataSet.FieldManager.DomainElementField(fieldName,
-				(string)fieldAttributes["elevationalternativetype"], (string)fieldAttributes["elementtype"]);
+				(string)fieldAttributes["elevationalternativetype"] ?? "Physical", ((IDomainElementField)m_field).DomainElementType.Name);
 			m_elevationField.WorkingUnitIndex = ((IUnitizedField)m_field).WorkingUnitIndex;
 		}
 	}

@@ -6,7 +6,7 @@ using Syrofen.Support.Support;
 namespace Syrofen.Domain.DataExchange.IModelPlugIn
 {
 	// The half of GeometryPoint3DToVerticalCylinder declared nowhere in the tree: the fields the
-	// map names for the node type ("elementtype", "alternativetype" and the field names
+	// map names for the geometry's node type ("alternativetype", Physical by default, and the field names
 	// "topelevationfieldname", "bottomelevationfieldname", "shapetypefieldname",
 	// "diameterfieldname", "lengthfieldname", "widthfieldname") and the upright body between the
 	// node's bottom and top: a cylinder (shape type 0) or a rectangular box.
@@ -21,13 +21,13 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
 			m_lengthField = UnitizedField(fieldAttributes, "lengthfieldname");
 			m_widthField = UnitizedField(fieldAttributes, "widthfieldname");
 			m_shapeTypeField = m_importer.DomainDataSet.FieldManager.DomainElementField((string)fieldAttributes["shapetypefieldname"],
-				(string)fieldAttributes["alternativetype"], (string)fieldAttributes["elementtype"]);
+				(string)fieldAttributes["alternativetype"] ?? "Physical", ((IDomainElementField)m_field).DomainElementType.Name);
 		}
 
 		private IUnitizedField UnitizedField(IDictionary fieldAttributes, string attribute)
 		{
 			IUnitizedField field = (IUnitizedField)m_importer.DomainDataSet.FieldManager.DomainElementField((string)fieldAttributes[attribute],
-				(string)fieldAttributes["alternativetype"], (string)fieldAttributes["elementtype"]);
+				(string)fieldAttributes["alternativetype"] ?? "Physical", ((IDomainElementField)m_field).DomainElementType.Name);
 			field.WorkingUnitIndex = ((IUnitizedField)m_field).WorkingUnitIndex;
 			return field;
 		}

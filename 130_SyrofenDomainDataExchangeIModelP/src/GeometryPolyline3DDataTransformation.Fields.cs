@@ -6,10 +6,10 @@ using Syrofen.Support.Support;
 namespace Syrofen.Domain.DataExchange.IModelPlugIn
 {
     // The constructor of GeometryPolyline3DDataTransformation, declared nowhere in the tree: the
-    // link's end nodes from its topology, the node elevation field the map names
-    // ("nodeelevationfieldname", "nodeelevationalternativetype"; a node's ground elevation by
-    // default) and the link diameter field ("linkdiameterfieldname", "linkdiameteralternativetype",
-    // "elementtype"), read in the geometry's working unit.
+    // link's end nodes from its type's topology, the node elevation field the map names
+    // ("nodeelevationfieldname", "nodeelevationalternativetype"; a node's physical ground elevation
+    // by default) and the link type's diameter field ("linkdiameterfieldname",
+    // "linkdiameteralternativetype", Physical by default), read in the geometry's working unit.
     public partial class GeometryPolyline3DDataTransformation
     {
         public GeometryPolyline3DDataTransformation(IField field, IDictionary fieldAttributes, DataExchangeBase dataExchange)
@@ -18,13 +18,14 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
             m_nodeElevationFieldName = (string)fieldAttributes["nodeelevationfieldname"] ?? "Physical_GroundElevation";
             m_nodeElevationAlternativeTypeName = (string)fieldAttributes["nodeelevationalternativetype"] ?? "Physical";
             m_elevationFieldMap = new Dictionary<int, IUnitizedField>();
-            m_startNodeIdField = m_importer.DomainDataSet.FieldManager.ModelingElementField("HMITopologyStartNodeID", ModelingElementType.Updatable, 0);
-            m_stopNodeIdField = m_importer.DomainDataSet.FieldManager.ModelingElementField("HMITopologyStopNodeID", ModelingElementType.Updatable, 0);
+            string linkTypeName = ((IDomainElementField)m_field).DomainElementType.Name;
+            m_startNodeIdField = m_importer.DomainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology", linkTypeName);
+            m_stopNodeIdField = m_importer.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology", linkTypeName);
             string diameterFieldName = (string)fieldAttributes["linkdiameterfieldname"];
             if (!String.IsNullOrEmpty(diameterFieldName))
             {
                 m_linkDiameterField = (IUnitizedField)m_importer.DomainDataSet.FieldManager.DomainElementField(diameterFieldName,
-                    (string)fieldAttributes["linkdiameteralternativetype"], (string)fieldAttributes["elementtype"]);
+                    (string)fieldAttributes["linkdiameteralternativetype"] ?? "Physical", linkTypeName);
                 m_linkDiameterField.WorkingUnitIndex = ((IUnitizedField)m_field).WorkingUnitIndex;
             }
         }
