@@ -17,8 +17,8 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
             : base (field, fieldAttributes,dataExchange)
         {
             IField m_domainElementTypeIDField = m_importer.DomainDataSet.FieldManager.DomainElementField(
-                "Physical_PumpStation", DomainElementTypeAlternativeNames.Physical
-                , GeneralDomainElementTypes.BasePump);
+                "Physical_PumpStation", StandardAlternativeName.Physical
+                , StandardDomainElementTypeName.BasePump);
            
             m_pumpStationFilter = new FilterContextCollection(1);
             // The filter value is left null here and set per element in GetElevation, so one
@@ -26,7 +26,7 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
             m_pumpStationFilter.Add(m_domainElementTypeIDField, ComparisonOperator.EqualTo, null);
             string pumpInvertFieldName = (string)fieldAttributes["pumpelevationfieldname"];
             m_pumpInvertElevationField = (IUnitizedField)m_importer.DomainDataSet.FieldManager.DomainElementField(
-                pumpInvertFieldName, DomainElementTypeAlternativeNames.Physical, GeneralDomainElementTypes.BasePump);
+                pumpInvertFieldName, StandardAlternativeName.Physical, StandardDomainElementTypeName.BasePump);
 
             // Reads pump elevations in the same working unit as the target field, so the value
             // needs no further conversion before use.
@@ -37,7 +37,7 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
         protected override double GetElevation(DataTransformationContext context)
         {
             m_pumpStationFilter[0].Value = context.OldElementID;
-            using (IHmIDDelayedCollection ids = ((ISelectableManager)m_importer.DomainDataSet.DomainElementManager(GeneralDomainElementTypes.BasePump))
+            using (IHmIDDelayedCollection ids = ((ISelectableManager)m_importer.DomainDataSet.DomainElementManager(StandardDomainElementTypeName.BasePump))
                 .SelectElementIDs(new SortContextCollection(0), m_pumpStationFilter) )
             {
                 double? maxElevationFromPumps=null;

@@ -26,7 +26,7 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
         {
             double value;
             // Only tap ends read the derived result; every other node uses the base elevation.
-            if (m_importer.DomainDataSet.DomainElementTypeID(nodeId) != (int) Syrofen.Domain.SupportElementType.Tap)
+            if (m_importer.DomainDataSet.DomainElementTypeID(nodeId) != (int) Syrofen.Domain.DomainElementType.TapNodeElementManager)
             {
                 value = base.GetNodeElevation(nodeId);
             }
