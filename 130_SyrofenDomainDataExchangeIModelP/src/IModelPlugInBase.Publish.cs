@@ -7,8 +7,8 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
 
     // The create half of IModelPlugInBase, declared nowhere in the tree: the plug-in context is
     // read from the file its credential names, the model is opened, its active scenario set to the
-    // one to publish, and the exporter writes each element (business data and graphics) into the
-    // design file through the target.
+    // one to publish, the exporter writes each element (business data and graphics) into the
+    // design file through the target, and the first view is fitted to them.
     public abstract partial class IModelPlugInBase
     {
         private void PublishImpl(string fileNamePath, string schemaFullPath, int schemaMajorVersion, int schemaMinorVersion, string productName, string productVersion, IExtendedData extendedData)
@@ -40,6 +40,11 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
                 Exporter exporter = new Exporter(source, target, dataSet, this.currentContext.NumericPresentationManager);
                 exporter.Execute();
                 target.Close();
+                // The first view is turned on and fitted to the elements written, in every model.
+                unsafe
+                {
+                    this.ZoomView(0, null, true);
+                }
             }
             finally
             {
