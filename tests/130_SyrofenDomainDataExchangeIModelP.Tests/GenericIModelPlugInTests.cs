@@ -69,7 +69,8 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn.Tests
                 DataSetTypeName = StormSewerDataSource.DataSetTypeName,
                 AssemblyResolutionPath = AppDomain.CurrentDomain.BaseDirectory,
             };
-            context.AddCredential(StandardCredentials.DomainDataSourceAssemblyName, "Syrofen.Domain.StormSewer");
+            // Named by its file, as the products name it: found in the context's resolution path.
+            context.AddCredential(StandardCredentials.DomainDataSourceAssemblyName, "Syrofen.Domain.StormSewer.dll");
             context.AddCredential(StandardCredentials.DomainDataSourceClassName, typeof(StormSewerDataSource).FullName);
             context.AddModelingElementType(ModelingElementType.Updatable, manhole,
                 new List<FieldDescriptor> { new FieldDescriptor(DomainFieldType.AlternativeField, "Physical_GroundElevation", "Physical", "") },
