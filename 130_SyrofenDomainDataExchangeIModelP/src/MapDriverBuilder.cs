@@ -71,7 +71,7 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
 			writer.WriteEndElement();
 			// </customaction>
 
-			FieldDescriptor geometryFieldDescriptor = new FieldDescriptor( DomainFieldType.AlternativeField, "HMIGeometry", "HmiDataSetGeometry", String.Empty );
+			FieldDescriptor geometryFieldDescriptor = new FieldDescriptor( DomainFieldType.DomainElementField, "HMIGeometry", "HmiDataSetGeometry", String.Empty );
 			
 			// Field groups whose type matches this primary type name go to domainelementfields
 			// instead of modelingelementfields.
@@ -137,7 +137,7 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
 							break;
 
 						// Alternative is used for System Records, Results.
-						case DomainFieldType.AlternativeField:
+						case DomainFieldType.DomainElementField:
 							fieldGroupElementName = "alternativefields";
 							fieldGroupType = fieldDescriptor.Descriptor1;
 							break;

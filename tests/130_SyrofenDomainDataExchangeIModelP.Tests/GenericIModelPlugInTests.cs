@@ -73,7 +73,7 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn.Tests
             context.AddCredential(StandardCredentials.DomainDataSourceAssemblyName, "Syrofen.Domain.StormSewer.dll");
             context.AddCredential(StandardCredentials.DomainDataSourceClassName, typeof(StormSewerDataSource).FullName);
             context.AddModelingElementType(ModelingElementType.Updatable, manhole,
-                new List<FieldDescriptor> { new FieldDescriptor(DomainFieldType.AlternativeField, "Physical_GroundElevation", "Physical", "") },
+                new List<FieldDescriptor> { new FieldDescriptor(DomainFieldType.DomainElementField, "Physical_GroundElevation", "Physical", manhole) },
                 new HmIDCollection(new[] { id }));
             model.Source.Close();
             var data = new CreateExtendedData();

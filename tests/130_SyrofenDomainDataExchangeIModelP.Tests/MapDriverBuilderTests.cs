@@ -22,9 +22,10 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn.Tests
                 var context = new IModelPlugInContext();
                 context.AddModelingElementType(ModelingElementType.Updatable, manhole, new List<FieldDescriptor>
                 {
-                    new FieldDescriptor(DomainFieldType.AlternativeField, "Physical_GroundElevation", "Physical", ""),
-                    new FieldDescriptor(DomainFieldType.ModelingElementField, "Label", "Physical", "0"),
-                    new FieldDescriptor(DomainFieldType.AlternativeField, "Physical_RimElevation", "Physical", ""),
+                    new FieldDescriptor(DomainFieldType.DomainElementField, "Physical_GroundElevation", "Physical", manhole),
+                    new FieldDescriptor(DomainFieldType.ModelingElementField, "Label", "DomainElement", "0"),
+                    new FieldDescriptor(DomainFieldType.DomainElementField, "Physical_InvertElevation", "Physical", manhole),
+                    new FieldDescriptor(DomainFieldType.ResultField, "HydraulicGrade", "GravityEngine", "NodeResults"),
                 }, new HmIDCollection());
                 context.AddModelingElementType(ModelingElementType.Updatable, conduit, new List<FieldDescriptor>(), new HmIDCollection());
 
@@ -39,14 +40,18 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn.Tests
                     map.Elements("customaction").Select(e => (string)e.Attribute("invokemethod")).ToArray());
 
                 XElement manholes = map.Elements("domainelementmanager").Single(e => (string)e.Attribute("type") == manhole);
-                // Modeling element fields sort first; the two Physical alternative fields share one group; geometry comes last.
-                Assert.Equal(new[] { "modelingelementfields", "alternativefields", "alternativefields" }, manholes.Elements().Select(e => e.Name.LocalName).ToArray());
+                // Modeling element fields sort first, then the two fields of the Physical alternative in one
+                // group, then results; geometry comes last.
+                Assert.Equal(new[] { "modelingelementfields", "alternativefields", "resultfields", "alternativefields" }, manholes.Elements().Select(e => e.Name.LocalName).ToArray());
+                XElement results = manholes.Element("resultfields");
+                Assert.Equal("GravityEngine", (string)results.Attribute("type"));
+                Assert.Equal("NodeResults", (string)results.Attribute("enginetype"));
                 XElement label = manholes.Element("modelingelementfields").Element("field");
                 Assert.Equal("Label", (string)label.Attribute("name"));
-                Assert.Equal("Physical", (string)label.Attribute("modelingelementtype"));
+                Assert.Equal("DomainElement", (string)label.Attribute("modelingelementtype"));
                 XElement physical = manholes.Elements("alternativefields").First();
                 Assert.Equal("Physical", (string)physical.Attribute("type"));
-                Assert.Equal(new[] { "Physical_GroundElevation", "Physical_RimElevation" }, physical.Elements("field").Select(f => (string)f.Attribute("name")).ToArray());
+                Assert.Equal(new[] { "Physical_GroundElevation", "Physical_InvertElevation" }, physical.Elements("field").Select(f => (string)f.Attribute("name")).ToArray());
                 XElement geometry = manholes.Elements("alternativefields").Last();
                 Assert.Equal("HmiDataSetGeometry", (string)geometry.Attribute("type"));
                 Assert.Equal("Syrofen.Domain.DataExchange.IModelPlugIn.GeometryPoint2DDataTransformation", (string)geometry.Element("field").Attribute("transformationclass"));
