@@ -103,5 +103,9 @@ namespace Syrofen.Framework.Application
         ExternalUpdate = 166,
         // The model's content changed from outside the drawing (141's ModelBuilderAction after a sync).
         Content = 167,
+        // A single-element pick in an observing CAD host starts and ends (217's control wizard); numbered away
+        // from the end so that members other parts add do not take the same values.
+        EnterSnapPick = 424,
+        ExitSnapPick = 425,
     }
 }

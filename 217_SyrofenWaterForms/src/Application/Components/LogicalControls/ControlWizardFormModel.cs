@@ -74,15 +74,11 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 			{
 				switch( ApplicationModel.Description.HmiProduct )
 				{
-					case HmiProduct.SewerCAD:
-					case HmiProduct.SewerCADRelease7x1x3:
-					case HmiProduct.SewerCADRelease70x0x3:
+					case (int)HmiProductBeta.SewerCad:
 						domainElementTypeID[0] = StandardDomainElementTypeID.SewerNode;
 						break;
 
 					case HmiProduct.WaterCAD:
-					case HmiProduct.WaterCADRelease7x1x3:
-					case HmiProduct.WaterCADRelease70x0x3:
 					{
 						domainElementTypeID = new int[]{StandardDomainElementTypeID.WaterSinkNode,
 														   StandardDomainElementTypeID.WaterStorageNode};								
@@ -131,7 +127,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 				// With AutoCAD observing, the application is told it enters snap pick mode; the
 				// matching exit is sent in SinglePick_SelectionEnded.
 				DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EnterSnapPick);
-				FeatureManager.DoSinglePick((ISinglePick) SinglePick);
+				FeatureManager.DoSinglePick((ISinglePick) SinglePick, false, string.Empty);
 			}
 			else
 			{
@@ -165,8 +161,6 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 			switch( (HmiProductBeta)ApplicationModel.Description.HmiProduct )
 			{
 				case HmiProductBeta.Zendadex:
-				case HmiProductBeta.SewerCADRelease7x1x3:
-				case HmiProductBeta.SewerCADRelease70x0x3:
 					return new int[]{ StandardDomainElementTypeID.SewerNode };
 				case HmiProductBeta.WaterCAD:
 				{
@@ -330,42 +324,42 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 			ISupportElementManager conditionManager = DomainDataSet.SupportElementManager(StandardDomainSupportElementTypeID.Condition);
 			int conditionID = conditionManager.Add();					// create the condition
 			
-			IEditField labelField = conditionManager.ModelingElementField( StandardDomainModelingElementFields.Label ) as IEditField;
+			IEditField labelField = conditionManager.ModelingElementField( Syrofen.Water.Forms.Library.StandardModelingElementFieldID.Label ) as IEditField;
 			labelField.SetValue( conditionID, TextManager.Current["SimpleConditionLabel", conditionID.ToString()] );
 			IEditField conditionTypeField = conditionManager.SupportElementField(StandardDomainSupportFields.ConditionType) as IEditField;
-			conditionTypeField.SetValue( conditionID, (int)ConditionType.Simple);
+			conditionTypeField.SetValue( conditionID, (int)ConditionTypeEnum.SimpleConditionType);
 			IEditField simpleConditionTypeField = conditionManager.SupportElementField(StandardDomainSupportFields.SimpleConditionType) as IEditField;
-			simpleConditionTypeField.SetValue( conditionID, (int)SimpleConditionType.Tank);
+			simpleConditionTypeField.SetValue( conditionID, (int)SimpleConditionTypeEnum.ElementType);
 			IEditField	tagField = conditionManager.SupportElementField( StandardDomainSupportFields.ElementType_Element ) as IEditField;
 			tagField.SetValue( conditionID, storageID );
 			IEditField storageTypeField = conditionManager.SupportElementField( StandardDomainSupportFields.ControlConditionElementType ) as IEditField;
 			storageTypeField.SetValue( conditionID, StandardDomainElementTypeID.WaterStorageNode);
 			IEditField storageAttributeField = conditionManager.SupportElementField("TankAttribute") as IEditField;
-			storageAttributeField.SetValue( conditionID, (int)TankAttribute.HydraulicGrade );
+			storageAttributeField.SetValue( conditionID, (int)TankAttributeEnum.TankHydraulicGradeType );
 			IEditField storageRENDATIAField = conditionManager.SupportElementField( StandardDomainSupportFields.ElementType_HydraulicGrade ) as IEditField;
-			((IUnitizedField)storageRENDATIAField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Head;
+			((IUnitizedField)storageRENDATIAField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			storageRENDATIAField.SetValue(conditionID, rendatia ); 
 			IEditField opField = conditionManager.SupportElementField("CompareOperator") as IEditField;
 			// An operator outside these six cases leaves the comparison field unset.
 			switch (compareOperator)
 			{ 
 				case ComparisonOperator.EqualTo:
-					opField.SetValue( conditionID, (int)ControlComparisonOperatorType.Equal);
+					opField.SetValue( conditionID, (int)CompareOperatorEnum.EqualsType);
 					break;
 				case ComparisonOperator.GreaterThan:
-					opField.SetValue( conditionID, (int)ControlComparisonOperatorType.GreaterThan);
+					opField.SetValue( conditionID, (int)CompareOperatorEnum.GreaterThanType);
 					break;
-				case ComparisonOperator.GreaterThanEqual:
-					opField.SetValue( conditionID, (int)ControlComparisonOperatorType.GreaterThanEquals);
+				case ComparisonOperator.GreaterThanOrEqualTo:
+					opField.SetValue( conditionID, (int)CompareOperatorEnum.GreaterThanEqualType);
 					break;
 				case ComparisonOperator.LessThan:
-					opField.SetValue( conditionID, (int)ControlComparisonOperatorType.LessThan);
+					opField.SetValue( conditionID, (int)CompareOperatorEnum.LessThanType);
 					break;
-				case ComparisonOperator.LessThanEqual:
-					opField.SetValue( conditionID, (int)ControlComparisonOperatorType.LessThanEquals);
+				case ComparisonOperator.LessThanOrEqualTo:
+					opField.SetValue( conditionID, (int)CompareOperatorEnum.LessThanEqualType);
 					break;
 				case ComparisonOperator.NotEqualTo:
-					opField.SetValue( conditionID, (int)ControlComparisonOperatorType.NotEqual);
+					opField.SetValue( conditionID, (int)CompareOperatorEnum.NotEqualType);
 					break;
 			}
 			return conditionID;
@@ -379,16 +373,16 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 			ISupportElementManager actionManager = DomainDataSet.SupportElementManager(StandardDomainSupportElementTypeID.Action);
 			int actionID = actionManager.Add();
  
-			IEditField labelField = actionManager.ModelingElementField( StandardDomainModelingElementFields.Label ) as IEditField;
+			IEditField labelField = actionManager.ModelingElementField( Syrofen.Water.Forms.Library.StandardModelingElementFieldID.Label ) as IEditField;
 			labelField.SetValue( actionID, TextManager.Current["SimpleActionLabel", actionID.ToString()] );
 			IEditField actionTypeField = actionManager.SupportElementField(StandardDomainSupportFields.ControlActionType) as IEditField;
-			actionTypeField.SetValue( actionID, (int)ActionType.Simple);
+			actionTypeField.SetValue( actionID, (int)ControlActionTypeEnum.SimpleActionType);
 			IEditField tagField = actionManager.SupportElementField(StandardDomainSupportFields.SimpleActionType_Element) as IEditField;
 			tagField.SetValue( actionID, pumpID );
 			IEditField pumpTypeField = actionManager.SupportElementField(StandardDomainSupportFields.ElementType) as IEditField;
 			pumpTypeField.SetValue( actionID, StandardDomainElementTypeID.WaterPump ); 
 			IEditField pumpAttributeField = actionManager.SupportElementField("PumpAttribute") as IEditField;
-			pumpAttributeField.SetValue( actionID, (int)PumpAttribute.PumpSpeed ); 
+			pumpAttributeField.SetValue( actionID, (int)PumpAttributeEnum.ActionPumpStatusType ); 
 			IEditField newStatusField = actionManager.SupportElementField("ActionPumpStatus") as IEditField;
 			
 			if (on)
@@ -420,8 +414,8 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 			int designStormID = designStormManager.Add();
 			designStormIDs.Add(designStormID);
 			IEditField controlTypeField = designStormManager.SupportElementField("ControlType") as IEditField;
-			controlTypeField.SetValue( designStormID, (int)ControlType.Simple );
-			IEditField nameField = designStormManager.ModelingElementField( StandardDomainModelingElementFields.Label ) as IEditField;
+			controlTypeField.SetValue( designStormID, (int)ControlTypeEnum.SimpleType );
+			IEditField nameField = designStormManager.ModelingElementField( Syrofen.Water.Forms.Library.StandardModelingElementFieldID.Label ) as IEditField;
 			nameField.SetValue( designStormID, TextManager.Current["LogicalControlLabel", designStormID.ToString()] ); 
 			IEditField conditionIDField = designStormManager.SupportElementField("IdahoControl_ControlCondition") as IEditField;
 			conditionIDField.SetValue( designStormID, condition1ID ); 
@@ -432,7 +426,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 
 			designStormID = designStormManager.Add();
 			designStormIDs.Add(designStormID);
-			controlTypeField.SetValue( designStormID, (int)ControlType.Simple );
+			controlTypeField.SetValue( designStormID, (int)ControlTypeEnum.SimpleType );
 			nameField.SetValue( designStormID, TextManager.Current["LogicalControlLabel", designStormID.ToString()] );
 			conditionIDField.SetValue( designStormID, condition2ID ); 
 			actionIDField.SetValue( designStormID, offActionID ); 

@@ -508,7 +508,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          // edit field.
          IField idfield = Manager.ModelingElementField("ElementID");
          FieldDefinitions.Add(new DomainFieldDefinition(this, idfield, idfield.Name, 0));
-         FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
          ief = (IEditField)Manager.ModelingElementField("Label");
          FieldDefinitions.Add(NewFieldDefinition(ief));
@@ -527,7 +527,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                                EditableSupportElementField("IdahoControlAction_DefineDescription"));
          FieldDefinitions.Add(NewFieldDefinition(ControlDescription));
          ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).GetValueDelegate = new GetValueDelegate(GetDescriptionValue);
-         FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = new ReadOnlyDelegate(GetDescriptionReadonly);
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(GetDescriptionReadonly);
 
 
          ief = EditableSupportElementField("ControlActionType");
@@ -562,7 +562,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          // both summary fields so that the summaries use this operator.
          ControlActionOperatorField cObj = new ControlActionOperatorField();
          FieldDefinitions.Add(new DomainFieldDefinition(this, cObj, cObj.Name, "="));
-         FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
          ief = EditableSupportElementField("PipeAttribute");
          FieldDefinitions.Add(NewFieldDefinition(ief));
@@ -646,9 +646,9 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          // is then placed before the collection.
          FieldDefinitions.Add(NewCompositeActionCollection());
          FieldDefinitions.Add(NewFieldDefinition(ControlSummary));
-         FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
          FieldDefinitions.Add(NewFieldDefinition(ControlSummaryNonPrefixed));
-         FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
          // The three filter fields have defaults of -1, -1 and 0, the values that Filter treats as
          // "no filter" for control set, type and element.
@@ -659,7 +659,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).PickOnly = true;
          ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = new ChoicesDelegate(ControlSetsFilterChoiceList);
          ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SupportsNoPositionChoicesDelegate = true;
-         FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = false;
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = false;
 
          ief = new ControlFilterField("ActionTypeFilter", -1);
          FieldDefinitions.Add(new ControlFilterChoiceFieldDefinition(this, ief, ief.Name, ief.DefaultValue));
@@ -668,7 +668,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).PickOnly = true;
          ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = new ChoicesDelegate(ActionTypeFilterChoiceList);
          ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SupportsNoPositionChoicesDelegate = true;
-         FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = false;
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = false;
 
          ief = new ControlFilterField("ActionElementFilter", 0);
          FieldDefinitions.Add(new ControlFilterChoiceFieldDefinition(this, ief, ief.Name, ief.DefaultValue));
@@ -677,7 +677,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).PickOnly = true;
          ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = new ChoicesDelegate(UniqueActionElementsChoiceList);
          ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SupportsNoPositionChoicesDelegate = true;
-         FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = false;
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = false;
       }
       #endregion Private Methods
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
