@@ -313,6 +313,10 @@ namespace Syrofen.Domain
         InternalUpstreamNodeDirectionElement = -1651,
         // The outline boundary node that the storm-sewer culvert calculator (090) refuses as a weir's start node.
         OutlineNodeBoundaryElement = -1652,
+        // Kinds the logical-control action editor (217) tells apart that no water data set here has: junctions and
+        // reservoirs taken as action elements, and hydraulic check valves; numbered away from the end (other parts add
+        // members here at the same time).
+        JunctionInModel = -1909, ReservoirInModel = -1910, HydraulicCheckValve = -1911,
     }
 
 

@@ -345,6 +345,12 @@ public enum ElementTypeEnum : int
     /// An action on another action, which no water data set here has (DomainElementType.ControlAction).
     /// </summary>
     ControlActionControlType = -1438,
+    /// <summary>
+    /// Actions on junctions and on hydraulic check valves, which no water data set here has
+    /// (DomainElementType.JunctionInModel and HydraulicCheckValve).
+    /// </summary>
+    JunctionInModel = -1909,
+    HydraulicCheckValve = -1911,
 }
 
 /// <summary>

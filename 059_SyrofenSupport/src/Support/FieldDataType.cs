@@ -72,6 +72,9 @@ namespace Syrofen.Support.Support
       CalculatedValue = 97,
       // The FlexTable column the i-model publisher (128) lists its tables in.
       FlexTableType = 98,
+      // Field kinds the logical-control editors (217) build definitions for, which no schema here gives a field:
+      // quantities with units and references to choices; numbered away from the end.
+      Quantity = 355, ChoiceReference = 356,
       };
 
    }

@@ -115,5 +115,8 @@ namespace Syrofen.Support.Support
       HestiaAir = 66, HestiaWater = 67, HammerStudio = 68, SewerCad = 69,
       // The storm-sewer product whose engineering libraries (material library) the CAD-side drainage import (156) reads.
       StormCAD = 70,
+      // Products the logical-control editors (217) tell apart, none of which is built here; numbered away from
+      // the end so that members other parts add do not take the same values.
+      HAMMERLITE = 327, AquaGEMS = 328, CybeNET = 329, CybeEPS = 330, CybeWORKS = 331, SedCad = 332, IndovStudio = 333,
       }
    }

@@ -17,5 +17,8 @@ namespace Syrofen.Framework.Support
         HighlightColor = 8, FillPatternColor = 9,
         ExtAppPropertiesChanged = 10,
         PropertiesChanged = 11,
+        // The notification after a change has been applied, which the logical-control editors (217) wait for on
+        // element types other than their own; no channel here raises it. Numbered away from the end.
+        Post = 268,
     }
 }

@@ -76,7 +76,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          Syrofen.Mapping.Support.IFeatureManager afeatureManager,
          IApplicationModel aapplicationModel,
          IProjectEventChannel eventChannelProject)
-         : base(name, (int)SupportElementType.IdahoControlAction, amanager, anpm, eventChannel, eventChannelDomain, aundoManager, aproject, afeatureManager, aapplicationModel, eventChannelProject)
+         : base(name, (int)SupportElementType.IdahoControlActionElementManager, amanager, anpm, eventChannel, eventChannelDomain, aundoManager, aproject, afeatureManager, aapplicationModel, eventChannelProject)
       {
       }
       #endregion
@@ -314,7 +314,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          IField controlActionTypeField = SupportElementField("ControlActionType");
          // Reads the stored type of the current action, not the NewControlAction value that is
          // kept for new actions.
-         return ((ControlActionTypeEnum)controlActionTypeField.GetValue(ElementId)) == ControlActionTypeEnum.Composite;
+         return ((ControlActionTypeEnum)controlActionTypeField.GetValue(ElementId)) == ControlActionTypeEnum.CompositeActionType;
       }
       #endregion //Public Methods
 
@@ -429,23 +429,23 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                // attributes and statuses.
                case DomainElementType.IdahoPipeElementManager:
                case DomainElementType.ReservoirInModel:
-                  elementTypefield.SetValue(actionID, ElementTypeEnum.Pipe);
+                  elementTypefield.SetValue(actionID, ElementTypeEnum.ControlActionPipeType);
                   break;
                case DomainElementType.HydraulicCheckValve:
                   elementTypefield.SetValue(actionID, ElementTypeEnum.HydraulicCheckValve);
                   break;
                case DomainElementType.FCVElementManager:
-                  elementTypefield.SetValue(actionID, ElementTypeEnum.FlowControlValve);
+                  elementTypefield.SetValue(actionID, ElementTypeEnum.ControlActionFCVType);
                   break;
                // The three pressure valve kinds share one element type, and with it one set of
                // pressure valve attributes.
                case DomainElementType.PRVElementManager:
                case DomainElementType.PSVElementManager:
                case DomainElementType.PBVElementManager:
-                  elementTypefield.SetValue(actionID, ElementTypeEnum.PressureRegulatingValve);
+                  elementTypefield.SetValue(actionID, ElementTypeEnum.ControlActionPressureValveType);
                   break;
                case DomainElementType.GPVElementManager:
-                  elementTypefield.SetValue(actionID, ElementTypeEnum.GeneralPurposeValve);
+                  elementTypefield.SetValue(actionID, ElementTypeEnum.ControlActionGPVType);
                   break;
                // Any other type leaves the action's element type unchanged; the message only goes
                // to the console.
@@ -486,7 +486,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          return LogicalControlLibrary.UniqueActionElements(actionElementField,
                                                            Manager,
                                                            Project.Options.ElementIdentifierFormat,
-                                                           SupportElementType.IdahoControlAction,
+                                                           SupportElementType.IdahoControlActionElementManager,
                                                            (HmiProductBeta)Project.ProjectManager.ApplicationModel.Description.HmiProduct,
                                                            true,
                                                            AdditionalActionIDs);
@@ -705,7 +705,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          }
 
          IList indices = ConvertIdsToIndices(e.ElementIds);
-         if (e.ElementChangeType == ElementChangeType.Modified && indices.Count == 0)
+         if (e.ElementChangeType == ElementChangeType.ElementsModified && indices.Count == 0)
          {
             return;
          }
@@ -719,13 +719,13 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             m_boolIsRefreshing = true;
             try
             {
-               if (e.ElementChangeType == ElementChangeType.Modified)
+               if (e.ElementChangeType == ElementChangeType.ElementsModified)
                {
                   HmIDCollection fieldIds = new HmIDCollection();
                   HmIDCollection controlIds = new HmIDCollection();
                   // Logical controls are told about the change with empty ID lists, and not the
                   // IDs of the changed controls.
-                  DomainElementEventChannel.NotifyElementsModified((int)SupportElementType.IdahoLogicalControl, controlIds, fieldIds, Project);
+                  DomainElementEventChannel.NotifyElementsModified((int)SupportElementType.IdahoControlElementManager, controlIds, fieldIds, Project);
                }
             }
             finally
@@ -773,7 +773,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
       {
          if (controlSetID > -1)
          {
-            ISupportElementManager mgr = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoLogicalConditional);
+            ISupportElementManager mgr = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoLogicalControlSetElementManager);
             if (mgr.Exists(controlSetID))
             {
                IField controlCollectionField = mgr.SupportElementField("LogicalControlCollection");
@@ -782,7 +782,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                IField controlIDField = flm.Field("LogicalControlCollection_IdahoLogicalControlID");
                IHmIDToObjectDictionary ids = new HmIDToObjectHashtable(((IListManager)flm).Count);
 
-               ISupportElementManager smgr = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoLogicalControl);
+               ISupportElementManager smgr = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlElementManager);
                IField actionField = smgr.SupportElementField("IdahoControl_ControlAction");
                IField controlTypeField = smgr.SupportElementField("ControlType");
                IField hasElseField = smgr.SupportElementField("LogicalType_HasElse");
@@ -811,7 +811,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                      ControlTypeEnum controlType = (ControlTypeEnum)controlTypeField.GetValue(controlID);
                      switch (controlType)
                      {
-                        case ControlTypeEnum.LowLevel:
+                        case ControlTypeEnum.LogicalType:
                            bool hasElse = (bool)hasElseField.GetValue(controlID);
                            if (hasElse)
                            {
@@ -899,13 +899,13 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          // built is cached and reused.
          if (this.IsPostCleanUp == false)
          {
-            m_listActionElementsList = UniqueValueLibrary.GetChoicesFor(isef, null, this.Manager, this.Project.Options.ElementIdentifierFormat, null, (Syrofen.Domain.SupportElementType)SupportElementType.IdahoControlAction);
+            m_listActionElementsList = UniqueValueLibrary.GetChoicesFor(isef, null, this.Manager, this.Project.Options.ElementIdentifierFormat, null, (Syrofen.Domain.SupportElementType)SupportElementType.IdahoControlActionElementManager);
          }
          else
          {
             if (m_listActionElements == null)
             {
-               m_listActionElements = UniqueValueLibrary.GetChoicesFor(isef, null, this.Manager, this.Project.Options.ElementIdentifierFormat, null, (Syrofen.Domain.SupportElementType)SupportElementType.IdahoControlAction);
+               m_listActionElements = UniqueValueLibrary.GetChoicesFor(isef, null, this.Manager, this.Project.Options.ElementIdentifierFormat, null, (Syrofen.Domain.SupportElementType)SupportElementType.IdahoControlActionElementManager);
             }
 
             m_listActionElementsList = m_listActionElements;
@@ -944,7 +944,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             {
                int anID = this.ElementIdAt(i);
                ControlActionTypeEnum cat = (ControlActionTypeEnum)ctf.GetValue(anID);
-               if (cat == ControlActionTypeEnum.Simple)
+               if (cat == ControlActionTypeEnum.SimpleActionType)
                {
                   object oID = sae.GetValue(anID);
                   // The element may be null or DBNull when an action has no element.
@@ -996,21 +996,21 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                         break;
                      case DomainElementType.IdahoPipeElementManager:
                      case DomainElementType.ReservoirInModel:
-                        ef.SetValue(ElementId, ElementTypeEnum.Pipe);
+                        ef.SetValue(ElementId, ElementTypeEnum.ControlActionPipeType);
                         break;
                      case DomainElementType.HydraulicCheckValve:
                         ef.SetValue(ElementId, ElementTypeEnum.HydraulicCheckValve);
                         break;
                      case DomainElementType.FCVElementManager:
-                        ef.SetValue(ElementId, ElementTypeEnum.FlowControlValve);
+                        ef.SetValue(ElementId, ElementTypeEnum.ControlActionFCVType);
                         break;
                      case DomainElementType.PRVElementManager:
                      case DomainElementType.PSVElementManager:
                      case DomainElementType.PBVElementManager:
-                        ef.SetValue(ElementId, ElementTypeEnum.PressureRegulatingValve);
+                        ef.SetValue(ElementId, ElementTypeEnum.ControlActionPressureValveType);
                         break;
                      case DomainElementType.GPVElementManager:
-                        ef.SetValue(ElementId, ElementTypeEnum.GeneralPurposeValve);
+                        ef.SetValue(ElementId, ElementTypeEnum.ControlActionGPVType);
                         break;
                      default:
                         break;
@@ -1080,7 +1080,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          switch ((HmiProductBeta)Project.ProjectManager.ApplicationModel.Description.HmiProduct)
          {
             case HmiProductBeta.WaterCAD:
-            case HmiProductBeta.HAMMER:
+            case HmiProductBeta.Hammer:
             case HmiProductBeta.HAMMERLITE:
                filteredTypes = new int[] { (int)DomainElementType.IdahoPipeElementManager, (int)DomainElementType.IdahoJunctionElementManager };
                break;

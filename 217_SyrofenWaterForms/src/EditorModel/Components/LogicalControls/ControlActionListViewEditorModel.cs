@@ -232,10 +232,10 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 			// keeps whatever label it already has.
 			switch (NewControlAction)
 			{
-				case ControlActionTypeEnum.SimpleAction:
+				case ControlActionTypeEnum.SimpleActionType:
 					label.SetValue(id, TextManager.Current["SimpleActionLabel", id.ToString(CultureInfo.InvariantCulture)]);
 					break;
-				case ControlActionTypeEnum.CompositeAction:
+				case ControlActionTypeEnum.CompositeActionType:
 					label.SetValue(id, TextManager.Current["CompositeActionLabel", id.ToString(CultureInfo.InvariantCulture)]);
 					break;
 			}
@@ -248,10 +248,10 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 			// type.
 			switch (NewControlAction)
 			{
-				case ControlActionTypeEnum.SimpleAction:
+				case ControlActionTypeEnum.SimpleActionType:
 					label.SetValue(id, TextManager.Current["SimpleActionLabel", id.ToString(CultureInfo.InvariantCulture)]);
 					break;
-				case ControlActionTypeEnum.CompositeAction:
+				case ControlActionTypeEnum.CompositeActionType:
 					label.SetValue(id, TextManager.Current["CompositeActionLabel", id.ToString(CultureInfo.InvariantCulture)]);
 					break;
 			}

@@ -57,7 +57,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
       /// <param name="aapplicationModel">The application model</param>
       /// <returns>A new instance of ControlEditorModel.</returns>
       public ControlEditorModel(IModelingElementManager amanager, NumericPresentationManager anpm, DomainElementEventChannel eventChannel, DomainElementEventChannel eventChannelDomain, UndoManager aundoManager, IDomainProject aproject, IFeatureManager afeatureManager, IApplicationModel aapplicationModel, IProjectEventChannel eventChannelProject)
-         : base("ControlEditorModel", ModelingElementType.IdahoLogicalControl, amanager, anpm, eventChannel, eventChannelDomain, aundoManager, aproject, afeatureManager, aapplicationModel, eventChannelProject)
+         : base("ControlEditorModel", (int)SupportElementType.IdahoControlElementManager, amanager, anpm, eventChannel, eventChannelDomain, aundoManager, aproject, afeatureManager, aapplicationModel, eventChannelProject)
       {}
 
       #endregion
@@ -87,12 +87,12 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             if (!CurrentConditionMap.Contains(elementID) && !AdditionalConditionMap.Contains(elementID))
             {
                //Add the ID
-               ModelingElementManagerWrapper map = new ModelingElementManagerWrapper(Manager.DomainDataSet.SupportElementManager(ModelingElementType.IdahoControlCondition), true, null, ((IProject)Project).Options.ElementIdentifierFormat);
+               ModelingElementManagerWrapper map = new ModelingElementManagerWrapper(Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlConditionElementManager), true, null, ((IProject)Project).Options.ElementIdentifierFormat);
 
                #region Add Map
 
-               IField fieldLabel = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, ModelingElementType.IdahoControlCondition);
-               AdditionalConditionMap[elementID] = new DictionaryEntryEx((string)fieldLabel.GetValue(elementID), elementID, DictionaryEntryExStringType.ListContext);
+               IField fieldLabel = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, (int)SupportElementType.IdahoControlConditionElementManager);
+               AdditionalConditionMap[elementID] = new DictionaryEntryEx((string)fieldLabel.GetValue(elementID), elementID, DictionaryEntryExStringType.Key);
                AdditionalConditionIDs.Add(elementID);
 
                #endregion
@@ -123,12 +123,12 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             if (!CurrentActionMap.Contains(elementID) && !AdditionActionMap.Contains(elementID))
             {
                //Add the ID
-               ModelingElementManagerWrapper map = new ModelingElementManagerWrapper(Manager.DomainDataSet.SupportElementManager(ModelingElementType.IdahoControlAction), true, null, ((IProject)Project).Options.ElementIdentifierFormat);
+               ModelingElementManagerWrapper map = new ModelingElementManagerWrapper(Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlActionElementManager), true, null, ((IProject)Project).Options.ElementIdentifierFormat);
 
                #region Add Map
 
-               IField fieldLabel = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, ModelingElementType.IdahoControlAction);
-               AdditionActionMap[elementID] = new DictionaryEntryEx((string)fieldLabel.GetValue(elementID), elementID, DictionaryEntryExStringType.ListContext);
+               IField fieldLabel = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, (int)SupportElementType.IdahoControlActionElementManager);
+               AdditionActionMap[elementID] = new DictionaryEntryEx((string)fieldLabel.GetValue(elementID), elementID, DictionaryEntryExStringType.Key);
                AdditionalActionIDs.Add(elementID);
 
                #endregion
@@ -198,7 +198,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          // holding only nulls counts as empty.
          if (controlSetID > -1)
          {
-            ISupportElementManager manager = Manager.DomainDataSet.SupportElementManager(ModelingElementType.IdahoControlSet);
+            ISupportElementManager manager = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoLogicalControlSetElementManager);
             if (manager.Exists(controlSetID))
             {
                IField field = manager.SupportElementField("LogicalControlCollection");
@@ -312,13 +312,13 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             if (conditionElementFilterID == -20)
             {
                //Selection Set
-               ids = UniqueValueLibrary.ConditionsFromSelection(FeatureManager, Project, EditableSupportElementField("IdahoControl_ControlCondition"), Manager.DomainDataSet.SupportElementManager(ModelingElementType.IdahoControlCondition), GetValidConditionElementTypes());
+               ids = UniqueValueLibrary.ConditionsFromSelection(FeatureManager, Project, EditableSupportElementField("IdahoControl_ControlCondition"), Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlConditionElementManager), GetValidConditionElementTypes());
                conditionString = " AND ";
             }
             else
             {
                //Condition type
-               ids = UniqueValueLibrary.ConditionsOfType(Math.Abs(conditionElementFilterID), EditableSupportElementField("IdahoControl_ControlCondition"), Manager.DomainDataSet.SupportElementManager(ModelingElementType.IdahoControlCondition));
+               ids = UniqueValueLibrary.ConditionsOfType(Math.Abs(conditionElementFilterID), EditableSupportElementField("IdahoControl_ControlCondition"), Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlConditionElementManager));
             }
             if (ids.Count > 0)
             {
@@ -404,12 +404,12 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             if (actionElementFilterID == -20)
             {
                //Selection Set
-               ids = UniqueValueLibrary.ActionsFromSelection(FeatureManager, Project, EditableSupportElementField("IdahoControl_ControlAction"), Manager.DomainDataSet.SupportElementManager(ModelingElementType.IdahoControlAction), GetValidActionElementTypes());
+               ids = UniqueValueLibrary.ActionsFromSelection(FeatureManager, Project, EditableSupportElementField("IdahoControl_ControlAction"), Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlActionElementManager), GetValidActionElementTypes());
             }
             else
             {
                //Action type
-               ids = UniqueValueLibrary.ActionsOfType(Math.Abs(actionElementFilterID), EditableSupportElementField("IdahoControl_ControlAction"), Manager.DomainDataSet.SupportElementManager(ModelingElementType.IdahoControlAction));
+               ids = UniqueValueLibrary.ActionsOfType(Math.Abs(actionElementFilterID), EditableSupportElementField("IdahoControl_ControlAction"), Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlActionElementManager));
             }
             if (ids.Count > 0)
             {
@@ -653,7 +653,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          // referenced condition is cloned and the copy is pointed at the clone.
          if ((int)fieldConditions.GetValue(id) > 0)
          {
-            ISupportElementManager manager = Manager.DomainDataSet.SupportElementManager(ModelingElementType.IdahoControlCondition);
+            ISupportElementManager manager = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlConditionElementManager);
             int newConditionID = IsFullCopy ? manager.Copy((int)fieldConditions.GetValue(id)) : (int)fieldConditions.GetValue(id);
             // On a partial copy, the old and new IDs are the same. The referenced condition then
             // has its type rewritten to itself and its label regenerated in place.
@@ -664,7 +664,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          IEditField fieldThenActions = new SupportReferenceField(EditableSupportElementField("IdahoControl_ControlAction"));
          if ((int)fieldThenActions.GetValue(id) > 0)
          {
-            ISupportElementManager manager = Manager.DomainDataSet.SupportElementManager(ModelingElementType.IdahoControlAction);
+            ISupportElementManager manager = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlActionElementManager);
             // The then-action and else-action go through the same rules. Each referenced action is
             // cloned on a full copy and shared on a partial copy.
             int newActionID = IsFullCopy ? manager.Copy((int)fieldThenActions.GetValue(id)) : (int)fieldThenActions.GetValue(id);
@@ -675,7 +675,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          IEditField fieldElseActions = new SupportReferenceField(EditableSupportElementField("LogicalType_ElseAction"));
          if ((int)fieldElseActions.GetValue(id) > 0)
          {
-            ISupportElementManager manager = Manager.DomainDataSet.SupportElementManager(ModelingElementType.IdahoControlAction);
+            ISupportElementManager manager = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlActionElementManager);
             int newActionID = IsFullCopy ? manager.Copy((int)fieldElseActions.GetValue(id)) : (int)fieldElseActions.GetValue(id);
             InitializeCopiedActionElement((int)fieldElseActions.GetValue(id), newActionID);
             fieldElseActions.SetValue(id, newActionID);
@@ -688,17 +688,17 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
       /// </summary>
       protected void InitializeCopiedActionElement(int oldId, int id)
       {
-         ISupportElementManager manager = Manager.DomainDataSet.SupportElementManager(ModelingElementType.IdahoControlAction);
+         ISupportElementManager manager = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlActionElementManager);
          IEditField fieldType = (IEditField)manager.SupportElementField("ControlActionType");
          fieldType.SetValue(id, (int)fieldType.GetValue(oldId));
 
          IEditField fieldLabel = (IEditField)(manager.ModelingElementField("Label"));
          switch ((ControlActionTypeEnum)fieldType.GetValue(id))
          {
-            case ControlActionTypeEnum.SimpleAction:
+            case ControlActionTypeEnum.SimpleActionType:
                fieldLabel.SetValue(id, TextManager.Current["SimpleActionLabel", id.ToString(CultureInfo.InvariantCulture)]);
                break;
-            case ControlActionTypeEnum.CompositeAction:
+            case ControlActionTypeEnum.CompositeActionType:
                fieldLabel.SetValue(id, TextManager.Current["CompositeActionLabel", id.ToString(CultureInfo.InvariantCulture)]);
                break;
          }
@@ -711,17 +711,17 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
       /// </summary>
       protected void InitializeCopiedConditionElement(int oldId, int id)
       {
-         ISupportElementManager manager = Manager.DomainDataSet.SupportElementManager(ModelingElementType.IdahoControlCondition);
+         ISupportElementManager manager = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlConditionElementManager);
          IEditField fieldType = (IEditField)manager.SupportElementField("ConditionType");
          fieldType.SetValue(id, (int)fieldType.GetValue(oldId));
 
          IEditField fieldLabel = (IEditField)(manager.ModelingElementField("Label"));
          switch ((ConditionTypeEnum)fieldType.GetValue(id))
          {
-            case ConditionTypeEnum.SimpleCondition:
+            case ConditionTypeEnum.SimpleConditionType:
                fieldLabel.SetValue(id, TextManager.Current["SimpleConditionLabel", id.ToString(CultureInfo.InvariantCulture)]);
                break;
-            case ConditionTypeEnum.CompositeCondition:
+            case ConditionTypeEnum.CompositeConditionType:
                fieldLabel.SetValue(id, TextManager.Current["CompositeConditionLabel", id.ToString(CultureInfo.InvariantCulture)]);
                break;
          }
@@ -875,7 +875,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          descriptionFieldMap.Add("NumericPresentationManager", ((DomainDataSetBase)Manager.DomainDataSet).PresentationUnitManager);
 
          // Condition summary fields
-         ControlConditionSummaryField summaryFieldIf = LogicalControlLibrary.NewControlConditionSummaryField(Manager.DomainDataSet.SupportElementManager(ModelingElementType.IdahoControlCondition), true, Manager.DomainDataSet.FieldManager.SupportElementField("ConditionType", ModelingElementType.IdahoControlCondition) as IEditField);
+         ControlConditionSummaryField summaryFieldIf = LogicalControlLibrary.NewControlConditionSummaryField(Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlConditionElementManager), true, Manager.DomainDataSet.FieldManager.SupportElementField("ConditionType", (int)SupportElementType.IdahoControlConditionElementManager) as IEditField);
 
          if (descriptionFieldMap.Contains(summaryFieldIf.Name))
          {
@@ -884,7 +884,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          descriptionFieldMap[summaryFieldIf.Name] = summaryFieldIf;
 
 
-         ConditionSummaryField = LogicalControlLibrary.NewControlConditionSummaryField(Manager.DomainDataSet.SupportElementManager(ModelingElementType.IdahoControlCondition), false, Manager.DomainDataSet.FieldManager.SupportElementField("ConditionType", ModelingElementType.IdahoControlCondition) as IEditField);
+         ConditionSummaryField = LogicalControlLibrary.NewControlConditionSummaryField(Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlConditionElementManager), false, Manager.DomainDataSet.FieldManager.SupportElementField("ConditionType", (int)SupportElementType.IdahoControlConditionElementManager) as IEditField);
 
          if (descriptionFieldMap.Contains(ConditionSummaryField.Name))
          {
@@ -896,7 +896,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          // Action summary fields
 
 
-         ControlActionSummaryField summaryFieldTheAction = LogicalControlLibrary.NewControlActionSummaryField(Manager.DomainDataSet.SupportElementManager(ModelingElementType.IdahoControlAction),
+         ControlActionSummaryField summaryFieldTheAction = LogicalControlLibrary.NewControlActionSummaryField(Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlActionElementManager),
                                                                                                               true, new ControlActionOperatorField());
          if (descriptionFieldMap.Contains(summaryFieldTheAction.Name))
          {
@@ -904,7 +904,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          }
          descriptionFieldMap[summaryFieldTheAction.Name] = summaryFieldTheAction;
 
-         ActionSummaryField = LogicalControlLibrary.NewControlActionSummaryField(Manager.DomainDataSet.SupportElementManager(ModelingElementType.IdahoControlAction),
+         ActionSummaryField = LogicalControlLibrary.NewControlActionSummaryField(Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlActionElementManager),
                                                                                                               false, new ControlActionOperatorField());
          if (descriptionFieldMap.Contains(ActionSummaryField.Name))
          {
@@ -1001,7 +1001,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 
             IList list = new ArrayList(cfd.GetChoicesAt(0));
 
-            DictionaryEntryEx all = new DictionaryEntryEx(TextManager.Current["AllFilter"], -1, DictionaryEntryExStringType.ListContext);
+            DictionaryEntryEx all = new DictionaryEntryEx(TextManager.Current["AllFilter"], -1, DictionaryEntryExStringType.Key);
             ((ArrayList)list).Insert(0, all);
 
             ControlTypeChoices = list;
@@ -1026,7 +1026,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 
             IList list = new ArrayList(cfd.GetChoicesAt(0));
 
-            DictionaryEntryEx all = new DictionaryEntryEx(TextManager.Current["AllFilter"], -1, DictionaryEntryExStringType.ListContext);
+            DictionaryEntryEx all = new DictionaryEntryEx(TextManager.Current["AllFilter"], -1, DictionaryEntryExStringType.Key);
             ((ArrayList)list).Insert(0, all);
 
             PriorityTypeChoices = list;
@@ -1086,7 +1086,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          if (selected == 0 || (selected > 0 && !Manager.DomainDataSet.Exists(selected)))
          {
             IList nameSelectNone = new ArrayList();
-            nameSelectNone.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], selected, DictionaryEntryExStringType.ListContext));
+            nameSelectNone.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], selected, DictionaryEntryExStringType.Key));
 
             return nameSelectNone;
          }
@@ -1096,9 +1096,9 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 
          // The wrapper and notes field are rebuilt on every call for the single selected element.
          // The getter below reads them back through the properties.
-         m_wrapperConditions = new LogicalControlsModelingElementManagerWrapper(ids, true, null, "IdahoControlCondition_ExpandedDescription", ModelingElementType.IdahoControlCondition);
+         m_wrapperConditions = new LogicalControlsModelingElementManagerWrapper(ids, true, null, "IdahoControlCondition_ExpandedDescription", (int)SupportElementType.IdahoControlConditionElementManager);
 
-         m_fieldConditionsNotes = Manager.DomainDataSet.FieldManager.SupportElementField("IdahoControlCondition_ExpandedDescription", ModelingElementType.IdahoControlCondition);
+         m_fieldConditionsNotes = Manager.DomainDataSet.FieldManager.SupportElementField("IdahoControlCondition_ExpandedDescription", (int)SupportElementType.IdahoControlConditionElementManager);
 
          return ConditionsWrapper.GetChoices(afd, aintId, ConditionsNotes, ConditionSummaryField);
       }
@@ -1123,7 +1123,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          if (selected == 0 || (selected > 0 && !Manager.DomainDataSet.Exists(selected)))
          {
             IList nameSelectNone = new ArrayList();
-            nameSelectNone.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], selected, DictionaryEntryExStringType.ListContext));
+            nameSelectNone.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], selected, DictionaryEntryExStringType.Key));
 
             return nameSelectNone;
          }
@@ -1131,9 +1131,9 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          HmIDCollection ids = new HmIDCollection();
          ids.Add(selected);
 
-         m_wrapperElseActions = new LogicalControlsModelingElementManagerWrapper(ids, true, null, "IdahoControlAction_ExpandedDescription", ModelingElementType.IdahoControlAction);
+         m_wrapperElseActions = new LogicalControlsModelingElementManagerWrapper(ids, true, null, "IdahoControlAction_ExpandedDescription", (int)SupportElementType.IdahoControlActionElementManager);
 
-         m_fieldElseActionsNotes = Manager.DomainDataSet.FieldManager.SupportElementField("IdahoControlAction_ExpandedDescription", ModelingElementType.IdahoControlAction);
+         m_fieldElseActionsNotes = Manager.DomainDataSet.FieldManager.SupportElementField("IdahoControlAction_ExpandedDescription", (int)SupportElementType.IdahoControlActionElementManager);
 
 
          return ElseActionsWrapper.GetChoices(afd, aintId, ElseActionNotes, ActionSummaryField);
@@ -1159,7 +1159,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          if (selected == 0 || (selected > 0 && !Manager.DomainDataSet.Exists(selected)))
          {
             IList nameSelectNone = new ArrayList();
-            nameSelectNone.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], selected, DictionaryEntryExStringType.ListContext));
+            nameSelectNone.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], selected, DictionaryEntryExStringType.Key));
 
             return nameSelectNone;
          }
@@ -1167,9 +1167,9 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          HmIDCollection ids = new HmIDCollection();
          ids.Add(selected);
 
-         m_wrapperActions = new LogicalControlsModelingElementManagerWrapper(ids, true, null, "IdahoControlAction_ExpandedDescription", ModelingElementType.IdahoControlAction);
+         m_wrapperActions = new LogicalControlsModelingElementManagerWrapper(ids, true, null, "IdahoControlAction_ExpandedDescription", (int)SupportElementType.IdahoControlActionElementManager);
 
-         m_fieldActionsNotes = Manager.DomainDataSet.FieldManager.SupportElementField("IdahoControlAction_ExpandedDescription", ModelingElementType.IdahoControlAction);
+         m_fieldActionsNotes = Manager.DomainDataSet.FieldManager.SupportElementField("IdahoControlAction_ExpandedDescription", (int)SupportElementType.IdahoControlActionElementManager);
 
          return ActionsWrapper.GetChoices(afd, aintId, ActionsNotes, ActionSummaryField);
       }
@@ -1224,15 +1224,15 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          // Priorities 1 to 5 are always offered. The default entry, value 0, is placed first only
          // when the control has no priority, so a control with priority cannot pick 0.
          IList choices = new ArrayList(6);
-         choices.Add(new DictionaryEntryEx(TextManager.Current["ControlPriority_Priority1Type".ToLowerInvariant()], 1, DictionaryEntryExStringType.ListContext));
-         choices.Add(new DictionaryEntryEx(TextManager.Current["ControlPriority_Priority2Type".ToLowerInvariant()], 2, DictionaryEntryExStringType.ListContext));
-         choices.Add(new DictionaryEntryEx(TextManager.Current["ControlPriority_Priority3Type".ToLowerInvariant()], 3, DictionaryEntryExStringType.ListContext));
-         choices.Add(new DictionaryEntryEx(TextManager.Current["ControlPriority_Priority4Type".ToLowerInvariant()], 4, DictionaryEntryExStringType.ListContext));
-         choices.Add(new DictionaryEntryEx(TextManager.Current["ControlPriority_Priority5Type".ToLowerInvariant()], 5, DictionaryEntryExStringType.ListContext));
+         choices.Add(new DictionaryEntryEx(TextManager.Current["ControlPriority_Priority1Type".ToLowerInvariant()], 1, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(TextManager.Current["ControlPriority_Priority2Type".ToLowerInvariant()], 2, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(TextManager.Current["ControlPriority_Priority3Type".ToLowerInvariant()], 3, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(TextManager.Current["ControlPriority_Priority4Type".ToLowerInvariant()], 4, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(TextManager.Current["ControlPriority_Priority5Type".ToLowerInvariant()], 5, DictionaryEntryExStringType.Key));
 
          if (!(bool)hasPriority.Value)
          {
-            ((ArrayList)choices).Insert(0, new DictionaryEntryEx(TextManager.Current["ControlPriority_PriorityDefaultType".ToLowerInvariant()], 0, DictionaryEntryExStringType.ListContext));
+            ((ArrayList)choices).Insert(0, new DictionaryEntryEx(TextManager.Current["ControlPriority_PriorityDefaultType".ToLowerInvariant()], 0, DictionaryEntryExStringType.Key));
          }
 
          return choices;

@@ -267,7 +267,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                 int intPosition = Position;
                 IList list = new ArrayList(1);
                 list.Add(Position);
-                OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, list, ListViewItemAttributeChangeType.Icon));
+                OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, list, ListViewItemAttributeChangeType.ImageChanged));
 
                 // If old selection is still valid, re-select, else select first
                 if (ElementIdAt(intPosition) > -1)
@@ -1053,7 +1053,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                     item = new DictionaryEntryEx(TextManager.Current["Actions_CurrentSelection"], -20, DictionaryEntryExStringType.Key);
                     m_listFilterActionElements.Insert(1, item);
                     break;
-                case HmiProductBeta.HAMMER:
+                case HmiProductBeta.Hammer:
                 case HmiProductBeta.AquaGEMS:
                 case HmiProductBeta.CybeNET:
                     item = new DictionaryEntryEx(TextManager.Current["Actions_AllPumpStations"], -700, DictionaryEntryExStringType.Key);
@@ -1089,10 +1089,10 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             //// Get the unique ids from both BindingFieldTable and the DP_Control_BindingFields.
             //// Because we do not create the fields automatically it is possible that the binding between
             //// controls and elements could actually exist in either table.
-            HmIDCollection combinedUniqueID = UniqueValueLibrary.GetUniqueConditionActionElementIDs(EditableSupportElementField("IdahoControl_ControlCondition"), Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.ControlConditionType), Syrofen.Domain.SupportElementType.ControlConditionType);
+            HmIDCollection combinedUniqueID = UniqueValueLibrary.GetUniqueConditionActionElementIDs(EditableSupportElementField("IdahoControl_ControlCondition"), Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.IdahoControlConditionElementManager), Syrofen.Domain.SupportElementType.IdahoControlConditionElementManager);
 
             //// Fill choices list, also storing the vaild items in the elementsFilterMap.
-            ISupportElementManager manager = Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.ControlConditionType);
+            ISupportElementManager manager = Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.IdahoControlConditionElementManager);
             IField field = manager.SupportElementField("ElementType_Element");
 
             //// Get a list of valid pump ids from the stations
@@ -1100,7 +1100,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 
             // No current-map update is made here, unlike the action list, so CurrentConditionMap
             // is not refreshed by this method.
-            m_listFilterConditionElements = UniqueValueLibrary.GetChoicesFor(field, combinedUniqueID, manager, Project.Options.ElementIdentifierFormat, AdditionalConditionIDs, Syrofen.Domain.SupportElementType.ControlConditionType);
+            m_listFilterConditionElements = UniqueValueLibrary.GetChoicesFor(field, combinedUniqueID, manager, Project.Options.ElementIdentifierFormat, AdditionalConditionIDs, Syrofen.Domain.SupportElementType.IdahoControlConditionElementManager);
 
             //// Add the 'all' field and populate.
             DictionaryEntryEx itemAll = new DictionaryEntryEx(TextManager.Current["AllFilter"], 0, DictionaryEntryExStringType.Key);
@@ -1155,7 +1155,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                     m_listFilterConditionElements.Insert(1, item);
 
                     break;
-                case HmiProductBeta.HAMMER:
+                case HmiProductBeta.Hammer:
                 case HmiProductBeta.AquaGEMS:
                 case HmiProductBeta.CybeNET:
                     item = new DictionaryEntryEx(TextManager.Current["Conditions_AllPumpStations"], -700, DictionaryEntryExStringType.Key);
@@ -1379,14 +1379,14 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                 {
                     ids.AddRange(UniqueValueLibrary.ConditionsWithElement(
                         id,
-                        Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.ControlConditionType)));
+                        Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.IdahoControlConditionElementManager)));
                 }
             }
             else
             {
                 ids = UniqueValueLibrary.ConditionsWithElement(
                     conditionElementID,
-                    Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.ControlConditionType));
+                    Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.IdahoControlConditionElementManager));
             }
 
             return ids;
@@ -1548,7 +1548,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             // Check any existing logical controls for pump station related items.
             if (Manager.DomainDataSet.DomainDataSetType().DomainElementTypeExists((int)HmiElementTypeBeta.PumpStation_PumpStationModel))
             {
-                IField pumpStationField = Manager.DomainDataSet.FieldManager.DomainElementField("Physical_PumpStation", (int)DomainElementCategory.Physical, (int)Syrofen.Domain.SupportElementType.Pump);
+                IField pumpStationField = Manager.DomainDataSet.FieldManager.DomainElementField("Physical_PumpStation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.BasePump);
 
                 // Unique values of the element field are scanned. Ids of 0 or below, such as the
                 // group selectors and 'all', are skipped because they name no element.
@@ -1561,7 +1561,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                         // Only elements whose type derives from Pump contribute a station, and
                         // each station id is added once. Stations are appended to additionalIDs
                         // and never removed, so ids can remain from earlier calls.
-                        if (((ITreeElementType)Manager.DomainDataSet.DomainElementManager(elementTypeId).DomainElementType()).ParentID == (int)Syrofen.Domain.SupportElementType.Pump)
+                        if (((ITreeElementType)Manager.DomainDataSet.DomainElementManager(elementTypeId).DomainElementType()).ParentID == (int)DomainElementType.BasePump)
                         {
                             object rawpumpStationId = pumpStationField.GetValue(elementId);
                             if (rawpumpStationId != null)
@@ -1714,12 +1714,12 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
         protected override bool ShouldHandleElementsChanged(int elementTypeId)
         {
             //// It two any exceptions , that we should handle elements changed no matter what.
-            if (elementTypeId == (int)Syrofen.Domain.SupportElementType.LogicalControl)
+            if (elementTypeId == (int)Syrofen.Domain.SupportElementType.IdahoControlElementManager)
             {
                 return true;
             }
 
-            if (elementTypeId == (int)Syrofen.Domain.SupportElementType.ControlConditionType)
+            if (elementTypeId == (int)Syrofen.Domain.SupportElementType.IdahoControlConditionElementManager)
             {
                 return true;
             }
@@ -1773,7 +1773,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 
         protected IList ControlSetsFilterChoiceList(IFieldDefinition fd, int id)
         {
-            ISupportElementManager controlSetManager = Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.ControlSet);
+            ISupportElementManager controlSetManager = Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.IdahoLogicalControlSetElementManager);
             string allString = TextManager.Current["AllControlSets"];
             // -1 stands for the 'all' choice added to the control set list.
             ModelingElementManagerWrapper controlSetsFilterManager = new ModelingElementManagerWrapper((IModelingElementManager)controlSetManager, true, new DictionaryEntryEx(allString, -1, DictionaryEntryExStringType.Key), Project.Options.ElementIdentifierFormat);

@@ -185,13 +185,13 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 				ControlTypeEnum controlTypeEnum = (ControlTypeEnum)this.LogicalControlIdsTableModel.ControlTypeField.GetValue(num);
 				switch (controlTypeEnum)
 				{
-				case ControlTypeEnum.LogicalControl:
+				case ControlTypeEnum.LogicalType:
 					this.LogicalControlsXtraReport.ControlTypeLabel.Text = TextManager.Current["LogicalControlReportPrefix", new string[]
 					{
 						(string)this.LogicalControlIdsTableModel.LabelField.GetValue(num)
 					}];
 					break;
-				case ControlTypeEnum.SimpleControl:
+				case ControlTypeEnum.SimpleType:
 					this.LogicalControlsXtraReport.ControlTypeLabel.Text = TextManager.Current["SimpleControlReportPrefix", new string[]
 					{
 						(string)this.LogicalControlIdsTableModel.LabelField.GetValue(num)

@@ -151,7 +151,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.LogicalControls
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate =
                 new ChoicesDelegate(this.GetOperatorForRow);
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).PickOnly = true;
-            FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(this.LogicalOperator_ValueSet);
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(this.LogicalOperator_ValueSet);
         }
 
         /// <summary>
@@ -203,7 +203,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.LogicalControls
                 (currentControlConditionId > 0 && !this.ControlConditionManagerDelegate().Exists(currentControlConditionId)))
             {
                 // Create simple choice.
-                choices.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], currentControlConditionId, DictionaryEntryExStringType.UseKeyAsDisplayString));
+                choices.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], currentControlConditionId, DictionaryEntryExStringType.Key));
             }
             else
             {
@@ -219,7 +219,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.LogicalControls
                                     (string)descField.GetValue(currentControlConditionId),
                                     currentControlConditionId,
                                     new GetValueDelegate(GetFieldValue),
-                                    DictionaryEntryExStringType.UseKeyAsDisplayString));
+                                    DictionaryEntryExStringType.Key));
                 }
                 finally
                 {
@@ -261,7 +261,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.LogicalControls
             {
                 m_listIfOperator = new ArrayList(1);
                 m_listIfOperator.Add(new DictionaryEntryEx(TextManager.Current["logicaloperator_operatoriftype"],
-                                                            (int)LogicalOperatorEnum.If));
+                                                            (int)LogicalOperatorEnum.OperatorIfType));
             }
             return m_listIfOperator;
         }
@@ -272,9 +272,9 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.LogicalControls
             {
                 m_listAndOrOperator = new ArrayList(2);
                 m_listAndOrOperator.Add(new DictionaryEntryEx(TextManager.Current["logicaloperator_operatorandtype"],
-                                                            (int)LogicalOperatorEnum.And));
+                                                            (int)LogicalOperatorEnum.OperatorAndType));
                 m_listAndOrOperator.Add(new DictionaryEntryEx(TextManager.Current["logicaloperator_operatorortype"],
-                                                            (int)LogicalOperatorEnum.Or));
+                                                            (int)LogicalOperatorEnum.OperatorOrType));
             }
             return m_listAndOrOperator;
         }
@@ -289,7 +289,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.LogicalControls
             {
                 // Set the logical operator to if_
                 IPositioningFieldDefinition fieldDefinition = (IPositioningFieldDefinition)FieldDefinitionNamed("LogicalOperator");
-                fieldDefinition.SetValueAt(Position, LogicalOperatorEnum.If);
+                fieldDefinition.SetValueAt(Position, LogicalOperatorEnum.OperatorIfType);
             }
         }
 

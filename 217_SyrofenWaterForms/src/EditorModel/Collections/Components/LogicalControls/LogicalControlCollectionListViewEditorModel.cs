@@ -78,7 +78,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.LogicalControls
                 IsBatchAdding = false;
                 // Raised in finally after the flag is cleared, so listeners are told even when the
                 // add throws partway.
-                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Edited, new ArrayList()));
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
             }
         }
 
@@ -108,7 +108,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.LogicalControls
                 // All rows of the batch are added before the single change event goes out; rows
                 // added before a failure stay in place.
                 IsBatchAdding = false;
-                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Edited, new ArrayList()));
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
             }
         }
 
