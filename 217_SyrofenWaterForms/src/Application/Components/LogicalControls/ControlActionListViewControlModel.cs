@@ -106,18 +106,18 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
         public ControlActionTypeEnum GetActionType()
         {
             if (!IsProjectAvailable())
-                return ControlActionTypeEnum.SimpleAction; //default
+                return ControlActionTypeEnum.SimpleActionType; //default
 
             if (ControlActionEditorModel.ElementId == 0)
-                return ControlActionTypeEnum.unidControlActionSimple;
+                return ControlActionTypeEnum.SimpleActionType;
 
             IBindingFieldDefinition actTypebfd = ControlActionEditorModel.BindingFieldDefinitionNamed("ControlActionType");
 
             if (actTypebfd.Value == null)
-                return ControlActionTypeEnum.unidControlActionSimple;
+                return ControlActionTypeEnum.SimpleActionType;
             
             if (ControlActionEditorModel.Position == -1 || ControlActionEditorModel.Count < 1)
-                return ControlActionTypeEnum.SimpleAction;
+                return ControlActionTypeEnum.SimpleActionType;
 
             return (ControlActionTypeEnum)actTypebfd.Value;
         }
@@ -153,7 +153,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
         public PRVAttributeEnum GetPressureValveAttribute()
         {
             if (!IsProjectAvailable())
-                return PRVAttributeEnum.unidPRVPressureSetting;
+                return PRVAttributeEnum.ActionPressureValveSettingPressure;
 
             IBindingFieldDefinition prvAttbfd = ControlActionEditorModel.BindingFieldDefinitionNamed("PRVAttribute");
             return (PRVAttributeEnum)prvAttbfd.Value;

@@ -33,19 +33,19 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
         public ConditionTypeEnum GetConditionType(int position)
         {
             if (ControlConditionEditorModel.Position == -1)
-                return ConditionTypeEnum.SimpleCondition;
+                return ConditionTypeEnum.SimpleConditionType;
 
             if (ControlConditionEditorModel.Position != -1 && ControlConditionEditorModel.Count == 0)
-                return ConditionTypeEnum.unidControlConditionSimple;
+                return ConditionTypeEnum.SimpleConditionType;
 
             if (ControlConditionEditorModel.ElementId == 0)
-                return ConditionTypeEnum.unidControlConditionSimple;
+                return ConditionTypeEnum.SimpleConditionType;
 
             if (ControlConditionEditorModel.ElementId < 0)
-                return ConditionTypeEnum.unidControlConditionSimple;
+                return ConditionTypeEnum.SimpleConditionType;
 
             if (position == -1)
-                return ConditionTypeEnum.unidControlConditionSimple;
+                return ConditionTypeEnum.SimpleConditionType;
 
             IPositioningFieldDefinition condTypebfd = (IPositioningFieldDefinition)this.ControlConditionEditorModel
                 .BindingFieldDefinitionNamed("ConditionType");

@@ -78,13 +78,13 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls {
 				return ConditionTypeEnum.Invalid;
 			}
 			if (ControlConditionEditorModel.Position != -1 && ControlConditionEditorModel.Count == 0) {
-				return ConditionTypeEnum.Simple;
+				return ConditionTypeEnum.SimpleConditionType;
 			}
 			if (ControlConditionEditorModel.ElementId == 0) {
-				return ConditionTypeEnum.Simple;
+				return ConditionTypeEnum.SimpleConditionType;
 			}
 			if (position == -1) {
-				return ConditionTypeEnum.Simple;
+				return ConditionTypeEnum.SimpleConditionType;
 			}
 			// Reads the stored ConditionType attribute of the element at the given row directly,
 			// rather than the bound value of the current row.
@@ -95,7 +95,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls {
 			if (value is ConditionTypeEnum || value is int) {
 				return (ConditionTypeEnum)value;
 			}
-			return ConditionTypeEnum.Composite;
+			return ConditionTypeEnum.CompositeConditionType;
 			#endregion
 		}
 		/// <summary>
@@ -151,7 +151,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls {
 				switch (domainElementType) {
 					case DomainElementType.IdahoReservoirElementManager:
 						return (int)DomainElementType.IdahoTankElementManager;
-					case DomainElementType.Lateral:
+					case DomainElementType.LateralLinkElementManager:
 						return (int)DomainElementType.IdahoPipeElementManager; //return pipe type to indicate "Pipe" value on gui.
 				}
 				return (int)domainElementType;

@@ -22,7 +22,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
             {
                 // Fixes the type filter to simple conditions, which is why the toolbar below gets
                 // no type filter field in this mode.
-                ControlConditionEditorModel.BindingFieldDefinitionNamed("ConditionTypeFilter").Value = (int)ConditionTypeEnum.SimpleCondition;
+                ControlConditionEditorModel.BindingFieldDefinitionNamed("ConditionTypeFilter").Value = (int)ConditionTypeEnum.SimpleConditionType;
 
                 HmIDCollection condIDs = new HmIDCollection();
                 // With no parent (-1) an empty collection goes to Filter.

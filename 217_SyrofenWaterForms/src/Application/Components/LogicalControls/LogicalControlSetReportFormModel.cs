@@ -57,7 +57,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
     {
       // Builds a new editor model over the LogicalControlSet support elements of the assigned
       // project; elementTypeId is ignored.
-      return new LogicalControlSetListViewEditorModel(elementId, AssignedProject.DomainDataSet.SupportElementManager((int)DomainElementTypeConstants.LogicalControlSet), AssignedProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, AssignedProject.UndoManager, AssignedProject);
+      return new LogicalControlSetListViewEditorModel(elementId, AssignedProject.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoLogicalControlSetElementManager), AssignedProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, AssignedProject.UndoManager, AssignedProject);
     }//*************************************************************************
 
     //*************************************************************************

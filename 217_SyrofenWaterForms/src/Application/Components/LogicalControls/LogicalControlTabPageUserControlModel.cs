@@ -43,7 +43,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
     {
       // The cast assumes the assigned project is an IDomainProject; otherwise this throws a
       // NullReferenceException.
-      ISupportElementManager manager = (AssignedProject as IDomainProject).DomainDataSet.SupportElementManager((int)DomainElementTypeConstants.LogicalControlSet);
+      ISupportElementManager manager = (AssignedProject as IDomainProject).DomainDataSet.SupportElementManager((int)SupportElementType.IdahoLogicalControlSetElementManager);
       // True only when at least one control set exists.
       return (manager.Count > 0);
     }//*************************************************************************
@@ -205,7 +205,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
     //*************************************************************************
     public string DefaultControlSetLabel()
     {
-      ISupportElementManager controlSetsManager = AssignedDomainProject.DomainDataSet.SupportElementManager((int)DomainElementTypeConstants.LogicalControlSet);
+      ISupportElementManager controlSetsManager = AssignedDomainProject.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoLogicalControlSetElementManager);
       // Builds a default label from the localized "ControlSet" text that does not clash with the
       // existing sets.
       return UntitledNameLibrary.NewElementLabel(TextManager.Current["ControlSet"], controlSetsManager);

@@ -158,7 +158,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 				{
 					switch (e.ItemChangeType)
 					{
-						case ItemChangeType.Altered:
+						case ItemChangeType.ItemsModified:
 							this.collectionFieldDefinitionControlComposite.HandleLeave();
 							this.collectionFieldDefinitionControlComposite.CollectionTableModel.Commit();
 							// The committed collection is written back to the editor model under
@@ -459,7 +459,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 		/// </summary>
 		public int AddSimpleAction()
 		{
-			this.ControlActionEditorUserControlModel.ControlActionEditorModel.NewControlAction = ControlActionTypeEnum.Action;
+			this.ControlActionEditorUserControlModel.ControlActionEditorModel.NewControlAction = ControlActionTypeEnum.SimpleActionType;
 			this.ControlActionEditorUserControlModel.ControlActionEditorModel.AddNew();
 
 			return this.ControlActionEditorUserControlModel.ControlActionEditorModel.ElementId;
@@ -467,7 +467,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
 		public int AddCompositeAction()
 		{
-			this.ControlActionEditorUserControlModel.ControlActionEditorModel.NewControlAction = ControlActionTypeEnum.CompositeAction;
+			this.ControlActionEditorUserControlModel.ControlActionEditorModel.NewControlAction = ControlActionTypeEnum.CompositeActionType;
 			this.ControlActionEditorUserControlModel.ControlActionEditorModel.AddNew();
 
 			return this.ControlActionEditorUserControlModel.ControlActionEditorModel.ElementId;
@@ -526,11 +526,11 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
 			switch (atypeControlAction)
 			{
-				case ControlActionTypeEnum.Action:
+				case ControlActionTypeEnum.SimpleActionType:
 					panelSimpleAction.Visible = true;
 					panelSimpleAction.BringToFront();
 					break;
-				case ControlActionTypeEnum.CompositeAction:
+				case ControlActionTypeEnum.CompositeActionType:
 					panelActionComposite.Visible = true;
 					panelActionComposite.BringToFront();
 
@@ -595,8 +595,8 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
 			switch (aintDomainElementType)
 			{
-				case (int)DomainElementTypeEnum.Pump:
-				case (int)DomainElementTypeEnum.VariableSpeedPump:
+				case (int)DomainElementType.StandardPumpElementManager:
+				case (int)DomainElementType.VariableSpeedPumpBatteryElementManager:
 					this.fieldDefinitionControlActionPumpAttribute.BringToFront();
 					this.fieldDefinitionControlActionPumpAttribute.TabIndex = 1;
 					this.SetTabStop(this.fieldDefinitionControlActionPumpAttribute);
@@ -609,30 +609,30 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 					// these, no value control gets a tab stop.
 					switch (this.ControlActionEditorUserControlModel.ControlActionListViewControlModel.GetPumpAttribute())
 					{
-						case PumpAttributeEnum.Status:
+						case PumpAttributeEnum.ActionPumpStatusType:
 							this.fieldDefinitionControlActionPumpStatus.BringToFront();
 							this.fieldDefinitionControlActionPumpStatus.TabIndex = 3;
 							this.SetTabStop(this.fieldDefinitionControlActionPumpStatus);
 							break;
-						case PumpAttributeEnum.RelativeSpeedFactor:
+						case PumpAttributeEnum.ActionPumpSettingType:
 							this.fieldDefinitionControlActionPumpRelativeSpeedFactor.BringToFront();
 							this.fieldDefinitionControlActionPumpRelativeSpeedFactor.TabIndex = 3;
 							this.SetTabStop(this.fieldDefinitionControlActionPumpRelativeSpeedFactor);
 							break;
-						case PumpAttributeEnum.TargetPressure:
+						case PumpAttributeEnum.ActionPumpPressureSetting:
 							this.fieldDefinitionControlActionPumpTargetPressure.BringToFront();
 							this.fieldDefinitionControlActionPumpTargetPressure.TabIndex = 3;
 							this.SetTabStop(this.fieldDefinitionControlActionPumpTargetPressure);
 							break;
-						case PumpAttributeEnum.TargetHead:
+						case PumpAttributeEnum.ActionPumpHeadSetting:
 							this.fieldDefinitionControlActionPumpTargetHead.BringToFront();
 							this.fieldDefinitionControlActionPumpTargetHead.TabIndex = 3;
 							this.SetTabStop(this.fieldDefinitionControlActionPumpTargetHead);
 							break;
 					}
 					break;
-				case (int)DomainElementTypeEnum.Pipe:
-				case (int)DomainElementTypeEnum.CheckValve:
+				case (int)DomainElementType.IdahoPipeElementManager:
+				case (int)DomainElementType.CheckValve:
 					this.fieldDefinitionControlActionPipeAttribute.BringToFront();
 					this.fieldDefinitionControlActionPipeAttribute.TabIndex = 1;
 					this.SetTabStop(this.fieldDefinitionControlActionPipeAttribute);
@@ -643,7 +643,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 					this.fieldDefinitionControlActionPipeStatus.TabIndex = 3;
 					this.SetTabStop(this.fieldDefinitionControlActionPipeStatus);
 					break;
-				case (int)DomainElementTypeEnum.FlowControlValve:
+				case (int)DomainElementType.FCVElementManager:
 					this.fieldDefinitionControlFCVAttribute.BringToFront();
 					this.fieldDefinitionControlFCVAttribute.TabIndex = 1;
 					this.SetTabStop(this.fieldDefinitionControlFCVAttribute);
@@ -655,19 +655,19 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 					
 					switch (ltypeFCV)
 					{
-						case FCVAttributeEnum.FlowSetting:
+						case FCVAttributeEnum.ActionFCVSettingType:
 							this.fieldDefinitionControlFCVDischarge.BringToFront();
 							this.fieldDefinitionControlFCVDischarge.TabIndex = 3;
 							this.SetTabStop(this.fieldDefinitionControlFCVDischarge);
 							break;
-						case FCVAttributeEnum.Status:
+						case FCVAttributeEnum.ActionFCVStatusType:
 							this.fieldDefinitionControlFCVStatus.BringToFront();
 							this.fieldDefinitionControlFCVStatus.TabIndex = 3;
 							this.SetTabStop(this.fieldDefinitionControlFCVStatus);
 							break;
 					}
 					break;
-				case (int)DomainElementTypeEnum.GeneralPurposeValve:
+				case (int)DomainElementType.GPVElementManager:
 					this.fieldDefinitionControlGPVAttribute.BringToFront();
 					this.fieldDefinitionControlGPVAttribute.TabIndex = 1;
 					this.SetTabStop(this.fieldDefinitionControlGPVAttribute);
@@ -678,7 +678,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 						this.fieldDefinitionControlGPVStatus.TabIndex = 3;
 						this.SetTabStop(this.fieldDefinitionControlGPVStatus);
 					break;
-				case (int)DomainElementTypeEnum.ThrottleControlValve:
+				case (int)DomainElementType.TCVElementManager:
 					this.fieldDefinitionControlTCVAttribute.BringToFront();
 					this.fieldDefinitionControlTCVAttribute.TabIndex = 1;
 					this.SetTabStop(this.fieldDefinitionControlTCVAttribute);
@@ -690,7 +690,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 					
 					switch (ltypeTCV)
 					{
-						case TCVAttributeEnum.Status:
+						case TCVAttributeEnum.ActionTCVStatusType:
 							this.fieldDefinitionControlTCVStatus.BringToFront();
 							this.fieldDefinitionControlTCVStatus.TabIndex = 3;
 							this.SetTabStop(this.fieldDefinitionControlTCVStatus);
@@ -699,7 +699,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 							// other.
 							this.fieldDefinitionControlTCVHeadlessCoefficient.SendToBack();							
 							break;
-						case TCVAttributeEnum.HeadlessCoefficient:
+						case TCVAttributeEnum.ActionTCVSettingType:
 							this.fieldDefinitionControlTCVHeadlessCoefficient.BringToFront();
 							this.fieldDefinitionControlTCVHeadlessCoefficient.TabIndex = 3;
 							this.SetTabStop(this.fieldDefinitionControlTCVHeadlessCoefficient);
@@ -707,9 +707,9 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 							break;
 					}
 					break;
-				case (int)DomainElementTypeEnum.PressureReducingValve:
-				case (int)DomainElementTypeEnum.PressureSustainingValve:
-				case (int)DomainElementTypeEnum.PressureBreakerValve:
+				case (int)DomainElementType.PRVElementManager:
+				case (int)DomainElementType.PSVElementManager:
+				case (int)DomainElementType.PBVElementManager:
 					this.fieldDefinitionControlPressureValveAttribute.BringToFront();
 					this.fieldDefinitionControlPressureValveAttribute.TabIndex = 1;
 					this.SetTabStop(this.fieldDefinitionControlPressureValveAttribute);
@@ -719,17 +719,17 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
 					switch (this.ControlActionEditorUserControlModel.ControlActionListViewControlModel.GetPressureValveAttribute())
 					{
-						case PRVAttributeEnum.HydraulicGrade:
+						case PRVAttributeEnum.ActionPressureValveSettingType:
 							this.fieldDefinitionControlPressureValveHydraulicGrade.BringToFront();
 							this.fieldDefinitionControlPressureValveHydraulicGrade.TabIndex = 3;
 							this.SetTabStop(this.fieldDefinitionControlPressureValveHydraulicGrade);
 							break;
-						case PRVAttributeEnum.Pressure:
+						case PRVAttributeEnum.ActionPressureValveSettingPressure:
 							this.fieldDefinitionControlPressureValvePressure.BringToFront();
 							this.fieldDefinitionControlPressureValvePressure.TabIndex = 3;
 							this.SetTabStop(this.fieldDefinitionControlPressureValvePressure);
 							break;
-						case PRVAttributeEnum.Status:
+						case PRVAttributeEnum.ActionPressureValveStatusType:
 							this.fieldDefinitionControlPressureValveStatus.BringToFront();
 							this.fieldDefinitionControlPressureValveStatus.TabIndex = 3;
 							this.SetTabStop(this.fieldDefinitionControlPressureValveStatus);
@@ -1172,7 +1172,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 		{
 			this.RefreshControls(this, false);
 
-			if (this.ControlActionEditorUserControlModel.ControlActionListViewControlModel.GetActionType() == ControlActionTypeEnum.CompositeAction)
+			if (this.ControlActionEditorUserControlModel.ControlActionListViewControlModel.GetActionType() == ControlActionTypeEnum.CompositeActionType)
 			{
 				if (this.RefreshCollection)
 				{

@@ -204,7 +204,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
         /// </summary>
         public int AddSimpleCondition()
         {
-            ControlConditionEditorUserControlModel.ControlConditionEditorModel.NewConditionType = ConditionTypeEnum.Simple;
+            ControlConditionEditorUserControlModel.ControlConditionEditorModel.NewConditionType = ConditionTypeEnum.SimpleConditionType;
             ControlConditionEditorUserControlModel.ControlConditionEditorModel.AddNew();
             return ControlConditionEditorUserControlModel.ControlConditionEditorModel.ElementId;
         }
@@ -215,7 +215,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
         /// </summary>
         public int AddCompositeCondition()
         {
-            ControlConditionEditorUserControlModel.ControlConditionEditorModel.NewConditionType = ConditionTypeEnum.Composite;
+            ControlConditionEditorUserControlModel.ControlConditionEditorModel.NewConditionType = ConditionTypeEnum.CompositeConditionType;
             ControlConditionEditorUserControlModel.ControlConditionEditorModel.AddNew();
             return ControlConditionEditorUserControlModel.ControlConditionEditorModel.ElementId;
         }
@@ -278,7 +278,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
         {
             switch (atypeConditionType)
             {
-                case ConditionTypeEnum.Simple:
+                case ConditionTypeEnum.SimpleConditionType:
                     panelComposite.Visible = false;
                     panelSimple.Visible = true;
                     panelSimple.BringToFront();
@@ -290,7 +290,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
                     RefreshBoundControls();
 
                     break;
-                case ConditionTypeEnum.Composite:
+                case ConditionTypeEnum.CompositeConditionType:
                     panelComposite.Visible = true;
                     panelSimple.Visible = false;
                     panelComposite.BringToFront();
@@ -329,7 +329,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
         {
             switch (atypeConditionType)
             {
-                case ConditionTypeEnum.Simple:
+                case ConditionTypeEnum.SimpleConditionType:
                     panelSimple.Visible = true;
                     toolBarConditionComposite.Visible = false;
                     panelSimple.BringToFront();
@@ -340,7 +340,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                     RefreshBoundControls();
                     break;
-                case ConditionTypeEnum.Composite:
+                case ConditionTypeEnum.CompositeConditionType:
                     panelComposite.Visible = true;
                     panelSimple.Visible = true;
                     toolBarConditionComposite.Visible = true;
@@ -377,10 +377,10 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
         /// </summary>
         public void ShowSimpleConditionTypeUIEx(SimpleConditionTypeEnum atypeSimpleCondition)
         {
-            panelElement.Visible = (atypeSimpleCondition == SimpleConditionTypeEnum.Element);
-            panelClockTime.Visible = (atypeSimpleCondition == SimpleConditionTypeEnum.ClockTime);
-            panelTimeFromStart.Visible = (atypeSimpleCondition == SimpleConditionTypeEnum.TimeFromStart);
-            panelSystemDemand.Visible = (atypeSimpleCondition == SimpleConditionTypeEnum.SystemDemand);
+            panelElement.Visible = (atypeSimpleCondition == SimpleConditionTypeEnum.ElementType);
+            panelClockTime.Visible = (atypeSimpleCondition == SimpleConditionTypeEnum.ClockTimeType);
+            panelTimeFromStart.Visible = (atypeSimpleCondition == SimpleConditionTypeEnum.TimeFromStartType);
+            panelSystemDemand.Visible = (atypeSimpleCondition == SimpleConditionTypeEnum.SystemDemandType);
 
             // Tab stops are cleared before the branch sets new ones. Otherwise fields from the
             // previously shown sub-panel would keep receiving focus.
@@ -388,21 +388,21 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
             switch (atypeSimpleCondition)
             {
-                case SimpleConditionTypeEnum.Element:
+                case SimpleConditionTypeEnum.ElementType:
                     panelElement.BringToFront();
                     ShowConditionElementUIEx(ControlConditionEditorUserControlModel.ControlConditionListViewControlModel.GetElementType());
                     break;
-                case SimpleConditionTypeEnum.ClockTime:
+                case SimpleConditionTypeEnum.ClockTimeType:
                     SetTabStop(fieldDefinitionControlClockTimeOperator, 1);
                     SetTabStop(fieldDefinitionControlClockTime, 2);
                     panelClockTime.BringToFront();
                     break;
-                case SimpleConditionTypeEnum.SystemDemand:
+                case SimpleConditionTypeEnum.SystemDemandType:
                     SetTabStop(fieldDefinitionControlSystemDemandOperator, 1);
                     SetTabStop(fieldDefinitionControlSystemDemand, 2);
                     panelSystemDemand.BringToFront();
                     break;
-                case SimpleConditionTypeEnum.TimeFromStart:
+                case SimpleConditionTypeEnum.TimeFromStartType:
                     SetTabStop(fieldDefinitionControlTimeFromStartOperator, 1);
                     SetTabStop(fieldDefinitionControlTimeFromStart, 2);
                     panelTimeFromStart.BringToFront();
@@ -417,31 +417,31 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
         /// </summary>
         public void ShowSimpleConditionTypeUI(SimpleConditionTypeEnum atypeSimpleCondition)
         {
-            panelElement.Visible = (atypeSimpleCondition == SimpleConditionTypeEnum.Element);
-            panelClockTime.Visible = (atypeSimpleCondition == SimpleConditionTypeEnum.ClockTime);
-            panelTimeFromStart.Visible = (atypeSimpleCondition == SimpleConditionTypeEnum.TimeFromStart);
-            panelSystemDemand.Visible = (atypeSimpleCondition == SimpleConditionTypeEnum.SystemDemand);
+            panelElement.Visible = (atypeSimpleCondition == SimpleConditionTypeEnum.ElementType);
+            panelClockTime.Visible = (atypeSimpleCondition == SimpleConditionTypeEnum.ClockTimeType);
+            panelTimeFromStart.Visible = (atypeSimpleCondition == SimpleConditionTypeEnum.TimeFromStartType);
+            panelSystemDemand.Visible = (atypeSimpleCondition == SimpleConditionTypeEnum.SystemDemandType);
 
             ResetTabStop();
 
             switch (atypeSimpleCondition)
             {
-                case SimpleConditionTypeEnum.Element:
+                case SimpleConditionTypeEnum.ElementType:
                     panelElement.BringToFront();
                     ShowConditionElementUI(ControlConditionEditorUserControlModel.ControlConditionListViewControlModel.GetElementType());
 
                     break;
-                case SimpleConditionTypeEnum.ClockTime:
+                case SimpleConditionTypeEnum.ClockTimeType:
                     SetTabStop(fieldDefinitionControlClockTimeOperator, 1);
                     SetTabStop(fieldDefinitionControlClockTime, 2);
                     panelClockTime.BringToFront();
                     break;
-                case SimpleConditionTypeEnum.SystemDemand:
+                case SimpleConditionTypeEnum.SystemDemandType:
                     SetTabStop(fieldDefinitionControlSystemDemandOperator, 1);
                     SetTabStop(fieldDefinitionControlSystemDemand, 2);
                     panelSystemDemand.BringToFront();
                     break;
-                case SimpleConditionTypeEnum.TimeFromStart:
+                case SimpleConditionTypeEnum.TimeFromStartType:
                     SetTabStop(fieldDefinitionControlTimeFromStartOperator, 1);
                     SetTabStop(fieldDefinitionControlTimeFromStart, 2);
                     panelTimeFromStart.BringToFront();
@@ -483,12 +483,12 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                     switch (ControlConditionEditorUserControlModel.ControlConditionListViewControlModel.GetPipeAttribute())
                     {
-                        case ConditionPipeAttributeEnum.Status:
+                        case ConditionPipeAttributeEnum.ConditionPipeStatusType:
                             fieldDefinitionControlDischarge.SendToBack();
                             SetTabStop(fieldDefinitionControlPipeStatus, 3);
                             fieldDefinitionControlPipeStatus.BringToFront();
                             break;
-                        case ConditionPipeAttributeEnum.Discharge:
+                        case ConditionPipeAttributeEnum.PipeDischargeType:
                             fieldDefinitionControlPipeStatus.SendToBack();
                             SetTabStop(fieldDefinitionControlDischarge, 3);
                             fieldDefinitionControlDischarge.BringToFront();
@@ -513,7 +513,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                     switch (ControlConditionEditorUserControlModel.ControlConditionListViewControlModel.GetFCVAttribute())
                     {
-                        case ControlConditionFCVAttributeEnum.Discharge:
+                        case ControlConditionFCVAttributeEnum.FCVDischargeType:
                             fieldDefinitionControlDischarge.BringToFront();
                             SetTabStop(fieldDefinitionControlDischarge, 3);
                             break;
@@ -523,7 +523,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
                             SetTabStop(fieldDefinitionControlHeadlossCoefficient, 3);
                             break;
 
-                        case ControlConditionFCVAttributeEnum.Status:
+                        case ControlConditionFCVAttributeEnum.FCVStatusType:
                             fieldDefinitionControlValveStatus.BringToFront();
                             SetTabStop(fieldDefinitionControlValveStatus, 3);
                             break;
@@ -548,12 +548,12 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                     switch (ControlConditionEditorUserControlModel.ControlConditionListViewControlModel.GetGPVAttribute())
                     {
-                        case ControlConditionGPVAttributeEnum.Discharge:
+                        case ControlConditionGPVAttributeEnum.GPVDischargeType:
                             fieldDefinitionControlDischarge.BringToFront();
                             SetTabStop(fieldDefinitionControlDischarge, 3);
                             break;
 
-                        case ControlConditionGPVAttributeEnum.Status:
+                        case ControlConditionGPVAttributeEnum.GPVStatusType:
                             fieldDefinitionControlGPVStatus.BringToFront();
                             SetTabStop(fieldDefinitionControlGPVStatus, 3);
                             break;
@@ -583,17 +583,17 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                     switch (ControlConditionEditorUserControlModel.ControlConditionListViewControlModel.GetNodeAttribute())
                     {
-                        case NodeAttributeEnum.Demand:
+                        case NodeAttributeEnum.NodeDemandType:
                             fieldDefinitionControlDemand.BringToFront();
                             SetTabStop(fieldDefinitionControlDemand, 3);
                             break;
 
-                        case NodeAttributeEnum.HydraulicGrade:
+                        case NodeAttributeEnum.NodeHydraulicGradeType:
                             fieldDefinitionControlHydraulicGrade.BringToFront();
                             SetTabStop(fieldDefinitionControlHydraulicGrade, 3);
                             break;
 
-                        case NodeAttributeEnum.Pressure:
+                        case NodeAttributeEnum.NodePressureType:
                             fieldDefinitionControlPressure.BringToFront();
                             SetTabStop(fieldDefinitionControlPressure, 3);
                             break;
@@ -621,37 +621,37 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                     switch (ControlConditionEditorUserControlModel.ControlConditionListViewControlModel.GetTankAttribute())
                     {
-                        case TankAttributeEnum.Demand:
+                        case TankAttributeEnum.TankDemandType:
                             fieldDefinitionControlDemand.BringToFront();
                             SetTabStop(fieldDefinitionControlDemand, 3);
                             break;
 
-                        case TankAttributeEnum.HydraulicGrade:
+                        case TankAttributeEnum.TankHydraulicGradeType:
                             fieldDefinitionControlHydraulicGrade.BringToFront();
                             SetTabStop(fieldDefinitionControlHydraulicGrade, 3);
                             break;
 
-                        case TankAttributeEnum.Pressure:
+                        case TankAttributeEnum.TankPressureType:
                             fieldDefinitionControlPressure.BringToFront();
                             SetTabStop(fieldDefinitionControlPressure, 3);
                             break;
 
-                        case TankAttributeEnum.TankLevel:
+                        case TankAttributeEnum.TankLevelType:
                             fieldDefinitionControlTankLevel.BringToFront();
                             SetTabStop(fieldDefinitionControlTankLevel, 3);
                             break;
 
-                        case TankAttributeEnum.TankPercentFull:
+                        case TankAttributeEnum.TankPercentFullType:
                             fieldDefinitionControlTankPercentFull.BringToFront();
                             SetTabStop(fieldDefinitionControlTankPercentFull, 3);
                             break;
 
-                        case TankAttributeEnum.TankTimeToDrain:
+                        case TankAttributeEnum.TankTimeToDrainType:
                             fieldDefinitionControlTankTimeToDrain.BringToFront();
                             SetTabStop(fieldDefinitionControlTankTimeToDrain, 3);
                             break;
 
-                        case TankAttributeEnum.TankTimeToFill:
+                        case TankAttributeEnum.TankTimeToFillType:
                             fieldDefinitionControlTankTimeToFill.BringToFront();
                             SetTabStop(fieldDefinitionControlTankTimeToFill, 3);
                             break;
@@ -660,7 +660,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                     break;
 
-                case DomainElementType.Hydro_Tank:
+                case DomainElementType.HydropneumaticTankElementManager:
                     fieldDefinitionControlHydroTankAttribute.BringToFront();
                     SetTabStop(fieldDefinitionControlHydroTankAttribute, 1);
 
@@ -680,12 +680,12 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                     switch (ControlConditionEditorUserControlModel.ControlConditionListViewControlModel.GetHydroTankAttribute())
                     {
-                        case HydroTankAttributeEnum.HydraulicGrade:
+                        case HydroTankAttributeEnum.HydroTankHydraulicGradeType:
                             fieldDefinitionControlHydraulicGrade.BringToFront();
                             SetTabStop(fieldDefinitionControlHydraulicGrade, 3);
                             break;
 
-                        case HydroTankAttributeEnum.Pressure:
+                        case HydroTankAttributeEnum.HydroTankPressureType:
                             fieldDefinitionControlPressure.BringToFront();
                             SetTabStop(fieldDefinitionControlPressure, 3);
                             break;
@@ -693,7 +693,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                     break;
 
-                case DomainElementType.Surge_Tank:
+                case DomainElementType.SurgeTank:
 
                     fieldDefinitionControlSurgeTankAttribute.BringToFront();
                     SetTabStop(fieldDefinitionControlSurgeTankAttribute, 1);
@@ -711,17 +711,17 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                     switch (ControlConditionEditorUserControlModel.ControlConditionListViewControlModel.GetSurgeTankAttribute())
                     {
-                        case SurgeTankAttributeEnum.Demand:
+                        case SurgeTankAttributeEnum.SurgeTankDemandType:
                             fieldDefinitionControlDemand.BringToFront();
                             SetTabStop(fieldDefinitionControlDemand, 3);
                             break;
 
-                        case SurgeTankAttributeEnum.HydraulicGrade:
+                        case SurgeTankAttributeEnum.SurgeTankHydraulicGradeType:
                             fieldDefinitionControlHydraulicGrade.BringToFront();
                             SetTabStop(fieldDefinitionControlHydraulicGrade, 3);
                             break;
 
-                        case SurgeTankAttributeEnum.Pressure:
+                        case SurgeTankAttributeEnum.SurgeTankPressureType:
                             fieldDefinitionControlPressure.BringToFront();
                             SetTabStop(fieldDefinitionControlPressure, 3);
                             break;
@@ -751,17 +751,17 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                     switch (ControlConditionEditorUserControlModel.ControlConditionListViewControlModel.GetPressureValveAttribute())
                     {
-                        case ControlConditionPressureValveAttributeEnum.Discharge:
+                        case ControlConditionPressureValveAttributeEnum.PressureValveDischargeType:
                             fieldDefinitionControlDischarge.BringToFront();
                             SetTabStop(fieldDefinitionControlDischarge, 3);
                             break;
 
-                        case ControlConditionPressureValveAttributeEnum.HydraulicGrade:
+                        case ControlConditionPressureValveAttributeEnum.PressureValveSettingType:
                             fieldDefinitionControlHydraulicGrade.BringToFront();
                             SetTabStop(fieldDefinitionControlHydraulicGrade, 3);
                             break;
 
-                        case ControlConditionPressureValveAttributeEnum.Status:
+                        case ControlConditionPressureValveAttributeEnum.PressureValveStatusType:
                             fieldDefinitionControlValveStatus.BringToFront();
                             SetTabStop(fieldDefinitionControlValveStatus, 3);
                             break;
@@ -786,16 +786,16 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                     switch (ControlConditionEditorUserControlModel.ControlConditionListViewControlModel.GetPumpAttribute())
                     {
-                        case ControlConditionPumpAttributeEnum.RelativeSpeedFactor:
+                        case ControlConditionPumpAttributeEnum.ConditionPumpSettingType:
                             fieldDefinitionControlRelativeSpeedFactor.BringToFront();
                             SetTabStop(fieldDefinitionControlRelativeSpeedFactor, 3);
                             break;
 
-                        case ControlConditionPumpAttributeEnum.Status:
+                        case ControlConditionPumpAttributeEnum.ConditionPumpStatusType:
                             fieldDefinitionControlPumpStatus.BringToFront();
                             SetTabStop(fieldDefinitionControlPumpStatus, 3);
                             break;
-                        case ControlConditionPumpAttributeEnum.Discharge:
+                        case ControlConditionPumpAttributeEnum.PumpDischargeType:
                             fieldDefinitionControlDischarge.BringToFront();
                             SetTabStop(fieldDefinitionControlDischarge, 3);
                             break;
@@ -821,17 +821,17 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                     switch (ControlConditionEditorUserControlModel.ControlConditionListViewControlModel.GetTCVAttribute())
                     {
-                        case ControlConditionTCVAttributeEnum.Discharge:
+                        case ControlConditionTCVAttributeEnum.TCVDischargeType:
                             fieldDefinitionControlDischarge.BringToFront();
                             SetTabStop(fieldDefinitionControlDischarge, 3);
                             break;
 
-                        case ControlConditionTCVAttributeEnum.HeadlossCoefficient:
+                        case ControlConditionTCVAttributeEnum.TCVSettingType:
                             fieldDefinitionControlHeadlossCoefficient.BringToFront();
                             SetTabStop(fieldDefinitionControlHeadlossCoefficient, 3);
                             break;
 
-                        case ControlConditionTCVAttributeEnum.Status:
+                        case ControlConditionTCVAttributeEnum.TCVStatusType:
                             fieldDefinitionControlValveStatus.BringToFront();
                             SetTabStop(fieldDefinitionControlValveStatus, 3);
                             break;
@@ -901,7 +901,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                         switch (ControlConditionEditorUserControlModel.ControlConditionListViewControlModel.GetPipeAttribute())
                         {
-                            case ConditionPipeAttributeEnum.Status:
+                            case ConditionPipeAttributeEnum.ConditionPipeStatusType:
                                 // Status and Discharge overlap at (6,72). The unused one is also
                                 // sent to the back, so it cannot stay above the chosen one from an
                                 // earlier layout.
@@ -909,7 +909,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
                                 SetTabStop(fieldDefinitionControlPipeStatus, 3);
                                 fieldDefinitionControlPipeStatus.BringToFront();
                                 break;
-                            case ConditionPipeAttributeEnum.Discharge:
+                            case ConditionPipeAttributeEnum.PipeDischargeType:
                                 fieldDefinitionControlPipeStatus.SendToBack();
                                 SetTabStop(fieldDefinitionControlDischarge, 3);
                                 fieldDefinitionControlDischarge.BringToFront();
@@ -934,7 +934,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                         switch (ControlConditionEditorUserControlModel.ControlConditionListViewControlModel.GetFCVAttribute())
                         {
-                            case ControlConditionFCVAttributeEnum.Discharge:
+                            case ControlConditionFCVAttributeEnum.FCVDischargeType:
                                 fieldDefinitionControlDischarge.BringToFront();
                                 SetTabStop(fieldDefinitionControlDischarge, 3);
                                 break;
@@ -944,7 +944,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
                                 SetTabStop(fieldDefinitionControlHeadlossCoefficient, 3);
                                 break;
 
-                            case ControlConditionFCVAttributeEnum.Status:
+                            case ControlConditionFCVAttributeEnum.FCVStatusType:
                                 fieldDefinitionControlValveStatus.BringToFront();
                                 SetTabStop(fieldDefinitionControlValveStatus, 3);
                                 break;
@@ -969,12 +969,12 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                         switch (ControlConditionEditorUserControlModel.ControlConditionListViewControlModel.GetGPVAttribute())
                         {
-                            case ControlConditionGPVAttributeEnum.Discharge:
+                            case ControlConditionGPVAttributeEnum.GPVDischargeType:
                                 fieldDefinitionControlDischarge.BringToFront();
                                 SetTabStop(fieldDefinitionControlDischarge, 3);
                                 break;
 
-                            case ControlConditionGPVAttributeEnum.Status:
+                            case ControlConditionGPVAttributeEnum.GPVStatusType:
                                 fieldDefinitionControlGPVStatus.BringToFront();
                                 SetTabStop(fieldDefinitionControlGPVStatus, 3);
                                 break;
@@ -1004,17 +1004,17 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                         switch (ControlConditionEditorUserControlModel.ControlConditionListViewControlModel.GetNodeAttribute())
                         {
-                            case NodeAttributeEnum.Demand:
+                            case NodeAttributeEnum.NodeDemandType:
                                 fieldDefinitionControlDemand.BringToFront();
                                 SetTabStop(fieldDefinitionControlDemand, 3);
                                 break;
 
-                            case NodeAttributeEnum.HydraulicGrade:
+                            case NodeAttributeEnum.NodeHydraulicGradeType:
                                 fieldDefinitionControlHydraulicGrade.BringToFront();
                                 SetTabStop(fieldDefinitionControlHydraulicGrade, 3);
                                 break;
 
-                            case NodeAttributeEnum.Pressure:
+                            case NodeAttributeEnum.NodePressureType:
                                 fieldDefinitionControlPressure.BringToFront();
                                 SetTabStop(fieldDefinitionControlPressure, 3);
                                 break;
@@ -1042,37 +1042,37 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                         switch (ControlConditionEditorUserControlModel.ControlConditionListViewControlModel.GetTankAttribute())
                         {
-                            case TankAttributeEnum.Demand:
+                            case TankAttributeEnum.TankDemandType:
                                 fieldDefinitionControlDemand.BringToFront();
                                 SetTabStop(fieldDefinitionControlDemand, 3);
                                 break;
 
-                            case TankAttributeEnum.HydraulicGrade:
+                            case TankAttributeEnum.TankHydraulicGradeType:
                                 fieldDefinitionControlHydraulicGrade.BringToFront();
                                 SetTabStop(fieldDefinitionControlHydraulicGrade, 3);
                                 break;
 
-                            case TankAttributeEnum.Pressure:
+                            case TankAttributeEnum.TankPressureType:
                                 fieldDefinitionControlPressure.BringToFront();
                                 SetTabStop(fieldDefinitionControlPressure, 3);
                                 break;
 
-                            case TankAttributeEnum.TankLevel:
+                            case TankAttributeEnum.TankLevelType:
                                 fieldDefinitionControlTankLevel.BringToFront();
                                 SetTabStop(fieldDefinitionControlTankLevel, 3);
                                 break;
 
-                            case TankAttributeEnum.TankPercentFull:
+                            case TankAttributeEnum.TankPercentFullType:
                                 fieldDefinitionControlTankPercentFull.BringToFront();
                                 SetTabStop(fieldDefinitionControlTankPercentFull, 3);
                                 break;
 
-                            case TankAttributeEnum.TankTimeToDrain:
+                            case TankAttributeEnum.TankTimeToDrainType:
                                 fieldDefinitionControlTankTimeToDrain.BringToFront();
                                 SetTabStop(fieldDefinitionControlTankTimeToDrain, 3);
                                 break;
 
-                            case TankAttributeEnum.TankTimeToFill:
+                            case TankAttributeEnum.TankTimeToFillType:
                                 fieldDefinitionControlTankTimeToFill.BringToFront();
                                 SetTabStop(fieldDefinitionControlTankTimeToFill, 3);
                                 break;
@@ -1081,7 +1081,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                         break;
 
-                    case DomainElementType.Hydro_Tank:
+                    case DomainElementType.HydropneumaticTankElementManager:
                         fieldDefinitionControlHydroTankAttribute.BringToFront();
                         SetTabStop(fieldDefinitionControlHydroTankAttribute, 1);
 
@@ -1100,12 +1100,12 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                         switch (ControlConditionEditorUserControlModel.ControlConditionListViewControlModel.GetHydroTankAttribute())
                         {
-                            case HydroTankAttributeEnum.HydraulicGrade:
+                            case HydroTankAttributeEnum.HydroTankHydraulicGradeType:
                                 fieldDefinitionControlHydraulicGrade.BringToFront();
                                 SetTabStop(fieldDefinitionControlHydraulicGrade, 3);
                                 break;
 
-                            case HydroTankAttributeEnum.Pressure:
+                            case HydroTankAttributeEnum.HydroTankPressureType:
                                 fieldDefinitionControlPressure.BringToFront();
                                 SetTabStop(fieldDefinitionControlPressure, 3);
                                 break;
@@ -1113,7 +1113,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                         break;
 
-                    case DomainElementType.Surge_Tank:
+                    case DomainElementType.SurgeTank:
 
                         fieldDefinitionControlSurgeTankAttribute.BringToFront();
                         SetTabStop(fieldDefinitionControlSurgeTankAttribute, 1);
@@ -1134,16 +1134,16 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                         switch (ControlConditionEditorUserControlModel.ControlConditionListViewControlModel.GetSurgeTankAttribute())
                         {
-                            case SurgeTankAttributeEnum.HydraulicGrade:
+                            case SurgeTankAttributeEnum.SurgeTankHydraulicGradeType:
                                 fieldDefinitionControlHydraulicGrade.BringToFront();
                                 SetTabStop(fieldDefinitionControlHydraulicGrade, 3);
                                 break;
 
-                            case SurgeTankAttributeEnum.Pressure:
+                            case SurgeTankAttributeEnum.SurgeTankPressureType:
                                 fieldDefinitionControlPressure.BringToFront();
                                 SetTabStop(fieldDefinitionControlPressure, 3);
                                 break;
-                            case SurgeTankAttributeEnum.Demand:
+                            case SurgeTankAttributeEnum.SurgeTankDemandType:
                                 fieldDefinitionControlDemand.BringToFront();
                                 SetTabStop(fieldDefinitionControlDemand, 3);
                                 break;
@@ -1172,17 +1172,17 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                         switch (ControlConditionEditorUserControlModel.ControlConditionListViewControlModel.GetPressureValveAttribute())
                         {
-                            case ControlConditionPressureValveAttributeEnum.Discharge:
+                            case ControlConditionPressureValveAttributeEnum.PressureValveDischargeType:
                                 fieldDefinitionControlDischarge.BringToFront();
                                 SetTabStop(fieldDefinitionControlDischarge, 3);
                                 break;
 
-                            case ControlConditionPressureValveAttributeEnum.HydraulicGrade:
+                            case ControlConditionPressureValveAttributeEnum.PressureValveSettingType:
                                 fieldDefinitionControlHydraulicGrade.BringToFront();
                                 SetTabStop(fieldDefinitionControlHydraulicGrade, 3);
                                 break;
 
-                            case ControlConditionPressureValveAttributeEnum.Status:
+                            case ControlConditionPressureValveAttributeEnum.PressureValveStatusType:
                                 fieldDefinitionControlValveStatus.BringToFront();
                                 SetTabStop(fieldDefinitionControlValveStatus, 3);
                                 break;
@@ -1207,16 +1207,16 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                         switch (ControlConditionEditorUserControlModel.ControlConditionListViewControlModel.GetPumpAttribute())
                         {
-                            case ControlConditionPumpAttributeEnum.RelativeSpeedFactor:
+                            case ControlConditionPumpAttributeEnum.ConditionPumpSettingType:
                                 fieldDefinitionControlRelativeSpeedFactor.BringToFront();
                                 SetTabStop(fieldDefinitionControlRelativeSpeedFactor, 3);
                                 break;
 
-                            case ControlConditionPumpAttributeEnum.Status:
+                            case ControlConditionPumpAttributeEnum.ConditionPumpStatusType:
                                 fieldDefinitionControlPumpStatus.BringToFront();
                                 SetTabStop(fieldDefinitionControlPumpStatus, 3);
                                 break;
-                            case ControlConditionPumpAttributeEnum.Discharge:
+                            case ControlConditionPumpAttributeEnum.PumpDischargeType:
                                 fieldDefinitionControlDischarge.BringToFront();
                                 SetTabStop(fieldDefinitionControlDischarge, 3);
                                 break;
@@ -1241,17 +1241,17 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
                         switch (ControlConditionEditorUserControlModel.ControlConditionListViewControlModel.GetTCVAttribute())
                         {
-                            case ControlConditionTCVAttributeEnum.Discharge:
+                            case ControlConditionTCVAttributeEnum.TCVDischargeType:
                                 fieldDefinitionControlDischarge.BringToFront();
                                 SetTabStop(fieldDefinitionControlDischarge, 3);
                                 break;
 
-                            case ControlConditionTCVAttributeEnum.HeadlossCoefficient:
+                            case ControlConditionTCVAttributeEnum.TCVSettingType:
                                 fieldDefinitionControlHeadlossCoefficient.BringToFront();
                                 SetTabStop(fieldDefinitionControlHeadlossCoefficient, 3);
                                 break;
 
-                            case ControlConditionTCVAttributeEnum.Status:
+                            case ControlConditionTCVAttributeEnum.TCVStatusType:
                                 fieldDefinitionControlValveStatus.BringToFront();
                                 SetTabStop(fieldDefinitionControlValveStatus, 3);
                                 break;

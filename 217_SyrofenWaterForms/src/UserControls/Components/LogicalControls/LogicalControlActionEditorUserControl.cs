@@ -207,7 +207,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
          // While an add or find is in progress (m_boolItemsModifiedOnly), only a full
          // RefreshAllItems gets through. Per-item notifications raised by those commits are
          // ignored.
-         if ((e.ItemChangeType != ItemChangeType.RefreshAllItems) && (m_boolItemsModifiedOnly)) return;
+         if ((e.ItemChangeType != ItemChangeType.ItemsReset) && (m_boolItemsModifiedOnly)) return;
 
          // Guards against re-entry from this handler and from the inner control's own refresh. The
          // flag is cleared in finally, so an exception cannot leave refreshing stuck on.
@@ -216,7 +216,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
             m_boolRefreshing = true;
             try
             {
-               if ((e.ItemChangeType == ItemChangeType.PrimaryItemsAdded) || ((e.ItemChangeType == ItemChangeType.PrimaryItemsModified) && (!m_boolItemsModifiedOnly)))
+               if ((e.ItemChangeType == ItemChangeType.ItemsAdded) || ((e.ItemChangeType == ItemChangeType.ItemsModified) && (!m_boolItemsModifiedOnly)))
                {
                   RefreshUserControl();
                   controlActionEditorUserControl.UpdateUI(new PositionEventArgs(LogicalControlActionEditorUserControlModel.ControlActionEditorUserControlModel.ControlActionListViewControlModel.ControlActionEditorModel.Position));

@@ -326,7 +326,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
                         // Only an added item, or a position change outside an add, needs the
                         // selection re-synced. Other change types only need the bound controls
                         // redrawn.
-                        if (e.ItemChangeType == ItemChangeType.ItemsAdded ||  (e.ItemChangeType == ItemChangeType.Position && !m_boolItemsModifiedOnly) )
+                        if (e.ItemChangeType == ItemChangeType.ItemsAdded ||  (e.ItemChangeType == ItemChangeType.PositionChanged && !m_boolItemsModifiedOnly) )
 	                    {
                             RefreshUserControl();
                             controlConditionEditorUserControl.UpdateUI(new PositionEventArgs(LogicalControlConditionEditorUserControlModel.ControlConditionEditorUserControlModel.ControlConditionListViewControlModel.ControlConditionEditorModel.Position));

@@ -1406,7 +1406,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
                 case "New":
                     // The type is set before AddNew so the new row is created as an Original
                     // control.
-                    LogicalControlsControlModel.LogicalControlListViewControlModel.ControlListViewEditorModel.NewControlType = ControlTypeEnum.Original;
+                    LogicalControlsControlModel.LogicalControlListViewControlModel.ControlListViewEditorModel.NewControlType = ControlTypeEnum.LogicalType;
                     LogicalControlsControlModel.LogicalControlListViewControlModel.ControlListViewEditorModel.AddNew();
                     break;
                 case "Delete":
@@ -1498,11 +1498,11 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
             {
                 // EvaluateAsSimple maps directly onto ControlType: true gives Simple and false
                 // gives Original.
-                LogicalControlsControlModel.LogicalControlListViewControlModel.ControlListViewEditorModel.SetField("ControlType", ControlTypeEnum.Simple);
+                LogicalControlsControlModel.LogicalControlListViewControlModel.ControlListViewEditorModel.SetField("ControlType", ControlTypeEnum.SimpleType);
             }
             else
             {
-                LogicalControlsControlModel.LogicalControlListViewControlModel.ControlListViewEditorModel.SetField("ControlType", ControlTypeEnum.Original);
+                LogicalControlsControlModel.LogicalControlListViewControlModel.ControlListViewEditorModel.SetField("ControlType", ControlTypeEnum.LogicalType);
             }
 
             // Both the Conditions and the Documentation columns of the current row are redrawn,
