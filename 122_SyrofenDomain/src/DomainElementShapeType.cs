@@ -317,6 +317,8 @@ namespace Syrofen.Domain
         // reservoirs taken as action elements, and hydraulic check valves; numbered away from the end (other parts add
         // members here at the same time).
         JunctionInModel = -1909, ReservoirInModel = -1910, HydraulicCheckValve = -1911,
+        // Node and link kinds the logical-control condition editor (217) tells apart that no water data set here has.
+        Open_Channel = -1912, Pattern_Junction = -1913, Demand_Junction = -1914, Base_Flow_Junction = -1915, CustomerMeter = -1916,
     }
 
 

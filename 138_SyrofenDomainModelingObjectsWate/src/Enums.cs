@@ -164,12 +164,17 @@ public enum ConditionPipeAttributeEnum : int
 {
     PipeDischargeType = 0,
     ConditionPipeStatusType = 1,
+    // No attribute or type chosen (the logical-control editors, 217); no stored value takes it.
+    Invalid = -1
 }
 
 public enum ConditionTypeEnum : int
 {
     SimpleConditionType = 0,
     CompositeConditionType = 1,
+    // Kinds the logical-control condition editor (217) tells apart that the water schema does not store.
+    Invalid = -1,
+    IdahoControlTimeCondition = 259
 }
 
 public enum ConstituentSourceTypeEnum : int
@@ -219,12 +224,18 @@ public enum ControlConditionFCVAttributeEnum : int
     FCVDischargeType = 0,
     FCVSettingType = 1,
     FCVStatusType = 2,
+    // No attribute or type chosen (the logical-control editors, 217); no stored value takes it.
+    Invalid = -1,
+    // The headloss coefficient of a flow control valve, which the condition editor (217) offers and the water schema does not store.
+    HeadlossCoefficient = 259
 }
 
 public enum ControlConditionGPVAttributeEnum : int
 {
     GPVDischargeType = 0,
     GPVStatusType = 1,
+    // No attribute or type chosen (the logical-control editors, 217); no stored value takes it.
+    Invalid = -1
 }
 
 public enum ControlConditionGPVStatusEnum : int
@@ -244,6 +255,8 @@ public enum ControlConditionPressureValveAttributeEnum : int
     PressureValveDischargeType = 0,
     PressureValveSettingType = 1,
     PressureValveStatusType = 2,
+    // No attribute or type chosen (the logical-control editors, 217); no stored value takes it.
+    Invalid = -1
 }
 
 public enum ControlConditionPumpAttributeEnum : int
@@ -251,6 +264,8 @@ public enum ControlConditionPumpAttributeEnum : int
     PumpDischargeType = 0,
     ConditionPumpSettingType = 1,
     ConditionPumpStatusType = 2,
+    // No attribute or type chosen (the logical-control editors, 217); no stored value takes it.
+    Invalid = -1
 }
 
 public enum ControlConditionPumpStatusEnum : int
@@ -267,6 +282,8 @@ public enum ControlConditionTCVAttributeEnum : int
     TCVDischargeType = 0,
     TCVStatusType = 2,
     TCVSettingType = 1,
+    // No attribute or type chosen (the logical-control editors, 217); no stored value takes it.
+    Invalid = -1
 }
 
 public enum ControlConditionValveStatusEnum : int
@@ -415,6 +432,8 @@ public enum FCVAttributeEnum : int
 {
     ActionFCVSettingType = 0,
     ActionFCVStatusType = 1,
+    // A flow control valve set by percent of flow (the action list view control model, 217), which the water schema does not store.
+    unidFlowPercentSetting = 259
 }
 
 public enum FCVStatusEnum : int
@@ -519,6 +538,8 @@ public enum HydroTankAttributeEnum : int
 {
     HydroTankHydraulicGradeType = 1,
     HydroTankPressureType = 2,
+    // No attribute or type chosen (the logical-control editors, 217); no stored value takes it.
+    Invalid = -1
 }
 
 public enum HydroTankType : int
@@ -660,6 +681,8 @@ public enum NodeAttributeEnum : int
     NodeDemandType = 0,
     NodeHydraulicGradeType = 1,
     NodePressureType = 2,
+    // No attribute or type chosen (the logical-control editors, 217); no stored value takes it.
+    Invalid = -1
 }
 
 /// <summary>

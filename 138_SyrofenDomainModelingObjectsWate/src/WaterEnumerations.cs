@@ -3,7 +3,9 @@ public enum PumpAttributeEnum
     ActionPumpStatusType = 0,
     ActionPumpSettingType = 1,
     ActionPumpPressureSetting = 2,
-    ActionPumpHeadSetting = 3
+    ActionPumpHeadSetting = 3,
+    // No attribute chosen (the action list view control model, 217); no stored value takes it.
+    unidPumpAttributeNone = -1
 }
 
 public enum PumpDefinitionTypeEnum
@@ -114,7 +116,9 @@ public enum SimpleConditionTypeEnum
     ElementType = 0,
     SystemDemandType = 1,
     ClockTimeType = 2,
-    TimeFromStartType = 3
+    TimeFromStartType = 3,
+    // No attribute or type chosen (the logical-control editors, 217); no stored value takes it.
+    Invalid = -1
 }
 
 public enum SkelebratorTypeEnum
@@ -151,7 +155,9 @@ public enum SurgeTankAttributeEnum
 {
     SurgeTankDemandType = 0,
     SurgeTankHydraulicGradeType = 1,
-    SurgeTankPressureType = 2
+    SurgeTankPressureType = 2,
+    // No attribute or type chosen (the logical-control editors, 217); no stored value takes it.
+    Invalid = -1
 }
 
 public enum SurgeTankTypeEnum
@@ -163,7 +169,9 @@ public enum SurgeTankTypeEnum
 public enum TCVAttributeEnum
 {
     ActionTCVStatusType = 0,
-    ActionTCVSettingType = 1
+    ActionTCVSettingType = 1,
+    // No attribute chosen (the action list view control model, 217); no stored value takes it.
+    unidTCVAttributeNone = -1
 }
 
 /// <summary>
@@ -190,7 +198,9 @@ public enum TankAttributeEnum
     TankLevelType = 3,
     TankTimeToDrainType = 4,
     TankTimeToFillType = 5,
-    TankPercentFullType = 6
+    TankPercentFullType = 6,
+    // No attribute or type chosen (the logical-control editors, 217); no stored value takes it.
+    Invalid = -1
 }
 
 public enum TankMixingModelEnum

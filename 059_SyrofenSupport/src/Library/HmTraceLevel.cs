@@ -20,5 +20,8 @@ namespace Syrofen.Support.Library
       General = 10,
       Informational = 11,
       Error = 12,
+      // The levels the logical-control editors (217) trace at; numbered away from the end.
+      Detail = 269,
+      Low = 270,
       }
    }

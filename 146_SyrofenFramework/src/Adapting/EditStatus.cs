@@ -6,6 +6,8 @@ namespace Syrofen.Framework.Adapting
 		/// Starts at 1, so an uninitialised value of 0 is neither state.
 		/// </summary>
 		Modified = 1,
-		Unchanged = 2
+		Unchanged = 2,
+		// A value the program's own user interface set, not the user (217's logical-control editors).
+		FieldValueChangedBySyrofenUi = 259
 	}
 }

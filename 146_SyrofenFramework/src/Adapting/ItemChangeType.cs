@@ -15,5 +15,8 @@ namespace Syrofen.Framework.Adapting
         PositionChanged, Sort, ItemChangedNoAffect,
         ShowingNewInformation = 7,
         Value = 8,
+        // Changes the logical-control editors (217) raise or tell apart: several items at once, a collection
+        // reloaded, items about to go and a new item; numbered away from the end.
+        MultipleItem = 265, RefreshCollection = 266, Deleting = 267, AddNew = 268,
     }
 }

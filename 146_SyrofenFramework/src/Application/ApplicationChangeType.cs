@@ -107,5 +107,8 @@ namespace Syrofen.Framework.Application
         // from the end so that members other parts add do not take the same values.
         EnterSnapPick = 424,
         ExitSnapPick = 425,
+        // An element or an editor's selection was picked (217's logical controls editor listens for them).
+        ElementSelected = 426,
+        EditorSelectionChanged = 427,
     }
 }

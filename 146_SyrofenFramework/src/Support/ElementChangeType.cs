@@ -20,5 +20,7 @@ namespace Syrofen.Framework.Support
         // The notification after a change has been applied, which the logical-control editors (217) wait for on
         // element types other than their own; no channel here raises it. Numbered away from the end.
         Post = 268,
+        // Elements brought up to date from outside an editor (217's logical controls editor listens for it).
+        ElementsUpdated = 269,
     }
 }

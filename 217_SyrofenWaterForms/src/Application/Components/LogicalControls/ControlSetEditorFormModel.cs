@@ -64,12 +64,12 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 					new ControlSetManagerUndoableAction( Project.DomainDataSet, ControlSetManager );
 
 				setAction.DoAction( Project.UndoManager );
-				Project.MakeDirty();
+				((ProjectBase)Project).MakeDirty();
 			}
 
 			// The project is marked dirty on every commit, including commits that make no table
 			// changes.
-			Project.MakeDirty();
+			((ProjectBase)Project).MakeDirty();
 		}
 
 		/// <summary>

@@ -33,7 +33,7 @@ namespace Syrofen.Water.Forms.Forms.Components.LogicalControls
         {
             // The model is assigned before BindToListViewModel, which binds whatever ListViewModel
             // holds at that moment.
-            listViewControlActions.ListViewModel = FindControlActionFormModel.ControlActionListViewControlModel.ControlActionEditorModel;
+            listViewControlActions.ListViewModel = (IListViewEditorModel)FindControlActionFormModel.ControlActionListViewControlModel.ControlActionEditorModel;
             listViewControlActions.BindToListViewModel();
             filterToolbar.LoadUserControl(FindControlActionFormModel.ControlActionListViewControlModel.FilterToolbarControlModel);
 

@@ -36,7 +36,7 @@ namespace Syrofen.Water.Forms.Forms.Components.LogicalControls
 		override protected void InitializeBindings()
 		{
 			this.listViewControlConditions.ListViewModel = 
-				this.FindControlConditionFormModel.ControlConditionListViewControlModel.ControlConditionEditorModel;
+				(IListViewEditorModel)this.FindControlConditionFormModel.ControlConditionListViewControlModel.ControlConditionEditorModel;
 			this.listViewControlConditions.BindToListViewModel();
 
 			this.filterToolbar.LoadUserControl(

@@ -10,6 +10,7 @@ namespace Syrofen.Water.Forms.Forms.Components.LogicalControls
    using UserControls.Components.LogicalControls;
 
    using Syrofen.Framework.Application;
+   using Syrofen.Support.Support;
    using Syrofen.Framework.Windows.Forms.Forms;
    using Syrofen.Framework.Windows.Forms.Library;
    using Syrofen.Framework.Windows.Forms.Support;

@@ -549,7 +549,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 				// model's notifications stop reaching this list.
 				listViewControlActions.UnbindToListViewModel();
 				listViewControlActions.ListViewModel = null;
-				listViewControlActions.ListViewModel = ControlActionControlModel.ControlActionListViewControlModel.ControlActionEditorModel;
+				listViewControlActions.ListViewModel = (IListViewEditorModel)ControlActionControlModel.ControlActionListViewControlModel.ControlActionEditorModel;
 				listViewControlActions.BindToListViewModel();
 
 				listViewControlActions.ListView.FullRowSelect = true;

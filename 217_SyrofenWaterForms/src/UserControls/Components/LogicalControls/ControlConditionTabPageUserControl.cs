@@ -458,7 +458,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
     {
       listViewControlConditions.UnbindToListViewModel();
       listViewControlConditions.ListViewModel = null;
-      listViewControlConditions.ListViewModel = ControlConditionControlModel.ControlConditionListViewControlModel.ControlConditionEditorModel;
+      listViewControlConditions.ListViewModel = (IListViewEditorModel)ControlConditionControlModel.ControlConditionListViewControlModel.ControlConditionEditorModel;
       listViewControlConditions.BindToListViewModel();
 			listViewControlConditions.ListView.FullRowSelect = true;
 			listViewControlConditions.ListView.MultiSelect = true;

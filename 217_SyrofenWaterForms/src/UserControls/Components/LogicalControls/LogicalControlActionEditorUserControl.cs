@@ -3,6 +3,7 @@ using System.ComponentModel;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Water.Forms.Application.Components.LogicalControls;
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
 using System.Windows.Forms;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Windows.Forms.Library;

@@ -192,13 +192,13 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
             // The order in which images are added fixes the ImageIndex values set below: new is 0,
             // edit 1, duplicate 2, delete 3 and rename 4.
             ImageList imageList = new ImageList();
-            imageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["new"]);
-            imageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["edit"]);
-            imageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["duplicate"]);
-            imageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["delete"]);
-            imageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["rename"]);
-            imageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["report"]);
-            imageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["help"]);
+            imageList.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["new"]);
+            imageList.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["edit"]);
+            imageList.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["duplicate"]);
+            imageList.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["delete"]);
+            imageList.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["rename"]);
+            imageList.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["report"]);
+            imageList.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["help"]);
             toolStripLogicalControlSet.ImageList = imageList;
             toolStripButtonNew.ImageIndex = 0;
             toolStripButtonEdit.ImageIndex = 1;
@@ -218,7 +218,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
                 Syrofen.Support.Support.TextManager.Current["toolBarButtonRename"];
 
             ImageList listViewIL = new ImageList();
-            listViewIL.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["controlset"]);
+            listViewIL.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["controlset"]);
             listViewControlLogicalControlSet.ListView.SmallImageList = listViewIL;
         }
 
