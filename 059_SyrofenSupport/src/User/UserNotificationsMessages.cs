@@ -94,6 +94,8 @@ namespace Syrofen.Support.User
 		PreserveDeletedGISIDsQuestion = 44,
 		UpdateDatabaseCaches_AreYouSurePrompt = 45,
 		PackageComplete = 46, // the drawing window's "package saved, open its folder?" (141)
+		// The logical controls editor's "import controls?" question (217); numbered away from the end.
+		Prompt_ImportControls = 303,
 	}
 	
 	

@@ -43,6 +43,11 @@ namespace Syrofen.Framework.Windows.Forms.Support
 			Overview = 9,
 			Inline = 10,
 			Reference = 11,
+			// Windows the logical-control editors (217) ask for: a help topic, an outside viewer and a pop-up;
+			// ShowHelp has no case of its own for them. Numbered away from the end.
+			Help = 268,
+			External = 269,
+			PopupWindow = 270,
 		}
 
 		#endregion //Enumerated Types

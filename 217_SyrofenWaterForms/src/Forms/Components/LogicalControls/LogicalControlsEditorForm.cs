@@ -1077,7 +1077,7 @@ namespace Syrofen.Water.Forms.Forms.Components.LogicalControls
          // If user presses F1, respond (even if dialog is disabled and therefore receives no direct Windows messaging.)
          if ( e.KeyCode == Keys.F1 )
          {
-            HtmlHelp.ShowHelp( this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Content, ( int ) HtmlHelpKeys.DialogLogicalControlsEditor );
+            HtmlHelp.ShowHelp( this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TOC, ( int ) HtmlHelpKeys.DialogLogicalControlsEditor );
             // Marking F1 as handled stops it being processed further after help opens.
             e.Handled = true;
          }
@@ -1087,7 +1087,7 @@ namespace Syrofen.Water.Forms.Forms.Components.LogicalControls
       private void LogicalControlsEditorForm_HelpRequested( object sender, HelpEventArgs hlpevent )
       {
          // If user presses F1, respond (even if dialog is disabled and therefore receives no direct Windows messaging.)
-         HtmlHelp.ShowHelp( this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Content, ( int ) HtmlHelpKeys.DialogLogicalControlsEditor );
+         HtmlHelp.ShowHelp( this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TOC, ( int ) HtmlHelpKeys.DialogLogicalControlsEditor );
          // Marking the request as handled keeps the default help from also opening.
          hlpevent.Handled = true;
       }

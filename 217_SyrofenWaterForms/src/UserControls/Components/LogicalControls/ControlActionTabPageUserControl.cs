@@ -921,7 +921,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
         private void toolStripButtonHelp_Click(object sender, EventArgs e)
         {
-            HtmlHelp.ShowHelp(this, HelpWindowType.PopupWindow, "80002");
+            HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.PopupWindow, "80002");
         }
 
 		private void listViewControlActions_HeaderMenuRequested( object aobject,  Syrofen.Framework.Windows.Forms.Components.ListViewControlMenuEventArgs e )

@@ -444,7 +444,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
         private void toolStripButtonHelp_Click(object sender, EventArgs e)
         {
             HtmlHelp.ShowHelp(
-                this, HelpWindowType.TableOfContents, "81020");
+                this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TOC, "81020");
         }
     }
 }

@@ -1449,7 +1449,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
                     OpenControlWizardForm();
                     break;
                 case "Help":
-                    HtmlHelp.ShowHelp(this, HelpWindowType.Contents, "31208");
+                    HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TOC, "31208");
                     break;
             }
 
