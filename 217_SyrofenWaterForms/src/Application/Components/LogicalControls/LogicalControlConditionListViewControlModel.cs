@@ -41,7 +41,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 			// DomainApplicationModel whose factory is a WaterEditorModelFactory. The project is
 			// converted with "as", so a project that is not an IDomainProject reaches the factory
 			// as null instead of throwing here.
-			return ((WaterEditorModelFactory)((DomainApplicationModel)ApplicationModel).EditorModelFactory).NewControlConditionEditorModel( AssignedProject as IDomainProject);
+			return (ControlConditionEditorModel)((WaterEditorModelFactory)((DomainApplicationModel)ApplicationModel).EditorModelFactory).NewControlConditionEditorModel( AssignedProject as IDomainProject);
 		}
 		#endregion //Methods
 	}

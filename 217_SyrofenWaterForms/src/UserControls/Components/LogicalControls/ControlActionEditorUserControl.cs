@@ -1043,12 +1043,12 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
             
 			// A change to the speed factor or to a target commits and rebuilds the UI, so the
 			// summary reflects the new setting.
-			this.ControlActionEditorUserControlModel.ControlActionListViewControlModel.ControlActionEditorModel.FieldDefinitionNamed("ActionPumpSettingType_RelativeSpeedFactor").ValueSet += new EventHandler(this.SimpleActionTypeElement_ValueSet);
+			((FieldDefinitionBase)this.ControlActionEditorUserControlModel.ControlActionListViewControlModel.ControlActionEditorModel.FieldDefinitionNamed("ActionPumpSettingType_RelativeSpeedFactor")).ValueSet += new EventHandler(this.SimpleActionTypeElement_ValueSet);
 
 			if (this.SupportsPumpPressureSettingTargetPressure)
 			{
-				this.ControlActionEditorUserControlModel.ControlActionListViewControlModel.ControlActionEditorModel.FieldDefinitionNamed("ActionPumpPressureSettingType_TargetPressure").ValueSet += new EventHandler(this.SimpleActionTypeElement_ValueSet);
-				this.ControlActionEditorUserControlModel.ControlActionListViewControlModel.ControlActionEditorModel.FieldDefinitionNamed("ActionPumpHeadSettingType_TargetHead").ValueSet += new EventHandler(this.SimpleActionTypeElement_ValueSet);
+				((FieldDefinitionBase)this.ControlActionEditorUserControlModel.ControlActionListViewControlModel.ControlActionEditorModel.FieldDefinitionNamed("ActionPumpPressureSettingType_TargetPressure")).ValueSet += new EventHandler(this.SimpleActionTypeElement_ValueSet);
+				((FieldDefinitionBase)this.ControlActionEditorUserControlModel.ControlActionListViewControlModel.ControlActionEditorModel.FieldDefinitionNamed("ActionPumpHeadSettingType_TargetHead")).ValueSet += new EventHandler(this.SimpleActionTypeElement_ValueSet);
 			}
 
 			this.fieldDefintiionControlActionElement.ExtraEditCommandExecuted += new EventHandler(this.fieldDefintiionControlActionElement_ExtraEditCommandExecuted);
@@ -1099,12 +1099,12 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 			
 			if (!this.ControlActionEditorUserControlModel.IsDisposed)
 			{
-				this.ControlActionEditorUserControlModel.ControlActionListViewControlModel.ControlActionEditorModel.FieldDefinitionNamed("ActionPumpSettingType_RelativeSpeedFactor").ValueSet -= new EventHandler(this.SimpleActionTypeElement_ValueSet);
+				((FieldDefinitionBase)this.ControlActionEditorUserControlModel.ControlActionListViewControlModel.ControlActionEditorModel.FieldDefinitionNamed("ActionPumpSettingType_RelativeSpeedFactor")).ValueSet -= new EventHandler(this.SimpleActionTypeElement_ValueSet);
 
 				if (this.SupportsPumpPressureSettingTargetPressure)
 				{
-					this.ControlActionEditorUserControlModel.ControlActionListViewControlModel.ControlActionEditorModel.FieldDefinitionNamed("ActionPumpPressureSettingType_TargetPressure").ValueSet -= new EventHandler(this.SimpleActionTypeElement_ValueSet);
-					this.ControlActionEditorUserControlModel.ControlActionListViewControlModel.ControlActionEditorModel.FieldDefinitionNamed("ActionPumpHeadSettingType_TargetHead").ValueSet -= new EventHandler(this.SimpleActionTypeElement_ValueSet);
+					((FieldDefinitionBase)this.ControlActionEditorUserControlModel.ControlActionListViewControlModel.ControlActionEditorModel.FieldDefinitionNamed("ActionPumpPressureSettingType_TargetPressure")).ValueSet -= new EventHandler(this.SimpleActionTypeElement_ValueSet);
+					((FieldDefinitionBase)this.ControlActionEditorUserControlModel.ControlActionListViewControlModel.ControlActionEditorModel.FieldDefinitionNamed("ActionPumpHeadSettingType_TargetHead")).ValueSet -= new EventHandler(this.SimpleActionTypeElement_ValueSet);
 				}
 			}
 
