@@ -315,6 +315,12 @@ namespace Syrofen.Domain
         OutlineNodeBoundaryElement = -1652,
         // The free outlet node of the dynamic-wave solver's links (076's slope results), which no data set here has; placed away from the others.
         FreeOutlet = 3238,
+        // Kinds the logical-control action editor (217) tells apart that no water data set here has: junctions and
+        // reservoirs taken as action elements, and hydraulic check valves; numbered away from the end (other parts add
+        // members here at the same time).
+        JunctionInModel = -1909, ReservoirInModel = -1910, HydraulicCheckValve = -1911,
+        // Node and link kinds the logical-control condition editor (217) tells apart that no water data set here has.
+        Open_Channel = -1912, Pattern_Junction = -1913, Demand_Junction = -1914, Base_Flow_Junction = -1915, CustomerMeter = -1916,
     }
 
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
@@ -18,7 +19,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 	/// This is a special editor model that mimics the Main Control List, but it always shows Control Sets, 
 	/// and does not allow adding or removing items.
 	/// </summary>
-	public class ControlSetTableEditorModel : SelectableDisconnectedElementEditorModelBase, IGlobalEditTableEditorModel, IReportEditorModelEx
+	public class ControlSetTableEditorModel : SelectableDisconnectedElementEditorModelBase, ITableEditorModel, IGlobalEditTableEditorModel, IReportEditorModelEx
 	{
         private const int DEFAULTROWHEADERWIDTHINCHARACTERS = 12;
         #region Constructors

@@ -549,7 +549,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 				// model's notifications stop reaching this list.
 				listViewControlActions.UnbindToListViewModel();
 				listViewControlActions.ListViewModel = null;
-				listViewControlActions.ListViewModel = ControlActionControlModel.ControlActionListViewControlModel.ControlActionEditorModel;
+				listViewControlActions.ListViewModel = (IListViewEditorModel)ControlActionControlModel.ControlActionListViewControlModel.ControlActionEditorModel;
 				listViewControlActions.BindToListViewModel();
 
 				listViewControlActions.ListView.FullRowSelect = true;
@@ -921,7 +921,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
         private void toolStripButtonHelp_Click(object sender, EventArgs e)
         {
-            HtmlHelp.ShowHelp(this, HelpWindowType.PopupWindow, "80002");
+            HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.PopupWindow, "80002");
         }
 
 		private void listViewControlActions_HeaderMenuRequested( object aobject,  Syrofen.Framework.Windows.Forms.Components.ListViewControlMenuEventArgs e )
