@@ -313,7 +313,7 @@ namespace Syrofen.StormSewer.Application
 
         private void libraryForm_Disposed(object sender, EventArgs e)
             {
-            TraceLibrary.WriteLine(HmTraceLevel.Info, typeof(StormSewerEngineeringLibrariesForm), "Disposed");
+            TraceLibrary.WriteLine(HmTraceLevel.Informational, typeof(StormSewerEngineeringLibrariesForm), "Disposed");
             }
 
         } //lend class

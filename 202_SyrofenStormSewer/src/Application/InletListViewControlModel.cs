@@ -391,7 +391,7 @@ namespace Syrofen.StormSewer.Application
 
         private void libraryForm_Disposed(object sender, System.EventArgs e)
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Info, typeof(StormSewerEngineeringLibrariesForm), "Disposed");
+            TraceLibrary.WriteLine(HmTraceLevel.Informational, typeof(StormSewerEngineeringLibrariesForm), "Disposed");
         }
         #endregion Methods
     }

@@ -130,8 +130,8 @@ namespace Syrofen.StormSewer.Drawing
 
 			// Index 0 matches the boundary condition type; index 1 is a placeholder whose value is
 			// swapped to each merged node's ID below.
-			filterContext.Add(boundaryTypeField, ComparisonOperator.Equal, 4);
-			filterContext.Add(boundaryTypeIDField, ComparisonOperator.Equal, 0);
+			filterContext.Add(boundaryTypeField, ComparisonOperator.EqualTo, 4);
+			filterContext.Add(boundaryTypeIDField, ComparisonOperator.EqualTo, 0);
 
 			foreach (ElementIdentifier nodeToMerge in nodeIdentifiersToMerge)
 			{
@@ -214,7 +214,7 @@ namespace Syrofen.StormSewer.Drawing
 			FilterContextCollection filterContext = new FilterContextCollection();
 
 			// The value 0 is a placeholder replaced with each merged node's ID in the loop.
-			filterContext.Add(catchmentOutflowNodeIDField, ComparisonOperator.Equal, 0);
+			filterContext.Add(catchmentOutflowNodeIDField, ComparisonOperator.EqualTo, 0);
 
 			foreach (ElementIdentifier nodeToMerge in nodeIdentifiersToMerge)
 			{

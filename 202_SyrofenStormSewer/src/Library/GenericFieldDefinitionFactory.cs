@@ -155,8 +155,8 @@ namespace Syrofen.StormSewer.Library
             {
                 case FieldDataType.Bool:
                     return new DomainFieldDefinition(editorModel, field, field.Name, null);
-                case FieldDataType.String:
-                case FieldDataType.LongString:
+                case FieldDataType.Text:
+                case FieldDataType.LongText:
                     return new DomainFieldDefinition(editorModel, field, field.Name, string.Empty);
                 case FieldDataType.Integer:
                     return new DomainFieldDefinition(editorModel, field, field.Name, 0);
@@ -167,7 +167,7 @@ namespace Syrofen.StormSewer.Library
                     return NewDomainFieldDefinition(editorModel, npm, project, field as IDomainField, (CommandItemCollection)null); 
                 case FieldDataType.DateTime:
                     return new DomainDateTimeFieldDefinition(editorModel, field, field.Name, DateTime.Now);
-                case FieldDataType.Enum:
+                case FieldDataType.Enumerated:
                     bool isStandard = false;
                     // A field that is not an IDomainField is treated as non-standard when the
                     // choice list is built.
@@ -204,8 +204,8 @@ namespace Syrofen.StormSewer.Library
             {
                 case FieldDataType.Bool:
                     return ApplySUDAState(field, new DomainFieldDefinition(editorModel, field, ((IField)field).Name, ((IEditField)field).DefaultValue));
-                case FieldDataType.String:
-                case FieldDataType.LongString:
+                case FieldDataType.Text:
+                case FieldDataType.LongText:
                     // A plug-in action may supply a custom definition. It takes precedence, and a
                     // plain text definition is used only when none is returned.
                     IDomainFieldDefinition domainFieldDefinition = NewDomainFieldDefinition(editorModel, project, field);
@@ -218,7 +218,7 @@ namespace Syrofen.StormSewer.Library
                     return ApplySUDAState(field, new DomainFieldDefinition(editorModel, field, ((IField)field).Name, ((IEditField)field).DefaultValue));
                 case FieldDataType.DateTime:
                     return ApplySUDAState(field, new DomainDateTimeFieldDefinition(editorModel, field, ((IField)field).Name, ((IEditField)field).DefaultValue));
-                case FieldDataType.Enum:
+                case FieldDataType.Enumerated:
                     bool isStandard = false;
                     if (field != null)
                     {

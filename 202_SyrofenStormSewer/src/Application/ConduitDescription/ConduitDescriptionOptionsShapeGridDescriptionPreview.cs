@@ -57,7 +57,7 @@ namespace Syrofen.StormSewer.Application.ConduitDescription
         /// </summary>
         public override FieldDataType FieldDataType
         {
-            get { return FieldDataType.String; }
+            get { return FieldDataType.Text; }
         }
         
         /// <summary>

@@ -92,7 +92,7 @@ namespace Syrofen.StormSewer.Application.PondMaker
 					m_PondMakerScenarioSetupEditorModel = new PondMakerScenarioSetupEditorModel(
 						this.PondMakerFactory,
 						this.PondMakerId,
-						DomainProject.DomainDataSet.SupportElementManager(ModelingElementType.PondMaker),
+						DomainProject.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.PondMaker),
 						DomainProject.NumericPresentationManager,
 						DomainApplicationModel.SupportElementEventChannel,
 						DomainProject.UndoManager,

@@ -934,8 +934,8 @@ namespace Syrofen.StormSewer.Application.PondMaker
                 genericLocalLossPondOutletIsTopologyActiveField = pondOutletManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             }
 
-            FilterContext scenarioIdFilterContextPond = new FilterContext(pondOutletUpstreamPondField, ComparisonOperator.Equal, pondId, physicalAltId);
-            FilterContext isActiveFilterContextPond = new FilterContext(pondOutletIsTopologyActiveField, ComparisonOperator.Equal, true, topologyAltId);
+            FilterContext scenarioIdFilterContextPond = new FilterContext(pondOutletUpstreamPondField, ComparisonOperator.EqualTo, pondId, physicalAltId);
+            FilterContext isActiveFilterContextPond = new FilterContext(pondOutletIsTopologyActiveField, ComparisonOperator.EqualTo, true, topologyAltId);
 
             FilterContextCollection filterContextsPondOutlet = new FilterContextCollection();
             filterContextsPondOutlet.Add(scenarioIdFilterContextPond);
@@ -946,8 +946,8 @@ namespace Syrofen.StormSewer.Application.PondMaker
             FilterContextCollection filterContextsGenericLocalLossPondOutlet = new FilterContextCollection();
             if (genericLocalLossPondOutletManager != null)
             {
-                FilterContext scenarioIdFilterContextGenericLocalLossPond = new FilterContext(genericLocalLossPondOutletUpstreamPondField, ComparisonOperator.Equal, pondId, physicalAltId);
-                FilterContext isActiveFilterContextGenericLocalLossPond = new FilterContext(genericLocalLossPondOutletIsTopologyActiveField, ComparisonOperator.Equal, true, topologyAltId);
+                FilterContext scenarioIdFilterContextGenericLocalLossPond = new FilterContext(genericLocalLossPondOutletUpstreamPondField, ComparisonOperator.EqualTo, pondId, physicalAltId);
+                FilterContext isActiveFilterContextGenericLocalLossPond = new FilterContext(genericLocalLossPondOutletIsTopologyActiveField, ComparisonOperator.EqualTo, true, topologyAltId);
                 filterContextsGenericLocalLossPondOutlet.Add(scenarioIdFilterContextGenericLocalLossPond);
                 filterContextsGenericLocalLossPondOutlet.Add(isActiveFilterContextGenericLocalLossPond);
             }

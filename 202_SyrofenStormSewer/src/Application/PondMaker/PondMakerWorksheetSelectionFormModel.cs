@@ -40,7 +40,7 @@ namespace Syrofen.StormSewer.Application.PondMaker
 		/// </summary>
 		public IList GetAssociatedPondMakerLabels()
 		{
-			ISupportElementManager supportElementManager = m_DomainDataSet.SupportElementManager(ModelingElementType.PondMaker);
+			ISupportElementManager supportElementManager = m_DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
 
 			IField labelField = supportElementManager.ModelingElementField("Label");
 

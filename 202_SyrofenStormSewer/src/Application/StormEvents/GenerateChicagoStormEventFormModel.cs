@@ -282,7 +282,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
                     ICrossElementFieldListManager stormEventsNamesCflm = supportElementManager.CrossElementFieldListManager("StormEventsCollection", new SortContextCollection(), new FilterContextCollection());
                     IField idField = stormEventsNamesCflm.Field("StormEventsCollection_StormIdentifier");
                     FilterContextCollection filter = new FilterContextCollection();
-                    filter.Add(idField, ComparisonOperator.Equal, id);
+                    filter.Add(idField, ComparisonOperator.EqualTo, id);
                     // The filter keeps only rows whose identifier equals the selection. Row 0 is
                     // DBNull when nothing matched, and the import then fails.
                     stormEventsNamesCflm.Reload(new SortContextCollection(), filter);
@@ -311,7 +311,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
             SortContextCollection sortContexts = new SortContextCollection();
             IField field = cflm.Field("StormEventsCollection_StormIdentifier");
             FilterContextCollection filterContexts = new FilterContextCollection();
-            filterContexts.Add(field, ComparisonOperator.Equal, selectedIDFStorm);
+            filterContexts.Add(field, ComparisonOperator.EqualTo, selectedIDFStorm);
             using (IHmIDDelayedCollection ids = ((ISelectableManager)cflm).SelectElementIDs(sortContexts, filterContexts)) {
                 if (ids.Count == 1) {
                     int id = ids[0];

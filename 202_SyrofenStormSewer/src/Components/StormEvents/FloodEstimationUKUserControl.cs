@@ -253,7 +253,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
                             }
                             catch (Exception e)
                             {
-                                TraceLibrary.WriteLine(HmTraceLevel.Info, this, "RefreshBoundControls", e);
+                                TraceLibrary.WriteLine(HmTraceLevel.Informational, this, "RefreshBoundControls", e);
                             }
                         }
                     }
@@ -268,7 +268,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
                             }
                             catch (Exception e)
                             {
-                                TraceLibrary.WriteLine(HmTraceLevel.Info, this, "RefreshBoundControls", e);
+                                TraceLibrary.WriteLine(HmTraceLevel.Informational, this, "RefreshBoundControls", e);
                             }
                         }
                     }

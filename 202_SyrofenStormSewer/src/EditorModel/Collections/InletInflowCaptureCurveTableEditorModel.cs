@@ -42,7 +42,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 			// Clearing and then re-adding keeps exactly one series, so repeated calls never stack
 			// duplicate lines on the chart.
 			NewGenericCollectionGraphModel().GraphSeriesModels.Clear();
-			if (NewGenericCollectionGraphModel().GraphSeriesModels.Count == 0) { NewGenericCollectionGraphModel().GraphSeriesModels.Add(new GraphSeriesModel(1, Label, ChartType.LineChart, NewGenericCollectionGraphModel().GraphFieldDefinitions)); }
+			if (NewGenericCollectionGraphModel().GraphSeriesModels.Count == 0) { NewGenericCollectionGraphModel().GraphSeriesModels.Add(new GraphSeriesModel(1, Label, ChartType.Line, NewGenericCollectionGraphModel().GraphFieldDefinitions)); }
 
 			return NewGenericCollectionGraphModel(); }
 

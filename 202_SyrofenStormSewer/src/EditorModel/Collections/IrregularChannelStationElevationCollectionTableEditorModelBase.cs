@@ -55,7 +55,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 		{
 			NewGenericCollectionGraphModel().GraphFieldDefinitions = GraphFieldDefinitions();
 			NewGenericCollectionGraphModel().GraphSeriesModels.Clear();
-			if (NewGenericCollectionGraphModel().GraphSeriesModels.Count == 0) { NewGenericCollectionGraphModel().GraphSeriesModels.Add(new GraphSeriesModel(1, Label, ChartType.LineChart, NewGenericCollectionGraphModel().GraphFieldDefinitions)); }
+			if (NewGenericCollectionGraphModel().GraphSeriesModels.Count == 0) { NewGenericCollectionGraphModel().GraphSeriesModels.Add(new GraphSeriesModel(1, Label, ChartType.Line, NewGenericCollectionGraphModel().GraphFieldDefinitions)); }
 
 			return NewGenericCollectionGraphModel();
 		}

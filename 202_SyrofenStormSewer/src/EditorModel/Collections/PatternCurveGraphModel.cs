@@ -25,7 +25,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 			m_currentPatternLoadId = patternId;
 			InitializeFieldDefinitions();
 
-			if (GraphSeriesModels.Count == 0) { GraphSeriesModels.Add(new GraphSeriesModel(1, "", ChartType.LineChart, FieldDefinitions)); }
+			if (GraphSeriesModels.Count == 0) { GraphSeriesModels.Add(new GraphSeriesModel(1, "", ChartType.Line, FieldDefinitions)); }
 		}
 
 		/// <summary>

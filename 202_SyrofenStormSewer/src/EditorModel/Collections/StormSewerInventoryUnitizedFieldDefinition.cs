@@ -69,7 +69,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 
         public override Syrofen.Support.Support.FieldDataType FieldDataType
         {
-            get { return FieldDataType.Unitized; }
+            get { return FieldDataType.UnitizedDouble; }
         }
 
         /// <summary>

@@ -221,7 +221,7 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
                 outletStructureModel.AddTargetRatingCurve(data.TargetRatingCurveLabel, data.TargetElevations, data.TargetFlows, osGraphModel);
                 osGraphModel.GraphSeriesModels.AddRange(outletStructureModel.AddMaxWSElevations(data.MaxWSLabels, data.MaxWSElevations, osGraphModel, data.TargetMaxFlow));
 
-                graphSection = new Framework.Windows.Forms.XtraReports.Support.XtraReportGraphSection("OutletStructureGraph", label, generator, Syrofen.Framework.Adapting.ChartType.LineChart, osGraphModel, false);
+                graphSection = new Framework.Windows.Forms.XtraReports.Support.XtraReportGraphSection("OutletStructureGraph", label, generator, Syrofen.Framework.Adapting.ChartType.Line, osGraphModel, false);
                 // Legend styling is applied each time the chart refreshes, because the section
                 // builds its chart control itself.
                 graphSection.GraphRefreshed += OutletStructureGraphRefreshed;

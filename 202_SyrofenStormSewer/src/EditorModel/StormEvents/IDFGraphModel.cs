@@ -28,7 +28,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
             // missing time field.
             if (((IListManager)IDFCollection).SupportedFields().Count > 0)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Info, this, "InitializeGraphModel");
+                TraceLibrary.WriteLine(HmTraceLevel.Informational, this, "InitializeGraphModel");
 
                 FieldCollection columns = IDFCollection.Columns();
                 IField field = ((ICollectionFieldListManager)IDFCollection).Field("IDFCurve_IDFTime");

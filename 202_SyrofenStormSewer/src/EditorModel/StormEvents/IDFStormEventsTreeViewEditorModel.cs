@@ -531,7 +531,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
                 // Reached only when the group's library is not registered for this product. The
                 // failure is traced, not shown to the user.
-                TraceLibrary.WriteLine(HmTraceLevel.Info, this, "SynchronizeFromLibrary", "Synchronization Failed:  " + ekt.Label);
+                TraceLibrary.WriteLine(HmTraceLevel.Informational, this, "SynchronizeFromLibrary", "Synchronization Failed:  " + ekt.Label);
             }
             finally
             {
@@ -619,7 +619,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
                     return;
                 }
 
-                TraceLibrary.WriteLine(HmTraceLevel.Info, this, "SynchronizeToLibrary", "Synchronization failed:  " + ekt.Label);
+                TraceLibrary.WriteLine(HmTraceLevel.Informational, this, "SynchronizeToLibrary", "Synchronization failed:  " + ekt.Label);
             }
             finally
             {

@@ -608,7 +608,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
             }
             catch (Exception exc)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Information, this, "RefreshBoundControls", exc);
+                TraceLibrary.WriteLine(HmTraceLevel.Informational, this, "RefreshBoundControls", exc);
             }
         }
 
@@ -719,7 +719,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
                 }
             }
 
-            TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Information, this, "RefreshGraph", refreshNode + ", " + durationUnitIndex + ", " + intensityUnitIndex);
+            TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Informational, this, "RefreshGraph", refreshNode + ", " + durationUnitIndex + ", " + intensityUnitIndex);
 
             if (shouldUpdateGraph)
             {

@@ -81,7 +81,7 @@ namespace Syrofen.StormSewer.Support.Domain {
 
     public FieldDataType FieldDataType {
       get {
-        return FieldDataType.LIST;
+        return FieldDataType.Collection;
       }
     }
 

@@ -77,7 +77,7 @@ namespace Syrofen.StormSewer.Support.Domain {
 
     public FieldDataType FieldDataType {
       get {
-        return FieldDataType.LIST;
+        return FieldDataType.Collection;
       }
     }
 

@@ -84,7 +84,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
          // Result connections are closed before the data set is read. They are closed again in the
          // finally block so that the compute never leaves result files open, even on failure.
          CloseResults();
-         ISupportElementManager seManager = DomainDataSet.SupportElementManager( PondMakerWorksheetItemsSupportElementType.PondMaker );
+         ISupportElementManager seManager = DomainDataSet.SupportElementManager( (int)SupportElementType.PondMaker );
          ICollectionField pondMakerWorksheetCollectionField = ( ICollectionField )seManager.SupportElementField( "PondMakerWorksheetCollection" );
          ICollectionFieldListManager worksheetCollection = ( ICollectionFieldListManager )pondMakerWorksheetCollectionField.GetValue( PondMakerID );
 
@@ -179,7 +179,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
       public bool UpdateTargetAndDesignValues( bool batchCompute )
       {
          CloseResults();
-         ISupportElementManager seManager = DomainDataSet.SupportElementManager( PondMakerWorksheetItemsSupportElementType.PondMaker );
+         ISupportElementManager seManager = DomainDataSet.SupportElementManager( (int)SupportElementType.PondMaker );
          IField designPondIdField = seManager.SupportElementField( "PondMaker_PondID" );
          ICollectionField pondMakerWorksheetCollectionField = ( ICollectionField )seManager.SupportElementField( "PondMakerWorksheetCollection" );
          ICollectionFieldListManager worksheetCollection = ( ICollectionFieldListManager )pondMakerWorksheetCollectionField.GetValue( PondMakerID );
@@ -251,7 +251,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
       public bool UpdateEstimatedWaterLevel()
       {
          CloseResults();
-         ISupportElementManager seManager = DomainDataSet.SupportElementManager( PondMakerWorksheetItemsSupportElementType.PondMaker );
+         ISupportElementManager seManager = DomainDataSet.SupportElementManager( (int)SupportElementType.PondMaker );
          ICollectionField pondMakerWorksheetCollectionField = ( ICollectionField )seManager.SupportElementField( "PondMakerWorksheetCollection" );
          ICollectionFieldListManager worksheetCollection = ( ICollectionFieldListManager )pondMakerWorksheetCollectionField.GetValue( PondMakerID );
          ValidateDesignScenarioCount( worksheetCollection.Count );
@@ -357,7 +357,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
       public bool UpdateEstimatedPeakOutflow( int outletStructureId )
       {
          CloseResults();
-         ISupportElementManager seManager = DomainDataSet.SupportElementManager( PondMakerWorksheetItemsSupportElementType.PondMaker );
+         ISupportElementManager seManager = DomainDataSet.SupportElementManager( (int)SupportElementType.PondMaker );
          ICollectionField pondMakerWorksheetCollectionField = ( ICollectionField )seManager.SupportElementField( "PondMakerWorksheetCollection" );
          ICollectionFieldListManager worksheetCollection = ( ICollectionFieldListManager )pondMakerWorksheetCollectionField.GetValue( PondMakerID );
 
@@ -436,7 +436,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
       public bool UpdateActualRoutingResults( int outletStructureId )
       {
          CloseResults();
-         ISupportElementManager seManager = DomainDataSet.SupportElementManager( PondMakerWorksheetItemsSupportElementType.PondMaker );
+         ISupportElementManager seManager = DomainDataSet.SupportElementManager( (int)SupportElementType.PondMaker );
          ICollectionField pondMakerWorksheetCollectionField = ( ICollectionField )seManager.SupportElementField( "PondMakerWorksheetCollection" );
          ICollectionFieldListManager worksheetCollection = ( ICollectionFieldListManager )pondMakerWorksheetCollectionField.GetValue( PondMakerID );
 
@@ -542,7 +542,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
       public bool UpdateEstimatedPondStorage()
       {
          CloseResults();
-         ISupportElementManager seManager = DomainDataSet.SupportElementManager( PondMakerWorksheetItemsSupportElementType.PondMaker );
+         ISupportElementManager seManager = DomainDataSet.SupportElementManager( (int)SupportElementType.PondMaker );
          ICollectionField pondMakerWorksheetCollectionField = ( ICollectionField )seManager.SupportElementField( "PondMakerWorksheetCollection" );
          ICollectionFieldListManager worksheetCollection = ( ICollectionFieldListManager )pondMakerWorksheetCollectionField.GetValue( PondMakerID );
          ValidateDesignScenarioCount( worksheetCollection.Count );
@@ -651,7 +651,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
 
          if( closeAllPondmakerWorksheets )
          {
-            ISupportElementManager seManager = DomainDataSet.SupportElementManager( PondMakerWorksheetItemsSupportElementType.PondMaker );
+            ISupportElementManager seManager = DomainDataSet.SupportElementManager( (int)SupportElementType.PondMaker );
             HmIDCollection idCol = seManager.ElementIDs();
             for( int i = 0; i < idCol.Count; i++ )
             {
@@ -746,7 +746,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
 
       void CloseResultsFor( int pondMakerID )
       {
-         ISupportElementManager seManager = DomainDataSet.SupportElementManager( PondMakerWorksheetItemsSupportElementType.PondMaker );
+         ISupportElementManager seManager = DomainDataSet.SupportElementManager( (int)SupportElementType.PondMaker );
          IField supportElementField = seManager.SupportElementField( "PondMakerWorksheetCollection" );
          ICollectionFieldListManager worksheetCollection = ( ICollectionFieldListManager )supportElementField.GetValue( pondMakerID );
 
@@ -890,7 +890,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
       /// status of the PondMaker element.</exception>
       int[] DetermineDesignScenariosImpl( bool validate, bool mustHaveResults )
       {
-         ISupportElementManager seManager = DomainDataSet.SupportElementManager( PondMakerWorksheetItemsSupportElementType.PondMaker );
+         ISupportElementManager seManager = DomainDataSet.SupportElementManager( (int)SupportElementType.PondMaker );
          ICollectionField pondMakerWorksheetCollectionField = ( ICollectionField )seManager.SupportElementField( "PondMakerWorksheetCollection" );
          ICollectionFieldListManager worksheetCollection = ( ICollectionFieldListManager )pondMakerWorksheetCollectionField.GetValue( PondMakerID );
 
@@ -1356,7 +1356,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
          // reported ahead of the generic invalid-curve error.
          if( elevationsFeet.Length <= 1 )
          {
-            ISupportElementManager seManager = DomainDataSet.SupportElementManager( PondMakerWorksheetItemsSupportElementType.PondMaker );
+            ISupportElementManager seManager = DomainDataSet.SupportElementManager( (int)SupportElementType.PondMaker );
             IField volumeTypeField = seManager.SupportElementField( "VolumeType" );
             VolumeType volumeType = ( VolumeType )volumeTypeField.GetValue( PondMakerID );
 

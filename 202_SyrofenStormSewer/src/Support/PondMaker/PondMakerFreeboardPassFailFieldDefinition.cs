@@ -118,9 +118,9 @@ namespace Syrofen.StormSewer.Support.PondMaker
 			get
 			{
 				if (DisplayType == PondMakerToleranceDisplayTypeEnum.PassFail)
-					return FieldDataType.String;
+					return FieldDataType.Text;
 				else
-					return FieldDataType.Numerical;
+					return FieldDataType.Real;
 			}
 		}
 		#endregion

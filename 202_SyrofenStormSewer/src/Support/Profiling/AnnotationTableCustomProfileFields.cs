@@ -90,7 +90,7 @@ namespace Syrofen.StormSewer.Support.Profiling
         {
             get 
             { 
-                return FieldDataType.Double;
+                return FieldDataType.Real;
             }
         }
 

@@ -134,7 +134,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                     }
                     FilterContextCollection fcc = new FilterContextCollection();
                     IField nameFld = catCxShapeMgr.Field("ClassSizeCollection_Guid");
-                    fcc.Add(nameFld, ComparisonOperator.Equal, physicalClassSize);
+                    fcc.Add(nameFld, ComparisonOperator.EqualTo, physicalClassSize);
                     HmIDCollection idc = (HmIDCollection)catCxShapeMgr.SelectElementIDs(new SortContextCollection(), fcc);
                     // If no class size matches, classSizeId stays -1 when the rise is read.
                     if (idc.Count > 0)

@@ -96,7 +96,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
 			public FieldDataType FieldDataType
 			{
-				get {return FieldDataType.LongString;}
+				get {return FieldDataType.LongText;}
 			}
 
 			public string Category

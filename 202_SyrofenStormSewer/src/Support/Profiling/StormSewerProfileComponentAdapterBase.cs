@@ -427,7 +427,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                         string catalogPipeTypeGuid = ( string )catalogPipeTypeGuidField.GetValue( conduitElementID );
                         IField guidField = classSizeFLM.Field( "ClassSizeCollection_Guid" );
                         FilterContextCollection f = new FilterContextCollection();
-                        f.Add( guidField, ComparisonOperator.Equal, catalogPipeTypeGuid );
+                        f.Add( guidField, ComparisonOperator.EqualTo, catalogPipeTypeGuid );
 
                         CatalogConduitShapeEnum shapeEnum = catCondShape;
                         // This selects the class-size rows whose guid matches the conduit's chosen

@@ -121,7 +121,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
         /// </summary>
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.Double; }
+            get { return FieldDataType.Real; }
         }
 
         /// <summary>

@@ -93,7 +93,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 
             try
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Information, this, "Load", "StormEventGroupID:  " + stormEventGroupID);
+                TraceLibrary.WriteLine(HmTraceLevel.Informational, this, "Load", "StormEventGroupID:  " + stormEventGroupID);
 
                 // IDs below 1 load nothing.
                 if (stormEventGroupID < 1)

@@ -53,7 +53,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 			System.Data.DataView mainDataView, 
 			UnitConversionManager.UnitIndex storageUnitIndex, string numericFormatterName, 
 			ICollectionFieldListManager cflm) : 
-			base(guid, dataColumn, mainDataView, FieldDataType.DOUBLE, 0.0, cflm)
+			base(guid, dataColumn, mainDataView, FieldDataType.Real, 0.0, cflm)
 		{
 			// Working and storage units start out equal, so values pass through unconverted until
 			// a caller sets WorkingUnitIndex.

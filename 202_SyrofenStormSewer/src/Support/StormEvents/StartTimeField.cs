@@ -104,7 +104,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.Double; }
+            get { return FieldDataType.Real; }
         }
 
         public string Label
@@ -128,13 +128,13 @@ namespace Syrofen.StormSewer.Support.StormEvents
         {
             // Working and storage units are both seconds, so no conversion happens and the setter
             // is ignored.
-            get { return UnitConversionManager.MeasuredProperty.Time.TimeInSeconds; }
+            get { return UnitConversionManager.UnitIndex.Seconds; }
             set { }
         }
 
         public UnitConversionManager.UnitIndex StorageUnitIndex
         {
-            get { return UnitConversionManager.MeasuredProperty.Time.TimeInSeconds; }
+            get { return UnitConversionManager.UnitIndex.Seconds; }
         }
 
         #endregion

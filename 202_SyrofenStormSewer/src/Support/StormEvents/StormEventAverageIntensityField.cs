@@ -109,7 +109,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
         {
             get
             {
-               return FieldDataType.Double;
+               return FieldDataType.Real;
             }
         }
 

@@ -217,7 +217,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
             DataColumn column = DataTable.Columns["RainfallCurveTime"];
             IStormEventCollectionField field = new StormEventUnitizedCollectionField(column,
                                                                                         MainDataView,
-                                                                                        UnitConversionManager.MeasuredProperty.Time.TimeInSeconds,
+                                                                                        UnitConversionManager.UnitIndex.Seconds,
                                                                                         NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeInSeconds), this);
 
             Fields.Add((IField)field);

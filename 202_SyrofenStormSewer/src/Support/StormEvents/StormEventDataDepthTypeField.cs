@@ -72,7 +72,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.Enum; }
+            get { return FieldDataType.Enumerated; }
         }
 
         public string Label

@@ -86,7 +86,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.Double; }
+            get { return FieldDataType.Real; }
         }
 
         public string Label

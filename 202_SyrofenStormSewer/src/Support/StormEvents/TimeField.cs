@@ -111,7 +111,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 		}
 		public override FieldDataType FieldDataType
 		{
-			get { return FieldDataType.Double; }
+			get { return FieldDataType.Real; }
 		}
 		public override int Id
 		{

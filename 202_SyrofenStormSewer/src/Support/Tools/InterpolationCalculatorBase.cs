@@ -669,7 +669,7 @@ namespace Syrofen.StormSewer.Support.Tools
 
 					IField GuidField = ClassSizeCollectionManager.Field("ClassSizeCollection_Guid");
 
-					CxFilterContext.Add(GuidField, ComparisonOperator.Equal, CatalogCxClassSize);
+					CxFilterContext.Add(GuidField, ComparisonOperator.EqualTo, CatalogCxClassSize);
 
 					TemporaryFinalSizes = (HmIDCollection)ClassSizeCollectionManager.SelectElementIDs(new SortContextCollection(), CxFilterContext);
 

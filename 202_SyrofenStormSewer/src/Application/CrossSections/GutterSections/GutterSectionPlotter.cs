@@ -139,7 +139,7 @@ namespace Syrofen.StormSewer.Application.CrossSections.GutterSections
 
             public FieldDataType FieldDataType
             {
-                get { return FieldDataType.Double; }
+                get { return FieldDataType.Real; }
             }
         }
 

@@ -143,7 +143,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Common
           case FieldDataType.Boolean:
             FieldDefinitions.Add(new DomainFieldDefinition(this, ifield, ifield.Name, ((IEditField)ifield).DefaultValue));
             break;
-          case FieldDataType.Unitized:
+          case FieldDataType.UnitizedDouble:
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, ifield, ifield.Name, ((IEditField)ifield).DefaultValue, NumericPresentationManager[((IDomainField)ifield).FieldType.NumericFormatterName]));
             break;
           case FieldDataType.Enumerated:

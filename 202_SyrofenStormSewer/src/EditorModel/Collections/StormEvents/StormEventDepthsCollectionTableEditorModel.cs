@@ -62,12 +62,12 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             IDictionary hashtable       = fieldDepth.GetValues();
             IList list                  = new ArrayList( hashtable.Values );
             double[] doubleArrayDepths  = (double [])((ArrayList)list).ToArray( typeof( double ) );
-            bool boolAdjustCumul        = type == StormEventDepthType.Incremental;
+            bool boolAdjustCumul        = type == StormEventDepthType.IncrementalDepth;
 
             // The stored incremental values come out of the dictionary in reverse order, so they
             // are flipped before being summed. Example: values 3, 2, 1 become 1, 2, 3, which sum
             // to 1, 3, 6.
-            if ( type == StormEventDepthType.Incremental )
+            if ( type == StormEventDepthType.IncrementalDepth )
             {
                 double[] doubleReversedArray = new double[ doubleArrayDepths.Length ];
                 int intIndex    = doubleArrayDepths.Length - 1;
@@ -82,7 +82,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
 
                 doubleArrayDepths = TimeSeriesLibrary.TranslateIncrementalToCumulative( doubleArrayDepths );
             }
-            else // type == StormEventDepthType.Cumulative
+            else // type == StormEventDepthType.CumulativeDepth
             {
                 // A cumulative series never decreases, so sorting puts the values from the
                 // dictionary back into time order.

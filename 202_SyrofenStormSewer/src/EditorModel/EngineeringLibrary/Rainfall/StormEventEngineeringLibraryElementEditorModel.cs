@@ -73,7 +73,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary.Rainfall
 
 				fieldDefinitions.Add(FieldDefinitionNamed("StormEventIntensities"));
 			}
-			else if (type == StormEventDataType.IDFCurve)
+			else if (type == StormEventDataType.IDFStormEvent)
 			{
 				fieldDefinitions.Add(FieldDefinitionNamed("IDFCurve"));
 			}

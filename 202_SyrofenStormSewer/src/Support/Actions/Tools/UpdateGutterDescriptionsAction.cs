@@ -41,15 +41,15 @@ namespace Syrofen.StormSewer.Support.Actions.Tools
             if (ElementTypeID == (int)DomainStormSewerElementManagerType.Link)
             {
                 IField gutterType = domainElementManager.DomainElementField("GutterLinkGutterType", "Physical");
-                filterContextCollection.Add(gutterType, ComparisonOperator.Equal, (int)InletGutterTypeEnum.Standard);
+                filterContextCollection.Add(gutterType, ComparisonOperator.EqualTo, (int)InletGutterTypeEnum.Standard);
             }
             else if (ElementTypeID == (int)DomainStormSewerElementManagerType.Inlet)
             {
                 IField gutterType = domainElementManager.DomainElementField("InletGutterType", "Physical");
-                filterContextCollection.Add(gutterType, ComparisonOperator.Equal, (int)InletGutterTypeEnum.Standard);
+                filterContextCollection.Add(gutterType, ComparisonOperator.EqualTo, (int)InletGutterTypeEnum.Standard);
             }
 
-            filterContextCollection.Add(hasGutterCatalogChanged, ComparisonOperator.Equal, true);
+            filterContextCollection.Add(hasGutterCatalogChanged, ComparisonOperator.EqualTo, true);
             
             HmIDCollection filteredElementIDs = null;
             HmIDCollection elementIDs = null;

@@ -51,7 +51,7 @@ namespace Syrofen.StormSewer.Application.Components.EngineeringLibraries.Rainfal
             {
                 // Intensity data gets its own help topic; every other data type shares the other
                 // one.
-                if (m_typeStormEventData == StormEventDataType.StormEventIntensity)
+                if (m_typeStormEventData == StormEventDataType.IntensityStormEvent)
                 {
                     return "60059";
                 }
@@ -67,11 +67,11 @@ namespace Syrofen.StormSewer.Application.Components.EngineeringLibraries.Rainfal
         {
             switch (atypeStormDataType)
             {
-                case StormEventDataType.StormEventIntensity:
+                case StormEventDataType.IntensityStormEvent:
                     {
                         return (CollectionDomainFieldDefinition)LibraryEditorModel.FieldDefinitionNamed("StormEventIntensities");
                     }
-                case StormEventDataType.StormEventDepth:
+                case StormEventDataType.DepthStormEvent:
                     {
                         return (CollectionDomainFieldDefinition)LibraryEditorModel.FieldDefinitionNamed("StormEventDepths");
                     }

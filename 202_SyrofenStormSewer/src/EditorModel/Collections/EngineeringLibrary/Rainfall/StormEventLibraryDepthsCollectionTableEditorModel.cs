@@ -65,10 +65,10 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.Rainfall
 
         	// Remembered so the resampled cumulative series is turned back into increments at the
         	// end.
-        	bool boolCurveConverted = (stormeventdepthtype == StormEventDepthType.Incremental);
+        	bool boolCurveConverted = (stormeventdepthtype == StormEventDepthType.IncrementalDepth);
 
 
-			if ( stormeventdepthtype == StormEventDepthType.Incremental )
+			if ( stormeventdepthtype == StormEventDepthType.IncrementalDepth )
 			{
 				// The values are reversed before the incremental-to-cumulative step. This relies
 				// on the order in which GetValues returns them.
