@@ -187,7 +187,9 @@ namespace Syrofen.Domain.LibraryObjects
     public enum DimensionlessRainfallCurveType
     {
         Time = 0,
-        DimensionlessTime = 1
+        DimensionlessTime = 1,
+        // A curve symmetrical about its peak, which 202's generated depth storm event takes a duration for.
+        Symmetrical = 42
     }
 
     public enum ExtremeFlowFactorDataType

@@ -11,6 +11,9 @@ namespace Syrofen.Domain.LibraryObjects
       /// </summary>
       IntensityStormEvent,
       DepthStormEvent,
-      IDFStormEvent
+      IDFStormEvent,
+      // The type of an event of a group that is neither depth nor intensity (202's IDF storm event tree); kept
+      // apart from the values above so StormEventDataType still lines up with them.
+      None = 42
    }
 }

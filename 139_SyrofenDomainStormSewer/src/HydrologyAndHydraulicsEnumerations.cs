@@ -335,7 +335,11 @@ namespace Syrofen.Domain.StormSewer
 		UserDefinedRainfallTable,
 		MajorMinor,
 		// Kinds of their own that the SWMM input builder (107) names.
-		ManualControl = 33, TimeSeries = 34, PostInitial = 35, AdjustNone = 36, AdjustSome = 37, AdjustAll = 38
+		ManualControl = 33, TimeSeries = 34, PostInitial = 35, AdjustNone = 36, AdjustSome = 37, AdjustAll = 38,
+		// A storm event group read from a rain file, and a Chicago design storm (202's storm event selector and depth field).
+		RainFile = 80, Chicago = 81,
+		// A group whose events are named by their storm source (202's storm event library).
+		StormSource = 82
 	}
 
 	public enum StormEventDepthTypeEnum

@@ -102,7 +102,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
                         IUserNotification userNotification;
                         userNotification = new Syrofen.Support.User.CalculationUserNotification(
                                 105,
-                                NotificationLevel.Severe,
+                                NotificationLevel.Error,
                                 "StartGreaterThanEnd",
                                 "PreCalculationSource",
                                 0,

@@ -68,7 +68,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 
                             // Every IDF-style group stores its events as IDF events, whichever
                             // equation or table supplies the curve.
-                            UpdateStormEventType(StormEventTypeEnum.IDFEvent);
+                            UpdateStormEventType(Syrofen.Domain.LibraryObjects.StormEventType.IDFStormEvent);
 					break;
 				case StormEventGroupType.TableEquationType:
                             flist.Add(this.FieldDefinitionNamed("TableEquationType_DurationUnit"));
@@ -78,29 +78,29 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
                             flist.Add(this.FieldDefinitionNamed("TableEquationType_ExponM"));
                             flist.Add(this.FieldDefinitionNamed("TableEquationType_ExponN"));
 
-                            UpdateStormEventType(StormEventTypeEnum.IDFEvent);
+                            UpdateStormEventType(Syrofen.Domain.LibraryObjects.StormEventType.IDFStormEvent);
 
 					break;
 				case StormEventGroupType.PolynomialType:
                             flist.Add(this.FieldDefinitionNamed("IDFCurveEquation"));
-                            UpdateStormEventType(StormEventTypeEnum.IDFEvent);
+                            UpdateStormEventType(Syrofen.Domain.LibraryObjects.StormEventType.IDFStormEvent);
 
 					break;
 				case StormEventGroupType.UserDefinedType:
 					flist.Add(this.FieldDefinitionNamed("IDFUserDefinedCollection"));
-                    UpdateStormEventType(StormEventTypeEnum.IDFEvent);
+                    UpdateStormEventType(Syrofen.Domain.LibraryObjects.StormEventType.IDFStormEvent);
 
 						    break;
                 case StormEventGroupType.FloodEstimationHandbookUKIDFType:
 					flist.Add(this.FieldDefinitionNamed("IDFUserDefinedCollection"));
-                    UpdateStormEventType(StormEventTypeEnum.IDFEvent);
+                    UpdateStormEventType(Syrofen.Domain.LibraryObjects.StormEventType.IDFStormEvent);
 
 						    break;
 
                 case StormEventGroupType.IDFPolynomialType:
 					flist.Add(this.FieldDefinitionNamed("IDFPolynomialLog"));
                             
-                            UpdateStormEventType(StormEventTypeEnum.IDFEvent);
+                            UpdateStormEventType(Syrofen.Domain.LibraryObjects.StormEventType.IDFStormEvent);
 						    break;
 				case StormEventGroupType.DepthEventType:
                     flist.Add(this.FieldDefinitionNamed("StormEventsCollection"));
@@ -108,16 +108,16 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 						    // This sets a static, so it affects every
 						    // DepthStormEventCollectionTableEditorModel, not just this group's; it
 						    // has to match the event type written just below.
-						    DepthStormEventCollectionTableEditorModel.StormEventType = StormEventTypeEnum.DepthEvent;
+						    DepthStormEventCollectionTableEditorModel.StormEventType = Syrofen.Domain.LibraryObjects.StormEventType.DepthStormEvent;
 
-						    UpdateStormEventType(StormEventTypeEnum.DepthEvent);
+						    UpdateStormEventType(Syrofen.Domain.LibraryObjects.StormEventType.DepthStormEvent);
 						    break;
 				case StormEventGroupType.IntensityEventType:
                     flist.Add(this.FieldDefinitionNamed("StormEventsCollection"));
 
-						    DepthStormEventCollectionTableEditorModel.StormEventType = StormEventTypeEnum.IntensityEvent;
+						    DepthStormEventCollectionTableEditorModel.StormEventType = Syrofen.Domain.LibraryObjects.StormEventType.IntensityStormEvent;
 
-						    UpdateStormEventType(StormEventTypeEnum.IntensityEvent);
+						    UpdateStormEventType(Syrofen.Domain.LibraryObjects.StormEventType.IntensityStormEvent);
 						    break;
 				// Rain-file groups are the only IDF-free branch that leaves event types as they
 				// are.
@@ -135,7 +135,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 					flist.Add(this.FieldDefinitionNamed("UKStandardLocation"));
 
 
-					UpdateStormEventType(StormEventTypeEnum.IDFEvent);
+					UpdateStormEventType(Syrofen.Domain.LibraryObjects.StormEventType.IDFStormEvent);
 
 					// Nothing in this branch added StormEventsCollection, so this Remove finds no
 					// match and leaves the list unchanged.
@@ -151,7 +151,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 					flist.Add(this.FieldDefinitionNamed("FloodEstimationHandbookUKType_f"));
 
 
-					UpdateStormEventType(StormEventTypeEnum.IDFEvent);
+					UpdateStormEventType(Syrofen.Domain.LibraryObjects.StormEventType.IDFStormEvent);
 
 					flist.Remove(this.FieldDefinitionNamed("StormEventsCollection"));
 					break;
@@ -208,7 +208,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 		/// StormEventsCollection. Zero rows means no writes. A field that is missing or of the
 		/// wrong kind throws here, through the cast or the null reference.
 		/// </summary>
-		private void UpdateStormEventType(StormEventTypeEnum stormEventType)
+		private void UpdateStormEventType(Syrofen.Domain.LibraryObjects.StormEventType stormEventType)
 		{
 			IEditField ef = this.EngineeringLibrary.EngineeringLibraryField("StormEventsCollection") as IEditField;
 			ICollectionFieldListManager enumerationField = (ICollectionFieldListManager)ef.GetValue(this.ElementId);

@@ -138,7 +138,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
             IEditField nodePolyArrayField = (IEditField)seManager.SupportElementField("StormEventGroupType");
 
-            UndoableDomainElementAddAction addGroupAction = new UndoableDomainElementAddAction(105, seManager, Project.ProjectManager.ApplicationModel.SupportElementEventChannel, Project as IDomainProject);
+            UndoableDomainElementAddAction addGroupAction = new UndoableDomainElementAddAction(105, seManager, ((IDomainApplicationModel)Project.ProjectManager.ApplicationModel).SupportElementEventChannel, Project as IDomainProject);
             addGroupAction.DoAction(undoableAction);
 
             // The type must be written after the element exists, because it needs the new element
@@ -147,7 +147,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
             typeFieldModifiedAction.DoAction(undoableAction);
 
             // Set default units
-            if (type == IDFStormEventTreeNodeType.IdfTable || type == IDFStormEventTreeNodeType.AustralianRainfall || type == IDFStormEventTreeNodeType.LogPolynomialIdf)
+            if (type == IDFStormEventTreeNodeType.IdfTable || type == IDFStormEventTreeNodeType.AustralianRainfall || type == IDFStormEventTreeNodeType.IdfLogPolynomial)
                 StormEventLibrary.SetDefaultUnits(addGroupAction.ElementId, seManager, undoableAction);
 
             // The composite action is registered only after every step has run, so a failure
@@ -169,7 +169,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
             {
                 // Any exception is swallowed and reported as false, so the caller sees only
                 // success or failure.
-                UndoableDomainElementRemoveAction removeStormEventGroup = new UndoableDomainElementRemoveAction(105, StormEventGroupManager, Project.ProjectManager.ApplicationModel.SupportElementEventChannel, Project as IDomainProject, new HmIDCollection((int)Identifier));
+                UndoableDomainElementRemoveAction removeStormEventGroup = new UndoableDomainElementRemoveAction(105, StormEventGroupManager, ((IDomainApplicationModel)Project.ProjectManager.ApplicationModel).SupportElementEventChannel, Project as IDomainProject, new HmIDCollection((int)Identifier));
                 removeStormEventGroup.DoAction(Project.UndoManager);
                 successful = true;
             }

@@ -738,15 +738,15 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
                 switch ((IDFStormEventTreeNodeType)(idfStormEventTreeNodeModel.Type))
                 {
                     case IDFStormEventTreeNodeType.Depth:
-                        vStormEventType.SetValue(newIndex, (int)StormEventTypeEnum.depth);
+                        vStormEventType.SetValue(newIndex, (int)Syrofen.Domain.LibraryObjects.StormEventType.DepthStormEvent);
                         IEditField vDepthType = (IEditField)collectionFieldListMgr.Field("StormEventDepthType");
                         vDepthType.SetValue(newIndex, (int)StormDepthType.rs_24h);
                         break;
                     case IDFStormEventTreeNodeType.Intensity:
-                        vStormEventType.SetValue(newIndex, (int)StormEventTypeEnum.intensity);
+                        vStormEventType.SetValue(newIndex, (int)Syrofen.Domain.LibraryObjects.StormEventType.IntensityStormEvent);
                         break;
                     default:
-                        vStormEventType.SetValue(newIndex, (int)StormEventTypeEnum.none);
+                        vStormEventType.SetValue(newIndex, (int)Syrofen.Domain.LibraryObjects.StormEventType.None);
                         break;
                 }
 
@@ -955,7 +955,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
             elementTypeModified.DoAction(compositeAction);
 
-            AddDefaults(nodeType, domainElementAdd.ElementId, StormEventTypeEnum.none, compositeAction);
+            AddDefaults(nodeType, domainElementAdd.ElementId, Syrofen.Domain.LibraryObjects.StormEventType.None, compositeAction);
 
             SetIsDirty(true);
 
@@ -1053,7 +1053,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
         /// Applies default units to a newly added storm event group where its type needs them.
         /// </summary>
         /// <param name="stormEventType">Needed when adding storm events, not when adding groups.</param>
-        protected virtual void AddDefaults(IDFStormEventTreeNodeType nodeType, int id, StormEventTypeEnum stormEventType,
+        protected virtual void AddDefaults(IDFStormEventTreeNodeType nodeType, int id, Syrofen.Domain.LibraryObjects.StormEventType stormEventType,
                                            CompositeUndoableAction compositeAction)
         {
             // Only equation-based groups get default units. Other types need no setup, and

@@ -42,7 +42,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
         /// <param name="stormEventGroupID">ID of the storm event group to create.</param>
         public static bool InitializeUKStormEventGroup( IDomainProject project, int stormEventGroupID, bool isLoaded, bool reLoad, IMessageHandler messageHandler, ref IIDFCollectionFieldListManager idfCollection )
         {
-            ISupportElementManager manager = project.DomainDataSet.SupportElementManager( (int)DomainElementType.StormSewerEventGroup );
+            ISupportElementManager manager = project.DomainDataSet.SupportElementManager( (int)SupportElementType.StormEventGroup );
             // Works only for an existing group that is not loaded yet, or when a reload is asked
             // for. Otherwise it returns isLoaded unchanged.
             if ( manager.Exists( stormEventGroupID ) && ( !isLoaded || reLoad ) )
@@ -220,7 +220,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
 
         public static int GetStormEventIdForGuid( IDomainDataSet domainDataSet, string guid )
         {
-            ISupportElementManager stormEventGroupManager = domainDataSet.SupportElementManager( (int)DomainElementType.StormSewerEventGroup );
+            ISupportElementManager stormEventGroupManager = domainDataSet.SupportElementManager( (int)SupportElementType.StormEventGroup );
             ICollectionField collectionField = stormEventGroupManager.SupportElementField( "StormEventsCollection" ) as ICollectionField;
             ICollectionFieldListManager collectionFieldListManager = collectionField.GetEmptyCollectionFieldListManager();
 
@@ -280,7 +280,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
 
         public static IList AvailableStormEvents( IDomainDataSet domainDataSet, StormEventDataTypeEnum[] stormEventTypes )
         {
-            ISupportElementManager stormEventGroupManager = domainDataSet.SupportElementManager( (int)DomainElementType.StormSewerEventGroup );
+            ISupportElementManager stormEventGroupManager = domainDataSet.SupportElementManager( (int)SupportElementType.StormEventGroup );
             IField labelField = stormEventGroupManager.ModelingElementField( "Label" );
             IField stormEventGroupType = stormEventGroupManager.SupportElementField( "StormEventGroupType" );
             IHmIDToObjectDictionary labels = labelField.GetValues() as IHmIDToObjectDictionary;
@@ -343,7 +343,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
 
         public static IList AvailableStormEvents( IDomainDataSet domainDataSet, StormEventGroupTypeEnum[] stormEventGroupTypes )
         {
-            ISupportElementManager stormEventGroupManager = domainDataSet.SupportElementManager( (int)DomainElementType.StormSewerEventGroup );
+            ISupportElementManager stormEventGroupManager = domainDataSet.SupportElementManager( (int)SupportElementType.StormEventGroup );
             IField labelField = stormEventGroupManager.ModelingElementField( "Label" );
             IHmIDToObjectDictionary labels = labelField.GetValues() as IHmIDToObjectDictionary;
             IList filteredRecords = new ArrayList();
@@ -411,7 +411,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
         {
             StormEventDataTypeEnum[] empty = new StormEventDataTypeEnum[ ] { };
 
-            ISupportElementManager stormEventGroupManager = domainDataSet.SupportElementManager( (int)DomainElementType.StormSewerEventGroup );
+            ISupportElementManager stormEventGroupManager = domainDataSet.SupportElementManager( (int)SupportElementType.StormEventGroup );
             IField labelField = stormEventGroupManager.ModelingElementField( "Label" );
             IField stormEventGroupType = stormEventGroupManager.SupportElementField( "StormEventGroupType" );
             IHmIDToObjectDictionary labels = labelField.GetValues() as IHmIDToObjectDictionary;
@@ -482,8 +482,8 @@ namespace Syrofen.StormSewer.Library.StormEvents
                     StormEventGroupTypeEnum theGroupType = (StormEventGroupTypeEnum)stormEventGroupTypes[ (int)idField.GetValue( index ) ];
                     switch ( theGroupType )
                     {
-                        case StormEventGroupTypeEnum.IdfCurveEquation:
-                        case StormEventGroupTypeEnum.IDFLogPolynomialEquation:
+                        case StormEventGroupTypeEnum.IdfCurveEquationType:
+                        case StormEventGroupTypeEnum.IdfPolynomialLogType:
                         {
                             useGroupLabel = true;
                         }break;
@@ -562,8 +562,8 @@ namespace Syrofen.StormSewer.Library.StormEvents
                     StormEventGroupTypeEnum theGroupType = (StormEventGroupTypeEnum)stormEventGroupTypes[ id ];
                     switch ( theGroupType )
                     {
-                        case StormEventGroupTypeEnum.IdfCurveEquation:
-                        case StormEventGroupTypeEnum.IDFLogPolynomialEquation:
+                        case StormEventGroupTypeEnum.IdfCurveEquationType:
+                        case StormEventGroupTypeEnum.IdfPolynomialLogType:
                             {
                                 useGroupLabel = true;
                             } break;
@@ -624,8 +624,8 @@ namespace Syrofen.StormSewer.Library.StormEvents
                     StormEventGroupTypeEnum theGroupType = (StormEventGroupTypeEnum)stormEventGroupTypes[ id ];
                     switch ( theGroupType )
                     {
-                        case StormEventGroupTypeEnum.IdfCurveEquation:
-                        case StormEventGroupTypeEnum.IDFLogPolynomialEquation:
+                        case StormEventGroupTypeEnum.IdfCurveEquationType:
+                        case StormEventGroupTypeEnum.IdfPolynomialLogType:
                             {
                                 done = true;
                             } break;
@@ -683,8 +683,8 @@ namespace Syrofen.StormSewer.Library.StormEvents
                 return;
             }
 
-            new UndoableSupportFieldModifiedAction( (int)DomainElementType.StormSewerEventGroup, id, durationField as IEditField, (int)UnitConversionManager.UnitIndex.Hours, stormEventGroupManager.DomainDataSet ).DoAction( compositeAction );
-            new UndoableSupportFieldModifiedAction( (int)DomainElementType.StormSewerEventGroup, id, intensityField as IEditField, (int)UnitConversionManager.UnitIndex.InchesPerHour, stormEventGroupManager.DomainDataSet ).DoAction( compositeAction );
+            new UndoableSupportFieldModifiedAction( (int)SupportElementType.StormEventGroup, id, durationField as IEditField, (int)UnitConversionManager.UnitIndex.Hours, stormEventGroupManager.DomainDataSet ).DoAction( compositeAction );
+            new UndoableSupportFieldModifiedAction( (int)SupportElementType.StormEventGroup, id, intensityField as IEditField, (int)UnitConversionManager.UnitIndex.InchesPerHour, stormEventGroupManager.DomainDataSet ).DoAction( compositeAction );
         }
 
         /// <summary>
@@ -720,7 +720,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
                     labelField.SetValue( newId, TextManager.Current[ "ReturnPeriodWithSuffix", formatter.StringFromDoubleUnit( rps[ i ], Unit.Years ) ] );
                     dataGuidField.SetValue( newId, Guid.NewGuid().ToString() );
                     dataType.SetValue( newId, (int)stormEventType );
-                    depthType.SetValue( newId, (int)(StormEventDepthTypeEnum.Cumulative) );
+                    depthType.SetValue( newId, (int)(StormEventDepthTypeEnum.CumulativeDepthType) );
                     startTime.SetValue( newId, 0.0 );
                     increment.SetValue( newId, 0.0 );
                     endTime.SetValue( newId, 0.0 );
@@ -791,7 +791,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
         public static void ProcessPostImportStormData( IDomainDataSet domainDataSet, NumericPresentationManager npm,
             bool submodelImport, IProgressIndicator progressIndicator, IProject project )
         {
-            ISupportElementManager stormEventGroupManager = domainDataSet.SupportElementManager( (int)DomainElementType.StormSewerEventGroup );
+            ISupportElementManager stormEventGroupManager = domainDataSet.SupportElementManager( (int)SupportElementType.StormEventGroup );
             HmIDCollection ids = stormEventGroupManager.ElementIDs();
 
             UpdateIDFCurves( domainDataSet, npm, submodelImport, progressIndicator,
@@ -939,7 +939,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
 
         public static double GetStormEventDepth( IDomainDataSet domainDataSet, string stormEventGuid )
         {
-            ISupportElementManager stormEventGroupManager = domainDataSet.SupportElementManager( (int)DomainElementType.StormSewerEventGroup );
+            ISupportElementManager stormEventGroupManager = domainDataSet.SupportElementManager( (int)SupportElementType.StormEventGroup );
             ICollectionField collectionField = stormEventGroupManager.SupportElementField( "StormEventsCollection" ) as ICollectionField;
             ICollectionFieldListManager collectionFieldListManager = collectionField.GetEmptyCollectionFieldListManager();
 
@@ -1024,7 +1024,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
             switch ( depthType )
             {
                 // Other depth types fall through and give 0.
-                case StormEventDepthTypeEnum.Period:
+                case StormEventDepthTypeEnum.IncrementalDepthType:
                     {
                         for ( int i = 0; i < depthCollection.Count; i++ )
                         {
@@ -1032,7 +1032,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
                         }
                         break;
                     }
-                case StormEventDepthTypeEnum.Cumulative:
+                case StormEventDepthTypeEnum.CumulativeDepthType:
                     {
                         if ( depthCollection.Count > 0 )
                         {
@@ -1061,7 +1061,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
         {
             IIDFCurveCollectionFieldListManager idf = new IDFCurveCollectionFieldListManager( "IDFCurveEquation", domainDataSet,
                 npm, id, null, null );
-            ISupportElementManager stormEventGroupManager = domainDataSet.SupportElementManager( (int)DomainElementType.StormSewerEventGroup );
+            ISupportElementManager stormEventGroupManager = domainDataSet.SupportElementManager( (int)SupportElementType.StormEventGroup );
             IField x = stormEventGroupManager.SupportElementField( "TableEquationType_DurationUnit" );
             object unitInt = x.GetValue( id );
             // The stored unit settings must be integers, or the casts throw.
@@ -1084,7 +1084,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
         {
             IIDFLogPolynomialEquationManager idfLog = new IDFLogPolynomialEquationManager( "IDFLogPolynomial", domainDataSet,
                 npm, id, null, null );
-            ISupportElementManager stormEventGroupManager = domainDataSet.SupportElementManager( (int)DomainElementType.StormSewerEventGroup );
+            ISupportElementManager stormEventGroupManager = domainDataSet.SupportElementManager( (int)SupportElementType.StormEventGroup );
             IField durationField = stormEventGroupManager.SupportElementField( "TableEquationType_DurationUnit" );
             UnitConversionManager.UnitIndex durationUnit = (UnitConversionManager.UnitIndex)durationField.GetValue( id );
             IField intensityField = stormEventGroupManager.SupportElementField( "TableEquationType_IntensityUnit" );
@@ -1122,7 +1122,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
         /// </summary>
         private static void ProcessIdfTable( IDomainDataSet domainDataSet, int id, NumericPresentationManager npm )
         {
-            ISupportElementManager stormEventGroupManager = domainDataSet.SupportElementManager( (int)DomainElementType.StormSewerEventGroup );
+            ISupportElementManager stormEventGroupManager = domainDataSet.SupportElementManager( (int)SupportElementType.StormEventGroup );
             IField collectionField = stormEventGroupManager.SupportElementField( "StormEventsCollection" );
             ICollectionFieldListManager dataRecord = (ICollectionFieldListManager)collectionField.GetValue( id );
             IField returnPeriods = dataRecord.Field( "StormEventsCollection_ReturnEvent" );

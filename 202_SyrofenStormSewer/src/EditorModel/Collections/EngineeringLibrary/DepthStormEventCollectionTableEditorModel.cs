@@ -11,7 +11,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary
 		/// Static, so one value is shared by every instance; whoever opens this editor must set it
 		/// before rows are added.
 		/// </summary>
-		static Syrofen.Domain.StormSewer.StormEventTypeEnum m_stormEventType;
+		static Syrofen.Domain.LibraryObjects.StormEventType m_stormEventType;
 
 		public DepthStormEventCollectionTableEditorModel( 
 			Syrofen.Domain.ICollectionFieldListManager aicflm, 
@@ -53,7 +53,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary
 		/// Read by ItemAdded to stamp new rows, so changing it affects every open instance of this
 		/// table, not just one.
 		/// </summary>
-		public static Syrofen.Domain.StormSewer.StormEventTypeEnum StormEventType
+		public static Syrofen.Domain.LibraryObjects.StormEventType StormEventType
 		{
 			get { return DepthStormEventCollectionTableEditorModel.m_stormEventType; }
 			set { DepthStormEventCollectionTableEditorModel.m_stormEventType = value; }

@@ -93,7 +93,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
 
             for (int i = 0; i < Count; i++)
             {
-                bool cumulative = (int)storEventDepthTypes.GetValue(i) == (int)StormEventDepthTypeEnum.Cumulative;
+                bool cumulative = (int)storEventDepthTypes.GetValue(i) == (int)StormEventDepthTypeEnum.CumulativeDepthType;
 
                 double dStartTime = startTime.GetDoubleValue(i);
                 double dIncrement = increment.GetDoubleValue(i);
@@ -196,7 +196,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                 IGraphFieldDefinition[] graphFieldDefinitions = new IGraphFieldDefinition[2] { graphFields2[i], graphFields1[i] };
                 IGraphSeriesModel graphSeriesModel = null;
 
-                if ((int)storEventDepthTypes.GetValue(i) == (int)StormEventDepthTypeEnum.Cumulative)
+                if ((int)storEventDepthTypes.GetValue(i) == (int)StormEventDepthTypeEnum.CumulativeDepthType)
                 {
                     graphSeriesModel = new GraphSeriesModel(
                         i,
@@ -447,7 +447,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
 
                 IEditField stormEventType = CollectionFieldListManager.Field("StormEventType") as IEditField;
                 // The event type is forced to the constant 1 here, while ResetStormEventTypes uses
-                // StormEventTypeEnum.Depth.
+                // Syrofen.Domain.LibraryObjects.StormEventType.DepthStormEvent.
                 stormEventType.SetValue(this.Position, 1);
 
                 IEditField stormEventDepthTypeField = CollectionFieldListManager.Field("StormEventDepthType") as IEditField;
@@ -1076,9 +1076,9 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
 
                 // Every row is forced to the Depth type. The method returns true if any row
                 // changed.
-                if (stormEventType != (int)StormEventTypeEnum.Depth)
+                if (stormEventType != (int)Syrofen.Domain.LibraryObjects.StormEventType.DepthStormEvent)
                 {
-                    stormEventTypeFieldDef.SetValue(i, (int)StormEventTypeEnum.Depth);
+                    stormEventTypeFieldDef.SetValue(i, (int)Syrofen.Domain.LibraryObjects.StormEventType.DepthStormEvent);
                     valueChanged = true;
                 }
             }
