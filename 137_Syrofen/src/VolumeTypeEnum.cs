@@ -24,4 +24,6 @@ public enum VolumeTypeEnum
 	StorageEquationType1 = 120,
 	StorageEquationType2 = 121,
 	StormChamberDefinition = 122,
+	// The parking-lot storage kind whose elevation-volume table the pond translator (103) warns of.
+	ParkingLot = 182,
 }

@@ -96,7 +96,7 @@ namespace Syrofen.Hydraulics.Volume
             original_pondvolumefield.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeet;
 
             Domain.IUnitizedField void_space_field = (Domain.IUnitizedField)volumelist.Field("ElevationVolumeListItem_VoidSpace");
-            void_space_field.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentDecimal;
+            void_space_field.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessPercent;
 
             int count = volumelist.Count;
             double[] originalElevations = new double[count];
@@ -136,7 +136,7 @@ namespace Syrofen.Hydraulics.Volume
         private IUserNotification GetUserNotification(int elementID, int scenarioID, string messageKey, NotificationLevel level)
         {
             return new CalculationUserNotification(
-                ModelingElementTypeEnum.ScenarioManager,
+                (int)ModelingElementType.Scenario,
                 level,
                 messageKey,
                 "SwmmValidationSource",
