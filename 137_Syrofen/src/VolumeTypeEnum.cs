@@ -26,4 +26,6 @@ public enum VolumeTypeEnum
 	StormChamberDefinition = 122,
 	// The parking-lot storage kind whose elevation-volume table the pond translator (103) warns of.
 	ParkingLot = 182,
+	// The volume kind the wet-well export (107) gives the translator it builds for delta volumes.
+	Delta = 183,
 }

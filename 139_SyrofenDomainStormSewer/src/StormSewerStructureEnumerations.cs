@@ -31,6 +31,8 @@ namespace Syrofen.Domain.StormSewer
 		DepthAreaTankSectionType,
 		VolumeFunctionTankSectionType,
 		// The constant-area equation kind that the dynamic-wave wet-well storage (076) reads; placed away from the others.
-		Constant = 121
+		Constant = 121,
+		// The volume function in SI units that the wet-well export (107) writes; placed away from the others.
+		VolumeFunctionSI = 182
 	}
 }

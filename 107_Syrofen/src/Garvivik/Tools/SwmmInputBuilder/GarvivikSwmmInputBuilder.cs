@@ -323,12 +323,12 @@ using Syrofen.SwmmInputBuilder;
         {
             m_StartIDField = DynamicDomainDataSet.FieldManager.DomainElementField(
                 "HMITopologyStartNodeID",
-                (int)AlternativeGroup.Topology,
+                (int)AlternativeType.HMIDataSetTopologyAlternative,
                 (int)DomainElementType.BaseLinkElementManager);
 
             m_StopIDField = DynamicDomainDataSet.FieldManager.DomainElementField(
                 "HMITopologyStopNodeID",
-                (int)AlternativeGroup.Topology,
+                (int)AlternativeType.HMIDataSetTopologyAlternative,
                 (int)DomainElementType.BaseLinkElementManager);
         }
 
@@ -539,7 +539,7 @@ using Syrofen.SwmmInputBuilder;
 
             for (int i = 0; i < DynamicDomainDataSet.ChannelElementManager.Count; i++)
             {
-                IDomainElement channel = DynamicDomainDataSet.ChannelElementManager.Elements()[i];
+                IDomainElement channel = (IDomainElement)DynamicDomainDataSet.ChannelElementManager.Elements()[i];
                 if (IsActiveLink(channel))
                 {
                     if (GravityLinkSegmenter.IsLinkSegmented(channel.Id))
@@ -591,7 +591,7 @@ using Syrofen.SwmmInputBuilder;
 
         private void ExportLaterals()
         {
-            IDomainElementManager mgr = this.DynamicDomainDataSet.DomainElementManager((int)DomainElementType.Lateral);
+            IDomainElementManager mgr = this.DynamicDomainDataSet.DomainElementManager((int)DomainElementType.LateralLinkElementManager);
             int count = mgr.Count;
             AddTask("LateralLink_Plural", count);
             ModelingElementCollection conduits = mgr.Elements();
@@ -840,7 +840,7 @@ using Syrofen.SwmmInputBuilder;
                             calculationOptionsAdapter.ReportSubCatchmentIDs.Contains(el.Id))
                         {
                             //if use rational, then it's a subcatchment
-                            if (el.RunoffMethodType == RunoffMethodTypeEnum.RationalMethod)
+                            if (el.RunoffMethodType == RunoffMethodTypeEnum.RationalMethodType)
                             {
                                 CatchmentTable.Add(el.Id, currentSubCatchmentPosition);
                                 ++currentSubCatchmentPosition;
@@ -870,8 +870,8 @@ using Syrofen.SwmmInputBuilder;
                 EvaporationSwmmInputAdapter evapAdapter = new EvaporationSwmmInputAdapter(DynamicDomainDataSet, m_swmmInputFile);
                 int scenarioID = DynamicDomainDataSet.ScenarioManager.ActiveScenarioID;
                 IScenario scenario = (IScenario)DynamicDomainDataSet.ScenarioManager.Element(scenarioID);
-                int altID = scenario.AlternativeID((int)(AlternativeGroup.Rainfall));
-                evapAdapter.Alternative = (IAlternative)DynamicDomainDataSet.AlternativeManager((int)AlternativeGroup.Rainfall).Element(altID);
+                int altID = scenario.AlternativeID((int)(AlternativeType.RainfallRunoffAlternative));
+                evapAdapter.Alternative = (IAlternative)DynamicDomainDataSet.AlternativeManager((int)AlternativeType.RainfallRunoffAlternative).Element(altID);
                 evapAdapter.BuildSwmmInputSections();
 
                 ///////////////////
@@ -880,11 +880,11 @@ using Syrofen.SwmmInputBuilder;
                 AdjustmentSwmmInputAdapter adjustmentAdapter = new AdjustmentSwmmInputAdapter(DynamicDomainDataSet, m_swmmInputFile, this);
                 scenarioID = DynamicDomainDataSet.ScenarioManager.ActiveScenarioID;
                 scenario = (IScenario)DynamicDomainDataSet.ScenarioManager.Element(scenarioID);
-                altID = scenario.AlternativeID((int)(AlternativeGroup.Rainfall));
-                adjustmentAdapter.Alternative = (IAlternative)DynamicDomainDataSet.AlternativeManager((int)AlternativeGroup.Rainfall).Element(altID);
+                altID = scenario.AlternativeID((int)(AlternativeType.RainfallRunoffAlternative));
+                adjustmentAdapter.Alternative = (IAlternative)DynamicDomainDataSet.AlternativeManager((int)AlternativeType.RainfallRunoffAlternative).Element(altID);
                 adjustmentAdapter.BuildSwmmInputSections();
                 TemperatureSwmmInputAdapter temperatureAdapter = new TemperatureSwmmInputAdapter(DynamicDomainDataSet, m_swmmInputFile);
-                temperatureAdapter.Alternative = (IAlternative)DynamicDomainDataSet.AlternativeManager((int)AlternativeGroup.Rainfall).Element(altID);
+                temperatureAdapter.Alternative = (IAlternative)DynamicDomainDataSet.AlternativeManager((int)AlternativeType.RainfallRunoffAlternative).Element(altID);
                 temperatureAdapter.BuildSwmmInputSections();
                 UserNotificationList.AddRange(temperatureAdapter.Notifications);
 
@@ -943,7 +943,7 @@ using Syrofen.SwmmInputBuilder;
 
                 BuildStandardSupportElements("hmts.info.BuildStandardSupportElementsStormEvents", SupportElementType.StormEventElementManager, false, false);
 
-                BuildStandardSupportElements("hmts.info.BuildStandardSupportElementsPumpCurves", SupportElementType.PumpCurve, true, true);
+                BuildStandardSupportElements("hmts.info.BuildStandardSupportElementsPumpCurves", SupportElementType.IdahoPumpDefinitionElementManager, true, true);
 
                 BuildStandardSupportElements("hmts.info.BuildStandardSupportElementsPollutographs", SupportElementType.PollutographElementManager, false, true);
 
@@ -1261,7 +1261,7 @@ using Syrofen.SwmmInputBuilder;
                     DomainElementType.CrossSectionNodeElementManager,
                     DomainElementType.GutterLinkElementManager,
                     DomainElementType.CatchmentElementManager,
-                    DomainElementType.Lateral,
+                    DomainElementType.LateralLinkElementManager,
                     DomainElementType.ChannelElementManager,
                     DomainElementType.PondElementManager,
                     DomainElementType.PondOutletStructureElementManager,
@@ -1281,7 +1281,7 @@ using Syrofen.SwmmInputBuilder;
                     SupportElementType.PollutantElementManager, 
                     SupportElementType.AquifersElementManager, 
                     SupportElementType.LandUseElementManager,
-                    SupportElementType.PumpCurve,
+                    SupportElementType.IdahoPumpDefinitionElementManager,
                     SupportElementType.StormEventElementManager,
                     SupportElementType.PollutographElementManager,
                     SupportElementType.LIDControl
@@ -1329,7 +1329,7 @@ using Syrofen.SwmmInputBuilder;
                                                         m_stormEventUsedMap, false);   // dont print uip file
                 case SupportElementType.ControlSetElementManager:
                     return new ControlSetInputAdapter(DynamicDomainDataSet, m_swmmInputFile, this);
-                case SupportElementType.PumpCurve:
+                case SupportElementType.IdahoPumpDefinitionElementManager:
                     return new PumpCurveInputAdapter(DynamicDomainDataSet, m_swmmInputFile, this);
                 case SupportElementType.PollutographElementManager:
                     return new PollutographSwmmInputAdapter(DynamicDomainDataSet, m_swmmInputFile, this);
@@ -1654,7 +1654,7 @@ using Syrofen.SwmmInputBuilder;
 
             FilterContextCollection fcc = new FilterContextCollection();
             fcc.Add(activeTopologyField, ComparisonOperator.EqualTo, true);
-            fcc.Add(runoffField, ComparisonOperator.NotEqualTo, (int)RunoffMethodTypeEnum.RationalMethod);
+            fcc.Add(runoffField, ComparisonOperator.NotEqualTo, (int)RunoffMethodTypeEnum.RationalMethodType);
 
             HmIDCollection col = null;
             int cnt = 0;
@@ -1695,9 +1695,9 @@ using Syrofen.SwmmInputBuilder;
                 m_stormEventUsedMap = new Hashtable();
                 int scenarioID = DynamicDomainDataSet.ScenarioManager.ActiveScenarioID;
                 IScenario scenario = (IScenario)DynamicDomainDataSet.ScenarioManager.Element(scenarioID);
-                int altID = scenario.AlternativeID((int)(AlternativeGroup.Rainfall));
+                int altID = scenario.AlternativeID((int)(AlternativeType.RainfallRunoffAlternative));
 
-                IField activeStormField = DynamicDomainDataSet.FieldManager.SystemRecordField("SystemStormEventID", (int)AlternativeGroup.Rainfall);
+                IField activeStormField = DynamicDomainDataSet.FieldManager.SystemRecordField("SystemStormEventID", (int)AlternativeType.RainfallRunoffAlternative);
                 object stormEvent = activeStormField.GetValue(altID);
                 if (stormEvent != null)
                 {
@@ -1708,12 +1708,12 @@ using Syrofen.SwmmInputBuilder;
 
                 IField field2 = DynamicDomainDataSet.FieldManager.DomainElementField(
                 "RainfallRunoff_UseLocalRainfall",
-                (int)AlternativeGroup.Rainfall, (int)DomainElementType.CatchmentElementManager);
+                (int)AlternativeType.RainfallRunoffAlternative, (int)DomainElementType.CatchmentElementManager);
                 IDictionary useLocalDictionary = field2.GetValues();
 
                 IField field3 = DynamicDomainDataSet.FieldManager.DomainElementField(
                 "RainfallRunoff_StormEventID",
-                (int)AlternativeGroup.Rainfall, (int)DomainElementType.CatchmentElementManager);
+                (int)AlternativeType.RainfallRunoffAlternative, (int)DomainElementType.CatchmentElementManager);
                 IDictionary stormIDDictionary = field3.GetValues();
                 Support.Support.HmIDCollection boundaryIDCollection = DynamicDomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager).ElementIDs();
                 foreach (int boundaryID in boundaryIDCollection)
@@ -1763,15 +1763,15 @@ using Syrofen.SwmmInputBuilder;
         {
             IField field = DynamicDomainDataSet.FieldManager.DomainElementField(
                 "InfiltrationAndInflow_ApplySWMMRTKUnitHydrographSet",
-                (int)AlternativeGroup.Rtk, domainElementType);
+                (int)AlternativeType.InfiltrationAndInflowAlternative, domainElementType);
 
             IField field1 = DynamicDomainDataSet.FieldManager.DomainElementField(
             "RainfallRunoff_UseLocalRainfall",
-            (int)AlternativeGroup.Rainfall, domainElementType);
+            (int)AlternativeType.RainfallRunoffAlternative, domainElementType);
 
             IField field2 = DynamicDomainDataSet.FieldManager.DomainElementField(
                 "RainfallRunoff_StormEventID",
-                (int)AlternativeGroup.Rainfall, domainElementType);
+                (int)AlternativeType.RainfallRunoffAlternative, domainElementType);
 
             IDictionary applyRTKUnitHydrographDictionary = field.GetValues();
             IDictionary useLocalDictionary = field1.GetValues();

@@ -64,13 +64,13 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             dataManger.AddEntry("VariableAreaTankSectionType_TotalActiveVolume", DomainElementType.WetWellElementManager, 
                                 AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.VARIABLE_AREA_TANK_SECTION_TYPE_TOTAL_ACTIVE_VOLUME);
             dataManger.AddEntry("RainfallRunoff_EvapFactor", DomainElementType.WetWellElementManager, 
-                                AlternativeType.RainfallRunoff, false, DataChunkletType.Individual);
+                                AlternativeType.RainfallRunoffAlternative, false, DataChunkletType.Individual);
             dataManger.AddEntry("Physical_WetWellPondedArea", DomainElementType.WetWellElementManager, 
                                 AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
             dataManger.AddEntry("WaterQuality_H2SRrate", DomainElementType.WetWellElementManager, 
-                                AlternativeType.WaterQuality, false, DataChunkletType.Individual);
+                                AlternativeType.WaterQualityAlternative, false, DataChunkletType.Individual);
             dataManger.AddEntry("WaterQuality_H2SNodeTemperature", DomainElementType.WetWellElementManager, 
-                                AlternativeType.WaterQuality, false, DataChunkletType.Individual);
+                                AlternativeType.WaterQualityAlternative, false, DataChunkletType.Individual);
             dataManger.AddEntry("VolumeFunctionTankSectionType_Coefficient", DomainElementType.WetWellElementManager,
                                 AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
             dataManger.AddEntry("VolumeFunctionTankSectionType_Exponent", DomainElementType.WetWellElementManager, 
@@ -112,7 +112,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             double tankBase = WetWellElement.Physical_TankBaseElevation;
             switch (WetWellElement.OperatingRangeType)
             {
-                case OperatingRangeTypeEnum.Elevation:
+                case OperatingRangeTypeEnum.OperatingRange_ElevationType:
                     // In elevation mode the minimum elevation is the invert, and the other depths
                     // are measured from it. If none of the cases match, the invert and all depths
                     // stay at zero.
@@ -120,7 +120,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     maxDepth = WetWellElement.Physical_TankMaximumElevation - baseElevation;
                     initialDepth = WetWellElement.InitialSettings_TankInitialElevation - baseElevation;
                     break;
-                case OperatingRangeTypeEnum.Depth:
+                case OperatingRangeTypeEnum.OperatingRange_LevelType:
                     double minDepth = WetWellElement.Physical_TankMinimumLevel;
                     // In depth mode the levels are measured from the tank base, so the invert is
                     // the tank base plus the minimum level. For example, a base of 100 and a
@@ -153,22 +153,22 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             string curveSectionName = "STORAGE";
             switch (WetWellElement.TankSection)
             {
-                case TankSectionType.VolumeFunction:
-                    BuildFunctionalPond(row, Syrofen.Support.Units.UnitConversionManager.UnitSystemIndex.usEnglish,
+                case TankSectionType.VolumeFunctionTankSectionType:
+                    BuildFunctionalPond(row, Syrofen.Support.Units.UnitConversionManager.UnitSystemIndex.UsCustomary,
                                        _WetWellData,
                                        "VolumeFunctionTankSectionType_Coefficient",
                                        "VolumeFunctionTankSectionType_Constant",
                                        "VolumeFunctionTankSectionType_Exponent");
                     break;
                 case TankSectionType.VolumeFunctionSI:
-                    BuildFunctionalPond(row, Syrofen.Support.Units.UnitConversionManager.UnitSystemIndex.usMetric,
+                    BuildFunctionalPond(row, Syrofen.Support.Units.UnitConversionManager.UnitSystemIndex.Si,
                                         _WetWellData,
                                         "VolumeFunctionTankSectionType_Coefficient",
                                         "VolumeFunctionTankSectionType_Constant",
                                         "VolumeFunctionTankSectionType_Exponent");
                     break;
 
-                case TankSectionType.TabularArea:
+                case TankSectionType.DepthAreaTankSectionType:
                     SwmmExportLibrary.MapCollectionFieldManagerToCurve(WetWellElement.TankDepthAreaCurve,
                                                                      "TankDepthAreaCurve_Depth",
                                                                      ElevationUnitIndex,
@@ -202,17 +202,17 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     row.SetValue("Geometry", "TABULAR");
                     row.SetValue("CurveName", curveName);
                     break;
-                case TankSectionType.Circular:
+                case TankSectionType.CircularTankSectionType:
                     double diam = WetWellElement.CircularTankSectionType_TankDiameter;
                     // The constant area is the area of a circle with the given diameter. A
                     // diameter of 4 gives about 12.57.
                     double area = Math.PI * diam * diam / 4;
                     SetConstantAreaData(row, maxDepth, area, curveName, curveSectionName);
                     break;
-                case TankSectionType.AverageArea:
+                case TankSectionType.NonCircularTankSectionType:
                     SetConstantAreaData(row, maxDepth, WetWellElement.NonCircularTankSectionType_TankAverageArea, curveName, curveSectionName);
                     break;
-                case TankSectionType.VariableArea:
+                case TankSectionType.VariableAreaTankSectionType:
                     double totalVol = (double)_WetWellData.GetValueAndValidate("VariableAreaTankSectionType_TotalActiveVolume", IDomainElement.Id, (int)DomainElementType.WetWellElementManager);
                     SetVariableVolumeData(row, maxDepth, totalVol, curveName);
                     break;
@@ -337,7 +337,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             get
             {
-                if (InputFile.UnitSystem == Syrofen.Support.Units.UnitConversionManager.UnitSystemIndex.usMetric)
+                if (InputFile.UnitSystem == Syrofen.Support.Units.UnitConversionManager.UnitSystemIndex.Si)
                 {
                     return Unit.SquareMeters;
                 }
@@ -349,7 +349,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             get
             {
-                if (InputFile.UnitSystem == Syrofen.Support.Units.UnitConversionManager.UnitSystemIndex.usMetric)
+                if (InputFile.UnitSystem == Syrofen.Support.Units.UnitConversionManager.UnitSystemIndex.Si)
                 {
                     return Unit.Meters;
                 }
@@ -361,11 +361,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             get
             {
-                if (InputFile.UnitSystem == Syrofen.Support.Units.UnitConversionManager.UnitSystemIndex.usMetric)
+                if (InputFile.UnitSystem == Syrofen.Support.Units.UnitConversionManager.UnitSystemIndex.Si)
                 {
-                    return Syrofen.Support.Units.UnitConversionManager.UnitIndex.SquareMeter;
+                    return Syrofen.Support.Units.UnitConversionManager.UnitIndex.SquareMeters;
                 }
-                return Syrofen.Support.Units.UnitConversionManager.UnitIndex.SquareFoot;
+                return Syrofen.Support.Units.UnitConversionManager.UnitIndex.SquareFeet;
             }
         }
 
@@ -373,7 +373,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             get
             {
-                if (InputFile.UnitSystem == Syrofen.Support.Units.UnitConversionManager.UnitSystemIndex.usMetric)
+                if (InputFile.UnitSystem == Syrofen.Support.Units.UnitConversionManager.UnitSystemIndex.Si)
                 {
                     return Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
                 }
