@@ -43,4 +43,6 @@ public enum BoundaryConditionTypeEnum
 	/// The profile starts at critical depth at the outfall (the outfall readers of 103 and 100).
 	/// </summary>
 	CriticalDepth = 9,
+	// The head-watershed boundary that the SWMM export (107) writes as a free outfall; placed away from the others.
+	HeadWatershed = 70,
 }

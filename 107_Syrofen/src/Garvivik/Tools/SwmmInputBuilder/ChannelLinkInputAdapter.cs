@@ -50,20 +50,20 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             // Closed and open cross-section nodes share the same field list. The only difference
             // is the field that says whether the node has a cross-section.
             DataManager closedCxDataManager = new DataManager();
-            closedCxDataManager.AddEntry("RoughnessType", DomainElementType.ClosedCrossSection, AlternativeType.Base, true, DataChunkletType.Bulk, MessageKeys.Validation_20108);
-            closedCxDataManager.AddEntry("Physical_InvertElevation", DomainElementType.ClosedCrossSection, AlternativeType.Base, false, DataChunkletType.Bulk);
-            closedCxDataManager.AddEntry("CxDataType", DomainElementType.ClosedCrossSection, AlternativeType.Base, false, DataChunkletType.Bulk);
-            closedCxDataManager.AddEntry("CrossSectionType", DomainElementType.ClosedCrossSection, AlternativeType.Base, false, DataChunkletType.Bulk);
-            closedCxDataManager.AddEntry("Physical_CrossSectionHasCrossSection", DomainElementType.ClosedCrossSection, AlternativeType.Base, false, DataChunkletType.Bulk);
-            closedCxDataManager.AddEntry("CatalogCrossSectionType_CatalogConduitID", DomainElementType.ClosedCrossSection, AlternativeType.Base, false, DataChunkletType.Individual, MessageKeys.Calculations_20143);
-            closedCxDataManager.AddEntry("CatalogCrossSectionType_CatalogConduitSIze", DomainElementType.ClosedCrossSection, AlternativeType.Base, false, DataChunkletType.Individual);
-            closedCxDataManager.AddEntry("RoughnessDepthCurve", DomainElementType.ClosedCrossSection, AlternativeType.Base, true, DataChunkletType.Individual);
-            closedCxDataManager.AddEntry("RoughnessFlowCurve", DomainElementType.ClosedCrossSection, AlternativeType.Base, true, DataChunkletType.Individual);
-            closedCxDataManager.AddEntry("TrapizoidalCxType_CxBottomWidth", DomainElementType.ClosedCrossSection, AlternativeType.Base, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
-            closedCxDataManager.AddEntry("TrapizoidalCxType_CxChannelDepth", DomainElementType.ClosedCrossSection, AlternativeType.Base, false, DataChunkletType.Individual, MessageKeys.Validation_20137);
-            closedCxDataManager.AddEntry("TrapizoidalCxType_CxLeftSideSlope", DomainElementType.ClosedCrossSection, AlternativeType.Base, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
-            closedCxDataManager.AddEntry("TrapizoidalCxType_CxRightSideSlope", DomainElementType.ClosedCrossSection, AlternativeType.Base, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
-            closedCxDataManager.AddEntry("Physical_ManningsN", DomainElementType.ClosedCrossSection, AlternativeType.Base, true, DataChunkletType.Individual);
+            closedCxDataManager.AddEntry("RoughnessType", DomainElementType.ClosedCrossSection, AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk, MessageKeys.Validation_20108);
+            closedCxDataManager.AddEntry("Physical_InvertElevation", DomainElementType.ClosedCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            closedCxDataManager.AddEntry("CxDataType", DomainElementType.ClosedCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            closedCxDataManager.AddEntry("CrossSectionType", DomainElementType.ClosedCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            closedCxDataManager.AddEntry("Physical_CrossSectionHasCrossSection", DomainElementType.ClosedCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            closedCxDataManager.AddEntry("CatalogCrossSectionType_CatalogConduitID", DomainElementType.ClosedCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Calculations_20143);
+            closedCxDataManager.AddEntry("CatalogCrossSectionType_CatalogConduitSIze", DomainElementType.ClosedCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+            closedCxDataManager.AddEntry("RoughnessDepthCurve", DomainElementType.ClosedCrossSection, AlternativeType.PhysicalAlternative, true, DataChunkletType.Individual);
+            closedCxDataManager.AddEntry("RoughnessFlowCurve", DomainElementType.ClosedCrossSection, AlternativeType.PhysicalAlternative, true, DataChunkletType.Individual);
+            closedCxDataManager.AddEntry("TrapizoidalCxType_CxBottomWidth", DomainElementType.ClosedCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
+            closedCxDataManager.AddEntry("TrapizoidalCxType_CxChannelDepth", DomainElementType.ClosedCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Validation_20137);
+            closedCxDataManager.AddEntry("TrapizoidalCxType_CxLeftSideSlope", DomainElementType.ClosedCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
+            closedCxDataManager.AddEntry("TrapizoidalCxType_CxRightSideSlope", DomainElementType.ClosedCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
+            closedCxDataManager.AddEntry("Physical_ManningsN", DomainElementType.ClosedCrossSection, AlternativeType.PhysicalAlternative, true, DataChunkletType.Individual);
 
             this._CxDataChunk = SwmmDataHelper.Instance.GetDataChunk(closedCxDataManager);
             // The side slopes are tagged with the lateral slope unit, so values read from this
@@ -73,20 +73,20 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 
             DataManager openCxDataManager = new DataManager();
-            openCxDataManager.AddEntry("RoughnessType", DomainElementType.OpenCrossSection, AlternativeType.Base, true, DataChunkletType.Bulk, MessageKeys.Validation_20108);
-            openCxDataManager.AddEntry("Physical_InvertElevation", DomainElementType.OpenCrossSection, AlternativeType.Base, false, DataChunkletType.Bulk);
-            openCxDataManager.AddEntry("CxDataType", DomainElementType.OpenCrossSection, AlternativeType.Base, false, DataChunkletType.Bulk);
-            openCxDataManager.AddEntry("CrossSectionType", DomainElementType.OpenCrossSection, AlternativeType.Base, false, DataChunkletType.Bulk);
-            openCxDataManager.AddEntry("Physical_HeadwallHasCrossSection", DomainElementType.OpenCrossSection, AlternativeType.Base, false, DataChunkletType.Bulk);
-            openCxDataManager.AddEntry("CatalogCrossSectionType_CatalogConduitID", DomainElementType.OpenCrossSection, AlternativeType.Base, false, DataChunkletType.Individual, MessageKeys.Calculations_20143);
-            openCxDataManager.AddEntry("CatalogCrossSectionType_CatalogConduitSIze", DomainElementType.OpenCrossSection, AlternativeType.Base, false, DataChunkletType.Individual);
-            openCxDataManager.AddEntry("RoughnessDepthCurve", DomainElementType.OpenCrossSection, AlternativeType.Base, true, DataChunkletType.Individual);
-            openCxDataManager.AddEntry("RoughnessFlowCurve", DomainElementType.OpenCrossSection, AlternativeType.Base, true, DataChunkletType.Individual);
-            openCxDataManager.AddEntry("TrapizoidalCxType_CxBottomWidth", DomainElementType.OpenCrossSection, AlternativeType.Base, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
-            openCxDataManager.AddEntry("TrapizoidalCxType_CxChannelDepth", DomainElementType.OpenCrossSection, AlternativeType.Base, false, DataChunkletType.Individual, MessageKeys.Validation_20137);
-            openCxDataManager.AddEntry("TrapizoidalCxType_CxLeftSideSlope", DomainElementType.OpenCrossSection, AlternativeType.Base, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
-            openCxDataManager.AddEntry("TrapizoidalCxType_CxRightSideSlope", DomainElementType.OpenCrossSection, AlternativeType.Base, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
-            openCxDataManager.AddEntry("Physical_ManningsN", DomainElementType.OpenCrossSection, AlternativeType.Base, true, DataChunkletType.Individual);
+            openCxDataManager.AddEntry("RoughnessType", DomainElementType.OpenCrossSection, AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk, MessageKeys.Validation_20108);
+            openCxDataManager.AddEntry("Physical_InvertElevation", DomainElementType.OpenCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            openCxDataManager.AddEntry("CxDataType", DomainElementType.OpenCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            openCxDataManager.AddEntry("CrossSectionType", DomainElementType.OpenCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            openCxDataManager.AddEntry("Physical_HeadwallHasCrossSection", DomainElementType.OpenCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            openCxDataManager.AddEntry("CatalogCrossSectionType_CatalogConduitID", DomainElementType.OpenCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Calculations_20143);
+            openCxDataManager.AddEntry("CatalogCrossSectionType_CatalogConduitSIze", DomainElementType.OpenCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+            openCxDataManager.AddEntry("RoughnessDepthCurve", DomainElementType.OpenCrossSection, AlternativeType.PhysicalAlternative, true, DataChunkletType.Individual);
+            openCxDataManager.AddEntry("RoughnessFlowCurve", DomainElementType.OpenCrossSection, AlternativeType.PhysicalAlternative, true, DataChunkletType.Individual);
+            openCxDataManager.AddEntry("TrapizoidalCxType_CxBottomWidth", DomainElementType.OpenCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
+            openCxDataManager.AddEntry("TrapizoidalCxType_CxChannelDepth", DomainElementType.OpenCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Validation_20137);
+            openCxDataManager.AddEntry("TrapizoidalCxType_CxLeftSideSlope", DomainElementType.OpenCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
+            openCxDataManager.AddEntry("TrapizoidalCxType_CxRightSideSlope", DomainElementType.OpenCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
+            openCxDataManager.AddEntry("Physical_ManningsN", DomainElementType.OpenCrossSection, AlternativeType.PhysicalAlternative, true, DataChunkletType.Individual);
 
             this._HwDataChunk = SwmmDataHelper.Instance.GetDataChunk(openCxDataManager);
             _HwDataChunk.SetUnit("TrapizoidalCxType_CxLeftSideSlope", UnitConversionManager.UnitIndex.LateralSlope);

@@ -54,37 +54,37 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             DataManager dm = new DataManager();
 
-            dm.AddEntry("BankChannelType_RightManningsN", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual);
-            dm.AddEntry("BankChannelType_LeftManningsN", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual);
-            dm.AddEntry("BankChannelType_ChannelManningsN", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual);
+            dm.AddEntry("BankChannelType_RightManningsN", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+            dm.AddEntry("BankChannelType_LeftManningsN", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+            dm.AddEntry("BankChannelType_ChannelManningsN", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
             
-            dm.AddEntry("Headloss_AverageLossCoefficient", DomainElementType.ConduitElementManager, AlternativeType.Headloss, true, DataChunkletType.Individual);
-            dm.AddEntry("Headloss_EntranceLossCoefficient", DomainElementType.ConduitElementManager, AlternativeType.Headloss, true, DataChunkletType.Individual);
-            dm.AddEntry("Headloss_ExitLossCoefficient", DomainElementType.ConduitElementManager, AlternativeType.Headloss, true, DataChunkletType.Individual);
+            dm.AddEntry("Headloss_AverageLossCoefficient", DomainElementType.ConduitElementManager, AlternativeType.HeadlossAlternative, true, DataChunkletType.Individual);
+            dm.AddEntry("Headloss_EntranceLossCoefficient", DomainElementType.ConduitElementManager, AlternativeType.HeadlossAlternative, true, DataChunkletType.Individual);
+            dm.AddEntry("Headloss_ExitLossCoefficient", DomainElementType.ConduitElementManager, AlternativeType.HeadlossAlternative, true, DataChunkletType.Individual);
 
             dm.AddEntry("InfiltrationAndInflow_ConduitSeepRate", DomainElementType.ConduitElementManager, AlternativeType.InfiltrationAndInflow, true, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNumericalValue);
 
-            dm.AddEntry("CulvertHeadwallID", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNullValue);
-            dm.AddEntry("CulvertEndwallID", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNullValue);
+            dm.AddEntry("CulvertHeadwallID", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNullValue);
+            dm.AddEntry("CulvertEndwallID", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNullValue);
 
-            dm.AddEntry("UpstreamHeadwallDefinitionType", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual);
-            dm.AddEntry("DownstreamEndwallDefinitionType", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual);
+            dm.AddEntry("UpstreamHeadwallDefinitionType", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+            dm.AddEntry("DownstreamEndwallDefinitionType", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
 
-            dm.AddEntry("RoughnessFlowCurve", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual);
-            dm.AddEntry("RoughnessDepthCurve", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual);
+            dm.AddEntry("RoughnessFlowCurve", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+            dm.AddEntry("RoughnessDepthCurve", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
             
-            dm.AddEntry("Physical_ManningsN", DomainElementType.BaseLink, AlternativeType.Base, true, DataChunkletType.Bulk, (Int32)MessageKeys.UnitizedFieldOutOfRange);
+            dm.AddEntry("Physical_ManningsN", DomainElementType.BaseLinkElementManager, AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk, (Int32)MessageKeys.UnitizedFieldOutOfRange);
 
-            dm.AddEntry("Physical_HasUserDefinedBendAngle", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Bulk);
-            dm.AddEntry("Physical_UserDefinedBendAngle", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual);
+            dm.AddEntry("Physical_HasUserDefinedBendAngle", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dm.AddEntry("Physical_UserDefinedBendAngle", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
 
-            dm.AddEntry("Physical_UseLocalMinimumTractiveStress", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Bulk, (Int32)MessageKeys.UninitializedString);
-            dm.AddEntry("Physical_LocalMinimumTractiveStress", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNumericalValue);
+            dm.AddEntry("Physical_UseLocalMinimumTractiveStress", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk, (Int32)MessageKeys.UninitializedString);
+            dm.AddEntry("Physical_LocalMinimumTractiveStress", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNumericalValue);
 
-            dm.AddEntry("ElevationWidthCurve", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual);
+            dm.AddEntry("ElevationWidthCurve", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
 
-            dm.AddEntry("RectRoundChannelType_RectBottomRadius", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
-            dm.AddEntry("RectTriangleChannelType_RectTriangleTriangleHeight", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
+            dm.AddEntry("RectRoundChannelType_RectBottomRadius", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
+            dm.AddEntry("RectTriangleChannelType_RectTriangleTriangleHeight", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
 
             // The first chunk holds the fields read one per element. The block below adds the
             // shape and catalog fields to that same chunk through the alternative reader, so a
@@ -92,30 +92,30 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             _ConduitDataChunk = SwmmDataHelper.Instance.GetDataChunk(dm);
 
             dm = new DataManager();
-            dm.AddEntry("ConduitType", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Bulk);
-            dm.AddEntry("ConduitShape", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Bulk);
-            dm.AddEntry("CatalogPipeType_CatalogPipeID", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Bulk, (Int32)MessageKeys.OutOfRangeIntegerInput);
-            dm.AddEntry("CatalogPipeType_CatalogPipeSize", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Bulk);
-            dm.AddEntry("TrapezoidalChannelType_BaseWidth", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNumericalValue);
-            dm.AddEntry("TrapezoidalChannelType_LeftSideSlope", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
-            dm.AddEntry("TrapezoidalChannelType_RightSideSlope", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
-            dm.AddEntry("ConduitRise", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
-            dm.AddEntry("ConduitSpan", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
-            dm.AddEntry("ConduitDiameter", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
-            dm.AddEntry("Physical_NumberOfBarrels", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
-            dm.AddEntry("ArchDataType", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Individual);
-            dm.AddEntry("EllipseOrientation", DomainElementType.ConduitElementManager, AlternativeType.Base, true, DataChunkletType.Individual);
-            dm.AddEntry("RecSidewallRemove", DomainElementType.ConduitElementManager, AlternativeType.Base, true, DataChunkletType.Individual);
-            dm.AddEntry("StandardArchCodeType_ArchCode", DomainElementType.ConduitElementManager, AlternativeType.Base, true, DataChunkletType.Individual);
+            dm.AddEntry("ConduitType", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dm.AddEntry("ConduitShape", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dm.AddEntry("CatalogPipeType_CatalogPipeID", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk, (Int32)MessageKeys.OutOfRangeIntegerInput);
+            dm.AddEntry("CatalogPipeType_CatalogPipeSize", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dm.AddEntry("TrapezoidalChannelType_BaseWidth", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNumericalValue);
+            dm.AddEntry("TrapezoidalChannelType_LeftSideSlope", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
+            dm.AddEntry("TrapezoidalChannelType_RightSideSlope", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
+            dm.AddEntry("ConduitRise", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
+            dm.AddEntry("ConduitSpan", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
+            dm.AddEntry("ConduitDiameter", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
+            dm.AddEntry("Physical_NumberOfBarrels", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
+            dm.AddEntry("ArchDataType", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+            dm.AddEntry("EllipseOrientation", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, true, DataChunkletType.Individual);
+            dm.AddEntry("RecSidewallRemove", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, true, DataChunkletType.Individual);
+            dm.AddEntry("StandardArchCodeType_ArchCode", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, true, DataChunkletType.Individual);
             // Defaults to 0, so a conduit with no fill depth maps to a plain circular section.
-            dm.AddEntryWithDefault("CircularPipeType_CircularFillDepth", DomainElementType.ConduitElementManager, AlternativeType.Base, true, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNumericalValue, 0.0);
-            dm.AddEntry("Physical_HasFlapGate", DomainElementType.ConduitElementManager, AlternativeType.Base, true, DataChunkletType.Bulk);
-            dm.AddEntry("isCulvert", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Bulk);
-            dm.AddEntry("Physical_HasOvertoppingWeir", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Bulk);
+            dm.AddEntryWithDefault("CircularPipeType_CircularFillDepth", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, true, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNumericalValue, 0.0);
+            dm.AddEntry("Physical_HasFlapGate", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk);
+            dm.AddEntry("isCulvert", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dm.AddEntry("Physical_HasOvertoppingWeir", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
 
-            dm.AddEntry("RoughnessType", DomainElementType.ConduitElementManager, AlternativeType.Base, false, DataChunkletType.Bulk, (Int32)MessageKeys.UnexpectedEnumerationInput);
+            dm.AddEntry("RoughnessType", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk, (Int32)MessageKeys.UnexpectedEnumerationInput);
 
-            SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(dm, DomainElementType.ConduitElementManager, AlternativeType.Base, _ConduitDataChunk);
+            SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(dm, DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, _ConduitDataChunk);
         }
 
         protected override void MapLinkSpecificData()

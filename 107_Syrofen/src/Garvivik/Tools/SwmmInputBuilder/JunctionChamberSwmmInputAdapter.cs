@@ -95,8 +95,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             // Invert comes from the base node type and top elevation from the node type, and only
             // the invert entry passes true for the fourth argument.
-            dataManager.AddEntry("Physical_InvertElevation", DomainElementType.BaseNode, AlternativeType.Base, true, DataChunkletType.Bulk);
-            dataManager.AddEntry("Physical_TopElevation", DomainElementType.BaseNodeElementManager, AlternativeType.Base, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("Physical_InvertElevation", DomainElementType.BaseNode, AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk);
+            dataManager.AddEntry("Physical_TopElevation", DomainElementType.BaseNodeElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
 
             SwmmDataHelper.Instance.ApplyToDataChunk(dataManager, dataChunk);
         }

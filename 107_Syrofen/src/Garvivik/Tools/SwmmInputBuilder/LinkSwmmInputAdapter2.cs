@@ -106,12 +106,12 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             SwmmDataHelper.DataManager baseLinkDataMgr = new SwmmDataHelper.DataManager();
             baseLinkDataMgr.AddEntry("HMITopologyStartNodeID", 
-                                     DomainElementType.BaseLinkElementManager, AlternativeType.Base, 
+                                     DomainElementType.BaseLinkElementManager, AlternativeType.HMIDataSetTopologyAlternative, 
                                      true, DataChunkletType.Bulk);
             baseLinkDataMgr.AddEntry("HMITopologyStopNodeID", 
-                                     DomainElementType.BaseLinkElementManager, AlternativeType.Base, 
+                                     DomainElementType.BaseLinkElementManager, AlternativeType.HMIDataSetTopologyAlternative, 
                                      true, DataChunkletType.Bulk);
-            _BaseLinkData = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(baseLinkDataMgr, DomainElementType.BaseLinkElementManager, AlternativeType.Base);
+            _BaseLinkData = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(baseLinkDataMgr, DomainElementType.BaseLinkElementManager, AlternativeType.HMIDataSetTopologyAlternative);
 
             baseLinkDataMgr = new SwmmDataHelper.DataManager();
             baseLinkDataMgr.AddEntry("Physical_IsUserDefinedLength",
@@ -150,12 +150,12 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             
             SwmmDataHelper.DataManager dataMgrWQ = new SwmmDataHelper.DataManager();
             dataMgrWQ.AddEntry("WaterQuality_H2SFluxCoefficient", DomainElementType.IdahoPipeElementManager,
-                             AlternativeType.H2SModel, true, DataChunkletType.Bulk);
+                             AlternativeType.WaterQualityAlternative, true, DataChunkletType.Bulk);
             dataMgrWQ.AddEntry("WaterQuality_H2SLossFactor", DomainElementType.IdahoPipeElementManager,
-                               AlternativeType.H2SModel, true, DataChunkletType.Bulk);
+                               AlternativeType.WaterQualityAlternative, true, DataChunkletType.Bulk);
             dataMgrWQ.AddEntry("WaterQuality_H2STemperature", DomainElementType.IdahoPipeElementManager,
-                               AlternativeType.H2SModel, true, DataChunkletType.Bulk);
-            _WaterQualityData = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(dataMgrWQ, DomainElementType.IdahoPipeElementManager, AlternativeType.H2SModel);
+                               AlternativeType.WaterQualityAlternative, true, DataChunkletType.Bulk);
+            _WaterQualityData = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(dataMgrWQ, DomainElementType.IdahoPipeElementManager, AlternativeType.WaterQualityAlternative);
         }
 
         public override bool IsValidElement()

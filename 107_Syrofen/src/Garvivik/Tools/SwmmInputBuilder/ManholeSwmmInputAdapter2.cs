@@ -50,7 +50,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             manager.Reset();
             manager.AddEntry("InitialSettings_InitialDepth", DomainElementType.NodeConditionalBoundary,
-                             AlternativeType.InitialSettings, true, DataChunkletType.Bulk, MessageKeys.SwmmInputBuilder_ManholeReallyHighValue);
+                             AlternativeType.InitialSettingsAlternative, true, DataChunkletType.Bulk, MessageKeys.SwmmInputBuilder_ManholeReallyHighValue);
             SwmmDataHelper.Instance.ApplyToDataChunk(manager, dataChunk);
 
             manager.Reset();

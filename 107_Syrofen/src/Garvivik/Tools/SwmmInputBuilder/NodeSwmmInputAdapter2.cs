@@ -127,10 +127,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             // Headloss data is read as UpstreamNode input. Only the method entry is Bulk and
             // reports missing required data. The value entries are Individual, and the benching
             // method gives no missing-data message.
-            dataManager.AddEntry("HeadlossMethod", DomainElementType.UpstreamNode, AlternativeType.Input, true, DataChunkletType.Bulk, MessageKeys.MissingRequiredData);
-            dataManager.AddEntry("AbsoluteType_AbsoluteHeadloss", DomainElementType.UpstreamNode, AlternativeType.Input, true, DataChunkletType.Individual, MessageKeys.MissingData);
-            dataManager.AddEntry("StandardType_StandardHeadlossCoefficient", DomainElementType.UpstreamNode, AlternativeType.Input, true, DataChunkletType.Individual, MessageKeys.MissingData);
-            dataManager.AddEntry("Hec22BenchingMethod", DomainElementType.UpstreamNode, AlternativeType.Input, true, DataChunkletType.Individual);
+            dataManager.AddEntry("HeadlossMethod", DomainElementType.UpstreamNode, AlternativeType.HeadlossAlternative, true, DataChunkletType.Bulk, MessageKeys.MissingRequiredData);
+            dataManager.AddEntry("AbsoluteType_AbsoluteHeadloss", DomainElementType.UpstreamNode, AlternativeType.HeadlossAlternative, true, DataChunkletType.Individual, MessageKeys.MissingData);
+            dataManager.AddEntry("StandardType_StandardHeadlossCoefficient", DomainElementType.UpstreamNode, AlternativeType.HeadlossAlternative, true, DataChunkletType.Individual, MessageKeys.MissingData);
+            dataManager.AddEntry("Hec22BenchingMethod", DomainElementType.UpstreamNode, AlternativeType.HeadlossAlternative, true, DataChunkletType.Individual);
             _HeadlossDataChunk = SwmmDataHelper.Instance.GetDataChunk(dataManager);
         }
 
@@ -159,7 +159,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             HeadlossMethodType lossType = (HeadlossMethodType) MapValueToSection(_HeadlossDataChunk, row, "HeadlossMethod", "LoseType");
             switch(lossType)
             {
-                case HeadlossMethodType.AbsoluteKValue:
+                case HeadlossMethodType.Absolute:
                     double xValue = MapUnitizedValueToSection(_HeadlossDataChunk, row, "AbsoluteType_AbsoluteHeadloss", "LoseData1", Unit.UnitlessUnit);
                     // A coefficient of zero or less is treated as no loss, so the extended-data
                     // notification is raised only for a positive value.
@@ -167,7 +167,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     if(lossesOK)
                         ApplyHeadlossValidation();
                     break;
-                case HeadlossMethodType.StandardKValue:
+                case HeadlossMethodType.Standard:
                     double xValue1 = MapUnitizedValueToSection(_HeadlossDataChunk, row, "StandardType_StandardHeadlossCoefficient", "LoseData1", Unit.UnitlessUnit);
                     lossesOK = xValue1 > 0;
                     if(lossesOK)
@@ -175,7 +175,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     break;
                 // HEC-22 writes the benching method without any value check, so the notification
                 // is always raised for it.
-                case HeadlossMethodType.HEC_22:
+                case HeadlossMethodType.Manhole_HEC22:
                     MapValueToSection(_HeadlossDataChunk, row, "Hec22BenchingMethod", "LoseData1");
                     ApplyHeadlossValidation();
                     break;
@@ -326,9 +326,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         void InitializeNodeData()
         {
             DataManager dataManager = new DataManager();
-            dataManager.AddEntry("HMIGeometry", DomainElementType.SewerNode, AlternativeType.HmiDataSetGeometryAlternative, true, DataChunkletType.Bulk);
-            dataManager.AddEntry("Physical_GroundElevation", DomainElementType.SewerNode, AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk);
-            dataManager.AddEntry("HMIActiveTopologyIsActive", DomainElementType.SewerNode, AlternativeType.Active, true, DataChunkletType.Bulk);
+            dataManager.AddEntry("HMIGeometry", DomainElementType.BaseNodeElementManager, AlternativeType.HmiDataSetGeometryAlternative, true, DataChunkletType.Bulk);
+            dataManager.AddEntry("Physical_GroundElevation", DomainElementType.BaseNodeElementManager, AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk);
+            dataManager.AddEntry("HMIActiveTopologyIsActive", DomainElementType.BaseNodeElementManager, AlternativeType.HMIActiveTopologyAlternative, true, DataChunkletType.Bulk);
             _NodeDataChunk = SwmmDataHelper.Instance.GetDataChunk(dataManager);
 
             // Runs after the shared entries are registered, so a subclass can add its own entries

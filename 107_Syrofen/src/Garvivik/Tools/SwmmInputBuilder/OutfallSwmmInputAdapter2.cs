@@ -99,34 +99,34 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             DataManager manager = new DataManager();
 
-            manager.AddEntry("BoundaryConditionType", _OutfallType, AlternativeType.CurrentConditions, true, DataChunkletType.Individual);
-            manager.AddEntry("BoundaryElementType_ElementID", _OutfallType, AlternativeType.CurrentConditions, true, DataChunkletType.Individual, MessageKeys.Validator_BoundaryCondition_RouteToMissingCatchment);
+            manager.AddEntry("BoundaryConditionType", _OutfallType, AlternativeType.BoundaryConditionAlternative, true, DataChunkletType.Individual);
+            manager.AddEntry("BoundaryElementType_ElementID", _OutfallType, AlternativeType.BoundaryConditionAlternative, true, DataChunkletType.Individual, MessageKeys.Validator_BoundaryCondition_RouteToMissingCatchment);
 
-            if (_OutfallType == DomainElementType.OutfallNode)
+            if (_OutfallType == DomainElementType.OutfallElementManager)
             {
                 // Boundary condition tidal gate is followed right after Name in [OUTFALLS]
-                manager.AddEntry("BoundaryCondition_HasTidalGate", _OutfallType, AlternativeType.CurrentConditions, false, DataChunkletType.Individual);
-                manager.AddEntry("Physical_SetRimToGroundElevation", DomainElementType.OutfallNode, AlternativeType.CurrentGeometry, false, DataChunkletType.Bulk);
-                manager.AddEntry("Physical_RimElevation", DomainElementType.OutfallNode, AlternativeType.CurrentGeometry, false, DataChunkletType.Individual);
+                manager.AddEntry("BoundaryCondition_HasTidalGate", _OutfallType, AlternativeType.BoundaryConditionAlternative, false, DataChunkletType.Individual);
+                manager.AddEntry("Physical_SetRimToGroundElevation", DomainElementType.OutfallElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+                manager.AddEntry("Physical_RimElevation", DomainElementType.OutfallElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
             }
 
-            manager.AddEntry("UserDefinedTwType_UserDefinedTailwater", _OutfallType, AlternativeType.CurrentConditions, false, DataChunkletType.Individual);
-            manager.AddEntry("TimeElevationCurve", _OutfallType, AlternativeType.CurrentConditions, false, DataChunkletType.Individual);
-            manager.AddEntry("CyclicTimeElevationCurve", _OutfallType, AlternativeType.CurrentConditions, false, DataChunkletType.Individual);
-            manager.AddEntry("BoundaryCondition_RouteToCatchmentID", _OutfallType, AlternativeType.CurrentConditions, false, DataChunkletType.Individual);
+            manager.AddEntry("UserDefinedTwType_UserDefinedTailwater", _OutfallType, AlternativeType.BoundaryConditionAlternative, false, DataChunkletType.Individual);
+            manager.AddEntry("TimeElevationCurve", _OutfallType, AlternativeType.BoundaryConditionAlternative, false, DataChunkletType.Individual);
+            manager.AddEntry("CyclicTimeElevationCurve", _OutfallType, AlternativeType.BoundaryConditionAlternative, false, DataChunkletType.Individual);
+            manager.AddEntry("BoundaryCondition_RouteToCatchmentID", _OutfallType, AlternativeType.BoundaryConditionAlternative, false, DataChunkletType.Individual);
 
             SwmmDataHelper.Instance.ApplyToDataChunk(manager, dataChunk);
 
             // The invert is registered separately because it belongs to the physical node type
             // rather than the outfall type.
             manager.Reset();
-            manager.AddEntry("Physical_InvertElevation", _PhysicalNodeType, AlternativeType.CurrentGeometry, true, DataChunkletType.Bulk);
+            manager.AddEntry("Physical_InvertElevation", _PhysicalNodeType, AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk);
             SwmmDataHelper.Instance.ApplyToDataChunk(manager, dataChunk);
         }
 
         protected override int ElementType
         {
-            get { return (int)DomainElementType.OutfallNode; }
+            get { return (int)DomainElementType.OutfallElementManager; }
         }
 
         private void InitializeLoadAdapter()
@@ -169,8 +169,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                             , DataChunkletType.Bulk);
 
             manager.AddEntry("Physical_IsDivertedLink",
-                             DomainElementType.CulvertOrConduit,
-                             AlternativeType.CurrentGeometry,
+                             DomainElementType.ConduitElementManager,
+                             AlternativeType.PhysicalAlternative,
                              true,
                              DataChunkletType.Bulk);
 
@@ -185,7 +185,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             // Disconnected outfall acting through a boundary element is not written as an outfall.
             bool disconnectedOutfall = false;
-            if (conditionType == BoundaryConditionTypeEnum.Disconnected)
+            if (conditionType == BoundaryConditionTypeEnum.BoundaryElementType)
             {
                 disconnectedOutfall = MapBoundaryElementType();
             }
@@ -193,7 +193,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             // An outfall is written to [OUTFALLS] unless it is Disconnected and actually acts
             // through a boundary element. A Disconnected outfall with no boundary element link
             // falls through and is written as FREE.
-            if (conditionType != BoundaryConditionTypeEnum.Disconnected || !disconnectedOutfall)
+            if (conditionType != BoundaryConditionTypeEnum.BoundaryElementType || !disconnectedOutfall)
             {
                 ValidateNumberOfIncomingLinksToOutfall();
 
@@ -211,14 +211,14 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
                 switch (conditionType)
                 {
-                    case BoundaryConditionTypeEnum.Atmospheric:
-                    case BoundaryConditionTypeEnum.Disconnected:
+                    case BoundaryConditionTypeEnum.FreeOutfallType:
+                    case BoundaryConditionTypeEnum.BoundaryElementType:
                         // Disconnected outfalls reaching this point have no boundary element link
                         // and are treated as free outfalls.
                         outRow.SetValue("OutfallType", SwmmOutfallInputSection.BoundaryConditionTypes.FREE.ToString());
                         break;
 
-                    case BoundaryConditionTypeEnum.FixedElevation:
+                    case BoundaryConditionTypeEnum.UserDefinedTwType:
                         outRow.SetValue("OutfallType", SwmmOutfallInputSection.BoundaryConditionTypes.FIXED.ToString());
                         MapUnitizedValueToSection(NodeDataChunk, outRow, "UserDefinedTwType_UserDefinedTailwater", "StageTable", Unit.Feet);
                         break;
@@ -231,24 +231,24 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                                                     .ApplyUserNotificationWithoutValidating(new ValidatorArgs("BoundaryConditionType", CurrentID, ElementType));
                         break;
 
-                    case BoundaryConditionTypeEnum.NormalFlow:
+                    case BoundaryConditionTypeEnum.BoundaryNormalType:
                         outRow.SetValue("OutfallType", SwmmOutfallInputSection.BoundaryConditionTypes.NORMAL.ToString());
                         break;
 
-                    case BoundaryConditionTypeEnum.StillwaterElevation:
+                    case BoundaryConditionTypeEnum.Crown:
                         outRow.SetValue("OutfallType", SwmmOutfallInputSection.BoundaryConditionTypes.FIXED.ToString());
                         // The FIXED stage stays unset until a connected conduit's rise is applied
                         // through ApplyElevationToOutfallIfNeeded.
                         PersistCrownOutfallData(outRow, CurrentNodeCache.BottomElevation);
                         break;
 
-                    case BoundaryConditionTypeEnum.Tidal:
+                    case BoundaryConditionTypeEnum.BoundaryTidalType:
                         outRow.SetValue("OutfallType", SwmmOutfallInputSection.BoundaryConditionTypes.TIDAL.ToString());
                         outRow.SetValue("StageTable", GetTimeCurveLabel());
                         MapCyclicCurve();
                         break;
 
-                    case BoundaryConditionTypeEnum.TimeElevationCurve:
+                    case BoundaryConditionTypeEnum.TimeElevationType:
                         outRow.SetValue("OutfallType", SwmmOutfallInputSection.BoundaryConditionTypes.TIMESERIES.ToString());
                         outRow.SetValue("StageTable", GetTimeCurveLabel());
                         BuildTimeCurve();
@@ -272,7 +272,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 }
                 else
                 {
-                    value = NodeDataChunk.GetValueAndValidate("BoundaryCondition_RouteToCatchmentID", CurrentID, (int)DomainElementType.OutfallNode);
+                    value = NodeDataChunk.GetValueAndValidate("BoundaryCondition_RouteToCatchmentID", CurrentID, (int)DomainElementType.OutfallElementManager);
                 }
 
                 // A missing value or one that is not an int leaves catchmentID at 0, so RouteTo is
@@ -318,7 +318,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 SetCoordinatesForNode((GeometryPoint)NodeDataChunk.GetValue("HMIGeometry", CurrentID));
 
                 // RTK unit hydrograph data is set only for plain outfall nodes, not pond outfalls.
-                if (_OutfallType == DomainElementType.OutfallNode)
+                if (_OutfallType == DomainElementType.OutfallElementManager)
                 {
                     SetNodeRTKUnitHydrographData();
                 }
@@ -332,7 +332,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             switch (_OutfallType)
             {
-                case DomainElementType.OutfallNode:
+                case DomainElementType.OutfallElementManager:
                     bool setRimToGround = (bool)NodeDataChunk.GetValue("Physical_SetRimToGroundElevation", CurrentID);
                     if (!setRimToGround)
                     {
@@ -353,7 +353,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
         private void MapTidalGate(SwmmInputRow outRow)
         {
-            if (_OutfallType == DomainElementType.OutfallNode)
+            if (_OutfallType == DomainElementType.OutfallElementManager)
             {
                 string value = (bool)NodeDataChunk.GetValue("BoundaryCondition_HasTidalGate", CurrentID) ? "YES" : "NO";
                 MapValueToSection(value, outRow, "TidalGate");
@@ -466,7 +466,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             DomainElementType linkType = (DomainElementType)DynamicDomainDataSet.DomainElementTypeID(linkID);
             // Non-conduit links always count once active. Physical_IsDivertedLink is read only for
             // CulvertOrConduit links, which are the only ones it is registered for.
-            return linkType != DomainElementType.CulvertOrConduit || !(bool)_LinkDataChunk.GetValue("Physical_IsDivertedLink", linkID);
+            return linkType != DomainElementType.ConduitElementManager || !(bool)_LinkDataChunk.GetValue("Physical_IsDivertedLink", linkID);
         }
 
         private bool IsDynamicRouting

@@ -82,10 +82,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         void InitializeLinkDataChunk()
         {
             DataManager manager = new DataManager();
-            manager.AddEntry("HMITopologyStartNodeID", DomainElementType.HydrologicConnection, AlternativeType.Base, true, DataChunkletType.Bulk);
-            manager.AddEntry("HMITopologyStopNodeID", DomainElementType.HydrologicConnection, AlternativeType.Base, true, DataChunkletType.Bulk);
+            manager.AddEntry("HMITopologyStartNodeID", DomainElementType.HydrologicConnection, AlternativeType.HMIDataSetTopologyAlternative, true, DataChunkletType.Bulk);
+            manager.AddEntry("HMITopologyStopNodeID", DomainElementType.HydrologicConnection, AlternativeType.HMIDataSetTopologyAlternative, true, DataChunkletType.Bulk);
 
-            _LinkDataChunk = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(manager, DomainElementType.HydrologicConnection, AlternativeType.Base);
+            _LinkDataChunk = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(manager, DomainElementType.HydrologicConnection, AlternativeType.HMIDataSetTopologyAlternative);
 
             manager.Reset();
             manager.AddEntry("isCulvert", DomainElementType.Culvert, AlternativeType.Inactive, false, DataChunkletType.Individual);
