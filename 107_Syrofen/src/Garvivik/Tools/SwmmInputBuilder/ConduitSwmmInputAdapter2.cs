@@ -52,7 +52,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             base.InitializeFieldsAndMaps();
 
-            DataManager dm = new DataManager();
+            SwmmDataHelper.DataManager dm = new SwmmDataHelper.DataManager();
 
             dm.AddEntry("BankChannelType_RightManningsN", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
             dm.AddEntry("BankChannelType_LeftManningsN", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
@@ -62,7 +62,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             dm.AddEntry("Headloss_EntranceLossCoefficient", DomainElementType.ConduitElementManager, AlternativeType.HeadlossAlternative, true, DataChunkletType.Individual);
             dm.AddEntry("Headloss_ExitLossCoefficient", DomainElementType.ConduitElementManager, AlternativeType.HeadlossAlternative, true, DataChunkletType.Individual);
 
-            dm.AddEntry("InfiltrationAndInflow_ConduitSeepRate", DomainElementType.ConduitElementManager, AlternativeType.InfiltrationAndInflow, true, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNumericalValue);
+            dm.AddEntry("InfiltrationAndInflow_ConduitSeepRate", DomainElementType.ConduitElementManager, AlternativeType.InfiltrationAndInflowAlternative, true, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNumericalValue);
 
             dm.AddEntry("CulvertHeadwallID", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNullValue);
             dm.AddEntry("CulvertEndwallID", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNullValue);
@@ -91,7 +91,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             // single chunk serves every lookup.
             _ConduitDataChunk = SwmmDataHelper.Instance.GetDataChunk(dm);
 
-            dm = new DataManager();
+            dm = new SwmmDataHelper.DataManager();
             dm.AddEntry("ConduitType", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
             dm.AddEntry("ConduitShape", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
             dm.AddEntry("CatalogPipeType_CatalogPipeID", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk, (Int32)MessageKeys.OutOfRangeIntegerInput);

@@ -236,10 +236,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             {
                 // Every unit system other than US gets metric flow units, so a new unit system
                 // value would fall back to the metric units.
-                if(InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.USSystem)
-                    return UnitConversionManager.UnitIndex.FtCfs;
+                if(InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.UsCustomary)
+                    return UnitConversionManager.UnitIndex.CubicFeetPerSecond;
                 else
-                    return UnitConversionManager.UnitIndex.MCms;
+                    return UnitConversionManager.UnitIndex.CubicMetersPerSecond;
             }
         }
 

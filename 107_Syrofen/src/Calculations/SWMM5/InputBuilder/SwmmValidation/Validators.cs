@@ -238,6 +238,12 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
     /// </summary>
     public class ValidatorArgs
     {
+        // The adapters that only notify (ApplyUserNotificationWithoutValidating) give no test value.
+        public ValidatorArgs(string sourceField, int elementID, int elementType)
+            : this(sourceField, elementID, elementType, null)
+        {
+        }
+
         public ValidatorArgs(string sourceField, int elementID, int elementType, object testValue, params string[] messageParams)
         {
             _SourceField = sourceField;
