@@ -62,10 +62,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             dm.AddEntry("Headloss_EntranceLossCoefficient", DomainElementType.ConduitElementManager, AlternativeType.HeadlossAlternative, true, DataChunkletType.Individual);
             dm.AddEntry("Headloss_ExitLossCoefficient", DomainElementType.ConduitElementManager, AlternativeType.HeadlossAlternative, true, DataChunkletType.Individual);
 
-            dm.AddEntry("InfiltrationAndInflow_ConduitSeepRate", DomainElementType.ConduitElementManager, AlternativeType.InfiltrationAndInflowAlternative, true, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNumericalValue);
+            dm.AddEntry("InfiltrationAndInflow_ConduitSeepRate", DomainElementType.ConduitElementManager, AlternativeType.InfiltrationAndInflowAlternative, true, DataChunkletType.Individual, MessageKeys.UnexpectedNumericalValue);
 
-            dm.AddEntry("CulvertHeadwallID", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNullValue);
-            dm.AddEntry("CulvertEndwallID", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNullValue);
+            dm.AddEntry("CulvertHeadwallID", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.UnexpectedNullValue);
+            dm.AddEntry("CulvertEndwallID", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.UnexpectedNullValue);
 
             dm.AddEntry("UpstreamHeadwallDefinitionType", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
             dm.AddEntry("DownstreamEndwallDefinitionType", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
@@ -73,18 +73,18 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             dm.AddEntry("RoughnessFlowCurve", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
             dm.AddEntry("RoughnessDepthCurve", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
             
-            dm.AddEntry("Physical_ManningsN", DomainElementType.BaseLinkElementManager, AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk, (Int32)MessageKeys.UnitizedFieldOutOfRange);
+            dm.AddEntry("Physical_ManningsN", DomainElementType.BaseLinkElementManager, AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk, MessageKeys.UnitizedFieldOutOfRange);
 
             dm.AddEntry("Physical_HasUserDefinedBendAngle", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
             dm.AddEntry("Physical_UserDefinedBendAngle", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
 
-            dm.AddEntry("Physical_UseLocalMinimumTractiveStress", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk, (Int32)MessageKeys.UninitializedString);
-            dm.AddEntry("Physical_LocalMinimumTractiveStress", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNumericalValue);
+            dm.AddEntry("Physical_UseLocalMinimumTractiveStress", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk, MessageKeys.UninitializedString);
+            dm.AddEntry("Physical_LocalMinimumTractiveStress", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.UnexpectedNumericalValue);
 
             dm.AddEntry("ElevationWidthCurve", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
 
-            dm.AddEntry("RectRoundChannelType_RectBottomRadius", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
-            dm.AddEntry("RectTriangleChannelType_RectTriangleTriangleHeight", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
+            dm.AddEntry("RectRoundChannelType_RectBottomRadius", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.UnitizedFieldOutOfRange);
+            dm.AddEntry("RectTriangleChannelType_RectTriangleTriangleHeight", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.UnitizedFieldOutOfRange);
 
             // The first chunk holds the fields read one per element. The block below adds the
             // shape and catalog fields to that same chunk through the alternative reader, so a
@@ -94,26 +94,26 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             dm = new SwmmDataHelper.DataManager();
             dm.AddEntry("ConduitType", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
             dm.AddEntry("ConduitShape", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
-            dm.AddEntry("CatalogPipeType_CatalogPipeID", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk, (Int32)MessageKeys.OutOfRangeIntegerInput);
+            dm.AddEntry("CatalogPipeType_CatalogPipeID", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk, MessageKeys.OutOfRangeIntegerInput);
             dm.AddEntry("CatalogPipeType_CatalogPipeSize", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
-            dm.AddEntry("TrapezoidalChannelType_BaseWidth", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNumericalValue);
-            dm.AddEntry("TrapezoidalChannelType_LeftSideSlope", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
-            dm.AddEntry("TrapezoidalChannelType_RightSideSlope", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
-            dm.AddEntry("ConduitRise", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
-            dm.AddEntry("ConduitSpan", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
-            dm.AddEntry("ConduitDiameter", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
-            dm.AddEntry("Physical_NumberOfBarrels", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, (Int32)MessageKeys.UnitizedFieldOutOfRange);
+            dm.AddEntry("TrapezoidalChannelType_BaseWidth", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.UnexpectedNumericalValue);
+            dm.AddEntry("TrapezoidalChannelType_LeftSideSlope", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.UnitizedFieldOutOfRange);
+            dm.AddEntry("TrapezoidalChannelType_RightSideSlope", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.UnitizedFieldOutOfRange);
+            dm.AddEntry("ConduitRise", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.UnitizedFieldOutOfRange);
+            dm.AddEntry("ConduitSpan", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.UnitizedFieldOutOfRange);
+            dm.AddEntry("ConduitDiameter", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.UnitizedFieldOutOfRange);
+            dm.AddEntry("Physical_NumberOfBarrels", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.UnitizedFieldOutOfRange);
             dm.AddEntry("ArchDataType", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
             dm.AddEntry("EllipseOrientation", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, true, DataChunkletType.Individual);
             dm.AddEntry("RecSidewallRemove", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, true, DataChunkletType.Individual);
             dm.AddEntry("StandardArchCodeType_ArchCode", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, true, DataChunkletType.Individual);
             // Defaults to 0, so a conduit with no fill depth maps to a plain circular section.
-            dm.AddEntryWithDefault("CircularPipeType_CircularFillDepth", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, true, DataChunkletType.Individual, (Int32)MessageKeys.UnexpectedNumericalValue, 0.0);
+            dm.AddEntryWithDefault("CircularPipeType_CircularFillDepth", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, true, DataChunkletType.Individual, MessageKeys.UnexpectedNumericalValue, 0.0);
             dm.AddEntry("Physical_HasFlapGate", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk);
             dm.AddEntry("isCulvert", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
             dm.AddEntry("Physical_HasOvertoppingWeir", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
 
-            dm.AddEntry("RoughnessType", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk, (Int32)MessageKeys.UnexpectedEnumerationInput);
+            dm.AddEntry("RoughnessType", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk, MessageKeys.UnexpectedEnumerationInput);
 
             SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(dm, DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, _ConduitDataChunk);
         }
@@ -288,11 +288,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             // and flow roughness are written as the average of their curve's Manning's n.
             switch (roughnessType)
             {
-                case  RoughnessTypeEnum.HorizontalSegment:
+                case  RoughnessTypeEnum.HorizontalSegment_RoughnessType:
                     isHorizontalSegment = true;
                     break;
 
-                case  RoughnessTypeEnum.Depth:
+                case  RoughnessTypeEnum.RoughnessDepth_RoughnessType:
                     ICollectionFieldListManager depths = (ICollectionFieldListManager) ConduitDataChunk.GetValue("RoughnessDepthCurve", CurrentID);
                     manningsN = SwmmInputCalculator.GetAverage(depths, "RoughnessDepthCurve_ManningsN");
                     CurrentConduitRow.SetValue("ManningN", manningsN.ToString(CultureInfo.InvariantCulture));
@@ -301,7 +301,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     rightMannings   = manningsN;
                     break;
 
-                case  RoughnessTypeEnum.Flow:
+                case  RoughnessTypeEnum.RoughnessFlow_RoughnessType:
                     ICollectionFieldListManager flows = (ICollectionFieldListManager) ConduitDataChunk.GetValue("RoughnessFlowCurve", CurrentID);
                     manningsN = SwmmInputCalculator.GetAverage(flows, "RoughnessFlowCurve_ManningsN");
                     CurrentConduitRow.SetValue("ManningN", manningsN.ToString(CultureInfo.InvariantCulture));
@@ -310,7 +310,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     rightMannings   = manningsN;
                     break;
 
-                case  RoughnessTypeEnum.Constant:
+                case  RoughnessTypeEnum.Single_RoughnessType:
                     manningsN = (Double) ConduitDataChunk.GetValueAndValidate("Physical_ManningsN", CurrentID, ElementType);
                     CurrentConduitRow.SetValue("ManningN", manningsN.ToString(CultureInfo.InvariantCulture));
                     leftMannings    = manningsN;
@@ -320,7 +320,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
                 // Bank-channel roughness writes no ManningN to the conduit row; only the three out
                 // values are filled.
-                case  RoughnessTypeEnum.BankChannelMethod:
+                case  RoughnessTypeEnum.BankChannel_RoughnessType:
                     leftMannings    = (Double) _ConduitDataChunk.GetValue("BankChannelType_LeftManningsN", IDomainElement.Id);
                     chanMannings    = (Double) _ConduitDataChunk.GetValue("BankChannelType_ChannelManningsN", IDomainElement.Id);
                     rightMannings   = (Double) _ConduitDataChunk.GetValue("BankChannelType_RightManningsN", IDomainElement.Id);
@@ -334,7 +334,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         /// </summary>
         protected virtual void MapLossData()
         {
-            SwmmLossesInputSection losses = (SwmmLossesInputSection)InputFile.GetSection(SectionTypes.LOSSES);
+            SwmmLossesInputSection losses = (SwmmLossesInputSection)InputFile.GetSection(SwmmSectionNames.LOSSES);
             SwmmInputRow lossRow = losses.NewInputRow();
 
             MapValueToSection(GetSwmmElementLabel(), lossRow, "Link");
@@ -363,11 +363,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             ConduitTypeEnum conduitType = (ConduitTypeEnum)_ConduitDataChunk.GetValue("ConduitType", IDomainElement.Id);
 
-            if (conduitType == ConduitTypeEnum.User)
+            if (conduitType == ConduitTypeEnum.UserDefined)
             {
                 MapUserDefinedConduitData(leftMannings, rightMannings, chanMannings, isHorizontalSegment);
             }
-            else if (conduitType == ConduitTypeEnum.Catalog)
+            else if (conduitType == ConduitTypeEnum.CatalogConduit)
             {
                 int? classID = (int?)ConduitDataChunk.GetValueAndValidate("CatalogPipeType_CatalogPipeID", CurrentID, ElementType);
                 // A null class ID leaves the section row without type or geometry; the validator
@@ -403,16 +403,16 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             switch (shape)
             {
                 case ConduitShapeEnum.BoxConduitType:
-                case ConduitShapeEnum.SemiCircle:
-                case ConduitShapeEnum.Gothic:
-                case ConduitShapeEnum.Eggshaped:
+                case ConduitShapeEnum.SemiCircularConduitType:
+                case ConduitShapeEnum.GothicConduitType:
+                case ConduitShapeEnum.EggConduitType:
                 case ConduitShapeEnum.ParabolicChannelType:
-                case ConduitShapeEnum.SemiEllipse:
+                case ConduitShapeEnum.SemiEllipseConduitType:
                 case ConduitShapeEnum.InvertedSemiCircle:
 
                     CurrentCxRow.SetValue("Type", SwmmXSectionInputSection.GetSectionTypeFromConduitEnum(shape));
 
-                    MapDoubleValueToGeometryField(this.IDomainElement.Id, (int)Conduit.ElementEnumType, _ConduitDataChunk, "ConduitRise", "Geom1", CurrentCxRow, Unit.Feet, DimensionUnit);
+                    MapDoubleValueToGeometryField(this.IDomainElement.Id, (int)DomainElementType.ConduitElementManager, _ConduitDataChunk, "ConduitRise", "Geom1", CurrentCxRow, Unit.Feet, DimensionUnit);
                     MapBarrelDomainField();
                     this.ConduitRise = rise;
                     break;
@@ -425,7 +425,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     this.MapCulvertData(ConduitShapeEnum.Pipe);
                     break;
 
-                case ConduitShapeEnum.ModifiedBasket:
+                case ConduitShapeEnum.ModBasketHandleConduitType:
 
                     CurrentCxRow.SetValue("Type", SwmmXSectionInputSection.GetSectionTypeFromConduitEnum(shape));
 
@@ -436,8 +436,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     this.MapRiseSpanPipe(rise, span);
                     break;
 
-                case ConduitShapeEnum.RectangularChannel:
-                case ConduitShapeEnum.TriangularChannel:
+                case ConduitShapeEnum.RectangularChannelType:
+                case ConduitShapeEnum.TriangularChannelType:
 
                    
                     CurrentCxRow.SetValue("Type", SwmmXSectionInputSection.GetSectionTypeFromConduitEnum(shape));
@@ -447,8 +447,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
                 case ConduitShapeEnum.CircularConduitType:
 
-                    double diameter = (Double) _ConduitDataChunk.GetValueAndValidate("ConduitDiameter", IDomainElement.Id, (int)Conduit.ElementEnumType);
-                    double fillDepth = (Double) _ConduitDataChunk.GetValueAndValidate("CircularPipeType_CircularFillDepth", IDomainElement.Id, (int)Conduit.ElementEnumType);
+                    double diameter = (Double) _ConduitDataChunk.GetValueAndValidate("ConduitDiameter", IDomainElement.Id, (int)DomainElementType.ConduitElementManager);
+                    double fillDepth = (Double) _ConduitDataChunk.GetValueAndValidate("CircularPipeType_CircularFillDepth", IDomainElement.Id, (int)DomainElementType.ConduitElementManager);
 
                     this.MapCircularPipe(diameter, fillDepth);
 
@@ -491,13 +491,13 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     CurrentCxRow.SetValue("Type", SwmmXSectionInputSection.SectionTypes.TRAPEZOIDAL.ToString());
 
                     //**Rise**
-                    MapDoubleValueToGeometryField(this.IDomainElement.Id, (int)Conduit.ElementEnumType, _ConduitDataChunk, "ConduitRise", "Geom1", CurrentCxRow, Unit.Feet, DimensionUnit);
+                    MapDoubleValueToGeometryField(this.IDomainElement.Id, (int)DomainElementType.ConduitElementManager, _ConduitDataChunk, "ConduitRise", "Geom1", CurrentCxRow, Unit.Feet, DimensionUnit);
                     //**Base width**
-                    MapDoubleValueToGeometryField(this.IDomainElement.Id, (int)Conduit.ElementEnumType, _ConduitDataChunk, "TrapezoidalChannelType_BaseWidth", "Geom2", CurrentCxRow, Unit.Feet, DimensionUnit);
+                    MapDoubleValueToGeometryField(this.IDomainElement.Id, (int)DomainElementType.ConduitElementManager, _ConduitDataChunk, "TrapezoidalChannelType_BaseWidth", "Geom2", CurrentCxRow, Unit.Feet, DimensionUnit);
                     //**Left side slope**
-                    MapDoubleValueToGeometryField(this.IDomainElement.Id, (int)Conduit.ElementEnumType, _ConduitDataChunk, "TrapezoidalChannelType_LeftSideSlope", "Geom3", CurrentCxRow);
+                    MapDoubleValueToGeometryField(this.IDomainElement.Id, (int)DomainElementType.ConduitElementManager, _ConduitDataChunk, "TrapezoidalChannelType_LeftSideSlope", "Geom3", CurrentCxRow);
                     //**Right side slope**
-                    MapDoubleValueToGeometryField(this.IDomainElement.Id, (int)Conduit.ElementEnumType, _ConduitDataChunk, "TrapezoidalChannelType_RightSideSlope", "Geom4", CurrentCxRow);
+                    MapDoubleValueToGeometryField(this.IDomainElement.Id, (int)DomainElementType.ConduitElementManager, _ConduitDataChunk, "TrapezoidalChannelType_RightSideSlope", "Geom4", CurrentCxRow);
 
                     this.ConduitRise = rise;
                     break;
@@ -515,32 +515,32 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     CurrentCxRow.SetValue("Type", SwmmXSectionInputSection.SectionTypes.POWER.ToString());
                     
                     this.MapRiseSpanChannel(rise, span);
-                    this.MapDoubleValueToGeometryField(IDomainElement.Id, (int)Conduit.ElementEnumType, _ConduitDataChunk, "PowerChannelType_PowerExponenet", "Geom3", CurrentConduitRow);
+                    this.MapDoubleValueToGeometryField(IDomainElement.Id, (int)DomainElementType.ConduitElementManager, _ConduitDataChunk, "PowerChannelType_PowerExponenet", "Geom3", CurrentConduitRow);
                     break;
 
-                case ConduitShapeEnum.RectangularTriangular:
+                case ConduitShapeEnum.RectTriangleChannelType:
 
                     CurrentCxRow.SetValue("Type", SwmmXSectionInputSection.SectionTypes.RECT_TRIANGULAR.ToString());
 
                     MapRiseSpanChannel(rise, span);
-                    double bw = MapDoubleValueToGeometryField(CurrentID, (int)Conduit.ElementEnumType, _ConduitDataChunk, "RectTriangleChannelType_RectTriangleTriangleHeight", "Geom1", CurrentCxRow, Unit.Feet, DimensionUnit);
+                    double bw = MapDoubleValueToGeometryField(CurrentID, (int)DomainElementType.ConduitElementManager, _ConduitDataChunk, "RectTriangleChannelType_RectTriangleTriangleHeight", "Geom1", CurrentCxRow, Unit.Feet, DimensionUnit);
 
                     // Checks the triangle height against the rise after the value has been written
                     // in Geom1.
                     SwmmValidatorLibrary.Instance[MessageKeys.RectTriangularSwitch].Validate(new SwmmRectTriangleValidatorArgs(this.CurrentID, bw, rise));
                     break;
 
-                case ConduitShapeEnum.RectangularRounded:
+                case ConduitShapeEnum.RectRoundChannelType:
 
                     CurrentCxRow.SetValue("Type", SwmmXSectionInputSection.SectionTypes.RECT_ROUND.ToString());
 
                     MapRiseSpanPipe(rise, span);
-                    double bottomRadius = MapDoubleValueToGeometryField(IDomainElement.Id, (int)Conduit.ElementEnumType, _ConduitDataChunk, "RectRoundChannelType_RectBottomRadius", "Geom1", CurrentCxRow, Unit.Feet, DimensionUnit);
+                    double bottomRadius = MapDoubleValueToGeometryField(IDomainElement.Id, (int)DomainElementType.ConduitElementManager, _ConduitDataChunk, "RectRoundChannelType_RectBottomRadius", "Geom1", CurrentCxRow, Unit.Feet, DimensionUnit);
                     // Checks the bottom radius against rise and span after it has been written.
                     SwmmValidatorLibrary.Instance[MessageKeys.RecRoundSwitch].Validate(new RecRoundChannelArgs(CurrentID, bottomRadius, rise, span));
                     break;
 
-                case ConduitShapeEnum.ClosedIrregularChannel:
+                case ConduitShapeEnum.IrregularChannel:
 
                     CurrentCxRow.SetValue("Type", SwmmXSectionInputSection.SectionTypes.CUSTOM.ToString());
 
@@ -555,7 +555,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     this.MapBarrelDomainField();
                     break;
 
-                case ConduitShapeEnum.None:
+                case ConduitShapeEnum.Undefined:
 
                     // A dummy link has no geometry, so its rise is 0.
                     this.ConduitRise = 0;
@@ -564,7 +564,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 default:
                     // Shapes without a case leave the section row without type or geometry and
                     // only raise a notice.
-                    SwmmValidatorLibrary.Instance[MessageKeys.UndefinedConduitShape].ApplyUserNotificationWithoutValidating(this.CurrentID, (int)Conduit.ElementEnumType);
+                    SwmmValidatorLibrary.Instance[MessageKeys.UndefinedConduitShape].ApplyUserNotificationWithoutValidating(this.CurrentID, (int)DomainElementType.ConduitElementManager);
                     break;
             }
         }
@@ -708,7 +708,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         /// </summary>
         private void MapClosedIrregularField(string curveLabel, string classSize, out double maxDepth)
         {
-            SwmmCurvesInputSection curves = (SwmmCurvesInputSection)InputFile.GetSection(SectionTypes.CURVES);
+            SwmmCurvesInputSection curves = (SwmmCurvesInputSection)InputFile.GetSection(SwmmSectionNames.CURVES);
 
             ConduitTypeEnum type = (ConduitTypeEnum) ConduitDataChunk.GetValue("ConduitType", CurrentID);
 
@@ -716,11 +716,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             IUnitizedField              depths  = null;
             IUnitizedField              widths  = null;
 
-            SwmmTransectsInputSection transects = (SwmmTransectsInputSection)InputFile.GetSection(SectionTypes.TRANSECTS);
+            SwmmTransectsInputSection transects = (SwmmTransectsInputSection)InputFile.GetSection(SwmmSectionNames.TRANSECTS);
 
             int flowCount = 0;
 
-            if (type == ConduitTypeEnum.User)
+            if (type == ConduitTypeEnum.UserDefined)
             {
                 curve   = (ICollectionFieldListManager) ConduitDataChunk.GetValue("ElevationWidthCurve", CurrentID);
                 depths  = (IUnitizedField) curve.Field("ElevationWidthCurve_IrregClosedElevation");
@@ -938,7 +938,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             // The None shape alone marks a conduit as a dummy; it is exported with the DUMMY
             // section type.
-            return ((ConduitShapeEnum)ConduitDataChunk.GetValue("ConduitShape", CurrentID)) == ConduitShapeEnum.None;
+            return ((ConduitShapeEnum)ConduitDataChunk.GetValue("ConduitShape", CurrentID)) == ConduitShapeEnum.Undefined;
         }
 
         protected double GlobalTractiveStress
@@ -974,7 +974,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         }
         protected override int ElementType 
         { 
-            get { return (int) Conduit.ElementEnumType; } 
+            get { return (int) DomainElementType.ConduitElementManager; } 
         }
 
         /// <summary>
