@@ -367,17 +367,17 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
                                                                                       AlternativeTypeEnum.Input);
 
             manager.Reset();
-            manager.AddEntry("HMIGeometryScaledArea", DomainElementTypeEnum.Polygon, AlternativeTypeEnum.HmiDataSetGeometryAlternative, true, DataChunkletType.Bulk);
-            manager.AddEntry("HMIGeometry", DomainElementTypeEnum.Polygon, AlternativeTypeEnum.HmiDataSetGeometryAlternative, true, DataChunkletType.Bulk);
-            SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(manager, DomainElementTypeEnum.Polygon, AlternativeTypeEnum.HmiDataSetGeometryAlternative, _CatchmentDataChunk);
+            manager.AddEntry("HMIGeometryScaledArea", DomainElementTypeEnum.Polygon, AlternativeType.HmiDataSetGeometryAlternative, true, DataChunkletType.Bulk);
+            manager.AddEntry("HMIGeometry", DomainElementTypeEnum.Polygon, AlternativeType.HmiDataSetGeometryAlternative, true, DataChunkletType.Bulk);
+            SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(manager, DomainElementTypeEnum.Polygon, AlternativeType.HmiDataSetGeometryAlternative, _CatchmentDataChunk);
 
             manager.Reset();
-            manager.AddEntry("RainfallRunoff_UseLocalRainfall", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.RainfallRunoff, false, DataChunkletType.Bulk);
-            manager.AddEntry("RainfallRunoff_StormEventID", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.RainfallRunoff, false, DataChunkletType.Bulk);
-            manager.AddEntry("RainfallRunoff_HasSnowPack", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.RainfallRunoff, false, DataChunkletType.Bulk);
-            manager.AddEntry("RainfallRunoff_SnowPack", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.RainfallRunoff, false,
+            manager.AddEntry("RainfallRunoff_UseLocalRainfall", DomainElementTypeEnum.CatchmentElementManager, AlternativeType.RainfallRunoffAlternative, false, DataChunkletType.Bulk);
+            manager.AddEntry("RainfallRunoff_StormEventID", DomainElementTypeEnum.CatchmentElementManager, AlternativeType.RainfallRunoffAlternative, false, DataChunkletType.Bulk);
+            manager.AddEntry("RainfallRunoff_HasSnowPack", DomainElementTypeEnum.CatchmentElementManager, AlternativeType.RainfallRunoffAlternative, false, DataChunkletType.Bulk);
+            manager.AddEntry("RainfallRunoff_SnowPack", DomainElementTypeEnum.CatchmentElementManager, AlternativeType.RainfallRunoffAlternative, false,
                                 DataChunkletType.Bulk, MessageKeys.FieldNotBlank);
-            SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(manager, DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.RainfallRunoff, _CatchmentDataChunk);
+            SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(manager, DomainElementTypeEnum.CatchmentElementManager, AlternativeType.RainfallRunoffAlternative, _CatchmentDataChunk);
 
             manager.Reset();
             manager.AddEntry("LandUsesCollectionCount", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
@@ -525,10 +525,10 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
             DataManager manager = new DataManager();
 
             manager.AddEntry("BoundaryConditionType", outfallNodeDomainElementType,
-                                AlternativeTypeEnum.BoundaryCondition, false, DataChunkletType.Individual);
+                                AlternativeType.BoundaryConditionAlternative, false, DataChunkletType.Individual);
 
             manager.AddEntry("BoundaryElementType_ElementID", outfallNodeDomainElementType,
-                                AlternativeTypeEnum.BoundaryCondition, false, DataChunkletType.Individual);
+                                AlternativeType.BoundaryConditionAlternative, false, DataChunkletType.Individual);
 
             return SwmmDataHelper.Instance.GetDataChunk(manager);
         }
@@ -627,7 +627,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
             if (domainElementType == DomainElementTypeEnum.OutFall)
             {
                 var boundaryConditionTypeField = DynamicDomainDataSet.FieldManager.DomainElementField("BoundaryConditionType",
-                                                                                                 (int)AlternativeTypeEnum.BoundaryCondition, (int)DomainElementTypeEnum.OutFall);
+                                                                                                 (int)AlternativeType.BoundaryConditionAlternative, (int)DomainElementTypeEnum.OutFall);
 
                 var boundaryConditionType = (BoundaryConditionTypeEnum)boundaryConditionTypeField.GetValue(nodeID);
 
@@ -635,7 +635,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
                 {
 
                     var hydrographIDField = DynamicDomainDataSet.FieldManager.DomainElementField("BoundaryElementType_ElementID",
-                                                                                        (int)AlternativeTypeEnum.BoundaryCondition, (int)DomainElementTypeEnum.OutFall);
+                                                                                        (int)AlternativeType.BoundaryConditionAlternative, (int)DomainElementTypeEnum.OutFall);
 
                    object hydrographSwmmNodeObject = hydrographIDField.GetValue(nodeID);
 
@@ -1297,7 +1297,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
         /// </summary>
         private IHmIDDelayedCollection GetLIDElementAssociatedWithCatchment() {
             IField catchmentIDLIDFrom = DynamicDomainDataSet.FieldManager.DomainElementField("LID_ParentCatchment", (int)DomainElementTypeEnum.LIDElementManager);
-            IField hmiIsActive = DynamicDomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeTypeEnum.HMIActiveTopologyAlternative, (int)DomainElementTypeEnum.LIDElementManager);
+            IField hmiIsActive = DynamicDomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementTypeEnum.LIDElementManager);
 
             Syrofen.Support.Support.FilterContext routeFromCatchmentFilter = new Syrofen.Support.Support.FilterContext(catchmentIDLIDFrom, ComparisonOperator.EqualTo, IDomainElement.Id);
             Syrofen.Support.Support.FilterContext isActive = new Syrofen.Support.Support.FilterContext(hmiIsActive, ComparisonOperator.EqualTo, true);

@@ -50,20 +50,20 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             // Closed and open cross-section nodes share the same field list. The only difference
             // is the field that says whether the node has a cross-section.
             DataManager closedCxDataManager = new DataManager();
-            closedCxDataManager.AddEntry("RoughnessType", DomainElementType.ClosedCrossSection, AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk, MessageKeys.Validation_20108);
-            closedCxDataManager.AddEntry("Physical_InvertElevation", DomainElementType.ClosedCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
-            closedCxDataManager.AddEntry("CxDataType", DomainElementType.ClosedCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
-            closedCxDataManager.AddEntry("CrossSectionType", DomainElementType.ClosedCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
-            closedCxDataManager.AddEntry("Physical_CrossSectionHasCrossSection", DomainElementType.ClosedCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
-            closedCxDataManager.AddEntry("CatalogCrossSectionType_CatalogConduitID", DomainElementType.ClosedCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Calculations_20143);
-            closedCxDataManager.AddEntry("CatalogCrossSectionType_CatalogConduitSIze", DomainElementType.ClosedCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
-            closedCxDataManager.AddEntry("RoughnessDepthCurve", DomainElementType.ClosedCrossSection, AlternativeType.PhysicalAlternative, true, DataChunkletType.Individual);
-            closedCxDataManager.AddEntry("RoughnessFlowCurve", DomainElementType.ClosedCrossSection, AlternativeType.PhysicalAlternative, true, DataChunkletType.Individual);
-            closedCxDataManager.AddEntry("TrapizoidalCxType_CxBottomWidth", DomainElementType.ClosedCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
-            closedCxDataManager.AddEntry("TrapizoidalCxType_CxChannelDepth", DomainElementType.ClosedCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Validation_20137);
-            closedCxDataManager.AddEntry("TrapizoidalCxType_CxLeftSideSlope", DomainElementType.ClosedCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
-            closedCxDataManager.AddEntry("TrapizoidalCxType_CxRightSideSlope", DomainElementType.ClosedCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
-            closedCxDataManager.AddEntry("Physical_ManningsN", DomainElementType.ClosedCrossSection, AlternativeType.PhysicalAlternative, true, DataChunkletType.Individual);
+            closedCxDataManager.AddEntry("RoughnessType", DomainElementType.CrossSectionNodeElementManager, AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk, MessageKeys.Validation_20108);
+            closedCxDataManager.AddEntry("Physical_InvertElevation", DomainElementType.CrossSectionNodeElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            closedCxDataManager.AddEntry("CxDataType", DomainElementType.CrossSectionNodeElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            closedCxDataManager.AddEntry("CrossSectionType", DomainElementType.CrossSectionNodeElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            closedCxDataManager.AddEntry("Physical_CrossSectionHasCrossSection", DomainElementType.CrossSectionNodeElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            closedCxDataManager.AddEntry("CatalogCrossSectionType_CatalogConduitID", DomainElementType.CrossSectionNodeElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Calculations_20143);
+            closedCxDataManager.AddEntry("CatalogCrossSectionType_CatalogConduitSIze", DomainElementType.CrossSectionNodeElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+            closedCxDataManager.AddEntry("RoughnessDepthCurve", DomainElementType.CrossSectionNodeElementManager, AlternativeType.PhysicalAlternative, true, DataChunkletType.Individual);
+            closedCxDataManager.AddEntry("RoughnessFlowCurve", DomainElementType.CrossSectionNodeElementManager, AlternativeType.PhysicalAlternative, true, DataChunkletType.Individual);
+            closedCxDataManager.AddEntry("TrapizoidalCxType_CxBottomWidth", DomainElementType.CrossSectionNodeElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
+            closedCxDataManager.AddEntry("TrapizoidalCxType_CxChannelDepth", DomainElementType.CrossSectionNodeElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Validation_20137);
+            closedCxDataManager.AddEntry("TrapizoidalCxType_CxLeftSideSlope", DomainElementType.CrossSectionNodeElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
+            closedCxDataManager.AddEntry("TrapizoidalCxType_CxRightSideSlope", DomainElementType.CrossSectionNodeElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
+            closedCxDataManager.AddEntry("Physical_ManningsN", DomainElementType.CrossSectionNodeElementManager, AlternativeType.PhysicalAlternative, true, DataChunkletType.Individual);
 
             this._CxDataChunk = SwmmDataHelper.Instance.GetDataChunk(closedCxDataManager);
             // The side slopes are tagged with the lateral slope unit, so values read from this
@@ -73,20 +73,20 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 
             DataManager openCxDataManager = new DataManager();
-            openCxDataManager.AddEntry("RoughnessType", DomainElementType.OpenCrossSection, AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk, MessageKeys.Validation_20108);
-            openCxDataManager.AddEntry("Physical_InvertElevation", DomainElementType.OpenCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
-            openCxDataManager.AddEntry("CxDataType", DomainElementType.OpenCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
-            openCxDataManager.AddEntry("CrossSectionType", DomainElementType.OpenCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
-            openCxDataManager.AddEntry("Physical_HeadwallHasCrossSection", DomainElementType.OpenCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
-            openCxDataManager.AddEntry("CatalogCrossSectionType_CatalogConduitID", DomainElementType.OpenCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Calculations_20143);
-            openCxDataManager.AddEntry("CatalogCrossSectionType_CatalogConduitSIze", DomainElementType.OpenCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
-            openCxDataManager.AddEntry("RoughnessDepthCurve", DomainElementType.OpenCrossSection, AlternativeType.PhysicalAlternative, true, DataChunkletType.Individual);
-            openCxDataManager.AddEntry("RoughnessFlowCurve", DomainElementType.OpenCrossSection, AlternativeType.PhysicalAlternative, true, DataChunkletType.Individual);
-            openCxDataManager.AddEntry("TrapizoidalCxType_CxBottomWidth", DomainElementType.OpenCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
-            openCxDataManager.AddEntry("TrapizoidalCxType_CxChannelDepth", DomainElementType.OpenCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Validation_20137);
-            openCxDataManager.AddEntry("TrapizoidalCxType_CxLeftSideSlope", DomainElementType.OpenCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
-            openCxDataManager.AddEntry("TrapizoidalCxType_CxRightSideSlope", DomainElementType.OpenCrossSection, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
-            openCxDataManager.AddEntry("Physical_ManningsN", DomainElementType.OpenCrossSection, AlternativeType.PhysicalAlternative, true, DataChunkletType.Individual);
+            openCxDataManager.AddEntry("RoughnessType", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk, MessageKeys.Validation_20108);
+            openCxDataManager.AddEntry("Physical_InvertElevation", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            openCxDataManager.AddEntry("CxDataType", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            openCxDataManager.AddEntry("CrossSectionType", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            openCxDataManager.AddEntry("Physical_HeadwallHasCrossSection", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            openCxDataManager.AddEntry("CatalogCrossSectionType_CatalogConduitID", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Calculations_20143);
+            openCxDataManager.AddEntry("CatalogCrossSectionType_CatalogConduitSIze", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+            openCxDataManager.AddEntry("RoughnessDepthCurve", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, true, DataChunkletType.Individual);
+            openCxDataManager.AddEntry("RoughnessFlowCurve", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, true, DataChunkletType.Individual);
+            openCxDataManager.AddEntry("TrapizoidalCxType_CxBottomWidth", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
+            openCxDataManager.AddEntry("TrapizoidalCxType_CxChannelDepth", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Validation_20137);
+            openCxDataManager.AddEntry("TrapizoidalCxType_CxLeftSideSlope", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
+            openCxDataManager.AddEntry("TrapizoidalCxType_CxRightSideSlope", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
+            openCxDataManager.AddEntry("Physical_ManningsN", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, true, DataChunkletType.Individual);
 
             this._HwDataChunk = SwmmDataHelper.Instance.GetDataChunk(openCxDataManager);
             _HwDataChunk.SetUnit("TrapizoidalCxType_CxLeftSideSlope", UnitConversionManager.UnitIndex.LateralSlope);
@@ -121,17 +121,17 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             bool startNodeHasCx = false;
             bool stopNodeHasCx = false;
 
-            if (startNodeType == (int)DomainElementType.ClosedCrossSection)
+            if (startNodeType == (int)DomainElementType.CrossSectionNodeElementManager)
             {
                 _CurrentCxID = startNodeID;
-                _CurrentCxType = DomainElementType.ClosedCrossSection;
+                _CurrentCxType = DomainElementType.CrossSectionNodeElementManager;
                 // The unboxing cast requires the flag to be stored as a non-null bool.
                 startNodeHasCx = (bool)_CxDataChunk.GetValue("Physical_CrossSectionHasCrossSection", startNodeID);
             }
-            else if (startNodeType == (int)DomainElementType.OpenCrossSection)
+            else if (startNodeType == (int)DomainElementType.Headwall)
             {
                 _CurrentCxID = startNodeID;
-                _CurrentCxType = DomainElementType.OpenCrossSection;
+                _CurrentCxType = DomainElementType.Headwall;
                 startNodeHasCx = (bool)_HwDataChunk.GetValue("Physical_HeadwallHasCrossSection", startNodeID);
             }
 
@@ -146,16 +146,16 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             // flag is false, a cross-section node at the stop end replaces it in _CurrentCxID.
             if (!stopNodeIsCrossSection || !startNodeHasCx)
             {
-                if (stopNodeType == (int)DomainElementType.ClosedCrossSection)
+                if (stopNodeType == (int)DomainElementType.CrossSectionNodeElementManager)
                 {
                     _CurrentCxID = stopNodeID;
-                    _CurrentCxType = DomainElementType.ClosedCrossSection;
+                    _CurrentCxType = DomainElementType.CrossSectionNodeElementManager;
                     stopNodeHasCx = (bool)_CxDataChunk.GetValue("Physical_CrossSectionHasCrossSection", stopNodeID);
                 }
-                else if (stopNodeType == (int)DomainElementType.OpenCrossSection)
+                else if (stopNodeType == (int)DomainElementType.Headwall)
                 {
                     _CurrentCxID = stopNodeID;
-                    _CurrentCxType = DomainElementType.OpenCrossSection;
+                    _CurrentCxType = DomainElementType.Headwall;
                     stopNodeHasCx = (bool)_HwDataChunk.GetValue("Physical_HeadwallHasCrossSection", stopNodeID);
                 }
 
@@ -450,7 +450,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             // Only open cross-section nodes use the headwall chunk. Every other element type,
             // including IDs that are not cross-sections, falls back to the closed chunk.
-            if (DynamicDomainDataSet.DomainElementTypeID(endNodeElementID) == (int)DomainElementType.OpenCrossSection)
+            if (DynamicDomainDataSet.DomainElementTypeID(endNodeElementID) == (int)DomainElementType.Headwall)
             {
                 return _HwDataChunk;
             }

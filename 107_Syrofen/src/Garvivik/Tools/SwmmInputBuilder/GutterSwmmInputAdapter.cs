@@ -69,22 +69,22 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		{
 			SwmmDataHelper.DataManager nodeInitializer = new SwmmDataHelper.DataManager();
 			//Physical
-			nodeInitializer.AddEntry("Physical_GroundElevation", (DomainElementType)ElementTypeEnum.Node, (AlternativeType)AlternativeTypeEnum.Physical, false, DataChunkletType.Individual);
-			nodeInitializer.AddEntry("Physical_InvertElevation", (DomainElementType)ElementTypeEnum.InvertNode, (AlternativeType)AlternativeTypeEnum.Physical, false, DataChunkletType.Individual);
+			nodeInitializer.AddEntry("Physical_GroundElevation", (DomainElementType)ElementTypeEnum.Node, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+			nodeInitializer.AddEntry("Physical_InvertElevation", (DomainElementType)ElementTypeEnum.InvertNode, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
 			//Outfall
-			nodeInitializer.AddEntry("BoundaryConditionType", (DomainElementType)ElementTypeEnum.Outfall, (AlternativeType)AlternativeTypeEnum.Network, true, DataChunkletType.Bulk);
-			nodeInitializer.AddEntry("BoundaryElementType_ElementID", (DomainElementType)ElementTypeEnum.Outfall, (AlternativeType)AlternativeTypeEnum.Network, true, DataChunkletType.Individual);
+			nodeInitializer.AddEntry("BoundaryConditionType", DomainElementType.OutfallElementManager, (AlternativeType)AlternativeTypeEnum.Network, true, DataChunkletType.Bulk);
+			nodeInitializer.AddEntry("BoundaryElementType_ElementID", DomainElementType.OutfallElementManager, (AlternativeType)AlternativeTypeEnum.Network, true, DataChunkletType.Individual);
 
 			_NodeData = SwmmDataHelper.Instance.GetDataChunk(nodeInitializer);
 
 			SwmmDataHelper.DataManager gutterInitializer = new SwmmDataHelper.DataManager();
-			gutterInitializer.AddEntry("HMITopologyStartNodeID", (DomainElementType)ElementTypeEnum.Gutter, (AlternativeType)AlternativeTypeEnum.HmiTopology, false, DataChunkletType.Bulk);
-			gutterInitializer.AddEntry("HMITopologyStopNodeID", (DomainElementType)ElementTypeEnum.Gutter, (AlternativeType)AlternativeTypeEnum.HmiTopology, false, DataChunkletType.Bulk);
+			gutterInitializer.AddEntry("HMITopologyStartNodeID", DomainElementType.GutterLinkElementManager, AlternativeType.HMIDataSetTopologyAlternative, false, DataChunkletType.Bulk);
+			gutterInitializer.AddEntry("HMITopologyStopNodeID", DomainElementType.GutterLinkElementManager, AlternativeType.HMIDataSetTopologyAlternative, false, DataChunkletType.Bulk);
 			//Physical
-			gutterInitializer.AddEntry("Physical_IsUserDefinedLength", (DomainElementType)ElementTypeEnum.Gutter, (AlternativeType)AlternativeTypeEnum.Physical, false, DataChunkletType.Bulk);
-			gutterInitializer.AddEntry("Physical_UserDefinedLength", (DomainElementType)ElementTypeEnum.Gutter, (AlternativeType)AlternativeTypeEnum.Physical, false, DataChunkletType.Bulk);
+			gutterInitializer.AddEntry("Physical_IsUserDefinedLength", DomainElementType.GutterLinkElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+			gutterInitializer.AddEntry("Physical_UserDefinedLength", DomainElementType.GutterLinkElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
 			//Geometry
-			gutterInitializer.AddEntry("HMIGeometryScaledLength", (DomainElementType)ElementTypeEnum.Gutter, (AlternativeType)AlternativeTypeEnum.Geometry, false, DataChunkletType.Bulk);
+			gutterInitializer.AddEntry("HMIGeometryScaledLength", DomainElementType.GutterLinkElementManager, AlternativeType.HmiDataSetGeometryAlternative, false, DataChunkletType.Bulk);
 			_GutterData = SwmmDataHelper.Instance.GetDataChunk(gutterInitializer);
 		}
 

@@ -61,20 +61,20 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		private void InitializeHeadwaterDataChunk()
 		{
 			SwmmDataHelper.DataManager initializer = new SwmmDataHelper.DataManager();
-			initializer.AddEntry("Physical_UpstreamPondID", (DomainElementType)ElementTypeEnum.HeadwallNode, (AlternativeType)AlternativeTypeEnum.Physical, false, DataChunkletType.Individual);
+			initializer.AddEntry("Physical_UpstreamPondID", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
 
-			initializer.AddEntry("Physical_InvertElevation", (DomainElementType)ElementTypeEnum.HeadwallNode, (AlternativeType)AlternativeTypeEnum.Physical, true, DataChunkletType.Bulk);
-			initializer.AddEntry("Physical_GroundElevation", (DomainElementType)ElementTypeEnum.HeadwallNode, (AlternativeType)AlternativeTypeEnum.Physical, true, DataChunkletType.Bulk);
+			initializer.AddEntry("Physical_InvertElevation", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk);
+			initializer.AddEntry("Physical_GroundElevation", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk);
 
-			initializer.AddEntry("Physical_HeadwallHasCrossSection", (DomainElementType)ElementTypeEnum.HeadwallNode, (AlternativeType)AlternativeTypeEnum.Physical, false, DataChunkletType.Individual);
-			initializer.AddEntry("CrossSectionType", (DomainElementType)ElementTypeEnum.HeadwallNode, (AlternativeType)AlternativeTypeEnum.Physical, false, DataChunkletType.Individual);
+			initializer.AddEntry("Physical_HeadwallHasCrossSection", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+			initializer.AddEntry("CrossSectionType", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
 
-			initializer.AddEntry("CxDataType", (DomainElementType)ElementTypeEnum.HeadwallNode, (AlternativeType)AlternativeTypeEnum.Physical, false, DataChunkletType.Individual);
-			initializer.AddEntry("CatalogCrossSectionType_CatalogConduitID", (DomainElementType)ElementTypeEnum.HeadwallNode, (AlternativeType)AlternativeTypeEnum.Physical, false, DataChunkletType.Individual);
-			initializer.AddEntry("CatalogCrossSectionType_CatalogConduitSIze", (DomainElementType)ElementTypeEnum.HeadwallNode, (AlternativeType)AlternativeTypeEnum.Physical, false, DataChunkletType.Individual);
-			initializer.AddEntry("TrapizoidalCxType_CxChannelDepth", (DomainElementType)ElementTypeEnum.HeadwallNode, (AlternativeType)AlternativeTypeEnum.Physical, false, DataChunkletType.Individual);
+			initializer.AddEntry("CxDataType", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+			initializer.AddEntry("CatalogCrossSectionType_CatalogConduitID", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+			initializer.AddEntry("CatalogCrossSectionType_CatalogConduitSIze", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+			initializer.AddEntry("TrapizoidalCxType_CxChannelDepth", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
 
-			initializer.AddEntry("IrregularChannelCollection", (DomainElementType)ElementTypeEnum.HeadwallNode, (AlternativeType)AlternativeTypeEnum.Physical, false, DataChunkletType.Individual);
+			initializer.AddEntry("IrregularChannelCollection", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
 			_HeadwallDataChunk = SwmmDataHelper.Instance.GetDataChunk(initializer);
 		}
 

@@ -25,13 +25,13 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
     protected override void ApplyOutletFieldsToDataChunk(DataChunk dataChunk)
     {
       var manager = new DataManager();
-      manager.AddEntry("CsOrificeShape", SupportElementType.ControlStructure, true, DataChunkletType.Bulk);
-      manager.AddEntry("CsOrificeStructureType_CsOrificeCoefficient", SupportElementType.ControlStructure, true, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.Generic_ParamContext);
-      manager.AddEntry("CsOrificeStructureType_OrificeOpenCloseTime", SupportElementType.ControlStructure, true, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.Generic_Time);
-      manager.AddEntry("CsStructureOrificeType", SupportElementType.ControlStructure, true, DataChunkletType.Individual);
-      manager.AddEntry("CsCircleOrificeType_CsOrificeDiameter", SupportElementType.ControlStructure, true, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.Generic_ParamContext);
-      manager.AddEntry("CsRectangleOrificeType_CsOrificeHeight", SupportElementType.ControlStructure, true, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.Generic_ParamContext);
-      manager.AddEntry("CsRectangleOrificeType_CsOrificeWidth", SupportElementType.ControlStructure, true, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.Generic_ParamContext);
+      manager.AddEntry("CsOrificeShape", SupportElementType.ControlStructureElementElementManager, true, DataChunkletType.Bulk);
+      manager.AddEntry("CsOrificeStructureType_CsOrificeCoefficient", SupportElementType.ControlStructureElementElementManager, true, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.Generic_ParamContext);
+      manager.AddEntry("CsOrificeStructureType_OrificeOpenCloseTime", SupportElementType.ControlStructureElementElementManager, true, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.Generic_Time);
+      manager.AddEntry("CsStructureOrificeType", SupportElementType.ControlStructureElementElementManager, true, DataChunkletType.Individual);
+      manager.AddEntry("CsCircleOrificeType_CsOrificeDiameter", SupportElementType.ControlStructureElementElementManager, true, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.Generic_ParamContext);
+      manager.AddEntry("CsRectangleOrificeType_CsOrificeHeight", SupportElementType.ControlStructureElementElementManager, true, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.Generic_ParamContext);
+      manager.AddEntry("CsRectangleOrificeType_CsOrificeWidth", SupportElementType.ControlStructureElementElementManager, true, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.Generic_ParamContext);
       DataHelper.Instance.ApplyToDataChunk(manager, dataChunk);
     }
 

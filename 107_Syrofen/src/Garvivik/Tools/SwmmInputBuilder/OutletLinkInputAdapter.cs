@@ -29,12 +29,12 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
     protected override void ApplyOutletFieldsToDataChunk(DataChunk dataChunk)
     {
       var manager = new DataManager();
-      manager.AddEntry("DepthOrHeadType", SupportElementType.ControlStructure, true, DataChunkletType.Individual);
-      manager.AddEntry("ControlFunctionUSFlowUnit", SupportElementType.ControlStructure, true, DataChunkletType.Individual);
-      manager.AddEntry("ControlFunctionSIFlowUnit", SupportElementType.ControlStructure, true, DataChunkletType.Individual);
-      manager.AddEntry("CsConduitControlFunctionType_CsConduitControlCoefficient", SupportElementType.ControlStructure, true, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.Generic_ParamContext);
-      manager.AddEntry("CsConduitControlFunctionType_CsConduitControlExponent", SupportElementType.ControlStructure, true, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.Generic_Time);
-      manager.AddEntry("OutletRatingCurve", SupportElementType.ControlStructure, true, DataChunkletType.Individual);
+      manager.AddEntry("DepthOrHeadType", SupportElementType.ControlStructureElementElementManager, true, DataChunkletType.Individual);
+      manager.AddEntry("ControlFunctionUSFlowUnit", SupportElementType.ControlStructureElementElementManager, true, DataChunkletType.Individual);
+      manager.AddEntry("ControlFunctionSIFlowUnit", SupportElementType.ControlStructureElementElementManager, true, DataChunkletType.Individual);
+      manager.AddEntry("CsConduitControlFunctionType_CsConduitControlCoefficient", SupportElementType.ControlStructureElementElementManager, true, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.Generic_ParamContext);
+      manager.AddEntry("CsConduitControlFunctionType_CsConduitControlExponent", SupportElementType.ControlStructureElementElementManager, true, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.Generic_Time);
+      manager.AddEntry("OutletRatingCurve", SupportElementType.ControlStructureElementElementManager, true, DataChunkletType.Individual);
       DataHelper.Instance.ApplyToDataChunk(manager, dataChunk);
     }
 
@@ -71,8 +71,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
       MapValueToSection<DepthOrHeadTypeEnum>(ControlStructureDataChunk, row, "DepthOrHeadType", "OutletType", funcType => funcType == DepthOrHeadTypeEnum.Depth ? "FUNCTIONAL/DEPTH" : "FUNCTIONAL/HEAD");
 
       //Extract data to convert units
-      double coefficient = (double)ControlStructureDataChunk.GetValueAndValidate("CsConduitControlFunctionType_CsConduitControlCoefficient", CurrentID, SupportElementType.ControlStructure);
-      double exponent = (double)ControlStructureDataChunk.GetValueAndValidate("CsConduitControlFunctionType_CsConduitControlExponent", CurrentID, SupportElementType.ControlStructure);
+      double coefficient = (double)ControlStructureDataChunk.GetValueAndValidate("CsConduitControlFunctionType_CsConduitControlCoefficient", CurrentID, SupportElementType.ControlStructureElementElementManager);
+      double exponent = (double)ControlStructureDataChunk.GetValueAndValidate("CsConduitControlFunctionType_CsConduitControlExponent", CurrentID, SupportElementType.ControlStructureElementElementManager);
       // The source flow unit comes from the field for the function's own unit system. Metric
       // functions convert from their SI flow unit, and the others from their US one.
       string flowUnitKey = functionUnitSystem == UnitConversionManager.UnitSystemIndex.SISystemIndex ? "ControlFunctionSIFlowUnit" : "ControlFunctionUSFlowUnit";

@@ -76,8 +76,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		protected void InitializeData()
 		{
 			DataManager dManager = new DataManager();
-			dManager.AddEntry( "ControlStructureElement_CsCrestElevation", SupportElementType.ControlStructure, true, DataChunkletType.Bulk );
-			dManager.AddEntry( "ControlStructureElement_CsHasFlapGate", SupportElementType.ControlStructure, true, DataChunkletType.Bulk );
+			dManager.AddEntry( "ControlStructureElement_CsCrestElevation", SupportElementType.ControlStructureElementElementManager, true, DataChunkletType.Bulk );
+			dManager.AddEntry( "ControlStructureElement_CsHasFlapGate", SupportElementType.ControlStructureElementElementManager, true, DataChunkletType.Bulk );
 			_ControlStructureDataChunk = SwmmDataHelper.Instance.GetDataChunk( dManager );
 			this.ApplyOutletFieldsToDataChunk( _ControlStructureDataChunk );
 		}

@@ -5,6 +5,7 @@ using Syrofen.Domain.StormSewer;
 using Syrofen.Support.User;
 using Syrofen.Domain.StormSewer.Library.DataLoaders;
 using Syrofen.Domain.StormSewer.Library.Gutters;
+using Syrofen.SwmmInputBuilder;
 using static Syrofen.SwmmInputBuilder.SwmmDataHelper;
 using DataManager = Syrofen.SwmmInputBuilder.SwmmDataHelper.DataManager;
 
