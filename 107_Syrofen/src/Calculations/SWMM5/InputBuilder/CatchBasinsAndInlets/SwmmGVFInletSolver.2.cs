@@ -66,7 +66,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
         /// </summary>
         public Curve GetDepthCapturedFlowCurve()
         {
-            Curve curve = new Curve(default(Support.Units.UnitConversionManager.UnitIndex), default(Support.Units.UnitConversionManager.UnitIndex));
+            Curve curve = new Curve(default(Syrofen.Support.Units.UnitConversionManager.UnitIndex), default(Syrofen.Support.Units.UnitConversionManager.UnitIndex));
             int count = Count;
             for (int i = 0; i < count; i++)
             {
@@ -78,7 +78,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 
         public Curve GetInflowDepthCurve()
         {
-            Curve curve = new Curve(default(Support.Units.UnitConversionManager.UnitIndex), default(Support.Units.UnitConversionManager.UnitIndex));
+            Curve curve = new Curve(default(Syrofen.Support.Units.UnitConversionManager.UnitIndex), default(Syrofen.Support.Units.UnitConversionManager.UnitIndex));
             int count = Count;
             for (int i = 0; i < count; i++)
             {
@@ -90,7 +90,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 
         public Curve GetInflowSpreadCurve()
         {
-            Curve curve = new Curve(default(Support.Units.UnitConversionManager.UnitIndex), default(Support.Units.UnitConversionManager.UnitIndex));
+            Curve curve = new Curve(default(Syrofen.Support.Units.UnitConversionManager.UnitIndex), default(Syrofen.Support.Units.UnitConversionManager.UnitIndex));
             int count = Count;
             for (int i = 0; i < count; i++)
             {
@@ -102,7 +102,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 
         public Curve GetInflowCapturedFlowCurve()
         {
-            Curve curve = new Curve(default(Support.Units.UnitConversionManager.UnitIndex), default(Support.Units.UnitConversionManager.UnitIndex));
+            Curve curve = new Curve(default(Syrofen.Support.Units.UnitConversionManager.UnitIndex), default(Syrofen.Support.Units.UnitConversionManager.UnitIndex));
             int count = Count;
             for (int i = 0; i < count; i++)
             {
