@@ -63,10 +63,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		protected override int GetTotalCount()
 		{
 			int count = base.GetTotalCount();			
-			count += DynamicDomainDataSet.DomainElementManager(DomainDataSetResources.DomainElementType.PressurePipeElementManager).Count;
-			count += DynamicDomainDataSet.DomainElementManager(DomainDataSetResources.DomainElementType.PressureJunctionElementManager).Count;
-			count += DynamicDomainDataSet.DomainElementManager(DomainDataSetResources.DomainElementType.JunctionChamberElementManager).Count;
-			count += DynamicDomainDataSet.DomainElementManager(DomainDataSetResources.DomainElementType.AirValveElementManager).Count;
+			count += DynamicDomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.PressurePipeElementManager).Count;
+			count += DynamicDomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.PressureJunctionElementManager).Count;
+			count += DynamicDomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.JunctionChamberElementManager).Count;
+			count += DynamicDomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.AirValveElementManager).Count;
 
 			return count;
 		}
@@ -77,15 +77,15 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			GarvivikElementSwmmInputAdapter adapter = null;
 			switch(el.DomainElementTypeID)
 			{
-				case DomainDataSetResources.DomainElementType.PressureJunctionElementManager:				
+				case (int)Syrofen.Domain.DomainElementType.PressureJunctionElementManager:				
 					// Pressure junctions get no infiltration consolidater, so no summed conduit
 					// infiltration is applied to them.
 					return new PressureJunctionSwmmInputAdapter(el, DynamicDomainDataSet, SwmmInputFile, DrainageMasterCalculator, this);
-				case DomainDataSetResources.DomainElementType.JunctionChamberElementManager:				
+				case (int)Syrofen.Domain.DomainElementType.JunctionChamberElementManager:				
 					adapter = new JunctionChamberSwmmInputAdapter(el, DynamicDomainDataSet, SwmmInputFile, DrainageMasterCalculator, this);
 					((NodeSwmmInputAdapter2)adapter).InfiltrationConsolidater = InfiltrationConsolidater;
 					return adapter;
-				case DomainDataSetResources.DomainElementType.AirValveElementManager:
+				case (int)Syrofen.Domain.DomainElementType.AirValveElementManager:
 					// One air valve adapter is reused for every air valve. Only its element is
 					// swapped, so the returned adapter is not valid once the next air valve is
 					// requested.
@@ -104,9 +104,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		{					
 			// The base nodes are exported before the added node types.
 			base.ExportNodes();
-			BuildStandardNodes("hmts.info.BuildStandardNodesPressureJunctions", DynamicDomainDataSet.DomainElementManager(DomainDataSetResources.DomainElementType.PressureJunctionElementManager));
-			BuildStandardNodes("hmts.info.BuildStandardNodesJunctionChambers", DynamicDomainDataSet.DomainElementManager(DomainDataSetResources.DomainElementType.JunctionChamberElementManager));				
-			BuildStandardNodes("hmts.info.BuildStandardNodesAirValves", DynamicDomainDataSet.DomainElementManager(DomainDataSetResources.DomainElementType.AirValveElementManager));	
+			BuildStandardNodes("hmts.info.BuildStandardNodesPressureJunctions", DynamicDomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.PressureJunctionElementManager));
+			BuildStandardNodes("hmts.info.BuildStandardNodesJunctionChambers", DynamicDomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.JunctionChamberElementManager));				
+			BuildStandardNodes("hmts.info.BuildStandardNodesAirValves", DynamicDomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.AirValveElementManager));	
 			// This warning is raised once when any conduit has a nonzero infiltration type.
 			if(InfiltrationConsolidater.HasInfiltration)
 			{
@@ -118,7 +118,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		protected override void ExportLinks()
 		{
 			base.ExportLinks();
-			IDomainElementManager container = DynamicDomainDataSet.DomainElementManager(DomainDataSetResources.DomainElementType.PressurePipeElementManager);
+			IDomainElementManager container = DynamicDomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.PressurePipeElementManager);
 			int containerSize = container.Count;
 			
 			AddTask("hmts.info.ProgressDescriptionPressurePipes", containerSize);
@@ -147,7 +147,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 						{
 							IOutletStructureTopologyData topoInfo = (IOutletStructureTopologyData)UpstreamDownstreamMap[pondOutletID];
 							topoInfo.LinkId = element.Id;
-							topoInfo.LinkType = (Syrofen.Domain.DomainElementType)DomainDataSetResources.DomainElementType.PressurePipeElementManager;
+							topoInfo.LinkType = Syrofen.Domain.DomainElementType.PressurePipeElementManager;
 						}
 
 					}				
