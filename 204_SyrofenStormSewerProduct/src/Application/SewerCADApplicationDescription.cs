@@ -4,7 +4,6 @@ using Syrofen.Support;
 using Syrofen.Support.Support;
 using Syrofen.LicensingFacade;
 using Syrofen.Framework.Application;
-using Syrofen.StormSewerProduct.Calculations;
 using Syrofen.StormSewerProduct.Library;
 
 namespace Syrofen.StormSewerProduct.Application

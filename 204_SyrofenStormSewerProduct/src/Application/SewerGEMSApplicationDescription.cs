@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.LicensingFacade;
-using Syrofen.StormSewerProduct.Calculations;
 using Syrofen.StormSewerProduct.Library;
 
 namespace Syrofen.StormSewerProduct.Application

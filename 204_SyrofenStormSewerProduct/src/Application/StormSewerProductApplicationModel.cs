@@ -11,12 +11,9 @@ using Syrofen.Support.User;
 // Framework
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Validation;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.Framework.Support.User;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Resource;
 // Domain
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.ModelingObjects;

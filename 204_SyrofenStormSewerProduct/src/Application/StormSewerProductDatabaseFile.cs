@@ -2,12 +2,10 @@ using System;
 using System.IO;
 
 using Syrofen.Framework.Application;
-using Syrofen.Support.Application;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Calculations.HydrologyAndHydraulics.Domain;
-using Syrofen.Calculations.Support.Domain;
 using Syrofen.Ixsalio.ModelingObjects.Dynamic;
 using Syrofen.Framework.Manager;
 

@@ -1,5 +1,4 @@
 using Syrofen.Framework.Application;
-using Syrofen.Support.Collections;
 using Syrofen.StormSewerProduct.Application;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;

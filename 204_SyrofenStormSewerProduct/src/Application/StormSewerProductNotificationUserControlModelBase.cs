@@ -5,17 +5,12 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.Framework.Windows.Forms.Grid.Application;
-using Syrofen.Framework.Windows.Forms.Messaging;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Windows.Forms.XtraReports.Application;
 using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 using Syrofen.StormSewerProduct.Support.Application;
-using Syrofen.Support.Hydraulics;
-using Syrofen.Support.Modeling;
 using Syrofen.Support.NumericalMethods;
-using Syrofen.Support.Resources;
 using Syrofen.Support.User;
 
 namespace Syrofen.StormSewerProduct.Application

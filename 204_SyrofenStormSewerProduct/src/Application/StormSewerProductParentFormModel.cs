@@ -1,10 +1,7 @@
-using Syrofen.Domain.LibraryObjects.Advanced;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.Operations;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Domain.GenericModel.Applications;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Mapping.Support;

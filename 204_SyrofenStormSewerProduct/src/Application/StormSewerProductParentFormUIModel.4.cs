@@ -15,7 +15,6 @@ using Syrofen.Framework.EditorModel;
 using Syrofen.Domain;
 using Syrofen.StormSewer.Application;
 using Syrofen.Domain.StormSewer;
-using Syrofen.StormSewer.Application.Graphical;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Mapping.Support;
 using Syrofen.Mapping.Application;

@@ -18,54 +18,33 @@ using Syrofen.Domain.StormSewer.Support.Components.Hydraulics;
 
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.Application;
 using Syrofen.Support.Library;
 using Syrofen.Support.NumericalMethods;
 
-using Syrofen.Framework.Plugin;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Steema;
 
 using Syrofen.Drawing.Control.Tools;
 using Syrofen.Drawing.Control.Support;
-using Syrofen.Drawing.Manager;
-using Syrofen.Drawing.Plugin;
 using Syrofen.Drawing.Windows.Forms;
-using Syrofen.Drawing.Windows.Forms.Library;
-using Syrofen.Drawing.Windows.Forms.Plugin;
-using Syrofen.Drawing.Windows.Grid;
-using Syrofen.Drawing.Windows.Plugin;
 using Syrofen.Drawing.Domain;
 
-using Syrofen.Drawing.Control.Plugin;
-using Syrofen.Drawing.Control.Presentation;
-using Syrofen.Drawing.Control.Presentation.Tools;
 
 using Syrofen.Calculations.HydrologyAndHydraulics.Domain;
 
 using Syrofen.Calculations.SWMM5;
 
-using Syrofen.OpenModelingFoundation.CommonServices;
-using Syrofen.OpenModelingFoundation.Controls.UIDocking;
 
-using Syrofen.Calculations.Dynamic.CalculationOptions;
 
 using Syrofen.Mapping.Support;
-using Syrofen.Mapping.ProjectWiseFacade;
 
-using Syrofen.FenleLix.Manager;
 
-using Syrofen.MX.Manager;
 
-using Syrofen.Hydraulics.Services.Filtering;
-using Syrofen.Hydraulics.Services.CrossSection;
 
-using Syrofen.Hydraulics.Services;
 
 using Syrofen.Domain.DataExchange.IModel.Support;
 
-using Syrofen.Water.Modeling.Support.Manager;
 
 using Syrofen.Framework.Support.Actions;
 
@@ -73,7 +52,6 @@ using Syrofen.StormSewer.Application;
 
 using Syrofen.StormSewer.Support.Actions;
 
-using Syrofen.StormSewerProduct.Application.UserInformation;
 using Syrofen.StormSewerProduct.Support.Actions;
 
 using Syrofen.Water.Forms.Support.Actions;

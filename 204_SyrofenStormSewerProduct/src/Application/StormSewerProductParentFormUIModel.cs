@@ -1,12 +1,9 @@
 using System.Windows.Forms;
 
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Editors;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Windows.Application;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Framework.Windows.Forms.ModelViews;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
@@ -15,7 +12,6 @@ using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Domain;
 
 using Syrofen.Domain;
-using Syrofen.Domain.Annotation;
 using Syrofen.Domain.StormSewer;
 
 using Syrofen.Calculations.HydrologyAndHydraulics.Domain;
@@ -29,18 +25,13 @@ using Syrofen.ScenarioComparison.Domain;
 using Syrofen.DesignStandards.Forms;
 
 using Syrofen.StormSewer.Application;
-using Syrofen.StormSewer.Application.ModelViews;
-using Syrofen.StormSewer.Support.Application;
 
 using Syrofen.StormSewerProduct.Support.Application;
 using Syrofen.StormSewerProduct.Support.Actions;
-using Syrofen.StormSewer.Application.GraphicArgsEditors.StormSewer;
 
 
-using Syrofen.StormSewerProduct.Application.FileMenu;
 
 using Syrofen.StormSewerProduct.Application.DockingManagers;
-using Syrofen.StormSewerProduct.Application.Graph;
 
 
 namespace Syrofen.StormSewerProduct.Application

@@ -4,7 +4,6 @@ using Syrofen.DesignStandards.Forms;
 using Syrofen.DesignStandards.Forms.Application;
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.DesignStandards;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;

@@ -1,20 +1,14 @@
 using System.Collections.Generic;
 using Syrofen.Domain;
-using Syrofen.Domain.FenleLix;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.ModelingObjects.StormSewer;
 using Syrofen.Framework.Application;
 using Syrofen.StormSewerProduct.Application;
 using Syrofen.StormSewer.Drawing;
 using Syrofen.StormSewerProduct.Support.Actions;
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Globals;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
-using Syrofen.StormSewerProduct.Application.Analysis;
-using Syrofen.StormSewerProduct.Application.View;
-using Syrofen.Support.Activities;
 using Syrofen.StormSewerProduct.Support.Drawing;
 using Syrofen.StormSewerProduct.Support.Actions.Drawing;
 

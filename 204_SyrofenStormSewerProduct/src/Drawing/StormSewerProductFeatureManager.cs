@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using Syrofen.BaseSupportProduct.Forms;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Drawing.Domain;
 using Syrofen.Domain;
@@ -7,10 +6,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Mapping;
 using Syrofen.Mapping.Support;
-using Syrofen.StormSewerProduct.Support.Calculations.StormSewer;
 using Syrofen.StormSewerProduct.Support.Drawing;
-using Syrofen.Support.Display;
-using Syrofen.Support.Drawing;
 using Syrofen.Support.Support;
 using DirectlyConnectedLinksQuery = Syrofen.StormSewerProduct.Support.Calculations.StormSewer.DirectlyConnectedLinksQuery;
 using Syrofen.Framework.Manager;

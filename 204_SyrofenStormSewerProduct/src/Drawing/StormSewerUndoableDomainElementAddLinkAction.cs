@@ -6,7 +6,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 using Syrofen.StormSewerProduct.Application;
-using Syrofen.Support.Display;
 using Syrofen.Support.Units;
 
 namespace Syrofen.StormSewerProduct.Drawing

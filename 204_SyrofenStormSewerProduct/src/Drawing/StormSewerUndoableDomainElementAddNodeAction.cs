@@ -5,7 +5,6 @@ using Syrofen.Drawing.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Globals;
 using Syrofen.StormSewerProduct.Application;
 using Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM;
 using Syrofen.Support;

@@ -1,4 +1,4 @@
-using Syrofen.Support.Library.StructuredFileHelper;
+using static Syrofen.Support.Library.StructuredFileHelper;
 using System.Runtime.InteropServices.ComTypes;
 using STATSTG = System.Runtime.InteropServices.ComTypes.STATSTG;
 using System.Runtime.InteropServices;

@@ -3,7 +3,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Utilities;
 using Syrofen.Framework.Manager;
 
 namespace Syrofen.StormSewerProduct.Support

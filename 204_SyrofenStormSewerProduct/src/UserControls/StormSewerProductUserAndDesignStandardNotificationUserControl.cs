@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Syrofen.DesignStandards.DomainObjects;
-using Syrofen.Drawing.Domain.Tools;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.StormSewerProduct.Application;
 using Syrofen.Support.Support;
-using Syrofen.Support.Reporting;
 using Syrofen.Support.User;
 using Syrofen.DesignStandards.Forms.Forms;
 using Syrofen.Framework.EditorModel;

@@ -1,6 +1,5 @@
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.StormSewerProduct.Domain;
 using Syrofen.StormSewerProduct.EditorModel.Components;
 
 namespace Syrofen.StormSewerProduct.Application.Components

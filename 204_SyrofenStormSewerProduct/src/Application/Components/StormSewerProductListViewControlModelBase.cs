@@ -14,7 +14,6 @@ using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Domain;
 using Syrofen.Domain.LibraryObjects;
-using StormCAD.Properties;
 
 namespace Syrofen.StormSewerProduct.Application.Components {
    public abstract class StormSewerProductListViewControlModelBase : 

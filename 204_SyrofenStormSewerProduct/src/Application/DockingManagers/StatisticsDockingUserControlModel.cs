@@ -2,7 +2,6 @@ using Syrofen.Framework.Support;
 using Syrofen.StormSewerProduct.EditorModel.Components.Statistics;
 using Syrofen.StormSewerProduct.Application.Components.Statistics;
 using Syrofen.Support.Support;
-using Syrofen.StormSewerProduct.Support.Statistics;
 using Syrofen.StormSewerProduct.Support.DTM;
 using Syrofen.Framework.Windows.Forms.Library;
 using System.Windows.Forms;

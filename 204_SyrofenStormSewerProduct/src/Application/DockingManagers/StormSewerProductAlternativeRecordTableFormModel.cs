@@ -2,7 +2,6 @@ using System.Windows.Forms;
 
 using Syrofen.Domain;
 using Syrofen.Drawing.Domain;
-using Syrofen.Drawing.Domain.ElementSymbol;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.EditorModel;

@@ -1,33 +1,18 @@
-using Syrofen.DesignStandards.Wrappers.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.HydraulicAndHydrology;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.EditorModel;
-using Syrofen.Framework.Support.DataStructures;
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Framework.Windows.Forms.DataObject;
 using Syrofen.Framework.Windows.Forms.Reporting.EditorModel;
-using Syrofen.Framework.Windows.Forms.XtraReports.DataObject;
 using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
-using Syrofen.Functions.Misc;
-using Syrofen.HydraulicReviewer;
 using Syrofen.LoadBuilder.Calculations;
-using Syrofen.Media;
-using Syrofen.Methodologies.LoadBuilder;
-using Syrofen.MXDesignReview;
-using Syrofen.Support.Diagnostics;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Calculations.Hydrology.Hydraulic;
 using Warning = Syrofen.HydraulicReviewer.Warning;
-using Syrofen.Calculations.OpenChannel;
 using Syrofen.StormSewer.Application.DockingManagers;
-using Syrofen.Framework.Support.Controls.NodeWithAddRemove;
 using Syrofen.StormSewer.Application.Alternatives;
 
 namespace Syrofen.StormSewerProduct.Application.DockingManagers

@@ -2,7 +2,6 @@ using Syrofen.Drawing.Control.Application;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.EditorModel;
-using Syrofen.Framework.Support.Controls.NodeWithAddRemove;
 using Syrofen.StormSewerProduct.Support.Application;
 
 namespace Syrofen.StormSewerProduct.Application.DockingManagers

@@ -6,7 +6,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Mapping.Adapting;
 using Syrofen.Mapping.Application;
 using Syrofen.Mapping.Support;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Support;
 using Syrofen.Water.Forms.EditorModel.ElementSymbology;
 

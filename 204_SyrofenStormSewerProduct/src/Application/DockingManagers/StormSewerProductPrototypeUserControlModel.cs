@@ -1,5 +1,4 @@
 using System;
-using Syrofen.Calculations.Dynamic.EditorModel;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Drawing.Control.EditorModel.Domain;

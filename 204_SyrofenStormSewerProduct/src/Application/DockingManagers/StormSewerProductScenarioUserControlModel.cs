@@ -1,32 +1,24 @@
-using Syrofen.Calculations.Hydrology.Hydraulic;
 using Syrofen.Domain;
-using Syrofen.Domain.HydraulicAndHydrology;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Controls.NodeWithAddRemove;
-using Syrofen.Framework.Support.DataStructures;
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Framework.Windows.Forms.EditorModel;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Reporting;
 using Syrofen.Framework.Windows.Forms.Reporting.EditorModel;
-using Syrofen.Framework.Windows.Forms.XtraReports.DataObject;
 using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 using Syrofen.StormSewer.Application;
 using Syrofen.StormSewer.Application.Scenarios;
 using Syrofen.StormSewerProduct.Support.Application;
 using Syrofen.Support;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.StormSewer.Support.Actions;
 using Syrofen.StormSewerProduct.Application.Scenarios;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.StormSewerProduct.Support.Actions;
-using Syrofen.Calculations.Hydrology.Hydraulic;
 
 namespace Syrofen.StormSewerProduct.Application.DockingManagers
 {

@@ -5,7 +5,6 @@ namespace Syrofen.StormSewerProduct.Application.Domain
     using Support.Tools;
     using Mapping.Support;
     using Framework.Application;
-    using Support.Support;
 
     /// <summary>
     /// Gutter cross-section settings form. It uses the project it was given rather than the

@@ -1,6 +1,5 @@
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Windows.Forms.EditorModel;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;

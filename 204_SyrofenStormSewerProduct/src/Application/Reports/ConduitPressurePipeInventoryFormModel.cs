@@ -1,7 +1,5 @@
 using System.Windows.Forms;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Reporting;
-using Syrofen.Framework.Windows.Forms.EditorModel;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Reporting.EditorModel;

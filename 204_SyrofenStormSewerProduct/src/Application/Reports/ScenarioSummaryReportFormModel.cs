@@ -1,5 +1,4 @@
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Reporting;
 using Syrofen.Framework.Windows.Forms.Reporting.Application;
 using Syrofen.StormSewerProduct.Support.Application;
 

@@ -6,7 +6,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Adapting.Support;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;

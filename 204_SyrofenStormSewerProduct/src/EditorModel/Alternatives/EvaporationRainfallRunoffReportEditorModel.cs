@@ -1,7 +1,6 @@
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.HammerToolstrip;
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 using Syrofen.Support.Support;
 

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.HammerToolstrip;
 using Syrofen.Framework.Windows.Forms.Grid;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;

@@ -3,7 +3,6 @@ using Syrofen.Support.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Windows.Adapting;
 using Syrofen.Framework.Windows.Forms.Adapting;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.StormSewer.Forms.EngineeringLibraries;

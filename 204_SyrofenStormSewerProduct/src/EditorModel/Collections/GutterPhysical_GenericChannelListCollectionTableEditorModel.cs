@@ -5,7 +5,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Collections;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Adapting;

@@ -15,7 +15,6 @@ using Syrofen.Support.Support;
 
 
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Framework.Windows.Forms.ElementEditors;
 
 
 using Syrofen.Framework.Support;

@@ -13,7 +13,6 @@ using Syrofen.Support.Support;
 
 
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Framework.Windows.Forms.ElementEditors;
 #endregion
    #endregion
    /// <summary>

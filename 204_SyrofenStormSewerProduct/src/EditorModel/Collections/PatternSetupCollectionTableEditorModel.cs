@@ -17,11 +17,7 @@ using Syrofen.Support.Support;
 
 
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Framework.Windows.Forms.ElementEditors;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Framework.Models.Support;
-using Syrofen.StormSewerProduct.EditorModel.StormSewerDialogs;
-using Syrofen.Framework.Support.Provider;
 #endregion
    #endregion
    /// <summary>

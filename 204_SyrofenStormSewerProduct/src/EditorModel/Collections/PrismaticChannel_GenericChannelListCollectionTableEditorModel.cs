@@ -20,7 +20,6 @@ using Syrofen.Domain.ModelingObjects.Dynamic;
 
 
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Framework.Windows.Forms.ElementEditors;
 
 using Syrofen.Framework.Manager;
 #endregion

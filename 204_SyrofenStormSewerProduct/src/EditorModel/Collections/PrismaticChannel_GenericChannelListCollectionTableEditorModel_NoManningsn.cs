@@ -5,11 +5,9 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Collections;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Globalization;
 
 using Syrofen.Domain.StormSewer;
 #region Using Directives

@@ -14,7 +14,6 @@ using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Application;
 
-using Syrofen.StormSewer.Main.Adapting.Domain.ModelingObjects.Structures;
 
 using Syrofen.StormSewerProduct.Adapting.Domain.Polygons;
 using Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polygons;

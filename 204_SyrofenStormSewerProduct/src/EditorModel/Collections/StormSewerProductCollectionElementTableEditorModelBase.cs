@@ -10,7 +10,6 @@ using Syrofen.Support.User;
 using Syrofen.Support.Support;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Support;
-using Syrofen.Support.Display;
 using Syrofen.Support.Units;
 using Syrofen.Domain;
 

@@ -3,24 +3,12 @@ using Syrofen.Support.Library;
 using Syrofen.Domain;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
-using Syrofen.Framework.Application.Presenters;
-using Syrofen.StormSewer.Hydraulics.Calculations.Binding;
-using Syrofen.StormSewer.Hydraulics.Calculations.StormSewerAnalysis;
-using Syrofen.StormSewer.Domain.ModelingObjects;
-using Syrofen.StormSewer.Domain.ModelingObjects.Dynamic;
 using Syrofen.Framework;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.StormSewer.Boundary;
-using Syrofen.Framework.Support.DataTypes;
 using System.Collections.Generic;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Domain.Calculations.StormSewer;
-using Syrofen.Domain.Smm;
 using Syrofen.Framework.Adapting;
-using Syrofen.Domain.Reporting;
-using Syrofen.Domain.DynamicWaveSimulation;
-using Syrofen.Domain.Dynamic;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Windows.Forms;
 using System.Windows.Forms;
@@ -30,12 +18,6 @@ using Syrofen.StormSewer.Library;
 using Syrofen.StormSewerProduct.Library;
 using Syrofen.StormSewerProduct.Support.Actions;
 using Syrofen.Domain.ModelingObjects.Dynamic;
-using Syrofen.Framework.Social.Instrumentation;
-using Syrofen.Framework.Communication;
-using Syrofen.Framework.Support.Authentication;
-using Syrofen.Framework.OpenSource.Resource;
-using Syrofen.Framework.OpenSource;
-using Syrofen.Domain.Calculations.GravityDerived;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Domain
 {

@@ -3,19 +3,16 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Domain;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Domain.ModelingObjects;
 
 using Syrofen.StormSewer.Library;
-using Syrofen.StormSewer.ElementListProvider;
 using Syrofen.StormSewer.Adapting;
 using Syrofen.StormSewer.Library.StormEvents;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Domain;
-using Syrofen.StormSewer.Library.StormEventContributions;
 using Syrofen.StormSewer.EditorModel.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.StormSewerProduct.Support.Actions;

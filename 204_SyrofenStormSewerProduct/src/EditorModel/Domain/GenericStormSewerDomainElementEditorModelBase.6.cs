@@ -9,7 +9,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.ProjectPropagation.Windows.Forms;
 using Syrofen.StormSewer.Adapting;
 using Syrofen.StormSewer.Library;
 using Syrofen.StormSewer.EditorModel.Domain;

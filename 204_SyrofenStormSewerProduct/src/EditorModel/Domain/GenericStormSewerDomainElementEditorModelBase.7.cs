@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Data;
 
-using Syrofen.Support.Numerical;
 using Syrofen.Support.Support;
-using Syrofen.Support.LibraryObjects.Assets;
 
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
@@ -17,7 +15,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Windows.Forms.Adapting;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Framework.Windows.Forms.Dialogs;
 using Syrofen.Framework.Application;
 
 using Syrofen.Drawing.Domain;

@@ -13,13 +13,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
     using Syrofen.Calculations.HydrologyAndHydraulics.Domain;
     using Syrofen.Calculations.Support;
     using Syrofen.Domain;
-    using Syrofen.Domain.LibraryObjects.Support;
     using Syrofen.Domain.ModelingObjects;
-    using Syrofen.Domain.ModelingObjects.StormSewer;
     using Syrofen.Domain.StormSewer;
     using Syrofen.Drawing.Control.Application;
     using Syrofen.Drawing.Domain;
-    using Syrofen.Drawing.Domain.SupportingClasses;
     using Syrofen.Framework.Adapting;
     using Syrofen.Framework.Application;
     using Syrofen.Framework.EditorModel;
@@ -31,8 +28,6 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
     using Syrofen.Mapping;
     using Syrofen.Mapping.Forms;
     using Syrofen.Mapping.Support;
-    using Syrofen.Reporting.Domain;
-    using Syrofen.Reporting.Storage;
     using Syrofen.StormSewer.EditorModel.Domain;
     using Syrofen.StormSewer.Library;
     using Syrofen.StormSewer.Support;
@@ -41,10 +36,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
     using Syrofen.Support.Support;
     using Syrofen.Support.Units;
     using Syrofen.Support.User;
-    using Syrofen.Domain.DataExchange.IModel.Field;
-    using Syrofen.Framework.Windows.Forms.UserControls;
     using Syrofen.Framework.Windows.Forms.Components;
-    using Syrofen.StormSewer.EditorModel.Domain.Interface;
     using Syrofen.Water.Forms.Application;
 
     #endregion

@@ -2,17 +2,13 @@ using System;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
-using Syrofen.Support.OperatingSystem;
 using Syrofen.Domain;
-using Syrofen.Domain.Support;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Calculations.Support;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Support.SqlDb;
-using Syrofen.Framework.Adapting.Table;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Domain
 {

@@ -11,13 +11,10 @@ using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.StormSewer;
-using Syrofen.StormSewerProduct.StormSewerCalculationOptionsAddIn.Domain.StormSewer;
 using Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM;
-using Syrofen.Framework.Support.Legacy;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Adapting;
 using Syrofen.StormSewer.EditorModel.Domain;
-using Syrofen.StormSewer.Methods;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Domain
 {

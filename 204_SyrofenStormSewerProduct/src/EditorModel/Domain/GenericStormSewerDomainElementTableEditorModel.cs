@@ -10,10 +10,8 @@ using Syrofen.Support.Support;
 using Syrofen.StormSewer;
 using Syrofen.StormSewerProduct.Application;
 using Syrofen.StormSewerProduct.Library;
-using Syrofen.StormSewerProduct.StormSewerCalculationOptionsAddIn.Domain.StormSewer;
 using Syrofen.Framework.Adapting;
 using Syrofen.StormSewer.EditorModel.Domain;
-using Syrofen.StormSewer.Methods;
 using Syrofen.StormSewer.Support;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Domain

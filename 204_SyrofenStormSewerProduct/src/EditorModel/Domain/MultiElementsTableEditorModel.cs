@@ -3,11 +3,9 @@ using Syrofen.StormSewer.EditorModel.Domain;
 using Syrofen.StormSewer.Support;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
-using Syrofen.StormSewer.Methods;
 using Syrofen.Framework;
 using Syrofen.StormSewerProduct.Application;
 using Syrofen.StormSewerProduct.Library;
-using Syrofen.StormSewerProduct.StormSewerCalculationOptionsAddIn.Domain.StormSewer;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Units;
 using Syrofen.Domain;
@@ -15,7 +13,6 @@ using Syrofen.Domain.LibraryObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Support.Legacy;
 using Syrofen.StormSewer;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Domain

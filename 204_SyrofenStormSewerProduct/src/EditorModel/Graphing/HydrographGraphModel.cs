@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Syrofen.Support.Support;
-using Syrofen.Support.Xml;
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
@@ -10,7 +9,6 @@ using Syrofen.Calculations;
 using Syrofen.Framework;
 using Syrofen.Domain.DataExchange;
 using Syrofen.StormSewerProduct.Support.Application.Graphing;
-using Syrofen.Support.Collections.Used_for_Serialization;
 using Syrofen.Calculations.Zendadex.Domain;
 using Syrofen.Domain.LibraryObjects;
 

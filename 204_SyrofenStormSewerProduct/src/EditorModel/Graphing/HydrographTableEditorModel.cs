@@ -2,7 +2,6 @@ using Syrofen.Calculations.Zendadex.Domain;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
-using Syrofen.StormSewerProduct.EditorModel.Calculation;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Graphing
 {

@@ -3,10 +3,8 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Windows.Forms.EditorModel;
 using Syrofen.StormSewerProduct.Support.EditorModel.Scenarios;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Logging;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Scenarios
 {

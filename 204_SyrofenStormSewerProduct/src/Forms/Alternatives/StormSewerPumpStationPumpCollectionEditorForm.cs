@@ -2,8 +2,6 @@ using System.Windows.Forms;
 
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Grid;
-using Syrofen.Calculations.Dynamic.Element;
-using Syrofen.Calculations.Dynamic.Alternative;
 using Syrofen.Domain;
 using Syrofen.Mapping.Support;
 using Syrofen.Water.Forms.Forms.Alternatives;

@@ -5,8 +5,6 @@ namespace Syrofen.StormSewerProduct.Forms.Components
     using Framework.Support;
     using Framework.Windows.Forms.Components;
     using Framework.Windows.Forms.Forms;
-    using Support.Library;
-    using Support.Support;
     using Application.Components;
     using EditorModel.Components.SWMM;
     using System;

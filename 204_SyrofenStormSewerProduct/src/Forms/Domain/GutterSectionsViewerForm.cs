@@ -9,7 +9,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
+using static Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
 using Syrofen.StormSewerProduct.Application.Domain;
 using Syrofen.StormSewerProduct.EditorModel.Domain.GutterSections;
 using Syrofen.Support.Support;

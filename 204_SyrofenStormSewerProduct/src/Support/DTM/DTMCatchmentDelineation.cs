@@ -9,7 +9,6 @@ using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.Framework.Windows.Forms.TreeView;
 using Syrofen.StormSewerProduct.Application;
 using Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM;
 using Syrofen.Support.Library;

@@ -4,10 +4,8 @@ using System.Linq;
 
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
-using Syrofen.Support.Packaging;
 using Syrofen.Framework;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Localization;
 using Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM;
 using Syrofen.TerrainExtractor.Support;
 

@@ -7,7 +7,6 @@ using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Framework.Application;
-using Syrofen.Support.Diagnostics;
 
 using Syrofen.Mapping.Support;
 using Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM;

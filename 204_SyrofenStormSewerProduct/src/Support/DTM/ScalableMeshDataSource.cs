@@ -1,7 +1,6 @@
 using System;
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
-using Syrofen.ScalableMesh;
 using Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM;
 
 namespace Syrofen.StormSewerProduct.Support.DTM

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Syrofen.Domain;
-using Syrofen.Domain.IModel.Support;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Drawing.Control;
 using Syrofen.Framework.Application;
@@ -18,7 +17,6 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Network.Algorithm;
 using Syrofen.Framework.Support;
-using Syrofen.Domain.Water;
 
 namespace Syrofen.StormSewerProduct.Support.Drawing
 {

@@ -1,10 +1,7 @@
 using Syrofen.Domain;
 using Syrofen.Drawing.Control.Support;
-using Syrofen.Framework.Globalization;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Drawing;
-using Syrofen.Support.Extensions;
 
 namespace Syrofen.StormSewerProduct.Support.Drawing
 {

@@ -6,7 +6,6 @@ using Syrofen.Domain;
 using Syrofen.Drawing.Domain;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
-using Syrofen.StormSewerProduct.Domain;
 #endregion
 
 namespace Syrofen.StormSewerProduct.Support.Drawing

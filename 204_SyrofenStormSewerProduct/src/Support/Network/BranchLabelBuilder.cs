@@ -6,12 +6,8 @@ using Syrofen.Calculations.Dynamic;
 using Syrofen.Domain;
 using Syrofen.DWNetworkParserBuilder;
 using Syrofen.Framework.Application;
-using Syrofen.StormSewer.Storm.LibraryObjects;
-using Syrofen.Support.Digest;
 
 using Syrofen.StormSewer;
-using Syrofen.StormSewer.Hydraulics.Dynamic;
-using Syrofen.StormSewer.Storm.Hydraulics.Dynamic;
 
 namespace Syrofen.StormSewerProduct.Support.Network
 {

@@ -1,7 +1,6 @@
 using System;
 
 using System.Text;
-using Syrofen.Support.Supporting;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;

@@ -8,7 +8,6 @@ using Syrofen.Ixsalio.ModelingObjects.Dynamic;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Collections;
 using Syrofen.Framework.Manager;
 using Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator;
 using Syrofen.Support.User;

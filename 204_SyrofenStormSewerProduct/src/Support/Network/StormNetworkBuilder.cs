@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Syrofen.Framework;
-using Syrofen.Support.Collections;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;

@@ -6,9 +6,7 @@ using Syrofen.Mapping;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.UIControlIntegration;
 using Syrofen.Drawing;
-using Syrofen.Drawing.Controls;
 using Syrofen.StormSewerProduct.Application;
 using Syrofen.StormSewerProduct.EditorModel.Components.Network;
 

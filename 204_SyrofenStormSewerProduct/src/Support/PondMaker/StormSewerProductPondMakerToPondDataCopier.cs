@@ -1,6 +1,5 @@
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.StormSewer.Support.PhaseManagement;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.StormSewer;

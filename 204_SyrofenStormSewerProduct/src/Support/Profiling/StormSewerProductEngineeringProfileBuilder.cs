@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Enumerations;
 using Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling;
 using Syrofen.StormSewer.Support.Profiling;
 using Syrofen.Support.Support;

@@ -6,11 +6,7 @@ using Syrofen.Support.Units;
 using Syrofen.StormSewer.Support.Profiling;
 using Syrofen.Domain;
 using Syrofen.Calculations.StormSewer.Domain;
-using Syrofen.Framework.MessagingService;
 using Syrofen.Support.Support;
-using Syrofen.Drawing.Manager.Domain;
-using Syrofen.Drawing.Manager;
-using Syrofen.Enumerations;
 
 namespace Syrofen.StormSewerProduct.Support.Profiling
 {

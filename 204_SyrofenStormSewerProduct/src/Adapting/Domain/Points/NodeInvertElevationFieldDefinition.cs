@@ -3,7 +3,6 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
-using Syrofen.StormSewerProduct.Support.Tools.StormSewer;
 using Syrofen.Support.Support;
 
 namespace Syrofen.StormSewerProduct.Adapting.Domain.Points

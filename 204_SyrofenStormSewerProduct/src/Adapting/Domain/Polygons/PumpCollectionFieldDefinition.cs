@@ -10,7 +10,6 @@ using Syrofen.Support.Library;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.View;
 using Syrofen.Framework.Support;
 
 using Syrofen.StormSewerProduct.EditorModel.Collections;

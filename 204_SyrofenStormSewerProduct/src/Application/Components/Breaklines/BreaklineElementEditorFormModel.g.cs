@@ -7,7 +7,6 @@ namespace Syrofen.StormSewerProduct.Application.Components.Breaklines {
     using Syrofen.StormSewerProduct.EditorModel.Components;
     using Syrofen.StormSewerProduct.EditorModel.Components.Breaklines;
     using Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polylines;
-    using Syrofen.StormSewerProduct.Gui;
     /// <remarks>
     /// This class code has been auto-generated, any changes will be lost upon regeneration.
     /// </remarks>

@@ -5,7 +5,6 @@ using Syrofen.Mapping.Support;
 using Syrofen.StormSewerProduct.EditorModel.Components.DTM;
 using Syrofen.StormSewerProduct.Support.Actions;
 using Syrofen.StormSewerProduct.Support.Actions.Tools;
-using Syrofen.StormSewerProduct.Support.CompositeNumericalMethod;
 using Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;

@@ -1,7 +1,5 @@
 using Syrofen.Calculations.HydrologyAndHydraulics.Domain;
-using Syrofen.Domain.ModelingElement;
 using Syrofen.Domain.StormSewer.Support.Components.Hydraulics;
-using Syrofen.Framework.Application.Environment;
 using Syrofen.StormSewer;
 using Syrofen.StormSewer.Application.Components.Hydraulics;
 using Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics;

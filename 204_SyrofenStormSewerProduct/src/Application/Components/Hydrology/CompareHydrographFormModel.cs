@@ -10,7 +10,6 @@ using Syrofen.Support.User;
 
 using Syrofen.StormSewerProduct.Support;
 using Syrofen.StormSewerProduct.Support.Components.Hydrology;
-using Syrofen.StormSewerProduct.Support.Resources;
 using Syrofen.StormSewerProduct.EditorModel.Components.Hydrology;
 using Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydrology;
 

@@ -4,7 +4,6 @@ using Syrofen.Framework.Application;
 using Syrofen.StormSewerProduct.EditorModel.Components.Hydrology;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
-using Syrofen.StormSewerProduct.Support.Resources;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Support;
 using Syrofen.Support.User;

@@ -3,7 +3,6 @@ using Syrofen.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Library;
 using System.Threading;
-using Syrofen.Pond.DataExchange;
 using Syrofen.Support.User;
 using Syrofen.Framework.Windows.Forms.Library;
 using System.IO;

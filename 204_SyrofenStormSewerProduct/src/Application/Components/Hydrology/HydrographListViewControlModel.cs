@@ -1,7 +1,6 @@
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Support.EventChannel;
 using Syrofen.Support.Support;
 
 namespace Syrofen.StormSewerProduct.Application.Components.Hydrology

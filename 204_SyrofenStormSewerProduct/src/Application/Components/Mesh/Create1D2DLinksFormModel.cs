@@ -1,11 +1,8 @@
 using System.Windows.Forms;
 
-using Syrofen.Drawing.Support.Commands;
 using Syrofen.Drawing.Domain;
 using Syrofen.Domain;
-using Syrofen.Domain.TableManipulation;
 using Syrofen.Domain.LibraryObjects;
-using Syrofen.Domain.LibraryObjects.Network;
 
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
@@ -20,7 +17,6 @@ using Syrofen.Support.User;
 
 using Syrofen.StormSewerProduct.Support;
 using Syrofen.StormSewerProduct.Support.Network;
-using Syrofen.StormSewerProduct.Support.Calculation.SewerOutputData;
 using Syrofen.StormSewerProduct.EditorModel.Components;
 
 namespace Syrofen.StormSewerProduct.Application.Components.Mesh

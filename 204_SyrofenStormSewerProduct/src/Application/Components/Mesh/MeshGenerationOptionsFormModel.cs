@@ -1,4 +1,3 @@
-using Syrofen.Drawing.Support.Commands;
 using System.Windows.Forms;
 
 using Syrofen.Framework.Adapting;

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
-using Syrofen.DWNetworkParser;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Adapting;
@@ -14,7 +13,6 @@ using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Mapping.Support;
 using Syrofen.Network;
 using Syrofen.NetworkBuilder;
-using Syrofen.Domain.LibraryObjects.Network;
 using Syrofen.Support.LandXML;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;

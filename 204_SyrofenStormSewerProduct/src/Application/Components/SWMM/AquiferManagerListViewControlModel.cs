@@ -7,8 +7,6 @@ using Syrofen.Framework.Windows.Forms.Reporting;
 using Syrofen.StormSewerProduct.EditorModel.Components.SWMM;
 using Syrofen.StormSewerProduct.Support.Application;
 using Syrofen.Support.Support;
-using Syrofen.StormSewerProduct.Calculations;
-using Syrofen.Calculations.StormSewer.StormSewerManagement;
 using Syrofen.Calculations.StormSewer.Domain;
 using Syrofen.Domain;
 using Syrofen.Framework;

@@ -3,7 +3,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Reporting.Application;
 using StormSewerToken = Syrofen.StormSewerProduct.Support.StormSewerProductTokens;
-using Syrofen.Framework.Windows.Forms.Reporting.Controls;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework;
@@ -11,10 +10,7 @@ using Syrofen.Support.Support;
 using Syrofen.StormSewerProduct.EditorModel.Components.SWMM;
 using Syrofen.Support.User;
 using Syrofen.Calculations.StormSewer.Domain;
-using Syrofen.Calculations.StormSewer.StormSewerManagement;
 using Syrofen.Calculations;
-using Syrofen.Calculations.DynamicCalcSupport;
-using Syrofen.Calculations.DynamicCalcSupport.Domain;
 
 namespace Syrofen.StormSewerProduct.Application.Components.SWMM
 {

@@ -11,13 +11,11 @@ using Syrofen.Framework.Windows.Forms.Reporting;
 using Syrofen.StormSewerProduct.EditorModel.Components.SWMM;
 using Syrofen.StormSewerProduct.Support.Application;
 using Syrofen.Support.Support;
-using Syrofen.Calculations.StormSewer.StormSewerManagement;
 using Syrofen.Calculations.StormSewer.Domain;
 using StormSewerToken = Syrofen.StormSewerProduct.Support.StormSewerProductTokens;
 using Syrofen.Support.User;
 using Syrofen.Calculations;
 using Syrofen.StormSewerProduct.Support;
-using Syrofen.Calculations.DynamicCalcSupport.Domain;
 
 
 namespace Syrofen.StormSewerProduct.Application.Components.SWMM

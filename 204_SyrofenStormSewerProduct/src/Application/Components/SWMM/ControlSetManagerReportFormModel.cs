@@ -3,15 +3,11 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Reporting.Application;
 
-using Syrofen.Framework.Windows.Forms.Reporting.Controls;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Support;
 using Syrofen.Calculations.StormSewer.Domain;
-using Syrofen.Calculations.StormSewer.StormSewerManagement;
 using Syrofen.Calculations;
-using Syrofen.Calculations.DynamicCalcSupport.Domain;
-using Syrofen.Calculations.DynamicCalcSupport;
 using Syrofen.StormSewerProduct.EditorModel.Components.SWMM;
 using Syrofen.Support.User;
 using Syrofen.Framework;

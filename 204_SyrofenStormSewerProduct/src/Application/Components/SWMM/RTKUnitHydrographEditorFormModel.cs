@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 
 using Syrofen.Calculations.StormSewer.Domain;
-using Syrofen.Calculations.StormSewer.StormSewerManagement;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;

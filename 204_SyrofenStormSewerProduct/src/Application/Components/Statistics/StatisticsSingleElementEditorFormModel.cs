@@ -1,6 +1,4 @@
 using Syrofen.Calculations.StormSewer.Domain;
-using Syrofen.Display;
-using Syrofen.Document;
 using Syrofen.Domain;
 using Syrofen.Framework;
 using Syrofen.Framework.Adapting;
@@ -8,7 +6,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Mapping.Support;
-using Syrofen.Mapping.DataModeling;
 using Syrofen.Mapping;
 using Syrofen.Support.User;
 using Syrofen.StormSewerProduct.EditorModel.Components.Statistics;
@@ -16,7 +13,6 @@ using Syrofen.StormSewerProduct.Support;
 using Syrofen.StormSewerProduct.Support.Application;
 using Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics;
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.StormSewerProduct.EditorModel.Components.StormWater;
 
 namespace Syrofen.StormSewerProduct.Application.Components.Statistics
 {

@@ -1,6 +1,4 @@
 using Syrofen.Calculations.StormSewer.Domain;
-using Syrofen.Display;
-using Syrofen.Document;
 using Syrofen.Domain;
 using Syrofen.Framework;
 using Syrofen.Framework.Adapting;
@@ -11,9 +9,6 @@ using Syrofen.Mapping.Support;
 using Syrofen.StormSewerProduct.EditorModel.Components.Statistics;
 using Syrofen.StormSewerProduct.Support.Application;
 using Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics;
-using Syrofen.StormSewerProduct.EditorModel.Components.StormWater;
-using Syrofen.StormSewerProduct.Calculations;
-using Syrofen.Calculations.StormSewer.Statistics;
 using Syrofen.StormSewerProduct.Application.Components.Statistics;
 
 namespace Syrofen.StormSewerProduct.Application.Components.Statistics

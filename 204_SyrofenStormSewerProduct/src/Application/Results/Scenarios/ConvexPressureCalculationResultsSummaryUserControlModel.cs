@@ -1,12 +1,10 @@
 using Syrofen.Domain;
-using Syrofen.Domain.Dynamic;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.StormSewerProduct.EditorModel.Results.Scenarios;
-using Syrofen.Support.System;
 using Syrofen.Water.Forms.Application.Scenarios;
 using Syrofen.Water.Forms.EditorModel.Scenarios;
 using Syrofen.Water.Forms.Support.Scenarios;

@@ -1,12 +1,9 @@
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Reporting;
 using Syrofen.Framework.Support;
-using Syrofen.StormSewer.EditorModel.Results.Scenarios;
 using Syrofen.StormSewerProduct.EditorModel.Results.Scenarios;
 using Syrofen.Support.Support;
 using System.Collections.Generic;
-using Syrofen.Calculations.SWMM5.OutputReader.ReportReader;
 using Syrofen.Framework.Windows.Forms.Grid.Support;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Adapting;

@@ -4,7 +4,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.DataManagement;
 using Syrofen.Framework.Application;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM

@@ -7,18 +7,14 @@ using System.Globalization;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Adapting.Library;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Plugin;
 using Syrofen.Framework.Support;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Support.Support;
 using Syrofen.StormSewerProduct.EditorModel.Collections;
 using Syrofen.StormSewerProduct.Support.Actions;
-using Syrofen.Domain.ModelingObjects.StormSewer;
-using Syrofen.Domain.Support;
 #endregion
 namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
 {

@@ -14,9 +14,7 @@ using Syrofen.Framework.Support.Actions;
 using Syrofen.Support.Support;
 using Syrofen.StormSewerProduct.EditorModel.Collections;
 using Syrofen.StormSewerProduct.Support.Actions;
-using Syrofen.Domain.ModelingObjects.StormSewer;
 using Syrofen.Domain.ModelingObjects.Dynamic;
-using Syrofen.Domain.Support;
 
 #endregion
 

@@ -1,14 +1,10 @@
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.SWMM;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
 
 using Syrofen.StormSewerProduct.Adapting.Collections.SWMM;
-using Syrofen.StormSewerProduct.Adapting.Domain.LibraryObjects;
-using Syrofen.StormSewerProduct.Adapting.Forms;
 using Syrofen.StormSewerProduct.EditorModel.Components;
-using Syrofen.StormSewerProduct.EditorModel.Utilities;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Manager;
-using Syrofen.Support.NumericalMethodsSupport;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 

@@ -8,7 +8,6 @@ using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polylines;
-using Syrofen.StormSewerProduct.Domain.StormSewer;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Components.Breaklines
 {

@@ -7,8 +7,6 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
-using Syrofen.Support.UserInteraction;
-using Syrofen.Framework.Units;
 using Syrofen.Framework.Support;
 
 using Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics;

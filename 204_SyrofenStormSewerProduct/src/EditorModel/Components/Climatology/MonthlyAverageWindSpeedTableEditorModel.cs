@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Syrofen.Framework.Adapting;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Support.HammerToolstrip;
-using Syrofen.Framework.Data;
 using Syrofen.StormSewerProduct.Support.EditorModel.Components.Climatology;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Support;

@@ -4,27 +4,21 @@ using System;
 using System.Windows.Forms;
 
 using Syrofen.Calculations.Dynamic;
-using Syrofen.Calculations.Stormwater;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Settings;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Support.Support;
-using Syrofen.TerrainExtractor.Converter;
 using Syrofen.TerrainExtractor.Data.Store;
 using Syrofen.TerrainExtractor.Support;
-using Syrofen.Framework.Results;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Mapping.Support;
-using Syrofen.Presentation.Modeling.StormSewer;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Support.Units;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Domain.LibraryObjects;
-using Syrofen.Framework.DataManagement;
 using Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM;
 #endregion
 

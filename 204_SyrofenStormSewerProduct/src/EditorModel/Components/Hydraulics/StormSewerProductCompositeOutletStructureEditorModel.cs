@@ -30,7 +30,6 @@ using Syrofen.StormSewerProduct.Application;
 using Syrofen.StormSewerProduct.EditorModel.Collections;
 using Syrofen.StormSewerProduct.Support;
 using Syrofen.Support;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 

@@ -10,8 +10,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
-using Syrofen.Presentation.NumericFormatting;
-using Syrofen.Framework.ApplicationFramework;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
 {

@@ -2,7 +2,6 @@ using System;
 using Syrofen.Domain.StormSewer.Support.Components.Hydraulics;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Presentation.NumericFormatting;
 using Syrofen.StormSewer;
 using Syrofen.StormSewer.EditorModel.Components;
 using Syrofen.StormSewer.EditorModel.Components.Hydraulics;

@@ -2,11 +2,7 @@ using System;
 
 using Syrofen.Framework.Adapting;
 using Syrofen.StormSewer.EditorModel.Collections.Components.Hydraulics;
-using Syrofen.StormSewer.EditorModel.Collections.Components.Hydraulics.Culvert;
 using Syrofen.StormSewer.EditorModel.Components.Hydraulics;
-using Syrofen.StormSewer.EditorModel.GraphData.Components.Hydraulics;
-using Syrofen.StormSewer.EditorModel.Reports.Components.Hydraulics;
-using Syrofen.StormSewer.EditorModel.SupportElements;
 using Syrofen.StormSewer.Support;
 using Syrofen.StormSewer.Support.Actions;
 using Syrofen.StormSewerProduct.Support;
@@ -23,9 +19,6 @@ using System.Collections;
 using Syrofen.StormSewerProduct.EditorModel.Collections;
 using Syrofen.StormSewerProduct.Adapting.Reports;
 using Syrofen.Support.Units;
-using Syrofen.StormSewer.EditorModel.Collections.Components.Hydraulics.Orifice;
-using Syrofen.StormSewer.EditorModel.Collections.Components.Hydraulics.Riser;
-using Syrofen.StormSewer.EditorModel.Collections.Components.Hydraulics.Weir;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
 {

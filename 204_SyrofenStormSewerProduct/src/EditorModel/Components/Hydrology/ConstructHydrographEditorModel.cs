@@ -1,13 +1,11 @@
 using Syrofen.Framework;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Exceptions;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydrology;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.Storm;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydrology
 {

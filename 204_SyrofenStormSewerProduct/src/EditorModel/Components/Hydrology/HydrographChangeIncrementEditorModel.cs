@@ -1,14 +1,10 @@
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Exceptions;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Functions;
-using Syrofen.Support.Functions;
 using Syrofen.Support.Support;
-using Syrofen.Domain.ModelingObjects.Storm;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydrology
 {

@@ -1,21 +1,14 @@
 using System.Collections;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.Storm;
-using Syrofen.Domain.ModelingObjects.Options;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
-using Syrofen.DomainModules.StormModeling;
 using Syrofen.Framework;
 using Syrofen.StormSewerProduct.Support;
 using Syrofen.Framework.Application;
 using Syrofen.StormSewerProduct.Application.Components.Mesh;
-using Syrofen.Functions;
-using Syrofen.Support.ExtentionMethods;
-using Syrofen.Calculations.StormSewerInterface;
-using Syrofen.Framework.Support.ExtensionMethods;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Components.Mesh
 {

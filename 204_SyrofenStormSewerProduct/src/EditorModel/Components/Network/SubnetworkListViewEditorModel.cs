@@ -11,9 +11,6 @@ using System.Collections.Generic;
 using Syrofen.Framework;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Functions;
-using Syrofen.Settings;
-using Syrofen.Support.ExtentionMethods;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Components.Network
 {

@@ -6,7 +6,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Drawing.Control.EditorModel.Domain;
 using Syrofen.Domain;
 using Syrofen.Framework.Manager;
-using Syrofen.Support.Conversion;
 using Syrofen.Framework.Application;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM

@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using Syrofen.Support.Diagnostics;
 using Syrofen.Support.Support;
 
 using Syrofen.Domain;
@@ -12,8 +11,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.StormSewerProduct.EditorModel.StormSewerSupport;
-using Syrofen.StormSewerProduct.Support.EditorModel.StormSewerSupport;
 
 #endregion
 

@@ -11,9 +11,7 @@ using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.StormSewerProduct.EditorModel.Alternatives;
-using Syrofen.StormSewerProduct.EditorModel.StormSewerSupport;
 using Syrofen.StormSewerProduct.Support.EditorModel.Components.Climatology;
-using Syrofen.StormSewerProduct.Support.EditorModel.StormSewerSupport;
 
 #endregion
 

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Syrofen.Framework.Adapting;
 
 using Syrofen.Support.Support;
-using Syrofen.Domain.Support;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Application;

@@ -8,7 +8,6 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points {
   using Syrofen.StormSewer;
   using Syrofen.StormSewer.Calculations;
   using Syrofen.StormSewer.EditorModel.Domain;
-  using Syrofen.StormSewer.EditorModel.Domain.Points;
   using Syrofen.Support.Library;
 
   /// <summary>

@@ -6,19 +6,14 @@ using Syrofen.Domain;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Object;
 using Syrofen.Framework.Adapting;
 using Syrofen.Support.Support;
 using Syrofen.StormSewerProduct.Adapting.Domain;
-using Syrofen.Domain.ModelingElement;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Framework.EditorModel;
 using Syrofen.StormSewer.EditorModel.Domain;
-using Syrofen.Framework.Domain;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.Support.Conversion;
-using Syrofen.Support.ModelingElementManagers;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 {

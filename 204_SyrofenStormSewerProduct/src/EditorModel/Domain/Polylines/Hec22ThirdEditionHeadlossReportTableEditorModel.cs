@@ -4,10 +4,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
 
   using Syrofen.Domain;
   using Syrofen.Framework.Adapting;
-  using Syrofen.Framework.Domain;
   using Syrofen.Framework.Manager;
   using Syrofen.Framework.Support;
-  using Syrofen.StormSewer.Domain;
   using Syrofen.Support;
   using Syrofen.Support.Library;
   using Syrofen.Support.Support;

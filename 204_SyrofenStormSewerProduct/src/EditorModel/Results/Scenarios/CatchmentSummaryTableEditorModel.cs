@@ -2,7 +2,6 @@ using System.Collections;
 
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
-using Syrofen.Domain.ProjectManagement.ElementManager;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;

@@ -4,20 +4,14 @@ using System.Collections.Generic;
 
 using Syrofen.DesignStandards.Forms;
 using Syrofen.Domain;
-using Syrofen.Domain.Collections.FieldElements;
-using Syrofen.Domain.EditorModel;
-using Syrofen.Domain.EditorModel.StormSewer;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.EditorModel;
-using Syrofen.Framework.EditorModel.StormSewer;
-using Syrofen.Framework.EditorModel.XtraReport;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
-using Syrofen.StormSewerProduct.ComponentModel.TypeConverters;
 using Syrofen.StormSewerProduct.EditorModel.Collections;
 using Syrofen.Support.Support;
 

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using Syrofen.Support.Calculation;
-using Syrofen.Support.Plugin;
 
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
@@ -11,7 +9,6 @@ using Syrofen.Support.Support;
 
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Plugin;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.StormSewerProduct.Support.Results.Scenarios;

@@ -1,16 +1,12 @@
-using Syrofen.BaseObjects;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingObjects.Datasets;
 using Syrofen.Domain.ModelingObjects.Water;
-using Syrofen.Domain.ModelingObjects.Water.Subnetwork;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 
 using Syrofen.Calculations.Support;
 using Syrofen.Calculations.GravityDerived;
-using Syrofen.Domain.ModelingObjects.Math;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 {

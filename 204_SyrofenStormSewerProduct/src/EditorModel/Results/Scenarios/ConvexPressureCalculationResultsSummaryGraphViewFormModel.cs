@@ -1,8 +1,5 @@
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Forms;
-using Syrofen.Framework.Application.SpecializedApplications;
 using Syrofen.Framework.Support;
-using Syrofen.Presenters;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Water.Forms.Application.Scenarios;

@@ -1,10 +1,7 @@
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Forms;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Windows.Forms.SplashScreens;
-using Syrofen.Presenters.Manager;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Water.Forms.EditorModel.Scenarios;

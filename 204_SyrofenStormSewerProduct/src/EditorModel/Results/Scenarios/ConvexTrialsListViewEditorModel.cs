@@ -1,13 +1,9 @@
-using Syrofen.BaseObjects;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingObjects.Datasets;
 using Syrofen.Domain.ModelingObjects.Water;
-using Syrofen.Domain.ModelingObjects.Water.Subnetwork;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
-using Syrofen.Domain.ModelingObjects.Math;
 
 using Syrofen.Calculations.Support;
 using Syrofen.Calculations.GravityDerived;

@@ -11,8 +11,6 @@ using Syrofen.StormSewer.Support.Results;
 using Syrofen.Support.Support;
 using Syrofen.StormSewer.Support;
 using Syrofen.StormSewerProduct.Support.Results.Scenarios;
-using Syrofen.Domain.StormSewer.Element;
-using Syrofen.Framework.Events;
 using System.Collections.Generic;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios

@@ -4,7 +4,6 @@ using System.Collections;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.StormSewer.Support.Results;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.LandXML;
 using Syrofen.Support.Support;
 

@@ -7,7 +7,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.StormSewer;
-using Syrofen.UnitHydrograph;
 using Syrofen.ScenarioComparison.Domain;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Framework.Adapting;
@@ -20,11 +19,8 @@ using DW = Syrofen.DynamicWaveEngine;
 using Syrofen.StormSewerProduct.EditorModel.Results.Scenarios;
 using HGrid = Syrofen.Framework.Strings.HGrid;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Domain.ModelingObjects.Layouting;
 using Syrofen.Calculations.SWMM5.Domain;
-using Syrofen.EnvironmentAgency.Shared.EditorModel.Results;
 using Syrofen.Calculations.SWMM5;
-using Syrofen.Calculations.SWMM5.Domain.DefinitionFields;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 {

@@ -6,7 +6,6 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.StormSewerProduct.EditorModel.Results.Scenarios;
-using Syrofen.EnvironmentAgency.Shared.EditorModel.Results;
 
 
 namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios

@@ -7,7 +7,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.StormSewer;
 using Syrofen.StormSewerProduct.EditorModel.Results.Scenarios;
-using Syrofen.EnvironmentAgency.Shared.EditorModel.Results;
 using Syrofen.Domain.ModelingObjects;
 
 

@@ -7,7 +7,6 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.StormSewerProduct.EditorModel.Results.Scenarios;
-using Syrofen.Calculations.SWMM5.Domain.DefinitionFields;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 {

@@ -6,7 +6,6 @@ using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Support.Support;
-using Syrofen.StormSewerProduct.Support.Scenarios;
 
 using DomainFieldDef = Syrofen.Framework.Adapting.DomainFieldDefinition;
 

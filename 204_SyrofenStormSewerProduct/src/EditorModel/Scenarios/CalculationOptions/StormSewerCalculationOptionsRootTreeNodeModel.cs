@@ -7,7 +7,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
-using Syrofen.StormSewerProduct.Support.Scenarios;
 
 using DomainFieldDef = Syrofen.Framework.Adapting.DomainFieldDefinition;
 

@@ -1,17 +1,13 @@
 #region Using Directives
 
 
-using Syrofen.Applications;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Drawing;
 using Syrofen.Framework;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.DataExchange;
 using Syrofen.Framework.EditorModel;
-using Syrofen.Framework.FlexTableDefinition;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Scripting;
 using Syrofen.Framework.Support;
 using Syrofen.Drawing.Domain;
 using Syrofen.Mapping;

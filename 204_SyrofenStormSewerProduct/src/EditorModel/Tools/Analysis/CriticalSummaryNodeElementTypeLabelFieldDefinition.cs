@@ -1,6 +1,5 @@
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Support.Support;
 using Syrofen.StormSewerProduct.Support.Tools.Analysis;

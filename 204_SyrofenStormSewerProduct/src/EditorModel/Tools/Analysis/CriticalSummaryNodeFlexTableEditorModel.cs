@@ -5,7 +5,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
-using Syrofen.StormSewerProduct.Properties;
 using Syrofen.StormSewerProduct.Support.Tools.Analysis;
 using System.Collections;
 

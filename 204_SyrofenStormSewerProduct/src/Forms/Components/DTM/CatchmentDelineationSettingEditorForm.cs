@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
-using Syrofen.Support.Licensing;
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Forms;

@@ -11,7 +11,6 @@ using Syrofen.Support.Support;
 using Syrofen.StormSewerProduct.Application.Components.DTM;
 using Syrofen.FenleLix.Support;
 using Syrofen.Framework.Support;
-using Syrofen.Support.Extensions;
 using Syrofen.TerrainExtractor.Support;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.TerrainExtractor.Data.Store;

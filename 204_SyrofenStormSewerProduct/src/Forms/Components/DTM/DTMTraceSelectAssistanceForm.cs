@@ -1,10 +1,9 @@
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Extensions;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
+using static Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
 using Syrofen.Mapping.Support;
 using Syrofen.StormSewerProduct.Application.Components.DTM;
 using Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM;

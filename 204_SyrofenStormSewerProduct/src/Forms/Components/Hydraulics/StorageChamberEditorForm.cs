@@ -5,14 +5,12 @@ using System.ComponentModel;
 
 using Steema.TeeChart.Drawing;
 using Steema.TeeChart.Styles;
-using Steema.TeeChart.Functions;
 using Steema.TeeChart.Tools;
 
 using Syrofen.Support.Support;
 using Syrofen.StormSewer;
 using Syrofen.StormSewer.Forms.Components.Hydraulics;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.Application.Support;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.User;
@@ -23,7 +21,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.StormSewerProduct.Application.Components.Hydraulics;
 using Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics;
-using Syrofen.StormSewer.Domain.HydraulicUnitConversion;
 using Syrofen.StormSewerProduct.Support.Components.Hydraulics;
 
 namespace Syrofen.StormSewerProduct.Forms.Components.Hydraulics

@@ -13,7 +13,6 @@ using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Framework.Support.Application;
 using Syrofen.StormSewerProduct.Application.Components.Hydrology;
 
 namespace Syrofen.StormSewerProduct.Forms.Components.Hydrology

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Support.Application;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;

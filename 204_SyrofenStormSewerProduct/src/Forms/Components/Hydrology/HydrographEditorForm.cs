@@ -4,7 +4,7 @@ using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
+using static Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;

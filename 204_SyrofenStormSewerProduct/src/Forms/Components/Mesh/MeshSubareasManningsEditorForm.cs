@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.ComponentModel;
-using Syrofen.Framework.Forms;
 using Syrofen.Framework.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
@@ -11,18 +10,12 @@ using Syrofen.Framework.Windows.Forms.Components;
 using System.Drawing;
 
 using Syrofen.ProjectWiseFacade;
-using Syrofen.Domain.Reporting.Dynamic;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.Framework.Domain.MeshGeneratorModel.ICE;
-using Syrofen.Calculations.NumericalMethods;
 using System.Collections.Generic;
-using Syrofen.Framework.Meshing;
 using Syrofen.Support.Library;
 using System.Globalization;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.StormSewerProduct.Application.ResultsReporting;
-using Syrofen.Framework.Domain.MeshGeneratorModel;
 
 namespace Syrofen.StormSewerProduct.Forms.Components.Mesh
 {

@@ -2,7 +2,7 @@ using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
+using static Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
 using Syrofen.StormSewerProduct.Application.Components.Network;
 using Control = System.Windows.Forms.Control;
 using MenuItem = System.Windows.Forms.MenuItem;

@@ -11,7 +11,7 @@ using Syrofen.Support.Support;
 using Syrofen.StormSewerProduct.Application.Components.SWMM;
 using Syrofen.StormSewerProduct.EditorModel.Components.SWMM;
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
+using static Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
 
 namespace Syrofen.StormSewerProduct.Forms.Components.SWMM
 {

@@ -5,7 +5,7 @@ using System.Data;
 using System.Windows.Forms;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
+using static Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
 using Syrofen.StormSewerProduct.Application.Components.SWMM;
 using Syrofen.StormSewerProduct.EditorModel.Components.SWMM;
 

@@ -4,14 +4,9 @@ using System.Windows.Forms;
 
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Drawing.Symbology;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Serialization;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Editors;
-using Syrofen.Framework.Windows.Forms.Controls.Editors;
-using Syrofen.Framework.Windows.Forms.Controls.Tables;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Grid;
 using Syrofen.Framework.Windows.Forms.Library;
@@ -20,7 +15,6 @@ using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.StormSewerProduct.Application.Components.Statistics;
 using Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics;
-using Syrofen.Support.Numerical_Methods;
 using Syrofen.Calculations.Support;
 
 namespace Syrofen.StormSewerProduct.Forms.Components.Statistics

@@ -12,7 +12,6 @@ using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Adapting.FlexGrid;
 using Syrofen.StormSewerProduct.Application.Results.Scenarios;
 using Syrofen.StormSewer.Application;
 using Syrofen.StormSewerProduct.UserControls;

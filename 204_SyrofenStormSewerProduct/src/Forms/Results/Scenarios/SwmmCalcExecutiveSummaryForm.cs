@@ -5,8 +5,6 @@ using Syrofen.Domain;
 using Syrofen.StormSewerProduct.Application.Results.Scenarios;
 using Syrofen.Support.Support;
 using System.IO;
-using Syrofen.Calculations.SWMM5.OutputReader.SwmmEngine;
-using Syrofen.Calculations.SWMM5.OutputReader.ReportReader;
 
 namespace Syrofen.StormSewerProduct.Forms.Results.Scenarios
 {

@@ -6,7 +6,6 @@ using Syrofen.Support.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.Framework.Windows.Forms.Controls;
 using Syrofen.StormSewerProduct.Application.Tools.Analysis;
 
 namespace Syrofen.StormSewerProduct.Forms.Tools.Analysis

@@ -2,11 +2,8 @@ using Syrofen.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
-using Syrofen.Framework.Support.UndoRedo;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.StormSewerProduct.Support.EditorModel.Components.RegionViewer;
 using Syrofen.Support.Support;
-using Syrofen.StormSewerProduct.Domain;
 
 namespace Syrofen.StormSewerProduct.Support.Actions.Analysis
 {

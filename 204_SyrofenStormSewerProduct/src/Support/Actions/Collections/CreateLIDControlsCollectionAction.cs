@@ -7,9 +7,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
     using Syrofen.Framework.Manager;
     using Syrofen.Framework.Support;
     using Syrofen.StormSewerProduct.Support.EditorModel.Collections;
-    using Syrofen.StormSewerProduct.Support.Project;
     using Syrofen.Domain;
-    using Syrofen.Domain.LandDevelopment;
     using Syrofen.Domain.StormSewer;
     using Syrofen.Support.Support;
 

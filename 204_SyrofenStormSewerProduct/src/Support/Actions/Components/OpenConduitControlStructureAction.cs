@@ -3,7 +3,6 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Drawing.Control.Support.Actions.Components;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Core;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.StormSewerProduct.Application;
@@ -11,10 +10,8 @@ using Syrofen.StormSewerProduct.Application.Components;
 using Syrofen.StormSewerProduct.Forms.Components;
 using Syrofen.StormSewerProduct.Forms.Components.Hydraulics;
 using Syrofen.StormSewerProduct.Application.Components.Hydraulics;
-using Syrofen.StormSewerProduct.Domain;
 using Syrofen.StormSewer;
 using Syrofen.StormSewerProduct.Drawing;
-using Syrofen.StormSewer.Domain.ModelingObjects;
 using System;
 
 namespace Syrofen.StormSewerProduct.Support.Actions.Components

@@ -2,7 +2,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support.Actions;
-using Syrofen.Framework.SupportFiles;
 using Syrofen.Support.Support;
 using Syrofen.Support.LandXML;
 using Syrofen.Drawing.Control.Support;

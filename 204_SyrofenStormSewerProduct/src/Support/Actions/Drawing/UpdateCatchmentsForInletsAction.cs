@@ -9,29 +9,19 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Library;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
-using Syrofen.Framework.Support.UndoableActions;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.StormSewerProduct.Application;
-using Syrofen.StormSewerProduct.Application.Support.Actions;
 using Syrofen.StormSewerProduct.Drawing;
-using Syrofen.StormSewerProduct.Support.Actions.UndoableActions;
 using Syrofen.StormSewerProduct.Support.DTM;
 using Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Domain.StormSewer.Catchments;
-using Syrofen.StormSewerProduct.Drawing.Catchments;
 using Syrofen.StormSewer;
-using Syrofen.StormSewerProduct.Support.EditorModel.Components.Catchments;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Drawing.Domain;
-using Syrofen.StormSewerProduct.Support.EditorModel.Components.Catchments.Generic;
-using Syrofen.StormSewerProduct.Support.EditorModel.Components.Hydraulics.Ponds;
-using Syrofen.StormSewerProduct.Support.EditorModel.Components.Network;
 
 namespace Syrofen.StormSewerProduct.Support.Actions.Drawing
 {

@@ -8,9 +8,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
-using Syrofen.Framework.Windows.EditorModel;
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Framework.Windows.Forms.EditorModel;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
@@ -24,7 +22,6 @@ using Syrofen.StormSewerProduct.Support.Application;
 using SyrofenFramework = Syrofen.Support.Support.TextManager;
 using AppModel = Syrofen.StormSewerProduct.Application.StormSewerProductApplicationModel;
 using Syrofen.Drawing.Domain;
-using Syrofen.Framework.Windows.Forms.EditorModel.Support;
 
 namespace Syrofen.StormSewerProduct.Support.Actions.Reports
 {

@@ -14,7 +14,6 @@ using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
 using Syrofen.StormSewerProduct.Application;
 using Syrofen.StormSewerProduct.Forms.Results.Scenarios;
-using Syrofen.StormSewerProduct.Forms.Support;
 
 using SyrofenFramework = Syrofen.Support.Support.TextManager;
 using AppModel = Syrofen.StormSewerProduct.Application.StormSewerProductApplicationModel;

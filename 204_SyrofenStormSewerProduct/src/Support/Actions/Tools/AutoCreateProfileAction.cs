@@ -12,21 +12,17 @@ using Syrofen.StormSewerProduct.Forms.Components;
 using Syrofen.Domain;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Drawing.Domain;
-using Syrofen.Drawing.Graphical.Domain;
 using Syrofen.StormSewerProduct.Application.Components;
 using Syrofen.Domain.ModelingObjects.Dynamic;
-using Syrofen.Framework.Windows.Support.Selection;
 using Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator;
 using Syrofen.Calculations.Dynamic;
 using Syrofen.Calculations.Dynamic.InputCreator;
 using Syrofen.Ixsalio.ModelingObjects.Dynamic;
 using Syrofen.DWNetworkParserBuilder;
 using Syrofen.Support.User;
-using Syrofen.Support.Numerical;
 using Syrofen.StormSewerProduct.Support.Application;
 using System.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.Mapping.Support.DomainManager;
 
 namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 {

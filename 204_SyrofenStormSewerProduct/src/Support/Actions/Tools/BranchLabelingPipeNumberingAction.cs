@@ -1,4 +1,3 @@
-using Syrofen.Drawing.Application;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Drawing.Domain;
 using Syrofen.Domain;

@@ -8,7 +8,6 @@ using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Domain;
 using Syrofen.Mapping;
-using Syrofen.StormSewerProduct.Support.Transactions.Presentation;
 using Syrofen.StormSewerProduct.Application;
 using Syrofen.StormSewerProduct.Support.Network;
 using Syrofen.Mapping.Support;
@@ -16,14 +15,10 @@ using Syrofen.Framework.Support;
 using Syrofen.Mapping.Adapting;
 using Syrofen.Mapping.Application;
 using Syrofen.Drawing.Domain;
-using Syrofen.Support.Adapting;
 using Syrofen.Support.Units;
-using Syrofen.Framework.Transactions;
 using Syrofen.Mapping.Forms;
-using Syrofen.Framework.Windows.Forms.Framework;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Adapting;
-using Syrofen.Drawing.Control.Incidents;
 
 namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 {

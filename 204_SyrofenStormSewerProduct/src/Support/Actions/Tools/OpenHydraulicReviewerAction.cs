@@ -6,8 +6,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Support;
-using Syrofen.HydraulicReviewer.Application;
-using Syrofen.HydraulicReviewer.Forms;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
 

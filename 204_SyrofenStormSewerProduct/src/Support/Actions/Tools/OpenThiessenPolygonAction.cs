@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 
-using Syrofen.Calculations.SewerCAD.Application.Properties;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
@@ -11,17 +10,14 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
-using Syrofen.Framework.Transactions;
 using Syrofen.LoadBuilder.Calculations;
 using Syrofen.LoadBuilder.Calculations.Data;
-using Syrofen.LoadBuilder.Calculations.Data.SewerGIS;
 using Syrofen.LoadBuilder.Support;
 using Syrofen.StormSewer.Support.Actions.Tools;
 using Syrofen.StormSewerProduct.Application;
 using Syrofen.StormSewerProduct.Support.Tools;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.ThiessenPolygon.Application;
 
 namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 {

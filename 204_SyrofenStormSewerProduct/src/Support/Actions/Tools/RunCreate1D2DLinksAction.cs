@@ -5,8 +5,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.StormSewerProduct.Support.Application;
-using Syrofen.StormSewerProduct.Support.Application.Components.Mesh;
-using Syrofen.StormSewerProduct.Support.Application.MeshControl;
 using Syrofen.StormSewerProduct.Application.Components.Mesh;
 using Syrofen.StormSewerProduct.Forms.Components.Mesh;
 using Syrofen.StormSewer.Application;

@@ -1,8 +1,6 @@
 using Syrofen.Drawing.Control.Support.Actions;
 using Syrofen.Drawing.Control.Support;
-using Syrofen.Framework.Support.FileSupport;
 using Syrofen.Framework.Support;
-using Syrofen.StormSewer.Product;
 using Syrofen.Domain.StormSewer;
 using Syrofen.StormSewer.Support.Actions;
 using Syrofen.Framework.Application;

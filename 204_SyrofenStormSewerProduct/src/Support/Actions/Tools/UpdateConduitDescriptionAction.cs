@@ -1,20 +1,14 @@
 using System.Windows.Forms;
 
-using Syrofen.Calculations.SewerCAD.Domain;
 using Syrofen.Domain;
-using Syrofen.Domain.Hydrograph;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
-using Syrofen.Domain.ModelingObjects.HydroUnits.HydroGraph;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.ProgressIndicatorTasks;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
-using Syrofen.Framework.Support.Extensions;
-using Syrofen.Framework.Support.Extensions.JitElements;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -22,7 +16,6 @@ using Syrofen.Support.User;
 using Syrofen.Drawing.Domain;
 
 using TextManager = Syrofen.Support.Support.TextManager;
-using Syrofen.Framework.Support.Control;
 using Syrofen.Drawing.Control.Support;
 
 namespace Syrofen.StormSewerProduct.Support.Actions.Tools

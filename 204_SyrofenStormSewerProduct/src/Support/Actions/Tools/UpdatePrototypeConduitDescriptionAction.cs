@@ -1,17 +1,13 @@
 using System.Windows.Forms;
 
 using Syrofen.Domain;
-using Syrofen.Calculations.SewerCAD.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.Hydrology;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.ProgressIndicatorTasks;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
-using Syrofen.Framework.Support.Extensions;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -20,10 +16,6 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Drawing.Control.Support;
 
 using TextManager = Syrofen.Support.Support.TextManager;
-using Syrofen.Framework.Support.Control;
-using Syrofen.Framework.Support.Extensions.JitElements;
-using Syrofen.Domain.ModelingObjects.HydroUnits.HydroGraph;
-using Syrofen.Domain.Hydrograph;
 using Syrofen.Domain.ModelingObjects.Water;
 
 namespace Syrofen.StormSewerProduct.Support.Actions.Tools

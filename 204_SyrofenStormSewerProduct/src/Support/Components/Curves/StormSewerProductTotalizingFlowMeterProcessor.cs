@@ -1,6 +1,5 @@
 using Syrofen.Support.Support;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingObjects.StormSewer;
 using Syrofen.Framework;
 using Syrofen.Domain;
 using Syrofen.Support.User;

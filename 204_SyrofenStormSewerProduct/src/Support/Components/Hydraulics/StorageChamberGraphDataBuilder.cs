@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Syrofen.Hydraulics.VolumeElements;
-using Syrofen.Framework.ComponentElements;
 using Syrofen.Support.Support;
 using Syrofen.StormSewer;
 using Syrofen.Framework.Adapting;

@@ -1,24 +1,14 @@
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.User.Support;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.View;
 using Syrofen.Framework.Windows;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Plugin;
-using Syrofen.Framework.Subscriber;
-using Syrofen.Support.Application;
 using Syrofen.Support.Library;
 using Syrofen.Domain;
-using Syrofen.Domain.Analysis;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingObjects.Support;
 using Syrofen.Domain.LibraryObjects;
-using Syrofen.Domain.Utility;
 using Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polygons;
-using Syrofen.Support.Support.ElementIdSequential;
-using Syrofen.Support.Support.LinkedObservation;
 
 namespace Syrofen.StormSewerProduct.Support.EditorModel.Collections
 {

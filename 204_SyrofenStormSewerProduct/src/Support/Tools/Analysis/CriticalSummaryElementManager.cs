@@ -7,10 +7,8 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Units;
-using Syrofen.Framework.TableReport;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Calculations.HHSolver.Domain.Simulation;
 
 namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 {

@@ -1,5 +1,4 @@
 using Syrofen.Calculations.HHSolver;
-using Syrofen.Framework.Adapting.Query;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 
@@ -7,8 +6,6 @@ using Syrofen.StormSewer;
 using Syrofen.StormSewerProduct.Adapting.Collections;
 using Syrofen.StormSewerProduct.EditorModel.Collections;
 using Syrofen.StormSewerProduct.Support.Network;
-using Syrofen.StormSewerProduct.Support.Tools.StormSewer;
-using Syrofen.StormSewerProduct.Support.Translation;
 
 using Syrofen.Support.Support;
 

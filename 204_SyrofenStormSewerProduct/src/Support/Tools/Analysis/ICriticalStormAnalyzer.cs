@@ -2,7 +2,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using System.Collections.Generic;
-using Syrofen.Support.Utilities;
 
 namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 {

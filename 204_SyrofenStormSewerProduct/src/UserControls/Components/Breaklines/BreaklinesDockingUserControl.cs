@@ -11,7 +11,6 @@ using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.StormSewerProduct.Application.Components.Breaklines;
-using Syrofen.StormSewerProduct.Forms.Components.Breaklines;
 using Syrofen.Support.Support;
 
 

@@ -4,7 +4,6 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Domain.Polylines
     using System.Globalization;
     using Framework.Application;
     using Framework.Manager;
-    using Support.Support;
 
     /// <summary>
     /// Column picker locked to the conduit design overtop reporting table; the table type list

@@ -4,7 +4,6 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Domain.Polylines
     using Framework.Application;
     using Framework.Manager;
     using Framework.Windows.Forms.Application;
-    using Support.Support;
 
     /// <summary>
     /// Flex table form for headloss; it differs from the DOT form only in passing true to the base

@@ -4,11 +4,7 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
     using System.Windows.Forms;
     using Framework.Application;
     using Support.Actions;
-    using Support.DomainObjects;
     using Support.Tools.Analysis;
-    using Support.Library;
-    using Support.Support;
-    using Support.Units;
 
     public class CriticalStormSummaryGraphFormModel : SyrofenFormModel
     {

@@ -9,7 +9,6 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
     using Syrofen.Framework.EditorModel;
     using Syrofen.Framework.Manager;
     using Syrofen.Framework.Support;
-    using Syrofen.Framework.Support.SUDA;
     using Syrofen.Framework.Windows.Forms.Application;
     using Syrofen.StormSewerProduct.EditorModel.Tools.Analysis;
     using Syrofen.StormSewerProduct.Support.Actions;
@@ -17,7 +16,6 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
     using Syrofen.Support.Library;
     using Syrofen.Support.Support;
     using Syrofen.Support.Units;
-    using Support.Library;
 
     /// <summary>
     /// Flex table form for the critical storm summary: exports each node's critical result into

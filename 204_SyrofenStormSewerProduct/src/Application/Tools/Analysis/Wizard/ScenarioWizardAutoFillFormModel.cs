@@ -1,5 +1,4 @@
 using Syrofen.Domain;
-using Syrofen.Domain.UnitSystem;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;

@@ -6,7 +6,6 @@ namespace Syrofen.StormSewerProduct.Application.Tools.Analysis.Wizard
 	using Syrofen.Framework.Application;
 	using Syrofen.Framework.Support;
 	using Syrofen.Framework.Windows.Forms.Application;
-	using Syrofen.Framework.Windows.Forms.Application.Support;
 	using Syrofen.Support.Support;
 
 	using Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard;

@@ -7,7 +7,6 @@ using System;
 	using Syrofen.Domain;
 	using Syrofen.Domain.StormSewer;
 	using Syrofen.Framework.Application;
-	using Syrofen.Framework.Application.CommandLine.Support;
 	using Syrofen.Framework.Support;
 	using Syrofen.Framework.Windows.Forms.Grid;
 	using Syrofen.Support.Support;
@@ -17,7 +16,6 @@ using System;
 	using Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard;
 	using Syrofen.StormSewerProduct.Support.Actions;
 	using Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard;
-	using Syrofen.Framework.Windows.Forms.Application.Support;
 
 	#endregion
 

@@ -1,6 +1,5 @@
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
-using Syrofen.Domain.PropertyObjects;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;

@@ -4,11 +4,7 @@ namespace Syrofen.StormSewerProduct.Application.Tools.Analysis.Wizard
 
 	using Syrofen.Framework.Application;
 	using Syrofen.Framework.Support;
-	using Syrofen.Framework.Support.Metadata;
-	using Syrofen.Framework.Support.Resources;
-	using Syrofen.Framework.Support.Resources.ResourceInformation;
 	using Syrofen.Framework.Windows.Forms.Application;
-	using Syrofen.Framework.Windows.Forms.Application.Support;
 	using Syrofen.Support.Support;
 	using Syrofen.Support.Units;
 	using Syrofen.Support.User;

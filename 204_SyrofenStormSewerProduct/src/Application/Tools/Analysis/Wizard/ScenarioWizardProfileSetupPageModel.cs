@@ -5,7 +5,6 @@ namespace Syrofen.StormSewerProduct.Application.Tools.Analysis.Wizard
 	using Syrofen.Domain;
 	using Syrofen.Domain.StormSewer;
 	using Syrofen.Framework.Application;
-	using Syrofen.Framework.Support.Resources;
 	using Syrofen.Framework.Windows.Forms.Application;
 
 	using Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard;

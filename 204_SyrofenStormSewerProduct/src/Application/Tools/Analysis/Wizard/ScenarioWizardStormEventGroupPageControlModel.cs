@@ -6,15 +6,8 @@ namespace Syrofen.StormSewerProduct.Application.Tools.Analysis.Wizard
 
 	using Syrofen.Domain;
 	using Syrofen.Framework.Application;
-	using Syrofen.Framework.Application.CommandLine.Support;
 	using Syrofen.Framework.Support;
-	using Syrofen.Framework.Support.Metadata;
-	using Syrofen.Framework.Support.Resources;
-	using Syrofen.Framework.Support.Resources.ResourceInformation;
-	using Syrofen.Framework.Support.Storage.Macros;
-	using Syrofen.Framework.Utilities.Support;
 	using Syrofen.Framework.Windows.Forms.Application;
-	using Syrofen.Framework.Windows.Forms.Application.Support;
 	using Syrofen.Support.Units;
 	using Syrofen.Support.User;
 

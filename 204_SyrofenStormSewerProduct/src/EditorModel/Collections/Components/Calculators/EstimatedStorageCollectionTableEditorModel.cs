@@ -8,7 +8,6 @@ using Syrofen.Framework.Support;
 using Syrofen.StormSewerProduct.Support.Actions;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Framework.Manager;
-using Syrofen.Support.Drawing;
 using Syrofen.Framework.Application;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Calculators

@@ -2,7 +2,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.StormSewerProduct.Support;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Units;
-using Syrofen.StormSewerProduct.Presentation;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Framework.Manager;

@@ -3,7 +3,6 @@ using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
-using Syrofen.StormSewerProduct.Presentation;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydrology
 {

@@ -1,7 +1,5 @@
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingObjects.RainfallRunoff;
-using Syrofen.Domain.ModelingObjects.StormSewer;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
-using Syrofen.Domain.Property;
 using Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard;
 	
 namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard

@@ -8,27 +8,20 @@ using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
-using Syrofen.Framework.Support.Manager;
-using Syrofen.Framework.Support.UndoRedo;
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Domain.ModelingObjects.LoadBuilder;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.LicensingFacade;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
 using Syrofen.StormSewerProduct.Application;
-using Syrofen.StormSewerProduct.Domain;
-using Syrofen.StormSewerProduct.Support.EditorModel.Components.GVFPressureModel;
 using Syrofen.Support.User;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.StormSewerProduct.Support.EditorModel;
 using Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM;
-using Syrofen.StormSewerProduct.Support.EditorModel.Components.Validation;
 using Syrofen.Calculations.HydrologyAndHydraulics.Domain;
 using Syrofen.Calculations.StormSewer.Domain.Library;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Drawing.Control.Support;
-using Syrofen.StormSewerProduct.Calculations;
 
 namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 {

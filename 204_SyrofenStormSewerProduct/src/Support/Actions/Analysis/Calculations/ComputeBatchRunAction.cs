@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Syrofen.Support.Metadata;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Domain;

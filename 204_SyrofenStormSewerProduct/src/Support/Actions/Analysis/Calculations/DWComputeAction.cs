@@ -8,10 +8,8 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Properties;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
-using Syrofen.Framework.Support.Exceptions;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.LicensingFacade;
 using Syrofen.Support.Support;
@@ -21,7 +19,6 @@ using Syrofen.Support.User;
 using Syrofen.StormSewerProduct.Application;
 using Syrofen.StormSewerProduct.Support.Actions.Reports;
 using Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM;
-using Syrofen.Support.UNO;
 using Syrofen.Calculations.Support;
 
 namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations

@@ -14,7 +14,6 @@ using Syrofen.Support.NumericalMethods;
 using Syrofen.Calculations.Support;
 using Syrofen.Calculations.GravityDerived;
 using Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM;
-using Syrofen.Support.UNO;
 using Syrofen.StormSewerProduct.Application;
 
 namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations

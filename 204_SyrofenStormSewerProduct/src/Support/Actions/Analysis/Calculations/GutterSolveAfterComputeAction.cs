@@ -8,7 +8,6 @@ using Syrofen.Domain.StormSewer.Library.Gutters;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.StormSewerProduct.Support.Reporting;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 

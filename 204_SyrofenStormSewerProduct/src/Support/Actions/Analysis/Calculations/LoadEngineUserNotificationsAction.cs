@@ -3,7 +3,6 @@ using Syrofen.CivilStorm.Calculations;
 using Syrofen.Framework.Application;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.StormSewer.ModelingObjects;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;

@@ -7,10 +7,8 @@ using Syrofen.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions.Analysis;
-using Syrofen.Framework.Support.Applications;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.Hydraulics.Application.Model;
 using Syrofen.Support.Library;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
@@ -24,10 +22,8 @@ using Syrofen.Domain.ModelingObjects;
 using System.Collections.Generic;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Calculations.Zendadex.Domain;
-using Syrofen.Framework.Windows.Forms.Forms.DesignatedForms;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.LicensingFacade;
-using Syrofen.Framework.Windows.Forms.DesignatedForms;
 using Syrofen.DesignStandards.Forms;
 
 

@@ -5,13 +5,11 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Windows.Application;
 using Syrofen.Framework.Windows.Forms.Adapting;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.StormSewer.Forms.EngineeringLibraries;
 using Syrofen.Domain;
-using Syrofen.Domain.Adapting;
 using Syrofen.Support.Support;
 
 namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Domain

@@ -9,7 +9,6 @@ using Syrofen.Framework.Support.Actions;
 using Syrofen.InRoads.Export;
 using Syrofen.StormSewer.Application;
 using Syrofen.StormSewer.Support.InRoads.Data;
-using Syrofen.Support.Binding;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Domain;
 using Syrofen.StormSewer.Library;

@@ -18,7 +18,6 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
     using Syrofen.Support.Support;
     using Syrofen.Support.User;
     using StormSewer.Support.ImportAdapters;
-    using StormSewer.Support.ImportAdapters.LandXml;
     using StormSewerProduct.Support.File.Import.LandXML;
     using StormSewerProduct.Support.File.Import.MX;
     using StormSewerProduct.Forms.Import.MX;

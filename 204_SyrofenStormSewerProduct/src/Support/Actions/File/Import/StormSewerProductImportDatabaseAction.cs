@@ -5,31 +5,22 @@ using System.IO;
 
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
-using Syrofen.Support.File;
-using Syrofen.Framework.Support.Actions.File.Import;
 using Syrofen.Drawing.Control;
 using Syrofen.Drawing.Control.Support.Actions.File.Import;
 using Syrofen.Domain;
 using Syrofen.StormSewer;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.Support.Support.Actions;
 using Syrofen.Framework.Application;
-using Syrofen.Support.Binding;
-using Syrofen.Support.Library.Binding;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Support.User;
 using Syrofen.StormSewer.Support.Actions;
 using Syrofen.StormSewer.Library.StormEvents;
-using Syrofen.IModel.DataAccess;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Drawing.Support;
 using Syrofen.Framework.Support;
 using Syrofen.Ixsalio.DataObjects;
-using Syrofen.Support.Packaging;
 using Syrofen.Ixsalio.ModelingObjects.Dynamic;
-using Syrofen.IModel.DataAccess.Parsing;
 using Syrofen.Water.Forms.Application;
-using Syrofen.Ixsalio.LibraryObjects;
 
 namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
 {

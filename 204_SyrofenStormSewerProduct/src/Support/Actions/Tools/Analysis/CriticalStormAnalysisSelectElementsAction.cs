@@ -5,8 +5,6 @@ using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
-using Syrofen.Framework.Support.Control;
-using Syrofen.Framework.Support.Extensions;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Drawing.Domain;

@@ -1,10 +1,7 @@
 using Syrofen.Domain;
-using Syrofen.Domain.Support;
 using Syrofen.Drawing.Control.Support;
-using Syrofen.Framework.Application.Support;
 using Syrofen.Framework.Manager;
 using Syrofen.StormSewerProduct.Support.Tools.Analysis;
-using Syrofen.Support.Resources;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 

@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using Syrofen.Domain;
-using Syrofen.Domain.Support;
-using Syrofen.Drawing.Application;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Support;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.StormSewerProduct.Application;
@@ -15,10 +12,8 @@ using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis;
 using Syrofen.StormSewerProduct.Forms.Tools.Analysis;
-using Syrofen.Support.Resources;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Storage;
 using Syrofen.Support.Storage;
 using Syrofen.StormSewerProduct.Application.Tools.Analysis;
 

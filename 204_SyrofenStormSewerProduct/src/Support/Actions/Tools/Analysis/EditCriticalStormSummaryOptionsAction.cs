@@ -1,10 +1,7 @@
 using Syrofen.Domain;
 using Syrofen.Drawing.Control.Support;
-using Syrofen.Drawing.Support.Graphs.TimeSeries.GraphModel;
-using Syrofen.Framework.Application.Support;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support.Actions;
-using Syrofen.Framework.Support.GraphModel;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Support;

@@ -1,13 +1,9 @@
 using System.Collections.Generic;
 using Syrofen.Domain;
-using Syrofen.Domain.Support;
 using Syrofen.Drawing.Control.Support;
-using Syrofen.Drawing.Support.Graphs.TimeSeries.GraphModel;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Support;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support.Actions;
-using Syrofen.Framework.Support.GraphModel;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Support;
@@ -18,7 +14,6 @@ using Syrofen.StormSewerProduct.Application.Tools.Analysis;
 using Syrofen.StormSewerProduct.Forms;
 using Syrofen.StormSewerProduct.Forms.Tools.Analysis;
 using Syrofen.StormSewerProduct.Support.Tools.Analysis;
-using Syrofen.Support.Resources;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 

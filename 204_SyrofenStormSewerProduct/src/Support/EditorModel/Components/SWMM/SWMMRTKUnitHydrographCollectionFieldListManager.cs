@@ -3,10 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Syrofen.Framework;
-using Syrofen.Framework.Core;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.StormSewerProduct.Support.Extensions;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Domain;

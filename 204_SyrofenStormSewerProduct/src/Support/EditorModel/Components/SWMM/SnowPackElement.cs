@@ -1,6 +1,5 @@
 using Syrofen.Framework.Adapting;
 using Syrofen.Support.Support;
-using Syrofen.DataObjectLibrary.DataObjectNames;
 using Syrofen.Support.Units;
 
 

@@ -1,6 +1,5 @@
 using System;
 
-using Syrofen.DataObjectLibrary.DataObjectNames;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;

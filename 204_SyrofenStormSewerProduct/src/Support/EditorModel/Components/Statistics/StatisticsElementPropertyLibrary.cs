@@ -3,7 +3,6 @@
 using System;
 using Syrofen.Domain;
 using Syrofen.Drawing.Domain;
-using Syrofen.Drawing.Domain.Simulation;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;

@@ -7,8 +7,6 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Support.Exceptions;
-using Syrofen.Support.Support.Guid;
 
 namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polygons
 {

@@ -2,7 +2,6 @@ using System.IO;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.ManagerImplementations.Orchestration.Action;
 using Syrofen.Framework.Support;
 using Syrofen.StormSewerProduct.EditorModel.Collections;
 using Syrofen.Support.Support;

@@ -6,14 +6,11 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Geometry;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.DataLibrary.Support;
 using Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polygons;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Support.Errors;
 using Syrofen.Domain.StormSewer;
 
 namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polygons

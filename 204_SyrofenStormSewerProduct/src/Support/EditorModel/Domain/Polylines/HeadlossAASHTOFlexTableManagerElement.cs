@@ -3,7 +3,6 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
-using Syrofen.Support.Collections;
 
 namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polylines
 {

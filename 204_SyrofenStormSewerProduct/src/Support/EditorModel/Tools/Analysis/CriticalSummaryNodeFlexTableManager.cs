@@ -5,7 +5,6 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Tools.Analysis {
     using Syrofen.Domain;
     using Syrofen.Framework.Manager;
     using Syrofen.Framework.Support;
-    using Syrofen.StormSewerProduct.Support.Support;
     using Syrofen.StormSewerProduct.Support.Tools.Analysis;
     using Syrofen.Support.Support;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Syrofen.Domain;
 using Syrofen.Support.User;
 using Syrofen.Support.LandXML.Data;
-using Syrofen.Support.LandXML.Data.Custom;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework;
 using Syrofen.Support.Support;

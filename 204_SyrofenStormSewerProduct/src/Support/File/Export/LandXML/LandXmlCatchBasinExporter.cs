@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Syrofen.Support.User;
 using Syrofen.Support.LandXML.Data;
 using Syrofen.Domain;
-using Syrofen.Support.LandXML.Data.Custom;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework;
 using Syrofen.Support.Support;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.StormSewer;
-using Syrofen.Domain.Scenarios;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
 using Syrofen.Support.LandXML;

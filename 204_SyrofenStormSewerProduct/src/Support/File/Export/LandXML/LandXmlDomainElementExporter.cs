@@ -6,10 +6,8 @@ using Syrofen.Domain.StormSewer;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Support;
 using Syrofen.Support.LandXML.Data;
-using Syrofen.Domain.Scenarios;
 using Syrofen.Support.User;
 using Syrofen.Support.LandXML;
-using Syrofen.Support.Collections;
 
 namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.StormSewer;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.LandXML;

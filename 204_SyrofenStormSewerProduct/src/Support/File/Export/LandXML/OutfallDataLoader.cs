@@ -3,7 +3,6 @@ using Syrofen.Support.LandXML.Data;
 using Syrofen.LoadBuilder.StormSewer;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain;
-using Syrofen.Calculations.SewerCAD.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Support.LandXML.Export;

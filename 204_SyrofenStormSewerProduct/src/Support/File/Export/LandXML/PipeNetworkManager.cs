@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using Syrofen.Domain;
-using Syrofen.StormSewer.Data.Field;
 using Syrofen.Support.LandXML.Data;
 using Syrofen.Calculations.HydrologyAndHydraulics.Domain;
 using Syrofen.Support.User;

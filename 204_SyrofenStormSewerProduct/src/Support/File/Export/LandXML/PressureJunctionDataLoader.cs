@@ -6,7 +6,6 @@ using Syrofen.Domain;
 using System.Collections;
 using Syrofen.Support.LandXML.Import;
 using Syrofen.Domain.LibraryObjects;
-using Syrofen.StormSewer.Data.Configuration;
 
 namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 {

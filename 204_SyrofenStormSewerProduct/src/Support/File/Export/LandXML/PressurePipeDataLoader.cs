@@ -6,7 +6,6 @@ using Syrofen.Support.LandXML.Data;
 using System.Collections;
 using Syrofen.Support.LandXML.Import;
 using Syrofen.Support.Support;
-using Syrofen.StormSewer.Data.Configuration;
 
 namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 {

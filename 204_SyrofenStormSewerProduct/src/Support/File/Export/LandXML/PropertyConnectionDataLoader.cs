@@ -7,7 +7,6 @@ using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Domain.LibraryObjects;
-using Syrofen.StormSewer.Data.Configuration;
 
 namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 {

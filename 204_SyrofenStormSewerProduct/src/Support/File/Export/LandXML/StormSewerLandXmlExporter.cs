@@ -9,7 +9,6 @@ using Syrofen.Framework.Application;
 using Syrofen.StormSewer.Application;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.StormSewer.Data.Configuration;
 
 namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 {

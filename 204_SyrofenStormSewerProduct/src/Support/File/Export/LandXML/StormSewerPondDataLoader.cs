@@ -5,7 +5,6 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain;
 using Syrofen.Support.Units;
 using Syrofen.Domain.LibraryObjects;
-using Syrofen.StormSewer.Data.Configuration;
 
 namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 {

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using Syrofen.Domain;
-using Syrofen.Drawing.Domain.Support;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.LandXML.Data;
 using Syrofen.Support.Support;

@@ -8,7 +8,6 @@ using Syrofen.Support.Units;
 using Syrofen.StormSewer.Support.LandXml.Import;
 using Syrofen.Domain;
 using Syrofen.Support.LandXML.Data;
-using Syrofen.StormSewer.Domain;
 
 namespace Syrofen.StormSewerProduct.Support.File.Import.LandXML
 {

@@ -1,11 +1,7 @@
 using Syrofen.Domain;
-using Syrofen.Domain.DataExchange.Import;
-using Syrofen.Domain.Params;
-using Syrofen.Domain.Params.Import;
 using Syrofen.Support.LandXML;
 using Syrofen.Support.LandXML.Data;
 using Syrofen.StormSewerProduct.Support.File.Import.LandXML;
-using Syrofen.StormSewer.Domain;
 using Syrofen.StormSewer.Support.LandXml.Import;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;

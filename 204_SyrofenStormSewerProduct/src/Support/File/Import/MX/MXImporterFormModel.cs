@@ -8,16 +8,12 @@ using System.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.StormSewerProduct.Support.File.Import;
 
-using Syrofen.Support.Application;
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Framework.Windows.Forms.Help;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Support;
 using Syrofen.Support.User;
-using Syrofen.Framework.ModelingObjects;
 using Syrofen.Framework.Application;
 using Syrofen.ProjectWiseFacade;
-using Syrofen.Framework.Windows.Forms.Library.FileDialogs;
 
 namespace Syrofen.StormSewerProduct.Support.File.Import.MX
 {

@@ -1,5 +1,4 @@
 using System;
-using Syrofen.Framework.Core;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;

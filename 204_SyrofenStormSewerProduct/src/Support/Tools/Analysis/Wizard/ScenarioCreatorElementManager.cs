@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Framework.Core;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Utility;
 using Syrofen.StormSewer.Support.StormEvents;
 using Syrofen.StormSewerProduct.Adapting.Tools.Analysis.Wizard;
 using Syrofen.Support.Library;

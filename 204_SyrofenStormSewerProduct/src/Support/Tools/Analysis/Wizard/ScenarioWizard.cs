@@ -1,15 +1,11 @@
 using System;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Framework.Domain;
 using Syrofen.Framework.Manager;
 using Syrofen.StormSewer;
-using Syrofen.StormSewer.Domain;
 using Syrofen.StormSewer.Support;
 using Syrofen.StormSewer.Support.StormEvents;
-using Syrofen.StormSewer.Support.Tools.Analysis.Wizard;
 using Syrofen.Support.Support;
-using Syrofen.Framework.Core;
 
 namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
 {

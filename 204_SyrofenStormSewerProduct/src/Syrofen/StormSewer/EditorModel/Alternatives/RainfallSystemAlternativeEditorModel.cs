@@ -12,16 +12,13 @@ using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.FormControlDefinitions;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support.Actions;
-using Syrofen.Framework.Units;
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 using Syrofen.StormSewer.Library;
 using Syrofen.StormSewer.Library.StormEvents;
 using Syrofen.StormSewer.Support.StormEvents;
-using Syrofen.StormSewerProduct.Presentation;
 using Syrofen.StormSewerProduct.Support.Actions;
 using Syrofen.Support.Library;
 using Syrofen.Support.NumericalMethods;
-using Syrofen.Support.Report;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 

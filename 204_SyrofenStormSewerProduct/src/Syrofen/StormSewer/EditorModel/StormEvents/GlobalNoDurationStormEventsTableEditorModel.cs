@@ -11,7 +11,6 @@ using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
-using Syrofen.Domain.LibraryObjects.StormSewer;
 using Syrofen.StormSewer.Library.StormEvents;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.StormSewer.Support.Actions;

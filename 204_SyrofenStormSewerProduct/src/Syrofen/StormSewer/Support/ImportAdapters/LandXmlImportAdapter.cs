@@ -6,7 +6,6 @@ using Syrofen.StormSewer.Support.LandXml.Import;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using System.Windows.Forms;
-using Syrofen.Framework.Aaf;
 using Syrofen.Domain;
 
 

@@ -2,7 +2,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.StormSewerProduct.Application.WizardPageControls.Tools.Analysis.Wizard;
 using Syrofen.StormSewerProduct.Forms.Tools.Analysis.Wizard;
 using Syrofen.StormSewerProduct.UserControls.Tools.Analysis.Wizard;
 

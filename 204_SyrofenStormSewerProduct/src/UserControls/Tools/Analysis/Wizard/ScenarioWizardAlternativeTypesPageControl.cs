@@ -20,9 +20,6 @@ using Syrofen.Framework.Application;
 using Syrofen.StormSewerProduct.Application;
 using Syrofen.StormSewerProduct.Application.Tools.Analysis;
 using Syrofen.StormSewerProduct.Application.Tools.Analysis.Wizard;
-using Syrofen.StormSewerProduct.UserControls.Application;
-using Syrofen.StormSewerProduct.UserControls.Tools.Inspector;
-using Syrofen.StormSewerProduct.UserControls.Tools.Inspector.Library;
 using Syrofen.StormSewerProduct.Forms.Tools.Analysis.Wizard;
 
 namespace Syrofen.StormSewerProduct.UserControls.Tools.Analysis.Wizard

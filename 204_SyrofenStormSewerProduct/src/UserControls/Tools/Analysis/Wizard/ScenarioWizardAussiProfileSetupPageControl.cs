@@ -7,7 +7,6 @@ using Syrofen.Support;
 using Syrofen.Support.Support;
 
 using Syrofen.Domain;
-using Syrofen.Domain.Library;
 
 using Syrofen.Framework;
 using Syrofen.Framework.Adapting;
@@ -18,16 +17,10 @@ using Syrofen.Framework.Windows.Forms.Adapting;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
 
-using Syrofen.Framework.Windows.Forms.Library.Adapters;
 
 using Syrofen.StormSewerProduct.Application;
-using Syrofen.StormSewerProduct.Application.Tools.Analysis.Library;
 using Syrofen.StormSewerProduct.Application.Tools.Analysis.Wizard;
-using Syrofen.StormSewerProduct.Forms.Tools.Analysis.Library;
 using Syrofen.StormSewerProduct.Forms.Tools.Analysis.Wizard;
-using Syrofen.StormSewerProduct.Forms.SystemData;
-using Syrofen.StormSewerProduct.Library.Extensions;
-using Syrofen.StormSewerProduct.UserControls.Tools.Inspector.Library;
 
 
 namespace Syrofen.StormSewerProduct.UserControls.Tools.Analysis.Wizard

@@ -2,7 +2,6 @@ using System.Windows.Forms;
 
 using Syrofen.StormSewerProduct.Application;
 using Syrofen.StormSewerProduct.Application.Tools.Analysis.Wizard;
-using Syrofen.StormSewerProduct.Application.SwmmProduct;
 
 using Syrofen.Support;
 using Syrofen.Support.Support;

@@ -1,7 +1,5 @@
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.StormSewer.IDF;
 using Syrofen.Support.Support;
-using Syrofen.Framework.Windows.Forms.Files;
 using Syrofen.Domain;
 using System.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Library;

@@ -2,8 +2,6 @@ using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
-using Syrofen.StormSewerProduct.Calculations.StormSewer.CalculationEngines.Enums;
-using Syrofen.StormSewerProduct.Domain.ModelingObjects;
 
 namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Scenarios.CalculationOptions
 {

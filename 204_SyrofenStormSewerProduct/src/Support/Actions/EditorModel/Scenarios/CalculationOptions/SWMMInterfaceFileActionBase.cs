@@ -4,13 +4,11 @@ using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
-using Syrofen.StormSewerProduct.Support.Support.Text;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
 using System.Text;
 using Syrofen.ProjectWiseFacade;
 using System.Windows.Forms;
-using Syrofen.StormSewerProduct.Support.Support;
 #endregion
 
 namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Scenarios.CalculationOptions

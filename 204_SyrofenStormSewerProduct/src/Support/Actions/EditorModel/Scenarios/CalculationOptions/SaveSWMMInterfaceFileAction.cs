@@ -1,7 +1,6 @@
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
-using Syrofen.StormSewerProduct.Domain.ModelingObjects;
 
 namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Scenarios.CalculationOptions
 {

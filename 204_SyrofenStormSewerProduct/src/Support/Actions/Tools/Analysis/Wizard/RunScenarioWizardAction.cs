@@ -3,7 +3,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Support.Licensing;
 
 namespace Syrofen.StormSewerProduct.Support.Actions.Tools.Analysis.Wizard
 {

@@ -11,7 +11,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Library;
-using Syrofen.Framework.Support.Licensing;
 
 namespace Syrofen.StormSewerProduct.Support.Actions.Tools.Analysis.Wizard
 {

@@ -4,7 +4,6 @@ using Syrofen.Domain;
 using Syrofen.Support.Units;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.Environment;
 
 namespace Syrofen.StormSewer.Support.LandXml.Import
 {

@@ -5,7 +5,6 @@ using Syrofen.Support.LandXML.Data;
 using Syrofen.Domain;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Support.Environment;
 
 namespace Syrofen.StormSewer.Support.LandXml.Import
 {

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Syrofen.Support.User;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingObjects.StormSewer;
-using Syrofen.Basics.Application;
 using Syrofen.Domain;
 using Syrofen.Support.LandXML.Data;
 using Syrofen.Support.Support;

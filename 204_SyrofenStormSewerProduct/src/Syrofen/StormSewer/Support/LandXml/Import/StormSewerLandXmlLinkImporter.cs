@@ -6,8 +6,6 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Units;
 using Syrofen.Domain;
 using Syrofen.Support.User;
-using Syrofen.Basics.Application;
-using Syrofen.Domain.ModelingObjects.StormSewer;
 using Syrofen.Domain.StormSewer.Library.DataLoaders;
 using Syrofen.Support.LandXML.Import;
 using Syrofen.Domain.StormSewer;

@@ -5,11 +5,9 @@ using Syrofen.Domain.StormSewer;
 using Syrofen.Support.LandXML.Data;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.Drawing.Schematic;
 using System.Collections;
 using Syrofen.Support.Units;
 using System.Collections.Generic;
-using Syrofen.Support.Extensions;
 
 namespace Syrofen.StormSewer.Support.LandXml.Import
 {

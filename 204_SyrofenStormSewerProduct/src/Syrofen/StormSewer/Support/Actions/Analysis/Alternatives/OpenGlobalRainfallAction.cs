@@ -1,16 +1,13 @@
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Support.User;
 using Syrofen.Drawing.Control.Support;
-using Syrofen.Framework.Library.Forms;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Library.FileSystem;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
 using System;
 using System.Windows.Forms;
 using Syrofen.StormSewer.Forms.StormEvents;
-using Syrofen.StormSewer.Forms.StormEvents.Support;
 using Syrofen.StormSewer.Application.StormEvents;
 
 namespace Syrofen.StormSewer.Support.Actions.Analysis.Alternatives
