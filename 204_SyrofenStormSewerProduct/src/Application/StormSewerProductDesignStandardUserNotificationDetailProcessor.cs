@@ -120,7 +120,7 @@ namespace Syrofen.StormSewerProduct.Application
 			{
 				// Errors are only traced as a warning. The caller sees false, and the list may be
 				// partly filled.
-				Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Warning, this, "RetrieveUserNotifications", exc.ToString());
+				Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Caution, this, "RetrieveUserNotifications", exc.ToString());
 				blnRetrieved = false;
 			}
 

@@ -162,7 +162,7 @@ namespace Syrofen.StormSewerProduct.Application
                 FilterContextCollection ctxC = new FilterContextCollection();
                 ctxC.Add(
                     fieldID
-                    , ComparisonOperator.Equal
+                    , ComparisonOperator.EqualTo
                     , index
                     );
                 HmIDCollection IDS = (HmIDCollection)
@@ -182,19 +182,19 @@ namespace Syrofen.StormSewerProduct.Application
                     {
                         case PondMakerEstimatedStorageMethodEnum.LowerBoundary:
                             childField = listManagerCFLM.Field("LowerBoundaryCollection");
-                            ctxC.Add(fieldLowerBoundID, ComparisonOperator.Equal, (int)fieldID.GetValue(IDS[0]));
+                            ctxC.Add(fieldLowerBoundID, ComparisonOperator.EqualTo, (int)fieldID.GetValue(IDS[0]));
                             break;
                         case PondMakerEstimatedStorageMethodEnum.LinearOutflow:
                             childField = listManagerCFLM.Field("LinearOutflowCollection");
-                            ctxC.Add(fieldLinearOutFlowID, ComparisonOperator.Equal, (int)fieldID.GetValue(IDS[0]));
+                            ctxC.Add(fieldLinearOutFlowID, ComparisonOperator.EqualTo, (int)fieldID.GetValue(IDS[0]));
                             break;
                         case PondMakerEstimatedStorageMethodEnum.Curvilinear:
                             childField = listManagerCFLM.Field("CurvilinearCollection");
-                            ctxC.Add(fieldCurvilinearID, ComparisonOperator.Equal, (int)fieldID.GetValue(IDS[0]));
+                            ctxC.Add(fieldCurvilinearID, ComparisonOperator.EqualTo, (int)fieldID.GetValue(IDS[0]));
                             break;
                         case PondMakerEstimatedStorageMethodEnum.UpperBoundary:
                             childField = listManagerCFLM.Field("UpperBoundaryCollection");
-                            ctxC.Add(fieldUpperBoundID, ComparisonOperator.Equal, (int)fieldID.GetValue(IDS[0]));
+                            ctxC.Add(fieldUpperBoundID, ComparisonOperator.EqualTo, (int)fieldID.GetValue(IDS[0]));
                             break;
                     }
                     if ((PondMakerEstimatedStorageMethodEnum)fieldStorageMethod.GetValue(IDS[0]) != PondMakerEstimatedStorageMethodEnum.UserDefined)
@@ -231,7 +231,7 @@ namespace Syrofen.StormSewerProduct.Application
                         // the inflow collection serves as both the storage source and the inflow
                         // source.
                         IField inflowField = listManagerCFLM.Field("InflowHydrographCollection");
-                        ctxC.Add(fieldID, ComparisonOperator.Equal, index);
+                        ctxC.Add(fieldID, ComparisonOperator.EqualTo, index);
                         HmIDCollection IDS2 = (HmIDCollection)
                             listManagerCFLM.SelectElementIDs(new SortContextCollection(), ctxC);
                         ICollectionFieldListManager listManagerInFlow

@@ -377,7 +377,7 @@ namespace Syrofen.StormSewerProduct.Application
 			FilterContextCollection lidsForCatchment = new FilterContextCollection();
             // Low-impact units are matched by their parent catchment reference, so every unit
             // inside this catchment is listed.
-            lidsForCatchment.Add(parentCatchmentID, ComparisonOperator.Equal, e.ID);
+            lidsForCatchment.Add(parentCatchmentID, ComparisonOperator.EqualTo, e.ID);
             HmIDCollection lidIDs = lidMgr.SelectElementIDs(new SortContextCollection(), lidsForCatchment) as HmIDCollection;
             for (int i = 0; i < lidIDs.Count; i++)
             {
@@ -393,7 +393,7 @@ namespace Syrofen.StormSewerProduct.Application
             FilterContextCollection boundariesForCatchment = new FilterContextCollection();
             // Outfall boundary conditions that route to this catchment are added after the
             // low-impact units.
-            boundariesForCatchment.Add(routeToCatchmentID, ComparisonOperator.Equal, e.ID);
+            boundariesForCatchment.Add(routeToCatchmentID, ComparisonOperator.EqualTo, e.ID);
             HmIDCollection boundaryConditionIDs = boundaryMgr.SelectElementIDs(new SortContextCollection(), boundariesForCatchment) as HmIDCollection;
             for (int i = 0; i < boundaryConditionIDs.Count; i++)
             {
@@ -409,7 +409,7 @@ namespace Syrofen.StormSewerProduct.Application
             FilterContextCollection junctionsForCatchment = new FilterContextCollection();
             // Headwall boundary conditions are matched on the same route-to-catchment field as
             // outfalls.
-            junctionsForCatchment.Add(routeToCatchmentID1, ComparisonOperator.Equal, e.ID);
+            junctionsForCatchment.Add(routeToCatchmentID1, ComparisonOperator.EqualTo, e.ID);
             HmIDCollection junctionConditionIDs = junctionMgr.SelectElementIDs(new SortContextCollection(), junctionsForCatchment) as HmIDCollection;
             for (int i = 0; i < junctionConditionIDs.Count; i++)
             {

@@ -77,7 +77,7 @@ namespace Syrofen.StormSewerProduct.Adapting.Domain
         {
             get
             {
-                return FieldDataType.INTEGER ;
+                return FieldDataType.Integer ;
             }
         }
 		#endregion //END PUBLIC PROPERTIES

@@ -107,7 +107,7 @@ namespace Syrofen.StormSewerProduct.Adapting.Domain
 						catch( Exception ex )
 						{
 							//we expect this to fail sometimes because some results don't have a context
-							TraceLibrary.WriteLine( HmTraceLevel.Warning, this, "GetFieldValue", ex.ToString() );	
+							TraceLibrary.WriteLine( HmTraceLevel.Caution, this, "GetFieldValue", ex.ToString() );	
 							return DefaultNullValue();
 						}
 					}

@@ -324,7 +324,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Alternatives
 
         public override FieldDataType FieldDataType
         {
-            get { return FieldDataType.String; }
+            get { return FieldDataType.Text; }
         }
 
         protected override string DefaultLabel

@@ -25,7 +25,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Alternatives
 
         public override FieldDataType FieldDataType
         {
-            get { return FieldDataType.String; }
+            get { return FieldDataType.Text; }
         }
 
         public override object GetValueAt(int aposition)

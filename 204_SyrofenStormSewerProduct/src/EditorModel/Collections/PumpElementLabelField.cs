@@ -96,7 +96,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
 
             get
             {
-                return FieldDataType.String;
+                return FieldDataType.Text;
             }
 
             #endregion

@@ -266,7 +266,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
         {
             editId = m_intOriginalEditId;
             // One Add notification covers every row added in the batch rather than one per row.
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Add, BatchAddedIndicies));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsAdded, BatchAddedIndicies));
 
             // We have to re-initialize this because BeingBatchEdit/EndBatchEdit calls are interspersed by
             // calls to BatchAddNew and BeginBatchEdit/EndBatchEdit are symetrical. This is not exactly how

@@ -268,7 +268,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components
 		{
 			// Every field routes here, so any single value change raises one Updated notification
 			// with an empty item list and the whole editor refreshes.
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Updated, new ArrayListEx()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayListEx()));
 		}
 
 		#region Attribute Definitions

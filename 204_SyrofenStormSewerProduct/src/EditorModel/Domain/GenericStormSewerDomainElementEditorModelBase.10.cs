@@ -630,7 +630,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // all shapes then appear in the list.
                 if (iCatCondShp != -1)
                 {
-                    catCondFilter.Add(catCondShpFld, ComparisonOperator.Equal, iCatCondShp);
+                    catCondFilter.Add(catCondShpFld, ComparisonOperator.EqualTo, iCatCondShp);
                 }
                 HmIDCollection condIDs = (HmIDCollection)mm.SelectElementIDs(new SortContextCollection(), catCondFilter);
 

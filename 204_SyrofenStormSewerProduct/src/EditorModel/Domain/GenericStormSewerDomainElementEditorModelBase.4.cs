@@ -524,7 +524,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
                         FilterContextCollection filters = new FilterContextCollection();
                         // Patterns of any other category are left out of the list.
-                        FilterContext categoryFilter = new FilterContext(categoryField, ComparisonOperator.Equal, (int)StormSewer.StormSewerSanitaryPatternCategory.Fixed);
+                        FilterContext categoryFilter = new FilterContext(categoryField, ComparisonOperator.EqualTo, (int)StormSewer.StormSewerSanitaryPatternCategory.Fixed);
                         filters.Add(categoryFilter);
 
                         HmIDCollection modelingElementIDs =

@@ -88,7 +88,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     IField stormIdentifierField = colMgr.Field(StandardSupportElementTypeName.StormEventsCollection_StormIdentifier);
 
                     FilterContextCollection fcc = new FilterContextCollection();
-                    fcc.Add(stormIdentifierField, ComparisonOperator.Equal, stormEventId);
+                    fcc.Add(stormIdentifierField, ComparisonOperator.EqualTo, stormEventId);
 
                     ICrossElementFieldListManager stormCrossManager = stormEventManager.CrossElementFieldListManager(StandardSupportElementTypeName.StormEventsCollection, 
                         new SortContextCollection(), fcc);
@@ -295,7 +295,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                     // one shape only, and the solver check is skipped.
                                     if (gutterShapeID >= 0) // if there is a particular shape selected in the shape combo box only show the catalog items of that shape
                                     {
-                                        FilterContext shapeFilter = new FilterContext(shapeTypeField, ComparisonOperator.Equal, gutterShapeID);
+                                        FilterContext shapeFilter = new FilterContext(shapeTypeField, ComparisonOperator.EqualTo, gutterShapeID);
                                         fcc.Add(shapeFilter);
                                     }
                                     else

@@ -101,7 +101,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 								// shape the active solver does not offer.
 								if (shape >= 0)
 								{
-									FilterContext fc = new FilterContext(catalogShapeField, ComparisonOperator.Equal, shape);
+									FilterContext fc = new FilterContext(catalogShapeField, ComparisonOperator.EqualTo, shape);
 									gutterFilters.Add(fc);
 								}
 								else
@@ -321,7 +321,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 							ISupportElementManager tcurMgr = Manager.DomainDataSet.SupportElementManager(50);
 							IField availablePatternTypeField = tcurMgr.SupportElementField("PatternCategory");
 							FilterContextCollection filters = new FilterContextCollection();
-							FilterContext fc = new FilterContext(availablePatternTypeField, ComparisonOperator.Equal, 0);
+							FilterContext fc = new FilterContext(availablePatternTypeField, ComparisonOperator.EqualTo, 0);
 							filters.Add(fc);
 							HmIDCollection availableIDs = (HmIDCollection)tcurMgr.SelectElementIDs(new SortContextCollection(), filters);
 							ModelingElementManagerWrapper mew =
@@ -421,7 +421,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 							FilterContextCollection filters = new FilterContextCollection();
 							// The pump pattern list uses PatternCategory 3, which differs from the
 							// 0 used for conduit infiltration patterns.
-							FilterContext fc = new FilterContext(availablePatternTypeField, ComparisonOperator.Equal, 3);
+							FilterContext fc = new FilterContext(availablePatternTypeField, ComparisonOperator.EqualTo, 3);
 							filters.Add(fc);
 							HmIDCollection availableIDs = (HmIDCollection)tcurMgr.SelectElementIDs(new SortContextCollection(), filters);
 							ModelingElementManagerWrapper mew =

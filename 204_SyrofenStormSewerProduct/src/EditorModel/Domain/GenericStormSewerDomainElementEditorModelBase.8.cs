@@ -147,9 +147,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 			{
 			// Provides intrinsic data accessors (ie ToString())
 			case FieldDataType.Boolean:
-			case FieldDataType.Double:
+			case FieldDataType.Real:
 			case FieldDataType.Integer:
-			case FieldDataType.String:
+			case FieldDataType.Text:
 				return FieldDefinitionFactory.NewResultsFieldDefinition(aresultField, this, DomainElementManager);
 
 			// Has a custom accessor...

@@ -71,7 +71,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
             FilterContextCollection filter = new FilterContextCollection();
 
             // Only junctions in the active topology are candidates.
-            filter.Add(activeTopologyField, ComparisonOperator.Equal, true);
+            filter.Add(activeTopologyField, ComparisonOperator.EqualTo, true);
 
             HmIDCollection activeJunctionIds = (HmIDCollection)junctionManager.SelectElementIDs(new SortContextCollection(), filter);
 
@@ -172,7 +172,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
             // Apply filter to junctions, only select those junctions that are active.
             FilterContextCollection filter = new FilterContextCollection();
 
-            filter.Add(activeTopologyField, ComparisonOperator.Equal, true);
+            filter.Add(activeTopologyField, ComparisonOperator.EqualTo, true);
 
             HmIDCollection activeJunctionIds = (HmIDCollection)junctionManager.SelectElementIDs(new SortContextCollection(), filter);
 
@@ -323,7 +323,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
 			IField primaryField = manager.DomainElementField("Hydrologic_OutflowNode", "Hydrologic");
 
 			FilterContextCollection contexts = new FilterContextCollection();
-			contexts.Add(primaryField, ComparisonOperator.Equal, catchbasinId);
+			contexts.Add(primaryField, ComparisonOperator.EqualTo, catchbasinId);
 
 			HmIDCollection catchmentIds = (HmIDCollection)manager.SelectElementIDs(new SortContextCollection(), contexts);
 			// Zero or several catchments with this outflow node both return id 0, with the count
@@ -448,7 +448,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
             // Apply filter to junctions, only select those junctions that are active.
             FilterContextCollection filter = new FilterContextCollection();
 
-            filter.Add(activeTopologyField, ComparisonOperator.Equal, true);
+            filter.Add(activeTopologyField, ComparisonOperator.EqualTo, true);
 
             HmIDCollection activeJunctionIds = (HmIDCollection)junctionManager.SelectElementIDs(new SortContextCollection(), filter);
 

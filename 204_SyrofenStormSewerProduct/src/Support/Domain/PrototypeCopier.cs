@@ -254,7 +254,7 @@ namespace Syrofen.StormSewerProduct.Support.Domain
         {
             IField labelField = elementManager.ModelingElementField("Label");
             FilterContextCollection filterContextCollection = new FilterContextCollection();
-            filterContextCollection.Add(labelField, ComparisonOperator.Equal, catalogLabel);
+            filterContextCollection.Add(labelField, ComparisonOperator.EqualTo, catalogLabel);
             filterContextCollection.UseSmartLabels = true;
 
             using (IHmIDDelayedCollection elementIds = elementManager.SelectElementIDs(new SortContextCollection(), filterContextCollection))

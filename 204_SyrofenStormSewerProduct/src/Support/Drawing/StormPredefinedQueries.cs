@@ -327,8 +327,8 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
 
       // Select all active sags with inlets
       FilterContextCollection fcc1 = new FilterContextCollection();
-      fcc1.Add(inletLocationField, ComparisonOperator.Equal, (object)(int)InletLocationEnum.InSag);
-      fcc1.Add(activeTopologyField, ComparisonOperator.Equal, (object)true);
+      fcc1.Add(inletLocationField, ComparisonOperator.EqualTo, (object)(int)InletLocationEnum.InSag);
+      fcc1.Add(activeTopologyField, ComparisonOperator.EqualTo, (object)true);
 
       IField referenceNodeField = domainDataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", (int)FieldClassification.HMITopology, (int)ElementTypeGlobalIdEnum.Tap);
       IDictionary referenceNodeValues = referenceNodeField.GetValues();
@@ -391,8 +391,8 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
 
       // Select all active onGrade nodes with inlets
       FilterContextCollection fcc1 = new FilterContextCollection();
-      fcc1.Add(inletLocationField, ComparisonOperator.Equal, (object)(int)InletLocationEnum.OnGrade);
-      fcc1.Add(activeTopologyField, ComparisonOperator.Equal, (object)true);
+      fcc1.Add(inletLocationField, ComparisonOperator.EqualTo, (object)(int)InletLocationEnum.OnGrade);
+      fcc1.Add(activeTopologyField, ComparisonOperator.EqualTo, (object)true);
 
       IField referenceNodeField = domainDataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", (int)FieldClassification.HMITopology, (int)ElementTypeGlobalIdEnum.Tap);
       IDictionary referenceNodeValues = referenceNodeField.GetValues();
@@ -459,7 +459,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
 
       // Step 1: Select all active inlet nodes
       FilterContextCollection fcc1 = new FilterContextCollection();
-      fcc1.Add(nodeActiveField, ComparisonOperator.Equal, (object)true);
+      fcc1.Add(nodeActiveField, ComparisonOperator.EqualTo, (object)true);
 
       using (IHmIDDelayedCollection idList = ((ISelectableManager)domainDataSet.DomainElementManager((int)ElementTypeGlobalIdEnum.Node)).SelectElementIDs(new SortContextCollection(), fcc1))
       {
@@ -473,8 +473,8 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
           bool addResult = false;
 
           FilterContextCollection fcc2 = new FilterContextCollection();
-          fcc2.Add(catchmentActiveField, ComparisonOperator.Equal, (object)true);
-          fcc2.Add(catchmentReferenceNodeField, ComparisonOperator.Equal, (object)nodeId);
+          fcc2.Add(catchmentActiveField, ComparisonOperator.EqualTo, (object)true);
+          fcc2.Add(catchmentReferenceNodeField, ComparisonOperator.EqualTo, (object)nodeId);
 
           HmIDCollection catchmentIdList = (HmIDCollection)((ISelectableManager)domainDataSet.DomainElementManager((int)ElementTypeGlobalIdEnum.Catchment)).SelectElementIDs(new SortContextCollection(), fcc2);
           if (catchmentIdList.Count > 0)

@@ -34,11 +34,11 @@ namespace Syrofen.StormSewerProduct.Adapting.Components.Hydrology
 		#endregion
 
 		/// <summary>
-		/// Returns the data-type that this field definition supports. Always FieldDataType.String.
+		/// Returns the data-type that this field definition supports. Always FieldDataType.Text.
 		/// </summary>
 		public override FieldDataType FieldDataType
 		{
-			get{ return FieldDataType.String; }
+			get{ return FieldDataType.Text; }
 		}
 
 		/// <summary>

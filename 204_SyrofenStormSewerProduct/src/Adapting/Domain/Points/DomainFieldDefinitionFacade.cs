@@ -42,7 +42,7 @@ namespace Syrofen.StormSewerProduct.Adapting.Domain.Points
             }
             catch (Exception ex)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "GetValue (" + Name + ")", ex.Message);
+                TraceLibrary.WriteLine(HmTraceLevel.Caution, this, "GetValue (" + Name + ")", ex.Message);
                 return DefaultNullValue();
             }
         }

@@ -323,7 +323,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.DTM
 			FilterContextCollection allActiveTopologyFilter = new FilterContextCollection();
 
 			// The filter keeps only gutters whose active-topology value is true.
-			allActiveTopologyFilter.Add( activeTopologyField, ComparisonOperator.Equal, true );
+			allActiveTopologyFilter.Add( activeTopologyField, ComparisonOperator.EqualTo, true );
 
 			HmIDCollection allGutterIds = (HmIDCollection)allGutterElementManager.SelectElementIDs( new SortContextCollection(), allActiveTopologyFilter );
 			return allGutterIds;

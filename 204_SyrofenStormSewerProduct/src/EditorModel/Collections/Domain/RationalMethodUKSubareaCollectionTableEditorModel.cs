@@ -171,7 +171,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain
             // Writes at the current Position, not row_i; both handlers pass Position, so the two
             // agree only while that holds.
             fdCv.SetValue(this.Position, dCv.ToString());
-            OnItemsChanged(new ItemsChangedEventArgs(global::Syrofen.Framework.Adapting.ItemChangeType.ItemUpdated, new ArrayList(new int[] { row_i })));
+            OnItemsChanged(new ItemsChangedEventArgs(global::Syrofen.Framework.Adapting.ItemChangeType.ItemsModified, new ArrayList(new int[] { row_i })));
           }
         }
         finally

@@ -87,7 +87,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain
                dArea = ((IUnitizedFieldDefinition)fdArea).DisplayUnit.ConvertFrom(dArea, Unit.Acres);
                fdArea.SetValue(this.Position, dArea.ToString());
 
-               OnItemsChanged(new ItemsChangedEventArgs(global::Syrofen.Framework.Adapting.ItemChangeType.ItemUpdated, new ArrayList(new int[] { this.Position })));
+               OnItemsChanged(new ItemsChangedEventArgs(global::Syrofen.Framework.Adapting.ItemChangeType.ItemsModified, new ArrayList(new int[] { this.Position })));
              }
              finally
              {

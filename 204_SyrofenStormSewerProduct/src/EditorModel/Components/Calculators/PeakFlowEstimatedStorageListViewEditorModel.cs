@@ -244,7 +244,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Calculators
             IField upperBGIDField = fieldManager.Field("HydrographType_UpperBoundaryID");
 
             FilterContextCollection filterContextCollection = new FilterContextCollection();
-            filterContextCollection.Add(estimatedStorageGraphListIDField, ComparisonOperator.Equal, index);
+            filterContextCollection.Add(estimatedStorageGraphListIDField, ComparisonOperator.EqualTo, index);
             // Selects the graph-list rows whose ID equals index. Zero matches or more than one
             // match gives a null graph model.
             HmIDCollection estimatedIDs = fieldManager.SelectElementIDs(new SortContextCollection(), filterContextCollection);                
@@ -263,22 +263,22 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Calculators
                {
                   case PeakEstimateType.LowerBounds:
                      resultsField = fieldManager.Field("LowerBoundaryCollection");
-                     filterContextCollection.Add(lowerBgIDField, ComparisonOperator.Equal, 
+                     filterContextCollection.Add(lowerBgIDField, ComparisonOperator.EqualTo, 
                                                                (Int32)estimatedStorageGraphListIDField.GetValue(estimatedIDs[0]));
                      break;
                   case PeakEstimateType.LinearOutflow:
                      resultsField = fieldManager.Field("LinearOutflowCollection");
-                     filterContextCollection.Add(linearIDField, ComparisonOperator.Equal, 
+                     filterContextCollection.Add(linearIDField, ComparisonOperator.EqualTo, 
                                                                (Int32)estimatedStorageGraphListIDField.GetValue(estimatedIDs[0]));
                      break;
                   case PeakEstimateType.CurvilinearOutflow:
                      resultsField = fieldManager.Field("CurvilinearCollection");
-                     filterContextCollection.Add(curvilinearIDField, ComparisonOperator.Equal, 
+                     filterContextCollection.Add(curvilinearIDField, ComparisonOperator.EqualTo, 
                                                                (Int32)estimatedStorageGraphListIDField.GetValue(estimatedIDs[0]));
                      break;
                   case PeakEstimateType.UpperBounds:
                      resultsField = fieldManager.Field("UpperBoundaryCollection");
-                     filterContextCollection.Add(upperBGIDField, ComparisonOperator.Equal, 
+                     filterContextCollection.Add(upperBGIDField, ComparisonOperator.EqualTo, 
                                                                (Int32)estimatedStorageGraphListIDField.GetValue(estimatedIDs[0]));
                      break;
                }
@@ -308,7 +308,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Calculators
                   // serves as both the result and the inflow series. targetedIDs[0] is read
                   // without a count check, so an empty selection throws here.
                   IField ifcField = fieldManager.Field("InflowHydrographCollection");
-                  filterContextCollection.Add(estimatedStorageGraphListIDField, ComparisonOperator.Equal, index);
+                  filterContextCollection.Add(estimatedStorageGraphListIDField, ComparisonOperator.EqualTo, index);
                   HmIDCollection targetedIDs = fieldManager.SelectElementIDs(new SortContextCollection(), filterContextCollection);
                   ICollectionFieldListManager ifcCollection = (ICollectionFieldListManager)ifcField.GetValue(targetedIDs[0]);                  
                   EstimatedStorageHydrographTableEditorModel tableEditorModel =

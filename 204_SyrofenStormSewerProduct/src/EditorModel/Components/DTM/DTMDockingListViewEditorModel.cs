@@ -138,7 +138,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.DTM
             // that row's text.
             ArrayList aplist = new ArrayList(1);
             aplist.Add(aposition);
-            OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.Modify, aplist, ListViewItemAttributeChangeType.Label));
+            OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, aplist, ListViewItemAttributeChangeType.Label));
 
             Commit();
             return true;
@@ -165,7 +165,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.DTM
             {
                 modifyAList.Add(i);
             }
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Modify, modifyAList));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, modifyAList));
         }
 
         /// <summary>
@@ -383,7 +383,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.DTM
             SetPosition(Count > 0 ? 0 : Framework.Adapting.ElementEditorModelBase.NO_POSITION, false, true);
 
             //tell everyone you know that items were added...
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Add, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsAdded, new ArrayList()));
         }
 
         private void ProjectEventChannel_ProjectChanged(object aobject, ProjectEventArgs apea)
@@ -424,7 +424,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.DTM
             }
 
             //tell everyone you know that items were added...
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Add, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsAdded, new ArrayList()));
         }
 
         private void ProjectEventChannel_ProjectClosed(object aobject, ProjectEventArgs apea)
@@ -442,7 +442,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.DTM
             SetPosition(Framework.Adapting.ElementEditorModelBase.NO_POSITION, false, true);
 
             //tell everyone you know that items were added...
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Add, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsAdded, new ArrayList()));
         }
         #endregion
     }

@@ -147,7 +147,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
             IEditField field = (IEditField)SupportElementField(fieldName);
             switch (field.FieldDataType)
             {
-                case FieldDataType.Double:
+                case FieldDataType.Real:
                     FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, field.DefaultValue, NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
                     break;
 

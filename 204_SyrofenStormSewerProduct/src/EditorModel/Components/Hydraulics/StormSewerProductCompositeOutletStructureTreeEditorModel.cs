@@ -249,7 +249,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
         }
         catch (Exception e)
         {
-          TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Warning, this, "UpdateHWFromPondMakerPond", e);
+          TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Caution, this, "UpdateHWFromPondMakerPond", e);
         }
       }
 

@@ -107,7 +107,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydrology
             InitializePosition();
 
             // The list is empty because a Reset carries no individual items.
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reset, new ArrayListEx()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayListEx()));
         }
 
 

@@ -192,7 +192,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
 					Commit();
 
 					ItemsChangedEventArgs pea = new ItemsChangedEventArgs(
-						ItemChangeType.Reset, new ArrayList());
+						ItemChangeType.ItemsReset, new ArrayList());
 					OnItemsChanged(pea);
 	     		}
 				finally 

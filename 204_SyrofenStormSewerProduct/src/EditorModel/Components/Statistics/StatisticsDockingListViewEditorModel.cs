@@ -122,7 +122,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Statistics
             IList elements = new ArrayList(1);
             elements.Add(aposition);
             OnItemsChanged(
-                new ListViewItemsChangedEventArgs(ItemChangeType.Update, 
+                new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, 
                 elements, ListViewItemAttributeChangeType.Text));
             Commit();
             return true;
@@ -300,7 +300,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Statistics
             // Selects the first element, or none when the list is empty, and then resets the whole
             // view.
             SetPosition(Count > 0 ? 0 : -1, false, true);
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reset, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
         private void ProjectEventChannel_ProjectChanged(object aobject, ProjectEventArgs apea)
@@ -330,7 +330,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Statistics
                 InitializeColumnDefinitions();
                 SetPosition(-1, false, true);
             }
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reset, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
         private void ProjectEventChannel_ProjectClosed(object aobject, ProjectEventArgs apea)
@@ -343,7 +343,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Statistics
             InitializeFieldDefinitions();
             InitializeColumnDefinitions();
             SetPosition(-1, false, true);
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reset, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
         #endregion

@@ -689,7 +689,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
                                     elementIdList.AddRange(positions);
                                 }
                             }
-                            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Update, elementIdList));
+                            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, elementIdList));
                         }
                     }
                 }

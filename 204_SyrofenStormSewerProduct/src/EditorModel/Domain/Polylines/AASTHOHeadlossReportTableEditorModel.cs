@@ -232,7 +232,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
         {
             IField typeField = DomainElementManager.DomainElementField(FieldCs.HeadlossMethod, "Headloss");
             FilterContextCollection typeCollection = new FilterContextCollection();
-            typeCollection.Add(typeField, ComparisonOperator.Equal, HeadlossType);
+            typeCollection.Add(typeField, ComparisonOperator.EqualTo, HeadlossType);
             // ElementIds and SelectedIds end up as the same collection reference, not separate
             // copies.
             ElementIds = Manager.SelectElementIDs(new SortContextCollection(), typeCollection);

@@ -375,7 +375,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 				{
 					case FieldDataType.Integer:
 					case FieldDataType.Short:
-					case FieldDataType.Double:
+					case FieldDataType.Real:
 					case FieldDataType.Boolean:
 						newFieldDefinition = new MultiRowResultNonTimeVariantFieldDefinition(this, resultField, Manager.DomainDataSet.ScenarioManager);
 						break;
@@ -427,7 +427,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 			{
 				case FieldDataType.Integer:
 				case FieldDataType.Short:
-				case FieldDataType.Double:
+				case FieldDataType.Real:
 				case FieldDataType.Boolean:
 					newFieldDefinition = new MultiRowDomainFieldDefinition(this, attribute, attribute.Name, attribute.DefaultValue);
 					break;

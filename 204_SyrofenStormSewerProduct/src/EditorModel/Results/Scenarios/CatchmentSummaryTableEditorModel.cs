@@ -65,7 +65,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             for (int i = 0; i < ids.Count; i++)
             {
                 FilterContextCollection conditions = new FilterContextCollection();
-                conditions.Add(field, ComparisonOperator.Equal, ids[i]);
+                conditions.Add(field, ComparisonOperator.EqualTo, ids[i]);
 
                 HmIDCollection temp = (HmIDCollection)
                     ((ISelectableManager)Manager).SelectElementIDs(new SortContextCollection(), conditions);
@@ -113,7 +113,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             IField field = Manager.DomainElementField(
                 "HMIActiveTopologyIsActive", "HMIActiveTopology");
             FilterContextCollection filterCollection = new FilterContextCollection();
-            filterCollection.Add(field, ComparisonOperator.Equal, true);
+            filterCollection.Add(field, ComparisonOperator.EqualTo, true);
             filterCollection.AdditionalFilterStringToFieldsMap["HMIActiveTopologyIsActive"] = field;
 
             ElementIds = ((ISelectableManager)Manager).SelectElementIDs(

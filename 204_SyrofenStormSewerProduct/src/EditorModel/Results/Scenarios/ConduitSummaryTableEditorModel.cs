@@ -154,7 +154,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
       IField activeTopologyField = ((IDomainElementManager)Manager).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
       var filterContextCollection = new FilterContextCollection();
       filterContextCollection.Add(
-        activeTopologyField, ComparisonOperator.Equal, true);
+        activeTopologyField, ComparisonOperator.EqualTo, true);
       // The filter string name must match the field name used in the comparison, or the flag
       // filter is not resolved.
       filterContextCollection.AdditionalFilterStringToFieldsMap["HMIActiveTopologyIsActive"] = activeTopologyField;

@@ -179,8 +179,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 			{
 				case FieldDataType.Boolean:
 				case FieldDataType.Long:
-				case FieldDataType.String:
-				case FieldDataType.Double:
+				case FieldDataType.Text:
+				case FieldDataType.Real:
 					newFieldDefinition = new Syrofen.Framework.Adapting.DomainFieldDefinition( this,
 					                                                                          afieldEdit,
 					                                                                          afieldEdit.Name,
@@ -308,7 +308,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 				System.Collections.IList items= new System.Collections.ArrayList(1);
 				items.Add(Position);
 
-				OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Update, items));
+				OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, items));
 				Commit();
 			}
 			form.Dispose();

@@ -416,7 +416,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                             break;
                         case FieldDataType.DoubleCollection:
                             break;
-                        case FieldDataType.Double:
+                        case FieldDataType.Real:
                             FieldDefinitions.Add(new UnitizedResultNonTimeVariantFieldDefinition(this,
                                 (IResultNonTimeVariantField)tempResultField,
                                 Manager.DomainDataSet.ScenarioManager,

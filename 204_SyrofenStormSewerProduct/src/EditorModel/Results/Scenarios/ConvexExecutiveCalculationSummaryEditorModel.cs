@@ -44,7 +44,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 
             ArrayList addedFieldDefinitions = new ArrayList();
 
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reset, addedFieldDefinitions));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, addedFieldDefinitions));
         }
 
         public void HandleProjectChanged(ProjectEventArgs apea)
@@ -68,7 +68,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 
             ArrayList addedFieldDefinitions = new ArrayList();
 
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reset, addedFieldDefinitions));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, addedFieldDefinitions));
         }
 
         public void HandleScenarioChanged(ScenarioChangedEventArgs e)
@@ -96,7 +96,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 
                 ArrayList addedFieldDefinitions = new ArrayList();
 
-                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reset, addedFieldDefinitions));
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, addedFieldDefinitions));
             }
         }
 
@@ -413,7 +413,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             InitializeFieldDefinitions();
 
             ArrayList addedFieldDefinitions = new ArrayList();
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reset, addedFieldDefinitions));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, addedFieldDefinitions));
         }
 
         /// <summary>

@@ -57,7 +57,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
       // The reset after rebuilding forces the grid to rebind to new field and column definitions.
       UpdateEditorModel(apea.Project);
       // RockyEditorModel has perpetual issue rebinding so throw event
-      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ResetItems, new ArrayList()));
+      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
     }
 
     public void HandleProjectChanged(Syrofen.Framework.Application.ProjectEventArgs apea)
@@ -80,7 +80,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
       FieldDefinitions.Clear();
 
       // RockyEditorModel has perpetual issue rebinding so throw event
-      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ResetItems, new ArrayList()));
+      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
     }
 
     public void HandleScenarioChanged(Syrofen.Framework.Support.ScenarioChangedEventArgs e)
@@ -92,7 +92,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         case ScenarioChangeType.ActiveScenarioChanged:
         case ScenarioChangeType.ResultsCleared:
           // RockyEditorModel has perpetual issue rebinding so throw event
-          OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ResetItems, new ArrayList()));
+          OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
           break;
       }
     }
@@ -263,11 +263,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
       // Add filter by subnetwork id.
       object fieldValue = FilterID;
       // Rows are limited to results whose subnetwork id equals FilterID.
-      IFilterContext subnetworkFilter = new FilterContext((IField)ResultField("ElementResults_SubnetworkID", "ElementResults", "GVFPressureEngine"), ComparisonOperator.Equal, fieldValue);
+      IFilterContext subnetworkFilter = new FilterContext((IField)ResultField("ElementResults_SubnetworkID", "ElementResults", "GVFPressureEngine"), ComparisonOperator.EqualTo, fieldValue);
       filters.Add(subnetworkFilter);
 
       // Add an added safety of only visible elements.
-      filters.Add(((IDomainElementManager)Manager).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology"), ComparisonOperator.Equal, true);
+      filters.Add(((IDomainElementManager)Manager).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology"), ComparisonOperator.EqualTo, true);
 
       // Filters don't work if the point context cache.  So we need to pass the cached data (id's to filter) through the IProperties of the filter.
       if (hasFilters || (SortContext != null &&  SortContext.Length > 0))
@@ -399,7 +399,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             ElementIds = newListIds;
 
             // Rows are reset so the grid rebinds to the new order.
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ResetItems, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 
           }
         }
@@ -435,7 +435,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
       InitializeColumnDefinitions();
 
       // RockyEditorModel has perpetual issue rebinding so throw event
-      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ResetItems, new ArrayList()));
+      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
     }
 
     private IResultField ResultField(string fieldName, string resultRecordTypeName, string engineTypeName)

@@ -63,7 +63,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         public void HandleProjectOpened(ProjectEventArgs apea)
             {
             UpdateEditorModel(apea.Project);
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ListReset, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
             }
 
         public void HandleProjectChanged(ProjectEventArgs apea)
@@ -83,7 +83,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             m_manager = null;
             ElementIds = new HmIDCollection();
             FieldDefinitions.Clear();
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ListReset, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
             }
 
         public void HandleScenarioChanged(ScenarioChangedEventArgs e)
@@ -94,7 +94,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                 case ScenarioChangeType.ResultsChanged:
                     // Rows and results are rebuilt by the view on a reset, so an empty change list
                     // is passed.
-                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ListReset, new ArrayList()));
+                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
                     break;
 
                 default:
@@ -281,14 +281,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             // Only rows whose SubnetworkID result equals FilterID are kept; -1 is passed through
             // unchanged as the compared value.
             FilterContext filter = new FilterContext(ResultField("ElementResults_SubnetworkID", "ElementResults", "GVFPressureEngine"),
-                ComparisonOperator.Equal, filterValue);
+                ComparisonOperator.EqualTo, filterValue);
 
             fcc.Add(filter);
 
             //add a filter for active
             fcc.Add(((IDomainElementManager)Manager).DomainElementField("HMIActiveTopologyIsActive", 
                                          "HMIActiveTopology"), 
-            ComparisonOperator.Equal, true);
+            ComparisonOperator.EqualTo, true);
 
             // Only when other filters or a sort are in effect is the filter limited to the current
             // ids.
@@ -422,7 +422,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                         SelectedIds = newIDCollection;
                         ElementIds = newIDCollection;
 
-                        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ListReset, new ArrayList()));
+                        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
                         }
                     }
                 }
@@ -463,7 +463,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             InitializeFieldDefinitions();
             InitializeColumnDefinitions();
 
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ListReset, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
             }
 
         private IResultField ResultField(string fieldName, string resultRecordTypeName, string engineTypeName)

@@ -59,7 +59,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         public void HandleProjectOpened(ProjectEventArgs apea)
             {
             UpdateEditorModel(apea.Project);
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ListReset, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
             }
 
         public void HandleProjectChanged(ProjectEventArgs apea)
@@ -75,7 +75,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             m_manager = null;
             ElementIds = new HmIDCollection();
             FieldDefinitions.Clear();
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ListReset, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
             }
 
         public void HandleScenarioChanged(ScenarioChangedEventArgs e)
@@ -84,7 +84,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                 {
                 case ScenarioChangeType.ScenarioActivated:
                 case ScenarioChangeType.ResultsChanged:
-                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ListReset, new ArrayList()));
+                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
                     break;
 
                 default:
@@ -246,14 +246,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             object filterValue = FilterID;
             // Only ponds whose SubnetworkID result equals FilterID are kept.
             FilterContext filter = new FilterContext(ResultField("ElementResults_SubnetworkID", "ElementResults", "GVFPressureEngine"),
-                ComparisonOperator.Equal, filterValue);
+                ComparisonOperator.EqualTo, filterValue);
 
             fcc.Add(filter);
 
             //add a filter for active
             fcc.Add(((IDomainElementManager)Manager).DomainElementField("HMIActiveTopologyIsActive", 
                                          "HMIActiveTopology"), 
-            ComparisonOperator.Equal, true);
+            ComparisonOperator.EqualTo, true);
 
             // Only when other filters or a sort are in effect is the filter limited to the current
             // ids.
@@ -390,7 +390,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                         SelectedIds = newIDCollection;
                         ElementIds = newIDCollection;
 
-                        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ListReset, new ArrayList()));
+                        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
                         }
                     }
                 }
@@ -424,7 +424,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             InitializeFieldDefinitions();
             InitializeColumnDefinitions();
 
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ListReset, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
             }
 
         private IResultField ResultField(string fieldName, string resultRecordTypeName, string engineTypeName)

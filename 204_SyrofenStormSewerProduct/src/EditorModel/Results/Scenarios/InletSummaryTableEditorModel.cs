@@ -131,7 +131,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
     {
       IField activeField = Manager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
       FilterContextCollection allFilters = new FilterContextCollection();
-      allFilters.Add(activeField, ComparisonOperator.Equal, true);
+      allFilters.Add(activeField, ComparisonOperator.EqualTo, true);
       allFilters.AdditionalFilterStringToFieldsMap["HMIActiveTopologyIsActive"] = activeField;
 
       ElementIds = Manager.SelectElementIDs(new SortContextCollection(), allFilters);

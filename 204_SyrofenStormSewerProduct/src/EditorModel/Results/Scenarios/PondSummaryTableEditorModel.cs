@@ -54,7 +54,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 			}
 			else
 			{
-				OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ReloadAll, new ArrayList()));
+				OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 			}
 		}
 
@@ -177,7 +177,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 			// never appear.
 			IField activeTopologyIsActiveField = ((IDomainElementManager)Manager).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
 			FilterContextCollection filters = new FilterContextCollection();
-			filters.Add(activeTopologyIsActiveField, ComparisonOperator.Equal, true);
+			filters.Add(activeTopologyIsActiveField, ComparisonOperator.EqualTo, true);
 			// Registers the field under its name as well, so the filter text can be resolved back
 			// to this field.
 			filters.AdditionalFilterStringToFieldsMap["HMIActiveTopologyIsActive"] = activeTopologyIsActiveField;

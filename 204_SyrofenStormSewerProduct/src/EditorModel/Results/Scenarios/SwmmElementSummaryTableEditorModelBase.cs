@@ -81,7 +81,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             IDomainElementManager elementManager = Project.DomainDataSet.DomainElementManager((int)domType);
             IField activeTopologyIsActiveField = elementManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             FilterContextCollection filters = new FilterContextCollection();
-            filters.Add(activeTopologyIsActiveField, ComparisonOperator.Equal, true);
+            filters.Add(activeTopologyIsActiveField, ComparisonOperator.EqualTo, true);
             return (HmIDCollection)((ISelectableManager)elementManager).SelectElementIDs(new SortContextCollection(), filters);
         }
 

@@ -185,7 +185,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 			switch (field.FieldDataType)
 			{
 				case FieldDataType.Boolean:
-				case FieldDataType.String:
+				case FieldDataType.Text:
 				case FieldDataType.Float:
 					fieldDefinition = CreateBasicDomainElementFieldDefinition(field);
 					break;

@@ -118,7 +118,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis
 
          // A Reset with an empty list tells listeners to reload every row, because Count now
          // follows the new ElementIds.
-         OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reset, new ArrayList()));
+         OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
       }
 
       /// <summary>
@@ -203,7 +203,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis
 
          // Only the colours change, but a Reset is raised so the colour column is redrawn for
          // every row.
-         OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reset, new ArrayList()));
+         OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
       }
 
       public void UpdateCriticalStormResults(CriticalSummaryElementManager manager)
@@ -217,7 +217,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis
             elementManager.Elements().Add(manager.Elements()[i]);
          }
 
-         OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reset, new ArrayList()));
+         OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
       }
 
       #endregion

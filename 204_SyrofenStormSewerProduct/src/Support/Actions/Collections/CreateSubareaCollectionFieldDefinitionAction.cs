@@ -169,7 +169,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
             // For non-string fields, the field is replaced by the SubareaCollection field of the
             // Hydrologic/Catchment pair. Alternative fields keep the active alternative of the
             // original field.
-            if (DomainField.FieldDataType != FieldDataType.String)
+            if (DomainField.FieldDataType != FieldDataType.Text)
             {
                 if (DomainField is IAlternativeField)
                 {

@@ -48,7 +48,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
             MeshGenerationOptions meshOptions)
         {
             meshColorCodingDefinition.FieldName = new ModelingElementFieldNameProperties(meshOptions.MeshResultsCurrentField,
-                    TextManager.Current[meshOptions.MeshResultsCurrentField], FieldDataType.Double);
+                    TextManager.Current[meshOptions.MeshResultsCurrentField], FieldDataType.Real);
             // Only this exact field name selects the depth arrays; any other field, including a
             // null one, falls through to the velocity arrays.
             if (meshOptions.MeshResultsCurrentField == "BasicDepthResults_Depth")

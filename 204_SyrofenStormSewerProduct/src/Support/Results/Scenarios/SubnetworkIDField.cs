@@ -124,7 +124,7 @@ namespace Syrofen.StormSewerProduct.Support.Results.Scenarios
 		/// </value>
         public FieldDataType FieldDataType
 		{
-            get { return FieldDataType.Int; }
+            get { return FieldDataType.Integer; }
 		}
 
 		/// <summary>

@@ -24,7 +24,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
             Label = TextManager.Current[Name];
             StorageUnitIndex = storageUnit;
             WorkingUnitIndex = StorageUnitIndex;
-            FieldDataType = FieldDataType.Double;
+            FieldDataType = FieldDataType.Real;
             Notes = string.Empty;
             Category = string.Empty;
             DefaultValue = 0.0;

@@ -279,7 +279,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 			{
 				// String and label fields that are sorted get a smart label instead of the raw
 				// text.
-				if ((field.FieldDataType == FieldDataType.String || field.FieldDataType == FieldDataType.Label) && isSorting)
+				if ((field.FieldDataType == FieldDataType.Text || field.FieldDataType == FieldDataType.Label) && isSorting)
 				{
 					idsToVauesMap = new Hashtable(indices.Count);
 
@@ -406,7 +406,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 						{
 							sb.Append(context.Field.Name);
 							sb.Append(" ");
-							if (context.Field.FieldDataType == FieldDataType.String || context.Field.FieldDataType == FieldDataType.LongText)
+							if (context.Field.FieldDataType == FieldDataType.Text || context.Field.FieldDataType == FieldDataType.LongText)
 							{
 								if (context.ComparisonOperator == ComparisonOperator.LikeEndingWith)
 								{

@@ -428,7 +428,7 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
                     dataSource.BeginSchemaEdit();
 
                     //Create a new field type for the analysis type
-                    IFieldType analysisTypeField = udxAlternativeType.AddFieldType(UDX_FIELD_RENDATIA_ANALYSISTYPE, FieldDataType.String);
+                    IFieldType analysisTypeField = udxAlternativeType.AddFieldType(UDX_FIELD_RENDATIA_ANALYSISTYPE, FieldDataType.Text);
                     analysisTypeField.Category = dbScreenLabel;
                     analysisTypeField.Label = TextManager.Current["toolStripLabelCSAAnalysisType"];
                     analysisTypeField.Notes = analysisTypeField.Label;
@@ -441,7 +441,7 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
                     domainType.AddFieldType(analysisTypeField.Id);
 
                     //Create a new field type for the critical scenario
-                    IFieldType criticalScenarioField = udxAlternativeType.AddFieldType(UDX_FIELD_RENDATIA_CRITICALSCENARIO, FieldDataType.String);
+                    IFieldType criticalScenarioField = udxAlternativeType.AddFieldType(UDX_FIELD_RENDATIA_CRITICALSCENARIO, FieldDataType.Text);
                     criticalScenarioField.Category = dbScreenLabel;
                     criticalScenarioField.Label = TextManager.Current["CriticalSummary_ScenarioLabel"];
                     criticalScenarioField.Notes = criticalScenarioField.Label;

@@ -53,7 +53,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
 		/// </summary>
 		public void FullRefresh()
 		{
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reset, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
 
         public virtual void RefreshAvailableStormEventProfiles(int stormEventGroupID)
@@ -420,7 +420,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
                 try
                 {
                     Commit();
-                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reset,
+                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset,
                                                              new ArrayList(new[] { Position })));
                 }
                 finally

@@ -147,7 +147,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                 // This filter keeps only the catchments that are active in the current topology.
                 // It is built once and used again by both queries below.
                 IField catchmentActiveTopologyElementCountField = catchmentDataSet.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
-                FilterContext filterContext = new FilterContext(catchmentActiveTopologyElementCountField, ComparisonOperator.Equal, true);
+                FilterContext filterContext = new FilterContext(catchmentActiveTopologyElementCountField, ComparisonOperator.EqualTo, true);
                 FilterContextCollection filterContextCollection = new FilterContextCollection(1);
                 filterContextCollection.Add(filterContext);
 
@@ -179,7 +179,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                         // active catchments as the first. The two counts can then be compared
                         // directly.
                         epaRunoffMethodfilterContextCollection.Add(filterContext);
-                        epaRunoffMethodfilterContextCollection.Add(epaRunoffMethodfilterContextCollectionElementCountField, ComparisonOperator.Equal, (int)HydrologicRunoffModelMethodology.EPASWMM);
+                        epaRunoffMethodfilterContextCollection.Add(epaRunoffMethodfilterContextCollectionElementCountField, ComparisonOperator.EqualTo, (int)HydrologicRunoffModelMethodology.EPASWMM);
                         using (IHmIDDelayedCollection epaRunoffMethodCollection = catchmentDataSet.SelectElementIDs(new SortContextCollection(), epaRunoffMethodfilterContextCollection))
                         {
                             // Equal counts means every active catchment uses EPA SWMM runoff. This

@@ -349,7 +349,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                                     // child, not the parent.
                                     int newAlternativeID = altMan.Add(asdAltID);
                                     scenario.AlternativeID("Physical", newAlternativeID);
-                                    scenario.MakeAlternativeLocal((int)AlternativeType.Physical);
+                                    scenario.MakeAlternativeLocal((int)AlternativeType.PhysicalAlternative);
                                     IEditField nameField = (IEditField)altMan.ModelingElementField("Label");
                                     nameField.SetValue(newAlternativeID, alternativeBox.InputText);
                                     // send events:

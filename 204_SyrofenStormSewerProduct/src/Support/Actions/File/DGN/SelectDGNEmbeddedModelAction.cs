@@ -10,6 +10,7 @@ using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.StormSewerProduct.Application.Import.DGN;
 using Syrofen.StormSewerProduct.Support.File.DGN;
 using Syrofen.StormSewerProduct.Library;
+using StructuredStorageLibrary = Syrofen.StormSewerProduct.Library.StructuredStorageLibrary;
 using System.IO;
 
 namespace Syrofen.StormSewerProduct.Support.Actions.File.DGN

@@ -83,7 +83,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polygons
         {
             get
             {
-                return FieldDataType.Double;
+                return FieldDataType.Real;
             }
         }
 

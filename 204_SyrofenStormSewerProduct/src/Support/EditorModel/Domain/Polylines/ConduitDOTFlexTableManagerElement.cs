@@ -40,25 +40,25 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polylines
 			const string conduitResultSetName = "GVFGravityNodeResults";
 
 			//Depth
-			fieldToAdd = new ComboResultField(-1, FieldDataType.String, "DepthUpstreamDownstream", TextManager.Current["DepthUpstreamDownstream"], conduitResults, conduitResultSetName);
+			fieldToAdd = new ComboResultField(-1, FieldDataType.Text, "DepthUpstreamDownstream", TextManager.Current["DepthUpstreamDownstream"], conduitResults, conduitResultSetName);
 			// Every column in this table gets the same initial width of 15 and uses the field's
 			// own label as its header.
 			flexColumnDefinitionCollection.Add(new FlexTableColumnDefinition(fieldToAdd, 15, fieldToAdd.Label));
 
 			//EnergyGradeLine
-			fieldToAdd = new ComboResultField(-2, FieldDataType.String, "EGLUpstreamDownstream", TextManager.Current["EGLUpstreamDownstream"], conduitResults, conduitResultSetName);
+			fieldToAdd = new ComboResultField(-2, FieldDataType.Text, "EGLUpstreamDownstream", TextManager.Current["EGLUpstreamDownstream"], conduitResults, conduitResultSetName);
 			flexColumnDefinitionCollection.Add(new FlexTableColumnDefinition(fieldToAdd, 15, fieldToAdd.Label));
 
 			//Ground Elevation
-			fieldToAdd = new ComboDomainElementField(-3, FieldDataType.String, "GroundElevationUpstreamDownstream", TextManager.Current["GroundElevationUpstreamDownstream"], "Physical", "GravityNode");
+			fieldToAdd = new ComboDomainElementField(-3, FieldDataType.Text, "GroundElevationUpstreamDownstream", TextManager.Current["GroundElevationUpstreamDownstream"], "Physical", "GravityNode");
 			flexColumnDefinitionCollection.Add(new FlexTableColumnDefinition(fieldToAdd, 15, fieldToAdd.Label));
 
 			//RENDATIA
-			fieldToAdd = new ComboResultField(-4, FieldDataType.String, "RENDATIAUpstreamDownstream", TextManager.Current["RENDATIAUpstreamDownstream"], conduitResults, conduitResultSetName);
+			fieldToAdd = new ComboResultField(-4, FieldDataType.Text, "RENDATIAUpstreamDownstream", TextManager.Current["RENDATIAUpstreamDownstream"], conduitResults, conduitResultSetName);
 			flexColumnDefinitionCollection.Add(new FlexTableColumnDefinition(fieldToAdd, 15, fieldToAdd.Label));
 
 			//Invert
-			fieldToAdd = new ComboDomainElementField(-5, FieldDataType.String, "InvertUpstreamDownstream", TextManager.Current["InvertUpstreamDownstream"], "Physical", "BaseNode");
+			fieldToAdd = new ComboDomainElementField(-5, FieldDataType.Text, "InvertUpstreamDownstream", TextManager.Current["InvertUpstreamDownstream"], "Physical", "BaseNode");
 			flexColumnDefinitionCollection.Add(new FlexTableColumnDefinition(fieldToAdd, 15, fieldToAdd.Label));
 
 			//Node
@@ -66,19 +66,19 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polylines
 			flexColumnDefinitionCollection.Add(new FlexTableColumnDefinition(fieldToAdd, 15, fieldToAdd.Label));
 
 			//X
-			fieldToAdd = new ComboDomainElementField(-7, FieldDataType.String, "XUpstreamDownstream", TextManager.Current["XUpstreamDownstream"], "HmiDataSetGeometry", "BaseNode");
+			fieldToAdd = new ComboDomainElementField(-7, FieldDataType.Text, "XUpstreamDownstream", TextManager.Current["XUpstreamDownstream"], "HmiDataSetGeometry", "BaseNode");
 			flexColumnDefinitionCollection.Add(new FlexTableColumnDefinition(fieldToAdd, 15, fieldToAdd.Label));
 
 			//Y
-			fieldToAdd = new ComboDomainElementField(-8, FieldDataType.String, "YUpstreamDownstream", TextManager.Current["YUpstreamDownstream"], "HmiDataSetGeometry", "BaseNode");
+			fieldToAdd = new ComboDomainElementField(-8, FieldDataType.Text, "YUpstreamDownstream", TextManager.Current["YUpstreamDownstream"], "HmiDataSetGeometry", "BaseNode");
 			flexColumnDefinitionCollection.Add(new FlexTableColumnDefinition(fieldToAdd, 15, fieldToAdd.Label));
 
 			//Section Discharge Capacity
-			fieldToAdd = new ComboResultField(-9, FieldDataType.String, "SectionDischargeCapacity", TextManager.Current["SectionDischargeCapacity"], "GravityDerivedEngine", "GravityDerivedConduitResults");
+			fieldToAdd = new ComboResultField(-9, FieldDataType.Text, "SectionDischargeCapacity", TextManager.Current["SectionDischargeCapacity"], "GravityDerivedEngine", "GravityDerivedConduitResults");
 			flexColumnDefinitionCollection.Add(new FlexTableColumnDefinition(fieldToAdd, 15, fieldToAdd.Label));
 
 			//ConduitInvert
-			fieldToAdd = new ComboDomainElementField(-10, FieldDataType.String, "ConduitInvertUpstreamDownstream", TextManager.Current["ConduitInvertUpstreamDownstream"], "Physical", "Conduit");
+			fieldToAdd = new ComboDomainElementField(-10, FieldDataType.Text, "ConduitInvertUpstreamDownstream", TextManager.Current["ConduitInvertUpstreamDownstream"], "Physical", "Conduit");
 			flexColumnDefinitionCollection.Add(new FlexTableColumnDefinition(fieldToAdd, 15, fieldToAdd.Label));
 
 			// This replaces the empty collection created at the top of the method. SupportedFields
@@ -169,7 +169,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polylines
 						case "XUpstreamDownstream":
 						case "YUpstreamDownstream":
 						case "ConduitInvertUpstreamDownstream":
-							return new ComboDomainElementField(0, FieldDataType.String, name, TextManager.Current[name, new string[0]], descriptor1, descriptor2);
+							return new ComboDomainElementField(0, FieldDataType.Text, name, TextManager.Current[name, new string[0]], descriptor1, descriptor2);
 						default:
 							// The cast assumes the field manager returns an IDomainField for this
 							// name.
@@ -204,7 +204,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polylines
 					// their engine and result set.
 					if (name == "DepthUpstreamDownstream" || name == "EGLUpstreamDownstream" || name == "RENDATIAUpstreamDownstream" || name == "SectionDischargeCapacity")
 					{
-						return new ComboResultField(0, FieldDataType.String, name, TextManager.Current[name, new string[0]], descriptor1, descriptor2);
+						return new ComboResultField(0, FieldDataType.Text, name, TextManager.Current[name, new string[0]], descriptor1, descriptor2);
 					}
 
 					IScenario activeScenario = (IScenario)dataSet.ScenarioManager.Element(dataSet.ScenarioManager.ActiveScenarioID);

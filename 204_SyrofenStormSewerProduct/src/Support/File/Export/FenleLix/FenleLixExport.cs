@@ -603,7 +603,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.FenleLix
       FilterContextCollection outfallFilters = new FilterContextCollection(2);
 
       // Is Boundary (active)
-      outfallFilters.Add(isActiveField, ComparisonOperator.Equal, true);
+      outfallFilters.Add(isActiveField, ComparisonOperator.EqualTo, true);
 
       // Type is not Free (open)
       outfallFilters.Add(boundaryConditionTypeField, ComparisonOperator.NotEqual, (int)BoundaryConditionType.Open);
@@ -621,10 +621,10 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.FenleLix
       FilterContextCollection headwallFilters = new FilterContextCollection(1);
 
       // Is Boundary (active)
-      headwallFilters.Add(isActiveField, ComparisonOperator.Equal, true);
+      headwallFilters.Add(isActiveField, ComparisonOperator.EqualTo, true);
 
       // Type is Free (open)
-      headwallFilters.Add(headwallBoundaryTypeField, ComparisonOperator.Equal, (int)BoundaryConditionType.Open);
+      headwallFilters.Add(headwallBoundaryTypeField, ComparisonOperator.EqualTo, (int)BoundaryConditionType.Open);
 
       using (IHmIDDelayedCollection headwallCollection = GetFilteredIds(DomainElementType.Headwall, headwallFilters))
       {

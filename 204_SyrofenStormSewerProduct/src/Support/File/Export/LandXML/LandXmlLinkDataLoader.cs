@@ -32,13 +32,13 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 		/// </summary>
 		protected virtual void InitializeFieldsAndReaders( DomainElementType baseLinkType )
 			{
-			int physicalAlternativeId = GetAlternativeID( AlternativeType.Physical );
-			int hmiGeometryAlternativeId = GetAlternativeID( AlternativeType.HMIGeometry );
+			int physicalAlternativeId = GetAlternativeID( AlternativeType.PhysicalAlternative );
+			int hmiGeometryAlternativeId = GetAlternativeID( AlternativeType.HmiDataSetGeometryAlternative );
 
 			string[] roughnessElevFields = new string[] { "Physical_SetInvertToUpstream", "Physical_SetInvertToDownstream", "Physical_UpstreamInvert", "Physical_DownstreamInvert" };
 			// A single reader serves all four invert fields, so each field name is registered
 			// against that same reader.
-			IAlternativeRecordDataReader roughnessElevDataReader = GetDomainElementDataReader( AlternativeType.Physical, baseLinkType, roughnessElevFields, physicalAlternativeId );
+			IAlternativeRecordDataReader roughnessElevDataReader = GetDomainElementDataReader( AlternativeType.PhysicalAlternative, baseLinkType, roughnessElevFields, physicalAlternativeId );
 			AddDictionary( "Physical_SetInvertToUpstream", roughnessElevDataReader );
 			AddDictionary( "Physical_SetInvertToDownstream", roughnessElevDataReader );
 			AddDictionary( "Physical_UpstreamInvert", roughnessElevDataReader, Units.ElevationUnit );
@@ -46,9 +46,9 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
 			// The length field is fetched with a hard-coded element type rather than baseLinkType,
 			// while the two user-defined length fields use baseLinkType.
-			IUnitizedField lengthField = (IUnitizedField) DomainDataSet.FieldManager.AlternativeField( "HMIGeometryScaledLength", (int) AlternativeType.HMIGeometry, 240, hmiGeometryAlternativeId );
-			IField isUserDefinedLength = DomainDataSet.FieldManager.AlternativeField( "Physical_IsUserDefinedLength", (int) AlternativeType.Physical, ( int ) baseLinkType, physicalAlternativeId );
-			IUnitizedField userDefinedLength = (IUnitizedField) DomainDataSet.FieldManager.AlternativeField( "Physical_UserDefinedLength", (int) AlternativeType.Physical, ( int ) baseLinkType, physicalAlternativeId );
+			IUnitizedField lengthField = (IUnitizedField) DomainDataSet.FieldManager.AlternativeField( "HMIGeometryScaledLength", (int) AlternativeType.HmiDataSetGeometryAlternative, 240, hmiGeometryAlternativeId );
+			IField isUserDefinedLength = DomainDataSet.FieldManager.AlternativeField( "Physical_IsUserDefinedLength", (int) AlternativeType.PhysicalAlternative, ( int ) baseLinkType, physicalAlternativeId );
+			IUnitizedField userDefinedLength = (IUnitizedField) DomainDataSet.FieldManager.AlternativeField( "Physical_UserDefinedLength", (int) AlternativeType.PhysicalAlternative, ( int ) baseLinkType, physicalAlternativeId );
 			// The working units must be set before GetValues, or the stored lengths would not be
 			// in the export's linear unit.
 			lengthField.WorkingUnitIndex = Units.LinearUnit;
@@ -68,10 +68,10 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 		/// </summary>
 		protected override void InitializeFieldsAndReaders()
 			{
-			int hmiGeometryAlternativeId = GetAlternativeID( AlternativeType.HMIGeometry );
-			int physicalAlternativeId = GetAlternativeID( AlternativeType.Physical );
+			int hmiGeometryAlternativeId = GetAlternativeID( AlternativeType.HmiDataSetGeometryAlternative );
+			int physicalAlternativeId = GetAlternativeID( AlternativeType.PhysicalAlternative );
 			int hmiTopologyAlternativeId = GetAlternativeID( AlternativeType.HMITopology );
-			IField geomField = DomainDataSet.FieldManager.AlternativeField( "HMIGeometry", ( int ) AlternativeType.HMIGeometry, ( int ) DomainElementType.Link, hmiGeometryAlternativeId );
+			IField geomField = DomainDataSet.FieldManager.AlternativeField( "HMIGeometry", ( int ) AlternativeType.HmiDataSetGeometryAlternative, ( int ) DomainElementType.Link, hmiGeometryAlternativeId );
 			IDictionary geometryValues = geomField.GetValues();
 			AddDictionary( "HMIGeometry", geometryValues );
 
@@ -95,16 +95,16 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 		/// </summary>
 		protected virtual void InitializeRoughnessFieldsAndReaders()
 			{
-			int physicalAlternativeId = GetAlternativeID( AlternativeType.Physical );
+			int physicalAlternativeId = GetAlternativeID( AlternativeType.PhysicalAlternative );
 			string[] roughnessFields = new string[] { "Physical_Material", "Physical_ManningsN", "Physical_HazenWilliamsC", "Physical_KuttersN", "Physical_DarcyWeisbachE" };
 			IAlternativeRecordDataReader roughnessReader;
 			if ( DomainDataSet.DomainDataSetType().DomainElementTypeExists( ( int ) StormSewerDomainElementType.PipeRoughness ) )
 				{
-				roughnessReader = GetDomainElementDataReader( AlternativeType.Physical, ( DomainElementType ) StormSewerDomainElementType.PipeRoughness, roughnessFields, physicalAlternativeId );
+				roughnessReader = GetDomainElementDataReader( AlternativeType.PhysicalAlternative, ( DomainElementType ) StormSewerDomainElementType.PipeRoughness, roughnessFields, physicalAlternativeId );
 				}
 			else if ( DomainDataSet.DomainDataSetType().DomainElementTypeExists( ( int ) DomainElementType.Project ) )
 				{
-				roughnessReader = GetDomainElementDataReader( AlternativeType.Physical, DomainElementType.Project, roughnessFields, physicalAlternativeId );
+				roughnessReader = GetDomainElementDataReader( AlternativeType.PhysicalAlternative, DomainElementType.Project, roughnessFields, physicalAlternativeId );
 				}
 			else
 				{

@@ -52,7 +52,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
 			// The rim is the ground elevation when the flag is set, or else the stored rim
 			// elevation.
-			IField setToGround = DomainDataSet.FieldManager.DomainElementField( "Physical_SetRimToGroundElevation", (int) AlternativeType.Physical, (int) DomainElementType.Outfall );
+			IField setToGround = DomainDataSet.FieldManager.DomainElementField( "Physical_SetRimToGroundElevation", (int) AlternativeType.PhysicalAlternative, (int) DomainElementType.Outfall );
 			bool rimSetToGround = ( bool ) ((IField) setToGround).GetValue( CurrentID );
 			double rimElevation = 0.0;
 			if ( rimSetToGround )

@@ -23,24 +23,24 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
 		protected override void InitializeFieldsAndReaders()
 			{
-			int physicalAlternativeId = GetAlternativeID( AlternativeType.Physical );
-			int hmiGeometryAlternativeId = GetAlternativeID( AlternativeType.HMIGeometry );
+			int physicalAlternativeId = GetAlternativeID( AlternativeType.PhysicalAlternative );
+			int hmiGeometryAlternativeId = GetAlternativeID( AlternativeType.HmiDataSetGeometryAlternative );
 			int hmiTopologyAlternativeId = GetAlternativeID( AlternativeType.HMITopology );
 
 			// Each field is registered with its unit index; index None leaves values unconverted.
-			AddDictionary( DomainElementType.Lateral, AlternativeType.Physical, "Physical_LateralManningsN", physicalAlternativeId, UnitConversionManager.UnitIndex.None );
-			AddDictionary( DomainElementType.Lateral, AlternativeType.Physical, "Physical_LateralDiameter", physicalAlternativeId, Units.DiameterUnit );
-			AddDictionary( DomainElementType.Lateral, AlternativeType.Physical, "Physical_LateralMaterial", physicalAlternativeId, UnitConversionManager.UnitIndex.None );
-			AddDictionary( DomainElementType.Lateral, AlternativeType.Physical, "Physical_SetInvertToUpstream", physicalAlternativeId, UnitConversionManager.UnitIndex.None );
-			AddDictionary( DomainElementType.Lateral, AlternativeType.Physical, "Physical_SetInvertToDownstream", physicalAlternativeId, UnitConversionManager.UnitIndex.None );
-			AddDictionary( DomainElementType.Lateral, AlternativeType.Physical, "Physical_UpstreamInvert", physicalAlternativeId, Units.ElevationUnit );
-			AddDictionary( DomainElementType.Lateral, AlternativeType.Physical, "Physical_DownstreamInvert", physicalAlternativeId, Units.ElevationUnit );
-			AddDictionary( DomainElementType.Lateral, AlternativeType.Physical, "Physical_UserDefinedLength", physicalAlternativeId, Units.LinearUnit );
-			AddDictionary( DomainElementType.Lateral, AlternativeType.Physical, "Physical_IsUserDefinedLength", physicalAlternativeId, UnitConversionManager.UnitIndex.None );
+			AddDictionary( DomainElementType.Lateral, AlternativeType.PhysicalAlternative, "Physical_LateralManningsN", physicalAlternativeId, UnitConversionManager.UnitIndex.None );
+			AddDictionary( DomainElementType.Lateral, AlternativeType.PhysicalAlternative, "Physical_LateralDiameter", physicalAlternativeId, Units.DiameterUnit );
+			AddDictionary( DomainElementType.Lateral, AlternativeType.PhysicalAlternative, "Physical_LateralMaterial", physicalAlternativeId, UnitConversionManager.UnitIndex.None );
+			AddDictionary( DomainElementType.Lateral, AlternativeType.PhysicalAlternative, "Physical_SetInvertToUpstream", physicalAlternativeId, UnitConversionManager.UnitIndex.None );
+			AddDictionary( DomainElementType.Lateral, AlternativeType.PhysicalAlternative, "Physical_SetInvertToDownstream", physicalAlternativeId, UnitConversionManager.UnitIndex.None );
+			AddDictionary( DomainElementType.Lateral, AlternativeType.PhysicalAlternative, "Physical_UpstreamInvert", physicalAlternativeId, Units.ElevationUnit );
+			AddDictionary( DomainElementType.Lateral, AlternativeType.PhysicalAlternative, "Physical_DownstreamInvert", physicalAlternativeId, Units.ElevationUnit );
+			AddDictionary( DomainElementType.Lateral, AlternativeType.PhysicalAlternative, "Physical_UserDefinedLength", physicalAlternativeId, Units.LinearUnit );
+			AddDictionary( DomainElementType.Lateral, AlternativeType.PhysicalAlternative, "Physical_IsUserDefinedLength", physicalAlternativeId, UnitConversionManager.UnitIndex.None );
 			AddDictionary( DomainElementType.Lateral, AlternativeType.HMITopology, "HMITopologyStopNodeID", hmiTopologyAlternativeId, UnitConversionManager.UnitIndex.None );
 			AddDictionary( DomainElementType.Lateral, AlternativeType.HMITopology, "HMITopologyStartNodeID", hmiTopologyAlternativeId, UnitConversionManager.UnitIndex.None );
-			AddDictionary( DomainElementType.Lateral, AlternativeType.HMIGeometry, "HMIGeometry", hmiGeometryAlternativeId, UnitConversionManager.UnitIndex.None );
-			AddDictionary( DomainElementType.Lateral, AlternativeType.HMIGeometry, "HMIGeometryScaledLength", hmiGeometryAlternativeId, Units.LinearUnit );
+			AddDictionary( DomainElementType.Lateral, AlternativeType.HmiDataSetGeometryAlternative, "HMIGeometry", hmiGeometryAlternativeId, UnitConversionManager.UnitIndex.None );
+			AddDictionary( DomainElementType.Lateral, AlternativeType.HmiDataSetGeometryAlternative, "HMIGeometryScaledLength", hmiGeometryAlternativeId, Units.LinearUnit );
 
 			AddDictionaryCheckingIfExists<string>( DomainElementType.Lateral, AlternativeType.Notes, "LibraryItem", string.Empty );
 			AddDictionaryCheckingIfExists<string>( DomainElementType.Lateral, AlternativeType.Notes, "LibraryItemDescription", string.Empty );

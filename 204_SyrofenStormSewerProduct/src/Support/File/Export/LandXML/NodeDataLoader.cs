@@ -44,17 +44,17 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
 		protected override void InitializeFieldsAndReaders()
 			{
-			int hmiGeometryAlternativeId	= GetAlternativeID( AlternativeType.HMIGeometry );
-			int physicalAlternativeId		= GetAlternativeID( AlternativeType.Physical );
+			int hmiGeometryAlternativeId	= GetAlternativeID( AlternativeType.HmiDataSetGeometryAlternative );
+			int physicalAlternativeId		= GetAlternativeID( AlternativeType.PhysicalAlternative );
 
 			IField geom					= DomainDataSet.FieldManager.AlternativeField(
-			"HMIGeometry", ( int ) AlternativeType.HMIGeometry, ( int ) DomainElementType.Node, hmiGeometryAlternativeId );
+			"HMIGeometry", ( int ) AlternativeType.HmiDataSetGeometryAlternative, ( int ) DomainElementType.Node, hmiGeometryAlternativeId );
 			// Elevations are read for the storm sewer node type, but geometry uses the generic
 			// node type.
 			IField groundElv			= DomainDataSet.FieldManager.AlternativeField(
-			"Physical_GroundElevation", ( int ) AlternativeType.Physical, ( int ) StormSewerDomainElementType.Node, physicalAlternativeId );
+			"Physical_GroundElevation", ( int ) AlternativeType.PhysicalAlternative, ( int ) StormSewerDomainElementType.Node, physicalAlternativeId );
 			IField invertElv			= DomainDataSet.FieldManager.AlternativeField(
-			"Physical_InvertElevation", ( int ) AlternativeType.Physical, ( int ) StormSewerDomainElementType.Node, physicalAlternativeId );
+			"Physical_InvertElevation", ( int ) AlternativeType.PhysicalAlternative, ( int ) StormSewerDomainElementType.Node, physicalAlternativeId );
 			( ( IUnitizedField ) groundElv ).WorkingUnitIndex = base.Units.ElevationUnit;
 			( ( IUnitizedField ) invertElv ).WorkingUnitIndex = base.Units.ElevationUnit;
 			IDictionary geometryValues	= geom.GetValues();
@@ -77,9 +77,9 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 		/// </summary>
 		protected void  AddIsActiveFieldForType( DomainElementType domType )
 			{
-			int hmiActiveTopologyAltID		= GetAlternativeID( AlternativeType.HMIActiveTopology );
+			int hmiActiveTopologyAltID		= GetAlternativeID( AlternativeType.HMIActiveTopologyAlternative );
 			IField isActive				= DomainDataSet.FieldManager.AlternativeField(
-			"HMIActiveTopologyIsActive", ( int ) AlternativeType.HMIActiveTopology, ( int ) domType, hmiActiveTopologyAltID );
+			"HMIActiveTopologyIsActive", ( int ) AlternativeType.HMIActiveTopologyAlternative, ( int ) domType, hmiActiveTopologyAltID );
 			AddDictionary( "HMIActiveTopologyIsActive", isActive.GetValues() );
 			}
 

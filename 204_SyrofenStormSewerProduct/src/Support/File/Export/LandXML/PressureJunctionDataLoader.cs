@@ -26,16 +26,16 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         protected override void InitializeFieldsAndReaders()
         {
             // Values are read for the scenario's active physical alternative.
-            int physicalAltIndex = GetAlternativeID(AlternativeType.Physical);
+            int physicalAltIndex = GetAlternativeID(AlternativeType.PhysicalAlternative);
             
             //Physical Pressure Junction Elevation
-            var pressJuncElevation = DomainDataSet.FieldManager.AlternativeField("Physical_PressureJunctionElevation", (int)AlternativeType.Physical, (int)DomainElementType.PressureJunction, physicalAltIndex);
+            var pressJuncElevation = DomainDataSet.FieldManager.AlternativeField("Physical_PressureJunctionElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressureJunction, physicalAltIndex);
             ((IUnitizedField)pressJuncElevation).WorkingUnitIndex = Units.ElevationUnit;
             IDictionary pressJuncElevationDictionary = pressJuncElevation.GetValues();
             AddDictionary("Physical_PressureJunctionElevation", pressJuncElevationDictionary);
             
             //Physical Ground Elevation
-            var pressJuncGroundElevation = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.Physical, (int)DomainElementType.PressureJunction, physicalAltIndex);
+            var pressJuncGroundElevation = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressureJunction, physicalAltIndex);
             ((IUnitizedField)pressJuncGroundElevation).WorkingUnitIndex = Units.ElevationUnit;
             IDictionary pressJuncGroundDictionary = pressJuncGroundElevation.GetValues();
             AddDictionary("Physical_GroundElevation", pressJuncGroundDictionary);

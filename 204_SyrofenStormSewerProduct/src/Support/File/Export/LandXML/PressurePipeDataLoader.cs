@@ -25,8 +25,8 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         #region Protected Methods
         protected override void InitializeFieldsAndReaders()
         {
-            int physicalAltIndex = GetAlternativeID(AlternativeType.Physical);
-            IField diameter = DomainDataSet.FieldManager.AlternativeField("Physical_PipeDiameter", (int)AlternativeType.Physical, (int)DomainElementType.PressureConduit, physicalAltIndex);
+            int physicalAltIndex = GetAlternativeID(AlternativeType.PhysicalAlternative);
+            IField diameter = DomainDataSet.FieldManager.AlternativeField("Physical_PipeDiameter", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressureConduit, physicalAltIndex);
             ((IUnitizedField)diameter).WorkingUnitIndex = Units.DiameterUnit;
             IDictionary diameterDictionary = diameter.GetValues();
             AddDictionary("Physical_PipeDiameter", diameterDictionary);

@@ -26,7 +26,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         #region Protected Methods
         protected override void InitializeFieldsAndReaders()
         {
-            int physicalAltID = GetAlternativeID(AlternativeType.Physical);
+            int physicalAltID = GetAlternativeID(AlternativeType.PhysicalAlternative);
             // Geometry is read from the Default alternative, while elevations are read from
             // Physical.
             int geometryAltID = GetAlternativeID(AlternativeType.Default);
@@ -35,8 +35,8 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             AddDictionary("HMIGeometry", AlternativeType.Default, geometryAltID, this.Units.LinearUnit);
 
             //Physical - Ground Elevation, Invert Elevation           
-            AddDictionary("Physical_GroundElevation", AlternativeType.Physical, physicalAltID, this.Units.ElevationUnit);
-            AddDictionary("Physical_InvertElevation", AlternativeType.Physical, physicalAltID, this.Units.ElevationUnit);
+            AddDictionary("Physical_GroundElevation", AlternativeType.PhysicalAlternative, physicalAltID, this.Units.ElevationUnit);
+            AddDictionary("Physical_InvertElevation", AlternativeType.PhysicalAlternative, physicalAltID, this.Units.ElevationUnit);
 
             // The active state is added so that inactive property connections can be told apart.
             AddIsActiveFieldForType(DomainElementType.PropertyConnection);

@@ -25,7 +25,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         #region Protected Methods
         protected override void InitializeFieldsAndReaders()
         {
-            int physicalAltID = GetAlternativeID(AlternativeType.Physical);
+            int physicalAltID = GetAlternativeID(AlternativeType.PhysicalAlternative);
             // Geometry comes from the Default alternative, and the volume data from Physical.
             int geometryAltID = GetAlternativeID(AlternativeType.Default);
 
@@ -33,21 +33,21 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             AddDictionary(DomainElementType.StormSewerNode, AlternativeType.Default, "HMIGeometry", geometryAltID, UnitConversionManager.UnitIndex.Unitless);
 
             //Physical - VolumeType
-            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.Physical, "VolumeType", physicalAltID, UnitConversionManager.UnitIndex.Unitless);
+            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.PhysicalAlternative, "VolumeType", physicalAltID, UnitConversionManager.UnitIndex.Unitless);
 
             //Physical - VolumeFunction - Pond Invert
-            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.Physical, "VolumeFunctionType_PondInvertElevation", physicalAltID, Units.ElevationUnit);
+            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.PhysicalAlternative, "VolumeFunctionType_PondInvertElevation", physicalAltID, Units.ElevationUnit);
 
             //Physical - VolumeFunction - Max Pond Depth
-            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.Physical, "VolumeFunctionType_PondMaxDepth", physicalAltID, Units.ElevationUnit);
+            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.PhysicalAlternative, "VolumeFunctionType_PondMaxDepth", physicalAltID, Units.ElevationUnit);
 
             //Physical - PipeVolume 
-            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.Physical, "PipeVolumeType_UpstreamInvert", physicalAltID, Units.ElevationUnit);
-            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.Physical, "PipeVolumeType_DownstreamInvert", physicalAltID, Units.ElevationUnit);
-            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.Physical, "PipeVolumeType_PipeDiameter", physicalAltID, Units.ElevationUnit);
+            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.PhysicalAlternative, "PipeVolumeType_UpstreamInvert", physicalAltID, Units.ElevationUnit);
+            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.PhysicalAlternative, "PipeVolumeType_DownstreamInvert", physicalAltID, Units.ElevationUnit);
+            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.PhysicalAlternative, "PipeVolumeType_PipeDiameter", physicalAltID, Units.ElevationUnit);
             
             //Physical - Storage Chamber
-            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.Physical, "StorageChamberSystemType_StorageSystemElevation", physicalAltID, Units.ElevationUnit);
+            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.PhysicalAlternative, "StorageChamberSystemType_StorageSystemElevation", physicalAltID, Units.ElevationUnit);
 
             //Physical - Library
             this.AddNullDictionary<String>("LibraryItem", String.Empty);

@@ -32,7 +32,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         protected override void InitializeFieldsAndReaders()
         {
             int geometryAltId = this.GetAlternativeID(AlternativeType.Base);
-            int physicalAltID = this.GetAlternativeID(AlternativeType.Physical);
+            int physicalAltID = this.GetAlternativeID(AlternativeType.PhysicalAlternative);
 
             var sqlStrings = new[] { "HMIGeometry", "HMIGeometryScaledArea" };
             var elementDataReader = GetDomainElementDataReader(AlternativeType.Base, DomainElementType.Pond, sqlStrings, geometryAltId);

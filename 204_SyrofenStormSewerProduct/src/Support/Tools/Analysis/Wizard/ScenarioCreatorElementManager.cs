@@ -204,7 +204,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
                                                                                   String.Empty,
                                                                                   Guid.Empty.ToString());
 
-                advancedDataField = new SelectableObjectListAttributeModel(attributeDefinition, this, "ProfileLibrary", FieldDataType.String);
+                advancedDataField = new SelectableObjectListAttributeModel(attributeDefinition, this, "ProfileLibrary", FieldDataType.Text);
 
                 Fields.Add( advancedDataField );
                 FieldMap.Add( advancedDataField.Name, advancedDataField );
@@ -221,7 +221,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
                                                                                   String.Empty,
                                                                                   Guid.Empty.ToString());
 
-                advancedDataField = new SelectableObjectListAttributeModel(attributeDefinition, this, "Profile", FieldDataType.String);
+                advancedDataField = new SelectableObjectListAttributeModel(attributeDefinition, this, "Profile", FieldDataType.Text);
 
                 Fields.Add( advancedDataField );
                 FieldMap.Add( advancedDataField.Name, advancedDataField );
@@ -237,7 +237,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
                                                                                   String.Empty,
                                                                                   Guid.Empty.ToString());
 
-                advancedDataField = new SelectableObjectListAttributeModel(attributeDefinition, this, "Parent", FieldDataType.String);
+                advancedDataField = new SelectableObjectListAttributeModel(attributeDefinition, this, "Parent", FieldDataType.Text);
 
                 Fields.Add(advancedDataField);
                 FieldMap.Add(advancedDataField.Name, advancedDataField);

@@ -129,7 +129,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
             {
                 IFieldType fieldType = altMetadataType.AddFieldType(
                     LANDXML_PIPE_NETWORK_FIELD,
-                    FieldDataType.String);
+                    FieldDataType.Text);
 
                 fieldType.Category = TextManager.Current["LandXMLCategory"];
                 fieldType.Label = TextManager.Current[LANDXML_PIPE_NETWORK_FIELD];

@@ -316,37 +316,37 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
             base.InitializeFields();
 
             int baseAlt = GetAlternativeID(AlternativeType.BaseAlt);
-            int physID = GetAlternativeID(AlternativeType.PhysicalAlt);
+            int physID = GetAlternativeID(AlternativeType.PhysicalAlternative);
             int  compositeRoughnessID = GetAlternativeID(AlternativeType.CompositeRoughnessAlt);
             int systemflowID = GetAlternativeID(AlternativeType.SystemFlowsAlt);
             int udxDataID = GetAlternativeID(AlternativeType.UDXDataAlt);
 
             AddField("HMIGeometry", DomainElementType.Baseline, AlternativeType.BaseAlt, baseAlt);
-            AddField("Physical_InvertElevation", DomainElementType.ModelingElement, AlternativeType.PhysicalAlt, physID);
-            AddField("Physical_GroundElevation", DomainElementType.ModelingElement, AlternativeType.PhysicalAlt, physID);
-            AddField("Physical_RimElevation", DomainElementType.Node, AlternativeType.PhysicalAlt, physID);
-            AddField("Physical_SetRimToGroundElevation", DomainElementType.Node, AlternativeType.PhysicalAlt, physID);
-            AddField("Physical_SetTopToGroundElevation", DomainElementType.JunctionBox, AlternativeType.PhysicalAlt, physID);
+            AddField("Physical_InvertElevation", DomainElementType.ModelingElement, AlternativeType.PhysicalAlternative, physID);
+            AddField("Physical_GroundElevation", DomainElementType.ModelingElement, AlternativeType.PhysicalAlternative, physID);
+            AddField("Physical_RimElevation", DomainElementType.Node, AlternativeType.PhysicalAlternative, physID);
+            AddField("Physical_SetRimToGroundElevation", DomainElementType.Node, AlternativeType.PhysicalAlternative, physID);
+            AddField("Physical_SetTopToGroundElevation", DomainElementType.JunctionBox, AlternativeType.PhysicalAlternative, physID);
             
             
-            AddField("CircularStructureType_Diameter", DomainElementType.Node, AlternativeType.PhysicalAlt, physID);
-            AddField("BoxStructureType_Length", DomainElementType.Node, AlternativeType.PhysicalAlt, physID);
-            AddField("BoxStructureType_Width", DomainElementType.Node, AlternativeType.PhysicalAlt, physID);
-            AddField("GravityStructureType", DomainElementType.Node, AlternativeType.PhysicalAlt, physID);
-            AddField("Physical_TopElevation", DomainElementType.JunctionBox, AlternativeType.PhysicalAlt, physID);
+            AddField("CircularStructureType_Diameter", DomainElementType.Node, AlternativeType.PhysicalAlternative, physID);
+            AddField("BoxStructureType_Length", DomainElementType.Node, AlternativeType.PhysicalAlternative, physID);
+            AddField("BoxStructureType_Width", DomainElementType.Node, AlternativeType.PhysicalAlternative, physID);
+            AddField("GravityStructureType", DomainElementType.Node, AlternativeType.PhysicalAlternative, physID);
+            AddField("Physical_TopElevation", DomainElementType.JunctionBox, AlternativeType.PhysicalAlternative, physID);
             AddField("HeadlossMethod", DomainElementType.Link, AlternativeType.CompositeRoughnessAlt, compositeRoughnessID);
             AddField("StandardType_StandardHeadlossCoefficient", DomainElementType.Link, AlternativeType.CompositeRoughnessAlt, compositeRoughnessID);
             AddField("LandXML_PipeNetwork", DomainElementType.Baseline, AlternativeType.UDXDataAlt, udxDataID);
 
         
-            AddField("MaximumCapacityType_MaximumInflow", DomainElementType.Inlet, AlternativeType.PhysicalAlt, physID);
+            AddField("MaximumCapacityType_MaximumInflow", DomainElementType.Inlet, AlternativeType.PhysicalAlternative, physID);
             AddField("SystemFlows_ExternalCArea", DomainElementType.Inlet, AlternativeType.SystemFlowsAlt, systemflowID);
             AddField("SystemFlows_ExternalTc", DomainElementType.Inlet, AlternativeType.SystemFlowsAlt, systemflowID);
-            AddField("InletType", DomainElementType.Inlet, AlternativeType.PhysicalAlt, physID);
-            AddField("OnGradeType_LongitudinalSlope", DomainElementType.Inlet, AlternativeType.PhysicalAlt, physID);
-            AddField("Physical_GutterCrossSlope", DomainElementType.Inlet, AlternativeType.PhysicalAlt, physID);
-            AddField("Physical_GutterWidth", DomainElementType.Inlet, AlternativeType.PhysicalAlt, physID);
-            AddField("Physical_InletDescription", DomainElementType.LandXMLHeadWall, AlternativeType.PhysicalAlt, physID);
+            AddField("InletType", DomainElementType.Inlet, AlternativeType.PhysicalAlternative, physID);
+            AddField("OnGradeType_LongitudinalSlope", DomainElementType.Inlet, AlternativeType.PhysicalAlternative, physID);
+            AddField("Physical_GutterCrossSlope", DomainElementType.Inlet, AlternativeType.PhysicalAlternative, physID);
+            AddField("Physical_GutterWidth", DomainElementType.Inlet, AlternativeType.PhysicalAlternative, physID);
+            AddField("Physical_InletDescription", DomainElementType.LandXMLHeadWall, AlternativeType.PhysicalAlternative, physID);
 
             // Tap fields are looked up directly by element type rather than through AddField,
             // matching the separate handling taps receive throughout.
@@ -379,12 +379,12 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
 
         private void InitializeCrossSectionFields(int physID)
         {
-            AddField("Physical_InvertElevation", DomainElementType.CrossSection, AlternativeType.PhysicalAlt, physID, _CrossSectionAlternativeFields);         
+            AddField("Physical_InvertElevation", DomainElementType.CrossSection, AlternativeType.PhysicalAlternative, physID, _CrossSectionAlternativeFields);         
         }
 
         private void InitializeHeadwallFields(int physID)
         {
-            AddField("Physical_InvertElevation", DomainElementType.LandXMLHeadWall, AlternativeType.PhysicalAlt, physID, _HeadwallAlternativeFields);
+            AddField("Physical_InvertElevation", DomainElementType.LandXMLHeadWall, AlternativeType.PhysicalAlternative, physID, _HeadwallAlternativeFields);
 
         }
 

@@ -36,8 +36,8 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
         private void InitializeFields(IDomainDataSet dataSet)
         {
             _DataSet = dataSet;
-            _ConnectionOffsetField = (IEditField)dataSet.FieldManager.DomainElementField("TapElevationOffset", (int)AlternativeType.PhysicalAlt, (int)DomainElementType.Tap);
-            _ConnectionTypeField = (IEditField)dataSet.FieldManager.DomainElementField("TapConnectsAt", (int)AlternativeType.PhysicalAlt, (int)DomainElementType.Tap);
+            _ConnectionOffsetField = (IEditField)dataSet.FieldManager.DomainElementField("TapElevationOffset", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.Tap);
+            _ConnectionTypeField = (IEditField)dataSet.FieldManager.DomainElementField("TapConnectsAt", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.Tap);
             _LengthFromStartNodeField = (IField)dataSet.FieldManager.DomainElementField("HMIGeometryReferenceNodeDistanceFromEndPoint", (int)AlternativeType.BaseAlt, (int)DomainElementType.Tap);
             _ReferenceLinkField = (IEditField)dataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", (int)AlternativeType.TopologyAlt, (int)DomainElementType.Tap);
         }
