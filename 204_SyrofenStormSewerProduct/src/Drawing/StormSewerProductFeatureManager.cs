@@ -8,7 +8,6 @@ using Syrofen.Mapping;
 using Syrofen.Mapping.Support;
 using Syrofen.StormSewerProduct.Support.Drawing;
 using Syrofen.Support.Support;
-using DirectlyConnectedLinksQuery = Syrofen.StormSewerProduct.Support.Calculations.StormSewer.DirectlyConnectedLinksQuery;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.User;
 using Syrofen.LoadBuilder.StormSewer.Drawing;

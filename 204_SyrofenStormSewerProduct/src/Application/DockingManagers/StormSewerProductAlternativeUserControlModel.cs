@@ -11,7 +11,6 @@ using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
 using Syrofen.LoadBuilder.Calculations;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Warning = Syrofen.HydraulicReviewer.Warning;
 using Syrofen.StormSewer.Application.DockingManagers;
 using Syrofen.StormSewer.Application.Alternatives;
 

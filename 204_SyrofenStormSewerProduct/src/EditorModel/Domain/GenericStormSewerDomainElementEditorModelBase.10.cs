@@ -14,7 +14,6 @@ using Syrofen.Drawing;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Framework.Windows.Forms.Components;
 using DrawingActions = Syrofen.Drawing.Control.Support.Actions;
-using DomainObjectsSupport = Syrofen.Domain.ModelingObjects.Support;
 using Syrofen.StormSewer.EditorModel.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.LibraryObjects;

@@ -26,16 +26,8 @@ using Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydraulics;
 using Syrofen.StormSewerProduct.EditorModel.Collections.Components.Calculators;
 using Syrofen.StormSewerProduct.EditorModel.PondMaker;
 using Syrofen.StormSewerProduct.Application.Components.Calculators;
-using presm = Syrofen.StormSewer.Presentation.UserInterface.Resources.Messages;
-using prm = Syrofen.StormSewer.Resources.ProductEditionMessages;
-using psm = Syrofen.StormSewer.Presentation.UserInterface.Resources.Messages;
-using rm = Syrofen.StormSewer.Resources.Messages;
 using ssp = Syrofen.StormSewerProduct.Application.StormSewerProductParentFormModel;
 using GraphResources = Syrofen.StormSewer.Support.Components.Graph.Resources;
-using hm = Syrofen.StormSewerProduct.Application.Resources.Messages;
-using sspm = Syrofen.StormSewerProduct.Presentation.Resources.Messages;
-using sspre = Syrofen.StormSewerProduct.Application.Resources.ProductEditionMessages;
-using selm = Syrofen.StormSewer.Presentation.UserInterface.Resources.Messages;
 
 
 namespace Syrofen.StormSewerProduct.Support.PondMaker

@@ -5,7 +5,6 @@ using Syrofen.Support.User;
 using Syrofen.Support.Library;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
-using View = Syrofen.Framework.View;
 
 namespace Syrofen.StormSewerProduct.Adapting.Components.Hydrology
 {

@@ -2,7 +2,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Reporting.Application;
-using StormSewerToken = Syrofen.StormSewerProduct.Support.StormSewerProductTokens;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework;

@@ -13,7 +13,6 @@ using Syrofen.StormSewerProduct.EditorModel.Components.SWMM;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Windows.Forms.Reporting.Application;
 using Syrofen.Framework.Adapting;
-using StormSewerToken = Syrofen.StormSewerProduct.Support.StormSewerProductTokens;
 
 
 namespace Syrofen.StormSewerProduct.Application.Components.SWMM

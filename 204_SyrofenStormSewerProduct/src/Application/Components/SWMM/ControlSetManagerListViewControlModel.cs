@@ -12,7 +12,6 @@ using Syrofen.StormSewerProduct.EditorModel.Components.SWMM;
 using Syrofen.StormSewerProduct.Support.Application;
 using Syrofen.Support.Support;
 using Syrofen.Calculations.StormSewer.Domain;
-using StormSewerToken = Syrofen.StormSewerProduct.Support.StormSewerProductTokens;
 using Syrofen.Support.User;
 using Syrofen.Calculations;
 using Syrofen.StormSewerProduct.Support;

@@ -5,7 +5,6 @@ using Syrofen.Support.LandXML.Data;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework;
 using Syrofen.Support.Support;
-using Thrower=Syrofen.Support.Support.ArgumentValidationHelper;
 
 
 namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML

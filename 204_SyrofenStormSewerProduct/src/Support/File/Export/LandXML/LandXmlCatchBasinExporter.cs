@@ -6,7 +6,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework;
 using Syrofen.Support.Support;
-using Thrower=Syrofen.Support.Support.ArgumentValidationHelper;
 
 namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 {

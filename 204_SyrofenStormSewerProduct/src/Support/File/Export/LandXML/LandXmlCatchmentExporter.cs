@@ -6,7 +6,6 @@ using Syrofen.Support.LandXML.Data;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework;
 using Syrofen.Support.Support;
-using Thrower=Syrofen.Support.Support.ArgumentValidationHelper;
 using Syrofen.Support.Units;
 
 namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML

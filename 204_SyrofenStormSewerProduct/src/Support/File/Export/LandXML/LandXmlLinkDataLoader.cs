@@ -5,7 +5,6 @@ using Syrofen.Support.LandXML.Data;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using UnitSet = Syrofen.Support.Units.UnitSet;
 
 namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 	{

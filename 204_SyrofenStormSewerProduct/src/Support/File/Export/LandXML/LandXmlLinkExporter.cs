@@ -5,7 +5,6 @@ using Syrofen.Domain;
 using Syrofen.Support.LandXML.Data;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using UnitSet = Syrofen.Support.Units.UnitSet;
 
 namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 	{

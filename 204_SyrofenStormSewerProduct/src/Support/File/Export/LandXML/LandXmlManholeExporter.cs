@@ -2,7 +2,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
-using UnitSet = Syrofen.Support.Units.UnitSet;
 using Syrofen.Support.LandXML.Data;
 using System.Collections.Generic;
 

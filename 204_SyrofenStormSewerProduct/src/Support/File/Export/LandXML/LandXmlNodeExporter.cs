@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Syrofen.Domain;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
-using UnitSet = Syrofen.Support.Units.UnitSet;
 using Syrofen.Support.LandXML.Data;
 
 using Syrofen.Calculations.StormSewer;

@@ -3,7 +3,6 @@ using System.Collections;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Domain;
 
-using UnitSet = Syrofen.Support.Units.UnitSet;
 using Syrofen.Support.LandXML.Data;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
