@@ -136,7 +136,7 @@ namespace Syrofen.StormSewerProduct.Application
 						"PumpResults",
                         new DomainElementType[] { 
                                 DomainElementType.Node,
-                                DomainElementType.Conduit
+                                DomainElementType.ConduitElementManager
                             });
 				}
 

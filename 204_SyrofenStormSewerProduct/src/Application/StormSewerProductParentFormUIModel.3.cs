@@ -54,7 +54,7 @@ namespace Syrofen.StormSewerProduct.Application
          // order fixes which placeholder each index means.
          labelField.Clear();
          labelFieldSource.Clear();
-         elementType = (int)DomainElementType.Manhole;
+         elementType = (int)DomainElementType.ManholeElementManager;
          labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link, elementType));
          labelField.Add(new ModelingElementFieldNameProperties(labelFieldSource[0]));
          labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.DomainElementField("Physical_RimElevation", 4, elementType));
@@ -92,7 +92,7 @@ namespace Syrofen.StormSewerProduct.Application
          tempSB.AppendFormat("{0} <{1}> <{2}>", invertOut2, labelFieldSource[2].Name, units);
          // elementType still holds Manhole here, but the type is written out directly.
          annotationDef.Add(new
-            CanvasAnnotationDefinition(labelField.ToArray(), (int)DomainElementType.Manhole, conduit, tempSB.ToString()
+            CanvasAnnotationDefinition(labelField.ToArray(), (int)DomainElementType.ManholeElementManager, conduit, tempSB.ToString()
                                       , 1.0, new GeometryPoint(8, 5), false));
 
          labelField.Clear();
@@ -100,7 +100,7 @@ namespace Syrofen.StormSewerProduct.Application
          tempSB.Length = 0; //clear the string
          // The catch-basin label uses the same three fields and layout as the manhole label, so
          // the text for both node types stays identical.
-         elementType = (int)DomainElementType.CatchBasin;
+         elementType = (int)DomainElementType.CatchBasinElementManager;
          labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link, elementType));
          labelField.Add(new ModelingElementFieldNameProperties(labelFieldSource[0]));
          // The rim and invert fields here are requested with the literal element type 2, not with
@@ -114,7 +114,7 @@ namespace Syrofen.StormSewerProduct.Application
          tempSB.AppendFormat("{0} <{1}> <{2}>", invertOut, labelFieldSource[2].Name, units);
 
          annotationDef.Add(new CanvasAnnotationDefinition(labelField.ToArray()
-                                                         , (int)DomainElementType.CatchBasin
+                                                         , (int)DomainElementType.CatchBasinElementManager
                                                          , TextManager.Current["engineeringProfileDefaultAnnotation_catchBasinAnnotation"]
                                                          , tempSB.ToString()
                                                          , 1.0
@@ -134,7 +134,7 @@ namespace Syrofen.StormSewerProduct.Application
          tempSB.AppendFormat("{0} <{1}> <{2}> {3} <{4}> <{5}>\n", invertIn1, labelFieldSource[0].Name, units, invertIn2, labelFieldSource[1].Name, units);
          tempSB.AppendFormat("{0} <{1}> <{2}>", invertOut2, labelFieldSource[2].Name, units);
          annotationDef.Add(new
-            CanvasAnnotationDefinition(labelField.ToArray(), (int)DomainElementType.CatchBasin, conduit, tempSB.ToString()
+            CanvasAnnotationDefinition(labelField.ToArray(), (int)DomainElementType.CatchBasinElementManager, conduit, tempSB.ToString()
                                       , 1.0, new GeometryPoint(8, 5), false));
 
          labelField.Clear();
@@ -187,10 +187,10 @@ namespace Syrofen.StormSewerProduct.Application
          tempSB.Length = 0; //clear the string
          // Outfall uses the same three-line label as the manholes. This template also ends in a
          // newline after the invert line.
-         elementType = (int)DomainElementType.Outfall;
+         elementType = (int)DomainElementType.OutfallElementManager;
          labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link, elementType));
          labelField.Add(new ModelingElementFieldNameProperties(labelFieldSource[0]));
-         labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.DomainElementField("Physical_RimElevation", 4, (int)DomainElementType.Outfall));
+         labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.DomainElementField("Physical_RimElevation", 4, (int)DomainElementType.OutfallElementManager));
          labelField.Add(new DomainElementFieldNameProperties((IDomainElementField)labelFieldSource[1]));
          labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.DomainElementField("Physical_InvertElevation", 4, elementType));
          labelField.Add(new DomainElementFieldNameProperties((IDomainElementField)labelFieldSource[2]));       
@@ -216,7 +216,7 @@ namespace Syrofen.StormSewerProduct.Application
          tempSB.AppendFormat("{0} {1}{2}{3} {1}{4}{3}{5} {1}{6}{3} {1}{4}{3}"
                            , TextManager.Current["engineeringProfileDefaultAnnotation_invertIn1"], leftParen, labelFieldSource[0].Name, rightParen, units, TextManager.Current["engineeringProfileDefaultAnnotation_invertIn2"], labelFieldSource[1].Name);
          annotationDef.Add(new
-            CanvasAnnotationDefinition(labelField.ToArray(), (int)DomainElementType.Outfall, conduit, tempSB.ToString()
+            CanvasAnnotationDefinition(labelField.ToArray(), (int)DomainElementType.OutfallElementManager, conduit, tempSB.ToString()
                                       , 1.0, new GeometryPoint(8, 5), false));
          
          labelField.Clear();
@@ -246,7 +246,7 @@ namespace Syrofen.StormSewerProduct.Application
          labelField.Clear();
          labelFieldSource.Clear();
          tempSB.Length = 0; //clear the string
-         elementType = (int)DomainElementType.WetWell;
+         elementType = (int)DomainElementType.WetWellElementManager;
          labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link, elementType));
          labelField.Add(new ModelingElementFieldNameProperties(labelFieldSource[0]));
          // Minimum is added at index 1 and maximum at index 2, but the template prints maximum
@@ -270,7 +270,7 @@ namespace Syrofen.StormSewerProduct.Application
          labelField.Clear();
          labelFieldSource.Clear();
          tempSB.Length = 0; //clear the string
-         elementType = (int)DomainElementType.Pump;
+         elementType = (int)DomainElementType.PumpElementManager;
          labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link, elementType));
          labelField.Add(new ModelingElementFieldNameProperties(labelFieldSource[0]));
          labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.DomainElementField("Physical_InvertElevation", 4, elementType));
@@ -301,14 +301,14 @@ namespace Syrofen.StormSewerProduct.Application
          annotationDef.Add(CreateDefaultLabel(DomainElementType.OutfallStructure,
                                       1, //ScaleFactor
                                       8, 25)); //Left, Top
-         annotationDef.Add(CreateDefaultLabel(DomainElementType.Lateral,
+         annotationDef.Add(CreateDefaultLabel(DomainElementType.LateralLinkElementManager,
                                       1, //ScaleFactor
                                       8, 25)); //Left, Top
 
          labelField.Clear();
          labelFieldSource.Clear();
          tempSB.Length = 0; //clear the string
-         elementType = (int)DomainElementType.PressureJunction;
+         elementType = (int)DomainElementType.PressureJunctionElementManager;
          labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link, elementType));
          labelField.Add(new ModelingElementFieldNameProperties(labelFieldSource[0]));
          // The pressure-junction elevation line has no caption, only the value and its unit.
@@ -327,7 +327,7 @@ namespace Syrofen.StormSewerProduct.Application
          labelField.Clear();
          labelFieldSource.Clear();
          tempSB.Length = 0; //clear the string
-         elementType = (int)DomainElementType.PressurePipe;
+         elementType = (int)DomainElementType.PressurePipeElementManager;
          labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link, elementType));
          labelField.Add(new ModelingElementFieldNameProperties(labelFieldSource[0]));
          // Pipe labels use offset (0, 5) where node labels use (8, 25). The second line has no
@@ -347,8 +347,8 @@ namespace Syrofen.StormSewerProduct.Application
          labelField.Clear();
          labelFieldSource.Clear();
          tempSB.Length = 0; //clear the string
-         elementType = (int)DomainElementType.Conduit;
-         labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link, (int)DomainElementType.Conduit));
+         elementType = (int)DomainElementType.ConduitElementManager;
+         labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link, (int)DomainElementType.ConduitElementManager));
          labelField.Add(new ModelingElementFieldNameProperties(labelFieldSource[0]));
          // Length and slope come from the GravityDerivedEngine derived link results. Shape and
          // material are physical fields, at indices 3 and 4.
@@ -356,9 +356,9 @@ namespace Syrofen.StormSewerProduct.Application
          labelField.Add(new ResultFieldNameProperties((IResultField)labelFieldSource[1]));
          labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.ResultField("DerivedLinkResults_Slope", "GravityDerivedEngine", "DerivedLinkResults"));
          labelField.Add(new ResultFieldNameProperties((IResultField)labelFieldSource[2]));
-         labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.DomainElementField("Physical_ConduitShapeLabel", 4, (int)DomainElementType.Conduit));
+         labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.DomainElementField("Physical_ConduitShapeLabel", 4, (int)DomainElementType.ConduitElementManager));
          labelField.Add(new DomainElementFieldNameProperties((IDomainElementField)labelFieldSource[3]));
-         labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.DomainElementField("Physical_Material", 4, (int)DomainElementType.Conduit));
+         labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.DomainElementField("Physical_Material", 4, (int)DomainElementType.ConduitElementManager));
          labelField.Add(new DomainElementFieldNameProperties((IDomainElementField)labelFieldSource[4]));
          // With fields L, Len and S the first line reads "<L><colon> <Len> <%u> <at sign> <S>
          // <%u>". Placeholder {3} (units) is used twice, so both length and slope carry the unit
@@ -378,10 +378,10 @@ namespace Syrofen.StormSewerProduct.Application
          // A second conduit definition, flagged false and placed at (0, -8), shows downstream then
          // upstream inverts. labelFieldSource holds the downstream invert at index 0 and the
          // upstream invert at index 1, matching that order.
-         elementType = (int)DomainElementType.Conduit;
-         labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.DomainElementField("Physical_DownstreamInvert", 4, (int)DomainElementType.Conduit));
+         elementType = (int)DomainElementType.ConduitElementManager;
+         labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.DomainElementField("Physical_DownstreamInvert", 4, (int)DomainElementType.ConduitElementManager));
          labelField.Add(new DomainElementFieldNameProperties((IDomainElementField)labelFieldSource[0]));
-         labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.DomainElementField("Physical_UpstreamInvert", 4, (int)DomainElementType.Conduit));
+         labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.DomainElementField("Physical_UpstreamInvert", 4, (int)DomainElementType.ConduitElementManager));
          labelField.Add(new DomainElementFieldNameProperties((IDomainElementField)labelFieldSource[1]));
          // units is passed once as {2} and used for both invert values.
          tempSB.AppendFormat("{0} <{1}> <{2}> {3} <{4}> <{2}>", TextManager.Current["engineeringProfileDefaultAnnotation_downstreamInvert"], labelFieldSource[0].Name, units, TextManager.Current["engineeringProfileDefaultAnnotation_upstreamInvert"], labelFieldSource[1].Name);
@@ -393,16 +393,16 @@ namespace Syrofen.StormSewerProduct.Application
                                                          , new GeometryPoint(0, -8)
                                                          , false));
 
-         annotationDef.Add(CreateDefaultLabel(DomainElementType.Gutter,
+         annotationDef.Add(CreateDefaultLabel(DomainElementType.GutterLinkElementManager,
                                       1, //ScaleFactor
                                       8, 25)); //Left, Top
          labelField.Clear();
          labelFieldSource.Clear();
          tempSB.Length = 0; //clear the string
-         elementType = (int)DomainElementType.Channel;
+         elementType = (int)DomainElementType.ChannelElementManager;
          // The channel label is looked up with the Conduit element type, and the channel template
          // has a single line with no shape or material.
-         labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link, (int)DomainElementType.Conduit));
+         labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link, (int)DomainElementType.ConduitElementManager));
          labelField.Add(new ModelingElementFieldNameProperties(labelFieldSource[0]));
          labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.ResultField("DerivedLinkResults_UnifiedLength", "GravityDerivedEngine", "DerivedLinkResults"));
          labelField.Add(new ResultFieldNameProperties((IResultField)labelFieldSource[1]));

@@ -570,7 +570,7 @@ namespace Syrofen.StormSewerProduct.Application
          IrregularChannelEditorFormModel irregularChannelEditorFormModel = null;
          switch ((DomainElementType)irregularSectionEditorParentDomainEditorModel.ElementTypeID)
          {
-            case DomainElementType.Conduit:
+            case DomainElementType.ConduitElementManager:
                IrregularChannelEditorUserControlModelBase irregularChannelEditorUserControlModel =
                   NewConduitIrregularSectionEditorFormModel(irregularSectionEditorParentDomainEditorModel);
                irregularChannelEditorFormModel = new IrregularChannelEditorFormModel(this.ApplicationModel, irregularChannelEditorUserControlModel);

@@ -212,7 +212,7 @@ namespace Syrofen.StormSewerProduct.Application {
 					GetNodeDownstreamIDs(e);
 					break;
 
-				case DomainElementType.Channel:
+				case DomainElementType.ChannelElementManager:
 				case DomainElementType.Weir:
 				case DomainElementType.PipeSizePressure:
 				case DomainElementType.PipeSizeNetworkLink:
@@ -224,8 +224,8 @@ namespace Syrofen.StormSewerProduct.Application {
 				// outlet structures and headwalls rather than plain topology.
 				case DomainElementType.Headwall: GetHeadwallDownsreamIDs(e); break;
 				case DomainElementType.LidControl: GetDownstreamCatchmentIDsForLID(e); break;
-				case DomainElementType.Outfall: GetOutfallDownstreamIDs(e); break;
-				case DomainElementType.Catchment: GetCatchmentDownstreamIDs(e); break;
+				case DomainElementType.OutfallElementManager: GetOutfallDownstreamIDs(e); break;
+				case DomainElementType.CatchmentElementManager: GetCatchmentDownstreamIDs(e); break;
 
 				case DomainElementType.Tap: GetTapDownstreamIDs(e); break;
 
@@ -265,7 +265,7 @@ namespace Syrofen.StormSewerProduct.Application {
 				case DomainElementType.Condiut:
 				// Outfalls and taps are treated as ordinary nodes when going upstream, but they
 				// have their own handlers going downstream.
-				case DomainElementType.Outfall:
+				case DomainElementType.OutfallElementManager:
 				case DomainElementType.RiverNode:
 				case DomainElementType.BasicNonLinkPressure:
 				case DomainElementType.SewerCADSystemFitting:
@@ -276,7 +276,7 @@ namespace Syrofen.StormSewerProduct.Application {
 				case DomainElementType.CriticalDepthSection:
 					GetNodeUpstreamIDs(e); break;
 
-				case DomainElementType.Channel:
+				case DomainElementType.ChannelElementManager:
 				case DomainElementType.Weir:
 				case DomainElementType.PipeSizePressure:
 				case DomainElementType.PipeSizeNetworkLink:
@@ -284,7 +284,7 @@ namespace Syrofen.StormSewerProduct.Application {
 					GetUpstreamNodeID(e); break;
 
 				case DomainElementType.DetentionVolume: GetPondUpstreamIDs(e); break;
-				case DomainElementType.Catchment: GetUpstreamLIDsForCatchment(e); break;
+				case DomainElementType.CatchmentElementManager: GetUpstreamLIDsForCatchment(e); break;
 				case DomainElementType.PondOutletStructure: GetPondOutletStructureUpstreamIDs(e); break;
 				case DomainElementType.Headwall: GetHeadwallsUpstreamIDs(e); break;
 			}
@@ -413,7 +413,7 @@ namespace Syrofen.StormSewerProduct.Application {
 			int linkTypeID = d_Ds.DomainElementTypeID(linkDomainElementID);
 
 			bool isLinkWithInvert = false;
-			bool isPipeLink = linkTypeID == (int)DomainElementType.Channel || linkTypeID == (int)DomainElementType.PipeSizeNetworkLink || linkTypeID == (int)DomainElementType.Weir;
+			bool isPipeLink = linkTypeID == (int)DomainElementType.ChannelElementManager || linkTypeID == (int)DomainElementType.PipeSizeNetworkLink || linkTypeID == (int)DomainElementType.Weir;
 
 			if (isPipeLink) isLinkWithInvert = true;
 
@@ -490,7 +490,7 @@ namespace Syrofen.StormSewerProduct.Application {
 		private int GetDownstreamPond(int pondInletNodeId) {
 			int nodeTypeId = CurrentGraphicalProject.DomainDataSet.DomainElementTypeID(pondInletNodeId);
 
-			if (nodeTypeId == (int)DomainElementType.Headwall || nodeTypeId == (int)DomainElementType.Outfall) {
+			if (nodeTypeId == (int)DomainElementType.Headwall || nodeTypeId == (int)DomainElementType.OutfallElementManager) {
 				IDomainElementManager manager = CurrentGraphicalProject.DomainDataSet.DomainElementManager(nodeTypeId);
 				IField field = manager.DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition");
 

@@ -34,10 +34,10 @@ namespace Syrofen.StormSewerProduct.Drawing
         {
             switch ( (DomainElementType)elementTypeID )
             {
-                case DomainElementType.Conduit:
+                case DomainElementType.ConduitElementManager:
                 case DomainElementType.ControlStructure:
                 case DomainElementType.Energy_Elhp_Weir:
-                case DomainElementType.Pump:
+                case DomainElementType.PumpElementManager:
                 case DomainElementType.StressPipe:
                     return true;
                 default:
@@ -53,7 +53,7 @@ namespace Syrofen.StormSewerProduct.Drawing
             if( elementTypeID == (int)Syrofen.Domain.DomainElementType.Subcatchment 
                 || elementTypeID == (int)Syrofen.Domain.DomainElementType.Swale 
                 || elementTypeID == (int)Syrofen.Domain.DomainElementType.Basin
-                || elementTypeID == (int)Syrofen.Domain.DomainElementType.Pond)
+                || elementTypeID == (int)Syrofen.Domain.DomainElementType.PondElementManager)
             {
                 return true;
             }
@@ -70,7 +70,7 @@ namespace Syrofen.StormSewerProduct.Drawing
         /// </summary>
         protected override bool DoesLinkTypeSupportControlStructure(int linkElementTypeId)
         {
-            return linkElementTypeId == (int)DomainElementType.Conduit;
+            return linkElementTypeId == (int)DomainElementType.ConduitElementManager;
         }
         
         /// <summary>

@@ -91,7 +91,7 @@ namespace Syrofen.StormSewerProduct.Drawing
             // The action gets a Modified event built from elementIds with an empty attribute list.
             // The returned ids, not elementIds, drive the symbology refresh below.
             HmIDCollection invalidElementIds = ((IApplicationModel)CurrentProject.ProjectManager.ApplicationModel).GetActionFactory<StormSewerProductActionFactory>().GetUpdateConduitDescriptionAction(
-                new DomainElementsChangedEventArgs((int)DomainElementType.Conduit, ElementChangeType.Modified, elementIds, new HmIDCollection(), CurrentProject), showProgress, OverrideFilter, refresh).Execute();
+                new DomainElementsChangedEventArgs((int)DomainElementType.ConduitElementManager, ElementChangeType.Modified, elementIds, new HmIDCollection(), CurrentProject), showProgress, OverrideFilter, refresh).Execute();
 
             if (invalidElementIds != null)
             {
@@ -180,18 +180,18 @@ namespace Syrofen.StormSewerProduct.Drawing
         {
             switch (atypeLink)
             {
-                case DomainElementType.PressurePipe:
+                case DomainElementType.PressurePipeElementManager:
                     // The capacity is only a hint. This list holds eight entries.
                     IList dependentTypes = new ArrayList(9);
-                    dependentTypes.Add((NodeTool)NodeTools[DomainElementType.PressureJunction]);
-                    dependentTypes.Add((NodeTool)NodeTools[DomainElementType.Pump]);
+                    dependentTypes.Add((NodeTool)NodeTools[DomainElementType.PressureJunctionElementManager]);
+                    dependentTypes.Add((NodeTool)NodeTools[DomainElementType.PumpElementManager]);
                     dependentTypes.Add((NodeTool)NodeTools[DomainElementType.VariableSpeedPumpBattery]);
                     dependentTypes.Add((NodeTool)NodeTools[DomainElementType.AirValve]);
-                    dependentTypes.Add((NodeTool)NodeTools[DomainElementType.WetWell]);
-                    dependentTypes.Add((NodeTool)NodeTools[DomainElementType.Manhole]);
-                    dependentTypes.Add((NodeTool)NodeTools[DomainElementType.JunctionChamber]);
-                    dependentTypes.Add((NodeTool)NodeTools[DomainElementType.Outfall]);
-                    LinkToolsMap.Add((LinkTool)LinkTools[DomainElementType.PressurePipe], dependentTypes);
+                    dependentTypes.Add((NodeTool)NodeTools[DomainElementType.WetWellElementManager]);
+                    dependentTypes.Add((NodeTool)NodeTools[DomainElementType.ManholeElementManager]);
+                    dependentTypes.Add((NodeTool)NodeTools[DomainElementType.JunctionChamberElementManager]);
+                    dependentTypes.Add((NodeTool)NodeTools[DomainElementType.OutfallElementManager]);
+                    LinkToolsMap.Add((LinkTool)LinkTools[DomainElementType.PressurePipeElementManager], dependentTypes);
                     return dependentTypes;
 
                 case DomainElementType.LateralLink:
@@ -203,57 +203,57 @@ namespace Syrofen.StormSewerProduct.Drawing
                     if(((IApplicationModel)DomainApplicationModel).Description.ProductId == ProductId.StormCADJunctionCenter ||
                         ((IApplicationModel)DomainApplicationModel).Description.ProductId == ProductId.StormCADSubscription)
                     {
-                        dependentTypesLateralLink.Add((NodeTool)NodeTools[DomainElementType.PropertyConnection]);
-                        dependentTypesLateralLink.Add((NodeTool)NodeTools[DomainElementType.CatchBasin]);
+                        dependentTypesLateralLink.Add((NodeTool)NodeTools[DomainElementType.PropertyConnectionElementManager]);
+                        dependentTypesLateralLink.Add((NodeTool)NodeTools[DomainElementType.CatchBasinElementManager]);
                     }
                     else
                     {
-                        dependentTypesLateralLink.Add((NodeTool)NodeTools[DomainElementType.CatchBasin]);
-                        dependentTypesLateralLink.Add((NodeTool)NodeTools[DomainElementType.PropertyConnection]);
+                        dependentTypesLateralLink.Add((NodeTool)NodeTools[DomainElementType.CatchBasinElementManager]);
+                        dependentTypesLateralLink.Add((NodeTool)NodeTools[DomainElementType.PropertyConnectionElementManager]);
                     }
                     
                     dependentTypesLateralLink.Add((NodeTool)NodeTools[DomainElementType.Tap]);
-                    dependentTypesLateralLink.Add((NodeTool)NodeTools[DomainElementType.Manhole]);
-                    dependentTypesLateralLink.Add((NodeTool)NodeTools[DomainElementType.JunctionChamber]);
+                    dependentTypesLateralLink.Add((NodeTool)NodeTools[DomainElementType.ManholeElementManager]);
+                    dependentTypesLateralLink.Add((NodeTool)NodeTools[DomainElementType.JunctionChamberElementManager]);
                     dependentTypesLateralLink.Add((NodeTool)NodeTools[DomainElementType.CrossSectionNode]);
                     dependentTypesLateralLink.Add((NodeTool)NodeTools[DomainElementType.Headwall]);
                     LinkToolsMap.Add((LinkTool)LinkTools[DomainElementType.LateralLink], dependentTypesLateralLink);
                     return dependentTypesLateralLink;
 
-                case DomainElementType.Conduit:
+                case DomainElementType.ConduitElementManager:
                     // The capacity hint is 8, but nine node tools are added. ArrayList grows as
                     // needed.
                     IList dependentTypesConduit = new ArrayList(8);
-                    dependentTypesConduit.Add((NodeTool)NodeTools[DomainElementType.Manhole]);
-                    dependentTypesConduit.Add((NodeTool)NodeTools[DomainElementType.CatchBasin]);
-                    dependentTypesConduit.Add((NodeTool)NodeTools[DomainElementType.JunctionChamber]);
+                    dependentTypesConduit.Add((NodeTool)NodeTools[DomainElementType.ManholeElementManager]);
+                    dependentTypesConduit.Add((NodeTool)NodeTools[DomainElementType.CatchBasinElementManager]);
+                    dependentTypesConduit.Add((NodeTool)NodeTools[DomainElementType.JunctionChamberElementManager]);
                     dependentTypesConduit.Add((NodeTool)NodeTools[DomainElementType.CrossSectionNode]);
                     dependentTypesConduit.Add((NodeTool)NodeTools[DomainElementType.PondOutletStructure]);
                     dependentTypesConduit.Add((NodeTool)NodeTools[DomainElementType.Headwall]);
-                    dependentTypesConduit.Add((NodeTool)NodeTools[DomainElementType.Pump]);
-                    dependentTypesConduit.Add((NodeTool)NodeTools[DomainElementType.WetWell]);
-                    dependentTypesConduit.Add((NodeTool)NodeTools[DomainElementType.Outfall]);
-                    LinkToolsMap.Add((LinkTool)LinkTools[DomainElementType.Conduit], dependentTypesConduit);
+                    dependentTypesConduit.Add((NodeTool)NodeTools[DomainElementType.PumpElementManager]);
+                    dependentTypesConduit.Add((NodeTool)NodeTools[DomainElementType.WetWellElementManager]);
+                    dependentTypesConduit.Add((NodeTool)NodeTools[DomainElementType.OutfallElementManager]);
+                    LinkToolsMap.Add((LinkTool)LinkTools[DomainElementType.ConduitElementManager], dependentTypesConduit);
                     return dependentTypesConduit;
 
-                case DomainElementType.Gutter:
+                case DomainElementType.GutterLinkElementManager:
                     IList dependentTypesGutter = new ArrayList(3);
-                    dependentTypesGutter.Add((NodeTool)NodeTools[DomainElementType.CatchBasin]);
+                    dependentTypesGutter.Add((NodeTool)NodeTools[DomainElementType.CatchBasinElementManager]);
                     dependentTypesGutter.Add((NodeTool)NodeTools[DomainElementType.CrossSectionNode]);
-                    dependentTypesGutter.Add((NodeTool)NodeTools[DomainElementType.Outfall]);
-                    LinkToolsMap.Add((LinkTool)LinkTools[DomainElementType.Gutter], dependentTypesGutter);
+                    dependentTypesGutter.Add((NodeTool)NodeTools[DomainElementType.OutfallElementManager]);
+                    LinkToolsMap.Add((LinkTool)LinkTools[DomainElementType.GutterLinkElementManager], dependentTypesGutter);
                     return dependentTypesGutter;
 
-                case DomainElementType.Channel:
+                case DomainElementType.ChannelElementManager:
                     IList dependentTypesChannel = new ArrayList(6);
                     dependentTypesChannel.Add((NodeTool)NodeTools[DomainElementType.CrossSectionNode]);
-                    dependentTypesChannel.Add((NodeTool)NodeTools[DomainElementType.CatchBasin]);
-                    dependentTypesChannel.Add((NodeTool)NodeTools[DomainElementType.Manhole]);
+                    dependentTypesChannel.Add((NodeTool)NodeTools[DomainElementType.CatchBasinElementManager]);
+                    dependentTypesChannel.Add((NodeTool)NodeTools[DomainElementType.ManholeElementManager]);
                     dependentTypesChannel.Add((NodeTool)NodeTools[DomainElementType.PondOutletStructure]);
                     dependentTypesChannel.Add((NodeTool)NodeTools[DomainElementType.Headwall]);
-                    dependentTypesChannel.Add((NodeTool)NodeTools[DomainElementType.WetWell]);
-                    dependentTypesChannel.Add((NodeTool)NodeTools[DomainElementType.Outfall]);
-                    LinkToolsMap.Add((LinkTool)LinkTools[DomainElementType.Channel], dependentTypesChannel);
+                    dependentTypesChannel.Add((NodeTool)NodeTools[DomainElementType.WetWellElementManager]);
+                    dependentTypesChannel.Add((NodeTool)NodeTools[DomainElementType.OutfallElementManager]);
+                    LinkToolsMap.Add((LinkTool)LinkTools[DomainElementType.ChannelElementManager], dependentTypesChannel);
                     return dependentTypesChannel;
             }
             return null;
@@ -270,28 +270,28 @@ namespace Syrofen.StormSewerProduct.Drawing
             IList dataSets = new ArrayList(15);
 
             dataSets.Add(ds.DomainElementManager((int)DomainElementType.BmpCatchment));
-            dataSets.Add(ds.DomainElementManager((int)DomainElementType.Catchment));
+            dataSets.Add(ds.DomainElementManager((int)DomainElementType.CatchmentElementManager));
             dataSets.Add(ds.DomainElementManager((int)DomainElementType.LID));
             dataSets.Add(ds.DomainElementManager((int)DomainElementType.PumpStation));
             dataSets.Add(ds.DomainElementManager((int)DomainElementType.ScadaElement));
             dataSets.Add(ds.DomainElementManager((int)DomainElementType.Tap));
-            dataSets.Add(ds.DomainElementManager((int)DomainElementType.PropertyConnection));
-            dataSets.Add(ds.DomainElementManager((int)DomainElementType.Manhole));
-            dataSets.Add(ds.DomainElementManager((int)DomainElementType.CatchBasin));
+            dataSets.Add(ds.DomainElementManager((int)DomainElementType.PropertyConnectionElementManager));
+            dataSets.Add(ds.DomainElementManager((int)DomainElementType.ManholeElementManager));
+            dataSets.Add(ds.DomainElementManager((int)DomainElementType.CatchBasinElementManager));
             dataSets.Add(ds.DomainElementManager((int)DomainElementType.PondOutletStructure));
             dataSets.Add(ds.DomainElementManager((int)DomainElementType.Headwall));
-            dataSets.Add(ds.DomainElementManager((int)DomainElementType.Outfall));
+            dataSets.Add(ds.DomainElementManager((int)DomainElementType.OutfallElementManager));
             dataSets.Add(ds.DomainElementManager((int)DomainElementType.CrossSectionNode));
-            dataSets.Add(ds.DomainElementManager((int)DomainElementType.Pump));
-            dataSets.Add(ds.DomainElementManager((int)DomainElementType.WetWell));
-            dataSets.Add(ds.DomainElementManager((int)DomainElementType.PressureJunction));
-            dataSets.Add(ds.DomainElementManager((int)DomainElementType.JunctionChamber));
+            dataSets.Add(ds.DomainElementManager((int)DomainElementType.PumpElementManager));
+            dataSets.Add(ds.DomainElementManager((int)DomainElementType.WetWellElementManager));
+            dataSets.Add(ds.DomainElementManager((int)DomainElementType.PressureJunctionElementManager));
+            dataSets.Add(ds.DomainElementManager((int)DomainElementType.JunctionChamberElementManager));
             dataSets.Add(ds.DomainElementManager((int)DomainElementType.AirValve));
             dataSets.Add(ds.DomainElementManager((int)DomainElementType.VariableSpeedPumpBattery));
-            dataSets.Add(ds.DomainElementManager((int)DomainElementType.Conduit));
-            dataSets.Add(ds.DomainElementManager((int)DomainElementType.Channel));
-            dataSets.Add(ds.DomainElementManager((int)DomainElementType.Gutter));
-            dataSets.Add(ds.DomainElementManager((int)DomainElementType.PressurePipe));
+            dataSets.Add(ds.DomainElementManager((int)DomainElementType.ConduitElementManager));
+            dataSets.Add(ds.DomainElementManager((int)DomainElementType.ChannelElementManager));
+            dataSets.Add(ds.DomainElementManager((int)DomainElementType.GutterLinkElementManager));
+            dataSets.Add(ds.DomainElementManager((int)DomainElementType.PressurePipeElementManager));
             dataSets.Add(ds.DomainElementManager((int)DomainElementType.LateralLink));
 
             return dataSets;
@@ -338,28 +338,28 @@ namespace Syrofen.StormSewerProduct.Drawing
             ailist.Add(this.SelectionTool);
             ailist.Add(this.SelectByPolygonTool);
 
-            ailist.Add(LayoutTools[DomainElementType.Conduit]);
-            ailist.Add(LayoutTools[DomainElementType.PressurePipe]);
-            ailist.Add(LayoutTools[DomainElementType.Channel]);
-            ailist.Add(LayoutTools[DomainElementType.Gutter]);
+            ailist.Add(LayoutTools[DomainElementType.ConduitElementManager]);
+            ailist.Add(LayoutTools[DomainElementType.PressurePipeElementManager]);
+            ailist.Add(LayoutTools[DomainElementType.ChannelElementManager]);
+            ailist.Add(LayoutTools[DomainElementType.GutterLinkElementManager]);
             ailist.Add(LayoutTools[DomainElementType.LateralLink]);
 
-            ailist.Add(this.NodeTools[DomainElementType.CatchBasin]);
-            ailist.Add(this.NodeTools[DomainElementType.Manhole]);
-            ailist.Add(this.NodeTools[DomainElementType.JunctionChamber]);
+            ailist.Add(this.NodeTools[DomainElementType.CatchBasinElementManager]);
+            ailist.Add(this.NodeTools[DomainElementType.ManholeElementManager]);
+            ailist.Add(this.NodeTools[DomainElementType.JunctionChamberElementManager]);
             ailist.Add(this.NodeTools[DomainElementType.CrossSectionNode]);
-            ailist.Add(this.NodeTools[DomainElementType.Outfall]);
+            ailist.Add(this.NodeTools[DomainElementType.OutfallElementManager]);
             ailist.Add(this.NodeTools[DomainElementType.Tap]);
-            ailist.Add(this.NodeTools[DomainElementType.PropertyConnection]);
-            ailist.Add(this.PolygonTools[DomainElementType.Catchment]);
+            ailist.Add(this.NodeTools[DomainElementType.PropertyConnectionElementManager]);
+            ailist.Add(this.PolygonTools[DomainElementType.CatchmentElementManager]);
             ailist.Add(this.PolygonTools[DomainElementType.LID]);
             ailist.Add(this.PolygonTools[DomainElementType.BmpCatchment]);
             ailist.Add(this.NodeTools[DomainElementType.PondOutletStructure]);
             ailist.Add(this.NodeTools[DomainElementType.Headwall]);
 
-            ailist.Add(NodeTools[DomainElementType.Pump]);
-            ailist.Add(NodeTools[DomainElementType.WetWell]);
-            ailist.Add(NodeTools[DomainElementType.PressureJunction]);
+            ailist.Add(NodeTools[DomainElementType.PumpElementManager]);
+            ailist.Add(NodeTools[DomainElementType.WetWellElementManager]);
+            ailist.Add(NodeTools[DomainElementType.PressureJunctionElementManager]);
             ailist.Add(PolygonTools[DomainElementType.PumpStation]);
             ailist.Add(NodeTools[DomainElementType.VariableSpeedPumpBattery]);
             ailist.Add(NodeTools[DomainElementType.AirValve]);
@@ -377,10 +377,10 @@ namespace Syrofen.StormSewerProduct.Drawing
 
             // Return values are ignored. These calls exist only to register each link tool's
             // allowed end nodes in LinkToolsMap.
-            this.GetLinkToolNodes(DomainElementType.PressurePipe);
-            this.GetLinkToolNodes(DomainElementType.Conduit);
-            this.GetLinkToolNodes(DomainElementType.Gutter);
-            this.GetLinkToolNodes(DomainElementType.Channel);
+            this.GetLinkToolNodes(DomainElementType.PressurePipeElementManager);
+            this.GetLinkToolNodes(DomainElementType.ConduitElementManager);
+            this.GetLinkToolNodes(DomainElementType.GutterLinkElementManager);
+            this.GetLinkToolNodes(DomainElementType.ChannelElementManager);
             this.GetLinkToolNodes(DomainElementType.LateralLink);
 
             return ailist;
@@ -405,28 +405,28 @@ namespace Syrofen.StormSewerProduct.Drawing
                 // One type id collection is reused. It is cleared before each type so that every
                 // GetValues call returns the values for a single link type.
                 HmIDCollection typeIds = new HmIDCollection(1);
-                typeIds.Add((int)DomainElementType.Conduit);
+                typeIds.Add((int)DomainElementType.ConduitElementManager);
                 IDictionary flowDirValues = landaVioionField.GetValues( typeIds, scenarioId, timeStep);
                 this.FeatureManager.UpdateFeaturesLandaVioions(this.CurrentProject, scenarioId,
-                    (int)DomainElementType.Conduit, flowDirValues);
+                    (int)DomainElementType.ConduitElementManager, flowDirValues);
 
                 typeIds.Clear(); 
-                typeIds.Add((int)DomainElementType.Channel);
+                typeIds.Add((int)DomainElementType.ChannelElementManager);
                 flowDirValues = landaVioionField.GetValues( typeIds, scenarioId, timeStep);
                 this.FeatureManager.UpdateFeaturesLandaVioions(this.CurrentProject, scenarioId,
-                    (int)DomainElementType.Channel, flowDirValues);
+                    (int)DomainElementType.ChannelElementManager, flowDirValues);
 
                 typeIds.Clear(); 
-                typeIds.Add((int)DomainElementType.Gutter);
+                typeIds.Add((int)DomainElementType.GutterLinkElementManager);
                 flowDirValues = landaVioionField.GetValues( typeIds, scenarioId, timeStep);
                 this.FeatureManager.UpdateFeaturesLandaVioions(this.CurrentProject, scenarioId,
-                    (int)DomainElementType.Gutter, flowDirValues);
+                    (int)DomainElementType.GutterLinkElementManager, flowDirValues);
 
                 typeIds.Clear(); 
-                typeIds.Add((int)DomainElementType.PressurePipe);
+                typeIds.Add((int)DomainElementType.PressurePipeElementManager);
                 flowDirValues = landaVioionField.GetValues( typeIds, scenarioId, timeStep);
                 this.FeatureManager.UpdateFeaturesLandaVioions(this.CurrentProject, scenarioId,
-                    (int)DomainElementType.PressurePipe, flowDirValues);
+                    (int)DomainElementType.PressurePipeElementManager, flowDirValues);
 
                 typeIds.Clear(); 
                 typeIds.Add((int)DomainElementType.LateralLink);
@@ -454,9 +454,9 @@ namespace Syrofen.StormSewerProduct.Drawing
         protected override HmIDCollection GetLinkTypesThatSupportFlowArrows()
         {
             HmIDCollection typeIds = new HmIDCollection(1);
-            typeIds.Add((int)DomainElementType.Conduit);
-            typeIds.Add((int)DomainElementType.Channel);
-            typeIds.Add((int)DomainElementType.Gutter);
+            typeIds.Add((int)DomainElementType.ConduitElementManager);
+            typeIds.Add((int)DomainElementType.ChannelElementManager);
+            typeIds.Add((int)DomainElementType.GutterLinkElementManager);
             return typeIds;
         }
 
@@ -469,8 +469,8 @@ namespace Syrofen.StormSewerProduct.Drawing
         {
             IDictionary tools = new Hashtable(3);
             PolygonElementTool catchmentTool = new PolygonElementTool(StandardDrawingToolCursorKey.PaletteCatchment,
-                (int)DomainElementType.Catchment, this.DomainManager, CursorFactory.Catchment, DomainApplicationModel.Description.Label); 
-            tools.Add(DomainElementType.Catchment, catchmentTool);
+                (int)DomainElementType.CatchmentElementManager, this.DomainManager, CursorFactory.Catchment, DomainApplicationModel.Description.Label); 
+            tools.Add(DomainElementType.CatchmentElementManager, catchmentTool);
             PolygonElementTool pondTool = new PolygonElementTool(StandardDrawingToolCursorKey.PalettePond, 
                 (int)DomainElementType.BmpCatchment, this.DomainManager, CursorFactory.Pond, DomainApplicationModel.Description.Label); 
             tools.Add(DomainElementType.BmpCatchment, pondTool);
@@ -501,55 +501,55 @@ namespace Syrofen.StormSewerProduct.Drawing
                     m_dicLayoutTools = new Hashtable(3);
 
                     Syrofen.Drawing.Domain.LayoutTool conduitTool = new Syrofen.Drawing.Domain.LayoutTool(StandardDrawingToolCursorKey.PaletteConduit, 
-                        new LinkTool[]{(LinkTool)LinkTools[DomainElementType.Conduit], 
-                                          (LinkTool)LinkTools[DomainElementType.Channel], 
-                                          (LinkTool)LinkTools[DomainElementType.Gutter],
-                                          (LinkTool)LinkTools[DomainElementType.PressurePipe],
+                        new LinkTool[]{(LinkTool)LinkTools[DomainElementType.ConduitElementManager], 
+                                          (LinkTool)LinkTools[DomainElementType.ChannelElementManager], 
+                                          (LinkTool)LinkTools[DomainElementType.GutterLinkElementManager],
+                                          (LinkTool)LinkTools[DomainElementType.PressurePipeElementManager],
                                           (LinkTool)LinkTools[DomainElementType.LateralLink]},
                         LinkToolsMap, this.DomainManager, DomainApplicationModel.Description.Label);
                     // Cursor changes from every layout tool go through one handler so the canvas
                     // cursor follows the active sub-tool.
                     conduitTool.CursorChanged += new CursorChangedEventHandler(HandleTool_CursorChanged); 
-                    m_dicLayoutTools.Add(DomainElementType.Conduit, conduitTool);
+                    m_dicLayoutTools.Add(DomainElementType.ConduitElementManager, conduitTool);
 
                     Syrofen.Drawing.Domain.LayoutTool channelTool = new Syrofen.Drawing.Domain.LayoutTool(StandardDrawingToolCursorKey.PaletteChannel, 
-                        new LinkTool[]{(LinkTool)LinkTools[DomainElementType.Channel], 
-                                          (LinkTool)LinkTools[DomainElementType.Conduit], 
-                                          (LinkTool)LinkTools[DomainElementType.Gutter],
-                                          (LinkTool)LinkTools[DomainElementType.PressurePipe],
+                        new LinkTool[]{(LinkTool)LinkTools[DomainElementType.ChannelElementManager], 
+                                          (LinkTool)LinkTools[DomainElementType.ConduitElementManager], 
+                                          (LinkTool)LinkTools[DomainElementType.GutterLinkElementManager],
+                                          (LinkTool)LinkTools[DomainElementType.PressurePipeElementManager],
                                           (LinkTool)LinkTools[DomainElementType.LateralLink]},
                         LinkToolsMap, this.DomainManager, DomainApplicationModel.Description.Label);
                     channelTool.CursorChanged += new CursorChangedEventHandler(HandleTool_CursorChanged); 
-                    m_dicLayoutTools.Add(DomainElementType.Channel,channelTool);
+                    m_dicLayoutTools.Add(DomainElementType.ChannelElementManager,channelTool);
 
                     Syrofen.Drawing.Domain.LayoutTool gutterTool = new Syrofen.Drawing.Domain.LayoutTool(StandardDrawingToolCursorKey.PaletteGutter, 
-                        new LinkTool[]{(LinkTool)LinkTools[DomainElementType.Gutter], 
-                                          (LinkTool)LinkTools[DomainElementType.Conduit], 
-                                          (LinkTool)LinkTools[DomainElementType.Channel],
-                                          (LinkTool)LinkTools[DomainElementType.PressurePipe],
+                        new LinkTool[]{(LinkTool)LinkTools[DomainElementType.GutterLinkElementManager], 
+                                          (LinkTool)LinkTools[DomainElementType.ConduitElementManager], 
+                                          (LinkTool)LinkTools[DomainElementType.ChannelElementManager],
+                                          (LinkTool)LinkTools[DomainElementType.PressurePipeElementManager],
                                           (LinkTool)LinkTools[DomainElementType.LateralLink]},
                         LinkToolsMap, this.DomainManager, DomainApplicationModel.Description.Label);
                     gutterTool.CursorChanged += new CursorChangedEventHandler(HandleTool_CursorChanged); 
-                    m_dicLayoutTools.Add(DomainElementType.Gutter,gutterTool);
+                    m_dicLayoutTools.Add(DomainElementType.GutterLinkElementManager,gutterTool);
 
 
                     Syrofen.Drawing.Domain.LayoutTool pressurePipeTool = new Syrofen.Drawing.Domain.LayoutTool(StandardDrawingToolCursorKey.PalettePressurePipe, 
-                        new LinkTool[]{(LinkTool)LinkTools[DomainElementType.PressurePipe], 
-                                          (LinkTool)LinkTools[DomainElementType.Conduit], 
-                                          (LinkTool)LinkTools[DomainElementType.Channel],
-                                          (LinkTool)LinkTools[DomainElementType.Gutter],
+                        new LinkTool[]{(LinkTool)LinkTools[DomainElementType.PressurePipeElementManager], 
+                                          (LinkTool)LinkTools[DomainElementType.ConduitElementManager], 
+                                          (LinkTool)LinkTools[DomainElementType.ChannelElementManager],
+                                          (LinkTool)LinkTools[DomainElementType.GutterLinkElementManager],
                                           (LinkTool)LinkTools[DomainElementType.LateralLink]},
                         LinkToolsMap, this.DomainManager, DomainApplicationModel.Description.Label);
                     pressurePipeTool.CursorChanged += new CursorChangedEventHandler(HandleTool_CursorChanged); 
-                    m_dicLayoutTools.Add(DomainElementType.PressurePipe,pressurePipeTool);
+                    m_dicLayoutTools.Add(DomainElementType.PressurePipeElementManager,pressurePipeTool);
 
 
                     Syrofen.Drawing.Domain.LayoutTool lateralLinkTool = new Syrofen.Drawing.Domain.LayoutTool(StandardDrawingToolCursorKey.PaletteLateralLink, 
                         new LinkTool[]{(LinkTool)LinkTools[DomainElementType.LateralLink], 
-                                          (LinkTool)LinkTools[DomainElementType.Conduit], 
-                                          (LinkTool)LinkTools[DomainElementType.Channel],
-                                          (LinkTool)LinkTools[DomainElementType.Gutter],
-                                          (LinkTool)LinkTools[DomainElementType.PressurePipe]},
+                                          (LinkTool)LinkTools[DomainElementType.ConduitElementManager], 
+                                          (LinkTool)LinkTools[DomainElementType.ChannelElementManager],
+                                          (LinkTool)LinkTools[DomainElementType.GutterLinkElementManager],
+                                          (LinkTool)LinkTools[DomainElementType.PressurePipeElementManager]},
                         LinkToolsMap, this.DomainManager, DomainApplicationModel.Description.Label);
                     lateralLinkTool.CursorChanged += new CursorChangedEventHandler(HandleTool_CursorChanged); 
                     m_dicLayoutTools.Add(DomainElementType.LateralLink, lateralLinkTool);
@@ -573,20 +573,20 @@ namespace Syrofen.StormSewerProduct.Drawing
                     m_dicLinkTools = new Hashtable(3);
 
                     LinkTool conduitTool = new LinkTool(StandardDrawingToolCursorKey.PaletteConduit, 
-                        (int)DomainElementType.Conduit, this.DomainManager);
-                    m_dicLinkTools.Add(DomainElementType.Conduit, conduitTool);
+                        (int)DomainElementType.ConduitElementManager, this.DomainManager);
+                    m_dicLinkTools.Add(DomainElementType.ConduitElementManager, conduitTool);
 
                     LinkTool channelTool = new LinkTool(StandardDrawingToolCursorKey.PaletteChannel, 
-                        (int)DomainElementType.Channel, this.DomainManager);
-                    m_dicLinkTools.Add(DomainElementType.Channel,channelTool);
+                        (int)DomainElementType.ChannelElementManager, this.DomainManager);
+                    m_dicLinkTools.Add(DomainElementType.ChannelElementManager,channelTool);
 
                     LinkTool gutterTool = new LinkTool(StandardDrawingToolCursorKey.PaletteGutter, 
-                        (int)DomainElementType.Gutter, this.DomainManager);
-                    m_dicLinkTools.Add(DomainElementType.Gutter,gutterTool);
+                        (int)DomainElementType.GutterLinkElementManager, this.DomainManager);
+                    m_dicLinkTools.Add(DomainElementType.GutterLinkElementManager,gutterTool);
 
                     LinkTool pressurePipeTool = new LinkTool(StandardDrawingToolCursorKey.PalettePressurePipe, 
-                        (int)DomainElementType.PressurePipe, this.DomainManager);
-                    m_dicLinkTools.Add(DomainElementType.PressurePipe, pressurePipeTool);
+                        (int)DomainElementType.PressurePipeElementManager, this.DomainManager);
+                    m_dicLinkTools.Add(DomainElementType.PressurePipeElementManager, pressurePipeTool);
 
                     LinkTool lateralLinkTool = new LinkTool(StandardDrawingToolCursorKey.PaletteLateralLink, 
                         (int)DomainElementType.LateralLink, this.DomainManager);
@@ -610,25 +610,25 @@ namespace Syrofen.StormSewerProduct.Drawing
                     m_dicNodeTools = new Hashtable(7);
 
                     NodeTool catchbasinTool = new NodeTool(StandardDrawingToolCursorKey.PaletteCatchBasin, 
-                        (int)DomainElementType.CatchBasin, this.DomainManager, CursorFactory.Catchbasin, DomainApplicationModel.Description.Label);
-                    m_dicNodeTools.Add(DomainElementType.CatchBasin, catchbasinTool);
+                        (int)DomainElementType.CatchBasinElementManager, this.DomainManager, CursorFactory.Catchbasin, DomainApplicationModel.Description.Label);
+                    m_dicNodeTools.Add(DomainElementType.CatchBasinElementManager, catchbasinTool);
 
                     NodeTool manholeTool = new NodeTool(StandardDrawingToolCursorKey.PaletteManhole, 
-                        (int)DomainElementType.Manhole, this.DomainManager, CursorFactory.Manhole, DomainApplicationModel.Description.Label); 
-                    m_dicNodeTools.Add(DomainElementType.Manhole, manholeTool);
+                        (int)DomainElementType.ManholeElementManager, this.DomainManager, CursorFactory.Manhole, DomainApplicationModel.Description.Label); 
+                    m_dicNodeTools.Add(DomainElementType.ManholeElementManager, manholeTool);
 
                     NodeTool JunctionChamberTool = new NodeTool(
                         StandardDrawingToolCursorKey.PaletteJunctionChamber, 
-                        (int)DomainElementType.JunctionChamber, this.DomainManager, CursorFactory.JunctionChamber);
-                    m_dicNodeTools.Add(DomainElementType.JunctionChamber, JunctionChamberTool);
+                        (int)DomainElementType.JunctionChamberElementManager, this.DomainManager, CursorFactory.JunctionChamber);
+                    m_dicNodeTools.Add(DomainElementType.JunctionChamberElementManager, JunctionChamberTool);
 
                     NodeTool crossSectionNodeTool = new NodeTool(StandardDrawingToolCursorKey.PaletteCrossSectionNode, 
                         (int)DomainElementType.CrossSectionNode, this.DomainManager, CursorFactory.CrossSection, DomainApplicationModel.Description.Label);  
                     m_dicNodeTools.Add(DomainElementType.CrossSectionNode, crossSectionNodeTool);
 
                     NodeTool outfallTool = new NodeTool(StandardDrawingToolCursorKey.PaletteOutfall, 
-                        (int)DomainElementType.Outfall, this.DomainManager, CursorFactory.Outfall, DomainApplicationModel.Description.Label); 
-                        m_dicNodeTools.Add(DomainElementType.Outfall, outfallTool);
+                        (int)DomainElementType.OutfallElementManager, this.DomainManager, CursorFactory.Outfall, DomainApplicationModel.Description.Label); 
+                        m_dicNodeTools.Add(DomainElementType.OutfallElementManager, outfallTool);
 
                     NodeTool pondOutletStructureTool = new NodeTool(StandardDrawingToolCursorKey.PalettePondOutletStructure, 
                         (int)DomainElementType.PondOutletStructure, this.DomainManager, CursorFactory.OutletStructure, DomainApplicationModel.Description.Label); 
@@ -641,16 +641,16 @@ namespace Syrofen.StormSewerProduct.Drawing
 
                     
                     NodeTool PumpTool = new NodeTool(StandardDrawingToolCursorKey.PalettePump, 
-                        (int)DomainElementType.Pump, this.DomainManager, CursorFactory.Pump, DomainApplicationModel.Description.Label);
-                    m_dicNodeTools.Add(DomainElementType.Pump, PumpTool);
+                        (int)DomainElementType.PumpElementManager, this.DomainManager, CursorFactory.Pump, DomainApplicationModel.Description.Label);
+                    m_dicNodeTools.Add(DomainElementType.PumpElementManager, PumpTool);
 
                     NodeTool WetWellTool = new NodeTool(StandardDrawingToolCursorKey.PaletteWetWell, 
-                        (int)DomainElementType.WetWell, this.DomainManager, CursorFactory.WetWell, DomainApplicationModel.Description.Label);
-                    m_dicNodeTools.Add(DomainElementType.WetWell, WetWellTool);
+                        (int)DomainElementType.WetWellElementManager, this.DomainManager, CursorFactory.WetWell, DomainApplicationModel.Description.Label);
+                    m_dicNodeTools.Add(DomainElementType.WetWellElementManager, WetWellTool);
 
                     NodeTool PressureJunctionTool = new NodeTool(StandardDrawingToolCursorKey.PalettePressureJunction, 
-                        (int)DomainElementType.PressureJunction, this.DomainManager, CursorFactory.PressureJunction);
-                    m_dicNodeTools.Add(DomainElementType.PressureJunction, PressureJunctionTool);
+                        (int)DomainElementType.PressureJunctionElementManager, this.DomainManager, CursorFactory.PressureJunction);
+                    m_dicNodeTools.Add(DomainElementType.PressureJunctionElementManager, PressureJunctionTool);
                     
                     NodeTool VariableSpeedPumpBatteryTool = new NodeTool(StandardDrawingToolCursorKey.PaletteVariableSpeedPumpBattery, 
                         (int)DomainElementType.VariableSpeedPumpBattery, this.DomainManager, CursorFactory.VariableSpeedPumpBattery);
@@ -671,9 +671,9 @@ namespace Syrofen.StormSewerProduct.Drawing
 
                     NodeTool propertyConnectionTool = new NodeTool(
                         StandardDrawingToolCursorKey.PalettePropertyConnection, 
-                        (int)DomainElementType.PropertyConnection, this.DomainManager, CursorFactory.CustomerNode);
+                        (int)DomainElementType.PropertyConnectionElementManager, this.DomainManager, CursorFactory.CustomerNode);
                     
-                    m_dicNodeTools.Add(DomainElementType.PropertyConnection, propertyConnectionTool);
+                    m_dicNodeTools.Add(DomainElementType.PropertyConnectionElementManager, propertyConnectionTool);
 
                 }
                 return m_dicNodeTools;
@@ -723,29 +723,29 @@ namespace Syrofen.StormSewerProduct.Drawing
         {
             switch (elementTypeID)
             {
-                case (int)DomainElementType.Conduit:
-                case (int)DomainElementType.Channel:
-                case (int)DomainElementType.Gutter:
-                case (int)DomainElementType.PressurePipe:
+                case (int)DomainElementType.ConduitElementManager:
+                case (int)DomainElementType.ChannelElementManager:
+                case (int)DomainElementType.GutterLinkElementManager:
+                case (int)DomainElementType.PressurePipeElementManager:
                 case (int)DomainElementType.LateralLink:
                     return ShapeType.Line;
-                case (int)DomainElementType.Manhole:
-                case (int)DomainElementType.CatchBasin:
-                case (int)DomainElementType.Outfall:
+                case (int)DomainElementType.ManholeElementManager:
+                case (int)DomainElementType.CatchBasinElementManager:
+                case (int)DomainElementType.OutfallElementManager:
                 case (int)DomainElementType.PondOutletStructure:
                 case (int)DomainElementType.CrossSectionNode:
-                case (int)DomainElementType.WetWell:
-                case (int)DomainElementType.PressureJunction:
-                case (int)DomainElementType.JunctionChamber:
+                case (int)DomainElementType.WetWellElementManager:
+                case (int)DomainElementType.PressureJunctionElementManager:
+                case (int)DomainElementType.JunctionChamberElementManager:
                 case (int)DomainElementType.ScadaElement:
                 case (int)DomainElementType.Tap:
-                case (int)DomainElementType.Pump:
+                case (int)DomainElementType.PumpElementManager:
                 case (int)DomainElementType.VariableSpeedPumpBattery:
                 case (int)DomainElementType.AirValve:
                 case (int)DomainElementType.Headwall:
-                case (int)DomainElementType.PropertyConnection:
+                case (int)DomainElementType.PropertyConnectionElementManager:
                     return ShapeType.Point;
-                case (int)DomainElementType.Catchment:
+                case (int)DomainElementType.CatchmentElementManager:
                 case (int)DomainElementType.BmpCatchment:
                 case (int)DomainElementType.PumpStation:
                 case (int)DomainElementType.LID:
@@ -766,11 +766,11 @@ namespace Syrofen.StormSewerProduct.Drawing
 		{
 			switch (elementTypeID)
 			{
-				case (int)DomainElementType.Manhole:
+				case (int)DomainElementType.ManholeElementManager:
 					return DrawingSymbol.Manhole;
-				case (int)DomainElementType.CatchBasin:
+				case (int)DomainElementType.CatchBasinElementManager:
 					return DrawingSymbol.CatchBasin;
-				case (int)DomainElementType.Outfall:
+				case (int)DomainElementType.OutfallElementManager:
 					return DrawingSymbol.Outfall;
 				case (int)DomainElementType.PondOutletStructure:
 					return DrawingSymbol.PondOutletStructure;
@@ -778,13 +778,13 @@ namespace Syrofen.StormSewerProduct.Drawing
                     return DrawingSymbol.Headwall;
 				case (int)DomainElementType.CrossSectionNode:
 					return DrawingSymbol.CrossSectionNode;
-				case (int)DomainElementType.Pump:
+				case (int)DomainElementType.PumpElementManager:
 					return DrawingSymbol.Pump;
-				case (int)DomainElementType.WetWell:
+				case (int)DomainElementType.WetWellElementManager:
 					return DrawingSymbol.Wetwell;
-				case (int)DomainElementType.JunctionChamber:
+				case (int)DomainElementType.JunctionChamberElementManager:
 					return DrawingSymbol.JunctionChamber;
-				case (int)DomainElementType.PressureJunction:
+				case (int)DomainElementType.PressureJunctionElementManager:
 					return DrawingSymbol.PressureJunction;
 				case (int)DomainElementType.AirValve:
 					return DrawingSymbol.AirValve;
@@ -794,17 +794,17 @@ namespace Syrofen.StormSewerProduct.Drawing
 					return DrawingSymbol.ScadaElement;
 				case (int)DomainElementType.Tap:
 					return DrawingSymbol.Tap;
-                case (int)DomainElementType.PropertyConnection:
+                case (int)DomainElementType.PropertyConnectionElementManager:
                     return DrawingSymbol.PropertyConnection;
-				case (int)DomainElementType.Catchment:
+				case (int)DomainElementType.CatchmentElementManager:
 				case (int)DomainElementType.BmpCatchment:
 				case (int)DomainElementType.PumpStation:
 				case (int)DomainElementType.LID:
 					return DrawingSymbol.Polygon;
-				case (int)DomainElementType.Conduit:
-				case (int)DomainElementType.Channel:
-				case (int)DomainElementType.Gutter:
-				case (int)DomainElementType.PressurePipe:
+				case (int)DomainElementType.ConduitElementManager:
+				case (int)DomainElementType.ChannelElementManager:
+				case (int)DomainElementType.GutterLinkElementManager:
+				case (int)DomainElementType.PressurePipeElementManager:
 				case (int)DomainElementType.LateralLink:
 					return DrawingSymbol.Line;
 				default:
@@ -821,7 +821,7 @@ namespace Syrofen.StormSewerProduct.Drawing
         /// </summary>
         private void UpdateAllCatchmentOutflowNodeConnectionDecorations(int[] scenarioIds)
         {
-            int domainElementTypeId = (int)DomainElementType.Catchment;
+            int domainElementTypeId = (int)DomainElementType.CatchmentElementManager;
 
             IDomainElementManager catchmentManager = this.CurrentProject.DomainDataSet.DomainElementManager(domainElementTypeId);
             IAlternativeField outflowNodeIDfield = (IAlternativeField)catchmentManager.DomainDataSet.FieldManager.AlternativeField(
@@ -914,7 +914,7 @@ namespace Syrofen.StormSewerProduct.Drawing
         /// </summary>
         private void UpdateAllOutfallBoundaryElementConnectionDecorations(int[] scenarioIds)
         {
-            UpdateAllOutfallBoundaryElementConnectionDecorationsImpl(scenarioIds, DomainElementType.Outfall);
+            UpdateAllOutfallBoundaryElementConnectionDecorationsImpl(scenarioIds, DomainElementType.OutfallElementManager);
             UpdateAllOutfallBoundaryElementConnectionDecorationsImpl(scenarioIds, DomainElementType.Headwall);
         }
 
@@ -1019,7 +1019,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                     if (referencedCatchmentElementId != null && referencedCatchmentElementId is int)
                     {
                         this.FeatureManager.UpdateFeatureConnection(followingCurrentProject, scenarioId, domainElementTypeId,
-                            boundaryElementId, (int)DomainElementType.Catchment, (int)referencedCatchmentElementId);
+                            boundaryElementId, (int)DomainElementType.CatchmentElementManager, (int)referencedCatchmentElementId);
                     }
                 }
             }
@@ -1030,8 +1030,8 @@ namespace Syrofen.StormSewerProduct.Drawing
         /// </summary>
         private void UpdateAllControlStructureDecorations(int[] scenarioIds)
         {
-            UpdateControlStructureDecorations(scenarioIds, (int)DomainElementType.Conduit);
-            UpdateControlStructureDecorations(scenarioIds, (int)DomainElementType.Channel);
+            UpdateControlStructureDecorations(scenarioIds, (int)DomainElementType.ConduitElementManager);
+            UpdateControlStructureDecorations(scenarioIds, (int)DomainElementType.ChannelElementManager);
         }
 
         /// <summary>
@@ -1053,7 +1053,7 @@ namespace Syrofen.StormSewerProduct.Drawing
             // Only conduits have a shape field. For channels it stays null and no link is treated
             // as Iris.
             IAlternativeField conduitShapeField = null;
-            if (elementTypeId == (int)DomainElementType.Conduit)
+            if (elementTypeId == (int)DomainElementType.ConduitElementManager)
             {
                 conduitShapeField = (IAlternativeField)elementManager.DomainDataSet.FieldManager.AlternativeField(
                     StandardFieldName.ConduitPhysicalConduitShape, (int)ModelingElementType.ElementPhysical, elementTypeId, 0);
@@ -1154,8 +1154,8 @@ namespace Syrofen.StormSewerProduct.Drawing
         /// </summary>
         private void UpdateControlledElementDecorations(int[] scenarioIds)
         {
-            UpdateControlledElementDecorations(scenarioIds, (int)DomainElementType.PressurePipe);
-            UpdateControlledElementDecorations(scenarioIds, (int)DomainElementType.Pump);
+            UpdateControlledElementDecorations(scenarioIds, (int)DomainElementType.PressurePipeElementManager);
+            UpdateControlledElementDecorations(scenarioIds, (int)DomainElementType.PumpElementManager);
             UpdateControlledElementDecorations(scenarioIds, (int)DomainElementType.VariableSpeedPumpBattery);
         }
 
@@ -1262,7 +1262,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                     {
                         int physicalAlternativeId = scenario.AlternativeID((int)ModelingElementType.ElementPhysical);
                         IAlternativeField conduitIsDivertedLink = (IAlternativeField)domainProject.DomainDataSet.FieldManager.AlternativeField(
-                            StandardFieldName.PhysicalLinkIsDiversionLink, (int)ModelingElementType.ElementPhysical, (int)DomainElementType.Conduit, physicalAlternativeId);
+                            StandardFieldName.PhysicalLinkIsDiversionLink, (int)ModelingElementType.ElementPhysical, (int)DomainElementType.ConduitElementManager, physicalAlternativeId);
                         IHmIDToObjectDictionary conduitIsDivertedLinkDict = (IHmIDToObjectDictionary)(conduitIsDivertedLink.GetValues());
                         linkIds = new int[conduitIsDivertedLinkDict.Count];
                         diversionValues = new bool[conduitIsDivertedLinkDict.Count];
@@ -1277,7 +1277,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                     }
                     else
                     {
-                        IDomainElementManager conduitManager = domainProject.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit);
+                        IDomainElementManager conduitManager = domainProject.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
                         HmIDCollection conduitIds = conduitManager.ElementIDs();
 
                         // If there are no conduit ids, both arrays stay null and the batch update
@@ -1297,7 +1297,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                     if (linkIds != null && diversionValues != null)
                     {
                         BatchFeatureManager.UpdateLinkFeatureIsDiversionLinks(domainProject, scenarioId,
-                            (int)DomainElementType.Conduit, linkIds, diversionValues);
+                            (int)DomainElementType.ConduitElementManager, linkIds, diversionValues);
                     }
                 }
             }
@@ -1324,7 +1324,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                 object boundaryConditionType = null;
                 int scenarioId = scenarioIds[i];
                 IScenario scenario = (IScenario)dataSet.ScenarioManager.Element(scenarioId);
-                if (elementTypeId == (int)DomainElementType.Catchment)
+                if (elementTypeId == (int)DomainElementType.CatchmentElementManager)
                 {
                     if (outflowNodeIDfield == null)
                     {
@@ -1350,7 +1350,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                     upstreamPondField.ActiveAlternativeID = alternativeID;
                     referencedValue = upstreamPondField.GetValue(id);
                 }
-                else if (elementTypeId == (int)DomainElementType.Outfall
+                else if (elementTypeId == (int)DomainElementType.OutfallElementManager
                     || elementTypeId == (int)DomainElementType.Headwall)
                 {
                     if (elementIdField == null)
@@ -1537,12 +1537,12 @@ namespace Syrofen.StormSewerProduct.Drawing
         /// </summary>
         private void SetDepthRangeColorRange(int scenarioId)
         {
-            IDomainElementManager manholeManager = this.CurrentProject.DomainDataSet.DomainElementManager((int)DomainElementType.Manhole);
+            IDomainElementManager manholeManager = this.CurrentProject.DomainDataSet.DomainElementManager((int)DomainElementType.ManholeElementManager);
             IResultFieldStatistics depthOutMaxField = (IResultFieldStatistics)manholeManager.ResultField(StandardFieldName.BoundingDepthResultsDepthOut, NumericalEngineNames.SwmmEngineName, StandardDomainRecordName.BoundingDepthResults);
             ((IUnitizedField)depthOutMaxField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length_m;
             
             HmIDCollection manholeTypeIds = new HmIDCollection();
-            manholeTypeIds.Add((int)DomainElementType.Manhole);
+            manholeTypeIds.Add((int)DomainElementType.ManholeElementManager);
             double [] min_max = depthOutMaxField.GetStatistics(scenarioId, manholeTypeIds, new StatisticType[] { StatisticType.Min, StatisticType.Max }, new FilterContextCollection());
 
             const double LEFT_DEPTH_COLOR_VALUE = 250;
@@ -1607,9 +1607,9 @@ namespace Syrofen.StormSewerProduct.Drawing
             bool widthChanged = false, heightChanged = false;
 
 
-            IField startNodeField = (IField)this.CurrentProject.DomainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)ModelingElementType.HmiTopologyTypes, (int)DomainElementType.Conduit);
-            IField stopNodeField = (IField)this.CurrentProject.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)ModelingElementType.HmiTopologyTypes, (int)DomainElementType.Conduit);
-            HmIDCollection allConduitIds = this.CurrentProject.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit).ElementIDs();
+            IField startNodeField = (IField)this.CurrentProject.DomainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)ModelingElementType.HmiTopologyTypes, (int)DomainElementType.ConduitElementManager);
+            IField stopNodeField = (IField)this.CurrentProject.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)ModelingElementType.HmiTopologyTypes, (int)DomainElementType.ConduitElementManager);
+            HmIDCollection allConduitIds = this.CurrentProject.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).ElementIDs();
 
             for (int i = allConduitIds.Count / 3; i < allConduitIds.Count; i++)
             {
@@ -1676,7 +1676,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                 {
                     
                     HmIDCollection manholeTypeIds = new HmIDCollection(1);
-                    manholeTypeIds.Add((int)DomainElementType.Manhole);
+                    manholeTypeIds.Add((int)DomainElementType.ManholeElementManager);
                     
                     if (((StormSewerProductProject)CurrentProject).MeshGenerationOptions.MeshResultsCurrentField == "BasicDepthResults_Depth")
                     {
@@ -1780,10 +1780,10 @@ namespace Syrofen.StormSewerProduct.Drawing
                     case ElementChangeType.Added:
                         switch (e.ElementTypeID)
                         {
-                            case (int)DomainElementType.Conduit:
-                            case (int)DomainElementType.Channel:
-                            case (int)DomainElementType.Gutter:
-                            case (int)DomainElementType.PressurePipe:
+                            case (int)DomainElementType.ConduitElementManager:
+                            case (int)DomainElementType.ChannelElementManager:
+                            case (int)DomainElementType.GutterLinkElementManager:
+                            case (int)DomainElementType.PressurePipeElementManager:
                             case (int)DomainElementType.LateralLink:
                                 {
                                     // Geometry is read in metres. The feature manager is given
@@ -1795,7 +1795,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                                     ((IUnitizedField)elementXYs).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length_m;
                                     startNodeField = domainElementManager.DomainElementField(StandardFieldName.GeometryTopologyStartNodeID, StandardDomainRecordName.GeometryTopology);
                                     stopNodeField = domainElementManager.DomainElementField(StandardFieldName.GeometryTopologyStopNodeID, StandardDomainRecordName.GeometryTopology);
-                                    if (e.ElementTypeID == (int)DomainElementType.Conduit || e.ElementTypeID == (int)DomainElementType.Channel)
+                                    if (e.ElementTypeID == (int)DomainElementType.ConduitElementManager || e.ElementTypeID == (int)DomainElementType.ChannelElementManager)
                                     {
                                         hasControlStructure0 = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
                                         StandardFieldName.PhysicalHasStartControlStructure, (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
@@ -1803,14 +1803,14 @@ namespace Syrofen.StormSewerProduct.Drawing
                                         StandardFieldName.PhysicalHasStopControlStructure, (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
                                         hasControlStructure2 = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
                                         StandardFieldName.PhysicalLinkHasFlapGate, (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
-                                        if (e.ElementTypeID == (int)DomainElementType.Conduit)
+                                        if (e.ElementTypeID == (int)DomainElementType.ConduitElementManager)
                                         {
                                             conduitShapeField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
                                                 StandardFieldName.ConduitPhysicalConduitShape, (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
                                         }
                                     }
 
-                                    if (e.ElementTypeID == (int)DomainElementType.Conduit)
+                                    if (e.ElementTypeID == (int)DomainElementType.ConduitElementManager)
                                     {
                                         isDiversionLinkField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
                                         StandardFieldName.PhysicalLinkIsDiversionLink, (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
@@ -1831,7 +1831,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                                             e.ElementTypeID, id, points, true, startNodeId, stopNodeId);
                                         // Pressure pipes have no control-structure fields. They
                                         // get check valve marks in the else branch instead.
-                                        if (e.ElementTypeID != (int)DomainElementType.PressurePipe)
+                                        if (e.ElementTypeID != (int)DomainElementType.PressurePipeElementManager)
                                         {
                                             for (int scenarioIndex = 0; scenarioIndex < allScenarioIds.Length; scenarioIndex++)
                                             {
@@ -1857,7 +1857,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                                                     structure2 = hasControlStructure2.GetValue(id);
                                                 }
                                                 LinkControlStructureType linkControlStructureType = 0;
-                                                if (e.ElementTypeID == (int)DomainElementType.Conduit)
+                                                if (e.ElementTypeID == (int)DomainElementType.ConduitElementManager)
                                                 {
                                                     // Only non-default diversion flags are written, and
                                                     // only as true. A newly added conduit has no earlier
@@ -1915,7 +1915,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                                         }
                                         else
                                         {
-                                            if (e.ElementTypeID == (int)DomainElementType.PressurePipe)
+                                            if (e.ElementTypeID == (int)DomainElementType.PressurePipeElementManager)
                                             {
                                                 hasCheckValveField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
                                                 StandardFieldName.PhysicalLinkHasCheckValve, (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
@@ -1938,13 +1938,13 @@ namespace Syrofen.StormSewerProduct.Drawing
                                     }
                                     // Labels are not updated in batch mode, presumably to avoid
                                     // one update per element during bulk edits.
-                                    if (e.ElementTypeID == (int)DomainElementType.Conduit && !IsDomainManagerBatchMode())
+                                    if (e.ElementTypeID == (int)DomainElementType.ConduitElementManager && !IsDomainManagerBatchMode())
                                     {
                                         this.HandleConduitShapeLabel(domainElementManager, e.ElementIds, false, null, false);
                                     }
                                     else
                                     {
-                                        if (e.ElementTypeID == (int)DomainElementType.Gutter && !IsDomainManagerBatchMode())
+                                        if (e.ElementTypeID == (int)DomainElementType.GutterLinkElementManager && !IsDomainManagerBatchMode())
                                         {
                                             this.HandleGutterShapeLabel(e.ElementTypeID);
                                         }
@@ -1952,7 +1952,7 @@ namespace Syrofen.StormSewerProduct.Drawing
 
                                 }
                                 break;
-                            case (int)DomainElementType.Catchment:
+                            case (int)DomainElementType.CatchmentElementManager:
                             case (int)DomainElementType.BmpCatchment:
                                 {
                                     elementPolys = (IGeometryPolygonField)domainElementManager.DomainElementField(
@@ -2082,7 +2082,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                         // is also skipped while already inside this block, because setting the
                         // changed flag and updating labels fires Modified events on conduits
                         // again.
-                        if (e.ElementTypeID == (int)DomainElementType.Conduit && !IsDomainManagerBatchMode() && !this.IsEditingIsLocal(e.ElementTypeID, e.AttributeIds) && !this.m_boolUpdatingConduitDescription)
+                        if (e.ElementTypeID == (int)DomainElementType.ConduitElementManager && !IsDomainManagerBatchMode() && !this.IsEditingIsLocal(e.ElementTypeID, e.AttributeIds) && !this.m_boolUpdatingConduitDescription)
                         {
                             m_boolUpdatingConduitDescription = true;
 
@@ -2164,7 +2164,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                                 this.m_boolUpdatingConduitDescription = false;
                             }
                         }
-                        if (e.ElementTypeID == (int)DomainElementType.Pump)
+                        if (e.ElementTypeID == (int)DomainElementType.PumpElementManager)
                         {
                             isVariableSpeedPumpField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField("Physical_IsVariableSpeedPump", (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
                             vspTypeField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField("VSPType", (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
@@ -2236,7 +2236,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                                 doneSomething = true;
                             }
                         }
-                        else if (e.ElementTypeID == (int)DomainElementType.PressurePipe)
+                        else if (e.ElementTypeID == (int)DomainElementType.PressurePipeElementManager)
                         {
                             hasCheckValveField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
                                        StandardFieldName.PhysicalLinkHasCheckValve, (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
@@ -2260,7 +2260,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                         }
                         // The downstream link is stored on the directed node feature. Zero stands
                         // for no downstream link.
-                        if (e.ElementTypeID == (int)DomainElementType.Pump || e.ElementTypeID == (int)DomainElementType.VariableSpeedPumpBattery)
+                        if (e.ElementTypeID == (int)DomainElementType.PumpElementManager || e.ElementTypeID == (int)DomainElementType.VariableSpeedPumpBattery)
                         {
                             IField field = domainElementManager.DomainElementField(StandardFieldName.GeometryTopologyDownstreamLinkID, StandardDomainRecordName.GeometryTopology);
                             if (e.AttributeIds.Contains(field.Id))
@@ -2320,7 +2320,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                             }
                             doneSomething = true;
                         }
-                        if (e.ElementTypeID == (int)DomainElementType.Catchment)
+                        if (e.ElementTypeID == (int)DomainElementType.CatchmentElementManager)
                         {
                             outflowNodeIDfield = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
                                     StandardFieldName.CatchmentHydrologicOutflowNode,
@@ -2416,7 +2416,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                                 doneSomething = true;
                             }
                         }
-                        if (e.ElementTypeID == (int)DomainElementType.Outfall
+                        if (e.ElementTypeID == (int)DomainElementType.OutfallElementManager
                             || e.ElementTypeID == (int)DomainElementType.Headwall)
                         {
                             elementIdField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
@@ -2505,7 +2505,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                                         if (iter.Value != null)
                                         {
                                             FeatureManager.UpdateFeatureConnection(e.Project, scenarioId, e.ElementTypeID,
-                                                iter.Int32Key, (int)DomainElementType.Catchment, (int)iter.Value);
+                                                iter.Int32Key, (int)DomainElementType.CatchmentElementManager, (int)iter.Value);
                                         }
                                         else
                                         {
@@ -2519,7 +2519,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                         // Repeats the control-structure rules from
                         // UpdateControlStructureDecorations for the changed links only. This path
                         // does not check whether the engine supports the fields.
-                        if (e.ElementTypeID == (int)DomainElementType.Conduit || e.ElementTypeID == (int)DomainElementType.Channel)
+                        if (e.ElementTypeID == (int)DomainElementType.ConduitElementManager || e.ElementTypeID == (int)DomainElementType.ChannelElementManager)
                         {
                             hasControlStructure0 = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
                                 StandardFieldName.PhysicalHasStartControlStructure, (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
@@ -2532,7 +2532,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                                 || e.AttributeIds.Contains(hasControlStructure2.Id);
                             if (attributeIdNeedChange)
                             {
-                                if (e.ElementTypeID == (int)DomainElementType.Conduit)
+                                if (e.ElementTypeID == (int)DomainElementType.ConduitElementManager)
                                 {
                                     conduitShapeField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
                                         StandardFieldName.ConduitPhysicalConduitShape, (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
@@ -2549,7 +2549,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                                     IHmIDToObjectDictionary structure1Values = (IHmIDToObjectDictionary)hasControlStructure1.GetValues(e.ElementIds);
                                     IHmIDToObjectDictionary structure2Values = (IHmIDToObjectDictionary)hasControlStructure2.GetValues(e.ElementIds);
                                     IHmIDToObjectDictionary conduitShapeValues = null;
-                                    if (e.ElementTypeID == (int)DomainElementType.Conduit)
+                                    if (e.ElementTypeID == (int)DomainElementType.ConduitElementManager)
                                     {
                                         conduitShapeField.ActiveAlternativeID = alternativeID;
                                         conduitShapeValues = (IHmIDToObjectDictionary)conduitShapeField.GetValues(e.ElementIds);
@@ -2561,7 +2561,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                                         object structure1 = structure1Values[id];
                                         object structure2 = structure2Values[id];
                                         LinkControlStructureType linkControlStructureType = 0;
-                                        if (e.ElementTypeID == (int)DomainElementType.Conduit)
+                                        if (e.ElementTypeID == (int)DomainElementType.ConduitElementManager)
                                         {
                                             object conduitShape = conduitShapeValues[id];
                                             if (conduitShape != null && (ConduitShapeEnum)conduitShape == ConduitShapeEnum.Iris)
@@ -2611,7 +2611,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                         }
                         // A shape change can switch a conduit between Iris (orifice only) and the
                         // normal marks, so its marks are recomputed from the same three flags.
-                        if (e.ElementTypeID == (int)DomainElementType.Conduit)
+                        if (e.ElementTypeID == (int)DomainElementType.ConduitElementManager)
                         {
                             conduitShapeField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
                                 StandardFieldName.ConduitPhysicalConduitShape, (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
@@ -2919,7 +2919,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                 case SupportElementType.PumpedFlowResultsTable:
                     if (e.ElementChangeType == ElementChangeType.Modified && e.ElementIds.Count == 1)
                     {
-                        IDomainElementManager domainElementManager = e.Project.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit);
+                        IDomainElementManager domainElementManager = e.Project.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
                         IField conduitType = domainElementManager.DomainElementField(StandardFieldName.ConduitPhysicalConduitType,
                             StandardDomainRecordName.ConduitPhysical);
                         IField catalogId = domainElementManager.DomainElementField(StandardFieldName.ConduitPhysicalCatalogID,
@@ -2950,7 +2950,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                     if (e.ElementChangeType == ElementChangeType.Modified && e.ElementIds.Count == 1)
                     {
                         IDomainElementManager domainElementManager = e.Project.DomainDataSet.DomainElementManager(
-                            (int)DomainElementType.Gutter);
+                            (int)DomainElementType.GutterLinkElementManager);
                         IField gutterTypeField = domainElementManager.DomainElementField(StandardFieldName.GutterPhysicalGutterType,
                             StandardDomainRecordName.GutterPhysical);
                         IField catalogIdField = domainElementManager.DomainElementField(StandardFieldName.GutterPhysicalCatalogID,

@@ -164,13 +164,13 @@ namespace Syrofen.StormSewerProduct.Library
 
 				switch (elementType)
 				{
-					case DomainElementType.Channel:
+					case DomainElementType.ChannelElementManager:
 						retVal = true;
 						break;
 
 					case DomainElementType.Pipe:
-					case DomainElementType.Catchment:
-					case DomainElementType.Pond:
+					case DomainElementType.CatchmentElementManager:
+					case DomainElementType.PondElementManager:
 					case DomainElementType.Subbasin:
 					case DomainElementType.Inflow:
 						retVal = true;

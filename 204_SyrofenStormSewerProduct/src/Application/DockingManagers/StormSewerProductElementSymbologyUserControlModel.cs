@@ -203,7 +203,7 @@ namespace Syrofen.StormSewerProduct.Application.DockingManagers
       FeatureManager,
       ElementSymbologyManagerCollection);
     }
-    else if (((ElementSymbologyTreeNodeModel)TreeEditorModel.SelectedNodeModel).ElementSymbology.ElementTypeID == (int)DomainElementType.TapNode)
+    else if (((ElementSymbologyTreeNodeModel)TreeEditorModel.SelectedNodeModel).ElementSymbology.ElementTypeID == (int)DomainElementType.TapNodeElementManager)
     {
      // Tap nodes are built on the node element type manager and its position.
      return new ElementSymbologyTapNodeElementTypePropertyEditorModel(ElementSymbologyNodeElementTypeManager,

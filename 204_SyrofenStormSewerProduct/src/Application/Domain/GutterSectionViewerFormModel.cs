@@ -277,7 +277,7 @@ namespace Syrofen.StormSewerProduct.Application.Domain {
 		}
 
 		private IPropertyGridEditorModel CreateGutterEditorModel() {
-			IPropertyGridEditorModel model = ((StormSewerProductEditorModelFactory)DomainApplicationModel.EditorModelFactory).PropertyGridEditorModelFor(DomainElementType.Gutter, Navigator.CurrentGutter.GutterID) as IPropertyGridEditorModel;
+			IPropertyGridEditorModel model = ((StormSewerProductEditorModelFactory)DomainApplicationModel.EditorModelFactory).PropertyGridEditorModelFor(DomainElementType.GutterLinkElementManager, Navigator.CurrentGutter.GutterID) as IPropertyGridEditorModel;
 			return model;
 		}
 
@@ -442,7 +442,7 @@ namespace Syrofen.StormSewerProduct.Application.Domain {
 				return;
 			HandlingElementsChanged = true;
 			try {
-                if (e.ElementTypeID == (int)DomainElementType.Gutter) {
+                if (e.ElementTypeID == (int)DomainElementType.GutterLinkElementManager) {
                     // If the current gutter was deleted, navigate to the nearest existing gutter
 				    if (e.ElementChangeType == ElementChangeType.Delete) {
 				        // For a deleted current gutter, search downstream first for a gutter that

@@ -26,7 +26,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // The factory list is rebuilt on every call, so narrowing it here never changes
                 // the shared field definition.
                 IList choices = ChoiceFieldDefinitionFactory.NewFactoryChoiceList(jc.DomainElementField("RoughnessType", "Physical") as IEnumeratedField, true);
-                if (jc.ElementTypeID == (int)DomainElementType.Channel)
+                if (jc.ElementTypeID == (int)DomainElementType.ChannelElementManager)
                 {
                     IField cxDataTypeField = jc.DomainElementField("CxDataType", "Physical");
                     // Only arch-pipe channels get more than the first roughness method. Every
@@ -52,7 +52,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         choices = GenericFieldDefinitionFactory.FilterRoughnessList(choices, new int[] { 0 });
                     }
                 }
-                else if (jc.ElementTypeID == (int)DomainElementType.Conduit)
+                else if (jc.ElementTypeID == (int)DomainElementType.ConduitElementManager)
                 {
                     IField shapeField = jc.DomainElementField("ConduitShape", "Physical");
                     // Circular conduits keep indexes 0, 3 and 4 under every solver, plus 1 and 2
@@ -98,7 +98,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // The shared dependentField member is overwritten as each condition is read, so
                 // callers must not rely on its value after this method returns.
                 dependentField = null;
-                if (jc.ElementTypeID == (int)DomainElementType.Conduit)
+                if (jc.ElementTypeID == (int)DomainElementType.ConduitElementManager)
                 {
                     dependentField = jc.DomainElementField("ConduitType", "Physical");
                     // Checked before the shape, so a Cell conduit returns true whatever its shape.
@@ -119,7 +119,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     dependentFieldName = "ConduitType";
                     dependentFieldValue = 3;
                 }
-                else if (jc.ElementTypeID == (int)DomainElementType.Channel)
+                else if (jc.ElementTypeID == (int)DomainElementType.ChannelElementManager)
                 {
                     dependentFieldName = "CrossSectionType";
                     dependentFieldValue = (Int32)(CrossSectionTypeEnum.Irregular);
@@ -153,7 +153,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 int dependentFieldValue = -1;
 
                 dependentField = null;
-                if (jc.ElementTypeID == (int)DomainElementType.Conduit)
+                if (jc.ElementTypeID == (int)DomainElementType.ConduitElementManager)
                 {
                     dependentField = jc.DomainElementField("ConduitType", "Physical");
                     if ((ConduitTypeEnum)dependentField.GetValue(domainElementID) == ConduitTypeEnum.Cell)
@@ -171,7 +171,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     dependentFieldName = "ConduitType";
                     dependentFieldValue = 3;
                 }
-                else if (jc.ElementTypeID == (int)DomainElementType.Channel)
+                else if (jc.ElementTypeID == (int)DomainElementType.ChannelElementManager)
                 {
                     dependentFieldName = "CrossSectionType";
                     dependentFieldValue = (Int32)(CrossSectionTypeEnum.Irregular);
@@ -268,7 +268,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         }
                     }
                 }
-                else if (jc.ElementTypeID == (int)DomainElementType.Conduit)
+                else if (jc.ElementTypeID == (int)DomainElementType.ConduitElementManager)
                 {
                     // The prototype check comes before the shape test, so even a SingleWall
                     // prototype conduit returns false.
@@ -310,7 +310,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         }
                     }
                 }
-                else if (jc.ElementTypeID == (int)DomainElementType.Gutter)
+                else if (jc.ElementTypeID == (int)DomainElementType.GutterLinkElementManager)
                 {
                     dependentField = jc.DomainElementField("ConduitShape", "Physical");
                     dependentField = null;
@@ -409,7 +409,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         }
                     }
                 }
-                else if (jc.ElementTypeID == (int)DomainElementType.Conduit)
+                else if (jc.ElementTypeID == (int)DomainElementType.ConduitElementManager)
                 {
                     if (jc.Manager is IPrototypeDomainElementManager)
                         return false;
@@ -447,7 +447,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         }
                     }
                 }
-                else if (jc.ElementTypeID == (int)DomainElementType.Gutter)
+                else if (jc.ElementTypeID == (int)DomainElementType.GutterLinkElementManager)
                 {
                     dependentField = jc.DomainElementField("ConduitShape", "Physical");
                     dependentField = null;
@@ -543,7 +543,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                             break;
                     }
                 }
-                else if (jc.ElementTypeID == (int)DomainElementType.Conduit)
+                else if (jc.ElementTypeID == (int)DomainElementType.ConduitElementManager)
                 {
                     // Prototype conduits return false before the flag is read. SingleWall conduits
                     // return true. All other conduits fall through to the flag.
@@ -596,7 +596,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                             break;
                     }
                 }
-                else if (jc.ElementTypeID == (int)DomainElementType.Conduit)
+                else if (jc.ElementTypeID == (int)DomainElementType.ConduitElementManager)
                 {
                     if (jc.Manager is IPrototypeDomainElementManager)
                         return false;
@@ -679,7 +679,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 DomainElementType type = (DomainElementType)jc.ElementTypeID;
                 switch (type)
                 {
-                    case DomainElementType.Conduit:
+                    case DomainElementType.ConduitElementManager:
                         return true;
                     default:
                         return true;
@@ -691,7 +691,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 DomainElementType type = (DomainElementType)jc.ElementTypeID;
                 switch (type)
                 {
-                    case DomainElementType.Conduit:
+                    case DomainElementType.ConduitElementManager:
                         return true;
                     default:
                         return true;

@@ -335,20 +335,20 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         switch (typeValue)
                         {
                             // For these node types the flag is shown and the user's value is kept.
-                            case DomainElementType.Manhole:
+                            case DomainElementType.ManholeElementManager:
                             case DomainElementType.Catchbasin:
-                            case DomainElementType.Pond:
-                            case DomainElementType.WetWell:
+                            case DomainElementType.PondElementManager:
+                            case DomainElementType.WetWellElementManager:
                             case DomainElementType.CrossSectionNode:
                             case DomainElementType.PressureJunctionNode:
                             case DomainElementType.RENDATIAGradeControlElement:
-                            case DomainElementType.PropertyConnection:
+                            case DomainElementType.PropertyConnectionElementManager:
                                 {
                                     return true;
                                 }
 
                             // Outfalls and junctions force the invert to follow the node.
-                            case DomainElementType.Outfall:
+                            case DomainElementType.OutfallElementManager:
                             case DomainElementType.Junction:
                                 {
                                     (field as IEditField).SetValue(elementID, true);
@@ -391,19 +391,19 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                             nodeId2);
                         switch (typeValue)
                         {
-                            case DomainElementType.Manhole:
+                            case DomainElementType.ManholeElementManager:
                             case DomainElementType.Catchbasin:
-                            case DomainElementType.Pond:
-                            case DomainElementType.WetWell:
+                            case DomainElementType.PondElementManager:
+                            case DomainElementType.WetWellElementManager:
                             case DomainElementType.CrossSectionNode:
                             case DomainElementType.PressureJunctionNode:
                             case DomainElementType.RENDATIAGradeControlElement:
-                            case DomainElementType.PropertyConnection:
+                            case DomainElementType.PropertyConnectionElementManager:
                                 {
                                     return true;
                                 }
 
-                            case DomainElementType.Outfall:
+                            case DomainElementType.OutfallElementManager:
                             case DomainElementType.Junction:
                                 {
                                     (field as IEditField).SetValue(elementID, true);

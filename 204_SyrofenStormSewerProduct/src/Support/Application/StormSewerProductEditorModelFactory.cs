@@ -218,7 +218,7 @@ namespace Syrofen.StormSewerProduct.Support.Application
    // repeats this mapping, so a change to one must be made in both.
    switch ((DomainElementType)aintElementTypeId)
    {
-    case DomainElementType.Conduit:
+    case DomainElementType.ConduitElementManager:
      if (isPipeNodeFlexTable)
      {
       return new ConduitDOTTableEditorModel(
@@ -232,10 +232,10 @@ namespace Syrofen.StormSewerProduct.Support.Application
      break;
     case DomainElementType.StormInlet:
     case DomainElementType.JunctionNode:
-    case DomainElementType.Manhole:
+    case DomainElementType.ManholeElementManager:
     case DomainElementType.OutfallNode:
     case DomainElementType.SpecialManhole:
-    case DomainElementType.CatchBasin:
+    case DomainElementType.CatchBasinElementManager:
     case DomainElementType.StormSewerGroupHydraulicStructure:
      if (isPipeNodeFlexTable)
      {
@@ -278,7 +278,7 @@ namespace Syrofen.StormSewerProduct.Support.Application
    // Same mapping as the two-argument overload. Keep the case lists of the two overloads in step.
    switch ((DomainElementType)aintElementTypeId)
    {
-    case DomainElementType.Conduit:
+    case DomainElementType.ConduitElementManager:
      if (isPipeNodeFlexTable)
      {
       return new ConduitDOTTableEditorModel(
@@ -292,10 +292,10 @@ namespace Syrofen.StormSewerProduct.Support.Application
      break;
     case DomainElementType.StormInlet:
     case DomainElementType.JunctionNode:
-    case DomainElementType.Manhole:
+    case DomainElementType.ManholeElementManager:
     case DomainElementType.OutfallNode:
     case DomainElementType.SpecialManhole:
-    case DomainElementType.CatchBasin:
+    case DomainElementType.CatchBasinElementManager:
     case DomainElementType.StormSewerGroupHydraulicStructure:
      if (isPipeNodeFlexTable)
      {
@@ -891,8 +891,8 @@ namespace Syrofen.StormSewerProduct.Support.Application
    IList elementSymbologyRootElements = new ArrayList();
 
    // Conduit
-   elementSymbologyRootElements.Add(new ElementSymbologyLinkElementType((int)DomainElementType.Conduit, symbologyManagers.ElementSymbologyLinkElementTypeManager,
-    TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName((int)DomainElementType.Conduit)], symbologyManagers.SymbologyDefinitionsManager, System.Drawing.Color.Brown, drawingStyle));
+   elementSymbologyRootElements.Add(new ElementSymbologyLinkElementType((int)DomainElementType.ConduitElementManager, symbologyManagers.ElementSymbologyLinkElementTypeManager,
+    TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName((int)DomainElementType.ConduitElementManager)], symbologyManagers.SymbologyDefinitionsManager, System.Drawing.Color.Brown, drawingStyle));
    ((ElementSymbologyLinkElementType)elementSymbologyRootElements[elementSymbologyRootElements.Count - 1]).LineWidthMultiplier = 3.0;
    // Each root element goes into two places: the returned list and
    // symbologyManagers.OrderedRootElements. The [Count - 1] index reads back the item just added.
@@ -908,8 +908,8 @@ namespace Syrofen.StormSewerProduct.Support.Application
    symbologyManagers.OrderedRootElements.Add((ElementSymbologyElementType)elementSymbologyRootElements[elementSymbologyRootElements.Count - 1]);
 
    // Channel
-   elementSymbologyRootElements.Add(new ElementSymbologyLinkElementType((int)DomainElementType.Channel, symbologyManagers.ElementSymbologyLinkElementTypeManager,
-    TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName((int)DomainElementType.Channel)], symbologyManagers.SymbologyDefinitionsManager, System.Drawing.Color.FromArgb(255, 107, 142, 35), drawingStyle));
+   elementSymbologyRootElements.Add(new ElementSymbologyLinkElementType((int)DomainElementType.ChannelElementManager, symbologyManagers.ElementSymbologyLinkElementTypeManager,
+    TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName((int)DomainElementType.ChannelElementManager)], symbologyManagers.SymbologyDefinitionsManager, System.Drawing.Color.FromArgb(255, 107, 142, 35), drawingStyle));
    symbologyManagers.OrderedRootElements.Add((ElementSymbologyElementType)elementSymbologyRootElements[elementSymbologyRootElements.Count - 1]);
 
    // HMRUnitHydrographNode
@@ -928,8 +928,8 @@ namespace Syrofen.StormSewerProduct.Support.Application
    symbologyManagers.OrderedRootElements.Add((ElementSymbologyElementType)elementSymbologyRootElements[elementSymbologyRootElements.Count - 1]);
 
    // CatchBasin
-   elementSymbologyRootElements.Add(new ElementSymbologyNodeElementType((int)DomainElementType.CatchBasin, symbologyManagers.ElementSymbologyNodeElementTypeManager,
-    TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName((int)DomainElementType.CatchBasin)], symbologyManagers.SymbologyDefinitionsManager, System.Drawing.Color.Black, drawingStyle));
+   elementSymbologyRootElements.Add(new ElementSymbologyNodeElementType((int)DomainElementType.CatchBasinElementManager, symbologyManagers.ElementSymbologyNodeElementTypeManager,
+    TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName((int)DomainElementType.CatchBasinElementManager)], symbologyManagers.SymbologyDefinitionsManager, System.Drawing.Color.Black, drawingStyle));
    symbologyManagers.OrderedRootElements.Add((ElementSymbologyElementType)elementSymbologyRootElements[elementSymbologyRootElements.Count - 1]);
 
    // Hydrograph
@@ -943,8 +943,8 @@ namespace Syrofen.StormSewerProduct.Support.Application
    symbologyManagers.OrderedRootElements.Add((ElementSymbologyElementType)elementSymbologyRootElements[elementSymbologyRootElements.Count - 1]);
 
    // Manhole
-   elementSymbologyRootElements.Add(new ElementSymbologyNodeElementType((int)DomainElementType.Manhole, symbologyManagers.ElementSymbologyNodeElementTypeManager,
-    TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName((int)DomainElementType.Manhole)], symbologyManagers.SymbologyDefinitionsManager, System.Drawing.Color.Black, drawingStyle));
+   elementSymbologyRootElements.Add(new ElementSymbologyNodeElementType((int)DomainElementType.ManholeElementManager, symbologyManagers.ElementSymbologyNodeElementTypeManager,
+    TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName((int)DomainElementType.ManholeElementManager)], symbologyManagers.SymbologyDefinitionsManager, System.Drawing.Color.Black, drawingStyle));
    symbologyManagers.OrderedRootElements.Add((ElementSymbologyElementType)elementSymbologyRootElements[elementSymbologyRootElements.Count - 1]);
 
    // RetentionBasinNode
@@ -1003,8 +1003,8 @@ namespace Syrofen.StormSewerProduct.Support.Application
    symbologyManagers.OrderedRootElements.Add((ElementSymbologyElementType)elementSymbologyRootElements[elementSymbologyRootElements.Count - 1]);
 
    // Pond
-   elementSymbologyRootElements.Add(new ElementSymbologyPolygonElementType((int)DomainElementType.Pond, symbologyManagers.ElementSymbologyPolygonElementTypeManager,
-    TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName((int)DomainElementType.Pond)], symbologyManagers.SymbologyDefinitionsManager, System.Drawing.Color.FromArgb(100, System.Drawing.Color.LightCoral), drawingStyle));
+   elementSymbologyRootElements.Add(new ElementSymbologyPolygonElementType((int)DomainElementType.PondElementManager, symbologyManagers.ElementSymbologyPolygonElementTypeManager,
+    TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName((int)DomainElementType.PondElementManager)], symbologyManagers.SymbologyDefinitionsManager, System.Drawing.Color.FromArgb(100, System.Drawing.Color.LightCoral), drawingStyle));
    symbologyManagers.OrderedRootElements.Add((ElementSymbologyElementType)elementSymbologyRootElements[elementSymbologyRootElements.Count - 1]);
 
    // Wetland

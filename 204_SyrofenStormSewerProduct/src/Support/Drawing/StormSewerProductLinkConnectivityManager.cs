@@ -45,8 +45,8 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
 
             // Pond to pond is refused for every link type, even ones that would otherwise allow
             // ponds.
-            if ((int)DomainElementType.Pond == startElementTypeID &&
-                (int)DomainElementType.Pond == stopElementTypeID)
+            if ((int)DomainElementType.PondElementManager == startElementTypeID &&
+                (int)DomainElementType.PondElementManager == stopElementTypeID)
             {
                 return false;
             }
@@ -67,7 +67,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
             // Each case returns on every path, so no case falls through to the next one.
             switch (linkElementTypeID)
             {
-                case (int)DomainElementType.Conduit:
+                case (int)DomainElementType.ConduitElementManager:
                 {
                     if ((int)DomainElementType.PollutantLoadDefault == startElementTypeID || (int)DomainElementType.PollutantLoadDefault == stopElementTypeID)
                     {
@@ -91,8 +91,8 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                         return false;
                     }
 
-                    if ((int)DomainElementType.Pump == startElementTypeID || 
-                        (int)DomainElementType.Pump == stopElementTypeID)
+                    if ((int)DomainElementType.PumpElementManager == startElementTypeID || 
+                        (int)DomainElementType.PumpElementManager == stopElementTypeID)
                     {
                         return false;
                     }
@@ -197,13 +197,13 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                         {
                             return true;
                         }
-                        if ((int)DomainElementType.Pond == startElementTypeID ||
-                            (int)DomainElementType.Pond == stopElementTypeID)
+                        if ((int)DomainElementType.PondElementManager == startElementTypeID ||
+                            (int)DomainElementType.PondElementManager == stopElementTypeID)
                         {
                             return true;
                         }
-                        if ((int)DomainElementType.Outfall == startElementTypeID ||
-                            (int)DomainElementType.Outfall == stopElementTypeID)
+                        if ((int)DomainElementType.OutfallElementManager == startElementTypeID ||
+                            (int)DomainElementType.OutfallElementManager == stopElementTypeID)
                         {
                             return true;
                         }
@@ -267,7 +267,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
 
                     return false;
                 }
-                case (int)DomainElementType.Channel:
+                case (int)DomainElementType.ChannelElementManager:
                 {
                     if ((int)DomainElementType.PollutantLoadDefault == startElementTypeID || (int)DomainElementType.PollutantLoadDefault == stopElementTypeID)
                     {
@@ -337,7 +337,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                     {
                         return true;
                     }
-                    if ((int)DomainElementType.Pump == startElementTypeID || (int)DomainElementType.Pump == stopElementTypeID)
+                    if ((int)DomainElementType.PumpElementManager == startElementTypeID || (int)DomainElementType.PumpElementManager == stopElementTypeID)
                     {
                         return true;
                     }
@@ -358,8 +358,8 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                         return false;
                     }
 
-                    if ((int)DomainElementType.Pond == startElementTypeID || 
-                        (int)DomainElementType.Pond == stopElementTypeID)
+                    if ((int)DomainElementType.PondElementManager == startElementTypeID || 
+                        (int)DomainElementType.PondElementManager == stopElementTypeID)
                     {
                         return false;
                     }
@@ -370,8 +370,8 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                         return false;
                     }
                     
-                    if ((int)DomainElementType.Outfall == startElementTypeID || 
-                        (int)DomainElementType.Outfall == stopElementTypeID)
+                    if ((int)DomainElementType.OutfallElementManager == startElementTypeID || 
+                        (int)DomainElementType.OutfallElementManager == stopElementTypeID)
                     {
                         return false;
                     }
@@ -382,14 +382,14 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                         return false;
                     }
 
-                    if ((int)DomainElementType.Catchment == startElementTypeID || 
-                        (int)DomainElementType.Catchment == stopElementTypeID)
+                    if ((int)DomainElementType.CatchmentElementManager == startElementTypeID || 
+                        (int)DomainElementType.CatchmentElementManager == stopElementTypeID)
                     {
                         return false;
                     }
 
-                    if ((int)DomainElementType.Pump == startElementTypeID || 
-                        (int)DomainElementType.Pump == stopElementTypeID)
+                    if ((int)DomainElementType.PumpElementManager == startElementTypeID || 
+                        (int)DomainElementType.PumpElementManager == stopElementTypeID)
                     {
                         return false;
                     }

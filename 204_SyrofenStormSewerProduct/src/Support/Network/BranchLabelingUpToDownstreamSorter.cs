@@ -161,8 +161,8 @@ namespace Syrofen.StormSewerProduct.Support.Network
       {
          // Both outfalls and pond outlets end a drainage network, so both are collected as
          // terminal nodes.
-         IDomainElementManager manager = domainDataSet.DomainElementManager((int)DomainElementType.Outfall);
-         IDomainElementManager pondOutletMGR = domainDataSet.DomainElementManager((int)DomainElementType.PondOutlet);
+         IDomainElementManager manager = domainDataSet.DomainElementManager((int)DomainElementType.OutfallElementManager);
+         IDomainElementManager pondOutletMGR = domainDataSet.DomainElementManager((int)DomainElementType.PondOutletStructureElementManager);
          HmIDCollection outfallIDs = null;
          HmIDCollection outletIDs = null;
          try
@@ -320,8 +320,8 @@ namespace Syrofen.StormSewerProduct.Support.Network
       /// <returns></returns>
       private int[] GetPondInletIDForDownstreamPond(IDomainDataSet domainDataSet, int downstreamPondID)
       {
-         IDomainElementManager pipeManager = domainDataSet.DomainElementManager((int)DomainElementType.Outfall);
-         IDomainElementManager outletManager = domainDataSet.DomainElementManager((int)DomainElementType.PondOutlet);
+         IDomainElementManager pipeManager = domainDataSet.DomainElementManager((int)DomainElementType.OutfallElementManager);
+         IDomainElementManager outletManager = domainDataSet.DomainElementManager((int)DomainElementType.PondOutletStructureElementManager);
          IDomainElementManager inletManager = domainDataSet.DomainElementManager((int)DomainElementType.Inlet);
          IDomainElementManager inflowWarehouseManager = domainDataSet.DomainElementManager((int)DomainElementType.IFWDPondInflow);
          IField outletIDField = pipeManager.DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition");
@@ -393,7 +393,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
 
                // A pond node is replaced by the first outfall or pond outlet that drains into it,
                // so the walk continues upstream past the pond.
-               if (dataSet.Exists(upNodeID) && (int)DomainElementType.Pond == dataSet.DomainElementTypeID(upNodeID))
+               if (dataSet.Exists(upNodeID) && (int)DomainElementType.PondElementManager == dataSet.DomainElementTypeID(upNodeID))
                {
                   int pondInflowPipeID = upNodeID;
                   int[] pondInletIDs = GetPondInletIDForDownstreamPond(dataSet, pondInflowPipeID);

@@ -288,12 +288,12 @@ namespace Syrofen.StormSewerProduct.Support.Network
          if ( (type == (int)DomainElementType.WaterNode)
                || (type == (int)DomainElementType.HydraulicNode)
                || (type == (int)DomainElementType.Junction)
-               || (type == (int)DomainElementType.Manhole)
+               || (type == (int)DomainElementType.ManholeElementManager)
                || (type == (int)DomainElementType.WWTPNode)
                || (type == (int)DomainElementType.Reservoir)
-               || (type == (int)DomainElementType.Outfall)
+               || (type == (int)DomainElementType.OutfallElementManager)
                || (type == (int)DomainElementType.Tank)
-               || (type == (int)DomainElementType.PondOutlet) )
+               || (type == (int)DomainElementType.PondOutletStructureElementManager) )
          {
             return true;
          }
@@ -308,8 +308,8 @@ namespace Syrofen.StormSewerProduct.Support.Network
       private bool IsEdgeValid( int edgeId )
       {
          int type = (int)m_elementTypesMap[ edgeId ];
-         if ( (type == (int)DomainElementType.Conduit)
-               || (type == (int)DomainElementType.Channel)
+         if ( (type == (int)DomainElementType.ConduitElementManager)
+               || (type == (int)DomainElementType.ChannelElementManager)
                || (type == (int)DomainElementType.WSPipe)
                || (type == (int)DomainElementType.PMP) )
          {

@@ -51,13 +51,13 @@ namespace Syrofen.StormSewerProduct.Support.Network
             // inactive elements.
             m_networkForProfiling = true;
 
-            IDomainElementManager gutterManager = dataSet.DomainElementManager((int)DomainElementType.Gutter);
+            IDomainElementManager gutterManager = dataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager);
             // The gutter ids dictionary becomes the exclusion set, and laterals are then added to
             // it. Adding a lateral id that is already present may throw, depending on the
             // dictionary.
             m_linksToExcludeFromNetwork = (IHmIDToObjectDictionary)gutterManager.DomainElementField("ElementID").GetValues();
 
-            HmIDCollection lateralIds = dataSet.DomainElementManager((int)DomainElementType.Lateral).ElementIDs();
+            HmIDCollection lateralIds = dataSet.DomainElementManager((int)DomainElementType.LateralLinkElementManager).ElementIDs();
             foreach (int lateralId in lateralIds)
             {
                 m_linksToExcludeFromNetwork.Add(lateralId, lateralId);
@@ -111,7 +111,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
                 int linkId = (int)dicEnumerator.Key;
                 // Only active links are considered here, even when profiling, and gutters are
                 // always skipped. The profiling flag only affects which vertices are added.
-                if ((bool)dicEnumerator.Value && dataSet.DomainElementTypeID(linkId) != (int)DomainElementType.Gutter)
+                if ((bool)dicEnumerator.Value && dataSet.DomainElementTypeID(linkId) != (int)DomainElementType.GutterLinkElementManager)
                 {
                     if (m_linksToExcludeFromNetwork != null && m_linksToExcludeFromNetwork.Contains(linkId))
                         continue;
@@ -138,7 +138,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
                     // to. Taps are not vertices, and CanSearchStartAtNode also rejects them. If
                     // the tap has no reference, the tap id is kept and the existence check below
                     // rejects the link.
-                    if ((DomainElementType)DomainDataSet.DomainElementTypeID(linkId) == DomainElementType.Lateral)
+                    if ((DomainElementType)DomainDataSet.DomainElementTypeID(linkId) == DomainElementType.LateralLinkElementManager)
                     {
                         if ((DomainElementType)DomainDataSet.DomainElementTypeID(stopNode) == DomainElementType.Tap)
                         {
@@ -191,7 +191,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
         /// </summary>
         public override HmIDCollection GetNetworkTerminatingElements()
         {
-            IDomainElementManager outfallManager = base.DomainDataSet.DomainElementManager((int)DomainElementType.Outfall);
+            IDomainElementManager outfallManager = base.DomainDataSet.DomainElementManager((int)DomainElementType.OutfallElementManager);
             IField outfallBoundaryTypeField = outfallManager.DomainElementField("BoundaryConditionType", "BoundaryCondition");
             IHmIDToObjectDictionary outfallBoundaryType = (IHmIDToObjectDictionary)outfallBoundaryTypeField.GetValues();
 
@@ -208,11 +208,11 @@ namespace Syrofen.StormSewerProduct.Support.Network
                 IField parentPresentAltActiveField;
 
                 //Remove terminating elements that aren't active
-                if (dataSet.DomainElementTypeID(terminatingElementId) == (int)DomainElementType.Pond)
+                if (dataSet.DomainElementTypeID(terminatingElementId) == (int)DomainElementType.PondElementManager)
                 {
                     // Ponds have their own activity field. All other end points use the
                     // Scenario-typed activity field.
-                    parentPresentAltActiveField = dataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeType.ActiveTopology, (int)DomainElementType.Pond);
+                    parentPresentAltActiveField = dataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeType.ActiveTopology, (int)DomainElementType.PondElementManager);
                 }
                 else
                 {
@@ -229,7 +229,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
 
                 // This is true only for headwalls. Outfalls and every other type, ponds included,
                 // go to the else branch and are checked against the outfall boundary map.
-                if (terminatingElementType != (int)DomainElementType.Outfall
+                if (terminatingElementType != (int)DomainElementType.OutfallElementManager
                     && terminatingElementType == (int)DomainElementType.Headwall)
                 {
                     if (headwallBoundaryType.Contains(terminatingElementId)
@@ -270,7 +270,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
             {
                 HmIDCollection terminatingTypes = base.NetworkTerminatingElementTypes;
                 // Ponds are end points as well, in addition to the base terminating types.
-                terminatingTypes.Add((int)DomainElementType.Pond);
+                terminatingTypes.Add((int)DomainElementType.PondElementManager);
                 return terminatingTypes;
             }
         }
@@ -324,17 +324,17 @@ namespace Syrofen.StormSewerProduct.Support.Network
 
             switch (elementType)
             {
-                case DomainElementType.Conduit:
+                case DomainElementType.ConduitElementManager:
                 case DomainElementType.Culvert:
                     return GarvivikEdgeTypes.Gvf;
 
-                case DomainElementType.PressurePipe:
+                case DomainElementType.PressurePipeElementManager:
                     return GarvivikEdgeTypes.PressurePipe;
 
                 case DomainElementType.OpenChannel:
                     return GarvivikEdgeTypes.Gvf;
 
-                case DomainElementType.Lateral:
+                case DomainElementType.LateralLinkElementManager:
                     return GarvivikEdgeTypes.Gvf;
 
                 default:
@@ -351,9 +351,9 @@ namespace Syrofen.StormSewerProduct.Support.Network
                 case DomainElementType.HydraulicNode:
                     return GarvivikVertexTypes.Free;
 
-                case DomainElementType.Manhole:
+                case DomainElementType.ManholeElementManager:
                 case DomainElementType.Outlet:
-                case DomainElementType.CatchBasin:
+                case DomainElementType.CatchBasinElementManager:
                 case DomainElementType.CrossSectionNode:
                     return GarvivikVertexTypes.Free;
 
@@ -363,7 +363,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
                 case DomainElementType.StormSewerPump:
                     return GarvivikVertexTypes.JunctionWithNoDownstreamTopologyLink;
 
-                case DomainElementType.Outfall:
+                case DomainElementType.OutfallElementManager:
                     return GarvivikVertexTypes.OutfallOrHeadwall;
 
                 case DomainElementType.Junction:
@@ -382,7 +382,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
                         return GarvivikVertexTypes.OutfallOrHeadwall;
                     return GarvivikVertexTypes.Free;
 
-                case DomainElementType.Pond:
+                case DomainElementType.PondElementManager:
                     return GarvivikVertexTypes.Storage;
 
                 case DomainElementType.OperationalNode:
@@ -440,14 +440,14 @@ namespace Syrofen.StormSewerProduct.Support.Network
 
         private void AddEdgesFromBoundaryElementConnections()
         {
-            AddEdgesFromBoundaryElementConnectionType((int)DomainElementType.Outfall);
+            AddEdgesFromBoundaryElementConnectionType((int)DomainElementType.OutfallElementManager);
             AddEdgesFromBoundaryElementConnectionType((int)DomainElementType.Headwall);
         }
 
         private void AddEdgesFromPondToHeadwall()
         {
             IDomainElementManager headwallManager = dataSet.DomainElementManager((int)DomainElementType.Headwall);
-            IDomainElementManager pondManager = dataSet.DomainElementManager((int)DomainElementType.Pond);
+            IDomainElementManager pondManager = dataSet.DomainElementManager((int)DomainElementType.PondElementManager);
             IField headwallIsPhysicalUpstreamPondIdField = headwallManager.DomainElementField("Physical_UpstreamPondID", "Physical");
             IHmIDToObjectDictionary headwallToUpstreamPondIdDictionary = (IHmIDToObjectDictionary)headwallIsPhysicalUpstreamPondIdField.GetValues();
 
@@ -569,7 +569,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
             {
                 if (m_conduitManager == null)
                 {
-                    m_conduitManager = dataSet.DomainElementManager((int)DomainElementType.Conduit);
+                    m_conduitManager = dataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
                 }
                 return m_conduitManager;
             }
@@ -581,7 +581,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
             {
                 if (m_pressurePipeManager == null)
                 {
-                    m_pressurePipeManager = dataSet.DomainElementManager((int)DomainElementType.PressurePipe);
+                    m_pressurePipeManager = dataSet.DomainElementManager((int)DomainElementType.PressurePipeElementManager);
                 }
                 return m_pressurePipeManager;
             }
@@ -609,7 +609,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
             {
                 if (m_pondIdIsActiveDictionary == null)
                 {
-                    IField pondTopologyIsActiveField = GetAlternativeField("HMIActiveTopologyIsActive", AlternativeType.ActiveTopology, DomainElementType.Pond);
+                    IField pondTopologyIsActiveField = GetAlternativeField("HMIActiveTopologyIsActive", AlternativeType.ActiveTopology, DomainElementType.PondElementManager);
                     m_pondIdIsActiveDictionary = (IHmIDToObjectDictionary)pondTopologyIsActiveField.GetValues();
                 }
                 return m_pondIdIsActiveDictionary;

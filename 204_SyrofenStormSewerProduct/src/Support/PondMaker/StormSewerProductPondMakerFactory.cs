@@ -88,7 +88,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
 		{
 			// The topology data is fixed and typed as PondOutlet, so every model from here starts
 			// from the same outlet-structure settings.
-			return new StormSewerProductCompositeOutletStructureUserControlModel(ApplicationModel, true, ownerWindow, pondmakerHandler, new OutletStructureTopologyData(false, false, 0, 0, 0, DomainElementType.PondOutlet, 0, 0, 0));
+			return new StormSewerProductCompositeOutletStructureUserControlModel(ApplicationModel, true, ownerWindow, pondmakerHandler, new OutletStructureTopologyData(false, false, 0, 0, 0, DomainElementType.PondOutletStructureElementManager, 0, 0, 0));
 		}
 
 		public override IEngineWrapperForPondMaker NewEngineWrapperForPondMaker(IDomainProject project)

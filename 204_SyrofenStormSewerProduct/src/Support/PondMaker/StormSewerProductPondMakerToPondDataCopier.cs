@@ -56,7 +56,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
 			IEditField outletTypeField = (IEditField)DomainDataSet.FieldManager.AlternativeField("PondOutletDataType",(int)ElementType.PondOutlet,(int)DataType.Enumeration,defaultPhaseId);
 			IEditField compositeOutletStructureField = (IEditField)DomainDataSet.FieldManager.AlternativeField("PondCompositeOutletType_CompositeOutletStrucuteID",(int)ElementType.PondOutlet,(int)DataType.Enumeration,defaultPhaseId);
 	
-			int elementType=(int)(DomainElementType.PondOutlet);
+			int elementType=(int)(DomainElementType.PondOutletStructureElementManager);
 			// The element is marked as a composite outlet, and then given the worksheet's designed
 			// structure ID read from the support element.
 			SetFieldData(outletTypeField, elementType, pondOutletId, PondOutletDataTypeEnum.CompositeOutlet);

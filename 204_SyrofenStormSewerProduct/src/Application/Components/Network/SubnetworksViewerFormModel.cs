@@ -262,19 +262,19 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
 
             IField inServiceField = this.Project.DomainDataSet.FieldManager.DomainElementField(
                 "HMIActiveTopologyIsActive",
-                (int)DomainElementType.Conduit,
+                (int)DomainElementType.ConduitElementManager,
                 (int)LinkField.Inservice);
             IDictionary linkInServiceMap = inServiceField.GetValues();
 
             IField linkTypeField = this.Project.DomainDataSet.FieldManager.DomainElementField(
                 "HMIActiveTopologyIsActive",
-                (int)DomainElementType.Conduit,
+                (int)DomainElementType.ConduitElementManager,
                 (int)LinkField.InitialStatus);
             IDictionary linkInitialStatusMap = linkTypeField.GetValues();
 
             IField linkInclusionField = this.Project.DomainDataSet.FieldManager.DomainElementField(
                 "HMIActiveTopologyIsActive",
-                (int)DomainElementType.Conduit,
+                (int)DomainElementType.ConduitElementManager,
                 (int)LinkField.Inclusion);
             IDictionary linkInclusionMap = linkInclusionField.GetValues();
 
@@ -364,9 +364,9 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
         /// </summary>
         private void UpdateFlowArrows(LandaVioion landaVioion)
         {
-            UpdateFlowForOneElementType((int)DomainElementType.Conduit, landaVioion);
+            UpdateFlowForOneElementType((int)DomainElementType.ConduitElementManager, landaVioion);
             UpdateFlowForOneElementType((int)DomainElementType.OrificeLink, landaVioion);
-            UpdateFlowForOneElementType((int)DomainElementType.Pump, landaVioion);
+            UpdateFlowForOneElementType((int)DomainElementType.PumpElementManager, landaVioion);
         }
 
         private void UpdateFlowForOneElementType(int elementType, LandaVioion landaVioion)
@@ -412,8 +412,8 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
         {
             int[] elementTypesForSelection = new int[]{
                 (int)DomainElementType.Node,
-                (int)DomainElementType.Catchment,
-                (int)DomainElementType.Outfall,
+                (int)DomainElementType.CatchmentElementManager,
+                (int)DomainElementType.OutfallElementManager,
                 (int)DomainElementType.Publish,
                 (int)DomainElementType.Junction,
                 (int)DomainElementType.Divider,
@@ -421,8 +421,8 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
                 (int)DomainElementType.FlowDiversion,
                 (int)DomainElementType.Weir,
                 (int)DomainElementType.UnitHydrograph,
-                (int)DomainElementType.Conduit,
-                (int)DomainElementType.Pump,
+                (int)DomainElementType.ConduitElementManager,
+                (int)DomainElementType.PumpElementManager,
                 (int)DomainElementType.OrificeLink,
                 (int)DomainElementType.Culvert
             };

@@ -21,7 +21,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 
     public ConduitSummaryTableEditorModel(IModelingElementManager manager, NumericPresentationManager npm, DomainElementEventChannel channel,
                                           UndoManager aundoManager, IDomainProject project)
-      : base("ConduitSummaryTableEditorModel", (int)DomainElementType.BaseLink, manager, npm, channel, aundoManager, project)
+      : base("ConduitSummaryTableEditorModel", (int)DomainElementType.BaseLinkElementManager, manager, npm, channel, aundoManager, project)
     {
       InitializeColumnDefinitions();
     }
@@ -304,7 +304,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
           tmp.Add(new DictionaryEntryEx(TextManager.Current["notApplicable"], -1));
           break;
 
-        case DomainElementType.Conduit:
+        case DomainElementType.ConduitElementManager:
             tmp = ChoiceFieldDefinitionFactory.NewFactoryChoiceList((IEnumeratedField)((DomainFieldDefinition)fd).GetAttribute());
           break;
       }

@@ -19,7 +19,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         /// </summary>
         public SwmmCatchmentSummaryTableEditorModel(IModelingElementManager manager, NumericPresentationManager npm, DomainElementEventChannel channel, 
                                                     UndoManager aundoManager, IDomainProject project)
-            : base("CatchmentSummaryEditorModel", DomainElementType.Catchment, manager, npm, channel, aundoManager, project)
+            : base("CatchmentSummaryEditorModel", DomainElementType.CatchmentElementManager, manager, npm, channel, aundoManager, project)
         {
         }
 
@@ -28,7 +28,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         /// </summary>
         protected override DomainElementType[] SupportedElementTypes
         {
-            get { return new[] { DomainElementType.Catchment }; }
+            get { return new[] { DomainElementType.CatchmentElementManager }; }
         }
 
         // This must always be called at the time the function InitializeFieldDefinitions() is called.

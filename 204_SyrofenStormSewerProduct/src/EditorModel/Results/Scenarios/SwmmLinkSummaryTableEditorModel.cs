@@ -66,7 +66,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         /// </summary>
         protected override DomainElementType[] SupportedElementTypes
         {
-            get { return new DomainElementType[] { DomainElementType.Conduit, DomainElementType.WeirFlow, DomainElementType.Orifice }; }
+            get { return new DomainElementType[] { DomainElementType.ConduitElementManager, DomainElementType.WeirFlow, DomainElementType.Orifice }; }
         }
 
         public override string[] Categories

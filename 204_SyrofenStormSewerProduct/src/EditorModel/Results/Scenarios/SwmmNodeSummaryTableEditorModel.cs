@@ -52,8 +52,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         protected override DomainElementType[] SupportedElementTypes
         {
             get { return new DomainElementType[] {
-                DomainElementType.Junction, DomainElementType.Manhole, DomainElementType.Storage, 
-                DomainElementType.Outfall, DomainElementType.DividerJunction, DomainElementType.Inlets, 
+                DomainElementType.Junction, DomainElementType.ManholeElementManager, DomainElementType.Storage, 
+                DomainElementType.OutfallElementManager, DomainElementType.DividerJunction, DomainElementType.Inlets, 
                 DomainElementType.BasicInlets, DomainElementType.Hyperlinks, DomainElementType.DrainageWell}; }
         }
 

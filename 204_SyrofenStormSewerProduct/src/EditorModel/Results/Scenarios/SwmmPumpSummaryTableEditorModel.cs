@@ -16,7 +16,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
     public class SwmmPumpSummaryTableEditorModel : SwmmElementSummaryTableEditorModelBase
     {
         public SwmmPumpSummaryTableEditorModel(IModelingElementManager manager, NumericPresentationManager npm, DomainElementEventChannel channel, UndoManager aundoManager, IDomainProject project)
-            : base("PumpSummaryEditorModel", DomainElementType.Pump, manager, npm, channel, aundoManager, project) 
+            : base("PumpSummaryEditorModel", DomainElementType.PumpElementManager, manager, npm, channel, aundoManager, project) 
         { }
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         {
             get
             {
-                return new DomainElementType[] { DomainElementType.Pump };
+                return new DomainElementType[] { DomainElementType.PumpElementManager };
             }
         }
 

@@ -198,7 +198,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Drawing
                         // A catalog conduit takes its section from the catalog entry instead of
                         // from the user fields.
                         conduitDataReader.ReadCatalogConduit(PreviousLinkID, conduitShapeDict, ref gvfConduit,
-                            DomainElementType.Conduit, frictionMethod, true);
+                            DomainElementType.ConduitElementManager, frictionMethod, true);
                     }
 
                     // The diameter stays 0 if no section was built, and that 0 is then written to

@@ -266,7 +266,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 		{
 			int outletID = 0;
 			IDomainElementManager domainElementManagerStructure = domainDataSet.DomainElementManager((int)DomainElementType.PondOutletStructure);
-			IDomainElementManager domainElementManagerCatchment = domainDataSet.DomainElementManager((int)DomainElementType.Catchment);
+			IDomainElementManager domainElementManagerCatchment = domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 			IField fieldStructure = domainElementManagerStructure.DomainElementField("Physical_UpstreamPondID", "Physical");
 			IField fieldCatchment = domainElementManagerCatchment.DomainElementField("Physical_UpstreamPondID", "Physical");
 			FilterContextCollection filterStructure = new FilterContextCollection();
@@ -302,7 +302,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 		{
 			int inletID = 0;
 			IDomainElementManager domainElementManagerInlet = domainDataSet.DomainElementManager((int)DomainElementType.Inlet);
-			IDomainElementManager domainElementManagerCatchment = domainDataSet.DomainElementManager((int)DomainElementType.Catchment);
+			IDomainElementManager domainElementManagerCatchment = domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 			IField fieldInlet = domainElementManagerInlet.DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition");
 			IField fieldCatchment = domainElementManagerCatchment.DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition");
 			FilterContextCollection filterInlet = new FilterContextCollection();

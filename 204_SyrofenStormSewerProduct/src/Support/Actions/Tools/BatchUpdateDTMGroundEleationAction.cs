@@ -94,7 +94,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 				domainElementManager.DomainElementType().DomainElementShapeType() == DomainElementShapeType.Label)
 			{
 				DomainElementType elementType = (DomainElementType)elementTypeID;
-				if (elementType == DomainElementType.Manhole || elementType == DomainElementType.MicroStructure)
+				if (elementType == DomainElementType.ManholeElementManager || elementType == DomainElementType.MicroStructure)
 					return false;
 
 				return true;

@@ -134,15 +134,15 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 		/// </summary>
 		private void RefreshLinkLabels()
 		{
-			HmIDCollection elementsConduit = m_domainDataSet.DomainElementManager((int)DomainElementType.Conduit).ElementIDs();
+			HmIDCollection elementsConduit = m_domainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).ElementIDs();
 			HmIDCollection elementsPipe = m_domainDataSet.DomainElementManager((int)DomainElementType.Pipe).ElementIDs();
-			HmIDCollection elementsChannel = m_domainDataSet.DomainElementManager((int)DomainElementType.Channel).ElementIDs();
+			HmIDCollection elementsChannel = m_domainDataSet.DomainElementManager((int)DomainElementType.ChannelElementManager).ElementIDs();
 			HmIDCollection fieldIDs = new HmIDCollection();
 			fieldIDs.Add(m_labelField.Id);
 
-			m_domainEventChannel.NotifyElementsModified((int)DomainElementType.Conduit, elementsConduit, fieldIDs, m_project);
+			m_domainEventChannel.NotifyElementsModified((int)DomainElementType.ConduitElementManager, elementsConduit, fieldIDs, m_project);
 			m_domainEventChannel.NotifyElementsModified((int)DomainElementType.Pipe, elementsPipe, fieldIDs, m_project);
-			m_domainEventChannel.NotifyElementsModified((int)DomainElementType.Channel, elementsChannel, fieldIDs, m_project);
+			m_domainEventChannel.NotifyElementsModified((int)DomainElementType.ChannelElementManager, elementsChannel, fieldIDs, m_project);
 		}
 	}
 }

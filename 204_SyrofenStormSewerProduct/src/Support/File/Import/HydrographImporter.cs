@@ -71,8 +71,8 @@ namespace Syrofen.StormSewerProduct.Support.File.Import
                     m_currentInflowField = (IAlternativeField)m_junctionInflowCollectionField;
                     break;
 
-                case DomainElementType.Manhole:
-                case DomainElementType.PressureJunction:
+                case DomainElementType.ManholeElementManager:
+                case DomainElementType.PressureJunctionElementManager:
                     m_currentSanField = (IAlternativeField)m_pressureSanitaryCollectionField; 
                     m_currentInflowField = (IAlternativeField)m_pressureInflowCollectionField;
                     break;

@@ -293,13 +293,13 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 			IAlternativeField maximumRimElevationField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("Physical_RimElevation", 4, (int)DomainElementType.BaseStructure, 0);
 			maximumRimElevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetCustomary;
 
-			IAlternativeField outfallRimElevationField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("Physical_RimElevation", 4, (int)DomainElementType.Outfall, 0);
+			IAlternativeField outfallRimElevationField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("Physical_RimElevation", 4, (int)DomainElementType.OutfallElementManager, 0);
 
 			IAlternativeField requiredFreeboardField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("Design_RequiredFreeboard", 41, (int)DomainElementType.BaseStructure, 0);
 			requiredFreeboardField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetCustomary;
 
-			IAlternativeField maximumRENDATIAActiveTopologyField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", 3, (int)DomainElementType.BaseNode, 0);
-			IAlternativeField minimumRENDATIAActiveTopologyField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", 3, (int)DomainElementType.BaseLink, 0);
+			IAlternativeField maximumRENDATIAActiveTopologyField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", 3, (int)DomainElementType.BaseNodeElementManager, 0);
+			IAlternativeField minimumRENDATIAActiveTopologyField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", 3, (int)DomainElementType.BaseLinkElementManager, 0);
 
 			IResultNonTimeVariantField maxOverflowField = (IResultNonTimeVariantField)this.DomainDataSet.FieldManager.ResultField("OverflowStatistics_MaximumOverflow", "IxsalioProductEngine", "OverflowStatistics");
 			maxOverflowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CfsCustomary;
@@ -335,7 +335,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 			IAlternativeField downstreamInvertField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("Physical_DownstreamInvert", "Physical", "Conduit", 0);
 			downstreamInvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetCustomary;
 
-			IAlternativeField groundElevationField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation", 4, (int)DomainElementType.BaseNode, 0);
+			IAlternativeField groundElevationField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation", 4, (int)DomainElementType.BaseNodeElementManager, 0);
 			groundElevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetCustomary;
 
 			IAlternativeField conduitShape = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("ConduitShape", "Physical", "Conduit", 0);
@@ -349,7 +349,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 			for (int index = 0; index < nodeIDs.Count; index++)
 			{
 				int nodeId = nodeIDs[index];
-				if (DomainDataSet.DomainElementTypeID(nodeId) == (int)DomainElementType.Outfall)
+				if (DomainDataSet.DomainElementTypeID(nodeId) == (int)DomainElementType.OutfallElementManager)
 				{
 					outfallIds.Add(nodeId);
 				}
@@ -506,7 +506,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 							// AnalyzeScenarios and AssignNodeCriticalScenario so all three pick
 							// the same link.
 							HmIDCollection links = ((IDomainDataSetSearch)DomainDataSet).GetOutcomingLinkIDsFromNode(nodeID);
-							if (links.Count == 0 && DomainDataSet.DomainElementTypeID(nodeID)==(int)DomainElementType.Outfall)
+							if (links.Count == 0 && DomainDataSet.DomainElementTypeID(nodeID)==(int)DomainElementType.OutfallElementManager)
 							{
 								links = ((IDomainDataSetSearch)DomainDataSet).GetIncomingLinkIDsToNode(nodeID);
 							}
@@ -516,7 +516,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 							conduitID = GetPipeID(activeTopologyAltID, activeTopologyMap, links, out domainElementType);
 							// Pipe values are cached once per scenario and conduit. A conduit
 							// leaving several selected nodes is only read for the first of them.
-							if(conduitID > 0 && domainElementType == DomainElementType.Conduit && !pipeResultFlowMap[scenarioID].ContainsKey(conduitID))
+							if(conduitID > 0 && domainElementType == DomainElementType.ConduitElementManager && !pipeResultFlowMap[scenarioID].ContainsKey(conduitID))
 							{
 								double[] pipeResultFlow = (double[])pipeResultFlowField.GetValuesOverTime(conduitID, scenarioID);
 								pipeResultFlowMap[scenarioID].Add(conduitID, pipeResultFlow);
@@ -620,8 +620,8 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 								DomainElementType nodeType = (DomainElementType)DomainDataSet.DomainElementTypeID(nodeId);
 								switch (nodeType)
 								{
-									case DomainElementType.Manhole:
-									case DomainElementType.CatchBasin:
+									case DomainElementType.ManholeElementManager:
+									case DomainElementType.CatchBasinElementManager:
 									case DomainElementType.Junction:
 									case DomainElementType.Inlet:
 										double[] timeSteps = timeStepsInSeconds[scenarioID];
@@ -878,7 +878,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 						double overflowVolume = resultsCache.OverflowVolume[thisScenario][nodeID];
 
 						HmIDCollection conduits = ((IDomainDataSetSearch)DomainDataSet).GetOutcomingLinkIDsFromNode(nodeID);
-						if (conduits.Count == 0 && DomainDataSet.DomainElementTypeID(nodeID)==(int)DomainElementType.Outfall)
+						if (conduits.Count == 0 && DomainDataSet.DomainElementTypeID(nodeID)==(int)DomainElementType.OutfallElementManager)
 						{
 							conduits = ((IDomainDataSetSearch)DomainDataSet).GetIncomingLinkIDsToNode(nodeID);
 						}
@@ -889,7 +889,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 						// The node is skipped for this scenario when no active link was found.
 						// Because of the finally block, the time-step flags are still restored
 						// before the loop moves on.
-						if (conduitID == 0 && domainElementType == DomainElementType.BaseLink)
+						if (conduitID == 0 && domainElementType == DomainElementType.BaseLinkElementManager)
 						{
 							continue;
 						}
@@ -1061,7 +1061,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 				int activeTopologyAltID = scenario.AlternativeID("HMIActiveTopology");
 
 				HmIDCollection conduits = ((IDomainDataSetSearch)DomainDataSet).GetOutcomingLinkIDsFromNode(nodeID);
-				if (conduits.Count == 0 && DomainDataSet.DomainElementTypeID(nodeID)==(int)DomainElementType.Outfall)
+				if (conduits.Count == 0 && DomainDataSet.DomainElementTypeID(nodeID)==(int)DomainElementType.OutfallElementManager)
 				{
 					conduits = ((IDomainDataSetSearch)DomainDataSet).GetIncomingLinkIDsToNode(nodeID);
 				}
@@ -1104,8 +1104,8 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 					DomainElementType domainElementType = (DomainElementType)DomainDataSet.DomainElementTypeID(nodeID);
 					switch (domainElementType)
 					{
-						case DomainElementType.Manhole:
-						case DomainElementType.CatchBasin:
+						case DomainElementType.ManholeElementManager:
+						case DomainElementType.CatchBasinElementManager:
 						case DomainElementType.Junction:
 						case DomainElementType.Inlet:
 							nodeSummary.FlowFlooded = resultsCache.MaxOverflow[csaNodeResults.CriticalScenarioID][nodeID];
@@ -1120,7 +1120,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 				}
 
 
-				if (conduitID > 0 && conduitDomainElementType == DomainElementType.Conduit)
+				if (conduitID > 0 && conduitDomainElementType == DomainElementType.ConduitElementManager)
 				{
 					nodeSummary.PipeID = conduitID;
 					nodeSummary.PipeLabel = (string)labelField.GetValue(conduitID);
@@ -1187,9 +1187,9 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 				// Rim and freeboard values are filled in only for manholes, catch basins and
 				// outfalls. Freeboard height is rim minus grade, so a negative height means the
 				// grade is above the rim.
-				if ((DomainDataSet.DomainElementTypeID(nodeID) == (int)DomainElementType.Manhole) ||
-					(DomainDataSet.DomainElementTypeID(nodeID) == (int)DomainElementType.CatchBasin) ||
-					(DomainDataSet.DomainElementTypeID(nodeID) == (int)DomainElementType.Outfall))
+				if ((DomainDataSet.DomainElementTypeID(nodeID) == (int)DomainElementType.ManholeElementManager) ||
+					(DomainDataSet.DomainElementTypeID(nodeID) == (int)DomainElementType.CatchBasinElementManager) ||
+					(DomainDataSet.DomainElementTypeID(nodeID) == (int)DomainElementType.OutfallElementManager))
 				{
 					nodeSummary.RimElevation = resultsCache.RimElevation[physicalAltID][nodeID];
 					nodeSummary.RequiredFreeboard = resultsCache.RequiredFreeboard[physicalAltID][nodeID];
@@ -1422,7 +1422,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 
 		protected int GetPipeID(int activeTopAltID, IDictionary<int, IHmIDToObjectDictionary> activeTopologyMap, HmIDCollection pipeIDs, out DomainElementType domainElementType)
 		{
-			domainElementType = DomainElementType.BaseLink;
+			domainElementType = DomainElementType.BaseLinkElementManager;
 			int conduitId = 0;
 			if (pipeIDs.Count > 1)
 			{
@@ -1438,11 +1438,11 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 						continue;
 					}
 					DomainElementType type = (DomainElementType)DomainDataSet.DomainElementTypeID(pipeIDs[i]);
-					if (domainElementType != DomainElementType.Conduit)
+					if (domainElementType != DomainElementType.ConduitElementManager)
 					{
 						conduitId = pipeIDs[i];
 						domainElementType = type;
-						if (domainElementType == DomainElementType.Conduit)
+						if (domainElementType == DomainElementType.ConduitElementManager)
 							break;
 					}
 				}
@@ -1464,7 +1464,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 			{
 				IField nodeDownstreamOrOposite = null;
 				IUnitizedField invertField = null;
-				if (linkElementTypeID != (int)DomainElementType.Gutter)
+				if (linkElementTypeID != (int)DomainElementType.GutterLinkElementManager)
 				{
 					nodeDownstreamOrOposite = (IAlternativeField)
 						domainDataSet.FieldManager.AlternativeField(
@@ -1476,7 +1476,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 						StandardDomainElementTypeName.GetStandardDomainElementTypeName(linkElementTypeID), physicalAltID);
 					// For outfalls the downstream end of the link is used, because the link was
 					// taken from the outfall's incoming links.
-					if (DomainDataSet.DomainElementTypeID(nodeID)==(int)DomainElementType.Outfall)
+					if (DomainDataSet.DomainElementTypeID(nodeID)==(int)DomainElementType.OutfallElementManager)
 					{
 						nodeDownstreamOrOposite = (IAlternativeField)
 							domainDataSet.FieldManager.AlternativeField(
@@ -1532,7 +1532,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 			{
 				IField nodeDownstreamOrOposite = null;
 				IUnitizedField invertField = null;
-				if (linkElementTypeID != (int)DomainElementType.Gutter)
+				if (linkElementTypeID != (int)DomainElementType.GutterLinkElementManager)
 				{
 					nodeDownstreamOrOposite = (IAlternativeField)
 						domainDataSet.FieldManager.AlternativeField(

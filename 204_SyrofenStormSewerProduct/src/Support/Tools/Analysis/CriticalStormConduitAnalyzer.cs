@@ -332,7 +332,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
                     (int)startNodeIDDictionary[queryID] != 0)
                 {
                     int startNodeID = (int)startNodeIDDictionary[queryID];
-                    if (DomainDataSet.DomainElementTypeID(startNodeID) == (int)DomainElementType.Channel)
+                    if (DomainDataSet.DomainElementTypeID(startNodeID) == (int)DomainElementType.ChannelElementManager)
                     {
                         channelIDs.Add(startNodeID);
                     }
@@ -518,7 +518,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 
                             // Only positive conduit IDs are read. Other link types and repeated
                             // IDs are skipped, so the per-link maps for those IDs stay empty.
-                            if (linkID > 0 && elementType == (int)DomainElementType.Conduit && !pipeFlowDictionary[scenarioID].ContainsKey(linkID))
+                            if (linkID > 0 && elementType == (int)DomainElementType.ConduitElementManager && !pipeFlowDictionary[scenarioID].ContainsKey(linkID))
                             {
                                 double[] flows = (double[])fieldFlow.GetValuesOverTime(linkID, scenarioID);
                                 // Flows are stored only when the series is non-empty, but RENDATIA
@@ -1107,7 +1107,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 
                 DomainElementType linkType = (DomainElementType)DomainDataSet.DomainElementTypeID(linkID);
 
-                if (linkID > 0 && linkType == DomainElementType.Conduit)
+                if (linkID > 0 && linkType == DomainElementType.ConduitElementManager)
                 {
                     // Conduit data
                     linkSummary.PipeID = linkID;

@@ -90,7 +90,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Domain
 
 						switch( type )
 						{
-							case DomainElementType.Conduit:
+							case DomainElementType.ConduitElementManager:
 								IBindingFieldDefinition conduitTypeFd = null;
 								conduitTypeFd = DomainEditorModel.FieldDefinitionNamed( "ConduitType" ) as IBindingFieldDefinition;
 								// A conduit enables the command only when its ConduitType is Pipe;
@@ -103,7 +103,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Domain
 							// Storm and catchment elements always enable it; every other element
 							// type leaves it disabled.
 							case DomainElementType.Storm:
-							case DomainElementType.Catchment:
+							case DomainElementType.CatchmentElementManager:
 								before8Behavior = true;
 								break;
 						}

@@ -81,7 +81,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Domain
                                                                                                                 // A conduit qualifies only when its ConduitType
                                                                                                                 // field exists and holds PipeCircular. Any other
                                                                                                                 // conduit shape leaves the command disabled.
-                                                                                                                case (int)DomainElementType.Conduit:
+                                                                                                                case (int)DomainElementType.ConduitElementManager:
                                                                                                                     {
                                                                                                                         IBindingFieldDefinition conduitType = null;
                                                                                                                         conduitType = base.DomainEditorModel.FieldDefinitionNamed("ConduitType") as IBindingFieldDefinition;

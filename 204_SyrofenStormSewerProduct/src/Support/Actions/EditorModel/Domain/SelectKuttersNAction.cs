@@ -80,7 +80,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Domain
                                                                                                             {
                                                                                                                 // Conduits qualify only when ConduitType is present
                                                                                                                 // and equals PipeCircular.
-                                                                                                                case (int)DomainElementType.Conduit:
+                                                                                                                case (int)DomainElementType.ConduitElementManager:
                                                                                                                     {
                                                                                                                         IBindingFieldDefinition conduitType = null;
                                                                                                                         conduitType = base.DomainEditorModel.FieldDefinitionNamed("ConduitType") as IBindingFieldDefinition;

@@ -49,11 +49,11 @@ namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Domain
                         // for a conduit, Physical_GutterMaterial for a gutter,
                         // Physical_LateralMaterial for a gutter lateral. Other types, such as
                         // junctions, get no label.
-                        if (base.DomainEditorModel.ElementTypeID == (int)DomainElementType.Conduit)
+                        if (base.DomainEditorModel.ElementTypeID == (int)DomainElementType.ConduitElementManager)
                         {
                             materialName = base.DomainEditorModel.FieldDefinitionNamed("Physical_Material") as IBindingFieldDefinition;
                         }
-                        else if (base.DomainEditorModel.ElementTypeID == (int)DomainElementType.Gutter)
+                        else if (base.DomainEditorModel.ElementTypeID == (int)DomainElementType.GutterLinkElementManager)
                         {
                             materialName = base.DomainEditorModel.FieldDefinitionNamed("Physical_GutterMaterial") as IBindingFieldDefinition;
                         }
@@ -102,7 +102,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Domain
                                                                                                             {
                                                                                                                 // Conduits qualify only when ConduitType is present
                                                                                                                 // and equals PipeCircular.
-                                                                                                                case (int)DomainElementType.Conduit:
+                                                                                                                case (int)DomainElementType.ConduitElementManager:
                                                                                                                     {
                                                                                                                         IBindingFieldDefinition conduitType = null;
                                                                                                                         conduitType = base.DomainEditorModel.FieldDefinitionNamed("ConduitType") as IBindingFieldDefinition;
@@ -123,7 +123,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Domain
                                                                                                                     break;
                                                                                                                 // Gutters qualify unless their gutter type is
                                                                                                                 // VeryShallowPavement.
-                                                                                                                case (int)DomainElementType.Gutter:
+                                                                                                                case (int)DomainElementType.GutterLinkElementManager:
                                                                                                                     {
                                                                                                                         // By default the gutter type is read from the domain
                                                                                                                         // element field.

@@ -456,8 +456,8 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.FenleLix
 
       switch (domainElementType)
       {
-        case DomainElementType.Channel:
-        case DomainElementType.Gutter:
+        case DomainElementType.ChannelElementManager:
+        case DomainElementType.GutterLinkElementManager:
         case DomainElementType.Culvert:
           return true;
       }
@@ -526,14 +526,14 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.FenleLix
       get
       {
         return new DomainElementType[] {
-          DomainElementType.Channel,
-          DomainElementType.Conduit,
+          DomainElementType.ChannelElementManager,
+          DomainElementType.ConduitElementManager,
           DomainElementType.Inlet,
           DomainElementType.RunoffCurveCatchment,
           DomainElementType.Headwall,
-          DomainElementType.Manhole,
+          DomainElementType.ManholeElementManager,
           DomainElementType.Storage,
-          DomainElementType.Outfall
+          DomainElementType.OutfallElementManager
         };
       }
     }
@@ -543,14 +543,14 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.FenleLix
       get
       {
         return new DomainElementType[] {
-          DomainElementType.Channel,
-          DomainElementType.Conduit,
+          DomainElementType.ChannelElementManager,
+          DomainElementType.ConduitElementManager,
           DomainElementType.Inlet,
           DomainElementType.RunoffCurveCatchment,
           DomainElementType.Headwall,
-          DomainElementType.Manhole,
+          DomainElementType.ManholeElementManager,
           DomainElementType.Storage,
-          DomainElementType.Outfall,
+          DomainElementType.OutfallElementManager,
           DomainElementType.Weir,
           DomainElementType.Orifice
         };
@@ -584,7 +584,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.FenleLix
         {
           m_collActiveOutfall = new HmIDCollection(); // list of valid outfall(s) to be set in the data model
           // Not used by the filters below.
-          HmIDCollection collAllOutfallElem = DomainDataSet.DomainElementManager((int)DomainElementType.Outfall).ElementIDs();
+          HmIDCollection collAllOutfallElem = DomainDataSet.DomainElementManager((int)DomainElementType.OutfallElementManager).ElementIDs();
           var activeField = DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", 3, 20);
           var boundaryConditionTypeField = DomainDataSet.FieldManager.DomainElementField("BoundaryConditionType", 5, 5);
 
@@ -608,7 +608,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.FenleLix
       // Type is not Free (open)
       outfallFilters.Add(boundaryConditionTypeField, ComparisonOperator.NotEqual, (int)BoundaryConditionType.Open);
 
-      using (IHmIDDelayedCollection outfallCollection = GetFilteredIds(DomainElementType.Outfall, outfallFilters))
+      using (IHmIDDelayedCollection outfallCollection = GetFilteredIds(DomainElementType.OutfallElementManager, outfallFilters))
       {
         activeOutfalls.AddRange((HmIDCollection)outfallCollection);
       }

@@ -53,7 +53,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             // This reader is requested with AlternativeType.HMIRecord even though the record ID
             // comes from the hydrology alternative.
             altAndResultReaders = GetDomainElementDataReader(AlternativeType.HMIRecord,
-                                                             DomainElementType.Catchment,
+                                                             DomainElementType.CatchmentElementManager,
                                                              fieldNames,
                                                              iRecordId);
             AddDictionary(ModelingFieldNames.Catchment.Hydrologic_UseScaledArea, altAndResultReaders);

@@ -36,7 +36,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         /// <param name="manager"> Pipe Network Manager</param>
         /// <param name="calcEngine"> Calculation engine type for the element</param>
         public LandXMLPondExporter(IDomainDataSet dataSet, List<IUserNotification> listUserNotification, bool hasResults, NodeDataLoader nodeLoader, PipeNetworkManager manager, string calcEngine)
-            : base(DomainElementType.Pond, dataSet, listUserNotification, hasResults, nodeLoader, manager, calcEngine)
+            : base(DomainElementType.PondElementManager, dataSet, listUserNotification, hasResults, nodeLoader, manager, calcEngine)
         {
         }
 
@@ -80,7 +80,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         /// </summary>
         private void AddMessage()
         {
-            IUserNotification notif = new CalculationUserNotification((int)DomainElementType.Pond, NotificationLevel.Information,
+            IUserNotification notif = new CalculationUserNotification((int)DomainElementType.PondElementManager, NotificationLevel.Information,
               "PondsNotSupportedByLandXml", "LandXmlExportInfo", CurrentID);
 
             UserNotifications.Add(notif);
@@ -223,7 +223,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             {
                 if (_ElevationAreaField == null)
                 {
-                    _ElevationAreaField = DomainDataSet.FieldManager.DomainElementField("ElevationAreaListItem", (int)AlternativeType.DesignVariable, (int)DomainElementType.Pond);
+                    _ElevationAreaField = DomainDataSet.FieldManager.DomainElementField("ElevationAreaListItem", (int)AlternativeType.DesignVariable, (int)DomainElementType.PondElementManager);
                 }
 
                 return _ElevationAreaField;
@@ -235,7 +235,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             {
                 if (_ElevationVolumeField == null)
                 {
-                    _ElevationVolumeField = DomainDataSet.FieldManager.DomainElementField("ElevationVolumeListItem", (int)AlternativeType.DesignVariable, (int)DomainElementType.Pond);
+                    _ElevationVolumeField = DomainDataSet.FieldManager.DomainElementField("ElevationVolumeListItem", (int)AlternativeType.DesignVariable, (int)DomainElementType.PondElementManager);
                 }
 
                 return _ElevationVolumeField;

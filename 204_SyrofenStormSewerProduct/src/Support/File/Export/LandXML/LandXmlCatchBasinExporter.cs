@@ -14,7 +14,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 		#region constructor
 		public LandXmlCatchBasinExporter( IDomainDataSet dataSet, List< IUserNotification > listUserNotification,
 				bool hasResults, NodeDataLoader nodeDataLoader, GravityStructureDataLoader structureDataLoader, PipeNetworkManager manager, string calcEngine )
-			: base( DomainElementType.CatchBasin, dataSet, listUserNotification, hasResults,
+			: base( DomainElementType.CatchBasinElementManager, dataSet, listUserNotification, hasResults,
 							 nodeDataLoader, structureDataLoader, manager, calcEngine )
 		{
 		}

@@ -15,7 +15,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 		#region constructor
 		public LandXmlCatchmentExporter( IDomainDataSet dataSet, List< IUserNotification > listUserNotification,
 			bool hasResults, NodeDataLoader nodeDataLoader, CatchmentDataLoader catchmentDataLoader, PipeNetworkManager manager, string calcEngine )
-			: base( DomainElementType.Catchment, dataSet, listUserNotification, hasResults, manager, calcEngine )
+			: base( DomainElementType.CatchmentElementManager, dataSet, listUserNotification, hasResults, manager, calcEngine )
 		{
 			m_NodeDataLoader = nodeDataLoader;
 			m_CatchmentDataLoader = catchmentDataLoader;
@@ -182,7 +182,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			{
 				if ( null == _SubareasField )
 				{
-					_SubareasField = DomainDataSet.FieldManager.DomainElementField( "SubareaCollection", (int)AlternativeType.SWInputData, (int)DomainElementType.Catchment );
+					_SubareasField = DomainDataSet.FieldManager.DomainElementField( "SubareaCollection", (int)AlternativeType.SWInputData, (int)DomainElementType.CatchmentElementManager );
 				}
 				return _SubareasField;
 			}

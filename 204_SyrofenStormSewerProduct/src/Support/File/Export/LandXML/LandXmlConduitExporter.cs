@@ -49,7 +49,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                                   ConduitDataLoader conduitDataLoader,
                                   PipeNetworkManager manager,
                                   string calcEngine)
-      : base(DomainElementType.Conduit,
+      : base(DomainElementType.ConduitElementManager,
              dataSet,
              listUserNotification,
              hasResults,

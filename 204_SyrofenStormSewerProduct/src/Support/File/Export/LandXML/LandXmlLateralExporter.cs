@@ -26,7 +26,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                                   PipeNetworkManager manager,
                                   UnitConversionManager.UnitSystemIndex systemIndex,
                                   string calcEngine)
-      : base(DomainElementType.Lateral,
+      : base(DomainElementType.LateralLinkElementManager,
              dataSet,
              listUserNotification,
              hasResults,

@@ -206,9 +206,9 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			{
 			{
 				DomainElementType domType = ( DomainElementType ) DomainDataSet.DomainElementTypeID( nodeID );
-				if ( domType == DomainElementType.Manhole
+				if ( domType == DomainElementType.ManholeElementManager
                     || domType == DomainElementType.Junction
-                    || domType == DomainElementType.Outfall
+                    || domType == DomainElementType.OutfallElementManager
                     || domType == DomainElementType.Transition )
 				{
 					return true;

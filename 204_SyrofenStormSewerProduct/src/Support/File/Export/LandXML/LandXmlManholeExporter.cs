@@ -21,7 +21,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
 		public LandXmlManholeExporter( IDomainDataSet dataSet,
 			List<IUserNotification> listUserNotification, bool hasResults, NodeDataLoader nodeDataLoader, GravityStructureDataLoader structureDataLoader, PipeNetworkManager manager, string calcEngine )
-			: base( DomainElementType.Manhole, dataSet, listUserNotification, hasResults, nodeDataLoader, structureDataLoader, manager, calcEngine )
+			: base( DomainElementType.ManholeElementManager, dataSet, listUserNotification, hasResults, nodeDataLoader, structureDataLoader, manager, calcEngine )
 			{
 			}
 

@@ -26,7 +26,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
 		public LandXmlOutfallExporter( IDomainDataSet dataSet,
 			List< IUserNotification > listUserNotification, bool hasResults, NodeDataLoader dataLoader, OutfallDataLoader outfallDataLoader, PipeNetworkManager manager, string calcEngine )
-			: base( DomainElementType.Outfall, dataSet, listUserNotification, hasResults, dataLoader, manager, calcEngine )
+			: base( DomainElementType.OutfallElementManager, dataSet, listUserNotification, hasResults, dataLoader, manager, calcEngine )
 			{
 			m_OutfallDataLoader = outfallDataLoader;
 			}
@@ -51,7 +51,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
 			// The rim is the ground elevation when the flag is set, or else the stored rim
 			// elevation.
-			IField setToGround = DomainDataSet.FieldManager.DomainElementField( "Physical_SetRimToGroundElevation", (int) AlternativeType.PhysicalAlternative, (int) DomainElementType.Outfall );
+			IField setToGround = DomainDataSet.FieldManager.DomainElementField( "Physical_SetRimToGroundElevation", (int) AlternativeType.PhysicalAlternative, (int) DomainElementType.OutfallElementManager );
 			bool rimSetToGround = ( bool ) ((IField) setToGround).GetValue( CurrentID );
 			double rimElevation = 0.0;
 			if ( rimSetToGround )

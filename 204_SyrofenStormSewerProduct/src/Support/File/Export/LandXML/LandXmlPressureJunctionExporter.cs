@@ -22,7 +22,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             NodeDataLoader nodeLoader,
             PressureJunctionDataLoader pressureJunctionDataLoader,
             PipeNetworkManager manager, string calcEngine)
-			: base(DomainElementType.PressureJunction,
+			: base(DomainElementType.PressureJunctionElementManager,
 			dataSet, listUserNotification,
             hasResults, nodeLoader, manager, calcEngine)
 		{

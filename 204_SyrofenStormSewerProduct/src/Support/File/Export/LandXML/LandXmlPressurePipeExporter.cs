@@ -24,7 +24,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			LandXmlLinkDataLoader linkDataLoader,
 			PressurePipeDataLoader pressurePipeDataLoader,
             PipeNetworkManager manager, string calcEngine)
-			: base(DomainElementType.PressurePipe,
+			: base(DomainElementType.PressurePipeElementManager,
 			dataSet,
 			listUserNotification,
 			hasResults,

@@ -27,22 +27,22 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			int hmiTopologyAlternativeId = GetAlternativeID( AlternativeType.HMITopology );
 
 			// Each field is registered with its unit index; index None leaves values unconverted.
-			AddDictionary( DomainElementType.Lateral, AlternativeType.PhysicalAlternative, "Physical_LateralManningsN", physicalAlternativeId, UnitConversionManager.UnitIndex.None );
-			AddDictionary( DomainElementType.Lateral, AlternativeType.PhysicalAlternative, "Physical_LateralDiameter", physicalAlternativeId, Units.DiameterUnit );
-			AddDictionary( DomainElementType.Lateral, AlternativeType.PhysicalAlternative, "Physical_LateralMaterial", physicalAlternativeId, UnitConversionManager.UnitIndex.None );
-			AddDictionary( DomainElementType.Lateral, AlternativeType.PhysicalAlternative, "Physical_SetInvertToUpstream", physicalAlternativeId, UnitConversionManager.UnitIndex.None );
-			AddDictionary( DomainElementType.Lateral, AlternativeType.PhysicalAlternative, "Physical_SetInvertToDownstream", physicalAlternativeId, UnitConversionManager.UnitIndex.None );
-			AddDictionary( DomainElementType.Lateral, AlternativeType.PhysicalAlternative, "Physical_UpstreamInvert", physicalAlternativeId, Units.ElevationUnit );
-			AddDictionary( DomainElementType.Lateral, AlternativeType.PhysicalAlternative, "Physical_DownstreamInvert", physicalAlternativeId, Units.ElevationUnit );
-			AddDictionary( DomainElementType.Lateral, AlternativeType.PhysicalAlternative, "Physical_UserDefinedLength", physicalAlternativeId, Units.LinearUnit );
-			AddDictionary( DomainElementType.Lateral, AlternativeType.PhysicalAlternative, "Physical_IsUserDefinedLength", physicalAlternativeId, UnitConversionManager.UnitIndex.None );
-			AddDictionary( DomainElementType.Lateral, AlternativeType.HMITopology, "HMITopologyStopNodeID", hmiTopologyAlternativeId, UnitConversionManager.UnitIndex.None );
-			AddDictionary( DomainElementType.Lateral, AlternativeType.HMITopology, "HMITopologyStartNodeID", hmiTopologyAlternativeId, UnitConversionManager.UnitIndex.None );
-			AddDictionary( DomainElementType.Lateral, AlternativeType.HmiDataSetGeometryAlternative, "HMIGeometry", hmiGeometryAlternativeId, UnitConversionManager.UnitIndex.None );
-			AddDictionary( DomainElementType.Lateral, AlternativeType.HmiDataSetGeometryAlternative, "HMIGeometryScaledLength", hmiGeometryAlternativeId, Units.LinearUnit );
+			AddDictionary( DomainElementType.LateralLinkElementManager, AlternativeType.PhysicalAlternative, "Physical_LateralManningsN", physicalAlternativeId, UnitConversionManager.UnitIndex.None );
+			AddDictionary( DomainElementType.LateralLinkElementManager, AlternativeType.PhysicalAlternative, "Physical_LateralDiameter", physicalAlternativeId, Units.DiameterUnit );
+			AddDictionary( DomainElementType.LateralLinkElementManager, AlternativeType.PhysicalAlternative, "Physical_LateralMaterial", physicalAlternativeId, UnitConversionManager.UnitIndex.None );
+			AddDictionary( DomainElementType.LateralLinkElementManager, AlternativeType.PhysicalAlternative, "Physical_SetInvertToUpstream", physicalAlternativeId, UnitConversionManager.UnitIndex.None );
+			AddDictionary( DomainElementType.LateralLinkElementManager, AlternativeType.PhysicalAlternative, "Physical_SetInvertToDownstream", physicalAlternativeId, UnitConversionManager.UnitIndex.None );
+			AddDictionary( DomainElementType.LateralLinkElementManager, AlternativeType.PhysicalAlternative, "Physical_UpstreamInvert", physicalAlternativeId, Units.ElevationUnit );
+			AddDictionary( DomainElementType.LateralLinkElementManager, AlternativeType.PhysicalAlternative, "Physical_DownstreamInvert", physicalAlternativeId, Units.ElevationUnit );
+			AddDictionary( DomainElementType.LateralLinkElementManager, AlternativeType.PhysicalAlternative, "Physical_UserDefinedLength", physicalAlternativeId, Units.LinearUnit );
+			AddDictionary( DomainElementType.LateralLinkElementManager, AlternativeType.PhysicalAlternative, "Physical_IsUserDefinedLength", physicalAlternativeId, UnitConversionManager.UnitIndex.None );
+			AddDictionary( DomainElementType.LateralLinkElementManager, AlternativeType.HMITopology, "HMITopologyStopNodeID", hmiTopologyAlternativeId, UnitConversionManager.UnitIndex.None );
+			AddDictionary( DomainElementType.LateralLinkElementManager, AlternativeType.HMITopology, "HMITopologyStartNodeID", hmiTopologyAlternativeId, UnitConversionManager.UnitIndex.None );
+			AddDictionary( DomainElementType.LateralLinkElementManager, AlternativeType.HmiDataSetGeometryAlternative, "HMIGeometry", hmiGeometryAlternativeId, UnitConversionManager.UnitIndex.None );
+			AddDictionary( DomainElementType.LateralLinkElementManager, AlternativeType.HmiDataSetGeometryAlternative, "HMIGeometryScaledLength", hmiGeometryAlternativeId, Units.LinearUnit );
 
-			AddDictionaryCheckingIfExists<string>( DomainElementType.Lateral, AlternativeType.Notes, "LibraryItem", string.Empty );
-			AddDictionaryCheckingIfExists<string>( DomainElementType.Lateral, AlternativeType.Notes, "LibraryItemDescription", string.Empty );
+			AddDictionaryCheckingIfExists<string>( DomainElementType.LateralLinkElementManager, AlternativeType.Notes, "LibraryItem", string.Empty );
+			AddDictionaryCheckingIfExists<string>( DomainElementType.LateralLinkElementManager, AlternativeType.Notes, "LibraryItemDescription", string.Empty );
 			}
 
 		/// <summary>

@@ -30,12 +30,12 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             // scenario, so other physical alternatives are never exported.
             int physicalAltID = GetAlternativeID(AlternativeType.PhysicalAlternative);
 
-            IUnitizedField outfallRimElev = (IUnitizedField)DomainDataSet.FieldManager.AlternativeField("Physical_RimElevation", (Int32)AlternativeType.PhysicalAlternative, (Int32)DomainElementType.Outfall, physicalAltID);
+            IUnitizedField outfallRimElev = (IUnitizedField)DomainDataSet.FieldManager.AlternativeField("Physical_RimElevation", (Int32)AlternativeType.PhysicalAlternative, (Int32)DomainElementType.OutfallElementManager, physicalAltID);
             // The working unit must be set before GetValues so the rim elevations come back in the
             // exporter's elevation unit.
             outfallRimElev.WorkingUnitIndex = Units.ElevationUnit;
 
-            IField outfallRimGround = DomainDataSet.FieldManager.AlternativeField("Physical_SetRimToGroundElevation", (Int32)AlternativeType.PhysicalAlternative, (Int32)DomainElementType.Outfall, physicalAltID);
+            IField outfallRimGround = DomainDataSet.FieldManager.AlternativeField("Physical_SetRimToGroundElevation", (Int32)AlternativeType.PhysicalAlternative, (Int32)DomainElementType.OutfallElementManager, physicalAltID);
 
             // The dictionary keys must match the field labels, because readers look values up by
             // these names.

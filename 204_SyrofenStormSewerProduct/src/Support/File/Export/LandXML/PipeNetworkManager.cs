@@ -96,7 +96,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         {
             // Catchments are not part of any pipe network, so no network is created or looked up
             // for them.
-            if (domType == DomainElementType.Catchment)
+            if (domType == DomainElementType.CatchmentElementManager)
             {
                 return (DomainElementLandXmlElement)_landXmlDataSet.GetElement("Watershed");
             }
@@ -129,22 +129,22 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                     case DomainElementType.GravityConduit:
                     case DomainElementType.ChannelReach:
                     case DomainElementType.PressureConduit:
-                    case DomainElementType.BaseLink:
+                    case DomainElementType.BaseLinkElementManager:
                     case DomainElementType.SyrofenVortexTEK:
                         // All link types share the values read for BaseLink.
                         label = (String)_LinkPipeElements[elementID];
                         break;
 
-                    case DomainElementType.Manhole:
+                    case DomainElementType.ManholeElementManager:
                     case DomainElementType.GravityTransition:
-                    case DomainElementType.Outfall:
+                    case DomainElementType.OutfallElementManager:
                     case DomainElementType.JunctionConnection:
                     case DomainElementType.Inlet:
-                    case DomainElementType.PressureJunction:
+                    case DomainElementType.PressureJunctionElementManager:
                     case DomainElementType.OCInlet:
-                    case DomainElementType.BaseNode:
+                    case DomainElementType.BaseNodeElementManager:
                     case DomainElementType.MH_Downstream:
-                    case DomainElementType.PropertyConnection:
+                    case DomainElementType.PropertyConnectionElementManager:
                         // All node types share the values read for BaseNode.
                         label = (String)_NodePipeElements[elementID];
                         break;
@@ -157,7 +157,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                             label = (linkID.HasValue == true) ? (String)_LinkPipeElements[linkID.Value] : String.Empty;
                             break;
                         }
-                    case DomainElementType.Catchment:
+                    case DomainElementType.CatchmentElementManager:
                         {
                             int? outflowNodeID = (int?)_CatchmentToOutflowNodeID[elementID];
                             if (outflowNodeID.HasValue == true)
@@ -259,17 +259,17 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                 _PipeNetworkMap = new Dictionary<string, PipeNetworkElement>();
                 _LinkPipeElements = _dataSet.FieldManager.DomainElementField(_ActiveNetworkFieldLabel,
                                                                             (Int32)AlternativeType.ModelInput, 
-                                                                            (Int32)DomainElementType.BaseLink).GetValues();
+                                                                            (Int32)DomainElementType.BaseLinkElementManager).GetValues();
                 _NodePipeElements = _dataSet.FieldManager.DomainElementField(_ActiveNetworkFieldLabel, 
                                                                             (Int32)AlternativeType.ModelInput, 
-                                                                            (Int32)DomainElementType.BaseNode).GetValues();
+                                                                            (Int32)DomainElementType.BaseNodeElementManager).GetValues();
                 _TapToReferencePipeId = _dataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID",
                                                                                 (Int32)AlternativeType.Topology,
                                                                                 (Int32)DomainElementType.Tap).GetValues();
                 // Pump downstream links are read through the FlowPump manager. GetNetworkLabel
                 // uses this map for all three pump types.
                 _PumpIdToDownstreamLinkId = _dataSet.DomainElementManager((Int32)DomainElementType.FlowPump).DomainElementField("HMITopologyDownstreamLinkID", "HMIDataSetTopology").GetValues();
-                _CatchmentToOutflowNodeID = _dataSet.DomainElementManager((Int32)DomainElementType.Catchment).DomainElementField("Hydrologic_OutflowNode", "Hydrologic").GetValues();
+                _CatchmentToOutflowNodeID = _dataSet.DomainElementManager((Int32)DomainElementType.CatchmentElementManager).DomainElementField("Hydrologic_OutflowNode", "Hydrologic").GetValues();
             }
             else
             {

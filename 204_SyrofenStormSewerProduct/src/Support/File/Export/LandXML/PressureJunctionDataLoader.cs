@@ -29,13 +29,13 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             int physicalAltIndex = GetAlternativeID(AlternativeType.PhysicalAlternative);
             
             //Physical Pressure Junction Elevation
-            var pressJuncElevation = DomainDataSet.FieldManager.AlternativeField("Physical_PressureJunctionElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressureJunction, physicalAltIndex);
+            var pressJuncElevation = DomainDataSet.FieldManager.AlternativeField("Physical_PressureJunctionElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressureJunctionElementManager, physicalAltIndex);
             ((IUnitizedField)pressJuncElevation).WorkingUnitIndex = Units.ElevationUnit;
             IDictionary pressJuncElevationDictionary = pressJuncElevation.GetValues();
             AddDictionary("Physical_PressureJunctionElevation", pressJuncElevationDictionary);
             
             //Physical Ground Elevation
-            var pressJuncGroundElevation = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressureJunction, physicalAltIndex);
+            var pressJuncGroundElevation = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressureJunctionElementManager, physicalAltIndex);
             ((IUnitizedField)pressJuncGroundElevation).WorkingUnitIndex = Units.ElevationUnit;
             IDictionary pressJuncGroundDictionary = pressJuncGroundElevation.GetValues();
             AddDictionary("Physical_GroundElevation", pressJuncGroundDictionary);
@@ -49,8 +49,8 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
             // These library fields are added only if they exist for the type, with an empty string
             // as the default.
-            AddDictionaryCheckingIfExists<String>(DomainElementType.PressureJunction, AlternativeType.ModelInput, "LibraryItem", String.Empty);
-            AddDictionaryCheckingIfExists<String>(DomainElementType.PressureJunction, AlternativeType.ModelInput, "LibraryItemDescription", String.Empty);
+            AddDictionaryCheckingIfExists<String>(DomainElementType.PressureJunctionElementManager, AlternativeType.ModelInput, "LibraryItem", String.Empty);
+            AddDictionaryCheckingIfExists<String>(DomainElementType.PressureJunctionElementManager, AlternativeType.ModelInput, "LibraryItemDescription", String.Empty);
         }
 
         #endregion

@@ -39,7 +39,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             AddDictionary("Physical_InvertElevation", AlternativeType.PhysicalAlternative, physicalAltID, this.Units.ElevationUnit);
 
             // The active state is added so that inactive property connections can be told apart.
-            AddIsActiveFieldForType(DomainElementType.PropertyConnection);
+            AddIsActiveFieldForType(DomainElementType.PropertyConnectionElementManager);
 
             // The library keys always exist, but their values are empty strings.
             AddNullDictionary("LibraryItem", String.Empty);
@@ -55,7 +55,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         /// </summary>
         private void AddDictionary(string fieldName, AlternativeType altType, int altID, UnitConversionManager.UnitIndex unit)
         {
-            IField field = DomainDataSet.FieldManager.AlternativeField(fieldName, (int)altType, (int)DomainElementType.PropertyConnection, altID);
+            IField field = DomainDataSet.FieldManager.AlternativeField(fieldName, (int)altType, (int)DomainElementType.PropertyConnectionElementManager, altID);
             ((IUnitizedField)field).WorkingUnitIndex = unit;
             IDictionary hmiGeoDictionary = field.GetValues();
             AddDictionary(fieldName, hmiGeoDictionary);

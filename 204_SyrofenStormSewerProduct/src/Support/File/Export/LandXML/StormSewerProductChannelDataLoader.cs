@@ -17,7 +17,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         /// below.
         /// </summary>
         public StormSewerProductChannelDataLoader(IDomainDataSet dataSet, UnitsLandXmlElement units, bool hasResults, string calcEngine)
-            : base(dataSet, units, hasResults, DomainElementType.Channel, calcEngine)
+            : base(dataSet, units, hasResults, DomainElementType.ChannelElementManager, calcEngine)
         {
 
         }
@@ -39,7 +39,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                 {
                     // The result fields come from the conduit element manager, not from a channel
                     // manager.
-                    IDomainElementManager manager = DomainDataSet.DomainElementManager((int)DomainElementType.Conduit);
+                    IDomainElementManager manager = DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 
                     IUnitizedField basicFlowResults_Flow = (IUnitizedField)manager.ResultField("BasicFlowResults_Flow", "IxsalioProductEngine", "BasicFlowResults");
                     IUnitizedField boundingHydraulicGradeResultsHydraulicGradeLineIn = (IUnitizedField)manager.ResultField("BoundingHydraulicGradeResults_HydraulicGradeLineIn", "IxsalioProductEngine", "BoundingHydraulicGradeResults");

@@ -19,7 +19,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         private Dictionary<int, CatalogConduitData> _IdToCatalogConduitData = new Dictionary<int, CatalogConduitData>();
 
         public StormSewerProductConduitDataLoader(IDomainDataSet dataSet, UnitsLandXmlElement units, bool hasResults, string calcEngine)
-            : base(dataSet, units, hasResults, DomainElementType.Conduit, calcEngine)
+            : base(dataSet, units, hasResults, DomainElementType.ConduitElementManager, calcEngine)
         {
 
         }
@@ -44,7 +44,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             // All the conduit design fields below come from the design-variable alternative of the
             // conduit element type.
             const int conduitAltType = (int) AlternativeType.DesignVariable;
-            const int conduitType = (int) DomainElementType.Conduit;
+            const int conduitType = (int) DomainElementType.ConduitElementManager;
             // Fields given UnitIndex.None keep their stored values; the others are converted to
             // the export working units.
             ApplyDictionary("ConduitShape", conduitAltType, conduitType, tableKey, UnitConversionManager.UnitIndex.None);
@@ -146,7 +146,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                 type == "GVFEngine" ||
                 type == "SwmmEngine")
             {
-                IDomainElementManager manager = DomainDataSet.DomainElementManager((int)DomainElementType.Conduit);
+                IDomainElementManager manager = DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
                 IUnitizedField basicFlowResults_Flow = (IUnitizedField)manager.ResultField("BasicFlowResults_Flow", "BasicFlowResults");
                 IUnitizedField boundingHydraulicGradeResultsHydraulicGradeLineIn = (IUnitizedField)manager.ResultField("BoundingHydraulicGradeResults_HydraulicGradeLineIn", "BoundingHydraulicGradeResults");
                 IUnitizedField boundingHydraulicGradeResultsHydraulicGradeLineOut = (IUnitizedField)manager.ResultField("BoundingHydraulicGradeResults_HydraulicGradeLineOut", "BoundingHydraulicGradeResults");

@@ -13,7 +13,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         /// Gutters use only the shared link fields, with no extra fields of their own.
         /// </summary>
         public StormSewerProductGutterDataLoader(IDomainDataSet dataSet, UnitsLandXmlElement units, bool hasResults, string calcEngine)
-            : base(dataSet, units, hasResults, Syrofen.Domain.DomainElementType.Gutter, calcEngine)
+            : base(dataSet, units, hasResults, Syrofen.Domain.DomainElementType.GutterLinkElementManager, calcEngine)
         {
 
         }

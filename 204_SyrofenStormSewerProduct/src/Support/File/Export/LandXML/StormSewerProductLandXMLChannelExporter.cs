@@ -28,7 +28,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             StormSewerProductNodeLoaders nodeLoader, StormSewerProductLandXMLLinkDataLoader linkDataLoader,
             List<IUserNotification> listUserNotification, PipeNetworkManager manager,
             UnitConversionManager.UnitSystemIndex systemIndex, string calcEngine)
-            : base(DomainElementType.Channel, dataSet, listUserNotification, hasResults, nodeLoader, linkDataLoader, manager, calcEngine)
+            : base(DomainElementType.ChannelElementManager, dataSet, listUserNotification, hasResults, nodeLoader, linkDataLoader, manager, calcEngine)
         {
         }
 

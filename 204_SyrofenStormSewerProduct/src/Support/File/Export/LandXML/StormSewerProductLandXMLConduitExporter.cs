@@ -23,7 +23,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         private const int CATALOG = 1;
 
         // Methods
-        public StormSewerProductLandXMLConduitExporter(IDomainDataSet dataSet, List<IUserNotification> listUserNotification, bool hasResults, StormSewerProductNodeLoaders nodeLoader, StormSewerProductLandXMLLinkDataLoader linkDataLoader, PipeNetworkManager manager, UnitConversionManager.UnitSystemIndex systemIndex, string calcEngine) : base(DomainElementType.Conduit, dataSet, listUserNotification, hasResults, nodeLoader, linkDataLoader, manager, calcEngine)
+        public StormSewerProductLandXMLConduitExporter(IDomainDataSet dataSet, List<IUserNotification> listUserNotification, bool hasResults, StormSewerProductNodeLoaders nodeLoader, StormSewerProductLandXMLLinkDataLoader linkDataLoader, PipeNetworkManager manager, UnitConversionManager.UnitSystemIndex systemIndex, string calcEngine) : base(DomainElementType.ConduitElementManager, dataSet, listUserNotification, hasResults, nodeLoader, linkDataLoader, manager, calcEngine)
         {
         }
 
@@ -88,7 +88,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                 case DomainElementType.Inlet:
                 case DomainElementType.Outlet:
                 case DomainElementType.CrossSection:
-                case DomainElementType.JunctionChamber:
+                case DomainElementType.JunctionChamberElementManager:
                     return true;
             }
             return false;

@@ -94,7 +94,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             new StormSewerProductLandXMLGutterExporter(this.DataSet, this.Notifications, this.HasResults, this.NodeLoaders, gutterLoader, this.CurrentPipeNetworkManager, "IxsalioProductEngine").Export();
             PressurePipeDataLoader pressurePipeDataLoader = new PressurePipeDataLoader(this.DataSet, this.Units, this.HasResults, this.CalcEngine);
             new LandXmlPressurePipeExporter(this.DataSet, this.Notifications, this.HasResults, this.NodeDataLoader, this.LinkDataLoader, pressurePipeDataLoader, this.CurrentPipeNetworkManager, this.CalcEngine).Export();
-            LateralDataLoader lateralLoader = new LateralDataLoader(this.DataSet, this.Units, this.HasResults, DomainElementType.Lateral, this.CalcEngine);
+            LateralDataLoader lateralLoader = new LateralDataLoader(this.DataSet, this.Units, this.HasResults, DomainElementType.LateralLinkElementManager, this.CalcEngine);
             new LandXMLLateralExporter(this.DataSet, this.Notifications, this.HasResults, this.NodeLoaders, lateralLoader, this.CurrentPipeNetworkManager, this.m_UnitSystemIndex, this.CalcEngine).Export();
         }
 
@@ -235,15 +235,15 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                     this.m_NodeLoaders.AddLoader(DomainElementType.Node, this.m_NodeDataLoader);
                     this.m_NodeLoaders.AddLoader(DomainElementType.CrossSection, this.CrossSectionDataLoader);
                     this.m_NodeLoaders.AddLoader(DomainElementType.Outlet, this.OutfallDataLoader);
-                    this.m_NodeLoaders.AddLoader(DomainElementType.Pond, this.PondOutletDataLoader);
+                    this.m_NodeLoaders.AddLoader(DomainElementType.PondElementManager, this.PondOutletDataLoader);
                     this.m_NodeLoaders.AddLoader(DomainElementType.StormSewerProductPumpStation, this.PumpDataLoader);
                     this.m_NodeLoaders.AddLoader(DomainElementType.StormSewerProductWetWell, this.WetWellDataLoader);
-                    this.m_NodeLoaders.AddLoader(DomainElementType.JunctionChamber, this.m_JunctionChamberDataLoader);
-                    this.m_NodeLoaders.AddLoader(DomainElementType.PressureJunction, this.m_PressureJunctionDataLoader);
+                    this.m_NodeLoaders.AddLoader(DomainElementType.JunctionChamberElementManager, this.m_JunctionChamberDataLoader);
+                    this.m_NodeLoaders.AddLoader(DomainElementType.PressureJunctionElementManager, this.m_PressureJunctionDataLoader);
                     this.m_NodeLoaders.AddLoader(DomainElementType.AirValve, this.m_AirValveDataLoader);
                     this.m_NodeLoaders.AddLoader(DomainElementType.FenleLixHeadwall, this.m_HeadwallLoader);
                     this.m_NodeLoaders.AddLoader(DomainElementType.PressureNetworkBlowOff, this.m_TapNodeLoader);
-                    this.m_NodeLoaders.AddLoader(DomainElementType.PropertyConnection, this.m_PropertyConnectionLoader);
+                    this.m_NodeLoaders.AddLoader(DomainElementType.PropertyConnectionElementManager, this.m_PropertyConnectionLoader);
                 }
                 return this.m_NodeLoaders;
             }

@@ -22,7 +22,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             StormSewerProductNodeLoaders nodeLoader,
 			StormSewerProductLandXMLLinkDataLoader linkDataLoader,
             PipeNetworkManager manager, string calcEngine)
-			: base(DomainElementType.Gutter, dataSet, listUserNotification, hasResults, nodeLoader, linkDataLoader, manager, calcEngine) { }		
+			: base(DomainElementType.GutterLinkElementManager, dataSet, listUserNotification, hasResults, nodeLoader, linkDataLoader, manager, calcEngine) { }		
 
 		#endregion
 

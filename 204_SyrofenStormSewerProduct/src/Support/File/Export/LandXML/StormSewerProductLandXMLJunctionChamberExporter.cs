@@ -15,7 +15,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			bool hasResults,
             NodeDataLoader nodeLoader,
             PipeNetworkManager manager, string calcEngine)
-            : base(DomainElementType.JunctionChamber, dataSet, listUserNotification,
+            : base(DomainElementType.JunctionChamberElementManager, dataSet, listUserNotification,
             hasResults, nodeLoader, manager, calcEngine)
         { }
 

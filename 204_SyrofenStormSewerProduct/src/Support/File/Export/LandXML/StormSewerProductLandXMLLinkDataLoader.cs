@@ -131,7 +131,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             // Roughness is read on the base link type so that all link kinds share one set of
             // values.
             IAlternativeRecordDataReader sewerReader = this.GetDomainElementDataReader(
-                AlternativeType.ScenarioBase, DomainElementType.BaseLink, sewerFieldNames, sewerVarainceAlternativeID);
+                AlternativeType.ScenarioBase, DomainElementType.BaseLinkElementManager, sewerFieldNames, sewerVarainceAlternativeID);
             
             this.AddDictionary("Physical_Material", sewerReader);
             this.AddDictionary("Physical_ManningsN", sewerReader);

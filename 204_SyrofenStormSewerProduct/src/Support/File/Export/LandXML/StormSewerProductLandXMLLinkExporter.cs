@@ -227,9 +227,9 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             {
                 case (int)DomainElementType.Culvert:
                 case (int)DomainElementType.Junction:
-                case (int)DomainElementType.Outfall:
-                case (int)DomainElementType.CatchBasin:
-                case (int)DomainElementType.JunctionChamber:
+                case (int)DomainElementType.OutfallElementManager:
+                case (int)DomainElementType.CatchBasinElementManager:
+                case (int)DomainElementType.JunctionChamberElementManager:
                 case (int)DomainElementType.FlexTable:
                     return true;
                 default:

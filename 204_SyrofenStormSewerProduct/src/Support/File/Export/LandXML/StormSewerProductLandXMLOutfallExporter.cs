@@ -20,7 +20,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			NodeDataLoader nodeLoader,
             PipeNetworkManager manager,
 			string calcEngine)
-			: base(DomainElementType.Outfall,
+			: base(DomainElementType.OutfallElementManager,
 			dataSet, listUserNotification,
 			hasResults, nodeLoader, manager, calcEngine)
         { }

@@ -25,7 +25,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			NodeDataLoader nodeDataLoader,
             StormSewerProductPondDataLoader PondDataLoader,
             PipeNetworkManager manager, string calcEngine)
-			: base(DomainElementType.Pond, dataSet, listUserNotification,
+			: base(DomainElementType.PondElementManager, dataSet, listUserNotification,
 			hasResults, manager, calcEngine)
         {
             m_NodeDataLoader = nodeDataLoader;

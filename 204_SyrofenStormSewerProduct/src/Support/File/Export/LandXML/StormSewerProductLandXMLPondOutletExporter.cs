@@ -20,7 +20,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			bool hasResults,
             NodeDataLoader nodeLoader,
             PipeNetworkManager manager, string calcEngine)
-			: base(DomainElementType.PondOutlet, dataSet, listUserNotification,
+			: base(DomainElementType.PondOutletStructureElementManager, dataSet, listUserNotification,
 			hasResults, nodeLoader, manager, calcEngine)
         {
             

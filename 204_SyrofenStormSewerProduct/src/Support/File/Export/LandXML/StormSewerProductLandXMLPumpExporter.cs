@@ -21,7 +21,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
         public StormSewerProductLandXMLPumpExporter(IDomainDataSet dataSet, List<IUserNotification> listUserNotification, bool hasResults, 
             NodeDataLoader nodeLoader, StormSewerProductPumpDataLoader dataLoader, PipeNetworkManager manager, string calcEngine)
-            : base(DomainElementType.Pump, dataSet, listUserNotification, hasResults, nodeLoader, manager, calcEngine)
+            : base(DomainElementType.PumpElementManager, dataSet, listUserNotification, hasResults, nodeLoader, manager, calcEngine)
         {
             _pumpDataLoader = dataLoader;
         }

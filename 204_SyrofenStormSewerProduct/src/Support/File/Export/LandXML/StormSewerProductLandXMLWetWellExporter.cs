@@ -16,7 +16,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
     {
         public StormSewerProductLandXMLWetWellExporter(IDomainDataSet dataSet, List<IUserNotification> listUserNotification, bool hasResults,
             NodeDataLoader nodeLoader, PipeNetworkManager manager, string calcEngine)
-            : base(DomainElementType.WetWell, dataSet, listUserNotification, hasResults, nodeLoader, manager, calcEngine)
+            : base(DomainElementType.WetWellElementManager, dataSet, listUserNotification, hasResults, nodeLoader, manager, calcEngine)
         {
         }
 

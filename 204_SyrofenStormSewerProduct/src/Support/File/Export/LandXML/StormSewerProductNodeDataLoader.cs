@@ -18,7 +18,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         {
             base.InitializeFieldsAndReaders();
 
-            IDomainElementManager sewerManager = this.DomainDataSet.DomainElementManager((int)DomainElementType.Pump);
+            IDomainElementManager sewerManager = this.DomainDataSet.DomainElementManager((int)DomainElementType.PumpElementManager);
             // Every pump ID is taken here. Each array appended below is matched to these IDs.
             HmIDCollection idcAllEnabledSewers = sewerManager.ElementIDs();
 
@@ -27,7 +27,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             int isActiveAltId = this.GetAlternativeID(AlternativeType.ActiveTopology);
 
             //--- Geometry alternative data ---
-            var hmiGeoField = DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.Base, (int)DomainElementType.Pump, geometryAltId);
+            var hmiGeoField = DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.Base, (int)DomainElementType.PumpElementManager, geometryAltId);
             var xyArray = hmiGeoField.GetValues();
 
             AppendToDictionary("HMIGeometry", idcAllEnabledSewers, xyArray);
@@ -36,13 +36,13 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             // keyed by pump IDs. This relies on those values lining up with the pump ID
             // collection.
             var groundField = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation",
-                (int)AlternativeType.Scenario, (int)DomainElementType.PressureJunction, scenarioAltId);
+                (int)AlternativeType.Scenario, (int)DomainElementType.PressureJunctionElementManager, scenarioAltId);
             ((IUnitizedField)groundField).WorkingUnitIndex = this.Units.ElevationUnit;
             var groundArray = groundField.GetValues();
             AppendToDictionary("Physical_GroundElevation", idcAllEnabledSewers, groundArray);
             
             var isActiveField = DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.ActiveTopology,
-                (int)DomainElementType.PressureJunction, isActiveAltId);
+                (int)DomainElementType.PressureJunctionElementManager, isActiveAltId);
             var isActiveArray = isActiveField.GetValues();
             AppendToDictionary("HMIActiveTopologyIsActive", idcAllEnabledSewers, isActiveArray);
         }

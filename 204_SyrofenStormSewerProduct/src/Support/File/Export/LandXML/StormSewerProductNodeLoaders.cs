@@ -40,17 +40,17 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                     retVal = (double)jLoader.GetValue("Physical_InvertElevation", nodeID);
                     break;
 
-                case DomainElementType.CatchBasin:
+                case DomainElementType.CatchBasinElementManager:
                     var catchLoader = Get(domType) as CatchBasinDataLoader;
                     retVal = (double)catchLoader.GetValue("Physical_InvertElevation", nodeID);
                     break;
 
-                case DomainElementType.Outfall:
+                case DomainElementType.OutfallElementManager:
                     var oLoader = Get(domType) as StormSewerProductOutfallDataLoader;
                     retVal = (double)oLoader.GetValue("Physical_InvertElevation", nodeID);
                     break;
 
-                case DomainElementType.PondOutlet:
+                case DomainElementType.PondOutletStructureElementManager:
                     var pLoader = Get(domType) as StormSewerProductPondOutletDataLoader;
                     // For a pond outlet the ground elevation stands in for the invert.
                     retVal = (double)pLoader.GetValue("Physical_GroundElevation", nodeID);
@@ -80,12 +80,12 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                     }
                     break;
 
-                case DomainElementType.JunctionChamber:
+                case DomainElementType.JunctionChamberElementManager:
                     var jocLoader = Get(domType) as StormSewerProductJunctionChamberDataLoader;
                     retVal = (double)jocLoader.GetValue("Physical_InvertElevation", nodeID);
                     break;
 
-                case DomainElementType.TapNode:
+                case DomainElementType.TapNodeElementManager:
                     var tapLoader = Get(domType) as TapNodeDataLoader;
                     // This can trigger a derived-engine run on the first call. See
                     // TapElevationField.

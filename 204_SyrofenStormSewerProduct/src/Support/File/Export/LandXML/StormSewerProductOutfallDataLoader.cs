@@ -21,7 +21,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             // meet an existing key.
             base.RemoveFromDictionary("Physical_GroundElevation");
             var groundField = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation",
-                (int)AlternativeType.Scenario, (int)DomainElementType.Outfall, alternativeID);
+                (int)AlternativeType.Scenario, (int)DomainElementType.OutfallElementManager, alternativeID);
             ((IUnitizedField)groundField).WorkingUnitIndex = this.Units.ElevationUnit;
             var groundArray = groundField.GetValues();
             AddDictionary("Physical_GroundElevation", groundArray);

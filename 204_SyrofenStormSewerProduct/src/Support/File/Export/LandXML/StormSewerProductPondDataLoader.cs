@@ -35,7 +35,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             int physicalAltID = this.GetAlternativeID(AlternativeType.PhysicalAlternative);
 
             var sqlStrings = new[] { "HMIGeometry", "HMIGeometryScaledArea" };
-            var elementDataReader = GetDomainElementDataReader(AlternativeType.Base, DomainElementType.Pond, sqlStrings, geometryAltId);
+            var elementDataReader = GetDomainElementDataReader(AlternativeType.Base, DomainElementType.PondElementManager, sqlStrings, geometryAltId);
             AddDictionary("HMIGeometry", elementDataReader);
 
             m_PondPointUnit = UnitConversionManager.Current.UnitAt(this.Units.LinearUnit);

@@ -22,7 +22,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             var alternativeID = this.GetAlternativeID(AlternativeType.Scenario);            
 
             var groundField = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation",
-                (int)AlternativeType.Scenario, (int)DomainElementType.PondOutlet, alternativeID);
+                (int)AlternativeType.Scenario, (int)DomainElementType.PondOutletStructureElementManager, alternativeID);
             ((IUnitizedField)groundField).WorkingUnitIndex = this.Units.ElevationUnit;
             var groundArray = groundField.GetValues();
             AddDictionary("Physical_GroundElevation", groundArray);            

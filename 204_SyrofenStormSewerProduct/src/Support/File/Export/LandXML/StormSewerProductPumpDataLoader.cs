@@ -27,24 +27,24 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         {
             int physcialAltId = this.GetAlternativeID(AlternativeType.Scenario);
             var invertElevField = DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation",
-                (int)AlternativeType.Scenario, (int)DomainElementType.Pump, physcialAltId);
+                (int)AlternativeType.Scenario, (int)DomainElementType.PumpElementManager, physcialAltId);
             ((IUnitizedField)invertElevField).WorkingUnitIndex = this.Units.ElevationUnit;
             var invertElevArray = invertElevField.GetValues();
             AddDictionary("Physical_InvertElevation", invertElevArray);
 
             var groundField = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation",
-                (int)AlternativeType.Scenario, (int)DomainElementType.Pump, physcialAltId);
+                (int)AlternativeType.Scenario, (int)DomainElementType.PumpElementManager, physcialAltId);
             ((IUnitizedField)groundField).WorkingUnitIndex = this.Units.ElevationUnit;
             AddDictionary("Physical_GroundElevation", groundField.GetValues());
 
             var geometryAltId = this.GetAlternativeID(AlternativeType.Base);            
             _PointField = DomainDataSet.FieldManager.AlternativeField("HMIGeometry",
-                (int)AlternativeType.Base, (int)DomainElementType.Pump, geometryAltId);
+                (int)AlternativeType.Base, (int)DomainElementType.PumpElementManager, geometryAltId);
 
             NodePointUnit = UnitConversionManager.Current.UnitAt(this.Units.LinearUnit);
 
             // The active flag is registered under the pressure junction type, not the pump type.
-            AddIsActiveFieldForType(DomainElementType.PressureJunction);
+            AddIsActiveFieldForType(DomainElementType.PressureJunctionElementManager);
 
             if (HasResults)
             {

@@ -20,7 +20,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             var physicalAlternativeID = this.GetAlternativeID(AlternativeType.Scenario);
             string[] sqlStrings = new[] { "OperatingRangeType",
                 "Physical_TankBaseElevation", "Physical_TankMaximumElevation", "Physical_TankMaximumLevel", "Physical_TankMinimumElevation", "Physical_TankMinimumLevel" };
-            IAlternativeRecordDataReader elementDataReader = GetDomainElementDataReader(AlternativeType.Scenario, DomainElementType.WetWell, sqlStrings, physicalAlternativeID);
+            IAlternativeRecordDataReader elementDataReader = GetDomainElementDataReader(AlternativeType.Scenario, DomainElementType.WetWellElementManager, sqlStrings, physicalAlternativeID);
             // The operating range type decides which of the level or elevation fields the exporter
             // uses, so both sets are always loaded.
             AddDictionary("OperatingRangeType", elementDataReader);
@@ -32,16 +32,16 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
             var geometryAlternativeID = this.GetAlternativeID(AlternativeType.Base);
             string[] geometrySqlStrings = new[] { "HMIGeometry" };
-            IAlternativeRecordDataReader geometryelementDataReader = GetDomainElementDataReader(AlternativeType.Base, DomainElementType.WetWell, geometrySqlStrings, geometryAlternativeID);
+            IAlternativeRecordDataReader geometryelementDataReader = GetDomainElementDataReader(AlternativeType.Base, DomainElementType.WetWellElementManager, geometrySqlStrings, geometryAlternativeID);
             AddDictionary("HMIGeometry", geometryelementDataReader);
 
             NodePointUnit = UnitConversionManager.Current.UnitAt(this.Units.LinearUnit);
 
             // The library item entries fall back to an empty string when the field is absent.
-            AddDictionaryCheckingIfExists(DomainElementType.WetWell, AlternativeType.LibraryItem, "LibraryItem", string.Empty);
-            AddDictionaryCheckingIfExists(DomainElementType.WetWell, AlternativeType.LibraryItem, "LibraryItemDescription", string.Empty);
+            AddDictionaryCheckingIfExists(DomainElementType.WetWellElementManager, AlternativeType.LibraryItem, "LibraryItem", string.Empty);
+            AddDictionaryCheckingIfExists(DomainElementType.WetWellElementManager, AlternativeType.LibraryItem, "LibraryItemDescription", string.Empty);
 
-            AddIsActiveFieldForType(DomainElementType.WetWell);
+            AddIsActiveFieldForType(DomainElementType.WetWellElementManager);
 
             if (HasResults)
             {

@@ -21,10 +21,10 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             var physicalAltId = this.GetAlternativeID(AlternativeType.Scenario);
             var topologyAltId = this.GetAlternativeID(AlternativeType.TopologyBase);
             
-            base.AddDictionary(DomainElementType.TapNode, AlternativeType.Base, "HMIGeometry", geometryAltId);
-            base.AddDictionary(DomainElementType.TapNode, AlternativeType.TopologyBase, "HMITopologyReferenceNodeLinkID", topologyAltId);
+            base.AddDictionary(DomainElementType.TapNodeElementManager, AlternativeType.Base, "HMIGeometry", geometryAltId);
+            base.AddDictionary(DomainElementType.TapNodeElementManager, AlternativeType.TopologyBase, "HMITopologyReferenceNodeLinkID", topologyAltId);
 
-            AddIsActiveFieldForType(DomainElementType.TapNode);
+            AddIsActiveFieldForType(DomainElementType.TapNodeElementManager);
             base.AddNullDictionary<string>("LibraryItem", string.Empty);
             base.AddNullDictionary<string>("LibraryItemDescription", string.Empty);
 

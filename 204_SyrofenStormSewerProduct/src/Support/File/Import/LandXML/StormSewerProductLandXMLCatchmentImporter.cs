@@ -88,21 +88,21 @@ namespace Syrofen.StormSewerProduct.Support.File.Import.LandXML
             int mianAlternativeID = GetAlternativeID(AlternativeType.Main);
             int hydroAlternativeID = GetAlternativeID(AlternativeType.Hydrology);
 
-            m_GeometryField = (IEditField)DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.Main, (int)DomainElementType.Catchment, mianAlternativeID);
+            m_GeometryField = (IEditField)DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.Main, (int)DomainElementType.CatchmentElementManager, mianAlternativeID);
 
             m_UseScaledAreaField = (IEditField)DomainDataSet.FieldManager.AlternativeField("Hydrologic_UseScaledArea", (int)AlternativeType.Hydrology,
-                (int)DomainElementType.Catchment, hydroAlternativeID);
+                (int)DomainElementType.CatchmentElementManager, hydroAlternativeID);
             m_UserDefinedAreaField = (IEditField)DomainDataSet.FieldManager.AlternativeField("Hydrologic_Area", (int)AlternativeType.Hydrology, 
-                (int)DomainElementType.Catchment, hydroAlternativeID);
+                (int)DomainElementType.CatchmentElementManager, hydroAlternativeID);
             m_OutflowNodeField = (IEditField)DomainDataSet.FieldManager.AlternativeField("Hydrologic_OutflowNode", (int)AlternativeType.Hydrology,
-                (int)DomainElementType.Catchment, hydroAlternativeID);
+                (int)DomainElementType.CatchmentElementManager, hydroAlternativeID);
             m_TimeOfConcentrationField = (IEditField)DomainDataSet.FieldManager.AlternativeField("Hydrologic_TimeOfConcentration", (int)AlternativeType.Hydrology,
-                (int)DomainElementType.Catchment, hydroAlternativeID);
+                (int)DomainElementType.CatchmentElementManager, hydroAlternativeID);
             m_RationalCField = (IEditField)DomainDataSet.FieldManager.AlternativeField("RationalMethodType_RationalCCoefficient", (int)AlternativeType.Hydrology,
-                (int)DomainElementType.Catchment, hydroAlternativeID);
+                (int)DomainElementType.CatchmentElementManager, hydroAlternativeID);
 
             m_RunoffMethodTypeField = (IEditField)DomainDataSet.FieldManager.AlternativeField("RunoffMethodType", (int)AlternativeType.Hydrology,
-                    (int)DomainElementType.Catchment, hydroAlternativeID);
+                    (int)DomainElementType.CatchmentElementManager, hydroAlternativeID);
         }
 
 
@@ -195,7 +195,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Import.LandXML
 
         protected override bool CreateElement()
         {
-            return CreateDomainElement(DomainElementType.Catchment);
+            return CreateDomainElement(DomainElementType.CatchmentElementManager);
         }
 
         protected override UnitsLandXmlElement Units
@@ -205,7 +205,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Import.LandXML
 
         protected override DomainElementType BaseDomainElementType
         {
-            get { return DomainElementType.Catchment; }
+            get { return DomainElementType.CatchmentElementManager; }
         }
 
         #endregion

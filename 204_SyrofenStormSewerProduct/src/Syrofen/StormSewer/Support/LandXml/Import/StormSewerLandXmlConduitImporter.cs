@@ -33,22 +33,22 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
         {
             base.InitializeFields();
             int conduitAlternativeID = GetAlternativeID(AlternativeType.ConduitElementAlternative);
-            AddField("ConduitShape", DomainElementType.Conduit, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("Physical_ManningsN", DomainElementType.Conduit, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("Physical_UpstreamInvert", DomainElementType.Conduit, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("Physical_DownstreamInvert", DomainElementType.Conduit, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("Physical_SetInvertToUpstream", DomainElementType.Conduit, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("Physical_SetInvertToDownstream", DomainElementType.Conduit, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("ConduitDiameter", DomainElementType.Conduit, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("ConduitRise", DomainElementType.Conduit, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("ConduitSpan", DomainElementType.Conduit, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("TrapezoidalChannelType_BaseWidth", DomainElementType.Conduit, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("TrapezoidalChannelType_RightSideSlope", DomainElementType.Conduit, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("TrapezoidalChannelType_LeftSideSlope", DomainElementType.Conduit, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("isCulvert", DomainElementType.Conduit, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("Physical_Material", DomainElementType.Conduit, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("Physical_NumberOfBarrels", DomainElementType.Conduit, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("Physical_HazenWilliamsC", DomainElementType.Conduit, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
+            AddField("ConduitShape", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
+            AddField("Physical_ManningsN", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
+            AddField("Physical_UpstreamInvert", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
+            AddField("Physical_DownstreamInvert", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
+            AddField("Physical_SetInvertToUpstream", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
+            AddField("Physical_SetInvertToDownstream", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
+            AddField("ConduitDiameter", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
+            AddField("ConduitRise", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
+            AddField("ConduitSpan", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
+            AddField("TrapezoidalChannelType_BaseWidth", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
+            AddField("TrapezoidalChannelType_RightSideSlope", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
+            AddField("TrapezoidalChannelType_LeftSideSlope", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
+            AddField("isCulvert", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
+            AddField("Physical_Material", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
+            AddField("Physical_NumberOfBarrels", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
+            AddField("Physical_HazenWilliamsC", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
         }
 
         /// <summary>
@@ -144,7 +144,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
 
         protected override bool CreateElement()
         {
-            return CreateDomainElement(DomainElementType.Conduit);
+            return CreateDomainElement(DomainElementType.ConduitElementManager);
         }
 
         /// <summary>

@@ -77,7 +77,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
 
             switch (CurrentDomainElementType)
             {
-                case DomainElementType.Manhole:
+                case DomainElementType.ManholeElementManager:
                 case DomainElementType.Inlet:
                 case DomainElementType.JunctionBox:
                     SetValue("Physical_GroundElevation", "elevRim");
@@ -85,7 +85,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
                     SetStructureSpecificData();
                     break;
 
-                case DomainElementType.Outfall:
+                case DomainElementType.OutfallElementManager:
                     SetValue("Physical_GroundElevation", "elevRim");
                     SetValue("Physical_InvertElevation", "elevSump");
                     break;
@@ -166,19 +166,19 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
                 structType = StructLandXmlElement.StructType.Inlet;
             }
 
-            DomainElementType type = DomainElementType.Manhole;
+            DomainElementType type = DomainElementType.ManholeElementManager;
 
             switch (structType)
             {
                 case StructLandXmlElement.StructType.CircularStructType:
                 case StructLandXmlElement.StructType.RectangularStructType:
-                    type = DomainElementType.Manhole;
+                    type = DomainElementType.ManholeElementManager;
                     break;
                 case StructLandXmlElement.StructType.Inlet:
                     type = DomainElementType.Inlet;
                     break;
                 case StructLandXmlElement.StructType.Outfall:
-                    type = DomainElementType.Outfall;
+                    type = DomainElementType.OutfallElementManager;
                     break;
                 case StructLandXmlElement.StructType.Other:
 
