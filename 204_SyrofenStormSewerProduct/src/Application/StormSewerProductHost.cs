@@ -16,7 +16,6 @@ using Syrofen.Support.Units;
 using Syrofen.StormSewerProduct.Adapting.Collections.SWMM;
 using Syrofen.StormSewerProduct.Adapting.Domain.Points;
 using Syrofen.StormSewerProduct.Adapting.Domain.Polygons;
-using Syrofen.StormSewerProduct.Application.Alternatives;
 using Syrofen.StormSewerProduct.Drawing;
 using Syrofen.StormSewerProduct.EditorModel.Collections;
 using Syrofen.StormSewerProduct.EditorModel.Collections.Components;
@@ -26,7 +25,6 @@ using Syrofen.StormSewerProduct.EditorModel.Components.DTM;
 using Syrofen.StormSewerProduct.Support;
 using Syrofen.StormSewerProduct.Support.Actions;
 using Syrofen.StormSewerProduct.Support.DTM;
-using Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM;
 using Syrofen.StormSewerProduct.Support.Network;
 
 
