@@ -15,7 +15,6 @@ using Syrofen.Framework.EditorModel;
 using Syrofen.Domain;
 using Syrofen.StormSewer.Application;
 using Syrofen.Domain.StormSewer;
-using Syrofen.StormSewer.Application.Graphical;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Mapping.Support;
 using Syrofen.Mapping.Application;
@@ -571,7 +570,7 @@ namespace Syrofen.StormSewerProduct.Application
          IrregularChannelEditorFormModel irregularChannelEditorFormModel = null;
          switch ((DomainElementType)irregularSectionEditorParentDomainEditorModel.ElementTypeID)
          {
-            case DomainElementType.Conduit:
+            case DomainElementType.ConduitElementManager:
                IrregularChannelEditorUserControlModelBase irregularChannelEditorUserControlModel =
                   NewConduitIrregularSectionEditorFormModel(irregularSectionEditorParentDomainEditorModel);
                irregularChannelEditorFormModel = new IrregularChannelEditorFormModel(this.ApplicationModel, irregularChannelEditorUserControlModel);

@@ -1,20 +1,14 @@
 using System.Collections.Generic;
 using Syrofen.Domain;
-using Syrofen.Domain.FenleLix;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.ModelingObjects.StormSewer;
 using Syrofen.Framework.Application;
 using Syrofen.StormSewerProduct.Application;
 using Syrofen.StormSewer.Drawing;
 using Syrofen.StormSewerProduct.Support.Actions;
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Globals;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
-using Syrofen.StormSewerProduct.Application.Analysis;
-using Syrofen.StormSewerProduct.Application.View;
-using Syrofen.Support.Activities;
 using Syrofen.StormSewerProduct.Support.Drawing;
 using Syrofen.StormSewerProduct.Support.Actions.Drawing;
 
@@ -40,10 +34,10 @@ namespace Syrofen.StormSewerProduct.Drawing
         {
             switch ( (DomainElementType)elementTypeID )
             {
-                case DomainElementType.Conduit:
+                case DomainElementType.ConduitElementManager:
                 case DomainElementType.ControlStructure:
                 case DomainElementType.Energy_Elhp_Weir:
-                case DomainElementType.Pump:
+                case DomainElementType.PumpElementManager:
                 case DomainElementType.StressPipe:
                     return true;
                 default:
@@ -59,7 +53,7 @@ namespace Syrofen.StormSewerProduct.Drawing
             if( elementTypeID == (int)Syrofen.Domain.DomainElementType.Subcatchment 
                 || elementTypeID == (int)Syrofen.Domain.DomainElementType.Swale 
                 || elementTypeID == (int)Syrofen.Domain.DomainElementType.Basin
-                || elementTypeID == (int)Syrofen.Domain.DomainElementType.Pond)
+                || elementTypeID == (int)Syrofen.Domain.DomainElementType.PondElementManager)
             {
                 return true;
             }
@@ -76,7 +70,7 @@ namespace Syrofen.StormSewerProduct.Drawing
         /// </summary>
         protected override bool DoesLinkTypeSupportControlStructure(int linkElementTypeId)
         {
-            return linkElementTypeId == (int)DomainElementType.Conduit;
+            return linkElementTypeId == (int)DomainElementType.ConduitElementManager;
         }
         
         /// <summary>

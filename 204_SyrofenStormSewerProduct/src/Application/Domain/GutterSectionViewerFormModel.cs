@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Syrofen.Domain.IModel;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.StormSewer.Library.DataLoaders;
@@ -25,7 +24,6 @@ using Syrofen.StormSewerProduct.Support.Application;
 using Syrofen.StormSewerProduct.Application.Scenarios;
 using Syrofen.StormSewerProduct.Support.DTM;
 using Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM;
-using Syrofen.StormSewerProduct.Support.EditorModel.Hmi.Grid;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
@@ -279,7 +277,7 @@ namespace Syrofen.StormSewerProduct.Application.Domain {
 		}
 
 		private IPropertyGridEditorModel CreateGutterEditorModel() {
-			IPropertyGridEditorModel model = ((StormSewerProductEditorModelFactory)DomainApplicationModel.EditorModelFactory).PropertyGridEditorModelFor(DomainElementType.Gutter, Navigator.CurrentGutter.GutterID) as IPropertyGridEditorModel;
+			IPropertyGridEditorModel model = ((StormSewerProductEditorModelFactory)DomainApplicationModel.EditorModelFactory).PropertyGridEditorModelFor(DomainElementType.GutterLinkElementManager, Navigator.CurrentGutter.GutterID) as IPropertyGridEditorModel;
 			return model;
 		}
 
@@ -444,7 +442,7 @@ namespace Syrofen.StormSewerProduct.Application.Domain {
 				return;
 			HandlingElementsChanged = true;
 			try {
-                if (e.ElementTypeID == (int)DomainElementType.Gutter) {
+                if (e.ElementTypeID == (int)DomainElementType.GutterLinkElementManager) {
                     // If the current gutter was deleted, navigate to the nearest existing gutter
 				    if (e.ElementChangeType == ElementChangeType.Delete) {
 				        // For a deleted current gutter, search downstream first for a gutter that

@@ -10,7 +10,6 @@ using Syrofen.Support.User;
 using Syrofen.Support.Support;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Support;
-using Syrofen.Support.Display;
 using Syrofen.Support.Units;
 using Syrofen.Domain;
 
@@ -267,7 +266,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
         {
             editId = m_intOriginalEditId;
             // One Add notification covers every row added in the batch rather than one per row.
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Add, BatchAddedIndicies));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsAdded, BatchAddedIndicies));
 
             // We have to re-initialize this because BeingBatchEdit/EndBatchEdit calls are interspersed by
             // calls to BatchAddNew and BeginBatchEdit/EndBatchEdit are symetrical. This is not exactly how

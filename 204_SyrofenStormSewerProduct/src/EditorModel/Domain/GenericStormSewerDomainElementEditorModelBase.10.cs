@@ -14,13 +14,10 @@ using Syrofen.Drawing;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Framework.Windows.Forms.Components;
 using DrawingActions = Syrofen.Drawing.Control.Support.Actions;
-using DomainObjectsSupport = Syrofen.Domain.ModelingObjects.Support;
 using Syrofen.StormSewer.EditorModel.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.LibraryObjects;
-using Syrofen.StormSewer.EditorModel.Domain.PowerAdapters;
 using Syrofen.StormSewer.Support.EditorModel.Domain;
-using Syrofen.Domain.Support;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using System.Data;
 using Syrofen.StormSewerProduct.Support.Actions;
@@ -632,7 +629,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // all shapes then appear in the list.
                 if (iCatCondShp != -1)
                 {
-                    catCondFilter.Add(catCondShpFld, ComparisonOperator.Equal, iCatCondShp);
+                    catCondFilter.Add(catCondShpFld, ComparisonOperator.EqualTo, iCatCondShp);
                 }
                 HmIDCollection condIDs = (HmIDCollection)mm.SelectElementIDs(new SortContextCollection(), catCondFilter);
 

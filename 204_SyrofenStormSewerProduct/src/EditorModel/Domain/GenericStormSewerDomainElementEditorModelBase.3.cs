@@ -6,49 +6,31 @@ using System.Resources;
 using System.Windows.Forms;
 
 using Syrofen.Calculations.Dynamic;
-using Syrofen.Calculations.Dynamic.Library;
 using Syrofen.Calculations.HydrologyAndHydraulics;
-using Syrofen.Calculations.Support.Domain;
-using Syrofen.Calculations.Support.Library;
 using Syrofen.DesignStandards.Forms;
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Domain.DomainDataSet;
-using Syrofen.Domain.DomainElementManager;
-using Syrofen.Domain.HmiExceptions;
-using Syrofen.Domain.Input;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
-using Syrofen.Domain.ModelingObjects.Dynamic.Library;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Drawing;
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Hatcher;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Features;
-using Syrofen.Framework.UserReporting;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Mapping;
-using Syrofen.Solvers.Hec22;
 using Syrofen.StormSewer.EditorModel.Domain;
 using Syrofen.StormSewerProduct.Forms;
 using Syrofen.StormSewerProduct.Forms.Alternatives;
-using Syrofen.StormSewerProduct.Forms.Dialogs;
 using Syrofen.StormSewerProduct.Library;
-using Syrofen.StormSewerProduct.Properties;
 using Syrofen.StormSewerProduct.Support;
 using Syrofen.StormSewerProduct.Support.Actions;
-using Syrofen.StormSewerProduct.Support.Analysis;
-using Syrofen.StormSewerProduct.Support.Formatting;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Water.Forms.Support.Domain;
-using Syrofen.Water.Support.Presentation;
-using Syrofen.Water.Support.Tcp;
 
 #pragma warning disable 618
 namespace Syrofen.StormSewerProduct.EditorModel.Domain
@@ -172,7 +154,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         if (structureConduitToID > 0 && (Manager.DomainDataSet.Exists(structureConduitToID)))
                         {
                             DomainElementType elementType = (DomainElementType)Manager.DomainDataSet.DomainElementTypeID(structureConduitToID);
-                            if (elementType == DomainElementType.Manhole || elementType == DomainElementType.Inlet || elementType == DomainElementType.Structure)
+                            if (elementType == DomainElementType.ManholeElementManager || elementType == DomainElementType.Inlet || elementType == DomainElementType.Structure)
                             {
                                 //check that the element ID is the HEC-22 method
                                 IField controllingField2 = Manager.DomainDataSet.FieldManager.DomainElementField("HeadlossMethod", (int)DSPopulationRule.SubTableID, Manager.DomainDataSet.DomainElementTypeID(structureConduitToID));
@@ -186,7 +168,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         }
                         return false;
                     }
-                    else if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.Manhole || ElementTypeID == (int)DomainElementType.Structure)
+                    else if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.ManholeElementManager || ElementTypeID == (int)DomainElementType.Structure)
                     {
                         // check the headloss method of this element
                         controllingField = DomainElementField("HeadlossMethod", "Headloss");
@@ -224,7 +206,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         if (structureConduitToID > 0 && (Manager.DomainDataSet.Exists(structureConduitToID)))
                         {
                             DomainElementType elementType = (DomainElementType)Manager.DomainDataSet.DomainElementTypeID(structureConduitToID);
-                            if (elementType == DomainElementType.Manhole || elementType == DomainElementType.Inlet || elementType == DomainElementType.Structure)
+                            if (elementType == DomainElementType.ManholeElementManager || elementType == DomainElementType.Inlet || elementType == DomainElementType.Structure)
                             {
                                 //check that the element ID is the HEC-22 method
                                 IField controllingField2 = Manager.DomainDataSet.FieldManager.DomainElementField("HeadlossMethod", (int)DSPopulationRule.SubTableID, Manager.DomainDataSet.DomainElementTypeID(structureConduitToID));
@@ -240,7 +222,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         }
                         return false;
                     }
-                    else if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.Manhole || ElementTypeID == (int)DomainElementType.Structure)
+                    else if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.ManholeElementManager || ElementTypeID == (int)DomainElementType.Structure)
                     {
                         // check the headloss method of this element
                         controllingField = DomainElementField("HeadlossMethod", "Headloss");
@@ -266,7 +248,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         if (structureConduitToID > 0 && (Manager.DomainDataSet.Exists(structureConduitToID)))
                         {
                             DomainElementType elementType = (DomainElementType)Manager.DomainDataSet.DomainElementTypeID(structureConduitToID);
-                            if (elementType == DomainElementType.Manhole || elementType == DomainElementType.Inlet || elementType == DomainElementType.Structure)
+                            if (elementType == DomainElementType.ManholeElementManager || elementType == DomainElementType.Inlet || elementType == DomainElementType.Structure)
                             {
                                 //check that the element ID is the HEC-22 method
                                 IField controllingField2 = Manager.DomainDataSet.FieldManager.DomainElementField("HeadlossMethod", (int)DSPopulationRule.SubTableID, Manager.DomainDataSet.DomainElementTypeID(structureConduitToID));
@@ -282,7 +264,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         }
                         return false;
                     }
-                    else if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.Manhole || ElementTypeID == (int)DomainElementType.Structure)
+                    else if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.ManholeElementManager || ElementTypeID == (int)DomainElementType.Structure)
                     {
                         // check the headloss method of this element
                         controllingField = DomainElementField("HeadlossMethod", "Headloss");
@@ -302,7 +284,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 case "Hec22ThirdEditionNodeResults_TotalStructureEnergyLosses":
 
                     // Only displayed if headloss method type is HEC-22 3rd Ed
-                    if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.Manhole || ElementTypeID == (int)DomainElementType.Structure)
+                    if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.ManholeElementManager || ElementTypeID == (int)DomainElementType.Structure)
                     {
                         // check the headloss method of this element
                         controllingField = DomainElementField("HeadlossMethod", "Headloss");
@@ -340,7 +322,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 case "GVFAashtoHeadlossResults_StructureShapingCorrectionFactor":
                 case "GVFAashtoHeadlossResults_UnadjustedHeadloss":
                     //The AASHTO Headloss results only applies when they're using the AASHTO headloss method
-                    if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.Manhole || ElementTypeID == (int)DomainElementType.Structure)
+                    if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.ManholeElementManager || ElementTypeID == (int)DomainElementType.Structure)
                     {
                         // check the headloss method of this element
                         controllingField = DomainElementField("HeadlossMethod", "Headloss");

@@ -3,19 +3,16 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Domain;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Domain.ModelingObjects;
 
 using Syrofen.StormSewer.Library;
-using Syrofen.StormSewer.ElementListProvider;
 using Syrofen.StormSewer.Adapting;
 using Syrofen.StormSewer.Library.StormEvents;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Domain;
-using Syrofen.StormSewer.Library.StormEventContributions;
 using Syrofen.StormSewer.EditorModel.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.StormSewerProduct.Support.Actions;
@@ -91,7 +88,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     IField stormIdentifierField = colMgr.Field(StandardSupportElementTypeName.StormEventsCollection_StormIdentifier);
 
                     FilterContextCollection fcc = new FilterContextCollection();
-                    fcc.Add(stormIdentifierField, ComparisonOperator.Equal, stormEventId);
+                    fcc.Add(stormIdentifierField, ComparisonOperator.EqualTo, stormEventId);
 
                     ICrossElementFieldListManager stormCrossManager = stormEventManager.CrossElementFieldListManager(StandardSupportElementTypeName.StormEventsCollection, 
                         new SortContextCollection(), fcc);
@@ -298,7 +295,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                     // one shape only, and the solver check is skipped.
                                     if (gutterShapeID >= 0) // if there is a particular shape selected in the shape combo box only show the catalog items of that shape
                                     {
-                                        FilterContext shapeFilter = new FilterContext(shapeTypeField, ComparisonOperator.Equal, gutterShapeID);
+                                        FilterContext shapeFilter = new FilterContext(shapeTypeField, ComparisonOperator.EqualTo, gutterShapeID);
                                         fcc.Add(shapeFilter);
                                     }
                                     else

@@ -1,56 +1,21 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Syrofen.Calculations.GravityDerived.DomainObjects;
-using Syrofen.Calculations.GravityDerived.DomainObjects.Definitions;
-using Syrofen.Calculations.StormSewer.DomainObjects;
 using Syrofen.Calculations.SWMM;
-using Syrofen.Calculations.SWMM.DomainObjects.Definitions;
-using Syrofen.Diagnostics;
 using Syrofen.Domain;
-using Syrofen.Domain.ChartAndReport;
-using Syrofen.Domain.Dynamic.DomainObjects;
-using Syrofen.Domain.HeadlossAndFlow;
-using Syrofen.Domain.Hsm2d;
-using Syrofen.Domain.HydrologyAndHydraulics;
-using Syrofen.Domain.LibraryObjects.Definitions;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.StormWater;
-using Syrofen.Extraction.Terrain.Saf;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.List;
-using Syrofen.Support.Collections;
-using Syrofen.Support.Conversion;
 using Syrofen.DesignStandards;
-using Syrofen.Support.DesignStandards;
-using Syrofen.DesignStandards.Domain;
-using Syrofen.Support.Environment;
-using Syrofen.Support.InterScenario;
-using Syrofen.Support.NumericalAnalysis;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.StormSewer.Calculations;
 using Syrofen.LoadBuilder.StormSewer;
 using Syrofen.StormSewer.EditorModel.Domain;
-using Syrofen.StormSewer.EditorModel.Domain.IDEditorModels;
-using Syrofen.StormSewer.EditorModel.Domain.ListItem;
 using Syrofen.Support.LandXML;
-using Syrofen.StormSewer.HydraulicAndHydrologicDocument;
-using Syrofen.Domain.FenleLix;
-using Syrofen.StormSewer.Calculations.EngineDataManagement;
 using Syrofen.Drawing.Domain;
-using Syrofen.Framework.EnvironmentOverride;
-using Syrofen.Framework.Windows.Forms.Dialogs;
-using Syrofen.StormSewer.EditorModel.Domain.CatchAllEditorModels;
-using Syrofen.Support.Plugin;
-using Syrofen.Support.Options;
-using Syrofen.Calculations.HydraulicAndHydrologic.DomainObjects;
-using Syrofen.StormSewer.Calculations.DynamicEngine;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Support.Extensions;
-using Syrofen.Domain.DTO;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Domain
 {
@@ -370,20 +335,20 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         switch (typeValue)
                         {
                             // For these node types the flag is shown and the user's value is kept.
-                            case DomainElementType.Manhole:
+                            case DomainElementType.ManholeElementManager:
                             case DomainElementType.Catchbasin:
-                            case DomainElementType.Pond:
-                            case DomainElementType.WetWell:
+                            case DomainElementType.PondElementManager:
+                            case DomainElementType.WetWellElementManager:
                             case DomainElementType.CrossSectionNode:
                             case DomainElementType.PressureJunctionNode:
                             case DomainElementType.RENDATIAGradeControlElement:
-                            case DomainElementType.PropertyConnection:
+                            case DomainElementType.PropertyConnectionElementManager:
                                 {
                                     return true;
                                 }
 
                             // Outfalls and junctions force the invert to follow the node.
-                            case DomainElementType.Outfall:
+                            case DomainElementType.OutfallElementManager:
                             case DomainElementType.Junction:
                                 {
                                     (field as IEditField).SetValue(elementID, true);
@@ -426,19 +391,19 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                             nodeId2);
                         switch (typeValue)
                         {
-                            case DomainElementType.Manhole:
+                            case DomainElementType.ManholeElementManager:
                             case DomainElementType.Catchbasin:
-                            case DomainElementType.Pond:
-                            case DomainElementType.WetWell:
+                            case DomainElementType.PondElementManager:
+                            case DomainElementType.WetWellElementManager:
                             case DomainElementType.CrossSectionNode:
                             case DomainElementType.PressureJunctionNode:
                             case DomainElementType.RENDATIAGradeControlElement:
-                            case DomainElementType.PropertyConnection:
+                            case DomainElementType.PropertyConnectionElementManager:
                                 {
                                     return true;
                                 }
 
-                            case DomainElementType.Outfall:
+                            case DomainElementType.OutfallElementManager:
                             case DomainElementType.Junction:
                                 {
                                     (field as IEditField).SetValue(elementID, true);

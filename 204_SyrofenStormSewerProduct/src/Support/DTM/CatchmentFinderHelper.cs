@@ -3,30 +3,19 @@ using System.Collections;
 using System.Collections.Generic;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.User.Support;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.View;
 using Syrofen.Framework.Windows;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Plugin;
-using Syrofen.Framework.Subscriber;
-using Syrofen.Support.Application;
 using Syrofen.Support.Library;
 using Syrofen.Domain;
-using Syrofen.Domain.Analysis;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingObjects.Support;
 using Syrofen.Domain.LibraryObjects;
-using Syrofen.Domain.Utility;
 using Syrofen.StormSewerProduct;
 using Syrofen.StormSewerProduct.Support.EditorModel;
 using Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polygons;
-using Syrofen.Support.Support.ElementIdSequential;
-using Syrofen.Support.Support.LinkedObservation;
 using Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM;
 using Syrofen.MX;
-using Syrofen.Support.Logging;
 
 namespace Syrofen.StormSewerProduct.Support.DTM
 {
@@ -82,7 +71,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
             FilterContextCollection filter = new FilterContextCollection();
 
             // Only junctions in the active topology are candidates.
-            filter.Add(activeTopologyField, ComparisonOperator.Equal, true);
+            filter.Add(activeTopologyField, ComparisonOperator.EqualTo, true);
 
             HmIDCollection activeJunctionIds = (HmIDCollection)junctionManager.SelectElementIDs(new SortContextCollection(), filter);
 
@@ -183,7 +172,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
             // Apply filter to junctions, only select those junctions that are active.
             FilterContextCollection filter = new FilterContextCollection();
 
-            filter.Add(activeTopologyField, ComparisonOperator.Equal, true);
+            filter.Add(activeTopologyField, ComparisonOperator.EqualTo, true);
 
             HmIDCollection activeJunctionIds = (HmIDCollection)junctionManager.SelectElementIDs(new SortContextCollection(), filter);
 
@@ -334,7 +323,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
 			IField primaryField = manager.DomainElementField("Hydrologic_OutflowNode", "Hydrologic");
 
 			FilterContextCollection contexts = new FilterContextCollection();
-			contexts.Add(primaryField, ComparisonOperator.Equal, catchbasinId);
+			contexts.Add(primaryField, ComparisonOperator.EqualTo, catchbasinId);
 
 			HmIDCollection catchmentIds = (HmIDCollection)manager.SelectElementIDs(new SortContextCollection(), contexts);
 			// Zero or several catchments with this outflow node both return id 0, with the count
@@ -459,7 +448,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
             // Apply filter to junctions, only select those junctions that are active.
             FilterContextCollection filter = new FilterContextCollection();
 
-            filter.Add(activeTopologyField, ComparisonOperator.Equal, true);
+            filter.Add(activeTopologyField, ComparisonOperator.EqualTo, true);
 
             HmIDCollection activeJunctionIds = (HmIDCollection)junctionManager.SelectElementIDs(new SortContextCollection(), filter);
 

@@ -2,9 +2,7 @@ using System;
 using System.Linq;
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Domain.LibraryObjects.DataObjects;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingObjects.DataObjects;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
@@ -256,7 +254,7 @@ namespace Syrofen.StormSewerProduct.Support.Domain
         {
             IField labelField = elementManager.ModelingElementField("Label");
             FilterContextCollection filterContextCollection = new FilterContextCollection();
-            filterContextCollection.Add(labelField, ComparisonOperator.Equal, catalogLabel);
+            filterContextCollection.Add(labelField, ComparisonOperator.EqualTo, catalogLabel);
             filterContextCollection.UseSmartLabels = true;
 
             using (IHmIDDelayedCollection elementIds = elementManager.SelectElementIDs(new SortContextCollection(), filterContextCollection))

@@ -3,58 +3,31 @@ using System.Collections;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
-using Syrofen.Domain.SmartGeometry;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Domain.StormSewer.Support.Components.Hydraulics;
-using Syrofen.Enumerations;
-using Syrofen.EventChannelCore;
 using Syrofen.Framework;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Math;
 using Syrofen.ScenarioComparison.Domain;
 using Syrofen.StormSewer;
-using Syrofen.StormSewer.Application.Components.BoundaryConditions;
 using Syrofen.StormSewer.Application.Components.Hydraulics;
 using Syrofen.StormSewer.Calculations;
 using Syrofen.StormSewer.EditorModel.PondMaker;
-using Syrofen.StormSewer.Support.Components.Graph;
 using Syrofen.StormSewer.Support.PondMaker;
-using Syrofen.StormSewer.Support.Project;
-using Syrofen.StormSewer.Support.Selectors;
-using Syrofen.StormSewer.Support.Window;
-using Syrofen.Support.Adapting;
-using Syrofen.Support.Conversion;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.LandXML;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.StormSewerProduct.Application;
 using Syrofen.StormSewerProduct.Application.Components.Hydraulics;
-using Syrofen.StormSewerProduct.Application.Forms;
-using Syrofen.StormSewerProduct.Domain;
-using Syrofen.StormSewerProduct.Domain.BoundaryConditions;
-using Syrofen.StormSewerProduct.Domain.Hydraulics;
 using Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydraulics;
 using Syrofen.StormSewerProduct.EditorModel.Collections.Components.Calculators;
 using Syrofen.StormSewerProduct.EditorModel.PondMaker;
-using Syrofen.Domain.DataExchange.InfoWorks;
 using Syrofen.StormSewerProduct.Application.Components.Calculators;
-using Syrofen.StormSewerProduct.Domain.CalculationOptions;
-using Syrofen.StormSewerProduct.Domain.SizingRules;
-using presm = Syrofen.StormSewer.Presentation.UserInterface.Resources.Messages;
-using prm = Syrofen.StormSewer.Resources.ProductEditionMessages;
-using psm = Syrofen.StormSewer.Presentation.UserInterface.Resources.Messages;
-using rm = Syrofen.StormSewer.Resources.Messages;
 using ssp = Syrofen.StormSewerProduct.Application.StormSewerProductParentFormModel;
 using GraphResources = Syrofen.StormSewer.Support.Components.Graph.Resources;
-using hm = Syrofen.StormSewerProduct.Application.Resources.Messages;
-using sspm = Syrofen.StormSewerProduct.Presentation.Resources.Messages;
-using sspre = Syrofen.StormSewerProduct.Application.Resources.ProductEditionMessages;
-using selm = Syrofen.StormSewer.Presentation.UserInterface.Resources.Messages;
 
 
 namespace Syrofen.StormSewerProduct.Support.PondMaker
@@ -115,7 +88,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
 		{
 			// The topology data is fixed and typed as PondOutlet, so every model from here starts
 			// from the same outlet-structure settings.
-			return new StormSewerProductCompositeOutletStructureUserControlModel(ApplicationModel, true, ownerWindow, pondmakerHandler, new OutletStructureTopologyData(false, false, 0, 0, 0, DomainElementType.PondOutlet, 0, 0, 0));
+			return new StormSewerProductCompositeOutletStructureUserControlModel(ApplicationModel, true, ownerWindow, pondmakerHandler, new OutletStructureTopologyData(false, false, 0, 0, 0, DomainElementType.PondOutletStructureElementManager, 0, 0, 0));
 		}
 
 		public override IEngineWrapperForPondMaker NewEngineWrapperForPondMaker(IDomainProject project)

@@ -5,7 +5,6 @@ using Syrofen.Support.User;
 using Syrofen.Support.Library;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
-using View = Syrofen.Framework.View;
 
 namespace Syrofen.StormSewerProduct.Adapting.Components.Hydrology
 {
@@ -34,11 +33,11 @@ namespace Syrofen.StormSewerProduct.Adapting.Components.Hydrology
 		#endregion
 
 		/// <summary>
-		/// Returns the data-type that this field definition supports. Always FieldDataType.String.
+		/// Returns the data-type that this field definition supports. Always FieldDataType.Text.
 		/// </summary>
 		public override FieldDataType FieldDataType
 		{
-			get{ return FieldDataType.String; }
+			get{ return FieldDataType.Text; }
 		}
 
 		/// <summary>

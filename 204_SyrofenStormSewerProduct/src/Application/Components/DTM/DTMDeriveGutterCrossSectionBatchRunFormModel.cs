@@ -5,7 +5,6 @@ using Syrofen.Mapping.Support;
 using Syrofen.StormSewerProduct.EditorModel.Components.DTM;
 using Syrofen.StormSewerProduct.Support.Actions;
 using Syrofen.StormSewerProduct.Support.Actions.Tools;
-using Syrofen.StormSewerProduct.Support.CompositeNumericalMethod;
 using Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -324,7 +323,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.DTM
 			FilterContextCollection allActiveTopologyFilter = new FilterContextCollection();
 
 			// The filter keeps only gutters whose active-topology value is true.
-			allActiveTopologyFilter.Add( activeTopologyField, ComparisonOperator.Equal, true );
+			allActiveTopologyFilter.Add( activeTopologyField, ComparisonOperator.EqualTo, true );
 
 			HmIDCollection allGutterIds = (HmIDCollection)allGutterElementManager.SelectElementIDs( new SortContextCollection(), allActiveTopologyFilter );
 			return allGutterIds;

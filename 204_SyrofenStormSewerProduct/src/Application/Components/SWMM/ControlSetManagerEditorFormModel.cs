@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using Syrofen.Calculations.StormSewer.Domain;
-using Syrofen.Calculations.StormSewer.StormSewerManagement;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework;
@@ -14,7 +13,6 @@ using Syrofen.StormSewerProduct.EditorModel.Components.SWMM;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Windows.Forms.Reporting.Application;
 using Syrofen.Framework.Adapting;
-using StormSewerToken = Syrofen.StormSewerProduct.Support.StormSewerProductTokens;
 
 
 namespace Syrofen.StormSewerProduct.Application.Components.SWMM

@@ -10,8 +10,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
-using Syrofen.Presentation.NumericFormatting;
-using Syrofen.Framework.ApplicationFramework;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
 {
@@ -251,7 +249,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
         }
         catch (Exception e)
         {
-          TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Warning, this, "UpdateHWFromPondMakerPond", e);
+          TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Caution, this, "UpdateHWFromPondMakerPond", e);
         }
       }
 

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using Syrofen.Support.Calculation;
-using Syrofen.Support.Plugin;
 
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
@@ -11,7 +9,6 @@ using Syrofen.Support.Support;
 
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Plugin;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.StormSewerProduct.Support.Results.Scenarios;
@@ -47,7 +44,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 
             ArrayList addedFieldDefinitions = new ArrayList();
 
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reset, addedFieldDefinitions));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, addedFieldDefinitions));
         }
 
         public void HandleProjectChanged(ProjectEventArgs apea)
@@ -71,7 +68,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 
             ArrayList addedFieldDefinitions = new ArrayList();
 
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reset, addedFieldDefinitions));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, addedFieldDefinitions));
         }
 
         public void HandleScenarioChanged(ScenarioChangedEventArgs e)
@@ -99,7 +96,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 
                 ArrayList addedFieldDefinitions = new ArrayList();
 
-                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reset, addedFieldDefinitions));
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, addedFieldDefinitions));
             }
         }
 
@@ -416,7 +413,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             InitializeFieldDefinitions();
 
             ArrayList addedFieldDefinitions = new ArrayList();
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reset, addedFieldDefinitions));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, addedFieldDefinitions));
         }
 
         /// <summary>

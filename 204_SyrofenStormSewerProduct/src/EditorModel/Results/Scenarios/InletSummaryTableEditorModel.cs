@@ -11,8 +11,6 @@ using Syrofen.StormSewer.Support.Results;
 using Syrofen.Support.Support;
 using Syrofen.StormSewer.Support;
 using Syrofen.StormSewerProduct.Support.Results.Scenarios;
-using Syrofen.Domain.StormSewer.Element;
-using Syrofen.Framework.Events;
 using System.Collections.Generic;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
@@ -133,7 +131,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
     {
       IField activeField = Manager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
       FilterContextCollection allFilters = new FilterContextCollection();
-      allFilters.Add(activeField, ComparisonOperator.Equal, true);
+      allFilters.Add(activeField, ComparisonOperator.EqualTo, true);
       allFilters.AdditionalFilterStringToFieldsMap["HMIActiveTopologyIsActive"] = activeField;
 
       ElementIds = Manager.SelectElementIDs(new SortContextCollection(), allFilters);

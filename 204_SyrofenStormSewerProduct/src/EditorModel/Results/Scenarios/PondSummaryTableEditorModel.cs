@@ -4,7 +4,6 @@ using System.Collections;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.StormSewer.Support.Results;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.LandXML;
 using Syrofen.Support.Support;
 
@@ -55,7 +54,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 			}
 			else
 			{
-				OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ReloadAll, new ArrayList()));
+				OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 			}
 		}
 
@@ -178,7 +177,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 			// never appear.
 			IField activeTopologyIsActiveField = ((IDomainElementManager)Manager).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
 			FilterContextCollection filters = new FilterContextCollection();
-			filters.Add(activeTopologyIsActiveField, ComparisonOperator.Equal, true);
+			filters.Add(activeTopologyIsActiveField, ComparisonOperator.EqualTo, true);
 			// Registers the field under its name as well, so the filter text can be resolved back
 			// to this field.
 			filters.AdditionalFilterStringToFieldsMap["HMIActiveTopologyIsActive"] = activeTopologyIsActiveField;

@@ -6,7 +6,6 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.StormSewerProduct.EditorModel.Results.Scenarios;
-using Syrofen.EnvironmentAgency.Shared.EditorModel.Results;
 
 
 namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
@@ -67,7 +66,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         /// </summary>
         protected override DomainElementType[] SupportedElementTypes
         {
-            get { return new DomainElementType[] { DomainElementType.Conduit, DomainElementType.WeirFlow, DomainElementType.Orifice }; }
+            get { return new DomainElementType[] { DomainElementType.ConduitElementManager, DomainElementType.WeirFlow, DomainElementType.Orifice }; }
         }
 
         public override string[] Categories

@@ -8,7 +8,6 @@ using Syrofen.Domain.StormSewer;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.ApplicationModel.Collections;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Grid.Forms;
@@ -170,7 +169,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
             // For non-string fields, the field is replaced by the SubareaCollection field of the
             // Hydrologic/Catchment pair. Alternative fields keep the active alternative of the
             // original field.
-            if (DomainField.FieldDataType != FieldDataType.String)
+            if (DomainField.FieldDataType != FieldDataType.Text)
             {
                 if (DomainField is IAlternativeField)
                 {

@@ -12,21 +12,17 @@ using Syrofen.StormSewerProduct.Forms.Components;
 using Syrofen.Domain;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Drawing.Domain;
-using Syrofen.Drawing.Graphical.Domain;
 using Syrofen.StormSewerProduct.Application.Components;
 using Syrofen.Domain.ModelingObjects.Dynamic;
-using Syrofen.Framework.Windows.Support.Selection;
 using Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator;
 using Syrofen.Calculations.Dynamic;
 using Syrofen.Calculations.Dynamic.InputCreator;
 using Syrofen.Ixsalio.ModelingObjects.Dynamic;
 using Syrofen.DWNetworkParserBuilder;
 using Syrofen.Support.User;
-using Syrofen.Support.Numerical;
 using Syrofen.StormSewerProduct.Support.Application;
 using System.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.Mapping.Support.DomainManager;
 
 namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 {
@@ -270,7 +266,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 		{
 			int outletID = 0;
 			IDomainElementManager domainElementManagerStructure = domainDataSet.DomainElementManager((int)DomainElementType.PondOutletStructure);
-			IDomainElementManager domainElementManagerCatchment = domainDataSet.DomainElementManager((int)DomainElementType.Catchment);
+			IDomainElementManager domainElementManagerCatchment = domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 			IField fieldStructure = domainElementManagerStructure.DomainElementField("Physical_UpstreamPondID", "Physical");
 			IField fieldCatchment = domainElementManagerCatchment.DomainElementField("Physical_UpstreamPondID", "Physical");
 			FilterContextCollection filterStructure = new FilterContextCollection();
@@ -306,7 +302,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 		{
 			int inletID = 0;
 			IDomainElementManager domainElementManagerInlet = domainDataSet.DomainElementManager((int)DomainElementType.Inlet);
-			IDomainElementManager domainElementManagerCatchment = domainDataSet.DomainElementManager((int)DomainElementType.Catchment);
+			IDomainElementManager domainElementManagerCatchment = domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 			IField fieldInlet = domainElementManagerInlet.DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition");
 			IField fieldCatchment = domainElementManagerCatchment.DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition");
 			FilterContextCollection filterInlet = new FilterContextCollection();

@@ -9,7 +9,6 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
     using Syrofen.Framework.EditorModel;
     using Syrofen.Framework.Manager;
     using Syrofen.Framework.Support;
-    using Syrofen.Framework.Support.SUDA;
     using Syrofen.Framework.Windows.Forms.Application;
     using Syrofen.StormSewerProduct.EditorModel.Tools.Analysis;
     using Syrofen.StormSewerProduct.Support.Actions;
@@ -17,7 +16,6 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
     using Syrofen.Support.Library;
     using Syrofen.Support.Support;
     using Syrofen.Support.Units;
-    using Support.Library;
 
     /// <summary>
     /// Flex table form for the critical storm summary: exports each node's critical result into
@@ -430,7 +428,7 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
                     dataSource.BeginSchemaEdit();
 
                     //Create a new field type for the analysis type
-                    IFieldType analysisTypeField = udxAlternativeType.AddFieldType(UDX_FIELD_RENDATIA_ANALYSISTYPE, FieldDataType.String);
+                    IFieldType analysisTypeField = udxAlternativeType.AddFieldType(UDX_FIELD_RENDATIA_ANALYSISTYPE, FieldDataType.Text);
                     analysisTypeField.Category = dbScreenLabel;
                     analysisTypeField.Label = TextManager.Current["toolStripLabelCSAAnalysisType"];
                     analysisTypeField.Notes = analysisTypeField.Label;
@@ -443,7 +441,7 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
                     domainType.AddFieldType(analysisTypeField.Id);
 
                     //Create a new field type for the critical scenario
-                    IFieldType criticalScenarioField = udxAlternativeType.AddFieldType(UDX_FIELD_RENDATIA_CRITICALSCENARIO, FieldDataType.String);
+                    IFieldType criticalScenarioField = udxAlternativeType.AddFieldType(UDX_FIELD_RENDATIA_CRITICALSCENARIO, FieldDataType.Text);
                     criticalScenarioField.Category = dbScreenLabel;
                     criticalScenarioField.Label = TextManager.Current["CriticalSummary_ScenarioLabel"];
                     criticalScenarioField.Notes = criticalScenarioField.Label;

@@ -10,11 +10,8 @@ using Syrofen.Drawing.Control.Support.Actions;
 using Syrofen.Drawing.Control.Support.Actions.Analysis;
 using Syrofen.Drawing.Domain;
 using Syrofen.Domain;
-using Syrofen.Domain.Network;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.StormSewer.Interfaces;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Support.Actions.Analysis;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
@@ -23,19 +20,11 @@ using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.StormSewerProduct.Application;
-using Syrofen.StormSewerProduct.Support.Actions.Graphical;
 using Syrofen.StormSewer.Application;
-using Syrofen.Framework.Windows.Forms.Forms.BoundForm;
 using Syrofen.Framework.Windows.Forms.Grid;
-using Syrofen.Framework.Windows.Forms.Grid.ComboBox;
-using Syrofen.Domain.History;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.StormSewer.History;
-using Syrofen.Domain.StormSewer.ScenarioComparison;
 using Syrofen.LicensingFacade;
-using Syrofen.StormSewerProduct.Support.Actions.Description;
 using Syrofen.Calculations.GravityDerived;
-using Syrofen.Calculations.HydrologyAndHydraulics.GVF;
 using Syrofen.Network;
 
 namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
@@ -360,7 +349,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                                     // child, not the parent.
                                     int newAlternativeID = altMan.Add(asdAltID);
                                     scenario.AlternativeID("Physical", newAlternativeID);
-                                    scenario.MakeAlternativeLocal((int)AlternativeType.Physical);
+                                    scenario.MakeAlternativeLocal((int)AlternativeType.PhysicalAlternative);
                                     IEditField nameField = (IEditField)altMan.ModelingElementField("Label");
                                     nameField.SetValue(newAlternativeID, alternativeBox.InputText);
                                     // send events:

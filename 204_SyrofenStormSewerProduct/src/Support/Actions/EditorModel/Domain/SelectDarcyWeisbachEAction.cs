@@ -5,13 +5,11 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Windows.Application;
 using Syrofen.Framework.Windows.Forms.Adapting;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.StormSewer.Forms.EngineeringLibraries;
 using Syrofen.Domain;
-using Syrofen.Domain.Adapting;
 using Syrofen.Support.Support;
 
 namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Domain
@@ -92,7 +90,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Domain
 
 						switch( type )
 						{
-							case DomainElementType.Conduit:
+							case DomainElementType.ConduitElementManager:
 								IBindingFieldDefinition conduitTypeFd = null;
 								conduitTypeFd = DomainEditorModel.FieldDefinitionNamed( "ConduitType" ) as IBindingFieldDefinition;
 								// A conduit enables the command only when its ConduitType is Pipe;
@@ -105,7 +103,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Domain
 							// Storm and catchment elements always enable it; every other element
 							// type leaves it disabled.
 							case DomainElementType.Storm:
-							case DomainElementType.Catchment:
+							case DomainElementType.CatchmentElementManager:
 								before8Behavior = true;
 								break;
 						}

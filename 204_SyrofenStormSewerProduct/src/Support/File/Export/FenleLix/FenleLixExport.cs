@@ -7,7 +7,6 @@ using Syrofen.Domain.StormSewer.Library.DataLoaders;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Domain;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Framework.Windows.Forms.Application;
@@ -18,7 +17,6 @@ using Syrofen.FenleLix.Maps.Bentley2ToMDX;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
-using Syrofen.Support.Support.Forms;
 using Syrofen.Support.User;
 using Syrofen.StormSewerProduct.Support.File.FenleLix.Data;
 using Syrofen.StormSewerProduct.Support.File.FenleLix.Export;
@@ -458,8 +456,8 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.FenleLix
 
       switch (domainElementType)
       {
-        case DomainElementType.Channel:
-        case DomainElementType.Gutter:
+        case DomainElementType.ChannelElementManager:
+        case DomainElementType.GutterLinkElementManager:
         case DomainElementType.Culvert:
           return true;
       }
@@ -528,14 +526,14 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.FenleLix
       get
       {
         return new DomainElementType[] {
-          DomainElementType.Channel,
-          DomainElementType.Conduit,
+          DomainElementType.ChannelElementManager,
+          DomainElementType.ConduitElementManager,
           DomainElementType.Inlet,
           DomainElementType.RunoffCurveCatchment,
           DomainElementType.Headwall,
-          DomainElementType.Manhole,
+          DomainElementType.ManholeElementManager,
           DomainElementType.Storage,
-          DomainElementType.Outfall
+          DomainElementType.OutfallElementManager
         };
       }
     }
@@ -545,14 +543,14 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.FenleLix
       get
       {
         return new DomainElementType[] {
-          DomainElementType.Channel,
-          DomainElementType.Conduit,
+          DomainElementType.ChannelElementManager,
+          DomainElementType.ConduitElementManager,
           DomainElementType.Inlet,
           DomainElementType.RunoffCurveCatchment,
           DomainElementType.Headwall,
-          DomainElementType.Manhole,
+          DomainElementType.ManholeElementManager,
           DomainElementType.Storage,
-          DomainElementType.Outfall,
+          DomainElementType.OutfallElementManager,
           DomainElementType.Weir,
           DomainElementType.Orifice
         };
@@ -586,7 +584,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.FenleLix
         {
           m_collActiveOutfall = new HmIDCollection(); // list of valid outfall(s) to be set in the data model
           // Not used by the filters below.
-          HmIDCollection collAllOutfallElem = DomainDataSet.DomainElementManager((int)DomainElementType.Outfall).ElementIDs();
+          HmIDCollection collAllOutfallElem = DomainDataSet.DomainElementManager((int)DomainElementType.OutfallElementManager).ElementIDs();
           var activeField = DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", 3, 20);
           var boundaryConditionTypeField = DomainDataSet.FieldManager.DomainElementField("BoundaryConditionType", 5, 5);
 
@@ -605,12 +603,12 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.FenleLix
       FilterContextCollection outfallFilters = new FilterContextCollection(2);
 
       // Is Boundary (active)
-      outfallFilters.Add(isActiveField, ComparisonOperator.Equal, true);
+      outfallFilters.Add(isActiveField, ComparisonOperator.EqualTo, true);
 
       // Type is not Free (open)
       outfallFilters.Add(boundaryConditionTypeField, ComparisonOperator.NotEqual, (int)BoundaryConditionType.Open);
 
-      using (IHmIDDelayedCollection outfallCollection = GetFilteredIds(DomainElementType.Outfall, outfallFilters))
+      using (IHmIDDelayedCollection outfallCollection = GetFilteredIds(DomainElementType.OutfallElementManager, outfallFilters))
       {
         activeOutfalls.AddRange((HmIDCollection)outfallCollection);
       }
@@ -623,10 +621,10 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.FenleLix
       FilterContextCollection headwallFilters = new FilterContextCollection(1);
 
       // Is Boundary (active)
-      headwallFilters.Add(isActiveField, ComparisonOperator.Equal, true);
+      headwallFilters.Add(isActiveField, ComparisonOperator.EqualTo, true);
 
       // Type is Free (open)
-      headwallFilters.Add(headwallBoundaryTypeField, ComparisonOperator.Equal, (int)BoundaryConditionType.Open);
+      headwallFilters.Add(headwallBoundaryTypeField, ComparisonOperator.EqualTo, (int)BoundaryConditionType.Open);
 
       using (IHmIDDelayedCollection headwallCollection = GetFilteredIds(DomainElementType.Headwall, headwallFilters))
       {

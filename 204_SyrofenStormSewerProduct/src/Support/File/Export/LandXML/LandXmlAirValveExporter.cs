@@ -2,11 +2,9 @@ using System.Collections.Generic;
 using Syrofen.Domain;
 using Syrofen.Support.User;
 using Syrofen.Support.LandXML.Data;
-using Syrofen.Support.LandXML.Data.Custom;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework;
 using Syrofen.Support.Support;
-using Thrower=Syrofen.Support.Support.ArgumentValidationHelper;
 
 
 namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML

@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using Syrofen.Support.User;
 using Syrofen.Support.LandXML.Data;
 using Syrofen.Domain;
-using Syrofen.Support.LandXML.Data.Custom;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework;
 using Syrofen.Support.Support;
-using Thrower=Syrofen.Support.Support.ArgumentValidationHelper;
 
 namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 {
@@ -16,7 +14,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 		#region constructor
 		public LandXmlCatchBasinExporter( IDomainDataSet dataSet, List< IUserNotification > listUserNotification,
 				bool hasResults, NodeDataLoader nodeDataLoader, GravityStructureDataLoader structureDataLoader, PipeNetworkManager manager, string calcEngine )
-			: base( DomainElementType.CatchBasin, dataSet, listUserNotification, hasResults,
+			: base( DomainElementType.CatchBasinElementManager, dataSet, listUserNotification, hasResults,
 							 nodeDataLoader, structureDataLoader, manager, calcEngine )
 		{
 		}

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.StormSewer;
-using Syrofen.Domain.Scenarios;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
 using Syrofen.Support.LandXML;
@@ -51,7 +49,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                                   ConduitDataLoader conduitDataLoader,
                                   PipeNetworkManager manager,
                                   string calcEngine)
-      : base(DomainElementType.Conduit,
+      : base(DomainElementType.ConduitElementManager,
              dataSet,
              listUserNotification,
              hasResults,

@@ -5,7 +5,6 @@ using Syrofen.Domain;
 using Syrofen.Support.LandXML.Data;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using UnitSet = Syrofen.Support.Units.UnitSet;
 
 namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 	{
@@ -207,9 +206,9 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			{
 			{
 				DomainElementType domType = ( DomainElementType ) DomainDataSet.DomainElementTypeID( nodeID );
-				if ( domType == DomainElementType.Manhole
+				if ( domType == DomainElementType.ManholeElementManager
                     || domType == DomainElementType.Junction
-                    || domType == DomainElementType.Outfall
+                    || domType == DomainElementType.OutfallElementManager
                     || domType == DomainElementType.Transition )
 				{
 					return true;

@@ -2,7 +2,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
-using UnitSet = Syrofen.Support.Units.UnitSet;
 using Syrofen.Support.LandXML.Data;
 using System.Collections.Generic;
 
@@ -22,7 +21,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
 		public LandXmlManholeExporter( IDomainDataSet dataSet,
 			List<IUserNotification> listUserNotification, bool hasResults, NodeDataLoader nodeDataLoader, GravityStructureDataLoader structureDataLoader, PipeNetworkManager manager, string calcEngine )
-			: base( DomainElementType.Manhole, dataSet, listUserNotification, hasResults, nodeDataLoader, structureDataLoader, manager, calcEngine )
+			: base( DomainElementType.ManholeElementManager, dataSet, listUserNotification, hasResults, nodeDataLoader, structureDataLoader, manager, calcEngine )
 			{
 			}
 

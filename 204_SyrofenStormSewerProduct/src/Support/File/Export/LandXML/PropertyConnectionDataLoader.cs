@@ -7,7 +7,6 @@ using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Domain.LibraryObjects;
-using Syrofen.StormSewer.Data.Configuration;
 
 namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 {
@@ -27,7 +26,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         #region Protected Methods
         protected override void InitializeFieldsAndReaders()
         {
-            int physicalAltID = GetAlternativeID(AlternativeType.Physical);
+            int physicalAltID = GetAlternativeID(AlternativeType.PhysicalAlternative);
             // Geometry is read from the Default alternative, while elevations are read from
             // Physical.
             int geometryAltID = GetAlternativeID(AlternativeType.Default);
@@ -36,11 +35,11 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             AddDictionary("HMIGeometry", AlternativeType.Default, geometryAltID, this.Units.LinearUnit);
 
             //Physical - Ground Elevation, Invert Elevation           
-            AddDictionary("Physical_GroundElevation", AlternativeType.Physical, physicalAltID, this.Units.ElevationUnit);
-            AddDictionary("Physical_InvertElevation", AlternativeType.Physical, physicalAltID, this.Units.ElevationUnit);
+            AddDictionary("Physical_GroundElevation", AlternativeType.PhysicalAlternative, physicalAltID, this.Units.ElevationUnit);
+            AddDictionary("Physical_InvertElevation", AlternativeType.PhysicalAlternative, physicalAltID, this.Units.ElevationUnit);
 
             // The active state is added so that inactive property connections can be told apart.
-            AddIsActiveFieldForType(DomainElementType.PropertyConnection);
+            AddIsActiveFieldForType(DomainElementType.PropertyConnectionElementManager);
 
             // The library keys always exist, but their values are empty strings.
             AddNullDictionary("LibraryItem", String.Empty);
@@ -56,7 +55,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         /// </summary>
         private void AddDictionary(string fieldName, AlternativeType altType, int altID, UnitConversionManager.UnitIndex unit)
         {
-            IField field = DomainDataSet.FieldManager.AlternativeField(fieldName, (int)altType, (int)DomainElementType.PropertyConnection, altID);
+            IField field = DomainDataSet.FieldManager.AlternativeField(fieldName, (int)altType, (int)DomainElementType.PropertyConnectionElementManager, altID);
             ((IUnitizedField)field).WorkingUnitIndex = unit;
             IDictionary hmiGeoDictionary = field.GetValues();
             AddDictionary(fieldName, hmiGeoDictionary);

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Framework.Core;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Utility;
 using Syrofen.StormSewer.Support.StormEvents;
 using Syrofen.StormSewerProduct.Adapting.Tools.Analysis.Wizard;
 using Syrofen.Support.Library;
@@ -206,7 +204,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
                                                                                   String.Empty,
                                                                                   Guid.Empty.ToString());
 
-                advancedDataField = new SelectableObjectListAttributeModel(attributeDefinition, this, "ProfileLibrary", FieldDataType.String);
+                advancedDataField = new SelectableObjectListAttributeModel(attributeDefinition, this, "ProfileLibrary", FieldDataType.Text);
 
                 Fields.Add( advancedDataField );
                 FieldMap.Add( advancedDataField.Name, advancedDataField );
@@ -223,7 +221,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
                                                                                   String.Empty,
                                                                                   Guid.Empty.ToString());
 
-                advancedDataField = new SelectableObjectListAttributeModel(attributeDefinition, this, "Profile", FieldDataType.String);
+                advancedDataField = new SelectableObjectListAttributeModel(attributeDefinition, this, "Profile", FieldDataType.Text);
 
                 Fields.Add( advancedDataField );
                 FieldMap.Add( advancedDataField.Name, advancedDataField );
@@ -239,7 +237,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
                                                                                   String.Empty,
                                                                                   Guid.Empty.ToString());
 
-                advancedDataField = new SelectableObjectListAttributeModel(attributeDefinition, this, "Parent", FieldDataType.String);
+                advancedDataField = new SelectableObjectListAttributeModel(attributeDefinition, this, "Parent", FieldDataType.Text);
 
                 Fields.Add(advancedDataField);
                 FieldMap.Add(advancedDataField.Name, advancedDataField);
