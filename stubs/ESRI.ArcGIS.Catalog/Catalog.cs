@@ -24,3 +24,12 @@ namespace ESRI.ArcGIS.Catalog
 
 	public class GxFilterGeometricNetworksClass : IGxObjectFilter { }
 }
+
+namespace ESRI.ArcGIS.Catalog
+{
+	/// <summary>A catalog entry for a geodatabase or folder: the workspace it opens (075's output target).</summary>
+	public interface IGxDatabase : IGxObject
+	{
+		ESRI.ArcGIS.Geodatabase.IWorkspace Workspace { get; }
+	}
+}

@@ -12,9 +12,9 @@ namespace ESRI.ArcGIS.Geodatabase
 	public enum esriFieldType { esriFieldTypeSmallInteger = 0, esriFieldTypeInteger = 1, esriFieldTypeSingle = 2, esriFieldTypeDouble = 3, esriFieldTypeString = 4, esriFieldTypeDate = 5, esriFieldTypeOID = 6, esriFieldTypeGeometry = 7, esriFieldTypeBlob = 8 }
 	public enum esriElementType { esriETNone = 0, esriETJunction = 1, esriETEdge = 2 }
 	public enum esriWorkspaceType { esriFileSystemWorkspace = 0, esriLocalDatabaseWorkspace = 1, esriRemoteDatabaseWorkspace = 2 }
-	public enum esriDatasetType { esriDTFeatureDataset = 4, esriDTFeatureClass = 5, esriDTGeometricNetwork = 6 }
+	public enum esriDatasetType { esriDTFeatureDataset = 4, esriDTFeatureClass = 5, esriDTGeometricNetwork = 6, esriDTTable = 10, esriDTRelationshipClass = 11 }
 
-	public interface IField
+	public partial interface IField
 	{
 		esriFieldType Type { get; }
 		int Length { get; }
@@ -22,14 +22,14 @@ namespace ESRI.ArcGIS.Geodatabase
 		bool Editable { get; }
 	}
 
-	public interface IFields
+	public partial interface IFields
 	{
 		int FieldCount { get; }
 		IField get_Field(int index);
 		int FindField(string name);
 	}
 
-	public interface IFeature
+	public partial interface IFeature
 	{
 		int OID { get; }
 		IGeometry Shape { get; }
@@ -38,7 +38,7 @@ namespace ESRI.ArcGIS.Geodatabase
 		void Store();
 	}
 
-	public interface IFeatureCursor
+	public partial interface IFeatureCursor
 	{
 		IFeature NextFeature();
 		void UpdateFeature(IFeature feature);
@@ -60,7 +60,7 @@ namespace ESRI.ArcGIS.Geodatabase
 		IFields Fields { get; }
 	}
 
-	public interface IFeatureClass
+	public partial interface IFeatureClass
 	{
 		IFields Fields { get; }
 		string OIDFieldName { get; }
@@ -90,20 +90,20 @@ namespace ESRI.ArcGIS.Geodatabase
 		IEnumSubtype Subtypes { get; }
 	}
 
-	public interface IWorkspace
+	public partial interface IWorkspace
 	{
 		esriWorkspaceType Type { get; }
 	}
 
-	public interface IFeatureDataset { }
+	public partial interface IFeatureDataset { }
 
-	public interface IFeatureWorkspace
+	public partial interface IFeatureWorkspace
 	{
 		IFeatureClass OpenFeatureClass(string name);
 		IFeatureDataset OpenFeatureDataset(string name);
 	}
 
-	public interface IDataset
+	public partial interface IDataset
 	{
 		string Name { get; }
 	}
@@ -116,13 +116,13 @@ namespace ESRI.ArcGIS.Geodatabase
 		esriWorkspaceType Type { get; }
 	}
 
-	public interface IDatasetName
+	public partial interface IDatasetName
 	{
 		string Name { get; set; }
 		IWorkspaceName WorkspaceName { get; set; }
 	}
 
-	public interface IFeatureDatasetName { }
+	public partial interface IFeatureDatasetName { }
 
 	public interface IFeatureClassName
 	{

@@ -6,9 +6,9 @@ namespace ESRI.ArcGIS.Geometry
 {
 	public enum esriGeometryType { esriGeometryNull = 0, esriGeometryPoint = 1, esriGeometryMultipoint = 2, esriGeometryPolyline = 3, esriGeometryPolygon = 4 }
 
-	public interface IGeometry { }
+	public partial interface IGeometry { }
 
-	public interface IPoint : IGeometry
+	public partial interface IPoint : IGeometry
 	{
 		double X { get; set; }
 		double Y { get; set; }
@@ -22,21 +22,21 @@ namespace ESRI.ArcGIS.Geometry
 		void Reset();
 	}
 
-	public interface IPointCollection
+	public partial interface IPointCollection
 	{
 		int PointCount { get; }
 		IEnumVertex EnumVertices { get; }
 		void AddPoint(IPoint point, ref object before, ref object after);
 	}
 
-	public interface IGeometryCollection
+	public partial interface IGeometryCollection
 	{
 		IGeometry get_Geometry(int index);
 	}
 
-	public interface ISegmentCollection { }
+	public partial interface ISegmentCollection { }
 
-	public class PointClass : IPoint
+	public partial class PointClass : IPoint
 	{
 		private bool m_IsEmpty = true;
 		private double m_X, m_Y, m_Z;
@@ -48,7 +48,7 @@ namespace ESRI.ArcGIS.Geometry
 	}
 
 	/// <summary>A one-part line or ring of copied points.</summary>
-	public class PointCollectionBase : IPointCollection, IGeometry
+	public partial class PointCollectionBase : IPointCollection, IGeometry
 	{
 		private readonly List<IPoint> m_Points = new List<IPoint>();
 
@@ -85,7 +85,7 @@ namespace ESRI.ArcGIS.Geometry
 		}
 	}
 
-	public class PolylineClass : PointCollectionBase { }
+	public partial class PolylineClass : PointCollectionBase { }
 
-	public class PolygonClass : PointCollectionBase { }
+	public partial class PolygonClass : PointCollectionBase { }
 }

@@ -596,7 +596,7 @@ namespace Syrofen.ArcGIS.ThiessenPolygon.Support
         public void ProgressBarStart()
         {
             // Each start creates a new form. The previous form is replaced, not closed.
-            m_frmProgress = new ProgressIndicatorForm();
+            m_frmProgress = new ProgressIndicatorForm(false);
             m_frmProgress.CanCancel = true;
             m_frmProgress.Show();
         }
@@ -891,7 +891,7 @@ namespace Syrofen.ArcGIS.ThiessenPolygon.Support
                 int Id =(int)(m_pHmIDset[j]);
                 arrayHmID.Add(Id);
                 DomainElementType type =(DomainElementType)currentProject.DomainDataSet.DomainElementTypeID(Id);
-                if (type == DomainElementType.Junction || type == DomainElementType.Reservoir || type == DomainElementType.Tank)
+                if (type == DomainElementType.IdahoJunctionElementManager || type == DomainElementType.IdahoReservoirElementManager || type == DomainElementType.IdahoTankElementManager)
                 {
                     IGeometryPointField geoField = (IGeometryPointField)currentProject.DomainDataSet.DomainElementManager((int)type).
                         DomainElementField("HMIGeometry", "HmiDataSetGeometry");
@@ -933,7 +933,7 @@ namespace Syrofen.ArcGIS.ThiessenPolygon.Support
                 DomainElementType type = (DomainElementType)currentProject.DomainDataSet.DomainElementTypeID(Id);
                 // Here both the ID and the point are added only for junctions, reservoirs and
                 // tanks.
-                if (type == DomainElementType.Junction || type == DomainElementType.Reservoir || type == DomainElementType.Tank)
+                if (type == DomainElementType.IdahoJunctionElementManager || type == DomainElementType.IdahoReservoirElementManager || type == DomainElementType.IdahoTankElementManager)
                 {
                     arrayHmID.Add(Id);
                     IGeometryPointField geoField = (IGeometryPointField)currentProject.DomainDataSet.DomainElementManager((int)type).
