@@ -498,9 +498,11 @@ namespace Syrofen.ArcGIS.ThiessenPolygon.Support
                         bContinue = true;
                 }
                 // The COM objects are released explicitly, so they are not held until garbage
-                // collection during long loops.
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(pPointCollection);
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(pTestSimple);
+                // collection during long loops; geometries made in process are not COM objects.
+                if (System.Runtime.InteropServices.Marshal.IsComObject(pPointCollection))
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(pPointCollection);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(pTestSimple))
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(pTestSimple);
                 pPointCollection = null;
             }
             catch (Exception ee)
@@ -634,13 +636,13 @@ namespace Syrofen.ArcGIS.ThiessenPolygon.Support
             {
                 for (int j = i + 1; j < pMultiPoint.PointCount; j++)
                 {
-                    // This swaps points i and j. The point is cloned before being written back, so
-                    // the collection does not hold the same point object twice.
+                    // This swaps points i and j. Point i is taken before point j overwrites it, and
+                    // its clone is written to j, so the collection does not hold the same point twice.
                     if (pMultiPoint.get_Point(j).X < pMultiPoint.get_Point(i).X || (pMultiPoint.get_Point(j).X == pMultiPoint.get_Point(i).X && pMultiPoint.get_Point(j).Y < pMultiPoint.get_Point(i).Y))
                     {
                         ESRIPnt[0] = pMultiPoint.get_Point(j);
-                        pMultiPoint.ReplacePoints(i, 1, 1, ref ESRIPnt[0]);
                         IClone pClone = (IClone)pMultiPoint.get_Point(i);
+                        pMultiPoint.ReplacePoints(i, 1, 1, ref ESRIPnt[0]);
                         ESRIPnt[0] = (IPoint)pClone.Clone();
                         pMultiPoint.ReplacePoints(j, 1, 1, ref ESRIPnt[0]);
                     }
