@@ -225,7 +225,7 @@ namespace ESRI.ArcGIS.Geodatabase
 		}
 	}
 
-	public class WorkspaceNameClass : NameClassBase, IWorkspaceName
+	public partial class WorkspaceNameClass : NameClassBase, IWorkspaceName
 	{
 		public string PathName { get; set; }
 		public string WorkspaceFactoryProgID { get; set; }

@@ -27,6 +27,8 @@ namespace ESRI.ArcGIS.Geodatabase
 		bool IsNullable_2 { set; }
 		bool Editable_2 { set; }
 		IGeometryDef GeometryDef_2 { set; }
+		int Length_2 { set; }
+		int Precision_2 { set; }
 	}
 
 	public interface IFieldsEdit : IFields
@@ -114,7 +116,7 @@ namespace ESRI.ArcGIS.Geodatabase
 		void DeleteByName(IDatasetName name);
 	}
 
-	public interface ISelectionSet { }
+	public partial interface ISelectionSet { }
 
 	public interface ITableName { }
 
@@ -155,6 +157,8 @@ namespace ESRI.ArcGIS.Geodatabase
 		public bool IsNullable_2 { set { IsNullable = value; } }
 		public bool Editable_2 { set { Editable = value; } }
 		public IGeometryDef GeometryDef_2 { set { GeometryDef = value; } }
+		public int Length_2 { set { Length = value; } }
+		public int Precision_2 { set { Precision = value; } }
 	}
 
 	public class FieldsClass : IFieldsEdit, IClone
@@ -211,10 +215,36 @@ namespace ESRI.ArcGIS.Geodatabase
 	{
 		private readonly Dictionary<string, MemoryFeatureClass> m_Classes = new Dictionary<string, MemoryFeatureClass>(StringComparer.OrdinalIgnoreCase);
 
+		private static readonly Dictionary<string, MemoryWorkspace> s_Opened = new Dictionary<string, MemoryWorkspace>(StringComparer.OrdinalIgnoreCase);
+		private readonly Dictionary<string, MemoryFeatureDataset> m_Datasets = new Dictionary<string, MemoryFeatureDataset>(StringComparer.OrdinalIgnoreCase);
+
+		/// <summary>Makes the workspace; a workspace name with its path opens it until it is closed.</summary>
 		public MemoryWorkspace(string pathName)
 		{
 			PathName = pathName;
 			ConnectionProperties = new PropertySetClass();
+			lock (s_Opened)
+				s_Opened[pathName] = this;
+		}
+
+		public static MemoryWorkspace Find(string pathName)
+		{
+			MemoryWorkspace workspace;
+			lock (s_Opened)
+				return pathName != null && s_Opened.TryGetValue(pathName, out workspace) ? workspace : null;
+		}
+
+		public void Close()
+		{
+			lock (s_Opened)
+				s_Opened.Remove(PathName);
+		}
+
+		public IFeatureDataset CreateFeatureDataset(string name, ISpatialReference spatialReference)
+		{
+			MemoryFeatureDataset dataset = new MemoryFeatureDataset(this, name);
+			m_Datasets.Add(name, dataset);
+			return dataset;
 		}
 
 		public esriWorkspaceType Type { get { return esriWorkspaceType.esriLocalDatabaseWorkspace; } }
@@ -240,7 +270,10 @@ namespace ESRI.ArcGIS.Geodatabase
 
 		public IFeatureDataset OpenFeatureDataset(string name)
 		{
-			throw new NotSupportedException("The memory workspace holds no feature datasets.");
+			MemoryFeatureDataset dataset;
+			if (!m_Datasets.TryGetValue(name, out dataset))
+				throw new InvalidOperationException("No feature dataset named " + name + ".");
+			return dataset;
 		}
 
 		public void DeleteByName(IDatasetName name)
@@ -250,14 +283,63 @@ namespace ESRI.ArcGIS.Geodatabase
 		}
 	}
 
+	/// <summary>Opens the memory workspace made with the name's path; other workspaces open inside the ArcGIS host only.</summary>
+	public partial class WorkspaceNameClass : IName
+	{
+		object IName.Open()
+		{
+			MemoryWorkspace workspace = MemoryWorkspace.Find(PathName);
+			if (workspace == null)
+				throw new NotSupportedException("Geodatabases are opened inside the ArcGIS host only.");
+			return workspace;
+		}
+	}
+
+	/// <summary>A feature dataset of a memory workspace: its feature classes in the order made.</summary>
+	public class MemoryFeatureDataset : IFeatureDataset, IDataset
+	{
+		private readonly List<IFeatureClass> m_Classes = new List<IFeatureClass>();
+		private readonly MemoryWorkspace m_Workspace;
+
+		public MemoryFeatureDataset(MemoryWorkspace workspace, string name)
+		{
+			m_Workspace = workspace;
+			Name = name;
+		}
+
+		public string Name { get; private set; }
+		public string BrowseName { get { return Name; } }
+		public IName FullName { get { return new FeatureDatasetNameClass { Name = Name }; } }
+		public IWorkspace Workspace { get { return m_Workspace; } }
+		public IEnumDataset Subsets { get { return new DatasetEnumerator(m_Classes.Cast<IDataset>().ToList()); } }
+
+		public IFeatureClass CreateFeatureClass(string name, IFields fields, UID clsid, UID extClsid, esriFeatureType featureType, string shapeFieldName, string configKeyword)
+		{
+			IFeatureClass featureClass = m_Workspace.CreateFeatureClass(name, fields, clsid, extClsid, featureType, shapeFieldName, configKeyword);
+			m_Classes.Add(featureClass);
+			return featureClass;
+		}
+
+		private class DatasetEnumerator : IEnumDataset
+		{
+			private readonly List<IDataset> m_Datasets;
+			private int m_Index;
+
+			public DatasetEnumerator(List<IDataset> datasets) { m_Datasets = datasets; }
+			public IDataset Next() { return m_Index < m_Datasets.Count ? m_Datasets[m_Index++] : null; }
+			public void Reset() { m_Index = 0; }
+		}
+	}
+
 	/// <summary>A feature class in memory; object ids count from 1 in insertion order.</summary>
-	public class MemoryFeatureClass : IFeatureClass
+	public class MemoryFeatureClass : IFeatureClass, IDataset
 	{
 		private readonly List<MemoryFeature> m_Features = new List<MemoryFeature>();
 		private readonly string m_ShapeFieldName;
 
 		public MemoryFeatureClass(string name, IFields fields, string shapeFieldName, esriFeatureType featureType)
 		{
+			CLSID = new UIDClass { Value = "esriGeoDatabase.Feature" };
 			AliasName = name;
 			Fields = fields;
 			FeatureType = featureType;
@@ -266,6 +348,11 @@ namespace ESRI.ArcGIS.Geodatabase
 
 		public IFields Fields { get; private set; }
 		public string AliasName { get; private set; }
+		public UID CLSID { get; private set; }
+		public string Name { get { return AliasName; } }
+		public string BrowseName { get { return AliasName; } }
+		public IName FullName { get { return new FeatureClassNameClass { Name = AliasName }; } }
+		public string ShapeFieldName { get { return m_ShapeFieldName; } }
 		public int FeatureClassID { get { return -1; } }
 		public esriFeatureType FeatureType { get; private set; }
 
@@ -289,12 +376,40 @@ namespace ESRI.ArcGIS.Geodatabase
 			}
 		}
 
-		/// <summary>Answers every feature; the stand-in does not evaluate where clauses.</summary>
+		/// <summary>
+		/// Answers every feature, or with a spatial filter those whose shape intersects the filter's
+		/// geometry; the stand-in does not evaluate where clauses.
+		/// </summary>
 		public IFeatureCursor Search(IQueryFilter filter, bool recycling)
 		{
 			if (filter != null && !string.IsNullOrEmpty(filter.WhereClause))
 				throw new NotSupportedException("The memory feature class does not evaluate where clauses.");
+			ISpatialFilter spatial = filter as ISpatialFilter;
+			if (spatial != null && spatial.Geometry != null)
+				return new Cursor(this, m_Features.Where(f => f.Shape != null && Intersects(f.Shape, spatial.Geometry)).ToList());
 			return new Cursor(this, m_Features.ToList());
+		}
+
+		/// <summary>Two rings intersect when an edge of one crosses an edge of the other or one holds a vertex of the other.</summary>
+		private static bool Intersects(IGeometry a, IGeometry b)
+		{
+			IPointCollection pa = (IPointCollection)a, pb = (IPointCollection)b;
+			if (pa.PointCount == 0 || pb.PointCount == 0)
+				return false;
+			if (((IRelationalOperator)b).Contains(pa.get_Point(0)) || ((IRelationalOperator)a).Contains(pb.get_Point(0)))
+				return true;
+			for (int i = 0; i < pa.PointCount; i++)
+				for (int j = 0; j < pb.PointCount; j++)
+					if (Cross(pa.get_Point(i), pa.get_Point((i + 1) % pa.PointCount), pb.get_Point(j), pb.get_Point((j + 1) % pb.PointCount)))
+						return true;
+			return false;
+		}
+
+		private static bool Cross(IPoint p1, IPoint p2, IPoint q1, IPoint q2)
+		{
+			Func<IPoint, IPoint, IPoint, double> side = (a, b, c) => (b.X - a.X) * (c.Y - a.Y) - (b.Y - a.Y) * (c.X - a.X);
+			double d1 = side(q1, q2, p1), d2 = side(q1, q2, p2), d3 = side(p1, p2, q1), d4 = side(p1, p2, q2);
+			return d1 * d2 <= 0 && d3 * d4 <= 0;
 		}
 
 		public IFeatureCursor Update(IQueryFilter filter, bool recycling)

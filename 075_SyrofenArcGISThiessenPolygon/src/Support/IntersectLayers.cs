@@ -3,7 +3,6 @@ using System.Linq;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.Carto;
-using ESRI.ArcGIS.DataSourcesFile;
 using ESRI.ArcGIS.esriSystem;
 
 namespace Syrofen.ArcGIS.ThiessenPolygon.Support
@@ -364,14 +363,14 @@ namespace Syrofen.ArcGIS.ThiessenPolygon.Support
 
                     IField pField2 = new FieldClass();
                     IFieldEdit pF2Edit = (IFieldEdit)pField2;
-                    pF2Edit.Name = sNewFieldName;
+                    pF2Edit.Name_2 = sNewFieldName;
                     // The original name kept as the alias is what DoIntersection uses to read the
                     // overlay value.
-                    pF2Edit.AliasName = pField.Name;
-                    pF2Edit.Type = pField.Type;
-                    pF2Edit.IsNullable = pField.IsNullable;
-                    pF2Edit.Length = pField.Length;
-                    pF2Edit.Precision = pField.Precision;
+                    pF2Edit.AliasName_2 = pField.Name;
+                    pF2Edit.Type_2 = pField.Type;
+                    pF2Edit.IsNullable_2 = pField.IsNullable;
+                    pF2Edit.Length_2 = pField.Length;
+                    pF2Edit.Precision_2 = pField.Precision;
                     pNewFieldsEdit.AddField(pField2);
 
                 }

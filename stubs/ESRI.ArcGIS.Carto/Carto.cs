@@ -1,0 +1,24 @@
+// Stand-in for ESRI ArcObjects' Carto (outside GIS host library, not rebuilt): the feature layer and
+// feature selection that 075's IntersectLayers names. A layer keeps its feature class and name; a
+// layer's selection is kept by the map inside the GIS host, so the stand-in's layers have none.
+using ESRI.ArcGIS.Geodatabase;
+
+namespace ESRI.ArcGIS.Carto
+{
+	public interface IFeatureLayer
+	{
+		IFeatureClass FeatureClass { get; set; }
+		string Name { get; set; }
+	}
+
+	public interface IFeatureSelection
+	{
+		ISelectionSet SelectionSet { get; }
+	}
+
+	public class FeatureLayerClass : IFeatureLayer
+	{
+		public IFeatureClass FeatureClass { get; set; }
+		public string Name { get; set; }
+	}
+}
