@@ -1,7 +1,8 @@
 // Stand-in for ESRI ArcObjects' Geodatabase (outside GIS host library, not rebuilt): the interfaces
 // and enumerations that 177's geodatabase and geometric-network sources name. The workspaces, feature
 // classes and networks behind them come from the ArcGIS host, which no program here is; the name
-// objects below only keep what is set on them, and opening one is refused.
+// objects below only keep what is set on them, and opening one is refused (but for a workspace name
+// whose path is that of a MemoryWorkspace, see Tables.cs).
 using System;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geometry;
