@@ -21,6 +21,8 @@ namespace Syrofen.Support.Units
 		USSurveyFoot,
 		// Units the i-model plug-in (130) maps to design-file units.
 		Fathoms = 182,
-		NauticalMiles = 183
+		NauticalMiles = 183,
+		// Hundreds of meters, a metric coordinate unit (141's design-sync export).
+		Metersx100 = 384
 	};
 }

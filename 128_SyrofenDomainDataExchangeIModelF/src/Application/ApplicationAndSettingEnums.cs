@@ -13,7 +13,10 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
     public enum ExportMode
     {
         i_model,
-        Excel
+        Excel,
+        // The modes 141's flex-table publish and mobile-map publish actions open the form in.
+        Filtered = 201,
+        Mobile2D = 202
     }
 
     public enum FlexTableType

@@ -17,6 +17,7 @@ using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 
+using Excel = Microsoft.Office.Interop.Excel;
 using FlexTableFormModel = Syrofen.Framework.Windows.Forms.Application.FlexTableFormModel;
 
 namespace Syrofen.Framework.Windows.Forms.Grid.Support
@@ -105,6 +106,92 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Support
 				});
 			}
 			return true;
+		}
+
+		/// <summary>
+		/// Writes the table's rows, comma delimited, to the file the text "csvPath" names for the
+		/// export folder and the table's element type. Only the rows of ids are written, unless the
+		/// whole table is exported; with excludeTopologyInactiveElements, rows whose element
+		/// topologyActiveValues marks inactive are left out. False where the export was aborted.
+		/// </summary>
+		public bool ExportTableModelCSV(ITableEditorModel tableModel, string exportLocation, IProgressIndicator progressIndicator, HmIDCollection ids, System.Collections.IDictionary topologyActiveValues, bool isFullTableModelExport, bool excludeTopologyInactiveElements)
+		{
+			const string delimiter = ",";
+			List<ColumnDefinition> columns = Columns(tableModel);
+			List<int> rows = ExportedRows(tableModel, ids, topologyActiveValues, isFullTableModelExport, excludeTopologyInactiveElements);
+			string fileName = TextManager.Current["csvPath", exportLocation, ElementTypeLabel(tableModel)];
+			using (StreamWriter writer = new StreamWriter(fileName, false, Encoding.UTF8))
+			{
+				writer.WriteLine(string.Join(delimiter, columns.Select(c => Quoted(c.Label, delimiter))));
+				foreach (int row in rows)
+				{
+					if (progressIndicator != null && progressIndicator.IsAborted)
+					{
+						return false;
+					}
+					writer.WriteLine(string.Join(delimiter, columns.Select(c => Quoted(TableModelLibrary.GetCellDisplayValue(tableModel, c, row), delimiter))));
+				}
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// Writes the table's rows (chosen as for ExportTableModelCSV) into the worksheet, a heading
+		/// row of column labels first; the sheet is named after the table's element type.
+		/// </summary>
+		public bool ExportToExcel(ITableEditorModel tableModel, string exportLocation, IProgressIndicator progressIndicator, Excel.Worksheet worksheet, HmIDCollection ids, System.Collections.IDictionary topologyActiveValues, bool isFullTableModelExport, bool excludeTopologyInactiveElements, string specialTableTag)
+		{
+			List<ColumnDefinition> columns = Columns(tableModel);
+			List<int> rows = ExportedRows(tableModel, ids, topologyActiveValues, isFullTableModelExport, excludeTopologyInactiveElements);
+			object[,] values = new object[rows.Count + 1, columns.Count];
+			for (int column = 0; column < columns.Count; column++)
+			{
+				values[0, column] = columns[column].Label;
+			}
+			for (int i = 0; i < rows.Count; i++)
+			{
+				if (progressIndicator != null && progressIndicator.IsAborted)
+				{
+					return false;
+				}
+				for (int column = 0; column < columns.Count; column++)
+				{
+					values[i + 1, column] = TableModelLibrary.GetCellDisplayValue(tableModel, columns[column], rows[i]);
+				}
+			}
+			worksheet.Name = ElementTypeLabel(tableModel);
+			worksheet.get_Range("A1", Type.Missing).get_Resize(values.GetLength(0), values.GetLength(1)).set_Value(Excel.XlRangeValueDataType.xlRangeValueDefault, values);
+			return true;
+		}
+
+		private List<int> ExportedRows(ITableEditorModel tableModel, HmIDCollection ids, System.Collections.IDictionary topologyActiveValues, bool isFullTableModelExport, bool excludeTopologyInactiveElements)
+		{
+			IDomainElementEditorModel elementModel = tableModel as IDomainElementEditorModel;
+			List<int> rows = new List<int>();
+			for (int row = 0; row < tableModel.Count; row++)
+			{
+				if (elementModel != null)
+				{
+					int id = elementModel.ElementIdAt(row);
+					if (!isFullTableModelExport && ids != null && !ids.Contains(id))
+					{
+						continue;
+					}
+					if (excludeTopologyInactiveElements && topologyActiveValues != null && topologyActiveValues.Contains(id) && false.Equals(topologyActiveValues[id]))
+					{
+						continue;
+					}
+				}
+				rows.Add(row);
+			}
+			return rows;
+		}
+
+		private string ElementTypeLabel(ITableEditorModel tableModel)
+		{
+			IDomainElementEditorModel elementModel = tableModel as IDomainElementEditorModel;
+			IDomainProject project = m_formModel is FlexTableFormModel ? ((FlexTableFormModel)m_formModel).CurrentProject as IDomainProject : null;
+			return elementModel != null && project != null ? project.DomainDataSet.DomainElementManager(elementModel.ElementTypeID).DomainElementType().Label : ((ILabeled)tableModel).Label;
 		}
 
 		private static List<ColumnDefinition> Columns(ITableEditorModel tableModel)

@@ -13,6 +13,7 @@ using Syrofen.Framework.Windows.Forms.Grid.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using System.IO;
+using FlexTableFormModel = Syrofen.Framework.Windows.Forms.Application.FlexTableFormModel;
 
 namespace Syrofen.Drawing.Control.Support.Actions.File
 {

@@ -18,6 +18,7 @@ using Syrofen.Support.User;
 using Excel = Microsoft.Office.Interop.Excel;
 using System.Reflection;
 using Syrofen.Framework.Windows.Forms.Library;
+using FlexTableFormModel = Syrofen.Framework.Windows.Forms.Application.FlexTableFormModel;
 
 namespace Syrofen.Drawing.Control.Support.Actions.File
 {

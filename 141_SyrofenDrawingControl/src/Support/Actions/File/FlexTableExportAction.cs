@@ -46,8 +46,8 @@ namespace Syrofen.Drawing.Control.Support.Actions.File
       protected override bool ExecuteImpl(IQueryGraphicalApplicationState queryApplicationState)
       {
          IDomainApplicationModel applicationModel = queryApplicationState.QueryApplicationModel<IDomainApplicationModel>();
-         Drawing.Domain.IGraphicalProject project = queryApplicationState.QueryCurrentProject<Drawing.Domain.IGraphicalProject>();
-         Drawing.Domain.FeatureManagerBase featureManager = queryApplicationState.QueryFeatureManager<Drawing.Domain.FeatureManagerBase>();
+         Syrofen.Drawing.Domain.IGraphicalProject project = queryApplicationState.QueryCurrentProject<Syrofen.Drawing.Domain.IGraphicalProject>();
+         Syrofen.Drawing.Domain.FeatureManagerBase featureManager = queryApplicationState.QueryFeatureManager<Syrofen.Drawing.Domain.FeatureManagerBase>();
 
          ElementIdentifier[] selectedElementIdentifiers;
          // The current selection is passed to the form model along with the Data payload.

@@ -496,7 +496,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.File
 		/// </summary>
 		bool IsRasterFile(BackgroundLayerFileDefinitionData backgroundLayer)
 		{
-			return backgroundLayer.BackgroundLayerType == BackgroundLayerType.Picture;
+			return backgroundLayer.BackgroundLayerType == BackgroundLayerType.Image;
 		}
 
 		double GetScaleFor(BackgroundLayerFileDefinitionData backgroundLayer)
@@ -504,7 +504,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.File
 			// By default, s = scale of world units to image units
 			// By default the scale is 1, which means the image is 1px * 1px per 1world unit * 1world unit
 
-			if (backgroundLayer.BackgroundLayerType != BackgroundLayerType.Picture)
+			if (backgroundLayer.BackgroundLayerType != BackgroundLayerType.Image)
 				return 1.0d;
 
 			if (backgroundLayer.Image == null)
@@ -544,7 +544,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.File
 		{
 			var origin = new GeometryPoint(0, 0); // 0, 0 by default
 
-			if (backgroundLayer.BackgroundLayerType != BackgroundLayerType.Picture)
+			if (backgroundLayer.BackgroundLayerType != BackgroundLayerType.Image)
 				return origin;
 
 			// The origin of a picture layer is the world position stored with image point map 0.
@@ -1693,7 +1693,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.File
 			{
 				// A nested Begin only logs a warning and still leaves the flag set.
 				if (IsUpdateFeaturesActive())
-					TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "BeginUpdateFeatures", "Unexpected call to BeginUpdateFeatures when IsUpdateFeaturesActive");
+					TraceLibrary.WriteLine(HmTraceLevel.Caution, this, "BeginUpdateFeatures", "Unexpected call to BeginUpdateFeatures when IsUpdateFeaturesActive");
 
 				m_isUpdateFeaturesActive = true;
 			}
