@@ -122,5 +122,133 @@ namespace Syrofen.Drawing.Control.Tests
                 Assert.Equal(new[] { "Label", "CO-1", "CO-3" }, File.ReadAllLines(file));
             }
         }
+
+        /// <summary>The product's design-sync export, on the storm-sewer consensus schema.</summary>
+        private sealed class StormSewerDesignSyncExport : DesignSyncExportAction
+        {
+            public StormSewerDesignSyncExport(IQueryApplicationState state, bool createNewRepository) : base(state, createNewRepository) { }
+
+            protected override ConsensusSchemas ConsensusSchema { get { return ConsensusSchemas.StormSewer_01_00; } }
+        }
+
+        /// <summary>
+        /// The silent publish the design-sync export runs first, played here: it writes the model's
+        /// conduits as the published model the synchronizer reads (the publishing plug-in's CAD
+        /// host is a stand-in that stores no element).
+        /// </summary>
+        private sealed class PlayedPublish : PublishIModelAction
+        {
+            private readonly IDomainDataSet m_dataSet;
+
+            public PlayedPublish(IQueryGraphicalApplicationState state, IDomainDataSet dataSet) : base(state, null) { m_dataSet = dataSet; }
+
+            protected override bool ExecuteImpl(IQueryGraphicalApplicationState queryApplicationState)
+            {
+                IDomainDataSetType type = m_dataSet.DomainDataSetType();
+                string schema = string.Format("{0}.{1}.{2}", type.Name, type.GetSchemaVersion().Major, type.GetSchemaVersion().Minor);
+                IDomainElementManager conduits = m_dataSet.DomainElementManager(StormSewerDrawing.Conduit);
+                new XDocument(new XElement("Repository", new XElement("Schema", new XAttribute("Name", schema)),
+                    conduits.ElementIDs().Cast<int>().Select(id => new XElement("Instance", new XAttribute("Schema", schema), new XAttribute("Class", "Conduit"),
+                        new XAttribute("InstanceId", id),
+                        new XElement("Property", new XAttribute("Name", "ElementID"), id),
+                        new XElement("Property", new XAttribute("Name", "Label"), conduits.ModelingElementField("Label").GetValue(id)))))).Save(SilentRunDataInternal.IModelPath);
+                return true;
+            }
+        }
+
+        private sealed class ProductActionFactory : GraphicalActionFactory
+        {
+            private readonly IDomainDataSet m_dataSet;
+
+            public ProductActionFactory(IQueryGraphicalApplicationState state, IDomainDataSet dataSet) : base(state) { m_dataSet = dataSet; }
+
+            public override DesignSyncExportAction GetDesignSyncExportAction(bool createNewRepository)
+            {
+                return new StormSewerDesignSyncExport(GetQueryApplicationState<IQueryApplicationState>(), createNewRepository);
+            }
+
+            public override PublishIModelAction GetPublishIModelAction(object data)
+            {
+                return new PlayedPublish(GetQueryApplicationState<IQueryGraphicalApplicationState>(), m_dataSet);
+            }
+        }
+
+        private static IEnumerable<System.Windows.Forms.Control> AllControls(System.Windows.Forms.Control parent)
+        {
+            foreach (System.Windows.Forms.Control child in parent.Controls)
+            {
+                yield return child;
+                foreach (System.Windows.Forms.Control inner in AllControls(child))
+                    yield return inner;
+            }
+        }
+
+        /// <summary>
+        /// Creating a repository from the window's action factory: the user names the new
+        /// repository file, the model is published silently and the design synchronizer (120),
+        /// started from PWXDCS beside the program, writes the model's conduits into it and reports
+        /// success, which is shown.
+        /// </summary>
+        [Fact]
+        public void DesignSyncExportCreatesTheRepositoryThroughTheSynchronizerBesideTheProgram()
+        {
+            using (StormSewerDrawing model = new StormSewerDrawing())
+            {
+                AddConduits(model, "CO-1", "CO-2");
+                string repository = Path.Combine(m_folder, "consensus.dgn");
+
+                Mock<IQueryGraphicalApplicationState> state = new Mock<IQueryGraphicalApplicationState>();
+                ProductActionFactory factory = new ProductActionFactory(state.Object, model.DataSet);
+                Mock<IApplicationDescription> description = new Mock<IApplicationDescription>();
+                description.Setup(d => d.AppFilesDirectory).Returns(AppDomain.CurrentDomain.BaseDirectory);
+                description.Setup(d => d.LocalUserTemporaryDirectory).Returns(m_folder);
+                description.Setup(d => d.Label).Returns("Storm");
+                description.Setup(d => d.LabelShort).Returns("Storm");
+                model.Application.Setup(a => a.Description).Returns(description.Object);
+                model.Application.Setup(a => a.UserInterface).Returns(new Mock<IUserInterface>().Object);
+                model.Application.Setup(a => a.GetActionFactory<GraphicalActionFactory>()).Returns(factory);
+                state.Setup(s => s.QueryApplicationModel<IDomainApplicationModel>()).Returns(model.Application.Object);
+                state.Setup(s => s.QueryCurrentProject<IDomainProject>()).Returns(model.Project.Object);
+
+                // The user names the repository in the save dialog; the result is shown in a
+                // message box, which the user closes.
+                var shown = new List<string>();
+                EventHandler idle = (sender, e) =>
+                {
+                    foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToArray())
+                    {
+                        if (!form.Visible)
+                            continue;
+                        ComboBox name = AllControls(form).OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
+                        Button save = AllControls(form).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Save");
+                        if (name != null && save != null)
+                        {
+                            name.Text = repository;
+                            save.PerformClick();
+                            continue;
+                        }
+                        shown.Add(form.Text);
+                        form.Close();
+                    }
+                };
+                System.Windows.Forms.Application.Idle += idle;
+                bool created;
+                try
+                {
+                    created = factory.GetDesignSyncExportAction(true).Execute();
+                }
+                finally
+                {
+                    System.Windows.Forms.Application.Idle -= idle;
+                }
+
+                Assert.True(created);
+                Assert.Equal(new[] { "Storm" }, shown);
+                Assert.Equal(new[] { "CO-1", "CO-2" }, XDocument.Load(repository).Root.Elements("Instance")
+                    .Select(i => i.Elements("Property").Single(p => (string)p.Attribute("Name") == "Label").Value));
+                // The intermediate model and the geometry hashes are cleared away.
+                Assert.Equal(new[] { "consensus.dgn" }, Directory.GetFiles(m_folder).Select(Path.GetFileName));
+            }
+        }
     }
 }
