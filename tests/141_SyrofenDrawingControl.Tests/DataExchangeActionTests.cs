@@ -123,6 +123,46 @@ namespace Syrofen.Drawing.Control.Tests
             }
         }
 
+        /// <summary>
+        /// Excel is not installed here (its interop reports the class as not registered): the
+        /// Excel export of a flex table tells the user so and writes nothing.
+        /// </summary>
+        [Fact]
+        public void ExcelExportWithoutExcelTellsTheUserAndWritesNothing()
+        {
+            using (StormSewerDrawing model = new StormSewerDrawing())
+            {
+                ConduitTable table = NewConduitTable(model, AddConduits(model, "CO-1"));
+                model.Project.Setup(p => p.Label).Returns("Storm Model");
+                FlexTableFormModel formModel = new FlexTableFormModel(model.Application.Object, table, null, null, "help", null, false, null);
+                var tables = new Dictionary<ITableEditorModel, FlexTableExportInformationHolder> { { table, new FlexTableExportInformationHolder(formModel, null, null, true, false) } };
+                GraphicalActionFactory factory = new GraphicalActionFactory(new Mock<IQueryGraphicalApplicationState>().Object);
+
+                var shown = new List<string>();
+                EventHandler idle = (sender, e) =>
+                {
+                    foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Visible && !(f is ProgressIndicatorForm)).ToArray())
+                    {
+                        shown.Add(form.Text);
+                        form.Close();
+                    }
+                };
+                System.Windows.Forms.Application.Idle += idle;
+                try
+                {
+                    using (ProgressIndicatorForm progress = new ProgressIndicatorForm(false, null))
+                        factory.GetExcelExportAction(new object[] { tables, Path.Combine(m_folder, "tables.xlsx"), progress }).Execute();
+                }
+                finally
+                {
+                    System.Windows.Forms.Application.Idle -= idle;
+                }
+
+                Assert.Equal(new[] { "Storm Model" }, shown);
+                Assert.Empty(Directory.GetFiles(m_folder));
+            }
+        }
+
         /// <summary>The product's design-sync export, on the storm-sewer consensus schema.</summary>
         private sealed class StormSewerDesignSyncExport : DesignSyncExportAction
         {
