@@ -315,6 +315,8 @@ namespace Syrofen.Domain
         OutlineNodeBoundaryElement = -1652,
         // The free outlet node of the dynamic-wave solver's links (076's slope results), which no data set here has; placed away from the others.
         FreeOutlet = 3238,
+        // The carrier-data element type that the drainage import (163) gives an importer built for a non-basic node type; placed away from the others.
+        CarrierData = 3461,
     }
 
 

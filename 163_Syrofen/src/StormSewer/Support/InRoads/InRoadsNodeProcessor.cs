@@ -40,7 +40,7 @@ namespace Syrofen.StormSewer.Support.InRoads
 
 		override protected int  DomainElementRefType()
 		{
-			return (int)DomainElementType.DomainNode; //20;
+			return (int)DomainElementType.BaseNodeElementManager; //20;
 		}
 
 		/// <summary>
@@ -61,9 +61,9 @@ namespace Syrofen.StormSewer.Support.InRoads
 			int alternativeId2 = GetAlternativeId(AlternativeType.HmiDataSetGeometryAlternative); // 1;
 			// The coordinates and ground elevation pass Units.LengthUnit for conversion; rotation
 			// passes no unit, so no length conversion applies to it.
-			AddAlternativeField("HMIGeometryXCoordinate",AlternativeType.HmiDataSetGeometryAlternative ,DomainElementType.DomainNode, alternativeId2, Units.LengthUnit);
-			AddAlternativeField("HMIGeometryYCoordinate",AlternativeType.HmiDataSetGeometryAlternative ,DomainElementType.DomainNode, alternativeId2, Units.LengthUnit);
-			AddAlternativeField("HmiDataSetGeometry_NodeRotation", AlternativeType.HmiDataSetGeometryAlternative,DomainElementType.DomainNode, alternativeId2);
+			AddAlternativeField("HMIGeometryXCoordinate",AlternativeType.HmiDataSetGeometryAlternative ,DomainElementType.BaseNodeElementManager, alternativeId2, Units.LengthUnit);
+			AddAlternativeField("HMIGeometryYCoordinate",AlternativeType.HmiDataSetGeometryAlternative ,DomainElementType.BaseNodeElementManager, alternativeId2, Units.LengthUnit);
+			AddAlternativeField("HmiDataSetGeometry_NodeRotation", AlternativeType.HmiDataSetGeometryAlternative,DomainElementType.BaseNodeElementManager, alternativeId2);
 
 
 			// add results

@@ -64,8 +64,8 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 
       _InvalidElements = new List<InRoadsElement>();
 
-      if (domNodeType == DomainElementType.BasicNode)
-        _domType = DomainElementType.BasicNode;
+      if (domNodeType == DomainElementType.BaseNodeElementManager)
+        _domType = DomainElementType.BaseNodeElementManager;
       else
         _domType = DomainElementType.CarrierData;
 
@@ -198,7 +198,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
       for (int i = 0; i < pElement.UDX.UDXData.Count; i++)
       {
         InRoadsDomainElementUDX inUDX = (InRoadsDomainElementUDX)pElement.UDX.UDXData[i];
-        IField pField = _pFieldManager.AlternativeField(inUDX.FieldName, _alternativeID, (DomainElementType)pElement.DomainElementType(), _userActAlternative);
+        IField pField = _pFieldManager.AlternativeField(inUDX.FieldName, _alternativeID, pElement.DomainElementType(), _userActAlternative);
         _value = inUDX.FieldValue;
 
         if (pField.FieldDataType == FieldDataType.Real) //Check is it double data type.
@@ -206,7 +206,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
           IUnitizedField pUnitiField = pField as IUnitizedField;
           // Double values are treated as international units, so the working unit is switched
           // before each write.
-          pUnitiField.WorkingUnitIndex = UnitConversionManager.UnitIndex.International;
+          pUnitiField.WorkingUnitIndex = pUnitiField.StorageUnitIndex;
           if (_value != null)
           {
             double pValue = (double)_value;

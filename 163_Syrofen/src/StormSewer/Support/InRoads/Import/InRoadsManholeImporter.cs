@@ -1,19 +1,28 @@
 using System.Collections;
 using Syrofen.StormSewer.Support.InRoads.Data;
 using Syrofen.Support.User;
+using Syrofen.Domain;
+using Syrofen.Domain.StormSewer;
 
 
 namespace Syrofen.StormSewer.Support.InRoads.Import
 {
     public class InRoadsManholeImporter : InRoadsNodeImporter
 	{    
+		// The decompile dropped the constructor; the importer (InRoadsImporter.GetManholeImporter)
+		// builds this one with the import project and its manhole processor.
+		public InRoadsManholeImporter(InRoadsImportProject pProj, InRoadsElementProcessor processorData)
+			: base(pProj, processorData, DomainElementType.ManholeElementManager)
+		{
+		}
+
 		protected override void SetData(InRoadsElement pElement)
 		{
             base.SetData(pElement);
 
 			InRoadsManhole pMHole = pElement as InRoadsManhole;
 
-            int structureType = (int)StructureTypeEnum.Circular;
+            int structureType = (int)GravityStructureType.Circular;
 
             // A missing shape is treated as circular, and the diameter comes from the manhole
             // length.
@@ -23,7 +32,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
             }
             else if (pMHole.Shape.Equals(InRoadsManhole.SHAPE_BOX))
             {
-                structureType = (int)StructureTypeEnum.Box;
+                structureType = (int)GravityStructureType.Box;
                 SetValue("BoxStructureType_Length", CurrentId, pMHole.Length);
                 SetValue("BoxStructureType_Width", CurrentId, pMHole.Width);
             }
@@ -31,7 +40,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
             {
                 // Cone shapes only raise a warning and are then modelled as circular, using the
                 // width as the diameter.
-                ImportProject.AddNotification((int)StormSewerElementType.Manhole, CurrentId, NotificationLevel.Warning, "InRoadsConeShapeNotSupported", "InRoads");
+                ImportProject.AddNotification((int)DomainElementType.ManholeElementManager, CurrentId, NotificationLevel.Warning, "InRoadsConeShapeNotSupported", "InRoads");
                 SetValue("CircularStructureType_Diameter", CurrentId, pMHole.Width);
             }
 
