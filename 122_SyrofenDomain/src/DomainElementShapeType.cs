@@ -317,6 +317,10 @@ namespace Syrofen.Domain
         FreeOutlet = 3238,
         // The carrier-data element type that the drainage import (163) gives an importer built for a non-basic node type; placed away from the others.
         CarrierData = 3461,
+        // Element types that the drainage import's gravity node and surface structure processors (163) register fields under; placed away from the others.
+        TypeBool = 3462,
+        MinorHeadlossAbsolute = 3463,
+        StormDesignPublicInfrastructure = 3464,
     }
 
 

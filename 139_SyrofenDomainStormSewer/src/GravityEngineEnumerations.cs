@@ -58,6 +58,8 @@ namespace Syrofen.Domain.StormSewer
 		Manhole_HEC22Energy = 7,
 		HEC22MinorLossNode = 8,
 		// Kinds of their own that the SWMM input builder (107) names.
-		AllUserDefined = 9, MinorLossesOnly = 10, LocalHeadlossMethod = 11
+		AllUserDefined = 9, MinorLossesOnly = 10, LocalHeadlossMethod = 11,
+		// The structure-library headloss that the drainage import (163) sets on manholes; placed away from the others.
+		Structure = 72
 	}
 }

@@ -53,12 +53,12 @@ namespace Syrofen.InRoads
 			int alternativeId = GetAlternativeId(AlternativeType.PhysicalAlternative); //4
 			AddAlternativeField("Physical_InvertElevation",AlternativeType.PhysicalAlternative ,DomainElementType.GravityNodeElementManager, alternativeId, Units.LengthUnit); //204
 
-			AddAlternativeField("GravityStructureType", AlternativeType.PhysicalAlternative, DomainElementType.Structure, alternativeId);
+			AddAlternativeField("GravityStructureType", AlternativeType.PhysicalAlternative, DomainElementType.GravityStructureElementManager, alternativeId);
 			// Diameter describes circular structures, and length and width describe box ones; all
 			// three are registered whatever GravityStructureType holds.
-			AddAlternativeField("CircularStructureType_Diameter",AlternativeType.PhysicalAlternative , DomainElementType.Structure, alternativeId, Units.LengthUnit);
-			AddAlternativeField("BoxStructureType_Length",AlternativeType.PhysicalAlternative ,DomainElementType.Structure, alternativeId, Units.LengthUnit);
-			AddAlternativeField("BoxStructureType_Width",AlternativeType.PhysicalAlternative ,DomainElementType.Structure, alternativeId, Units.LengthUnit);
+			AddAlternativeField("CircularStructureType_Diameter",AlternativeType.PhysicalAlternative , DomainElementType.GravityStructureElementManager, alternativeId, Units.LengthUnit);
+			AddAlternativeField("BoxStructureType_Length",AlternativeType.PhysicalAlternative ,DomainElementType.GravityStructureElementManager, alternativeId, Units.LengthUnit);
+			AddAlternativeField("BoxStructureType_Width",AlternativeType.PhysicalAlternative ,DomainElementType.GravityStructureElementManager, alternativeId, Units.LengthUnit);
 			// Boolean flag; no unit is passed, so no length conversion applies.
 			AddAlternativeField("Physical_IsBolted",AlternativeType.PhysicalAlternative ,DomainElementType.TypeBool, alternativeId);
 

@@ -4,6 +4,8 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.StormSewer.Support.InRoads.Data;
 using Syrofen.StormSewer.Support.InRoads.Import;
 using Syrofen.Support.User;
+using Syrofen.Domain.StormSewer;
+using Syrofen.StormSewer.Support.InRoads;
 
 namespace Syrofen.InRoads.Import
 {
@@ -12,6 +14,13 @@ namespace Syrofen.InRoads.Import
     /// </summary>
     public class SyrofenInRoadsManholeImporter : InRoadsManholeImporter
     {
+        // The decompile dropped the constructor; InRoadsImporter.GetManholeImporter builds this one
+        // with the import project and the manhole processor.
+        public SyrofenInRoadsManholeImporter(InRoadsImportProject pProj, InRoadsElementProcessor processorData)
+            : base(pProj, processorData)
+        {
+        }
+
         protected override void SetData(InRoadsElement pElement)
         {
             base.SetData(pElement);
@@ -20,7 +29,7 @@ namespace Syrofen.InRoads.Import
             IDomainElementManager pElementManager;
             double injectionStormFlow;
 
-            pElementManager = ImportProject.DomainDataSet.DomainElementManager(DomainElementType.ManholeElementManager);
+            pElementManager = ImportProject.DomainDataSet.DomainElementManager((int)DomainElementType.ManholeElementManager);
 
             //set the injection flow
             injectionStormFlow = pStructure.InjSanitaryFlow;
@@ -33,13 +42,13 @@ namespace Syrofen.InRoads.Import
             if (pStructure.UserSpecifiedHeadloss)
             {
                 //for user specified headloss, a value entered in inroads is used
-                SetValue("HeadlossMethod", CurrentId, HeadlossMethod.UserDefined);
+                SetValue("HeadlossMethod", CurrentId, HeadlossMethodType.UserDefined);
                 SetValue("AbsoluteType_AbsoluteHeadloss", CurrentId, pStructure.HeadlossValue);
             }
             else
             {
                 //for structure specific headloss, the headloss from the structure library must be used
-                SetValue("HeadlossMethod", CurrentId, HeadlossMethod.Structure);
+                SetValue("HeadlossMethod", CurrentId, HeadlossMethodType.Structure);
             }
 
             // User-defined fields are imported last so they come after the standard values.
