@@ -321,6 +321,9 @@ namespace Syrofen.Domain
         TypeBool = 3462,
         MinorHeadlossAbsolute = 3463,
         StormDesignPublicInfrastructure = 3464,
+        // Element types that the drainage import's pipe processor (163) registers conduit fields under; placed away from the others.
+        StormSewerCatalogElement = 3465,
+        NominallyUnitizedFieldCollection = 3466,
     }
 
 

@@ -29,10 +29,10 @@ namespace Syrofen.StormSewer.Support.InRoads
             // Each field must be registered with the id of the alternative it is listed under, so
             // topology and geometry ids are looked up separately.
             topologyId = GetAlternativeId(AlternativeType.HMIDataSetTopologyAlternative);
-            geoId = GetAlternativeId(AlternativeType.HydraulicsModeling);
+            geoId = GetAlternativeId(AlternativeType.HmiDataSetGeometryAlternative);
 
             AddAlternativeField("HMIGeometryScaledLength",
-                AlternativeType.HydraulicsModeling,
+                AlternativeType.HmiDataSetGeometryAlternative,
                 DomainElementType.ConduitElementManager,
                 geoId,
                 Units.LengthUnit);
@@ -50,95 +50,95 @@ namespace Syrofen.StormSewer.Support.InRoads
 
             // Every physical field below shares this one alternative id, although the element
             // types vary: catalog element, nominally unitized field collection, or conduit.
-            physId = GetAlternativeId(AlternativeType.SyrofenmethodsSWMMPhysical);
+            physId = GetAlternativeId(AlternativeType.PhysicalAlternative);
 
             AddAlternativeField("Physical_IsUserDefinedLength",
-                AlternativeType.SyrofenmethodsSWMMPhysical,
+                AlternativeType.PhysicalAlternative,
                 DomainElementType.StormSewerCatalogElement,
                 physId);
 
             AddAlternativeField("ConduitShape",
-                AlternativeType.SyrofenmethodsSWMMPhysical,
+                AlternativeType.PhysicalAlternative,
                 DomainElementType.StormSewerCatalogElement,
                 physId);
             
             // Diameter, rise and span take the dimension unit. Inverts and scaled length take the
             // length unit.
             AddAlternativeField("ConduitDiameter",
-                AlternativeType.SyrofenmethodsSWMMPhysical,
+                AlternativeType.PhysicalAlternative,
                 DomainElementType.StormSewerCatalogElement,
                 physId,
                 Units.DimensionUnit);
             
             AddAlternativeField("ConduitRise",
-                AlternativeType.SyrofenmethodsSWMMPhysical,
+                AlternativeType.PhysicalAlternative,
                 DomainElementType.StormSewerCatalogElement,
                 physId,
                 Units.DimensionUnit);
             
             AddAlternativeField("ConduitSpan",
-                AlternativeType.SyrofenmethodsSWMMPhysical,
+                AlternativeType.PhysicalAlternative,
                 DomainElementType.StormSewerCatalogElement,
                 physId,
                 Units.DimensionUnit);
             
             AddAlternativeField("Physical_IsDivertedLink",
-                AlternativeType.SyrofenmethodsSWMMPhysical,
+                AlternativeType.PhysicalAlternative,
                 DomainElementType.StormSewerCatalogElement,
                 physId);
             
             AddAlternativeField("Physical_NumberOfBarrels",
-                AlternativeType.SyrofenmethodsSWMMPhysical,
+                AlternativeType.PhysicalAlternative,
                 DomainElementType.StormSewerCatalogElement,
                 physId);
 
             AddAlternativeField("Physical_Material",
-                AlternativeType.SyrofenmethodsSWMMPhysical,
+                AlternativeType.PhysicalAlternative,
                 DomainElementType.StormSewerCatalogElement,
                 physId);
             
             // The invert fields and their set-to flags are registered under the nominally unitized
             // field collection element type, not the catalog element.
             AddAlternativeField("Physical_DownstreamInvert",
-                AlternativeType.SyrofenmethodsSWMMPhysical,
+                AlternativeType.PhysicalAlternative,
                 DomainElementType.NominallyUnitizedFieldCollection,
                 physId,
                 Units.LengthUnit);
 
             AddAlternativeField("Physical_UpstreamInvert",
-                AlternativeType.SyrofenmethodsSWMMPhysical,
+                AlternativeType.PhysicalAlternative,
                 DomainElementType.NominallyUnitizedFieldCollection,
                 physId,
                 Units.LengthUnit);
 
             AddAlternativeField("Physical_SetInvertToUpstream",
-                AlternativeType.SyrofenmethodsSWMMPhysical,
+                AlternativeType.PhysicalAlternative,
                 DomainElementType.NominallyUnitizedFieldCollection,
                 physId);
 
             AddAlternativeField("Physical_SetInvertToDownstream",
-                AlternativeType.SyrofenmethodsSWMMPhysical,
+                AlternativeType.PhysicalAlternative,
                 DomainElementType.NominallyUnitizedFieldCollection,
                 physId);
 
             AddAlternativeField("Physical_UserDefinedLength",
-                AlternativeType.SyrofenmethodsSWMMPhysical,
+                AlternativeType.PhysicalAlternative,
                 DomainElementType.ConduitElementManager,
                 physId,
                 Units.DimensionUnit);
 
             AddAlternativeField("DiversionRatingCurve",
-                AlternativeType.SyrofenmethodsSWMMPhysical,
+                AlternativeType.PhysicalAlternative,
                 DomainElementType.StormSewerCatalogElement,
                 physId);
                         
             AddAlternativeField("DiversionRatingCurve_SystemFlow",
-                AlternativeType.SyrofenmethodsSWMMPhysical,
+                AlternativeType.PhysicalAlternative,
                 DomainElementType.StormSewerCatalogElement,
                 physId);
             
             AddAlternativeField("DiversionRatingCurve_DivertedFlow",
-                AlternativeType.SyrofenmethodsSWMMPhysical,
+                AlternativeType.PhysicalAlternative,
                 DomainElementType.StormSewerCatalogElement,
                 physId);
             

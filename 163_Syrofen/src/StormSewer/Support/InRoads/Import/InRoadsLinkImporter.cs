@@ -38,13 +38,13 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
             InRoadsNode pUNode = pLink.UpstreamElement as InRoadsNode;
             if (pUNode != null && pUNode.Point != null)
             {
-                aPtsAdjusted[0] = pUNode.Point;
+                aPtsAdjusted[0] = (GeometryPoint)pUNode.Point;
             }
 
             InRoadsNode pDNode = pLink.DownstreamElement as InRoadsNode;
             if (pDNode != null && pDNode.Point != null)
             {
-                aPtsAdjusted[aPtsAdjusted.Length - 1] = pDNode.Point;
+                aPtsAdjusted[aPtsAdjusted.Length - 1] = (GeometryPoint)pDNode.Point;
             }
 
             return aPtsAdjusted;
@@ -61,13 +61,13 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 
             if (pUNode != null && pUNode.Point != null)
             {
-                aPtsAdjusted[0] = pUNode.Point;
+                aPtsAdjusted[0] = (GeometryPoint)pUNode.Point;
             }
 
             InRoadsNode pDNode = pLink.DownstreamElement as InRoadsNode;
             if (pDNode != null && pDNode.Point != null)
             {
-                aPtsAdjusted[aPtsAdjusted.Length - 1] = pDNode.Point;
+                aPtsAdjusted[aPtsAdjusted.Length - 1] = (GeometryPoint)pDNode.Point;
             }
 
             return aPtsAdjusted;
