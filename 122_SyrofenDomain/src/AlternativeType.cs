@@ -53,5 +53,7 @@ namespace Syrofen.Domain
         DefaultExisting = 1004,
         // The stress test alternative whose safety factor the water results (092) apply to scenario flows.
         StressTestAlternative = 1005,
+        // The analysis alternative that the drainage import's transition processor (163) registers top elevations under; placed away from the others.
+        Analysis = 1228,
     }
 }

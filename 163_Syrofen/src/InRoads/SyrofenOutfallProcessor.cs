@@ -29,7 +29,7 @@ namespace Syrofen.InRoads
             // The boundary condition type is taken from the active boundary conditions
             // alternative.
             AddAlternativeField("BoundaryConditionType", AlternativeType.BoundaryConditionAlternative, 
-                                      DomainElementType.OutfallNode, active);
+                                      DomainElementType.OutfallElementManager, active);
 
         }
     }

@@ -29,8 +29,8 @@ namespace Syrofen.InRoads
             // Ground and top elevation go to the active analysis alternative, with the top
             // elevation carried in length units.
             AddAlternativeField(
-                "Physical_SetTopToGroundElevation", AlternativeType.Analysis, DomainElementType.Structure, analysis);
-            AddAlternativeField("Physical_TopElevation", AlternativeType.Analysis, DomainElementType.Structure,
+                "Physical_SetTopToGroundElevation", AlternativeType.Analysis, DomainElementType.GravityStructureElementManager, analysis);
+            AddAlternativeField("Physical_TopElevation", AlternativeType.Analysis, DomainElementType.GravityStructureElementManager,
                                       analysis, Units.LengthUnit);
 
             AddAlternativeField("Design_DesignStructureElevation", AlternativeType.DesignAlternative, 

@@ -12,7 +12,7 @@ namespace Syrofen.StormSewer.Support.InRoads
       {
          m_pOwnerWindow = pOwnerWindow;
 
-         Syrofen.Framework.Windows.Forms.Forms.ProgressIndicatorForm progressForm = new Syrofen.Framework.Windows.Forms.Forms.ProgressIndicatorForm();
+         Syrofen.Framework.Windows.Forms.Forms.ProgressIndicatorForm progressForm = new Syrofen.Framework.Windows.Forms.Forms.ProgressIndicatorForm(true, pOwnerWindow);
          m_pProgressIndicator = progressForm;
          // Cancel is enabled so IsCanceled can report a user abort during a run.
          m_pProgressIndicator.CanCancel = true;

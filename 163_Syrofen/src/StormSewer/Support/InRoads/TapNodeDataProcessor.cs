@@ -56,7 +56,7 @@ namespace Syrofen.StormSewer.Support.InRoads
         int scenarioId = DomainDataSet.ScenarioManager.ActiveScenarioID;
 
         _DataLoaderFactory = new DataLoaderFactory(
-          DomainDataSet, scenarioId, LoaderReadMethod.OnTheFly);
+          DomainDataSet, scenarioId, LoaderReadMethod.Single);
 
       }
     }
@@ -82,7 +82,7 @@ namespace Syrofen.StormSewer.Support.InRoads
       int scenarioId = DomainDataSet.ScenarioManager.ActiveScenarioID;
 
       _DataLoaderFactory = new DataLoaderFactory(
-        DomainDataSet, scenarioId, LoaderReadMethod.OnTheFly);
+        DomainDataSet, scenarioId, LoaderReadMethod.Single);
     }
 
   }
