@@ -321,6 +321,15 @@ namespace Syrofen.Domain
         JunctionInModel = -1909, ReservoirInModel = -1910, HydraulicCheckValve = -1911,
         // Node and link kinds the logical-control condition editor (217) tells apart that no water data set here has.
         Open_Channel = -1912, Pattern_Junction = -1913, Demand_Junction = -1914, Base_Flow_Junction = -1915, CustomerMeter = -1916,
+        // The carrier-data element type that the drainage import (163) gives an importer built for a non-basic node type; placed away from the others.
+        CarrierData = 3461,
+        // Element types that the drainage import's gravity node and surface structure processors (163) register fields under; placed away from the others.
+        TypeBool = 3462,
+        MinorHeadlossAbsolute = 3463,
+        StormDesignPublicInfrastructure = 3464,
+        // Element types that the drainage import's pipe processor (163) registers conduit fields under; placed away from the others.
+        StormSewerCatalogElement = 3465,
+        NominallyUnitizedFieldCollection = 3466,
     }
 
 
