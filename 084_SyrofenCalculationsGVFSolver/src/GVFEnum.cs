@@ -35,8 +35,13 @@ namespace Syrofen.Calculations.GVFSolver
 		HeadBasedCurve,
 		FullCapture,
 		// An inlet whose design adjusts the slope; the design writer (103) keeps its lengths.
-		AdjustSlope
-	}
+		AdjustSlope,
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        InflowCapturedRating = 76000,
+        DepthCapturedRating = 76001,
+        Valid_Inlet = 76002,
+        SolveForCapacity = 76003
+    }
 
     /// <summary>
     /// The input type of the inlet

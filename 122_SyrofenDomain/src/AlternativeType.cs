@@ -53,5 +53,7 @@ namespace Syrofen.Domain
         DefaultExisting = 1004,
         // The stress test alternative whose safety factor the water results (092) apply to scenario flows.
         StressTestAlternative = 1005,
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        Unknown = 76000
     }
 }

@@ -179,6 +179,8 @@ namespace Syrofen.Domain
         ObservedData = 381, // the graphs' observed data sets
         // Control-related support types the model builder (177) names that no data set here has.
         FlowControlValve = 382, LiftStation = 383, PressureValve = 384,
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        PressureControl = 76000
     }
 
     /// <summary>

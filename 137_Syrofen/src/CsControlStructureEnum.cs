@@ -19,4 +19,18 @@ public enum CsControlStructureEnum
 	/// Enumerated value "CsConduitControlFunctionType".
 	/// </summary>
 	CsConduitControlFunctionType = 3,
-}
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        CrestWeir = 76000,
+        SideFlow = 76001,
+        Trapezoidal = 76002,
+        VNotch = 76003,
+        TYPE_TRADITIONAL_IN_RATING_CURVE = 76004,
+        TYPE_TRADITIONAL_US_RATING_CURVE = 76005,
+        TYPE_EXPLICIT_OUTLET_RATING = 76006,
+        TYPE_GENERIC_WEIR = 76007,
+        TYPE_GENERIC_ORIFICE = 76008,
+        SideflowWeir = 76009,
+        VirtualSideflowWeir = 76010,
+        WeirStructure = 76011,
+        OrificeStructure = 76012
+    }

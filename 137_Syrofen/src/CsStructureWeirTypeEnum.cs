@@ -23,4 +23,8 @@ public enum CsStructureWeirTypeEnum
 	/// A road surface weir, which the conduit control structure updater maps to.
 	/// </summary>
 	CsRoadWeirType = 4,
-}
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        TYPE_TRAVERSE = 76000,
+        DropFlapWeir = 76001,
+        TraverseWeir = 76002
+    }

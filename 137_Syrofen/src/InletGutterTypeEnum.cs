@@ -5,5 +5,7 @@ using Syrofen.Support.Support;
 public enum InletGutterTypeEnum
 {
 	UserDefined,
-	CatalogGutter
-}
+	CatalogGutter,
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        CatalogInletGutterType = 76000
+    }

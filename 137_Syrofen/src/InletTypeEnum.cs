@@ -8,5 +8,10 @@ public enum InletTypeEnum
 	HydrologicRatingCurveType,
 	FullCaptureType,
 	HEC22CatalogInletType,
-	PercentCapture
-}
+	PercentCapture,
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        NoInlet = 76000,
+        RatingCurve = 76001,
+        Catalog = 76002,
+        InflowCaptureCurve = 76003
+    }

@@ -5,5 +5,7 @@ using Syrofen.Support.Support;
 public enum OutputOptionsTypeEnum
 {
 	NoResultsType,
-	ResultsType
-}
+	ResultsType,
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        Outputs = 76000
+    }

@@ -5,5 +5,15 @@ using Syrofen.Support.Support;
 public enum PondOutletDataTypeEnum
 {
 	PondCompositeOutletType,
-	NoPondOutletType
-}
+	NoPondOutletType,
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        PondOutletStructure = 76000,
+        OutletStructure = 76001,
+        CompositeOutletStructure = 76002,
+        Riser = 76003,
+        OutletInvertElevation = 76004,
+        PondOutletDataTypeEnum_CompositeOutlet = 76005,
+        Simple = 76006,
+        ControlStructure = 76007,
+        Structure = 76008
+    }

@@ -5,5 +5,7 @@ using Syrofen.Support.Support;
 public enum PumpInitialSettingEnum
 {
 	PumpInitialOnType,
-	PumpInitialOffType
-}
+	PumpInitialOffType,
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        On = 76000
+    }

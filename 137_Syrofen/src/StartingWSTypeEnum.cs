@@ -5,5 +5,10 @@ using Syrofen.Support.Support;
 public enum StartingWSTypeEnum
 {
 	PondInvertType,
-	UserDefinedWSElevationType
-}
+	UserDefinedWSElevationType,
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        BaseElevation = 76000,
+        UserDefined = 76001,
+        none = 76002,
+        userDefined = 76003
+    }

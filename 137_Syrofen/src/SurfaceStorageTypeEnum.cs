@@ -9,5 +9,14 @@ public enum SurfaceStorageTypeEnum
 	NoStorageType,
 	SurfaceConstantAreaType,
 	// Kinds of their own that the SWMM input builder (107) names.
-	Inlet = 4, NotInlet = 5
-}
+	Inlet = 4, NotInlet = 5,
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        ConstantArea = 76000,
+        SurfaceDepthAreaCurve = 76001,
+        Constant = 76002,
+        Volume = 76003,
+        Infinite = 76004,
+        Polyline = 76005,
+        Graph = 76006,
+        DepthArea = 76007
+    }

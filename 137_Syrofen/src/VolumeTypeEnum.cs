@@ -24,4 +24,18 @@ public enum VolumeTypeEnum
 	StorageEquationType1 = 120,
 	StorageEquationType2 = 121,
 	StormChamberDefinition = 122,
-}
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        Functional = 76000,
+        FunctionalExprVariables = 76001,
+        PipeShapeElevation = 76002,
+        Tabular = 76003,
+        AreaElevation = 76004,
+        Tabulated = 76005,
+        VariableCoefficient = 76006,
+        StorageChamberVolume = 76007,
+        VariableVolume = 76008,
+        VariableCoefficientV = 76009,
+        Pipe = 76010,
+        NotYetDefined = 76011,
+        StorageChamber = 76012
+    }

@@ -678,7 +678,16 @@ public enum OperatingRangeTypeEnum : int
 {
     OperatingRange_ElevationType = 0,
     OperatingRange_LevelType = 1,
-}
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        DepthBased = 76000,
+        ElevationBased = 76001,
+        Levels = 76002,
+        Elevations = 76003,
+        ElevationRange = 76004,
+        LevelRange = 76005,
+        Level = 76006,
+        Elevation = 76007
+    }
 
 public enum PRVAttributeEnum : int
 {

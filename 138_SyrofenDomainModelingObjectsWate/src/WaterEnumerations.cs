@@ -16,8 +16,16 @@ public enum PumpDefinitionTypeEnum
     MultiplePointType = 5,
     VolumeFlow = 6,
     DepthFlow = 7,
-    DepthFlowVariableSpeed = 8
-}
+    DepthFlowVariableSpeed = 8,
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        FlowDepth = 76000,
+        FlowVolume = 76001,
+        FlowHead = 76002,
+        FlowStatic = 76003,
+        Volume = 76004,
+        Flow = 76005,
+        Depth = 76006
+    }
 
 public enum PumpEfficiencyTypeEnum
 {

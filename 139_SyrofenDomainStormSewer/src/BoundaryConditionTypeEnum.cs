@@ -43,4 +43,22 @@ public enum BoundaryConditionTypeEnum
 	/// The profile starts at critical depth at the outfall (the outfall readers of 103 and 100).
 	/// </summary>
 	CriticalDepth = 9,
-}
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        CrossSection = 76000,
+        Weir = 76001,
+        WetWeatherFlow = 76002,
+        SpecifiedConstantNormalDepthBC = 76003,
+        LevelPoolOutfall = 76004,
+        NormalDepthOutfall = 76005,
+        HecTailwaterOutfall = 76006,
+        StageHeadwaterOutfall = 76007,
+        LevelPoolWithLossFactor = 76008,
+        Custom = 76009,
+        BoundaryPond = 76010,
+        TimeStageCurve = 76011,
+        Tidal = 76012,
+        Normal = 76013,
+        None = 76014,
+        OtherNode = 76015,
+        ElevationFlow = 76016
+    }

@@ -11,4 +11,9 @@ public enum CxDataTypeEnum
 	/// Enumerated value "GenericCxType".
 	/// </summary>
 	GenericCxType = 1,
-}
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        SimpleTrapezoidal = 76000,
+        Generic = 76001,
+        Trapezoidal = 76002,
+        TRAPEZOIDAL = 76003
+    }

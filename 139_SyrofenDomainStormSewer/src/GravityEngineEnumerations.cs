@@ -58,6 +58,14 @@ namespace Syrofen.Domain.StormSewer
 		Manhole_HEC22Energy = 7,
 		HEC22MinorLossNode = 8,
 		// Kinds of their own that the SWMM input builder (107) names.
-		AllUserDefined = 9, MinorLossesOnly = 10, LocalHeadlossMethod = 11
-	}
+		AllUserDefined = 9, MinorLossesOnly = 10, LocalHeadlossMethod = 11,
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        AbsoluteHeadloss = 76000,
+        StandardHeadlossCoefficient = 76001,
+        BendAngle = 76002,
+        ExitEntranceHeadlossCoefficients = 76003,
+        Generic = 76004,
+        HECEnergyThirdEdition = 76005,
+        HEC22MomentumBased = 76006
+    }
 }

@@ -144,8 +144,17 @@ namespace Syrofen.Domain.StormSewer
 		// The roughness curves of flow and the bank and channel equation of the dynamic products'
 		// catalog conduits (137).
 		Flow,
-		BankChannel
-	}
+		BankChannel,
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        ConstantRoughness = 76000,
+        NDepthCurve = 76001,
+        FlowCurve = 76002,
+        HorizontalSegmentManning = 76003,
+        OverbankChannelManning = 76004,
+        ManningsN = 76005,
+        RoughnessDepth = 76006,
+        RoughnessFlow = 76007
+    }
 
 	public enum RatingTableTypeEnum
 	{

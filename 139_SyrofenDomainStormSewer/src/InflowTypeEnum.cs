@@ -6,5 +6,9 @@ public enum InflowTypeEnum
 {
 	FixedLoadType,
 	HydrographLoadType,
-	InflowPatternType
-}
+	InflowPatternType,
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        FIXED = 76000,
+        HYDROGRAPH = 76001,
+        Hydrograph = 76002
+    }

@@ -13,8 +13,12 @@ public enum GutterShapeTypeEnum
 	TrapezoidalGutter,
 	IrregularGutter,
 	ParabolicGutter,
-	VShapedGutter
-}
+	VShapedGutter,
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        TrapezoidalDitch = 76000,
+        VShapedConventional = 76001,
+        IrregularIntercept = 76002
+    }
 
 /// <summary>
 /// Where a tap connects to its pipe (TapConnectsAt): at the invert, the centre or the crown.
@@ -60,8 +64,56 @@ public enum CatalogConduitShapeEnum
 	MasterFormatReinforcedConcrete, MasterFormatSteelPipe, AbsNonReinforced_TriWall, ConcreteHorseshoe, DuPontFEP_TFE_TeflonTubing,
 	FBERPLPolyester_FiberGlassTanksAndDuctwork, FBERPManningsFullCircular, FBERPPL_Polyester_FiberReinforced_Liner,
 	FBERPPolyester_FiberReinforcedPipe, MetalPipeArchAisi121925x12Spirallycorrugated, MetalPipeCsp2x625shapedPlate,
-	MetalPipeSuperCorrVeryDeep5x1Spirallycorrugated, PipeArchCorrugatedstyle1324x2648plateinches, PVC_SDR_Pipes, StorageTank_Rectangular
-}
+	MetalPipeSuperCorrVeryDeep5x1Spirallycorrugated, PipeArchCorrugatedstyle1324x2648plateinches, PVC_SDR_Pipes, StorageTank_Rectangular,
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        DownstreamUserDefined = 76000,
+        Irregular = 76001,
+        Arch = 76002,
+        ConSpan = 76003,
+        Con3Sided = 76004,
+        ConRectSpan = 76005,
+        Circular = 76006,
+        Elliptical = 76007,
+        ModBasketHandle = 76008,
+        Parabola = 76009,
+        Horseshoe = 76010,
+        SemiCircular = 76011,
+        Gothic = 76012,
+        Egg = 76013,
+        Trapezoidal = 76014,
+        CatalogIrregularClosedSection = 76015,
+        RectRound = 76016,
+        RectTriangle = 76017,
+        BoxCulvert = 76018,
+        Rectangular = 76019,
+        RiveterPipe = 76020,
+        SemiEllipseSemiCircle = 76021,
+        TReinforcedConcretePipeArch = 76022,
+        RectangularRoundBottom = 76023,
+        RectangularTriangularBottom = 76024,
+        Pipe = 76025,
+        Triangular = 76026,
+        IrregularClosedSection = 76027,
+        Channel = 76028,
+        CustomShape = 76029,
+        TrapezoidalShape = 76030,
+        EggShapedNotStriped = 76031,
+        Horstohoma = 76032,
+        Semi_Ellipse = 76033,
+        UserDefinedWatershed = 76034,
+        GenericSection = 76035,
+        NaturalWatershed = 76036,
+        ConcreteD_Sloped = 76037,
+        Semi_Circular = 76038,
+        MineSubsidence = 76039,
+        Horse_Shoe = 76040,
+        Modified_Basket_Handle = 76041,
+        RectangularTriangularChannel = 76042,
+        RectangularRoundChannel = 76043,
+        PowerFunctionChannel = 76044,
+        ctTRAPEZOIDAL = 76045,
+        ctIRREGULAR = 76046
+    }
 
 /// <summary>
 /// The barrel shape of a culvert inlet coefficient set.
@@ -84,8 +136,16 @@ public enum ConduitTypeEnum
 	CatalogConduit,
 	// Kinds the H&H loader (087) reads: natural channels, modified Puls tables, pressure,
 	// lined, unlined and virtual conduits.
-	Natural, ModifiedPuls, Pressure, Lined, UnLined, Virtual
-}
+	Natural, ModifiedPuls, Pressure, Lined, UnLined, Virtual,
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        Custom = 76000,
+        ConduitCircular = 76001,
+        None = 76002,
+        CatalogPipe = 76003,
+        LocalPipeType = 76004,
+        CatalogPipeType = 76005,
+        ConduitPipe = 76006
+    }
 
 /// <summary>
 /// Where a gutter takes its sections from (GutterLinkGutterType, a catch basin's InletGutterType).
@@ -95,5 +155,11 @@ public enum GutterLinkGutterType
 	UserDefined,
 	CatalogGutter,
 	DerivedFromStartInlet,
-	DerivedFromStopInlet
-}
+	DerivedFromStopInlet,
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        InletSection = 76000,
+        NodePoint = 76001,
+        UpInlet = 76002,
+        UpstreamCatchBasinGutter = 76003,
+        DownStreamCatchbasinGutter = 76004
+    }

@@ -12,8 +12,25 @@ namespace Syrofen.Domain.StormSewer
 		HorizontalSegment_RoughnessType,
 		BankChannel_RoughnessType,
 		// Kinds of their own that the SWMM input builder (107) names.
-		Manning = 5, DarcyWeisbach = 6, HazenWilliams = 7
-	}
+		Manning = 5, DarcyWeisbach = 6, HazenWilliams = 7,
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        GenericConduitHasConstantRoughness = 76000,
+        GenericConduitHasDepthManningCurve = 76001,
+        ConduitHasFlowManningCurve = 76002,
+        GenericConduitHasHorizontalSegmentManning = 76003,
+        GenericConduitHasOverbankChannelManning = 76004,
+        NonCatalogCrossSectionHasConstantRoughness = 76005,
+        NonCatalogCrossSectionHasDepthManningCurve = 76006,
+        NonCatalogCrossSectionHasFlowManningCurve = 76007,
+        NonCatalogCrossSectionHasHorizontalSegmentManning = 76008,
+        NonCatalogCrossSectionHasOverbankChannelManning = 76009,
+        ManningsN = 76010,
+        SINGLE_MANNING_TYPE = 76011,
+        NDEPTH_TYPE = 76012,
+        NFLOW_TYPE = 76013,
+        HORIZSEGMENT_TYPE = 76014,
+        OVERBANK_CHANNEL_TYPE = 76015
+    }
 
 	public enum GravityStructureType
 	{
@@ -31,6 +48,24 @@ namespace Syrofen.Domain.StormSewer
 		DepthAreaTankSectionType,
 		VolumeFunctionTankSectionType,
 		// The constant-area equation kind that the dynamic-wave wet-well storage (076) reads; placed away from the others.
-		Constant = 121
-	}
+		Constant = 121,
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        Custom = 76000,
+        Parabolic = 76001,
+        Sloped = 76002,
+        Square = 76003,
+        Triangular = 76004,
+        Tabular = 76005,
+        RectBoxSection = 76006,
+        CylindricalSection = 76007,
+        InvertedTruncatedConeSection = 76008,
+        CustomSection = 76009,
+        DefinedShapeSection = 76010,
+        TruncatedConeSection = 76011,
+        StorageNodeTableType = 76012,
+        StorageNodeVariableType = 76013,
+        UserInputVolumeFunctionTankSectionType = 76014,
+        Coefficients = 76015,
+        VariableVolume = 76016
+    }
 }

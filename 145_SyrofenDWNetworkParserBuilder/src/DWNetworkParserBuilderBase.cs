@@ -14,7 +14,21 @@ namespace Syrofen.DWNetworkParserBuilder
         NoLinkOnlyOutfall,
         NoOutfallOrStorage,
         NoOutfallForSubnetwork,
-        PumpConnectionNotSupported
+        PumpConnectionNotSupported,
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        InvalidNode = 76000,
+        InvalidNetworkLines = 76001,
+        UnConnectedNetwork = 76002,
+        NoError = 76003,
+        ParsingResultSuccessful = 76004,
+        NetworkBuildFailed = 76005,
+        TooFewOutfalls = 76006,
+        TooFewNodes = 76007,
+        Successful = 76008,
+        NetworkParseFailed = 76009,
+        ParsingResultType_Parsing_Not_Even_Attempted = 76010,
+        ParsingResultType_Parsing_Done_Successfully_With_Discovered_Isolated_Nodes = 76011,
+        ParsingResultType_Topology_Generated_With_Errors = 76012
     }
 
     /// <summary>

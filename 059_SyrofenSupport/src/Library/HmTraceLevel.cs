@@ -20,5 +20,8 @@ namespace Syrofen.Support.Library
       General = 10,
       Informational = 11,
       Error = 12,
-      }
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        Info = 76000,
+        Verbose = 76001
+    }
    }

@@ -15,6 +15,12 @@ namespace Syrofen.Hydraulics.InletElements
 		///Clogging and depression data is removed from the grate section,
 		///but a clogging factor of 1.0 is put in the curb section.
 		///</summary>
-        UseCurbOnly = 2
+        UseCurbOnly = 2,
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        Default = 76000,
+        CurbInlet = 76001,
+        GrateInlet = 76002,
+        GrateIntercept = 76003,
+        CurbIntercept = 76004
     }
 }

@@ -17,6 +17,10 @@ namespace Syrofen.Hydraulics.InletElements
 		///No side flow included in grate section calculations.
 		///</summary>
         ExcludeSide = 2,
-
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        Off = 76000,
+        Default = 76001,
+        NeglectSideFlow = 76002,
+        WeirOrificeMethod = 76003
     }
 }

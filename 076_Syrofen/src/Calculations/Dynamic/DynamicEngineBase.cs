@@ -716,7 +716,7 @@ namespace Syrofen.Calculations.Dynamic
                 {
                     case ConduitTypeEnum.Custom:
                         return GetUserDefinedConduitShape(domainInput, supportInput, linkId, elementIdTypeTable, ref rise);
-                    case ConduitTypeEnum.Catalog:
+                    case ConduitTypeEnum.CatalogConduit:
                         {
                             int catalogId = domainInput.ConduitElementInput().CatalogPipeType_CatalogPipeID(linkId);
                             return GetCatalogConduitSectionShape(domainInput, supportInput, catalogId, ref rise);
@@ -901,7 +901,7 @@ namespace Syrofen.Calculations.Dynamic
 
                         if (dwOutputReader.IsCalculationCanceled)
                         {
-                            IUserNotification userNotification = new CalculationUserNotification(-1, NotificationLevel.Info,
+                            IUserNotification userNotification = new CalculationUserNotification(-1, NotificationLevel.Information,
                                 MessageKeys.CSDCalcEngineAborted.ToString(), "HydraulicResults", -1, string.Empty, scenarioId);
 
                             UserNotifications.Add(new IUserNotification[1] { userNotification });

@@ -909,7 +909,7 @@ namespace Syrofen.Garvivik.Validation
 		{
 			InletTypeEnum inletType = NetworkInput.CatchBasinElementInput().InletType(id);
 
-			if (inletType == InletTypeEnum.MaximumCapacity)
+			if (inletType == InletTypeEnum.MaximumCapacityType)
 			{
 				// A maximum-capacity inlet needs only its capacity checked.
 				double maximumInflow = NetworkInput.CatchBasinElementInput().MaximumCapacityType_MaximumInflow(id);

@@ -151,7 +151,7 @@ namespace Syrofen.Garvivik.Validation
         private void ValidateChannelLength()
         {
             double length = GetLength();
-            LinkValidation.ValidateLength(scenarioId, id, length, DomainElementType.ChannelElement, inputData, UserNotifications, NumericFormatterMap, false);
+            LinkValidation.ValidateLength(scenarioId, id, length, DomainElementType.ChannelElementManager, inputData, UserNotifications, NumericFormatterMap, false);
         }
 
         /// <summary>
@@ -227,7 +227,7 @@ namespace Syrofen.Garvivik.Validation
                 }
             }
 
-            IUserNotification userNotification = new CalculationUserNotification((int)DomainElementType.ChannelElement, 
+            IUserNotification userNotification = new CalculationUserNotification((int)DomainElementType.ChannelElementManager, 
                 NotificationLevel.Error, textId, "HydraulicsValidationSource", id,
                 string.Empty, ScenarioId);
             UserNotifications.Add(userNotification);
@@ -553,7 +553,7 @@ namespace Syrofen.Garvivik.Validation
                             UserNotifications, NumericFormatterMap, inCalculation);                       
                     }
                     break;
-                case DomainElementType.GravityStructure:
+                case DomainElementType.GravityStructureElementManager:
                     double structureInvert = NetworkInput.GravityNodeInput().Physical_InvertElevation(nodeId);
                     if (invert < structureInvert - .001)
                     {
@@ -849,7 +849,7 @@ namespace Syrofen.Garvivik.Validation
                 
                 if (structureId == 0 || !networkinput.DomainDataSet.Exists(structureId))
                 {
-                    UserNotifications.Add(NewUserNotification((int)DomainElementType.ChannelElement,
+                    UserNotifications.Add(NewUserNotification((int)DomainElementType.ChannelElementManager,
                                   NotificationLevel.Error,                                 
                                   "NoChannelStartStructureSpecifiedOrDoesNotExist",
                                   "HydraulicsValidationSource",
@@ -905,7 +905,7 @@ namespace Syrofen.Garvivik.Validation
 
                     if (structureId == 0 || !networkinput.DomainDataSet.Exists(structureId))
                     {
-                        UserNotifications.Add(NewUserNotification((int)DomainElementType.ChannelElement,
+                        UserNotifications.Add(NewUserNotification((int)DomainElementType.ChannelElementManager,
                                           NotificationLevel.Error,
                                           "NoChannelStopStructureSpecifiedOrDoesNotExist",
                                           "HydraulicsValidationSource",

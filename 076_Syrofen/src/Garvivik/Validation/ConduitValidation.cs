@@ -313,7 +313,7 @@ namespace Syrofen.Garvivik.Validation
             ConduitShapeEnum conduitShape = ConduitElement.ConduitShape;
             switch (conduitShape)
             {
-                case ConduitShapeEnum.Circular:
+                case ConduitShapeEnum.CircularConduitType:
                     double diameter = NetworkInput.ConduitElementInput().ConduitDiameter(ID);
                     ValidateLocalCircularDiameter(scenarioId, id, diameter, UserNotifications, NumericFormatterMap, false);
                     // A circular section has only a diameter, so it skips the rise and span check.
@@ -322,14 +322,14 @@ namespace Syrofen.Garvivik.Validation
                     localPipeSpan = NetworkInput.ConduitElementInput().ConduitSpan(ID);
                     localPipeRise = NetworkInput.ConduitElementInput().ConduitRise(ID);
                     break;
-                case ConduitShapeEnum.Pipe_Arch:
+                case ConduitShapeEnum.PipeArchConduitType:
                     // Pipe arch is reported as unsupported for the explicit engine and is never
                     // checked for rise and span here.
                     if (EngineType == CivilStormDynamicEngine_EngineTypeEnum.DynamicEngine_EngineType_Explicit)
                         CreateExplictEngineOnlySupportRiseSpanArch(ID, UserNotifications, false);
                     return;
                 case ConduitShapeEnum.Arch:
-                case ConduitShapeEnum.Box:
+                case ConduitShapeEnum.BoxConduitType:
                 case ConduitShapeEnum.HorizontalEllipse:
                 case ConduitShapeEnum.VerticalEllipse:
                 case ConduitShapeEnum.MineSubsidence:
@@ -345,17 +345,17 @@ namespace Syrofen.Garvivik.Validation
                 case ConduitShapeEnum.ConcreteD_Sloped:
                 case ConduitShapeEnum.HorstohomaPipe:
                 case ConduitShapeEnum.Inverted_Semi_Circular:
-                case ConduitShapeEnum.SemiCircular:
-                case ConduitShapeEnum.Semi_Ellipse:
+                case ConduitShapeEnum.SemiCircularConduitType:
+                case ConduitShapeEnum.SemiEllipseConduitType:
                 case ConduitShapeEnum.Straight_Sided_Pipe:
                     // Only rise is read here. Span stays 0, and ValidateLocalRiseSpan skips the
                     // span check for these shapes.
                     localPipeRise = NetworkInput.ConduitElementInput().ConduitRise(ID);
                     break;
-                case ConduitShapeEnum.Trapezoidal:
+                case ConduitShapeEnum.TrapezoidalConduitType:
                     ValidateTrapezoidalConduit();
                     return;
-                case ConduitShapeEnum.GenericConduit:
+                case ConduitShapeEnum.GenericConduitType:
                     ValidateGenericConduit();
                     return;
                 case ConduitShapeEnum.IrregularClosedSectionType:
@@ -425,19 +425,19 @@ namespace Syrofen.Garvivik.Validation
         {
             switch ((ConduitShapeEnum)NetworkInput.ConduitElementInput().ConduitShape(id))
             {
-                case ConduitShapeEnum.Circular:
-                case ConduitShapeEnum.Box:
+                case ConduitShapeEnum.CircularConduitType:
+                case ConduitShapeEnum.BoxConduitType:
                 case ConduitShapeEnum.HorizontalEllipse:
                 case ConduitShapeEnum.VerticalEllipse:
                 case ConduitShapeEnum.EggShapedNotStriped:
-                case ConduitShapeEnum.Semi_Ellipse:
+                case ConduitShapeEnum.SemiEllipseConduitType:
                 case ConduitShapeEnum.HorstohomaPipe:
                 case ConduitShapeEnum.ConcreteD_Sloped:
                 case ConduitShapeEnum.Modified_Basket_Handle:
                 case ConduitShapeEnum.MineSubsidence:
                 case ConduitShapeEnum.Arch:
                 case ConduitShapeEnum.Inverted_Semi_Circular:
-                case ConduitShapeEnum.SemiCircular:
+                case ConduitShapeEnum.SemiCircularConduitType:
                 case ConduitShapeEnum.Straight_Sided_Pipe:
                 case ConduitShapeEnum.Elliptical:
                     {
@@ -513,7 +513,7 @@ namespace Syrofen.Garvivik.Validation
                     pipeSpan = 1;
                     pipeRise = rise.GetDoubleValue(rowID);
                     break;
-                case CatalogConduitShapeEnum.Pipe_Arch:
+                case CatalogConduitShapeEnum.PipeArch:
                     pipeSpan = span.GetDoubleValue(rowID);
                     pipeRise = rise.GetDoubleValue(rowID);
                     break;
@@ -1133,19 +1133,19 @@ namespace Syrofen.Garvivik.Validation
                         ValidateSingleManningType();
                         break;
 
-                    case RoughnessTypeEnum.RoughnessDepth:
+                    case RoughnessTypeEnum.RoughnessDepth_RoughnessType:
                         ValidateNdepthType();
                         break;
 
-                    case RoughnessTypeEnum.RoughnessFlow:
+                    case RoughnessTypeEnum.RoughnessFlow_RoughnessType:
                         ValidateNflowType();
                         break;
 
-                    case RoughnessTypeEnum.HorizontalSegment:
+                    case RoughnessTypeEnum.HorizontalSegment_RoughnessType:
                         ValidateHorizontalSegmentType();
                         break;
 
-                    case RoughnessTypeEnum.BankChannel:
+                    case RoughnessTypeEnum.BankChannel_RoughnessType:
                         ValidateOverBankChannelType();
                         break;
                 }
@@ -1330,7 +1330,7 @@ namespace Syrofen.Garvivik.Validation
 
             switch (conduitShape)
             {
-                case ConduitShapeEnum.GenericConduit:
+                case ConduitShapeEnum.GenericConduitType:
                     ValidateHorizontalSegmentTypeOfPrismaticChannel();
                     break;
 
@@ -1366,7 +1366,7 @@ namespace Syrofen.Garvivik.Validation
         {
             ConduitShapeEnum conduitShape = networkinput.ConduitElementInput().ConduitShape(id);
 
-            if (conduitShape != ConduitShapeEnum.GenericConduit)
+            if (conduitShape != ConduitShapeEnum.GenericConduitType)
             {
                 CreateNonGenericConduitHasOverbankChannelManningNotification(scenarioId, id, UserNotifications, false);
             }
@@ -1427,11 +1427,11 @@ namespace Syrofen.Garvivik.Validation
             switch (ConduitElement.ConduitType)
             {
                 case ConduitTypeEnum.LocalPipeType:
-                    if (ConduitElement.ConduitShape == ConduitShapeEnum.Circular)
+                    if (ConduitElement.ConduitShape == ConduitShapeEnum.CircularConduitType)
                     {
                         isPossibleCulvert = ConduitElement.isCulvert;
                     }
-                    else if (ConduitElement.ConduitShape == ConduitShapeEnum.Box)
+                    else if (ConduitElement.ConduitShape == ConduitShapeEnum.BoxConduitType)
                     {
                         isPossibleCulvert = ConduitElement.isCulvert;
                     }
@@ -1848,7 +1848,7 @@ namespace Syrofen.Garvivik.Validation
             // below the minimum.
             if ((span < 0.001) && (GetIfConduitNeedToValidateSpan(conduitShape)))
             {
-                if (conduitShape == ConduitShapeEnum.Pipe_Arch)
+                if (conduitShape == ConduitShapeEnum.PipeArchConduitType)
                 {
                     Syrofen.Support.User.IUserNotification userNotification = new CalculationUserNotification(
                         3,
@@ -2069,7 +2069,7 @@ namespace Syrofen.Garvivik.Validation
 
         private static bool GetIfConduitNeedToValidateSpan(ConduitShapeEnum conduitShape)
         {
-            return !((conduitShape == ConduitShapeEnum.EggShapedNotStriped) || (conduitShape == ConduitShapeEnum.Semi_Ellipse) || (conduitShape == ConduitShapeEnum.HorstohomaPipe) || (conduitShape == ConduitShapeEnum.ConcreteD_Sloped) || (conduitShape == ConduitShapeEnum.Inverted_Semi_Circular) || (conduitShape == ConduitShapeEnum.SemiCircular) || (conduitShape == ConduitShapeEnum.Straight_Sided_Pipe));
+            return !((conduitShape == ConduitShapeEnum.EggShapedNotStriped) || (conduitShape == ConduitShapeEnum.SemiEllipseConduitType) || (conduitShape == ConduitShapeEnum.HorstohomaPipe) || (conduitShape == ConduitShapeEnum.ConcreteD_Sloped) || (conduitShape == ConduitShapeEnum.Inverted_Semi_Circular) || (conduitShape == ConduitShapeEnum.SemiCircularConduitType) || (conduitShape == ConduitShapeEnum.Straight_Sided_Pipe));
         }
 
         private static bool GetIfPipeCatalogNeedToValidateSpan(CatalogConduitShapeEnum shapeType)
@@ -2118,7 +2118,7 @@ namespace Syrofen.Garvivik.Validation
 			// Pipe arch culverts are exempt from the zero-span error.
 			if (span < 0.001 && GetIfPipeCatalogNeedToValidateSpan(shapeType))
 			{
-				if (shapeType == CatalogConduitShapeEnum.Pipe_Arch)
+				if (shapeType == CatalogConduitShapeEnum.PipeArch)
 				{
 					Syrofen.Support.Support.IField field = domainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).DomainElementField("isCulvert", "Physical");
 					bool isculvert = (bool)field.GetValue(conduitId);
@@ -2167,7 +2167,7 @@ namespace Syrofen.Garvivik.Validation
                         riseValueString = "CatalogConduitRise";
                         break;
 
-                    case CatalogConduitShapeEnum.Pipe_Arch:
+                    case CatalogConduitShapeEnum.PipeArch:
                     case CatalogConduitShapeEnum.Semi_Circular:
                     case CatalogConduitShapeEnum.EggShapedNotStriped:
                     case CatalogConduitShapeEnum.Semi_Ellipse:

@@ -355,7 +355,7 @@ namespace Syrofen.Garvivik.Validation
 
 			if (controlSetId > 0)
 			{
-				ISupportElementManager controlSetManager = domainDataSet.SupportElementManager((int)SupportElementType.ControlSet);
+				ISupportElementManager controlSetManager = domainDataSet.SupportElementManager((int)SupportElementType.ControlSetElementManager);
 				if (controlSetManager.Exists(controlSetId))
 				{
 					IField logicalControlField = controlSetManager.SupportElementField("LogicalControlCollection");

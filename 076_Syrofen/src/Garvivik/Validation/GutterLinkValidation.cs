@@ -113,7 +113,7 @@ namespace Syrofen.Garvivik.Validation
 			// Which source supplies the cross section, in order of choice: a catalog gutter named
 			// by the link, a catalog gutter named by the catch basin, the catch basin's own shape,
 			// or the link's own fields.
-			if (gutterLinkGutterType == GutterLinkGutterType.CatalogGutterType)
+			if (gutterLinkGutterType == GutterLinkGutterType.CatalogGutter)
 			{
 				bIsCatalogGutterType = true;
 				catalogGutterID =
@@ -197,7 +197,7 @@ namespace Syrofen.Garvivik.Validation
 			//
 			switch (gutterShapeType)
 			{
-				case GutterShapeTypeEnum.Trapezoidal:
+				case GutterShapeTypeEnum.TrapezoidalGutter:
 					double gutterBottomWidth = 0;
 					double gutterMaximumDepth = 0;
 					double gutterLeftSlope = 0;
@@ -278,7 +278,7 @@ namespace Syrofen.Garvivik.Validation
 					}
 
 					break;
-				case GutterShapeTypeEnum.Conventional:
+				case GutterShapeTypeEnum.ConventionalGutter:
 					double roadCrossSlop = 0;
 					double gutterMaxDepth = 0;
 					bool hasGutterDepressedAbility = false;
@@ -352,7 +352,7 @@ namespace Syrofen.Garvivik.Validation
 					gutterDepthSpreadCurve[0] = 0;
 
 					break;
-				case GutterShapeTypeEnum.Parabolic:
+				case GutterShapeTypeEnum.ParabolicGutter:
 					double gutterParabolicWidth = 0;
 					double gutterParabolicHeight = 0;
 					if (bIsCatalogGutterType)
@@ -806,19 +806,19 @@ namespace Syrofen.Garvivik.Validation
 
 					break;
 
-				case GutterShapeTypeEnum.Conventional:
+				case GutterShapeTypeEnum.ConventionalGutter:
 					ValidateUserDefinedConventionalGutterData(
 						scenarioID, networkInput, ref gvfGutter, gutterID,
 						userNotifications, numericFormatterMap, inCalculation);
 					break;
 
-				case GutterShapeTypeEnum.Trapezoidal:
+				case GutterShapeTypeEnum.TrapezoidalGutter:
 					ValidateUserDefinedTrapezoidalShapeData(scenarioID,
 						networkInput, ref gvfGutter, gutterID,
 						userNotifications, numericFormatterMap, inCalculation);
 					break;
 
-				case GutterShapeTypeEnum.Parabolic:
+				case GutterShapeTypeEnum.ParabolicGutter:
 					ValidateUserDefinedParabolicGutterData(scenarioID,
 						networkInput, ref gvfGutter, gutterID,
 						userNotifications, numericFormatterMap, inCalculation);
@@ -970,19 +970,19 @@ namespace Syrofen.Garvivik.Validation
 						numericFormatterMap, inCalculation);
 					break;
 
-				case GutterShapeTypeEnum.Conventional:
+				case GutterShapeTypeEnum.ConventionalGutter:
 					ValidateConventionalCatalogGutterReferenceData(scenarioID,
 						networkInput, ref gvfGutter, gutterCatalogID,
 						userNotifications, numericFormatterMap, inCalculation);
 					break;
 
-				case GutterShapeTypeEnum.Trapezoidal:
+				case GutterShapeTypeEnum.TrapezoidalGutter:
 					ValidateTrapezoidalCatalogGutterReferenceData(scenarioID,
 						networkInput, inlet, ref gvfGutter, gutterCatalogID,
 						userNotifications, numericFormatterMap, inCalculation);
 					break;
 
-				case GutterShapeTypeEnum.Parabolic:
+				case GutterShapeTypeEnum.ParabolicGutter:
 					ValidateParabolicCatalogGutterReferenceData(scenarioID,
 						networkInput, ref gvfGutter, gutterCatalogID,
 						userNotifications, numericFormatterMap, inCalculation);

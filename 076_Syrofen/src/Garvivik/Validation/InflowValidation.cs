@@ -47,7 +47,7 @@ namespace Syrofen.Garvivik.Validation
                 IField fieldInflowType = inflowMan.Field("InflowType");
                 InflowTypeEnum inflowType = (InflowTypeEnum)fieldInflowType.GetValue(i);
 
-                if (inflowType == InflowTypeEnum.FixedLoad)
+                if (inflowType == InflowTypeEnum.FixedLoadType)
                 {
                     IField fieldFixedLoad = inflowMan.Field("FixedLoadType_FixedLoad");
                     double fixedLoad = (double)fieldFixedLoad.GetValue(i);

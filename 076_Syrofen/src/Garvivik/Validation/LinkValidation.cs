@@ -528,7 +528,7 @@ namespace Syrofen.Garvivik.Validation
             // when neither end has a free boundary condition.
             if (networkInput.DomainDataSet.DomainElementTypeID(startNodeId) == (int)DomainElementType.BaseNodeElementManager && networkInput.DomainDataSet.DomainElementTypeID(stopNodeId) == (int)DomainElementType.BaseNodeElementManager)
             {
-                if ((networkInput.OutfallElementInput().BoundaryConditionType(startNodeId) != BoundaryConditionTypeEnum.Free) && (networkInput.OutfallElementInput().BoundaryConditionType(stopNodeId) != BoundaryConditionTypeEnum.Free))
+                if ((networkInput.OutfallElementInput().BoundaryConditionType(startNodeId) != BoundaryConditionTypeEnum.FreeOutfallType) && (networkInput.OutfallElementInput().BoundaryConditionType(stopNodeId) != BoundaryConditionTypeEnum.FreeOutfallType))
                     HydraulicValidationBase.CreateUserNotification(scenarioId, linkId, Support.User.NotificationLevel.Error, MessageKeys.LinkSameUpAndDownstreamOutfall, userNotificationList, inCalculation);
             }
         }
@@ -728,15 +728,15 @@ namespace Syrofen.Garvivik.Validation
 					// systems: Imperial here and SI for the virtual variant. Swapping them would
 					// check coefficients in the wrong units.
 					ValidateConduitControlFunction(scenarioId, inputdata, controlStructureId, linkId, 
-                        linkInvert, position, userNotificationList, numericFormatterMap, inCalculation, UnitConversionManager.UnitSystemIndex.Imperial);
+                        linkInvert, position, userNotificationList, numericFormatterMap, inCalculation, UnitConversionManager.UnitSystemIndex.UsCustomary);
 					break;
 
 				case CsControlStructureEnum.VirtualSideflowWeir://virtual side flow weir
 					ValidateConduitControlFunction(scenarioId, inputdata, controlStructureId, linkId, 
-                        linkInvert, position, userNotificationList, numericFormatterMap, inCalculation, UnitConversionManager.UnitSystemIndex.SI);
+                        linkInvert, position, userNotificationList, numericFormatterMap, inCalculation, UnitConversionManager.UnitSystemIndex.Si);
 					break;
 
-				case CsControlStructureEnum.OutletRatingCurve:
+				case CsControlStructureEnum.CsOutletRatingCurveType:
 					ValidateOutletRatingCurve(scenarioId, inputdata, controlStructureId, linkId, 
                         linkInvert, position, userNotificationList, numericFormatterMap, inCalculation);
 					break;
@@ -833,20 +833,20 @@ namespace Syrofen.Garvivik.Validation
                         inCalculation);
 					break;
 
-				case CsStructureWeirTypeEnum.SideFlowWeir:
+				case CsStructureWeirTypeEnum.CsSideFlowWeirType:
 					inputdata.LinkControlStructureData.GetSideFlowWeirData(structID, out weirLength);
 					ValidateWeirLength(scenarioId, linkId, strucWeirType, weirLength, position, userNotificationList, numericFormatterMap,
                         inCalculation);
 					break;
 
-				case CsStructureWeirTypeEnum.VNotchWeir:
+				case CsStructureWeirTypeEnum.CsVNotchWeirType:
 					double weirAngle;
 					inputdata.LinkControlStructureData.GetVNotchWeirData(structID, out weirAngle);
 					ValidateVNotchWeirAngle(scenarioId, linkId, weirAngle, position, userNotificationList, numericFormatterMap, inCalculation);
 					weirLength = 0;
 					break;
 
-				case CsStructureWeirTypeEnum.TrapezoidalWeir:
+				case CsStructureWeirTypeEnum.CsTrapezoidalWeirType:
 					double weirSideSlope;
 					double weirEndCoefficient;
 					inputdata.LinkControlStructureData.GetTrapezoidalWeirData(structID, out weirLength, 
@@ -1309,7 +1309,7 @@ namespace Syrofen.Garvivik.Validation
             // a free boundary condition.
             if (linkStartOrStopId != nodeId)
                 if (networkinput.DomainDataSet.DomainElementTypeID(linkStartOrStopId) == (int)DomainElementType.BaseNodeElementManager &&
-                    networkinput.OutfallElementInput().BoundaryConditionType(linkStartOrStopId) == BoundaryConditionTypeEnum.Free)
+                    networkinput.OutfallElementInput().BoundaryConditionType(linkStartOrStopId) == BoundaryConditionTypeEnum.FreeOutfallType)
                 {
                     isBoundaryElement = true;
                 }
@@ -1335,25 +1335,25 @@ namespace Syrofen.Garvivik.Validation
             // an empty string.
             startNodeInfoStr = String.Empty;
             stopNodeInfoStr = String.Empty;
-            if (inputData.GetDomainElementType(startId) == DomainElementType.BaseNodeElementManager && networkinput.OutfallElementInput().BoundaryConditionType(startId) == BoundaryConditionTypeEnum.Free)
+            if (inputData.GetDomainElementType(startId) == DomainElementType.BaseNodeElementManager && networkinput.OutfallElementInput().BoundaryConditionType(startId) == BoundaryConditionTypeEnum.FreeOutfallType)
                 startNodeInfoStr = TextManager.Current["OutfallBoundaryElement"];
-            else if (inputData.GetDomainElementType(startId) == DomainElementType.CsPond)
+            else if (inputData.GetDomainElementType(startId) == DomainElementType.PondElementManager)
                 startNodeInfoStr = TextManager.Current["OutletStructureUpstreamPond"];
             else if ((int)inputData.GetDomainElementType(startId) == 800)
             {
-                if ((BoundaryConditionTypeEnum)networkinput.DomainDataSet.DomainElementManager(800).DomainElementField("BoundaryConditionType", "BoundaryCondition").GetValue(startId) == BoundaryConditionTypeEnum.Free)
+                if ((BoundaryConditionTypeEnum)networkinput.DomainDataSet.DomainElementManager(800).DomainElementField("BoundaryConditionType", "BoundaryCondition").GetValue(startId) == BoundaryConditionTypeEnum.FreeOutfallType)
                     startNodeInfoStr = TextManager.Current["OutfallBoundaryElement"];
                 else
                     startNodeInfoStr = TextManager.Current["OutletStructureUpstreamPond"];
             }
 
-            if (inputData.GetDomainElementType(stopId) == DomainElementType.BaseNodeElementManager && networkinput.OutfallElementInput().BoundaryConditionType(stopId) == BoundaryConditionTypeEnum.Free)
+            if (inputData.GetDomainElementType(stopId) == DomainElementType.BaseNodeElementManager && networkinput.OutfallElementInput().BoundaryConditionType(stopId) == BoundaryConditionTypeEnum.FreeOutfallType)
                 stopNodeInfoStr = TextManager.Current["OutfallBoundaryElement"];
-            else if (inputData.GetDomainElementType(stopId) == DomainElementType.CsPond)
+            else if (inputData.GetDomainElementType(stopId) == DomainElementType.PondElementManager)
                 stopNodeInfoStr = TextManager.Current["OutletStructureUpstreamPond"];
             else if ((int)inputData.GetDomainElementType(stopId) == 800)
             {
-                if ((BoundaryConditionTypeEnum)networkinput.DomainDataSet.DomainElementManager(800).DomainElementField("BoundaryConditionType", "BoundaryCondition").GetValue(stopId) == BoundaryConditionTypeEnum.Free)
+                if ((BoundaryConditionTypeEnum)networkinput.DomainDataSet.DomainElementManager(800).DomainElementField("BoundaryConditionType", "BoundaryCondition").GetValue(stopId) == BoundaryConditionTypeEnum.FreeOutfallType)
                     stopNodeInfoStr = TextManager.Current["OutfallBoundaryElement"];
                 else
                     stopNodeInfoStr = TextManager.Current["OutletStructureUpstreamPond"];

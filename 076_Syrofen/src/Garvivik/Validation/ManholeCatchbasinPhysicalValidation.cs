@@ -282,7 +282,7 @@ namespace Syrofen.Garvivik.Validation
       {
         // The first argument is 301 here, where the other notes pass 0, matching the manager
         // queried above.
-        IUserNotification userNote = new CalculationUserNotification(301, NotificationLevel.Info,
+        IUserNotification userNote = new CalculationUserNotification(301, NotificationLevel.Information,
                                                                         MessageKeys.Mh_Cb_Air_Valve.ToString(), "HydraulicsValidationSource", -1, String.Empty, scenarioId);
         userNotificationList.Add(userNote);
       }

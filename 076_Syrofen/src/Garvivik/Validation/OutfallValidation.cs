@@ -100,16 +100,16 @@ namespace Syrofen.Garvivik.Validation
                 case BoundaryConditionTypeEnum.ElevationFlow:
                     ValidateElevationFlowCurveType();
                     break;
-                case BoundaryConditionTypeEnum.TimeElevation:
+                case BoundaryConditionTypeEnum.TimeElevationType:
                     ValidateTimeElevationType();
                     break;
                 case BoundaryConditionTypeEnum.Tidal:
                     ValidateTidalType();
                     break;
-                case BoundaryConditionTypeEnum.UserDefinedTW:
+                case BoundaryConditionTypeEnum.UserDefinedTwType:
                     ValidateUserDefinedTwType();
                     break;
-                case BoundaryConditionTypeEnum.Free:
+                case BoundaryConditionTypeEnum.FreeOutfallType:
                     break;
                 case BoundaryConditionTypeEnum.Crown:
                     CrownTypeNotification(scenarioId, id, inputData, UserNotifications, false);
@@ -249,7 +249,7 @@ namespace Syrofen.Garvivik.Validation
                         if (!networkinput.BaseNodeInput().HMIActiveTopologyIsActive(boundaryElementId))
                             pass = false;
                         break;
-                    case DomainElementType.SUBCATCHMENT:
+                    case DomainElementType.Subcatchment:
                         if (!networkinput.BaseNodeInput().HMIActiveTopologyIsActive(boundaryElementId))
                             pass = false;
                         break;
@@ -471,9 +471,9 @@ namespace Syrofen.Garvivik.Validation
 
             switch (bcType)
             {
-                case BoundaryConditionTypeEnum.Free:
-                case BoundaryConditionTypeEnum.TimeElevation:
-                case BoundaryConditionTypeEnum.UserDefinedTW:
+                case BoundaryConditionTypeEnum.FreeOutfallType:
+                case BoundaryConditionTypeEnum.TimeElevationType:
+                case BoundaryConditionTypeEnum.UserDefinedTwType:
                 case BoundaryConditionTypeEnum.Tidal:
                     break;
                 default:
@@ -490,7 +490,7 @@ namespace Syrofen.Garvivik.Validation
             if (oValue != null && oValue is int && networkInput.DomainDataSet.Exists((int)oValue))
             {
                 //We neglect the "RouteToCatchmentID" if the boundary condition is not supported for conveyance calculation.
-                CreateUserNotification(scenarioId, outfallNodeId, NotificationLevel.Info,
+                CreateUserNotification(scenarioId, outfallNodeId, NotificationLevel.Information,
                      MessageKeys.msgModelingOutfallIgnoreRouteToCatchmentID, userNotificationList, true);
             }
         }

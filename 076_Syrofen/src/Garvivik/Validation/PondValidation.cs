@@ -197,16 +197,16 @@ namespace Syrofen.Garvivik.Validation
 			// checks at all.
 			switch (NetworkInput.PondElementInput().VolumeType(this.id))
 			{
-				case VolumeTypeEnum.ElevationArea:
+				case VolumeTypeEnum.ElevationAreaType:
 					ValidateElevationAreaType();
 					break;
-				case VolumeTypeEnum.ElevationVolume:
+				case VolumeTypeEnum.ElevationVolumeType:
 					ValidateElevationVolumeType();
 					break;
 				case VolumeTypeEnum.Pipe:
 					ValidatePipeVolumeType();
 					break;
-				case VolumeTypeEnum.VolumeFunction:
+				case VolumeTypeEnum.VolumeFunctionType:
 				case VolumeTypeEnum.NotYetDefined:
 					ValidateVolumeFunctionType();
 					break;

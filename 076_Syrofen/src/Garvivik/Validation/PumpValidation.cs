@@ -466,10 +466,10 @@ namespace Syrofen.Garvivik.Validation
             ConduitShapeEnum conduitShape = (ConduitShapeEnum)ShapeField.GetValue(conduitId);
             switch (conduitShape)
             {
-                case ConduitShapeEnum.Circular:
+                case ConduitShapeEnum.CircularConduitType:
                 case ConduitShapeEnum.Filled:
 
-                case ConduitShapeEnum.Box:
+                case ConduitShapeEnum.BoxConduitType:
                 case ConduitShapeEnum.CHAN_45:
                 case ConduitShapeEnum.CHAN_90:
                 case ConduitShapeEnum.Ogee:

@@ -136,7 +136,7 @@ namespace Syrofen.Garvivik.Validation
             {
                 BoundaryConditionTypeEnum boundaryconditionenumtype = (BoundaryConditionTypeEnum)boundarycondtionmap[boundaryconditionid];
 
-                if (boundaryconditionenumtype != BoundaryConditionTypeEnum.BoundaryElement)
+                if (boundaryconditionenumtype != BoundaryConditionTypeEnum.BoundaryElementType)
                     continue;
 
                 // Outfalls with no boundary element set, or with a null one, are skipped rather

@@ -86,19 +86,19 @@ namespace Syrofen.Garvivik.Validation
         {
             switch (NetworkInput.WetWellElementInput().TankSection(id))
             {
-                case TankSectionType.DepthArea:
+                case TankSectionType.DepthAreaTankSectionType:
                     ValidateDepthAreaType();
                     break;
                 case TankSectionType.Constant:
                     ValidateConstantAreaType();
                     break;
-                case TankSectionType.Circular:
+                case TankSectionType.CircularTankSectionType:
                     ValidateCircularType();
                     break;
                 case TankSectionType.VariableVolume:
                     ValidateVariableVolumeType();
                     break;
-                case TankSectionType.VolumeFunction:
+                case TankSectionType.VolumeFunctionTankSectionType:
                 case TankSectionType.Coefficients:
                     ValidateVolumeFunctionType();
                     break;
@@ -200,11 +200,11 @@ namespace Syrofen.Garvivik.Validation
             double basePointSewerLevel = networkinput.WetWellElementInput().Physical_TankBaseElevation(id);
             switch (networkinput.WetWellElementInput().TankSection(id))
             {
-                case TankSectionType.VolumeFunction:
+                case TankSectionType.VolumeFunctionTankSectionType:
                 case TankSectionType.Coefficients:
                 case TankSectionType.Constant:
                 case TankSectionType.VariableVolume:
-                case TankSectionType.Circular:
+                case TankSectionType.CircularTankSectionType:
                     switch (networkinput.WetWellElementInput().OperatingRangeType(id))
                     {
                         // Tank levels
@@ -229,7 +229,7 @@ namespace Syrofen.Garvivik.Validation
                             break;
                     }
                     break;
-                case TankSectionType.DepthArea:
+                case TankSectionType.DepthAreaTankSectionType:
                     // The top is first measured from the tank base. After that, the operating
                     // range switch replaces the invert, but it never touches the top that was
                     // computed from the base.

@@ -45,7 +45,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     WriteConduitCrossSectionData(linkId, invert);
 
                     break;
-                case DomainElementType.ChannelElement:
+                case DomainElementType.ChannelElementManager:
                     int stopNodeId = br.GetNodeID(1);
                     int startNodeTypeNum = (int)InputData.GetDomainElementType(nodeId);
                     int stopNodeTypeNum = (int)InputData.GetDomainElementType(stopNodeId);
@@ -154,7 +154,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             }
             if (hasHeadwallNodeStart && hasCrossSection)
             {
-                if (InputData.GetDomainElementType(linkId) == DomainElementType.ChannelElement)
+                if (InputData.GetDomainElementType(linkId) == DomainElementType.ChannelElementManager)
                 {
                     if (onlyWriteType)
                         crossSectionTypeId[0] = WriteChannelCrossSectionNodeType(nodeId);
@@ -206,7 +206,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     WriteConduitCrossSectionData(linkId, invertAtNode);
                 }
             }
-            else if (InputData.GetDomainElementType(linkId) == DomainElementType.ChannelElement)
+            else if (InputData.GetDomainElementType(linkId) == DomainElementType.ChannelElementManager)
             {
                 int stopNodeId = br.GetNodeID(1);
                 int stopNodeTypeNum = (int)InputData.GetDomainElementType(stopNodeId);
@@ -328,7 +328,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     {
                         crossSectionTypeId[0] = WritePreNodeConduitSectionTypeOrData(preLinkId, nodeId, onlyWriteType);
                     }
-                    else if (preLinkType == DomainElementType.ChannelElement)    //pre-section is channel
+                    else if (preLinkType == DomainElementType.ChannelElementManager)    //pre-section is channel
                     {
                         // Channel sections need the link's other end node: the previous node for
                         // the incoming link, the next node for the outgoing one.
@@ -342,7 +342,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     {
                         crossSectionTypeId[1] = WriteAfterNodeConduitSectionTypeOrData(nextLinkId, nodeId, onlyWriteType);
                     }
-                    else if (nextLinkType == DomainElementType.ChannelElement)   //after-section is channel
+                    else if (nextLinkType == DomainElementType.ChannelElementManager)   //after-section is channel
                     {
                         int nextLinkStartNodeId = br.GetNodeID(nodeIndex + 1);
                         crossSectionTypeId[1] = WriteChannelSectionAtNodeTypeOrData(nextLinkId, nodeId, nextLinkStartNodeId, onlyWriteType);
@@ -363,7 +363,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
         {
             DomainElementType preLinkType = InputData.GetDomainElementType(preLinkId);
             DomainElementType nextLinkType = InputData.GetDomainElementType(nextLinkId);
-            if (preLinkType == DomainElementType.ChannelElement || nextLinkType == DomainElementType.ChannelElement)
+            if (preLinkType == DomainElementType.ChannelElementManager || nextLinkType == DomainElementType.ChannelElementManager)
             {
                 if (onlyWriteType)
                 {
@@ -373,7 +373,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                         crossSectionTypeIds[0] = WriteConduitCrossSectionType(preLinkId);
                         crossSectionTypeIds[1] = WriteChannelCrossSectionNodeType(nodeId);
                     }
-                    else if (preLinkType == DomainElementType.ChannelElement)
+                    else if (preLinkType == DomainElementType.ChannelElementManager)
                     {
                         crossSectionTypeIds[0] = WriteChannelCrossSectionNodeType(nodeId);
                         crossSectionTypeIds[1] = WriteConduitCrossSectionType(nextLinkId);
@@ -388,7 +388,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                         WriteConduitCrossSectionData(preLinkId, invertAtNode);
                         WriteChannelCrossSectionNodeData(nodeId);
                     }
-                    else if (preLinkType == DomainElementType.ChannelElement)
+                    else if (preLinkType == DomainElementType.ChannelElementManager)
                     {
                         WriteChannelCrossSectionNodeData(nodeId);
                         double invertAtNode = InputData.GetConduitInvertAtNode(nextLinkId, nodeId);
@@ -413,7 +413,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             int lastLinkId = br.GetEdgeID(lastNodeIndex - 1);
             switch (InputData.GetDomainElementType(lastLinkId))
             {
-                case DomainElementType.ChannelElement:
+                case DomainElementType.ChannelElementManager:
                     ret = WriteLastChannelSectionTypeOrDataInBranch(br, onlyWriteType, lastNodeIndex, lastNodeId, lastLinkId);
 
                     break;

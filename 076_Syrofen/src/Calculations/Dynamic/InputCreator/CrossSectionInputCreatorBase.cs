@@ -950,7 +950,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 			switch(NetworkInput.ConduitElementInput().ConduitType(conduitId))
 			{
-				case ConduitTypeEnum.Catalog:
+				case ConduitTypeEnum.CatalogConduit:
 					int catalogPipeId = NetworkInput.ConduitElementInput().CatalogPipeType_CatalogPipeID(conduitId);
 					int numOfBarrels = NetworkInput.ConduitElementInput().Physical_NumberOfBarrels(conduitId);
 					bool applyCulvert = NetworkInput.ConduitElementInput().isCulvert(conduitId);
@@ -988,7 +988,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			}
 			switch(conduitShape)
 			{
-				case ConduitShapeEnum.Circular:
+				case ConduitShapeEnum.CircularConduitType:
 					if (onlyWriteType)
 					{
 						return GetKSFBWithConduitIdAndType(conduitId, KSFB_Circular);								
@@ -1001,7 +1001,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					}
 				
 					break;
-				case ConduitShapeEnum.Box:
+				case ConduitShapeEnum.BoxConduitType:
 					if (onlyWriteType)
 					{
 						return GetKSFBWithConduitIdAndType(conduitId,KSFB_Box);
@@ -1058,7 +1058,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					if (archDataType == ArchDataTypeEnum.RiseSpan)
 						Syrofen.Garvivik.Validation.ConduitValidation.CreateExplictEngineOnlySupportRiseSpanArch(conduitId,FileCreator.UserNotificationList);
 					return 0; // short circuit to nothing.
-				case ConduitShapeEnum.PipeArch:
+				case ConduitShapeEnum.PipeArchConduitType:
 					if (onlyWriteType)
 					{
 						return GetKSFBWithConduitIdAndType(conduitId, KSFB_PipeArch);
@@ -1082,7 +1082,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						return KSFB_Parabola;
 					WriteConduitInvertSpanRise(conduitId, invert);
 					break;
-				case ConduitShapeEnum.Parabolic:
+				case ConduitShapeEnum.ParabolicChannelType:
 					if (onlyWriteType)
 					{
 						return GetKSFBWithConduitIdAndType(conduitId, KSFB_SemiCircular);
@@ -1090,7 +1090,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 					WriteConduitInvertRise(conduitId, invert);
 					break;
-				case ConduitShapeEnum.Catenary: 
+				case ConduitShapeEnum.CatenaryConduitType: 
 					if (onlyWriteType)
 					{
 						return GetKSFBWithConduitIdAndType(conduitId, KSFB_Catenary);
@@ -1101,7 +1101,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 					}
 					break;
-				case ConduitShapeEnum.Gothic:
+				case ConduitShapeEnum.GothicConduitType:
 					if (onlyWriteType)
 					{
 						return GetKSFBWithConduitIdAndType(conduitId, KSFB_Gothic);
@@ -1121,7 +1121,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						WriteConduitInvertSpanRise(conduitId, invert);
 					}
 					break;
-				case ConduitShapeEnum.Trapezoidal:
+				case ConduitShapeEnum.TrapezoidalConduitType:
 					if (onlyWriteType)
 					{
 						// A user-defined trapezoidal conduit is reported with the triangle code,
@@ -1133,7 +1133,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						WriteConduitInvertSpanRise(conduitId, invert);
 					}
 					break;
-				case ConduitShapeEnum.Generic:
+				case ConduitShapeEnum.GenericConduitType:
 					ConduitElement conduit = (ConduitElement)NetworkInput.DomainDataSet.ConduitElementManager.Element(conduitId);
 					return WriteGenericConduitTypeAndData(conduitId, conduit, invert, onlyWriteType);
 				case ConduitShapeEnum.Irregular:

@@ -327,7 +327,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		{
 			switch ( NetworkInput.ConduitElementInput().ConduitType( conduitId ) )
 			{
-				case ConduitTypeEnum.CatalogConduitElement:
+				case ConduitTypeEnum.CatalogConduit:
 					if ( NetworkInput.ConduitElementInput().isCulvert( conduitId ) )
 					{
 						Int64 catalogPipeTypeId				= NetworkInput.ConduitElementInput().CatalogPipeType_CatalogPipeID( conduitId );
@@ -344,7 +344,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					{
 						return false;
 					}
-				case ConduitTypeEnum.UserDefinedConduit:
+				case ConduitTypeEnum.UserDefined:
 					return CheckIfUserDefinedConduitIsCulvert( conduitId );
 
 			}
@@ -358,7 +358,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			switch ( conduitShape )
 			{
 				case ConduitShapeEnum.Arch:
-				case ConduitShapeEnum.BasketHandle:
+				case ConduitShapeEnum.BasketHandleConduitType:
 				case ConduitShapeEnum.BoxCulvert:
 				case ConduitShapeEnum.Elliptical:
 				case ConduitShapeEnum.Embedded:

@@ -151,7 +151,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				}
 
 				// if downstream has BC and bc type 4, then weir / headwall downstream normally.
-				else if (InputData.GetDomainElementType(downstrNodeId) == DomainElementType.OutFall)
+				else if (InputData.GetDomainElementType(downstrNodeId) == DomainElementType.OutfallElementManager)
 				{
 					if (this.NetworkInput.OutfallElementInput().BoundaryConditionType(downstrNodeId) !=
 						BoundaryConditionTypeEnum.Weir)
@@ -242,7 +242,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			bool isInlet = false;
 			bool isEmbedded = false;
 
-			if (gutterLinkGutterType == GutterLinkGutterType.Catalog)
+			if (gutterLinkGutterType == GutterLinkGutterType.CatalogGutter)
 			{
 				isCatalog = true;
 
@@ -273,7 +273,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 					gutterShapeType = catchBasinElement.GutterShapeType;
 
-					if (inletGutterType == InletGutterTypeEnum.Catalog)
+					if (inletGutterType == InletGutterTypeEnum.CatalogGutter)
 					{
 						isCatalog				  = true;
 						isInlet                   = false;
@@ -312,7 +312,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			// switch uses the shape of the data source actually chosen.
 			switch (gutterShapeType)
 			{
-				case GutterPhysical_GutterShapeTypeEnum.Trapezoidal:
+				case GutterPhysical_GutterShapeTypeEnum.TrapezoidalGutter:
 					double bottomWidth = 0, maxDepth = 0, leftSideSlope = 0, rightSideSlope = 0;
 					if (isCatalog)
 					{
@@ -382,7 +382,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 					break;
 
-				case GutterPhysical_GutterShapeTypeEnum.Conventional:
+				case GutterPhysical_GutterShapeTypeEnum.ConventionalGutter:
 					double roadCrossSlope = 0, gutterWidth = 0, gutterCrossSlope = 0;
 					bool hasGutterDepression = false;
 
@@ -453,7 +453,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 					break;
 
-				case GutterPhysical_GutterShapeTypeEnum.Parabolic:
+				case GutterPhysical_GutterShapeTypeEnum.ParabolicGutter:
 					double parabolicWidth = 0, parabolicHeight = 0;
 
 					if (isCatalog)
@@ -498,7 +498,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 					break;
 
-				case GutterPhysical_GutterShapeTypeEnum.VShaped:
+				case GutterPhysical_GutterShapeTypeEnum.VShapedGutter:
 					double vRoadCrossSlope = 0, vGutterWidth = 0, vGutterCrossSlope = 0;
 					bool vHasGutterDepression = false;
 					double vCurbCrossSlope = 0;
@@ -575,7 +575,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 					break;
 
-				case GutterPhysical_GutterShapeTypeEnum.Irregular:
+				case GutterPhysical_GutterShapeTypeEnum.IrregularGutter:
 					IField irregularCrossSectionField = null;
 					ICollectionFieldListManager irregularCrossSectionFieldListMgr = null;
 

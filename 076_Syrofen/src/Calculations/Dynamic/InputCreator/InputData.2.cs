@@ -114,7 +114,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     ConduitValidation.ValidateCatalogPipeCircularDiameter(scenarioId, conduitId, catalogConduitId, diameter, userNotificationList, numericFormatterMap, true);
 
                     return diameter;
-                case CatalogConduitShapeEnum.Pipe_ARCH:
+                case CatalogConduitShapeEnum.PipeArch:
                     IField riseField5 = classSizeCollectionManager.Field("ClassSizeCollection_Rise");
                     ((IUnitizedField)riseField5).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
                     rise = (double)(riseField5.GetValue(classSizeCollectionId));
@@ -139,7 +139,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     double area3 = rise * rise * 0.6554;
                     diameter = 2.0 * Math.Sqrt(area3 * numOfBarrels / Math.PI);
                     break;
-                case CatalogConduitShapeEnum.Pipe_Arch:
+                case CatalogConduitShapeEnum.PipeArch:
                     IField riseField8 = classSizeCollectionManager.Field("ClassSizeCollection_Rise");
                     ((IUnitizedField)riseField8).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
                     rise = (double)(riseField8.GetValue(classSizeCollectionId));

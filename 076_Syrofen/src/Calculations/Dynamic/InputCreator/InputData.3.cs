@@ -137,7 +137,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
                 DomainElementType dt = GetDomainElementType(nodeId);
                 
-                if (dt!=DomainElementType.PondElement)
+                if (dt!=DomainElementType.PondElementManager)
                     return GetNodeInvert(nodeId);
                 else 
                     return NetworkInput.PhysicalLinkElementInput().Physical_DownstreamInvert(conduitId);
@@ -152,7 +152,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     return NetworkInput.PhysicalLinkElementInput().Physical_UpstreamInvert(conduitId);
 
                 DomainElementType dt = GetDomainElementType(nodeId);
-                if (dt!=DomainElementType.PondElement)
+                if (dt!=DomainElementType.PondElementManager)
                     return GetNodeInvert(nodeId);
                 else
                     return NetworkInput.PhysicalLinkElementInput().Physical_UpstreamInvert(conduitId);
@@ -163,7 +163,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             // then start-end pond outlets, then stop-end pond outlets.
             double descendingInv=0.0;
             bool foundMatch = false;
-            if (GetDomainElementType( stopNodeId) == DomainElementType.OutfallElement)
+            if (GetDomainElementType( stopNodeId) == DomainElementType.OutfallElementManager)
             {
                 if (NetworkInput.OutfallElementInput().BoundaryConditionType(stopNodeId) == BoundaryConditionTypeEnum.SpecifiedConstantNormalDepthBC)
                 {
@@ -214,7 +214,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 
             if (!foundMatch)
-                if (GetDomainElementType(startNodeId) == DomainElementType.OutfallElement )
+                if (GetDomainElementType(startNodeId) == DomainElementType.OutfallElementManager )
                 {
                     if (NetworkInput.OutfallElementInput().BoundaryConditionType(startNodeId) == BoundaryConditionTypeEnum.SpecifiedConstantNormalDepthBC)
                     {
@@ -257,7 +257,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 
             if (!foundMatch)
-                if (GetDomainElementType(startNodeId)  == DomainElementType.PondElement )
+                if (GetDomainElementType(startNodeId)  == DomainElementType.PondElementManager )
                 {
                     // A pond outlet at the start end counts when its upstream pond is the
                     // requested node. The conduit's upstream invert is then used without checking
@@ -292,7 +292,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 }
 
             if (!foundMatch)
-                if (GetDomainElementType(stopNodeId) == DomainElementType.PondElement )
+                if (GetDomainElementType(stopNodeId) == DomainElementType.PondElementManager )
                 {
                     int outaltPondId = NetworkInput.PondOutletStructureElementInput().Physical_UpstreamPondID(stopNodeId);
                     if (outaltPondId == nodeId)
@@ -353,9 +353,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
                 if (dt==DomainElementType.GeneralStructure)
                     return NetworkInput.GravityNodeInput().Physical_InvertElevation(nodeId);
-                else if (dt==DomainElementType.ManholeElement)
+                else if (dt==DomainElementType.ManholeElementManager)
                     return NetworkInput.GravityNodeInput().Physical_InvertElevation(nodeId);
-                else if(dt == DomainElementType.OutfallElement )
+                else if(dt == DomainElementType.OutfallElementManager )
                     return NetworkInput.GravityNodeInput().Physical_InvertElevation(nodeId);
                 else if(dt == DomainElementType.MultiStructureManholeElement )
                     return NetworkInput.GravityNodeInput().Physical_InvertElevation(nodeId);
@@ -382,9 +382,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 DomainElementType dt = GetDomainElementType(nodeId);
                 if (dt==DomainElementType.GeneralStructure)
                     return NetworkInput.GravityNodeInput().Physical_InvertElevation(nodeId);
-                else if (dt==DomainElementType.ManholeElement)
+                else if (dt==DomainElementType.ManholeElementManager)
                     return NetworkInput.GravityNodeInput().Physical_InvertElevation(nodeId);
-                else if(dt == DomainElementType.OutfallElement)
+                else if(dt == DomainElementType.OutfallElementManager)
                     return NetworkInput.GravityNodeInput().Physical_InvertElevation(nodeId);
                 else if(dt == DomainElementType.MultiStructureManholeElement)
                     return NetworkInput.GravityNodeInput().Physical_InvertElevation(nodeId);
@@ -398,7 +398,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             double descendingInv=0.0;
             bool foundMatch = false;
 
-            if (GetDomainElementType( stopNodeId) == DomainElementType.OutfallElement)
+            if (GetDomainElementType( stopNodeId) == DomainElementType.OutfallElementManager)
             {
                 if (NetworkInput.OutfallElementInput().BoundaryConditionType(stopNodeId) == BoundaryConditionTypeEnum.SpecifiedConstantNormalDepthBC)
                 {
@@ -445,7 +445,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 
             if (!foundMatch)
-                if (GetDomainElementType( startNodeId) == DomainElementType.OutfallElement )
+                if (GetDomainElementType( startNodeId) == DomainElementType.OutfallElementManager )
                 {
                     if (NetworkInput.OutfallElementInput().BoundaryConditionType( startNodeId ) == BoundaryConditionTypeEnum.SpecifiedConstantNormalDepthBC)
                     {
@@ -492,7 +492,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 
             if (!foundMatch)
-                if (GetDomainElementType(startNodeId) == DomainElementType.PondElement )
+                if (GetDomainElementType(startNodeId) == DomainElementType.PondElementManager )
                 {
                     int outaltPondId = NetworkInput.PondOutletStructureElementInput().Physical_UpstreamPondID(startNodeId);
                     if (outaltPondId == nodeId)
@@ -525,7 +525,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 
             if (!foundMatch)
-                if (GetDomainElementType(stopNodeId) == DomainElementType.PondElement )
+                if (GetDomainElementType(stopNodeId) == DomainElementType.PondElementManager )
                 {
                     int outaltPondId = NetworkInput.PondOutletStructureElementInput().Physical_UpstreamPondID(stopNodeId);
                     if (outaltPondId == nodeId)
@@ -577,12 +577,12 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 int startNodeId = NetworkInput.ChannelElementInput().HMITopologyStartNodeID(linkId);
                 if (startNodeId == parserDownStreamNodeId) return false;
 
-                if (GetDomainElementType( stopNodeId) == DomainElementType.OutfallElement && NetworkInput.OutfallElementInput().BoundaryConditionType(stopNodeId) == BoundaryConditionTypeEnum.SpecifiedConstantNormalDepthBC)
+                if (GetDomainElementType( stopNodeId) == DomainElementType.OutfallElementManager && NetworkInput.OutfallElementInput().BoundaryConditionType(stopNodeId) == BoundaryConditionTypeEnum.SpecifiedConstantNormalDepthBC)
                 {
                     return true;
                 }
 
-                if (GetDomainElementType(startNodeId) == DomainElementType.OutfallElement && NetworkInput.OutfallElementInput().BoundaryConditionType(startNodeId) == BoundaryConditionTypeEnum.SpecifiedConstantNormalDepthBC)
+                if (GetDomainElementType(startNodeId) == DomainElementType.OutfallElementManager && NetworkInput.OutfallElementInput().BoundaryConditionType(startNodeId) == BoundaryConditionTypeEnum.SpecifiedConstantNormalDepthBC)
                 {
                     return true;
                 }
@@ -614,11 +614,11 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 if (startNodeId2 == parserDownStreamNodeId) return false;
                 else
                 {
-                    if (GetDomainElementType( stopNodeId2) == DomainElementType.OutfallElement && NetworkInput.OutfallElementInput().BoundaryConditionType(stopNodeId2) == BoundaryConditionTypeEnum.SpecifiedConstantNormalDepthBC)
+                    if (GetDomainElementType( stopNodeId2) == DomainElementType.OutfallElementManager && NetworkInput.OutfallElementInput().BoundaryConditionType(stopNodeId2) == BoundaryConditionTypeEnum.SpecifiedConstantNormalDepthBC)
                     {
                         return true;
                     }
-                    else if (GetDomainElementType(startNodeId2) == DomainElementType.OutfallElement && NetworkInput.OutfallElementInput().BoundaryConditionType(startNodeId2) == BoundaryConditionTypeEnum.SpecifiedConstantNormalDepthBC)
+                    else if (GetDomainElementType(startNodeId2) == DomainElementType.OutfallElementManager && NetworkInput.OutfallElementInput().BoundaryConditionType(startNodeId2) == BoundaryConditionTypeEnum.SpecifiedConstantNormalDepthBC)
                     {
                         return true;
                     }

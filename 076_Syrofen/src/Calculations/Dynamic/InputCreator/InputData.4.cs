@@ -99,7 +99,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                         return false;
                     }
 
-                case VolumeTypeEnum.ElevationVolume:
+                case VolumeTypeEnum.ElevationVolumeType:
                     ICollectionFieldListManager elevationVolumeList = pondElement.ElevationVolumeListItem;
                     int count1 = elevationVolumeList.Count;
                     if (count1 > 1)
@@ -399,7 +399,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
             if (inletLocation == InletLocation.InSag)
             {
-                inlet.InletLoc = InletLoc.Sag;
+                inlet.InletLoc = InletLoc.InSag;
 
                 // A sag inlet gets a small positive slope in place of zero on an existing
                 // intercept gutter.
@@ -535,7 +535,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             InletLocation inletLocation = (InletLocation)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("InletLocation", Syrofen.Domain.HmDefinitions.EvaluationModeLabels.Physical).GetValue(catchBasinID);
             // Sag is the default and only OnGrade switches it, so any other location value is
             // treated as sag.
-            inlet.InletLoc = InletLoc.Sag;
+            inlet.InletLoc = InletLoc.InSag;
 
             if (inletLocation == InletLocation.OnGrade)
             {

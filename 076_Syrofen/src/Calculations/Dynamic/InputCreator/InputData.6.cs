@@ -35,7 +35,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 			// Calculate gutter depression if necessary.
 			if (isGutterDepressed && gutterWidth > 0 &&
-				aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutterSection)
+				aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutter)
 			{
 				ConventionalGutterSection gutter = new ConventionalGutterSection();
 				// The depression is stored on the inlet's gutter, not held locally, because
@@ -89,7 +89,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 			// Calculate gutter depression if necessary.
 			if (isGutterDepressed && gutterWidth > 0 &&
-				aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutterSection)
+				aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutter)
 			{
 				ConventionalGutterSection myGutter = new ConventionalGutterSection();
 				aInlet.InterceptGutter.GutterDepressionCalculated = myGutter.CalculateGutterDepression(gutterCrossSlope, roadCrossSlope, gutterWidth);
@@ -136,7 +136,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 			// Calculate gutter depression if necessary.
 			if (isGutterDepressed && gutterWidth > 0 &&
-				aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutterSection)
+				aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutter)
 			{
 				ConventionalGutterSection myGutter = new ConventionalGutterSection();
 				aInlet.InterceptGutter.GutterDepressionCalculated = myGutter.CalculateGutterDepression(gutterCrossSlope, roadCrossSlope, gutterWidth);
@@ -179,7 +179,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			TrapezoidalSection trap = new TrapezoidalSection();
 
 			// Calculate gutter depression if necessary.
-			if (isGutterDepressed && gutterWidth > 0 && aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutterSection)
+			if (isGutterDepressed && gutterWidth > 0 && aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutter)
 			{
 				ConventionalGutterSection gutter = new ConventionalGutterSection();
 				aInlet.InterceptGutter.GutterDepressionCalculated = gutter.CalculateGutterDepression(

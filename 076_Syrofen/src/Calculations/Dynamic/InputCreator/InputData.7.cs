@@ -253,11 +253,11 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			{
 				case BoundaryConditionTypeEnum.LevelPoolOutfall:
 					return 0;
-				case BoundaryConditionTypeEnum.FreeOutfall:
+				case BoundaryConditionTypeEnum.FreeOutfallType:
 					return 1;
 				case BoundaryConditionTypeEnum.NormalDepthOutfall:
 					return 3;
-				case BoundaryConditionTypeEnum.CriticalDepthOutfall:
+				case BoundaryConditionTypeEnum.CriticalDepth:
 					return 1;
 				case BoundaryConditionTypeEnum.HecTailwaterOutfall:
 					// This boundary type is rejected outright here and is not mapped to an engine

@@ -195,7 +195,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 // section of zero length. Otherwise, two sections span the transition length.
                 if (isFirstNode == true)
                 {
-                    if (this.GetDomainElementType(nextLinkId) == DomainElementType.ChannelElement)
+                    if (this.GetDomainElementType(nextLinkId) == DomainElementType.ChannelElementManager)
                     {
                         sectionNum = 1;
                         length = 0;
@@ -210,8 +210,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 {
                     // A single zero-length section is used only when channels lie on both sides.
                     // Any conduit next to the node needs two sections over the transition length.
-                    if (this.GetDomainElementType(preLinkId) == DomainElementType.ChannelElement &&
-                        this.GetDomainElementType(nextLinkId) == DomainElementType.ChannelElement)
+                    if (this.GetDomainElementType(preLinkId) == DomainElementType.ChannelElementManager &&
+                        this.GetDomainElementType(nextLinkId) == DomainElementType.ChannelElementManager)
                     {
                         sectionNum = 1;
                         length = 0.0;
@@ -236,9 +236,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             DomainElementType elementType = this.GetDomainElementType(nodeId);
             // Transitions and headwalls that open into a channel, and subsurface nodes, need one
             // section. Every other first node gets two.
-            if (((elementType == DomainElementType.TransitionElement ||
+            if (((elementType == DomainElementType.Transition ||
                   elementType == DomainElementType.HeadwallNodeElement) &&
-                  this.GetDomainElementType(nextLinkId) == DomainElementType.ChannelElement) ||
+                  this.GetDomainElementType(nextLinkId) == DomainElementType.ChannelElementManager) ||
                   elementType == DomainElementType.SubsurfaceNodeElement)
             {
                 return 1;
@@ -255,22 +255,22 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
         {
             DomainElementType elementType = this.GetDomainElementType(nodeId);
             // Structure-like nodes always split into two sections.
-            if (elementType == DomainElementType.ManholeElement ||
-                elementType == DomainElementType.CatchbasinElement ||
-                elementType == DomainElementType.OutfallElement ||
-                elementType == DomainElementType.PondElement ||
+            if (elementType == DomainElementType.ManholeElementManager ||
+                elementType == DomainElementType.CatchBasinElementManager ||
+                elementType == DomainElementType.OutfallElementManager ||
+                elementType == DomainElementType.PondElementManager ||
                 elementType == DomainElementType.JunctionElement ||
                 elementType == DomainElementType.StormNodeElement ||
-                elementType == DomainElementType.WetwellElement)
+                elementType == DomainElementType.WetWellElementManager)
             {
                 return 2;
             }
-            else if (elementType == DomainElementType.TransitionElement ||
+            else if (elementType == DomainElementType.Transition ||
                       elementType == DomainElementType.HeadwallNodeElement)
             {
                 // A node between two channels merges into a single section.
-                if (this.GetDomainElementType(preLinkId) == DomainElementType.ChannelElement &&
-                     this.GetDomainElementType(nextLinkId) == DomainElementType.ChannelElement)
+                if (this.GetDomainElementType(preLinkId) == DomainElementType.ChannelElementManager &&
+                     this.GetDomainElementType(nextLinkId) == DomainElementType.ChannelElementManager)
                 {
                     return 1;
                 }
@@ -279,9 +279,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     // A transition with conduits on both sides is rejected. The error is recorded
                     // in the notification list before the exception is thrown, so callers that
                     // catch it still see the message.
-                    if (elementType == DomainElementType.TransitionElement
-                        && GetDomainElementType(preLinkId) == DomainElementType.ConduitElement
-                        && GetDomainElementType(nextLinkId) == DomainElementType.ConduitElement)
+                    if (elementType == DomainElementType.Transition
+                        && GetDomainElementType(preLinkId) == DomainElementType.ConduitElementManager
+                        && GetDomainElementType(nextLinkId) == DomainElementType.ConduitElementManager)
                     {
                         IUserNotification userNotification = new CalculationUserNotification(
                               0,
@@ -312,8 +312,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
         {
             switch (GetDomainElementType(nodeId))
             {
-                case DomainElementType.ManholeElement:
-                case DomainElementType.CatchbasinElement:
+                case DomainElementType.ManholeElementManager:
+                case DomainElementType.CatchBasinElementManager:
                     {
                         sectionNum = 2;
                         // The structure's physical size becomes the section length: the diameter
@@ -330,9 +330,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                         break;
                     }
 
-                case DomainElementType.TransitionElement:
+                case DomainElementType.Transition:
                     {
-                        if (GetDomainElementType(nextLinkId) == DomainElementType.ChannelElement)
+                        if (GetDomainElementType(nextLinkId) == DomainElementType.ChannelElementManager)
                         {
                             sectionNum = 1;
                             length = 0.0;
@@ -353,8 +353,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     }
 
                 // Outfalls and ponds get two sections with a fixed length of 100.0.
-                case DomainElementType.OutfallElement:
-                case DomainElementType.PondElement:
+                case DomainElementType.OutfallElementManager:
+                case DomainElementType.PondElementManager:
                     {
                         sectionNum = 2;
                         length = 100.0;
@@ -382,7 +382,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
              out int sectionNum, out double length)
         {
             DomainElementType elementType = this.GetDomainElementType(nodeId);
-            if (elementType == DomainElementType.ManholeElement || elementType == DomainElementType.CatchbasinElement)
+            if (elementType == DomainElementType.ManholeElementManager || elementType == DomainElementType.CatchBasinElementManager)
             {
                 sectionNum = 2;
                 GravityStructureType gravityStructureType
@@ -405,10 +405,10 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 // parameters are always assigned.
                 length = 0.0;
                 sectionNum = 0;
-                if (elementType == DomainElementType.TransitionElement)
+                if (elementType == DomainElementType.Transition)
                 {
-                    if (this.GetDomainElementType(preLinkId) == DomainElementType.ChannelElement &&
-                    this.GetDomainElementType(nextLinkId) == DomainElementType.ChannelElement)
+                    if (this.GetDomainElementType(preLinkId) == DomainElementType.ChannelElementManager &&
+                    this.GetDomainElementType(nextLinkId) == DomainElementType.ChannelElementManager)
                     {
                         sectionNum = 1;
                         length = 0.0;
@@ -426,7 +426,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     GetNumberOfSectionsAndLengthOfHeadwall(nodeId, nextLinkId, preLinkId, out sectionNum,
                                                                       out length, false);
                 }
-                else if (elementType == DomainElementType.OutfallElement || GetDomainElementType(nodeId) == DomainElementType.PondElement)
+                else if (elementType == DomainElementType.OutfallElementManager || GetDomainElementType(nodeId) == DomainElementType.PondElementManager)
                 {
                     sectionNum = 2;
                     length = 100.0;
@@ -507,7 +507,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             double ret;
             switch (GetDomainElementType(linkId))
             {
-                case DomainElementType.ConduitElement:
+                case DomainElementType.ConduitElementManager:
                     {
                         // Virtual links skip both the stored length and length validation and
                         // always use VIRTUALLINKLENGTH.
@@ -522,17 +522,17 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                         else
                             ret = NetworkInput.ConduitElementInput().HMIGeometryScaledLength(linkId);
 
-                        LinkValidation.ValidateLength(scenarioId, linkId, ret, DomainElementType.ConduitElement, this, userNotificationList, numericFormatterMap, true);
+                        LinkValidation.ValidateLength(scenarioId, linkId, ret, DomainElementType.ConduitElementManager, this, userNotificationList, numericFormatterMap, true);
                         break;
                     }
 
-                case DomainElementType.ChannelElement:
+                case DomainElementType.ChannelElementManager:
                     {
                         if (NetworkInput.BaseLinkInput().Physical_IsUserDefinedLength(linkId))
                             ret = NetworkInput.BaseLinkInput().Physical_UserDefinedLength(linkId);
                         else
                             ret = NetworkInput.ChannelElementInput().HMIGeometryScaledLength(linkId);
-                        LinkValidation.ValidateLength(scenarioId, linkId, ret, DomainElementType.ChannelElement, this, userNotificationList, numericFormatterMap, true);
+                        LinkValidation.ValidateLength(scenarioId, linkId, ret, DomainElementType.ChannelElementManager, this, userNotificationList, numericFormatterMap, true);
                         break;
                     }
 
@@ -555,7 +555,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 ret = NetworkInput.BaseLinkInput().Physical_UserDefinedLength(gutterId);
             else
                 ret = NetworkInput.GutterLinkElementInput().HMIGeometryScaledLength(gutterId);
-            LinkValidation.ValidateLength(scenarioId, gutterId, ret, DomainElementType.GutterLinkElement, this, userNotificationList, numericFormatterMap, true);
+            LinkValidation.ValidateLength(scenarioId, gutterId, ret, DomainElementType.GutterLinkElementManager, this, userNotificationList, numericFormatterMap, true);
             return ret;
         }
         public virtual string CalcOptionEngineName
@@ -576,7 +576,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                         return GetUserDefinedConduit(conduitId);
                 }
                                
-                case ConduitTypeEnum.Catalog:
+                case ConduitTypeEnum.CatalogConduit:
                 {
                     int catalogPipeId = NetworkInput.ConduitElementInput().CatalogPipeType_CatalogPipeID(conduitId);
                     IField field = DomainDataSet.FieldManager.DomainElementField("CatalogPipeType_CatalogPipeSize",
@@ -623,7 +623,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             ConduitShapeEnum csShape = NetworkInput.ConduitElementInput().ConduitShape(conduitId);
             switch (csShape)
             {
-                case ConduitShapeEnum.Circular:
+                case ConduitShapeEnum.CircularConduitType:
                 {
                     double localDiameter = NetworkInput.ConduitElementInput().ConduitDiameter(conduitId);
                     // The local diameter is validated before the barrel scaling, so the check sees
@@ -660,7 +660,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     ret = GetDiameterByRiseSpanMultipleBarrels(conduitId, 0.85, ref rise, ref span);
                     break;
                 }
-                case ConduitShapeEnum.Horizontal_Ellipse:
+                case ConduitShapeEnum.HorizontalEllipse:
                 {
                     ret = GetDiameterByRiseMultipleBarrels(conduitId, 0.9, ref rise);
                     break;
@@ -670,12 +670,12 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     ret = GetDiameterByRiseSpanMultipleBarrels(conduitId, 5.0/6, ref rise, ref span);
                     break;
                 }
-                case ConduitShapeEnum.Vertical_Ellipse:
+                case ConduitShapeEnum.VerticalEllipse:
                 {
                     ret = GetDiameterByRiseMultipleBarrels(conduitId, 0.85, ref rise);
                     break;
                 }
-                case ConduitShapeEnum.Trapezoidal:
+                case ConduitShapeEnum.TrapezoidalConduitType:
                 {
                     // Trapezoidal and generic sections supply their own equivalent diameter. They
                     // return directly, so the rise/span validation at the end is skipped for them.
@@ -690,17 +690,17 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     ret = GetDiameterByRiseSpan(conduitId, 1, 1, ref rise, ref span);
                     break;
                 }
-                case ConduitShapeEnum.Generic:
+                case ConduitShapeEnum.GenericConduitType:
                 {
                     ChannelCrossSectionData_Generic csGeneric = new ChannelCrossSectionData_Generic(this.scenarioId,this.userNotificationList);
                     csGeneric.SetDataForCrossSectionNode(this.networkinput, conduitId);
                     return csGeneric.EquivalentDiameter;
                 }
-                case ConduitShapeEnum.Irregular_Closed_Section:
+                case ConduitShapeEnum.IrregularClosedSectionType:
                 {
                     return GetIrregularClosedSectionDiameter(conduitId);
                 }                
-                case ConduitShapeEnum.Semi_Circular:
+                case ConduitShapeEnum.SemiCircularConduitType:
                 {
                     ret = GetDiameterByRiseMultipleBarrels(conduitId, Math.PI / 2, ref rise);
                     break;
@@ -805,7 +805,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     {
                         IUserNotification userNotification = new CalculationUserNotification(
                                 3,
-                                NotificationLevel.Fatal,
+                                NotificationLevel.FatalError,
                                 "NoConduitShapeSpecified",
                                 "HydraulicsValidationSource",
                                 conduitId, string.Empty,

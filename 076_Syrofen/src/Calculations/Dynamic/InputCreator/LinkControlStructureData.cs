@@ -44,7 +44,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			CsControlStructureEnum csType = (CsControlStructureEnum)field.GetValue(controlStrucId);
 			switch( csType )
 			{
-				case CsControlStructureEnum.Orifice:
+				case CsControlStructureEnum.CsOrificeStructureType:
 					numOfOrifices++;
 					break;
 				case CsControlStructureEnum.CrestWeir:
@@ -96,11 +96,11 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			// The unit field's name is chosen by the opposite unit system: a US function system
 			// reads the SI flow unit field, and any other reads the US one.
 			UnitConversionManager.UnitIndex unitIndex = GetFieldValue<UnitConversionManager.UnitIndex>( controlStructID,
-				( functionUnitSystem == UnitConversionManager.UnitSystemIndex.UnitSystem_us_units_volume_flow ) ? "ControlFunctionSIFlowUnit" : "ControlFunctionUSFlowUnit" );
+				( functionUnitSystem == UnitConversionManager.UnitSystemIndex.UsCustomary ) ? "ControlFunctionSIFlowUnit" : "ControlFunctionUSFlowUnit" );
 
 			// Only the coefficient is converted to metric in place. The exponent is passed in
 			// unchanged.
-			SwmmInputCalculator.ConvertOutletFunctionUnits( functionUnitSystem, unitIndex, UnitConversionManager.UnitSystemIndex.UnitSystem_metric, UnitConversionManager.UnitIndex.CubicMetersPerSecond,
+			SwmmInputCalculator.ConvertOutletFunctionUnits( functionUnitSystem, unitIndex, UnitConversionManager.UnitSystemIndex.Si, UnitConversionManager.UnitIndex.CubicMetersPerSecond,
 																				ref coefficient, exponent );
 
 		}
@@ -121,9 +121,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			strucWeirType = GetFieldValue<CsStructureWeirTypeEnum>( controlStructID, "CsStructureWeirType" );
 
 			// get weir structure weir coefficient
-			if ( strucWeirType == CsStructureWeirTypeEnum.SideFlow )
+			if ( strucWeirType == CsStructureWeirTypeEnum.CsSideFlowWeirType )
 				weirCoeff = GetFieldValue<double>( controlStructID, "CsWeirStructureType_CsSideWeirCoefficient" );
-			else if ( strucWeirType == CsStructureWeirTypeEnum.VNotch )
+			else if ( strucWeirType == CsStructureWeirTypeEnum.CsVNotchWeirType )
 				weirCoeff = GetFieldValue<double>( controlStructID, "CsVNotchWeirType_WeirCoefficient" );
 			else
 				weirCoeff = GetFieldValue<double>( controlStructID, "CsWeirStructureType_CsWeirCoefficient" );

@@ -254,7 +254,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 {
                     IField isFlap = ((DomainDataSetBase)this.SupportInput.DomainDataSet).FieldManager.
                         SupportElementField("ControlStructureElement_CsHasFlapGate",
-                        SupportElementType.TYPE_CONTROLSTRUCTURE);
+                        SupportElementType.ControlStructureElementElementManager);
 
                     if (!((bool)isFlap.GetValue(structID)))
                     {
@@ -344,7 +344,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
             IField typeField = this.InputData.DomainDataSet.FieldManager.
                 SupportElementField("CsControlStructure",
-                SupportElementType.TYPE_CONTROLSTRUCTURE);
+                SupportElementType.ControlStructureElementElementManager);
 
             // Each structure type is written in only one of the two passes: weir-like types when
             // isWeir is true, generic orifice only when it is false. Types not listed here are
@@ -355,12 +355,12 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 // passed to it.
                 case CsControlStructureEnum.TYPE_TRADITIONAL_IN_RATING_CURVE:
                     if (isWeir)
-                        WriteConduitControlFunctionType(linkType, linkId, position, controlStructureId, UnitConversionManager.UnitSystemIndex.UnitSystemInternational, nodeId, fromBranch, fromSection, toBranch, toSection);
+                        WriteConduitControlFunctionType(linkType, linkId, position, controlStructureId, UnitConversionManager.UnitSystemIndex.Si, nodeId, fromBranch, fromSection, toBranch, toSection);
                     break;
 
                 case CsControlStructureEnum.TYPE_TRADITIONAL_US_RATING_CURVE:
                     if (isWeir)
-                        WriteConduitControlFunctionType(linkType, linkId, position, controlStructureId, UnitConversionManager.UnitSystemIndex.UnitSystemUS, nodeId, fromBranch, fromSection, toBranch, toSection);
+                        WriteConduitControlFunctionType(linkType, linkId, position, controlStructureId, UnitConversionManager.UnitSystemIndex.UsCustomary, nodeId, fromBranch, fromSection, toBranch, toSection);
                     break;
 
                 case CsControlStructureEnum.TYPE_EXPLICIT_OUTLET_RATING:
@@ -670,7 +670,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                         position, this.FileCreator.UserNotificationList, true);
                     break;
 
-                case CsStructureWeirTypeEnum.TYPE_SIDEFLOW:
+                case CsStructureWeirTypeEnum.CsSideFlowWeirType:
                     weirType = 2;
                     this.InputData.LinkControlStructureData.GetSideFlowWeirData(structID, out baseWidth);
                     slope = 0.0;
@@ -678,7 +678,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     weirEndCoefficient = 0.0;
                     break;
 
-                case CsStructureWeirTypeEnum.TYPE_VNOTCH:
+                case CsStructureWeirTypeEnum.CsVNotchWeirType:
                     weirType = 1;
                     baseWidth = 0.0;
                     double vAngle;    // in radians
@@ -692,7 +692,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     weirEndCoefficient = 0.0;
                     break;
 
-                case CsStructureWeirTypeEnum.TYPE_TRAPEZOIDAL:
+                case CsStructureWeirTypeEnum.CsTrapezoidalWeirType:
                     weirType = 1;
                     this.InputData.LinkControlStructureData.GetTrapezoidalWeirData(structID, out baseWidth,
                         out slope, out numberOfContractions, out weirEndCoefficient);
@@ -712,7 +712,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             }
 
             // A V-notch has a base width of 0, so it is left out of the length check.
-            if (strucWeirType != CsStructureWeirTypeEnum.TYPE_VNOTCH)
+            if (strucWeirType != CsStructureWeirTypeEnum.CsVNotchWeirType)
                 LinkValidation.ValidateWeirLength(this.ScenarioId, linkId,
                     strucWeirType, baseWidth, position, this.FileCreator.UserNotificationList, this.FileCreator.NumericFormatterMap, true);
         }

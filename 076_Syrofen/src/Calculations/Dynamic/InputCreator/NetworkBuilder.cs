@@ -128,7 +128,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					"HMIActiveTopology");
 
 				FilterContextCollection activeTopologyIsActiveFilter = new FilterContextCollection();
-				activeTopologyIsActiveFilter.Add(activeTopologyIsActiveField, ComparisonOperator.Equal, true);
+				activeTopologyIsActiveFilter.Add(activeTopologyIsActiveField, ComparisonOperator.EqualTo, true);
 
 				HmIDCollection customNodeIDs = (HmIDCollection)customNodeManager.SelectElementIDs(new SortContextCollection(), activeTopologyIsActiveFilter);
 
@@ -406,7 +406,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				IDomainElementManager headwallNodeManager = this.InputData.DomainDataSet.DomainElementManager(DomainElementType.HeadwallNodeObject);
 				IField upstreamPondIDField = headwallNodeManager.DomainElementField("Physical_UpstreamPondID", "Physical");
 
-				isUpstreamPond = (this.InputData.GetDomainElementType(startId) == (DomainElementType.PondOutletStructureElement));
+				isUpstreamPond = (this.InputData.GetDomainElementType(startId) == (DomainElementType.PondOutletStructureElementManager));
 				if (!isUpstreamPond)
 				{
 					if (this.InputData.GetDomainElementType(startId) == DomainElementType.HeadwallNodeObject)
@@ -417,7 +417,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					}
 				}
 
-				isDownstreamPond = (this.InputData.GetDomainElementType(stopId) == (DomainElementType.PondOutletStructureElement));
+				isDownstreamPond = (this.InputData.GetDomainElementType(stopId) == (DomainElementType.PondOutletStructureElementManager));
 				if (!isDownstreamPond)
 				{
 					if (this.InputData.GetDomainElementType(stopId) == DomainElementType.HeadwallNodeObject)
@@ -431,7 +431,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				if (isUpstreamPond)
 				{
 					PondOutletDataTypeEnum outletStructType = PondOutletDataTypeEnum.OutletStructure;
-					if (this.InputData.GetDomainElementType(startId) == (DomainElementType.PondOutletStructureElement))
+					if (this.InputData.GetDomainElementType(startId) == (DomainElementType.PondOutletStructureElementManager))
 						outletStructType = NetworkInput.PondOutletStructureElementInput().PondOutletDataType(startId);
 
 					if (outletStructType == PondOutletDataTypeEnum.CompositeOutletStructure)
@@ -463,7 +463,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				else if (isDownstreamPond)
 				{
 					PondOutletDataTypeEnum outletStructType = PondOutletDataTypeEnum.OutletStructure;
-					if (this.InputData.GetDomainElementType(stopId) == (DomainElementType.PondOutletStructureElement))
+					if (this.InputData.GetDomainElementType(stopId) == (DomainElementType.PondOutletStructureElementManager))
 						outletStructType = NetworkInput.PondOutletStructureElementInput().PondOutletDataType(stopId);
 					// Composite outlets and culverts on the downstream side are flipped so the
 					// outlet structure becomes the start node. A rectangular 250 or 300 shape
@@ -617,7 +617,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			bool needToReverseDirection = false;
 			DomainElementType upStreamNodeType = inputData.GetDomainElementType(upStreamNodeId);
 			DomainElementType downNodeType = inputData.GetDomainElementType(downStreamNodeId);
-			if (upStreamNodeType == DomainElementType.StandardPumpElement)
+			if (upStreamNodeType == DomainElementType.StandardPumpElementManager)
 			{
 				int pumpSuctionLinkId = this.InputData.PumpData.GetPumpSuctionLinkId(upStreamNodeId);
 				if (pumpSuctionLinkId == linkId)
@@ -627,7 +627,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				else
 					return false;
 			}
-			else if (downNodeType == DomainElementType.StandardPumpElement)
+			else if (downNodeType == DomainElementType.StandardPumpElementManager)
 			{
 				int pumpSuctionLinkId = this.InputData.PumpData.GetPumpSuctionLinkId(downStreamNodeId);
 				if (pumpSuctionLinkId != linkId)
@@ -674,7 +674,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				IDomainElementManager headwallNodeManager = this.InputData.DomainDataSet.DomainElementManager(DomainElementType.HeadwallNodeObject);
 				IField upstreamPondIDField = headwallNodeManager.DomainElementField("Physical_UpstreamPondID", "Physical");
 
-				isUpstreamPond = (this.InputData.GetDomainElementType(startId) == (DomainElementType.PondOutletStructureElement));
+				isUpstreamPond = (this.InputData.GetDomainElementType(startId) == (DomainElementType.PondOutletStructureElementManager));
 				if (!isUpstreamPond)
 				{
 					if (this.InputData.GetDomainElementType(startId) == DomainElementType.HeadwallNodeObject)
@@ -685,7 +685,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					}
 				}
 
-				isDownstreamPond = (this.InputData.GetDomainElementType(stopId) == (DomainElementType.PondOutletStructureElement));
+				isDownstreamPond = (this.InputData.GetDomainElementType(stopId) == (DomainElementType.PondOutletStructureElementManager));
 				if (!isDownstreamPond)
 				{
 					if (this.InputData.GetDomainElementType(stopId) == DomainElementType.HeadwallNodeObject)
@@ -698,7 +698,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				if (isUpstreamPond)
 				{
 					PondOutletDataTypeEnum outletStructType = PondOutletDataTypeEnum.OutletStructure;
-					if (this.InputData.GetDomainElementType(startId) == (DomainElementType.PondOutletStructureElement))
+					if (this.InputData.GetDomainElementType(startId) == (DomainElementType.PondOutletStructureElementManager))
 						outletStructType = NetworkInput.PondOutletStructureElementInput().PondOutletDataType(startId);
 					if (outletStructType == PondOutletDataTypeEnum.CompositeOutletStructure)
 						isCompositeOutletStructure = true;
@@ -706,7 +706,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				else if (isDownstreamPond)
 				{
 					PondOutletDataTypeEnum outletStructType = PondOutletDataTypeEnum.OutletStructure;
-					if (this.InputData.GetDomainElementType(stopId) == (DomainElementType.PondOutletStructureElement))
+					if (this.InputData.GetDomainElementType(stopId) == (DomainElementType.PondOutletStructureElementManager))
 						outletStructType = NetworkInput.PondOutletStructureElementInput().PondOutletDataType(stopId);
 					if (outletStructType == PondOutletDataTypeEnum.CompositeOutletStructure)
 						isCompositeOutletStructure = true;
@@ -863,7 +863,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					int pumpUpstreamNodeId, pumpDownstreamNodeId;
 					GetPumpUpstreamDownstreamNode(pumpId, pumpUpstreamLinkId, pumpDownstreamLinkId, out pumpUpstreamNodeId, out pumpDownstreamNodeId);
 					if (this.NetworkInput.DomainDataSet.DomainElementTypeID(pumpUpstreamNodeId) ==
-						(Int32)DomainElementType.PondOutletStructureElement)
+						(Int32)DomainElementType.PondOutletStructureElementManager)
 						pumpUpstreamNodeId = NetworkInput.PondOutletStructureElementInput().Physical_UpstreamPondID(pumpUpstreamNodeId);
 					else if (this.NetworkInput.DomainDataSet.DomainElementTypeID(pumpUpstreamNodeId) ==
 							 (Int32)DomainElementType.HeadwallNodeObject)
@@ -926,7 +926,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		{
 			// A conduit of type VirtualConduit counts as not virtual. Only the Virtual shape makes
 			// this return true.
-			if (NetworkInput.ConduitElementInput().ConduitType(conduitId) == ConduitTypeEnum.VirtualConduit)
+			if (NetworkInput.ConduitElementInput().ConduitType(conduitId) == ConduitTypeEnum.Virtual)
 				return false;
 			if (NetworkInput.ConduitElementInput().ConduitShape(conduitId) == ConduitShapeEnum.Virtual)
 				return true;
@@ -1049,7 +1049,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					// node and remembered. After parsing it is checked for conversion to an
 					// outfall.
 					if (inputData.GetDomainElementType(pumpSuctionNodeId) != DomainElementType.PondElementManager &&
-						inputData.GetDomainElementType(pumpSuctionNodeId) != DomainElementType.WetWellElement)
+						inputData.GetDomainElementType(pumpSuctionNodeId) != DomainElementType.WetWellElementManager)
 					{
 						pumpUpstreamNoneStorageNodeList.Add(pumpSuctionNodeId);
 						fldNet.SetNodeStorageType(pumpSuctionNodeId);
@@ -1064,7 +1064,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				// A station's pump link is given the negated id of its first pump, so it cannot
 				// clash with a single pump's link, which uses the pump's own id.
 				fldNet.AddPumpLink(-(Int32)pumpStation.PumpIds[0], pumpUpstreamNodeId, pumpDownstreamNodeId);
-				if (inputData.GetDomainElementType(pumpUpstreamNodeId) != DomainElementType.PondElementManager && inputData.GetDomainElementType(pumpUpstreamNodeId) != DomainElementType.WetWellElement)
+				if (inputData.GetDomainElementType(pumpUpstreamNodeId) != DomainElementType.PondElementManager && inputData.GetDomainElementType(pumpUpstreamNodeId) != DomainElementType.WetWellElementManager)
 				{
 					pumpUpstreamNoneStorageNodeList.Add(pumpUpstreamNodeId);
 					fldNet.SetNodeStorageType(pumpUpstreamNodeId);

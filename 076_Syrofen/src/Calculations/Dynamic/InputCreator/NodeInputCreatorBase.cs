@@ -249,7 +249,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                this.SW.Write(" {0, 9:G}", LADInfiniteStorage);
                break;
 
-            case SurfaceStorageTypeEnum.NoStorage:
+            case SurfaceStorageTypeEnum.NoStorageType:
                this.SW.Write(" {0, 9:G}", LADNoStorage);
                break;
 
@@ -327,7 +327,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                this.SW.Write(" {0, 9:G}", LADInfiniteStorage);
                break;
 
-            case SurfaceStorageTypeEnum.NoStorage:
+            case SurfaceStorageTypeEnum.NoStorageType:
                this.SW.Write(" {0, 9:G}", LADNoStorage);
                break;
 
@@ -657,7 +657,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             case VolumeTypeEnum.VariableCoefficient:
                this.SW.Write(" {0, 9:G}", LADPondElevationVolumeCurve);
                break;
-            case VolumeTypeEnum.PipeVolume:
+            case VolumeTypeEnum.PipeVolumeType:
             case VolumeTypeEnum.StorageChamberVolume:
                this.SW.Write(" {0, 9:G}", LADPondElevationVolumeCurve);
                break;
@@ -696,7 +696,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             if (volumeType == VolumeTypeEnum.VariableCoefficientV)
             {
                //convert pond storage function unites to SWMM unit system   
-               SwmmInputCalculator.ConvertStorageFunctionUnits(UnitConversionManager.UnitSystemIndex.Metric, UnitConversionManager.UnitSystemIndex.English, ref coeff, ref constant, exponent);
+               SwmmInputCalculator.ConvertStorageFunctionUnits(UnitConversionManager.UnitSystemIndex.Si, UnitConversionManager.UnitSystemIndex.UsCustomary, ref coeff, ref constant, exponent);
             }
 
             WriteDouble(" {0, 9:G}", invertElevation);
@@ -812,7 +812,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             if (tankType == TankSectionType.UserInputVolumeFunctionTankSectionType)
             {
                //convert wetwell storage function unites to SWMM unit system  
-               SwmmInputCalculator.ConvertStorageFunctionUnits(UnitConversionManager.UnitSystemIndex.Metric, UnitConversionManager.UnitSystemIndex.English, ref coeff, ref constant, exponent);
+               SwmmInputCalculator.ConvertStorageFunctionUnits(UnitConversionManager.UnitSystemIndex.Si, UnitConversionManager.UnitSystemIndex.UsCustomary, ref coeff, ref constant, exponent);
             }
 
             WriteDouble(" {0, 9:G}", minimumElevation);
@@ -877,7 +877,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                this.InputData.GetCatchBasinInletRatingCurve(nodeId, out capturedFlows, out totalFlows);
                this.SW.Write(" {0, 9:G}", capturedFlows.Length);
             }
-            else if (NetworkInput.CatchBasinElementInput().InletType(nodeId) == InletTypeEnum.Hec22CatalogInletType)
+            else if (NetworkInput.CatchBasinElementInput().InletType(nodeId) == InletTypeEnum.HEC22CatalogInletType)
             {
                isHec22CatalogInlet = true;
                SupportInletTypeEnum supportInletTypeEnum = InputData.GetCatchBasinInletRatingCurveFromCatalogInlet(nodeId, out capturedFlows, out totalFlows, out gutterSpread, out gutterDepth, out ditchTopWidth, out ditchDepth, true, FileCreator.UserNotificationList);
@@ -1043,7 +1043,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
          // Infinite storage and no storage have no curve, so the count written is 0.
          // WriteNodeSurfaceStorageData skips exactly the same cases.
          if (surfaceStorageType == SurfaceStorageTypeEnum.Infinite ||
-             surfaceStorageType == SurfaceStorageTypeEnum.NoStorage)
+             surfaceStorageType == SurfaceStorageTypeEnum.NoStorageType)
          {
             this.SW.Write(" {0, 9:G}", 0);
          }
@@ -1079,7 +1079,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
          SurfaceStorageTypeEnum surfaceStorageType = NetworkInput.GravityStructureInput().SurfaceStorageType(nodeId);
          if (surfaceStorageType == SurfaceStorageTypeEnum.Infinite ||
-             surfaceStorageType == SurfaceStorageTypeEnum.NoStorage)
+             surfaceStorageType == SurfaceStorageTypeEnum.NoStorageType)
          {
             this.SW.Write(" {0, 9:G}", 0);
          }
@@ -1115,7 +1115,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                   PondValidation.ValidatePondElevationVolumeCurve(ScenarioId, elevations, areasOrVolumes, nodeId, InputData, FileCreator.UserNotificationList, FileCreator.NumericFormatterMap, true);
                break;
 
-            case VolumeTypeEnum.PipeVolume:
+            case VolumeTypeEnum.PipeVolumeType:
                GetPondElevationVolumeFromPipeVolumeType(nodeId, out elevations, out areasOrVolumes);
                break;
 
@@ -1350,7 +1350,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             this.SW.WriteLine();
          }
 
-         else if (inletType == InletTypeEnum.Hec22CatalogInletType)
+         else if (inletType == InletTypeEnum.HEC22CatalogInletType)
          {
             this.SW.WriteLine("      HEC22CatalogInletType rating curve: Capture/Total");
 
@@ -1387,12 +1387,12 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
          if (nodeType == DomainElementType.ManholeElementManager &&
             (NetworkInput.GravityStructureInput().SurfaceStorageType(nodeId) == SurfaceStorageTypeEnum.Infinite ||
-             NetworkInput.GravityStructureInput().SurfaceStorageType(nodeId) == SurfaceStorageTypeEnum.NoStorage))
+             NetworkInput.GravityStructureInput().SurfaceStorageType(nodeId) == SurfaceStorageTypeEnum.NoStorageType))
             return;
 
          if (nodeType == DomainElementType.CatchBasinElementManager &&
             (NetworkInput.GravityStructureInput().SurfaceStorageType(nodeId) == SurfaceStorageTypeEnum.Infinite ||
-             NetworkInput.GravityStructureInput().SurfaceStorageType(nodeId) == SurfaceStorageTypeEnum.NoStorage))
+             NetworkInput.GravityStructureInput().SurfaceStorageType(nodeId) == SurfaceStorageTypeEnum.NoStorageType))
             return;
 
          // Headwalls, junctions, outfalls, open channel nodes and cross-section nodes never have a

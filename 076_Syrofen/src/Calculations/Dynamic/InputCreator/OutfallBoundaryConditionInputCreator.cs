@@ -108,13 +108,13 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
         // exception.
         case BoundaryConditionTypeEnum.BoundaryPond:
           throw new Exception("FileCreator::WriteOutfallBoundaryData() : BoundaryPondType outfall node in a branch");
-        case BoundaryConditionTypeEnum.ElevationFlowCurve:
+        case BoundaryConditionTypeEnum.ElevationFlowCurveType:
           WriteOutfallElevationFlowCurve(branchNumber, outfallId);
           break;
         case BoundaryConditionTypeEnum.TimeStageCurve:
           WriteOutfallTimeElevationCurve(branchNumber, outfallId);
           break;
-        case BoundaryConditionTypeEnum.UserDefinedTW:
+        case BoundaryConditionTypeEnum.UserDefinedTwType:
           WriteOutfallUserDefinedTwType(branchNumber, outfallId);
           break;
         case BoundaryConditionTypeEnum.Tidal:

@@ -104,7 +104,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation {
             // rate raises no warning.
             if (infiltrationRate < -SmallInfiltrationRate) {
                 IUserNotification badInfiltrationRateNotification = new CalculationUserNotification
-                    (0, NotificationLevel.Fatal, MessageKeys.SWGInfiltration_BadInfiltrationRate.ToString(),
+                    (0, NotificationLevel.FatalError, MessageKeys.SWGInfiltration_BadInfiltrationRate.ToString(),
                     SWGValidationMessages.HydraulicsValidationSource, conduitId, "",
                     scenarioId, new object[] { infiltrationRate }, new Unit[] { Unit.CFS }, new string[] { DataValidation.FormatterNamed("InfiltrationRatePerLoadingUnit", numericFormatterMap) });
                 userNotificationList.Add(badInfiltrationRateNotification);
@@ -120,7 +120,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation {
             // more raises nothing. For example, 0.0005 warns and -0.002 is Fatal.
             if (infiltrationUnitCount < -SmallValue) {
                 IUserNotification badInfiltrationUnitCountNotification = new CalculationUserNotification
-                    (0, NotificationLevel.Fatal, MessageKeys.SWGInfiltration_BadInfiltrationUnitCount.ToString(),
+                    (0, NotificationLevel.FatalError, MessageKeys.SWGInfiltration_BadInfiltrationUnitCount.ToString(),
                     SWGValidationMessages.HydraulicsValidationSource, conduitId, "",
                     scenarioId, new object[] { infiltrationUnitCount }, new Unit[] { Unit.None }, new string[] { DataValidation.FormatterNamed("InfCountBasedType_InfiltrationUnitNumber", numericFormatterMap) });
                 userNotificationList.Add(badInfiltrationUnitCountNotification);
@@ -139,7 +139,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation {
             // 0.001. A base flow of -0.0005 gives the zero-flow Warning rather than the Fatal one.
             if (baseFlow < -SmallValue) {
                 IUserNotification negativeBaseFlowNotification = new CalculationUserNotification
-                    (0, NotificationLevel.Fatal, MessageKeys.SWGInfiltration_BadInfiltrationBaseFlow.ToString(),
+                    (0, NotificationLevel.FatalError, MessageKeys.SWGInfiltration_BadInfiltrationBaseFlow.ToString(),
                     SWGValidationMessages.HydraulicsValidationSource, conduitId, "",
                     scenarioId, new object[] { baseFlow }, new Unit[] { Unit.CFS }, new string[] { DataValidation.FormatterNamed("InfPatternLoadType_infBaseFlow", numericFormatterMap) });
                 userNotificationList.Add(negativeBaseFlowNotification);
@@ -157,7 +157,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation {
             // This notification carries no values, units or formatters, so its message must not
             // expect any arguments.
             userNotificationList.Add(new CalculationUserNotification(3,
-                NotificationLevel.Fatal, MessageKeys.SWGInfiltration_InfiltrationUnitsNotSet.ToString(),
+                NotificationLevel.FatalError, MessageKeys.SWGInfiltration_InfiltrationUnitsNotSet.ToString(),
                 SWGValidationMessages.HydraulicsValidationSource.ToString(), conduitId, "",
                 scenarioId, new object[] { }, new Unit[] { }, new string[] {}));
 
