@@ -742,30 +742,30 @@ namespace Syrofen.Calculations.Dynamic
             ConduitShapeEnum dceConduitType = domainInput.ConduitElementInput().ConduitShape(linkId);
             switch (dceConduitType)
             {
-                case Domain.StormSewer.ConduitShapeEnum.Circular:
+                case ConduitShapeEnum.Circular:
                     rise = domainInput.ConduitElementInput().ConduitDiameter(linkId);
                     return (int)DWConduitShape.Pipe;
-                case Domain.StormSewer.ConduitShapeEnum.Box:
-                case Domain.StormSewer.ConduitShapeEnum.Arch:
-                case Domain.StormSewer.ConduitShapeEnum.Ellipse:
-                case Domain.StormSewer.ConduitShapeEnum.Parabolic:
-                case Domain.StormSewer.ConduitShapeEnum.Horseshoe:
-                case Domain.StormSewer.ConduitShapeEnum.Rectangular:
-                case Domain.StormSewer.ConduitShapeEnum.Semielliptical:
-                case Domain.StormSewer.ConduitShapeEnum.Lump:
-                case Domain.StormSewer.ConduitShapeEnum.Trapezoidal:
-                case Domain.StormSewer.ConduitShapeEnum.Triangular:
-                case Domain.StormSewer.ConduitShapeEnum.Hydraulic:
-                case Domain.StormSewer.ConduitShapeEnum.RTriangular:
+                case ConduitShapeEnum.Box:
+                case ConduitShapeEnum.Arch:
+                case ConduitShapeEnum.Ellipse:
+                case ConduitShapeEnum.Parabolic:
+                case ConduitShapeEnum.Horseshoe:
+                case ConduitShapeEnum.Rectangular:
+                case ConduitShapeEnum.Semielliptical:
+                case ConduitShapeEnum.Lump:
+                case ConduitShapeEnum.Trapezoidal:
+                case ConduitShapeEnum.Triangular:
+                case ConduitShapeEnum.Hydraulic:
+                case ConduitShapeEnum.RTriangular:
                     rise = domainInput.ConduitElementInput().ConduitRise(linkId);
                     // Custom shapes return their own enum value. This value is only ever compared
                     // for equality with the neighbouring link's code.
                     return (int)dceConduitType;
-                case Domain.StormSewer.ConduitShapeEnum.Inlet:
-                case Domain.StormSewer.ConduitShapeEnum.GrateInlet:
-                case Domain.StormSewer.ConduitShapeEnum.CurbInlet:
-                case Domain.StormSewer.ConduitShapeEnum.CurbAndGrateInlet:
-                case Domain.StormSewer.ConduitShapeEnum.ComplexChannelInlet:
+                case ConduitShapeEnum.Inlet:
+                case ConduitShapeEnum.GrateInlet:
+                case ConduitShapeEnum.CurbInlet:
+                case ConduitShapeEnum.CurbAndGrateInlet:
+                case ConduitShapeEnum.ComplexChannelInlet:
                 default:
                     rise = 0;
                     return -1;
@@ -782,48 +782,48 @@ namespace Syrofen.Calculations.Dynamic
             rise = riseField.GetDoubleValue(catalogConduitId);
             switch (ccType)
             {
-                case Domain.StormSewer.CatalogConduitShapeEnum.BottomlessArchSpringline:
+                case CatalogConduitShapeEnum.BottomlessArchSpringline:
                     return (int)DWConduitShape.BottomlessArch;
-                case Domain.StormSewer.CatalogConduitShapeEnum.BottomlessArchCrown:
+                case CatalogConduitShapeEnum.BottomlessArchCrown:
                     return (int)DWConduitShape.BottomlessArchCrown;
-                case Domain.StormSewer.CatalogConduitShapeEnum.RoundStructurallyReinforcedConcrete:
+                case CatalogConduitShapeEnum.RoundStructurallyReinforcedConcrete:
                     return (int)DWConduitShape.RSRC;
-                case Domain.StormSewer.CatalogConduitShapeEnum.RectangularStructurallyReinforcedConcrete:
+                case CatalogConduitShapeEnum.RectangularStructurallyReinforcedConcrete:
                     return (int)DWConduitShape.RectangularRSRC;
-                case Domain.StormSewer.CatalogConduitShapeEnum.Pipe:
+                case CatalogConduitShapeEnum.Pipe:
                     {
                         IField diameterField = ccElement.SupportElementField("CatalogConduitDiameter");
                         ((IUnitizedField)diameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_mm_Small;
                         rise = (double)diameterField.GetValue(catalogConduitId);
                         return (int)DWConduitShape.Pipe;
                     }
-                case Domain.StormSewer.CatalogConduitShapeEnum.VerticalElliptical:
+                case CatalogConduitShapeEnum.VerticalElliptical:
                     return (int)DWConduitShape.VerticalElliptical;
-                case Domain.StormSewer.CatalogConduitShapeEnum.ConSpan:
+                case CatalogConduitShapeEnum.ConSpan:
                     return (int)DWConduitShape.ConSpan;
-                case Domain.StormSewer.CatalogConduitShapeEnum.CMPPipe:
+                case CatalogConduitShapeEnum.CMPPipe:
                     return (int)DWConduitShape.CMP;
-                case Domain.StormSewer.CatalogConduitShapeEnum.HorizontalElliptical:
+                case CatalogConduitShapeEnum.HorizontalElliptical:
                     return (int)DWConduitShape.HorizontalElliptical;
-                case Domain.StormSewer.CatalogConduitShapeEnum.MultiPlateElliptical:
+                case CatalogConduitShapeEnum.MultiPlateElliptical:
                     return (int)DWConduitShape.MultiPlateElliptical;
-                case Domain.StormSewer.CatalogConduitShapeEnum.CircularArch:
+                case CatalogConduitShapeEnum.CircularArch:
                     return (int)DWConduitShape.CircularArch;
-                case Domain.StormSewer.CatalogConduitShapeEnum.HorizontalPipeArch:
+                case CatalogConduitShapeEnum.HorizontalPipeArch:
                     return (int)DWConduitShape.HPA;
-                case Domain.StormSewer.CatalogConduitShapeEnum.VerticalPipeArch:
+                case CatalogConduitShapeEnum.VerticalPipeArch:
                     return (int)DWConduitShape.VPA;
-                case Domain.StormSewer.CatalogConduitShapeEnum.Semicircular:
+                case CatalogConduitShapeEnum.Semicircular:
                     return (int)DWConduitShape.Horizontal_HDPE;
-                case Domain.StormSewer.CatalogConduitShapeEnum.ProjecteOpeArch:
+                case CatalogConduitShapeEnum.ProjecteOpeArch:
                     return (int)DWConduitShape.ProjecteOpeArch;
-                case Domain.StormSewer.CatalogConduitShapeEnum.Downstream:
+                case CatalogConduitShapeEnum.Downstream:
                     return (int)DWConduitShape.VarapidDS;
-                case Domain.StormSewer.CatalogConduitShapeEnum.StructuralPipe:
+                case CatalogConduitShapeEnum.StructuralPipe:
                     return (int)DWConduitShape.StructuralPipe;
-                case Domain.StormSewer.CatalogConduitShapeEnum.Box:
+                case CatalogConduitShapeEnum.Box:
                     return (int)DWConduitShape.Box;
-                case Domain.StormSewer.CatalogConduitShapeEnum.Embankment:
+                case CatalogConduitShapeEnum.Embankment:
                     return (int)DWConduitShape.Embankment;
                 case CatalogConduitShapeEnum.DownstreamUserDefined:
                     break;

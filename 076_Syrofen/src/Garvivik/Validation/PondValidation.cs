@@ -496,7 +496,7 @@ namespace Syrofen.Garvivik.Validation
 		{
 			// Check if elevations are in ascending order
 			//
-			if (!Syrofen.Support.Support.ValidationUtility.CheckDataInAscendingOrder(elevs))
+			if (!ValidationUtility.CheckDataInAscendingOrder(elevs))
 			{
 				CalculationUserNotification userNotification = new CalculationUserNotification(0, NotificationLevel.Error,((int)MessageKeys.DataNotInAscendingOrder).ToString(),
 					"HydraulicsValidationSource", pondId, ((int)MessageKeys.ElevationAreaNotInAscendingOrder).ToString(CultureInfo.InvariantCulture),scenarioId,
@@ -505,7 +505,7 @@ namespace Syrofen.Garvivik.Validation
 				if (inCalculation)
 					throw new ValidationException(TextManager.Current[userNotification.MessageKey]);
 			}
-			if (!Syrofen.Support.Support.ValidationUtility.CheckAllNonNegtiveData(areas))
+			if (!ValidationUtility.CheckAllNonNegtiveData(areas))
 			{
 				CalculationUserNotification userNotification = new CalculationUserNotification(0, NotificationLevel.Error, ((int)MessageKeys.NegativeArea).ToString(),
 					"HydraulicsValidationSource", pondId, ((int)MessageKeys.ElevationAreaContainNegativeArea).ToString(CultureInfo.InvariantCulture), scenarioId);
@@ -519,7 +519,7 @@ namespace Syrofen.Garvivik.Validation
 		{
 			// Check if elevations are in ascending order
 			//
-			if (!Syrofen.Support.Support.ValidationUtility.CheckDataInAscendingOrder(elevs))
+			if (!ValidationUtility.CheckDataInAscendingOrder(elevs))
 			{
 				CalculationUserNotification userNotification = new CalculationUserNotification(0, NotificationLevel.Error,((int)MessageKeys.DataNotInAscendingOrder).ToString(),
 					"HydraulicsValidationSource", pondId, ((int)MessageKeys.ElevationAreaNotInAscendingOrder).ToString(CultureInfo.InvariantCulture), scenarioId,
@@ -528,7 +528,7 @@ namespace Syrofen.Garvivik.Validation
 				if (inCalculation)
 					throw new ValidationException(TextManager.Current[userNotification.MessageKey]);
 			}
-			if (!Syrofen.Support.Support.ValidationUtility.CheckAllNonNegtiveData(volumes))
+			if (!ValidationUtility.CheckAllNonNegtiveData(volumes))
 			{
 				CalculationUserNotification userNotification = new CalculationUserNotification(0, NotificationLevel.Error, ((int)MessageKeys.NegativeVolume).ToString(),
 					"HydraulicsValidationSource", pondId, ((int)MessageKeys.ElevationAreaNegativeVolume).ToString(CultureInfo.InvariantCulture), scenarioId);
@@ -536,7 +536,7 @@ namespace Syrofen.Garvivik.Validation
 				if (inCalculation)
 					throw new ValidationException(TextManager.Current[userNotification.MessageKey]);
 			}
-			if (!Syrofen.Support.Support.ValidationUtility.CheckDataInAscendingOrder(volumes))
+			if (!ValidationUtility.CheckDataInAscendingOrder(volumes))
 			{
 				CalculationUserNotification userNotification = new CalculationUserNotification(0, NotificationLevel.Error, ((int)MessageKeys.VolumesNotInAscendingOrder).ToString(),
 					"HydraulicsValidationSource", pondId, ((int)MessageKeys.ElevationAreaVolumesNotInAscendingOrder).ToString(CultureInfo.InvariantCulture), scenarioId);
