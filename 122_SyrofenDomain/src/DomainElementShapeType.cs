@@ -52,9 +52,6 @@ namespace Syrofen.Domain
         TwoDPoint_ReportingPoint = 8020,
         TwoDPoint_SpotElevation = 8021,
         TwoDPoint_VoidPoint = 8022,
-        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
-        Physical = 76000,
-        BoundaryCondition = 76001
     }
 
 	/// <summary>

@@ -161,5 +161,15 @@ public enum ConduitShapeEnum
         Ogee = 76050,
         U_shape = 76051,
         V_shape = 76052,
-        NoConverge = 76053
+        NoConverge = 76053,
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        Semielliptical = 76189,
+        Lump = 76190,
+        Hydraulic = 76191,
+        RTriangular = 76192,
+        Inlet = 76193,
+        GrateInlet = 76194,
+        CurbInlet = 76195,
+        CurbAndGrateInlet = 76196,
+        ComplexChannelInlet = 76197
     }

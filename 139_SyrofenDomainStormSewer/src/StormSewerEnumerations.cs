@@ -112,7 +112,23 @@ public enum CatalogConduitShapeEnum
         RectangularRoundChannel = 76043,
         PowerFunctionChannel = 76044,
         ctTRAPEZOIDAL = 76045,
-        ctIRREGULAR = 76046
+        ctIRREGULAR = 76046,
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        BottomlessArchSpringline = 76182,
+        BottomlessArchCrown = 76183,
+        RoundStructurallyReinforcedConcrete = 76184,
+        RectangularStructurallyReinforcedConcrete = 76185,
+        VerticalElliptical = 76186,
+        CMPPipe = 76187,
+        HorizontalElliptical = 76188,
+        MultiPlateElliptical = 76189,
+        CircularArch = 76190,
+        HorizontalPipeArch = 76191,
+        VerticalPipeArch = 76192,
+        ProjecteOpeArch = 76193,
+        Downstream = 76194,
+        StructuralPipe = 76195,
+        Embankment = 76196
     }
 
 /// <summary>

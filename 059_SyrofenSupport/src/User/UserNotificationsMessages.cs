@@ -15,8 +15,13 @@ namespace Syrofen.Support.User
 		// A level of its own that validation reports.
 		Caution = 4,
 		// The storm engine's input validation (100): an error that ends a run (outside a validation pass).
-		FatalError = 5
-	}
+		FatalError = 5,
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        ENotificationTypeConsoleError = 76000,
+        Exception = 76001,
+        Mid = 76002,
+        HighWarning = 76003
+    }
 
 
 	public struct UserNotificationFieldNames

@@ -322,9 +322,9 @@ namespace Syrofen.Calculations.Dynamic
             if (parsingResult == ParsingResultTypeEnum.InvalidNode)
             {
                 thereIsNetworkError = true;
-                userNotification = new CalculationUserNotification((int)UserNotificationCaptions.Hydraulics, NotificationLevel.Error, MessageKeys.CSDEnginePH1NetworkContainsInvalidNode.ToString(),
+                userNotification = new CalculationUserNotification((int)DomainID.Hydraulics, NotificationLevel.Error, MessageKeys.CSDEnginePH1NetworkContainsInvalidNode.ToString(),
                     "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture), 0, string.Empty, this.domainDataSet.ScenarioManager.ActiveScenarioID);
-                amanagerUserNotifications.Add(userNotification);
+                amanagerUserNotifications.AddRange(new IUserNotification[] { userNotification });
                 IsValid = false;
                 throw new ValidationException(TextManager.Current[userNotification.MessageKey]);
             }
@@ -352,7 +352,7 @@ namespace Syrofen.Calculations.Dynamic
                 // first isolated node.
                 if (isolatedNodeCount > 0)
                 {
-                    userNotification = new CalculationUserNotification((int)UserNotificationCaptions.Hydraulics, NotificationLevel.Error, MessageKeys.CSDEnginePH1NetworkContainsIsolatedNode.ToString(),
+                    userNotification = new CalculationUserNotification((int)DomainID.Hydraulics, NotificationLevel.Error, MessageKeys.CSDEnginePH1NetworkContainsIsolatedNode.ToString(),
                                     "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture), fldNetworkParser.GetIsolatedNodeId(0), 36215.ToString(CultureInfo.InvariantCulture),
                                     this.domainDataSet.ScenarioManager.ActiveScenarioID, new object[2] { fldNetworkParser.NumberOfIsolatedNodes, sIsolatedNodeLabels },
                                     new Unit[2] { Unit.None, Unit.None },
@@ -360,14 +360,14 @@ namespace Syrofen.Calculations.Dynamic
                 }
                 else
                 {
-                    userNotification = new CalculationUserNotification((int)UserNotificationCaptions.Hydraulics, NotificationLevel.Error, MessageKeys.CSDEnginePH1NetworkContainsIsolatedNode.ToString(),
+                    userNotification = new CalculationUserNotification((int)DomainID.Hydraulics, NotificationLevel.Error, MessageKeys.CSDEnginePH1NetworkContainsIsolatedNode.ToString(),
                                     "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture), 0, 36215.ToString(CultureInfo.InvariantCulture),
                                     this.domainDataSet.ScenarioManager.ActiveScenarioID, new object[2] { fldNetworkParser.NumberOfIsolatedNodes, sIsolatedNodeLabels },
                                     new Unit[2] { Unit.None, Unit.None },
                                     new string[2], -1);
                 }
 
-                amanagerUserNotifications.Add(userNotification);
+                amanagerUserNotifications.AddRange(new IUserNotification[] { userNotification });
                 IsValid = false;
                 inputData.Dispose();
                 throw new ValidationException(TextManager.Current[userNotification.MessageKey]);
@@ -375,9 +375,9 @@ namespace Syrofen.Calculations.Dynamic
             else if (parsingResult == ParsingResultTypeEnum.UnConnectedNetwork)
             {
                 thereIsNetworkError = true;
-                userNotification = new CalculationUserNotification((int)UserNotificationCaptions.Hydraulics, NotificationLevel.Error, MessageKeys.CSDEnginePH1NetworkContainsUnConnectedNetworkLine.ToString(),
+                userNotification = new CalculationUserNotification((int)DomainID.Hydraulics, NotificationLevel.Error, MessageKeys.CSDEnginePH1NetworkContainsUnConnectedNetworkLine.ToString(),
                     "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture), 0, string.Empty, this.domainDataSet.ScenarioManager.ActiveScenarioID);
-                amanagerUserNotifications.Add(userNotification);
+                amanagerUserNotifications.AddRange(new IUserNotification[] { userNotification });
                 IsValid = false;
                 throw new ValidationException(TextManager.Current[userNotification.MessageKey]);
             }
@@ -427,10 +427,10 @@ namespace Syrofen.Calculations.Dynamic
                         //   FLDNetworkParserIMPL::CheckNetworkConnectivity() function download engine sources.
                         {
                             string previousNodeLabel = inputData.GetNodeOrLinkLabel(previousLinkId);
-                            IUserNotification userNotification = new CalculationUserNotification((int)UserNotificationCaptions.Hydraulics, NotificationLevel.Warning, MessageKeys.CSDLinkInvalidRiseOrSize.ToString(),
+                            IUserNotification userNotification = new CalculationUserNotification((int)DomainID.Hydraulics, NotificationLevel.Warning, MessageKeys.CSDLinkInvalidRiseOrSize.ToString(),
                                         "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture), linkId, string.Empty, this.domainDataSet.ScenarioManager.ActiveScenarioID,
                                         new Object[] { (Object)previousNodeLabel });
-                            amanagerUserNotifications.Add(userNotification);
+                            amanagerUserNotifications.AddRange(new IUserNotification[] { userNotification });
                         }
                     }
                     // The previous values are updated even for links with shape -1, so such a link
@@ -470,7 +470,7 @@ namespace Syrofen.Calculations.Dynamic
                                 IUserNotification userNotification;
                                 userNotification = new CalculationUserNotification(13, NotificationLevel.Warning, MessageKeys.CSDEnginePressurePipeSplitInParallel.ToString(),
                                     "HydraulicsValidationSource", nodeInBranchId, string.Empty, this.domainDataSet.ScenarioManager.ActiveScenarioID);
-                                amanagerUserNotifications.Add(userNotification);
+                                amanagerUserNotifications.AddRange(new IUserNotification[] { userNotification });
                             }
                         }
                     }
@@ -565,7 +565,7 @@ namespace Syrofen.Calculations.Dynamic
                                                                 NotificationLevel.Error,
                                                                 "CSDThereAreParallelCulverts", "HydraulicsValidationSource", culvertID,
                                                                 string.Empty, this.domainDataSet.ScenarioManager.ActiveScenarioID);
-                            amanagerUserNotifications.Add(hydraulicNetworkUserNotification);
+                            amanagerUserNotifications.AddRange(new IUserNotification[] { hydraulicNetworkUserNotification });
                             throw new ValidationException(TextManager.Current[hydraulicNetworkUserNotification.MessageKey]);
                         }
 
@@ -742,19 +742,19 @@ namespace Syrofen.Calculations.Dynamic
             ConduitShapeEnum dceConduitType = domainInput.ConduitElementInput().ConduitShape(linkId);
             switch (dceConduitType)
             {
-                case ConduitShapeEnum.Circular:
+                case ConduitShapeEnum.CircularConduitType:
                     rise = domainInput.ConduitElementInput().ConduitDiameter(linkId);
                     return (int)DWConduitShape.Pipe;
-                case ConduitShapeEnum.Box:
+                case ConduitShapeEnum.BoxConduitType:
                 case ConduitShapeEnum.Arch:
                 case ConduitShapeEnum.Ellipse:
-                case ConduitShapeEnum.Parabolic:
-                case ConduitShapeEnum.Horseshoe:
-                case ConduitShapeEnum.Rectangular:
+                case ConduitShapeEnum.ParabolicChannelType:
+                case ConduitShapeEnum.HorseshoeConduitType:
+                case ConduitShapeEnum.RectangularChannelType:
                 case ConduitShapeEnum.Semielliptical:
                 case ConduitShapeEnum.Lump:
-                case ConduitShapeEnum.Trapezoidal:
-                case ConduitShapeEnum.Triangular:
+                case ConduitShapeEnum.TrapezoidalConduitType:
+                case ConduitShapeEnum.TriangularChannelType:
                 case ConduitShapeEnum.Hydraulic:
                 case ConduitShapeEnum.RTriangular:
                     rise = domainInput.ConduitElementInput().ConduitRise(linkId);
@@ -793,7 +793,7 @@ namespace Syrofen.Calculations.Dynamic
                 case CatalogConduitShapeEnum.Pipe:
                     {
                         IField diameterField = ccElement.SupportElementField("CatalogConduitDiameter");
-                        ((IUnitizedField)diameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_mm_Small;
+                        ((IUnitizedField)diameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
                         rise = (double)diameterField.GetValue(catalogConduitId);
                         return (int)DWConduitShape.Pipe;
                     }
@@ -813,7 +813,7 @@ namespace Syrofen.Calculations.Dynamic
                     return (int)DWConduitShape.HPA;
                 case CatalogConduitShapeEnum.VerticalPipeArch:
                     return (int)DWConduitShape.VPA;
-                case CatalogConduitShapeEnum.Semicircular:
+                case CatalogConduitShapeEnum.Semi_Circular:
                     return (int)DWConduitShape.Horizontal_HDPE;
                 case CatalogConduitShapeEnum.ProjecteOpeArch:
                     return (int)DWConduitShape.ProjecteOpeArch;
@@ -1072,7 +1072,7 @@ namespace Syrofen.Calculations.Dynamic
                     IField pressurePipeDiameterField = domainDataSet.FieldManager.AlternativeField("Physical_PipeDiameter", 4,
                         14, hydraulicAlternativeId);
 
-                    ((IUnitizedField)pressurePipeDiameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_mm_Small;
+                    ((IUnitizedField)pressurePipeDiameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
                     this.elementIdPressurePipeRisemap = pressurePipeDiameterField.GetValues();                    
                 }
                 return this.elementIdPressurePipeRisemap;

@@ -175,7 +175,7 @@ namespace Syrofen.Garvivik.Validation
                 }
                 else
                 {
-                    IField headwallHasCrossSectionField = InputData.DomainDataSet.DomainElementManager(startNodeType).DomainElementField("Physical_HeadwallHasCrossSection", Syrofen.Domain.DomainElementSubType.Physical);
+                    IField headwallHasCrossSectionField = InputData.DomainDataSet.DomainElementManager(startNodeType).DomainElementField("Physical_HeadwallHasCrossSection", StandardAlternativeName.Physical);
                     startNodeHasCrossSection = (bool)headwallHasCrossSectionField.GetValue(startNodeId);
                 }
             }
@@ -193,7 +193,7 @@ namespace Syrofen.Garvivik.Validation
                 }
                 else
                 {
-                    IField headwallHasCrossSectionField = InputData.DomainDataSet.DomainElementManager(stopNodeType).DomainElementField("Physical_HeadwallHasCrossSection", Syrofen.Domain.DomainElementSubType.Physical);
+                    IField headwallHasCrossSectionField = InputData.DomainDataSet.DomainElementManager(stopNodeType).DomainElementField("Physical_HeadwallHasCrossSection", StandardAlternativeName.Physical);
                     stopNodeHasCrossSection = (bool)headwallHasCrossSectionField.GetValue(stopNodeId);
                 }
             }
@@ -241,8 +241,8 @@ namespace Syrofen.Garvivik.Validation
             // These start from the channel's own stored inverts, read through the StormSewerLink
             // manager by the same id. They are replaced below when an end node supplies the
             // invert.
-            double upstreamInvert = (double) NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.StormSewerLink).DomainElementField("Physical_UpstreamInvert", DomainElementSubType.Physical).GetValue(id);
-            double downstreamInvert = (double)NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.StormSewerLink).DomainElementField("Physical_DownstreamInvert", DomainElementSubType.Physical).GetValue(id);
+            double upstreamInvert = (double) NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.StormSewerLink).DomainElementField("Physical_UpstreamInvert", StandardAlternativeName.Physical).GetValue(id);
+            double downstreamInvert = (double)NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.StormSewerLink).DomainElementField("Physical_DownstreamInvert", StandardAlternativeName.Physical).GetValue(id);
 
             int startNodeId = NetworkInput.ChannelElementInput().HMITopologyStartNodeID(id);
             int endNodeId = NetworkInput.ChannelElementInput().HMITopologyStopNodeID(id);
@@ -261,7 +261,7 @@ namespace Syrofen.Garvivik.Validation
                 }
                 else
                 {
-                    IField headwallHasCrossSectionField = NetworkInput.DomainDataSet.DomainElementManager(startNodeType).DomainElementField("Physical_HeadwallHasCrossSection", Syrofen.Domain.DomainElementSubType.Physical);
+                    IField headwallHasCrossSectionField = NetworkInput.DomainDataSet.DomainElementManager(startNodeType).DomainElementField("Physical_HeadwallHasCrossSection", StandardAlternativeName.Physical);
                     startHasCrossSection = (bool)headwallHasCrossSectionField.GetValue(startNodeId);
                 }
             }
@@ -339,7 +339,7 @@ namespace Syrofen.Garvivik.Validation
                 }
                 else
                 {
-                    IField headwallHasCrossSectionField = NetworkInput.DomainDataSet.DomainElementManager(endNodeType).DomainElementField("Physical_HeadwallHasCrossSection", Syrofen.Domain.DomainElementSubType.Physical);
+                    IField headwallHasCrossSectionField = NetworkInput.DomainDataSet.DomainElementManager(endNodeType).DomainElementField("Physical_HeadwallHasCrossSection", StandardAlternativeName.Physical);
                     downHasCrossSection = (bool)headwallHasCrossSectionField.GetValue(endNodeId);
                 }
             }
@@ -437,7 +437,7 @@ namespace Syrofen.Garvivik.Validation
                 // CON-001741; consider connection between MH->Outfall->Pond and Pond->Outfall->MH - treat those as looped links.
                 if (inputData.GetDomainElementType(upStreamNodeId) == DomainElementType.OutfallElementManager && NetworkInput.OutfallElementInput().BoundaryConditionType(upStreamNodeId) == BoundaryConditionTypeEnum.OtherNode)
                     upStreamNodeId = GetReferencedNodeId(upStreamNodeId);
-                else if (inputData.GetDomainElementType(upStreamNodeId) == DomainElementType.HeadwallPointNode && (BoundaryConditionTypeEnum)NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallPointNode).DomainElementField("BoundaryConditionType", DomainElementSubType.BoundaryCondition).GetValue(upStreamNodeId) == BoundaryConditionTypeEnum.OtherNode)
+                else if (inputData.GetDomainElementType(upStreamNodeId) == DomainElementType.HeadwallPointNode && (BoundaryConditionTypeEnum)NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallPointNode).DomainElementField("BoundaryConditionType", StandardAlternativeName.BoundaryCondition).GetValue(upStreamNodeId) == BoundaryConditionTypeEnum.OtherNode)
                     upStreamNodeId = GetReferencedNodeId(upStreamNodeId);
                 else if (inputData.GetDomainElementType(upStreamNodeId) == DomainElementType.PondOutletStructureElementManager)
                     upStreamNodeId = GetUpstreamPondId(upStreamNodeId);
@@ -446,7 +446,7 @@ namespace Syrofen.Garvivik.Validation
 
                 if (inputData.GetDomainElementType(downStreamNodeId) == DomainElementType.OutfallElementManager && NetworkInput.OutfallElementInput().BoundaryConditionType(downStreamNodeId) == BoundaryConditionTypeEnum.OtherNode)
                     downStreamNodeId = GetReferencedNodeId(downStreamNodeId);
-                else if (inputData.GetDomainElementType(downStreamNodeId) == DomainElementType.HeadwallPointNode &&  (BoundaryConditionTypeEnum)NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallPointNode).DomainElementField("BoundaryConditionType", DomainElementSubType.BoundaryCondition).GetValue(downStreamNodeId) == BoundaryConditionTypeEnum.OtherNode)
+                else if (inputData.GetDomainElementType(downStreamNodeId) == DomainElementType.HeadwallPointNode &&  (BoundaryConditionTypeEnum)NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallPointNode).DomainElementField("BoundaryConditionType", StandardAlternativeName.BoundaryCondition).GetValue(downStreamNodeId) == BoundaryConditionTypeEnum.OtherNode)
                     downStreamNodeId = GetReferencedNodeId(downStreamNodeId);
                 else if (inputData.GetDomainElementType(downStreamNodeId) == DomainElementType.PondOutletStructureElementManager)
                     downStreamNodeId = GetUpstreamPondId(downStreamNodeId);
@@ -474,7 +474,7 @@ namespace Syrofen.Garvivik.Validation
             if (NetworkInput.DomainDataSet.DomainElementTypeID(outfallNodeId) == (int)DomainElementType.HeadwallPointNode)
             {
                 int returnVal = -1;
-                object resultsValue = NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallPointNode).DomainElementField("Physical_UpstreamPondID", DomainElementSubType.Physical).GetValue(outfallNodeId);
+                object resultsValue = NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallPointNode).DomainElementField("Physical_UpstreamPondID", StandardAlternativeName.Physical).GetValue(outfallNodeId);
                 if (resultsValue != null && resultsValue is Int32)
                     returnVal = (int)resultsValue;
                 return returnVal;
@@ -496,7 +496,7 @@ namespace Syrofen.Garvivik.Validation
             if (NetworkInput.DomainDataSet.DomainElementTypeID(outfallNodeId) == (int)DomainElementType.HeadwallPointNode)
             {
                 int returnVal = -1;
-                object resultsValue = NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallPointNode).DomainElementField("BoundaryElementType_ElementID", DomainElementSubType.BoundaryCondition).GetValue(outfallNodeId);
+                object resultsValue = NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallPointNode).DomainElementField("BoundaryElementType_ElementID", StandardAlternativeName.BoundaryCondition).GetValue(outfallNodeId);
                 if (resultsValue != null && resultsValue is Int32)
                     returnVal = (int)resultsValue;
                 return returnVal;
@@ -588,8 +588,8 @@ namespace Syrofen.Garvivik.Validation
 
                     IDomainElementManager headwallManager = InputData.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
                     IField headwallBoundaryConditionTypeField = headwallManager.ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
-                    IField headwallCompBoundaryConditionTypeField = headwallManager.DomainElementField("BoundaryConditionType", DomainElementSubType.BoundaryCondition);
-                    IField headwallBaseInvertsPropertyField = headwallManager.DomainElementField("Physical_InvertElevation", DomainElementSubType.Physical);
+                    IField headwallCompBoundaryConditionTypeField = headwallManager.DomainElementField("BoundaryConditionType", StandardAlternativeName.BoundaryCondition);
+                    IField headwallBaseInvertsPropertyField = headwallManager.DomainElementField("Physical_InvertElevation", StandardAlternativeName.Physical);
 
                     // This derived result decides which headwall rules apply. The
                     // BoundaryConditionType input field is read separately below for the OtherNode
@@ -597,7 +597,7 @@ namespace Syrofen.Garvivik.Validation
                     HeadwallPointNodeHeadwallTypeEnum headwallBoundaryType = (HeadwallPointNodeHeadwallTypeEnum)headwallBoundaryConditionTypeField.GetValue(nodeId);
 
                     int upstreamPondId = 0;
-                    object pondId = headwallManager.DomainElementField("Physical_UpstreamPondID", DomainElementSubType.Physical).GetValue(nodeId);
+                    object pondId = headwallManager.DomainElementField("Physical_UpstreamPondID", StandardAlternativeName.Physical).GetValue(nodeId);
                     // Both the type test and the Exists check are needed. A non-int or stale pond
                     // id must leave upstreamPondId at 0, which skips the pond checks.
                     if (pondId != null && pondId is int)
@@ -643,7 +643,7 @@ namespace Syrofen.Garvivik.Validation
                                     UserNotifications, NumericFormatterMap, inCalculation);
                             }
 
-                            IField headwallRimElevationField = headwallManager.DomainElementField("Physical_GroundElevation", DomainElementSubType.Physical);
+                            IField headwallRimElevationField = headwallManager.DomainElementField("Physical_GroundElevation", StandardAlternativeName.Physical);
                             rimElevationHeadwall = (double)headwallRimElevationField.GetValue(nodeId);
 
                             // CON-000839
@@ -668,7 +668,7 @@ namespace Syrofen.Garvivik.Validation
                             // if the headwall is connected to outfall/node, validate the invert to the outfall/node element
                             if ((int)headwallCompBoundaryConditionTypeField.GetValue(nodeId) == (int)BoundaryConditionTypeEnum.OtherNode)
                             {
-                                IField boundaryDownstreamNodeIdField = headwallManager.DomainElementField("BoundaryElementType_ElementID", DomainElementSubType.BoundaryCondition);
+                                IField boundaryDownstreamNodeIdField = headwallManager.DomainElementField("BoundaryElementType_ElementID", StandardAlternativeName.BoundaryCondition);
                                 object downstreamId = boundaryDownstreamNodeIdField.GetValue(nodeId);
                                 int downNodeId = 0;
                                 if (downstreamId != null && downstreamId is int)

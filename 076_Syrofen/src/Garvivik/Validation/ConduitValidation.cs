@@ -543,10 +543,10 @@ namespace Syrofen.Garvivik.Validation
                     bottomWidth.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 
                     Syrofen.Support.Support.IField leftSideSlopeField = leftSideSlope;
-                    leftSideSlope.WorkingUnitIndex = UnitConversionManager.UnitIndex.StormSewerBankSlope;
+                    leftSideSlope.WorkingUnitIndex = UnitConversionManager.UnitIndex.HorizontalPerVertical;
 
                     Syrofen.Support.Support.IField rightSideSlopeField = rightSideSlope;
-                    rightSideSlope.WorkingUnitIndex = UnitConversionManager.UnitIndex.StormSewerBankSlope;
+                    rightSideSlope.WorkingUnitIndex = UnitConversionManager.UnitIndex.HorizontalPerVertical;
 
                     double riseValue = (double)riseField.GetValue(rowID);
                     double bottomWidthValue = (double)bottomWidthField.GetValue(rowID);

@@ -1030,7 +1030,7 @@ namespace Syrofen.Garvivik.Validation
 			// is reported as an error before parsing is attempted.
 			if (outfallMan.Count > 0 && conduitMan.Count == 0 && channelMan.Count == 0 && NumberOfPressurePipes == 0)
 			{
-				IUserNotification userNotification = new CalculationUserNotification(MessageKeys.NetworkIsNotConnected, NotificationLevel.Error, "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture), 0, String.Empty, networkinput.DomainDataSet.ScenarioManager.ActiveScenarioID);
+				IUserNotification userNotification = new CalculationUserNotification(0, NotificationLevel.Error, MessageKeys.NetworkIsNotConnected.ToString(),  "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture), 0, String.Empty, networkinput.DomainDataSet.ScenarioManager.ActiveScenarioID);
 				this.UserNotificationList.Add(userNotification);
 			}
 
@@ -1125,7 +1125,7 @@ namespace Syrofen.Garvivik.Validation
 							while (enumerator.MoveNext())
 							{
 								int startNodeId = (int)enumerator.Value;
-								IUserNotification networkNodeNotConnectedmsg = new CalculationUserNotification(MessageKeys.OutfallMustBeStopNode, NotificationLevel.Error, "GenericEngineSource", startNodeId, String.Empty, scenarioId, new object[0], new Unit[0], new string[0]);
+								IUserNotification networkNodeNotConnectedmsg = new CalculationUserNotification(0, NotificationLevel.Error, MessageKeys.OutfallMustBeStopNode.ToString(),  "GenericEngineSource", startNodeId, String.Empty, scenarioId, new object[0], new Unit[0], new string[0], -1);
 								userNotificationList.Add(networkNodeNotConnectedmsg);
 
 							}
@@ -1172,7 +1172,7 @@ namespace Syrofen.Garvivik.Validation
 			IUserNotification item = null;
 			if (parsingResult == ParsingResultTypeEnum.ParsingResultType_Parsing_Not_Even_Attempted)
 			{
-				item = new CalculationUserNotification(MessageKeys.NetworkParsingNotAttempted, NotificationLevel.Error, "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture), 0, String.Empty, domainInput.DomainDataSet.ScenarioManager.ActiveScenarioID);
+				item = new CalculationUserNotification(0, NotificationLevel.Error, MessageKeys.NetworkParsingNotAttempted.ToString(),  "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture), 0, String.Empty, domainInput.DomainDataSet.ScenarioManager.ActiveScenarioID);
 				this.UserNotificationList.Add(item);
 			}
 			else if (parsingResult == ParsingResultTypeEnum.ParsingResultType_Parsing_Done_Successfully_With_Discovered_Isolated_Nodes)
@@ -1200,8 +1200,8 @@ namespace Syrofen.Garvivik.Validation
 				// element 0 otherwise.
 				if (numOfIsoloatedNodes > 0)
 				{
-					item = new CalculationUserNotification(MessageKeys.TopologyMsg_NetworkNodesAreNotConnected,
-						NotificationLevel.Error, "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture),
+					item = new CalculationUserNotification(0, NotificationLevel.Error, MessageKeys.TopologyMsg_NetworkNodesAreNotConnected.ToString(),
+						 "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture),
 						fldNetworkParser.GetIsolatedNodeId(0),
 						((int)MessageKeys.TopologyMsg_IsolatedNodes).ToString(CultureInfo.InvariantCulture),
 						domainInput.DomainDataSet.ScenarioManager.ActiveScenarioID,
@@ -1211,8 +1211,8 @@ namespace Syrofen.Garvivik.Validation
 				}
 				else
 				{
-					item = new CalculationUserNotification(MessageKeys.TopologyMsg_NetworkNodesAreNotConnected,
-						NotificationLevel.Error, "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture),
+					item = new CalculationUserNotification(0, NotificationLevel.Error, MessageKeys.TopologyMsg_NetworkNodesAreNotConnected.ToString(),
+						 "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture),
 						0,
 						((int)MessageKeys.TopologyMsg_IsolatedNodes).ToString(CultureInfo.InvariantCulture),
 						domainInput.DomainDataSet.ScenarioManager.ActiveScenarioID,
@@ -1225,7 +1225,7 @@ namespace Syrofen.Garvivik.Validation
 			}
 			else if (parsingResult == ParsingResultTypeEnum.ParsingResultType_Topology_Generated_With_Errors)
 			{
-				item = new CalculationUserNotification(MessageKeys.NetworkIsNotConnected, NotificationLevel.Error, "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture), 0, String.Empty, domainInput.DomainDataSet.ScenarioManager.ActiveScenarioID);
+				item = new CalculationUserNotification(0, NotificationLevel.Error, MessageKeys.NetworkIsNotConnected.ToString(),  "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture), 0, String.Empty, domainInput.DomainDataSet.ScenarioManager.ActiveScenarioID);
 				this.UserNotificationList.Add(item);
 			}
 		}

@@ -391,7 +391,7 @@ namespace Syrofen.Garvivik.Validation
         /// </summary>
         public static void ValidateOutfallConnectedPipes(int scenarioId, int outfallNodeId, InputData inputData, IList userNotificationList, bool inCalculation)
         {
-            IDomainDataSetSearch search = inputData.DomainDataSet;
+            IDomainDataSetSearch search = (Syrofen.Domain.IDomainDataSetSearch)inputData.DomainDataSet;
             HmIDCollection incomingLinkIDs = search.GetIncomingLinkIDsToNode(outfallNodeId);
             HmIDCollection outcomingLinkIDs = search.GetOutcomingLinkIDsFromNode(outfallNodeId);
             // Outgoing links are appended to the incoming collection, so both directions are

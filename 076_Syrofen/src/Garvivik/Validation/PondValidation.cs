@@ -111,7 +111,7 @@ namespace Syrofen.Garvivik.Validation
 				int pondId = (int)enumerator.Key;
 				ArrayList outletIdList = (ArrayList)enumerator.Value;
 				// Perform the check for one pond only
-				if (pondId > 0 || NetworkInput.DomainDataSet.DomainElementManager(DomainElementType.PondElementManager).Exists(pondId))//In case leggacy file, with no outlet structures being assigned to a pond.
+				if (pondId > 0 || NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager).Exists(pondId))//In case leggacy file, with no outlet structures being assigned to a pond.
 				{
 					// The warning needs two things: there is no control structure among the
 					// outlets, and an infiltration method other than None is set.
@@ -234,7 +234,7 @@ namespace Syrofen.Garvivik.Validation
 				IField areaField = pondElevationAreaList.Field("ElevationAreaListItem_PondArea");
 				IField voidSpaceField = pondElevationAreaList.Field("ElevationAreaListItem_VoidSpace");
 
-				((IUnitizedField)elevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length2;
+				((IUnitizedField)elevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 				((IUnitizedField)areaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareMeters;
 
 				IDictionary dictElevation = elevationField.GetValues();
@@ -287,8 +287,8 @@ namespace Syrofen.Garvivik.Validation
 				IField volumeField = pondElevationVolumeList.Field("ElevationVolumeListItem_PondVolume");
 				IField voidSpaceField = pondElevationVolumeList.Field("ElevationVolumeListItem_VoidSpace");
 
-				((IUnitizedField) elevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length2;
-				((IUnitizedField) volumeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Volume;
+				((IUnitizedField) elevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+				((IUnitizedField) volumeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeet;
 
 				IDictionary dictElevation = elevationField.GetValues();
 				IDictionary dictVolume = volumeField.GetValues();
@@ -326,10 +326,10 @@ namespace Syrofen.Garvivik.Validation
 			IField downstreamInvertField = NetworkInput.DomainDataSet.PondElementManager.DomainElementField("PipeVolumeType_DownstreamInvert", "Physical");
 			IField numberOfBarrelsField = NetworkInput.DomainDataSet.PondElementManager.DomainElementField("PipeVolumeType_NumberOfBarrels", "Physical");
 
-			((IUnitizedField)diameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length2;
-			((IUnitizedField)lengthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length2;
-			((IUnitizedField)upstreamInvertField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length2;
-			((IUnitizedField)downstreamInvertField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length2;
+			((IUnitizedField)diameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+			((IUnitizedField)lengthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+			((IUnitizedField)upstreamInvertField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+			((IUnitizedField)downstreamInvertField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			double diameter =(double)diameterField.GetValue(this.id);
 			double length = (double)lengthField.GetValue(this.id);
@@ -359,7 +359,7 @@ namespace Syrofen.Garvivik.Validation
 			IUnitizedField invertElevation = networkinput.DomainDataSet.FieldManager.DomainElementField("VolumeFunctionType_PondInvertElevation", "Physical", "Pond") as IUnitizedField;
 			IUnitizedField maxDepthField = networkinput.DomainDataSet.FieldManager.DomainElementField("VolumeFunctionType_PondMaxDepth", "Physical", "Pond") as IUnitizedField;
 
-			invertElevation.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length2;
+			invertElevation.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			// Only the invert field is given a working unit here. The max depth is read in its own
 			// default unit and added to it directly.
@@ -383,7 +383,7 @@ namespace Syrofen.Garvivik.Validation
 			IUnitizedField voidSpaceField = networkinput.DomainDataSet.FieldManager.DomainElementField("Physical_VoidSpace", "Physical", "Pond") as IUnitizedField;
 			// The void space is read as a fraction or percent so that it matches what
 			// ValidateVoidSpace expects.
-			voidSpaceField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.FractionOrPercent;
+			voidSpaceField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.UnitlessPercent;
 			StorageValidation.ValidateVoidSpace(scenarioId,id, (bool)useVoidSpaceField.GetValue(id), voidSpaceField.GetDoubleValue(id),this.UserNotifications, false);		
 		}
 
@@ -410,7 +410,7 @@ namespace Syrofen.Garvivik.Validation
 
 				case StartingWSTypeEnum.userDefined:
 					IUnitizedField field = this.networkinput.DomainDataSet.PondElementManager.DomainElementField("UserDefinedWSElevationType_InitialElevation", "InitialSettings") as IUnitizedField;
-					field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length2;
+					field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 					// The elevation is read in the Length2 unit, matching the unit the bounds were
 					// read in.
@@ -445,7 +445,7 @@ namespace Syrofen.Garvivik.Validation
 					ValidatePondInfiltrationConstantFlow(this.ScenarioId, this.ID, this.UserNotifications, constantFlow, false);
 					break;
 				case (int)(PondInfiltrationMethods.AverageInflitration):
-					((IUnitizedField)AverageInfiltrationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.InfiltrationRate;
+					((IUnitizedField)AverageInfiltrationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.InfiltrationRateInchesPerHour;
 					double averageInfiltration = (double)AverageInfiltrationField.GetValue(this.ID);
 					ValidatePondAverageInfiltration(this.ScenarioId, this.ID, this.UserNotifications, averageInfiltration, false);
 					break;

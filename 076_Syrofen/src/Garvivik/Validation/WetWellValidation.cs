@@ -146,7 +146,7 @@ namespace Syrofen.Garvivik.Validation
             double totalVolume;
             double[] dDepths, dAreas;
             VolumeHelper volumehelper = new VolumeHelper(NetworkInput.DomainDataSet);
-            volumehelper.GetElevationVolumeCurveFromVariableVolume(ID, UnitConversionManager.UnitIndex.Meters, UnitConversionManager.UnitIndex.Volume, out dDepths, out dAreas, out totalVolume);
+            volumehelper.GetElevationVolumeCurveFromVariableVolume(ID, UnitConversionManager.UnitIndex.Meters, UnitConversionManager.UnitIndex.CubicFeet, out dDepths, out dAreas, out totalVolume);
             ValidateWetwellTotalVolume(scenarioId, totalVolume, ID, UserNotifications, false);
             // Fewer than two points only adds a notification. Execution still falls through to the
             // curve check below, which then runs on the short arrays.

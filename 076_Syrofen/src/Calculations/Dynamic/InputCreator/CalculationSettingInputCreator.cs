@@ -149,7 +149,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             calcOptionsValidation.ValidateTerminateTime(calculationTerminateTime, this.FileCreator.UserNotificationList);
 
             IField timeStepField = this.FileCreator.CalcOptions.CalculationOptionsField("CivilStormDynamicEngine_CalcTimeStep");
-            ((IUnitizedField)timeStepField).WorkingUnitIndex = UnitConversionManager.UnitIndex.ESecond;
+            ((IUnitizedField)timeStepField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
             calculationTimeStep = (double)timeStepField.GetValue(calcOptionsId);
             calcOptionsValidation.ValidateCalculationTimeStep(calculationTimeStep, this.FileCreator.UserNotificationList);
 
@@ -179,7 +179,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             calcOptionsValidation.ValidateActiveScenarioReference(this.FileCreator.UserNotificationList);
 
             IField computationDistanceField = this.FileCreator.CalcOptions.CalculationOptionsField("FloodwaveOptionsType_ComputationDistance");
-            ((IUnitizedField)computationDistanceField).WorkingUnitIndex = UnitConversionManager.UnitIndex.EFootML;
+            ((IUnitizedField)computationDistanceField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             computationDistance = (double)computationDistanceField.GetValue(calcOptionsId);
             calcOptionsValidation.ValidateComputationDistance(computationDistance, FileCreator.UserNotificationList);
 
@@ -188,14 +188,14 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             calcOptionsValidation.ValidateLPICoefficient(lpiCoefficient, FileCreator.UserNotificationList);
 
             IField yIterationToleranceField = this.FileCreator.CalcOptions.CalculationOptionsField("FloodwaveOptionsType_YIterationTolerance");
-            ((IUnitizedField)yIterationToleranceField).WorkingUnitIndex = UnitConversionManager.UnitIndex.EFootML;
+            ((IUnitizedField)yIterationToleranceField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             yIterationTolerance = (double)yIterationToleranceField.GetValue(calcOptionsId);
             
             engineStartType = (EngineStartTypeEnum)this.FileCreator.CalcOptions.CalculationOptionsField("StartType").GetValue(calcOptionsId);
             if (engineStartType == EngineStartTypeEnum.WarmUpTime)
             {
                 IField timeField = this.FileCreator.CalcOptions.CalculationOptionsField("WarmStartType_WarmUpTime");
-                ((IUnitizedField)timeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.ESecond;
+                ((IUnitizedField)timeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
                 warmupTime = (double)timeField.GetValue(calcOptionsId);
                 calcOptionsValidation.ValidateWarmUpTime(warmupTime, this.FileCreator.UserNotificationList);
             }

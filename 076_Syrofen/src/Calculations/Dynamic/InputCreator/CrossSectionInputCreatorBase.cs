@@ -618,7 +618,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 								IField classSizeCollectionGuidField = classSizeCollection.Field("ClassSizeCollection_Guid");
 
 								FilterContextCollection filterContexts = new FilterContextCollection();
-								filterContexts.Add(classSizeCollectionGuidField, ComparisonOperator.Equals, classSize);
+								filterContexts.Add(classSizeCollectionGuidField, ComparisonOperator.EqualTo, classSize);
 
 								HmIDCollection guidIds = (HmIDCollection)classSizeCollection.SelectElementIDs(new SortContextCollection(), filterContexts);
 								// Data is written only when exactly one class-size row matches. No
@@ -854,7 +854,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 							IField classSizeCollectionGuidField = classSizeCollection.Field("ClassSizeCollection_Guid");
 
 							FilterContextCollection filterContexts = new FilterContextCollection();
-							filterContexts.Add(classSizeCollectionGuidField, ComparisonOperator.Equals, classSize);
+							filterContexts.Add(classSizeCollectionGuidField, ComparisonOperator.EqualTo, classSize);
 
 							HmIDCollection guidIds = (HmIDCollection)classSizeCollection.SelectElementIDs(new SortContextCollection(), filterContexts);
 							// Exactly one matching row is required. Otherwise nothing is written.
@@ -1482,7 +1482,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			IField classSizeCollectionGuidField = classSizeCollection.Field("ClassSizeCollection_Guid");
 			
 			FilterContextCollection filterContexts = new FilterContextCollection();
-			filterContexts.Add(classSizeCollectionGuidField, ComparisonOperator.Equals, classSize);
+			filterContexts.Add(classSizeCollectionGuidField, ComparisonOperator.EqualTo, classSize);
 
 
 			CatalogConduitShapeEnum catalogShape = catEle.CatalogConduitShape;

@@ -410,7 +410,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						{
 							IUserNotification notification = new CalculationUserNotification(
 								0,
-								NotificationLevel.warning, 
+								NotificationLevel.Warning, 
 								MessageKeys.hdHydrographTimeDoesNotCoverSimulationDuration.ToString(),  
 								"HydraulicsValidationSource",
 								0, string.Empty,
@@ -640,7 +640,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					CalculationUserNotification rtkUhMissingInManholeNotification 
 						= new CalculationUserNotification(
 						0,
-						NotificationLevel.warning, 
+						NotificationLevel.Warning, 
 						MessageKeys.hcdi_MissingRTK_in_selected_element.ToString(),
 						"HydraulicsValidationSource",
 						manholeId, string.Empty,  

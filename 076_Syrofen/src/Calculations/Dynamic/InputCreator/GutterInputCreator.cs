@@ -102,7 +102,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				// if downstream is a headwall / Weir and its bc type is 4, then weir/ headwall downstream
 				if (InputData.GetDomainElementType(downstrNodeId) == DomainElementType.Headwall)
 				{
-					IDomainElementManager weirHeadwallMan = NetworkInput.DomainDataSet.DomainElementManager(DomainElementType.Headwall);
+					IDomainElementManager weirHeadwallMan = NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
 					IField weirHeadwallTypeField = weirHeadwallMan.ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
 
 					int weirWingWallType = (int)weirHeadwallTypeField.GetValue(downstrNodeId);
@@ -113,7 +113,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 				if (isWeir)
 				{
-					IDomainElementManager weirHeadwallMan = NetworkInput.DomainDataSet.DomainElementManager(DomainElementType.Headwall);
+					IDomainElementManager weirHeadwallMan = NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
 					IField bcObjectTypeField = weirHeadwallMan.DomainElementField("BoundaryConditionType", "BoundaryCondition");
 
 					int bc = (int)bcObjectTypeField.GetValue(downstrNodeId);

@@ -196,13 +196,13 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
          FilterContextCollection fcc = new FilterContextCollection();
          FilterContextCollection fccJunction = new FilterContextCollection();
-         fcc.Add(pondNodeIdField, ComparisonOperator.Equals, pondNodeId);
-         fccJunction.Add(pondNodeIdFieldJunction, ComparisonOperator.Equals, pondNodeId);
-         fcc.Add(isNodeFlagFieldActiveSurcharge, ComparisonOperator.Equals, true);
-         fccJunction.Add(isNodeFlagFieldActiveSurchargeJunction, ComparisonOperator.Equals, true);
+         fcc.Add(pondNodeIdField, ComparisonOperator.EqualTo, pondNodeId);
+         fccJunction.Add(pondNodeIdFieldJunction, ComparisonOperator.EqualTo, pondNodeId);
+         fcc.Add(isNodeFlagFieldActiveSurcharge, ComparisonOperator.EqualTo, true);
+         fccJunction.Add(isNodeFlagFieldActiveSurchargeJunction, ComparisonOperator.EqualTo, true);
 
-         fcc.Add(boundaryTypeField, ComparisonOperator.Equals, (int)BoundaryConditionTypeEnum.WetWeatherFlow);
-         fccJunction.Add(boundaryTypeFieldJunction, ComparisonOperator.Equals, (int)BoundaryConditionTypeEnum.WetWeatherFlow);
+         fcc.Add(boundaryTypeField, ComparisonOperator.EqualTo, (int)BoundaryConditionTypeEnum.WetWeatherFlow);
+         fccJunction.Add(boundaryTypeFieldJunction, ComparisonOperator.EqualTo, (int)BoundaryConditionTypeEnum.WetWeatherFlow);
 
          SortContextCollection sc = new SortContextCollection();
          SortContextCollection scJunction = new SortContextCollection();
@@ -444,17 +444,17 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                case DomainElementType.CatchBasinElementManager:
                   CatchBasinElement cb = (CatchBasinElement)NetworkInput.DomainDataSet.CatchBasinElementManager.Element(nodeId);
                   inflowMan = cb.InflowList;
-                  inflowListField = NetworkInput.DomainDataSet.CatchBasinElementManager.InflowListField;
+                  inflowListField = (Syrofen.Domain.StormSewer.IInflowListCollectionField)NetworkInput.DomainDataSet.CatchBasinElementManager.InflowListField;
                   break;
                case DomainElementType.ManholeElementManager:
                   ManholeElement mh = (ManholeElement)NetworkInput.DomainDataSet.ManholeElementManager.Element(nodeId);
                   inflowMan = mh.InflowList;
-                  inflowListField = NetworkInput.DomainDataSet.ManholeElementManager.InflowListField;
+                  inflowListField = (Syrofen.Domain.StormSewer.IInflowListCollectionField)NetworkInput.DomainDataSet.ManholeElementManager.InflowListField;
                   break;
                case DomainElementType.PondElementManager:
                   PondElement pond = (PondElement)NetworkInput.DomainDataSet.PondElementManager.Element(nodeId);
                   inflowMan = pond.InflowList;
-                  inflowListField = NetworkInput.DomainDataSet.PondElementManager.InflowListField;
+                  inflowListField = (Syrofen.Domain.StormSewer.IInflowListCollectionField)NetworkInput.DomainDataSet.PondElementManager.InflowListField;
                   break;
                case DomainElementType.IdahoJunctionElementManager:
                case DomainElementType.GVFOutlet:
@@ -464,12 +464,12 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                case DomainElementType.CrossSectionNodeElementManager:
                   CrossSectionNodeElement swj = (CrossSectionNodeElement)NetworkInput.DomainDataSet.CrossSectionNodeElementManager.Element(nodeId);
                   inflowMan = swj.InflowList;
-                  inflowListField = NetworkInput.DomainDataSet.CrossSectionNodeElementManager.InflowListField;
+                  inflowListField = (Syrofen.Domain.StormSewer.IInflowListCollectionField)NetworkInput.DomainDataSet.CrossSectionNodeElementManager.InflowListField;
                   break;
                case DomainElementType.WWTP:
                   WetWellElement ww = (WetWellElement)NetworkInput.DomainDataSet.WetWellElementManager.Element(nodeId);
                   inflowMan = ww.InflowList;
-                  inflowListField = NetworkInput.DomainDataSet.WetWellElementManager.InflowListField;
+                  inflowListField = (Syrofen.Domain.StormSewer.IInflowListCollectionField)NetworkInput.DomainDataSet.WetWellElementManager.InflowListField;
                   break;
 
                case DomainElementType.Sheet:
@@ -520,7 +520,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                   }
 
                   IField loadValueFieldID = inflowMan.Field("FixedLoadType_FixedLoad");
-                  ((IUnitizedField)loadValueFieldID).WorkingUnitIndex = UnitConversionManager.UnitIndex.VolumeRateUnit;
+                  ((IUnitizedField)loadValueFieldID).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
                   double val = (double)loadValueFieldID.GetValue(i);
 
                
@@ -539,7 +539,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                   IField timeField = hydMan.Field("InflowHydrographList_HydrographTime");
                   ((IUnitizedField)timeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
                   IField flowField = hydMan.Field("InflowHydrographList_HydrographFlow");
-                  ((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.VolumeRateUnit;
+                  ((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
                   int tsCount = hydMan.Count;
 
                   System.Collections.IDictionary dicTime = timeField.GetValues();

@@ -49,7 +49,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             ICollectionFieldListManager classSizeCollectionManager = (ICollectionFieldListManager)(classSizeCollectionField.GetValue(catalogConduitId));
             IField guidField = classSizeCollectionManager.Field("ClassSizeCollection_Guid");
             FilterContextCollection filterContext = new FilterContextCollection();
-            filterContext.Add(guidField, ComparisonOperator.Equals, classSize);
+            filterContext.Add(guidField, ComparisonOperator.EqualTo, classSize);
             CatalogConduitShapeEnum catalogConduitShape = catalogConduitElement.CatalogConduitShape;
             HmIDCollection idCollection = (HmIDCollection)(((ISelectableManager)classSizeCollectionManager).SelectElementIDs(new SortContextCollection(), filterContext));
             int classSizeCollectionId = -1;
@@ -259,9 +259,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     IField b1 = classSizeCollectionManager.Field("ClassSizeCollection_BottomWidth");
                     ((IUnitizedField)b1).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
                     IField m1 = classSizeCollectionManager.Field("ClassSizeCollection_LeftSideSlope");
-                    ((IUnitizedField)m1).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope_Dimensionless;
+                    ((IUnitizedField)m1).WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
                     IField m2 = classSizeCollectionManager.Field("ClassSizeCollection_RightSideSlope");
-                    ((IUnitizedField)m2).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope_Dimensionless;
+                    ((IUnitizedField)m2).WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
                     double height = (double)(riseField18.GetValue(classSizeCollectionId));
                     double bottomWidth = (double)(b1.GetValue(classSizeCollectionId));
                     double slope1 = (double)(m1.GetValue(classSizeCollectionId));
@@ -484,7 +484,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                                 ICollectionFieldListManager classSizeCollectionManager = (ICollectionFieldListManager)(classSizeCollectionField.GetValue(crossSectionConduitId));
                                 IField guidField = classSizeCollectionManager.Field("ClassSizeCollection_Guid");
                                 FilterContextCollection filterContext = new FilterContextCollection();
-                                filterContext.Add(guidField, ComparisonOperator.Equals, classSize);
+                                filterContext.Add(guidField, ComparisonOperator.EqualTo, classSize);
                                 HmIDCollection idCollection = (HmIDCollection)(((ISelectableManager)classSizeCollectionManager).SelectElementIDs(new SortContextCollection(),
                                                                                 filterContext));
                                 // A class-size match must be unique. If nothing matches, or more
@@ -493,9 +493,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                                 {
                                     int classSizeCollectionId = idCollection[0];
                                     IUnitizedField leftSideSlopeField = classSizeCollectionManager.Field("ClassSizeCollection_LeftSideSlope") as IUnitizedField;
-                                    leftSideSlopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope_Dimensionless;
+                                    leftSideSlopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
                                     IUnitizedField rightSideSlopeField = classSizeCollectionManager.Field("ClassSizeCollection_RightSideSlope") as IUnitizedField;
-                                    rightSideSlopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope_Dimensionless;
+                                    rightSideSlopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 
                                     IUnitizedField bottomWidthField = classSizeCollectionManager.Field("ClassSizeCollection_BottomWidth") as IUnitizedField;
                                     bottomWidthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;

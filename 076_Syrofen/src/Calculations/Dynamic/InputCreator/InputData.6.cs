@@ -425,8 +425,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			if (!m_IsGrateFlowOptionSet)
 			{
 
-				IScenario scenario = NetworkInput.DomainDataSet.ScenarioManager.Element(NetworkInput.DomainDataSet.ScenarioManager.ActiveScenarioID);
-				ICalculationOptions calcOption = NetworkInput.DomainDataSet.ScenarioManager.
+				IScenario scenario = (Syrofen.Domain.IScenario)NetworkInput.DomainDataSet.ScenarioManager.Element(NetworkInput.DomainDataSet.ScenarioManager.ActiveScenarioID);
+				ICalculationOptions calcOption = (Syrofen.Domain.ICalculationOptions)NetworkInput.DomainDataSet.ScenarioManager.
 					CalculationOptionsManager(CalcOptionEngineName).Element(scenario.CalculationOptionsID(CalcOptionEngineName));
 
 				IField currentGrateFlowOptionField = calcOption.CalculationOptionsField("GVFEngine_NeglectSideFlow");
@@ -455,8 +455,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			if (!m_IsCombInletGradeOptionSet)
 			{
 
-				IScenario scenario = NetworkInput.DomainDataSet.ScenarioManager.Element(NetworkInput.DomainDataSet.ScenarioManager.ActiveScenarioID);
-				ICalculationOptions calcOption = NetworkInput.DomainDataSet.ScenarioManager.
+				IScenario scenario = (Syrofen.Domain.IScenario)NetworkInput.DomainDataSet.ScenarioManager.Element(NetworkInput.DomainDataSet.ScenarioManager.ActiveScenarioID);
+				ICalculationOptions calcOption = (Syrofen.Domain.ICalculationOptions)NetworkInput.DomainDataSet.ScenarioManager.
 					CalculationOptionsManager(CalcOptionEngineName).Element(scenario.CalculationOptionsID(CalcOptionEngineName));
 
 				IField currentCombOption = calcOption.CalculationOptionsField("ActiveCombinationInletGrade");
@@ -478,8 +478,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			if (!m_IsCombInletSagOptionSet)
 			{
 
-				IScenario scenario = NetworkInput.DomainDataSet.ScenarioManager.Element(NetworkInput.DomainDataSet.ScenarioManager.ActiveScenarioID);
-				ICalculationOptions calcOption = NetworkInput.DomainDataSet.ScenarioManager.
+				IScenario scenario = (Syrofen.Domain.IScenario)NetworkInput.DomainDataSet.ScenarioManager.Element(NetworkInput.DomainDataSet.ScenarioManager.ActiveScenarioID);
+				ICalculationOptions calcOption = (Syrofen.Domain.ICalculationOptions)NetworkInput.DomainDataSet.ScenarioManager.
 					CalculationOptionsManager(DynamicDomainHelper.GetCalcOptionEngineName(DomainDataSet)).Element(scenario.CalculationOptionsID(CalcOptionEngineName));
 
 				IField currentCombOption = calcOption.CalculationOptionsField("ActiveCombinationInletSag");
@@ -500,8 +500,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			{
 
 
-				IScenario scenario = NetworkInput.DomainDataSet.ScenarioManager.Element(NetworkInput.DomainDataSet.ScenarioManager.ActiveScenarioID);
-				ICalculationOptions calcOption = NetworkInput.DomainDataSet.ScenarioManager.
+				IScenario scenario = (Syrofen.Domain.IScenario)NetworkInput.DomainDataSet.ScenarioManager.Element(NetworkInput.DomainDataSet.ScenarioManager.ActiveScenarioID);
+				ICalculationOptions calcOption = (Syrofen.Domain.ICalculationOptions)NetworkInput.DomainDataSet.ScenarioManager.
 					CalculationOptionsManager(CalcOptionEngineName).Element(scenario.CalculationOptionsID(CalcOptionEngineName));
 
 				IField neglectGutterCrossSlopeForSideFlowField = calcOption.CalculationOptionsField("NeglectGutterCrossSlopeForSideFlow");
@@ -570,8 +570,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			IField captureField = curveItemManager.Field("HydologicRatingCurveListItem_InletCapture");
 			IField totalField = curveItemManager.Field("HydologicRatingCurveListItem_TotalInletInflow");
 
-			((IUnitizedField)captureField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.FlowEnglish;
-			((IUnitizedField)totalField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.FlowEnglish;
+			((IUnitizedField)captureField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+			((IUnitizedField)totalField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 			// Each index i reads the same row from both fields, keeping captured and total flows
 			// paired by position.

@@ -561,7 +561,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			IUnitizedField unitizedField = (IUnitizedField)calculationOptionsManager.CalculationOptionsField("GVFPressureEngine_GlobalMinimumTractiveStress");
 			// The working unit must be set before GetValue, because the value is returned in that
 			// unit.
-			unitizedField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFootforce;
+			unitizedField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			return (double)((IField)unitizedField).GetValue(calculationOptionsId);
 		}
 		public bool GetConduitHasLocalTractiveStress(int conduitId)
@@ -712,7 +712,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					// The unit is set before GetValues so that the cached values match the unit of
 					// the global tractive stress.
 					IField field = this.DomainDataSet.FieldManager.DomainElementField("Physical_LocalMinimumTractiveStress", 4, 3);
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFootforce;
+					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					this.m_conduitLocalTractiveStressMap = field.GetValues();
 				}
 				return this.m_conduitLocalTractiveStressMap;

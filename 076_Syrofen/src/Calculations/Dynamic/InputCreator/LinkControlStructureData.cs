@@ -151,7 +151,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			slope = GetFieldValue<double>( controlStructID, "CsTrapezoidalWeirType_TrapSideSlope", UnitConversionManager.UnitIndex.FootPerFoot );
 			numberOfContractions = GetFieldValue<int>( controlStructID, "CsNumberOfContractions" );
 			// Read in units of metres to the 0.5 power per second.
-			weirEndCoefficient = GetFieldValue<double>( controlStructID, "CsTrapezoidalWeirType_WeirEndCoefficient", UnitConversionManager.UnitIndex.Length_m05_per_s );
+			weirEndCoefficient = GetFieldValue<double>( controlStructID, "CsTrapezoidalWeirType_WeirEndCoefficient", UnitConversionManager.UnitIndex.WeirCoefficientSi );
 		}
 
 		public void GetOrificeGenericData( int controlStructID, out double crestElevation, out double coefficient, out bool hasFlapGate,

@@ -216,7 +216,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             if (!isOutfallType && nodeType == DomainElementType.DETYPE_HEADWALL)
             {
                 // for headwall, external node use outfall validation & no control
-                int headwallType = (int)this.InputData.DomainDataSet.DomainElementManager(DomainElementType.DETYPE_HEADWALL).
+                int headwallType = (int)this.InputData.DomainDataSet.DomainElementManager((int)DomainElementType.DETYPE_HEADWALL).
                    ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults").GetValue(nodeId);
                 isOutfallType = headwallType == HeadWallBoundaryTypeEnum.EXTERNAL_HEADWALL || headwallType == HeadWallBoundaryTypeEnum.SEALED;
             }
@@ -254,7 +254,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 {
                     IField isFlap = ((DomainDataSetBase)this.SupportInput.DomainDataSet).FieldManager.
                         SupportElementField("ControlStructureElement_CsHasFlapGate",
-                        SupportElementType.ControlStructureElementElementManager);
+                        (int)SupportElementType.ControlStructureElementElementManager);
 
                     if (!((bool)isFlap.GetValue(structID)))
                     {
@@ -286,7 +286,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             if (!isOutfallType && nodeType == DomainElementType.DETYPE_HEADWALL)
             {
                 // for headwall, external node use outfall validation & no control
-                int headwallType = (int)this.InputData.DomainDataSet.DomainElementManager(DomainElementType.DETYPE_HEADWALL).
+                int headwallType = (int)this.InputData.DomainDataSet.DomainElementManager((int)DomainElementType.DETYPE_HEADWALL).
                    ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults").GetValue(nodeId);
                 isOutfallType = headwallType == HeadWallBoundaryTypeEnum.EXTERNAL_HEADWALL || headwallType == HeadWallBoundaryTypeEnum.SEALED;
             }
@@ -344,7 +344,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
             IField typeField = this.InputData.DomainDataSet.FieldManager.
                 SupportElementField("CsControlStructure",
-                SupportElementType.ControlStructureElementElementManager);
+                (int)SupportElementType.ControlStructureElementElementManager);
 
             // Each structure type is written in only one of the two passes: weir-like types when
             // isWeir is true, generic orifice only when it is false. Types not listed here are

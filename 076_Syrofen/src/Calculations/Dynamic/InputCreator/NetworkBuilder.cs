@@ -121,7 +121,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				}
 			}
 			//Build Custom Nodes
-			IDomainElementManager customNodeManager = NetworkInput.DomainDataSet.DomainElementManager(DomainElementType.NetCustomNodeObject);
+			IDomainElementManager customNodeManager = NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.NetCustomNodeObject);
 			if (customNodeManager.Count > 0)
 			{
 				IField activeTopologyIsActiveField = customNodeManager.DomainElementField("HMIActiveTopologyIsActive",
@@ -233,7 +233,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				}
 			}
 			//Add Custom Curve Outfall Nodes to the FLD with the corresponding node type
-			IDomainElementManager headwallElementManager = networkinput.DomainDataSet.DomainElementManager(DomainElementType.HeadwallNodeObject);
+			IDomainElementManager headwallElementManager = networkinput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNodeObject);
 			HmIDCollection customCurveHeadwallIds = headwallElementManager.ElementIDs();
 			IField elementTypeField = headwallElementManager.DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition");
 			IField upstreamPondIDField = headwallElementManager.DomainElementField("Physical_UpstreamPondID", "Physical");
@@ -293,7 +293,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						if (networkinput.BaseNodeInput().HMIActiveTopologyIsActive(customCurveHeadwallIds[i]))
 						{
 							IField hasCrossSectionField = ((DomainDataSetBase)networkinput.DomainDataSet).
-										DomainElementManager(DomainElementType.HeadwallNodeObject).DomainElementField(
+										DomainElementManager((int)DomainElementType.HeadwallNodeObject).DomainElementField(
 											"Physical_HeadwallHasCrossSection", "Physical");
 							Boolean hasCrossSection = (Boolean)hasCrossSectionField.GetValue(customCurveHeadwallIds[i]);
 							if (hasCrossSection)
@@ -322,11 +322,11 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 			//Build Complex Pump Station Nodes.
 			IDomainElementManager complexPumpStationManager =
-				networkinput.DomainDataSet.DomainElementManager(DomainElementType.ComplexPumpStationNodeObject);
+				networkinput.DomainDataSet.DomainElementManager((int)DomainElementType.ComplexPumpStationNodeObject);
 			IField isActiveField = complexPumpStationManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
 			IField xCoordinateField = complexPumpStationManager.DomainElementField("HMIGeometryXCoordinate", "HmiDataSetGeometry");
 			IField yCoordinateField = complexPumpStationManager.DomainElementField("HMIGeometryYCoordinate", "HmiDataSetGeometry");
-			HmIDCollection complexPumpStationIds = networkinput.DomainDataSet.DomainElementManager(DomainElementType.ComplexPumpStationNodeObject).ElementIDs();
+			HmIDCollection complexPumpStationIds = networkinput.DomainDataSet.DomainElementManager((int)DomainElementType.ComplexPumpStationNodeObject).ElementIDs();
 			for (int i = 0; i < complexPumpStationIds.Count; i++)
 			{
 				int pumpId = complexPumpStationIds[i];
@@ -403,7 +403,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				bool isCompOrHeadwallOut = false;
 				bool isSymmetricalCompOutStructure = false;
 				bool isConduitFlatPipeAtPond = false;
-				IDomainElementManager headwallNodeManager = this.InputData.DomainDataSet.DomainElementManager(DomainElementType.HeadwallNodeObject);
+				IDomainElementManager headwallNodeManager = this.InputData.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNodeObject);
 				IField upstreamPondIDField = headwallNodeManager.DomainElementField("Physical_UpstreamPondID", "Physical");
 
 				isUpstreamPond = (this.InputData.GetDomainElementType(startId) == (DomainElementType.PondOutletStructureElementManager));
@@ -597,7 +597,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		/// </summary>
 		private bool CheckIfConduitIsPondDownstreamFlatPipe(int pipeId)
 		{
-			IDomainElementManager linkManager = this.networkinput.DomainDataSet.DomainElementManager(DomainElementType.DerivedLinkResultObject);
+			IDomainElementManager linkManager = this.networkinput.DomainDataSet.DomainElementManager((int)DomainElementType.DerivedLinkResultObject);
 			IField derivedLinkLengthField = linkManager.ResultField(
 				"DerivedLinkResults_UnifiedLength", "DerivedLinkResults");
 			((IUnitizedField)derivedLinkLengthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
@@ -671,7 +671,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				bool isUpstreamPond = false;
 				bool isDownstreamPond = false;
 				bool isCompositeOutletStructure = false;
-				IDomainElementManager headwallNodeManager = this.InputData.DomainDataSet.DomainElementManager(DomainElementType.HeadwallNodeObject);
+				IDomainElementManager headwallNodeManager = this.InputData.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNodeObject);
 				IField upstreamPondIDField = headwallNodeManager.DomainElementField("Physical_UpstreamPondID", "Physical");
 
 				isUpstreamPond = (this.InputData.GetDomainElementType(startId) == (DomainElementType.PondOutletStructureElementManager));
@@ -868,7 +868,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					else if (this.NetworkInput.DomainDataSet.DomainElementTypeID(pumpUpstreamNodeId) ==
 							 (Int32)DomainElementType.HeadwallNodeObject)
 					{
-						IDomainElementManager headwallNodeManager = this.NetworkInput.DomainDataSet.DomainElementManager(DomainElementType.HeadwallNodeObject);
+						IDomainElementManager headwallNodeManager = this.NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNodeObject);
 						IField upstreamPondIDField = headwallNodeManager.DomainElementField("Physical_UpstreamPondID",
 							"Physical");
 						Object upPondIDObject = upstreamPondIDField.GetValue(pumpUpstreamNodeId);

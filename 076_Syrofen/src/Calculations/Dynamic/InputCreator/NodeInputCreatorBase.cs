@@ -188,7 +188,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
          //Check headwall and non-headwall
          if (nodeType == DomainElementType.Headwall)
          {
-            IField hasCrossSectionField = InputData.DomainDataSet.DomainElementManager(DomainElementType.Headwall).DomainElementField("Physical_HeadwallHasCrossSection", "Physical");
+            IField hasCrossSectionField = InputData.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).DomainElementField("Physical_HeadwallHasCrossSection", "Physical");
             bool hasCrossSection = (bool)hasCrossSectionField.GetValue(nodeId);
             if (hasCrossSection)
             {
@@ -292,7 +292,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
       /// </summary>
       protected void WriteHeadwallLAD(int nodeId)
       {
-         IDomainElementManager headwallManager = NetworkInput.DomainDataSet.DomainElementManager(DomainElementType.Headwall);
+         IDomainElementManager headwallManager = NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
          // A headwall always writes no storage, a fixed length and chamber value of 5.0, and a
          // head loss of 0. Its MHSW count is also 0, so no curve follows.
          this.SW.Write(" {0, 9:G}", LADNoStorage);
@@ -676,11 +676,11 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
              volumeType == VolumeTypeEnum.VariableCoefficientV)
          {
             IField voidElevation = NetworkInput.DomainDataSet.PondElementManager.DomainElementField("VolumeFunctionType_PondInvertElevation", "Physical");
-            ((IUnitizedField)voidElevation).WorkingUnitIndex = UnitConversionManager.UnitIndex.Elev_Local;
+            ((IUnitizedField)voidElevation).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             double invertElevation = (double)voidElevation.GetValue(nodeId);
 
             IField maxDepth = NetworkInput.DomainDataSet.PondElementManager.DomainElementField("VolumeFunctionType_PondMaxDepth", "Physical");
-            ((IUnitizedField)maxDepth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Elev_Local;
+            ((IUnitizedField)maxDepth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             double depth = (double)maxDepth.GetValue(nodeId);
             IField coeffField = NetworkInput.DomainDataSet.PondElementManager.DomainElementField("VolumeFunctionType_PondCoeff", "Physical");
             double coeff = (double)coeffField.GetValue(nodeId);
@@ -728,7 +728,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
             case StartingWSTypeEnum.UserDefined:
                IField startDepthField = NetworkInput.DomainDataSet.PondElementManager.DomainElementField("UserDefinedWSElevationType_InitialElevation", "InitialSettings");
-               ((IUnitizedField)startDepthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Elev_Local;
+               ((IUnitizedField)startDepthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                double startDepth = (double)startDepthField.GetValue(nodeId);
                if (FileCreator.ValidateDetailedData)
                   StorageValidation.ValidateInitialWSElevation(ScenarioId, nodeId, DomainElementType.PondElementManager, startDepth, bottomElevation, topElevation, InputData, FileCreator.UserNotificationList, FileCreator.NumericFormatterMap, true);
@@ -1002,7 +1002,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                   this.SW.Write(" {0, 9:G}", 2);
                else
                {
-                  ((IUnitizedField)AverageInfiltrationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Percentage;
+                  ((IUnitizedField)AverageInfiltrationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
                   
                   double infil = (double)AverageInfiltrationField.GetValue(pondId);
                   PondValidation.ValidatePondAverageInfiltration(ScenarioId, pondId, this.FileCreator.UserNotificationList, infil, true);
@@ -1179,7 +1179,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             //read depths, volumes and totalVolume from vairable volume data
             double totalVolume;
             VolumeHelper volHelper = new VolumeHelper(NetworkInput.DomainDataSet);
-            volHelper.GetElevationVolumeCurveFromVariableVolume(nodeId, UnitConversionManager.UnitIndex.Elev_Local, UnitConversionManager.UnitIndex.Volume, out elevations, out areasOrVolumes, out totalVolume);
+            volHelper.GetElevationVolumeCurveFromVariableVolume(nodeId, UnitConversionManager.UnitIndex.Feet, UnitConversionManager.UnitIndex.CubicFeet, out elevations, out areasOrVolumes, out totalVolume);
             WetWellValidation.ValidateWetwellTotalVolume(ScenarioId, totalVolume, nodeId, FileCreator.UserNotificationList, true);
             // A variable volume curve needs at least two points. A shorter curve only raises a
             // notice, and its count is still written.
@@ -1496,7 +1496,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             IField usePipeVolume = NetworkInput.DomainDataSet.FieldManager.DomainElementField("Physical_UseVoidSpace", "Physical", "Pond");
             IUnitizedField voidSpace = NetworkInput.DomainDataSet.FieldManager.DomainElementField("Physical_VoidSpace", "Physical", "Pond") as IUnitizedField;
             // Void space is read in void-space units before it is validated.
-            voidSpace.WorkingUnitIndex = UnitConversionManager.UnitIndex.VoidSpace;
+            voidSpace.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessPercent;
             StorageValidation.ValidateVoidSpace(ScenarioId, nodeId, (bool)usePipeVolume.GetValue(nodeId), voidSpace.GetDoubleValue(nodeId), FileCreator.UserNotificationList, true);
 
          }
@@ -1639,7 +1639,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             if (m_userDefinedBendAngleMap == null)
             {
                IField field = GetAlternativeField("Physical_UserDefinedBendAngle", AlternativeType.Unknown, DomainElementType.ConduitElementManager);
-               ((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Angle;
+               ((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleDegrees;
                m_userDefinedBendAngleMap = field.GetValues(); 
             }
             return m_userDefinedBendAngleMap;
