@@ -1067,7 +1067,7 @@ namespace Syrofen.Calculations.Dynamic
                 if (this.elementIdPressurePipeRisemap == null)
                 {
                     IScenario theScenario = (IScenario)domainDataSet.ScenarioManager.Element(this.calcScenarioId);
-                    int hydraulicAlternativeId = theScenario.AlternativeID((int)Syrofen.Domain.AlternativeTypeEnum.HydraulicAlternative);
+                    int hydraulicAlternativeId = theScenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
 
                     IField pressurePipeDiameterField = domainDataSet.FieldManager.AlternativeField("Physical_PipeDiameter", 4,
                         14, hydraulicAlternativeId);

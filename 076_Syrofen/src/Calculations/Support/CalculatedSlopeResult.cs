@@ -145,7 +145,7 @@ namespace Syrofen.Calculations.Support
                 case CxDataTypeEnum.GenericCxType:
                     double min, max;
                     ICollectionFieldListManager xSection = (ICollectionFieldListManager)ChannelDataField.GetValue(id);
-                    SwmmInputCalculator.GetTopAndBottomOfCurve(xSection, "IrregularChannelCollection_Elevation", out min, out max);
+                    Syrofen.Garvivik.Tools.SwmmInputBuilder.SwmmInputCalculator.GetTopAndBottomOfCurve(xSection, "IrregularChannelCollection_Elevation", out min, out max);
                     return min;
             }
             return 0.0;

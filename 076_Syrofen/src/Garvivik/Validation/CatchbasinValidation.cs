@@ -261,7 +261,7 @@ namespace Syrofen.Garvivik.Validation
 				InletLocation inletLocation = (InletLocation)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField( "InletLocation", "Physical" ).GetValue( id );
 
 				// Inlet type, length and width all come from the inlet catalog entry with that id.
-				ISupportElementManager catalogInletManager = networkinput.DomainDataSet.SupportElementManager((int)ComponentListType.InletCatalog);
+				ISupportElementManager catalogInletManager = networkinput.DomainDataSet.SupportElementManager((int)SupportElementType.InletElementManager);
 				SupportInletTypeEnum inletType = (SupportInletTypeEnum)catalogInletManager.SupportElementField("InletType").GetValue(catalogInletId);
 				double inletLength = (double)catalogInletManager.SupportElementField("Inlet_StructureLength").GetValue(catalogInletId);
 				double inletWidth = (double)catalogInletManager.SupportElementField("Inlet_StructureWidth").GetValue(catalogInletId);
@@ -545,7 +545,7 @@ namespace Syrofen.Garvivik.Validation
 					// The slope is stored on the gutter even when it was reported as invalid.
 					inlet.InterceptGutter.GutterLongSlope = longSlope;
 
-					ISupportElementManager catalogGutterMan = networkInput.DomainDataSet.SupportElementManager((int)ComponentListType.GutterCatalog);
+					ISupportElementManager catalogGutterMan = networkInput.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogGutter);
 					// In this path Manning's n comes from the gutter catalog entry. The
 					// catalog-inlet branch of ValidateInletType reads it from the catch basin's
 					// on-grade field instead.
@@ -880,7 +880,7 @@ namespace Syrofen.Garvivik.Validation
 		{
 			// An id of 0 means no catalog inlet was chosen. It is reported the same way as an id
 			// that is not in the inlet catalog.
-			if ( catalogInletId == 0 || !networkinput.DomainDataSet.SupportElementManager((int)ComponentListType.InletCatalog).Exists(catalogInletId) )
+			if ( catalogInletId == 0 || !networkinput.DomainDataSet.SupportElementManager((int)SupportElementType.InletElementManager).Exists(catalogInletId) )
 			{
 				IUserNotification notification = new CalculationUserNotification( 0, 
 					NotificationLevel.Error,
@@ -1133,7 +1133,7 @@ namespace Syrofen.Garvivik.Validation
 			bool inCalculation )
 		{
 			// The inlet location is read here but has no effect on the checks below.
-			InletLocation inletLocation = (InletLocation)((IModelingElementManager)catalogInletManager).DomainDataSet.DomainElementManager((int)ComponentListType.CatchBasin).DomainElementField( "InletLocation", "Physical" ).GetValue(catchbasinId);
+			InletLocation inletLocation = (InletLocation)((IModelingElementManager)catalogInletManager).DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).DomainElementField( "InletLocation", "Physical" ).GetValue(catchbasinId);
 
 			for (int i = 0; i < inflows.Length; i++)
 			{
@@ -1213,7 +1213,7 @@ namespace Syrofen.Garvivik.Validation
 		{
 			// The inlet location is read from the catch basin element manager reached through the
 			// catalog manager's data set.
-			InletLocation inletLocation = (InletLocation)((IModelingElementManager)catalogInletManager).DomainDataSet.DomainElementManager((int)ComponentListType.CatchBasin).DomainElementField( "InletLocation", "Physical" ).GetValue(catchbasinId);
+			InletLocation inletLocation = (InletLocation)((IModelingElementManager)catalogInletManager).DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).DomainElementField( "InletLocation", "Physical" ).GetValue(catchbasinId);
 			// A depth-to-captured-flow curve is accepted only for an in-sump location. An on-grade
 			// catch basin is reported, and during calculation the run stops here before the curve
 			// points are looked at.

@@ -203,7 +203,7 @@ namespace Syrofen.Garvivik.Validation
 
 			// Releases the manhole element input. It is placed after the manhole, catch basin and
 			// gravity headloss checks so that those run first.
-			networkinput.DisposeElementInput((int)ModelingObjectType.Manhole);
+			networkinput.DisposeElementInput((int)DomainElementType.ManholeElementManager);
 			GC.Collect();
 
 			#region Validate Ponds
@@ -223,7 +223,7 @@ namespace Syrofen.Garvivik.Validation
 
 			// Releases the pond element input. It is placed after the pond, headwall and
 			// cross-section node checks.
-			networkinput.DisposeElementInput((int)ModelingObjectType.Pond);
+			networkinput.DisposeElementInput((int)DomainElementType.PondElementManager);
 			GC.Collect();
 
 			#region Validate Outfalls
@@ -248,7 +248,7 @@ namespace Syrofen.Garvivik.Validation
 
 			// Releases the conduit element input. It is placed after the conduit, channel and
 			// catchment checks.
-			networkinput.DisposeElementInput((int)ModelingObjectType.Conduit);
+			networkinput.DisposeElementInput((int)DomainElementType.ConduitElementManager);
 			GC.Collect();
 
 			#region Validate Outlet Structure Nodes

@@ -499,7 +499,7 @@ namespace Syrofen.Garvivik.Validation
 						int supportElementId = catalogGutterElement.Id;
 						irregularGutterCrossSectionField =
 							NetworkInput.DomainDataSet.SupportElementManager(
-							(int)SupportElementTypeList.Catalog_Gutter_Element).
+							(int)SupportElementType.CatalogGutter).
 							SupportElementField(
 							"IrregularGutterCrossSection");
 						eleCurveValue =
@@ -558,7 +558,7 @@ namespace Syrofen.Garvivik.Validation
 
 								irregularGutterCrossSectionField =
 									NetworkInput.DomainDataSet.SupportElementManager(
-									(int)SupportElementTypeList.Catalog_Gutter_Element).
+									(int)SupportElementType.CatalogGutter).
 									SupportElementField(
 									"IrregularGutterCrossSection");
 								eleCurveValue =
@@ -939,7 +939,7 @@ namespace Syrofen.Garvivik.Validation
 		{
 			ISupportElementManager catalogGutterSupportElementManger =
 				networkInput.DomainDataSet.SupportElementManager(
-				(int)SupportElementTypeList.Catalog_Gutter_Element);
+				(int)SupportElementType.CatalogGutter);
 
 			GutterShapeTypeEnum gutterShapeType =
 				(GutterShapeTypeEnum)catalogGutterSupportElementManger.SupportElementField(
@@ -1019,7 +1019,7 @@ namespace Syrofen.Garvivik.Validation
 
 			ISupportElementManager catalogGutterSupportElementManger =
 				networkInput.DomainDataSet.SupportElementManager(
-				(int)SupportElementTypeList.Catalog_Gutter_Element);
+				(int)SupportElementType.CatalogGutter);
 			IUnitizedField leftSideSlopeValue = (IUnitizedField)catalogGutterSupportElementManger.SupportElementField(
 				"GutterShapeType_LeftSideSlope");
 			leftSideSlopeValue.WorkingUnitIndex = UnitConversionManager.UnitIndex.HorizontalPerVertical;
@@ -1073,7 +1073,7 @@ namespace Syrofen.Garvivik.Validation
 		{
 			ISupportElementManager catalogGutterSupportElementManger =
 				networkInput.DomainDataSet.SupportElementManager(
-				(int)SupportElementTypeList.Catalog_Gutter_Element);
+				(int)SupportElementType.CatalogGutter);
 
 			//getting conventionalGtter data from catalog gutter element
 			IUnitizedField roadCrossSlopValue = (IUnitizedField)catalogGutterSupportElementManger.
@@ -1122,7 +1122,7 @@ namespace Syrofen.Garvivik.Validation
 		{
 			ISupportElementManager catalogGutterSupportElementManger =
 				networkInput.DomainDataSet.SupportElementManager(
-				(int)SupportElementTypeList.Catalog_Gutter_Element);
+				(int)SupportElementType.CatalogGutter);
 
 			IUnitizedField heightValue = (IUnitizedField)catalogGutterSupportElementManger.SupportElementField(
 				"ParabolicGutterType_Height");

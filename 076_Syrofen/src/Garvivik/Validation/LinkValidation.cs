@@ -1243,8 +1243,8 @@ namespace Syrofen.Garvivik.Validation
             if (lateralIds.Count > 0)
             {
                 IScenario scenario = (IScenario)dataSet.ScenarioManager.Element(scenarioId);
-                int alternativeId = scenario.AlternativeID((int)AlternativeManager.AlternativeType.active_topology);
-                IField modeField = dataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeManager.AlternativeType.active_topology, (int)DomainElementType.Lateral, alternativeId);
+                int alternativeId = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
+                IField modeField = dataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.Lateral, alternativeId);
 
                 foreach (int lateralId in lateralIds)
                 {

@@ -301,7 +301,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 				if (CheckIfThereIsErrorUserNotification())
 				{
-					throw new Syrofen.Calculations.Dynamic.ValidationException("Error input");
+					throw new ValidationException("Error input");
 				}
 				
 				// Pond outlet EQTs are calculated only for a parsed network that has at least one

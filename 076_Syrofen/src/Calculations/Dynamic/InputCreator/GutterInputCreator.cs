@@ -584,7 +584,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					{
 						int gtrCatalogId = ((ModelingElementBase)catalogGutter).Id;
 
-						irregularCrossSectionField = this.NetworkInput.DomainDataSet.SupportElementManager(SupportElementTypeID.GutterCatalog).SupportElementField("IrregularGutterCrossSection");
+						irregularCrossSectionField = this.NetworkInput.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogGutter).SupportElementField("IrregularGutterCrossSection");
 						irregularCrossSectionFieldListMgr = (ICollectionFieldListManager)irregularCrossSectionField.GetValue(gtrCatalogId);
 					}
 					else
@@ -627,7 +627,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					// after adding the error to the notification list.
 					if (numPts < 2)
 					{
-						IUserNotification notification = new CalculationUserNotification(UserNotificationCategory.Modeling, NotificationLevel.Error,
+						IUserNotification notification = new CalculationUserNotification((int)DomainID.Hydraulics, NotificationLevel.Error,
 							Syrofen.Support.User.MessageKeys.HydraulicsValidationGutterCrossSectionMinimunTwo.ToString(),
 							"HydraulicsValidationSource", gutterId, string.Empty, ScenarioId);
 

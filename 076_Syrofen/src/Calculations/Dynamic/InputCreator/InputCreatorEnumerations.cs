@@ -68,3 +68,37 @@ namespace Syrofen.Garvivik.Validation
         INLET_OPENING_LENGTH, INLET_OVERRIDE_FLOW, INLET_SLOT_LENGTH, INLET_SLOT_WIDTH, OPEN_INLET_LONG_SLOPE
     }
 }
+
+namespace Syrofen.Garvivik.Validation
+{
+    /// <summary>The property a storage validation message points at (its help id).</summary>
+    public enum PropertyType
+    {
+        VolumeFunctionCoefficient = 1, VolumeFunctionExponent, SumpInitialWSElevation, SurfaceElevationAreaList,
+        ElevationAreaDepth, ElevationAreaArea
+    }
+
+    /// <summary>A pond's infiltration method.</summary>
+    public enum PondInfiltrationMethods { None, ConstantFlow, AverageInflitration, GreenAmpt }
+
+    /// <summary>An outfall's boundary kind, as the node input reads it.</summary>
+    public enum BoundaryKeyEnum { BCNone, BCBoundaryElement }
+
+    /// <summary>Boundary kinds that a network boundary filter leaves out.</summary>
+    public enum BoundaryType { Diversion = 1, EGLElevation }
+
+    /// <summary>Notation kinds that the engine's notation filter leaves out.</summary>
+    public enum NotationTypesEnum { Outfall = 1, GHM }
+
+    /// <summary>Whether a cross section is taken from the catalog.</summary>
+    public enum CrossSectionElementType { Catalog, NonCatalog }
+
+    /// <summary>A headwall's boundary mode on the suction side of a pump.</summary>
+    public enum HeadwallBoundaryType { HeadLossMode = 1 }
+
+    /// <summary>A headwall's exit kind.</summary>
+    public enum HeadwallBoundaryTypeEnum { HeadwallExitStructure = 1 }
+
+    /// <summary>The topology groups a pump's node filter reads.</summary>
+    public enum DomainElementGroupType { HMITopologyGroup = 1, HMIActiveTopologyGroup }
+}

@@ -284,7 +284,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                             // Same rule as the pond outlet case above, but the upstream invert is
                             // read from the conduit domain field rather than from the physical
                             // link input.
-                            IUnitizedField ifiel = (IUnitizedField) NetworkInput.DomainDataSet.DomainElementManager( BasicDomainElementType.Conduit).DomainElementField("Physical_UpstreamInvert", "Physical" );
+                            IUnitizedField ifiel = (IUnitizedField) NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).DomainElementField("Physical_UpstreamInvert", "Physical" );
                             descendingInv = ifiel.GetDoubleValue(conduitId);
                             foundMatch = true;
                         }
@@ -481,7 +481,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                                 }
                                 else
                                 {
-                                    IUnitizedField ifiel = ( IUnitizedField ) NetworkInput.DomainDataSet.DomainElementManager( BasicDomainElementType.Channel ).DomainElementField("Physical_UpstreamInvert", "Physical" );
+                                    IUnitizedField ifiel = ( IUnitizedField ) NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.ChannelElementManager).DomainElementField("Physical_UpstreamInvert", "Physical" );
                                     descendingInv = ifiel.GetDoubleValue(channelId);
                                 }
                                 foundMatch = true;
@@ -517,7 +517,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     }
                     if (upstreamPondId == nodeId)
                     {
-                        IUnitizedField ifiel = ( IUnitizedField ) NetworkInput.DomainDataSet.DomainElementManager( BasicDomainElementType.Channel ).DomainElementField("Physical_UpstreamInvert", "Physical" );
+                        IUnitizedField ifiel = ( IUnitizedField ) NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.ChannelElementManager).DomainElementField("Physical_UpstreamInvert", "Physical" );
                         descendingInv = ifiel.GetDoubleValue(channelId);
                         foundMatch = true;
                     }

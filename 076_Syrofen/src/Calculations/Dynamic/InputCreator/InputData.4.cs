@@ -120,12 +120,12 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
                 case VolumeTypeEnum.Functional:
                 case VolumeTypeEnum.FunctionalExprVariables:
-                    IField pondBottomElevation = networkinput.DomainDataSet.PondElementManager.DomainElementField("VolumeFunctionType_PondInvertElevation", HmDefinitions.EvaluationModeLabels.Physical);
+                    IField pondBottomElevation = networkinput.DomainDataSet.PondElementManager.DomainElementField("VolumeFunctionType_PondInvertElevation", StandardAlternativeName.Physical);
                     ((IUnitizedField)pondBottomElevation).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;//_feet
 
                     double bottom = (double)pondBottomElevation.GetValue(pondNodeId);
 
-                    IField pondMaxDepth = networkinput.DomainDataSet.PondElementManager.DomainElementField("VolumeFunctionType_PondMaxDepth", HmDefinitions.EvaluationModeLabels.Physical);
+                    IField pondMaxDepth = networkinput.DomainDataSet.PondElementManager.DomainElementField("VolumeFunctionType_PondMaxDepth", StandardAlternativeName.Physical);
                     ((IUnitizedField)pondMaxDepth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;//_feet
 
                     double maxDepth = (double)pondMaxDepth.GetValue(pondNodeId);
@@ -247,7 +247,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
         public void GetWetWellDepthAreaData(int wetWellNodeId, out double[] depths, out double[] areas)
         {
-            IField fieldDepthArea = networkinput.DomainDataSet.WetWellElementManager.DomainElementField("TankDepthAreaCurve", HmDefinitions.EvaluationModeLabels.Physical);
+            IField fieldDepthArea = networkinput.DomainDataSet.WetWellElementManager.DomainElementField("TankDepthAreaCurve", StandardAlternativeName.Physical);
             ICollectionFieldListManager fieldManagerSurfaceDepthArea = (ICollectionFieldListManager)fieldDepthArea.GetValue(wetWellNodeId);
             int count = fieldManagerSurfaceDepthArea.Count;
             // Fewer than two points only adds a notification and does not stop. The arrays are
@@ -393,7 +393,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                                         int catalogInletID, int catchBasinID,
                                         bool inCalculation, IList auserNotificationList)
         {
-            InletLocation inletLocation = (InletLocation)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("InletLocation", Syrofen.Domain.HmDefinitions.EvaluationModeLabels.Physical).GetValue(catchBasinID);
+            InletLocation inletLocation = (InletLocation)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("InletLocation", StandardAlternativeName.Physical).GetValue(catchBasinID);
 
 
 
@@ -460,7 +460,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             bool noErrors = false;
             int catalogInletType = 0;
 
-            object value = networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("CatalogInletType_InletID", Syrofen.Domain.HmDefinitions.EvaluationModeLabels.Physical).GetValue(catchBasinID);
+            object value = networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("CatalogInletType_InletID", StandardAlternativeName.Physical).GetValue(catchBasinID);
 
             // A missing or non-int value leaves the id at 0. The existence check below is then
             // what rejects it.
@@ -477,7 +477,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             ISupportElementManager catalogInletElementManager = networkinput.DomainDataSet.SupportElementManager(103);
 
 
-            InletLocation inletLocation = (InletLocation)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("InletLocation", Syrofen.Domain.HmDefinitions.EvaluationModeLabels.Physical).GetValue(catchBasinID);
+            InletLocation inletLocation = (InletLocation)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("InletLocation", StandardAlternativeName.Physical).GetValue(catchBasinID);
 
             SupportInletTypeEnum inletType = (SupportInletTypeEnum)catalogInletElementManager.SupportElementField("InletType").GetValue(catalogInletType);
 
@@ -532,7 +532,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                                                     bool inCalculation, IList auserNotificationList)
         {
             //Once we know the inlet let, then we can proceed with the gutters      
-            InletLocation inletLocation = (InletLocation)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("InletLocation", Syrofen.Domain.HmDefinitions.EvaluationModeLabels.Physical).GetValue(catchBasinID);
+            InletLocation inletLocation = (InletLocation)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("InletLocation", StandardAlternativeName.Physical).GetValue(catchBasinID);
             // Sag is the default and only OnGrade switches it, so any other location value is
             // treated as sag.
             inlet.InletLoc = InletLoc.InSag;
@@ -556,7 +556,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             //We only have one "Active" downstream gutter in our family framework
             for (int i = 0; i < outLinks.Count; i++)
             {
-                if (DomainDataSet.DomainElementTypeID(outLinks[i]) == (int)HmElementTypes.GutterLink)
+                if (DomainDataSet.DomainElementTypeID(outLinks[i]) == (int)DomainElementType.GutterLinkElementManager)
                 {
 
                     // Only the first active gutter link found is used. Any other active gutter
@@ -577,7 +577,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 inlet.DownstreamGutter = new GVFGutter();
                 IField gutterType = DomainDataSet.FieldManager.DomainElementField("GutterLinkGutterType", "Physical", "GutterLink");
 
-                IDomainElementManager gutterLinkManager = networkinput.DomainDataSet.DomainElementManager((int)HmElementTypes.GutterLink);
+                IDomainElementManager gutterLinkManager = networkinput.DomainDataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager);
                 IUnitizedField slopeField = (IUnitizedField)gutterLinkManager.ResultField("DerivedLinkResults_Slope", "DerivedLinkResults");
                 double slope = (double)slopeField.GetDoubleValue(downstreamLinkID);
 
@@ -602,7 +602,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                         break;
                     case GutterLinkGutterType.CatalogGutter:
                         int catGutterType = 0;
-                        object catGutterTypeObject = networkinput.DomainDataSet.GutterLinkElementManager.DomainElementField("CatalogGutterType_CatalogGutterID", Syrofen.Domain.HmDefinitions.EvaluationModeLabels.Physical).GetValue(downstreamLinkID);
+                        object catGutterTypeObject = networkinput.DomainDataSet.GutterLinkElementManager.DomainElementField("CatalogGutterType_CatalogGutterID", StandardAlternativeName.Physical).GetValue(downstreamLinkID);
 
                         if (catGutterTypeObject != null && catGutterTypeObject is int)
                             catGutterType = (int)catGutterTypeObject;
@@ -619,7 +619,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                         // gutter takes its slope from ValidateGutterReferencedCatalogData, not
                         // from the link's derived slope.
                         inlet.DownstreamGutter = catalogGutter;
-                        ISupportElementManager catGutterManager = networkinput.DomainDataSet.SupportElementManager((int)HmSupportElementTypes.CatalogGutter);
+                        ISupportElementManager catGutterManager = networkinput.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogGutter);
                         double catGutterManningN = (double)((IUnitizedField)catGutterManager.SupportElementField("CatalogGutter_ManningsN")).GetDoubleValue(catGutterType);
 
                         if (catGutterManningN <= 0.0)
@@ -653,7 +653,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                         double downstreamGuterSlope = (double)networkinput.DomainDataSet.GutterLinkElementManager.ResultField("DerivedLinkResults_Slope", "DerivedLinkResults").GetValue(downstreamLinkID);
                         inlet.DownstreamGutter.GutterLongSlope = downstreamGuterSlope;
 
-                        double downstreamGutterManningN = (double)networkinput.DomainDataSet.GutterLinkElementManager.DomainElementField("Physical_GutterManningsN", Syrofen.Domain.HmDefinitions.EvaluationModeLabels.Physical).GetValue(downstreamLinkID);
+                        double downstreamGutterManningN = (double)networkinput.DomainDataSet.GutterLinkElementManager.DomainElementField("Physical_GutterManningsN", StandardAlternativeName.Physical).GetValue(downstreamLinkID);
 
                         if (downstreamGutterManningN <= 0.0)
                         {
@@ -673,8 +673,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
             Syrofen.Garvivik.Validation.CatchbasinValidation.ValidateCatchBasinInterceptGutterShapeData(scenarioId, NetworkInput, ref inlet, catchBasinID,
                                                         auserNotificationList, numericFormatterMap, inCalculation);
-            double inletOnGradeSlope = (double)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("OnGradeType_LongitudinalSlope", Syrofen.Domain.HmDefinitions.EvaluationModeLabels.Physical).GetValue(catchBasinID);
-            double inletOnGradeMN0 = (double)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("OnGradeType_ManningsN", Syrofen.Domain.HmDefinitions.EvaluationModeLabels.Physical).GetValue(catchBasinID);
+            double inletOnGradeSlope = (double)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("OnGradeType_LongitudinalSlope", StandardAlternativeName.Physical).GetValue(catchBasinID);
+            double inletOnGradeMN0 = (double)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("OnGradeType_ManningsN", StandardAlternativeName.Physical).GetValue(catchBasinID);
 
             if (inletLocation == InletLocation.OnGrade)
             {

@@ -100,7 +100,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 			// Only the coefficient is converted to metric in place. The exponent is passed in
 			// unchanged.
-			SwmmInputCalculator.ConvertOutletFunctionUnits( functionUnitSystem, unitIndex, UnitConversionManager.UnitSystemIndex.Si, UnitConversionManager.UnitIndex.CubicMetersPerSecond,
+			Syrofen.Garvivik.Tools.SwmmInputBuilder.SwmmInputCalculator.ConvertOutletFunctionUnits( functionUnitSystem, unitIndex, UnitConversionManager.UnitSystemIndex.Si, UnitConversionManager.UnitIndex.CubicMetersPerSecond,
 																				ref coefficient, exponent );
 
 		}

@@ -696,7 +696,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             if (volumeType == VolumeTypeEnum.VariableCoefficientV)
             {
                //convert pond storage function unites to SWMM unit system   
-               SwmmInputCalculator.ConvertStorageFunctionUnits(UnitConversionManager.UnitSystemIndex.Si, UnitConversionManager.UnitSystemIndex.UsCustomary, ref coeff, ref constant, exponent);
+               Syrofen.Garvivik.Tools.SwmmInputBuilder.SwmmInputCalculator.ConvertStorageFunctionUnits(UnitConversionManager.UnitSystemIndex.Si, UnitConversionManager.UnitSystemIndex.UsCustomary, ref coeff, ref constant, exponent);
             }
 
             WriteDouble(" {0, 9:G}", invertElevation);
@@ -812,7 +812,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             if (tankType == TankSectionType.UserInputVolumeFunctionTankSectionType)
             {
                //convert wetwell storage function unites to SWMM unit system  
-               SwmmInputCalculator.ConvertStorageFunctionUnits(UnitConversionManager.UnitSystemIndex.Si, UnitConversionManager.UnitSystemIndex.UsCustomary, ref coeff, ref constant, exponent);
+               Syrofen.Garvivik.Tools.SwmmInputBuilder.SwmmInputCalculator.ConvertStorageFunctionUnits(UnitConversionManager.UnitSystemIndex.Si, UnitConversionManager.UnitSystemIndex.UsCustomary, ref coeff, ref constant, exponent);
             }
 
             WriteDouble(" {0, 9:G}", minimumElevation);
