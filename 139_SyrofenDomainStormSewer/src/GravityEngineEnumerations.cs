@@ -60,11 +60,6 @@ namespace Syrofen.Domain.StormSewer
 		// Kinds of their own that the SWMM input builder (107) names.
 		AllUserDefined = 9, MinorLossesOnly = 10, LocalHeadlossMethod = 11,
         // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
-        AbsoluteHeadloss = 76000,
-        StandardHeadlossCoefficient = 76001,
-        BendAngle = 76002,
-        ExitEntranceHeadlossCoefficients = 76003,
-        Generic = 76004,
         HECEnergyThirdEdition = 76005,
         HEC22MomentumBased = 76006
     }

@@ -1019,20 +1019,20 @@ namespace Syrofen.Garvivik.Validation
 			// generic method checks the upstream and downstream coefficients separately.
 			switch( NetworkInput.GravityStructureInput().HeadlossMethod( ID ) )
 			{
-				case HeadlossMethodType.Absolute:
+				case HeadlossMethodTypeEnum.AbsoluteHeadlossTypeType:
 					// Absolute headloss is checked with the numeric formatters.
 					double absoluteLoss = NetworkInput.GravityStructureInput().AbsoluteType_AbsoluteHeadloss( ID );
 					ManholeCatchbasinPhysicalValidation.ValidateAbsoluteHeadLoss( ScenarioId, ID, 
 						absoluteLoss, UserNotifications, NumericFormatterMap, false );
 					break;
-				case HeadlossMethodType.Standard:
+				case HeadlossMethodTypeEnum.StandardHeadlossType:
 					double standardLoss = NetworkInput.GravityStructureInput().StandardType_StandardHeadlossCoefficient( ID );
 					// The standard method checks a single coefficient. It is not given the numeric
 					// formatter map.
 					ManholeCatchbasinPhysicalValidation.ValidateHeadLossCoefficient( ScenarioId, ID, 
 						standardLoss, UserNotifications, false );
 					break;
-				case HeadlossMethodType.Generic:
+				case HeadlossMethodTypeEnum.GenericHeadlossTypeType:
 					// Both generic coefficients use the same rule.
 					double upstreamLoss = NetworkInput.GravityStructureInput().GenericType_UpstreamHeadlossCoefficient( ID );
 					double downstreamLoss = NetworkInput.GravityStructureInput().GenericType_DownstreamHeadlossCoefficient( ID );

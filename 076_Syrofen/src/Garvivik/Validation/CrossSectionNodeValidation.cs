@@ -545,7 +545,7 @@ namespace Syrofen.Garvivik.Validation
                     MessageKeys.CONDUIT_VALIDATE_BOTH_ENDS_TRANSITION.ToString(),
                     "HydraulicsValidationSource", uid, string.Empty,
                     scenarioId);
-                    userNotificationManager.Add(notification);
+                    userNotificationManager.AddRange(new IUserNotification[] { notification });
                     // With inCalculation set, the first offending conduit stops the loop by
                     // throwing, after its notification has already been added to the manager.
                     if (inCalculation)
@@ -625,7 +625,7 @@ namespace Syrofen.Garvivik.Validation
                         (MessageKeys.CROSSSECTIONNODE_ONE_CHANNEL_MATCH).ToString(),
                         "HydraulicsValidationSource", uid, string.Empty,
                        scenarioId);
-                    userNotificationManager.Add(notification);
+                    userNotificationManager.AddRange(new IUserNotification[] { notification });
                     // With inCalculation set, the first unconnected node throws after its
                     // notification has been added, and the rest are not checked.
                     if (inCalculation)

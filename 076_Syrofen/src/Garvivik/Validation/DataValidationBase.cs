@@ -601,9 +601,9 @@ namespace Syrofen.Garvivik.Validation
 			{
 				// The engine type is read from the calculation options on every access. It is not
 				// cached.
-				IField field = calcOptions.CalculationOptionsField("EngineType");
+				IField @field = calcOptions.CalculationOptionsField("EngineType");
 				int modelingId = calcOptions.Id;
-				return (CivilStormDynamicEngine_EngineTypeEnum)field.GetValue(modelingId);
+				return (CivilStormDynamicEngine_EngineTypeEnum)@field.GetValue(modelingId);
 			}
 		}
 		#endregion

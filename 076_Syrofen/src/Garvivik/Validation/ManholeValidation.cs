@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Globalization;
 using Syrofen.Support.Support;
+using Syrofen.Domain;
 using Syrofen.Framework.Manager; //IManager
 using Syrofen.Support.User; //IUserNotification
 using Syrofen.Support.Units; //NumericFormatter
@@ -174,13 +175,13 @@ namespace Syrofen.Garvivik.Validation
             // ValidateGravityNodeHeadlossMethod, get no value checks in this method.
             switch ( NetworkInput.GravityStructureInput().HeadlossMethod( ID) )
             {
-                case HeadlossMethodType.Absolute:
+                case HeadlossMethodTypeEnum.AbsoluteHeadlossTypeType:
                     double absoluteHeadloss =  NetworkInput.GravityStructureInput().AbsoluteType_AbsoluteHeadloss( ID);
                     ManholeCatchbasinPhysicalValidation.ValidateAbsoluteHeadLoss(
                         ScenarioId, ID, absoluteHeadloss,
                         UserNotifications, NumericFormatterMap, false);
                     break;
-                case HeadlossMethodType.Standard:
+                case HeadlossMethodTypeEnum.StandardHeadlossType:
                     double standardheadLossCoeff =  NetworkInput.GravityStructureInput().StandardType_StandardHeadlossCoefficient( ID);
                     ManholeCatchbasinPhysicalValidation.ValidateHeadLossCoefficient(
                         ScenarioId, ID, standardheadLossCoeff,
@@ -188,7 +189,7 @@ namespace Syrofen.Garvivik.Validation
                     break;
                 // The generic method has separate upstream and downstream coefficients, and each
                 // is checked on its own, so one manhole can raise two notifications.
-                case HeadlossMethodType.Generic:
+                case HeadlossMethodTypeEnum.GenericHeadlossTypeType:
                     double upstreamHLCoeff =  NetworkInput.GravityStructureInput().GenericType_UpstreamHeadlossCoefficient( ID);
                     double downstreamHLCoeff =  NetworkInput.GravityStructureInput().GenericType_DownstreamHeadlossCoefficient( ID);
                     ManholeCatchbasinPhysicalValidation.ValidateHeadLossCoefficient(

@@ -549,12 +549,12 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 									stationValuesArray,
 									(DomainElementType)crossSecOriginalDomainElementTypeId,
 									FileCreator.UserNotificationList,
-									FileCreator.NumericFormatterMap);
+									FileCreator.NumericFormatterMap, true);
 												
 								Syrofen.Garvivik.Validation.LinkValidation.ValidateIrregularChannelHasCrossSectionArea(ScenarioId,
 									crossSectionNodeId,
 									elevationValuesArray,
-									FileCreator.UserNotificationList);
+									FileCreator.UserNotificationList, true);
 							}
 							// An open irregular section is reported as minus its number of
 							// elevation/width pairs, so 8 pairs give -8. Any negative return
@@ -711,12 +711,12 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						stationValuesArray,
 						DomainElementType.CatalogPipe,
 						FileCreator.UserNotificationList,
-						FileCreator.NumericFormatterMap);
+						FileCreator.NumericFormatterMap, true);
 												
 					Syrofen.Garvivik.Validation.LinkValidation.ValidateIrregularChannelHasCrossSectionArea(ScenarioId,
 						id,
 						elevationValuesArray,
-						FileCreator.UserNotificationList);
+						FileCreator.UserNotificationList, true);
 				}
 
 				// Uses the same open-irregular encoding as the node case: minus the pair count.
@@ -749,7 +749,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					leftSlope,
 					rightSlope,
 					FileCreator.UserNotificationList,
-					FileCreator.NumericFormatterMap);
+					FileCreator.NumericFormatterMap, true);
 
 			WriteDouble(" {0, 7:G}", invertElev);
 			WriteDouble(" {0, 7:G}", bottomWidth);
@@ -967,7 +967,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					Syrofen.Garvivik.Validation.HydraulicValidationBase.CreateUserNotification(ScenarioId,
 						conduitId,NotificationLevel.Warning, 
 						MessageKeys.NaturalConduitNotSupportedForUnsteadyValidation,
-						FileCreator.UserNotificationList);
+						FileCreator.UserNotificationList, true);
 					break;
 			}
 			return 0;
@@ -984,7 +984,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				// duplicated by the data pass.
 				IField workingLinkListIsDivertedLinkField = NetworkInput.DomainDataSet.FieldManager.DomainElementField("Physical_IsDivertedLink", 4, 3);
 				if ((bool)workingLinkListIsDivertedLinkField.GetValue(conduitId))
-					Syrofen.Garvivik.Validation.ConduitValidation.CreateExplictEngineOnlySupportsDiversionLink(conduitId,FileCreator.UserNotificationList);
+					Syrofen.Garvivik.Validation.ConduitValidation.CreateExplictEngineOnlySupportsDiversionLink(conduitId,FileCreator.UserNotificationList, true);
 			}
 			switch(conduitShape)
 			{
@@ -1056,7 +1056,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				case ConduitShapeEnum.Arch:
 					ArchDataTypeEnum archDataType = (ArchDataTypeEnum)ArchDataTypeField.GetValue(conduitId);
 					if (archDataType == ArchDataTypeEnum.RiseSpan)
-						Syrofen.Garvivik.Validation.ConduitValidation.CreateExplictEngineOnlySupportRiseSpanArch(conduitId,FileCreator.UserNotificationList);
+						Syrofen.Garvivik.Validation.ConduitValidation.CreateExplictEngineOnlySupportRiseSpanArch(conduitId,FileCreator.UserNotificationList, true);
 					return 0; // short circuit to nothing.
 				case ConduitShapeEnum.PipeArchConduitType:
 					if (onlyWriteType)
@@ -1218,7 +1218,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		private int GetKSFBWithConduitIdAndType(int conduitId, int ksfb)
 		{
 			int numOfBarrels = NetworkInput.ConduitElementInput().Physical_NumberOfBarrels(conduitId);
-			Syrofen.Garvivik.Validation.ConduitValidation.ValidateNumberOfBarrels(ScenarioId,conduitId,numOfBarrels,FileCreator.UserNotificationList);
+			Syrofen.Garvivik.Validation.ConduitValidation.ValidateNumberOfBarrels(ScenarioId,conduitId,numOfBarrels,FileCreator.UserNotificationList, true);
 			return GetKSFBWithNumberOfBarrels(numOfBarrels, ksfb);
 		}
 
@@ -1313,7 +1313,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				// still returned.
 				if (irregularType.IrregularChannelCollectionCount < 3)
 				{
-					Syrofen.Garvivik.Validation.LinkValidation.CreateNoStationElevationCurveNotification(ScenarioId, conduitId, FileCreator.UserNotificationList);
+					Syrofen.Garvivik.Validation.LinkValidation.CreateNoStationElevationCurveNotification(ScenarioId, conduitId, FileCreator.UserNotificationList, true);
 				}
 
 				ICollectionFieldListManager generic = irregularType.IrregularChannelCollection;
@@ -1340,12 +1340,12 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						stationValuesArray,
 						DomainElementType.ConduitElementManager,
 						FileCreator.UserNotificationList,
-						FileCreator.NumericFormatterMap);
+						FileCreator.NumericFormatterMap, true);
 												
 					Syrofen.Garvivik.Validation.LinkValidation.ValidateIrregularChannelHasCrossSectionArea(ScenarioId,
 						conduitId,
 						elevationValuesArray,
-						FileCreator.UserNotificationList);
+						FileCreator.UserNotificationList, true);
 				}
 
 				// Uses the same open-irregular encoding: minus the pair count. A return of 0 would
@@ -1384,7 +1384,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			{
 				InputData.GetIrregularClosedSectionElevationWidthCurve(conduitId, out heights, out widths);
 				if ( heights.Length < 2)
-					Syrofen.Garvivik.Validation.ConduitValidation.CreateIrregularClosedSectionNoElevWidthCurveNotification(ScenarioId,conduitId,FileCreator.UserNotificationList);
+					Syrofen.Garvivik.Validation.ConduitValidation.CreateIrregularClosedSectionNoElevWidthCurveNotification(ScenarioId,conduitId,FileCreator.UserNotificationList, true);
 				// A closed irregular section is reported as -1000 minus the number of curve
 				// points. For example, 12 height/width pairs give -1012. This keeps it distinct
 				// from the open irregular code -n, as long as an open curve has fewer than 1000
@@ -1422,7 +1422,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			{
 				InputData.GetCatalogConduitIrregularClosedSectionElevationWidthCurve(catalogConduitId,cflm,rowID,out heights, out widths);
 				if ( heights.Length < 2)
-					Syrofen.Garvivik.Validation.ConduitValidation.CreateIrregularClosedSectionNoElevWidthCurveNotification(ScenarioId,catalogConduitId,FileCreator.UserNotificationList);
+					Syrofen.Garvivik.Validation.ConduitValidation.CreateIrregularClosedSectionNoElevWidthCurveNotification(ScenarioId,catalogConduitId,FileCreator.UserNotificationList, true);
 				int returnValue = ClosedIrregularCrossSectionNumber - heights.Length;
 				return returnValue;
 			}
@@ -1808,7 +1808,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						trapezoidLeftSideSlope,
 						trapezoidRightSideSlope,
 						FileCreator.UserNotificationList,
-						FileCreator.NumericFormatterMap);
+						FileCreator.NumericFormatterMap, true);
 					break;
 					#endregion
 	
@@ -1869,7 +1869,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				rise,
 				span,
 				FileCreator.UserNotificationList,
-				FileCreator.NumericFormatterMap);
+				FileCreator.NumericFormatterMap, true);
 
 			return 0;
 		}

@@ -586,8 +586,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			{
 				if (this.tapIdIsActiveDic == null)
 				{
-					IField field = this.DomainDataSet.DomainElementManager((int)DomainElementType.TapInStructure).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
-					this.tapIdIsActiveDic = field.GetValues();
+					IField @field = this.DomainDataSet.DomainElementManager((int)DomainElementType.TapInStructure).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
+					this.tapIdIsActiveDic = @field.GetValues();
 				}
 				return this.tapIdIsActiveDic;
 			}
@@ -697,8 +697,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				{
 					// Loaded once and then cached. The dictionary holds every conduit's
 					// local-stress flag.
-					IField field = this.DomainDataSet.FieldManager.DomainElementField("Physical_UseLocalMinimumTractiveStress", 4, 3);
-					this.m_hasConduitLocalTractiveStressMap = field.GetValues();
+					IField @field = this.DomainDataSet.FieldManager.DomainElementField("Physical_UseLocalMinimumTractiveStress", 4, 3);
+					this.m_hasConduitLocalTractiveStressMap = @field.GetValues();
 				}
 				return this.m_hasConduitLocalTractiveStressMap;
 			}
@@ -711,9 +711,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				{
 					// The unit is set before GetValues so that the cached values match the unit of
 					// the global tractive stress.
-					IField field = this.DomainDataSet.FieldManager.DomainElementField("Physical_LocalMinimumTractiveStress", 4, 3);
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
-					this.m_conduitLocalTractiveStressMap = field.GetValues();
+					IField @field = this.DomainDataSet.FieldManager.DomainElementField("Physical_LocalMinimumTractiveStress", 4, 3);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+					this.m_conduitLocalTractiveStressMap = @field.GetValues();
 				}
 				return this.m_conduitLocalTractiveStressMap;
 			}

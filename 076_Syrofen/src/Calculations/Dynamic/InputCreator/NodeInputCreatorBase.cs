@@ -373,7 +373,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
          // bend angle.
          switch (NetworkInput.GravityStructureInput().HeadlossMethod(manholeCatchbasinId))
          {
-            case HeadlossMethodType.AbsoluteHeadloss:
+            case HeadlossMethodTypeEnum.AbsoluteHeadlossTypeType:
                double absoluteHeadLoss = NetworkInput.GravityStructureInput().AbsoluteType_AbsoluteHeadloss(manholeCatchbasinId);
                if (FileCreator.ValidateDetailedData)
                   ManholeCatchbasinPhysicalValidation.ValidateAbsoluteHeadLoss(ScenarioId, manholeCatchbasinId, absoluteHeadLoss, FileCreator.UserNotificationList, FileCreator.NumericFormatterMap, true);
@@ -383,7 +383,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                if (absoluteHeadLoss < 0)
                   return 0d;
                return -1 * absoluteHeadLoss;
-            case HeadlossMethodType.StandardHeadlossCoefficient:
+            case HeadlossMethodTypeEnum.StandardHeadlossType:
                double headlossCoefficient = NetworkInput.GravityStructureInput().StandardType_StandardHeadlossCoefficient(manholeCatchbasinId);
                if (FileCreator.ValidateDetailedData)
                   ManholeCatchbasinPhysicalValidation.ValidateHeadLossCoefficient(ScenarioId, manholeCatchbasinId, headlossCoefficient, FileCreator.UserNotificationList, true);
@@ -393,10 +393,10 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                   return 0d;
                return headlossCoefficient;
 
-            case HeadlossMethodType.BendAngle:
+            case HeadlossMethodTypeEnum.BendAngle:
                return GetManholeDownstreamBendAngle(manholeCatchbasinId);
 
-            case HeadlossMethodType.ExitEntranceHeadlossCoefficients:
+            case HeadlossMethodTypeEnum.ExitEntranceHeadlossCoefficients:
                double upstreamHeadlossCoefficient = NetworkInput.GravityStructureInput().GenericType_UpstreamHeadlossCoefficient(manholeCatchbasinId);
                double downstreamHeadlossCoefficient = NetworkInput.GravityStructureInput().GenericType_DownstreamHeadlossCoefficient(manholeCatchbasinId);
                if (FileCreator.ValidateDetailedData)
@@ -1625,8 +1625,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             {
                // Loads the flag for every conduit in one read, so that later lookups by conduit ID
                // are plain dictionary reads.
-               IField field = GetAlternativeField("Physical_HasUserDefinedBendAngle", AlternativeType.Unknown, DomainElementType.ConduitElementManager);
-               m_hasUserDefinedBendAngleMap = field.GetValues();
+               IField @field = GetAlternativeField("Physical_HasUserDefinedBendAngle", AlternativeType.Unknown, DomainElementType.ConduitElementManager);
+               m_hasUserDefinedBendAngleMap = @field.GetValues();
             }
             return m_hasUserDefinedBendAngleMap;
          }
@@ -1638,9 +1638,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
          {
             if (m_userDefinedBendAngleMap == null)
             {
-               IField field = GetAlternativeField("Physical_UserDefinedBendAngle", AlternativeType.Unknown, DomainElementType.ConduitElementManager);
-               ((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleDegrees;
-               m_userDefinedBendAngleMap = field.GetValues(); 
+               IField @field = GetAlternativeField("Physical_UserDefinedBendAngle", AlternativeType.Unknown, DomainElementType.ConduitElementManager);
+               ((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleDegrees;
+               m_userDefinedBendAngleMap = @field.GetValues(); 
             }
             return m_userDefinedBendAngleMap;
          }
