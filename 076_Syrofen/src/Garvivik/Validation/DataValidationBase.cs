@@ -1038,7 +1038,7 @@ namespace Syrofen.Garvivik.Validation
 
 			if (!CheckIfThereIsErrorInUserNotifications())
 			{
-				NetworkBuilder networkBuilder = NewNetworkBuilder(networkinput, InputData);
+				global::Syrofen.Calculations.Dynamic.InputCreator.NetworkBuilder networkBuilder = NewNetworkBuilder(networkinput, InputData);
 
 				try
 				{

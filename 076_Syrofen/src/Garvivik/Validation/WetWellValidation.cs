@@ -568,7 +568,7 @@ IList userNotificationList, IDictionary numericFormatterMap, bool inCalculation)
 			{
 				// The operating range type is read again here so that the message names either
 				// elevations or levels, matching the way the user entered the range.
-				IField opType = inputData.DomainDataSet.FieldManager.DomainElementField("OperatingRangeType", (int)ModelingObjectKeys.PhysicalGroup, (int)DomainElementType.WetWellElementManager);
+				IField opType = inputData.DomainDataSet.FieldManager.DomainElementField("OperatingRangeType", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.WetWellElementManager);
 				OperatingRangeTypeEnum type = (OperatingRangeTypeEnum)opType.GetValue(nodeId);
 				String max, min;
 				if (type == OperatingRangeTypeEnum.Elevation)

@@ -32,6 +32,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
     /// <summary>A headwall point node's derived boundary (the HeadwallBoundaryType result).</summary>
     public enum HeadwallPointNodeHeadwallTypeEnum { Empty, Outfall, OtherNode, OnlineStructure, Onhold }
+
+    /// <summary>The topology groups a pump's node filter reads.</summary>
+    public enum DomainElementGroupType { HMITopologyGroup = 1, HMIActiveTopologyGroup }
 }
 
 namespace Syrofen.Calculations.Dynamic
@@ -99,6 +102,4 @@ namespace Syrofen.Garvivik.Validation
     /// <summary>A headwall's exit kind.</summary>
     public enum HeadwallBoundaryTypeEnum { HeadwallExitStructure = 1 }
 
-    /// <summary>The topology groups a pump's node filter reads.</summary>
-    public enum DomainElementGroupType { HMITopologyGroup = 1, HMIActiveTopologyGroup }
 }

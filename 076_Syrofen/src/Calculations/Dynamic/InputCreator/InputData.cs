@@ -496,7 +496,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             int ElementTypeId = DomainDataSet.DomainElementTypeID(crossSectionNodeId);
             IUnitizedField field
                 = DomainDataSet.FieldManager.DomainElementField("Physical_InvertElevation",
-                                                                (int)FieldTypeEnum.Physical, ElementTypeId) as IUnitizedField;
+                                                                (int)AlternativeType.PhysicalAlternative, ElementTypeId) as IUnitizedField;
             // The working unit is forced to metres, so the invert is always returned in metres
             // whatever display unit is active.
             field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;

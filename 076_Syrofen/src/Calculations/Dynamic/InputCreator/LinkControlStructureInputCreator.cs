@@ -218,7 +218,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 // for headwall, external node use outfall validation & no control
                 int headwallType = (int)this.InputData.DomainDataSet.DomainElementManager((int)DomainElementType.DETYPE_HEADWALL).
                    ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults").GetValue(nodeId);
-                isOutfallType = headwallType == HeadWallBoundaryTypeEnum.EXTERNAL_HEADWALL || headwallType == HeadWallBoundaryTypeEnum.SEALED;
+                isOutfallType = headwallType == (int)HeadWallBoundaryTypeEnum.EXTERNAL_HEADWALL || headwallType == (int)HeadWallBoundaryTypeEnum.SEALED;
             }
 
             // Because && binds tighter than ||, a virtual conduit enters this branch even when it
@@ -288,7 +288,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 // for headwall, external node use outfall validation & no control
                 int headwallType = (int)this.InputData.DomainDataSet.DomainElementManager((int)DomainElementType.DETYPE_HEADWALL).
                    ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults").GetValue(nodeId);
-                isOutfallType = headwallType == HeadWallBoundaryTypeEnum.EXTERNAL_HEADWALL || headwallType == HeadWallBoundaryTypeEnum.SEALED;
+                isOutfallType = headwallType == (int)HeadWallBoundaryTypeEnum.EXTERNAL_HEADWALL || headwallType == (int)HeadWallBoundaryTypeEnum.SEALED;
             }
 
             if (isStartNode && NetworkInput.ChannelElementInput().Physical_HasStartControlStructure(channelId))
