@@ -128,7 +128,8 @@ public enum CatalogConduitShapeEnum
         ProjecteOpeArch = 76193,
         Downstream = 76194,
         StructuralPipe = 76195,
-        Embankment = 76196
+        Embankment = 76196,
+        Pipe_Arch = 76197
     }
 
 /// <summary>

@@ -171,7 +171,6 @@ namespace Syrofen.Garvivik.Validation
                     return TextManager.Current["Conduit"];
                 case DomainElementType.PondOutletStructureElementManager:
                     return TextManager.Current["PondOutletStructure"];
-                case DomainElementType.PondOutletStructureElementManager:
                 case DomainElementType.PumpElementManager:
                 case DomainElementType.PressurePipeElementManager:
                 default:

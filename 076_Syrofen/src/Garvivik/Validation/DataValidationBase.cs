@@ -380,15 +380,15 @@ namespace Syrofen.Garvivik.Validation
 
 			if (simulationWillUseControl)
 			{
-				IUserNotification userNotification = new CalculationUserNotification(
-					MessageKeys.SWRGSWMMLogicalControlsIgnored,
+				IUserNotification userNotification = new CalculationUserNotification(0,
 					NotificationLevel.Warning,
+					MessageKeys.SWRGSWMMLogicalControlsIgnored.ToString(),
 					"HydraulicsValidationSource",
 					domainDataSet.ScenarioManager.ActiveScenarioID,string.Empty,
 					domainDataSet.ScenarioManager.ActiveScenarioID,
 					new object[] { activeSolver, TextManager.Current["hmiactivesubnumericalengine_gvfpressureengine"] },
 					new Unit[] { Unit.None, Unit.None },
-					new string[] { string.Empty, string.Empty });
+					new string[] { string.Empty, string.Empty }, -1);
 
 				return userNotification;
 			}

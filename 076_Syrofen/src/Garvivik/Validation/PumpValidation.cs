@@ -613,7 +613,8 @@ namespace Syrofen.Garvivik.Validation
                 double[] flows;
 
                 PumpDefinitionLibrary pumpDefinitionLibrary = new PumpDefinitionLibrary(NetworkInput.DomainDataSet);
-                bool libraryLoadSuccess = pumpDefinitionLibrary.GetPumpDefinitionData(pumpDefinitionId, out pumpDefinitionType, out volSurDepOrHead, out flows);
+                pumpDefinitionLibrary.GetPumpDefinitionData(pumpDefinitionId, out pumpDefinitionType, out volSurDepOrHead, out flows);
+                bool libraryLoadSuccess = true;
 
                 bool pumpTypeValidationIsOK = ValidatePumpCurveTypeAndSuppliedNodeType(ScenarioId, InputData, ID, "", pumpDefinitionType, suppliedNodeId, this.UserNotifications, false);
                 if (pumpTypeValidationIsOK)

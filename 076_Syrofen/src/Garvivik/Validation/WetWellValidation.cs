@@ -289,7 +289,7 @@ namespace Syrofen.Garvivik.Validation
             if ((int)InflowCountField.GetValue(ID) > 0)
             {
                 ICollectionFieldListManager pInflow = WetWellElement.InflowList;
-                InflowValidation.Validate(scenarioId, networkinput.DomainDataSet.WetWellElementManager.InflowListField, pInflow,
+                InflowValidation.Validate(scenarioId, (IInflowListCollectionField)networkinput.DomainDataSet.WetWellElementManager.InflowListField, pInflow,
                                             DomainElementType.WetWellElementManager, id, inputData, UserNotifications, NumericFormatterMap, false);
             }
         }

@@ -62,8 +62,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 elevationLis = channelPosiElevLists.Field("IrregularGutterCrossSection_RelativeElevation");
             }
 
-            ((IUnitizedField)stationLis).WorkingUnitIndex = ModelingObjects.Unit.dst_ch_kak_default_coll_vertices;
-            ((IUnitizedField)elevationLis).WorkingUnitIndex = ModelingObjects.Unit.dst_ch_kak_default_coll_vertices;
+            ((IUnitizedField)stationLis).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
+            ((IUnitizedField)elevationLis).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
 
             // Pairs are read in collection order. Width assumes the stations run from left to
             // right.
@@ -89,13 +89,13 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             IField stationLis = null;
             IField elevationLis = null;
             // Other element types leave both fields null and are rejected below.
-            if (typeId == ModelingObjects.ModelingElementTypeNameEnum.Channel 
-                || typeId == ModelingObjects.ModelingElementTypeNameEnum.GenericCrossSection)
+            if (typeId == (int)DomainElementType.ChannelElementManager 
+                || typeId == (int)DomainElementType.CrossSectionNodeElementManager)
             {
                 stationLis = channelPosiElevLists.Field("IrregularChannelCollection_Station");
                 elevationLis = channelPosiElevLists.Field("IrregularChannelCollection_Elevation");
             }
-            else if (typeId == ModelingObjects.ModelingElementTypeNameEnum.Gutter)
+            else if (typeId == (int)DomainElementType.GutterLinkElementManager)
             {
                 stationLis = channelPosiElevLists.Field("IrregularGutterCrossSection_Station"); ;
                 elevationLis = channelPosiElevLists.Field("IrregularGutterCrossSection_RelativeElevation");
@@ -103,8 +103,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             if (stationLis == null && elevationLis == null)
                 throw new NotSupportedException();
 
-            ((IUnitizedField)stationLis).WorkingUnitIndex = ModelingObjects.Unit.dst_ch_kak_default_coll_vertices;
-            ((IUnitizedField)elevationLis).WorkingUnitIndex = ModelingObjects.Unit.dst_ch_kak_default_coll_vertices;
+            ((IUnitizedField)stationLis).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
+            ((IUnitizedField)elevationLis).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
 
             for (int i = 0; i < numOfPairs; i++)
             {
@@ -129,8 +129,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             IField stationLis = (IField)channelPosiElevLists.Field("IrregularChannelCollection_Station");
             IField elevationLis = (IField)channelPosiElevLists.Field("IrregularChannelCollection_Elevation");
 
-			((IUnitizedField)stationLis).WorkingUnitIndex = ModelingObjects.Unit.dst_ch_kak_default_coll_vertices;
-            ((IUnitizedField)elevationLis).WorkingUnitIndex = ModelingObjects.Unit.dst_ch_kak_default_coll_vertices;
+			((IUnitizedField)stationLis).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
+            ((IUnitizedField)elevationLis).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
 
             for (int i = 0; i < numOfPairs; i++)
             {

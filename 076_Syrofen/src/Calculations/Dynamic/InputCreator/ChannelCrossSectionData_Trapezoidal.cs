@@ -47,10 +47,10 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			IDomainElementManager elementManager = domainDataSet.DomainElementManager(typeId);
 
 			IUnitizedField leftSlopeField = (IUnitizedField)elementManager.DomainElementField("TrapizoidalCxType_CxLeftSideSlope", "Physical");
-			leftSlopeField.WorkingUnitIndex = ModelingObjects.Unit.dst_cv_default_slope;
+			leftSlopeField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.HorizontalPerVertical;
 
 			IUnitizedField rightSlopeField = (IUnitizedField)elementManager.DomainElementField("TrapizoidalCxType_CxRightSideSlope", "Physical");
-			rightSlopeField.WorkingUnitIndex = ModelingObjects.Unit.dst_cv_default_slope;		
+			rightSlopeField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.HorizontalPerVertical;		
 
 			bottomWidth = (double)elementManager.DomainElementField("TrapizoidalCxType_CxBottomWidth", "Physical").GetValue(prismaticChannelId);
             bottomElevation = (double)elementManager.DomainElementField("Physical_InvertElevation", "Physical").GetValue(prismaticChannelId);
@@ -65,10 +65,10 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			IDomainElementManager elementManager = networkinput.DomainDataSet.DomainElementManager(typeId);
 			
 			IUnitizedField leftSlopeField = (IUnitizedField)elementManager.DomainElementField("TrapizoidalCxType_CxLeftSideSlope", "Physical");
-			leftSlopeField.WorkingUnitIndex = ModelingObjects.Unit.dst_cv_default_slope;
+			leftSlopeField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.HorizontalPerVertical;
 
 			IUnitizedField rightSlopeField = (IUnitizedField)elementManager.DomainElementField("TrapizoidalCxType_CxRightSideSlope", "Physical");
-			rightSlopeField.WorkingUnitIndex = ModelingObjects.Unit.dst_cv_default_slope;		
+			rightSlopeField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.HorizontalPerVertical;		
 
 			bottomWidth = (double)elementManager.DomainElementField("TrapizoidalCxType_CxBottomWidth", "Physical").GetValue(crossNodeId);
 			bottomElevation = (double)elementManager.DomainElementField("Physical_InvertElevation", "Physical").GetValue(crossNodeId);

@@ -847,7 +847,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						// Otherwise nothing is written.
 						if (!string.IsNullOrEmpty(classSize)) 
 						{
-							FieldManager catalogFieldManager = NetworkInput.DomainDataSet.FieldManager;
+							IFieldManager catalogFieldManager = NetworkInput.DomainDataSet.FieldManager;
 							IField classSizeCollectionField = catalogFieldManager.SupportElementField("ClassSizeCollection", "CatalogConduit");
 							ICollectionFieldListManager classSizeCollection = (ICollectionFieldListManager)classSizeCollectionField.GetValue(id);
 

@@ -139,7 +139,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     double area3 = rise * rise * 0.6554;
                     diameter = 2.0 * Math.Sqrt(area3 * numOfBarrels / Math.PI);
                     break;
-                case CatalogConduitShapeEnum.PipeArch:
+                case CatalogConduitShapeEnum.Pipe_Arch:
                     IField riseField8 = classSizeCollectionManager.Field("ClassSizeCollection_Rise");
                     ((IUnitizedField)riseField8).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
                     rise = (double)(riseField8.GetValue(classSizeCollectionId));

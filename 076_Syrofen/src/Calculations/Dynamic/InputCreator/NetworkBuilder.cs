@@ -430,11 +430,11 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 				if (isUpstreamPond)
 				{
-					PondOutletDataTypeEnum outletStructType = PondOutletDataTypeEnum.OutletStructure;
+					global::PondOutletDataTypeEnum outletStructType = global::PondOutletDataTypeEnum.OutletStructure;
 					if (this.InputData.GetDomainElementType(startId) == (DomainElementType.PondOutletStructureElementManager))
 						outletStructType = NetworkInput.PondOutletStructureElementInput().PondOutletDataType(startId);
 
-					if (outletStructType == PondOutletDataTypeEnum.CompositeOutletStructure)
+					if (outletStructType == global::PondOutletDataTypeEnum.PondCompositeOutletType)
 					{
 						isCompositeOutletStructure = true;
 					}
@@ -462,14 +462,14 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				}
 				else if (isDownstreamPond)
 				{
-					PondOutletDataTypeEnum outletStructType = PondOutletDataTypeEnum.OutletStructure;
+					global::PondOutletDataTypeEnum outletStructType = global::PondOutletDataTypeEnum.OutletStructure;
 					if (this.InputData.GetDomainElementType(stopId) == (DomainElementType.PondOutletStructureElementManager))
 						outletStructType = NetworkInput.PondOutletStructureElementInput().PondOutletDataType(stopId);
 					// Composite outlets and culverts on the downstream side are flipped so the
 					// outlet structure becomes the start node. A rectangular 250 or 300 shape
 					// cancels the flip.
 					bool needToFlip = false;
-					if (outletStructType == PondOutletDataTypeEnum.CompositeOutletStructure)
+					if (outletStructType == global::PondOutletDataTypeEnum.PondCompositeOutletType)
 					{
 						isCompositeOutletStructure = true;
 						needToFlip = true;
@@ -697,18 +697,18 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				}
 				if (isUpstreamPond)
 				{
-					PondOutletDataTypeEnum outletStructType = PondOutletDataTypeEnum.OutletStructure;
+					global::PondOutletDataTypeEnum outletStructType = global::PondOutletDataTypeEnum.OutletStructure;
 					if (this.InputData.GetDomainElementType(startId) == (DomainElementType.PondOutletStructureElementManager))
 						outletStructType = NetworkInput.PondOutletStructureElementInput().PondOutletDataType(startId);
-					if (outletStructType == PondOutletDataTypeEnum.CompositeOutletStructure)
+					if (outletStructType == global::PondOutletDataTypeEnum.PondCompositeOutletType)
 						isCompositeOutletStructure = true;
 				}
 				else if (isDownstreamPond)
 				{
-					PondOutletDataTypeEnum outletStructType = PondOutletDataTypeEnum.OutletStructure;
+					global::PondOutletDataTypeEnum outletStructType = global::PondOutletDataTypeEnum.OutletStructure;
 					if (this.InputData.GetDomainElementType(stopId) == (DomainElementType.PondOutletStructureElementManager))
 						outletStructType = NetworkInput.PondOutletStructureElementInput().PondOutletDataType(stopId);
-					if (outletStructType == PondOutletDataTypeEnum.CompositeOutletStructure)
+					if (outletStructType == global::PondOutletDataTypeEnum.PondCompositeOutletType)
 						isCompositeOutletStructure = true;
 					int swapId = startId;
 					startId = stopId;
