@@ -94,7 +94,7 @@ namespace Syrofen.Calculations.Dynamic
             m_dictionaryNumericFormatterMap = anumericFormatterMap;
             IHFLDNetworkParser fldNetworkParser = null;
             IList userNotificationList = new ArrayList();
-            int CalcOptionId = domainInput.DomainDataSet.ScenarioManager.Element(scenarioId).CalculationOptionsID(CalcOptionEngineName);
+            int CalcOptionId = ((IScenario)domainInput.DomainDataSet.ScenarioManager.Element(scenarioId)).CalculationOptionsID(CalcOptionEngineName);
             ICalculationOptions calcOptions = (ICalculationOptions)domainInput.DomainDataSet.ScenarioManager.CalculationOptionsManager(CalcOptionEngineName).Element(CalcOptionId);
 
             StatusManager amanagerStatus = null;
@@ -212,7 +212,7 @@ namespace Syrofen.Calculations.Dynamic
                 {
                     // Elements() is copied into a typed list so FindIndex can be used. Null
                     // entries are skipped by both predicates.
-                    List<IUserNotification> notificationList = new List<IUserNotification>((IUserNotification[])UserNotifications.Elements().ToArray(typeof(IUserNotification)));
+                    List<IUserNotification> notificationList = new List<IUserNotification>((IUserNotification[])new ArrayList(UserNotifications.Elements()).ToArray(typeof(IUserNotification)));
                     if (notificationList.FindIndex(delegate(IUserNotification un) { return (un != null && un.Level == NotificationLevel.Error); }) > -1)
                         throw new EngineFatalErrorException(notificationList.ToArray());
                     // This covers every non-error level, including Info such as the engine-aborted
@@ -1001,7 +1001,7 @@ namespace Syrofen.Calculations.Dynamic
                     {
                         if (deArc.Count > 0)
                         {
-                            IHmIDToObjectDictionary arcToIdMap = (IHmIDToObjectDictionary)startNodeField.GetValues(deArc);
+                            IHmIDToObjectDictionary arcToIdMap = (IHmIDToObjectDictionary)startNodeField.GetValues((HmIDCollection)deArc);
 
                             IHmIDToObjectDictionaryEnumerator en = arcToIdMap.GetEnumerator();
                             while (en.MoveNext())

@@ -463,7 +463,7 @@ namespace Syrofen.Garvivik.Validation
 			searchFilterContextCollection.Add(classSizeGuidField, ComparisonOperator.EqualTo, classSize);
 			
 			// Search the database for the ClassSizeCollection_Guid = guid;
-            HmIDCollection row = (HmIDCollection)classSizeList.SelectElementIDs(new SortContextCollection(), searchFilterContextCollection);
+            HmIDCollection row = (HmIDCollection)((Syrofen.Domain.ISelectableManager)classSizeList).SelectElementIDs(new SortContextCollection(), searchFilterContextCollection);
 			
 			// should return one row of info
 			int rowID = -1;
@@ -1182,7 +1182,7 @@ namespace Syrofen.Garvivik.Validation
                                 Syrofen.Support.Support.IField classSizeGuidField = classSizeList.Field("ClassSizeCollection_Guid");
                                 FilterContextCollection searchFilterContextCollection = new FilterContextCollection();
                                 searchFilterContextCollection.Add(classSizeGuidField, ComparisonOperator.EqualTo, classSizeGuid);
-                                HmIDCollection row = (HmIDCollection)classSizeList.SelectElementIDs(new SortContextCollection(), searchFilterContextCollection);
+                                HmIDCollection row = (HmIDCollection)((Syrofen.Domain.ISelectableManager)classSizeList).SelectElementIDs(new SortContextCollection(), searchFilterContextCollection);
 
 
                                 // When there is not exactly one matching row, n stays 0 and
@@ -2244,7 +2244,7 @@ namespace Syrofen.Garvivik.Validation
                     Syrofen.Support.Support.IField classSizeGuidField = classSizeList.Field("ClassSizeCollection_Guid");
                     FilterContextCollection searchFilterContextCollection = new FilterContextCollection();
                     searchFilterContextCollection.Add(classSizeGuidField, ComparisonOperator.EqualTo, classSize);
-                    HmIDCollection row = (HmIDCollection)classSizeList.SelectElementIDs(new SortContextCollection(), searchFilterContextCollection);
+                    HmIDCollection row = (HmIDCollection)((Syrofen.Domain.ISelectableManager)classSizeList).SelectElementIDs(new SortContextCollection(), searchFilterContextCollection);
                     if (null == row || row.Count != 1)
                     {
                         Syrofen.Support.User.IUserNotification userNotification = new CalculationUserNotification(

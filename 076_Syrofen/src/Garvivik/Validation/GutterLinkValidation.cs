@@ -93,7 +93,7 @@ namespace Syrofen.Garvivik.Validation
 
 			//0 is conventional,1 is trape, 2 is irregular, 3 is parabolic, 4 is vshapedconventional,5 is vshapedparabolic
 			GutterShapeTypeEnum gutterShapeType =
-				NetworkInput.GutterLinkElementInput().GutterShape(gutterId);
+				(GutterShapeTypeEnum)NetworkInput.GutterLinkElementInput().GutterShape(gutterId);
 
 			// Six points per curve, slots 0 to 5. The shape cases below fill them and index 5
 			// directly, so the size must stay 6.
@@ -104,7 +104,7 @@ namespace Syrofen.Garvivik.Validation
 
 			// if CatalogGutterID is not set then gutter link is invalid
 			GutterLinkGutterType gutterLinkGutterType =
-				NetworkInput.GutterLinkElementInput().GutterLinkGutterType(gutterId);
+				(GutterLinkGutterType)NetworkInput.GutterLinkElementInput().GutterLinkGutterType(gutterId);
 			CatalogGutterElement catalogGutterElement = null;
 			CatchBasinElement catchBasinElement = null;
 			bool bIsCatalogGutterType = false;
@@ -128,7 +128,7 @@ namespace Syrofen.Garvivik.Validation
 					(CatalogGutterElement)
 					NetworkInput.DomainDataSet.CatalogGutterElementManager.Element(catalogGutterID);
 
-				gutterShapeType = catalogGutterElement.GutterShapeType;
+				gutterShapeType = (GutterShapeTypeEnum)catalogGutterElement.GutterShapeType;
 
 			}
 			else if (gutterLinkGutterType == GutterLinkGutterType.UpstreamCatchBasinGutter
@@ -185,7 +185,7 @@ namespace Syrofen.Garvivik.Validation
 						(CatalogGutterElement)
 						NetworkInput.DomainDataSet.CatalogGutterElementManager.Element(catalogGutterID);
 
-					gutterShapeType = catalogGutterElement.GutterShapeType;
+					gutterShapeType = (GutterShapeTypeEnum)catalogGutterElement.GutterShapeType;
 				}
 				else
 				{
@@ -770,7 +770,7 @@ namespace Syrofen.Garvivik.Validation
 			int scenarioID, DomainNetworkElementInput networkInput, ref GVFGutter gvfGutter,
 			int gutterID, IList userNotifications, IDictionary numericFormatterMap, bool inCalculation)
 		{
-			DomainElementFieldCollection gutterShapeFieldCollection =
+			IField gutterShapeFieldCollection =
 				networkInput.DomainDataSet.GutterLinkElementManager.DomainElementField(
 				"GutterShape", "Physical");
 
@@ -834,14 +834,14 @@ namespace Syrofen.Garvivik.Validation
 			int catchBasinID, IList userNotificationList,
 			IDictionary numericFormatterMap, bool inCalculation)
 		{
-			DomainElementFieldCollection gutterLeftSideSlopeElementField =
+			IField gutterLeftSideSlopeElementField =
 				networkInput.DomainDataSet.GutterLinkElementManager.DomainElementField(
 				"GutterShapeType_LeftSideSlope",
 				"Physical");
 			double leftSideSlope = (double)gutterLeftSideSlopeElementField.GetValue(catchBasinID);
 			gvfGutter.LeftSideSlope = leftSideSlope;
 
-			DomainElementFieldCollection gutterRightSideSlopeElementField =
+			IField gutterRightSideSlopeElementField =
 				networkInput.DomainDataSet.GutterLinkElementManager.DomainElementField(
 				"GutterShapeType_RightSideSlope",
 				"Physical");
@@ -849,7 +849,7 @@ namespace Syrofen.Garvivik.Validation
 			gvfGutter.RightSideSlope = rightSideSlope;
 
 
-			DomainElementFieldCollection gutterBottomWidthElementField =
+			IField gutterBottomWidthElementField =
 				networkInput.DomainDataSet.GutterLinkElementManager.DomainElementField(
 				"Physical_DitchBottomWidth",
 				"Physical");
@@ -874,7 +874,7 @@ namespace Syrofen.Garvivik.Validation
 			if (gvfGutter.UseUpInletGutterData == false)
 				return;
 
-			DomainElementFieldCollection parabolicHeightElementField =
+			IField parabolicHeightElementField =
 				networkInput.DomainDataSet.GutterLinkElementManager.DomainElementField(
 				"ParabolicGutterType_Height",
 				"Physical");
@@ -883,7 +883,7 @@ namespace Syrofen.Garvivik.Validation
 			gvfGutter.ParabolicHeight = parabolicHeight;
 
 
-			DomainElementFieldCollection parabolicWidthElementField =
+			IField parabolicWidthElementField =
 				networkInput.DomainDataSet.GutterLinkElementManager.DomainElementField(
 				"ParabolicGutterType_Width",
 				"Physical");

@@ -749,7 +749,7 @@ namespace Syrofen.Garvivik.Validation
 			get
 			{
 				if (m_pipeVolumeCalculator == null)
-					m_pipeVolumeCalculator = new PipeVolumeCalculator(NetworkInput.DomainDataSet, null, License);
+					m_pipeVolumeCalculator = new Syrofen.Calculations.HandH.Calculations.Hydraulics.Volumes.PipeVolumeCalculator(NetworkInput.DomainDataSet, null, License);
 				return m_pipeVolumeCalculator;
 			}
 		}

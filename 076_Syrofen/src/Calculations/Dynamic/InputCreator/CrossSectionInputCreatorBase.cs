@@ -620,7 +620,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 								FilterContextCollection filterContexts = new FilterContextCollection();
 								filterContexts.Add(classSizeCollectionGuidField, ComparisonOperator.EqualTo, classSize);
 
-								HmIDCollection guidIds = (HmIDCollection)classSizeCollection.SelectElementIDs(new SortContextCollection(), filterContexts);
+								HmIDCollection guidIds = (HmIDCollection)((Syrofen.Domain.ISelectableManager)classSizeCollection).SelectElementIDs(new SortContextCollection(), filterContexts);
 								// Data is written only when exactly one class-size row matches. No
 								// match or duplicate matches write nothing.
 								if (guidIds != null && guidIds.Count == 1)
@@ -856,7 +856,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 							FilterContextCollection filterContexts = new FilterContextCollection();
 							filterContexts.Add(classSizeCollectionGuidField, ComparisonOperator.EqualTo, classSize);
 
-							HmIDCollection guidIds = (HmIDCollection)classSizeCollection.SelectElementIDs(new SortContextCollection(), filterContexts);
+							HmIDCollection guidIds = (HmIDCollection)((Syrofen.Domain.ISelectableManager)classSizeCollection).SelectElementIDs(new SortContextCollection(), filterContexts);
 							// Exactly one matching row is required. Otherwise nothing is written.
 							if (guidIds != null && guidIds.Count == 1)
 							{
@@ -1487,7 +1487,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 			CatalogConduitShapeEnum catalogShape = catEle.CatalogConduitShape;
 
-			HmIDCollection guidIds = (HmIDCollection)classSizeCollection.SelectElementIDs(new SortContextCollection(), filterContexts);
+			HmIDCollection guidIds = (HmIDCollection)((Syrofen.Domain.ISelectableManager)classSizeCollection).SelectElementIDs(new SortContextCollection(), filterContexts);
 			int rowIndex = -1;
 			// An irregular catalog section has no class-size row, so rowIndex stays -1. Every
 			// other shape requires at least one matching row, or guidIds[0] throws.

@@ -233,7 +233,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			int catalogGutterId = 0;
 			
 			GutterLinkGutterType gutterLinkGutterType =
-					NetworkInput.GutterLinkElementInput().GutterLinkGutterType(gutterId);
+					(GutterLinkGutterType)NetworkInput.GutterLinkElementInput().GutterLinkGutterType(gutterId);
 
 			CatalogGutterElement catalogGutter = null;
 			CatchBasinElement catchBasinElement = null;
@@ -271,7 +271,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					catchBasinElement = (CatchBasinElement)NetworkInput.DomainDataSet.CatchBasinElementManager.Element(CBId);
 					InletGutterTypeEnum inletGutterType = catchBasinElement.InletGutterType;
 
-					gutterShapeType = catchBasinElement.GutterShapeType;
+					gutterShapeType = (GutterPhysical_GutterShapeTypeEnum)catchBasinElement.GutterShapeType;
 
 					if (inletGutterType == InletGutterTypeEnum.CatalogGutter)
 					{

@@ -1567,7 +1567,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
          get
          {
             if (m_pipeVolumeCalculator == null)
-               m_pipeVolumeCalculator = new PipeVolumeCalculator(NetworkInput.DomainDataSet, null, License);
+               m_pipeVolumeCalculator = new Syrofen.Calculations.HandH.Calculations.Hydraulics.Volumes.PipeVolumeCalculator(NetworkInput.DomainDataSet, null, License);
             return m_pipeVolumeCalculator;
          }
       }
@@ -1580,7 +1580,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
          get
          {
             if (storageChamberVolumeCalculator == null)
-               storageChamberVolumeCalculator = new StorageChamberVolumeCalculator(NetworkInput.DomainDataSet, null, License);
+               storageChamberVolumeCalculator = new Syrofen.Calculations.HandH.Calculations.Hydraulics.Volumes.StorageChamberVolumeCalculator(NetworkInput.DomainDataSet, null, License);
             return storageChamberVolumeCalculator;
          }
       }
