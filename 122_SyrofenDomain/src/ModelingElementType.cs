@@ -52,7 +52,5 @@ namespace Syrofen.Domain
         Updatable = 330,
         // The kind the i-model plug-in (130) names for an element's physical properties (its label).
         Physical = 501,
-        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
-        CompositeOutletStructure = 76000
     }
 }

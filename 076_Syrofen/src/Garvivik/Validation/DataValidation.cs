@@ -20,6 +20,9 @@ namespace Syrofen.Garvivik.Validation
     /// </summary>
     public class DataValidation : DataValidationBase
     {
+        /// <summary>The help ids that the manhole and catch-basin physical checks give their messages (written from those callers).</summary>
+        public enum ValidationMessageKey { Manhole_InvalidDimension = 1, Manhole_InvalidElevations }
+
         public DataValidation(DomainNetworkElementInput networkinput,
                               SupportElementElementInput supportinput,
                               IHydrologyHydraulicsRunner hhRunner,

@@ -475,7 +475,7 @@ namespace Syrofen.Garvivik.Validation
 		/// </summary>
 		public void CreateStatusForm(string filename)
 		{
-			progressindicator = new ProgressIndicatorForm();
+			progressindicator = new ProgressIndicatorForm(true);
 			statusmanager = new Syrofen.Support.User.StatusManager(filename, String.Empty, progressindicator);
 		}
 
@@ -1090,7 +1090,7 @@ namespace Syrofen.Garvivik.Validation
 			{
 				if (boundaryIds.Count > 0)
 				{
-					IField startNodeIdField = domainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)DomainElementType.ConduitElementManager, (int)FieldCategory.StartStructure);
+					IField startNodeIdField = domainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ConduitElementManager);
 					// The boundary filters are cleared so the same collection can be reused for
 					// the link query. Without this, the active-boundary and boundary-type
 					// conditions would also be applied to links.
@@ -1283,7 +1283,7 @@ namespace Syrofen.Garvivik.Validation
 					{
 						int Physical_UpstreamPondID = networkinput.PondOutletStructureElementInput().Physical_UpstreamPondID( startNodeId );
 						PondOutletStructureElement pondStruct = ( PondOutletStructureElement )networkinput.DomainDataSet.PondOutletStructureElementManager.Element( startNodeId );
-						ReferenceField pondCompositeOutletTypeFieldObject = new ReferenceField( ( IEditField )networkinput.DomainDataSet.FieldManager.DomainElementField( "PondCompositeOutletType_CompositeOutletStrucuteID", ( int ) DomainElementType.PondElementManager, ( int ) FieldCategory.Physical ) );
+						ReferenceField pondCompositeOutletTypeFieldObject = new ReferenceField( ( IEditField )networkinput.DomainDataSet.FieldManager.DomainElementField( "PondCompositeOutletType_CompositeOutletStrucuteID", ( int ) AlternativeType.PhysicalAlternative, ( int ) DomainElementType.PondElementManager ) );
 
 						outletEleList.Add( pondStruct );
 						DomainElementType linkdomainType = ( DomainElementType ) elementIdTypeTable[linkID];
@@ -1326,7 +1326,7 @@ namespace Syrofen.Garvivik.Validation
 						networkinput.PondOutletStructureElementInput().PondOutletDataType( startNodeId ) == PondOutletDataTypeEnum.PondOutletDataTypeEnum_CompositeOutlet )
 					{
 						int Physical_UpstreamPondID = networkinput.PondOutletStructureElementInput().Physical_UpstreamPondID( startNodeId );
-						ReferenceField pondCompositeOutletTypeFieldObject = new ReferenceField( ( IEditField )networkinput.DomainDataSet.FieldManager.DomainElementField( "PondCompositeOutletType_CompositeOutletStrucuteID", ( int ) DomainElementType.PondElementManager, ( int ) FieldCategory.Physical ) );
+						ReferenceField pondCompositeOutletTypeFieldObject = new ReferenceField( ( IEditField )networkinput.DomainDataSet.FieldManager.DomainElementField( "PondCompositeOutletType_CompositeOutletStrucuteID", ( int ) AlternativeType.PhysicalAlternative, ( int ) DomainElementType.PondElementManager ) );
 						PondOutletStructureElement pondStruct = ( PondOutletStructureElement )networkinput.DomainDataSet.PondOutletStructureElementManager.Element( startNodeId );
 
 						outletEleList.Add( pondStruct );

@@ -719,7 +719,7 @@ namespace Syrofen.Garvivik.Validation
         {
             // The structure's type is read from its type field. Only the five listed types are
             // validated; any other type passes without a notification.
-            IField controlStructureTypeField = networkinput.DomainDataSet.FieldManager.SupportElementField("CsControlStructure", (int)Fields.Types.csTypeID);
+            IField controlStructureTypeField = networkinput.DomainDataSet.FieldManager.SupportElementField("CsControlStructure", (int)SupportElementType.ControlStructureElementElementManager);
             CsControlStructureEnum controlStructureType = (CsControlStructureEnum)controlStructureTypeField.GetValue(controlStructureId);
 			switch (controlStructureType)
 			{

@@ -65,7 +65,7 @@ namespace Syrofen.Garvivik.Validation
             {
                 ISupportElementManager supportManager = ainput.DomainDataSet.SupportElementManager(2);
                 IField countField = supportManager.SupportElementField("OutletStructureListCount");
-                IField labelField = supportManager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.CompositeOutletStructure, (int)CompositeOutletStructureManager.ModelingElementFieldEnum.Label);
+                IField labelField = supportManager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, (int)SupportElementType.CompositeOutletStructureElementManager);
 
                 // Errors when the linked composite outlet structure holds zero outlet entries. The
                 // message shows that composite structure's label.

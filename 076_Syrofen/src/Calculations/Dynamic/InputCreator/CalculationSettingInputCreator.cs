@@ -154,7 +154,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             calcOptionsValidation.ValidateCalculationTimeStep(calculationTimeStep, this.FileCreator.UserNotificationList);
 
             INumericalEngineType engineType = ((IModelingElement)this.FileCreator.CalcOptions).Manager.DomainDataSet.DomainDataSetType().NumericalEngineType(DynamicDomainHelper.GetCalcOptionEngineName(this.InputData.DomainDataSet));
-            if (((IModelingElement)this.FileCreator.CalcOptions).Manager.DomainDataSet.DomainDataSetType().ModelingElementType(CalculationOptionTypes.FloodwaveOptionsType).ModelingElementFieldTypeExists("FloodwaveOptionsType_NRIterations", ((IElementType)engineType).Id))
+            if (((IModelingElement)this.FileCreator.CalcOptions).Manager.DomainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.CalculationOptions).ModelingElementFieldTypeExists("FloodwaveOptionsType_NRIterations", ((IElementType)engineType).Id))
             {
                 IField maxIterationsField = this.FileCreator.CalcOptions.CalculationOptionsField("FloodwaveOptionsType_NRIterations");
                 maxIterations = (int)maxIterationsField.GetValue(calcOptionsId);

@@ -133,7 +133,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				HmIDCollection customNodeIDs = (HmIDCollection)customNodeManager.SelectElementIDs(new SortContextCollection(), activeTopologyIsActiveFilter);
 
 				IScenario scenario = (IScenario)NetworkInput.DomainDataSet.ScenarioManager.Element(NetworkInput.DomainDataSet.ScenarioManager.ActiveScenarioID);
-				int alternativeId = scenario.AlternativeID((int)AlternativeObjectEFieldManagerKeys.AlternativeMemberEFieldManagerKeys.BaseAlternative);
+				int alternativeId = scenario.AlternativeID((int)AlternativeType.HmiDataSetGeometryAlternative);
 				IField geometryField = NetworkInput.DomainDataSet.FieldManager.AlternativeField("HMIGeometry", 1, (int)DomainElementType.NetCustomNodeObject, alternativeId);
 				IHmIDToObjectDictionary geometryValues = (IHmIDToObjectDictionary)geometryField.GetValues();
 

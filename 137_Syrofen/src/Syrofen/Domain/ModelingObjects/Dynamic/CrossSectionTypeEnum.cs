@@ -13,6 +13,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		BasketHandleCxType,
 		HorseshoeCxType,
 		EggCxType,
-		SemiEllipseCxType
+		SemiEllipseCxType,
+		// A member that 076's cross-section node validation names (another version); none plainly the same as a member above.
+		Custom = 76000
 	}
 }
