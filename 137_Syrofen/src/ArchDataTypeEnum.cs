@@ -7,4 +7,4 @@ public enum ArchDataTypeEnum
 	 StandardArchCode = 1,
         // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
         RiseSpan = 76000
-    }
+}

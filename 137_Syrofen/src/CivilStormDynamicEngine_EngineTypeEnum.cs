@@ -10,4 +10,4 @@ public enum CivilStormDynamicEngine_EngineTypeEnum
         CivilStormDynamicEngine_EngineTypeEnum_Dynamic = 76001,
         CivilStormDynamicEngine_EngineTypeEnum_Pressure = 76002,
         CivilStorm = 76003
-    }
+}

@@ -37,4 +37,4 @@ public enum CrossSectionTypeEnum
 	SemiEllipseCxType = 7,
         // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
         Custom = 76000
-    }
+}

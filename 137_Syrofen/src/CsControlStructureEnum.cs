@@ -33,4 +33,4 @@ public enum CsControlStructureEnum
         VirtualSideflowWeir = 76010,
         WeirStructure = 76011,
         OrificeStructure = 76012
-    }
+}

@@ -14,4 +14,4 @@ public enum CsOrificeShapeEnum
         // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
         TYPE_CIRCULAR = 76000,
         CircularOrifice = 76001
-    }
+}

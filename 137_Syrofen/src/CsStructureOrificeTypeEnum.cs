@@ -13,4 +13,4 @@ public enum CsStructureOrificeTypeEnum
 	CsSideOutletType = 1,
         // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
         TYPE_CIRCULAR = 76000
-    }
+}

@@ -27,4 +27,4 @@ public enum CsStructureWeirTypeEnum
         TYPE_TRAVERSE = 76000,
         DropFlapWeir = 76001,
         TraverseWeir = 76002
-    }
+}

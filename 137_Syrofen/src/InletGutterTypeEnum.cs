@@ -8,4 +8,4 @@ public enum InletGutterTypeEnum
 	CatalogGutter,
         // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
         CatalogInletGutterType = 76000
-    }
+}

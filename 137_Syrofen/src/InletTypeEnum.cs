@@ -14,4 +14,4 @@ public enum InletTypeEnum
         RatingCurve = 76001,
         Catalog = 76002,
         InflowCaptureCurve = 76003
-    }
+}

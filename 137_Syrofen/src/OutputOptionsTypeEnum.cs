@@ -8,4 +8,4 @@ public enum OutputOptionsTypeEnum
 	ResultsType,
         // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
         Outputs = 76000
-    }
+}

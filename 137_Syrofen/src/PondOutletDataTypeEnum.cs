@@ -16,4 +16,4 @@ public enum PondOutletDataTypeEnum
         Simple = 76006,
         ControlStructure = 76007,
         Structure = 76008
-    }
+}

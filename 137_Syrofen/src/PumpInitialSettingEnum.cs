@@ -8,4 +8,4 @@ public enum PumpInitialSettingEnum
 	PumpInitialOffType,
         // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
         On = 76000
-    }
+}

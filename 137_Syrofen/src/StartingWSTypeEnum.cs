@@ -11,4 +11,4 @@ public enum StartingWSTypeEnum
         UserDefined = 76001,
         none = 76002,
         userDefined = 76003
-    }
+}

@@ -19,4 +19,4 @@ public enum SurfaceStorageTypeEnum
         Polyline = 76005,
         Graph = 76006,
         DepthArea = 76007
-    }
+}

@@ -8,4 +8,4 @@ public enum TransitionTypeEnum
 	AbruptType,
         // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
         GradualTransition = 76000
-    }
+}

@@ -38,4 +38,4 @@ public enum VolumeTypeEnum
         Pipe = 76010,
         NotYetDefined = 76011,
         StorageChamber = 76012
-    }
+}

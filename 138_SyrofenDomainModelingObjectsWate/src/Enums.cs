@@ -687,7 +687,7 @@ public enum OperatingRangeTypeEnum : int
         LevelRange = 76005,
         Level = 76006,
         Elevation = 76007
-    }
+}
 
 public enum PRVAttributeEnum : int
 {

@@ -25,7 +25,7 @@ public enum PumpDefinitionTypeEnum
         Volume = 76004,
         Flow = 76005,
         Depth = 76006
-    }
+}
 
 public enum PumpEfficiencyTypeEnum
 {

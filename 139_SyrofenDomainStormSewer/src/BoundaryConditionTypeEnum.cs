@@ -61,4 +61,4 @@ public enum BoundaryConditionTypeEnum
         None = 76014,
         OtherNode = 76015,
         ElevationFlow = 76016
-    }
+}

@@ -172,4 +172,4 @@ public enum ConduitShapeEnum
         CurbInlet = 76195,
         CurbAndGrateInlet = 76196,
         ComplexChannelInlet = 76197
-    }
+}

@@ -16,4 +16,4 @@ public enum CxDataTypeEnum
         Generic = 76001,
         Trapezoidal = 76002,
         TRAPEZOIDAL = 76003
-    }
+}

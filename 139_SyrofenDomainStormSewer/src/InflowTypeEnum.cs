@@ -11,4 +11,4 @@ public enum InflowTypeEnum
         FIXED = 76000,
         HYDROGRAPH = 76001,
         Hydrograph = 76002
-    }
+}

@@ -18,7 +18,7 @@ public enum GutterShapeTypeEnum
         TrapezoidalDitch = 76000,
         VShapedConventional = 76001,
         IrregularIntercept = 76002
-    }
+}
 
 /// <summary>
 /// Where a tap connects to its pipe (TapConnectsAt): at the invert, the centre or the crown.
@@ -130,7 +130,7 @@ public enum CatalogConduitShapeEnum
         StructuralPipe = 76195,
         Embankment = 76196,
         Pipe_Arch = 76197
-    }
+}
 
 /// <summary>
 /// The barrel shape of a culvert inlet coefficient set.
@@ -162,7 +162,7 @@ public enum ConduitTypeEnum
         LocalPipeType = 76004,
         CatalogPipeType = 76005,
         ConduitPipe = 76006
-    }
+}
 
 /// <summary>
 /// Where a gutter takes its sections from (GutterLinkGutterType, a catch basin's InletGutterType).
@@ -179,4 +179,4 @@ public enum GutterLinkGutterType
         UpInlet = 76002,
         UpstreamCatchBasinGutter = 76003,
         DownStreamCatchbasinGutter = 76004
-    }
+}
