@@ -55,5 +55,7 @@ namespace Syrofen.Domain
         StressTestAlternative = 1005,
         // The analysis alternative that the drainage import's transition processor (163) registers top elevations under; placed away from the others.
         Analysis = 1228,
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        Unknown = 76000
     }
 }

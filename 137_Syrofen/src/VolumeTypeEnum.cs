@@ -28,4 +28,18 @@ public enum VolumeTypeEnum
 	ParkingLot = 182,
 	// The volume kind the wet-well export (107) gives the translator it builds for delta volumes.
 	Delta = 183,
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        Functional = 76000,
+        FunctionalExprVariables = 76001,
+        PipeShapeElevation = 76002,
+        Tabular = 76003,
+        AreaElevation = 76004,
+        Tabulated = 76005,
+        VariableCoefficient = 76006,
+        StorageChamberVolume = 76007,
+        VariableVolume = 76008,
+        VariableCoefficientV = 76009,
+        Pipe = 76010,
+        NotYetDefined = 76011,
+        StorageChamber = 76012
 }

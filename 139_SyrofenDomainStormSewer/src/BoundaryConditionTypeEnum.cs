@@ -45,4 +45,22 @@ public enum BoundaryConditionTypeEnum
 	CriticalDepth = 9,
 	// The head-watershed boundary that the SWMM export (107) writes as a free outfall; placed away from the others.
 	HeadWatershed = 70,
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        CrossSection = 76000,
+        Weir = 76001,
+        WetWeatherFlow = 76002,
+        SpecifiedConstantNormalDepthBC = 76003,
+        LevelPoolOutfall = 76004,
+        NormalDepthOutfall = 76005,
+        HecTailwaterOutfall = 76006,
+        StageHeadwaterOutfall = 76007,
+        LevelPoolWithLossFactor = 76008,
+        Custom = 76009,
+        BoundaryPond = 76010,
+        TimeStageCurve = 76011,
+        Tidal = 76012,
+        Normal = 76013,
+        None = 76014,
+        OtherNode = 76015,
+        ElevationFlow = 76016
 }

@@ -62,4 +62,8 @@ namespace Syrofen.Domain.StormSewer
 		// The structure-library headloss that the drainage import (163) sets on manholes; placed away from the others.
 		Structure = 72
 	}
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        HECEnergyThirdEdition = 76005,
+        HEC22MomentumBased = 76006
+    }
 }

@@ -24,4 +24,8 @@ namespace Syrofen.Support.Library
       Detail = 269,
       Low = 270,
       }
+        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        Info = 76000,
+        Verbose = 76001
+    }
    }

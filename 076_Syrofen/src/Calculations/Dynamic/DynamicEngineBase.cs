@@ -94,7 +94,7 @@ namespace Syrofen.Calculations.Dynamic
             m_dictionaryNumericFormatterMap = anumericFormatterMap;
             IHFLDNetworkParser fldNetworkParser = null;
             IList userNotificationList = new ArrayList();
-            int CalcOptionId = domainInput.DomainDataSet.ScenarioManager.Element(scenarioId).CalculationOptionsID(CalcOptionEngineName);
+            int CalcOptionId = ((IScenario)domainInput.DomainDataSet.ScenarioManager.Element(scenarioId)).CalculationOptionsID(CalcOptionEngineName);
             ICalculationOptions calcOptions = (ICalculationOptions)domainInput.DomainDataSet.ScenarioManager.CalculationOptionsManager(CalcOptionEngineName).Element(CalcOptionId);
 
             StatusManager amanagerStatus = null;
@@ -212,7 +212,7 @@ namespace Syrofen.Calculations.Dynamic
                 {
                     // Elements() is copied into a typed list so FindIndex can be used. Null
                     // entries are skipped by both predicates.
-                    List<IUserNotification> notificationList = new List<IUserNotification>((IUserNotification[])UserNotifications.Elements().ToArray(typeof(IUserNotification)));
+                    List<IUserNotification> notificationList = new List<IUserNotification>((IUserNotification[])new ArrayList(UserNotifications.Elements()).ToArray(typeof(IUserNotification)));
                     if (notificationList.FindIndex(delegate(IUserNotification un) { return (un != null && un.Level == NotificationLevel.Error); }) > -1)
                         throw new EngineFatalErrorException(notificationList.ToArray());
                     // This covers every non-error level, including Info such as the engine-aborted
@@ -322,9 +322,9 @@ namespace Syrofen.Calculations.Dynamic
             if (parsingResult == ParsingResultTypeEnum.InvalidNode)
             {
                 thereIsNetworkError = true;
-                userNotification = new CalculationUserNotification((int)UserNotificationCaptions.Hydraulics, NotificationLevel.Error, MessageKeys.CSDEnginePH1NetworkContainsInvalidNode.ToString(),
+                userNotification = new CalculationUserNotification((int)DomainID.Hydraulics, NotificationLevel.Error, MessageKeys.CSDEnginePH1NetworkContainsInvalidNode.ToString(),
                     "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture), 0, string.Empty, this.domainDataSet.ScenarioManager.ActiveScenarioID);
-                amanagerUserNotifications.Add(userNotification);
+                amanagerUserNotifications.AddRange(new IUserNotification[] { userNotification });
                 IsValid = false;
                 throw new ValidationException(TextManager.Current[userNotification.MessageKey]);
             }
@@ -352,7 +352,7 @@ namespace Syrofen.Calculations.Dynamic
                 // first isolated node.
                 if (isolatedNodeCount > 0)
                 {
-                    userNotification = new CalculationUserNotification((int)UserNotificationCaptions.Hydraulics, NotificationLevel.Error, MessageKeys.CSDEnginePH1NetworkContainsIsolatedNode.ToString(),
+                    userNotification = new CalculationUserNotification((int)DomainID.Hydraulics, NotificationLevel.Error, MessageKeys.CSDEnginePH1NetworkContainsIsolatedNode.ToString(),
                                     "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture), fldNetworkParser.GetIsolatedNodeId(0), 36215.ToString(CultureInfo.InvariantCulture),
                                     this.domainDataSet.ScenarioManager.ActiveScenarioID, new object[2] { fldNetworkParser.NumberOfIsolatedNodes, sIsolatedNodeLabels },
                                     new Unit[2] { Unit.None, Unit.None },
@@ -360,14 +360,14 @@ namespace Syrofen.Calculations.Dynamic
                 }
                 else
                 {
-                    userNotification = new CalculationUserNotification((int)UserNotificationCaptions.Hydraulics, NotificationLevel.Error, MessageKeys.CSDEnginePH1NetworkContainsIsolatedNode.ToString(),
+                    userNotification = new CalculationUserNotification((int)DomainID.Hydraulics, NotificationLevel.Error, MessageKeys.CSDEnginePH1NetworkContainsIsolatedNode.ToString(),
                                     "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture), 0, 36215.ToString(CultureInfo.InvariantCulture),
                                     this.domainDataSet.ScenarioManager.ActiveScenarioID, new object[2] { fldNetworkParser.NumberOfIsolatedNodes, sIsolatedNodeLabels },
                                     new Unit[2] { Unit.None, Unit.None },
                                     new string[2], -1);
                 }
 
-                amanagerUserNotifications.Add(userNotification);
+                amanagerUserNotifications.AddRange(new IUserNotification[] { userNotification });
                 IsValid = false;
                 inputData.Dispose();
                 throw new ValidationException(TextManager.Current[userNotification.MessageKey]);
@@ -375,9 +375,9 @@ namespace Syrofen.Calculations.Dynamic
             else if (parsingResult == ParsingResultTypeEnum.UnConnectedNetwork)
             {
                 thereIsNetworkError = true;
-                userNotification = new CalculationUserNotification((int)UserNotificationCaptions.Hydraulics, NotificationLevel.Error, MessageKeys.CSDEnginePH1NetworkContainsUnConnectedNetworkLine.ToString(),
+                userNotification = new CalculationUserNotification((int)DomainID.Hydraulics, NotificationLevel.Error, MessageKeys.CSDEnginePH1NetworkContainsUnConnectedNetworkLine.ToString(),
                     "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture), 0, string.Empty, this.domainDataSet.ScenarioManager.ActiveScenarioID);
-                amanagerUserNotifications.Add(userNotification);
+                amanagerUserNotifications.AddRange(new IUserNotification[] { userNotification });
                 IsValid = false;
                 throw new ValidationException(TextManager.Current[userNotification.MessageKey]);
             }
@@ -427,10 +427,10 @@ namespace Syrofen.Calculations.Dynamic
                         //   FLDNetworkParserIMPL::CheckNetworkConnectivity() function download engine sources.
                         {
                             string previousNodeLabel = inputData.GetNodeOrLinkLabel(previousLinkId);
-                            IUserNotification userNotification = new CalculationUserNotification((int)UserNotificationCaptions.Hydraulics, NotificationLevel.Warning, MessageKeys.CSDLinkInvalidRiseOrSize.ToString(),
+                            IUserNotification userNotification = new CalculationUserNotification((int)DomainID.Hydraulics, NotificationLevel.Warning, MessageKeys.CSDLinkInvalidRiseOrSize.ToString(),
                                         "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture), linkId, string.Empty, this.domainDataSet.ScenarioManager.ActiveScenarioID,
                                         new Object[] { (Object)previousNodeLabel });
-                            amanagerUserNotifications.Add(userNotification);
+                            amanagerUserNotifications.AddRange(new IUserNotification[] { userNotification });
                         }
                     }
                     // The previous values are updated even for links with shape -1, so such a link
@@ -470,7 +470,7 @@ namespace Syrofen.Calculations.Dynamic
                                 IUserNotification userNotification;
                                 userNotification = new CalculationUserNotification(13, NotificationLevel.Warning, MessageKeys.CSDEnginePressurePipeSplitInParallel.ToString(),
                                     "HydraulicsValidationSource", nodeInBranchId, string.Empty, this.domainDataSet.ScenarioManager.ActiveScenarioID);
-                                amanagerUserNotifications.Add(userNotification);
+                                amanagerUserNotifications.AddRange(new IUserNotification[] { userNotification });
                             }
                         }
                     }
@@ -565,7 +565,7 @@ namespace Syrofen.Calculations.Dynamic
                                                                 NotificationLevel.Error,
                                                                 "CSDThereAreParallelCulverts", "HydraulicsValidationSource", culvertID,
                                                                 string.Empty, this.domainDataSet.ScenarioManager.ActiveScenarioID);
-                            amanagerUserNotifications.Add(hydraulicNetworkUserNotification);
+                            amanagerUserNotifications.AddRange(new IUserNotification[] { hydraulicNetworkUserNotification });
                             throw new ValidationException(TextManager.Current[hydraulicNetworkUserNotification.MessageKey]);
                         }
 
@@ -716,7 +716,7 @@ namespace Syrofen.Calculations.Dynamic
                 {
                     case ConduitTypeEnum.Custom:
                         return GetUserDefinedConduitShape(domainInput, supportInput, linkId, elementIdTypeTable, ref rise);
-                    case ConduitTypeEnum.Catalog:
+                    case ConduitTypeEnum.CatalogConduit:
                         {
                             int catalogId = domainInput.ConduitElementInput().CatalogPipeType_CatalogPipeID(linkId);
                             return GetCatalogConduitSectionShape(domainInput, supportInput, catalogId, ref rise);
@@ -742,30 +742,30 @@ namespace Syrofen.Calculations.Dynamic
             ConduitShapeEnum dceConduitType = domainInput.ConduitElementInput().ConduitShape(linkId);
             switch (dceConduitType)
             {
-                case Domain.StormSewer.ConduitShapeEnum.Circular:
+                case ConduitShapeEnum.CircularConduitType:
                     rise = domainInput.ConduitElementInput().ConduitDiameter(linkId);
                     return (int)DWConduitShape.Pipe;
-                case Domain.StormSewer.ConduitShapeEnum.Box:
-                case Domain.StormSewer.ConduitShapeEnum.Arch:
-                case Domain.StormSewer.ConduitShapeEnum.Ellipse:
-                case Domain.StormSewer.ConduitShapeEnum.Parabolic:
-                case Domain.StormSewer.ConduitShapeEnum.Horseshoe:
-                case Domain.StormSewer.ConduitShapeEnum.Rectangular:
-                case Domain.StormSewer.ConduitShapeEnum.Semielliptical:
-                case Domain.StormSewer.ConduitShapeEnum.Lump:
-                case Domain.StormSewer.ConduitShapeEnum.Trapezoidal:
-                case Domain.StormSewer.ConduitShapeEnum.Triangular:
-                case Domain.StormSewer.ConduitShapeEnum.Hydraulic:
-                case Domain.StormSewer.ConduitShapeEnum.RTriangular:
+                case ConduitShapeEnum.BoxConduitType:
+                case ConduitShapeEnum.Arch:
+                case ConduitShapeEnum.Ellipse:
+                case ConduitShapeEnum.ParabolicChannelType:
+                case ConduitShapeEnum.HorseshoeConduitType:
+                case ConduitShapeEnum.RectangularChannelType:
+                case ConduitShapeEnum.Semielliptical:
+                case ConduitShapeEnum.Lump:
+                case ConduitShapeEnum.TrapezoidalConduitType:
+                case ConduitShapeEnum.TriangularChannelType:
+                case ConduitShapeEnum.Hydraulic:
+                case ConduitShapeEnum.RTriangular:
                     rise = domainInput.ConduitElementInput().ConduitRise(linkId);
                     // Custom shapes return their own enum value. This value is only ever compared
                     // for equality with the neighbouring link's code.
                     return (int)dceConduitType;
-                case Domain.StormSewer.ConduitShapeEnum.Inlet:
-                case Domain.StormSewer.ConduitShapeEnum.GrateInlet:
-                case Domain.StormSewer.ConduitShapeEnum.CurbInlet:
-                case Domain.StormSewer.ConduitShapeEnum.CurbAndGrateInlet:
-                case Domain.StormSewer.ConduitShapeEnum.ComplexChannelInlet:
+                case ConduitShapeEnum.Inlet:
+                case ConduitShapeEnum.GrateInlet:
+                case ConduitShapeEnum.CurbInlet:
+                case ConduitShapeEnum.CurbAndGrateInlet:
+                case ConduitShapeEnum.ComplexChannelInlet:
                 default:
                     rise = 0;
                     return -1;
@@ -782,48 +782,48 @@ namespace Syrofen.Calculations.Dynamic
             rise = riseField.GetDoubleValue(catalogConduitId);
             switch (ccType)
             {
-                case Domain.StormSewer.CatalogConduitShapeEnum.BottomlessArchSpringline:
+                case CatalogConduitShapeEnum.BottomlessArchSpringline:
                     return (int)DWConduitShape.BottomlessArch;
-                case Domain.StormSewer.CatalogConduitShapeEnum.BottomlessArchCrown:
+                case CatalogConduitShapeEnum.BottomlessArchCrown:
                     return (int)DWConduitShape.BottomlessArchCrown;
-                case Domain.StormSewer.CatalogConduitShapeEnum.RoundStructurallyReinforcedConcrete:
+                case CatalogConduitShapeEnum.RoundStructurallyReinforcedConcrete:
                     return (int)DWConduitShape.RSRC;
-                case Domain.StormSewer.CatalogConduitShapeEnum.RectangularStructurallyReinforcedConcrete:
+                case CatalogConduitShapeEnum.RectangularStructurallyReinforcedConcrete:
                     return (int)DWConduitShape.RectangularRSRC;
-                case Domain.StormSewer.CatalogConduitShapeEnum.Pipe:
+                case CatalogConduitShapeEnum.Pipe:
                     {
                         IField diameterField = ccElement.SupportElementField("CatalogConduitDiameter");
-                        ((IUnitizedField)diameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_mm_Small;
+                        ((IUnitizedField)diameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
                         rise = (double)diameterField.GetValue(catalogConduitId);
                         return (int)DWConduitShape.Pipe;
                     }
-                case Domain.StormSewer.CatalogConduitShapeEnum.VerticalElliptical:
+                case CatalogConduitShapeEnum.VerticalElliptical:
                     return (int)DWConduitShape.VerticalElliptical;
-                case Domain.StormSewer.CatalogConduitShapeEnum.ConSpan:
+                case CatalogConduitShapeEnum.ConSpan:
                     return (int)DWConduitShape.ConSpan;
-                case Domain.StormSewer.CatalogConduitShapeEnum.CMPPipe:
+                case CatalogConduitShapeEnum.CMPPipe:
                     return (int)DWConduitShape.CMP;
-                case Domain.StormSewer.CatalogConduitShapeEnum.HorizontalElliptical:
+                case CatalogConduitShapeEnum.HorizontalElliptical:
                     return (int)DWConduitShape.HorizontalElliptical;
-                case Domain.StormSewer.CatalogConduitShapeEnum.MultiPlateElliptical:
+                case CatalogConduitShapeEnum.MultiPlateElliptical:
                     return (int)DWConduitShape.MultiPlateElliptical;
-                case Domain.StormSewer.CatalogConduitShapeEnum.CircularArch:
+                case CatalogConduitShapeEnum.CircularArch:
                     return (int)DWConduitShape.CircularArch;
-                case Domain.StormSewer.CatalogConduitShapeEnum.HorizontalPipeArch:
+                case CatalogConduitShapeEnum.HorizontalPipeArch:
                     return (int)DWConduitShape.HPA;
-                case Domain.StormSewer.CatalogConduitShapeEnum.VerticalPipeArch:
+                case CatalogConduitShapeEnum.VerticalPipeArch:
                     return (int)DWConduitShape.VPA;
-                case Domain.StormSewer.CatalogConduitShapeEnum.Semicircular:
+                case CatalogConduitShapeEnum.Semi_Circular:
                     return (int)DWConduitShape.Horizontal_HDPE;
-                case Domain.StormSewer.CatalogConduitShapeEnum.ProjecteOpeArch:
+                case CatalogConduitShapeEnum.ProjecteOpeArch:
                     return (int)DWConduitShape.ProjecteOpeArch;
-                case Domain.StormSewer.CatalogConduitShapeEnum.Downstream:
+                case CatalogConduitShapeEnum.Downstream:
                     return (int)DWConduitShape.VarapidDS;
-                case Domain.StormSewer.CatalogConduitShapeEnum.StructuralPipe:
+                case CatalogConduitShapeEnum.StructuralPipe:
                     return (int)DWConduitShape.StructuralPipe;
-                case Domain.StormSewer.CatalogConduitShapeEnum.Box:
+                case CatalogConduitShapeEnum.Box:
                     return (int)DWConduitShape.Box;
-                case Domain.StormSewer.CatalogConduitShapeEnum.Embankment:
+                case CatalogConduitShapeEnum.Embankment:
                     return (int)DWConduitShape.Embankment;
                 case CatalogConduitShapeEnum.DownstreamUserDefined:
                     break;
@@ -901,7 +901,7 @@ namespace Syrofen.Calculations.Dynamic
 
                         if (dwOutputReader.IsCalculationCanceled)
                         {
-                            IUserNotification userNotification = new CalculationUserNotification(-1, NotificationLevel.Info,
+                            IUserNotification userNotification = new CalculationUserNotification(-1, NotificationLevel.Information,
                                 MessageKeys.CSDCalcEngineAborted.ToString(), "HydraulicResults", -1, string.Empty, scenarioId);
 
                             UserNotifications.Add(new IUserNotification[1] { userNotification });
@@ -1001,7 +1001,7 @@ namespace Syrofen.Calculations.Dynamic
                     {
                         if (deArc.Count > 0)
                         {
-                            IHmIDToObjectDictionary arcToIdMap = (IHmIDToObjectDictionary)startNodeField.GetValues(deArc);
+                            IHmIDToObjectDictionary arcToIdMap = (IHmIDToObjectDictionary)startNodeField.GetValues((HmIDCollection)deArc);
 
                             IHmIDToObjectDictionaryEnumerator en = arcToIdMap.GetEnumerator();
                             while (en.MoveNext())
@@ -1067,12 +1067,12 @@ namespace Syrofen.Calculations.Dynamic
                 if (this.elementIdPressurePipeRisemap == null)
                 {
                     IScenario theScenario = (IScenario)domainDataSet.ScenarioManager.Element(this.calcScenarioId);
-                    int hydraulicAlternativeId = theScenario.AlternativeID((int)Syrofen.Domain.AlternativeTypeEnum.HydraulicAlternative);
+                    int hydraulicAlternativeId = theScenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
 
                     IField pressurePipeDiameterField = domainDataSet.FieldManager.AlternativeField("Physical_PipeDiameter", 4,
                         14, hydraulicAlternativeId);
 
-                    ((IUnitizedField)pressurePipeDiameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_mm_Small;
+                    ((IUnitizedField)pressurePipeDiameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
                     this.elementIdPressurePipeRisemap = pressurePipeDiameterField.GetValues();                    
                 }
                 return this.elementIdPressurePipeRisemap;

@@ -20,6 +20,9 @@ namespace Syrofen.Garvivik.Validation
     /// </summary>
     public class DataValidation : DataValidationBase
     {
+        /// <summary>The help ids that the manhole and catch-basin physical checks give their messages (written from those callers).</summary>
+        public enum ValidationMessageKey { Manhole_InvalidDimension = 1, Manhole_InvalidElevations }
+
         public DataValidation(DomainNetworkElementInput networkinput,
                               SupportElementElementInput supportinput,
                               IHydrologyHydraulicsRunner hhRunner,
@@ -118,7 +121,7 @@ namespace Syrofen.Garvivik.Validation
         {
             // The builder gets no notification manager, formatter map or owner window, so it
             // cannot report to the user or format numbers through this path.
-            return new NetworkBuilder(networkInput, inputData, (IUserNotificationManager)null, (IDictionary)null, (object)null);
+            return new global::Syrofen.Calculations.Dynamic.InputCreator.NetworkBuilder(networkInput, inputData, (IUserNotificationManager)null, (IDictionary)null, (object)null);
         }
         protected override int NumberOfPressurePipes
         {
@@ -171,7 +174,6 @@ namespace Syrofen.Garvivik.Validation
                     return TextManager.Current["Conduit"];
                 case DomainElementType.PondOutletStructureElementManager:
                     return TextManager.Current["PondOutletStructure"];
-                case DomainElementType.PondOutletStructureElementManager:
                 case DomainElementType.PumpElementManager:
                 case DomainElementType.PressurePipeElementManager:
                 default:

@@ -203,7 +203,7 @@ namespace Syrofen.Garvivik.Validation
 
 			// Releases the manhole element input. It is placed after the manhole, catch basin and
 			// gravity headloss checks so that those run first.
-			networkinput.DisposeElementInput((int)ModelingObjectType.Manhole);
+			networkinput.DisposeElementInput((int)DomainElementType.ManholeElementManager);
 			GC.Collect();
 
 			#region Validate Ponds
@@ -223,7 +223,7 @@ namespace Syrofen.Garvivik.Validation
 
 			// Releases the pond element input. It is placed after the pond, headwall and
 			// cross-section node checks.
-			networkinput.DisposeElementInput((int)ModelingObjectType.Pond);
+			networkinput.DisposeElementInput((int)DomainElementType.PondElementManager);
 			GC.Collect();
 
 			#region Validate Outfalls
@@ -248,7 +248,7 @@ namespace Syrofen.Garvivik.Validation
 
 			// Releases the conduit element input. It is placed after the conduit, channel and
 			// catchment checks.
-			networkinput.DisposeElementInput((int)ModelingObjectType.Conduit);
+			networkinput.DisposeElementInput((int)DomainElementType.ConduitElementManager);
 			GC.Collect();
 
 			#region Validate Outlet Structure Nodes
@@ -355,7 +355,7 @@ namespace Syrofen.Garvivik.Validation
 
 			if (controlSetId > 0)
 			{
-				ISupportElementManager controlSetManager = domainDataSet.SupportElementManager((int)SupportElementType.ControlSet);
+				ISupportElementManager controlSetManager = domainDataSet.SupportElementManager((int)SupportElementType.ControlSetElementManager);
 				if (controlSetManager.Exists(controlSetId))
 				{
 					IField logicalControlField = controlSetManager.SupportElementField("LogicalControlCollection");
@@ -380,15 +380,15 @@ namespace Syrofen.Garvivik.Validation
 
 			if (simulationWillUseControl)
 			{
-				IUserNotification userNotification = new CalculationUserNotification(
-					MessageKeys.SWRGSWMMLogicalControlsIgnored,
+				IUserNotification userNotification = new CalculationUserNotification(0,
 					NotificationLevel.Warning,
+					MessageKeys.SWRGSWMMLogicalControlsIgnored.ToString(),
 					"HydraulicsValidationSource",
 					domainDataSet.ScenarioManager.ActiveScenarioID,string.Empty,
 					domainDataSet.ScenarioManager.ActiveScenarioID,
 					new object[] { activeSolver, TextManager.Current["hmiactivesubnumericalengine_gvfpressureengine"] },
 					new Unit[] { Unit.None, Unit.None },
-					new string[] { string.Empty, string.Empty });
+					new string[] { string.Empty, string.Empty }, -1);
 
 				return userNotification;
 			}
@@ -475,7 +475,7 @@ namespace Syrofen.Garvivik.Validation
 		/// </summary>
 		public void CreateStatusForm(string filename)
 		{
-			progressindicator = new ProgressIndicatorForm();
+			progressindicator = new ProgressIndicatorForm(true);
 			statusmanager = new Syrofen.Support.User.StatusManager(filename, String.Empty, progressindicator);
 		}
 
@@ -601,9 +601,9 @@ namespace Syrofen.Garvivik.Validation
 			{
 				// The engine type is read from the calculation options on every access. It is not
 				// cached.
-				IField field = calcOptions.CalculationOptionsField("EngineType");
+				IField @field = calcOptions.CalculationOptionsField("EngineType");
 				int modelingId = calcOptions.Id;
-				return (CivilStormDynamicEngine_EngineTypeEnum)field.GetValue(modelingId);
+				return (CivilStormDynamicEngine_EngineTypeEnum)@field.GetValue(modelingId);
 			}
 		}
 		#endregion
@@ -1030,7 +1030,7 @@ namespace Syrofen.Garvivik.Validation
 			// is reported as an error before parsing is attempted.
 			if (outfallMan.Count > 0 && conduitMan.Count == 0 && channelMan.Count == 0 && NumberOfPressurePipes == 0)
 			{
-				IUserNotification userNotification = new CalculationUserNotification(MessageKeys.NetworkIsNotConnected, NotificationLevel.Error, "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture), 0, String.Empty, networkinput.DomainDataSet.ScenarioManager.ActiveScenarioID);
+				IUserNotification userNotification = new CalculationUserNotification(0, NotificationLevel.Error, MessageKeys.NetworkIsNotConnected.ToString(),  "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture), 0, String.Empty, networkinput.DomainDataSet.ScenarioManager.ActiveScenarioID);
 				this.UserNotificationList.Add(userNotification);
 			}
 
@@ -1038,7 +1038,7 @@ namespace Syrofen.Garvivik.Validation
 
 			if (!CheckIfThereIsErrorInUserNotifications())
 			{
-				NetworkBuilder networkBuilder = NewNetworkBuilder(networkinput, InputData);
+				global::Syrofen.Calculations.Dynamic.InputCreator.NetworkBuilder networkBuilder = NewNetworkBuilder(networkinput, InputData);
 
 				try
 				{
@@ -1090,7 +1090,7 @@ namespace Syrofen.Garvivik.Validation
 			{
 				if (boundaryIds.Count > 0)
 				{
-					IField startNodeIdField = domainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)DomainElementType.ConduitElementManager, (int)FieldCategory.StartStructure);
+					IField startNodeIdField = domainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ConduitElementManager);
 					// The boundary filters are cleared so the same collection can be reused for
 					// the link query. Without this, the active-boundary and boundary-type
 					// conditions would also be applied to links.
@@ -1125,7 +1125,7 @@ namespace Syrofen.Garvivik.Validation
 							while (enumerator.MoveNext())
 							{
 								int startNodeId = (int)enumerator.Value;
-								IUserNotification networkNodeNotConnectedmsg = new CalculationUserNotification(MessageKeys.OutfallMustBeStopNode, NotificationLevel.Error, "GenericEngineSource", startNodeId, String.Empty, scenarioId, new object[0], new Unit[0], new string[0]);
+								IUserNotification networkNodeNotConnectedmsg = new CalculationUserNotification(0, NotificationLevel.Error, MessageKeys.OutfallMustBeStopNode.ToString(),  "GenericEngineSource", startNodeId, String.Empty, scenarioId, new object[0], new Unit[0], new string[0], -1);
 								userNotificationList.Add(networkNodeNotConnectedmsg);
 
 							}
@@ -1172,7 +1172,7 @@ namespace Syrofen.Garvivik.Validation
 			IUserNotification item = null;
 			if (parsingResult == ParsingResultTypeEnum.ParsingResultType_Parsing_Not_Even_Attempted)
 			{
-				item = new CalculationUserNotification(MessageKeys.NetworkParsingNotAttempted, NotificationLevel.Error, "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture), 0, String.Empty, domainInput.DomainDataSet.ScenarioManager.ActiveScenarioID);
+				item = new CalculationUserNotification(0, NotificationLevel.Error, MessageKeys.NetworkParsingNotAttempted.ToString(),  "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture), 0, String.Empty, domainInput.DomainDataSet.ScenarioManager.ActiveScenarioID);
 				this.UserNotificationList.Add(item);
 			}
 			else if (parsingResult == ParsingResultTypeEnum.ParsingResultType_Parsing_Done_Successfully_With_Discovered_Isolated_Nodes)
@@ -1200,8 +1200,8 @@ namespace Syrofen.Garvivik.Validation
 				// element 0 otherwise.
 				if (numOfIsoloatedNodes > 0)
 				{
-					item = new CalculationUserNotification(MessageKeys.TopologyMsg_NetworkNodesAreNotConnected,
-						NotificationLevel.Error, "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture),
+					item = new CalculationUserNotification(0, NotificationLevel.Error, MessageKeys.TopologyMsg_NetworkNodesAreNotConnected.ToString(),
+						 "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture),
 						fldNetworkParser.GetIsolatedNodeId(0),
 						((int)MessageKeys.TopologyMsg_IsolatedNodes).ToString(CultureInfo.InvariantCulture),
 						domainInput.DomainDataSet.ScenarioManager.ActiveScenarioID,
@@ -1211,8 +1211,8 @@ namespace Syrofen.Garvivik.Validation
 				}
 				else
 				{
-					item = new CalculationUserNotification(MessageKeys.TopologyMsg_NetworkNodesAreNotConnected,
-						NotificationLevel.Error, "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture),
+					item = new CalculationUserNotification(0, NotificationLevel.Error, MessageKeys.TopologyMsg_NetworkNodesAreNotConnected.ToString(),
+						 "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture),
 						0,
 						((int)MessageKeys.TopologyMsg_IsolatedNodes).ToString(CultureInfo.InvariantCulture),
 						domainInput.DomainDataSet.ScenarioManager.ActiveScenarioID,
@@ -1225,7 +1225,7 @@ namespace Syrofen.Garvivik.Validation
 			}
 			else if (parsingResult == ParsingResultTypeEnum.ParsingResultType_Topology_Generated_With_Errors)
 			{
-				item = new CalculationUserNotification(MessageKeys.NetworkIsNotConnected, NotificationLevel.Error, "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture), 0, String.Empty, domainInput.DomainDataSet.ScenarioManager.ActiveScenarioID);
+				item = new CalculationUserNotification(0, NotificationLevel.Error, MessageKeys.NetworkIsNotConnected.ToString(),  "HydraulicsValidationSource".ToString(CultureInfo.InvariantCulture), 0, String.Empty, domainInput.DomainDataSet.ScenarioManager.ActiveScenarioID);
 				this.UserNotificationList.Add(item);
 			}
 		}
@@ -1283,7 +1283,7 @@ namespace Syrofen.Garvivik.Validation
 					{
 						int Physical_UpstreamPondID = networkinput.PondOutletStructureElementInput().Physical_UpstreamPondID( startNodeId );
 						PondOutletStructureElement pondStruct = ( PondOutletStructureElement )networkinput.DomainDataSet.PondOutletStructureElementManager.Element( startNodeId );
-						ReferenceField pondCompositeOutletTypeFieldObject = new ReferenceField( ( IEditField )networkinput.DomainDataSet.FieldManager.DomainElementField( "PondCompositeOutletType_CompositeOutletStrucuteID", ( int ) DomainElementType.PondElementManager, ( int ) FieldCategory.Physical ) );
+						ReferenceField pondCompositeOutletTypeFieldObject = new ReferenceField( ( IEditField )networkinput.DomainDataSet.FieldManager.DomainElementField( "PondCompositeOutletType_CompositeOutletStrucuteID", ( int ) AlternativeType.PhysicalAlternative, ( int ) DomainElementType.PondElementManager ) );
 
 						outletEleList.Add( pondStruct );
 						DomainElementType linkdomainType = ( DomainElementType ) elementIdTypeTable[linkID];
@@ -1326,7 +1326,7 @@ namespace Syrofen.Garvivik.Validation
 						networkinput.PondOutletStructureElementInput().PondOutletDataType( startNodeId ) == PondOutletDataTypeEnum.PondOutletDataTypeEnum_CompositeOutlet )
 					{
 						int Physical_UpstreamPondID = networkinput.PondOutletStructureElementInput().Physical_UpstreamPondID( startNodeId );
-						ReferenceField pondCompositeOutletTypeFieldObject = new ReferenceField( ( IEditField )networkinput.DomainDataSet.FieldManager.DomainElementField( "PondCompositeOutletType_CompositeOutletStrucuteID", ( int ) DomainElementType.PondElementManager, ( int ) FieldCategory.Physical ) );
+						ReferenceField pondCompositeOutletTypeFieldObject = new ReferenceField( ( IEditField )networkinput.DomainDataSet.FieldManager.DomainElementField( "PondCompositeOutletType_CompositeOutletStrucuteID", ( int ) AlternativeType.PhysicalAlternative, ( int ) DomainElementType.PondElementManager ) );
 						PondOutletStructureElement pondStruct = ( PondOutletStructureElement )networkinput.DomainDataSet.PondOutletStructureElementManager.Element( startNodeId );
 
 						outletEleList.Add( pondStruct );

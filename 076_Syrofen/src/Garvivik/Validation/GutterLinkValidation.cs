@@ -93,7 +93,7 @@ namespace Syrofen.Garvivik.Validation
 
 			//0 is conventional,1 is trape, 2 is irregular, 3 is parabolic, 4 is vshapedconventional,5 is vshapedparabolic
 			GutterShapeTypeEnum gutterShapeType =
-				NetworkInput.GutterLinkElementInput().GutterShape(gutterId);
+				(GutterShapeTypeEnum)NetworkInput.GutterLinkElementInput().GutterShape(gutterId);
 
 			// Six points per curve, slots 0 to 5. The shape cases below fill them and index 5
 			// directly, so the size must stay 6.
@@ -104,7 +104,7 @@ namespace Syrofen.Garvivik.Validation
 
 			// if CatalogGutterID is not set then gutter link is invalid
 			GutterLinkGutterType gutterLinkGutterType =
-				NetworkInput.GutterLinkElementInput().GutterLinkGutterType(gutterId);
+				(GutterLinkGutterType)NetworkInput.GutterLinkElementInput().GutterLinkGutterType(gutterId);
 			CatalogGutterElement catalogGutterElement = null;
 			CatchBasinElement catchBasinElement = null;
 			bool bIsCatalogGutterType = false;
@@ -113,7 +113,7 @@ namespace Syrofen.Garvivik.Validation
 			// Which source supplies the cross section, in order of choice: a catalog gutter named
 			// by the link, a catalog gutter named by the catch basin, the catch basin's own shape,
 			// or the link's own fields.
-			if (gutterLinkGutterType == GutterLinkGutterType.CatalogGutterType)
+			if (gutterLinkGutterType == GutterLinkGutterType.CatalogGutter)
 			{
 				bIsCatalogGutterType = true;
 				catalogGutterID =
@@ -128,7 +128,7 @@ namespace Syrofen.Garvivik.Validation
 					(CatalogGutterElement)
 					NetworkInput.DomainDataSet.CatalogGutterElementManager.Element(catalogGutterID);
 
-				gutterShapeType = catalogGutterElement.GutterShapeType;
+				gutterShapeType = (GutterShapeTypeEnum)catalogGutterElement.GutterShapeType;
 
 			}
 			else if (gutterLinkGutterType == GutterLinkGutterType.UpstreamCatchBasinGutter
@@ -185,7 +185,7 @@ namespace Syrofen.Garvivik.Validation
 						(CatalogGutterElement)
 						NetworkInput.DomainDataSet.CatalogGutterElementManager.Element(catalogGutterID);
 
-					gutterShapeType = catalogGutterElement.GutterShapeType;
+					gutterShapeType = (GutterShapeTypeEnum)catalogGutterElement.GutterShapeType;
 				}
 				else
 				{
@@ -197,7 +197,7 @@ namespace Syrofen.Garvivik.Validation
 			//
 			switch (gutterShapeType)
 			{
-				case GutterShapeTypeEnum.Trapezoidal:
+				case GutterShapeTypeEnum.TrapezoidalGutter:
 					double gutterBottomWidth = 0;
 					double gutterMaximumDepth = 0;
 					double gutterLeftSlope = 0;
@@ -278,7 +278,7 @@ namespace Syrofen.Garvivik.Validation
 					}
 
 					break;
-				case GutterShapeTypeEnum.Conventional:
+				case GutterShapeTypeEnum.ConventionalGutter:
 					double roadCrossSlop = 0;
 					double gutterMaxDepth = 0;
 					bool hasGutterDepressedAbility = false;
@@ -352,7 +352,7 @@ namespace Syrofen.Garvivik.Validation
 					gutterDepthSpreadCurve[0] = 0;
 
 					break;
-				case GutterShapeTypeEnum.Parabolic:
+				case GutterShapeTypeEnum.ParabolicGutter:
 					double gutterParabolicWidth = 0;
 					double gutterParabolicHeight = 0;
 					if (bIsCatalogGutterType)
@@ -499,7 +499,7 @@ namespace Syrofen.Garvivik.Validation
 						int supportElementId = catalogGutterElement.Id;
 						irregularGutterCrossSectionField =
 							NetworkInput.DomainDataSet.SupportElementManager(
-							(int)SupportElementTypeList.Catalog_Gutter_Element).
+							(int)SupportElementType.CatalogGutter).
 							SupportElementField(
 							"IrregularGutterCrossSection");
 						eleCurveValue =
@@ -558,7 +558,7 @@ namespace Syrofen.Garvivik.Validation
 
 								irregularGutterCrossSectionField =
 									NetworkInput.DomainDataSet.SupportElementManager(
-									(int)SupportElementTypeList.Catalog_Gutter_Element).
+									(int)SupportElementType.CatalogGutter).
 									SupportElementField(
 									"IrregularGutterCrossSection");
 								eleCurveValue =
@@ -770,7 +770,7 @@ namespace Syrofen.Garvivik.Validation
 			int scenarioID, DomainNetworkElementInput networkInput, ref GVFGutter gvfGutter,
 			int gutterID, IList userNotifications, IDictionary numericFormatterMap, bool inCalculation)
 		{
-			DomainElementFieldCollection gutterShapeFieldCollection =
+			IField gutterShapeFieldCollection =
 				networkInput.DomainDataSet.GutterLinkElementManager.DomainElementField(
 				"GutterShape", "Physical");
 
@@ -806,19 +806,19 @@ namespace Syrofen.Garvivik.Validation
 
 					break;
 
-				case GutterShapeTypeEnum.Conventional:
+				case GutterShapeTypeEnum.ConventionalGutter:
 					ValidateUserDefinedConventionalGutterData(
 						scenarioID, networkInput, ref gvfGutter, gutterID,
 						userNotifications, numericFormatterMap, inCalculation);
 					break;
 
-				case GutterShapeTypeEnum.Trapezoidal:
+				case GutterShapeTypeEnum.TrapezoidalGutter:
 					ValidateUserDefinedTrapezoidalShapeData(scenarioID,
 						networkInput, ref gvfGutter, gutterID,
 						userNotifications, numericFormatterMap, inCalculation);
 					break;
 
-				case GutterShapeTypeEnum.Parabolic:
+				case GutterShapeTypeEnum.ParabolicGutter:
 					ValidateUserDefinedParabolicGutterData(scenarioID,
 						networkInput, ref gvfGutter, gutterID,
 						userNotifications, numericFormatterMap, inCalculation);
@@ -834,14 +834,14 @@ namespace Syrofen.Garvivik.Validation
 			int catchBasinID, IList userNotificationList,
 			IDictionary numericFormatterMap, bool inCalculation)
 		{
-			DomainElementFieldCollection gutterLeftSideSlopeElementField =
+			IField gutterLeftSideSlopeElementField =
 				networkInput.DomainDataSet.GutterLinkElementManager.DomainElementField(
 				"GutterShapeType_LeftSideSlope",
 				"Physical");
 			double leftSideSlope = (double)gutterLeftSideSlopeElementField.GetValue(catchBasinID);
 			gvfGutter.LeftSideSlope = leftSideSlope;
 
-			DomainElementFieldCollection gutterRightSideSlopeElementField =
+			IField gutterRightSideSlopeElementField =
 				networkInput.DomainDataSet.GutterLinkElementManager.DomainElementField(
 				"GutterShapeType_RightSideSlope",
 				"Physical");
@@ -849,7 +849,7 @@ namespace Syrofen.Garvivik.Validation
 			gvfGutter.RightSideSlope = rightSideSlope;
 
 
-			DomainElementFieldCollection gutterBottomWidthElementField =
+			IField gutterBottomWidthElementField =
 				networkInput.DomainDataSet.GutterLinkElementManager.DomainElementField(
 				"Physical_DitchBottomWidth",
 				"Physical");
@@ -874,7 +874,7 @@ namespace Syrofen.Garvivik.Validation
 			if (gvfGutter.UseUpInletGutterData == false)
 				return;
 
-			DomainElementFieldCollection parabolicHeightElementField =
+			IField parabolicHeightElementField =
 				networkInput.DomainDataSet.GutterLinkElementManager.DomainElementField(
 				"ParabolicGutterType_Height",
 				"Physical");
@@ -883,7 +883,7 @@ namespace Syrofen.Garvivik.Validation
 			gvfGutter.ParabolicHeight = parabolicHeight;
 
 
-			DomainElementFieldCollection parabolicWidthElementField =
+			IField parabolicWidthElementField =
 				networkInput.DomainDataSet.GutterLinkElementManager.DomainElementField(
 				"ParabolicGutterType_Width",
 				"Physical");
@@ -939,7 +939,7 @@ namespace Syrofen.Garvivik.Validation
 		{
 			ISupportElementManager catalogGutterSupportElementManger =
 				networkInput.DomainDataSet.SupportElementManager(
-				(int)SupportElementTypeList.Catalog_Gutter_Element);
+				(int)SupportElementType.CatalogGutter);
 
 			GutterShapeTypeEnum gutterShapeType =
 				(GutterShapeTypeEnum)catalogGutterSupportElementManger.SupportElementField(
@@ -970,19 +970,19 @@ namespace Syrofen.Garvivik.Validation
 						numericFormatterMap, inCalculation);
 					break;
 
-				case GutterShapeTypeEnum.Conventional:
+				case GutterShapeTypeEnum.ConventionalGutter:
 					ValidateConventionalCatalogGutterReferenceData(scenarioID,
 						networkInput, ref gvfGutter, gutterCatalogID,
 						userNotifications, numericFormatterMap, inCalculation);
 					break;
 
-				case GutterShapeTypeEnum.Trapezoidal:
+				case GutterShapeTypeEnum.TrapezoidalGutter:
 					ValidateTrapezoidalCatalogGutterReferenceData(scenarioID,
 						networkInput, inlet, ref gvfGutter, gutterCatalogID,
 						userNotifications, numericFormatterMap, inCalculation);
 					break;
 
-				case GutterShapeTypeEnum.Parabolic:
+				case GutterShapeTypeEnum.ParabolicGutter:
 					ValidateParabolicCatalogGutterReferenceData(scenarioID,
 						networkInput, ref gvfGutter, gutterCatalogID,
 						userNotifications, numericFormatterMap, inCalculation);
@@ -1019,7 +1019,7 @@ namespace Syrofen.Garvivik.Validation
 
 			ISupportElementManager catalogGutterSupportElementManger =
 				networkInput.DomainDataSet.SupportElementManager(
-				(int)SupportElementTypeList.Catalog_Gutter_Element);
+				(int)SupportElementType.CatalogGutter);
 			IUnitizedField leftSideSlopeValue = (IUnitizedField)catalogGutterSupportElementManger.SupportElementField(
 				"GutterShapeType_LeftSideSlope");
 			leftSideSlopeValue.WorkingUnitIndex = UnitConversionManager.UnitIndex.HorizontalPerVertical;
@@ -1073,7 +1073,7 @@ namespace Syrofen.Garvivik.Validation
 		{
 			ISupportElementManager catalogGutterSupportElementManger =
 				networkInput.DomainDataSet.SupportElementManager(
-				(int)SupportElementTypeList.Catalog_Gutter_Element);
+				(int)SupportElementType.CatalogGutter);
 
 			//getting conventionalGtter data from catalog gutter element
 			IUnitizedField roadCrossSlopValue = (IUnitizedField)catalogGutterSupportElementManger.
@@ -1122,7 +1122,7 @@ namespace Syrofen.Garvivik.Validation
 		{
 			ISupportElementManager catalogGutterSupportElementManger =
 				networkInput.DomainDataSet.SupportElementManager(
-				(int)SupportElementTypeList.Catalog_Gutter_Element);
+				(int)SupportElementType.CatalogGutter);
 
 			IUnitizedField heightValue = (IUnitizedField)catalogGutterSupportElementManger.SupportElementField(
 				"ParabolicGutterType_Height");

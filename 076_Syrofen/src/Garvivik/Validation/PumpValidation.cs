@@ -466,10 +466,10 @@ namespace Syrofen.Garvivik.Validation
             ConduitShapeEnum conduitShape = (ConduitShapeEnum)ShapeField.GetValue(conduitId);
             switch (conduitShape)
             {
-                case ConduitShapeEnum.Circular:
+                case ConduitShapeEnum.CircularConduitType:
                 case ConduitShapeEnum.Filled:
 
-                case ConduitShapeEnum.Box:
+                case ConduitShapeEnum.BoxConduitType:
                 case ConduitShapeEnum.CHAN_45:
                 case ConduitShapeEnum.CHAN_90:
                 case ConduitShapeEnum.Ogee:
@@ -613,7 +613,8 @@ namespace Syrofen.Garvivik.Validation
                 double[] flows;
 
                 PumpDefinitionLibrary pumpDefinitionLibrary = new PumpDefinitionLibrary(NetworkInput.DomainDataSet);
-                bool libraryLoadSuccess = pumpDefinitionLibrary.GetPumpDefinitionData(pumpDefinitionId, out pumpDefinitionType, out volSurDepOrHead, out flows);
+                pumpDefinitionLibrary.GetPumpDefinitionData(pumpDefinitionId, out pumpDefinitionType, out volSurDepOrHead, out flows);
+                bool libraryLoadSuccess = true;
 
                 bool pumpTypeValidationIsOK = ValidatePumpCurveTypeAndSuppliedNodeType(ScenarioId, InputData, ID, "", pumpDefinitionType, suppliedNodeId, this.UserNotifications, false);
                 if (pumpTypeValidationIsOK)

@@ -86,19 +86,19 @@ namespace Syrofen.Garvivik.Validation
         {
             switch (NetworkInput.WetWellElementInput().TankSection(id))
             {
-                case TankSectionType.DepthArea:
+                case TankSectionType.DepthAreaTankSectionType:
                     ValidateDepthAreaType();
                     break;
                 case TankSectionType.Constant:
                     ValidateConstantAreaType();
                     break;
-                case TankSectionType.Circular:
+                case TankSectionType.CircularTankSectionType:
                     ValidateCircularType();
                     break;
                 case TankSectionType.VariableVolume:
                     ValidateVariableVolumeType();
                     break;
-                case TankSectionType.VolumeFunction:
+                case TankSectionType.VolumeFunctionTankSectionType:
                 case TankSectionType.Coefficients:
                     ValidateVolumeFunctionType();
                     break;
@@ -146,7 +146,7 @@ namespace Syrofen.Garvivik.Validation
             double totalVolume;
             double[] dDepths, dAreas;
             VolumeHelper volumehelper = new VolumeHelper(NetworkInput.DomainDataSet);
-            volumehelper.GetElevationVolumeCurveFromVariableVolume(ID, UnitConversionManager.UnitIndex.Meters, UnitConversionManager.UnitIndex.Volume, out dDepths, out dAreas, out totalVolume);
+            volumehelper.GetElevationVolumeCurveFromVariableVolume(ID, UnitConversionManager.UnitIndex.Meters, UnitConversionManager.UnitIndex.CubicFeet, out dDepths, out dAreas, out totalVolume);
             ValidateWetwellTotalVolume(scenarioId, totalVolume, ID, UserNotifications, false);
             // Fewer than two points only adds a notification. Execution still falls through to the
             // curve check below, which then runs on the short arrays.
@@ -200,11 +200,11 @@ namespace Syrofen.Garvivik.Validation
             double basePointSewerLevel = networkinput.WetWellElementInput().Physical_TankBaseElevation(id);
             switch (networkinput.WetWellElementInput().TankSection(id))
             {
-                case TankSectionType.VolumeFunction:
+                case TankSectionType.VolumeFunctionTankSectionType:
                 case TankSectionType.Coefficients:
                 case TankSectionType.Constant:
                 case TankSectionType.VariableVolume:
-                case TankSectionType.Circular:
+                case TankSectionType.CircularTankSectionType:
                     switch (networkinput.WetWellElementInput().OperatingRangeType(id))
                     {
                         // Tank levels
@@ -229,7 +229,7 @@ namespace Syrofen.Garvivik.Validation
                             break;
                     }
                     break;
-                case TankSectionType.DepthArea:
+                case TankSectionType.DepthAreaTankSectionType:
                     // The top is first measured from the tank base. After that, the operating
                     // range switch replaces the invert, but it never touches the top that was
                     // computed from the base.
@@ -289,7 +289,7 @@ namespace Syrofen.Garvivik.Validation
             if ((int)InflowCountField.GetValue(ID) > 0)
             {
                 ICollectionFieldListManager pInflow = WetWellElement.InflowList;
-                InflowValidation.Validate(scenarioId, networkinput.DomainDataSet.WetWellElementManager.InflowListField, pInflow,
+                InflowValidation.Validate(scenarioId, (IInflowListCollectionField)networkinput.DomainDataSet.WetWellElementManager.InflowListField, pInflow,
                                             DomainElementType.WetWellElementManager, id, inputData, UserNotifications, NumericFormatterMap, false);
             }
         }
@@ -568,7 +568,7 @@ IList userNotificationList, IDictionary numericFormatterMap, bool inCalculation)
 			{
 				// The operating range type is read again here so that the message names either
 				// elevations or levels, matching the way the user entered the range.
-				IField opType = inputData.DomainDataSet.FieldManager.DomainElementField("OperatingRangeType", (int)ModelingObjectKeys.PhysicalGroup, (int)DomainElementType.WetWellElementManager);
+				IField opType = inputData.DomainDataSet.FieldManager.DomainElementField("OperatingRangeType", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.WetWellElementManager);
 				OperatingRangeTypeEnum type = (OperatingRangeTypeEnum)opType.GetValue(nodeId);
 				String max, min;
 				if (type == OperatingRangeTypeEnum.Elevation)

@@ -549,12 +549,12 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 									stationValuesArray,
 									(DomainElementType)crossSecOriginalDomainElementTypeId,
 									FileCreator.UserNotificationList,
-									FileCreator.NumericFormatterMap);
+									FileCreator.NumericFormatterMap, true);
 												
 								Syrofen.Garvivik.Validation.LinkValidation.ValidateIrregularChannelHasCrossSectionArea(ScenarioId,
 									crossSectionNodeId,
 									elevationValuesArray,
-									FileCreator.UserNotificationList);
+									FileCreator.UserNotificationList, true);
 							}
 							// An open irregular section is reported as minus its number of
 							// elevation/width pairs, so 8 pairs give -8. Any negative return
@@ -618,9 +618,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 								IField classSizeCollectionGuidField = classSizeCollection.Field("ClassSizeCollection_Guid");
 
 								FilterContextCollection filterContexts = new FilterContextCollection();
-								filterContexts.Add(classSizeCollectionGuidField, ComparisonOperator.Equals, classSize);
+								filterContexts.Add(classSizeCollectionGuidField, ComparisonOperator.EqualTo, classSize);
 
-								HmIDCollection guidIds = (HmIDCollection)classSizeCollection.SelectElementIDs(new SortContextCollection(), filterContexts);
+								HmIDCollection guidIds = (HmIDCollection)((Syrofen.Domain.ISelectableManager)classSizeCollection).SelectElementIDs(new SortContextCollection(), filterContexts);
 								// Data is written only when exactly one class-size row matches. No
 								// match or duplicate matches write nothing.
 								if (guidIds != null && guidIds.Count == 1)
@@ -711,12 +711,12 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						stationValuesArray,
 						DomainElementType.CatalogPipe,
 						FileCreator.UserNotificationList,
-						FileCreator.NumericFormatterMap);
+						FileCreator.NumericFormatterMap, true);
 												
 					Syrofen.Garvivik.Validation.LinkValidation.ValidateIrregularChannelHasCrossSectionArea(ScenarioId,
 						id,
 						elevationValuesArray,
-						FileCreator.UserNotificationList);
+						FileCreator.UserNotificationList, true);
 				}
 
 				// Uses the same open-irregular encoding as the node case: minus the pair count.
@@ -749,7 +749,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					leftSlope,
 					rightSlope,
 					FileCreator.UserNotificationList,
-					FileCreator.NumericFormatterMap);
+					FileCreator.NumericFormatterMap, true);
 
 			WriteDouble(" {0, 7:G}", invertElev);
 			WriteDouble(" {0, 7:G}", bottomWidth);
@@ -847,16 +847,16 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						// Otherwise nothing is written.
 						if (!string.IsNullOrEmpty(classSize)) 
 						{
-							FieldManager catalogFieldManager = NetworkInput.DomainDataSet.FieldManager;
+							IFieldManager catalogFieldManager = NetworkInput.DomainDataSet.FieldManager;
 							IField classSizeCollectionField = catalogFieldManager.SupportElementField("ClassSizeCollection", "CatalogConduit");
 							ICollectionFieldListManager classSizeCollection = (ICollectionFieldListManager)classSizeCollectionField.GetValue(id);
 
 							IField classSizeCollectionGuidField = classSizeCollection.Field("ClassSizeCollection_Guid");
 
 							FilterContextCollection filterContexts = new FilterContextCollection();
-							filterContexts.Add(classSizeCollectionGuidField, ComparisonOperator.Equals, classSize);
+							filterContexts.Add(classSizeCollectionGuidField, ComparisonOperator.EqualTo, classSize);
 
-							HmIDCollection guidIds = (HmIDCollection)classSizeCollection.SelectElementIDs(new SortContextCollection(), filterContexts);
+							HmIDCollection guidIds = (HmIDCollection)((Syrofen.Domain.ISelectableManager)classSizeCollection).SelectElementIDs(new SortContextCollection(), filterContexts);
 							// Exactly one matching row is required. Otherwise nothing is written.
 							if (guidIds != null && guidIds.Count == 1)
 							{
@@ -950,7 +950,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 			switch(NetworkInput.ConduitElementInput().ConduitType(conduitId))
 			{
-				case ConduitTypeEnum.Catalog:
+				case ConduitTypeEnum.CatalogConduit:
 					int catalogPipeId = NetworkInput.ConduitElementInput().CatalogPipeType_CatalogPipeID(conduitId);
 					int numOfBarrels = NetworkInput.ConduitElementInput().Physical_NumberOfBarrels(conduitId);
 					bool applyCulvert = NetworkInput.ConduitElementInput().isCulvert(conduitId);
@@ -967,7 +967,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					Syrofen.Garvivik.Validation.HydraulicValidationBase.CreateUserNotification(ScenarioId,
 						conduitId,NotificationLevel.Warning, 
 						MessageKeys.NaturalConduitNotSupportedForUnsteadyValidation,
-						FileCreator.UserNotificationList);
+						FileCreator.UserNotificationList, true);
 					break;
 			}
 			return 0;
@@ -984,11 +984,11 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				// duplicated by the data pass.
 				IField workingLinkListIsDivertedLinkField = NetworkInput.DomainDataSet.FieldManager.DomainElementField("Physical_IsDivertedLink", 4, 3);
 				if ((bool)workingLinkListIsDivertedLinkField.GetValue(conduitId))
-					Syrofen.Garvivik.Validation.ConduitValidation.CreateExplictEngineOnlySupportsDiversionLink(conduitId,FileCreator.UserNotificationList);
+					Syrofen.Garvivik.Validation.ConduitValidation.CreateExplictEngineOnlySupportsDiversionLink(conduitId,FileCreator.UserNotificationList, true);
 			}
 			switch(conduitShape)
 			{
-				case ConduitShapeEnum.Circular:
+				case ConduitShapeEnum.CircularConduitType:
 					if (onlyWriteType)
 					{
 						return GetKSFBWithConduitIdAndType(conduitId, KSFB_Circular);								
@@ -1001,7 +1001,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					}
 				
 					break;
-				case ConduitShapeEnum.Box:
+				case ConduitShapeEnum.BoxConduitType:
 					if (onlyWriteType)
 					{
 						return GetKSFBWithConduitIdAndType(conduitId,KSFB_Box);
@@ -1056,9 +1056,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				case ConduitShapeEnum.Arch:
 					ArchDataTypeEnum archDataType = (ArchDataTypeEnum)ArchDataTypeField.GetValue(conduitId);
 					if (archDataType == ArchDataTypeEnum.RiseSpan)
-						Syrofen.Garvivik.Validation.ConduitValidation.CreateExplictEngineOnlySupportRiseSpanArch(conduitId,FileCreator.UserNotificationList);
+						Syrofen.Garvivik.Validation.ConduitValidation.CreateExplictEngineOnlySupportRiseSpanArch(conduitId,FileCreator.UserNotificationList, true);
 					return 0; // short circuit to nothing.
-				case ConduitShapeEnum.PipeArch:
+				case ConduitShapeEnum.PipeArchConduitType:
 					if (onlyWriteType)
 					{
 						return GetKSFBWithConduitIdAndType(conduitId, KSFB_PipeArch);
@@ -1082,7 +1082,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						return KSFB_Parabola;
 					WriteConduitInvertSpanRise(conduitId, invert);
 					break;
-				case ConduitShapeEnum.Parabolic:
+				case ConduitShapeEnum.ParabolicChannelType:
 					if (onlyWriteType)
 					{
 						return GetKSFBWithConduitIdAndType(conduitId, KSFB_SemiCircular);
@@ -1090,7 +1090,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 					WriteConduitInvertRise(conduitId, invert);
 					break;
-				case ConduitShapeEnum.Catenary: 
+				case ConduitShapeEnum.CatenaryConduitType: 
 					if (onlyWriteType)
 					{
 						return GetKSFBWithConduitIdAndType(conduitId, KSFB_Catenary);
@@ -1101,7 +1101,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 					}
 					break;
-				case ConduitShapeEnum.Gothic:
+				case ConduitShapeEnum.GothicConduitType:
 					if (onlyWriteType)
 					{
 						return GetKSFBWithConduitIdAndType(conduitId, KSFB_Gothic);
@@ -1121,7 +1121,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						WriteConduitInvertSpanRise(conduitId, invert);
 					}
 					break;
-				case ConduitShapeEnum.Trapezoidal:
+				case ConduitShapeEnum.TrapezoidalConduitType:
 					if (onlyWriteType)
 					{
 						// A user-defined trapezoidal conduit is reported with the triangle code,
@@ -1133,7 +1133,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						WriteConduitInvertSpanRise(conduitId, invert);
 					}
 					break;
-				case ConduitShapeEnum.Generic:
+				case ConduitShapeEnum.GenericConduitType:
 					ConduitElement conduit = (ConduitElement)NetworkInput.DomainDataSet.ConduitElementManager.Element(conduitId);
 					return WriteGenericConduitTypeAndData(conduitId, conduit, invert, onlyWriteType);
 				case ConduitShapeEnum.Irregular:
@@ -1218,7 +1218,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		private int GetKSFBWithConduitIdAndType(int conduitId, int ksfb)
 		{
 			int numOfBarrels = NetworkInput.ConduitElementInput().Physical_NumberOfBarrels(conduitId);
-			Syrofen.Garvivik.Validation.ConduitValidation.ValidateNumberOfBarrels(ScenarioId,conduitId,numOfBarrels,FileCreator.UserNotificationList);
+			Syrofen.Garvivik.Validation.ConduitValidation.ValidateNumberOfBarrels(ScenarioId,conduitId,numOfBarrels,FileCreator.UserNotificationList, true);
 			return GetKSFBWithNumberOfBarrels(numOfBarrels, ksfb);
 		}
 
@@ -1313,7 +1313,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				// still returned.
 				if (irregularType.IrregularChannelCollectionCount < 3)
 				{
-					Syrofen.Garvivik.Validation.LinkValidation.CreateNoStationElevationCurveNotification(ScenarioId, conduitId, FileCreator.UserNotificationList);
+					Syrofen.Garvivik.Validation.LinkValidation.CreateNoStationElevationCurveNotification(ScenarioId, conduitId, FileCreator.UserNotificationList, true);
 				}
 
 				ICollectionFieldListManager generic = irregularType.IrregularChannelCollection;
@@ -1340,12 +1340,12 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						stationValuesArray,
 						DomainElementType.ConduitElementManager,
 						FileCreator.UserNotificationList,
-						FileCreator.NumericFormatterMap);
+						FileCreator.NumericFormatterMap, true);
 												
 					Syrofen.Garvivik.Validation.LinkValidation.ValidateIrregularChannelHasCrossSectionArea(ScenarioId,
 						conduitId,
 						elevationValuesArray,
-						FileCreator.UserNotificationList);
+						FileCreator.UserNotificationList, true);
 				}
 
 				// Uses the same open-irregular encoding: minus the pair count. A return of 0 would
@@ -1384,7 +1384,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			{
 				InputData.GetIrregularClosedSectionElevationWidthCurve(conduitId, out heights, out widths);
 				if ( heights.Length < 2)
-					Syrofen.Garvivik.Validation.ConduitValidation.CreateIrregularClosedSectionNoElevWidthCurveNotification(ScenarioId,conduitId,FileCreator.UserNotificationList);
+					Syrofen.Garvivik.Validation.ConduitValidation.CreateIrregularClosedSectionNoElevWidthCurveNotification(ScenarioId,conduitId,FileCreator.UserNotificationList, true);
 				// A closed irregular section is reported as -1000 minus the number of curve
 				// points. For example, 12 height/width pairs give -1012. This keeps it distinct
 				// from the open irregular code -n, as long as an open curve has fewer than 1000
@@ -1422,7 +1422,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			{
 				InputData.GetCatalogConduitIrregularClosedSectionElevationWidthCurve(catalogConduitId,cflm,rowID,out heights, out widths);
 				if ( heights.Length < 2)
-					Syrofen.Garvivik.Validation.ConduitValidation.CreateIrregularClosedSectionNoElevWidthCurveNotification(ScenarioId,catalogConduitId,FileCreator.UserNotificationList);
+					Syrofen.Garvivik.Validation.ConduitValidation.CreateIrregularClosedSectionNoElevWidthCurveNotification(ScenarioId,catalogConduitId,FileCreator.UserNotificationList, true);
 				int returnValue = ClosedIrregularCrossSectionNumber - heights.Length;
 				return returnValue;
 			}
@@ -1482,12 +1482,12 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			IField classSizeCollectionGuidField = classSizeCollection.Field("ClassSizeCollection_Guid");
 			
 			FilterContextCollection filterContexts = new FilterContextCollection();
-			filterContexts.Add(classSizeCollectionGuidField, ComparisonOperator.Equals, classSize);
+			filterContexts.Add(classSizeCollectionGuidField, ComparisonOperator.EqualTo, classSize);
 
 
 			CatalogConduitShapeEnum catalogShape = catEle.CatalogConduitShape;
 
-			HmIDCollection guidIds = (HmIDCollection)classSizeCollection.SelectElementIDs(new SortContextCollection(), filterContexts);
+			HmIDCollection guidIds = (HmIDCollection)((Syrofen.Domain.ISelectableManager)classSizeCollection).SelectElementIDs(new SortContextCollection(), filterContexts);
 			int rowIndex = -1;
 			// An irregular catalog section has no class-size row, so rowIndex stays -1. Every
 			// other shape requires at least one matching row, or guidIds[0] throws.
@@ -1808,7 +1808,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						trapezoidLeftSideSlope,
 						trapezoidRightSideSlope,
 						FileCreator.UserNotificationList,
-						FileCreator.NumericFormatterMap);
+						FileCreator.NumericFormatterMap, true);
 					break;
 					#endregion
 	
@@ -1869,7 +1869,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				rise,
 				span,
 				FileCreator.UserNotificationList,
-				FileCreator.NumericFormatterMap);
+				FileCreator.NumericFormatterMap, true);
 
 			return 0;
 		}

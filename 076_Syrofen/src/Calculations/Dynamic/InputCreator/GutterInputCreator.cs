@@ -102,7 +102,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				// if downstream is a headwall / Weir and its bc type is 4, then weir/ headwall downstream
 				if (InputData.GetDomainElementType(downstrNodeId) == DomainElementType.Headwall)
 				{
-					IDomainElementManager weirHeadwallMan = NetworkInput.DomainDataSet.DomainElementManager(DomainElementType.Headwall);
+					IDomainElementManager weirHeadwallMan = NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
 					IField weirHeadwallTypeField = weirHeadwallMan.ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
 
 					int weirWingWallType = (int)weirHeadwallTypeField.GetValue(downstrNodeId);
@@ -113,7 +113,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 				if (isWeir)
 				{
-					IDomainElementManager weirHeadwallMan = NetworkInput.DomainDataSet.DomainElementManager(DomainElementType.Headwall);
+					IDomainElementManager weirHeadwallMan = NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
 					IField bcObjectTypeField = weirHeadwallMan.DomainElementField("BoundaryConditionType", "BoundaryCondition");
 
 					int bc = (int)bcObjectTypeField.GetValue(downstrNodeId);
@@ -151,7 +151,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				}
 
 				// if downstream has BC and bc type 4, then weir / headwall downstream normally.
-				else if (InputData.GetDomainElementType(downstrNodeId) == DomainElementType.OutFall)
+				else if (InputData.GetDomainElementType(downstrNodeId) == DomainElementType.OutfallElementManager)
 				{
 					if (this.NetworkInput.OutfallElementInput().BoundaryConditionType(downstrNodeId) !=
 						BoundaryConditionTypeEnum.Weir)
@@ -233,7 +233,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			int catalogGutterId = 0;
 			
 			GutterLinkGutterType gutterLinkGutterType =
-					NetworkInput.GutterLinkElementInput().GutterLinkGutterType(gutterId);
+					(GutterLinkGutterType)NetworkInput.GutterLinkElementInput().GutterLinkGutterType(gutterId);
 
 			CatalogGutterElement catalogGutter = null;
 			CatchBasinElement catchBasinElement = null;
@@ -242,7 +242,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			bool isInlet = false;
 			bool isEmbedded = false;
 
-			if (gutterLinkGutterType == GutterLinkGutterType.Catalog)
+			if (gutterLinkGutterType == GutterLinkGutterType.CatalogGutter)
 			{
 				isCatalog = true;
 
@@ -271,9 +271,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					catchBasinElement = (CatchBasinElement)NetworkInput.DomainDataSet.CatchBasinElementManager.Element(CBId);
 					InletGutterTypeEnum inletGutterType = catchBasinElement.InletGutterType;
 
-					gutterShapeType = catchBasinElement.GutterShapeType;
+					gutterShapeType = (GutterPhysical_GutterShapeTypeEnum)catchBasinElement.GutterShapeType;
 
-					if (inletGutterType == InletGutterTypeEnum.Catalog)
+					if (inletGutterType == InletGutterTypeEnum.CatalogGutter)
 					{
 						isCatalog				  = true;
 						isInlet                   = false;
@@ -312,7 +312,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			// switch uses the shape of the data source actually chosen.
 			switch (gutterShapeType)
 			{
-				case GutterPhysical_GutterShapeTypeEnum.Trapezoidal:
+				case GutterPhysical_GutterShapeTypeEnum.TrapezoidalGutter:
 					double bottomWidth = 0, maxDepth = 0, leftSideSlope = 0, rightSideSlope = 0;
 					if (isCatalog)
 					{
@@ -382,7 +382,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 					break;
 
-				case GutterPhysical_GutterShapeTypeEnum.Conventional:
+				case GutterPhysical_GutterShapeTypeEnum.ConventionalGutter:
 					double roadCrossSlope = 0, gutterWidth = 0, gutterCrossSlope = 0;
 					bool hasGutterDepression = false;
 
@@ -453,7 +453,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 					break;
 
-				case GutterPhysical_GutterShapeTypeEnum.Parabolic:
+				case GutterPhysical_GutterShapeTypeEnum.ParabolicGutter:
 					double parabolicWidth = 0, parabolicHeight = 0;
 
 					if (isCatalog)
@@ -498,7 +498,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 					break;
 
-				case GutterPhysical_GutterShapeTypeEnum.VShaped:
+				case GutterPhysical_GutterShapeTypeEnum.VShapedGutter:
 					double vRoadCrossSlope = 0, vGutterWidth = 0, vGutterCrossSlope = 0;
 					bool vHasGutterDepression = false;
 					double vCurbCrossSlope = 0;
@@ -575,7 +575,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 					break;
 
-				case GutterPhysical_GutterShapeTypeEnum.Irregular:
+				case GutterPhysical_GutterShapeTypeEnum.IrregularGutter:
 					IField irregularCrossSectionField = null;
 					ICollectionFieldListManager irregularCrossSectionFieldListMgr = null;
 
@@ -584,7 +584,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					{
 						int gtrCatalogId = ((ModelingElementBase)catalogGutter).Id;
 
-						irregularCrossSectionField = this.NetworkInput.DomainDataSet.SupportElementManager(SupportElementTypeID.GutterCatalog).SupportElementField("IrregularGutterCrossSection");
+						irregularCrossSectionField = this.NetworkInput.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogGutter).SupportElementField("IrregularGutterCrossSection");
 						irregularCrossSectionFieldListMgr = (ICollectionFieldListManager)irregularCrossSectionField.GetValue(gtrCatalogId);
 					}
 					else
@@ -627,7 +627,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					// after adding the error to the notification list.
 					if (numPts < 2)
 					{
-						IUserNotification notification = new CalculationUserNotification(UserNotificationCategory.Modeling, NotificationLevel.Error,
+						IUserNotification notification = new CalculationUserNotification((int)DomainID.Hydraulics, NotificationLevel.Error,
 							Syrofen.Support.User.MessageKeys.HydraulicsValidationGutterCrossSectionMinimunTwo.ToString(),
 							"HydraulicsValidationSource", gutterId, string.Empty, ScenarioId);
 

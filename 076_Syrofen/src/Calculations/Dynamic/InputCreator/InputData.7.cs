@@ -253,11 +253,11 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			{
 				case BoundaryConditionTypeEnum.LevelPoolOutfall:
 					return 0;
-				case BoundaryConditionTypeEnum.FreeOutfall:
+				case BoundaryConditionTypeEnum.FreeOutfallType:
 					return 1;
 				case BoundaryConditionTypeEnum.NormalDepthOutfall:
 					return 3;
-				case BoundaryConditionTypeEnum.CriticalDepthOutfall:
+				case BoundaryConditionTypeEnum.CriticalDepth:
 					return 1;
 				case BoundaryConditionTypeEnum.HecTailwaterOutfall:
 					// This boundary type is rejected outright here and is not mapped to an engine
@@ -561,7 +561,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			IUnitizedField unitizedField = (IUnitizedField)calculationOptionsManager.CalculationOptionsField("GVFPressureEngine_GlobalMinimumTractiveStress");
 			// The working unit must be set before GetValue, because the value is returned in that
 			// unit.
-			unitizedField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFootforce;
+			unitizedField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			return (double)((IField)unitizedField).GetValue(calculationOptionsId);
 		}
 		public bool GetConduitHasLocalTractiveStress(int conduitId)
@@ -586,8 +586,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			{
 				if (this.tapIdIsActiveDic == null)
 				{
-					IField field = this.DomainDataSet.DomainElementManager((int)DomainElementType.TapInStructure).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
-					this.tapIdIsActiveDic = field.GetValues();
+					IField @field = this.DomainDataSet.DomainElementManager((int)DomainElementType.TapInStructure).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
+					this.tapIdIsActiveDic = @field.GetValues();
 				}
 				return this.tapIdIsActiveDic;
 			}
@@ -697,8 +697,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				{
 					// Loaded once and then cached. The dictionary holds every conduit's
 					// local-stress flag.
-					IField field = this.DomainDataSet.FieldManager.DomainElementField("Physical_UseLocalMinimumTractiveStress", 4, 3);
-					this.m_hasConduitLocalTractiveStressMap = field.GetValues();
+					IField @field = this.DomainDataSet.FieldManager.DomainElementField("Physical_UseLocalMinimumTractiveStress", 4, 3);
+					this.m_hasConduitLocalTractiveStressMap = @field.GetValues();
 				}
 				return this.m_hasConduitLocalTractiveStressMap;
 			}
@@ -711,9 +711,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				{
 					// The unit is set before GetValues so that the cached values match the unit of
 					// the global tractive stress.
-					IField field = this.DomainDataSet.FieldManager.DomainElementField("Physical_LocalMinimumTractiveStress", 4, 3);
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFootforce;
-					this.m_conduitLocalTractiveStressMap = field.GetValues();
+					IField @field = this.DomainDataSet.FieldManager.DomainElementField("Physical_LocalMinimumTractiveStress", 4, 3);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+					this.m_conduitLocalTractiveStressMap = @field.GetValues();
 				}
 				return this.m_conduitLocalTractiveStressMap;
 			}

@@ -121,19 +121,19 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				}
 			}
 			//Build Custom Nodes
-			IDomainElementManager customNodeManager = NetworkInput.DomainDataSet.DomainElementManager(DomainElementType.NetCustomNodeObject);
+			IDomainElementManager customNodeManager = NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.NetCustomNodeObject);
 			if (customNodeManager.Count > 0)
 			{
 				IField activeTopologyIsActiveField = customNodeManager.DomainElementField("HMIActiveTopologyIsActive",
 					"HMIActiveTopology");
 
 				FilterContextCollection activeTopologyIsActiveFilter = new FilterContextCollection();
-				activeTopologyIsActiveFilter.Add(activeTopologyIsActiveField, ComparisonOperator.Equal, true);
+				activeTopologyIsActiveFilter.Add(activeTopologyIsActiveField, ComparisonOperator.EqualTo, true);
 
 				HmIDCollection customNodeIDs = (HmIDCollection)customNodeManager.SelectElementIDs(new SortContextCollection(), activeTopologyIsActiveFilter);
 
 				IScenario scenario = (IScenario)NetworkInput.DomainDataSet.ScenarioManager.Element(NetworkInput.DomainDataSet.ScenarioManager.ActiveScenarioID);
-				int alternativeId = scenario.AlternativeID((int)AlternativeObjectEFieldManagerKeys.AlternativeMemberEFieldManagerKeys.BaseAlternative);
+				int alternativeId = scenario.AlternativeID((int)AlternativeType.HmiDataSetGeometryAlternative);
 				IField geometryField = NetworkInput.DomainDataSet.FieldManager.AlternativeField("HMIGeometry", 1, (int)DomainElementType.NetCustomNodeObject, alternativeId);
 				IHmIDToObjectDictionary geometryValues = (IHmIDToObjectDictionary)geometryField.GetValues();
 
@@ -233,7 +233,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				}
 			}
 			//Add Custom Curve Outfall Nodes to the FLD with the corresponding node type
-			IDomainElementManager headwallElementManager = networkinput.DomainDataSet.DomainElementManager(DomainElementType.HeadwallNodeObject);
+			IDomainElementManager headwallElementManager = networkinput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNodeObject);
 			HmIDCollection customCurveHeadwallIds = headwallElementManager.ElementIDs();
 			IField elementTypeField = headwallElementManager.DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition");
 			IField upstreamPondIDField = headwallElementManager.DomainElementField("Physical_UpstreamPondID", "Physical");
@@ -293,7 +293,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						if (networkinput.BaseNodeInput().HMIActiveTopologyIsActive(customCurveHeadwallIds[i]))
 						{
 							IField hasCrossSectionField = ((DomainDataSetBase)networkinput.DomainDataSet).
-										DomainElementManager(DomainElementType.HeadwallNodeObject).DomainElementField(
+										DomainElementManager((int)DomainElementType.HeadwallNodeObject).DomainElementField(
 											"Physical_HeadwallHasCrossSection", "Physical");
 							Boolean hasCrossSection = (Boolean)hasCrossSectionField.GetValue(customCurveHeadwallIds[i]);
 							if (hasCrossSection)
@@ -322,11 +322,11 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 			//Build Complex Pump Station Nodes.
 			IDomainElementManager complexPumpStationManager =
-				networkinput.DomainDataSet.DomainElementManager(DomainElementType.ComplexPumpStationNodeObject);
+				networkinput.DomainDataSet.DomainElementManager((int)DomainElementType.ComplexPumpStationNodeObject);
 			IField isActiveField = complexPumpStationManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
 			IField xCoordinateField = complexPumpStationManager.DomainElementField("HMIGeometryXCoordinate", "HmiDataSetGeometry");
 			IField yCoordinateField = complexPumpStationManager.DomainElementField("HMIGeometryYCoordinate", "HmiDataSetGeometry");
-			HmIDCollection complexPumpStationIds = networkinput.DomainDataSet.DomainElementManager(DomainElementType.ComplexPumpStationNodeObject).ElementIDs();
+			HmIDCollection complexPumpStationIds = networkinput.DomainDataSet.DomainElementManager((int)DomainElementType.ComplexPumpStationNodeObject).ElementIDs();
 			for (int i = 0; i < complexPumpStationIds.Count; i++)
 			{
 				int pumpId = complexPumpStationIds[i];
@@ -403,10 +403,10 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				bool isCompOrHeadwallOut = false;
 				bool isSymmetricalCompOutStructure = false;
 				bool isConduitFlatPipeAtPond = false;
-				IDomainElementManager headwallNodeManager = this.InputData.DomainDataSet.DomainElementManager(DomainElementType.HeadwallNodeObject);
+				IDomainElementManager headwallNodeManager = this.InputData.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNodeObject);
 				IField upstreamPondIDField = headwallNodeManager.DomainElementField("Physical_UpstreamPondID", "Physical");
 
-				isUpstreamPond = (this.InputData.GetDomainElementType(startId) == (DomainElementType.PondOutletStructureElement));
+				isUpstreamPond = (this.InputData.GetDomainElementType(startId) == (DomainElementType.PondOutletStructureElementManager));
 				if (!isUpstreamPond)
 				{
 					if (this.InputData.GetDomainElementType(startId) == DomainElementType.HeadwallNodeObject)
@@ -417,7 +417,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					}
 				}
 
-				isDownstreamPond = (this.InputData.GetDomainElementType(stopId) == (DomainElementType.PondOutletStructureElement));
+				isDownstreamPond = (this.InputData.GetDomainElementType(stopId) == (DomainElementType.PondOutletStructureElementManager));
 				if (!isDownstreamPond)
 				{
 					if (this.InputData.GetDomainElementType(stopId) == DomainElementType.HeadwallNodeObject)
@@ -430,11 +430,11 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 				if (isUpstreamPond)
 				{
-					PondOutletDataTypeEnum outletStructType = PondOutletDataTypeEnum.OutletStructure;
-					if (this.InputData.GetDomainElementType(startId) == (DomainElementType.PondOutletStructureElement))
+					global::PondOutletDataTypeEnum outletStructType = global::PondOutletDataTypeEnum.OutletStructure;
+					if (this.InputData.GetDomainElementType(startId) == (DomainElementType.PondOutletStructureElementManager))
 						outletStructType = NetworkInput.PondOutletStructureElementInput().PondOutletDataType(startId);
 
-					if (outletStructType == PondOutletDataTypeEnum.CompositeOutletStructure)
+					if (outletStructType == global::PondOutletDataTypeEnum.PondCompositeOutletType)
 					{
 						isCompositeOutletStructure = true;
 					}
@@ -462,14 +462,14 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				}
 				else if (isDownstreamPond)
 				{
-					PondOutletDataTypeEnum outletStructType = PondOutletDataTypeEnum.OutletStructure;
-					if (this.InputData.GetDomainElementType(stopId) == (DomainElementType.PondOutletStructureElement))
+					global::PondOutletDataTypeEnum outletStructType = global::PondOutletDataTypeEnum.OutletStructure;
+					if (this.InputData.GetDomainElementType(stopId) == (DomainElementType.PondOutletStructureElementManager))
 						outletStructType = NetworkInput.PondOutletStructureElementInput().PondOutletDataType(stopId);
 					// Composite outlets and culverts on the downstream side are flipped so the
 					// outlet structure becomes the start node. A rectangular 250 or 300 shape
 					// cancels the flip.
 					bool needToFlip = false;
-					if (outletStructType == PondOutletDataTypeEnum.CompositeOutletStructure)
+					if (outletStructType == global::PondOutletDataTypeEnum.PondCompositeOutletType)
 					{
 						isCompositeOutletStructure = true;
 						needToFlip = true;
@@ -597,7 +597,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		/// </summary>
 		private bool CheckIfConduitIsPondDownstreamFlatPipe(int pipeId)
 		{
-			IDomainElementManager linkManager = this.networkinput.DomainDataSet.DomainElementManager(DomainElementType.DerivedLinkResultObject);
+			IDomainElementManager linkManager = this.networkinput.DomainDataSet.DomainElementManager((int)DomainElementType.DerivedLinkResultObject);
 			IField derivedLinkLengthField = linkManager.ResultField(
 				"DerivedLinkResults_UnifiedLength", "DerivedLinkResults");
 			((IUnitizedField)derivedLinkLengthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
@@ -617,7 +617,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			bool needToReverseDirection = false;
 			DomainElementType upStreamNodeType = inputData.GetDomainElementType(upStreamNodeId);
 			DomainElementType downNodeType = inputData.GetDomainElementType(downStreamNodeId);
-			if (upStreamNodeType == DomainElementType.StandardPumpElement)
+			if (upStreamNodeType == DomainElementType.StandardPumpElementManager)
 			{
 				int pumpSuctionLinkId = this.InputData.PumpData.GetPumpSuctionLinkId(upStreamNodeId);
 				if (pumpSuctionLinkId == linkId)
@@ -627,7 +627,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				else
 					return false;
 			}
-			else if (downNodeType == DomainElementType.StandardPumpElement)
+			else if (downNodeType == DomainElementType.StandardPumpElementManager)
 			{
 				int pumpSuctionLinkId = this.InputData.PumpData.GetPumpSuctionLinkId(downStreamNodeId);
 				if (pumpSuctionLinkId != linkId)
@@ -671,10 +671,10 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				bool isUpstreamPond = false;
 				bool isDownstreamPond = false;
 				bool isCompositeOutletStructure = false;
-				IDomainElementManager headwallNodeManager = this.InputData.DomainDataSet.DomainElementManager(DomainElementType.HeadwallNodeObject);
+				IDomainElementManager headwallNodeManager = this.InputData.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNodeObject);
 				IField upstreamPondIDField = headwallNodeManager.DomainElementField("Physical_UpstreamPondID", "Physical");
 
-				isUpstreamPond = (this.InputData.GetDomainElementType(startId) == (DomainElementType.PondOutletStructureElement));
+				isUpstreamPond = (this.InputData.GetDomainElementType(startId) == (DomainElementType.PondOutletStructureElementManager));
 				if (!isUpstreamPond)
 				{
 					if (this.InputData.GetDomainElementType(startId) == DomainElementType.HeadwallNodeObject)
@@ -685,7 +685,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					}
 				}
 
-				isDownstreamPond = (this.InputData.GetDomainElementType(stopId) == (DomainElementType.PondOutletStructureElement));
+				isDownstreamPond = (this.InputData.GetDomainElementType(stopId) == (DomainElementType.PondOutletStructureElementManager));
 				if (!isDownstreamPond)
 				{
 					if (this.InputData.GetDomainElementType(stopId) == DomainElementType.HeadwallNodeObject)
@@ -697,18 +697,18 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				}
 				if (isUpstreamPond)
 				{
-					PondOutletDataTypeEnum outletStructType = PondOutletDataTypeEnum.OutletStructure;
-					if (this.InputData.GetDomainElementType(startId) == (DomainElementType.PondOutletStructureElement))
+					global::PondOutletDataTypeEnum outletStructType = global::PondOutletDataTypeEnum.OutletStructure;
+					if (this.InputData.GetDomainElementType(startId) == (DomainElementType.PondOutletStructureElementManager))
 						outletStructType = NetworkInput.PondOutletStructureElementInput().PondOutletDataType(startId);
-					if (outletStructType == PondOutletDataTypeEnum.CompositeOutletStructure)
+					if (outletStructType == global::PondOutletDataTypeEnum.PondCompositeOutletType)
 						isCompositeOutletStructure = true;
 				}
 				else if (isDownstreamPond)
 				{
-					PondOutletDataTypeEnum outletStructType = PondOutletDataTypeEnum.OutletStructure;
-					if (this.InputData.GetDomainElementType(stopId) == (DomainElementType.PondOutletStructureElement))
+					global::PondOutletDataTypeEnum outletStructType = global::PondOutletDataTypeEnum.OutletStructure;
+					if (this.InputData.GetDomainElementType(stopId) == (DomainElementType.PondOutletStructureElementManager))
 						outletStructType = NetworkInput.PondOutletStructureElementInput().PondOutletDataType(stopId);
-					if (outletStructType == PondOutletDataTypeEnum.CompositeOutletStructure)
+					if (outletStructType == global::PondOutletDataTypeEnum.PondCompositeOutletType)
 						isCompositeOutletStructure = true;
 					int swapId = startId;
 					startId = stopId;
@@ -863,12 +863,12 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					int pumpUpstreamNodeId, pumpDownstreamNodeId;
 					GetPumpUpstreamDownstreamNode(pumpId, pumpUpstreamLinkId, pumpDownstreamLinkId, out pumpUpstreamNodeId, out pumpDownstreamNodeId);
 					if (this.NetworkInput.DomainDataSet.DomainElementTypeID(pumpUpstreamNodeId) ==
-						(Int32)DomainElementType.PondOutletStructureElement)
+						(Int32)DomainElementType.PondOutletStructureElementManager)
 						pumpUpstreamNodeId = NetworkInput.PondOutletStructureElementInput().Physical_UpstreamPondID(pumpUpstreamNodeId);
 					else if (this.NetworkInput.DomainDataSet.DomainElementTypeID(pumpUpstreamNodeId) ==
 							 (Int32)DomainElementType.HeadwallNodeObject)
 					{
-						IDomainElementManager headwallNodeManager = this.NetworkInput.DomainDataSet.DomainElementManager(DomainElementType.HeadwallNodeObject);
+						IDomainElementManager headwallNodeManager = this.NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNodeObject);
 						IField upstreamPondIDField = headwallNodeManager.DomainElementField("Physical_UpstreamPondID",
 							"Physical");
 						Object upPondIDObject = upstreamPondIDField.GetValue(pumpUpstreamNodeId);
@@ -926,7 +926,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		{
 			// A conduit of type VirtualConduit counts as not virtual. Only the Virtual shape makes
 			// this return true.
-			if (NetworkInput.ConduitElementInput().ConduitType(conduitId) == ConduitTypeEnum.VirtualConduit)
+			if (NetworkInput.ConduitElementInput().ConduitType(conduitId) == ConduitTypeEnum.Virtual)
 				return false;
 			if (NetworkInput.ConduitElementInput().ConduitShape(conduitId) == ConduitShapeEnum.Virtual)
 				return true;
@@ -1049,7 +1049,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					// node and remembered. After parsing it is checked for conversion to an
 					// outfall.
 					if (inputData.GetDomainElementType(pumpSuctionNodeId) != DomainElementType.PondElementManager &&
-						inputData.GetDomainElementType(pumpSuctionNodeId) != DomainElementType.WetWellElement)
+						inputData.GetDomainElementType(pumpSuctionNodeId) != DomainElementType.WetWellElementManager)
 					{
 						pumpUpstreamNoneStorageNodeList.Add(pumpSuctionNodeId);
 						fldNet.SetNodeStorageType(pumpSuctionNodeId);
@@ -1064,7 +1064,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				// A station's pump link is given the negated id of its first pump, so it cannot
 				// clash with a single pump's link, which uses the pump's own id.
 				fldNet.AddPumpLink(-(Int32)pumpStation.PumpIds[0], pumpUpstreamNodeId, pumpDownstreamNodeId);
-				if (inputData.GetDomainElementType(pumpUpstreamNodeId) != DomainElementType.PondElementManager && inputData.GetDomainElementType(pumpUpstreamNodeId) != DomainElementType.WetWellElement)
+				if (inputData.GetDomainElementType(pumpUpstreamNodeId) != DomainElementType.PondElementManager && inputData.GetDomainElementType(pumpUpstreamNodeId) != DomainElementType.WetWellElementManager)
 				{
 					pumpUpstreamNoneStorageNodeList.Add(pumpUpstreamNodeId);
 					fldNet.SetNodeStorageType(pumpUpstreamNodeId);

@@ -188,7 +188,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
          //Check headwall and non-headwall
          if (nodeType == DomainElementType.Headwall)
          {
-            IField hasCrossSectionField = InputData.DomainDataSet.DomainElementManager(DomainElementType.Headwall).DomainElementField("Physical_HeadwallHasCrossSection", "Physical");
+            IField hasCrossSectionField = InputData.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).DomainElementField("Physical_HeadwallHasCrossSection", "Physical");
             bool hasCrossSection = (bool)hasCrossSectionField.GetValue(nodeId);
             if (hasCrossSection)
             {
@@ -249,7 +249,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                this.SW.Write(" {0, 9:G}", LADInfiniteStorage);
                break;
 
-            case SurfaceStorageTypeEnum.NoStorage:
+            case SurfaceStorageTypeEnum.NoStorageType:
                this.SW.Write(" {0, 9:G}", LADNoStorage);
                break;
 
@@ -292,7 +292,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
       /// </summary>
       protected void WriteHeadwallLAD(int nodeId)
       {
-         IDomainElementManager headwallManager = NetworkInput.DomainDataSet.DomainElementManager(DomainElementType.Headwall);
+         IDomainElementManager headwallManager = NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
          // A headwall always writes no storage, a fixed length and chamber value of 5.0, and a
          // head loss of 0. Its MHSW count is also 0, so no curve follows.
          this.SW.Write(" {0, 9:G}", LADNoStorage);
@@ -327,7 +327,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                this.SW.Write(" {0, 9:G}", LADInfiniteStorage);
                break;
 
-            case SurfaceStorageTypeEnum.NoStorage:
+            case SurfaceStorageTypeEnum.NoStorageType:
                this.SW.Write(" {0, 9:G}", LADNoStorage);
                break;
 
@@ -373,7 +373,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
          // bend angle.
          switch (NetworkInput.GravityStructureInput().HeadlossMethod(manholeCatchbasinId))
          {
-            case HeadlossMethodType.AbsoluteHeadloss:
+            case HeadlossMethodTypeEnum.AbsoluteHeadlossTypeType:
                double absoluteHeadLoss = NetworkInput.GravityStructureInput().AbsoluteType_AbsoluteHeadloss(manholeCatchbasinId);
                if (FileCreator.ValidateDetailedData)
                   ManholeCatchbasinPhysicalValidation.ValidateAbsoluteHeadLoss(ScenarioId, manholeCatchbasinId, absoluteHeadLoss, FileCreator.UserNotificationList, FileCreator.NumericFormatterMap, true);
@@ -383,7 +383,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                if (absoluteHeadLoss < 0)
                   return 0d;
                return -1 * absoluteHeadLoss;
-            case HeadlossMethodType.StandardHeadlossCoefficient:
+            case HeadlossMethodTypeEnum.StandardHeadlossType:
                double headlossCoefficient = NetworkInput.GravityStructureInput().StandardType_StandardHeadlossCoefficient(manholeCatchbasinId);
                if (FileCreator.ValidateDetailedData)
                   ManholeCatchbasinPhysicalValidation.ValidateHeadLossCoefficient(ScenarioId, manholeCatchbasinId, headlossCoefficient, FileCreator.UserNotificationList, true);
@@ -393,10 +393,10 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                   return 0d;
                return headlossCoefficient;
 
-            case HeadlossMethodType.BendAngle:
+            case HeadlossMethodTypeEnum.BendAngle:
                return GetManholeDownstreamBendAngle(manholeCatchbasinId);
 
-            case HeadlossMethodType.ExitEntranceHeadlossCoefficients:
+            case HeadlossMethodTypeEnum.ExitEntranceHeadlossCoefficients:
                double upstreamHeadlossCoefficient = NetworkInput.GravityStructureInput().GenericType_UpstreamHeadlossCoefficient(manholeCatchbasinId);
                double downstreamHeadlossCoefficient = NetworkInput.GravityStructureInput().GenericType_DownstreamHeadlossCoefficient(manholeCatchbasinId);
                if (FileCreator.ValidateDetailedData)
@@ -657,7 +657,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             case VolumeTypeEnum.VariableCoefficient:
                this.SW.Write(" {0, 9:G}", LADPondElevationVolumeCurve);
                break;
-            case VolumeTypeEnum.PipeVolume:
+            case VolumeTypeEnum.PipeVolumeType:
             case VolumeTypeEnum.StorageChamberVolume:
                this.SW.Write(" {0, 9:G}", LADPondElevationVolumeCurve);
                break;
@@ -676,11 +676,11 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
              volumeType == VolumeTypeEnum.VariableCoefficientV)
          {
             IField voidElevation = NetworkInput.DomainDataSet.PondElementManager.DomainElementField("VolumeFunctionType_PondInvertElevation", "Physical");
-            ((IUnitizedField)voidElevation).WorkingUnitIndex = UnitConversionManager.UnitIndex.Elev_Local;
+            ((IUnitizedField)voidElevation).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             double invertElevation = (double)voidElevation.GetValue(nodeId);
 
             IField maxDepth = NetworkInput.DomainDataSet.PondElementManager.DomainElementField("VolumeFunctionType_PondMaxDepth", "Physical");
-            ((IUnitizedField)maxDepth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Elev_Local;
+            ((IUnitizedField)maxDepth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             double depth = (double)maxDepth.GetValue(nodeId);
             IField coeffField = NetworkInput.DomainDataSet.PondElementManager.DomainElementField("VolumeFunctionType_PondCoeff", "Physical");
             double coeff = (double)coeffField.GetValue(nodeId);
@@ -696,7 +696,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             if (volumeType == VolumeTypeEnum.VariableCoefficientV)
             {
                //convert pond storage function unites to SWMM unit system   
-               SwmmInputCalculator.ConvertStorageFunctionUnits(UnitConversionManager.UnitSystemIndex.Metric, UnitConversionManager.UnitSystemIndex.English, ref coeff, ref constant, exponent);
+               Syrofen.Garvivik.Tools.SwmmInputBuilder.SwmmInputCalculator.ConvertStorageFunctionUnits(UnitConversionManager.UnitSystemIndex.Si, UnitConversionManager.UnitSystemIndex.UsCustomary, ref coeff, ref constant, exponent);
             }
 
             WriteDouble(" {0, 9:G}", invertElevation);
@@ -728,7 +728,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
             case StartingWSTypeEnum.UserDefined:
                IField startDepthField = NetworkInput.DomainDataSet.PondElementManager.DomainElementField("UserDefinedWSElevationType_InitialElevation", "InitialSettings");
-               ((IUnitizedField)startDepthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Elev_Local;
+               ((IUnitizedField)startDepthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                double startDepth = (double)startDepthField.GetValue(nodeId);
                if (FileCreator.ValidateDetailedData)
                   StorageValidation.ValidateInitialWSElevation(ScenarioId, nodeId, DomainElementType.PondElementManager, startDepth, bottomElevation, topElevation, InputData, FileCreator.UserNotificationList, FileCreator.NumericFormatterMap, true);
@@ -812,7 +812,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             if (tankType == TankSectionType.UserInputVolumeFunctionTankSectionType)
             {
                //convert wetwell storage function unites to SWMM unit system  
-               SwmmInputCalculator.ConvertStorageFunctionUnits(UnitConversionManager.UnitSystemIndex.Metric, UnitConversionManager.UnitSystemIndex.English, ref coeff, ref constant, exponent);
+               Syrofen.Garvivik.Tools.SwmmInputBuilder.SwmmInputCalculator.ConvertStorageFunctionUnits(UnitConversionManager.UnitSystemIndex.Si, UnitConversionManager.UnitSystemIndex.UsCustomary, ref coeff, ref constant, exponent);
             }
 
             WriteDouble(" {0, 9:G}", minimumElevation);
@@ -877,7 +877,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                this.InputData.GetCatchBasinInletRatingCurve(nodeId, out capturedFlows, out totalFlows);
                this.SW.Write(" {0, 9:G}", capturedFlows.Length);
             }
-            else if (NetworkInput.CatchBasinElementInput().InletType(nodeId) == InletTypeEnum.Hec22CatalogInletType)
+            else if (NetworkInput.CatchBasinElementInput().InletType(nodeId) == InletTypeEnum.HEC22CatalogInletType)
             {
                isHec22CatalogInlet = true;
                SupportInletTypeEnum supportInletTypeEnum = InputData.GetCatchBasinInletRatingCurveFromCatalogInlet(nodeId, out capturedFlows, out totalFlows, out gutterSpread, out gutterDepth, out ditchTopWidth, out ditchDepth, true, FileCreator.UserNotificationList);
@@ -1002,7 +1002,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                   this.SW.Write(" {0, 9:G}", 2);
                else
                {
-                  ((IUnitizedField)AverageInfiltrationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Percentage;
+                  ((IUnitizedField)AverageInfiltrationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
                   
                   double infil = (double)AverageInfiltrationField.GetValue(pondId);
                   PondValidation.ValidatePondAverageInfiltration(ScenarioId, pondId, this.FileCreator.UserNotificationList, infil, true);
@@ -1043,7 +1043,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
          // Infinite storage and no storage have no curve, so the count written is 0.
          // WriteNodeSurfaceStorageData skips exactly the same cases.
          if (surfaceStorageType == SurfaceStorageTypeEnum.Infinite ||
-             surfaceStorageType == SurfaceStorageTypeEnum.NoStorage)
+             surfaceStorageType == SurfaceStorageTypeEnum.NoStorageType)
          {
             this.SW.Write(" {0, 9:G}", 0);
          }
@@ -1079,7 +1079,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
          SurfaceStorageTypeEnum surfaceStorageType = NetworkInput.GravityStructureInput().SurfaceStorageType(nodeId);
          if (surfaceStorageType == SurfaceStorageTypeEnum.Infinite ||
-             surfaceStorageType == SurfaceStorageTypeEnum.NoStorage)
+             surfaceStorageType == SurfaceStorageTypeEnum.NoStorageType)
          {
             this.SW.Write(" {0, 9:G}", 0);
          }
@@ -1115,7 +1115,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                   PondValidation.ValidatePondElevationVolumeCurve(ScenarioId, elevations, areasOrVolumes, nodeId, InputData, FileCreator.UserNotificationList, FileCreator.NumericFormatterMap, true);
                break;
 
-            case VolumeTypeEnum.PipeVolume:
+            case VolumeTypeEnum.PipeVolumeType:
                GetPondElevationVolumeFromPipeVolumeType(nodeId, out elevations, out areasOrVolumes);
                break;
 
@@ -1179,7 +1179,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             //read depths, volumes and totalVolume from vairable volume data
             double totalVolume;
             VolumeHelper volHelper = new VolumeHelper(NetworkInput.DomainDataSet);
-            volHelper.GetElevationVolumeCurveFromVariableVolume(nodeId, UnitConversionManager.UnitIndex.Elev_Local, UnitConversionManager.UnitIndex.Volume, out elevations, out areasOrVolumes, out totalVolume);
+            volHelper.GetElevationVolumeCurveFromVariableVolume(nodeId, UnitConversionManager.UnitIndex.Feet, UnitConversionManager.UnitIndex.CubicFeet, out elevations, out areasOrVolumes, out totalVolume);
             WetWellValidation.ValidateWetwellTotalVolume(ScenarioId, totalVolume, nodeId, FileCreator.UserNotificationList, true);
             // A variable volume curve needs at least two points. A shorter curve only raises a
             // notice, and its count is still written.
@@ -1350,7 +1350,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             this.SW.WriteLine();
          }
 
-         else if (inletType == InletTypeEnum.Hec22CatalogInletType)
+         else if (inletType == InletTypeEnum.HEC22CatalogInletType)
          {
             this.SW.WriteLine("      HEC22CatalogInletType rating curve: Capture/Total");
 
@@ -1387,12 +1387,12 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
          if (nodeType == DomainElementType.ManholeElementManager &&
             (NetworkInput.GravityStructureInput().SurfaceStorageType(nodeId) == SurfaceStorageTypeEnum.Infinite ||
-             NetworkInput.GravityStructureInput().SurfaceStorageType(nodeId) == SurfaceStorageTypeEnum.NoStorage))
+             NetworkInput.GravityStructureInput().SurfaceStorageType(nodeId) == SurfaceStorageTypeEnum.NoStorageType))
             return;
 
          if (nodeType == DomainElementType.CatchBasinElementManager &&
             (NetworkInput.GravityStructureInput().SurfaceStorageType(nodeId) == SurfaceStorageTypeEnum.Infinite ||
-             NetworkInput.GravityStructureInput().SurfaceStorageType(nodeId) == SurfaceStorageTypeEnum.NoStorage))
+             NetworkInput.GravityStructureInput().SurfaceStorageType(nodeId) == SurfaceStorageTypeEnum.NoStorageType))
             return;
 
          // Headwalls, junctions, outfalls, open channel nodes and cross-section nodes never have a
@@ -1496,7 +1496,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             IField usePipeVolume = NetworkInput.DomainDataSet.FieldManager.DomainElementField("Physical_UseVoidSpace", "Physical", "Pond");
             IUnitizedField voidSpace = NetworkInput.DomainDataSet.FieldManager.DomainElementField("Physical_VoidSpace", "Physical", "Pond") as IUnitizedField;
             // Void space is read in void-space units before it is validated.
-            voidSpace.WorkingUnitIndex = UnitConversionManager.UnitIndex.VoidSpace;
+            voidSpace.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessPercent;
             StorageValidation.ValidateVoidSpace(ScenarioId, nodeId, (bool)usePipeVolume.GetValue(nodeId), voidSpace.GetDoubleValue(nodeId), FileCreator.UserNotificationList, true);
 
          }
@@ -1567,7 +1567,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
          get
          {
             if (m_pipeVolumeCalculator == null)
-               m_pipeVolumeCalculator = new PipeVolumeCalculator(NetworkInput.DomainDataSet, null, License);
+               m_pipeVolumeCalculator = new Syrofen.Calculations.HandH.Calculations.Hydraulics.Volumes.PipeVolumeCalculator(NetworkInput.DomainDataSet, null, License);
             return m_pipeVolumeCalculator;
          }
       }
@@ -1580,7 +1580,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
          get
          {
             if (storageChamberVolumeCalculator == null)
-               storageChamberVolumeCalculator = new StorageChamberVolumeCalculator(NetworkInput.DomainDataSet, null, License);
+               storageChamberVolumeCalculator = new Syrofen.Calculations.HandH.Calculations.Hydraulics.Volumes.StorageChamberVolumeCalculator(NetworkInput.DomainDataSet, null, License);
             return storageChamberVolumeCalculator;
          }
       }
@@ -1625,8 +1625,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             {
                // Loads the flag for every conduit in one read, so that later lookups by conduit ID
                // are plain dictionary reads.
-               IField field = GetAlternativeField("Physical_HasUserDefinedBendAngle", AlternativeType.Unknown, DomainElementType.ConduitElementManager);
-               m_hasUserDefinedBendAngleMap = field.GetValues();
+               IField @field = GetAlternativeField("Physical_HasUserDefinedBendAngle", AlternativeType.Unknown, DomainElementType.ConduitElementManager);
+               m_hasUserDefinedBendAngleMap = @field.GetValues();
             }
             return m_hasUserDefinedBendAngleMap;
          }
@@ -1638,9 +1638,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
          {
             if (m_userDefinedBendAngleMap == null)
             {
-               IField field = GetAlternativeField("Physical_UserDefinedBendAngle", AlternativeType.Unknown, DomainElementType.ConduitElementManager);
-               ((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Angle;
-               m_userDefinedBendAngleMap = field.GetValues(); 
+               IField @field = GetAlternativeField("Physical_UserDefinedBendAngle", AlternativeType.Unknown, DomainElementType.ConduitElementManager);
+               ((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleDegrees;
+               m_userDefinedBendAngleMap = @field.GetValues(); 
             }
             return m_userDefinedBendAngleMap;
          }
