@@ -168,7 +168,7 @@ namespace Syrofen.Calculations.Dynamic
                     {
                         if (thereIsNetworkError)
                         {
-                            TraceLibrary.WriteLine(HmTraceLevel.Info, typeof(DynamicEngine), "RunAnalysis");
+                            TraceLibrary.WriteLine(HmTraceLevel.Informational, typeof(DynamicEngine), "RunAnalysis");
                         }
                         else
                         {
