@@ -6,6 +6,12 @@ namespace Bentley.Map.Mobile.NativeApiWrapper
         /// Returns null when the active model has no geographic coordinate system; otherwise
         /// returns the system's name.
         /// </summary>
+        /// <summary>Units of resolution per metre of the active model (written for 047, which calls it).</summary>
+        public static unsafe double GetCartesianToUorScale()
+        {
+            return Module1.mdlModelRef_getUorPerMeter(Module1.mdlModelRef_getActive());
+        }
+
         public static unsafe string GetCoordName()
         {
             var modelRef = Module1.mdlModelRef_getActive();

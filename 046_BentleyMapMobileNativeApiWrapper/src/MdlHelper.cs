@@ -113,6 +113,18 @@ namespace Bentley.Map.Mobile.NativeApiWrapper
             }
         }
 
+        /// <summary>The full name of the open design file (written for 047, which calls it).</summary>
+        public static string GetProjectFileName()
+        {
+            return Module1.mdlSystem_getCurrMasterFileName();
+        }
+
+        /// <summary>Whether the views display patterns (written for 047, which calls it).</summary>
+        public static bool GetDisplayPatterns()
+        {
+            return Module1.mdlView_getDisplayPatterns();
+        }
+
         public static bool ActiveModelIs3D()
         {
             // Any nonzero native result counts as 3D.

@@ -18,6 +18,18 @@ namespace Bentley.Map.Mobile.NativeApiWrapper
             return 1 == Module1.xfmSystem_isSystemReady();
         }
 
+        /// <summary>The names of the features the XFM project defines (written for 047, which calls it).</summary>
+        public static System.Collections.Generic.List<string> GetAllFeatureNames(bool sessionFeaturesOnly)
+        {
+            return Module1.xfmFeature_getAllNames(sessionFeaturesOnly);
+        }
+
+        /// <summary>A property's display name; null when none is defined (written for 047, which calls it).</summary>
+        public static string GetPropertyDefDisplayName(string featureName, string propertyName)
+        {
+            return Module1.xfmProperty_getDisplayName(featureName, propertyName);
+        }
+
         public static unsafe void SetXfmIsReadyHook()
         {
             // Registers the native trampoline under function id IsReadyFunction; the managed hook

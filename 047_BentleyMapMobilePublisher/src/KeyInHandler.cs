@@ -106,7 +106,7 @@ namespace Bentley.Map.Mobile.Publisher
                 return false;
                 }
 
-            string error = PublishingInfoManager.ReadJobInfo(ref jobInfo, settingsFile);
+            string error = PublishingInfoManager.ReadJobInfo(out jobInfo, settingsFile);
             if (null != error || jobInfo == null || jobInfo.PublishingInfo == null)
                 {
                 s_log.Error(String.Format(Res.Error_loading_settings, settingsFile));

@@ -14,7 +14,11 @@ namespace Bentley.Map.Mobile.Shared
         {
             Standard,
             Editor,
-            Custom
+            Custom,
+            // Added for 047's callers: what the attribute is put on (an instance, a class, a property).
+            Instance = 100,
+            Class = 101,
+            Property = 102
         };
 
         /// <summary>

@@ -7,7 +7,7 @@ namespace Bentley.Map.Mobile.Shared
     /// </summary>
     public class PropertyValue
     {
-        public enum PropertyType { INT, DOUBLE, STRING, BOOL };
+        public enum PropertyType { INT, DOUBLE, STRING, BOOL, Long = 100 /* added for 047's callers (a 64-bit integer) */ };
 
         /// <summary>
         /// Private constructor for XmlSerializer only; code must supply both a value and its type.

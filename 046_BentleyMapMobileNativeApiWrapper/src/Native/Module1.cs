@@ -98,5 +98,43 @@ namespace Bentley.Map.Mobile.NativeApiWrapper
             Trace.WriteLine("The native CONNECT publishing is not available (stand-in): " + fileName + " was not published.");
             return -1;
         }
+
+        /// <summary>No design file is open without a host: an empty name.</summary>
+        internal static string mdlSystem_getCurrMasterFileName()
+        {
+            return string.Empty;
+        }
+
+        /// <summary>No view is open: patterns are not displayed.</summary>
+        internal static bool mdlView_getDisplayPatterns()
+        {
+            return false;
+        }
+
+        /// <summary>A null model has no working units to scale by.</summary>
+        internal static double mdlModelRef_getUorPerMeter(void* modelRef)
+        {
+            if (modelRef == null)
+                throw new InvalidOperationException(NoHost + "there is no active model to scale.");
+            return 0;
+        }
+
+        /// <summary>No XFM project is loaded: it defines no feature.</summary>
+        internal static System.Collections.Generic.List<string> xfmFeature_getAllNames(bool sessionFeaturesOnly)
+        {
+            return new System.Collections.Generic.List<string>();
+        }
+
+        /// <summary>No XFM project is loaded: no property definition has a display name.</summary>
+        internal static string xfmProperty_getDisplayName(string featureName, string propertyName)
+        {
+            return null;
+        }
+
+        /// <summary>Nobody is signed in to CONNECT without the host's client.</summary>
+        internal static bool connect_isUserSessionActive()
+        {
+            return false;
+        }
     }
 }

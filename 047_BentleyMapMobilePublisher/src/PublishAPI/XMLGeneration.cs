@@ -5,7 +5,6 @@ using Bentley.Interop.Xft;
 using Bentley.Map.Mobile.NativeApiWrapper;
 using Bentley.Map.Mobile.Shared;
 using MicroStationDGN = Bentley.Interop.MicroStationDGN;
-using Bentley.MicroStation.Dgn;
 
 namespace Bentley.Map.Mobile.Publisher.PublishAPI
     {

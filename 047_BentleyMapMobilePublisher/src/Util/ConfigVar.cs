@@ -1,0 +1,59 @@
+// Written for this part: the publisher's configuration variables (the CAD host's workspace
+// variables, which the host takes from its configuration files and the environment). Without a
+// host, a variable is read from the process environment unless a key-in has set it here.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Bentley.Map.Mobile.Publisher.Util
+    {
+    internal static class ConfigVar
+        {
+        private const string PREFIX = "MAPMOBILEPUBLISHER_";
+        private static readonly Dictionary<string, string> s_set = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
+        public static void SetConfigVar(string name, string value)
+            {
+            lock (s_set)
+                s_set[name] = value;
+            }
+
+        /// <summary>The variable's value, empty when it is defined nowhere.</summary>
+        public static string ExpandConfigVar(string name)
+            {
+            lock (s_set)
+                {
+                string value;
+                if (s_set.TryGetValue(name, out value))
+                    return value ?? string.Empty;
+                }
+            return Environment.GetEnvironmentVariable(name) ?? string.Empty;
+            }
+
+        private static bool IsSet(string name)
+            {
+            string value = ExpandConfigVar(name).Trim();
+            return value == "1" || value.Equals("true", StringComparison.OrdinalIgnoreCase);
+            }
+
+        public static bool GetDebugMode() { return IsSet(PREFIX + "DEBUG"); }
+        public static bool GetIcsMode() { return ExpandConfigVar(PREFIX + "MODE").Trim().Equals("ICS", StringComparison.OrdinalIgnoreCase); }
+        public static bool GetNoCompression() { return IsSet(PREFIX + "NO_COMPRESSION"); }
+        public static bool GetNoOffsetCellZ() { return IsSet(PREFIX + "NO_OFFSET_CELL_Z"); }
+        public static bool GetViewFilterNoDefaultModel() { return IsSet(PREFIX + "VIEWFILTER_NO_DEFAULT_MODEL"); }
+        public static string GetMinFTSLength() { return ExpandConfigVar(PREFIX + "MIN_FTS_LENGTH"); }
+        public static string GetConnectProjectGuid() { return ExpandConfigVar(PREFIX + "CONNECT_PROJECT_GUID"); }
+        public static string GetExpiryDate() { return ExpandConfigVar(PREFIX + "EXPIRY_DATE"); }
+        public static string GetExpiresIn() { return ExpandConfigVar(PREFIX + "EXPIRES_IN"); }
+        public static string GetFontPaths() { return ExpandConfigVar("MS_FONTPATH"); }
+        public static string GetIntermediateDir() { return ExpandConfigVar(PREFIX + "INTERMEDIATE_DIR"); }
+        public static string GetModelDisplayMode() { return ExpandConfigVar(PREFIX + "MODEL_DISPLAY_MODE"); }
+
+        /// <summary>The names listed (';'-separated) in MAPMOBILEPUBLISHER_WORKSPACE_PROPS.</summary>
+        public static IEnumerable<string> GetWorkspaceDefinedProps()
+            {
+            return ExpandConfigVar(PREFIX + "WORKSPACE_PROPS").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
+                .Select(name => name.Trim()).Where(name => name.Length > 0).ToList();
+            }
+        }
+    }
