@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
+using Bentley.MicroStation;
 using Bentley.Map.Mobile.Publisher;
 using Bentley.Map.Mobile.Shared;
 using Xunit;
@@ -12,7 +15,8 @@ namespace Bentley.Map.Mobile.Publisher.Tests
     /// <summary>
     /// The publishing plug-in without its CAD host: the launcher runs the converter console (042) and
     /// relays what it prints as PUBLISHER MESSAGE key-ins (the host stand-in writes key-ins to the
-    /// trace), and the key-ins.
+    /// trace), and the key-ins, sent as the host does: it loads the add-in by its AddIn attribute,
+    /// matches the key-in against the add-in's key-in table and calls the handler with the rest.
     /// </summary>
     public class PublisherTests : IDisposable
     {
@@ -38,6 +42,34 @@ namespace Bentley.Map.Mobile.Publisher.Tests
             public override void Write(string message) { lock (m_lines) m_lines.Add(message); }
             public override void WriteLine(string message) { lock (m_lines) m_lines.Add(message); }
             public string[] Lines { get { lock (m_lines) return m_lines.ToArray(); } }
+        }
+
+        private static void KeyIn(string keyin)
+        {
+            Assembly assembly = typeof(IModelToDgnDbPublisherLauncher).Assembly;
+            Type addInType = assembly.GetTypes().Single(t => t.GetCustomAttributes(typeof(AddInAttribute), false).Any());
+            var attribute = (AddInAttribute)addInType.GetCustomAttributes(typeof(AddInAttribute), false).Single();
+            var addIn = (AddIn)Activator.CreateInstance(addInType, new object[] { new IntPtr(1) });
+            Assert.Equal(0, (int)typeof(AddIn).GetMethod("Run", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(addIn, new object[] { new string[0] }));
+
+            XDocument tree;
+            using (Stream stream = assembly.GetManifestResourceStream(attribute.KeyinTree))
+                tree = XDocument.Load(stream);
+            XElement handler = tree.Descendants().Where(e => e.Name.LocalName == "KeyinHandler")
+                .Where(e => keyin.StartsWith((string)e.Attribute("Keyin"), StringComparison.OrdinalIgnoreCase))
+                .OrderByDescending(e => ((string)e.Attribute("Keyin")).Length).First();
+            string function = (string)handler.Attribute("Function");
+            int dot = function.LastIndexOf('.');
+            MethodInfo method = assembly.GetType(function.Substring(0, dot)).GetMethod(function.Substring(dot + 1), BindingFlags.Public | BindingFlags.Static);
+            string rest = keyin.Substring(((string)handler.Attribute("Keyin")).Length).Trim();
+            try
+            {
+                method.Invoke(null, new object[] { rest });
+            }
+            catch (TargetInvocationException ex)
+            {
+                throw ex.InnerException;
+            }
         }
 
         private PublishingInfo MakeJob(string packageFile)
@@ -69,7 +101,7 @@ namespace Bentley.Map.Mobile.Publisher.Tests
         [Fact]
         public void SetDebugKeyInMakesTheLauncherReportTheConsoleItStarts()
         {
-            KeyInHandler.SetDebug("1");
+            KeyIn("PUBLISHER SET DEBUG 1");
             var launcher = new IModelToDgnDbPublisherLauncher(MakeJob(Path.Combine(m_directory, "none.i.dgn")), "", true);
 
             launcher.LaunchPublisher(true);
@@ -87,7 +119,7 @@ namespace Bentley.Map.Mobile.Publisher.Tests
             string settings = Path.Combine(m_directory, "settings.xml");
             File.WriteAllText(settings, "<JobInfo><PublishingInfo><OutputFile>" + Path.Combine(m_directory, "out") + "</OutputFile></PublishingInfo></JobInfo>");
 
-            Assert.Throws<UnauthorizedAccessException>(() => KeyInHandler.Publish(settings));
+            Assert.Throws<UnauthorizedAccessException>(() => KeyIn("PUBLISHER PUBLISH " + settings));
             Assert.DoesNotContain(m_trace.Lines, l => l.Contains("PUBLISHER MESSAGE"));
         }
     }
