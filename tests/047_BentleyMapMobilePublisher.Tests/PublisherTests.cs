@@ -114,6 +114,29 @@ namespace Bentley.Map.Mobile.Publisher.Tests
         }
 
         [Fact]
+        public void SettingsCarryTheWorkspaceDefinedMapPropertiesAndNoCoordinateSystemWithoutAModel()
+        {
+            string variable = "MAPMOBILEPUBLISHER_PROP_T" + Guid.NewGuid().ToString("N").Substring(0, 8).ToUpperInvariant() + "_LAYER";
+            Environment.SetEnvironmentVariable(variable, "roads");
+            try
+            {
+                GeospatialSchema schema = SettingsPublisher.BuildGeospatialSchema();
+
+                List<Property> properties = schema.PropertyGroups.Single(g => g.Name == "map_mobile").Properties;
+                string expectedName = variable.Substring("MAPMOBILEPUBLISHER_PROP_".Length, 1) + variable.Substring("MAPMOBILEPUBLISHER_PROP_".Length + 1, 8).ToLowerInvariant() + "Layer";
+                Assert.Equal("roads", properties.Single(p => p.Name == expectedName).Value);
+                // The host stand-in's model has no coordinate system: the name and the scale are left out, with a warning.
+                Assert.DoesNotContain(properties, p => p.Name == "CoordinateSystemName" || p.Name == "CoordinateSystemUorScale");
+                Assert.DoesNotContain(properties, p => p.Name == "ModelDisplayMode");
+                Assert.Equal("False", properties.Single(p => p.Name == "DisplayPatterns").Value);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(variable, null);
+            }
+        }
+
+        [Fact]
         public void PublishKeyInIsRefusedWithoutALicence()
         {
             string settings = Path.Combine(m_directory, "settings.xml");

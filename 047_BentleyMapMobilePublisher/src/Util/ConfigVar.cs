@@ -47,13 +47,23 @@ namespace Bentley.Map.Mobile.Publisher.Util
         public static string GetExpiresIn() { return ExpandConfigVar(PREFIX + "EXPIRES_IN"); }
         public static string GetFontPaths() { return ExpandConfigVar("MS_FONTPATH"); }
         public static string GetIntermediateDir() { return ExpandConfigVar(PREFIX + "INTERMEDIATE_DIR"); }
-        public static string GetModelDisplayMode() { return ExpandConfigVar(PREFIX + "MODEL_DISPLAY_MODE"); }
+        /// <summary>The model display mode; null when it is not defined.</summary>
+        public static string GetModelDisplayMode()
+            {
+            string mode = ExpandConfigVar(PREFIX + "MODEL_DISPLAY_MODE");
+            return mode.Length == 0 ? null : mode;
+            }
 
-        /// <summary>The names listed (';'-separated) in MAPMOBILEPUBLISHER_WORKSPACE_PROPS.</summary>
+        /// <summary>The names of the defined variables that give extra map properties
+        /// (MAPMOBILEPUBLISHER_PROP_...), in name order.</summary>
         public static IEnumerable<string> GetWorkspaceDefinedProps()
             {
-            return ExpandConfigVar(PREFIX + "WORKSPACE_PROPS").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
-                .Select(name => name.Trim()).Where(name => name.Length > 0).ToList();
+            const string PROP_PREFIX = PREFIX + "PROP_";
+            List<string> names = Environment.GetEnvironmentVariables().Keys.Cast<string>().ToList();
+            lock (s_set)
+                names.AddRange(s_set.Keys);
+            return names.Where(name => name.StartsWith(PROP_PREFIX, StringComparison.OrdinalIgnoreCase))
+                .Distinct(StringComparer.OrdinalIgnoreCase).OrderBy(name => name, StringComparer.OrdinalIgnoreCase).ToList();
             }
         }
     }
