@@ -2,7 +2,8 @@
 // XFM and GeoCoord functions and the maker's native publishing to CONNECT. There is no CAD host
 // here, so this stand-in sends no key-in, shows no message (it writes both to the trace and says
 // they went nowhere), has no active model (not 3D, no coordinate system), reports the XFM system
-// as not ready, refuses every licence check and publishes nothing (and says so).
+// as not ready (no feature is defined), has no open design file, no view displaying patterns and
+// nobody signed in to CONNECT, refuses every licence check and publishes nothing (and says so).
 using System;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
