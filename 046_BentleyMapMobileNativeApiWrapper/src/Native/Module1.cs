@@ -2,7 +2,8 @@
 // XFM and GeoCoord functions and the maker's native publishing to CONNECT. There is no CAD host
 // here, so this stand-in sends no key-in, shows no message (it writes both to the trace and says
 // they went nowhere), has no active model (not 3D, no coordinate system), reports the XFM system
-// as not ready, refuses every licence check and publishes nothing (and says so).
+// as not ready (no feature is defined), has no open design file, no view displaying patterns and
+// nobody signed in to CONNECT, refuses every licence check and publishes nothing (and says so).
 using System;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
@@ -97,6 +98,44 @@ namespace Bentley.Map.Mobile.NativeApiWrapper
         {
             Trace.WriteLine("The native CONNECT publishing is not available (stand-in): " + fileName + " was not published.");
             return -1;
+        }
+
+        /// <summary>No design file is open without a host: an empty name.</summary>
+        internal static string mdlSystem_getCurrMasterFileName()
+        {
+            return string.Empty;
+        }
+
+        /// <summary>No view is open: patterns are not displayed.</summary>
+        internal static bool mdlView_getDisplayPatterns()
+        {
+            return false;
+        }
+
+        /// <summary>A null model has no working units to scale by.</summary>
+        internal static double mdlModelRef_getUorPerMeter(void* modelRef)
+        {
+            if (modelRef == null)
+                throw new InvalidOperationException(NoHost + "there is no active model to scale.");
+            return 0;
+        }
+
+        /// <summary>No XFM project is loaded: it defines no feature.</summary>
+        internal static System.Collections.Generic.List<string> xfmFeature_getAllNames(bool sessionFeaturesOnly)
+        {
+            return new System.Collections.Generic.List<string>();
+        }
+
+        /// <summary>No XFM project is loaded: no property definition has a display name.</summary>
+        internal static string xfmProperty_getDisplayName(string featureName, string propertyName)
+        {
+            return null;
+        }
+
+        /// <summary>Nobody is signed in to CONNECT without the host's client.</summary>
+        internal static bool connect_isUserSessionActive()
+        {
+            return false;
         }
     }
 }
