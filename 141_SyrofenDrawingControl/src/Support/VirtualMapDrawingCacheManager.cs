@@ -27,13 +27,13 @@ namespace Syrofen.Drawing.Control.Support
  
       private readonly int m_capacity;
 
-      private GLDevice m_device;
+      private Syrofen.GraphicsLibrary.Support.DeviceBase m_device;
       #endregion
       #region Constructors
       /// <summary>
       /// The capacity bounds the LRU cache and presizes the bitmap map.
       /// </summary>
-      public VirtualMapDrawingCacheManager(GLDevice device, int capacity)
+      public VirtualMapDrawingCacheManager(Syrofen.GraphicsLibrary.Support.DeviceBase device, int capacity)
       {
          m_capacity = capacity;
          m_device = device;
@@ -145,7 +145,7 @@ namespace Syrofen.Drawing.Control.Support
          GlMDevice.RasterFileDrawingHelper.DeleteBitmapDrawing(imageID);
       }
 
-      private GLDevice GlMDevice
+      private Syrofen.GraphicsLibrary.Support.DeviceBase GlMDevice
       {
          get
          {

@@ -388,7 +388,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 			// The tile texture cache is limited to 2048 entries.
 			int maxTextures = 2048;
 
-			m_virtualMapDrawingCacheManager = new VirtualMapDrawingCacheManager((GLDevice)GLDevice, maxTextures);
+			m_virtualMapDrawingCacheManager = new VirtualMapDrawingCacheManager(GLDevice, maxTextures);
 
 			// Initialize events
 			m_virtualMapDrawingCacheManager.InitializeEvents();

@@ -164,8 +164,8 @@ namespace Syrofen.Drawing.Windows.Forms.Components
         }
 
         /// <summary>
-        /// Falls back to the camera extents until a rectangle has been assigned. Setting null
-        /// restores that fallback.
+        /// Falls back to the camera extents until a rectangle has been assigned (the field is
+        /// nullable: a rectangle is a value, which is never null).
         /// </summary>
         private GeometryRectangle ViewRectangle
         {
@@ -175,7 +175,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
                 {
                     return GLDevice.Camera.Extents;
                 }
-                return m_viewRectangle;
+                return m_viewRectangle.Value;
             }
             set
             {

@@ -29,6 +29,9 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 			device.InitializeDevice(Graphics.FromImage(m_backBuffer), new RectangleF(0, 0, m_backBuffer.Width, m_backBuffer.Height));
 			InitializeSymbols(device);
 			GLDevice = device;
+			// The map tiles' drawings are made on the device that draws them.
+			UninitializeVirtualMapDrawingCacheManager();
+			InitializeVirtualMapDrawingCacheManager();
 			if (oldDevice is GDIDevice)
 			{
 				GeometryRectangle extents = oldDevice.Camera.Extents;

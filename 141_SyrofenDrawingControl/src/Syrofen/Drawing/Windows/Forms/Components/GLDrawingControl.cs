@@ -37,7 +37,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
         private System.Collections.ArrayList m_coordinateList = new ArrayList();
         private DrawingToolManager m_drawingToolManager = null;
         private IGraphicalProject m_project = null;
-        private Syrofen.Support.Support.GeometryRectangle m_viewRectangle;
+        private Syrofen.Support.Support.GeometryRectangle? m_viewRectangle;
         private PrintDocument m_printDocument = null;
         private bool m_blockContextMenu = false;
 
