@@ -60,8 +60,7 @@ namespace Syrofen.Domain.StormSewer
 		// Kinds of their own that the SWMM input builder (107) names.
 		AllUserDefined = 9, MinorLossesOnly = 10, LocalHeadlossMethod = 11,
 		// The structure-library headloss that the drainage import (163) sets on manholes; placed away from the others.
-		Structure = 72
-	}
+		Structure = 72,
         // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
         HECEnergyThirdEdition = 76005,
         HEC22MomentumBased = 76006

@@ -50,8 +50,7 @@ namespace Syrofen.Domain.StormSewer
 		// The constant-area equation kind that the dynamic-wave wet-well storage (076) reads; placed away from the others.
 		Constant = 121,
 		// The volume function in SI units that the wet-well export (107) writes; placed away from the others.
-		VolumeFunctionSI = 182
-	}
+		VolumeFunctionSI = 182,
         // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
         Custom = 76000,
         Parabolic = 76001,

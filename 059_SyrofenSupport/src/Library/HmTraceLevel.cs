@@ -23,9 +23,8 @@ namespace Syrofen.Support.Library
       // The levels the logical-control editors (217) trace at; numbered away from the end.
       Detail = 269,
       Low = 270,
-      }
         // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
         Info = 76000,
         Verbose = 76001
-    }
+      }
    }
