@@ -16,7 +16,11 @@ public enum PumpDefinitionTypeEnum
     MultiplePointType = 5,
     VolumeFlow = 6,
     DepthFlow = 7,
-    DepthFlowVariableSpeed = 8
+    DepthFlowVariableSpeed = 8,
+    // Named by the pump definition library's property grid (217) and declared nowhere else; kept
+    // well away from the members above.
+    CustomStandard = 48,
+    MultipleFlowDepth = 49
 }
 
 public enum PumpEfficiencyTypeEnum

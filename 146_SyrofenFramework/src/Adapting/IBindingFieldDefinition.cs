@@ -9,6 +9,8 @@ namespace Syrofen.Framework.Adapting
 	public interface IBindingFieldDefinition : IFieldDefinition , ILabeled , INamable
 	{
 		event ValidatedDelegate Validated;
+		// Raised after a value is set through the definition (FieldDefinitionBase raises it).
+		event System.EventHandler ValueSet;
 		string FormLabel
 		{
 			get;

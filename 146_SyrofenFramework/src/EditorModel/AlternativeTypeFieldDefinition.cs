@@ -17,6 +17,9 @@ namespace Syrofen.Framework.EditorModel
 
 		public event ValidatedDelegate Validated;
 
+		// The label is read-only (setting Value does nothing), so no value is ever set to report.
+		public event System.EventHandler ValueSet { add { } remove { } }
+
 		public AlternativeTypeFieldDefinition(IField field)
 		{
 			this.field = field;

@@ -71,9 +71,9 @@ namespace Syrofen.Water.Forms.EditorModel.EngineeringLibraries
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("ConstantPowerType_PumpPower"));
                     break;
 
-                case PumpDefinitionTypeEnum.ThreeOptionStandard:
+                case PumpDefinitionTypeEnum.StandardType:
                 case PumpDefinitionTypeEnum.CustomStandard:
-                case PumpDefinitionTypeEnum.ThreeOptionExtended:
+                case PumpDefinitionTypeEnum.StandardExtendedType:
                 case PumpDefinitionTypeEnum.CustomExtendedType:
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("ShutoffDischarge"));
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("ShutoffHead"));
@@ -84,7 +84,7 @@ namespace Syrofen.Water.Forms.EditorModel.EngineeringLibraries
 
                     // Only the extended variants add the two extended-range fields on top of the
                     // six shutoff, design and max operating points.
-                    if (((PumpDefinitionTypeEnum)pumpDefinitionTypeDef.Value == PumpDefinitionTypeEnum.ThreeOptionExtended) ||
+                    if (((PumpDefinitionTypeEnum)pumpDefinitionTypeDef.Value == PumpDefinitionTypeEnum.StandardExtendedType) ||
                         ((PumpDefinitionTypeEnum)pumpDefinitionTypeDef.Value == PumpDefinitionTypeEnum.CustomExtendedType))
                     {
                         filteredFieldDefinitions.Add(FieldDefinitionNamed("CustomExtendedType_MaxExtendedDischarge"));
@@ -92,16 +92,16 @@ namespace Syrofen.Water.Forms.EditorModel.EngineeringLibraries
                     }
                     break;
 
-                case PumpDefinitionTypeEnum.Curve:
+                case PumpDefinitionTypeEnum.MultiplePointType:
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("PumpCurve"));
                     break;
 
-                case PumpDefinitionTypeEnum.FlowDepth:
+                case PumpDefinitionTypeEnum.DepthFlow:
                 case PumpDefinitionTypeEnum.MultipleFlowDepth:
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("PumpFlowDepthCurve"));
                     break;
 
-                case PumpDefinitionTypeEnum.FlowVolume:
+                case PumpDefinitionTypeEnum.VolumeFlow:
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("PumpFlowVolumeCurve"));
                     break;
             }
@@ -120,7 +120,7 @@ namespace Syrofen.Water.Forms.EditorModel.EngineeringLibraries
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("BestEfficiencyPointType_BEPEfficiency"));
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("BestEfficiencyPointType_BEPFlow"));
                     break;
-                case PumpEfficiencyTypeEnum.DischargeFlowEfficiency:
+                case PumpEfficiencyTypeEnum.MultipleEfficiencyPointsType:
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("DischargeEfficiencyCurve"));
                     break;
             }
@@ -174,10 +174,10 @@ namespace Syrofen.Water.Forms.EditorModel.EngineeringLibraries
         {
             get
             {
-                IField field = Manager.ModelingElementField("Label");
+                IField labelField = Manager.ModelingElementField("Label");
                 // Reads the label of the current element straight from the manager's field rather
                 // than from the grid's field definitions.
-                return (string)field.GetValue(ElementId);
+                return (string)labelField.GetValue(ElementId);
             }
         }
         #endregion

@@ -107,7 +107,7 @@ namespace Syrofen.Water.Forms.EditorModel.EngineeringLibraries
 			this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(
 				this, pIEditField, pIEditField.Name, pIEditField.DefaultValue, 
 				this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(
-				Syrofen.Framework.Support.StandardNumericFormatters.FlowRatePerDemandUnit)]));
+				Syrofen.Framework.Support.StandardNumericFormatters.UnitLoad)]));
 			
 			// Name=UnitDemandLoadType
 			pIEditField = this.EditableSupportElementField("UnitDemandLoadType");			

@@ -57,7 +57,7 @@ namespace Syrofen.Water.Forms.EditorModel.EngineeringLibraries
 			UnitDemandLoadTypeEnum eType = (UnitDemandLoadTypeEnum)selectedUnitDemandLoadType.Value;
 			switch(eType)
 			{
-				case UnitDemandLoadTypeEnum.AreaBased:
+				case UnitDemandLoadTypeEnum.AreaBasedType:
 					list.Add(this.FieldDefinitionNamed("AreaBasedType_AreaUnit"));
 					IBindingFieldDefinition pIBindingFieldDefinition = this.BindingFieldDefinitionNamed("ReportPopEquivalent");
 					list.Add(pIBindingFieldDefinition);
@@ -68,7 +68,7 @@ namespace Syrofen.Water.Forms.EditorModel.EngineeringLibraries
 						list.Add(this.FieldDefinitionNamed("PopulationEquivalent"));					
 					}
 					break;
-				case UnitDemandLoadTypeEnum.CountUnit:
+				case UnitDemandLoadTypeEnum.CountUnitType:
 					list.Add(this.FieldDefinitionNamed("CountUnitType_CountLoadUnit"));
 					IBindingFieldDefinition pIBindingFieldDefinition2 = this.BindingFieldDefinitionNamed("ReportPopEquivalent");
 					list.Add(pIBindingFieldDefinition2);
