@@ -48,7 +48,7 @@ namespace Syrofen.Water.Forms.Support.Actions.Components
 		{
 			ISupportElementManager signals = (ISupportElementManager)dataSet.SupportElementManager((int)SupportElementType.ScadaSignal);
 			ISupportElementManager dataSources = (ISupportElementManager)dataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
-			IField signalLabel = signals.ModelingElementField("Label");
+			IField signalLabel = signals.SupportElementField("ScadaSignal_SignalLabel");
 			IField signalSource = signals.SupportElementField("ScadaSignal_ScadaDatasourceID");
 			IField sourceLabel = dataSources.ModelingElementField("Label");
 			IField sourceSupports = dataSources.SupportElementField(m_dataSourceTypeFieldName);
