@@ -1198,6 +1198,8 @@ namespace Syrofen.Framework.Support
         UnitlessNumberDefault = 319,
         // The i-model publisher (128) scales feature zoom widths by the drawing length formatter.
         DrawingLength = 487,
+        // Formatters the water pump curve tables (217) name, declared nowhere else; kept well away from the members above.
+        CharacteristicHead = 560, DecimalRatio = 561, EngineeringF4 = 562,
         // The formatters the CAD-side drainage import (156) gives its flow-width and base C value fields.
         DrainageElementFlow_US = 320, DrainageBaseC_US = 321,
         // Formatters the storm-sewer application layer (202) names: storm events, IDF tables, rainfall tables and conduit shapes.

@@ -36,7 +36,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections
             // The series list was just cleared, so this check always passes.
             if (NewGenericCollectionGraphModel().GraphSeriesModels.Count == 0)
             {
-                NewGenericCollectionGraphModel().GraphSeriesModels.Add(new GraphSeriesModel(1, Label, ChartType.ChartTypeColumn, NewGenericCollectionGraphModel().GraphFieldDefinitions));
+                NewGenericCollectionGraphModel().GraphSeriesModels.Add(new GraphSeriesModel(1, Label, ChartType.Bar, NewGenericCollectionGraphModel().GraphFieldDefinitions));
             }
 
             return NewGenericCollectionGraphModel();

@@ -215,7 +215,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
                     return new PumpDefinitionDesignPointExtendedCalculator(PumpDefinitionManager, ExtendedPumpDefinitionType.Standard);
                 case PumpDefinitionTypeEnum.CustomExtendedType:
                     return new PumpDefinitionDesignPointExtendedCalculator(PumpDefinitionManager, ExtendedPumpDefinitionType.Custom);
-                case PumpDefinitionTypeEnum.Custom:
+                case PumpDefinitionTypeEnum.MultiplePointType:
 					return new PumpDefinitionMultiplePointCalculator(PumpDefinitionManager);
 				default:
 					return null;
@@ -242,14 +242,14 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 			if (!Computed || HeadField == null || DischargeField == null) {return;}
 			
 			IGraphFieldDefinition[] definitions = new IGraphFieldDefinition[2];
-			definitions[0] = new PumpDefinitionUnitizedGraphFieldDefinition(AxisType.VerticalAxis, this, HeadField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Head)]);
-			definitions[1] = new PumpDefinitionUnitizedGraphFieldDefinition(AxisType.PrimaryHorizontalAxis, this, DischargeField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow)]);
+			definitions[0] = new PumpDefinitionUnitizedGraphFieldDefinition(AxisType.LeftAxis, this, HeadField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.CharacteristicHead)]);
+			definitions[1] = new PumpDefinitionUnitizedGraphFieldDefinition(AxisType.BottomAxis, this, DischargeField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow)]);
 
 			SetFieldDefinitions(definitions);
 			// Replaces every series, so a stale efficiency series from an earlier Compute is
 			// dropped here and added back only if it computes again.
 			GraphSeriesModels.Clear();
-			GraphSeriesModels.Add(new GraphSeriesModel(1, (string)LabelField.GetValue(aintId), ChartType.XYScatter, definitions));
+			GraphSeriesModels.Add(new GraphSeriesModel(1, (string)LabelField.GetValue(aintId), ChartType.Scatter, definitions));
 		}
 
 		private void InitializeEfficiencyFieldDefinitions(int id)
@@ -263,12 +263,12 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 
 			int index = 0;
 			if (definitions.Length == 4) {definitions[0] = FieldDefinitions[0]; definitions[1] = FieldDefinitions[1]; index = 2;}
-			definitions[index] = new EfficiencyCurveUnitizedGraphFieldDefinition(AxisType.SecondaryVerticalAxis, this, EfficiencyField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Percentage)]);
+			definitions[index] = new EfficiencyCurveUnitizedGraphFieldDefinition(AxisType.RightAxis, this, EfficiencyField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Percentage)]);
 			index ++;
-			definitions[index] = new EfficiencyCurveUnitizedGraphFieldDefinition(AxisType.PrimaryHorizontalAxis, this, EfficiencyFlowField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow)]);
+			definitions[index] = new EfficiencyCurveUnitizedGraphFieldDefinition(AxisType.BottomAxis, this, EfficiencyFlowField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow)]);
 
 			SetFieldDefinitions(definitions);
-			GraphSeriesModels.Add(new GraphSeriesModel(2, TextManager.Current["PumpCurveEfficiency", (string)LabelField.GetValue(id)], ChartType.XYScatter, definitions));
+			GraphSeriesModels.Add(new GraphSeriesModel(2, TextManager.Current["PumpCurveEfficiency", (string)LabelField.GetValue(id)], ChartType.Scatter, definitions));
 		}
 
 		private bool ComputeEfficiencyCurveImpl(int id, IPumpDefinitionCalculator calculator)

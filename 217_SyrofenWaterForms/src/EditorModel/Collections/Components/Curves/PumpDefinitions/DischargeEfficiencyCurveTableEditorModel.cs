@@ -48,7 +48,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Curves.PumpDefi
 
             ief = (IEditField)CollectionFieldListManager.Field("DischargeEfficiencyCurve_Discharge");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, ief, ief.Name, ief.DefaultValue, 
-                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FlowRate)]));
+                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow)]));
             
             ief = (IEditField)CollectionFieldListManager.Field("DischargeEfficiencyCurve_Efficiency");
             // Efficiency is shown with the decimal ratio formatter rather than as a percentage.

@@ -59,7 +59,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Curves.PumpDefi
 
             iedit = (IEditField)CollectionFieldListManager.Field("PumpCurve_Discharge");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, iedit, iedit.Name, iedit.DefaultValue,
-                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FlowRate)]));
+                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow)]));
 
             iedit = (IEditField)CollectionFieldListManager.Field("PumpCurve_Head");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, iedit, iedit.Name, iedit.DefaultValue,

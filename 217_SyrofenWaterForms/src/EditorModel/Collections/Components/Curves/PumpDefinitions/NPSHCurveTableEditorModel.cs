@@ -42,7 +42,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Curves.PumpDefi
 
             Field = CollectionFieldListManager.Field("NPSHCurve_Flow");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, Field, Field.Name, ((IEditField)Field).DefaultValue,
-                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FlowRate)]));
+                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow)]));
 
             Field = CollectionFieldListManager.Field("NPSHCurve_NPSHr");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, Field, Field.Name, ((IEditField)Field).DefaultValue,

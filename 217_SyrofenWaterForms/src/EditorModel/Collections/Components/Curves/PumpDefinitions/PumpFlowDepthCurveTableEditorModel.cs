@@ -26,11 +26,11 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Curves.PumpDefi
             IField ifield = null;
             ifield = CollectionFieldListManager.Field("PumpFlowDepthCurve_Flow");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, ifield, ifield.Name, ((IEditField)ifield).DefaultValue,
-                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FlowRate)]));
+                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow)]));
 
             ifield = CollectionFieldListManager.Field("PumpFlowDepthCurve_Depth");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, ifield, ifield.Name, ((IEditField)ifield).DefaultValue,
-                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ElementLength)]));
+                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Length)]));
         }
 
         protected override void InitializeColumnDefinitions()
@@ -49,11 +49,11 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Curves.PumpDefi
 
             IUnitizedField channelcrossiufield = CollectionFieldListManager.Field("PumpFlowDepthCurve_Flow") as IUnitizedField;
             graphFieldDefinitions[0] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), channelcrossiufield,
-                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FlowRate)]);
+                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow)]);
 
             IUnitizedField channelvelocityiurield = CollectionFieldListManager.Field("PumpFlowDepthCurve_Depth") as IUnitizedField;
             graphFieldDefinitions[1] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(), channelvelocityiurield,
-                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ElementLength)]);
+                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Length)]);
 
             return graphFieldDefinitions;
         }

@@ -44,7 +44,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Curves.PumpDefi
 				field, 
 				field.Name,
 				((IEditField)field).DefaultValue, 
-				NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Volume)]));
+				NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.VolumeUnit)]));
 		}
 		protected override void InitializeColumnDefinitions()
 		{
@@ -65,11 +65,11 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Curves.PumpDefi
 			// The "as" cast yields null if the field is not unitized, and that null would be
 			// passed into the graph definition rather than failing here.
 			IUnitizedField unitizedField = CollectionFieldListManager.Field("PumpFlowVolumeCurve_Flow") as IUnitizedField;
-			arygfd[0] = new UnitizedGraphFieldDefinition(AxisType.X, NewGenericCollectionGraphModel(),
+			arygfd[0] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(),
 				unitizedField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.EngineeringF4)]);
 			IUnitizedField unitizedField2 = CollectionFieldListManager.Field("PumpFlowVolumeCurve_Volume") as IUnitizedField;
-			arygfd[1] = new UnitizedGraphFieldDefinition(AxisType.Y, NewGenericCollectionGraphModel(),
-				unitizedField2, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Volume)]);
+			arygfd[1] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(),
+				unitizedField2, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.VolumeUnit)]);
 			return arygfd;
 		}
 
