@@ -63,7 +63,7 @@ namespace Syrofen.Water.Forms.EditorModel.EngineeringLibraries
 
 			foreach (string name in PumpDefinitionFieldNames)
 			{
-				IField libraryField = EngineeringLibrary.EngineeringLibraryField(name);
+				IField libraryField = EngineeringLibraryEditorModelSupport.SupportedField(EngineeringLibrary, name);
 				if (libraryField != null)
 				{
 					FieldDefinitions.Add(EngineeringLibraryEditorModelSupport.NewLibraryFieldDefinition(this, libraryField, NumericPresentationManager, CollectionTableType(name)));
