@@ -8,5 +8,7 @@ namespace Syrofen.Water.Forms.Library
 		public const string CopyOf = "CopyOf";
 		public const string NewZone = "NewZone";
 		public const string UnitDemand = "UnitDemand";
+		public const string ReportTitle = "ReportTitle";
+		public const string ElementDetailsSection = "ElementDetailsSection";
 	}
 }

@@ -76,7 +76,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
                 editField, 
                 editField.Name, 
                 editField.DefaultValue, 
-                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.unitdemandformatter)]);
+                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.UnitLoad)]);
 
             FieldDefinitions.Add(unitizedFieldDefinitionInfo);
             

@@ -25,7 +25,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
     public class UnitDemandElementListViewEditorModel : UnitDemandElementEditorModelBase
     {
         private IEditField                        m_fieldUnitDemandType;
-        private UnitDemandLoadTypeEnum            m_typeUnitDemandType = UnitDemandLoadTypeEnum.AreaBased;
+        private UnitDemandLoadTypeEnum            m_typeUnitDemandType = UnitDemandLoadTypeEnum.AreaBasedType;
         
         public UnitDemandElementListViewEditorModel(IModelingElementManager manager, NumericPresentationManager npm, SupportElementEventChannel channel, UndoManager undomanager, IApplicationModel aapplicationmodel)
             : base(manager, npm, channel, undomanager, aapplicationmodel)
@@ -97,25 +97,25 @@ namespace Syrofen.Water.Forms.EditorModel.Components
         private void DuplicateElementData(int sourceID, int destinationID)
         {
             //Get the copy type for the original
-            IEditField type = (IEditField) Manager.SupportElementField(StandardSupportElementFieldID.UnitDemandModeling_UnitDemandLoadType);
+            IEditField type = (IEditField) ((ISupportElementManager)Manager).SupportElementField(StandardSupportElementFieldID.UnitDemandModeling_UnitDemandLoadType);
             UnitDemandLoadTypeEnum copyType = (UnitDemandLoadTypeEnum)type.GetValue(sourceID);
 
             type.SetValue(destinationID, copyType);
 
             // Unit Demand Load is available for all options
-            IEditField duplicateValue = (IEditField)Manager.SupportElementField(StandardSupportElementFieldID.UnitDemandModeling_UnitDemandLoad_UnitLoad);
+            IEditField duplicateValue = (IEditField)((ISupportElementManager)Manager).SupportElementField(StandardSupportElementFieldID.UnitDemandModeling_UnitDemandLoad_UnitLoad);
             duplicateValue.SetValue(destinationID, duplicateValue.GetValue(sourceID));
             
             switch (copyType)
             {
-                case UnitDemandLoadTypeEnum.AreaBased:
-                    duplicateValue = (IEditField)Manager.SupportElementField(StandardSupportElementFieldID.UnitDemandModeling_AreaBasedType_AreaUnit);
+                case UnitDemandLoadTypeEnum.AreaBasedType:
+                    duplicateValue = (IEditField)((ISupportElementManager)Manager).SupportElementField(StandardSupportElementFieldID.UnitDemandModeling_AreaBasedType_AreaUnit);
                     break;
-                case UnitDemandLoadTypeEnum.CountBased:
-                    duplicateValue = (IEditField)Manager.SupportElementField(StandardSupportElementFieldID.UnitDemandModeling_CountUnitType_CountLoadUnit);
+                case UnitDemandLoadTypeEnum.CountUnitType:
+                    duplicateValue = (IEditField)((ISupportElementManager)Manager).SupportElementField(StandardSupportElementFieldID.UnitDemandModeling_CountUnitType_CountLoadUnit);
                     break;
                 default:
-                    duplicateValue = (IEditField)Manager.SupportElementField(StandardSupportElementFieldID.UnitDemandModeling_PopulationBasedType_PopulationUnit);
+                    duplicateValue = (IEditField)((ISupportElementManager)Manager).SupportElementField(StandardSupportElementFieldID.UnitDemandModeling_PopulationBasedType_PopulationUnit);
                     break;
             }
              duplicateValue.SetValue(destinationID, duplicateValue.GetValue(sourceID));
@@ -130,7 +130,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
             {
                 if (m_fieldUnitDemandType == null)
                 {
-                    m_fieldUnitDemandType = (IEditField)Manager.SupportElementField(StandardSupportElementFieldID.UnitDemandModeling_UnitDemandLoadType);
+                    m_fieldUnitDemandType = (IEditField)((ISupportElementManager)Manager).SupportElementField(StandardSupportElementFieldID.UnitDemandModeling_UnitDemandLoadType);
                 }
 
                 return m_fieldUnitDemandType;

@@ -61,7 +61,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
                 // Area and count based loads list their unit, plus population equivalent only when
                 // the report flag is set; every other type lists the population unit and never
                 // lists population equivalent.
-                case UnitDemandLoadTypeEnum.AreaBased:
+                case UnitDemandLoadTypeEnum.AreaBasedType:
                     rResults.Add(FieldDefinitionNamed(StandardSupportElementFieldID.UnitDemandModeling_AreaBasedType_AreaUnit));
                     IBindingFieldDefinition popEqv = BindingFieldDefinitionNamed(StandardSupportElementFieldID.UnitDemandModeling_ReportPopEquivalent);
                     if ((bool)popEqv.Value)
@@ -69,7 +69,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
                         rResults.Add(FieldDefinitionNamed(StandardSupportElementFieldID.UnitDemandModeling_PopulationEquivalent));
                     }
                     break;
-                case UnitDemandLoadTypeEnum.CountBased:
+                case UnitDemandLoadTypeEnum.CountUnitType:
                     rResults.Add(FieldDefinitionNamed(StandardSupportElementFieldID.UnitDemandModeling_CountUnitType_CountLoadUnit));
                     IBindingFieldDefinition popEqv2 = BindingFieldDefinitionNamed(StandardSupportElementFieldID.UnitDemandModeling_ReportPopEquivalent);
                     if ((bool)popEqv2.Value)
@@ -111,7 +111,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
             UnitDemandLoadTypeEnum copyType = (UnitDemandLoadTypeEnum)typeBindingDef.Value;
             switch (copyType)
             {
-                case UnitDemandLoadTypeEnum.AreaBased:
+                case UnitDemandLoadTypeEnum.AreaBasedType:
                     sectionDefaultAsset.FieldDefinitions.Add(FieldDefinitionNamed(StandardSupportElementFieldID.UnitDemandModeling_AreaBasedType_AreaUnit));
                     IBindingFieldDefinition popEqv = BindingFieldDefinitionNamed(StandardSupportElementFieldID.UnitDemandModeling_ReportPopEquivalent);
                     if((bool)popEqv.Value)
@@ -119,7 +119,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
                         sectionDefaultAsset.FieldDefinitions.Add(FieldDefinitionNamed(StandardSupportElementFieldID.UnitDemandModeling_PopulationEquivalent));
                     }                    
                     break;
-                case UnitDemandLoadTypeEnum.CountBased:
+                case UnitDemandLoadTypeEnum.CountUnitType:
                     sectionDefaultAsset.FieldDefinitions.Add(FieldDefinitionNamed(StandardSupportElementFieldID.UnitDemandModeling_CountUnitType_CountLoadUnit));
                     IBindingFieldDefinition popEqv2 = BindingFieldDefinitionNamed(StandardSupportElementFieldID.UnitDemandModeling_ReportPopEquivalent);
                     if ((bool)popEqv2.Value)
