@@ -313,15 +313,8 @@ namespace Syrofen.Domain.LibraryObjects
         PressureSetting = 10,
         // Named by the pattern library's property grid (217) and declared nowhere else; kept well
         // away from the members above.
-        Demand = 60,
-        EnergyDemand = 61,
         ExtendedPeriodSimulation = 62,
-        WaterQuality = 63,
-        Operator = 64,
-        TransientTankLevel = 65,
-        TransientPumpSpeed = 66,
-        TransientTurbineCurve = 67,
-        TransientValves = 68
+        Operator = 64
     }
 
     public enum PatternFormatEnum

@@ -67,11 +67,11 @@ namespace Syrofen.Water.Forms.EditorModel.EngineeringLibraries
             {
                 // These seven categories share one layout: a starting multiplier, the pattern type
                 // and the general pattern curve.
-                case PatternCategoryEnum.Demand:
-                case PatternCategoryEnum.EnergyDemand:
+                case PatternCategoryEnum.Hydraulic:
+                case PatternCategoryEnum.EnergyUse:
                 case PatternCategoryEnum.ExtendedPeriodSimulation:
                 case PatternCategoryEnum.Reservoir:
-                case PatternCategoryEnum.WaterQuality:
+                case PatternCategoryEnum.Constituent:
                 case PatternCategoryEnum.Pump:
                 case PatternCategoryEnum.Operator:
 
@@ -79,24 +79,24 @@ namespace Syrofen.Water.Forms.EditorModel.EngineeringLibraries
                     returnValue.Add(FieldDefinitionNamed("PatternType"));
                     returnValue.Add(FieldDefinitionNamed("PatternCurve"));
                     break;
-                // Tank level is paired with the relative closure start and the transient valve
+                // Operational valves pair the relative closure start with the transient valve
                 // curve, as the shown code adds them.
-                case PatternCategoryEnum.TransientTankLevel:
+                case PatternCategoryEnum.OperationalValve:
                     returnValue.Add(FieldDefinitionNamed("IdahoPattern_PatternStartingRelativeClosure"));
                     returnValue.Add(FieldDefinitionNamed("PatternType"));
                     returnValue.Add(FieldDefinitionNamed("TransientValveCurve"));
                     break;
-                case PatternCategoryEnum.TransientPumpSpeed:
+                case PatternCategoryEnum.OperationalPump:
                     returnValue.Add(FieldDefinitionNamed("IdahoPattern_PatternStartingMultiplier"));
                     returnValue.Add(FieldDefinitionNamed("PatternType"));
                     returnValue.Add(FieldDefinitionNamed("TransientPumpCurve"));
                     break;
-                case PatternCategoryEnum.TransientTurbineCurve:
+                case PatternCategoryEnum.OperationalTurbine:
                     returnValue.Add(FieldDefinitionNamed("IdahoPattern_PatternStartingGateOpening"));
                     returnValue.Add(FieldDefinitionNamed("PatternType"));
                     returnValue.Add(FieldDefinitionNamed("TransientTurbineCurve"));
                     break;
-                case PatternCategoryEnum.TransientValves:
+                case PatternCategoryEnum.ValveRelativeClosure:
                     returnValue.Add(FieldDefinitionNamed("IdahoPattern_PatternStartingRelativeClosure"));
                     returnValue.Add(FieldDefinitionNamed("PatternType"));
                     returnValue.Add(FieldDefinitionNamed("ValveRelativeClosureCurve"));
