@@ -312,7 +312,11 @@ namespace Syrofen.Domain.LibraryObjects
         Valve = 7,
         ValveRelativeClosure = 8,
         EnergyUse = 9,
-        PressureSetting = 10
+        PressureSetting = 10,
+        // Named by the pattern library's property grid (217) and declared nowhere else; kept well
+        // away from the members above.
+        ExtendedPeriodSimulation = 62,
+        Operator = 64
     }
 
     public enum PatternFormatEnum

@@ -165,9 +165,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
         {
             switch (pumpCurveType)
             {
-                case PumpDefinitionTypeEnum.FlowDepth:
+                case PumpDefinitionTypeEnum.DepthFlow:
                     return 1;
-                case PumpDefinitionTypeEnum.FlowVolume:
+                case PumpDefinitionTypeEnum.VolumeFlow:
                     return 2;
                 case PumpDefinitionTypeEnum.FlowHead:
                     return 4;
@@ -187,7 +187,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
         private double[] GetVolumeDepthOrHeadCurve(PumpDefinitionTypeEnum pumpCurveType, double[] volumeDepthOrHead, int suppliedNodeId)
         {
             // Need to add the supplied node invert to volume and head type to offset the curve to be absolute
-            if (pumpCurveType == PumpDefinitionTypeEnum.FlowVolume || pumpCurveType == PumpDefinitionTypeEnum.FlowHead)
+            if (pumpCurveType == PumpDefinitionTypeEnum.VolumeFlow || pumpCurveType == PumpDefinitionTypeEnum.FlowHead)
             {
                 double invert = InputData.GetNodeInvert(suppliedNodeId); // not base invert, we want the invert of a base or salient
 
