@@ -1,0 +1,106 @@
+// Written for the build: the base of the plug-in's ArcMap commands (namespace Syrofen.ArcGIS.UI, which no
+// part declares), with only the members the commands use. A command is an ArcMap ICommand whose caption
+// comes from the string table and whose click forwards to the core through the parent form's UI model.
+using System;
+using ESRI.ArcGIS.SystemUI;
+using Syrofen.Framework.Application;
+using Syrofen.Support.Support;
+
+namespace Syrofen.ArcGIS.UI
+{
+	public abstract class ParentCommandBase : ICommand
+	{
+		private string m_captionKey;
+		private string m_bitmapName;
+		private Guid m_featureTrackingGuid;
+
+		protected ParentCommandBase()
+		{
+		}
+
+		/// <summary>When set, the command is enabled only while the core has a project open.</summary>
+		public bool RequiresProject { get; set; }
+
+		protected void SetCaptionKey(string key)
+		{
+			m_captionKey = key;
+		}
+
+		protected void SetBitmap(string name)
+		{
+			m_bitmapName = name;
+		}
+
+		protected void SetFeatureTrackingGuid(Guid guid)
+		{
+			m_featureTrackingGuid = guid;
+		}
+
+		protected object ExecuteCommand(CommandType commandType)
+		{
+			return ParentFormUIModel.ExecuteCommand(commandType);
+		}
+
+		protected object ExecuteCommand(CommandType commandType, object data)
+		{
+			return ParentFormUIModel.ExecuteCommand(commandType, data);
+		}
+
+		private static IParentFormUIModel ParentFormUIModel
+		{
+			get
+			{
+				ApplicationManagerBase manager = ApplicationManagerBase.GetInstance();
+				if (manager == null || manager.ParentFormSurrogate == null)
+					throw new InvalidOperationException("The water model is not loaded in the GIS host.");
+				return manager.ParentFormSurrogate.ParentFormUIModel;
+			}
+		}
+
+		#region ICommand
+
+		// The host draws the button from this handle; the bitmaps are not shipped, so the button is blank.
+		public virtual int Bitmap { get { return 0; } }
+
+		public virtual string Caption
+		{
+			get { return m_captionKey == null ? string.Empty : TextManager.Current[m_captionKey]; }
+		}
+
+		public virtual string Category { get { return "Syrofen"; } }
+
+		public virtual bool Checked { get { return false; } }
+
+		public virtual bool Enabled
+		{
+			get
+			{
+				if (!RequiresProject)
+					return true;
+				ApplicationManagerBase manager = ApplicationManagerBase.GetInstance();
+				IProjectApplicationModel model = manager == null ? null : manager.ApplicationModel;
+				return model != null && model.ProjectManager != null && model.ProjectManager.CurrentProject != null;
+			}
+		}
+
+		public virtual int HelpContextID { get { return 0; } }
+
+		public virtual string HelpFile { get { return null; } }
+
+		public virtual string Message { get { return Caption; } }
+
+		public virtual string Name { get { return GetType().FullName; } }
+
+		public virtual string Tooltip { get { return Caption; } }
+
+		public virtual void OnClick()
+		{
+		}
+
+		public virtual void OnCreate(object hook)
+		{
+		}
+
+		#endregion ICommand
+	}
+}
