@@ -8,7 +8,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using AppImages = Syrofen.ArcGIS.UI.Bitmap;
 
 namespace Syrofen.Idaho.ArcGIS.UI
 {

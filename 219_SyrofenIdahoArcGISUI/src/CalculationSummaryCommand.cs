@@ -1,7 +1,6 @@
 using Syrofen.ArcGIS;
 using Syrofen.ArcGIS.UI;
 using Syrofen.Framework.Application;
-using AppImages = Syrofen.ArcGIS.UI.Bitmap;
 using System;
 using System.Runtime.InteropServices;
 

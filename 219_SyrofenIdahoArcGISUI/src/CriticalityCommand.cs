@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 
 using Syrofen.ArcGIS.UI;
 using Syrofen.Framework.Application;
-using AppImages = Syrofen.ArcGIS.UI.Bitmap;
 
 
 namespace Syrofen.Idaho.ArcGIS.UI

@@ -4,7 +4,6 @@ using Syrofen.Idaho.ArcGIS.UI.resources;
 using Syrofen.ArcGIS.UI;
 using Syrofen.Framework.Application;
 using Bitmap = Syrofen.Idaho.ArcGIS.UI.resources.Bitmaps;
-using AppImages = Syrofen.ArcGIS.UI.Bitmap;
 
 namespace Syrofen.Idaho.ArcGIS.UI
 {

@@ -1,7 +1,6 @@
 using System;
 using Syrofen.ArcGIS.UI;
 using Syrofen.Framework.Application;
-using AppImages = Syrofen.ArcGIS.UI.Bitmap;
 
 using System.Windows.Forms;
 using Syrofen.Support.Package;

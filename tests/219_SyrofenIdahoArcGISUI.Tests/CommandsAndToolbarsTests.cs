@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ESRI.ArcGIS.SystemUI;
+using Syrofen.ArcGIS;
+using Syrofen.Framework.Application;
+using Syrofen.Idaho.ArcGIS.UI;
+using Xunit;
+
+namespace Syrofen.Idaho.ArcGIS.UI.Tests
+{
+	public class CommandsAndToolbarsTests
+	{
+		// Plays the water model's core inside ArcMap: its parent form's UI model records the commands it is asked to run.
+		private sealed class RecordingUIModel : IParentFormUIModel
+		{
+			public readonly List<CommandType> Executed = new List<CommandType>();
+			public void InitializeOnStartUp() { }
+			public object ExecuteCommand(CommandType commandType) { Executed.Add(commandType); return null; }
+			public object ExecuteCommand(CommandType commandType, object data) { Executed.Add(commandType); return null; }
+			public IProjectApplicationModel ApplicationModel { get { return null; } }
+			public SyrofenParentFormModel SyrofenParentFormModel { get { return null; } }
+		}
+
+		private sealed class CoreManager : ApplicationManagerBase, IParentFormSurrogate
+		{
+			public readonly RecordingUIModel UIModel = new RecordingUIModel();
+			public override IParentFormSurrogate ParentFormSurrogate { get { return this; } }
+			public IParentFormUIModel ParentFormUIModel { get { return UIModel; } }
+		}
+
+		private sealed class ItemDef : IItemDef
+		{
+			public string ID { get; set; }
+			public bool Group { get; set; }
+			public int SubType { get; set; }
+		}
+
+		private static List<ItemDef> Items(int count, Action<int, IItemDef> getItemInfo)
+		{
+			var items = new List<ItemDef>();
+			for (int pos = 0; pos < count; pos++)
+			{
+				var item = new ItemDef();
+				getItemInfo(pos, item);
+				items.Add(item);
+			}
+			return items;
+		}
+
+		[Fact]
+		public void ExportToExcelCommand_Click_ForwardsExportToExcelToTheCore()
+		{
+			var core = new CoreManager();
+
+			new ExportToExcelCommand().OnClick();
+
+			Assert.Equal(CommandType.ExportToExcel, Assert.Single(core.UIModel.Executed));
+		}
+
+		[Fact]
+		public void ProjectToolbar_ListsNewOpenAndProjectsCommands()
+		{
+			var toolbar = new IdahoProjectToolbar();
+
+			var items = Items(toolbar.ItemCount, toolbar.GetItemInfo);
+
+			Assert.Equal(new[] {
+				"Syrofen.Idaho.ArcGIS.UI.AddNewProjectCommand",
+				"Syrofen.Idaho.ArcGIS.UI.AddExistingProjectCommand",
+				"Syrofen.Idaho.ArcGIS.UI.ProjectsCommand" }, items.Select(i => i.ID));
+			Assert.All(items, i => Assert.False(i.Group));
+		}
+
+		[Fact]
+		public void EveryToolbarAndMenu_NamesAnItemAtEachPositionBelowItsCount()
+		{
+			var types = typeof(IdahoToolbar).Assembly.GetTypes()
+				.Where(t => !t.IsAbstract && (typeof(IToolBarDef).IsAssignableFrom(t) || typeof(IMenuDef).IsAssignableFrom(t)))
+				.ToList();
+			Assert.NotEmpty(types);
+
+			foreach (Type type in types)
+			{
+				object bar = Activator.CreateInstance(type);
+				List<ItemDef> items = bar is IToolBarDef toolbar
+					? Items(toolbar.ItemCount, toolbar.GetItemInfo)
+					: Items(((IMenuDef)bar).ItemCount, ((IMenuDef)bar).GetItemInfo);
+				Assert.True(items.Count > 0, type.Name);
+				foreach (ItemDef item in items)
+					Assert.False(string.IsNullOrEmpty(item.ID), type.Name + " has a position without an item");
+			}
+		}
+	}
+}
