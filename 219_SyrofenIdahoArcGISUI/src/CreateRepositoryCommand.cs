@@ -30,7 +30,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 		public override void OnClick()
 		{
 			// This command is unrelated to the repository management menu that ProjectMenu lists.
-			ExecuteCommand( CommandType.ExportDatabaseToRepository );
+			ExecuteCommand( CommandType.CreateRepository );
 		}
 
 		#endregion Event Handlers

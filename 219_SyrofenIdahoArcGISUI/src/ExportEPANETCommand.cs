@@ -28,7 +28,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 
 		public override void OnClick()
 		{
-			ExecuteCommand( CommandType.ExportEpanet );
+			ExecuteCommand( CommandType.EpanetExport );
 		}
 
 		#endregion Event Handlers

@@ -30,7 +30,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 
 		public override void OnClick()
 		{
-			ExecuteCommand( CommandType.ExportSubmodels );
+			ExecuteCommand( CommandType.SubmodelsExport );
 		}
 
 		#endregion Event Handlers

@@ -93,6 +93,9 @@ namespace Syrofen.ArcGIS.UI
 
 		public virtual string Tooltip { get { return Caption; } }
 
+		/// <summary>Whether the host lists the command in its Customize dialog.</summary>
+		public virtual bool Public { get { return true; } }
+
 		public virtual void OnClick()
 		{
 		}
