@@ -1,5 +1,4 @@
 using System.Runtime.InteropServices;
-using AddInSidekick;
 using ESRI.ArcGIS.SystemUI;
 using Syrofen.ArcGIS.UI;
 using Syrofen.Support.Support;

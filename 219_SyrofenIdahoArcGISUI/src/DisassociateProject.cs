@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using AddInSidekick;
 using Syrofen.ArcGIS;
 using Syrofen.ArcGIS.UI;
 using Syrofen.Framework.Support.Actions;

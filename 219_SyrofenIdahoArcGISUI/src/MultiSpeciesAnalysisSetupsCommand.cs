@@ -1,5 +1,4 @@
 using System.Runtime.InteropServices;
-using AddInSidekick;
 using Syrofen.ArcGIS.UI;
 using Syrofen.Domain.WaterGEMS.Modeling;
 

@@ -1,5 +1,4 @@
 using System.Runtime.InteropServices;
-using AddInSidekick;
 using Syrofen.ArcGIS.UI;
 
 namespace Syrofen.Idaho.ArcGIS.UI

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using AddInSidekick;
 using ESRI.ArcGIS.SystemUI;
 using Syrofen.ArcGIS.UI;
 using Syrofen.Framework.Windows.Forms.Support.Actions;
