@@ -202,6 +202,9 @@ namespace Syrofen.FlowMaster.Forms.Tests
             Assert.DoesNotContain(sections.SelectMany(section => section.FieldDefinitions.Cast<IFieldDefinition>()), field => field.Label.StartsWith("domain"));
             foreach (string key in new[] { "bentleySystemsInc", "bentleySystemsAddress", "hfwfds.BasicReportFooterSectionFieldControlApplicationDescriptionDisplayVersionNumber" })
                 Assert.NotEqual(key, TextManager.Current[key]);
+            // The standard fields (ID, Label, GIS-IDs) are filed under their category's text.
+            Assert.Contains("Standard Fields", sections.Select(section => section.Name));
+            Assert.DoesNotContain(sections, section => section.Name.StartsWith("domain"));
         }
 
         [Fact]

@@ -76,7 +76,19 @@ namespace Syrofen.FlowMaster.Application
 				try
 				{
 					source.BeginSchemaEdit();
-					IDomainDataSetType dataSetType = source.AddDomainDataSetType(DataSetName);
+					// The data set type's own fields (ID, Label, GIS-IDs) and the worksheet types are
+					// standard types, whose labels and categories are string keys: they are added
+					// under the permission that marks them so.
+					IDomainDataSetType dataSetType;
+					StandardElementTypePermission.Assert();
+					try
+					{
+						dataSetType = source.AddDomainDataSetType(DataSetName);
+					}
+					finally
+					{
+						StandardElementTypePermission.RevertAssert();
+					}
 					foreach (string field in ProjectPropertyFields)
 					{
 						dataSetType.AddFieldType(field, FieldDataType.Text);
