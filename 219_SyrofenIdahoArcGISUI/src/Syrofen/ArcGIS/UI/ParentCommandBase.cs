@@ -46,6 +46,17 @@ namespace Syrofen.ArcGIS.UI
 			return ParentFormUIModel.ExecuteCommand(commandType, data);
 		}
 
+		// Some commands name the core's command by its number; the number is the CommandType value.
+		protected object ExecuteCommand(int commandId)
+		{
+			return ExecuteCommand((CommandType)commandId);
+		}
+
+		protected object ExecuteCommand(int commandId, object data)
+		{
+			return ExecuteCommand((CommandType)commandId, data);
+		}
+
 		private static IParentFormUIModel ParentFormUIModel
 		{
 			get
