@@ -5,7 +5,6 @@ using Syrofen.ArcGIS.UI;
 using Syrofen.Framework.Application;
 
 using System.Windows.Forms;
-using Syrofen.Support.Package;
 
 namespace Syrofen.Idaho.ArcGIS.UI
 {

@@ -594,6 +594,9 @@ namespace Syrofen.Framework.Application
         StickyObjects = 318,
         BatchLinkMorph = 319,
 
+        // Part 219's analysis menu: the pipe asset planner (value well away from the end, for merges).
+        PipeAssetPlanner = 21900,
+
     };
 
 }

@@ -71,7 +71,8 @@ namespace Syrofen.ArcGIS.UI
 		#region ICommand
 
 		// The host draws the button from this handle; the bitmaps are not shipped, so the button is blank.
-		public virtual int Bitmap { get { return 0; } }
+		// Implemented for the host only, so that a command's own 'Bitmap' names its image table.
+		int ICommand.Bitmap { get { return 0; } }
 
 		public virtual string Caption
 		{

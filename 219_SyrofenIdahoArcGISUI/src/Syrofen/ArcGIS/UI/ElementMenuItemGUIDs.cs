@@ -1,0 +1,24 @@
+// Written for the build: the menu-item ids that the plug-in's analysis commands hand to the core
+// through ParentCommandBase.ExecuteCommand(int). No part declares it. The core reads the number as
+// its CommandType value (as the commands that pass a bare number show: 114 is
+// PostCalculationProcessor, 101 ClearHighlight), so each id is the value of the core's command.
+using Syrofen.Framework.Application;
+
+namespace Syrofen.ArcGIS.UI
+{
+	public enum ElementMenuItemGUIDs
+	{
+		ANALYSIS_CALCULATIONSUMMARY = CommandType.CalculationSummary,
+		ANALYSIS_CRITICALITY = CommandType.Criticality,
+		ANALYSIS_DARWINCALIBRATOR = CommandType.DarwinCalibrator,
+		ANALYSIS_DARWINDESIGNER = CommandType.DarwinDesigner,
+		ANALYSIS_DARWINSCHEDULER = CommandType.DarwinScheduler,
+		ANALYSIS_DMA = CommandType.DistrictMeteredAreas,
+		ANALYSIS_ENERGYAGGREGATION = CommandType.EnergyAggregation,
+		ANALYSIS_ENERGYCOST = CommandType.EnergyCost,
+		ANALYSIS_PIPEASSETPLANNER = CommandType.PipeAssetPlanner,
+		ANALYSIS_POSTCALCULATIONPROCESSOR = CommandType.PostCalculationProcessor,
+		ANALYSIS_PRESSUREZONEMANAGER = CommandType.PressureZoneManager,
+		ANALYSIS_WATERQUALITYBATCHRUN = CommandType.WaterQualityBatchRun,
+	}
+}

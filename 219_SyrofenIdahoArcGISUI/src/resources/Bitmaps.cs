@@ -1,0 +1,20 @@
+// Written for the build: the names of the plug-in's command images (namespace
+// Syrofen.Idaho.ArcGIS.UI.resources, declared nowhere). The images themselves are not shipped: the
+// commands' buttons are blank placeholders (ParentCommandBase.Bitmap).
+namespace Syrofen.Idaho.ArcGIS.UI.resources
+{
+	public static class Bitmaps
+	{
+		public const string CRITICALITY = "criticality";
+		public const string DARWINCALIBRATOR = "darwincalibrator";
+		public const string DARWINDESIGNER = "darwindesigner";
+		public const string DARWINSCHEDULER = "darwinscheduler";
+		public const string DMA = "dma";
+		public const string ENERGYAGGREGATION = "energyaggregation";
+		public const string ENERGYCOSTS = "energycosts";
+		public const string PIPEASSET = "pipeasset";
+		public const string POSTCALCULATIONPROCESSOR = "postcalculationprocessor";
+		public const string PRESSUREZONEBUILDER = "pressurezonebuilder";
+		public const string WATERQUALITYBATCHRUN = "waterqualitybatchrun";
+	}
+}
