@@ -9,6 +9,7 @@ using Xunit;
 
 namespace Syrofen.Idaho.ArcGIS.UI.Tests
 {
+	[Collection("GIS host core")] // the commands reach the core through one static manager
 	public class CommandsAndToolbarsTests
 	{
 		// Plays the water model's core inside ArcMap: its parent form's UI model records the commands it is asked to run.
