@@ -596,6 +596,8 @@ namespace Syrofen.Framework.Application
 
         // Part 219's analysis menu: the pipe asset planner (value well away from the end, for merges).
         PipeAssetPlanner = 21900,
+        // Part 219's analysis menu: the fire flow results table.
+        FireFlowResultsTable = 21901,
 
     };
 

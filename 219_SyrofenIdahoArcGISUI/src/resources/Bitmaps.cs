@@ -12,6 +12,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.resources
 		public const string DMA = "dma";
 		public const string ENERGYAGGREGATION = "energyaggregation";
 		public const string ENERGYCOSTS = "energycosts";
+		public const string FLEXTABLE = "flextable";
 		public const string PIPEASSET = "pipeasset";
 		public const string POSTCALCULATIONPROCESSOR = "postcalculationprocessor";
 		public const string PRESSUREZONEBUILDER = "pressurezonebuilder";

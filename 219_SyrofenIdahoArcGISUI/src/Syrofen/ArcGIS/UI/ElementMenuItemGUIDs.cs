@@ -16,6 +16,7 @@ namespace Syrofen.ArcGIS.UI
 		ANALYSIS_DMA = CommandType.DistrictMeteredAreas,
 		ANALYSIS_ENERGYAGGREGATION = CommandType.EnergyAggregation,
 		ANALYSIS_ENERGYCOST = CommandType.EnergyCost,
+		ANALYSIS_FFRESULTSTABLE = CommandType.FireFlowResultsTable,
 		ANALYSIS_PIPEASSETPLANNER = CommandType.PipeAssetPlanner,
 		ANALYSIS_POSTCALCULATIONPROCESSOR = CommandType.PostCalculationProcessor,
 		ANALYSIS_PRESSUREZONEMANAGER = CommandType.PressureZoneManager,
