@@ -46,6 +46,17 @@ namespace Syrofen.ArcGIS.UI
 			return ParentFormUIModel.ExecuteCommand(commandType, data);
 		}
 
+		// Some commands name the core's command by its number; the number is the CommandType value.
+		protected object ExecuteCommand(int commandId)
+		{
+			return ExecuteCommand((CommandType)commandId);
+		}
+
+		protected object ExecuteCommand(int commandId, object data)
+		{
+			return ExecuteCommand((CommandType)commandId, data);
+		}
+
 		private static IParentFormUIModel ParentFormUIModel
 		{
 			get
@@ -60,7 +71,8 @@ namespace Syrofen.ArcGIS.UI
 		#region ICommand
 
 		// The host draws the button from this handle; the bitmaps are not shipped, so the button is blank.
-		public virtual int Bitmap { get { return 0; } }
+		// Implemented for the host only, so that a command's own 'Bitmap' names its image table.
+		int ICommand.Bitmap { get { return 0; } }
 
 		public virtual string Caption
 		{
