@@ -30,7 +30,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
       // The working unit is set before reading so the base inflow comes back in the same unit the
       // notification reports (CFS).
       IField baseInflowField = inflowMan.Field("InflowPatternType_BaseInflow");
-      ((IUnitizedField)baseInflowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.USInflow;
+      ((IUnitizedField)baseInflowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CFS;
       double baseInflow = (double)baseInflowField.GetValue(index);
       // inCalculation is passed as false here, so a negative base inflow is reported but never
       // throws from this path.
@@ -66,7 +66,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
       // tests for less than -SmallValue but WILL allow zero
       if (baseInflow < -SmallValue)
       {
-        IUserNotification notification = new CalculationUserNotification(0, NotificationLevel.Error, MessageKeys.SumpLoadMustNotBeNegative.ToString(), "HydraulicsValidationSource",
+        IUserNotification notification = new CalculationUserNotification(0, NotificationLevel.Error, MessageKeys.SWGPatternBaseInflowNegative.ToString(), "HydraulicsValidationSource",
           nodeId, string.Empty, scenarioId, new object[1] { baseInflow }, new Unit[1] { Unit.CFS },
           new string[1] { DataValidation.FormatterNamed("InflowPatternType_BaseInflow", numericFormatterMap) },
           -1);
@@ -84,7 +84,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
     public static void CreatePatternNotSetNotification(int scenarioId, int nodeId, IList userNotificationList, bool inCalculation)
     {
       IUserNotification notification =
-        new CalculationUserNotification(0, NotificationLevel.Error, MessageKeys.PatternNotSet.ToString(), "HydraulicsValidationSource",
+        new CalculationUserNotification(0, NotificationLevel.Error, MessageKeys.SWGPatternInflowPatternNotSet.ToString(), "HydraulicsValidationSource",
                                         nodeId, string.Empty, scenarioId);
       userNotificationList.Add(notification);
       if (inCalculation)

@@ -56,16 +56,16 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
 
                 // The hydrograph type is read for every row but only used by hydrograph loads.
                 int hydrographtype = (int)hydrographTypeField.GetValue(i);
-                if (sanitaryLoadDefinitionType == LoadDefinitionEnum.SanitaryTypeHydrograph)
+                if (sanitaryLoadDefinitionType == LoadDefinitionEnum.SanitaryHydrographType)
                 {
                     IField sanitaryHydrogrpahField = sanitaryLoadsCollectionField.GetHydrographFieldFor(nodeId, hydrographtype);
                     ICollectionFieldListManager sanitaryFlowMan = (ICollectionFieldListManager)sanitaryHydrogrpahField.GetValue(nodeId);
                     // times
                     IField timeField = sanitaryFlowMan.Field("SanitaryInflowHydrographCurve_SanitaryHydTime");
-                    ((IUnitizedField)(timeField)).WorkingUnitIndex = (UnitConversionManager.UnitIndex)Unit.Seconds;
+                    ((IUnitizedField)(timeField)).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
                     // flows
                     IField flowField = sanitaryFlowMan.Field("SanitaryInflowHydrographCurve_SanitaryHydFlow");
-                    ((IUnitizedField)(flowField)).WorkingUnitIndex = (UnitConversionManager.UnitIndex)Unit.ConduitFlow;
+                    ((IUnitizedField)(flowField)).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
                     IDictionary times = timeField.GetValues();
                     IDictionary flows = flowField.GetValues();
@@ -74,7 +74,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
 
                     InflowValidation.ValidateHydrograph(scenarioId, HydrographLoadTypeEnum.Sanitary, nodeId, timeArray, flowArray, userNotificationList, numericFormatterMap, false);
                 }
-                else if (sanitaryLoadDefinitionType == LoadDefinitionEnum.UnitLoadType)
+                else if (sanitaryLoadDefinitionType == LoadDefinitionEnum.SanitaryUnitLoadType)
                 {
                     IField loadingUnitNumberField = sanitaryFlowListMan.Field("SanitaryUnitLoadType_LoadingUnitNumber");
                     double unitCount = (double)loadingUnitNumberField.GetValue(i);
@@ -153,7 +153,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             if (unitCount < 0)
             {
                 IUserNotification userNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Error,
-                    MessageKeys.NodeWithNegativeSanitaryUnitCount.ToString(), "HydraulicsValidationSource",
+                    MessageKeys.SWGSanitaryUnitLoadCountNegative.ToString(), "HydraulicsValidationSource",
                     nodeId, string.Empty, scenarioId, new object[] { unitCount }, new Unit[] { Unit.None }, new string[] { DataValidation.FormatterNamed("SanitaryUnitLoadType_LoadingUnitNumber", numericFormatterMap) });
                 userNotificationList.Add(userNotification);
 
@@ -166,7 +166,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             IDictionary numericFormatterMap, bool inCalculation)
         {
             IUserNotification userNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Error,
-                MessageKeys.SanitaryUnitLoadNotSetInNode.ToString(), "HydraulicsValidationSource",
+                MessageKeys.SWGSanitaryUnitLoadNotSet.ToString(), "HydraulicsValidationSource",
                 nodeId, string.Empty, scenarioId);
             userNotificationList.Add(userNotification);
 
@@ -178,7 +178,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             IDictionary numericFormatterMap, bool inCalculation)
         {
             IUserNotification userNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Error,
-                MessageKeys.SanitaryPatternNotSetInNode.ToString(), "HydraulicsValidationSource",
+                MessageKeys.SWGSanitaryPatternNotSet.ToString(), "HydraulicsValidationSource",
                 nodeId, string.Empty, scenarioId);
             userNotificationList.Add(userNotification);
 
@@ -194,7 +194,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             if (baseFlow < -0.0001)
             {
                 IUserNotification userNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Error,
-                    MessageKeys.NodeWithNegativeSanitaryBaseFlow.ToString(), "HydraulicsValidationSource", nodeId, string.Empty, scenarioId,
+                    MessageKeys.SWGSanitaryPatternBaseFlowNegative.ToString(), "HydraulicsValidationSource", nodeId, string.Empty, scenarioId,
                     new object[] { baseFlow }, new Unit[] { Unit.CFS }, new string[] { DataValidation.FormatterNamed("SanitaryPatternLoadType_SanitaryBaseFlow", numericFormatterMap) });
                 userNotificationList.Add(userNotification);
                 if (inCalculation)
