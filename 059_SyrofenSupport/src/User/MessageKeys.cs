@@ -3845,6 +3845,8 @@ namespace Syrofen.Support.User
         HWWTankAverageAreaLabel = 20076328,
         HydraulicsValidationWwMaximumDepth = 20076329,
         HelpTankDepthTopOfTank = 20076330,
-        HydraulicsValidationWwTotalVolume = 20076331
+        HydraulicsValidationWwTotalVolume = 20076331,
+        // Named by 076's SewerGEMS junction chamber validation (a negative transition length); no member above is it.
+        HC_ValidationCurrentValueInvalid = 76500
     }
 }

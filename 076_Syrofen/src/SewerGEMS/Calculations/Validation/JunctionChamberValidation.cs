@@ -100,19 +100,19 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             // case here is not validated.
             switch (NetworkInput.GravityStructureInput().HeadlossMethod(ID))
             {
-                case HeadlossMethodType.Absolute:
+                case HeadlossMethodTypeEnum.AbsoluteHeadlossTypeType:
                     double headLoss =  NetworkInput.GravityStructureInput().AbsoluteType_AbsoluteHeadloss(ID);
                     ManholeCatchbasinPhysicalValidation.ValidateAbsoluteHeadLoss(ScenarioId, ID,
                         headLoss, UserNotifications, NumericFormatterMap, false);
                     break;
-                case HeadlossMethodType.Standard:
+                case HeadlossMethodTypeEnum.StandardHeadlossType:
                     double standardHeadLossCoefficient = NetworkInput.GravityStructureInput().StandardType_StandardHeadlossCoefficient(ID);
                     ManholeCatchbasinPhysicalValidation.ValidateHeadLossCoefficient(ScenarioId, ID,
                         standardHeadLossCoefficient, UserNotifications, false);
                     break;
                 // The generic method carries separate upstream and downstream coefficients, and
                 // each one is checked on its own.
-                case HeadlossMethodType.Generic:
+                case HeadlossMethodTypeEnum.GenericHeadlossTypeType:
                     double upstreamHeadLossCoefficient = NetworkInput.GravityStructureInput().GenericType_UpstreamHeadlossCoefficient(ID);
                     double downstreamHeadLossCoefficient = NetworkInput.GravityStructureInput().GenericType_DownstreamHeadlossCoefficient(ID);
                     ManholeCatchbasinPhysicalValidation.ValidateHeadLossCoefficient(ScenarioId, ID,
@@ -137,7 +137,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
           if(elevationDiff < SmallElevationDifference)
           {
             IUserNotification userNotification = new CalculationUserNotification(0,
-              NotificationLevel.Error, MessageKeys.IC_WarningBottomBoxGreaterOrSameAsTop.ToString(), "HydraulicsValidationSource", elementId, "", scenarioId,
+              NotificationLevel.Error, MessageKeys.SWGJunctionChamberBottomHigherThanTop.ToString(), "HydraulicsValidationSource", elementId, "", scenarioId,
               new object[] { bottomElev, topElev }, new Unit[] { Unit.Feet, Unit.Feet }, new String[] { DataValidation.FormatterNamed("Physical_InvertElevation", numericFormatterMap), 
                                                                                                 DataValidation.FormatterNamed("Physical_TopElevation", numericFormatterMap), }, -1);
             userNotificationList.Add(userNotification);
@@ -154,7 +154,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
           if (abs_max_manhole_depth > SmallElevationDifference) // The top is higher than the ground
           {
             IUserNotification userNotification = new CalculationUserNotification(0,
-              NotificationLevel.Warning, MessageKeys.IC_WarningBoxTopHighAboveGround.ToString(), "HydraulicsValidationSource", elementId, "", scenarioId,
+              NotificationLevel.Warning, MessageKeys.SWGJunctionChamberTopHigherThanGround.ToString(), "HydraulicsValidationSource", elementId, "", scenarioId,
               new object[] { topElev, groundElev }, new Unit[] { Unit.Feet, Unit.Feet }, new String[] { DataValidation.FormatterNamed("Physical_TopElevation", numericFormatterMap), 
                                                                                                 DataValidation.FormatterNamed("Physical_GroundElevation", numericFormatterMap),}, -1);
             userNotificationList.Add(userNotification);
