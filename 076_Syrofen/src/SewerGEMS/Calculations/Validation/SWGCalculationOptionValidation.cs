@@ -37,7 +37,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             if (pressureFrictionMethod == (int)PressureFrictionMethodEnum.DarcyWeisbach)
             {
                 Syrofen.Support.Support.IField kinematicViscosityField = calcOptions.CalculationOptionsField("DarcyWeisbachType_KinematicViscosity");
-                ((IUnitizedField)kinematicViscosityField).WorkingUnitIndex = (Syrofen.Support.Units.UnitConversionManager.UnitIndex)Unit.FeetSquaredPerSecond;
+                ((IUnitizedField)kinematicViscosityField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.SquareFeetPerSecond;
                 double kinematicViscosity = (double)kinematicViscosityField.GetValue(calcOptionsId);
                 ValidateKinematicViscosity(kinematicViscosity, base.UserNotifications);
             }

@@ -26,7 +26,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 			if (PressureFrictionMethod == 2)
 			{
 				IField kField = FileCreator.CalcOptions.CalculationOptionsField("DarcyWeisbachType_KinematicViscosity");
-				((IUnitizedField)kField).WorkingUnitIndex = UnitConversionManager.UnitIndex.KinematicViscosity_SquareMeterPerSecond;
+				((IUnitizedField)kField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareMetersPerSecond;
 				kinematicViscosity = (double)kField.GetValue(calcOptionsId);				
 				calcValidate.ValidateKinematicViscosity( kinematicViscosity, FileCreator.UserNotificationList );
 			}
