@@ -39,11 +39,11 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
       {
         case DomainElementType.ConduitElementManager:
           return base.CheckIfLinkIsPumpSunctionPipe(linkId, pumpSupplyNodeId);
-        case DomainElementType.ForceMain:
+        case DomainElementType.PressurePipeElementManager:
           // Topology end fields are looked up for the ForceMain element type, because the base
           // handles conduits only.
-          IField startNodeField = NetworkInput.DomainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", 2, (int)DomainElementType.ForceMain);
-          IField stopNodeField = NetworkInput.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", 2, (int)DomainElementType.ForceMain);
+          IField startNodeField = NetworkInput.DomainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", 2, (int)DomainElementType.PressurePipeElementManager);
+          IField stopNodeField = NetworkInput.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", 2, (int)DomainElementType.PressurePipeElementManager);
           int linkSourceId = (int)startNodeField.GetValue(linkId);
           if (linkSourceId == pumpSupplyNodeId)
             return true;
@@ -66,8 +66,8 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
         return base.GetPumpSuctionNodeId(pumpId, suctionLinkId, inCalculation);
       else
       {
-        IField startNodeField = NetworkInput.DomainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", 2, (int)DomainElementType.ForceMain);
-        IField stopNodeField = NetworkInput.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", 2, (int)DomainElementType.ForceMain);
+        IField startNodeField = NetworkInput.DomainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", 2, (int)DomainElementType.PressurePipeElementManager);
+        IField stopNodeField = NetworkInput.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", 2, (int)DomainElementType.PressurePipeElementManager);
         int suctionNodeId = 0;
         int linkSourceId = (int)startNodeField.GetValue(suctionLinkId);
         int linkSinkId = (int)stopNodeField.GetValue(suctionLinkId);
@@ -99,10 +99,10 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
     protected override int GetPumpDischargeNodeId(int pumpId,
                                            int downstreamLinkId)
     {
-      if (InputData.GetDomainElementType(downstreamLinkId) == DomainElementType.ForceMain)
+      if (InputData.GetDomainElementType(downstreamLinkId) == DomainElementType.PressurePipeElementManager)
       {
-        IField startNodeField = NetworkInput.DomainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", 2, (int)DomainElementType.ForceMain);
-        IField stopNodeField = NetworkInput.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", 2, (int)DomainElementType.ForceMain);
+        IField startNodeField = NetworkInput.DomainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", 2, (int)DomainElementType.PressurePipeElementManager);
+        IField stopNodeField = NetworkInput.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", 2, (int)DomainElementType.PressurePipeElementManager);
         int linkSourceId = (int)startNodeField.GetValue(downstreamLinkId);
         int linkSinkId = (int)stopNodeField.GetValue(downstreamLinkId);
         if (pumpId == linkSourceId)
