@@ -104,9 +104,9 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 
 				// Gravity nodes read the active flag through a generic field lookup rather than
 				// the node input used by the other node types.
-				case DomainElementType.GravityNode:
+				case DomainElementType.GravityNodeElementManager:
 					IField jCSwitchedField = DomainDataSet.FieldManager.DomainElementField(
-						"HMIActiveTopologyIsActive", 3, (int)DomainElementType.GravityNode);
+						"HMIActiveTopologyIsActive", 3, (int)DomainElementType.GravityNodeElementManager);
 					return (bool)jCSwitchedField.GetValue(elementId);
 
 				default:
@@ -276,7 +276,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 						return (double)PressurePipeStartInvertMap[pipeId];
 					// if start node is an Outfall that connect to a network by a tabular boundary
 					else if (GetDomainElementType(startNodeId) == DomainElementType.OutfallElementManager &&
-						networkInput.OutfallElementInput().BoundaryConditionType(startNodeId) == BoundaryConditionTypeEnum.Tabular &&
+						networkInput.OutfallElementInput().BoundaryConditionType(startNodeId) == BoundaryConditionTypeEnum.BoundaryElementType &&
 						networkInput.OutfallElementInput().BoundaryElementType_ElementID(startNodeId) == nodeId)
 					{
 						return (double)PressurePipeStartInvertMap[pipeId];
@@ -285,7 +285,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 					else if (GetDomainElementType(startNodeId) == DomainElementType.BoundaryCondition &&
 						(BoundaryConditionTypeEnum)networkInput.DomainDataSet.DomainElementManager(
 						(int)DomainElementType.BoundaryCondition).DomainElementField(
-						"BoundaryConditionType", "BoundaryCondition").GetValue(startNodeId) == BoundaryConditionTypeEnum.Tabular &&
+						"BoundaryConditionType", "BoundaryCondition").GetValue(startNodeId) == BoundaryConditionTypeEnum.BoundaryElementType &&
 						(int)networkInput.DomainDataSet.DomainElementManager(
 						(int)DomainElementType.BoundaryCondition).DomainElementField(
 						"BoundaryElementType_ElementID", "BoundaryCondition").GetValue(startNodeId) == nodeId)
@@ -311,7 +311,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 					else if (GetDomainElementType(stopNodeId) == DomainElementType.BoundaryCondition &&
 						(BoundaryConditionTypeEnum)networkInput.DomainDataSet.DomainElementManager(
 						(int)DomainElementType.BoundaryCondition).DomainElementField(
-						"BoundaryConditionType", "BoundaryCondition").GetValue(stopNodeId) == BoundaryConditionTypeEnum.Tabular &&
+						"BoundaryConditionType", "BoundaryCondition").GetValue(stopNodeId) == BoundaryConditionTypeEnum.BoundaryElementType &&
 						(int)networkInput.DomainDataSet.DomainElementManager(
 						(int)DomainElementType.BoundaryCondition).DomainElementField(
 						"BoundaryElementType_ElementID", "BoundaryCondition").GetValue(stopNodeId) == nodeId)
@@ -319,7 +319,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 						return (double)PressurePipeStopInvertMap[pipeId];
 					}
 					else if (GetDomainElementType(stopNodeId) == DomainElementType.OutfallElementManager &&
-						networkInput.OutfallElementInput().BoundaryConditionType(stopNodeId) == BoundaryConditionTypeEnum.Tabular &&
+						networkInput.OutfallElementInput().BoundaryConditionType(stopNodeId) == BoundaryConditionTypeEnum.BoundaryElementType &&
 						networkInput.OutfallElementInput().BoundaryElementType_ElementID(stopNodeId) == nodeId)
 					{
 						return (double)PressurePipeStopInvertMap[pipeId];
