@@ -37,7 +37,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
                 .Add(new CommandItem(TextManager.Current["SelectCn"], new SimpleCommand(SelectSoilCn)));
 
             //CN
-            AddNewDomainFieldDefinition("CnAreaList_CN", FieldDefinitionType.UnitizedDomainFieldDefinition, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ScalarNoDecimalInt)]);
+            AddNewDomainFieldDefinition("CnAreaList_CN", FieldDefinitionType.UnitizedDomainFieldDefinition, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NoDecimals)]);
             ((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands
                 .Add(new CommandItem(TextManager.Current["SelectCn"], new SimpleCommand(SelectSoilCn)));
 

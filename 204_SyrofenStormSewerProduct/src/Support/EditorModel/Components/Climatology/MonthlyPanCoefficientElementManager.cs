@@ -181,7 +181,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Climatology
 		{
 			return new DisconnectedAttributeDefinition("PanCoefficient",
 				typeof(double),
-				NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DecimalNumber1),
+				NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NumericDecimal1),
 				Unit.UnitlessUnit,
 				ChoiceValidaterFactory.Current.None(),
 				"PanCoefficient",
