@@ -104,12 +104,12 @@ using Syrofen.Framework.Windows.Forms;
          ((FieldDefinitionBase) FieldDefinitions[(FieldDefinitions.Count - 1)]).ReadOnly = true;
          (FieldDefinitions[(FieldDefinitions.Count - 1)] as DomainFieldDefinition).SetSupportsSetValues(false);
          
-         // Depth uses the pipe-depth formatter and spread the Length103 formatter, so their
+         // Depth uses the depth formatter and spread the Length103 formatter, so their
          // display precision and units differ from the distance column.
          supportField = CollectionFieldListManager.Field("GutterSectionsResults_Depth");
          FieldDefinitions.Add(
             new UnitizedDomainFieldDefinition(
-               this, supportField, supportField.Name, 0.0, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.PipeDepth)]));
+               this, supportField, supportField.Name, 0.0, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Depth)]));
 
          ((FieldDefinitionBase) FieldDefinitions[(FieldDefinitions.Count - 1)]).ReadOnly = true;
          (FieldDefinitions[(FieldDefinitions.Count - 1)] as DomainFieldDefinition).SetSupportsSetValues(false);
