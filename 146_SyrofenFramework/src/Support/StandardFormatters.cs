@@ -1414,6 +1414,7 @@ namespace Syrofen.Framework.Support {
             StormSewer(StandardNumericFormatters.Resolution, Units.Unit.Feet, 2, Units.Unit.Meters),
             StormSewer(StandardNumericFormatters.FlowthroughDepth, Units.Unit.Feet, 2, Units.Unit.Meters),
             StormSewer(StandardNumericFormatters.Length103, Units.Unit.Feet, 3, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.SlopeArcTangent, Units.Unit.FootPerFoot, 3, Units.Unit.MeterPerMeter),
             StormSewer(StandardNumericFormatters.TriangleHeight, Units.Unit.Feet, 2, Units.Unit.Meters),
             StormSewer(StandardNumericFormatters.BottomRadius, Units.Unit.Feet, 2, Units.Unit.Meters),
             StormSewer(StandardNumericFormatters.PowerPipeExponent, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),

@@ -71,7 +71,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
             field = CollectionFieldListManager.Field("SectionsResults_SectionResultsVelocity");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(
                 this, field, field.Name, 0.0,
-                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Speed)])
+                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Velocity)])
                 );
 			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 			((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
@@ -79,7 +79,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
             field = CollectionFieldListManager.Field("SectionsResults_SectionResultsFlow");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(
                 this, field, field.Name, 0.0,
-                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FlowRate)])
+                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow)])
                 );
             ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 			((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
