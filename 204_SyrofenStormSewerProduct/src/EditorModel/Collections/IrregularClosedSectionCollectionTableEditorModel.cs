@@ -108,10 +108,10 @@ using Syrofen.Framework.Windows.Forms;
          IUnitizedField unitizedField = (IUnitizedField) CollectionFieldListManager.Field("ElevationWidthCurve_IrregClosedWidth");
          // Width goes on the horizontal axis and elevation on the vertical; both use the elevation
          // formatter.
-         igraphFieldDefinitions[0] = new UnitizedGraphFieldDefinition(AxisType.HorizontalAxis, NewGenericCollectionGraphModel(), unitizedField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation)]);
+         igraphFieldDefinitions[0] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), unitizedField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation)]);
 
          unitizedField = (IUnitizedField) CollectionFieldListManager.Field("ElevationWidthCurve_IrregClosedElevation");
-         igraphFieldDefinitions[1] = new UnitizedGraphFieldDefinition(AxisType.VerticalAxis, NewGenericCollectionGraphModel(), unitizedField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation)]);
+         igraphFieldDefinitions[1] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(), unitizedField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation)]);
 
          return igraphFieldDefinitions;
       }
