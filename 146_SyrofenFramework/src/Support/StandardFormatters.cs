@@ -1415,6 +1415,8 @@ namespace Syrofen.Framework.Support {
             StormSewer(StandardNumericFormatters.FlowthroughDepth, Units.Unit.Feet, 2, Units.Unit.Meters),
             StormSewer(StandardNumericFormatters.Length103, Units.Unit.Feet, 3, Units.Unit.Meters),
             StormSewer(StandardNumericFormatters.SlopeArcTangent, Units.Unit.FootPerFoot, 3, Units.Unit.MeterPerMeter),
+            StormSewer(StandardNumericFormatters.ThreeDecimal, Units.Unit.Feet, 3, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.TwoDecimalPlaceNumber, Units.Unit.PercentPercent, 2, Units.Unit.PercentPercent),
             StormSewer(StandardNumericFormatters.TriangleHeight, Units.Unit.Feet, 2, Units.Unit.Meters),
             StormSewer(StandardNumericFormatters.BottomRadius, Units.Unit.Feet, 2, Units.Unit.Meters),
             StormSewer(StandardNumericFormatters.PowerPipeExponent, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),
