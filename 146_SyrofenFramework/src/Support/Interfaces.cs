@@ -1226,7 +1226,7 @@ namespace Syrofen.Framework.Support
         VelocityPreferenceFormatter = 470, VerticalDistance = 471, Volume3dp = 472, VolumeDecimalsSmartAccuracy = 473, WaterLevel = 474, WeirHeadLossCoefficient = 475, Whole = 476, WholeFlowAdaptiveDecimalPlaces = 477,
         WholeNumber = 478, X2500 = 479,
         ContinuityErrorNumericFormatter = 480, DensityNumericFormatter = 481, HighPrecisionTotalDepthNumericFormatter = 482, HighPrecisionVolumeNumericFormatter = 483, NetworkTimeStepNumericFormatter = 484, PreciseDepthNumericFormatter = 485, RateOfFlowNumericFormatter = 486,
-        DecimalNumber2 = 600, DecimalNumber4 = 601, Resolution = 602, FlowthroughDepth = 603, Length103 = 604, SlopeArcTangent = 605, ThreeDecimal = 606, TwoDecimalPlaceNumber = 607,
+        DecimalNumber2 = 600, DecimalNumber4 = 601, Resolution = 602, FlowthroughDepth = 603, Length103 = 604, SlopeArcTangent = 605, ThreeDecimal = 606, TwoDecimalPlaceNumber = 607, TimeHRMin = 608, HydrographTime = 609, FlowFineNoSep = 610,
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);

@@ -50,11 +50,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
             IGraphFieldDefinition fielddef = null;
 
             //Y
-            fielddef = new UnitizedGraphFieldDefinition(AxisType.FirstYAxis, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("GenericUnitHydrographCurve_UnitHydrographFlow"), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FlowFineNoSep)]);
+            fielddef = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("GenericUnitHydrographCurve_UnitHydrographFlow"), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FlowFineNoSep)]);
             fieldDefinitions[0] = fielddef;
 
             //X
-            fielddef = new UnitizedGraphFieldDefinition(AxisType.FirstXAxis, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("GenericUnitHydrographCurve_UnitHydrographTime"), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeHRMin)]);
+            fielddef = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("GenericUnitHydrographCurve_UnitHydrographTime"), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeHRMin)]);
             fieldDefinitions[1] = fielddef;
 
             return fieldDefinitions;
