@@ -279,7 +279,12 @@ namespace Syrofen.FlowMaster.Adapting.ProjectExplorer
 			if (node.Identifier is FolderElement)
 				node.Project.FolderElementManager.Delete(node.ElementId);
 			else
-				ManagerOf(node).Delete(node.ElementId);
+			{
+				WorksheetElementManager manager = ManagerOf(node);
+				manager.Delete(node.ElementId);
+				// The worksheet's window closes on this (FlowMasterForm.HandleElementsChanged).
+				((DomainApplicationModel)m_projectApplicationModel).DomainElementEventChannel.NotifyElementsRemoved(manager.SupportElementTypeID, new HmIDCollection(new int[] { node.ElementId }), node.Project);
+			}
 			return true;
 		}
 
@@ -289,7 +294,11 @@ namespace Syrofen.FlowMaster.Adapting.ProjectExplorer
 
 		protected override bool SetLabelBasic(ITreeNodeModel anodeModel, string alabel)
 		{
-			ElementOf((ProjectExplorerTreeNodeModel)anodeModel).Label = alabel;
+			ProjectExplorerTreeNodeModel node = (ProjectExplorerTreeNodeModel)anodeModel;
+			ElementOf(node).Label = alabel;
+			// An open worksheet window takes the new label into its title (WorksheetForm.EditorModel_ItemsChanged).
+			if (!(node.Identifier is FolderElement))
+				((DomainApplicationModel)m_projectApplicationModel).DomainElementEventChannel.NotifyElementsModified(ManagerOf(node).SupportElementTypeID, new HmIDCollection(new int[] { node.ElementId }), new HmIDCollection(), node.Project);
 			return true;
 		}
 

@@ -1,0 +1,100 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+
+using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
+using Syrofen.Support.Support;
+using Syrofen.FlowMaster.Adapting;
+using Syrofen.FlowMaster.Adapting.ProjectExplorer;
+using Syrofen.FlowMaster.Application;
+using Syrofen.FlowMaster.Domain;
+using Syrofen.FlowMaster.Forms;
+using Xunit;
+
+namespace Syrofen.FlowMaster.Forms.Tests
+{
+    /// <summary>
+    /// An open worksheet window follows what the project explorer does to its worksheet: it
+    /// closes when the worksheet is deleted and takes the new name into its title on a rename.
+    /// </summary>
+    public class ExplorerWorksheetWindowTests : IDisposable
+    {
+        private readonly FlowMasterParentForm parent;
+        private readonly string userData = Path.Combine(Path.GetTempPath(), "fm067-userdata-" + Guid.NewGuid().ToString("N"));
+
+        public ExplorerWorksheetWindowTests()
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", userData);
+            TestUnitPermission.Assert();
+            parent = new FlowMasterParentForm(new FlowMasterParentFormModel(new FlowMasterApplicationModel(new object[0])));
+            parent.StartApplication(ApplicationMode.Show);
+            Pump();
+        }
+
+        public void Dispose()
+        {
+            foreach (Form child in parent.MdiChildren)
+                child.Close();
+            while (parent.FlowMasterParentFormModel.CurrentProject != null)
+            {
+                ((ProjectBase)parent.FlowMasterParentFormModel.CurrentProject).MakeClean();
+                if (!parent.FileClose())
+                    break;
+            }
+            parent.Dispose();
+            TestUnitPermission.RevertAssert();
+            if (Directory.Exists(userData))
+                Directory.Delete(userData, true);
+        }
+
+        private ProjectExplorerTreeEditorModel Tree
+        {
+            get { return parent.FlowMasterParentFormModel.ProjectExplorerTreeEditorModel; }
+        }
+
+        private ITreeNodeModel Worksheet()
+        {
+            return Tree.GetChildTreeNodeModels(Tree.GetRootTreeNodeModels()[0]).Single();
+        }
+
+        [Fact]
+        public void DeletingAWorksheetInTheExplorerClosesItsWindowAndTheProjectThenCloses()
+        {
+            parent.AddWorksheet(ProjectExplorerTreeNodeType.TrapezoidalWorksheet);
+            Pump();
+            Assert.Single(parent.MdiChildren.OfType<TrapezoidalWorksheetForm>());
+
+            Assert.True(Tree.RemoveElement(Worksheet()));
+            Pump();
+
+            Assert.Empty(parent.MdiChildren.OfType<WorksheetForm>());
+            ((ProjectBase)parent.FlowMasterParentFormModel.CurrentProject).MakeClean();
+            Assert.True(parent.FileClose());
+            Assert.Null(parent.FlowMasterParentFormModel.CurrentProject);
+        }
+
+        [Fact]
+        public void RenamingAWorksheetInTheExplorerRetitlesItsWindow()
+        {
+            parent.AddWorksheet(ProjectExplorerTreeNodeType.CircularWorksheet);
+            Pump();
+            CircularWorksheetForm window = parent.MdiChildren.OfType<CircularWorksheetForm>().Single();
+
+            Assert.True(Tree.SetLabel(Worksheet(), "Culvert A"));
+            Pump();
+
+            Assert.Equal(TextManager.Current["fmWorksheet"] + " : Culvert A", window.Text);
+        }
+
+        private static void Pump()
+        {
+            for (int i = 0; i < 20; i++)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+        }
+    }
+}
