@@ -43,7 +43,14 @@ namespace Syrofen.FlowMaster.Forms.Tests
             {
                 if (f != null && !f.IsDisposed)
                 {
-                    while (f.FlowMasterParentFormModel.CurrentProject != null && f.FileClose()) { }
+                    // A project the test left changed (a removed worksheet dirties it) is thrown
+                    // away unsaved: Close would otherwise ask to save it in a modal box.
+                    while (f.FlowMasterParentFormModel.CurrentProject != null)
+                    {
+                        ((ProjectBase)f.FlowMasterParentFormModel.CurrentProject).MakeClean();
+                        if (!f.FileClose())
+                            break;
+                    }
                     f.Dispose();
                 }
             }
