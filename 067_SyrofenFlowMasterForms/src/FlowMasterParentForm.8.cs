@@ -173,6 +173,9 @@ namespace Syrofen.FlowMaster.Forms
 			foreach (Form child in MdiChildren)
 				if (child is FlowMasterForm && ((ProjectExplorerTreeNodeModel)((FlowMasterForm)child).ProjectExplorerTreeNodeModel).Project == apea.Project)
 					child.Close();
+			// Mono raises no MdiChildActivate when a child closes: the commands and status bar of
+			// the closed windows are set again for the window left active (or none).
+			MdiChildActivated();
 			// Only the removal of the last open project turns project controls and the library
 			// off; while any project stays open they remain enabled.
 			if (FlowMasterParentFormModel.FlowMasterApplicationModel.ProjectManager.Count == 0)

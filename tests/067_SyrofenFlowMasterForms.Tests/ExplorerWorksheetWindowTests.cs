@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 
 using Syrofen.Framework.Adapting;
@@ -86,6 +87,28 @@ namespace Syrofen.FlowMaster.Forms.Tests
             Pump();
 
             Assert.Equal(TextManager.Current["fmWorksheet"] + " : Culvert A", window.Text);
+        }
+
+        [Fact]
+        public void CloseAllOnTheToolbarTurnsTheClosedWorksheetsCommandsAndStatusOff()
+        {
+            parent.AddWorksheet(ProjectExplorerTreeNodeType.CircularWorksheet);
+            Pump();
+            Assert.True(Field<ToolStripButton>("toolStripButtonRatingTable").Enabled);
+            ((ProjectBase)parent.FlowMasterParentFormModel.CurrentProject).MakeClean();
+
+            Field<ToolStripButton>("toolStripButtonFileCloseAll").PerformClick();
+            Pump();
+
+            Assert.Null(parent.FlowMasterParentFormModel.CurrentProject);
+            Assert.Empty(parent.MdiChildren);
+            Assert.False(Field<ToolStripButton>("toolStripButtonRatingTable").Enabled);
+            Assert.Equal("", Field<StatusBarPanel>("statusBarPanelGeneralStatus").Text);
+        }
+
+        private T Field<T>(string name)
+        {
+            return (T)typeof(FlowMasterParentForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(parent);
         }
 
         private static void Pump()
