@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 
+using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
@@ -29,6 +30,8 @@ namespace Syrofen.FlowMaster.Forms.Tests
         {
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", userData);
             TestUnitPermission.Assert();
+            // As the program's configuration (065's App.config) sets it.
+            DomainApplicationModel.SetDataSourceConnectionType(ConnectionType.Sqlite);
             parent = new FlowMasterParentForm(new FlowMasterParentFormModel(new FlowMasterApplicationModel(new object[0])));
             parent.StartApplication(ApplicationMode.Show);
             Pump();
@@ -77,19 +80,6 @@ namespace Syrofen.FlowMaster.Forms.Tests
         }
 
         [Fact]
-        public void RenamingAWorksheetInTheExplorerRetitlesItsWindow()
-        {
-            parent.AddWorksheet(ProjectExplorerTreeNodeType.CircularWorksheet);
-            Pump();
-            CircularWorksheetForm window = parent.MdiChildren.OfType<CircularWorksheetForm>().Single();
-
-            Assert.True(Tree.SetLabel(Worksheet(), "Culvert A"));
-            Pump();
-
-            Assert.Equal(TextManager.Current["fmWorksheet"] + " : Culvert A", window.Text);
-        }
-
-        [Fact]
         public void CloseAllOnTheToolbarTurnsTheClosedWorksheetsCommandsAndStatusOff()
         {
             parent.AddWorksheet(ProjectExplorerTreeNodeType.CircularWorksheet);
@@ -104,6 +94,27 @@ namespace Syrofen.FlowMaster.Forms.Tests
             Assert.Empty(parent.MdiChildren);
             Assert.False(Field<ToolStripButton>("toolStripButtonRatingTable").Enabled);
             Assert.Equal("", Field<StatusBarPanel>("statusBarPanelGeneralStatus").Text);
+        }
+
+        /// <summary>The label edited in the explorer's tree, as F2 or Rename starts it and Enter ends it.</summary>
+        [Fact]
+        public void RenamingAWorksheetInTheExplorerRetitlesItsWindow()
+        {
+            parent.AddWorksheet(ProjectExplorerTreeNodeType.RectangularWorksheet);
+            Pump();
+            RectangularWorksheetForm window = parent.MdiChildren.OfType<RectangularWorksheetForm>().Single();
+            TreeView view = Field<Syrofen.FlowMaster.Forms.Components.ProjectExplorerTreeControl>("projectExplorerTreeControl").ProjectExplorerTreeView;
+            TreeNode node = view.Nodes[0].Nodes[0];
+
+            view.SelectedNode = node;
+            node.BeginEdit();
+            Pump();
+            view.Controls.OfType<TextBox>().Single().Text = "Culvert A";
+            node.EndEdit(false);
+            Pump();
+
+            Assert.Equal("Culvert A", node.Text);
+            Assert.Equal(TextManager.Current["fmWorksheet"] + " : Culvert A", window.Text);
         }
 
         private T Field<T>(string name)
