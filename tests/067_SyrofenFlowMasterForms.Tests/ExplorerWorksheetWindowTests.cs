@@ -58,22 +58,20 @@ namespace Syrofen.FlowMaster.Forms.Tests
             get { return parent.FlowMasterParentFormModel.ProjectExplorerTreeEditorModel; }
         }
 
-        private ITreeNodeModel Worksheet()
-        {
-            return Tree.GetChildTreeNodeModels(Tree.GetRootTreeNodeModels()[0]).Single();
-        }
-
         [Fact]
         public void DeletingAWorksheetInTheExplorerClosesItsWindowAndTheProjectThenCloses()
         {
+            parent.AddWorksheet(ProjectExplorerTreeNodeType.CircularWorksheet);
             parent.AddWorksheet(ProjectExplorerTreeNodeType.TrapezoidalWorksheet);
             Pump();
             Assert.Single(parent.MdiChildren.OfType<TrapezoidalWorksheetForm>());
+            ITreeNodeModel trapezoidal = Tree.GetChildTreeNodeModels(Tree.GetRootTreeNodeModels()[0]).Single(n => n.Type == (int)ProjectExplorerTreeNodeType.TrapezoidalWorksheet);
 
-            Assert.True(Tree.RemoveElement(Worksheet()));
+            Assert.True(Tree.RemoveElement(trapezoidal));
             Pump();
 
-            Assert.Empty(parent.MdiChildren.OfType<WorksheetForm>());
+            // Only the deleted worksheet's window closes.
+            Assert.IsType<CircularWorksheetForm>(Assert.Single(parent.MdiChildren.OfType<WorksheetForm>()));
             ((ProjectBase)parent.FlowMasterParentFormModel.CurrentProject).MakeClean();
             Assert.True(parent.FileClose());
             Assert.Null(parent.FlowMasterParentFormModel.CurrentProject);
