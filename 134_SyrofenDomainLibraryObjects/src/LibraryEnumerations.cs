@@ -316,7 +316,14 @@ namespace Syrofen.Domain.LibraryObjects
         // Named by the pattern library's property grid (217) and declared nowhere else; kept well
         // away from the members above.
         ExtendedPeriodSimulation = 62,
-        Operator = 64
+        Operator = 64,
+        // Named by the pattern tree's node models (217), which refuse drops of these categories,
+        // and declared nowhere else; kept well away from the members above.
+        System = 21701,
+        FireFlowType = 21702,
+        EnergyCostType = 21703,
+        ReliabilityType = 21704,
+        CriticalityType = 21705
     }
 
     public enum PatternFormatEnum

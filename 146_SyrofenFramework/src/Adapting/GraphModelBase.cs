@@ -53,6 +53,17 @@ namespace Syrofen.Framework.Adapting
             this.fieldDefinitions = fieldDefinitions;
         }
 
+        /// <summary>
+        /// Makes the given field definitions the model's and adds one series over them (the next
+        /// id, the given label and chart type); the daily and monthly pattern graphs (217) build
+        /// their single series this way.
+        /// </summary>
+        protected void AddGraphSeriesModelAndSetFieldDef(ChartType chartType, string label, params IGraphFieldDefinition[] fieldDefinitions)
+        {
+            SetFieldDefinitions(fieldDefinitions);
+            GraphSeriesModels.Add(new GraphSeriesModel(GraphSeriesModels.Count + 1, label, chartType, fieldDefinitions));
+        }
+
         protected internal NumericPresentationManager NumericPresentationManager
         {
             get

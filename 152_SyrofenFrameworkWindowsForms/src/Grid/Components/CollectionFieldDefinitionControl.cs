@@ -20,7 +20,14 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
 			Controls.Add(m_flexGridControl);
 			Controls.Add(m_noCollectionLabel);
 			ShowCollection(false);
+			m_flexGridControl.AfterSortAndFilter += new EventHandler(FlexGridControl_AfterSortAndFilter);
 		}
+
+		/// <summary>
+		/// Raised after the grid's table model has been sorted or filtered (the grid's
+		/// AfterSortAndFilter, passed on with this control as sender).
+		/// </summary>
+		public event EventHandler AfterSortFilter;
 
 		public event PositionChangeHandler PositionChanged;
 
@@ -123,6 +130,14 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
 			if (PositionChanged != null)
 			{
 				PositionChanged(this, apea);
+			}
+		}
+
+		private void FlexGridControl_AfterSortAndFilter(object sender, EventArgs e)
+		{
+			if (AfterSortFilter != null)
+			{
+				AfterSortFilter(this, e);
 			}
 		}
 

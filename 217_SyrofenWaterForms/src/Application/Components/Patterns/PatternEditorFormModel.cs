@@ -58,7 +58,7 @@ namespace Syrofen.Water.Forms.Application.Components.Patterns
 				// project changes are not picked up.
 				if(m_fieldPatternCurveCount == null)
 				{
-					ISupportElementManager manager = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SyrofenTypes.Pattern);
+					ISupportElementManager manager = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager);
 					m_fieldPatternCurveCount = manager.SupportElementField("PatternCurveCount");
 				}
 
@@ -142,7 +142,7 @@ namespace Syrofen.Water.Forms.Application.Components.Patterns
 		PatternCurveGraphModel NewPatternCurveGraphModel(ICollectionFieldListManager currentPatternPoints)
 		{
 			ITreeNodeModel currentNodeModel = PatternTreeViewUserControlModel.PatternTreeViewEditorModel.SelectedNodeModel;
-			ISupportElementManager manager = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SyrofenTypes.Pattern);
+			ISupportElementManager manager = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager);
 
 			PatternCategoryEnum patternCategory;
 			if( currentNodeModel != null )
@@ -371,7 +371,7 @@ namespace Syrofen.Water.Forms.Application.Components.Patterns
 			{
 				if (m_managerPattern == null)
 				{
-					m_managerPattern = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SyrofenTypes.Pattern);
+					m_managerPattern = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager);
 				}
 				return m_managerPattern;
 			}
@@ -430,7 +430,7 @@ namespace Syrofen.Water.Forms.Application.Components.Patterns
 		{
 			string validationMessage = string.Empty;
 
-			ISupportElementManager patternManager = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SyrofenTypes.Pattern);
+			ISupportElementManager patternManager = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager);
 			
 			IField field = patternManager.SupportElementField(countFieldName);
 			int numberOfRecords= (int)field.GetValue(PatternTreeViewUserControlModel.PatternEditorModel.ElementId);
@@ -461,7 +461,7 @@ namespace Syrofen.Water.Forms.Application.Components.Patterns
 		{
 			string validationMessage = string.Empty;
 
-			ISupportElementManager patternManager = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SyrofenTypes.Pattern);
+			ISupportElementManager patternManager = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager);
 			IField field = patternManager.SupportElementField(countFieldName);
 			int numberOfRecords= (int)field.GetValue(PatternTreeViewUserControlModel.PatternEditorModel.ElementId);
 

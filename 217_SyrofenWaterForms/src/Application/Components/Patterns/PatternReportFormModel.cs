@@ -22,7 +22,7 @@ namespace Syrofen.Water.Forms.Application.Components.Patterns
 			IReportEditorModelEx aeditorModelReport,
 			string title,
 			object graph)
-			: base("PatternReportFormModel", aapplicationmodel, (int)SyrofenTypes.Pattern, -1, title)
+			: base("PatternReportFormModel", aapplicationmodel, (int)SupportElementType.IdahoPatternElementManager, -1, title)
 		{
 			m_objectGraphImage = graph;
 			m_editorModelReport = aeditorModelReport;

@@ -107,12 +107,12 @@ namespace Syrofen.Water.Forms.Application.Components.Patterns
                 if (!(chartControl is DailyMonthlyPatternChartControl) && chartControl is LineChartControl)
                 {
                     graphReportSection = new XtraReportGraphSection("Graph", (chartControl as ChartControl).Chart.Header.Text,
-                                                                    reportGenerator, ChartType.Pattern, (chartControl as LineChartControl).GraphModel, false);
+                                                                    reportGenerator, ChartType.Line, (chartControl as LineChartControl).GraphModel, false);
                 }
                 else
                 {
                     graphReportSection = new XtraReportGraphSection("Graph", (chartControl as ChartControl).Chart.Header.Text,
-                                                                    reportGenerator, ChartType.Pattern, (DailyMonthlyPatternChartControl)chartControl);
+                                                                    reportGenerator, ChartType.Line, (DailyMonthlyPatternChartControl)chartControl);
                 }
 
                 // The handler restyles the chart when the report section redraws it; it is
@@ -393,7 +393,7 @@ namespace Syrofen.Water.Forms.Application.Components.Patterns
                     // and are otherwise skipped.
                     if ( checkedItem.NodeType == EngineeringLibraryExplorerTreeNodeType.Engineering )
                     {
-                        IEngineeringLibrary engLibrary = Syrofen.Domain.LibraryObjects.EngineeringLibraryService.EngineeringLibrary(checkedItem.LibraryGuid, ApplicationModel.Description.HmiProduct);
+                        IEngineeringLibrary engLibrary = Syrofen.Domain.LibraryObjects.EngineeringLibraryService.EngineeringLibrary(checkedItem.LibraryGuid, (HmiProductBeta)ApplicationModel.Description.HmiProduct);
                         IEngineeringReference engRef = engLibrary.GetEngineeringObject(checkedItem.ReferenceGuid);
                         // The first unsupported category stops the whole batch after a warning;
                         // items already imported stay imported.
@@ -577,8 +577,8 @@ namespace Syrofen.Water.Forms.Application.Components.Patterns
 
                 IBindingFieldDefinition field = PatternEditorModel.BindingFieldDefinitionNamed("PatternFormat");
                 lineChartControl.OverrideUserSettings = true;
-                // The chart draws steps only when the pattern format is StepInterval.
-                lineChartControl.IsStepWiseFormat = (PatternFormatEnum)field.Value == PatternFormatEnum.StepInterval;
+                // The chart draws steps only when the pattern format is Stepwise.
+                lineChartControl.IsStepWiseFormat = (PatternFormatEnum)field.Value == PatternFormatEnum.Stepwise;
                 lineChartControl.Chart.Legend.Visible = false;
                 lineChartControl.Chart.Panel.Color = Color.White;           
 

@@ -42,7 +42,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
                 = new DailyMonthlyMultiplierGraphUnitizedFieldDefinition(AxisType.LeftAxis,
                                                                          this,
                                                                          dailyField,
-                                     NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SixDecimalPlaceFixDecimal)]);
+                                     NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FixedSix)]);
 
             // The order runs Monday to Sunday. It must match the order of the values in the
             // manager, because points pair with labels by position.

@@ -41,7 +41,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
              = new DailyMonthlyMultiplierGraphUnitizedFieldDefinition(AxisType.LeftAxis,
                                                                       this,
                                                                       monthlyField, 
-                   NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SixDecimalPlaceFixDecimal)]);
+                   NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FixedSix)]);
 
             // The order runs January to December. Labels pair with multipliers by index, so the
             // manager's values must follow the same month order.

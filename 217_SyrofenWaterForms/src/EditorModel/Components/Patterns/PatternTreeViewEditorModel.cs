@@ -37,12 +37,12 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 			// The supported-types dictionary may be keyed by the enum or by its int value, so each
 			// category is checked both ways; transient support needs all three transient
 			// categories present.
-			m_boolSupportsTransientPatterns = (supportedPatternTypes.Contains((int)PatternCategoryEnum.OPERATIONAL_TRANSIENT_DOWNSTREAM) || 
-				supportedPatternTypes.Contains(PatternCategoryEnum.OPERATIONAL_TRANSIENT_DOWNSTREAM)) &&
-				(supportedPatternTypes.Contains((int)PatternCategoryEnum.OPERATIONAL_TRANSIENT_COMBINED) ||
-				supportedPatternTypes.Contains(PatternCategoryEnum.OPERATIONAL_TRANSIENT_COMBINED)) &&
-				(supportedPatternTypes.Contains((int)PatternCategoryEnum.OPERATIONAL_TRANSIENT_UPSTREAM) ||
-				supportedPatternTypes.Contains(PatternCategoryEnum.OPERATIONAL_TRANSIENT_UPSTREAM));	
+			m_boolSupportsTransientPatterns = (supportedPatternTypes.Contains((int)PatternCategoryEnum.OperationalPump) || 
+				supportedPatternTypes.Contains(PatternCategoryEnum.OperationalPump)) &&
+				(supportedPatternTypes.Contains((int)PatternCategoryEnum.OperationalTurbine) ||
+				supportedPatternTypes.Contains(PatternCategoryEnum.OperationalTurbine)) &&
+				(supportedPatternTypes.Contains((int)PatternCategoryEnum.OperationalValve) ||
+				supportedPatternTypes.Contains(PatternCategoryEnum.OperationalValve));	
 		}
 
 		/// <summary>
@@ -123,7 +123,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 
 		public void FullRefresh()
 		{
-			OnTreeNodeChanged(this.GetRootTreeNodeModels(), TreeNodeChangedType.UPDATE);
+			OnTreeNodeChanged(this.GetRootTreeNodeModels(), TreeNodeChangedType.Reset);
 		}
 
 		public void AddPattern(PatternCategoryEnum apatternType)
@@ -390,30 +390,30 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
                 RootNodes[(int)PatternCategoryEnum.ValveRelativeClosure] = treeNodeModels[treeNodeModels.Count - 1];
             }
 			
-			// The three transient roots are added together, keyed only on the upstream category
-			// being supported, in the order upstream, downstream, combined.
-			if( SupportedPatternTypes.Contains( PatternCategoryEnum.OPERATIONAL_TRANSIENT_UPSTREAM ) )
+			// The three transient (operational) roots are added together, keyed only on the
+			// operational valve category being supported, in the order valve, pump, turbine.
+			if( SupportedPatternTypes.Contains( PatternCategoryEnum.OperationalValve ) )
 			{
-				treeNodeModels.Add( new OperationalTransientRootPatternTreeNodeModel( PatternCategoryEnum.OPERATIONAL_TRANSIENT_UPSTREAM, PatternManager ) );
-				RootNodes[(int)PatternCategoryEnum.OPERATIONAL_TRANSIENT_UPSTREAM] = treeNodeModels[treeNodeModels.Count - 1];
+				treeNodeModels.Add( new OperationalTransientRootPatternTreeNodeModel( PatternCategoryEnum.OperationalValve, PatternManager ) );
+				RootNodes[(int)PatternCategoryEnum.OperationalValve] = treeNodeModels[treeNodeModels.Count - 1];
 
-				treeNodeModels.Add( new OperationalTransientRootPatternTreeNodeModel( PatternCategoryEnum.OPERATIONAL_TRANSIENT_DOWNSTREAM, PatternManager ) );
-				RootNodes[(int)PatternCategoryEnum.OPERATIONAL_TRANSIENT_DOWNSTREAM] = treeNodeModels[treeNodeModels.Count - 1];
+				treeNodeModels.Add( new OperationalTransientRootPatternTreeNodeModel( PatternCategoryEnum.OperationalPump, PatternManager ) );
+				RootNodes[(int)PatternCategoryEnum.OperationalPump] = treeNodeModels[treeNodeModels.Count - 1];
 
-				treeNodeModels.Add( new OperationalTransientRootPatternTreeNodeModel( PatternCategoryEnum.OPERATIONAL_TRANSIENT_COMBINED, PatternManager ) );
-				RootNodes[(int)PatternCategoryEnum.OPERATIONAL_TRANSIENT_COMBINED] = treeNodeModels[treeNodeModels.Count - 1];
+				treeNodeModels.Add( new OperationalTransientRootPatternTreeNodeModel( PatternCategoryEnum.OperationalTurbine, PatternManager ) );
+				RootNodes[(int)PatternCategoryEnum.OperationalTurbine] = treeNodeModels[treeNodeModels.Count - 1];
 			}
 
-			if( SupportedPatternTypes.Contains( PatternCategoryEnum.UNIT_POWER_USAGE ) )
+			if( SupportedPatternTypes.Contains( PatternCategoryEnum.EnergyUse ) )
 			{
 				treeNodeModels.Add( new PowerUsagePatternRootTreeNodeModel( PatternManager ) );
-				RootNodes[(int)PatternCategoryEnum.UNIT_POWER_USAGE] = treeNodeModels[treeNodeModels.Count - 1];
+				RootNodes[(int)PatternCategoryEnum.EnergyUse] = treeNodeModels[treeNodeModels.Count - 1];
 			}
 
-			if (SupportedPatternTypes.Contains(PatternCategoryEnum.WEIGHTED_BASED_PRESSURE_SETTING))
+			if (SupportedPatternTypes.Contains(PatternCategoryEnum.PressureSetting))
 			{
 				treeNodeModels.Add(new PressureSettingRootPatternTreeNodeModel(PatternManager));
-				RootNodes[(int)PatternCategoryEnum.WEIGHTED_BASED_PRESSURE_SETTING] = treeNodeModels[treeNodeModels.Count - 1];
+				RootNodes[(int)PatternCategoryEnum.PressureSetting] = treeNodeModels[treeNodeModels.Count - 1];
 			}
 
 			// The roots come out in the fixed order of the checks above, not in dictionary order.
@@ -486,7 +486,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 
 			// The tree is refreshed after the flag is cleared, then the new node is selected again
 			// because the refresh may change selection.
-			this.OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.UPDATE);
+			this.OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.Reset);
 
 			if (nodeModel != null)
 			{
@@ -543,7 +543,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 			finally
 			{
 				IsSynchronizing = false;
-				OnTreeNodeChanged(new ITreeNodeModel[] { SelectedNodeModel }, TreeNodeChangedType.UPDATE);
+				OnTreeNodeChanged(new ITreeNodeModel[] { SelectedNodeModel }, TreeNodeChangedType.Reset);
 				this.SelectedNodeModel = selectionSave;
 			}
 		}
@@ -566,7 +566,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 				// Only links the pattern to the reference; no data is copied either way.
 				supportElement.ConnectTo(aengineeringreference);
 
-				OnTreeNodeChanged(new ITreeNodeModel[]{SelectedNodeModel}, TreeNodeChangedType.UPDATE);
+				OnTreeNodeChanged(new ITreeNodeModel[]{SelectedNodeModel}, TreeNodeChangedType.Reset);
 				this.SelectedNodeModel = selectionSave;
 			}
 		}
@@ -662,7 +662,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 				else
 				{
 					// An unknown library Guid is only traced, with no message to the user.
-					Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.ERROR,
+					Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Error,
 						this, "SynchronizeFromLibrary",
 						"Synchronization failed: " + supportElement.Label);
 				}
@@ -673,7 +673,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 			}
 
 			// The flag is cleared before the refresh so handlers see synchronisation as finished.
-			OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.UPDATE);
+			OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.Reset);
 			this.SelectedNodeModel = selectionSave;
 		}
 
@@ -762,7 +762,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 				}
 				else
 				{
-					Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.ERROR,
+					Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Error,
 						this, "SynchronizeFromLibrary",
 						"Synchronization failed: " + supportElement.Label);
 				}
@@ -772,7 +772,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 				IsSynchronizing = false;
 			}
 
-			OnTreeNodeChanged(new ITreeNodeModel[] { SelectedNodeModel }, TreeNodeChangedType.UPDATE);
+			OnTreeNodeChanged(new ITreeNodeModel[] { SelectedNodeModel }, TreeNodeChangedType.Reset);
 			this.SelectedNodeModel = selectionSave;
 		}
 

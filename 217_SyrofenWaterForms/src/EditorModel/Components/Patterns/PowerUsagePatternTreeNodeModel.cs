@@ -11,7 +11,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
     public class PowerUsagePatternTreeNodeModel : PatternTreeNodeModelBase
     {
         public PowerUsagePatternTreeNodeModel(ISupportElementManager amanagerPattern, int id)
-            : base(PatternCategoryEnum.PowerUsageType, amanagerPattern, id)
+            : base(PatternCategoryEnum.EnergyUse, amanagerPattern, id)
         {
         }
 

@@ -17,7 +17,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 	public abstract class ReservoirPatternTreeNodeModelBase : PatternTreeNodeModelBase
 	{
 		public ReservoirPatternTreeNodeModelBase(int id, ISupportElementManager amanager)
-			: base(PatternCategoryEnum.ReservoirHead, amanager, id)
+			: base(PatternCategoryEnum.Reservoir, amanager, id)
 		{
 		}
 	}

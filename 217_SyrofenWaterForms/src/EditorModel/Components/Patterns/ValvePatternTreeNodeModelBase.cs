@@ -14,7 +14,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 	public abstract class ValvePatternTreeNodeModelBase : PatternTreeNodeModelBase
 	{
 		public ValvePatternTreeNodeModelBase(int id, ISupportElementManager amanager)
-			: base(PatternCategoryEnum.ValveHead, amanager, id)
+			: base(PatternCategoryEnum.Valve, amanager, id)
 		{
 		}
 	}

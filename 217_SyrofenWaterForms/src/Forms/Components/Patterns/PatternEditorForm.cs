@@ -982,7 +982,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Patterns
 					fieldDefinitionControlStartingMultiplier.BringToFront();
 					panelPatternOperationalPump.BringToFront();
 					break;
-				case PatternCategoryEnum.Turbine:
+				case PatternCategoryEnum.OperationalTurbine:
 					tabControlOperationalPatterns.BringToFront();
 					fieldDefinitionControlPatternStartingMultiplierGateOpening.BringToFront();
 					panelPatternOperationalTurbine.BringToFront();
@@ -1467,7 +1467,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Patterns
 				case PatternCategoryEnum.Pump:
 					patternPtsList = (collectionFieldDefinitionControlOperationalPump.CollectionTableModel as CollectionElementTableEditorModelBase).CollectionFieldListManager;
 					break;
-				case PatternCategoryEnum.Turbine:
+				case PatternCategoryEnum.OperationalTurbine:
 					patternPtsList = (collectionFieldDefinitionControlOperationalTurbine.CollectionTableModel as CollectionElementTableEditorModelBase).CollectionFieldListManager;
 					break;
 				case PatternCategoryEnum.Valve:
@@ -1682,7 +1682,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Patterns
 					timeFieldDefName = "TransientPumpCurve_TimeFromStart";
 					timeMustBeNonNegative = false;
 					break;
-				case PatternCategoryEnum.Turbine:
+				case PatternCategoryEnum.OperationalTurbine:
 					curvePtList = (collectionFieldDefinitionControlOperationalTurbine.CollectionTableModel as CollectionElementTableEditorModelBase).CollectionFieldListManager;
 					countFieldDefName = "TransientTurbineCurveCount";
 					timeFieldDefName = "TransientTurbineCurve_TimeFromStart";
@@ -1756,7 +1756,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Patterns
 							return collectionFieldDefinitionControlOperationalValve.FlexGridControl.TableModel as PatternCurveTableEditorModel;
 						case PatternCategoryEnum.Pump:
 							return collectionFieldDefinitionControlOperationalPump.FlexGridControl.TableModel as PatternCurveTableEditorModel;
-						case PatternCategoryEnum.Turbine:
+						case PatternCategoryEnum.OperationalTurbine:
 							return collectionFieldDefinitionControlOperationalTurbine.FlexGridControl.TableModel as PatternCurveTableEditorModel;
 						case PatternCategoryEnum.ValveRelativeClosure:
 							return collectionFieldDefinitionControlValveRelativeClosure.FlexGridControl.TableModel as PatternCurveTableEditorModel;

@@ -29,11 +29,11 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns
             double[] times = GetGraphTimes();
             double[] multipliers = GetGraphMultipliers();
 
-            fieldDefinitions[0] = new PatternCurveUnitizedGraphFieldDefinition(AxisType.BottomAxis, this, new PatternCurveCollectionGraphField(ArrayToHashtable(times), UnitConversionManager.UnitIndex.dTime, UnitConversionManager.UnitIndex.tSeconds, TextManager.Current["Time"], "Time"), NumericPresentationManager[StandardNumericFormatters.Time.ToString().ToLowerInvariant()]);
-            fieldDefinitions[0].Label = TextManager.Current["time"];
+            fieldDefinitions[0] = new PatternCurveUnitizedGraphFieldDefinition(AxisType.BottomAxis, this, new PatternCurveCollectionGraphField(ArrayToHashtable(times), UnitConversionManager.UnitIndex.Seconds, UnitConversionManager.UnitIndex.Seconds, TextManager.Current["Time"], "Time"), NumericPresentationManager[StandardNumericFormatters.Time.ToString().ToLowerInvariant()]);
+            ((FieldDefinitionBase)fieldDefinitions[0]).Label = TextManager.Current["time"];
 
-            fieldDefinitions[1] = new PatternCurveUnitizedGraphFieldDefinition(AxisType.LeftAxis, this, new PatternCurveCollectionGraphField(ArrayToHashtable(multipliers), UnitConversionManager.UnitIndex.dPressurizedOperatingCostRatio, UnitConversionManager.UnitIndex.dPressurizedOperatingCostRatio, TextManager.Current["TransientPumpCurve_RelativeSpeedMultiplier"], "TransientPumpCurve_RelativeSpeedMultiplier"), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Precision2DecimalPlaces)]);
-            fieldDefinitions[1].Label = TextManager.Current["TransientPumpCurve_RelativeSpeedMultiplier"];
+            fieldDefinitions[1] = new PatternCurveUnitizedGraphFieldDefinition(AxisType.LeftAxis, this, new PatternCurveCollectionGraphField(ArrayToHashtable(multipliers), UnitConversionManager.UnitIndex.UnitlessUnit, UnitConversionManager.UnitIndex.UnitlessUnit, TextManager.Current["TransientPumpCurve_RelativeSpeedMultiplier"], "TransientPumpCurve_RelativeSpeedMultiplier"), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Precision2DecimalPlaces)]);
+            ((FieldDefinitionBase)fieldDefinitions[1]).Label = TextManager.Current["TransientPumpCurve_RelativeSpeedMultiplier"];
             SetFieldDefinitions(fieldDefinitions);
         }
 
@@ -60,7 +60,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns
                 IUnitizedField timeField = (IUnitizedField) PatternPointsManager.Field("TransientPumpCurve_TimeFromStart");
                 // Time from start is read in seconds so it can be added to the start time, which
                 // is also in seconds.
-                timeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.tSeconds;
+                timeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
                 int j = 1;
                 for (int i = 0; i < count; i++)
                 {
@@ -86,7 +86,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns
                 // index 0 of the time array.
                 multipliers[0] = (double)PatternManager.SupportElementField("IdahoPattern_PatternStartingMultiplier").GetValue(PatternId);
                 IUnitizedField pump = (IUnitizedField)PatternPointsManager.Field("TransientPumpCurve_RelativeSpeedMultiplier");
-                pump.WorkingUnitIndex = UnitConversionManager.UnitIndex.dPressurizedOperatingCostRatio;
+                pump.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
                 int j = 1;
                 for (int i = 0; i < count; i++)
                 {

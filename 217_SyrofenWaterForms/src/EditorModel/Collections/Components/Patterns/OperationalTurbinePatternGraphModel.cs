@@ -25,11 +25,11 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns
             double[] times = GetGraphTimes();
             double[] multipliers = GetGraphMultipliers();
 
-            fieldDefinitions[0] = new PatternCurveUnitizedGraphFieldDefinition(AxisType.BottomAxis, this, new PatternCurveCollectionGraphField(ArrayToHashtable(times), UnitConversionManager.UnitIndex.dTime, UnitConversionManager.UnitIndex.tSeconds, TextManager.Current["Time"], "Time"), NumericPresentationManager[StandardNumericFormatters.Time.ToString().ToLowerInvariant()]);
-            fieldDefinitions[0].Label = TextManager.Current["time"];
+            fieldDefinitions[0] = new PatternCurveUnitizedGraphFieldDefinition(AxisType.BottomAxis, this, new PatternCurveCollectionGraphField(ArrayToHashtable(times), UnitConversionManager.UnitIndex.Seconds, UnitConversionManager.UnitIndex.Seconds, TextManager.Current["Time"], "Time"), NumericPresentationManager[StandardNumericFormatters.Time.ToString().ToLowerInvariant()]);
+            ((FieldDefinitionBase)fieldDefinitions[0]).Label = TextManager.Current["time"];
 
-            fieldDefinitions[1] = new PatternCurveUnitizedGraphFieldDefinition(AxisType.LeftAxis, this, new PatternCurveCollectionGraphField(ArrayToHashtable(multipliers), UnitConversionManager.UnitIndex.dGateOpening, UnitConversionManager.UnitIndex.dGateOpening, TextManager.Current["gateopening"], "TransientTurbineCurve_GateOpeningPercent"), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.InflowPipeLoss)]);
-            fieldDefinitions[1].Label = TextManager.Current["gateopening"];
+            fieldDefinitions[1] = new PatternCurveUnitizedGraphFieldDefinition(AxisType.LeftAxis, this, new PatternCurveCollectionGraphField(ArrayToHashtable(multipliers), UnitConversionManager.UnitIndex.UnitlessPercent, UnitConversionManager.UnitIndex.UnitlessPercent, TextManager.Current["gateopening"], "TransientTurbineCurve_GateOpeningPercent"), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Percentage)]);
+            ((FieldDefinitionBase)fieldDefinitions[1]).Label = TextManager.Current["gateopening"];
             SetFieldDefinitions(fieldDefinitions);
         }
 
@@ -54,7 +54,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns
                 times[0] = newStarttime; 
                 IUnitizedField timeField = (IUnitizedField)PatternPointsManager.Field("TransientTurbineCurve_TimeFromStart");
                 // Point times are read in seconds to match the start time they are added to.
-                timeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.tSeconds;
+                timeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
                 int j = 1;
                 for (int i = 0; i < count; i++)
                 {
@@ -76,11 +76,11 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns
                 IUnitizedField gateField1 = (IUnitizedField)PatternManager.SupportElementField("IdahoPattern_PatternStartingGateOpening");
                 // The starting value and the point values are both read in the gate opening unit,
                 // so the first point and the rest share one scale.
-                gateField1.WorkingUnitIndex = UnitConversionManager.UnitIndex.dGateOpening;
+                gateField1.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessPercent;
                 double gateValue = gateField1.GetDoubleValue(PatternId);
                 multipliers[0] = gateValue;
                 IUnitizedField gateField = (IUnitizedField)PatternPointsManager.Field("TransientTurbineCurve_GateOpeningPercent");
-                gateField.WorkingUnitIndex = UnitConversionManager.UnitIndex.dGateOpening;
+                gateField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessPercent;
                 int j = 1;
                 for (int i = 0; i < count; i++)
                 {

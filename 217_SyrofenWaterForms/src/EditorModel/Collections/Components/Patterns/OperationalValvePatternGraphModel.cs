@@ -25,11 +25,11 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns
             double[] times = GetGraphTimes();
             double[] multipliers = GetGraphMultipliers();
 
-            fieldDefinitions[0] = new PatternCurveUnitizedGraphFieldDefinition(AxisType.BottomAxis, this, new PatternCurveCollectionGraphField(ArrayToHashtable(times), UnitConversionManager.UnitIndex.dTime, UnitConversionManager.UnitIndex.tSeconds, TextManager.Current["Time"], "Time"), NumericPresentationManager[StandardNumericFormatters.Time.ToString().ToLowerInvariant()]);
-            fieldDefinitions[0].Label = TextManager.Current["time"];
+            fieldDefinitions[0] = new PatternCurveUnitizedGraphFieldDefinition(AxisType.BottomAxis, this, new PatternCurveCollectionGraphField(ArrayToHashtable(times), UnitConversionManager.UnitIndex.Seconds, UnitConversionManager.UnitIndex.Seconds, TextManager.Current["Time"], "Time"), NumericPresentationManager[StandardNumericFormatters.Time.ToString().ToLowerInvariant()]);
+            ((FieldDefinitionBase)fieldDefinitions[0]).Label = TextManager.Current["time"];
 
-            fieldDefinitions[1] = new PatternCurveUnitizedGraphFieldDefinition(AxisType.LeftAxis, this, new PatternCurveCollectionGraphField(ArrayToHashtable(multipliers), UnitConversionManager.UnitIndex.dGateOpening, UnitConversionManager.UnitIndex.dGateOpening, TextManager.Current["RelativeClosure"], "TransientValveCurve_RelativeClosure"), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.InflowPipeLoss)]);
-            fieldDefinitions[1].Label = TextManager.Current["relativeclosure"];
+            fieldDefinitions[1] = new PatternCurveUnitizedGraphFieldDefinition(AxisType.LeftAxis, this, new PatternCurveCollectionGraphField(ArrayToHashtable(multipliers), UnitConversionManager.UnitIndex.UnitlessPercent, UnitConversionManager.UnitIndex.UnitlessPercent, TextManager.Current["RelativeClosure"], "TransientValveCurve_RelativeClosure"), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Percentage)]);
+            ((FieldDefinitionBase)fieldDefinitions[1]).Label = TextManager.Current["relativeclosure"];
             SetFieldDefinitions(fieldDefinitions);
         }
 
@@ -53,7 +53,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns
                 times[0] = newStarttime; 
                 IUnitizedField timeField = (IUnitizedField)PatternPointsManager.Field("TransientValveCurve_TimeFromStart");
                 // Point times are read in seconds to match the start time they are added to.
-                timeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.tSeconds;
+                timeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
                 int j = 1;
                 for (int i = 0; i < count; i++)
                 {
@@ -75,11 +75,11 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns
                 IUnitizedField gateField1 = (IUnitizedField)PatternManager.SupportElementField("IdahoPattern_PatternStartingRelativeClosure");
                 // Start value and point values are read in the same unit, so the first point sits
                 // on the same scale as the rest.
-                gateField1.WorkingUnitIndex = UnitConversionManager.UnitIndex.dGateOpening;
+                gateField1.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessPercent;
                 double gateValue = gateField1.GetDoubleValue(PatternId);
                 multipliers[0] = gateValue;
                 IUnitizedField gateField = (IUnitizedField)PatternPointsManager.Field("TransientValveCurve_RelativeClosure");
-                gateField.WorkingUnitIndex = UnitConversionManager.UnitIndex.dGateOpening;
+                gateField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessPercent;
                 int j = 1;
                 for (int i = 0; i < count; i++)
                 {

@@ -47,11 +47,11 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns
             double[] graphTimes = GetGraphTimes();
             double[] graphValves = GetGraphMultipliers();
             // The X axis is stored in seconds and shown in hours.
-            graphFieldDefinitions[0] = new PatternCurveUnitizedGraphFieldDefinition(AxisType.PrimaryX,
+            graphFieldDefinitions[0] = new PatternCurveUnitizedGraphFieldDefinition(AxisType.BottomAxis,
                 this,
                 new PatternCurveCollectionGraphField(ArrayToHashtable(graphTimes),
-                     UnitConversionManager.UnitIndex.seconds,
-                     UnitConversionManager.UnitIndex.hours,
+                     UnitConversionManager.UnitIndex.Seconds,
+                     UnitConversionManager.UnitIndex.Hours,
                      TextManager.Current["Time"],
                     "Time"),
                   NumericPresentationManager[StandardNumericFormatters.Time.ToString().ToLowerInvariant()]);
@@ -60,11 +60,11 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns
 
             // Closure has no unit, so its stored and shown units are both empty; it is plotted on
             // the secondary axis.
-            graphFieldDefinitions[1] = new PatternCurveUnitizedGraphFieldDefinition(AxisType.Secondary,
+            graphFieldDefinitions[1] = new PatternCurveUnitizedGraphFieldDefinition(AxisType.RightAxis,
                 this,
                 new PatternCurveCollectionGraphField(ArrayToHashtable(graphValves),
-                    UnitConversionManager.UnitIndex.empty,
-                    UnitConversionManager.UnitIndex.empty,
+                    UnitConversionManager.UnitIndex.None,
+                    UnitConversionManager.UnitIndex.None,
                     TextManager.Current["RelativeClosure"],
                     "TransientValveCurve_RelativeClosure"),
                 NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Percentage)]);
@@ -102,7 +102,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns
                 IUnitizedField timeField = (IUnitizedField)PatternPointsManager.Field("ValveRelativeClosureCurve_TimeFromStart");
                 // Offsets are read with the working unit set to hours and added to a start time
                 // worked out in seconds.
-                timeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.hours;
+                timeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
                 int gti = 1;
                 for (int i = 0; i < pointCount; i++)
                 {
@@ -126,12 +126,12 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns
                 graphPercent = new double[pointCount + 1];
                 IUnitizedField valveOpenField = (IUnitizedField)PatternManager.SupportElementField("IdahoPattern_PatternStartingRelativeClosure");
                 // Empty unit index, so the raw dimensionless closure value is read.
-                valveOpenField.WorkingUnitIndex = UnitConversionManager.UnitIndex.empty;
+                valveOpenField.WorkingUnitIndex = UnitConversionManager.UnitIndex.None;
                 // The starting closure is read by pattern id, while the point values below are
                 // read by row index.
                 graphPercent[0] = valveOpenField.GetDoubleValue(PatternId);
                 IUnitizedField valveOpenFieldCurve = (IUnitizedField)PatternPointsManager.Field("ValveRelativeClosureCurve_RelativeClosure");
-                valveOpenFieldCurve.WorkingUnitIndex = UnitConversionManager.UnitIndex.empty;
+                valveOpenFieldCurve.WorkingUnitIndex = UnitConversionManager.UnitIndex.None;
                 int gti = 1;
                 for (int i = 0; i < pointCount; i++)
                 {
