@@ -642,10 +642,12 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
                 case FieldDataType.Boolean:
                 case FieldDataType.Integer:
                 case FieldDataType.Text:
+                case FieldDataType.LongText:
                     fieldDefinition = new DomainFieldDefinition(this, afieldEdit, afieldEdit.Name, afieldEdit.DefaultValue);
                     break;
 
                 case FieldDataType.Custom:
+                case FieldDataType.Real:
                     {
                         //Convert value when getting/setting field value
                         IFieldType gft = ((IDomainField)afieldEdit).FieldType;
