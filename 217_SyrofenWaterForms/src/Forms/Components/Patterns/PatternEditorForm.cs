@@ -977,7 +977,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Patterns
 			// control. Every other category hides both and shows the standard hourly panel.
 			switch((PatternCategoryEnum)e.Selection.Type)
 			{
-				case PatternCategoryEnum.Pump:
+				case PatternCategoryEnum.OperationalPump:
 					tabControlOperationalPatterns.BringToFront();
 					fieldDefinitionControlStartingMultiplier.BringToFront();
 					panelPatternOperationalPump.BringToFront();
@@ -987,7 +987,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Patterns
 					fieldDefinitionControlPatternStartingMultiplierGateOpening.BringToFront();
 					panelPatternOperationalTurbine.BringToFront();
 					break;
-				case PatternCategoryEnum.Valve:
+				case PatternCategoryEnum.OperationalValve:
 					tabControlOperationalPatterns.BringToFront();
 					fieldDefinitionControlPatternStartingMultiplerValveClosure.BringToFront();
 					panelPatternOperationalValve.BringToFront();
@@ -1464,13 +1464,13 @@ namespace Syrofen.Water.Forms.Forms.Components.Patterns
 			ICollectionFieldListManager patternPtsList = null;
 			switch((PatternCategoryEnum)selectedTreeNodeModel.Type)
 			{
-				case PatternCategoryEnum.Pump:
+				case PatternCategoryEnum.OperationalPump:
 					patternPtsList = (collectionFieldDefinitionControlOperationalPump.CollectionTableModel as CollectionElementTableEditorModelBase).CollectionFieldListManager;
 					break;
 				case PatternCategoryEnum.OperationalTurbine:
 					patternPtsList = (collectionFieldDefinitionControlOperationalTurbine.CollectionTableModel as CollectionElementTableEditorModelBase).CollectionFieldListManager;
 					break;
-				case PatternCategoryEnum.Valve:
+				case PatternCategoryEnum.OperationalValve:
 					patternPtsList = (collectionFieldDefinitionControlOperationalValve.CollectionTableModel as CollectionElementTableEditorModelBase).CollectionFieldListManager;
 					break;
 				case PatternCategoryEnum.ValveRelativeClosure:
@@ -1676,7 +1676,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Patterns
 			bool timeMustBeNonNegative = true;
 			switch((PatternCategoryEnum)node.Type)
 			{
-				case PatternCategoryEnum.Pump:
+				case PatternCategoryEnum.OperationalPump:
 					curvePtList = (collectionFieldDefinitionControlOperationalPump.CollectionTableModel as CollectionElementTableEditorModelBase).CollectionFieldListManager;
 					countFieldDefName = "TransientPumpCurveCount";
 					timeFieldDefName = "TransientPumpCurve_TimeFromStart";
@@ -1688,7 +1688,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Patterns
 					timeFieldDefName = "TransientTurbineCurve_TimeFromStart";
 					timeMustBeNonNegative = false;
 					break;
-				case PatternCategoryEnum.Valve:
+				case PatternCategoryEnum.OperationalValve:
 					curvePtList = (collectionFieldDefinitionControlOperationalValve.CollectionTableModel as CollectionElementTableEditorModelBase).CollectionFieldListManager;
 					countFieldDefName = "TransientValveCurveCount";
 					timeFieldDefName = "TransientValveCurve_TimeFromStart";
@@ -1752,9 +1752,9 @@ namespace Syrofen.Water.Forms.Forms.Components.Patterns
 				{
 					switch((PatternCategoryEnum)PatternEditorFormModel.PatternTreeViewUserControlModel.PatternTreeViewEditorModel.SelectedNodeModel.Type)
 					{
-						case PatternCategoryEnum.Valve:
+						case PatternCategoryEnum.OperationalValve:
 							return collectionFieldDefinitionControlOperationalValve.FlexGridControl.TableModel as PatternCurveTableEditorModel;
-						case PatternCategoryEnum.Pump:
+						case PatternCategoryEnum.OperationalPump:
 							return collectionFieldDefinitionControlOperationalPump.FlexGridControl.TableModel as PatternCurveTableEditorModel;
 						case PatternCategoryEnum.OperationalTurbine:
 							return collectionFieldDefinitionControlOperationalTurbine.FlexGridControl.TableModel as PatternCurveTableEditorModel;
