@@ -97,5 +97,33 @@ namespace Syrofen.Water.Forms.Tests
             for (int i = 0; i < multipliers.Length; i++)
                 Assert.Equal(multipliers[i], Convert.ToDouble(multiplier.GetValue(i)), 6);
         }
+
+        [Fact]
+        public void AnOperationalPumpPatternAddedInTheTreeStandsUnderTheTransientPumpRoot()
+        {
+            IDomainProject project = (IDomainProject)m_model.ProjectManager.CurrentProject;
+            ISupportElementManager patterns = project.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager);
+            IDictionary supported = new Hashtable { { PatternCategoryEnum.OperationalValve, null }, { PatternCategoryEnum.OperationalPump, null }, { PatternCategoryEnum.OperationalTurbine, null } };
+
+            using (PatternEditorModel editor = new PatternEditorModel(patterns, ((IProject)project).NumericPresentationManager,
+                m_model.SupportElementEventChannel, ((IProject)project).UndoManager, project))
+            using (PatternTreeViewEditorModel tree = new PatternTreeViewEditorModel(patterns, editor,
+                new Mock<IMessageHandler>().Object, m_model, supported))
+            {
+                Assert.True(tree.SupportsTransientPatterns);
+                ITreeNodeModel[] roots = tree.GetRootTreeNodeModels();
+                Assert.Equal(new[] { (int)PatternCategoryEnum.OperationalValve, (int)PatternCategoryEnum.OperationalPump, (int)PatternCategoryEnum.OperationalTurbine },
+                    Array.ConvertAll(roots, r => r.Type));
+
+                tree.AddPattern(PatternCategoryEnum.OperationalPump);
+
+                Assert.False(tree.GetHasChildren(roots[0]));
+                Assert.False(tree.GetHasChildren(roots[2]));
+                ITreeNodeModel added = Assert.Single(tree.GetChildTreeNodeModels(roots[1]));
+                Assert.Equal((int)PatternCategoryEnum.OperationalPump, added.Type);
+                Assert.Equal(PatternCategoryEnum.OperationalPump,
+                    (PatternCategoryEnum)Convert.ToInt32(patterns.SupportElementField("PatternCategory").GetValue(((PatternTreeNodeModelBase)added).ElementID)));
+            }
+        }
     }
 }
