@@ -977,17 +977,17 @@ namespace Syrofen.Water.Forms.Forms.Components.Patterns
 			// control. Every other category hides both and shows the standard hourly panel.
 			switch((PatternCategoryEnum)e.Selection.Type)
 			{
-				case PatternCategoryEnum.Pump:
+				case PatternCategoryEnum.OperationalPump:
 					tabControlOperationalPatterns.BringToFront();
 					fieldDefinitionControlStartingMultiplier.BringToFront();
 					panelPatternOperationalPump.BringToFront();
 					break;
-				case PatternCategoryEnum.Turbine:
+				case PatternCategoryEnum.OperationalTurbine:
 					tabControlOperationalPatterns.BringToFront();
 					fieldDefinitionControlPatternStartingMultiplierGateOpening.BringToFront();
 					panelPatternOperationalTurbine.BringToFront();
 					break;
-				case PatternCategoryEnum.Valve:
+				case PatternCategoryEnum.OperationalValve:
 					tabControlOperationalPatterns.BringToFront();
 					fieldDefinitionControlPatternStartingMultiplerValveClosure.BringToFront();
 					panelPatternOperationalValve.BringToFront();
@@ -1464,13 +1464,13 @@ namespace Syrofen.Water.Forms.Forms.Components.Patterns
 			ICollectionFieldListManager patternPtsList = null;
 			switch((PatternCategoryEnum)selectedTreeNodeModel.Type)
 			{
-				case PatternCategoryEnum.Pump:
+				case PatternCategoryEnum.OperationalPump:
 					patternPtsList = (collectionFieldDefinitionControlOperationalPump.CollectionTableModel as CollectionElementTableEditorModelBase).CollectionFieldListManager;
 					break;
-				case PatternCategoryEnum.Turbine:
+				case PatternCategoryEnum.OperationalTurbine:
 					patternPtsList = (collectionFieldDefinitionControlOperationalTurbine.CollectionTableModel as CollectionElementTableEditorModelBase).CollectionFieldListManager;
 					break;
-				case PatternCategoryEnum.Valve:
+				case PatternCategoryEnum.OperationalValve:
 					patternPtsList = (collectionFieldDefinitionControlOperationalValve.CollectionTableModel as CollectionElementTableEditorModelBase).CollectionFieldListManager;
 					break;
 				case PatternCategoryEnum.ValveRelativeClosure:
@@ -1676,19 +1676,19 @@ namespace Syrofen.Water.Forms.Forms.Components.Patterns
 			bool timeMustBeNonNegative = true;
 			switch((PatternCategoryEnum)node.Type)
 			{
-				case PatternCategoryEnum.Pump:
+				case PatternCategoryEnum.OperationalPump:
 					curvePtList = (collectionFieldDefinitionControlOperationalPump.CollectionTableModel as CollectionElementTableEditorModelBase).CollectionFieldListManager;
 					countFieldDefName = "TransientPumpCurveCount";
 					timeFieldDefName = "TransientPumpCurve_TimeFromStart";
 					timeMustBeNonNegative = false;
 					break;
-				case PatternCategoryEnum.Turbine:
+				case PatternCategoryEnum.OperationalTurbine:
 					curvePtList = (collectionFieldDefinitionControlOperationalTurbine.CollectionTableModel as CollectionElementTableEditorModelBase).CollectionFieldListManager;
 					countFieldDefName = "TransientTurbineCurveCount";
 					timeFieldDefName = "TransientTurbineCurve_TimeFromStart";
 					timeMustBeNonNegative = false;
 					break;
-				case PatternCategoryEnum.Valve:
+				case PatternCategoryEnum.OperationalValve:
 					curvePtList = (collectionFieldDefinitionControlOperationalValve.CollectionTableModel as CollectionElementTableEditorModelBase).CollectionFieldListManager;
 					countFieldDefName = "TransientValveCurveCount";
 					timeFieldDefName = "TransientValveCurve_TimeFromStart";
@@ -1752,11 +1752,11 @@ namespace Syrofen.Water.Forms.Forms.Components.Patterns
 				{
 					switch((PatternCategoryEnum)PatternEditorFormModel.PatternTreeViewUserControlModel.PatternTreeViewEditorModel.SelectedNodeModel.Type)
 					{
-						case PatternCategoryEnum.Valve:
+						case PatternCategoryEnum.OperationalValve:
 							return collectionFieldDefinitionControlOperationalValve.FlexGridControl.TableModel as PatternCurveTableEditorModel;
-						case PatternCategoryEnum.Pump:
+						case PatternCategoryEnum.OperationalPump:
 							return collectionFieldDefinitionControlOperationalPump.FlexGridControl.TableModel as PatternCurveTableEditorModel;
-						case PatternCategoryEnum.Turbine:
+						case PatternCategoryEnum.OperationalTurbine:
 							return collectionFieldDefinitionControlOperationalTurbine.FlexGridControl.TableModel as PatternCurveTableEditorModel;
 						case PatternCategoryEnum.ValveRelativeClosure:
 							return collectionFieldDefinitionControlValveRelativeClosure.FlexGridControl.TableModel as PatternCurveTableEditorModel;
