@@ -39,7 +39,9 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
 			get { return m_collectionDomainFieldDefinition; }
 			set
 			{
+				DisposeParentEventHandlers();
 				m_collectionDomainFieldDefinition = value;
+				InitializeParentEventHandlers();
 				ForceRefreshBindings();
 			}
 		}
@@ -67,17 +69,9 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
 		{
 			ITableEditorModel tableModel = m_collectionDomainFieldDefinition == null ? null
 				: m_collectionDomainFieldDefinition.Value as ITableEditorModel;
-			if (m_boundTableModel != null)
-			{
-				m_boundTableModel.PositionChanged -= new PositionChangeHandler(TableModel_PositionChanged);
-				m_boundTableModel.ItemsChanged -= new ItemsChangedEventHandler(TableModel_ItemsChanged);
-			}
+			DisposeCollectionEventHandlers();
 			m_boundTableModel = tableModel;
-			if (m_boundTableModel != null)
-			{
-				m_boundTableModel.PositionChanged += new PositionChangeHandler(TableModel_PositionChanged);
-				m_boundTableModel.ItemsChanged += new ItemsChangedEventHandler(TableModel_ItemsChanged);
-			}
+			InitializeCollectionEventHandlers();
 			m_flexGridControl.TableModel = tableModel;
 			ShowCollection(tableModel != null);
 		}
@@ -112,6 +106,58 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
 			return position;
 		}
 
+		/// <summary>
+		/// Follows the editor model that holds the collection field (the parent): when it moves
+		/// to another element, the grid shows that element's collection. A parent editing the
+		/// list of its elements drops these handlers meanwhile and takes them up again after.
+		/// </summary>
+		public void InitializeParentEventHandlers()
+		{
+			DisposeParentEventHandlers();
+			m_parentEditorModel = m_collectionDomainFieldDefinition == null ? null : m_collectionDomainFieldDefinition.EditorModel;
+			if (m_parentEditorModel != null)
+			{
+				m_parentEditorModel.PositionChanged += new PositionChangeHandler(ParentEditorModel_PositionChanged);
+			}
+		}
+
+		public void DisposeParentEventHandlers()
+		{
+			if (m_parentEditorModel != null)
+			{
+				m_parentEditorModel.PositionChanged -= new PositionChangeHandler(ParentEditorModel_PositionChanged);
+				m_parentEditorModel = null;
+			}
+		}
+
+		/// <summary>
+		/// Passes on the shown collection's position and item changes (PositionChanged,
+		/// ItemsChanged); dropped while a parent edits and taken up again after.
+		/// </summary>
+		public void InitializeCollectionEventHandlers()
+		{
+			DisposeCollectionEventHandlers();
+			if (m_boundTableModel != null)
+			{
+				m_boundTableModel.PositionChanged += new PositionChangeHandler(TableModel_PositionChanged);
+				m_boundTableModel.ItemsChanged += new ItemsChangedEventHandler(TableModel_ItemsChanged);
+			}
+		}
+
+		public void DisposeCollectionEventHandlers()
+		{
+			if (m_boundTableModel != null)
+			{
+				m_boundTableModel.PositionChanged -= new PositionChangeHandler(TableModel_PositionChanged);
+				m_boundTableModel.ItemsChanged -= new ItemsChangedEventHandler(TableModel_ItemsChanged);
+			}
+		}
+
+		private void ParentEditorModel_PositionChanged(object aobject, PositionEventArgs apea)
+		{
+			ForceRefreshBindings();
+		}
+
 		private void ShowCollection(bool show)
 		{
 			m_flexGridControl.Visible = show;
@@ -138,5 +184,6 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
 		private Label m_noCollectionLabel;
 		private CollectionDomainFieldDefinitionBase m_collectionDomainFieldDefinition;
 		private ITableEditorModel m_boundTableModel;
+		private IEditorModel m_parentEditorModel;
 	}
 }

@@ -200,7 +200,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 
         protected virtual ControlActionEditorModel NewControlActionListViewEditorModel()
         {
-            return ((WaterEditorModelFactory)ApplicationModel.EditorModelFactory).NewControlActionListViewEditorModel(
+            return (ControlActionEditorModel)((WaterEditorModelFactory)((DomainApplicationModel)ApplicationModel).EditorModelFactory).NewControlActionListViewEditorModel(
                 Name, AssignedProject as IDomainProject);
         }
 

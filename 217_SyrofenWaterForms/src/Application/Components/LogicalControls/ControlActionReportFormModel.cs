@@ -41,7 +41,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 
         protected override IReportModel ReportFor(int elementTypeId)
         {
-            return ((WaterEditorModelFactory)DomainApplicationModel.EditorModelFactory).NewControlActionReportModel(
+            return ((WaterEditorModelFactory)((DomainApplicationModel)DomainApplicationModel).EditorModelFactory).NewControlActionReportModel(
                 ReportEditorModelFor(-1, -1), AssignedProject);
         }
 

@@ -84,7 +84,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
         /// </summary>
         public void OpenReport(object aformParent)
         {
-            using (var lformModelControlActionReports = ((WaterEditorFormModelFactory)DomainApplicationModel.EditorFormModelFactory).NewControlActionReportFormModel(
+            using (var lformModelControlActionReports = ((WaterEditorFormModelFactory)((GraphicalApplicationModel)DomainApplicationModel).EditorFormModelFactory).NewControlActionReportFormModel(
                 ControlActionListViewControlModel.ControlActionEditorModel, AssignedProject as IDomainProject))
             {
                 var progressForm = new EyeCandyProgressForm(lformModelControlActionReports.GenericReport, aformParent);
@@ -157,7 +157,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 
         private ControlActionListViewControlModel NewControlActionListViewControlModel()
         {
-            return ((WaterEditorFormModelFactory)DomainApplicationModel.EditorFormModelFactory).NewControlActionListViewControlModel(AssignedProject);
+            return ((WaterEditorFormModelFactory)((GraphicalApplicationModel)DomainApplicationModel).EditorFormModelFactory).NewControlActionListViewControlModel(AssignedProject);
         }
 
 
@@ -168,7 +168,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
         private LogicalControlsDescriptionSummaryUserControlModel NewLogicalControlsDescriptionSummaryUserControlModel()
         {
             LogicalControlsDescriptionSummaryUserControlModel lusercontrolModelLogicalControlsDescriptionSummaryControlModel =
-                        ((WaterEditorFormModelFactory)DomainApplicationModel.EditorFormModelFactory).
+                        ((WaterEditorFormModelFactory)((GraphicalApplicationModel)DomainApplicationModel).EditorFormModelFactory).
                         NewLogicalControlsDescriptionSummaryUserControlModel(false, AssignedProject);
 
             IBindingFieldDefinition definitionBfd = ControlActionListViewControlModel.ControlActionEditorModel.BindingFieldDefinitionNamed("IdahoControlAction_DefineDescription");

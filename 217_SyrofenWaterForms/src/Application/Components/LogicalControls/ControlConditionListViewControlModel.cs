@@ -304,7 +304,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls {
 		protected virtual ControlConditionEditorModel NewControlConditionListViewEditorModel() {
 			// Wraps the whole-report editor model and project handed in by the caller. The -1
 			// position arguments mean no particular element.
-			return (ControlConditionListViewEditorModel)((WaterEditorModelFactory)DomainApplicationModel.EditorModelFactory).NewControlConditionListViewEditorModel(AssignedProject as IDomainProject);
+			return (ControlConditionListViewEditorModel)((WaterEditorModelFactory)((DomainApplicationModel)DomainApplicationModel).EditorModelFactory).NewControlConditionListViewEditorModel(AssignedProject as IDomainProject);
 		}
 		#endregion
 		#region Private methods

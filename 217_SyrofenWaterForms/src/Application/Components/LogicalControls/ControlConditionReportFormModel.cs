@@ -58,7 +58,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls {
 
 		protected override IReportModel ReportFor(int elementTypeId) {
 
-            WaterEditorModelFactory factory = (WaterEditorModelFactory)DomainApplicationModel.EditorModelFactory;
+            WaterEditorModelFactory factory = (WaterEditorModelFactory)((DomainApplicationModel)DomainApplicationModel).EditorModelFactory;
             // Passes -1 for both ids, which is fine because ReportEditorModelFor always returns
             // the single stored editor model.
             return factory.NewControlConditionReportModel( ReportEditorModelFor(-1,-1), AssignedProject);

@@ -78,7 +78,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls {
 				ControlListViewEditorModel.BindingFieldDefinitionNamed("ActionElementFilter"));
 		}
 		private ControlListViewEditorModel NewControlListViewEditorModel() {
-            return (ControlListViewEditorModel)((WaterEditorModelFactory)DomainApplicationModel.EditorModelFactory).NewControlListViewEditorModel(AssignedProject as IDomainProject);
+            return (ControlListViewEditorModel)((WaterEditorModelFactory)((DomainApplicationModel)DomainApplicationModel).EditorModelFactory).NewControlListViewEditorModel(AssignedProject as IDomainProject);
 		}
         #endregion
 	}

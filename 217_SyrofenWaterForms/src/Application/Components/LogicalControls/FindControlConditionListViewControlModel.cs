@@ -35,7 +35,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 
         protected override ControlConditionEditorModel NewControlConditionListViewEditorModel()
         {
-            return ((WaterEditorModelFactory)DomainApplicationModel.EditorModelFactory).NewFindControlConditionListViewEditorModel(AssignedProject as IDomainProject);
+            return (ControlConditionEditorModel)((WaterEditorModelFactory)((DomainApplicationModel)DomainApplicationModel).EditorModelFactory).NewFindControlConditionListViewEditorModel(AssignedProject as IDomainProject);
         }
         /// <summary>
         /// Both toolbars share the sets and element filters; only outside composite editing is the

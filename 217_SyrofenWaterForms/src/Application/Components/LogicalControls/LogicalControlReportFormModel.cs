@@ -42,7 +42,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
         {
             // Assumes the application's editor model factory is a WaterEditorModelFactory; any
             // other factory throws an invalid cast here.
-            return ((WaterEditorModelFactory)DomainApplicationModel.EditorModelFactory).NewLogicalControlReportModel(
+            return ((WaterEditorModelFactory)((DomainApplicationModel)DomainApplicationModel).EditorModelFactory).NewLogicalControlReportModel(
 				ReportEditorModelFor(-1,-1), AssignedProject);
 		}
         private IDomainProject AssignedProject

@@ -116,7 +116,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 
         protected override IAddRemoveListViewEditorModel NewSourceAddRemoveList()
         {
-            return ((WaterEditorModelFactory)DomainApplicationModel.EditorModelFactory).
+            return ((WaterEditorModelFactory)((DomainApplicationModel)DomainApplicationModel).EditorModelFactory).
                         NewLogicalControlSetElementListViewEditorModel(SourceManager, AssignedProject as IDomainProject);
         }
 

@@ -175,7 +175,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
             {
                 if (m_editorModelLogicalControlSetElement == null)
                 {
-                    m_editorModelLogicalControlSetElement = ((WaterEditorModelFactory)DomainApplicationModel.EditorModelFactory).
+                    m_editorModelLogicalControlSetElement = ((WaterEditorModelFactory)((DomainApplicationModel)DomainApplicationModel).EditorModelFactory).
                              NewLogicalControlSetElementListViewEditorModel(DisconnectedLogicalControlSetManager, AssignedProject);
                 }
                 return m_editorModelLogicalControlSetElement;

@@ -174,7 +174,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
     {
       WaterActionFactory waterActionFactory = base.ApplicationModel.GetActionFactory<WaterActionFactory>();
       // Passing null means the export runs with no progress indicator; aformParent is unused.
-      IAction<bool> exportAction = waterActionFactory.GetLogicalControlsExportAction(AssignedDomainProject, null);
+      Syrofen.Framework.Support.Actions.IAction<bool> exportAction = waterActionFactory.GetLogicalControlsExportAction(AssignedDomainProject, null);
       exportAction.Execute();
     }//*************************************************************************
 
@@ -193,7 +193,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
         try
         {
           WaterActionFactory waterActionFactory = base.ApplicationModel.GetActionFactory<WaterActionFactory>();
-          IAction<bool> importAction = waterActionFactory.GetLogicalControlsImportAction(AssignedDomainProject, pi);
+          Syrofen.Framework.Support.Actions.IAction<bool> importAction = waterActionFactory.GetLogicalControlsImportAction(AssignedDomainProject, pi);
           importAction.Execute();
         }
         finally

@@ -172,22 +172,22 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
         #region Private Methods
         private LogicalControlTabPageUserControlModel NewLogicalControlTabPageUserControlModel()
         {
-            return ((WaterEditorFormModelFactory)DomainApplicationModel.EditorFormModelFactory).
+            return ((WaterEditorFormModelFactory)((GraphicalApplicationModel)DomainApplicationModel).EditorFormModelFactory).
                     NewLogicalControlTabPageUserControlModel(AssignedProject);
         }
         private ControlActionTabPageUserControlModel NewControlActionTabPageUserControlModel()
         {
-            return ((WaterEditorFormModelFactory)DomainApplicationModel.EditorFormModelFactory).
+            return ((WaterEditorFormModelFactory)((GraphicalApplicationModel)DomainApplicationModel).EditorFormModelFactory).
                     NewControlActionTabPageUserControlModel(AssignedProject);
         }
         private ControlConditionTabPageUserControlModel NewControlConditionTabPageUserControlModel()
         {
-            return ((WaterEditorFormModelFactory)DomainApplicationModel.EditorFormModelFactory).
+            return ((WaterEditorFormModelFactory)((GraphicalApplicationModel)DomainApplicationModel).EditorFormModelFactory).
                     NewControlConditionTabPageUserControlModel(AssignedProject);
         }
         private LogicalControlSetTabPageUserControlModel NewLogicalControlSetsTagPageUserControl()
         {
-            return ((WaterEditorFormModelFactory)DomainApplicationModel.EditorFormModelFactory).
+            return ((WaterEditorFormModelFactory)((GraphicalApplicationModel)DomainApplicationModel).EditorFormModelFactory).
                 NewLogicalControlSetTabPageUserControlModel(AssignedProject);
         }
         #endregion

@@ -19,7 +19,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 	/// This is a special editor model that mimics the Main Control List, but it always shows Control Sets, 
 	/// and does not allow adding or removing items.
 	/// </summary>
-	public class ControlSetTableEditorModel : SelectableDisconnectedElementEditorModelBase, ITableEditorModel, IGlobalEditTableEditorModel, IReportEditorModelEx
+	public class ControlSetTableEditorModel : SelectableDisconnectedElementEditorModelBase, ITableEditorModel, IDomainElementEditorModel, IGlobalEditTableEditorModel, IReportEditorModelEx
 	{
         private const int DEFAULTROWHEADERWIDTHINCHARACTERS = 12;
         #region Constructors

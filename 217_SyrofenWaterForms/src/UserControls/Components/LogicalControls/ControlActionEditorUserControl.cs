@@ -165,7 +165,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 							// The committed collection is written back to the editor model under
 							// the collection field's own name. This is how grid edits become part
 							// of the composite action.
-							this.ControlActionEditorUserControlModel.ControlActionEditorModel.SetField(this.collectionFieldDefinitionControlComposite.CollectionDomainFieldDefinition.Name, this.collectionFieldDefinitionControlComposite.CollectionTableModel.CollectionFieldListManager);
+							this.ControlActionEditorUserControlModel.ControlActionEditorModel.SetField(this.collectionFieldDefinitionControlComposite.CollectionDomainFieldDefinition.Name, ((CollectionFieldListManagerEditorModelBase)this.collectionFieldDefinitionControlComposite.CollectionTableModel).CollectionFieldListManager);
 							this.OnSummaryRefreshed();
 							break;
 					}
