@@ -136,6 +136,10 @@ namespace Syrofen.Framework.Adapting
                     int intvalue = avalue == null ? 0 : (int)avalue;
                     awriter.Write(intvalue);
                     break;
+                case FieldDataType.Referenced:
+                    // As the global edit's undo does: a null reference is kept as -1.
+                    awriter.Write(avalue == null || avalue == DBNull.Value ? -1 : (int)avalue);
+                    break;
                 case FieldDataType.NullableInteger:
                     // NullableInt keeps null as -1 and DBNull as -2, so a real stored value of -1
                     // or -2 is read back as null or DBNull.
@@ -220,6 +224,13 @@ namespace Syrofen.Framework.Adapting
                 // no need for -1, -2 val -- it's all ints today
                 case FieldDataType.Integer:
                 case FieldDataType.Enumerated: retval = areader.ReadInt32(); break;
+                case FieldDataType.Referenced:
+                    retval = areader.ReadInt32();
+                    if ((int)retval == -1)
+                    {
+                        retval = null;
+                    }
+                    break;
                 case FieldDataType.NullableInteger: 
                     retval = areader.ReadInt32();
                     if((int)retval == -1)

@@ -798,13 +798,19 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             switch (afieldEdit.FieldDataType)
             {
                 case FieldDataType.Text:
+                case FieldDataType.LongText:
                 case FieldDataType.Integer:
-                case FieldDataType.Real:
                 case FieldDataType.Boolean:
                     fieldDefinition = new DomainFieldDefinition(this, afieldEdit, afieldEdit.Name, afieldEdit.DefaultValue);
                     break;
 
-                case FieldDataType.Quantity:
+                // The water schema stores quantities as reals with units (IUnitizedField).
+                case FieldDataType.Real:
+                    if (!(afieldEdit is IUnitizedField))
+                    {
+                        fieldDefinition = new DomainFieldDefinition(this, afieldEdit, afieldEdit.Name, afieldEdit.DefaultValue);
+                        break;
+                    }
                     //// Get the details format from the field, because the custom fields dont' have one set.
                     //// This is current workaroud.
                     IFieldType fieldType = Manager.DomainDataSet.DomainDataSetType().SupportElementType(ElementTypeID).FieldType(afieldEdit.Name);
@@ -817,7 +823,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                 //// distinguish between the code page and integer.  This is not ideal but it was difficult to
                 //// find a work around.
 
-                case FieldDataType.ChoiceReference:
+                case FieldDataType.Referenced:
                     // A single extra argument picks the choice source: a modeling element manager
                     // builds a factory choice list, and any other object is used as the default
                     // value.

@@ -578,7 +578,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
             }
             if (LabelFields[aintDomainElementType] == null)
             {
-                LabelFields[aintDomainElementType] = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Data, aintDomainElementType);
+                LabelFields[aintDomainElementType] = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, aintDomainElementType);
             }
             return (IField)LabelFields[aintDomainElementType];
         }
