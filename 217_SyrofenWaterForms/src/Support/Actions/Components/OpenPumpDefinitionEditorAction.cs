@@ -46,11 +46,11 @@ namespace Syrofen.Water.Forms.Support.Actions.Components
             // turns it on.
             switch (product)
             {
-                case (int)ProductKind.WaterGems: 
-                case (int)ProductKind.WaterCad: 
-                case (int)ProductKind.WaterHammer: 
+                case (int)Syrofen.Support.Support.HmiProductRelease.WaterGEMS: 
+                case (int)Syrofen.Support.Support.HmiProductRelease.WaterCAD: 
+                case (int)Syrofen.Support.Support.HmiProductRelease.Hammer: 
                     break;
-                case (int)ProductKind.CivilStorm: 
+                case (int)Syrofen.Support.Support.HmiProductRelease.CivilStormDynamic: 
                     SupportsNPSH = true;
                     break;
             }
