@@ -7,5 +7,7 @@ public enum TariffType
     ConstantType = 0,
     TimeOfDayType = 1,
     BlockRateType = 2,
-    BlockRateBasedOnDemandType = 3
+    BlockRateBasedOnDemandType = 3,
+    // The two-part tariff that the energy pricing editor (217) takes when no tariff type is set; numbered away from the end.
+    TwoPart = 21701
 }

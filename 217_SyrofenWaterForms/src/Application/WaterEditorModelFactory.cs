@@ -168,7 +168,7 @@ namespace Syrofen.Water.Forms.Application
 		{
 			SupportElementType type = (SupportElementType)supportElementTypeID;
 			SupportElementType supportElementType = type;
-			if (supportElementType == SupportElementType.UnitDemand)
+			if (supportElementType == SupportElementType.UnitDemandLoadElementManager)
 			{
 				return NewUnitDemandElementListViewEditorModel();
 			}
@@ -300,11 +300,11 @@ namespace Syrofen.Water.Forms.Application
 		/// </summary>
 		public UnitDemandElementListViewEditorModel NewUnitDemandElementListViewEditorModel()
 		{
-			return new UnitDemandElementListViewEditorModel(DomainProject.DomainDataSet.SupportElementManager((int)SupportElementType.UnitDemand), ((IProject)DomainProject).NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, ((IProject)DomainProject).UndoManager, DomainApplicationModel);
+			return new UnitDemandElementListViewEditorModel(DomainProject.DomainDataSet.SupportElementManager((int)SupportElementType.UnitDemandLoadElementManager), ((IProject)DomainProject).NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, ((IProject)DomainProject).UndoManager, DomainApplicationModel);
 		}
 		public IReportEditorModelEx NewUnitDemandElementReportEditorModel(int id)
 		{
-			return new UnitDemandElementReportEditorModel(DomainProject.DomainDataSet.SupportElementManager((int)SupportElementType.UnitDemand), ((IProject)DomainProject).NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, ((IProject)DomainProject).UndoManager, DomainApplicationModel, id);
+			return new UnitDemandElementReportEditorModel(DomainProject.DomainDataSet.SupportElementManager((int)SupportElementType.UnitDemandLoadElementManager), ((IProject)DomainProject).NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, ((IProject)DomainProject).UndoManager, DomainApplicationModel, id);
 		}
         /// <summary>
         /// The three IxtavanPumpStation models all sit on that type's domain element manager and

@@ -227,7 +227,7 @@ namespace Syrofen.Water.Forms.Components
             // the one shown by default.
             if (poppedValue == null)
             {
-                poppedValue = PeakChargeType.DailyBasedPeakCosts;
+                poppedValue = PeakChargeType.ClockTimeType;
             }
 
             return (PeakChargeType)poppedValue;            
@@ -244,11 +244,11 @@ namespace Syrofen.Water.Forms.Components
             // listed below leaves both panels as they were.
             switch (poppedPeakChargeType)
             {
-            case PeakChargeType.DailyBasedPeakCosts:
+            case PeakChargeType.ClockTimeType:
                 panelClockTimes.Visible = true;
                 panelSimulationTimes.Visible = false;
                 break;
-            case PeakChargeType.CalculationHourlyPeakCosts:
+            case PeakChargeType.SimulationTimeType:
                 panelClockTimes.Visible = false;
                 panelSimulationTimes.Visible = true;
                 break;

@@ -299,12 +299,12 @@ namespace Syrofen.Water.Forms.Components {
             statusBarPanelMessage.Text = string.Empty;
             statusBarPanelMessage.ToolTipText = string.Empty;
 
-            if (e.ItemChangeType == ItemChangeType.eDelete) {
+            if (e.ItemChangeType == ItemChangeType.ItemsRemoved) {
                 RefreshBoundControls(this, EventArgs.Empty);
                 ValidateInputData();
-            } else if (e.ItemChangeType == ItemChangeType.eUpdate) {
+            } else if (e.ItemChangeType == ItemChangeType.ItemsModified) {
                 RefreshBoundControls(this, EventArgs.Empty);
-            } else if (e.ItemChangeType == ItemChangeType.eInsert) {
+            } else if (e.ItemChangeType == ItemChangeType.ItemsAdded) {
                 // Only flags the insert; the refresh is left to the PositionChanged that follows,
                 // so an empty new item is not validated twice or reported with errors before the
                 // user edits it.
@@ -361,7 +361,7 @@ namespace Syrofen.Water.Forms.Components {
         /// count of the grid.
         /// </summary>
         private void collectionFieldDefinitionControlPricing_ItemsChanged(object aobject, ItemsChangedEventArgs e) {
-            if (e.ItemChangeType == ItemChangeType.eDelete) {
+            if (e.ItemChangeType == ItemChangeType.ItemsRemoved) {
                 RefreshBoundControls(this, EventArgs.Empty);
             }
         }
@@ -404,7 +404,7 @@ namespace Syrofen.Water.Forms.Components {
         private void RefreshTariffType(bool validate) {
             TariffType currTariffType = GetCurrentTariffType();
             switch (currTariffType) {
-                case TariffType.eEnergyPriceCurve:
+                case TariffType.TimeOfDayType:
                     UpdatePricingCollection("EnergyPriceCurve", validate);
                     toolBarCollectionEditor.Visible = true;
                     panelMiddleRight.Visible = true;
@@ -414,7 +414,7 @@ namespace Syrofen.Water.Forms.Components {
                     fdcBillingDemand.Visible = false;
                     fdcBillingPeriod.Visible = true;
                     break;
-                case TariffType.eFlat:
+                case TariffType.ConstantType:
                     fdcStartEnergyPrice.Visible = false;
                     fieldDefinitionControlEnergyPrice.Visible = true;
                     toolBarCollectionEditor.Visible = false;
@@ -424,7 +424,7 @@ namespace Syrofen.Water.Forms.Components {
                     fdcBillingDemand.Visible = false;
                     fdcBillingPeriod.Visible = true;
                     break;
-                case TariffType.eBlockRateCurve:
+                case TariffType.BlockRateType:
                     fdcAboveRangeEnergyPrice.Visible = true;
                     UpdatePricingCollection("BlockRateCurve", validate);
                     toolBarCollectionEditor.Visible = true;
@@ -434,7 +434,7 @@ namespace Syrofen.Water.Forms.Components {
                     fdcBillingDemand.Visible = false;
                     fdcBillingPeriod.Visible = false;
                     break;
-                case TariffType.eBlockRateCurveBasedOnDemand:
+                case TariffType.BlockRateBasedOnDemandType:
                     fdcBillingDemand.Visible = true;
                     fdcAboveRangeEnergyPrice.Visible = true;
                     UpdatePricingCollection("BlockRateBasedOnDemandCurve", validate);
@@ -609,7 +609,7 @@ namespace Syrofen.Water.Forms.Components {
         private TariffType GetCurrentTariffType() {
             object val = EnergyPricingFormModel.EnergyPricingEditorModel.BindingFieldDefinitionNamed("TariffType").Value;
             if (val == null) {
-                val = TariffType.eEnergyPriceCurve;
+                val = TariffType.TimeOfDayType;
             }
             return (TariffType)(val);
         }

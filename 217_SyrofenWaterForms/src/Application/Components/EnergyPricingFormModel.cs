@@ -33,7 +33,7 @@ namespace Syrofen.Water.Forms.Application.Components
 
       switch ( tariffType )
       {
-        case TariffType.TimeOfUseTariff:
+        case TariffType.TimeOfDayType:
           {
 
             // check start energy price
@@ -93,7 +93,7 @@ namespace Syrofen.Water.Forms.Application.Components
           }
           break;
 
-        case TariffType.BlockRateTariff:
+        case TariffType.BlockRateType:
           {
             // check block rate curve
             ICollectionFieldListManager blockRateCurveListManager =
@@ -135,7 +135,7 @@ namespace Syrofen.Water.Forms.Application.Components
           }
           break;
 
-        case TariffType.BlockRateBasedOnDemandTariff:
+        case TariffType.BlockRateBasedOnDemandType:
           {
 
             // check block rate curve
@@ -203,7 +203,7 @@ namespace Syrofen.Water.Forms.Application.Components
       TariffType tariffType = (TariffType)energyPricingElementManager.SupportElementField( "TariffType" ).GetValue( energyPricingId );
       switch ( tariffType )
       {
-        case TariffType.TimeOfUseTariff:
+        case TariffType.TimeOfDayType:
           {
             // check energy price curve
             ICollectionFieldListManager energyPriceCurveListManager =
@@ -241,7 +241,7 @@ namespace Syrofen.Water.Forms.Application.Components
           }
           break;
 
-        case TariffType.FlatRateTariff:
+        case TariffType.ConstantType:
           // Text parsing again; a non-numeric stored price throws instead of warning.
           double energyPrice = double.Parse( ((IDomainFieldDefinition)EnergyPricingEditorModel.FieldDefinitionNamed( "EnergyPricing_EnergyPrice" )).GetValue( energyPricingId ) as string );
 
@@ -253,8 +253,8 @@ namespace Syrofen.Water.Forms.Application.Components
 
         // Both block rate types share one rule: the price used above the last block must be
         // positive.
-        case TariffType.BlockRateBasedOnDemandTariff:
-        case TariffType.BlockRateTariff:
+        case TariffType.BlockRateBasedOnDemandType:
+        case TariffType.BlockRateType:
           double aboveRangeEnergyPrice = double.Parse( ((IDomainFieldDefinition)EnergyPricingEditorModel.FieldDefinitionNamed( "EnergyPricing_AboveRangeEnergyPrice" )).GetValue( energyPricingId ) as string );
 
           if ( aboveRangeEnergyPrice <= 0 )
@@ -266,6 +266,8 @@ namespace Syrofen.Water.Forms.Application.Components
 
       return string.Empty;
     }
+
+    private EnergyPricingListViewControlModel m_energyPricingListViewControlModel;
 
     #region Properties
     

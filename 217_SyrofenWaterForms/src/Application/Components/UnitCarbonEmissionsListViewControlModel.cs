@@ -40,6 +40,10 @@ namespace Syrofen.Water.Forms.Application.Components
 
     #region Public Methods/Functions
 
+    public override void ShowDetailedReport( int aintPosition )
+    {
+    }
+
     public override void ShowGraph( int aintPosition, object[] aobjectData )
     {
       // Graphs are not offered for this list; callers must not route a graph request here.

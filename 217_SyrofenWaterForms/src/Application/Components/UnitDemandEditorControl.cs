@@ -99,7 +99,7 @@ namespace Syrofen.Water.Forms.Application.Components
 		{
 			// The element id is looked up from the row position, so the report follows the current
 			// list order, not a stored id.
-			IReportEditorModelEx reporteditormodel = ((GraphicalApplicationModel)DomainApplicationModel).EditorModelFactory.GetSupportReportEditorModelFor((int)(DomainElementTypeWater.UnitDemandLoad), UnitDemandElementListViewEditorModel.ElementIdAt(aintPosition));
+			IReportEditorModelEx reporteditormodel = ((GraphicalApplicationModel)DomainApplicationModel).EditorModelFactory.GetSupportReportEditorModelFor((int)(SupportElementType.UnitDemandLoadElementManager), UnitDemandElementListViewEditorModel.ElementIdAt(aintPosition));
 			ReportGeneratorCollection coll = new ReportGeneratorCollection();
 			coll.Add(reporteditormodel.NewReportGenerator(UnitDemandElementListViewEditorModel.ElementIdAt(aintPosition)));
 			using (XtraGenericReportModel reportModel = new XtraGenericReportModel(((IProjectApplicationModel) DomainApplicationModel).ProjectManager.CurrentProject, coll))
@@ -167,7 +167,7 @@ namespace Syrofen.Water.Forms.Application.Components
 		protected override SyrofenFormModel NewReportFormModel(int aintElementId)
 		{
 			GraphicalApplicationModel graphicalapplicationmodel = (GraphicalApplicationModel)DomainApplicationModel;
-			return ((GraphicalEditorFormModelFactory)graphicalapplicationmodel.EditorFormModelFactory).NewDetailedReportFormModel((int)(DomainElementTypeWater.UnitDemandLoad), aintElementId, true, UnitDemandElementListViewEditorModel, MeasureStringDelegate, TextManager.Current["ReportTitle", TextManager.Current["UnitDemandLoadElementManager"]]);
+			return (SyrofenFormModel)((GraphicalEditorFormModelFactory)graphicalapplicationmodel.EditorFormModelFactory).NewDetailedReportFormModel((int)(SupportElementType.UnitDemandLoadElementManager), aintElementId, true, UnitDemandElementListViewEditorModel, MeasureStringDelegate, TextManager.Current["ReportTitle", TextManager.Current["UnitDemandLoadElementManager"]]);
 		}
 
 		#endregion

@@ -5,7 +5,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Reporting;
-using DevExpress.XtraReports.UserDesigner;
 using Syrofen.Framework.Adapting;
 using Syrofen.Domain;
 

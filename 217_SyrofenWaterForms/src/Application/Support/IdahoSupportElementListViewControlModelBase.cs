@@ -23,7 +23,7 @@ namespace Syrofen.Water.Forms.Application
   /// <summary>
   /// Base for support element list editors that link elements to engineering library references.
   /// Every per-element operation acts on the element of the current list row
-  /// (ListViewEditorModel.ElementId).
+  /// (((IDomainElementEditorModel)ListViewEditorModel).ElementId).
   /// </summary>
   [SuppressMessage("Microsoft.Naming", "CA1711:IdentifiersShouldNotHaveIncorrectSuffix", Justification = "This is a base class for editors.")]
   [SuppressMessage("Microsoft.Design", "CA1001:TypesThatOwnDisposableFieldsShouldBeDisposable")]
@@ -81,7 +81,7 @@ namespace Syrofen.Water.Forms.Application
     /// </summary>
     public override bool IsSupportElementConnected
       {
-      get { return SynchronizableElementEditorModel.IsSupportElementConnected(ListViewEditorModel.ElementId); }
+      get { return SynchronizableElementEditorModel.IsSupportElementConnected(((IDomainElementEditorModel)ListViewEditorModel).ElementId); }
       }
 
     /// <summary>
@@ -203,7 +203,7 @@ namespace Syrofen.Water.Forms.Application
     /// <param name="alibraryreference"></param>
     public override void ConnectToLibrary(IEngineeringReference alibraryreference)
       {
-      SynchronizableElementEditorModel.ConnectToLibrary(ListViewEditorModel.ElementId, alibraryreference);
+      SynchronizableElementEditorModel.ConnectToLibrary(((IDomainElementEditorModel)ListViewEditorModel).ElementId, alibraryreference);
       }
 
     /// <summary>
@@ -214,7 +214,7 @@ namespace Syrofen.Water.Forms.Application
       // Values pulled from the library change the project, so it is marked dirty. This requires
       // the current project to be a ProjectBase reached through an IProjectApplicationModel;
       // otherwise the cast throws.
-      SynchronizableElementEditorModel.SynchronizeFromLibrary(ListViewEditorModel.ElementId);
+      SynchronizableElementEditorModel.SynchronizeFromLibrary(((IDomainElementEditorModel)ListViewEditorModel).ElementId);
       ((ProjectBase)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).MakeDirty();
       }
 
@@ -226,7 +226,7 @@ namespace Syrofen.Water.Forms.Application
       // Commit pending list edits first so the library receives the values currently shown, not
       // stale ones.
       ListViewEditorModel.Commit();
-      SynchronizableElementEditorModel.SynchronizeToLibrary(ListViewEditorModel.ElementId);
+      SynchronizableElementEditorModel.SynchronizeToLibrary(((IDomainElementEditorModel)ListViewEditorModel).ElementId);
       }
 
     /// <summary>
@@ -248,7 +248,7 @@ namespace Syrofen.Water.Forms.Application
       {
       // Commit first so the exported element includes edits still pending in the list view.
       ListViewEditorModel.Commit();
-      SynchronizableElementEditorModel.ExportToLibrary(ListViewEditorModel.ElementId, aengineeringlibrary, folder, astringEngineeringReferenceName);
+      SynchronizableElementEditorModel.ExportToLibrary(((IDomainElementEditorModel)ListViewEditorModel).ElementId, aengineeringlibrary, folder, astringEngineeringReferenceName);
       }
 
     /// <summary>

@@ -54,8 +54,8 @@ namespace Syrofen.Water.Forms.EditorModel.Components
 				// returned instead of reading the Label field.
 				if ( ElementId > 0 )
 				{
-					IField field = Manager.ModelingElementField( "Label" );
-					return ( string ) field.GetValue( ElementId );
+					IField @field = Manager.ModelingElementField( "Label" );
+					return ( string ) @field.GetValue( ElementId );
 				}
 				else
 				{
@@ -219,8 +219,8 @@ namespace Syrofen.Water.Forms.EditorModel.Components
 			
 			switch ( tariffType )
 			{
-				case TariffType.BlockRate:
-				case TariffType.BlockRateBasedOnDemand:
+				case TariffType.BlockRateType:
+				case TariffType.BlockRateBasedOnDemandType:
 				{
 					// This reduces to includePeakDemandCharge && !useAdvancedPeakCharges; for
 					// example include = true and advanced = true gives read only.

@@ -22,7 +22,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
     /// List view of unit demand elements: it creates, copies and labels elements, and shows label
     /// and load type columns.
     /// </summary>
-    public class UnitDemandElementListViewEditorModel : UnitDemandElementEditorModelBase
+    public class UnitDemandElementListViewEditorModel : UnitDemandElementEditorModelBase, IListViewEditorModel, IReportEditorModelEx
     {
         private IEditField                        m_fieldUnitDemandType;
         private UnitDemandLoadTypeEnum            m_typeUnitDemandType = UnitDemandLoadTypeEnum.AreaBasedType;

@@ -69,7 +69,7 @@ namespace Syrofen.Water.Forms.EditorModel.Support
 
                 if (field.HasResults(scenarioId))
                 {
-                    values = field.GetValuesOverTime(graphSeriesModel.Id, scenarioId);
+                    values = (double[])field.GetValuesOverTime(graphSeriesModel.Id, scenarioId);
                 }
                 else if (DomainDataSet != null)
                 {

@@ -1161,7 +1161,7 @@ namespace Syrofen.Water.Forms.Forms.Domain
 
             IsModifying = false;
 
-            if (e.ItemChangeType == ItemChangeType.Repopulated)
+            if (e.ItemChangeType == ItemChangeType.ItemsReset)
             {
                 IsModifying = true;
                 RefreshBoundControls(this, EventArgs.Empty);
@@ -1177,7 +1177,7 @@ namespace Syrofen.Water.Forms.Forms.Domain
 
             IsModifying = false;
 
-            if (e.ItemChangeType == ItemChangeType.Repopulated)
+            if (e.ItemChangeType == ItemChangeType.ItemsReset)
             {
                 IsModifying = true;
                 RefreshBoundControls(this, EventArgs.Empty);
@@ -1193,7 +1193,7 @@ namespace Syrofen.Water.Forms.Forms.Domain
 
             IsModifying = false;
 
-            if (e.ItemChangeType == ItemChangeType.Repopulated)
+            if (e.ItemChangeType == ItemChangeType.ItemsReset)
             {
                 IsModifying = true;
                 RefreshBoundControls(this, EventArgs.Empty);
@@ -1211,7 +1211,7 @@ namespace Syrofen.Water.Forms.Forms.Domain
 
             IsModifying = false;
 
-            if (e.ItemChangeType == ItemChangeType.Repopulated)
+            if (e.ItemChangeType == ItemChangeType.ItemsReset)
             {
                 IsModifying = true;
                 RefreshBoundControls(this, EventArgs.Empty);
@@ -1227,7 +1227,7 @@ namespace Syrofen.Water.Forms.Forms.Domain
         {
             IsModifying = false;
 
-            if (e.ItemChangeType == ItemChangeType.Repopulated)
+            if (e.ItemChangeType == ItemChangeType.ItemsReset)
             {
                 IsModifying = true;
                 RefreshBoundControls(this, EventArgs.Empty);
@@ -1240,7 +1240,7 @@ namespace Syrofen.Water.Forms.Forms.Domain
         {
             IsModifying = false;
 
-            if (e.ItemChangeType == ItemChangeType.Repopulated)
+            if (e.ItemChangeType == ItemChangeType.ItemsReset)
             {
                 IsModifying = true;
                 RefreshBoundControls(this, EventArgs.Empty);
@@ -1253,7 +1253,7 @@ namespace Syrofen.Water.Forms.Forms.Domain
         {
             IsModifying = false;
 
-            if (e.ItemChangeType == ItemChangeType.Repopulated)
+            if (e.ItemChangeType == ItemChangeType.ItemsReset)
             {
                 IsModifying = true;
                 RefreshBoundControls(this, EventArgs.Empty);

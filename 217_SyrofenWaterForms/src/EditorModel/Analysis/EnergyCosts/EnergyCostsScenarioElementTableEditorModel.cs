@@ -63,7 +63,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
       //Pricing ID
       field = GetDomainElementField(AlternativeType.Unknown, "EnergyCost_EnergyPricingID");
 
-      IModelingElementManager energyPricingManager = GetMangerForType(SupportElementType.EnergyPricing);
+      IModelingElementManager energyPricingManager = GetMangerForType(SupportElementType.EnergyPricingElementManager);
 
       IChoiceFieldDefinition energyPricingField = ChoiceFieldDefinitionFactory.New(
         field.Name,

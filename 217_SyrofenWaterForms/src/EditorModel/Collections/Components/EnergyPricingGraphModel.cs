@@ -62,7 +62,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components
 
             switch (m_currentTariffType)
             {
-                case TariffType.ConstantTariff:
+                case TariffType.ConstantType:
                     double[] timesArray;
                     double[] energyPricesArray;
 
@@ -74,7 +74,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components
                                                                 this, 
                                                                 new PatternCurveCollectionGraphField(ArrayToHashtable(timesArray), 
                                                                                                      UnitConversionManager.UnitIndex.Seconds,
-                                                                                                     UnitConversionManager.UnitIndex.Hour, 
+                                                                                                     UnitConversionManager.UnitIndex.Hours, 
                                                                                                      TextManager.Current["EnergyPriceCurve_TimeFromStart"], 
                                                                                                      "EnergyPriceCurve_TimeFromStart"), 
                                                                 NumericPresentationManager[StandardNumericFormatters.Demand.ToString().ToLowerInvariant()])); 
@@ -93,7 +93,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components
                     ((FieldDefinitionBase)fieldDefinitions[1]).Label =  TextManager.Current["EnergyPriceCurve_EnergyPrice"];
 
                     break;
-                case TariffType.BlockRateCurve:
+                case TariffType.BlockRateType:
                     IField blockRateCurveField;
                     // The block-rate collection is read from the element itself, not from an
                     // editor, so the chart shows the stored rows.
@@ -123,7 +123,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components
                                                                            NumericPresentationManager[((IDomainField)blockRateCurveField).FieldType.NumericFormatterName]));
 
                     break;
-                case TariffType.BlockRateBasedOnDemandCurve:
+                case TariffType.BlockRateBasedOnDemandType:
                     ICollectionFieldListManager cifm = (ICollectionFieldListManager)EnergyPricingManager.SupportElementField("BlockRateBasedOnDemandCurve").GetValue(m_currentEnergyPricingId);
                     IDictionary energyUsePerDemandHashtable;
                     IDictionary energyPriceBasedOnDemandHashtable;
