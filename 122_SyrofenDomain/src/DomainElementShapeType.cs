@@ -177,6 +177,9 @@ namespace Syrofen.Domain
 		// Kinds the controls file (216) names that no water data set here has: conditions on controls,
 		// actions on actions, non-circular and variable-area tanks, float valves and element groups.
 		ControlCondition = -1437, ControlAction = -1438, NonCircularTank = -1439, VariableAreaTank = -1440, FloatValve = -1441, HydroSystemElementGroup = -1442,
+		// Kinds the energy costs form (217) tells apart that no data set here has: the scenario summary grid's
+		// analysis options and the unit carbon emission factors; numbered away from the others.
+		ANALYSIS_OPTIONS = -21701, UnitCarbonEmissionFactors = -21702,
 
 		IdahoPumpStation = 700,
         LIDElementManager = 701, //Link instead of a BasePolygon

@@ -15,5 +15,7 @@ namespace Syrofen.Support.Support
       HasBeenTranslated = 4,
       None = 5,
       keyAsText = 6,
+      // The string type the energy costs editor (217) gives its choice entries; numbered away from the end.
+      Word = 21701,
       }
    }

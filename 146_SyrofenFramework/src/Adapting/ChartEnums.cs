@@ -49,6 +49,8 @@ namespace Syrofen.Framework.Adapting
 		XYLine = 13,
 		Animation = 14,
 		GridProfile = 15,
+		// The time chart the energy costs report (217) asks for; numbered away from the end.
+		Time = 21701,
 	}
 	
 	/// <summary>

@@ -1227,6 +1227,9 @@ namespace Syrofen.Framework.Support
         WholeNumber = 478, X2500 = 479,
         ContinuityErrorNumericFormatter = 480, DensityNumericFormatter = 481, HighPrecisionTotalDepthNumericFormatter = 482, HighPrecisionVolumeNumericFormatter = 483, NetworkTimeStepNumericFormatter = 484, PreciseDepthNumericFormatter = 485, RateOfFlowNumericFormatter = 486,
         DecimalNumber2 = 600, DecimalNumber4 = 601, Resolution = 602, FlowthroughDepth = 603, Length103 = 604, SlopeArcTangent = 605, ThreeDecimal = 606, TwoDecimalPlaceNumber = 607, TimeHRMin = 608, HydrographTime = 609, FlowFineNoSep = 610,
+        // Formatters the energy cost and energy pricing editors (217) name: elapsed and run times, a
+        // time stamp without dimension, large carbon emissions and the demand axis; numbered away from the end.
+        ElapsedSimulationTime = 21701, Elapsed = 21702, NotDimensionalizedTimeStamp = 21703, FormatDuration = 21704, FormatLargeEmission = 21705, Demand = 21706,
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);

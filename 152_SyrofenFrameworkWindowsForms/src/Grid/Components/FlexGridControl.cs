@@ -4850,6 +4850,8 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
             SmartIncludeHeaders,
             Delimited = 3,
             IncludeAll = 4,
+            // The copy the energy costs grid (217) asks for, which copies the selection without headers; numbered away from the end.
+            CopyToClipboard = 21701,
         }
 
         public enum SelectionMode

@@ -201,7 +201,7 @@ namespace Syrofen.Water.Forms.Support.Support
             _RowData.Add(new EnergyRowModel(_DataSet, m_NumericPresentationManager));
             _RowData.Add(new EnergyCostRowModel(_DataSet, m_NumericPresentationManager));
             // The storage cost row is present only when storage elements are supported.
-            if (m_EnergyCostMetaData.isSupported((DomainElementType)Syrofen.Domain.ModelingObjects.Water.WaterDomainDataSet.WaterDomainElementType.Storage))
+            if (m_EnergyCostMetaData.isSupported(DomainElementType.IdahoTankElementManager))
             {
                 _RowData.Add(new StorageCostRowModel(_DataSet, m_NumericPresentationManager));
             }
@@ -272,7 +272,7 @@ namespace Syrofen.Water.Forms.Support.Support
         {
             get
             {
-                return m_EnergyCostMetaData.isSupported((DomainElementType)Syrofen.Domain.ModelingObjects.Water.WaterDomainDataSet.WaterDomainElementType.Turbine);
+                return m_EnergyCostMetaData.isSupported(DomainElementType.TurbineElementManager);
             }
         }
 

@@ -89,10 +89,10 @@ namespace Syrofen.Water.Forms.UserControls.EnergyCosts
         private void ApplyTabs()
         {
             ApplyTabPage(tabPageSummary);
-            ApplyTabForDomainElement(DomainElementType.PUMP, tabPagePump);
-            ApplyTabForDomainElement(DomainElementType.TANK, tabPageTank);
-            ApplyTabForDomainElement(DomainElementType.VARIABLE_SPEED_PUMP_BATTERY, tabPageVSPB);
-            ApplyTabForDomainElement(DomainElementType.TURBINE, tabPageTurbine);
+            ApplyTabForDomainElement(DomainElementType.StandardPumpElementManager, tabPagePump);
+            ApplyTabForDomainElement(DomainElementType.IdahoTankElementManager, tabPageTank);
+            ApplyTabForDomainElement(DomainElementType.VariableSpeedPumpBatteryElementManager, tabPageVSPB);
+            ApplyTabForDomainElement(DomainElementType.TurbineElementManager, tabPageTurbine);
         }
 
         private void ApplyTabForDomainElement(DomainElementType domType, TabPage page)
@@ -280,16 +280,16 @@ namespace Syrofen.Water.Forms.UserControls.EnergyCosts
             {
                 switch (type)
                 {
-                    case DomainElementType.PUMP:
+                    case DomainElementType.StandardPumpElementManager:
                         _ControlDataMap.Add(new EnergyCostsUserControlData(type, flexGridControlPump, EnergyCostsScenarioTabularUserControlModel.EnergyCostsScenarioPumpTableEditorModel));
                         break;
-                    case DomainElementType.VARIABLE_SPEED_PUMP_BATTERY:
+                    case DomainElementType.VariableSpeedPumpBatteryElementManager:
                         _ControlDataMap.Add(new EnergyCostsUserControlData(type, flexGridControlVSPB, EnergyCostsScenarioTabularUserControlModel.EnergyCostsScenarioVspbTableEditorModel));
                         break;
-                    case DomainElementType.TURBINE:
+                    case DomainElementType.TurbineElementManager:
                         _ControlDataMap.Add(new EnergyCostsUserControlData(type, flexGridControlTurbine, EnergyCostsScenarioTabularUserControlModel.EnergyCostsScenarioTurbineTableEditorModel));
                         break;
-                    case DomainElementType.TANK:
+                    case DomainElementType.IdahoTankElementManager:
                         _ControlDataMap.Add(new EnergyCostsUserControlData(type, flexGridControlTank, EnergyCostsScenarioTabularUserControlModel.EnergyCostsScenarioTankTableEditorModel));
                         break;
                 }

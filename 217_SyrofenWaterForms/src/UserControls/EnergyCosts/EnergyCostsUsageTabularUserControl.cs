@@ -232,7 +232,7 @@ namespace Syrofen.Water.Forms.UserControls.EnergyCosts
             this.flexGridControlPump.IsDockingWindow = false;
             this.flexGridControlPump.Location = new System.Drawing.Point(0, 0);
             this.flexGridControlPump.Name = "flexGridControlPump";
-            this.flexGridControlPump.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Pump;
+            this.flexGridControlPump.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
             this.flexGridControlPump.RefreshAfterGlobalEdit = false;
             this.flexGridControlPump.Size = new System.Drawing.Size(432, 270);
             this.flexGridControlPump.SupportsColumnTooltips = false;
@@ -260,7 +260,7 @@ namespace Syrofen.Water.Forms.UserControls.EnergyCosts
             this.flexGridControlVSPB.IsDockingWindow = false;
             this.flexGridControlVSPB.Location = new System.Drawing.Point(0, 0);
             this.flexGridControlVSPB.Name = "flexGridControlVSPB";
-            this.flexGridControlVSPB.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Pump;
+            this.flexGridControlVSPB.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
             this.flexGridControlVSPB.RefreshAfterGlobalEdit = false;
             this.flexGridControlVSPB.Size = new System.Drawing.Size(432, 270);
             this.flexGridControlVSPB.SupportsColumnTooltips = false;
@@ -287,7 +287,7 @@ namespace Syrofen.Water.Forms.UserControls.EnergyCosts
             this.flexGridControlTurbine.IsDockingWindow = false;
             this.flexGridControlTurbine.Location = new System.Drawing.Point(0, 0);
             this.flexGridControlTurbine.Name = "flexGridControlTurbine";
-            this.flexGridControlTurbine.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Pump;
+            this.flexGridControlTurbine.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
             this.flexGridControlTurbine.RefreshAfterGlobalEdit = false;
             this.flexGridControlTurbine.Size = new System.Drawing.Size(432, 270);
             this.flexGridControlTurbine.SupportsColumnTooltips = false;

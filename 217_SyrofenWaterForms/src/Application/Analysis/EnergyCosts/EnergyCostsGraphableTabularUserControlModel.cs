@@ -90,7 +90,7 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
                    return new EnergyCostsPumpStationDischargeFieldGraphModel(ScenarioManager.DomainDataSet, NumericPresentationManager, timeField, dataField.Name, (EnergyCostsPumpStationTimeDetailsElementListManager) NewEnergyCostsPumpStationTimeDetailsElementListManager(), ScenarioId, domainElementId);
 
                }
-               else if (domainElementType == (int)DomainElementType.IDAHO_BATTERY_INPUTS && (dataField.Name == "IdahoBatteryResults_NumberOfRunningLagPumps"))
+               else if (domainElementType == (int)DomainElementType.VariableSpeedPumpBatteryElementManager && (dataField.Name == "IdahoBatteryResults_NumberOfRunningLagPumps"))
                {
                    return new EnergyCostsNumberOfLagPumpsGraphModel(NumericPresentationManager, timeField, dataField, domainElementId, ScenarioId);
                }
@@ -231,12 +231,12 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
                     var tableSelectableManager = (ISelectableManager)IdahoTankElementManager;
                     // The id list is fixed when the model is first built. Tanks whose include flag
                     // changes afterwards appear only after ResetEditorModels.
-                    IField includedInEnergyCalculationField = IdahoTankElementManager.DomainElementField("EnergyCost_InlcudeInEnergyCalculation", "EnergyCost");
+                    IField includedInEnergyCalculationField = ((IDomainElementManager)IdahoTankElementManager).DomainElementField("EnergyCost_InlcudeInEnergyCalculation", "EnergyCost");
                     var context = new FilterContext(includedInEnergyCalculationField, ComparisonOperator.EqualTo, true);
                     var contextCollection = new FilterContextCollection(1);
                     contextCollection.Add(context);
                     var hmIds = (HmIDCollection)tableSelectableManager.SelectElementIDs(new SortContextCollection(), contextCollection);
-                    m_energyCostsStorageTableEditorModel = new EnergyCostsStorageTableEditorModel("energyCostsStorage", (int)DomainElementType.IDAHO_TANK, IdahoTankElementManager, NumericPresentationManager, DomainElementEventChannel, UndoManager, (IDomainProject)CurrentProject, DomainApplicationModel, hmIds);
+                    m_energyCostsStorageTableEditorModel = new EnergyCostsStorageTableEditorModel("energyCostsStorage", (int)DomainElementType.IdahoTankElementManager, IdahoTankElementManager, NumericPresentationManager, DomainElementEventChannel, UndoManager, (IDomainProject)CurrentProject, DomainApplicationModel, hmIds);
                     // A new storage model starts on the current scenario without waiting for the
                     // ScenarioId setter.
                     m_energyCostsStorageTableEditorModel.ScenarioId = ScenarioId;
@@ -254,13 +254,13 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
                     // Rows come from the pump base manager, filtered on the same include-in-energy
                     // flag, although the model is built with the standard pump type id.
                     var tableSelectableManager = (ISelectableManager)BasePumpElementManager;
-                    IField includedInEnergyCalculationField = BasePumpElementManager.DomainElementField("EnergyCost_InlcudeInEnergyCalculation", "EnergyCost");
+                    IField includedInEnergyCalculationField = ((IDomainElementManager)BasePumpElementManager).DomainElementField("EnergyCost_InlcudeInEnergyCalculation", "EnergyCost");
                     var context = new FilterContext(includedInEnergyCalculationField, ComparisonOperator.EqualTo, true);
                     var contextCollection = new FilterContextCollection(1);
                     contextCollection.Add(context);
                     // With no pumps flagged, the table is built from an empty id list.
                     var hmIds = (HmIDCollection)tableSelectableManager.SelectElementIDs(new SortContextCollection(), contextCollection);
-                    m_energyCostsPeakDemandsTableEditorModel = new EnergyCostsPeakDemandsTableEditorModel("energyCostsPeakDemands", (int) DomainElementType.STANDARD_PUMP, BasePumpElementManager, NumericPresentationManager, DomainElementEventChannel, UndoManager, (IDomainProject)CurrentProject, DomainApplicationModel, hmIds);
+                    m_energyCostsPeakDemandsTableEditorModel = new EnergyCostsPeakDemandsTableEditorModel("energyCostsPeakDemands", (int) DomainElementType.StandardPumpElementManager, BasePumpElementManager, NumericPresentationManager, DomainElementEventChannel, UndoManager, (IDomainProject)CurrentProject, DomainApplicationModel, hmIds);
                 }
                 return m_energyCostsPeakDemandsTableEditorModel;
             }
@@ -513,7 +513,7 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
         {
             // The storage model is updated only when tanks are supported. Reading its getter
             // creates the model and selects the tank ids.
-            if (EnergyCostsMetaData.isSupported(DomainElementType.IDAHO_TANK))
+            if (EnergyCostsMetaData.isSupported(DomainElementType.IdahoTankElementManager))
             {
                 EnergyCostsStorageTableEditorModel.ScenarioId = ScenarioId;
             }
@@ -551,27 +551,27 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
 
         private IModelingElementManager StandardPumpElementManager
         {
-            get { return ((IDomainProject)CurrentProject).DomainDataSet.DomainElementManager((int)DomainElementType.STANDARD_PUMP); }
+            get { return ((IDomainProject)CurrentProject).DomainDataSet.DomainElementManager((int)DomainElementType.StandardPumpElementManager); }
         }
 
         private IModelingElementManager BasePumpElementManager
         {
-            get { return ((IDomainProject)CurrentProject).DomainDataSet.DomainElementManager((int)DomainElementType.PUMP_BASE); }
+            get { return ((IDomainProject)CurrentProject).DomainDataSet.DomainElementManager((int)DomainElementType.BasePump); }
         }
 
         private IModelingElementManager VspbElementManager
         {
-            get { return ((IDomainProject)CurrentProject).DomainDataSet.DomainElementManager((int)DomainElementType.IDAHO_BATTERY_INPUTS); }
+            get { return ((IDomainProject)CurrentProject).DomainDataSet.DomainElementManager((int)DomainElementType.VariableSpeedPumpBatteryElementManager); }
         }
 
         private IModelingElementManager IdahoTankElementManager
         {
-            get { return ((IDomainProject)CurrentProject).DomainDataSet.DomainElementManager((int)DomainElementType.IDAHO_TANK); }
+            get { return ((IDomainProject)CurrentProject).DomainDataSet.DomainElementManager((int)DomainElementType.IdahoTankElementManager); }
         }
 
         private IModelingElementManager TurbineElementManager
         {
-            get { return ((IDomainProject)CurrentProject).DomainDataSet.DomainElementManager((int)DomainElementType.PRESSURE_REDUCING_VALVE_TURBINE_BASE); }
+            get { return ((IDomainProject)CurrentProject).DomainDataSet.DomainElementManager((int)DomainElementType.TurbineElementManager); }
         }
 
         private DomainElementEventChannel DomainElementEventChannel

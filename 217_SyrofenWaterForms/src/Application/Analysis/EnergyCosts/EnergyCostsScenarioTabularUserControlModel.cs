@@ -163,12 +163,12 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
                     // The turbine and tank tables are only retargeted when the metadata supports
                     // those element types, which keeps an unsupported table from being created
                     // just to receive the id.
-                    if(EnergyCostMetaData.isSupported(DomainElementType.TURBINE))
+                    if(EnergyCostMetaData.isSupported(DomainElementType.TurbineElementManager))
                     {
                         EnergyCostsTurbineUsageTableEditorModel.ScenarioId = value;
                     }
 
-                    if(EnergyCostMetaData.isSupported(DomainElementType.TANK))
+                    if(EnergyCostMetaData.isSupported(DomainElementType.IdahoTankElementManager))
                     {
                         EnergyCostsScenarioTankTableEditorModel.ScenarioId = value;
                     }
@@ -214,8 +214,8 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
                     // flag was true when the table was built. Changing that flag later needs a
                     // reset before it shows here.
                     m_energyCostsPumpUsageTableEditorModel = new EnergyCostsPumpUsageTableEditorModel("energyCostsPumpUsage",
-                        (int)DomainElementType.STANDARD_PUMP, StandardPumpElementManager, NumericPresentationManager, DomainElementEventChannel,
-                        UndoManager, (IDomainProject)CurrentProject, DomainApplicationModel, GetIncludedElementIDs(DomainElementType.STANDARD_PUMP, StandardPumpElementManager)); 
+                        (int)DomainElementType.StandardPumpElementManager, StandardPumpElementManager, NumericPresentationManager, DomainElementEventChannel,
+                        UndoManager, (IDomainProject)CurrentProject, DomainApplicationModel, GetIncludedElementIDs(DomainElementType.StandardPumpElementManager, (IDomainElementManager)StandardPumpElementManager)); 
                 }
 
                 return (m_energyCostsPumpUsageTableEditorModel);
@@ -229,8 +229,8 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
                 if(m_energyCostsTurbineUsageTableEditorModel == null)
                 {
                     m_energyCostsTurbineUsageTableEditorModel = new EnergyCostsTurbineUsageTableEditorModel("energyCostsTurbineUsage",
-                        (int)DomainElementType.TURBINE, TurbineElementManager, NumericPresentationManager, DomainElementEventChannel,
-                        UndoManager, (IDomainProject)CurrentProject, DomainApplicationModel, GetIncludedElementIDs(DomainElementType.TURBINE, TurbineElementManager));
+                        (int)DomainElementType.TurbineElementManager, TurbineElementManager, NumericPresentationManager, DomainElementEventChannel,
+                        UndoManager, (IDomainProject)CurrentProject, DomainApplicationModel, GetIncludedElementIDs(DomainElementType.TurbineElementManager, (IDomainElementManager)TurbineElementManager));
                 }
 
                 return (m_energyCostsTurbineUsageTableEditorModel);
@@ -244,8 +244,8 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
                 if(m_energyCostsVspbUsageTableEditorModel == null)
                 {
                     m_energyCostsVspbUsageTableEditorModel = new EnergyCostsVspbUsageTableEditorModel("energyCostsVspbUsage",
-                        (int)DomainElementType.VARIABLE_SPEED_PUMP_BATTERY, VspbElementManager, NumericPresentationManager, DomainElementEventChannel,
-                        UndoManager, (IDomainProject)CurrentProject, DomainApplicationModel, GetIncludedElementIDs(DomainElementType.VARIABLE_SPEED_PUMP_BATTERY, VspbElementManager));
+                        (int)DomainElementType.VariableSpeedPumpBatteryElementManager, VspbElementManager, NumericPresentationManager, DomainElementEventChannel,
+                        UndoManager, (IDomainProject)CurrentProject, DomainApplicationModel, GetIncludedElementIDs(DomainElementType.VariableSpeedPumpBatteryElementManager, (IDomainElementManager)VspbElementManager));
                 }
 
                 return (m_energyCostsVspbUsageTableEditorModel);
@@ -264,7 +264,7 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
             // The field name is passed exactly as it is spelled here, because the manager looks
             // the field up by this string.
             IField field = manager.DomainElementField("EnergyCost_InlcudeInEnergyCalculation", "EnergyCost");
-            FilterContext filterContext = new FilterContext(field, ComparisonOperator.DoesEqual, true);
+            FilterContext filterContext = new FilterContext(field, ComparisonOperator.EqualTo, true);
             FilterContextCollection filter = new FilterContextCollection(1);
             filter.Add(filterContext);
 
@@ -297,7 +297,7 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
             retval.Add(new EnergyRowModel(dataSet, NumericPresentationManager));
             retval.Add(new EnergyCostRowModel(dataSet, NumericPresentationManager));
 
-            if(EnergyCostMetaData.isSupported(DomainElementType.TANK))
+            if(EnergyCostMetaData.isSupported(DomainElementType.IdahoTankElementManager))
             {
                 retval.Add(new StorageCostRowModel(dataSet, NumericPresentationManager));
             }
@@ -383,12 +383,12 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
         #region Properties
         protected WaterEditorModelFactory EditorModelFactory
         {
-            get { return (WaterEditorModelFactory)ApplicationModel.EditorModelFactory; }
+            get { return (WaterEditorModelFactory)((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)ApplicationModel).EditorModelFactory; }
         }
         
         protected WaterEditorFormModelFactory FormModelFactory
         {
-            get { return (WaterEditorFormModelFactory)ApplicationModel.EditorFormModelFactory; }
+            get { return (WaterEditorFormModelFactory)((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)ApplicationModel).EditorFormModelFactory; }
         }      
 
         private EnergyCostFormMetaData EnergyCostData
@@ -408,7 +408,7 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
 
         private IModelingElementManager StandardPumpElementManager
         {
-            get { return (((IDomainProject)CurrentProject).DomainDataSet.DomainElementManager((int)DomainElementType.STANDARD_PUMP)); }
+            get { return (((IDomainProject)CurrentProject).DomainDataSet.DomainElementManager((int)DomainElementType.StandardPumpElementManager)); }
         }
 
         /// <summary>
@@ -422,12 +422,12 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
 
         private IModelingElementManager TurbineElementManager
         {
-            get { return (((IDomainProject)CurrentProject).DomainDataSet.DomainElementManager((int)DomainElementType.TURBINE)); }
+            get { return (((IDomainProject)CurrentProject).DomainDataSet.DomainElementManager((int)DomainElementType.TurbineElementManager)); }
         }
 
         private IModelingElementManager VspbElementManager
         {
-            get { return (((IDomainProject)CurrentProject).DomainDataSet.DomainElementManager((int)DomainElementType.VARIABLE_SPEED_PUMP_BATTERY)); }
+            get { return (((IDomainProject)CurrentProject).DomainDataSet.DomainElementManager((int)DomainElementType.VariableSpeedPumpBatteryElementManager)); }
         }
         #endregion
     }

@@ -25,7 +25,7 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
 
         protected override StandardNumericFormatters RowFormatter
         {
-            get { return StandardNumericFormatters.Format63; }
+            get { return StandardNumericFormatters.EnergyFormatter; }
         }
 
         public override Unit StorageUnit

@@ -25,7 +25,7 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
 
         protected override StandardNumericFormatters RowFormatter
         {
-            get { return StandardNumericFormatters.Format64; }
+            get { return StandardNumericFormatters.CurrencyFormatter; }
         }
 
         public override Unit StorageUnit

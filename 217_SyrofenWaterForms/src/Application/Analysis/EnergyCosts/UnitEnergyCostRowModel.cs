@@ -26,7 +26,7 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
 
         protected override StandardNumericFormatters RowFormatter
         {
-            get { return StandardNumericFormatters.FormatEnergyCostPerVolume; }
+            get { return StandardNumericFormatters.CostPerUnitVolumeFormatter; }
         }
 
         public override Unit StorageUnit

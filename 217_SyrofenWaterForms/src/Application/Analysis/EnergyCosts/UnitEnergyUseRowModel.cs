@@ -26,7 +26,7 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
 
         protected override StandardNumericFormatters RowFormatter
         {
-            get { return StandardNumericFormatters.FormatEnergyPerVolume; }
+            get { return StandardNumericFormatters.EnergyPerUnitVolumeFormatter; }
         }
 
         public override Unit StorageUnit

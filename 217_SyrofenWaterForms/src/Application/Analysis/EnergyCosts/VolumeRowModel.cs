@@ -25,7 +25,7 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
 
         protected override StandardNumericFormatters RowFormatter
         {
-            get { return StandardNumericFormatters.FormatVolume; }
+            get { return StandardNumericFormatters.VolumeUnit; }
         }
 
         public override Unit StorageUnit

@@ -27,7 +27,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
     {
       // The conversion starts from the result field's storage unit, and the formatter supplies the
       // display unit.
-      Unit resultUnit = UnitConversionManager.Current.UnitAt(resultField.StorageUnitIndex);
+      Unit resultUnit = UnitConversionManager.Current.UnitAt(((IUnitizedField)resultField).StorageUnitIndex);
       m_numericConversionHandler = new NumericConversionHandler(resultUnit, numericFormatter);
     }
     #endregion

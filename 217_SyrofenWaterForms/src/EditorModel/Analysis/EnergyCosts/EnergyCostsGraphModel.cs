@@ -4,6 +4,7 @@ using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
+using Syrofen.Framework.Support;
 using Syrofen.Reporting.Presentation.Forms;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -65,7 +66,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
 		/// </summary>
 		protected virtual Syrofen.Water.Forms.EditorModel.Support.WaterResultGraphFieldDefinition GetLeftAxisFieldDefinition(IResultTimeVariantField field, NumericFormatter formatter)
 		{
-			return new Syrofen.Water.Forms.EditorModel.Support.WaterResultGraphFieldDefinition(AxisType.Left, this, field, formatter, field.Name, formatter.DisplayUnit, null);
+			return new Syrofen.Water.Forms.EditorModel.Support.WaterResultGraphFieldDefinition(AxisType.LeftAxis, this, field, formatter, field.Name, formatter.DisplayUnit, null);
 		}
 
 		/// <summary>

@@ -167,6 +167,15 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
 				ColumnDefinitions.Add(new ColumnDefinition((IFieldDefinition)FieldDefinitions[index], columnWidth));
 		}
 
+		/// <summary>
+		/// The element manager the summary tables read their result fields from: the manager handed
+		/// to the constructor, as a domain element manager.
+		/// </summary>
+		protected new IDomainElementManager Manager
+		{
+			get { return (IDomainElementManager)base.Manager; }
+		}
+
 		protected IScenarioManager ScenarioManager
 		{
 			get { return m_ScenarioManager; }

@@ -15,7 +15,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts {
         }
 
         protected override WaterResultGraphFieldDefinition GetLeftAxisFieldDefinition(IResultTimeVariantField field, NumericFormatter formatter) {
-            return new NumberOfLagPumpsGraphFieldDefinition(AxisType.LeftYAxis, this, field, formatter, field.Name, formatter.DisplayUnit, null);
+            return new NumberOfLagPumpsGraphFieldDefinition(AxisType.LeftAxis, this, field, formatter, field.Name, formatter.DisplayUnit, null);
         }
 
         public class NumberOfLagPumpsGraphFieldDefinition : WaterResultGraphFieldDefinition {

@@ -48,7 +48,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
 			IGraphFieldDefinition[] graphFieldDefinitions = new IGraphFieldDefinition[]
 			{
 				new EnergyCostUnitizedGraphFieldDefinition(AxisType.BottomAxis, this, (IUnitizedField) m_horizantalAxisField, GetFieldNumericFormatter(m_horizantalAxisField)),
-				new EnergyCostsPumpStationDischargeGraphFieldDefinition(AxisType.Left, this, (IUnitizedField) verticalAxisField, GetFieldNumericFormatter(verticalAxisField), m_domainDataSet, m_domainElementID)
+				new EnergyCostsPumpStationDischargeGraphFieldDefinition(AxisType.LeftAxis, this, (IUnitizedField) verticalAxisField, GetFieldNumericFormatter(verticalAxisField), m_domainDataSet, m_domainElementID)
 			};
 			((FieldDefinitionBase)graphFieldDefinitions[0]).Label = m_horizantalAxisField.Label;
 			((FieldDefinitionBase)graphFieldDefinitions[1]).Label = verticalAxisField.Label;

@@ -65,7 +65,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
 				// Every summary field is looked up by its full name within the
 				// IdahoPumpEnergyCostSummaryResults record of the EnergyCostEngine. A name that
 				// does not match returns no field, and the format lookup below fails.
-				resultField = Manager.ResultField( "IdahoPumpEnergyCostSummaryResults_TimeOfUse", 
+				resultField = (IResultField)Manager.ResultField( "IdahoPumpEnergyCostSummaryResults_TimeOfUse", 
 					EnergyCostsEngineType, "IdahoPumpEnergyCostSummaryResults" );
 			
 				// The formatter is picked by the name that the record type declares for this
@@ -73,67 +73,67 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
 				FieldDefinitions.Add( FieldDefinitionFactory.NewResultsFieldDefinition( resultField, 
 					NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName], this, Manager));
 
-				resultField = Manager.ResultField( "IdahoPumpEnergyCostSummaryResults_Utilization", 
+				resultField = (IResultField)Manager.ResultField( "IdahoPumpEnergyCostSummaryResults_Utilization", 
 					EnergyCostsEngineType, "IdahoPumpEnergyCostSummaryResults" );
 			
 				FieldDefinitions.Add( FieldDefinitionFactory.NewResultsFieldDefinition( resultField, 
 					NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName], this, Manager));
 
-				resultField = Manager.ResultField( "IdahoPumpEnergyCostSummaryResults_TotalVolumePumped", 
+				resultField = (IResultField)Manager.ResultField( "IdahoPumpEnergyCostSummaryResults_TotalVolumePumped", 
 					EnergyCostsEngineType, "IdahoPumpEnergyCostSummaryResults" );
 			
 				FieldDefinitions.Add( FieldDefinitionFactory.NewResultsFieldDefinition( resultField, 					
 					NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName], this, Manager));
 							
-				resultField = Manager.ResultField( "IdahoPumpEnergyCostSummaryResults_AverageWaterPower", 
+				resultField = (IResultField)Manager.ResultField( "IdahoPumpEnergyCostSummaryResults_AverageWaterPower", 
 					EnergyCostsEngineType, "IdahoPumpEnergyCostSummaryResults" );
 			
 				FieldDefinitions.Add( FieldDefinitionFactory.NewResultsFieldDefinition( resultField, 						
 					NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName], this, Manager));
 				
-				resultField = Manager.ResultField("IdahoPumpEnergyCostSummaryResults_AveragePumpEfficiency", 
+				resultField = (IResultField)Manager.ResultField("IdahoPumpEnergyCostSummaryResults_AveragePumpEfficiency", 
 					EnergyCostsEngineType, "IdahoPumpEnergyCostSummaryResults" );
 			
 				FieldDefinitions.Add( FieldDefinitionFactory.NewResultsFieldDefinition( resultField, 					
 					NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName], this, Manager));
 				
-				resultField = Manager.ResultField( "IdahoPumpEnergyCostSummaryResults_AverageWireWaterEfficiency", 
+				resultField = (IResultField)Manager.ResultField( "IdahoPumpEnergyCostSummaryResults_AverageWireWaterEfficiency", 
 					EnergyCostsEngineType, "IdahoPumpEnergyCostSummaryResults" );
 			
 				FieldDefinitions.Add( FieldDefinitionFactory.NewResultsFieldDefinition( resultField, 						
 					NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName], this, Manager));
 				
-				resultField = Manager.ResultField( "IdahoPumpEnergyCostSummaryResults_AverageWirePower", 
+				resultField = (IResultField)Manager.ResultField( "IdahoPumpEnergyCostSummaryResults_AverageWirePower", 
 					EnergyCostsEngineType, "IdahoPumpEnergyCostSummaryResults" );
 			
 				FieldDefinitions.Add( FieldDefinitionFactory.NewResultsFieldDefinition( resultField, 					
 					NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName], this, Manager));
 				
-				resultField = Manager.ResultField( "IdahoPumpEnergyCostSummaryResults_TotalEnergyUsage", 
+				resultField = (IResultField)Manager.ResultField( "IdahoPumpEnergyCostSummaryResults_TotalEnergyUsage", 
 					EnergyCostsEngineType, "IdahoPumpEnergyCostSummaryResults" );
 			
 				FieldDefinitions.Add( FieldDefinitionFactory.NewResultsFieldDefinition( resultField, 					
 					NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName], this, Manager));
 							
-				resultField = Manager.ResultField( "IdahoPumpEnergyCostSummaryResults_TotalEnergyUseCost", 
+				resultField = (IResultField)Manager.ResultField( "IdahoPumpEnergyCostSummaryResults_TotalEnergyUseCost", 
 					EnergyCostsEngineType, "IdahoPumpEnergyCostSummaryResults" );
 			
 				FieldDefinitions.Add( FieldDefinitionFactory.NewResultsFieldDefinition( resultField, 					
 					NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName], this, Manager));
 						
-				resultField = Manager.ResultField( "IdahoPumpEnergyCostSummaryResults_DailyEnergyUsage", 
+				resultField = (IResultField)Manager.ResultField( "IdahoPumpEnergyCostSummaryResults_DailyEnergyUsage", 
 					EnergyCostsEngineType, "IdahoPumpEnergyCostSummaryResults" );
 			
 				FieldDefinitions.Add( FieldDefinitionFactory.NewResultsFieldDefinition( resultField, 					
 					NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName], this, Manager));
 				
-				resultField = Manager.ResultField( "IdahoPumpEnergyCostSummaryResults_DailyEnergyUseCost", 
+				resultField = (IResultField)Manager.ResultField( "IdahoPumpEnergyCostSummaryResults_DailyEnergyUseCost", 
 					EnergyCostsEngineType, "IdahoPumpEnergyCostSummaryResults" );
 			
 				FieldDefinitions.Add( FieldDefinitionFactory.NewResultsFieldDefinition( resultField, 					
 					NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName], this, Manager));
 				
-				resultField = Manager.ResultField( "IdahoPumpEnergyCostSummaryResults_CostPerUnitVolume", 
+				resultField = (IResultField)Manager.ResultField( "IdahoPumpEnergyCostSummaryResults_CostPerUnitVolume", 
 					EnergyCostsEngineType, "IdahoPumpEnergyCostSummaryResults" );
 			
 				FieldDefinitions.Add( FieldDefinitionFactory.NewResultsFieldDefinition( resultField,
@@ -143,14 +143,12 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
                 // support for it. Otherwise the table ends at cost per unit volume.
                 if ( WaterApplicationModel.EnergyCostMetaData.SupportsCarbonEmmisions )
                 {
-                    resultField = Manager.ResultField( "IdahoPumpEnergyCostSummaryResults_CarbonEmission",
+                    resultField = (IResultField)Manager.ResultField( "IdahoPumpEnergyCostSummaryResults_CarbonEmission",
                         EnergyCostsEngineType,  "IdahoPumpEnergyCostSummaryResults");
 
-                    // This branch reads the formatter name from resultField.FieldType rather than
-                    // through ResultRecordType.FieldType(Name) as the other fields do. Both should
-                    // give the formatter for the same field.
+                    // Like the other fields, the formatter name is read through the result record type.
                     FieldDefinitions.Add( FieldDefinitionFactory.NewResultsFieldDefinition( resultField,
-                        NumericPresentationManager[ resultField.FieldType.NumericFormatterName ], this, Manager ) );	
+                        NumericPresentationManager[ resultField.ResultRecordType.FieldType( resultField.Name ).NumericFormatterName ], this, Manager ) );	
                 }
 			}
 		}

@@ -50,7 +50,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
       // Returns null for an unknown name, which would fail at the IUnitizedField cast or the Label
       // access below.
       IField field = m_timeDetailsElementListManager.GetField(m_verticalAxisFieldName);
-      IGraphFieldDefinition[] graphFieldDefinitions = new IGraphFieldDefinition[2] { new EnergyCostUnitizedGraphFieldDefinition(AxisType.BottomAxis, this, (IUnitizedField)m_horizantalAxisField, GetFieldNumericFormatter(m_horizantalAxisField)), new EnergyCostsTimeDetailsGraphFieldDefinition(AxisType.Axis0, this, (IUnitizedField)field, GetFieldNumericFormatter(field)) };
+      IGraphFieldDefinition[] graphFieldDefinitions = new IGraphFieldDefinition[2] { new EnergyCostUnitizedGraphFieldDefinition(AxisType.BottomAxis, this, (IUnitizedField)m_horizantalAxisField, GetFieldNumericFormatter(m_horizantalAxisField)), new EnergyCostsTimeDetailsGraphFieldDefinition(AxisType.LeftAxis, this, (IUnitizedField)field, GetFieldNumericFormatter(field)) };
       ((FieldDefinitionBase)graphFieldDefinitions[0]).Label = m_horizantalAxisField.Label;
       ((FieldDefinitionBase)graphFieldDefinitions[1]).Label = field.Label;
       this.SetFieldDefinitions(graphFieldDefinitions);

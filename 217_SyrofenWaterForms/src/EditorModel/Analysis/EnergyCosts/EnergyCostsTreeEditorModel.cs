@@ -401,7 +401,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
         {
             m_scenarioId = selectedScenarioId;
             m_scenarioLabel = selectedScenarioLabel;
-            OnTreeNodeChanged(GetRootTreeNodeModels(), TreeNodeChangedType.SomethingChanged);
+            OnTreeNodeChanged(GetRootTreeNodeModels(), TreeNodeChangedType.All);
         }
         #endregion
                       
@@ -1040,7 +1040,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
         //
         // Create a new EnergyCostsScenarioTreeNodeModel
         //
-        public EnergyCostsScenarioTreeNodeModel(int scenarioId, string alabel) : base((int) EnergyCostsTreeNodeType.Scenario, alabel)
+        public EnergyCostsScenarioTreeNodeModel(int scenarioId, string alabel) : base(EnergyCostsTreeNodeType.Scenario, alabel)
         {
             imageIndex = 0;
             collapsedImageIndex = 0;
@@ -1088,7 +1088,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
     /// </summary>
     public class EnergyCostsPumpUsageTreeNodeModel : EnergyCostsTreeNodeModel
     {
-        public EnergyCostsPumpUsageTreeNodeModel(string alabel) : base((int) EnergyCostsTreeNodeType.PumpUsage, alabel)
+        public EnergyCostsPumpUsageTreeNodeModel(string alabel) : base(EnergyCostsTreeNodeType.PumpUsage, alabel)
         {
             imageIndex = 2;            
             expandedImageIndex = 3;
@@ -1119,7 +1119,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
     /// </summary>
     public class EnergyCostsTimeDetailsTreeNodeModel : EnergyCostsTreeNodeModel
     {
-        public EnergyCostsTimeDetailsTreeNodeModel(string alabel) : base((int) EnergyCostsTreeNodeType.TimeDetails, alabel)
+        public EnergyCostsTimeDetailsTreeNodeModel(string alabel) : base(EnergyCostsTreeNodeType.TimeDetails, alabel)
         {
             imageIndex = 2;            
             expandedImageIndex = 3;

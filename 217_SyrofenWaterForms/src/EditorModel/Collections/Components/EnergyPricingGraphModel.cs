@@ -88,7 +88,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components
                                                                                                      UnitConversionManager.UnitIndex.CurrencyPerMegawattHour, 
                                                                                                      TextManager.Current["EnergyPriceCurve_EnergyPrice"], 
                                                                                                      "EnergyPriceCurve_EnergyPrice"), 
-                                                                NumericPresentationManager[StandardNumericFormatters.Price.ToString().ToLowerInvariant()])); 
+                                                                NumericPresentationManager[StandardNumericFormatters.CurrencyPerEnergyFormatter.ToString().ToLowerInvariant()])); 
                     
                     ((FieldDefinitionBase)fieldDefinitions[1]).Label =  TextManager.Current["EnergyPriceCurve_EnergyPrice"];
 
