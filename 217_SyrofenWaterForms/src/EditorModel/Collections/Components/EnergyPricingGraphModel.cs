@@ -81,11 +81,13 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components
 
                     ((FieldDefinitionBase)fieldDefinitions[0]).Label = TextManager.Current["EnergyPriceCurve_TimeFromStart"];
 
+                    // The prices are those of EnergyPriceCurve_EnergyPrice, which the water schema stores in
+                    // dollars per kilowatt hour; they are shown in that unit.
                     fieldDefinitions.Add(new EnergyPricingCurveUnitizedGraphFieldDefinition(AxisType.LeftAxis, 
                                                                 this,
                                                                 new PatternCurveCollectionGraphField(ArrayToHashtable(energyPricesArray), 
-                                                                                                     UnitConversionManager.UnitIndex.CurrencyPerMegawattHour, 
-                                                                                                     UnitConversionManager.UnitIndex.CurrencyPerMegawattHour, 
+                                                                                                     UnitConversionManager.UnitIndex.DollarsPerKiloWattHour, 
+                                                                                                     UnitConversionManager.UnitIndex.DollarsPerKiloWattHour, 
                                                                                                      TextManager.Current["EnergyPriceCurve_EnergyPrice"], 
                                                                                                      "EnergyPriceCurve_EnergyPrice"), 
                                                                 NumericPresentationManager[StandardNumericFormatters.CurrencyPerEnergyFormatter.ToString().ToLowerInvariant()])); 
