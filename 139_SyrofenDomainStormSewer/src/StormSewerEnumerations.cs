@@ -129,7 +129,29 @@ public enum CatalogConduitShapeEnum
         Downstream = 76194,
         StructuralPipe = 76195,
         Embankment = 76196,
-        Pipe_Arch = 76197
+        Pipe_Arch = 76197,
+        // Shapes 202's catalog conduit class size tables (class sizes and the engineering library's) name
+        // (another version); none plainly the same as a member above.
+        QuadrantRCP = 202000,
+        QuadrantCMP = 202001,
+        Toroidal = 202002,
+        BenTriangular = 202003,
+        RectangularHorizontalBottomRadius = 202004,
+        RectangularTopTriangle = 202005,
+        SemiEllipticalArch = 202006,
+        LowProfileArch = 202007,
+        SemiCircularArch = 202008,
+        HighProfileArch = 202009,
+        RoundedTopTrapezoid = 202010,
+        RectangularConBottom = 202011,
+        ThreeSidedConBottom = 202012,
+        ThreeSidedConSide = 202013,
+        ThreeSidedConEliptical = 202014,
+        TwoSidedVault = 202015,
+        FourSidedConElpBottom = 202016,
+        SideConBottom = 202017,
+        SideConTriangBottom = 202018,
+        TwoSidedConPowerArgborn = 202019
 }
 
 /// <summary>

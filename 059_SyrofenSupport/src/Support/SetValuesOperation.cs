@@ -17,6 +17,8 @@ namespace Syrofen.Support.Support
       AdditivePercent = 100, Range = 101,
       // Operations on a whole array that the water model's graph fields (138) take: set it, set it and
       // tell the listeners, or replace it and drop the values that were set one at a time.
-      SetEntireArray = 102, SendEvent = 103, Modify = 104
+      SetEntireArray = 102, SendEvent = 103, Modify = 104,
+      // 202's storm event library depth table sets its evenly spaced time column to a new number of rows.
+      ArrayLength = 202
       }
    }

@@ -305,7 +305,7 @@ namespace Syrofen.StormSewer.Library
 				{
 					LoadDefinitionEnum type  = (LoadDefinitionEnum) inflowTypeField.GetValue(i);
 
-					if (type == LoadDefinitionEnum.SanitaryHydrograph)
+					if (type == LoadDefinitionEnum.SanitaryHydrographType)
 					{
 						int hydrographLoadTypeInflowIndex = (int) hydrographLoadTypeIndexField.GetValue(i);
 

@@ -42,7 +42,7 @@ namespace Syrofen.StormSewer.Library
 		}
 
 		/// <summary>
-		/// Any unit system other than Si maps to EnglishDecimal.
+		/// Any unit system other than Si maps to UsCustomary.
 		/// </summary>
 		public static UnitConversionManager.UnitSystemIndex DetermineUnitSystemIndex(IProject project)
 		{
@@ -51,7 +51,7 @@ namespace Syrofen.StormSewer.Library
 				return UnitConversionManager.UnitSystemIndex.Si;
 			}
 
-			return UnitConversionManager.UnitSystemIndex.EnglishDecimal;
+			return UnitConversionManager.UnitSystemIndex.UsCustomary;
 		}
 		#endregion
 

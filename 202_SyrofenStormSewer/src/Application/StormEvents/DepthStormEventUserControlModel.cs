@@ -65,7 +65,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 				return null;
 			}
 
-			IReportEditorModelEx reportEditorModel = new SingleStormEventReportEditorModel(ActiveStormEventGroupID, DrainageElementIDSupport.StormEventGroup, StormEventGroupManager, CurrentNumericPresentationManager, new SupportElementEventChannel(), DomainApplicationModel.ProjectManager.CurrentProject.UndoManager, DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject, (CollectionElementTableEditorModelBase) tables[0], (IGraphModel)graph, "StormEventDepths");
+			IReportEditorModelEx reportEditorModel = new SingleStormEventReportEditorModel(ActiveStormEventGroupID, (int)SupportElementType.StormEventGroup, StormEventGroupManager, CurrentNumericPresentationManager, new SupportElementEventChannel(), DomainApplicationModel.ProjectManager.CurrentProject.UndoManager, DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject, (CollectionElementTableEditorModelBase) tables[0], (IGraphModel)graph, "StormEventDepths");
 			ReportGeneratorCollection reportGenerators = new ReportGeneratorCollection();
 			reportGenerators.Add(reportEditorModel.NewReportGenerator(ActiveStormEventGroupID));
 			IReportModel reportModel = new XtraGenericReportModel(DomainApplicationModel.ProjectManager.CurrentProject, reportGenerators);
@@ -79,7 +79,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 		public override void Commit()
 		{
 			if (DepthStormEventsEditorModel.Commit() > 0) {
-				UndoableSupportFieldModifiedAction action = new UndoableSupportFieldModifiedAction(DrainageElementIDSupport.StormEventGroup, ActiveStormEventGroupID, StormEventsCollectionField, StormEventsCollection, (DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet);
+				UndoableSupportFieldModifiedAction action = new UndoableSupportFieldModifiedAction((int)SupportElementType.StormEventGroup, ActiveStormEventGroupID, StormEventsCollectionField, StormEventsCollection, (DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet);
 				action.DoAction(DomainApplicationModel.ProjectManager.CurrentProject.UndoManager);
 			}
 		}
@@ -89,7 +89,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 		/// </summary>
 		public void ForceCommit()
 		{
-			UndoableSupportFieldModifiedAction action = new UndoableSupportFieldModifiedAction(DrainageElementIDSupport.StormEventGroup, ActiveStormEventGroupID, StormEventsCollectionField, StormEventsCollection, (DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet);
+			UndoableSupportFieldModifiedAction action = new UndoableSupportFieldModifiedAction((int)SupportElementType.StormEventGroup, ActiveStormEventGroupID, StormEventsCollectionField, StormEventsCollection, (DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet);
 			action.DoAction(DomainApplicationModel.ProjectManager.CurrentProject.UndoManager);
 		}
 
@@ -279,7 +279,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 				if (m_fieldStormEventsCollection == null)
 				{
 					// Resolved once, then cached for the life of this model.
-					m_fieldStormEventsCollection = DomainDataSet.FieldManager.SupportElementField("StormEventsCollection", DrainageElementIDSupport.StormEventGroup) as IEditField;
+					m_fieldStormEventsCollection = DomainDataSet.FieldManager.SupportElementField("StormEventsCollection", (int)SupportElementType.StormEventGroup) as IEditField;
 				}
 				return m_fieldStormEventsCollection;
 			}

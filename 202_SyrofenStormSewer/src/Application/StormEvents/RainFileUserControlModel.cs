@@ -39,7 +39,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 				// reach it through UpdateElementID in FullRefresh, so it is not rebuilt.
 				if (m_editorModelRainFile == null) {
 					IDomainProject currentDomainProject = DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject;
-					m_editorModelRainFile = new RainFileEditorModel(ActiveStormEventGroupID, "RainFile", DrainageElementIDSupport.StormEventGroup, currentDomainProject.DomainDataSet.SupportElementManager(DrainageElementIDSupport.StormEventGroup), CurrentNumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, ((IProject)(currentDomainProject)).UndoManager, currentDomainProject);
+					m_editorModelRainFile = new RainFileEditorModel(ActiveStormEventGroupID, "RainFile", (int)Syrofen.Domain.SupportElementType.StormEventGroup, currentDomainProject.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.StormEventGroup), CurrentNumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, ((IProject)(currentDomainProject)).UndoManager, currentDomainProject);
 				}
 				return m_editorModelRainFile;
 			}
@@ -56,7 +56,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 
 		public override IReportModel NewReportModel(object graph, params ITableEditorModel[] tables)
 		{
-			IReportEditorModelEx reportEditorModel = new StormGroupReportEditorModel(ActiveStormEventGroupID, DrainageElementIDSupport.StormEventGroup, StormEventGroupManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, DomainApplicationModel.ProjectManager.CurrentProject.UndoManager, DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject, null, null);
+			IReportEditorModelEx reportEditorModel = new StormGroupReportEditorModel(ActiveStormEventGroupID, (int)Syrofen.Domain.SupportElementType.StormEventGroup, StormEventGroupManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, DomainApplicationModel.ProjectManager.CurrentProject.UndoManager, DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject, null, null);
 			IReportGenerator reportGenerator = reportEditorModel.NewReportGenerator(ActiveStormEventGroupID);
 			// The report table is the group editor's synchronization details, not the rain file
 			// editor.

@@ -70,7 +70,7 @@ namespace Syrofen.StormSewer.Components.CatalogConduitClasses
                 // assumes every non-null model passed here is a ClassSizeCollectionEditorModel,
                 // and any other type throws.
                 if (((ClassSizeCollectionEditorModel)propertyGridEditorModel).GetCatalogConduitShape() ==
-                    CatalogConduitShapeEnum.IrregularClosed)
+                    CatalogConduitShapeEnum.IrregularClosedSectionPipe)
                 {
                     splitContainerEditor.Panel2Collapsed = false;
                     splitContainerEditor.BorderStyle = BorderStyle.FixedSingle;

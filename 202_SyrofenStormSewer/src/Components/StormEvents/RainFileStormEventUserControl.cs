@@ -94,7 +94,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
 			{
 				// A rain file gives no IDF curve list, so the graph gets an empty list manager
 				// with time and intensity axes.
-				OnGraphRefreshed(new NullIDFCollectionFieldListManager(), UnitConversionManager.UnitIndex.Time, UnitConversionManager.UnitIndex.Intensity);
+				OnGraphRefreshed(new NullIDFCollectionFieldListManager(), UnitConversionManager.UnitIndex.Minutes, UnitConversionManager.UnitIndex.InchesPerHour);
 			}
 		}
 

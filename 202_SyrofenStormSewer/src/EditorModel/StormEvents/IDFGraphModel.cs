@@ -39,16 +39,16 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
                 NumericFormatter intensityFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.RainfallIntensity)];
 
             	// A valid selected unit replaces the default formatter with one fixed to that
-            	// unit, while keeping its name, format code and decimal digits. InvalidSelection
+            	// unit, while keeping its name, format code and decimal digits. None
             	// keeps the project formatter.
-            	if (DurationUnitIndex != UnitConversionManager.UnitIndex.InvalidSelection)
+            	if (DurationUnitIndex != UnitConversionManager.UnitIndex.None)
             	{
 					Unit durationUnit = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt(DurationUnitIndex);
 					timeFormatter = new NumericFormatter(1, timeFormatter.Name, durationUnit, timeFormatter.FormatCode,
 						timeFormatter.DecimalDigits, durationUnit, durationUnit);
 				}
 
-				if (IntensityUnitIndex != UnitConversionManager.UnitIndex.InvalidSelection)
+				if (IntensityUnitIndex != UnitConversionManager.UnitIndex.None)
 				{
 					Unit intensityUnit = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt(IntensityUnitIndex);
 					intensityFormatter = new NumericFormatter(2, intensityFormatter.Name, intensityUnit, intensityFormatter.FormatCode,

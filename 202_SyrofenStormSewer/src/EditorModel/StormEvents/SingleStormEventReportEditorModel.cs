@@ -101,9 +101,9 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
       IUnitizedField endTimeField = fieldListManager.Field("StormEvent_EndTime") as IUnitizedField;
       // Time fields are switched to minutes while the report is built, so the event tables are
       // loaded in minutes. The finally block puts back the storage unit even if building fails.
-      startTimeField.WorkingUnitIndex = Unit.Minutes.Index;
-      incrementField.WorkingUnitIndex = Unit.Minutes.Index;
-      endTimeField.WorkingUnitIndex = Unit.Minutes.Index;
+      startTimeField.WorkingUnitIndex = Unit.Minutes.UnitIndex;
+      incrementField.WorkingUnitIndex = Unit.Minutes.UnitIndex;
+      endTimeField.WorkingUnitIndex = Unit.Minutes.UnitIndex;
 
       try
       {

@@ -41,7 +41,7 @@ namespace Syrofen.StormSewer.Support.Domain {
 
     public UnitConversionManager.UnitIndex WorkingUnitIndex {
       get {
-        return UnitConversionManager.UnitIndex.GeneralDimensionless;
+        return UnitConversionManager.UnitIndex.UnitlessUnit;
       }
       set {
       }
@@ -49,7 +49,7 @@ namespace Syrofen.StormSewer.Support.Domain {
 
     public UnitConversionManager.UnitIndex StorageUnitIndex {
       get {
-        return UnitConversionManager.UnitIndex.GeneralDimensionless;
+        return UnitConversionManager.UnitIndex.UnitlessUnit;
       }
     }
 
@@ -61,7 +61,7 @@ namespace Syrofen.StormSewer.Support.Domain {
 
     public FieldDataType FieldDataType {
       get {
-        return FieldDataType.REAL;
+        return FieldDataType.Real;
       }
     }
 

@@ -36,7 +36,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
             {
                 throw new IndexOutOfRangeException("More than 1 row in the collection!");
             }
-            ISupportElementManager idfManager = DomainDataSet.SupportElementManager((int)SupportEnums.DataType.StormEventGroup);
+            ISupportElementManager idfManager = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
             // Row index 0 is passed regardless of stormEventGroupID, which this override ignores.
             LoadImpl(0, idfManager, StormEventsCollection);
 

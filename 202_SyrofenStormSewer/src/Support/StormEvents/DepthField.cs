@@ -154,13 +154,13 @@ namespace Syrofen.StormSewer.Support.StormEvents
         {
             // Working and storage units are both the IDF depth unit, and the setter is ignored, so
             // no conversion between them happens.
-            get { return Syrofen.Support.Units.UnitConversionManager.UnitIndex.IDFCurve_IDFDepth; }
+            get { return Syrofen.Support.Units.UnitConversionManager.UnitIndex.Inches; }
             set { }
         }
 
         public Syrofen.Support.Units.UnitConversionManager.UnitIndex StorageUnitIndex
         {
-            get { return Syrofen.Support.Units.UnitConversionManager.UnitIndex.IDFCurve_IDFDepth; }
+            get { return Syrofen.Support.Units.UnitConversionManager.UnitIndex.Inches; }
         }
         #endregion // IDFCurveExField Members
     }

@@ -152,13 +152,13 @@ namespace Syrofen.StormSewer.Support.StormEvents
         {
             // Working and storage units are both the IDF time unit, and the setter is ignored, so
             // no conversion happens.
-            get { return Syrofen.Support.Units.UnitConversionManager.UnitIndex.IDFCurve_IDFTime; }
+            get { return Syrofen.Support.Units.UnitConversionManager.UnitIndex.Minutes; }
             set { }
         }
 
         public Syrofen.Support.Units.UnitConversionManager.UnitIndex StorageUnitIndex
         {
-            get { return Syrofen.Support.Units.UnitConversionManager.UnitIndex.IDFCurve_IDFTime; }
+            get { return Syrofen.Support.Units.UnitConversionManager.UnitIndex.Minutes; }
         }
         #endregion // IDFCurveExField Members
     }

@@ -28,7 +28,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
         {
             m_intStormEventGroupID = stormEventGroupID;
             InitializeFields();
-            ISupportElementManager seManager = domainDataSet.SupportElementManager((int)SupportEnums.DataType.StormEventGroup);
+            ISupportElementManager seManager = domainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
             // Three fixed rows, in order: the 5, 15 and 60 minute depths, each pairing the
             // two-year with the hundred-year field.
             Add(new object[] { seManager.SupportElementField("Hydro35Type_TwoYearFiveMinuteDepth"), seManager.SupportElementField("Hydro35Type_OneHundredYearFiveMinuteDepth") });

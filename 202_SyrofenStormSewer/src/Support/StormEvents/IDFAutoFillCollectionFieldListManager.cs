@@ -184,12 +184,12 @@ namespace Syrofen.StormSewer.Support.StormEvents
                 // ========= Collect data for grid data ==========
                 NumericFormatter formatter = StormEventLibrary.NewTimeLongFormatter();
                 IEditField IDFTimeField = Field("IDFCurve_IDFTime") as IEditField;
-                ((IUnitizedField) IDFTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Time;
+                ((IUnitizedField) IDFTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
 
                 // The domain time field is switched to the time unit index so GetDoubleValue below
                 // returns durations in that unit when AddDuration receives them.
                 IUnitizedField IDFTimeFieldDomain = IDFCollection.Field("IDFCurve_IDFTime") as IUnitizedField;
-                IDFTimeFieldDomain.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time;
+                IDFTimeFieldDomain.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
 
                 FieldCollection fieldCollection = IDFCollection.Columns();
 
@@ -243,7 +243,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                         // columns reuse the row index, so every column must have the same row
                         // count and order.
                         if(col == 0)
-                            durationIndex = AddDuration(IDFTimeFieldDomain.GetDoubleValue(row), UnitConversionManager.UnitIndex.Time);
+                            durationIndex = AddDuration(IDFTimeFieldDomain.GetDoubleValue(row), UnitConversionManager.UnitIndex.Minutes);
                         newReturnEventField.SetValue(durationIndex, false);
                     }
                 }

@@ -31,7 +31,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
         public bool IsValid(int stormEventGroupID)
         {
             // Repeats the field reads in ComputeStandardUK so both apply the same test.
-            ISupportElementManager stormEventGroupManager = DomainDataSet.SupportElementManager((int) SupportEnums.DataType.StormEventGroup);
+            ISupportElementManager stormEventGroupManager = DomainDataSet.SupportElementManager((int) SupportElementType.StormEventGroup);
 
             IField standardUKLocationField = stormEventGroupManager.SupportElementField("UKStandardLocation");
             IUnitizedField rChoiceField = stormEventGroupManager.SupportElementField("UKStandardType_R") as IUnitizedField;
@@ -55,7 +55,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
         /// </summary>
         public void ComputeStandardUK(int stormEventGroupID)
         {
-            ISupportElementManager stormEventGroupManager = DomainDataSet.SupportElementManager((int) SupportEnums.DataType.StormEventGroup);
+            ISupportElementManager stormEventGroupManager = DomainDataSet.SupportElementManager((int) SupportElementType.StormEventGroup);
 
             IField standardUKLocationField = stormEventGroupManager.SupportElementField("UKStandardLocation");
             IUnitizedField rChoiceField = stormEventGroupManager.SupportElementField("UKStandardType_R") as IUnitizedField;

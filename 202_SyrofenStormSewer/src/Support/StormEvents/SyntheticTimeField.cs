@@ -14,7 +14,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 	/// Time axis for synthetic rainfall curves. Each point's time is Start + Step * index, so the
 	/// stored values never depend on what a caller passes in.
 	/// </summary>
-	public class SyntheticTimeField : EditFieldBase
+	public class SyntheticTimeField : EditFieldBase, IUnitizedField
 	{
 		#region Constructors
 		public SyntheticTimeField()
@@ -127,12 +127,12 @@ namespace Syrofen.StormSewer.Support.StormEvents
 		#region Unit Indexing
 		public UnitIndex WorkingUnitIndex
 		{
-			get { return UnitIndex.Duration; }
+			get { return UnitIndex.Hours; }
 			set { }
 		}
 		public UnitIndex StorageUnitIndex
 		{
-			get { return UnitIndex.Duration; }
+			get { return UnitIndex.Hours; }
 		}
 		#endregion
 		#endregion

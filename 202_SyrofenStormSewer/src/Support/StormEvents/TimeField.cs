@@ -13,7 +13,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 	/// Evenly spaced time axis for rainfall curves, where Time = Start + Step * index. The number
 	/// of points is authorised by SetValues.
 	/// </summary>
-	public class TimeField : EditFieldBase
+	public class TimeField : EditFieldBase, IUnitizedField
 	{
 		#region Constructors
 
@@ -171,12 +171,12 @@ namespace Syrofen.StormSewer.Support.StormEvents
 		#region Unit Indexing
 		public UnitIndex WorkingUnitIndex
 		{
-			get { return UnitIndex.Time; }
+			get { return UnitIndex.Hours; }
 			set { }
 		}
 		public UnitIndex StorageUnitIndex
 		{
-			get { return UnitIndex.Time; }
+			get { return UnitIndex.Hours; }
 		}
 		#endregion
 

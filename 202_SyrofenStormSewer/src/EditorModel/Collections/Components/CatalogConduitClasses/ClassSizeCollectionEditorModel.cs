@@ -177,7 +177,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.CatalogConduitCl
                         AddRoughnessFields();
                         AddCommonFields();
                         break;
-                    case CatalogConduitShapeEnum.IrregularClosed:
+                    case CatalogConduitShapeEnum.IrregularClosedSectionPipe:
                         // Irregular closed sizes are described only by a depth-width curve. That
                         // curve is edited through the extra "edit" command added in
                         // InitializeFieldDefinitions.
@@ -279,7 +279,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.CatalogConduitCl
                 // For IrregularClosed the common fields come before the roughness fields, which
                 // reverses the order used for the other shapes. The curve field itself is not
                 // added to this list.
-                case CatalogConduitShapeEnum.IrregularClosed:
+                case CatalogConduitShapeEnum.IrregularClosedSectionPipe:
                     AddCommonFields(tempList);
                     AddRoughnessFields(tempList);
                     break;

@@ -83,7 +83,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.CatalogC
                 // handling columns.
                 switch (GetCatalogConduitShape ())
                 {
-                    case CatalogConduitShapeEnum.Circle:
+                    case CatalogConduitShapeEnum.CircularPipe:
                         // Available for Design works for all shapes so it is defined for it here, not in each case
                         ColumnDefinitions.Add (new ColumnDefinition (FieldDefinitionNamed ("ClassSizeCollection_InsideDiameter"), 15));
                         AddRoughnessFields ();
@@ -95,7 +95,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.CatalogC
                     case CatalogConduitShapeEnum.Horseshoe:
                     case CatalogConduitShapeEnum.QuadrantRCP:
                     case CatalogConduitShapeEnum.QuadrantCMP:
-                    case CatalogConduitShapeEnum.Semielliptical:
+                    case CatalogConduitShapeEnum.SemiEllipticalPipe:
                         ColumnDefinitions.Add (new ColumnDefinition (FieldDefinitionNamed ("ClassSizeCollection_Rise"), 15));
                         ColumnDefinitions.Add (new ColumnDefinition (FieldDefinitionNamed ("ClassSizeCollection_Span"), 15));
                         AddRoughnessFields ();
@@ -153,7 +153,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.CatalogC
                         AddCommonFields ();
                         break;
 
-                    case CatalogConduitShapeEnum.Parabolic:
+                    case CatalogConduitShapeEnum.ParabolicChannel:
                         ColumnDefinitions.Add (new ColumnDefinition (FieldDefinitionNamed ("ClassSizeCollection_Rise"), 15));
                         ColumnDefinitions.Add (new ColumnDefinition (FieldDefinitionNamed ("ClassSizeCollection_Span"), 15));
                         ColumnDefinitions.Add (new ColumnDefinition (FieldDefinitionNamed ("ClassSizeCollection_PowerExponenet"), 15));
@@ -164,7 +164,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.CatalogC
                     // An irregular closed shape has no scalar dimensions. Its geometry lives in
                     // the depth-width curve column, which is edited through a separate collection
                     // editor.
-                    case CatalogConduitShapeEnum.IrregularClosed:
+                    case CatalogConduitShapeEnum.IrregularClosedSectionPipe:
                         ColumnDefinitions.Add (new ColumnDefinition (FieldDefinitionNamed ("IrregClosedDepthWidthCurve"), 15));
                         AddRoughnessFields ();
                         AddCommonFields ();
@@ -201,7 +201,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.CatalogC
             // A shape value with no matching case returns a list holding only AvailableForDesign.
             switch ((CatalogConduitShapeEnum)catalogConduitShapeField.GetValue (CatalogConduitClassReferenceID))
             {
-                case CatalogConduitShapeEnum.Circle:
+                case CatalogConduitShapeEnum.CircularPipe:
                     fieldDefinitions.Add (FieldDefinitionNamed ("ClassSizeCollection_InsideDiameter"));
                     AddRoughnessFields (fieldDefinitions);
                     AddCommonFields (fieldDefinitions);
@@ -212,7 +212,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.CatalogC
                 case CatalogConduitShapeEnum.Horseshoe:
                 case CatalogConduitShapeEnum.QuadrantRCP:
                 case CatalogConduitShapeEnum.QuadrantCMP:
-                case CatalogConduitShapeEnum.Semielliptical:
+                case CatalogConduitShapeEnum.SemiEllipticalPipe:
                     fieldDefinitions.Add (FieldDefinitionNamed ("ClassSizeCollection_Rise"));
                     fieldDefinitions.Add (FieldDefinitionNamed ("ClassSizeCollection_Span"));
                     AddRoughnessFields (fieldDefinitions);
@@ -268,7 +268,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.CatalogC
                     AddCommonFields (fieldDefinitions);
                     break;
 
-                case CatalogConduitShapeEnum.Parabolic:
+                case CatalogConduitShapeEnum.ParabolicChannel:
                     fieldDefinitions.Add (FieldDefinitionNamed ("ClassSizeCollection_Rise"));
                     fieldDefinitions.Add (FieldDefinitionNamed ("ClassSizeCollection_Span"));
                     fieldDefinitions.Add (FieldDefinitionNamed ("ClassSizeCollection_PowerExponenet"));
@@ -276,7 +276,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.CatalogC
                     AddCommonFields (fieldDefinitions);
                     break;
 
-                case CatalogConduitShapeEnum.IrregularClosed:
+                case CatalogConduitShapeEnum.IrregularClosedSectionPipe:
                     fieldDefinitions.Add (FieldDefinitionNamed ("IrregClosedDepthWidthCurve"));
                     AddRoughnessFields (fieldDefinitions);
                     AddCommonFields (fieldDefinitions);

@@ -160,9 +160,9 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.Rainfall
 				if ( StormEventElementEditorModel != null && StormEventElementEditorModel.Position > NO_POSITION )
 				{
 					IField startTimeField = (IField)TimeFields[ "StormEvent_StartTime" ];
-					( (IUnitizedField)startTimeField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Interval_DayTimeClock;
+					( (IUnitizedField)startTimeField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 					IField incrementField = (IField)TimeFields[ "StormEvent_Increment" ];
-					( (IUnitizedField)incrementField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Interval_DayTimeClock;
+					( (IUnitizedField)incrementField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 					TimeField.Start = (double) startTimeField.GetValue( StormEventElementEditorModel.ElementId );
 					TimeField.Step = (double) incrementField.GetValue( StormEventElementEditorModel.ElementId );
 				}
