@@ -354,7 +354,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
             string fieldName = "ReturnEvent" + ((IIDFCollectionField)columnToDelete).ReturnEvent.ToString(CultureInfo.InvariantCulture);
             MainDataView.Table.Columns.Remove (fieldName);
             FieldMap.Remove(fieldName);
-            ISupportElementManager eventSE = DomainDataSet.SupportElementManager(ElementType.StormEvents);
+            ISupportElementManager eventSE = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
             IEditField idfCollectionField = (IEditField)eventSE.SupportElementField("StormEventsCollection");
             ICollectionFieldListManager idfCollectionFieldList =
                 (ICollectionFieldListManager)idfCollectionField.GetValue(StormEventGroupID);
@@ -396,7 +396,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
             // many records (state) we have in the list.
             IField idfDurationField = Field("IDFCurve_IDFTime");
             ((IUnitizedField)idfDurationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
-            ISupportElementManager seManager = DomainDataSet.SupportElementManager(ElementType.StormEvents);
+            ISupportElementManager seManager = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
             IEditField idfCollectionField = (IEditField)seManager.SupportElementField("StormEventsCollection");
             ICollectionFieldListManager idfCollectionFieldList = (ICollectionFieldListManager)idfCollectionField.GetValue(StormEventGroupID);
             IEditField dimensionlessCurveField = idfCollectionFieldList.Field("StormEvent_DimensionlessCurveLibraryGUID") as IEditField;
@@ -424,7 +424,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
             idfTypeField.SetValue(StormEventGroupID, (int)StormEventGroupType);
 
             // Get the labels for the curves
-            IField labelsField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DrawingLabel, ElementType.StormEvents);
+            IField labelsField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, (int)SupportElementType.StormEventGroup);
             // Curve labels are looked up from the drawing label values for storm events and passed
             // to SetCurveLabel per column.
             IHmIDToObjectDictionary labelDictionary = (IHmIDToObjectDictionary)labelsField.GetValues();
@@ -443,7 +443,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                     recordIndex = i;
                 }
 
-                stormEventTypeField.SetValue(recordIndex, (int)IDFStormEventTreeNodeType.IDFTable);
+                stormEventTypeField.SetValue(recordIndex, (int)IDFStormEventTreeNodeType.IdfTable);
                 idfReturnEventField.SetValue(recordIndex, ((IIDFCollectionField)(IIDFUnitizedCollectionField)dataFields[i]).ReturnEvent);
                 SetCurveLabel(labelField, dimensionlessCurveField, labelDictionary, dataFields, i, recordIndex);
 
@@ -492,7 +492,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
             {
                 UndoableSupportFieldModifiedAction action =
                     new UndoableSupportFieldModifiedAction(
-                        ElementType.StormEvents,
+                        (int)SupportElementType.StormEventGroup,
                         StormEventGroupID,
                         idfCollectionField,
                         idfCollectionFieldList,
@@ -665,7 +665,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
             InRoadsIDFFile idfFile = new InRoadsIDFFile(DomainDataSet);
             
             //Set Group Label equal to File Name
-            IEditField LabelFM= DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DrawingLabel, ElementType.StormEvents) as IEditField;
+            IEditField LabelFM= DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, (int)SupportElementType.StormEventGroup) as IEditField;
             LabelFM.SetValue(StormEventGroupID, Path.GetFileNameWithoutExtension(filename));
             
             return idfFile.Parse(filename,this);
@@ -738,7 +738,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                                 if( TestUnitPermission.IsTestUnitRunning() && DomainDataSet == null )
                                     return false;
 
-                                ISupportElementManager seManager = DomainDataSet.SupportElementManager(ElementType.StormEvents);
+                                ISupportElementManager seManager = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
                                 IEditField idfCollectionField = (IEditField)seManager.SupportElementField("StormEventsCollection");
                                 ICollectionFieldListManager idfCollectionFieldList =(ICollectionFieldListManager)idfCollectionField.GetValue(StormEventGroupID);
 
@@ -757,7 +757,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                                     stormIdentiferField.SetValue(indexOfAdd,Guid.NewGuid());
                                     AddReturnEvent(returnEvents[i], new Guid((string)stormIdentiferField.GetValue(indexOfAdd)));
 
-                                    stormEventTypeField.SetValue(indexOfAdd,(int)IDFStormEventTreeNodeType.IDFTable);
+                                    stormEventTypeField.SetValue(indexOfAdd,(int)IDFStormEventTreeNodeType.IdfTable);
                                     returnEventField.SetValue(indexOfAdd,StringLibrary.ParseDoubleAny(returnEvents[i],0));
                                 }
 
@@ -913,7 +913,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
             // Builds the table from the UK flood estimation parameters stored for the group:
             // durations from 0.5 to 192 hours, intensities in mm/h, stored as inches per hour.
             this.Load(stormEventGroupID);
-            ISupportElementManager seManager = DomainDataSet.SupportElementManager(ElementType.StormEvents);
+            ISupportElementManager seManager = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
             IUnitizedField coField = seManager.SupportElementField("FloodEstimationHandbookUKType_C") as IUnitizedField;
             IUnitizedField d1Field = seManager.SupportElementField("FloodEstimationHandbookUKType_d1") as IUnitizedField;
             IUnitizedField d2Field = seManager.SupportElementField("FloodEstimationHandbookUKType_d2") as IUnitizedField;
@@ -953,7 +953,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                     for (int i = 0; i < extraReturnEvents.Length; i++)
                     {
                         int indexOfAdd=idfCollectionFieldList.Add();
-                        stormEventTypeField.SetValue(indexOfAdd,(int)IDFStormEventTreeNodeType.IDFTable);
+                        stormEventTypeField.SetValue(indexOfAdd,(int)IDFStormEventTreeNodeType.IdfTable);
                         stormIdentifierField.SetValue(indexOfAdd,Guid.NewGuid());
                         returnEventField.SetValue(indexOfAdd,extraReturnEvents[i]);
                     }
@@ -1027,7 +1027,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
         /// </summary>
         public void ComputeTableEquation(int stormEventGroupID)
         {
-            ISupportElementManager seManager = DomainDataSet.SupportElementManager(ElementType.StormEvents);
+            ISupportElementManager seManager = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
 
             IField coField = seManager.SupportElementField("TableEquationType_CoeffA");
             IField cField = seManager.SupportElementField("TableEquationType_CoeffB");
@@ -1071,7 +1071,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                         for (int i = 0; i < extraReturnEvents.Length; i++)
                         {
                             int indexOfAdd = idfCollectionFieldList.Add();
-                            stormEventTypeField.SetValue(indexOfAdd, (int)IDFStormEventTreeNodeType.IDFTable);
+                            stormEventTypeField.SetValue(indexOfAdd, (int)IDFStormEventTreeNodeType.IdfTable);
                             stormIdentifierField.SetValue(indexOfAdd, Guid.NewGuid());
                             returnEventField.SetValue(indexOfAdd, extraReturnEvents[i]);
                         }

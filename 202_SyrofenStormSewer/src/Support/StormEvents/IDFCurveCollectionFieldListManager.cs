@@ -147,7 +147,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                 IEditField fieldCoeffA = (IEditField)StormEventsCollection.Field("IdfCurveEquationType_CoeffA");
                 IEditField fieldCoeffB = (IEditField)StormEventsCollection.Field("IdfCurveEquationType_CoeffB");
                 IEditField fieldExponN = (IEditField)StormEventsCollection.Field("IdfCurveEquationType_ExponN");
-                ((IUnitizedField)fieldReturnEvents).WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndexFromUnit(Unit.Years);
+                ((IUnitizedField)fieldReturnEvents).WorkingUnitIndex = Unit.Years.UnitIndex;
                 
                 IEditField fieldStormEventType = (IEditField)StormEventsCollection.Field("StormEventType");
                 IEditField fieldStormEventIdentifier = (IEditField)StormEventsCollection.Field("StormEventsCollection_StormIdentifier");
@@ -155,7 +155,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                 //Storm Event collections
                 FieldCollection broughInResults = Results.Columns();
 
-                IField fieldToID = DomainDataSet.FieldManager.ModelingElementField("Label", Domain.ModelingElementType.StormEvent, Domain.StormSewer.Support.StormSewerSupportElementID.StormEventGroup);
+                IField fieldToID = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, (int)SupportElementType.StormEventGroup);
                 // Existing storm event labels are gathered once so each new label can be checked
                 // against them for uniqueness.
                 IHmIDToObjectDictionary idsToStormEventLabels = (IHmIDToObjectDictionary)fieldToID.GetValues();
@@ -183,7 +183,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                     fieldStormEventIdentifier.SetValue(id, element.StormEventIdentifier);
                     // Every saved row is marked as an IDF storm event type, whatever it held
                     // before.
-                    fieldStormEventType.SetValue(id, (int)Syrofen.Domain.StormSewer.Support.Components.Rainfall.StormEventType.Idf);
+                    fieldStormEventType.SetValue(id, (int)Syrofen.Domain.LibraryObjects.StormEventType.IDFStormEvent);
                     
                     fieldCoeffA.SetValue(id, element.CoeffA);
                     fieldCoeffB.SetValue(id, element.CoeffB);
@@ -274,7 +274,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 
                 IEditField returnEvent = (IEditField)GetReturnEvent(rp, cur.StormEventIdentifier);
                 ((IUnitizedField)returnEvent).WorkingUnitIndex = intensityUnitIndex;
-                ((IIDFUnitizedCollectionField)returnEvent).StorageUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndexFromUnit(Unit.InchesPerHour);
+                ((IIDFUnitizedCollectionField)returnEvent).StorageUnitIndex = Unit.InchesPerHour.UnitIndex;
 
                 for (int idRainfall = 0; idRainfall < intensities.Length; idRainfall++)
                 {
@@ -408,7 +408,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                 int idStormEvent = StormEventsCollection.Add();
 
                 IEditField fieldStormEventType = (IEditField)StormEventsCollection.Field("StormEventType");
-                fieldStormEventType.SetValue(idStormEvent, (int)Syrofen.Domain.StormSewer.Support.Components.Rainfall.StormEventType.Idf);
+                fieldStormEventType.SetValue(idStormEvent, (int)Syrofen.Domain.LibraryObjects.StormEventType.IDFStormEvent);
 
                 Guid guid = Guid.NewGuid();
                 IEditField fieldStormEventIdentifier = (IEditField)StormEventsCollection.Field("StormEventsCollection_StormIdentifier");
@@ -440,7 +440,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                 IEditField fieldStormEventType = (IEditField)StormEventsCollection.Field("StormEventType");
                 IEditField fieldStormEventIdentifier = (IEditField)StormEventsCollection.Field("StormEventsCollection_StormIdentifier");
 
-                fieldStormEventType.SetValue(idStormEvent, (int)Syrofen.Domain.StormSewer.Support.Components.Rainfall.StormEventType.Idf);
+                fieldStormEventType.SetValue(idStormEvent, (int)Syrofen.Domain.LibraryObjects.StormEventType.IDFStormEvent);
 
                 Guid guid = Guid.NewGuid();
                 fieldStormEventIdentifier.SetValue(idStormEvent, guid);
@@ -603,7 +603,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                     {
                         // The duration values are in minutes, which must match the minutes unit
                         // passed with each one.
-                        Results.AddDuration( durations[i], (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndexFromUnit( Unit.Minutes ) );
+                        Results.AddDuration( durations[i], Unit.Minutes.UnitIndex );
                     }
                 }
                 finally
@@ -637,7 +637,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
         {
             get
             {
-                return DomainDataSet.SupportElementManager(Domain.StormSewer.Support.StormSewerSupportElementID.StormEventGroup);
+                return DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
             }
         }
 

@@ -155,7 +155,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 				IEditField  fieldIdentifier = StormEventsCollection.Field("StormEventsCollection_StormIdentifier") as IEditField;
 				
 				FieldCollection idfFields = Results.Columns();
-				IField tmpField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.StormFlowRunoffCurveStormEvent, (int)SupportElementType.StormEventGroup);
+				IField tmpField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, (int)SupportElementType.StormEventGroup);
 				IHmIDToObjectDictionary dict = (IHmIDToObjectDictionary)tmpField.GetValues();
 				// Every stored row is deleted and rebuilt from the elements. Row i therefore
 				// matches element i, and events removed from the list do not stay behind.
@@ -188,7 +188,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 					// The identifier is written back so the row keeps the same Guid that keys its
 					// results field in FieldMapByIdentifier.
 					fieldIdentifier.SetValue(index, idfElem.StormEventIdentifier);
-					fieldType.SetValue(index, (int)DomainComponents.StormEventTypes.IDFLogPolynomial);
+					fieldType.SetValue(index, (int)IDFStormEventTreeNodeType.IdfLogPolynomial);
 
 					fieldCoeffA.SetValue(index, idfElem.CoeffA);
 					fieldCoeffB.SetValue(index, idfElem.CoeffB);
@@ -393,7 +393,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 			{
 				int index = StormEventsCollection.Add();
 				IEditField typeField = StormEventsCollection.Field("StormEventType") as IEditField;
-				typeField.SetValue(index, (int)StormEventTypes.IDFLogPolynomial);
+				typeField.SetValue(index, (int)IDFStormEventTreeNodeType.IdfLogPolynomial);
 				IEditField identifierField = StormEventsCollection.Field("StormEventsCollection_StormIdentifier") as IEditField;
 				identifierField.SetValue(index, identifier.ToString());
 
@@ -425,7 +425,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 				int index = StormEventsCollection.Add();
 				IEditField typeField = StormEventsCollection.Field("StormEventType") as IEditField;
 				IEditField identifierField = StormEventsCollection.Field("StormEventsCollection_StormIdentifier") as IEditField;
-				typeField.SetValue(index, (int)StormEventTypes.IDFLogPolynomial);
+				typeField.SetValue(index, (int)IDFStormEventTreeNodeType.IdfLogPolynomial);
 				identifierField.SetValue(index, identifier);
 
 				element = new IDFLogPolynomialEquationElement(StormEventGroupID, index, identifier);

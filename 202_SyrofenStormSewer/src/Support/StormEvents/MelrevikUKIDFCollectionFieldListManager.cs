@@ -43,7 +43,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
             // rainfall depth, whatever unit was set earlier.
             rChoiceField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.UnitlessUnit;
             double r = rChoiceField.GetDoubleValue(stormEventGroupID);
-            m560ChoiceField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.RainfallDepth;
+            m560ChoiceField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Millimeters;
             double m560 = m560ChoiceField.GetDoubleValue(stormEventGroupID);
 
             // The location is read but does not affect validity.
@@ -66,7 +66,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
             bool isUKStandardLocationLondon = standardUKLocation == 0;
             rChoiceField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.UnitlessUnit;
             double r = rChoiceField.GetDoubleValue(stormEventGroupID);
-            m560ChoiceField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.RainfallDepth;
+            m560ChoiceField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Millimeters;
             double m560 = m560ChoiceField.GetDoubleValue(stormEventGroupID);
 
             // When r or m560 is zero or negative, nothing is changed and the table is left as it
@@ -94,7 +94,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                 // Manage storm events
 
                 IEditField returnEvents = storm.Field("StormEventsCollection_ReturnEvent") as IEditField;
-                (returnEvents as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.RainfallReturnEvent;
+                (returnEvents as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
                 IEditField stormType = storm.Field("StormEventType") as IEditField;
                 IEditField returnEventGuids = storm.Field("StormEventsCollection_StormIdentifier") as IEditField;
 
@@ -110,7 +110,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                         {
                             int newEvent = storm.Add();
                             // Each event gets a new GUID identifier and is typed as Other.
-                            stormType.SetValue(newEvent, (int)RainStormType.Other);
+                            stormType.SetValue(newEvent, (int)Syrofen.Domain.LibraryObjects.StormEventType.None);
                             returnEventGuids.SetValue(newEvent, Guid.NewGuid());
                             returnEvents.SetValue(newEvent, arrayReturnEvents[intIndex]);
                         }
@@ -171,8 +171,8 @@ namespace Syrofen.StormSewer.Support.StormEvents
                         double equationIntensity = WallingfordMethodRainfallCalculator.ComputeIntensity(
                             durationHours, returnEventYears, m560, r, isUKStandardLocationLondon);
 
-                        Syrofen.Support.Units.Unit fromUnit = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt(Syrofen.Support.Units.UnitConversionManager.UnitIndex.RainfallIntensity);
-                        Syrofen.Support.Units.Unit toUnit = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt(Syrofen.Support.Units.UnitConversionManager.UnitIndex.IDFCurve_IDFIntensity);
+                        Syrofen.Support.Units.Unit fromUnit = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt(Syrofen.Support.Units.UnitConversionManager.UnitIndex.MilliMetersPerHour);
+                        Syrofen.Support.Units.Unit toUnit = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt(Syrofen.Support.Units.UnitConversionManager.UnitIndex.InchesPerHour);
                         // The equation result is taken to be in rainfall intensity units and
                         // converted to the IDF intensity unit the table stores.
                         double convertedIntensity = toUnit.ConvertFrom(equationIntensity, fromUnit);
