@@ -71,7 +71,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
         protected override UnitConversionManager.UnitIndex GetIntensityUnitIndex(int idOrIndex, IField intensityUnitField)
         {
             // Always returns the IDF intensity unit, whatever the id or unit field holds.
-            return UnitConversionManager.UnitIndex.InchesPerHour;
+            return UnitConversionManager.UnitIndex.CubicFeetPerSecond;
         }
 
         private ICollectionFieldListManager StormEventsCollection { get; set; }

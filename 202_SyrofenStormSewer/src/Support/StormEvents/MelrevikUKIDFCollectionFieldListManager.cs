@@ -172,7 +172,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                             durationHours, returnEventYears, m560, r, isUKStandardLocationLondon);
 
                         Syrofen.Support.Units.Unit fromUnit = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt(Syrofen.Support.Units.UnitConversionManager.UnitIndex.MilliMetersPerHour);
-                        Syrofen.Support.Units.Unit toUnit = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt(Syrofen.Support.Units.UnitConversionManager.UnitIndex.InchesPerHour);
+                        Syrofen.Support.Units.Unit toUnit = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt(Syrofen.Support.Units.UnitConversionManager.UnitIndex.CubicFeetPerSecond);
                         // The equation result is taken to be in rainfall intensity units and
                         // converted to the IDF intensity unit the table stores.
                         double convertedIntensity = toUnit.ConvertFrom(equationIntensity, fromUnit);
