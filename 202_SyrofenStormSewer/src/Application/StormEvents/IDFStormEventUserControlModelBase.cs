@@ -119,7 +119,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 		{
 				get
 				{
-					return DomainDataSet.SupportElementManager((int)SupportElementType.StormEventsCollection);
+					return DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
 				}
 		}
 

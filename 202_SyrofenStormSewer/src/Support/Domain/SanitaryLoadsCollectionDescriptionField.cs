@@ -56,19 +56,19 @@ namespace Syrofen.StormSewer.Support.Domain
 
       switch (loadedDefinitionType)
       {
-        case LoadDefinitionEnum.HydrographSanitaryLoadDefinition:
+        case LoadDefinitionEnum.SanitaryHydrographType:
 
           result = TextManager.Current["CurveCount"] + ": " + GetHydrographCurveCount(id);
 
           break;
-        case LoadDefinitionEnum.PatternSanitaryLoadDefinition:
+        case LoadDefinitionEnum.SanitaryPatternLoadType:
 
           int patternID = GetPatternLoadId(id);
 
           result = (patternID < 0) ? TextManager.Current["FixedLoadPattern"] : GetPatternLoad(patternID);
 
           break;
-        case LoadDefinitionEnum.UnitSanitaryLoadDefinition:
+        case LoadDefinitionEnum.SanitaryUnitLoadType:
 
           // Returns -1 when the id is null or not an int; that is shown as the "noneselected"
           // text.
