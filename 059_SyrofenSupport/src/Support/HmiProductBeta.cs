@@ -118,5 +118,8 @@ namespace Syrofen.Support.Support
       // Products the logical-control editors (217) tell apart, none of which is built here; numbered away from
       // the end so that members other parts add do not take the same values.
       HAMMERLITE = 327, AquaGEMS = 328, CybeNET = 329, CybeEPS = 330, CybeWORKS = 331, SedCad = 332, IndovStudio = 333,
+      // Products for which the pump definition editor (217) offers the flow-depth and flow-volume curves, none of
+      // which is built here; numbered away from the end.
+      WaterCADUH = 21711, WaterGEMSUH = 21712, StormTACenter = 21713,
       }
    }

@@ -49,6 +49,9 @@ namespace Syrofen.Framework.Adapting
 		XYLine = 13,
 		Animation = 14,
 		GridProfile = 15,
+		// No chart type of its own: the series the water curve plots (217) and the storm-sewer catalog
+		// report (202) draw themselves; numbered away from the end.
+		None = 21701,
 	}
 	
 	/// <summary>

@@ -1227,6 +1227,8 @@ namespace Syrofen.Framework.Support
         WholeNumber = 478, X2500 = 479,
         ContinuityErrorNumericFormatter = 480, DensityNumericFormatter = 481, HighPrecisionTotalDepthNumericFormatter = 482, HighPrecisionVolumeNumericFormatter = 483, NetworkTimeStepNumericFormatter = 484, PreciseDepthNumericFormatter = 485, RateOfFlowNumericFormatter = 486,
         DecimalNumber2 = 600, DecimalNumber4 = 601, Resolution = 602, FlowthroughDepth = 603, Length103 = 604, SlopeArcTangent = 605, ThreeDecimal = 606, TwoDecimalPlaceNumber = 607, TimeHRMin = 608, HydrographTime = 609, FlowFineNoSep = 610,
+        // Formatters the water pump definition editor and pump curve graph (217) name and no member above stands for; numbered away from the end.
+        DecimalNumber00 = 21701, ClosestIntegerFormatter = 21702, GeneralNumberFormatter = 21703, GraphThreeDecimalPlaces = 21704,
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);

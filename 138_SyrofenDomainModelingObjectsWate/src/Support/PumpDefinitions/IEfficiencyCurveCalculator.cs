@@ -42,6 +42,8 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
     {
         double[] GetValuesAtTimeStep(int timeStep);
         int Count { get; }
+        // The pump curve graph (217) fills each time step's values through this.
+        void SetValue(int id, object value);
 
     }
 }

@@ -112,6 +112,15 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
 			return position;
 		}
 
+		/// <summary>
+		/// The number of rows of the shown collection; 0 while there is none (the pump definition
+		/// editor (217) enables its delete buttons by it).
+		/// </summary>
+		public int Count
+		{
+			get { return CollectionTableModel == null ? 0 : CollectionTableModel.Count; }
+		}
+
 		private void ShowCollection(bool show)
 		{
 			m_flexGridControl.Visible = show;

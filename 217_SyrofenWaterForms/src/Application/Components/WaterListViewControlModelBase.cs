@@ -56,7 +56,7 @@ namespace Syrofen.Water.Forms.Application.Components
             get
             {
                 // Asks about the element of the current row only.
-                return SynchronizableElementEditorModel.IsSupportElementConnected(ListViewEditorModel.ElementId);
+                return SynchronizableElementEditorModel.IsSupportElementConnected(((IDomainElementEditorModel)ListViewEditorModel).ElementId);
             }
         }
 
@@ -153,7 +153,7 @@ namespace Syrofen.Water.Forms.Application.Components
         /// </summary>
         public override void SynchronizeFromLibrary()
         {
-            SynchronizableElementEditorModel.SynchronizeFromLibrary(ListViewEditorModel.ElementId);
+            SynchronizableElementEditorModel.SynchronizeFromLibrary(((IDomainElementEditorModel)ListViewEditorModel).ElementId);
             ((ProjectBase)DomainApplicationModel.ProjectManager.CurrentProject).MakeDirty();
         }
 
@@ -164,7 +164,7 @@ namespace Syrofen.Water.Forms.Application.Components
         public override void SynchronizeToLibrary()
         {
             ((ICommitModel)this.ListViewEditorModel).Commit();
-            this.SynchronizableElementEditorModel.SynchronizeToLibrary(this.ListViewEditorModel.ElementId);
+            this.SynchronizableElementEditorModel.SynchronizeToLibrary(((IDomainElementEditorModel)this.ListViewEditorModel).ElementId);
         }
 
         public override void ImportFromLibrary(IEngineeringReference alibraryreference)
@@ -178,12 +178,12 @@ namespace Syrofen.Water.Forms.Application.Components
         public override void ExportToLibrary(IEngineeringLibrary aengineeringlibrary, ITreeElement folder, string astringEngineeringReferenceName)
         {
             ((ICommitModel)this.ListViewEditorModel).Commit();
-            this.SynchronizableElementEditorModel.ExportToLibrary(this.ListViewEditorModel.ElementId, aengineeringlibrary, folder, astringEngineeringReferenceName);
+            this.SynchronizableElementEditorModel.ExportToLibrary(((IDomainElementEditorModel)this.ListViewEditorModel).ElementId, aengineeringlibrary, folder, astringEngineeringReferenceName);
         }
 
         public override void ConnectToLibrary( IEngineeringReference alibraryreference )
         {
-            SynchronizableElementEditorModel.ConnectToLibrary( ListViewEditorModel.ElementId, alibraryreference );
+            SynchronizableElementEditorModel.ConnectToLibrary( ((IDomainElementEditorModel)ListViewEditorModel).ElementId, alibraryreference );
         }
 
         #endregion ServiceInterfaceMethodCalls

@@ -96,7 +96,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpDefinitions {
             Syrofen.Support.Units.NumericFormatter elevationFormatter = DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager[
                 NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation )];
             Syrofen.Support.Units.NumericFormatter flowFormatter = DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager[
-                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FlowVolume )];
+                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow )];
             double elevationConversionFactor = Unit.Feet.ConversionFactor( elevationFormatter.DisplayUnit );
             double flowConversionFactor = Unit.CFS.ConversionFactor( flowFormatter.DisplayUnit );
             double result = bCoefficient * elevationConversionFactor / Math.Pow( flowConversionFactor, cCoefficient );
@@ -110,7 +110,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpDefinitions {
 
         public string FlowDisplayUnitLabel() {
             return DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager[
-                    NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FlowVolume )].DisplayUnit.Label;
+                    NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow )].DisplayUnit.Label;
         }
 
         /// <summary>
@@ -126,7 +126,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpDefinitions {
         /// </summary>
         public string FormatFlow( double flow ) {
             Syrofen.Support.Units.NumericFormatter formatter = DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager[
-                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FlowVolume )];
+                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow )];
             NumericConversionHandler nch = new NumericConversionHandler( Unit.CFS, formatter );
             return nch.ViewStringFromStorageDouble( flow ) + " " + formatter.DisplayUnit.Label;
         }
@@ -152,7 +152,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpDefinitions {
         /// </summary>
         public ISupportElementManager PumpCurveManager {
             get {
-                return DomainApplicationModel.ProjectManager.CurrentProject.
+                return ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).
                     DomainDataSet.SupportElementManager( 51 );
             }
         }

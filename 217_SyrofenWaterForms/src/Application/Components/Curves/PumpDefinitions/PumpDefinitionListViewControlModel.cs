@@ -92,15 +92,15 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpDefinitions {
             PumpDefinitionTypeEnum pumpDefinitionType = ( PumpDefinitionTypeEnum )pumpDefinitionTypeField.Value;
 
             switch ( pumpDefinitionType ) {
-                case PumpDefinitionTypeEnum.FlowVolumeCurve:
+                case PumpDefinitionTypeEnum.VolumeFlow:
                     CollectionDomainFieldDefinition flowVolumeCurveField = ( CollectionDomainFieldDefinition )PumpDefinitionListViewEditorModel.BindingFieldDefinitionNamed( "PumpFlowVolumeCurve" );
                     PumpFlowVolumeCurveTableEditorModel flowVolumeCurveTableEditorModel = ( PumpFlowVolumeCurveTableEditorModel )flowVolumeCurveField.GetValue( PumpDefinitionListViewEditorModel.ElementId );
                     m_stringErrorMessage = string.Empty;
                     return flowVolumeCurveTableEditorModel.GraphModel();
 
                 // Efficiency-curve definitions are plotted using the flow-depth curve field.
-                case PumpDefinitionTypeEnum.FlowDepthCurve:
-                case PumpDefinitionTypeEnum.PumpEfficiencyCurve:
+                case PumpDefinitionTypeEnum.DepthFlow:
+                case PumpDefinitionTypeEnum.DepthFlowVariableSpeed:
                     CollectionDomainFieldDefinition flowDepthCurveField = ( CollectionDomainFieldDefinition )PumpDefinitionListViewEditorModel.BindingFieldDefinitionNamed( "PumpFlowDepthCurve" );
                     PumpFlowDepthCurveTableEditorModel flowDepthCurveTableEditorModel = ( PumpFlowDepthCurveTableEditorModel )flowDepthCurveField.GetValue( PumpDefinitionListViewEditorModel.ElementId );
                     m_stringErrorMessage = string.Empty;
@@ -130,9 +130,9 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpDefinitions {
             PumpDefinitionTypeEnum pumpDefinitionType = ( PumpDefinitionTypeEnum )pumpDefinitionTypeField.Value;
 
             switch ( pumpDefinitionType ) {
-                case PumpDefinitionTypeEnum.FlowVolumeCurve:
-                case PumpDefinitionTypeEnum.FlowDepthCurve:
-                case PumpDefinitionTypeEnum.PumpEfficiencyCurve:
+                case PumpDefinitionTypeEnum.VolumeFlow:
+                case PumpDefinitionTypeEnum.DepthFlow:
+                case PumpDefinitionTypeEnum.DepthFlowVariableSpeed:
                     return double.NaN;
             }
 

@@ -65,7 +65,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpDefinitions
             // The graph section is only added when a graph model was supplied; without one the
             // report has no chart and no refresh handler.
             IGraphReportSection reportSection = 
-               new XtraReportGraphSection("Graph", TextManager.Current["Graph"], reportGenerator, ChartType.XYGraph, GraphModel, false);
+               new XtraReportGraphSection("Graph", TextManager.Current["Graph"], reportGenerator, ChartType.XYLine, GraphModel, false);
             // Scaling is off and a custom size is set so the chart renders at a fixed 640 by 480
             // rather than fitting the page.
             reportSection.Scale = false;
@@ -169,8 +169,8 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpDefinitions
 
                      // The equation and its flow limit are shown only for the one- and
                      // three-coefficient singular types; other types get an empty sub-footer.
-                     if (((PumpDefinitionTypeEnum)pumpDefinitionTypeProperty.Value) == PumpDefinitionTypeEnum.SingularOneCoefficient ||
-                         ((PumpDefinitionTypeEnum)pumpDefinitionTypeProperty.Value) == PumpDefinitionTypeEnum.SingularThreeCoefficient)
+                     if (((PumpDefinitionTypeEnum)pumpDefinitionTypeProperty.Value) == PumpDefinitionTypeEnum.DesignPointType ||
+                         ((PumpDefinitionTypeEnum)pumpDefinitionTypeProperty.Value) == PumpDefinitionTypeEnum.StandardType)
                      {
                         lineChartControlPumpCurve.Chart.SubFooter.Text = "H = a - bQ^c, Q <= " + PumpDefinitionEditorFormModel.FormatFlow(_model.MaximumFlow(elementId));
                      }

@@ -93,14 +93,14 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 		private IAttributeDefinition NewBrakeHorsepowerAtBEPAttributeDefinition()
 		{
 			return new DisconnectedAttributeDefinition(
-				"BrakeHorsepowerAtBEP", typeof (double), NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.kW ), Unit.Kilowatts, ChoiceValidaterFactory.Current.None(), "BrakeHorsepowerAtBEP",
+				"BrakeHorsepowerAtBEP", typeof (double), NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.PowerFormatter ), Unit.Kilowatts, ChoiceValidaterFactory.Current.None(), "BrakeHorsepowerAtBEP",
 				string.Empty, null, 0.0 );
 		}
 
 		private IAttributeDefinition NewRotationalSpeedAttributeDefinition()
 		{
 			return new DisconnectedAttributeDefinition(
-				"RotationalSpeed", typeof (double), NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.rpm ), Unit.RPM, ChoiceValidaterFactory.Current.None(), "RotationalSpeed",
+				"RotationalSpeed", typeof (double), NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.RotationalFrequency ), Unit.RPM, ChoiceValidaterFactory.Current.None(), "RotationalSpeed",
 				string.Empty, null, 0.0 );
 		}
 	}

@@ -418,7 +418,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
         protected virtual void InitializeOperatingPointSeries(IUnitizedField headOperatingPointField, IUnitizedField flowOperatingPointField)
         {
             // Set up [X] graph item definition manager
-            OperatingPointUnitizedGraphFieldDefinition headOperatingPointXField = new OperatingPointUnitizedGraphFieldDefinition(Syrofen.Framework.Adapting.AxisType.Head,
+            OperatingPointUnitizedGraphFieldDefinition headOperatingPointXField = new OperatingPointUnitizedGraphFieldDefinition(Syrofen.Framework.Adapting.AxisType.LeftAxis,
                 this, // Note: We are passing "this" as the dataProvider. 
                 headOperatingPointField, // units managed by this field
                 NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ClosestIntegerFormatter)],
@@ -427,7 +427,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
                 ScenarioManager.ActiveScenarioID);
 
             // Set up the [Y] graph item definition field manager
-            OperatingPointUnitizedGraphFieldDefinition flowOperatingPointYField = new OperatingPointUnitizedGraphFieldDefinition(Syrofen.Framework.Adapting.AxisType.LeftYAxis,
+            OperatingPointUnitizedGraphFieldDefinition flowOperatingPointYField = new OperatingPointUnitizedGraphFieldDefinition(Syrofen.Framework.Adapting.AxisType.BottomAxis,
                 this, // Note: We are passing "this" as the dataProvider. 
                 flowOperatingPointField, // units managed by this field
                 NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GeneralNumberFormatter)],
@@ -522,12 +522,12 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
             }
 
             // Define a field on pump. Pump will be used as the provider of an IGraphValueArrayProvider.
-            PumpCurveUnitizedGraphFieldDefinition plotGraphItemXField = new PumpCurveUnitizedGraphFieldDefinition(Syrofen.Framework.Adapting.AxisType.Head,
+            PumpCurveUnitizedGraphFieldDefinition plotGraphItemXField = new PumpCurveUnitizedGraphFieldDefinition(Syrofen.Framework.Adapting.AxisType.LeftAxis,
                 this,
                 headGraph,
                 NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ClosestIntegerFormatter)]);
 
-            PumpCurveUnitizedGraphFieldDefinition plotGraphItemYField = new PumpCurveUnitizedGraphFieldDefinition(Syrofen.Framework.Adapting.AxisType.LeftYAxis,
+            PumpCurveUnitizedGraphFieldDefinition plotGraphItemYField = new PumpCurveUnitizedGraphFieldDefinition(Syrofen.Framework.Adapting.AxisType.BottomAxis,
                 this,
                 flowGraph,
                 NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GeneralNumberFormatter)]);
@@ -571,13 +571,13 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
         protected virtual void InitializeEfficiencySeriesModel(IPumpCurveEfficiencyGraphField[] fields)
         {
             PumpCurveEfficiencyUnitizedGraphFieldDefinition plotGraphItemXField = new PumpCurveEfficiencyUnitizedGraphFieldDefinition
-                (Syrofen.Framework.Adapting.AxisType.YAxis2,
+                (Syrofen.Framework.Adapting.AxisType.RightAxis,
                 this,
                 fields[0],
                 NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GraphThreeDecimalPlaces)]);
 
             PumpCurveEfficiencyUnitizedGraphFieldDefinition plotGraphItemYField = new PumpCurveEfficiencyUnitizedGraphFieldDefinition(
-                Syrofen.Framework.Adapting.AxisType.LeftYAxis,
+                Syrofen.Framework.Adapting.AxisType.BottomAxis,
                 this,
                 fields[1],
                 NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GeneralNumberFormatter)]);
@@ -603,7 +603,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 
             // Define a field on pump. Pump will be used as the provider of an IGraphValueArrayProvider.
             OperatingPointUnitizedGraphFieldDefinition operatingPointXField = new OperatingPointUnitizedGraphFieldDefinition(
-                Syrofen.Framework.Adapting.AxisType.YAxis2,
+                Syrofen.Framework.Adapting.AxisType.RightAxis,
                 this, // Note: We are passing "this" as the dataProvider. 
                 fields[2], // units managed by this field
                 NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GraphThreeDecimalPlaces)],
@@ -612,7 +612,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
                 ScenarioManager.ActiveScenarioID);
 
             // Set up the [Y] graph item definition field manager
-            OperatingPointUnitizedGraphFieldDefinition operatingPointYField = new OperatingPointUnitizedGraphFieldDefinition(Syrofen.Framework.Adapting.AxisType.LeftYAxis,
+            OperatingPointUnitizedGraphFieldDefinition operatingPointYField = new OperatingPointUnitizedGraphFieldDefinition(Syrofen.Framework.Adapting.AxisType.BottomAxis,
                 this, // Note: We are passing "this" as the dataProvider. 
                 flowOperatingPointField, // units managed by this field
                 NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GeneralNumberFormatter)],
@@ -654,7 +654,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
                         "IxsalioProductEngine", "PumpResults");
                     }
                 }
-                ((IUnitizedField)m_flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowUsGallonsPerMinute;
+                ((IUnitizedField)m_flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.GallonsPerMinute;
 
                 double[] flows = (double[])(m_flowField.GetValuesOverTime(DomainElementID, ScenarioManager.ActiveScenarioID));
                 double[] relativeSpeedFactors = (double[])(m_relativeSpeedFactorField.GetValuesOverTime(DomainElementID, ScenarioManager.ActiveScenarioID));
@@ -728,7 +728,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
                 ScenarioManager.ActiveScenarioID, PumpDefinitionElementManager.DomainDataSet);
                 curveFields[2] = new PumpCurveEfficiencyOperatingPointGraphField(DomainElementID, relativeSpeedFactors.Length,
                 ScenarioManager.ActiveScenarioID, PumpDefinitionElementManager.DomainDataSet,
-                UnitConversionManager.UnitIndex.ValueGraphPercent);
+                UnitConversionManager.UnitIndex.UnitlessPercent);
 
             double bep = 0;
             double bepFlow = 0;
@@ -744,22 +744,22 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
                     
                     IUnitizedField constantEfficiencyField = (IUnitizedField)
                         PumpDefinitionElementManager.SupportElementField("ConstantEfficiencyType_PumpEfficiency");
-                    constantEfficiencyField.WorkingUnitIndex = UnitConversionManager.UnitIndex.ValueGraphPercent;
+                    constantEfficiencyField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessPercent;
                     bep = constantEfficiencyField.GetDoubleValue(id);
                     break;
                 case PumpEfficiencyTypeEnum.BestEfficiencyPointType:
                     IUnitizedField becEfficiencyField = (IUnitizedField)
                         PumpDefinitionElementManager.SupportElementField("BestEfficiencyPointType_BEPEfficiency");
-                    becEfficiencyField.WorkingUnitIndex = UnitConversionManager.UnitIndex.ValueGraphPercent;
+                    becEfficiencyField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessPercent;
 
                     IUnitizedField becFlowField = (IUnitizedField)
                         PumpDefinitionElementManager.SupportElementField("BestEfficiencyPointType_BEPFlow");
-                    becFlowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowUsGallonsPerMinute;
+                    becFlowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.GallonsPerMinute;
 
                     bep = becEfficiencyField.GetDoubleValue(id);
                     bepFlow = becFlowField.GetDoubleValue(id);
                     break;
-                case PumpEfficiencyTypeEnum.UserEntered: 
+                case PumpEfficiencyTypeEnum.MultipleEfficiencyPointsType: 
                     // efficiency is already defined, no need to set it here
                     break;
             }
@@ -794,7 +794,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
                     // Only user-entered efficiency curves are scaled by the speed factor here; the
                     // other types already get speed-scaled flows through the Compute arguments
                     // above.
-                    if (pumpEfficiencyType == PumpEfficiencyTypeEnum.UserEntered)
+                    if (pumpEfficiencyType == PumpEfficiencyTypeEnum.MultipleEfficiencyPointsType)
                     {
                         for (int z = 0; z < pEFlow.Length; z++)
                         {
@@ -841,7 +841,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
             {
                 IUnitizedField motorEfficiencyField = (IUnitizedField)
                     PumpDefinitionElementManager.SupportElementField("IdahoPumpDefinition_MotorEfficiency");
-                motorEfficiencyField.WorkingUnitIndex = UnitConversionManager.UnitIndex.ValueGraphPercent;
+                motorEfficiencyField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessPercent;
 
                 double constantMotorEfficiency = motorEfficiencyField.GetDoubleValue(pumpDefinitionId);
 
@@ -865,11 +865,11 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 
             IUnitizedField speedArray = (IUnitizedField)
                 curveList.Field("SpeedEfficiencyCurve_Speed");
-            speedArray.WorkingUnitIndex = UnitConversionManager.UnitIndex.ValueGraphSpeed;
+            speedArray.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessPercent;
 
             IUnitizedField efficiencyArray = (IUnitizedField)
                 curveList.Field("SpeedEfficiencyCurve_Efficiency");
-            efficiencyArray.WorkingUnitIndex = UnitConversionManager.UnitIndex.ValueGraphPercent;
+            efficiencyArray.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessPercent;
 
             // A single point gives a constant motor efficiency at every speed.
             if (count == 1)
@@ -888,18 +888,18 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 
             switch (pumpDefinitionType)
             {
-                case PumpDefinitionTypeEnum.PowerAndEff: // 0
+                case PumpDefinitionTypeEnum.ConstantPowerType: // 0
                     return new PumpDefinitionConstantPowerCalculator(PumpDefinitionElementManager);
-                case PumpDefinitionTypeEnum.PointAndSlope: // 1
-                case PumpDefinitionTypeEnum.ThreePoint: // 2
+                case PumpDefinitionTypeEnum.DesignPointType: // 1
+                case PumpDefinitionTypeEnum.StandardType: // 2
                     return new PumpDefinitionDesignPointCalculator(PumpDefinitionElementManager);
-                case PumpDefinitionTypeEnum.OnePointAndMaxHead: // 3
+                case PumpDefinitionTypeEnum.StandardExtendedType: // 3
                     return new PumpDefinitionDesignPointExtendedCalculator(PumpDefinitionElementManager,
-                        ExtendedPumpDefinitionType.SingleDesignPoint);
-                case PumpDefinitionTypeEnum.TwoPointAndMaxHeadAndShutoffHead: // 4
+                        ExtendedPumpDefinitionType.Standard);
+                case PumpDefinitionTypeEnum.CustomExtendedType: // 4
                     return new PumpDefinitionDesignPointExtendedCalculator(PumpDefinitionElementManager,
-                        ExtendedPumpDefinitionType.TwoDesignPoints);
-                case PumpDefinitionTypeEnum.MultiplePoints: // 5
+                        ExtendedPumpDefinitionType.Custom);
+                case PumpDefinitionTypeEnum.MultiplePointType: // 5
                     return new PumpDefinitionMultiplePointCalculator(PumpDefinitionElementManager);
                 // Unknown definition types give null, which leads Compute to fail and return
                 // false.

@@ -72,7 +72,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 			UndoManager aundomanager,
 			Syrofen.Framework.Application.IApplicationModel aapplicationModel,
 			ITransientPumpDefinitionData iTransientPumpDefinitionData)
-			: base("PumpDefinitionEditorModel", (int)SupportElementTypeEnum.PumpDefinition, amanager, anpm, achannel, aundomanager, aapplicationModel)
+			: base("PumpDefinitionEditorModel", (int)SupportElementType.IdahoPumpDefinitionElementManager, amanager, anpm, achannel, aundomanager, aapplicationModel)
 		{
 			m_iTransientPumpDefinitionData = iTransientPumpDefinitionData;
 
@@ -249,14 +249,14 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 
 			// Flow-depth and flow-volume curve columns are only offered for the listed products.
 			// Each helper also checks that the field type exists in the data set.
-			switch(ApplicationModel.Description.HmiProduct)
+			switch((HmiProductBeta)ApplicationModel.Description.HmiProduct)
 			{
-				case Syrofen.Framework.Application.HmiProductEnum.WaterCAD:
-				case Syrofen.Framework.Application.HmiProductEnum.WaterCADUH:
-				case Syrofen.Framework.Application.HmiProductEnum.WaterGEMS:
-				case Syrofen.Framework.Application.HmiProductEnum.WaterGEMSUH:
-				case Syrofen.Framework.Application.HmiProductEnum.HAMMER:
-				case Syrofen.Framework.Application.HmiProductEnum.StormTACenter:
+				case HmiProductBeta.WaterCAD:
+				case HmiProductBeta.WaterCADUH:
+				case HmiProductBeta.WaterGEMS:
+				case HmiProductBeta.WaterGEMSUH:
+				case HmiProductBeta.Hammer:
+				case HmiProductBeta.StormTACenter:
 					FieldDefinitions.Add(NewPumpFlowDepthCurve());
 					FieldDefinitions.Add(NewPumpFlowVolumeCurve());
 					break;
@@ -343,7 +343,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 		/// </summary>
 		private IFieldDefinition NewPumpFlowDepthCurve()
 		{
-			ISupportElementType set = Manager.DomainDataSet.DomainDataSetType().SupportElementType((int)SupportElementTypeEnum.PumpDefinition);
+			ISupportElementType set = Manager.DomainDataSet.DomainDataSetType().SupportElementType((int)SupportElementType.IdahoPumpDefinitionElementManager);
 
 			if(set.FieldTypeExists("PumpFlowDepthCurve"))
 			{
@@ -358,7 +358,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 		/// </summary>
 		private IFieldDefinition NewPumpFlowVolumeCurve()
 		{
-			ISupportElementType set = Manager.DomainDataSet.DomainDataSetType().SupportElementType((int)SupportElementTypeEnum.PumpDefinition);
+			ISupportElementType set = Manager.DomainDataSet.DomainDataSetType().SupportElementType((int)SupportElementType.IdahoPumpDefinitionElementManager);
 
 			if(set.FieldTypeExists("PumpFlowVolumeCurve"))
 			{
@@ -401,7 +401,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 		/// </summary>
 		private void AddNPSHCurveFieldDefinition()
 		{
-			ISupportElementType set = Project.DomainDataSet.DomainDataSetType().SupportElementType((int)SupportElementTypeEnum.PumpDefinition);
+			ISupportElementType set = Project.DomainDataSet.DomainDataSetType().SupportElementType((int)SupportElementType.IdahoPumpDefinitionElementManager);
 
 			if(set.FieldTypeExists("NPSHCurve"))
 			{
@@ -504,7 +504,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 			}
 
 			IPositioningFieldDefinition pfdPumpDefinitionType = this.FieldDefinitionNamed("PumpDefinitionType") as IPositioningFieldDefinition;
-			if(pfdPumpDefinitionType != null && (PumpDefinitionTypeEnum)pfdPumpDefinitionType.GetValueAt(position) == PumpDefinitionTypeEnum.Custom)
+			if(pfdPumpDefinitionType != null && (PumpDefinitionTypeEnum)pfdPumpDefinitionType.GetValueAt(position) == PumpDefinitionTypeEnum.MultiplePointType)
 			{
 				CollectionDomainFieldDefinition cdfdPumpCurve = this.FieldDefinitionNamed("PumpCurve") as CollectionDomainFieldDefinition;
 				SelectableCollectionElementTableEditorModelBase sectemb = cdfdPumpCurve.Value as SelectableCollectionElementTableEditorModelBase;
@@ -541,7 +541,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 				{
 					double inertia = formModel.CalculatePumpAndMotorInertia();
 					IEditField ef = AttributeNamed("IdahoPumpDefinition_PumpAndMotorInertia");
-					((IUnitizedField)ef).WorkingUnitIndex = UnitConversionManager.UnitIndex.NewtonSquareMeter;
+					((IUnitizedField)ef).WorkingUnitIndex = UnitConversionManager.UnitIndex.NewtonSquareMeters;
 					inertia = inertia * 23.752969121140143;
 					ef.SetValue(GetElementId(), inertia);
 				}

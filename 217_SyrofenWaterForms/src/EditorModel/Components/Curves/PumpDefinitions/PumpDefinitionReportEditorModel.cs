@@ -64,7 +64,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 						defs.Add(FieldDefinitionNamed("CustomExtendedType_MaxExtendedHead"));
 					}
 					break;
-				case PumpDefinitionTypeEnum.Custom:
+				case PumpDefinitionTypeEnum.MultiplePointType:
 					defs.Add(FieldDefinitionNamed("PumpCurve"));
 					break;
 			}
@@ -80,7 +80,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 					defs.Add(FieldDefinitionNamed("BestEfficiencyPointType_BEPEfficiency"));
 					defs.Add(FieldDefinitionNamed("BestEfficiencyPointType_BEPFlow"));
 					break;
-				case PumpEfficiencyTypeEnum.DischargeCurve:
+				case PumpEfficiencyTypeEnum.MultipleEfficiencyPointsType:
 					defs.Add(FieldDefinitionNamed("DischargeEfficiencyCurve"));
 					break;
 			}
@@ -136,7 +136,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 						pumpDefinitionTypeSection.FieldDefinitions.Add(FieldDefinitionNamed("CustomExtendedType_MaxExtendedHead"));
 					}
 					break;
-				case PumpDefinitionTypeEnum.Custom:
+				case PumpDefinitionTypeEnum.MultiplePointType:
                     // A custom curve is printed as a table and replaces the pump definition type
                     // section that was just added, so this type's report has no separate type
                     // field section.
@@ -170,7 +170,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 					pumpEfficiencyTypeSection.FieldDefinitions.Add(FieldDefinitionNamed("BestEfficiencyPointType_BEPEfficiency"));
 					pumpEfficiencyTypeSection.FieldDefinitions.Add(FieldDefinitionNamed("BestEfficiencyPointType_BEPFlow"));
 					break;
-				case PumpEfficiencyTypeEnum.DischargeCurve:
+				case PumpEfficiencyTypeEnum.MultipleEfficiencyPointsType:
                     ITableReportSection currentSection = new XtraReportCollectionSection("DischargeEfficiencyCurve", TextManager.Current["DischargeEfficiencyCurve"], generator, (ICollectionFieldDefinition)FieldDefinitionNamed("DischargeEfficiencyCurve"));
 					currentSection.AddPageBreak = false;
 					currentSection.DisplayGroupHeader = true;

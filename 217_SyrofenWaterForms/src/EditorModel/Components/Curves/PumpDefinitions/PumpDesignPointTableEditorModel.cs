@@ -109,7 +109,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 			{
                 // For a design point station, rows 0 and 2 are the read-only rows, so those are
                 // the rows redrawn after an edit.
-                if (PumpDefinitionType == PumpDefinitionTypeEnum.PumpStationDesignPoint)
+                if (PumpDefinitionType == PumpDefinitionTypeEnum.DesignPointType)
                 {
                     m_boolRefreshing = true;
 
@@ -126,7 +126,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 
                 // For an extended range station, rows 0 and 3 are redrawn; they match the
                 // read-only rows in GetFlowReadOnly.
-                if (PumpDefinitionType == PumpDefinitionTypeEnum.PumpStationExtendedRange)
+                if (PumpDefinitionType == PumpDefinitionTypeEnum.StandardExtendedType)
                 {
                     m_boolRefreshing = true;
 
@@ -219,7 +219,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 			}
 			switch(PumpDefinitionType)
 			{
-                case PumpDefinitionTypeEnum.PumpStationDesignPoint:
+                case PumpDefinitionTypeEnum.DesignPointType:
 				{
 					if (aintIndex == 2)
 					{
@@ -227,7 +227,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 					}
 					break;
 				}
-				case PumpDefinitionTypeEnum.PumpStationExtendedRange:
+				case PumpDefinitionTypeEnum.StandardExtendedType:
 				{
 					if (aintIndex == 3)
 					{
@@ -235,7 +235,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 					}
 					break;
 				}
-                case PumpDefinitionTypeEnum.PumpStationOperatingRange:
+                case PumpDefinitionTypeEnum.CustomExtendedType:
 				{
 					// Read Write
 					return false;
@@ -252,7 +252,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 		{
 			switch(PumpDefinitionType)
 			{
-                case PumpDefinitionTypeEnum.PumpStationDesignPoint:
+                case PumpDefinitionTypeEnum.DesignPointType:
 				{
 					if ((aintIndex == 0) || (aintIndex == 2))
 					{
@@ -260,7 +260,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 					}
 					break;
 				}
-				case PumpDefinitionTypeEnum.PumpStationExtendedRange:
+				case PumpDefinitionTypeEnum.StandardExtendedType:
 				{
 					if (aintIndex == 3)
 					{
@@ -268,7 +268,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 					}
 					break;
 				}
-                case PumpDefinitionTypeEnum.PumpStationOperatingRange:
+                case PumpDefinitionTypeEnum.CustomExtendedType:
 				{
 					if (aintIndex == 3)
 					{

@@ -61,8 +61,8 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves.PumpDefinitions
         protected override void InitializeBindings()
         {
             //Binding Properties
-            fdcBrakeHorsepowerAtBEP.FieldDefinition = PumpAndMotorInertiaCalculatorSingleElementEditorModel.FieldDefinitionNamed("BrakeHorsepowerAtBEP");
-            fdcRotationalSpeed.FieldDefinition = PumpAndMotorInertiaCalculatorSingleElementEditorModel.FieldDefinitionNamed("RotationalSpeed");
+            fdcBrakeHorsepowerAtBEP.FieldDefinition = (IBindingFieldDefinition)PumpAndMotorInertiaCalculatorSingleElementEditorModel.FieldDefinitionNamed("BrakeHorsepowerAtBEP");
+            fdcRotationalSpeed.FieldDefinition = (IBindingFieldDefinition)PumpAndMotorInertiaCalculatorSingleElementEditorModel.FieldDefinitionNamed("RotationalSpeed");
 
             InitializeHelpEx(buttonHelp, "14138");
         }

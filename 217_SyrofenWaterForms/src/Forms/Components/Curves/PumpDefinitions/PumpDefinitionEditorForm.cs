@@ -291,7 +291,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves.PumpDefinitions
         {
             if(!panelDesignPoint.Visible) return;
 
-            if(e.ItemChangeType == ItemChangeType.ItemUpdate)
+            if(e.ItemChangeType == ItemChangeType.ItemsModified)
             {
                 UpdateGraph(null);
             }
@@ -301,7 +301,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves.PumpDefinitions
         {
             if(!panelStandard.Visible) return;
 
-            if(e.ItemChangeType == ItemChangeType.ItemUpdate)
+            if(e.ItemChangeType == ItemChangeType.ItemsModified)
             {
                 UpdateGraph(null);
             }
@@ -311,7 +311,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves.PumpDefinitions
         {
             if(!panelStandardExtended.Visible) return;
 
-            if(e.ItemChangeType == ItemChangeType.ItemUpdate)
+            if(e.ItemChangeType == ItemChangeType.ItemsModified)
             {
                 UpdateGraph(null);
             }
@@ -321,7 +321,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves.PumpDefinitions
         {
             if(!panelCustomExtended.Visible) return;
 
-            if(e.ItemChangeType == ItemChangeType.ItemUpdate)
+            if(e.ItemChangeType == ItemChangeType.ItemsModified)
             {
                 UpdateGraph(null);
             }
@@ -522,7 +522,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves.PumpDefinitions
         /// </summary>
         private void flexGridControlStandardExtended_ItemsChanged(object aobject, ItemsChangedEventArgs e)
         {
-            if(e.ItemChangeType == ItemChangeType.ItemUpdate)
+            if(e.ItemChangeType == ItemChangeType.ItemsModified)
             {
                 flexGridControlStandardExtended.GridBeginEdit(true);
             }
@@ -658,12 +658,12 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves.PumpDefinitions
             PumpDefinitionEditorFormModel.PumpDefinitionListViewControlModel.GraphImageDelegate = new Syrofen.Water.Forms.Application.GraphImageDelegate(this.GetGraphImage);
 
             // At startup the stored BEP maximum flow is replaced by the computed one when the user
-            // has not set their own. Byrom, Deltares and Chilled_Water types are left alone; they
+            // has not set their own. The depth-flow and volume-flow types are left alone; they
             // are drawn from flow-depth or flow-volume curves.
             if(PumpDefinitionEditorFormModel.PumpDefinitionListViewControlModel.PumpDefinitionListViewEditorModel.Position > -1)
             {
                 PumpDefinitionTypeEnum selectedPumpType = (PumpDefinitionTypeEnum)fieldDefinitionControlPumpDefinitionType.FieldDefinition.Value;
-                if(selectedPumpType != PumpDefinitionTypeEnum.Byrom && selectedPumpType != PumpDefinitionTypeEnum.Deltares && selectedPumpType != PumpDefinitionTypeEnum.Chilled_Water &&
+                if(selectedPumpType != PumpDefinitionTypeEnum.DepthFlow && selectedPumpType != PumpDefinitionTypeEnum.DepthFlowVariableSpeed && selectedPumpType != PumpDefinitionTypeEnum.VolumeFlow &&
                     !(bool)fieldDefinitionControlIsUserDefinedBEPFlow.FieldDefinition.Value)
                 {
                     PumpDefinitionEditorFormModel.PumpDefinitionListViewControlModel.PumpDefinitionListViewEditorModel.FieldNamed("IdahoPumpDefinition_UserDefinedBestEfficiencyMaxFlow").SetValue(PumpDefinitionEditorFormModel.PumpDefinitionListViewControlModel.PumpDefinitionListViewEditorModel.ElementId, PumpDefinitionEditorFormModel.PumpDefinitionListViewControlModel.ComputeMaximumBEPFlow());
@@ -1006,13 +1006,13 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves.PumpDefinitions
 
             switch((PumpDefinitionTypeEnum)fieldDefinition.Value)
             {
-                case PumpDefinitionTypeEnum.Constant_Power:
+                case PumpDefinitionTypeEnum.ConstantPowerType:
                     {
                         panelConstantPower.Visible = true;
                         panelConstantPower.BringToFront();
                         break;
                     }
-                case PumpDefinitionTypeEnum.Design_Point:
+                case PumpDefinitionTypeEnum.DesignPointType:
                     {
                         panelDesignPoint.Visible = true;
                         panelDesignPoint.BringToFront();
@@ -1021,42 +1021,42 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves.PumpDefinitions
                         PumpDefinitionEditorFormModel.PumpDefinitionListViewControlModel.PumpDefinitionListViewEditorModel.DesignPointTableModel.Refresh();
                         break;
                     }
-                case PumpDefinitionTypeEnum.Standard_Pump_Curve:
+                case PumpDefinitionTypeEnum.StandardType:
                     {
                         panelStandard.Visible = true;
                         panelStandard.BringToFront();
                         PumpDefinitionEditorFormModel.PumpDefinitionListViewControlModel.PumpDefinitionListViewEditorModel.StandardTableModel.Refresh();
                         break;
                     }
-                case PumpDefinitionTypeEnum.Standard_Extended_Pump_Curve:
+                case PumpDefinitionTypeEnum.StandardExtendedType:
                     {
                         panelStandardExtended.Visible = true;
                         panelStandardExtended.BringToFront();
                         PumpDefinitionEditorFormModel.PumpDefinitionListViewControlModel.PumpDefinitionListViewEditorModel.StandardExtendedTableModel.Refresh();
                         break;
                     }
-                case PumpDefinitionTypeEnum.Custom_Extended_Pump_Curve:
+                case PumpDefinitionTypeEnum.CustomExtendedType:
                     {
                         panelCustomExtended.Visible = true;
                         panelCustomExtended.BringToFront();
                         PumpDefinitionEditorFormModel.PumpDefinitionListViewControlModel.PumpDefinitionListViewEditorModel.CustomExtendedTableModel.Refresh();
                         break;
                     }
-                case PumpDefinitionTypeEnum.Multiple_Point_Curve:
+                case PumpDefinitionTypeEnum.MultiplePointType:
                     {
                         panelMultiplePoint.Visible = true;
                         panelMultiplePoint.BringToFront();
                         break;
                     }
-                // Byrom and Deltares both use the flow-depth curve panel.
-                case PumpDefinitionTypeEnum.Byrom:
-                case PumpDefinitionTypeEnum.Deltares:
+                // Both depth-flow types use the flow-depth curve panel.
+                case PumpDefinitionTypeEnum.DepthFlow:
+                case PumpDefinitionTypeEnum.DepthFlowVariableSpeed:
                     {
                         panelPumpFlowDepthCurve.Visible = true;
                         panelPumpFlowDepthCurve.BringToFront();
                         break;
                     }
-                case PumpDefinitionTypeEnum.Chilled_Water:
+                case PumpDefinitionTypeEnum.VolumeFlow:
                     {
                         panelPumpFlowVolumeCurve.Visible = true;
                         panelPumpFlowVolumeCurve.BringToFront();
@@ -1093,19 +1093,19 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves.PumpDefinitions
             IBindingFieldDefinition fieldDefinition = PumpDefinitionEditorFormModel.PumpDefinitionListViewControlModel.PumpDefinitionListViewEditorModel.BindingFieldDefinitionNamed("PumpEfficiencyType");
             switch((PumpEfficiencyTypeEnum)fieldDefinition.Value)
             {
-            case PumpEfficiencyTypeEnum.Constant_Efficiency:
+            case PumpEfficiencyTypeEnum.ConstantEfficiencyType:
                     {
                         panelConstantEfficiency.Visible = true;
                         panelConstantEfficiency.BringToFront();
                         break;
                     }
-                case PumpEfficiencyTypeEnum.Best_Efficiency_Point:
+                case PumpEfficiencyTypeEnum.BestEfficiencyPointType:
                     {
                         panelBestEfficiencyPoint.Visible = true;
                         panelBestEfficiencyPoint.BringToFront();
                         break;
                     }
-                case PumpEfficiencyTypeEnum.Multiple_Efficiency_Points:
+                case PumpEfficiencyTypeEnum.MultipleEfficiencyPointsType:
                     {
                         panelMultiplePointEfficiencyCurve.Visible = true;
                         panelMultiplePointEfficiencyCurve.BringToFront();
@@ -1226,7 +1226,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves.PumpDefinitions
                                 PumpDefinitionTypeEnum selectedPumpType = (PumpDefinitionTypeEnum)fieldDefinition.Value;
                                 // Only the extended curve types show the valid flow range, as a
                                 // subfooter of the form "H = a - bQ^c, Q <= max flow".
-                                if(selectedPumpType == PumpDefinitionTypeEnum.Standard_Extended_Pump_Curve || selectedPumpType == PumpDefinitionTypeEnum.Custom_Extended_Pump_Curve)
+                                if(selectedPumpType == PumpDefinitionTypeEnum.StandardExtendedType || selectedPumpType == PumpDefinitionTypeEnum.CustomExtendedType)
                                 {
                                     lineChartControlPumpCurve.Chart.SubFooter.Text = "H = a - bQ^c, Q <= " + PumpDefinitionEditorFormModel.FormatFlow(curveModel.MaximumFlow(elementID));
                                 }

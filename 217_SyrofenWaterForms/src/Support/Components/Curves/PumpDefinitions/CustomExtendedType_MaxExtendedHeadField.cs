@@ -10,7 +10,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
     /// <summary>
     /// Placeholder field that holds no data. Reads give 0 or empty tables, and writes are ignored.
     /// </summary>
-    public class CustomExtendedType_MaxExtendedHeadField : IUnitizedField
+    public class CustomExtendedType_MaxExtendedHeadField : IUnitizedField, IEditField
     {
         /// <summary>
         /// Category is the only state this field keeps, and it persists between calls.

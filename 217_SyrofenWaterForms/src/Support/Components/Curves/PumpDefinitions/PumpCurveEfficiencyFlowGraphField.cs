@@ -106,13 +106,13 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
 
         public UnitConversionManager.UnitIndex WorkingUnitIndex
         {
-            get { return UnitConversionManager.UnitIndex.FlowLiterPerSecond; }
+            get { return UnitConversionManager.UnitIndex.LitersPerSecond; }
             set { }
         }
 
         public UnitConversionManager.UnitIndex StorageUnitIndex
         {
-            get { return UnitConversionManager.UnitIndex.FlowLiterPerSecond; }
+            get { return UnitConversionManager.UnitIndex.LitersPerSecond; }
         }
 
         #endregion

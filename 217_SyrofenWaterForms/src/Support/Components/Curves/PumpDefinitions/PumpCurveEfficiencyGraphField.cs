@@ -102,13 +102,13 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
         public UnitConversionManager.UnitIndex WorkingUnitIndex
         {
             // The units are fixed to percent, and the setter has no effect.
-            get { return UnitConversionManager.UnitIndex.Percentage; }
+            get { return UnitConversionManager.UnitIndex.UnitlessPercent; }
             set { }
         }
 
         public UnitConversionManager.UnitIndex StorageUnitIndex
         {
-            get { return UnitConversionManager.UnitIndex.Percentage; }
+            get { return UnitConversionManager.UnitIndex.UnitlessPercent; }
         }
 
         #endregion

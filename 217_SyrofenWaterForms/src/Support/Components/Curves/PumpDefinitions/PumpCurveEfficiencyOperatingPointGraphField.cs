@@ -74,7 +74,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
         }
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.Estimated; }
+            get { return FieldDataType.Real; }
         }
         /// <summary>
         /// The id is ignored; the value always comes from the active scenario's time step as

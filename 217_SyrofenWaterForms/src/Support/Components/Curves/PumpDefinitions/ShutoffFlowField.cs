@@ -9,7 +9,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
     /// A stand-alone field for the shutoff row's flow: it always reads 0.0 in CFS and ignores every
     /// write.
     /// </summary>
-    public class ShutoffFlowField : IUnitizedField
+    public class ShutoffFlowField : IUnitizedField, IEditField
     {
         #region Constructors
 
