@@ -19,7 +19,8 @@ namespace Syrofen.Water.Forms.Tests
     /// list view takes from the water editor model factory) on a pump definition of a water
     /// project (138's model, opened by the water application model as the SCADA test does): the
     /// design-point table of the definition's type shows its curve's rows, and a design-point
-    /// definition's table locks the shutoff and maximum operating rows it computes.
+    /// definition's table locks the shutoff and maximum operating rows it computes, and the graph
+    /// the editor draws fits a three-point definition's curve through its points.
     /// </summary>
     public class PumpDefinitionEditorModelTests : IDisposable
     {
@@ -129,6 +130,23 @@ namespace Syrofen.Water.Forms.Tests
                 // Three points: each is entered.
                 Assert.False(standardHead.GetReadOnlyAt(0));
                 Assert.False(standardHead.GetReadOnlyAt(2));
+            }
+        }
+
+        [Fact]
+        public void ThreePointCurveGraphFitsItsPoints()
+        {
+            int id = NewDefinition(PumpDefinitionTypeEnum.StandardType, 100.0, 2.0, 80.0, 4.0, 40.0);
+
+            using (PumpDefinitionListViewEditorModel model = NewEditorModel(id))
+            {
+                PumpDefinitionGraphModel graph = model.NewPumpDefinitionGraphModel(false);
+
+                // H = a - b Q^c through (0, 100), (2, 80) and (4, 40): b 2^c = 20 and b 4^c = 60.
+                Assert.True(graph.Compute(id));
+                Assert.Equal(100.0, graph.CoefficientA(id), 4);
+                Assert.Equal(Math.Log(3.0, 2.0), graph.CoefficientC(id), 4);
+                Assert.Equal(20.0 / 3.0, graph.CoefficientB(id), 4);
             }
         }
     }
