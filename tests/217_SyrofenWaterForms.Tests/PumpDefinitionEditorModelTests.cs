@@ -9,7 +9,10 @@ using Syrofen.SCADA.Domain.Application.Tests;
 using Syrofen.SCADA.Forms.Tests;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
+using Syrofen.Water.Forms.Application.Components.Curves.PumpDefinitions;
 using Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions;
+using Syrofen.Water.Forms.Forms.Components.Curves.PumpDefinitions;
+using Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions;
 using Xunit;
 
 namespace Syrofen.Water.Forms.Tests
@@ -147,6 +150,27 @@ namespace Syrofen.Water.Forms.Tests
                 Assert.Equal(100.0, graph.CoefficientA(id), 4);
                 Assert.Equal(Math.Log(3.0, 2.0), graph.CoefficientC(id), 4);
                 Assert.Equal(20.0 / 3.0, graph.CoefficientB(id), 4);
+            }
+        }
+
+        [Fact]
+        public void InertiaCalculatorRefusesAZeroSpeed()
+        {
+            PumpAndMotorInertiaCalculatorElement element = new PumpAndMotorInertiaCalculatorElement();
+            PumpAndMotorInertiaCalculatorFormModel formModel = new PumpAndMotorInertiaCalculatorFormModel(m_model, m_project, element);
+            using (PumpAndMotorInertiaCalculatorForm form = new PumpAndMotorInertiaCalculatorForm(formModel))
+            {
+                form.Show();
+                ((IBindingFieldDefinition)formModel.PumpAndMotorInertiaCalculatorSingleElementEditorModel.FieldDefinitionNamed("BrakeHorsepowerAtBEP")).Value = 100.0;
+                PumpAndMotorInertiaCalculatorFormModel.ErrorCode[] errors;
+
+                Assert.False(formModel.ValidateInput(out errors));
+                Assert.Equal(new[] { PumpAndMotorInertiaCalculatorFormModel.ErrorCode.BadRotationalSpeed }, errors);
+
+                ((IBindingFieldDefinition)formModel.PumpAndMotorInertiaCalculatorSingleElementEditorModel.FieldDefinitionNamed("RotationalSpeed")).Value = 10.0;
+                Assert.True(formModel.ValidateInput(out errors));
+                Assert.Equal(1.5E7 * Math.Pow(0.1, 0.9556) + 118 * Math.Pow(10.0, 1.48), formModel.CalculatePumpAndMotorInertia(), 6);
+                form.Close();
             }
         }
     }
