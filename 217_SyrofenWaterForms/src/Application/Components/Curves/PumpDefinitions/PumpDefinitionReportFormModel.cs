@@ -167,10 +167,10 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpDefinitions
                      IBindingFieldDefinition pumpDefinitionTypeProperty =
                         PumpDefinitionEditorFormModel.PumpDefinitionListViewControlModel.PumpDefinitionListViewEditorModel.BindingFieldDefinitionNamed("PumpDefinitionType");
 
-                     // The equation and its flow limit are shown only for the one- and
-                     // three-coefficient singular types; other types get an empty sub-footer.
-                     if (((PumpDefinitionTypeEnum)pumpDefinitionTypeProperty.Value) == PumpDefinitionTypeEnum.DesignPointType ||
-                         ((PumpDefinitionTypeEnum)pumpDefinitionTypeProperty.Value) == PumpDefinitionTypeEnum.StandardType)
+                     // The equation and its flow limit are shown only for the extended
+                     // types, as in the editor; other types get an empty sub-footer.
+                     if (((PumpDefinitionTypeEnum)pumpDefinitionTypeProperty.Value) == PumpDefinitionTypeEnum.StandardExtendedType ||
+                         ((PumpDefinitionTypeEnum)pumpDefinitionTypeProperty.Value) == PumpDefinitionTypeEnum.CustomExtendedType)
                      {
                         lineChartControlPumpCurve.Chart.SubFooter.Text = "H = a - bQ^c, Q <= " + PumpDefinitionEditorFormModel.FormatFlow(_model.MaximumFlow(elementId));
                      }
