@@ -171,6 +171,7 @@ namespace Syrofen.Water.Forms.Tests
                 Assert.True(formModel.ValidateInput(out errors));
                 Assert.Equal(1.5E7 * Math.Pow(0.1, 0.9556) + 118 * Math.Pow(10.0, 1.48), formModel.CalculatePumpAndMotorInertia(), 6);
                 form.Close();
+                System.Windows.Forms.Application.DoEvents();
             }
         }
     }

@@ -12,7 +12,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 	/// List view of pump definitions that also refreshes the point table belonging to the selected
 	/// definition's type.
 	/// </summary>
-	public class PumpDefinitionListViewEditorModel : PumpDefinitionEditorModel
+	public class PumpDefinitionListViewEditorModel : PumpDefinitionEditorModel, IListViewEditorModel
 	{
 		private IField m_fieldPumpDefinitionType = null;
              
