@@ -51,6 +51,9 @@ namespace Syrofen.Framework.Adapting
 		GridProfile = 15,
 		// The time chart the energy costs report (217) asks for; numbered away from the end.
 		Time = 21701,
+		// No chart type of its own: the series the water curve plots (217) and the storm-sewer catalog
+		// report (202) draw themselves; numbered away from the end.
+		None = 21702,
 	}
 	
 	/// <summary>
