@@ -359,7 +359,9 @@ namespace Syrofen.Domain.ModelingObjects
 			int alternativeTypeID = Alternative.AlternativeTypeID;
 			if (fieldTypeNames == null)
 			{
-                fieldTypeIDs = dataBroker.FieldTypeIDs(alternativeTypeID, DomainElementTypeID);
+                // A copy: the broker hands on the list it caches, which the removal below must not change.
+                fieldTypeIDs = new HmIDCollection();
+                fieldTypeIDs.AddRange(dataBroker.FieldTypeIDs(alternativeTypeID, DomainElementTypeID));
                 // The loop runs backwards so removing an item does not shift the indexes still to
                 // be visited.
                 for (int i = fieldTypeIDs.Count - 1; i >= 0; i--)

@@ -19,10 +19,12 @@ namespace Syrofen.Domain.ModelingObjects
 	///                                  a numerical engine type, calculated by class C of assembly A if
 	///                                  named; the first engine of the table is the main one
 	///   alternative Name Id            an alternative type
+	///   result Name Engine             a result record type, whose fields the engine (named above) calculates
 	///   dataset Name DataType [options] a field of the data set itself
 	/// Each level of indent is four spaces. The lines indented under an alternative type are its fields:
 	///   Name DataType [default=v] [unit=UnitIndex] [format=Formatter] [members=Name:value,...] [ref=ElementType] : ElementType ...
 	///   system Name DataType [options]   (a field of the alternative itself)
+	/// the lines indented under a result record type its result fields ("Name DataType [options] : ElementType ..."),
 	/// the lines indented under a support element type its fields, and those under an engine its
 	/// calculation options ("Name DataType [options]"). The lines indented one level deeper under a
 	/// Collection field are the fields of each of its rows; a support type's collection may hold
@@ -40,6 +42,8 @@ namespace Syrofen.Domain.ModelingObjects
 		public static void AddTypes(IDomainDataSetType domainDataSetType, Assembly assembly, string resourceName, ISupportElementFieldTypeDataBroker supportElementFieldTypes)
 		{
 			object owner = null;
+			// The engine that calculates the fields of the result record type being read.
+			INumericalEngineType resultEngine = null;
 			bool hasMainEngine = false;
 			// The collection field that the lines of each indent level add their fields to (level 1
 			// adds to the owner type).
@@ -64,7 +68,7 @@ namespace Syrofen.Domain.ModelingObjects
 					}
 					if (level > 0)
 					{
-						collections[level] = AddField(domainDataSetType, owner, level > 1 ? collections[level - 1] : null, supportElementFieldTypes, parts);
+						collections[level] = AddField(domainDataSetType, owner, level > 1 ? collections[level - 1] : null, supportElementFieldTypes, parts, resultEngine);
 						continue;
 					}
 
@@ -109,7 +113,7 @@ namespace Syrofen.Domain.ModelingObjects
 							break;
 						case "dataset":
 							// A field of the data set itself (one value per data set).
-							AddField(domainDataSetType, domainDataSetType, null, supportElementFieldTypes, parts);
+							AddField(domainDataSetType, domainDataSetType, null, supportElementFieldTypes, parts, null);
 							break;
 						case "alternative":
 							IAlternativeType alternativeType = domainDataSetType.AddAlternativeType(parts[1]);
@@ -117,6 +121,12 @@ namespace Syrofen.Domain.ModelingObjects
 							owner = domainDataSetType.AlternativeType(parts[1]);
 							// Like a field's, an alternative type's and an engine's label (shown in the scenario comparison's tree) is its name.
 							((IAlternativeType)owner).Label = parts[1];
+							break;
+						case "result":
+							IResultRecordType resultRecordType = domainDataSetType.AddResultRecordType(parts[1]);
+							resultRecordType.Label = parts[1];
+							resultEngine = domainDataSetType.NumericalEngineType(parts[2]);
+							owner = resultRecordType;
 							break;
 					}
 				}
@@ -130,7 +140,7 @@ namespace Syrofen.Domain.ModelingObjects
 		/// collection field, "Name DataType [options]" adds its field.
 		/// </summary>
 		private static IFieldType AddField(IDomainDataSetType domainDataSetType, object owner, IFieldType collection,
-			ISupportElementFieldTypeDataBroker supportElementFieldTypes, string[] parts)
+			ISupportElementFieldTypeDataBroker supportElementFieldTypes, string[] parts, INumericalEngineType resultEngine)
 		{
 			bool isSystem = parts[0] == "system" || parts[0] == "dataset";
 			int first = isSystem ? 1 : 0;
@@ -150,6 +160,11 @@ namespace Syrofen.Domain.ModelingObjects
 				fieldType = isSystem
 					? (IFieldType)((IAlternativeType)owner).AddSystemRecordFieldType(parts[first], dataType)
 					: ((IAlternativeType)owner).AddFieldType(parts[first], dataType);
+			}
+			else if (owner is IResultRecordType)
+			{
+				fieldType = ((IResultRecordType)owner).AddFieldType(parts[first], dataType);
+				resultEngine.AddResultFieldType(fieldType.Id);
 			}
 			else if (owner is IDomainDataSetType)
 			{
@@ -217,7 +232,10 @@ namespace Syrofen.Domain.ModelingObjects
 
 			for (i++; i < parts.Length; i++)
 			{
-				domainDataSetType.DomainElementType(parts[i]).AddFieldType(fieldType.Id);
+				if (owner is IResultRecordType)
+					domainDataSetType.DomainElementType(parts[i]).AddResultFieldType(fieldType.Id);
+				else
+					domainDataSetType.DomainElementType(parts[i]).AddFieldType(fieldType.Id);
 			}
 			return fieldType;
 		}

@@ -283,7 +283,7 @@ namespace Syrofen.Garvivik.Validation
             {
                 DomainElementType startNodeElementType = inputData.GetDomainElementType(startNodeId);
                 // CON-001097; Story 15    
-                if (!NetworkInput.PhysicalLinkElementInput().Physical_SetInvertToUpstream(id) || startNodeElementType == DomainElementType.HeadwallPointNode)
+                if (!NetworkInput.PhysicalLinkElementInput().Physical_SetInvertToUpstream(id) || startNodeElementType == DomainElementType.Headwall)
                 {
                     ValidateChannelInvertToAdjacentNode(LinkStartStopEnum.Start, upstreamInvert, startNodeId, inCalculation);
                     upNodeInvertCalculated = true;
@@ -310,8 +310,8 @@ namespace Syrofen.Garvivik.Validation
                             // For headwall connect/disconnect to outfall, we will validate that
                             // too.  
                             if ((startNodeElementType == DomainElementType.OutfallElementManager && NetworkInput.OutfallElementInput().BoundaryConditionType(startNodeId) == BoundaryConditionTypeEnum.OtherNode)
-                                || (startNodeElementType == DomainElementType.HeadwallPointNode 
-                                    && (int) NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallPointNode).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults").GetValue(startNodeId) == (int) HeadwallPointNodeHeadwallTypeEnum.OtherNode))
+                                || (startNodeElementType == DomainElementType.Headwall 
+                                    && (int) NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults").GetValue(startNodeId) == (int) HeadwallPointNodeHeadwallTypeEnum.OtherNode))
                             {
                                 ValidateChannelInvertToAdjacentNode(LinkStartStopEnum.Start, upstreamInvert, startNodeId, inCalculation);
                             }
@@ -360,7 +360,7 @@ namespace Syrofen.Garvivik.Validation
             {
                 DomainElementType endNodeElementType = inputData.GetDomainElementType(endNodeId);
                 // CON-001097; Story 15    
-                if (!NetworkInput.PhysicalLinkElementInput().Physical_SetInvertToDownstream(id) || endNodeElementType == DomainElementType.HeadwallPointNode)
+                if (!NetworkInput.PhysicalLinkElementInput().Physical_SetInvertToDownstream(id) || endNodeElementType == DomainElementType.Headwall)
                 {
                     ValidateChannelInvertToAdjacentNode(LinkStartStopEnum.Stop, downstreamInvert, endNodeId, inCalculation);
                     downNodeInvertCalculated = true;
@@ -382,8 +382,8 @@ namespace Syrofen.Garvivik.Validation
                             // For headwall connect/disconnect to outfall, we will validate that
                             // too.  
                             if ((endNodeElementType == DomainElementType.OutfallElementManager && NetworkInput.OutfallElementInput().BoundaryConditionType(endNodeId) == BoundaryConditionTypeEnum.OtherNode)
-                                || (endNodeElementType == DomainElementType.HeadwallPointNode
-                                && (int) NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallPointNode).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults").GetValue(endNodeId) == (int) HeadwallPointNodeHeadwallTypeEnum.OtherNode))
+                                || (endNodeElementType == DomainElementType.Headwall
+                                && (int) NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults").GetValue(endNodeId) == (int) HeadwallPointNodeHeadwallTypeEnum.OtherNode))
                             {
                                 ValidateChannelInvertToAdjacentNode(LinkStartStopEnum.Stop, downstreamInvert, endNodeId, inCalculation);
                             }
@@ -437,20 +437,20 @@ namespace Syrofen.Garvivik.Validation
                 // CON-001741; consider connection between MH->Outfall->Pond and Pond->Outfall->MH - treat those as looped links.
                 if (inputData.GetDomainElementType(upStreamNodeId) == DomainElementType.OutfallElementManager && NetworkInput.OutfallElementInput().BoundaryConditionType(upStreamNodeId) == BoundaryConditionTypeEnum.OtherNode)
                     upStreamNodeId = GetReferencedNodeId(upStreamNodeId);
-                else if (inputData.GetDomainElementType(upStreamNodeId) == DomainElementType.HeadwallPointNode && (BoundaryConditionTypeEnum)NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallPointNode).DomainElementField("BoundaryConditionType", StandardAlternativeName.BoundaryCondition).GetValue(upStreamNodeId) == BoundaryConditionTypeEnum.OtherNode)
+                else if (inputData.GetDomainElementType(upStreamNodeId) == DomainElementType.Headwall && (BoundaryConditionTypeEnum)NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).DomainElementField("BoundaryConditionType", StandardAlternativeName.BoundaryCondition).GetValue(upStreamNodeId) == BoundaryConditionTypeEnum.OtherNode)
                     upStreamNodeId = GetReferencedNodeId(upStreamNodeId);
                 else if (inputData.GetDomainElementType(upStreamNodeId) == DomainElementType.PondOutletStructureElementManager)
                     upStreamNodeId = GetUpstreamPondId(upStreamNodeId);
-                else if (inputData.GetDomainElementType(upStreamNodeId) == DomainElementType.HeadwallPointNode )
+                else if (inputData.GetDomainElementType(upStreamNodeId) == DomainElementType.Headwall )
                     upStreamNodeId = GetUpstreamPondId(upStreamNodeId);
 
                 if (inputData.GetDomainElementType(downStreamNodeId) == DomainElementType.OutfallElementManager && NetworkInput.OutfallElementInput().BoundaryConditionType(downStreamNodeId) == BoundaryConditionTypeEnum.OtherNode)
                     downStreamNodeId = GetReferencedNodeId(downStreamNodeId);
-                else if (inputData.GetDomainElementType(downStreamNodeId) == DomainElementType.HeadwallPointNode &&  (BoundaryConditionTypeEnum)NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallPointNode).DomainElementField("BoundaryConditionType", StandardAlternativeName.BoundaryCondition).GetValue(downStreamNodeId) == BoundaryConditionTypeEnum.OtherNode)
+                else if (inputData.GetDomainElementType(downStreamNodeId) == DomainElementType.Headwall &&  (BoundaryConditionTypeEnum)NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).DomainElementField("BoundaryConditionType", StandardAlternativeName.BoundaryCondition).GetValue(downStreamNodeId) == BoundaryConditionTypeEnum.OtherNode)
                     downStreamNodeId = GetReferencedNodeId(downStreamNodeId);
                 else if (inputData.GetDomainElementType(downStreamNodeId) == DomainElementType.PondOutletStructureElementManager)
                     downStreamNodeId = GetUpstreamPondId(downStreamNodeId);
-                else if (inputData.GetDomainElementType(downStreamNodeId) == DomainElementType.HeadwallPointNode)
+                else if (inputData.GetDomainElementType(downStreamNodeId) == DomainElementType.Headwall)
                     downStreamNodeId = GetUpstreamPondId(downStreamNodeId);
                 // The resolved ids can be -1 or 0 when nothing is referenced. The greater-than-0
                 // test keeps two unresolved ends from counting as a loop.
@@ -471,10 +471,10 @@ namespace Syrofen.Garvivik.Validation
         /// </summary>
         private int GetUpstreamPondId(int outfallNodeId)
         {
-            if (NetworkInput.DomainDataSet.DomainElementTypeID(outfallNodeId) == (int)DomainElementType.HeadwallPointNode)
+            if (NetworkInput.DomainDataSet.DomainElementTypeID(outfallNodeId) == (int)DomainElementType.Headwall)
             {
                 int returnVal = -1;
-                object resultsValue = NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallPointNode).DomainElementField("Physical_UpstreamPondID", StandardAlternativeName.Physical).GetValue(outfallNodeId);
+                object resultsValue = NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).DomainElementField("Physical_UpstreamPondID", StandardAlternativeName.Physical).GetValue(outfallNodeId);
                 if (resultsValue != null && resultsValue is Int32)
                     returnVal = (int)resultsValue;
                 return returnVal;
@@ -493,10 +493,10 @@ namespace Syrofen.Garvivik.Validation
         /// </summary>
         private int GetReferencedNodeId(int outfallNodeId)
         {
-            if (NetworkInput.DomainDataSet.DomainElementTypeID(outfallNodeId) == (int)DomainElementType.HeadwallPointNode)
+            if (NetworkInput.DomainDataSet.DomainElementTypeID(outfallNodeId) == (int)DomainElementType.Headwall)
             {
                 int returnVal = -1;
-                object resultsValue = NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallPointNode).DomainElementField("BoundaryElementType_ElementID", StandardAlternativeName.BoundaryCondition).GetValue(outfallNodeId);
+                object resultsValue = NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).DomainElementField("BoundaryElementType_ElementID", StandardAlternativeName.BoundaryCondition).GetValue(outfallNodeId);
                 if (resultsValue != null && resultsValue is Int32)
                     returnVal = (int)resultsValue;
                 return returnVal;
@@ -864,9 +864,9 @@ namespace Syrofen.Garvivik.Validation
                     // boundary is Outfall or OtherNode.
                     bool startNodeIsOutfallCatchBasinOrHeadwall = nodeType == DomainElementType.OutfallElementManager;
                     if (!startNodeIsOutfallCatchBasinOrHeadwall)
-                        if (nodeType == DomainElementType.HeadwallPointNode)
+                        if (nodeType == DomainElementType.Headwall)
                         {
-                            int boundaryCondition = (int)NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallPointNode).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults").GetValue(startNodeId);
+                            int boundaryCondition = (int)NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults").GetValue(startNodeId);
                             startNodeIsOutfallCatchBasinOrHeadwall = boundaryCondition == (int)HeadwallPointNodeHeadwallTypeEnum.Outfall || boundaryCondition == (int)HeadwallPointNodeHeadwallTypeEnum.OtherNode;
                         }
                     if (startNodeIsOutfallCatchBasinOrHeadwall || nodeType == DomainElementType.PondElementManager)
@@ -890,9 +890,9 @@ namespace Syrofen.Garvivik.Validation
                 DomainElementType domainElementType = inputData.GetDomainElementType(nodeId);
                 bool endNodeIsOutfallCatchBasinOrHeadwall = domainElementType == DomainElementType.OutfallElementManager;
                 if (!endNodeIsOutfallCatchBasinOrHeadwall)
-                    if (domainElementType == DomainElementType.HeadwallPointNode)
+                    if (domainElementType == DomainElementType.Headwall)
                     {
-                        int boundaryCondition = (int)NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallPointNode).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults").GetValue(nodeId);
+                        int boundaryCondition = (int)NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults").GetValue(nodeId);
                         endNodeIsOutfallCatchBasinOrHeadwall = boundaryCondition == (int)HeadwallPointNodeHeadwallTypeEnum.Outfall || boundaryCondition == (int)HeadwallPointNodeHeadwallTypeEnum.OtherNode;
                     }
                 if (endNodeIsOutfallCatchBasinOrHeadwall || domainElementType==DomainElementType.PondElementManager)

@@ -254,7 +254,7 @@ namespace Syrofen.Garvivik.Validation
                             pass = false;
                         break;
                     case DomainElementType.USBR_CHUTE:
-                    case DomainElementType.POND_HEADWALLS:
+                    case DomainElementType.Headwall:
                         if (!networkinput.BaseNodeInput().HMIActiveTopologyIsActive(boundaryElementId))
                             pass = false;
                         break;

@@ -350,7 +350,7 @@ namespace Syrofen.Garvivik.Validation
             }
 
             //HeadWall
-            IDomainElementManager hedManager = networkinput.DomainDataSet.DomainElementManager((int)DomainElementType.POND_HEADWALLS);
+            IDomainElementManager hedManager = networkinput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
             // Headwall selection depends on a derived result field, so its value comes from
             // whatever derived results exist when this runs.
             IField exitField = hedManager.ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");

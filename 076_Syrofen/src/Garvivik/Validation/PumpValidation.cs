@@ -395,10 +395,10 @@ namespace Syrofen.Garvivik.Validation
                 suctionNodeId = StartNode;
 
             //check if the suction node is a pond outlet structure or an outfall headwall in head loss mode
-            IField BoundaryTypeOnHeadwallField = this.NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.OutfallStructure).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
+            IField BoundaryTypeOnHeadwallField = this.NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
             int suctionNodeTypeID = (int)InputData.GetDomainElementType(suctionNodeId);
             if (suctionNodeTypeID == (int)DomainElementType.PondOutletStructureElementManager ||
-                (suctionNodeTypeID == (int)DomainElementType.OutfallStructure && (int)BoundaryTypeOnHeadwallField.GetValue(suctionNodeId) == (int)HeadwallBoundaryType.HeadLossMode))
+                (suctionNodeTypeID == (int)DomainElementType.Headwall && (int)BoundaryTypeOnHeadwallField.GetValue(suctionNodeId) == (int)HeadwallBoundaryType.HeadLossMode))
             {
                 //replace the destination pond if outlet structure is attached to a pond
                 if (OutletStructureNodeValidation.ValidateUpstreamPondExistAndActive(this.ScenarioId, this.NetworkInput, suctionNodeId, this.UserNotifications, inCalculation))

@@ -429,9 +429,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             bool isTerminateBoudnaryNode = (this.InputData.GetDomainElementType(lastNodeId) == DomainElementType.DomainTerminate);
             if (isTerminateBoudnaryNode == false)
             {
-                if (this.InputData.GetDomainElementType(lastNodeId) == DomainElementType.DomainHeadwall)
+                if (this.InputData.GetDomainElementType(lastNodeId) == DomainElementType.Headwall)
                 {
-                    IDomainElementManager elemManager = this.InputData.DomainDataSet.DomainElementManager((int)DomainElementType.DomainHeadwall);
+                    IDomainElementManager elemManager = this.InputData.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
                     IField boundaryTypeField = elemManager.ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
                     int boundaryType = (int)boundaryTypeField.GetValue(lastNodeId);
                     if (boundaryType == 1 || boundaryType == 4)
@@ -625,10 +625,10 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
             DomainElementType type = this.InputData.GetDomainElementType(nodeID);
 
-            if (type == DomainElementType.DomainHeadwall)
+            if (type == DomainElementType.Headwall)
             {
-                IField hasCrossSection = this.InputData.DomainDataSet.DomainElementManager((int)DomainElementType.DomainHeadwall).DomainElementField("Physical_HeadwallHasCrossSection", "Physical");
-                IField boundaryTypeField = this.InputData.DomainDataSet.DomainElementManager((int)DomainElementType.DomainHeadwall).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
+                IField hasCrossSection = this.InputData.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).DomainElementField("Physical_HeadwallHasCrossSection", "Physical");
+                IField boundaryTypeField = this.InputData.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
                 int boundaryType = (int)boundaryTypeField.GetValue(nodeID);
                 bool hasSection = (bool)hasCrossSection.GetValue(nodeID);
 

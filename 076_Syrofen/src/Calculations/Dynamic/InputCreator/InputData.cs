@@ -168,7 +168,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             out double length, bool isFirstNode)
         {
             IDomainElementManager headwallNodeElementManager =
-                NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNodeElement);
+                NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
             IField hasXSField =
                 headwallNodeElementManager.DomainElementField("Physical_HeadwallHasCrossSection", "Physical");
             IField boundaryTypeField = headwallNodeElementManager.ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
@@ -237,7 +237,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             // Transitions and headwalls that open into a channel, and subsurface nodes, need one
             // section. Every other first node gets two.
             if (((elementType == DomainElementType.Transition ||
-                  elementType == DomainElementType.HeadwallNodeElement) &&
+                  elementType == DomainElementType.Headwall) &&
                   this.GetDomainElementType(nextLinkId) == DomainElementType.ChannelElementManager) ||
                   elementType == DomainElementType.SubsurfaceNodeElement)
             {
@@ -266,7 +266,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 return 2;
             }
             else if (elementType == DomainElementType.Transition ||
-                      elementType == DomainElementType.HeadwallNodeElement)
+                      elementType == DomainElementType.Headwall)
             {
                 // A node between two channels merges into a single section.
                 if (this.GetDomainElementType(preLinkId) == DomainElementType.ChannelElementManager &&
@@ -346,7 +346,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                         break;
                     }
 
-                case DomainElementType.HeadwallNodeElement:
+                case DomainElementType.Headwall:
                     {
                         GetNumberOfSectionsAndLengthOfHeadwall(nodeId, nextLinkId, 0, out sectionNum, out length, true);
                         break;
@@ -419,7 +419,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                         length = GetTransitionLengthOfSectionNode(nodeId);
                     }
                 }
-                else if (elementType == DomainElementType.HeadwallNodeElement)
+                else if (elementType == DomainElementType.Headwall)
                 {
                     // preLinkId matters here. The first-node overload passes 0 because no link
                     // precedes the node.

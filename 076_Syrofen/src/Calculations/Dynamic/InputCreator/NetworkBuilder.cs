@@ -233,7 +233,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				}
 			}
 			//Add Custom Curve Outfall Nodes to the FLD with the corresponding node type
-			IDomainElementManager headwallElementManager = networkinput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNodeObject);
+			IDomainElementManager headwallElementManager = networkinput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
 			HmIDCollection customCurveHeadwallIds = headwallElementManager.ElementIDs();
 			IField elementTypeField = headwallElementManager.DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition");
 			IField upstreamPondIDField = headwallElementManager.DomainElementField("Physical_UpstreamPondID", "Physical");
@@ -293,7 +293,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						if (networkinput.BaseNodeInput().HMIActiveTopologyIsActive(customCurveHeadwallIds[i]))
 						{
 							IField hasCrossSectionField = ((DomainDataSetBase)networkinput.DomainDataSet).
-										DomainElementManager((int)DomainElementType.HeadwallNodeObject).DomainElementField(
+										DomainElementManager((int)DomainElementType.Headwall).DomainElementField(
 											"Physical_HeadwallHasCrossSection", "Physical");
 							Boolean hasCrossSection = (Boolean)hasCrossSectionField.GetValue(customCurveHeadwallIds[i]);
 							if (hasCrossSection)
@@ -403,13 +403,13 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				bool isCompOrHeadwallOut = false;
 				bool isSymmetricalCompOutStructure = false;
 				bool isConduitFlatPipeAtPond = false;
-				IDomainElementManager headwallNodeManager = this.InputData.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNodeObject);
+				IDomainElementManager headwallNodeManager = this.InputData.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
 				IField upstreamPondIDField = headwallNodeManager.DomainElementField("Physical_UpstreamPondID", "Physical");
 
 				isUpstreamPond = (this.InputData.GetDomainElementType(startId) == (DomainElementType.PondOutletStructureElementManager));
 				if (!isUpstreamPond)
 				{
-					if (this.InputData.GetDomainElementType(startId) == DomainElementType.HeadwallNodeObject)
+					if (this.InputData.GetDomainElementType(startId) == DomainElementType.Headwall)
 					{
 						Object upStreamObj = upstreamPondIDField.GetValue(startId);
 						if (upStreamObj != null && upStreamObj is Int32)
@@ -420,7 +420,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				isDownstreamPond = (this.InputData.GetDomainElementType(stopId) == (DomainElementType.PondOutletStructureElementManager));
 				if (!isDownstreamPond)
 				{
-					if (this.InputData.GetDomainElementType(stopId) == DomainElementType.HeadwallNodeObject)
+					if (this.InputData.GetDomainElementType(stopId) == DomainElementType.Headwall)
 					{
 						Object downstreamObj = upstreamPondIDField.GetValue(stopId);
 						if (downstreamObj != null && downstreamObj is Int32)
@@ -671,13 +671,13 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				bool isUpstreamPond = false;
 				bool isDownstreamPond = false;
 				bool isCompositeOutletStructure = false;
-				IDomainElementManager headwallNodeManager = this.InputData.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNodeObject);
+				IDomainElementManager headwallNodeManager = this.InputData.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
 				IField upstreamPondIDField = headwallNodeManager.DomainElementField("Physical_UpstreamPondID", "Physical");
 
 				isUpstreamPond = (this.InputData.GetDomainElementType(startId) == (DomainElementType.PondOutletStructureElementManager));
 				if (!isUpstreamPond)
 				{
-					if (this.InputData.GetDomainElementType(startId) == DomainElementType.HeadwallNodeObject)
+					if (this.InputData.GetDomainElementType(startId) == DomainElementType.Headwall)
 					{
 						Object upStreamObj = upstreamPondIDField.GetValue(startId);
 						if (upStreamObj != null && upStreamObj is Int32)
@@ -688,7 +688,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				isDownstreamPond = (this.InputData.GetDomainElementType(stopId) == (DomainElementType.PondOutletStructureElementManager));
 				if (!isDownstreamPond)
 				{
-					if (this.InputData.GetDomainElementType(stopId) == DomainElementType.HeadwallNodeObject)
+					if (this.InputData.GetDomainElementType(stopId) == DomainElementType.Headwall)
 					{
 						Object upStreamObj = upstreamPondIDField.GetValue(stopId);
 						if (upStreamObj != null && upStreamObj is Int32)
@@ -866,9 +866,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						(Int32)DomainElementType.PondOutletStructureElementManager)
 						pumpUpstreamNodeId = NetworkInput.PondOutletStructureElementInput().Physical_UpstreamPondID(pumpUpstreamNodeId);
 					else if (this.NetworkInput.DomainDataSet.DomainElementTypeID(pumpUpstreamNodeId) ==
-							 (Int32)DomainElementType.HeadwallNodeObject)
+							 (Int32)DomainElementType.Headwall)
 					{
-						IDomainElementManager headwallNodeManager = this.NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNodeObject);
+						IDomainElementManager headwallNodeManager = this.NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
 						IField upstreamPondIDField = headwallNodeManager.DomainElementField("Physical_UpstreamPondID",
 							"Physical");
 						Object upPondIDObject = upstreamPondIDField.GetValue(pumpUpstreamNodeId);

@@ -70,21 +70,21 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		}
 
 		/// <summary>
-		/// Only the Design and geometry alternatives are read. Values stored in other alternatives
+		/// Only the physical and active topology alternatives are read. Values stored in other alternatives
 		/// are not loaded into these dictionaries.
 		/// </summary>
 		protected override HmIDCollection GetAlternativeTypeIDsToRead( IDomainDataSet domainDataSet, int elementTypeId ) {
 			HmIDCollection alternativeTypesToRead = new HmIDCollection();
-			alternativeTypesToRead.Add((int)AlternativeType.DesignAlternative);
-			alternativeTypesToRead.Add( (int)AlternativeType.HmiDataSetGeometryAlternative );
+			alternativeTypesToRead.Add((int)AlternativeType.PhysicalAlternative);
+			alternativeTypesToRead.Add( (int)AlternativeType.HMIActiveTopologyAlternative );
 			return alternativeTypesToRead;
 		}
 		/// <summary>
-		/// For Design, only the two length fields are requested. Any other alternative falls back
+		/// For Physical, only the two length fields are requested. Any other alternative falls back
 		/// to the base field list.
 		/// </summary>
 		protected override string[] GetFieldNamesToReadForAlternativeType( IDomainDataSet domainDataSet, int elementTypeId, int alternativeType ) {
-			if ( alternativeType == (int)AlternativeType.DesignAlternative ) {
+			if ( alternativeType == (int)AlternativeType.PhysicalAlternative ) {
 				return new string[]{"Physical_UserDefinedLength","Physical_IsUserDefinedLength"};
 			} else {
 				return base.GetFieldNamesToReadForAlternativeType( domainDataSet, elementTypeId, alternativeType );

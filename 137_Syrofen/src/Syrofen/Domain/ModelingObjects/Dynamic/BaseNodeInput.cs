@@ -50,14 +50,14 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic {
 
 		protected override HmIDCollection GetAlternativeTypeIDsToRead( IDomainDataSet domainDataSet, int elementTypeId ) {
 			HmIDCollection alternativeTypesToRead = new HmIDCollection();
-			alternativeTypesToRead.Add((int)AlternativeType.DesignAlternative);
-			alternativeTypesToRead.Add( (int)AlternativeType.HmiDataSetGeometryAlternative );
+			alternativeTypesToRead.Add((int)AlternativeType.PhysicalAlternative);
+			alternativeTypesToRead.Add( (int)AlternativeType.HMIActiveTopologyAlternative );
 			return alternativeTypesToRead;
 		}
 		protected override string[] GetFieldNamesToReadForAlternativeType( IDomainDataSet domainDataSet, int elementTypeId, int alternativeType ) {
-			// For Design, only the ground elevation is requested. The active flag is loaded
+			// For Physical, only the ground elevation is requested. The active flag is loaded
 			// through the base field list for the other alternative.
-			if ( alternativeType == (int)AlternativeType.DesignAlternative ) {
+			if ( alternativeType == (int)AlternativeType.PhysicalAlternative ) {
 				return new string[]{"Physical_GroundElevation"};
 			} else {
 				return base.GetFieldNamesToReadForAlternativeType( domainDataSet, elementTypeId, alternativeType );
