@@ -368,7 +368,6 @@ namespace Syrofen.Domain
         StormWaterQualityStorageBasin = 76036,
         CatalogConduit = 76037,
         NetCustomNodeObject = 76038,
-        ComplexPumpStationNodeObject = 76040,
         DerivedLinkResultObject = 76041,
         BifurcationStructure = 76042,
         JunctionNode = 76043,

@@ -381,7 +381,7 @@ namespace Syrofen.Calculations.Dynamic
                 IsValid = false;
                 throw new ValidationException(TextManager.Current[userNotification.MessageKey]);
             }
-            else if (parsingResult == ParsingResultTypeEnum.NoError)
+            else if (parsingResult == ParsingResultTypeEnum.CorrectParsing)
             {
                 ValidateConduitUpstreamDownstremSizes(domainInput, supportInput, amanagerUserNotifications, fldNetworkParser);
                 ValidatePressurePipeSplits(domainInput, amanagerUserNotifications, fldNetworkParser);
@@ -714,7 +714,7 @@ namespace Syrofen.Calculations.Dynamic
             {
                 switch (domainInput.ConduitElementInput().ConduitType(linkId))
                 {
-                    case ConduitTypeEnum.Custom:
+                    case ConduitTypeEnum.UserDefined:
                         return GetUserDefinedConduitShape(domainInput, supportInput, linkId, elementIdTypeTable, ref rise);
                     case ConduitTypeEnum.CatalogConduit:
                         {

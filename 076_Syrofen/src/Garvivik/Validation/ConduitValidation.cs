@@ -264,7 +264,7 @@ namespace Syrofen.Garvivik.Validation
             ConduitTypeEnum conduitType=NetworkInput.ConduitElementInput().ConduitType(ID);
             
 
-            if (conduitType==ConduitTypeEnum.CatalogPipeType)
+            if (conduitType==ConduitTypeEnum.CatalogConduit)
             {
                 int conduitTypeCatalogPipeID = NetworkInput.ConduitElementInput().CatalogPipeType_CatalogPipeID(ID);
 
@@ -279,7 +279,7 @@ namespace Syrofen.Garvivik.Validation
                     ValidateCatalogPipe(conduitTypeCatalogPipeID, classSize);
                 return true;
             }
-            if (conduitType==ConduitTypeEnum.LocalPipeType)
+            if (conduitType==ConduitTypeEnum.UserDefined)
             {
                 ValidateLocalPipe();
                 return true;
@@ -1125,7 +1125,7 @@ namespace Syrofen.Garvivik.Validation
         /// </summary>
         void ValidateConduitManningNumbers(IList userNotificationList)
         {
-            if (ConduitElement.ConduitType == ConduitTypeEnum.LocalPipeType)
+            if (ConduitElement.ConduitType == ConduitTypeEnum.UserDefined)
             {
                 switch (ConduitElement.RoughnessType)
                 {
@@ -1426,7 +1426,7 @@ namespace Syrofen.Garvivik.Validation
             bool isPossibleCulvert = false;
             switch (ConduitElement.ConduitType)
             {
-                case ConduitTypeEnum.LocalPipeType:
+                case ConduitTypeEnum.UserDefined:
                     if (ConduitElement.ConduitShape == ConduitShapeEnum.CircularConduitType)
                     {
                         isPossibleCulvert = ConduitElement.isCulvert;
@@ -1436,7 +1436,7 @@ namespace Syrofen.Garvivik.Validation
                         isPossibleCulvert = ConduitElement.isCulvert;
                     }
                     break;
-                case ConduitTypeEnum.CatalogPipeType:
+                case ConduitTypeEnum.CatalogConduit:
                     Syrofen.Domain.ModelingObjects.Dynamic.ConduitTypeObject_CatalogConduitType conduitTypeObj = (Syrofen.Domain.ModelingObjects.Dynamic.ConduitTypeObject_CatalogConduitType)ConduitTypeObject;
                     if (ConduitElement.isCulvert)
                     {

@@ -571,7 +571,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             ConduitTypeEnum csType = networkinput.ConduitElementInput().ConduitType(conduitId);
             switch (csType)
             {
-                case ConduitTypeEnum.ConduitCircular:
+                case ConduitTypeEnum.UserDefined:
                 {
                         return GetUserDefinedConduit(conduitId);
                 }

@@ -230,7 +230,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator {
 			}
 
 			// if not a Catalog Pipe
-			if( NetworkInput.ConduitElementInput().ConduitType( linkId ) != ConduitTypeEnum.CatalogPipe ) {
+			if( NetworkInput.ConduitElementInput().ConduitType( linkId ) != ConduitTypeEnum.CatalogConduit ) {
 				double entranceLoss;
 				double exitLoss;
 				RoughnessTypeEnum roughnessType = NetworkInput.ConduitElementInput().RoughnessType( linkId );

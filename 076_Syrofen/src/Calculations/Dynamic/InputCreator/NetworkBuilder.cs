@@ -322,11 +322,11 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 			//Build Complex Pump Station Nodes.
 			IDomainElementManager complexPumpStationManager =
-				networkinput.DomainDataSet.DomainElementManager((int)DomainElementType.ComplexPumpStationNodeObject);
+				networkinput.DomainDataSet.DomainElementManager((int)DomainElementType.PumpStationElementManager);
 			IField isActiveField = complexPumpStationManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
 			IField xCoordinateField = complexPumpStationManager.DomainElementField("HMIGeometryXCoordinate", "HmiDataSetGeometry");
 			IField yCoordinateField = complexPumpStationManager.DomainElementField("HMIGeometryYCoordinate", "HmiDataSetGeometry");
-			HmIDCollection complexPumpStationIds = networkinput.DomainDataSet.DomainElementManager((int)DomainElementType.ComplexPumpStationNodeObject).ElementIDs();
+			HmIDCollection complexPumpStationIds = networkinput.DomainDataSet.DomainElementManager((int)DomainElementType.PumpStationElementManager).ElementIDs();
 			for (int i = 0; i < complexPumpStationIds.Count; i++)
 			{
 				int pumpId = complexPumpStationIds[i];
@@ -822,7 +822,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				fldNet = null;
 				localNetworkParser = null;
 				if (result)
-					return DWNetworkParserBuilder.ParsingResultTypeEnum.Successful;
+					return DWNetworkParserBuilder.ParsingResultTypeEnum.CorrectParsing;
 				return DWNetworkParserBuilder.ParsingResultTypeEnum.NetworkParseFailed;
 			}
 			catch (ValidationException)
