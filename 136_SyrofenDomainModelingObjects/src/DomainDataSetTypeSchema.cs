@@ -15,9 +15,11 @@ namespace Syrofen.Domain.ModelingObjects
 	///   standard Name                  a standard alternative type (geometry and topology of the elements)
 	///   element Name Id Shape [Parent] a domain element type, under its parent element type if one is named
 	///   support Name Id                a support element type
-	///   engine Name [assembly=A class=C]
+	///   engine Name [assembly=A class=C] [subs=E,...]
 	///                                  a numerical engine type, calculated by class C of assembly A if
-	///                                  named; the first engine of the table is the main one
+	///                                  named; the first engine of the table is the main one; with subs,
+	///                                  a composite of the engines named (this one among them), the
+	///                                  first of them active
 	///   alternative Name Id            an alternative type
 	///   result Name Engine             a result record type, whose fields the engine (named above) calculates
 	///   dataset Name DataType [options] a field of the data set itself
@@ -102,6 +104,16 @@ namespace Syrofen.Domain.ModelingObjects
 								else if (parts[i].StartsWith("class="))
 								{
 									engineType.CalculationClassName = parts[i].Substring("class=".Length);
+								}
+								else if (parts[i].StartsWith("subs="))
+								{
+									string[] names = parts[i].Substring("subs=".Length).Split(',');
+									INumericalEngineType[] subs = new INumericalEngineType[names.Length];
+									for (int n = 0; n < names.Length; n++)
+									{
+										subs[n] = domainDataSetType.NumericalEngineType(names[n]);
+									}
+									engineType.MakeComposite(subs, subs[0]);
 								}
 							}
 							if (!hasMainEngine)

@@ -96,7 +96,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
                     // Any edge that is not a conduit is treated as a channel; no other link type
                     // is expected in a branch.
-                    if (this.InputData.GetDomainElementType(edgeId) == DomainElementType.DETYPE_CONDUIT)
+                    if (this.InputData.GetDomainElementType(edgeId) == DomainElementType.ConduitElementManager)
                     {
                         // A virtual conduit is processed even without a start or stop structure,
                         // because its structure is written as the virtual conduit position.
@@ -150,7 +150,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 {
                     int edgeId = loop.GetEdgeID(j);
 
-                    if (this.InputData.GetDomainElementType(edgeId) == DomainElementType.DETYPE_CONDUIT)
+                    if (this.InputData.GetDomainElementType(edgeId) == DomainElementType.ConduitElementManager)
                     {
                         if (!(this.NetworkInput.ConduitElementInput().Physical_HasStartControlStructure(edgeId)
                           || this.NetworkInput.ConduitElementInput().Physical_HasStopControlStructure(edgeId)
@@ -210,13 +210,13 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 isStartNode = InputData.ConduitControlStructureData.CheckIfNodeIsConduitStartNode(conduitId, nodeId);
 
             DomainElementType nodeType = this.InputData.GetDomainElementType(nodeId);
-            bool isOutfallType = nodeType == DomainElementType.DETYPE_OUTFALL;
+            bool isOutfallType = nodeType == DomainElementType.OutfallElementManager;
             // An external or sealed headwall is handled like an outfall, so no control structure
             // is allowed next to it.
-            if (!isOutfallType && nodeType == DomainElementType.DETYPE_HEADWALL)
+            if (!isOutfallType && nodeType == DomainElementType.Headwall)
             {
                 // for headwall, external node use outfall validation & no control
-                int headwallType = (int)this.InputData.DomainDataSet.DomainElementManager((int)DomainElementType.DETYPE_HEADWALL).
+                int headwallType = (int)this.InputData.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).
                    ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults").GetValue(nodeId);
                 isOutfallType = headwallType == (int)HeadWallBoundaryTypeEnum.EXTERNAL_HEADWALL || headwallType == (int)HeadWallBoundaryTypeEnum.SEALED;
             }
@@ -235,7 +235,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 }
 
                 int structID = this.NetworkInput.ConduitElementInput().Physical_StartControlStructureID(conduitId);
-                WriteWeirOrOrificeDataInLinkControlStructure(structID, DomainElementType.DETYPE_CONDUIT, conduitId, nodeId, isFirstNodeInLoop, isWeir, isUpstreamNode);
+                WriteWeirOrOrificeDataInLinkControlStructure(structID, DomainElementType.ConduitElementManager, conduitId, nodeId, isFirstNodeInLoop, isWeir, isUpstreamNode);
             }
             else if (!isStartNode && NetworkInput.ConduitElementInput().Physical_HasStopControlStructure(conduitId))
             {
@@ -263,7 +263,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     }
                 }
 
-                WriteWeirOrOrificeDataInLinkControlStructure(structID, DomainElementType.DETYPE_CONDUIT, conduitId, nodeId, isFirstNodeInLoop, isWeir, isUpstreamNode);
+                WriteWeirOrOrificeDataInLinkControlStructure(structID, DomainElementType.ConduitElementManager, conduitId, nodeId, isFirstNodeInLoop, isWeir, isUpstreamNode);
             }
         }
 
@@ -282,11 +282,11 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             bool isStartNode = InputData.ChannelControlStructureData.CheckIfNodeIsChannelStartNode(channelId, nodeId);
 
             DomainElementType nodeType = this.InputData.GetDomainElementType(nodeId);
-            bool isOutfallType = nodeType == DomainElementType.DETYPE_OUTFALL;
-            if (!isOutfallType && nodeType == DomainElementType.DETYPE_HEADWALL)
+            bool isOutfallType = nodeType == DomainElementType.OutfallElementManager;
+            if (!isOutfallType && nodeType == DomainElementType.Headwall)
             {
                 // for headwall, external node use outfall validation & no control
-                int headwallType = (int)this.InputData.DomainDataSet.DomainElementManager((int)DomainElementType.DETYPE_HEADWALL).
+                int headwallType = (int)this.InputData.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).
                    ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults").GetValue(nodeId);
                 isOutfallType = headwallType == (int)HeadWallBoundaryTypeEnum.EXTERNAL_HEADWALL || headwallType == (int)HeadWallBoundaryTypeEnum.SEALED;
             }
@@ -301,7 +301,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 }
 
                 int structID = this.NetworkInput.ChannelElementInput().Physical_StartControlStructureID(channelId);
-                WriteWeirOrOrificeDataInLinkControlStructure(structID, DomainElementType.DETYPE_CANAL, channelId, nodeId, isFirstNodeInLoop, isWeir, isUpstreamNode);
+                WriteWeirOrOrificeDataInLinkControlStructure(structID, DomainElementType.ChannelElementManager, channelId, nodeId, isFirstNodeInLoop, isWeir, isUpstreamNode);
             }
             else if (!isStartNode && NetworkInput.ChannelElementInput().Physical_HasStopControlStructure(channelId))
             {
@@ -313,7 +313,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 }
 
                 int structID = this.NetworkInput.ChannelElementInput().Physical_StopControlStructure(channelId);
-                WriteWeirOrOrificeDataInLinkControlStructure(structID, DomainElementType.DETYPE_CANAL, channelId, nodeId, isFirstNodeInLoop, isWeir, isUpstreamNode);
+                WriteWeirOrOrificeDataInLinkControlStructure(structID, DomainElementType.ChannelElementManager, channelId, nodeId, isFirstNodeInLoop, isWeir, isUpstreamNode);
             }
         }
 
@@ -397,7 +397,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
         {
             // The virtual conduit position applies only at the upstream node; any other call falls
             // through to start or stop.
-            if (linkType == DomainElementType.DETYPE_CONDUIT &&
+            if (linkType == DomainElementType.ConduitElementManager &&
                 this.NetworkInput.ConduitElementInput().ConduitShape(linkId) == ConduitShapeEnum.TYPE_VIRTUAL &&
                 isUpstreamNode)
                 return StructurePositions.VirtualConduit;
@@ -801,7 +801,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
         private double GetLinkInvertAtNode(DomainElementType linkType, int linkId, int nodeId, StructurePositions position)
         {
             double controlStageId;
-            if (linkType == DomainElementType.DETYPE_CONDUIT)
+            if (linkType == DomainElementType.ConduitElementManager)
             {
                 if (position == StructurePositions.VirtualConduit)
                     controlStageId = GetVirtualConduitHigherInvert(linkId);

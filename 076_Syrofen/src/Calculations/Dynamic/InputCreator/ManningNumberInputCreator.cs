@@ -61,10 +61,10 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             // link writer returns.
             switch (InputData.GetDomainElementType(linkId))
             {
-                case DomainElementType.DETYPE_CONDUIT:
+                case DomainElementType.ConduitElementManager:
                     return WriteConduitManningTypeOrData(linkId, onlyWriteType);
 
-                case DomainElementType.DETYPE_CANAL:
+                case DomainElementType.ChannelElementManager:
                     return WriteChannelManningTypeOrData(upStreamNodeId, linkId, downStreamNodeId,onlyWriteType);
             }
 
