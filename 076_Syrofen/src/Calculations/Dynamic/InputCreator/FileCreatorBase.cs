@@ -306,7 +306,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				
 				// Pond outlet EQTs are calculated only for a parsed network that has at least one
 				// conduit or channel linked to a composite outlet structure.
-				if (parsingResultType == ParsingResultTypeEnum.ParsingResultSuccessful)
+				if (parsingResultType == ParsingResultTypeEnum.CorrectParsing)
 				{
 					if (this.InputData.ConduitChannelIdCompositeOutletStructureIdTable.Count > 0)
 						CalculatePondOutletStructureEQTs();

@@ -740,7 +740,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             {
                 // A constant area becomes a flat two-point curve from 0 to 100, giving the same
                 // area over that whole range.
-                case SurfaceStorageTypeEnum.ConstantArea:
+                case SurfaceStorageTypeEnum.SurfaceConstantAreaType:
                     elevations = new double[2];
                     areas = new double[2];
                     double constantArea = NetworkInput.GravityStructureInput().SurfaceConstantAreaType_SurfaceConstantArea( manholeNodeId );
@@ -756,7 +756,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 // This curve is indexed by depth, not elevation. The depths are returned in the
                 // elevations output, so callers have to treat them as depths relative to the
                 // manhole.
-                case SurfaceStorageTypeEnum.SurfaceDepthAreaCurve:
+                case SurfaceStorageTypeEnum.SurfaceDepthAreaType:
                     ManholeElement manEle = NetworkInput.DomainDataSet.ManholeElementManager.Element( manholeNodeId ) as ManholeElement;
 
                     ICollectionFieldListManager cflm = manEle.SurfaceDepthAreaList;

@@ -1,0 +1,112 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using Syrofen.Calculations.Dynamic.InputCreator;
+using Syrofen.Domain;
+using Syrofen.Domain.ModelingObjects.Dynamic;
+using Syrofen.DWNetworkParserBuilder;
+using Syrofen.Support.Support;
+using Xunit;
+
+namespace Syrofen.Calculations.Dynamic.Tests
+{
+    /// <summary>
+    /// The solver input's first step on a small dynamic storm model (two manholes, a conduit, and a
+    /// conduit on to an outfall, made through 137's data source as the program makes a model): the
+    /// file creator checks the model and builds the network that the input file's sections are
+    /// written from.
+    /// </summary>
+    public class ModelInputFileTests
+    {
+        [Fact]
+        public void NetworkOfAModelHoldsItsNodesAndConduits()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "076-input-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            GarvivikDataSource source = new GarvivikDataSource();
+            try
+            {
+                source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
+                source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(folder, "model.sqlite"));
+                source.Create();
+                source.Open();
+                source.BeginSchemaEdit();
+                source.AddDomainDataSetType(source.ExpectedDomainDataSetTypeName);
+                source.EndSchemaEdit();
+                DynamicDomainDataSet dataSet = source.DynamicDomainDataSet;
+
+                int up = AddNode(dataSet, DomainElementType.ManholeElementManager, 0, 101.0);
+                int down = AddNode(dataSet, DomainElementType.ManholeElementManager, 100, 100.0);
+                int outfall = AddNode(dataSet, DomainElementType.OutfallElementManager, 200, 99.0);
+                int conduit = AddConduit(dataSet, up, down, 0, 100, 101.0, 100.0);
+                int outlet = AddConduit(dataSet, down, outfall, 100, 200, 100.0, 99.0);
+
+                string inputFileName = Path.Combine(folder, "model.dat");
+                DomainNetworkElementInput networkInput = new DomainNetworkElementInput(dataSet);
+                SupportElementElementInput supportInput = new SupportElementElementInput(dataSet);
+                string engineName = DynamicDomainHelper.GetCalcOptionEngineName(dataSet);
+                IScenario scenario = (IScenario)dataSet.ScenarioManager.Element(dataSet.ScenarioManager.ActiveScenarioID);
+                ICalculationOptions options = (ICalculationOptions)dataSet.ScenarioManager.CalculationOptionsManager(engineName)
+                    .Element(scenario.CalculationOptionsID(engineName));
+
+                List<int> nodes = new List<int>();
+                List<int> links = new List<int>();
+                using (FileCreator creator = new FileCreator(inputFileName, false, null, new ArrayList(), new Hashtable(), null, null))
+                {
+                    creator.CreateStatusForm(inputFileName);
+                    IHFLDNetworkParser parser;
+                    Assert.Equal(ParsingResultTypeEnum.CorrectParsing,
+                        creator.GetNetworkParser(networkInput, supportInput, null, options, out parser));
+                    Assert.Empty(creator.UserNotificationList);
+                    for (int b = 0; b < parser.NumberOfBranches; b++)
+                    {
+                        IHBranch branch = parser.GetBranch(b);
+                        for (int n = 0; n < branch.NumberOfNodes; n++)
+                            nodes.Add(branch.GetNodeID(n));
+                        for (int e = 0; e < branch.NumberOfEdges; e++)
+                            links.Add(branch.GetEdgeID(e));
+                    }
+                    creator.CloseStatus();
+                }
+                Assert.Equal(new[] { up, down, outfall }, nodes.ToArray());
+                Assert.Equal(new[] { conduit, outlet }, links.ToArray());
+            }
+            finally
+            {
+                if (source.IsOpen())
+                    source.Close();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        private static int AddNode(IDomainDataSet dataSet, DomainElementType type, double x, double invert)
+        {
+            int id = dataSet.DomainElementManager((int)type).Add();
+            Set(dataSet, type, "HmiDataSetGeometry", "HMIGeometry", id, new GeometryPoint(x, 0));
+            Set(dataSet, type, "HMIActiveTopology", "HMIActiveTopologyIsActive", id, true);
+            Set(dataSet, type, "Physical", "Physical_InvertElevation", id, invert);
+            Set(dataSet, type, "Physical", "Physical_GroundElevation", id, invert + 3.0);
+            return id;
+        }
+
+        private static int AddConduit(IDomainDataSet dataSet, int start, int stop, double startX, double stopX, double upInvert, double downInvert)
+        {
+            DomainElementType type = DomainElementType.ConduitElementManager;
+            int id = dataSet.DomainElementManager((int)type).Add();
+            Set(dataSet, type, "HmiDataSetGeometry", "HMIGeometry", id, new[] { new GeometryPoint(startX, 0), new GeometryPoint(stopX, 0) });
+            Set(dataSet, type, "HMIActiveTopology", "HMIActiveTopologyIsActive", id, true);
+            Set(dataSet, type, "HMIDataSetTopology", "HMITopologyStartNodeID", id, start);
+            Set(dataSet, type, "HMIDataSetTopology", "HMITopologyStopNodeID", id, stop);
+            Set(dataSet, type, "Physical", "ConduitDiameter", id, 1.5);
+            Set(dataSet, type, "Physical", "Physical_UpstreamInvert", id, upInvert);
+            Set(dataSet, type, "Physical", "Physical_DownstreamInvert", id, downInvert);
+            return id;
+        }
+
+        private static void Set(IDomainDataSet dataSet, DomainElementType type, string alternative, string field, int id, object value)
+        {
+            ((IEditField)dataSet.DomainElementManager((int)type).DomainElementField(field, alternative)).SetValue(id, value);
+        }
+    }
+}
