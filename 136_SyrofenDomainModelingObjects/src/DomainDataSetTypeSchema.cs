@@ -17,7 +17,8 @@ namespace Syrofen.Domain.ModelingObjects
 	///   support Name Id                a support element type
 	///   engine Name [assembly=A class=C] [subs=E,...]
 	///                                  a numerical engine type, calculated by class C of assembly A if
-	///                                  named; the first engine of the table is the main one; with subs,
+	///                                  named; the first engine of the table is the main one (unless one
+	///                                  is set already); with subs,
 	///                                  a composite of the engines named (this one among them), the
 	///                                  first of them active
 	///   alternative Name Id            an alternative type
@@ -46,7 +47,8 @@ namespace Syrofen.Domain.ModelingObjects
 			object owner = null;
 			// The engine that calculates the fields of the result record type being read.
 			INumericalEngineType resultEngine = null;
-			bool hasMainEngine = false;
+			// A table read after another (a product's engine, then the types) keeps the main engine it set.
+			bool hasMainEngine = !string.IsNullOrEmpty(domainDataSetType.GetMainNumericalEngineTypeName());
 			// The collection field that the lines of each indent level add their fields to (level 1
 			// adds to the owner type).
 			IFieldType[] collections = new IFieldType[4];
