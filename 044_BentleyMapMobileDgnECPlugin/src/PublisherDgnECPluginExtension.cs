@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Bentley.DGNECPlugin;
+using Bentley.DgnECPlugin;
 using Bentley.ECSystem.Extensibility;
 using Bentley.Geospatial.XfmDgnECPlugin;
 

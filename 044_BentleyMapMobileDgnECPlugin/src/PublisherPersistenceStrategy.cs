@@ -20,14 +20,14 @@ using System.IO;
 
 namespace Bentley.Map.Mobile.DgnECPlugin
 {
-    public partial class PublisherPersistenceStrategy : Bentley.Geospatial.XfmDgnECPlugin.XfmPersistenceStrategy, IPublishingSupport
+    public partial class PublisherPersistenceStrategy : XfmPersistenceStrategy, IPublishingSupport
     {
         /// <summary>
         /// Order matters: the raster preference is saved and the flags are read, then the supported
         /// schema must be found among the base class's schemas before custom attributes are added.
         /// Throws MapPublisherException if that schema is not handled.
         /// </summary>
-        public unsafe PublisherPersistenceStrategy(Bentley.DGNECPlugin.DgnRepositoryConnection connection) : base(connection)
+        public unsafe PublisherPersistenceStrategy(Bentley.DgnECPlugin.DgnRepositoryConnection connection) : base(connection)
         {
             *((int*) NativeMethods.mdlRasterUserprefs_get() + 565) = 2 ;
             // Persists the value just written at a fixed int offset into the native raster
@@ -97,7 +97,7 @@ namespace Bentley.Map.Mobile.DgnECPlugin
             Exception ex2, ex1 = null, ex = null;
             String outputFileDirectory = null;
 
-            info2 = PublishAPI.ActivePublishingInfo.Instance.Info.PublishingInfo;
+            info2 = Bentley.Map.Mobile.Publisher.PublishAPI.ActivePublishingInfo.Instance.Info.PublishingInfo;
             outputFile2 = info2.OutputFile;
 
             try

@@ -1,5 +1,6 @@
 // Stand-in for the maker's DGN EC plug-in: the persistence names and connection options of the DGN
-// plug-in, the location helper, and the DGN side of an open connection (Utils), as 041 calls them.
+// plug-in, the location helper, and the DGN side of an open connection (Utils), as 041 calls them;
+// the instance ids of 044's persistence strategy.
 using Bentley.DgnECPlugin;
 using Bentley.ECSystem.Repository;
 
@@ -10,6 +11,16 @@ namespace Bentley.ECPlugin.Persistence
         public const string PluginID = "Bentley.DgnECPlugin";
         public const string ConnectionExtendedParameterKey_DgnModelRefP_as_IntPtr = "DgnModelRefP_as_IntPtr";
         public const string ConnectionLocation_DgnModelRefP_as_IntPtr = "DgnModelRefP_as_IntPtr";
+
+        /// <summary>
+        /// The id of an instance a strategy keeps on an element: the model's file name, the element
+        /// and the strategy's local key ("file:element:key"), so an element's instances under one key share it.
+        /// </summary>
+        public static string CreateInstanceId(DgnRepositoryConnection connection, DgnModelRef model, long elementRef, string localKey)
+        {
+            string fileName = model == null ? string.Empty : System.IO.Path.GetFileName(model.FileName);
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}:{1}:{2}", fileName, elementRef, localKey);
+        }
     }
 
     public enum DiscoverComponentTypesOptions

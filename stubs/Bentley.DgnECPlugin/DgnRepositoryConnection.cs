@@ -45,6 +45,11 @@ namespace Bentley.DgnECPlugin
             m_fileName = fileName;
         }
 
+        internal string FileName
+        {
+            get { return m_fileName; }
+        }
+
         public DgnModel GetDgnModel()
         {
             return new DgnModel((File.GetAttributes(m_fileName) & FileAttributes.ReadOnly) != 0);

@@ -8,7 +8,8 @@ namespace Bentley.ECObjects.Schema
 {
     public interface IECSchema : IExtensibleMetadata, Bentley.Collections.IExtendable, IEnumerable<IECClass>
     {
-        string Name { get; }
+        string Name { get; set; }
+        string DisplayLabel { get; set; }
         string NamespacePrefix { get; set; }
 
         /// <summary>The schemas this one refers to (a schema here refers to none).</summary>
@@ -21,6 +22,7 @@ namespace Bentley.ECObjects.Schema
         IECClass this[string className] { get; }
         IECClass[] GetClasses();
         IECClass[] GetDomainClasses();
+        IECClass[] GetCustomAttributeClasses();
         bool RemoveClass(IECClass ecClass);
 
         /// <summary>The class of that name, looked up as the search type says; null when none.</summary>
@@ -59,6 +61,9 @@ namespace Bentley.ECObjects.Schema
 
         /// <summary>Whether this class is that class or derives from it.</summary>
         bool Is(IECClass ecClass);
+
+        /// <summary>The classes of the class's schema that name it as their base class.</summary>
+        IECClass[] GetDerivedClasses();
 
         /// <summary>The class's custom attributes.</summary>
         IList<IECInstance> GetCustomAttributes();

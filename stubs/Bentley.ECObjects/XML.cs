@@ -131,6 +131,12 @@ namespace Bentley.ECObjects.XML
         public void Dispose()
         {
         }
+
+        /// <summary>Ends the writing: what was serialized is flushed to the stream (which stays open).</summary>
+        public void Close()
+        {
+            m_stream.Flush();
+        }
     }
 }
 
