@@ -4,9 +4,11 @@
 using System.Collections.Generic;
 using Bentley.DgnECPlugin;
 using Bentley.DGNECPlugin;
+using Bentley.ECSystem.Extensibility;
 
 namespace Bentley.Geospatial.XfmDgnECPlugin
 {
+    [ECExtension]
     public class XfmDgnECPluginExtension : DgnECPluginExtension
     {
         public override IEnumerable<PersistenceStrategy> GetPersistenceStrategies(DgnRepositoryConnection repositoryConnection)

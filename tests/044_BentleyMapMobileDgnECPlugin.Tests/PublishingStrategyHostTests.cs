@@ -81,6 +81,10 @@ namespace Bentley.Map.Mobile.DgnECPlugin.Tests
                 Assert.True(schema.GetClass("ClassPriority").Contains("Description"));   // the standard schema's class
                 Assert.Equal(true, published["Depth"].GetCustomAttributes("Searchable")["IsSearchable"].NativeValue);
                 Assert.Null(xfmSchema.GetClass("Manhole").GetCustomAttributes("ClassPriority"));   // the host's schema is left alone
+
+                // Once the host has loaded its own XFM plug-in, the publisher offers no strategy beside it.
+                ExtensionDirectory.AddAssembly(typeof(Bentley.Geospatial.XfmDgnECPlugin.XfmDgnECPluginExtension).Assembly);
+                Assert.Empty(new PublisherDgnECPluginExtension().GetPersistenceStrategies(connection));
             }
             finally
             {
