@@ -13,6 +13,7 @@ namespace Syrofen.Domain.ModelingObjects
 	/// The types of a new data set type, as a product's schema table (a text file embedded in the
 	/// product's assembly) lists them, one a line:
 	///   standard Name                  a standard alternative type (geometry and topology of the elements)
+	///   result Name Engine             a result record type of the numerical engine Engine
 	///   element Name Id Shape [Parent] a domain element type, under its parent element type if one is named
 	///   support Name Id                a support element type
 	///   engine Name [assembly=A class=C]
@@ -23,6 +24,9 @@ namespace Syrofen.Domain.ModelingObjects
 	/// Each level of indent is four spaces. The lines indented under an alternative type are its fields:
 	///   Name DataType [default=v] [unit=UnitIndex] [format=Formatter] [members=Name:value,...] [ref=ElementType] : ElementType ...
 	///   system Name DataType [options]   (a field of the alternative itself)
+	/// the lines indented under a result record type its result fields ("Name DataType [options] :
+	/// ElementType ..."), those under a standard alternative type named again as "alternative Name"
+	/// fields it gets beside its standard ones,
 	/// the lines indented under a support element type its fields, and those under an engine its
 	/// calculation options ("Name DataType [options]"). The lines indented one level deeper under a
 	/// Collection field are the fields of each of its rows; a support type's collection may hold
@@ -41,6 +45,8 @@ namespace Syrofen.Domain.ModelingObjects
 		{
 			object owner = null;
 			bool hasMainEngine = false;
+			// The engine of the result record type whose fields are being added.
+			INumericalEngineType resultEngine = null;
 			// The collection field that the lines of each indent level add their fields to (level 1
 			// adds to the owner type).
 			IFieldType[] collections = new IFieldType[4];
@@ -64,7 +70,7 @@ namespace Syrofen.Domain.ModelingObjects
 					}
 					if (level > 0)
 					{
-						collections[level] = AddField(domainDataSetType, owner, level > 1 ? collections[level - 1] : null, supportElementFieldTypes, parts);
+						collections[level] = AddField(domainDataSetType, owner, level > 1 ? collections[level - 1] : null, supportElementFieldTypes, parts, resultEngine);
 						continue;
 					}
 
@@ -72,6 +78,10 @@ namespace Syrofen.Domain.ModelingObjects
 					{
 						case "standard":
 							domainDataSetType.AddStandardAlternativeType(parts[1]);
+							break;
+						case "result":
+							owner = domainDataSetType.AddResultRecordType(parts[1]);
+							resultEngine = domainDataSetType.NumericalEngineType(parts[2]);
 							break;
 						case "element":
 							IDomainElementType elementType = domainDataSetType.AddDomainElementType(parts[1],
@@ -109,9 +119,15 @@ namespace Syrofen.Domain.ModelingObjects
 							break;
 						case "dataset":
 							// A field of the data set itself (one value per data set).
-							AddField(domainDataSetType, domainDataSetType, null, supportElementFieldTypes, parts);
+							AddField(domainDataSetType, domainDataSetType, null, supportElementFieldTypes, parts, null);
 							break;
 						case "alternative":
+							if (domainDataSetType.AlternativeTypeExists(parts[1]))
+							{
+								// A standard alternative type, named again for the fields it gets beside its standard ones.
+								owner = domainDataSetType.AlternativeType(parts[1]);
+								break;
+							}
 							IAlternativeType alternativeType = domainDataSetType.AddAlternativeType(parts[1]);
 							((IElementTypeUpdatable)alternativeType).SetId(int.Parse(parts[2], CultureInfo.InvariantCulture));
 							owner = domainDataSetType.AlternativeType(parts[1]);
@@ -130,7 +146,7 @@ namespace Syrofen.Domain.ModelingObjects
 		/// collection field, "Name DataType [options]" adds its field.
 		/// </summary>
 		private static IFieldType AddField(IDomainDataSetType domainDataSetType, object owner, IFieldType collection,
-			ISupportElementFieldTypeDataBroker supportElementFieldTypes, string[] parts)
+			ISupportElementFieldTypeDataBroker supportElementFieldTypes, string[] parts, INumericalEngineType resultEngine)
 		{
 			bool isSystem = parts[0] == "system" || parts[0] == "dataset";
 			int first = isSystem ? 1 : 0;
@@ -150,6 +166,12 @@ namespace Syrofen.Domain.ModelingObjects
 				fieldType = isSystem
 					? (IFieldType)((IAlternativeType)owner).AddSystemRecordFieldType(parts[first], dataType)
 					: ((IAlternativeType)owner).AddFieldType(parts[first], dataType);
+			}
+			else if (owner is IResultRecordType)
+			{
+				// A result field, given by the engine and supported by the element types named.
+				fieldType = ((IResultRecordType)owner).AddFieldType(parts[first], dataType);
+				resultEngine.AddResultFieldType(fieldType.Id);
 			}
 			else if (owner is IDomainDataSetType)
 			{
@@ -210,14 +232,21 @@ namespace Syrofen.Domain.ModelingObjects
 					fieldType.SetEnumeratedTypeMembers(names, values);
 				}
 			}
-			if (dataType != FieldDataType.Collection)
+			if (dataType != FieldDataType.Collection && !(owner is IResultRecordType))
 			{
 				fieldType.DefaultValue(DefaultValue(dataType, defaultValue));
 			}
 
 			for (i++; i < parts.Length; i++)
 			{
-				domainDataSetType.DomainElementType(parts[i]).AddFieldType(fieldType.Id);
+				if (owner is IResultRecordType)
+				{
+					domainDataSetType.DomainElementType(parts[i]).AddResultFieldType(fieldType.Id);
+				}
+				else
+				{
+					domainDataSetType.DomainElementType(parts[i]).AddFieldType(fieldType.Id);
+				}
 			}
 			return fieldType;
 		}
