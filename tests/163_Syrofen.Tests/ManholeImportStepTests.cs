@@ -85,6 +85,8 @@ namespace Syrofen.InRoads.Tests
                         InRoadsManhole manhole = new InRoadsManhole();
                         manhole.SetCurrentRecordset(rs, fields);
                         Assert.True(manhole.Initialize((int)DomainElementType.ManholeElementManager));
+                        // As the importer's PopulateManholes: the element's user-defined data (its table name).
+                        manhole.BuildUDXData(project, "Manholes", (int)DomainElementType.ManholeElementManager);
                         project.ManholeMap.Add(manhole.Name, manhole);
                     }
                 }

@@ -29,7 +29,7 @@ namespace Syrofen.StormSewer.Support.InRoads {
 		protected abstract int DomainElementRefType();
 
 		/// <summary>
-		/// Takes the label and notes fields of the element type that this processor writes; the
+		/// Takes the label, notes and active-topology fields of the element type that this processor writes; the
 		/// processors for each element type add their own fields after this and then set
 		/// Initialized.
 		/// </summary>
@@ -38,6 +38,10 @@ namespace Syrofen.StormSewer.Support.InRoads {
 			NotesField = m_pDataSet.FieldManager.DomainElementField("Notes", DomainElementRefType());
 			AddField("Label", LabelField);
 			AddField("Notes", NotesField);
+			// The importers set each element active through this field (InRoadsDomainElementImporter.SetData)
+			// and the exporters read it.
+			AddField("HMIActiveTopologyIsActive", m_pDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive",
+				(int)AlternativeType.HMIActiveTopologyAlternative, DomainElementRefType()));
 		}
 
 		/// <summary>

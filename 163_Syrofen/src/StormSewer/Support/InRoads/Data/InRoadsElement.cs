@@ -80,6 +80,8 @@ namespace Syrofen.StormSewer.Support.InRoads.Data
         /// </summary>
         public virtual void BuildUDXData(IDomainDataSet domainDataSet, string tableName, int domainElementType, bool create) {
             IAlternativeType alternativeType = BuildAlternatives(domainDataSet, tableName);
+            // The importers' ImportUDXFields write the element's user-defined data in this alternative type.
+            UDXAlternativeID = alternativeType.Id;
             AddTableNameUDX(domainDataSet, alternativeType, tableName, domainElementType, "InRoads", create);
         }
 
