@@ -27,7 +27,9 @@ namespace Syrofen.Domain.ModelingObjects
 	/// Each level of indent is four spaces. The lines indented under an alternative type are its fields:
 	///   Name DataType [default=v] [unit=UnitIndex] [format=Formatter] [members=Name:value,...] [ref=ElementType] : ElementType ...
 	///   system Name DataType [options]   (a field of the alternative itself)
-	/// the lines indented under a result record type its result fields ("Name DataType [options] : ElementType ..."),
+	/// the lines indented under a result record type its result fields ("Name DataType [options] :
+	/// ElementType ..."), those under a standard alternative type named again as "alternative Name"
+	/// fields it gets beside its standard ones,
 	/// the lines indented under a support element type its fields, and those under an engine its
 	/// calculation options ("Name DataType [options]"). The lines indented one level deeper under a
 	/// Collection field are the fields of each of its rows; a support type's collection may hold
@@ -130,6 +132,12 @@ namespace Syrofen.Domain.ModelingObjects
 							AddField(domainDataSetType, domainDataSetType, null, supportElementFieldTypes, parts, null);
 							break;
 						case "alternative":
+							if (domainDataSetType.AlternativeTypeExists(parts[1]))
+							{
+								// A standard alternative type, named again for the fields it gets beside its standard ones.
+								owner = domainDataSetType.AlternativeType(parts[1]);
+								break;
+							}
 							IAlternativeType alternativeType = domainDataSetType.AddAlternativeType(parts[1]);
 							((IElementTypeUpdatable)alternativeType).SetId(int.Parse(parts[2], CultureInfo.InvariantCulture));
 							owner = domainDataSetType.AlternativeType(parts[1]);
@@ -239,7 +247,7 @@ namespace Syrofen.Domain.ModelingObjects
 					fieldType.SetEnumeratedTypeMembers(names, values);
 				}
 			}
-			if (dataType != FieldDataType.Collection)
+			if (dataType != FieldDataType.Collection && !(owner is IResultRecordType))
 			{
 				fieldType.DefaultValue(DefaultValue(dataType, defaultValue));
 			}
