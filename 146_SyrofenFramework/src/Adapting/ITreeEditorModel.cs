@@ -22,6 +22,8 @@ namespace Syrofen.Framework.Adapting
         ForAllNodesToLevel = 20, ForAllNodesToBottom = 21,
         Moved = 22,
         ValueChanged = 23,
+        // A node rebuilt in place (202's storm events tree).
+        Replaced = 24,
     }
 
     public delegate void TreeNodeAddedEventHandler(object aobject, TreeNodeAddedEventArgs e);

@@ -452,9 +452,9 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
                 if (folder != null)
                 {
                     // With no folder, the new entry keeps its default parent in the library.
-                    aengineeringlibrary.Element(newIdftId).ParentID = folder.Id;
+                    ((ITreeElement)aengineeringlibrary.Element(newIdftId)).ParentID = folder.Id;
                 }
-                idft = aengineeringlibrary.Element(newIdftId);
+                idft = (IEngineeringReference)aengineeringlibrary.Element(newIdftId);
 
                 idft.SynchronizeFrom(ekt);
                 // This back-sync must follow the copy into the new library entry. The return below
