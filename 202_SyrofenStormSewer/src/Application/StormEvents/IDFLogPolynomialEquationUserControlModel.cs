@@ -165,7 +165,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 		{
 			// Up to two tables are used. A missing first or second table is passed as null, and
 			// any extra tables are ignored.
-			IReportEditorModelEx uiReportEditorModelEx = new GenericIDFStormEventReportEditorModel(ActiveStormEventGroupID, (int) StormSewer.Domain.SupportElementCategoryType.IDFCurveTable,
+			IReportEditorModelEx uiReportEditorModelEx = new GenericIDFStormEventReportEditorModel(ActiveStormEventGroupID, (int) SupportElementType.StormEventGroup,
 				StormEventGroupManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
 				DomainApplicationModel.ProjectManager.CurrentProject.UndoManager, DomainApplicationModel.ProjectManager.CurrentProject, IDFLogPolynomialEquationManager, ActiveIDFCollection,
 				tables.Length > 0 ? tables [0] : null, tables.Length > 1 ? tables [1] : null);

@@ -166,7 +166,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 			// Reading this property creates the tree view model if it was never shown.
 			if (IDFStormEventsTreeViewControlModel.IDFStormEventsTreeViewEditorModel.IsDirty)
 			{
-				DomainApplicationModel.ProjectManager.CurrentProject.MakeDirty();
+				((ProjectBase)DomainApplicationModel.ProjectManager.CurrentProject).MakeDirty();
 			}
 		}
 
@@ -174,7 +174,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 		{
 			// The window title comes from a text resource. The report name comes from the report
 			// model.
-			return DomainApplicationModel.ReportFormModelFactory.NewGenericReportFormModel(reportModel, reportModel.ReportName, TextManager.Current["StormEventGroupReportFormTitle"]);
+			return ((Syrofen.Framework.Application.DomainApplicationModel)DomainApplicationModel).ReportFormModelFactory.NewGenericReportFormModel(reportModel, reportModel.ReportName, TextManager.Current["StormEventGroupReportFormTitle"]);
 		}
 
 		public void RefreshStormEventGroup(int stormEventGroupID)
@@ -347,7 +347,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 					// Bound to the IDFCurveTable category, the same one StormEventGroupManager
 					// looks up. Once built, it keeps the manager that existed at that time.
 					m_editorModelStormEventGroup = new StormEventGroupEditorModel("StormEventGroupEditorModel",
-						(int)StormSewer.Domain.SupportElementCategoryType.IDFCurveTable,
+						(int)SupportElementType.StormEventGroup,
 						StormEventGroupManager, 
 						DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, 
 						DomainApplicationModel.SupportElementEventChannel, 
@@ -392,7 +392,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 		{
 			get
 			{
-				return DomainApplicationModel.ProjectManager.CurrentProject.DomainDataSet;
+				return ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet;
 			}
 		}
 
@@ -403,7 +403,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 				// Looked up from the current project's data set on every access, unlike the editor
 				// models, which keep the manager they were built with.
 				return DomainDataSet.SupportElementManager((int)
-					StormSewer.Domain.SupportElementCategoryType.IDFCurveTable);
+					SupportElementType.StormEventGroup);
 			}
 		}
 	}

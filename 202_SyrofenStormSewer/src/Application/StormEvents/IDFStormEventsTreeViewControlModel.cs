@@ -95,7 +95,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 			// an empty string on.
 			switch ((SupportElementType)elementType)
 			{
-				case SupportElementType.StormEventsCollection:
+				case SupportElementType.StormEventGroup:
 					engineeringLibraryType = "StormEventGroupLibrary";
 					break;
 			}
@@ -300,7 +300,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
                 return;
             }
 
-            var manager = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventsCollection);
+            var manager = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
 
             var nodeModels = IDFStormEventsTreeViewEditorModel.GetRootTreeNodeModels();
             int groupType = (int)manager.SupportElementField("StormEventGroupType").GetValue(id);
@@ -384,7 +384,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 		{
 			get
 			{
-				return DomainDataSet.SupportElementManager((int)SupportElementType.StormEventsCollection);
+				return DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
 			}
 		}
 

@@ -111,7 +111,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 		public override IReportModel NewReportModel(object graph, params ITableEditorModel[] tables)
 		{
 
-			IReportEditorModelEx reportEditorModel = new GenericIDFStormEventReportEditorModel(ActiveStormEventGroupID, (int)SupportElementType.StormEventsCollection,
+			IReportEditorModelEx reportEditorModel = new GenericIDFStormEventReportEditorModel(ActiveStormEventGroupID, (int)SupportElementType.StormEventGroup,
 				StormEventGroupManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, 
                 DomainApplicationModel.ProjectManager.CurrentProject.UndoManager, (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject, IDFTableEditorModel.ActiveIDFCollection, null,
                 tables.Length > 0 ? tables[0] : null, tables.Length > 1 ? tables[1] : null);
@@ -125,7 +125,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 			((ITableReportSection)librarySynchronizationSection).UseColumnWidthInCharacters = true;
 			reportModel.ReportSections.Add(librarySynchronizationSection);
 
-			IGraphReportSection graphReportSection = new XtraReportGraphSection(Name, reportModel.Label, reportModel, ChartType.XY, (IGraphModel)graph, false);
+			IGraphReportSection graphReportSection = new XtraReportGraphSection(Name, reportModel.Label, reportModel, ChartType.XYLine, (IGraphModel)graph, false);
 
 			// Fixed at 500 by 375, a 4:3 shape, with scaling on.
 			graphReportSection.GraphWidth = 500;
@@ -320,7 +320,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 				ActiveStormEventGroupID, MessageHandler,
                 DomainApplicationModel.ProjectManager.CurrentProject.UndoManager);
 
-			ISupportElementManager stormEventManager = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventsCollection);
+			ISupportElementManager stormEventManager = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
 			var m_fieldStormEventsList = stormEventManager.SupportElementField("StormEventsCollection");
 			ICollectionFieldListManager collection = (ICollectionFieldListManager)m_fieldStormEventsList.GetValue(ActiveStormEventGroupID);
 
@@ -353,7 +353,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 				ActiveStormEventGroupID, MessageHandler,
                 DomainApplicationModel.ProjectManager.CurrentProject.UndoManager);
 
-			ISupportElementManager supportElementManager = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventsCollection);
+			ISupportElementManager supportElementManager = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
 			var stormEventListField = supportElementManager.SupportElementField("StormEventsCollection");
 			ICollectionFieldListManager  collectionFieldListManager = (ICollectionFieldListManager)stormEventListField.GetValue(ActiveStormEventGroupID);
 

@@ -26,7 +26,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 
 		public void MakeDirty()
 		{
-			((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.MakeDirty();
+			((ProjectBase)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).MakeDirty();
 		}
 
 		public override void Commit()
@@ -143,7 +143,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 				Name, 
 				((IEditLabeled) generator).Label, 
 				generator, 
-				ChartType.XYChart, 
+				ChartType.XYLine, 
 				(IGraphModel) graph, 
 				false);
 			graphSection.GraphWidth = 500;
