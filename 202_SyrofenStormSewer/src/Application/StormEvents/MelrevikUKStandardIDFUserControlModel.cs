@@ -280,7 +280,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
                 Name,
                 generator.Label,
                 generator,
-                ChartType.Lines,
+                ChartType.Line,
                 (IGraphModel)graph,
                 false);
 
@@ -305,7 +305,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
         {
             get
             {
-                DisplayUnit durationUnit = DomainApplicationModel.ProjectManager.CurrentProject
+                Unit durationUnit = DomainApplicationModel.ProjectManager.CurrentProject
                     .NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Duration)].DisplayUnit;
 
                 return UnitConversionManager.Current.UnitIndexFor(durationUnit);
@@ -316,7 +316,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
         {
             get
             {
-                DisplayUnit intensityUnit = DomainApplicationModel.ProjectManager.CurrentProject
+                Unit intensityUnit = DomainApplicationModel.ProjectManager.CurrentProject
                     .NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Depth)].DisplayUnit;
 
                 return UnitConversionManager.Current.UnitIndexFor(intensityUnit);
