@@ -323,7 +323,18 @@ namespace Syrofen.Domain.LibraryObjects
         FireFlowType = 21702,
         EnergyCostType = 21703,
         ReliabilityType = 21704,
-        CriticalityType = 21705
+        CriticalityType = 21705,
+        // Named by the water editor form model factory's pattern editor (217) and declared nowhere
+        // else (its demand patterns are the Hydraulic ones); kept well away from the members above.
+        FlowGeneralPattern = 21706,
+        PressureGeneralPattern = 21707,
+        SpecificSourceEnergyUsagePattern = 21708,
+        SpecificSourceCarbonEmissionPattern = 21709,
+        SpecificSourceCostPattern = 21710,
+        EnergyCostPressureEquationPattern = 21711,
+        WaterConservationOrPlantMaintenancePattern = 21712,
+        PatternConversion = 21713,
+        WaterDemandVariationPattern = 21714
     }
 
     public enum PatternFormatEnum

@@ -15,7 +15,6 @@ using Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance;
 using Syrofen.Water.Forms.Application.Components;
 using Syrofen.Water.Forms.Application.Components.Curves;
 using Syrofen.Water.Forms.Application.Components.Curves.PumpDefinitions;
-using Syrofen.Water.Forms.Application.Components.Curves.PumpPerformance;
 using Syrofen.Water.Forms.Application.Components.Patterns;
 using Syrofen.Water.Forms.Application.Components.LogicalControls;
 
@@ -44,7 +43,7 @@ namespace Syrofen.Water.Forms.Application
         /// </summary>
         public override SyrofenFormModel NewMDIDrawingFormModel()
         {
-            return new WaterMDIDrawingFormModel(DomainApplicationModel);
+            throw new System.NotSupportedException("The water drawing form model (WaterMDIDrawingFormModel, whose scenario tooltips name MK, declared nowhere) is not in this build.");
         }
 
         /// <summary>
@@ -73,12 +72,12 @@ namespace Syrofen.Water.Forms.Application
         /// </summary>
         public virtual SyrofenDockingUserControlModel NewTotalizingFlowMeterUserControlModel()
         {
-            return new TotalizingFlowMeterElementDockingControlModel(DomainApplicationModel, FeatureManager);
+            throw new System.NotSupportedException("The totalizing flow meter panel (TotalizingFlowMeterElementDockingControlModel, left out) is not in this build.");
         }
 
         public SyrofenDockingUserControlModel NewHydrantFlowCurveUserControlModel()
         {
-            return new HydrantFlowCurveElementDockingControlModel(DomainApplicationModel, FeatureManager);
+            throw new System.NotSupportedException("The hydrant flow curve panel (HydrantFlowCurveElementDockingControlModel, left out) is not in this build.");
         }
 
         /// <summary>
@@ -87,12 +86,12 @@ namespace Syrofen.Water.Forms.Application
         /// </summary>
         public virtual SyrofenDockingUserControlModel NewSystemHeadCurveUserControlModel()
         {
-            return new SystemHeadCurveElementDockingControlModel(DomainApplicationModel, FeatureManager);
+            throw new System.NotSupportedException("The system head curve panel (SystemHeadCurveElementDockingControlModel, left out) is not in this build.");
         }
 
         public SyrofenDockingUserControlModel NewCombinationPumpCurveUserControlModel()
         {
-            return new CombinationPumpCurvesDockingControlModel(DomainApplicationModel, FeatureManager);
+            throw new System.NotSupportedException("The combination pump curves panel (CombinationPumpCurvesDockingControlModel, left out) is not in this build.");
         }
 
         public PatternEditorFormModel NewPatternEditorFormModel()
@@ -101,7 +100,7 @@ namespace Syrofen.Water.Forms.Application
             // ten pattern categories. Adding the same category twice throws an ArgumentException
             // from Hashtable.Add, so each category must appear once.
             IDictionary patternTypesToSupport = new Hashtable();
-            patternTypesToSupport.Add(PatternCategoryEnum.DemandPattern, null);
+            patternTypesToSupport.Add(PatternCategoryEnum.Hydraulic, null);
             patternTypesToSupport.Add(PatternCategoryEnum.FlowGeneralPattern, null);
             patternTypesToSupport.Add(PatternCategoryEnum.PressureGeneralPattern, null);
             patternTypesToSupport.Add(PatternCategoryEnum.SpecificSourceEnergyUsagePattern, null);
@@ -119,6 +118,7 @@ namespace Syrofen.Water.Forms.Application
             return new UnitDemandEditorFormModel(DomainApplicationModel);
         }
 
+#if PERFORMANCE_STUDY // The performance study (PerformanceStudy and its plot viewer form model, left out) is not in this build.
         public PumpCurvePlotViewerFormModelBase NewPumpPerformancePlotViewerFormModel(
             PerformanceStudy performanceStudy,
             IApplicationModel applicationModel,
@@ -131,6 +131,7 @@ namespace Syrofen.Water.Forms.Application
                 performanceStudy, applicationModel, pumpCurve, plotTimeMode, selectedTimes,
                 aprogressIndicator, CurrentProject);
         }
+#endif
 
         public LogicalControlsEditorFormModel NewLogicalControlEditorFormModel(IProject assignedProject)
         {
@@ -256,6 +257,7 @@ namespace Syrofen.Water.Forms.Application
             return new EnergyPricingFormModel(DomainApplicationModel, NewEnergyPricingListViewControlModel());
         }
 
+#if PUMP_CURVE_PLOT_VIEWER // The pump curve plot viewer form models (CurvePlotViewerFormModelBase, left out) are not in this build.
         /// <summary>
         /// Derived factories supply the plot viewer for a single element, unlike the performance
         /// study viewer above, which is built here for every factory.
@@ -263,6 +265,7 @@ namespace Syrofen.Water.Forms.Application
         public abstract PumpCurvePlotViewerFormModelBase NewPumpCurvePlotViewerFormModel(
             int elementID, IApplicationModel applicationModel, PumpCurve pumpCurve,
             PlotTimeMode plotTimeMode, IDictionary selectedTimes, IProgressIndicator aprogressIndicator);
+#endif
 
         public UnitCarbonEmissionsEditorFormModel NewUnitCarbonEmissionsEditorFormModel()
         {

@@ -21,7 +21,6 @@ using Syrofen.Water.Forms.EditorModel.Components;
 using Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions;
 using Syrofen.Water.Forms.EditorModel.Components.LogicalControls;
 using Syrofen.Water.Forms.EditorModel.Components.Patterns;
-using Syrofen.Water.Forms.EditorModel.Domain;
 using Syrofen.Water.Forms.Application.Analysis.EnergyCosts;
 using Syrofen.Water.Forms.EditorModel;
 using Syrofen.Water.Forms.Support.Components.Curves;
@@ -86,7 +85,7 @@ namespace Syrofen.Water.Forms.Application
 			ITableEditorModel result;
 			switch (atypeDomain)
 			{
-                case DomainElementType.IxtavanPumpStation:
+                case DomainElementType.IdahoPumpStation:
                     result = NewIxtavanPumpStationTableEditorModel();
 				break;
 			default:
@@ -101,11 +100,11 @@ namespace Syrofen.Water.Forms.Application
 		/// </summary>
 		public ITableEditorModel NewCustomerDemandTableEditorModel()
 		{
-			return new DemandNodeCustomerDemandTableEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager(73), ((IProject)CurrentDomainProject).NumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, DomainApplicationModel, (IGraphicalParentFormUIModel)ParentFormUIModel);
+			throw new NotSupportedException("The customer demand tables (src/EditorModel/Domain) are not in this build.");
 		}
 		public ITableEditorModel NewCustomerUnitDemandTableEditorModel()
 		{
-			return new DemandNodeCustomerUnitDemandTableEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager(73), ((IProject)CurrentDomainProject).NumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, DomainApplicationModel, (IGraphicalParentFormUIModel)ParentFormUIModel);
+			throw new NotSupportedException("The customer demand tables (src/EditorModel/Domain) are not in this build.");
 		}
 		/// <summary>
 		/// Dispatches on the raw integer type id; 700 is the only id answered and maps to the
@@ -127,11 +126,11 @@ namespace Syrofen.Water.Forms.Application
 		}
 		public IAlternativeTableEditorModel NewCustomerDemandAlternativeTableEditorModel()
 		{
-			return new DemandNodeCustomerDemandAlternativeTableEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager(73), ((IProject)CurrentDomainProject).NumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, DomainApplicationModel, (IGraphicalParentFormUIModel)ParentFormUIModel);
+			throw new NotSupportedException("The customer demand tables (src/EditorModel/Domain) are not in this build.");
 		}
 		public IAlternativeTableEditorModel NewCustomerUnitDemandAlternativeTableEditorModel()
 		{
-			return new DemandNodeCustomerUnitDemandAlternativeTableEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager(73), ((IProject)CurrentDomainProject).NumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, DomainApplicationModel, (IGraphicalParentFormUIModel)ParentFormUIModel);
+			throw new NotSupportedException("The customer demand tables (src/EditorModel/Domain) are not in this build.");
 		}
 		/// <summary>
 		/// Only IxtavanPumpStation yields a property grid model; the id and project arguments are
@@ -140,7 +139,7 @@ namespace Syrofen.Water.Forms.Application
 		[global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "Agree with FxCop; FIXME. Move each of these into a conversion command.")]
 		public override IReportEditorModel PropertyGridEditorModelFor(DomainElementType atypeElement, int aintId, IProject project)
 		{
-            if (atypeElement == DomainElementType.IxtavanPumpStation)
+            if (atypeElement == DomainElementType.IdahoPumpStation)
             {
                 return NewIxtavanPumpStationPropertyGridEditorModel(aintId);
             }
@@ -154,9 +153,9 @@ namespace Syrofen.Water.Forms.Application
 		public virtual IPropertyGridEditorModel PrototypePropertyGridEditorModelFor(int prototypeElementId, IModelingElementManager prototypeElementManager, int domainElementTypeId, bool allowEdit)
 		{
 			DomainElementType type = (DomainElementType)domainElementTypeId;
-            if (type == DomainElementType.IxtavanPumpStation)
+            if (type == DomainElementType.IdahoPumpStation)
             {
-                return new IxtavanPumpStationPrototypePropertyGridEditorModel(prototypeElementId, prototypeElementManager, ((IProject)CurrentDomainProject).NumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, (IGraphicalParentFormUIModel)ParentFormUIModel);
+                throw new NotSupportedException("The pump station table, alternative and property grid editor models are declared nowhere in this build.");
             }
 			return null;
 		}
@@ -313,27 +312,16 @@ namespace Syrofen.Water.Forms.Application
         /// </summary>
         public IReportEditorModel NewIxtavanPumpStationPropertyGridEditorModel(int id)
         {
-            return new IxtavanPumpStationPropertyGridEditorModel(id,
-                                                     CurrentDomainProject.DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.
-                                                                                                                  IxtavanPumpStation),
-                                                     ((IProject)CurrentDomainProject).NumericPresentationManager,
-                                                     DomainApplicationModel.DomainElementEventChannel,
-                                                     ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, (IGraphicalParentFormUIModel)ParentFormUIModel);
+            throw new NotSupportedException("The pump station table, alternative and property grid editor models are declared nowhere in this build.");
         }
         public ITableEditorModel NewIxtavanPumpStationTableEditorModel()
         {
-            return new IxtavanPumpStationTableEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.IxtavanPumpStation),
-                                                         ((IProject)CurrentDomainProject).NumericPresentationManager,
-                                                         DomainApplicationModel.DomainElementEventChannel,
-                                                         ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, (IGraphicalParentFormUIModel)ParentFormUIModel);
+            throw new NotSupportedException("The pump station table, alternative and property grid editor models are declared nowhere in this build.");
         }
 
         public IAlternativeTableEditorModel NewIxtavanPumpStationAlternativeTableEditorModel()
         {
-            return new IxtavanPumpStationAlternativeEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.IxtavanPumpStation),
-                                                         ((IProject)CurrentDomainProject).NumericPresentationManager,
-                                                         DomainApplicationModel.DomainElementEventChannel,
-                                                         ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, (IGraphicalParentFormUIModel)ParentFormUIModel);
+            throw new NotSupportedException("The pump station table, alternative and property grid editor models are declared nowhere in this build.");
         }
 
 		/// <summary>
@@ -382,7 +370,7 @@ namespace Syrofen.Water.Forms.Application
 		}
 		public virtual EnergyCostsScenarioElementTableEditorModel NewEnergyCostsScenarioVspbTableEditorModel(int currentScenarioId)
 		{
-			return new EnergyCostsScenarioElementTableEditorModel("VSBPScenarioElementEditorModel", DomainElementType.VariableSpeedBooster, DomainElementManagerForType(DomainElementType.VariableSpeedBooster),
+			return new EnergyCostsScenarioElementTableEditorModel("VSBPScenarioElementEditorModel", DomainElementType.VariableSpeedPumpBatteryElementManager, DomainElementManagerForType(DomainElementType.VariableSpeedPumpBatteryElementManager),
 				((IProject)CurrentDomainProject).NumericPresentationManager, currentScenarioId, DomainApplicationModel.DomainElementEventChannel, ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, DomainApplicationModel);
 		}
 		/// <summary>

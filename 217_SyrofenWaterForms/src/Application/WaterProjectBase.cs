@@ -27,7 +27,9 @@ namespace Syrofen.Water.Forms.Application
 	public abstract class WaterProjectBase : GraphicalDomainProjectBase, IScadaProject, IProject, ILabeled, IDomainProjectDTM
 	{
 		#region Member Variables
+#if TOTALIZING_FLOW_METER // The totalizing flow meter manager (src/Support/Components/Curves) is not in this build; nothing reads this field.
 		TotalizingFlowMeterElementManager       m_managerTotalizingFlowMeter;
+#endif
         HydrantFlowCurveElementManager          m_managerHydrantFlowCurve;
         SystemHeadCurveElementManager           m_managerSystemHeadCurve;
         CombinationPumpCurveManager             m_managerCombinationPumpCurve;

@@ -14,18 +14,15 @@ using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Water.Forms.Application;
-using Syrofen.Water.Forms.Application.Tools;
 using Syrofen.Water.Forms.Forms.SCADA;
-using Syrofen.Water.Forms.Forms.Tools;
 using Syrofen.Water.Forms.Support.Actions.Analysis;
 using Syrofen.Water.Forms.Support.Actions.Components;
 using Syrofen.Water.Forms.Support.Actions.EditorModel.Scenarios.CalculationOptions;
-using Syrofen.Water.Forms.Support.Actions.Graphing;
-using Syrofen.Water.Forms.Support.Actions.Graphing.PumpPerformance;
 using Syrofen.Water.Forms.Support.Actions.Tools;
 using Syrofen.Water.Forms.Support.Components.Curves;
 using Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance;
 using Syrofen.Water.Forms.Support.Tools;
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel.Design;
@@ -70,15 +67,15 @@ namespace Syrofen.Water.Forms.Support.Actions {
 
 		#region Equation Curves Miscellaneous
 
-		public OpenMinorLossCoefficientsEditor OpenMinorLossCoefficientsEditor()
+		public ActionBase<bool, IQueryGraphicalApplicationState> OpenMinorLossCoefficientsEditor()
 		{
 			// An id of -1 opens the editor without a preselected coefficient entry.
 			return OpenMinorLossCoefficientsEditor(-1);
 		}
 
-		public OpenMinorLossCoefficientsEditor OpenMinorLossCoefficientsEditor(int id)
+		public ActionBase<bool, IQueryGraphicalApplicationState> OpenMinorLossCoefficientsEditor(int id)
 		{
-			return new OpenMinorLossCoefficientsEditor(GetQueryApplicationState<IQueryGraphicalApplicationState>(), id);
+			throw new NotSupportedException("The minor loss coefficients editor is not in this build.");
 		}
 
 		public OpenPatternEditorAction GetOpenPatternEditorAction(IDictionary supportedPatternTypes, int elementID)
@@ -110,6 +107,7 @@ namespace Syrofen.Water.Forms.Support.Actions {
 
 		#endregion
 
+#if PERFORMANCE_STUDY // The performance study (PerformanceStudy and its pages, left out) is not in this build.
 		/// <summary>
 		/// Returns the Open performance study action, with the selection criteria filled out.
 		/// </summary>
@@ -135,6 +133,7 @@ namespace Syrofen.Water.Forms.Support.Actions {
 			return GetOpenPerformanceStudyAction(performanceStudy, false);
 		}
 
+#endif
 		public ActionBase<bool, IQueryApplicationState> GetPumpCurveAction(int elementID)
 		{
 			IDomainProject currentProject = GetQueryApplicationState<IQueryApplicationState>().QueryCurrentProject<IDomainProject>();
@@ -145,17 +144,18 @@ namespace Syrofen.Water.Forms.Support.Actions {
 			if (currentProject.DomainDataSet.DomainElementTypeID(elementID) == 68)
 			{
 				applicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.PumpCurve);
-				return new OpenPumpCurveAction(GetQueryApplicationState<IQueryApplicationState>(), elementID);
+				throw new NotSupportedException("The pump curve graphs are not in this build.");
 			}
 			else if (currentProject.DomainDataSet.DomainElementTypeID(elementID) == 72)
 			{
 				applicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.VSPBPumpCurve);
-				return new OpenVSPBPumpCurveAction(GetQueryApplicationState<IQueryApplicationState>(), elementID);
+				throw new NotSupportedException("The pump curve graphs are not in this build.");
 			}
 			return null;
 		}
 
 
+#if PERFORMANCE_STUDY // The performance study (PerformanceStudy and its pages, left out) is not in this build.
 		#region SCADA Pump Performance Actions
 
 		public OpenPumpPerformanceCurveAction GetOpenPumpPerformanceCurveAction(PerformanceStudy performanceStudy)
@@ -166,6 +166,7 @@ namespace Syrofen.Water.Forms.Support.Actions {
 		#endregion
 
 
+#endif
 		#region EnergyCost Actions
 
 		/// <summary>
@@ -198,9 +199,9 @@ namespace Syrofen.Water.Forms.Support.Actions {
 			return new OpenSCADALogAction(GetQueryApplicationState<IQueryGraphicalApplicationState>());
 		}
 
-		public OpenSCADASimulatorAction GetOpenSCADASimulatorAction()
+		public ActionBase<bool, IQueryGraphicalApplicationState> GetOpenSCADASimulatorAction()
 		{
-			return new OpenSCADASimulatorAction(GetQueryApplicationState<IQueryGraphicalApplicationState>());
+			throw new NotSupportedException("The SCADA simulator (its form needs the Telerik WinForms controls) is not in this build.");
 		}
 
 		public OpenSCADAInitialSettingsImportAction GetOpenSCADAInitialSettingsImportAction()
@@ -213,19 +214,19 @@ namespace Syrofen.Water.Forms.Support.Actions {
 			return new OpenSCADACalibratorImportAction(GetQueryApplicationState<IQueryGraphicalApplicationState>(), ownerWindow, studyId);
 		}
 
-		public OpenSCADAHistoricalOverridesImportAction GetOpenSCADAHistoricalOverridesImportAction()
+		public ActionBase<bool, IQueryGraphicalApplicationState> GetOpenSCADAHistoricalOverridesImportAction()
 		{
-			return new OpenSCADAHistoricalOverridesImportAction(GetQueryApplicationState<IQueryGraphicalApplicationState>());
+			throw new NotSupportedException("The SCADA historical overrides import is not in this build.");
 		}
 
-		public OpenOPCPublishingAction GetOpenSCADAResultsPublishingAction(object ownerWindow)
+		public ActionBase<bool, IQueryGraphicalApplicationState> GetOpenSCADAResultsPublishingAction(object ownerWindow)
 		{
-			return new OpenOPCPublishingAction(GetQueryApplicationState<IQueryGraphicalApplicationState>(), ownerWindow);
+			throw new NotSupportedException("The OPC results publishing is not in this build.");
 		}
 
-		public OpenAutoComputeAction GetOpenAutoComputeAction()
+		public ActionBase<bool, IQueryGraphicalApplicationState> GetOpenAutoComputeAction()
 		{
-			return new OpenAutoComputeAction(GetQueryApplicationState<IQueryGraphicalApplicationState>());
+			throw new NotSupportedException("The SCADA auto compute is not in this build.");
 		}
 
 		public LogicalControlsImportAction GetLogicalControlsImportAction(IDomainProject domainProject,
@@ -235,10 +236,9 @@ namespace Syrofen.Water.Forms.Support.Actions {
 													domainProject, progressIndicator);
 		}
 
-		public OpenTrainingAutoComputeAction GetOpenTrainingAutoComputeAction()
+		public ActionBase<bool, IQueryGraphicalApplicationState> GetOpenTrainingAutoComputeAction()
 		{
-			return new OpenTrainingAutoComputeAction(
-				GetQueryApplicationState<IQueryGraphicalApplicationState>());
+			throw new NotSupportedException("The SCADA training auto compute is not in this build.");
 		}
 
 		public LogicalControlsExportAction GetLogicalControlsExportAction(IDomainProject domainProject,
@@ -252,9 +252,9 @@ namespace Syrofen.Water.Forms.Support.Actions {
 		#endregion
 
 		#region Analysis
-		public OpenCriticalityAction GetOpenCriticalityAction(ICriticalitySegmentationModel segmentationModel)
+		public ActionBase<bool, IQueryGraphicalApplicationState> GetOpenCriticalityAction(ICriticalitySegmentationModel segmentationModel)
 		{
-			return new OpenCriticalityAction(GetQueryApplicationState<IQueryGraphicalApplicationState>(), segmentationModel);
+			throw new NotSupportedException("The criticality analysis is not in this build.");
 		}
 
 		public OpenScenarioEnergyCostAction GetOpenScenarioEnergyCostAction()
@@ -263,9 +263,9 @@ namespace Syrofen.Water.Forms.Support.Actions {
 		}
 		#endregion
 
-		public AssignTapsToLinksAction GetAssignTapsToLinksAction()
+		public ActionBase<bool, IQueryGraphicalApplicationState> GetAssignTapsToLinksAction()
 		{
-			return new AssignTapsToLinksAction(GetQueryApplicationState<IQueryGraphicalApplicationState>());
+			throw new NotSupportedException("The assign taps to links tool is not in this build.");
 		}
 		public SCADASignalSearchAction GetSCADASignalSearchAction(string dataSourceTypeFieldName)
 		{
