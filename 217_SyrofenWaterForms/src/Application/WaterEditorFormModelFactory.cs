@@ -101,7 +101,7 @@ namespace Syrofen.Water.Forms.Application
             // ten pattern categories. Adding the same category twice throws an ArgumentException
             // from Hashtable.Add, so each category must appear once.
             IDictionary patternTypesToSupport = new Hashtable();
-            patternTypesToSupport.Add(PatternCategoryEnum.DemandPattern, null);
+            patternTypesToSupport.Add(PatternCategoryEnum.Hydraulic, null);
             patternTypesToSupport.Add(PatternCategoryEnum.FlowGeneralPattern, null);
             patternTypesToSupport.Add(PatternCategoryEnum.PressureGeneralPattern, null);
             patternTypesToSupport.Add(PatternCategoryEnum.SpecificSourceEnergyUsagePattern, null);

@@ -86,7 +86,7 @@ namespace Syrofen.Water.Forms.Application
 			ITableEditorModel result;
 			switch (atypeDomain)
 			{
-                case DomainElementType.IxtavanPumpStation:
+                case DomainElementType.IdahoPumpStation:
                     result = NewIxtavanPumpStationTableEditorModel();
 				break;
 			default:
@@ -140,7 +140,7 @@ namespace Syrofen.Water.Forms.Application
 		[global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "Agree with FxCop; FIXME. Move each of these into a conversion command.")]
 		public override IReportEditorModel PropertyGridEditorModelFor(DomainElementType atypeElement, int aintId, IProject project)
 		{
-            if (atypeElement == DomainElementType.IxtavanPumpStation)
+            if (atypeElement == DomainElementType.IdahoPumpStation)
             {
                 return NewIxtavanPumpStationPropertyGridEditorModel(aintId);
             }
@@ -154,7 +154,7 @@ namespace Syrofen.Water.Forms.Application
 		public virtual IPropertyGridEditorModel PrototypePropertyGridEditorModelFor(int prototypeElementId, IModelingElementManager prototypeElementManager, int domainElementTypeId, bool allowEdit)
 		{
 			DomainElementType type = (DomainElementType)domainElementTypeId;
-            if (type == DomainElementType.IxtavanPumpStation)
+            if (type == DomainElementType.IdahoPumpStation)
             {
                 return new IxtavanPumpStationPrototypePropertyGridEditorModel(prototypeElementId, prototypeElementManager, ((IProject)CurrentDomainProject).NumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, (IGraphicalParentFormUIModel)ParentFormUIModel);
             }
@@ -315,14 +315,14 @@ namespace Syrofen.Water.Forms.Application
         {
             return new IxtavanPumpStationPropertyGridEditorModel(id,
                                                      CurrentDomainProject.DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.
-                                                                                                                  IxtavanPumpStation),
+                                                                                                                  IdahoPumpStation),
                                                      ((IProject)CurrentDomainProject).NumericPresentationManager,
                                                      DomainApplicationModel.DomainElementEventChannel,
                                                      ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, (IGraphicalParentFormUIModel)ParentFormUIModel);
         }
         public ITableEditorModel NewIxtavanPumpStationTableEditorModel()
         {
-            return new IxtavanPumpStationTableEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.IxtavanPumpStation),
+            return new IxtavanPumpStationTableEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.IdahoPumpStation),
                                                          ((IProject)CurrentDomainProject).NumericPresentationManager,
                                                          DomainApplicationModel.DomainElementEventChannel,
                                                          ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, (IGraphicalParentFormUIModel)ParentFormUIModel);
@@ -330,7 +330,7 @@ namespace Syrofen.Water.Forms.Application
 
         public IAlternativeTableEditorModel NewIxtavanPumpStationAlternativeTableEditorModel()
         {
-            return new IxtavanPumpStationAlternativeEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.IxtavanPumpStation),
+            return new IxtavanPumpStationAlternativeEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.IdahoPumpStation),
                                                          ((IProject)CurrentDomainProject).NumericPresentationManager,
                                                          DomainApplicationModel.DomainElementEventChannel,
                                                          ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, (IGraphicalParentFormUIModel)ParentFormUIModel);
@@ -382,7 +382,7 @@ namespace Syrofen.Water.Forms.Application
 		}
 		public virtual EnergyCostsScenarioElementTableEditorModel NewEnergyCostsScenarioVspbTableEditorModel(int currentScenarioId)
 		{
-			return new EnergyCostsScenarioElementTableEditorModel("VSBPScenarioElementEditorModel", DomainElementType.VariableSpeedBooster, DomainElementManagerForType(DomainElementType.VariableSpeedBooster),
+			return new EnergyCostsScenarioElementTableEditorModel("VSBPScenarioElementEditorModel", DomainElementType.VariableSpeedPumpBatteryElementManager, DomainElementManagerForType(DomainElementType.VariableSpeedPumpBatteryElementManager),
 				((IProject)CurrentDomainProject).NumericPresentationManager, currentScenarioId, DomainApplicationModel.DomainElementEventChannel, ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, DomainApplicationModel);
 		}
 		/// <summary>
