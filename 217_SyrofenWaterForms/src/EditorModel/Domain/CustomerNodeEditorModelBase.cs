@@ -63,7 +63,7 @@ namespace Syrofen.Water.Forms.EditorModel.Domain
 				demandPatternReferenceField.Name,
 				this,
 				demandPatternReferenceField,
-				Manager.DomainDataSet.SupportElementManager((int)SupportElementType.DemandPattern),
+				Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager),
 				Project.Options.ElementIdentifierFormat));
 			((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key";
 			((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceValueMember = "Value";
@@ -83,7 +83,7 @@ namespace Syrofen.Water.Forms.EditorModel.Domain
 				demandUnitLoadReferenceField.Name,
 				this,
 				demandUnitLoadReferenceField,
-				Manager.DomainDataSet.SupportElementManager((int)SupportElementType.DemandPattern),
+				Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager),
 				Project.Options.ElementIdentifierFormat));
 			((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key";
 			((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceValueMember = "Value";
@@ -103,7 +103,7 @@ namespace Syrofen.Water.Forms.EditorModel.Domain
 				unitDemandLoadReferenceField.Name,				
 				this,
 				unitDemandLoadReferenceField,
-				Manager.DomainDataSet.SupportElementManager((int)SupportElementType.DemandPattern),
+				Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager),
 				Project.Options.ElementIdentifierFormat));
 			((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key";
 			((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceValueMember = "Value";
@@ -154,16 +154,16 @@ namespace Syrofen.Water.Forms.EditorModel.Domain
 			//     - All pattern entries whose pattern category is 0
 			IDomainDataSet dataset = Project.DomainDataSet;
 			HmIDCollection allPatternElementIDs;
-			IField patternCategoryField = dataset.SupportElementManager((int)SupportElementType.DemandPattern).SupportElementField("PatternCategory");
+			IField patternCategoryField = dataset.SupportElementManager((int)SupportElementType.IdahoPatternElementManager).SupportElementField("PatternCategory");
 			IFilterContext patternCategoryContext = new FilterContext(patternCategoryField, ComparisonOperator.EqualTo, 0);
-			FilterContextCollection patternCategoryFilter = new FilterContextCollection(patternCategoryContext);
+			FilterContextCollection patternCategoryFilter = new FilterContextCollection(new IFilterContext[] { patternCategoryContext });
 
 			allPatternElementIDs = (HmIDCollection)dataset.SupportElementManager(
-				(int)SupportElementType.DemandPattern).SelectElementIDs(
+				(int)SupportElementType.IdahoPatternElementManager).SelectElementIDs(
 				new SortContextCollection(), patternCategoryFilter);
 
 			ModelingElementManagerWrapper emw = new ModelingElementManagerWrapper(allPatternElementIDs, 
-				dataset.SupportElementManager((int)SupportElementType.DemandPattern), true,
+				dataset.SupportElementManager((int)SupportElementType.IdahoPatternElementManager), true,
 				new DictionaryEntryEx(TextManager.Current["FixedPattern"], 0),
 				Project.Options.ElementIdentifierFormat);
 
@@ -251,7 +251,7 @@ namespace Syrofen.Water.Forms.EditorModel.Domain
 				// The type ID is looked up from the row ID id, not from the associated element ID,
 				// and picks the label field and wrapper for that type.
 				int associatedElementTypeID = Manager.DomainDataSet.DomainElementTypeID(id);
-				IField labelField = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Optique_ModelingElement, associatedElementTypeID);
+				IField labelField = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, associatedElementTypeID);
 
 				ModelingElementManagerWrapper wrapper = new ModelingElementManagerWrapper(Manager.DomainDataSet.DomainElementManager(
 					associatedElementTypeID), true, null,

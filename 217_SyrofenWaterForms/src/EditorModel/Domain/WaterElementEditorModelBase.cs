@@ -316,8 +316,8 @@ namespace Syrofen.Water.Forms.EditorModel.Domain {
             IDomainDataSet domainDataSet = Project.DomainDataSet;
             IField patternCategoryField = domainDataSet.SupportElementManager(50).SupportElementField("PatternCategory");
             IFilterContext filterContext = new FilterContext(patternCategoryField, ComparisonOperator.EqualTo, (int)PatternFilter);
-            FilterContextCollection fcc = new FilterContextCollection(filterContext);
-            HmIDCollection ids = ((ISelectableManager)domainDataSet.SupportElementManager(50)).SelectElementIDs(new SortContextCollection(), fcc);
+            FilterContextCollection fcc = new FilterContextCollection(new IFilterContext[] { filterContext });
+            HmIDCollection ids = (HmIDCollection)((ISelectableManager)domainDataSet.SupportElementManager(50)).SelectElementIDs(new SortContextCollection(), fcc);
 
             IField labelField = domainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, 50);
             ModelingElementManagerWrapper patterns = new ModelingElementManagerWrapper(ids, domainDataSet.SupportElementManager(50), 
@@ -343,7 +343,7 @@ namespace Syrofen.Water.Forms.EditorModel.Domain {
         }
         #region AirFlow
         protected virtual void EditAirFlowCurves() {
-            ParentFormUIModel.ExecuteCommand(CommandType.AirActingEvents);
+            ParentFormUIModel.ExecuteCommand(CommandType.AirFlowCurve);
         }
         #endregion
         protected IList GetZoneList(IFieldDefinition fd, int id) {

@@ -92,7 +92,7 @@ namespace Syrofen.Water.Forms.Support.Domain
 
             // Only changes to controlled items can change these flags, so other element types keep
             // the cache.
-            if (e.ElementTypeID != (int)DomainElementTypeConstants.CONTROLLEDITEM)
+            if (e.ElementTypeID != (int)Syrofen.Domain.SupportElementType.IdahoControlElementManager)
             {
                 return;
             }

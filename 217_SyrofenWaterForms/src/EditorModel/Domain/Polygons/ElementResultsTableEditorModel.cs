@@ -84,14 +84,14 @@ namespace Syrofen.Water.Forms.EditorModel.Domain.Polygons {
                         fd = new UnitizedDomainFieldDefinition(this, fld, fld.Name, 0.0, NumericPresentationManager[((IDomainField)fld).FieldType.NumericFormatterName]);
                         break;
                     case FieldDataType.Text:
-                    case FieldDataType.StringList:
+                    case FieldDataType.StringCollection:
                         fd = new DomainFieldDefinition(this, fld, fld.Name, string.Empty);
                         break;
                     default:
                         throw new NotSupportedException("Invalid fieldDataType");
                 }
                 if(fd != null) {
-                    fd.ReadOnly = true;
+                    ((FieldDefinitionBase)fd).ReadOnly = true;
                     FieldDefinitions.Add(fd);
                 }
             }
