@@ -5,6 +5,7 @@ using Syrofen.Support.Support;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Drawing.Domain;
+using Syrofen.Water.Forms.Library;
 
 namespace Syrofen.Water.Forms.Support.Drawing
 {
@@ -43,17 +44,17 @@ namespace Syrofen.Water.Forms.Support.Drawing
                 return String.Empty;
             }
 
-            IField labelField = ScenarioManager.ModelingElementField(MK.Base.Label);
+            IField labelField = ScenarioManager.ModelingElementField(StandardModelingElementFieldID.Label);
             string elementLabel = (string)labelField.GetValue(this.Id);
             
             //   Get the scenario from the database
             IScenario tempScenario = (IScenario)ScenarioManager.Element(this.Id);
             //   Get the key to the current Engine Option from the scenario
-            int calcOptionsKey = tempScenario.CalculationOptionsID(CalculationOption_TypesEnum.EpaNetEngine.ToString());
+            int calcOptionsKey = tempScenario.CalculationOptionsID(StandardCalculationOptionFieldName.EpaNetEngine);
             // Both fields are read with the scenario's EpaNetEngine options key, not with the
             // scenario Id.
-            IField timeAnalysisTypeField = ScenarioManager.CalculationOptionsManager(CalculationOption_TypesEnum.EpaNetEngine.ToString()).CalculationOptionsField(MK.EpaNetEngine.TimeAnalysisType);
-            IField calculationTypeField = ScenarioManager.CalculationOptionsManager(CalculationOption_TypesEnum.EpaNetEngine.ToString()).CalculationOptionsField(MK.EpaNetEngine.CalculationType);
+            IField timeAnalysisTypeField = ScenarioManager.CalculationOptionsManager(StandardCalculationOptionFieldName.EpaNetEngine).CalculationOptionsField(StandardCalculationOptionFieldName.TimeAnalysisType);
+            IField calculationTypeField = ScenarioManager.CalculationOptionsManager(StandardCalculationOptionFieldName.EpaNetEngine).CalculationOptionsField(StandardCalculationOptionFieldName.CalculationType);
             EpaNetEngine_TimeAnalysisTypeEnum timeAnalysisType = (EpaNetEngine_TimeAnalysisTypeEnum)timeAnalysisTypeField.GetValue(calcOptionsKey);
             EpaNetEngine_CalculationTypeEnum calculationType = (EpaNetEngine_CalculationTypeEnum)calculationTypeField.GetValue(calcOptionsKey);
 
@@ -82,10 +83,10 @@ namespace Syrofen.Water.Forms.Support.Drawing
                 case  EpaNetEngine_CalculationTypeEnum.FlushingType: 
                     sTypeCaption = TextManager.Current["calculationtype_flushingtype"];
                     break;
-                case EpaNetEngine_CalculationTypeEnum.ScadaAnalysisType :
+                case EpaNetEngine_CalculationTypeEnum.SCADAAnalaysisType :
                     sTypeCaption = TextManager.Current["calculationtype_scadaanalysistype"];
                     break;
-                case EpaNetEngine_CalculationTypeEnum.MsxAnalysisType :
+                case EpaNetEngine_CalculationTypeEnum.MSXAnalysisType :
                     sTypeCaption = TextManager.Current["calculationtype_msxanalysistype"];
                     break;
             }
@@ -93,10 +94,10 @@ namespace Syrofen.Water.Forms.Support.Drawing
             String toolTipComplete = String.Empty;
             string toolTipTimeValue = String.Empty;
             // Retrieve the timeAnalysisType from the scenario
-            if (timeAnalysisType == EpaNetEngine_TimeAnalysisTypeEnum.EPSType)
+            if (timeAnalysisType == EpaNetEngine_TimeAnalysisTypeEnum.EpsType)
             {
                 // Get the scenario duration
-                IField epsDurationField = Scenario.Manager.DomainDataSet.ScenarioManager.CalculationOptionsManager(CalculationOption_TypesEnum.EpaNetEngine.ToString()).CalculationOptionsField("EpsType_Duration");
+                IField epsDurationField = Scenario.Manager.DomainDataSet.ScenarioManager.CalculationOptionsManager(StandardCalculationOptionFieldName.EpaNetEngine).CalculationOptionsField("EpsType_Duration");
                 // The formatter is picked by the duration field's own formatter name, so the text
                 // follows that field's unit settings.
                 String numericFormatterName = ((IDomainField)epsDurationField).FieldType.NumericFormatterName;
