@@ -322,7 +322,7 @@ namespace Syrofen.Water.Forms.Application
         }
         public ITableEditorModel NewIxtavanPumpStationTableEditorModel()
         {
-            return new IxtavanPumpStationTableEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.IdahoPumpStation),
+            return new IdahoPumpStationTableEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.IdahoPumpStation),
                                                          ((IProject)CurrentDomainProject).NumericPresentationManager,
                                                          DomainApplicationModel.DomainElementEventChannel,
                                                          ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, (IGraphicalParentFormUIModel)ParentFormUIModel);
@@ -330,7 +330,7 @@ namespace Syrofen.Water.Forms.Application
 
         public IAlternativeTableEditorModel NewIxtavanPumpStationAlternativeTableEditorModel()
         {
-            return new IxtavanPumpStationAlternativeEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.IdahoPumpStation),
+            return new IdahoPumpStationAlternativeEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.IdahoPumpStation),
                                                          ((IProject)CurrentDomainProject).NumericPresentationManager,
                                                          DomainApplicationModel.DomainElementEventChannel,
                                                          ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, (IGraphicalParentFormUIModel)ParentFormUIModel);
