@@ -121,6 +121,8 @@ namespace Syrofen.Support.Support
       // Products for which the pump definition editor (217) offers the flow-depth and flow-volume curves, none of
       // which is built here; numbered away from the end.
       WaterCADUH = 21711, WaterGEMSUH = 21712, StormTACenter = 21713,
+      // Products for which the totalizing flow meter panel (217) makes only valves and pumps unpickable; neither is built here.
+      PICE = 21791, V57Integration = 21792,
       // Product filters under which the storm events tree (202) hides depth, intensity and rain-file groups, none of
       // which is built here; numbered away from the end.
       H2OMap_CS = 20201, H2OMap_SWMM = 20202,

@@ -96,7 +96,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 					// To keep from cycling through the entire list to access the hydrants or 
 					// FireFlowNodes only cycle when there is more than one item selected.
 					int hydrantId = (int)DomainElementType.IdahoHydrantElementManager;
-					int FireFlowNodeId = (int)DomainElementType.FireFlowNode;
+					int FireFlowNodeId = (int)DomainElementType.IdahoFireFlowNodeManager;
 					
 					// With a single selected item its type is checked directly; when it does not
 					// match, the loop below checks it again and then returns 0.
@@ -110,7 +110,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 					progressIndicator.BeginTask(selectedElementIds.Length);
 					for ( int i = 0; i <selectedElementIds.Length ; i++ ) 
 					{
-						if ( (DomainElementType) selectedElementIds[i].ElementTypeID == DomainElementType.IdahoHydrantElementManager || (DomainElementType) selectedElementIds[i].ElementTypeID == DomainElementType.FireFlowNode)
+						if ( (DomainElementType) selectedElementIds[i].ElementTypeID == DomainElementType.IdahoHydrantElementManager || (DomainElementType) selectedElementIds[i].ElementTypeID == DomainElementType.IdahoFireFlowNodeManager)
 						{
 							// Returns on the first match in selection order, so the task is not
 							// ended on this path; Done in the finally block still runs.

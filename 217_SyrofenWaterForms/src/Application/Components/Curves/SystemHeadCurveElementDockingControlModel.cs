@@ -28,7 +28,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves {
 		/// Opens the BE help topic.
 		/// </summary>
 		public void OpenBeSearch() {
-			this.ApplicationModel.GetActionFactory<ActionFactory>().GetOpenBeHelpTopicAction(BeHelpTopicType.SystemHeadCurveSettings).Execute();
+			this.ApplicationModel.GetActionFactory<ActionFactory>().GetOpenBeHelpTopicAction(BeHelpTopicType.SystemHeadCurves).Execute();
 		}
 		public override Syrofen.Framework.Adapting.IPropertyGridEditorModel GetActiveSelectionEditorModel() {
 			// Position is -1 when nothing is selected in the list, and in that case there is no

@@ -47,7 +47,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves {
 			// Which element types cannot be picked depends on the product; the list here must
 			// match the one in NewMultipleSelect.
 			switch ((HmiProductBeta)((IApplicationModel)DomainApplicationModel).Description.HmiProduct) {
-				case HmiProductBeta.HAMMER:
+				case HmiProductBeta.Hammer:
 				case HmiProductBeta.PICE:
 				case HmiProductBeta.V57Integration:
 					nonSelectableElementTypeIDs = new HmIDCollection(new int[]{
@@ -71,12 +71,12 @@ namespace Syrofen.Water.Forms.Application.Components.Curves {
 		public void BeginSelection() {
 			// The selection-begun notification goes out before selection starts, so listeners are
 			// told before the drawing enters multi-select.
-			NotifyApplicationChanged(ApplicationChangeType.ModelingElementsSelectionBegun);
+			NotifyApplicationChanged(ApplicationChangeType.SelectingMultipleElementsBegan);
 			FeatureManager.DoMultipleSelect(MultipleSelect, false, string.Empty);
 		}
 
 		public void EndSelection(MultiSelectExSelectionEndedEventArgs e) {
-			NotifyApplicationChanged(ApplicationChangeType.ModelingElementsSelectionFinished);
+			NotifyApplicationChanged(ApplicationChangeType.SelectingMultipleElementsEnded);
 			// Clearing the selector makes the next BeginSelection build a new one with the current
 			// project's data set.
 			m_multipleSelect = null;
@@ -280,7 +280,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves {
 		private IMultipleSelectEx NewMultipleSelect() {
 			HmIDCollection nonSelectableElementTypeIDs = null;
 			switch ((HmiProductBeta)((IApplicationModel)DomainApplicationModel).Description.HmiProduct) {
-				case HmiProductBeta.HAMMER:
+				case HmiProductBeta.Hammer:
 				case HmiProductBeta.PICE:
 				case HmiProductBeta.V57Integration:
 					nonSelectableElementTypeIDs = new HmIDCollection(new int[]{
