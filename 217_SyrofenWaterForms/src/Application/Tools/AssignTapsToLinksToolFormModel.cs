@@ -6,6 +6,7 @@ using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Application;
+using Syrofen.Framework.Adapting;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Mapping.Support;
@@ -66,7 +67,7 @@ namespace Syrofen.Water.Forms.Application.Tools
         {
 
             HmIDCollection tapList;
-            IDomainElementManager tapManager = m_Project.DomainDataSet.DomainElementManager((int)DomainElementType.Tapfallow);
+            IDomainElementManager tapManager = m_Project.DomainDataSet.DomainElementManager((int)DomainElementType.TapNodeElementManager);
 
             if (SelectionGroup == SelectionGroup.CurrentSelection)
             {
@@ -76,7 +77,7 @@ namespace Syrofen.Water.Forms.Application.Tools
             else if (SelectionGroup == SelectionGroup.SelectionSet)
             {
                 ISelectionSet selSet = (ISelectionSet)m_Project.DomainDataSet.SelectionSetManager.Element(SelectionSetID);
-                tapList = GetElementIdsOfType((int)DomainElementType.Tapfallow, selSet);
+                tapList = GetElementIdsOfType((int)DomainElementType.TapNodeElementManager, selSet);
             }
             else
             {
@@ -121,7 +122,7 @@ namespace Syrofen.Water.Forms.Application.Tools
                     for (int i = 0; i < identifiedElements.Length; i++)
                     {
                         //Make sure they are a tap - shouldn't happen but just to be safe
-                        if (identifiedElements[i].ElementTypeID == (int)DomainElementType.Tapfallow)
+                        if (identifiedElements[i].ElementTypeID == (int)DomainElementType.TapNodeElementManager)
                             idArray.Add(identifiedElements[i].ID);
                     }
                     m_CurrentSelection = (int[])idArray.ToArray(typeof(int));

@@ -8,7 +8,7 @@ using Syrofen.Support.User;
 
 namespace Syrofen.Water.Forms.EditorModel.Components
 {
-	public class MinorLossCoefficientListViewEditorModel : MinorLossCoefficientEditorModelBase
+	public class MinorLossCoefficientListViewEditorModel : MinorLossCoefficientEditorModelBase, IListViewEditorModel, IReportEditorModelEx
 	{
 		#region Constructors
 

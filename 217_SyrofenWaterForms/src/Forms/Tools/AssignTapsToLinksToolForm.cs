@@ -279,13 +279,13 @@ namespace Syrofen.Water.Forms.Forms.Tools
             }
             else
             {
-                value = SelectionGroup.AllFeatures;
+                value = SelectionGroup.All;
             }
 
             ToolFormModel.SelectionGroup = value;
 
             // Only the selection-set scope enables the combo box; the other two disable it.
-            bool enableCombobox = value != SelectionGroup.AllFeatures && value != SelectionGroup.CurrentSelection;
+            bool enableCombobox = value != SelectionGroup.All && value != SelectionGroup.CurrentSelection;
 
             m_comboBoxSelectionSets.Enabled = enableCombobox;
         }
