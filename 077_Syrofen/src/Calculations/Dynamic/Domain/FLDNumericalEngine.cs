@@ -17,6 +17,7 @@ using Syrofen.Support.Library;
 using Syrofen.Support.Win32Api;
 using Syrofen.Support.Support;
 using Syrofen.Calculations.Support;
+using Syrofen.Calculations.HydrologyHydraulics.Calculations;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 
 namespace Syrofen.Calculations.Dynamic.Domain
@@ -158,6 +159,57 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		}
 
 		/// <summary>
+		/// Runs each scenario in turn: the catchment hydrology first (RunHydrology), then, unless
+		/// only hydrology is asked for, the dynamic engine through RunScenario. The first commit's
+		/// class lacks this member (SWGFLDNumericalEngine calls it as base.RunImpl and
+		/// CSDNumericalEngine runs this engine after setting its flags); it is written from those
+		/// callers and the private steps it joins. A new runner is made per scenario, because
+		/// RunAnalysis disposes the runner and the network input it is given.
+		/// </summary>
+		protected override void RunImpl(ModelingElementCollection scenarios)
+		{
+			Current = this;
+			OnCalculationStarted(EventArgs.Empty);
+			try
+			{
+				for (int i = 0; i < scenarios.Count; i++)
+				{
+					IScenario scenario = (IScenario)scenarios[i];
+					DomainNetworkElementInput networkElementInput = NewDomainNetworkElementInput(DomainDataSet);
+					SupportElementElementInput supportElementInput = NewSupportElementElementInput(DomainDataSet);
+					IHydrologyHydraulicsRunner hhRunner = new HydrologyHydraulicsRunner(DomainDataSet, OwnerWindow, License);
+
+					bool hydrologyDone = RunHydrology(scenario, networkElementInput, supportElementInput, hhRunner);
+					if (!hydrologyDone || ComputeHydrologyOnly)
+					{
+						bool cancelled = hhRunner.CatchmentCalculator.ProcessCancelled;
+						hhRunner.Dispose();
+						networkElementInput.Dispose();
+						if (cancelled)
+						{
+							OnCalculationCancelled();
+							return;
+						}
+						continue;
+					}
+
+					DynamicEngineBase engine = GetDynamicEngine();
+					RunScenario(engine, networkElementInput, supportElementInput, DomainDataSet, scenario.Id, hhRunner);
+					if (engine.Cancelled)
+					{
+						OnCalculationCancelled();
+						return;
+					}
+				}
+			}
+			finally
+			{
+				OnCalculationFinished(EventArgs.Empty);
+				Current = null;
+			}
+		}
+
+		/// <summary>
 		/// Subclasses override this to supply a different engine.
 		/// </summary>
 		protected virtual DynamicEngineBase GetDynamicEngine()
@@ -201,6 +253,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			if (token.Length > MAX_LENGTH_TOKEN)
 				token = token.Substring(token.Length - MAX_LENGTH_TOKEN, MAX_LENGTH_TOKEN);
 
+			string mmfFileName;
+			InitializeMemoryMappedFile(token, out mmfFileName, out handler1, out handler2, out m_mapViewFileHandler, out m_eventHandler1, out m_eventHandler2);
 			try
 			{
 				engine.RunAnalysis(NumericalEnginePath, networkElementInput, supportElementInput, hhRunner,
@@ -211,6 +265,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             }
             finally
 			{
+				FinalizeMemoryMappedFile(new IntPtr[] { m_eventHandler1, m_eventHandler2, m_mapViewFileHandler, handler2, handler1 });
 				m_isListeningEvent = false;
 				m_eventHandler1 = m_eventHandler2 = m_mapViewFileHandler = IntPtr.Zero;
 			}
