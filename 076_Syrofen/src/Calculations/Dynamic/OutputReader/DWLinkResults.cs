@@ -83,6 +83,164 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
 		}
 
 		/// <summary>
+		/// A link's whole-number result (status bits, flags) at one time step at the asked section
+		/// position (0 for a link the file does not hold). Written for 077's result brokers.
+		/// </summary>
+		public int GetInt32LinkResult(int timeIndex, int linkId, SectionResultFields resultField, SectionPositions sectionPosition)
+		{
+			if (!OutputReader.ElementIDIndexMap.LinkIdFirstSectionIndexMap.Contains(linkId))
+				return 0;
+			bool isForwardInUI;
+			int resultIndex, sectionCount, endSectionResultIndex, startSectionIndex, endSectionIndex;
+			int sectionIndex = GetSectionIndexOfLinkResult(linkId, sectionPosition, out isForwardInUI, out resultIndex,
+				out sectionCount, out endSectionResultIndex, out startSectionIndex, out endSectionIndex);
+			return OutputReader.DynamicResults.GetInt32SectionResult(timeIndex, sectionIndex, resultField);
+		}
+
+		/// <summary>
+		/// A link's whole-number result at every time step of the file (zeros for a link it does
+		/// not hold).
+		/// </summary>
+		public int[] GetInt32LinkResultOverTime(int linkId, SectionResultFields resultField, SectionPositions sectionPosition)
+		{
+			if (!OutputReader.ElementIDIndexMap.LinkIdFirstSectionIndexMap.Contains(linkId))
+				return new int[OutputReader.Footer.NumberOfTimeSteps];
+			bool isForwardInUI;
+			int resultIndex, sectionCount, endSectionResultIndex, startSectionIndex, endSectionIndex;
+			int sectionIndex = GetSectionIndexOfLinkResult(linkId, sectionPosition, out isForwardInUI, out resultIndex,
+				out sectionCount, out endSectionResultIndex, out startSectionIndex, out endSectionIndex);
+			return OutputReader.DynamicResults.GetInt32SectionResultOverTime(sectionIndex, resultField);
+		}
+
+		/// <summary>
+		/// Several gutters' values at one time step, as GetDoubleGutterResult gives each.
+		/// </summary>
+		public IHmIDToDoubleDictionary GetDoubleGutterResults(int timeIndex, HmIDCollection gutterIds, GutterResultFields resultField)
+		{
+			IHmIDToDoubleDictionary results = new HmIDToDoubleHashtable(gutterIds.Count);
+			for (int i = 0; i < gutterIds.Count; i++)
+				results.Add(gutterIds[i], GetDoubleGutterResult(timeIndex, gutterIds[i], resultField));
+			return results;
+		}
+
+		/// <summary>
+		/// The file's first and last section index of a link, in the solver's order (the indices
+		/// into the header's section positions and bottom elevations).
+		/// </summary>
+		public void GetLinkSectionIndices(int linkId, out int firstSectionIndex, out int lastSectionIndex)
+		{
+			firstSectionIndex = (int)OutputReader.ElementIDIndexMap.LinkIdFirstSectionIndexMap[linkId];
+			lastSectionIndex = (int)OutputReader.ElementIDIndexMap.LinkIdLastSectionIndexMap[linkId];
+		}
+
+		public int GetLinkSectionCount(int linkId)
+		{
+			int first, last;
+			GetLinkSectionIndices(linkId, out first, out last);
+			return last - first + 1;
+		}
+
+		/// <summary>
+		/// The bottom elevations of a link's sections from its start to its end as drawn.
+		/// </summary>
+		public double[] GetLinkSectionBottomElevations(int linkId)
+		{
+			return GetLinkSectionValues(linkId, OutputReader.Header.SectionBottomElevationOfAllSections);
+		}
+
+		/// <summary>
+		/// The positions of a link's sections from its start to its end as drawn.
+		/// </summary>
+		public double[] GetLinkSectionPositions(int linkId)
+		{
+			return GetLinkSectionValues(linkId, OutputReader.Header.SectionPositionsOfAllSections);
+		}
+
+		/// <summary>
+		/// A result of every section of a link at one time step, from its start to its end as drawn,
+		/// flow and velocity signed as the link is drawn.
+		/// </summary>
+		public double[] GetLinkAllSectionResult(int timeIndex, int linkId, SectionResultFields resultField)
+		{
+			bool isForwardInUI = !OutputReader.ElementIDIndexMap.LinkIdSameDirectionAsUIMap.Contains(linkId) || (bool)OutputReader.ElementIDIndexMap.LinkIdSameDirectionAsUIMap[linkId];
+			int[] sections = GetLinkSectionIndicesAsDrawn(linkId);
+			double[] values = new double[sections.Length];
+			for (int i = 0; i < sections.Length; i++)
+				values[i] = GetDoubleLinkDirectionResult(linkId, OutputReader.DynamicResults.GetDoubleSectionResult(timeIndex, sections[i], resultField), resultField, isForwardInUI);
+			return values;
+		}
+
+		public int[] GetLinkAllSectionInt32Result(int timeIndex, int linkId, SectionResultFields resultField)
+		{
+			int[] sections = GetLinkSectionIndicesAsDrawn(linkId);
+			int[] values = new int[sections.Length];
+			for (int i = 0; i < sections.Length; i++)
+				values[i] = OutputReader.DynamicResults.GetInt32SectionResult(timeIndex, sections[i], resultField);
+			return values;
+		}
+
+		/// <summary>
+		/// The largest and smallest value of the links over every time step, with the link and time
+		/// step where each occurs (NaN values are passed over).
+		/// </summary>
+		public DWMaxMinValues GetMinMaxSectionValues(HmIDCollection linkIds, SectionResultFields resultField, SectionPositions sectionPosition)
+		{
+			DWMaxMinValues maxMin = NewMaxMin();
+			for (int i = 0; i < linkIds.Count; i++)
+				AddToMaxMin(maxMin, linkIds[i], GetDoubleLinkResultOverTime(linkIds[i], resultField, sectionPosition));
+			return maxMin;
+		}
+
+		public DWMaxMinValues GetMinMaxGutterValues(HmIDCollection gutterIds, GutterResultFields resultField)
+		{
+			DWMaxMinValues maxMin = NewMaxMin();
+			for (int i = 0; i < gutterIds.Count; i++)
+				AddToMaxMin(maxMin, gutterIds[i], GetDoubleGutterResultOverTime(gutterIds[i], resultField));
+			return maxMin;
+		}
+
+		private static DWMaxMinValues NewMaxMin()
+		{
+			DWMaxMinValues maxMin = new DWMaxMinValues();
+			maxMin.SetMax(Double.MinValue, -1, -1);
+			maxMin.SetMin(Double.MaxValue, -1, -1);
+			return maxMin;
+		}
+
+		private static void AddToMaxMin(DWMaxMinValues maxMin, int id, double[] values)
+		{
+			for (int t = 0; t < values.Length; t++)
+			{
+				if (Double.IsNaN(values[t]))
+					continue;
+				if (values[t] > maxMin.MaxValue)
+					maxMin.SetMax(values[t], t, id);
+				if (values[t] < maxMin.MinValue)
+					maxMin.SetMin(values[t], t, id);
+			}
+		}
+
+		private int[] GetLinkSectionIndicesAsDrawn(int linkId)
+		{
+			int first, last;
+			GetLinkSectionIndices(linkId, out first, out last);
+			bool isForwardInUI = !OutputReader.ElementIDIndexMap.LinkIdSameDirectionAsUIMap.Contains(linkId) || (bool)OutputReader.ElementIDIndexMap.LinkIdSameDirectionAsUIMap[linkId];
+			int[] sections = new int[last - first + 1];
+			for (int i = 0; i < sections.Length; i++)
+				sections[i] = isForwardInUI ? first + i : last - i;
+			return sections;
+		}
+
+		private double[] GetLinkSectionValues(int linkId, double[] allSections)
+		{
+			int[] sections = GetLinkSectionIndicesAsDrawn(linkId);
+			double[] values = new double[sections.Length];
+			for (int i = 0; i < sections.Length; i++)
+				values[i] = allSections[sections[i]];
+			return values;
+		}
+
+		/// <summary>
 		/// A gutter's value at one time step (NaN for a gutter the file does not hold); flow and
 		/// velocity change sign where the gutter runs against its drawn direction.
 		/// </summary>

@@ -59,6 +59,41 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
 		}
 
 		/// <summary>
+		/// A node's value at one time step read from the section the element map gives the node,
+		/// as GetDoubleNodeResults gives it for that node alone (NaN for a node the file does not
+		/// hold). Written for 077's result brokers.
+		/// </summary>
+		public double GetDoubleNodeResult(int timeIndex, int nodeId, SectionResultFields resultField)
+		{
+			return GetDoubleNodeResults(timeIndex, new HmIDCollection(new int[] { nodeId }), resultField)[nodeId];
+		}
+
+		public double[] GetDoubleNodeResultOverTime(int nodeId, SectionResultFields resultField)
+		{
+			if (!OutputReader.ElementIDIndexMap.NodeIdSectionIndexMap.Contains(nodeId))
+				return NaNOverTime();
+			return OutputReader.DynamicResults.GetDoubleSectionResultOverTime((int)OutputReader.ElementIDIndexMap.NodeIdSectionIndexMap[nodeId], resultField);
+		}
+
+		/// <summary>
+		/// A node's whole-number section result (status bits) at one time step, 0 for a node the
+		/// file does not hold.
+		/// </summary>
+		public int GetInt32NodeResult(int timeIndex, int nodeId, SectionResultFields resultField)
+		{
+			if (!OutputReader.ElementIDIndexMap.NodeIdSectionIndexMap.Contains(nodeId))
+				return 0;
+			return OutputReader.DynamicResults.GetInt32SectionResult(timeIndex, (int)OutputReader.ElementIDIndexMap.NodeIdSectionIndexMap[nodeId], resultField);
+		}
+
+		public int[] GetInt32NodeResultOverTime(int nodeId, SectionResultFields resultField)
+		{
+			if (!OutputReader.ElementIDIndexMap.NodeIdSectionIndexMap.Contains(nodeId))
+				return new int[OutputReader.Footer.NumberOfTimeSteps];
+			return OutputReader.DynamicResults.GetInt32SectionResultOverTime((int)OutputReader.ElementIDIndexMap.NodeIdSectionIndexMap[nodeId], resultField);
+		}
+
+		/// <summary>
 		/// A pump's value at one time step (NaN for a pump the file does not hold).
 		/// </summary>
 		public double GetDoublePumpResult(int timeIndex, int pumpId, PumpResultFields resultField)

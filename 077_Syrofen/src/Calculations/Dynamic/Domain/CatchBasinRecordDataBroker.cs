@@ -85,7 +85,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             IField inletTypeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("InletType",
                 PhysicalAlternativeTypeID, CatchbasinElementTypeID, alternativeId);
 
-            double[] totalInflows = FLDResultDataConnection.OutputReader(scenarioID).NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.TotalInflow);
+            double[] totalInflows = FLDResultDataConnection.OutputReader(scenarioID).NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.TotalFlowToNode);
             double[] capturedFlows = FLDResultDataConnection.OutputReader(scenarioID).NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.CapturedFlow);
 
             InletTypeEnum inletType = (InletTypeEnum)inletTypeField.GetValue(elementID);
@@ -116,7 +116,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             IField inletTypeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("InletType", 
                 PhysicalAlternativeTypeID, CatchbasinElementTypeID, alternativeId);
 
-            double[] totalInflows = FLDResultDataConnection.OutputReader(scenarioID).NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.TotalInflow);
+            double[] totalInflows = FLDResultDataConnection.OutputReader(scenarioID).NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.TotalFlowToNode);
             double[] capturedFlows = FLDResultDataConnection.OutputReader(scenarioID).NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.CapturedFlow);
 
             InletTypeEnum inletType = (InletTypeEnum)inletTypeField.GetValue(elementID);
@@ -155,7 +155,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 return double.NaN;
             }
 
-            double[] dischargeArray = FLDResultDataConnection.OutputReader(scenarioID).NodeResults.GetCatalogInletRatingCurveDataOfNode(elementID, CatalogInletRatingCurveDataType.Discharge);
+            double[] dischargeArray = FLDResultDataConnection.OutputReader(scenarioID).NodeResults.GetCatalogInletRatingCurveDataOfNode(elementID, CatalogInletRatingCurveDataType.Inflows);
             if (dischargeArray == null || dischargeArray.Length == 0)
             {
                 return double.NaN;
@@ -164,16 +164,16 @@ namespace Syrofen.Calculations.Dynamic.Domain
             switch (fieldTypeName)
             {
                 case "CatchbasinNodeResults_GutterDepth":
-                    resultType = CatalogInletRatingCurveDataType.GutterDepth;
+                    resultType = CatalogInletRatingCurveDataType.GutterDepths;
                     break;
                 case "CatchbasinNodeResults_GutterSpread":
-                    resultType = CatalogInletRatingCurveDataType.GutterSpread;
+                    resultType = CatalogInletRatingCurveDataType.GutterSpreads;
                     break;
                 case "CatchbasinNodeResults_DitchTopWidth":
-                    resultType = CatalogInletRatingCurveDataType.DitchTopWidth;
+                    resultType = CatalogInletRatingCurveDataType.DitchTopWidths;
                     break;
                 case "CatchbasinNodeResults_DitchDepth":
-                    resultType = CatalogInletRatingCurveDataType.DitchDepth;
+                    resultType = CatalogInletRatingCurveDataType.DitchDepths;
                     break;
             }
 
@@ -200,7 +200,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
             double[] inflow = GetInletInflowsOverTime(elementID, scenarioID);
 
-            double[] dischargeArray = FLDResultDataConnection.OutputReader(scenarioID).NodeResults.GetCatalogInletRatingCurveDataOfNode(elementID, CatalogInletRatingCurveDataType.Discharge);
+            double[] dischargeArray = FLDResultDataConnection.OutputReader(scenarioID).NodeResults.GetCatalogInletRatingCurveDataOfNode(elementID, CatalogInletRatingCurveDataType.Inflows);
             if (dischargeArray == null || dischargeArray.Length == 0)
             {
                 return NaNDoubleArray(scenarioID);
@@ -209,16 +209,16 @@ namespace Syrofen.Calculations.Dynamic.Domain
             switch (fieldTypeName)
             {
                 case "CatchbasinNodeResults_GutterDepth":
-                    resultType = CatalogInletRatingCurveDataType.GutterDepth;
+                    resultType = CatalogInletRatingCurveDataType.GutterDepths;
                     break;
                 case "CatchbasinNodeResults_GutterSpread":
-                    resultType = CatalogInletRatingCurveDataType.GutterSpread;
+                    resultType = CatalogInletRatingCurveDataType.GutterSpreads;
                     break;
                 case "CatchbasinNodeResults_DitchTopWidth":
-                    resultType = CatalogInletRatingCurveDataType.DitchTopWidth;
+                    resultType = CatalogInletRatingCurveDataType.DitchTopWidths;
                     break;
                 case "CatchbasinNodeResults_DitchDepth":
-                    resultType = CatalogInletRatingCurveDataType.DitchDepth;
+                    resultType = CatalogInletRatingCurveDataType.DitchDepths;
                     break;
             }
 
@@ -244,13 +244,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
         private double GetInletInflowAtTime(int elementID, int scenarioID, int timeStep)
         {
-            double inflow = FLDResultDataConnection.OutputReader(scenarioID).NodeResults.GetDoubleNodeResult(timeStep, elementID, NodeResultFields.TotalInflow);
+            double inflow = FLDResultDataConnection.OutputReader(scenarioID).NodeResults.GetDoubleNodeResult(timeStep, elementID, NodeResultFields.TotalFlowToNode);
             return inflow;
         }
 
         private double[] GetInletInflowsOverTime(int elementID, int scenarioID)
         {
-            double[] inflows = FLDResultDataConnection.OutputReader(scenarioID).NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.TotalInflow);
+            double[] inflows = FLDResultDataConnection.OutputReader(scenarioID).NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.TotalFlowToNode);
             return inflows;
         }
 

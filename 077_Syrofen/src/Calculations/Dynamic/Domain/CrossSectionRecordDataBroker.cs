@@ -39,14 +39,14 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     case "StandardCxNodeResults_FlowWidth":
                         if (linkID <= 0)
                             return outputReader.NodeResults.GetDoubleNodeResult(timeStep, elementID,
-                                                                                SectionResultFields.Width);
+                                                                                SectionResultFields.FlowWidth);
                         // The channel's start-section value is used instead of the node's own
                         // width, so both brokers report the same number for this section.
                         return (double)ResultDataConnection.ResultRecordDataBroker("SectionalLinkResults").GetValue(linkID, scenarioID, "SectionalLinkResults_StartSection_FlowWidth", timeStep);
                     case "StandardCxNodeResults_FlowArea":
                         if (linkID <= 0)
                             return outputReader.NodeResults.GetDoubleNodeResult(timeStep, elementID,
-                                                                                SectionResultFields.Area);
+                                                                                SectionResultFields.FlowArea);
                         return (double)ResultDataConnection.ResultRecordDataBroker("SectionalLinkResults").GetValue(linkID, scenarioID, "SectionalLinkResults_StartSection_FlowArea", timeStep);
                     case "StandardCxNodeResults_IsOverflowing":
                         // Returns a bool rather than a double, so callers must not cast every
@@ -108,12 +108,12 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     case "StandardCxNodeResults_FlowWidth":
                         if (linkID <= 0)
                             return outputReader.NodeResults.GetDoubleNodeResultOverTime(elementID,
-                                                                                        SectionResultFields.Width);
+                                                                                        SectionResultFields.FlowWidth);
                         return (double[])ResultDataConnection.ResultRecordDataBroker("SectionalLinkResults").GetValuesOverTime(linkID, scenarioID, "SectionalLinkResults_StartSection_FlowWidth");
                     case "StandardCxNodeResults_FlowArea":
                         if (linkID <= 0)
                             return outputReader.NodeResults.GetDoubleNodeResultOverTime(elementID,
-                                                                                        SectionResultFields.Area);
+                                                                                        SectionResultFields.FlowArea);
                         return (double[])ResultDataConnection.ResultRecordDataBroker("SectionalLinkResults").GetValuesOverTime(linkID, scenarioID, "SectionalLinkResults_StartSection_FlowArea");
                     case "StandardCxNodeResults_IsOverflowing":
                         return GetIsOverflowingOverTime(outputReader, elementID);
@@ -132,7 +132,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         private bool GetIsOverflowing(DWOutputReader reader, int timeStep, int elementID)
         {
             int status = reader.NodeResults.GetInt32NodeResult(timeStep, elementID,
-                                                               SectionResultFields.SectionStatus);
+                                                               SectionResultFields.DynamicStatus);
 
             // Overflow is one bit of the section status word. Other bits are ignored.
             return ((status & FLDResultLibrary.IsOverToppingBitMask) != 0);
@@ -151,9 +151,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
             double flow = reader.NodeResults.GetDoubleNodeResult(timeStep, elementID,
                                                                  SectionResultFields.Flow);
             double flowWidth = reader.NodeResults.GetDoubleNodeResult(timeStep, elementID,
-                                                                      SectionResultFields.Width);
+                                                                      SectionResultFields.FlowWidth);
             double flowArea = reader.NodeResults.GetDoubleNodeResult(timeStep, elementID,
-                                                                     SectionResultFields.Area);
+                                                                     SectionResultFields.FlowArea);
 
             // Passes false because overflow has already been ruled out above.
             return FLDResultLibrary.CalculateFroude(flow, flowWidth, flowArea, false);
@@ -162,7 +162,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         private bool[] GetIsOverflowingOverTime(DWOutputReader reader, int elementID)
         {
             int[] statusOverTime = reader.NodeResults.GetInt32NodeResultOverTime(elementID,
-                                                               SectionResultFields.SectionStatus);
+                                                               SectionResultFields.DynamicStatus);
             bool[] isOverflowing = new bool[statusOverTime.Length];
 
             for (int i = 0; i < statusOverTime.Length; i++)
@@ -184,9 +184,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
             double[] flowsOverTime = reader.NodeResults.GetDoubleNodeResultOverTime(elementID,
                                                                  SectionResultFields.Flow);
             double[] flowWidthsOverTime = reader.NodeResults.GetDoubleNodeResultOverTime(elementID,
-                                                                      SectionResultFields.Width);
+                                                                      SectionResultFields.FlowWidth);
             double[] flowAreasOverTime = reader.NodeResults.GetDoubleNodeResultOverTime(elementID,
-                                                                     SectionResultFields.Area);
+                                                                     SectionResultFields.FlowArea);
             double[] froudeNumbers = new double[flowsOverTime.Length];
 
             for (int i = 0; i < flowsOverTime.Length; i++)

@@ -21,7 +21,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     fieldTypeName == "GutterFlowResults_StopFlow")
                 {
                     return
-                        GetLinkResult(reader, elementID, scenarioID, timeStep, GutterResultFields.flow,
+                        GetLinkResult(reader, elementID, scenarioID, timeStep, GutterResultFields.Flow,
                                       SectionResultFields.FlowVolume);
                 }
 
@@ -43,7 +43,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 if (fieldTypeName == "BasicFlowResults_Flow" || fieldTypeName == "GutterFlowResults_StartFlow" ||
                     fieldTypeName == "GutterFlowResults_StopFlow")
                 {
-                    return GetLinkResultsOverTime(reader, elementID, scenarioID, GutterResultFields.flow,
+                    return GetLinkResultsOverTime(reader, elementID, scenarioID, GutterResultFields.Flow,
                                                   SectionResultFields.FlowVolume);
                 }
 
@@ -63,7 +63,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             // to the exception.
             if (fieldTypeName == "BasicFlowResults_Flow" || fieldTypeName == "GutterFlowResults_StartFlow")
             {
-                results = GetLinkResults(reader, elementIDs, scenarioID, timeStep, GutterResultFields.flow, SectionResultFields.FlowVolume);
+                results = GetLinkResults(reader, elementIDs, scenarioID, timeStep, GutterResultFields.Flow, SectionResultFields.FlowVolume);
             }
             else
             {
@@ -79,7 +79,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             // StopFlow is not accepted here either, so it throws.
             if (fieldTypeName == "BasicFlowResults_Flow" || fieldTypeName == "GutterFlowResults_StartFlow")
             {
-                gotMinMax = GetLinkMinMax(scenarioID, ids, GutterResultFields.flow, SectionResultFields.FlowVolume, out max, out min);
+                gotMinMax = GetLinkMinMax(scenarioID, ids, GutterResultFields.Flow, SectionResultFields.FlowVolume, out max, out min);
             }
             else
             {
@@ -108,7 +108,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             }
 
             Double singleLinkResult = reader.LinkResults.GetDoubleLinkResult(timeStep, elementID, sectionField,
-                                                                          SectionPositions.downstreamEnd);
+                                                                          SectionPositions.EndSection);
 
             // Only flow volume takes the weir addition. Other section fields are returned as read
             // at the downstream end.
@@ -119,7 +119,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 // at the downstream end, and the two are summed.
                 Double weirFlow = reader.LinkResults.GetDoubleLinkResult(timeStep, elementID,
                                                                              SectionResultFields.OvertoppingWeirFlow, 
-                                                                             SectionPositions.upstreamEnd);
+                                                                             SectionPositions.StartSection);
                 singleLinkResult += weirFlow;
             }
 
@@ -134,14 +134,14 @@ namespace Syrofen.Calculations.Dynamic.Domain
             }
 
             Double[] linkResultsOverTime = reader.LinkResults.GetDoubleLinkResultOverTime(elementID, sectionField, 
-                                                                                          SectionPositions.downstreamEnd);
+                                                                                          SectionPositions.EndSection);
 
             if (sectionField == SectionResultFields.FlowVolume
                 && FLDResultLibrary.HasOvertoppingWeir(FLDResultDataConnection.DomainDataSet, elementID, scenarioID))
             {
                 Double[] weirFlowOverTime = reader.LinkResults.GetDoubleLinkResultOverTime(elementID,
                                                                                            SectionResultFields.OvertoppingWeirFlow,
-                                                                                           SectionPositions.upstreamEnd);
+                                                                                           SectionPositions.StartSection);
                 // The weir series is indexed with the conduit series length, so both series must
                 // hold the same number of time steps.
                 for (Int32 i = 0; i < linkResultsOverTime.Length; i++)
@@ -188,7 +188,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 if (!isDone)
                 {
                     minMaxValues = reader.LinkResults.GetMinMaxSectionValues(ids, sectionField,
-                                                                             SectionPositions.downstreamEnd);
+                                                                             SectionPositions.EndSection);
                 }
             }
 
@@ -224,7 +224,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             }
 
             return reader.LinkResults.GetDoubleLinkResults(timeStep, ids, sectionField,
-                                                           SectionPositions.downstreamEnd);
+                                                           SectionPositions.EndSection);
         }
 
         /// <summary>
@@ -237,7 +237,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
             IHmIDToDoubleDictionary flowResults = reader.LinkResults.GetDoubleLinkResults(timeStep, ids,
                                                                                           SectionResultFields.FlowVolume,
-                                                                                          SectionPositions.downstreamEnd);
+                                                                                          SectionPositions.EndSection);
 
             IHmIDToDoubleDictionary flowPlusWeirResults = new HmIDToDoubleHashtable(ids.Count);
             
@@ -251,7 +251,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 {
                     flow += reader.LinkResults.GetDoubleLinkResult(timeStep, id,
                                                                    SectionResultFields.OvertoppingWeirFlow,
-                                                                   SectionPositions.downstreamEnd);
+                                                                   SectionPositions.EndSection);
                 }
                 flowPlusWeirResults[id] = flow;
             }

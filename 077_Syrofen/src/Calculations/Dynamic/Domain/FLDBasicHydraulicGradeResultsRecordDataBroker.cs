@@ -101,7 +101,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         return outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.SectionZ);
                     }
 
-                    return outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NodeResultFields.HydraulicGrade);
+                    return outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NodeResultFields.NodeRENDATIA);
                 }
             }
             
@@ -118,7 +118,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     // and inlets at any version, use the section water-surface elevation instead.
                     if (outReader.Header.Version >= 108 && elementType != DomainElementType.Inlet)
                     {
-                        return outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NodeResultFields.HydraulicGrade);
+                        return outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NodeResultFields.NodeRENDATIA);
                     }
 
                     return outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.SectionZ);
@@ -193,7 +193,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     return outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.SectionZ);
                 }
 
-                return outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.HydraulicGrade);
+                return outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.NodeRENDATIA);
             }
 
         }
@@ -214,7 +214,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 // time-series results agree.
                 if (outReader.Header.Version >= 108 && elementType != DomainElementType.Inlet)
                 {
-                    return outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.HydraulicGrade);
+                    return outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.NodeRENDATIA);
                 }
 
                 return outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.SectionZ);
@@ -271,7 +271,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 // per-element methods, inlets are not singled out here.
                 if (outReader.Header.Version >= 108)
                 {
-                    hmaIDToRENDATIADict = outReader.NodeResults.GetDoubleNodeResults(i, ids, NodeResultFields.HydraulicGrade);
+                    hmaIDToRENDATIADict = outReader.NodeResults.GetDoubleNodeResults(i, ids, NodeResultFields.NodeRENDATIA);
                 }
                 else
                 {
@@ -519,7 +519,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 {
                     activeLinkIds.Add(connectedElementID);
 
-                    double depth = outReader.LinkResults.GetDoubleGutterResult(timeStep, connectedElementID, GutterResultFields.WaterDepth);
+                    double depth = outReader.LinkResults.GetDoubleGutterResult(timeStep, connectedElementID, GutterResultFields.Depth);
                     // The first active gutter seeds the maximum, so a gutter with a negative depth
                     // is still counted. With no active gutter, the result stays NaN.
                     if (activeLinkIds.Count == 1)
@@ -606,7 +606,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 if (isActive)
                 {
                     activeLinkIds.Add(connectedElementID);
-                    double[] depthsOverTime = outReader.LinkResults.GetDoubleGutterResultOverTime(connectedElementID, GutterResultFields.WaterDepth);
+                    double[] depthsOverTime = outReader.LinkResults.GetDoubleGutterResultOverTime(connectedElementID, GutterResultFields.Depth);
                     depthsOverTimeArrList.Add(depthsOverTime);
                 }
             }
@@ -700,7 +700,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 if (isActive)
                 {
                     activeLinkIds.Add(connectedElementID);
-                    double[] depthsOverTime = outReader.LinkResults.GetDoubleGutterResultOverTime(connectedElementID, GutterResultFields.WaterDepth);
+                    double[] depthsOverTime = outReader.LinkResults.GetDoubleGutterResultOverTime(connectedElementID, GutterResultFields.Depth);
                     depthsOverTimeArrList.Add(depthsOverTime);
                 }
             }
@@ -818,7 +818,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 {
                     activeLinkIds.Add(connectedElementID);
 
-                    double depth = outReader.LinkResults.GetDoubleGutterResult(timeStep, connectedElementID, GutterResultFields.WaterDepth);
+                    double depth = outReader.LinkResults.GetDoubleGutterResult(timeStep, connectedElementID, GutterResultFields.Depth);
                     if (activeLinkIds.Count == 1)
                     {
                         maxDepth = depth;

@@ -87,7 +87,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					// grade, clamped at zero.
 					if ((bool)hasCrossSection.GetValue(elementID))
 					{
-						return GetDepthFromRENDATIA(elementID, scenarioID, reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.HydraulicGrade));
+						return GetDepthFromRENDATIA(elementID, scenarioID, reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.Elevation));
 					}
 					else
 					{
@@ -243,7 +243,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					IField hasCrossSection = nodeManager.DomainElementField("Physical_HeadwallHasCrossSection", "Physical");
 					if ((bool)hasCrossSection.GetValue(elementID))
 					{
-						return GetDepthsFromHGLs(elementID, scenarioID, reader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.HydraulicGrade));
+						return GetDepthsFromHGLs(elementID, scenarioID, reader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.Elevation));
 					}
 					else
 					{
@@ -421,11 +421,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			// older files hold only the hydraulic grade, which serves as the surface.
 			if (reader.Header.Version >= 108)
 			{
-				depths = reader.NodeResults.GetDoubleNodeResults(timeStep, ids, NodeResultFields.AbsoluteWaterSurfaceElevation);
+				depths = reader.NodeResults.GetDoubleNodeResults(timeStep, ids, NodeResultFields.NodeRENDATIA);
 			}
 			else
 			{
-				depths = reader.NodeResults.GetDoubleNodeResults(timeStep, ids, SectionResultFields.HydraulicGrade);
+				depths = reader.NodeResults.GetDoubleNodeResults(timeStep, ids, SectionResultFields.Elevation);
 			}
 			for (int i = 0; i < ids.Count; i++)
 			{
@@ -499,11 +499,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
 				IHmIDToDoubleDictionary hydraulicGrades = null;
 				if (outReader.Header.Version >= 108)
 				{
-					hydraulicGrades = outReader.NodeResults.GetDoubleNodeResults(timeStep, ids, NodeResultFields.AbsoluteWaterSurfaceElevation);
+					hydraulicGrades = outReader.NodeResults.GetDoubleNodeResults(timeStep, ids, NodeResultFields.NodeRENDATIA);
 				}
 				else
 				{
-					hydraulicGrades = outReader.NodeResults.GetDoubleNodeResults(timeStep, ids, SectionResultFields.HydraulicGrade);
+					hydraulicGrades = outReader.NodeResults.GetDoubleNodeResults(timeStep, ids, SectionResultFields.Elevation);
 				}
 
 				for (int i = 0; i < ids.Count; i++)
@@ -702,7 +702,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			{
 				return activeMax;
 			}
-			return GetDepthFromRENDATIA( elementID, scenarioID, outReader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.HydraulicGrade ) );
+			return GetDepthFromRENDATIA( elementID, scenarioID, outReader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.Elevation ) );
 		}
 
 		private double[] GetDepthAtOutfallsOverTime(int elementID, int scenarioID, DWOutputReader outReader)
@@ -754,7 +754,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 				}
 				if( ! haveGutter )
 				{
-					return GetDepthsFromHGLs( elementID, scenarioID, outReader.NodeResults.GetDoubleNodeResultOverTime( elementID, SectionResultFields.HydraulicGrade ) );
+					return GetDepthsFromHGLs( elementID, scenarioID, outReader.NodeResults.GetDoubleNodeResultOverTime( elementID, SectionResultFields.Elevation ) );
 				}
 				else
 				{
@@ -879,7 +879,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					}
 					return curveHydraulicGrades;
 				}
-				return outReader.NodeResults.GetDoubleNodeResultOverTime( elementID, SectionResultFields.HydraulicGrade );
+				return outReader.NodeResults.GetDoubleNodeResultOverTime( elementID, SectionResultFields.Elevation );
 			}
 			else
 			{
@@ -968,7 +968,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			{
 				return double.NaN;
 			}
-			return outReader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.HydraulicGrade );
+			return outReader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.Elevation );
 		}
 		private HmIDCollection GetSupportedLinkTypes()
 		{

@@ -24,9 +24,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
         switch (fieldTypeName)
         {
           case FLDElementRecordFieldTypeId.BoundingFroudeResults_StopFroude:
-            return FLDResultLibrary.GetFroudeNumber(dwReader, elementID, scenarioID, timeStep, OutputReader.SectionPositions.StopIW);
+            return FLDResultLibrary.GetFroudeNumber(dwReader, elementID, scenarioID, timeStep, OutputReader.SectionPositions.EndSection);
           case FLDElementRecordFieldTypeId.BoundingFroudeResults_StartFroude:
-            return FLDResultLibrary.GetFroudeNumber(dwReader, elementID, scenarioID, timeStep, OutputReader.SectionPositions.StartIW);
+            return FLDResultLibrary.GetFroudeNumber(dwReader, elementID, scenarioID, timeStep, OutputReader.SectionPositions.StartSection);
           default:
             return double.NaN;
         }
@@ -46,9 +46,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
         switch (fieldTypeName)
         {
           case FLDElementRecordFieldTypeId.BoundingFroudeResults_StartFroude:
-            return FLDResultLibrary.GetFroudeNumberOverTime(dwReader, elementID, scenarioID, OutputReader.SectionPositions.StartIW);
+            return FLDResultLibrary.GetFroudeNumberOverTime(dwReader, elementID, scenarioID, OutputReader.SectionPositions.StartSection);
           case FLDElementRecordFieldTypeId.BoundingFroudeResults_StopFroude:
-            return FLDResultLibrary.GetFroudeNumberOverTime(dwReader, elementID, scenarioID, OutputReader.SectionPositions.StopIW);
+            return FLDResultLibrary.GetFroudeNumberOverTime(dwReader, elementID, scenarioID, OutputReader.SectionPositions.EndSection);
           default:
             return NaNDoubleArray(scenarioID);
         }

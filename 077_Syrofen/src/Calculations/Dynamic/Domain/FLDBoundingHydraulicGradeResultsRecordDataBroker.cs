@@ -106,7 +106,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					// the same value.
 					if ( ( bool )physHasXSectField.GetValue( elementID ) )
 					{
-						return reader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.RENDATIA );
+						return reader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.Elevation );
 					}
 					else //it is not... meaning there is a six point cross section... look at the incoming vs outgoing value
 					{
@@ -115,9 +115,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
 						switch ( fieldTypeName )
 						{
 							case "BoundingHydraulicGradeResults_HydraulicGradeLineIn":
-								return reader.NodeResults.GetDoubleNodeUpstreamSectionResult( timeStep, elementID, SectionResultFields.RENDATIA );
+								return reader.NodeResults.GetDoubleNodeUpstreamSectionResult( timeStep, elementID, SectionResultFields.Elevation );
 							case "BoundingHydraulicGradeResults_HydraulicGradeLineOut":
-								return reader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.RENDATIA );
+								return reader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.Elevation );
 							default:
 								throw new IndexOutOfRangeException();
 						}
@@ -131,7 +131,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			}
 			else if ( elementType == DomainElementType.StormCulvert )
 			{
-				return reader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.RENDATIA );
+				return reader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.Elevation );
 			}
 			else
 			{
@@ -143,12 +143,12 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					{
 						case "BoundingHydraulicGradeResults_HydraulicGradeLineIn":
 							{
-								double nodeIn = reader.NodeResults.GetDoubleNodeUpstreamSectionResult( timeStep, elementID, SectionResultFields.RENDATIA );
+								double nodeIn = reader.NodeResults.GetDoubleNodeUpstreamSectionResult( timeStep, elementID, SectionResultFields.Elevation );
 								return nodeIn;
 							}
 						case "BoundingHydraulicGradeResults_HydraulicGradeLineOut":
 							{
-								double nodeOut = reader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.RENDATIA );
+								double nodeOut = reader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.Elevation );
 								return nodeOut;
 							}
 						default:
@@ -163,7 +163,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 							{
 								// The In value of a link is its upstream section's RENDATIA. Out,
 								// below, uses the downstream section.
-								double pipeIn = reader.LinkResults.GetLinkUpstreamOrDownstreamSectionResult( timeStep, elementID, SectionResultFields.RENDATIA, UpstreamDownstreamSections.UpstreamSection );
+								double pipeIn = reader.LinkResults.GetLinkUpstreamOrDownstreamSectionResult( timeStep, elementID, SectionResultFields.Elevation, UpstreamDownstreamSections.UpstreamSection );
 
 								//if no value, then get it from the start node
 								if ( Double.IsNaN( pipeIn ) )
@@ -178,7 +178,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 							}
 						case "BoundingHydraulicGradeResults_HydraulicGradeLineOut":
 							{
-								double pipeOut = reader.LinkResults.GetLinkUpstreamOrDownstreamSectionResult( timeStep, elementID, SectionResultFields.RENDATIA, UpstreamDownstreamSections.DownstreamSection );
+								double pipeOut = reader.LinkResults.GetLinkUpstreamOrDownstreamSectionResult( timeStep, elementID, SectionResultFields.Elevation, UpstreamDownstreamSections.DownstreamSection );
 
 								//if no value get it from the stop node
 								if ( Double.IsNaN( pipeOut ) )
@@ -276,16 +276,16 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					IField physHasXSectField = hwmgr.DomainElementField( "Physical_HeadwallHasCrossSection", "Physical" );
 					if ( ( bool )physHasXSectField.GetValue( elementID ) )
 					{
-						return reader.NodeResults.GetDoubleNodeResultOverTime( elementID, SectionResultFields.RENDATIA );
+						return reader.NodeResults.GetDoubleNodeResultOverTime( elementID, SectionResultFields.Elevation );
 					}
 					else //it is not... meaning there is a six point cross section... look at the incoming vs outgoing value
 					{
 						switch ( fieldTypeName )
 						{
 							case "BoundingHydraulicGradeResults_HydraulicGradeLineIn":
-								return reader.NodeResults.GetDoubleNodeUpstreamSectionResultOverTime( elementID, SectionResultFields.RENDATIA );
+								return reader.NodeResults.GetDoubleNodeUpstreamSectionResultOverTime( elementID, SectionResultFields.Elevation );
 							case "BoundingHydraulicGradeResults_HydraulicGradeLineOut":
-								return reader.NodeResults.GetDoubleNodeResultOverTime( elementID, SectionResultFields.RENDATIA );
+								return reader.NodeResults.GetDoubleNodeResultOverTime( elementID, SectionResultFields.Elevation );
 							default:
 								throw new IndexOutOfRangeException();
 						}
@@ -304,9 +304,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					switch ( fieldTypeName )
 					{
 						case "BoundingHydraulicGradeResults_HydraulicGradeLineIn":
-							return reader.NodeResults.GetDoubleNodeUpstreamSectionResultOverTime( elementID, SectionResultFields.RENDATIA );
+							return reader.NodeResults.GetDoubleNodeUpstreamSectionResultOverTime( elementID, SectionResultFields.Elevation );
 						case "BoundingHydraulicGradeResults_HydraulicGradeLineOut":
-							return reader.NodeResults.GetDoubleNodeResultOverTime( elementID, SectionResultFields.RENDATIA );
+							return reader.NodeResults.GetDoubleNodeResultOverTime( elementID, SectionResultFields.Elevation );
 						default:
 							throw new IndexOutOfRangeException();
 					}
@@ -316,9 +316,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					switch ( fieldTypeName )
 					{
 						case "BoundingHydraulicGradeResults_HydraulicGradeLineIn":
-							return reader.LinkResults.GetLinkUpstreamOrDownstreamSectionResultOverTime( elementID, SectionResultFields.RENDATIA, UpstreamDownstreamSections.UpstreamSection );
+							return reader.LinkResults.GetLinkUpstreamOrDownstreamSectionResultOverTime( elementID, SectionResultFields.Elevation, UpstreamDownstreamSections.UpstreamSection );
 						case "BoundingHydraulicGradeResults_HydraulicGradeLineOut":
-							return reader.LinkResults.GetLinkUpstreamOrDownstreamSectionResultOverTime( elementID, SectionResultFields.RENDATIA, UpstreamDownstreamSections.DownstreamSection );
+							return reader.LinkResults.GetLinkUpstreamOrDownstreamSectionResultOverTime( elementID, SectionResultFields.Elevation, UpstreamDownstreamSections.DownstreamSection );
 						default:
 							// Unknown field names on links give a NaN array instead of throwing.
 							return NaNDoubleArray( scenarioID );
@@ -511,9 +511,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					// Output from version 108 on stores RENDATIA as a node result field. Older files
 					// store it as a section result.
 					if ( reader.Header.Version >= 108 )
-						nodeValues = reader.NodeResults.GetDoubleNodeResults( i, ids, NodeResultFields.RENDATIA );
+						nodeValues = reader.NodeResults.GetDoubleNodeResults( i, ids, NodeResultFields.NodeRENDATIA );
 					else
-						nodeValues = reader.NodeResults.GetDoubleNodeResults( i, ids, SectionResultFields.RENDATIA );
+						nodeValues = reader.NodeResults.GetDoubleNodeResults( i, ids, SectionResultFields.Elevation );
 
 					for ( int nodeIDIndex = 0; nodeIDIndex < ids.Count; nodeIDIndex++ )
 					{
@@ -762,7 +762,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			}
 			else
 			{
-				return GetDepthFromRENDATIA( elementID, scenarioID, outReader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.RENDATIA ) );
+				return GetDepthFromRENDATIA( elementID, scenarioID, outReader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.Elevation ) );
 			}
 		}
 
@@ -881,7 +881,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			}
 			else
 			{
-				return GetDepthsFromHGLs( elementID, scenarioID, outReader.NodeResults.GetDoubleNodeResultOverTime( elementID, SectionResultFields.RENDATIA ) );
+				return GetDepthsFromHGLs( elementID, scenarioID, outReader.NodeResults.GetDoubleNodeResultOverTime( elementID, SectionResultFields.Elevation ) );
 			}
 		}
 
@@ -1017,7 +1017,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			{
 				// With neither gutter pipes nor a tide curve, the simulated node RENDATIA series is
 				// used as is.
-				return outReader.NodeResults.GetDoubleNodeResultOverTime( elementID, SectionResultFields.RENDATIA );
+				return outReader.NodeResults.GetDoubleNodeResultOverTime( elementID, SectionResultFields.Elevation );
 			}
 		}
 		#endregion
@@ -1093,7 +1093,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			}
 			else
 			{
-				return outReader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.RENDATIA );
+				return outReader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.Elevation );
 			}
 		}
 		#endregion

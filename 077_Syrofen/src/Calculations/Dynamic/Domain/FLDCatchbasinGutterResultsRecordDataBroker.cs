@@ -119,7 +119,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			double result = double.NaN;
 			// Stays Flow for unmatched field names, so an unknown field interpolates flow against
 			// itself.
-			CatalogInletRatingCurveDataType dataType = CatalogInletRatingCurveDataType.Flow;
+			CatalogInletRatingCurveDataType dataType = CatalogInletRatingCurveDataType.Inflows;
 
 			//Get current flow value.
 			double inletInflow = GetInletInflowAtTime(elementID, scenarioID, timeStep);
@@ -130,7 +130,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			}
 
 			//Look up flows from the inlet rating curves.
-			double[] flows = FLDResultDataConnection.OutputReader(scenarioID).NodeResults.GetCatalogInletRatingCurveDataOfNode(elementID, CatalogInletRatingCurveDataType.Flow);
+			double[] flows = FLDResultDataConnection.OutputReader(scenarioID).NodeResults.GetCatalogInletRatingCurveDataOfNode(elementID, CatalogInletRatingCurveDataType.Inflows);
 
 			//Something went wrong -- return NaN.
 			if (flows == null || flows.Length == 0)
@@ -145,7 +145,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					break;
 
 				case CatchBasinGutterResults.SpreadFieldName:
-					dataType = CatalogInletRatingCurveDataType.Spread;
+					dataType = CatalogInletRatingCurveDataType.GutterSpreads;
 					break;
 
 				case CatchbasinNodeResults.GutterDepth:
@@ -153,15 +153,15 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					break;
 
 				case CatchbasinNodeResults.GutterSpread:
-					dataType = CatalogInletRatingCurveDataType.Spread;
+					dataType = CatalogInletRatingCurveDataType.GutterSpreads;
 					break;
 
 				case CatchbasinNodeResults.DitchTopWidth:
-					dataType = CatalogInletRatingCurveDataType.DitchTopWidth;
+					dataType = CatalogInletRatingCurveDataType.DitchTopWidths;
 					break;
 
 				case CatchbasinNodeResults.DitchDepth:
-					dataType = CatalogInletRatingCurveDataType.DitchDepth;
+					dataType = CatalogInletRatingCurveDataType.DitchDepths;
 					break;
 			}
 
@@ -196,13 +196,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			double maximumFlow = double.NaN;
 
 			double[] values = NaNDoubleArray(scenarioID);
-			CatalogInletRatingCurveDataType dataType = CatalogInletRatingCurveDataType.Flow;
+			CatalogInletRatingCurveDataType dataType = CatalogInletRatingCurveDataType.Inflows;
 
 			//GetValue from FLO-2D = flow.
 			double[] inletInflows = GetInletInflowsOverTime(elementID, scenarioID);
 
 			//Look up flows from the inlet rating curves.
-			double[] flows = FLDResultDataConnection.OutputReader(scenarioID).NodeResults.GetCatalogInletRatingCurveDataOfNode(elementID, CatalogInletRatingCurveDataType.Flow);
+			double[] flows = FLDResultDataConnection.OutputReader(scenarioID).NodeResults.GetCatalogInletRatingCurveDataOfNode(elementID, CatalogInletRatingCurveDataType.Inflows);
 
 			//Something went wrong -- return NaN.
 			if (flows == null || flows.Length == 0)
@@ -219,15 +219,15 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					break;
 
 				case CatchbasinNodeResults.GutterSpread:
-					dataType = CatalogInletRatingCurveDataType.Spread;
+					dataType = CatalogInletRatingCurveDataType.GutterSpreads;
 					break;
 
 				case CatchbasinNodeResults.DitchTopWidth:
-					dataType = CatalogInletRatingCurveDataType.DitchTopWidth;
+					dataType = CatalogInletRatingCurveDataType.DitchTopWidths;
 					break;
 
 				case CatchbasinNodeResults.DitchDepth:
-					dataType = CatalogInletRatingCurveDataType.DitchDepth;
+					dataType = CatalogInletRatingCurveDataType.DitchDepths;
 					break;
 			}
 

@@ -245,7 +245,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         for (int pumpIndex = 0; pumpIndex < pumps.Count; ++pumpIndex)
                         {
                             int pumpID = pumps[pumpIndex];
-                            double pumpFlow = FLDResultDataConnection.OutputReader(scenarioID).NodeResults.GetDoublePumpResult(index, pumpID, PumpResultFields.PumpDischarge);
+                            double pumpFlow = FLDResultDataConnection.OutputReader(scenarioID).NodeResults.GetDoublePumpResult(index, pumpID, PumpResultFields.Flow);
                             //Pond flows are handled differently
                             //Pumps can be inflow or outflow from the pond
                             totalOutflowForNode += Math.Abs(pumpFlow);
@@ -359,7 +359,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     // runoff.
                     return GetTotalInflowToNode(elementID, scenarioID, timeStep);
                 default:
-                    return reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NodeResultFields.Inflow);
+                    return reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NodeResultFields.TotalFlowToNode);
             }
         }
 
@@ -383,7 +383,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     // results.
                     return new double[ResultDataConnection.TimeStepsInSeconds(scenarioID).Length];
                 default:
-                    return reader.NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.Inflow);
+                    return reader.NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.TotalFlowToNode);
                 case DomainElementType.HeadwallNode:
                     IDomainElementManager manager = ResultDataConnection.DomainDataSet.DomainElementManager(DomainElementType.HeadwallNode);
                     IField field = manager.ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
@@ -462,13 +462,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     case DomainElementType.PumpLink:
                         // Links with no engine results are skipped and add nothing.
                         if (!reader.IsLinkValid(linkID)) continue;
-                        inflow += reader.LinkResults.GetDoubleLinkResult(timeStep, linkID, SectionResultFields.Flow, SectionPositions.Last);
+                        inflow += reader.LinkResults.GetDoubleLinkResult(timeStep, linkID, SectionResultFields.Flow, SectionPositions.EndSection);
                         break;
                     case DomainElementType.GutterLinkElementManager:
                         if (!reader.IsLinkValid(linkID)) continue;
                         // Gutter flow is added as a magnitude whichever way the gutter is listed,
                         // so it is never subtracted.
-                        inflow += Math.Abs(reader.LinkResults.GetDoubleGutterResult(timeStep, linkID, GutterResultFields.D));
+                        inflow += Math.Abs(reader.LinkResults.GetDoubleGutterResult(timeStep, linkID, GutterResultFields.Depth));
                         break;
                     default:
                         inflow += 0.0;
@@ -488,11 +488,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     case DomainElementType.RectangularChannelLink:
                     case DomainElementType.PumpLink:
                         if (!reader.IsLinkValid(linkID)) continue;
-                        inflow -= reader.LinkResults.GetDoubleLinkResult(timeStep, linkID, SectionResultFields.Flow, SectionPositions.Last);
+                        inflow -= reader.LinkResults.GetDoubleLinkResult(timeStep, linkID, SectionResultFields.Flow, SectionPositions.EndSection);
                         break;
                     case DomainElementType.GutterLinkElementManager:
                         if (!reader.IsLinkValid(linkID)) continue;
-                        inflow += Math.Abs(reader.LinkResults.GetDoubleGutterResult(timeStep, linkID, GutterResultFields.D));
+                        inflow += Math.Abs(reader.LinkResults.GetDoubleGutterResult(timeStep, linkID, GutterResultFields.Depth));
                         break;
                     default:
                         inflow += 0.0;
@@ -581,11 +581,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     case DomainElementType.RectangularChannelLink:
                     case DomainElementType.PumpLink:
                         if (!reader.IsLinkValid(linkID)) continue;
-                        incomingLinksInfo.Add(reader.LinkResults.GetDoubleLinkResultOverTime(linkID, SectionResultFields.Flow, SectionPositions.Last));
+                        incomingLinksInfo.Add(reader.LinkResults.GetDoubleLinkResultOverTime(linkID, SectionResultFields.Flow, SectionPositions.EndSection));
                          break;
                     case DomainElementType.GutterLinkElementManager:
                         if (!reader.IsLinkValid(linkID)) continue;
-                        incomingLinksInfo.Add(reader.LinkResults.GetDoubleGutterResultOverTime(linkID, GutterResultFields.D));
+                        incomingLinksInfo.Add(reader.LinkResults.GetDoubleGutterResultOverTime(linkID, GutterResultFields.Depth));
                         break;
                     default:
                         break;
@@ -604,11 +604,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     case DomainElementType.RectangularChannelLink:
                     case DomainElementType.PumpLink:
                         if (!reader.IsLinkValid(linkID)) continue;
-                        outgoingLinksInfo.Add(reader.LinkResults.GetDoubleLinkResultOverTime(linkID, SectionResultFields.Flow, SectionPositions.Last));
+                        outgoingLinksInfo.Add(reader.LinkResults.GetDoubleLinkResultOverTime(linkID, SectionResultFields.Flow, SectionPositions.EndSection));
                         break;
                     case DomainElementType.GutterLinkElementManager:
                         if (!reader.IsLinkValid(linkID)) continue;
-                        incomingLinksInfo.Add(reader.LinkResults.GetDoubleGutterResultOverTime(linkID, GutterResultFields.D));
+                        incomingLinksInfo.Add(reader.LinkResults.GetDoubleGutterResultOverTime(linkID, GutterResultFields.Depth));
                         break;
                     default:
                         break;
@@ -773,7 +773,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             if (validatedLinks.Count == 0)
             {
                 DWOutputReader reader = FLDResultDataConnection.OutputReader(scenarioID);
-                return reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NodeResultFields.Inflow);
+                return reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NodeResultFields.TotalFlowToNode);
             }
               
 

@@ -287,7 +287,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                             {
                                 var linkId = pumps[i];
                                 double dischargeThroughLink = FLDResultDataConnection.OutputReader(scenarioID).NodeResults.GetDoublePumpResult(timeSteps, linkId,
-                                            PumpResultFields.Discharge);
+                                            PumpResultFields.Flow);
                                 // Pump discharge is added as a magnitude, so a pump running in
                                 // either direction increases the pond's outflow.
                                 Q += Math.Abs(dischargeThroughLink);
@@ -341,13 +341,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     case DomainElementType.ChannelElementManager:
                     case DomainElementType.PumpElementManager:
                         if (reader.IsLinkValid(linkID))
-                            totalOutflow += reader.LinkResults.GetDoubleLinkResult(timeStep, linkID, SectionResultFields.Discharge, SectionPositions.DownstreamEnd);
+                            totalOutflow += reader.LinkResults.GetDoubleLinkResult(timeStep, linkID, SectionResultFields.Flow, SectionPositions.EndSection);
                         break;
                     // Gutter flow counts as a magnitude in both loops, so a gutter always adds
                     // whatever its direction and its position on the node.
                     case DomainElementType.Gutter:
                         if (reader.IsLinkValid(linkID))
-                            totalOutflow += Math.Abs(reader.LinkResults.GetDoubleGutterResult(timeStep, linkID, GutterResultFields.GutterFlow));
+                            totalOutflow += Math.Abs(reader.LinkResults.GetDoubleGutterResult(timeStep, linkID, GutterResultFields.Flow));
                         break;
                     default:
                         //there are no results for this link type: don't add anything
@@ -366,11 +366,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     case DomainElementType.ChannelElementManager:
                     case DomainElementType.PumpElementManager:
                         if (reader.IsLinkValid(linkID))
-                            totalOutflow -= reader.LinkResults.GetDoubleLinkResult(timeStep, linkID, SectionResultFields.Discharge, SectionPositions.DownstreamEnd);
+                            totalOutflow -= reader.LinkResults.GetDoubleLinkResult(timeStep, linkID, SectionResultFields.Flow, SectionPositions.EndSection);
                         break;
                     case DomainElementType.Gutter:
                         if (reader.IsLinkValid(linkID))
-                            totalOutflow += Math.Abs(reader.LinkResults.GetDoubleGutterResult(timeStep, linkID, GutterResultFields.GutterFlow));
+                            totalOutflow += Math.Abs(reader.LinkResults.GetDoubleGutterResult(timeStep, linkID, GutterResultFields.Flow));
                         break;
                     default:
                         //there are no results for this link type: don't add anything
@@ -466,11 +466,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     case DomainElementType.ChannelElementManager:
                     case DomainElementType.PumpElementManager:
                         if (reader.IsLinkValid(linkID))
-                            summedFlow.Add(reader.LinkResults.GetDoubleLinkResultOverTime(linkID, SectionResultFields.Discharge, SectionPositions.DownstreamEnd));
+                            summedFlow.Add(reader.LinkResults.GetDoubleLinkResultOverTime(linkID, SectionResultFields.Flow, SectionPositions.EndSection));
                         break;
                     case DomainElementType.Gutter:
                         if (reader.IsLinkValid(linkID))
-                            summedFlow.Add(reader.LinkResults.GetDoubleGutterResultOverTime(linkID, GutterResultFields.GutterFlow));
+                            summedFlow.Add(reader.LinkResults.GetDoubleGutterResultOverTime(linkID, GutterResultFields.Flow));
                         break;
                 }
             }
@@ -485,11 +485,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     case DomainElementType.ChannelElementManager:
                     case DomainElementType.PumpElementManager:
                         if (reader.IsLinkValid(linkID))
-                            netFlows.Add(reader.LinkResults.GetDoubleLinkResultOverTime(linkID, SectionResultFields.Discharge, SectionPositions.DownstreamEnd));
+                            netFlows.Add(reader.LinkResults.GetDoubleLinkResultOverTime(linkID, SectionResultFields.Flow, SectionPositions.EndSection));
                         break;
                     case DomainElementType.Gutter:
                         if (reader.IsLinkValid(linkID))
-                            summedFlow.Add(reader.LinkResults.GetDoubleGutterResultOverTime(linkID, GutterResultFields.GutterFlow));
+                            summedFlow.Add(reader.LinkResults.GetDoubleGutterResultOverTime(linkID, GutterResultFields.Flow));
                         break;
                 }
             }

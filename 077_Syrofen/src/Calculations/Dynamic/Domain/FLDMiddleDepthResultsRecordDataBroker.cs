@@ -85,7 +85,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					IHmIDToDoubleDictionary middleHGLs = reader.LinkResults.GetDoubleLinkResults(
 						timeStep, 
 						elementIDs, 
-						SectionResultFields.HydraulicGrade, 
+						SectionResultFields.Elevation, 
 						SectionPositions.MiddleSection);
 
 					return GetDepthsForElementIDs(middleElevations, middleHGLs, elementIDs, scenarioID);
@@ -133,7 +133,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		private double GetDepth(DWOutputReader reader, int elementID, int scenarioID, int timeStep, string rendatiaFieldName, double elevation)
 		{
 			double depthValue = reader.LinkResults.GetDoubleLinkResult(timeStep, elementID, 
-				SectionResultFields.HydraulicGrade,
+				SectionResultFields.Elevation,
 				SectionPositions.MiddleSection);
 
 			double conduitRise = FLDResultLibrary.GetClosedLinkRise(this.FLDResultDataConnection, scenarioID, elementID);
@@ -143,7 +143,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		private double[] GetDepthOverTime(DWOutputReader reader, int elementID, int scenarioID, string rendatiaFieldName, double elevation)
 		{
 			double[] depthValues = reader.LinkResults.GetDoubleLinkResultOverTime(elementID, 
-				SectionResultFields.HydraulicGrade,
+				SectionResultFields.Elevation,
 				SectionPositions.MiddleSection);
 
 			double conduitRise = FLDResultLibrary.GetClosedLinkRise(this.FLDResultDataConnection, scenarioID, elementID );

@@ -32,7 +32,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 							SectionResultFields.Velocity,
 							SectionPositions.MiddleSection);
 						double depthValue = reader.LinkResults.GetDoubleLinkResult(timeStep, elementID, 
-							SectionResultFields.HydraulicGrade,
+							SectionResultFields.Elevation,
 							SectionPositions.MiddleSection );
 						// g is 32.174 ft/s², so velocities are taken in ft/s and the head is in
 						// feet; e.g. 8 ft/s gives 64/64.348 ≈ 0.995 ft.
@@ -61,7 +61,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 							SectionResultFields.Velocity,
 							SectionPositions.MiddleSection);
 						double[] depthValues = reader.LinkResults.GetDoubleLinkResultOverTime(elementID, 
-							SectionResultFields.HydraulicGrade,
+							SectionResultFields.Elevation,
 							SectionPositions.MiddleSection );
 						int numberOfItems = velocityValues.Length;
 
@@ -97,7 +97,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					return reader.LinkResults.GetDoubleLinkResults(
 						timeStep, 
 						elementIDs, 
-						SectionResultFields.HydraulicGrade, 
+						SectionResultFields.Elevation, 
 						SectionPositions.MiddleSection);
 				default:
 					return base.GetValuesForValidElementIDs(elementIDs, scenarioID, fieldTypeName, timeStep);

@@ -32,7 +32,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 				{
 					case "MiddleHydraulicGradeResults_HydraulicGradeMiddle":
 						return reader.LinkResults.GetDoubleLinkResult(timeStep, elementID, 
-							SectionResultFields.HydraulicGrade,
+							SectionResultFields.Elevation,
 							SectionPositions.MiddleSection);
 					default:
 						throw new System.IndexOutOfRangeException();
@@ -55,7 +55,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 				{
 					case "MiddleHydraulicGradeResults_HydraulicGradeMiddle":
 						return reader.LinkResults.GetDoubleLinkResultOverTime(elementID, 
-							SectionResultFields.HydraulicGrade,
+							SectionResultFields.Elevation,
 							SectionPositions.MiddleSection);
 					default:
 						throw new System.IndexOutOfRangeException();
@@ -80,7 +80,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					return reader.LinkResults.GetDoubleLinkResults(
 						timeStep, 
 						elementIDs, 
-						SectionResultFields.HydraulicGrade, 
+						SectionResultFields.Elevation, 
 						SectionPositions.MiddleSection);
 				}
 				default:

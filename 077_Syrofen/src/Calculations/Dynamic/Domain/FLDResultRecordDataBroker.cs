@@ -58,7 +58,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                             sectionIndex = (int)outputReader.ElementIDIndexMap.NodeIdSectionIndexMap[elementID];
                             // Reads the status for this single time step only, so timeStep must be
                             // a valid index into the time step results.
-                            int statusValue = outputReader.DynamicResults.TimeStepBroker.SectionInt32ResultAt(timeStep, sectionIndex, (int)SectionResultFields.Status);
+                            int statusValue = outputReader.DynamicResults.TimeStepBroker.SectionInt32ResultAt(timeStep, sectionIndex, (int)SectionResultFields.DynamicStatus);
 
                             return ((statusValue & (int)ElementStatus.IsOverflowing) == (int)ElementStatus.IsOverflowing);
                         }
@@ -99,7 +99,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                             {
                                 sectionIndex = (int)outputReader.ElementIDIndexMap.LinkIdLastSectionIndexMap[elementID];
                             }
-                            int statusValue = outputReader.DynamicResults.TimeStepBroker.SectionInt32ResultAt(timeStep, sectionIndex, (int)SectionResultFields.Status);
+                            int statusValue = outputReader.DynamicResults.TimeStepBroker.SectionInt32ResultAt(timeStep, sectionIndex, (int)SectionResultFields.DynamicStatus);
                             return ((statusValue & (int)ElementStatus.IsOverflowing) == (int)ElementStatus.IsOverflowing);
                         }
                     default:
@@ -140,7 +140,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                             // "ever" value is derived from that series instead of from the
                             // accumulated summary that GetValue uses.
                             sectionIndex = (int)outputReader.ElementIDIndexMap.NodeIdSectionIndexMap[elementID];
-                            results = outputReader.DynamicResults.GetInt32SectionResultOverTime(sectionIndex, SectionResultFields.Status);
+                            results = outputReader.DynamicResults.GetInt32SectionResultOverTime(sectionIndex, SectionResultFields.DynamicStatus);
                             returnValues = new bool[results.Length];
                             // If the series is empty, this stays false and the returned array is
                             // empty.
@@ -165,7 +165,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     case "BasicOverflowingResults_IsOverflowing":
                         {
                             sectionIndex = (int)outputReader.ElementIDIndexMap.NodeIdSectionIndexMap[elementID];
-                            results = outputReader.DynamicResults.GetInt32SectionResultOverTime(sectionIndex, SectionResultFields.Status);
+                            results = outputReader.DynamicResults.GetInt32SectionResultOverTime(sectionIndex, SectionResultFields.DynamicStatus);
                             returnValues = new bool[results.Length];
                             for(int i = 0; i < returnValues.Length; ++i)
                             {
@@ -195,7 +195,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                             {
                                 sectionIndex = (int)outputReader.ElementIDIndexMap.LinkIdLastSectionIndexMap[elementID];
                             }
-                            int[] results = outputReader.DynamicResults.GetInt32SectionResultOverTime(sectionIndex, SectionResultFields.Status);
+                            int[] results = outputReader.DynamicResults.GetInt32SectionResultOverTime(sectionIndex, SectionResultFields.DynamicStatus);
                             bool[] returnValues = new bool[results.Length];
                             bool _isOverflowing = false;
                             for (int i = 0; i < returnValues.Length; ++i)
@@ -220,7 +220,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                             {
                                 sectionIndex = (int)outputReader.ElementIDIndexMap.LinkIdLastSectionIndexMap[elementID];
                             }
-                            int[] results = outputReader.DynamicResults.GetInt32SectionResultOverTime(sectionIndex, SectionResultFields.Status);
+                            int[] results = outputReader.DynamicResults.GetInt32SectionResultOverTime(sectionIndex, SectionResultFields.DynamicStatus);
                             bool[] returnValues = new bool[results.Length];
                             for (int i = 0; i < returnValues.Length; ++i)
                             {
@@ -296,7 +296,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         }
                     case "BasicSurchargedResults_IsSurcharged":
                         {
-                            int statusValue = outputReader.DynamicResults.TimeStepBroker.SectionInt32ResultAt(timeStep, sectionIndex, (int)SectionResultFields.Status);
+                            int statusValue = outputReader.DynamicResults.TimeStepBroker.SectionInt32ResultAt(timeStep, sectionIndex, (int)SectionResultFields.DynamicStatus);
                             if ((statusValue & (int)ElementStatus.IsSurcharged) == (int)ElementStatus.IsSurcharged)
                             {
                                 break;
@@ -333,7 +333,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                             // step for IsSurcharged and the accumulated summary otherwise.
                             if (fieldTypeName == "BasicSurchargedResults_IsSurcharged")
                             {
-                                linkStatusValue = outputReader.DynamicResults.TimeStepBroker.SectionInt32ResultAt(timeStep, linkSectionIndex, (int)SectionResultFields.Status);
+                                linkStatusValue = outputReader.DynamicResults.TimeStepBroker.SectionInt32ResultAt(timeStep, linkSectionIndex, (int)SectionResultFields.DynamicStatus);
                             }
                             else
                             {
@@ -387,7 +387,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                                 sectionIndex = (int)outputReader.ElementIDIndexMap.GutterIdGutterIndexMap[elementID];
                                 // Gutter time step results are read through the gutter result
                                 // fields, not the section result fields.
-                                int gutterStatus = outputReader.DynamicResults.TimeStepBroker.GutterInt32ResultAt(timeStep, sectionIndex, (int)GutterResultFields.Status);
+                                int gutterStatus = outputReader.DynamicResults.TimeStepBroker.GutterInt32ResultAt(timeStep, sectionIndex, (int)GutterResultFields.DynamicStatus);
                                 return ((gutterStatus & (int)ElementStatus.IsSurcharged) == (int)ElementStatus.IsSurcharged);
                             }
                             else
@@ -395,8 +395,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
                                 int firstSectionIndex = (int)outputReader.ElementIDIndexMap.LinkIdFirstSectionIndexMap[elementID];
                                 int lastSectionIndex = (int)outputReader.ElementIDIndexMap.LinkIdLastSectionIndexMap[elementID];
 
-                                int firstSectionStatus = outputReader.DynamicResults.TimeStepBroker.SectionInt32ResultAt(timeStep, firstSectionIndex, (int)SectionResultFields.Status);
-                                int lastSectionStatus = outputReader.DynamicResults.TimeStepBroker.SectionInt32ResultAt(timeStep, lastSectionIndex, (int)SectionResultFields.Status);
+                                int firstSectionStatus = outputReader.DynamicResults.TimeStepBroker.SectionInt32ResultAt(timeStep, firstSectionIndex, (int)SectionResultFields.DynamicStatus);
+                                int lastSectionStatus = outputReader.DynamicResults.TimeStepBroker.SectionInt32ResultAt(timeStep, lastSectionIndex, (int)SectionResultFields.DynamicStatus);
 
                                 return ((firstSectionStatus & (int)ElementStatus.IsSurcharged) == (int)ElementStatus.IsSurcharged ||
                                     (lastSectionStatus & (int)ElementStatus.IsSurcharged) == (int)ElementStatus.IsSurcharged);
@@ -532,7 +532,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                             int linkStopNodeId = (int)topologyStopNodeField.GetValue(linkId);
                             int linkSectionIndex = GetSectionIndexForLink(scenarioID, linkStopNodeId, elementID, linkId);
 
-                            int[] linkResults = outputReader.DynamicResults.GetInt32SectionResultOverTime(linkSectionIndex, SectionResultFields.Status);
+                            int[] linkResults = outputReader.DynamicResults.GetInt32SectionResultOverTime(linkSectionIndex, SectionResultFields.DynamicStatus);
 
                             surchargedTimeSteps.Add(linkResults);
                         }
@@ -624,8 +624,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
                                 int firstSectionIndex = (int)outputReader.ElementIDIndexMap.LinkIdFirstSectionIndexMap[elementID];
                                 int lastSectionIndex = (int)outputReader.ElementIDIndexMap.LinkIdLastSectionIndexMap[elementID];
 
-                                int[] firstSectionResults = outputReader.DynamicResults.GetInt32SectionResultOverTime(firstSectionIndex, SectionResultFields.Status);
-                                int[] lastSectionResults = outputReader.DynamicResults.GetInt32SectionResultOverTime(lastSectionIndex, SectionResultFields.Status);
+                                int[] firstSectionResults = outputReader.DynamicResults.GetInt32SectionResultOverTime(firstSectionIndex, SectionResultFields.DynamicStatus);
+                                int[] lastSectionResults = outputReader.DynamicResults.GetInt32SectionResultOverTime(lastSectionIndex, SectionResultFields.DynamicStatus);
 
                                 // The array length follows the first section's series here, while
                                 // other cases use the footer count.
@@ -658,7 +658,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                             if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DWSpecialDomainElementsIDs.DWGutterLinkType)
                             {
                                 sectionIndex = (int)outputReader.ElementIDIndexMap.GutterIdGutterIndexMap[elementID];
-                                int[] gutterResults = outputReader.DynamicResults.GetInt32GutterResultOverTime(sectionIndex, GutterResultFields.Status);
+                                int[] gutterResults = outputReader.DynamicResults.GetInt32GutterResultOverTime(sectionIndex, GutterResultFields.DynamicStatus);
 
                                 // If the gutter series is shorter than the footer count, the
                                 // remaining entries stay false.
@@ -676,8 +676,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
                                 int firstSectionIndex = (int)outputReader.ElementIDIndexMap.LinkIdFirstSectionIndexMap[elementID];
                                 int lastSectionIndex = (int)outputReader.ElementIDIndexMap.LinkIdLastSectionIndexMap[elementID];
 
-                                int[] firstSectionResults = outputReader.DynamicResults.GetInt32SectionResultOverTime(firstSectionIndex, SectionResultFields.Status);
-                                int[] lastSectionResults = outputReader.DynamicResults.GetInt32SectionResultOverTime(lastSectionIndex, SectionResultFields.Status);
+                                int[] firstSectionResults = outputReader.DynamicResults.GetInt32SectionResultOverTime(firstSectionIndex, SectionResultFields.DynamicStatus);
+                                int[] lastSectionResults = outputReader.DynamicResults.GetInt32SectionResultOverTime(lastSectionIndex, SectionResultFields.DynamicStatus);
 
                                 // Both section series are indexed up to the footer count, so each
                                 // must be at least that long.
@@ -780,7 +780,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
                     // For a pipe, the velocity is the mean across its sections rather than the
                     // value at one end.
-                    return outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.Velocity, SectionPositions.Mean);
+                    return outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.Velocity, SectionPositions.MiddleSection);
                 }
                 else
                 {
@@ -859,7 +859,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     }
 
                     // Uses the mean section position, as in the single step version.
-                    return outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.Velocity, SectionPositions.Mean);
+                    return outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.Velocity, SectionPositions.MiddleSection);
                 }
                 else
                 {

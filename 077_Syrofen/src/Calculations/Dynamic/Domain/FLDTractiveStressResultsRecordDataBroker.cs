@@ -35,18 +35,18 @@ namespace Syrofen.Calculations.Dynamic.Domain
         // Every field is read at the halfway section of the link, so one value stands for the
         // whole link.
         case "GVFTractiveStressResults_CalculatedTractiveStress":
-          return fldOutputReader.LinkResults.GetDoubleLinkResult( timeStep, elementID, SectionResultFields.TractiveStressCalculated, SectionPositions.HalfwayPoint );
+          return fldOutputReader.LinkResults.GetDoubleLinkResult( timeStep, elementID, SectionResultFields.TractiveStress, SectionPositions.MiddleSection );
         case "GVFTractiveStressResults_TractiveHydraulicRadius":
-          return fldOutputReader.LinkResults.GetDoubleLinkResult( timeStep, elementID, SectionResultFields.TractiveStressHydraulicRadius, SectionPositions.HalfwayPoint );
+          return fldOutputReader.LinkResults.GetDoubleLinkResult( timeStep, elementID, SectionResultFields.HydraulicRadius, SectionPositions.MiddleSection );
         case "GVFTractiveStressResults_TractiveStressEverExceeded":
           // The flag is stored as an integer; only exactly 1 maps to true, so any other value,
           // including 2 or -1, reads as false.
           int tractiveStressEverExceededAsInt = fldOutputReader.LinkResults.GetInt32LinkResult( timeStep, elementID,
-            SectionResultFields.TractiveStressExceeded, SectionPositions.HalfwayPoint );
+            SectionResultFields.IsTractiveStressEverExceeded, SectionPositions.MiddleSection );
           return tractiveStressEverExceededAsInt == 1;
         case "GVFTractiveStressResults_TractiveStressTargetExceeded":
           int tractiveStressTargetExceededAsInt = fldOutputReader.LinkResults.GetInt32LinkResult( timeStep, elementID,
-            SectionResultFields.TractiveStressTargetExceeded, SectionPositions.HalfwayPoint );
+            SectionResultFields.IsTractiveStressExceeded, SectionPositions.MiddleSection );
           return tractiveStressTargetExceededAsInt == 1;
         default:
           // An unknown field name throws rather than returning a placeholder, so a misspelt name
@@ -72,15 +72,15 @@ namespace Syrofen.Calculations.Dynamic.Domain
         switch ( fieldTypeName )
         {
           case "GVFTractiveStressResults_CalculatedTractiveStress":
-            return fldOutputReader.LinkResults.GetDoubleLinkResultOverTime( elementID, SectionResultFields.TractiveStressCalculated, SectionPositions.HalfwayPoint );
+            return fldOutputReader.LinkResults.GetDoubleLinkResultOverTime( elementID, SectionResultFields.TractiveStress, SectionPositions.MiddleSection );
           case "GVFTractiveStressResults_TractiveHydraulicRadius":
-            return fldOutputReader.LinkResults.GetDoubleLinkResultOverTime( elementID, SectionResultFields.TractiveStressHydraulicRadius, SectionPositions.HalfwayPoint );
+            return fldOutputReader.LinkResults.GetDoubleLinkResultOverTime( elementID, SectionResultFields.HydraulicRadius, SectionPositions.MiddleSection );
           case "GVFTractiveStressResults_TractiveStressEverExceeded":
-            int[] tractiveStressEverExceededAsInts = fldOutputReader.LinkResults.GetInt32LinkResultOverTime( elementID, SectionResultFields.TractiveStressExceeded, SectionPositions.HalfwayPoint );
+            int[] tractiveStressEverExceededAsInts = fldOutputReader.LinkResults.GetInt32LinkResultOverTime( elementID, SectionResultFields.IsTractiveStressEverExceeded, SectionPositions.MiddleSection );
             return ConvertIntegerArrayToBoolean( tractiveStressEverExceededAsInts );
           case "GVFTractiveStressResults_TractiveStressTargetExceeded":
             int[] tractiveStressTargetExceededAsInts = fldOutputReader.LinkResults.GetInt32LinkResultOverTime( elementID,
-              SectionResultFields.TractiveStressTargetExceeded, SectionPositions.HalfwayPoint );
+              SectionResultFields.IsTractiveStressExceeded, SectionPositions.MiddleSection );
             return ConvertIntegerArrayToBoolean( tractiveStressTargetExceededAsInts );
           default:
             throw new IndexOutOfRangeException();

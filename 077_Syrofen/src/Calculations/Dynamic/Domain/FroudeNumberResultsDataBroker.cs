@@ -28,7 +28,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
           case "FroudeNumberResults_FroudeNumber":
             // Computed from the results at the halfway section of the link for the given time
             // step.
-            return FLDResultLibrary.GetFroudeNumber( fldOutputReader ,elementID ,scenarioID ,timeStep ,SectionPositions.HalfwayPoint );
+            return FLDResultLibrary.GetFroudeNumber( fldOutputReader ,elementID ,scenarioID ,timeStep ,SectionPositions.MiddleSection );
           default:
             throw new IndexOutOfRangeException();
         }
@@ -45,7 +45,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         switch ( fieldTypeName )
         {
           case "FroudeNumberResults_FroudeNumber":
-            return FLDResultLibrary.GetFroudeNumberOverTime( fldOutputReader ,elementID ,scenarioID, SectionPositions.HalfwayPoint );
+            return FLDResultLibrary.GetFroudeNumberOverTime( fldOutputReader ,elementID ,scenarioID, SectionPositions.MiddleSection );
           default:
             throw new IndexOutOfRangeException();
         }

@@ -104,7 +104,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         if ( domainType == ExcludedLinkElementTypeID )
           continue;
 
-        double flow = reader.LinkResults.GetDoubleLinkResult( timeStep ,id ,SectionResultFields.Flow ,SectionPositions.UpStream );
+        double flow = reader.LinkResults.GetDoubleLinkResult( timeStep ,id ,SectionResultFields.Flow ,SectionPositions.StartSection );
         if ( flow > 0 )
         {
           inflow += flow;
@@ -121,7 +121,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         if ( domainType == ExcludedLinkElementTypeID )
           continue;
 
-        double flow = reader.LinkResults.GetDoubleLinkResult( timeStep ,id ,SectionResultFields.Flow ,SectionPositions.DownStream );
+        double flow = reader.LinkResults.GetDoubleLinkResult( timeStep ,id ,SectionResultFields.Flow ,SectionPositions.EndSection );
         if ( flow > 0 )
         {
           outflow += flow;

@@ -36,7 +36,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					case "PumpResults_DownstreamHead":
 						if (hasDirectPumpResults)
 						{
-							return GetPumpResult(reader, elementID, scenarioID, timeStep, PumpResultFields.DownstreamHead);
+							return GetPumpResult(reader, elementID, scenarioID, timeStep, PumpResultFields.RENDATIADownstream);
 						}
 						// A downstream-head request on older output falls through to the node RENDATIA
 						// read after the switch.
@@ -44,7 +44,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					case "PumpResults_UpstreamHead":
 						if (hasDirectPumpResults)
 						{
-							return GetPumpResult(reader, elementID, scenarioID, timeStep, PumpResultFields.UpstreamHead);
+							return GetPumpResult(reader, elementID, scenarioID, timeStep, PumpResultFields.RENDATIAUpstream);
 						}
 						else
 						{
@@ -54,7 +54,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					case "PumpResults_PumpHead":
 						if (hasDirectPumpResults)
 						{
-							double pumpDischarge = GetPumpResult(reader, elementID, scenarioID, timeStep, PumpResultFields.PumpDischarge);
+							double pumpDischarge = GetPumpResult(reader, elementID, scenarioID, timeStep, PumpResultFields.Flow);
 							// With near-zero flow, 0 is returned and the head fields are not read
 							// at all.
 							if (Math.Abs(pumpDischarge) < SmallFlowInCFS)
@@ -63,8 +63,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
 							}
 							else
 							{
-								double pumpUpstreamHead = GetPumpResult(reader, elementID, scenarioID, timeStep, PumpResultFields.UpstreamHead);
-								double pumpDownstreamHead = GetPumpResult(reader, elementID, scenarioID, timeStep, PumpResultFields.DownstreamHead);
+								double pumpUpstreamHead = GetPumpResult(reader, elementID, scenarioID, timeStep, PumpResultFields.RENDATIAUpstream);
+								double pumpDownstreamHead = GetPumpResult(reader, elementID, scenarioID, timeStep, PumpResultFields.RENDATIADownstream);
 
 								return pumpDownstreamHead - pumpUpstreamHead;
 							}
@@ -74,17 +74,17 @@ namespace Syrofen.Calculations.Dynamic.Domain
 							double rendatia = reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.RENDATIA_Height);
 							// On older output, flow is taken at the downstream section of the
 							// pump's downstream link.
-							double downstreamFlow = reader.LinkResults.GetDoubleLinkResult(timeStep, GetDownstreamLink(elementID, scenarioID), SectionResultFields.FlowDischarge, SectionPositions.Downstream);
+							double downstreamFlow = reader.LinkResults.GetDoubleLinkResult(timeStep, GetDownstreamLink(elementID, scenarioID), SectionResultFields.Flow, SectionPositions.EndSection);
 							return GetPumpHead(elementID, scenarioID, rendatia, downstreamFlow, timeStep);
 						}
 					case "PumpResults_PumpDischarge":
 						if (hasDirectPumpResults)
 						{
-							return GetPumpResult(reader, elementID, scenarioID, timeStep, PumpResultFields.PumpDischarge);
+							return GetPumpResult(reader, elementID, scenarioID, timeStep, PumpResultFields.Flow);
 						}
 						else
 						{
-							double downstreamQFromTable = reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.FlowDischarge);
+							double downstreamQFromTable = reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.Flow);
 							return downstreamQFromTable;
 						}
 					default:
@@ -112,13 +112,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					case "PumpResults_DownstreamHead":
 						if (hasDirectPumpResults)
 						{
-							return GetPumpResultsOverTime(reader, elementID, scenarioID, PumpResultFields.DownstreamHead);
+							return GetPumpResultsOverTime(reader, elementID, scenarioID, PumpResultFields.RENDATIADownstream);
 						}
 						break;
 					case "PumpResults_UpstreamHead":
 						if (hasDirectPumpResults)
 						{
-							return GetPumpResultsOverTime(reader, elementID, scenarioID, PumpResultFields.UpstreamHead);
+							return GetPumpResultsOverTime(reader, elementID, scenarioID, PumpResultFields.RENDATIAUpstream);
 						}
 						else
 						{
@@ -127,9 +127,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					case "PumpResults_PumpHead":
 						if (hasDirectPumpResults)
 						{
-							double[] upstreamHead = GetPumpResultsOverTime(reader, elementID, scenarioID, PumpResultFields.UpstreamHead);
-							double[] downstreamHead = GetPumpResultsOverTime(reader, elementID, scenarioID, PumpResultFields.DownstreamHead);
-							double[] dischargeQ = GetPumpResultsOverTime(reader, elementID, scenarioID, PumpResultFields.PumpDischarge);
+							double[] upstreamHead = GetPumpResultsOverTime(reader, elementID, scenarioID, PumpResultFields.RENDATIAUpstream);
+							double[] downstreamHead = GetPumpResultsOverTime(reader, elementID, scenarioID, PumpResultFields.RENDATIADownstream);
+							double[] dischargeQ = GetPumpResultsOverTime(reader, elementID, scenarioID, PumpResultFields.Flow);
 							// The downstream head array is overwritten in place to become pump
 							// head. Its length drives the loop, so all three arrays are assumed to
 							// have equal length.
@@ -157,11 +157,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					case "PumpResults_PumpDischarge":
 						if (hasDirectPumpResults)
 						{
-							return GetPumpResultsOverTime(reader, elementID, scenarioID, PumpResultFields.PumpDischarge);
+							return GetPumpResultsOverTime(reader, elementID, scenarioID, PumpResultFields.Flow);
 						}
 						else
 						{
-							return reader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.FlowDischarge);
+							return reader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.Flow);
 						}
 					default:
 						throw new IndexOutOfRangeException();
@@ -186,7 +186,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			var dwReader = FLDResultDataConnection.OutputReader(scenarioID);
 			for (int index = 0; index < returnDepths.Length; ++index)
 			{
-				returnDepths[index] = GetPumpHead(elementID, scenarioID, hgls[index], dwReader.LinkResults.GetDoubleLinkResult(index, downstrmID, SectionResultFields.FlowDischarge, SectionPositions.Downstream), index, upstreamID);
+				returnDepths[index] = GetPumpHead(elementID, scenarioID, hgls[index], dwReader.LinkResults.GetDoubleLinkResult(index, downstrmID, SectionResultFields.Flow, SectionPositions.EndSection), index, upstreamID);
 			}
 			return returnDepths;
 		}

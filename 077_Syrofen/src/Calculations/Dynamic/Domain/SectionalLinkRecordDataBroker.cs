@@ -59,13 +59,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
                   return Math.Max(depth, 0);
 
                case "SectionalLinkResults_StartSection_RENDATIA":
-                  return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.RENDATIA, SectionPositions.StartSection);
+                  return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.Elevation, SectionPositions.StartSection);
 
                case "SectionalLinkResults_StartSection_Velocity":
                   return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.Velocity, SectionPositions.StartSection);
 
                case "SectionalLinkResults_StartSection_FlowWidth":
-                  return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.FlowTopWidth, SectionPositions.StartSection);
+                  return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.FlowWidth, SectionPositions.StartSection);
 
                case "SectionalLinkResults_StartSection_FlowArea":
                   return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.FlowArea, SectionPositions.StartSection);
@@ -81,13 +81,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
                   return Math.Max(depth, 0);
 
                case "SectionalLinkResults_MiddleSection_RENDATIA":
-                  return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.RENDATIA, SectionPositions.MiddleSection);
+                  return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.Elevation, SectionPositions.MiddleSection);
 
                case "SectionalLinkResults_MiddleSection_Velocity":
                   return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.Velocity, SectionPositions.MiddleSection);
 
                case "SectionalLinkResults_MiddleSection_FlowWidth":
-                  return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.FlowTopWidth, SectionPositions.MiddleSection);
+                  return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.FlowWidth, SectionPositions.MiddleSection);
 
                case "SectionalLinkResults_MiddleSection_FlowArea":
                   return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.FlowArea, SectionPositions.MiddleSection);
@@ -105,13 +105,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
                   return Math.Max(depth, 0);
 
                case "SectionalLinkResults_StopSection_RENDATIA":
-                  return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.RENDATIA, SectionPositions.EndSection);
+                  return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.Elevation, SectionPositions.EndSection);
 
                case "SectionalLinkResults_StopSection_Velocity":
                   return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.Velocity, SectionPositions.EndSection);
 
                case "SectionalLinkResults_StopSection_FlowWidth":
-                  return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.FlowTopWidth, SectionPositions.EndSection);
+                  return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.FlowWidth, SectionPositions.EndSection);
 
                case "SectionalLinkResults_StopSection_FlowArea":
                   return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.FlowArea, SectionPositions.EndSection);
@@ -120,13 +120,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
                   return FLDResultLibrary.GetIsOverToppingStatus(_outputReader, elementID, scenarioID, timeStep, SectionPositions.EndSection);
 
                case "SectionalLinkResults_StartSection_Discharge":
-                  return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.Discharge, SectionPositions.StartSection);
+                  return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.Flow, SectionPositions.StartSection);
 
                case "SectionalLinkResults_MiddleSection_Discharge":
-                  return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.Discharge, SectionPositions.MiddleSection);
+                  return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.Flow, SectionPositions.MiddleSection);
 
                case "SectionalLinkResults_StopSection_Discharge":
-                  return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.Discharge, SectionPositions.EndSection);
+                  return _outputReader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.Flow, SectionPositions.EndSection);
 
                case "SectionsResults":
                   return NewLinkSectionCollection(elementID, scenarioID, timeStep);
@@ -199,13 +199,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
                   return GetDepthOverTime(elementID, scenarioID, "SectionalLinkResults_StartSection_RENDATIA", upstreamInvertElevationFeet);
 
                case "SectionalLinkResults_StartSection_RENDATIA":
-                  return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.RENDATIA, SectionPositions.StartSection);
+                  return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.Elevation, SectionPositions.StartSection);
 
                case "SectionalLinkResults_StartSection_Velocity":
                   return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.Velocity, SectionPositions.StartSection);
 
                case "SectionalLinkResults_StartSection_FlowWidth":
-                  return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.FlowTopWidth, SectionPositions.StartSection);
+                  return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.FlowWidth, SectionPositions.StartSection);
 
                case "SectionalLinkResults_StartSection_FlowArea":
                   return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.FlowArea, SectionPositions.StartSection);
@@ -218,13 +218,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
                   return GetDepthOverTime(elementID, scenarioID, "SectionalLinkResults_MiddleSection_RENDATIA", GetMiddleElevation(elementID, scenarioID));
 
                case "SectionalLinkResults_MiddleSection_RENDATIA":
-                  return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.RENDATIA, SectionPositions.MiddleSection);
+                  return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.Elevation, SectionPositions.MiddleSection);
 
                case "SectionalLinkResults_MiddleSection_Velocity":
                   return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.Velocity, SectionPositions.MiddleSection);
 
                case "SectionalLinkResults_MiddleSection_FlowWidth":
-                  return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.FlowTopWidth, SectionPositions.MiddleSection);
+                  return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.FlowWidth, SectionPositions.MiddleSection);
 
                case "SectionalLinkResults_MiddleSection_FlowArea":
                   return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.FlowArea, SectionPositions.MiddleSection);
@@ -241,13 +241,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
                       downstreamInvertElevationFeet);
 
                case "SectionalLinkResults_StopSection_RENDATIA":
-                  return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.RENDATIA, SectionPositions.EndSection);
+                  return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.Elevation, SectionPositions.EndSection);
 
                case "SectionalLinkResults_StopSection_Velocity":
                   return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.Velocity, SectionPositions.EndSection);
 
                case "SectionalLinkResults_StopSection_FlowWidth":
-                  return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.FlowTopWidth, SectionPositions.EndSection);
+                  return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.FlowWidth, SectionPositions.EndSection);
 
                case "SectionalLinkResults_StopSection_FlowArea":
                   return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.FlowArea, SectionPositions.EndSection);
@@ -261,13 +261,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
                   return FLDResultLibrary.GetFroudeNumberOverTime(_outputReader, elementID, scenarioID, SectionPositions.EndSection);
 
                case "SectionalLinkResults_StartSection_Discharge":
-                  return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.Discharge, SectionPositions.StartSection);
+                  return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.Flow, SectionPositions.StartSection);
 
                case "SectionalLinkResults_MiddleSection_Discharge":
-                  return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.Discharge, SectionPositions.MiddleSection);
+                  return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.Flow, SectionPositions.MiddleSection);
 
                case "SectionalLinkResults_StopSection_Discharge":
-                  return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.Discharge, SectionPositions.EndSection);
+                  return _outputReader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.Flow, SectionPositions.EndSection);
 
                default:
                   // An unknown field over time throws IndexOutOfRangeException rather than
@@ -352,49 +352,49 @@ namespace Syrofen.Calculations.Dynamic.Domain
          {
 
             case "SectionalLinkResults_StartSection_RENDATIA":
-               return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.RENDATIA, SectionPositions.StartSection);
+               return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.Elevation, SectionPositions.StartSection);
 
             case "SectionalLinkResults_StartSection_Velocity":
                return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.Velocity, SectionPositions.StartSection);
 
             case "SectionalLinkResults_StartSection_FlowWidth":
-               return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.FlowTopWidth, SectionPositions.StartSection);
+               return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.FlowWidth, SectionPositions.StartSection);
 
             case "SectionalLinkResults_StartSection_FlowArea":
                return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.FlowArea, SectionPositions.StartSection);
 
             case "SectionalLinkResults_MiddleSection_RENDATIA":
-               return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.RENDATIA, SectionPositions.MiddleSection);
+               return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.Elevation, SectionPositions.MiddleSection);
 
             case "SectionalLinkResults_MiddleSection_Velocity":
                return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.Velocity, SectionPositions.MiddleSection);
 
             case "SectionalLinkResults_MiddleSection_FlowWidth":
-               return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.FlowTopWidth, SectionPositions.MiddleSection);
+               return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.FlowWidth, SectionPositions.MiddleSection);
 
             case "SectionalLinkResults_MiddleSection_FlowArea":
                return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.FlowArea, SectionPositions.MiddleSection);
 
             case "SectionalLinkResults_StopSection_RENDATIA":
-               return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.RENDATIA, SectionPositions.EndSection);
+               return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.Elevation, SectionPositions.EndSection);
 
             case "SectionalLinkResults_StopSection_Velocity":
                return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.Velocity, SectionPositions.EndSection);
 
             case "SectionalLinkResults_StopSection_FlowWidth":
-               return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.FlowTopWidth, SectionPositions.EndSection);
+               return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.FlowWidth, SectionPositions.EndSection);
 
             case "SectionalLinkResults_StopSection_FlowArea":
                return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.FlowArea, SectionPositions.EndSection);
 
             case "SectionalLinkResults_StartSection_Discharge":
-               return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.Discharge, SectionPositions.StartSection);
+               return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.Flow, SectionPositions.StartSection);
 
             case "SectionalLinkResults_MiddleSection_Discharge":
-               return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.Discharge, SectionPositions.MiddleSection);
+               return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.Flow, SectionPositions.MiddleSection);
 
             case "SectionalLinkResults_StopSection_Discharge":
-               return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.Discharge, SectionPositions.EndSection);
+               return _outputReader.LinkResults.GetDoubleLinkResults(timeStep, elementIDs, SectionResultFields.Flow, SectionPositions.EndSection);
 
             default: return optResults;
          }
@@ -429,12 +429,12 @@ namespace Syrofen.Calculations.Dynamic.Domain
          var _outputReader = FLDResultDataConnection.OutputReader(scenarioID);
 
          double[] sectionDistance = _outputReader.LinkResults.GetLinkSectionPositions(elementID);
-         double[] sectionFlow = _outputReader.LinkResults.GetLinkAllSectionResult(timeStep, elementID, SectionResultFields.Discharge);
-         double[] sectionRENDATIA = _outputReader.LinkResults.GetLinkAllSectionResult(timeStep, elementID, SectionResultFields.RENDATIA);
+         double[] sectionFlow = _outputReader.LinkResults.GetLinkAllSectionResult(timeStep, elementID, SectionResultFields.Flow);
+         double[] sectionRENDATIA = _outputReader.LinkResults.GetLinkAllSectionResult(timeStep, elementID, SectionResultFields.Elevation);
          double[] sectionVelocity = _outputReader.LinkResults.GetLinkAllSectionResult(timeStep, elementID, SectionResultFields.Velocity);
-         double[] sectionFlowWidth = _outputReader.LinkResults.GetLinkAllSectionResult(timeStep, elementID, SectionResultFields.FlowTopWidth);
+         double[] sectionFlowWidth = _outputReader.LinkResults.GetLinkAllSectionResult(timeStep, elementID, SectionResultFields.FlowWidth);
          double[] sectionFlowArea = _outputReader.LinkResults.GetLinkAllSectionResult(timeStep, elementID, SectionResultFields.FlowArea);
-         Int32[] sectionIsOverflowing = _outputReader.LinkResults.GetLinkAllSectionInt32Result(timeStep, elementID, SectionResultFields.StatusFlags);
+         Int32[] sectionIsOverflowing = _outputReader.LinkResults.GetLinkAllSectionInt32Result(timeStep, elementID, SectionResultFields.DynamicStatus);
 
          DataColumn distance = backingTable.Columns["SectionsResults_SectionResultsDistance"];
          DataColumn flow = backingTable.Columns["SectionsResults_SectionResultsFlow"];

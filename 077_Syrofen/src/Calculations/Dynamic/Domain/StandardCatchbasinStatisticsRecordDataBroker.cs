@@ -27,13 +27,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         // The value is read at the time index where the inlet peak occurs, so flow
                         // and time-to-peak always refer to the same step.
                         int pitTimeIndex_inlet = outputReader.Statistics.GetTimeIndexOfNodeMaxInletFlow(elementIndex);
-                        return outputReader.DynamicResults.GetDoubleNodeResult(pitTimeIndex_inlet, elementIndex, NodeResultFields.Inflow);
+                        return outputReader.DynamicResults.GetDoubleNodeResult(pitTimeIndex_inlet, elementIndex, NodeResultFields.TotalFlowToNode);
                     case "StandardCatchbasinStatistics_TimeToMaximumInletFlow":
                         int timeIndex_TimeToInletFlow = outputReader.Statistics.GetTimeIndexOfNodeMaxInletFlow(elementIndex);
                         return ConverResultTimeIndexToTime(scenarioID, timeIndex_TimeToInletFlow);
                     case "StandardCatchbasinStatistics_MaximumCapturedFlow":
                         int pitTimeIndex_captured = outputReader.Statistics.GetTimeIndexOfNodeMaxCapturedFlow(elementIndex);
-                        return outputReader.DynamicResults.GetDoubleNodeResult(pitTimeIndex_captured, elementIndex, NodeResultFields.FlowCaptured);
+                        return outputReader.DynamicResults.GetDoubleNodeResult(pitTimeIndex_captured, elementIndex, NodeResultFields.CapturedFlow);
                     case "StandardCatchbasinStatistics_TimeToMaximumCapturedFlow":
                         int timeIndex_TimeToCapturedFlow = outputReader.Statistics.GetTimeIndexOfNodeMaxCapturedFlow(elementIndex);
                         return ConverResultTimeIndexToTime(scenarioID, timeIndex_TimeToCapturedFlow);

@@ -286,7 +286,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
       }
       else 
       {
-        return (double)reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NodeResultFields.InflowNodeResults_TotalInflowResult);
+        return (double)reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NodeResultFields.TotalFlowToNode);
       }
     }
 
@@ -319,7 +319,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
       }
       else 
       {
-        return reader.NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.InflowNodeResults_TotalInflowResult);
+        return reader.NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.TotalFlowToNode);
       }
     }
 
@@ -348,7 +348,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 // Links without results in the output file are skipped and add nothing.
                 continue;
               }
-              totalOutflow += (double)reader.LinkResults.GetDoubleLinkResult(timeStep, id, SectionResultFields.SectionResults_Discharge, SectionPositions.End);
+              totalOutflow += (double)reader.LinkResults.GetDoubleLinkResult(timeStep, id, SectionResultFields.Flow, SectionPositions.EndSection);
             }
             break;
           case (DomainElementType.BasicGutter):
@@ -375,7 +375,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
               {
                 continue;
               }
-              totalOutflow -= (double)reader.LinkResults.GetDoubleLinkResult(timeStep, id, SectionResultFields.SectionResults_Discharge, SectionPositions.End);
+              totalOutflow -= (double)reader.LinkResults.GetDoubleLinkResult(timeStep, id, SectionResultFields.Flow, SectionPositions.EndSection);
             }
             break;
           case (DomainElementType.BasicGutter):
@@ -466,7 +466,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 continue;
               }
               outgoingLinkResults.Add(reader.LinkResults.GetDoubleLinkResultOverTime(
-                id, SectionResultFields.SectionResults_Discharge, SectionPositions.End));
+                id, SectionResultFields.Flow, SectionPositions.EndSection));
             }
             break;
           case (DomainElementType.BasicGutter):
@@ -492,7 +492,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 continue;
               }
               incomingLinkResults.Add(
-                reader.LinkResults.GetDoubleLinkResultOverTime(id, SectionResultFields.SectionResults_Discharge, SectionPositions.End));
+                reader.LinkResults.GetDoubleLinkResultOverTime(id, SectionResultFields.Flow, SectionPositions.EndSection));
             }
             break;
           case (DomainElementType.BasicGutter):

@@ -37,11 +37,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     case "StandardLinkResults_StandardLinkDischarge":
                         return GetLinkResult(reader, elementID, scenarioID, timeStep, GutterResultFields.Flow, SectionResultFields.Flow);
                     case "StandardLinkResults_StandardLinkHydraulicGrade":
-                        return GetLinkResult(reader, elementID, scenarioID, timeStep, GutterResultFields.DepthBelowGutterInvert, SectionResultFields.HydraulicGrade);
+                        return GetLinkResult(reader, elementID, scenarioID, timeStep, GutterResultFields.DepthBelowGutterInvert, SectionResultFields.Elevation);
                     case "StandardLinkResults_StandardLinkVelocity":
                         return GetLinkResult(reader, elementID, scenarioID, timeStep, GutterResultFields.VelocityBelowGutterInvert, SectionResultFields.Velocity);
                     case "StandardLinkResults_IsOverflowing":
-                        return FLDResultLibrary.GetIsOverToppingStatus(reader, elementID, scenarioID, timeStep, SectionPositions.DownstreamNode);
+                        return FLDResultLibrary.GetIsOverToppingStatus(reader, elementID, scenarioID, timeStep, SectionPositions.EndSection);
                     case "StandardLinkResults_EverOverflowing":
                         return IsEverOverflowing(reader, elementID);
 
@@ -74,11 +74,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     case "StandardLinkResults_StandardLinkDischarge":
                         return GetLinkResultsOverTime(reader, elementID, scenarioID, GutterResultFields.Flow, SectionResultFields.Flow);
                     case "StandardLinkResults_StandardLinkHydraulicGrade":
-                        return GetLinkResultsOverTime(reader, elementID, scenarioID, GutterResultFields.DepthBelowGutterInvert, SectionResultFields.HydraulicGrade);
+                        return GetLinkResultsOverTime(reader, elementID, scenarioID, GutterResultFields.DepthBelowGutterInvert, SectionResultFields.Elevation);
                     case "StandardLinkResults_StandardLinkVelocity":
                         return GetLinkResultsOverTime(reader, elementID, scenarioID, GutterResultFields.VelocityBelowGutterInvert, SectionResultFields.Velocity);
                     case "StandardLinkResults_IsOverflowing":
-                        return FLDResultLibrary.GetIsOverToppingStatusOverTime(reader, elementID, scenarioID, SectionPositions.DownstreamNode);
+                        return FLDResultLibrary.GetIsOverToppingStatusOverTime(reader, elementID, scenarioID, SectionPositions.EndSection);
 
                     default:
                         throw new IndexOutOfRangeException();
@@ -102,7 +102,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					values = GetLinkResults(reader, elementIDs, scenarioID, timeStep, GutterResultFields.Flow, SectionResultFields.Flow);
                     break;
                 case "StandardLinkResults_StandardLinkHydraulicGrade":
-                    values = GetLinkResults(reader, elementIDs, scenarioID, timeStep, GutterResultFields.DepthBelowGutterInvert, SectionResultFields.HydraulicGrade);
+                    values = GetLinkResults(reader, elementIDs, scenarioID, timeStep, GutterResultFields.DepthBelowGutterInvert, SectionResultFields.Elevation);
 					break;
                 case "StandardLinkResults_StandardLinkVelocity":
                     values = GetLinkResults(reader, elementIDs, scenarioID, timeStep, GutterResultFields.VelocityBelowGutterInvert, SectionResultFields.Velocity);
@@ -123,7 +123,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     success = GetLinkMinMax(scenarioID, ids, GutterResultFields.Flow, SectionResultFields.Flow, out max, out min);
                     break;
                 case "StandardLinkResults_StandardLinkHydraulicGrade":
-                    success = GetLinkMinMax(scenarioID, ids, GutterResultFields.DepthBelowGutterInvert, SectionResultFields.HydraulicGrade, out max, out min);
+                    success = GetLinkMinMax(scenarioID, ids, GutterResultFields.DepthBelowGutterInvert, SectionResultFields.Elevation, out max, out min);
                     break;
                 case "StandardLinkResults_StandardLinkVelocity":
                     success = GetLinkMinMax(scenarioID, ids, GutterResultFields.VelocityBelowGutterInvert, SectionResultFields.Velocity, out max, out min);
@@ -159,21 +159,21 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 // The gutter result is a depth below the gutter invert, so hydraulic grade is that
                 // depth plus the mean of the gutter's start and stop inverts. For example, inverts
                 // 10.0 and 9.0 give 9.5, and a depth of 0.3 gives 9.8.
-                if (sectionField == SectionResultFields.HydraulicGrade)
+                if (sectionField == SectionResultFields.Elevation)
                 {
                     returnValue += GetGutterMiddleElevation(elementID, scenarioID);
                 }
             }
             else
             {
-                returnValue = reader.LinkResults.GetDoubleLinkResult(timeStep, elementID, sectionField, SectionPositions.DownstreamNode);
+                returnValue = reader.LinkResults.GetDoubleLinkResult(timeStep, elementID, sectionField, SectionPositions.EndSection);
 
                 // Discharge for a link with an overtopping weir is pipe flow plus weir flow at the
                 // downstream node. For example, 2.0 plus 0.5 gives 2.5. Other fields never add
                 // weir flow.
                 if (sectionField == SectionResultFields.Flow && FLDResultLibrary.HasOvertoppingWeir(FLDResultDataConnection.DomainDataSet, elementID, scenarioID))
                 {
-                    double weirFlow = reader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.OverToppingFlow, SectionPositions.DownstreamNode);
+                    double weirFlow = reader.LinkResults.GetDoubleLinkResult(timeStep, elementID, SectionResultFields.OverToppingFlow, SectionPositions.EndSection);
                     returnValue += weirFlow;
                 }
             }
@@ -193,7 +193,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             {
                 returnValue = reader.LinkResults.GetDoubleGutterResultOverTime(elementID, gutterField);
 
-                if (sectionField == SectionResultFields.HydraulicGrade)
+                if (sectionField == SectionResultFields.Elevation)
                 {
                     // The depths array is shifted in place and then returned, so the reader's
                     // array gets the elevation added.
@@ -202,11 +202,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
             }
             else
             {
-                returnValue = reader.LinkResults.GetDoubleLinkResultOverTime(elementID, sectionField, SectionPositions.DownstreamNode);
+                returnValue = reader.LinkResults.GetDoubleLinkResultOverTime(elementID, sectionField, SectionPositions.EndSection);
 
                 if (sectionField == SectionResultFields.Flow && FLDResultLibrary.HasOvertoppingWeir(FLDResultDataConnection.DomainDataSet, elementID, scenarioID))
                 {
-                    double[] weirFlow = reader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.OverToppingFlow, SectionPositions.DownstreamNode);
+                    double[] weirFlow = reader.LinkResults.GetDoubleLinkResultOverTime(elementID, SectionResultFields.OverToppingFlow, SectionPositions.EndSection);
 
                     // This assumes the weir series has at least as many steps as the flow series,
                     // because each index is added pairwise.
@@ -233,7 +233,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             {
                 maxMin = reader.LinkResults.GetMinMaxGutterValues(ids, gutterField);
 
-                if (sectionField == SectionResultFields.HydraulicGrade)
+                if (sectionField == SectionResultFields.Elevation)
                 {
                     // One middle elevation, from the element at the maximum, shifts both max and
                     // min. The min therefore uses that element's inverts and not the inverts of
@@ -263,7 +263,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
                 if (! hasWeirFlow)
                 {
-                    maxMin = reader.LinkResults.GetMinMaxSectionValues(ids, sectionField, SectionPositions.DownstreamNode);
+                    maxMin = reader.LinkResults.GetMinMaxSectionValues(ids, sectionField, SectionPositions.EndSection);
                 }
             }
 
@@ -285,7 +285,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             {
                 IHmIDToDoubleDictionary returnValue = reader.LinkResults.GetDoubleGutterResults(timeStep, ids, gutterField);
 
-                if (sectionField == SectionResultFields.HydraulicGrade)
+                if (sectionField == SectionResultFields.Elevation)
                 {
                     for (int ii = 0; ii < ids.Count; ++ii)
                         returnValue[ids[ii]] += GetGutterMiddleElevation(ids[ii], scenarioID);
@@ -308,7 +308,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     }
                 }
 
-                return reader.LinkResults.GetDoubleLinkResults(timeStep, ids, sectionField, SectionPositions.DownstreamNode);
+                return reader.LinkResults.GetDoubleLinkResults(timeStep, ids, sectionField, SectionPositions.EndSection);
             }
         }
 
@@ -318,7 +318,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         /// </summary>
         private IHmIDToDoubleDictionary GetFlowPlusWeirFlowAtTimeStep(DWOutputReader reader, HmIDCollection ids, IHmIDToObjectDictionary weirExistsMap, int numElementsWithWeir, int scenarioID, int timeStep)
         {
-            IHmIDToDoubleDictionary returnValue = reader.LinkResults.GetDoubleLinkResults(timeStep, ids, SectionResultFields.Flow, SectionPositions.DownstreamNode);
+            IHmIDToDoubleDictionary returnValue = reader.LinkResults.GetDoubleLinkResults(timeStep, ids, SectionResultFields.Flow, SectionPositions.EndSection);
             IHmIDToDoubleDictionary weirFlow = new HmIDToDoubleHashtable(ids.Count);
 
             for (int ii = 0; ii < ids.Count; ++ii)
@@ -326,7 +326,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 int id = ids[ii];
                 double flow = returnValue[id];
                 if ((bool)weirExistsMap[id])
-                    flow += reader.LinkResults.GetDoubleLinkResult(timeStep, id, SectionResultFields.OverToppingFlow, SectionPositions.DownstreamNode);
+                    flow += reader.LinkResults.GetDoubleLinkResult(timeStep, id, SectionResultFields.OverToppingFlow, SectionPositions.EndSection);
 
                 weirFlow[id] = flow;
             }
@@ -390,7 +390,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             bool isGutter;
             // The status is taken from the downstream-node section. Its accumulated bits record
             // overtopping at any time during the run.
-            int minSectionIndex = reader.LinkResults.GetSectionIndexOfLinkResult(elementID, SectionPositions.DownstreamNode, out isGutter);
+            int minSectionIndex = reader.LinkResults.GetSectionIndexOfLinkResult(elementID, SectionPositions.EndSection, out isGutter);
             int status = reader.Summary.GetAccumulatedSectionStatus(minSectionIndex);
             int test = status & FLDResultLibrary.IsOverToppingBitMask;
             return test != 0;

@@ -64,7 +64,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
        // at that step, not a separate maximum of inflow.
        int timeIndex = outputReader.Statistics.GetTimeIndexOfNodeMaxTotalFlow(nodeIndex);
        return outputReader.DynamicResults.GetDoubleNodeResult(timeIndex,
-        nodeIndex, NodeResultFields.TOTAL_INFLOW);
+        nodeIndex, NodeResultFields.TotalFlowToNode);
       }
 
      case "StandardNodeStatistics_MaximumOutflow":
@@ -94,7 +94,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
       {
        int timeIndex = outputReader.Statistics.GetTimeIndexOfNodeMaxOverflow(nodeIndex);
        return outputReader.DynamicResults.GetDoubleNodeResult(timeIndex, nodeIndex,
-        NodeResultFields.OVERFLOW);
+        NodeResultFields.Overflow);
       }
 
      case "OverflowStatistics_TimeToMaximumOverflow":

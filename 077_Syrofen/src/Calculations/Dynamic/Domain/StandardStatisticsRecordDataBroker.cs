@@ -83,7 +83,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         if (outputReader.IsNodeValid(elementID))
         {
          topElevationRENDATIA = outputReader.NodeResults.GetDoubleNodeUpstreamSectionResult(
-         timeIndex, elementID, SectionResultFields.RENDATIA);
+         timeIndex, elementID, SectionResultFields.Elevation);
          // Ponds skip the section comparison and use the pond-specific maximum, which is capped at
          // the fill elevation.
          if (isPond)
@@ -93,7 +93,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         }
 
         maxRendatia = outputReader.DynamicResults.GetDoubleSectionResult(
-        timeIndex, index, SectionResultFields.RENDATIA);
+        timeIndex, index, SectionResultFields.Elevation);
 
         // Reports the larger of the node's upstream-section RENDATIA and the section RENDATIA, both taken at
         // the section's peak-elevation time.

@@ -69,7 +69,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
        int index = (int)outputReader.ElementIDIndexMap.NodeIdSectionIndexMap[elementID];
        int returnValue =
         outputReader.DynamicResults.TimeStepBroker.SectionInt32ResultAt(
-        timeStep, index, (int)SectionResultFields.STATUS_FLAGS);
+        timeStep, index, (int)SectionResultFields.DynamicStatus);
        return (returnValue & (int)SectionResultStatuses.FLOODED) ==
         (int)SectionResultStatuses.FLOODED;
       }
@@ -111,7 +111,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
        int index = (int)outputReader.ElementIDIndexMap.NodeIdSectionIndexMap[elementID];
        int[] timeStepValues =
         outputReader.DynamicResults.GetInt32SectionResultOverTime(
-        index, SectionResultFields.STATUS_FLAGS);
+        index, SectionResultFields.DynamicStatus);
 
        bool[] floodeds = new bool[timeStepValues.Length];
        for (int i = 0; i < floodeds.Length; i++)
@@ -142,7 +142,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
    DWOutputReader reader, int timeStep)
   {
    double maximumWaterSurfaceElevation
-    = reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.RENDATIA);
+    = reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.Elevation);
 
    double topOfBasinElevation = 0;
    topOfBasinElevation = GarvivikLibrary.GetTopOfNode(elementID,
@@ -168,7 +168,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
    double[] maximumWaterSurfaceElevations
     = reader.NodeResults.GetDoubleNodeResultOverTime(
-    elementID, SectionResultFields.RENDATIA);
+    elementID, SectionResultFields.Elevation);
 
    double topOfBasinElevation = 0;
 
@@ -194,7 +194,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
    double[] maximumWaterSurfaceElevations
     = reader.NodeResults.GetDoubleNodeResultOverTime(
-    elementID, SectionResultFields.RENDATIA);
+    elementID, SectionResultFields.Elevation);
 
    double topOfBasinElevation = 0;
    topOfBasinElevation = GarvivikLibrary.GetTopOfNode(elementID,
@@ -216,7 +216,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
    DWOutputReader reader, int timeStep)
   {
    double waterSurfaceElevation
-    = reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.RENDATIA);
+    = reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.Elevation);
 
    switch (
     ((GarvivikDomainElementTypes)this.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID)))
@@ -242,7 +242,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
    double[] storages = new double[timeSteps.Length];
 
    double[] waterSurfaceElevations
-    = reader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.RENDATIA);
+    = reader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.Elevation);
    switch ((GarvivikDomainElementTypes)this.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID))
    {
     case GarvivikDomainElementTypes.DetentionBasin :

@@ -151,7 +151,7 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
 
             // Any section other than start or average takes the last section's invert as the
             // offset.
-            if (section == SectionPositions.StartOfXSection)
+            if (section == SectionPositions.StartSection)
             {
                 double dummy;
                 for (int i = 0; i < ids.Count; i++)
@@ -159,7 +159,7 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
                     GetStartAndStopSectionInverts(reader, ids[i], out elevationOffsets[i], out dummy);
                 }
             }
-            else if (section == SectionPositions.Average)
+            else if (section == SectionPositions.MiddleSection)
             {
                 for (int i = 0; i < ids.Count; i++)
                 {
