@@ -39,6 +39,18 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
 		}
 
 		/// <summary>
+		/// Several nodes' values at one time step from the file's node results, as
+		/// GetDoubleNodeResult gives each (NaN for a node the file does not hold).
+		/// </summary>
+		public IHmIDToDoubleDictionary GetDoubleNodeResults(int timeIndex, HmIDCollection nodeIds, NodeResultFields resultField)
+		{
+			IHmIDToDoubleDictionary results = new HmIDToDoubleHashtable(nodeIds.Count);
+			for (int i = 0; i < nodeIds.Count; i++)
+				results.Add(nodeIds[i], GetDoubleNodeResult(timeIndex, nodeIds[i], resultField));
+			return results;
+		}
+
+		/// <summary>
 		/// A node's value at one time step from the file's node results (NaN for a node it does not hold).
 		/// </summary>
 		public double GetDoubleNodeResult(int timeIndex, int nodeId, NodeResultFields resultField)

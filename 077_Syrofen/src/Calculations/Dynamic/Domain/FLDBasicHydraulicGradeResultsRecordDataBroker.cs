@@ -30,8 +30,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
             // Field cache slots are registered once per broker. The stored indexes are only valid
             // for this broker's FieldCache.
             IS_BOLTED_FLD = FieldCache.AddField("Physical_IsBolted", AlternativeType.PhysicalAlternative, DomainElementType.MHManhole);
-            OUTFALL_TYPE_FLD = FieldCache.AddField("BoundaryConditionType", AlternativeType.BaseCondition, DomainElementType.OutfallElementManager);
-            BOUNDARY_ELEMENT_FLD = FieldCache.AddField("BoundaryElementType_ElementID", AlternativeType.BaseCondition, DomainElementType.OutfallElementManager);
+            OUTFALL_TYPE_FLD = FieldCache.AddField("BoundaryConditionType", AlternativeType.BoundaryConditionAlternative, DomainElementType.OutfallElementManager);
+            BOUNDARY_ELEMENT_FLD = FieldCache.AddField("BoundaryElementType_ElementID", AlternativeType.BoundaryConditionAlternative, DomainElementType.OutfallElementManager);
         }
 
         public override object GetValue(int elementID, int scenarioID, string fieldTypeName, int timeStep)
@@ -479,7 +479,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         private double GetDepthAtOutfall(int elementID, int scenarioID, int timeStep, DWOutputReader outReader)
         {
             IScenario scenario = (IScenario)this.FLDResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int inactiveAltID = scenario.AlternativeID((int)AlternativeType.Inactive);
+            int inactiveAltID = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
             int activeTopAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
 
             IField linkActiveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.Gutter, activeTopAltID);
@@ -546,14 +546,14 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
 
             IScenario scenario = (IScenario)this.FLDResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int inactiveAltID = scenario.AlternativeID((int)AlternativeType.Inactive);
-            int baseConditionsID = scenario.AlternativeID((int)AlternativeType.BaseCondition);
+            int inactiveAltID = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
+            int baseConditionsID = scenario.AlternativeID((int)AlternativeType.BoundaryConditionAlternative);
             int physicalAltID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
             int activeTopAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
 
             IField linkActiveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.Gutter, activeTopAltID);
 
-            IField boundaryConditionField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.BaseCondition, (int)DomainElementType.OutfallElementManager, baseConditionsID);
+            IField boundaryConditionField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.BoundaryConditionAlternative, (int)DomainElementType.OutfallElementManager, baseConditionsID);
             IUnitizedField invertField = (IUnitizedField)this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.OutfallElementManager, physicalAltID);
             
             IDomainDataSet dataSet = this.FLDResultDataConnection.DomainDataSet;
@@ -656,14 +656,14 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
             int elementType = this.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
             IScenario scenario = (IScenario)this.FLDResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int inactiveAltID = scenario.AlternativeID((int)AlternativeType.Inactive);
-            int baseConditionsID = scenario.AlternativeID((int)AlternativeType.BaseCondition);
+            int inactiveAltID = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
+            int baseConditionsID = scenario.AlternativeID((int)AlternativeType.BoundaryConditionAlternative);
             int physicalAltID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
             int activeTopAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
 
             IField linkActiveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.Gutter, activeTopAltID);
 
-            IField boundaryConditionField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.BaseCondition, elementType, baseConditionsID);
+            IField boundaryConditionField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.BoundaryConditionAlternative, elementType, baseConditionsID);
             IUnitizedField invertField = (IUnitizedField)this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, elementType, physicalAltID);
 
             IDomainDataSet dataSet = this.FLDResultDataConnection.DomainDataSet;
@@ -745,7 +745,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             }
             else if (isTailWater)
             {
-                IField timeElevationCurveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("TimeElevationCurve", (int)AlternativeType.BaseCondition, (int)DomainElementType.OutfallElementManager, baseConditionsID);
+                IField timeElevationCurveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("TimeElevationCurve", (int)AlternativeType.BoundaryConditionAlternative, (int)DomainElementType.OutfallElementManager, baseConditionsID);
                 ICollectionFieldListManager tideManager = (ICollectionFieldListManager)timeElevationCurveField.GetValue(elementID);
                 int count = tideManager.Count;
                 IField tideTimeField = tideManager.Field("TimeElevationCurve_TideTime");
@@ -783,7 +783,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         private double GetRENDATIAAtOutfall(int elementID, int scenarioID, int timeStep, DWOutputReader outReader)
         {
             IScenario scenario = (IScenario)this.FLDResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int inactiveAltID = scenario.AlternativeID((int)AlternativeType.Inactive);
+            int inactiveAltID = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
             int activeTopAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
 
             IField linkActiveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.Gutter, activeTopAltID);
@@ -863,7 +863,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             HmIDCollection linkTypes = new HmIDCollection();
             for (int i = 0; i < dedTypes.Count; i++)
             {
-                if (dedTypes[i].DomainElementShapeType() == DomainElementShapeType.Link)
+                if (dedTypes[i].DomainElementShapeType() == DomainElementShapeType.Polyline)
                 {
                     linkTypes.Add(dedTypes[i].Id);
                 }

@@ -71,13 +71,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
       // four storage types fall to the default branch.
       switch ((GarvivikDomainElementTypes)this.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID))
       {
-      case GarvivikDomainElementTypes.Pond:
+      case GarvivikDomainElementTypes.PondElementManager:
         return StorageResult.Solve(elementID, scenarioID, depthOfWater);
-      case GarvivikDomainElementTypes.WetWell:
+      case GarvivikDomainElementTypes.WetWellElementManager:
         return WetWellResult.Solve(elementID, scenarioID, depthOfWater);
-      case GarvivikDomainElementTypes.Catchbasin:
+      case GarvivikDomainElementTypes.CatchBasinElementManager:
         return CatchbasinResult.Solve(elementID, scenarioID, depthOfWater);
-      case GarvivikDomainElementTypes.Manhole:
+      case GarvivikDomainElementTypes.ManholeElementManager:
         return ManholeResult.Solve(elementID, scenarioID, depthOfWater);
       // A non-storage node that the output does hold yields 0.0 here, unlike the NaN returned
       // above when the output is closed or lacks the node.
@@ -97,16 +97,16 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
       switch ((GarvivikDomainElementTypes)this.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID))
       {
-      case GarvivikDomainElementTypes.Pond:
+      case GarvivikDomainElementTypes.PondElementManager:
         storages = StorageResult.Solve(elementID, scenarioID, depthOfWaters);
         break;
-      case GarvivikDomainElementTypes.WetWell:
+      case GarvivikDomainElementTypes.WetWellElementManager:
         storages = WetWellResult.Solve(elementID, scenarioID, depthOfWaters);
         break;
-      case GarvivikDomainElementTypes.Catchbasin:
+      case GarvivikDomainElementTypes.CatchBasinElementManager:
         storages = CatchbasinResult.Solve(elementID, scenarioID, depthOfWaters);
         break;
-      case GarvivikDomainElementTypes.Manhole:
+      case GarvivikDomainElementTypes.ManholeElementManager:
         storages = ManholeResult.Solve(elementID, scenarioID, depthOfWaters);
         break;
       // Over time a non-storage node gives NaN at every step, whereas the single-step path gives

@@ -25,7 +25,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		public FLDBoundingDepthResultsRecordDataBroker(FLDResultDataConnection resultDataConnection)
 			: base(resultDataConnection, "BoundingDepthResults")
 		{
-			IS_BOLTED_FLD = FieldCache.AddField("Physical_IsBolted", AlternativeType.PhysicalDefault, DomainElementType.ManholeNode);
+			IS_BOLTED_FLD = FieldCache.AddField("Physical_IsBolted", AlternativeType.PhysicalAlternative, DomainElementType.ManholeNode);
 			OUTFALL_TYPE_FLD = FieldCache.AddField("BoundaryConditionType", AlternativeType.BoundaryConditionAlternative, DomainElementType.OutfallNode);
 			BOUNDARY_ELEMENT_FLD = FieldCache.AddField("BoundaryElementType_ElementID", AlternativeType.BoundaryConditionAlternative, DomainElementType.OutfallNode);
 		}
@@ -623,10 +623,10 @@ namespace Syrofen.Calculations.Dynamic.Domain
 				return false;
 			}
 			IScenario scen = (IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-			int physAlt = scen.AlternativeID((int)AlternativeType.PhysicalDefault);
+			int physAlt = scen.AlternativeID((int)AlternativeType.PhysicalAlternative);
 			// The field cache reads in the current alternative, so the scenario's physical
 			// alternative must be set before the bolted flag is read.
-			FieldCache.SetCurrentAlternativeID(AlternativeType.PhysicalDefault, physAlt);
+			FieldCache.SetCurrentAlternativeID(AlternativeType.PhysicalAlternative, physAlt);
 			return (bool)((IField)FieldCache[IS_BOLTED_FLD]).GetValue(elementID);
 		}
 
@@ -654,8 +654,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		{
 			IScenario scenario = (IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element( scenarioID );
 			int nodeAltID = scenario.AlternativeID( (int)AlternativeType.HMIActiveTopologyAlternative );
-			int linkAltID = scenario.AlternativeID( (int)AlternativeType.Canalization );
-			IField activeTopologyField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.Canalization, (int)DomainElementType.CatchBasinGutterLink, linkAltID );
+			int linkAltID = scenario.AlternativeID( (int)AlternativeType.HMIActiveTopologyAlternative );
+			IField activeTopologyField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.CatchBasinGutterLink, linkAltID );
 			IDomainDataSet dset=ResultDataConnection.DomainDataSet;
 			HmIDCollection linkIDs = GetSupportedLinkTypes();
 			IDomainDataSetSearch domainSearch = dset as IDomainDataSetSearch;
@@ -711,12 +711,12 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			IScenario scenario = (IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element( scenarioID );
 			int nodeAltID = scenario.AlternativeID( (int)AlternativeType.HMIActiveTopologyAlternative );
 			int outfallAltID = scenario.AlternativeID( (int)AlternativeType.BoundaryConditionAlternative );
-			int physAltID = scenario.AlternativeID( (int)AlternativeType.PhysicalDefault );
-			int linkAltID = scenario.AlternativeID( (int)AlternativeType.Canalization );
+			int physAltID = scenario.AlternativeID( (int)AlternativeType.PhysicalAlternative );
+			int linkAltID = scenario.AlternativeID( (int)AlternativeType.HMIActiveTopologyAlternative );
 			
-			IField activeTopologyField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.Canalization, (int)DomainElementType.CatchBasinGutterLink, linkAltID );
+			IField activeTopologyField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.CatchBasinGutterLink, linkAltID );
 			IField boundaryConditionTimeElevationCurves = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.BoundaryConditionAlternative, (int)outfallDeEleType, outfallAltID);
-			IUnitizedField invertField = (IUnitizedField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalDefault, (int)outfallDeEleType, physAltID);
+			IUnitizedField invertField = (IUnitizedField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, (int)outfallDeEleType, physAltID);
 			IDomainDataSet dset=ResultDataConnection.DomainDataSet;
 			HmIDCollection linkIDs = GetSupportedLinkTypes();
 			IDomainDataSetSearch domainSearch = dset as IDomainDataSetSearch;
@@ -811,11 +811,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			IScenario scenario = (IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element( scenarioID );
 			int nodeAltID = scenario.AlternativeID( (int)AlternativeType.HMIActiveTopologyAlternative );
 			int outfallAltID = scenario.AlternativeID( (int)AlternativeType.BoundaryConditionAlternative );
-			int physAltID = scenario.AlternativeID( (int)AlternativeType.PhysicalDefault );
-			int linkAltID = scenario.AlternativeID( (int)AlternativeType.Canalization );
-			IField activeTopologyField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.Canalization, (int)DomainElementType.CatchBasinGutterLink, linkAltID );
+			int physAltID = scenario.AlternativeID( (int)AlternativeType.PhysicalAlternative );
+			int linkAltID = scenario.AlternativeID( (int)AlternativeType.HMIActiveTopologyAlternative );
+			IField activeTopologyField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.CatchBasinGutterLink, linkAltID );
 			IField boundaryConditionTimeElevationCurves = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.BoundaryConditionAlternative, (int)DomainElementType.OutfallNode, outfallAltID );
-			IUnitizedField invertField = (IUnitizedField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalDefault, (int)DomainElementType.OutfallNode, physAltID );
+			IUnitizedField invertField = (IUnitizedField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.OutfallNode, physAltID );
 			IDomainDataSet dset=ResultDataConnection.DomainDataSet;
 			HmIDCollection linkIDs = GetSupportedLinkTypes();
 			IDomainDataSetSearch domainSearch = dset as IDomainDataSetSearch;
@@ -918,8 +918,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		{
 			IScenario scenario = (IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element( scenarioID );
 			int nodeAltID = scenario.AlternativeID( (int)AlternativeType.HMIActiveTopologyAlternative );
-			int linkAltID = scenario.AlternativeID( (int)AlternativeType.Canalization );
-			IField activeTopologyField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.Canalization, (int)DomainElementType.CatchBasinGutterLink, linkAltID );
+			int linkAltID = scenario.AlternativeID( (int)AlternativeType.HMIActiveTopologyAlternative );
+			IField activeTopologyField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.CatchBasinGutterLink, linkAltID );
 			IDomainDataSet dset=ResultDataConnection.DomainDataSet;
 			HmIDCollection linkIDs = GetSupportedLinkTypes();
 			IDomainDataSetSearch domainSearch = dset as IDomainDataSetSearch;
@@ -977,9 +977,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			// kinds of link.
 			DomainElementTypeCollection typs = dset.DomainDataSetType().DomainElementTypes(false);
 			HmIDCollection results = new HmIDCollection();
-			foreach (DomainElementType typ in typs)
+			foreach (IDomainElementType typ in typs)
 			{
-				if (typ.DomainElementShapeType() == DomainElementShapeType.Link)
+				if (typ.DomainElementShapeType() == DomainElementShapeType.Polyline)
 				{
 					results.Add(typ.Id);
 				}

@@ -470,7 +470,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			HmIDCollection types = GetSupportedLinkTypes();
 
 			IScenario scenario = ( IScenario )( ( IModelingElementManager )( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet.ScenarioManager ).Element( scenarioID );
-			int alternativeID = scenario.AlternativeID( ( int )AlternativeType.BaseDesign );
+			int alternativeID = scenario.AlternativeID( ( int )AlternativeType.HMIDataSetTopologyAlternative );
 			IDomainDataSetSearch search = ( IDomainDataSetSearch )( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet;
 			HmIDCollection pipesOut = search.GetOutcomingLinkIDsFromNode( pondOutletHeadwallNodeID, alternativeID, types );
 
@@ -702,10 +702,10 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		private double GetDepthAtOutfall( int elementID, int scenarioID, int timeStep, DWOutputReader outReader )
 		{
 			IScenario scenario = ( IScenario )( ( IModelingElementManager )( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet.ScenarioManager ).Element( scenarioID );
-			int alternateID = scenario.AlternativeID( ( int )AlternativeType.BaseDesign );
-			int topoAlternateID = scenario.AlternativeID( ( int )AlternativeType.TopologyStructure );
+			int alternateID = scenario.AlternativeID( ( int )AlternativeType.HMIDataSetTopologyAlternative );
+			int topoAlternateID = scenario.AlternativeID( ( int )AlternativeType.HMIActiveTopologyAlternative );
 
-			IField activeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "HMIActiveTopologyIsActive", ( int )AlternativeType.TopologyStructure, ( int )DomainElementType.GenericPipe, topoAlternateID );
+			IField activeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "HMIActiveTopologyIsActive", ( int )AlternativeType.HMIActiveTopologyAlternative, ( int )DomainElementType.GenericPipe, topoAlternateID );
             IDomainDataSet dataset = FLDResultDataConnection.DomainDataSet;
 			HmIDCollection types = GetSupportedLinkTypes();
 			IDomainDataSetSearch search = ( IDomainDataSetSearch )dataset;
@@ -776,12 +776,12 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			// Handle custom TEC
 
 			IScenario scenario = ( IScenario )( ( IModelingElementManager )( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet.ScenarioManager ).Element( scenarioID );
-			int alternateID = scenario.AlternativeID( ( int )AlternativeType.BaseDesign );
+			int alternateID = scenario.AlternativeID( ( int )AlternativeType.HMIDataSetTopologyAlternative );
 			int boundaryTypeAlternateID = scenario.AlternativeID( ( int )AlternativeType.BoundaryConditionAlternative );
 			int horizontalAlternateID = scenario.AlternativeID( ( int )AlternativeType.PhysicalAlternative );
-			int topoAlternateID = scenario.AlternativeID( ( int )AlternativeType.TopologyStructure );
+			int topoAlternateID = scenario.AlternativeID( ( int )AlternativeType.HMIActiveTopologyAlternative );
 
-			IField activeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "HMIActiveTopologyIsActive", ( int )AlternativeType.TopologyStructure, ( int )DomainElementType.GenericPipe, topoAlternateID );
+			IField activeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "HMIActiveTopologyIsActive", ( int )AlternativeType.HMIActiveTopologyAlternative, ( int )DomainElementType.GenericPipe, topoAlternateID );
 			IField boundaryTypeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "BoundaryConditionType", ( int )AlternativeType.BoundaryConditionAlternative, ( int )DomainElementType.Outlet, boundaryTypeAlternateID );
 			IUnitizedField elevationField = ( IUnitizedField )FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "Physical_InvertElevation", ( int )AlternativeType.PhysicalAlternative, ( int )DomainElementType.Outlet, horizontalAlternateID );
 			IDomainDataSet dataset = FLDResultDataConnection.DomainDataSet;
@@ -890,12 +890,12 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		{
 			int elementTypeID = ResultDataConnection.DomainDataSet.DomainElementTypeID( elementID );
 			IScenario scenario = ( IScenario )( ( IModelingElementManager )FLDResultDataConnection.DomainDataSet.ScenarioManager ).Element( scenarioID );
-			int alternateID = scenario.AlternativeID( ( int )AlternativeType.BaseDesign );
+			int alternateID = scenario.AlternativeID( ( int )AlternativeType.HMIDataSetTopologyAlternative );
 			int boundaryTypeAlternateID = scenario.AlternativeID( ( int )AlternativeType.BoundaryConditionAlternative );
 			int horizontalAlternateID = scenario.AlternativeID( ( int )AlternativeType.PhysicalAlternative );
-			int topoAlternateID = scenario.AlternativeID( ( int )AlternativeType.TopologyStructure );
+			int topoAlternateID = scenario.AlternativeID( ( int )AlternativeType.HMIActiveTopologyAlternative );
 
-			IField activeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "HMIActiveTopologyIsActive", ( int )AlternativeType.TopologyStructure, ( int )DomainElementType.GenericPipe, topoAlternateID );
+			IField activeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "HMIActiveTopologyIsActive", ( int )AlternativeType.HMIActiveTopologyAlternative, ( int )DomainElementType.GenericPipe, topoAlternateID );
 			// The boundary-type and invert fields are looked up for the element's own type, so
 			// headwall boundaries work here as well as outlets.
 			IField boundaryTypeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "BoundaryConditionType", ( int )AlternativeType.BoundaryConditionAlternative, elementTypeID, boundaryTypeAlternateID );
@@ -1032,10 +1032,10 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		private double GetRENDATIAAtOutfall( int elementID, int scenarioID, int timeStep, DWOutputReader outReader )
 		{
 			IScenario scenario = ( IScenario )( ( IModelingElementManager )( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet.ScenarioManager ).Element( scenarioID );
-			int alternateID = scenario.AlternativeID( ( int )AlternativeType.BaseDesign );
-			int topoAlternateID = scenario.AlternativeID( ( int )AlternativeType.TopologyStructure );
+			int alternateID = scenario.AlternativeID( ( int )AlternativeType.HMIDataSetTopologyAlternative );
+			int topoAlternateID = scenario.AlternativeID( ( int )AlternativeType.HMIActiveTopologyAlternative );
 
-			IField activeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "HMIActiveTopologyIsActive", ( int )AlternativeType.TopologyStructure, ( int )DomainElementType.GenericPipe, topoAlternateID );
+			IField activeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "HMIActiveTopologyIsActive", ( int )AlternativeType.HMIActiveTopologyAlternative, ( int )DomainElementType.GenericPipe, topoAlternateID );
             IDomainDataSet dataset = FLDResultDataConnection.DomainDataSet;
 			HmIDCollection types = GetSupportedLinkTypes();
 			IDomainDataSetSearch search = ( IDomainDataSetSearch )dataset;
@@ -1110,7 +1110,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			HmIDCollection linkTypes = new HmIDCollection();
 			for ( int i = 0; i < types.Count; i++ )
 			{
-				if ( types[ i ].DomainElementShapeType() == DomainElementShapeType.LineString )
+				if ( types[ i ].DomainElementShapeType() == DomainElementShapeType.Polyline )
 				{
 					linkTypes.Add( ( ( IElementType )types[ i ] ).Id );
 				}

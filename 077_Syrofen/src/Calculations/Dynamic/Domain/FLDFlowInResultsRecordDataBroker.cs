@@ -274,7 +274,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
         private HmIDCollection GetCatchmentIDsForElementID(int outflowNodeID)
         {
-            IDomainElementManager manager = ResultDataConnection.DomainDataSet.DomainElementManager(DomainElementType.CatchmentElementManager);
+            IDomainElementManager manager = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 
             // Catchments are matched by their hydrologic outflow node, so every catchment draining
             // to the node is returned.
@@ -699,7 +699,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             HmIDCollection linkTypes = new HmIDCollection();
             for (int i=0; i < linksType.Count; i++)
             {
-                if (linksType[i].DomainElementShapeType() == DomainElementShapeType.Link)
+                if (linksType[i].DomainElementShapeType() == DomainElementShapeType.Polyline)
                 {
                     linkTypes.Add(linksType[i].Id);
                 }

@@ -553,7 +553,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             var ret = new HmIDCollection();
             for (int i = 0; i < dts.Count; i++)
             {
-                if (dts[i].DomainElementShapeType() == DomainElementShapeType.Line)
+                if (dts[i].DomainElementShapeType() == DomainElementShapeType.Polyline)
                     ret.Add(((IElementType)dts[i]).Id);
             }
             return ret;

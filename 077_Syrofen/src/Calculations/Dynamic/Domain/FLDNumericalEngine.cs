@@ -559,7 +559,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		private ICalculationOptions GetCurrentCalculationOptions(IScenario ascenario)
 		{
 			int calcOptID = ascenario.CalculationOptionsID(DynamicDomainHelper.GetCalcOptionEngineName(DomainDataSet));
-			return ascenario.Manager.DomainDataSet.ScenarioManager.CalculationOptionsManager(DynamicDomainHelper.GetCalcOptionEngineName(DomainDataSet)).Element(calcOptID);
+			return (ICalculationOptions)ascenario.Manager.DomainDataSet.ScenarioManager.CalculationOptionsManager(DynamicDomainHelper.GetCalcOptionEngineName(DomainDataSet)).Element(calcOptID);
 		}
 
 

@@ -69,7 +69,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             // The head series is indexed by time step in step with the array from
             // EmptyDoubleArray.
             double[] heads = reader.NodeResults.GetDoubleNodeResultOverTime(elementID, (int)SectionResultFields.Head);
-            Syrofen.Domain.IScenario scen = FLDResultDataConnection.DomainDataSet.ScenarioManager[scenarioID];
+            Syrofen.Domain.IScenario scen = (Syrofen.Domain.IScenario)FLDResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
             InitializeFields(scen);
             double elev = GetElevation( elementID );
             double head = 0;
@@ -90,7 +90,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             double[] elevs = null;
             elevs = reader.NodeResults.GetDoubleNodeResultOverTime(elementID, (int)SectionResultFields.Head);
 
-            Syrofen.Domain.IScenario scen = FLDResultDataConnection.DomainDataSet.ScenarioManager[scenarioID];
+            Syrofen.Domain.IScenario scen = (Syrofen.Domain.IScenario)FLDResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
             InitializeFields(scen);
             double elev = GetElevation( elementID );
             for (int j = 0; j < elevs.Length; j++)
@@ -104,7 +104,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
         private double GetPressureHead(int elementID, int scenarioID, int timeIndex, DWOutputReader reader)
         {
-            Syrofen.Domain.IScenario scen = FLDResultDataConnection.DomainDataSet.ScenarioManager[scenarioID];
+            Syrofen.Domain.IScenario scen = (Syrofen.Domain.IScenario)FLDResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
             InitializeFields(scen);
 
             double elev = GetElevation(elementID);

@@ -76,7 +76,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         {
                             // Gutters are indexed separately from pipe sections. Looking a gutter
                             // up in the pipe section maps would fail or point at another element.
-                            if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DWSpecialDomainElementsIDs.DWGutterLinkType)
+                            if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GutterLinkElementManager)
                             {
                                 sectionIndex = (int)outputReader.ElementIDIndexMap.GutterIdGutterIndexMap[elementID];
                             }
@@ -91,7 +91,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         }
                     case "BasicOverflowingResults_IsOverflowing":
                         {
-                            if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DWSpecialDomainElementsIDs.DWGutterLinkType)
+                            if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GutterLinkElementManager)
                             {
                                 sectionIndex = (int)outputReader.ElementIDIndexMap.GutterIdGutterIndexMap[elementID];
                             }
@@ -187,7 +187,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         {
                             // Same gutter or last-section choice as in GetValue, so single-step
                             // and over-time values agree for links.
-                            if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DWSpecialDomainElementsIDs.DWGutterLinkType)
+                            if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GutterLinkElementManager)
                             {
                                 sectionIndex = (int)outputReader.ElementIDIndexMap.GutterIdGutterIndexMap[elementID];
                             }
@@ -212,7 +212,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         }
                     case "BasicOverflowingResults_IsOverflowing":
                         {
-                            if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DWSpecialDomainElementsIDs.DWGutterLinkType)
+                            if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GutterLinkElementManager)
                             {
                                 sectionIndex = (int)outputReader.ElementIDIndexMap.GutterIdGutterIndexMap[elementID];
                             }
@@ -358,7 +358,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 {
                     case "BasicSurchargedResults_IsEverSurcharged":
                         {
-                            if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DWSpecialDomainElementsIDs.DWGutterLinkType)
+                            if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GutterLinkElementManager)
                             {
                                 sectionIndex = (int)outputReader.ElementIDIndexMap.GutterIdGutterIndexMap[elementID];
                                 // Gutters have their own accumulated status, separate from section
@@ -382,7 +382,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         }
                     case "BasicSurchargedResults_IsSurcharged":
                         {
-                            if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DWSpecialDomainElementsIDs.DWGutterLinkType)
+                            if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GutterLinkElementManager)
                             {
                                 sectionIndex = (int)outputReader.ElementIDIndexMap.GutterIdGutterIndexMap[elementID];
                                 // Gutter time step results are read through the gutter result
@@ -600,7 +600,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 {
                     case "BasicSurchargedResults_IsEverSurcharged":
                         {
-                            if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DWSpecialDomainElementsIDs.DWGutterLinkType)
+                            if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GutterLinkElementManager)
                             {
                                 sectionIndex = (int)outputReader.ElementIDIndexMap.GutterIdGutterIndexMap[elementID];
                                 statusValue = outputReader.Summary.GetAccumulatedGutterStatus(sectionIndex);
@@ -655,7 +655,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         }
                     case "BasicSurchargedResults_IsSurcharged":
                         {
-                            if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DWSpecialDomainElementsIDs.DWGutterLinkType)
+                            if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GutterLinkElementManager)
                             {
                                 sectionIndex = (int)outputReader.ElementIDIndexMap.GutterIdGutterIndexMap[elementID];
                                 int[] gutterResults = outputReader.DynamicResults.GetInt32GutterResultOverTime(sectionIndex, GutterResultFields.DynamicStatus);

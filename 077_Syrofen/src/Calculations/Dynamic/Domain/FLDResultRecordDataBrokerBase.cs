@@ -131,7 +131,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
             // Gutter links keep the base slope calculation; every other link type uses the FLD
             // slope result.
-            if(linkType != DomainElementTypeConstants.GutterLink)
+            if(linkType != DomainElementType.GutterLinkElementManager)
                 return new CalculatedFLDSlopeResult(ResultDataConnection.DomainDataSet,
                                                              linkType, FLDResultDataConnection);
             return base.NewSlopeResultObject(linkType);
@@ -142,7 +142,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		/// </summary>
 		protected bool GetMinMaxOverTime(int scenarioID, HmIDCollection domainElementTypeIDs, string fieldTypeName, out double max, out double min)
         {
-            HmIDCollection ids = ResultDataConnection.ElementIDs(domainElementTypeIDs);
+            HmIDCollection ids = FLDResultDataConnection.ElementIDs(domainElementTypeIDs);
             max = double.MinValue;
             min = double.MaxValue;
 
@@ -151,8 +151,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
             for(int i = 0; i < ids.Count; i++)
             {
-                var results = GetStatisticValuesOverTime(ids[i], scenarioID, fieldTypeName, new StatisticType[] {StatisticTypeConstants.Max,
-                                                         StatisticTypeConstants.Min});
+                var results = GetStatisticValuesOverTime(ids[i], scenarioID, fieldTypeName, new StatisticType[] {StatisticType.Maximum,
+                                                         StatisticType.Minimum});
                 // Index 0 and 1 follow the order Max, Min requested just above.
                 max = Math.Max(max, results[0]);
                 min = Math.Min(min, results[1]);
@@ -191,10 +191,10 @@ namespace Syrofen.Calculations.Dynamic.Domain
         }
         protected GutterLinkGutterType GetGutterType(int scenarioID, int gutterID)
         {
-            // The first DragLossFactorOptions alternative of the scenario is used; the shared
+            // The physical alternative of the scenario is used; the shared
             // field's active alternative is changed on each call.
             int alternativeId = StormSewerHelperLibrary.GetAlternativeIDsForScenario(ResultDataConnection.DomainDataSet, scenarioID, 
-                                                AlternativeTypeConstants.DragLossFactorOptions)[0];
+                                                AlternativeType.PhysicalAlternative)[0];
             GutterTypeField.ActiveAlternativeID = alternativeId;
             return (GutterLinkGutterType)GutterTypeField.GetValue(gutterID);
         }
@@ -215,8 +215,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 // Created once on first use and cached for later calls.
                 if (_GutterTypeField == null)
                     _GutterTypeField = (IAlternativeField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("GutterLinkGutterType",
-                                                                                                                            AlternativeTypeConstants.DragLossFactorOptions,
-                                                                                                                            DomainElementTypeConstants.GutterLink,
+                                                                                                                            (int)AlternativeType.PhysicalAlternative,
+                                                                                                                            (int)DomainElementType.GutterLinkElementManager,
                                                                                                                             0);
                 return _GutterTypeField;
             }

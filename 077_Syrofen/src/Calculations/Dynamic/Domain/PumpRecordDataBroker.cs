@@ -328,7 +328,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			int topAltID = scen.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
 			// This is re-fetched on every call, unlike the link fields, which are cached by
 			// alternative and link type.
-			m_DownstreamLinkIDField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyDownstreamLinkID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.PumpElementManager, topAltID);
+			m_DownstreamLinkIDField = (IAlternativeField)FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyDownstreamLinkID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.PumpElementManager, topAltID);
 		}
 
 		void InitializeLinkTopologyFields(int linkID, int linkType, IScenario scen)
@@ -351,8 +351,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			// The non-short-circuit | is harmless here, because both flags are already computed.
 			if (bnotifyLink | bnotifyAlt)
 			{
-				m_StartNodeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, m_CurrentLinkType, m_intTopID);
-				m_StopNodeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, m_CurrentLinkType, m_intTopID);
+				m_StartNodeField = (IAlternativeField)FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, m_CurrentLinkType, m_intTopID);
+				m_StopNodeField = (IAlternativeField)FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, m_CurrentLinkType, m_intTopID);
 			}
 		}
 

@@ -30,8 +30,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
          // These register the upstream and downstream invert fields for conduits in the field
          // cache once, when the broker is built. The returned indexes are kept in the readonly
          // fields.
-         UPSTREAM_INVERT_FLD = FieldCache.AddField("Physical_UpstreamInvert", AlternativeType.HHSolver, DomainElementType.ConduitElementManager);
-         DOWNSTREAM_INVERT_FLD = FieldCache.AddField("Physical_DownstreamInvert", AlternativeType.HHSolver, DomainElementType.ConduitElementManager);
+         UPSTREAM_INVERT_FLD = FieldCache.AddField("Physical_UpstreamInvert", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
+         DOWNSTREAM_INVERT_FLD = FieldCache.AddField("Physical_DownstreamInvert", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
       }
 
 
@@ -639,14 +639,14 @@ namespace Syrofen.Calculations.Dynamic.Domain
             {
                return false;
             }
-            IField shapeTypeField = domainDataSet.FieldManager.DomainElementField("ConduitShape", (int)AlternativeType.HHSolver, (int)DomainElementType.ConduitElementManager);
+            IField shapeTypeField = domainDataSet.FieldManager.DomainElementField("ConduitShape", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager);
             int shapeType = (int)shapeTypeField.GetValue(linkId);
             // Only conduits whose shape is Virtual qualify. Their ends are read from the default
             // topology alternative.
             if (shapeType == (int)ConduitShapeAlternativeType.Virtual)
             {
-               IField nodeField1 = domainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.Default, (int)DomainElementType.ConduitElementManager);
-               IField nodeField2 = domainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)AlternativeType.Default, (int)DomainElementType.ConduitElementManager);
+               IField nodeField1 = domainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ConduitElementManager);
+               IField nodeField2 = domainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ConduitElementManager);
                int nodeID1 = (int)nodeField1.GetValue(linkId);
                int nodeID2 = (int)nodeField2.GetValue(linkId);
                int element1Type = domainDataSet.DomainElementTypeID(nodeID1);
@@ -697,13 +697,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
                return false;
             }
 
-            IField isVirtualField = domainDataSet.FieldManager.DomainElementField("Physical_IsVirtual", (int)AlternativeType.HHSolver, (int)DomainElementType.Link);
+            IField isVirtualField = domainDataSet.FieldManager.DomainElementField("Physical_IsVirtual", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.Link);
             bool isVirtual = (bool)isVirtualField.GetValue(linkId);
 
             if (isVirtual)
             {
-               IField nodeField1 = domainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.Default, (int)DomainElementType.Link);
-               IField nodeField2 = domainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)AlternativeType.Default, (int)DomainElementType.Link);
+               IField nodeField1 = domainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.Link);
+               IField nodeField2 = domainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.Link);
                int nodeID1 = (int)nodeField1.GetValue(linkId);
                int nodeID2 = (int)nodeField2.GetValue(linkId);
                int element1Type = domainDataSet.DomainElementTypeID(nodeID1);

@@ -596,7 +596,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
       HmIDCollection retVal = new HmIDCollection();
       for(int i = 0; i < types.Count; i++)
       {
-        if(types[i].DomainElementShapeType() == DomainElementShapeType.Link)
+        if(types[i].DomainElementShapeType() == DomainElementShapeType.Polyline)
           retVal.Add(types[i].Id);
       }
 

@@ -22,9 +22,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
       : base(resultDataConnection, "StandardLinkDepthResults")
     {
       // Field indices are registered once here; GetCrossSectionID reads them through FieldCache.
-      START_NODE_ID_FLD = FieldCache.AddField("HMITopologyStartNodeID", AlternativeType.Master,
+      START_NODE_ID_FLD = FieldCache.AddField("HMITopologyStartNodeID", AlternativeType.HMIDataSetTopologyAlternative,
                                               DomainElementType.Link);
-      STOP_NODE_ID_FLD = FieldCache.AddField("HMITopologyStopNodeID", AlternativeType.Master,
+      STOP_NODE_ID_FLD = FieldCache.AddField("HMITopologyStopNodeID", AlternativeType.HMIDataSetTopologyAlternative,
                                              DomainElementType.Link);
     }
 
@@ -489,8 +489,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
     private void GetChannelCrossSectionIDs(int elementID, int scenarioID, out int startID, out int stopID)
     {
       IScenario scenario = (IScenario) FLDResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-      int alternativeID = scenario.AlternativeID((int) AlternativeType.Master);
-      FieldCache.SetCurrentAlternativeID(AlternativeType.Master, alternativeID);
+      int alternativeID = scenario.AlternativeID((int) AlternativeType.HMIDataSetTopologyAlternative);
+      FieldCache.SetCurrentAlternativeID(AlternativeType.HMIDataSetTopologyAlternative, alternativeID);
 
       startID = GetCrossSectionID(START_NODE_ID_FLD, elementID);
       stopID = GetCrossSectionID(STOP_NODE_ID_FLD, elementID);

@@ -172,17 +172,17 @@ namespace Syrofen.Calculations.Dynamic.Domain
             IS_BOLTED_FLD = 
                 base.FieldCache.AddField(
                 "Physical_IsBolted",
-                AlternativeType.BaseConditions,
+                AlternativeType.PhysicalAlternative,
                 (DomainElementType)DomainElementType.ManholeStructure);
             OUTFALL_TYPE_FLD = 
                 base.FieldCache.AddField(
                 "BoundaryConditionType",
-                AlternativeType.ScenarioElements,
+                AlternativeType.BoundaryConditionAlternative,
                 (DomainElementType)DomainElementType.OutfallStructure);
             BOUNDARY_ELEMENT_FLD = 
                 base.FieldCache.AddField(
                 "BoundaryElementType_ElementID",
-                AlternativeType.ScenarioElements,
+                AlternativeType.BoundaryConditionAlternative,
                 (DomainElementType)DomainElementType.OutfallStructure);
         }
 
@@ -529,11 +529,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 return false;
             }
             IScenario scenario = (IScenario)this.ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int physicalAlternative = scenario.AlternativeID((int)AlternativeType.BaseConditions);
+            int physicalAlternative = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
             // The field cache is pointed at this scenario's physical alternative before reading.
             // Without this step, the bolted flag would come from whichever alternative was last
             // set.
-            base.FieldCache.SetCurrentAlternativeID(AlternativeType.BaseConditions, physicalAlternative);
+            base.FieldCache.SetCurrentAlternativeID(AlternativeType.PhysicalAlternative, physicalAlternative);
             return (bool)FieldCache[IS_BOLTED_FLD].GetValue(elementID);
         }
 
@@ -564,7 +564,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             NetOutputReader.DWOutputReader outReader)
         {
             IScenario scenario = (IScenario)this.ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int topologyAlternative = scenario.AlternativeID((int)AlternativeType.ScenarioTopology);
+            int topologyAlternative = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
             int activeTopologyAlternative = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
             IField activeTopologyField =
                 this.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
@@ -649,9 +649,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
             NetOutputReader.DWOutputReader outReader)
         {
             IScenario scenario = (IScenario)this.ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int topologyAlternative = scenario.AlternativeID((int)AlternativeType.ScenarioTopology);
-            int boundaryAlternative = scenario.AlternativeID((int)AlternativeType.ScenarioElements);
-            int invertAlternative = scenario.AlternativeID((int)AlternativeType.BaseConditions);
+            int topologyAlternative = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
+            int boundaryAlternative = scenario.AlternativeID((int)AlternativeType.BoundaryConditionAlternative);
+            int invertAlternative = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
             int activeTopologyAlternative = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
             IField activeTopologyField =
                 this.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
@@ -662,13 +662,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
             IField conditionTypeField =
                 this.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
                 "BoundaryConditionType",
-                (int)AlternativeType.ScenarioElements,
+                (int)AlternativeType.BoundaryConditionAlternative,
                 (int)DomainElementType.OutfallStructure,
                 boundaryAlternative);
             IUnitizedField invertElevation =
                 (IUnitizedField)this.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
                 "Physical_InvertElevation",
-                (int)AlternativeType.BaseConditions,
+                (int)AlternativeType.PhysicalAlternative,
                 (int)DomainElementType.OutfallStructure,
                 invertAlternative);
 
@@ -780,9 +780,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
             NetOutputReader.DWOutputReader outReader)
         {
             IScenario scenario = (IScenario)this.ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int topologyAlternative = scenario.AlternativeID((int)AlternativeType.ScenarioTopology);
-            int boundaryAlternative = scenario.AlternativeID((int)AlternativeType.ScenarioElements);
-            int invertAlternative = scenario.AlternativeID((int)AlternativeType.BaseConditions);
+            int topologyAlternative = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
+            int boundaryAlternative = scenario.AlternativeID((int)AlternativeType.BoundaryConditionAlternative);
+            int invertAlternative = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
             int activeTopologyAlternative = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
             IField activeTopologyField =
                 this.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
@@ -793,13 +793,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
             IField conditionTypeField =
                 this.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
                 "BoundaryConditionType",
-                (int)AlternativeType.ScenarioElements,
+                (int)AlternativeType.BoundaryConditionAlternative,
                 (int)DomainElementType.OutfallStructure,
                 boundaryAlternative);
             IUnitizedField invertElevation =
                 (IUnitizedField)this.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
                 "Physical_InvertElevation",
-                (int)AlternativeType.BaseConditions,
+                (int)AlternativeType.PhysicalAlternative,
                 (int)DomainElementType.OutfallStructure,
                 invertAlternative);
 
@@ -890,7 +890,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     IField tideTimeField =
                         this.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
                         "TimeElevationCurve",
-                        (int)AlternativeType.ScenarioElements,
+                        (int)AlternativeType.BoundaryConditionAlternative,
                         (int)DomainElementType.OutfallStructure,
                         boundaryAlternative);
                     ICollectionFieldListManager mgr = (ICollectionFieldListManager)tideTimeField.GetValue(elementID);
@@ -932,7 +932,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             NetOutputReader.DWOutputReader outReader)
         {
             IScenario scenario = (IScenario)this.ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int topologyAlternative = scenario.AlternativeID((int)AlternativeType.ScenarioTopology);
+            int topologyAlternative = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
             int activeTopologyAlternative = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
             IField activeTopologyField =
                 this.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
@@ -1014,7 +1014,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             HmIDCollection linkTypeIDs = new HmIDCollection();
             for (int i = 0; i < dets.Count; i++)
             {
-                if (dets[i].DomainElementShapeType() == DomainElementShapeType.Link)
+                if (dets[i].DomainElementShapeType() == DomainElementShapeType.Polyline)
                 {
                     linkTypeIDs.Add(dets[i].Id);
                 }

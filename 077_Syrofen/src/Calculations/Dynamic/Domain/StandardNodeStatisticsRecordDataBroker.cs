@@ -44,7 +44,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
   /// </summary>
   public override object GetValue(int elementID, int scenarioID, string fieldTypeName, int timeStep)
   {
-   if (this.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)GarvivikDomainElementTypes.Outfall)
+   if (this.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)GarvivikDomainElementTypes.OutfallElementManager)
    {
     return GetOutfallStatisticsResult(elementID, scenarioID, fieldTypeName, timeStep);
    }

@@ -78,7 +78,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         // back to the section RENDATIA.
         double topElevationRENDATIA = -999d;
         double maxRendatia = -999;
-        bool isPond = this.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)GarvivikDomainElementTypes.DetentionBasin;
+        bool isPond = this.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)GarvivikDomainElementTypes.PondElementManager;
 
         if (outputReader.IsNodeValid(elementID))
         {
@@ -161,7 +161,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
   private double GetFillElevationOfPondInFeet(int pondElementID)
   {
    double fillElevationInFeet = double.NaN;
-   IDomainElementManager elementManager = this.ResultDataConnection.DomainDataSet.DomainElementManager((int)GarvivikDomainElementTypes.DetentionBasin);
+   IDomainElementManager elementManager = this.ResultDataConnection.DomainDataSet.DomainElementManager((int)GarvivikDomainElementTypes.PondElementManager);
    IField volumeTypeField = elementManager.DomainElementField("VolumeType", "Physical");
    VolumeTypeEnum pondType = (VolumeTypeEnum)volumeTypeField.GetValue(pondElementID);
    switch (pondType)

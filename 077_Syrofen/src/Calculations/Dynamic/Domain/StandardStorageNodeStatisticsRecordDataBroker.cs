@@ -69,11 +69,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
    switch (
     (GarvivikDomainElementTypes)this.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID))
    {
-    case GarvivikDomainElementTypes.DetentionBasin :
+    case GarvivikDomainElementTypes.PondElementManager :
      {
       return PondStorageResult.Solve(elementID, scenarioID, targetElevation);
      }
-    case GarvivikDomainElementTypes.WetWell :
+    case GarvivikDomainElementTypes.WetWellElementManager :
      {
       return WetWellResult.Solve(elementID, scenarioID, targetElevation);
      }

@@ -43,8 +43,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
         outputReader.Summary.GetAccumulatedSectionStatus(index);
        // FLOODED is tested as a bit within the status flags, so other flags set at the same time
        // do not affect the result.
-       return (returnValue & (int)SectionResultStatuses.FLOODED) ==
-        (int)SectionResultStatuses.FLOODED;
+       return (returnValue & (int)ElementStatus.IsFlooded) ==
+        (int)ElementStatus.IsFlooded;
       }
 
      case "StorageNodeResults_StorageNodeFloodingDepth":
@@ -70,8 +70,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
        int returnValue =
         outputReader.DynamicResults.TimeStepBroker.SectionInt32ResultAt(
         timeStep, index, (int)SectionResultFields.DynamicStatus);
-       return (returnValue & (int)SectionResultStatuses.FLOODED) ==
-        (int)SectionResultStatuses.FLOODED;
+       return (returnValue & (int)ElementStatus.IsFlooded) ==
+        (int)ElementStatus.IsFlooded;
       }
      default :
        {
@@ -116,8 +116,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
        bool[] floodeds = new bool[timeStepValues.Length];
        for (int i = 0; i < floodeds.Length; i++)
        {
-        floodeds[i] = (timeStepValues[i] & (int)SectionResultStatuses.FLOODED) ==
-         (int)SectionResultStatuses.FLOODED;
+        floodeds[i] = (timeStepValues[i] & (int)ElementStatus.IsFlooded) ==
+         (int)ElementStatus.IsFlooded;
        }
 
        return floodeds;
@@ -221,13 +221,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
    switch (
     ((GarvivikDomainElementTypes)this.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID)))
    {
-    case GarvivikDomainElementTypes.DetentionBasin :
+    case GarvivikDomainElementTypes.PondElementManager :
      return this.StorageResult.Solve(elementID, scenarioID, waterSurfaceElevation);
-    case GarvivikDomainElementTypes.WetWell :
+    case GarvivikDomainElementTypes.WetWellElementManager :
      return this.WetWellResult.Solve(elementID, scenarioID, waterSurfaceElevation);
-    case GarvivikDomainElementTypes.CatchBasin :
+    case GarvivikDomainElementTypes.CatchBasinElementManager :
      return this.CatchbasinResult.Solve(elementID, scenarioID, waterSurfaceElevation);
-    case GarvivikDomainElementTypes.Manhole :
+    case GarvivikDomainElementTypes.ManholeElementManager :
      return this.ManholeResult.Solve(elementID, scenarioID, waterSurfaceElevation);
     default :
      return (double)0;
@@ -245,24 +245,24 @@ namespace Syrofen.Calculations.Dynamic.Domain
     = reader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.Elevation);
    switch ((GarvivikDomainElementTypes)this.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID))
    {
-    case GarvivikDomainElementTypes.DetentionBasin :
+    case GarvivikDomainElementTypes.PondElementManager :
      {
       storages = this.StorageResult.Solve(elementID, scenarioID, waterSurfaceElevations);
       break;
      }
-    case GarvivikDomainElementTypes.WetWell :
+    case GarvivikDomainElementTypes.WetWellElementManager :
      {
 
       storages = this.WetWellResult.Solve(elementID, scenarioID, waterSurfaceElevations);
       break;
      }
-    case GarvivikDomainElementTypes.CatchBasin :
+    case GarvivikDomainElementTypes.CatchBasinElementManager :
      {
 
       storages = this.CatchbasinResult.Solve(elementID, scenarioID, waterSurfaceElevations);
       break;
      }
-    case GarvivikDomainElementTypes.Manhole :
+    case GarvivikDomainElementTypes.ManholeElementManager :
      {
       storages = this.ManholeResult.Solve(elementID, scenarioID, waterSurfaceElevations);
       break;
