@@ -29,7 +29,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
             // Field cache slots are registered once per broker. The stored indexes are only valid
             // for this broker's FieldCache.
-            IS_BOLTED_FLD = FieldCache.AddField("Physical_IsBolted", AlternativeType.PhysicalAlternative, DomainElementType.MHManhole);
+            IS_BOLTED_FLD = FieldCache.AddField("Physical_IsBolted", AlternativeType.PhysicalAlternative, DomainElementType.ManholeElementManager);
             OUTFALL_TYPE_FLD = FieldCache.AddField("BoundaryConditionType", AlternativeType.BoundaryConditionAlternative, DomainElementType.OutfallElementManager);
             BOUNDARY_ELEMENT_FLD = FieldCache.AddField("BoundaryElementType_ElementID", AlternativeType.BoundaryConditionAlternative, DomainElementType.OutfallElementManager);
         }
@@ -55,9 +55,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 return double.NaN; // missing results
             }
 
-            if (elementType == DomainElementType.HeadwallNode)
+            if (elementType == DomainElementType.Headwall)
             {
-                IDomainElementManager headwallElementManager = FLDResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNode);
+                IDomainElementManager headwallElementManager = FLDResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
 
                 const string headwallNodeResultGroupTypeID = "HeadwallNodeDerivedResults";
 
@@ -155,9 +155,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
             return NaNDoubleArray(scenarioID); // missing results
         }
 
-        if (elementType == DomainElementType.HeadwallNode)
+        if (elementType == DomainElementType.Headwall)
         {
-            IDomainElementManager headwallElementManager = FLDResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNode);
+            IDomainElementManager headwallElementManager = FLDResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
 			const string headwallNodeResultGroupTypeID = "HeadwallNodeDerivedResults";
 			IField headwallElementTypeField = headwallElementManager.ResultField("HeadwallBoundaryType", headwallNodeResultGroupTypeID);
             int headwallElementType = (int)headwallElementTypeField.GetValue(elementID);
@@ -308,7 +308,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
             DomainElementType elementType = (DomainElementType)this.FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
 
-            if (elementType == DomainElementType.HeadwallNode || elementType == DomainElementType.OutfallElementManager)
+            if (elementType == DomainElementType.Headwall || elementType == DomainElementType.OutfallElementManager)
             {
                 IDomainElementManager elementManager = this.FLDResultDataConnection.DomainDataSet.DomainElementManager((int)elementType);
 
@@ -437,7 +437,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         private bool IsBoltedManhole(int elementID, int scenarioID)
         {
             DomainElementType elementType = (DomainElementType)this.FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
-            if (elementType != DomainElementType.MHManhole)
+            if (elementType != DomainElementType.ManholeElementManager)
             {
                 return false;
             }
@@ -482,7 +482,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             int inactiveAltID = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
             int activeTopAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
 
-            IField linkActiveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.Gutter, activeTopAltID);
+            IField linkActiveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.GutterLinkElementManager, activeTopAltID);
 
             IDomainDataSet dataSet = this.FLDResultDataConnection.DomainDataSet;
             HmIDCollection supportedLinkTypes = this.GetSupportedLinkTypes();
@@ -510,7 +510,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     guttersOnly = false;
                     break;
                 }
-                if (testType != DomainElementType.Gutter)
+                if (testType != DomainElementType.GutterLinkElementManager)
                 {
                     continue;
                 }
@@ -551,7 +551,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             int physicalAltID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
             int activeTopAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
 
-            IField linkActiveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.Gutter, activeTopAltID);
+            IField linkActiveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.GutterLinkElementManager, activeTopAltID);
 
             IField boundaryConditionField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.BoundaryConditionAlternative, (int)DomainElementType.OutfallElementManager, baseConditionsID);
             IUnitizedField invertField = (IUnitizedField)this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.OutfallElementManager, physicalAltID);
@@ -598,7 +598,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     guttersOnly = false;
                     break;
                 }
-                if (testType != DomainElementType.Gutter)
+                if (testType != DomainElementType.GutterLinkElementManager)
                 {
                     continue;
                 }
@@ -661,7 +661,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             int physicalAltID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
             int activeTopAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
 
-            IField linkActiveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.Gutter, activeTopAltID);
+            IField linkActiveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.GutterLinkElementManager, activeTopAltID);
 
             IField boundaryConditionField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.BoundaryConditionAlternative, elementType, baseConditionsID);
             IUnitizedField invertField = (IUnitizedField)this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, elementType, physicalAltID);
@@ -692,7 +692,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     guttersOnly = false;
                     break;
                 }
-                if (testType != DomainElementType.Gutter)
+                if (testType != DomainElementType.GutterLinkElementManager)
                 {
                     continue;
                 }
@@ -786,7 +786,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             int inactiveAltID = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
             int activeTopAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
 
-            IField linkActiveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.Gutter, activeTopAltID);
+            IField linkActiveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.GutterLinkElementManager, activeTopAltID);
 
             IDomainDataSet dataSet = this.FLDResultDataConnection.DomainDataSet;
             HmIDCollection supportedLinkTypes = this.GetSupportedLinkTypes();
@@ -809,7 +809,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     guttersOnly = false;
                     break;
                 }
-                if (testType != DomainElementType.Gutter)
+                if (testType != DomainElementType.GutterLinkElementManager)
                 {
                     continue;
                 }

@@ -25,7 +25,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		public FLDBoundingDepthResultsRecordDataBroker(FLDResultDataConnection resultDataConnection)
 			: base(resultDataConnection, "BoundingDepthResults")
 		{
-			IS_BOLTED_FLD = FieldCache.AddField("Physical_IsBolted", AlternativeType.PhysicalAlternative, DomainElementType.ManholeNode);
+			IS_BOLTED_FLD = FieldCache.AddField("Physical_IsBolted", AlternativeType.PhysicalAlternative, DomainElementType.ManholeElementManager);
 			OUTFALL_TYPE_FLD = FieldCache.AddField("BoundaryConditionType", AlternativeType.BoundaryConditionAlternative, DomainElementType.OutfallNode);
 			BOUNDARY_ELEMENT_FLD = FieldCache.AddField("BoundaryElementType_ElementID", AlternativeType.BoundaryConditionAlternative, DomainElementType.OutfallNode);
 		}
@@ -45,9 +45,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
 			if (reader.IsOpen())
 			{
-				if (domainType == DomainElementType.HeadwallNode)
+				if (domainType == DomainElementType.Headwall)
 				{
-					IDomainElementManager nodeManager = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNode);
+					IDomainElementManager nodeManager = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
 					IField boundaryType = nodeManager.ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
 					// For a pond outlet headwall the depth comes from the pond outlet link's inlet
 					// depth, so the call recurses once with a link ID, which takes a link branch.
@@ -128,7 +128,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 							return double.NaN;
 					}
 				}
-				else if (domainType == DomainElementType.CatchBasinGutterLink && reader.IsLinkValid(elementID))
+				else if (domainType == DomainElementType.GutterLinkElementManager && reader.IsLinkValid(elementID))
 				{
 					// Sectional geometry gutters keep their results in the gutter detail output,
 					// read by a separate broker.
@@ -161,7 +161,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 						// The depth out of a catch basin gutter is the depth at the structure it
 						// stops at, read through the catch basin gutter results.
 						case "BoundingDepthResults_DepthOut":
-							IDomainElementManager gutterManager = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinGutterLink);
+							IDomainElementManager gutterManager = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager);
 							IField stratStopElementIDField = gutterManager.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
 							int stopStructID = (int)stratStopElementIDField.GetValue(elementID);
 
@@ -210,9 +210,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			DomainElementType domainType = (DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
 			if (reader.IsOpen())
 			{
-				if (domainType == DomainElementType.HeadwallNode)
+				if (domainType == DomainElementType.Headwall)
 				{
-					IDomainElementManager nodeManager = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNode);
+					IDomainElementManager nodeManager = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
 					IField boundaryType = nodeManager.ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
 					bool usePondWSEL =
 						(int)boundaryType.GetValue(elementID) == (int)HeadwallBoundaryType.PondOutlet;
@@ -302,7 +302,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 							return NaNDoubleArray(scenarioID);
 					}
 				}
-				else if (domainType == DomainElementType.CatchBasinGutterLink && reader.IsLinkValid(elementID))
+				else if (domainType == DomainElementType.GutterLinkElementManager && reader.IsLinkValid(elementID))
 				{
 					DWOutputReader resDB = FLDResultDataConnection.OutputReader(scenarioID);
 					if (GetGutterType(scenarioID, elementID) == GutterLinkGutterType.SectionalGeometry)
@@ -315,7 +315,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 						case "BoundingDepthResults_DepthIn":
 							return resDB.LinkResults.GetDoubleGutterResultOverTime(elementID, GutterResultFields.StartFlowDepth);
 						case "BoundingDepthResults_DepthOut":
-							IDomainElementManager gutterManager = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinGutterLink);
+							IDomainElementManager gutterManager = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager);
 							IField stratStopElementIDField = gutterManager.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
 							int stopStructID = (int)stratStopElementIDField.GetValue(elementID);
 
@@ -526,7 +526,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		private int BoundaryElementOutfall( int elementID, int scenarioID )
 		{
 			DomainElementType domainType = (DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID( elementID );
-			if( domainType == DomainElementType.HeadwallNode || domainType == DomainElementType.OutfallNode )
+			if( domainType == DomainElementType.Headwall || domainType == DomainElementType.OutfallNode )
 			{
 				IDomainElementManager manager = ResultDataConnection.DomainDataSet.DomainElementManager( (int)domainType );
 				IField boundaryType = manager.DomainElementField("BoundaryConditionType", "BoundaryCondition");
@@ -618,7 +618,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		private bool IsBoltedManhole(int elementID, int scenarioID)
 		{
 			DomainElementType type = (DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
-			if (type != DomainElementType.ManholeNode)
+			if (type != DomainElementType.ManholeElementManager)
 			{
 				return false;
 			}
@@ -655,7 +655,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			IScenario scenario = (IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element( scenarioID );
 			int nodeAltID = scenario.AlternativeID( (int)AlternativeType.HMIActiveTopologyAlternative );
 			int linkAltID = scenario.AlternativeID( (int)AlternativeType.HMIActiveTopologyAlternative );
-			IField activeTopologyField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.CatchBasinGutterLink, linkAltID );
+			IField activeTopologyField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.GutterLinkElementManager, linkAltID );
 			IDomainDataSet dset=ResultDataConnection.DomainDataSet;
 			HmIDCollection linkIDs = GetSupportedLinkTypes();
 			IDomainDataSetSearch domainSearch = dset as IDomainDataSetSearch;
@@ -678,7 +678,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					break;
 				}
 				// Links that are not catch basin gutters take no part in the maximum.
-				if(domType!=DomainElementType.CatchBasinGutterLink)
+				if(domType!=DomainElementType.GutterLinkElementManager)
 					continue;
 				bool activeTopology = (bool)activeTopologyField.GetValue( id );
 				if( activeTopology )
@@ -714,7 +714,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			int physAltID = scenario.AlternativeID( (int)AlternativeType.PhysicalAlternative );
 			int linkAltID = scenario.AlternativeID( (int)AlternativeType.HMIActiveTopologyAlternative );
 			
-			IField activeTopologyField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.CatchBasinGutterLink, linkAltID );
+			IField activeTopologyField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.GutterLinkElementManager, linkAltID );
 			IField boundaryConditionTimeElevationCurves = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.BoundaryConditionAlternative, (int)outfallDeEleType, outfallAltID);
 			IUnitizedField invertField = (IUnitizedField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, (int)outfallDeEleType, physAltID);
 			IDomainDataSet dset=ResultDataConnection.DomainDataSet;
@@ -742,7 +742,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 						haveGutter = false;
 						break;
 					}
-					if(domType!=DomainElementType.CatchBasinGutterLink)
+					if(domType!=DomainElementType.GutterLinkElementManager)
 						continue;
 					bool activeTopology = (bool)activeTopologyField.GetValue( id );
 					if( activeTopology )
@@ -813,7 +813,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			int outfallAltID = scenario.AlternativeID( (int)AlternativeType.BoundaryConditionAlternative );
 			int physAltID = scenario.AlternativeID( (int)AlternativeType.PhysicalAlternative );
 			int linkAltID = scenario.AlternativeID( (int)AlternativeType.HMIActiveTopologyAlternative );
-			IField activeTopologyField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.CatchBasinGutterLink, linkAltID );
+			IField activeTopologyField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.GutterLinkElementManager, linkAltID );
 			IField boundaryConditionTimeElevationCurves = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.BoundaryConditionAlternative, (int)DomainElementType.OutfallNode, outfallAltID );
 			IUnitizedField invertField = (IUnitizedField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.OutfallNode, physAltID );
 			IDomainDataSet dset=ResultDataConnection.DomainDataSet;
@@ -837,7 +837,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					haveGutter = false;
 					break;
 				}
-				if(domType!=DomainElementType.CatchBasinGutterLink)
+				if(domType!=DomainElementType.GutterLinkElementManager)
 					continue;
 				bool activeTopology = (bool)activeTopologyField.GetValue( id );
 				if( activeTopology )
@@ -919,7 +919,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			IScenario scenario = (IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element( scenarioID );
 			int nodeAltID = scenario.AlternativeID( (int)AlternativeType.HMIActiveTopologyAlternative );
 			int linkAltID = scenario.AlternativeID( (int)AlternativeType.HMIActiveTopologyAlternative );
-			IField activeTopologyField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.CatchBasinGutterLink, linkAltID );
+			IField activeTopologyField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.GutterLinkElementManager, linkAltID );
 			IDomainDataSet dset=ResultDataConnection.DomainDataSet;
 			HmIDCollection linkIDs = GetSupportedLinkTypes();
 			IDomainDataSetSearch domainSearch = dset as IDomainDataSetSearch;
@@ -939,7 +939,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					haveGutter = false;
 					break;
 				}
-				if(domType!=DomainElementType.CatchBasinGutterLink)
+				if(domType!=DomainElementType.GutterLinkElementManager)
 					continue;
 				bool activeTopology = (bool)activeTopologyField.GetValue( id );
 				if( activeTopology )

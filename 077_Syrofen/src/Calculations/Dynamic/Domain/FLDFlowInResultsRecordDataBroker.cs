@@ -35,7 +35,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             // reader.
             if ((reader.IsOpen() && reader.IsNodeValid(elementID) &&
                 reader.ElementIDIndexMap.NodeIdNodeIndexMap.Contains(elementID)) ||
-                (elementType == DomainElementType.OutfallElementManager) || (elementType == DomainElementType.HeadwallNode)
+                (elementType == DomainElementType.OutfallElementManager) || (elementType == DomainElementType.Headwall)
                 || (elementType == DomainElementType.JunctionNode) || isCatchment)
             {
                 // TotalFlowIn is the only field this broker serves. Any other name throws.
@@ -60,7 +60,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
             if ((reader.IsOpen() && reader.IsNodeValid(elementID) && 
                 reader.ElementIDIndexMap.NodeIdNodeIndexMap.Contains(elementID)) ||
-                (elementType == DomainElementType.OutfallElementManager) || (elementType == DomainElementType.HeadwallNode) 
+                (elementType == DomainElementType.OutfallElementManager) || (elementType == DomainElementType.Headwall) 
                 || (elementType == DomainElementType.JunctionNode) || isCatchment)
             {
                 if (fieldTypeName == ResultFieldNames.FlowInResults.TotalFlowIn)
@@ -145,9 +145,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
             //Domain of the problem
             DWOutputReader reader = FLDResultDataConnection.OutputReader(scenarioID);
             IResultRecordDataBroker  broker = FLDResultDataConnection.ResultRecordDataBroker(ResultRecordSetNames.SectionalLinkResults);
-            HmIDCollection linkIDs = ResultDataConnection.DomainDataSet.DomainElementManager(DomainElementType.ConduitLink).ElementIDs();
-            linkIDs.AddRange(ResultDataConnection.DomainDataSet.DomainElementManager(DomainElementType.RectangularChannelLink).ElementIDs());
-            linkIDs.AddRange(ResultDataConnection.DomainDataSet.DomainElementManager(DomainElementType.PumpLink).ElementIDs());
+            HmIDCollection linkIDs = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).ElementIDs();
+            linkIDs.AddRange(ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.ChannelElementManager).ElementIDs());
+            linkIDs.AddRange(ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.PumpElementManager).ElementIDs());
 
             IHmIDToObjectDictionary outgoing, incomming;
             FLDResultLibrary.GetTopologyForAllNodes(ResultDataConnection.DomainDataSet, scenarioID, out incomming, out outgoing);
@@ -326,8 +326,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         return LocalInflowResult.Solve(elementID, scenarioID, ResultDataConnection.TimeStepsInSeconds(scenarioID)[timeStep]);
                     }
                     return 0;
-                case DomainElementType.HeadwallNode:
-                    IDomainElementManager manager = ResultDataConnection.DomainDataSet.DomainElementManager(DomainElementType.HeadwallNode);
+                case DomainElementType.Headwall:
+                    IDomainElementManager manager = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
                     IField field = manager.ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
                     int boundary = (int)field.GetValue(elementID);
                     // Headwall inflow starts with the runoff of every catchment that drains to it.
@@ -384,8 +384,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     return new double[ResultDataConnection.TimeStepsInSeconds(scenarioID).Length];
                 default:
                     return reader.NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.TotalFlowToNode);
-                case DomainElementType.HeadwallNode:
-                    IDomainElementManager manager = ResultDataConnection.DomainDataSet.DomainElementManager(DomainElementType.HeadwallNode);
+                case DomainElementType.Headwall:
+                    IDomainElementManager manager = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
                     IField field = manager.ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
                     int boundary = (int)field.GetValue(elementID);
                     HmIDCollection id = GetCatchmentIDsForElementID(elementID);
@@ -457,9 +457,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
                 switch (linkType)
                 {
-                    case DomainElementType.ConduitLink:
-                    case DomainElementType.RectangularChannelLink:
-                    case DomainElementType.PumpLink:
+                    case DomainElementType.ConduitElementManager:
+                    case DomainElementType.ChannelElementManager:
+                    case DomainElementType.PumpElementManager:
                         // Links with no engine results are skipped and add nothing.
                         if (!reader.IsLinkValid(linkID)) continue;
                         inflow += reader.LinkResults.GetDoubleLinkResult(timeStep, linkID, SectionResultFields.Flow, SectionPositions.EndSection);
@@ -484,9 +484,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
                 switch (linkType)
                 {
-                    case DomainElementType.ConduitLink:
-                    case DomainElementType.RectangularChannelLink:
-                    case DomainElementType.PumpLink:
+                    case DomainElementType.ConduitElementManager:
+                    case DomainElementType.ChannelElementManager:
+                    case DomainElementType.PumpElementManager:
                         if (!reader.IsLinkValid(linkID)) continue;
                         inflow -= reader.LinkResults.GetDoubleLinkResult(timeStep, linkID, SectionResultFields.Flow, SectionPositions.EndSection);
                         break;
@@ -577,9 +577,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
                 switch (linkType)
                 {
-                    case DomainElementType.ConduitLink:
-                    case DomainElementType.RectangularChannelLink:
-                    case DomainElementType.PumpLink:
+                    case DomainElementType.ConduitElementManager:
+                    case DomainElementType.ChannelElementManager:
+                    case DomainElementType.PumpElementManager:
                         if (!reader.IsLinkValid(linkID)) continue;
                         incomingLinksInfo.Add(reader.LinkResults.GetDoubleLinkResultOverTime(linkID, SectionResultFields.Flow, SectionPositions.EndSection));
                          break;
@@ -600,9 +600,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
                 switch (linkType)
                 {
-                    case DomainElementType.ConduitLink:
-                    case DomainElementType.RectangularChannelLink:
-                    case DomainElementType.PumpLink:
+                    case DomainElementType.ConduitElementManager:
+                    case DomainElementType.ChannelElementManager:
+                    case DomainElementType.PumpElementManager:
                         if (!reader.IsLinkValid(linkID)) continue;
                         outgoingLinksInfo.Add(reader.LinkResults.GetDoubleLinkResultOverTime(linkID, SectionResultFields.Flow, SectionPositions.EndSection));
                         break;

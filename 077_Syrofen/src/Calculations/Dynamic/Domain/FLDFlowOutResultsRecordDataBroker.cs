@@ -230,7 +230,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         for (int i = 0; i < downstreamLinks.Count; i++)
                         {
                             var linkId = downstreamLinks[i];
-                            if (ResultDataConnection.DomainDataSet.DomainElementTypeID(linkId) != (int)DomainElementType.Gutter)
+                            if (ResultDataConnection.DomainDataSet.DomainElementTypeID(linkId) != (int)DomainElementType.GutterLinkElementManager)
                             {
                                 // Discharge at a link's start section is signed: positive means
                                 // flow leaving this node downstream. Only that part counts as
@@ -258,7 +258,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         for (int i = 0; i < upstreamLinks.Count; i++)
                         {
                             var linkId = upstreamLinks[i];
-                            if (ResultDataConnection.DomainDataSet.DomainElementTypeID(linkId) != (int)DomainElementType.Gutter)
+                            if (ResultDataConnection.DomainDataSet.DomainElementTypeID(linkId) != (int)DomainElementType.GutterLinkElementManager)
                             {
                                 // Indexing assumes every non-gutter link in the topology is among
                                 // the weirs, channels and pumps gathered into dse; any other link
@@ -345,7 +345,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         break;
                     // Gutter flow counts as a magnitude in both loops, so a gutter always adds
                     // whatever its direction and its position on the node.
-                    case DomainElementType.Gutter:
+                    case DomainElementType.GutterLinkElementManager:
                         if (reader.IsLinkValid(linkID))
                             totalOutflow += Math.Abs(reader.LinkResults.GetDoubleGutterResult(timeStep, linkID, GutterResultFields.Flow));
                         break;
@@ -368,7 +368,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         if (reader.IsLinkValid(linkID))
                             totalOutflow -= reader.LinkResults.GetDoubleLinkResult(timeStep, linkID, SectionResultFields.Flow, SectionPositions.EndSection);
                         break;
-                    case DomainElementType.Gutter:
+                    case DomainElementType.GutterLinkElementManager:
                         if (reader.IsLinkValid(linkID))
                             totalOutflow += Math.Abs(reader.LinkResults.GetDoubleGutterResult(timeStep, linkID, GutterResultFields.Flow));
                         break;
@@ -468,7 +468,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         if (reader.IsLinkValid(linkID))
                             summedFlow.Add(reader.LinkResults.GetDoubleLinkResultOverTime(linkID, SectionResultFields.Flow, SectionPositions.EndSection));
                         break;
-                    case DomainElementType.Gutter:
+                    case DomainElementType.GutterLinkElementManager:
                         if (reader.IsLinkValid(linkID))
                             summedFlow.Add(reader.LinkResults.GetDoubleGutterResultOverTime(linkID, GutterResultFields.Flow));
                         break;
@@ -487,7 +487,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         if (reader.IsLinkValid(linkID))
                             netFlows.Add(reader.LinkResults.GetDoubleLinkResultOverTime(linkID, SectionResultFields.Flow, SectionPositions.EndSection));
                         break;
-                    case DomainElementType.Gutter:
+                    case DomainElementType.GutterLinkElementManager:
                         if (reader.IsLinkValid(linkID))
                             summedFlow.Add(reader.LinkResults.GetDoubleGutterResultOverTime(linkID, GutterResultFields.Flow));
                         break;
@@ -734,7 +734,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             for (int i = 0; i < outflowLinks.Count; i++)
             {
                 int linkID = outflowLinks[i];
-                if (ResultDataConnection.DomainDataSet.DomainElementTypeID(linkID) != (int)DomainElementType.Gutter)
+                if (ResultDataConnection.DomainDataSet.DomainElementTypeID(linkID) != (int)DomainElementType.GutterLinkElementManager)
                 {
                     // Start-section discharge is added as a magnitude since direction was already
                     // settled above; gutters have no sectional results and are left out.
@@ -796,7 +796,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             for (int i = 0; i < inflowLinks.Count; i++)
             {
                 int linkID = inflowLinks[i];
-                if (ResultDataConnection.DomainDataSet.DomainElementTypeID(linkID) != (int)DomainElementType.Gutter)
+                if (ResultDataConnection.DomainDataSet.DomainElementTypeID(linkID) != (int)DomainElementType.GutterLinkElementManager)
                 {
                     totalInflow += Math.Abs((double)rrb.GetValue(linkID, scenarioID, "SectionalLinkResults_StartSection_Discharge", timeStep));
                 }

@@ -22,7 +22,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             DomainElementType domainElementTypeID = (DomainElementType)this.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
             // Catchments are not links in the dynamic output, so their peak comes from the
             // hydrograph reader instead.
-            if (domainElementTypeID == DomainElementType.HMIDomainElementCatchment)
+            if (domainElementTypeID == DomainElementType.CatchmentElementManager)
             {
                 switch (fieldTypeName)
                 {
@@ -34,7 +34,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         throw new IndexOutOfRangeException();
                 }
             }
-            else if (domainElementTypeID == DomainElementType.HMIDomainElementLateral)
+            else if (domainElementTypeID == DomainElementType.LateralLinkElementManager)
             {
                 // A lateral has no results of its own. It reports the results of the element
                 // stored as its topology start node, found by one recursive call.
@@ -123,7 +123,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
             // Looked up once here because every lateral request reads its start node from this
             // field.
-            m_lateralStartNodeIDField = resultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.HMIDomainElementLateral)
+            m_lateralStartNodeIDField = resultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.LateralLinkElementManager)
                 .DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
         }
 

@@ -23,8 +23,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		public FLDMiddleDepthResultsRecordDataBroker( FLDResultDataConnection resultDataConnection ) : base( resultDataConnection, "MiddleDepthResults" )
 		{
 			// Field IDs are registered once per broker instance, when it is constructed.
-			UPSTREAM_INVERT_FLD = base.FieldCache.AddField("Physical_UpstreamInvert", AlternativeType.PhysicalAlternative, DomainElementType.CONDUIT);
-			DOWNSTREAM_INVERT_FLD = base.FieldCache.AddField("Physical_DownstreamInvert", AlternativeType.PhysicalAlternative, DomainElementType.CONDUIT);
+			UPSTREAM_INVERT_FLD = base.FieldCache.AddField("Physical_UpstreamInvert", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
+			DOWNSTREAM_INVERT_FLD = base.FieldCache.AddField("Physical_DownstreamInvert", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
 		}
 
 		public override object GetValue( int elementID, int scenarioID, string fieldTypeName, int timeStep )

@@ -78,7 +78,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     gutterStartNodeIDField = DomainDataSet.FieldManager.DomainElementField(
                         "HMITopologyStartNodeID",
                         DomainDataSet.DomainDataSetType().AlternativeType("HMIDataSetTopology").Id,
-                        (int)DomainElementType.STransLink);
+                        (int)DomainElementType.GutterLinkElementManager);
                 }
                 return gutterStartNodeIDField;
             }
@@ -639,7 +639,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         startNodeID = (int)ChannelStartNodeIDField.GetValue(elementID);
                         break;
 
-                    case DomainElementType.STransLink:
+                    case DomainElementType.GutterLinkElementManager:
                         startNodeID = (int)GutterStartNodeIDField.GetValue(elementID);
                         break;
 
@@ -649,9 +649,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 // A pond start node is replaced by its upstream pond ID. A boundary condition of
                 // pond-WSE type is replaced by the element it refers to. Every other start node is
                 // used as read.
-                if (DomainDataSet.DomainElementTypeID(startNodeID) == (int)DomainElementType.StormwaterPond)
+                if (DomainDataSet.DomainElementTypeID(startNodeID) == (int)DomainElementType.PondElementManager)
                 {
-                    IField pond = DomainDataSet.DomainElementManager((int)DomainElementType.StormwaterPond).DomainElementField("Physical_UpstreamPondID", "Physical");
+                    IField pond = DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager).DomainElementField("Physical_UpstreamPondID", "Physical");
                     startNodeID = (int)pond.GetValue(startNodeID);
                 }
                 else if (DomainDataSet.DomainElementTypeID(startNodeID) == (int)DomainElementType.BoundaryCondition)
@@ -1016,7 +1016,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             var reader = OutputReader(scenarioID);
             if (reader.IsOpen())
             {
-                if (DomainDataSet.DomainElementTypeID(elementID) == (int) DomainElementType.STransLink)
+                if (DomainDataSet.DomainElementTypeID(elementID) == (int) DomainElementType.GutterLinkElementManager)
                 {
                     var gutterIndex = (int) reader.ElementIDIndexMap.GutterIdGutterIndexMap[elementID];
                     // Surcharged and Flooded are not checked for gutters.
@@ -1147,7 +1147,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             {
                 IDomainElementType domainElementType = adataset.DomainDataSetType().DomainElementType(domainElementTypes[i]);
 
-                if (domainElementType.Id != (int)DomainElementType.SewerManhole)
+                if (domainElementType.Id != (int)DomainElementType.ManholeElementManager)
                 {
                     IDomainElementManager elementManager = adataset.DomainElementManager(domainElementType.Id);
 

@@ -20,9 +20,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
             DWOutputReader reader = this.FLDResultDataConnection.OutputReader(scenarioID);
             DomainElementType domainElementTypeID = (DomainElementType)this.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
-            if (domainElementTypeID == DomainElementType.HMIDomainElementNode ||
-                domainElementTypeID == DomainElementType.HMIDomainElementChannel ||
-                domainElementTypeID == DomainElementType.HMIDomainElementGutter)
+            if (domainElementTypeID == DomainElementType.BaseNodeElementManager ||
+                domainElementTypeID == DomainElementType.ChannelElementManager ||
+                domainElementTypeID == DomainElementType.GutterLinkElementManager)
             {
                 // Only this field is computed, and every other field or element type returns NaN.
                 if (fieldTypeName == "DepthRatioResults_MaxDepthRiseRatio")

@@ -156,7 +156,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			if(physAltID != m_intPhysAltID)
 			{
 				m_intPhysAltID = physAltID;
-				m_NodeElevationField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_PressureJunctionElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressureJunction, m_intPhysAltID);
+				m_NodeElevationField = (IAlternativeField)FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_PressureJunctionElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressureJunctionElementManager, m_intPhysAltID);
 			}
 		}
 	}

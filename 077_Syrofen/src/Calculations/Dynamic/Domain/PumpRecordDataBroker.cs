@@ -281,7 +281,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		{
 			// IS_LINK_ACTIVE_ID is registered once per broker. GetUpstreamElementID reads it
 			// through FieldCache after the alternatives are set.
-			IS_LINK_ACTIVE_ID = base.FieldCache.AddField("HMIActiveTopologyIsActive", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.PipePressure);
+			IS_LINK_ACTIVE_ID = base.FieldCache.AddField("HMIActiveTopologyIsActive", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.PressurePipeElementManager);
 		}
 
 		private int GetNonPumpNode(int pumpID, int linkID)

@@ -689,21 +689,21 @@ namespace Syrofen.Calculations.Dynamic.Domain
                }
             }
          }
-         else if (elementType == (int)DomainElementType.Link)
+         else if (elementType == (int)DomainElementType.BaseLinkElementManager)
          {
-            IField isActiveField = domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.Link);
+            IField isActiveField = domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.BaseLinkElementManager);
             if (!(bool)isActiveField.GetValue(linkId))
             {
                return false;
             }
 
-            IField isVirtualField = domainDataSet.FieldManager.DomainElementField("Physical_IsVirtual", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.Link);
+            IField isVirtualField = domainDataSet.FieldManager.DomainElementField("Physical_IsVirtual", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.BaseLinkElementManager);
             bool isVirtual = (bool)isVirtualField.GetValue(linkId);
 
             if (isVirtual)
             {
-               IField nodeField1 = domainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.Link);
-               IField nodeField2 = domainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.Link);
+               IField nodeField1 = domainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.BaseLinkElementManager);
+               IField nodeField2 = domainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.BaseLinkElementManager);
                int nodeID1 = (int)nodeField1.GetValue(linkId);
                int nodeID2 = (int)nodeField2.GetValue(linkId);
                int element1Type = domainDataSet.DomainElementTypeID(nodeID1);

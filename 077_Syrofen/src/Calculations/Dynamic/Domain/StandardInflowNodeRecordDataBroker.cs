@@ -126,7 +126,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
               int linkId = outcomingLinkIds[m];
               // Gutter links are skipped because their ids are not among the pipe, conduit and
               // small culvert ids whose discharges were read into allDischarges.
-              if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(linkId) != (int)DomainElementType.BasicGutter)
+              if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(linkId) != (int)DomainElementType.GutterLinkElementManager)
               {
                 // The discharge at the start section of an outgoing link counts only when
                 // positive, meaning water leaves the node through that link; negative values on
@@ -152,7 +152,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             for (int k = 0; k < incomingLinkIds.Count; k++)
             {
               int linkId = incomingLinkIds[k];
-              if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(linkId) != (int)DomainElementType.BasicGutter)
+              if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(linkId) != (int)DomainElementType.GutterLinkElementManager)
               {
                 double flowVal = (double)allDischarges[linkId];
                 // On incoming links a negative start-section discharge means flow reversed back
@@ -351,7 +351,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
               totalOutflow += (double)reader.LinkResults.GetDoubleLinkResult(timeStep, id, SectionResultFields.Flow, SectionPositions.EndSection);
             }
             break;
-          case (DomainElementType.BasicGutter):
+          case (DomainElementType.GutterLinkElementManager):
             if (!reader.IsLinkValid(id))
             {
               continue;
@@ -378,7 +378,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
               totalOutflow -= (double)reader.LinkResults.GetDoubleLinkResult(timeStep, id, SectionResultFields.Flow, SectionPositions.EndSection);
             }
             break;
-          case (DomainElementType.BasicGutter):
+          case (DomainElementType.GutterLinkElementManager):
             if (!reader.IsLinkValid(id))
             {
               continue;
@@ -469,7 +469,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 id, SectionResultFields.Flow, SectionPositions.EndSection));
             }
             break;
-          case (DomainElementType.BasicGutter):
+          case (DomainElementType.GutterLinkElementManager):
             if (!reader.IsLinkValid(id))
             {
               continue;
@@ -495,7 +495,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 reader.LinkResults.GetDoubleLinkResultOverTime(id, SectionResultFields.Flow, SectionPositions.EndSection));
             }
             break;
-          case (DomainElementType.BasicGutter):
+          case (DomainElementType.GutterLinkElementManager):
             if (!reader.IsLinkValid(id))
             {
               continue;
@@ -747,7 +747,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
       for(int i = 0; i < allOutgoingLinks.Count; i++)
       {
         int id = allOutgoingLinks[i];
-        if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(id) != (int)DomainElementType.BasicGutter)
+        if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(id) != (int)DomainElementType.GutterLinkElementManager)
         {
           // Discharges are added as magnitudes, so the sign convention of each link does not
           // matter.
@@ -816,7 +816,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
       for(int i = 0; i < allIncomingLinks.Count; i++)
       {
         int linkId = allIncomingLinks[i];
-        if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(linkId) != (int)DomainElementType.BasicGutter)
+        if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(linkId) != (int)DomainElementType.GutterLinkElementManager)
         {
           retVal += Math.Abs((double)sectionalBroker.GetValue(linkId, scenarioID, "SectionalLinkResults_StartSection_Discharge", timeStep));
         }

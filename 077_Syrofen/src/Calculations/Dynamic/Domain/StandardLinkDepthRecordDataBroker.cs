@@ -23,9 +23,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
     {
       // Field indices are registered once here; GetCrossSectionID reads them through FieldCache.
       START_NODE_ID_FLD = FieldCache.AddField("HMITopologyStartNodeID", AlternativeType.HMIDataSetTopologyAlternative,
-                                              DomainElementType.Link);
+                                              DomainElementType.BaseLinkElementManager);
       STOP_NODE_ID_FLD = FieldCache.AddField("HMITopologyStopNodeID", AlternativeType.HMIDataSetTopologyAlternative,
-                                             DomainElementType.Link);
+                                             DomainElementType.BaseLinkElementManager);
     }
 
     #endregion //Constructors
@@ -238,7 +238,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
       min = double.MaxValue;
 
       // Leaves max and min at their starting extremes and reports false when this branch is taken.
-      if (this.DomainType == (int) DomainElementType.Link)
+      if (this.DomainType == (int) DomainElementType.BaseLinkElementManager)
       {
         return false;
       }
@@ -503,7 +503,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
     {
       int topID = (int)FieldCache[fieldIndex].GetValue(elementID);
       int domainTypeID = FLDResultDataConnection.DomainDataSet.DomainElementTypeID(topID);
-      if (domainTypeID != (int) DomainElementType.XSection)
+      if (domainTypeID != (int) DomainElementType.CrossSectionNodeElementManager)
         topID = 0;
 
       return topID;

@@ -173,7 +173,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 base.FieldCache.AddField(
                 "Physical_IsBolted",
                 AlternativeType.PhysicalAlternative,
-                (DomainElementType)DomainElementType.ManholeStructure);
+                (DomainElementType)DomainElementType.ManholeElementManager);
             OUTFALL_TYPE_FLD = 
                 base.FieldCache.AddField(
                 "BoundaryConditionType",
@@ -523,7 +523,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             DomainElementType elementTypeID = (DomainElementType)this.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
             // Every type other than a manhole structure counts as not bolted. The bolted field is
             // registered only for manholes.
-            if (elementTypeID != DomainElementType.ManholeStructure)
+            if (elementTypeID != DomainElementType.ManholeElementManager)
             {
                 // outfalls are never bolted.
                 return false;

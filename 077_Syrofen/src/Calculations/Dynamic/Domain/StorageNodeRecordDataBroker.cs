@@ -330,7 +330,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
     if (m_CatchbasinResult == null)
     {
      m_CatchbasinResult = new Syrofen.Calculations.Support.CalculatedGravityNodeStorageResult(
-      this.ResultDataConnection.DomainDataSet, DomainElementType.CatchBasin);
+      this.ResultDataConnection.DomainDataSet, DomainElementType.CatchBasinElementManager);
     }
 
     return m_CatchbasinResult;
