@@ -98,7 +98,7 @@ namespace Syrofen.CivilStorm.Calculations
                 DomainDataSet.DomainElementManager(DomainElementTypes.DrainageStructure);
             IField culvertField = drainStructureManager.DomainElementField("isCulvert", "Physical");
             FilterContextCollection filterContext = new FilterContextCollection();
-            filterContext.Add(culvertField, ComparisonOperator.IsEqual, true);
+            filterContext.Add(culvertField, ComparisonOperator.EqualTo, true);
             HmIDCollection structureIDs = null;
             try
             {
@@ -122,7 +122,7 @@ namespace Syrofen.CivilStorm.Calculations
             filterContext = new FilterContextCollection();
             IField elementTypeField = networkElementManager.DomainElementField("VolumeType", "Physical");
 
-            filterContext.Add(elementTypeField, ComparisonOperator.IsEqual, Networks.VolumeTypeConstants.Tailwater);
+            filterContext.Add(elementTypeField, ComparisonOperator.EqualTo, Networks.VolumeTypeConstants.Tailwater);
             try
             {
                 structureIDs =
@@ -141,7 +141,7 @@ namespace Syrofen.CivilStorm.Calculations
             // The same filter collection is reused for the normal-volume query; it is cleared so
             // the tailwater condition does not stay combined with it.
             filterContext.Clear();
-            filterContext.Add(elementTypeField, ComparisonOperator.IsEqual, Networks.VolumeTypeConstants.Normal);
+            filterContext.Add(elementTypeField, ComparisonOperator.EqualTo, Networks.VolumeTypeConstants.Normal);
             try
             {
                 structureIDs =

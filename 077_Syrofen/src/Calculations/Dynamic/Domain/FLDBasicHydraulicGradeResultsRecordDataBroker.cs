@@ -317,7 +317,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 // depends on the field's current alternative.
                 BoundaryConditionTypeEnum boundaryType = (BoundaryConditionTypeEnum)boundaryTypeField.GetValue(elementID);
 
-                if (boundaryType == BoundaryConditionTypeEnum.FlapGate)
+                if (boundaryType == BoundaryConditionTypeEnum.BoundaryElementType)
                 {
                     IField boundaryElementField = elementManager.DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition");
                     object boundaryElementID = boundaryElementField.GetValue(elementID);
@@ -345,7 +345,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             {
                 double boltedTop, boltedBottom;
                 // Note the output order: bottom first, then top.
-                GarvivikLibrary.GetTopAndBottomOfNode(elementID, this.FLDResultDataConnection.DomainDataSet, UnitIndex.meters, scenarioID, out boltedBottom, out boltedTop);
+                GarvivikLibrary.GetTopAndBottomOfNode(elementID, this.FLDResultDataConnection.DomainDataSet, UnitIndex.Meters, scenarioID, out boltedBottom, out boltedTop);
 
                 for (int i = 0; i < depths.Length; i++)
                 {
@@ -372,7 +372,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             if (this.IsBoltedManhole(elementID, scenarioID))
             {
                 double boltedTop, boltedBottom;
-                GarvivikLibrary.GetTopAndBottomOfNode(elementID, this.FLDResultDataConnection.DomainDataSet, UnitIndex.meters, scenarioID, out boltedBottom, out boltedTop);
+                GarvivikLibrary.GetTopAndBottomOfNode(elementID, this.FLDResultDataConnection.DomainDataSet, UnitIndex.Meters, scenarioID, out boltedBottom, out boltedTop);
                 return GetBoltedManholeDepth(boltedTop, boltedBottom, rendatia);
             }
             else
@@ -454,12 +454,12 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
             // All elevations in this class are requested in meters so that grades, depths and tide
             // values can be compared directly.
-            return Syrofen.Domain.ModelingObjects.Dynamic.GarvivikLibrary.GetBottomOfNode(elementID, this.ResultDataConnection.DomainDataSet, UnitIndex.meters, scenarioID);
+            return Syrofen.Domain.ModelingObjects.Dynamic.GarvivikLibrary.GetBottomOfNode(elementID, this.ResultDataConnection.DomainDataSet, UnitIndex.Meters, scenarioID);
         }
 
         private double GetNodeTopElevation(int elementID, int scenarioID)
         {
-            return Syrofen.Domain.ModelingObjects.Dynamic.GarvivikLibrary.GetTopOfNode(elementID, this.FLDResultDataConnection.DomainDataSet, UnitIndex.meters, scenarioID);
+            return Syrofen.Domain.ModelingObjects.Dynamic.GarvivikLibrary.GetTopOfNode(elementID, this.FLDResultDataConnection.DomainDataSet, UnitIndex.Meters, scenarioID);
         }
 
         #endregion
@@ -749,9 +749,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 ICollectionFieldListManager tideManager = (ICollectionFieldListManager)timeElevationCurveField.GetValue(elementID);
                 int count = tideManager.Count;
                 IField tideTimeField = tideManager.Field("TimeElevationCurve_TideTime");
-                ((IUnitizedField)tideTimeField).WorkingUnitIndex = UnitIndex.hours;
+                ((IUnitizedField)tideTimeField).WorkingUnitIndex = UnitIndex.Hours;
                 IField tideElevationField = tideManager.Field("TimeElevationCurve_TideElevation");
-                ((IUnitizedField)tideElevationField).WorkingUnitIndex = UnitIndex.meters;
+                ((IUnitizedField)tideElevationField).WorkingUnitIndex = UnitIndex.Meters;
                 double[] tideElevValues = new double[count];
                 double[] tideTimeValues = new double[count];
                 double[] simTimeValues = new double[ResultDataConnection.TimeStepsInSeconds(scenarioID).Length];
@@ -835,7 +835,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             // a node topped at 10.00 m gives 10.12 m.
             if (guttersOnly && maxDepth != Double.NaN)
             {
-                double invert = Syrofen.Domain.ModelingObjects.Dynamic.GarvivikLibrary.GetTopOfNode(elementID, this.FLDResultDataConnection.DomainDataSet, UnitIndex.meters, scenarioID);
+                double invert = Syrofen.Domain.ModelingObjects.Dynamic.GarvivikLibrary.GetTopOfNode(elementID, this.FLDResultDataConnection.DomainDataSet, UnitIndex.Meters, scenarioID);
                 return (maxDepth + invert);
             }
             else if (guttersOnly && maxDepth == Double.NaN) 

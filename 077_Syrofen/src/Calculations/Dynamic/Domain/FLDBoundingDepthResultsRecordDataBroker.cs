@@ -531,7 +531,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 				IDomainElementManager manager = ResultDataConnection.DomainDataSet.DomainElementManager( (int)domainType );
 				IField boundaryType = manager.DomainElementField("BoundaryConditionType", "BoundaryCondition");
 				BoundaryConditionTypeEnum boundaryConditionType = (BoundaryConditionTypeEnum)boundaryType.GetValue( elementID );
-				if( boundaryConditionType == BoundaryConditionTypeEnum.BoundaryElement )
+				if( boundaryConditionType == BoundaryConditionTypeEnum.BoundaryElementType )
 				{
 					IField boundaryElementField = manager.DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition");
 					object boundaryElementID = boundaryElementField.GetValue( elementID );
@@ -728,7 +728,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			bool hasBoundaryConditionCurives = false;
 			// A tidal outfall takes its depth from the interpolated curve elevation minus the
 			// outfall invert, and skips the gutter scan.
-			hasBoundaryConditionCurives = (BoundaryConditionTypeEnum)boundaryConditionTimeElevationCurves.GetValue( elementID ) == BoundaryConditionTypeEnum.BoundaryTimeElevationCurve;
+			hasBoundaryConditionCurives = (BoundaryConditionTypeEnum)boundaryConditionTimeElevationCurves.GetValue( elementID ) == BoundaryConditionTypeEnum.TimeElevationType;
 			if( ! hasBoundaryConditionCurives )
 			{
 				System.Collections.ArrayList activeGutters = new System.Collections.ArrayList( ids.Count );
@@ -825,7 +825,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			ids.AddRange( outgoingLinkIDs );
 			bool haveGutter = true;
 			bool hasBoundaryConditionCurives = false;
-			hasBoundaryConditionCurives = (BoundaryConditionTypeEnum)boundaryConditionTimeElevationCurves.GetValue( elementID ) == BoundaryConditionTypeEnum.BoundaryTimeElevationCurve;
+			hasBoundaryConditionCurives = (BoundaryConditionTypeEnum)boundaryConditionTimeElevationCurves.GetValue( elementID ) == BoundaryConditionTypeEnum.TimeElevationType;
 			System.Collections.ArrayList activeGutters = new System.Collections.ArrayList( ids.Count );
 			System.Collections.ArrayList gutterTimeStepResults = new System.Collections.ArrayList( ids.Count );
 			for (int i = 0; i < ids.Count; i++ )

@@ -125,7 +125,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 				}
 
 			}
-			else if ( elementType == DomainElementType.Outlet )
+			else if ( elementType == DomainElementType.OutfallElementManager )
 			{
 				return GetRENDATIAAtOutfall( elementID, scenarioID, timeStep, reader );
 			}
@@ -292,7 +292,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					}
 				}
 			}
-			else if ( elementType == DomainElementType.Outlet )
+			else if ( elementType == DomainElementType.OutfallElementManager )
 			{
 				//if it is outfall, get the time elevation curves and interpolate to times
 				return GetRENDATIAAtOutfallsOverTime( elementID, scenarioID, reader );
@@ -424,8 +424,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		{
 			IS_BOLTED_FLD = FieldCache.AddField( "Physical_IsBolted", AlternativeType.PhysicalAlternative, DomainElementType.ManholeElementManager );
 
-			OUTFALL_TYPE_FLD = FieldCache.AddField( "BoundaryConditionType", AlternativeType.BoundaryConditionAlternative, DomainElementType.Outlet );
-			BOUNDARY_ELEMENT_FLD = FieldCache.AddField( "BoundaryElementType_ElementID", AlternativeType.BoundaryConditionAlternative, DomainElementType.Outlet );
+			OUTFALL_TYPE_FLD = FieldCache.AddField( "BoundaryConditionType", AlternativeType.BoundaryConditionAlternative, DomainElementType.OutfallElementManager );
+			BOUNDARY_ELEMENT_FLD = FieldCache.AddField( "BoundaryElementType_ElementID", AlternativeType.BoundaryConditionAlternative, DomainElementType.OutfallElementManager );
 
 			HW_OUTFALL_TYPE_FLD = FieldCache.AddField( "BoundaryConditionType", AlternativeType.BoundaryConditionAlternative, DomainElementType.Headwall );
 			HW_BOUNDARY_ELEMENT_FLD = FieldCache.AddField( "BoundaryElementType_ElementID", AlternativeType.BoundaryConditionAlternative, DomainElementType.Headwall );
@@ -541,14 +541,14 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		private int BoundaryElementOutfall( int elementID, int scenarioID )
 		{
 			DomainElementType domainElementtype = ( DomainElementType )( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet.DomainElementTypeID( elementID );
-			if ( domainElementtype == DomainElementType.Headwall || domainElementtype == DomainElementType.Outlet )
+			if ( domainElementtype == DomainElementType.Headwall || domainElementtype == DomainElementType.OutfallElementManager )
 			{
                 IDomainElementManager mgr = ( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet.DomainElementManager( ( int )domainElementtype );
 
 				IField outfallTypeField = mgr.DomainElementField( "BoundaryConditionType", "BoundaryCondition" );
 				BoundaryConditionTypeEnum boundaryEnum = ( BoundaryConditionTypeEnum )outfallTypeField.GetValue( elementID );
 
-				if ( boundaryEnum == BoundaryConditionTypeEnum.HeadwallNode )
+				if ( boundaryEnum == BoundaryConditionTypeEnum.BoundaryElementType )
 				{
 					IField boundaryElementField = mgr.DomainElementField( "BoundaryElementType_ElementID", "BoundaryCondition" );
 					Object boundaryElementIDObject = boundaryElementField.GetValue( elementID );
@@ -690,7 +690,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
 		private bool IsOutfallCollection( HmIDCollection ids )
 		{
-			return ( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet.DomainElementTypeID( ids[ 0 ] ) == ( int )DomainElementType.Outlet;
+			return ( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet.DomainElementTypeID( ids[ 0 ] ) == ( int )DomainElementType.OutfallElementManager;
 		}
 		#endregion
 
@@ -782,8 +782,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			int topoAlternateID = scenario.AlternativeID( ( int )AlternativeType.HMIActiveTopologyAlternative );
 
 			IField activeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "HMIActiveTopologyIsActive", ( int )AlternativeType.HMIActiveTopologyAlternative, ( int )DomainElementType.GenericPipe, topoAlternateID );
-			IField boundaryTypeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "BoundaryConditionType", ( int )AlternativeType.BoundaryConditionAlternative, ( int )DomainElementType.Outlet, boundaryTypeAlternateID );
-			IUnitizedField elevationField = ( IUnitizedField )FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "Physical_InvertElevation", ( int )AlternativeType.PhysicalAlternative, ( int )DomainElementType.Outlet, horizontalAlternateID );
+			IField boundaryTypeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "BoundaryConditionType", ( int )AlternativeType.BoundaryConditionAlternative, ( int )DomainElementType.OutfallElementManager, boundaryTypeAlternateID );
+			IUnitizedField elevationField = ( IUnitizedField )FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "Physical_InvertElevation", ( int )AlternativeType.PhysicalAlternative, ( int )DomainElementType.OutfallElementManager, horizontalAlternateID );
 			IDomainDataSet dataset = FLDResultDataConnection.DomainDataSet;
 			HmIDCollection types = GetSupportedLinkTypes();
 			IDomainDataSetSearch search = ( IDomainDataSetSearch )dataset;
@@ -793,7 +793,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
 			bool usesPipesForOutfall = true;
 			bool usesCustomTidalForOutfall = false;
-			usesCustomTidalForOutfall = ( BoundaryConditionTypeEnum )boundaryTypeField.GetValue( elementID ) == BoundaryConditionTypeEnum.TimeElevationCurve;
+			usesCustomTidalForOutfall = ( BoundaryConditionTypeEnum )boundaryTypeField.GetValue( elementID ) == BoundaryConditionTypeEnum.TimeElevationType;
 			ArrayList pipes;
 			ArrayList depths;
 			if ( usesCustomTidalForOutfall )
@@ -910,7 +910,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
 			bool usesPipesForOutfall = true;
 			bool usesCustomTidalForOutfall = false;
-			usesCustomTidalForOutfall = ( BoundaryConditionTypeEnum )boundaryTypeField.GetValue( elementID ) == BoundaryConditionTypeEnum.TimeElevationCurve;
+			usesCustomTidalForOutfall = ( BoundaryConditionTypeEnum )boundaryTypeField.GetValue( elementID ) == BoundaryConditionTypeEnum.TimeElevationType;
 
 			ArrayList pipes = new ArrayList( pipesFromOutfall.Count );
 			ArrayList depths = new ArrayList( pipesFromOutfall.Count );

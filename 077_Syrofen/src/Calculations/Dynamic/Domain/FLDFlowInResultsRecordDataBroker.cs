@@ -738,7 +738,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 {
                     // The first collection holds the links that start at this node, so flow toward
                     // their initial node means flow into this node.
-                    if (ResultDataConnection.GetLandaVioion(incomingLinkID, scenarioID, timeStep) == LandaVioion.ToInitialNode)
+                    if (FLDResultDataConnection.GetLandaVioion(incomingLinkID, scenarioID, timeStep) == LandaVioion.Negative)
                     {
                         validatedLinks.Add(incomingLinkID);
                     }
@@ -755,7 +755,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     int outgoingLinkID = outgoingLinks[i];
                     // For links ending at this node, direction value -1 is what marks flow into
                     // the node here. It is compared as a raw int rather than a named direction.
-                    if ((int)ResultDataConnection.GetLandaVioion(outgoingLinkID, scenarioID, timeStep) == -1)
+                    if ((int)FLDResultDataConnection.GetLandaVioion(outgoingLinkID, scenarioID, timeStep) == -1)
                     {
                         validatedLinks.Add(outgoingLinkID);
                     }

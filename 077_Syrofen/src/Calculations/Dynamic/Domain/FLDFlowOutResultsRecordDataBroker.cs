@@ -673,8 +673,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 int linkID = upTopologyIDs[i];
                 try
                 {
-                    var direction = ResultDataConnection.GetLandaVioion(linkID, scenarioID, timeStep);
-                    if (direction == LandaVioion.Downstream)
+                    var direction = FLDResultDataConnection.GetLandaVioion(linkID, scenarioID, timeStep);
+                    if (direction == LandaVioion.Positive)
                     {
                         outflowLinks.Add(linkID);
                     }
@@ -722,8 +722,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 try
                 {
                     int linkID = downTopologyIDs[i];
-                    var direction = ResultDataConnection.GetLandaVioion(linkID, scenarioID, timeStep);
-                    if (direction == LandaVioion.Upstream) outflowLinks.Add(linkID);
+                    var direction = FLDResultDataConnection.GetLandaVioion(linkID, scenarioID, timeStep);
+                    if (direction == LandaVioion.Negative) outflowLinks.Add(linkID);
                 } //pump on end catches invalidArgument
                 catch
                 {
@@ -768,8 +768,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 try
                 {
                     int linkID = upTopologyIDs[i];
-                    var direction = ResultDataConnection.GetLandaVioion(linkID, scenarioID, timeStep);
-                    if (direction == LandaVioion.Upstream)
+                    var direction = FLDResultDataConnection.GetLandaVioion(linkID, scenarioID, timeStep);
+                    if (direction == LandaVioion.Negative)
                         inflowLinks.Add(linkID);
                 } //pump on end catches invalidArgument
                 catch
@@ -782,8 +782,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 try
                 {
                     int linkID = downTopologyIDs[i];
-                    var direction = ResultDataConnection.GetLandaVioion(linkID, scenarioID, timeStep);
-                    if (direction == LandaVioion.Downstream)
+                    var direction = FLDResultDataConnection.GetLandaVioion(linkID, scenarioID, timeStep);
+                    if (direction == LandaVioion.Positive)
                         inflowLinks.Add(linkID);
                 } //pump on end catches invalidArgument
                 catch
@@ -961,7 +961,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             var filters = new FilterContextCollection();
             // Catchments are chosen by their hydrologic outflow node, so every catchment draining
             // to this node adds its runoff.
-            filters.Add(onf, ComparisonOperator.Equal, outflowNodeID);
+            filters.Add(onf, ComparisonOperator.EqualTo, outflowNodeID);
             HmIDCollection filteredids = null;
             HmIDCollection catids = null;
             catids = (HmIDCollection)((ISelectableManager)dem).SelectElementIDs(new SortContextCollection(), filters);

@@ -152,8 +152,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			IField referenceNodeIDField = base.ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.NETWORK).DomainElementField("HMITopologyReferenceNodeLinkID", "HMIDataSetTopology");
 
 			// Both filters must match: the element must be active and must reference this conduit.
-			FilterContext activeFilterContext = new FilterContext( activeField, ComparisonOperator.Equal, true );
-			FilterContext nodeIDFilterContext = new FilterContext( referenceNodeIDField, ComparisonOperator.Equal, conduitID );
+			FilterContext activeFilterContext = new FilterContext( activeField, ComparisonOperator.EqualTo, true );
+			FilterContext nodeIDFilterContext = new FilterContext( referenceNodeIDField, ComparisonOperator.EqualTo, conduitID );
 			FilterContextCollection filterContextCollection = new FilterContextCollection( 2 );
 			filterContextCollection.Add( activeFilterContext );
 			filterContextCollection.Add( nodeIDFilterContext );

@@ -150,16 +150,16 @@ namespace Syrofen.Calculations.Dynamic.Domain
         private void InitializeFields( Syrofen.Domain.IScenario scen )
         {
             //The physical alt of scenario1 and scenario2 maybe different
-            int altID = scen.AlternativeID(DynamicDomainHelper.PHYSICAL_SECTION_ID);
+            int altID = scen.AlternativeID((int)AlternativeType.PhysicalAlternative);
             if ( altID != m_intPhysAltID )
             {
                 m_intPhysAltID = altID;
 
                 m_NodeElevationField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_PressureJunctionElevation", 
-                    DynamicDomainHelper.PHYSICAL_SECTION_ID, (int)DynamicDomainElementTypes.Junction, m_intPhysAltID);
+                    (int)AlternativeType.PhysicalAlternative, (int)DynamicDomainElementTypes.Junction, m_intPhysAltID);
 
                 m_AirValveElevationField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_AirValveElevation",
-    DynamicDomainHelper.PHYSICAL_SECTION_ID, (int)DynamicDomainElementTypes.AirValve, m_intPhysAltID);
+    (int)AlternativeType.PhysicalAlternative, (int)DynamicDomainElementTypes.AirValve, m_intPhysAltID);
             }
         }
         #endregion

@@ -164,7 +164,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     return LandaVioion.Positive;
             }
 
-            return LandaVioion.Zero;
+            return LandaVioion.NoFlow;
         }
 
 		IDictionary networkParsers;
@@ -295,7 +295,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             var outputIncrementField = (IUnitizedField)DomainDataSet.ScenarioManager.CalculationOptionsManager(DynamicDomainHelper.GetCalcOptionEngineName(DomainDataSet)).CalculationOptionsField("CivilStormDynamicEngine_OutputIncrement");
             // The working unit is set to seconds before reading, so the value is in the same unit
             // as the time-step path above.
-            outputIncrementField.WorkingUnitIndex =  Syrofen.Support.Units.UnitConversionManager.UnitIndex.Time_s;
+            outputIncrementField.WorkingUnitIndex =  Syrofen.Support.Units.UnitConversionManager.UnitIndex.Seconds;
             return outputIncrementField.GetDoubleValue(calcOptionsID);
         }
 
@@ -658,7 +658,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 {
                     IField boundaryCondition = DomainDataSet.DomainElementManager((int)DomainElementType.BoundaryCondition).DomainElementField("BoundaryConditionType", "BoundaryCondition");
                     BoundaryConditionTypeEnum boundaryType = (BoundaryConditionTypeEnum)boundaryCondition.GetValue(startNodeID);
-                    if (boundaryType == BoundaryConditionTypeEnum.PondWSE)
+                    if (boundaryType == BoundaryConditionTypeEnum.BoundaryElementType)
                     {
                         IField pond = DomainDataSet.DomainElementManager((int)DomainElementType.BoundaryCondition).DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition");
                         startNodeID = (int)pond.GetValue(startNodeID);
@@ -1173,7 +1173,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
             FilterContextCollection filterContexts = new FilterContextCollection();
 
-            FilterContext fcActive = new FilterContext(activeField, ComparisonOperator.Equal, true);
+            FilterContext fcActive = new FilterContext(activeField, ComparisonOperator.EqualTo, true);
 
             filterContexts.Add(fcActive);
 

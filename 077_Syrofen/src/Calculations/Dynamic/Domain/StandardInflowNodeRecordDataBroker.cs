@@ -674,7 +674,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         try
         {
           LandaVioion fd = this.FLDResultDataConnection.GetLandaVioion(outgoingLinkId, scenarioID, timeStep);
-          if (fd == LandaVioion.Downstream)
+          if (fd == LandaVioion.Positive)
           {
             allOutgoingLinks.Add(outgoingLinkId);
           }
@@ -732,7 +732,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
           int incomingLinkId = incomingLinkIDs[i];
           // An incoming link with upstream flow carries water out of this node, so it counts as
           // outflow.
-          if (FLDResultDataConnection.GetLandaVioion(incomingLinkId, scenarioID, timeStep) == LandaVioion.Upstream)
+          if (FLDResultDataConnection.GetLandaVioion(incomingLinkId, scenarioID, timeStep) == LandaVioion.Negative)
           {
             allOutgoingLinks.Add(incomingLinkId);
           }
@@ -785,7 +785,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         try
         {
           // An outgoing link flowing upstream brings water into the node.
-          if (FLDResultDataConnection.GetLandaVioion(outgoingLinkId, scenarioID, timeStep) == LandaVioion.Upstream)
+          if (FLDResultDataConnection.GetLandaVioion(outgoingLinkId, scenarioID, timeStep) == LandaVioion.Negative)
           {
             allIncomingLinks.Add(outgoingLinkId);
           }
@@ -801,7 +801,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         try
         {
           int incomingLinkId = incomingLinkIDs[i];
-          if (FLDResultDataConnection.GetLandaVioion(incomingLinkId, scenarioID, timeStep) == LandaVioion.Downstream)
+          if (FLDResultDataConnection.GetLandaVioion(incomingLinkId, scenarioID, timeStep) == LandaVioion.Positive)
           {
             allIncomingLinks.Add(incomingLinkId);
           }

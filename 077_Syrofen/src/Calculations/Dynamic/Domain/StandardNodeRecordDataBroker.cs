@@ -402,7 +402,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 IDomainElementManager doi = ResultDataConnection.DomainDataSet.DomainElementManager((int)elementTypeID);
                 IField outfallType = doi.DomainElementField("BoundaryConditionType", "BoundaryCondition");
                 BoundaryConditionTypeEnum type = (BoundaryConditionTypeEnum)outfallType.GetValue(elementID);
-                if (type == BoundaryConditionTypeEnum.BoundaryElement)
+                if (type == BoundaryConditionTypeEnum.BoundaryElementType)
                 {
                     IField boundaryID = doi.DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition");
                     object id = boundaryID.GetValue(elementID);
@@ -680,7 +680,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             incoming.AddRange(outgoing);
 
             bool valid = true;
-            BoundaryConditionTypeEnum type = BoundaryConditionTypeEnum.BoundaryElement;
+            BoundaryConditionTypeEnum type = BoundaryConditionTypeEnum.BoundaryElementType;
             type = (BoundaryConditionTypeEnum)conditionTypeField.GetValue(elementID);
             // A water-surface boundary derives the depth from the outfall RENDATIA series minus the
             // outfall invert from the physical alternative. The link scan is skipped.
