@@ -83,6 +83,20 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
 		}
 
 		/// <summary>
+		/// A link's value at its upstream (start) or downstream (end) section as drawn, as
+		/// GetDoubleLinkResult gives it at that position.
+		/// </summary>
+		public double GetLinkUpstreamOrDownstreamSectionResult(int timeIndex, int linkId, SectionResultFields resultField, UpstreamDownstreamSections section)
+		{
+			return GetDoubleLinkResult(timeIndex, linkId, resultField, section == UpstreamDownstreamSections.UpstreamSection ? SectionPositions.StartSection : SectionPositions.EndSection);
+		}
+
+		public double[] GetLinkUpstreamOrDownstreamSectionResultOverTime(int linkId, SectionResultFields resultField, UpstreamDownstreamSections section)
+		{
+			return GetDoubleLinkResultOverTime(linkId, resultField, section == UpstreamDownstreamSections.UpstreamSection ? SectionPositions.StartSection : SectionPositions.EndSection);
+		}
+
+		/// <summary>
 		/// A link's whole-number result (status bits, flags) at one time step at the asked section
 		/// position (0 for a link the file does not hold). Written for 077's result brokers.
 		/// </summary>

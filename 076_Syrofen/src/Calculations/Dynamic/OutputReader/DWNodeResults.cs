@@ -106,6 +106,31 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
 		}
 
 		/// <summary>
+		/// A catalog inlet node's rating curve column as the file's inlet tables hold it (files of
+		/// version 107 and above): the inflows, the gutter depths (a ditch's depths where the node
+		/// has no gutter) or the gutter spreads (a ditch's top widths where it has no gutter). Null
+		/// for a node the tables do not hold. Written for 077's catch basin broker.
+		/// </summary>
+		public double[] GetCatalogInletRatingCurveDataOfNode(int nodeId, CatalogInletRatingCurveDataType dataType)
+		{
+			IHmIDToObjectDictionary table;
+			switch (dataType)
+			{
+				case CatalogInletRatingCurveDataType.Inflows:
+					table = OutputReader.ElementIDIndexMap.NodeIdCatalogInletInflowsMap;
+					break;
+				case CatalogInletRatingCurveDataType.GutterDepths:
+				case CatalogInletRatingCurveDataType.DitchDepths:
+					table = OutputReader.ElementIDIndexMap.NodeIdGutterDepthsMap;
+					break;
+				default:
+					table = OutputReader.ElementIDIndexMap.NodeIdGutterSpreadsMap;
+					break;
+			}
+			return table.Contains(nodeId) ? (double[])table[nodeId] : null;
+		}
+
+		/// <summary>
 		/// A pump's value at one time step (NaN for a pump the file does not hold).
 		/// </summary>
 		public double GetDoublePumpResult(int timeIndex, int pumpId, PumpResultFields resultField)
