@@ -166,30 +166,30 @@ namespace Syrofen.Calculations.Dynamic.Domain
    VolumeTypeEnum pondType = (VolumeTypeEnum)volumeTypeField.GetValue(pondElementID);
    switch (pondType)
    {
-    case VolumeTypeEnum.ElevationArea:
+    case VolumeTypeEnum.ElevationAreaType:
      {
       IField elevationAreaListItemField = elementManager.DomainElementField("ElevationAreaListItem", "Physical");
       ICollectionFieldListManager elevationAreaFieldsList = (ICollectionFieldListManager)elevationAreaListItemField.GetValue(pondElementID);
       double maxValue;
       double minValue;
       ProfileHeadwaterTailwaterRangeLibrary.GetMaximumTableValue(-1, elevationAreaFieldsList,
-        "ElevationAreaListItem_PondElevation", UnitConversionManager.UnitIndex.PreferredUnitIndex, out maxValue);
+        "ElevationAreaListItem_PondElevation", UnitConversionManager.UnitIndex.Feet, out maxValue);
       ProfileHeadwaterTailwaterRangeLibrary.GetMinimumTableValue(-1, elevationAreaFieldsList,
-        "ElevationAreaListItem_PondElevation", UnitConversionManager.UnitIndex.PreferredUnitIndex, out minValue);
+        "ElevationAreaListItem_PondElevation", UnitConversionManager.UnitIndex.Feet, out minValue);
       // A table with no readable maximum elevation yields 0 rather than NaN.
       fillElevationInFeet = Double.IsNaN(maxValue) ? 0 : maxValue;
       return fillElevationInFeet;
      }
-    case VolumeTypeEnum.ElevationStorage:
+    case VolumeTypeEnum.ElevationVolumeType:
      {
       IField elevationVolumeListItemField = elementManager.DomainElementField("ElevationVolumeListItem", "Physical");
       ICollectionFieldListManager elevationVolumeFieldsList = (ICollectionFieldListManager)elevationVolumeListItemField.GetValue(pondElementID);
       double maxValue;
       double minValue;
       ProfileHeadwaterTailwaterRangeLibrary.GetMaximumTableValue(-1, elevationVolumeFieldsList,
-        "ElevationVolumeListItem_PondElevation", UnitConversionManager.UnitIndex.PreferredUnitIndex, out maxValue);
+        "ElevationVolumeListItem_PondElevation", UnitConversionManager.UnitIndex.Feet, out maxValue);
       ProfileHeadwaterTailwaterRangeLibrary.GetMinimumTableValue(-1, elevationVolumeFieldsList,
-        "ElevationVolumeListItem_PondElevation", UnitConversionManager.UnitIndex.PreferredUnitIndex, out minValue);
+        "ElevationVolumeListItem_PondElevation", UnitConversionManager.UnitIndex.Feet, out minValue);
       fillElevationInFeet = Double.IsNaN(maxValue) ? 0 : maxValue;
       return fillElevationInFeet;
      }
@@ -197,8 +197,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
      {
       IUnitizedField pipeDiaField = (IUnitizedField)elementManager.DomainElementField("PipeVolumeType_PipeDiameter", "Physical");
       IUnitizedField invertField = (IUnitizedField)elementManager.DomainElementField("PipeVolumeType_UpstreamInvert", "Physical");
-      pipeDiaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PreferredUnitIndex;
-      invertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PreferredUnitIndex;
+      pipeDiaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+      invertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
       double diameter = pipeDiaField.GetDoubleValue(pondElementID);
       double invert = (double)invertField.GetDoubleValue(pondElementID);
       // Pipe ponds fill at invert plus diameter. For example, an invert of 100 and a diameter of 3
@@ -209,16 +209,16 @@ namespace Syrofen.Calculations.Dynamic.Domain
     case VolumeTypeEnum.Rectangular3D:
      {
       IUnitizedField groundElevationField = (IUnitizedField)elementManager.DomainElementField("Physical_GroundElevation", "Physical");
-      groundElevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PreferredUnitIndex;
+      groundElevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
       fillElevationInFeet = (double)groundElevationField.GetDoubleValue(pondElementID);
       return fillElevationInFeet;
      }
-    case VolumeTypeEnum.GIS:
+    case VolumeTypeEnum.VolumeFunctionType:
      {
       IUnitizedField maxDepthField = (IUnitizedField)elementManager.DomainElementField("VolumeFunctionType_PondMaxDepth", "Physical");
       IUnitizedField invertField = (IUnitizedField)elementManager.DomainElementField("VolumeFunctionType_PondInvertElevation", "Physical");
-      maxDepthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PreferredUnitIndex;
-      invertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PreferredUnitIndex;
+      maxDepthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+      invertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
       double diameter = maxDepthField.GetDoubleValue(pondElementID);
       double invert = (double)invertField.GetDoubleValue(pondElementID);
       // Fill elevation is the invert plus the maximum depth.
@@ -229,8 +229,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
      {
       IUnitizedField maxDepthField = (IUnitizedField)elementManager.DomainElementField("VolumeFunctionType_PondMaxDepth", "Physical");
       IUnitizedField invertField = (IUnitizedField)elementManager.DomainElementField("VolumeFunctionType_PondInvertElevation", "Physical");
-      maxDepthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PreferredUnitIndex;
-      invertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PreferredUnitIndex;
+      maxDepthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+      invertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
       double diameter = maxDepthField.GetDoubleValue(pondElementID);
       double invert = (double)invertField.GetDoubleValue(pondElementID);
       fillElevationInFeet = diameter + invert;
