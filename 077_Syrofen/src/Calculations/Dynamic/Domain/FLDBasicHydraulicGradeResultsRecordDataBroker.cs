@@ -98,7 +98,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     // Without one, it uses the node grade field.
                     if ((bool)headwallHasCrossSectionField.GetValue(elementID))
                     {
-                        return outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.SectionZ);
+                        return outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.Elevation);
                     }
 
                     return outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NodeResultFields.NodeRENDATIA);
@@ -121,7 +121,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         return outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NodeResultFields.NodeRENDATIA);
                     }
 
-                    return outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.SectionZ);
+                    return outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.Elevation);
                 }
                 else
                 {
@@ -190,7 +190,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 IField headwallHasCrossSectionField = headwallElementManager.DomainElementField("Physical_HeadwallHasCrossSection", "Physical");
                 if ((bool)headwallHasCrossSectionField.GetValue(elementID))
                 {
-                    return outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.SectionZ);
+                    return outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.Elevation);
                 }
 
                 return outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.NodeRENDATIA);
@@ -217,7 +217,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     return outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.NodeRENDATIA);
                 }
 
-                return outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.SectionZ);
+                return outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.Elevation);
             }
             else
             {
@@ -275,7 +275,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 }
                 else
                 {
-                    hmaIDToRENDATIADict = outReader.NodeResults.GetDoubleNodeResults(i, ids, SectionResultFields.SectionZ);
+                    hmaIDToRENDATIADict = outReader.NodeResults.GetDoubleNodeResults(i, ids, SectionResultFields.Elevation);
                 }
 
                 for (int j = 0; j < ids.Count; j++)
@@ -538,7 +538,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             }
             else
             {
-                return this.GetDepthFromRENDATIA(elementID, scenarioID, outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.SectionZ));
+                return this.GetDepthFromRENDATIA(elementID, scenarioID, outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.Elevation));
            }
         }
 
@@ -648,7 +648,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             }
             else
             {
-                return GetDepthsFromHGLs(elementID, scenarioID, outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.SectionZ));
+                return GetDepthsFromHGLs(elementID, scenarioID, outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.Elevation));
             }
         }
 
@@ -776,7 +776,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             }
             else
             {
-                return outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.SectionZ);
+                return outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.Elevation);
             }
         }
 
@@ -843,7 +843,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 return Double.NaN;
             }
 
-            return outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.SectionZ);
+            return outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.Elevation);
         }
 
             #endregion

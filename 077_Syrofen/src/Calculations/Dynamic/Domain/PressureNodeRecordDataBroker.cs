@@ -33,7 +33,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 						// below.
 						if (reader.Header.Version >= 108)
 						{
-							return reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NodeResultFields.RENDATIA_Height);
+							return reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NodeResultFields.NodeRENDATIA);
 						}
 						else
 						{
@@ -47,7 +47,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 				}
 				// This is reached only for a node RENDATIA request against output older than version
 				// 108.
-				return reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.RENDATIA_Height);
+				return reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.Elevation);
 			}
 
 			return Double.NaN;
@@ -65,7 +65,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 						// over-time reads agree.
 						if (reader.Header.Version >= 108)
 						{
-							return reader.NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.RENDATIA_Height);
+							return reader.NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.NodeRENDATIA);
 						}
 						else
 						{
@@ -77,7 +77,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					default:
 						throw new IndexOutOfRangeException();
 				}
-				return reader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.RENDATIA_Height);
+				return reader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.Elevation);
 			}
 
 			return NaNDoubleArray(scenarioID);
@@ -91,11 +91,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			double[] rendatia;
 			if (reader.Header.Version >= 108)
 			{
-				rendatia = reader.NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.RENDATIA_Height);
+				rendatia = reader.NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.NodeRENDATIA);
 			}
 			else
 			{
-				rendatia = reader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.RENDATIA_Height);
+				rendatia = reader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.Elevation);
 			}
 
 			IScenario scen = (IScenario)FLDResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
@@ -128,11 +128,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			double rendatia = double.NaN;
 			if (reader.Header.Version >= 108)
 			{
-				rendatia = reader.NodeResults.GetDoubleNodeResult(timeIndex, elementID, NodeResultFields.RENDATIA_Height);
+				rendatia = reader.NodeResults.GetDoubleNodeResult(timeIndex, elementID, NodeResultFields.NodeRENDATIA);
 			}
 			else
 			{
-				rendatia = reader.NodeResults.GetDoubleNodeResult(timeIndex, elementID, SectionResultFields.RENDATIA_Height);
+				rendatia = reader.NodeResults.GetDoubleNodeResult(timeIndex, elementID, SectionResultFields.Elevation);
 			}
 
 			var pressureHead = rendatia - elevation;

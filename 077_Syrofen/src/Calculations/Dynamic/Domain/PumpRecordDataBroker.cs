@@ -71,7 +71,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 						}
 						else
 						{
-							double rendatia = reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.RENDATIA_Height);
+							double rendatia = reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.Elevation);
 							// On older output, flow is taken at the downstream section of the
 							// pump's downstream link.
 							double downstreamFlow = reader.LinkResults.GetDoubleLinkResult(timeStep, GetDownstreamLink(elementID, scenarioID), SectionResultFields.Flow, SectionPositions.EndSection);
@@ -92,7 +92,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 				}
 
 				// This is reached only for PumpResults_DownstreamHead without direct pump results.
-				return reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.RENDATIA_Height);
+				return reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.Elevation);
 			}
 			else
 			{
@@ -148,7 +148,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 						}
 						else
 						{
-							var hgls = reader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.RENDATIA_Height);
+							var hgls = reader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.Elevation);
 							// Despite the name, this returns pump head for each step, computed as
 							// the pump RENDATIA minus the upstream RENDATIA.
 							return GetDepthsFromHGLs(elementID, scenarioID, hgls);
@@ -167,7 +167,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 						throw new IndexOutOfRangeException();
 				}
 
-				return reader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.RENDATIA_Height);
+				return reader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.Elevation);
 			}
 			else
 			{

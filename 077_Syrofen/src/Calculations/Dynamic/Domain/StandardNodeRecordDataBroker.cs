@@ -48,18 +48,18 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     {
                         return GetDepthAtOutfall(elementID, scenarioID, timeStep, reader);
                     }
-                    // From file version 108 on, ordinary nodes read the node-level Depth field.
+                    // From file version 108 on, ordinary nodes read the node-level NodeRENDATIA field.
                     // Older files, and internal drop manholes in any version, read the section
-                    // NodeDepth field. Both values are treated as a grade here, and the invert is
+                    // Elevation field. Both values are treated as a grade here, and the invert is
                     // subtracted from them.
                     if(reader.Header.Version >= 108)
                     {
                         if(elementTypeID != DomainElementType.InternalDropManhole)
                         {
-                            return GetDepthFromRENDATIA(elementID, scenarioID, reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NetOutputReader.NodeResultFields.Depth));
+                            return GetDepthFromRENDATIA(elementID, scenarioID, reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NetOutputReader.NodeResultFields.NodeRENDATIA));
                         }
 					}
-                    return GetDepthFromRENDATIA(elementID, scenarioID, reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NetOutputReader.SectionResultFields.NodeDepth));
+                    return GetDepthFromRENDATIA(elementID, scenarioID, reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NetOutputReader.SectionResultFields.Elevation));
                 }
                 else
                 {
@@ -98,10 +98,10 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     {
                         if (elementTypeID != DomainElementType.InternalDropManhole)
                         {
-                            return GetDepthsFromHGLs(elementID, scenarioID, reader.NodeResults.GetDoubleNodeResultOverTime(elementID, NetOutputReader.NodeResultFields.Depth));
+                            return GetDepthsFromHGLs(elementID, scenarioID, reader.NodeResults.GetDoubleNodeResultOverTime(elementID, NetOutputReader.NodeResultFields.NodeRENDATIA));
                         }
                     }
-                    return GetDepthsFromHGLs(elementID, scenarioID, reader.NodeResults.GetDoubleNodeResultOverTime(elementID, NetOutputReader.SectionResultFields.NodeDepth));
+                    return GetDepthsFromHGLs(elementID, scenarioID, reader.NodeResults.GetDoubleNodeResultOverTime(elementID, NetOutputReader.SectionResultFields.Elevation));
                 }
                 else
                 {
@@ -231,7 +231,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                        reader.NodeResults.GetDoubleNodeResults(
                        timeStep,
                        ids,
-                       NetOutputReader.NodeResultFields.Depth);
+                       NetOutputReader.NodeResultFields.NodeRENDATIA);
             }
             else
             {
@@ -239,7 +239,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     reader.NodeResults.GetDoubleNodeResults(
                     timeStep,
                     ids,
-                    NetOutputReader.SectionResultFields.NodeDepth);
+                    NetOutputReader.SectionResultFields.Elevation);
             }
             // The arrays are indexed in the same order as ids. Both arrays must be built from this
             // same collection, or the tops and inverts will be applied to the wrong nodes.
@@ -363,7 +363,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                            reader.NodeResults.GetDoubleNodeResults(
                            t,
                            ids,
-                           NetOutputReader.NodeResultFields.Depth);
+                           NetOutputReader.NodeResultFields.NodeRENDATIA);
                 }
                 else
                 {
@@ -371,7 +371,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         reader.NodeResults.GetDoubleNodeResults(
                         t,
                         ids,
-                        NetOutputReader.SectionResultFields.NodeDepth);
+                        NetOutputReader.SectionResultFields.Elevation);
                 }
 
                 // Update the overall min and max as necessary.
@@ -639,7 +639,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 return GetDepthFromRENDATIA(
                     elementID,
                     scenarioID,
-                    outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NetOutputReader.SectionResultFields.NodeDepth));
+                    outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NetOutputReader.SectionResultFields.Elevation));
             }
         }
 
@@ -770,7 +770,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             {
                 return GetDepthsFromHGLs(elementID,
                     scenarioID,
-                    outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, NetOutputReader.SectionResultFields.NodeDepth));
+                    outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, NetOutputReader.SectionResultFields.Elevation));
             }
         }
 
@@ -921,7 +921,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     }
                     return hydraulicGrade;
                 }
-                return outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, NetOutputReader.SectionResultFields.NodeDepth);
+                return outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, NetOutputReader.SectionResultFields.Elevation);
             }
         }
 
@@ -999,7 +999,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             }
             else
             {
-                return outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NetOutputReader.SectionResultFields.NodeDepth);
+                return outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NetOutputReader.SectionResultFields.Elevation);
             }
         }
 
