@@ -39,7 +39,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             if ((reader.IsOpen() && reader.IsNodeValid(elementID) && reader.ElementIDIndexMap.NodeIdNodeIndexMap.Contains(elementID)) ||
                 (domainElementTypeID == DomainElementType.OutfallWithInflow || domainElementTypeID == DomainElementType.InflowNodeWithInflow)
                 || isCatchmentInFLD
-                || (int)domainElementTypeID == DomainElementTypeVSpecific.ElementTypeID_HeadwallNodeDerived)
+                || (int)domainElementTypeID == (int)DomainElementType.Headwall)
             {
                 if (fieldTypeName == "FlowOutResults_TotalFlowOut")
                 {
@@ -81,7 +81,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 ((reader.IsNodeValid(elementID) && reader.ElementIDIndexMap.NodeIdNodeIndexMap.Contains(elementID))
                      || domainElementTypeID == DomainElementType.OutfallWithInflow
                      || domainElementTypeID == DomainElementType.InflowNodeWithInflow
-                     || (int)domainElementTypeID == DomainElementTypeVSpecific.ElementTypeID_HeadwallNodeDerived
+                     || (int)domainElementTypeID == (int)DomainElementType.Headwall
                      || domainElementTypeID == DomainElementType.CatchmentElementManager
                      ))
             {
@@ -420,7 +420,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             var boundaryElementID = 0;
             var et = ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
             if (et == (int)DomainElementType.OutfallWithInflow ||
-                et == DomainElementTypeVSpecific.ElementTypeID_HeadwallNodeDerived)
+                et == (int)DomainElementType.Headwall)
             {
                 var dem = ResultDataConnection.DomainDataSet.DomainElementManager(et);
                 var bctf = dem.DomainElementField("BoundaryConditionType", "BoundaryCondition");
@@ -594,8 +594,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     return GetTotalOutflowFromNode(elementID, scenarioID, timeStepIndex);
                 case DomainElementType.CatchmentElementManager:
                     return CatchmentOutflowResult.GetValue(elementID, scenarioID, timeStepIndex, FLDResultDataConnection.DMWHydrographOutputReader(scenarioID));
-                case (DomainElementType)DomainElementTypeVSpecific.ElementTypeID_HeadwallNodeDerived:
-                    var demh = ResultDataConnection.DomainDataSet.DomainElementManager(DomainElementTypeVSpecific.ElementTypeID_HeadwallNodeDerived);
+                case DomainElementType.Headwall:
+                    var demh = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
                     var hwbtf = demh.ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
                     var hwBoundaryType = (int)hwbtf.GetValue(elementID);
                     if (hwBoundaryType == (int)HeadwallBoundaryType.HydrographNode)
@@ -692,7 +692,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                             }
                             var field2 = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)DomainElementType.SIMULATIONNODE, (int)DomainElementType.PumpElementManager);
                             int nodeEnd = (int)field2.GetValue(linkID);
-                            if (ResultDataConnection.DomainDataSet.DomainElementTypeID(nodeEnd) == DomainElementTypeVSpecific.ElementTypeID_Pond)
+                            if (ResultDataConnection.DomainDataSet.DomainElementTypeID(nodeEnd) == (int)DomainElementType.PondElementManager)
                             {
                                 var rrb = ResultDataConnection.ResultRecordDataBroker("PumpResults");
                                 totalOutflow += (double)rrb.GetValue(nodeEnd, scenarioID, "PumpResults_PumpDischarge", timeStep);
@@ -704,7 +704,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                             // that field also holding weir ids.
                             var field2 = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)DomainElementType.SIMULATIONNODE, (int)DomainElementType.PumpElementManager);
                             int nodeEnd = (int)field2.GetValue(linkID);
-                            if (ResultDataConnection.DomainDataSet.DomainElementTypeID(nodeEnd) == DomainElementTypeVSpecific.ElementTypeID_Pond)
+                            if (ResultDataConnection.DomainDataSet.DomainElementTypeID(nodeEnd) == (int)DomainElementType.PondElementManager)
                             {
                                 var rrb = ResultDataConnection.ResultRecordDataBroker("PumpResults");
                                 totalOutflow += (double)rrb.GetValue(nodeEnd, scenarioID, "PumpResults_PumpDischarge", timeStep);
@@ -865,8 +865,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         outflows = outflows_tmp;
                     }
                     break;
-                case (DomainElementType)DomainElementTypeVSpecific.ElementTypeID_HeadwallNodeDerived:
-                    var demh = ResultDataConnection.DomainDataSet.DomainElementManager(DomainElementTypeVSpecific.ElementTypeID_HeadwallNodeDerived);
+                case DomainElementType.Headwall:
+                    var demh = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
                     var hwbtf = demh.ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
                     var hwBoundaryType = (int)hwbtf.GetValue(elementID);
                     if (hwBoundaryType == (int)HeadwallBoundaryType.HydrographNode)

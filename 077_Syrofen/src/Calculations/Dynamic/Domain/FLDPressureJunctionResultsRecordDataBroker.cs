@@ -1,5 +1,6 @@
 using System;
 using Syrofen.Calculations.Dynamic.OutputReader;
+using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 
 namespace Syrofen.Calculations.Dynamic.Domain
@@ -120,10 +121,10 @@ namespace Syrofen.Calculations.Dynamic.Domain
         /// </summary>
         private double GetElevation(int elementID)
         {
-            if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DynamicDomainElementTypes.AirValve)
-                return m_AirValveElevationField.GetDoubleValue(elementID);
+            if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.AirValveElementManager)
+                return ((IUnitizedField)m_AirValveElevationField).GetDoubleValue(elementID);
             else
-                return m_NodeElevationField.GetDoubleValue(elementID);
+                return ((IUnitizedField)m_NodeElevationField).GetDoubleValue(elementID);
         }
 
         private double GetPressure(int elementID, int scenarioID, int timeIndex,
@@ -156,10 +157,10 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 m_intPhysAltID = altID;
 
                 m_NodeElevationField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_PressureJunctionElevation", 
-                    (int)AlternativeType.PhysicalAlternative, (int)DynamicDomainElementTypes.Junction, m_intPhysAltID);
+                    (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressureJunctionElementManager, m_intPhysAltID);
 
                 m_AirValveElevationField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_AirValveElevation",
-    (int)AlternativeType.PhysicalAlternative, (int)DynamicDomainElementTypes.AirValve, m_intPhysAltID);
+    (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.AirValveElementManager, m_intPhysAltID);
             }
         }
         #endregion

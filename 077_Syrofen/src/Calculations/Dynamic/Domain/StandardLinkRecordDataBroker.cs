@@ -152,7 +152,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
             // Gutters are stored apart from pipe sections, so the element type decides which
             // reader call and which field of the pair is used.
-            if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)ModelObjectTypeEnum.ConveyanceGutter)
+            if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GutterLinkElementManager)
             {
                 returnValue = reader.LinkResults.GetDoubleGutterResult(timeStep, elementID, gutterField);
 
@@ -189,7 +189,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
             double[] returnValue;
 
-            if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)ModelObjectTypeEnum.ConveyanceGutter)
+            if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GutterLinkElementManager)
             {
                 returnValue = reader.LinkResults.GetDoubleGutterResultOverTime(elementID, gutterField);
 
@@ -229,7 +229,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             IDomainDataSet dataSet = FLDResultDataConnection.DomainDataSet;
             DWMaxMinValues maxMin = null;
 
-            if (dataSet.DomainElementTypeID(ids[0]) == (int)ModelObjectTypeEnum.ConveyanceGutter)
+            if (dataSet.DomainElementTypeID(ids[0]) == (int)DomainElementType.GutterLinkElementManager)
             {
                 maxMin = reader.LinkResults.GetMinMaxGutterValues(ids, gutterField);
 
@@ -281,7 +281,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             IDomainDataSet dataSet = FLDResultDataConnection.DomainDataSet;
 
             // As in GetLinkMinMax, the type of ids[0] stands for the type of the whole set.
-            if (dataSet.DomainElementTypeID(ids[0]) == (int)ModelObjectTypeEnum.ConveyanceGutter)
+            if (dataSet.DomainElementTypeID(ids[0]) == (int)DomainElementType.GutterLinkElementManager)
             {
                 IHmIDToDoubleDictionary returnValue = reader.LinkResults.GetDoubleGutterResults(timeStep, ids, gutterField);
 
