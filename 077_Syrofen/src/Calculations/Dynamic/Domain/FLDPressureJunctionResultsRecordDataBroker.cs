@@ -156,10 +156,10 @@ namespace Syrofen.Calculations.Dynamic.Domain
             {
                 m_intPhysAltID = altID;
 
-                m_NodeElevationField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_PressureJunctionElevation", 
+                m_NodeElevationField = (IAlternativeField)FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_PressureJunctionElevation", 
                     (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressureJunctionElementManager, m_intPhysAltID);
 
-                m_AirValveElevationField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_AirValveElevation",
+                m_AirValveElevationField = (IAlternativeField)FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_AirValveElevation",
     (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.AirValveElementManager, m_intPhysAltID);
             }
         }
