@@ -171,7 +171,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
       {
         if (m_CatchbasinResult == null)
         {
-          m_CatchbasinResult = new Syrofen.Calculations.Support.CalculatedGravityNodeStorageResult(this.FLDResultDataConnection.DomainDataSet, Syrofen.Domain.DomainElementType.Catchbasin);
+          m_CatchbasinResult = new Syrofen.Calculations.Support.CalculatedGravityNodeStorageResult(this.FLDResultDataConnection.DomainDataSet, Syrofen.Domain.DomainElementType.CatchBasinElementManager);
         }
 
         return m_CatchbasinResult;
