@@ -17,7 +17,7 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
 			outputReader = reader;
 		}
 
-		protected DWOutputReader OutputReader
+		public DWOutputReader OutputReader
 		{
 			get { return outputReader; }
 		}
@@ -293,6 +293,17 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
 			if (!isForwardInUI && (resultField == GutterResultFields.Flow || resultField == GutterResultFields.Velocity))
 				return -value;
 			return value;
+		}
+
+		/// <summary>
+		/// The file's section index of the asked position on a link, with whether the solver runs the
+		/// link as it is drawn (the brokers' short form of the lookup below).
+		/// </summary>
+		public int GetSectionIndexOfLinkResult(int linkId, SectionPositions sectionPosition, out bool isForwardInUI)
+		{
+			int resultIndex, sectionCount, endSectionResultIndex, startSectionIndex, endSectionIndex;
+			return GetSectionIndexOfLinkResult(linkId, sectionPosition, out isForwardInUI, out resultIndex,
+				out sectionCount, out endSectionResultIndex, out startSectionIndex, out endSectionIndex);
 		}
 
 		/// <summary>

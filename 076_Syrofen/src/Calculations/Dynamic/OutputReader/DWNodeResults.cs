@@ -131,6 +131,37 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
 		}
 
 		/// <summary>
+		/// A node's value at one time step at the section just upstream of the node's own section
+		/// on the node's branch (the end of the incoming reach, whose grade is the node's "in"
+		/// grade where the node has no cross section of its own); the node's own section where the
+		/// node starts its branch. NaN for a node the file does not hold. Written for 077's bounding
+		/// grade and velocity brokers.
+		/// </summary>
+		public double GetDoubleNodeUpstreamSectionResult(int timeIndex, int nodeId, SectionResultFields resultField)
+		{
+			if (!OutputReader.ElementIDIndexMap.NodeIdSectionIndexMap.Contains(nodeId))
+				return Double.NaN;
+			return OutputReader.DynamicResults.GetDoubleSectionResult(timeIndex, GetNodeUpstreamSectionIndex(nodeId), resultField);
+		}
+
+		public double[] GetDoubleNodeUpstreamSectionResultOverTime(int nodeId, SectionResultFields resultField)
+		{
+			if (!OutputReader.ElementIDIndexMap.NodeIdSectionIndexMap.Contains(nodeId))
+				return NaNOverTime();
+			return OutputReader.DynamicResults.GetDoubleSectionResultOverTime(GetNodeUpstreamSectionIndex(nodeId), resultField);
+		}
+
+		private int GetNodeUpstreamSectionIndex(int nodeId)
+		{
+			ElementIDIndexMap map = OutputReader.ElementIDIndexMap;
+			int index = (int)map.NodeIdSectionIndexMap[nodeId];
+			if (!map.NodeIdBranchNumberMap.Contains(nodeId))
+				return index;
+			int firstOfBranch = OutputReader.Header.GetSectionIndexForSectionNumber((int)map.NodeIdBranchNumberMap[nodeId], 1);
+			return index > firstOfBranch ? index - 1 : index;
+		}
+
+		/// <summary>
 		/// A pump's value at one time step (NaN for a pump the file does not hold).
 		/// </summary>
 		public double GetDoublePumpResult(int timeIndex, int pumpId, PumpResultFields resultField)
