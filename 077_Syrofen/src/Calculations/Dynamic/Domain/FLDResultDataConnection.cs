@@ -1000,7 +1000,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
             for (var sectionIndex = firstSectionIndex; sectionIndex <= lastSectionIndex; sectionIndex++)
             {
-                bitMask |= reader.DynamicResults.GetInt32SectionResult(timeStepIndex, sectionIndex, SectionResultFields.BitMask);
+                bitMask |= reader.DynamicResults.GetInt32SectionResult(timeStepIndex, sectionIndex, SectionResultFields.DynamicStatus);
             }
             return bitMask;
 
@@ -1020,7 +1020,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 {
                     var gutterIndex = (int) reader.ElementIDIndexMap.GutterIdGutterIndexMap[elementID];
                     // Surcharged and Flooded are not checked for gutters.
-                    return GetUserNotifications(reader1 => reader.DynamicResults.GetInt32GutterResult(timeStepIndex, gutterIndex, GutterResultFields.SectionBit), scenarioID, timeStepIndex, elementID, "", ElementStatus.IsDry, ElementStatus.IsNotConverging, ElementStatus.IsPossibleHydraulicJump, ElementStatus.IsSuperCritical);
+                    return GetUserNotifications(reader1 => reader.DynamicResults.GetInt32GutterResult(timeStepIndex, gutterIndex, GutterResultFields.DynamicStatus), scenarioID, timeStepIndex, elementID, "", ElementStatus.IsDry, ElementStatus.IsNotConverging, ElementStatus.IsPossibleHydraulicJump, ElementStatus.IsSuperCritical);
                 }
 
                 if (reader.IsLinkValid(elementID))
@@ -1034,7 +1034,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 if (sectionIndex.HasValue)
                 {
                         
-                    return GetUserNotifications(reader1 => reader.DynamicResults.GetInt32SectionResult(timeStepIndex, sectionIndex.Value, SectionResultFields.BitMask), scenarioID, timeStepIndex, elementID, "", ElementStatus.IsDry, ElementStatus.IsFlooded, ElementStatus.IsNotConverging);
+                    return GetUserNotifications(reader1 => reader.DynamicResults.GetInt32SectionResult(timeStepIndex, sectionIndex.Value, SectionResultFields.DynamicStatus), scenarioID, timeStepIndex, elementID, "", ElementStatus.IsDry, ElementStatus.IsFlooded, ElementStatus.IsNotConverging);
                     
                 }
             }
