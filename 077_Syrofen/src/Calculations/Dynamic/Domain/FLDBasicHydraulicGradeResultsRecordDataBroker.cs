@@ -29,9 +29,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
             // Field cache slots are registered once per broker. The stored indexes are only valid
             // for this broker's FieldCache.
-            IS_BOLTED_FLD = FieldCache.AddField("Physical_IsBolted", AlternativeType.PhysicalAlternative, DomainElementType.MHManhole);
-            OUTFALL_TYPE_FLD = FieldCache.AddField("BoundaryConditionType", AlternativeType.BaseCondition, DomainElementType.OutfallElementManager);
-            BOUNDARY_ELEMENT_FLD = FieldCache.AddField("BoundaryElementType_ElementID", AlternativeType.BaseCondition, DomainElementType.OutfallElementManager);
+            IS_BOLTED_FLD = FieldCache.AddField("Physical_IsBolted", AlternativeType.PhysicalAlternative, DomainElementType.ManholeElementManager);
+            OUTFALL_TYPE_FLD = FieldCache.AddField("BoundaryConditionType", AlternativeType.BoundaryConditionAlternative, DomainElementType.OutfallElementManager);
+            BOUNDARY_ELEMENT_FLD = FieldCache.AddField("BoundaryElementType_ElementID", AlternativeType.BoundaryConditionAlternative, DomainElementType.OutfallElementManager);
         }
 
         public override object GetValue(int elementID, int scenarioID, string fieldTypeName, int timeStep)
@@ -55,9 +55,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 return double.NaN; // missing results
             }
 
-            if (elementType == DomainElementType.HeadwallNode)
+            if (elementType == DomainElementType.Headwall)
             {
-                IDomainElementManager headwallElementManager = FLDResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNode);
+                IDomainElementManager headwallElementManager = FLDResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
 
                 const string headwallNodeResultGroupTypeID = "HeadwallNodeDerivedResults";
 
@@ -98,10 +98,10 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     // Without one, it uses the node grade field.
                     if ((bool)headwallHasCrossSectionField.GetValue(elementID))
                     {
-                        return outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.SectionZ);
+                        return outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.Elevation);
                     }
 
-                    return outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NodeResultFields.HydraulicGrade);
+                    return outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NodeResultFields.NodeRENDATIA);
                 }
             }
             
@@ -118,10 +118,10 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     // and inlets at any version, use the section water-surface elevation instead.
                     if (outReader.Header.Version >= 108 && elementType != DomainElementType.Inlet)
                     {
-                        return outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NodeResultFields.HydraulicGrade);
+                        return outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NodeResultFields.NodeRENDATIA);
                     }
 
-                    return outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.SectionZ);
+                    return outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.Elevation);
                 }
                 else
                 {
@@ -155,9 +155,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
             return NaNDoubleArray(scenarioID); // missing results
         }
 
-        if (elementType == DomainElementType.HeadwallNode)
+        if (elementType == DomainElementType.Headwall)
         {
-            IDomainElementManager headwallElementManager = FLDResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNode);
+            IDomainElementManager headwallElementManager = FLDResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
 			const string headwallNodeResultGroupTypeID = "HeadwallNodeDerivedResults";
 			IField headwallElementTypeField = headwallElementManager.ResultField("HeadwallBoundaryType", headwallNodeResultGroupTypeID);
             int headwallElementType = (int)headwallElementTypeField.GetValue(elementID);
@@ -190,10 +190,10 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 IField headwallHasCrossSectionField = headwallElementManager.DomainElementField("Physical_HeadwallHasCrossSection", "Physical");
                 if ((bool)headwallHasCrossSectionField.GetValue(elementID))
                 {
-                    return outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.SectionZ);
+                    return outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.Elevation);
                 }
 
-                return outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.HydraulicGrade);
+                return outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.NodeRENDATIA);
             }
 
         }
@@ -214,10 +214,10 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 // time-series results agree.
                 if (outReader.Header.Version >= 108 && elementType != DomainElementType.Inlet)
                 {
-                    return outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.HydraulicGrade);
+                    return outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.NodeRENDATIA);
                 }
 
-                return outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.SectionZ);
+                return outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.Elevation);
             }
             else
             {
@@ -271,11 +271,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 // per-element methods, inlets are not singled out here.
                 if (outReader.Header.Version >= 108)
                 {
-                    hmaIDToRENDATIADict = outReader.NodeResults.GetDoubleNodeResults(i, ids, NodeResultFields.HydraulicGrade);
+                    hmaIDToRENDATIADict = outReader.NodeResults.GetDoubleNodeResults(i, ids, NodeResultFields.NodeRENDATIA);
                 }
                 else
                 {
-                    hmaIDToRENDATIADict = outReader.NodeResults.GetDoubleNodeResults(i, ids, SectionResultFields.SectionZ);
+                    hmaIDToRENDATIADict = outReader.NodeResults.GetDoubleNodeResults(i, ids, SectionResultFields.Elevation);
                 }
 
                 for (int j = 0; j < ids.Count; j++)
@@ -308,7 +308,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
             DomainElementType elementType = (DomainElementType)this.FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
 
-            if (elementType == DomainElementType.HeadwallNode || elementType == DomainElementType.OutfallElementManager)
+            if (elementType == DomainElementType.Headwall || elementType == DomainElementType.OutfallElementManager)
             {
                 IDomainElementManager elementManager = this.FLDResultDataConnection.DomainDataSet.DomainElementManager((int)elementType);
 
@@ -317,7 +317,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 // depends on the field's current alternative.
                 BoundaryConditionTypeEnum boundaryType = (BoundaryConditionTypeEnum)boundaryTypeField.GetValue(elementID);
 
-                if (boundaryType == BoundaryConditionTypeEnum.FlapGate)
+                if (boundaryType == BoundaryConditionTypeEnum.BoundaryElementType)
                 {
                     IField boundaryElementField = elementManager.DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition");
                     object boundaryElementID = boundaryElementField.GetValue(elementID);
@@ -345,7 +345,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             {
                 double boltedTop, boltedBottom;
                 // Note the output order: bottom first, then top.
-                GarvivikLibrary.GetTopAndBottomOfNode(elementID, this.FLDResultDataConnection.DomainDataSet, UnitIndex.meters, scenarioID, out boltedBottom, out boltedTop);
+                GarvivikLibrary.GetTopAndBottomOfNode(elementID, this.FLDResultDataConnection.DomainDataSet, UnitIndex.Meters, scenarioID, out boltedBottom, out boltedTop);
 
                 for (int i = 0; i < depths.Length; i++)
                 {
@@ -372,7 +372,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             if (this.IsBoltedManhole(elementID, scenarioID))
             {
                 double boltedTop, boltedBottom;
-                GarvivikLibrary.GetTopAndBottomOfNode(elementID, this.FLDResultDataConnection.DomainDataSet, UnitIndex.meters, scenarioID, out boltedBottom, out boltedTop);
+                GarvivikLibrary.GetTopAndBottomOfNode(elementID, this.FLDResultDataConnection.DomainDataSet, UnitIndex.Meters, scenarioID, out boltedBottom, out boltedTop);
                 return GetBoltedManholeDepth(boltedTop, boltedBottom, rendatia);
             }
             else
@@ -437,7 +437,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         private bool IsBoltedManhole(int elementID, int scenarioID)
         {
             DomainElementType elementType = (DomainElementType)this.FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
-            if (elementType != DomainElementType.MHManhole)
+            if (elementType != DomainElementType.ManholeElementManager)
             {
                 return false;
             }
@@ -454,12 +454,12 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
             // All elevations in this class are requested in meters so that grades, depths and tide
             // values can be compared directly.
-            return Syrofen.Domain.ModelingObjects.Dynamic.GarvivikLibrary.GetBottomOfNode(elementID, this.ResultDataConnection.DomainDataSet, UnitIndex.meters, scenarioID);
+            return Syrofen.Domain.ModelingObjects.Dynamic.GarvivikLibrary.GetBottomOfNode(elementID, this.ResultDataConnection.DomainDataSet, UnitIndex.Meters, scenarioID);
         }
 
         private double GetNodeTopElevation(int elementID, int scenarioID)
         {
-            return Syrofen.Domain.ModelingObjects.Dynamic.GarvivikLibrary.GetTopOfNode(elementID, this.FLDResultDataConnection.DomainDataSet, UnitIndex.meters, scenarioID);
+            return Syrofen.Domain.ModelingObjects.Dynamic.GarvivikLibrary.GetTopOfNode(elementID, this.FLDResultDataConnection.DomainDataSet, UnitIndex.Meters, scenarioID);
         }
 
         #endregion
@@ -479,10 +479,10 @@ namespace Syrofen.Calculations.Dynamic.Domain
         private double GetDepthAtOutfall(int elementID, int scenarioID, int timeStep, DWOutputReader outReader)
         {
             IScenario scenario = (IScenario)this.FLDResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int inactiveAltID = scenario.AlternativeID((int)AlternativeType.Inactive);
+            int inactiveAltID = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
             int activeTopAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
 
-            IField linkActiveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.Gutter, activeTopAltID);
+            IField linkActiveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.GutterLinkElementManager, activeTopAltID);
 
             IDomainDataSet dataSet = this.FLDResultDataConnection.DomainDataSet;
             HmIDCollection supportedLinkTypes = this.GetSupportedLinkTypes();
@@ -510,7 +510,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     guttersOnly = false;
                     break;
                 }
-                if (testType != DomainElementType.Gutter)
+                if (testType != DomainElementType.GutterLinkElementManager)
                 {
                     continue;
                 }
@@ -519,7 +519,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 {
                     activeLinkIds.Add(connectedElementID);
 
-                    double depth = outReader.LinkResults.GetDoubleGutterResult(timeStep, connectedElementID, GutterResultFields.WaterDepth);
+                    double depth = outReader.LinkResults.GetDoubleGutterResult(timeStep, connectedElementID, GutterResultFields.Depth);
                     // The first active gutter seeds the maximum, so a gutter with a negative depth
                     // is still counted. With no active gutter, the result stays NaN.
                     if (activeLinkIds.Count == 1)
@@ -538,7 +538,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             }
             else
             {
-                return this.GetDepthFromRENDATIA(elementID, scenarioID, outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.SectionZ));
+                return this.GetDepthFromRENDATIA(elementID, scenarioID, outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.Elevation));
            }
         }
 
@@ -546,14 +546,14 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
 
             IScenario scenario = (IScenario)this.FLDResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int inactiveAltID = scenario.AlternativeID((int)AlternativeType.Inactive);
-            int baseConditionsID = scenario.AlternativeID((int)AlternativeType.BaseCondition);
+            int inactiveAltID = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
+            int baseConditionsID = scenario.AlternativeID((int)AlternativeType.BoundaryConditionAlternative);
             int physicalAltID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
             int activeTopAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
 
-            IField linkActiveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.Gutter, activeTopAltID);
+            IField linkActiveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.GutterLinkElementManager, activeTopAltID);
 
-            IField boundaryConditionField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.BaseCondition, (int)DomainElementType.OutfallElementManager, baseConditionsID);
+            IField boundaryConditionField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.BoundaryConditionAlternative, (int)DomainElementType.OutfallElementManager, baseConditionsID);
             IUnitizedField invertField = (IUnitizedField)this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.OutfallElementManager, physicalAltID);
             
             IDomainDataSet dataSet = this.FLDResultDataConnection.DomainDataSet;
@@ -598,7 +598,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     guttersOnly = false;
                     break;
                 }
-                if (testType != DomainElementType.Gutter)
+                if (testType != DomainElementType.GutterLinkElementManager)
                 {
                     continue;
                 }
@@ -606,7 +606,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 if (isActive)
                 {
                     activeLinkIds.Add(connectedElementID);
-                    double[] depthsOverTime = outReader.LinkResults.GetDoubleGutterResultOverTime(connectedElementID, GutterResultFields.WaterDepth);
+                    double[] depthsOverTime = outReader.LinkResults.GetDoubleGutterResultOverTime(connectedElementID, GutterResultFields.Depth);
                     depthsOverTimeArrList.Add(depthsOverTime);
                 }
             }
@@ -648,7 +648,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             }
             else
             {
-                return GetDepthsFromHGLs(elementID, scenarioID, outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.SectionZ));
+                return GetDepthsFromHGLs(elementID, scenarioID, outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.Elevation));
             }
         }
 
@@ -656,14 +656,14 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
             int elementType = this.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
             IScenario scenario = (IScenario)this.FLDResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int inactiveAltID = scenario.AlternativeID((int)AlternativeType.Inactive);
-            int baseConditionsID = scenario.AlternativeID((int)AlternativeType.BaseCondition);
+            int inactiveAltID = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
+            int baseConditionsID = scenario.AlternativeID((int)AlternativeType.BoundaryConditionAlternative);
             int physicalAltID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
             int activeTopAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
 
-            IField linkActiveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.Gutter, activeTopAltID);
+            IField linkActiveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.GutterLinkElementManager, activeTopAltID);
 
-            IField boundaryConditionField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.BaseCondition, elementType, baseConditionsID);
+            IField boundaryConditionField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.BoundaryConditionAlternative, elementType, baseConditionsID);
             IUnitizedField invertField = (IUnitizedField)this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, elementType, physicalAltID);
 
             IDomainDataSet dataSet = this.FLDResultDataConnection.DomainDataSet;
@@ -692,7 +692,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     guttersOnly = false;
                     break;
                 }
-                if (testType != DomainElementType.Gutter)
+                if (testType != DomainElementType.GutterLinkElementManager)
                 {
                     continue;
                 }
@@ -700,7 +700,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 if (isActive)
                 {
                     activeLinkIds.Add(connectedElementID);
-                    double[] depthsOverTime = outReader.LinkResults.GetDoubleGutterResultOverTime(connectedElementID, GutterResultFields.WaterDepth);
+                    double[] depthsOverTime = outReader.LinkResults.GetDoubleGutterResultOverTime(connectedElementID, GutterResultFields.Depth);
                     depthsOverTimeArrList.Add(depthsOverTime);
                 }
             }
@@ -745,13 +745,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
             }
             else if (isTailWater)
             {
-                IField timeElevationCurveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("TimeElevationCurve", (int)AlternativeType.BaseCondition, (int)DomainElementType.OutfallElementManager, baseConditionsID);
+                IField timeElevationCurveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("TimeElevationCurve", (int)AlternativeType.BoundaryConditionAlternative, (int)DomainElementType.OutfallElementManager, baseConditionsID);
                 ICollectionFieldListManager tideManager = (ICollectionFieldListManager)timeElevationCurveField.GetValue(elementID);
                 int count = tideManager.Count;
                 IField tideTimeField = tideManager.Field("TimeElevationCurve_TideTime");
-                ((IUnitizedField)tideTimeField).WorkingUnitIndex = UnitIndex.hours;
+                ((IUnitizedField)tideTimeField).WorkingUnitIndex = UnitIndex.Hours;
                 IField tideElevationField = tideManager.Field("TimeElevationCurve_TideElevation");
-                ((IUnitizedField)tideElevationField).WorkingUnitIndex = UnitIndex.meters;
+                ((IUnitizedField)tideElevationField).WorkingUnitIndex = UnitIndex.Meters;
                 double[] tideElevValues = new double[count];
                 double[] tideTimeValues = new double[count];
                 double[] simTimeValues = new double[ResultDataConnection.TimeStepsInSeconds(scenarioID).Length];
@@ -776,17 +776,17 @@ namespace Syrofen.Calculations.Dynamic.Domain
             }
             else
             {
-                return outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.SectionZ);
+                return outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.Elevation);
             }
         }
 
         private double GetRENDATIAAtOutfall(int elementID, int scenarioID, int timeStep, DWOutputReader outReader)
         {
             IScenario scenario = (IScenario)this.FLDResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int inactiveAltID = scenario.AlternativeID((int)AlternativeType.Inactive);
+            int inactiveAltID = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
             int activeTopAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
 
-            IField linkActiveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.Gutter, activeTopAltID);
+            IField linkActiveField = this.FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.GutterLinkElementManager, activeTopAltID);
 
             IDomainDataSet dataSet = this.FLDResultDataConnection.DomainDataSet;
             HmIDCollection supportedLinkTypes = this.GetSupportedLinkTypes();
@@ -809,7 +809,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     guttersOnly = false;
                     break;
                 }
-                if (testType != DomainElementType.Gutter)
+                if (testType != DomainElementType.GutterLinkElementManager)
                 {
                     continue;
                 }
@@ -818,7 +818,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 {
                     activeLinkIds.Add(connectedElementID);
 
-                    double depth = outReader.LinkResults.GetDoubleGutterResult(timeStep, connectedElementID, GutterResultFields.WaterDepth);
+                    double depth = outReader.LinkResults.GetDoubleGutterResult(timeStep, connectedElementID, GutterResultFields.Depth);
                     if (activeLinkIds.Count == 1)
                     {
                         maxDepth = depth;
@@ -835,7 +835,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             // a node topped at 10.00 m gives 10.12 m.
             if (guttersOnly && maxDepth != Double.NaN)
             {
-                double invert = Syrofen.Domain.ModelingObjects.Dynamic.GarvivikLibrary.GetTopOfNode(elementID, this.FLDResultDataConnection.DomainDataSet, UnitIndex.meters, scenarioID);
+                double invert = Syrofen.Domain.ModelingObjects.Dynamic.GarvivikLibrary.GetTopOfNode(elementID, this.FLDResultDataConnection.DomainDataSet, UnitIndex.Meters, scenarioID);
                 return (maxDepth + invert);
             }
             else if (guttersOnly && maxDepth == Double.NaN) 
@@ -843,7 +843,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 return Double.NaN;
             }
 
-            return outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.SectionZ);
+            return outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.Elevation);
         }
 
             #endregion
@@ -863,7 +863,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             HmIDCollection linkTypes = new HmIDCollection();
             for (int i = 0; i < dedTypes.Count; i++)
             {
-                if (dedTypes[i].DomainElementShapeType() == DomainElementShapeType.Link)
+                if (dedTypes[i].DomainElementShapeType() == DomainElementShapeType.Polyline)
                 {
                     linkTypes.Add(dedTypes[i].Id);
                 }

@@ -25,7 +25,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		public FLDBoundingDepthResultsRecordDataBroker(FLDResultDataConnection resultDataConnection)
 			: base(resultDataConnection, "BoundingDepthResults")
 		{
-			IS_BOLTED_FLD = FieldCache.AddField("Physical_IsBolted", AlternativeType.PhysicalDefault, DomainElementType.ManholeNode);
+			IS_BOLTED_FLD = FieldCache.AddField("Physical_IsBolted", AlternativeType.PhysicalAlternative, DomainElementType.ManholeElementManager);
 			OUTFALL_TYPE_FLD = FieldCache.AddField("BoundaryConditionType", AlternativeType.BoundaryConditionAlternative, DomainElementType.OutfallNode);
 			BOUNDARY_ELEMENT_FLD = FieldCache.AddField("BoundaryElementType_ElementID", AlternativeType.BoundaryConditionAlternative, DomainElementType.OutfallNode);
 		}
@@ -45,9 +45,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
 			if (reader.IsOpen())
 			{
-				if (domainType == DomainElementType.HeadwallNode)
+				if (domainType == DomainElementType.Headwall)
 				{
-					IDomainElementManager nodeManager = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNode);
+					IDomainElementManager nodeManager = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
 					IField boundaryType = nodeManager.ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
 					// For a pond outlet headwall the depth comes from the pond outlet link's inlet
 					// depth, so the call recurses once with a link ID, which takes a link branch.
@@ -87,7 +87,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					// grade, clamped at zero.
 					if ((bool)hasCrossSection.GetValue(elementID))
 					{
-						return GetDepthFromRENDATIA(elementID, scenarioID, reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.HydraulicGrade));
+						return GetDepthFromRENDATIA(elementID, scenarioID, reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.Elevation));
 					}
 					else
 					{
@@ -128,7 +128,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 							return double.NaN;
 					}
 				}
-				else if (domainType == DomainElementType.CatchBasinGutterLink && reader.IsLinkValid(elementID))
+				else if (domainType == DomainElementType.GutterLinkElementManager && reader.IsLinkValid(elementID))
 				{
 					// Sectional geometry gutters keep their results in the gutter detail output,
 					// read by a separate broker.
@@ -161,7 +161,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 						// The depth out of a catch basin gutter is the depth at the structure it
 						// stops at, read through the catch basin gutter results.
 						case "BoundingDepthResults_DepthOut":
-							IDomainElementManager gutterManager = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinGutterLink);
+							IDomainElementManager gutterManager = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager);
 							IField stratStopElementIDField = gutterManager.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
 							int stopStructID = (int)stratStopElementIDField.GetValue(elementID);
 
@@ -210,9 +210,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			DomainElementType domainType = (DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
 			if (reader.IsOpen())
 			{
-				if (domainType == DomainElementType.HeadwallNode)
+				if (domainType == DomainElementType.Headwall)
 				{
-					IDomainElementManager nodeManager = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNode);
+					IDomainElementManager nodeManager = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
 					IField boundaryType = nodeManager.ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
 					bool usePondWSEL =
 						(int)boundaryType.GetValue(elementID) == (int)HeadwallBoundaryType.PondOutlet;
@@ -243,7 +243,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					IField hasCrossSection = nodeManager.DomainElementField("Physical_HeadwallHasCrossSection", "Physical");
 					if ((bool)hasCrossSection.GetValue(elementID))
 					{
-						return GetDepthsFromHGLs(elementID, scenarioID, reader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.HydraulicGrade));
+						return GetDepthsFromHGLs(elementID, scenarioID, reader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.Elevation));
 					}
 					else
 					{
@@ -302,7 +302,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 							return NaNDoubleArray(scenarioID);
 					}
 				}
-				else if (domainType == DomainElementType.CatchBasinGutterLink && reader.IsLinkValid(elementID))
+				else if (domainType == DomainElementType.GutterLinkElementManager && reader.IsLinkValid(elementID))
 				{
 					DWOutputReader resDB = FLDResultDataConnection.OutputReader(scenarioID);
 					if (GetGutterType(scenarioID, elementID) == GutterLinkGutterType.SectionalGeometry)
@@ -315,7 +315,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 						case "BoundingDepthResults_DepthIn":
 							return resDB.LinkResults.GetDoubleGutterResultOverTime(elementID, GutterResultFields.StartFlowDepth);
 						case "BoundingDepthResults_DepthOut":
-							IDomainElementManager gutterManager = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinGutterLink);
+							IDomainElementManager gutterManager = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager);
 							IField stratStopElementIDField = gutterManager.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
 							int stopStructID = (int)stratStopElementIDField.GetValue(elementID);
 
@@ -421,11 +421,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			// older files hold only the hydraulic grade, which serves as the surface.
 			if (reader.Header.Version >= 108)
 			{
-				depths = reader.NodeResults.GetDoubleNodeResults(timeStep, ids, NodeResultFields.AbsoluteWaterSurfaceElevation);
+				depths = reader.NodeResults.GetDoubleNodeResults(timeStep, ids, NodeResultFields.NodeRENDATIA);
 			}
 			else
 			{
-				depths = reader.NodeResults.GetDoubleNodeResults(timeStep, ids, SectionResultFields.HydraulicGrade);
+				depths = reader.NodeResults.GetDoubleNodeResults(timeStep, ids, SectionResultFields.Elevation);
 			}
 			for (int i = 0; i < ids.Count; i++)
 			{
@@ -499,11 +499,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
 				IHmIDToDoubleDictionary hydraulicGrades = null;
 				if (outReader.Header.Version >= 108)
 				{
-					hydraulicGrades = outReader.NodeResults.GetDoubleNodeResults(timeStep, ids, NodeResultFields.AbsoluteWaterSurfaceElevation);
+					hydraulicGrades = outReader.NodeResults.GetDoubleNodeResults(timeStep, ids, NodeResultFields.NodeRENDATIA);
 				}
 				else
 				{
-					hydraulicGrades = outReader.NodeResults.GetDoubleNodeResults(timeStep, ids, SectionResultFields.HydraulicGrade);
+					hydraulicGrades = outReader.NodeResults.GetDoubleNodeResults(timeStep, ids, SectionResultFields.Elevation);
 				}
 
 				for (int i = 0; i < ids.Count; i++)
@@ -526,12 +526,12 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		private int BoundaryElementOutfall( int elementID, int scenarioID )
 		{
 			DomainElementType domainType = (DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID( elementID );
-			if( domainType == DomainElementType.HeadwallNode || domainType == DomainElementType.OutfallNode )
+			if( domainType == DomainElementType.Headwall || domainType == DomainElementType.OutfallNode )
 			{
 				IDomainElementManager manager = ResultDataConnection.DomainDataSet.DomainElementManager( (int)domainType );
 				IField boundaryType = manager.DomainElementField("BoundaryConditionType", "BoundaryCondition");
 				BoundaryConditionTypeEnum boundaryConditionType = (BoundaryConditionTypeEnum)boundaryType.GetValue( elementID );
-				if( boundaryConditionType == BoundaryConditionTypeEnum.BoundaryElement )
+				if( boundaryConditionType == BoundaryConditionTypeEnum.BoundaryElementType )
 				{
 					IField boundaryElementField = manager.DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition");
 					object boundaryElementID = boundaryElementField.GetValue( elementID );
@@ -618,15 +618,15 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		private bool IsBoltedManhole(int elementID, int scenarioID)
 		{
 			DomainElementType type = (DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
-			if (type != DomainElementType.ManholeNode)
+			if (type != DomainElementType.ManholeElementManager)
 			{
 				return false;
 			}
 			IScenario scen = (IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-			int physAlt = scen.AlternativeID((int)AlternativeType.PhysicalDefault);
+			int physAlt = scen.AlternativeID((int)AlternativeType.PhysicalAlternative);
 			// The field cache reads in the current alternative, so the scenario's physical
 			// alternative must be set before the bolted flag is read.
-			FieldCache.SetCurrentAlternativeID(AlternativeType.PhysicalDefault, physAlt);
+			FieldCache.SetCurrentAlternativeID(AlternativeType.PhysicalAlternative, physAlt);
 			return (bool)((IField)FieldCache[IS_BOLTED_FLD]).GetValue(elementID);
 		}
 
@@ -654,8 +654,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		{
 			IScenario scenario = (IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element( scenarioID );
 			int nodeAltID = scenario.AlternativeID( (int)AlternativeType.HMIActiveTopologyAlternative );
-			int linkAltID = scenario.AlternativeID( (int)AlternativeType.Canalization );
-			IField activeTopologyField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.Canalization, (int)DomainElementType.CatchBasinGutterLink, linkAltID );
+			int linkAltID = scenario.AlternativeID( (int)AlternativeType.HMIActiveTopologyAlternative );
+			IField activeTopologyField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.GutterLinkElementManager, linkAltID );
 			IDomainDataSet dset=ResultDataConnection.DomainDataSet;
 			HmIDCollection linkIDs = GetSupportedLinkTypes();
 			IDomainDataSetSearch domainSearch = dset as IDomainDataSetSearch;
@@ -678,7 +678,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					break;
 				}
 				// Links that are not catch basin gutters take no part in the maximum.
-				if(domType!=DomainElementType.CatchBasinGutterLink)
+				if(domType!=DomainElementType.GutterLinkElementManager)
 					continue;
 				bool activeTopology = (bool)activeTopologyField.GetValue( id );
 				if( activeTopology )
@@ -702,7 +702,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			{
 				return activeMax;
 			}
-			return GetDepthFromRENDATIA( elementID, scenarioID, outReader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.HydraulicGrade ) );
+			return GetDepthFromRENDATIA( elementID, scenarioID, outReader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.Elevation ) );
 		}
 
 		private double[] GetDepthAtOutfallsOverTime(int elementID, int scenarioID, DWOutputReader outReader)
@@ -711,12 +711,12 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			IScenario scenario = (IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element( scenarioID );
 			int nodeAltID = scenario.AlternativeID( (int)AlternativeType.HMIActiveTopologyAlternative );
 			int outfallAltID = scenario.AlternativeID( (int)AlternativeType.BoundaryConditionAlternative );
-			int physAltID = scenario.AlternativeID( (int)AlternativeType.PhysicalDefault );
-			int linkAltID = scenario.AlternativeID( (int)AlternativeType.Canalization );
+			int physAltID = scenario.AlternativeID( (int)AlternativeType.PhysicalAlternative );
+			int linkAltID = scenario.AlternativeID( (int)AlternativeType.HMIActiveTopologyAlternative );
 			
-			IField activeTopologyField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.Canalization, (int)DomainElementType.CatchBasinGutterLink, linkAltID );
+			IField activeTopologyField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.GutterLinkElementManager, linkAltID );
 			IField boundaryConditionTimeElevationCurves = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.BoundaryConditionAlternative, (int)outfallDeEleType, outfallAltID);
-			IUnitizedField invertField = (IUnitizedField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalDefault, (int)outfallDeEleType, physAltID);
+			IUnitizedField invertField = (IUnitizedField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, (int)outfallDeEleType, physAltID);
 			IDomainDataSet dset=ResultDataConnection.DomainDataSet;
 			HmIDCollection linkIDs = GetSupportedLinkTypes();
 			IDomainDataSetSearch domainSearch = dset as IDomainDataSetSearch;
@@ -728,7 +728,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			bool hasBoundaryConditionCurives = false;
 			// A tidal outfall takes its depth from the interpolated curve elevation minus the
 			// outfall invert, and skips the gutter scan.
-			hasBoundaryConditionCurives = (BoundaryConditionTypeEnum)boundaryConditionTimeElevationCurves.GetValue( elementID ) == BoundaryConditionTypeEnum.BoundaryTimeElevationCurve;
+			hasBoundaryConditionCurives = (BoundaryConditionTypeEnum)boundaryConditionTimeElevationCurves.GetValue( elementID ) == BoundaryConditionTypeEnum.TimeElevationType;
 			if( ! hasBoundaryConditionCurives )
 			{
 				System.Collections.ArrayList activeGutters = new System.Collections.ArrayList( ids.Count );
@@ -742,7 +742,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 						haveGutter = false;
 						break;
 					}
-					if(domType!=DomainElementType.CatchBasinGutterLink)
+					if(domType!=DomainElementType.GutterLinkElementManager)
 						continue;
 					bool activeTopology = (bool)activeTopologyField.GetValue( id );
 					if( activeTopology )
@@ -754,7 +754,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 				}
 				if( ! haveGutter )
 				{
-					return GetDepthsFromHGLs( elementID, scenarioID, outReader.NodeResults.GetDoubleNodeResultOverTime( elementID, SectionResultFields.HydraulicGrade ) );
+					return GetDepthsFromHGLs( elementID, scenarioID, outReader.NodeResults.GetDoubleNodeResultOverTime( elementID, SectionResultFields.Elevation ) );
 				}
 				else
 				{
@@ -811,11 +811,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			IScenario scenario = (IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element( scenarioID );
 			int nodeAltID = scenario.AlternativeID( (int)AlternativeType.HMIActiveTopologyAlternative );
 			int outfallAltID = scenario.AlternativeID( (int)AlternativeType.BoundaryConditionAlternative );
-			int physAltID = scenario.AlternativeID( (int)AlternativeType.PhysicalDefault );
-			int linkAltID = scenario.AlternativeID( (int)AlternativeType.Canalization );
-			IField activeTopologyField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.Canalization, (int)DomainElementType.CatchBasinGutterLink, linkAltID );
+			int physAltID = scenario.AlternativeID( (int)AlternativeType.PhysicalAlternative );
+			int linkAltID = scenario.AlternativeID( (int)AlternativeType.HMIActiveTopologyAlternative );
+			IField activeTopologyField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.GutterLinkElementManager, linkAltID );
 			IField boundaryConditionTimeElevationCurves = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.BoundaryConditionAlternative, (int)DomainElementType.OutfallNode, outfallAltID );
-			IUnitizedField invertField = (IUnitizedField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalDefault, (int)DomainElementType.OutfallNode, physAltID );
+			IUnitizedField invertField = (IUnitizedField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.OutfallNode, physAltID );
 			IDomainDataSet dset=ResultDataConnection.DomainDataSet;
 			HmIDCollection linkIDs = GetSupportedLinkTypes();
 			IDomainDataSetSearch domainSearch = dset as IDomainDataSetSearch;
@@ -825,7 +825,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			ids.AddRange( outgoingLinkIDs );
 			bool haveGutter = true;
 			bool hasBoundaryConditionCurives = false;
-			hasBoundaryConditionCurives = (BoundaryConditionTypeEnum)boundaryConditionTimeElevationCurves.GetValue( elementID ) == BoundaryConditionTypeEnum.BoundaryTimeElevationCurve;
+			hasBoundaryConditionCurives = (BoundaryConditionTypeEnum)boundaryConditionTimeElevationCurves.GetValue( elementID ) == BoundaryConditionTypeEnum.TimeElevationType;
 			System.Collections.ArrayList activeGutters = new System.Collections.ArrayList( ids.Count );
 			System.Collections.ArrayList gutterTimeStepResults = new System.Collections.ArrayList( ids.Count );
 			for (int i = 0; i < ids.Count; i++ )
@@ -837,7 +837,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					haveGutter = false;
 					break;
 				}
-				if(domType!=DomainElementType.CatchBasinGutterLink)
+				if(domType!=DomainElementType.GutterLinkElementManager)
 					continue;
 				bool activeTopology = (bool)activeTopologyField.GetValue( id );
 				if( activeTopology )
@@ -879,7 +879,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					}
 					return curveHydraulicGrades;
 				}
-				return outReader.NodeResults.GetDoubleNodeResultOverTime( elementID, SectionResultFields.HydraulicGrade );
+				return outReader.NodeResults.GetDoubleNodeResultOverTime( elementID, SectionResultFields.Elevation );
 			}
 			else
 			{
@@ -918,8 +918,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		{
 			IScenario scenario = (IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element( scenarioID );
 			int nodeAltID = scenario.AlternativeID( (int)AlternativeType.HMIActiveTopologyAlternative );
-			int linkAltID = scenario.AlternativeID( (int)AlternativeType.Canalization );
-			IField activeTopologyField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.Canalization, (int)DomainElementType.CatchBasinGutterLink, linkAltID );
+			int linkAltID = scenario.AlternativeID( (int)AlternativeType.HMIActiveTopologyAlternative );
+			IField activeTopologyField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.GutterLinkElementManager, linkAltID );
 			IDomainDataSet dset=ResultDataConnection.DomainDataSet;
 			HmIDCollection linkIDs = GetSupportedLinkTypes();
 			IDomainDataSetSearch domainSearch = dset as IDomainDataSetSearch;
@@ -939,7 +939,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					haveGutter = false;
 					break;
 				}
-				if(domType!=DomainElementType.CatchBasinGutterLink)
+				if(domType!=DomainElementType.GutterLinkElementManager)
 					continue;
 				bool activeTopology = (bool)activeTopologyField.GetValue( id );
 				if( activeTopology )
@@ -968,7 +968,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			{
 				return double.NaN;
 			}
-			return outReader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.HydraulicGrade );
+			return outReader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.Elevation );
 		}
 		private HmIDCollection GetSupportedLinkTypes()
 		{
@@ -977,9 +977,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			// kinds of link.
 			DomainElementTypeCollection typs = dset.DomainDataSetType().DomainElementTypes(false);
 			HmIDCollection results = new HmIDCollection();
-			foreach (DomainElementType typ in typs)
+			foreach (IDomainElementType typ in typs)
 			{
-				if (typ.DomainElementShapeType() == DomainElementShapeType.Link)
+				if (typ.DomainElementShapeType() == DomainElementShapeType.Polyline)
 				{
 					results.Add(typ.Id);
 				}

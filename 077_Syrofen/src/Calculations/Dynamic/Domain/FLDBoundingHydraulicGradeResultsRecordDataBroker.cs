@@ -106,7 +106,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					// the same value.
 					if ( ( bool )physHasXSectField.GetValue( elementID ) )
 					{
-						return reader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.RENDATIA );
+						return reader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.Elevation );
 					}
 					else //it is not... meaning there is a six point cross section... look at the incoming vs outgoing value
 					{
@@ -115,9 +115,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
 						switch ( fieldTypeName )
 						{
 							case "BoundingHydraulicGradeResults_HydraulicGradeLineIn":
-								return reader.NodeResults.GetDoubleNodeUpstreamSectionResult( timeStep, elementID, SectionResultFields.RENDATIA );
+								return reader.NodeResults.GetDoubleNodeUpstreamSectionResult( timeStep, elementID, SectionResultFields.Elevation );
 							case "BoundingHydraulicGradeResults_HydraulicGradeLineOut":
-								return reader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.RENDATIA );
+								return reader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.Elevation );
 							default:
 								throw new IndexOutOfRangeException();
 						}
@@ -125,13 +125,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
 				}
 
 			}
-			else if ( elementType == DomainElementType.Outlet )
+			else if ( elementType == DomainElementType.OutfallElementManager )
 			{
 				return GetRENDATIAAtOutfall( elementID, scenarioID, timeStep, reader );
 			}
 			else if ( elementType == DomainElementType.StormCulvert )
 			{
-				return reader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.RENDATIA );
+				return reader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.Elevation );
 			}
 			else
 			{
@@ -143,12 +143,12 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					{
 						case "BoundingHydraulicGradeResults_HydraulicGradeLineIn":
 							{
-								double nodeIn = reader.NodeResults.GetDoubleNodeUpstreamSectionResult( timeStep, elementID, SectionResultFields.RENDATIA );
+								double nodeIn = reader.NodeResults.GetDoubleNodeUpstreamSectionResult( timeStep, elementID, SectionResultFields.Elevation );
 								return nodeIn;
 							}
 						case "BoundingHydraulicGradeResults_HydraulicGradeLineOut":
 							{
-								double nodeOut = reader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.RENDATIA );
+								double nodeOut = reader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.Elevation );
 								return nodeOut;
 							}
 						default:
@@ -163,7 +163,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 							{
 								// The In value of a link is its upstream section's RENDATIA. Out,
 								// below, uses the downstream section.
-								double pipeIn = reader.LinkResults.GetLinkUpstreamOrDownstreamSectionResult( timeStep, elementID, SectionResultFields.RENDATIA, UpstreamDownstreamSections.UpstreamSection );
+								double pipeIn = reader.LinkResults.GetLinkUpstreamOrDownstreamSectionResult( timeStep, elementID, SectionResultFields.Elevation, UpstreamDownstreamSections.UpstreamSection );
 
 								//if no value, then get it from the start node
 								if ( Double.IsNaN( pipeIn ) )
@@ -178,7 +178,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 							}
 						case "BoundingHydraulicGradeResults_HydraulicGradeLineOut":
 							{
-								double pipeOut = reader.LinkResults.GetLinkUpstreamOrDownstreamSectionResult( timeStep, elementID, SectionResultFields.RENDATIA, UpstreamDownstreamSections.DownstreamSection );
+								double pipeOut = reader.LinkResults.GetLinkUpstreamOrDownstreamSectionResult( timeStep, elementID, SectionResultFields.Elevation, UpstreamDownstreamSections.DownstreamSection );
 
 								//if no value get it from the stop node
 								if ( Double.IsNaN( pipeOut ) )
@@ -276,23 +276,23 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					IField physHasXSectField = hwmgr.DomainElementField( "Physical_HeadwallHasCrossSection", "Physical" );
 					if ( ( bool )physHasXSectField.GetValue( elementID ) )
 					{
-						return reader.NodeResults.GetDoubleNodeResultOverTime( elementID, SectionResultFields.RENDATIA );
+						return reader.NodeResults.GetDoubleNodeResultOverTime( elementID, SectionResultFields.Elevation );
 					}
 					else //it is not... meaning there is a six point cross section... look at the incoming vs outgoing value
 					{
 						switch ( fieldTypeName )
 						{
 							case "BoundingHydraulicGradeResults_HydraulicGradeLineIn":
-								return reader.NodeResults.GetDoubleNodeUpstreamSectionResultOverTime( elementID, SectionResultFields.RENDATIA );
+								return reader.NodeResults.GetDoubleNodeUpstreamSectionResultOverTime( elementID, SectionResultFields.Elevation );
 							case "BoundingHydraulicGradeResults_HydraulicGradeLineOut":
-								return reader.NodeResults.GetDoubleNodeResultOverTime( elementID, SectionResultFields.RENDATIA );
+								return reader.NodeResults.GetDoubleNodeResultOverTime( elementID, SectionResultFields.Elevation );
 							default:
 								throw new IndexOutOfRangeException();
 						}
 					}
 				}
 			}
-			else if ( elementType == DomainElementType.Outlet )
+			else if ( elementType == DomainElementType.OutfallElementManager )
 			{
 				//if it is outfall, get the time elevation curves and interpolate to times
 				return GetRENDATIAAtOutfallsOverTime( elementID, scenarioID, reader );
@@ -304,9 +304,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					switch ( fieldTypeName )
 					{
 						case "BoundingHydraulicGradeResults_HydraulicGradeLineIn":
-							return reader.NodeResults.GetDoubleNodeUpstreamSectionResultOverTime( elementID, SectionResultFields.RENDATIA );
+							return reader.NodeResults.GetDoubleNodeUpstreamSectionResultOverTime( elementID, SectionResultFields.Elevation );
 						case "BoundingHydraulicGradeResults_HydraulicGradeLineOut":
-							return reader.NodeResults.GetDoubleNodeResultOverTime( elementID, SectionResultFields.RENDATIA );
+							return reader.NodeResults.GetDoubleNodeResultOverTime( elementID, SectionResultFields.Elevation );
 						default:
 							throw new IndexOutOfRangeException();
 					}
@@ -316,9 +316,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					switch ( fieldTypeName )
 					{
 						case "BoundingHydraulicGradeResults_HydraulicGradeLineIn":
-							return reader.LinkResults.GetLinkUpstreamOrDownstreamSectionResultOverTime( elementID, SectionResultFields.RENDATIA, UpstreamDownstreamSections.UpstreamSection );
+							return reader.LinkResults.GetLinkUpstreamOrDownstreamSectionResultOverTime( elementID, SectionResultFields.Elevation, UpstreamDownstreamSections.UpstreamSection );
 						case "BoundingHydraulicGradeResults_HydraulicGradeLineOut":
-							return reader.LinkResults.GetLinkUpstreamOrDownstreamSectionResultOverTime( elementID, SectionResultFields.RENDATIA, UpstreamDownstreamSections.DownstreamSection );
+							return reader.LinkResults.GetLinkUpstreamOrDownstreamSectionResultOverTime( elementID, SectionResultFields.Elevation, UpstreamDownstreamSections.DownstreamSection );
 						default:
 							// Unknown field names on links give a NaN array instead of throwing.
 							return NaNDoubleArray( scenarioID );
@@ -424,8 +424,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		{
 			IS_BOLTED_FLD = FieldCache.AddField( "Physical_IsBolted", AlternativeType.PhysicalAlternative, DomainElementType.ManholeElementManager );
 
-			OUTFALL_TYPE_FLD = FieldCache.AddField( "BoundaryConditionType", AlternativeType.BoundaryConditionAlternative, DomainElementType.Outlet );
-			BOUNDARY_ELEMENT_FLD = FieldCache.AddField( "BoundaryElementType_ElementID", AlternativeType.BoundaryConditionAlternative, DomainElementType.Outlet );
+			OUTFALL_TYPE_FLD = FieldCache.AddField( "BoundaryConditionType", AlternativeType.BoundaryConditionAlternative, DomainElementType.OutfallElementManager );
+			BOUNDARY_ELEMENT_FLD = FieldCache.AddField( "BoundaryElementType_ElementID", AlternativeType.BoundaryConditionAlternative, DomainElementType.OutfallElementManager );
 
 			HW_OUTFALL_TYPE_FLD = FieldCache.AddField( "BoundaryConditionType", AlternativeType.BoundaryConditionAlternative, DomainElementType.Headwall );
 			HW_BOUNDARY_ELEMENT_FLD = FieldCache.AddField( "BoundaryElementType_ElementID", AlternativeType.BoundaryConditionAlternative, DomainElementType.Headwall );
@@ -470,7 +470,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			HmIDCollection types = GetSupportedLinkTypes();
 
 			IScenario scenario = ( IScenario )( ( IModelingElementManager )( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet.ScenarioManager ).Element( scenarioID );
-			int alternativeID = scenario.AlternativeID( ( int )AlternativeType.BaseDesign );
+			int alternativeID = scenario.AlternativeID( ( int )AlternativeType.HMIDataSetTopologyAlternative );
 			IDomainDataSetSearch search = ( IDomainDataSetSearch )( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet;
 			HmIDCollection pipesOut = search.GetOutcomingLinkIDsFromNode( pondOutletHeadwallNodeID, alternativeID, types );
 
@@ -511,9 +511,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					// Output from version 108 on stores RENDATIA as a node result field. Older files
 					// store it as a section result.
 					if ( reader.Header.Version >= 108 )
-						nodeValues = reader.NodeResults.GetDoubleNodeResults( i, ids, NodeResultFields.RENDATIA );
+						nodeValues = reader.NodeResults.GetDoubleNodeResults( i, ids, NodeResultFields.NodeRENDATIA );
 					else
-						nodeValues = reader.NodeResults.GetDoubleNodeResults( i, ids, SectionResultFields.RENDATIA );
+						nodeValues = reader.NodeResults.GetDoubleNodeResults( i, ids, SectionResultFields.Elevation );
 
 					for ( int nodeIDIndex = 0; nodeIDIndex < ids.Count; nodeIDIndex++ )
 					{
@@ -541,14 +541,14 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		private int BoundaryElementOutfall( int elementID, int scenarioID )
 		{
 			DomainElementType domainElementtype = ( DomainElementType )( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet.DomainElementTypeID( elementID );
-			if ( domainElementtype == DomainElementType.Headwall || domainElementtype == DomainElementType.Outlet )
+			if ( domainElementtype == DomainElementType.Headwall || domainElementtype == DomainElementType.OutfallElementManager )
 			{
                 IDomainElementManager mgr = ( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet.DomainElementManager( ( int )domainElementtype );
 
 				IField outfallTypeField = mgr.DomainElementField( "BoundaryConditionType", "BoundaryCondition" );
 				BoundaryConditionTypeEnum boundaryEnum = ( BoundaryConditionTypeEnum )outfallTypeField.GetValue( elementID );
 
-				if ( boundaryEnum == BoundaryConditionTypeEnum.HeadwallNode )
+				if ( boundaryEnum == BoundaryConditionTypeEnum.BoundaryElementType )
 				{
 					IField boundaryElementField = mgr.DomainElementField( "BoundaryElementType_ElementID", "BoundaryCondition" );
 					Object boundaryElementIDObject = boundaryElementField.GetValue( elementID );
@@ -690,7 +690,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
 		private bool IsOutfallCollection( HmIDCollection ids )
 		{
-			return ( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet.DomainElementTypeID( ids[ 0 ] ) == ( int )DomainElementType.Outlet;
+			return ( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet.DomainElementTypeID( ids[ 0 ] ) == ( int )DomainElementType.OutfallElementManager;
 		}
 		#endregion
 
@@ -702,10 +702,10 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		private double GetDepthAtOutfall( int elementID, int scenarioID, int timeStep, DWOutputReader outReader )
 		{
 			IScenario scenario = ( IScenario )( ( IModelingElementManager )( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet.ScenarioManager ).Element( scenarioID );
-			int alternateID = scenario.AlternativeID( ( int )AlternativeType.BaseDesign );
-			int topoAlternateID = scenario.AlternativeID( ( int )AlternativeType.TopologyStructure );
+			int alternateID = scenario.AlternativeID( ( int )AlternativeType.HMIDataSetTopologyAlternative );
+			int topoAlternateID = scenario.AlternativeID( ( int )AlternativeType.HMIActiveTopologyAlternative );
 
-			IField activeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "HMIActiveTopologyIsActive", ( int )AlternativeType.TopologyStructure, ( int )DomainElementType.GenericPipe, topoAlternateID );
+			IField activeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "HMIActiveTopologyIsActive", ( int )AlternativeType.HMIActiveTopologyAlternative, ( int )DomainElementType.GenericPipe, topoAlternateID );
             IDomainDataSet dataset = FLDResultDataConnection.DomainDataSet;
 			HmIDCollection types = GetSupportedLinkTypes();
 			IDomainDataSetSearch search = ( IDomainDataSetSearch )dataset;
@@ -762,7 +762,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			}
 			else
 			{
-				return GetDepthFromRENDATIA( elementID, scenarioID, outReader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.RENDATIA ) );
+				return GetDepthFromRENDATIA( elementID, scenarioID, outReader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.Elevation ) );
 			}
 		}
 
@@ -776,14 +776,14 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			// Handle custom TEC
 
 			IScenario scenario = ( IScenario )( ( IModelingElementManager )( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet.ScenarioManager ).Element( scenarioID );
-			int alternateID = scenario.AlternativeID( ( int )AlternativeType.BaseDesign );
+			int alternateID = scenario.AlternativeID( ( int )AlternativeType.HMIDataSetTopologyAlternative );
 			int boundaryTypeAlternateID = scenario.AlternativeID( ( int )AlternativeType.BoundaryConditionAlternative );
 			int horizontalAlternateID = scenario.AlternativeID( ( int )AlternativeType.PhysicalAlternative );
-			int topoAlternateID = scenario.AlternativeID( ( int )AlternativeType.TopologyStructure );
+			int topoAlternateID = scenario.AlternativeID( ( int )AlternativeType.HMIActiveTopologyAlternative );
 
-			IField activeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "HMIActiveTopologyIsActive", ( int )AlternativeType.TopologyStructure, ( int )DomainElementType.GenericPipe, topoAlternateID );
-			IField boundaryTypeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "BoundaryConditionType", ( int )AlternativeType.BoundaryConditionAlternative, ( int )DomainElementType.Outlet, boundaryTypeAlternateID );
-			IUnitizedField elevationField = ( IUnitizedField )FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "Physical_InvertElevation", ( int )AlternativeType.PhysicalAlternative, ( int )DomainElementType.Outlet, horizontalAlternateID );
+			IField activeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "HMIActiveTopologyIsActive", ( int )AlternativeType.HMIActiveTopologyAlternative, ( int )DomainElementType.GenericPipe, topoAlternateID );
+			IField boundaryTypeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "BoundaryConditionType", ( int )AlternativeType.BoundaryConditionAlternative, ( int )DomainElementType.OutfallElementManager, boundaryTypeAlternateID );
+			IUnitizedField elevationField = ( IUnitizedField )FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "Physical_InvertElevation", ( int )AlternativeType.PhysicalAlternative, ( int )DomainElementType.OutfallElementManager, horizontalAlternateID );
 			IDomainDataSet dataset = FLDResultDataConnection.DomainDataSet;
 			HmIDCollection types = GetSupportedLinkTypes();
 			IDomainDataSetSearch search = ( IDomainDataSetSearch )dataset;
@@ -793,7 +793,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
 			bool usesPipesForOutfall = true;
 			bool usesCustomTidalForOutfall = false;
-			usesCustomTidalForOutfall = ( BoundaryConditionTypeEnum )boundaryTypeField.GetValue( elementID ) == BoundaryConditionTypeEnum.TimeElevationCurve;
+			usesCustomTidalForOutfall = ( BoundaryConditionTypeEnum )boundaryTypeField.GetValue( elementID ) == BoundaryConditionTypeEnum.TimeElevationType;
 			ArrayList pipes;
 			ArrayList depths;
 			if ( usesCustomTidalForOutfall )
@@ -881,7 +881,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			}
 			else
 			{
-				return GetDepthsFromHGLs( elementID, scenarioID, outReader.NodeResults.GetDoubleNodeResultOverTime( elementID, SectionResultFields.RENDATIA ) );
+				return GetDepthsFromHGLs( elementID, scenarioID, outReader.NodeResults.GetDoubleNodeResultOverTime( elementID, SectionResultFields.Elevation ) );
 			}
 		}
 
@@ -890,12 +890,12 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		{
 			int elementTypeID = ResultDataConnection.DomainDataSet.DomainElementTypeID( elementID );
 			IScenario scenario = ( IScenario )( ( IModelingElementManager )FLDResultDataConnection.DomainDataSet.ScenarioManager ).Element( scenarioID );
-			int alternateID = scenario.AlternativeID( ( int )AlternativeType.BaseDesign );
+			int alternateID = scenario.AlternativeID( ( int )AlternativeType.HMIDataSetTopologyAlternative );
 			int boundaryTypeAlternateID = scenario.AlternativeID( ( int )AlternativeType.BoundaryConditionAlternative );
 			int horizontalAlternateID = scenario.AlternativeID( ( int )AlternativeType.PhysicalAlternative );
-			int topoAlternateID = scenario.AlternativeID( ( int )AlternativeType.TopologyStructure );
+			int topoAlternateID = scenario.AlternativeID( ( int )AlternativeType.HMIActiveTopologyAlternative );
 
-			IField activeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "HMIActiveTopologyIsActive", ( int )AlternativeType.TopologyStructure, ( int )DomainElementType.GenericPipe, topoAlternateID );
+			IField activeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "HMIActiveTopologyIsActive", ( int )AlternativeType.HMIActiveTopologyAlternative, ( int )DomainElementType.GenericPipe, topoAlternateID );
 			// The boundary-type and invert fields are looked up for the element's own type, so
 			// headwall boundaries work here as well as outlets.
 			IField boundaryTypeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "BoundaryConditionType", ( int )AlternativeType.BoundaryConditionAlternative, elementTypeID, boundaryTypeAlternateID );
@@ -910,7 +910,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
 			bool usesPipesForOutfall = true;
 			bool usesCustomTidalForOutfall = false;
-			usesCustomTidalForOutfall = ( BoundaryConditionTypeEnum )boundaryTypeField.GetValue( elementID ) == BoundaryConditionTypeEnum.TimeElevationCurve;
+			usesCustomTidalForOutfall = ( BoundaryConditionTypeEnum )boundaryTypeField.GetValue( elementID ) == BoundaryConditionTypeEnum.TimeElevationType;
 
 			ArrayList pipes = new ArrayList( pipesFromOutfall.Count );
 			ArrayList depths = new ArrayList( pipesFromOutfall.Count );
@@ -1017,7 +1017,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			{
 				// With neither gutter pipes nor a tide curve, the simulated node RENDATIA series is
 				// used as is.
-				return outReader.NodeResults.GetDoubleNodeResultOverTime( elementID, SectionResultFields.RENDATIA );
+				return outReader.NodeResults.GetDoubleNodeResultOverTime( elementID, SectionResultFields.Elevation );
 			}
 		}
 		#endregion
@@ -1032,10 +1032,10 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		private double GetRENDATIAAtOutfall( int elementID, int scenarioID, int timeStep, DWOutputReader outReader )
 		{
 			IScenario scenario = ( IScenario )( ( IModelingElementManager )( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet.ScenarioManager ).Element( scenarioID );
-			int alternateID = scenario.AlternativeID( ( int )AlternativeType.BaseDesign );
-			int topoAlternateID = scenario.AlternativeID( ( int )AlternativeType.TopologyStructure );
+			int alternateID = scenario.AlternativeID( ( int )AlternativeType.HMIDataSetTopologyAlternative );
+			int topoAlternateID = scenario.AlternativeID( ( int )AlternativeType.HMIActiveTopologyAlternative );
 
-			IField activeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "HMIActiveTopologyIsActive", ( int )AlternativeType.TopologyStructure, ( int )DomainElementType.GenericPipe, topoAlternateID );
+			IField activeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "HMIActiveTopologyIsActive", ( int )AlternativeType.HMIActiveTopologyAlternative, ( int )DomainElementType.GenericPipe, topoAlternateID );
             IDomainDataSet dataset = FLDResultDataConnection.DomainDataSet;
 			HmIDCollection types = GetSupportedLinkTypes();
 			IDomainDataSetSearch search = ( IDomainDataSetSearch )dataset;
@@ -1093,7 +1093,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			}
 			else
 			{
-				return outReader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.RENDATIA );
+				return outReader.NodeResults.GetDoubleNodeResult( timeStep, elementID, SectionResultFields.Elevation );
 			}
 		}
 		#endregion
@@ -1110,7 +1110,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			HmIDCollection linkTypes = new HmIDCollection();
 			for ( int i = 0; i < types.Count; i++ )
 			{
-				if ( types[ i ].DomainElementShapeType() == DomainElementShapeType.LineString )
+				if ( types[ i ].DomainElementShapeType() == DomainElementShapeType.Polyline )
 				{
 					linkTypes.Add( ( ( IElementType )types[ i ] ).Id );
 				}

@@ -35,7 +35,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             // reader.
             if ((reader.IsOpen() && reader.IsNodeValid(elementID) &&
                 reader.ElementIDIndexMap.NodeIdNodeIndexMap.Contains(elementID)) ||
-                (elementType == DomainElementType.OutfallElementManager) || (elementType == DomainElementType.HeadwallNode)
+                (elementType == DomainElementType.OutfallElementManager) || (elementType == DomainElementType.Headwall)
                 || (elementType == DomainElementType.JunctionNode) || isCatchment)
             {
                 // TotalFlowIn is the only field this broker serves. Any other name throws.
@@ -60,7 +60,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
             if ((reader.IsOpen() && reader.IsNodeValid(elementID) && 
                 reader.ElementIDIndexMap.NodeIdNodeIndexMap.Contains(elementID)) ||
-                (elementType == DomainElementType.OutfallElementManager) || (elementType == DomainElementType.HeadwallNode) 
+                (elementType == DomainElementType.OutfallElementManager) || (elementType == DomainElementType.Headwall) 
                 || (elementType == DomainElementType.JunctionNode) || isCatchment)
             {
                 if (fieldTypeName == ResultFieldNames.FlowInResults.TotalFlowIn)
@@ -145,9 +145,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
             //Domain of the problem
             DWOutputReader reader = FLDResultDataConnection.OutputReader(scenarioID);
             IResultRecordDataBroker  broker = FLDResultDataConnection.ResultRecordDataBroker(ResultRecordSetNames.SectionalLinkResults);
-            HmIDCollection linkIDs = ResultDataConnection.DomainDataSet.DomainElementManager(DomainElementType.ConduitLink).ElementIDs();
-            linkIDs.AddRange(ResultDataConnection.DomainDataSet.DomainElementManager(DomainElementType.RectangularChannelLink).ElementIDs());
-            linkIDs.AddRange(ResultDataConnection.DomainDataSet.DomainElementManager(DomainElementType.PumpLink).ElementIDs());
+            HmIDCollection linkIDs = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).ElementIDs();
+            linkIDs.AddRange(ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.ChannelElementManager).ElementIDs());
+            linkIDs.AddRange(ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.PumpElementManager).ElementIDs());
 
             IHmIDToObjectDictionary outgoing, incomming;
             FLDResultLibrary.GetTopologyForAllNodes(ResultDataConnection.DomainDataSet, scenarioID, out incomming, out outgoing);
@@ -245,7 +245,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         for (int pumpIndex = 0; pumpIndex < pumps.Count; ++pumpIndex)
                         {
                             int pumpID = pumps[pumpIndex];
-                            double pumpFlow = FLDResultDataConnection.OutputReader(scenarioID).NodeResults.GetDoublePumpResult(index, pumpID, PumpResultFields.PumpDischarge);
+                            double pumpFlow = FLDResultDataConnection.OutputReader(scenarioID).NodeResults.GetDoublePumpResult(index, pumpID, PumpResultFields.Flow);
                             //Pond flows are handled differently
                             //Pumps can be inflow or outflow from the pond
                             totalOutflowForNode += Math.Abs(pumpFlow);
@@ -274,7 +274,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
         private HmIDCollection GetCatchmentIDsForElementID(int outflowNodeID)
         {
-            IDomainElementManager manager = ResultDataConnection.DomainDataSet.DomainElementManager(DomainElementType.CatchmentElementManager);
+            IDomainElementManager manager = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 
             // Catchments are matched by their hydrologic outflow node, so every catchment draining
             // to the node is returned.
@@ -326,8 +326,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         return LocalInflowResult.Solve(elementID, scenarioID, ResultDataConnection.TimeStepsInSeconds(scenarioID)[timeStep]);
                     }
                     return 0;
-                case DomainElementType.HeadwallNode:
-                    IDomainElementManager manager = ResultDataConnection.DomainDataSet.DomainElementManager(DomainElementType.HeadwallNode);
+                case DomainElementType.Headwall:
+                    IDomainElementManager manager = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
                     IField field = manager.ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
                     int boundary = (int)field.GetValue(elementID);
                     // Headwall inflow starts with the runoff of every catchment that drains to it.
@@ -359,7 +359,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     // runoff.
                     return GetTotalInflowToNode(elementID, scenarioID, timeStep);
                 default:
-                    return reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NodeResultFields.Inflow);
+                    return reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NodeResultFields.TotalFlowToNode);
             }
         }
 
@@ -383,9 +383,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     // results.
                     return new double[ResultDataConnection.TimeStepsInSeconds(scenarioID).Length];
                 default:
-                    return reader.NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.Inflow);
-                case DomainElementType.HeadwallNode:
-                    IDomainElementManager manager = ResultDataConnection.DomainDataSet.DomainElementManager(DomainElementType.HeadwallNode);
+                    return reader.NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.TotalFlowToNode);
+                case DomainElementType.Headwall:
+                    IDomainElementManager manager = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
                     IField field = manager.ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
                     int boundary = (int)field.GetValue(elementID);
                     HmIDCollection id = GetCatchmentIDsForElementID(elementID);
@@ -457,18 +457,18 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
                 switch (linkType)
                 {
-                    case DomainElementType.ConduitLink:
-                    case DomainElementType.RectangularChannelLink:
-                    case DomainElementType.PumpLink:
+                    case DomainElementType.ConduitElementManager:
+                    case DomainElementType.ChannelElementManager:
+                    case DomainElementType.PumpElementManager:
                         // Links with no engine results are skipped and add nothing.
                         if (!reader.IsLinkValid(linkID)) continue;
-                        inflow += reader.LinkResults.GetDoubleLinkResult(timeStep, linkID, SectionResultFields.Flow, SectionPositions.Last);
+                        inflow += reader.LinkResults.GetDoubleLinkResult(timeStep, linkID, SectionResultFields.Flow, SectionPositions.EndSection);
                         break;
                     case DomainElementType.GutterLinkElementManager:
                         if (!reader.IsLinkValid(linkID)) continue;
                         // Gutter flow is added as a magnitude whichever way the gutter is listed,
                         // so it is never subtracted.
-                        inflow += Math.Abs(reader.LinkResults.GetDoubleGutterResult(timeStep, linkID, GutterResultFields.D));
+                        inflow += Math.Abs(reader.LinkResults.GetDoubleGutterResult(timeStep, linkID, GutterResultFields.Depth));
                         break;
                     default:
                         inflow += 0.0;
@@ -484,15 +484,15 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
                 switch (linkType)
                 {
-                    case DomainElementType.ConduitLink:
-                    case DomainElementType.RectangularChannelLink:
-                    case DomainElementType.PumpLink:
+                    case DomainElementType.ConduitElementManager:
+                    case DomainElementType.ChannelElementManager:
+                    case DomainElementType.PumpElementManager:
                         if (!reader.IsLinkValid(linkID)) continue;
-                        inflow -= reader.LinkResults.GetDoubleLinkResult(timeStep, linkID, SectionResultFields.Flow, SectionPositions.Last);
+                        inflow -= reader.LinkResults.GetDoubleLinkResult(timeStep, linkID, SectionResultFields.Flow, SectionPositions.EndSection);
                         break;
                     case DomainElementType.GutterLinkElementManager:
                         if (!reader.IsLinkValid(linkID)) continue;
-                        inflow += Math.Abs(reader.LinkResults.GetDoubleGutterResult(timeStep, linkID, GutterResultFields.D));
+                        inflow += Math.Abs(reader.LinkResults.GetDoubleGutterResult(timeStep, linkID, GutterResultFields.Depth));
                         break;
                     default:
                         inflow += 0.0;
@@ -577,15 +577,15 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
                 switch (linkType)
                 {
-                    case DomainElementType.ConduitLink:
-                    case DomainElementType.RectangularChannelLink:
-                    case DomainElementType.PumpLink:
+                    case DomainElementType.ConduitElementManager:
+                    case DomainElementType.ChannelElementManager:
+                    case DomainElementType.PumpElementManager:
                         if (!reader.IsLinkValid(linkID)) continue;
-                        incomingLinksInfo.Add(reader.LinkResults.GetDoubleLinkResultOverTime(linkID, SectionResultFields.Flow, SectionPositions.Last));
+                        incomingLinksInfo.Add(reader.LinkResults.GetDoubleLinkResultOverTime(linkID, SectionResultFields.Flow, SectionPositions.EndSection));
                          break;
                     case DomainElementType.GutterLinkElementManager:
                         if (!reader.IsLinkValid(linkID)) continue;
-                        incomingLinksInfo.Add(reader.LinkResults.GetDoubleGutterResultOverTime(linkID, GutterResultFields.D));
+                        incomingLinksInfo.Add(reader.LinkResults.GetDoubleGutterResultOverTime(linkID, GutterResultFields.Depth));
                         break;
                     default:
                         break;
@@ -600,15 +600,15 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
                 switch (linkType)
                 {
-                    case DomainElementType.ConduitLink:
-                    case DomainElementType.RectangularChannelLink:
-                    case DomainElementType.PumpLink:
+                    case DomainElementType.ConduitElementManager:
+                    case DomainElementType.ChannelElementManager:
+                    case DomainElementType.PumpElementManager:
                         if (!reader.IsLinkValid(linkID)) continue;
-                        outgoingLinksInfo.Add(reader.LinkResults.GetDoubleLinkResultOverTime(linkID, SectionResultFields.Flow, SectionPositions.Last));
+                        outgoingLinksInfo.Add(reader.LinkResults.GetDoubleLinkResultOverTime(linkID, SectionResultFields.Flow, SectionPositions.EndSection));
                         break;
                     case DomainElementType.GutterLinkElementManager:
                         if (!reader.IsLinkValid(linkID)) continue;
-                        incomingLinksInfo.Add(reader.LinkResults.GetDoubleGutterResultOverTime(linkID, GutterResultFields.D));
+                        incomingLinksInfo.Add(reader.LinkResults.GetDoubleGutterResultOverTime(linkID, GutterResultFields.Depth));
                         break;
                     default:
                         break;
@@ -699,7 +699,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             HmIDCollection linkTypes = new HmIDCollection();
             for (int i=0; i < linksType.Count; i++)
             {
-                if (linksType[i].DomainElementShapeType() == DomainElementShapeType.Link)
+                if (linksType[i].DomainElementShapeType() == DomainElementShapeType.Polyline)
                 {
                     linkTypes.Add(linksType[i].Id);
                 }
@@ -738,7 +738,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 {
                     // The first collection holds the links that start at this node, so flow toward
                     // their initial node means flow into this node.
-                    if (ResultDataConnection.GetLandaVioion(incomingLinkID, scenarioID, timeStep) == LandaVioion.ToInitialNode)
+                    if (FLDResultDataConnection.GetLandaVioion(incomingLinkID, scenarioID, timeStep) == LandaVioion.Negative)
                     {
                         validatedLinks.Add(incomingLinkID);
                     }
@@ -755,7 +755,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     int outgoingLinkID = outgoingLinks[i];
                     // For links ending at this node, direction value -1 is what marks flow into
                     // the node here. It is compared as a raw int rather than a named direction.
-                    if ((int)ResultDataConnection.GetLandaVioion(outgoingLinkID, scenarioID, timeStep) == -1)
+                    if ((int)FLDResultDataConnection.GetLandaVioion(outgoingLinkID, scenarioID, timeStep) == -1)
                     {
                         validatedLinks.Add(outgoingLinkID);
                     }
@@ -773,7 +773,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             if (validatedLinks.Count == 0)
             {
                 DWOutputReader reader = FLDResultDataConnection.OutputReader(scenarioID);
-                return reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NodeResultFields.Inflow);
+                return reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NodeResultFields.TotalFlowToNode);
             }
               
 

@@ -39,7 +39,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             if ((reader.IsOpen() && reader.IsNodeValid(elementID) && reader.ElementIDIndexMap.NodeIdNodeIndexMap.Contains(elementID)) ||
                 (domainElementTypeID == DomainElementType.OutfallWithInflow || domainElementTypeID == DomainElementType.InflowNodeWithInflow)
                 || isCatchmentInFLD
-                || (int)domainElementTypeID == DomainElementTypeVSpecific.ElementTypeID_HeadwallNodeDerived)
+                || (int)domainElementTypeID == (int)DomainElementType.Headwall)
             {
                 if (fieldTypeName == "FlowOutResults_TotalFlowOut")
                 {
@@ -81,7 +81,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 ((reader.IsNodeValid(elementID) && reader.ElementIDIndexMap.NodeIdNodeIndexMap.Contains(elementID))
                      || domainElementTypeID == DomainElementType.OutfallWithInflow
                      || domainElementTypeID == DomainElementType.InflowNodeWithInflow
-                     || (int)domainElementTypeID == DomainElementTypeVSpecific.ElementTypeID_HeadwallNodeDerived
+                     || (int)domainElementTypeID == (int)DomainElementType.Headwall
                      || domainElementTypeID == DomainElementType.CatchmentElementManager
                      ))
             {
@@ -230,7 +230,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         for (int i = 0; i < downstreamLinks.Count; i++)
                         {
                             var linkId = downstreamLinks[i];
-                            if (ResultDataConnection.DomainDataSet.DomainElementTypeID(linkId) != (int)DomainElementType.Gutter)
+                            if (ResultDataConnection.DomainDataSet.DomainElementTypeID(linkId) != (int)DomainElementType.GutterLinkElementManager)
                             {
                                 // Discharge at a link's start section is signed: positive means
                                 // flow leaving this node downstream. Only that part counts as
@@ -258,7 +258,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         for (int i = 0; i < upstreamLinks.Count; i++)
                         {
                             var linkId = upstreamLinks[i];
-                            if (ResultDataConnection.DomainDataSet.DomainElementTypeID(linkId) != (int)DomainElementType.Gutter)
+                            if (ResultDataConnection.DomainDataSet.DomainElementTypeID(linkId) != (int)DomainElementType.GutterLinkElementManager)
                             {
                                 // Indexing assumes every non-gutter link in the topology is among
                                 // the weirs, channels and pumps gathered into dse; any other link
@@ -287,7 +287,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                             {
                                 var linkId = pumps[i];
                                 double dischargeThroughLink = FLDResultDataConnection.OutputReader(scenarioID).NodeResults.GetDoublePumpResult(timeSteps, linkId,
-                                            PumpResultFields.Discharge);
+                                            PumpResultFields.Flow);
                                 // Pump discharge is added as a magnitude, so a pump running in
                                 // either direction increases the pond's outflow.
                                 Q += Math.Abs(dischargeThroughLink);
@@ -341,13 +341,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     case DomainElementType.ChannelElementManager:
                     case DomainElementType.PumpElementManager:
                         if (reader.IsLinkValid(linkID))
-                            totalOutflow += reader.LinkResults.GetDoubleLinkResult(timeStep, linkID, SectionResultFields.Discharge, SectionPositions.DownstreamEnd);
+                            totalOutflow += reader.LinkResults.GetDoubleLinkResult(timeStep, linkID, SectionResultFields.Flow, SectionPositions.EndSection);
                         break;
                     // Gutter flow counts as a magnitude in both loops, so a gutter always adds
                     // whatever its direction and its position on the node.
-                    case DomainElementType.Gutter:
+                    case DomainElementType.GutterLinkElementManager:
                         if (reader.IsLinkValid(linkID))
-                            totalOutflow += Math.Abs(reader.LinkResults.GetDoubleGutterResult(timeStep, linkID, GutterResultFields.GutterFlow));
+                            totalOutflow += Math.Abs(reader.LinkResults.GetDoubleGutterResult(timeStep, linkID, GutterResultFields.Flow));
                         break;
                     default:
                         //there are no results for this link type: don't add anything
@@ -366,11 +366,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     case DomainElementType.ChannelElementManager:
                     case DomainElementType.PumpElementManager:
                         if (reader.IsLinkValid(linkID))
-                            totalOutflow -= reader.LinkResults.GetDoubleLinkResult(timeStep, linkID, SectionResultFields.Discharge, SectionPositions.DownstreamEnd);
+                            totalOutflow -= reader.LinkResults.GetDoubleLinkResult(timeStep, linkID, SectionResultFields.Flow, SectionPositions.EndSection);
                         break;
-                    case DomainElementType.Gutter:
+                    case DomainElementType.GutterLinkElementManager:
                         if (reader.IsLinkValid(linkID))
-                            totalOutflow += Math.Abs(reader.LinkResults.GetDoubleGutterResult(timeStep, linkID, GutterResultFields.GutterFlow));
+                            totalOutflow += Math.Abs(reader.LinkResults.GetDoubleGutterResult(timeStep, linkID, GutterResultFields.Flow));
                         break;
                     default:
                         //there are no results for this link type: don't add anything
@@ -420,7 +420,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             var boundaryElementID = 0;
             var et = ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
             if (et == (int)DomainElementType.OutfallWithInflow ||
-                et == DomainElementTypeVSpecific.ElementTypeID_HeadwallNodeDerived)
+                et == (int)DomainElementType.Headwall)
             {
                 var dem = ResultDataConnection.DomainDataSet.DomainElementManager(et);
                 var bctf = dem.DomainElementField("BoundaryConditionType", "BoundaryCondition");
@@ -466,11 +466,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     case DomainElementType.ChannelElementManager:
                     case DomainElementType.PumpElementManager:
                         if (reader.IsLinkValid(linkID))
-                            summedFlow.Add(reader.LinkResults.GetDoubleLinkResultOverTime(linkID, SectionResultFields.Discharge, SectionPositions.DownstreamEnd));
+                            summedFlow.Add(reader.LinkResults.GetDoubleLinkResultOverTime(linkID, SectionResultFields.Flow, SectionPositions.EndSection));
                         break;
-                    case DomainElementType.Gutter:
+                    case DomainElementType.GutterLinkElementManager:
                         if (reader.IsLinkValid(linkID))
-                            summedFlow.Add(reader.LinkResults.GetDoubleGutterResultOverTime(linkID, GutterResultFields.GutterFlow));
+                            summedFlow.Add(reader.LinkResults.GetDoubleGutterResultOverTime(linkID, GutterResultFields.Flow));
                         break;
                 }
             }
@@ -485,11 +485,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     case DomainElementType.ChannelElementManager:
                     case DomainElementType.PumpElementManager:
                         if (reader.IsLinkValid(linkID))
-                            netFlows.Add(reader.LinkResults.GetDoubleLinkResultOverTime(linkID, SectionResultFields.Discharge, SectionPositions.DownstreamEnd));
+                            netFlows.Add(reader.LinkResults.GetDoubleLinkResultOverTime(linkID, SectionResultFields.Flow, SectionPositions.EndSection));
                         break;
-                    case DomainElementType.Gutter:
+                    case DomainElementType.GutterLinkElementManager:
                         if (reader.IsLinkValid(linkID))
-                            summedFlow.Add(reader.LinkResults.GetDoubleGutterResultOverTime(linkID, GutterResultFields.GutterFlow));
+                            summedFlow.Add(reader.LinkResults.GetDoubleGutterResultOverTime(linkID, GutterResultFields.Flow));
                         break;
                 }
             }
@@ -553,7 +553,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             var ret = new HmIDCollection();
             for (int i = 0; i < dts.Count; i++)
             {
-                if (dts[i].DomainElementShapeType() == DomainElementShapeType.Line)
+                if (dts[i].DomainElementShapeType() == DomainElementShapeType.Polyline)
                     ret.Add(((IElementType)dts[i]).Id);
             }
             return ret;
@@ -594,8 +594,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     return GetTotalOutflowFromNode(elementID, scenarioID, timeStepIndex);
                 case DomainElementType.CatchmentElementManager:
                     return CatchmentOutflowResult.GetValue(elementID, scenarioID, timeStepIndex, FLDResultDataConnection.DMWHydrographOutputReader(scenarioID));
-                case (DomainElementType)DomainElementTypeVSpecific.ElementTypeID_HeadwallNodeDerived:
-                    var demh = ResultDataConnection.DomainDataSet.DomainElementManager(DomainElementTypeVSpecific.ElementTypeID_HeadwallNodeDerived);
+                case DomainElementType.Headwall:
+                    var demh = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
                     var hwbtf = demh.ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
                     var hwBoundaryType = (int)hwbtf.GetValue(elementID);
                     if (hwBoundaryType == (int)HeadwallBoundaryType.HydrographNode)
@@ -673,8 +673,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 int linkID = upTopologyIDs[i];
                 try
                 {
-                    var direction = ResultDataConnection.GetLandaVioion(linkID, scenarioID, timeStep);
-                    if (direction == LandaVioion.Downstream)
+                    var direction = FLDResultDataConnection.GetLandaVioion(linkID, scenarioID, timeStep);
+                    if (direction == LandaVioion.Positive)
                     {
                         outflowLinks.Add(linkID);
                     }
@@ -692,7 +692,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                             }
                             var field2 = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)DomainElementType.SIMULATIONNODE, (int)DomainElementType.PumpElementManager);
                             int nodeEnd = (int)field2.GetValue(linkID);
-                            if (ResultDataConnection.DomainDataSet.DomainElementTypeID(nodeEnd) == DomainElementTypeVSpecific.ElementTypeID_Pond)
+                            if (ResultDataConnection.DomainDataSet.DomainElementTypeID(nodeEnd) == (int)DomainElementType.PondElementManager)
                             {
                                 var rrb = ResultDataConnection.ResultRecordDataBroker("PumpResults");
                                 totalOutflow += (double)rrb.GetValue(nodeEnd, scenarioID, "PumpResults_PumpDischarge", timeStep);
@@ -704,7 +704,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                             // that field also holding weir ids.
                             var field2 = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)DomainElementType.SIMULATIONNODE, (int)DomainElementType.PumpElementManager);
                             int nodeEnd = (int)field2.GetValue(linkID);
-                            if (ResultDataConnection.DomainDataSet.DomainElementTypeID(nodeEnd) == DomainElementTypeVSpecific.ElementTypeID_Pond)
+                            if (ResultDataConnection.DomainDataSet.DomainElementTypeID(nodeEnd) == (int)DomainElementType.PondElementManager)
                             {
                                 var rrb = ResultDataConnection.ResultRecordDataBroker("PumpResults");
                                 totalOutflow += (double)rrb.GetValue(nodeEnd, scenarioID, "PumpResults_PumpDischarge", timeStep);
@@ -722,8 +722,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 try
                 {
                     int linkID = downTopologyIDs[i];
-                    var direction = ResultDataConnection.GetLandaVioion(linkID, scenarioID, timeStep);
-                    if (direction == LandaVioion.Upstream) outflowLinks.Add(linkID);
+                    var direction = FLDResultDataConnection.GetLandaVioion(linkID, scenarioID, timeStep);
+                    if (direction == LandaVioion.Negative) outflowLinks.Add(linkID);
                 } //pump on end catches invalidArgument
                 catch
                 {
@@ -734,7 +734,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             for (int i = 0; i < outflowLinks.Count; i++)
             {
                 int linkID = outflowLinks[i];
-                if (ResultDataConnection.DomainDataSet.DomainElementTypeID(linkID) != (int)DomainElementType.Gutter)
+                if (ResultDataConnection.DomainDataSet.DomainElementTypeID(linkID) != (int)DomainElementType.GutterLinkElementManager)
                 {
                     // Start-section discharge is added as a magnitude since direction was already
                     // settled above; gutters have no sectional results and are left out.
@@ -768,8 +768,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 try
                 {
                     int linkID = upTopologyIDs[i];
-                    var direction = ResultDataConnection.GetLandaVioion(linkID, scenarioID, timeStep);
-                    if (direction == LandaVioion.Upstream)
+                    var direction = FLDResultDataConnection.GetLandaVioion(linkID, scenarioID, timeStep);
+                    if (direction == LandaVioion.Negative)
                         inflowLinks.Add(linkID);
                 } //pump on end catches invalidArgument
                 catch
@@ -782,8 +782,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 try
                 {
                     int linkID = downTopologyIDs[i];
-                    var direction = ResultDataConnection.GetLandaVioion(linkID, scenarioID, timeStep);
-                    if (direction == LandaVioion.Downstream)
+                    var direction = FLDResultDataConnection.GetLandaVioion(linkID, scenarioID, timeStep);
+                    if (direction == LandaVioion.Positive)
                         inflowLinks.Add(linkID);
                 } //pump on end catches invalidArgument
                 catch
@@ -796,7 +796,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             for (int i = 0; i < inflowLinks.Count; i++)
             {
                 int linkID = inflowLinks[i];
-                if (ResultDataConnection.DomainDataSet.DomainElementTypeID(linkID) != (int)DomainElementType.Gutter)
+                if (ResultDataConnection.DomainDataSet.DomainElementTypeID(linkID) != (int)DomainElementType.GutterLinkElementManager)
                 {
                     totalInflow += Math.Abs((double)rrb.GetValue(linkID, scenarioID, "SectionalLinkResults_StartSection_Discharge", timeStep));
                 }
@@ -865,8 +865,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         outflows = outflows_tmp;
                     }
                     break;
-                case (DomainElementType)DomainElementTypeVSpecific.ElementTypeID_HeadwallNodeDerived:
-                    var demh = ResultDataConnection.DomainDataSet.DomainElementManager(DomainElementTypeVSpecific.ElementTypeID_HeadwallNodeDerived);
+                case DomainElementType.Headwall:
+                    var demh = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
                     var hwbtf = demh.ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
                     var hwBoundaryType = (int)hwbtf.GetValue(elementID);
                     if (hwBoundaryType == (int)HeadwallBoundaryType.HydrographNode)
@@ -961,7 +961,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             var filters = new FilterContextCollection();
             // Catchments are chosen by their hydrologic outflow node, so every catchment draining
             // to this node adds its runoff.
-            filters.Add(onf, ComparisonOperator.Equal, outflowNodeID);
+            filters.Add(onf, ComparisonOperator.EqualTo, outflowNodeID);
             HmIDCollection filteredids = null;
             HmIDCollection catids = null;
             catids = (HmIDCollection)((ISelectableManager)dem).SelectElementIDs(new SortContextCollection(), filters);

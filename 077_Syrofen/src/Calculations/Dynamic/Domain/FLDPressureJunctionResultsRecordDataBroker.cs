@@ -1,5 +1,6 @@
 using System;
 using Syrofen.Calculations.Dynamic.OutputReader;
+using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 
 namespace Syrofen.Calculations.Dynamic.Domain
@@ -69,7 +70,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             // The head series is indexed by time step in step with the array from
             // EmptyDoubleArray.
             double[] heads = reader.NodeResults.GetDoubleNodeResultOverTime(elementID, (int)SectionResultFields.Head);
-            Syrofen.Domain.IScenario scen = FLDResultDataConnection.DomainDataSet.ScenarioManager[scenarioID];
+            Syrofen.Domain.IScenario scen = (Syrofen.Domain.IScenario)FLDResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
             InitializeFields(scen);
             double elev = GetElevation( elementID );
             double head = 0;
@@ -90,7 +91,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             double[] elevs = null;
             elevs = reader.NodeResults.GetDoubleNodeResultOverTime(elementID, (int)SectionResultFields.Head);
 
-            Syrofen.Domain.IScenario scen = FLDResultDataConnection.DomainDataSet.ScenarioManager[scenarioID];
+            Syrofen.Domain.IScenario scen = (Syrofen.Domain.IScenario)FLDResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
             InitializeFields(scen);
             double elev = GetElevation( elementID );
             for (int j = 0; j < elevs.Length; j++)
@@ -104,7 +105,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
         private double GetPressureHead(int elementID, int scenarioID, int timeIndex, DWOutputReader reader)
         {
-            Syrofen.Domain.IScenario scen = FLDResultDataConnection.DomainDataSet.ScenarioManager[scenarioID];
+            Syrofen.Domain.IScenario scen = (Syrofen.Domain.IScenario)FLDResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
             InitializeFields(scen);
 
             double elev = GetElevation(elementID);
@@ -120,10 +121,10 @@ namespace Syrofen.Calculations.Dynamic.Domain
         /// </summary>
         private double GetElevation(int elementID)
         {
-            if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DynamicDomainElementTypes.AirValve)
-                return m_AirValveElevationField.GetDoubleValue(elementID);
+            if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.AirValveElementManager)
+                return ((IUnitizedField)m_AirValveElevationField).GetDoubleValue(elementID);
             else
-                return m_NodeElevationField.GetDoubleValue(elementID);
+                return ((IUnitizedField)m_NodeElevationField).GetDoubleValue(elementID);
         }
 
         private double GetPressure(int elementID, int scenarioID, int timeIndex,
@@ -150,16 +151,16 @@ namespace Syrofen.Calculations.Dynamic.Domain
         private void InitializeFields( Syrofen.Domain.IScenario scen )
         {
             //The physical alt of scenario1 and scenario2 maybe different
-            int altID = scen.AlternativeID(DynamicDomainHelper.PHYSICAL_SECTION_ID);
+            int altID = scen.AlternativeID((int)AlternativeType.PhysicalAlternative);
             if ( altID != m_intPhysAltID )
             {
                 m_intPhysAltID = altID;
 
-                m_NodeElevationField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_PressureJunctionElevation", 
-                    DynamicDomainHelper.PHYSICAL_SECTION_ID, (int)DynamicDomainElementTypes.Junction, m_intPhysAltID);
+                m_NodeElevationField = (IAlternativeField)FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_PressureJunctionElevation", 
+                    (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressureJunctionElementManager, m_intPhysAltID);
 
-                m_AirValveElevationField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_AirValveElevation",
-    DynamicDomainHelper.PHYSICAL_SECTION_ID, (int)DynamicDomainElementTypes.AirValve, m_intPhysAltID);
+                m_AirValveElevationField = (IAlternativeField)FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_AirValveElevation",
+    (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.AirValveElementManager, m_intPhysAltID);
             }
         }
         #endregion

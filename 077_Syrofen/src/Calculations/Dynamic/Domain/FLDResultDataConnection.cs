@@ -78,7 +78,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     gutterStartNodeIDField = DomainDataSet.FieldManager.DomainElementField(
                         "HMITopologyStartNodeID",
                         DomainDataSet.DomainDataSetType().AlternativeType("HMIDataSetTopology").Id,
-                        (int)DomainElementType.STransLink);
+                        (int)DomainElementType.GutterLinkElementManager);
                 }
                 return gutterStartNodeIDField;
             }
@@ -164,7 +164,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     return LandaVioion.Positive;
             }
 
-            return LandaVioion.Zero;
+            return LandaVioion.NoFlow;
         }
 
 		IDictionary networkParsers;
@@ -295,7 +295,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             var outputIncrementField = (IUnitizedField)DomainDataSet.ScenarioManager.CalculationOptionsManager(DynamicDomainHelper.GetCalcOptionEngineName(DomainDataSet)).CalculationOptionsField("CivilStormDynamicEngine_OutputIncrement");
             // The working unit is set to seconds before reading, so the value is in the same unit
             // as the time-step path above.
-            outputIncrementField.WorkingUnitIndex =  Syrofen.Support.Units.UnitConversionManager.UnitIndex.Time_s;
+            outputIncrementField.WorkingUnitIndex =  Syrofen.Support.Units.UnitConversionManager.UnitIndex.Seconds;
             return outputIncrementField.GetDoubleValue(calcOptionsID);
         }
 
@@ -639,7 +639,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         startNodeID = (int)ChannelStartNodeIDField.GetValue(elementID);
                         break;
 
-                    case DomainElementType.STransLink:
+                    case DomainElementType.GutterLinkElementManager:
                         startNodeID = (int)GutterStartNodeIDField.GetValue(elementID);
                         break;
 
@@ -649,16 +649,16 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 // A pond start node is replaced by its upstream pond ID. A boundary condition of
                 // pond-WSE type is replaced by the element it refers to. Every other start node is
                 // used as read.
-                if (DomainDataSet.DomainElementTypeID(startNodeID) == (int)DomainElementType.StormwaterPond)
+                if (DomainDataSet.DomainElementTypeID(startNodeID) == (int)DomainElementType.PondElementManager)
                 {
-                    IField pond = DomainDataSet.DomainElementManager((int)DomainElementType.StormwaterPond).DomainElementField("Physical_UpstreamPondID", "Physical");
+                    IField pond = DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager).DomainElementField("Physical_UpstreamPondID", "Physical");
                     startNodeID = (int)pond.GetValue(startNodeID);
                 }
                 else if (DomainDataSet.DomainElementTypeID(startNodeID) == (int)DomainElementType.BoundaryCondition)
                 {
                     IField boundaryCondition = DomainDataSet.DomainElementManager((int)DomainElementType.BoundaryCondition).DomainElementField("BoundaryConditionType", "BoundaryCondition");
                     BoundaryConditionTypeEnum boundaryType = (BoundaryConditionTypeEnum)boundaryCondition.GetValue(startNodeID);
-                    if (boundaryType == BoundaryConditionTypeEnum.PondWSE)
+                    if (boundaryType == BoundaryConditionTypeEnum.BoundaryElementType)
                     {
                         IField pond = DomainDataSet.DomainElementManager((int)DomainElementType.BoundaryCondition).DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition");
                         startNodeID = (int)pond.GetValue(startNodeID);
@@ -1000,7 +1000,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
             for (var sectionIndex = firstSectionIndex; sectionIndex <= lastSectionIndex; sectionIndex++)
             {
-                bitMask |= reader.DynamicResults.GetInt32SectionResult(timeStepIndex, sectionIndex, SectionResultFields.BitMask);
+                bitMask |= reader.DynamicResults.GetInt32SectionResult(timeStepIndex, sectionIndex, SectionResultFields.DynamicStatus);
             }
             return bitMask;
 
@@ -1016,11 +1016,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
             var reader = OutputReader(scenarioID);
             if (reader.IsOpen())
             {
-                if (DomainDataSet.DomainElementTypeID(elementID) == (int) DomainElementType.STransLink)
+                if (DomainDataSet.DomainElementTypeID(elementID) == (int) DomainElementType.GutterLinkElementManager)
                 {
                     var gutterIndex = (int) reader.ElementIDIndexMap.GutterIdGutterIndexMap[elementID];
                     // Surcharged and Flooded are not checked for gutters.
-                    return GetUserNotifications(reader1 => reader.DynamicResults.GetInt32GutterResult(timeStepIndex, gutterIndex, GutterResultFields.SectionBit), scenarioID, timeStepIndex, elementID, "", ElementStatus.IsDry, ElementStatus.IsNotConverging, ElementStatus.IsPossibleHydraulicJump, ElementStatus.IsSuperCritical);
+                    return GetUserNotifications(reader1 => reader.DynamicResults.GetInt32GutterResult(timeStepIndex, gutterIndex, GutterResultFields.DynamicStatus), scenarioID, timeStepIndex, elementID, "", ElementStatus.IsDry, ElementStatus.IsNotConverging, ElementStatus.IsPossibleHydraulicJump, ElementStatus.IsSuperCritical);
                 }
 
                 if (reader.IsLinkValid(elementID))
@@ -1034,7 +1034,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 if (sectionIndex.HasValue)
                 {
                         
-                    return GetUserNotifications(reader1 => reader.DynamicResults.GetInt32SectionResult(timeStepIndex, sectionIndex.Value, SectionResultFields.BitMask), scenarioID, timeStepIndex, elementID, "", ElementStatus.IsDry, ElementStatus.IsFlooded, ElementStatus.IsNotConverging);
+                    return GetUserNotifications(reader1 => reader.DynamicResults.GetInt32SectionResult(timeStepIndex, sectionIndex.Value, SectionResultFields.DynamicStatus), scenarioID, timeStepIndex, elementID, "", ElementStatus.IsDry, ElementStatus.IsFlooded, ElementStatus.IsNotConverging);
                     
                 }
             }
@@ -1147,7 +1147,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             {
                 IDomainElementType domainElementType = adataset.DomainDataSetType().DomainElementType(domainElementTypes[i]);
 
-                if (domainElementType.Id != (int)DomainElementType.SewerManhole)
+                if (domainElementType.Id != (int)DomainElementType.ManholeElementManager)
                 {
                     IDomainElementManager elementManager = adataset.DomainElementManager(domainElementType.Id);
 
@@ -1173,7 +1173,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
             FilterContextCollection filterContexts = new FilterContextCollection();
 
-            FilterContext fcActive = new FilterContext(activeField, ComparisonOperator.Equal, true);
+            FilterContext fcActive = new FilterContext(activeField, ComparisonOperator.EqualTo, true);
 
             filterContexts.Add(fcActive);
 

@@ -36,7 +36,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					case "PumpResults_DownstreamHead":
 						if (hasDirectPumpResults)
 						{
-							return GetPumpResult(reader, elementID, scenarioID, timeStep, PumpResultFields.DownstreamHead);
+							return GetPumpResult(reader, elementID, scenarioID, timeStep, PumpResultFields.RENDATIADownstream);
 						}
 						// A downstream-head request on older output falls through to the node RENDATIA
 						// read after the switch.
@@ -44,7 +44,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					case "PumpResults_UpstreamHead":
 						if (hasDirectPumpResults)
 						{
-							return GetPumpResult(reader, elementID, scenarioID, timeStep, PumpResultFields.UpstreamHead);
+							return GetPumpResult(reader, elementID, scenarioID, timeStep, PumpResultFields.RENDATIAUpstream);
 						}
 						else
 						{
@@ -54,7 +54,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					case "PumpResults_PumpHead":
 						if (hasDirectPumpResults)
 						{
-							double pumpDischarge = GetPumpResult(reader, elementID, scenarioID, timeStep, PumpResultFields.PumpDischarge);
+							double pumpDischarge = GetPumpResult(reader, elementID, scenarioID, timeStep, PumpResultFields.Flow);
 							// With near-zero flow, 0 is returned and the head fields are not read
 							// at all.
 							if (Math.Abs(pumpDischarge) < SmallFlowInCFS)
@@ -63,28 +63,28 @@ namespace Syrofen.Calculations.Dynamic.Domain
 							}
 							else
 							{
-								double pumpUpstreamHead = GetPumpResult(reader, elementID, scenarioID, timeStep, PumpResultFields.UpstreamHead);
-								double pumpDownstreamHead = GetPumpResult(reader, elementID, scenarioID, timeStep, PumpResultFields.DownstreamHead);
+								double pumpUpstreamHead = GetPumpResult(reader, elementID, scenarioID, timeStep, PumpResultFields.RENDATIAUpstream);
+								double pumpDownstreamHead = GetPumpResult(reader, elementID, scenarioID, timeStep, PumpResultFields.RENDATIADownstream);
 
 								return pumpDownstreamHead - pumpUpstreamHead;
 							}
 						}
 						else
 						{
-							double rendatia = reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.RENDATIA_Height);
+							double rendatia = reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.Elevation);
 							// On older output, flow is taken at the downstream section of the
 							// pump's downstream link.
-							double downstreamFlow = reader.LinkResults.GetDoubleLinkResult(timeStep, GetDownstreamLink(elementID, scenarioID), SectionResultFields.FlowDischarge, SectionPositions.Downstream);
+							double downstreamFlow = reader.LinkResults.GetDoubleLinkResult(timeStep, GetDownstreamLink(elementID, scenarioID), SectionResultFields.Flow, SectionPositions.EndSection);
 							return GetPumpHead(elementID, scenarioID, rendatia, downstreamFlow, timeStep);
 						}
 					case "PumpResults_PumpDischarge":
 						if (hasDirectPumpResults)
 						{
-							return GetPumpResult(reader, elementID, scenarioID, timeStep, PumpResultFields.PumpDischarge);
+							return GetPumpResult(reader, elementID, scenarioID, timeStep, PumpResultFields.Flow);
 						}
 						else
 						{
-							double downstreamQFromTable = reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.FlowDischarge);
+							double downstreamQFromTable = reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.Flow);
 							return downstreamQFromTable;
 						}
 					default:
@@ -92,7 +92,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 				}
 
 				// This is reached only for PumpResults_DownstreamHead without direct pump results.
-				return reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.RENDATIA_Height);
+				return reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.Elevation);
 			}
 			else
 			{
@@ -112,13 +112,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					case "PumpResults_DownstreamHead":
 						if (hasDirectPumpResults)
 						{
-							return GetPumpResultsOverTime(reader, elementID, scenarioID, PumpResultFields.DownstreamHead);
+							return GetPumpResultsOverTime(reader, elementID, scenarioID, PumpResultFields.RENDATIADownstream);
 						}
 						break;
 					case "PumpResults_UpstreamHead":
 						if (hasDirectPumpResults)
 						{
-							return GetPumpResultsOverTime(reader, elementID, scenarioID, PumpResultFields.UpstreamHead);
+							return GetPumpResultsOverTime(reader, elementID, scenarioID, PumpResultFields.RENDATIAUpstream);
 						}
 						else
 						{
@@ -127,9 +127,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					case "PumpResults_PumpHead":
 						if (hasDirectPumpResults)
 						{
-							double[] upstreamHead = GetPumpResultsOverTime(reader, elementID, scenarioID, PumpResultFields.UpstreamHead);
-							double[] downstreamHead = GetPumpResultsOverTime(reader, elementID, scenarioID, PumpResultFields.DownstreamHead);
-							double[] dischargeQ = GetPumpResultsOverTime(reader, elementID, scenarioID, PumpResultFields.PumpDischarge);
+							double[] upstreamHead = GetPumpResultsOverTime(reader, elementID, scenarioID, PumpResultFields.RENDATIAUpstream);
+							double[] downstreamHead = GetPumpResultsOverTime(reader, elementID, scenarioID, PumpResultFields.RENDATIADownstream);
+							double[] dischargeQ = GetPumpResultsOverTime(reader, elementID, scenarioID, PumpResultFields.Flow);
 							// The downstream head array is overwritten in place to become pump
 							// head. Its length drives the loop, so all three arrays are assumed to
 							// have equal length.
@@ -148,7 +148,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 						}
 						else
 						{
-							var hgls = reader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.RENDATIA_Height);
+							var hgls = reader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.Elevation);
 							// Despite the name, this returns pump head for each step, computed as
 							// the pump RENDATIA minus the upstream RENDATIA.
 							return GetDepthsFromHGLs(elementID, scenarioID, hgls);
@@ -157,17 +157,17 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					case "PumpResults_PumpDischarge":
 						if (hasDirectPumpResults)
 						{
-							return GetPumpResultsOverTime(reader, elementID, scenarioID, PumpResultFields.PumpDischarge);
+							return GetPumpResultsOverTime(reader, elementID, scenarioID, PumpResultFields.Flow);
 						}
 						else
 						{
-							return reader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.FlowDischarge);
+							return reader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.Flow);
 						}
 					default:
 						throw new IndexOutOfRangeException();
 				}
 
-				return reader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.RENDATIA_Height);
+				return reader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.Elevation);
 			}
 			else
 			{
@@ -186,7 +186,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			var dwReader = FLDResultDataConnection.OutputReader(scenarioID);
 			for (int index = 0; index < returnDepths.Length; ++index)
 			{
-				returnDepths[index] = GetPumpHead(elementID, scenarioID, hgls[index], dwReader.LinkResults.GetDoubleLinkResult(index, downstrmID, SectionResultFields.FlowDischarge, SectionPositions.Downstream), index, upstreamID);
+				returnDepths[index] = GetPumpHead(elementID, scenarioID, hgls[index], dwReader.LinkResults.GetDoubleLinkResult(index, downstrmID, SectionResultFields.Flow, SectionPositions.EndSection), index, upstreamID);
 			}
 			return returnDepths;
 		}
@@ -281,7 +281,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		{
 			// IS_LINK_ACTIVE_ID is registered once per broker. GetUpstreamElementID reads it
 			// through FieldCache after the alternatives are set.
-			IS_LINK_ACTIVE_ID = base.FieldCache.AddField("HMIActiveTopologyIsActive", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.PipePressure);
+			IS_LINK_ACTIVE_ID = base.FieldCache.AddField("HMIActiveTopologyIsActive", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.PressurePipeElementManager);
 		}
 
 		private int GetNonPumpNode(int pumpID, int linkID)
@@ -328,7 +328,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			int topAltID = scen.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
 			// This is re-fetched on every call, unlike the link fields, which are cached by
 			// alternative and link type.
-			m_DownstreamLinkIDField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyDownstreamLinkID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.PumpElementManager, topAltID);
+			m_DownstreamLinkIDField = (IAlternativeField)FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyDownstreamLinkID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.PumpElementManager, topAltID);
 		}
 
 		void InitializeLinkTopologyFields(int linkID, int linkType, IScenario scen)
@@ -351,8 +351,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			// The non-short-circuit | is harmless here, because both flags are already computed.
 			if (bnotifyLink | bnotifyAlt)
 			{
-				m_StartNodeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, m_CurrentLinkType, m_intTopID);
-				m_StopNodeField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, m_CurrentLinkType, m_intTopID);
+				m_StartNodeField = (IAlternativeField)FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, m_CurrentLinkType, m_intTopID);
+				m_StopNodeField = (IAlternativeField)FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, m_CurrentLinkType, m_intTopID);
 			}
 		}
 

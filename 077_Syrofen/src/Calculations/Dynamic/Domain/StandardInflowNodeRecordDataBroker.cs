@@ -126,7 +126,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
               int linkId = outcomingLinkIds[m];
               // Gutter links are skipped because their ids are not among the pipe, conduit and
               // small culvert ids whose discharges were read into allDischarges.
-              if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(linkId) != (int)DomainElementType.BasicGutter)
+              if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(linkId) != (int)DomainElementType.GutterLinkElementManager)
               {
                 // The discharge at the start section of an outgoing link counts only when
                 // positive, meaning water leaves the node through that link; negative values on
@@ -152,7 +152,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             for (int k = 0; k < incomingLinkIds.Count; k++)
             {
               int linkId = incomingLinkIds[k];
-              if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(linkId) != (int)DomainElementType.BasicGutter)
+              if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(linkId) != (int)DomainElementType.GutterLinkElementManager)
               {
                 double flowVal = (double)allDischarges[linkId];
                 // On incoming links a negative start-section discharge means flow reversed back
@@ -286,7 +286,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
       }
       else 
       {
-        return (double)reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NodeResultFields.InflowNodeResults_TotalInflowResult);
+        return (double)reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NodeResultFields.TotalFlowToNode);
       }
     }
 
@@ -319,7 +319,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
       }
       else 
       {
-        return reader.NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.InflowNodeResults_TotalInflowResult);
+        return reader.NodeResults.GetDoubleNodeResultOverTime(elementID, NodeResultFields.TotalFlowToNode);
       }
     }
 
@@ -348,10 +348,10 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 // Links without results in the output file are skipped and add nothing.
                 continue;
               }
-              totalOutflow += (double)reader.LinkResults.GetDoubleLinkResult(timeStep, id, SectionResultFields.SectionResults_Discharge, SectionPositions.End);
+              totalOutflow += (double)reader.LinkResults.GetDoubleLinkResult(timeStep, id, SectionResultFields.Flow, SectionPositions.EndSection);
             }
             break;
-          case (DomainElementType.BasicGutter):
+          case (DomainElementType.GutterLinkElementManager):
             if (!reader.IsLinkValid(id))
             {
               continue;
@@ -375,10 +375,10 @@ namespace Syrofen.Calculations.Dynamic.Domain
               {
                 continue;
               }
-              totalOutflow -= (double)reader.LinkResults.GetDoubleLinkResult(timeStep, id, SectionResultFields.SectionResults_Discharge, SectionPositions.End);
+              totalOutflow -= (double)reader.LinkResults.GetDoubleLinkResult(timeStep, id, SectionResultFields.Flow, SectionPositions.EndSection);
             }
             break;
-          case (DomainElementType.BasicGutter):
+          case (DomainElementType.GutterLinkElementManager):
             if (!reader.IsLinkValid(id))
             {
               continue;
@@ -466,10 +466,10 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 continue;
               }
               outgoingLinkResults.Add(reader.LinkResults.GetDoubleLinkResultOverTime(
-                id, SectionResultFields.SectionResults_Discharge, SectionPositions.End));
+                id, SectionResultFields.Flow, SectionPositions.EndSection));
             }
             break;
-          case (DomainElementType.BasicGutter):
+          case (DomainElementType.GutterLinkElementManager):
             if (!reader.IsLinkValid(id))
             {
               continue;
@@ -492,10 +492,10 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 continue;
               }
               incomingLinkResults.Add(
-                reader.LinkResults.GetDoubleLinkResultOverTime(id, SectionResultFields.SectionResults_Discharge, SectionPositions.End));
+                reader.LinkResults.GetDoubleLinkResultOverTime(id, SectionResultFields.Flow, SectionPositions.EndSection));
             }
             break;
-          case (DomainElementType.BasicGutter):
+          case (DomainElementType.GutterLinkElementManager):
             if (!reader.IsLinkValid(id))
             {
               continue;
@@ -596,7 +596,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
       HmIDCollection retVal = new HmIDCollection();
       for(int i = 0; i < types.Count; i++)
       {
-        if(types[i].DomainElementShapeType() == DomainElementShapeType.Link)
+        if(types[i].DomainElementShapeType() == DomainElementShapeType.Polyline)
           retVal.Add(types[i].Id);
       }
 
@@ -674,7 +674,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         try
         {
           LandaVioion fd = this.FLDResultDataConnection.GetLandaVioion(outgoingLinkId, scenarioID, timeStep);
-          if (fd == LandaVioion.Downstream)
+          if (fd == LandaVioion.Positive)
           {
             allOutgoingLinks.Add(outgoingLinkId);
           }
@@ -732,7 +732,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
           int incomingLinkId = incomingLinkIDs[i];
           // An incoming link with upstream flow carries water out of this node, so it counts as
           // outflow.
-          if (FLDResultDataConnection.GetLandaVioion(incomingLinkId, scenarioID, timeStep) == LandaVioion.Upstream)
+          if (FLDResultDataConnection.GetLandaVioion(incomingLinkId, scenarioID, timeStep) == LandaVioion.Negative)
           {
             allOutgoingLinks.Add(incomingLinkId);
           }
@@ -747,7 +747,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
       for(int i = 0; i < allOutgoingLinks.Count; i++)
       {
         int id = allOutgoingLinks[i];
-        if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(id) != (int)DomainElementType.BasicGutter)
+        if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(id) != (int)DomainElementType.GutterLinkElementManager)
         {
           // Discharges are added as magnitudes, so the sign convention of each link does not
           // matter.
@@ -785,7 +785,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         try
         {
           // An outgoing link flowing upstream brings water into the node.
-          if (FLDResultDataConnection.GetLandaVioion(outgoingLinkId, scenarioID, timeStep) == LandaVioion.Upstream)
+          if (FLDResultDataConnection.GetLandaVioion(outgoingLinkId, scenarioID, timeStep) == LandaVioion.Negative)
           {
             allIncomingLinks.Add(outgoingLinkId);
           }
@@ -801,7 +801,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         try
         {
           int incomingLinkId = incomingLinkIDs[i];
-          if (FLDResultDataConnection.GetLandaVioion(incomingLinkId, scenarioID, timeStep) == LandaVioion.Downstream)
+          if (FLDResultDataConnection.GetLandaVioion(incomingLinkId, scenarioID, timeStep) == LandaVioion.Positive)
           {
             allIncomingLinks.Add(incomingLinkId);
           }
@@ -816,7 +816,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
       for(int i = 0; i < allIncomingLinks.Count; i++)
       {
         int linkId = allIncomingLinks[i];
-        if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(linkId) != (int)DomainElementType.BasicGutter)
+        if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(linkId) != (int)DomainElementType.GutterLinkElementManager)
         {
           retVal += Math.Abs((double)sectionalBroker.GetValue(linkId, scenarioID, "SectionalLinkResults_StartSection_Discharge", timeStep));
         }

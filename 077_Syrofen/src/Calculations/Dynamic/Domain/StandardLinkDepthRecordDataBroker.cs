@@ -22,10 +22,10 @@ namespace Syrofen.Calculations.Dynamic.Domain
       : base(resultDataConnection, "StandardLinkDepthResults")
     {
       // Field indices are registered once here; GetCrossSectionID reads them through FieldCache.
-      START_NODE_ID_FLD = FieldCache.AddField("HMITopologyStartNodeID", AlternativeType.Master,
-                                              DomainElementType.Link);
-      STOP_NODE_ID_FLD = FieldCache.AddField("HMITopologyStopNodeID", AlternativeType.Master,
-                                             DomainElementType.Link);
+      START_NODE_ID_FLD = FieldCache.AddField("HMITopologyStartNodeID", AlternativeType.HMIDataSetTopologyAlternative,
+                                              DomainElementType.BaseLinkElementManager);
+      STOP_NODE_ID_FLD = FieldCache.AddField("HMITopologyStopNodeID", AlternativeType.HMIDataSetTopologyAlternative,
+                                             DomainElementType.BaseLinkElementManager);
     }
 
     #endregion //Constructors
@@ -238,7 +238,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
       min = double.MaxValue;
 
       // Leaves max and min at their starting extremes and reports false when this branch is taken.
-      if (this.DomainType == (int) DomainElementType.Link)
+      if (this.DomainType == (int) DomainElementType.BaseLinkElementManager)
       {
         return false;
       }
@@ -489,8 +489,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
     private void GetChannelCrossSectionIDs(int elementID, int scenarioID, out int startID, out int stopID)
     {
       IScenario scenario = (IScenario) FLDResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-      int alternativeID = scenario.AlternativeID((int) AlternativeType.Master);
-      FieldCache.SetCurrentAlternativeID(AlternativeType.Master, alternativeID);
+      int alternativeID = scenario.AlternativeID((int) AlternativeType.HMIDataSetTopologyAlternative);
+      FieldCache.SetCurrentAlternativeID(AlternativeType.HMIDataSetTopologyAlternative, alternativeID);
 
       startID = GetCrossSectionID(START_NODE_ID_FLD, elementID);
       stopID = GetCrossSectionID(STOP_NODE_ID_FLD, elementID);
@@ -503,7 +503,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
     {
       int topID = (int)FieldCache[fieldIndex].GetValue(elementID);
       int domainTypeID = FLDResultDataConnection.DomainDataSet.DomainElementTypeID(topID);
-      if (domainTypeID != (int) DomainElementType.XSection)
+      if (domainTypeID != (int) DomainElementType.CrossSectionNodeElementManager)
         topID = 0;
 
       return topID;

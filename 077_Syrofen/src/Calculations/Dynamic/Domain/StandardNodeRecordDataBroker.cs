@@ -48,18 +48,18 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     {
                         return GetDepthAtOutfall(elementID, scenarioID, timeStep, reader);
                     }
-                    // From file version 108 on, ordinary nodes read the node-level Depth field.
+                    // From file version 108 on, ordinary nodes read the node-level NodeRENDATIA field.
                     // Older files, and internal drop manholes in any version, read the section
-                    // NodeDepth field. Both values are treated as a grade here, and the invert is
+                    // Elevation field. Both values are treated as a grade here, and the invert is
                     // subtracted from them.
                     if(reader.Header.Version >= 108)
                     {
                         if(elementTypeID != DomainElementType.InternalDropManhole)
                         {
-                            return GetDepthFromRENDATIA(elementID, scenarioID, reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NetOutputReader.NodeResultFields.Depth));
+                            return GetDepthFromRENDATIA(elementID, scenarioID, reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NetOutputReader.NodeResultFields.NodeRENDATIA));
                         }
 					}
-                    return GetDepthFromRENDATIA(elementID, scenarioID, reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NetOutputReader.SectionResultFields.NodeDepth));
+                    return GetDepthFromRENDATIA(elementID, scenarioID, reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NetOutputReader.SectionResultFields.Elevation));
                 }
                 else
                 {
@@ -98,10 +98,10 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     {
                         if (elementTypeID != DomainElementType.InternalDropManhole)
                         {
-                            return GetDepthsFromHGLs(elementID, scenarioID, reader.NodeResults.GetDoubleNodeResultOverTime(elementID, NetOutputReader.NodeResultFields.Depth));
+                            return GetDepthsFromHGLs(elementID, scenarioID, reader.NodeResults.GetDoubleNodeResultOverTime(elementID, NetOutputReader.NodeResultFields.NodeRENDATIA));
                         }
                     }
-                    return GetDepthsFromHGLs(elementID, scenarioID, reader.NodeResults.GetDoubleNodeResultOverTime(elementID, NetOutputReader.SectionResultFields.NodeDepth));
+                    return GetDepthsFromHGLs(elementID, scenarioID, reader.NodeResults.GetDoubleNodeResultOverTime(elementID, NetOutputReader.SectionResultFields.Elevation));
                 }
                 else
                 {
@@ -172,17 +172,17 @@ namespace Syrofen.Calculations.Dynamic.Domain
             IS_BOLTED_FLD = 
                 base.FieldCache.AddField(
                 "Physical_IsBolted",
-                AlternativeType.BaseConditions,
-                (DomainElementType)DomainElementType.ManholeStructure);
+                AlternativeType.PhysicalAlternative,
+                (DomainElementType)DomainElementType.ManholeElementManager);
             OUTFALL_TYPE_FLD = 
                 base.FieldCache.AddField(
                 "BoundaryConditionType",
-                AlternativeType.ScenarioElements,
+                AlternativeType.BoundaryConditionAlternative,
                 (DomainElementType)DomainElementType.OutfallStructure);
             BOUNDARY_ELEMENT_FLD = 
                 base.FieldCache.AddField(
                 "BoundaryElementType_ElementID",
-                AlternativeType.ScenarioElements,
+                AlternativeType.BoundaryConditionAlternative,
                 (DomainElementType)DomainElementType.OutfallStructure);
         }
 
@@ -231,7 +231,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                        reader.NodeResults.GetDoubleNodeResults(
                        timeStep,
                        ids,
-                       NetOutputReader.NodeResultFields.Depth);
+                       NetOutputReader.NodeResultFields.NodeRENDATIA);
             }
             else
             {
@@ -239,7 +239,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     reader.NodeResults.GetDoubleNodeResults(
                     timeStep,
                     ids,
-                    NetOutputReader.SectionResultFields.NodeDepth);
+                    NetOutputReader.SectionResultFields.Elevation);
             }
             // The arrays are indexed in the same order as ids. Both arrays must be built from this
             // same collection, or the tops and inverts will be applied to the wrong nodes.
@@ -363,7 +363,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                            reader.NodeResults.GetDoubleNodeResults(
                            t,
                            ids,
-                           NetOutputReader.NodeResultFields.Depth);
+                           NetOutputReader.NodeResultFields.NodeRENDATIA);
                 }
                 else
                 {
@@ -371,7 +371,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         reader.NodeResults.GetDoubleNodeResults(
                         t,
                         ids,
-                        NetOutputReader.SectionResultFields.NodeDepth);
+                        NetOutputReader.SectionResultFields.Elevation);
                 }
 
                 // Update the overall min and max as necessary.
@@ -402,7 +402,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 IDomainElementManager doi = ResultDataConnection.DomainDataSet.DomainElementManager((int)elementTypeID);
                 IField outfallType = doi.DomainElementField("BoundaryConditionType", "BoundaryCondition");
                 BoundaryConditionTypeEnum type = (BoundaryConditionTypeEnum)outfallType.GetValue(elementID);
-                if (type == BoundaryConditionTypeEnum.BoundaryElement)
+                if (type == BoundaryConditionTypeEnum.BoundaryElementType)
                 {
                     IField boundaryID = doi.DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition");
                     object id = boundaryID.GetValue(elementID);
@@ -523,17 +523,17 @@ namespace Syrofen.Calculations.Dynamic.Domain
             DomainElementType elementTypeID = (DomainElementType)this.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
             // Every type other than a manhole structure counts as not bolted. The bolted field is
             // registered only for manholes.
-            if (elementTypeID != DomainElementType.ManholeStructure)
+            if (elementTypeID != DomainElementType.ManholeElementManager)
             {
                 // outfalls are never bolted.
                 return false;
             }
             IScenario scenario = (IScenario)this.ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int physicalAlternative = scenario.AlternativeID((int)AlternativeType.BaseConditions);
+            int physicalAlternative = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
             // The field cache is pointed at this scenario's physical alternative before reading.
             // Without this step, the bolted flag would come from whichever alternative was last
             // set.
-            base.FieldCache.SetCurrentAlternativeID(AlternativeType.BaseConditions, physicalAlternative);
+            base.FieldCache.SetCurrentAlternativeID(AlternativeType.PhysicalAlternative, physicalAlternative);
             return (bool)FieldCache[IS_BOLTED_FLD].GetValue(elementID);
         }
 
@@ -564,7 +564,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             NetOutputReader.DWOutputReader outReader)
         {
             IScenario scenario = (IScenario)this.ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int topologyAlternative = scenario.AlternativeID((int)AlternativeType.ScenarioTopology);
+            int topologyAlternative = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
             int activeTopologyAlternative = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
             IField activeTopologyField =
                 this.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
@@ -639,7 +639,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 return GetDepthFromRENDATIA(
                     elementID,
                     scenarioID,
-                    outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NetOutputReader.SectionResultFields.NodeDepth));
+                    outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NetOutputReader.SectionResultFields.Elevation));
             }
         }
 
@@ -649,9 +649,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
             NetOutputReader.DWOutputReader outReader)
         {
             IScenario scenario = (IScenario)this.ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int topologyAlternative = scenario.AlternativeID((int)AlternativeType.ScenarioTopology);
-            int boundaryAlternative = scenario.AlternativeID((int)AlternativeType.ScenarioElements);
-            int invertAlternative = scenario.AlternativeID((int)AlternativeType.BaseConditions);
+            int topologyAlternative = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
+            int boundaryAlternative = scenario.AlternativeID((int)AlternativeType.BoundaryConditionAlternative);
+            int invertAlternative = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
             int activeTopologyAlternative = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
             IField activeTopologyField =
                 this.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
@@ -662,13 +662,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
             IField conditionTypeField =
                 this.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
                 "BoundaryConditionType",
-                (int)AlternativeType.ScenarioElements,
+                (int)AlternativeType.BoundaryConditionAlternative,
                 (int)DomainElementType.OutfallStructure,
                 boundaryAlternative);
             IUnitizedField invertElevation =
                 (IUnitizedField)this.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
                 "Physical_InvertElevation",
-                (int)AlternativeType.BaseConditions,
+                (int)AlternativeType.PhysicalAlternative,
                 (int)DomainElementType.OutfallStructure,
                 invertAlternative);
 
@@ -680,7 +680,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             incoming.AddRange(outgoing);
 
             bool valid = true;
-            BoundaryConditionTypeEnum type = BoundaryConditionTypeEnum.BoundaryElement;
+            BoundaryConditionTypeEnum type = BoundaryConditionTypeEnum.BoundaryElementType;
             type = (BoundaryConditionTypeEnum)conditionTypeField.GetValue(elementID);
             // A water-surface boundary derives the depth from the outfall RENDATIA series minus the
             // outfall invert from the physical alternative. The link scan is skipped.
@@ -770,7 +770,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             {
                 return GetDepthsFromHGLs(elementID,
                     scenarioID,
-                    outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, NetOutputReader.SectionResultFields.NodeDepth));
+                    outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, NetOutputReader.SectionResultFields.Elevation));
             }
         }
 
@@ -780,9 +780,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
             NetOutputReader.DWOutputReader outReader)
         {
             IScenario scenario = (IScenario)this.ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int topologyAlternative = scenario.AlternativeID((int)AlternativeType.ScenarioTopology);
-            int boundaryAlternative = scenario.AlternativeID((int)AlternativeType.ScenarioElements);
-            int invertAlternative = scenario.AlternativeID((int)AlternativeType.BaseConditions);
+            int topologyAlternative = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
+            int boundaryAlternative = scenario.AlternativeID((int)AlternativeType.BoundaryConditionAlternative);
+            int invertAlternative = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
             int activeTopologyAlternative = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
             IField activeTopologyField =
                 this.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
@@ -793,13 +793,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
             IField conditionTypeField =
                 this.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
                 "BoundaryConditionType",
-                (int)AlternativeType.ScenarioElements,
+                (int)AlternativeType.BoundaryConditionAlternative,
                 (int)DomainElementType.OutfallStructure,
                 boundaryAlternative);
             IUnitizedField invertElevation =
                 (IUnitizedField)this.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
                 "Physical_InvertElevation",
-                (int)AlternativeType.BaseConditions,
+                (int)AlternativeType.PhysicalAlternative,
                 (int)DomainElementType.OutfallStructure,
                 invertAlternative);
 
@@ -890,7 +890,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     IField tideTimeField =
                         this.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
                         "TimeElevationCurve",
-                        (int)AlternativeType.ScenarioElements,
+                        (int)AlternativeType.BoundaryConditionAlternative,
                         (int)DomainElementType.OutfallStructure,
                         boundaryAlternative);
                     ICollectionFieldListManager mgr = (ICollectionFieldListManager)tideTimeField.GetValue(elementID);
@@ -921,7 +921,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     }
                     return hydraulicGrade;
                 }
-                return outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, NetOutputReader.SectionResultFields.NodeDepth);
+                return outReader.NodeResults.GetDoubleNodeResultOverTime(elementID, NetOutputReader.SectionResultFields.Elevation);
             }
         }
 
@@ -932,7 +932,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             NetOutputReader.DWOutputReader outReader)
         {
             IScenario scenario = (IScenario)this.ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int topologyAlternative = scenario.AlternativeID((int)AlternativeType.ScenarioTopology);
+            int topologyAlternative = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
             int activeTopologyAlternative = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
             IField activeTopologyField =
                 this.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField(
@@ -999,7 +999,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             }
             else
             {
-                return outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NetOutputReader.SectionResultFields.NodeDepth);
+                return outReader.NodeResults.GetDoubleNodeResult(timeStep, elementID, NetOutputReader.SectionResultFields.Elevation);
             }
         }
 
@@ -1014,7 +1014,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             HmIDCollection linkTypeIDs = new HmIDCollection();
             for (int i = 0; i < dets.Count; i++)
             {
-                if (dets[i].DomainElementShapeType() == DomainElementShapeType.Link)
+                if (dets[i].DomainElementShapeType() == DomainElementShapeType.Polyline)
                 {
                     linkTypeIDs.Add(dets[i].Id);
                 }

@@ -43,8 +43,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
         outputReader.Summary.GetAccumulatedSectionStatus(index);
        // FLOODED is tested as a bit within the status flags, so other flags set at the same time
        // do not affect the result.
-       return (returnValue & (int)SectionResultStatuses.FLOODED) ==
-        (int)SectionResultStatuses.FLOODED;
+       return (returnValue & (int)ElementStatus.IsFlooded) ==
+        (int)ElementStatus.IsFlooded;
       }
 
      case "StorageNodeResults_StorageNodeFloodingDepth":
@@ -69,9 +69,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
        int index = (int)outputReader.ElementIDIndexMap.NodeIdSectionIndexMap[elementID];
        int returnValue =
         outputReader.DynamicResults.TimeStepBroker.SectionInt32ResultAt(
-        timeStep, index, (int)SectionResultFields.STATUS_FLAGS);
-       return (returnValue & (int)SectionResultStatuses.FLOODED) ==
-        (int)SectionResultStatuses.FLOODED;
+        timeStep, index, (int)SectionResultFields.DynamicStatus);
+       return (returnValue & (int)ElementStatus.IsFlooded) ==
+        (int)ElementStatus.IsFlooded;
       }
      default :
        {
@@ -111,13 +111,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
        int index = (int)outputReader.ElementIDIndexMap.NodeIdSectionIndexMap[elementID];
        int[] timeStepValues =
         outputReader.DynamicResults.GetInt32SectionResultOverTime(
-        index, SectionResultFields.STATUS_FLAGS);
+        index, SectionResultFields.DynamicStatus);
 
        bool[] floodeds = new bool[timeStepValues.Length];
        for (int i = 0; i < floodeds.Length; i++)
        {
-        floodeds[i] = (timeStepValues[i] & (int)SectionResultStatuses.FLOODED) ==
-         (int)SectionResultStatuses.FLOODED;
+        floodeds[i] = (timeStepValues[i] & (int)ElementStatus.IsFlooded) ==
+         (int)ElementStatus.IsFlooded;
        }
 
        return floodeds;
@@ -142,7 +142,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
    DWOutputReader reader, int timeStep)
   {
    double maximumWaterSurfaceElevation
-    = reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.RENDATIA);
+    = reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.Elevation);
 
    double topOfBasinElevation = 0;
    topOfBasinElevation = GarvivikLibrary.GetTopOfNode(elementID,
@@ -168,7 +168,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
    double[] maximumWaterSurfaceElevations
     = reader.NodeResults.GetDoubleNodeResultOverTime(
-    elementID, SectionResultFields.RENDATIA);
+    elementID, SectionResultFields.Elevation);
 
    double topOfBasinElevation = 0;
 
@@ -194,7 +194,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
    double[] maximumWaterSurfaceElevations
     = reader.NodeResults.GetDoubleNodeResultOverTime(
-    elementID, SectionResultFields.RENDATIA);
+    elementID, SectionResultFields.Elevation);
 
    double topOfBasinElevation = 0;
    topOfBasinElevation = GarvivikLibrary.GetTopOfNode(elementID,
@@ -216,18 +216,18 @@ namespace Syrofen.Calculations.Dynamic.Domain
    DWOutputReader reader, int timeStep)
   {
    double waterSurfaceElevation
-    = reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.RENDATIA);
+    = reader.NodeResults.GetDoubleNodeResult(timeStep, elementID, SectionResultFields.Elevation);
 
    switch (
     ((GarvivikDomainElementTypes)this.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID)))
    {
-    case GarvivikDomainElementTypes.DetentionBasin :
+    case GarvivikDomainElementTypes.PondElementManager :
      return this.StorageResult.Solve(elementID, scenarioID, waterSurfaceElevation);
-    case GarvivikDomainElementTypes.WetWell :
+    case GarvivikDomainElementTypes.WetWellElementManager :
      return this.WetWellResult.Solve(elementID, scenarioID, waterSurfaceElevation);
-    case GarvivikDomainElementTypes.CatchBasin :
+    case GarvivikDomainElementTypes.CatchBasinElementManager :
      return this.CatchbasinResult.Solve(elementID, scenarioID, waterSurfaceElevation);
-    case GarvivikDomainElementTypes.Manhole :
+    case GarvivikDomainElementTypes.ManholeElementManager :
      return this.ManholeResult.Solve(elementID, scenarioID, waterSurfaceElevation);
     default :
      return (double)0;
@@ -242,27 +242,27 @@ namespace Syrofen.Calculations.Dynamic.Domain
    double[] storages = new double[timeSteps.Length];
 
    double[] waterSurfaceElevations
-    = reader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.RENDATIA);
+    = reader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.Elevation);
    switch ((GarvivikDomainElementTypes)this.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID))
    {
-    case GarvivikDomainElementTypes.DetentionBasin :
+    case GarvivikDomainElementTypes.PondElementManager :
      {
       storages = this.StorageResult.Solve(elementID, scenarioID, waterSurfaceElevations);
       break;
      }
-    case GarvivikDomainElementTypes.WetWell :
+    case GarvivikDomainElementTypes.WetWellElementManager :
      {
 
       storages = this.WetWellResult.Solve(elementID, scenarioID, waterSurfaceElevations);
       break;
      }
-    case GarvivikDomainElementTypes.CatchBasin :
+    case GarvivikDomainElementTypes.CatchBasinElementManager :
      {
 
       storages = this.CatchbasinResult.Solve(elementID, scenarioID, waterSurfaceElevations);
       break;
      }
-    case GarvivikDomainElementTypes.Manhole :
+    case GarvivikDomainElementTypes.ManholeElementManager :
      {
       storages = this.ManholeResult.Solve(elementID, scenarioID, waterSurfaceElevations);
       break;
@@ -330,7 +330,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
     if (m_CatchbasinResult == null)
     {
      m_CatchbasinResult = new Syrofen.Calculations.Support.CalculatedGravityNodeStorageResult(
-      this.ResultDataConnection.DomainDataSet, DomainElementType.CatchBasin);
+      this.ResultDataConnection.DomainDataSet, DomainElementType.CatchBasinElementManager);
     }
 
     return m_CatchbasinResult;
