@@ -110,5 +110,11 @@ namespace Syrofen.Framework.Application
         // An element or an editor's selection was picked (217's logical controls editor listens for them).
         ElementSelected = 426,
         EditorSelectionChanged = 427,
+        // 217's SCADA auto compute windows lock the user interface while they run and unlock it after
+        // (numbered well away from the end, for merges).
+        ExecuteAutoComputeEnabledStateChanged = 21700,
+        ExecuteAutoComputeDisabledStateChanged = 21701,
+        StartProcessingChanges = 21702,
+        EndProcessingChanges = 21703,
     }
 }

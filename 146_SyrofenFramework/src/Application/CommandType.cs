@@ -598,6 +598,8 @@ namespace Syrofen.Framework.Application
         PipeAssetPlanner = 21900,
         // Part 219's analysis menu: the fire flow results table.
         FireFlowResultsTable = 21901,
+        // 217's SCADA auto compute: compute the current scenario with the water distribution engine (EPANET).
+        CalculationWaterDistEnginesEPANET = 21700,
 
     };
 

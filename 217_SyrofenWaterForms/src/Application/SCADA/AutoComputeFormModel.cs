@@ -47,7 +47,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
 			double autoComputeInterval =
 				autoComputeIntervalField.GetDoubleValue( calculationOptionsID );
 			Unit defaultUnit = UnitConversionManager.Current.UnitAt(
-				UnitConversionManager.UnitIndex.Generic_Seconds );
+				UnitConversionManager.UnitIndex.Seconds );
 			Unit autoComputeUnit = UnitConversionManager.Current.UnitAt(
 				autoComputeIntervalField.WorkingUnitIndex );
 

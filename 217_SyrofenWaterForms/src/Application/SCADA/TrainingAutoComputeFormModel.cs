@@ -87,7 +87,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
             IUnitizedField autoComputeInterval = scenarioTemplateCalculationOptionsManager.CalculationOptionsField("LiveAutoType_AutoComputeInterval") as IUnitizedField;
 
             double fieldValue = autoComputeInterval.GetDoubleValue(calculationOptionsID);
-            Unit internalUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Time);
+            Unit internalUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Seconds);
             Unit workingUnit = UnitConversionManager.Current.UnitAt(autoComputeInterval.WorkingUnitIndex);
             // Converts from the field's working unit to the internal time unit; for example 15
             // minutes becomes 900 seconds, which the scheduling code adds to simulated times.
@@ -136,7 +136,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
 
             try
             {
-                this.ParentFormUIModel.ExecuteCommand(CommandType.Calculate);
+                this.ParentFormUIModel.ExecuteCommand(CommandType.ComputeCurrentScenario);
 
                 // The energy cost run and the post-processing script both depend on the script
                 // file existing next to the executing assembly, not only the script itself.
