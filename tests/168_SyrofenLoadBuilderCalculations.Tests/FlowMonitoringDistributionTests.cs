@@ -67,5 +67,50 @@ namespace Syrofen.LoadBuilder.Calculations.Tests
             }
             Directory.Delete(folder, true);
         }
+
+        [Fact]
+        public void ANodeOutsideTheDemandLayerPassesTheWalkOnButTakesNoFlow()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "lb169_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            using (SewerModel model = new SewerModel())
+            using (StandardDataSet layers = new StandardDataSet())
+            {
+                // A manhole, a wet well, a manhole and an outfall on a line; only manholes take
+                // load, and the monitor (6 L/s) sits by the lower manhole.
+                int top = model.AddNode(DomainElementType.ManholeElementManager, 0);
+                int wetWell = model.AddNode(DomainElementType.WetWellElementManager, 100);
+                int bottom = model.AddNode(DomainElementType.ManholeElementManager, 200);
+                int outfall = model.AddNode(DomainElementType.OutfallElementManager, 300);
+                model.AddConduit(top, wetWell);
+                model.AddConduit(wetWell, bottom);
+                model.AddConduit(bottom, outfall);
+                LoadBuilderLibrary.SetActiveDomainDataSet(model.DataSet);
+                LoadBuilderLibrary.SetDisplayLengthUnit(LengthUnit.Meters);
+
+                string monitors = Path.Combine(folder, "monitors.shp");
+                ShapefileDataSourceWriter writer = new ShapefileDataSourceWriter();
+                writer.CreateDataFile(monitors, new DBFFieldInfo[] { new DBFFieldInfo("FLOW", DBFFieldType.Float) }, true, ShapeType.Point);
+                writer.AddRecordBegin();
+                writer.WriteFieldData(6.0, "FLOW");
+                writer.WritePointGeometry(new GeometryPoint(205, 5));
+                writer.AddRecordEnd();
+                writer.Close();
+
+                LoadBuildDemandResult result = new LoadBuildDemandResult(UnitConversionManager.UnitIndex.LitersPerSecond);
+                using (SWRFlowMonitoringDistributionEngine engine = new SWRFlowMonitoringDistributionEngine())
+                {
+                    DomainShpDataLayer manholeLayer = new DomainShpDataLayer();
+                    manholeLayer.Open(model.DataSet, "Manhole", 0);
+                    engine.InitializeProject(model.DataSet);
+                    engine.InitializeDemandNodeLayer(manholeLayer, "ElementID");
+                    engine.InitializeFlowMeterLayer(layers.DataLayer(monitors), "FLOW", UnitConversionManager.UnitIndex.LitersPerSecond);
+                    engine.Run(result);
+                    Assert.True(engine.IsRunSuccessful);
+                }
+                Assert.Equal(new[] { 3.0, 0, 3 }, new[] { top, wetWell, bottom }.Select(n => result.NodeDemandResults.Where(p => p.NodeID == n).Sum(p => p.Demand)).ToArray());
+            }
+            Directory.Delete(folder, true);
+        }
     }
 }
