@@ -35,7 +35,7 @@ namespace Syrofen.LoadBuilder.StormSewer.Domain
 						element = new SWRCFlowMonitoringDistribution(intElementID, this);
 						break;
 
-#if SWRG_ENGINE // 170's SWRGFlowMonitoringDistributionEngine needs part 076, which is not built yet
+#if SWRG_ENGINE // 170's SWRGFlowMonitoringDistributionEngine waits for 076's SWGInputData and SWGNetworkBuilder
 					case 2:
 					case 4:
 					case 9:
