@@ -25,5 +25,7 @@ namespace Syrofen.Support.Library
       Low = 270,
       // A level 076's input creators and validation name (another version); numbered away from the end.
       Verbose = 76001,
+      // The level the pump performance study (217) traces its data table's load time at; numbered away from the end.
+      Tutorial = 21741,
       }
    }

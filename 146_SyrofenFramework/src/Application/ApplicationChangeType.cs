@@ -110,5 +110,8 @@ namespace Syrofen.Framework.Application
         // An element or an editor's selection was picked (217's logical controls editor listens for them).
         ElementSelected = 426,
         EditorSelectionChanged = 427,
+        // A pump curve plot viewer stops its animation by telling the application that the project changed (217's curve plot viewers);
+        // numbered away from the end.
+        ProjectChanged = 21741,
     }
 }

@@ -1232,6 +1232,9 @@ namespace Syrofen.Framework.Support
         ElapsedSimulationTime = 21701, Elapsed = 21702, NotDimensionalizedTimeStamp = 21703, FormatDuration = 21704, FormatLargeEmission = 21705, Demand = 21706,
         // Formatters the water pump definition editor and pump curve graph (217) name and no member above stands for; numbered away from the end.
         DecimalNumber00 = 21711, ClosestIntegerFormatter = 21712, GeneralNumberFormatter = 21713, GraphThreeDecimalPlaces = 21714,
+        // Formatters the pump curve plot viewers and the pump performance study (217) name and no member above stands for: the relative
+        // speed factor in a plot's subtitle, the times of the study's system head curves and its head limits; numbered away from the end.
+        ProportionatedFoot = 21741, CustomOneSignificantDigit = 21742, FixedRealWithThousands = 21743,
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);

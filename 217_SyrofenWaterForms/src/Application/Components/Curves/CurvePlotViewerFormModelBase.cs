@@ -75,7 +75,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 			{
 				return "0.00";
 			}
-			return Syrofen.Support.Library.StringLibrary.ConvertSecondsToHourMinuteSecondString(array[activeTimeStep]);
+			return Syrofen.Support.Library.StringLibrary.ConvertSecondsToHourMinuteSecondString((int)array[activeTimeStep]);
 		}
 		public bool IsPumpCurveProject(IProject project)
 		{

@@ -49,7 +49,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 			{
 				// The label is read from the domain element field each time rather than cached, so
 				// a renamed element shows its new label in both the title and the graph title.
-				return (string)((IDomainProject)base.DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 50).GetValue((object)base.ElementId);
+				return (string)((IDomainProject)base.DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 50).GetValue(base.ElementId);
 			}
 		}
 

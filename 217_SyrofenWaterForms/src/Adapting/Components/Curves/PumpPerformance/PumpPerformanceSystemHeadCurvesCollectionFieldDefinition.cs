@@ -50,7 +50,7 @@ namespace Syrofen.Water.Forms.Adapting.Components.Curves.PumpPerformance
 			FilterContextCollection downstreamFilterFc = new FilterContextCollection();
 
 			downstreamFilterFc.Add(aField, ComparisonOperator.EqualTo, true);
-			using (IHmIDDelayedCollection delayedList = aFieldListManager.SelectElementIDs(new SortContextCollection(), downstreamFilterFc))
+			using (IHmIDDelayedCollection delayedList = ((ISelectableManager)aFieldListManager).SelectElementIDs(new SortContextCollection(), downstreamFilterFc))
 			{
 				return TextManager.Current["PerformanceStudy_CollectionMoreItems", delayedList.Count.ToString(), aFieldListManager.Count.ToString()];
 			}

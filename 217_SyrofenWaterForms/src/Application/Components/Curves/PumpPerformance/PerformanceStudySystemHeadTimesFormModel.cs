@@ -44,7 +44,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpPerformance
 		{
 			//Get the collection model to save values
 			((PumpPerformanceSystemHeadCurvesCollectionFieldDefinition)
-				SystemHeadCurveTimes).SetEditStatus(EditStatus.EditSucceeded);
+				SystemHeadCurveTimes).SetEditStatus(EditStatus.Modified);
 			// The edit status is set to succeeded before commit so the collection model saves its
 			// rows.
 			SystemHeadCurveTimes.EditorModel.Commit();

@@ -466,12 +466,12 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
     private bool DaysAheadReadOnly(IFieldDefinition aifd, int aintIdOrPosition)
     {
       IBindingFieldDefinition bfd = BindingFieldDefinitionNamed("EndDateType");
-      return (int)bfd.Value == (int)ComparitiveAnalysisEndType.Date;
+      return (int)bfd.Value == (int)PerformanceStudyEndDateType.Date;
     }
     private bool DateTypeReadOnly(IFieldDefinition aifd, int aintIdOrPosition)
     {
       IBindingFieldDefinition bfd = BindingFieldDefinitionNamed("EndDateType");
-      return (int)bfd.Value == (int)ComparitiveAnalysisEndType.Date;
+      return (int)bfd.Value == (int)PerformanceStudyEndDateType.Date;
     }
 
     /// <summary>
@@ -488,7 +488,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
       {
         IsCommitting = true;
         IBindingFieldDefinition bfd = BindingFieldDefinitionNamed("EndDateType");
-        if ((int)bfd.Value == (int)ComparitiveAnalysisEndType.Date)
+        if ((int)bfd.Value == (int)PerformanceStudyEndDateType.Date)
         {
           IBindingFieldDefinition dayAheadBFD = BindingFieldDefinitionNamed("PerformanceStudy_DaysAhead");
           IBindingFieldDefinition initDateBFD = BindingFieldDefinitionNamed("PerformanceStudy_InitialDate");
@@ -542,7 +542,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
       {
         IsCommitting = true;
         IBindingFieldDefinition bfd = BindingFieldDefinitionNamed("EndDateType");
-        if ((int)bfd.Value == (int)ComparitiveAnalysisEndType.DaysAhead)
+        if ((int)bfd.Value == (int)PerformanceStudyEndDateType.DaysAhead)
         {
           IBindingFieldDefinition initialDateBFD = BindingFieldDefinitionNamed("PerformanceStudy_InitialDate");
           IBindingFieldDefinition initialTimeBFD = BindingFieldDefinitionNamed("PerformanceStudy_InitialTime");
@@ -594,7 +594,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
         DateTime endTime = (DateTime)dtField2BFD.Value;
         DateTime endDateTime = new DateTime(endDate.Year, endDate.Month, endDate.Day, endTime.Hour, endTime.Minute, endTime.Second);
         IBindingFieldDefinition daysAheadBFD = BindingFieldDefinitionNamed("PerformanceStudy_DaysAhead");
-        if ((int)bfdType.Value == (int)ComparitiveAnalysisEndType.DaysAhead)
+        if ((int)bfdType.Value == (int)PerformanceStudyEndDateType.DaysAhead)
         {
           // Uses the same whole-day truncation as PerformanceStudy_EndTimeValueSet, so a fraction
           // of a day between start and end is lost from the count.

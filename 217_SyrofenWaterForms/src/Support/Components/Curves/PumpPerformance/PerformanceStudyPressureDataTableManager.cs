@@ -67,7 +67,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance
 
             // We'll create a set of currently logged in SCADA data sources. If a source is re-used, no need to log in again. 
             IDictionary<int, IScadaSourceAdapter> scadaDataSources = new Dictionary<int, IScadaSourceAdapter>(4);
-            IModelingElementManager scadaElementManager = (IModelingElementManager) DomainDataSet.SupportElementManager(Syrofen.Domain.SupportElementType.Scada);
+            IModelingElementManager scadaElementManager = (IModelingElementManager) DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.ScadaDataSource);
             string result = null;
             // The checks are nested in this order: flow, then suction, then discharge, then power.
             // The first source that is missing or has an ID of zero or less sets the invalid
@@ -106,7 +106,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance
                                 {
                                     // Testing stops at the first failed connection. Sources after
                                     // it in the loop are not tested.
-                                    if (scadaDataSource.Value.Connection.ValidateConnection(null) != TestConnectionResult.Success)
+                                    if (scadaDataSource.Value.Connection.ValidateConnection(null) != TestConnectionResult.ConnectionOK)
                                     {
                                         result = TextManager.Current["PerformanceStudy_SCADAConnectionInvalid"];
                                         scadaDataSource.Value.Close();
@@ -275,7 +275,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance
                 // A relative span with negative DaysAhead looks back from the initial time, so the
                 // start and end are swapped. For example, with a start at noon and DaysAhead of
                 // -2, the span runs from two days before noon up to noon.
-                if (performanceStudy.EndDateType == EndDateType.Relative)
+                if (performanceStudy.EndDateType == (int)PerformanceStudyEndDateType.DaysAhead)
                 {
                     if (performanceStudy.DaysAhead < 0)
                     {
@@ -372,7 +372,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance
                             // This call runs before each power conversion. It gives the power data
                             // source a kilowatt display unit when it has none, so the conversion
                             // does not start from Unit.None.
-                            SetDefaultSCADAUnit(PowerSignalDataSourceID, "ScadaUnit_Power", NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.EnergyApposKilowatts));
+                            SetDefaultSCADAUnit(PowerSignalDataSourceID, "ScadaUnit_Power", NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.PowerFormatter));
                             values[INPUTPOWERINDEX] = ConvertFromScadaUnitToTargetUnit(rawValues[POWERSIGNALIDINDEX], dateTime, signalIDs[POWERSIGNALIDINDEX], "ScadaUnit_Power", Unit.Kilowatts.UnitIndex);
                             // Water power is computed before efficiency, because
                             // CalculateEfficiency reads WATERPOWERINDEX.
@@ -404,7 +404,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance
         private void  SetDefaultSCADAUnit(int dataSourceID, string unitFieldName, string formatterName)
                 {
             // if the data source has no unit set, use the display unit of the given formatter
-            IEditField unitField = (IEditField)DomainDataSet.FieldManager.SupportElementField(unitFieldName, Syrofen.Domain.SupportElementType.Scada);
+            IEditField unitField = (IEditField)DomainDataSet.FieldManager.SupportElementField(unitFieldName, (int)Syrofen.Domain.SupportElementType.ScadaDataSource);
             if ((int) unitField.GetValue(dataSourceID) == (int) Unit.None.UnitIndex)
                         {
                 unitField.SetValue(dataSourceID, UnitConversionManager.Current.UnitIndexFor(NumericPresentationManager[formatterName].DisplayUnit));
@@ -484,7 +484,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance
 
         private void  GetSignalDataSourceIDs(IDomainDataSet domainDataSet)
                 {
-            ISupportElementManager scadaElementManager = domainDataSet.SupportElementManager(Syrofen.Domain.SupportElementType.ScadaSignal);
+            ISupportElementManager scadaElementManager = domainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.ScadaSignal);
             IField dataSourceIDField = new SupportReferenceField((IEditField)scadaElementManager.SupportElementField("ScadaSignal_ScadaDatasourceID"));
             FlowSignalDataSourceID = (int)dataSourceIDField.GetValue(PerformanceStudy.FlowSignalID);
             // The suction and discharge data source IDs follow the selected data type. They use
@@ -543,33 +543,33 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance
                 Fields = new FieldCollection();
                 FieldMap = new Dictionary<string, IField>();
 
-                ISupportElementManager supportManager = DomainDataSet.SupportElementManager(Syrofen.Domain.SupportElementType.Scada);
+                ISupportElementManager supportManager = DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.ScadaDataSource);
 
                 IAttributeDefinition attributeDefinition = new DisconnectedAttributeDefinition("TimeStamp", typeof(DateTime), string.Empty, Unit.None, ChoiceValidaterFactory.Current.None(), "PerformanceStudy_TimeStamp", string.Empty, string.Empty, DateTime.Now);
                 IField field = new DataTableUnitizedAttributeModel(attributeDefinition, this, "TimeStamp");
                 Fields.Add(field);
                 FieldMap.Add(field.Name, field);
-                attributeDefinition = new DisconnectedAttributeDefinition("Flow", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FlowGPM), Unit.GPM, ChoiceValidaterFactory.Current.None(), "PerformanceStudy_Flow", string.Empty, string.Empty, double.NaN);
+                attributeDefinition = new DisconnectedAttributeDefinition("Flow", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow), Unit.GPM, ChoiceValidaterFactory.Current.None(), "PerformanceStudy_Flow", string.Empty, string.Empty, double.NaN);
                 field = new DataTableUnitizedAttributeModel(attributeDefinition, this, "Flow");
                 Fields.Add(field);
                 FieldMap.Add(field.Name, field);
-                attributeDefinition = new DisconnectedAttributeDefinition("SuctionPressure", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.PressurePSI), Unit.PSI, ChoiceValidaterFactory.Current.None(), "PerformanceStudy_SuctionPressure", string.Empty, string.Empty, double.NaN);
+                attributeDefinition = new DisconnectedAttributeDefinition("SuctionPressure", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Pressure), Unit.PSI, ChoiceValidaterFactory.Current.None(), "PerformanceStudy_SuctionPressure", string.Empty, string.Empty, double.NaN);
                 field = new DataTableUnitizedAttributeModel(attributeDefinition, this, "SuctionPressure");
                 Fields.Add(field);
                 FieldMap.Add(field.Name, field);
-                attributeDefinition = new DisconnectedAttributeDefinition("SuctionLevel", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GeneralNumber), Unit.Feet, ChoiceValidaterFactory.Current.None(), "PerformanceStudy_SuctionLevel", string.Empty, string.Empty, double.NaN);
+                attributeDefinition = new DisconnectedAttributeDefinition("SuctionLevel", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GeneralNumberFormatter), Unit.Feet, ChoiceValidaterFactory.Current.None(), "PerformanceStudy_SuctionLevel", string.Empty, string.Empty, double.NaN);
                 field = new DataTableUnitizedAttributeModel(attributeDefinition, this, "SuctionLevel");
                 Fields.Add(field);
                 FieldMap.Add(field.Name, field);
-                attributeDefinition = new DisconnectedAttributeDefinition("DischargePressure", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.PressurePSI), Unit.PSI, ChoiceValidaterFactory.Current.None(), "PerformanceStudy_DischargePressure", string.Empty, string.Empty, double.NaN);
+                attributeDefinition = new DisconnectedAttributeDefinition("DischargePressure", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Pressure), Unit.PSI, ChoiceValidaterFactory.Current.None(), "PerformanceStudy_DischargePressure", string.Empty, string.Empty, double.NaN);
                 field = new DataTableUnitizedAttributeModel(attributeDefinition, this, "DischargePressure");
                 Fields.Add(field);
                 FieldMap.Add(field.Name, field);
-                attributeDefinition = new DisconnectedAttributeDefinition("DischargeLevel", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GeneralNumber), Unit.Feet, ChoiceValidaterFactory.Current.None(), "PerformanceStudy_DischargeLevel", string.Empty, string.Empty, double.NaN);
+                attributeDefinition = new DisconnectedAttributeDefinition("DischargeLevel", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GeneralNumberFormatter), Unit.Feet, ChoiceValidaterFactory.Current.None(), "PerformanceStudy_DischargeLevel", string.Empty, string.Empty, double.NaN);
                 field = new DataTableUnitizedAttributeModel(attributeDefinition, this, "DischargeLevel");
                 Fields.Add(field);
                 FieldMap.Add(field.Name, field);
-                attributeDefinition = new DisconnectedAttributeDefinition("Head", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HeadFeet), Unit.Feet, ChoiceValidaterFactory.Current.None(), "PerformanceStudy_Head", string.Empty, string.Empty, double.NaN);
+                attributeDefinition = new DisconnectedAttributeDefinition("Head", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.CharacteristicHead), Unit.Feet, ChoiceValidaterFactory.Current.None(), "PerformanceStudy_Head", string.Empty, string.Empty, double.NaN);
                 field = new DataTableUnitizedAttributeModel(attributeDefinition, this, "Head");
                 Fields.Add(field);
                 FieldMap.Add(field.Name, field);
@@ -579,11 +579,11 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance
         
         private void  CreatePowerField()
                 {
-            IAttributeDefinition attributeDefinition = new DisconnectedAttributeDefinition("InputPower", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.EnergyApposKilowatts), Unit.Kilowatts, ChoiceValidaterFactory.Current.None(), "PerformanceStudy_InputPower", string.Empty, string.Empty, double.NaN);
+            IAttributeDefinition attributeDefinition = new DisconnectedAttributeDefinition("InputPower", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.PowerFormatter), Unit.Kilowatts, ChoiceValidaterFactory.Current.None(), "PerformanceStudy_InputPower", string.Empty, string.Empty, double.NaN);
             IField field = new DataTableUnitizedAttributeModel(attributeDefinition, this, "InputPower");
             Fields.Add(field);
             FieldMap.Add(field.Name, field);
-            attributeDefinition = new DisconnectedAttributeDefinition("WaterPower", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.EnergyApposKilowatts), Unit.Kilowatts, ChoiceValidaterFactory.Current.None(), "PerformanceStudy_WaterPower", string.Empty, string.Empty, double.NaN);
+            attributeDefinition = new DisconnectedAttributeDefinition("WaterPower", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.PowerFormatter), Unit.Kilowatts, ChoiceValidaterFactory.Current.None(), "PerformanceStudy_WaterPower", string.Empty, string.Empty, double.NaN);
             field = new DataTableUnitizedAttributeModel(attributeDefinition, this, "WaterPower");
             Fields.Add(field);
             FieldMap.Add(field.Name, field);

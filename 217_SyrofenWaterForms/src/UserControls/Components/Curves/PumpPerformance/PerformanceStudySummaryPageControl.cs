@@ -10,6 +10,7 @@ using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Water.Forms.Application.Components.Curves.PumpPerformance;
+using Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance;
 
 namespace Syrofen.Water.Forms.UserControls.Components.Curves.PumpPerformance
 {
@@ -295,7 +296,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Curves.PumpPerformance
 	  void PerformanceStudyEditorModel_ItemsChanged(object aobject, ItemsChangedEventArgs e)
 	  {
     // Only record moves refresh the page. Other item changes are ignored here.
-    if (e.ItemChangeType == ItemChangeType.RecordMove)
+    if (e.ItemChangeType == ItemChangeType.PositionChanged)
     {
       RefreshBoundControls();
 

@@ -107,7 +107,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Curves.PumpPerf
             IEditField efisSelected = fieldisSelected as IEditField;
 
             // SetMostCommonValue with a single value applies that value to all rows.
-            efisSelected.SetValues(SetValuesOperation.SetMostCommonValue, selected);
+            efisSelected.SetValues(SetValuesOperation.Set, selected);
 
             // Fire an ItemsChanged event so that view gets updated
             OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new System.Collections.ArrayList()));
