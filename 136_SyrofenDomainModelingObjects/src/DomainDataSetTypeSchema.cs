@@ -285,8 +285,10 @@ namespace Syrofen.Domain.ModelingObjects
 				case FieldDataType.Boolean:
 					return value == null ? false : bool.Parse(value);
 				case FieldDataType.Referenced:
-				case FieldDataType.DateTime:
 					return null;
+				case FieldDataType.DateTime:
+					// A date has none unless the table gives one (217's performance study reads its dates unguarded).
+					return value == null ? null : (object)DateTime.Parse(value, CultureInfo.InvariantCulture);
 				default:
 					return value == null ? string.Empty : value;
 			}

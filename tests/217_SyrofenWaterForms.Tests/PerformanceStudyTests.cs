@@ -1,0 +1,155 @@
+using System;
+using System.Data;
+using System.Data.Odbc;
+using System.IO;
+using Syrofen.Domain;
+using Syrofen.Framework.Application;
+using Syrofen.Framework.Manager;
+using Syrofen.Framework.Windows.Forms.Forms;
+using Syrofen.SCADA.Domain.Application.Tests;
+using Syrofen.SCADA.Forms.Tests;
+using Syrofen.Support.Support;
+using Syrofen.Support.Units;
+using Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance;
+using Xunit;
+
+namespace Syrofen.Water.Forms.Tests
+{
+    /// <summary>
+    /// The pump performance study (PerformanceStudy, the study the performance study wizard edits for a
+    /// pump) on a pump of a water project (138's model with a SCADA database source, opened by the
+    /// water application model as the other tests do): the study made for the pump is found again for
+    /// it, its gauges stand at the pump's elevation, and its pressure data table reads the pump's flow,
+    /// suction and discharge pressure signals over the study's period into rows of flow and pump head,
+    /// leaving out the readings at zero flow.
+    /// </summary>
+    public class PerformanceStudyTests : IDisposable
+    {
+        private static readonly double[] Flows = { 0.0, 500.0, 600.0, 700.0, 800.0 };
+        private static readonly double[] Discharges = { 60.0, 62.0, 64.0, 66.0, 68.0 };
+        private const double Suction = 20.0;
+        private const double PumpElevation = 100.0;
+
+        private readonly string m_directory = Path.Combine(Path.GetTempPath(), "217ps-" + Guid.NewGuid().ToString("N"));
+        private readonly SyrofenForm m_window = new SyrofenForm { Text = "Water" };
+        private readonly ScadaWaterModel m_water;
+        private readonly WaterApplicationModel m_model;
+        private readonly int m_pump, m_flowSignal, m_suctionSignal, m_dischargeSignal;
+
+        public PerformanceStudyTests()
+        {
+            TestUnitPermission.Assert();
+            Directory.CreateDirectory(m_directory);
+            DomainApplicationModel.SetDataSourceConnectionType(ConnectionType.Sqlite);
+            m_water = new ScadaWaterModel();
+
+            // The pump's flow (gpm) and its suction and discharge pressures (psi), read hourly by the
+            // model's SCADA data source.
+            ISupportElementManager sources = m_water.DataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
+            string readings = (string)sources.SupportElementField("DatabaseType_DatasourcePath").GetValue(m_water.DataSourceID);
+            using (OdbcConnection connection = new OdbcConnection("Driver=SQLite3;Database=" + readings))
+            {
+                connection.Open();
+                for (int hour = 0; hour < Flows.Length; hour++)
+                {
+                    string time = ScadaWaterModel.Start.AddHours(hour).ToString("yyyy-MM-dd HH:mm:ss");
+                    Insert(connection, "Q", Flows[hour], time);
+                    Insert(connection, "SP", Suction, time);
+                    Insert(connection, "DP", Discharges[hour], time);
+                }
+            }
+            ScadaWaterModel.Set(sources, "ScadaUnit_Flow", (int)UnitConversionManager.UnitIndex.GPM, m_water.DataSourceID);
+            ScadaWaterModel.Set(sources, "ScadaUnit_Pressure", (int)UnitConversionManager.UnitIndex.PSI, m_water.DataSourceID);
+            m_flowSignal = NewSignal("Q");
+            m_suctionSignal = NewSignal("SP");
+            m_dischargeSignal = NewSignal("DP");
+
+            IDomainElementManager pumps = m_water.DataSet.DomainElementManager((int)DomainElementType.StandardPumpElementManager);
+            m_pump = pumps.Add();
+            IUnitizedField elevation = (IUnitizedField)pumps.DomainElementField("Physical_NodeElevation", "Physical");
+            elevation.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+            ((IEditField)elevation).SetValue(m_pump, PumpElevation);
+
+            string modelFile = (string)m_water.Source.GetConnectionProperty(ConnectionProperty.FileName);
+            m_water.Source.Close();
+            File.Copy(modelFile, Path.Combine(m_directory, WaterDatabaseFile.PrototypeName));
+            m_model = new WaterApplicationModel(m_directory, m_window);
+            m_model.ProjectManager.CreateProject(Path.Combine(m_directory, "Performance.wtg"));
+        }
+
+        public void Dispose()
+        {
+            ((ProjectManagerBase)m_model.ProjectManager).HandleApplicationStopped(ProjectProperties.Default);
+            m_window.Close();
+            m_water.Dispose();
+            Directory.Delete(m_directory, true);
+            TestUnitPermission.RevertAssert();
+        }
+
+        [Fact]
+        public void TheStudyOfAPumpReadsItsFlowsAndHeadsFromTheScadaSignals()
+        {
+            IDomainProject project = (IDomainProject)m_model.ProjectManager.CurrentProject;
+            NumericPresentationManager formatters = ((IProject)project).NumericPresentationManager;
+
+            using (PerformanceStudy study = new PerformanceStudy(project.DomainDataSet, formatters, m_pump))
+            {
+                Assert.True(study.IsNewStudy);
+                Assert.Equal(m_pump, study.PumpID);
+                Assert.Equal(PumpElevation, study.SuctionGaugeElevation, 6);
+                Assert.Equal(PumpElevation, study.DischargeGaugeElevation, 6);
+
+                study.FlowSignalID = m_flowSignal;
+                study.SuctionDataType = SuctionDataTypeEnum.Pressure;
+                study.SuctionPressureSignalID = m_suctionSignal;
+                study.DischargeDataType = DischargeDataTypeEnum.Pressure;
+                study.DischargePressureSignalID = m_dischargeSignal;
+                study.InitialDate = ScadaWaterModel.Start.Date;
+                study.InitialTime = ScadaWaterModel.Start;
+                study.DaysAhead = 1;
+
+                PerformanceStudyPressureDataTableManager table = study.PressureDataTableManager;
+                table.ReQuery();
+
+                // The reading at zero flow is left out; the head is the discharge less the suction
+                // grade (both gauges at the pump), in feet of water.
+                Assert.Equal(Flows.Length - 1, table.Count);
+                for (int i = 0; i < table.Count; i++)
+                {
+                    DataRow row = table.DataTable.Rows[i];
+                    Assert.Equal(ScadaWaterModel.Start.AddHours(i + 1), (DateTime)row["TimeStamp"]);
+                    Assert.Equal(Flows[i + 1], (double)row["Flow"], 6);
+                    Assert.Equal(Unit.FeetOfH2O.ConvertFrom(Discharges[i + 1] - Suction, Unit.PSI), (double)row["Head"], 6);
+                }
+            }
+
+            // The pump's study is found again for it.
+            using (PerformanceStudy again = new PerformanceStudy(project.DomainDataSet, formatters, m_pump))
+            {
+                Assert.False(again.IsNewStudy);
+                Assert.Equal(m_flowSignal, again.FlowSignalID);
+            }
+        }
+
+        private int NewSignal(string label)
+        {
+            ISupportElementManager signals = m_water.DataSet.SupportElementManager((int)SupportElementType.ScadaSignal);
+            int id = signals.Add();
+            ScadaWaterModel.Set(signals, "ScadaSignal_ScadaDatasourceID", m_water.DataSourceID, id);
+            ScadaWaterModel.Set(signals, "ScadaSignal_SignalLabel", label, id);
+            return id;
+        }
+
+        private static void Insert(OdbcConnection connection, string signal, double value, string time)
+        {
+            using (OdbcCommand command = new OdbcCommand("INSERT INTO Readings VALUES (?, ?, ?, ?)", connection))
+            {
+                command.Parameters.AddWithValue("?", signal);
+                command.Parameters.AddWithValue("?", value);
+                command.Parameters.AddWithValue("?", time);
+                command.Parameters.AddWithValue("?", false);
+                command.ExecuteNonQuery();
+            }
+        }
+    }
+}
