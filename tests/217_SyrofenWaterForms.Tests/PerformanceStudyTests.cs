@@ -131,6 +131,46 @@ namespace Syrofen.Water.Forms.Tests
             }
         }
 
+        [Fact]
+        public void TheSystemHeadCurveTimesFollowTheTimeStepsAndKeepTheirChoiceWhenReloaded()
+        {
+            IDomainProject project = (IDomainProject)m_model.ProjectManager.CurrentProject;
+            IDomainDataSet dataSet = project.DomainDataSet;
+            ICalculationOptionsManager options = dataSet.ScenarioManager.CalculationOptionsManager("EpaNetEngine");
+            int optionsID = ((IScenario)dataSet.ScenarioManager.Element(dataSet.ScenarioManager.ActiveScenarioID)).CalculationOptionsID("EpaNetEngine");
+            ((IEditField)options.CalculationOptionsField("TimeAnalysisType")).SetValue(optionsID, 1);
+            IUnitizedField duration = (IUnitizedField)options.CalculationOptionsField("EpsType_Duration");
+            duration.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
+            ((IEditField)duration).SetValue(optionsID, 3.0);
+            IUnitizedField step = (IUnitizedField)options.CalculationOptionsField("EpsType_HydraulicTimeStep");
+            step.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
+            ((IEditField)step).SetValue(optionsID, 1.0);
+
+            using (PerformanceStudy study = new PerformanceStudy(dataSet, ((IProject)project).NumericPresentationManager, m_pump))
+            {
+                // One time a step over the three hours, the first chosen.
+                ICollectionFieldListManager times = study.SystemHeadCurveTimes;
+                IEditField selected = (IEditField)times.Field("SystemHeadCurveTimes_IsSelected");
+                Assert.Equal(4, times.Count);
+                Assert.Equal(new[] { true, false, false, false }, Selection(times, selected));
+
+                selected.SetValue(0, false);
+                selected.SetValue(2, true);
+                study.SystemHeadCurveTimes = study.LoadSystemHeadCurveTimes(times, true);
+
+                times = study.SystemHeadCurveTimes;
+                Assert.Equal(new[] { false, false, true, false }, Selection(times, (IEditField)times.Field("SystemHeadCurveTimes_IsSelected")));
+            }
+        }
+
+        private static bool[] Selection(ICollectionFieldListManager times, IEditField selected)
+        {
+            bool[] selection = new bool[times.Count];
+            for (int i = 0; i < selection.Length; i++)
+                selection[i] = (bool)selected.GetValue(i);
+            return selection;
+        }
+
         private int NewSignal(string label)
         {
             ISupportElementManager signals = m_water.DataSet.SupportElementManager((int)SupportElementType.ScadaSignal);

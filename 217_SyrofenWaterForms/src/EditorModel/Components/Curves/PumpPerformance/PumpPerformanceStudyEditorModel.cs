@@ -265,7 +265,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
           editField, editField.Name, "PerformanceStudy_MinimumSystemHead",
           editField.DefaultValue,
           NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(
-          StandardNumericFormatters.UnitForms)]));
+          StandardNumericFormatters.FixedRealWithThousands)]));
 
       editField = PerformanceStudy.MaximumSystemHeadField;
       FieldDefinitions.Add(
@@ -273,7 +273,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
           editField, editField.Name, "PerformanceStudy_MaximumSystemHead",
           editField.DefaultValue,
           NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(
-          StandardNumericFormatters.UnitForms)]));
+          StandardNumericFormatters.FixedRealWithThousands)]));
 
       // The system head curve times table is read-only while
       // PerformanceStudy_IncludeSystemHeadCurves is false.
@@ -339,7 +339,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
       // The pump list starts with a "none" entry whose value is 0, so the field can hold no pump.
       IDomainElementManager pumpMgr = Project.DomainDataSet.DomainElementManager(68);
       ModelingElementManagerWrapper pumps = new ModelingElementManagerWrapper(pumpMgr, true,
-        new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.DisplayWithNoPrefix),
+        new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.Key),
         Project.Options.ElementIdentifierFormat);
       return pumps.AvailableChoices(aifd, aintIdOrPosition);
     }
