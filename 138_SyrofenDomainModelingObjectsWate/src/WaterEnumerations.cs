@@ -35,7 +35,9 @@ public enum PumpEfficiencyTypeEnum
 {
     ConstantEfficiencyType = 0,
     BestEfficiencyPointType = 1,
-    MultipleEfficiencyPointsType = 2
+    MultipleEfficiencyPointsType = 2,
+    // The type the pump performance study's graph (217) lists for completeness; numbered away from the end.
+    Unknown = 21741
 }
 
 public enum PumpResultControlStatus

@@ -20,5 +20,7 @@ namespace Syrofen.Framework.Adapting
 		TopHorizontalAxis, HorizontalCenterAxis,
 		IndependentHorizontal = 14,
 		Time = 15,
+		// The vertical and second horizontal axes the pump curve plot chart (217) tells apart; numbered away from the end.
+		Vertical = 21741, VerticalPrimary = 21742, VerticalSecondary = 21743, VerticalTertiary = 21744, Vertical1 = 21745, Vertical2 = 21746, Horizontal2 = 21747,
 	}
 }

@@ -1010,6 +1010,8 @@ namespace Syrofen.Framework.Support
         ScenarioNameChangedInDomainDataSet = 43,
         // The drawing must be brought in line with the model (141's ModelBuilderAction after a sync).
         DrawingNeedsSync = 44,
+        // A scenario's results were updated, and a scenario was made (the pump curve plot viewer (217) redraws on both); numbered away from the end.
+        Update = 21741, ScenarioCreate = 21742,
     }
 
     public delegate void ScenarioManagerChangeHandler(object sender, ScenarioChangedEventArgs e);
@@ -1233,8 +1235,8 @@ namespace Syrofen.Framework.Support
         // Formatters the water pump definition editor and pump curve graph (217) name and no member above stands for; numbered away from the end.
         DecimalNumber00 = 21711, ClosestIntegerFormatter = 21712, GeneralNumberFormatter = 21713, GraphThreeDecimalPlaces = 21714,
         // Formatters the pump curve plot viewers and the pump performance study (217) name and no member above stands for: the relative
-        // speed factor in a plot's subtitle, the times of the study's system head curves and its head limits; numbered away from the end.
-        ProportionatedFoot = 21741, CustomOneSignificantDigit = 21742, FixedRealWithThousands = 21743,
+        // speed factor in a plot's subtitle, the times of the study's system head curves and its head limits, the pump curve chooser's result times; numbered away from the end.
+        ProportionatedFoot = 21741, CustomOneSignificantDigit = 21742, FixedRealWithThousands = 21743, GeneralNumberDateTimeOnly = 21744,
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);

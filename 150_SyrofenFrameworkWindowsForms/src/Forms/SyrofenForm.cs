@@ -272,6 +272,16 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 		/// </summary>
 		protected ApplicationLockType ApplicationLockType { get; private set; }
 
+		/// <summary>
+		/// The sender of the lock a form holds itself to (217's curve plot viewer and SCADA simulator
+		/// keep the first lock's sender and unlock only for it), as SyrofenDockingUserControl keeps it.
+		/// </summary>
+		protected object ApplicationLockContext
+		{
+			get;
+			set;
+		}
+
 		protected virtual void HandleApplicationLock(object sender, ApplicationLockEventArgs e)
 		{
 			ApplicationLockType = e.ApplicationLockType;

@@ -51,7 +51,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 		{
 			// Converts the stored time in seconds to an int, rounding it, so for example 3600.4
 			// becomes 3600.
-			return Convert.ToInt32(((TimeRangeElement) ElementManager.Elements()[index]).TimeInSeconds);
+			return Convert.ToInt32(((TimeRangeElement) ((IObjectListManager)ElementManager).Elements()[index]).TimeInSeconds);
 		}
 
 		public bool GetCheckedAt(Int32 aposition)
@@ -98,7 +98,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 			NumericConversionHandler nch = new NumericConversionHandler(Unit.Seconds,
 				NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GeneralNumberDateTimeOnly)]);
 
-			return nch.ViewStringFromStorageDouble(((TimeRangeElement) ElementManager.Elements()[aindex]).TimeInSeconds);
+			return nch.ViewStringFromStorageDouble(((TimeRangeElement) ((IObjectListManager)ElementManager).Elements()[aindex]).TimeInSeconds);
 		}
 
 		#region INewEditable Members

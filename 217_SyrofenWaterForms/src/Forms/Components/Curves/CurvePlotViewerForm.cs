@@ -453,7 +453,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves
       private void ScenarioEventChannel_ScenarioChanged(object sender, ScenarioChangedEventArgs e) {
          switch(e.ScenarioChangeType)
 			{
-				case ScenarioChangeType.UserDataChanged:
+				case ScenarioChangeType.TimeStepChanged:
 
                // User data changes only move the time step on a chart that is already drawn. The
                // graph is rebuilt only if its model was cleared.
@@ -468,12 +468,12 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves
                   }
                }
 					break;
-				case ScenarioChangeType.Activate:
+				case ScenarioChangeType.SetCurrent:
 				case ScenarioChangeType.Update:
             case ScenarioChangeType.ScenarioCreate:
 					this.UpdateGraph(e.ScenarioId);
 					break;
-				case ScenarioChangeType.Create:
+				case ScenarioChangeType.Added:
 					// Creating a scenario redraws only current-time plots.
 					if(CurvePlotViewerFormModel.CurvePlotGraphModel.TimeMode == PlotTimeMode.CurrentTime)
 					{
@@ -578,7 +578,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves
          if (ApplicationLockContext != null) {
             // A running animation is stopped while the application is locked so it does not keep
             // stepping as the form closes.
-            this.scenarioAnimationToolbarControl.SetPlayState(PlayState.Stop);
+            this.scenarioAnimationToolbarControl.SetPlayState(PlayState.Pause);
          }
          base.SyrofenForm_Closing(sender, e);
       }

@@ -91,7 +91,9 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
 	public enum PlotTimeMode
 	{
 		CurrentTime,
-		SelectedTimes
+		SelectedTimes,
+		// A plot of the curve at no particular time (the curve plot viewer's title names no time for it).
+		AnyTime
 	}
 
 	/// <summary>

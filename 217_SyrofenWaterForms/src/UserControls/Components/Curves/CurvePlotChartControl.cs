@@ -346,6 +346,32 @@ namespace Syrofen.Water.Forms.UserControls.Components.Curves
         }
 
         /// <summary>
+        /// Draws the operating point at one time step (x, y) as a point series on the given vertical
+        /// axis, reusing the series of the same tag as DrawLineSeries does; a point rejected by
+        /// SkipPoint is left out.
+        /// </summary>
+        protected virtual Steema.TeeChart.Styles.Series DrawPointSeries(int timeStepIndex, double x, double y,
+            VerticalAxis verticalAxis, bool visible, string aTag)
+        {
+            Steema.TeeChart.Styles.Series series = GetSeries(aTag);
+            if (series == null)
+            {
+                series = CreateSeries(typeof (Points), aTag);
+            }
+            else
+            {
+                series.Clear();
+            }
+            if (!SkipPoint(x) && !SkipPoint(y))
+            {
+                series.Add(x, y);
+            }
+            series.VertAxis = verticalAxis;
+            series.Visible = visible;
+            return series;
+        }
+
+        /// <summary>
         /// Gets the <see cref="Steema.TeeChart.Styles.Series"/> specified by the tag.
         /// </summary>
         /// <param name="aTag">

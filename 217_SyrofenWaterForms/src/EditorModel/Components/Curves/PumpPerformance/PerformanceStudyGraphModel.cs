@@ -85,8 +85,8 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
             IUnitizedField headField = PerformanceStudy.PressureDataTableManager.Field("Head") as IUnitizedField;
             IUnitizedField flowField = PerformanceStudy.PressureDataTableManager.Field("Flow") as IUnitizedField;
 
-            NumericFormatter headFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Head)];
-            NumericFormatter flowFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FlowRate)];
+            NumericFormatter headFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.CharacteristicHead)];
+            NumericFormatter flowFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow)];
 
             // Raw values are read in feet and gallons per minute and converted by the formatters
             // to the user's display units, so the labels follow the display settings.
@@ -124,7 +124,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
             IUnitizedField flowField = PerformanceStudy.PressureDataTableManager.Field("Flow") as IUnitizedField;
 
             NumericFormatter efficiencyFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Efficiency)];
-            NumericFormatter flowFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FlowRate)];
+            NumericFormatter flowFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow)];
 
             string efficiencyValue = efficiencyFormatter.StringFromDoubleUnit(efficiencyField.GetDoubleValue(index), Unit.PercentPercent);
             string flowValue = flowFormatter.StringFromDoubleUnit(flowField.GetDoubleValue(index), Unit.GPM);
@@ -284,10 +284,10 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
         protected override void InitializeEfficiencySeriesModel(IPumpCurveEfficiencyGraphField[] fields)
         {
             //Efficiency Curve Series
-            PumpCurveEfficiencyUnitizedGraphFieldDefinition efficiencyGraphDef = new PumpCurveEfficiencyUnitizedGraphFieldDefinition(AxisType.AxisRight, 
+            PumpCurveEfficiencyUnitizedGraphFieldDefinition efficiencyGraphDef = new PumpCurveEfficiencyUnitizedGraphFieldDefinition(AxisType.RightAxis, 
                 this, fields[0], NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Efficiency)]);
-            PumpCurveEfficiencyUnitizedGraphFieldDefinition flowGraphDef = new PumpCurveEfficiencyUnitizedGraphFieldDefinition(AxisType.AxisBottom, 
-                this, fields[1], NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FlowRate)]);
+            PumpCurveEfficiencyUnitizedGraphFieldDefinition flowGraphDef = new PumpCurveEfficiencyUnitizedGraphFieldDefinition(AxisType.BottomAxis, 
+                this, fields[1], NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow)]);
 
             GraphSeriesModels.Add(new PumpCurveEfficiencyGraphSeriesModel(efficiencyGraphDef, flowGraphDef));
             EfficiencyCurvePlotGraphSeriesModelIndex = GraphSeriesModels.Count - 1;
@@ -305,11 +305,11 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
             }
 
             //OperatingPoint Series
-            OperatingPointUnitizedGraphFieldDefinition operatingPointEfficiencyGraphDef = new OperatingPointUnitizedGraphFieldDefinition(AxisType.AxisRight, 
+            OperatingPointUnitizedGraphFieldDefinition operatingPointEfficiencyGraphDef = new OperatingPointUnitizedGraphFieldDefinition(AxisType.RightAxis, 
                 this, effField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Efficiency)], 
                 DomainElementID, PumpStatusField, PerformanceStudy.ScenarioID);
-            OperatingPointUnitizedGraphFieldDefinition operatingPointFlowGraphDef = new OperatingPointUnitizedGraphFieldDefinition(AxisType.AxisBottom, 
-                this, flowField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FlowRate)], 
+            OperatingPointUnitizedGraphFieldDefinition operatingPointFlowGraphDef = new OperatingPointUnitizedGraphFieldDefinition(AxisType.BottomAxis, 
+                this, flowField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow)], 
                 DomainElementID, PumpStatusField, PerformanceStudy.ScenarioID);
             
             GraphSeriesModels.Add(new OperatingPointGraphSeriesModel(operatingPointEfficiencyGraphDef, operatingPointFlowGraphDef));
@@ -336,11 +336,11 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
                 return;
             }
 
-            OperatingPointUnitizedGraphFieldDefinition headGraphDef = new OperatingPointUnitizedGraphFieldDefinition(AxisType.AxisLeft, 
-                this, headOperatingPointField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Head)], 
+            OperatingPointUnitizedGraphFieldDefinition headGraphDef = new OperatingPointUnitizedGraphFieldDefinition(AxisType.LeftAxis, 
+                this, headOperatingPointField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.CharacteristicHead)], 
                 DomainElementID, PumpStatusField, PerformanceStudy.ScenarioID);
-            OperatingPointUnitizedGraphFieldDefinition flowGraphDef = new OperatingPointUnitizedGraphFieldDefinition(AxisType.AxisBottom, 
-                this, flowOperatingPointField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FlowRate)], 
+            OperatingPointUnitizedGraphFieldDefinition flowGraphDef = new OperatingPointUnitizedGraphFieldDefinition(AxisType.BottomAxis, 
+                this, flowOperatingPointField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow)], 
                 DomainElementID, PumpStatusField, PerformanceStudy.ScenarioID);
 
             GraphSeriesModels.Add(new OperatingPointGraphSeriesModel(headGraphDef, flowGraphDef));
@@ -382,15 +382,15 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
             {
                 case PumpEfficiencyTypeEnum.ConstantEfficiencyType:
                     IUnitizedField constantEfficiencyValue = (IUnitizedField)PumpDefinitionElementManager.SupportElementField("ConstantEfficiencyType_PumpEfficiency");
-                    constantEfficiencyValue.WorkingUnitIndex = UnitConversionManager.UnitIndex.Efficiency;
+                    constantEfficiencyValue.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessPercent;
                     bestEfficiencyPoint = constantEfficiencyValue.GetDoubleValue(id);
                     break;
                 case PumpEfficiencyTypeEnum.BestEfficiencyPointType:
                     IUnitizedField bestEfficiencyValue = (IUnitizedField)PumpDefinitionElementManager.SupportElementField("BestEfficiencyPointType_BEPEfficiency");
-                    bestEfficiencyValue.WorkingUnitIndex = UnitConversionManager.UnitIndex.Efficiency;
+                    bestEfficiencyValue.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessPercent;
 
                     IUnitizedField bestEfficiencyFlow = (IUnitizedField)PumpDefinitionElementManager.SupportElementField("BestEfficiencyPointType_BEPFlow");
-                    bestEfficiencyFlow.WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowRate;
+                    bestEfficiencyFlow.WorkingUnitIndex = UnitConversionManager.UnitIndex.GallonsPerMinute;
 
                     bestEfficiencyPoint = bestEfficiencyValue.GetDoubleValue(id);
                     bestEfficiencyPointFlow = bestEfficiencyFlow.GetDoubleValue(id);
