@@ -19,6 +19,8 @@ public enum PumpDefinitionTypeEnum
     VolumeFlow = 6,
     DepthFlow = 7,
     DepthFlowVariableSpeed = 8,
+    // The last type the pump curve actions (217) plot: the definition types up to it have curves.
+    PumpStation = 9,
     // Named by the pump definition library's property grid (217) and declared nowhere else; kept
     // well away from the members above.
     CustomStandard = 48,

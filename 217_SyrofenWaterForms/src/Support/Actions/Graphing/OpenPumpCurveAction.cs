@@ -1,4 +1,5 @@
 using Syrofen.Domain;
+using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Framework.Application;
@@ -60,34 +61,34 @@ namespace Syrofen.Water.Forms.Support.Actions.Graphing
 
             WaterEditorFormModelFactory waterEditorFormModelFactory = (WaterEditorFormModelFactory)(((GraphicalApplicationModel)applicationModel).EditorFormModelFactory);
 
-            IDomainElementManager domainElementManager = domainProject.DomainDataSet.DomainElementManager(DomainElementType.PumpElementManager);
-            IField hmiActiveTopologyIsActiveField = domainElementManager.DomainElementField(WaterDomainFieldNames.HMIActiveTopologyIsActive, WaterDomainElementCategories.HMIActiveTopology);
+            IDomainElementManager domainElementManager = domainProject.DomainDataSet.DomainElementManager((int)DomainElementType.StandardPumpElementManager);
+            IField hmiActiveTopologyIsActiveField = domainElementManager.DomainElementField(ModelingDateSetConstants.FieldName.HMIActiveTopologyIsActive, ModelingDateSetConstants.AlternativeType.HMIActiveTopology);
 
             // The cast assumes the field always yields a bool. A DBNull value would throw here.
             if ((bool)hmiActiveTopologyIsActiveField.GetValue(ElementID)) //continue
             {
-                IField pumpDefinitionIDField = domainElementManager.DomainElementField(Pump.Field_PumpDefinitionID, WaterDomainElementCategories.Physical);
+                IField pumpDefinitionIDField = domainElementManager.DomainElementField(Pump.Field_PumpDefinitionID, StandardAlternativeName.Physical);
                 object pumpDefinitionID = pumpDefinitionIDField.GetValue(ElementID);
 
                 //make sure pump has definition
                 if (pumpDefinitionID == null || pumpDefinitionID == DBNull.Value)
                 {
-                    string pumpLabel = ((IDomainModelingElement)domainElementManager.Element(ElementID)).Label;
+                    string pumpLabel = ((IModelingElement)domainElementManager.Element(ElementID)).Label;
                     MessageBoxLibrary.ShowWarning(TextManager.Current["NoAssignedPumpDefinition", pumpLabel], applicationModel.Description.Label);
                     return false;
                 }
 
                 //make sure this pump def type is allowed
-                var pumpDefinitionElementManager = (ISupportElementManager)domainProject.DomainDataSet.SupportElementManager((int)SupportElementType.Pump);
+                var pumpDefinitionElementManager = (ISupportElementManager)domainProject.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager);
                 IField pumpDefinitionTypeField = pumpDefinitionElementManager.SupportElementField("PumpDefinitionType");
                 // The definition ID is unboxed as int, so the field must store int values.
                 var value = (int)pumpDefinitionTypeField.GetValue((int)pumpDefinitionID);
                 // Only definition types whose enum value is at most PumpStation are plotted. Any
                 // type declared after PumpStation is rejected.
-                if (value > ((int)PumpDefinitionType.PumpStation))
+                if (value > ((int)PumpDefinitionTypeEnum.PumpStation))
                 {
                     // type not supported
-                    string pumpLabel = ((IDomainModelingElement)domainElementManager.Element(ElementID)).Label;
+                    string pumpLabel = ((IModelingElement)domainElementManager.Element(ElementID)).Label;
                     MessageBoxLibrary.ShowWarning(TextManager.Current["UnsupportedPumpType", pumpLabel], applicationModel.Description.Label);
                     return false;
                 }

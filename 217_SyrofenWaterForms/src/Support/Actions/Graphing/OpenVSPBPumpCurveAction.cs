@@ -1,4 +1,5 @@
 using Syrofen.Domain;
+using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Framework.Application;
@@ -63,22 +64,22 @@ namespace Syrofen.Water.Forms.Support.Actions.Graphing
 
             WaterEditorFormModelFactory waterEditorFormModelFactory = (WaterEditorFormModelFactory)(((GraphicalApplicationModel)applicationModel).EditorFormModelFactory);
 
-            // The pump station manager is used for both the active flag and the definition lookup,
-            // so ElementID must be a pump station.
-            IDomainElementManager domainElementManager = domainProject.DomainDataSet.DomainElementManager(DomainElementType.PumpStationElementManager);
-            IField hmiActiveTopologyIsActiveField = domainElementManager.DomainElementField(WaterDomainFieldNames.HMIActiveTopologyIsActive, WaterDomainElementCategories.HMIActiveTopology);
+            // The variable speed pump battery manager is used for both the active flag and the definition lookup,
+            // so ElementID must be a variable speed pump battery.
+            IDomainElementManager domainElementManager = domainProject.DomainDataSet.DomainElementManager((int)DomainElementType.VariableSpeedPumpBatteryElementManager);
+            IField hmiActiveTopologyIsActiveField = domainElementManager.DomainElementField(ModelingDateSetConstants.FieldName.HMIActiveTopologyIsActive, ModelingDateSetConstants.AlternativeType.HMIActiveTopology);
 
             if ((bool)hmiActiveTopologyIsActiveField.GetValue(ElementID)) //continue
             {
                 // The definition field name is given as a literal and must match the pump station
                 // schema.
-                IField pumpDefinitionIDField = domainElementManager.DomainElementField("Physical_VspbDefinition", WaterDomainElementCategories.Physical);
+                IField pumpDefinitionIDField = domainElementManager.DomainElementField("Physical_VspbDefinition", StandardAlternativeName.Physical);
                 object pumpDefinitionID = pumpDefinitionIDField.GetValue(ElementID);
 
                 //make sure pump has definition
                 if (pumpDefinitionID == null || pumpDefinitionID == DBNull.Value)
                 {
-                    string pumpLabel = ((IDomainModelingElement)domainElementManager.Element(ElementID)).Label;
+                    string pumpLabel = ((IModelingElement)domainElementManager.Element(ElementID)).Label;
                     MessageBoxLibrary.ShowWarning(TextManager.Current["NoAssignedPumpDefinition", pumpLabel], applicationModel.Description.Label);
                     return false;
                 }

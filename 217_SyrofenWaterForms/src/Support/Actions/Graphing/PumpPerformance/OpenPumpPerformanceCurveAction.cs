@@ -1,4 +1,5 @@
 using Syrofen.Domain;
+using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Control.Support;
@@ -68,33 +69,33 @@ namespace Syrofen.Water.Forms.Support.Actions.Graphing.PumpPerformance
 
             WaterEditorFormModelFactory waterEditorFormModelFactory = (WaterEditorFormModelFactory)(((GraphicalApplicationModel)applicationModel).EditorFormModelFactory);
 
-            IDomainElementManager domainElementManager = domainProject.DomainDataSet.DomainElementManager(DomainElementType.PumpElementManager);
-            IField hmiActiveTopologyIsActiveField = domainElementManager.DomainElementField(WaterDomainFieldNames.HMIActiveTopologyIsActive, WaterDomainElementCategories.HMIActiveTopology);
+            IDomainElementManager domainElementManager = domainProject.DomainDataSet.DomainElementManager((int)DomainElementType.StandardPumpElementManager);
+            IField hmiActiveTopologyIsActiveField = domainElementManager.DomainElementField(ModelingDateSetConstants.FieldName.HMIActiveTopologyIsActive, ModelingDateSetConstants.AlternativeType.HMIActiveTopology);
 
             // Validity is checked on the study's pump, not on an element ID passed in.
             if ((bool)hmiActiveTopologyIsActiveField.GetValue(PerformanceStudy.PumpID)) //continue
             {
-                IField pumpDefinitionIDField = domainElementManager.DomainElementField(Pump.Field_PumpDefinitionID, WaterDomainElementCategories.Physical);
+                IField pumpDefinitionIDField = domainElementManager.DomainElementField(Pump.Field_PumpDefinitionID, StandardAlternativeName.Physical);
                 object pumpDefinitionID = pumpDefinitionIDField.GetValue(PerformanceStudy.PumpID);
 
                 //make sure pump has definition
                 if (pumpDefinitionID == null || pumpDefinitionID == DBNull.Value)
                 {
-                    string pumpLabel = ((IDomainModelingElement)domainElementManager.Element(PerformanceStudy.PumpID)).Label;
+                    string pumpLabel = ((IModelingElement)domainElementManager.Element(PerformanceStudy.PumpID)).Label;
                     MessageBoxLibrary.ShowWarning(TextManager.Current["NoAssignedPumpDefinition", pumpLabel], applicationModel.Description.Label);
                     return null;
                 }
 
                 //make sure this pump def type is allowed
-                var pumpDefinitionElementManager = (ISupportElementManager)domainProject.DomainDataSet.SupportElementManager((int)SupportElementType.Pump);
+                var pumpDefinitionElementManager = (ISupportElementManager)domainProject.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager);
                 IField pumpDefinitionTypeField = pumpDefinitionElementManager.SupportElementField("PumpDefinitionType");
                 var value = (int)pumpDefinitionTypeField.GetValue((int)pumpDefinitionID);
                 // Same type limit as the pump curve action: anything above PumpStation is
                 // rejected.
-                if (value > ((int)PumpDefinitionType.PumpStation))
+                if (value > ((int)PumpDefinitionTypeEnum.PumpStation))
                 {
                     // type not supported
-                    string pumpLabel = ((IDomainModelingElement)domainElementManager.Element(PerformanceStudy.PumpID)).Label;
+                    string pumpLabel = ((IModelingElement)domainElementManager.Element(PerformanceStudy.PumpID)).Label;
                     MessageBoxLibrary.ShowWarning(TextManager.Current["UnsupportedPumpType", pumpLabel], applicationModel.Description.Label);
                     return null;
                 }
