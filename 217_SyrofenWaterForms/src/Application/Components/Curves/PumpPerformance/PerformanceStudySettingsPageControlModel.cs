@@ -152,7 +152,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpPerformance
 		/// </summary>
 		public void DoSinglePickPump()
 		{
-            ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.SinglePickActive);
+            ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EnterSnapPick);
             FormLibrary.EnableOwnerWindow(ApplicationModel.UserInterface.OwnerWindow);
 
 			var singlePick = new SelectionSinglePick(CurrentProject.DomainDataSet, PerformanceStudyEditorModel,
@@ -162,7 +162,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpPerformance
 			singlePick.SelectionEnded += (s, e) =>
 			                         	{
 										 	OnSelectionEnded(e);
-											ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.SinglePickFinished);
+											ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ExitSnapPick);
 											FormLibrary.DisableOwnerWindow(ApplicationModel.UserInterface.OwnerWindow);
                                         };
             
@@ -173,7 +173,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpPerformance
 
 			// Hosted platforms pick through the feature manager; with no platform the stand-alone
 			// manager picks the element directly.
-			if (manager.PlatformType != PlatformType.None)
+			if (manager.PlatformType != PlatformType.StandAlone)
 				manager.DoSinglePick(singlePick, false, TextManager.Current["SinglePickSelectionLabel"]);
 			else
 				((StandAloneFeatureManagerBase)manager).DoSingleElementPick(singlePick);
@@ -194,7 +194,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpPerformance
 			IField supportsHistoricalFieldName = scadaDataSourceManager.SupportElementField(
 				"ScadaDataSource_SupportsHistoricalData");
 
-			IHmIDToObjectDictionary scadaIDs = scadaIDField.GetValues(results);
+			IHmIDToObjectDictionary scadaIDs = (IHmIDToObjectDictionary)scadaIDField.GetValues(results);
 
 			//Dictionary mapping scada IDs to Domain Signals
 			IDictionary<int, HmIDCollection> scadaToSignals = new Dictionary<int, HmIDCollection>();

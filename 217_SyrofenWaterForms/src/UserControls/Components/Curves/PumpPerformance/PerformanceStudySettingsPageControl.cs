@@ -95,7 +95,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Curves.PumpPerformance
 			fieldDefinitionControlFlowSignalID.ExtraEditButton.FlatStyle = System.Windows.Forms.FlatStyle.Standard;
 			// The Find button shows only the "find12" image, so its text is cleared above to keep
 			// the caption from drawing over the icon.
-			fieldDefinitionControlFlowSignalID.ExtraEditButton.Image = Syrofen.Support.Support.GraphicResourceManager.Current["find12"].ToBitmap();
+			fieldDefinitionControlFlowSignalID.ExtraEditButton.Image = ((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["find12"]).ToBitmap();
 
 
 
@@ -134,7 +134,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Curves.PumpPerformance
 			fieldDefinitionControlSuctionPressureSignalID.ExtraEditButton2.Left = fieldDefinitionControlSuctionPressureSignalID.ExtraEditButton.Left + fieldDefinitionControlSuctionPressureSignalID.ExtraEditButton.Width;
 			fieldDefinitionControlSuctionPressureSignalID.ExtraEditButton.Text = String.Empty;
 			fieldDefinitionControlSuctionPressureSignalID.ExtraEditButton.FlatStyle = System.Windows.Forms.FlatStyle.Standard;
-			fieldDefinitionControlSuctionPressureSignalID.ExtraEditButton.Image = Syrofen.Support.Support.GraphicResourceManager.Current["find12"].ToBitmap();
+			fieldDefinitionControlSuctionPressureSignalID.ExtraEditButton.Image = ((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["find12"]).ToBitmap();
 
 
 
@@ -150,7 +150,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Curves.PumpPerformance
 			fieldDefinitionControlSuctionLevelSignals.ExtraEditButton2.Left = fieldDefinitionControlSuctionLevelSignals.ExtraEditButton.Left + fieldDefinitionControlSuctionLevelSignals.ExtraEditButton.Width;
 			fieldDefinitionControlSuctionLevelSignals.ExtraEditButton.Text = String.Empty;
 			fieldDefinitionControlSuctionLevelSignals.ExtraEditButton.FlatStyle = System.Windows.Forms.FlatStyle.Standard;
-			fieldDefinitionControlSuctionLevelSignals.ExtraEditButton.Image = Syrofen.Support.Support.GraphicResourceManager.Current["find12"].ToBitmap();
+			fieldDefinitionControlSuctionLevelSignals.ExtraEditButton.Image = ((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["find12"]).ToBitmap();
 
 
 
@@ -189,7 +189,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Curves.PumpPerformance
 			fieldDefinitionControlDischargePressureSignalID.ExtraEditButton2.Left = fieldDefinitionControlDischargePressureSignalID.ExtraEditButton.Left + fieldDefinitionControlDischargePressureSignalID.ExtraEditButton.Width;
 			fieldDefinitionControlDischargePressureSignalID.ExtraEditButton.Text = String.Empty;
 			fieldDefinitionControlDischargePressureSignalID.ExtraEditButton.FlatStyle = System.Windows.Forms.FlatStyle.Standard;
-			fieldDefinitionControlDischargePressureSignalID.ExtraEditButton.Image = Syrofen.Support.Support.GraphicResourceManager.Current["find12"].ToBitmap();
+			fieldDefinitionControlDischargePressureSignalID.ExtraEditButton.Image = ((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["find12"]).ToBitmap();
 
 
 
@@ -206,7 +206,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Curves.PumpPerformance
 			fieldDefinitionControlDischargeLevelSignals.ExtraEditButton2.Left = fieldDefinitionControlDischargeLevelSignals.ExtraEditButton.Left + fieldDefinitionControlDischargeLevelSignals.ExtraEditButton.Width;
 			fieldDefinitionControlDischargeLevelSignals.ExtraEditButton.Text = String.Empty;
 			fieldDefinitionControlDischargeLevelSignals.ExtraEditButton.FlatStyle = System.Windows.Forms.FlatStyle.Standard;
-			fieldDefinitionControlDischargeLevelSignals.ExtraEditButton.Image = Syrofen.Support.Support.GraphicResourceManager.Current["find12"].ToBitmap();
+			fieldDefinitionControlDischargeLevelSignals.ExtraEditButton.Image = ((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["find12"]).ToBitmap();
 
 
 			//Compute Efficiency check
@@ -230,7 +230,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Curves.PumpPerformance
 			fieldDefinitionControlPowerSignalID.ExtraEditButton2.Left = fieldDefinitionControlPowerSignalID.ExtraEditButton.Left + fieldDefinitionControlPowerSignalID.ExtraEditButton.Width;
 			fieldDefinitionControlPowerSignalID.ExtraEditButton.Text = String.Empty;
 			fieldDefinitionControlPowerSignalID.ExtraEditButton.FlatStyle = System.Windows.Forms.FlatStyle.Standard;
-			fieldDefinitionControlPowerSignalID.ExtraEditButton.Image = Syrofen.Support.Support.GraphicResourceManager.Current["find12"].ToBitmap();
+			fieldDefinitionControlPowerSignalID.ExtraEditButton.Image = ((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["find12"]).ToBitmap();
 
 
 		}
