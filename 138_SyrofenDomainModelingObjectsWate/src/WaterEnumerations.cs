@@ -19,6 +19,8 @@ public enum PumpDefinitionTypeEnum
     VolumeFlow = 6,
     DepthFlow = 7,
     DepthFlowVariableSpeed = 8,
+    // The last type the pump curve actions (217) plot: the definition types up to it have curves.
+    PumpStation = 9,
     // Named by the pump definition library's property grid (217) and declared nowhere else; kept
     // well away from the members above.
     CustomStandard = 48,
@@ -35,7 +37,9 @@ public enum PumpEfficiencyTypeEnum
 {
     ConstantEfficiencyType = 0,
     BestEfficiencyPointType = 1,
-    MultipleEfficiencyPointsType = 2
+    MultipleEfficiencyPointsType = 2,
+    // The type the pump performance study's graph (217) lists for completeness; numbered away from the end.
+    Unknown = 21741
 }
 
 public enum PumpResultControlStatus

@@ -116,5 +116,8 @@ namespace Syrofen.Framework.Application
         ExecuteAutoComputeDisabledStateChanged = 21701,
         StartProcessingChanges = 21702,
         EndProcessingChanges = 21703,
+        // A pump curve plot viewer stops its animation by telling the application that the project changed (217's curve plot viewers);
+        // numbered away from the end.
+        ProjectChanged = 21741,
     }
 }

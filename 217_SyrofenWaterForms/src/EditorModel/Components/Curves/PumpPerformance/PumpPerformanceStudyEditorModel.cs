@@ -265,7 +265,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
           editField, editField.Name, "PerformanceStudy_MinimumSystemHead",
           editField.DefaultValue,
           NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(
-          StandardNumericFormatters.UnitForms)]));
+          StandardNumericFormatters.FixedRealWithThousands)]));
 
       editField = PerformanceStudy.MaximumSystemHeadField;
       FieldDefinitions.Add(
@@ -273,7 +273,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
           editField, editField.Name, "PerformanceStudy_MaximumSystemHead",
           editField.DefaultValue,
           NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(
-          StandardNumericFormatters.UnitForms)]));
+          StandardNumericFormatters.FixedRealWithThousands)]));
 
       // The system head curve times table is read-only while
       // PerformanceStudy_IncludeSystemHeadCurves is false.
@@ -339,7 +339,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
       // The pump list starts with a "none" entry whose value is 0, so the field can hold no pump.
       IDomainElementManager pumpMgr = Project.DomainDataSet.DomainElementManager(68);
       ModelingElementManagerWrapper pumps = new ModelingElementManagerWrapper(pumpMgr, true,
-        new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.DisplayWithNoPrefix),
+        new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.Key),
         Project.Options.ElementIdentifierFormat);
       return pumps.AvailableChoices(aifd, aintIdOrPosition);
     }
@@ -466,12 +466,12 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
     private bool DaysAheadReadOnly(IFieldDefinition aifd, int aintIdOrPosition)
     {
       IBindingFieldDefinition bfd = BindingFieldDefinitionNamed("EndDateType");
-      return (int)bfd.Value == (int)ComparitiveAnalysisEndType.Date;
+      return (int)bfd.Value == (int)PerformanceStudyEndDateType.Date;
     }
     private bool DateTypeReadOnly(IFieldDefinition aifd, int aintIdOrPosition)
     {
       IBindingFieldDefinition bfd = BindingFieldDefinitionNamed("EndDateType");
-      return (int)bfd.Value == (int)ComparitiveAnalysisEndType.Date;
+      return (int)bfd.Value == (int)PerformanceStudyEndDateType.Date;
     }
 
     /// <summary>
@@ -488,7 +488,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
       {
         IsCommitting = true;
         IBindingFieldDefinition bfd = BindingFieldDefinitionNamed("EndDateType");
-        if ((int)bfd.Value == (int)ComparitiveAnalysisEndType.Date)
+        if ((int)bfd.Value == (int)PerformanceStudyEndDateType.Date)
         {
           IBindingFieldDefinition dayAheadBFD = BindingFieldDefinitionNamed("PerformanceStudy_DaysAhead");
           IBindingFieldDefinition initDateBFD = BindingFieldDefinitionNamed("PerformanceStudy_InitialDate");
@@ -542,7 +542,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
       {
         IsCommitting = true;
         IBindingFieldDefinition bfd = BindingFieldDefinitionNamed("EndDateType");
-        if ((int)bfd.Value == (int)ComparitiveAnalysisEndType.DaysAhead)
+        if ((int)bfd.Value == (int)PerformanceStudyEndDateType.DaysAhead)
         {
           IBindingFieldDefinition initialDateBFD = BindingFieldDefinitionNamed("PerformanceStudy_InitialDate");
           IBindingFieldDefinition initialTimeBFD = BindingFieldDefinitionNamed("PerformanceStudy_InitialTime");
@@ -594,7 +594,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
         DateTime endTime = (DateTime)dtField2BFD.Value;
         DateTime endDateTime = new DateTime(endDate.Year, endDate.Month, endDate.Day, endTime.Hour, endTime.Minute, endTime.Second);
         IBindingFieldDefinition daysAheadBFD = BindingFieldDefinitionNamed("PerformanceStudy_DaysAhead");
-        if ((int)bfdType.Value == (int)ComparitiveAnalysisEndType.DaysAhead)
+        if ((int)bfdType.Value == (int)PerformanceStudyEndDateType.DaysAhead)
         {
           // Uses the same whole-day truncation as PerformanceStudy_EndTimeValueSet, so a fraction
           // of a day between start and end is lost from the count.
