@@ -11,6 +11,10 @@ namespace Syrofen.Domain
 		FastForward = 3,
 		Insert = 1,
 		Load = 2,
+		// The states the drainage import (163) enters: small edits (its IDF and library imports) and a
+		// whole model import.
+		MinorEditing = 4,
+		Import = 5,
 	}
 
 	/// <summary>

@@ -78,6 +78,10 @@ namespace Syrofen.Domain
         GenericHeadlossElementManager = 104,
         StormEventGroup = 105,
         CatalogConduitElementManager = 106,
+        // The default family of a catalog inlet type, which the drainage import (163) names together with
+        // the inlet type as a flag set (InletElementManager | DefaultInletTypeFamily): it is a part of
+        // the catalog inlet, so the set stays the catalog inlet (103); 7 is unused.
+        DefaultInletTypeFamily = 7,
         SCSCNVolumeElementManager = 107,
         TR55GraphicalPeakStorage = 108,
         FirstFlushCalculator = 109,

@@ -275,7 +275,9 @@ namespace Syrofen.Domain.StormSewer
 		Rulebook,
 		ShapeFactor,
 		UserDefined,
-		TabularCurve
+		TabularCurve,
+		// The simplified peak method that the drainage import (163) gives an SCS catchment; none above is it.
+		SimplifiedPeak
 	}
 
 	/// <summary>

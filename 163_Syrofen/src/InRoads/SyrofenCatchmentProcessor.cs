@@ -25,22 +25,22 @@ namespace Syrofen.InRoads
 
             // The rational, SCS and runoff-method fields all go to the hydrograph alternative.
             // Only the local-rainfall flag uses the rainfall-runoff one.
-            int alternativeId = GetAlternativeId( AlternativeType.Hydrograph );
+            int alternativeId = GetAlternativeId( AlternativeType.HydrologicAlternative );
 
             // Rational Method Options
-            AddAlternativeField(CatchmentSyrofenFields.RationalMethodType_RationalCCoefficient, AlternativeType.Hydrograph, DomainElementType.CatchmentElementManager, alternativeId, UnitConversionManager.UnitIndex.SurfaceAreaSmall);
+            AddAlternativeField(CatchmentSyrofenFields.RationalMethodType_RationalCCoefficient, AlternativeType.HydrologicAlternative, DomainElementType.CatchmentElementManager, alternativeId, UnitConversionManager.UnitIndex.UnitlessUnit);
             // Method selectors like this one are passed no unit. The C coefficient, CN and shape
             // factor carry the small surface-area unit index.
-            AddAlternativeField(CatchmentSyrofenFields.UnitHydrographMethodType, AlternativeType.Hydrograph, DomainElementType.CatchmentElementManager, alternativeId);
+            AddAlternativeField(CatchmentSyrofenFields.UnitHydrographMethodType, AlternativeType.HydrologicAlternative, DomainElementType.CatchmentElementManager, alternativeId);
 
             // SCS Options
-            AddAlternativeField(CatchmentSyrofenFields.LossMethodType, AlternativeType.Hydrograph, DomainElementType.CatchmentElementManager, alternativeId);
-            AddAlternativeField( CatchmentSyrofenFields.ScsCnType_CN, AlternativeType.Hydrograph, DomainElementType.CatchmentElementManager, alternativeId, UnitConversionManager.UnitIndex.SurfaceAreaSmall );
-            AddAlternativeField(CatchmentSyrofenFields.ScsUnitHydrographMethodType, AlternativeType.Hydrograph, DomainElementType.CatchmentElementManager, alternativeId);
-            AddAlternativeField(CatchmentSyrofenFields.TriangularType_ShapeFactor, AlternativeType.Hydrograph, DomainElementType.CatchmentElementManager, alternativeId, UnitConversionManager.UnitIndex.SurfaceAreaSmall);
+            AddAlternativeField(CatchmentSyrofenFields.LossMethodType, AlternativeType.HydrologicAlternative, DomainElementType.CatchmentElementManager, alternativeId);
+            AddAlternativeField( CatchmentSyrofenFields.ScsCnType_CN, AlternativeType.HydrologicAlternative, DomainElementType.CatchmentElementManager, alternativeId, UnitConversionManager.UnitIndex.UnitlessUnit );
+            AddAlternativeField(CatchmentSyrofenFields.ScsUnitHydrographMethodType, AlternativeType.HydrologicAlternative, DomainElementType.CatchmentElementManager, alternativeId);
+            AddAlternativeField(CatchmentSyrofenFields.TriangularType_ShapeFactor, AlternativeType.HydrologicAlternative, DomainElementType.CatchmentElementManager, alternativeId, UnitConversionManager.UnitIndex.UnitlessUnit);
 
 
-            AddAlternativeField(CatchmentSyrofenFields.RunoffMethodType, AlternativeType.Hydrograph, DomainElementType.CatchmentElementManager, alternativeId);
+            AddAlternativeField(CatchmentSyrofenFields.RunoffMethodType, AlternativeType.HydrologicAlternative, DomainElementType.CatchmentElementManager, alternativeId);
 
 
             // Rainfall-Runoff Options

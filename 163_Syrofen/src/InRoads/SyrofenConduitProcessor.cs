@@ -34,8 +34,8 @@ namespace Syrofen.InRoads
             AddAlternativeField( ConduitSyrofenFields.Physical_ManningsN, AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager, alternativeId );
             // The side slopes use the slope unit index, while the base width uses the import's
             // length unit.
-            AddAlternativeField( "TrapezoidalChannelType_LeftSideSlope", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager, alternativeId, UnitConversionManager.UnitIndex.Slope );
-            AddAlternativeField( "TrapezoidalChannelType_RightSideSlope", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager, alternativeId, UnitConversionManager.UnitIndex.Slope );
+            AddAlternativeField( "TrapezoidalChannelType_LeftSideSlope", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager, alternativeId, UnitConversionManager.UnitIndex.PercentSlope );
+            AddAlternativeField( "TrapezoidalChannelType_RightSideSlope", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager, alternativeId, UnitConversionManager.UnitIndex.PercentSlope );
             AddAlternativeField( "TrapezoidalChannelType_BaseWidth", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager, alternativeId, Units.LengthUnit );
 
             // Set only after every conduit field is registered.

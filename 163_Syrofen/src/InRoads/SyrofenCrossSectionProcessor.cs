@@ -49,8 +49,8 @@ namespace Syrofen.InRoads
             // below index fieldVectors by these field names.
             InitializeCxFieldsValueLists();
 
-            SetupValueList(fieldVectors[(Cx.SectionFields.CxDataType)].valueList, typeof(Syrofen.Domain.StormSewer.SectionCxDataType.SectionCxDataTypeValue));
-            SetupValueList(fieldVectors[("RoughnessType")].valueList, typeof(Syrofen.Domain.Hydraulics.RoughnessTypeValue));
+            SetupValueList(fieldVectors[(Cx.SectionFields.CxDataType)].valueList, typeof(Syrofen.StormSewer.CxDataTypeEnum));
+            SetupValueList(fieldVectors[("RoughnessType")].valueList, typeof(Syrofen.Domain.StormSewer.RoughnessTypeEnum));
 
             // Set last, so the processor counts as ready only once both fields and value lists are
             // in place.

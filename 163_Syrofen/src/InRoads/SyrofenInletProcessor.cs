@@ -9,6 +9,13 @@ namespace Syrofen.InRoads
     /// </summary>
     public class SyrofenInletProcessor : SyrofenInRoadsGravitySurfaceStructureProcessor
     {
+        // The decompile dropped the constructor; InRoadsImporter.InletProcessor builds this one
+        // with the data set and the project's units.
+        public SyrofenInletProcessor(IDomainDataSet dataSet, Syrofen.StormSewer.Support.InRoads.InRoadsUnits units)
+            : base(dataSet, units)
+        {
+        }
+
         protected override int DomainElementRefType()
         {
             return 2;
@@ -74,30 +81,30 @@ namespace Syrofen.InRoads
 
             // Catalog inlet fields are registered against both the inlet type and its default
             // family, combined as a flag set.
-            AddSupportElementField("InletType", SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily);
+            AddSupportElementField("InletType", SupportElementType.InletElementManager | SupportElementType.DefaultInletTypeFamily);
             AddSupportElementField(
-                "InletType_DefaultGrateLength", SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily);
+                "InletType_DefaultGrateLength", SupportElementType.InletElementManager | SupportElementType.DefaultInletTypeFamily);
             AddSupportElementField("InletType_GrateWidth",
-                                         SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily);
+                                         SupportElementType.InletElementManager | SupportElementType.DefaultInletTypeFamily);
             AddSupportElementField("InletType_DefaultCurbOpeningLength",
-                                         SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily);
+                                         SupportElementType.InletElementManager | SupportElementType.DefaultInletTypeFamily);
             // Curb opening height uses its own unit index rather than the general length unit.
             AddSupportElementField("InletType_CurbOpeningHeight",
-                                         SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily,
-                                         Syrofen.Support.Units.UnitConversionManager.UnitIndex.Eight);
+                                         SupportElementType.InletElementManager | SupportElementType.DefaultInletTypeFamily,
+                                         Units.DimensionUnit);
             AddSupportElementField(
-                "Inlet_StructureLength", SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily);
+                "Inlet_StructureLength", SupportElementType.InletElementManager | SupportElementType.DefaultInletTypeFamily);
             AddSupportElementField(
-                "Inlet_StructureWidth", SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily);
+                "Inlet_StructureWidth", SupportElementType.InletElementManager | SupportElementType.DefaultInletTypeFamily);
 
-            AddSupportElementField("DesignLengthCollection", SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily);
+            AddSupportElementField("DesignLengthCollection", SupportElementType.InletElementManager | SupportElementType.DefaultInletTypeFamily);
             // Local depression uses the dimension unit while depression width uses the length
             // unit.
             AddSupportElementField(
-                "InletType_LocalDepression", SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily,
+                "InletType_LocalDepression", SupportElementType.InletElementManager | SupportElementType.DefaultInletTypeFamily,
                 Units.DimensionUnit);
             AddSupportElementField(
-                "InletType_DepressionWidth", SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily,
+                "InletType_DepressionWidth", SupportElementType.InletElementManager | SupportElementType.DefaultInletTypeFamily,
                 Units.LengthUnit);
         }
     }

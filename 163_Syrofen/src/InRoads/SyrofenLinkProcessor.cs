@@ -156,18 +156,18 @@ namespace Syrofen.InRoads
 
             // STYPE_CATALOGPIPETYPE from PIPESIZE CatalogPipeID
             AddSupportElementField(
-                "CatalogConduit_AvailableForDesign", SupportElementType.CatalogConduit);
+                "CatalogConduit_AvailableForDesign", SupportElementType.CatalogConduitElementManager);
             // Catalog conduit fields are support-element fields, which are not tied to an
             // alternative ID.
             AddSupportElementField(
-                "CatalogConduit_Material", SupportElementType.CatalogConduit);
+                "CatalogConduit_Material", SupportElementType.CatalogConduitElementManager);
             AddSupportElementField(
-                "ConstantRoughnessType_ManningsN", SupportElementType.CatalogConduit);
+                "ConstantRoughnessType_ManningsN", SupportElementType.CatalogConduitElementManager);
             // Catalog sizes use the dimension unit, matching the conduit sizes registered above.
-            AddSupportElementField("CatalogConduitDiameter", SupportElementType.CatalogConduit, Units.DimensionUnit);
-            AddSupportElementField("CatalogConduitShape", SupportElementType.CatalogConduit);
-            AddSupportElementField("CatalogConduitRise", SupportElementType.CatalogConduit, Units.DimensionUnit);
-            AddSupportElementField("CatalogConduitSpan", SupportElementType.CatalogConduit, Units.DimensionUnit);
+            AddSupportElementField("CatalogConduitDiameter", SupportElementType.CatalogConduitElementManager, Units.DimensionUnit);
+            AddSupportElementField("CatalogConduitShape", SupportElementType.CatalogConduitElementManager);
+            AddSupportElementField("CatalogConduitRise", SupportElementType.CatalogConduitElementManager, Units.DimensionUnit);
+            AddSupportElementField("CatalogConduitSpan", SupportElementType.CatalogConduitElementManager, Units.DimensionUnit);
 
             // Set only after every field is registered; a subclass that calls this method first
             // must set it again after adding its own fields.

@@ -16,6 +16,13 @@ namespace Syrofen.InRoads.Import
 {
     public class SyrofenInRoadsCatchmentImporter : InRoadsAreaImporter
     {
+        // The decompile dropped the constructor; InRoadsImporter builds this one with the import
+        // project and its catchment processor.
+        public SyrofenInRoadsCatchmentImporter(InRoadsImportProject pProj, InRoadsElementProcessor processorData)
+            : base(pProj, processorData)
+        {
+        }
+
         protected override void SetData(InRoadsElement pElement)
         {
             base.SetData(pElement);
@@ -28,10 +35,10 @@ namespace Syrofen.InRoads.Import
                 switch (area.Method)
                 {
                     case "SCS Unit HydGrph":
-                        SetValue("RunoffMethodType", CurrentId, RunoffMethodTypeEnum.Scs);
+                        SetValue("RunoffMethodType", CurrentId, Syrofen.StormSewer.RunoffMethodTypeEnum.UnitHydrographTypeType);
                         break;
                     default:
-                        SetValue("RunoffMethodType", CurrentId, RunoffMethodTypeEnum.Rational);
+                        SetValue("RunoffMethodType", CurrentId, Syrofen.StormSewer.RunoffMethodTypeEnum.RationalMethodType);
                         break;
                 }
                 // SCS unit hydrograph data and the C coefficient are written for both methods, so
@@ -44,10 +51,10 @@ namespace Syrofen.InRoads.Import
 
         protected void SetUnitHydrographData(InRoadsArea area)
         {
-            SetValue("UnitHydrographMethodType", CurrentId, UnitHydrographMethodTypeEnum.ScsUnitHydrograph);
-            SetValue("LossMethodType", CurrentId, LossMethodTypeEnum.ScsCn);
+            SetValue("UnitHydrographMethodType", CurrentId, Syrofen.StormSewer.UnitHydrographMethodTypeEnum.ScsUnitHydrographType);
+            SetValue("LossMethodType", CurrentId, Syrofen.Domain.StormSewer.LossMethodTypeEnum.ScsCurveNumber);
             SetValue("ScsCnType_CN", CurrentId, area.CurveNumber);
-            SetValue("ScsUnitHydrographMethodType", CurrentId, ScsUnitHydrographMethodTypeEnum.SimplifiedPeak);
+            SetValue("ScsUnitHydrographMethodType", CurrentId, Syrofen.Domain.StormSewer.ScsUnitHydrographMethodTypeEnum.SimplifiedPeak);
             SetValue("RainfallRunoff_UseLocalRainfall", CurrentId, false);
         }
 

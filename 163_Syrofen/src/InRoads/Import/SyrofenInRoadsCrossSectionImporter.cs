@@ -13,6 +13,13 @@ namespace Syrofen.InRoads.Import
     /// </summary>
     public class SyrofenInRoadsCrossSectionImporter : InRoadsNodeImporter
     {
+        // The decompile dropped the constructor; InRoadsImporter builds this one with the import
+        // project and its cross-section processor.
+        public SyrofenInRoadsCrossSectionImporter(InRoadsImportProject pProj, Syrofen.StormSewer.Support.InRoads.InRoadsElementProcessor processorData)
+            : base(pProj, processorData, Syrofen.Domain.DomainElementType.CrossSectionNodeElementManager)
+        {
+        }
+
         protected override void SetData(InRoadsElement pElement)
         {
             var pNode = pElement as InRoadsCrossSection;
@@ -33,7 +40,7 @@ namespace Syrofen.InRoads.Import
 
                     // The injected flow is recorded with the manhole element manager even for
                     // cross sections.
-                    pElementManager = ImportProject.DomainDataSet.DomainElementManager(DomainElementType.ManholeElementManager);
+                    pElementManager = ImportProject.DomainDataSet.DomainElementManager((int)DomainElementType.ManholeElementManager);
 
                     //set the injection flow
                     injectionStormFlow = pLink.InjStormFlow;

@@ -258,7 +258,7 @@ namespace Syrofen.InRoads.Import
             }
             else
             {
-                inletLibraryId = Processor.CreateSupportElement(SupportElementType.InletType, inletName);
+                inletLibraryId = Processor.CreateSupportElement(SupportElementType.InletElementManager, inletName);
                 ImportProject.InletLibraryMap.Add(inletName, inletLibraryId);
 
                 // These comparisons are exact and case-sensitive. An unmatched type gets only the

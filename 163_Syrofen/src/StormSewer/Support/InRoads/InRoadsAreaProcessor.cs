@@ -17,7 +17,7 @@ namespace Syrofen.StormSewer.Support.InRoads
 
         protected override int DomainElementRefType()
         {
-            return (int)DomainElementType.StormAreaElement;
+            return (int)DomainElementType.CatchmentElementManager;
         }
 
         protected override void InitializeFields(bool useUdx)
@@ -29,37 +29,37 @@ namespace Syrofen.StormSewer.Support.InRoads
 
             // The scaled area belongs to the hydraulics-modeling alternative, so it takes that
             // alternative's id rather than the SWMM one looked up below.
-            int geoId = GetAlternativeId(AlternativeType.HydraulicsModeling);
+            int geoId = GetAlternativeId(AlternativeType.HmiDataSetGeometryAlternative);
 
             AddAlternativeField("HMIGeometryScaledArea",
-                AlternativeType.HydraulicsModeling,
-                DomainElementType.StormAreaElement,
+                AlternativeType.HmiDataSetGeometryAlternative,
+                DomainElementType.CatchmentElementManager,
                 geoId,
                 Units.AreaUnit);
 
-            hydroId = GetAlternativeId(AlternativeType.SyrofenMethodsSWMM);
+            hydroId = GetAlternativeId(AlternativeType.HydrologicAlternative);
 
             AddAlternativeField("Hydrologic_OutflowNode",
-                AlternativeType.SyrofenMethodsSWMM,
-                DomainElementType.StormAreaElement,
+                AlternativeType.HydrologicAlternative,
+                DomainElementType.CatchmentElementManager,
                 hydroId);
 
             AddAlternativeField("Hydrologic_UseScaledArea",
-                AlternativeType.SyrofenMethodsSWMM,
-                DomainElementType.StormAreaElement,
+                AlternativeType.HydrologicAlternative,
+                DomainElementType.CatchmentElementManager,
                 hydroId);
 
             AddAlternativeField("Hydrologic_Area",
-                AlternativeType.SyrofenMethodsSWMM,
-                DomainElementType.StormAreaElement,
+                AlternativeType.HydrologicAlternative,
+                DomainElementType.CatchmentElementManager,
                 hydroId,
                 Units.AreaUnit);
 
             AddAlternativeField("Hydrologic_TimeOfConcentration",
-                AlternativeType.SyrofenMethodsSWMM,
-                DomainElementType.StormAreaElement,
+                AlternativeType.HydrologicAlternative,
+                DomainElementType.CatchmentElementManager,
                 hydroId,
-                UnitConversionManager.UnitIndex.Time90);
+                UnitConversionManager.UnitIndex.Minutes);
 
             Initialized = true;
         }

@@ -81,6 +81,16 @@ namespace Syrofen.StormSewer.Support.InRoads.Data
         #endregion
 
         /// <summary>
+        /// Written for the cross-section importer's call (declared nowhere): as a transition's, the
+        /// inverts of the conduits and the highest crown as the rim, kept in this class's own rim.
+        /// </summary>
+        public new void InitializeData()
+        {
+            InitializeDependentData();
+            m_RimElevation = GetMaximumCrownElevation();
+        }
+
+        /// <summary>
         /// Highest crown elevation among the connected conduits: the downstream end of each
         /// incoming one and the upstream end of each outgoing one. Example: incoming crowns 101.2
         /// and 100.8 with outgoing 100.5 give 101.2. With no conduits it returns double.MinValue,

@@ -17,6 +17,27 @@ namespace Syrofen.StormSewer.Support.InRoads.Data
          this.m_OutsideFeature = "Default";
       }
 
+      /// <summary>
+      /// Written for the importer's call (declared nowhere): a headwall standing for a transition
+      /// that joins a channel to a closed conduit (InRoadsTransition.ShouldTreatAsHeadwall). It takes
+      /// the transition's name, place, user-defined data, inverts, depth, rim and conduits.
+      /// </summary>
+      public InRoadsHeadwall( InRoadsTransition transition) : this()
+      {
+         Name = transition.Name;
+         UDXAlternativeID = transition.UDXAlternativeID;
+         Point = transition.Point;
+         Points = transition.Points;
+         X = transition.X;
+         Y = transition.Y;
+         InvertIn = transition.InvertIn;
+         InvertOut = transition.InvertOut;
+         MaxDepth = transition.MaxDepth;
+         RimElevation = transition.RimElevation;
+         IncomingConduits.AddRange(transition.IncomingConduits);
+         OutgoingConduits.AddRange(transition.OutgoingConduits);
+      }
+
       public override bool Initialize( int domainElementType)
       {
          // Headwall fields are read only when the base node has initialized; otherwise the method

@@ -301,6 +301,15 @@ namespace Syrofen.StormSewer.Support.InRoads.Data
             }
         }
 
+        /// <summary>
+        /// Written for the inlet importer's call (declared nowhere): whether the inlet names a second
+        /// (bypass) structure.
+        /// </summary>
+        public bool HasSecondID
+        {
+            get { return !string.IsNullOrEmpty(this.m_SecondID); }
+        }
+
         public string SecondID
         {
             get

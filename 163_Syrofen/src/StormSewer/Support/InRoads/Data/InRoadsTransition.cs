@@ -124,6 +124,17 @@ namespace Syrofen.StormSewer.Support.InRoads.Data
       #endregion
 
       /// <summary>
+      /// Written for the importers' call (declared nowhere): before a transition is written, its
+      /// inverts become the lowest of its conduits' (InitializeDependentData) and its rim the highest
+      /// crown of its conduits.
+      /// </summary>
+      public void InitializeData()
+      {
+         InitializeDependentData();
+         m_RimElevation = GetMaximumCrownElevation();
+      }
+
+      /// <summary>
       /// Returns the highest crown of the conduits at this node. With no conduits it returns
       /// Double.MinValue.
       /// </summary>

@@ -49,7 +49,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
             if (channel.Shape.Equals("V-Shaped") && channel.LeftSlope == channel.RightSlope)
             {
                 // Use Triangular Channel
-                SetValue("ConduitShape", CurrentId, (int)ConduitShapeType.Triangle);
+                SetValue("ConduitShape", CurrentId, (int)ConduitShapeType.TriangularChannel);
                 // Top width is twice the depth divided by the slope. Depth 2 at slope 0.5 gives 2
                 // * 2 / 0.5 = 8. A zero slope gives an infinite width.
                 double triangleWidth = channel.MaxDepth * 2 / channel.LeftSlope;
@@ -59,7 +59,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
             else if (channel.Shape.Equals("V-Shaped") && channel.LeftSlope != channel.RightSlope)
             {
                 // Use Trapezoidal Channel
-                SetValue("ConduitShape", CurrentId, (int)ConduitShapeType.Trapezoid);
+                SetValue("ConduitShape", CurrentId, (int)ConduitShapeType.TrapezoidalChannel);
                 // Side slopes are stored as percentages, so 0.25 becomes 25.
                 Processor.SetValue("TrapezoidalChannelType_LeftSideSlope", CurrentId, channel.LeftSlope * 100.0);
                 Processor.SetValue("TrapezoidalChannelType_RightSideSlope", CurrentId, channel.RightSlope * 100.0);
@@ -71,7 +71,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
             else if (channel.Shape.Equals("Trapezoidal"))
             {
                 // Use Trapezoidal Channel
-                SetValue("ConduitShape", CurrentId, (int)ConduitShapeType.Trapezoid);
+                SetValue("ConduitShape", CurrentId, (int)ConduitShapeType.TrapezoidalChannel);
                 Processor.SetValue("TrapezoidalChannelType_LeftSideSlope", CurrentId, channel.LeftSlope * 100.0);
                 Processor.SetValue("TrapezoidalChannelType_RightSideSlope", CurrentId, channel.RightSlope * 100.0);
                 Processor.SetValue("TrapezoidalChannelType_BaseWidth", CurrentId, channel.Width);
@@ -80,7 +80,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
             else
             {
                 // Use Rectangular Channel
-                SetValue("ConduitShape", CurrentId, (int)ConduitShapeType.Rectangle);
+                SetValue("ConduitShape", CurrentId, (int)ConduitShapeType.RectangularChannel);
                 // Every unknown shape name falls through to a rectangle of the channel's depth and
                 // width.
                 SetValue("ConduitRise", CurrentId, channel.MaxDepth);

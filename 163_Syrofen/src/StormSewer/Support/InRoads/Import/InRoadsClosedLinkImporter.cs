@@ -14,6 +14,13 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
     /// </summary>
     public abstract class InRoadsClosedLinkImporter : InRoadsLinkImporter
 	{
+        // The decompile dropped the constructor; InRoadsImporter builds this one with the import
+        // project and its conduit processor.
+        public InRoadsClosedLinkImporter(InRoadsImportProject pProj, InRoadsElementProcessor processorData)
+            : base(pProj, processorData, Syrofen.Domain.DomainElementType.ConduitElementManager)
+        {
+        }
+
 		protected override void SetData(InRoadsElement pElement)
 		{
             base.SetData(pElement);
@@ -23,31 +30,31 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
             if (pLink.Shape.Equals(InRoadsClosedLink.SHAPE_CIRCULAR))
             {
                 Processor.SetValue("ConduitDiameter", CurrentId, pLink.Width);
-                Processor.SetValue("ConduitShape", CurrentId, ConduitShapeType.Circular);
+                Processor.SetValue("ConduitShape", CurrentId, ConduitShapeType.CircularPipeType);
             }
             else if (pLink.Shape.Equals(InRoadsClosedLink.SHAPE_ELLIPTICAL))
             {
                 Processor.SetValue("ConduitRise", CurrentId, pLink.Height);
                 Processor.SetValue("ConduitSpan", CurrentId, pLink.Width);
-                Processor.SetValue("ConduitShape", CurrentId, ConduitShapeType.Elliptical);
+                Processor.SetValue("ConduitShape", CurrentId, ConduitShapeType.EllipticalPipeType);
             }
             else if (pLink.Shape.Equals(InRoadsClosedLink.SHAPE_RECTANGULAR))
             {
                 Processor.SetValue("ConduitRise", CurrentId, pLink.Height);
                 Processor.SetValue("ConduitSpan", CurrentId, pLink.Width);
-                Processor.SetValue("ConduitShape", CurrentId, ConduitShapeType.Rectangular);
+                Processor.SetValue("ConduitShape", CurrentId, ConduitShapeType.BoxPipeType);
             }
             else if (pLink.Shape.Equals(InRoadsClosedLink.SHAPE_BOX))
             {
                 Processor.SetValue("ConduitRise", CurrentId, pLink.Height);
                 Processor.SetValue("ConduitSpan", CurrentId, pLink.Width);
-                Processor.SetValue("ConduitShape", CurrentId, ConduitShapeType.Rectangular);                
+                Processor.SetValue("ConduitShape", CurrentId, ConduitShapeType.BoxPipeType);                
             }
             else if (pLink.Shape.Equals(InRoadsClosedLink.SHAPE_PIPE_ARCH))
             {
                 Processor.SetValue("ConduitRise", CurrentId, pLink.Height);
                 Processor.SetValue("ConduitSpan", CurrentId, pLink.Width);
-                Processor.SetValue("ConduitShape", CurrentId, ConduitShapeType.StandardArch);
+                Processor.SetValue("ConduitShape", CurrentId, ConduitShapeType.PipeArchType);
             }
 
 		}

@@ -13,7 +13,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
     public class InRoadsGutterImporter : InRoadsDomainElementImporter
 	{
 		public InRoadsGutterImporter(InRoadsImportProject pProj, InRoadsElementProcessor processorData): 
-            base(pProj, processorData, DomainElementType.StormSewerGutter)
+            base(pProj, processorData, DomainElementType.GutterLinkElementManager)
         {						 
         }
 
@@ -42,6 +42,21 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
             SetValue("Physical_DepressedGutter", CurrentId, false);
         }
 
+        /// <summary>
+        /// Written for the call above (declared nowhere): a bypass gutter runs straight from its
+        /// upstream inlet's point to its downstream node's point.
+        /// </summary>
+        protected Syrofen.Support.Support.GeometryPoint[] GetGutterPoints(InRoadsGutter pGutter)
+        {
+            InRoadsNode upstream = pGutter.UpstreamElement as InRoadsNode;
+            InRoadsNode downstream = pGutter.DownstreamElement as InRoadsNode;
+            return new Syrofen.Support.Support.GeometryPoint[]
+            {
+                (Syrofen.Support.Support.GeometryPoint)upstream.Point,
+                (Syrofen.Support.Support.GeometryPoint)downstream.Point
+            };
+        }
+
         protected override IDictionaryEnumerator GetEnumerator()
         {
             return ImportProject.GutterMap.GetEnumerator();
@@ -60,12 +75,12 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
             }
 
             InvalidElements.Add(pGutter);
-            ImportProject.AddNotification((int)StormSewerElementType.StormSewerGutter, 
+            ImportProject.AddNotification((int)DomainElementType.GutterLinkElementManager, 
                 pGutter.UpstreamElement.HMId,
                 NotificationLevel.Warning,
                 "InRoadsInvalidBypassID",
                 "InRoads", 
-                pGutter.DownstreamID);
+                new object[] { pGutter.DownstreamID });
 
             return false;
         }

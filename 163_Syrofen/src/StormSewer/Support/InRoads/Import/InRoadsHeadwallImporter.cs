@@ -7,6 +7,13 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 {
   public class InRoadsHeadwallImporter : InRoadsNodeImporter
   {
+        // The decompile dropped the constructor; InRoadsImporter builds this one with the import
+        // project and its headwall processor.
+        public InRoadsHeadwallImporter(InRoadsImportProject pProj, InRoadsElementProcessor processorData)
+            : base(pProj, processorData, Syrofen.Domain.DomainElementType.Headwall)
+        {
+        }
+
     /// <summary>
     /// Determines a reference culvert for the headwall being imported
     /// by checking incoming and outgoing conduits for culverts.

@@ -164,7 +164,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
             {
                 List<int> durations = new List<int>();
 
-                foreach (var d in m_IDFTable.ReturnPeriods)
+                foreach (InRoadsIDFReturnPeriod d in m_IDFTable.ReturnPeriods)
                 {
                     // Converts hours to whole minutes with rounding, so 0.25 h becomes 15 and 1.5
                     // h becomes 90; two periods that round to the same minute give duplicate
@@ -182,7 +182,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
                         // Row j of the file is duration j, and column i of that row is the depth
                         // for frequency i, so each row needs at least as many depth values as
                         // there are frequencies or this indexing throws.
-                        idf.Depth(durations[j], freq.DatabaseKey, m_IDFTable.ReturnPeriods[j].Values[i], IDF_SynchState.Original);
+                        idf.Depth(durations[j], freq.DatabaseKey, Convert.ToDouble(((InRoadsIDFReturnPeriod)m_IDFTable.ReturnPeriods[j]).Values[i]), IDF_SynchState.Original);
                     }
                 }
             }

@@ -43,7 +43,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 
 	public class InRoadsAreaImporter : InRoadsDomainElementImporter
 	{
-		public InRoadsAreaImporter( InRoadsImportProject pProj, InRoadsElementProcessor processorData ) : base( pProj, processorData, DomainElementType.Area ) {}
+		public InRoadsAreaImporter( InRoadsImportProject pProj, InRoadsElementProcessor processorData ) : base( pProj, processorData, DomainElementType.CatchmentElementManager ) {}
 		
 		protected override void SetData ( InRoadsElement pElement )
 		{
@@ -74,8 +74,8 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 								InRoadsNode inRoadsNode = attachedNode as InRoadsNode;
 								if( inRoadsNode != null )
 								{
-									inRoadsArea.InitializeGeometryBasedOnOutflowNode( inRoadsNode.Point );
-									ImportProject.AddNotification( (int)DomainElementType.Area, CurrentId, NotificationLevel.Information, "InRoads_UnknownCatchmentGeometry" );
+									inRoadsArea.InitializeGeometryBasedOnOutflowNode( (GeometryPoint)inRoadsNode.Point );
+									ImportProject.AddNotification( (int)DomainElementType.CatchmentElementManager, CurrentId, NotificationLevel.Information, "InRoads_UnknownCatchmentGeometry" );
 								}
 							}
 							catch( Exception ex )
@@ -91,11 +91,11 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 					// empty label is reported as missing.
 					if( inRoadsArea.AttachedTo != null && inRoadsArea.AttachedTo.Length > 0 )
 					{
-						ImportProject.AddNotification( (int)DomainElementType.Area, inRoadsArea.HMId, NotificationLevel.Information, "InRoadsInvalidAttachedNode", "InRoads" );
+						ImportProject.AddNotification( (int)DomainElementType.CatchmentElementManager, inRoadsArea.HMId, NotificationLevel.Information, "InRoadsInvalidAttachedNode", "InRoads" );
 					}
 					else
 					{
-						ImportProject.AddNotification( (int)DomainElementType.Area, inRoadsArea.HMId, NotificationLevel.Information, "InRoadsNoAttachedNode", "InRoads" );
+						ImportProject.AddNotification( (int)DomainElementType.CatchmentElementManager, inRoadsArea.HMId, NotificationLevel.Information, "InRoadsNoAttachedNode", "InRoads" );
 					}
 
 				}

@@ -472,6 +472,43 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
         }
 
         /// <summary>
+        /// Written for the call the populate steps make (declared nowhere): only links marked with a
+        /// free entrance get a headwall, the counterpart of CheckAndAddOutfall at the upstream end.
+        /// The headwall takes the upstream ID as its name, stands at the link's first point with the
+        /// link's upstream crown as its rim and the link's inlet invert, and becomes the link's
+        /// upstream element (the populate steps look up a bounding node only for other links).
+        /// </summary>
+        protected virtual void CheckAndAddHeadwall(Syrofen.StormSewer.Support.InRoads.Data.InRoadsLink link)
+        {
+            if (link.HasFreeEnt)
+            {
+                Syrofen.StormSewer.Support.InRoads.Data.InRoadsHeadwall headwall;
+                headwall = new Syrofen.StormSewer.Support.InRoads.Data.InRoadsHeadwall();
+
+                headwall.Name = link.UpstreamID;
+                headwall.UDXAlternativeID = link.UDXAlternativeID;
+                if (link.Points != null && link.Points.Length > 0)
+                {
+                    headwall.Point = link.Points[0];
+                    headwall.Points = new Syrofen.Support.Support.GeometryPoint[] { link.Points[0] };
+                }
+                headwall.X = link.XBegin;
+                headwall.Y = link.YBegin;
+
+                headwall.RimElevation = link.GetUpstreamCrownElevation();
+                headwall.InvertOut = link.InvertIn;
+                headwall.OutgoingConduits.Add(link);
+
+                link.UpstreamElement = headwall;
+
+                if (m_pProjectData == null)
+                    m_pProjectData = new InRoadsImportProject(m_pDataSet);
+
+                m_pProjectData.HeadwallMap.Add(headwall.Name, headwall);
+            }
+        }
+
+        /// <summary>
         /// Adds to the inlet's injected flow, so several links leaving the same inlet accumulate
         /// their flows there. Links whose upstream element is not an inlet contribute nothing.
         /// </summary>

@@ -20,6 +20,13 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 			get { return m_HasUniformCurbsWithDepressions; }
 		}
 
+        // The decompile dropped the constructor; InRoadsImporter builds this one with the import
+        // project and its inlet processor.
+        public InRoadsInletImporter(InRoadsImportProject pProj, InRoadsElementProcessor processorData)
+            : base(pProj, processorData, Syrofen.Domain.DomainElementType.CatchBasinElementManager)
+        {
+        }
+
 		protected override void SetData(InRoadsElement pElement)
 		{
             base.SetData(pElement);
@@ -54,14 +61,14 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 
             // Any vault shape other than the circle constant is imported as a box using both
             // length and width.
-            int structureType = (int)StructureTypeEnum.Circular;
+            int structureType = (int)Syrofen.Domain.StormSewer.GravityStructureType.Circular;
             if (pInlet.VaultShape.Equals(InRoadsInlet.VAULT_SHAPE_CIRCLE))
             {
                 SetValue("CircularStructureType_Diameter", CurrentId, pInlet.VaultLength);
             }
             else
             {
-                structureType = (int)StructureTypeEnum.Box;
+                structureType = (int)Syrofen.Domain.StormSewer.GravityStructureType.Box;
                 SetValue("BoxStructureType_Length", CurrentId, pInlet.VaultLength);
                 SetValue("BoxStructureType_Width", CurrentId, pInlet.VaultWidth);
             }
@@ -72,10 +79,10 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 
             // Starts as on-grade, so an inlet location matching neither constant is still written
             // as on-grade.
-            int inletLocationValue = (int)InletLocationType.OnGrade;
+            int inletLocationValue = (int)Syrofen.Domain.StormSewer.InletLocation.OnGrade;
             if (pInlet.InletLocation.Equals(InRoadsInlet.INLET_LOCATION_ON_GRADE))
             {
-                inletLocationValue = (int)InletLocationType.OnGrade;
+                inletLocationValue = (int)Syrofen.Domain.StormSewer.InletLocation.OnGrade;
                 // An on-grade inlet with a second ID gets a bypass gutter named "upstream-second",
                 // for example "A1-B2". GutterMap.Add fails if that name already exists.
                 if (pInlet.HasSecondID)
@@ -93,7 +100,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
             }
             else if(pInlet.InletLocation.Equals(InRoadsInlet.INLET_LOCATION_IN_SAG))
             {
-                inletLocationValue = (int)InletLocationType.OnSag;
+                inletLocationValue = (int)Syrofen.Domain.StormSewer.InletLocation.InSag;
             }
 
             SetValue("InletLocation", CurrentId, inletLocationValue);
@@ -101,7 +108,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 
         protected virtual void ImportFreeEntranceCatchBasin(InRoadsInlet pInlet)
         {
-            SetValue("InletType", CurrentId, InletTypeEnum.Free);
+            SetValue("InletType", CurrentId, InletTypeEnum.FullCaptureType);
             // A free-entrance inlet captures all flow, hence 100 percent efficiency.
             SetValue("PercentCaptureType_PercentCaptureEfficiency", CurrentId, 100.0);
         }

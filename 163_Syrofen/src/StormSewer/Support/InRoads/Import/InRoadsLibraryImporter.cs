@@ -84,7 +84,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
         /// Example with no type prefix: class "Type A", length 3, width 2 gives "Type A 3 x 2". The
         /// numbers use the current culture's formatting.
         /// </summary>
-        public string GenerateCatalogInletName(string className, double length, double width, InletType type)
+        public string GenerateCatalogInletName(string className, double length, double width, Syrofen.Domain.LibraryObjects.InletType type)
         {
             string prefix = GetLabelFromInletType(type);
 
@@ -100,7 +100,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
             }
         }
 
-        public string GenerateCatalogInletName(string className, double length, InletType type)
+        public string GenerateCatalogInletName(string className, double length, Syrofen.Domain.LibraryObjects.InletType type)
         {
             string prefix = GetLabelFromInletType(type);
 
@@ -177,24 +177,24 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
         /// </summary>
         protected void setUnitsAndValue(IEditField field, int rowID, double value, bool isMetric, bool isSurveyFeet, bool isLinear)
         {
-            if (field.FieldDataType == FieldDataType.FloatingPoint)
+            if (field.FieldDataType == FieldDataType.Real)
             {
                 if (isLinear)
                 {
                     if (isMetric)
                     {
-                        ((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LinearMetric;
+                        ((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                         field.SetValue(rowID, value);
                     }
                     else
                     {
                         if (isSurveyFeet)
                         {
-                            UpdateField(field, rowID, value, UnitConversionManager.UnitIndex.LinearSurveyFoot);
+                            UpdateField(field, rowID, value, UnitConversionManager.UnitIndex.USSurveyFoot);
                         }
                         else
                         {
-                            UpdateField(field, rowID, value, UnitConversionManager.UnitIndex.LinearSurveyFoot);
+                            UpdateField(field, rowID, value, UnitConversionManager.UnitIndex.USSurveyFoot);
                         }
                     }
                 }
@@ -202,12 +202,12 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
                 {
                     if (isMetric)
                     {
-                        ((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.DimensionMetric;
+                        ((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
                         field.SetValue(rowID,value);
                     }
                     else
                     {
-                        ((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.DimensionImperial;
+                        ((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
                         field.SetValue(rowID, value);
                     }
                 }
@@ -382,7 +382,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
                 {
                     // The connection type must be taken from the project's data source before
                     // Open.
-                    EngineeringLibraryService.ConnectionType = (ConnectionType)((IDataSourceConnection)m_pProject.DomainDataSet.DomainDataSetManager.DataSource).GetConnectionProperty(ConnectionProperty.Value);
+                    EngineeringLibraryService.ConnectionType = (ConnectionType)((IDataSourceConnection)m_pProject.DomainDataSet.DomainDataSetManager.DataSource).GetConnectionProperty(ConnectionProperty.ConnectionType);
                     EngineeringLibraryService.Open();
 
                     EngineeringLibraryCollection materialsLibraries = EngineeringLibraryService.EngineeringLibraries("MaterialLibrary",Syrofen.Support.Support.HmiProductBeta.Hammer);
@@ -493,31 +493,31 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
         /// Returns an empty string for types without a case, which makes the name generators omit
         /// the prefix.
         /// </summary>
-        private string GetLabelFromInletType(InletType inletType)
+        private string GetLabelFromInletType(Syrofen.Domain.LibraryObjects.InletType inletType)
         {
             string label = string.Empty;
 
             switch (inletType)
 	        {
-                case InletType.Combination:
+                case Syrofen.Domain.LibraryObjects.InletType.Combination:
                     label = TextManager.Current["inlettype_combinationtype"];
                     break;
-                case InletType.Curb: 
+                case Syrofen.Domain.LibraryObjects.InletType.Curb: 
                     label = TextManager.Current["inlettype_curbtype"];
                     break;
-                case InletType.Ditch:
+                case Syrofen.Domain.LibraryObjects.InletType.Ditch:
                     label = TextManager.Current["inlettype_ditchtype"];
                     break;
-                case InletType.Grate:
+                case Syrofen.Domain.LibraryObjects.InletType.Grate:
                     label = TextManager.Current["inlettype_gratetype"];
                     break;
-                case InletType.Slot: 
+                case Syrofen.Domain.LibraryObjects.InletType.Slot: 
                     label = TextManager.Current["inlettype_slottype"];
                     break;
-                case InletType.Generic:
+                case Syrofen.Domain.LibraryObjects.InletType.Generic:
                     label = TextManager.Current["inlettype_genericinlettypetype"];
                     break;
-                case InletType.DepthCapturedFlow:
+                case Syrofen.Domain.LibraryObjects.InletType.DepthCapturedFlow:
                     label = TextManager.Current["inlettype_depthcapturedflowtypetype"];
                     break;
                 default: break;

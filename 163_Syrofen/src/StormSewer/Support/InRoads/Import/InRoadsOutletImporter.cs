@@ -24,7 +24,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
             // The base call always gets false for linkType, whatever the caller passes.
             base.SetData(pElement, flag, false);
             InRoadsOutlet out1 = pElement as InRoadsOutlet;
-            this.ImportProject.AddNotification(5, this.CurrentId, NotificationLevel.Info, "InRoadsOutfallGroundElevation", "InRoads");
+            this.ImportProject.AddNotification(5, this.CurrentId, NotificationLevel.Information, "InRoadsOutfallGroundElevation", "InRoads");
             this.SetValue("HMIGeometry", this.CurrentId, out1.Point);
             string[] strArray = new string[0x0];
             this.SetValue("Notes", this.CurrentId, TextManager.Current["InRoadsImportedNode", strArray]);
@@ -60,7 +60,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
             base.SetData(pElement);
             // pElement must be an InRoadsOutlet. Otherwise out1 is null and reading Point throws.
             InRoadsOutlet out1 = pElement as InRoadsOutlet;
-            this.ImportProject.AddNotification(5, this.CurrentId, NotificationLevel.Info, "InRoadsOutfallGroundElevation", "InRoads");
+            this.ImportProject.AddNotification(5, this.CurrentId, NotificationLevel.Information, "InRoadsOutfallGroundElevation", "InRoads");
             this.SetValue("HMIGeometry", this.CurrentId, out1.Point);
             if (out1.InvertElevation == -99999) 
             {

@@ -45,37 +45,37 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
             if (pipe.Shape == null)
             {
                 Processor.SetValue("ConduitDiameter", CurrentId, pipe.Width);
-                Processor.SetValue("ConduitShape", CurrentId, ConduitShapeType.Circle);
-                ImportProject.AddNotification(NotificationIcon.Warning, CurrentId, NotificationLevel.Normal, "ShapeTypeNotFound", "InRoads");
+                Processor.SetValue("ConduitShape", CurrentId, Syrofen.Framework.Support.ConduitShapeType.CircularPipeType);
+                ImportProject.AddNotification((int)Syrofen.Domain.DomainElementType.ConduitElementManager, CurrentId, NotificationLevel.Warning, "ShapeTypeNotFound", "InRoads");
             }
             else if (pipe.Shape.Equals(InRoadsPipe.SHAPE_CIRCLE) || pipe.Shape.Equals(InRoadsPipe.SHAPE_CIRCULAR))
             {
                 Processor.SetValue("ConduitDiameter", CurrentId, pipe.Width);
-                Processor.SetValue("ConduitShape", CurrentId, ConduitShapeType.Circle);
+                Processor.SetValue("ConduitShape", CurrentId, Syrofen.Framework.Support.ConduitShapeType.CircularPipeType);
             }
             else if (pipe.Shape.Equals(InRoadsPipe.SHAPE_ELLIPTICAL))
             {
                 Processor.SetValue("ConduitRise", CurrentId, pipe.Height);
                 Processor.SetValue("ConduitSpan", CurrentId, pipe.Width);
-                Processor.SetValue("ConduitShape", CurrentId, ConduitShapeType.Ellipse);
+                Processor.SetValue("ConduitShape", CurrentId, Syrofen.Framework.Support.ConduitShapeType.EllipticalPipeType);
             }
             else if (pipe.Shape.Equals(InRoadsPipe.SHAPE_RECTANGULAR) || pipe.Shape.Equals(InRoadsPipe.SHAPE_RECTANGLE))
             {
                 Processor.SetValue("ConduitRise", CurrentId, pipe.Height);
                 Processor.SetValue("ConduitSpan", CurrentId, pipe.Width);
-                Processor.SetValue("ConduitShape", CurrentId, ConduitShapeType.Box);
+                Processor.SetValue("ConduitShape", CurrentId, Syrofen.Framework.Support.ConduitShapeType.BoxPipeType);
             }
             else if (pipe.Shape.Equals(InRoadsPipe.SHAPE_BOX))
             {
                 Processor.SetValue("ConduitRise", CurrentId, pipe.Height);
                 Processor.SetValue("ConduitSpan", CurrentId, pipe.Width);
-                Processor.SetValue("ConduitShape", CurrentId, ConduitShapeType.Box);
+                Processor.SetValue("ConduitShape", CurrentId, Syrofen.Framework.Support.ConduitShapeType.BoxPipeType);
             }
             else if (pipe.Shape.Equals(InRoadsPipe.SHAPE_PIPE_ARCH))
             {
                 Processor.SetValue("ConduitRise", CurrentId, pipe.Height);
                 Processor.SetValue("ConduitSpan", CurrentId, pipe.Width);
-                Processor.SetValue("ConduitShape", CurrentId, ConduitShapeType.BoxArch);
+                Processor.SetValue("ConduitShape", CurrentId, Syrofen.Framework.Support.ConduitShapeType.PipeArchType);
             }
 
             // A positive split percentage turns the pipe into a diversion link; zero or a negative
@@ -98,7 +98,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
                 field2.SetValue(rowNum2, pipe.SplitPercentage);
                 // The edited curve is written back so the model keeps the two new rows.
                 SetValue("DiversionRatingCurve", CurrentId, divRatingCurve);
-                ImportProject.AddNotification(NotificationIcon.Warning, CurrentId, NotificationLevel.Normal, "InRoadsDiversionLinkImported", "InRoads");
+                ImportProject.AddNotification((int)Syrofen.Domain.DomainElementType.ConduitElementManager, CurrentId, NotificationLevel.Warning, "InRoadsDiversionLinkImported", "InRoads");
             }
 
         }
@@ -114,12 +114,41 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
         }
 
         /// <summary>
+        /// Written for the call in SetData (declared nowhere): the pipe becomes a catalog conduit of
+        /// the catalog entry named by its catalog label (InRoadsPipe.BuildCatalogConduitLabel), taken
+        /// from the conduit library map (the structures library's, or one an earlier pipe made) or
+        /// made for it. A pipe with no shape gets no entry (it is imported as a user-defined circle).
+        /// </summary>
+        protected void SetCatalogConduitLibraryID(InRoadsPipe pipe)
+        {
+            if (pipe.Shape == null)
+            {
+                return;
+            }
+
+            string label = pipe.BuildCatalogConduitLabel();
+            int catalogConduitId;
+            if (ImportProject.ConduitLibraryMap.Contains(label))
+            {
+                catalogConduitId = (int)ImportProject.ConduitLibraryMap[label];
+            }
+            else
+            {
+                catalogConduitId = CreateCatalogConditElement(pipe, label);
+            }
+
+            // 1: a catalog conduit (the conduit type's members: user defined 0, catalog conduit 1).
+            SetValue("ConduitType", CurrentId, 1);
+            SetValue("CatalogPipeType_CatalogPipeID", CurrentId, catalogConduitId);
+        }
+
+        /// <summary>
         /// Creates a design-catalog conduit row for the pipe, marks it available for design and
         /// records it in the conduit library map under its label.
         /// </summary>
         private int CreateCatalogConditElement(InRoadsPipe pipe, string label)
         {
-            int rowNum = Processor.CreateSupportElement(SupportElementType.DesignStormInput_NamedConduit, label);
+            int rowNum = Processor.CreateSupportElement(SupportElementType.CatalogConduitElementManager, label);
             Processor.SetSupportValue("CatalogConduit_AvailableForDesign", rowNum, true);
 
             if (!String.IsNullOrEmpty(pipe.Material))
@@ -134,7 +163,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
             if (pipe.Shape.Equals(InRoadsPipe.SHAPE_CIRCLE))
             {
                 Processor.SetSupportValue("CatalogConduitDiameter", rowNum, pipe.Width);
-                Processor.SetSupportValue("CatalogConduitShape", rowNum, CatalogConduitShapeEnum.Circle);
+                Processor.SetSupportValue("CatalogConduitShape", rowNum, CatalogConduitShapeEnum.CircularPipe);
             }
             else if (pipe.Shape.Equals(InRoadsPipe.SHAPE_ELLIPTICAL))
             {

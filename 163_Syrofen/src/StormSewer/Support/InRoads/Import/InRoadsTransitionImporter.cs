@@ -8,6 +8,13 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 {
     public class InRoadsTransitionImporter : InRoadsNodeImporter
     {
+        // The decompile dropped the constructor; InRoadsImporter builds this one with the import
+        // project and its transition processor.
+        public InRoadsTransitionImporter(InRoadsImportProject pProj, InRoadsElementProcessor processorData)
+            : base(pProj, processorData, Syrofen.Domain.DomainElementType.Transition)
+        {
+        }
+
         protected override void SetData(InRoadsElement pElement)
         {
             // InitializeData must run before base.SetData, which may read the transition's values.
