@@ -330,9 +330,8 @@ namespace Syrofen.Domain
         TypeBool = 3462,
         MinorHeadlossAbsolute = 3463,
         StormDesignPublicInfrastructure = 3464,
-        // The names under which 163's link processor takes a link's invert fields and its material
-        // field: element types without elements under the base link (139's schema).
-        LinkInverts = 3467,
+        // The name under which 163's link processor takes a link's material field: an element type
+        // without elements under the base link (139's schema).
         Material = 3468,
         // Element types that the drainage import's pipe processor (163) registers conduit fields under; placed away from the others.
         StormSewerCatalogElement = 3465,

@@ -20,7 +20,7 @@ namespace Syrofen.InRoads
         {
             base.InitializeFields(useUdx);
 
-            GetAlternativeId(AlternativeType.Analysis);
+            GetAlternativeId(AlternativeType.PhysicalAlternative);
             Initialized = true;
         }
     }

@@ -19,9 +19,9 @@ namespace Syrofen.InRoads
         {
             base.InitializeFields(useUdx);
 
-            var analysis = GetAlternativeId(AlternativeType.Analysis);
+            var analysis = GetAlternativeId(AlternativeType.PhysicalAlternative);
             // The flag is written to the active analysis alternative.
-            AddAlternativeField("isCulvert", AlternativeType.Analysis, DomainElementType.ConduitElementManager, analysis);
+            AddAlternativeField("isCulvert", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager, analysis);
             Initialized = true;
         }
     }

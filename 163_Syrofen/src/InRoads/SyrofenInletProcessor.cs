@@ -34,13 +34,13 @@ namespace Syrofen.InRoads
             AddAlternativeField("SystemFlows_AdditionalFlow", AlternativeType.SystemFlowsAlternative, DomainElementType.CatchBasinElementManager,
                                       idSystemFlows);
 
-            idAnalysis = GetAlternativeId(AlternativeType.Analysis);
+            idAnalysis = GetAlternativeId(AlternativeType.PhysicalAlternative);
             idDesign = GetAlternativeId(AlternativeType.DesignAlternative);
 
             // Inlet type and rating curve are set before the physical fields because those fields
             // depend on the chosen type.
-            AddAlternativeField("InletType", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis);
-            AddAlternativeField("HydologicRatingCurveListItem", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis);
+            AddAlternativeField("InletType", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager, idAnalysis);
+            AddAlternativeField("HydologicRatingCurveListItem", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager, idAnalysis);
 
             // The local design constraints below are registered together with the flag that turns
             // them on.
@@ -54,30 +54,30 @@ namespace Syrofen.InRoads
                                       idDesign);
             AddAlternativeField("Design_DesignInletDesign", AlternativeType.DesignAlternative, DomainElementType.CatchBasinElementManager, idDesign);
 
-            AddAlternativeField("InletLocation", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis);
-            AddAlternativeField("CatalogInletType_InletID", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager,
+            AddAlternativeField("InletLocation", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager, idAnalysis);
+            AddAlternativeField("CatalogInletType_InletID", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager,
                                       idAnalysis);
 
             // Only length-like fields get a unit; slopes, clogging factor and Manning's n are
             // registered without one.
             AddAlternativeField(
-                "Physical_CurbOpeningLength", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis, Units.LengthUnit);
-            AddAlternativeField("Physical_GrateLength", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis,
+                "Physical_CurbOpeningLength", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager, idAnalysis, Units.LengthUnit);
+            AddAlternativeField("Physical_GrateLength", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager, idAnalysis,
                                       Units.LengthUnit);
-            AddAlternativeField("Physical_GrateCloggingFactor", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis);
-            AddAlternativeField("Physical_DepressedGutter", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis);
+            AddAlternativeField("Physical_GrateCloggingFactor", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager, idAnalysis);
+            AddAlternativeField("Physical_DepressedGutter", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager, idAnalysis);
             AddAlternativeField(
-                "Physical_GutterCrossSlope", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis);
+                "Physical_GutterCrossSlope", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager, idAnalysis);
             AddAlternativeField(
-                "Physical_RoadCrossSlope", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis);
-            AddAlternativeField("PercentCaptureType_PercentCaptureEfficiency", AlternativeType.Analysis,
+                "Physical_RoadCrossSlope", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager, idAnalysis);
+            AddAlternativeField("PercentCaptureType_PercentCaptureEfficiency", AlternativeType.PhysicalAlternative,
                                       DomainElementType.CatchBasinElementManager, idAnalysis);
             AddAlternativeField(
-                "Physical_GutterWidth", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis, Units.LengthUnit);
+                "Physical_GutterWidth", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager, idAnalysis, Units.LengthUnit);
             AddAlternativeField(
-                "OnGradeType_LongitudinalSlope", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis);
+                "OnGradeType_LongitudinalSlope", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager, idAnalysis);
             AddAlternativeField(
-                "OnGradeType_ManningsN", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis);
+                "OnGradeType_ManningsN", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager, idAnalysis);
 
             // Catalog inlet fields are registered against both the inlet type and its default
             // family, combined as a flag set.

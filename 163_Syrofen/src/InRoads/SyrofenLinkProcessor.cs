@@ -54,6 +54,11 @@ namespace Syrofen.InRoads
             AddAlternativeField(
                 "HMIGeometryScaledLength", AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.BaseLinkElementManager,
                 geometryElementID, Units.LengthUnit);
+            // The link importers write each link's plan geometry through this processor
+            // (InRoadsLinkImporter.SetData), which did not take the field.
+            AddAlternativeField(
+                "HMIGeometry", AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.BaseLinkElementManager,
+                geometryElementID, Units.LengthUnit);
             // Start and stop node IDs are identifiers, so they take no unit conversion, unlike the
             // scaled length above.
             AddAlternativeField(
@@ -107,18 +112,18 @@ namespace Syrofen.InRoads
             // Pysical_LinkInverts
             AddAlternativeField(
                 "Physical_DownstreamInvert", AlternativeType.PhysicalAlternative,
-                DomainElementType.LinkInverts, elementID, Units.LengthUnit);
+                DomainElementType.GravityLinkElementManager, elementID, Units.LengthUnit);
             AddAlternativeField(
                 "Physical_UpstreamInvert", AlternativeType.PhysicalAlternative,
-                DomainElementType.LinkInverts, elementID, Units.LengthUnit);
+                DomainElementType.GravityLinkElementManager, elementID, Units.LengthUnit);
             // The set-invert flags are stored with the invert values under LinkInverts but have no
             // unit.
             AddAlternativeField(
                 "Physical_SetInvertToUpstream", AlternativeType.PhysicalAlternative,
-                DomainElementType.LinkInverts, elementID);
+                DomainElementType.GravityLinkElementManager, elementID);
             AddAlternativeField(
                 "Physical_SetInvertToDownstream", AlternativeType.PhysicalAlternative,
-                DomainElementType.LinkInverts, elementID);
+                DomainElementType.GravityLinkElementManager, elementID);
 
             // Physical_Material
             AddAlternativeField(

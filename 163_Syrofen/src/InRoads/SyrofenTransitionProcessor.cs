@@ -24,13 +24,13 @@ namespace Syrofen.InRoads
         {
             base.InitializeFields(useUdx);
 
-            var analysis = GetAlternativeId(AlternativeType.Analysis);
+            var analysis = GetAlternativeId(AlternativeType.PhysicalAlternative);
             var design = GetAlternativeId(AlternativeType.DesignAlternative);
             // Ground and top elevation go to the active analysis alternative, with the top
             // elevation carried in length units.
             AddAlternativeField(
-                "Physical_SetTopToGroundElevation", AlternativeType.Analysis, DomainElementType.GravityStructureElementManager, analysis);
-            AddAlternativeField("Physical_TopElevation", AlternativeType.Analysis, DomainElementType.GravityStructureElementManager,
+                "Physical_SetTopToGroundElevation", AlternativeType.PhysicalAlternative, DomainElementType.GravityStructureElementManager, analysis);
+            AddAlternativeField("Physical_TopElevation", AlternativeType.PhysicalAlternative, DomainElementType.GravityStructureElementManager,
                                       analysis, Units.LengthUnit);
 
             AddAlternativeField("Design_DesignStructureElevation", AlternativeType.DesignAlternative, 

@@ -27,9 +27,13 @@ namespace Syrofen.StormSewer.Support.InRoads
             base.InitializeFields(useUdx);
             int hydroId;
 
-            // The scaled area belongs to the hydraulics-modeling alternative, so it takes that
-            // alternative's id rather than the SWMM one looked up below.
+            // The scaled area belongs to the geometry alternative, so it takes that alternative's
+            // id rather than the hydrologic one looked up below.
             int geoId = GetAlternativeId(AlternativeType.HmiDataSetGeometryAlternative);
+
+            // The area importer writes the catchment's outline through this processor
+            // (InRoadsAreaImporter.SetGeometryData), which did not take the field.
+            AddAlternativeField("HMIGeometry", AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.CatchmentElementManager, geoId, Units.LengthUnit);
 
             AddAlternativeField("HMIGeometryScaledArea",
                 AlternativeType.HmiDataSetGeometryAlternative,

@@ -64,6 +64,9 @@ namespace Syrofen.StormSewer.Support.InRoads
 			AddAlternativeField("HMIGeometryXCoordinate",AlternativeType.HmiDataSetGeometryAlternative ,DomainElementType.BaseNodeElementManager, alternativeId2, Units.LengthUnit);
 			AddAlternativeField("HMIGeometryYCoordinate",AlternativeType.HmiDataSetGeometryAlternative ,DomainElementType.BaseNodeElementManager, alternativeId2, Units.LengthUnit);
 			AddAlternativeField("HmiDataSetGeometry_NodeRotation", AlternativeType.HmiDataSetGeometryAlternative,DomainElementType.BaseNodeElementManager, alternativeId2);
+			// The outfall importer writes the node's point through this processor
+			// (InRoadsOutletImporter.SetData), which did not take the field.
+			AddAlternativeField("HMIGeometry", AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.BaseNodeElementManager, alternativeId2, Units.LengthUnit);
 
 
 			// add results
