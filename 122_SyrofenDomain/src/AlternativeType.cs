@@ -53,7 +53,7 @@ namespace Syrofen.Domain
         DefaultExisting = 1004,
         // The stress test alternative whose safety factor the water results (092) apply to scenario flows.
         StressTestAlternative = 1005,
-        // The analysis alternative that the drainage import's transition processor (163) registers top elevations under; placed away from the others.
+        // The analysis alternative that the SWMM input builder (107) names; placed away from the others.
         Analysis = 1228,
         // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
         Unknown = 76000

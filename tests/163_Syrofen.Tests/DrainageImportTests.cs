@@ -31,8 +31,11 @@ namespace Syrofen.InRoads.Tests
                     File.Delete(f);
         }
 
-        [Fact]
-        public void APipeBetweenTwoManholesArrivesAsAConduitJoinedToThem()
+        /// <summary>
+        /// A drainage database with the given manholes (label, x, rim) and one 18 in circular pipe
+        /// P-1 from (0, 0) to (100, 0) between the two labels, and a storm-sewer model to import it into.
+        /// </summary>
+        private IDomainDataSet MakeDatabaseAndModel(object[][] manholeRows, string upstream, string downstream)
         {
             using (DaoDatabase db = new DaoDatabase())
             {
@@ -50,7 +53,7 @@ namespace Syrofen.InRoads.Tests
                 }
                 using (DaoRecordset rs = db.OpenTable("Manholes"))
                 {
-                    foreach (object[] row in new[] { new object[] { "MH-1", 0.0, 105.0 }, new object[] { "MH-2", 100.0, 104.0 } })
+                    foreach (object[] row in manholeRows)
                     {
                         rs.AddNew();
                         rs.SetFieldValue("ID", row[0]);
@@ -69,8 +72,8 @@ namespace Syrofen.InRoads.Tests
                 {
                     rs.AddNew();
                     rs.SetFieldValue("ID", "P-1");
-                    rs.SetFieldValue("UpstreamID", "MH-1");
-                    rs.SetFieldValue("DownstreamID", "MH-2");
+                    rs.SetFieldValue("UpstreamID", upstream);
+                    rs.SetFieldValue("DownstreamID", downstream);
                     rs.SetFieldValue("XBegin", 0.0);
                     rs.SetFieldValue("YBegin", 0.0);
                     rs.SetFieldValue("XEnd", 100.0);
@@ -96,7 +99,13 @@ namespace Syrofen.InRoads.Tests
             source.BeginSchemaEdit();
             source.AddDomainDataSetType(StormSewerDataSource.DataSetTypeName);
             source.EndSchemaEdit();
-            IDomainDataSet dataSet = source.StormSewerDomainDataSet;
+            return source.StormSewerDomainDataSet;
+        }
+
+        [Fact]
+        public void APipeBetweenTwoManholesArrivesAsAConduitJoinedToThem()
+        {
+            IDomainDataSet dataSet = MakeDatabaseAndModel(new[] { new object[] { "MH-1", 0.0, 105.0 }, new object[] { "MH-2", 100.0, 104.0 } }, "MH-1", "MH-2");
 
             InRoadsImporter importer = new InRoadsImporter(dataSet);
             Assert.True(importer.Import(mdb, null) > 0);
@@ -117,6 +126,25 @@ namespace Syrofen.InRoads.Tests
             Assert.Equal(100.0, Convert.ToDouble(conduits.DomainElementField("Physical_UpstreamInvert", "Physical").GetValue(conduit)), 6);
             Assert.Equal(99.0, Convert.ToDouble(conduits.DomainElementField("Physical_DownstreamInvert", "Physical").GetValue(conduit)), 6);
             Assert.Equal(0.013, Convert.ToDouble(conduits.DomainElementField("Physical_ManningsN", "Physical").GetValue(conduit)), 6);
+        }
+
+        [Fact]
+        public void APipeEndingInAFreeExitGetsAnOutfallAtItsEnd()
+        {
+            // FREE_EXT: the pipe's downstream end is open; the import gives it an outfall of its own.
+            IDomainDataSet dataSet = MakeDatabaseAndModel(new[] { new object[] { "MH-1", 0.0, 105.0 } }, "MH-1", "FREE_EXT");
+
+            InRoadsImporter importer = new InRoadsImporter(dataSet);
+            importer.Import(mdb, null);
+
+            IDomainElementManager conduits = dataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
+            IDomainElementManager outfalls = dataSet.DomainElementManager((int)DomainElementType.OutfallElementManager);
+            Assert.Equal(1, conduits.Count);
+            Assert.Equal(1, outfalls.Count);
+            int outfall = outfalls.ElementIDs()[0];
+            Assert.Equal("P-1 FREE_EXT", outfalls.DomainElementField("Label").GetValue(outfall));
+            int conduit = conduits.ElementIDs()[0];
+            Assert.Equal(outfall, Convert.ToInt32(conduits.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology").GetValue(conduit)));
         }
     }
 }
