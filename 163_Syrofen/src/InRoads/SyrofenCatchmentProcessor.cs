@@ -23,14 +23,14 @@ namespace Syrofen.InRoads
         {
             base.InitializeFields( useUdx );
 
-            // The rational, SCS and runoff-method fields all go to the hydrograph alternative.
+            // The rational, SCS and runoff-method fields all go to the hydrologic alternative.
             // Only the local-rainfall flag uses the rainfall-runoff one.
             int alternativeId = GetAlternativeId( AlternativeType.HydrologicAlternative );
 
             // Rational Method Options
             AddAlternativeField(CatchmentSyrofenFields.RationalMethodType_RationalCCoefficient, AlternativeType.HydrologicAlternative, DomainElementType.CatchmentElementManager, alternativeId, UnitConversionManager.UnitIndex.UnitlessUnit);
             // Method selectors like this one are passed no unit. The C coefficient, CN and shape
-            // factor carry the small surface-area unit index.
+            // factor carry the unitless unit index.
             AddAlternativeField(CatchmentSyrofenFields.UnitHydrographMethodType, AlternativeType.HydrologicAlternative, DomainElementType.CatchmentElementManager, alternativeId);
 
             // SCS Options
@@ -47,7 +47,7 @@ namespace Syrofen.InRoads
             int alternativeId_RainfallRunoff = GetAlternativeId(AlternativeType.RainfallRunoffAlternative);
 
             // This flag belongs to the rainfall-runoff alternative, whose id is fetched separately
-            // instead of reusing the hydrograph id.
+            // instead of reusing the hydrologic id.
             AddAlternativeField(CatchmentSyrofenFields.RainfallRunoff_UseLocalRainfall, AlternativeType.RainfallRunoffAlternative, DomainElementType.CatchmentElementManager, alternativeId_RainfallRunoff);
 
             // Set only after the fields of both alternatives are registered.

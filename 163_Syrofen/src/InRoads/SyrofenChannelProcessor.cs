@@ -6,7 +6,7 @@ using Syrofen.Support.Support;
 namespace Syrofen.InRoads
 {
     /// <summary>
-    /// Channels register only the conduit base fields; the analysis alternative id is fetched but
+    /// Channels register only the conduit base fields; the physical alternative id is fetched but
     /// not used for a field.
     /// </summary>
     public class SyrofenChannelProcessor : SyrofenConduitProcessor

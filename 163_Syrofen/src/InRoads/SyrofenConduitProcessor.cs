@@ -32,7 +32,7 @@ namespace Syrofen.InRoads
             // Barrel count and Manning's n are passed no unit, unlike the slopes and width below.
             AddAlternativeField( ConduitSyrofenFields.Physical_NumberOfBarrels, AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager, alternativeId );
             AddAlternativeField( ConduitSyrofenFields.Physical_ManningsN, AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager, alternativeId );
-            // The side slopes use the slope unit index, while the base width uses the import's
+            // The side slopes use the percent slope unit index, while the base width uses the import's
             // length unit.
             AddAlternativeField( "TrapezoidalChannelType_LeftSideSlope", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager, alternativeId, UnitConversionManager.UnitIndex.PercentSlope );
             AddAlternativeField( "TrapezoidalChannelType_RightSideSlope", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager, alternativeId, UnitConversionManager.UnitIndex.PercentSlope );

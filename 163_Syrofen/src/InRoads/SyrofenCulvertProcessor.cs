@@ -20,7 +20,7 @@ namespace Syrofen.InRoads
             base.InitializeFields(useUdx);
 
             var analysis = GetAlternativeId(AlternativeType.PhysicalAlternative);
-            // The flag is written to the active analysis alternative.
+            // The flag is written to the active physical alternative.
             AddAlternativeField("isCulvert", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager, analysis);
             Initialized = true;
         }

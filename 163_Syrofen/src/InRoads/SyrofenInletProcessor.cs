@@ -4,7 +4,7 @@ using Syrofen.Framework.Application;
 namespace Syrofen.InRoads
 {
     /// <summary>
-    /// Registers inlet fields across the system flows, analysis and design alternatives, plus inlet
+    /// Registers inlet fields across the system flows, physical and design alternatives, plus inlet
     /// type catalog fields.
     /// </summary>
     public class SyrofenInletProcessor : SyrofenInRoadsGravitySurfaceStructureProcessor
@@ -29,7 +29,7 @@ namespace Syrofen.InRoads
             int idDesign;
 
             // Additional flow lives in the system flows alternative, so its id is fetched
-            // separately before the analysis and design ids.
+            // separately before the physical and design ids.
             int idSystemFlows = GetAlternativeId(AlternativeType.SystemFlowsAlternative);
             AddAlternativeField("SystemFlows_AdditionalFlow", AlternativeType.SystemFlowsAlternative, DomainElementType.CatchBasinElementManager,
                                       idSystemFlows);
@@ -88,7 +88,7 @@ namespace Syrofen.InRoads
                                          SupportElementType.InletElementManager | SupportElementType.DefaultInletTypeFamily);
             AddSupportElementField("InletType_DefaultCurbOpeningLength",
                                          SupportElementType.InletElementManager | SupportElementType.DefaultInletTypeFamily);
-            // Curb opening height uses its own unit index rather than the general length unit.
+            // Curb opening height uses the import's dimension unit rather than the general length unit.
             AddSupportElementField("InletType_CurbOpeningHeight",
                                          SupportElementType.InletElementManager | SupportElementType.DefaultInletTypeFamily,
                                          Units.DimensionUnit);

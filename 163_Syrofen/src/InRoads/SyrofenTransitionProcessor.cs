@@ -26,7 +26,7 @@ namespace Syrofen.InRoads
 
             var analysis = GetAlternativeId(AlternativeType.PhysicalAlternative);
             var design = GetAlternativeId(AlternativeType.DesignAlternative);
-            // Ground and top elevation go to the active analysis alternative, with the top
+            // Ground and top elevation go to the active physical alternative, with the top
             // elevation carried in length units.
             AddAlternativeField(
                 "Physical_SetTopToGroundElevation", AlternativeType.PhysicalAlternative, DomainElementType.GravityStructureElementManager, analysis);
