@@ -4,11 +4,18 @@ using Syrofen.Framework.Application;
 namespace Syrofen.InRoads
 {
     /// <summary>
-    /// Registers inlet fields across the system flows, analysis and design alternatives, plus inlet
+    /// Registers inlet fields across the system flows, physical and design alternatives, plus inlet
     /// type catalog fields.
     /// </summary>
     public class SyrofenInletProcessor : SyrofenInRoadsGravitySurfaceStructureProcessor
     {
+        // The decompile dropped the constructor; InRoadsImporter.InletProcessor builds this one
+        // with the data set and the project's units.
+        public SyrofenInletProcessor(IDomainDataSet dataSet, Syrofen.StormSewer.Support.InRoads.InRoadsUnits units)
+            : base(dataSet, units)
+        {
+        }
+
         protected override int DomainElementRefType()
         {
             return 2;
@@ -22,18 +29,18 @@ namespace Syrofen.InRoads
             int idDesign;
 
             // Additional flow lives in the system flows alternative, so its id is fetched
-            // separately before the analysis and design ids.
+            // separately before the physical and design ids.
             int idSystemFlows = GetAlternativeId(AlternativeType.SystemFlowsAlternative);
             AddAlternativeField("SystemFlows_AdditionalFlow", AlternativeType.SystemFlowsAlternative, DomainElementType.CatchBasinElementManager,
                                       idSystemFlows);
 
-            idAnalysis = GetAlternativeId(AlternativeType.Analysis);
+            idAnalysis = GetAlternativeId(AlternativeType.PhysicalAlternative);
             idDesign = GetAlternativeId(AlternativeType.DesignAlternative);
 
             // Inlet type and rating curve are set before the physical fields because those fields
             // depend on the chosen type.
-            AddAlternativeField("InletType", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis);
-            AddAlternativeField("HydologicRatingCurveListItem", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis);
+            AddAlternativeField("InletType", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager, idAnalysis);
+            AddAlternativeField("HydologicRatingCurveListItem", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager, idAnalysis);
 
             // The local design constraints below are registered together with the flag that turns
             // them on.
@@ -47,57 +54,57 @@ namespace Syrofen.InRoads
                                       idDesign);
             AddAlternativeField("Design_DesignInletDesign", AlternativeType.DesignAlternative, DomainElementType.CatchBasinElementManager, idDesign);
 
-            AddAlternativeField("InletLocation", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis);
-            AddAlternativeField("CatalogInletType_InletID", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager,
+            AddAlternativeField("InletLocation", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager, idAnalysis);
+            AddAlternativeField("CatalogInletType_InletID", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager,
                                       idAnalysis);
 
             // Only length-like fields get a unit; slopes, clogging factor and Manning's n are
             // registered without one.
             AddAlternativeField(
-                "Physical_CurbOpeningLength", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis, Units.LengthUnit);
-            AddAlternativeField("Physical_GrateLength", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis,
+                "Physical_CurbOpeningLength", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager, idAnalysis, Units.LengthUnit);
+            AddAlternativeField("Physical_GrateLength", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager, idAnalysis,
                                       Units.LengthUnit);
-            AddAlternativeField("Physical_GrateCloggingFactor", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis);
-            AddAlternativeField("Physical_DepressedGutter", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis);
+            AddAlternativeField("Physical_GrateCloggingFactor", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager, idAnalysis);
+            AddAlternativeField("Physical_DepressedGutter", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager, idAnalysis);
             AddAlternativeField(
-                "Physical_GutterCrossSlope", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis);
+                "Physical_GutterCrossSlope", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager, idAnalysis);
             AddAlternativeField(
-                "Physical_RoadCrossSlope", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis);
-            AddAlternativeField("PercentCaptureType_PercentCaptureEfficiency", AlternativeType.Analysis,
+                "Physical_RoadCrossSlope", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager, idAnalysis);
+            AddAlternativeField("PercentCaptureType_PercentCaptureEfficiency", AlternativeType.PhysicalAlternative,
                                       DomainElementType.CatchBasinElementManager, idAnalysis);
             AddAlternativeField(
-                "Physical_GutterWidth", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis, Units.LengthUnit);
+                "Physical_GutterWidth", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager, idAnalysis, Units.LengthUnit);
             AddAlternativeField(
-                "OnGradeType_LongitudinalSlope", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis);
+                "OnGradeType_LongitudinalSlope", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager, idAnalysis);
             AddAlternativeField(
-                "OnGradeType_ManningsN", AlternativeType.Analysis, DomainElementType.CatchBasinElementManager, idAnalysis);
+                "OnGradeType_ManningsN", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager, idAnalysis);
 
             // Catalog inlet fields are registered against both the inlet type and its default
             // family, combined as a flag set.
-            AddSupportElementField("InletType", SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily);
+            AddSupportElementField("InletType", SupportElementType.InletElementManager | SupportElementType.DefaultInletTypeFamily);
             AddSupportElementField(
-                "InletType_DefaultGrateLength", SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily);
+                "InletType_DefaultGrateLength", SupportElementType.InletElementManager | SupportElementType.DefaultInletTypeFamily);
             AddSupportElementField("InletType_GrateWidth",
-                                         SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily);
+                                         SupportElementType.InletElementManager | SupportElementType.DefaultInletTypeFamily);
             AddSupportElementField("InletType_DefaultCurbOpeningLength",
-                                         SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily);
-            // Curb opening height uses its own unit index rather than the general length unit.
+                                         SupportElementType.InletElementManager | SupportElementType.DefaultInletTypeFamily);
+            // Curb opening height uses the import's dimension unit rather than the general length unit.
             AddSupportElementField("InletType_CurbOpeningHeight",
-                                         SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily,
-                                         Syrofen.Support.Units.UnitConversionManager.UnitIndex.Eight);
+                                         SupportElementType.InletElementManager | SupportElementType.DefaultInletTypeFamily,
+                                         Units.DimensionUnit);
             AddSupportElementField(
-                "Inlet_StructureLength", SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily);
+                "Inlet_StructureLength", SupportElementType.InletElementManager | SupportElementType.DefaultInletTypeFamily);
             AddSupportElementField(
-                "Inlet_StructureWidth", SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily);
+                "Inlet_StructureWidth", SupportElementType.InletElementManager | SupportElementType.DefaultInletTypeFamily);
 
-            AddSupportElementField("DesignLengthCollection", SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily);
+            AddSupportElementField("DesignLengthCollection", SupportElementType.InletElementManager | SupportElementType.DefaultInletTypeFamily);
             // Local depression uses the dimension unit while depression width uses the length
             // unit.
             AddSupportElementField(
-                "InletType_LocalDepression", SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily,
+                "InletType_LocalDepression", SupportElementType.InletElementManager | SupportElementType.DefaultInletTypeFamily,
                 Units.DimensionUnit);
             AddSupportElementField(
-                "InletType_DepressionWidth", SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily,
+                "InletType_DepressionWidth", SupportElementType.InletElementManager | SupportElementType.DefaultInletTypeFamily,
                 Units.LengthUnit);
         }
     }

@@ -54,6 +54,11 @@ namespace Syrofen.InRoads
             AddAlternativeField(
                 "HMIGeometryScaledLength", AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.BaseLinkElementManager,
                 geometryElementID, Units.LengthUnit);
+            // The link importers write each link's plan geometry through this processor
+            // (InRoadsLinkImporter.SetData), which did not take the field.
+            AddAlternativeField(
+                "HMIGeometry", AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.BaseLinkElementManager,
+                geometryElementID, Units.LengthUnit);
             // Start and stop node IDs are identifiers, so they take no unit conversion, unlike the
             // scaled length above.
             AddAlternativeField(
@@ -107,18 +112,18 @@ namespace Syrofen.InRoads
             // Pysical_LinkInverts
             AddAlternativeField(
                 "Physical_DownstreamInvert", AlternativeType.PhysicalAlternative,
-                DomainElementType.LinkInverts, elementID, Units.LengthUnit);
+                DomainElementType.GravityLinkElementManager, elementID, Units.LengthUnit);
             AddAlternativeField(
                 "Physical_UpstreamInvert", AlternativeType.PhysicalAlternative,
-                DomainElementType.LinkInverts, elementID, Units.LengthUnit);
+                DomainElementType.GravityLinkElementManager, elementID, Units.LengthUnit);
             // The set-invert flags are stored with the invert values under LinkInverts but have no
             // unit.
             AddAlternativeField(
                 "Physical_SetInvertToUpstream", AlternativeType.PhysicalAlternative,
-                DomainElementType.LinkInverts, elementID);
+                DomainElementType.GravityLinkElementManager, elementID);
             AddAlternativeField(
                 "Physical_SetInvertToDownstream", AlternativeType.PhysicalAlternative,
-                DomainElementType.LinkInverts, elementID);
+                DomainElementType.GravityLinkElementManager, elementID);
 
             // Physical_Material
             AddAlternativeField(
@@ -156,18 +161,18 @@ namespace Syrofen.InRoads
 
             // STYPE_CATALOGPIPETYPE from PIPESIZE CatalogPipeID
             AddSupportElementField(
-                "CatalogConduit_AvailableForDesign", SupportElementType.CatalogConduit);
+                "CatalogConduit_AvailableForDesign", SupportElementType.CatalogConduitElementManager);
             // Catalog conduit fields are support-element fields, which are not tied to an
             // alternative ID.
             AddSupportElementField(
-                "CatalogConduit_Material", SupportElementType.CatalogConduit);
+                "CatalogConduit_Material", SupportElementType.CatalogConduitElementManager);
             AddSupportElementField(
-                "ConstantRoughnessType_ManningsN", SupportElementType.CatalogConduit);
+                "ConstantRoughnessType_ManningsN", SupportElementType.CatalogConduitElementManager);
             // Catalog sizes use the dimension unit, matching the conduit sizes registered above.
-            AddSupportElementField("CatalogConduitDiameter", SupportElementType.CatalogConduit, Units.DimensionUnit);
-            AddSupportElementField("CatalogConduitShape", SupportElementType.CatalogConduit);
-            AddSupportElementField("CatalogConduitRise", SupportElementType.CatalogConduit, Units.DimensionUnit);
-            AddSupportElementField("CatalogConduitSpan", SupportElementType.CatalogConduit, Units.DimensionUnit);
+            AddSupportElementField("CatalogConduitDiameter", SupportElementType.CatalogConduitElementManager, Units.DimensionUnit);
+            AddSupportElementField("CatalogConduitShape", SupportElementType.CatalogConduitElementManager);
+            AddSupportElementField("CatalogConduitRise", SupportElementType.CatalogConduitElementManager, Units.DimensionUnit);
+            AddSupportElementField("CatalogConduitSpan", SupportElementType.CatalogConduitElementManager, Units.DimensionUnit);
 
             // Set only after every field is registered; a subclass that calls this method first
             // must set it again after adding its own fields.
