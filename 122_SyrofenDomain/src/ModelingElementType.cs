@@ -52,5 +52,7 @@ namespace Syrofen.Domain
         Updatable = 330,
         // The kind the i-model plug-in (130) names for an element's physical properties (its label).
         Physical = 501,
+        // The kind the general curve editor form (217) gives the grid of a computed curve's points, which no data set holds.
+        Total = 21721,
     }
 }

@@ -17,5 +17,7 @@ namespace Syrofen.Support.Support
       keyAsText = 6,
       // The string type the energy costs editor (217) gives its choice entries; numbered away from the end.
       Word = 21701,
+      // The string type the general curve editors (217) give an element's label entry; numbered away from the end.
+      StringValue = 21702,
       }
    }

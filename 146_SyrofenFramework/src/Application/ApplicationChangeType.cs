@@ -110,5 +110,8 @@ namespace Syrofen.Framework.Application
         // An element or an editor's selection was picked (217's logical controls editor listens for them).
         ElementSelected = 426,
         EditorSelectionChanged = 427,
+        // The general curve editors (217) tell the application to refresh the project's commands before a compute
+        // and that a compute's progress has ended; numbered away from the end.
+        UpdateProjectUI = 21721, Progress = 21722,
     }
 }

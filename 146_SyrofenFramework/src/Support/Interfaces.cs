@@ -1232,6 +1232,9 @@ namespace Syrofen.Framework.Support
         ElapsedSimulationTime = 21701, Elapsed = 21702, NotDimensionalizedTimeStamp = 21703, FormatDuration = 21704, FormatLargeEmission = 21705, Demand = 21706,
         // Formatters the water pump definition editor and pump curve graph (217) name and no member above stands for; numbered away from the end.
         DecimalNumber00 = 21711, ClosestIntegerFormatter = 21712, GeneralNumberFormatter = 21713, GraphThreeDecimalPlaces = 21714,
+        // Formatters the system head curve editor and graph (217) name and no member above stands for: the system head, yes/no
+        // settings and a pump's relative speed in a series label; numbered away from the end.
+        SystemHeadNumericDisplayFormatter = 21721, Boolean = 21722, ScenarioPumpParameterStatusShort = 21723,
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);

@@ -64,6 +64,22 @@ namespace Syrofen.Water.Forms.Application
 		#region Public Member Functions
 
         /// <summary>
+        /// Return the TotalizingFlowMeterElementManager for totalizing flow meters (the field is
+        /// declared above; this accessor, which the totalizing flow meter editor models read, is
+        /// missing from the first commit and written like the other curve managers'). The meters
+        /// look their elements up in the project's current domain data set.
+        /// </summary>
+        public TotalizingFlowMeterElementManager TotalizingFlowMeterElementManager
+        {
+            get
+            {
+                if (null == m_managerTotalizingFlowMeter)
+                    m_managerTotalizingFlowMeter = new TotalizingFlowMeterElementManager(new GetDomainDataSetDelegate(GetDomainDataSet));
+                return m_managerTotalizingFlowMeter;
+            }
+        }
+
+        /// <summary>
         /// Return the HydrantFlowCurveElementManager for hydrant curves.
         /// </summary>
         public HydrantFlowCurveElementManager HydrantFlowCurveElementManager

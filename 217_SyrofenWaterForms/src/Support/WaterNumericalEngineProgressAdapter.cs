@@ -113,7 +113,7 @@ namespace Syrofen.Water.Forms.Support
             {
                 case CalculationType.FireFlow:
                     return Convert.ToInt32((((float)simulationValue / (float)NumberOfFireFlowNodes) * 100.0f));
-                case CalculationType.Flush:
+                case CalculationType.Flushing:
                     return Convert.ToInt32((((float)simulationValue / (float)NumberOfFlushingEvents) * 100.0f));
                 default:
                     // A zero length simulation would otherwise divide by zero. It reports complete
@@ -208,7 +208,7 @@ namespace Syrofen.Water.Forms.Support
                     case CalculationType.FireFlow:
                         ProgressDescription = e.Label + ": " + e.Progress.ToString(CultureInfo.InvariantCulture);
                         break;
-                    case CalculationType.Flush:
+                    case CalculationType.Flushing:
                         ProgressDescription = e.Label + ": " + e.Progress.ToString(CultureInfo.InvariantCulture);
                         break;
                     default:

@@ -153,7 +153,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 		/// </summary>
 		public void StartSelection()
 		{
-			base.ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this,ApplicationChangeType.StartElementSelect);
+			base.ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this,ApplicationChangeType.StartDrawingSelection);
 		}
 
 		/// <summary>
@@ -161,7 +161,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 		/// </summary>
 		public void EndSelection()
 		{
-			base.ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this,ApplicationChangeType.EndElementSelect);
+			base.ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this,ApplicationChangeType.EndDrawingSelection);
 		}
 
 		/// <summary>
@@ -177,7 +177,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 		/// </summary>
 		public void DoSinglePick(ISinglePick singlePick)
 		{
-			DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.StartElementSelect);
+			DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.StartDrawingSelection);
 			ClearSelection();
 			// The previous selection is cleared first so the pick starts from an empty selection.
 			FeatureManager.DoSinglePick(singlePick, false, "Select entity:");
@@ -188,7 +188,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 		/// </summary>
 		public void SelectionEnded()
 		{
-			DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndElementSelect);
+			DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndDrawingSelection);
 			DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.UpdateProjectUI);
 		}
 

@@ -97,7 +97,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 			reportGenerator.ReportSections.Add(graphDataSection);
 
 			//GraphSection
-			IGraphReportSection graphSection = new XtraReportGraphSection("Graph", GraphData.Label, reportGenerator, ChartType.LineChart, GraphModel, false);
+			IGraphReportSection graphSection = new XtraReportGraphSection("Graph", GraphData.Label, reportGenerator, ChartType.Line, GraphModel, false);
 			graphSection.AddPageBreak = false;
 			graphSection.Scale = true;
 			// Width of the chart area in the report.

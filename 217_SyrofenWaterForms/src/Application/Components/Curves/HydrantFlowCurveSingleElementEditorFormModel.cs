@@ -79,7 +79,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 			{
 				// Picking in the drawing accepts hydrants and fire flow nodes, the same types that
 				// GetSelectedHydrantId looks for.
-				return new int[] {(int)DomainElementType.IdahoHydrantElementManager, (int)DomainElementType.FireFlowNode};
+				return new int[] {(int)DomainElementType.IdahoHydrantElementManager, (int)DomainElementType.IdahoFireFlowNodeManager};
 			}
 		}
 		protected override double Flow 

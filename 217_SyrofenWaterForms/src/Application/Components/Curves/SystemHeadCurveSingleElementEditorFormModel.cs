@@ -35,7 +35,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 		/// Opens the BE help topic.
 		/// </summary>
 		public void OpenBeSearch() {
-			this.ApplicationModel.GetActionFactory<ActionFactory>().GetOpenBeHelpTopicAction(BeHelpTopicType.SystemHeadCurveSettings).Execute();
+			this.ApplicationModel.GetActionFactory<ActionFactory>().GetOpenBeHelpTopicAction(BeHelpTopicType.SystemHeadCurves).Execute();
 		}
 		public bool IsVSP() {
 			IDomainProject project = (IDomainProject)(DomainApplicationModel.ProjectManager.CurrentProject);

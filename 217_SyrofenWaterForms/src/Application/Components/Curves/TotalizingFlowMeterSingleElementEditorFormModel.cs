@@ -12,24 +12,16 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 	using Framework.Windows.Forms.XtraReports.Support;
 
 	using Support.Support;
-	using Support.User;
-	using Framework.Support.Configuration;
-	using Framework.Support.Support;
 	using Domain;
 	using Mapping.Application;
 	using Mapping.Support;
 	using Water.Forms.EditorModel.Components.Curves;
-	using Drawing.Control.Application;
+	using Syrofen.Drawing.Control.Application;
 	using Support.Components.Curves;
 	using Framework.Windows.Forms.Reporting;
 	using Framework.Windows.Forms.Forms;
-	using Support.Forms.Support.Reports;
-	using Support.Forms;
-	using Framework.Adapting.Controls;
 	using Framework.Manager;
-	using Framework.Application.Support;
-	using Domain.ModelingObjects.Water;
-	using Support.Forms.Components.Curves;
+	using Syrofen.Domain.ModelingObjects.Water;
 	using Syrofen.Domain;
 	using Syrofen.Support.User;
 	using Syrofen.Water.Forms.Support.Components.Curves;

@@ -182,7 +182,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
          SetPosition(Count > 0 ? 0 : -1, false, true);
 
          // An empty DictionaryChanged list tells views to rebind everything.
-         OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.DictionaryChanged, new System.Collections.ArrayList()));
+         OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new System.Collections.ArrayList()));
       }
 
       private void ProjectEventChannel_ProjectChanged(object aobject, ProjectEventArgs apea)
@@ -219,7 +219,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
             SetPosition(-1, false, true);
          }
 
-         OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.DictionaryChanged, new System.Collections.ArrayList()));
+         OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new System.Collections.ArrayList()));
       }
 
       private void ProjectEventChannel_ProjectClosed(object aobject, ProjectEventArgs apea)
@@ -234,7 +234,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 
          SetPosition(-1, false, true);
 
-         OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.DictionaryChanged, new System.Collections.ArrayList()));
+         OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new System.Collections.ArrayList()));
       }
       #endregion // Private
       #endregion Methods 

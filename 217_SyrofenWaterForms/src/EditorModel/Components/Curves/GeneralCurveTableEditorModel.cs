@@ -122,7 +122,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
                IGraphFieldDefinition[] fieldDefinitions = GraphModel.GraphSeriesModels[i].FieldDefinitions;
                for (int j = 0; j < fieldDefinitions.Length; j++)
                {
-                  if (fieldDefinitions[j].AxisType == AxisType.Horizontal)
+                  if (fieldDefinitions[j].AxisType == AxisType.BottomAxis)
                   {
                      Array horizontalAxisValues = fieldDefinitions[j].GetValues(GraphModel.GraphSeriesModels[i]);
 

@@ -112,11 +112,11 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 			field.SetValueAt(aposition, alabel);
 			// The project is marked dirty before the commit, so the pending change is flagged even
 			// if the commit raises further events.
-			CurrentProject.MakeDirty();
+			((ProjectBase)CurrentProject).MakeDirty();
 			IList anindexarraylist = new ArrayList(1);
 			anindexarraylist.Add(aposition);
 
-			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsAttributesChanged, anindexarraylist, ListViewItemAttributeChangeType.LabelChanged));
+			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, anindexarraylist, ListViewItemAttributeChangeType.LabelChanged));
 			Commit();
 
 			return true;
@@ -294,7 +294,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 			return new DisconnectedAttributeDefinition(
 				"NominalHydrantFlow",
 				typeof(double),
-				NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GeneralNumberD4),
+				NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FourDecimalPlaces),
 				Unit.GPM,
 				ChoiceValidaterFactory.Current.None(),
 				"HydrantFlowCurveNominalFlow",

@@ -51,7 +51,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 		{
 			// Converts the stored time in seconds to an int, rounding it, so for example 3600.4
 			// becomes 3600.
-			return Convert.ToInt32(((TimeRangeElement) ElementManager.Elements()[index]).TimeInSeconds);
+			return Convert.ToInt32(((TimeRangeElement) ((Syrofen.Framework.Manager.IObjectListManager)ElementManager).Elements()[index]).TimeInSeconds);
 		}
 
 		public bool GetCheckedAt(Int32 aposition)
@@ -96,9 +96,9 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 			// Formats the stored seconds as a date and time using the project's date-time-only
 			// formatter, so the row label shows a time rather than a raw number.
 			NumericConversionHandler nch = new NumericConversionHandler(Unit.Seconds,
-				NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GeneralNumberDateTimeOnly)]);
+				NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DateTime)]);
 
-			return nch.ViewStringFromStorageDouble(((TimeRangeElement) ElementManager.Elements()[aindex]).TimeInSeconds);
+			return nch.ViewStringFromStorageDouble(((TimeRangeElement) ((Syrofen.Framework.Manager.IObjectListManager)ElementManager).Elements()[aindex]).TimeInSeconds);
 		}
 
 		#region INewEditable Members

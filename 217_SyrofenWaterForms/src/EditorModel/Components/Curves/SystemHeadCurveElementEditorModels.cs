@@ -108,11 +108,11 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 		{
 			IPositioningFieldDefinition field = (IPositioningFieldDefinition) FieldDefinitionNamed("Label");						
 			field.SetValueAt(aposition, alabel);
-			CurrentProject.MakeDirty();
+			((ProjectBase)CurrentProject).MakeDirty();
 			IList anindexarraylist = new ArrayList(1);
 			anindexarraylist.Add(aposition);
 
-			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsAttributesChanged, anindexarraylist, ListViewItemAttributeChangeType.LabelChanged));
+			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, anindexarraylist, ListViewItemAttributeChangeType.LabelChanged));
 			Commit();
 
 			return true;

@@ -191,12 +191,12 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 
 				if (xField != null)
 				{
-					xFieldDefinition = new GeneralCurveUnitizedGraphFieldDefinition(AxisType.Horizontal, this, xField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SystemFlowNumericDisplayFormatter)]);
+					xFieldDefinition = new GeneralCurveUnitizedGraphFieldDefinition(AxisType.BottomAxis, this, xField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow)]);
 				}
 
 				if (yField != null)
 				{
-					yFieldDefinition = new GeneralCurveUnitizedGraphFieldDefinition(AxisType.Vertical, this, yField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SystemHeadNumericDisplayFormatter)]);
+					yFieldDefinition = new GeneralCurveUnitizedGraphFieldDefinition(AxisType.LeftAxis, this, yField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SystemHeadNumericDisplayFormatter)]);
 				}
 
 				if (xFieldDefinition != null && yFieldDefinition != null)
@@ -229,18 +229,18 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 				IResultTimeVariantField relativeSpeedRatioResultField = DomainDataSet.FieldManager.ResultField("IdahoPumpResults_ResultRelativeSpeed", DomainDataSet.DomainDataSetType().GetMainNumericalEngineTypeName(), "IdahoPumpResults") as IResultTimeVariantField;
 				IField pumpDefinitionIDField = DomainDataSet.FieldManager.DomainElementField("Physical_PumpDefinitionID", 4, PumpElementTypeID);
 				object pumpDefinitionID = pumpDefinitionIDField.GetValue(id);
-				IField pumpLabelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.PumpDefinition, StandardDomainSupportElementType.PumpDefinition);
+				IField pumpLabelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, (int)SupportElementType.IdahoPumpDefinitionElementManager);
 
 				// The 'is int' test already excludes null and DBNull. A pump with no pump
 				// definition gets no overlay.
 				if (pumpDefinitionID is int && pumpDefinitionID != null && pumpDefinitionID != DBNull.Value )
 				{
-					PumpDefinitionGraphModel fullSpeedPumpDefinitionGraphModel = new PumpDefinitionGraphModel(DomainDataSet.SupportElementManager(StandardDomainSupportElementType.PumpDefinition), NumericPresentationManager, true);
-					if(fullSpeedPumpDefinitionGraphModel.Compute((int)pumpDefinitionID, NumberOfIntervals, invert))
+					PumpDefinitionGraphModel fullSpeedPumpDefinitionGraphModel = new PumpDefinitionGraphModel(DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager), NumericPresentationManager, true);
+					if(fullSpeedPumpDefinitionGraphModel.Compute((int)pumpDefinitionID, NumberOfIntervals, invert, null))
 					{
 						IScenario scenario = (IScenario)DomainDataSet.ScenarioManager.Element(DomainDataSet.ScenarioManager.ActiveScenarioID);
 						IResultManager activeScenarioResultManager = scenario.ResultManager(DomainDataSet.DomainDataSetType().GetMainNumericalEngineTypeName());
-						System.Collections.Generic.IDictionary<int, int> resultTimeStepMap = GetTimeStepMap(activeScenarioResultManager.TimeSteps(TimeUnit.Second));
+						System.Collections.Generic.IDictionary<int, int> resultTimeStepMap = GetTimeStepMap(activeScenarioResultManager.TimeSteps(TimeUnit.Seconds));
 
 						// This cast assumes the variable-speed field holds a bool for the pump. A
 						// null value would throw.
@@ -250,7 +250,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 						bool hasRan = false;
 						if (variableSpeedPump)
 						{
-							Support.Components.Curves.SystemHeadCurveElement element = CurveElement as SystemHeadCurveElement;
+							SystemHeadCurveElement element = CurveElement as SystemHeadCurveElement;
 							showVariableSpeedPumpCurves = element.GraphVariableSpeedPumpCurves;
 							hasRan = scenario.ResultManager(DomainDataSet.DomainDataSetType().GetMainNumericalEngineTypeName()).HasResults;
 						}
@@ -286,7 +286,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 								// If any time step runs at full speed, its affinity curve is the
 								// same as the full-speed curve, so the separate full-speed series
 								// is skipped.
-								if (MathLibrary.EqualsWithinPrecision(relativeSpeed, 1))
+								if (MathLibrary.EqualsWithinRelativeTolerance(relativeSpeed, 1))
 								{
 									if (showFullSpeedPumpDefinition)
 									{
@@ -300,8 +300,8 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 									PumpDefinitionFlowGraphField flowField = calculator.GetFlowField();
 									PumpDefinitionHeadGraphField headField = calculator.GetHeadField();
 
-									IGraphFieldDefinition xFieldDefinition = new UnitizedGraphFieldDefinition(AxisType.Horizontal, this, flowField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SystemFlowNumericDisplayFormatter)]);
-									IGraphFieldDefinition yFieldDefinition = new UnitizedGraphFieldDefinition(AxisType.Vertical, this, headField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SystemHeadNumericDisplayFormatter)]);
+									IGraphFieldDefinition xFieldDefinition = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, this, flowField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow)]);
+									IGraphFieldDefinition yFieldDefinition = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, this, headField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SystemHeadNumericDisplayFormatter)]);
 									if (!affinityAdded)
 									{
 										fieldDefinitions.Add(xFieldDefinition);
@@ -349,7 +349,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 			//get the active topology for this element type and return true if the element is active
 			int domainElementTypeID = DomainDataSet.DomainElementTypeID(id);
 			IDomainElementManager DEM = DomainDataSet.DomainElementManager(domainElementTypeID);
-			IField activeField = DEM.DomainElementField("HMIActiveTopologyIsActive", StandardFieldLibraryDesignation.HMIActiveTopology);
+			IField activeField = DEM.DomainElementField("HMIActiveTopologyIsActive", StandardAlternativeName.HmiActiveTopology);
 			bool isActive = (bool)activeField.GetValue(id);
 			if (isActive)
 			{
@@ -389,26 +389,26 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 		{
 
 			IPumpDefinitionCalculator calculator = null;
-			IField field = DomainDataSet.FieldManager.SupportElementField("PumpDefinitionType", StandardDomainSupportElementType.PumpDefinition);
+			IField field = DomainDataSet.FieldManager.SupportElementField("PumpDefinitionType", (int)SupportElementType.IdahoPumpDefinitionElementManager);
 
 			PumpDefinitionTypeEnum pumpDefinitionType = (PumpDefinitionTypeEnum)field.GetValue(id);
-			Syrofen.Domain.ISupportElementManager SEM = DomainDataSet.SupportElementManager(StandardDomainSupportElementType.PumpDefinition);
+			Syrofen.Domain.ISupportElementManager SEM = DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager);
 			switch (pumpDefinitionType)
 			{
 				case PumpDefinitionTypeEnum.ConstantPowerType:
 					calculator = new PumpDefinitionConstantPowerCalculator(SEM);
 					break;
-				case PumpDefinitionTypeEnum.IdealPump:
-				case PumpDefinitionTypeEnum.StandardPump:
+				case PumpDefinitionTypeEnum.DesignPointType:
+				case PumpDefinitionTypeEnum.StandardType:
 					calculator = new PumpDefinitionDesignPointCalculator(SEM);
 					break;
-				case PumpDefinitionTypeEnum.ExtendedDesignPoint:
+				case PumpDefinitionTypeEnum.StandardExtendedType:
 					calculator = new PumpDefinitionDesignPointExtendedCalculator(SEM, ExtendedPumpDefinitionType.Standard);
 					break;
-				case PumpDefinitionTypeEnum.FlexibleDesignPoint:
-					calculator = new PumpDefinitionDesignPointExtendedCalculator(SEM, ExtendedPumpDefinitionType.Flexible);
+				case PumpDefinitionTypeEnum.CustomExtendedType:
+					calculator = new PumpDefinitionDesignPointExtendedCalculator(SEM, ExtendedPumpDefinitionType.Custom);
 					break;
-				case PumpDefinitionTypeEnum.MultipleFlowPoints:
+				case PumpDefinitionTypeEnum.MultiplePointType:
 					calculator = new PumpDefinitionMultiplePointCalculator(SEM);
 					break;
 				default:

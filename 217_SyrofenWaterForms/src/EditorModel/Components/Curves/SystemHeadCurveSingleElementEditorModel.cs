@@ -56,7 +56,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 			// This display unit is read but never used in the conversion.
 			Unit nominalUnit = fieldDef.DisplayUnit;
 
-			PumpDefinitionGraphModel pumpPlot = new PumpDefinitionGraphModel(DomainDataSet.SupportElementManager(StandardDomainSupportElementType.PumpDefinition), NumericPresentationManager, true);
+			PumpDefinitionGraphModel pumpPlot = new PumpDefinitionGraphModel(DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager), NumericPresentationManager, true);
 			IDomainElementManager physicalPumpDEM = DomainDataSet.DomainElementManager(PumpElementTypeID);
 			IField pumpDefinitionIDField = physicalPumpDEM.DomainElementField("Physical_PumpDefinitionID", "Physical");
 			object pumpDefinitionID = pumpDefinitionIDField.GetValue(id);
@@ -156,7 +156,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 		private IAttributeDefinition NewMaximumFlowAttributeDefinition()
 		{
 			// Defaults to 1000 gpm, which matches the fallback returned by ComputeNominalFlow.
-			return new DisconnectedAttributeDefinition("MaximumFlow", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SystemFlowNumericDisplayFormatter), Unit.GPM, ChoiceValidaterFactory.Current.None(), "SystemHeadCurveMaximumFlow", TextManager.Current["GeneralCurveInputCategory"], null, 1000.0);
+			return new DisconnectedAttributeDefinition("MaximumFlow", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow), Unit.GPM, ChoiceValidaterFactory.Current.None(), "SystemHeadCurveMaximumFlow", TextManager.Current["GeneralCurveInputCategory"], null, 1000.0);
 		}
 
 		private IAttributeDefinition NewMaximumSystemHeadAttributeDefinition()

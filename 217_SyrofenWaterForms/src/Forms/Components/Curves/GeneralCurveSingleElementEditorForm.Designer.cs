@@ -586,7 +586,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves
 				lineChartControlGeneralCurve.Chart.Legend.Visible = false;
 
 				Steema.TeeChart.Axis elementAxis =
-					lineChartControlGeneralCurve.AxisFor(Syrofen.Framework.Adapting.AxisType.YLeft);
+					lineChartControlGeneralCurve.AxisFor(Syrofen.Framework.Adapting.AxisType.LeftAxis);
 
 				if(lineChartControlGeneralCurve.GraphModel is ILeftAxisSettings)
 				{
@@ -601,7 +601,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves
 						Syrofen.Support.Units.NumericFormatter formatter = 
 							GeneralCurveSingleElementEditorFormModel.NumericFormatterFor(
 								Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(
-									Syrofen.Framework.Support.StandardNumericFormatters.GeneralElevation
+									Syrofen.Framework.Support.StandardNumericFormatters.Elevation
 								)
 							);
 					
@@ -861,7 +861,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves
 				try
 				{
 					lineChartControlGeneralCurve.Chart.AutoRepaint = false;
-					GeneralCurveSingleElementEditorFormModel.TimeRangeListViewModel.ColumnDefinitions[0].Width =
+					((Syrofen.Framework.Adapting.ColumnDefinition)GeneralCurveSingleElementEditorFormModel.TimeRangeListViewModel.ColumnDefinitions[0]).Width =
 						listViewControlTimes.ListView.Columns[0].Width;
 
 					GeneralCurveSingleElementReportFormModel generalCurveSingleElementReportFormModel =

@@ -17,7 +17,6 @@ using Syrofen.Domain.DataObjects;
 using Syrofen.Support.Support;
 using Syrofen.Support.NumericalMethods;
 
-using C = Syrofen.Water.Forms.ForCommenting;
 using Syrofen.Water.Forms.Application.Components.Curves;
 using Syrofen.Water.Forms.Application.Components;
 

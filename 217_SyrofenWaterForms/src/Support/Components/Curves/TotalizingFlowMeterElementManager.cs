@@ -93,7 +93,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
 		public void Read( IStorageReadStream astream, int aiVersion)
 		{
 			IStorageXmlReadStream stream = (IStorageXmlReadStream) astream;
-			int iCount =  astream.ReadIntAttribute( "Count", 0);
+			int iCount =  stream.ReadIntAttribute( "Count", 0);
 			for( int iIndex = 0; iIndex < iCount; iIndex++)
 			{
 				// A meter is added for every counted entry even when no content node follows, in
@@ -101,17 +101,17 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
 				TotalizingFlowMeterElement tfm = (TotalizingFlowMeterElement) Add( new object[0]);
 				if( stream.NextContentNode()) 
 				{
-					tfm.Label = astream.ReadStringAttribute( "Label", String.Empty);
-					tfm.StartTimeIndex = astream.ReadIntAttribute( "StartTimeIndex", 0);
-					tfm.StopTimeIndex = astream.ReadIntAttribute( "StopTimeIndex", 0);
+					tfm.Label = stream.ReadStringAttribute( "Label", String.Empty);
+					tfm.StartTimeIndex = stream.ReadIntAttribute( "StartTimeIndex", 0);
+					tfm.StopTimeIndex = stream.ReadIntAttribute( "StopTimeIndex", 0);
 					// Files with this version carry no volume results, so both totals are left at
 					// their defaults.
 					if( aiVersion != 100001)
 					{
-						tfm.TotalPositiveVolume = astream.ReadDoubleAttribute( "Results.TotalPositiveVolume", 0);
-						tfm.TotalNegativeVolume = astream.ReadDoubleAttribute( "Results.TotalNegativeVolume", 0);
+						tfm.TotalPositiveVolume = stream.ReadDoubleAttribute( "Results.TotalPositiveVolume", 0);
+						tfm.TotalNegativeVolume = stream.ReadDoubleAttribute( "Results.TotalNegativeVolume", 0);
 					}
-					int iElementIdCount = astream.ReadIntAttribute( "ElementIds.Count", 0);
+					int iElementIdCount = stream.ReadIntAttribute( "ElementIds.Count", 0);
 					for( int iElementIndex = 0; iElementIndex < iElementIdCount; iElementIndex++)
 					{
 						string strTempString = "ElementId." + iElementIndex.ToString();

@@ -91,7 +91,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
 				if( m_fieldLabel == null)
 				{
 					// The label field is fetched once and reused for later rows.
-					m_fieldLabel = DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.Attribute, 0);
+					m_fieldLabel = DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.All, 0);
 				}
 				return m_fieldLabel;
 			}

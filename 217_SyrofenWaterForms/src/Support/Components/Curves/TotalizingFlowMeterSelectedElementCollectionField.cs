@@ -68,7 +68,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
 		}
 		public FieldDataType FieldDataType
 		{
-			get{ return FieldDataType.IDCollection;  }
+			get{ return FieldDataType.ObjectIDReferenceCollection;  }
 		}
 		public string Label
 		{

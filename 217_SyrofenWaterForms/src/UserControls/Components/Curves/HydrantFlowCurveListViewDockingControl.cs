@@ -393,7 +393,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Curves
 					break;
 
 				case "Help":
-					HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Topic, 9004);
+					HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, 9004);
 					break;				
 			}
 		}

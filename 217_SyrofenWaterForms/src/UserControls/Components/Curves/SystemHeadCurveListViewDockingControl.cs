@@ -445,7 +445,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Curves
                EditSystemHeadCurve();
                break;
             case "Help":
-               base.HtmlHelp.ShowHelp(this,Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.NORMAL,9011);
+               base.HtmlHelp.ShowHelp(this,Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TriPane,9011);
                break;
             }
          }

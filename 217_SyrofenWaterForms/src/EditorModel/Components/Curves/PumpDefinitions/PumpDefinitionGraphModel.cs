@@ -14,6 +14,16 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 	/// </summary>
 	public class PumpDefinitionGraphModel : GraphModelBase
 	{
+		/// <summary>
+		/// The positions of the curve's field definitions (head, then flow, as InitializeFieldDefinitions sets
+		/// them), by which the system head curve graph takes the pump's full-speed curve.
+		/// </summary>
+		public enum GraphFieldDefinitions
+		{
+			Head = 0,
+			Flow = 1
+		}
+
 
 		public PumpDefinitionGraphModel(ISupportElementManager pumpDefinitionManager, NumericPresentationManager anpm, bool supportsEfficiency)
 			: base(anpm)
