@@ -180,6 +180,14 @@ namespace Syrofen.Domain
 		// Kinds the energy costs form (217) tells apart that no data set here has: the scenario summary grid's
 		// analysis options and the unit carbon emission factors; numbered away from the others.
 		ANALYSIS_OPTIONS = -21701, UnitCarbonEmissionFactors = -21702,
+		// Kinds the totalizing flow meter processors (217) tell apart that no data set here has: tees, sources, demand centers,
+		// pressure reducing zones, loadable nodes, variable speed pumps, pressure sustaining/opening valves, conduit pumps and
+		// the transient product's nodes (Joukowsky constant, PMA junction, mass injection, head and pressure control valves,
+		// threshold surge, one-way flow control valve, source tank and junction, unknown valid); numbered away from the others.
+		IdahoElementTee = -21731, IdahoElementSource = -21732, DemandCenter = -21733, PressureReducingZone = -21734, PressureReducingZoneIE = -21735,
+		LoadableNode = -21736, VSP = -21737, IdahoValvePSOV = -21738, IdahoConduitPump = -21739, IdahoConnectionJoukowskyConstant = -21740,
+		IdahoJunctionPMA = -21741, IdahoConnectionMassInjection = -21742, IdahoHeadControlValveElement = -21743, IdahoPressureControlValveElement = -21744,
+		ThresholdSurge = -21745, OneWayFlowControlValve = -21746, SourceTank = -21747, SourceJunction = -21748, UnknownValid = -21749,
 
 		IdahoPumpStation = 700,
         LIDElementManager = 701, //Link instead of a BasePolygon

@@ -54,5 +54,7 @@ namespace Syrofen.Domain
         Physical = 501,
         // The kind the general curve editor form (217) gives the grid of a computed curve's points, which no data set holds.
         Total = 21721,
+        // The kinds the totalizing flow meter and combination pump curve forms (217) give their grids: the meters' results and the pumps.
+        TotalizingFlowMeter = 21722, Pump = 21723,
     }
 }

@@ -28,7 +28,9 @@ public enum PumpDefinitionTypeEnum
     FlowStatic = 76003,
     Volume = 76004,
     Flow = 76005,
-    Depth = 76006
+    Depth = 76006,
+    // The extended design point pump with well drawdown that the combination pump curves (217) compute; numbered away from the others.
+    DesignPointExtendedWellDrawdown = 21721
 }
 
 public enum PumpEfficiencyTypeEnum

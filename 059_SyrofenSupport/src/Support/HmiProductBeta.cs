@@ -123,6 +123,8 @@ namespace Syrofen.Support.Support
       WaterCADUH = 21711, WaterGEMSUH = 21712, StormTACenter = 21713,
       // Products for which the totalizing flow meter panel (217) makes only valves and pumps unpickable; neither is built here.
       PICE = 21791, V57Integration = 21792,
+      // The H2OMap water products for which the totalizing flow meter editor (217) makes other element types unpickable; none is built here.
+      H2OMap_Water_Community = 21793, H2OMap_Water_GIS = 21794, H2OMap_Water_Standalone = 21795,
       // Product filters under which the storm events tree (202) hides depth, intensity and rain-file groups, none of
       // which is built here; numbered away from the end.
       H2OMap_CS = 20201, H2OMap_SWMM = 20202,

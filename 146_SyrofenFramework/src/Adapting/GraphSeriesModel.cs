@@ -8,7 +8,7 @@ namespace Syrofen.Framework.Adapting
 		/// <summary>
 		/// Constructor.
 		/// </summary>
-		public GraphSeriesModel(int id, string label, ChartType chartType, IGraphFieldDefinition[] fieldDefinitions) 
+		public GraphSeriesModel(int id, string label, ChartType chartType, params IGraphFieldDefinition[] fieldDefinitions) 
 			: base(id, label, chartType, fieldDefinitions)
 		{
 		}

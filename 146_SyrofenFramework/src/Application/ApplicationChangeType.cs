@@ -113,5 +113,8 @@ namespace Syrofen.Framework.Application
         // The general curve editors (217) tell the application to refresh the project's commands before a compute
         // and that a compute's progress has ended; numbered away from the end.
         UpdateProjectUI = 21721, Progress = 21722,
+        // The totalizing flow meter editor (217) holds and resumes the element list's notifications around a selection and
+        // announces a change of its water model's meters; the combination pump curve editor tells that its feature may not be used.
+        SuspendTCLNotity = 21723, ResumeTCLNotity = 21724, WaterChange = 21725, FeatureUsageNotAllowed = 21726,
     }
 }

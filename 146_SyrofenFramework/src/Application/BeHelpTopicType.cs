@@ -12,6 +12,8 @@ namespace Syrofen.Framework.Application
         AutomatedFireFlow,
         ArcGISIntegration,
         Licensing,
-        AutomatedDesign
+        AutomatedDesign,
+        // The pump index topic the combination pump curve editor (217) opens; numbered away from the others.
+        PumpIndex = 21721
     }
 }

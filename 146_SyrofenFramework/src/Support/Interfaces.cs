@@ -1235,6 +1235,8 @@ namespace Syrofen.Framework.Support
         // Formatters the system head curve editor and graph (217) name and no member above stands for: the system head, yes/no
         // settings and a pump's relative speed in a series label; numbered away from the end.
         SystemHeadNumericDisplayFormatter = 21721, Boolean = 21722, ScenarioPumpParameterStatusShort = 21723,
+        // Formatters the totalizing flow meter editor and its details (217) name: unit labels and volumes.
+        UnitLabelFormatter = 21724, VolumeFormatter12_2 = 21725, CubicFootVolumnDisplay = 21726,
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);

@@ -48,6 +48,8 @@ namespace Syrofen.Framework.Windows.Forms.Support
 			Help = 268,
 			External = 269,
 			PopupWindow = 270,
+			// The help manager's window the totalizing flow meter panel (217) asks for; numbered away from the end.
+			HelpManager = 271,
 		}
 
 		#endregion //Enumerated Types

@@ -3,6 +3,8 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
     public enum ExtendedPumpDefinitionType
     {
         Standard = 0,
-        Custom = 1
+        Custom = 1,
+        // The well drawdown form the combination pump curves (217) ask for; numbered away from the others.
+        ExtendedWellDrawdown = 21721
     }
 }

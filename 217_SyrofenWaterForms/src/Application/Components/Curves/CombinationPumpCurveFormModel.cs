@@ -154,13 +154,13 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 		/// </summary>
 		public void LockAppOnOpen()
 		{
-			base.ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.BeginModal);
+			base.ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ModalOperationStarted);
 			FormLibrary.DisableOwnerWindow(OwnerWindow);
 		}
 		public void UnlockAppOnClose()
 		{
 			FormLibrary.EnableOwnerWindow(OwnerWindow);
-			base.ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndModal);
+			base.ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ModalOperationEnded);
 		}
 		protected override int[] ElementTypeIds
 		{

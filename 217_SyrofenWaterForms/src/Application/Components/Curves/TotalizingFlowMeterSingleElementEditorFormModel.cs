@@ -11,7 +11,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 	using Framework.Windows.Forms.Support;
 	using Framework.Windows.Forms.XtraReports.Support;
 
-	using Support.Support;
+	using Syrofen.Support.Support;
 	using Domain;
 	using Mapping.Application;
 	using Mapping.Support;
@@ -102,7 +102,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 		/// </summary>
 		public override void End()
 		{
-			NotifyApplicationChanged(ApplicationChangeType.WaterSelectionChange);
+			NotifyApplicationChanged(ApplicationChangeType.SelectionChanged);
 
 			base.End();
 		}
@@ -153,7 +153,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 		/// </summary>
 		public void BeginSelection()
 		{
-			NotifyApplicationChanged(ApplicationChangeType.WaterSelectionChange);
+			NotifyApplicationChanged(ApplicationChangeType.SelectionChanged);
 			NotifyApplicationChanged(ApplicationChangeType.SuspendTCLNotity);
 
 			((GraphicalApplicationModel)(ApplicationModel)).FeatureManager.DoMultipleSelect(MultipleSelect, false, String.Empty);

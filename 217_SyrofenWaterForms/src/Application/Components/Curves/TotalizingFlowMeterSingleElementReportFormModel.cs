@@ -8,7 +8,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 	using Framework.Windows.Forms.Reporting;
 	using Framework.Windows.Forms.Forms;
 	using Framework.Support;
-	using Support.Support;
+	using Syrofen.Support.Support;
 	using Framework.Adapting;
 	using Framework.Windows.Forms.XtraReports.Support;
 	using Framework.Windows.Forms.XtraReports.EditorModel;

@@ -46,7 +46,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
         {
             get
             {
-                return TextManager.Current[ "CombinationPumpCurve", new string[] { Element.Label } ];
+                return TextManager.Current[ "CombinationPumpCurve", new string[] { ( Element as CombinationPumpCurveElement ).Label } ];
             }
         }
 
@@ -132,9 +132,9 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
             //
             // Maximum flow
             //
-            ad = new DisconnectedAttributeDefinition( "MaximumFlow", typeof( double ), NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.VolumeRatePerTime ), Unit.GPM, ChoiceValidaterFactory.Current.None(), "MaximumFlow", string.Empty, null, 0d );
+            ad = new DisconnectedAttributeDefinition( "MaximumFlow", typeof( double ), NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Flow ), Unit.GPM, ChoiceValidaterFactory.Current.None(), "MaximumFlow", string.Empty, null, 0d );
             field = new ObjectAttributeModel( ad, Element, "MaximumFlow" );
-            FieldDefinitions.Add( new UnitizedFieldDefinition( this, field, field.Name, NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.VolumeRatePerTime ) ] ) );
+            FieldDefinitions.Add( new UnitizedFieldDefinition( this, field, field.Name, NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Flow ) ] ) );
 
             //
             // Representative pump

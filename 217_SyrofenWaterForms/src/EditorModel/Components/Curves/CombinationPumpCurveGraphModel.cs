@@ -43,10 +43,10 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
             for ( int i = 0; i < m_cpsc.FlowFields.Count; i++ )
             {
                 int ceci = m_currentElement.CheckedCombinations[i];
-                IGraphFieldDefinition flowFd = new GeneralCurveUnitizedGraphFieldDefinition( AxisType.BottomAxis, this, m_cpsc.FlowFields[ ceci ], NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.VolumeRatePerTime ) ] );
+                IGraphFieldDefinition flowFd = new GeneralCurveUnitizedGraphFieldDefinition( AxisType.BottomAxis, this, m_cpsc.FlowFields[ ceci ], NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Flow ) ] );
                 IGraphFieldDefinition headFd = new GeneralCurveUnitizedGraphFieldDefinition( AxisType.LeftAxis, this, m_cpsc.HeadFields[ ceci ], NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Length ) ] );
-                IGraphFieldDefinition efficiencyFd = new GeneralCurveUnitizedGraphFieldDefinition( AxisType.RightAxis, this, m_cpsc.EfficiencyFields[ ceci ], NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.GenericAsPercentage ) ] );
-                IGraphFieldDefinition wtwEfficiencyFd = new GeneralCurveUnitizedGraphFieldDefinition( AxisType.RightAxis, this, m_cpsc.WireToWaterEfficiencyFields[ ceci ], NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.GenericAsPercentage ) ] );
+                IGraphFieldDefinition efficiencyFd = new GeneralCurveUnitizedGraphFieldDefinition( AxisType.RightAxis, this, m_cpsc.EfficiencyFields[ ceci ], NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Percentage ) ] );
+                IGraphFieldDefinition wtwEfficiencyFd = new GeneralCurveUnitizedGraphFieldDefinition( AxisType.RightAxis, this, m_cpsc.WireToWaterEfficiencyFields[ ceci ], NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Percentage ) ] );
 
                 // Axis field definitions are registered once, from the first combination only.
                 // Later combinations reuse the same axes.
@@ -93,7 +93,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
             {
                 for ( int i = 0; i < m_cpsc.SystemHeadCurveGraphModel.FlowFields.Length; i++ )
                 {
-                    IGraphFieldDefinition flowFd = new GeneralCurveUnitizedGraphFieldDefinition( AxisType.BottomAxis, this, m_cpsc.SystemHeadCurveGraphModel.FlowFields[ i ], NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.VolumeRatePerTime ) ] );
+                    IGraphFieldDefinition flowFd = new GeneralCurveUnitizedGraphFieldDefinition( AxisType.BottomAxis, this, m_cpsc.SystemHeadCurveGraphModel.FlowFields[ i ], NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Flow ) ] );
                     IGraphFieldDefinition headFd = new GeneralCurveUnitizedGraphFieldDefinition( AxisType.LeftAxis, this, m_cpsc.SystemHeadCurveGraphModel.HeadFields[ i ], NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Length ) ] );
 
                     if ( i == 0 )
@@ -113,7 +113,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
         /// </summary>
         private string TimeInDisplayUnits( double timeStepInSeconds )
         {
-            NumericFormatter nf = NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.TimeDuration ) ];
+            NumericFormatter nf = NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Duration ) ];
             NumericConversionHandler nch = new NumericConversionHandler( Unit.Seconds, nf );
 
             return TextManager.Current[ "TimeInDisplayUnits", nch.ViewStringFromStorageDouble( timeStepInSeconds ), nf.DisplayUnit.Label ];

@@ -70,7 +70,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 		   IList changedPositions = new ArrayList( 1 );
 		   changedPositions.Add( aposition );
 
-		   OnItemsChanged( new ListViewItemsChangedEventArgs( ItemChangeType.ItemsModified,  changedPositions, ListViewItemAttributeChangeType.RowLabel ) );
+		   OnItemsChanged( new ListViewItemsChangedEventArgs( ItemChangeType.ItemsModified,  changedPositions, ListViewItemAttributeChangeType.LabelChanged ) );
 		   Commit();
 
 		   return true;

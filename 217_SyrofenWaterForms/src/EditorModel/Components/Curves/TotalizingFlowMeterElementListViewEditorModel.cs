@@ -158,7 +158,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
             col.Add(aposition);
             // Only the renamed row is reported, with a Name attribute change, so the view can
             // update that single label instead of refreshing the list.
-            OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemAttributeChanged, col, ListViewItemAttributeChangeType.Name));
+            OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, col, ListViewItemAttributeChangeType.LabelChanged));
 
             // The rename is committed right after subscribers are notified, so this method always
             // returns true and never reports a failed edit.

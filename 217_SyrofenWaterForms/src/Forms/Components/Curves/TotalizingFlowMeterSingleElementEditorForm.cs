@@ -611,7 +611,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves
 		private void flexGridControlResults_ItemsChanged(object aobject, Syrofen.Framework.Adapting.ItemsChangedEventArgs e)
 		{
 			// Only value updates affect the volume fields; other grid changes are ignored here.
-			if (e.ItemChangeType == Syrofen.Framework.Adapting.ItemChangeType.UpdateValues)
+			if (e.ItemChangeType == Syrofen.Framework.Adapting.ItemChangeType.ItemsModified)
 			{
 				RefreshBoundControls(this, EventArgs.Empty);
 			}
@@ -625,8 +625,8 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves
 			// The column widths the user set on screen are copied into the model, so the report
 			// uses them. Only the first two columns are copied, so the list view must have at
 			// least two.
-			listViewControlElements.ListViewModel.ColumnDefinitions [0].Width = listViewControlElements.ListView.Columns [0].Width;
-			listViewControlElements.ListViewModel.ColumnDefinitions [1].Width = listViewControlElements.ListView.Columns [1].Width;
+			((ColumnDefinition)listViewControlElements.ListViewModel.ColumnDefinitions [0]).Width = listViewControlElements.ListView.Columns [0].Width;
+			((ColumnDefinition)listViewControlElements.ListViewModel.ColumnDefinitions [1]).Width = listViewControlElements.ListView.Columns [1].Width;
 
 			totalizingFlowMeterReportFormModel.OpenReport (new Syrofen.Framework.Adapting.ITableEditorModel [] {listViewControlElements.ListViewModel, flexGridControlResults.TableModel, flexGridControlElementDetails.TableModel});
 		}
@@ -639,7 +639,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves
 		{
 			// Only additions reprocess ids; deleting items does not rebuild the result tables
 			// here.
-			if (e.ItemChangeType == Syrofen.Framework.Adapting.ItemChangeType.AddItems)
+			if (e.ItemChangeType == Syrofen.Framework.Adapting.ItemChangeType.ItemsAdded)
 			{
 				try
 				{

@@ -607,7 +607,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
             if (ElementTypeId < 1)
                 return string.Empty;
 
-            StandardDomainElementTypeName standardDomainElementTypeName = StandardDomainElementTypeName.GetStandardDomainElementTypeName(ElementTypeId);
+            string standardDomainElementTypeName = StandardDomainElementTypeName.GetStandardDomainElementTypeName(ElementTypeId);
             return TextManager.Current[standardDomainElementTypeName];
         }
 
@@ -874,7 +874,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
         private IAttributeDefinition NewNetVolumeAttributeDefintiion()
         {
             return new DisconnectedAttributeDefinition("NetVolume", typeof(double),
-                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FourSignificantDigits),
+                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SigFigs4),
                 Unit.CubicFeet, ChoiceValidaterFactory.Current.None(), "TotalizingFlowMeterCalculatorNetVolume"
                 , "domainStandardFieldsCategory", null, 0.0);
         }
@@ -882,7 +882,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
         private IAttributeDefinition NewPositiveVolumeAttributeDefinition()
         {
             return new DisconnectedAttributeDefinition("PositiveVolume", typeof(double),
-                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FourSignificantDigits), Unit.CubicFeet
+                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SigFigs4), Unit.CubicFeet
                 , ChoiceValidaterFactory.Current.None(),
                 "TotalizingFlowMeterCalculatorPositiveVolume", "domainStandardFieldsCategory", null, 0.0);
         }
@@ -890,7 +890,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
         private IAttributeDefinition NewNegativeVolumeAttributeDefinition()
         {
             return new DisconnectedAttributeDefinition("NegativeVolume", typeof(double),
-                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FourSignificantDigits), Unit.CubicFeet
+                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SigFigs4), Unit.CubicFeet
                 , ChoiceValidaterFactory.Current.None(),
                 "TotalizingFlowMeterCalculatorNegativeVolume", "domainStandardFieldsCategory", null, 0.0);
         }
@@ -898,7 +898,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
         private IAttributeDefinition NewTotalVolumeAttributeDefinition()
         {
             return new DisconnectedAttributeDefinition("TotalVolume", typeof(double),
-                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FourSignificantDigits), Unit.CubicFeet
+                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SigFigs4), Unit.CubicFeet
                 , ChoiceValidaterFactory.Current.None(),
                 "TotalizingFlowMeterCalculatorTotalVolume", "domainStandardFieldsCategory", null, 0.0);
         }

@@ -118,40 +118,40 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
                 // get no row, so the rows can be fewer than ElementIds.
                 switch((DomainElementType)elementTypeId)
                 {
-                    case DomainElementType.IdahoElementJunction:
+                    case DomainElementType.IdahoJunctionElementManager:
                     case DomainElementType.IdahoElementTee:
                     case DomainElementType.IdahoElementSource:
-                    case DomainElementType.IdahoElementNode:
+                    case DomainElementType.BaseIdahoNodeElementManager:
                     {
                         activeField = NodeDemandField;
                         break;
                     }
 
-                    case DomainElementType.DemandCenterElement :
+                    case DomainElementType.DemandCenter :
                     {
                         activeField = CalculatedLoadField;
                         break;
                     }
 
-                    case DomainElementType.IdahoValvePRV:
-                    case DomainElementType.IdahoValvePSV:
-                    case DomainElementType.IdahoValvePBV:
-                    case DomainElementType.IdahoValveFCV:
-                    case DomainElementType.IdahoValveTCV:
+                    case DomainElementType.PRVElementManager:
+                    case DomainElementType.PSVElementManager:
+                    case DomainElementType.PBVElementManager:
+                    case DomainElementType.FCVElementManager:
+                    case DomainElementType.TCVElementManager:
                     case DomainElementType.IdahoValvePSOV:
                     {
                         activeField = ValveDischargeField;
                         break;
                     }
 
-                    case DomainElementType.IdahoElementPump:
-                    case DomainElementType.IdahoElementPumpStation:
+                    case DomainElementType.StandardPumpElementManager:
+                    case DomainElementType.IdahoPumpStation:
                     {
                         activeField = PumpAbsoluteFlowField;
                         break;
                     }
 
-                    case DomainElementType.IdahoConduitElement:
+                    case DomainElementType.IdahoPipeElementManager:
                     case DomainElementType.IdahoConduitPump:
                     {
                         activeField = PipeDischargeField;
@@ -159,10 +159,10 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
                     }
 
                     case DomainElementType.IdahoConnectionJoukowskyConstant:
-                    case DomainElementType.IdahoElementTank:
-                    case DomainElementType.IdahoElementReservoir:
+                    case DomainElementType.IdahoTankElementManager:
+                    case DomainElementType.IdahoReservoirElementManager:
                     case DomainElementType.IdahoJunctionPMA:
-                    case DomainElementType.IdahoFireFlowNodeElement:
+                    case DomainElementType.IdahoFireFlowNodeManager:
                     case DomainElementType.IdahoConnectionMassInjection:
                     case DomainElementType.IdahoHeadControlValveElement:
                     case DomainElementType.IdahoPressureControlValveElement:
@@ -175,7 +175,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
                 // the cubic feet shown in the result fields.
                 if (activeField != null)
                 {
-                    ((IUnitizedField)activeField).WorkingUnitIndex = (UnitConversionManager.UnitIndex)Unit.CubicFootPerSecond;
+                    ((IUnitizedField)activeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
                     double[] multipleDoubleDataPerNode = (double[])((IResultTimeVariantField)activeField).GetValuesOverTime(
                         elementID, ScenarioId);

@@ -360,7 +360,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
                 {
                     // Looked up once and cached; the same label field is used for every element.
                     m_fieldLabel = DomainDataSet.FieldManager.ModelingElementField("Label", 
-                                                                                   ModelingElementType.LibraryModelingElement, 
+                                                                                   ModelingElementType.All, 
                                                                                    0);
                 }
 

@@ -89,7 +89,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
 
 		public FieldDataType FieldDataType
 		{
-			get{ return FieldDataType.IIdToObjectCollectionMapping;}
+			get{ return FieldDataType.Collection;}
 		}
         
         /// <summary>

@@ -162,7 +162,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
 					}
 					if( field != null)
 					{
-						((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.CFSLiteralText;
+						((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.CFS;
 
 						HmIDCollection processingIds = (HmIDCollection) dictEnum.Value;
 						for( int iTemp = 0; iTemp < processingIds.Count; iTemp++)

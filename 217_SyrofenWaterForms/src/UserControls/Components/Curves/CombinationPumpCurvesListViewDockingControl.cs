@@ -201,7 +201,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Curves
                     EditCombinationPumpCurve(false);
                     break;
                 case "Help":
-                    HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.ContentWindow, 55002);
+                    HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TOC, 55002);
                     break;
             }
         }

@@ -510,7 +510,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Curves
                     }
 
                 case "Help":
-                    HtmlHelp.ShowHelp(this, HelpWindowType.HelpManager, 9003);
+                    HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.HelpManager, 9003);
                     break;
 
                 default:

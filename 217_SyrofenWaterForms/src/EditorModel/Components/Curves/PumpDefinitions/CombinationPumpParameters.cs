@@ -94,8 +94,8 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
             {
                // The efficiency calculator type depends on the definition's PumpEfficiencyType
                // value.
-               IField field = m_pumpDefinitionManager.SupportElementField("PumpEfficiencyType");
-               PumpEfficiencyTypeEnum pumpData = (PumpEfficiencyTypeEnum)field.GetValue(m_pumpDefinitionId);
+               IField @field = m_pumpDefinitionManager.SupportElementField("PumpEfficiencyType");
+               PumpEfficiencyTypeEnum pumpData = (PumpEfficiencyTypeEnum)@field.GetValue(m_pumpDefinitionId);
                m_efficiencyCurveCalculator = EfficiencyCurveCalculatorBase.NewEfficiencyCalculator(pumpData, m_pumpDefinitionManager);
             }
             return m_efficiencyCurveCalculator; 
@@ -218,11 +218,11 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
          {
             case PumpDefinitionTypeEnum.ConstantPowerType:
                return new PumpDefinitionConstantPowerCalculator(m_pumpDefinitionManager);
-            case PumpDefinitionTypeEnum.StandardEquation:
+            case PumpDefinitionTypeEnum.StandardType:
             case PumpDefinitionTypeEnum.DesignPointType:
                return new PumpDefinitionDesignPointCalculator(m_pumpDefinitionManager);
-            case PumpDefinitionTypeEnum.DesignPointExtendedCubic:
-               return new PumpDefinitionDesignPointExtendedCalculator(m_pumpDefinitionManager, ExtendedPumpDefinitionType.ExtendedCubic);
+            case PumpDefinitionTypeEnum.StandardExtendedType:
+               return new PumpDefinitionDesignPointExtendedCalculator(m_pumpDefinitionManager, ExtendedPumpDefinitionType.Standard);
             case PumpDefinitionTypeEnum.DesignPointExtendedWellDrawdown:
                return new PumpDefinitionDesignPointExtendedCalculator(m_pumpDefinitionManager, ExtendedPumpDefinitionType.ExtendedWellDrawdown);
             case PumpDefinitionTypeEnum.MultiplePointType:
@@ -244,7 +244,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
          {
             IUnitizedField IdahoPumpDefinition_MotorEfficiency = (IUnitizedField)m_pumpDefinitionManager.SupportElementField("IdahoPumpDefinition_MotorEfficiency");
             // The working unit is set before reading, so the value comes back as a percent.
-            IdahoPumpDefinition_MotorEfficiency.WorkingUnitIndex = UnitConversionManager.UnitIndex.Efficiency_PercentNotation;
+            IdahoPumpDefinition_MotorEfficiency.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
             double basePumpDefinitionMotorEfficiency = IdahoPumpDefinition_MotorEfficiency.GetDoubleValue(pumpDefinitionId);
             return new MotorEfficiencyCurve(basePumpDefinitionMotorEfficiency);
          }
@@ -264,9 +264,9 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
             IUnitizedField SpeedEfficiencyCurve_Speed = (IUnitizedField)SpeedEfficiencyCurve.Field("SpeedEfficiencyCurve_Speed");
             // Speed is read in rpm and efficiency in percent, to match what MotorEfficiencyCurve
             // receives.
-            SpeedEfficiencyCurve_Speed.WorkingUnitIndex = UnitConversionManager.UnitIndex.RotationalSpeed_RevolutionsPerMinute;
+            SpeedEfficiencyCurve_Speed.WorkingUnitIndex = UnitConversionManager.UnitIndex.RPM;
             IUnitizedField SpeedEfficiencyCurve_Efficiency = (IUnitizedField)SpeedEfficiencyCurve.Field("SpeedEfficiencyCurve_Efficiency");
-            SpeedEfficiencyCurve_Efficiency.WorkingUnitIndex = UnitConversionManager.UnitIndex.Efficiency_PercentNotation;
+            SpeedEfficiencyCurve_Efficiency.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
             // A single row gives a constant efficiency. Two or more rows give a speed-dependent
             // curve.

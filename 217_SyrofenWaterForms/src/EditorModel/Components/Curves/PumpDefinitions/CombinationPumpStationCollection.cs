@@ -36,7 +36,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 				new Dictionary<int, IList<CombinationPumpParameters>>();
 
 			ISupportElementManager pumpDefinitionSupportElementManager =
-				DomainDataSet.SupportElementManager((int) DomainObjectType.PumpDefinition);
+				DomainDataSet.SupportElementManager((int) SupportElementType.IdahoPumpDefinitionElementManager);
 
 			int currentCombinationIndex = 0;
 
@@ -87,12 +87,12 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 				DomainDataSet.FieldManager.DomainElementField("Physical_PumpStation", "Physical", "BasePump");
 
 			ISupportElementManager pumpDefinitionManager =
-				DomainDataSet.SupportElementManager((int) DomainObjectType.PumpDefinition);
+				DomainDataSet.SupportElementManager((int) SupportElementType.IdahoPumpDefinitionElementManager);
 			
 			IField pumpDefinitionTypeField = pumpDefinitionManager.SupportElementField("PumpDefinitionType");
 			int[] domainObjectTypes =
 				new int[]
-						{(int) DomainObjectType.PhysicalStandardPump, (int) DomainObjectType.PhysicalVariableSpeedPump};
+						{(int) DomainElementType.StandardPumpElementManager, (int) DomainElementType.VariableSpeedPumpBatteryElementManager};
 
 			// Same order as domainObjectTypes; each element type stores its definition ID in a
 			// different field.

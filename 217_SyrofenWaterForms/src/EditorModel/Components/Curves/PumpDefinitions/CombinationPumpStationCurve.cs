@@ -83,7 +83,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 					}
 					// Every pump is computed over the same head range of the combination so that
 					// flows at the same index line up and can be summed.
-					currentCurveParameters.PumpDefinitionCalculator.Compute(currentCurveParameters.PumpDefinitionId, invert, minHead, maxHead);
+					currentCurveParameters.PumpDefinitionCalculator.Compute(currentCurveParameters.PumpDefinitionId, invert, minHead, maxHead, null);
 					double[] flowPoints = currentCurveParameters.GetFlowPoints();
 					// we need to compute the efficiency on the fly. We compute the efficiency for the max flow range
 					// for the entire combined curve
@@ -249,7 +249,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 			maxFlow = 0;
 			minFlow = double.MaxValue;
 			foreach (var currentPump in combinationPumpParameters) {
-				currentPump.PumpDefinitionCalculator.Compute(currentPump.PumpDefinitionId, false);
+				currentPump.PumpDefinitionCalculator.Compute(currentPump.PumpDefinitionId, false, null);
 
 				double minFlowPump, maxFlowPump, minHeadPump, maxHeadPump;
 				currentPump.GetPumpHeadFlowRange(out minHeadPump, out maxHeadPump, out minFlowPump, out maxFlowPump);
