@@ -21,20 +21,20 @@ using Xunit;
 namespace Syrofen.Water.Forms.Tests
 {
     /// <summary>
-    /// A system head curve of a pump in a water project (138's model, opened by the water
-    /// application model as the other tests do), computed as the system head curve editor's form
-    /// model computes it: its graph model asks the scenario's engine (played below, as the SCADA
-    /// tests play 092's engine, whose run needs a licence) for each selected time, makes one series
-    /// per time, and the results table shows the points.
+    /// The general curves of a water project (138's model, opened by the water application model as
+    /// the other tests do), computed as their editors' form models compute them: a pump's system head
+    /// curve and a hydrant's flow curve, whose graph models ask the scenario's engine (played below,
+    /// as the SCADA tests play 092's engine, whose run needs a licence) for each selected time and
+    /// make one series per time; the results table shows the points.
     /// </summary>
-    public class SystemHeadCurveTests : IDisposable
+    public class GeneralCurveTests : IDisposable
     {
         private readonly string m_directory = Path.Combine(Path.GetTempPath(), "217cv-" + Guid.NewGuid().ToString("N"));
         private readonly SyrofenForm m_window = new SyrofenForm { Text = "Water" };
         private readonly ScadaWaterModel m_water;
         private readonly WaterApplicationModel m_model;
 
-        public SystemHeadCurveTests()
+        public GeneralCurveTests()
         {
             TestUnitPermission.Assert();
             Directory.CreateDirectory(m_directory);
@@ -42,8 +42,8 @@ namespace Syrofen.Water.Forms.Tests
             m_water = new ScadaWaterModel();
             m_water.Source.BeginSchemaEdit();
             INumericalEngineType engine = m_water.DataSet.DomainDataSetType().NumericalEngineType("EpaNetEngine");
-            engine.CalculationAssemblyName = typeof(PlayedSystemHeadEngine).Assembly.GetName().Name;
-            engine.CalculationClassName = typeof(PlayedSystemHeadEngine).FullName;
+            engine.CalculationAssemblyName = typeof(PlayedCurveEngine).Assembly.GetName().Name;
+            engine.CalculationClassName = typeof(PlayedCurveEngine).FullName;
             m_water.Source.EndSchemaEdit();
             string modelFile = (string)m_water.Source.GetConnectionProperty(ConnectionProperty.FileName);
             m_water.Source.Close();
@@ -87,13 +87,39 @@ namespace Syrofen.Water.Forms.Tests
             Assert.Equal(new double[] { 0, 7200 }, graph.GraphSeriesMap.Keys);
             // The points of each time as the engine gave them, by their index.
             Assert.Equal(1.0, graph.FlowFields[1].GetDoubleValue(2), 6);
-            Assert.Equal(PlayedSystemHeadEngine.Head(7200, 1.0), graph.HeadFields[1].GetDoubleValue(2), 6);
-            Assert.Equal(PlayedSystemHeadEngine.Head(0, 1.5), graph.HeadFields[0].GetDoubleValue(3), 6);
+            Assert.Equal(PlayedCurveEngine.Head(7200, 1.0), graph.HeadFields[1].GetDoubleValue(2), 6);
+            Assert.Equal(PlayedCurveEngine.Head(0, 1.5), graph.HeadFields[0].GetDoubleValue(3), 6);
 
             using (GeneralCurveTableEditorModel table = new GeneralCurveTableEditorModel(npm, graph, dataSet, "GeneralCurveResultsTable"))
             {
                 Assert.Equal(curve.NumberOfIntervals + 1, table.Count);
                 Assert.Equal(4, table.FieldDefinitions.Count);
+            }
+        }
+
+        [Fact]
+        public void AHydrantFlowCurveGivesThePressureAgainstFlowAtEachTime()
+        {
+            IDomainProject project = (IDomainProject)m_model.ProjectManager.CurrentProject;
+            IDomainDataSet dataSet = project.DomainDataSet;
+            NumericPresentationManager npm = ((IProject)project).NumericPresentationManager;
+            npm.AddFormatter(new NumericFormatter((int)StandardNumericFormatters.Minutes, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Minutes), Unit.Minutes, "n", 1));
+            IDomainElementManager hydrants = dataSet.DomainElementManager((int)WaterDomainElementType.FireHydrant);
+            int hydrant = hydrants.Add();
+            ((IEditField)hydrants.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology")).SetValue(hydrant, true);
+            HydrantFlowCurveElement curve = new HydrantFlowCurveElement { ElementId = hydrant, NominalHydrantFlow = 3.0, NumberOfIntervals = 3 };
+            IScenario scenario = (IScenario)dataSet.ScenarioManager.Element(dataSet.ScenarioManager.ActiveScenarioID);
+            INumericalEngine engine = dataSet.NumericalEngine(scenario.GetActiveNumericalEngineTypeName("HmiScenarioResultRecord"));
+
+            HydrantFlowCurveGraphModel graph = new HydrantFlowCurveGraphModel(dataSet, npm, curve, engine, m_model.LicensedFeatureSet.GetActiveLicense());
+            Assert.True(graph.Compute(hydrant, curve.NominalHydrantFlow, curve.NumberOfIntervals, new[] { 3600 }));
+
+            Assert.Equal(1, graph.GraphSeriesModels.Count);
+            Assert.Equal(2, graph.GraphSeriesModels[0].FieldDefinitions.Length);
+            Assert.Equal(PlayedCurveEngine.Pressure(3600, 2.0), (double)graph.GraphSeriesModels[0].FieldDefinitions[1].GetValues(graph.GraphSeriesModels[0]).GetValue(2), 6);
+            using (GeneralCurveTableEditorModel table = new GeneralCurveTableEditorModel(npm, graph, dataSet, "GeneralCurveResultsTable"))
+            {
+                Assert.Equal(curve.NumberOfIntervals + 1, table.Count);
             }
         }
 
@@ -112,20 +138,22 @@ namespace Syrofen.Water.Forms.Tests
                 new PressureEngineLicenseProvider(m_model.LicensedFeatureSet.GetActiveLicense(), FeatureTrackingGUIDs.AnalysisCompute, FeatureTrackingGUIDs.AnalysisComputeSCADA));
 
             Assert.Throws<ApplicationException>(() => graph.Compute(pump, curve.MaximumFlow, curve.NumberOfIntervals, new[] { 0 }));
-            Assert.Equal(0, ((PlayedSystemHeadEngine)engine).Runs);
+            Assert.Equal(0, ((PlayedCurveEngine)engine).Runs);
         }
     }
 
     /// <summary>
     /// The water model's engine (092's WaterNumericalEngine, whose run needs a licence) played for
-    /// the system head curve: for each time it gives the flows from 0 to the maximum in equal steps
-    /// and a head that rises with the flow squared above a static head that grows with the time.
+    /// the general curves: for each time it gives the flows from 0 to the maximum (or nominal) flow in
+    /// equal steps, for a system head curve a head that rises with the flow squared above a static
+    /// head that grows with the time, for a hydrant flow curve a pressure that falls with the flow
+    /// squared.
     /// </summary>
-    public sealed class PlayedSystemHeadEngine : NullNumericalEngine, ISystemHeadCurveGenerator
+    public sealed class PlayedCurveEngine : NullNumericalEngine, ISystemHeadCurveGenerator, IHydrantCurveGenerator
     {
         private readonly System.Collections.Generic.Dictionary<int, double[]> m_flows = new System.Collections.Generic.Dictionary<int, double[]>();
 
-        public PlayedSystemHeadEngine(IDomainDataSet domainDataSet, string numericalEngineTypeName)
+        public PlayedCurveEngine(IDomainDataSet domainDataSet, string numericalEngineTypeName)
             : base(domainDataSet, numericalEngineTypeName)
         {
         }
@@ -137,9 +165,23 @@ namespace Syrofen.Water.Forms.Tests
             return 40.0 + time / 3600.0 + 25.0 * flow * flow;
         }
 
+        public static double Pressure(int time, double flow)
+        {
+            return 80.0 - time / 3600.0 - 4.0 * flow * flow;
+        }
+
+        private bool m_hydrant;
+
+        public void CalculateHydrantCurve(int nodeId, double nominalFlow, int numberOfIntervals, int[] timeSteps)
+        {
+            CalculateSystemHeadCurve(nodeId, nominalFlow, numberOfIntervals, timeSteps, new int[0]);
+            m_hydrant = true;
+        }
+
         public void CalculateSystemHeadCurve(int pumpId, double maximumFlow, int numberOfIntervals, int[] timeSteps, int[] pumpStationPumpIds)
         {
             Runs++;
+            m_hydrant = false;
             m_flows.Clear();
             foreach (int time in timeSteps)
             {
@@ -162,7 +204,7 @@ namespace Syrofen.Water.Forms.Tests
 
         public double[] GetYValuesForTime(int timeStep)
         {
-            return Array.ConvertAll(m_flows[timeStep], q => Head(timeStep, q));
+            return Array.ConvertAll(m_flows[timeStep], q => m_hydrant ? Pressure(timeStep, q) : Head(timeStep, q));
         }
 
         public bool HasUnbalancedCurvePoints { get { return false; } }
