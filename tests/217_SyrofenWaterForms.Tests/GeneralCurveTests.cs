@@ -14,6 +14,7 @@ using Syrofen.SCADA.Domain.Application.Tests;
 using Syrofen.SCADA.Forms.Tests;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
+using Syrofen.Water.Forms.Application.Components.Curves;
 using Syrofen.Water.Forms.EditorModel.Components.Curves;
 using Syrofen.Water.Forms.Support.Components.Curves;
 using Xunit;
@@ -108,18 +109,20 @@ namespace Syrofen.Water.Forms.Tests
             int hydrant = hydrants.Add();
             ((IEditField)hydrants.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology")).SetValue(hydrant, true);
             HydrantFlowCurveElement curve = new HydrantFlowCurveElement { ElementId = hydrant, NominalHydrantFlow = 3.0, NumberOfIntervals = 3 };
-            IScenario scenario = (IScenario)dataSet.ScenarioManager.Element(dataSet.ScenarioManager.ActiveScenarioID);
-            INumericalEngine engine = dataSet.NumericalEngine(scenario.GetActiveNumericalEngineTypeName("HmiScenarioResultRecord"));
 
-            HydrantFlowCurveGraphModel graph = new HydrantFlowCurveGraphModel(dataSet, npm, curve, engine, m_model.LicensedFeatureSet.GetActiveLicense());
-            Assert.True(graph.Compute(hydrant, curve.NominalHydrantFlow, curve.NumberOfIntervals, new[] { 3600 }));
-
-            Assert.Equal(1, graph.GraphSeriesModels.Count);
-            Assert.Equal(2, graph.GraphSeriesModels[0].FieldDefinitions.Length);
-            Assert.Equal(PlayedCurveEngine.Pressure(3600, 2.0), (double)graph.GraphSeriesModels[0].FieldDefinitions[1].GetValues(graph.GraphSeriesModels[0]).GetValue(2), 6);
-            using (GeneralCurveTableEditorModel table = new GeneralCurveTableEditorModel(npm, graph, dataSet, "GeneralCurveResultsTable"))
+            // As the hydrant flow curve editor computes it: its form model makes the graph model on the
+            // scenario's engine for the times chosen in its list (the steady state's one time here).
+            using (HydrantFlowCurveSingleElementEditorFormModel formModel = new HydrantFlowCurveSingleElementEditorFormModel(m_model, curve, null))
             {
-                Assert.Equal(curve.NumberOfIntervals + 1, table.Count);
+                Assert.Equal(1, formModel.TimeRangeListViewModel.Count);
+                IGraphModel graph = formModel.Compute(new[] { 0 });
+
+                Assert.NotNull(graph);
+                Assert.True(formModel.CanReport());
+                Assert.Equal(1, graph.GraphSeriesModels.Count);
+                Assert.Equal(2, graph.GraphSeriesModels[0].FieldDefinitions.Length);
+                Assert.Equal(PlayedCurveEngine.Pressure(0, 2.0), (double)graph.GraphSeriesModels[0].FieldDefinitions[1].GetValues(graph.GraphSeriesModels[0]).GetValue(2), 6);
+                Assert.Equal(curve.NumberOfIntervals + 1, formModel.GeneralCurveTableModel.Count);
             }
         }
 
