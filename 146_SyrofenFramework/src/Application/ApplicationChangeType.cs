@@ -119,5 +119,11 @@ namespace Syrofen.Framework.Application
         // A pump curve plot viewer stops its animation by telling the application that the project changed (217's curve plot viewers);
         // numbered away from the end.
         ProjectChanged = 21741,
+        // The general curve editors (217) tell the application to refresh the project's commands before a compute
+        // and that a compute's progress has ended; numbered away from the end.
+        UpdateProjectUI = 21721, Progress = 21722,
+        // The totalizing flow meter editor (217) holds and resumes the element list's notifications around a selection and
+        // announces a change of its water model's meters; the combination pump curve editor tells that its feature may not be used.
+        SuspendTCLNotity = 21723, ResumeTCLNotity = 21724, WaterChange = 21725, FeatureUsageNotAllowed = 21726,
     }
 }

@@ -1237,6 +1237,11 @@ namespace Syrofen.Framework.Support
         // Formatters the pump curve plot viewers and the pump performance study (217) name and no member above stands for: the relative
         // speed factor in a plot's subtitle, the times of the study's system head curves and its head limits, the pump curve chooser's result times; numbered away from the end.
         ProportionatedFoot = 21741, CustomOneSignificantDigit = 21742, FixedRealWithThousands = 21743, GeneralNumberDateTimeOnly = 21744,
+        // Formatters the system head curve editor and graph (217) name and no member above stands for: the system head, yes/no
+        // settings and a pump's relative speed in a series label; numbered away from the end.
+        SystemHeadNumericDisplayFormatter = 21721, Boolean = 21722, ScenarioPumpParameterStatusShort = 21723,
+        // Formatters the totalizing flow meter editor and its details (217) name: unit labels and volumes.
+        UnitLabelFormatter = 21724, VolumeFormatter12_2 = 21725, CubicFootVolumnDisplay = 21726,
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);

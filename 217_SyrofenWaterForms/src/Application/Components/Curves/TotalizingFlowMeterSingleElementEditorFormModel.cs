@@ -11,25 +11,17 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 	using Framework.Windows.Forms.Support;
 	using Framework.Windows.Forms.XtraReports.Support;
 
-	using Support.Support;
-	using Support.User;
-	using Framework.Support.Configuration;
-	using Framework.Support.Support;
+	using Syrofen.Support.Support;
 	using Domain;
 	using Mapping.Application;
 	using Mapping.Support;
 	using Water.Forms.EditorModel.Components.Curves;
-	using Drawing.Control.Application;
+	using Syrofen.Drawing.Control.Application;
 	using Support.Components.Curves;
 	using Framework.Windows.Forms.Reporting;
 	using Framework.Windows.Forms.Forms;
-	using Support.Forms.Support.Reports;
-	using Support.Forms;
-	using Framework.Adapting.Controls;
 	using Framework.Manager;
-	using Framework.Application.Support;
-	using Domain.ModelingObjects.Water;
-	using Support.Forms.Components.Curves;
+	using Syrofen.Domain.ModelingObjects.Water;
 	using Syrofen.Domain;
 	using Syrofen.Support.User;
 	using Syrofen.Water.Forms.Support.Components.Curves;
@@ -110,7 +102,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 		/// </summary>
 		public override void End()
 		{
-			NotifyApplicationChanged(ApplicationChangeType.WaterSelectionChange);
+			NotifyApplicationChanged(ApplicationChangeType.SelectionChanged);
 
 			base.End();
 		}
@@ -161,7 +153,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 		/// </summary>
 		public void BeginSelection()
 		{
-			NotifyApplicationChanged(ApplicationChangeType.WaterSelectionChange);
+			NotifyApplicationChanged(ApplicationChangeType.SelectionChanged);
 			NotifyApplicationChanged(ApplicationChangeType.SuspendTCLNotity);
 
 			((GraphicalApplicationModel)(ApplicationModel)).FeatureManager.DoMultipleSelect(MultipleSelect, false, String.Empty);
