@@ -25,5 +25,7 @@ namespace Syrofen.LicensingFacade
         MapMobile = 17,
         ModelBuilderMap = 18,
         Server = 19,
+        // The water SCADA platform, on which the SCADA simulator's auto compute runs (217).
+        WaterSCADA = 20,
     }
 }

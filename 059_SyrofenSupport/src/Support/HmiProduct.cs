@@ -18,5 +18,7 @@ namespace Syrofen.Support.Support
         public const int CoreModelBuilder = 48;
         public const int FlowNetMasterWater = 46;
         public const int FlowNetMasterWaterAddIn = 47;
+        // The plain water product, which opens the project-scoped SCADA simulator (217).
+        public const int Water = 49;
     }
 }

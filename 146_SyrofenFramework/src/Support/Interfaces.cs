@@ -1010,6 +1010,10 @@ namespace Syrofen.Framework.Support
         ScenarioNameChangedInDomainDataSet = 43,
         // The drawing must be brought in line with the model (141's ModelBuilderAction after a sync).
         DrawingNeedsSync = 44,
+        // A staged scenario was created, a scenario change was undone (217's SCADA simulator refreshes on them;
+        // numbered well away from the end, for merges).
+        CreateStaged = 21710,
+        Undo = 21711,
     }
 
     public delegate void ScenarioManagerChangeHandler(object sender, ScenarioChangedEventArgs e);

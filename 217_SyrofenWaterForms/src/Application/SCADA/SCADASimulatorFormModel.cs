@@ -44,7 +44,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
         public void ShowUserNotifications()
         {
             // show alerts
-            DomainApplicationModel.ShowDockingManagerRequestedEventChannel.NotifyShowDockingManagerRequested(Project, DockingManagerType.ScadaDataSimulation, 0);
+            DomainApplicationModel.ShowDockingManagerRequestedEventChannel.NotifyShowDockingManagerRequested(Project, DockingManagerType.UserNotifications, 0);
         }
 
         /// <summary>
@@ -52,7 +52,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
         /// </summary>
         public void OpenInitialSettingsImport()
         {
-            ParentFormUIModel.ExecuteCommand(CommandType.OpenInitialSettingsImport);
+            ParentFormUIModel.ExecuteCommand(CommandType.SCADAInitialSettingsImport);
         }
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
         /// </summary>
         public void OpenHistoricalOverridesImport()
         {
-            ParentFormUIModel.ExecuteCommand(CommandType.OpenHistoricalOverridesImport);
+            ParentFormUIModel.ExecuteCommand(CommandType.SCADAHistoricalOverridesImport);
         }
 
         /// <summary>
@@ -68,7 +68,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
         /// </summary>
         public void OpenSCADASignals()
         {
-            ParentFormUIModel.ExecuteCommand(CommandType.SCADASignals);
+            ParentFormUIModel.ExecuteCommand(CommandType.ScadaSignal);
         }
 
         /// <summary>
@@ -76,7 +76,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
         /// </summary>
         public void OpenAlerts()
         {
-            ParentFormUIModel.ExecuteCommand(CommandType.ScadaAlerts);
+            ParentFormUIModel.ExecuteCommand(CommandType.UserDefinedAlerts);
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
         /// </summary>
         public void OpenSCADAConnect()
         {
-            ParentFormUIModel.ExecuteCommand(CommandType.OpenScadaConnect);
+            ParentFormUIModel.ExecuteCommand(CommandType.SCADAConnect);
         }
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
         public void OpenSCADAElementFlexTable()
         {
             // The 23 is passed through to the flextable command as it stands.
-            ParentFormUIModel.ExecuteCommand(CommandType.FlexTables, 23);
+            ParentFormUIModel.ExecuteCommand(CommandType.ElementTable, 23);
         }
 
         /// <summary>
@@ -113,7 +113,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
             // Same lookup as the Project property; it is null when the current project is not an
             // IDomainProject.
             IDomainProject project = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject;
-            DomainApplicationModel.ShowDockingManagerRequestedEventChannel.NotifyShowDockingManagerRequested(project, DockingManagerType.ScadaTimeBrowser, 0);
+            DomainApplicationModel.ShowDockingManagerRequestedEventChannel.NotifyShowDockingManagerRequested(project, DockingManagerType.TimeStepResouslts, 0);
         }
 
         /// <summary>

@@ -97,12 +97,12 @@ namespace Syrofen.Water.Forms.Application.SCADA
 
 		public bool IsAutoCompute(IDomainElementEditorModel editorModel)
 		{
-			return IsSCADASimulationMode(editorModel, (int)SCADASimulationModeType.RealTime);
+			return IsSCADASimulationMode(editorModel, (int)SCADASimulationModeType.LiveAuto);
 		}
 
 		public bool IsTrainingAutoCompute(IDomainElementEditorModel editorModel)
 		{
-			return IsSCADASimulationMode(editorModel, (int)SCADASimulationModeType.Training);
+			return IsSCADASimulationMode(editorModel, (int)SCADASimulationModeType.HistoricalTrainingLive);
 		}
 
 		public bool IsAutoComputeSupported()
@@ -133,12 +133,12 @@ namespace Syrofen.Water.Forms.Application.SCADA
 
 		public void OpenGraphs()
 		{
-			DomainApplicationModel.ShowDockingManagerRequestedEventChannel.NotifyShowDockingManagerRequested(Project, DockingManagerType.AnalysisGraphManager, 0);
+			DomainApplicationModel.ShowDockingManagerRequestedEventChannel.NotifyShowDockingManagerRequested(Project, DockingManagerType.Graphs, 0);
 		}
 
 		public void OpenNamedViews()
 		{
-			DomainApplicationModel.ShowDockingManagerRequestedEventChannel.NotifyShowDockingManagerRequested(Project, DockingManagerType.ViewManager, 0);
+			DomainApplicationModel.ShowDockingManagerRequestedEventChannel.NotifyShowDockingManagerRequested(Project, DockingManagerType.NamedViews, 0);
 		}
 
 		/// <summary>
@@ -209,9 +209,9 @@ namespace Syrofen.Water.Forms.Application.SCADA
 				// is the element the property grid edits.
 				int calculationOptionID  = scenario.CalculationOptionsID("EpaNetEngine");
 				var epaNetEngineCalculationOptionsManager = Project.DomainDataSet.ScenarioManager.CalculationOptionsManager("EpaNetEngine") as ICalculationOptionsManager;
-				IField calculationTypeField = epaNetEngineCalculationOptionsManager.CalculationOptionsField("CalculationType");
-				var calculationType = (EpaNetEngine_CalculationTypeEnum)calculationTypeField.GetValue(calculationOptionID);
-				if (calculationType != EpaNetEngine_CalculationTypeEnum.EPS)
+				IField calculationTypeField = epaNetEngineCalculationOptionsManager.CalculationOptionsField("TimeAnalysisType");
+				var calculationType = (EpaNetEngine_TimeAnalysisTypeEnum)calculationTypeField.GetValue(calculationOptionID);
+				if (calculationType != EpaNetEngine_TimeAnalysisTypeEnum.EpsType)
 				{
 					return null;
 				}
@@ -246,9 +246,9 @@ namespace Syrofen.Water.Forms.Application.SCADA
 					DateTime baseDate = DateTime.Now;
 					IField simulationMode = epaNetEngineCalculationOptionsManager.CalculationOptionsField("SCADASimulationMode");
 					var scadaSimulationMode = (int)simulationMode.GetValue(calculationOptionID);
-					if (((int)SCADASimulationModeType.PresentTime == scadaSimulationMode ||
-					     (int)SCADASimulationModeType.PastTime == scadaSimulationMode ||
-					     (int)SCADASimulationModeType.Training == scadaSimulationMode))
+					if (((int)SCADASimulationModeType.Baseline == scadaSimulationMode ||
+					     (int)SCADASimulationModeType.Historical == scadaSimulationMode ||
+					     (int)SCADASimulationModeType.HistoricalTrainingLive == scadaSimulationMode))
 					{
 						baseDate = (DateTime)baseDateField.GetValue(calculationOptionID);
 					}
@@ -279,13 +279,13 @@ namespace Syrofen.Water.Forms.Application.SCADA
 				ContextManager.Context = FeatureTrackingGUIDs.AnalysisComputeSCADA;
 				// The calculateSelectedScenario in ParentFormUIModel doesn't update the scenario reference in SCADAConnectSimulatorEditorModel, therefore 
 				// we are using the "get info for given scenario" in calculate command to get the scenario reference we want to use.
-				ParentFormUIModel.ExecuteCommand(CommandType.Calculate, baselineScenarioId);
+				ParentFormUIModel.ExecuteCommand(CommandType.ComputeCurrentScenario, baselineScenarioId);
 			}
 			finally{
 				ContextManager.ResetContext();
 			}
 			// The scenario change notification is sent only if the calculation did not throw.
-			DomainApplicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.ScenarioCalculated, baselineScenarioId);
+			DomainApplicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.Computed, baselineScenarioId);
 		}
 
 		public QuickAddFireDemandCollectionDefaultsFormModel NewQuickAddFireDemandCollectionDefaultsFormModel(IDomainElementEditorModel quickAddCollectionEditorModel, IDictionary<string, object> defaultFieldValues)
@@ -590,13 +590,13 @@ namespace Syrofen.Water.Forms.Application.SCADA
 			{	
 				switch ((int)simulationModeSettingValue)
 				{
-					case (int)SCADASimulationModeType.PastTime:
-					case (int)SCADASimulationModeType.Training:
+					case (int)SCADASimulationModeType.Historical:
+					case (int)SCADASimulationModeType.HistoricalTrainingLive:
 						return SimulationTimeType.Past;
-					case (int)SCADASimulationModeType.Prediction:
-					case (int)SCADASimulationModeType.RealTime:
+					case (int)SCADASimulationModeType.Live:
+					case (int)SCADASimulationModeType.LiveAuto:
 						return SimulationTimeType.Future;
-					case (int)SCADASimulationModeType.PresentTime:
+					case (int)SCADASimulationModeType.Baseline:
 						return SimulationTimeType.Present;
 					default:
 						throw new Exception("Unknown SCADASimulationModeType in SCADAWaterSimulationFormModel::GetSimulationTimeType().");
@@ -783,7 +783,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
 		{
 			// The editor model edits the simulator support element that OPCPublishingLibrary
 			// reports as current for this data set.
-			var supportElementManager = Project.DomainDataSet.SupportElementManager((int)DomainElementType.SCADAConnectSimulator);
+			var supportElementManager = Project.DomainDataSet.SupportElementManager((int)SupportElementType.SCADAConnectSimulator);
 
 			return new SCADAConnectSimulatorEditorModel(OPCPublishingLibrary.GetCurrentSCADAConnectSimulatorID(Project.DomainDataSet), supportElementManager, CurrentNumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, Project.UndoManager, DomainApplicationModel, Project);
 		}
@@ -830,7 +830,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
 				{
 					// Only add, update and delete changes trigger a refresh. Element type IDs 54
 					// and 55 are the only ones that refresh the fire demand highlight.
-					if (e.ElementChangeType != ElementChangeType.Add && e.ElementChangeType != ElementChangeType.Update && e.ElementChangeType != ElementChangeType.Delete)
+					if (e.ElementChangeType != ElementChangeType.ElementsAdded && e.ElementChangeType != ElementChangeType.ElementsModified && e.ElementChangeType != ElementChangeType.ElementsRemoved)
 					{
 						return;
 					}
@@ -859,7 +859,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
 			{
 				if (Project == e.Project && IsPowerOutagessHighlightEnabled)
 				{
-					if (e.ElementChangeType != ElementChangeType.Add && e.ElementChangeType != ElementChangeType.Update && e.ElementChangeType != ElementChangeType.Delete)
+					if (e.ElementChangeType != ElementChangeType.ElementsAdded && e.ElementChangeType != ElementChangeType.ElementsModified && e.ElementChangeType != ElementChangeType.ElementsRemoved)
 					{
 						return;
 					}
@@ -887,7 +887,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
 			{
 				if (Project == e.Project && IsPipeBreaksHighlightEnabled)
 				{
-					if (e.ElementChangeType != ElementChangeType.Add && e.ElementChangeType != ElementChangeType.Update && e.ElementChangeType != ElementChangeType.Delete)
+					if (e.ElementChangeType != ElementChangeType.ElementsAdded && e.ElementChangeType != ElementChangeType.ElementsModified && e.ElementChangeType != ElementChangeType.ElementsRemoved)
 					{
 						return;
 					}
@@ -923,7 +923,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
 		private void HandleShutdownsHighlight(DomainElementsChangedEventArgs e) {
 			try {
 				if (Project == e.Project && IsShutdownsHighlightEnabled) {
-					if (e.ElementChangeType != ElementChangeType.Add && e.ElementChangeType != ElementChangeType.Update && e.ElementChangeType != ElementChangeType.Delete) {
+					if (e.ElementChangeType != ElementChangeType.ElementsAdded && e.ElementChangeType != ElementChangeType.ElementsModified && e.ElementChangeType != ElementChangeType.ElementsRemoved) {
 						return;
 					}
 					switch (e.ElementTypeID) {
@@ -957,7 +957,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
 		private int GetActiveCalculationOptionsId()
 		{
 			IDomainDataSet domainDataSet = Project.DomainDataSet;
-			ISupportElementManager manager = domainDataSet.SupportElementManager((int)DomainElementType.SCADAConnectSimulator);
+			ISupportElementManager manager = domainDataSet.SupportElementManager((int)SupportElementType.SCADAConnectSimulator);
 			IField baselineScenarioField = manager.SupportElementField("SCADAConnectSimulator_BaselineScenario");
 
 			object baselineScenarioIdObject = baselineScenarioField.GetValue(SCADAConnectSimulatorEditorModel.ElementId);

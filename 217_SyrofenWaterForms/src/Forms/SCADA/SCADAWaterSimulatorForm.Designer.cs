@@ -10,6 +10,7 @@ using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
 using Syrofen.Water.Forms.Application.SCADA;
+using Syrofen.Framework.Windows.Forms.RadControls.Support;
 using Telerik.WinControls.UI;
 using Syrofen.Drawing.Control;
 using Syrofen.Framework.Adapting;
@@ -164,7 +165,7 @@ namespace Syrofen.Water.Forms.Forms.SCADA
 
                 case Syrofen.Framework.Application.ApplicationLockType.DataModification:
                 case Syrofen.Framework.Application.ApplicationLockType.ModalDialog:
-                case Syrofen.Framework.Application.ApplicationLockType.NonInteractive:
+                case Syrofen.Framework.Application.ApplicationLockType.CannotInteractWithUI:
                     if (ApplicationLockContext != null)
                         return;
                     ApplicationLockContext = e.OriginalSender;
@@ -191,7 +192,7 @@ namespace Syrofen.Water.Forms.Forms.SCADA
 
                 case Syrofen.Framework.Application.ApplicationLockType.DataModification:
                 case Syrofen.Framework.Application.ApplicationLockType.ModalDialog:
-                case Syrofen.Framework.Application.ApplicationLockType.NonInteractive:
+                case Syrofen.Framework.Application.ApplicationLockType.CannotInteractWithUI:
                     if (ApplicationLockContext != e.OriginalSender)
                         return;
                     ApplicationLockContext = null;
@@ -202,7 +203,7 @@ namespace Syrofen.Water.Forms.Forms.SCADA
 
 		private void HandleUnlockDrawingSelection()
 		{
-			if (SCADASimulatorFormModel.CurrentlyExecutingQuickAddType == QuickAddType.NotExecuting)
+			if (SCADASimulatorFormModel.CurrentlyExecutingQuickAddType == QuickAddType.None)
 			{
 				return;
 			}
@@ -402,11 +403,11 @@ namespace Syrofen.Water.Forms.Forms.SCADA
 		{
 			switch (e.ScenarioChangeType)
 			{
-				case ScenarioChangeType.CreateReference:
+				case ScenarioChangeType.Added:
 				case ScenarioChangeType.CreateStaged:
-				case ScenarioChangeType.Rename:
-				case ScenarioChangeType.SetActive:
-				case ScenarioChangeType.AlternativeChanged:
+				case ScenarioChangeType.Renamed:
+				case ScenarioChangeType.SetCurrent:
+				case ScenarioChangeType.AlternativesChanged:
 				case ScenarioChangeType.Undo:
 
 					RefreshBoundControls(this, EventArgs.Empty);
@@ -466,7 +467,7 @@ namespace Syrofen.Water.Forms.Forms.SCADA
             RefreshBoundControls(this, EventArgs.Empty);
             UpdateWelcomeState();
 
-            if (SCADAPropertyGridEditorModel != null && e.ElementChangeType == ElementChangeType.Edit && e.AttributeIds != null)
+            if (SCADAPropertyGridEditorModel != null && e.ElementChangeType == ElementChangeType.ElementsModified && e.AttributeIds != null)
                 RefreshHighlight();
             
             ToggleRibbonSimulatorScenarioDependentButtonStatus();
@@ -1082,6 +1083,14 @@ namespace Syrofen.Water.Forms.Forms.SCADA
 		#endregion
 
         private object DrawingSelectionLockContext
+        {
+            get;
+            set;
+        }
+
+        // The sender of the lock that disabled the form (declared nowhere in the first commit; the
+        // lock handlers above read and set it): only its unlock enables the form again.
+        private object ApplicationLockContext
         {
             get;
             set;

@@ -5,6 +5,7 @@ using Syrofen.Framework.Support.Actions;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Mapping.Support;
+using Syrofen.Support.Support;
 using Syrofen.SCADA.Forms.Library;
 using Syrofen.Water.Forms.Application;
 using Syrofen.Water.Forms.Application.SCADA;
