@@ -142,7 +142,10 @@ namespace Telerik.WinControls.UI
 
 		protected override void OnTextChanged()
 		{
-			HostControl.Controls["labelCaption"].Text = Text;
+			Control caption = HostControl.Controls["labelCaption"];
+			caption.Text = Text;
+			// The group is at least as wide as its caption.
+			HostControl.MinimumSize = new Size(TextRenderer.MeasureText(Text, caption.Font).Width + 12, 0);
 		}
 
 		private Control ItemsPanel
