@@ -257,7 +257,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
         {
             // Only a change of calculation options can alter which scenarios qualify, so other
             // kinds of scenario change are ignored.
-            if(e.ScenarioChangeType == ScenarioChangeType.CalcOptsChanged)
+            if(e.ScenarioChangeType == ScenarioChangeType.CalculationOptionsChanged)
             {
                 this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
             }

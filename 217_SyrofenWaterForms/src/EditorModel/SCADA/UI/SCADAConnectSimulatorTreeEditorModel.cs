@@ -315,7 +315,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
         public int GetBaselineScenarioID()
         {
             IDomainDataSet dds = Project.DomainDataSet;
-            ISupportElementManager scgMgr = dds.SupportElementManager((int)DomainElementType.SCADAConnectSimulator);
+            ISupportElementManager scgMgr = dds.SupportElementManager((int)SupportElementType.SCADAConnectSimulator);
             IField BaseScenarioField = scgMgr.SupportElementField("SCADAConnectSimulator_BaselineScenario");
             object obj = BaseScenarioField.GetValue(SCADAConnectSimulatorEditorModel.ElementId);
 
@@ -534,17 +534,17 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
             if (RootNodes == null || RootNodes.Count == 0)
                 return;
 
-            if (e.ElementChangeType == ElementChangeType.Remove || e.ElementChangeType == ElementChangeType.Restore)
+            if (e.ElementChangeType == ElementChangeType.ElementsRemoved || e.ElementChangeType == ElementChangeType.ElementsRestored)
             {
                 if (e.ElementTypeID == (int)DomainElementType.PipeBreakData)
                 {
                     // Pipe break data shows under breaks, overrides and shutdowns, so all three
                     // are redrawn when one is removed or restored.
-                    RefreshNodes(new List<ITreeNodeModel> { RootNodes[PIPEBREAKSNODEINDEX], RootNodes[CONTROLOVERRIDESNODEINDEX], RootNodes[SHUTDOWNNODEINDEX] }, TreeNodeChangedType.Update);
+                    RefreshNodes(new List<ITreeNodeModel> { RootNodes[PIPEBREAKSNODEINDEX], RootNodes[CONTROLOVERRIDESNODEINDEX], RootNodes[SHUTDOWNNODEINDEX] }, TreeNodeChangedType.All);
                 }
                 else if (e.ElementTypeID == (int)DomainElementType.HydrantTest || e.ElementTypeID == (int)DomainElementType.FlowTestBoundary)
                 {
-                    RefreshNodes(new List<ITreeNodeModel> { RootNodes[FIREDEMANDSNODEINDEX] }, TreeNodeChangedType.Update);
+                    RefreshNodes(new List<ITreeNodeModel> { RootNodes[FIREDEMANDSNODEINDEX] }, TreeNodeChangedType.All);
                 }
                 else
                 {
@@ -560,7 +560,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
                         case DomainElementType.SCADAConnectFakeSampler:
                         case DomainElementType.SCADAConnectControlOverride:
                         case DomainElementType.PipeBreakData:
-                            RefreshNodes(new List<ITreeNodeModel> { RootNodes[CONTROLOVERRIDESNODEINDEX] }, TreeNodeChangedType.Update);
+                            RefreshNodes(new List<ITreeNodeModel> { RootNodes[CONTROLOVERRIDESNODEINDEX] }, TreeNodeChangedType.All);
                             break;
                     }
                 }
@@ -581,7 +581,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
                 nodesToRefresh.Add(RootNodes[FIREDEMANDSNODEINDEX]);
                 nodesToRefresh.Add(RootNodes[SHUTDOWNNODEINDEX]);
                 
-                RefreshNodes(nodesToRefresh, TreeNodeChangedType.Update);
+                RefreshNodes(nodesToRefresh, TreeNodeChangedType.All);
             }
         }
 
@@ -597,12 +597,12 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
             if (e.Project != Project)
                 return;
 
-            if (e.ElementTypeID == (int)DomainElementType.SCADAConnectSimulator)
+            if (e.ElementTypeID == (int)SupportElementType.SCADAConnectSimulator)
             {
                 if (e.AttributeIds != null && e.AttributeIds.Count > 0)
                 {
                     //Changed Baseline Scenario
-                    ISupportElementManager manger = Project.DomainDataSet.SupportElementManager((int)DomainElementType.SCADAConnectSimulator);
+                    ISupportElementManager manger = Project.DomainDataSet.SupportElementManager((int)SupportElementType.SCADAConnectSimulator);
                     IField BaseScenarioField = manger.SupportElementField("SCADAConnectSimulator_BaselineScenario");
 
                     //Changed Inside of Scenario
@@ -636,15 +636,15 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
                 IField labelField = Project.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Pump, e.ElementTypeID);
                 if (e.AttributeIds != null && e.AttributeIds.Contains(labelField.Id))
                 {
-                    RefreshNodes( new ITreeNodeModel[] { RootNodes[DAILYDEMANDADJUSTMENTSNODEINDEX] }, TreeNodeChangedType.Update );
+                    RefreshNodes( new ITreeNodeModel[] { RootNodes[DAILYDEMANDADJUSTMENTSNODEINDEX] }, TreeNodeChangedType.All );
                 }
             }
 
-            if (e.ElementChangeType == ElementChangeType.Remove || e.ElementChangeType == ElementChangeType.Restore)
+            if (e.ElementChangeType == ElementChangeType.ElementsRemoved || e.ElementChangeType == ElementChangeType.ElementsRestored)
             {
                 if (e.ElementTypeID == (int)DomainElementType.PumpData || e.ElementTypeID == (int)DomainElementType.SCADAConnectDemandSampler)
                 {
-                    RefreshNodes(new ITreeNodeModel[] { RootNodes[DAILYDEMANDADJUSTMENTSNODEINDEX] }, TreeNodeChangedType.Update);
+                    RefreshNodes(new ITreeNodeModel[] { RootNodes[DAILYDEMANDADJUSTMENTSNODEINDEX] }, TreeNodeChangedType.All);
                 }
             }
         }
@@ -655,7 +655,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
         /// </summary>
         private void ScenarioEventChannel_AfterScenarioChanged(object sender, AfterScenarioChangedEventArgs e)
         {
-            if (e.ScenarioChangeType == ScenarioChangeType.Rename || e.ScenarioChangeType == ScenarioChangeType.Update)
+            if (e.ScenarioChangeType == ScenarioChangeType.Renamed || e.ScenarioChangeType == ScenarioChangeType.Update)
             {
                 if (e.ScenarioID == Project.DomainDataSet.ScenarioManager.ActiveScenarioID)
                 {
@@ -899,7 +899,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
                 // that node.
                 if (e.AttributeIds != null && e.AttributeIds.Contains(labelField.Id))
                 {
-                    RefreshNodes(new ITreeNodeModel[] { RootNodes[DAILYDEMANDADJUSTMENTSNODEINDEX] }, TreeNodeChangedType.Update);
+                    RefreshNodes(new ITreeNodeModel[] { RootNodes[DAILYDEMANDADJUSTMENTSNODEINDEX] }, TreeNodeChangedType.All);
                 }
             }
         }
@@ -958,7 +958,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
         /// </summary>
         private void NumericPresentationManager_FormatChanged(object aobject, FormatChangeEventArgs afea)
         {
-            RefreshNodes( RootNodes, TreeNodeChangedType.Update );
+            RefreshNodes( RootNodes, TreeNodeChangedType.All );
         }
 
         private Syrofen.Mapping.Support.ISelectFromDrawingAssistanceFormHelper SelectFromDrawingAssistanceFormHelper { get; set; }

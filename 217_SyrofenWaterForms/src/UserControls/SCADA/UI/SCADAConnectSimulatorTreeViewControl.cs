@@ -138,26 +138,26 @@ namespace Syrofen.Water.Forms.UserControls.SCADA.UI
             // Each image's index is its position in the list. Images go in as pairs, the enabled
             // image at an even index and its disabled image at the next odd one, so reordering or
             // inserting changes which icon a given index shows.
-            scadaTreeViewImageList.Images.Add(GraphicResourceManager.Current["ScadaSimTreeRoot"]);
-            scadaTreeViewImageList.Images.Add(GraphicResourceManager.Current["ScadaSimTreeRootDisabled"]);
+            scadaTreeViewImageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["ScadaSimTreeRoot"]);
+            scadaTreeViewImageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["ScadaSimTreeRootDisabled"]);
 
-            scadaTreeViewImageList.Images.Add(GraphicResourceManager.Current["DemandAdjustments"]);
-            scadaTreeViewImageList.Images.Add(GraphicResourceManager.Current["DemandAdjustmentsDisabled"]);
+            scadaTreeViewImageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["DemandAdjustments"]);
+            scadaTreeViewImageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["DemandAdjustmentsDisabled"]);
 
-            scadaTreeViewImageList.Images.Add(GraphicResourceManager.Current["ControlOverrides"]);
-            scadaTreeViewImageList.Images.Add(GraphicResourceManager.Current["ControlOverridesDisabled"]);
+            scadaTreeViewImageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["ControlOverrides"]);
+            scadaTreeViewImageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["ControlOverridesDisabled"]);
 
-            scadaTreeViewImageList.Images.Add(GraphicResourceManager.Current["PipeBreak2"]);
-            scadaTreeViewImageList.Images.Add(GraphicResourceManager.Current["PipeBreak2Disabled"]);
+            scadaTreeViewImageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["PipeBreak2"]);
+            scadaTreeViewImageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["PipeBreak2Disabled"]);
 
-            scadaTreeViewImageList.Images.Add(GraphicResourceManager.Current["Fire6_256"]);
-            scadaTreeViewImageList.Images.Add(GraphicResourceManager.Current["Fire6_256_Disabled"]);
+            scadaTreeViewImageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["Fire6_256"]);
+            scadaTreeViewImageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["Fire6_256_Disabled"]);
 
-            scadaTreeViewImageList.Images.Add(GraphicResourceManager.Current["pipeshutdown"]);
-            scadaTreeViewImageList.Images.Add(GraphicResourceManager.Current["pipeshutdowndisabled"]);
+            scadaTreeViewImageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["pipeshutdown"]);
+            scadaTreeViewImageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["pipeshutdowndisabled"]);
 
-            scadaTreeViewImageList.Images.Add(GraphicResourceManager.Current["outage"]);
-            scadaTreeViewImageList.Images.Add(GraphicResourceManager.Current["outagedisabled"]);
+            scadaTreeViewImageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["outage"]);
+            scadaTreeViewImageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["outagedisabled"]);
 
             // The list is created here and handed to the tree, which uses it from then on.
             treeViewControlSCADA.TreeViewImageList = scadaTreeViewImageList;
@@ -362,7 +362,7 @@ namespace Syrofen.Water.Forms.UserControls.SCADA.UI
                 ITreeNodeModel parentNode = e.NodePath[e.ParentPath.Length - 1];
                 SCADAConnectSimulatorTreeViewControlModel.SCADAConnectSimulatorTreeModel.RefreshNode(
                     parentNode,
-                    TreeNodeChangedType.Updated,
+                    TreeNodeChangedType.All,
                     false);
 
                 // Select the parent node

@@ -1,0 +1,151 @@
+using System;
+using System.ComponentModel;
+using System.Windows.Forms;
+using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
+using Syrofen.Framework.Support;
+using Syrofen.Framework.Windows.Forms.Components;
+using Syrofen.Framework.Windows.Forms.Forms;
+using Syrofen.Water.Forms.Application.SCADA;
+using Syrofen.Water.Forms.UserControls.SCADA;
+
+namespace Syrofen.Water.Forms.Forms.SCADA
+{
+	/// <summary>
+	/// Written for this build (the SCADA water simulator opens it after a power outage element was picked in the
+	/// drawing, but the first commit declares it nowhere): the defaults of the new power outage element, laid out
+	/// as the shutdown defaults form: PowerOutageCollection_Duration, the start date and time, and OK, which commits
+	/// them to the quick-add collection.
+	/// </summary>
+	public class QuickAddPowerOutageCollectionDefaultsForm : SyrofenForm
+	{
+		private FieldDefinitionControl fieldDefinitionControlDuration;
+		private QuickAddStartDateTimeUserControl quickAddStartDateTimeUserControl;
+		private Button buttonOK;
+
+		public QuickAddPowerOutageCollectionDefaultsForm(SyrofenFormModel aformModel)
+			: base(aformModel)
+		{
+			InitializeComponent();
+		}
+
+		#region Overriden Form Interface Methods
+
+		protected override void InitializeBindings()
+		{
+			fieldDefinitionControlDuration.FieldDefinition = FormModelOfForm.QuickAddEditorModel.FieldDefinitionNamed("PowerOutageCollection_Duration") as IBindingFieldDefinition;
+			RefreshBoundControls(this, EventArgs.Empty);
+
+			quickAddStartDateTimeUserControl.LoadUserControl(FormModelOfForm.NewQuickAddStartDateTimeUserControlModel());
+		}
+
+		protected override void InitializeEvents()
+		{
+			FormModelOfForm.QuickAddEditorModel.FormatChanged += QuickAddEditorModel_FormatChanged;
+		}
+
+		protected override void DisposeEvents()
+		{
+			FormModelOfForm.QuickAddEditorModel.FormatChanged -= QuickAddEditorModel_FormatChanged;
+		}
+
+		protected override void InitializeText()
+		{
+			Text = FormModel.Label;
+
+			buttonOK.Text = Syrofen.Support.Support.TextManager.Current[buttonOK.Name];
+		}
+
+		protected override void RefreshBoundControls(object aoSender, EventArgs aea)
+		{
+			if (fieldDefinitionControlDuration.FieldDefinition != null)
+			{
+				fieldDefinitionControlDuration.RefreshControls();
+			}
+		}
+
+		#endregion
+
+		#region Event Handlers
+
+		private void QuickAddEditorModel_FormatChanged(object aobject, FormatChangeEventArgs afea)
+		{
+			RefreshBoundControls(this, EventArgs.Empty);
+		}
+
+		private void buttonOK_Click(object sender, EventArgs e)
+		{
+			// Moves the focus so that the value being typed is validated before the commit.
+			SelectNextControl(this, true, true, true, true);
+
+			// The start date and time live in the user control, not in a bound field.
+			FormModelOfForm.SetStartDateTime(quickAddStartDateTimeUserControl.SelectedStartDate, quickAddStartDateTimeUserControl.SelectedStartTime);
+			FormModelOfForm.QuickAddEditorModel.Commit();
+
+			Close();
+		}
+
+		protected override void SyrofenForm_Closing(object sender, CancelEventArgs e)
+		{
+			FormModelOfForm.End();
+
+			base.SyrofenForm_Closing(sender, e);
+		}
+
+		#endregion
+
+		private QuickAddPowerOutageCollectionDefaultsFormModel FormModelOfForm
+		{
+			get { return FormModel as QuickAddPowerOutageCollectionDefaultsFormModel; }
+		}
+
+		private void InitializeComponent()
+		{
+			this.fieldDefinitionControlDuration = new Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl();
+			this.quickAddStartDateTimeUserControl = new Syrofen.Water.Forms.UserControls.SCADA.QuickAddStartDateTimeUserControl();
+			this.buttonOK = new System.Windows.Forms.Button();
+			this.SuspendLayout();
+			// 
+			// fieldDefinitionControlDuration
+			// 
+			this.fieldDefinitionControlDuration.ControlWidthPercent = 60;
+			this.fieldDefinitionControlDuration.LabelWidthPercent = 40;
+			this.fieldDefinitionControlDuration.Location = new System.Drawing.Point(8, 8);
+			this.fieldDefinitionControlDuration.ManualSizing = true;
+			this.fieldDefinitionControlDuration.Name = "fieldDefinitionControlDuration";
+			this.fieldDefinitionControlDuration.Size = new System.Drawing.Size(340, 24);
+			this.fieldDefinitionControlDuration.TabIndex = 0;
+			this.fieldDefinitionControlDuration.UnitWidth = 45;
+			// 
+			// quickAddStartDateTimeUserControl
+			// 
+			this.quickAddStartDateTimeUserControl.Location = new System.Drawing.Point(8, 38);
+			this.quickAddStartDateTimeUserControl.Name = "quickAddStartDateTimeUserControl";
+			this.quickAddStartDateTimeUserControl.Size = new System.Drawing.Size(340, 56);
+			this.quickAddStartDateTimeUserControl.SyrofenContainerControlModel = null;
+			this.quickAddStartDateTimeUserControl.TabIndex = 1;
+			// 
+			// buttonOK
+			// 
+			this.buttonOK.Location = new System.Drawing.Point(272, 102);
+			this.buttonOK.Name = "buttonOK";
+			this.buttonOK.Size = new System.Drawing.Size(75, 23);
+			this.buttonOK.TabIndex = 2;
+			this.buttonOK.UseVisualStyleBackColor = true;
+			this.buttonOK.Click += new System.EventHandler(this.buttonOK_Click);
+			// 
+			// QuickAddPowerOutageCollectionDefaultsForm
+			// 
+			this.AcceptButton = this.buttonOK;
+			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+			this.ClientSize = new System.Drawing.Size(356, 133);
+			this.ControlBox = false;
+			this.Controls.Add(this.fieldDefinitionControlDuration);
+			this.Controls.Add(this.quickAddStartDateTimeUserControl);
+			this.Controls.Add(this.buttonOK);
+			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
+			this.Name = "QuickAddPowerOutageCollectionDefaultsForm";
+			this.ResumeLayout(false);
+		}
+	}
+}
