@@ -9,6 +9,10 @@ namespace Syrofen.Water.Forms
 		Historical = 1,
 		Live = 2,
 		LiveAuto = 3,
-		HistoricalTrainingLive = 4
+		HistoricalTrainingLive = 4,
+		// Modes the simulator's options grid lays out (declared nowhere else): an end-to-end run and a
+		// historical auto-tuning run.
+		EndtoEnd = 5,
+		HistoricalAutotuning = 6
 	}
 }

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.EditorModel;
+using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Library;
@@ -64,6 +65,29 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
         #endregion
 
         #region Constructors
+
+        /// <summary>
+        /// Written for this build (the first commit's constructor region is empty; the simulator's form
+        /// model calls it so): the grid edits one set of EPANET calculation options of the manager.
+        /// The base builds no rows while the manager and the owner-form delegate are unset (see
+        /// InitializeFieldDefinitions), so they are set here and the rows are built before the editor is
+        /// pointed at the calculation options.
+        /// </summary>
+        public SCADAConnectSimulatorOptionsPropertyGridEditorModel( int calculationOptionsID, ICalculationOptionsManager manager, NumericPresentationManager npm,
+            DomainElementEventChannel channel, UndoManager undoManager, IDomainProject project,
+            ISelectFromDrawingAssistanceFormHelper selectFromDrawingAssistanceFormHelper,
+            GetSCADAConnectSimulatorTreeEditorModelDelegate scadaConnectTreeModelDelegate, GetOwnerFormDelegate ownerFormDelegate )
+            : base( manager.NumericalEngineTypeName, (int)ModelingElementType.CalculationOptions, npm, channel, undoManager, project )
+        {
+            ShouldDispose = true;
+            SelectFromDrawingAssistanceFormHelper = selectFromDrawingAssistanceFormHelper;
+            SCADAConnectTreeModelDelegate = scadaConnectTreeModelDelegate;
+            m_ownerFormDelegate = ownerFormDelegate;
+            m_manager = manager;
+
+            InitializeFieldDefinitions();
+            UpdateElementID( calculationOptionsID );
+        }
 
         #endregion
 
