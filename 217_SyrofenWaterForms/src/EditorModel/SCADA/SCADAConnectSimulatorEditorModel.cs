@@ -78,7 +78,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = GetScenarios;
 
             ((FieldDefinitionBase)(ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem("edit"
-                , new SimpleCommand(delegate { return; })));
+                , new SimpleCommand(delegate() { return; })));
 
             ((CommandItem)((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands[0]).EnabledDelegate = delegate
             {

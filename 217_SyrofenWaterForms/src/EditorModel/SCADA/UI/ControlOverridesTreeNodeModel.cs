@@ -45,7 +45,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 		{
 			return new CommandItem(Syrofen.Support.Library.StringLibrary.StripAmpersands(TextManager.Current["AddControlOverride"]),
 			new SimpleCommand(
-				delegate
+				delegate()
 				{
 					// The tree model routes this back to Add on this node with the single override
 					// node type.

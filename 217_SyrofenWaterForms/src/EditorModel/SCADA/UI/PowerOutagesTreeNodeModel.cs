@@ -50,7 +50,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 
         public override ICommandItem CommandItemForAdd(ITreeNodeModel aparentNodeModelOrNull)
         {
-            return new CommandItem(StringLibrary.StripAmpersands(TextManager.Current["AddPowerOutage", new string[0]]), new SimpleCommand(delegate {
+            return new CommandItem(StringLibrary.StripAmpersands(TextManager.Current["AddPowerOutage", new string[0]]), new SimpleCommand(delegate() {
                 this.TreeModel.AddElement(this, 12);
             }));
         }

@@ -52,7 +52,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
       public override ICommandItem CommandItemForAdd(ITreeNodeModel aparentNodeModelOrNull)
       {
          return new CommandItem(StringLibrary.StripAmpersands(TextManager.Current["AddShutdown"]), (new SimpleCommand(
-                                       delegate { TreeModel.AddElement(this, (int)SCADAConnectNodeType.Shutdown); })));
+                                       delegate() { TreeModel.AddElement(this, (int)SCADAConnectNodeType.Shutdown); })));
       }
 
       /// <summary>
