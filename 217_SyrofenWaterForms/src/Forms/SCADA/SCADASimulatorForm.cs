@@ -71,13 +71,11 @@ namespace Syrofen.Water.Forms.Forms.SCADA
 
 			LayoutRibbon();
 
-			InitializeHelpEx(buttonHelp, FormModel.HelpId);
-		}
-
-		protected override void InitializeBindings()
-		{
-			// Classic SCADA Connect is offered only where the project holds classic SCADA data.
+			// Classic SCADA Connect is offered only where the project holds classic SCADA data (set
+			// here, once the ribbon is laid out: the base form binds before it lays out).
 			RibbonBuilder.GetRibbonGroup(RIBBON_GROUP_CONFIGURE_UNNAMED).Visibility = SCADASimulatorFormModel.GetShouldShowClassicSCADAConnect() ? ElementVisibility.Visible : ElementVisibility.Collapsed;
+
+			InitializeHelpEx(buttonHelp, FormModel.HelpId);
 		}
 
 		protected override void InitializeEvents()
