@@ -85,8 +85,14 @@ namespace Syrofen.Framework.Windows.Forms.RadControls.Support
 
 		public void AddRibbonGroupToTab(string tabName, string groupName, string text)
 		{
-			RadRibbonBarGroup group = new RadRibbonBarGroup { Name = groupName, Text = text };
-			m_ribbonGroups.Add(groupName, group);
+			// A group asked for before the layout (GetRibbonGroup) is the one laid out here.
+			RadRibbonBarGroup group;
+			if (!m_ribbonGroups.TryGetValue(groupName, out group))
+			{
+				group = new RadRibbonBarGroup { Name = groupName };
+				m_ribbonGroups.Add(groupName, group);
+			}
+			group.Text = text;
 			GetTab(tabName).Items.Add(group);
 		}
 
@@ -95,7 +101,7 @@ namespace Syrofen.Framework.Windows.Forms.RadControls.Support
 			RadRibbonBarButtonGroup buttonGroup = new RadRibbonBarButtonGroup { Name = buttonGroupName };
 			buttonGroup.Orientation = orientation == ButtonGroupOrientation.Vertical ? Orientation.Vertical : Orientation.Horizontal;
 			m_buttonGroups.Add(buttonGroupName, buttonGroup);
-			GetRibbonGroup(groupName).Items.Add(buttonGroup);
+			GetAddedRibbonGroup(groupName).Items.Add(buttonGroup);
 		}
 
 		/// <summary>
@@ -113,7 +119,7 @@ namespace Syrofen.Framework.Windows.Forms.RadControls.Support
 		public void AddButtonToRibbonGroup(string groupName, string buttonName, string text, string toolTip, string imageKey, ButtonSize buttonSize, ButtonStyle buttonStyle, Delegate handler)
 		{
 			RadButtonElement button = NewButton(buttonName, text, toolTip, imageKey, buttonSize, buttonStyle, handler);
-			GetRibbonGroup(groupName).Items.Add(button);
+			GetAddedRibbonGroup(groupName).Items.Add(button);
 		}
 
 		public void AddMenuItemToDropDownButton(string buttonName, string menuItemName, string text, string imageKey, EventHandler clickHandler)
@@ -174,7 +180,22 @@ namespace Syrofen.Framework.Windows.Forms.RadControls.Support
 			return button;
 		}
 
+		/// <summary>
+		/// The group added under the name. A form may set a group up (its visibility) before it lays
+		/// the ribbon out: a name not added yet gives the group that AddRibbonGroupToTab will lay out.
+		/// </summary>
 		public RadRibbonBarGroup GetRibbonGroup(string groupName)
+		{
+			RadRibbonBarGroup group;
+			if (!m_ribbonGroups.TryGetValue(groupName, out group))
+			{
+				group = new RadRibbonBarGroup { Name = groupName };
+				m_ribbonGroups.Add(groupName, group);
+			}
+			return group;
+		}
+
+		private RadRibbonBarGroup GetAddedRibbonGroup(string groupName)
 		{
 			RadRibbonBarGroup group;
 			if (!m_ribbonGroups.TryGetValue(groupName, out group))
