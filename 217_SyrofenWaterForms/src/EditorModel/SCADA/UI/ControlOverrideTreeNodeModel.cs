@@ -103,12 +103,12 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 
 		protected override int EnabledImageIndex
 		{
-			get { return (int)ScadaConnectImageTypes.ControlOverride; }
+			get { return (int)SCADAConnectImageIndex.CONTROLOVERRIDE; }
 		}
 
 		protected override int DisabledImageIndex
 		{
-			get { return (int)ScadaConnectImageTypes.ControlOverrideDisabled; }
+			get { return (int)SCADAConnectImageIndex.CONTROLOVERRIDEDISABLED; }
 		}
 
 		/// <summary>

@@ -204,12 +204,12 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 
 		protected override int EnabledImageIndex
 		{
-			get { return (int)ScadaConnectImageTypes.DailyDemand; }
+			get { return (int)SCADAConnectImageIndex.DAILYDEMANDADJUSTMENT; }
 		}
 
 		protected override int DisabledImageIndex
 		{
-			get { return (int)ScadaConnectImageTypes.DailyDemandDisabled; }
+			get { return (int)SCADAConnectImageIndex.DAILYDEMANDADJUSTMENTDISABLED; }
 		}
 
 		private CollectionDomainFieldDefinition ControlOverridesFieldDefinition { get; set; }

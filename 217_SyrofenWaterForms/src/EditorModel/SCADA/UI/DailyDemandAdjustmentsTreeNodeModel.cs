@@ -16,7 +16,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 	public class DailyDemandAdjustmentsTreeNodeModel : SCADAConnectSimulatorTreeNodeModelBase
 	{
 		public DailyDemandAdjustmentsTreeNodeModel(object identifier, IDomainProject project, SCADAConnectSimulatorTreeEditorModel treeModel, SCADAConnectSimulatorTreeNodeModelBase parent)
-			: base((int)DemandAdjustmentsNodeType.DailyDemands, identifier, project, treeModel, parent)
+			: base((int)SCADAConnectNodeType.DailyDemandAdjustments, identifier, project, treeModel, parent)
 		{
 			DemandAdjustmentsCollectionFieldDefinition = TreeModel.SCADAPropertyGridEditorModel.FieldDefinitionNamed("SCADANormalDemandAdjustmentsCollection") as CollectionDomainFieldDefinition; ;
 			UnitDemandAdjustmentsCollectionFieldDefinition = TreeModel.SCADAPropertyGridEditorModel.FieldDefinitionNamed("SCADAUnitDemandAdjustmentsCollection") as CollectionDomainFieldDefinition; ;
@@ -62,14 +62,14 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 			// Reset before AddNew, so the row is added to the current stored state and not to a
 			// stale table.
 			Reset();
-			if (nodeType == (int)DemandAdjustmentsNodeType.NormalDemand)
+			if (nodeType == (int)SCADAConnectNodeType.DailyDemandAdjustment)
 			{
 				int newIndex = TableModel.AddNew();
 				TreeModel.NewDemandAdjustmentNodeIndex = newIndex;
 				Commit();
 				TreeModel.SCADAPropertyGridEditorModel.Commit();
 			}
-			else if (nodeType == (int)DemandAdjustmentsNodeType.UnitDemand)
+			else if (nodeType == (int)SCADAConnectNodeType.DailyUnitDemandAdjustment)
 			{
 				int newIndex = UnitDemandAdjustmentsTableModel.AddNew();
 				// Unit rows come after all normal rows among the children, so the tree index is
@@ -144,7 +144,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 				{
 					identifierDefinition.SetValue(i, Guid.NewGuid().ToString());
 				}
-				Children.Add(new DailyDemandAdjustmentTreeNodeModel((int)DemandAdjustmentsNodeType.NormalDemand, identifierDefinition.GetValue(i), i, Project, TreeModel, this));
+				Children.Add(new DailyDemandAdjustmentTreeNodeModel((int)SCADAConnectNodeType.DailyDemandAdjustment, identifierDefinition.GetValue(i), i, Project, TreeModel, this));
 			}
 			for (int i = 0; i < UnitDemandAdjustmentsTableModel.Count; i++)
 			{
@@ -154,7 +154,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 				{
 					unitIdentifierDefinition.SetValue(i, Guid.NewGuid().ToString());
 				}
-				Children.Add(new DailyDemandAdjustmentTreeNodeModel((int)DemandAdjustmentsNodeType.UnitDemand, unitIdentifierDefinition.GetValue(i), i, Project, TreeModel, this));
+				Children.Add(new DailyDemandAdjustmentTreeNodeModel((int)SCADAConnectNodeType.DailyUnitDemandAdjustment, unitIdentifierDefinition.GetValue(i), i, Project, TreeModel, this));
 			}
 			return Children.ToArray();
 		}
@@ -226,12 +226,12 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 
 		protected override int EnabledImageIndex
 		{
-			get { return (int)ScadaConnectImageTypes.DailyDemand; }
+			get { return (int)SCADAConnectImageIndex.DAILYDEMANDADJUSTMENT; }
 		}
 
 		protected override int DisabledImageIndex
 		{
-			get { return (int)ScadaConnectImageTypes.DailyDemandDisabled; }
+			get { return (int)SCADAConnectImageIndex.DAILYDEMANDADJUSTMENTDISABLED; }
 		}
 
 		private CollectionDomainFieldDefinition DemandAdjustmentsCollectionFieldDefinition { get; set; }

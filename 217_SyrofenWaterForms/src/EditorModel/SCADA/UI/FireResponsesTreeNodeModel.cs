@@ -207,7 +207,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 
         public override string Label
         {
-            get { return TextManager.Current[TextTokens.FireResponsesNodeLabel]; }
+            get { return TextManager.Current[SCADAConnectFieldNames.FireResponsesNodeLabel]; }
             set { }
         }
 

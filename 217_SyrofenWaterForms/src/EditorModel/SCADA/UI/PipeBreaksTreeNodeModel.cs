@@ -203,7 +203,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 
         public override string Label
         {
-            get { return TextManager.Current[TextTokens.PipeBreaksNodeLabel]; }
+            get { return TextManager.Current[SCADAConnectFieldNames.PipeBreaksNodeLabel]; }
             set { }
         }
 
