@@ -17,5 +17,7 @@ namespace Syrofen.Support.Support
       keyAsText = 6,
       // The string type the energy costs editor (217) gives its choice entries; numbered away from the end.
       Word = 21701,
+      // The string type the SCADA simulator (217) gives its baseline scenario choices (scenario labels); numbered away from the end.
+      ReferenceItem = 21710,
       }
    }

@@ -22,5 +22,8 @@ namespace Syrofen.Framework.Support
         Post = 268,
         // Elements brought up to date from outside an editor (217's logical controls editor listens for it).
         ElementsUpdated = 269,
+        // Scenarios were added or deleted (217's SCADA simulator reloads its baseline scenario choices on it;
+        // numbered well away from the end, for merges).
+        StructureReplace = 21710,
     }
 }

@@ -176,7 +176,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
 
 		/// <summary>
 		/// Returns null when there is no open project, no baseline scenario field, no existing
-		/// baseline scenario, or when the scenario's EpaNetEngine calculation type is not EPS.
+		/// baseline scenario, or when the scenario's EpaNetEngine time analysis type is not EPS.
 		/// Otherwise it returns a property grid bound to the scenario's calculation options,
 		/// reusing the passed-in grid where possible.
 		/// </summary>

@@ -97,12 +97,12 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
                 IScenario scenario = Manager.DomainDataSet.ScenarioManager.Element(baselineScenarioID) as IScenario;
                 int id = scenario.CalculationOptionsID("EpaNetEngine");
                 ICalculationOptionsManager manager = Manager.DomainDataSet.ScenarioManager.CalculationOptionsManager("EpaNetEngine");
-                IField field = (IField)manager.CalculationOptionsField("CalculationType");
+                IField field = (IField)manager.CalculationOptionsField("TimeAnalysisType");
 
                 // The command is enabled only while the chosen baseline still uses the extended
-                // pressure-dependent calculation type. That type can change after the choice is
+                // period (EPS) time analysis. That type can change after the choice is
                 // made.
-                return (EpaNetEngine_CalculationTypeEnum)field.GetValue(id) == EpaNetEngine_CalculationTypeEnum.PressureDependentExtended;
+                return (EpaNetEngine_TimeAnalysisTypeEnum)field.GetValue(id) == EpaNetEngine_TimeAnalysisTypeEnum.EpsType;
             };
         }
 
@@ -182,7 +182,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
 
             // Get all scenarios with EPANET engine and extended period option
             ICalculationOptionsManager manager = Manager.DomainDataSet.ScenarioManager.CalculationOptionsManager("EpaNetEngine");
-            IField field = (IField)manager.CalculationOptionsField("CalculationType");
+            IField field = (IField)manager.CalculationOptionsField("TimeAnalysisType");
             HmIDCollection scenariosIDs = ((IModelingElementManager)manager).ElementIDs();
 
             // Keys are calculation options element IDs, not scenario IDs. The dictionary is used
@@ -190,8 +190,8 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
             IDictionary<int, int> dicExtendedPeriodScenarioIDs = new Dictionary<int, int>(scenariosIDs.Count);
             for (int i = 0; i < scenariosIDs.Count; ++i)
             {
-                EpaNetEngine_CalculationTypeEnum calcType = (EpaNetEngine_CalculationTypeEnum)field.GetValue(scenariosIDs[i]);
-                if (calcType == EpaNetEngine_CalculationTypeEnum.PressureDependentExtended)
+                EpaNetEngine_TimeAnalysisTypeEnum calcType = (EpaNetEngine_TimeAnalysisTypeEnum)field.GetValue(scenariosIDs[i]);
+                if (calcType == EpaNetEngine_TimeAnalysisTypeEnum.EpsType)
                 {
                     dicExtendedPeriodScenarioIDs.Add(scenariosIDs[i], scenariosIDs[i]); 
                 }
@@ -203,7 +203,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
             {
                 // A scenario only refers to its calculation options by ID, so this lookup against
                 // the set built above keeps every scenario whose options use the extended
-                // pressure-dependent type, including scenarios that share one options element.
+                // period (EPS) time analysis, including scenarios that share one options element.
                 int eID = ((IScenario)scens[i]).CalculationOptionsID("EpaNetEngine");
                 if (dicExtendedPeriodScenarioIDs.ContainsKey(eID))
                 {
@@ -266,7 +266,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
         private void ModelingElementEventChannel_ElementsChanged(object sender, DomainElementsChangedEventArgs e)
         {
             // Refresh element property when adding/deleting scenario(s).
-            if (e.ElementChangeType == ElementChangeType.StructureReplace && e.ElementTypeID == (int)ElementType.Scenario)
+            if (e.ElementChangeType == ElementChangeType.StructureReplace && e.ElementTypeID == (int)ModelingElementType.Scenario)
             {
                 this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
             }
