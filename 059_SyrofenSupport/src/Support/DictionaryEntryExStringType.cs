@@ -19,5 +19,7 @@ namespace Syrofen.Support.Support
       Word = 21701,
       // The string type the general curve editors (217) give an element's label entry; numbered away from the end.
       StringValue = 21702,
+      // The string type the SCADA simulator (217) gives its baseline scenario choices (scenario labels); numbered away from the end.
+      ReferenceItem = 21710,
       }
    }

@@ -1012,6 +1012,10 @@ namespace Syrofen.Framework.Support
         DrawingNeedsSync = 44,
         // A scenario's results were updated, and a scenario was made (the pump curve plot viewer (217) redraws on both); numbered away from the end.
         Update = 21741, ScenarioCreate = 21742,
+        // A staged scenario was created, a scenario change was undone (217's SCADA simulator refreshes on them;
+        // numbered well away from the end, for merges).
+        CreateStaged = 21710,
+        Undo = 21711,
     }
 
     public delegate void ScenarioManagerChangeHandler(object sender, ScenarioChangedEventArgs e);
