@@ -403,7 +403,10 @@ namespace Syrofen.Domain
         VSPBPressurePipe = 76076,
         CrossSectionNodeWithLinksInSamePackage = 76077,
         Control = 76078,
-        DynamicPond = 76079
+        DynamicPond = 76079,
+        // The SewerGEMS network builder (076) adds adapters to its graph and reads pond facilities' upstream pond ids; no member above is either.
+        AdapterElement = 76080,
+        FacilityElement = 76081
     }
 
 

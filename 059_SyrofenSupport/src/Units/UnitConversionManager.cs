@@ -74,6 +74,10 @@ namespace Syrofen.Support.Units
 								MolesPerLiter, MilliMolesPerLiter, MolesPerSquareMeter, MilliMolesPerSquareMeter, MolesPerSquareFeet, MilliMolesPerSquareFeet, MolesPerSquareCentimeter, MilliMolesPerSquareCentimeter,
 								// The locked unit the storm-sewer volume readers (090) read a pond's volume column in: stored values, unconverted.
 								LockedUnitArea,
+								// Named by 076's SewerGEMS input data: sanitary unit loads in litres per second per hectare, and the
+								// dynamic engine's working flow unit (cubic feet per second, in the none dimension so it reads any
+								// stored flow-based value: flows, rates per loading unit, unit loads).
+								LitersPerSecondPerHa, ModifiedDimensionlessDynamics,
 
 }
 		/// <summary>
@@ -3159,7 +3163,20 @@ namespace Syrofen.Support.Units
 					DimensionAt(DimensionIndex.None),
 					UnitSystemAt(UnitSystemIndex.None),
 					1,
-					90, "")
+					90, ""),
+				// 076's SewerGEMS unit loads: 1 L/s/ha = 86400 L/ha/day, so the factor is 10000 / 86400.
+				new Unit("litersPerSecondPerHa",
+					DimensionAt(DimensionIndex.FlowDensityPerArea),
+					UnitSystemAt(UnitSystemIndex.None),
+					0.115740740740741,
+					16, "LITRE_PER_HECTARE_PER_SECOND"),
+				// The SewerGEMS dynamic engine's (076) working flow unit: the cfs factor, in the none
+				// dimension so no unit choice lists it.
+				new Unit("modifiedDimensionlessDynamics",
+					DimensionAt(DimensionIndex.None),
+					UnitSystemAt(UnitSystemIndex.None),
+					35.314667,
+					91, "")
 			};   // new units are appended to the end of the list (and of the enum)
 		}
 		

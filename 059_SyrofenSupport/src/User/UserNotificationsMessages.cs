@@ -20,7 +20,9 @@ namespace Syrofen.Support.User
         ENotificationTypeConsoleError = 76000,
         Exception = 76001,
         Mid = 76002,
-        HighWarning = 76003
+        HighWarning = 76003,
+        // The level 076's SewerGEMS pressure pipe validation gives values outside the recommended range; no member above is it.
+        Normal = 76004
     }
 
 

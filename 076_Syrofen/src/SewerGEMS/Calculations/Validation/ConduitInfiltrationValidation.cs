@@ -25,10 +25,10 @@ namespace Syrofen.SewerGEMS.Calculations.Validation {
             // dimension check, because neither uses a per-unit rate. The additional-flow check
             // above has already run for every load type, including None.
             switch (SWGInputData.ConduitInfiltrationData.GetInfiltrationLoadType(conduitId)) {
-                case InfiltrationLoadTypeEnum.None:
+                case InfiltrationLoadTypeEnum.InfNoneType:
                     return;
 
-                case InfiltrationLoadTypeEnum.Basic:
+                case InfiltrationLoadTypeEnum.LinkLengthType:
                     double basicInfiltrationRate = SWGInputData.ConduitInfiltrationData.GetInfiltrationRatePerLoadingUnit(conduitId);
                     // This passes false for inCalculation, so a negative rate found here only adds
                     // a Fatal notification and never throws, even though Validate itself takes an
@@ -37,19 +37,19 @@ namespace Syrofen.SewerGEMS.Calculations.Validation {
                     targetDimension = Dimension.Length;
                     break;
 
-                case InfiltrationLoadTypeEnum.Circular:
+                case InfiltrationLoadTypeEnum.ConduitRiseLengthType:
                     double circularInfiltrationRate = SWGInputData.ConduitInfiltrationData.GetInfiltrationRatePerLoadingUnit(conduitId);
                     ValidateInfiltrationRate(scenarioId, conduitId, circularInfiltrationRate, userNotificationList, numericFormatterMap, false);
                     targetDimension = Dimension.DiameterLength;
                     break;
 
-                case InfiltrationLoadTypeEnum.Planimetric:
+                case InfiltrationLoadTypeEnum.ConduitSurfaceAreaType:
                     double planimetricInfiltrationRate = SWGInputData.ConduitInfiltrationData.GetInfiltrationRatePerLoadingUnit(conduitId);
                     ValidateInfiltrationRate(scenarioId, conduitId, planimetricInfiltrationRate, userNotificationList, numericFormatterMap, false);
                     targetDimension = Dimension.Area;
                     break;
 
-                case InfiltrationLoadTypeEnum.CountBased:
+                case InfiltrationLoadTypeEnum.InfCountBasedType:
                     double infiltrationCountRate = SWGInputData.ConduitInfiltrationData.GetInfiltrationRatePerLoadingUnit(conduitId);
                     ValidateInfiltrationRate(scenarioId, conduitId, infiltrationCountRate, userNotificationList, numericFormatterMap, false);
 
@@ -58,14 +58,14 @@ namespace Syrofen.SewerGEMS.Calculations.Validation {
                     targetDimension = Dimension.None;
                     break;
 
-                case InfiltrationLoadTypeEnum.UserHydrograph:
+                case InfiltrationLoadTypeEnum.InfHydrographType:
                     double[] flowValues, timeValues;
                     SWGInputData.ConduitInfiltrationData.GetInfiltrationHydrographCurve(conduitId, out flowValues, out timeValues);
                     InflowValidation.ValidateHydrograph(scenarioId, HydrographLoadTypeEnum.Infiltration, conduitId,
                                                         flowValues, timeValues, userNotificationList, numericFormatterMap, false);
                     return;
 
-                case InfiltrationLoadTypeEnum.PatternBased:
+                case InfiltrationLoadTypeEnum.InfPatternLoadType:
                     double baseFlow = SWGInputData.ConduitInfiltrationData.GetInfPatternLoadTypeBaseFlow(conduitId);
                     ValidateInfiltrationPatternBaseFlow(scenarioId, conduitId, baseFlow, userNotificationList, numericFormatterMap, false);
                     targetDimension = Dimension.None;
@@ -91,7 +91,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation {
             // throws.
             if (infAdditionalFlow < -SmallValue) {
                 IUserNotification badInfiltrationAdditionalFlowNotification = new CalculationUserNotification
-                    (0, NotificationLevel.Warning, MessageKeys.SWGInfiltration_BadInfiltrationAdditionalFlow.ToString(),
+                    (0, NotificationLevel.Warning, MessageKeys.SWGInfilAdditionalFlowLessThanZero.ToString(),
                     SWGValidationMessages.HydraulicsValidationSource, conduitId, "",
                     scenarioId, new object[] { infAdditionalFlow }, new Unit[] { Unit.CFS }, new string[] { DataValidation.FormatterNamed("InfiltrationAndInflow_InfiltrationFlow", numericFormatterMap) });
                 userNotificationList.Add(badInfiltrationAdditionalFlowNotification);
@@ -104,7 +104,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation {
             // rate raises no warning.
             if (infiltrationRate < -SmallInfiltrationRate) {
                 IUserNotification badInfiltrationRateNotification = new CalculationUserNotification
-                    (0, NotificationLevel.FatalError, MessageKeys.SWGInfiltration_BadInfiltrationRate.ToString(),
+                    (0, NotificationLevel.FatalError, MessageKeys.SWGInfiltrationRateLessThanZero.ToString(),
                     SWGValidationMessages.HydraulicsValidationSource, conduitId, "",
                     scenarioId, new object[] { infiltrationRate }, new Unit[] { Unit.CFS }, new string[] { DataValidation.FormatterNamed("InfiltrationRatePerLoadingUnit", numericFormatterMap) });
                 userNotificationList.Add(badInfiltrationRateNotification);
@@ -120,14 +120,14 @@ namespace Syrofen.SewerGEMS.Calculations.Validation {
             // more raises nothing. For example, 0.0005 warns and -0.002 is Fatal.
             if (infiltrationUnitCount < -SmallValue) {
                 IUserNotification badInfiltrationUnitCountNotification = new CalculationUserNotification
-                    (0, NotificationLevel.FatalError, MessageKeys.SWGInfiltration_BadInfiltrationUnitCount.ToString(),
+                    (0, NotificationLevel.FatalError, MessageKeys.SWGInfiltrationUnitCountLessThanZero.ToString(),
                     SWGValidationMessages.HydraulicsValidationSource, conduitId, "",
                     scenarioId, new object[] { infiltrationUnitCount }, new Unit[] { Unit.None }, new string[] { DataValidation.FormatterNamed("InfCountBasedType_InfiltrationUnitNumber", numericFormatterMap) });
                 userNotificationList.Add(badInfiltrationUnitCountNotification);
                 if (inCalculation) { throw new ValidationException(); }
             } else if (infiltrationUnitCount < SmallValue) {
                 IUserNotification zeroInfiltrationUnitCountNotification = new CalculationUserNotification
-                    (0, NotificationLevel.Warning, MessageKeys.SWGInfiltration_ZeroInfiltrationUnitCount.ToString(),
+                    (0, NotificationLevel.Warning, MessageKeys.SWGInfiltrationUnitCountZero.ToString(),
                     SWGValidationMessages.HydraulicsValidationSource, conduitId, "",
                     scenarioId);
                 userNotificationList.Add(zeroInfiltrationUnitCountNotification);
@@ -139,14 +139,14 @@ namespace Syrofen.SewerGEMS.Calculations.Validation {
             // 0.001. A base flow of -0.0005 gives the zero-flow Warning rather than the Fatal one.
             if (baseFlow < -SmallValue) {
                 IUserNotification negativeBaseFlowNotification = new CalculationUserNotification
-                    (0, NotificationLevel.FatalError, MessageKeys.SWGInfiltration_BadInfiltrationBaseFlow.ToString(),
+                    (0, NotificationLevel.FatalError, MessageKeys.SWGInfiltrationPatternBaseFlowNegative.ToString(),
                     SWGValidationMessages.HydraulicsValidationSource, conduitId, "",
                     scenarioId, new object[] { baseFlow }, new Unit[] { Unit.CFS }, new string[] { DataValidation.FormatterNamed("InfPatternLoadType_infBaseFlow", numericFormatterMap) });
                 userNotificationList.Add(negativeBaseFlowNotification);
                 if (inCalculation) { throw new ValidationException(); }
             } else if (baseFlow < SmallValue) {
                 IUserNotification zeroBaseFlowNotification = new CalculationUserNotification
-                    (0, NotificationLevel.Warning, MessageKeys.SWGInfiltration_ZeroPatternBaseFlow.ToString(),
+                    (0, NotificationLevel.Warning, MessageKeys.SWGInfiltrationPatternBaseFlowZero.ToString(),
                     SWGValidationMessages.HydraulicsValidationSource, conduitId, "",
                     scenarioId);
                 userNotificationList.Add(zeroBaseFlowNotification);
@@ -157,7 +157,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation {
             // This notification carries no values, units or formatters, so its message must not
             // expect any arguments.
             userNotificationList.Add(new CalculationUserNotification(3,
-                NotificationLevel.FatalError, MessageKeys.SWGInfiltration_InfiltrationUnitsNotSet.ToString(),
+                NotificationLevel.FatalError, MessageKeys.SWGInfiltrationLoadingUnitNotSpecified.ToString(),
                 SWGValidationMessages.HydraulicsValidationSource.ToString(), conduitId, "",
                 scenarioId, new object[] { }, new Unit[] { }, new string[] {}));
 

@@ -93,10 +93,10 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
 
             // Fetching the virtual flags for all pipes here avoids a per-pipe field lookup in the
             // topology check.
-            IField field = networkinput.DomainDataSet.FieldManager.DomainElementField("Physical_IsVirtual", (int)SewerGemsDomainType.HMPressurePipe, (int)LabelCategory.Physical);
+            IField field = networkinput.DomainDataSet.FieldManager.DomainElementField("Physical_IsVirtual", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressurePipeElementManager);
             isVirtualMap = field.GetValues();
 
-            InitializeNotifications((int)SewerGemsCalculationType.SteadyState);
+            InitializeNotifications((int)CalculationType.SteadyState);
         }
 
         #region IHydraulicsValidation Members
@@ -147,7 +147,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             }
             // False means problems are recorded as notifications and no ValidationException is
             // thrown.
-            LinkValidation.ValidateLength(ScenarioId, id, length, DomainElementType.HMPressurePipe, InputData, UserNotifications, NumericFormatterMap, false);
+            LinkValidation.ValidateLength(ScenarioId, id, length, DomainElementType.PressurePipeElementManager, InputData, UserNotifications, NumericFormatterMap, false);
         }
 
         private void ValidateSize()
@@ -176,7 +176,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             // pump station is enough.
             if ((bool)isVirtualMap[id])
             {
-                if (NetworkInput.DomainDataSet.DomainElementTypeID(upstreamnodeID) != (int)IxsalioDomainType.PumpStation && NetworkInput.DomainDataSet.DomainElementTypeID(downstreamnodeID) != (int)IxsalioDomainType.PumpStation)
+                if (NetworkInput.DomainDataSet.DomainElementTypeID(upstreamnodeID) != (int)DomainElementType.PumpStationElementManager && NetworkInput.DomainDataSet.DomainElementTypeID(downstreamnodeID) != (int)DomainElementType.PumpStationElementManager)
                     CreateVirtualPressurePipeNotConnectedToPumpUserNotification(ScenarioId, id, UserNotifications, false);
             }
         }
@@ -205,12 +205,12 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             switch (frictionMethod)
             {
                 case PressureFrictionMethodEnum.Mannings:
-                    roughnessCoeff = (double)NetworkInput.DomainDataSet.DomainElementManager((int)IxsalioDomainType.PressurePipe).DomainElementField("Physical_ManningsN", "Physical").GetValue(id);
+                    roughnessCoeff = (double)NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.PressurePipeElementManager).DomainElementField("Physical_ManningsN", "Physical").GetValue(id);
                     LinkValidation.ValidateManningN(ScenarioId, id, roughnessCoeff, UserNotifications, false);
                     break;
 
                 case PressureFrictionMethodEnum.HazenWilliams:
-                    roughnessCoeff = (double)NetworkInput.DomainDataSet.DomainElementManager((int)IxsalioDomainType.PressurePipe).DomainElementField("Physical_HazenWilliamsC", "Physical").GetValue(id);
+                    roughnessCoeff = (double)NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.PressurePipeElementManager).DomainElementField("Physical_HazenWilliamsC", "Physical").GetValue(id);
                     ValidateHazenWilliamsRoughnessCoefficient(ScenarioId, id, roughnessCoeff, UserNotifications, NumericFormatterMap, false);
                     break;
 
@@ -238,7 +238,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
         {
             if (minorLoss < -SmallValue)
             {
-                IUserNotification userNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Error, MessageKeys.PressurePipeWithNegativeMinorLoss.ToString(), "HydraulicsValidationSource", pressurePipeId, string.Empty, scenarioId, new object[] { minorLoss }, new Unit[] { Unit.None }, new string[1]);
+                IUserNotification userNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Error, MessageKeys.SWGPressurePipeMinorLossNegative.ToString(), "HydraulicsValidationSource", pressurePipeId, string.Empty, scenarioId, new object[] { minorLoss }, new Unit[] { Unit.None }, new string[1]);
                 userNotificationList.Add(userNotification);
 
                 // Inside a calculation the first severe problem stops the run; outside it,
@@ -255,7 +255,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             if (hazenWilliamsCoefficient < SmallValue)
             {
                 IUserNotification userNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Error,
-                    MessageKeys.ElementDataOutOfLimits.ToString(), "HydraulicsValidationSource",
+                    MessageKeys.SWGPressurePipeRoughnessZero.ToString(), "HydraulicsValidationSource",
                     pressurePipeId, string.Empty, scenarioId,
                     new object[] { Syrofen.Support.Support.TextManager.Current["HazenWilliamsRoughnessCoeff"], hazenWilliamsCoefficient});
 
@@ -266,7 +266,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             else if (hazenWilliamsCoefficient > MaxHazenWilliamRoughnessCoefficient || hazenWilliamsCoefficient < MinHazenWilliamRoughnessCoefficient)
             {
                 IUserNotification recommendedNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Normal,
-                    MessageKeys.ElementDataOutOfRecommendedRange.ToString(),
+                    MessageKeys.SWGPressurePipeRoughnessNotInRange.ToString(),
                     "HydraulicsValidationSource", pressurePipeId, string.Empty, scenarioId,
                     new object[] { Syrofen.Support.Support.TextManager.Current["HazenWilliamsRoughnessCoeff"], hazenWilliamsCoefficient, MinHazenWilliamRoughnessCoefficient, MaxHazenWilliamRoughnessCoefficient });
                 userNotificationList.Add(recommendedNotification);
@@ -279,7 +279,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             // factor needs a positive roughness.
             if (darcyRoughnessHeight < SmallValue)
             {
-                IUserNotification userNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Error, MessageKeys.InvalidDarcyRoughnessHeight.ToString(), "HydraulicsValidationSource", pressurePipeId, string.Empty, scenarioId, new object[] { darcyRoughnessHeight });
+                IUserNotification userNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Error, MessageKeys.SWGPressurePipeDarcyWeisRoughHeightZero.ToString(), "HydraulicsValidationSource", pressurePipeId, string.Empty, scenarioId, new object[] { darcyRoughnessHeight });
                 userNotificationList.Add(userNotification);
                 if (inCalculation)
                     throw new ValidationException();
@@ -288,7 +288,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             {
                 // Min, max and value are all shown in feet using the roughness height formatter.
                 string formatter = DataValidation.FormatterNamed("Physical_DarcyWeisbachE", numericFormatterMap);
-                IUserNotification recommendedNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Normal, MessageKeys.DarcyRoughnessHeightOutOfRecommendedRange.ToString(), "HydraulicsValidationSource", pressurePipeId, string.Empty, scenarioId, new object[] { darcyRoughnessHeight, MinDarcyRoughnessHeight, MaxDarcyRoughnessHeight }, new Unit[] { Unit.Feet, Unit.Feet, Unit.Feet }, new string[] { formatter, formatter, formatter });
+                IUserNotification recommendedNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Normal, MessageKeys.SWGPressurePipeDarcyWeisRoughHeightNotInRange.ToString(), "HydraulicsValidationSource", pressurePipeId, string.Empty, scenarioId, new object[] { darcyRoughnessHeight, MinDarcyRoughnessHeight, MaxDarcyRoughnessHeight }, new Unit[] { Unit.Feet, Unit.Feet, Unit.Feet }, new string[] { formatter, formatter, formatter });
                 userNotificationList.Add(recommendedNotification);
             }
         }
@@ -300,7 +300,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             if (kuttersRoughness < SmallValue)
             {
                 IUserNotification userNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Error,
-                    MessageKeys.ElementDataOutOfLimits.ToString(), "HydraulicsValidationSource",
+                    MessageKeys.SWGPressurePipeRoughnessZero.ToString(), "HydraulicsValidationSource",
                     pressurePipeId, string.Empty, scenarioId,
                     new object[] { Syrofen.Support.Support.TextManager.Current["SWGKuttersRoughness"], kuttersRoughness });
                 userNotificationList.Add(userNotification);
@@ -311,7 +311,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             else if (kuttersRoughness < MinKuttersRoughness || kuttersRoughness > MaxKuttersRoughness)
             {
                 IUserNotification recommendedNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Normal,
-                    MessageKeys.ElementDataOutOfRecommendedRange.ToString(),
+                    MessageKeys.SWGPressurePipeRoughnessNotInRange.ToString(),
                     "HydraulicsValidationSource", pressurePipeId, string.Empty, scenarioId,
                     new object[] { Syrofen.Support.Support.TextManager.Current["SWGKuttersRoughness"], kuttersRoughness, MinKuttersRoughness, MaxKuttersRoughness });
                 userNotificationList.Add(recommendedNotification);
@@ -325,7 +325,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
         {
             // Virtual pipe not connected to a pump station.
             IUserNotification userNotification = new CalculationUserNotification((int)CalculationType.SteadyState, NotificationLevel.Error,
-                MessageKeys.VirtualPressurepipeNotConnectedToAPumpStation.ToString(), "HydraulicsValidationSource", pressurePipeId, string.Empty, scenarioId);
+                MessageKeys.SWGVirtualPressurePipeNotConnectedToPump.ToString(), "HydraulicsValidationSource", pressurePipeId, string.Empty, scenarioId);
             userNotificationList.Add(userNotification);
             if (inCalculation)
                 throw new ValidationException(userNotification.MessageKey);
@@ -346,7 +346,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
                 if (darcyWeisbachRoughnessHeightField == null)
                 {
                     darcyWeisbachRoughnessHeightField = ((IxsalioDomainDataSet)NetworkInput.DomainDataSet).PressurePipeElementManager.DomainElementField("Physical_DarcyWeisbachE", "Physical");
-                    ((IUnitizedField)darcyWeisbachRoughnessHeightField).WorkingUnitIndex = (UnitConversionManager.UnitIndex)Unit.Feet;
+                    ((IUnitizedField)darcyWeisbachRoughnessHeightField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                 }
                 return darcyWeisbachRoughnessHeightField;
             }

@@ -89,7 +89,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 			IField infHydTimeField = fieldListMan.Field("infHydrographCurve_infHydTime");
 			IField infHydFlowField = fieldListMan.Field("infHydrographCurve_infHydFlow");
 
-			((IUnitizedField)infHydTimeField).WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndex.MinutesMinutes;
+			((IUnitizedField)infHydTimeField).WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndex.Minutes;
 			((IUnitizedField)infHydFlowField).WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndex.ModifiedDimensionlessDynamics;
 
 			IDictionary infiltrationHydrographTimes = infHydTimeField.GetValues();
@@ -259,7 +259,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 			get
 			{
 				if(infiltrationLoadTypes == null)
-					infiltrationLoadTypes = ixsalioConduitMan.InfiltrationLoadTypes();
+					infiltrationLoadTypes = (IHmIDToObjectDictionary)ixsalioConduitMan.InfiltrationLoadTypes();
 				return infiltrationLoadTypes;
 			}
 		}

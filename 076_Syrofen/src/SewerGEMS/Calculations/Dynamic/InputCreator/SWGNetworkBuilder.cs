@@ -117,7 +117,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 		{
 			IxsalioDomainNetworkElementInput inputElement = (IxsalioDomainNetworkElementInput)NetworkInput;
 			IxsalioDomainDataSet networkDomain = (IxsalioDomainDataSet)NetworkInput.DomainDataSet;
-			IField isVirtualField = NetworkInput.DomainDataSet.FieldManager.DomainElementField("Physical_IsVirtual", 4, (int)DomainElementType.PressurePipeElement);
+			IField isVirtualField = NetworkInput.DomainDataSet.FieldManager.DomainElementField("Physical_IsVirtual", 4, (int)DomainElementType.PressurePipeElementManager);
 			IDictionary isVirtualValueMap = isVirtualField.GetValues();
 			HmIDCollection pressurePipeIds = networkDomain.PressurePipeElementManager.ElementIDs();
 			for (int i = 0; i < pressurePipeIds.Count; i++)
@@ -167,7 +167,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 	  
 				// A facility counts as a pond outlet only when its upstream pond id field holds an
 				// int. A null or non-int value leaves it a plain node.
-				IsPondOutletStructure = (InputData.GetDomainElementType(linkUpNode) == DomainElementType.PondOutletStructureElement);
+				IsPondOutletStructure = (InputData.GetDomainElementType(linkUpNode) == DomainElementType.PondOutletStructureElementManager);
 				if (!IsPondOutletStructure)
 				{
 					if (InputData.GetDomainElementType(linkUpNode) == DomainElementType.FacilityElement)
@@ -179,7 +179,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 					}
 				}
 
-				bIsPondOutletStructure = InputData.GetDomainElementType(linkDownNode) == DomainElementType.PondOutletStructureElement;
+				bIsPondOutletStructure = InputData.GetDomainElementType(linkDownNode) == DomainElementType.PondOutletStructureElementManager;
 				if (!bIsPondOutletStructure)
 				{
 					if (InputData.GetDomainElementType(linkDownNode) == DomainElementType.FacilityElement)
@@ -197,10 +197,10 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 					// A facility end keeps the eOutfall default and so never becomes an orifice.
 					// Only a real outlet structure element with composite outlet data does.
 					var pondOutletDataType = PondOutletDataTypeEnum.eOutfall;
-					if (InputData.GetDomainElementType(linkUpNode) == DomainElementType.PondOutletStructureElement) 
+					if (InputData.GetDomainElementType(linkUpNode) == DomainElementType.PondOutletStructureElementManager) 
 						pondOutletDataType = NetworkInput.PondOutletStructureElementInput().PondOutletDataType(linkUpNode);
 	 
-					if (pondOutletDataType == PondOutletDataTypeEnum.eCompositeOutlet)
+					if (pondOutletDataType == PondOutletDataTypeEnum.PondCompositeOutletType)
 					{
 	  
 						isOrfice = true;
@@ -209,11 +209,11 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 				else if (bIsPondOutletStructure)
 				{
 					var pondOutletDataType = PondOutletDataTypeEnum.eOutfall;
-					if (InputData.GetDomainElementType(linkDownNode) == DomainElementType.PondOutletStructureElement)
+					if (InputData.GetDomainElementType(linkDownNode) == DomainElementType.PondOutletStructureElementManager)
 						pondOutletDataType = NetworkInput.PondOutletStructureElementInput().PondOutletDataType(linkDownNode);
 	  
 					bool flip = false;
-					if (pondOutletDataType == PondOutletDataTypeEnum.eCompositeOutlet)
+					if (pondOutletDataType == PondOutletDataTypeEnum.PondCompositeOutletType)
 					{
 						isOrfice = true;
 						flip = true;
@@ -353,7 +353,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 						continue;
 	  
 					//get referenced IDs for lateral.
-					if (InputData.DomainDataSet.DomainElementTypeID(downstreamNodeId) == (int)DomainElementType.TapNodeElement)
+					if (InputData.DomainDataSet.DomainElementTypeID(downstreamNodeId) == (int)DomainElementType.TapNodeElementManager)
 					{
 						int origTapElementId = downstreamNodeId;
 						object refNodeObject = TapNodeReferencedElementMap[downstreamNodeId];
@@ -364,7 +364,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 						if (downstreamNodeId == 0)
 							LatValidation.CreateTapNodeNotReferenceLinkUserNotification(origTapElementId, !forDWEngineCalculation);
 					}
-					if (InputData.DomainDataSet.DomainElementTypeID(upstreamNodeId) == (int)DomainElementType.TapNodeElement)
+					if (InputData.DomainDataSet.DomainElementTypeID(upstreamNodeId) == (int)DomainElementType.TapNodeElementManager)
 					{
 						int origTapElementId = upstreamNodeId;
 						object refNodeObject = TapNodeReferencedElementMap[upstreamNodeId];
@@ -486,7 +486,7 @@ var lateralLinkType = LinkTypeEnum.Edge_Pipe;
 					// drawn from the same pond share one station key.
 					if (pumpUpstreamNodeId > 0 & ((DomainDataSetBase)NetworkInput.DomainDataSet).Exists(pumpUpstreamNodeId))
 					{
-						if (((DomainDataSetBase)NetworkInput.DomainDataSet).DomainElementTypeID(pumpUpstreamNodeId) == (int)DomainElementType.PondOutletStructureElement)
+						if (((DomainDataSetBase)NetworkInput.DomainDataSet).DomainElementTypeID(pumpUpstreamNodeId) == (int)DomainElementType.PondOutletStructureElementManager)
 							pumpUpstreamNodeId = NetworkInput.PondOutletStructureElementInput().Physical_UpstreamPondID(pumpUpstreamNodeId);
 					}
 
@@ -542,11 +542,11 @@ var lateralLinkType = LinkTypeEnum.Edge_Pipe;
 			if (linkId > 0 && ((DomainDataSetBase)NetworkInput.DomainDataSet).Exists(linkId))
 			{
 				int elementTypeId = ((DomainDataSetBase)NetworkInput.DomainDataSet).DomainElementTypeID(linkId);
-				if (elementTypeId == (int)DomainElementType.ConduitElement)
+				if (elementTypeId == (int)DomainElementType.ConduitElementManager)
 					return CheckIfConduitIsVirtual(linkId);
-				if (elementTypeId == (int)DomainElementType.PressurePipeElement)
+				if (elementTypeId == (int)DomainElementType.PressurePipeElementManager)
 				{
-					IField isVirtualField = ((DomainDataSetBase)NetworkInput.DomainDataSet).FieldManager.DomainElementField("Physical_IsVirtual", 4, (int)DomainElementType.PressurePipeElement);
+					IField isVirtualField = ((DomainDataSetBase)NetworkInput.DomainDataSet).FieldManager.DomainElementField("Physical_IsVirtual", 4, (int)DomainElementType.PressurePipeElementManager);
 					return (bool)isVirtualField.GetValue(linkId);
 				}
 
@@ -569,7 +569,7 @@ var lateralLinkType = LinkTypeEnum.Edge_Pipe;
 			{
 
 				int elementTypeId = ((DomainDataSetBase)NetworkInput.DomainDataSet).DomainElementTypeID(downstreamLinkId);
-				if (elementTypeId == (int)DomainElementType.PressurePipeElement)
+				if (elementTypeId == (int)DomainElementType.PressurePipeElementManager)
 				{
 					int linkUpNode = inputElement.PressurePipeElementInput().HMITopologyStartNodeID(downstreamLinkId);
 					int linkDownNode = inputElement.PressurePipeElementInput().HMITopologyStopNodeID(downstreamLinkId);
@@ -600,7 +600,7 @@ var lateralLinkType = LinkTypeEnum.Edge_Pipe;
 			{
 				int elementTypeId = ((DomainDataSetBase)NetworkInput.DomainDataSet).DomainElementTypeID(upstreamLinkId);
 
-				if (elementTypeId == (int)DomainElementType.PressurePipeElement)
+				if (elementTypeId == (int)DomainElementType.PressurePipeElementManager)
 				{
 					int linkUpNode = inputElement.PressurePipeElementInput().HMITopologyStartNodeID(upstreamLinkId);
 					int linkDownNode = inputElement.PressurePipeElementInput().HMITopologyStopNodeID(upstreamLinkId);
