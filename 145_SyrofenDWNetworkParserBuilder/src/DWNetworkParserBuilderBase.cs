@@ -25,7 +25,9 @@ namespace Syrofen.DWNetworkParserBuilder
         NetworkParseFailed = 76009,
         ParsingResultType_Parsing_Not_Even_Attempted = 76010,
         ParsingResultType_Parsing_Done_Successfully_With_Discovered_Isolated_Nodes = 76011,
-        ParsingResultType_Topology_Generated_With_Errors = 76012
+        ParsingResultType_Topology_Generated_With_Errors = 76012,
+        // The failure value 170's flow-monitoring distribution engine starts from before it parses; no member above is it.
+        CriticalError = 76013
     }
 
     /// <summary>
