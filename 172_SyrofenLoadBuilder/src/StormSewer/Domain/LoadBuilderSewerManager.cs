@@ -35,7 +35,6 @@ namespace Syrofen.LoadBuilder.StormSewer.Domain
 						element = new SWRCFlowMonitoringDistribution(intElementID, this);
 						break;
 
-#if SWRG_ENGINE // 170's SWRGFlowMonitoringDistributionEngine waits for 076's SWGInputData and SWGNetworkBuilder
 					case 2:
 					case 4:
 					case 9:
@@ -43,7 +42,6 @@ namespace Syrofen.LoadBuilder.StormSewer.Domain
 					case 16:
 						element = new SWRGFlowMonitoringDistribution(intElementID, this);
 						break;
-#endif
 
 					default:
 						throw new InvalidOperationException("Unknown product");
