@@ -44,6 +44,17 @@ namespace Syrofen.Support.User
         }
 
         /// <summary>
+        /// Values with their working units and formatter keys, at no time step: the form the
+        /// validators (076, 086, 087, 090, 103 and others) call; without it the params overload
+        /// above took the three arrays as three values.
+        /// </summary>
+        public CalculationUserNotification(int aintElementType, NotificationLevel anotificationlevel, string astringMessageKey,
+            string astringSourceKey, int aintElementId, string astringHelpId, int aintScenarioId, object[] aobjectParameters,
+            Unit[] aunitsWorking, string[] astringNumericFormatters) :
+            this(aintElementType, anotificationlevel, astringMessageKey, astringSourceKey, aintElementId,
+            astringHelpId, aintScenarioId, aobjectParameters, aunitsWorking, astringNumericFormatters, -1) {}
+
+        /// <summary>
         /// The only constructor that accepts a time step index; the rest pass -1 through it.
         /// </summary>
         public CalculationUserNotification(int aintElementType, NotificationLevel anotificationlevel, string astringMessageKey, 
