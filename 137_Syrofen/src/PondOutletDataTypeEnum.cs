@@ -15,7 +15,5 @@ public enum PondOutletDataTypeEnum
         PondOutletDataTypeEnum_CompositeOutlet = 76005,
         Simple = 76006,
         ControlStructure = 76007,
-        Structure = 76008,
-        // The SewerGEMS network builder's (076) default pond outlet data type: a pond outlet that is no composite outlet (an outfall).
-        eOutfall = 76009
+        Structure = 76008
 }

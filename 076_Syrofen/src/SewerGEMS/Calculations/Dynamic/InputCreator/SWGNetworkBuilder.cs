@@ -194,9 +194,9 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 				// upstream one decides the link type.
 				if (IsPondOutletStructure)
 				{
-					// A facility end keeps the eOutfall default and so never becomes an orifice.
+					// A facility end keeps the NoPondOutletType default and so never becomes an orifice.
 					// Only a real outlet structure element with composite outlet data does.
-					var pondOutletDataType = PondOutletDataTypeEnum.eOutfall;
+					var pondOutletDataType = PondOutletDataTypeEnum.NoPondOutletType;
 					if (InputData.GetDomainElementType(linkUpNode) == DomainElementType.PondOutletStructureElementManager) 
 						pondOutletDataType = NetworkInput.PondOutletStructureElementInput().PondOutletDataType(linkUpNode);
 	 
@@ -208,7 +208,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 				}
 				else if (bIsPondOutletStructure)
 				{
-					var pondOutletDataType = PondOutletDataTypeEnum.eOutfall;
+					var pondOutletDataType = PondOutletDataTypeEnum.NoPondOutletType;
 					if (InputData.GetDomainElementType(linkDownNode) == DomainElementType.PondOutletStructureElementManager)
 						pondOutletDataType = NetworkInput.PondOutletStructureElementInput().PondOutletDataType(linkDownNode);
 	  
