@@ -110,6 +110,8 @@ namespace Syrofen.Domain.StormSewer
 		Grid,
 		// The pond volume kinds of the gravity-derived engine's pond links (082).
 		SurfaceAreaGeometry, MassEquations,
+		// A pond given by its storage alone, with no surface area (202's pond maker offers only its volume graph).
+		PondStorageOnly,
 	}
 
 	/// <summary>

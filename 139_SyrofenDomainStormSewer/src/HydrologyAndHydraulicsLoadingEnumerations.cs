@@ -4,7 +4,8 @@ namespace Syrofen.Domain.StormSewer
     public enum RationalMethodTypeEnum
     {
         Rational_NonUrbanized = 0,
-        Rational_Urbanized = 1
+        Rational_Urbanized = 1,
+        ModifiedRational = 2
     }
 
     /// <summary>Whether a composite outlet structure's interconnected-pond tailwater is linked to a pond or outfall.</summary>

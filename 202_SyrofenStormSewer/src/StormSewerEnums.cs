@@ -74,7 +74,10 @@ namespace Syrofen.StormSewer
       CatchmentRequiredForModifiedRational,
       ModifiedRationalCatchmentRequired,
       OutletStructureGraphNotFoundForReport,
-      InactiveTargetElement
+      InactiveTargetElement,
+      // A design or target scenario without pond results, after a compute just run or not (202's pond maker calculator).
+      ScenarioDesignRunDidNotHaveResults,
+      ScenarioDidNotHaveResults
    }
 
    public enum PondOutletDataTypeEnum

@@ -116,5 +116,11 @@ namespace Syrofen.Framework.Application
         ExecuteAutoComputeDisabledStateChanged = 21701,
         StartProcessingChanges = 21702,
         EndProcessingChanges = 21703,
+        // 202's pond maker and composite outlet structure windows enable and disable their parent window.
+        Enable = 20200,
+        Disable = 20201,
+        // The editing mode and the selected scenario changed (202's no-lock user notification windows).
+        EditingModeChanged = 20202,
+        SelectedScenarioChanged = 20203,
     }
 }

@@ -22,7 +22,7 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
         /// the factory when defining fields.
         /// </summary>
         public PondMakerEditorModelBase(string name, IPondMakerFactory pondMakerFactory, IModelingElementManager amanager, NumericPresentationManager anpm, SupportElementEventChannel achannel, UndoManager aundomanager, IDomainProject aprojectDomain, IApplicationModel aapplicationModel)
-            : base(name, (int)ModelingElementType.UnitHydrograph, amanager, anpm, achannel, aundomanager, aapplicationModel)
+            : base(name, (int)SupportElementType.PondMaker, amanager, anpm, achannel, aundomanager, aapplicationModel)
         {
             m_PondMakerFactory = pondMakerFactory;
 

@@ -162,8 +162,8 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
                 IEditField pondElevationField = (IEditField)listManager.Field("ElevationAreaListItem_PondElevation");
                 IEditField pondAreaField = (IEditField)listManager.Field("ElevationAreaListItem_PondArea");
 
-                ((IUnitizedField)pondElevationField).WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndex.kunitftI; 
-                ((IUnitizedField)pondAreaField).WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndex.kunitsqftI; 
+                ((IUnitizedField)pondElevationField).WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndex.Feet; 
+                ((IUnitizedField)pondAreaField).WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndex.SquareFeet; 
 
                 // Assumes the area array is at least as long as the elevation array. With no rows
                 // computed, an empty table is written.
@@ -270,14 +270,14 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
 
             // Feet are forced on both the source and target pipe fields so the values pass through
             // without unit conversion.
-            pipeDiameterField.WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndex.kunitftI; 
-            pipeLengthField.WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndex.kunitftI;
+            pipeDiameterField.WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndex.Feet; 
+            pipeLengthField.WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndex.Feet;
 
             IEditField barrels = (IEditField)pondMakerManager.SupportElementField("PipeType_NumberOfBarrels");
             IEditField barrelLength = (IEditField)pondMakerManager.SupportElementField("PipeType_Length");
             IEditField pipeDiameter = (IEditField)pondMakerManager.SupportElementField("PipeType_PipeDiameter");
-            ((IUnitizedField)pipeDiameter).WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndex.kunitftI;
-            ((IUnitizedField)barrelLength).WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndex.kunitftI;
+            ((IUnitizedField)pipeDiameter).WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndex.Feet;
+            ((IUnitizedField)barrelLength).WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndex.Feet;
 
             double computedPipeDiameter;
             double computedPipeLength;
@@ -347,7 +347,7 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
             // Results are read from the PondPack engine's peak-flow estimated storage table. The
             // element id is passed as a delegate so it is resolved when the value is read.
             IResultNonTimeVariantField resultField = Manager.DomainDataSet.FieldManager.ResultField(fieldName, "PondPackNumericalEngine", "PeakFlowEstimatedStorageResults") as IResultNonTimeVariantField;
-            return new ComponentResultUnitizedFieldDefinition(this, resultField, Manager.DomainDataSet.ScenarioManager, NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], new ElementIdDelegate(GetElementId));
+            return new ComponentResultUnitizedFieldDefinition(this, resultField, Manager.DomainDataSet.ScenarioManager, NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], new ElementIdDelegate(GetElementId), null);
         }
 
         private Int32 GetElementId()

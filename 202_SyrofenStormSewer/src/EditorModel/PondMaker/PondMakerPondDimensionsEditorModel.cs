@@ -11,6 +11,7 @@ using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Application;
+using Syrofen.Framework.Support;
 using Syrofen.Calculations.StormSewer.Domain;
 
 #endregion Imports
@@ -25,6 +26,13 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
     [TypeConverter(typeof(Syrofen.Framework.Windows.Forms.Components.ElementEditorModelTypeConverter))]
     public abstract class PondMakerPondDimensionsEditorModel : PondMakerEditorModelBase, IPropertyGridEditorModel
     {
+        // Written for the build (declared nowhere; the form 204's product model calls, like the other pond maker editor models).
+        protected PondMakerPondDimensionsEditorModel(IPondMakerFactory pondMakerFactory, int elementId, IModelingElementManager amanager, NumericPresentationManager anpm, SupportElementEventChannel achannel, UndoManager aundomanager, IDomainProject aprojectDomain, IApplicationModel aapplicationModel)
+            : base("PondMakerPondDimensionsEditorModel", pondMakerFactory, amanager, anpm, achannel, aundomanager, aprojectDomain, aapplicationModel)
+        {
+            Position = ElementIds.IndexOf(elementId);
+        }
+
         #region IPropertyGridEditorModel Members
 
 		public virtual IList FilteredFieldDefinitions()
@@ -61,7 +69,7 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
 
             IDomainFieldDefinition definition = FieldDefinitionNamed("VolumeType") as IDomainFieldDefinition;
             VolumeType volumeType = (VolumeType)definition.GetValue(id);
-            if (volumeType == VolumeType.kNone || volumeType == VolumeType.kPondStorageOnly)
+            if (volumeType == VolumeType.None || volumeType == VolumeType.PondStorageOnly)
             {
                 return 0;
             }
@@ -106,10 +114,10 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
                 // offers both the area and volume graphs, in that order.
                 switch (volumeType) 
                 {
-                    case(VolumeType.kNone):
+                    case(VolumeType.None):
                         list.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1));
                         break;
-                    case(VolumeType.kPondStorageOnly):
+                    case(VolumeType.PondStorageOnly):
                         list.Add(new DictionaryEntryEx(TextManager.Current["PondElevationVsVolume"], (int)GraphTypes.kPondElevationVsVolume));
                          break;
                     default:
@@ -239,7 +247,7 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
                     fieldDefinition = new DomainFieldDefinition(this, afieldEdit, afieldEdit.Name, afieldEdit.DefaultValue);
                     break;
 
-                case FieldDataType.kParameter:
+                case FieldDataType.UnitizedDouble:
                     IFieldType parametersFieldType = ((IDomainField)afieldEdit).FieldType;
                     fieldDefinition = new UnitizedDomainFieldDefinition(this, afieldEdit, afieldEdit.Name, afieldEdit.DefaultValue, NumericPresentationManager[parametersFieldType.NumericFormatterName]);
                     break;
@@ -247,7 +255,7 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
                 // Referenced fields are logged and left without a definition, so they do not
                 // appear in the grid.
                 case FieldDataType.Referenced:
-                    TraceLibrary.WriteLine(HmTraceLevel.kInfo, this, "NewFieldDefinition", "Ignoring Referenced field type.");
+                    TraceLibrary.WriteLine(HmTraceLevel.Informational, this, "NewFieldDefinition", "Ignoring Referenced field type.");
                     break;
 
                 case FieldDataType.Enumerated:

@@ -213,7 +213,7 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
                 if (osGraphModel == null)
                 {
                     // A matching node without a graph is an error, not a silent omission.
-                    throw new PondMakerException(PondMakerExceptionEnum.OutletStructureGraphNotFoundForReport);
+                    throw new PondMakerException(Syrofen.StormSewer.PondMakerExceptionEnum.OutletStructureGraphNotFoundForReport);
                 }
 
                 // The target rating curve and max water surface series are added to the outlet

@@ -134,7 +134,7 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
             // looking anything up.
             if (pondId > 0)
             {
-                IDomainElementManager domainElementManager = Project.DomainDataSet.DomainElementManager(StormSewerModelingElementType.Pond);
+                IDomainElementManager domainElementManager = Project.DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager);
                 IField labelField = ((IModelingElementManager)domainElementManager).ModelingElementField("Label");
                 return (string)labelField.GetValue(pondId);
             }
@@ -451,7 +451,7 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
         private IList AvailableOutletStructures(int selectedOutletStructureId, IFieldDefinition fd, int id)
         {
             ISupportElementManager outletStructureManager = 
-                (ISupportElementManager)Project.DomainDataSet.SupportElementManager(StormSewerModelingSupportElementType.OutletStructure);
+                (ISupportElementManager)Project.DomainDataSet.SupportElementManager((int)SupportElementType.CompositeOutletStructureElementManager);
             HmIDCollection outletStructureIds = ((IModelingElementManager)outletStructureManager).ElementIDs();
 
             ModelingElementManagerWrapper outletStructureManagerWrapper = 
@@ -520,7 +520,7 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
             }
             AddOtherRecentPondElementsToAvailableList(selectedElementId, pondElementIds1);
 
-			IModelingElementManager pondManager = Manager.DomainDataSet.DomainElementManager(StormSewerModelingElementType.Pond);
+			IModelingElementManager pondManager = Manager.DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager);
 			ModelingElementManagerWrapper pondManagerWrapper = new ModelingElementManagerWrapper(pondElementIds1, pondManager, true, null, Project.Options.ElementIdentifierFormat);
 			choices = pondManagerWrapper.AvailableChoices(fieldDefinition, position);
 
@@ -529,7 +529,7 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
             if (selectedElementId <= 0)
             {
                 choices.Insert(0, new DictionaryEntryEx(TextManager.Current["hfm.None"], idObject == null ? 0 : idObject,
-                   DictionaryEntryExStringType.NoInterpretation));
+                   DictionaryEntryExStringType.None));
             }
 
             return choices;

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using Syrofen.Framework.Adapting;
 using Syrofen.StormSewer.Application.PondMaker;
-using Syrofen.StormSewer.Calculations;
+using Syrofen.Domain.StormSewer;
 
 namespace Syrofen.StormSewer.Forms.PondMaker
 {
@@ -87,7 +87,7 @@ namespace Syrofen.StormSewer.Forms.PondMaker
 			// state.
 			buttonCompute.Enabled = PondMakerGeneratePondDimensionFormModel.ShouldComputeBeEnabled();
 			// OK stays disabled until a dimension construction method has been chosen.
-			buttonOK.Enabled = PondMakerGeneratePondDimensionFormModel.GetDimensionType() != PondMakerDimensionConstructionMethod.NoInitialSelection;
+			buttonOK.Enabled = PondMakerGeneratePondDimensionFormModel.GetDimensionType() != PondMakerPondDimensionType.None;
 		}
 
 		#endregion

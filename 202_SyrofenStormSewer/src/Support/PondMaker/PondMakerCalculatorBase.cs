@@ -13,6 +13,7 @@ using Syrofen.Support.User;
 using Syrofen.Calculations.Support;
 using Syrofen.Framework;
 using Syrofen.Calculations;
+using Interpolation = Syrofen.Support.NumericalMethods.Interpolation;
 
 namespace Syrofen.StormSewer.Support.PondMaker
 {
@@ -239,7 +240,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
 
          // Edits to the collection take effect only when it is written back to the PondMaker
          // element.
-         pondMakerWorksheetCollectionField.SetValue( PondMakerID, worksheetCollection );
+         ( ( IEditField )pondMakerWorksheetCollectionField ).SetValue( PondMakerID, worksheetCollection );
 
          return true;
       }
@@ -261,7 +262,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
          IUnitizedField estimatedStorageField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_EstimatedStorage" );
          // The working unit is set before reading so that stored values come back in the same unit
          // as the volumes passed to the interpolation.
-         estimatedStorageField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.VolumeCubicFeetMillions;
+         estimatedStorageField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeet;
 
          int[] designScenarioIndexes = new int[worksheetCollection.Count];
          double[] initialStorage = new double[worksheetCollection.Count];
@@ -327,14 +328,14 @@ namespace Syrofen.StormSewer.Support.PondMaker
             // storage sits on top of the volume already in the pond. For example, estimated
             // storage 2.0 plus initial volume 0.5 looks up 2.5 on the volume axis.
             waterElevation = Interpolate( pondVolumes, pondElevations, initialStorage[index] + initialPondVolume );
-            maxWaterElevationField.SetValue( index, waterElevation );
+            ( ( IEditField )maxWaterElevationField ).SetValue( index, waterElevation );
             // Freeboard is the pond's maximum elevation minus the estimated water level. It goes
             // negative when the estimate rises above the top of the pond. For example, 105 - 103.2
             // = 1.8 ft.
-            freeboardField.SetValue( index, inputPondMaxElevation - waterElevation );
+            ( ( IEditField )freeboardField ).SetValue( index, inputPondMaxElevation - waterElevation );
          }
 
-         pondMakerWorksheetCollectionField.SetValue( PondMakerID, worksheetCollection );
+         ( ( IEditField )pondMakerWorksheetCollectionField ).SetValue( PondMakerID, worksheetCollection );
 
          return true;
       }
@@ -408,15 +409,15 @@ namespace Syrofen.StormSewer.Support.PondMaker
             // not used.
             Interpolation.Interpolator.Linear( elevations, flows, maxWSE, ref computedPeak, ref estimatedOutflow );
 
-            peakOutflowField.SetValue( index, computedPeak );
+            ( ( IEditField )peakOutflowField ).SetValue( index, computedPeak );
             // A positive difference means the estimated peak outflow exceeds the target. For
             // example, 12.5 - 10.0 = 2.5 cfs over.
-            peakOutflowTargetDiffField.SetValue( index, computedPeak - targetOutflow );
+            ( ( IEditField )peakOutflowTargetDiffField ).SetValue( index, computedPeak - targetOutflow );
 
             outletStructureUsedForDesignField.SetValue( index, outletStructureId );
          }
 
-         pondMakerWorksheetCollectionField.SetValue( PondMakerID, worksheetCollection );
+         ( ( IEditField )pondMakerWorksheetCollectionField ).SetValue( PondMakerID, worksheetCollection );
 
          return true;
       }
@@ -459,18 +460,18 @@ namespace Syrofen.StormSewer.Support.PondMaker
          IUnitizedField computedMaxStorageField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_ComputedMaxStorage" );
 
          peakTargetField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeetPerSecond;
-         targetVolumeField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.VolumeCubicFeetMillions;
+         targetVolumeField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeet;
 
          peakComputedField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeetPerSecond;
          peakComputedMinusTargetField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
-         targetVolumeComputedField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.VolumeCubicFeetMillions;
-         targetVolumeComputedMinusTargetField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.VolumeCubicFeetMillions;
+         targetVolumeComputedField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeet;
+         targetVolumeComputedMinusTargetField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeet;
 
          maxWaterElevationField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.Feet;
          freeboardField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.Feet;
 
-         computedMaxStorageField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.VolumeCubicFeetMillions;
+         computedMaxStorageField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeet;
 
 
          IField designPondIdField = seManager.SupportElementField( "PondMaker_PondID" );
@@ -511,23 +512,23 @@ namespace Syrofen.StormSewer.Support.PondMaker
                out finalFreeboard,
                out finalPondStorage );
 
-            peakComputedField.SetValue( index, peakOutflow );
+            ( ( IEditField )peakComputedField ).SetValue( index, peakOutflow );
             // Differences are computed as computed minus target, so positive values mean the pond
             // releases more than the target.
-            peakComputedMinusTargetField.SetValue( index, peakOutflow - targetPeakFlow );
+            ( ( IEditField )peakComputedMinusTargetField ).SetValue( index, peakOutflow - targetPeakFlow );
 
-            targetVolumeComputedField.SetValue( index, totalOutflow );
-            targetVolumeComputedMinusTargetField.SetValue( index, totalOutflow - targetVolume );
+            ( ( IEditField )targetVolumeComputedField ).SetValue( index, totalOutflow );
+            ( ( IEditField )targetVolumeComputedMinusTargetField ).SetValue( index, totalOutflow - targetVolume );
 
-            maxWaterElevationField.SetValue( index, maxWaterSurfaceElevation );
-            freeboardField.SetValue( index, finalFreeboard );
+            ( ( IEditField )maxWaterElevationField ).SetValue( index, maxWaterSurfaceElevation );
+            ( ( IEditField )freeboardField ).SetValue( index, finalFreeboard );
 
-            computedMaxStorageField.SetValue( index, finalPondStorage );
+            ( ( IEditField )computedMaxStorageField ).SetValue( index, finalPondStorage );
 
             outletStructureUsedForRoutingField.SetValue( index, outletStructureId );
          }
 
-         pondMakerWorksheetCollectionField.SetValue( PondMakerID, worksheetCollection );
+         ( ( IEditField )pondMakerWorksheetCollectionField ).SetValue( PondMakerID, worksheetCollection );
 
          return true;
       }
@@ -572,7 +573,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
                if( double.IsNaN( targetPeakFlowValue ) || targetPeakFlowValue <= 0 )
                {
                   string designScenarioLabel = GetScenarioLabel( designScenarioIndexes[index] );
-                  throw new PondMakerException( PondMakerExceptionEnum.UserDefinedTargetFlowInvalid, designScenarioLabel );
+                  throw new PondMakerException( Syrofen.StormSewer.PondMakerExceptionEnum.UserDefinedTargetFlowInvalid, designScenarioLabel );
                }
             }
          }
@@ -592,14 +593,14 @@ namespace Syrofen.StormSewer.Support.PondMaker
          EngineWrapper.GetEstimatedPondVolume( PondMakerID, estimatedStorageMethod, out estimatedVolumeResults );
 
          IUnitizedField estimatedStorageField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_EstimatedStorage" );
-         estimatedStorageField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.VolumeCubicFeetMillions;
+         estimatedStorageField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeet;
 
          for( int index = 0; index < estimatedVolumeResults.Length; index++ )
          {
-            estimatedStorageField.SetValue( index, estimatedVolumeResults[index] );
+            ( ( IEditField )estimatedStorageField ).SetValue( index, estimatedVolumeResults[index] );
          }
 
-         pondMakerWorksheetCollectionField.SetValue( PondMakerID, worksheetCollection );
+         ( ( IEditField )pondMakerWorksheetCollectionField ).SetValue( PondMakerID, worksheetCollection );
 
          return true;
       }
@@ -616,7 +617,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
       public static bool IsModifiedRationalCatchment( IDomainDataSet domainDataSet, int catchmentId )
       {
          bool isModifiedRational = false;
-         IDomainElementManager catchmentManager = domainDataSet.DomainElementManager( ( int )HydrologicElementType.Catchment );
+         IDomainElementManager catchmentManager = domainDataSet.DomainElementManager( ( int )DomainElementType.CatchmentElementManager );
          IField runoffMethodField = catchmentManager.DomainElementField( "RunoffMethodType", "Hydrologic" );
          if( ( RunoffMethodTypeEnum )runoffMethodField.GetValue( catchmentId ) == RunoffMethodTypeEnum.RationalMethodType )
          {
@@ -995,7 +996,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
          IUnitizedField designVolumeField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_TotalInflowVolume" );
 
          designPeakFlowField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeetPerSecond;
-         designVolumeField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.VolumeCubicFeetMillions;
+         designVolumeField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeet;
 
          for( int index = 0; index < worksheetCollection.Count; index++ )
          {
@@ -1021,8 +1022,8 @@ namespace Syrofen.StormSewer.Support.PondMaker
                   out designPeakFlowValue, out designVolumeValue );
             }
 
-            designPeakFlowField.SetValue( index, designPeakFlowValue );
-            designVolumeField.SetValue( index, designVolumeValue );
+            ( ( IEditField )designPeakFlowField ).SetValue( index, designPeakFlowValue );
+            ( ( IEditField )designVolumeField ).SetValue( index, designVolumeValue );
          }
 
          return true;
@@ -1063,7 +1064,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
             if( targetSource == PondMakerTargetSourceEnum.ModifiedRational && targetScenarioIdReference != null && ( int )targetScenarioIdReference != designScenarioId )
             {
                targetScenarioIdReference = designScenarioId;
-               targetScenarioIdField.SetValue( index2, targetScenarioIdReference );
+               ( ( IEditField )targetScenarioIdField ).SetValue( index2, targetScenarioIdReference );
             }
 
             ValidateComputedTargetScenarioId( targetScenarioIdReference, designScenarioId );
@@ -1080,7 +1081,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
          IUnitizedField targetVolumeField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_TargetOutflowVolume" );
 
          peakTargetField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeetPerSecond;
-         targetVolumeField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.VolumeCubicFeetMillions;
+         targetVolumeField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeet;
 
          for( int index = 0; index < targetScenarios.Length; index++ )
          {
@@ -1091,13 +1092,13 @@ namespace Syrofen.StormSewer.Support.PondMaker
             EngineWrapper.GetTargetPeakFlowAndVolumeResultFromElement( targetScenarios[index], targetElements[index], targetSourceTypes[index],
                                                                        out peakTarget, out volumeTarget );
 
-            peakTargetField.SetValue( worksheetIndex, peakTarget );
+            ( ( IEditField )peakTargetField ).SetValue( worksheetIndex, peakTarget );
 
             // A modified-rational target stores only the peak, so any existing target volume on
             // that row is left as it was.
             if( targetSourceTypes[index] != PondMakerTargetSourceEnum.ModifiedRational )
             {
-               targetVolumeField.SetValue( worksheetIndex, volumeTarget );
+               ( ( IEditField )targetVolumeField ).SetValue( worksheetIndex, volumeTarget );
             }
          }
 
@@ -1133,7 +1134,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
          IUnitizedField targetVolumeField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_TargetOutflowVolume" );
 
          peakTargetField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeetPerSecond;
-         targetVolumeField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.VolumeCubicFeetMillions;
+         targetVolumeField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeet;
 
          for( int index = 0; index < targetHydrographIndexes.Count; index++ )
          {
@@ -1143,8 +1144,8 @@ namespace Syrofen.StormSewer.Support.PondMaker
             double volumeTarget;
             EngineWrapper.GetPeakFlowAndVolumeFromHydrograph( targetHydrographs[index], out peakTarget, out volumeTarget );
 
-            peakTargetField.SetValue( worksheetIndex, peakTarget );
-            targetVolumeField.SetValue( worksheetIndex, volumeTarget );
+            ( ( IEditField )peakTargetField ).SetValue( worksheetIndex, peakTarget );
+            ( ( IEditField )targetVolumeField ).SetValue( worksheetIndex, volumeTarget );
          }
 
          return true;
@@ -1166,7 +1167,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
       {
          if( numberOfDesignScenarios <= 0 )
          {
-            throw new PondMakerException( PondMakerExceptionEnum.NoDesignScenarios );
+            throw new PondMakerException( Syrofen.StormSewer.PondMakerExceptionEnum.NoDesignScenarios );
          }
       }
       #endregion
@@ -1181,7 +1182,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
       {
          if( designScenarioIdReference == null || !DomainDataSet.Exists( ( int )designScenarioIdReference ) )
          {
-            throw new PondMakerException( PondMakerExceptionEnum.NoDesignScenarioAssigned );
+            throw new PondMakerException( Syrofen.StormSewer.PondMakerExceptionEnum.NoDesignScenarioAssigned );
          }
       }
 
@@ -1207,7 +1208,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
          if( targetScenarioIdReference == null || !DomainDataSet.Exists( ( int )targetScenarioIdReference ) )
          {
             string designScenarioLabel = GetScenarioLabel( designScenarioId );
-            throw new PondMakerException( PondMakerExceptionEnum.NoTargetScenarioAssigned, designScenarioLabel );
+            throw new PondMakerException( Syrofen.StormSewer.PondMakerExceptionEnum.NoTargetScenarioAssigned, designScenarioLabel );
          }
       }
 
@@ -1233,9 +1234,9 @@ namespace Syrofen.StormSewer.Support.PondMaker
          // compute was just run.
          if( !scenario.ResultManager( "PondPackNumericalEngine" ).HasResults )
          {
-            PondMakerExceptionEnum code = ( justComputed )
-               ? PondMakerExceptionEnum.ScenarioDesignRunDidNotHaveResults
-               : PondMakerExceptionEnum.ScenarioDidNotHaveResults;
+            Syrofen.StormSewer.PondMakerExceptionEnum code = ( justComputed )
+               ? Syrofen.StormSewer.PondMakerExceptionEnum.ScenarioDesignRunDidNotHaveResults
+               : Syrofen.StormSewer.PondMakerExceptionEnum.ScenarioDidNotHaveResults;
 
             throw new PondMakerException( code, scenario.Label );
          }
@@ -1252,7 +1253,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
       {
          if( targetElementIdReference == null || !DomainDataSet.Exists( ( int )targetElementIdReference ) )
          {
-            throw new PondMakerException( PondMakerExceptionEnum.NoTargetElementAssigned, GetScenarioLabel( designScenarioId ) );
+            throw new PondMakerException( Syrofen.StormSewer.PondMakerExceptionEnum.NoTargetElementAssigned, GetScenarioLabel( designScenarioId ) );
          }
 
          int targetId = ( int )targetElementIdReference;
@@ -1260,26 +1261,26 @@ namespace Syrofen.StormSewer.Support.PondMaker
          // The target element's active state is checked in the active topology of the target
          // scenario.
          IScenario designScenario = ( IScenario )DomainDataSet.ScenarioManager.Element( targetScenarioId );
-         int topologyInScenario = designScenario.AlternativeID( ( int )HydraulicAlternativeType.ActiveTopology );
+         int topologyInScenario = designScenario.AlternativeID( ( int )AlternativeType.HMIActiveTopologyAlternative );
 
-         IField activeTopologyField = DomainDataSet.FieldManager.AlternativeField( "HMIActiveTopologyIsActive", ( int )HydraulicAlternativeType.ActiveTopology, targetElementTypeId, topologyInScenario );
+         IField activeTopologyField = DomainDataSet.FieldManager.AlternativeField( "HMIActiveTopologyIsActive", ( int )AlternativeType.HMIActiveTopologyAlternative, targetElementTypeId, topologyInScenario );
          bool active = ( bool )activeTopologyField.GetValue( targetId );
 
          if( !active )
          {
-            throw new PondMakerException( PondMakerExceptionEnum.InactiveTargetElement, GetScenarioLabel( targetScenarioId ) );
+            throw new PondMakerException( Syrofen.StormSewer.PondMakerExceptionEnum.InactiveTargetElement, GetScenarioLabel( targetScenarioId ) );
          }
          // A modified-rational target must be a catchment that uses the modified rational method.
          if( targetSourceType == PondMakerTargetSourceEnum.ModifiedRational )
          {
-            if( targetElementTypeId != ( int )HydrologicElementType.Catchment )
+            if( targetElementTypeId != ( int )DomainElementType.CatchmentElementManager )
             {
-               throw new PondMakerException( PondMakerExceptionEnum.CatchmentRequiredForModifiedRational, GetScenarioLabel( designScenarioId ) );
+               throw new PondMakerException( Syrofen.StormSewer.PondMakerExceptionEnum.CatchmentRequiredForModifiedRational, GetScenarioLabel( designScenarioId ) );
             }
 
             if( !IsModifiedRationalCatchment( DomainDataSet, targetId ) )
             {
-               throw new PondMakerException( PondMakerExceptionEnum.ModifiedRationalCatchmentRequired, GetScenarioLabel( designScenarioId ) );
+               throw new PondMakerException( Syrofen.StormSewer.PondMakerExceptionEnum.ModifiedRationalCatchmentRequired, GetScenarioLabel( designScenarioId ) );
             }
          }
       }
@@ -1296,7 +1297,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
          if( targetHydrographIdReference == null || !DomainDataSet.Exists( ( int )targetHydrographIdReference ) )
          {
             string designScenarioLabel = GetScenarioLabel( designScenarioId );
-            throw new PondMakerException( PondMakerExceptionEnum.NoHydrographAssigned, designScenarioLabel );
+            throw new PondMakerException( Syrofen.StormSewer.PondMakerExceptionEnum.NoHydrographAssigned, designScenarioLabel );
          }
       }
       #endregion
@@ -1311,7 +1312,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
       {
          if( pondRef == null || !DomainDataSet.Exists( ( int )pondRef ) )
          {
-            throw new PondMakerException( PondMakerExceptionEnum.NoValidPond );
+            throw new PondMakerException( Syrofen.StormSewer.PondMakerExceptionEnum.NoValidPond );
          }
 
          //
@@ -1330,15 +1331,15 @@ namespace Syrofen.StormSewer.Support.PondMaker
 
          IField activeTopologyField
             = DomainDataSet.FieldManager
-            .AlternativeField( "HMIActiveTopologyIsActive", ( int )HydraulicAlternativeType.ActiveTopology, ( int )StormSewerElementType.Pond, activeTopologyAltId );
+            .AlternativeField( "HMIActiveTopologyIsActive", ( int )AlternativeType.HMIActiveTopologyAlternative, ( int )DomainElementType.PondElementManager, activeTopologyAltId );
 
          bool active = ( bool )activeTopologyField.GetValue( pondId );
          if( !active )
          {
-            IField labelField = DomainDataSet.DomainElementManager( ( int )StormSewerElementType.Pond ).ModelingElementField( ModelingElementField.Label );
+            IField labelField = DomainDataSet.DomainElementManager( ( int )DomainElementType.PondElementManager ).ModelingElementField( "Label" );
             string pondLabel = ( string )labelField.GetValue( pondId );
 
-            throw new PondMakerException( PondMakerExceptionEnum.InactiveDesignPond, pondLabel );
+            throw new PondMakerException( Syrofen.StormSewer.PondMakerExceptionEnum.InactiveDesignPond, pondLabel );
          }
       }
       #endregion
@@ -1362,10 +1363,10 @@ namespace Syrofen.StormSewer.Support.PondMaker
 
             if( volumeType == VolumeType.None )
             {
-               throw new PondMakerException( PondMakerExceptionEnum.PondVolumeTypeSetToNoVolume );
+               throw new PondMakerException( Syrofen.StormSewer.PondMakerExceptionEnum.PondVolumeTypeSetToNoVolume );
             }
 
-            throw new PondMakerException( PondMakerExceptionEnum.PondElevationVolumeCurveInvalid );
+            throw new PondMakerException( Syrofen.StormSewer.PondMakerExceptionEnum.PondElevationVolumeCurveInvalid );
          }
 
          // Both the volumes and the elevations must strictly increase so that interpolation along
@@ -1374,12 +1375,12 @@ namespace Syrofen.StormSewer.Support.PondMaker
          {
             if( volumesCubicFeet[index] <= volumesCubicFeet[index - 1] )
             {
-               throw new PondMakerException( PondMakerExceptionEnum.PondVolumeNotIncreasing );
+               throw new PondMakerException( Syrofen.StormSewer.PondMakerExceptionEnum.PondVolumeNotIncreasing );
             }
 
             if( elevationsFeet[index] <= elevationsFeet[index - 1] )
             {
-               throw new PondMakerException( PondMakerExceptionEnum.PondElevationNotIncreasing );
+               throw new PondMakerException( Syrofen.StormSewer.PondMakerExceptionEnum.PondElevationNotIncreasing );
             }
          }
       }
@@ -1397,12 +1398,12 @@ namespace Syrofen.StormSewer.Support.PondMaker
 
          if( initialWaterElevation < pondStart )
          {
-            throw new PondMakerException( PondMakerExceptionEnum.InitialWaterElevationBelowPond );
+            throw new PondMakerException( Syrofen.StormSewer.PondMakerExceptionEnum.InitialWaterElevationBelowPond );
          }
 
          if( initialWaterElevation > pondEnd )
          {
-            throw new PondMakerException( PondMakerExceptionEnum.InitialWaterElevationAbovePond );
+            throw new PondMakerException( Syrofen.StormSewer.PondMakerExceptionEnum.InitialWaterElevationAbovePond );
          }
       }
       #endregion
@@ -1412,7 +1413,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
 
       string GetScenarioLabel( int scenarioId )
       {
-         IField field = DomainDataSet.ScenarioManager.ModelingElementField( ModelingElementField.Label );
+         IField field = DomainDataSet.ScenarioManager.ModelingElementField( "Label" );
          return ( string )field.GetValue( scenarioId );
       }
 
@@ -1516,7 +1517,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
                // A NaN value means that step has not been run for that row.
                if( double.IsNaN( unitizedEditFieldValue ) )
                {
-                  throw new PondMakerException( PondMakerExceptionEnum.MissingTargetResultsStep1, initialNaNResults[step1ResultsIndex].Label );
+                  throw new PondMakerException( Syrofen.StormSewer.PondMakerExceptionEnum.MissingTargetResultsStep1, initialNaNResults[step1ResultsIndex].Label );
                }
             }
 
@@ -1525,7 +1526,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
                double unitizedEditFieldValue = initialWorkingUnitsResults[step1ResultsIndex].GetDoubleValue( worksheetIndex );
                if( double.IsNaN( unitizedEditFieldValue ) )
                {
-                  throw new PondMakerException( PondMakerExceptionEnum.MissingResultsStep1, initialWorkingUnitsResults[step1ResultsIndex].Label );
+                  throw new PondMakerException( Syrofen.StormSewer.PondMakerExceptionEnum.MissingResultsStep1, initialWorkingUnitsResults[step1ResultsIndex].Label );
                }
             }
          }
@@ -1552,7 +1553,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
                double unitizedEditFieldValue = initialWorkingUnitsResults[step1ResultsIndex].GetDoubleValue( worksheetIndex );
                if( double.IsNaN( unitizedEditFieldValue ) )
                {
-                  throw new PondMakerException( PondMakerExceptionEnum.MissingResultsStep2, initialWorkingUnitsResults[step1ResultsIndex].Label );
+                  throw new PondMakerException( Syrofen.StormSewer.PondMakerExceptionEnum.MissingResultsStep2, initialWorkingUnitsResults[step1ResultsIndex].Label );
                }
             }
          }
@@ -1582,7 +1583,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
                double unitizedEditFieldValue = nonNullFields[step1ResultsIndex].GetDoubleValue( worksheetIndex );
                if( double.IsNaN( unitizedEditFieldValue ) )
                {
-                  throw new PondMakerException( PondMakerExceptionEnum.MissingResultsStep3, nonNullFields[step1ResultsIndex].Label );
+                  throw new PondMakerException( Syrofen.StormSewer.PondMakerExceptionEnum.MissingResultsStep3, nonNullFields[step1ResultsIndex].Label );
                }
             }
          }

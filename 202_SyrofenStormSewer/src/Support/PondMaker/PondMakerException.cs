@@ -35,13 +35,13 @@ namespace Syrofen.StormSewer.Support.PondMaker
         /// The parameter is passed into the localized text lookup so the message can carry a value,
         /// such as a position or a name.
         /// </summary>
-        public PondMakerException(PondMakerExceptionEnum exceptionType, string optionalMessageParameter)
+        public PondMakerException(Syrofen.StormSewer.PondMakerExceptionEnum exceptionType, string optionalMessageParameter)
             : base(string.Empty)
 		{
             m_ExceptionType = exceptionType;
             m_OptionalMessageParameter = optionalMessageParameter;
 		} 
-        public PondMakerException(PondMakerExceptionEnum exceptionType)
+        public PondMakerException(Syrofen.StormSewer.PondMakerExceptionEnum exceptionType)
             : base(string.Empty)
         {
             m_ExceptionType = exceptionType;
@@ -49,7 +49,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
 		#endregion 
 		
 		#region Property Handling
-		public PondMakerExceptionEnum ExceptionType { get{return m_ExceptionType;} } 
+		public Syrofen.StormSewer.PondMakerExceptionEnum ExceptionType { get{return m_ExceptionType;} } 
 		#endregion
 		
 		#region Message Override
@@ -75,7 +75,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
 			}
 		}
 		#region Data
-        PondMakerExceptionEnum m_ExceptionType;
+        Syrofen.StormSewer.PondMakerExceptionEnum m_ExceptionType;
         private string m_OptionalMessageParameter;
 		#endregion
 		#endregion

@@ -68,7 +68,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
         {
             ISupportElementManager pondMakerManager = domainDataSet.SupportElementManager(121);
             IDomainElementManager pondManager = domainDataSet.DomainElementManager(7);
-            IField labelField = pondManager.ModelingElementField(DomainModelingElementSupportFieldsEnum.Label.ToString());
+            IField labelField = pondManager.ModelingElementField("Label");
             string pondLabel = (string)labelField.GetValue(designPondId);
             return UntitledNameLibrary.NewElementLabel(TextManager.Current["NewPondMakerElement", pondLabel], pondMakerManager);
         }
@@ -80,7 +80,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
         {
             int newSupportElementId = pondMakerManager.Add();
             ((IEditField)pondIdField).SetValue(newSupportElementId, pondId);
-            IEditField pondMakerLabelField = (IEditField)pondMakerManager.ModelingElementField(DomainModelingElementSupportFieldsEnum.Label.ToString());
+            IEditField pondMakerLabelField = (IEditField)pondMakerManager.ModelingElementField("Label");
             pondMakerLabelField.SetValue(newSupportElementId, NewPondMakerWorksheetLabel(domainDataSet, pondId));
             return newSupportElementId;
         }

@@ -139,7 +139,7 @@ namespace Syrofen.StormSewer.Application.Components.Hydraulics
 		{
 			get
 			{
-				INumericPresentationManager numericManager = this.DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager;
+				NumericPresentationManager numericManager = this.DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager;
                 // The formatter is looked up by the lower-case name of the WaterLevel formatter,
                 // so the key must match that lower-case form.
                 return numericManager[Syrofen.Framework.Support.StandardNumericFormatters.WaterLevel.ToString().ToLowerInvariant()].DisplayUnit;
@@ -164,19 +164,19 @@ namespace Syrofen.StormSewer.Application.Components.Hydraulics
                 return;
             }
 
-            OutletStructureUnitizedGraphField waterElevationField = new OutletStructureUnitizedGraphField(1, "OutletStructureRatingCurve_PondWaterSurfaceElevation", UnitConversionManager.UnitIndex.WaterLevel);
-            waterElevationField.SetValues(SetValuesOperation.SetRange, waterElevation);
+            OutletStructureUnitizedGraphField waterElevationField = new OutletStructureUnitizedGraphField(1, "OutletStructureRatingCurve_PondWaterSurfaceElevation", UnitConversionManager.UnitIndex.Feet);
+            waterElevationField.SetValues(SetValuesOperation.SetEntireArray, waterElevation);
 
-            OutletStructureUnitizedGraphField flow = new OutletStructureUnitizedGraphField(2, "OutletStructureRatingCurve_Q", UnitConversionManager.UnitIndex.Q);
-            flow.SetValues(SetValuesOperation.SetRange, outflow);
+            OutletStructureUnitizedGraphField flow = new OutletStructureUnitizedGraphField(2, "OutletStructureRatingCurve_Q", UnitConversionManager.UnitIndex.CubicFeetPerSecond);
+            flow.SetValues(SetValuesOperation.SetEntireArray, outflow);
 
             // Setting field definitions for each yAchsis.
-            IGraphFieldDefinition YAchsisFlowField = new UnitizedGraphFieldDefinition(AxisType.YAxis,
+            IGraphFieldDefinition YAchsisFlowField = new UnitizedGraphFieldDefinition(AxisType.LeftAxis,
                 graphModel,
                 flow,
                 base.CurrentNumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Q)]);
 
-            IGraphFieldDefinition YAchsisElevationField = new UnitizedGraphFieldDefinition(AxisType.XAxis,
+            IGraphFieldDefinition YAchsisElevationField = new UnitizedGraphFieldDefinition(AxisType.BottomAxis,
                 graphModel,
                 waterElevationField,
                 base.CurrentNumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.WaterLevel)]);
@@ -214,7 +214,7 @@ namespace Syrofen.StormSewer.Application.Components.Hydraulics
 
                 for (int j = 0; j < seriesModel.FieldDefinitions.Length ; j++)
                 {
-                    if (seriesModel.FieldDefinitions[j].AxisType == AxisType.YAxis)
+                    if (seriesModel.FieldDefinitions[j].AxisType == AxisType.LeftAxis)
                     {
                         field = seriesModel.FieldDefinitions[j];
                         if (scaleTemplateField == null)
@@ -247,7 +247,7 @@ namespace Syrofen.StormSewer.Application.Components.Hydraulics
             if (atLeastOneSeriesContainingData)
             {
                 // Defaults to Q if unable to find the template graph series model fields.
-                UnitConversionManager.UnitIndex unitIndex = UnitConversionManager.UnitIndex.Q;
+                UnitConversionManager.UnitIndex unitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
                 if (scaleTemplateField != null)
                 {
                     unitIndex = UnitConversionManager.Current.UnitIndexFor(scaleTemplateField.DisplayUnit);
@@ -258,23 +258,23 @@ namespace Syrofen.StormSewer.Application.Components.Hydraulics
                 flowValue[1] = maxX;
                 for (int i = 0; i < labels.Length; i++)
                 {
-                    OutletStructureUnitizedGraphField yField = new OutletStructureUnitizedGraphField(0, labels[i], UnitConversionManager.UnitIndex.WaterLevel);
+                    OutletStructureUnitizedGraphField yField = new OutletStructureUnitizedGraphField(0, labels[i], UnitConversionManager.UnitIndex.Feet);
                     // Both points share one elevation, so the line runs level across the flow
                     // range.
-                    yField.SetValues(SetValuesOperation.SetRange, new double[] { elevations[i], elevations[i] }); // same other wise a striaght vertical line will appear as a plane.
+                    yField.SetValues(SetValuesOperation.SetEntireArray, new double[] { elevations[i], elevations[i] }); // same other wise a striaght vertical line will appear as a plane.
 
                     // The flow field takes the unit of the template series so that the new lines
                     // share the existing Y scale.
                     OutletStructureUnitizedGraphField xField = new OutletStructureUnitizedGraphField(0, labels[i], unitIndex);
 
-                    xField.SetValues(SetValuesOperation.SetRange, flowValue);
+                    xField.SetValues(SetValuesOperation.SetEntireArray, flowValue);
 
-                    IGraphFieldDefinition YAchsisElevationField = new UnitizedGraphFieldDefinition(AxisType.XAxis,
+                    IGraphFieldDefinition YAchsisElevationField = new UnitizedGraphFieldDefinition(AxisType.BottomAxis,
                         graphModel,
                         yField,
                         this.CurrentNumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.WaterLevel)]);
 
-                    IGraphFieldDefinition YAchsisFlowField = new UnitizedGraphFieldDefinition(AxisType.YAxis,
+                    IGraphFieldDefinition YAchsisFlowField = new UnitizedGraphFieldDefinition(AxisType.LeftAxis,
                     graphModel,
                     xField,
                     this.CurrentNumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Q)]);

@@ -139,7 +139,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 
             // An empty path with __Unknown tells listeners that the whole tree may have changed,
             // since every root's expanded state was set.
-            OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.__Unknown);
+            OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.All);
 
         }
 
@@ -173,7 +173,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 
 
             // This uses the same empty-path notification as ExpandAll, for the same reason.
-            OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.__Unknown);
+            OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.All);
 
         }
 
