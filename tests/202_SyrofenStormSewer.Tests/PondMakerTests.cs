@@ -1,7 +1,9 @@
 using System;
 using System.IO;
+using System.Windows.Forms;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
+using Syrofen.StormSewer.Forms.PondMaker;
 using Syrofen.StormSewer.Support.PondMaker;
 using Syrofen.Support.Support;
 using Xunit;
@@ -46,6 +48,59 @@ namespace Syrofen.StormSewer.Tests
             Assert.Equal(pond, worksheets.SupportElementField("PondMaker_PondID").GetValue(worksheet));
             Assert.Equal("Pond Maker North Pond - 1", worksheets.ModelingElementField("Label").GetValue(worksheet));
             Assert.Equal(0, PondMakerLibrary.DetermineInitialPondMakerId(dataSet, 0));
+        }
+
+        [Fact]
+        public void OpeningThePondMakerForAPondWithWorksheetsOpensThePickedOne()
+        {
+            IDomainDataSet dataSet = NewModel();
+            IDomainElementManager ponds = dataSet.DomainElementManager((int)DomainElementType.PondElementManager);
+            int pond = ponds.Add();
+            int first = PondMakerLibrary.DetermineInitialPondMakerId(dataSet, pond);
+            ISupportElementManager worksheets = dataSet.SupportElementManager((int)SupportElementType.PondMaker);
+            int other = worksheets.Add();
+            ((IEditField)worksheets.SupportElementField("PondMaker_PondID")).SetValue(other, pond);
+            ((IEditField)worksheets.ModelingElementField("Label")).SetValue(other, "PM-Other");
+
+            // The dialog lists the new worksheet entry, then the pond's worksheets; the user picks one.
+            Assert.Equal(other, OpenAndPick(dataSet, pond, "PM-Other"));
+            Assert.Equal(2, worksheets.ElementIDs().Count);
+
+            // The new worksheet entry makes one more worksheet for the pond.
+            int made = OpenAndPick(dataSet, pond, null);
+            Assert.Equal(3, worksheets.ElementIDs().Count);
+            Assert.Equal(pond, worksheets.SupportElementField("PondMaker_PondID").GetValue(made));
+            Assert.NotEqual(first, made);
+        }
+
+        /// <summary>Opens the pond maker for the pond and, in its worksheet dialog, picks the
+        /// worksheet labelled so (or the new worksheet entry when null) and presses OK.</summary>
+        private static int OpenAndPick(IDomainDataSet dataSet, int pond, string label)
+        {
+            Timer timer = new Timer();
+            timer.Interval = 100;
+            timer.Tick += delegate
+            {
+                foreach (Form form in System.Windows.Forms.Application.OpenForms)
+                {
+                    PondMakerWorksheetSelectionForm selection = form as PondMakerWorksheetSelectionForm;
+                    if (selection == null)
+                        continue;
+                    timer.Stop();
+                    selection.WorksheetList.SelectedIndex = label == null ? 0 : selection.WorksheetList.Items.IndexOf(label);
+                    ((Button)selection.AcceptButton).PerformClick();
+                    return;
+                }
+            };
+            timer.Start();
+            try
+            {
+                return PondMakerLibrary.DetermineInitialPondMakerId(dataSet, pond);
+            }
+            finally
+            {
+                timer.Dispose();
+            }
         }
 
         [Fact]
