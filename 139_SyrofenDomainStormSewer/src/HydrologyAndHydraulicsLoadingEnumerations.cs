@@ -34,7 +34,14 @@ namespace Syrofen.Domain.StormSewer
         CurvilinearOutflowEstimate = 1,
         TotalInflowVolume = 2,
         UpperBoundary = 3,
-        LowerBoundary = 4
+        LowerBoundary = 4,
+        // The kinds of the peak estimate graphs of a pond maker's estimated storage results (202's
+        // estimated storage editor model lists the curve-based ones, and the embankment ones apart).
+        Custom = 100,
+        StraightTrapezoid = 101,
+        Circular = 102,
+        Pyramidal = 103,
+        EmbankmentCompute = 104
     }
 
     /// <summary>The orientation of an area orifice to the flow (the one copy built of 137's and 202's).</summary>

@@ -117,15 +117,15 @@ namespace Syrofen.StormSewer.Components.PondMaker
             base.InitializeText();
             PondMakerEstimatedStorageEditorModel editorModel = this.PondMakerEstimatedStorageEditorModel;
             this.m_radioButtonLinearMethod.Text =
-                editorModel.GetEstimatedStorageMethodLabel(PondMakerEstimatedStorageMethodEnum.Linear);
+                editorModel.GetEstimatedStorageMethodLabel(PondMakerEstimatedStorageMethodEnum.LinearOutflow);
             this.m_radioButtonLowerMethod.Text =
-                editorModel.GetEstimatedStorageMethodLabel(PondMakerEstimatedStorageMethodEnum.Lower);
+                editorModel.GetEstimatedStorageMethodLabel(PondMakerEstimatedStorageMethodEnum.LowerBoundary);
             this.m_radioButtonUpperMethod.Text =
-                editorModel.GetEstimatedStorageMethodLabel(PondMakerEstimatedStorageMethodEnum.Upper);
+                editorModel.GetEstimatedStorageMethodLabel(PondMakerEstimatedStorageMethodEnum.UpperBoundary);
             this.m_radioButtonTotalMethod.Text =
-                editorModel.GetEstimatedStorageMethodLabel(PondMakerEstimatedStorageMethodEnum.Total);
+                editorModel.GetEstimatedStorageMethodLabel(PondMakerEstimatedStorageMethodEnum.TotalInflowVolume);
             this.m_radioButtonCurvilinearMethod.Text =
-                editorModel.GetEstimatedStorageMethodLabel(PondMakerEstimatedStorageMethodEnum.Curvilinear);
+                editorModel.GetEstimatedStorageMethodLabel(PondMakerEstimatedStorageMethodEnum.CurvilinearOutflowEstimate);
             this.groupBox1.Text = TextManager.Current["groupStorageEstimateMethod"];
         }
 
@@ -146,23 +146,23 @@ namespace Syrofen.StormSewer.Components.PondMaker
         {
             switch (this.PondMakerEstimatedStorageEditorModel.GetCurrentEstimatedStorageMethod())
             {
-                case PondMakerEstimatedStorageMethodEnum.Linear:
+                case PondMakerEstimatedStorageMethodEnum.LinearOutflow:
                     this.m_radioButtonLinearMethod.Checked = true;
                     break;
 
-                case PondMakerEstimatedStorageMethodEnum.Lower:
+                case PondMakerEstimatedStorageMethodEnum.LowerBoundary:
                     this.m_radioButtonLowerMethod.Checked = true;
                     break;
 
-                case PondMakerEstimatedStorageMethodEnum.Upper:
+                case PondMakerEstimatedStorageMethodEnum.UpperBoundary:
                     this.m_radioButtonUpperMethod.Checked = true;
                     break;
 
-                case PondMakerEstimatedStorageMethodEnum.Total:
+                case PondMakerEstimatedStorageMethodEnum.TotalInflowVolume:
                     this.m_radioButtonTotalMethod.Checked = true;
                     break;
 
-                case PondMakerEstimatedStorageMethodEnum.Curvilinear:
+                case PondMakerEstimatedStorageMethodEnum.CurvilinearOutflowEstimate:
                     this.m_radioButtonCurvilinearMethod.Checked = true;
                     break;
             }
@@ -599,27 +599,27 @@ namespace Syrofen.StormSewer.Components.PondMaker
 
         private void m_radioButtonLinearMethod_CheckedChanged(object sender, EventArgs e)
         {
-            this.EstimatedStorageMethodChanged((RadioButton)sender, PondMakerEstimatedStorageMethodEnum.Linear);
+            this.EstimatedStorageMethodChanged((RadioButton)sender, PondMakerEstimatedStorageMethodEnum.LinearOutflow);
         }
 
         private void m_radioButtonLowerMethod_CheckedChanged(object sender, EventArgs e)
         {
-            this.EstimatedStorageMethodChanged((RadioButton)sender, PondMakerEstimatedStorageMethodEnum.Lower);
+            this.EstimatedStorageMethodChanged((RadioButton)sender, PondMakerEstimatedStorageMethodEnum.LowerBoundary);
         }
 
         private void m_radioButtonUpperMethod_CheckedChanged(object sender, EventArgs e)
         {
-            this.EstimatedStorageMethodChanged((RadioButton)sender, PondMakerEstimatedStorageMethodEnum.Upper);
+            this.EstimatedStorageMethodChanged((RadioButton)sender, PondMakerEstimatedStorageMethodEnum.UpperBoundary);
         }
 
         private void m_radioButtonTotalMethod_CheckedChanged(object sender, EventArgs e)
         {
-            this.EstimatedStorageMethodChanged((RadioButton)sender, PondMakerEstimatedStorageMethodEnum.Total);
+            this.EstimatedStorageMethodChanged((RadioButton)sender, PondMakerEstimatedStorageMethodEnum.TotalInflowVolume);
         }
 
         private void m_radioButtonCurvilinearMethod_CheckedChanged(object sender, EventArgs e)
         {
-            this.EstimatedStorageMethodChanged((RadioButton)sender, PondMakerEstimatedStorageMethodEnum.Curvilinear);
+            this.EstimatedStorageMethodChanged((RadioButton)sender, PondMakerEstimatedStorageMethodEnum.CurvilinearOutflowEstimate);
         }
 
         private void PondMakerEstimatedStorageEditorModel_FormatChanged(object sender, FormatChangeEventArgs args)

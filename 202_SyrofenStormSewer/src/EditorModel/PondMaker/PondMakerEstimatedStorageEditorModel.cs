@@ -61,7 +61,7 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
         protected override void InitializeFieldDefinitions()
         {
             // initialize the storage method dropdown
-            IEnumeratedField field = (IEnumeratedField)PondMakerManager.SupportElementField("PondMaker_EstimatedStorageMethod");
+            IEnumeratedField @field = (IEnumeratedField)PondMakerManager.SupportElementField("PondMaker_EstimatedStorageMethod");
             FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name, this, field));
 
             // initialize the custom storage field
@@ -83,8 +83,8 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
                 if (m_EnumToLabelMap == null)
                 {
                     // initialize the storage method dropdown
-                    IEnumeratedField field = (IEnumeratedField)PondMakerManager.SupportElementField("PondMaker_EstimatedStorageMethod");
-                    IEnumeratedMember[] members = field.GetEnumeratedMembers();
+                    IEnumeratedField @field = (IEnumeratedField)PondMakerManager.SupportElementField("PondMaker_EstimatedStorageMethod");
+                    IEnumeratedMember[] members = @field.GetEnumeratedMembers();
                     m_EnumToLabelMap = new Dictionary<int, string>(members.Length);
                     for (int i = 0; i < members.Length; ++i)
                         m_EnumToLabelMap[members[i].EnumerationValue] = members[i].Label;
