@@ -137,7 +137,7 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
         private IList AvailableOutletStructures(int selectedOutletStructureId, IFieldDefinition fd, int id)
         {
             HmIDCollection collectionIDs = DomainDataSet.SupportElementManager(OutletStructureElementTypeId).ElementIDs();
-            IModelingElementManager filteredManager = new ModelingElementManagerWrapper(collectionIDs, DomainDataSet.SupportElementManager(OutletStructureElementTypeId), true, null, Project.Options.ElementIdentifierFormat);
+            ModelingElementManagerWrapper filteredManager = new ModelingElementManagerWrapper(collectionIDs, DomainDataSet.SupportElementManager(OutletStructureElementTypeId), true, null, Project.Options.ElementIdentifierFormat);
             IList tmpIList = filteredManager.AvailableChoices(fd, id);
             // The none entry at index 0 is left out only when choices exist and the current
             // selection is an existing element. An empty list, or an id that is 0 or deleted, gets
