@@ -125,5 +125,11 @@ namespace Syrofen.Framework.Application
         // The totalizing flow meter editor (217) holds and resumes the element list's notifications around a selection and
         // announces a change of its water model's meters; the combination pump curve editor tells that its feature may not be used.
         SuspendTCLNotity = 21723, ResumeTCLNotity = 21724, WaterChange = 21725, FeatureUsageNotAllowed = 21726,
+        // 202's pond maker and composite outlet structure windows enable and disable their parent window.
+        Enable = 20200,
+        Disable = 20201,
+        // The editing mode and the selected scenario changed (202's no-lock user notification windows).
+        EditingModeChanged = 20202,
+        SelectedScenarioChanged = 20203,
     }
 }
