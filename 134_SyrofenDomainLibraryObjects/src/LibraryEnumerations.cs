@@ -334,7 +334,9 @@ namespace Syrofen.Domain.LibraryObjects
         EnergyCostPressureEquationPattern = 21711,
         WaterConservationOrPlantMaintenancePattern = 21712,
         PatternConversion = 21713,
-        WaterDemandVariationPattern = 21714
+        WaterDemandVariationPattern = 21714,
+        // The demand proportion patterns, which the water demand collection (217) leaves out of its pattern choices.
+        DemandProportion = 21715
     }
 
     public enum PatternFormatEnum

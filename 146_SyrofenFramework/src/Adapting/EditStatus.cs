@@ -8,6 +8,8 @@ namespace Syrofen.Framework.Adapting
 		Modified = 1,
 		Unchanged = 2,
 		// A value the program's own user interface set, not the user (217's logical-control editors).
-		FieldValueChangedBySyrofenUi = 259
+		FieldValueChangedBySyrofenUi = 259,
+		// A field that cannot be edited (217's customer demand collection field definition reports it).
+		ReadOnly = 260
 	}
 }

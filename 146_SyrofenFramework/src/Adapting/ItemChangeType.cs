@@ -18,5 +18,7 @@ namespace Syrofen.Framework.Adapting
         // Changes the logical-control editors (217) raise or tell apart: several items at once, a collection
         // reloaded, items about to go and a new item; numbered away from the end.
         MultipleItem = 265, RefreshCollection = 266, Deleting = 267, AddNew = 268,
+        // The rows of a collection are to be read again after a bulk recompute (217's unit demand collection).
+        FilterChanged = 269,
     }
 }

@@ -598,6 +598,10 @@ namespace Syrofen.Framework.Application
         PipeAssetPlanner = 21900,
         // Part 219's analysis menu: the fire flow results table.
         FireFlowResultsTable = 21901,
+        // Part 217's demand editors: open the pattern editor, the demand pattern manager on a pattern, the unit demand load manager.
+        EditPattern = 21710,
+        DemandPatternManager = 21711,
+        UnitDemandLoadManager = 21712,
 
     };
 

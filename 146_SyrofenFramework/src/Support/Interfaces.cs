@@ -1010,6 +1010,8 @@ namespace Syrofen.Framework.Support
         ScenarioNameChangedInDomainDataSet = 43,
         // The drawing must be brought in line with the model (141's ModelBuilderAction after a sync).
         DrawingNeedsSync = 44,
+        // The active scenario is about to change (217's demand node editor commits its edits and keeps its rows' positions on it).
+        ActiveScenarioChanging = 45,
     }
 
     public delegate void ScenarioManagerChangeHandler(object sender, ScenarioChangedEventArgs e);
@@ -1232,6 +1234,9 @@ namespace Syrofen.Framework.Support
         ElapsedSimulationTime = 21701, Elapsed = 21702, NotDimensionalizedTimeStamp = 21703, FormatDuration = 21704, FormatLargeEmission = 21705, Demand = 21706,
         // Formatters the water pump definition editor and pump curve graph (217) name and no member above stands for; numbered away from the end.
         DecimalNumber00 = 21711, ClosestIntegerFormatter = 21712, GeneralNumberFormatter = 21713, GraphThreeDecimalPlaces = 21714,
+        // Formatters the water demand collections and demand control center (217) name: the number of loading units, a base flow
+        // and a unit demand; numbered away from the end.
+        Count = 21720, UnitizedDouble = 21721, UnitDemand = 21722,
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);

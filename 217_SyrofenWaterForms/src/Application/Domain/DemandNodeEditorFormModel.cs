@@ -201,29 +201,29 @@ namespace Syrofen.Water.Forms.Application.Domain
       get { return m_DemandNodeEditorType; }
     }
 
-    public virtual ITableEditorModel TankEditorModel
+    public virtual GraphicalDomainElementEditorModelBase TankEditorModel
     {
-      get { return GetEditorModel( (int)DomainElementType.IdahoTankElementManager ); }
+      get { return (GraphicalDomainElementEditorModelBase)GetEditorModel( (int)DomainElementType.IdahoTankElementManager ); }
     }
 
-    public virtual ITableEditorModel JunctionEditorModel
+    public virtual GraphicalDomainElementEditorModelBase JunctionEditorModel
     {
-      get { return GetEditorModel( (int)DomainElementType.IdahoJunctionElementManager ); }
+      get { return (GraphicalDomainElementEditorModelBase)GetEditorModel( (int)DomainElementType.IdahoJunctionElementManager ); }
     }
 
-    public virtual ITableEditorModel HydrantEditorModel
+    public virtual GraphicalDomainElementEditorModelBase HydrantEditorModel
     {
-      get { return GetEditorModel( (int)DomainElementType.IdahoHydrantElementManager ); }
+      get { return (GraphicalDomainElementEditorModelBase)GetEditorModel( (int)DomainElementType.IdahoHydrantElementManager ); }
     }
 
-    public virtual ITableEditorModel SurgeTankEditorModel
+    public virtual GraphicalDomainElementEditorModelBase SurgeTankEditorModel
     {
-      get { return GetEditorModel( (int)DomainElementType.SurgeTank ); }
+      get { return (GraphicalDomainElementEditorModelBase)GetEditorModel( (int)DomainElementType.SurgeTank ); }
     }
 
-    public virtual ITableEditorModel CustomerEditorModel
+    public virtual GraphicalDomainElementEditorModelBase CustomerEditorModel
     {
-      get { return GetEditorModel( (int)DomainElementType.CustomerMeter ); }
+      get { return (GraphicalDomainElementEditorModelBase)GetEditorModel( (int)DomainElementType.CustomerMeter ); }
     }
 
     public UndoManager UndoManager
@@ -411,8 +411,9 @@ namespace Syrofen.Water.Forms.Application.Domain
     /// Do some generic initialization so that derived model classes don't have to.
     /// </summary>
     /// <param name="editorModel">The given editor model.</param>
-    protected void InitializeEditorModel( ISelectableTableEditorModel editorModel )
+    protected void InitializeEditorModel( ITableEditorModel tableEditorModel )
     {
+      ISelectableTableEditorModel editorModel = (ISelectableTableEditorModel)tableEditorModel;
       // Empty arrays take the place of null contexts so ApplySortFilter always has something to
       // apply; contexts that are already set are kept.
       if( editorModel.FilterContext == null )

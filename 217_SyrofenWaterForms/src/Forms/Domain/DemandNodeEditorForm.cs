@@ -263,14 +263,14 @@ namespace Syrofen.Water.Forms.Forms.Domain
         {
             // Image indexes follow the order the images are added: 0 is "new" and 1 is "delete".
             ImageList ilImages = new ImageList();
-            ilImages.Images.Add(GraphicResourceManager.Current["new"]);
-            ilImages.Images.Add(GraphicResourceManager.Current["delete"]);
+            ilImages.Images.Add((Icon)GraphicResourceManager.Current["new"]);
+            ilImages.Images.Add((Icon)GraphicResourceManager.Current["delete"]);
 
             toolBarDemand.ImageList = ilImages;
             toolBarButtonNew.ImageIndex = 0;
             toolBarButtonDelete.ImageIndex = 1;
 
-            Icon = GraphicResourceManager.Current["demand"];
+            Icon = (Icon)GraphicResourceManager.Current["demand"];
         }
 
         /// <summary>
@@ -352,7 +352,7 @@ namespace Syrofen.Water.Forms.Forms.Domain
                             break;
                         case DomainElementType.PumpElementManager:
                             break;
-                        case DomainElementType.CvPipe:
+                        case DomainElementType.CheckValvePipe:
                             break;
                         case DomainElementType.IdahoJunctionElementManager:
                         // Taps share the junction model and grid.
@@ -364,11 +364,11 @@ namespace Syrofen.Water.Forms.Forms.Domain
                             break;
                         case DomainElementType.CustomerNodeElementManager:
                             break;
-                        case DomainElementType.FireHydrant:
+                        case DomainElementType.IdahoHydrantElementManager:
                             IdahoDemandNodeEditorFormModel.HydrantEditorModel.SetPosition(elementId);
                             CurrentCollectionControl = collectionFieldDefinitionControlHydrants;
                             break;
-                        case DomainElementType.Resevoir:
+                        case DomainElementType.IdahoReservoirElementManager:
                             break;
                         case DomainElementType.SurgeTank:
                             IdahoDemandNodeEditorFormModel.SurgeTankEditorModel.SetPosition(elementId);
@@ -936,7 +936,7 @@ namespace Syrofen.Water.Forms.Forms.Domain
                         CurrentCollectionControl = collectionFieldDefinitionControlJunctions;
                         IdahoDemandNodeEditorFormModel.CustomerEditorModel.UpdateElementID(elementId);
                         break;
-                    case DomainElementType.FireHydrant:
+                    case DomainElementType.IdahoHydrantElementManager:
                         IdahoDemandNodeEditorFormModel.HydrantEditorModel.SetPosition(selection.Ids[0]);
                         CurrentCollectionControl = collectionFieldDefinitionControlHydrants;
                         IdahoDemandNodeEditorFormModel.CustomerEditorModel.UpdateElementID(elementId);
@@ -992,7 +992,7 @@ namespace Syrofen.Water.Forms.Forms.Domain
                 return;
             }
 
-            if (e.ElementTypeID != (int)DomainElementType.UnitDemand)
+            if (e.ElementTypeID != (int)SupportElementType.UnitDemandLoadElementManager)
             {
                 return;
             }
@@ -1324,7 +1324,7 @@ namespace Syrofen.Water.Forms.Forms.Domain
         /// </summary>
         private void ScenarioEventChannel_ScenarioChanged(object sender, ScenarioChangedEventArgs e)
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Information, "ChangeType:  " + e.ScenarioChangeType.ToString());
+            TraceLibrary.WriteLine(HmTraceLevel.Informational, "ChangeType:  " + e.ScenarioChangeType.ToString());
             switch (e.ScenarioChangeType)
             {
                 case ScenarioChangeType.SetCurrent:

@@ -56,7 +56,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).PickOnly = true;
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = GetPatterns;
             // Opens the application's pattern editor from the pattern field.
-            FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem("EditPatterns", new SimpleCommand(EditPatterns)));
+            ((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem("EditPatterns", new SimpleCommand(EditPatterns)));
             ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
 
             //// Base

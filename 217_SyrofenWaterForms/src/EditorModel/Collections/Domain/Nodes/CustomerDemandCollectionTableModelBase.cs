@@ -70,7 +70,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes
         /// </summary>
         private string GetLabel(int id)
         {
-            IField field = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.HydraulicNode, 51);
+            IField field = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 51);
             return (string)field.GetValue(id);
         }
 
@@ -210,7 +210,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes
         protected void EditPatterns()
         {
             GraphicalApplicationModel applicationModel = CollectionArguments.ApplicationModel as GraphicalApplicationModel;
-            ((WaterEditorFormModelFactory)applicationModel.EditorFormModelFactory).GraphicalParentFormModel.ParentFormUIModel.ExecuteCommand(Syrofen.Framework.Application.CommandType.EditPatterns);
+            ((WaterEditorFormModelFactory)applicationModel.EditorFormModelFactory).GraphicalParentFormModel.ParentFormUIModel.ExecuteCommand(Syrofen.Framework.Application.CommandType.EditPattern);
         }
         #endregion
 
@@ -236,15 +236,15 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes
         /// </summary>
         protected IList GetPatterns(IFieldDefinition fd, int id)
         {
-            IField patternCategoryField = DomainDataSet.SupportElementManager((int)DomainElementType.Pattern).SupportElementField("PatternCategory");
+            IField patternCategoryField = DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager).SupportElementField("PatternCategory");
             IFilterContext fc = new FilterContext(patternCategoryField, ComparisonOperator.EqualTo, 0);
             FilterContextCollection fcc = new FilterContextCollection(new IFilterContext[] { fc });
-            HmIDCollection patternIds = (HmIDCollection)DomainDataSet.SupportElementManager((int)DomainElementType.Pattern).SelectElementIDs(new SortContextCollection(), fcc);
+            HmIDCollection patternIds = (HmIDCollection)DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager).SelectElementIDs(new SortContextCollection(), fcc);
 
 
 
             ModelingElementManagerWrapper wrapper = new ModelingElementManagerWrapper(patternIds,
-                             DomainDataSet.SupportElementManager((int)DomainElementType.Pattern), true,
+                             DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager), true,
                                                        new DictionaryEntryEx(TextManager.Current["FixedPattern"], 0), CurrentProject.Options.ElementIdentifierFormat);
 
             return wrapper.AvailableChoices(fd, id);

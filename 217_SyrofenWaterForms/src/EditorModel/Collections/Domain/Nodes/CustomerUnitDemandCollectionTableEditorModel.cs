@@ -120,7 +120,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes
 
         private IList GetUnitDemands(IFieldDefinition fd, int id)
         {
-            ISupportElementManager sem = DomainDataSet.SupportElementManager((int)SupportElementManagerTypes.UnitDemandLoad);
+            ISupportElementManager sem = DomainDataSet.SupportElementManager((int)SupportElementType.UnitDemandLoadElementManager);
             // The leading entry with value 0 lets the user pick no unit demand type.
             ModelingElementManagerWrapper choices = new ModelingElementManagerWrapper(sem, true, new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0), CurrentProject.Options.ElementIdentifierFormat);
             return choices.AvailableChoices(fd, id);

@@ -148,7 +148,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SupportsNoPositionChoicesDelegate = true;
 
             // The edit command opens the pattern manager on the pattern currently chosen.
-            FieldDefinitions[FieldDefinitions.Count-1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditPattern"], new SimpleCommand(this.EditDemandPattern)));     
+            ((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count-1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditPattern"], new SimpleCommand(this.EditDemandPattern)));     
 
 
         }
@@ -193,21 +193,21 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes
             {
 
                 IDomainDataSet dds = ((Framework.Application.IDomainProject)ParentFormUIModel.ApplicationModel.ProjectManager.CurrentProject).DomainDataSet;
-                IField fieldCategory = dds.SupportElementManager((int)SupportElementManagerTypes.DemandPattern)
+                IField fieldCategory = dds.SupportElementManager((int)SupportElementType.IdahoPatternElementManager)
                                                                                                  .SupportElementField("PatternCategory");
                 IFilterContext filter = new FilterContext(fieldCategory,
                                                             ComparisonOperator.NotEqualTo,
-                                                            (int)SelectableDemandPatternCategories.DemandProportion);
+                                                            (int)Syrofen.Domain.LibraryObjects.PatternCategoryEnum.DemandProportion);
 
-                FilterContextCollection fcc = new FilterContextCollection(filter);
+                FilterContextCollection fcc = new FilterContextCollection(new IFilterContext[] { filter });
                 
-                HmIDCollection idPatterns = ((ISelectableManager)dds.SupportElementManager((int)SupportElementManagerTypes.DemandPattern)).SelectElementIDs(new SortContextCollection(),fcc);
+                HmIDCollection idPatterns = (HmIDCollection)((ISelectableManager)dds.SupportElementManager((int)SupportElementType.IdahoPatternElementManager)).SelectElementIDs(new SortContextCollection(),fcc);
 
-                IField labelField = dds.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, (int)SupportElementManagerTypes.DemandPattern);
+                IField labelField = dds.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, (int)SupportElementType.IdahoPatternElementManager);
 
                 ModelingElementManagerWrapper choices = new ModelingElementManagerWrapper(
                     idPatterns,
-                    dds.SupportElementManager((int)SupportElementManagerTypes.DemandPattern),
+                    dds.SupportElementManager((int)SupportElementType.IdahoPatternElementManager),
                     true,
                     new DictionaryEntryEx(TextManager.Current["FixedPattern"], 0),
                     ParentFormUIModel.ApplicationModel.ProjectManager.CurrentProject.Options.ElementIdentifierFormat);

@@ -256,16 +256,16 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes
 				UnitDemandLoadTypeEnum udlTypeEnum = (UnitDemandLoadTypeEnum)ifieldUnitDemandLoadType.GetValue((int)oidUnitDemandLoadID);
 				switch (udlTypeEnum)
 				{
-					case UnitDemandLoadTypeEnum.Area:
+					case UnitDemandLoadTypeEnum.AreaBasedType:
                         return Syrofen.Water.Forms.Library.UtilityLibrary.DimensionListToDictionary(Syrofen.Support.Units.Dimension.Area.AvailableUnitsSorted);
 					// A count-based load has a single fixed unit, which is used as both the
 					// display text and the value.
-					case UnitDemandLoadTypeEnum.Count:
+					case UnitDemandLoadTypeEnum.CountUnitType:
 						IField ifieldCountLoadUnitType = idsem.SupportElementField("CountUnitType_CountLoadUnit");
 						IList alTemp = new ArrayList(1);
 						alTemp.Add(new DictionaryEntryEx(ifieldCountLoadUnitType.GetValue((int)oidUnitDemandLoadID), ifieldCountLoadUnitType.GetValue((int)oidUnitDemandLoadID)));
 						return alTemp;
-					case UnitDemandLoadTypeEnum.Population:
+					case UnitDemandLoadTypeEnum.PopulationBasedType:
                         return Syrofen.Water.Forms.Library.UtilityLibrary.DimensionListToDictionary(Syrofen.Support.Units.Dimension.Population.AvailableUnitsSorted);
 				}
 			}
@@ -312,7 +312,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes
 
 					HmIDCollection idCurrentIndexPatterns = (HmIDCollection)sem.SelectElementIDs(new SortContextCollection(), fcc);
 
-                    IField fieldLabel = dds.FieldManager.ModelingElementField("Label", Syrofen.Domain.ModelingElementType.SupportElementCollection, 50);
+                    IField fieldLabel = dds.FieldManager.ModelingElementField("Label", Syrofen.Domain.ModelingElementType.SupportElement, 50);
 
 					Syrofen.Framework.Adapting.ModelingElementManagerWrapper mfmWrapper = new Syrofen.Framework.Adapting.ModelingElementManagerWrapper(idCurrentIndexPatterns, sem, true,
 						new DictionaryEntryEx(TextManager.Current["FixedPattern"], 0),
