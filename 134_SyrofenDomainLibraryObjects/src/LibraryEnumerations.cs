@@ -336,7 +336,9 @@ namespace Syrofen.Domain.LibraryObjects
         PatternConversion = 21713,
         WaterDemandVariationPattern = 21714,
         // The demand proportion patterns, which the water demand collection (217) leaves out of its pattern choices.
-        DemandProportion = 21715
+        DemandProportion = 21715,
+        // The code's own default pattern, which the demand control center (217) leaves out of its pattern choices.
+        CodeDefault = 21716
     }
 
     public enum PatternFormatEnum

@@ -58,7 +58,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 			IField field = null;
 
 			this.FieldDefinitions.Add(new DemandControlCenterIDFieldDefinition(this, this.IdField, this.IdField.Name, 0));
-			this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+			((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 
 			// The label column is built from the ID field and the demand node label field, with an
 			// empty string as its default.

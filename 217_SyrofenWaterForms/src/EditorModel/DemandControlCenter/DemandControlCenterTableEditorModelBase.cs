@@ -661,7 +661,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 		/// </summary>
 		protected IList GetZoneList(IFieldDefinition fd, int id)
 		{
-			IModelingElementManager pressureZoneManager =  (IModelingElementManager)DemandNodeManager.DomainDataSet.SupportElementManager(ElementType.PressureZone);
+			IModelingElementManager pressureZoneManager =  (IModelingElementManager)DemandNodeManager.DomainDataSet.SupportElementManager((int)SupportElementType.ZoneElementManager);
 			ModelingElementManagerWrapper wrapper = new ModelingElementManagerWrapper(pressureZoneManager, true, new DictionaryEntryEx( TextManager.Current[ "noneWithBrackets" ], -1 ), ((IProjectApplicationModel)(IDomainApplicationModel)ApplicationModel).ProjectManager.CurrentProject.Options.ElementIdentifierFormat );
 			return wrapper.AvailableChoices(fd,id);
 		}
@@ -676,7 +676,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 
 				if (key is int && (int)key>0)
 				{
-					IModelingElementManager pressureZoneManager =  (IModelingElementManager)DemandNodeManager.DomainDataSet.SupportElementManager(ElementType.PressureZone);
+					IModelingElementManager pressureZoneManager =  (IModelingElementManager)DemandNodeManager.DomainDataSet.SupportElementManager((int)SupportElementType.ZoneElementManager);
 					if (pressureZoneManager.Exists((int)key))
 						return (int)key;
 				}
@@ -688,10 +688,10 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 		{
 			get {
 				return
-					new FieldCollection(
+					new FieldCollection(new IField[] {
 						IdField,
 						DemandNodeLabelField,
-						ZoneField);
+						ZoneField});
 			}
 		}
 
@@ -812,7 +812,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 				}
 				else
 				{
-					SetElementIndices(SortAndFilterElementIndicesImpl(NewSortContextCollection(), NewFilterContextCollection()));
+					SetElementIndices((HmIDCollection)SortAndFilterElementIndicesImpl(NewSortContextCollection(), NewFilterContextCollection()));
 				}
 
 			}
@@ -826,7 +826,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 				SelectionIds= null;
 				FilteredOnSelection = false;
 				FilteredOnQuery = false;
-				SetElementIndices(SortAndFilterElementIndicesImpl( NewSortContextCollection(), NewFilterContextCollection()));
+				SetElementIndices((HmIDCollection)SortAndFilterElementIndicesImpl( NewSortContextCollection(), NewFilterContextCollection()));
 			}
 
 			// An empty Removed event makes bound views refresh after the rows are replaced.
@@ -850,15 +850,15 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 			{
 				IDomainDataSet dataSet = (((IProjectApplicationModel)(ApplicationModel as IDomainApplicationModel)).ProjectManager.CurrentProject as IDomainProject).DomainDataSet;
 
-				IField patternCategoryField = dataSet.SupportElementManager(ElementType.Pattern).SupportElementField("PatternCategory");
+				IField patternCategoryField = dataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager).SupportElementField("PatternCategory");
 				IFilterContext patternFilterContext = new FilterContext(patternCategoryField,
-					ComparisonOperator.NotEqualTo, (int)PatternCategoryType.CodeDefault);
+					ComparisonOperator.NotEqualTo, (int)Syrofen.Domain.LibraryObjects.PatternCategoryEnum.CodeDefault);
 				FilterContextCollection filterContextCollection = new FilterContextCollection(new IFilterContext[] {patternFilterContext});
-				HmIDCollection patternIds = (HmIDCollection)dataSet.SupportElementManager(ElementType.Pattern).SelectElementIDs(new SortContextCollection(), filterContextCollection);
+				HmIDCollection patternIds = (HmIDCollection)dataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager).SelectElementIDs(new SortContextCollection(), filterContextCollection);
 
-				IField labelField = dataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.SupportElement, (int)ElementType.Pattern );
-				m_patterns = new ModelingElementManagerWrapper(patternIds, (IModelingElementManager)dataSet.SupportElementManager(ElementType.Pattern),
-					true, new DictionaryEntryEx( TextManager.Current[ "FixedPattern" ], 0 ,DictionaryEntryExStringType.TextManager), ((IProjectApplicationModel)(ApplicationModel as IDomainApplicationModel)).ProjectManager.CurrentProject.Options.ElementIdentifierFormat ).AvailableChoices(afd, aintId);
+				IField labelField = dataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.SupportElement, (int)SupportElementType.IdahoPatternElementManager );
+				m_patterns = new ModelingElementManagerWrapper(patternIds, (IModelingElementManager)dataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager),
+					true, new DictionaryEntryEx( TextManager.Current[ "FixedPattern" ], 0 ,DictionaryEntryExStringType.Key), ((IProjectApplicationModel)(ApplicationModel as IDomainApplicationModel)).ProjectManager.CurrentProject.Options.ElementIdentifierFormat ).AvailableChoices(afd, aintId);
 			}
 
 			return m_patterns;
@@ -869,7 +869,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 		{
 			if (ParentFormUIModel!=null)
 			{
-				ParentFormUIModel.ExecuteCommand( (int)CommandType.EditPattern );
+				ParentFormUIModel.ExecuteCommand( CommandType.EditPattern );
 			}
 			else
 			{

@@ -80,14 +80,14 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 		{
 			if (m_patterns == null) 
 			{
-				IField patternCategoryField = DomainDataSet.SupportElementManager(ElementType.Pattern).SupportElementField("PatternCategory");
+				IField patternCategoryField = DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager).SupportElementField("PatternCategory");
 				IFilterContext patternFilterContext = new FilterContext(patternCategoryField,
-					ComparisonOperator.NotEqualTo, (int)PatternCategoryType.CodeDefault);
+					ComparisonOperator.NotEqualTo, (int)Syrofen.Domain.LibraryObjects.PatternCategoryEnum.CodeDefault);
 				FilterContextCollection filterContextCollection = new FilterContextCollection(new IFilterContext[] {patternFilterContext});
-				HmIDCollection patternIds = (HmIDCollection)DomainDataSet.SupportElementManager(ElementType.Pattern).SelectElementIDs(new SortContextCollection(), filterContextCollection);
-				IField labelField = DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.SupportElement, (int)ElementType.Pattern );
-				m_patterns = new ModelingElementManagerWrapper(patternIds, (IModelingElementManager)DomainDataSet.SupportElementManager(ElementType.Pattern),
-					true, new DictionaryEntryEx( TextManager.Current[ "FixedPattern" ], 0 ,DictionaryEntryExStringType.TextManager), IdentifierFormat ).AvailableChoices(afd, aintId);
+				HmIDCollection patternIds = (HmIDCollection)DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager).SelectElementIDs(new SortContextCollection(), filterContextCollection);
+				IField labelField = DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.SupportElement, (int)SupportElementType.IdahoPatternElementManager );
+				m_patterns = new ModelingElementManagerWrapper(patternIds, (IModelingElementManager)DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager),
+					true, new DictionaryEntryEx( TextManager.Current[ "FixedPattern" ], 0 ,DictionaryEntryExStringType.Key), IdentifierFormat ).AvailableChoices(afd, aintId);
 			}
 
 			return m_patterns;
@@ -100,7 +100,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 		/// </summary>
 		protected void EditPatterns()
 		{
-			ParentFormUIModel.ExecuteCommand( ( int ) CommandType.EditPattern );
+			ParentFormUIModel.ExecuteCommand( CommandType.EditPattern );
 			m_patterns = null;
 		}
 

@@ -81,7 +81,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 			for (int i = 0; i < Count; i++)
 				il.Add(i);
 
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.AttributesChanged, il));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, il));
 		}
 
         public override string Label
@@ -104,7 +104,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 			// ID
             FieldDefinitions.Add(new DemandControlCenterIDFieldDefinition(this, IdField, IdField.Name, 0));
 			// The ID column is for display only.
-			FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
 			// The Label
             f = new Syrofen.Water.Forms.Support.DemandControlCenter.DemandControlCenterLabelField(IdField, DemandNodeLabelField);
@@ -116,7 +116,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, ((IEditField)f).DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Demand)]));
 			// Changing the count commits right away, so the read-only unit flow column shows the
 			// updated value.
-			FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(UnitDemandControlCenterTableEditorModel_ValueSet);
+			((IBindingFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(UnitDemandControlCenterTableEditorModel_ValueSet);
 
 			IEditField unitLoadField = (IEditField)(CollectionFieldListManager.Field("UnitDemandLoadCollection_UnitDemandLoadID"));
 			f = new Syrofen.Domain.ModelingObjects.ReferenceField(unitLoadField);
@@ -128,16 +128,16 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 			((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SupportsNoPositionChoicesDelegate = true;
 			// Lets the user open the unit load editor straight from the cell; the cached choices
 			// are reset once it closes.
-			FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditDemandLoads"], new SimpleCommand(new CommandDelegate(EditDemandLoads))));
+			((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditDemandLoads"], new SimpleCommand(new CommandDelegate(EditDemandLoads))));
 			// Changing the load type also commits at once, for the same reason as the count.
-			FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(UnitDemandControlCenterTableEditorModel_ValueSet);
+			((IBindingFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(UnitDemandControlCenterTableEditorModel_ValueSet);
 
 			// Demand Load - unit demand (read only)
 			f = ((ICollectionFieldListManager)CrossElementFieldListManager).Field("UnitDemandLoadCollection_UnitDemandBaseFlow");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, ((IEditField)f).DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.UnitDemand)]));
 			// The unit flow comes from the chosen load type, so it can be neither edited nor
 			// batch-set.
-			FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 			((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
 
 			// Demand Load - Pattern
@@ -151,7 +151,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 			((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SupportsNoPositionChoicesDelegate = true;
 			// The pattern field has no ValueSet handler, so a pattern change is not committed
 			// immediately here.
-			FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditPatterns"], new SimpleCommand(new CommandDelegate(EditPatterns))));
+			((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditPatterns"], new SimpleCommand(new CommandDelegate(EditPatterns))));
 
 			// Demand Zone
 			FieldDefinitions.Add(new ChoiceDomainFieldDefinition(this, ZoneField, ZoneField.Name, 0));
@@ -176,7 +176,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 				// Command fields are left out, so the column order follows the field order with
 				// every column 20 wide.
 				if (!(FieldDefinitions[i] is CommandFieldDefinition))
-					ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitions[i], 20));
+					ColumnDefinitions.Add(new ColumnDefinition((IFieldDefinition)FieldDefinitions[i], 20));
 			}
 		}
 
@@ -220,7 +220,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 				IList il = new ArrayList();
 				// Only the current row is refreshed, since a single value changed.
 				il.Add(Position);
-				OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.AttributesChanged, il));
+				OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, il));
 
 				// Not reset in a finally block, so an exception from Commit leaves Committing true
 				// and later edits skip the commit.

@@ -154,18 +154,18 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
                 // Let's only pattern (abandon non-time) - UNLESS the
                 // pattern is already fixed!  That is an
                 // exception that is valid.
-                IField t = DomainDataSet.SupportElementManager(SupportElementTypes.Pattern).SupportElementField("PatternCategory");
+                IField t = DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager).SupportElementField("PatternCategory");
                 // Only patterns whose PatternCategory is not 0 are listed.
                 IFilterContext fc1 = new FilterContext(t, ComparisonOperator.NotEqualTo, 0);
                 FilterContextCollection fcc = new FilterContextCollection(new IFilterContext[] { fc1 });
 
-                HmIDCollection c = (HmIDCollection)DomainDataSet.SupportElementManager(SupportElementTypes.Pattern).SelectElementIDs(new SortContextCollection(), fcc);
+                HmIDCollection c = (HmIDCollection)DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager).SelectElementIDs(new SortContextCollection(), fcc);
 
-                IField idField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, SupportElementTypes.Pattern);
+                IField idField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, (int)SupportElementType.IdahoPatternElementManager);
                 
                 // A "FixedPattern" entry with value 0 is added to the choices, so picking it
                 // stores PatternID 0.
-                ModelingElementManagerWrapper memw = new ModelingElementManagerWrapper(c, DomainDataSet.SupportElementManager(SupportElementTypes.Pattern), true, new DictionaryEntryEx(TextManager.Current["FixedPattern"], 0, DictionaryEntryExStringType.NotTranslated), IdentifierFormat);
+                ModelingElementManagerWrapper memw = new ModelingElementManagerWrapper(c, DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager), true, new DictionaryEntryEx(TextManager.Current["FixedPattern"], 0, DictionaryEntryExStringType.Key), IdentifierFormat);
 
                 // The list is built with the ID of the first request and reused for every later
                 // request.
@@ -180,7 +180,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
             if (UnitDemandWrapper == null)
             {
                 // Lazily built and then cached; it is reset after the unit load editor closes.
-                UnitDemandWrapper = new ModelingElementManagerWrapper(DomainDataSet.SupportElementManager(SupportElementTypes.UnitDemandLoad), true, IdentifierFormat);
+                UnitDemandWrapper = new ModelingElementManagerWrapper(DomainDataSet.SupportElementManager((int)SupportElementType.UnitDemandLoadElementManager), true, IdentifierFormat);
                 UnitDemandWrapper.CacheList = true;
             }
 
