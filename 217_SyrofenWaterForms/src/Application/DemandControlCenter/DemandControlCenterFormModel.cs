@@ -56,7 +56,7 @@ namespace Syrofen.Water.Forms.Application.DemandControlCenter
             if (domainElementTypeId > 0)
             {
                 IDomainProject project = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject;
-                return new DemandControlCenterTableEditorModel(NewCrossElementDemandsManager(domainElementTypeId), "demandControlCenter", project.NumericPresentationManager, project.DomainDataSet.SupportElementManager((int)DomainElementType.PatternDemandProfileCollection), project.DomainDataSet.DomainElementManager(domainElementTypeId), DomainApplicationModel, domainElementTypeId, ParentFormUIModel);
+                return new DemandControlCenterTableEditorModel(NewCrossElementDemandsManager(domainElementTypeId), "demandControlCenter", project.NumericPresentationManager, project.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager), project.DomainDataSet.DomainElementManager(domainElementTypeId), DomainApplicationModel, domainElementTypeId, ParentFormUIModel);
             }
             return new DemandControlCenterTableEditorModel(new NullCrossElementFieldListManager(), "demandControlCenter", ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager, null, null, DomainApplicationModel, 0, ParentFormUIModel);
         }

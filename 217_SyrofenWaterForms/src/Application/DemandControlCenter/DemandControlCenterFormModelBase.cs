@@ -236,7 +236,7 @@ namespace Syrofen.Water.Forms.Application.DemandControlCenter
 			// the only ones the scenario summary keeps.
 			for (int i = generator.ScenarioSummarySection.FieldDefinitions.Count - 1; i > -1; i--)
 			{
-				string value = generator.ScenarioSummarySection.FieldDefinitions[i].Name;
+				string value = ((IFieldDefinition)generator.ScenarioSummarySection.FieldDefinitions[i]).Name;
 				if (!value.Equals("ElementID") &&
 					!value.Equals("Label") &&
 					!value.Equals("Notes") &&
@@ -439,14 +439,14 @@ namespace Syrofen.Water.Forms.Application.DemandControlCenter
 		public void BeginSelection()
 		{
 			this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this,
-				ApplicationChangeType.RequestMultipleSelectMapBegin);
+				ApplicationChangeType.SelectingMultipleElementsBegan);
 			this.FeatureManager.DoMultipleSelect(MultipleSelect, false, string.Empty);
 		}
 
 		public HmIDCollection EndSelection(MultiSelectExSelectionEndedEventArgs e)
 		{
 			this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this,
-				ApplicationChangeType.RequestMultipleSelectMapEnd);
+				ApplicationChangeType.SelectingMultipleElementsEnded);
 			HmIDCollection ids = new HmIDCollection();
 			// A cancelled map selection returns an empty collection. Passed to a table's
 			// FilterOnSelection, that clears the filter rather than showing no rows.

@@ -51,7 +51,7 @@ namespace Syrofen.Water.Forms.Application.DemandControlCenter
                         HydrantsDemandControlCenterTableEditorModel.BatchAddNew(id);
                         break;
                     }
-                case DomainElementType.TankBasic:
+                case DomainElementType.IdahoTankElementManager:
                     {
                         TankDrmandControlCenterTableEditorModel.BatchAddNew(id);
                         break;
@@ -73,11 +73,11 @@ namespace Syrofen.Water.Forms.Application.DemandControlCenter
                 return new UnitDemandControlCenterTableEditorModel(NewCrossElementDemandsManager(domainElementTypeId),
                     "unitDemandControlCenter",
                     project.NumericPresentationManager,
-                    project.DomainDataSet.SupportElementManager((int)SupportElementType.DemandPattern),
+                    project.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager),
                     project.DomainDataSet.DomainElementManager(domainElementTypeId),
                     this.DomainApplicationModel,
                     domainElementTypeId,
-                    project.DomainDataSet.SupportElementManager((int)SupportElementType.DemandCategory),
+                    project.DomainDataSet.SupportElementManager((int)SupportElementType.UnitDemandLoadElementManager),
                     this.ParentFormUIModel);
             }
             else
