@@ -25,6 +25,8 @@ namespace Syrofen.Domain
 
         // Other names the mapping part (173) uses.
         Nodal = (int)DomainElementType.BaseNodeElementManager, Tank = (int)DomainElementType.IdahoTankElementManager, Pathway = (int)DomainElementType.ThrustBlock, PumpStation = (int)DomainElementType.PumpStationElementManager, ControlValve = (int)DomainElementType.BaseValveElementManager, BackflowPreventer = (int)DomainElementType.BackflowPreventer, FlowControlValve = (int)DomainElementType.FCVElementManager, GeneralPurposeValve = (int)DomainElementType.GPVElementManager, PressureBreakerValve = (int)DomainElementType.PBVElementManager, PressureReducingValve = (int)DomainElementType.PRVElementManager, PressureSustainingValve = (int)DomainElementType.PSVElementManager, PumpControlValve = (int)DomainElementType.PCV, ThrottleControlValve = (int)DomainElementType.TCVElementManager, PowerGeneratingPump = (int)DomainElementType.TurbineElementManager, CheckValve = (int)DomainElementType.CheckValve, DiaphragmValve = (int)DomainElementType.DiaphragmValve, VariableSpeedPump = (int)DomainElementType.VariableSpeedPumpBatteryElementManager,
+        // The junctions, as the demand control center's junction grid (217) names their kind for its queries.
+        Junction = (int)DomainElementType.IdahoJunctionElementManager,
         // Kinds of the H&H report filters and their sections, and of flex units (086), which no data set here holds.
         ReportFilter = 14, ReportFilterSection = 15, FlexUnit = 16,
         // The design standard definitions (119), a kind of their own that no data set holds.

@@ -14,6 +14,8 @@ namespace Syrofen.Framework.Manager
         PreDefined = 4,
         File = 5,
         Name = 6,
+        // A query that asks for its parameters when run (217's demand control center lists them in its query menu); numbered away from the end.
+        ParameterizedQuery = 21701,
     };
 
 }

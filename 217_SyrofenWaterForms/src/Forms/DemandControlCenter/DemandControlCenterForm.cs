@@ -882,19 +882,19 @@ namespace Syrofen.Water.Forms.Forms.DemandControlCenter
             this.toolBarButtonQuery.DropDownMenu = GetAvailableQueriesContextMenu();
 
             // Remove the tank tab for elements that don't support it.
-            if (!DemandControlCenterFormModel.SupportsElementType(StandardDomainElementTypes.Tank))
+            if (!DemandControlCenterFormModel.SupportsElementType(DomainElementType.IdahoTankElementManager))
             {
                 tabControlDCC.TabPages.Remove(tabPageTanks);
             }
 
             // Remove hydrants tab if needed.
-            if (!DemandControlCenterFormModel.SupportsElementType(StandardDomainElementTypes.Hydrant))
+            if (!DemandControlCenterFormModel.SupportsElementType(DomainElementType.IdahoHydrantElementManager))
             {
                 tabControlDCC.TabPages.Remove(tabPageHydrants);
             }
 
             // Remove surge tanks tab if needed.
-            if (!DemandControlCenterFormModel.SupportsElementType(StandardDomainElementTypes.SurgeTank))
+            if (!DemandControlCenterFormModel.SupportsElementType(DomainElementType.SurgeTank))
             {
                 tabControlDCC.TabPages.Remove(tabPageSurgeTanks);
             }
@@ -1571,7 +1571,7 @@ namespace Syrofen.Water.Forms.Forms.DemandControlCenter
             switch (e.ItemChangeType)
             {
                 case Syrofen.Framework.Adapting.ItemChangeType.ItemsRemoved:
-                case Syrofen.Framework.Adapting.ItemChangeType.Inserted:
+                case Syrofen.Framework.Adapting.ItemChangeType.ItemsAdded:
                 case Syrofen.Framework.Adapting.ItemChangeType.ItemsReset:
                     UpdateStatusBar();
                     break;
@@ -1859,7 +1859,7 @@ namespace Syrofen.Water.Forms.Forms.DemandControlCenter
                     }
                                         
                     // Set up progress.
-                    Support.User.IProgressIndicator progressIndicator = new Syrofen.Framework.Windows.Forms.Forms.ProgressIndicatorForm(true, this);
+                    Syrofen.Support.User.IProgressIndicator progressIndicator = new Syrofen.Framework.Windows.Forms.Forms.ProgressIndicatorForm(true, this);
                     Syrofen.Framework.Windows.Forms.Library.FormLibrary.Show((Form)progressIndicator, this);
                     ((Form)progressIndicator).Refresh();
                     TableModel.Commit();
@@ -1927,7 +1927,7 @@ namespace Syrofen.Water.Forms.Forms.DemandControlCenter
         private void menuItemAddAllDemandNodes_Click(object sender, EventArgs e)
         {
             // Set up progress.
-            Support.User.IProgressIndicator progressIndicator = new Syrofen.Framework.Windows.Forms.Forms.ProgressIndicatorForm(true, this);
+            Syrofen.Support.User.IProgressIndicator progressIndicator = new Syrofen.Framework.Windows.Forms.Forms.ProgressIndicatorForm(true, this);
             Syrofen.Framework.Windows.Forms.Library.FormLibrary.Show((Form)progressIndicator, this);
             ((Form)progressIndicator).Refresh();
 
@@ -2247,11 +2247,11 @@ namespace Syrofen.Water.Forms.Forms.DemandControlCenter
             // indexing into statListRaw depends on it.
             Syrofen.Domain.StatisticType[] statTypeFilter =
                     {
-                        Syrofen.Domain.StatisticType.Avg,
+                        Syrofen.Domain.StatisticType.Mean,
                         Syrofen.Domain.StatisticType.Count,
-                        Syrofen.Domain.StatisticType.Max,
-                        Syrofen.Domain.StatisticType.Min,
-                        Syrofen.Domain.StatisticType.Stdev,
+                        Syrofen.Domain.StatisticType.Maximum,
+                        Syrofen.Domain.StatisticType.Minimum,
+                        Syrofen.Domain.StatisticType.StandardDeviation,
                         Syrofen.Domain.StatisticType.Sum
                     };
 
