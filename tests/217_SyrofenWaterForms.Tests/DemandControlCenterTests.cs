@@ -1,0 +1,85 @@
+using System;
+using System.IO;
+using Moq;
+using Moq.Protected;
+using Syrofen.Domain;
+using Syrofen.Drawing.Domain;
+using Syrofen.Framework.Application;
+using Syrofen.Framework.Manager;
+using Syrofen.Framework.Windows.Forms.Forms;
+using Syrofen.ProjectWiseFacade;
+using Syrofen.SCADA.Domain.Application.Tests;
+using Syrofen.SCADA.Forms.Tests;
+using Syrofen.Support.Support;
+using Syrofen.Support.User;
+using Syrofen.Water.Forms.Application.DemandControlCenter;
+using Xunit;
+
+namespace Syrofen.Water.Forms.Tests
+{
+    /// <summary>
+    /// The demand control center's bulk assignment, as its form runs it: the junctions are picked
+    /// (the pick assistant is made for their type), then a demand with a pattern is given to the
+    /// picked junction and lands in its demand collection of the active demand alternative. Runs on
+    /// the water model and application of DemandNodeEditorTests.
+    /// </summary>
+    public class DemandControlCenterTests : IDisposable
+    {
+        private readonly string m_directory = Path.Combine(Path.GetTempPath(), "217-dcc-" + Guid.NewGuid().ToString("N"));
+        private readonly SyrofenForm m_window = new SyrofenForm { Text = "Water" };
+        private readonly ScadaWaterModel m_water;
+        private readonly int m_junction;
+        private readonly DemandWaterApplicationModel m_model;
+        private readonly int m_pattern;
+
+        public DemandControlCenterTests()
+        {
+            TestUnitPermission.Assert();
+            Directory.CreateDirectory(m_directory);
+            DomainApplicationModel.SetDataSourceConnectionType(ConnectionType.Sqlite);
+            m_water = new ScadaWaterModel();
+            m_junction = m_water.DataSet.IdahoJunctionElementManager.Add();
+            ((IEditLabeled)m_water.DataSet.IdahoJunctionElementManager.Element(m_junction)).Label = "J-1";
+            string modelFile = (string)m_water.Source.GetConnectionProperty(ConnectionProperty.FileName);
+            m_water.Source.Close();
+            File.Copy(modelFile, Path.Combine(m_directory, WaterDatabaseFile.PrototypeName));
+            m_model = new DemandWaterApplicationModel(m_directory, m_window);
+            m_model.ProjectManager.CreateProject(Path.Combine(m_directory, "Control center network.wtg"));
+            ISupportElementManager patterns = DataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager);
+            m_pattern = patterns.Add();
+        }
+
+        public void Dispose()
+        {
+            ((ProjectManagerBase)m_model.ProjectManager).HandleApplicationStopped(ProjectProperties.Default);
+            m_window.Close();
+            m_water.Dispose();
+            Directory.Delete(m_directory, true);
+            TestUnitPermission.RevertAssert();
+        }
+
+        private IDomainDataSet DataSet
+        {
+            get { return ((IDomainProject)m_model.ProjectManager.CurrentProject).DomainDataSet; }
+        }
+
+        [Fact]
+        public void ADemandGivenToAPickedJunctionLandsInItsDemandCollection()
+        {
+            // The drawing's layout controller, which the control center asks for its feature manager.
+            Mock<LayoutControllerBase> layout = new Mock<LayoutControllerBase>(m_model, DemandWaterApplicationModel.SessionParentFormUIModel);
+            layout.Protected().Setup<System.Collections.ArrayList>("NewDrawingTools").Returns(new System.Collections.ArrayList());
+            layout.Object.FeatureManager = new Mock<Syrofen.Mapping.Support.IFeatureManager> { DefaultValue = DefaultValue.Mock }.Object;
+            DemandControlCenterFormModel formModel = new DemandControlCenterFormModel(m_model, layout.Object, DemandWaterApplicationModel.SessionParentFormUIModel);
+
+            formModel.NewMultiPickAssistWithQueriesFormModel((int)DomainElementType.IdahoJunctionElementManager);
+            formModel.AddDemands(new Mock<IProgressIndicator>().Object, new HmIDCollection(new int[] { m_junction }), 0.02, m_pattern, 0, 0);
+
+            IField demands = DataSet.DomainElementManager((int)DomainElementType.IdahoJunctionElementManager).DomainElementField("DemandCollection", "Demand");
+            ICollectionFieldListManager rows = (ICollectionFieldListManager)demands.GetValue(m_junction);
+            Assert.Equal(1, rows.Count);
+            Assert.Equal(m_pattern, rows.Field("DemandCollection_DemandPattern").GetValue(0));
+            Assert.Equal(1, formModel.JunctionDemandControlCenterTableEditorModel.Count);
+        }
+    }
+}
