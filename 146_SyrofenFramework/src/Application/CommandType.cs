@@ -600,6 +600,10 @@ namespace Syrofen.Framework.Application
         FireFlowResultsTable = 21901,
         // 217's SCADA auto compute: compute the current scenario with the water distribution engine (EPANET).
         CalculationWaterDistEnginesEPANET = 21700,
+        // Part 217's demand editors: open the pattern editor, the demand pattern manager on a pattern, the unit demand load manager.
+        EditPattern = 21710,
+        DemandPatternManager = 21711,
+        UnitDemandLoadManager = 21712,
 
     };
 

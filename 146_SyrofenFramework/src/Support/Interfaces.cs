@@ -1016,6 +1016,8 @@ namespace Syrofen.Framework.Support
         // numbered well away from the end, for merges).
         CreateStaged = 21710,
         Undo = 21711,
+        // The active scenario is about to change (217's demand node editor commits its edits and keeps its rows' positions on it).
+        ActiveScenarioChanging = 45,
     }
 
     public delegate void ScenarioManagerChangeHandler(object sender, ScenarioChangedEventArgs e);
@@ -1246,6 +1248,9 @@ namespace Syrofen.Framework.Support
         SystemHeadNumericDisplayFormatter = 21721, Boolean = 21722, ScenarioPumpParameterStatusShort = 21723,
         // Formatters the totalizing flow meter editor and its details (217) name: unit labels and volumes.
         UnitLabelFormatter = 21724, VolumeFormatter12_2 = 21725, CubicFootVolumnDisplay = 21726,
+        // Formatters the water demand collections and demand control center (217) name: the number of loading units, a base flow
+        // and a unit demand; numbered away from the end.
+        Count = 21730, UnitizedDouble = 21731, UnitDemand = 21732,
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);
