@@ -106,6 +106,10 @@ namespace Syrofen.FlowMaster.Forms
             if (FlowMasterFormModel != null)
                 FlowMasterFormModel.ElementEditorModel.EventChannel.ElementsChanged
                     -= new DomainElementsChangeHandler(HandleElementsChanged);
+            // Runs as the window closes. Mono raises no MdiChildActivate when a child closes: the
+            // parent sets its commands and status bar again for the window left active (or none).
+            if (MdiParent is FlowMasterParentForm)
+                ((FlowMasterParentForm)MdiParent).MdiChildActivated();
         }
 
 		protected override void LockDownForm(bool aenabled)

@@ -94,6 +94,35 @@ namespace Syrofen.FlowMaster.Forms.Tests
             Assert.Equal("", Field<StatusBarPanel>("statusBarPanelGeneralStatus").Text);
         }
 
+        [Fact]
+        public void ClosingAWorksheetWindowByItsOwnCloseTurnsItsCommandsAndStatusOff()
+        {
+            parent.AddWorksheet(ProjectExplorerTreeNodeType.CircularWorksheet);
+            Pump();
+            Assert.True(Field<ToolStripButton>("toolStripButtonRatingTable").Enabled);
+
+            // As the window's own X does.
+            parent.MdiChildren.OfType<CircularWorksheetForm>().Single().Close();
+            Pump();
+
+            Assert.NotNull(parent.FlowMasterParentFormModel.CurrentProject);
+            Assert.False(Field<ToolStripButton>("toolStripButtonRatingTable").Enabled);
+            Assert.Equal("", Field<StatusBarPanel>("statusBarPanelGeneralStatus").Text);
+        }
+
+        [Fact]
+        public void ANewBlankWorksheetMarksTheProjectChanged()
+        {
+            parent.HandleFileNew(null, null);
+            ProjectBase project = (ProjectBase)parent.FlowMasterParentFormModel.CurrentProject;
+            project.MakeClean();
+
+            parent.AddWorksheet(ProjectExplorerTreeNodeType.RectangularWorksheet);
+            Pump();
+
+            Assert.True(project.IsDirty);
+        }
+
         /// <summary>The label edited in the explorer's tree, as F2 or Rename starts it and Enter ends it.</summary>
         [Fact]
         public void RenamingAWorksheetInTheExplorerRetitlesItsWindow()
