@@ -252,8 +252,9 @@ namespace Syrofen.FlowMaster.Adapting.ProjectExplorer
 			int id = manager.Add();
 			manager.ParentFolderIDField.SetValue(id, parent.ElementId);
 			manager.Element(id).Label = NextLabel(project);
-			// The application model marks the project changed on this (as for the other edits).
-			((DomainApplicationModel)m_projectApplicationModel).DomainElementEventChannel.NotifyElementsAdded(manager.SupportElementTypeID, new HmIDCollection(new int[] { id }), project);
+			// The application model marks the project changed on this, as for the other edits (on the
+			// support channel: the open worksheets' editor models would move to it on the domain one).
+			((DomainApplicationModel)m_projectApplicationModel).SupportElementEventChannel.NotifyElementsAdded(manager.SupportElementTypeID, new HmIDCollection(new int[] { id }), project);
 			return new ProjectExplorerTreeNodeModel((ProjectExplorerTreeNodeType)atype, id, parent);
 		}
 
