@@ -123,6 +123,35 @@ namespace Syrofen.FlowMaster.Forms.Tests
             Assert.True(project.IsDirty);
         }
 
+        /// <summary>Tools > Options, built as the menu builds it (shown modeless here): the units of
+        /// the values an open worksheet shows.</summary>
+        [Fact]
+        public void TheOptionsUnitsPageListsTheUnitsOfTheWorksheetValues()
+        {
+            parent.AddWorksheet(ProjectExplorerTreeNodeType.RectangularWorksheet);
+            Pump();
+            using (FlowMasterOptionsForm options = new FlowMasterOptionsForm(new FlowMasterOptionsFormModel(parent.FlowMasterParentFormModel.FlowMasterApplicationModel), ((int)HelpParameter.ViewingPreferences).ToString()))
+            {
+                options.Show();
+                Pump();
+
+                DataGridView grid = Descendants(options).OfType<DataGridView>().First();
+                Assert.NotEmpty(grid.Columns.Cast<DataGridViewColumn>());
+                Assert.NotEmpty(grid.Rows.Cast<DataGridViewRow>());
+                options.Close();
+            }
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
+        {
+            foreach (Control child in control.Controls)
+            {
+                yield return child;
+                foreach (Control grandChild in Descendants(child))
+                    yield return grandChild;
+            }
+        }
+
         /// <summary>The label edited in the explorer's tree, as F2 or Rename starts it and Enter ends it.</summary>
         [Fact]
         public void RenamingAWorksheetInTheExplorerRetitlesItsWindow()

@@ -25,7 +25,9 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
 				Controls.Remove(m_grid);
 				m_grid.Dispose();
 			}
-			m_grid = new FlexGridControl(amodel.FlexUnitsOptionsTableModel);
+			// Through TableModel, which lays the grid out (the model constructor only keeps it).
+			m_grid = new FlexGridControl();
+			m_grid.TableModel = amodel.FlexUnitsOptionsTableModel;
 			m_grid.Dock = DockStyle.Fill;
 			Controls.Add(m_grid);
 		}
