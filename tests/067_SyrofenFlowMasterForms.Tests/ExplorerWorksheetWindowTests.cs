@@ -123,6 +123,21 @@ namespace Syrofen.FlowMaster.Forms.Tests
             Assert.True(project.IsDirty);
         }
 
+        [Fact]
+        public void DuplicatingAWorksheetInTheExplorerMarksTheProjectChanged()
+        {
+            parent.AddWorksheet(ProjectExplorerTreeNodeType.CircularWorksheet);
+            Pump();
+            ProjectBase project = (ProjectBase)parent.FlowMasterParentFormModel.CurrentProject;
+            project.MakeClean();
+
+            Tree.SelectedNodeModel = Tree.GetChildTreeNodeModels(Tree.GetRootTreeNodeModels()[0])[0];
+            Tree.DuplicateWorksheet();
+
+            Assert.Equal(2, Tree.GetChildTreeNodeModels(Tree.GetRootTreeNodeModels()[0]).Length);
+            Assert.True(project.IsDirty);
+        }
+
         /// <summary>Tools > Options, built as the menu builds it (shown modeless here): the units of
         /// the values an open worksheet shows.</summary>
         [Fact]

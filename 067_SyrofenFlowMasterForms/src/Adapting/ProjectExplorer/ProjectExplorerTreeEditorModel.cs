@@ -67,6 +67,7 @@ namespace Syrofen.FlowMaster.Adapting.ProjectExplorer
 			WorksheetElementManager manager = ManagerOf(selected);
 			int id = manager.Copy(selected.ElementId);
 			manager.Element(id).Label = NextLabel(selected.Project);
+			((DomainApplicationModel)m_projectApplicationModel).SupportElementEventChannel.NotifyElementsAdded(manager.SupportElementTypeID, new HmIDCollection(new int[] { id }), selected.Project);
 			ProjectExplorerTreeNodeModel added = new ProjectExplorerTreeNodeModel((ProjectExplorerTreeNodeType)selected.Type, id, selected.Parent);
 			OnTreeNodeAdded(GetNodeModelPath(selected.Parent), added);
 		}
