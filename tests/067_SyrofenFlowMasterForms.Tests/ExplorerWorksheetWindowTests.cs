@@ -94,6 +94,79 @@ namespace Syrofen.FlowMaster.Forms.Tests
             Assert.Equal("", Field<StatusBarPanel>("statusBarPanelGeneralStatus").Text);
         }
 
+        [Fact]
+        public void ClosingAWorksheetWindowByItsOwnCloseTurnsItsCommandsAndStatusOff()
+        {
+            parent.AddWorksheet(ProjectExplorerTreeNodeType.CircularWorksheet);
+            Pump();
+            Assert.True(Field<ToolStripButton>("toolStripButtonRatingTable").Enabled);
+
+            // As the window's own X does.
+            parent.MdiChildren.OfType<CircularWorksheetForm>().Single().Close();
+            Pump();
+
+            Assert.NotNull(parent.FlowMasterParentFormModel.CurrentProject);
+            Assert.False(Field<ToolStripButton>("toolStripButtonRatingTable").Enabled);
+            Assert.Equal("", Field<StatusBarPanel>("statusBarPanelGeneralStatus").Text);
+        }
+
+        [Fact]
+        public void ANewBlankWorksheetMarksTheProjectChanged()
+        {
+            parent.HandleFileNew(null, null);
+            ProjectBase project = (ProjectBase)parent.FlowMasterParentFormModel.CurrentProject;
+            project.MakeClean();
+
+            parent.AddWorksheet(ProjectExplorerTreeNodeType.RectangularWorksheet);
+            Pump();
+
+            Assert.True(project.IsDirty);
+        }
+
+        [Fact]
+        public void DuplicatingAWorksheetInTheExplorerMarksTheProjectChanged()
+        {
+            parent.AddWorksheet(ProjectExplorerTreeNodeType.CircularWorksheet);
+            Pump();
+            ProjectBase project = (ProjectBase)parent.FlowMasterParentFormModel.CurrentProject;
+            project.MakeClean();
+
+            Tree.SelectedNodeModel = Tree.GetChildTreeNodeModels(Tree.GetRootTreeNodeModels()[0])[0];
+            Tree.DuplicateWorksheet();
+
+            Assert.Equal(2, Tree.GetChildTreeNodeModels(Tree.GetRootTreeNodeModels()[0]).Length);
+            Assert.True(project.IsDirty);
+        }
+
+        /// <summary>Tools > Options, built as the menu builds it (shown modeless here): the units of
+        /// the values an open worksheet shows.</summary>
+        [Fact]
+        public void TheOptionsUnitsPageListsTheUnitsOfTheWorksheetValues()
+        {
+            parent.AddWorksheet(ProjectExplorerTreeNodeType.RectangularWorksheet);
+            Pump();
+            using (FlowMasterOptionsForm options = new FlowMasterOptionsForm(new FlowMasterOptionsFormModel(parent.FlowMasterParentFormModel.FlowMasterApplicationModel), ((int)HelpParameter.ViewingPreferences).ToString()))
+            {
+                options.Show();
+                Pump();
+
+                DataGridView grid = Descendants(options).OfType<DataGridView>().First();
+                Assert.NotEmpty(grid.Columns.Cast<DataGridViewColumn>());
+                Assert.NotEmpty(grid.Rows.Cast<DataGridViewRow>());
+                options.Close();
+            }
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
+        {
+            foreach (Control child in control.Controls)
+            {
+                yield return child;
+                foreach (Control grandChild in Descendants(child))
+                    yield return grandChild;
+            }
+        }
+
         /// <summary>The label edited in the explorer's tree, as F2 or Rename starts it and Enter ends it.</summary>
         [Fact]
         public void RenamingAWorksheetInTheExplorerRetitlesItsWindow()

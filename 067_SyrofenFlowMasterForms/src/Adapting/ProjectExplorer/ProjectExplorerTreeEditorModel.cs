@@ -67,6 +67,7 @@ namespace Syrofen.FlowMaster.Adapting.ProjectExplorer
 			WorksheetElementManager manager = ManagerOf(selected);
 			int id = manager.Copy(selected.ElementId);
 			manager.Element(id).Label = NextLabel(selected.Project);
+			((DomainApplicationModel)m_projectApplicationModel).SupportElementEventChannel.NotifyElementsAdded(manager.SupportElementTypeID, new HmIDCollection(new int[] { id }), selected.Project);
 			ProjectExplorerTreeNodeModel added = new ProjectExplorerTreeNodeModel((ProjectExplorerTreeNodeType)selected.Type, id, selected.Parent);
 			OnTreeNodeAdded(GetNodeModelPath(selected.Parent), added);
 		}
@@ -252,6 +253,9 @@ namespace Syrofen.FlowMaster.Adapting.ProjectExplorer
 			int id = manager.Add();
 			manager.ParentFolderIDField.SetValue(id, parent.ElementId);
 			manager.Element(id).Label = NextLabel(project);
+			// The application model marks the project changed on this, as for the other edits (on the
+			// support channel: the open worksheets' editor models would move to it on the domain one).
+			((DomainApplicationModel)m_projectApplicationModel).SupportElementEventChannel.NotifyElementsAdded(manager.SupportElementTypeID, new HmIDCollection(new int[] { id }), project);
 			return new ProjectExplorerTreeNodeModel((ProjectExplorerTreeNodeType)atype, id, parent);
 		}
 
