@@ -117,6 +117,7 @@ namespace Syrofen.Water.Forms.Tests
         public override SyrofenDockingUserControlModel NewPrototypeUserControlModel(HmIDCollection aelementIds) { throw new NotSupportedException(); }
         public override SyrofenDockingUserControlModel NewScenarioAnimationOptionsControlModel() { throw new NotSupportedException(); }
         public override SyrofenDockingUserControlModel NewScenarioManagerUserControlModel() { throw new NotSupportedException(); }
+        public override Syrofen.Water.Forms.Application.Components.Curves.PumpCurvePlotViewerFormModelBase NewPumpCurvePlotViewerFormModel(int elementID, IApplicationModel applicationModel, Syrofen.Water.Forms.Support.Components.Curves.PumpCurve pumpCurve, Syrofen.Water.Forms.Support.Components.Curves.PlotTimeMode plotTimeMode, IDictionary selectedTimes, Syrofen.Support.User.IProgressIndicator aprogressIndicator) { throw new NotSupportedException(); }
         public override void ShowWarning(string astringMessage) { throw new NotSupportedException(astringMessage); }
     }
 

@@ -411,7 +411,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpPerformance
                     }
 
                     int sourceElementId = (int) pdSource.GetValue(ElementId);
-                    IField physicalLabel = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.CurvePoints, 51);
+                    IField physicalLabel = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, 51);
                     _pumpDefinitionLabel = (string)physicalLabel.GetValue(sourceElementId);
                 }
                 return _pumpDefinitionLabel;
@@ -513,8 +513,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpPerformance
 
             // Only changes to which run settings are active, or to their contents, can change the
             // available times. Other scenario changes are ignored.
-            if (e.ScenarioChangeType == ScenarioChangeType.SetActiveCalcOptions ||
-                e.ScenarioChangeType == ScenarioChangeType.ModifiedCalcOptions)
+            if (e.ScenarioChangeType == ScenarioChangeType.CalculationOptionsChanged)
             {
                 // The study follows the scenario named by the event. ScenarioLabel and the time
                 // list then reflect that scenario.
@@ -530,7 +529,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpPerformance
 
             // Only modified elements of type 5 are examined. The handler then checks whether the
             // active scenario's run settings for the main engine were among them.
-            if (e.ElementChangeType == ElementChangeType.Modified && e.ElementTypeID == 5)
+            if (e.ElementChangeType == ElementChangeType.ElementsModified && e.ElementTypeID == 5)
             {
                 var scenario = CurrentProject.DomainDataSet.ScenarioManager.Element(CurrentProject.DomainDataSet.ScenarioManager.ActiveScenarioID) as IScenario;
                 string hydraulicEngineName = CurrentProject.DomainDataSet.DomainDataSetType().GetMainNumericalEngineTypeName();

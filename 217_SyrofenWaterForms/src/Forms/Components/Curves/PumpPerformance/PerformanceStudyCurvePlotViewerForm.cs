@@ -209,7 +209,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves.PumpPerformance
          ILeftAxisSettings leftAxisSettings = curvePlotChartControl.GraphModel as ILeftAxisSettings;
          if (leftAxisSettings != null)
          {
-            var axisLeft = curvePlotChartControl.AxisFor(AxisType.Left);
+            var axisLeft = curvePlotChartControl.AxisFor(AxisType.LeftAxis);
             // Automatic is reset on every refresh so that a graph model without user limits never
             // inherits the fixed range of an earlier one.
             axisLeft.Automatic = true;
@@ -217,7 +217,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves.PumpPerformance
             // below the maximum; otherwise the axis stays automatic, as set just above.
             if (!leftAxisSettings.UseAutomaticForYAxis && (leftAxisSettings.MinimumYValue < leftAxisSettings.MaximumYValue))
             {
-               var fmt = CurvePlotViewerFormModel.NumericFormatterFor(NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Head));
+               var fmt = CurvePlotViewerFormModel.NumericFormatterFor(NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.CharacteristicHead));
                double min = fmt.DoubleFromDoubleUnit(leftAxisSettings.MinimumYValue, Unit.Feet);
                double max = fmt.DoubleFromDoubleUnit(leftAxisSettings.MaximumYValue, Unit.Feet);
                
@@ -387,7 +387,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves.PumpPerformance
 
       void toolStripButtonHelp_Click(object sender, EventArgs e)
       {
-         HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Topic, "81730");
+         HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, "81730");
       }
 
       void IncludeSystemHeadCurves_ValueSet(object sender, EventArgs e)
