@@ -188,6 +188,13 @@ namespace Syrofen.Domain
 		LoadableNode = -21736, VSP = -21737, IdahoValvePSOV = -21738, IdahoConduitPump = -21739, IdahoConnectionJoukowskyConstant = -21740,
 		IdahoJunctionPMA = -21741, IdahoConnectionMassInjection = -21742, IdahoHeadControlValveElement = -21743, IdahoPressureControlValveElement = -21744,
 		ThresholdSurge = -21745, OneWayFlowControlValve = -21746, SourceTank = -21747, SourceJunction = -21748, UnknownValid = -21749,
+		// The observed-boundary element kinds (boundary tank, pump, valves, pipe, meter and treatment plant) that 217's SCADA
+		// element library maps SCADA targets onto, which no water data set here holds; numbered away from the others.
+		ModelingElement_BoundaryTank = -21770, ModelingElement_BoundaryPump = -21771, ModelingElement_BoundaryPressureControlValve = -21772,
+		ModelingElement_BoundaryBackflowPreventer = -21773, ModelingElement_BoundaryPressureReducingValve = -21774,
+		ModelingElement_BoundaryThrottleControlValve = -21775, ModelingElement_BoundaryFlowControlValve = -21776,
+		ModelingElement_BoundaryGeneralPurposeValve = -21777, ModelingElement_BoundaryPipe = -21778, ModelingElement_BoundaryMeter = -21779,
+		ModelingElement_BoundaryWaterTreatmentPlant = -21780,
 
 		IdahoPumpStation = 700,
         LIDElementManager = 701, //Link instead of a BasePolygon

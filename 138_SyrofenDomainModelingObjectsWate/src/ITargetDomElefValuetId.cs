@@ -219,7 +219,14 @@ namespace Syrofen.Domain.ModelingObjects.Water
         NodeEFH = 123,
         NodeGroundWaterHead = 124,
         // A valve's fixed setting, a target of its own that the SCADA override import (190) labels.
-        Valve_FixedSetting = 125
+        Valve_FixedSetting = 125,
+        // The observed-boundary targets (a boundary tank's level and hydraulic grade, a boundary pump's status and
+        // setting, a boundary valve's status and setting, a boundary pipe's status) that 217's SCADA element library
+        // maps to the boundary elements' fields; numbered well away from the end, for merges.
+        ObservedBoundary_Tank_Level = 21770, ObservedBoundary_Tank_Rendatia = 21771, ObservedBoundary_Pump_Status = 21772,
+        ObservedBoundary_Pump_Setting = 21773, ObservedBoundary_PRV_Status = 21774, ObservedBoundary_PRV_Pressure = 21775,
+        ObservedBoundary_TCV_Status = 21776, ObservedBoundary_TCV_Headloss = 21777, ObservedBoundary_FCV_Status = 21778,
+        ObservedBoundary_FCV_Flow = 21779, ObservedBoundary_GPV_Status = 21780, ObservedBoundary_Pipe_Status = 21781
     }
 
     

@@ -16,12 +16,12 @@ namespace Syrofen.Water.Forms.Library
         /// </summary>
         public static IList GetRealtimeSignals(IDomainDataSet domainDataSet, ElementIdentifierFormat identifierFormat)
         {
-            ISupportElementManager scadaDataSourceManager = domainDataSet.SupportElementManager(DomainSupportElementType.ScadaDataSource);
+            ISupportElementManager scadaDataSourceManager = domainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
             IField filterField = scadaDataSourceManager.SupportElementField("ScadaDataSource_SupportsRealtimeData");
             FilterContextCollection filterByRealtimeData = new FilterContextCollection();
             filterByRealtimeData.Add(filterField, ComparisonOperator.EqualTo, true);
 
-            HmIDCollection ids = scadaDataSourceManager.SelectElementIDs(new SortContextCollection(), filterByRealtimeData);
+            HmIDCollection ids = (HmIDCollection)scadaDataSourceManager.SelectElementIDs(new SortContextCollection(), filterByRealtimeData);
             return FilterOnDatasourceIDs(domainDataSet, ids, identifierFormat);
 
         }
@@ -32,12 +32,12 @@ namespace Syrofen.Water.Forms.Library
         public static IList GetHistoricalSignals(IDomainDataSet domainDataSet,
             ElementIdentifierFormat identifierFormat)
         {
-            ISupportElementManager scadaDataSourceManager = domainDataSet.SupportElementManager(DomainSupportElementType.ScadaDataSource);
+            ISupportElementManager scadaDataSourceManager = domainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
             IField filterField = scadaDataSourceManager.SupportElementField("ScadaDataSource_SupportsHistoricalData");
             FilterContextCollection filterByHistoricalData = new FilterContextCollection();
             filterByHistoricalData.Add(filterField, ComparisonOperator.EqualTo, true);
 
-            HmIDCollection ids = scadaDataSourceManager.SelectElementIDs(new SortContextCollection(), filterByHistoricalData);
+            HmIDCollection ids = (HmIDCollection)scadaDataSourceManager.SelectElementIDs(new SortContextCollection(), filterByHistoricalData);
             return FilterOnDatasourceIDs(domainDataSet, ids, identifierFormat);
 
         }
@@ -81,7 +81,7 @@ namespace Syrofen.Water.Forms.Library
                     // This throws if a key in the target dictionary has no matching member in the
                     // enumerated field, so both sets of values must stay in step.
                     result.Add(new DictionaryEntryEx(memberDictionary[pair.Key].Label,
-                        pair.Key, DictionaryEntryExStringType.Name));
+                        pair.Key, DictionaryEntryExStringType.Key));
 
                     if (pair.Key == currentValue)
                     {
@@ -97,14 +97,14 @@ namespace Syrofen.Water.Forms.Library
             if (!wasValueFound && currentValue != 0)
             {
                 result.Add(new DictionaryEntryEx(memberDictionary[currentValue].Label,
-                    currentValue, DictionaryEntryExStringType.Name));
+                    currentValue, DictionaryEntryExStringType.Key));
             }
 
             ((ArrayList)result).Sort(new StringKeyDictionaryEntryExComparer());
             // The none entry is inserted after sorting so that it always stays first, whatever its
             // label. The enumerated field must have a member with value 0, or this lookup throws.
             result.Insert(0, new DictionaryEntryEx(memberDictionary[0].Label, memberDictionary[0].EnumerationValue,
-                                DictionaryEntryExStringType.Name));
+                                DictionaryEntryExStringType.Key));
 
             return result;
         }
@@ -154,7 +154,7 @@ namespace Syrofen.Water.Forms.Library
 
             // With no attribute chosen, this returns at once, so the storage unit is left as it is
             // and nothing is committed.
-            if (targetAttribute == TargetAttribute.NoAttribute) { return; }
+            if (targetAttribute == TargetAttribute.NullAttribute) { return; }
 
             IDomainFieldDefinition targetElementIDField =
                 domainElementEditorModel.FieldDefinitionNamed("Scada_TargetElement") as IDomainFieldDefinition;
@@ -258,13 +258,13 @@ namespace Syrofen.Water.Forms.Library
             IList result = new ArrayList();
 
             ISupportElementManager scadaDataSourceManager = domainDataSet.SupportElementManager(
-                        DomainSupportElementType.ScadaDataSource);
+                        (int)SupportElementType.ScadaDataSource);
             // When there are no data sources, or none match the filter, the list holds only the
             // none entry with value 0.
             if (scadaDataSourceManager.Count == 0 || ids.Count == 0)
             {
                 result.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"],
-                    0, DictionaryEntryExStringType.Name));
+                    0, DictionaryEntryExStringType.Key));
             }
             else
             {
@@ -273,7 +273,7 @@ namespace Syrofen.Water.Forms.Library
 
 
                 ISupportElementManager scadaSignalManager = domainDataSet.SupportElementManager(
-                    DomainSupportElementType.ScadaSignal);
+                    (int)SupportElementType.ScadaSignal);
 
                 FilterContextCollection filter = new FilterContextCollection();
                 // This builds an SQL IN list from the data source ids. For example, ids 3, 7 and 9
@@ -298,7 +298,7 @@ namespace Syrofen.Water.Forms.Library
                     scadaSignalManager.SupportElementField("ScadaSignal_ScadaDatasourceID");
 
 
-                HmIDCollection filteredSignalIDs = scadaSignalManager.SelectElementIDs(new SortContextCollection(), filter);
+                HmIDCollection filteredSignalIDs = (HmIDCollection)scadaSignalManager.SelectElementIDs(new SortContextCollection(), filter);
 
                 IField signalLabelField = scadaSignalManager.ModelingElementField("Label");
 
@@ -313,7 +313,7 @@ namespace Syrofen.Water.Forms.Library
 
                 // The none entry with value 0 always comes first, before any signal.
                 result.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"],
-                    0, DictionaryEntryExStringType.Name));
+                    0, DictionaryEntryExStringType.Key));
 
                 for (int i = 0; i < filteredSignalIDs.Count; i++)
                 {
@@ -328,7 +328,7 @@ namespace Syrofen.Water.Forms.Library
                         (string)labelValues[matchingDatasourceID]}]);
 
                     result.Add(new DictionaryEntryEx(result2,
-                        filteredSignalIDs[i], DictionaryEntryExStringType.Name));
+                        filteredSignalIDs[i], DictionaryEntryExStringType.Key));
                 }
 
             }
@@ -398,11 +398,11 @@ namespace Syrofen.Water.Forms.Library
                     {
                         case TargetAttribute.ObservedBoundary_Tank_Level:
                             result = DomainFieldEnum.BoundaryTankType_BoundaryTankLevel.ToString();
-                            attributeType = (int)BoundaryTankAttributeType.Level;
+                            attributeType = (int)BoundaryTankAttributeEnum.TankLevel;
                             break;
                         case TargetAttribute.ObservedBoundary_Tank_Rendatia:
                             result = DomainFieldEnum.BoundaryTankType_BoundaryTankHydraulicGrade.ToString();
-                            attributeType = (int)BoundaryTankAttributeType.HydraulicGrade;
+                            attributeType = (int)BoundaryTankAttributeEnum.TankRENDATIA;
                             break;
                     }
                     break;
@@ -413,11 +413,11 @@ namespace Syrofen.Water.Forms.Library
                     {
                         case TargetAttribute.ObservedBoundary_Pump_Status:
                             result = DomainFieldEnum.BoundaryPumpStatus.ToString();
-                            attributeType = (int)BoundaryPumpAttributeType.Status;
+                            attributeType = (int)BoundaryPumpAttributeEnum.PumpStatus;
                             break;
                         case TargetAttribute.ObservedBoundary_Pump_Setting:
                             result = DomainFieldEnum.BoundaryPumpType_BoundaryPumpSetting.ToString();
-                            attributeType = (int)BoundaryPumpAttributeType.Setting;
+                            attributeType = (int)BoundaryPumpAttributeEnum.PumpSetting;
                             break;
                     }
                     break;
@@ -431,11 +431,11 @@ namespace Syrofen.Water.Forms.Library
                     {
                         case TargetAttribute.ObservedBoundary_PRV_Status:
                             result = DomainFieldEnum.BoundaryPressureValveStatus.ToString();
-                            attributeType = (int)BoundaryPressureValveAttributeType.Status;
+                            attributeType = (int)BoundaryPressureValveAttributeEnum.ValveStatus;
                             break;
                         case TargetAttribute.ObservedBoundary_PRV_Pressure:
                             result = DomainFieldEnum.BoundaryPressureValveType_BoundaryPressureSetting.ToString();
-                            attributeType = (int)BoundaryPressureValveAttributeType.Setting;
+                            attributeType = (int)BoundaryPressureValveAttributeEnum.ValveSetting;
                             break;
                     }
                     break;
@@ -446,11 +446,11 @@ namespace Syrofen.Water.Forms.Library
                     {
                         case TargetAttribute.ObservedBoundary_TCV_Status:
                             result = DomainFieldEnum.BoundaryTcvStatus.ToString();
-                            attributeType = (int)BoundaryTcvAttributeType.Status;
+                            attributeType = (int)BoundaryTCVAttributeEnum.ValveStatus;
                             break;
                         case TargetAttribute.ObservedBoundary_TCV_Headloss:
                             result = DomainFieldEnum.BoundaryTcvType_BoundaryHeadlossSetting.ToString();
-                            attributeType = (int)BoundaryTcvAttributeType.HeadlossSetting;
+                            attributeType = (int)BoundaryTCVAttributeEnum.ValveSetting;
                             break;
                     }
                     break;
@@ -461,11 +461,11 @@ namespace Syrofen.Water.Forms.Library
                     {
                         case TargetAttribute.ObservedBoundary_FCV_Status:
                             result = DomainFieldEnum.BoundaryFcvStatus.ToString();
-                            attributeType = (int)BoundaryFcvAttributeType.Status;
+                            attributeType = (int)BoundaryFCVAttributeEnum.ValveStatus;
                             break;
                         case TargetAttribute.ObservedBoundary_FCV_Flow:
                             result = DomainFieldEnum.BoundaryFcvType_BoundaryFlowSetting.ToString();
-                            attributeType = (int)BoundaryFcvAttributeType.FlowSetting;
+                            attributeType = (int)BoundaryFCVAttributeEnum.ValveSetting;
                             break;
                     }
                     break;
