@@ -1,8 +1,11 @@
 using System;
+using System.Collections;
 using System.Data;
 using System.Data.Odbc;
 using System.IO;
+using System.Linq;
 using Syrofen.Domain;
+using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Windows.Forms.Forms;
@@ -10,6 +13,7 @@ using Syrofen.SCADA.Domain.Application.Tests;
 using Syrofen.SCADA.Forms.Tests;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
+using Syrofen.Water.Forms.Library;
 using Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance;
 using Xunit;
 
@@ -161,6 +165,29 @@ namespace Syrofen.Water.Forms.Tests
                 times = study.SystemHeadCurveTimes;
                 Assert.Equal(new[] { false, false, true, false }, Selection(times, (IEditField)times.Field("SystemHeadCurveTimes_IsSelected")));
             }
+        }
+
+        [Fact]
+        public void TheStudysSignalChoicesAreTheSignalsOfTheHistoricalSourcesAfterNone()
+        {
+            // The study's signal lists (PumpPerformanceStudyEditorModel) come from WaterScadaElementLibrary:
+            // a none entry, then the signals of the sources that support historical data only.
+            IDomainDataSet dataSet = ((IDomainProject)m_model.ProjectManager.CurrentProject).DomainDataSet;
+            ISupportElementManager sources = dataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
+            ScadaWaterModel.Set(sources, "ScadaDataSource_SupportsHistoricalData", true, m_water.DataSourceID);
+            int realtimeSource = sources.Add();
+            ScadaWaterModel.Set(sources, "ScadaDataSource_SupportsHistoricalData", false, realtimeSource);
+            ISupportElementManager signals = dataSet.SupportElementManager((int)SupportElementType.ScadaSignal);
+            int realtimeSignal = signals.Add();
+            ScadaWaterModel.Set(signals, "ScadaSignal_ScadaDatasourceID", realtimeSource, realtimeSignal);
+
+            IList choices = WaterScadaElementLibrary.GetHistoricalSignals(dataSet, ElementIdentifierFormat.LabelOnly);
+
+            Assert.Equal(0, ((DictionaryEntryEx)choices[0]).Value);
+            int[] offered = choices.Cast<DictionaryEntryEx>().Skip(1).Select(entry => (int)entry.Value).ToArray();
+            Assert.Subset(new System.Collections.Generic.HashSet<int>(offered), new System.Collections.Generic.HashSet<int> { m_flowSignal, m_suctionSignal, m_dischargeSignal });
+            Assert.DoesNotContain(realtimeSignal, offered);
+            Assert.DoesNotContain(0, offered);
         }
 
         private static bool[] Selection(ICollectionFieldListManager times, IEditField selected)
