@@ -127,7 +127,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
                 DomainDataSet = domainDataSet;
                 // Stored values are in gallons and converted for display with the undefined
                 // formatter.
-                _handler = new NumericConversionHandler(Unit.Gallons, anpm[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Undefined)]);
+                _handler = new NumericConversionHandler(Unit.Gallons, anpm[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.None)]);
             }
             #endregion
 

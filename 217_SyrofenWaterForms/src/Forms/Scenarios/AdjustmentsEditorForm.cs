@@ -154,10 +154,10 @@ namespace Syrofen.Water.Forms.Forms.Scenarios
                 // The model reads these collections lazily through delegates, so it always sees
                 // the grid's current list manager rather than one captured when the bindings were
                 // set up.
-                AdjustmentsEditorFormModel.GetAdjustmentsCollection = delegate() { return collectionFieldDefinitionControlDemand.CollectionTableModel.CollectionFieldListManager; };
+                AdjustmentsEditorFormModel.GetAdjustmentsCollection = delegate() { return ((CollectionFieldListManagerEditorModelBase)collectionFieldDefinitionControlDemand.CollectionTableModel).CollectionFieldListManager; };
                 // This delegate reads the unit demand control even when HasUnitDemands is false
                 // and that control has no collection bound.
-                AdjustmentsEditorFormModel.GetUnitDemandAdjustmentsCollection = delegate() { return collectionFieldDefinitionControlUnitDemand.CollectionTableModel.CollectionFieldListManager; };
+                AdjustmentsEditorFormModel.GetUnitDemandAdjustmentsCollection = delegate() { return ((CollectionFieldListManagerEditorModelBase)collectionFieldDefinitionControlUnitDemand.CollectionTableModel).CollectionFieldListManager; };
 
                 DemandCalculatorElementEditorModel demandCalculatorElementEditorModel = AdjustmentsEditorFormModel.DemandCalculatorElementEditorModel;
 

@@ -90,7 +90,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Scenarios
 			UpdateOrderIndices(CollectionFieldListManager);
 
 			// A batch change with an empty list tells the grid to refresh every row.
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.BatchChange, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
 
 		public void MoveDown()
@@ -124,7 +124,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Scenarios
 
 			UpdateOrderIndices(CollectionFieldListManager);
 
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.BatchChange, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
 
 		#endregion Element Movement Methods
@@ -228,12 +228,12 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Scenarios
 		{
 			IList listPatterns = new ArrayList();
 
-			ISupportElementManager sem = DomainProject.DomainDataSet.SupportElementManager(StandardClassTags.Pattern);
+			ISupportElementManager sem = DomainProject.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager);
 
 			// Fixed entries come first: 0 means all base demands and -1 means a fixed pattern,
 			// followed by the available patterns.
-			listPatterns.Add(new DictionaryEntryEx(TextManager.Current["AllBaseDemands"], 0, DictionaryEntryExStringType.SingularText));
-			listPatterns.Add(new DictionaryEntryEx(TextManager.Current["FixedPattern"], -1, DictionaryEntryExStringType.SingularText));
+			listPatterns.Add(new DictionaryEntryEx(TextManager.Current["AllBaseDemands"], 0, DictionaryEntryExStringType.Key));
+			listPatterns.Add(new DictionaryEntryEx(TextManager.Current["FixedPattern"], -1, DictionaryEntryExStringType.Key));
 			ModelingElementManagerWrapper pemw = new ModelingElementManagerWrapper(sem, true, null, DomainProject.Options.ElementIdentifierFormat);
 			((ArrayList)listPatterns).AddRange(pemw.AvailableChoices(fd, id));
 
@@ -247,7 +247,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Scenarios
 			// The selection-set list is led by an "Entire network" entry with value 0.
 			ModelingElementManagerWrapper semw 
 				= new ModelingElementManagerWrapper(DomainProject.DomainDataSet.SelectionSetManager, true, 
-				new DictionaryEntryEx(TextManager.Current["EntireNetwork"], 0, DictionaryEntryExStringType.SingularText), 
+				new DictionaryEntryEx(TextManager.Current["EntireNetwork"], 0, DictionaryEntryExStringType.Key), 
 				DomainProject.Options.ElementIdentifierFormat);
 			((ArrayList)listSelectionSets).AddRange(semw.AvailableChoices(fd, id));
 

@@ -11,6 +11,7 @@ using Syrofen.Support.Units;
 using Syrofen.Framework.Application;
 
 using Syrofen.Water.Forms.Adapting.Scenarios;
+using ReportType = Syrofen.Calculations.Pressure.ReportType;
 
 namespace Syrofen.Water.Forms.EditorModel.Collections.Scenarios
 {
@@ -48,7 +49,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Scenarios
 			field = CollectionFieldListManager.Field("PipeRoughnessAdjustmentsCollection_PipeRoughnessAdjustmentValue");
 			// The adjustment value uses the two-decimal General formatter and feet, separate from
 			// the field type's own formatter, which is passed alongside it.
-			Syrofen.Support.Units.NumericFormatter adjustmentFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.General2D)];
+			Syrofen.Support.Units.NumericFormatter adjustmentFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GenericDecimal2)];
 			this.FieldDefinitions.Add(new AdjustmentsUnitizedFieldDefinition(this, field, field.Name, ((IEditField)field).DefaultValue, this.NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName], operation, this.FieldDefinitionNamed("PipeRoughnessOperation") as IDomainFieldDefinition, adjustmentFormatter, Unit.Feet));
 
 			// The order index has no column. It is exposed only through
@@ -110,7 +111,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Scenarios
 			field = CollectionFieldListManager.Field(NormalDemandAdjustmentValue);
 			// Demand adjustments use the three-decimal General formatter and CFS, unlike
 			// roughness, which uses two decimals and feet.
-			NumericFormatter adjustmentFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.General3D)];
+			NumericFormatter adjustmentFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GenericDecimal3)];
 			this.FieldDefinitions.Add(new AdjustmentsUnitizedFieldDefinition(this, field, field.Name, ((IEditField) field).DefaultValue, this.NumericPresentationManager[((IDomainField) field).FieldType.NumericFormatterName], operation, this.FieldDefinitionNamed(NormalDemandOperation) as IDomainFieldDefinition, adjustmentFormatter, Unit.CFS));
 
 			field = CollectionFieldListManager.Field(NormDemandAdjustmentOrderIndex);
@@ -174,8 +175,8 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Scenarios
 			field = CollectionFieldListManager.Field("ReportingTimeSteps_HydraulicTimeStep");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, ((IEditField) field).DefaultValue,
 				NumericPresentationManager[((IDomainField) field).FieldType.NumericFormatterName]));
-			FieldDefinitions[FieldDefinitions.Count-1].ReadOnlyDelegate = new ReadOnlyDelegate(this.HandleTimeStepReadOnly);
-			FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += this.TimeStep_ValueSet;
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(this.HandleTimeStepReadOnly);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += this.TimeStep_ValueSet;
 
 			field = CollectionFieldListManager.Field("ReportType");
 			FieldDefinitions.Add(new ChoiceDomainFieldDefinition(this, field, field.Name, ((IEditField) field).DefaultValue));
@@ -183,14 +184,14 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Scenarios
 			((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceValueMember = "Value";
 			((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).PickOnly = true;
 			((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = new ChoicesDelegate(this.GetReportTypes);
-			FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += this.ReportType_ValueSet;
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += this.ReportType_ValueSet;
 
 			field = CollectionFieldListManager.Field("ReportingTimeSteps_ReportingTimeStep");
 			// The default is NaN instead of the field's own default, so that a fresh row shows no
 			// reporting step.
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, double.NaN,
 				NumericPresentationManager[((IDomainField) field).FieldType.NumericFormatterName]));
-			FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = new ReadOnlyDelegate(this.HandleReportTimStepReadOnly);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(this.HandleReportTimStepReadOnly);
 		}
 
 		/// <summary>
@@ -200,9 +201,9 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Scenarios
 		private IList GetReportTypes(IFieldDefinition aifd, int aintIdOrPosition)
 		{
 			IList patterns = new ArrayList(3);
-			patterns.Add(new DictionaryEntryEx(TextManager.Current["reporttype_alltype"], (int) ReportType.Hydraulic, DictionaryEntryExStringType.Name));
-			patterns.Add(new DictionaryEntryEx(TextManager.Current["reporttype_constanttype"], (int) ReportType.PrologInterval, DictionaryEntryExStringType.Name));
-			patterns.Add(new DictionaryEntryEx(TextManager.Current["reporttype_nonetype"], (int) ReportType.None, DictionaryEntryExStringType.Name));
+			patterns.Add(new DictionaryEntryEx(TextManager.Current["reporttype_alltype"], (int) ReportType.All, DictionaryEntryExStringType.Key));
+			patterns.Add(new DictionaryEntryEx(TextManager.Current["reporttype_constanttype"], (int) ReportType.Constant, DictionaryEntryExStringType.Key));
+			patterns.Add(new DictionaryEntryEx(TextManager.Current["reporttype_nonetype"], (int) ReportType.None, DictionaryEntryExStringType.Key));
 			return patterns;
 		}
 
@@ -226,7 +227,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Scenarios
 			IDomainFieldDefinition reportTypeFd = (IDomainFieldDefinition) FieldDefinitionNamed("ReportType");
 			// The reporting step can be edited only while the row's report type is PrologInterval.
 			// For Hydraulic or None it stays read-only, holding NaN.
-			if ((int) reportTypeFd.GetValue(id) != (int) ReportType.PrologInterval) return true;
+			if ((int) reportTypeFd.GetValue(id) != (int) ReportType.Constant) return true;
 			return false;
 		}
 
@@ -255,7 +256,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Scenarios
 					// Only the PrologInterval type takes an explicit step, which starts at 0.0.
 					// Every other type stores NaN, to match the read-only rule in
 					// HandleReportTimStepReadOnly.
-					if ((int)reportType.GetValue(Position) != (int)ReportType.PrologInterval)
+					if ((int)reportType.GetValue(Position) != (int)ReportType.Constant)
 						timeStep.SetValue(Position, double.NaN);
 					else timeStep.SetValue(Position, 0.0);
 					Commit();

@@ -299,7 +299,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Scenarios
 
 		private object NewFactoryChoiceListElement(object aoKey, object aoValue)
 		{
-			return new DictionaryEntryEx(aoKey, aoValue, DictionaryEntryExStringType.PluralText);
+			return new DictionaryEntryEx(aoKey, aoValue, DictionaryEntryExStringType.Key);
 		}
 
 		private IList GetUnitDemands(IFieldDefinition afielddefinition, int id)
@@ -310,7 +310,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Scenarios
 			list = new ArrayList();
 			ModelingElementManagerWrapper pemw 
 				= new ModelingElementManagerWrapper(sem, true, null, DomainProject.Options.ElementIdentifierFormat);
-			list.Add(new DictionaryEntryEx(TextManager.Current["AllUnitBaseDemands"], 0, DictionaryEntryExStringType.SingularText));
+			list.Add(new DictionaryEntryEx(TextManager.Current["AllUnitBaseDemands"], 0, DictionaryEntryExStringType.Key));
 			list.AddRange(pemw.AvailableChoices(afielddefinition, id));
 
 			return list;
