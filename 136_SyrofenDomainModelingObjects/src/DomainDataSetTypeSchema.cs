@@ -25,7 +25,7 @@ namespace Syrofen.Domain.ModelingObjects
 	///   result Name Engine             a result record type, whose fields the engine (named above) calculates
 	///   dataset Name DataType [options] a field of the data set itself
 	/// Each level of indent is four spaces. The lines indented under an alternative type are its fields:
-	///   Name DataType [default=v] [unit=UnitIndex] [format=Formatter] [members=Name:value,...] [ref=ElementType] : ElementType ...
+	///   Name DataType [default=v] [unit=UnitIndex] [format=Formatter] [length=TextLength] [members=Name:value,...] [ref=ElementType] : ElementType ...
 	///   system Name DataType [options]   (a field of the alternative itself)
 	/// the lines indented under a result record type its result fields ("Name DataType [options] :
 	/// ElementType ..."), those under a standard alternative type named again as "alternative Name"
@@ -226,6 +226,11 @@ namespace Syrofen.Domain.ModelingObjects
 						domainDataSetType.AddNumericFormatter(name);
 					}
 					fieldType.NumericFormatterName = name;
+				}
+				else if (option.StartsWith("length="))
+				{
+					// The length a Text field's values are cut to when set through a field definition.
+					fieldType.TextLength(int.Parse(option.Substring("length=".Length), CultureInfo.InvariantCulture));
 				}
 				else if (option.StartsWith("ref="))
 				{
