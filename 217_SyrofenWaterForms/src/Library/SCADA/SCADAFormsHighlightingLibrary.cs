@@ -121,7 +121,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 				}
 				else
 				{
-					featureManager.RemoveAfterDraw(domainProject, (int)AfterDrawIDs.CUSTOM_FIREDEMAND);
+					featureManager.RemoveAfterDraw(domainProject, (int)AfterDrawIDs.FireDemands);
 				}
 			}
 			catch (Exception ex)
@@ -151,7 +151,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 				}
 				else
 				{
-					featureManager.RemoveAfterDraw(domainProject, (int)AfterDrawIDs.CUSTOM_POWEROUTAGE);
+					featureManager.RemoveAfterDraw(domainProject, (int)AfterDrawIDs.PowerOutages);
 				}
 			}
 			catch (Exception ex)
@@ -179,7 +179,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 				}
 				else
 				{
-					featureManager.RemoveAfterDraw(domainProject, (int)AfterDrawIDs.CUSTOM_SHUTDOWN);
+					featureManager.RemoveAfterDraw(domainProject, (int)AfterDrawIDs.Shutdowns);
 				}
 			}
 			catch (Exception ex)
@@ -206,7 +206,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 				}
 				else
 				{
-					featureManager.RemoveAfterDraw(domainProject, (int)AfterDrawIDs.CUSTOM_FIREDEMAND);
+					featureManager.RemoveAfterDraw(domainProject, (int)AfterDrawIDs.FireDemands);
 				}
 			}
 			catch (Exception ex)
@@ -232,7 +232,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 				}
 				else
 				{
-					featureManager.RemoveAfterDraw(domainProject, (int)AfterDrawIDs.CUSTOM_POWEROUTAGE);
+					featureManager.RemoveAfterDraw(domainProject, (int)AfterDrawIDs.PowerOutages);
 				}
 			}
 			catch (Exception ex)
@@ -261,7 +261,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 				}
 				else
 				{
-					featureManager.RemoveAfterDraw(domainProject, (int)AfterDrawIDs.CUSTOM_PIPEBREAK);
+					featureManager.RemoveAfterDraw(domainProject, (int)AfterDrawIDs.PipeBreaks);
 				}
 			}
 			catch (Exception ex)
@@ -290,7 +290,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 				}
 				else
 				{
-					featureManager.RemoveAfterDraw(domainProject, (int)AfterDrawIDs.CUSTOM_SHUTDOWN);
+					featureManager.RemoveAfterDraw(domainProject, (int)AfterDrawIDs.Shutdowns);
 				}
 			}
 			catch (Exception ex)
@@ -316,7 +316,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 				}
 				else
 				{
-					featureManager.RemoveAfterDraw(domainProject, (int)AfterDrawIDs.CUSTOM_SHUTDOWN);
+					featureManager.RemoveAfterDraw(domainProject, (int)AfterDrawIDs.Shutdowns);
 				}
 			}
 			catch (Exception ex)
@@ -342,7 +342,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 				}
 				else
 				{
-					featureManager.RemoveAfterDraw(domainProject, (int)AfterDrawIDs.CUSTOM_PIPEBREAK);
+					featureManager.RemoveAfterDraw(domainProject, (int)AfterDrawIDs.PipeBreaks);
 				}
 			}
 			catch (Exception ex)
@@ -426,7 +426,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 				}
 				else
 				{
-					featureManager.RemoveAfterDraw(domainProject, (int)AfterDrawIDs.CUSTOM_PIPEBREAK);
+					featureManager.RemoveAfterDraw(domainProject, (int)AfterDrawIDs.PipeBreaks);
 				}
 			}
 			catch (Exception ex)
@@ -452,7 +452,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 				}
 				else
 				{
-					featureManager.RemoveAfterDraw(domainProject, (int)AfterDrawIDs.CUSTOM_SHUTDOWN);
+					featureManager.RemoveAfterDraw(domainProject, (int)AfterDrawIDs.Shutdowns);
 				}
 			}
 			catch (Exception ex)
@@ -497,10 +497,10 @@ namespace Syrofen.Water.Forms.Library.SCADA
 				customAfterDrawIDs.Add(AfterDrawIDs.CUSTOM_SHUTDOWN_CLOSED_ELEMENT);
 				customAfterDrawIDs.Add(AfterDrawIDs.CUSTOM_PIPEBREAK_CLOSED_ELEMENT);
 				customAfterDrawIDs.Add(AfterDrawIDs.CUSTOM_POWEROUTAGE_OUTAGED_ELEMENT);
-				customAfterDrawIDs.Add(AfterDrawIDs.CUSTOM_FIREDEMAND);
-				customAfterDrawIDs.Add(AfterDrawIDs.CUSTOM_PIPEBREAK);
-				customAfterDrawIDs.Add(AfterDrawIDs.CUSTOM_SHUTDOWN);
-				customAfterDrawIDs.Add(AfterDrawIDs.CUSTOM_POWEROUTAGE);
+				customAfterDrawIDs.Add(AfterDrawIDs.FireDemands);
+				customAfterDrawIDs.Add(AfterDrawIDs.PipeBreaks);
+				customAfterDrawIDs.Add(AfterDrawIDs.Shutdowns);
+				customAfterDrawIDs.Add(AfterDrawIDs.PowerOutages);
 
 				// Each ID appears in the list once, so one Remove per ignored ID is enough; the
 				// Contains check makes duplicate ignore entries harmless.
@@ -688,7 +688,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 			// Closed pipes are drawn as stippled lines in the same layer, so removing
 			// CUSTOM_PIPEBREAK also removes them.
 			afterDrawColorData.SetStippledLineData(polylineGeometry, polylineLength, polylineColors);
-			featureManager.UpdateAfterDraw(domainProject, (int)AfterDrawIDs.CUSTOM_PIPEBREAK, afterDrawColorData);
+			featureManager.UpdateAfterDraw(domainProject, (int)AfterDrawIDs.PipeBreaks, afterDrawColorData);
 		}
 
 		/// <summary>
@@ -782,7 +782,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 				new double[] { PIPE_SHUTDOWN_CIRCLE_AFTERDRAW_SYMBOL_SIZE, PIPE_SHUTDOWN_X_AFTERDRAW_SYMBOL_SIZE, CLOSED_ELEMENTS_AFTERDRAW_SYMBOL_SIZE });
 
 			afterDrawColorData.SetStippledLineData(polylineGeometry, polylineLength, polylineColors);
-			featureManager.UpdateAfterDraw(domainProject, (int)AfterDrawIDs.CUSTOM_SHUTDOWN, afterDrawColorData);
+			featureManager.UpdateAfterDraw(domainProject, (int)AfterDrawIDs.Shutdowns, afterDrawColorData);
 		}
 
 		/// <summary>
@@ -1004,7 +1004,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 				new double[] { FIRE_DEMAND_AFTERDRAW_SYMBOL_SIZE },
 				new double[] { FIRE_DEMAND_AFTERDRAW_SYMBOL_SIZE });
 
-			featureManager.UpdateAfterDraw(domainProject, (int)AfterDrawIDs.CUSTOM_FIREDEMAND, afterDrawColorData);
+			featureManager.UpdateAfterDraw(domainProject, (int)AfterDrawIDs.FireDemands, afterDrawColorData);
 		}
 
 		/// <summary>
@@ -1033,7 +1033,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 				new double[] { POWEROUTAGE_TRIANGLE_AFTERDRAW_SYMBOL_SIZE, POWEROUTAGE_LIGHTNBOLT_AFTERDRAW_SYMBOL_SIZE },
 				new double[] { POWEROUTAGE_TRIANGLE_AFTERDRAW_SYMBOL_SIZE, POWEROUTAGE_LIGHTNBOLT_AFTERDRAW_SYMBOL_SIZE });
 
-			featureManager.UpdateAfterDraw(domainProject, (int)AfterDrawIDs.CUSTOM_POWEROUTAGE, afterDrawColorData);
+			featureManager.UpdateAfterDraw(domainProject, (int)AfterDrawIDs.PowerOutages, afterDrawColorData);
 		}
 
 		private static void GetFireDemandGeometryPointsAndDrawingColors(ICollectionFieldListManager cflmFireDemmandCollection, IDomainDataSet domainDataSet,
@@ -1046,7 +1046,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 			FilterContextCollection disabledFireDemmandFilterContextCollection = new FilterContextCollection();
 			disabledFireDemmandFilterContextCollection.Add(fldQuickAddFireDemandCollectionEnabled, ComparisonOperator.EqualTo, true);
 
-			HmIDCollection enabledFireDemmandIds = (HmIDCollection)cflmFireDemmandCollection.SelectElementIDs(
+			HmIDCollection enabledFireDemmandIds = (HmIDCollection)((ISelectableManager)cflmFireDemmandCollection).SelectElementIDs(
 				new SortContextCollection(), disabledFireDemmandFilterContextCollection);
 			
 			// Demand node values are keyed by row ID. A node referenced by several rows is added
@@ -1083,7 +1083,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 			FilterContextCollection disabledPowerOutageContextCollection = new FilterContextCollection();
 			disabledPowerOutageContextCollection.Add(fldPowerOutageCollectionEnabled, ComparisonOperator.EqualTo, true);
 
-			HmIDCollection enabledPowerOutageIDs = (HmIDCollection)cflm.SelectElementIDs(
+			HmIDCollection enabledPowerOutageIDs = (HmIDCollection)((ISelectableManager)cflm).SelectElementIDs(
 				new SortContextCollection(), disabledPowerOutageContextCollection);
 			
 			HmIDCollection outageElementIDs = new HmIDCollection();
@@ -1224,7 +1224,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 			breakEnabledFilterCollection.Add(fldBreakEnabled, ComparisonOperator.EqualTo, true);
 			// The enabled row IDs come back in collection order, and the position and color arrays
 			// follow that same order.
-			pipeBreakEnabledIds = (HmIDCollection)cflmPipeBreakCollection.SelectElementIDs(new SortContextCollection(), breakEnabledFilterCollection);
+			pipeBreakEnabledIds = (HmIDCollection)((ISelectableManager)cflmPipeBreakCollection).SelectElementIDs(new SortContextCollection(), breakEnabledFilterCollection);
 			IDictionary dicBrokenPipeID = fldBrokenPipeID.GetValues(pipeBreakEnabledIds);
 			IDictionary dicOffsetDistanceFromStartNode = fldOffsetDistanceFromStartNode.GetValues(pipeBreakEnabledIds);
 
@@ -1246,7 +1246,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 
 			FilterContextCollection shutdownEnabledFilterCollection = new FilterContextCollection();
 			shutdownEnabledFilterCollection.Add(fldShutdownEnabled, ComparisonOperator.EqualTo, true);
-			shutdownEnabledIds = (HmIDCollection)cflmShutdownCollection.SelectElementIDs(new SortContextCollection(), shutdownEnabledFilterCollection);
+			shutdownEnabledIds = (HmIDCollection)((ISelectableManager)cflmShutdownCollection).SelectElementIDs(new SortContextCollection(), shutdownEnabledFilterCollection);
 			IDictionary dicBrokenPipeID = fldBrokenPipeID.GetValues(shutdownEnabledIds);
 			IDictionary dicOffsetDistanceFromStartNode = fldOffsetDistanceFromStartNode.GetValues(shutdownEnabledIds);
 
@@ -1533,7 +1533,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
 
 			// The fire demand size is used for both scales, matching the full refresh path.
 			HighlightSinglePick(domainProject, geometryPoints, colors, AfterDrawCustomShapeType.NORTHPOINTER_FILLED_TRIANGLE,
-				HighlightFireDemandColor, FIRE_DEMAND_AFTERDRAW_SYMBOL_SIZE, FIRE_DEMAND_AFTERDRAW_SYMBOL_SIZE, AfterDrawIDs.CUSTOM_FIREDEMAND);
+				HighlightFireDemandColor, FIRE_DEMAND_AFTERDRAW_SYMBOL_SIZE, FIRE_DEMAND_AFTERDRAW_SYMBOL_SIZE, AfterDrawIDs.FireDemands);
 		}
 	}
 }
