@@ -1239,7 +1239,7 @@ namespace Syrofen.Framework.Support
         // time stamp without dimension, large carbon emissions and the demand axis; numbered away from the end.
         ElapsedSimulationTime = 21701, Elapsed = 21702, NotDimensionalizedTimeStamp = 21703, FormatDuration = 21704, FormatLargeEmission = 21705, Demand = 21706,
         // The signed one-decimal dimensionless formatter the unit demand adjustment values (217) show their additive operations with; numbered away from the end.
-        SignDimensionlessF1 = 21741,
+        SignDimensionlessF1 = 21797,
         // Formatters the water pump definition editor and pump curve graph (217) name and no member above stands for; numbered away from the end.
         DecimalNumber00 = 21711, ClosestIntegerFormatter = 21712, GeneralNumberFormatter = 21713, GraphThreeDecimalPlaces = 21714,
         // Formatters the pump curve plot viewers and the pump performance study (217) name and no member above stands for: the relative
