@@ -153,9 +153,9 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 
             // Each choice field stores an id; it is mapped back to its display text so the label
             // reads like the editor's drop-down.
-            String scopeValue = GetChoiceDisplayValue(scopeFieldDefinition.Choices, scopeFieldDefinition.GetValue(CollectionRowID), scopeFieldDefinition.ChoiceValueMember);
-            String patternValue = GetChoiceDisplayValue(patternFieldDefinition.Choices, patternFieldDefinition.GetValue(CollectionRowID), patternFieldDefinition.ChoiceValueMember);
-            String operationValue = GetChoiceDisplayValue(operationFieldDefinition.Choices, operationFieldDefinition.GetValue(CollectionRowID), operationFieldDefinition.ChoiceValueMember);
+            String scopeValue = GetChoiceDisplayValue(scopeFieldDefinition.Choices, ((IDomainFieldDefinition)scopeFieldDefinition).GetValue(CollectionRowID), scopeFieldDefinition.ChoiceValueMember);
+            String patternValue = GetChoiceDisplayValue(patternFieldDefinition.Choices, ((IDomainFieldDefinition)patternFieldDefinition).GetValue(CollectionRowID), patternFieldDefinition.ChoiceValueMember);
+            String operationValue = GetChoiceDisplayValue(operationFieldDefinition.Choices, ((IDomainFieldDefinition)operationFieldDefinition).GetValue(CollectionRowID), operationFieldDefinition.ChoiceValueMember);
             // The adjustment value is shown with its default string form, without units or
             // rounding.
             String adjustmentValue = (adjustmentValueFieldDefinition.GetValue(CollectionRowID)).ToString();
@@ -170,9 +170,9 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
             IChoiceFieldDefinition operationFieldDefinition = ((DailyDemandAdjustmentsTreeNodeModel)this.ParentNode).UnitDemandAdjustmentsTableModel.FieldDefinitionNamed("SCADAUnitDemandOperation") as IChoiceFieldDefinition;
             IDomainFieldDefinition adjustmentValueFieldDefinition = ((DailyDemandAdjustmentsTreeNodeModel)this.ParentNode).UnitDemandAdjustmentsTableModel.FieldDefinitionNamed("SCADAUnitDemandAdjustmentsCollection_UnitDemandAdjustmentValue") as IDomainFieldDefinition;
 
-            String scopeValue = GetChoiceDisplayValue(scopeFieldDefinition.Choices, scopeFieldDefinition.GetValue(CollectionRowID), scopeFieldDefinition.ChoiceValueMember);
-            String unitDemandValue = GetChoiceDisplayValue(unitDemandFieldDefinition.Choices, unitDemandFieldDefinition.GetValue(CollectionRowID), unitDemandFieldDefinition.ChoiceValueMember);
-            String operationValue = GetChoiceDisplayValue(operationFieldDefinition.Choices, operationFieldDefinition.GetValue(CollectionRowID), operationFieldDefinition.ChoiceValueMember);
+            String scopeValue = GetChoiceDisplayValue(scopeFieldDefinition.Choices, ((IDomainFieldDefinition)scopeFieldDefinition).GetValue(CollectionRowID), scopeFieldDefinition.ChoiceValueMember);
+            String unitDemandValue = GetChoiceDisplayValue(unitDemandFieldDefinition.Choices, ((IDomainFieldDefinition)unitDemandFieldDefinition).GetValue(CollectionRowID), unitDemandFieldDefinition.ChoiceValueMember);
+            String operationValue = GetChoiceDisplayValue(operationFieldDefinition.Choices, ((IDomainFieldDefinition)operationFieldDefinition).GetValue(CollectionRowID), operationFieldDefinition.ChoiceValueMember);
             String adjustmentValue = (adjustmentValueFieldDefinition.GetValue(CollectionRowID)).ToString();
 
             return TextManager.Current[TextTokens.UnitDemandAdjustmentsNodeLabel, scopeValue, unitDemandValue, operationValue, adjustmentValue];
@@ -186,7 +186,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
         {
             // The member name is compared without regard to case, so "Key" and "key" match alike.
             String valueMemberLower = valueMember.ToLowerInvariant();
-            foreach (Support.Support.DictionaryEntryEx item in list)
+            foreach (Syrofen.Support.Support.DictionaryEntryEx item in list)
             {
                 if (valueMemberLower == "value")
                 {

@@ -127,7 +127,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
             int nodeID = (int)nodeField.GetValue(CollectionRowID);
             // The demand value is shown as stored, with the field's display unit label shown next
             // to it.
-            String demandValue = (demandValueField.GetValue(CollectionRowID)).ToString();
+            String demandValue = (((IDomainFieldDefinition)demandValueField).GetValue(CollectionRowID)).ToString();
             String demandValueLabel = demandValueField.DisplayUnitLabel;
 
             String nodeLabel = GetFireLabel(nodeID);
