@@ -54,7 +54,7 @@ namespace Syrofen.Water.Forms.Adapting.SCADA
 
                 for (int i = 0; i < members.Length; i++)
                 {
-                    items.Add(new DictionaryEntryEx(members[i].Label, members[i].EnumerationValue, DictionaryEntryExStringType.Plain));
+                    items.Add(new DictionaryEntryEx(members[i].Label, members[i].EnumerationValue, DictionaryEntryExStringType.keyAsText));
                 }
 
                 return items;
@@ -66,7 +66,7 @@ namespace Syrofen.Water.Forms.Adapting.SCADA
             // to -1.
             if (domainElementId == 0)
             {
-                items.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.Plain));
+                items.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.keyAsText));
                 ((IDomainFieldDefinition)fd).SetValue(id, -1);
             }
             else
@@ -97,7 +97,7 @@ namespace Syrofen.Water.Forms.Adapting.SCADA
                         label = member.Label + GetDisplayUnitLabel(nfNameFormatter.DisplayUnit);
                     }
 
-                    items.Add(new DictionaryEntryEx(label, member.EnumerationValue, DictionaryEntryExStringType.Plain ));
+                    items.Add(new DictionaryEntryEx(label, member.EnumerationValue, DictionaryEntryExStringType.keyAsText ));
 
                 }
 
@@ -127,12 +127,12 @@ namespace Syrofen.Water.Forms.Adapting.SCADA
 
         protected override IDomainFieldDefinition DomainElementIdField
         {
-            get { return (IDomainFieldDefinition)EditorModel.FieldDefinitionNamed("ControlOverridesCollection_ControlledElement"); }
+            get { return (IDomainFieldDefinition)((IElementEditorModel)EditorModel).FieldDefinitionNamed("ControlOverridesCollection_ControlledElement"); }
         }
 
         protected override IDomainFieldDefinition TargetElementTypeField
         {
-            get { return (IDomainFieldDefinition)EditorModel.FieldDefinitionNamed("TargetElementType"); }
+            get { return (IDomainFieldDefinition)((IElementEditorModel)EditorModel).FieldDefinitionNamed("TargetElementType"); }
         }
 
         #endregion

@@ -95,7 +95,7 @@ namespace Syrofen.Water.Forms.Adapting.SCADA
             NumericConversionHandler cuFta = null;
             double dStorageResults = 0.0;
 
-            var fta = EditorModel.FieldDefinitionNamed("ControlOverridesAttribute") as IDomainFieldDefinition;
+            var fta = ((IElementEditorModel)EditorModel).FieldDefinitionNamed("ControlOverridesAttribute") as IDomainFieldDefinition;
 
             int attributeValue = (int) fta.GetValue(id);
 
@@ -111,7 +111,7 @@ namespace Syrofen.Water.Forms.Adapting.SCADA
                     // The current value is parsed and then formatted again, so the entry's text
                     // matches what the formatter produces for its stored double.
                     dStorageResults = cuFta.StorageDoubleFromViewString(dfd.GetValue(id).ToString());
-                    retList.Add(new DictionaryEntryEx(cuFta.ViewStringFromStorageDouble(dStorageResults), dStorageResults, DictionaryEntryExStringType.Plain));
+                    retList.Add(new DictionaryEntryEx(cuFta.ViewStringFromStorageDouble(dStorageResults), dStorageResults, DictionaryEntryExStringType.keyAsText));
                 }
                 else if (currentItem.IsChoiceList)
                 {
@@ -121,7 +121,7 @@ namespace Syrofen.Water.Forms.Adapting.SCADA
                         // ChoiceKeys and ChoiceValues are paired by position, so they must have
                         // the same length.
                         retList.Add(new DictionaryEntryEx(TextManager.Current[currentItem.ChoiceKeys[i]],
-                                                          currentItem.ChoiceValues[i], DictionaryEntryExStringType.Plain));
+                                                          currentItem.ChoiceValues[i], DictionaryEntryExStringType.keyAsText));
                     }
                 }
 
@@ -135,7 +135,7 @@ namespace Syrofen.Water.Forms.Adapting.SCADA
 
         protected override IDomainFieldDefinition DomainElementIdField
         {
-            get { return (IDomainFieldDefinition)EditorModel.FieldDefinitionNamed("ControlOverridesCollection_ControlledElement"); }
+            get { return (IDomainFieldDefinition)((IElementEditorModel)EditorModel).FieldDefinitionNamed("ControlOverridesCollection_ControlledElement"); }
         }
 
         #endregion

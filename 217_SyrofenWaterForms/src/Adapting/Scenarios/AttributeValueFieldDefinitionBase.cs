@@ -68,7 +68,7 @@ namespace Syrofen.Water.Forms.Adapting.Scenarios
 
                 var dfdAttribute = Attribute as IUnitizedField;
 
-                var dfd = EditorModel.FieldDefinitionNamed("ControlOverridesAttribute") as IDomainFieldDefinition;
+                var dfd = ((IElementEditorModel)EditorModel).FieldDefinitionNamed("ControlOverridesAttribute") as IDomainFieldDefinition;
 
                 // Finds the field data entry for the row's attribute; -1 means none matches and
                 // the cell shows "not available".
@@ -109,7 +109,7 @@ namespace Syrofen.Water.Forms.Adapting.Scenarios
                 //convert object to a double if unitized
                 //convert object to an int if enumerated
 
-                var dfd = EditorModel.FieldDefinitionNamed("ControlOverridesAttribute") as IDomainFieldDefinition;
+                var dfd = ((IElementEditorModel)EditorModel).FieldDefinitionNamed("ControlOverridesAttribute") as IDomainFieldDefinition;
 
                 var attributeValue = (int)dfd.GetValue(aid);
 
@@ -278,7 +278,7 @@ namespace Syrofen.Water.Forms.Adapting.Scenarios
             return new DictionaryEntryEx(
                         aoKey,
                         aoValue,
-                        DictionaryEntryExStringType.LocalizationStringId);
+                        DictionaryEntryExStringType.HasBeenTranslated);
         }
 
         #endregion

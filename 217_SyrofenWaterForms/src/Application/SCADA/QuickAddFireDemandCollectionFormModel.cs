@@ -14,7 +14,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
   /// <summary>
   /// The <b>QuickAddFireDemandCollectionFormModel</b> class, which is a model for a <b>QuickAddFireDemandCollection</b> form.
   /// </summary>
-  public class QuickAddFireDemandCollectionFormModel : GenericCollectionEditorFormModelBase
+  public class QuickAddFireDemandCollectionFormModel : Syrofen.Drawing.Control.Application.GenericCollectionEditorFormModel
   {
     #region Private Variables
     /// <summary>

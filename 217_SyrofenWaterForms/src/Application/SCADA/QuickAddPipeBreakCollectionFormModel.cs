@@ -14,7 +14,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
     /// Form model behind the quick-add pipe break grid: picks pipes from the drawing, zooms to them
     /// and refreshes SCADA highlighting.
     /// </summary>
-    public class QuickAddPipeBreakCollectionFormModel : GenericCollectionEditorFormModelBase
+    public class QuickAddPipeBreakCollectionFormModel : Syrofen.Drawing.Control.Application.GenericCollectionEditorFormModel
     {
         private bool IsFireDemandHighlightEnabled { get; set; }
         private bool IsPipeBreakHighlightEnabled { get; set; }

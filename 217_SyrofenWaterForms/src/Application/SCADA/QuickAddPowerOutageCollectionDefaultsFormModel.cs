@@ -97,8 +97,8 @@ namespace Syrofen.Water.Forms.Application.SCADA
             // The cast assumes the option field holds an int; a null value throws.
             int simMode = (int) simulationModeField.GetValue(engineID);
 
-            return (simMode == (int) SCADASimulationMode.LiveSCADA) ||
-                   (simMode == (int) SCADASimulationMode.HybridSCADA);
+            return (simMode == (int) SCADASimulationModeType.Live) ||
+                   (simMode == (int) SCADASimulationModeType.LiveAuto);
         }
 
         private IDictionary<string, object> Defaults { get; set; }

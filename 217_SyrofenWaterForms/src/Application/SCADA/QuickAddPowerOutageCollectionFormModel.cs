@@ -15,7 +15,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
     /// Form model behind the quick-add power outage grid: picks pipes and pumps from the drawing,
     /// selects and zooms to them and refreshes highlighting.
     /// </summary>
-    public class QuickAddPowerOutageCollectionFormModel : GenericCollectionEditorFormModelBase
+    public class QuickAddPowerOutageCollectionFormModel : Syrofen.Drawing.Control.Application.GenericCollectionEditorFormModel
     {
         /// <summary>
         /// Element type ids compared with DomainElementTypeID; only these two types are selected

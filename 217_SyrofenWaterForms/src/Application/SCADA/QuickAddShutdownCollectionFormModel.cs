@@ -13,7 +13,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
     /// Form model behind the quick-add shutdown grid: picks pipes from the drawing, zooms to them
     /// and refreshes SCADA highlighting.
     /// </summary>
-    public class QuickAddShutdownCollectionFormModel : GenericCollectionEditorFormModelBase
+    public class QuickAddShutdownCollectionFormModel : Syrofen.Drawing.Control.Application.GenericCollectionEditorFormModel
     {
         private bool IsFireDemandHighlightEnabled { get; set; }
         private bool IsShutdownHighlightEnabled { get; set; }

@@ -78,13 +78,13 @@ namespace Syrofen.Water.Forms.Application.SCADA
                 Syrofen.Support.Support.IField analysisStartTimeField = calcOptionsManager.CalculationOptionsField("EpaNetEngine_AnalysisStartTime");
 
                 // The cast assumes the stored option value converts to SCADASimulationModes.
-                SCADASimulationModes simulationMode = (SCADASimulationModes)simModeField.GetValue(simOptID);
+                SCADASimulationModeType simulationMode = (SCADASimulationModeType)simModeField.GetValue(simOptID);
 
                 // If Live mode, then use the current time, else union of Epanet Simulation start date and analysis start time
                 switch (simulationMode)
                 {
-                    case SCADASimulationModes.LiveMode:
-                    case SCADASimulationModes.EmulationMode:
+                    case SCADASimulationModeType.Live:
+                    case SCADASimulationModeType.LiveAuto:
                         DateTime now = DateTime.Now;
                         // Live and emulation modes both start from the clock at construction time,
                         // seconds included.

@@ -76,13 +76,13 @@ namespace Syrofen.Water.Forms.Drawing.SCADA
                 {
                     SelectionEnded(sender, e);
                 }
-                ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.DrawingEvent_DrawingChanged);
+                ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ExitSnapPick);
                 FormLibrary.DisableOwnerWindow(OwnerWindow);
             };
             // The owner window stays enabled only while picking; the SelectionEnded handler
             // disables it again.
             FormLibrary.EnableOwnerWindow(OwnerWindow);
-            ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.DrawingEvent_PickingStarted);
+            ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EnterSnapPick);
 
             FeatureManager.DoSinglePick(singleSelection, false, TextManager.Current["SinglePickSelectionLabel"]);
         }

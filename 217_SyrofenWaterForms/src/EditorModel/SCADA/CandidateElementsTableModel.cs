@@ -23,7 +23,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
         public void FullRefresh()
         {
             // An empty ClearAndAdd makes the view drop and reload all rows.
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ClearAndAdd, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
         public override string GetRowLabelAt(int aindex)
         {

@@ -23,7 +23,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
         {
             // An empty ClearAndAdd makes the view drop and reload every row from the id
             // collection.
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ClearAndAdd, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
         #endregion

@@ -27,7 +27,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
                 return data;
             }
 
-            IFieldType fieldType = field.FieldType;
+            IFieldType fieldType = ((IDomainField)field).FieldType;
             IEnumeratedTypeMember[] members = fieldType.GetEnumeratedTypeMembers();
             for( int i = 0; i < members.Length; i++) {
                 // A member counts as enabled only when its Notes text is wrapped in angle

@@ -24,7 +24,6 @@ using Syrofen.Water.Forms.Library;
 using Syrofen.Water.Forms.Library.SCADA;
 using Syrofen.Water.Forms.Support.SCADA;
 using Syrofen.Mapping.Support;
-using DomainConstants=Syrofen.Water.Forms.Support.DomainConstants;
 using SyrofenSupport = Syrofen.Support.Support;
 
 namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
@@ -199,7 +198,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
                                                                         {
                                                                            // Opens the notes editor modally over the owner
                                                                            // window to edit the label text.
-                                                                           NotesFieldEditorFormModel model = new ControlOverridesNotesFormModel(ApplicationModel, this);
+                                                                           Syrofen.Framework.Dialogs.NotesFieldEditorFormModel model = new ControlOverridesNotesFormModel(ApplicationModel, this);
                                                                            NotesFieldEditorForm form = new NotesFieldEditorForm(model);
                                                                            form.StartPosition = FormStartPosition.CenterParent;
                                                                            FormLibrary.ShowDialog(form, ApplicationModel.UserInterface.OwnerWindow, true);
@@ -231,7 +230,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
                                                                                    // Element types passed to the pick assistor as
                                                                                    // excluded from selection.
                                                                                    int[] exclude = new[] {68, 72, 64, 65, 60, 61, 62, 69};
-                                                                                   Assistor = new ControlOverridesSinglePickAssistor(FeatureManager,DomainDataSet,this,"ControlOverridesCollection_ControlledElement",exclude, true, ApplicationModel.UserInterface.OwnerWindow, FeatureManager.PlatformType == PlatformType.Map,Position, ApplicationModel.ApplicationEventChannel);
+                                                                                   Assistor = new ControlOverridesSinglePickAssistor(FeatureManager,DomainDataSet,this,"ControlOverridesCollection_ControlledElement",exclude, true, ApplicationModel.UserInterface.OwnerWindow, FeatureManager.PlatformType == PlatformType.AutoCAD,Position, ApplicationModel.ApplicationEventChannel);
                                                                                    // After a pick, the attribute defaults to the first
                                                                                    // attribute whose element type names include the
                                                                                    // picked element's type. When none match, the
@@ -327,14 +326,14 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
          // Uses a fixed named formatter rather than the field's own numeric formatter, as Duration
          // does.
          FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this,
-                    field, field.Name, ((IEditField)field).DefaultValue,NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Lengthite3)]));
+                    field, field.Name, ((IEditField)field).DefaultValue,NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)]));
          #endregion
 
          #region StartDate Field
          field = CollectionFieldListManager.Field("ControlOverridesCollection_StartDate");
          FieldDefinitions.Add(new DomainDateTimeFieldDefinition(this,
                     field, field.Name, ((IEditField)field).DefaultValue));
-                  ((DomainDateTimeFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Format = DateTimeFormat.DateOnly;
+                  ((DomainDateTimeFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Format = DateTimeFormat.Date;
 
                ((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(
                          new CommandItem(TextManager.Current["edit"], new SimpleCommand(
@@ -355,7 +354,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
          field = CollectionFieldListManager.Field("ControlOverridesCollection_StartTime");
          FieldDefinitions.Add(new DomainDateTimeFieldDefinition(this,
                     field, field.Name, ((IEditField)field).DefaultValue));
-         ((DomainDateTimeFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Format = DateTimeFormat.TimeOnly;
+         ((DomainDateTimeFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Format = DateTimeFormat.Time;
          
          ((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(
                          new CommandItem(TextManager.Current["edit"], new SimpleCommand(
@@ -443,8 +442,8 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
          // The cast requires the mode to be stored as an int.
          int optionsValue = (int)field.GetValue(ControlOverridesCollectionArgs.CalculationOptionsId);
 
-         if (optionsValue == (int) CalculationOptions.SCADASimulationMode.ExtendedPeriodLiveRealtime
-                 || optionsValue == (int) CalculationOptions.SCADASimulationMode.SingleTimeLiveSnapshot)
+         if (optionsValue == (int) SCADASimulationModeType.Live
+                 || optionsValue == (int) SCADASimulationModeType.LiveAuto)
          {
             return true;
          }

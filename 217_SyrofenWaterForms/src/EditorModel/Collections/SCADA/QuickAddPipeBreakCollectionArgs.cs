@@ -32,7 +32,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
             ICalculationOptionsManager calculationOptionsManager = project.DomainDataSet.ScenarioManager.CalculationOptionsManager("EpaNetEngine");
             IField fireDemandCollectionField = calculationOptionsManager.CalculationOptionsField("PipeBreakCollection");
             UndoableCalculationOptionsFieldModifiedAction undoableCalculationOptionsFieldModifiedAction =
-                new UndoableCalculationOptionsFieldModifiedAction(UndoableActionType.ModifiedFieldCollection,
+                new UndoableCalculationOptionsFieldModifiedAction(5,
                                                                   "EpaNetEngine",
                                                                   CalculationOptionsId, fireDemandCollectionField as IEditField,
                                                                   cflm, (project.ProjectManager.ApplicationModel as IDomainApplicationModel).ModelingElementEventChannel,

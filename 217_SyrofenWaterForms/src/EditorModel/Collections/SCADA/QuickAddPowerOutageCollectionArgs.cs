@@ -45,7 +45,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
                 CalculationOptionsId,
                 attribute as IEditField,
                 cflm,
-                project.ProjectManager.ApplicationModel.ModelingElementEventChannel,
+                (project.ProjectManager.ApplicationModel as IDomainApplicationModel).ModelingElementEventChannel,
                 project);
 
 
