@@ -664,7 +664,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
 			   Commit();
 		   }
 
-         SCADAShutdownFormLibrary.ReEnableParentForm(CurrentProject);
+         SCADAFormsLibrary.ReEnableParentForm(CurrentProject);
 	   }
 
       #endregion methods
