@@ -615,12 +615,12 @@ namespace Syrofen.Water.Forms.Application.SCADA
                 ArrayList choices = new ArrayList(levels.GetUpperBound(0) + 1);
                 // This "current zoom" entry always comes first and carries the value -1. That
                 // keeps it apart from the level indices 0 to 8.
-                choices.Add(new DictionaryEntryEx(-1, TextManager.Current["hma.CurrentZoom"], DictionaryEntryExStringType.Display));
+                choices.Add(new DictionaryEntryEx(-1, TextManager.Current["hma.CurrentZoom"], DictionaryEntryExStringType.Value));
 
                 for (int i = startingIndex; i <= levels.GetUpperBound(0); i++)
                 {
                     string zoomPercent = levels[i].ToString(TextManager.Current["hma.DrawingNavigationUserControlZoomChoicesZoomLevelsDisplayString"], System.Globalization.CultureInfo.CurrentCulture);
-                    choices.Add(new DictionaryEntryEx(levelValues[i], zoomPercent, DictionaryEntryExStringType.Display));
+                    choices.Add(new DictionaryEntryEx(levelValues[i], zoomPercent, DictionaryEntryExStringType.Value));
                 }
 
                 return choices;

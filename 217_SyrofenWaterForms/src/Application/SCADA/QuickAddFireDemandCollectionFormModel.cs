@@ -43,10 +43,10 @@ namespace Syrofen.Water.Forms.Application.SCADA
       FeatureManager = featureManager;
 
       // these "checks" could be moved to their own object, but they need some info (elementid, elementtypeid) so we just threw them here.
-      IsFireDemandHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)SyrofenApp.fireDemandCollection);
-      IsPipeBreakHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)SyrofenApp.pipeBreakCollection);
-      IsPipeShutdownHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)SyrofenApp.pipeShutdownCollection);
-      IsPowerOutageHighlghtEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)SyrofenApp.powerOutageCollection);
+      IsFireDemandHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)Syrofen.Mapping.AfterDrawIDs.FireDemands);
+      IsPipeBreakHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)Syrofen.Mapping.AfterDrawIDs.PipeBreaks);
+      IsPipeShutdownHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)Syrofen.Mapping.AfterDrawIDs.Shutdowns);
+      IsPowerOutageHighlghtEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)Syrofen.Mapping.AfterDrawIDs.PowerOutages);
     }
 
     #endregion

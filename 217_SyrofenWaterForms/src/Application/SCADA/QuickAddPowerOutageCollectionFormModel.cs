@@ -37,10 +37,10 @@ namespace Syrofen.Water.Forms.Application.SCADA
             : base(name, elementmodel, collectionfielddefinition, helpid, elementID, elementTypeID, acfdreporting)
         {
             FeatureManager = featureManager;
-            IsFireDemandHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)CadPanels.FireDemand);
-            IsPipeBreakHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)CadPanels.PipeBreak);
-            IsShutdownHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)CadPanels.PipeShutdowns);
-            IsPowerOutageHighlghtEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)CadPanels.PowerOutage);
+            IsFireDemandHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)Syrofen.Mapping.AfterDrawIDs.FireDemands);
+            IsPipeBreakHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)Syrofen.Mapping.AfterDrawIDs.PipeBreaks);
+            IsShutdownHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)Syrofen.Mapping.AfterDrawIDs.Shutdowns);
+            IsPowerOutageHighlghtEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)Syrofen.Mapping.AfterDrawIDs.PowerOutages);
         }
 
         #endregion

@@ -30,10 +30,10 @@ namespace Syrofen.Water.Forms.Application.SCADA
             FeatureManager = featureManager;
             // The highlight flags are read once here, so a highlight panel toggled while the form
             // is open is not seen until a new form model is built.
-            IsFireDemandHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)CadPanels.FireDemand);
-            IsPipeBreakHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)CadPanels.PipeBreak);
-            IsShutdownHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)CadPanels.PipeShutdowns);
-            IsPowerOutageHighlghtEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)CadPanels.PowerOutage);
+            IsFireDemandHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)Syrofen.Mapping.AfterDrawIDs.FireDemands);
+            IsPipeBreakHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)Syrofen.Mapping.AfterDrawIDs.PipeBreaks);
+            IsShutdownHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)Syrofen.Mapping.AfterDrawIDs.Shutdowns);
+            IsPowerOutageHighlghtEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)Syrofen.Mapping.AfterDrawIDs.PowerOutages);
         }
 
         #endregion

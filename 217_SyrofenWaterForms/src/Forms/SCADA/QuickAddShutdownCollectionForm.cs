@@ -282,7 +282,7 @@ namespace Syrofen.Water.Forms.Forms.SCADA
       switch (e.ItemChangeType)
       {
         case ItemChangeType.ItemsRemoved:
-        case ItemChangeType.Replaced:
+        case ItemChangeType.ItemsReset:
           ICollectionFieldListManager collectionFieldListManager =
             (quickAddShutdownCollectionControl.CollectionTableModel as CollectionElementTableEditorModelBase).CollectionFieldListManager;
           QuickAddShutdownFormModel.RefreshShutdownsHightlight(collectionFieldListManager);

@@ -150,7 +150,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
          QuickAddSelectionStatus quickAddSelectionStatus)
       {
          return new CommandItem("select", new SimpleCommand(
-             delegate
+             delegate()
              {
                 QuickAddShutdownSinglePickHelper quickAddShutdownSinglePickHelper = 
                   new QuickAddShutdownSinglePickHelper(CurrentProject, this, 
@@ -160,12 +160,12 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
 
                 quickAddShutdownSinglePickHelper.AfterSelectionValueSet += delegate(object sender, EventArgs e) { OnAfterSelectionValueSet(e); };
 
-                // With no owner editor model the pick targets FcvValve and the selection status is
-                // dropped. With an owner model it targets Pipe and passes the status through.
+                // With no owner editor model the pick edits the grid cell and the selection status is
+                // dropped. With an owner model it is a quick add and passes the status through.
                 quickAddShutdownSinglePickHelper.DoSinglePick(
                   (ownerEditorModel == null) 
-                     ? QuickAddShutdownSinglePickHelper.ShutdownSelectionType.FcvValve 
-                     : QuickAddShutdownSinglePickHelper.ShutdownSelectionType.Pipe, 
+                     ? QuickAddShutdownSinglePickHelper.ShutdownSelectionType.GridCellEdit 
+                     : QuickAddShutdownSinglePickHelper.ShutdownSelectionType.QuickAdd, 
                   ownerEditorModel, selectFromDrawingAssistanceFormHelper, 
                   (ownerEditorModel == null) ? null : quickAddSelectionStatus);
              }));
@@ -268,13 +268,13 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
          FieldDefinitions.Add(new DomainDateTimeFieldDefinition(this, attribute, attribute.Name, ((IEditField)attribute).DefaultValue));
          ((DomainDateTimeFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Format = DateTimeFormat.Date;
          ((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit"], 
-            new SimpleCommand(delegate
+            new SimpleCommand(delegate()
             {
                QuickAddDateTimeEditorFormModel quickAddDateTimeEditorFormModel = new QuickAddDateTimeEditorFormModel(ApplicationModel, this, "ShutdownCollection_IsolationStartDate", "ShutdownCollection_IsolationStartTime");
                QuickAddDateTimeEditorForm quickAddDateTimeEditorForm = new QuickAddDateTimeEditorForm(quickAddDateTimeEditorFormModel);
                if (FormLibrary.ShowDialog(quickAddDateTimeEditorForm, ApplicationModel.UserInterface.OwnerWindow, true) == DialogResult.OK)
                {
-                  OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsChanged, new ArrayList() {	Position }));
+                  OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList() {	Position }));
                }
             }
             )));
@@ -283,13 +283,13 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
          FieldDefinitions.Add(new DomainDateTimeFieldDefinition(this, attribute, attribute.Name, ((IEditField)attribute).DefaultValue));
          ((DomainDateTimeFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Format = DateTimeFormat.Time;
          ((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit"], 
-            new SimpleCommand(delegate
+            new SimpleCommand(delegate()
             {
                QuickAddDateTimeEditorFormModel quickAddDateTimeEditorFormModel = new QuickAddDateTimeEditorFormModel(ApplicationModel, this, "ShutdownCollection_IsolationStartDate", "ShutdownCollection_IsolationStartTime");
                QuickAddDateTimeEditorForm quickAddDateTimeEditorForm = new QuickAddDateTimeEditorForm(quickAddDateTimeEditorFormModel);
                if (FormLibrary.ShowDialog(quickAddDateTimeEditorForm, ApplicationModel.UserInterface.OwnerWindow, true) == DialogResult.OK)
                {
-                  OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsChanged, new ArrayList() {	Position }));
+                  OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList() {	Position }));
                }
             }
             )));
@@ -355,7 +355,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
          //Provide a command to show the CandidateElementsToCloseForm.
          commandItem = new ShowFormCommandItem("select",	new
          SimpleCommand(
-         delegate
+         delegate()
          {
 
             IDomainFieldDefinition fd = FieldDefinitionNamed("ShutdownCollection_ShutdownPipeID") as IDomainFieldDefinition;
@@ -414,7 +414,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
 
                // Opens an element edit transaction. MultipleSelect_SelectionEnded always sends the
                // matching ElementEditTransactionEnded, whether the pick was cancelled or not.
-               ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ElementEditTransactionBegan);
+               ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.SelectingMultipleElementsBegan);
 
                FormLibrary.Show(shutdownForm, ApplicationModel.UserInterface.OwnerWindow);
             }
@@ -473,7 +473,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
          int simulationModeValue = (int)simulationModeField.GetValue(QuickAddShutdownCollectionArgs.CalculationOptionsId);
 
          // Only Live and SurrogateLive count as live. Any other mode value returns false.
-         if ( simulationModeValue == (int)SCADASimulationMode.Live || simulationModeValue == (int )SCADASimulationMode.SurrogateLive)
+         if ( simulationModeValue == (int)SCADASimulationModeType.Live || simulationModeValue == (int )SCADASimulationModeType.LiveAuto)
          {
             return true;
          }
@@ -561,7 +561,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
             Commit();
          }
          //We need to report that the Feature Set has changed regardless of the changes made.
-         ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ElementEditTransactionEnded);
+         ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.SelectingMultipleElementsEnded);
 
          // The subscription state of MultiplSelectSelectionEnded picks the path. With no
          // subscriber the owner window is disabled. With a subscriber the quick-add arguments are
