@@ -45,10 +45,10 @@ namespace Syrofen.Water.Forms.Drawing.SCADA
             OwnerWindow = ownerWindow;
             // Each highlight setting is read once here, so a change made during this helper's life
             // is not picked up.
-            IsPipeBreakHighlightEnabled = FeatureManager.IsAfterDrawEnabled(DomainProject, AfterDrawIDs.QuickAddAnalysisPipeBreak_DisplayBreakPoint);
-            IsFireDemandHighlightEnabled = FeatureManager.IsAfterDrawEnabled(DomainProject, AfterDrawIDs.QuickAddFireDemand_DisplayHydrant);
-            IsShutdownHighlightEnabled = FeatureManager.IsAfterDrawEnabled(domainProject, AfterDrawIDs.QuickAddAnalysisShutdown_DisplayValve);
-            IsPowerOutageHighlghtEnabled = FeatureManager.IsAfterDrawEnabled(domainProject, AfterDrawIDs.QuickAddAnalysisPowerOutage_DisplayPumpStation);
+            IsPipeBreakHighlightEnabled = FeatureManager.IsAfterDrawEnabled(DomainProject, (int)AfterDrawIDs.PipeBreaks);
+            IsFireDemandHighlightEnabled = FeatureManager.IsAfterDrawEnabled(DomainProject, (int)AfterDrawIDs.FireDemands);
+            IsShutdownHighlightEnabled = FeatureManager.IsAfterDrawEnabled(domainProject, (int)AfterDrawIDs.Shutdowns);
+            IsPowerOutageHighlghtEnabled = FeatureManager.IsAfterDrawEnabled(domainProject, (int)AfterDrawIDs.PowerOutages);
         }
 
         #endregion
@@ -84,7 +84,7 @@ namespace Syrofen.Water.Forms.Drawing.SCADA
                 SinglePickSelectionEnded(fireSelectionType, quickAddSelectionStatus, elementId, isOwnerWindowEnabled, sender, e, applicationChangedHandler);
             };
             singleSelection.AfterSelectionValueSet += (sender, arguments) => SinglePickAfterSelectionValueSet(arguments, fireSelectionType, ownerEditorModel);
-            ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.DrawingEvent_PickingStarted);
+            ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EnterSnapPick);
             FormLibrary.EnableOwnerWindow(OwnerWindow);
             FeatureManager.DoSinglePick(singleSelection, false, TextManager.Current["SinglePickSelectionLabel"]);
         }
@@ -175,7 +175,7 @@ namespace Syrofen.Water.Forms.Drawing.SCADA
                     quickAddSelectionStatus.OnSelectionMade(true);
                 }
             }
-            ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.DrawingEvent_DrawingChanged);
+            ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ExitSnapPick);
 
             if (!isOwnerWindowEnabled)
             {
@@ -195,9 +195,9 @@ namespace Syrofen.Water.Forms.Drawing.SCADA
         private void ApplicationEventChannel_ApplicationChanged(object aobject, ApplicationChangedArgs aaea, FireSelectionType pipeBreakSelectionType)
         {
             ApplicationChangeType actionType = aaea.ChangeType;
-            if (actionType == ApplicationChangeType.DrawingEvent_PickingStarted)
+            if (actionType == ApplicationChangeType.EnterSnapPick)
             {
-                AfterDrawIDs[] afterDrawIDs = new AfterDrawIDs[] { AfterDrawIDs.QuickAddFireDemand_DisplayHydrant };
+                AfterDrawIDs[] afterDrawIDs = new AfterDrawIDs[] { AfterDrawIDs.FireDemands };
                 SCADAFormsHighlightingLibrary.RemoveAllHighlightings(DomainProject, FeatureManager, afterDrawIDs);
             }
         }

@@ -50,10 +50,10 @@ namespace Syrofen.Water.Forms.Drawing.SCADA
 
          // Highlight flags are read once here, so a later change to the after draw settings is not
          // seen by this instance.
-         IsPipeBreakHighlightEnabled = FeatureManager.IsAfterDrawEnabled(DomainProject, (int)AfterDrawIDs.ScadaPipeBreak);
-         IsFireDemandHighlightEnabled = FeatureManager.IsAfterDrawEnabled(DomainProject, (int)AfterDrawIDs.ScadaFireDemand);
-         IsShutdownHighlightEnabled = FeatureManager.IsAfterDrawEnabled(domainProject, (int)AfterDrawIDs.ScadaShutdown);
-         IsPowerOutageHighlghtEnabled = FeatureManager.IsAfterDrawEnabled(domainProject, (int)AfterDrawIDs.ScadaStrandedArea);
+         IsPipeBreakHighlightEnabled = FeatureManager.IsAfterDrawEnabled(DomainProject, (int)AfterDrawIDs.PipeBreaks);
+         IsFireDemandHighlightEnabled = FeatureManager.IsAfterDrawEnabled(DomainProject, (int)AfterDrawIDs.FireDemands);
+         IsShutdownHighlightEnabled = FeatureManager.IsAfterDrawEnabled(domainProject, (int)AfterDrawIDs.Shutdowns);
+         IsPowerOutageHighlghtEnabled = FeatureManager.IsAfterDrawEnabled(domainProject, (int)AfterDrawIDs.PowerOutages);
       }
 
       public void DoSinglePick(PipeBreakSelectionType pipeBreakSelectionType, ElementEditorModelBase ownerEditorModel, ISelectFromDrawingAssistanceFormHelper selectFromDrawingAssistanceFormHelper, QuickAddSelectionStatus quickAddSelectionStatus)
@@ -98,9 +98,9 @@ namespace Syrofen.Water.Forms.Drawing.SCADA
             SinglePickSelectionEnded(e, pipeBreakSelectionType, quickAddSelectionStatus, CalcOptionID, isOwnerWindowEnabled, handler);
          };
 
-         // Raising QuickAddParameterSelection also reaches this helper's own handler, which clears
+         // Raising EnterSnapPick also reaches this helper's own handler, which clears
          // the pipe break highlight before picking starts.
-         ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.QuickAddParameterSelection);
+         ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EnterSnapPick);
 
          // The owner window is enabled during the pick; SinglePickSelectionEnded disables it again
          // only if it was disabled at the start.
@@ -207,7 +207,7 @@ namespace Syrofen.Water.Forms.Drawing.SCADA
          }
 
          // Cleanup runs for every selection type and for both cancel and pick.
-         ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.QuickAddParameterSelectionEnd);
+         ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ExitSnapPick);
 
          if (!isOwnerWindowEnabled)
          {
@@ -310,10 +310,10 @@ namespace Syrofen.Water.Forms.Drawing.SCADA
                                             PipeBreakSelectionType pipeBreakSelectionType)
       {
          ApplicationChangeType changeType = aaea.ChangeType;
-         if (changeType == ApplicationChangeType.QuickAddParameterSelection)
+         if (changeType == ApplicationChangeType.EnterSnapPick)
          {
             AfterDrawIDs[] afterDrawIds = new AfterDrawIDs[] { 
-               AfterDrawIDs.ScadaPipeBreak };
+               AfterDrawIDs.PipeBreaks };
             SCADAFormsHighlightingLibrary.RemoveAllHighlightings(DomainProject, FeatureManager, afterDrawIds);
          }
       }

@@ -49,10 +49,10 @@ namespace Syrofen.Water.Forms.Drawing.SCADA
 
             // Highlight flags are read once in the constructor and keep those values for the life
             // of the instance.
-            IsPipeBreakHighlightEnabled = FeatureManager.IsAfterDrawEnabled(DomainProject, (int)AfterDrawIDs.ScadaPipeBreak);
-            IsFireDemandHighlightEnabled = FeatureManager.IsAfterDrawEnabled(DomainProject, (int)AfterDrawIDs.ScadaFireDemand);
-            IsShutdownHighlightEnabled = FeatureManager.IsAfterDrawEnabled(domainProject, (int)AfterDrawIDs.ScadaShutdown);
-            IsPowerOutageHighlightEnabled = FeatureManager.IsAfterDrawEnabled(domainProject, (int)AfterDrawIDs.ScadaStrandedArea);
+            IsPipeBreakHighlightEnabled = FeatureManager.IsAfterDrawEnabled(DomainProject, (int)AfterDrawIDs.PipeBreaks);
+            IsFireDemandHighlightEnabled = FeatureManager.IsAfterDrawEnabled(DomainProject, (int)AfterDrawIDs.FireDemands);
+            IsShutdownHighlightEnabled = FeatureManager.IsAfterDrawEnabled(domainProject, (int)AfterDrawIDs.Shutdowns);
+            IsPowerOutageHighlightEnabled = FeatureManager.IsAfterDrawEnabled(domainProject, (int)AfterDrawIDs.PowerOutages);
         }
 
         public void DoMultipleSelect(PowerOutageSelectionType outageSelectionType, ElementEditorModelBase ownerEditorModel, ISelectFromDrawingAssistanceFormHelper selectFromDrawingAssistanceFormHelper, QuickAddSelectionStatus quickAddSelectionStatus)
@@ -82,9 +82,9 @@ namespace Syrofen.Water.Forms.Drawing.SCADA
                 (ownerEditorModel as ICommitModel).Commit();
             };
 
-            // Raising QuickAddParameterSelection makes this helper's own handler clear the
+            // Raising EnterSnapPick makes this helper's own handler clear the
             // stranded area highlight before selecting starts.
-            ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.QuickAddParameterSelection);
+            ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EnterSnapPick);
 
             FormLibrary.EnableOwnerWindow(OwnerWindow);
 
@@ -187,7 +187,7 @@ namespace Syrofen.Water.Forms.Drawing.SCADA
             }
 
             // Cleanup runs in every mode and on cancel.
-            ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.QuickAddParameterSelectionEnd);
+            ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ExitSnapPick);
 
             if (!isOwnerWindowEnabled)
             {
@@ -288,9 +288,9 @@ namespace Syrofen.Water.Forms.Drawing.SCADA
 
             // Any new quick add selection clears only the stranded area highlights, which this
             // helper uses for power outages.
-            if (changeType == ApplicationChangeType.QuickAddParameterSelection)
+            if (changeType == ApplicationChangeType.EnterSnapPick)
             {
-                AfterDrawIDs[] afterDrawIds = new AfterDrawIDs[] { AfterDrawIDs.ScadaStrandedArea };
+                AfterDrawIDs[] afterDrawIds = new AfterDrawIDs[] { AfterDrawIDs.PowerOutages };
                 SCADAFormsHighlightingLibrary.RemoveAllHighlightings(DomainProject, FeatureManager, afterDrawIds);
             }
         }

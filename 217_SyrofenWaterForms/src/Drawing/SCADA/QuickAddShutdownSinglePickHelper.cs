@@ -40,10 +40,10 @@ namespace Syrofen.Water.Forms.Drawing.SCADA
            UseFind = useFind;
            ApplicationEventChannel = applicationEventChannel;
            OwnerWindow = ownerWindow;
-           IsPipeBreakHighlightEnabled = FeatureManager.IsAfterDrawEnabled(DomainProject, (int)AfterDrawIDs.IdahoPipeBreakHoverData);
-           IsFireDemandHighlightEnabled = FeatureManager.IsAfterDrawEnabled(DomainProject, (int)AfterDrawIDs.FireFlowHoverOverData);
-           IsShutdownHighlightEnabled = FeatureManager.IsAfterDrawEnabled(domainProject, (int)AfterDrawIDs.ShutdownHoverOverData);
-           IsPowerOutageHighlghtEnabled = FeatureManager.IsAfterDrawEnabled(domainProject, (int)AfterDrawIDs.PowerOutageHoverOverData);
+           IsPipeBreakHighlightEnabled = FeatureManager.IsAfterDrawEnabled(DomainProject, (int)AfterDrawIDs.PipeBreaks);
+           IsFireDemandHighlightEnabled = FeatureManager.IsAfterDrawEnabled(DomainProject, (int)AfterDrawIDs.FireDemands);
+           IsShutdownHighlightEnabled = FeatureManager.IsAfterDrawEnabled(domainProject, (int)AfterDrawIDs.Shutdowns);
+           IsPowerOutageHighlghtEnabled = FeatureManager.IsAfterDrawEnabled(domainProject, (int)AfterDrawIDs.PowerOutages);
        }
 
        #endregion
@@ -55,7 +55,7 @@ namespace Syrofen.Water.Forms.Drawing.SCADA
 
        /// <summary>
        /// Runs one pick on the drawing for a pipe and an offset along it. Order matters: the change
-       /// handler is attached before the SelectionStarted notice, so this helper itself clears the
+       /// handler is attached before the EnterSnapPick notice, so this helper itself clears the
        /// shutdown hover highlight. The owner window is enabled for the pick and put back as it was
        /// once the pick ends.
        /// </summary>
@@ -106,7 +106,7 @@ namespace Syrofen.Water.Forms.Drawing.SCADA
                                             applicationChangedhandler);
                };
 
-           ApplicationEventChannel.NotifyApplicationChanged(this, Syrofen.Framework.Application.ApplicationChangeType.SelectionStarted);
+           ApplicationEventChannel.NotifyApplicationChanged(this, Syrofen.Framework.Application.ApplicationChangeType.EnterSnapPick);
            FormLibrary.EnableOwnerWindow(OwnerWindow);
 
            FeatureManager.DoSinglePick(shutdownSinglePick, false, TextManager.Current["SinglePickSelectionLabel"]);
@@ -193,8 +193,8 @@ namespace Syrofen.Water.Forms.Drawing.SCADA
            }
 
            // The owner window is restored and subscribers are told the pick ended before the
-           // change handler is detached, so a SelectionCompleted notice still passes through it.
-           ApplicationEventChannel.NotifyApplicationChanged(this, Syrofen.Framework.Application.ApplicationChangeType.SelectionCompleted);
+           // change handler is detached, so an ExitSnapPick notice still passes through it.
+           ApplicationEventChannel.NotifyApplicationChanged(this, Syrofen.Framework.Application.ApplicationChangeType.ExitSnapPick);
 
            if (!isOwnerWindowEnabled)
            {
@@ -284,9 +284,9 @@ namespace Syrofen.Water.Forms.Drawing.SCADA
 
            // When any pick starts, the old shutdown hover highlight is cleared so it doesn't
            // linger during the new pick.
-           if (changeType == ApplicationChangeType.SelectionStarted)
+           if (changeType == ApplicationChangeType.EnterSnapPick)
            {
-               SCADAFormsHighlightingLibrary.RemoveAllHighlightings(DomainProject, FeatureManager, new AfterDrawIDs[] { AfterDrawIDs.ShutdownHoverOverData });
+               SCADAFormsHighlightingLibrary.RemoveAllHighlightings(DomainProject, FeatureManager, new AfterDrawIDs[] { AfterDrawIDs.Shutdowns });
            }
        }
 
@@ -312,7 +312,7 @@ namespace Syrofen.Water.Forms.Drawing.SCADA
 
        IFeatureManager FeatureManager
        {
-           get { return DomainProject.ProjectManager.ApplicationModel.FeatureManager; }
+           get { return ((IMappingApplicationModel)DomainProject.ProjectManager.ApplicationModel).FeatureManager; }
        }
 
        IDomainDataSet DomainDataSet

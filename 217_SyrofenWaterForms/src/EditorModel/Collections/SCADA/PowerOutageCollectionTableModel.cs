@@ -79,7 +79,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
         public CommandItem NewSinglePickCommandItem(ElementEditorModelBase ownerEditorModel, ISelectFromDrawingAssistanceFormHelper selectFromDrawingAssistanceFormHelper, QuickAddSelectionStatus quickAddSelectionStatus, object ownerWindow)
         {
             CommandItem commandItem = new CommandItem("select", new SimpleCommand(
-                delegate
+                delegate()
                 {
                     QuickAddPowerOutageSinglePickHelper singlePickHelper = new QuickAddPowerOutageSinglePickHelper(CurrentProject, this, QuickAddPowerOutageCollectionArgs.CalculationOptionsId, true, ApplicationModel.ApplicationEventChannel, ownerWindow);
                     singlePickHelper.SelectionEnded += delegate(object sender, MultiSelectExSelectionEndedEventArgs e)
@@ -90,10 +90,9 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
                     {
                         OnAfterSelectionValueSet(e);
                     };
-                    // With no owner editor model the helper picks into the plain outage collection
-                    // and gets no quick-add status. With an owner, it uses the quick collection
-                    // and is passed the status.
-                    singlePickHelper.DoMultipleSelect(ownerEditorModel == null ? QuickAddPowerOutageSinglePickHelper.PowerOutageSelectionType.PowerOutageCollection : QuickAddPowerOutageSinglePickHelper.PowerOutageSelectionType.QuickPowerOutageCollection, ownerEditorModel, selectFromDrawingAssistanceFormHelper, ownerEditorModel == null ? null : quickAddSelectionStatus);
+                    // With no owner editor model the helper edits the grid cell and gets no quick-add
+                    // status. With an owner, it is a quick add and is passed the status.
+                    singlePickHelper.DoMultipleSelect(ownerEditorModel == null ? QuickAddPowerOutageSinglePickHelper.PowerOutageSelectionType.GridCellEdit : QuickAddPowerOutageSinglePickHelper.PowerOutageSelectionType.QuickAdd, ownerEditorModel, selectFromDrawingAssistanceFormHelper, ownerEditorModel == null ? null : quickAddSelectionStatus);
                 }
                 ));
             return commandItem;
@@ -117,7 +116,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
             }
             ShowFormCommandItem commandItem = null;
             commandItem = new ShowFormCommandItem("select", new SimpleCommand(
-                delegate
+                delegate()
                 {
                     SelectMultipleElementsCollectionFieldDefinition collectionFieldDefinition = FieldDefinitionNamed("OutageElementCollection") as SelectMultipleElementsCollectionFieldDefinition;
 
@@ -243,9 +242,9 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
 
             domainField = CollectionFieldListManager.Field("PowerOutageCollection_StartDate");
             FieldDefinitions.Add(new DomainDateTimeFieldDefinition(this, domainField, domainField.Name, (domainField as IEditField).DefaultValue));
-            ((DomainDateTimeFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Format = DateTimeFormat.LongDate;
+            ((DomainDateTimeFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Format = DateTimeFormat.Date;
             ((DomainDateTimeFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit", new string[] { }], new SimpleCommand(
-                delegate
+                delegate()
                 {
                     // Date and time are edited together in one dialog. On OK only the current row
                     // (Position) is reported as changed.
@@ -262,7 +261,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
             FieldDefinitions.Add(new DomainDateTimeFieldDefinition(this, domainField, domainField.Name, (domainField as IEditField).DefaultValue));
             ((DomainDateTimeFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Format = DateTimeFormat.Time;
             ((DomainDateTimeFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit", new string[] { }], new SimpleCommand(
-                delegate
+                delegate()
                 {
                     QuickAddDateTimeEditorFormModel model = new QuickAddDateTimeEditorFormModel(ApplicationModel, this, "PowerOutageCollection_StartDate", "PowerOutageCollection_StartTime");
                     QuickAddDateTimeEditorForm form = new QuickAddDateTimeEditorForm(model);
@@ -375,13 +374,13 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
         {
             ShowFormCommandItem commandItem = null;
             commandItem = new ShowFormCommandItem("select", new SimpleCommand(
-                delegate
+                delegate()
                 {
                   ApplicationChangedHandler applicationChangeHandler = new ApplicationChangedHandler(
                         (sender, e) =>
                         {
                             if (sender is SelectMultipleElementsCollectionFormModel)
-                                if (e.ChangeType == ApplicationChangeType.DrawingModeReset)
+                                if (e.ChangeType == ApplicationChangeType.SelectingMultipleElementsEnded)
                                 {
                                     FormLibrary.DisableOwnerWindow(ApplicationModel.UserInterface.OwnerWindow);
                                 }
@@ -407,7 +406,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
                         // The handler is removed before drawing mode is reset here, so this reset
                         // does not disable the main window through it.
                         ApplicationModel.ApplicationEventChannel.ApplicationChanged -= applicationChangeHandler;
-                        ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.DrawingModeReset);
+                        ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.SelectingMultipleElementsEnded);
                         FormLibrary.EnableOwnerWindow(commandItem.ParentForm);
                         FormLibrary.DisableOwnerWindow(QuickAddPowerOutageCollectionArgs.OwnerForm);
                         FormLibrary.DisableOwnerWindow(ApplicationModel.UserInterface.OwnerWindow);
@@ -461,7 +460,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
         {
             get
             {
-                return ((IDomainApplicationModel)this.CollectionArguments.ApplicationModel).ProjectManager.CurrentProject.DomainDataSet;
+                return (((IDomainApplicationModel)this.CollectionArguments.ApplicationModel).ProjectManager.CurrentProject as IDomainProject).DomainDataSet;
             }
         }
 
@@ -477,7 +476,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
         {
             get
             {
-                return ((IDomainApplicationModel)ApplicationModel).ProjectManager.CurrentProject;
+                return ((IDomainApplicationModel)ApplicationModel).ProjectManager.CurrentProject as IDomainProject;
             }
         }
 
@@ -533,7 +532,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
 
                 Commit();
             }
-            ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.DrawingModeReset);
+            ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.SelectingMultipleElementsEnded);
             // A standalone table, with nobody subscribed to SelectionEnded, keeps the main window
             // disabled. When there are subscribers, the collection is also written back into the
             // calculation options.

@@ -89,7 +89,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
         {
             // The command builds a fresh pick helper each time it runs, so it uses the project and
             // calculation options id current at click time.
-            SimpleCommand select = new SimpleCommand(delegate
+            SimpleCommand select = new SimpleCommand(delegate()
             {
                 QuickAddFireDemandSinglePickHelper singlePickHelper =
                     new QuickAddFireDemandSinglePickHelper(
@@ -98,7 +98,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
                 // With no owner editor the pick goes straight to this table; with one, the owner's
                 // selection status is passed along, otherwise null.
                 QuickAddFireDemandSinglePickHelper.FireSelectionType fireSelectionType = ownerEditorModel == null ?
-                    QuickAddFireDemandSinglePickHelper.FireSelectionType.SingleSelect : QuickAddFireDemandSinglePickHelper.FireSelectionType.SingleEditorModelSelect;
+                    QuickAddFireDemandSinglePickHelper.FireSelectionType.GridCellEdit : QuickAddFireDemandSinglePickHelper.FireSelectionType.QuickAdd;
                 singlePickHelper.DoSinglePick(fireSelectionType, ownerEditorModel, selectFromDrawingAssistanceFormHelper,
                                               ownerEditorModel == null ? null : quickAddSelectionStatus);
             });
@@ -199,9 +199,9 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
 
             field = CollectionFieldListManager.Field("QuickAddFireDemandCollection_StartDate");
             FieldDefinitions.Add(new DomainDateTimeFieldDefinition(this, field, field.Name, ((field as IEditField).DefaultValue)));
-            (FieldDefinitions[FieldDefinitions.Count - 1] as DomainDateTimeFieldDefinition).Format = DateTimeFormat.DateOnly;
+            (FieldDefinitions[FieldDefinitions.Count - 1] as DomainDateTimeFieldDefinition).Format = DateTimeFormat.Date;
             (FieldDefinitions[FieldDefinitions.Count - 1] as IFieldDefinition).ExtraEditCommands.Add(
-                new CommandItem(TextManager.Current["edit"], new SimpleCommand(delegate
+                new CommandItem(TextManager.Current["edit"], new SimpleCommand(delegate()
                 {
                     // The dialog edits both start date and start time, so one form model gets both
                     // field names; the same dialog is reached from the time column.
@@ -220,9 +220,9 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
 
             field = CollectionFieldListManager.Field("QuickAddFireDemandCollection_StartTime");
             FieldDefinitions.Add(new DomainDateTimeFieldDefinition(this, field, field.Name, ((field as IEditField).DefaultValue)));
-            (FieldDefinitions[FieldDefinitions.Count - 1] as DomainDateTimeFieldDefinition).Format = DateTimeFormat.TimeOnly;
+            (FieldDefinitions[FieldDefinitions.Count - 1] as DomainDateTimeFieldDefinition).Format = DateTimeFormat.Time;
             (FieldDefinitions[FieldDefinitions.Count - 1] as IFieldDefinition).ExtraEditCommands.Add(
-                new CommandItem(TextManager.Current["edit"], new SimpleCommand(delegate
+                new CommandItem(TextManager.Current["edit"], new SimpleCommand(delegate()
                 {
                     QuickAddDateTimeEditorFormModel formRunner =
                         new QuickAddDateTimeEditorFormModel(ApplicationModel, this, "QuickAddFireDemandCollection_StartDate",
@@ -268,7 +268,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
             // The mode is read from the editor's calculation options id, not from the active
             // scenario's id used in ItemAdded.
             int calcMode = (int)calcModeField.GetValue(this.QuickAddFireDemandCollectionArgs.CalculationOptionsId);
-            if (calcMode == (int)ScadaSimulationMode.SnapshotCalculation || calcMode == (int)ScadaSimulationMode.ExtendedPeriodCalculation)
+            if (calcMode == (int)SCADASimulationModeType.Live || calcMode == (int)SCADASimulationModeType.LiveAuto)
                 return true;
             else
                 return false;
@@ -296,7 +296,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
             else
             {
                 ret = new ArrayList();
-                ret.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.DisplayMemberString));
+                ret.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.Key));
                 return ret;
             }
         }
