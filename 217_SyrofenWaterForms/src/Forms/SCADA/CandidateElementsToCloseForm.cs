@@ -188,7 +188,7 @@ namespace Syrofen.Water.Forms.Forms.SCADA
         ZoomComboBox.DisplayMember = "Value";
         ZoomComboBox.ValueMember = "Key";
         ZoomComboBox.Items.Clear();
-        ZoomComboBox.Items.AddRange(CandidateElementsToCloseFormModel.ZoomChoices.ToArray());
+        ZoomComboBox.Items.AddRange(new System.Collections.ArrayList(CandidateElementsToCloseFormModel.ZoomChoices).ToArray());
         // This requires ZoomChoices to hold at least one entry, because Items[0] throws on an
         // empty list.
         ZoomComboBox.SelectedItem = ZoomComboBox.Items[0];
@@ -754,7 +754,7 @@ namespace Syrofen.Water.Forms.Forms.SCADA
       // answer, with Yes as the default.
       if (flexGridControl.ListViewModel.Count > 0)
       {
-        rerunQueryPromptResult = MessageBoxLibrary.ShowStoredResponseMessageBox(PromptKey.SCADA_RepeatRunQuery,
+        rerunQueryPromptResult = MessageBoxLibrary.ShowStoredResponseMessageBox(PromptKey.CandidateElementsToCloseReRunQuery,
           DialogResult.Yes, this, TextManager.Current["RerunqueryQuestion"], TextManager.Current["RerunqueryCaption"], MessageBoxButtons.YesNo);
       }
 

@@ -220,7 +220,7 @@ namespace Syrofen.Water.Forms.Forms.SCADA
                 return;
             }
 
-            toolStripButtonSelectByPolygon.Checked = (ElementsToCloseAssistFormModel.MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.PolygonSize);
+            toolStripButtonSelectByPolygon.Checked = (ElementsToCloseAssistFormModel.MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.Polygon);
         }
 
         #endregion // UpdateControlStatus
@@ -304,11 +304,11 @@ namespace Syrofen.Water.Forms.Forms.SCADA
                     btn.Checked = !btn.Checked;
                     if (btn.Checked)
                     {
-                        ElementsToCloseAssistFormModel.MultipleSelectEx.SelectionStyle = MultiSelectSelectionStyle.PolygonSize;
+                        ElementsToCloseAssistFormModel.MultipleSelectEx.SelectionStyle = MultiSelectSelectionStyle.Polygon;
                     }
                     else
                     {
-                        ElementsToCloseAssistFormModel.MultipleSelectEx.SelectionStyle = MultiSelectSelectionStyle.PointSize;
+                        ElementsToCloseAssistFormModel.MultipleSelectEx.SelectionStyle = MultiSelectSelectionStyle.Default;
                     }
                     break;
                 case "Add":
