@@ -334,6 +334,9 @@ namespace Syrofen.Domain
         Open_Channel = -1912, Pattern_Junction = -1913, Demand_Junction = -1914, Base_Flow_Junction = -1915, CustomerMeter = -1916,
         // A junction kind the demand control center (217) gives the junction demand table too, which no water data set here has.
         AnalysisZ = -21710,
+        // The hydrant-flow and plant-flow nodes that the pipe break isolation (217) counts with hydrants as places
+        // where leakage can be modeled, which no water data set here has; numbered away from the others.
+        HydrantFlow = -21761, PlantFlow = -21762,
         // The carrier-data element type that the drainage import (163) gives an importer built for a non-basic node type; placed away from the others.
         CarrierData = 3461,
         // Element types that the drainage import's gravity node and surface structure processors (163) register fields under; placed away from the others.
