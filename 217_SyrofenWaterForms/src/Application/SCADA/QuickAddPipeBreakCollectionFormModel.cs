@@ -14,7 +14,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
     /// Form model behind the quick-add pipe break grid: picks pipes from the drawing, zooms to them
     /// and refreshes SCADA highlighting.
     /// </summary>
-    public class QuickAddPipeBreakCollectionFormModel : GenericCollectionEditorFormModelBase
+    public class QuickAddPipeBreakCollectionFormModel : Syrofen.Drawing.Control.Application.GenericCollectionEditorFormModel
     {
         private bool IsFireDemandHighlightEnabled { get; set; }
         private bool IsPipeBreakHighlightEnabled { get; set; }
@@ -31,10 +31,10 @@ namespace Syrofen.Water.Forms.Application.SCADA
             FeatureManager = featureManager;
             // The highlight flags are read once here, so a highlight panel toggled while the form
             // is open is not seen until a new form model is built.
-            IsFireDemandHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)CadPanels.FireDemand);
-            IsPipeBreakHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)CadPanels.PipeBreak);
-            IsPipeShutdownHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)CadPanels.PipeShutdowns);
-            IsPowerOutageHighlghtEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)CadPanels.PowerOutage);
+            IsFireDemandHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)Syrofen.Mapping.AfterDrawIDs.FireDemands);
+            IsPipeBreakHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)Syrofen.Mapping.AfterDrawIDs.PipeBreaks);
+            IsPipeShutdownHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)Syrofen.Mapping.AfterDrawIDs.Shutdowns);
+            IsPowerOutageHighlghtEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)Syrofen.Mapping.AfterDrawIDs.PowerOutages);
         }
 
         #endregion

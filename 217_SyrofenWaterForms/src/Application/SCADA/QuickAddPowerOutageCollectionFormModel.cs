@@ -15,7 +15,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
     /// Form model behind the quick-add power outage grid: picks pipes and pumps from the drawing,
     /// selects and zooms to them and refreshes highlighting.
     /// </summary>
-    public class QuickAddPowerOutageCollectionFormModel : GenericCollectionEditorFormModelBase
+    public class QuickAddPowerOutageCollectionFormModel : Syrofen.Drawing.Control.Application.GenericCollectionEditorFormModel
     {
         /// <summary>
         /// Element type ids compared with DomainElementTypeID; only these two types are selected
@@ -37,10 +37,10 @@ namespace Syrofen.Water.Forms.Application.SCADA
             : base(name, elementmodel, collectionfielddefinition, helpid, elementID, elementTypeID, acfdreporting)
         {
             FeatureManager = featureManager;
-            IsFireDemandHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)CadPanels.FireDemand);
-            IsPipeBreakHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)CadPanels.PipeBreak);
-            IsShutdownHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)CadPanels.PipeShutdowns);
-            IsPowerOutageHighlghtEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)CadPanels.PowerOutage);
+            IsFireDemandHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)Syrofen.Mapping.AfterDrawIDs.FireDemands);
+            IsPipeBreakHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)Syrofen.Mapping.AfterDrawIDs.PipeBreaks);
+            IsShutdownHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)Syrofen.Mapping.AfterDrawIDs.Shutdowns);
+            IsPowerOutageHighlghtEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)Syrofen.Mapping.AfterDrawIDs.PowerOutages);
         }
 
         #endregion

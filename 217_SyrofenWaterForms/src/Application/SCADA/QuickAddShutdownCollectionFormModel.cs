@@ -13,7 +13,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
     /// Form model behind the quick-add shutdown grid: picks pipes from the drawing, zooms to them
     /// and refreshes SCADA highlighting.
     /// </summary>
-    public class QuickAddShutdownCollectionFormModel : GenericCollectionEditorFormModelBase
+    public class QuickAddShutdownCollectionFormModel : Syrofen.Drawing.Control.Application.GenericCollectionEditorFormModel
     {
         private bool IsFireDemandHighlightEnabled { get; set; }
         private bool IsShutdownHighlightEnabled { get; set; }
@@ -30,10 +30,10 @@ namespace Syrofen.Water.Forms.Application.SCADA
             FeatureManager = featureManager;
             // The highlight flags are read once here, so a highlight panel toggled while the form
             // is open is not seen until a new form model is built.
-            IsFireDemandHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)CadPanels.FireDemand);
-            IsPipeBreakHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)CadPanels.PipeBreak);
-            IsShutdownHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)CadPanels.PipeShutdowns);
-            IsPowerOutageHighlghtEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)CadPanels.PowerOutage);
+            IsFireDemandHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)Syrofen.Mapping.AfterDrawIDs.FireDemands);
+            IsPipeBreakHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)Syrofen.Mapping.AfterDrawIDs.PipeBreaks);
+            IsShutdownHighlightEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)Syrofen.Mapping.AfterDrawIDs.Shutdowns);
+            IsPowerOutageHighlghtEnabled = featureManager.IsAfterDrawEnabled(DomainProject, (int)Syrofen.Mapping.AfterDrawIDs.PowerOutages);
         }
 
         #endregion
