@@ -58,5 +58,7 @@ namespace Syrofen.Domain
         Total = 21721,
         // The kinds the totalizing flow meter and combination pump curve forms (217) give their grids: the meters' results and the pumps.
         TotalizingFlowMeter = 21722, Pump = 21723,
+        // The kind the OPC publishing result form (190) gives the grid of the results published to the simulator's OPC server.
+        OpcPublishResult = 19001,
     }
 }

@@ -942,6 +942,8 @@ namespace Syrofen.Framework.Support
         Headless = 12,
         InventoryMgmtUI = 13,
         SpatialView = 14, // the spatial viewer the drawing window (141) tells apart
+        // The platform the SCADA forms' OPC publishing picks (190) test for to have the drawing observed.
+        Graphical = 16,
     }
 
     public delegate void PropertyGridFieldsRequestedHandler(object sender, PropertyGridFieldsRequestedEventArgs e);

@@ -11,14 +11,10 @@ namespace Syrofen.SCADA.Forms.Application.OPCPublishing
     using Syrofen.Framework.Windows.Forms.Support;
     using Syrofen.Mapping.Support;
     using Syrofen.SCADA.Domain.OPC;
-    using Syrofen.SCADA.Domain.ScadaLabels;
-    using Syrofen.SCADA.Forms.Domain.OPCPublishingResult;
-    using Syrofen.SCADA.Forms.Domain.ScadaLabels;
     using Syrofen.SCADA.Forms.Drawing;
     using Syrofen.SCADA.Forms.EditorModel.OPCPublishing;
     using Syrofen.SCADA.Forms.Support;
     using Syrofen.Support.Support;
-    using Syrofen.Framework.Support.Extensions;
     using Syrofen.Framework.Windows.Forms.Library;
     using Syrofen.SCADA.Forms.Library;
 
@@ -76,7 +72,7 @@ namespace Syrofen.SCADA.Forms.Application.OPCPublishing
             // already dirty stays dirty.
             if (!WasProjectDirty)
             {
-                CurrentProject.MakeClean(); 
+                ((ProjectBase)CurrentProject).MakeClean(); 
             }
             base.Cancel();
         }
@@ -273,7 +269,7 @@ namespace Syrofen.SCADA.Forms.Application.OPCPublishing
         private int[] GetValidElementTypeIDs()
         {
             IDomainField field = CurrentProject.DomainDataSet.FieldManager.SupportElementField("OPCPublishingResult_TargetElementID", "OPCPublishingResult") as IDomainField;
-            IList<IElementType> elementTypes = field.FieldType.GetAssociatedElementTypes();
+            IList<IElementType> elementTypes = ((IFieldTypeUI)field.FieldType).GetAssociatedElementTypes();
 
             int[] validElementTypeIDs = new int[elementTypes.Count];
             for (int i = 0; i < elementTypes.Count; i++)

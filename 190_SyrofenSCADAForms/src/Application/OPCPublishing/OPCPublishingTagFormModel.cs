@@ -5,10 +5,7 @@ namespace Syrofen.SCADA.Forms.Application.OPCPublishing
     using Syrofen.Framework.Application;
     using Syrofen.SCADA.Domain;
     using Syrofen.SCADA.Domain.OPC;
-    using Syrofen.SCADA.Forms.Domain.ScadaLabels;
-    using Syrofen.SCADA.Forms.EditorModel.ScadaLabels;
     using Syrofen.SCADA.Forms.Support;
-    using Syrofen.SCADA.Forms.Symbology;
     using Syrofen.Support.Library;
     using Syrofen.Support.Support;
     using OPCDA.NET;
@@ -44,7 +41,7 @@ namespace Syrofen.SCADA.Forms.Application.OPCPublishing
         {
             // Runs the connection test on every call, so each check goes to the server again.
             TestConnectionResult result = this.Connection.TestConnection(null);
-            return result == TestConnectionResult.Successful;
+            return result == TestConnectionResult.ConnectionOK;
         }
 
         public override void Cancel()
