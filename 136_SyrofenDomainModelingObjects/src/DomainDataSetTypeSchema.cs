@@ -25,7 +25,7 @@ namespace Syrofen.Domain.ModelingObjects
 	///   result Name Engine             a result record type, whose fields the engine (named above) calculates
 	///   dataset Name DataType [options] a field of the data set itself
 	/// Each level of indent is four spaces. The lines indented under an alternative type are its fields:
-	///   Name DataType [default=v] [unit=UnitIndex] [format=Formatter] [members=Name:value,...] [ref=ElementType] : ElementType ...
+	///   Name DataType [default=v] [length=N] [unit=UnitIndex] [format=Formatter] [members=Name:value,...] [ref=ElementType] : ElementType ...
 	///   system Name DataType [options]   (a field of the alternative itself)
 	/// the lines indented under a result record type its result fields ("Name DataType [options] :
 	/// ElementType ..."), those under a standard alternative type named again as "alternative Name"
@@ -211,6 +211,11 @@ namespace Syrofen.Domain.ModelingObjects
 				if (option.StartsWith("default="))
 				{
 					defaultValue = option.Substring("default=".Length);
+				}
+				else if (option.StartsWith("length="))
+				{
+					// The length a Text field is cut to when edited (none given, it is cut to nothing).
+					fieldType.TextLength(int.Parse(option.Substring("length=".Length), CultureInfo.InvariantCulture));
 				}
 				else if (option.StartsWith("unit="))
 				{

@@ -11,6 +11,8 @@ using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.SCADA.Domain.Application.Tests;
 using Syrofen.SCADA.Forms.Application;
 using Syrofen.SCADA.Forms.Application.Datasources;
+using Syrofen.SCADA.Forms.Application.OPCPublishing;
+using Syrofen.SCADA.Forms.Forms.OPCPublishing;
 using Syrofen.SCADA.Forms.Application.Signals;
 using Syrofen.SCADA.Forms.Forms;
 using Syrofen.Support.Support;
@@ -129,6 +131,73 @@ namespace Syrofen.SCADA.Forms.Tests
             stored.Sort();
             Assert.Equal(new[] { "PMP", "T1" }, stored.ToArray());
             Assert.Empty(m_warnings);
+        }
+
+        [Fact]
+        public void ResultsPublishingWindowOpensOnTheSimulatorsResults()
+        {
+            // As OpenOPCPublishingAction (217) opens it.
+            OPCPublishingResultFormModel formModel = new OPCPublishingResultFormModel(m_model);
+            OPCPublishingResultForm form = new OPCPublishingResultForm(formModel);
+            form.Show(m_window);
+            System.Windows.Forms.Application.DoEvents();
+            Capture("190-opc-publishing");
+            Assert.Equal(3, formModel.OPCPublishingResultEditorModel.ColumnDefinitions.Count);
+            ((Button)form.Controls.Find("buttonOK", true)[0]).PerformClick();
+            Assert.False(form.Visible);
+            // The window's connection is the model's one simulator record, made when first asked for.
+            Assert.Equal(1, Model.SupportElementManager((int)SupportElementType.SCADAConnectSimulator).Count);
+            Assert.Empty(m_warnings);
+        }
+
+        [Fact]
+        public void TagsAddedAreStoredAsResultsOnOk()
+        {
+            OPCPublishingResultFormModel formModel = new OPCPublishingResultFormModel(m_model);
+            OPCPublishingResultForm form = new OPCPublishingResultForm(formModel);
+            form.Show(m_window);
+            System.Windows.Forms.Application.DoEvents();
+
+            formModel.AddTags(new Dictionary<string, string> { { "Plant.T1.Level", "Plant.T1.Level" }, { "Plant.P1.Flow", "Plant.P1.Flow" } });
+            ((Button)form.Controls.Find("buttonOK", true)[0]).PerformClick();
+
+            ISupportElementManager results = Model.SupportElementManager((int)SupportElementType.OPCPublishingResult);
+            IField tag = results.SupportElementField("OPCPublishingResult_Tag");
+            List<string> stored = new List<string>();
+            foreach (int id in results.ElementIDs())
+                stored.Add((string)tag.GetValue(id));
+            stored.Sort();
+            Assert.Equal(new[] { "Plant.P1.Flow", "Plant.T1.Level" }, stored.ToArray());
+        }
+
+        [Fact]
+        public void CancelledResultsPublishingWindowTakesBackTheTagsAdded()
+        {
+            OPCPublishingResultFormModel formModel = new OPCPublishingResultFormModel(m_model);
+            OPCPublishingResultForm form = new OPCPublishingResultForm(formModel);
+            form.Show(m_window);
+            System.Windows.Forms.Application.DoEvents();
+
+            formModel.AddTags(new Dictionary<string, string> { { "A", "Plant.A" }, { "B", "Plant.B" } });
+            Assert.Equal(2, formModel.OPCPublishingResultEditorModel.Count);
+            ((Button)form.Controls.Find("buttonCancel", true)[0]).PerformClick();
+
+            Assert.Equal(0, Model.SupportElementManager((int)SupportElementType.OPCPublishingResult).Count);
+        }
+
+        [Fact]
+        public void TagsCanBeBatchAddedOnlyOnceTheSimulatorNamesAServer()
+        {
+            OPCPublishingResultFormModel formModel = new OPCPublishingResultFormModel(m_model);
+            Assert.False(formModel.IsOPCConnectionValid());
+
+            ISupportElementManager simulators = Model.SupportElementManager((int)SupportElementType.SCADAConnectSimulator);
+            // On the local machine (the simulator's default) a host must be named as well as a server.
+            ((IEditField)simulators.SupportElementField("SCADAConnectSimulator_Server")).SetValue(simulators.ElementIDs()[0], "Plant.OPC.1");
+            Assert.False(formModel.IsOPCConnectionValid());
+            ((IEditField)simulators.SupportElementField("SCADAConnectSimulator_ComputerName")).SetValue(simulators.ElementIDs()[0], "localhost");
+            Assert.True(formModel.IsOPCConnectionValid());
+            formModel.Dispose();
         }
 
         private static void Capture(string name)
