@@ -203,6 +203,13 @@ namespace Syrofen.Domain.ModelingObjects
 			// A field's label (the text key that edits are logged and shown under) is its name.
 			fieldType.Label = parts[first];
 
+			// A Text field's values are cut to its length when set through a field definition: one
+			// that names no length takes 255 characters.
+			if (dataType == FieldDataType.Text)
+			{
+				fieldType.TextLength(255);
+			}
+
 			string defaultValue = null;
 			int i = first + 2;
 			for (; i < parts.Length && parts[i] != ":"; i++)
@@ -211,6 +218,11 @@ namespace Syrofen.Domain.ModelingObjects
 				if (option.StartsWith("default="))
 				{
 					defaultValue = option.Substring("default=".Length);
+				}
+				else if (option.StartsWith("length="))
+				{
+					// The length a Text field is cut to when edited.
+					fieldType.TextLength(int.Parse(option.Substring("length=".Length), CultureInfo.InvariantCulture));
 				}
 				else if (option.StartsWith("unit="))
 				{
@@ -226,11 +238,6 @@ namespace Syrofen.Domain.ModelingObjects
 						domainDataSetType.AddNumericFormatter(name);
 					}
 					fieldType.NumericFormatterName = name;
-				}
-				else if (option.StartsWith("length="))
-				{
-					// The length a Text field's values are cut to when set through a field definition.
-					fieldType.TextLength(int.Parse(option.Substring("length=".Length), CultureInfo.InvariantCulture));
 				}
 				else if (option.StartsWith("ref="))
 				{
