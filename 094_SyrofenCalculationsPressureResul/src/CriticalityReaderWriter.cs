@@ -294,8 +294,8 @@ namespace Syrofen.Calculations.Pressure.ResultsReader
         }
 
         /// <summary>
-        /// In the per-case getters, segmentId is a zero-based index into the cases and is passed
-        /// straight to ArrayList. It is not the 1-based id from GetCriticalitySegments.
+        /// In the per-case getters, segmentId is the 1-based id from GetCriticalitySegments (the
+        /// case's position plus one).
         /// </summary>
         public bool GetIsSatisfied(int segmentId)
         {
@@ -429,8 +429,8 @@ namespace Syrofen.Calculations.Pressure.ResultsReader
         {
             ArrayList segmentResults = m_CResults.get_StatisticsResults();
 
-            // An index outside 0..Count-1 throws ArgumentOutOfRangeException.
-            return segmentResults[segmentId] as CriticalityStatisticsResult;
+            // The ids run 1..Count (GetCriticalitySegments); an id outside them throws ArgumentOutOfRangeException.
+            return segmentResults[segmentId - 1] as CriticalityStatisticsResult;
         }
         private CriticalityResults m_CResults;
         private IStorageFile m_storageFile;

@@ -56,7 +56,7 @@ namespace Syrofen.Calculations.Pressure.ResultsReader.Tests
             Assert.Equal(120.5, reader.GetSystemDemanded());
             Assert.True(reader.GetAreSegmentsBasedOnValving());
             Assert.Equal(3, reader.GetNumberOfCriticalitySegments());
-            Assert.Equal(new[] { 21, 22 }, reader.GetCriticalityEngineSegmentElemList(0).ToArray());
+            Assert.Equal(new[] { 21, 22 }, reader.GetCriticalityEngineSegmentElemList(1).ToArray());
             Assert.Equal(60, reader.GetMaxSystemShortfallPercent(), 6);
             Assert.Equal(10, reader.GetAvgSystemShortfallPercent(), 6);
         }

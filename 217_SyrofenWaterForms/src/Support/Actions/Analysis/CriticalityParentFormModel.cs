@@ -160,18 +160,15 @@ namespace Syrofen.Water.Forms.Support.Actions.Analysis
                 AverageSystemShortfallPercent = Convert.ToDouble(broker.GetValue(0, scenarioID, "HmiScenarioResultRecord_CritAverageSysShortfallPercent", 0));
                 LargestSystemShortfallPercent = Convert.ToDouble(broker.GetValue(0, scenarioID, "HmiScenarioResultRecord_CritLargestSysShortfallPercent", 0));
 
-                int[] segmentIDs = segments.ToArray();
-                for (int i = 0; i < segmentIDs.Length; i++)
+                foreach (int segmentID in segments.ToArray())
                 {
-                    // The segment collection numbers the outages from 1, while the broker's
-                    // per-segment fields take the outage's zero-based index (094's
-                    // CriticalityReaderWriter).
+                    // The broker's per-segment fields take the outage's id from the segment collection.
                     ResultsTable.Rows.Add(
-                        segmentIDs[i],
-                        (bool)broker.GetValue(i, scenarioID, "HmiScenarioResultRecord_CritIsBalanced", 0),
-                        (bool)broker.GetValue(i, scenarioID, "HmiScenarioResultRecord_CriticalitySatisfied", 0),
-                        Convert.ToDouble(broker.GetValue(i, scenarioID, "HmiScenarioResultRecord_CritSysSuppliedFlow", 0)),
-                        Convert.ToDouble(broker.GetValue(i, scenarioID, "HmiScenarioResultRecord_CritSysShortfallPercent", 0)));
+                        segmentID,
+                        (bool)broker.GetValue(segmentID, scenarioID, "HmiScenarioResultRecord_CritIsBalanced", 0),
+                        (bool)broker.GetValue(segmentID, scenarioID, "HmiScenarioResultRecord_CriticalitySatisfied", 0),
+                        Convert.ToDouble(broker.GetValue(segmentID, scenarioID, "HmiScenarioResultRecord_CritSysSuppliedFlow", 0)),
+                        Convert.ToDouble(broker.GetValue(segmentID, scenarioID, "HmiScenarioResultRecord_CritSysShortfallPercent", 0)));
                 }
             }
 
