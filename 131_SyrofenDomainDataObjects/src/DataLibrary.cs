@@ -338,6 +338,9 @@ namespace Syrofen.Domain.DataObjects
           DataColumn dc = dataTable.Columns.Add(fieldTypeNameHandler(fieldType.FieldTypeID),
             TypeLibrary.TypeFromFieldDataType(dataType));
           dc.ExtendedProperties.Add("HmiFieldTypeID", fieldType.FieldTypeID);
+          // Marks reference columns, whose id 0 (none) the SQLite brokers store as NULL.
+          if (dataType == FieldDataType.Referenced)
+            dc.ExtendedProperties.Add("HmiReferenced", true);
           dc.DefaultValue = TypeLibrary.DeserializeFromString((FieldDataType)fieldType.FieldDataType,
               fieldType.DefaultValue);
         }

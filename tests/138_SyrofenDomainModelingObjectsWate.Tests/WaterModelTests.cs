@@ -82,6 +82,26 @@ namespace Syrofen.Domain.ModelingObjects.Water.Tests
             }
         }
 
+        [Fact]
+        public void DemandRowLeftOnTheFixedPatternIsSavedAndReadBackWithNoPattern()
+        {
+            using (WaterModel model = new WaterModel())
+            {
+                IdahoDomainDataSet dataSet = model.Source.IdahoDomainDataSet;
+                int junction = dataSet.IdahoJunctionElementManager.Add();
+                IEditField demands = (IEditField)dataSet.IdahoJunctionElementManager.DomainElementField("DemandCollection", "Demand");
+                ICollectionFieldListManager list = (ICollectionFieldListManager)demands.GetValue(junction);
+                int row = list.Add();
+                ((IEditField)list.Field("DemandCollection_BaseFlow")).SetValue(row, 0.01);
+                demands.SetValue(junction, list);
+
+                ICollectionFieldListManager saved = (ICollectionFieldListManager)demands.GetValue(junction);
+                Assert.Equal(1, saved.Count);
+                // Rows read back are numbered from 0.
+                Assert.Equal(0, saved.Field("DemandCollection_DemandPattern").GetValue(0));
+            }
+        }
+
         private static void Connect(IdahoDomainDataSet dataSet, int pipe, int start, int stop)
         {
             ((IEditField)dataSet.IdahoPipeElementManager.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology")).SetValue(pipe, start);

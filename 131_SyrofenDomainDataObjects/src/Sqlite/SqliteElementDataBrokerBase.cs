@@ -108,8 +108,9 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 					{
 						DataRow row = currentDataTable.NewRow();
 
+						// A NULL reference (stored for id 0) reads back as 0.
 						for (int k = 0; k < columns.Count; k++)
-							row[k] = reader.GetValue(k);
+							row[k] = reader.IsDBNull(k) && columns[k].ExtendedProperties.ContainsKey("HmiReferenced") ? 0 : reader.GetValue(k);
 
 						currentDataTable.Rows.Add(row);
 					}
@@ -372,8 +373,14 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 					// the same columns.
 					int i = isMainCollectionTable ? 1 : 0;
 
+					// A reference to id 0 (none) is written as NULL, as the table's foreign key and
+					// default expect.
 					foreach (DbParameter parameter in command.Parameters)
-						parameter.Value = dataRow[dt.Columns[i++]];
+					{
+						DataColumn column = dt.Columns[i++];
+						object value = dataRow[column];
+						parameter.Value = column.ExtendedProperties.ContainsKey("HmiReferenced") && value is int && (int)value == 0 ? DBNull.Value : value;
+					}
 
 					// Each insert must touch exactly one row.
 					if (1 != command.ExecuteNonQuery())
