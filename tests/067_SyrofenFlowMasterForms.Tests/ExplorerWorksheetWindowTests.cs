@@ -138,6 +138,37 @@ namespace Syrofen.FlowMaster.Forms.Tests
             Assert.True(project.IsDirty);
         }
 
+        [Fact]
+        public void AddingAFolderInTheExplorerMarksTheProjectChanged()
+        {
+            parent.HandleFileNew(null, null);
+            ProjectBase project = (ProjectBase)parent.FlowMasterParentFormModel.CurrentProject;
+            project.MakeClean();
+
+            Tree.AddElement(Tree.GetRootTreeNodeModels()[0], (int)ProjectExplorerTreeNodeType.Folder);
+
+            Assert.Single(Tree.GetChildTreeNodeModels(Tree.GetRootTreeNodeModels()[0]));
+            Assert.True(project.IsDirty);
+        }
+
+        [Fact]
+        public void ClosingATabularReportWindowByItsOwnCloseTurnsItsCommandsAndStatusOff()
+        {
+            parent.HandleFileNew(null, null);
+            Field<ToolStripMenuItem>("analysisTabularReportsChannelsRectangularToolStripMenuItem").PerformClick();
+            Pump();
+            TableEditorForm report = Assert.Single(parent.MdiChildren.OfType<TableEditorForm>());
+            Assert.True(Field<ToolStripButton>("toolStripButtonFilePrint").Enabled);
+
+            // As the window's own X does.
+            report.Close();
+            Pump();
+
+            Assert.Empty(parent.MdiChildren);
+            Assert.False(Field<ToolStripButton>("toolStripButtonFilePrint").Enabled);
+            Assert.Equal("", Field<StatusBarPanel>("statusBarPanelGeneralStatus").Text);
+        }
+
         /// <summary>Tools > Options, built as the menu builds it (shown modeless here): the units of
         /// the values an open worksheet shows.</summary>
         [Fact]

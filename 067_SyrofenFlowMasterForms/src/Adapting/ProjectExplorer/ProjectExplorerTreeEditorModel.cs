@@ -246,6 +246,8 @@ namespace Syrofen.FlowMaster.Adapting.ProjectExplorer
 				FolderElement folder = (FolderElement)folders.Element(folders.Add());
 				folder.ParentFolderID = parent.ElementId;
 				folder.Label = TextManager.Current["fmNewFolder"];
+				// Marks the project changed, as for a new worksheet below.
+				((DomainApplicationModel)m_projectApplicationModel).SupportElementEventChannel.NotifyElementsAdded(folders.SupportElementTypeID, new HmIDCollection(new int[] { folder.Id }), project);
 				return new ProjectExplorerTreeNodeModel(ProjectExplorerTreeNodeType.Folder, folder, parent);
 			}
 
