@@ -184,6 +184,9 @@ namespace Syrofen.FlowMaster.Forms.Tests
                 DataGridView grid = Descendants(options).OfType<DataGridView>().First();
                 Assert.NotEmpty(grid.Columns.Cast<DataGridViewColumn>());
                 Assert.NotEmpty(grid.Rows.Cast<DataGridViewRow>());
+                // Headers and each value kind's label are texts, not keys or blanks.
+                Assert.Contains(grid.Columns.Cast<DataGridViewColumn>(), c => c.HeaderText == "Display Precision");
+                Assert.All(grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow), r => Assert.False(string.IsNullOrEmpty(Convert.ToString(r.Cells[0].FormattedValue))));
                 options.Close();
             }
         }

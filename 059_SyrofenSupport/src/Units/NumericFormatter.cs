@@ -80,9 +80,12 @@ namespace Syrofen.Support.Units
 			set { m_name = value; }
 		}
 
+		/// <summary>
+		/// The label given, or else the text of LabelKey (the formatter's name).
+		/// </summary>
 		public string Label
 		{
-			get { return m_label; }
+			get { return string.IsNullOrEmpty(m_label) && m_name != null ? Syrofen.Support.Support.TextManager.Current[LabelKey] : m_label; }
 			set { m_label = value; }
 		}
 
