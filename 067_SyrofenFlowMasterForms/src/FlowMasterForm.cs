@@ -106,12 +106,6 @@ namespace Syrofen.FlowMaster.Forms
             if (FlowMasterFormModel != null)
                 FlowMasterFormModel.ElementEditorModel.EventChannel.ElementsChanged
                     -= new DomainElementsChangeHandler(HandleElementsChanged);
-            // Runs as the window closes. Mono raises no MdiChildActivate when a child closes (and
-            // takes it out of the parent's windows only after this): once it is gone, the parent
-            // sets its commands and status bar again for the window left active (or none).
-            FlowMasterParentForm parent = MdiParent as FlowMasterParentForm;
-            if (parent != null)
-                parent.BeginInvoke(new MethodInvoker(delegate { if (!parent.IsDisposed) parent.MdiChildActivated(); }));
         }
 
 		protected override void LockDownForm(bool aenabled)

@@ -375,10 +375,23 @@ namespace Syrofen.FlowMaster.Forms
 
         private void FlowMasterParentForm_MdiChildActivate(object sender, EventArgs e)
         {
+            // Mono raises no MdiChildActivate when a child closes (and takes it out of the
+            // parent's windows only after its Closed handlers): each child, once activated, has
+            // the commands and status bar set again when it is gone.
+            if (ActiveMdiChild != null)
+            {
+                ActiveMdiChild.FormClosed -= MdiChild_FormClosed;
+                ActiveMdiChild.FormClosed += MdiChild_FormClosed;
+            }
             // Child activation is ignored while the window state is changing. This avoids handling
             // the intermediate activations that a resize or maximize produces.
             if( WindowStateChanging ) return;
             this.MdiChildActivated();
+        }
+
+        private void MdiChild_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            BeginInvoke(new MethodInvoker(delegate { if (!IsDisposed) MdiChildActivated(); }));
         }
 
         private void ProjectExplorerTreeEditorModel_TreeNodeSelectionChanged(object aobject, TreeNodeSelectionChangedEventArgs e)

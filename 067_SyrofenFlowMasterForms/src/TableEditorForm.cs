@@ -173,11 +173,6 @@ namespace Syrofen.FlowMaster.Forms
 
         protected override void DisposeEvents()
         {
-            // As FlowMasterForm.DisposeEvents: Mono raises no MdiChildActivate when a child closes,
-            // so the parent sets its commands and status bar again once this window is gone.
-            FlowMasterParentForm parent = MdiParent as FlowMasterParentForm;
-            if (parent != null)
-                parent.BeginInvoke(new MethodInvoker(delegate { if (!parent.IsDisposed) parent.MdiChildActivated(); }));
         }
 
         /// <summary>
