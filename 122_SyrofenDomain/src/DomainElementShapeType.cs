@@ -344,6 +344,12 @@ namespace Syrofen.Domain
         // The hydrant-flow and plant-flow nodes that the pipe break isolation (217) counts with hydrants as places
         // where leakage can be modeled, which no water data set here has; numbered away from the others.
         HydrantFlow = -21761, PlantFlow = -21762,
+        // The SCADAConnect kinds whose removal or renaming the SCADA simulator's tree (217) redraws its nodes for (pipe break
+        // data, hydrant tests and flow test boundaries, SCADAConnect signals, samplers and control overrides, pump data),
+        // which no water data set here has; numbered away from the others.
+        PipeBreakData = -21790, HydrantTest = -21791, FlowTestBoundary = -21792, SCADAConnectSignal = -21793,
+        SCADAConnectDemandSampler = -21794, SCADAConnectPumpOrValveSampler = -21795, SCADAConnectTankLevelSampler = -21796,
+        SCADAConnectFakeSampler = -21797, SCADAConnectControlOverride = -21798, PumpData = -21799,
         // The carrier-data element type that the drainage import (163) gives an importer built for a non-basic node type; placed away from the others.
         CarrierData = 3461,
         // Element types that the drainage import's gravity node and surface structure processors (163) register fields under; placed away from the others.

@@ -515,7 +515,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
 
         private CommandItem NewControlOverridesCollectionFormCommandItem()
         {
-            return new CommandItem("edit", new SimpleCommand(delegate
+            return new CommandItem("edit", new SimpleCommand(delegate()
             {
                 IFeatureManager featureManager = ( Project.ProjectManager.ApplicationModel as GraphicalApplicationModel ).FeatureManager;
                 CollectionDomainFieldDefinition fieldDef = (CollectionDomainFieldDefinition)FieldDefinitionNamed( CalculationOptionsFieldDefinitionNames.ControlOverridesCollection_AttributeName );
@@ -612,7 +612,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
                                                                                                                   {
                                                                                                                       SCADAConnectTreeModelDelegate().IsEditing = false;
                                                                                                                       SCADAConnectTreeModelDelegate().Commit();
-                                                                                                                      SCADAConnectTreeModelDelegate().RefreshNode(SCADAConnectNodeType.Shutdowns, Syrofen.Framework.Adapting.TreeNodeChangedType.Data, true);
+                                                                                                                      SCADAConnectTreeModelDelegate().RefreshNode(SCADAConnectNodeType.Shutdowns, Syrofen.Framework.Adapting.TreeNodeChangedType.ValueChanged, true);
                                                                                                                       SCADAFormsLibrary.ReEnableParentForm(Project);
                                                                                                                   };
 
@@ -652,7 +652,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
                                                                                                                   {
                                                                                                                       SCADAConnectTreeModelDelegate().IsEditing = false;
                                                                                                                       SCADAConnectTreeModelDelegate().Commit();
-                                                                                                                      SCADAConnectTreeModelDelegate().RefreshNode(SCADAConnectNodeType.PowerOutages, Syrofen.Framework.Adapting.TreeNodeChangedType.Data, true);
+                                                                                                                      SCADAConnectTreeModelDelegate().RefreshNode(SCADAConnectNodeType.PowerOutages, Syrofen.Framework.Adapting.TreeNodeChangedType.ValueChanged, true);
                                                                                                                       SCADAFormsLibrary.ReEnableParentForm(Project);
                                                                                                                   };
 
@@ -691,7 +691,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
                     {
                         SCADAConnectTreeModelDelegate().IsEditing = false;
                         SCADAConnectTreeModelDelegate().Commit();
-                        SCADAConnectTreeModelDelegate().RefreshNode(SCADAConnectNodeType.PipeBreaks, Syrofen.Framework.Adapting.TreeNodeChangedType.Data, true);
+                        SCADAConnectTreeModelDelegate().RefreshNode(SCADAConnectNodeType.PipeBreaks, Syrofen.Framework.Adapting.TreeNodeChangedType.ValueChanged, true);
                         SCADAFormsLibrary.ReEnableParentForm(Project);
                     };
 

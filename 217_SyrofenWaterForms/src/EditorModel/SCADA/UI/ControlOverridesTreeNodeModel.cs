@@ -38,7 +38,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 			// built from the stored collection rather than the stale one.
 			ControlOverridesFieldDefinition.DisposeInternalEditorModel();
 			TableModel = ControlOverridesFieldDefinition.Value as ControlOverridesCollectionTableModel;
-			TableModel.ApplyDefaultSort();
+			((ControlOverridesCollectionTableModel)TableModel).ApplyDefaultSort();
 		}
 
 		public override ICommandItem CommandItemForAdd(ITreeNodeModel aparentNodeModelOrNull)

@@ -553,7 +553,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
                     switch ((DomainElementType)e.ElementTypeID)
                     {
                         case DomainElementType.SCADAConnectSignal:
-                        case DomainElementType.SCADAConnectElement:
+                        case DomainElementType.ScadaElementManager:
                         case DomainElementType.SCADAConnectDemandSampler:
                         case DomainElementType.SCADAConnectPumpOrValveSampler:
                         case DomainElementType.SCADAConnectTankLevelSampler:
@@ -678,7 +678,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
                 return;
 
             //Solely responsible for checking for Active SCADA connect changes except for when the scenario gets switched
-            if (e.ElementTypeID == (int)ModelingElementType.ActiveTopology)
+            if (e.ElementTypeID == (int)ModelingElementType.CalculationOptions)
             {
                 //This makes sure that SCADAPropertyGridEditorModel gets properly reset 
                 //when the user decides to go to the SCADA connect simulator options without changing scenarios.
@@ -890,11 +890,11 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
                     }
                 }
             }
-            else if (e.ElementTypeID == (int)ModelingElementType.Subnetwork)
+            else if (e.ElementTypeID == (int)ModelingElementType.SelectionSet)
             {
                 //Reset only the Daily Demands Tree.
                 // Also refresh node label if it changed
-                IField labelField = Project.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Subnetwork, e.ElementTypeID);
+                IField labelField = Project.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SelectionSet, e.ElementTypeID);
                 // Subnetwork names are shown in the demand adjustment entries, so a rename redraws
                 // that node.
                 if (e.AttributeIds != null && e.AttributeIds.Contains(labelField.Id))

@@ -98,7 +98,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
          int brokenPipeID = (int)fieldDef.GetValue(CollectionRowID);
          
          if(brokenPipeID > 0 && Project.DomainDataSet.Exists(brokenPipeID))
-            TreeModel.FeatureManager.CenterOn(Project, Support.Support.ElementTypes.Pipe, brokenPipeID, TreeModel.FeatureManager.GetCurrentZoom());
+            TreeModel.FeatureManager.CenterOn(Project, (int)Syrofen.Domain.DomainElementType.IdahoPipeElementManager, brokenPipeID, TreeModel.FeatureManager.GetCurrentZoom());
       }
       #endregion Public/Protected
 

@@ -84,7 +84,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 
          // Without a property grid model the node reads as unchecked rather than throwing.
          var fieldDef = TreeModel.SCADAPropertyGridEditorModel.FieldDefinitionNamed("ShutdownType") as IDomainFieldDefinition;
-         return (int)fieldDef.GetValue(CalculationOptionsID) == (int)Domain.ModelingObjects.Water.SCADAConnect.ShutdownTypes.Shutdown;
+         return (int)fieldDef.GetValue(CalculationOptionsID) == (int)Syrofen.Domain.ModelingObjects.Water.SCADAConnect.ShutdownTypes.Shutdown;
       }
 
       public override bool SetChecked(bool aboolChecked)
@@ -94,9 +94,9 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 
          var fieldDef = TreeModel.SCADAPropertyGridEditorModel.FieldDefinitionNamed("ShutdownType") as IDomainFieldDefinition;
          if (aboolChecked)
-            fieldDef.SetValue(CalculationOptionsID, (int)Domain.ModelingObjects.Water.SCADAConnect.ShutdownTypes.Shutdown);
+            fieldDef.SetValue(CalculationOptionsID, (int)Syrofen.Domain.ModelingObjects.Water.SCADAConnect.ShutdownTypes.Shutdown);
          else
-            fieldDef.SetValue(CalculationOptionsID, (int)Domain.ModelingObjects.Water.SCADAConnect.ShutdownTypes.NoAction);
+            fieldDef.SetValue(CalculationOptionsID, (int)Syrofen.Domain.ModelingObjects.Water.SCADAConnect.ShutdownTypes.NoAction);
 
          TreeModel.SCADAPropertyGridEditorModel.Commit();
          // SetChecked commits the options and then rebuilds TableModel, so existing references to
