@@ -3510,6 +3510,8 @@ namespace Syrofen.Support.User
         FenleLixImportState_Invalid = 107380,
         FenleLixImportUserID_Missing = 107381,
         FenleLixImportStartTime_Missing = 107382,
+        // The SEC cross-section file an SWS file names was found neither where it says nor beside the SWS file.
+        MDSECDBErrorFileNotExist = 107383,
         // The storm-sewer H&H calculators' (090) messages.
         Hydraulics_NoDownstreamNodeFoundForPondOutletStructure = 20090001,
         Model_Stormsewer_CulvertModel_ErrorOvertoppingWeirNotSupported = 20090002,

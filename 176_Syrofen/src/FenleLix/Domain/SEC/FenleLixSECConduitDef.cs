@@ -125,10 +125,10 @@ namespace Syrofen.FenleLix.Domain.SEC
         {
             AddIntField(SECRowField.ConduitNumber    , 1, 3, 0);
             AddTextField(SECRowField.Symbol          , 4, 6, "[ ]");
-            AddUnitizedField(SECRowField.Width       , 8, 12 , UnitConversionManager.UnitIndex.Length, 0);
-            AddUnitizedField(SECRowField.Height      , 15, 19, UnitConversionManager.UnitIndex.Length, 0);
-            AddUnitizedField(SECRowField.ConnectionHeight, 21, 25, UnitConversionManager.UnitIndex.Length, 0);
-            AddUnitizedField(SECRowField.SideAngle   , 27, 29, UnitConversionManager.UnitIndex.Angle, 0);
+            AddUnitizedField(SECRowField.Width       , 8, 12 , DimensionType.Length, 0);
+            AddUnitizedField(SECRowField.Height      , 15, 19, DimensionType.Length, 0);
+            AddUnitizedField(SECRowField.ConnectionHeight, 21, 25, DimensionType.Length, 0);
+            AddUnitizedField(SECRowField.SideAngle   , 27, 29, DimensionType.Angle, 0);
             // This is passed a stop column like the others, but AddSecFieldData treats its third
             // argument as a length.
             AddNullField(SECRowField.CornderSplay    , 31, 39, "0*0");
@@ -148,74 +148,74 @@ namespace Syrofen.FenleLix.Domain.SEC
         {
             // Each area or perimeter value takes six columns with a one-column gap, then two
             // before the next pair, such as 42 to 47 then 49 to 54.
-            AddUnitizedField(SECRowField.Area_10    , 42 , 47 , UnitConversionManager.UnitIndex.Area, 3);
-            AddUnitizedField(SECRowField.Perim_10   , 49 , 54 , UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.Area_30    , 57 , 62 , UnitConversionManager.UnitIndex.Area, 3);
-            AddUnitizedField(SECRowField.Perim_30   , 64 , 69 , UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.Area_50    , 72 , 77 , UnitConversionManager.UnitIndex.Area, 3);
-            AddUnitizedField(SECRowField.Perim_50   , 79 , 84 , UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.Area_70    , 87 , 92 , UnitConversionManager.UnitIndex.Area, 3);
-            AddUnitizedField(SECRowField.Perim_70   , 94 , 99 , UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.Area_90    , 102, 107, UnitConversionManager.UnitIndex.Area, 3);
-            AddUnitizedField(SECRowField.Perim_90   , 109, 114, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.Area_100   , 117, 122, UnitConversionManager.UnitIndex.Area, 3);
-            AddUnitizedField(SECRowField.Perim_100  , 124, 129, UnitConversionManager.UnitIndex.Coordinate, 3);
+            AddUnitizedField(SECRowField.Area_10    , 42 , 47 , DimensionType.Area, 3);
+            AddUnitizedField(SECRowField.Perim_10   , 49 , 54 , DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.Area_30    , 57 , 62 , DimensionType.Area, 3);
+            AddUnitizedField(SECRowField.Perim_30   , 64 , 69 , DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.Area_50    , 72 , 77 , DimensionType.Area, 3);
+            AddUnitizedField(SECRowField.Perim_50   , 79 , 84 , DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.Area_70    , 87 , 92 , DimensionType.Area, 3);
+            AddUnitizedField(SECRowField.Perim_70   , 94 , 99 , DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.Area_90    , 102, 107, DimensionType.Area, 3);
+            AddUnitizedField(SECRowField.Perim_90   , 109, 114, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.Area_100   , 117, 122, DimensionType.Area, 3);
+            AddUnitizedField(SECRowField.Perim_100  , 124, 129, DimensionType.Length, 3);
         }
 
         private void ApplyBaseChannelFields()
         {
             // Base points are packed without gaps, six columns per value; point n starts at column
             // 132 + 12(n-1).
-            AddUnitizedField(SECRowField.BaseX_1  , 132, 137, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.BaseY_1  , 138, 143, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.BaseX_2  , 144, 149, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.BaseY_2  , 150, 155, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.BaseX_3  , 156, 161, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.BaseY_3  , 162, 167, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.BaseX_4  , 168, 173, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.BaseY_4  , 174, 179, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.BaseX_5  , 180, 185, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.BaseY_5  , 186, 191, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.BaseX_6  , 192, 197, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.BaseY_6  , 198, 203, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.BaseX_7  , 204, 209, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.BaseY_7  , 210, 215, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.BaseX_8  , 216, 221, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.BaseY_8  , 222, 227, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.BaseX_9  , 228, 233, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.BaseY_9  , 234, 239, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.BaseX_10 , 240, 245, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.BaseY_10 , 246, 251, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.BaseX_11 , 252, 257, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.BaseY_11 , 258, 263, UnitConversionManager.UnitIndex.Coordinate, 3);
+            AddUnitizedField(SECRowField.BaseX_1  , 132, 137, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.BaseY_1  , 138, 143, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.BaseX_2  , 144, 149, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.BaseY_2  , 150, 155, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.BaseX_3  , 156, 161, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.BaseY_3  , 162, 167, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.BaseX_4  , 168, 173, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.BaseY_4  , 174, 179, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.BaseX_5  , 180, 185, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.BaseY_5  , 186, 191, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.BaseX_6  , 192, 197, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.BaseY_6  , 198, 203, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.BaseX_7  , 204, 209, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.BaseY_7  , 210, 215, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.BaseX_8  , 216, 221, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.BaseY_8  , 222, 227, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.BaseX_9  , 228, 233, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.BaseY_9  , 234, 239, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.BaseX_10 , 240, 245, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.BaseY_10 , 246, 251, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.BaseX_11 , 252, 257, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.BaseY_11 , 258, 263, DimensionType.Length, 3);
         }
 
         private void ApplyCoverFields()
         {
             // Cover points follow on directly from the base points, from column 264, with the same
             // six-column packing.
-            AddUnitizedField(SECRowField.CoverX_1 , 264, 269, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.CoverY_1 , 270, 275, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.CoverX_2 , 276, 281, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.CoverY_2 , 282, 287, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.CoverX_3 , 288, 293, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.CoverY_3 , 294, 299, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.CoverX_4 , 300, 305, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.CoverY_4 , 306, 311, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.CoverX_5 , 312, 317, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.CoverY_5 , 318, 323, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.CoverX_6 , 324, 329, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.CoverY_6 , 330, 335, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.CoverX_7 , 336, 341, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.CoverY_7 , 342, 347, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.CoverX_8 , 348, 353, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.CoverY_8 , 354, 359, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.CoverX_9 , 360, 365, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.CoverY_9 , 366, 371, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.CoverX_10, 372, 377, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.CoverY_10, 378, 383, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.CoverX_11, 384, 389, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.CoverY_11, 390, 395, UnitConversionManager.UnitIndex.Coordinate, 3);           
+            AddUnitizedField(SECRowField.CoverX_1 , 264, 269, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.CoverY_1 , 270, 275, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.CoverX_2 , 276, 281, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.CoverY_2 , 282, 287, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.CoverX_3 , 288, 293, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.CoverY_3 , 294, 299, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.CoverX_4 , 300, 305, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.CoverY_4 , 306, 311, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.CoverX_5 , 312, 317, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.CoverY_5 , 318, 323, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.CoverX_6 , 324, 329, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.CoverY_6 , 330, 335, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.CoverX_7 , 336, 341, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.CoverY_7 , 342, 347, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.CoverX_8 , 348, 353, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.CoverY_8 , 354, 359, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.CoverX_9 , 360, 365, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.CoverY_9 , 366, 371, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.CoverX_10, 372, 377, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.CoverY_10, 378, 383, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.CoverX_11, 384, 389, DimensionType.Length, 3);
+            AddUnitizedField(SECRowField.CoverY_11, 390, 395, DimensionType.Length, 3);           
         }
 
         public bool IsOpenSection
@@ -298,7 +298,7 @@ namespace Syrofen.FenleLix.Domain.SEC
             int i = startIndex;
             for (int j = 0; j < fields.Length; j++)
             {               
-                AddUnitizedField(fields[j], i, 6, UnitConversionManager.UnitIndex.Coordinate, 3);
+                AddUnitizedField(fields[j], i, 6, DimensionType.Length, 3);
 
                 i += 6;
             }
@@ -324,7 +324,7 @@ namespace Syrofen.FenleLix.Domain.SEC
             AddSecFieldData(rowField, startIndex, stopIndex, textField);
         }
 
-        private void AddUnitizedField(SECRowField rowField, int startIndex, int stopIndex, UnitConversionManager.UnitIndex unit, int precision, double defaultVal = 0)
+        private void AddUnitizedField(SECRowField rowField, int startIndex, int stopIndex, DimensionType unit, int precision, double defaultVal = 0)
         {
             var unititzedField = new Domain.SWS.FenleLixUnitizedField(unit, precision);
             unititzedField.SetValue(defaultVal);

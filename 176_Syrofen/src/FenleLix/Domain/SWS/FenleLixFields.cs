@@ -60,7 +60,18 @@ namespace Syrofen.FenleLix.Domain.SWS
             Precision = precision;
         }
 
+        /// <summary>
+        /// A number of the given kind of measurement (length, area, flow, ...), as the pipe and SEC
+        /// columns name it.
+        /// </summary>
+        public FenleLixUnitizedField(DimensionType dimension, int precision = 3)
+        {
+            Dimension = dimension;
+            Precision = precision;
+        }
+
         public UnitConversionManager.UnitIndex Unit { get; private set; }
+        public DimensionType Dimension { get; private set; }
         public int Precision { get; private set; }
 
         public object GetValue() { return _Value; }

@@ -49,61 +49,61 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Data
 		{
 			int calcOptionLine1 = InitializeLine(4);
 
-			ApplyField(FenleLixCalcOptionType.Return_Period, calcOptionLine1, 0, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Time_Min));
+			ApplyField(FenleLixCalcOptionType.Return_Period, calcOptionLine1, 0, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Minutes));
 			ApplyField(FenleLixCalcOptionType.Region,		  calcOptionLine1, 1, new FenleLixEnumeratedField());
-			ApplyField(FenleLixCalcOptionType.M560,		  calcOptionLine1, 2, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Depth_In));
-			ApplyField(FenleLixCalcOptionType.RatioR,		  calcOptionLine1, 3, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Dimensionless_Number));
+			ApplyField(FenleLixCalcOptionType.M560,		  calcOptionLine1, 2, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Inches));
+			ApplyField(FenleLixCalcOptionType.RatioR,		  calcOptionLine1, 3, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.UnitlessUnit));
 		}
 
 		private void InitializeCalcOptionLine2()
 		{
 			int calcOptionLine2 = InitializeLine(3);
 
-			ApplyField(FenleLixCalcOptionType.PTotal, calcOptionLine2, 0, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Depth_In));
-			ApplyField(FenleLixCalcOptionType.PRCAR,  calcOptionLine2, 1, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Flow_CFS));
-			ApplyField(FenleLixCalcOptionType.PRCBR,  calcOptionLine2, 2, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Flow_CFS));
+			ApplyField(FenleLixCalcOptionType.PTotal, calcOptionLine2, 0, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Inches));
+			ApplyField(FenleLixCalcOptionType.PRCAR,  calcOptionLine2, 1, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.CFS));
+			ApplyField(FenleLixCalcOptionType.PRCBR,  calcOptionLine2, 2, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.CFS));
 		}
 
 		private void InitializeCalcOptionLine3()
 		{
 			int calcOptionLine3 = InitializeLine(6);
 
-			ApplyField(FenleLixCalcOptionType.IND,  calcOptionLine3, 0, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Flow_CFS));
-			ApplyField(FenleLixCalcOptionType.INDP, calcOptionLine3, 1, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Flow_CFS));
-			ApplyField(FenleLixCalcOptionType.QPER, calcOptionLine3, 2, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Flow_CFS));
-			ApplyField(FenleLixCalcOptionType.PERH, calcOptionLine3, 3, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Flow_CFS));
-			ApplyField(FenleLixCalcOptionType.DOM,  calcOptionLine3, 4, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Flow_CFS));
-			ApplyField(FenleLixCalcOptionType.DOMP, calcOptionLine3, 5, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Flow_CFS));
+			ApplyField(FenleLixCalcOptionType.IND,  calcOptionLine3, 0, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.CFS));
+			ApplyField(FenleLixCalcOptionType.INDP, calcOptionLine3, 1, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.CFS));
+			ApplyField(FenleLixCalcOptionType.QPER, calcOptionLine3, 2, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.CFS));
+			ApplyField(FenleLixCalcOptionType.PERH, calcOptionLine3, 3, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.CFS));
+			ApplyField(FenleLixCalcOptionType.DOM,  calcOptionLine3, 4, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.CFS));
+			ApplyField(FenleLixCalcOptionType.DOMP, calcOptionLine3, 5, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.CFS));
 		}
 
 		private void InitializeCalcOptionLine4()
 		{
 			int calcOptionLine4 = InitializeLine(5);
 
-			ApplyField(FenleLixCalcOptionType.FOUL,		calcOptionLine4, 0, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Flow_CFS));
-			ApplyField(FenleLixCalcOptionType.INFIL,		calcOptionLine4, 1, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Flow_CFS));
-			ApplyField(FenleLixCalcOptionType.CV,			calcOptionLine4, 2, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Flow_CFS));
-			ApplyField(FenleLixCalcOptionType.MAX_RAIN,	calcOptionLine4, 3, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Flow_CFS));
-			ApplyField(FenleLixCalcOptionType.LVI,			calcOptionLine4, 4, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Flow_CFS));
+			ApplyField(FenleLixCalcOptionType.FOUL,		calcOptionLine4, 0, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.CFS));
+			ApplyField(FenleLixCalcOptionType.INFIL,		calcOptionLine4, 1, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.CFS));
+			ApplyField(FenleLixCalcOptionType.CV,			calcOptionLine4, 2, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.CFS));
+			ApplyField(FenleLixCalcOptionType.MAX_RAIN,	calcOptionLine4, 3, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.CFS));
+			ApplyField(FenleLixCalcOptionType.LVI,			calcOptionLine4, 4, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.CFS));
 		}
 
 		private void InitializeCalcOptionLine5()
 		{
 			int calcOptionLine5 = InitializeLine(3);
 
-			ApplyField(FenleLixCalcOptionType.V_MIN,		  calcOptionLine5, 0, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Flow_CFS));
-			ApplyField(FenleLixCalcOptionType.V_MAX,		  calcOptionLine5, 1, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Flow_CFS));
-			ApplyField(FenleLixCalcOptionType.MIN_BACK_DROP, calcOptionLine5, 2, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Flow_CFS));
+			ApplyField(FenleLixCalcOptionType.V_MIN,		  calcOptionLine5, 0, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.CFS));
+			ApplyField(FenleLixCalcOptionType.V_MAX,		  calcOptionLine5, 1, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.CFS));
+			ApplyField(FenleLixCalcOptionType.MIN_BACK_DROP, calcOptionLine5, 2, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.CFS));
 		}
 
 		private void InitializeCalcOptionLine6()
 		{
 			int calcOptionLine6 = InitializeLine(4);
 
-			ApplyField(FenleLixCalcOptionType.OVERFL,  calcOptionLine6, 0, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Flow_CFS));
-			ApplyField(FenleLixCalcOptionType.TE,	    calcOptionLine6, 1, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Flow_CFS));
-			ApplyField(FenleLixCalcOptionType.COVER,   calcOptionLine6, 2, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Aggregate_msqft));
-			ApplyField(FenleLixCalcOptionType.SLMin,   calcOptionLine6, 3, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Aggregate_pctslope));
+			ApplyField(FenleLixCalcOptionType.OVERFL,  calcOptionLine6, 0, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.CFS));
+			ApplyField(FenleLixCalcOptionType.TE,	    calcOptionLine6, 1, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.CFS));
+			ApplyField(FenleLixCalcOptionType.COVER,   calcOptionLine6, 2, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.ThousandSquareFeet));
+			ApplyField(FenleLixCalcOptionType.SLMin,   calcOptionLine6, 3, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.PercentSlope));
 		}
 
 		private void InitializeCalcOptionLine7()
@@ -118,20 +118,20 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Data
 			int calcOptionLine8 = InitializeLine(5);
 
 			ApplyField(FenleLixCalcOptionType.Unit_Mode,		    calcOptionLine8, 0, new FenleLixEnumeratedField());
-			ApplyField(FenleLixCalcOptionType.FrequencyFactor,	    calcOptionLine8, 1, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Flow_CFS));
-			ApplyField(FenleLixCalcOptionType.FEH_C,			    calcOptionLine8, 2, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Flow_CFS));
-			ApplyField(FenleLixCalcOptionType.FEH_D1,			    calcOptionLine8, 3, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Flow_CFS));
-			ApplyField(FenleLixCalcOptionType.FEH_D2,			    calcOptionLine8, 4, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Flow_CFS));
+			ApplyField(FenleLixCalcOptionType.FrequencyFactor,	    calcOptionLine8, 1, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.CFS));
+			ApplyField(FenleLixCalcOptionType.FEH_C,			    calcOptionLine8, 2, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.CFS));
+			ApplyField(FenleLixCalcOptionType.FEH_D1,			    calcOptionLine8, 3, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.CFS));
+			ApplyField(FenleLixCalcOptionType.FEH_D2,			    calcOptionLine8, 4, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.CFS));
 		}
 
 		private void InitializeCalcOptionLine9()
 		{
 			int calcOptionLine9 = InitializeLine(4);
 
-			ApplyField(FenleLixCalcOptionType.FEH_D3,							calcOptionLine9, 0, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Flow_CFS));
-			ApplyField(FenleLixCalcOptionType.FEH_E,							calcOptionLine9, 1, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Flow_CFS));
-			ApplyField(FenleLixCalcOptionType.FEH_F,							calcOptionLine9, 2, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Flow_CFS));
-			ApplyField(FenleLixCalcOptionType.LINE_9_GENERAL_NUMBER,			calcOptionLine9, 3, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.Flow_CFS));
+			ApplyField(FenleLixCalcOptionType.FEH_D3,							calcOptionLine9, 0, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.CFS));
+			ApplyField(FenleLixCalcOptionType.FEH_E,							calcOptionLine9, 1, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.CFS));
+			ApplyField(FenleLixCalcOptionType.FEH_F,							calcOptionLine9, 2, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.CFS));
+			ApplyField(FenleLixCalcOptionType.LINE_9_GENERAL_NUMBER,			calcOptionLine9, 3, new FenleLixUnitizedField(UnitConversionManager.UnitIndex.CFS));
 		}
 
 		private void InitializeCalcOptionLine10()
