@@ -190,6 +190,15 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Data
 			_Lines[lineIndex].SetDataFromLineString(line);
 		}
 
+		/// <summary>
+		/// The line's values as the SWS file holds them (the SWS file writer's counterpart of
+		/// CacheCalcOptionLine).
+		/// </summary>
+		public string GetCalcOptionLine(int lineIndex)
+		{
+			return _Lines[lineIndex].ToString();
+		}
+
 		public object GetCalcOptionValue(FenleLixCalcOptionType calcOption)
 		{
 			// Throws KeyNotFoundException for an option type not registered above.
@@ -237,6 +246,11 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Data
 			public void ApplyField(int index, IFenleLixField field)
 			{
 				_Fields[index] = field;
+			}
+
+			public override string ToString()
+			{
+				return string.Join(" ", System.Array.ConvertAll(_Fields, field => field.ToString()));
 			}
 
 			public object this[int index] { get { return _Fields[index].GetValue(); } }
