@@ -3512,6 +3512,8 @@ namespace Syrofen.Support.User
         FenleLixImportStartTime_Missing = 107382,
         // The SEC cross-section file an SWS file names was found neither where it says nor beside the SWS file.
         MDSECDBErrorFileNotExist = 107383,
+        // An MDX node's storage structure that the MDX import does not convert into a pond.
+        UnsupportedConverstionStructureNotSupported = 107384,
         // The storm-sewer H&H calculators' (090) messages.
         Hydraulics_NoDownstreamNodeFoundForPondOutletStructure = 20090001,
         Model_Stormsewer_CulvertModel_ErrorOvertoppingWeirNotSupported = 20090002,

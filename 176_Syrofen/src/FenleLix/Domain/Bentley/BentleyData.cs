@@ -76,7 +76,7 @@ namespace Syrofen.FenleLix.Domain.Bentley
             // Only the active scenario's storm-system alternative is set; other scenarios keep
             // their own storm.
             StormSewerHelperLibrary.SetSystemAlternativeValue(_DataSet, _DataSet.ScenarioManager.ActiveScenarioID,
-                AlternativeType.StormSystem, "SystemStormEventID", guid, UnitIndex.None);
+                AlternativeType.RainfallRunoffAlternative, "SystemStormEventID", guid, UnitIndex.None);
         }
     }
 

@@ -136,7 +136,7 @@ namespace Syrofen.FenleLix.Domain.Bentley
             var domainField = (Syrofen.Support.Support.IField)collection.Field(def.Label);
             // The working unit is set on the field before reading, so values come back in that
             // unit; U_None leaves the field's unit unchanged.
-            if (def.WorkingUnit != Syrofen.Support.Units.UnitConversionManager.UnitIndex.U_None)
+            if (def.WorkingUnit != Syrofen.Support.Units.UnitConversionManager.UnitIndex.None)
             {
                 ((Syrofen.Domain.IUnitizedField)domainField).WorkingUnitIndex = def.WorkingUnit;
             }

@@ -193,7 +193,7 @@ namespace Syrofen.FenleLix.Domain.Bentley
                     WriteCollectionData(collection, def as CollectionFieldDefinition);
                     valueSetter(def, collection);
                     break;
-                case Syrofen.Support.Support.FieldDataType.Choice:
+                case Syrofen.Support.Support.FieldDataType.Enumerated:
                     valueSetter(def, def.Value);
                     break;
                 // An integer of -1 is never written, so the dataset keeps its own value; other
@@ -248,7 +248,7 @@ namespace Syrofen.FenleLix.Domain.Bentley
 
             // The working unit is set before writing so the value is taken in the source's unit;
             // U_None leaves the field as it is.
-            if (def.WorkingUnit != Syrofen.Support.Units.UnitConversionManager.UnitIndex.U_None)
+            if (def.WorkingUnit != Syrofen.Support.Units.UnitConversionManager.UnitIndex.None)
             {
                 ((Syrofen.Domain.IUnitizedField)editField).WorkingUnitIndex = def.WorkingUnit;
             }
@@ -268,7 +268,7 @@ namespace Syrofen.FenleLix.Domain.Bentley
         {
             var domainField = (Syrofen.Support.Support.IField)collection.Field(def.Label);
 
-            if (def.WorkingUnit != Syrofen.Support.Units.UnitConversionManager.UnitIndex.U_None)
+            if (def.WorkingUnit != Syrofen.Support.Units.UnitConversionManager.UnitIndex.None)
             {
                 ((Syrofen.Domain.IUnitizedField)domainField).WorkingUnitIndex = def.WorkingUnit;
             }

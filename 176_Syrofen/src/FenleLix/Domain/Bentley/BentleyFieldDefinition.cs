@@ -89,12 +89,12 @@ namespace Syrofen.FenleLix.Domain.Bentley
     public class ReferenceFieldDefinition : FieldDefinition
     {
         public ReferenceFieldDefinition(string fieldLabel, AlternativeType altType)
-            :base(fieldLabel, null, FieldDataType.CollectionID, altType)
+            :base(fieldLabel, null, FieldDataType.Referenced, altType)
         {
         }
 
         public ReferenceFieldDefinition(string fieldLabel)
-            : base(fieldLabel, null, FieldDataType.CollectionID)
+            : base(fieldLabel, null, FieldDataType.Referenced)
         {
         }
        
@@ -129,12 +129,12 @@ namespace Syrofen.FenleLix.Domain.Bentley
     {
         Dictionary<int, FieldDefinitionManager> _ChoiceFieldsMap = new Dictionary<int, FieldDefinitionManager>();
         public ChoiceListFieldDefinition(string fieldLabel, AlternativeType altType, int defaultChoice)
-            : base(fieldLabel, defaultChoice, FieldDataType.TypeListReference, altType)
+            : base(fieldLabel, defaultChoice, FieldDataType.Enumerated, altType)
         {
         }
 
         public ChoiceListFieldDefinition(string fieldLabel, int defaultChoice)
-            : base(fieldLabel, defaultChoice, FieldDataType.TypeListReference)
+            : base(fieldLabel, defaultChoice, FieldDataType.Enumerated)
         {
         }
 
@@ -197,13 +197,13 @@ namespace Syrofen.FenleLix.Domain.Bentley
         private FieldDefinitionManager _SourceFieldDefs = new FieldDefinitionManager();
 
         public CollectionFieldDefinition(string fieldLabel, params FieldDefinition[] fields)
-            :base(fieldLabel, new List<FieldDefinitionManager>(), FieldDataType.CollectionListReference)
+            :base(fieldLabel, new List<FieldDefinitionManager>(), FieldDataType.Collection)
         {
             InitializeFieldDefinitions(fields);
         }
 
         public CollectionFieldDefinition(string fieldLabel, AlternativeType altType, params FieldDefinition[] fields)
-            :base(fieldLabel, new List<FieldDefinitionManager>(), FieldDataType.CollectionListReference, altType)
+            :base(fieldLabel, new List<FieldDefinitionManager>(), FieldDataType.Collection, altType)
         {
             InitializeFieldDefinitions(fields);
         }

@@ -11,7 +11,7 @@ namespace Syrofen.FenleLix.Domain.Bentley {
     public class Catchment : DomainElement {
         public override DomainElementType DomElType {
             get {
-                return DomainElementType.Catchment;
+                return DomainElementType.CatchmentElementManager;
             }
         }
 
@@ -23,16 +23,16 @@ namespace Syrofen.FenleLix.Domain.Bentley {
 
         protected override void InitializeFields() {
             base.InitializeFields();
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("HMIGeometry", null, FieldDataType.Real, AlternativeType.Map));
-            Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("AreaDefinitionType", AlternativeType.Hydrology, 0));
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("Hydrologic_Area", 0.0, FieldDataType.Real, AlternativeType.Hydrology, UnitIndex.Area));
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("Hydrologic_UseScaledArea", true, FieldDataType.Boolean, AlternativeType.Hydrology));
-            AddReferenceFieldDef("Hydrologic_OutflowNode", AlternativeType.Hydrology);
-            Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("RunoffMethodType", AlternativeType.Hydrology, 1005));
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("EpaSwmmRunoffMethodType_PercentImpervious", 0.0, FieldDataType.Real, AlternativeType.Hydrology, UnitIndex.ImperviousPercent));
-            Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("TcComputeType", AlternativeType.Hydrology, 0));
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("Hydrologic_TimeOfConcentration", 0.0, FieldDataType.Real, AlternativeType.Hydrology, UnitIndex.Time));
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("Hydrologic_Cv", 0.0, FieldDataType.Real, AlternativeType.Hydrology));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("HMIGeometry", null, FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative));
+            Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("AreaDefinitionType", AlternativeType.HydrologicAlternative, 0));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("Hydrologic_Area", 0.0, FieldDataType.Real, AlternativeType.HydrologicAlternative, UnitIndex.Area));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("Hydrologic_UseScaledArea", true, FieldDataType.Boolean, AlternativeType.HydrologicAlternative));
+            AddReferenceFieldDef("Hydrologic_OutflowNode", AlternativeType.HydrologicAlternative);
+            Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("RunoffMethodType", AlternativeType.HydrologicAlternative, 1005));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("EpaSwmmRunoffMethodType_PercentImpervious", 0.0, FieldDataType.Real, AlternativeType.HydrologicAlternative, UnitIndex.ImperviousPercent));
+            Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("TcComputeType", AlternativeType.HydrologicAlternative, 0));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("Hydrologic_TimeOfConcentration", 0.0, FieldDataType.Real, AlternativeType.HydrologicAlternative, UnitIndex.Time));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("Hydrologic_Cv", 0.0, FieldDataType.Real, AlternativeType.HydrologicAlternative));
         }
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace Syrofen.FenleLix.Domain.Bentley {
 
         public override SupportElementType SupportElementType {
             get {
-                return SupportElementType.OutletStructure;
+                return SupportElementType.CompositeOutletStructureElementManager;
             }
         }
 
@@ -104,7 +104,7 @@ namespace Syrofen.FenleLix.Domain.Bentley {
             // Each row copy includes its own copy of the outlet type choice and its choice fields.
             CollectionFieldDefinition fieldWith1 = new CollectionFieldDefinition("OutletStructureList",
                 new FieldDefinition("OutletStructureList_Elevation", 0.0, FieldDataType.Real, UnitIndex.Length),
-                new FieldDefinition("OutletStructureList_OutletID", "NOT_SET", FieldDataType.String),
+                new FieldDefinition("OutletStructureList_OutletID", "NOT_SET", FieldDataType.Text),
                 fieldWith0);
             this.Fields.AddCollectionFieldDefinition(fieldWith1);
         }
@@ -113,7 +113,7 @@ namespace Syrofen.FenleLix.Domain.Bentley {
     public class Conduit : DomainElement {
         public override DomainElementType DomElType {
             get {
-                return DomainElementType.Pipe;
+                return DomainElementType.ConduitElementManager;
             }
         }
 
@@ -128,24 +128,24 @@ namespace Syrofen.FenleLix.Domain.Bentley {
         /// </summary>
         protected override void InitializeFields() {
             base.InitializeFields();
-            AddFieldDef("Physical_UserDefinedLength", FieldDataType.Real, AlternativeType.Geometry, 0.0, UnitIndex.Length);
-            AddFieldDef("Physical_IsUserDefinedLength", FieldDataType.Real, AlternativeType.Geometry, true);
-            Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("ConduitType", AlternativeType.Geometry, 0));
-            Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("ConduitShape", AlternativeType.Geometry, 2));
-            AddFieldDef("Physical_SetInvertToUpstream", FieldDataType.Boolean, AlternativeType.Geometry, false);
-            AddFieldDef("Physical_UpstreamInvert", FieldDataType.Real, AlternativeType.Geometry, 0.0, UnitIndex.Length);
-            AddFieldDef("Physical_SetInvertToDownstream", FieldDataType.Boolean, AlternativeType.Geometry, false);
-            AddFieldDef("Physical_DownstreamInvert", FieldDataType.Real, AlternativeType.Geometry, 0.0, UnitIndex.Length);
-            AddFieldDef("ConduitDiameter", FieldDataType.Real, AlternativeType.Geometry, 0.0, UnitIndex.Diameter);
-            AddFieldDef("Physical_NumberOfBarrels", FieldDataType.Integer, AlternativeType.Geometry, 1);
-            AddReferenceFieldDef("HMITopologyStartNodeID", AlternativeType.Topology);
-            AddReferenceFieldDef("HMITopologyStopNodeID", AlternativeType.Topology);
-            AddFieldDef("Physical_ManningsN", FieldDataType.Real, AlternativeType.Geometry, 0.0);
-            AddFieldDef("Physical_DarcyWeisbachE", FieldDataType.Real, AlternativeType.Geometry, 0.0, UnitIndex.Diameter);
+            AddFieldDef("Physical_UserDefinedLength", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, 0.0, UnitIndex.Length);
+            AddFieldDef("Physical_IsUserDefinedLength", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, true);
+            Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("ConduitType", AlternativeType.HmiDataSetGeometryAlternative, 0));
+            Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("ConduitShape", AlternativeType.HmiDataSetGeometryAlternative, 2));
+            AddFieldDef("Physical_SetInvertToUpstream", FieldDataType.Boolean, AlternativeType.HmiDataSetGeometryAlternative, false);
+            AddFieldDef("Physical_UpstreamInvert", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, 0.0, UnitIndex.Length);
+            AddFieldDef("Physical_SetInvertToDownstream", FieldDataType.Boolean, AlternativeType.HmiDataSetGeometryAlternative, false);
+            AddFieldDef("Physical_DownstreamInvert", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, 0.0, UnitIndex.Length);
+            AddFieldDef("ConduitDiameter", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, 0.0, UnitIndex.Diameter);
+            AddFieldDef("Physical_NumberOfBarrels", FieldDataType.Integer, AlternativeType.HmiDataSetGeometryAlternative, 1);
+            AddReferenceFieldDef("HMITopologyStartNodeID", AlternativeType.HMIDataSetTopologyAlternative);
+            AddReferenceFieldDef("HMITopologyStopNodeID", AlternativeType.HMIDataSetTopologyAlternative);
+            AddFieldDef("Physical_ManningsN", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, 0.0);
+            AddFieldDef("Physical_DarcyWeisbachE", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, 0.0, UnitIndex.Diameter);
             // Geometry is read from the end nodes at export time, so both StartNode and StopNode
             // must be set before it is read.
-            AddFunctionFieldDef("HMIGeometry", FieldDataType.Real, AlternativeType.Map, GetPipeGeometry);
-            AddFieldDef("Headloss_EntranceLossCoefficient", FieldDataType.Real, AlternativeType.HeadlossValues, 0.0);
+            AddFunctionFieldDef("HMIGeometry", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, GetPipeGeometry);
+            AddFieldDef("Headloss_EntranceLossCoefficient", FieldDataType.Real, AlternativeType.HeadlossAlternative, 0.0);
         }
 
         /// <summary>
@@ -205,7 +205,7 @@ namespace Syrofen.FenleLix.Domain.Bentley {
 
         protected override void InitializeFields() {
             // Every domain element starts active in the active topology.
-            AddFieldDef("HMIActiveTopologyIsActive", FieldDataType.Boolean, AlternativeType.ActiveTopology, true, UnitIndex.None);
+            AddFieldDef("HMIActiveTopologyIsActive", FieldDataType.Boolean, AlternativeType.HMIActiveTopologyAlternative, true, UnitIndex.None);
         }
 
         protected void AddFieldDef(string fieldLabel, FieldDataType dataType, 

@@ -66,7 +66,7 @@ namespace Syrofen.FenleLix.Domain.Bentley
                 case FieldDataType.Collection:
                     AddCollectionFieldDefinition(def as CollectionFieldDefinition);
                     break;
-                case FieldDataType.ChoiceDefinition:
+                case FieldDataType.Enumerated:
                     AddChoiceFieldDefinition(def as ChoiceListFieldDefinition);
                     break;
                 default:

@@ -19,9 +19,9 @@ namespace Syrofen.FenleLix.Domain.Bentley
             base.InitializeFields();
 
             // The declared type is Double, but the default value is a GeometryPoint.
-            AddFieldDef("HMIGeometry", FieldDataType.Double, AlternativeType.Graphical, new GeometryPoint(0, 0), UnitConversionManager.UnitIndex._length_ft);
-            AddFieldDef("Physical_InvertElevation", FieldDataType.Double, AlternativeType.Physical, 0.0d, UnitConversionManager.UnitIndex._length_ft);
-            AddFieldDef("Physical_GroundElevation", FieldDataType.Double, AlternativeType.Physical, 0.0d, UnitConversionManager.UnitIndex._length_ft);
+            AddFieldDef("HMIGeometry", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, new GeometryPoint(0, 0), UnitConversionManager.UnitIndex.Feet);
+            AddFieldDef("Physical_InvertElevation", FieldDataType.Real, AlternativeType.PhysicalAlternative, 0.0d, UnitConversionManager.UnitIndex.Feet);
+            AddFieldDef("Physical_GroundElevation", FieldDataType.Real, AlternativeType.PhysicalAlternative, 0.0d, UnitConversionManager.UnitIndex.Feet);
         }
         #endregion
 

@@ -11,8 +11,8 @@ namespace Syrofen.FenleLix.Domain.Bentley
         protected override void InitializeFields()
         {
             base.InitializeFields();
-            ChoiceListFieldDefinition def = new ChoiceListFieldDefinition("BoundaryConditionType", AlternativeType.BoundaryCondition, 0);
-            def.AddFieldDefinitionForChoice(4, new ReferenceFieldDefinition("BoundaryElementType_ElementID", AlternativeType.BoundaryCondition));
+            ChoiceListFieldDefinition def = new ChoiceListFieldDefinition("BoundaryConditionType", AlternativeType.BoundaryConditionAlternative, 0);
+            def.AddFieldDefinitionForChoice(4, new ReferenceFieldDefinition("BoundaryElementType_ElementID", AlternativeType.BoundaryConditionAlternative));
             Fields.AddChoiceFieldDefinition(def);
         }
 
@@ -32,7 +32,7 @@ namespace Syrofen.FenleLix.Domain.Bentley
 
         public override DomainElementType DomElType
         {
-            get { return DomainElementType.Outfall; }
+            get { return DomainElementType.OutfallElementManager; }
         }
 
         #endregion

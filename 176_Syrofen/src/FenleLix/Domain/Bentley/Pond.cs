@@ -10,7 +10,7 @@ namespace Syrofen.FenleLix.Domain.Bentley
     {
         public override DomainElementType DomElType
         {
-            get { return DomainElementType.Detention; }
+            get { return DomainElementType.PondElementManager; }
         }
 
         public override string ItemType
@@ -44,15 +44,15 @@ namespace Syrofen.FenleLix.Domain.Bentley
             base.InitializeFields();
             // Default null. GetCenterPoint expects a GeometryPoint[][] to be stored here before it
             // is called.
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("HMIGeometry", null, FieldDataType.Double, AlternativeType.Graphical, UnitConversionManager.UnitIndex._length_ft));
-            Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("VolumeType", AlternativeType.Physical, 0));
-            Fields.AddCollectionFieldDefinition(new CollectionFieldDefinition("ElevationAreaListItem", AlternativeType.Physical, new[] { new FieldDefinition("ElevationAreaListItem_PondElevation", 0.0d, FieldDataType.Double, UnitConversionManager.UnitIndex._length_ft), new FieldDefinition("ElevationAreaListItem_PondArea", 0.0d, FieldDataType.Double, UnitConversionManager.UnitIndex._area_ft2) }));
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("PipeVolumeType_UpstreamInvert", 0.0d, FieldDataType.Double, AlternativeType.Physical, UnitConversionManager.UnitIndex._length_ft));
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("PipeVolumeType_DownstreamInvert", 0.0d, FieldDataType.Double, AlternativeType.Physical, UnitConversionManager.UnitIndex._length_ft));
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("PipeVolumeType_Length", 0.0d, FieldDataType.Double, AlternativeType.Physical, UnitConversionManager.UnitIndex._length_ft));
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("PipeVolumeType_PipeDiameter", 0.0d, FieldDataType.Double, AlternativeType.Physical, UnitConversionManager.UnitIndex._length_ft));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("HMIGeometry", null, FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, UnitConversionManager.UnitIndex.Feet));
+            Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("VolumeType", AlternativeType.PhysicalAlternative, 0));
+            Fields.AddCollectionFieldDefinition(new CollectionFieldDefinition("ElevationAreaListItem", AlternativeType.PhysicalAlternative, new[] { new FieldDefinition("ElevationAreaListItem_PondElevation", 0.0d, FieldDataType.Real, UnitConversionManager.UnitIndex.Feet), new FieldDefinition("ElevationAreaListItem_PondArea", 0.0d, FieldDataType.Real, UnitConversionManager.UnitIndex.SquareFeet) }));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("PipeVolumeType_UpstreamInvert", 0.0d, FieldDataType.Real, AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.Feet));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("PipeVolumeType_DownstreamInvert", 0.0d, FieldDataType.Real, AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.Feet));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("PipeVolumeType_Length", 0.0d, FieldDataType.Real, AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.Feet));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("PipeVolumeType_PipeDiameter", 0.0d, FieldDataType.Real, AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.Feet));
             // The default barrel count is 1, not 0.
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("PipeVolumeType_NumberOfBarrels", 1, FieldDataType.Double, AlternativeType.Physical, UnitConversionManager.UnitIndex._unitless));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("PipeVolumeType_NumberOfBarrels", 1, FieldDataType.Real, AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.UnitlessUnit));
         }
     }
 }

@@ -13,7 +13,7 @@ namespace Syrofen.FenleLix.Domain.Bentley
     {
         public override DomainElementType DomElType
         {
-            get { return DomainElementType.PondOutletStructure; }
+            get { return DomainElementType.PondOutletStructureElementManager; }
         }
 
         public override string ItemType
@@ -25,15 +25,15 @@ namespace Syrofen.FenleLix.Domain.Bentley
 
         protected override void InitializeFields()
         {
-            AddFieldDef("HMIActiveTopologyIsActive", Syrofen.Support.Support.FieldDataType.Boolean, AlternativeType.ActiveTopology, true, UnitConversionManager.UnitIndex._unitless);
-            AddFieldDef("HMIGeometry", Syrofen.Support.Support.FieldDataType.GeometryPoint, AlternativeType.Graphical, new GeometryPoint(0d, 0d), UnitConversionManager.UnitIndex._length_ft);
-            AddReferenceFieldDef("Physical_UpstreamPondID", AlternativeType.Physical);
-            AddFieldDef("Physical_GroundElevation", Syrofen.Support.Support.FieldDataType.Double, AlternativeType.Physical, 0.0d, UnitConversionManager.UnitIndex._length_ft);
+            AddFieldDef("HMIActiveTopologyIsActive", Syrofen.Support.Support.FieldDataType.Boolean, AlternativeType.HMIActiveTopologyAlternative, true, UnitConversionManager.UnitIndex.UnitlessUnit);
+            AddFieldDef("HMIGeometry", Syrofen.Support.Support.FieldDataType.Geometry, AlternativeType.HmiDataSetGeometryAlternative, new GeometryPoint(0d, 0d), UnitConversionManager.UnitIndex.Feet);
+            AddReferenceFieldDef("Physical_UpstreamPondID", AlternativeType.PhysicalAlternative);
+            AddFieldDef("Physical_GroundElevation", Syrofen.Support.Support.FieldDataType.Real, AlternativeType.PhysicalAlternative, 0.0d, UnitConversionManager.UnitIndex.Feet);
             // The default choice is 1. The composite-outlet reference is only visible when choice
             // 0 is active.
-            ChoiceListFieldDefinition def=new ChoiceListFieldDefinition("PondOutletDataType", AlternativeType.Physical,1);
+            ChoiceListFieldDefinition def=new ChoiceListFieldDefinition("PondOutletDataType", AlternativeType.PhysicalAlternative,1);
             Fields.AddChoiceFieldDefinition(def);
-            def.AddFieldDefinitionForChoice(0, new ReferenceFieldDefinition("PondCompositeOutletType_CompositeOutletStrucuteID", AlternativeType.Physical));
+            def.AddFieldDefinitionForChoice(0, new ReferenceFieldDefinition("PondCompositeOutletType_CompositeOutletStrucuteID", AlternativeType.PhysicalAlternative));
         }
     }
 

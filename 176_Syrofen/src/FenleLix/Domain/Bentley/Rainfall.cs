@@ -33,7 +33,7 @@ namespace Syrofen.FenleLix.Domain.Bentley
 
         public override SupportElementType SupportElementType
         {
-            get { return SupportElementType.RainfallGroup; }
+            get { return SupportElementType.StormEventGroup; }
         }
 
         #endregion
@@ -41,10 +41,10 @@ namespace Syrofen.FenleLix.Domain.Bentley
         protected override void InitializeFields()
         {
             // The defaults are integers (100 and 0) while the declared type is String.
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("StormEventGroupType", 100, FieldDataType.String, UnitConversionManager.UnitIndex._unitless));
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("UKStandardType_R", 0.0d, FieldDataType.Double, UnitConversionManager.UnitIndex._ratio));
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("UKStandardType_M560", 0.0d, FieldDataType.Double, UnitConversionManager.UnitIndex._length_m));
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("UKStandardLocation", 0, FieldDataType.String, UnitConversionManager.UnitIndex._unitless));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("StormEventGroupType", 100, FieldDataType.Text, UnitConversionManager.UnitIndex.UnitlessUnit));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("UKStandardType_R", 0.0d, FieldDataType.Real, UnitConversionManager.UnitIndex._ratio));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("UKStandardType_M560", 0.0d, FieldDataType.Real, UnitConversionManager.UnitIndex.Meters));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("UKStandardLocation", 0, FieldDataType.Text, UnitConversionManager.UnitIndex.UnitlessUnit));
         }
     }
 }

@@ -196,16 +196,16 @@ namespace Syrofen.FenleLix.Maps.MDXToBentley
             // Example: 100 m² gives a half side of 5.
             double halfSideLength = .5 * Math.Sqrt(structure.GetMaxAreaInSquareMeters());
 
-            Support.Support.GeometryPoint point = new Support.Support.GeometryPoint();
+            Syrofen.Support.Support.GeometryPoint point = new Syrofen.Support.Support.GeometryPoint();
             point.X = (double)MDXnode["Easting"];
             point.Y = (double)MDXnode["Northing"];
 
-            Support.Support.GeometryPoint corner1 = new Support.Support.GeometryPoint(point.X - halfSideLength, point.Y + halfSideLength);
-            Support.Support.GeometryPoint corner2 = new Support.Support.GeometryPoint(point.X + halfSideLength, point.Y + halfSideLength);
-            Support.Support.GeometryPoint corner3 = new Support.Support.GeometryPoint(point.X + halfSideLength, point.Y - halfSideLength);
-            Support.Support.GeometryPoint corner4 = new Support.Support.GeometryPoint(point.X - halfSideLength, point.Y - halfSideLength);
+            Syrofen.Support.Support.GeometryPoint corner1 = new Syrofen.Support.Support.GeometryPoint(point.X - halfSideLength, point.Y + halfSideLength);
+            Syrofen.Support.Support.GeometryPoint corner2 = new Syrofen.Support.Support.GeometryPoint(point.X + halfSideLength, point.Y + halfSideLength);
+            Syrofen.Support.Support.GeometryPoint corner3 = new Syrofen.Support.Support.GeometryPoint(point.X + halfSideLength, point.Y - halfSideLength);
+            Syrofen.Support.Support.GeometryPoint corner4 = new Syrofen.Support.Support.GeometryPoint(point.X - halfSideLength, point.Y - halfSideLength);
 
-            target["HMIGeometry"] = new Support.Support.GeometryPoint[][] { new Support.Support.GeometryPoint[] {corner1, corner2, corner3, corner4} };
+            target["HMIGeometry"] = new Syrofen.Support.Support.GeometryPoint[][] { new Syrofen.Support.Support.GeometryPoint[] {corner1, corner2, corner3, corner4} };
         }
         #endregion
     }

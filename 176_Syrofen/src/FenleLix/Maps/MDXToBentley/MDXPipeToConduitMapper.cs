@@ -32,7 +32,7 @@ namespace Syrofen.FenleLix.Maps.MDXToBentley
             AddFieldMap(MapLabel);
 
             AddSetter("ConduitType", ConduitType.Gravity);
-            AddSetter("ConduitShape", ConduitTypeShape.Circular);
+            AddSetter("ConduitShape", ConduitShapeEnum.CircularConduitType);
 
             //Pipe Cross-Section
             AddFieldMap("Diameter", "ConduitDiameter", MapperHelperFunctions.IntToDouble);

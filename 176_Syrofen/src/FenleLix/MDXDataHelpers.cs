@@ -1,0 +1,21 @@
+// Written for the build: the MDX data helpers that the first commit's MDX import (the Bentley conduit's
+// geometry, MDXAreaToCatchmentMap, MDXPipeToCatchmentMap) calls but no file declares. Only the member
+// they use.
+using Syrofen.Support.Support;
+
+namespace Syrofen.FenleLix
+{
+    public static class MDXDataHelpers
+    {
+        private const double MetersPerFoot = 0.3048;
+
+        /// <summary>
+        /// An MDX point (easting and northing in metres) in the feet in which the data set keeps its
+        /// geometry.
+        /// </summary>
+        public static GeometryPoint ToFeet(this GeometryPoint point)
+        {
+            return new GeometryPoint(point.X / MetersPerFoot, point.Y / MetersPerFoot);
+        }
+    }
+}
