@@ -169,12 +169,12 @@ namespace Syrofen.StormSewerProduct.Support.Network
          {
             IField field = manager.DomainElementField("BoundaryConditionType", "BoundaryCondition");
             FilterContextCollection filter = new FilterContextCollection();
-            filter.Add(field, ComparisonOperator.EqualTo, (int)BoundaryConditionType.NormalDepth);
+            filter.Add(field, ComparisonOperator.EqualTo, (int)Syrofen.StormSewer.BoundaryConditionType.BoundaryNormal);
             outfallIDs = (HmIDCollection)((ISelectableManager)manager).SelectElementIDs(new SortContextCollection(), filter);
 
             IField outletField = pondOutletMGR.DomainElementField("BoundaryConditionType", "BoundaryCondition");
             FilterContextCollection filterFmOutlets = new FilterContextCollection();
-            filterFmOutlets.Add(outletField, ComparisonOperator.EqualTo, (int)BoundaryConditionType.NormalDepth);
+            filterFmOutlets.Add(outletField, ComparisonOperator.EqualTo, (int)Syrofen.StormSewer.BoundaryConditionType.BoundaryNormal);
             outletIDs = (HmIDCollection)((ISelectableManager)pondOutletMGR).SelectElementIDs(new SortContextCollection(), filterFmOutlets);
             // Copies the outfall ids before the finally block disposes the two source collections.
             HmIDCollection outfallAndOutletIds = new HmIDCollection(outfallIDs);

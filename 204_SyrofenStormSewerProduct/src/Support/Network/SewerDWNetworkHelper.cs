@@ -44,7 +44,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
 
 		#region Overridden Methods
 
-		protected override NetworkBuilder NewNetworkBuilder( DomainNetworkElementInput networkInput, InputData inputData )
+		protected override global::Syrofen.Calculations.Dynamic.InputCreator.NetworkBuilder NewNetworkBuilder( DomainNetworkElementInput networkInput, InputData inputData )
 		{
 			return new SWGNetworkBuilder( networkInput, inputData, null, ApplicationModel.NumericFormatterMap, null, false, m_forLongestBranchSearch );
 		}

@@ -65,7 +65,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
 
 			// Any parsing result other than Success stops the run before RunTrace is called, so
 			// RunTrace always gets a successfully built parser.
-			if (parsingResult != ParsingResultTypeEnum.Success)
+			if (parsingResult != ParsingResultTypeEnum.CorrectParsing)
 			{
 				throw new ApplicationException(TextManager.Current["DWNetworkParserError"]);
 			}
