@@ -10,6 +10,8 @@ namespace Syrofen.Support.User
 	public class NullProgressIndicator : IProgressIndicator
 	{
 		private ArrayList tasks = new ArrayList();
+		// An idle task of no steps, for callers that read the current task's step count.
+		private readonly ProgressIndicatorTask task = new ProgressIndicatorTask(string.Empty, 0);
 
 		public ArrayList Tasks
 		{
@@ -19,7 +21,7 @@ namespace Syrofen.Support.User
 
 		public ProgressIndicatorTask Task
 		{
-			get { return null; }
+			get { return task; }
 		}
 
 		public ProgressIndicatorTask AddTask(string alabel)
