@@ -121,7 +121,7 @@ namespace Syrofen.StormSewerProduct.Support
 			}
 		}
 
-		public FieldDataType FieldDataType => FieldDataType.DoubleType;
+		public FieldDataType FieldDataType => FieldDataType.TypeDouble;
 
 		public int Id => m_intID;
 

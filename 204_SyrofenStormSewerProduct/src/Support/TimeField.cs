@@ -45,7 +45,7 @@ namespace Syrofen.StormSewerProduct.Support
 
 		public override object DefaultValue => 0.0;
 
-		public override FieldDataType FieldDataType => FieldDataType.DoubleType;
+		public override FieldDataType FieldDataType => FieldDataType.TypeDouble;
 
 		public override int Id => 0;
 

@@ -288,7 +288,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Import.MX
                     // does not prompt twice.
                     PromptForProjectWiseIntegrationNotAvailable = false;
                     MessageBoxLibrary.ShowProjectWiseInformation(
-                        OwnerWindow, ApplicationDescription.Label);
+                        (IWin32Window)OwnerWindow, ApplicationDescription.Label);
                 }
 
                 return false;
