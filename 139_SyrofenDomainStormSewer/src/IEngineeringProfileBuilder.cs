@@ -7,7 +7,9 @@ namespace Syrofen.Domain.StormSewer
 	/// </summary>
 	public enum ProfileFieldType
 	{
-		CenterStation
+		CenterStation,
+		// The station of a stationing data row and the signed length along the profile, which 202's profile annotation fields show.
+		StationingDataStation, SignedLength
 	}
 
 	/// <summary>

@@ -31,7 +31,7 @@ namespace Syrofen.StormSewer.Adapting
             // Any other element type uses the base invert lookup.
             switch ((DomainElementType)DomainDataset.DomainElementTypeID(downstreamNodeId))
             {
-                case DomainElementType.TankElementManager:
+                case DomainElementType.WetWellElementManager:
                     return GetDomainElementManager(downstreamNodeId).DomainElementField("Physical_TankBaseElevation", "Physical").GetValue(downstreamNodeId);
                 case DomainElementType.AirValveElementManager:
                     return GetDomainElementManager(downstreamNodeId).DomainElementField("Physical_AirValveElevation", "Physical").GetValue(downstreamNodeId);

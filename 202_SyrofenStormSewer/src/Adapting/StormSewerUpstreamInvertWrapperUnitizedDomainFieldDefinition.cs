@@ -29,7 +29,7 @@ namespace Syrofen.StormSewer.Adapting
             // Other node types defer to the base invert lookup.
             switch ((DomainElementType)DomainDataset.DomainElementTypeID(upstreamNodeId))
             {
-                case DomainElementType.TankElementManager:
+                case DomainElementType.WetWellElementManager:
                     return GetDomainElementManager(upstreamNodeId).DomainElementField("Physical_TankBaseElevation", "Physical").GetValue(upstreamNodeId);
                 case DomainElementType.AirValveElementManager:
                     return GetDomainElementManager(upstreamNodeId).DomainElementField("Physical_AirValveElevation", "Physical").GetValue(upstreamNodeId);

@@ -66,7 +66,7 @@ namespace Syrofen.StormSewer.Drawing
 			// Listeners are told a modal selection has begun. SinglePick_SelectionEnded sends the
 			// matching completed notice.
 			ApplicationEventChannel.NotifyApplicationChanged(this, 
-				Syrofen.Framework.Application.ApplicationChangeType.ApplicationModalSelectionBegins);
+				Syrofen.Framework.Application.ApplicationChangeType.StartDrawingSelection);
 
 			// Without AutoCAD observing, the feature manager must be a
 			// StandAloneFeatureManagerBase, or this cast throws.
@@ -197,7 +197,7 @@ namespace Syrofen.StormSewer.Drawing
 			}
 
 			ApplicationEventChannel.NotifyApplicationChanged(this, 
-				Syrofen.Framework.Application.ApplicationChangeType.ApplicationModalSelectionCompleted);
+				Syrofen.Framework.Application.ApplicationChangeType.EndDrawingSelection);
 		}
 	}
 }

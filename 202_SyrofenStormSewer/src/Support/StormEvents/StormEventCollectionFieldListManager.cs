@@ -6,7 +6,6 @@ using System.Collections;
 using Syrofen.Domain;
 using Syrofen.Drawing;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.StormSewer.Calculations;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
 using Syrofen.Drawing.Domain;
@@ -63,7 +62,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
             TimeField timeField = new TimeField();
             timeField.Start = startTime;
             timeField.Step = increment;
-            timeField.SetValues(SetValuesOperation.NumberOfRows, count);
+            timeField.SetValues(SetValuesOperation.ArrayLength, count);
             // The field must implement IUnitizedField and IDomainField, or the following lines
             // fail.
             IUnitizedField flowField = cflm.Field(fieldName) as IUnitizedField;
