@@ -126,7 +126,7 @@ namespace Syrofen.StormSewer.Support.ScenarioSetup
 			progressIndicator.IncrementTask();
 
 			IEditField labelField =  DomainDataSet.FieldManager.ModelingElementField("Label",
-				ModelingElementType.AlternativeManager) as IEditField;
+				ModelingElementType.Alternative, 0) as IEditField;
 
 			// cherry pick the pre development alternatives. All except for:
 			// HmiDataSetGeometry, HMIDataSetTopology, and RainfallRunoff
@@ -195,7 +195,7 @@ namespace Syrofen.StormSewer.Support.ScenarioSetup
 		progressIndicator.BeginTask(3);
 
 			IEditField labelField =  DomainDataSet.FieldManager.ModelingElementField("Label",
-				ModelingElementType.AlternativeManager) as IEditField;
+				ModelingElementType.Alternative, 0) as IEditField;
 
 			// cherry pick the post development alternatives. All except for:
 			// HmiDataSetGeometry, HMIDataSetTopology, and RainfallRunoff
@@ -370,8 +370,8 @@ namespace Syrofen.StormSewer.Support.ScenarioSetup
 					if (preDevIDs.ContainsKey((AlternativeType) alternativeType.Id))
 					{
 						scenario.AlternativeID(alternativeType.Id, preDevIDs[(AlternativeType) alternativeType.Id]);
-						if (!(alternativeType.Id == (int) AlternativeType.HmiDataSetGeometry ||
-							alternativeType.Id == (int) AlternativeType.HmiDataSetTopology))
+						if (!(alternativeType.Id == (int) AlternativeType.HmiDataSetGeometryAlternative ||
+							alternativeType.Id == (int) AlternativeType.HMIDataSetTopologyAlternative))
 						{
 							// The parent, and any scenario without a parent, owns its
 							// alternatives. A child inherits them, so edits to the parent reach
@@ -545,8 +545,8 @@ namespace Syrofen.StormSewer.Support.ScenarioSetup
 					{
 						scenario.AlternativeID(alternativeType.Id, 
 							postDevIDs[(AlternativeType) alternativeType.Id]);
-						if (!(alternativeType.Id == (int) AlternativeType.HmiDataSetGeometry ||
-							alternativeType.Id == (int) AlternativeType.HmiDataSetTopology))
+						if (!(alternativeType.Id == (int) AlternativeType.HmiDataSetGeometryAlternative ||
+							alternativeType.Id == (int) AlternativeType.HMIDataSetTopologyAlternative))
 						{
 							if (i==0 || scenario.ParentID == 0)
 							{	  
