@@ -74,9 +74,9 @@ namespace Syrofen.StormSewer.Support.Profiling
                 // are no descriptors, m_name stays null and the loop runs again on every call.
                 if (m_name == null)
                 {
-                    foreach (ICanvasAnnotationTableFieldDescriptorElement field in m_fieldDescriptors)
+                    foreach (ICanvasAnnotationTableFieldDescriptorElement @field in m_fieldDescriptors)
                     {
-                        m_name += field.FieldName;
+                        m_name += @field.FieldName;
                     }
                 }
 
@@ -107,15 +107,15 @@ namespace Syrofen.StormSewer.Support.Profiling
                 {
                     m_label = string.Empty;
 
-                    foreach (ICanvasAnnotationTableFieldDescriptorElement field in m_fieldDescriptors)
+                    foreach (ICanvasAnnotationTableFieldDescriptorElement @field in m_fieldDescriptors)
                     {
                         if (string.Empty == m_label)
                         {
-                            m_label = TextManager.Current[field.FieldName];
+                            m_label = TextManager.Current[@field.FieldName];
                         }
                         else
                         {
-                            m_label = m_label + @"\" + TextManager.Current[field.FieldName];
+                            m_label = m_label + @"\" + TextManager.Current[@field.FieldName];
                         }
                     }
                 }
@@ -392,7 +392,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                 AnnotationTableFieldType fieldType = descriptor.FieldType;
                 switch (fieldType)
                 {
-                    case AnnotationTableFieldType.General:
+                    case AnnotationTableFieldType.DomainElementField:
                         // Descriptor1 names the alternative type. The field is resolved only if
                         // the alternative exists, supports this element type, and defines the
                         // named field type for it.
@@ -421,10 +421,10 @@ namespace Syrofen.StormSewer.Support.Profiling
 
                         FieldDescriptorToFieldMap[descriptor][elementTypeId] = DomainDataSet.DomainElementManager(elementTypeId).DomainElementField(fieldName, alternativeTypeName);
                         break;
-                    case AnnotationTableFieldType.Modeling:
+                    case AnnotationTableFieldType.ModelingElementField:
                         FieldDescriptorToFieldMap[descriptor][elementTypeId] = DomainDataSet.DomainElementManager(elementTypeId).ModelingElementField(descriptor.FieldName);
                         break;
-                    case AnnotationTableFieldType.Result:
+                    case AnnotationTableFieldType.ResultElementField:
                         // Descriptor1 is the result record type. Descriptor2 is passed as the
                         // second argument of ResultField.
                         int resultFieldId = ((IElementType)DomainDataSet.DomainDataSetType().ResultRecordType(descriptor.Descriptor1).FieldType(descriptor.FieldName)).Id;
@@ -436,7 +436,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
                         FieldDescriptorToFieldMap[descriptor][elementTypeId] = DomainDataSet.DomainElementManager(elementTypeId).ResultField(descriptor.FieldName, descriptor.Descriptor2, descriptor.Descriptor1);
                         break;
-                    case AnnotationTableFieldType.Generated:
+                    case AnnotationTableFieldType.CustomElementField:
                         // Generated fields come from the map passed to the constructor; a name
                         // that is not in it throws KeyNotFoundException.
                         FieldDescriptorToFieldMap[descriptor][elementTypeId] = CustomFieldNameToFieldMap[descriptor.FieldName];
