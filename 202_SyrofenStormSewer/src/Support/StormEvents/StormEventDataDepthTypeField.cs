@@ -124,7 +124,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                 return string.Empty;
             }
 
-            if (DomainDataSet.ModelingElementType(aintId) != ModelingElementType.StormEventGroup)
+            if (DomainDataSet.ModelingElementType(aintId) != ModelingElementType.SupportElement)
             {
                 return string.Empty;
             }
@@ -138,7 +138,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 
             type = (StormEventDataTypeEnum)StormEventDataTypeField.GetValue(aintId);
 
-            if (type == StormEventDataTypeEnum.Depth)
+            if (type == StormEventDataTypeEnum.DepthStormEventType)
             {
                 StormEventDepthTypeEnum type2 = (StormEventDepthTypeEnum)StormEventDepthTypeField.GetValue(aintId);
 
