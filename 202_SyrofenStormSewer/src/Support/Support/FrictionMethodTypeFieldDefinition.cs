@@ -195,7 +195,7 @@ namespace Syrofen.StormSewer.Support.Support
         private int GetFrictionMethodValueForSelectedSolver()
         {
             int activeScenarioID = DomainDataSet.ScenarioManager.ActiveScenarioID;
-            string activeCalcType = DomainDataSet.NumericalEngine("IxsalioProductEngine").GetActiveNumericalEngine(activeScenarioID).NumericalEngineTypeName;
+            string activeCalcType = ((ICompositeNumericalEngine)DomainDataSet.NumericalEngine("IxsalioProductEngine")).GetActiveNumericalEngine(activeScenarioID).NumericalEngineTypeName;
             IScenario scenarioElement = (IScenario)DomainDataSet.ScenarioManager.Element(activeScenarioID);
 
             IField staggerTopWidthField = null;
