@@ -29,7 +29,9 @@ namespace Syrofen.Domain.StormSewer
         NDEPTH_TYPE = 76012,
         NFLOW_TYPE = 76013,
         HORIZSEGMENT_TYPE = 76014,
-        OVERBANK_CHANNEL_TYPE = 76015
+        OVERBANK_CHANNEL_TYPE = 76015,
+        // The kind under which 202's irregular channel editor also checks the roughness warnings; none plainly the same as a member above.
+        All = 202001
     }
 
 	public enum GravityStructureType

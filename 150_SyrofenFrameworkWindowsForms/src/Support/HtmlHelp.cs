@@ -50,6 +50,8 @@ namespace Syrofen.Framework.Windows.Forms.Support
 			PopupWindow = 270,
 			// The help manager's window the totalizing flow meter panel (217) asks for; numbered away from the end.
 			HelpManager = 271,
+			// The window the irregular channel editor control (202) asks for; numbered away from the end.
+			ElementEditorUserControl = 272,
 		}
 
 		#endregion //Enumerated Types

@@ -166,7 +166,7 @@ namespace Syrofen.StormSewer.Application.Editors
 
                     // Always return Manning's Equation (at least for now).
                     intValueToReturn = (int)
-                                       FrictionMethodTypeEnum.ManningsEquation;
+                                       FrictionMethodTypeEnum.Manning;
                     break;
             }
 
@@ -315,7 +315,7 @@ namespace Syrofen.StormSewer.Application.Editors
         /// </summary>
         public int HorizontalSegmentTypeID
         {
-            get { return (int)RoughnessTypeEnum.HorizontalSegment; }
+            get { return (int)RoughnessTypeEnum.HorizontalSegment_RoughnessType; }
         }
 
         /// <summary>
@@ -324,7 +324,7 @@ namespace Syrofen.StormSewer.Application.Editors
         /// </summary>
         public int SingleRoughnessTypeID
         {
-            get { return (int)RoughnessTypeEnum.SingleRoughness; }
+            get { return (int)RoughnessTypeEnum.Single_RoughnessType; }
         }
 
         /// <summary>
@@ -333,7 +333,7 @@ namespace Syrofen.StormSewer.Application.Editors
         /// </summary>
         public int BankChannelTypeID
         {
-            get { return (int)RoughnessTypeEnum.BankChannel; }
+            get { return (int)RoughnessTypeEnum.BankChannel_RoughnessType; }
         }
 
         /// <summary>
@@ -423,13 +423,13 @@ namespace Syrofen.StormSewer.Application.Editors
             // to the Manning's n field name.
             switch ((FrictionMethodTypeEnum)FractionMethodTypeID)
             {
-                case FrictionMethodTypeEnum.ManningsEquation:
+                case FrictionMethodTypeEnum.Manning:
                     return IrregularChannelCollection_ManningsNFieldName;
-                case FrictionMethodTypeEnum.HazenWilliamsEquation:
+                case FrictionMethodTypeEnum.HazenWilliams:
                     return IrregularChannelCollection_HazenWilliamsCFieldName;
-                case FrictionMethodTypeEnum.DarcyWeisbachEquation:
+                case FrictionMethodTypeEnum.DarcyWeisbach:
                     return IrregularChannelCollection_DarcyWeisbachEFieldName;
-                case FrictionMethodTypeEnum.KuttersEquation:
+                case FrictionMethodTypeEnum.Kutter:
                     return IrregularChannelCollection_KuttersNFieldName;
                 default:
                     return IrregularChannelCollection_ManningsNFieldName;
@@ -466,7 +466,7 @@ namespace Syrofen.StormSewer.Application.Editors
 
             // A null field value defaults to SingleRoughness. Any other value must box an int or
             // the enum, or the unboxing cast throws.
-            return (int)(enumValue == null ? RoughnessTypeEnum.SingleRoughness : enumValue);
+            return (int)(enumValue == null ? RoughnessTypeEnum.Single_RoughnessType : enumValue);
         }
         private SyrofenFormModel NewGenericGraphViewerFormModel(string astringLabel, IDomainElementEditorModel aeditormodelDomain)
         {

@@ -32,6 +32,7 @@ using Syrofen.StormSewer.Application.Editors;
 using Syrofen.StormSewer.Support;
 
 namespace Syrofen.StormSewer.Components.Editors {
+   using Support = Syrofen.Support.Support;
    public partial class IrregularChannelEditorUserControl : SyrofenUserControl {
       public IrregularChannelEditorUserControl() {
          InitializeComponent();
@@ -218,12 +219,12 @@ namespace Syrofen.StormSewer.Components.Editors {
                fieldLeft = (IBindingFieldDefinition)editorModel.FieldDefinitionNamed(IrregularChannelEditorUserControlModel.LeftDarcyWeisbachEFieldName);
                fieldRight = (IBindingFieldDefinition)editorModel.FieldDefinitionNamed(IrregularChannelEditorUserControlModel.RightDarcyWeisbachEFieldName);
                break;
-            case FrictionMethodTypeEnum.KuttersFormula:
+            case FrictionMethodTypeEnum.Kutter:
                fieldChannel = (IBindingFieldDefinition)editorModel.FieldDefinitionNamed(IrregularChannelEditorUserControlModel.ChannelKuttersNFieldName);
                fieldLeft = (IBindingFieldDefinition)editorModel.FieldDefinitionNamed(IrregularChannelEditorUserControlModel.LeftKuttersNFieldName);
                fieldRight = (IBindingFieldDefinition)editorModel.FieldDefinitionNamed(IrregularChannelEditorUserControlModel.RightKuttersNFieldName);
                break;
-            case FrictionMethodTypeEnum.ManningsFormula: // Manning's
+            case FrictionMethodTypeEnum.Manning: // Manning's
             default:
                fieldChannel = (IBindingFieldDefinition)editorModel.FieldDefinitionNamed(IrregularChannelEditorUserControlModel.ChannelManningNFieldName);
                fieldLeft = (IBindingFieldDefinition)editorModel.FieldDefinitionNamed(IrregularChannelEditorUserControlModel.LeftManningNFieldName);
@@ -252,12 +253,12 @@ namespace Syrofen.StormSewer.Components.Editors {
       private string ValidateForErrors() {
          string errorMsgs = string.Empty;
 
-         IUnitizedField stationField = (IUnitizedField)collectionFieldDefinitionControlGeometry.CollectionTableModel.
+         IUnitizedField stationField = (IUnitizedField)((CollectionFieldListManagerEditorModelBase)collectionFieldDefinitionControlGeometry.CollectionTableModel).
             CollectionFieldListManager.Field(IrregularChannelEditorUserControlModel.StationFieldName);
          IDictionary stationsDic = stationField.GetValues();
          double[] stations = new Double[stationsDic.Count];
 
-         IUnitizedField elevationField = (IUnitizedField)collectionFieldDefinitionControlGeometry.CollectionTableModel.
+         IUnitizedField elevationField = (IUnitizedField)((CollectionFieldListManagerEditorModelBase)collectionFieldDefinitionControlGeometry.CollectionTableModel).
             CollectionFieldListManager.Field(IrregularChannelEditorUserControlModel.ElevationFieldName);
          IDictionary elevationsDic = elevationField.GetValues();
          double[] elevations = new Double[elevationsDic.Count];
@@ -422,9 +423,9 @@ namespace Syrofen.StormSewer.Components.Editors {
          double rightRoughness;
          GetBankChannelRoughness(out leftRoughness, out channelRoughness, out rightRoughness);
 
-         IUnitizedField stationField = (IUnitizedField)collectionFieldDefinitionControlGeometry.CollectionTableModel.
+         IUnitizedField stationField = (IUnitizedField)((CollectionFieldListManagerEditorModelBase)collectionFieldDefinitionControlGeometry.CollectionTableModel).
             CollectionFieldListManager.Field(IrregularChannelEditorUserControlModel.StationFieldName);
-         IUnitizedField elevationField = (IUnitizedField)collectionFieldDefinitionControlGeometry.CollectionTableModel.
+         IUnitizedField elevationField = (IUnitizedField)((CollectionFieldListManagerEditorModelBase)collectionFieldDefinitionControlGeometry.CollectionTableModel).
             CollectionFieldListManager.Field(IrregularChannelEditorUserControlModel.ElevationFieldName);
 
          NumericFormatter formatter = manager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.LengthLargeUnit)];
@@ -436,7 +437,7 @@ namespace Syrofen.StormSewer.Components.Editors {
          //  the friction factor field is optional..
          IUnitizedField frictionField = null;
          if (!string.IsNullOrEmpty(IrregularChannelEditorUserControlModel.FrictionMethodFieldName)) {
-            frictionField = (IUnitizedField)collectionFieldDefinitionControlGeometry.CollectionTableModel.
+            frictionField = (IUnitizedField)((CollectionFieldListManagerEditorModelBase)collectionFieldDefinitionControlGeometry.CollectionTableModel).
                CollectionFieldListManager.Field(IrregularChannelEditorUserControlModel.FrictionMethodFieldName);
          }
 
@@ -640,7 +641,7 @@ namespace Syrofen.StormSewer.Components.Editors {
             IBindingFieldDefinition fieldRight = (IBindingFieldDefinition)IrregularChannelEditorUserControlModel.DomainElementEditorModel.FieldDefinitionNamed(IrregularChannelEditorUserControlModel.ChannelTypeRightBankStationFieldName);
             IBindingFieldDefinition fieldLeft = (IBindingFieldDefinition)IrregularChannelEditorUserControlModel.DomainElementEditorModel.FieldDefinitionNamed(IrregularChannelEditorUserControlModel.ChannelTypeLeftBankStationFieldName);
 
-            NumericFormatter formatter = manager[stationsField.FieldType.NumericFormatterName];
+            NumericFormatter formatter = manager[((IDomainField)stationsField).FieldType.NumericFormatterName];
             // Bank values are parsed in the storage unit so they compare with the stored station
             // values.
             Unit dispUnit = UnitConversionManager.Current.UnitAt(stationsField.StorageUnitIndex);
