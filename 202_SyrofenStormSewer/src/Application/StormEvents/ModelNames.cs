@@ -1,0 +1,13 @@
+namespace Syrofen.StormSewer.Application.StormEvents
+{
+    /// <summary>
+    /// The names under which the storm event form and control models, and the report sections
+    /// they make, are created (declared nowhere in the first commit; written from its callers).
+    /// </summary>
+    public enum ModelNames
+    {
+        ChicagoStormTimeIntervalFormModel,
+        FloodEstimationHandbookUKUserControlModel,
+        LibraryStatusSection,
+    }
+}
