@@ -80,41 +80,41 @@ namespace Syrofen.StormSewer.Application
 
             switch ((DomainElementType)elementTypeID)
 			{
-				case DomainElementType.Manhole:
+				case DomainElementType.ManholeElementManager:
                 attributeIdMap = GetManholeMap(project);
 					break;
 
-				case DomainElementType.Catchbasin:
+				case DomainElementType.CatchBasinElementManager:
 					attributeIdMap = GetCatchbasinMap(project);
 					break;
 
-                case DomainElementType.StormJunctionChamber:
+                case DomainElementType.JunctionChamberElementManager:
                     attributeIdMap = GetTransitionMap(project);
 					break;
 
-				case DomainElementType.Outfall:
+				case DomainElementType.OutfallElementManager:
 					attributeIdMap = GetOutfallMap(project);
 					break;
 
 				// Conduits get the link invert rules plus their bend angle and design rules, built
 				// on top of GetLinkMap.
-				case DomainElementType.Conduit:
+				case DomainElementType.ConduitElementManager:
 					attributeIdMap = GetConduitMap(project); 
 					break;
 
-				case DomainElementType.StormLink:
+				case DomainElementType.BaseLinkElementManager:
 					attributeIdMap = GetLinkMap(project);
 					break;
 
-				case DomainElementType.WetWell:
+				case DomainElementType.WetWellElementManager:
 					attributeIdMap = GetWetWellMap(project);
 					break;
 
-				case DomainElementType.StandardPump:
+				case DomainElementType.StandardPumpElementManager:
 					attributeIdMap = GetStandardPumpMap(project);
 					break;
 
-				case DomainElementType.VariableSpeedPumpBattery:
+				case DomainElementType.VariableSpeedPumpBatteryElementManager:
 					attributeIdMap = GetVSPBMap(project);
 					break;
 
@@ -136,9 +136,9 @@ namespace Syrofen.StormSewer.Application
 
             // These lookups use the numeric alternative and element type, where the other maps use
             // alternative and type names.
-            IField groundElevationField = project.DomainDataSet.FieldManager.DomainElementField("Physical_GroundElevation", PhysicalAlternativeID, (int)DomainElementType.Manhole);
-            IField rimElevationField = project.DomainDataSet.FieldManager.DomainElementField("Physical_RimElevation", PhysicalAlternativeID, (int)DomainElementType.Manhole);
-            IField setRimElevationField = project.DomainDataSet.FieldManager.DomainElementField("Physical_SetRimToGroundElevation", PhysicalAlternativeID, (int)DomainElementType.Manhole);
+            IField groundElevationField = project.DomainDataSet.FieldManager.DomainElementField("Physical_GroundElevation", PhysicalAlternativeID, (int)DomainElementType.ManholeElementManager);
+            IField rimElevationField = project.DomainDataSet.FieldManager.DomainElementField("Physical_RimElevation", PhysicalAlternativeID, (int)DomainElementType.ManholeElementManager);
+            IField setRimElevationField = project.DomainDataSet.FieldManager.DomainElementField("Physical_SetRimToGroundElevation", PhysicalAlternativeID, (int)DomainElementType.ManholeElementManager);
 
             HmIDCollection dependentAttributeIdsForGroundElevation = new HmIDCollection();
             dependentAttributeIdsForGroundElevation.Add(setRimElevationField.Id);
@@ -157,9 +157,9 @@ namespace Syrofen.StormSewer.Application
         {
             IDictionary<int, HmIDCollection> attributeIdMap = new Dictionary<int, HmIDCollection>();
 
-            IField groundElevationField = project.DomainDataSet.FieldManager.DomainElementField("Physical_GroundElevation", PhysicalAlternativeID, (int)DomainElementType.Catchbasin);
-            IField rimElevationField = project.DomainDataSet.FieldManager.DomainElementField("Physical_RimElevation", PhysicalAlternativeID, (int)DomainElementType.Catchbasin);
-            IField setRimElevationField = project.DomainDataSet.FieldManager.DomainElementField("Physical_SetRimToGroundElevation", PhysicalAlternativeID, (int)DomainElementType.Catchbasin);
+            IField groundElevationField = project.DomainDataSet.FieldManager.DomainElementField("Physical_GroundElevation", PhysicalAlternativeID, (int)DomainElementType.CatchBasinElementManager);
+            IField rimElevationField = project.DomainDataSet.FieldManager.DomainElementField("Physical_RimElevation", PhysicalAlternativeID, (int)DomainElementType.CatchBasinElementManager);
+            IField setRimElevationField = project.DomainDataSet.FieldManager.DomainElementField("Physical_SetRimToGroundElevation", PhysicalAlternativeID, (int)DomainElementType.CatchBasinElementManager);
 
             HmIDCollection dependentAttributeIdsForGroundElevation = new HmIDCollection();
             dependentAttributeIdsForGroundElevation.Add(setRimElevationField.Id);
@@ -203,9 +203,9 @@ namespace Syrofen.StormSewer.Application
         {
             IDictionary<int, HmIDCollection> attributeIdMap = new Dictionary<int, HmIDCollection>();
 
-            IField groundElevationField = project.DomainDataSet.FieldManager.DomainElementField("Physical_GroundElevation", PhysicalAlternativeID, (int)DomainElementType.Outfall);
-            IField rimElevationField = project.DomainDataSet.FieldManager.DomainElementField("Physical_RimElevation", PhysicalAlternativeID, (int)DomainElementType.Outfall);
-            IField setRimElevationField = project.DomainDataSet.FieldManager.DomainElementField("Physical_SetRimToGroundElevation", PhysicalAlternativeID, (int)DomainElementType.Outfall);
+            IField groundElevationField = project.DomainDataSet.FieldManager.DomainElementField("Physical_GroundElevation", PhysicalAlternativeID, (int)DomainElementType.OutfallElementManager);
+            IField rimElevationField = project.DomainDataSet.FieldManager.DomainElementField("Physical_RimElevation", PhysicalAlternativeID, (int)DomainElementType.OutfallElementManager);
+            IField setRimElevationField = project.DomainDataSet.FieldManager.DomainElementField("Physical_SetRimToGroundElevation", PhysicalAlternativeID, (int)DomainElementType.OutfallElementManager);
 
             HmIDCollection dependentAttributeIdsForGroundElevation = new HmIDCollection();
             dependentAttributeIdsForGroundElevation.Add(setRimElevationField.Id);
