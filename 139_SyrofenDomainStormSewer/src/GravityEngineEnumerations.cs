@@ -19,7 +19,12 @@ namespace Syrofen.Domain.StormSewer
 	public enum GVFPressureCalculationType
 	{
 		GVF,
-		GVFAndHH
+		GVFAndHH,
+		// The kinds of run that 202's GVF pressure progress adapter tells apart (a calculation, a validation
+		// before the simulation, a plain validation); none plainly the same as a member above.
+		Calculation = 202001,
+		Validation_Simulation = 202002,
+		Validation = 202003
 	}
 
 	public enum HmFrictionMethodEnum

@@ -7,7 +7,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Calculations.HHSolver.Domain;
 
 namespace Syrofen.StormSewer.Application.Support
 {
