@@ -151,7 +151,7 @@ namespace Syrofen.StormSewer.Components
 			{
 				// Only simulation locks disable the toolbar; every other lock type is passed on to
 				// the base handling.
-				case ApplicationLockType.Simulation:
+				case ApplicationLockType.ComputeModel:
 					this.toolStripCrossSection.Enabled = false;
 					break;
 				default:
@@ -170,7 +170,7 @@ namespace Syrofen.StormSewer.Components
 			switch (e.ApplicationLockType)
 			{
 				// Mirrors HandleApplicationLock: only a simulation unlock re-enables the toolbar.
-				case ApplicationLockType.Simulation:
+				case ApplicationLockType.ComputeModel:
 					this.toolStripCrossSection.Enabled = true;
 					break;
 				default:
