@@ -177,7 +177,7 @@ namespace Syrofen.StormSewer.Application.Editors.IrregularChannelEditorUserContr
                 // selected.
                 switch (roughnessMethod)
                 {
-                    case RoughnessTypeEnum.Overbanks:
+                    case RoughnessTypeEnum.BankChannel_RoughnessType:
 
                         fieldDefs.Add(DomainElementEditorModel.FieldDefinitionNamed(LeftManningNFieldName));
                         fieldDefs.Add(DomainElementEditorModel.FieldDefinitionNamed(ChannelTypeLeftBankStationFieldName));
@@ -374,7 +374,7 @@ namespace Syrofen.StormSewer.Application.Editors.IrregularChannelEditorUserContr
 
                 switch (roughnessMethod)
                 {
-                    case RoughnessTypeEnum.Overbanks:
+                    case RoughnessTypeEnum.BankChannel_RoughnessType:
 
                         fieldDefs.Add(DomainElementEditorModel.FieldDefinitionNamed(LeftManningNFieldName));
                         fieldDefs.Add(DomainElementEditorModel.FieldDefinitionNamed(ChannelTypeLeftBankStationFieldName));
@@ -566,7 +566,7 @@ namespace Syrofen.StormSewer.Application.Editors.IrregularChannelEditorUserContr
 
                 switch (roughnessMethod)
                 {
-                    case RoughnessTypeEnum.Overbanks:
+                    case RoughnessTypeEnum.BankChannel_RoughnessType:
 
                         fieldDefs.Add(DomainElementEditorModel.FieldDefinitionNamed(LeftManningNFieldName));
                         fieldDefs.Add(DomainElementEditorModel.FieldDefinitionNamed(ChannelTypeLeftBankStationFieldName));
