@@ -188,13 +188,13 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
 
             field = CollectionFieldListManager.Field("QuickAddFireDemandCollection_DemandValue");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, ((field as IEditField).DefaultValue),
-                                                                   NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Volume)]));
+                                                                   NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.VolumeUnit)]));
 
             field = CollectionFieldListManager.Field("QuickAddFireDemandCollection_DemandDelay");
             // Delay is tied to the start-time field so that the definition can work the delay out
             // against that start time.
             FieldDefinitions.Add(new Adapting.SCADA.DelayToStartTimeUnitizedFieldDefinition(this, field, field.Name, ((field as IEditField).DefaultValue),
-                                                                   NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Interval)],
+                                                                   NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)],
                                                                    CollectionFieldListManager.Field("QuickAddFireDemandCollection_StartTime")));
 
             field = CollectionFieldListManager.Field("QuickAddFireDemandCollection_StartDate");
