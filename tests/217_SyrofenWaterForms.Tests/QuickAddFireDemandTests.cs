@@ -222,6 +222,63 @@ namespace Syrofen.Water.Forms.Tests
             }
         }
 
+        /// <summary>
+        /// SelectMultipleElementsCollectionForm over a row collection of element ids: the power
+        /// outage table opens it on a row's outage elements, which 136's schema reader cannot nest
+        /// in the options' outage rows, so here it runs over the options' fire demand nodes.
+        /// SelectElements picks on the drawing and shows the picked list; Cancel puts the list back.
+        /// </summary>
+        [Fact]
+        public void ElementsPickedIntoACollectionShowInTheListAndCancelPutsItBack()
+        {
+            int first = NewJunction(100, 200);
+            int second = NewJunction(300, 400);
+            NewTable();
+            IMultipleSelect multiSelect = null;
+            m_features.Setup(f => f.DoMultipleSelect(It.IsAny<IMultipleSelect>(), It.IsAny<bool>(), It.IsAny<string>()))
+                .Callback<IMultipleSelect, bool, string>((select, modal, prompt) => multiSelect = select);
+
+            IEditField field = (IEditField)Options.CalculationOptionsField("QuickAddFireDemandCollection");
+            Syrofen.Drawing.Control.Adapting.SelectMultipleElementsCollectionFieldDefinition collection =
+                new Syrofen.Drawing.Control.Adapting.SelectMultipleElementsCollectionFieldDefinition(field.Name,
+                    typeof(Syrofen.Drawing.Control.EditorModel.Collection.SelectMultipleElementsCollectionTableEditorModel), m_options,
+                    ((IProject)Project).NumericPresentationManager, field, field.Name,
+                    new Syrofen.Drawing.Control.EditorModel.Collection.SelectMultipleElementsCollectionEventArgs(m_model, "QuickAddFireDemandCollection_DemandNode"));
+            Syrofen.Drawing.Windows.Forms.SelectMultipleElementsCollectionFormModel model = new Syrofen.Drawing.Windows.Forms.SelectMultipleElementsCollectionFormModel(
+                "QuickAddFireDemandCollection_DemandNode", Project, collection, OptionsID, "QuickAddFireDemandCollection_DemandNode",
+                new[] { 55 }, m_model, m_window, m_features.Object);
+            m_window.Show();
+            using (SelectMultipleElementsCollectionForm form = new SelectMultipleElementsCollectionForm(model))
+            {
+                form.Owner = m_window;
+                form.SelectElements();
+                Assert.False(form.Visible);
+                StandardMultiSelectEx picking = Assert.IsType<StandardMultiSelectEx>(multiSelect);
+                picking.AddElement(55, first);
+                picking.AddElement(55, second);
+                picking.EndSelection();
+                System.Windows.Forms.Application.DoEvents();
+
+                Assert.True(form.Visible);
+                Assert.Equal(new[] { first, second }, Ids(model.SelectedElementsTableModel.CurrentIDCollection));
+
+                Field<System.Windows.Forms.Button>(form, "buttonCancel").PerformClick();
+                Assert.Equal(System.Windows.Forms.DialogResult.Cancel, form.DialogResult);
+                Assert.Empty(Ids(model.SelectedElementsTableModel.CurrentIDCollection));
+            }
+        }
+
+        private static int[] Ids(HmIDCollection ids)
+        {
+            int[] result = new int[ids.Count];
+            for (int i = 0; i < ids.Count; i++)
+            {
+                result[i] = ids[i];
+            }
+            Array.Sort(result);
+            return result;
+        }
+
         [Fact]
         public void AShutdownPickedBeforeItsListIsBoundIsDrawnAloneAtThePick()
         {
