@@ -127,5 +127,22 @@ namespace Syrofen.Water.Forms.Tests
                 Assert.False(edit.Enabled);
             }
         }
+
+        /// <summary>Deleting a scenario clears the baseline only when it is that scenario.</summary>
+        [Fact]
+        public void DeletingAScenarioClearsTheBaselineOnlyWhenItIsTheBaseline()
+        {
+            using (SCADAConnectSimulatorEditorModel model = NewEditorModel())
+            {
+                IDomainFieldDefinition baseline = (IDomainFieldDefinition)model.FieldDefinitionNamed("SCADAConnectSimulator_BaselineScenario");
+                baseline.SetValue(model.ElementId, m_epsScenarioID);
+
+                m_model.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.Deleted, m_steadyScenarioID);
+                Assert.Equal(m_epsScenarioID, baseline.GetValue(model.ElementId));
+
+                m_model.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.Deleted, m_epsScenarioID);
+                Assert.Equal(0, baseline.GetValue(model.ElementId));
+            }
+        }
     }
 }

@@ -298,8 +298,8 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
                 field = (int)scenarioID;
             }
 
-            // Reset scenario field value to 0 after a scenario is removed.
-            if (field > 0 && field != e.ScenarioID)
+            // Reset scenario field value to 0 after its scenario is removed.
+            if (field > 0 && field == e.ScenarioID)
             {
                 fielddefinition.SetValue(ElementId, 0);
                 this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
