@@ -1255,6 +1255,9 @@ namespace Syrofen.Framework.Support
         // Formatters the water demand collections and demand control center (217) name: the number of loading units, a base flow
         // and a unit demand; numbered away from the end.
         Count = 21730, UnitizedDouble = 21731, UnitDemand = 21732,
+        // Formatters the storm-sewer product's collection tables (204) name and no member above stands for: irregular channel and
+        // gutter section stations and elevations at three decimals, and a channel's Manning's n kept at full precision; numbered away from the end.
+        Decimal_3_FullPrecision = 20471, IntermediateCalculation = 20472,
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);

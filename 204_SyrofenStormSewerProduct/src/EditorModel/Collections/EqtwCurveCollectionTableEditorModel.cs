@@ -36,10 +36,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
             IUnitizedField field = null;
 
             field = (IUnitizedField)CollectionFieldListManager.Field("OutletStructureRatingCurve_PondWaterSurfaceElevation");
-            fielddefs[0] = new UnitizedGraphFieldDefinition(AxisType.FirstYAxis, agraphmodel, field, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DistanceFineNoSep)]);
+            fielddefs[0] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, agraphmodel, field, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DistanceFineNoSep)]);
 
             field = (IUnitizedField)CollectionFieldListManager.Field("OutletStructureRatingCurve_Q");
-            fielddefs[1] = new UnitizedGraphFieldDefinition(AxisType.FirstXAxis, agraphmodel, field, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FlowFineNoSep)]);
+            fielddefs[1] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, agraphmodel, field, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FlowFineNoSep)]);
 
             return fielddefs;
         }

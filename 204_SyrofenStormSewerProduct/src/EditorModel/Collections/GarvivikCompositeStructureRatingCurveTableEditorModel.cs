@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
@@ -29,12 +30,12 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
             IUnitizedField unitizedField = CollectionFieldListManager.Field("OutletStructureRatingCurve_Q") as IUnitizedField;
             // The as-casts yield null if the field is not unitized, and the formatter lookup then
             // throws.
-            list.Add(new StormSewerUnitizedGraphFieldDefinition(AxisType.XAxis1, NewGenericCollectionGraphModel(), unitizedField,
+            list.Add(new StormSewerUnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), unitizedField,
                     this.NumericPresentationManager[(unitizedField as IDomainField).FieldType.NumericFormatterName]));
 
             // Elevation
             unitizedField = CollectionFieldListManager.Field("OutletStructureRatingCurve_PondWaterSurfaceElevation") as IUnitizedField;
-            list.Add(new StormSewerUnitizedGraphFieldDefinition(AxisType.YAxis1, NewGenericCollectionGraphModel(), unitizedField,
+            list.Add(new StormSewerUnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(), unitizedField,
                     this.NumericPresentationManager[(unitizedField as IDomainField).FieldType.NumericFormatterName]));
 
             return list.ToArray();

@@ -73,9 +73,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
 			// profile across the gutter.
 			IGraphFieldDefinition[] definitions = new IGraphFieldDefinition[2];
 			IGraphFieldDefinition igraphfielddefinition = null;
-			igraphfielddefinition = new UnitizedGraphFieldDefinition(AxisType.Left, NewGenericCollectionGraphModel(), (IUnitizedField)this.CollectionFieldListManager.Field("IrregularGutterCrossSection_RelativeElevation"), this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal_3_FullPrecision)]);
+			igraphfielddefinition = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(), (IUnitizedField)this.CollectionFieldListManager.Field("IrregularGutterCrossSection_RelativeElevation"), this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal_3_FullPrecision)]);
 			definitions[0] = igraphfielddefinition	;
-			igraphfielddefinition = new UnitizedGraphFieldDefinition(AxisType.Bottom, NewGenericCollectionGraphModel(), (IUnitizedField)this.CollectionFieldListManager.Field("IrregularGutterCrossSection_Station"), this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal_3_FullPrecision)]);
+			igraphfielddefinition = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), (IUnitizedField)this.CollectionFieldListManager.Field("IrregularGutterCrossSection_Station"), this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal_3_FullPrecision)]);
 			definitions[1] = igraphfielddefinition;
 			return definitions;
 			#endregion

@@ -78,7 +78,7 @@ using Syrofen.Framework.Manager;
          // set up the default vertical graph axis
          IGraphFieldDefinition xaxisdefinition = null;
          xaxisdefinition = new UnitizedGraphFieldDefinition(
-                                AxisType.VerticalAxis,
+                                AxisType.LeftAxis,
                                 NewGenericCollectionGraphModel(),
                                 (IUnitizedField) CollectionFieldListManager.Field("IrregularChannelCollection_Elevation"),
                                 NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation)]);
@@ -88,7 +88,7 @@ using Syrofen.Framework.Manager;
          // set up the default horizontal graph axis
          IGraphFieldDefinition yaxisdefintion = null;
          yaxisdefintion = new UnitizedGraphFieldDefinition(
-                                AxisType.HorizontalAxis,
+                                AxisType.BottomAxis,
                                 NewGenericCollectionGraphModel(),
                                 (IUnitizedField) CollectionFieldListManager.Field("IrregularChannelCollection_Elevation"),
                                 NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation)]);

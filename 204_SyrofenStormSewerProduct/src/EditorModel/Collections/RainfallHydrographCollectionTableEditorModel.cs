@@ -95,14 +95,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
             IGraphFieldDefinition newGridDefinition = null;
             // Flow (rainfall) on the left axis against time on the top axis.
             newGridDefinition = new UnitizedGraphFieldDefinition(
-                AxisType.Left, NewGenericCollectionGraphModel(),
+                AxisType.LeftAxis, NewGenericCollectionGraphModel(),
                 (IUnitizedField)CollectionFieldListManager.Field("RainfallHydrograph_Flow"),
                 NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Rainfall)] );
             arrayGraphFieldDefinitions[0] = newGridDefinition;
 
             
             newGridDefinition = new UnitizedGraphFieldDefinition(
-                AxisType.Top, NewGenericCollectionGraphModel(),
+                AxisType.TopHorizontalAxis, NewGenericCollectionGraphModel(),
                 (IUnitizedField)CollectionFieldListManager.Field("RainfallHydrograph_Time"), 
                 NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HydrographTime)] );
 

@@ -361,7 +361,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Graphing
 				//Ignore any attributes which have TimeSeries as their data type
 				if (!IsTimeSeriesField(labelingField) && numericFormatterAxis[nf.Name] != null)
 				{
-					IGraphFieldDefinition timeFieldDefinition = new TimeResultUnitizedGraphFieldDefinition(AxisType.XAxis, this, timeField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)], GetLargestTimeStep(scenario.Id));
+					IGraphFieldDefinition timeFieldDefinition = new TimeResultUnitizedGraphFieldDefinition(AxisType.BottomAxis, this, timeField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)], GetLargestTimeStep(scenario.Id));
 
 					IGraphFieldDefinition fieldDefinition = NewGraphFieldDefinition((AxisType)numericFormatterAxis[nf.Name],
 						field, nf, nf.DisplayUnit);
@@ -509,7 +509,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Graphing
 					}
 
 					IGraphFieldDefinition timeFieldDefinition =
-					new TimeResultUnitizedGraphFieldDefinition(AxisType.XAxis, this, timeField,
+					new TimeResultUnitizedGraphFieldDefinition(AxisType.BottomAxis, this, timeField,
 					NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)], GetLargestTimeStep(scenario.Id));
 
 					//Add Vertical Line Series
@@ -520,7 +520,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Graphing
 						if (numericFormatter != null)
 						{
 							IGraphFieldDefinition defVertical0 =
-								NewGraphFieldDefinition(AxisType.YAxis2, field0, numericFormatter,
+								NewGraphFieldDefinition(AxisType.RightAxis, field0, numericFormatter,
 								numericFormatter.DisplayUnit);
 
 							// With a single field, that field serves both series.
@@ -531,7 +531,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Graphing
 							if (numericFormatter != null)
 							{
 								IGraphFieldDefinition defVertical1 =
-									NewGraphFieldDefinition(AxisType.YAxis2, field1, numericFormatter,
+									NewGraphFieldDefinition(AxisType.RightAxis, field1, numericFormatter,
 									numericFormatter.DisplayUnit);
 								IGraphFieldDefinition[] fieldDefinitionsVertical = new IGraphFieldDefinition[]
                                     { 

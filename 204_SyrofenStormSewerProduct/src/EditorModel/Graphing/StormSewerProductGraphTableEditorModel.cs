@@ -107,7 +107,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Graphing
 					for (int fieldIndex = 0; fieldIndex < currentFieldDefinitions.Length; fieldIndex++)
 					{
 						// Just include dependent variables...
-						if (currentFieldDefinitions[fieldIndex].AxisType != AxisType.Independent)
+						if (currentFieldDefinitions[fieldIndex].AxisType != AxisType.IndependentHorizontal)
 						{
 							// Workaround for IHM-1865
 							IGraphFieldDefinition graphFieldDefinition = OverrideFieldDefinitionIfNeeded(currentFieldDefinitions[fieldIndex], currentGraphSeriesID);

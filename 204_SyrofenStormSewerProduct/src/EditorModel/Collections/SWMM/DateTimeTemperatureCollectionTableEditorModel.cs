@@ -82,12 +82,12 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
       // temperature on Y.
       IGraphFieldDefinition[] graph = new IGraphFieldDefinition[2];
       IGraphFieldDefinition tempvalue = null;
-      tempvalue = new GraphFieldDefinition(AxisType.Independent_X, NewGenericCollectionGraphModel(), 
+      tempvalue = new GraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), 
         CollectionFieldListManager.Field("TemperatureTimeSeries_DateTime"));
       graph[0] = tempvalue;
 
       tempvalue = new UnitizedGraphFieldDefinition(
-          AxisType.Dependent_Y, NewGenericCollectionGraphModel(),
+          AxisType.LeftAxis, NewGenericCollectionGraphModel(),
           CollectionFieldListManager.Field("TemperatureTimeSeries_Temperature"),
           NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(
           StandardNumericFormatters.UnitlessQuantification)]);

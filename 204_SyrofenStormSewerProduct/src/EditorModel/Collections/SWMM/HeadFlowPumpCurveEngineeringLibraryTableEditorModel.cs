@@ -67,13 +67,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
     {
       IGraphFieldDefinition[] graph = new IGraphFieldDefinition[2];
       graph[0] = new UnitizedGraphFieldDefinition(
-          AxisType.Dependent_Y, NewGenericCollectionGraphModel(),
-          CollectionFieldListManager.Field("HeadFlowCurve_PumpHead"),
+          AxisType.LeftAxis, NewGenericCollectionGraphModel(),
+          (IUnitizedField)CollectionFieldListManager.Field("HeadFlowCurve_PumpHead"),
           NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(
           StandardNumericFormatters.Length)]);
       graph[1] = new UnitizedGraphFieldDefinition(
-          AxisType.Independent_X, NewGenericCollectionGraphModel(),
-          CollectionFieldListManager.Field("HeadFlowCurve_PumpHeadFlow"),
+          AxisType.BottomAxis, NewGenericCollectionGraphModel(),
+          (IUnitizedField)CollectionFieldListManager.Field("HeadFlowCurve_PumpHeadFlow"),
           NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(
           StandardNumericFormatters.Flow)]);
 

@@ -75,14 +75,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
       // Head is the dependent Y axis even though it is the first column; flow at index 1 is the
       // independent X axis.
       graph[0] = new UnitizedGraphFieldDefinition(
-          AxisType.Dependent_Y, NewGenericCollectionGraphModel(),
-          CollectionFieldListManager.Field("HeadFlowCurve_PumpHead"),
+          AxisType.LeftAxis, NewGenericCollectionGraphModel(),
+          (IUnitizedField)CollectionFieldListManager.Field("HeadFlowCurve_PumpHead"),
           NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(
           StandardNumericFormatters.Length)]);
       ((GraphFieldDefinitionBase)graph[0]).Inverted = false; 
       graph[1] = new UnitizedGraphFieldDefinition(
-          AxisType.Independent_X, NewGenericCollectionGraphModel(),
-          CollectionFieldListManager.Field("HeadFlowCurve_PumpHeadFlow"),
+          AxisType.BottomAxis, NewGenericCollectionGraphModel(),
+          (IUnitizedField)CollectionFieldListManager.Field("HeadFlowCurve_PumpHeadFlow"),
           NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(
           StandardNumericFormatters.Flow)]);
 

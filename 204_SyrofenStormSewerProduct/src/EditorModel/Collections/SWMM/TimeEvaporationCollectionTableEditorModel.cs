@@ -73,13 +73,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
             // The "as" cast gives null if the field is not unitized; the formatter lookup still
             // needs the field to be an IDomainField.
             igfd = new
-            UnitizedGraphFieldDefinition(AxisType.XAxis, NewGenericCollectionGraphModel(),
+            UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(),
             field as IUnitizedField, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]);
             retVal[0] = igfd;
 
             field = CollectionFieldListManager.Field("TimeEvaporationCurve_TimeSeriesEvaporationRate");
             igfd = new
-             UnitizedGraphFieldDefinition(AxisType.YAxis, NewGenericCollectionGraphModel(),
+             UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(),
              field as IUnitizedField, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]);
             retVal[1] = igfd;
 

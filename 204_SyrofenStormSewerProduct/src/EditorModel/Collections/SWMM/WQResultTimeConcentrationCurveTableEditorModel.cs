@@ -89,10 +89,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
             // The row count is taken once here, so later changes to the rows do not change the
             // capacity given to the graph definitions.
             int capacity = Count;
-            retVal[0] = new WQResultGraphFieldDefinition(capacity, AxisType.YAxis, NewGenericCollectionGraphModel(),
+            retVal[0] = new WQResultGraphFieldDefinition(capacity, AxisType.LeftAxis, NewGenericCollectionGraphModel(),
                 (IUnitizedField)CollectionFieldListManager.Field("ResultTimeConcentrationCurve_Concentration"),
                 NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Concentration)]);
-            retVal[1] = new WQResultGraphFieldDefinition(capacity, AxisType.XAxis, NewGenericCollectionGraphModel(),
+            retVal[1] = new WQResultGraphFieldDefinition(capacity, AxisType.BottomAxis, NewGenericCollectionGraphModel(),
                 (IUnitizedField)CollectionFieldListManager.Field("ResultTimeConcentrationCurve_Time"),
                 NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)]);
 

@@ -140,7 +140,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Climatology
             {
                 // X
                 new StatisticsUnitizedGraphFieldDefinition(
-                    AxisType.Y,
+                    AxisType.LeftAxis,
                     this,
                     TemperatureField,
                     this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GenericElevation)]
@@ -148,7 +148,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Climatology
                 
                 // Y
                 new StatisticsUnitizedGraphFieldDefinition(
-                    AxisType.X,
+                    AxisType.BottomAxis,
                     this,
                     TimeFromFirstDateTimeField,
                     this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GenericGraphElevation)]

@@ -151,13 +151,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Statistics
         {
             IGraphFieldDefinition[] fieldDefs = new IGraphFieldDefinition[2];
 
-            fieldDefs[0] = new StatisticsUnitizedGraphFieldDefinition(AxisType.Y, this, 
+            fieldDefs[0] = new StatisticsUnitizedGraphFieldDefinition(AxisType.LeftAxis, this, 
                 ExceedanceFrequencyField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(
                 StandardNumericFormatters.SecondaryResult)]);
             fieldDefs[0].Label = TextManager.Current["PercentOfTotal"];
 
             string numericFormatterString = StatisticsElementPropertyLibrary.GetResultNumericFormatterName(StatsSelection);
-            fieldDefs[1] = new StatisticsUnitizedGraphFieldDefinition(AxisType.X, this, ValueField,
+            fieldDefs[1] = new StatisticsUnitizedGraphFieldDefinition(AxisType.BottomAxis, this, ValueField,
                 NumericPresentationManager[numericFormatterString]);
             fieldDefs[1].Label = StatisticsElementPropertyLibrary.GetDisplayLabel(
                 StatsSelection, DomainDataSet);

@@ -56,7 +56,7 @@ namespace Syrofen.StormSewerProduct.UserControls.Tools.Analysis
 				{
 					// Only secondary-axis fields of bar series get a binder, and all of them bind
 					// to the left axis.
-					if ( fieldDefinition.AxisType == AxisType.Secondary && series.ChartType == ChartType.Bar )
+					if ( fieldDefinition.AxisType == AxisType.RightAxis && series.ChartType == ChartType.Bar )
 					{
 						Axis axis = Chart.Axes.Left;
 						UnitizedAxisDesignerBinder binder = new UnitizedAxisDesignerBinder(

@@ -94,7 +94,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Calculato
                         Name + "_Time"
                     ) as IUnitizedField;
                 graphFieldDefinitions[i] = new UnitizedGraphFieldDefinition(
-                    AxisType.PrimaryHorizontal,
+                    AxisType.BottomAxis,
                     NewGenericCollectionGraphModel(),
                     unitizedField,
                     NumericPresentationManager[(unitizedField as IDomainField).FieldType.NumericFormatterName]);
@@ -105,7 +105,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Calculato
                         Name + "_Flow"
                     ) as IUnitizedField;
                 graphFieldDefinitions[i] = new UnitizedGraphFieldDefinition(
-                    AxisType.PrimaryVertical,
+                    AxisType.LeftAxis,
                     NewGenericCollectionGraphModel(),
                     unitizedField,
                     NumericPresentationManager[(unitizedField as IDomainField).FieldType.NumericFormatterName]);
@@ -123,7 +123,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Calculato
                     "InflowHydrographCollection_Time"
                 ) as IUnitizedField;
             graphFieldDefinitions[i] = new UnitizedGraphFieldDefinition(
-                AxisType.PrimaryHorizontal,
+                AxisType.BottomAxis,
                 NewGenericCollectionGraphModel(),
                 unitizedField,
                 NumericPresentationManager[(unitizedField as IDomainField).FieldType.NumericFormatterName]);
@@ -134,7 +134,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Calculato
                     "InflowHydrographCollection_Flow"
                 ) as IUnitizedField;
             graphFieldDefinitions[i] = new UnitizedGraphFieldDefinition(
-                AxisType.PrimaryVertical,
+                AxisType.LeftAxis,
                 NewGenericCollectionGraphModel(),
                 unitizedField,
                 NumericPresentationManager[(unitizedField as IDomainField).FieldType.NumericFormatterName]);

@@ -45,8 +45,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydrology
             IUnitizedField fieldX = fields[i] as IUnitizedField;
             IUnitizedField fieldY = fields[i + 1] as IUnitizedField;
 
-            gfds[0] = new UnitizedGraphFieldDefinition(AxisType.Bottom, NewGenericCollectionGraphModel(), fieldX, NumericPresentationManager[(fieldX as ITimeSeriesCollectionField).NumericFormatterName]);
-            gfds[1] = new UnitizedGraphFieldDefinition(AxisType.Y, NewGenericCollectionGraphModel(), fieldY, NumericPresentationManager[(fieldY as ITimeSeriesCollectionField).NumericFormatterName]);
+            gfds[0] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), fieldX, NumericPresentationManager[(fieldX as ITimeSeriesCollectionField).NumericFormatterName]);
+            gfds[1] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(), fieldY, NumericPresentationManager[(fieldY as ITimeSeriesCollectionField).NumericFormatterName]);
             // The series index is the position of the time field (0, 2, 4...), and the label comes
             // from the hydrograph of that time field.
             NewGenericCollectionGraphModel().GraphSeriesModels.Add(new GraphSeriesModel(i, ((ICompareHydrographCollectionFieldListManager)CollectionFieldListManager).SeriesLabel(((ICompareHydrographCollectionField)fieldX).HydrographID), ChartType.Line, gfds));
@@ -140,9 +140,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydrology
             GenericUnitizedField gufFirst = new GenericUnitizedField(1, nfFirst.Name, UnitConversionManager.UnitIndex.Time);
             GenericUnitizedField gufSecond = new GenericUnitizedField(2, nfSecond.Name, UnitConversionManager.UnitIndex.Flow);
 
-            gfds[0] = new UnitizedGraphFieldDefinition(AxisType.Bottom, NewGenericCollectionGraphModel(), gufFirst, nfFirst);
+            gfds[0] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), gufFirst, nfFirst);
             gfds[0].Label = nfFirst.Label;
-            gfds[1] = new UnitizedGraphFieldDefinition(AxisType.Y, NewGenericCollectionGraphModel(), gufSecond, nfSecond);
+            gfds[1] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(), gufSecond, nfSecond);
 
             return gfds;
          }

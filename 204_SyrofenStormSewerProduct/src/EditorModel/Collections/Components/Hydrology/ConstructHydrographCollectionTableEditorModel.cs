@@ -89,10 +89,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydrology
          IGraphFieldDefinition [] gfds = new IGraphFieldDefinition[2];
          
          IUnitizedField fieldX = CollectionFieldListManager.Field("ConstructHydrographCollection_Time") as IUnitizedField;
-         gfds[0] = new UnitizedGraphFieldDefinition(AxisType.Bottom, NewGenericCollectionGraphModel(), fieldX, NumericPresentationManager[(fieldX as IDomainField).FieldType.NumericFormatterName]);
+         gfds[0] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), fieldX, NumericPresentationManager[(fieldX as IDomainField).FieldType.NumericFormatterName]);
          
          IUnitizedField fieldY = CollectionFieldListManager.Field("ConstructHydrographCollection_Flow") as IUnitizedField;
-         gfds[1] = new UnitizedGraphFieldDefinition(AxisType.Y, NewGenericCollectionGraphModel(), fieldY, NumericPresentationManager[(fieldY as IDomainField).FieldType.NumericFormatterName]);
+         gfds[1] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(), fieldY, NumericPresentationManager[(fieldY as IDomainField).FieldType.NumericFormatterName]);
 
          return gfds;
       }

@@ -146,10 +146,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydrology
       {
          IGraphFieldDefinition[] gfds = new IGraphFieldDefinition[2];
 
-         gfds[0] = new UnitizedGraphFieldDefinition(AxisType.Bottom, this.NewGenericCollectionGraphModel(), TimeField, NumericPresentationManager[StandardNumericFormatters.Time.ToString().ToLowerInvariant()]);
+         gfds[0] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, this.NewGenericCollectionGraphModel(), TimeField, NumericPresentationManager[StandardNumericFormatters.Time.ToString().ToLowerInvariant()]);
 
          IUnitizedField fieldY = CollectionFieldListManager.Field("HydrographCollection_Flow") as IUnitizedField;
-         gfds[1] = new UnitizedGraphFieldDefinition(AxisType.Y, NewGenericCollectionGraphModel(), fieldY, NumericPresentationManager[(fieldY as IDomainField).FieldType.NumericFormatterName]);
+         gfds[1] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(), fieldY, NumericPresentationManager[(fieldY as IDomainField).FieldType.NumericFormatterName]);
          return gfds;
       }
       #endregion

@@ -141,13 +141,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain.Polygons
             {
                 case VolumeGraphType.ElevationArea:
                     IUnitizedField uFieldX = CollectionFieldListManager.Field("PipeVolumeResultsTable_PerpendicularUpstreamArea") as IUnitizedField;
-                    list.Add(new UnitizedGraphFieldDefinition(AxisType.Horizontal, NewGenericCollectionGraphModel(),
+                    list.Add(new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(),
                         uFieldX, NumericPresentationManager[(uFieldX as IDomainField).FieldType.NumericFormatterName]));
                     break;
 
                 case VolumeGraphType.ElevationVolume:
                     IUnitizedField uFieldY = CollectionFieldListManager.Field("PipeVolumeResultsTable_TotalVolume") as IUnitizedField;
-                    list.Add(new UnitizedGraphFieldDefinition(AxisType.Horizontal, NewGenericCollectionGraphModel(),
+                    list.Add(new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(),
                         uFieldY, NumericPresentationManager[(uFieldY as IDomainField).FieldType.NumericFormatterName]));
                     break;
             }

@@ -176,7 +176,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain.Polygons
 
          List<IGraphFieldDefinition> graphFieldDefinitions = new List<IGraphFieldDefinition>();
          IUnitizedField field = CollectionFieldListManager.Field("VolumeResultsTable_Elevation") as IUnitizedField;
-         graphFieldDefinitions.Add(new UnitizedGraphFieldDefinition(AxisType.Y, NewGenericCollectionGraphModel(), field, NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
+         graphFieldDefinitions.Add(new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(), field, NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
                  
          // Elevation is always the Y axis; the X series is area or cumulative volume. Any other
          // graph type yields only the elevation definition.
@@ -184,11 +184,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain.Polygons
          {
             case VolumeGraphType.ElevationArea:
                field = CollectionFieldListManager.Field("VolumeResultsTable_Area") as IUnitizedField;
-               graphFieldDefinitions.Add(new UnitizedGraphFieldDefinition(AxisType.Bottom, NewGenericCollectionGraphModel(), field, NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
+               graphFieldDefinitions.Add(new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), field, NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
                break;
             case VolumeGraphType.ElevationVolume:
                field = CollectionFieldListManager.Field("VolumeResultsTable_VolumeSum") as IUnitizedField;
-               graphFieldDefinitions.Add(new UnitizedGraphFieldDefinition(AxisType.Bottom, NewGenericCollectionGraphModel(), field, NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
+               graphFieldDefinitions.Add(new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), field, NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
                break;               
          }
 
