@@ -20,5 +20,7 @@ namespace Syrofen.Framework.Adapting
         MultipleItem = 265, RefreshCollection = 266, Deleting = 267, AddNew = 268,
         // The rows of a collection are to be read again after a bulk recompute (217's unit demand collection).
         FilterChanged = 269,
+        // The rows were sorted and filtered again (204's headloss report tables); numbered away from the end.
+        FilterSortChanged = 20470,
     }
 }

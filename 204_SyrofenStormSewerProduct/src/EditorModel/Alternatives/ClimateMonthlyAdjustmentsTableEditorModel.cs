@@ -127,7 +127,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Alternatives
             _AdjustmentsMonthDef = new AdjustmentsMonthFieldDefinition(this);
             // The field names, spelled "Montly", must match the domain field names exactly, or
             // FieldDefinitionNamed in the column setup finds nothing.
-            AddNewDomainFieldDefinition("MontlyClimateAdjustments_Temp", FieldDefinitionType.UnitizedDomainFieldDefinition, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GeneralNumber)]);
+            AddNewDomainFieldDefinition("MontlyClimateAdjustments_Temp", FieldDefinitionType.UnitizedDomainFieldDefinition, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GeneralNumbers)]);
             AddNewDomainFieldDefinition("MontlyClimateAdjustments_Evap", FieldDefinitionType.UnitizedDomainFieldDefinition, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Depth)]);
             // Rain and soil conductivity both use the percentage formatter. Temperature uses a
             // general number and evaporation uses depth.

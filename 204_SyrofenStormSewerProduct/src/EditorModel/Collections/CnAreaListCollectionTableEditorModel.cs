@@ -45,10 +45,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
             AddNewDomainFieldDefinition("CnAreaList_Area", FieldDefinitionType.UnitizedDomainFieldDefinition, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Area)]);
 
             //Connected Impervious Percentage
-            AddNewDomainFieldDefinition("CnAreaList_PercentConnectedImperviousArea", FieldDefinitionType.UnitizedDomainFieldDefinition, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.PercentNoDecimalInt)]);
+            AddNewDomainFieldDefinition("CnAreaList_PercentConnectedImperviousArea", FieldDefinitionType.UnitizedDomainFieldDefinition, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.IntegerPercent)]);
 
             //Unconnected Impervious Percentage
-            AddNewDomainFieldDefinition("CnAreaList_PercentUnconnectedImperviousArea", FieldDefinitionType.UnitizedDomainFieldDefinition, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.PercentNoDecimalInt)]);
+            AddNewDomainFieldDefinition("CnAreaList_PercentUnconnectedImperviousArea", FieldDefinitionType.UnitizedDomainFieldDefinition, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.IntegerPercent)]);
         }
 
         protected override void InitializeColumnDefinitions()
@@ -68,7 +68,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
         /// </summary>
         void SelectSoilCn()
         {
-            IEngineeringReference reference = (IEngineeringReference)CollectionArguments.ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetSelectEngineeringReferenceAction("CnLibrary").Execute();
+            IEngineeringReference reference = (IEngineeringReference)CollectionArguments.ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetSelectEngineeringReferenceAction(new[] { "CnLibrary" }).Execute();
             // If the picker is cancelled it returns null, and in that case nothing changes.
             if (reference != null)
             {

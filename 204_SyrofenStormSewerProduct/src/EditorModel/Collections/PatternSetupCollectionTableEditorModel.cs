@@ -114,7 +114,7 @@ using Syrofen.Domain.ModelingObjects;
             this,
             editField,
             UnitSanitaryLoadManager as IModelingElementManager,
-            ElementIdentifierFormat.NameOnly));
+            ElementIdentifierFormat.LabelOnly));
 
          ((ChoiceDomainFieldDefinition)FieldDefinitions[(FieldDefinitions.Count - 1)]).ReadOnly = true;
 

@@ -69,7 +69,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
 			IEditField ieditfield = (IEditField)this.CollectionFieldListManager.Field( "LandUsesCollection_CatchmentLandUse" );
 			// Identifiers here always show both name and ID, whatever the project option is. The
 			// ChoicesDelegate set next replaces the list the factory would otherwise supply.
-			this.FieldDefinitions.Add( ChoiceFieldDefinitionFactory.New( ieditfield.Name, this, (IField)ieditfield, ((DynamicDomainDataSet)this.DomainDataSet).LandUseElementManager, ElementIdentifierFormat.UseNameAndIdentifier ) );
+			this.FieldDefinitions.Add( ChoiceFieldDefinitionFactory.New( ieditfield.Name, this, (IField)ieditfield, ((DynamicDomainDataSet)this.DomainDataSet).LandUseElementManager, ElementIdentifierFormat.IdLabel ) );
 			((ChoiceDomainFieldDefinition)this.FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = HandleLandUseList;
 			this.FieldDefinitions[this.FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditLandUses"], new SimpleCommand(EditLandUses)));
 
@@ -94,7 +94,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
 		private void EditLandUses()
 		{
 			base.CollectionArguments.ApplicationModel.GetActionFactory<StormSewerProductActionFactory>().GetOpenLandUseAction().Execute();
-			OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.CollectionRefresh, new ArrayList() ) );
+			OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.RefreshCollection, new ArrayList() ) );
 		}
 
 		/// <summary>

@@ -110,15 +110,15 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
 				case UnitConversionManager.UnitIndex.CubicFeetPerMinute:							//US CFS
 					return UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 				case UnitConversionManager.UnitIndex.MillionLitersPerDay:
-				case UnitConversionManager.UnitIndex.MegaliterPerDay:								//SI MLD
-					return UnitConversionManager.UnitIndex.MegaliterPerDay;
+				case UnitConversionManager.UnitIndex.MegaLitersPerDay:								//SI MLD
+					return UnitConversionManager.UnitIndex.MegaLitersPerDay;
 				case UnitConversionManager.UnitIndex.CubicMetersPerSecond:
 				case UnitConversionManager.UnitIndex.LitersPerSecond:
-				case UnitConversionManager.UnitIndex.MillionGallonsPerDay:							//SI CMS, SI LPS, US MGD
+				case UnitConversionManager.UnitIndex.MGD:							//SI CMS, SI LPS, US MGD
 					return index;
-				case UnitConversionManager.UnitIndex.GallonPerDay:
-				case UnitConversionManager.UnitIndex.GallonPerMinute:								//US GPM
-					return UnitConversionManager.UnitIndex.GallonPerMinute;
+				case UnitConversionManager.UnitIndex.GallonsPerDay:
+				case UnitConversionManager.UnitIndex.GallonsPerMinute:								//US GPM
+					return UnitConversionManager.UnitIndex.GallonsPerMinute;
 				// Any other unit falls back by unit system: liters per second when the system
 				// label is "si" in any case, and cubic feet per second otherwise.
 				default:
@@ -137,11 +137,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
 		private enum ControlSet_UnitSystemEnum
 		{
 			US_CFSType = (int)UnitConversionManager.UnitIndex.CubicFeetPerSecond,
-			US_GPMType = (int)UnitConversionManager.UnitIndex.GallonPerMinute,
-			US_MGDType = (int)UnitConversionManager.UnitIndex.MillionGallonsPerDay,
+			US_GPMType = (int)UnitConversionManager.UnitIndex.GallonsPerMinute,
+			US_MGDType = (int)UnitConversionManager.UnitIndex.MGD,
 			SI_CMSType = (int)UnitConversionManager.UnitIndex.CubicMetersPerSecond,
 			SI_LPSType = (int)UnitConversionManager.UnitIndex.LitersPerSecond,
-			SI_MLDType = (int)UnitConversionManager.UnitIndex.MegaliterPerDay,
+			SI_MLDType = (int)UnitConversionManager.UnitIndex.MegaLitersPerDay,
 		}
 		#endregion
 	}

@@ -40,11 +40,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
 
 			// Rain concentration
 			ief = AttributeNamed( "Pollutant_RainConcentration" );
-			FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, ief, ief.Name, ief.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimals2Fmt)] ) );
+			FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, ief, ief.Name, ief.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimals2)] ) );
 
 			// Groundwater concentration
 			ief = AttributeNamed( "Pollutant_GroundWaterConcentration" );
-			FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, ief, ief.Name, ief.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Decimals2Fmt )] ) );
+			FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, ief, ief.Name, ief.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Decimals2 )] ) );
 
 			// Exponential decay coefficient
 			ief = AttributeNamed( "Pollutant_PollutantDecayCoefficient" );
@@ -66,7 +66,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
 
 			// I and I concentration
 			ief = AttributeNamed( "Pollutant_IAndIConcentration" );
-			FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, ief, ief.Name, ief.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Decimals2Fmt )] ) );
+			FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, ief, ief.Name, ief.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Decimals2 )] ) );
 
 			//Pollutant Computation Units mode
 			ief = AttributeNamed("PollutantComputationUnits");

@@ -123,7 +123,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Statistics
             elements.Add(aposition);
             OnItemsChanged(
                 new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, 
-                elements, ListViewItemAttributeChangeType.Text));
+                elements, ListViewItemAttributeChangeType.LabelChanged));
             Commit();
             return true;
         }

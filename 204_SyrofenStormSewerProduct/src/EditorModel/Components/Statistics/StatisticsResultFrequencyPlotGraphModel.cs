@@ -90,7 +90,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Statistics
             ValueField = new StatisticsValueGraphField(values.Length,
                 resultUnitIndex, resultUnitIndex);
             ExceedanceFrequencyField = new StatisticsValueGraphField(exceedanceFrequencies.Length,
-                UnitConversionManager.UnitIndex.NoUnits, UnitConversionManager.UnitIndex.NoUnits);
+                UnitConversionManager.UnitIndex.UnitlessUnit, UnitConversionManager.UnitIndex.UnitlessUnit);
 
             ValueField.SetValues(SetValuesOperation.SV_DataCopy, values);
             ExceedanceFrequencyField.SetValues(SetValuesOperation.SV_DataCopy, exceedanceFrequencies);

@@ -89,7 +89,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
       // ignored.
       switch (e.ScenarioChangeType)
       {
-        case ScenarioChangeType.ActiveScenarioChanged:
+        case ScenarioChangeType.SetCurrent:
         case ScenarioChangeType.ResultsCleared:
           // RockyEditorModel has perpetual issue rebinding so throw event
           OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));

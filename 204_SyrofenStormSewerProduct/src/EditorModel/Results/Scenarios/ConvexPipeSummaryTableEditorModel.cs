@@ -90,7 +90,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             {
             switch (e.ScenarioChangeType)
                 {
-                case ScenarioChangeType.ScenarioActivated:
+                case ScenarioChangeType.SetCurrent:
                 case ScenarioChangeType.ResultsChanged:
                     // Rows and results are rebuilt by the view on a reset, so an empty change list
                     // is passed.

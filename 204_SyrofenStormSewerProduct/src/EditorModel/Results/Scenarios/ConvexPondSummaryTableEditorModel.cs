@@ -82,7 +82,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             {
             switch (e.ScenarioChangeType)
                 {
-                case ScenarioChangeType.ScenarioActivated:
+                case ScenarioChangeType.SetCurrent:
                 case ScenarioChangeType.ResultsChanged:
                     OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
                     break;
