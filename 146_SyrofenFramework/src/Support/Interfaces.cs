@@ -1258,6 +1258,8 @@ namespace Syrofen.Framework.Support
         // Formatters the storm-sewer product's collection tables (204) name and no member above stands for: irregular channel and
         // gutter section stations and elevations at three decimals, and a channel's Manning's n kept at full precision; numbered away from the end.
         Decimal_3_FullPrecision = 20471, IntermediateCalculation = 20472,
+        // A pond outlet rating curve's water surface elevations (204), shown beside FlowFineNoSep's flows; numbered away from the end.
+        DistanceFineNoSep = 20473,
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);

@@ -1422,6 +1422,7 @@ namespace Syrofen.Framework.Support {
             StormSewer(StandardNumericFormatters.FlowFineNoSep, Units.Unit.CubicFeetPerSecond, 3, Units.Unit.CubicMetersPerSecond),
             StormSewer(StandardNumericFormatters.Decimal_3_FullPrecision, Units.Unit.Feet, 3, Units.Unit.Meters),
             StormSewer(StandardNumericFormatters.IntermediateCalculation, Units.Unit.UnitlessUnit, 6, Units.Unit.UnitlessUnit, "g"),
+            StormSewer(StandardNumericFormatters.DistanceFineNoSep, Units.Unit.Feet, 3, Units.Unit.Meters),
             StormSewer(StandardNumericFormatters.TriangleHeight, Units.Unit.Feet, 2, Units.Unit.Meters),
             StormSewer(StandardNumericFormatters.BottomRadius, Units.Unit.Feet, 2, Units.Unit.Meters),
             StormSewer(StandardNumericFormatters.PowerPipeExponent, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),
