@@ -8,6 +8,7 @@ using Syrofen.Drawing.Control.EditorModel.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.EditorModel;
+using Syrofen.Framework.Dialogs;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Forms;
@@ -156,7 +157,7 @@ namespace Syrofen.StormSewerProduct.EditorModel
 
         private IListViewEditorModel GetSynchronizationDetails()
         {
-            return new SynchronizationDetailListViewEditorModel(Manager, this, ApplicationModel);
+            return new SynchronizationDetailListViewEditorModel((ISupportElementManager)Manager, this, ApplicationModel);
         }
     }
 }
