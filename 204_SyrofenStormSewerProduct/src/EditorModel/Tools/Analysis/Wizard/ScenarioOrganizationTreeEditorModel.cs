@@ -56,7 +56,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
         {
             // Raising a structure change with no nodes makes the view rebuild the whole tree from
             // GetRootTreeNodeModels.
-            OnTreeNodeChanged(new ITreeNodeModel[] { }, TreeNodeChangedType.StructureChanged);
+            OnTreeNodeChanged(new ITreeNodeModel[] { }, TreeNodeChangedType.Reset);
         }
         // Public Methods (6)
 
