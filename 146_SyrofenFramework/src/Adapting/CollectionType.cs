@@ -5,6 +5,8 @@ namespace Syrofen.Framework.Adapting
 		Standard,
 		SpecialStandard,
 		Enumerated,
-		EmbeddedStandard
+		EmbeddedStandard,
+		// A collection whose rows are kept in order (204's water quality result curve); numbered away from the others.
+		Sorted = 20470
 	} 
 }

@@ -62,13 +62,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
             NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)]));
             // Marks the definition just added as read-only, which ties this line to the order of
             // the Add calls.
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             field = CollectionFieldListManager.Field("ResultTimeConcentrationCurve_Concentration");
             FieldDefinitions.Add(new
              UnitizedDomainFieldDefinition(this, field, field.Name, 0.0,
              NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Concentration)]));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
         }
 
