@@ -1,4 +1,5 @@
 using Syrofen.Framework.Manager;
+using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Adapting;
 
