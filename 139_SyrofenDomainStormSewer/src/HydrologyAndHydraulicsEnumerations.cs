@@ -112,6 +112,8 @@ namespace Syrofen.Domain.StormSewer
 		SurfaceAreaGeometry, MassEquations,
 		// A pond given by its storage alone, with no surface area (202's pond maker offers only its volume graph).
 		PondStorageOnly,
+		// A full drawdown volume table, which shows only elevations and cumulative volumes (204's volume results table); numbered away from the others.
+		FullDrawdown = 20470,
 	}
 
 	/// <summary>

@@ -103,8 +103,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain.Polygons
                   this.NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
          // Elevation is a computed result: the grid may not write values back and the column stays
          // read-only.
-         this.FieldDefinitions[this.FieldDefinitions.Count - 1].SetSupportsSetValues(false);
-         this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+         ((DomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
+         ((DomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 
          field = this.CollectionFieldListManager.Field("VolumeResultsTable_Planimeter");
          this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this,
@@ -112,8 +112,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain.Polygons
                                                                    field.Name,
                                                                    Double.NaN,
                   this.NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
-         this.FieldDefinitions[this.FieldDefinitions.Count - 1].SetSupportsSetValues(false);
-         this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+         ((DomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
+         ((DomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 
          field = this.CollectionFieldListManager.Field("VolumeResultsTable_Area");
          this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this,
@@ -121,8 +121,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain.Polygons
                                                                    field.Name,
                                                                    Double.NaN,
                   this.NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
-         this.FieldDefinitions[this.FieldDefinitions.Count - 1].SetSupportsSetValues(false);
-         this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+         ((DomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
+         ((DomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 
          field = this.CollectionFieldListManager.Field("VolumeResultsTable_IncrementalArea");
          this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this,
@@ -130,8 +130,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain.Polygons
                                                                    field.Name,
                                                                    Double.NaN,
                  this.NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
-         this.FieldDefinitions[this.FieldDefinitions.Count - 1].SetSupportsSetValues(false);
-         this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+         ((DomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
+         ((DomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 
          field = this.CollectionFieldListManager.Field("VolumeResultsTable_Volume");
          this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this,
@@ -139,8 +139,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain.Polygons
                                                                    field.Name,
                                                                    Double.NaN,
                  this.NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
-         this.FieldDefinitions[this.FieldDefinitions.Count - 1].SetSupportsSetValues(false);
-         this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+         ((DomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
+         ((DomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 
          field = this.CollectionFieldListManager.Field("VolumeResultsTable_VolumeSum");
          this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this,
@@ -148,8 +148,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain.Polygons
                                                                    field.Name,
                                                                    Double.NaN,
                  this.NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
-         this.FieldDefinitions[this.FieldDefinitions.Count - 1].SetSupportsSetValues(false);
-         this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+         ((DomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
+         ((DomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 
       }
 
