@@ -62,13 +62,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
             NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)]));
             // Marks the definition just added as read-only, which ties this line to the order of
             // the Add calls.
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             field = CollectionFieldListManager.Field("ResultTimeConcentrationCurve_Concentration");
             FieldDefinitions.Add(new
              UnitizedDomainFieldDefinition(this, field, field.Name, 0.0,
              NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Concentration)]));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
         }
 
@@ -89,10 +89,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
             // The row count is taken once here, so later changes to the rows do not change the
             // capacity given to the graph definitions.
             int capacity = Count;
-            retVal[0] = new WQResultGraphFieldDefinition(capacity, AxisType.YAxis, NewGenericCollectionGraphModel(),
+            retVal[0] = new WQResultGraphFieldDefinition(capacity, AxisType.LeftAxis, NewGenericCollectionGraphModel(),
                 (IUnitizedField)CollectionFieldListManager.Field("ResultTimeConcentrationCurve_Concentration"),
                 NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Concentration)]);
-            retVal[1] = new WQResultGraphFieldDefinition(capacity, AxisType.XAxis, NewGenericCollectionGraphModel(),
+            retVal[1] = new WQResultGraphFieldDefinition(capacity, AxisType.BottomAxis, NewGenericCollectionGraphModel(),
                 (IUnitizedField)CollectionFieldListManager.Field("ResultTimeConcentrationCurve_Time"),
                 NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)]);
 

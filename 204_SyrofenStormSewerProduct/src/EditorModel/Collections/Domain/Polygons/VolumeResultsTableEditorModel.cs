@@ -103,8 +103,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain.Polygons
                   this.NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
          // Elevation is a computed result: the grid may not write values back and the column stays
          // read-only.
-         this.FieldDefinitions[this.FieldDefinitions.Count - 1].SetSupportsSetValues(false);
-         this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+         ((DomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
+         ((DomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 
          field = this.CollectionFieldListManager.Field("VolumeResultsTable_Planimeter");
          this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this,
@@ -112,8 +112,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain.Polygons
                                                                    field.Name,
                                                                    Double.NaN,
                   this.NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
-         this.FieldDefinitions[this.FieldDefinitions.Count - 1].SetSupportsSetValues(false);
-         this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+         ((DomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
+         ((DomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 
          field = this.CollectionFieldListManager.Field("VolumeResultsTable_Area");
          this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this,
@@ -121,8 +121,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain.Polygons
                                                                    field.Name,
                                                                    Double.NaN,
                   this.NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
-         this.FieldDefinitions[this.FieldDefinitions.Count - 1].SetSupportsSetValues(false);
-         this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+         ((DomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
+         ((DomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 
          field = this.CollectionFieldListManager.Field("VolumeResultsTable_IncrementalArea");
          this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this,
@@ -130,8 +130,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain.Polygons
                                                                    field.Name,
                                                                    Double.NaN,
                  this.NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
-         this.FieldDefinitions[this.FieldDefinitions.Count - 1].SetSupportsSetValues(false);
-         this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+         ((DomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
+         ((DomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 
          field = this.CollectionFieldListManager.Field("VolumeResultsTable_Volume");
          this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this,
@@ -139,8 +139,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain.Polygons
                                                                    field.Name,
                                                                    Double.NaN,
                  this.NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
-         this.FieldDefinitions[this.FieldDefinitions.Count - 1].SetSupportsSetValues(false);
-         this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+         ((DomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
+         ((DomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 
          field = this.CollectionFieldListManager.Field("VolumeResultsTable_VolumeSum");
          this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this,
@@ -148,8 +148,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain.Polygons
                                                                    field.Name,
                                                                    Double.NaN,
                  this.NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
-         this.FieldDefinitions[this.FieldDefinitions.Count - 1].SetSupportsSetValues(false);
-         this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+         ((DomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
+         ((DomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 
       }
 
@@ -176,7 +176,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain.Polygons
 
          List<IGraphFieldDefinition> graphFieldDefinitions = new List<IGraphFieldDefinition>();
          IUnitizedField field = CollectionFieldListManager.Field("VolumeResultsTable_Elevation") as IUnitizedField;
-         graphFieldDefinitions.Add(new UnitizedGraphFieldDefinition(AxisType.Y, NewGenericCollectionGraphModel(), field, NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
+         graphFieldDefinitions.Add(new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(), field, NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
                  
          // Elevation is always the Y axis; the X series is area or cumulative volume. Any other
          // graph type yields only the elevation definition.
@@ -184,11 +184,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain.Polygons
          {
             case VolumeGraphType.ElevationArea:
                field = CollectionFieldListManager.Field("VolumeResultsTable_Area") as IUnitizedField;
-               graphFieldDefinitions.Add(new UnitizedGraphFieldDefinition(AxisType.Bottom, NewGenericCollectionGraphModel(), field, NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
+               graphFieldDefinitions.Add(new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), field, NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
                break;
             case VolumeGraphType.ElevationVolume:
                field = CollectionFieldListManager.Field("VolumeResultsTable_VolumeSum") as IUnitizedField;
-               graphFieldDefinitions.Add(new UnitizedGraphFieldDefinition(AxisType.Bottom, NewGenericCollectionGraphModel(), field, NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
+               graphFieldDefinitions.Add(new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), field, NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
                break;               
          }
 
