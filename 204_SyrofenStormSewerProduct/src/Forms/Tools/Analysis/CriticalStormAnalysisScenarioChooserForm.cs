@@ -245,8 +245,8 @@ namespace Syrofen.StormSewerProduct.Forms.Tools.Analysis
 
             // Only check and uncheck changes can alter whether any scenario is checked. Expand,
             // collapse and other node changes are ignored here.
-            if ((e.TreeNodeChangedType == Syrofen.Framework.Adapting.TreeNodeChangedType.CheckChanged) ||
-                (e.TreeNodeChangedType == Syrofen.Framework.Adapting.TreeNodeChangedType.CheckChanged))
+            // (146's tree raises CheckChanged for both.)
+            if (e.TreeNodeChangedType == Syrofen.Framework.Adapting.TreeNodeChangedType.CheckChanged)
             {
                 SetOKButtonState();
             }
