@@ -64,9 +64,9 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
             if (EngineeringLibrary != null && EngineeringLibrary.IsEditable)
                 EngineeringLibrary.Commit();
 
-            // An empty Changed list is raised so that bound views refresh after every commit, even
+            // An empty ItemsModified list is raised so that bound views refresh after every commit, even
             // when no single item is named.
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Changed, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
 
             return retval;
         }

@@ -45,14 +45,14 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 			if (this.EngineeringLibrary != null && this.EngineeringLibrary.IsEditable)
 			{
 				// Only an editable library is committed; a non-editable library gets no commit
-				// call, though the Saved notification below still goes out.
+				// call, though the ItemsModified notification below still goes out.
 				this.EngineeringLibrary.Commit();
 			}
 
 			// So that the access data provider gets the changes before they are lost
-			this.OnItemsChanged(new Syrofen.Framework.Adapting.ItemsChangedEventArgs(Syrofen.Framework.Adapting.ItemChangeType.Saved, new ArrayList()));
+			this.OnItemsChanged(new Syrofen.Framework.Adapting.ItemsChangedEventArgs(Syrofen.Framework.Adapting.ItemChangeType.ItemsModified, new ArrayList()));
 			
-			// The Saved notification is raised with an empty change list whether or not the
+			// The ItemsModified notification is raised with an empty change list whether or not the
 			// library was committed, and the base return value is passed through unchanged.
 			return retVal;
 		}
@@ -86,7 +86,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 		{
 			// The notes dialog is modal and owned by the application's main window, so the grid
 			// waits until it closes.
-			Syrofen.Framework.Application.NotesFieldEditorFormModel model = new Syrofen.Framework.Application.NotesFieldEditorFormModel(AppModel, this);
+			Syrofen.Framework.Dialogs.NotesFieldEditorFormModel model = new Syrofen.Framework.Application.NotesFieldEditorFormModel(AppModel, this);
 			Syrofen.Framework.Windows.Forms.Forms.NotesFieldEditorForm dialog = new Syrofen.Framework.Windows.Forms.Forms.NotesFieldEditorForm(model);
 			FormLibrary.ShowDialog(dialog, this.AppModel.UserInterface.OwnerWindow,true);
 		}

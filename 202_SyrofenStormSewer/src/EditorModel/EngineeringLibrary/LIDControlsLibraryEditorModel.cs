@@ -51,8 +51,8 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary {
 				EngineeringLibrary.Commit();
 			}
 
-			// Raising FieldsChanged with an empty list makes listeners refresh after the commit.
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.FieldsChanged, new System.Collections.ArrayList()));
+			// Raising ItemsModified with an empty list makes listeners refresh after the commit.
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new System.Collections.ArrayList()));
 
 			return result;
 		}

@@ -228,7 +228,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 		/// </summary>
 		private void EditNotes()
 		{
-            Syrofen.Framework.Application.NotesFieldEditorFormModel model = new NotesFieldEditorFormModel(this.ActiveProject().ProjectManager.ApplicationModel, this);
+            Syrofen.Framework.Dialogs.NotesFieldEditorFormModel model = new NotesFieldEditorFormModel(this.ActiveProject().ProjectManager.ApplicationModel, this);
 			Syrofen.Framework.Windows.Forms.Forms.NotesFieldEditorForm frm = new Syrofen.Framework.Windows.Forms.Forms.NotesFieldEditorForm(model);
             FormLibrary.ShowDialog(frm, this.ActiveProject().ProjectManager.ApplicationModel.UserInterface.OwnerWindow, true);
 		}

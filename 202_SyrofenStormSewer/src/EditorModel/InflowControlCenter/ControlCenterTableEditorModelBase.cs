@@ -83,7 +83,7 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
 			this.position = 0;
 			this.editId = 0;
 
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Loaded, ids));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, ids));
 			Position = position;
 		}
 
@@ -242,7 +242,7 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
 
 		public virtual void Refresh()
 		{
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Loaded, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
 
 		/// <summary>

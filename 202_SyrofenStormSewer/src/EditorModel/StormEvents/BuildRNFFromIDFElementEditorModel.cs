@@ -37,7 +37,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
     /// </summary>
     public void Refresh()
     {
-        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemCollectionChanged, new ArrayList()));
+        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
     }
 
     protected override string[] ElementProperties

@@ -370,7 +370,7 @@ namespace Syrofen.StormSewer.EditorModel.Support
         {
             // An empty position list with change type Changed tells listeners to reload everything
             // rather than specific rows.
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Changed, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
         }
 
         public override void ImportFromLibrary(IEngineeringReference aengineeringreference)

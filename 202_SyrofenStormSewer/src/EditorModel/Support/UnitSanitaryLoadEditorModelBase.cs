@@ -47,9 +47,9 @@ namespace Syrofen.StormSewer.EditorModel.Support
 
         public void FullRefresh()
         {
-            // An empty position list with the Synchronized change type tells listeners to reload
+            // An empty position list with the ItemsReset change type tells listeners to reload
             // everything rather than specific rows.
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Synchronized, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
         /// <summary>

@@ -131,7 +131,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             TimeField.Clear();
             TimeField.Start             = adoubleStart;
             TimeField.Step              = adoubleIncrement;
-            TimeField.SetValues( SetValuesOperation.AssignValuesFirst, doubleArrayNewTimes.Length );
+            TimeField.SetValues( SetValuesOperation.ArrayLength, doubleArrayNewTimes.Length );
             // The batch edit groups all row additions into one update instead of one per row.
             this.BeginBatchEdit();
             for ( int i = 0; i < doubleArrayNewDepths.Length; i++ )

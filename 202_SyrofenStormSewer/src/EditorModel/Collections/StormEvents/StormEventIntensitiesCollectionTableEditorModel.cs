@@ -82,7 +82,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             TimeField.Clear();
             TimeField.Start             = adoubleStart;
             TimeField.Step              = adoubleIncrement;
-            TimeField.SetValues( SetValuesOperation.AssignValuesFirst, doubleArrayNewTimes.Length );
+            TimeField.SetValues( SetValuesOperation.ArrayLength, doubleArrayNewTimes.Length );
             this.BeginBatchEdit();
             // If the conversion yields fewer intensities than there are time rows, the rows
             // without a value are filled with 0 so that every time still gets a row.

@@ -163,7 +163,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.CatalogConduitClasses
 
 			IList alist = new ArrayList( 1 );
 			alist.Add( intPosition );
-			OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.Changed, alist ) );
+			OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemsModified, alist ) );
 
             IsSynchronizing = false;
 
@@ -1272,7 +1272,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.CatalogConduitClasses
 			IField classSizeCollectionField = SupportElementField( "ClassSizeCollection" );
 			if( e.AttributeIds != null && e.AttributeIds.Contains( classSizeCollectionField.Id ) )
 			{
-				OnItemsChanged( new ClassSizeCollectionChangedEventArgs( e.ElementIds[0], new List<string>( new string[] { classSizeCollectionField.Name } ), ItemChangeType.Changed, new ArrayList( new int[] { Position } ) ) );
+				OnItemsChanged( new ClassSizeCollectionChangedEventArgs( e.ElementIds[0], new List<string>( new string[] { classSizeCollectionField.Name } ), ItemChangeType.ItemsModified, new ArrayList( new int[] { Position } ) ) );
 			}
 			else
 			{
