@@ -5,6 +5,10 @@ namespace Syrofen.Framework.Adapting
 		Standard,
 		SpecialStandard,
 		Enumerated,
-		EmbeddedStandard
+		EmbeddedStandard,
+		// Kinds of collection the storm-sewer tables (202) report as themselves: two rows per item, several rows,
+		// an irregular section, rows linked to a graph, and a sub-component list with or without its graph;
+		// numbered away from the end.
+		DualRow = 20201, MultiRow = 20202, Irregular = 20203, GraphLinked = 20204, SubComponent = 20205, SubComponentGraph = 20206,
 	} 
 }

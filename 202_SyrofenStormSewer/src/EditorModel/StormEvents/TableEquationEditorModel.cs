@@ -19,7 +19,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
     public class TableEquationEditorModel : DomainElementEditorModelBase
     {
         public TableEquationEditorModel(int stormEventGroupID, IModelingElementManager amanager, NumericPresentationManager npm, DomainElementEventChannel channel, UndoManager undoManager, IDomainProject project)
-            : base("TableEquationEditorModel", (int)ModelingElementType.StormEvent, amanager, npm, channel, undoManager, project)
+            : base("TableEquationEditorModel", (int)SupportElementType.StormEventGroup, amanager, npm, channel, undoManager, project)
         {
             // The group ID must be in ElementIds before InitializePosition runs, so the position
             // points at this group.

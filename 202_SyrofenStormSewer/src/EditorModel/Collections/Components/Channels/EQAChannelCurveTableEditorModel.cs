@@ -107,7 +107,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.Channels
 			graphFieldDefinitions[1] = new UnitizedGraphFieldDefinition( AxisType.LeftAxis, NewGenericCollectionGraphModel(), flowField, 
 						   NumericPresentationManager[ ((IDomainField)flowField).FieldType.NumericFormatterName ] );
 			// Z Axis Field
-			graphFieldDefinitions[2] = new UnitizedGraphFieldDefinition( AxisType.Z, NewGenericCollectionGraphModel(), areaField, 
+			graphFieldDefinitions[2] = new UnitizedGraphFieldDefinition( AxisType.ZValues, NewGenericCollectionGraphModel(), areaField, 
 						   NumericPresentationManager[ ((IDomainField)areaField).FieldType.NumericFormatterName ] );
 			
 			return graphFieldDefinitions;
