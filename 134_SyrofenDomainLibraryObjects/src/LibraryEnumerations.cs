@@ -273,7 +273,11 @@ namespace Syrofen.Domain.LibraryObjects
         VegetativeSwale = 4,
         RainGarden = 5,
         GreenRoof = 6,
-        RooftopDisconnection = 7
+        RooftopDisconnection = 7,
+        // The drain trench the storm-sewer LID editor (202) shows and the green roof with a drainage mat its
+        // library editor shows; numbered away from the end.
+        lidcDrainTrench = 20201,
+        GreenRoofWithDrainMat = 20202
     }
 
     public enum MinorLossType

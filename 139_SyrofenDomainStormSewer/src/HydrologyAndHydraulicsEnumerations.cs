@@ -155,7 +155,10 @@ namespace Syrofen.Domain.StormSewer
         OverbankChannelManning = 76004,
         ManningsN = 76005,
         RoughnessDepth = 76006,
-        RoughnessFlow = 76007
+        RoughnessFlow = 76007,
+        // The Darcy-Weisbach roughness of a catalog irregular channel, for which 202's library table shows the
+        // Darcy-Weisbach, Hazen-Williams and Kutter columns; numbered away from the end.
+        DarcyWeisbach = 20201
     }
 
 	public enum RatingTableTypeEnum

@@ -123,10 +123,10 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 			{
 				// With no roughness binding, or with a value that is not an int, this falls back
 				// to Manning's n.
-				if (m_bindingFieldDefinitionRoughnessType == null) return (int)FrictionMethodTypeEnum.ManningsAndIrregChannelN;
+				if (m_bindingFieldDefinitionRoughnessType == null) return (int)FrictionMethodTypeEnum.Manning;
 
 				object oValue = m_bindingFieldDefinitionRoughnessType.Value;
-				if (oValue == null || !(oValue is System.Int32)) return (int)FrictionMethodTypeEnum.ManningsAndIrregChannelN;
+				if (oValue == null || !(oValue is System.Int32)) return (int)FrictionMethodTypeEnum.Manning;
 
 				return (int)oValue;
 			}
@@ -149,7 +149,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 
 			IField methodField = null;
 			int calcOptionsID = activeScenario.CalculationOptionsID("IxsalioProductEngine");
-			int FrictionMethodType = (int)FrictionMethodTypeEnum.ManningsAndIrregChannelN;
+			int FrictionMethodType = (int)FrictionMethodTypeEnum.Manning;
 
 			switch (numericalEngineName)
 			{
@@ -248,11 +248,11 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 		{
 			switch ((FrictionMethodTypeEnum)GetFrictionMethodValueForSelectedSolver())
 			{
-				case FrictionMethodTypeEnum.DarcyWeisback:
+				case FrictionMethodTypeEnum.DarcyWeisbach:
 					return DarcyWeisbachFieldName;
 				case FrictionMethodTypeEnum.HazenWilliams:
 					return HazenWilliamsFieldName;
-				case FrictionMethodTypeEnum.Kutters:
+				case FrictionMethodTypeEnum.Kutter:
 					return KuttersNFieldName;
 				default:
 					return ManningsNFieldName;
