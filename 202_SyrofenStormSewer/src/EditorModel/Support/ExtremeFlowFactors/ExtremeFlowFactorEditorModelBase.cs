@@ -34,7 +34,7 @@ namespace Syrofen.StormSewer.EditorModel.Support.ExtremeFlowFactors
 			IApplicationModel aapplicationmodel,
 			int id)
 			: base(astringName,
-			Syrofen.Domain.ElementType.ExtremeFlowFactor,
+			(int)SupportElementType.ExtremeFlowFactorElementManager,
 			manager,
 			npm,
 			channel,
