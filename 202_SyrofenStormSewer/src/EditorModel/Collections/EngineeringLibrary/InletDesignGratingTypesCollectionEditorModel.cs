@@ -121,7 +121,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary
         /// </summary>
         protected override void InitializeFieldDefinitions()
         {
-            FieldDefinition gratingTypesDefinition;
+            IChoiceFieldDefinition gratingTypesDefinition;
             // The field must be an IEnumeratedField, because the column is built as a choice list
             // over its values.
             IEditField gratingTypesField = (IEditField)this.CollectionFieldListManager.Field("DesignGratingTypes_GratingTypes");
