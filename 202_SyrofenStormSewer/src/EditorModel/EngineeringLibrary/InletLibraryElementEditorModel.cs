@@ -86,7 +86,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 		{
 			// The notes dialog is modal and owned by the application's main window, so the grid
 			// waits until it closes.
-			Syrofen.Framework.Dialogs.NotesFieldEditorFormModel model = new Syrofen.Framework.Application.NotesFieldEditorFormModel(AppModel, this);
+			Syrofen.Framework.Dialogs.NotesFieldEditorFormModel model = new Syrofen.Framework.Dialogs.NotesFieldEditorFormModel(AppModel, this);
 			Syrofen.Framework.Windows.Forms.Forms.NotesFieldEditorForm dialog = new Syrofen.Framework.Windows.Forms.Forms.NotesFieldEditorForm(model);
 			FormLibrary.ShowDialog(dialog, this.AppModel.UserInterface.OwnerWindow,true);
 		}

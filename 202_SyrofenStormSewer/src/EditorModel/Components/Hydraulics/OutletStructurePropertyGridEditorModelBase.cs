@@ -1199,8 +1199,8 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 		
 		private void EditNotes() 
 		{
-			Syrofen.Framework.Application.NotesFieldEditorFormModel notesFormModel = 
-				new Syrofen.Framework.Application.NotesFieldEditorFormModel(m_domainApplicationModel, this);
+			Syrofen.Framework.Dialogs.NotesFieldEditorFormModel notesFormModel = 
+				new Syrofen.Framework.Dialogs.NotesFieldEditorFormModel(m_domainApplicationModel, this);
 			notesFormModel.NotesFieldName = "OutletStructureList_Notes";
 			Syrofen.Framework.Windows.Forms.Forms.NotesFieldEditorForm notesForm = 
 				new Syrofen.Framework.Windows.Forms.Forms.NotesFieldEditorForm(notesFormModel);
