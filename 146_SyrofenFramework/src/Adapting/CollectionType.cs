@@ -7,6 +7,10 @@ namespace Syrofen.Framework.Adapting
 		Enumerated,
 		EmbeddedStandard,
 		// A collection whose rows are kept in order (204's water quality result curve); numbered away from the others.
-		Sorted = 20470
+		Sorted = 20470,
+		// Kinds of collection the storm-sewer tables (202) report as themselves: two rows per item, several rows,
+		// an irregular section, rows linked to a graph, and a sub-component list with or without its graph;
+		// numbered away from the end.
+		DualRow = 20201, MultiRow = 20202, Irregular = 20203, GraphLinked = 20204, SubComponent = 20205, SubComponentGraph = 20206,
 	} 
 }
