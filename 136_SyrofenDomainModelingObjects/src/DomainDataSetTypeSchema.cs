@@ -32,8 +32,8 @@ namespace Syrofen.Domain.ModelingObjects
 	/// fields it gets beside its standard ones,
 	/// the lines indented under a support element type its fields, and those under an engine its
 	/// calculation options ("Name DataType [options]"). The lines indented one level deeper under a
-	/// Collection field are the fields of each of its rows; a support type's collection may hold
-	/// collections of its own in the same way. Those under an Enumerated field ("Member notes...")
+	/// Collection field are the fields of each of its rows; a support type's or an engine's
+	/// collection may hold collections of its own in the same way. Those under an Enumerated field ("Member notes...")
 	/// give the notes of its members. A field without a default takes 0, false or "" (a
 	/// reference or date none; a collection has no default).
 	/// </summary>
@@ -42,7 +42,8 @@ namespace Syrofen.Domain.ModelingObjects
 		/// <summary>
 		/// Adds the types of the schema table embedded under resourceName in assembly to a new
 		/// data set type. Must be called while the data source is in schema edit. A collection
-		/// inside a support type's collection is added through supportElementFieldTypes.
+		/// inside a support type's collection is added through supportElementFieldTypes (one inside
+		/// an engine's collection through the calculation options' broker on its connection).
 		/// </summary>
 		public static void AddTypes(IDomainDataSetType domainDataSetType, Assembly assembly, string resourceName, ISupportElementFieldTypeDataBroker supportElementFieldTypes)
 		{
@@ -172,10 +173,14 @@ namespace Syrofen.Domain.ModelingObjects
 			if (collection != null)
 			{
 				// A field type adds no collection to its own collection; the support type's field
-				// type broker stores one.
-				fieldType = dataType == FieldDataType.Collection
-					? collection.CollectionFieldType(supportElementFieldTypes.AddFieldTypeForCollection(parts[first], ((ISupportElementType)owner).Id, dataType, collection.Id))
-					: collection.AddCollectionFieldType(parts[first], dataType);
+				// type broker stores one, and for an engine's calculation options the broker of
+				// the calculation options' field types (on the same data connection).
+				fieldType = dataType != FieldDataType.Collection
+					? collection.AddCollectionFieldType(parts[first], dataType)
+					: owner is INumericalEngineType
+					? collection.CollectionFieldType(supportElementFieldTypes.Connection.ModelingElementFieldTypeDataBroker(ModelingElementType.CalculationOptions)
+						.AddFieldTypeForCollection(parts[first], ModelingElementType.CalculationOptions, ((INumericalEngineType)owner).Id, dataType, collection.Id))
+					: collection.CollectionFieldType(supportElementFieldTypes.AddFieldTypeForCollection(parts[first], ((ISupportElementType)owner).Id, dataType, collection.Id));
 			}
 			else if (owner is IAlternativeType)
 			{
