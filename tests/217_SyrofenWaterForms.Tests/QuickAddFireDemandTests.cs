@@ -224,8 +224,8 @@ namespace Syrofen.Water.Forms.Tests
 
         /// <summary>
         /// SelectMultipleElementsCollectionForm over a row collection of element ids: the power
-        /// outage table opens it on a row's outage elements, which 136's schema reader cannot nest
-        /// in the options' outage rows, so here it runs over the options' fire demand nodes.
+        /// outage table opens it on a row's outage elements; here it runs over the options' fire
+        /// demand nodes.
         /// SelectElements picks on the drawing and shows the picked list; Cancel puts the list back.
         /// </summary>
         [Fact]
