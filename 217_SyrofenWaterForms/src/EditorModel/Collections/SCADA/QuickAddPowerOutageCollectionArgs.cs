@@ -30,14 +30,14 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
         }
 
         /// <summary>
-        /// Writes the whole collection into the "PipeBreakCollection" calculation options field of
+        /// Writes the whole collection into the "PowerOutageCollection" calculation options field of
         /// the editor's element. The change goes through the project's undo manager, so it can be
         /// undone.
         /// </summary>
         public void Commit(ICollectionFieldListManager cflm, IDomainProject project)
         {
             ICalculationOptionsManager cfg = project.DomainDataSet.ScenarioManager.CalculationOptionsManager("EpaNetEngine");
-            IField attribute = cfg.CalculationOptionsField("PipeBreakCollection");
+            IField attribute = cfg.CalculationOptionsField("PowerOutageCollection");
 
             UndoableCalculationOptionsFieldModifiedAction action;
             action = new UndoableCalculationOptionsFieldModifiedAction(5,
