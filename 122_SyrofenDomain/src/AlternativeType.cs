@@ -56,6 +56,8 @@ namespace Syrofen.Domain
         // The analysis alternative that the SWMM input builder (107) names; placed away from the others.
         Analysis = 1228,
         // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
-        Unknown = 76000
+        Unknown = 76000,
+        // The GVF and spread alternatives whose topology the InRoads drainage export (163) searches; none above is either.
+        GVF = 16301, Spread = 16302
     }
 }

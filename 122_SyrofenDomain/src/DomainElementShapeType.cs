@@ -429,7 +429,13 @@ namespace Syrofen.Domain
         DynamicPond = 76079,
         // The SewerGEMS network builder (076) adds adapters to its graph and reads pond facilities' upstream pond ids; no member above is either.
         AdapterElement = 76080,
-        FacilityElement = 76081
+        FacilityElement = 76081,
+        // Element and result kinds the InRoads drainage export (163) names that no data set here has (mesh and free
+        // boundary nodes, troughs, outlets, vertical and cross-sectional structures, pump lifts, channel transitions and the
+        // GVF structure and system flow result holders); numbered away from the others.
+        MeshOutfall = -16301, MeshManhole = -16302, FreeEnt = -16303, FreeOut = -16304, Trough = -16305, Outlet = -16306,
+        VerticalStructure = -16307, ElementCrossSectionalStructure = -16308, OutletStructure = -16309, PumpLift = -16310,
+        ChannelTransition = -16311, GVFStructureResult = -16312, GVFSystemFlowResult = -16313
     }
 
 

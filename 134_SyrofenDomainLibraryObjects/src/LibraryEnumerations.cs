@@ -116,7 +116,9 @@ namespace Syrofen.Domain.LibraryObjects
         BasketHandleCxType = 4,
         HorseshoeCxType = 5,
         EggCxType = 6,
-        SemiEllipseCxType = 7
+        SemiEllipseCxType = 7,
+        // The catalog pipe and no-section kinds that the InRoads drainage export (163) counts as culverts; no member above is either.
+        Pipe = 16301, None = 16302
     }
 
     /// <summary>
@@ -254,7 +256,9 @@ namespace Syrofen.Domain.LibraryObjects
         IrregularGrateAndGutter = 9,
         IrregularGutter = 10,
         KerbUK = 100,
-        GratingUK = 101
+        GratingUK = 101,
+        // The median drop inlet that the InRoads drainage export (163) writes; no member above is it.
+        MedianDrop = 16301
     }
 
     public enum LCRType

@@ -13,5 +13,7 @@ public enum InletTypeEnum
         NoInlet = 76000,
         RatingCurve = 76001,
         Catalog = 76002,
-        InflowCaptureCurve = 76003
+        InflowCaptureCurve = 76003,
+        // A structure used as a manhole, whose inlet the InRoads drainage export (163) reports as unsupported; no member above is it.
+        UsageManhole = 16301
 }

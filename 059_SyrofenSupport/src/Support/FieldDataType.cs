@@ -75,6 +75,8 @@ namespace Syrofen.Support.Support
       // Field kinds the logical-control editors (217) build definitions for, which no schema here gives a field:
       // quantities with units and references to choices; numbered away from the end.
       Quantity = 355, ChoiceReference = 356,
+      // The result kind of a user-data-extension field that the InRoads drainage export (163) leaves out of its plain values; numbered away from the others.
+      Result = 16301,
       };
 
    }

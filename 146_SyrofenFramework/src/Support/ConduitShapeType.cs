@@ -32,5 +32,7 @@ namespace Syrofen.Framework.Support
         Arch = 30,
         // The riser conduit of the SUE MX import (181), a shape no member above is.
         Riser = 31,
+        // A diversion link that the InRoads drainage export (163) writes as a zero-sized conduit; no member above is it.
+        Diversion = 16301,
     };
 }

@@ -13,7 +13,7 @@ namespace Syrofen.InRoads
         }
         protected override int DomainElementRefType()
         {
-            return (int)UDXRefType.IRelementRefType.ELEMENTREF_SYROFENLATERALLINK;
+            return (int)DomainElementType.LateralLinkElementManager;
         }
 
         protected override void InitializeFields(bool useUdx)
@@ -27,13 +27,13 @@ namespace Syrofen.InRoads
             int ptSetID = GetAlternativeId(AlternativeType.PhysicalAlternative);
             int ggSetID = GetAlternativeId(AlternativeType.HmiDataSetGeometryAlternative);
 
-            AddAlternativeField("HMIGeometryScaledLength", AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.LateralConnection, ggSetID, Units.LengthUnit);
+            AddAlternativeField("HMIGeometryScaledLength", AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.LateralLinkElementManager, ggSetID, Units.LengthUnit);
 
-            AddAlternativeField("HMITopologyStartNodeID", AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.LateralConnection, ltSetID);
-            AddAlternativeField("HMITopologyStopNodeID", AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.LateralConnection, ltSetID);
+            AddAlternativeField("HMITopologyStartNodeID", AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.LateralLinkElementManager, ltSetID);
+            AddAlternativeField("HMITopologyStopNodeID", AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.LateralLinkElementManager, ltSetID);
 
-            AddAlternativeField("Physical_IsUserDefinedLength", AlternativeType.PhysicalAlternative, DomainElementType.LateralConnection, ptSetID);
-            AddAlternativeField("Physical_UserDefinedLength", AlternativeType.PhysicalAlternative, DomainElementType.LateralConnection, ptSetID, Units.LengthUnit);
+            AddAlternativeField("Physical_IsUserDefinedLength", AlternativeType.PhysicalAlternative, DomainElementType.LateralLinkElementManager, ptSetID);
+            AddAlternativeField("Physical_UserDefinedLength", AlternativeType.PhysicalAlternative, DomainElementType.LateralLinkElementManager, ptSetID, Units.LengthUnit);
             // From here the fields belong to the Lateral element type rather than
             // LateralConnection, though they share the same Physical alternative ID.
             AddAlternativeField("Physical_DownstreamInvert", AlternativeType.PhysicalAlternative, DomainElementType.LateralLinkElementManager, ptSetID, Units.LengthUnit);

@@ -16,7 +16,7 @@ namespace Syrofen.InRoads
         }
         protected override int DomainElementRefType()
         {
-            return (int) UDXRefType.IRelementRefType.ELEMENTREF_SYROFENPROPERTYCONNECTION;
+            return (int)DomainElementType.PropertyConnectionElementManager;
         }
 
         /// <summary>

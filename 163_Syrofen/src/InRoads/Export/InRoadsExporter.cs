@@ -402,7 +402,7 @@ namespace Syrofen.InRoads.Export
 			int tempID;
 			// If there are no pipes, or the cast gives null, all three sets stay empty rather than
 			// null.
-			HmIDCollection elementIds = DataSet.DomainElementManager((int)DomainElementType.Pipe).ElementIDs() as HmIDCollection;
+			HmIDCollection elementIds = DataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).ElementIDs() as HmIDCollection;
 			if (elementIds != null && elementIds.Count > 0)
 			{
 
@@ -446,7 +446,7 @@ namespace Syrofen.InRoads.Export
 				if((altId >0)&& (altTypeId > 0))
 				{
 					Syrofen.Support.Support.FieldCollection fieldCol;
-					fieldCol = DataSet.FieldManager.AlternativeFields(altTypeId, (int)DomainElementType.Pipe, altId);
+					fieldCol = DataSet.FieldManager.AlternativeFields(altTypeId, (int)DomainElementType.ConduitElementManager, altId);
 					if(fieldCol != null)
 					{
 						for(int i=0; i<fieldCol.Count; i++)
@@ -521,7 +521,7 @@ namespace Syrofen.InRoads.Export
 				if((altId >0)&& (altTypeId > 0))
 				{
 					Syrofen.Support.Support.FieldCollection fieldCol;
-					fieldCol = DataSet.FieldManager.AlternativeFields(altTypeId, (int)DomainElementType.Pipe, altId);
+					fieldCol = DataSet.FieldManager.AlternativeFields(altTypeId, (int)DomainElementType.ConduitElementManager, altId);
 					if(fieldCol != null)
 					{
 						for(int i=0; i<fieldCol.Count; i++)
@@ -577,11 +577,11 @@ namespace Syrofen.InRoads.Export
 		protected virtual void GenerateUnsupportedElementWarnings()
 		{
 			this.GenerateWarningsForUnsupportedForDomType(DomainElementType.VerticalStructure, "InRoadsVSPBSNotSupported", true);
-			this.GenerateWarningsForUnsupportedForDomType(DomainElementType.PumpStation, "InRoadsPumpStationsNotSupported", true);
-			this.GenerateWarningsForUnsupportedForDomType(DomainElementType.AirValve, "InRoadsAirValvesNotSupported", true);
-			this.GenerateWarningsForUnsupportedForDomType(DomainElementType.LID, "InRoadsLIDNotSupported", true);
+			this.GenerateWarningsForUnsupportedForDomType(DomainElementType.PumpStationElementManager, "InRoadsPumpStationsNotSupported", true);
+			this.GenerateWarningsForUnsupportedForDomType(DomainElementType.AirValveElementManager, "InRoadsAirValvesNotSupported", true);
+			this.GenerateWarningsForUnsupportedForDomType(DomainElementType.LIDElementManager, "InRoadsLIDNotSupported", true);
 			this.GenerateWarningsForUnsupportedForDomType(DomainElementType.PondElementManager, "InRoadsPondsNotSupported", true);
-			this.GenerateWarningsForUnsupportedForDomType(DomainElementType.PressurePipe, "InRoadsPressurePipesNotSupported", true);
+			this.GenerateWarningsForUnsupportedForDomType(DomainElementType.PressurePipeElementManager, "InRoadsPressurePipesNotSupported", true);
 
 			this.GenerateWarningsForUnsupportedForDomType(DomainElementType.PressureJunctionElementManager, "InRoadsPressureJunctionsNotSupported", true);
 			// Tap nodes get one summary warning instead of one per node.

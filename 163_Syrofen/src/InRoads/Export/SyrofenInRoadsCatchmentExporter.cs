@@ -44,7 +44,7 @@ namespace Syrofen.InRoads.Export
 		//##ModelId=3EB07E1C039C
 		protected override DomainElementType GetDomainElementType()
 		{
-			return DomainElementType.Area;
+			return DomainElementType.CatchmentElementManager;
 		}
 		/// <summary>
 		/// Sets a Inroads element's data by pulling it
@@ -90,7 +90,7 @@ namespace Syrofen.InRoads.Export
 		//##ModelId=42FDF1D6073B
 		protected override void InitializeResultsFields()
 		{
-			IDomainElementManager areaMan = ProjectData.DomainDataSet.DomainElementManager( DomainElementType.Area );
+			IDomainElementManager areaMan = ProjectData.DomainDataSet.DomainElementManager( (int)DomainElementType.CatchmentElementManager );
 
 			// The "PeakFlow" name given here is the key SetData reads back, so both must change
 			// together.
@@ -150,8 +150,8 @@ namespace Syrofen.InRoads.Export
 			InRoadsArea area
 		)
 		{
-			RunoffMethodTypeEnum methodType = 
-				( RunoffMethodTypeEnum )Processor.GetValue( 
+			Syrofen.StormSewer.RunoffMethodTypeEnum methodType = 
+				( Syrofen.StormSewer.RunoffMethodTypeEnum )Processor.GetValue( 
 				"RunoffMethodType", 
 				CurrentId 
 			);
@@ -160,12 +160,12 @@ namespace Syrofen.InRoads.Export
 			// leaves Method, the time of concentration and the method's inputs unset.
 			switch ( methodType )
 			{
-				case RunoffMethodTypeEnum.ScsHydrograph:
+				case Syrofen.StormSewer.RunoffMethodTypeEnum.UnitHydrographTypeType:
 					area.Method = "SCS Unit HydGrph";
 					SetUnitHydrographData( area );
 					break;
 
-				case RunoffMethodTypeEnum.Rational:
+				case Syrofen.StormSewer.RunoffMethodTypeEnum.RationalMethodType:
 					area.Method = "Mod. Rational";	
 					SetModifiedRationalData( area );
 					break;

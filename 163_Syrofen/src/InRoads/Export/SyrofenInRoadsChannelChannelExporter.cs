@@ -147,7 +147,7 @@ namespace Syrofen.InRoads.Export
         /// </summary>
         protected override void InitializeResultsFields()
         {
-            IDomainElementManager manager = ProjectData.DomainDataSet.DomainElementManager(DomainElementType.OpenChannel);
+            IDomainElementManager manager = ProjectData.DomainDataSet.DomainElementManager((int)DomainElementType.ChannelElementManager);
 
             // System Results
             if (String.Equals(NumericalEngineName, "GVFEngine"))
@@ -238,9 +238,9 @@ namespace Syrofen.InRoads.Export
         /// </summary>
         private bool IsHeadwallAndHasCrossSection(int elementId)
         {
-            if ((int)DomainElementType.HeadwallCrossSection == DataSet.DomainElementTypeID(elementId))
+            if ((int)DomainElementType.Headwall == DataSet.DomainElementTypeID(elementId))
             {
-                bool hasCrossSection = (bool)DataSet.DomainElementManager(DomainElementType.HeadwallCrossSection).
+                bool hasCrossSection = (bool)DataSet.DomainElementManager((int)DomainElementType.Headwall).
                                                      DomainElementField("Physical_HeadwallHasCrossSection", "Physical").
                                                      GetValue(elementId);
                 return hasCrossSection;

@@ -64,13 +64,13 @@ namespace Syrofen.InRoads.Export
 
                 if (unitsSystem == InRoadsProjectBase.UNIT_SYSTEM_METRIC)
                 {
-                    depth = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.METERS).ConvertFrom((double)Processor.GetValue("ConduitRise", CurrentId), UnitConversionManager.Current.UnitAt(ProjectData.Units.DimensionUnit));
-                    width = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.METERS).ConvertFrom((double)Processor.GetValue("ConduitSpan", CurrentId), UnitConversionManager.Current.UnitAt(ProjectData.Units.DimensionUnit));
+                    depth = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Meters).ConvertFrom((double)Processor.GetValue("ConduitRise", CurrentId), UnitConversionManager.Current.UnitAt(ProjectData.Units.DimensionUnit));
+                    width = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Meters).ConvertFrom((double)Processor.GetValue("ConduitSpan", CurrentId), UnitConversionManager.Current.UnitAt(ProjectData.Units.DimensionUnit));
                 }
                 else
                 {
-                    depth = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.FEET).ConvertFrom((double)Processor.GetValue("ConduitRise", CurrentId), UnitConversionManager.Current.UnitAt(ProjectData.Units.DimensionUnit));
-                    width = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.FEET).ConvertFrom((double)Processor.GetValue("ConduitSpan", CurrentId), UnitConversionManager.Current.UnitAt(ProjectData.Units.DimensionUnit));
+                    depth = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Feet).ConvertFrom((double)Processor.GetValue("ConduitRise", CurrentId), UnitConversionManager.Current.UnitAt(ProjectData.Units.DimensionUnit));
+                    width = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Feet).ConvertFrom((double)Processor.GetValue("ConduitSpan", CurrentId), UnitConversionManager.Current.UnitAt(ProjectData.Units.DimensionUnit));
                 }
 
                 switch (shapeIndex)
@@ -127,7 +127,7 @@ namespace Syrofen.InRoads.Export
         {
             base.InitializeResultsFields();
 
-            IDomainElementManager manager = ProjectData.DomainDataSet.DomainElementManager(DomainElementType.ConduitElementManager);
+            IDomainElementManager manager = ProjectData.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 
             if (String.Equals(NumericalEngineName, "GVFEngine"))
             {

@@ -81,7 +81,7 @@ namespace Syrofen.InRoads.Export
                         ClosedLink.Height = (double)Processor.GetValue("ConduitRise", CurrentId);
                         break;                    
                     default:
-                        ProjectData.AddNotification(DomainElementType.ConduitElementManager, CurrentId, Syrofen.Support.User.NotificationLevel.Error, "InRoadsUnsupportedShapeExport", "InRoads");
+                        ProjectData.AddNotification((int)DomainElementType.ConduitElementManager, CurrentId, Syrofen.Support.User.NotificationLevel.Error, "InRoadsUnsupportedShapeExport", "InRoads");
                         break;
                 }
             }
@@ -146,7 +146,7 @@ namespace Syrofen.InRoads.Export
         /// </summary>
         protected override void InitializeResultsFields()
         {
-            IDomainElementManager manager = ProjectData.DomainDataSet.DomainElementManager(DomainElementType.ConduitElementManager);
+            IDomainElementManager manager = ProjectData.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
             // System Results
             if (string.Equals(NumericalEngineName, "GVFEngine"))
             {

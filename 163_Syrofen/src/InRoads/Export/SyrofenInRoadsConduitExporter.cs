@@ -1,3 +1,7 @@
+using Syrofen.StormSewer.Support.InRoads.Export;
+using Syrofen.StormSewer.Support.InRoads;
+using Syrofen.Domain;
+using System.Collections.Generic;
 using System;
 using Syrofen.Support.Support;
 
@@ -8,6 +12,11 @@ namespace Syrofen.InRoads.Export
 	/// </summary>
 	public class SyrofenInRoadsConduitExporter : SyrofenInRoadsClosedLinkExporter
 	{
+	    public SyrofenInRoadsConduitExporter(InRoadsExporterProject proj, InRoadsElementProcessor processor, IDomainDataSet dataSet, IDictionary<DomainElementType, InRoadsNodeProcessor> nodeProcessorDictionary, bool syncMode)
+	        : base(proj, processor, dataSet, nodeProcessorDictionary, syncMode)
+	    {
+	    }
+
         /// <summary>
         /// Creates the pipe record and registers it in the project's link map under its label, so a
         /// second element with the same label makes the map add fail.

@@ -1,3 +1,7 @@
+using Syrofen.StormSewer.Support.InRoads.Export;
+using Syrofen.StormSewer.Support.InRoads;
+using Syrofen.Domain;
+using System.Collections.Generic;
 using Syrofen.Domain.StormSewer;
 
 namespace Syrofen.InRoads.Export
@@ -7,6 +11,11 @@ namespace Syrofen.InRoads.Export
 	/// </summary>
 	public class SyrofenInRoadsCulvertExporter : SyrofenInRoadsClosedLinkExporter
 	{
+	    public SyrofenInRoadsCulvertExporter(InRoadsExporterProject proj, InRoadsElementProcessor processor, IDomainDataSet dataSet, IDictionary<DomainElementType, InRoadsNodeProcessor> nodeProcessorDictionary, bool syncMode)
+	        : base(proj, processor, dataSet, nodeProcessorDictionary, syncMode)
+	    {
+	    }
+
         protected override StormSewer.Support.InRoads.Data.InRoadsElement CreateElement(string label)
         {
             StormSewer.Support.InRoads.Data.InRoadsCulvert newCulvert = new StormSewer.Support.InRoads.Data.InRoadsCulvert();

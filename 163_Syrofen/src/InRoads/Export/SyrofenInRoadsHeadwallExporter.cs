@@ -1,3 +1,4 @@
+using Syrofen.StormSewer.Support.InRoads;
 using Syrofen.StormSewer.Support.InRoads.Export;
 using Syrofen.Domain;
 using Syrofen.Domain.DaoInterop;
@@ -18,6 +19,11 @@ namespace Syrofen.InRoads.Export
   public class SyrofenInRoadsHeadwallExporter
        : InRoadsNodeExporter
   {
+      public SyrofenInRoadsHeadwallExporter(InRoadsExporterProject proj, InRoadsElementProcessor processor, IDomainDataSet dataSet, bool syncMode)
+          : base(proj, processor, dataSet, syncMode)
+      {
+      }
+
     #region InRoadsElementExporter Members
 
     /// <summary>

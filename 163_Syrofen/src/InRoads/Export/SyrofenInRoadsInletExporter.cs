@@ -18,6 +18,14 @@ namespace Syrofen.InRoads.Export
     /// </summary>
     public class SyrofenInRoadsInletExporter : InRoadsNodeExporter
     {
+        public SyrofenInRoadsInletExporter(InRoadsExporterProject proj, InRoadsElementProcessor processor, IDomainDataSet dataSet, InRoadsElementProcessor linkProcessor, SyrofenGutterProcessor gutterProcessor, bool syncMode, object parentExporter)
+            : base(proj, processor, dataSet, syncMode)
+        {
+            _linkProcessor = linkProcessor;
+            _gutterProcessor = gutterProcessor;
+            _parentExporter = parentExporter;
+        }
+
         private InRoadsElementProcessor _linkProcessor;
         private object _parentExporter;
         private SyrofenGutterProcessor _gutterProcessor;
@@ -114,7 +122,7 @@ namespace Syrofen.InRoads.Export
 
             int shapeType = (int)Processor.GetValue("GravityStructureType",CurrentId);
 
-            if ((int)Syrofen.Domain.StormSewer.GravityStructureType.StructureTypeBox == shapeType)
+            if ((int)Syrofen.Domain.StormSewer.GravityStructureType.Box == shapeType)
             {
                 inlet.VaultShape = InRoadsInlet.VAULT_SHAPE_BOX;
                 inlet.Width = (double)Processor.GetValue("BoxStructureType_Width", CurrentId);
@@ -137,7 +145,7 @@ namespace Syrofen.InRoads.Export
                     inlet.SecondID = GetBypassTarget();
                     break;
 
-                case (int)InletLocation.Sump:
+                case (int)InletLocation.InSag:
                     inlet.InletLocation = "Sump";
                     break;
             }
@@ -175,11 +183,11 @@ namespace Syrofen.InRoads.Export
             // circle leaves all four sizes at 0.
             switch (shapeType)
             {
-                case (int)Syrofen.Domain.StormSewer.GravityStructureType.StructureTypeBox:
+                case (int)Syrofen.Domain.StormSewer.GravityStructureType.Box:
                     vaultLength = (double)Processor.GetValue("BoxStructureType_Length", CurrentId);
                     vaultWidth = (double)Processor.GetValue("BoxStructureType_Width", CurrentId);
                     break;
-                case (int)Syrofen.Domain.StormSewer.GravityStructureType.StructureTypeCircle:
+                case (int)Syrofen.Domain.StormSewer.GravityStructureType.Circular:
                     vaultLength = (double)Processor.GetValue("CircularStructureType_Diameter", CurrentId);
                     vaultWidth = vaultLength;
                     break;
@@ -192,14 +200,14 @@ namespace Syrofen.InRoads.Export
 
             switch ((int)inletTypeFld.GetValue(CurrentId))
             {
-                case (int)StormSewer.StructureUsage.UsageManhole:
+                case (int)InletTypeEnum.UsageManhole:
                     ProjectData.AddNotification((int)DomainElementType.BaseNodeElementManager, CurrentId, Syrofen.Support.User.NotificationLevel.Warning, "InRoadsUnsupportedInletType", "InRoads");
                     inlet.InletType = "Grate";
                     inlet.InterceptedFlow = 0;
 
                     break;
 
-                case (int)StormSewer.StructureUsage.UsageCombination:
+                case (int)InletTypeEnum.HydrologicRatingCurveType:
                     inlet.InletType = "Combination";
                     ICollectionFieldListManager hydroObject = nodeMgr.DomainElementField("HydologicRatingCurveListItem", "Physical").GetValue(CurrentId) as ICollectionFieldListManager;
 
@@ -215,7 +223,7 @@ namespace Syrofen.InRoads.Export
                     }
                     break;
 
-                case (int)StormSewer.StructureUsage.UsageFreeOutfall:
+                case (int)InletTypeEnum.FullCaptureType:
                     // A free entrance is renamed FREE_ENT, and CurrentElementIsValid later
                     // excludes it.
                     if (IsFreeEntrance())
@@ -231,7 +239,7 @@ namespace Syrofen.InRoads.Export
                     }
                     break;
 
-                case (int)StormSewer.StructureUsage.UsageInlet:
+                case (int)InletTypeEnum.HEC22CatalogInletType:
                     // The catalog reference is read twice: once for the null test, then again for
                     // the cast.
                     if (null != Processor.GetValue("CatalogInletType_InletID", CurrentId))
@@ -249,7 +257,7 @@ namespace Syrofen.InRoads.Export
 
                         switch (inletType)
                         {
-                            case (int)StormSewer.InletType.InletTypeCombination:
+                            case (int)Syrofen.Domain.LibraryObjects.InletType.Combination:
                                 inlet.InletType = "Combination";
                                 inlet.Length = (double)Processor.GetValue("Physical_GrateLength", CurrentId);
                                 inlet.Width = (double)Processor.GetSupportValue("InletType_GrateWidth", catalogInletId);
@@ -263,19 +271,19 @@ namespace Syrofen.InRoads.Export
                                 }
                                 break;
 
-                            case (int)StormSewer.InletType.InletTypeCurbOpening:
+                            case (int)Syrofen.Domain.LibraryObjects.InletType.Curb:
                                 inlet.InletType = "Curb Opening";
                                 inlet.Length = (double)Processor.GetValue("Physical_CurbOpeningLength", CurrentId);
                                 inlet.Depression = (double)Processor.GetSupportValue("InletType_LocalDepression", catalogInletId);
                                 break;
 
-                            case (int)StormSewer.InletType.InletTypeMedianDrop:
+                            case (int)Syrofen.Domain.LibraryObjects.InletType.MedianDrop:
                                 inlet.InletType = "Median Drop";
                                 inlet.Length = (double)Processor.GetValue("Physical_GrateLength", CurrentId);
                                 inlet.Width = (double)Processor.GetSupportValue("InletType_GrateWidth", catalogInletId);
                                 break;
 
-                            case (int)StormSewer.InletType.InletTypeGrate:
+                            case (int)Syrofen.Domain.LibraryObjects.InletType.Grate:
                                 inlet.InletType = "Grate";
                                 inlet.Length = (double)Processor.GetValue("Physical_GrateLength", CurrentId);
                                 inlet.Width = (double)Processor.GetSupportValue("InletType_GrateWidth", catalogInletId);

@@ -80,7 +80,7 @@ namespace Syrofen.InRoads.Export
 
             // Headwall boundary type is read from derived results, so it reflects the last
             // computed state rather than the input value.
-            HeadwallBoundaryTypeField = ProjectData.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNode).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
+            HeadwallBoundaryTypeField = ProjectData.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
 
             int iEndid, iStartId;
             iStartId = (int)Processor.GetValue("HMITopologyStartNodeID", CurrentId);
@@ -131,7 +131,7 @@ namespace Syrofen.InRoads.Export
                 case DomainElementType.FreeEnt:
                     link.UpstreamID = "FREE_ENT";
                     break;
-                case DomainElementType.HeadwallNode:
+                case DomainElementType.Headwall:
                     // The headwall boundary value is cast to the enum and then to int so it can be
                     // matched against the case labels; a value with no case leaves both ends unset
                     // here.
@@ -188,7 +188,7 @@ namespace Syrofen.InRoads.Export
             // link a second time to a node or to BoundaryLinks.
             switch (eToType)
             {
-                case DomainElementType.HeadwallNode:
+                case DomainElementType.Headwall:
                     switch ((int)(HeadwallNetworkBoundaryType)HeadwallBoundaryTypeField.GetValue(iEndid))
                     {
                         case (int)HeadwallNetworkBoundaryType.Free:

@@ -1,3 +1,4 @@
+using Syrofen.StormSewer.Support.InRoads;
 using System;
 using Syrofen.Domain;
 using Syrofen.Domain.DaoInterop;
@@ -12,6 +13,11 @@ namespace Syrofen.InRoads.Export
     /// </summary>
     public class SyrofenInRoadsManholeExporter : InRoadsNodeExporter 
     {
+        public SyrofenInRoadsManholeExporter(InRoadsExporterProject proj, InRoadsElementProcessor processor, IDomainDataSet dataSet, bool syncMode)
+            : base(proj, processor, dataSet, syncMode)
+        {
+        }
+
         protected override InRoadsElement CreateElement(string label)
         {
             InRoadsManhole newElement = new InRoadsManhole();
@@ -24,7 +30,7 @@ namespace Syrofen.InRoads.Export
 
         protected override DomainElementType GetDomainElementType()
         {
-            return DomainElementType.StructureX;
+            return DomainElementType.ManholeElementManager;
         }
 
         protected override void SetData()
@@ -44,7 +50,7 @@ namespace Syrofen.InRoads.Export
                 manhole.RimElevation = (double)Processor.GetValue("Physical_RimElevation", CurrentId);
             }
 
-            if ((int)Processor.GetValue("GravityStructureType", CurrentId) == (int)InRoadsStructureType.Box)
+            if ((int)Processor.GetValue("GravityStructureType", CurrentId) == (int)Syrofen.Domain.StormSewer.GravityStructureType.Box)
             {
                 manhole.Shape = InRoadsManhole.SHAPE_BOX;
                 manhole.Width = (double)Processor.GetValue("BoxStructureType_Width", CurrentId);
@@ -73,7 +79,7 @@ namespace Syrofen.InRoads.Export
 
         protected override void InitializeResultsFields()
         {
-            IDomainElementManager elementManager = ProjectData.DomainDataSet.DomainElementManager(DomainElementType.StructureX);
+            IDomainElementManager elementManager = ProjectData.DomainDataSet.DomainElementManager((int)DomainElementType.ManholeElementManager);
 
             AddResultField(elementManager, "StormFlow", "FlowOutResults_TotalFlowOut", "FlowOutResults", ProjectData.Units.DischargeUnit);
             AddResultField(elementManager, "TotalFlow", "FlowOutResults_TotalFlowOut", "FlowOutResults", ProjectData.Units.DischargeUnit);

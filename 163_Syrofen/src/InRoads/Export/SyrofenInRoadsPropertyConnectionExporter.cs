@@ -8,6 +8,11 @@ namespace Syrofen.InRoads.Export
 {
     public class SyrofenInRoadsPropertyConnectionExporter : InRoadsNodeExporter
     {
+        public SyrofenInRoadsPropertyConnectionExporter(InRoadsExporterProject proj, InRoadsElementProcessor processor, IDomainDataSet dataSet, bool syncMode)
+            : base(proj, processor, dataSet, syncMode)
+        {
+        }
+
         protected override DomainElementType GetDomainElementType()
         {
             return DomainElementType.PropertyConnectionElementManager;

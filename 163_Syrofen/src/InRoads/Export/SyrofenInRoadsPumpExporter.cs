@@ -1,3 +1,4 @@
+using Syrofen.StormSewer.Support.InRoads;
 using Syrofen.Domain;
 using Syrofen.Domain.DaoInterop;
 using Syrofen.StormSewer.Support.InRoads.Data;
@@ -12,6 +13,12 @@ namespace Syrofen.InRoads.Export
     /// </summary>
     public class SyrofenInRoadsPumpExporter : InRoadsNodeExporter
     {
+        public SyrofenInRoadsPumpExporter(InRoadsExporterProject proj, InRoadsElementProcessor processor, IDomainDataSet dataSet, SyrofenInRoadsManholeExporter manholeExporter, bool syncMode)
+            : base(proj, processor, dataSet, syncMode)
+        {
+            _manholeExporter = manholeExporter;
+        }
+
         private SyrofenInRoadsManholeExporter _manholeExporter;
         private InRoadsManhole _currentManhole;
 
@@ -36,7 +43,7 @@ namespace Syrofen.InRoads.Export
 
         protected override DomainElementType GetDomainElementType()
         {
-            return DomainElementType.PumpX;
+            return DomainElementType.PumpElementManager;
         }
 
         protected override string GetElementTable()

@@ -1,3 +1,4 @@
+using Syrofen.StormSewer.Support.InRoads;
 using Syrofen.Domain;
 using Syrofen.StormSewer.Support.InRoads.Export;
 using Syrofen.StormSewer.Support.InRoads.Data;
@@ -10,6 +11,11 @@ namespace Syrofen.InRoads.Export
 	/// </summary>
 	public class SyrofenInRoadsTransitionExporter : InRoadsNodeExporter
 	{
+	    public SyrofenInRoadsTransitionExporter(InRoadsExporterProject proj, InRoadsElementProcessor processor, IDomainDataSet dataSet, bool syncMode)
+	        : base(proj, processor, dataSet, syncMode)
+	    {
+	    }
+
 		#region InRoadsNodeExporter Overrides
 
 		protected override DomainElementType GetDomainElementType()
@@ -58,7 +64,7 @@ namespace Syrofen.InRoads.Export
 			if (currentTransition.IncomingConduits.Count != 0 && currentTransition.OutgoingConduits.Count != 0)
 			{
 				ProjectData.AddNotification(
-					DomainElementType.Transition,
+					(int)DomainElementType.Transition,
 					CurrentId,
 					Support.User.NotificationLevel.Error,
 					"InRoadsLinkTransition",
@@ -71,7 +77,7 @@ namespace Syrofen.InRoads.Export
 				// Every accepted transition is reported at Error level, the same level as a
 				// rejection.
 				ProjectData.AddNotification(
-						DomainElementType.Transition,
+						(int)DomainElementType.Transition,
 						CurrentId,
 						Support.User.NotificationLevel.Error,
 						"InRoadsTransitionExport",

@@ -29,9 +29,9 @@ namespace Syrofen.InRoads.Export
             ProjectData.ManholeMap.Add(newElement.Name, newElement);
             // Warns the user that this wet well became a manhole, filed under the Sump file type.
             ProjectData.AddNotification(
-                InRoadsDataFileType.Sump,
+                (int)DomainElementType.WetWellElementManager,
                 CurrentId,
-                NotificationLevel.Warn,
+                NotificationLevel.Warning,
                 "InRoadsWetWellExportedAsManhole",
                 "InRoads");
 

@@ -33,7 +33,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
 
         protected override DomainElementType GetDomainElementType()
         {
-            return DomainElementType.Area;
+            return DomainElementType.CatchmentElementManager;
         }
 
         protected override void SetData()
@@ -68,7 +68,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
 			// Sent for every area regardless of its runoff method.
 			elem.TimeOfConcentration = (double)Processor.GetValue("Hydrologic_TimeOfConcentration", CurrentId);
 
-            SetUDXData(DomainElementType.Area);
+            SetUDXData((int)DomainElementType.CatchmentElementManager);
         }
 
         protected override string GetElementTable()

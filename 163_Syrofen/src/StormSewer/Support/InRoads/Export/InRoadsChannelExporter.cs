@@ -66,15 +66,15 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
                     chan.Shape = "Trapezoidal";
                     break;
 
-                case (int)ConduitShapeType.Trapezoid:
+                case (int)Syrofen.Framework.Support.ConduitShapeType.TrapezoidalChannel:
                     chan.Shape = "Trapezoidal";
                     break;
 
-                case (int)ConduitShapeType.VChannel:
+                case (int)Syrofen.Framework.Support.ConduitShapeType.TriangularChannel:
                     chan.Shape = "V-Shaped";
                     break;
 
-                case (int)ConduitShapeType.Rectangle:
+                case (int)Syrofen.Framework.Support.ConduitShapeType.RectangularChannel:
                     chan.Shape = "Rectangular";
                     break;
             }

@@ -51,7 +51,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
             // other unlisted shape keeps the default size and shape.
             switch (shapeField)
             {
-                case (int)ConduitShapeType.Box:
+                case (int)Syrofen.Framework.Support.ConduitShapeType.BoxPipeType:
 
                     culvert.Shape = InRoadsPipe.SHAPE_BOX;
                     culvert.Shape = InRoadsPipe.SHAPE_BOX;
@@ -61,7 +61,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
                     break;
 
                 
-                case (int)ConduitShapeType.Circle:
+                case (int)Syrofen.Framework.Support.ConduitShapeType.CircularPipeType:
 
                     culvert.Shape = InRoadsPipe.SHAPE_CIRCLE;
                     culvert.Shape = InRoadsPipe.SHAPE_CIRCLE;
@@ -70,7 +70,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
 
                     break;
 
-                case (int)ConduitShapeType.Ellipse:
+                case (int)Syrofen.Framework.Support.ConduitShapeType.EllipticalPipeType:
 
                     culvert.Shape = InRoadsClosedLink.SHAPE_ELLIPTICAL;
                     culvert.Shape = InRoadsClosedLink.SHAPE_ELLIPTICAL;
@@ -79,7 +79,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
 
                     break;
 
-                case (int)ConduitShapeType.PipeArch:
+                case (int)Syrofen.Framework.Support.ConduitShapeType.PipeArchType:
 
                     culvert.Shape = InRoadsClosedLink.SHAPE_PIPE_ARCH;
                     culvert.Shape = InRoadsClosedLink.SHAPE_PIPE_ARCH;

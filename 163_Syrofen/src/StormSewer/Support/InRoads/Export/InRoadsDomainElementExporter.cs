@@ -433,7 +433,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
 
               IField resField = _resultsFields[field.Name];
 
-              if (field.Type == DaoType.Double)
+              if (field.Type == DaoType.dbDouble)
               {
                 double val = (double)resField.GetValue(_currentInRoadsElement.HMId);
 
@@ -454,7 +454,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
             {
               // Double columns with no mapped result field are set to zero so that stale values
               // from an earlier export do not survive. Non-double columns keep what they had.
-              if (field.Type == DaoType.Double)
+              if (field.Type == DaoType.dbDouble)
               {
                 field.Value = 0.0;
               }
@@ -536,7 +536,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
       {
         DaoRecordset recordset;
         if (_syncMode)
-          recordset = db.CreateQueryDef("Select * from " + GetElementDesignTable()).OpenRecordset(RecordsetType.DynaSet);
+          recordset = db.CreateQueryDef("Select * from " + GetElementDesignTable()).OpenRecordset(RecordsetType.OpenDynaset);
         else
           recordset = db.OpenTable(GetElementDesignTable());
 
@@ -596,7 +596,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
 
                 IField resField = _resultsFields[field.Name];
 
-                if (field.Type == DaoType.Double)
+                if (field.Type == DaoType.dbDouble)
                 {
                   double val = (double)resField.GetValue(_currentInRoadsElement.HMId);
 
@@ -614,7 +614,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
               }
               else // update all unused results field to zero
               {
-                if (field.Type == DaoType.Double)
+                if (field.Type == DaoType.dbDouble)
                 {
                   field.Value = 0.0;
                 }
@@ -706,7 +706,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
         double[] valuesOverTime = resultTimeVariantField.GetValuesOverTime(CurrentInRoadsElement.HMId, DataSet.ScenarioManager.ActiveScenarioID) as double[];
 
         if (valuesOverTime.Length > 0)
-          valOverTime = StatisticalMethods.Statistics.Max(valuesOverTime);
+          valOverTime = Syrofen.Support.NumericalMethods.StatisticalMethods.Statistics.Max(valuesOverTime);
       }
 
       // NaN or infinite results are returned as 0.

@@ -248,7 +248,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
 		protected virtual void GenerateLinkIds(HmIDCollection pipeIds, HmIDCollection channelIds, HmIDCollection culvertIds)
 		{
 			int id;
-			HmIDCollection idCollection = m_pDataSet.DomainElementManager(DomainElementType.ConduitElementManager).ElementIDs();
+			HmIDCollection idCollection = m_pDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).ElementIDs();
 			for (int i = 0; i < idCollection.Count; i++)
 			{
 				id = idCollection[i];
@@ -304,7 +304,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
 				FieldCollection userDefinedFields;
 				if (ScenarioAlternativeID > 0 && UDF_Culvert_TypeID > 0)
 				{
-					userDefinedFields = m_pDataSet.FieldManager.AlternativeFields(UDF_Culvert_TypeID, DomainElementType.ConduitElementManager, ScenarioAlternativeID);
+					userDefinedFields = m_pDataSet.FieldManager.AlternativeFields(UDF_Culvert_TypeID, (int)DomainElementType.ConduitElementManager, ScenarioAlternativeID);
 					if (userDefinedFields != null)
 					{
 						for (k = 0; k < userDefinedFields.Count; k++)
@@ -681,7 +681,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
 			}
 			else
 			{
-				m_CurrentUnitSystem = UnitConversionManager.UnitSystemIndex.Us;
+				m_CurrentUnitSystem = UnitConversionManager.UnitSystemIndex.UsCustomary;
 			}
 		}
 

@@ -20,6 +20,11 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
     /// </summary>
     public class InRoadsInletExporter : InRoadsNodeExporter
     {
+        public InRoadsInletExporter(InRoadsExporterProject proj, InRoadsElementProcessor processor, IDomainDataSet dataSet, bool syncMode)
+            : base(proj, processor, dataSet, syncMode)
+        {
+        }
+
         private InRoadsElementProcessor m_LinkProcessor;
         /// <summary>
         /// Neither field is assigned in this class. GetBypassTarget needs m_LinkProcessor to be set
@@ -91,7 +96,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
                     inlet.InletLocation = "On-Grade";
                     inlet.SecondID = GetBypassTarget();
                     break;
-                case (int)InletLocation.Sump:
+                case (int)InletLocation.InSag:
                     inlet.InletLocation = "Sump";
                     break;
             }

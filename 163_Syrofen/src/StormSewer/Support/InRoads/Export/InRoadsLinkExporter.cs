@@ -159,7 +159,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
                     break;
                 // A conduit leaving a free outfall is exported reversed: the outfall becomes its
                 // upstream end and the downstream end is the single free external node.
-                case (int)DomainElementType.FreeOutfall:
+                case (int)DomainElementType.OutfallElementManager:
 
                     // need to keep track of these guys to properly validate the project
 
@@ -208,7 +208,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
             // If the downstream node is a free outfall, this overrides UpstreamID and
             // UpstreamElement set in the switch with the from-node and marks the link as a
             // boundary link.
-            if (DataSet.DomainElementTypeID(toNodeId) != (int)DomainElementType.FreeOutfall)
+            if (DataSet.DomainElementTypeID(toNodeId) != (int)DomainElementType.OutfallElementManager)
             {
                 InRoadsNode toInRoadsNode = ProjectData.GetNodeForLabel(toNode) as InRoadsNode;
 

@@ -20,6 +20,11 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
     /// </summary>
     public class InRoadsManholeExporter : InRoadsNodeExporter
     {
+        public InRoadsManholeExporter(InRoadsExporterProject proj, InRoadsElementProcessor processor, IDomainDataSet dataSet, bool syncMode)
+            : base(proj, processor, dataSet, syncMode)
+        {
+        }
+
         protected override DomainElementType GetDomainElementType()
         {
             return DomainElementType.ManholeElementManager;

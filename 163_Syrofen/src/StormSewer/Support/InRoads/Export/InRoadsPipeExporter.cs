@@ -143,28 +143,28 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
 
             switch(shapeField)
             {
-                case (int)ConduitShapeType.Box:
+                case (int)Syrofen.Framework.Support.ConduitShapeType.BoxPipeType:
 
                     pipe.Shape = InRoadsPipe.SHAPE_BOX;
                     pipe.Width = width;
                     pipe.Height = height;
 
                     break;
-                case (int)ConduitShapeType.Circle:
+                case (int)Syrofen.Framework.Support.ConduitShapeType.CircularPipeType:
 
                     pipe.Shape = InRoadsPipe.SHAPE_CIRCLE;
                     pipe.Width = diameter;
                     pipe.Height = diameter;
 
                     break;
-                case (int)ConduitShapeType.Ellipse:
+                case (int)Syrofen.Framework.Support.ConduitShapeType.EllipticalPipeType:
 
                     pipe.Shape = InRoadsClosedLink.SHAPE_ELLIPTICAL;
                     pipe.Width = width;
                     pipe.Height = height;
 
                     break;
-                case (int)ConduitShapeType.PipeArch:
+                case (int)Syrofen.Framework.Support.ConduitShapeType.PipeArchType:
 
                     pipe.Shape = InRoadsClosedLink.SHAPE_PIPE_ARCH;
                     pipe.Width = width;
@@ -173,7 +173,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
                     break;
                 // A diversion is exported as a zero-sized conduit with a warning, not as a
                 // diversion record.
-                case (int)ConduitShapeType.Diversion:
+                case (int)Syrofen.Framework.Support.ConduitShapeType.Diversion:
 
                     //Actually, we should dump these guys to the diversion table, not the
                     //conduit table, but for completeness, I will export them as 

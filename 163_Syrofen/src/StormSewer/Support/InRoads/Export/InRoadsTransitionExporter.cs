@@ -16,9 +16,14 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
     /// </summary>
     public class InRoadsTransitionExporter : InRoadsNodeExporter
     {
+        public InRoadsTransitionExporter(InRoadsExporterProject proj, InRoadsElementProcessor processor, IDomainDataSet dataSet, bool syncMode)
+            : base(proj, processor, dataSet, syncMode)
+        {
+        }
+
         protected override DomainElementType GetDomainElementType()
         {
-            return DomainElementType.Junction;
+            return DomainElementType.Transition;
         }
 
         protected override InRoadsElement CreateElement(string label)
@@ -73,7 +78,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
                 t.OutgoingConduits.Count != 0)
             {
                 ProjectData.AddNotification(
-                (int)DomainElementType.Junction,
+                (int)DomainElementType.Transition,
                 CurrentId,
                 NotificationLevel.Warning,
                 "InRoadsLinkTransition",
@@ -83,7 +88,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
             }
 
             ProjectData.AddNotification(
-                (int)DomainElementType.Junction,
+                (int)DomainElementType.Transition,
                 CurrentId,
                 NotificationLevel.Warning,
                 "InRoadsTransitionExport",
