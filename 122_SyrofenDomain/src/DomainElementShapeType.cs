@@ -435,7 +435,7 @@ namespace Syrofen.Domain
         // GVF structure and system flow result holders); numbered away from the others.
         MeshOutfall = -16301, MeshManhole = -16302, FreeEnt = -16303, FreeOut = -16304, Trough = -16305, Outlet = -16306,
         VerticalStructure = -16307, ElementCrossSectionalStructure = -16308, OutletStructure = -16309, PumpLift = -16310,
-        ChannelTransition = -16311, GVFStructureResult = -16312, GVFSystemFlowResult = -16313
+        GVFStructureResult = -16312, GVFSystemFlowResult = -16313
     }
 
 

@@ -938,7 +938,7 @@ namespace Syrofen.InRoads.Export
 
 					// Channel transitions are not classified: every ChannelTransition element is
 					// passed to the exporter.
-					HmIDCollection allChannelChannelIDs = this.DataSet.DomainElementManager((int)DomainElementType.ChannelTransition).ElementIDs() as HmIDCollection;
+					HmIDCollection allChannelChannelIDs = this.DataSet.DomainElementManager((int)DomainElementType.ChannelElementManager).ElementIDs() as HmIDCollection;
 					_channelChannelExporter.SetElementIds(allChannelChannelIDs);
 				}
 				return _channelChannelExporter;

@@ -97,7 +97,9 @@ namespace Syrofen.InRoads.Export
 
         protected override DomainElementType GetDomainElementType()
         {
-            return DomainElementType.BaseNodeElementManager;
+            // The inlets are the catch basins (the inlet processor's fields are the catch basin's); the base node
+            // type took every node, so the manholes were written as inlets too.
+            return DomainElementType.CatchBasinElementManager;
         }
 
         protected override void SetData()
