@@ -51,6 +51,22 @@ namespace Syrofen.InRoads.Tests
             Assert.Equal("10", idf.Frequencies[1].Label);
             Assert.Equal(0.5, idf.Depth(15, idf.Frequencies[0].DatabaseKey), 6);
             Assert.Equal(1.8, idf.Depth(60, idf.Frequencies[1].DatabaseKey), 6);
+
+            // The IDF export writes the table back as a file the import reads again.
+            string exported = idfFile + ".out";
+            try
+            {
+                Assert.Equal(0, new Syrofen.StormSewer.Support.InRoads.Export.InRoadsIDFExporter(dataSet).ExportFile(exported));
+                new InRoadsImporter(dataSet).ImportIdf(exported, null);
+            }
+            finally
+            {
+                File.Delete(exported);
+            }
+            IntensityDurationFrequency back = dataSet.IdfMgr().IDF("InRoads");
+            Assert.Equal(new[] { 15, 60 }, back.Durations);
+            Assert.Equal(0.5, back.Depth(15, back.Frequencies[0].DatabaseKey), 6);
+            Assert.Equal(1.8, back.Depth(60, back.Frequencies[1].DatabaseKey), 6);
         }
     }
 }

@@ -77,6 +77,9 @@ namespace Syrofen.Calculations.GravityDerived.GravitySewerDeskItems
             IntensityDurationFrequency idf;
             return _tables.TryGetValue(name, out idf) ? idf : null;
         }
+
+        /// <summary>The tables in the order they were added.</summary>
+        public IEnumerable<IntensityDurationFrequency> Tables { get { return _tables.Values; } }
     }
 }
 

@@ -76,7 +76,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
 					line = "";
 					// The period is right-aligned in 4 columns, so 10 becomes "  10"; each value
 					// then takes 10 columns with two decimals, so 3.456 becomes "      3.46".
-					line = String.Format("{0, 4:D}", pReturnPeriod.Period);
+					line = String.Format("{0, 4}", pReturnPeriod.Period);
 	
 					for(int c = 0; c < pReturnPeriod.Values.Count; c++)
 					{
