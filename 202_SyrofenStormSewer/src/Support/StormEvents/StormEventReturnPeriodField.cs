@@ -115,7 +115,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 
         public UnitConversionManager.UnitIndex StorageUnitIndex
         {
-            get { return UnitConversionManager.UnitIndex.Time; }
+            get { return UnitConversionManager.UnitIndex.Years; }
         }
 
         #endregion

@@ -73,8 +73,8 @@ namespace Syrofen.StormSewer.Support.StormEvents
 		private void LoadDuration(double dInMin, double rp)
 		{
 			int rfdId = _IDFCollection.Add();
-			StormSewerHelperLibrary.SetValueAt(_IDFCollection, "IDFCurve_IDFTime", rfdId, dInMin, UnitIndex.Duration);
-			StormSewerHelperLibrary.SetValueAt(_IDFCollection, "IDFCurve_IDFIntensity", rfdId, ComputeIntensityInMMPerHour(dInMin, rp), UnitIndex.Rainfall);
+			StormSewerHelperLibrary.SetValueAt(_IDFCollection, "IDFCurve_IDFTime", rfdId, dInMin, UnitIndex.Minutes);
+			StormSewerHelperLibrary.SetValueAt(_IDFCollection, "IDFCurve_IDFIntensity", rfdId, ComputeIntensityInMMPerHour(dInMin, rp), UnitIndex.MilliMetersPerHour);
 		}
 
 		private double ComputeIntensityInMMPerHour(double dInMinutes, double rp)

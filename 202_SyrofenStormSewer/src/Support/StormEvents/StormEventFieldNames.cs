@@ -1,0 +1,29 @@
+using Syrofen.Domain;
+
+namespace Syrofen.StormSewer.Support.StormEvents
+{
+	/// <summary>
+	/// The type ids the storm event fields name (declared nowhere in the first commit; written from
+	/// their callers): the storm event group support type, and the alternative whose system record
+	/// holds a scenario's storm (SystemStormEventID, SystemIDFDuration).
+	/// </summary>
+	public static class ElementID
+	{
+		public const int StormEventGroup = (int)SupportElementType.StormEventGroup;
+		public const int StormReturnEvent = (int)AlternativeType.RainfallRunoffAlternative;
+	}
+
+	/// <summary>
+	/// The field names of a storm event group that the storm event fields name (declared nowhere in
+	/// the first commit; written from their callers).
+	/// </summary>
+	public static class PropertyName
+	{
+		public const string ElementID = "ElementID";
+		public const string StormEventGroupType = "StormEventGroupType";
+		public const string StormEventsCollection = "StormEventsCollection";
+		public const string StormEventsCollection_StormIdentifier = "StormEventsCollection_StormIdentifier";
+		public const string IDFCurve = "IDFCurve";
+		public const string IDFCurve_IDFIntensity = "IDFCurve_IDFIntensity";
+	}
+}
