@@ -48,14 +48,17 @@ namespace Syrofen.StormSewer.Support.StormEvents
 		private void LoadReturnPeriod(double rp)
 		{
 			int rpId = _BaseCollection.Add();
-			StormSewerHelperLibrary.SetValueAt(_BaseCollection, "StormEventType", rpId, StormEventTypes.Synthetic, UnitIndex.UnitlessUnit);
+			// The kind, identifier and label are plain (not unitized) fields, which SetValueAt writes
+			// without a working unit.
+			StormSewerHelperLibrary.SetValueAt(_BaseCollection, "StormEventType", rpId, StormEventTypes.Synthetic, UnitIndex.None);
 			string guid = Guid.NewGuid().ToString();
 			// Example: an rp of 10 gives the label ending "- 10 Year".
 			string label =  "MDX-Imported-Rain - " + Convert.ToInt32(rp) + " Year";
 			_rpToGuidMap.Add(Convert.ToInt32(rp), guid);
-			StormSewerHelperLibrary.SetValueAt(_BaseCollection, "StormEventsCollection_StormIdentifier", rpId, guid, UnitIndex.UnitlessUnit);
-			StormSewerHelperLibrary.SetValueAt(_BaseCollection, "StormEventsCollection_Label", rpId, label, UnitIndex.UnitlessUnit);
-			StormSewerHelperLibrary.SetValueAt(_BaseCollection, "StormEventsCollection_ReturnEvent", rpId, rp, UnitIndex.UnitlessUnit);
+			StormSewerHelperLibrary.SetValueAt(_BaseCollection, "StormEventsCollection_StormIdentifier", rpId, guid, UnitIndex.None);
+			StormSewerHelperLibrary.SetValueAt(_BaseCollection, "StormEventsCollection_Label", rpId, label, UnitIndex.None);
+			// The return period is in years, the unit the storm event field stores.
+			StormSewerHelperLibrary.SetValueAt(_BaseCollection, "StormEventsCollection_ReturnEvent", rpId, rp, UnitIndex.Years);
 			// The IDF table is read from the storm row just added, and LoadDuration writes into
 			// it, so its rows belong to this storm.
 			_IDFCollection = StormSewerHelperLibrary.GetValueAt<ICollectionFieldListManager>(_BaseCollection, "IDFCurve", rpId);

@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Syrofen.Domain;
+using Syrofen.Domain.StormSewer;
+using Syrofen.StormSewer.Library.StormEvents;
+using Syrofen.StormSewer.Support.StormEvents;
+using Syrofen.Support.Support;
+using Syrofen.Support.Units;
+using Xunit;
+
+namespace Syrofen.StormSewer.Tests
+{
+    /// <summary>
+    /// The storm events of a storm-sewer model (139's schema, storm event group support type): the UK
+    /// standard storms that 176's MDX import initialises (UKStandardStormInitializer), and a storm's
+    /// total depth read by the storm event library.
+    /// </summary>
+    public class StormEventChainTests : IDisposable
+    {
+        private readonly string m_directory = Path.Combine(Path.GetTempPath(), "202sev_" + Guid.NewGuid().ToString("N"));
+        private readonly StormSewerDataSource m_source = new StormSewerDataSource();
+
+        public StormEventChainTests()
+        {
+            Directory.CreateDirectory(m_directory);
+        }
+
+        public void Dispose()
+        {
+            if (m_source.IsOpen())
+                m_source.Close();
+            Directory.Delete(m_directory, true);
+        }
+
+        private IDomainDataSet NewModel()
+        {
+            m_source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(m_directory, Path.GetRandomFileName() + ".sqlite"));
+            m_source.Create();
+            m_source.Open();
+            m_source.BeginSchemaEdit();
+            m_source.AddDomainDataSetType(StormSewerDataSource.DataSetTypeName);
+            m_source.EndSchemaEdit();
+            return m_source.StormSewerDomainDataSet;
+        }
+
+        private static ICollectionFieldListManager Storms(ISupportElementManager groups, int group)
+        {
+            return (ICollectionFieldListManager)groups.SupportElementField("StormEventsCollection").GetValue(group);
+        }
+
+        private static int RowOf(ICollectionFieldListManager storms, string guid)
+        {
+            for (int i = 0; i < storms.Count; i++)
+                if ((string)storms.Field("StormEventsCollection_StormIdentifier").GetValue(i) == guid)
+                    return i;
+            return -1;
+        }
+
+        [Fact]
+        public void AUKStandardStormGivesAnIdfStormPerReturnPeriodWithItsIntensities()
+        {
+            IDomainDataSet dataSet = NewModel();
+            ISupportElementManager groups = dataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
+            int group = groups.Add();
+            ICollectionFieldListManager storms = Storms(groups, group);
+
+            Dictionary<int, string> guids = new UKStandardStormInitializer().PopulateCollection(storms, 0.4, 20.0, 0);
+            ((IEditField)groups.SupportElementField("StormEventsCollection")).SetValue(group, storms);
+
+            storms = Storms(groups, group);
+            Assert.Equal(12, storms.Count);
+            Assert.Equal(12, guids.Count);
+            int fiveYear = RowOf(storms, guids[5]);
+            Assert.True(fiveYear >= 0);
+            Assert.Equal("MDX-Imported-Rain - 5 Year", storms.Field("StormEventsCollection_Label").GetValue(fiveYear));
+            Assert.Equal((int)StormEventDataTypeEnum.IDFStormEventType, Convert.ToInt32(storms.Field("StormEventType").GetValue(fiveYear)));
+            IUnitizedField returnEvent = (IUnitizedField)storms.Field("StormEventsCollection_ReturnEvent");
+            returnEvent.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
+            Assert.Equal(5.0, returnEvent.GetDoubleValue(fiveYear), 6);
+
+            ICollectionFieldListManager idf = (ICollectionFieldListManager)storms.Field("IDFCurve").GetValue(fiveYear);
+            Assert.Equal(22, idf.Count);
+            IUnitizedField time = (IUnitizedField)idf.Field("IDFCurve_IDFTime");
+            time.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
+            IUnitizedField intensity = (IUnitizedField)idf.Field("IDFCurve_IDFIntensity");
+            intensity.WorkingUnitIndex = UnitConversionManager.UnitIndex.MilliMetersPerHour;
+            // The sixth duration is an hour; the 5-year 60-minute depth is M5-60 itself (20 mm), so 20 mm/h.
+            Assert.Equal(1.0, time.GetDoubleValue(5), 6);
+            Assert.Equal(20.0, intensity.GetDoubleValue(5), 6);
+        }
+
+        [Fact]
+        public void AUKStandardStormWithoutAPositiveRatioAddsNoStorms()
+        {
+            IDomainDataSet dataSet = NewModel();
+            ISupportElementManager groups = dataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
+            ICollectionFieldListManager storms = Storms(groups, groups.Add());
+
+            Assert.Empty(new UKStandardStormInitializer().PopulateCollection(storms, 0.0, 20.0, 0));
+            Assert.Equal(0, storms.Count);
+        }
+
+        private static string AddStorm(ISupportElementManager groups, int group, StormEventDataTypeEnum type, Action<ICollectionFieldListManager, int> fill)
+        {
+            IEditField stormsField = (IEditField)groups.SupportElementField("StormEventsCollection");
+            ICollectionFieldListManager storms = Storms(groups, group);
+            int row = storms.Add();
+            string guid = Guid.NewGuid().ToString();
+            ((IEditField)storms.Field("StormEventsCollection_StormIdentifier")).SetValue(row, guid);
+            ((IEditField)storms.Field("StormEventType")).SetValue(row, (int)type);
+            fill(storms, row);
+            stormsField.SetValue(group, storms);
+            return guid;
+        }
+
+        [Fact]
+        public void TheStormEventLibrarySumsAnIncrementalDepthStormInMillimetres()
+        {
+            IDomainDataSet dataSet = NewModel();
+            ISupportElementManager groups = dataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
+            int group = groups.Add();
+            string guid = AddStorm(groups, group, StormEventDataTypeEnum.DepthStormEventType, (storms, row) =>
+            {
+                ((IEditField)storms.Field("StormEventDepthType")).SetValue(row, (int)StormEventDepthTypeEnum.IncrementalDepthType);
+                ICollectionFieldListManager depths = (ICollectionFieldListManager)storms.Field("StormEventDepths").GetValue(row);
+                IUnitizedField depth = (IUnitizedField)depths.Field("StormEventDepths_StormEventDepth");
+                depth.WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
+                foreach (double mm in new[] { 1.0, 2.5, 4.0 })
+                    ((IEditField)depth).SetValue(depths.Add(), mm);
+                ((IEditField)storms.Field("StormEventDepths")).SetValue(row, depths);
+            });
+
+            Assert.Equal(7.5, StormEventLibrary.GetStormEventDepth(dataSet, guid), 6);
+        }
+
+        [Fact]
+        public void TheStormEventLibrarySumsAnIntensityStormsIntensitiesTimesItsIncrement()
+        {
+            IDomainDataSet dataSet = NewModel();
+            ISupportElementManager groups = dataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
+            int group = groups.Add();
+            string guid = AddStorm(groups, group, StormEventDataTypeEnum.IntensityStormEventType, (storms, row) =>
+            {
+                IUnitizedField increment = (IUnitizedField)storms.Field("StormEvent_Increment");
+                increment.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
+                ((IEditField)increment).SetValue(row, 5.0);
+                ICollectionFieldListManager intensities = (ICollectionFieldListManager)storms.Field("StormEventIntensities").GetValue(row);
+                IUnitizedField intensity = (IUnitizedField)intensities.Field("StormEventIntensities_StormEventIntensity");
+                intensity.WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
+                foreach (double inPerHour in new[] { 2.0, 4.0 })
+                    ((IEditField)intensity).SetValue(intensities.Add(), inPerHour);
+                ((IEditField)storms.Field("StormEventIntensities")).SetValue(row, intensities);
+            });
+
+            // Intensities in in/h times the increment in minutes, as the library sums them: (2 + 4) x 5.
+            Assert.Equal(30.0, StormEventLibrary.GetStormEventDepth(dataSet, guid), 6);
+        }
+    }
+}
