@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
+using Syrofen.Domain.StormSewer.Library;
 using Syrofen.StormSewer.Library.StormEvents;
 using Syrofen.StormSewer.Support.StormEvents;
 using Syrofen.Support.Support;
@@ -88,6 +89,25 @@ namespace Syrofen.StormSewer.Tests
             // The sixth duration is an hour; the 5-year 60-minute depth is M5-60 itself (20 mm), so 20 mm/h.
             Assert.Equal(1.0, time.GetDoubleValue(5), 6);
             Assert.Equal(20.0, intensity.GetDoubleValue(5), 6);
+        }
+
+        [Fact]
+        public void TheScenarioReturnPeriodFieldGivesTheReturnPeriodOfTheScenariosStorm()
+        {
+            IDomainDataSet dataSet = NewModel();
+            ISupportElementManager groups = dataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
+            int group = groups.Add();
+            ICollectionFieldListManager storms = Storms(groups, group);
+            Dictionary<int, string> guids = new UKStandardStormInitializer().PopulateCollection(storms, 0.4, 20.0, 0);
+            ((IEditField)groups.SupportElementField("StormEventsCollection")).SetValue(group, storms);
+            int scenario = dataSet.ScenarioManager.ActiveScenarioID;
+            // The scenario's storm, as 176's MDX import sets it.
+            dataSet.SetSystemAlternativeValue(scenario, AlternativeType.RainfallRunoffAlternative, "SystemStormEventID", guids[10]);
+
+            StormEventScenarioReturnPeriodField returnPeriod = new StormEventScenarioReturnPeriodField(dataSet);
+            returnPeriod.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
+
+            Assert.Equal(10.0, returnPeriod.GetDoubleValue(scenario), 6);
         }
 
         [Fact]
