@@ -111,6 +111,29 @@ namespace Syrofen.StormSewer.Tests
         }
 
         [Fact]
+        public void TheMaximumIntensityOfAScenariosIdfTableStormIsItsLargestTabulatedIntensity()
+        {
+            IDomainDataSet dataSet = NewModel();
+            ISupportElementManager groups = dataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
+            int group = groups.Add();
+            ((IEditField)groups.SupportElementField("StormEventGroupType")).SetValue(group, (int)StormEventGroupTypeEnum.IdfTable);
+            string guid = AddStorm(groups, group, StormEventDataTypeEnum.IDFStormEventType, (storms, row) =>
+            {
+                ICollectionFieldListManager idf = (ICollectionFieldListManager)storms.Field("IDFCurve").GetValue(row);
+                IUnitizedField intensity = (IUnitizedField)idf.Field("IDFCurve_IDFIntensity");
+                intensity.WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
+                foreach (double inPerHour in new[] { 2.0, 5.0, 3.0 })
+                    ((IEditField)intensity).SetValue(idf.Add(), inPerHour);
+                ((IEditField)storms.Field("IDFCurve")).SetValue(row, idf);
+            });
+            int scenario = dataSet.ScenarioManager.ActiveScenarioID;
+            dataSet.SetSystemAlternativeValue(scenario, AlternativeType.RainfallRunoffAlternative, "SystemStormEventID", guid);
+            int runoff = ((IScenario)dataSet.ScenarioManager.Element(scenario)).AlternativeID("RainfallRunoff");
+
+            Assert.Equal(5.0, new StormEventMaxIntensityField(dataSet).GetDoubleValue(runoff), 6);
+        }
+
+        [Fact]
         public void AUKStandardStormWithoutAPositiveRatioAddsNoStorms()
         {
             IDomainDataSet dataSet = NewModel();

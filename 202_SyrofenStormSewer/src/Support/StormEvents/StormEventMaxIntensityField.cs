@@ -107,7 +107,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 
         public UnitConversionManager.UnitIndex StorageUnitIndex
         {
-            get { return UnitConversionManager.UnitIndex.Rainfall; }
+            get { return UnitConversionManager.UnitIndex.InchesPerHour; }
         }
 
         #endregion
@@ -174,7 +174,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                     IField intensityField = manager.SupportElementField("TableEquationType_IntensityUnit");
                     UnitConversionManager.UnitIndex durationIndex = (UnitConversionManager.UnitIndex)durationField.GetValue(nStormEventId);
                     Unit intensityUnit = UnitConversionManager.Current.UnitAt((UnitConversionManager.UnitIndex)intensityField.GetValue(nStormEventId));
-                    if (chosenStorm == StormEventGroupTypeEnum.StormFromIDFPolynomial)
+                    if (chosenStorm == StormEventGroupTypeEnum.IdfPolynomialLogType)
                     {
                         IUnitizedField coeffAField = crossElementListManager.Field("IdfPolynomialLogType_CoeffA") as IUnitizedField;
                         IUnitizedField coeffBField = crossElementListManager.Field("IdfPolynomialLogType_CoeffB") as IUnitizedField;
@@ -195,7 +195,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                             return Unit.InchesPerHour.ConvertFrom(vals[vals.Length -1], intensityUnit); 
                         }
                     }
-                    else if (chosenStorm == StormEventGroupTypeEnum.StormFromIDFTable)
+                    else if (chosenStorm == StormEventGroupTypeEnum.IdfCurveEquationType)
                     {
                         IUnitizedField coeffAField = crossElementListManager.Field("IdfCurveEquationType_CoeffA") as IUnitizedField;
                         IUnitizedField coeffBField = crossElementListManager.Field("IdfCurveEquationType_CoeffB") as IUnitizedField;
