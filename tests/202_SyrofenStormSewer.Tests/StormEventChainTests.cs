@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Syrofen.Domain;
+using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Domain.StormSewer.Library;
 using Syrofen.StormSewer.Library.StormEvents;
@@ -131,6 +132,24 @@ namespace Syrofen.StormSewer.Tests
             int runoff = ((IScenario)dataSet.ScenarioManager.Element(scenario)).AlternativeID("RainfallRunoff");
 
             Assert.Equal(5.0, new StormEventMaxIntensityField(dataSet).GetDoubleValue(runoff), 6);
+        }
+
+        [Fact]
+        public void AStormOfAGroupFromNoEngineeringLibraryIsALocalStorm()
+        {
+            IDomainDataSet dataSet = NewModel();
+            ISupportElementManager groups = dataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
+            int group = groups.Add();
+            ICollectionFieldListManager storms = Storms(groups, group);
+            Dictionary<int, string> guids = new UKStandardStormInitializer().PopulateCollection(storms, 0.4, 20.0, 0);
+            ((IEditField)groups.SupportElementField("StormEventsCollection")).SetValue(group, storms);
+            int scenario = dataSet.ScenarioManager.ActiveScenarioID;
+            dataSet.SetSystemAlternativeValue(scenario, AlternativeType.RainfallRunoffAlternative, "SystemStormEventID", guids[2]);
+            int runoff = ((IScenario)dataSet.ScenarioManager.Element(scenario)).AlternativeID("RainfallRunoff");
+
+            StormEventSourceField source = new StormEventSourceField(dataSet, HmiProductBeta.StormCAD);
+
+            Assert.Equal(TextManager.Current["localstormevent"], source.GetValue(runoff));
         }
 
         [Fact]
