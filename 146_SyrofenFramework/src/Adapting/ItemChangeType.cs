@@ -22,5 +22,7 @@ namespace Syrofen.Framework.Adapting
         FilterChanged = 269,
         // The rows were sorted and filtered again (204's headloss report tables); numbered away from the end.
         FilterSortChanged = 20470,
+        // A change that names no items and carries no data (202's Chicago storm form leaves its graph as it is); numbered away from the end.
+        Empty = 20471,
     }
 }

@@ -110,7 +110,7 @@ namespace Syrofen.StormSewer.Application.ScenarioSetup
 		{
             // The creator reads the same ScenarioSetup instance the dialog edited, so edits must
             // be committed there before this call.
-            ScenarioSetupCreator scenarioSetupCreator = new ScenarioSetupCreator(((IDomainProject)ApplicationModel.ProjectManager.CurrentProject).DomainDataSet, ScenarioSetup);
+            ScenarioSetupCreator scenarioSetupCreator = new ScenarioSetupCreator(((IDomainProject)((IProjectApplicationModel)ApplicationModel).ProjectManager.CurrentProject).DomainDataSet, ScenarioSetup);
 
 			// Under a test unit no owner window is passed, keeping any UI parented to nothing
 			// during automated runs.

@@ -346,7 +346,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
                         ChicagoStormDataInput chicagoStormDataInput = new ChicagoStormDataInput();
                         chicagoStormDataInput.IDFTimes = idfTimes;
                         chicagoStormDataInput.IDFIntensities = idfIntensities;
-                        chicagoStormDataInput.DataFormat = ChicagoStormDataFormatType.IDFData;
+                        chicagoStormDataInput.DataFormat = ChicagoStormDataFormatType.IDFCurve_AltBlocks;
                         ChicagoStormCalculator c1 = new ChicagoStormCalculator();
                         string errorMessage = c1.Validate(chicagoStormDataInput, CurrentNumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.General_4Significant_DefaultUnit)]);
                         if (!string.IsNullOrEmpty(errorMessage)) { //not equally spaced
@@ -471,7 +471,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 
             // Empirical input uses only the coefficients, duration, interval and peaking factor.
             // Any other format reads the tabulated curve instead.
-            if (chicagoStormDataInput.DataFormat == ChicagoStormDataFormatType.EmpiricalData) {
+            if (chicagoStormDataInput.DataFormat == ChicagoStormDataFormatType.Equation) {
                 chicagoStormDataInput.CoefficientA = coefficientAField.GetDoubleValue(position);
                 chicagoStormDataInput.ConstantB = constantBField.GetDoubleValue(position);
                 chicagoStormDataInput.ExponentC = exponentCField.GetDoubleValue(position);

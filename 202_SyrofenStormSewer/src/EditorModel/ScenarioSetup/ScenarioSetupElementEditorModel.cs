@@ -134,7 +134,7 @@ namespace Syrofen.StormSewer.EditorModel.ScenarioSetup
             AllowRemove = true;
             // The column needs FieldDefinitions[0], so field definitions must already be built
             // when the constructor body runs.
-            this.ColumnDefinitions.Add(new ColumnDefinition(this.FieldDefinitions[0], 49));
+            this.ColumnDefinitions.Add(new ColumnDefinition((IFieldDefinition)this.FieldDefinitions[0], 49));
         }
 
         public string GetRowLabelAt(int aindex)

@@ -29,7 +29,7 @@ namespace Syrofen.StormSewer.EditorModel.Support
                                             UndoManager aundoManager,
                                             IApplicationModel aapplicationModel)
             : base("Pattern",
-                   (int)ElementType.Pattern,
+                   (int)SupportElementType.PatternElementManager,
                    amanager,
                    anpm,
                    achannel,

@@ -36,7 +36,7 @@ namespace Syrofen.StormSewer.EditorModel.Support
 											, IApplicationModel aapplicationmodel
 											, IParentFormUIModel parentFormUIModel)
 													: base(astringName
-														, (int)ElementType.PatternSetup
+														, (int)SupportElementType.PatternSetupElementManager
 														, manager
 														, npm
 														, channel
@@ -170,7 +170,7 @@ namespace Syrofen.StormSewer.EditorModel.Support
 		{
 			PatternSetupCollectionTableEditorModel.PatternManager = this.Manager.DomainDataSet.SupportElementManager(PatternElementTypeID);
 			PatternSetupCollectionTableEditorModel.ParentFormUIModel = this.ParentFormUIModel;
-			PatternSetupCollectionTableEditorModel.UnitSanitaryLoadManager = this.Manager.DomainDataSet.SupportElementManager((int)ElementType.UnitSanitaryLoad);
+			PatternSetupCollectionTableEditorModel.UnitSanitaryLoadManager = this.Manager.DomainDataSet.SupportElementManager((int)SupportElementType.UnitSanitaryLoadElementManager);
 			IEditField collectionfield = AttributeNamed("PatternSetupCollection");
 
 			// The collection event arguments carry the project's application model to the table

@@ -9,6 +9,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.StormSewer.EditorModel.Collections;
 using Syrofen.StormSewer.Library;
+using UnitLibrary = Syrofen.StormSewer.Library.UnitLibrary;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Drawing.Control.EditorModel.Domain;
@@ -32,7 +33,7 @@ namespace Syrofen.StormSewer.EditorModel.Support
                                                UndoManager undomanager,
                                                IApplicationModel aapplicationmodel)
             : base("UnitSanitaryLoad",
-                   (int)ElementType.UnitSanitaryLoad,
+                   (int)SupportElementType.UnitSanitaryLoadElementManager,
                    manager,
                    npm,
                    channel,

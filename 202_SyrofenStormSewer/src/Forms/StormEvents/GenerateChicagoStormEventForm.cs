@@ -22,6 +22,7 @@ using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.Framework.Windows.Forms.Steema.Components;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.StormSewer.Application.StormEvents;
+using Syrofen.Calculations.StormDerivedEngine.Support.StormEvents;
 
 
 
@@ -177,7 +178,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
                 labelErrorMessage.Text = string.Empty;
                 lineChartControlIDFCurves.Visible = false;
                 // Validate intensities
-                if ((ChicagoStormDataFormatType)fieldDefinitionControlDataFormat.FieldDefinition.Value == ChicagoStormDataFormatType.Table)
+                if ((ChicagoStormDataFormatType)fieldDefinitionControlDataFormat.FieldDefinition.Value == ChicagoStormDataFormatType.IDFCurve_AltBlocks)
                 {
                     string validationError = GenerateChicagoStormEventFormModel.Validate(isLoading);
                     if (!string.IsNullOrEmpty(validationError))
@@ -470,7 +471,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
                 return;
             }
 
-            if (e.ItemChangeType == ItemChangeType.Change)
+            if (e.ItemChangeType == ItemChangeType.ItemsModified)
             {
                 RefreshBoundControls(this, EventArgs.Empty);
             }

@@ -12,7 +12,6 @@ using Syrofen.Calculations.StormSewer;
 using Syrofen.Calculations.StormSewer.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using ConfigSettings = Syrofen.StormSewer.Application.Support.ConfigSettings;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 
@@ -224,7 +223,7 @@ namespace Syrofen.StormSewer.Forms.Support
         {
             // Only a removal needs a refresh, since the grid may still be bound to the deleted
             // setup.
-            if (e.ItemChangeType == ItemChangeType.Removed)
+            if (e.ItemChangeType == ItemChangeType.ItemsRemoved)
             {
                 RefreshBoundControls(this, EventArgs.Empty);
              }
