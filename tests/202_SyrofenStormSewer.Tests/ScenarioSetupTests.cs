@@ -2,6 +2,13 @@ using System;
 using System.IO;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
+using Moq;
+using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
+using Syrofen.Framework.Manager;
+using Syrofen.Framework.Support;
+using Syrofen.StormSewer.Application.ScenarioSetup;
+using Syrofen.StormSewer.EditorModel.ScenarioSetup;
 using Syrofen.StormSewer.Support.ScenarioSetup;
 using Syrofen.Support.Support;
 using Xunit;
@@ -80,6 +87,40 @@ namespace Syrofen.StormSewer.Tests
             Assert.Equal(post2.AlternativeID(physical), post10.AlternativeID(physical));
             Assert.StartsWith("Post ", (string)physicalLabel.GetValue(post2.AlternativeID(physical)));
             Assert.StartsWith("Pre ", (string)physicalLabel.GetValue(basePhysical));
+        }
+
+        [Fact]
+        public void TheDialogsFormModelRunsTheCreatorForPostDevelopmentOnly()
+        {
+            IDomainDataSet dataSet = NewModel();
+            Mock<IDomainProject> project = new Mock<IDomainProject>();
+            project.Setup(p => p.NumericPresentationManager).Returns(NumericPresentationManager.Initialized(StandardFormatters.StormSewerFormatters()));
+            project.Setup(p => p.DomainDataSet).Returns(dataSet);
+            Mock<IProjectManager> projects = new Mock<IProjectManager>();
+            projects.Setup(p => p.CurrentProject).Returns(project.Object);
+            Mock<IDomainApplicationModel> application = new Mock<IDomainApplicationModel>();
+            application.Setup(a => a.ApplicationEventChannel).Returns(new ApplicationEventChannel());
+            application.Setup(a => a.ProjectManager).Returns(projects.Object);
+            application.Setup(a => a.UserInterface).Returns(new Mock<IUserInterface>().Object);
+
+            ScenarioSetupFormModel model = new ScenarioSetupFormModel(application.Object);
+            ScenarioSetupElementEditorModel setup = model.ScenarioSetupEditorModel;
+            setup.BindingFieldDefinitionNamed("ScenarioCreationType").Value = (int)ScenarioCreationTypeEnum.PostOnly;
+            setup.BindingFieldDefinitionNamed("PostDevPrefix").Value = "Post";
+            setup.Commit();
+            // With no pre-development scenarios the pre-development prefix is read only.
+            Assert.True(setup.BindingFieldDefinitionNamed("PreDevPrefix").ReadOnly);
+            Assert.False(setup.BindingFieldDefinitionNamed("PostDevPrefix").ReadOnly);
+            model.ReturnEventTableModel.AddNew();
+            model.ReturnEventTableModel.AddNew();
+            model.ReturnEventTableModel.Commit();
+
+            Assert.False(model.CreateScenarios(true));
+
+            HmIDCollection scenarios = dataSet.ScenarioManager.ElementIDs();
+            IField label = dataSet.ScenarioManager.ModelingElementField("Label");
+            Assert.Equal(new object[] { "Post Return Event 1", "Post Return Event 2" },
+                new[] { label.GetValue(scenarios[0]), label.GetValue(scenarios[1]) });
         }
 
         private IDomainDataSet NewModel()
