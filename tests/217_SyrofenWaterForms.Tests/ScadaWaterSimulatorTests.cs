@@ -7,13 +7,17 @@ using Moq;
 using Syrofen.Domain;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Framework.Application;
+using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.LicensingFacade;
+using Syrofen.Mapping.Support;
 using Syrofen.SCADA.Domain.Application.Tests;
 using Syrofen.SCADA.Forms.Library;
 using Syrofen.SCADA.Forms.Tests;
 using Syrofen.Support.Support;
+using Syrofen.Water.Forms;
 using Syrofen.Water.Forms.Forms.SCADA;
 using Syrofen.Water.Forms.Support.Actions.Tools;
 using Xunit;
@@ -24,14 +28,16 @@ namespace Syrofen.Water.Forms.Tests
     /// The water SCADA simulator (SCADAWaterSimulatorForm, which OpenSCADASimulatorAction opens for the
     /// water products) over a water project (189's ScadaWaterModel) whose EPANET options hold a control
     /// override on a pump and a daily demand adjustment: the simulator's tree lists its six kinds of
-    /// SCADA items with the override and the adjustment under theirs. Under X (Xvfb).
+    /// SCADA items with the override and the adjustment under theirs. Under X (Xvfb). The options
+    /// grid the tree reads builds the shutdown, pipe break and power outage collections, which 138's
+    /// water schema gets with 136's nested options collections (helper p136col): the test needs them.
     /// </summary>
     public class ScadaWaterSimulatorTests : IDisposable
     {
         private readonly string m_directory = Path.Combine(Path.GetTempPath(), "217fac-" + Guid.NewGuid().ToString("N"));
         private readonly SyrofenForm m_window = new SyrofenForm { Text = "Water" };
         private readonly ScadaWaterModel m_water;
-        private readonly FactoryWaterApplicationModel m_model;
+        private readonly SimulatorWaterApplicationModel m_model;
 
         public ScadaWaterSimulatorTests()
         {
@@ -42,7 +48,7 @@ namespace Syrofen.Water.Forms.Tests
             string modelFile = (string)m_water.Source.GetConnectionProperty(ConnectionProperty.FileName);
             m_water.Source.Close();
             File.Copy(modelFile, Path.Combine(m_directory, WaterDatabaseFile.PrototypeName));
-            m_model = new FactoryWaterApplicationModel(m_directory, m_window);
+            m_model = new SimulatorWaterApplicationModel(m_directory, m_window);
             // A water product other than the plain water one: the action opens the water simulator.
             ((ApplicationDescriptionBase)m_model.Description).ProductId = ProductId.Bentley_WaterGEMS;
             m_window.Show();
@@ -118,8 +124,11 @@ namespace Syrofen.Water.Forms.Tests
                 { "SCADANormalDemandAdjustmentsCollection_Identifier", Guid.NewGuid().ToString() },
             });
 
-            // The simulator's baseline is the active scenario, an extended period one.
+            // The simulator's baseline is the active scenario, an extended period one run on historical data.
             ((IEditField)Options.CalculationOptionsField("TimeAnalysisType")).SetValue(OptionsID, 1);
+            ((IEditField)Options.CalculationOptionsField("SCADASimulationMode")).SetValue(OptionsID, (int)SCADASimulationModeType.Historical);
+            ((IEditField)Options.CalculationOptionsField("EpaNetEngine_BaseDate")).SetValue(OptionsID, new DateTime(2024, 3, 1));
+            ((IEditField)Options.CalculationOptionsField("EpaNetEngine_AnalysisStartTime")).SetValue(OptionsID, new DateTime(2024, 3, 1, 10, 0, 0));
             int simulator = OPCPublishingLibrary.GetCurrentSCADAConnectSimulatorID(Project.DomainDataSet);
             ((IEditField)Project.DomainDataSet.SupportElementManager(261).SupportElementField("SCADAConnectSimulator_BaselineScenario"))
                 .SetValue(simulator, Project.ScenarioManager.ActiveScenarioID);
@@ -146,11 +155,12 @@ namespace Syrofen.Water.Forms.Tests
             Assert.True(form.Visible, "the simulator is not shown");
             TreeView tree = AllControls(form).OfType<TreeView>().First();
 
-            Assert.True(tree.Nodes.Count == 6, string.Join(";", AllControls(form).OfType<TreeView>().Select(t => t.Name + "/" + t.Parent.Name + "/" + t.Parent.GetType().Name + ":" + t.Nodes.Count)) + " | " + string.Join(";", AllControls(form).OfType<Syrofen.Framework.Windows.Forms.Components.TreeViewControl>().Select(t => t.Name + "=" + (t.TreeModel == null ? "null" : t.TreeModel.GetRootTreeNodeModels().Length.ToString()))));
-            string[] labels = AllNodes(tree.Nodes).Select(n => n.Text).ToArray();
-            Assert.Contains(labels, l => l.Contains("PMP-7"));
-            TreeNode adjustments = tree.Nodes[0];
-            Assert.Single(adjustments.Nodes.Cast<TreeNode>());
+            // Daily demand adjustments, control overrides, pipe breaks, fires, shutdowns, power outages.
+            Assert.Equal(6, tree.Nodes.Count);
+            Assert.Single(tree.Nodes[0].Nodes.Cast<TreeNode>());
+            TreeNode overrides = Assert.Single(tree.Nodes[1].Nodes.Cast<TreeNode>());
+            Assert.StartsWith("PMP-7: ", overrides.Text);
+            Assert.All(tree.Nodes.Cast<TreeNode>().Skip(2), n => Assert.Empty(n.Nodes));
         }
 
         private static IEnumerable<Control> AllControls(Control parent)
@@ -161,6 +171,89 @@ namespace Syrofen.Water.Forms.Tests
                 foreach (Control grandChild in AllControls(child))
                     yield return grandChild;
             }
+        }
+    }
+
+    /// <summary>
+    /// The water product's application model as the SCADA simulator needs it: a graphical one (its
+    /// options grid asks it for the map's feature manager) whose projects are water projects
+    /// (WaterProjectBase, which keeps the simulator tree's expanded state).
+    /// </summary>
+    internal sealed class SimulatorWaterApplicationModel : Syrofen.Drawing.Control.Application.GraphicalApplicationModel
+    {
+        private readonly WaterApplicationDescription m_description;
+
+        public SimulatorWaterApplicationModel(string directory, SyrofenForm window)
+            : base(new object[0])
+        {
+            m_description = new WaterApplicationDescription(directory);
+            SetUserInterface(window);
+            PreInitializedSyrofenFormModel.SessionApplicationModel = this;
+            FeatureManager = new Mock<Syrofen.Mapping.Support.IFeatureManager>().Object;
+        }
+
+        public override IApplicationDescription Description { get { return m_description; } }
+        public override bool SupportsDomainElementChangeLogging { get { return false; } }
+        public override bool SupportsMultipleViewIndependence { get { return false; } }
+        public override IProject InstantiateProject() { return new SimulatorWaterProject(ProjectManagerBase); }
+        public override Syrofen.ProjectWiseFacade.IProjectCloseQuestionHandler CreateProjectWiseClosePrompt() { return null; }
+        public override IReportFormModelFactory ReportFormModelFactory { get { return null; } }
+        protected override System.Collections.Hashtable NewNumericFormatterMap() { return new System.Collections.Hashtable(); }
+        protected override ReportSectionFactoryBase NewReportSectionFactory() { return null; }
+        protected override void GlobalUserOptions_AllowEditChanged(object sender, EventArgs e) { }
+        protected override void ProjectManager_ProjectAllowEditChanged(object aobject, ProjectEventArgs apea) { }
+        protected override IEditorModelFactory NewEditorModelFactory() { return new FactoryWaterEditorModelFactory(this); }
+        protected override SyrofenEditorFormModelFactory NewEditorFormModelFactory() { return new FactoryWaterEditorFormModelFactory(this); }
+
+        protected override GlobalUserOptionsSettingsFile NewGlobalUserOptionsSettingsFile(string astringDirectory)
+        {
+            return base.NewGlobalUserOptionsSettingsFile(m_description.AppFilesDirectory);
+        }
+
+        public override bool SupportsEPS { get { return true; } }
+        public override bool SupportsPolygonElementTypes { get { return false; } }
+        public override bool SupportsStatistics { get { return false; } }
+        public override bool SupportsScenarioComparison { get { return false; } }
+        public override IGraphModel NewGraphModel(GraphElement graphElement) { return null; }
+    }
+
+    internal sealed class SimulatorWaterProject : Syrofen.Water.Forms.Application.WaterProjectBase
+    {
+        public SimulatorWaterProject(ProjectManagerBase manager)
+            : base(ProjectMode.File, Syrofen.Support.Units.UnitSystem.UsCustomary, manager)
+        {
+        }
+
+        public override IDomainDataSet DomainDataSet { get { return DatabaseProjectFile.DomainDataSet; } }
+        protected override string SettingsFileExtension { get { return ".wtg"; } }
+        protected override System.Collections.IList DefaultElementLabelGenerators { get { return new System.Collections.ArrayList(); } }
+        protected override System.Collections.IList DefaultElementSymbologyRootElements { get { return new System.Collections.ArrayList(); } }
+        protected override System.Collections.IList DefaultFormatters
+        {
+            get
+            {
+                return new System.Collections.ArrayList
+                {
+                    StandardFormatters.Number(), StandardFormatters.Percent(), StandardFormatters.Flow(),
+                    StandardFormatters.Elevation(), StandardFormatters.Length(), StandardFormatters.Pressure(),
+                    StandardFormatters.Volume(), StandardFormatters.Time_Short()
+                };
+            }
+        }
+
+        protected override IProjectFile NewSettingsProjectFile(ProjectFileProperties apfp)
+        {
+            apfp.Extension = SettingsFileExtension;
+            apfp.StorageWriteContext = ProjectManager.ApplicationModel.StorageWriteContext;
+            IMappingApplicationModel mapping = (IMappingApplicationModel)ProjectManager.ApplicationModel;
+            return new Syrofen.Drawing.Domain.GraphicalDomainSettingsFile(apfp, DefaultFormatters, DefaultElementLabelGenerators, new ElementSymbologyManagerCollection(mapping, this), DefaultElementSymbologyRootElements,
+                GraphElementManager, FlexTableStorageElement, ProjectReportOptions, GetDomainDataSet, new ContourDefinitionManager(() => DomainDataSet), DrawingStyleEnum.GIS, UserNotificationManager, mapping, this);
+        }
+
+        protected override IDomainDatabaseProjectFile NewDatabaseProjectFile(ProjectFileProperties apfp)
+        {
+            apfp.Extension = "." + DomainApplicationModel.GetCurrentDatabaseFileExtension();
+            return new WaterDatabaseFile(apfp, ProjectManager.ApplicationModel.Description.AppFilesDirectory);
         }
     }
 }

@@ -33,14 +33,8 @@ namespace Syrofen.Water.Forms.Tests
             TestUnitPermission.Assert();
             Directory.CreateDirectory(m_directory);
             DomainApplicationModel.SetDataSourceConnectionType(ConnectionType.Sqlite);
+            // The engine's CalculationType option is declared in 138's water schema.
             m_water = new ScadaWaterModel();
-            // The engine's CalculationType option, which the water schema gets from its build 27
-            // update (IdahoDataSource.UpdateCalcOptionsBuild27Refactoring) and the new model here lacks.
-            m_water.Source.BeginSchemaEdit();
-            IFieldType calculationType = m_water.DataSet.DomainDataSetType().NumericalEngineType("EpaNetEngine").AddCalculationOptionsFieldType("CalculationType", FieldDataType.Enumerated);
-            calculationType.SetEnumeratedTypeMembers(new[] { "FireFlowType", "AgeAnalysisType", "HydraulicsOnlyType" },
-                new[] { (int)EpaNetEngine_CalculationTypeEnum.FireFlowType, (int)EpaNetEngine_CalculationTypeEnum.AgeAnalysisType, (int)EpaNetEngine_CalculationTypeEnum.HydraulicsOnlyType });
-            m_water.Source.EndSchemaEdit();
             string modelFile = (string)m_water.Source.GetConnectionProperty(ConnectionProperty.FileName);
             m_water.Source.Close();
             File.Copy(modelFile, Path.Combine(m_directory, WaterDatabaseFile.PrototypeName));

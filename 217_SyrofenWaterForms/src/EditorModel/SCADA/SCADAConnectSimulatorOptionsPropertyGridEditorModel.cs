@@ -71,7 +71,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
         /// model calls it so): the grid edits one set of EPANET calculation options of the manager.
         /// The base builds no rows while the manager and the owner-form delegate are unset (see
         /// InitializeFieldDefinitions), so they are set here and the rows are built before the editor is
-        /// pointed at the calculation options.
+        /// pointed at the calculation options (and positioned on them).
         /// </summary>
         public SCADAConnectSimulatorOptionsPropertyGridEditorModel( int calculationOptionsID, ICalculationOptionsManager manager, NumericPresentationManager npm,
             DomainElementEventChannel channel, UndoManager undoManager, IDomainProject project,
@@ -87,6 +87,8 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
 
             InitializeFieldDefinitions();
             UpdateElementID( calculationOptionsID );
+            // The grid edits that one element: its rows read and write the options at position 0.
+            Position = 0;
         }
 
         #endregion
