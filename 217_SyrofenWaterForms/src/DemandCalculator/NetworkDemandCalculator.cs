@@ -56,12 +56,15 @@ namespace Syrofen.Water.DemandCalculator
 				"SCADAUnitDemandAdjustmentsCollection_UnitDemandOrderIndex", "SCADAUnitDemandAdjustmentsCollection_Enabled");
 
 			demandMultiplierFromStartOfSimulation = 1.0;
-			return total;
+			// The day's volume: the flow in gallons per day over one day.
+			return Unit.GallonsPerDay.ConvertFrom(total, Unit.CubicMetersPerSecond);
 		}
 
 		/// <summary>
-		/// The rows' flows in gallons per day, each adjusted by the enabled adjustments whose scope and
-		/// key (pattern or unit demand) it falls in, in the adjustments' order.
+		/// The rows' flows as stored (cubic metres per second), each adjusted by the enabled adjustments
+		/// whose scope and key (pattern or unit demand) it falls in, in the adjustments' order; an
+		/// adjustment's value is as stored too (a flow to add, subtract or set, a factor to multiply or
+		/// divide by).
 		/// </summary>
 		private double SumAdjusted(ICrossElementFieldListManager rows, string flowFieldName, string keyFieldName, ICollectionFieldListManager adjustments,
 			string scopeFieldName, string adjustmentKeyFieldName, string operationFieldName, string valueFieldName, string orderFieldName, string enabledFieldName)
@@ -69,7 +72,7 @@ namespace Syrofen.Water.DemandCalculator
 			IField elementIDs = rows.Field("ElementID");
 			IUnitizedField flows = (IUnitizedField)rows.Field(flowFieldName);
 			IField keys = rows.Field(keyFieldName);
-			flows.WorkingUnitIndex = UnitConversionManager.UnitIndex.GallonsPerDay;
+			flows.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
 
 			int[] order = AdjustmentOrder(adjustments, orderFieldName);
 			double total = 0.0;
@@ -89,10 +92,7 @@ namespace Syrofen.Water.DemandCalculator
 					int adjustmentKey = ToInt(adjustments.Field(adjustmentKeyFieldName).GetValue(adjustment));
 					if (adjustmentKey != 0 && !(adjustmentKey == -1 ? key <= 0 : adjustmentKey == key))
 						continue;
-					IField valueField = adjustments.Field(valueFieldName);
-					if (valueField is IUnitizedField)
-						((IUnitizedField)valueField).WorkingUnitIndex = UnitConversionManager.UnitIndex.GallonsPerDay;
-					double value = valueField is IUnitizedField ? ((IUnitizedField)valueField).GetDoubleValue(adjustment) : Convert.ToDouble(valueField.GetValue(adjustment));
+					double value = Convert.ToDouble(adjustments.Field(valueFieldName).GetValue(adjustment));
 					flow = Apply((AdjustmentOperation)ToInt(adjustments.Field(operationFieldName).GetValue(adjustment)), flow, value);
 				}
 				total += flow;
