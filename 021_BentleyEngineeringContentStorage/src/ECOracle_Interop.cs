@@ -76,13 +76,12 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
         }
     }
     
-#if ORACLE10_SRS // left out: its native half (GetWKTFromSRID, IsDatumKnown, the distance and angle unit loaders and the ellipsoid code cache over the connection) is not written
     /// <summary>
     /// A coordinate dictionary that opens and closes without doing any work and offers no
     /// transformation factory. Callers get success from Open and Close and must handle a null
     /// factory.
     /// </summary>
-    public class SRSOracleBOCIDictionary : Bentley.Geospatial.SpatialReferenceSystems.Oracle10R2.SRSOracleGenericDictionary {
+    public partial class SRSOracleBOCIDictionary : Bentley.Geospatial.SpatialReferenceSystems.Oracle10.SRSOracleGenericDictionary {
 
         private unsafe Connection* m_connection;
         
@@ -106,8 +105,8 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
         protected void ValidateInvariants() {
         }
         
-        private unsafe Statement CreateStatement(string statement) {
-            Statement returnStatement;
+        private unsafe Statement* CreateStatement(string statement) {
+            Statement* returnStatement;
             // The native call needs a null-terminated UTF-16 buffer, so the managed string is
             // copied to unmanaged memory first.
             System.IntPtr tmpIntPtr = System.Runtime.InteropServices.Marshal.StringToHGlobalUni(statement.ToString());
@@ -132,7 +131,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
         /// Releases a statement against the same connection that created it. Any failure surfaces
         /// as ApplicationException, just as in CreateStatement.
         /// </summary>
-        private unsafe void TerminateStatement(Statement statement) {
+        private unsafe void TerminateStatement(Statement *statement) {
             try {
                 global::Module1.bmi (m_connection, statement);
             }
@@ -141,5 +140,4 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
             }
         }
     }
-#endif
 }

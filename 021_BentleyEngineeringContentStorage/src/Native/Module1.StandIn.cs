@@ -18,6 +18,20 @@ internal static unsafe class Module1
     }
 
     /// <summary>
+    /// Prepares a statement over a connection (SQLWrapper's native CreateStatement); there is no
+    /// connection here, so it refuses as the OCI half does with no server.
+    /// </summary>
+    internal static Statement* bmh(Connection* connection, char* statement)
+    {
+        throw new SQLException(SQLWrapper.NoServer, SQLException.NoListener);
+    }
+
+    /// <summary>Releases a statement made by bmh; as none is ever made, there is nothing to release.</summary>
+    internal static void bmi(Connection* connection, Statement* statement)
+    {
+    }
+
+    /// <summary>
     /// Splits "OWNER.TABLE" into the table name (returned) and its owner (qualifier). A name without
     /// an owner keeps the qualifier it was given.
     /// </summary>
