@@ -277,6 +277,8 @@ namespace Bentley.EngineeringContent.Schema
     /// <summary>The differences between a storage's schema and another.</summary>
     public interface IECSchemaDelta
     {
+        /// <summary>Makes the source and target of the delta agree (the model builder calls it after a compare).</summary>
+        void ReconcileSourceAndTarget();
     }
 
     /// <summary>Extracts a storage's schema, updates the storage to a schema, and compares the two.</summary>

@@ -13,7 +13,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
     /// <summary>
     /// Object storage backed by a relational storage session.
     /// </summary>
-    public interface IECObjectToRelationalStorage : IECObjectToPermanentStorage
+    public interface IECObjectToRelationalStorage : IECObjectToPermanentStorage, IECInsertableStorage, IECUpdateableStorage, IECDeleteableStorage
     {
         /// <summary>
         /// Retrieves the relational storage services object for given storage session.

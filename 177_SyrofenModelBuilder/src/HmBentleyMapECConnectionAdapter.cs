@@ -205,7 +205,7 @@ namespace Syrofen.ModelBuilder
                 // When the snapshot cannot be read, the adapter ends with no schema rather than
                 // the edited one.
                 m_schema = null;
-                TraceLibrary.WriteLine(HmTraceLevel.Exception, this, "RestoreSchemaToOriginalState", e);
+                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "RestoreSchemaToOriginalState", e);
             }
 
         }

@@ -341,7 +341,7 @@ namespace Syrofen.ModelBuilder
                     {
                         // Segment types other than line strings and arcs are traced and skipped;
                         // null segments are skipped silently.
-                        TraceLibrary.WriteLine(HmTraceLevel.Info, this, "StorePolylineGeometryForRecord", "Geometry ignored: " + segment.GetType().Name);
+                        TraceLibrary.WriteLine(HmTraceLevel.Informational, this, "StorePolylineGeometryForRecord", "Geometry ignored: " + segment.GetType().Name);
                     }
                 }
 

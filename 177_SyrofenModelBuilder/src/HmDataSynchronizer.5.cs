@@ -11,9 +11,7 @@ using Syrofen.ModelBuilder.Support;
 using Syrofen.ModelBuilder.Domain;
 using Syrofen.Support.Support;
 
-#if EC_STORAGE // EC geometry waits for 017 (not yet built)
 using Bentley.EngineeringContent.Geometry;
-#endif
 using Syrofen.Support;
 using System.Linq;
 

@@ -16,9 +16,7 @@ using Syrofen.Domain.DataObjects;
 using Syrofen.LicensingFacade;
 using Syrofen.ModelBuilder.Domain;
 using Syrofen.ModelBuilder.Support;
-#if EC_STORAGE // EC geometry waits for 017 (not yet built)
 using Bentley.Ogc.Geometry;
-#endif
 using Syrofen.Shapefile;
 
 namespace Syrofen.ModelBuilder

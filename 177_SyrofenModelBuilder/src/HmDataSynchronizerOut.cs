@@ -1565,7 +1565,6 @@ namespace Syrofen.ModelBuilder
                 AddStatusResult(SyncResult.SyncOutNotSupportedWithAutoLabelField, atablelink, -1, SyncElementOperation.SyncOperationNone, atablelink.Label);
                 succeeded = false;
             }
-#if EC_STORAGE // EC sources wait for 017/019/020/021/068 (EC storage, not yet built)
             // check if the Oracle EC table has a valid sequence generator
             else if (atablelink is HmECExternalTableLink && databaseType is HmOracleExternalDatabaseType)
             {
@@ -1576,7 +1575,6 @@ namespace Syrofen.ModelBuilder
                     succeeded = false;
                 }
             }
-#endif
             // A rejected table still closes its progress task and runs end-of-table processing, so
             // the caches and message flush match those of a table that was synced.
             if (!succeeded)

@@ -14,7 +14,6 @@ using Bentley.EngineeringContent.Storage;
 using Bentley.EngineeringContent.Storage.Xfm;
 using Bentley.Ogc.Geometry;
 using Bentley.Ogc.SpatialReferenceSystems;
-using Bentley.Platform.SchemaLocaterService;
 using Syrofen.ModelBuilder.Support;
 using Syrofen.Shapefile;
 using Syrofen.Support.Library;
@@ -140,7 +139,7 @@ namespace Syrofen.ModelBuilder {
           }
         }
       } catch (Exception ex) {
-        TraceLibrary.WriteLine(HmTraceLevel.Errors, this, "GetDataTable", ex);
+        TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetDataTable", ex);
         // The exception is logged and rethrown. The finally block still restores a trimmed schema.
         throw (ex);
       } finally {
@@ -785,7 +784,7 @@ namespace Syrofen.ModelBuilder {
             geometryFieldNames.Add(ecProp.Name);
           }
         } catch (Exception ex) {
-          TraceLibrary.WriteLine(HmTraceLevel.Errors, this, "GetGeometryFieldNames", ex);
+          TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetGeometryFieldNames", ex);
         }
       }
       return geometryFieldNames.ToArray();
@@ -1002,11 +1001,11 @@ namespace Syrofen.ModelBuilder {
 
             rowSyncedOut = true;
           } catch (Exception ex) {
-            TraceLibrary.WriteLine(HmTraceLevel.Errors, this, "AddNewRecords", ex);
+            TraceLibrary.WriteLine(HmTraceLevel.Error, this, "AddNewRecords", ex);
             strError = ExtractInnerMostException(ex);
           }
         } else {
-          TraceLibrary.WriteLine(HmTraceLevel.Errors, this, "AddNewRecords", "Couldn't create new Oracle row");
+          TraceLibrary.WriteLine(HmTraceLevel.Error, this, "AddNewRecords", "Couldn't create new Oracle row");
           strError = resCreateUnableToRecord;
         }
 
@@ -1015,7 +1014,7 @@ namespace Syrofen.ModelBuilder {
         if (!rowSyncedOut && statusManager != null) {
           //add status result that we attempted to sync out a new record, but failed to sync it out
           string sRecordString = keyValue != null ? keyValue.ToString() : string.Empty;
-          IStatusResult statusResult = statusManager.AddStatusResult(SyncResult.SyncOutRecordCreateError, tableLink, -1, SyncElementOperation.SyncOperationNone, sRecordString, strError);
+          statusManager.AddStatusResult(SyncResult.SyncOutRecordCreateError, tableLink, -1, SyncElementOperation.SyncOperationNone, sRecordString, strError);
         }
       }
     }
@@ -1073,11 +1072,11 @@ namespace Syrofen.ModelBuilder {
                 UpdateEcInstanceAsRow(instance);
               }
             } catch (Exception ex) {
-              TraceLibrary.WriteLine(HmTraceLevel.Errors, this, "UpdateAndDeleteExistingRecords", ex);
+              TraceLibrary.WriteLine(HmTraceLevel.Error, this, "UpdateAndDeleteExistingRecords", ex);
               if (statusManager != null) {
                 //add status result that this record wasn't written-out                
                 string sRecordString = keyValue != null ? keyValue.ToString() : string.Empty;
-                IStatusResult statusResult = statusManager.AddStatusResult(SyncResult.SyncOutRecordWriteError, tableLink, -1, SyncElementOperation.SyncOperationNone, sRecordString, ExtractInnerMostException(ex));
+                statusManager.AddStatusResult(SyncResult.SyncOutRecordWriteError, tableLink, -1, SyncElementOperation.SyncOperationNone, sRecordString, ExtractInnerMostException(ex));
               }
             }
 
@@ -1220,7 +1219,7 @@ namespace Syrofen.ModelBuilder {
       //ESRI/Oracle schemas won't accept a Zero point length linestring when circular reference exists - so attempt to prevent this with a warning
       if ((mbCoordsList.Count == 2) && (mbCoordsList[0] == mbCoordsList[1])) {
         string sKeyString = keyValue != null ? keyValue.ToString() : string.Empty;
-        IStatusResult statusResult = statusManager.AddStatusResult(SyncResult.SyncOutOracleZeroPointLineGeometry, tableLink, -1, SyncElementOperation.SyncOperationNone, sKeyString);
+        statusManager.AddStatusResult(SyncResult.SyncOutOracleZeroPointLineGeometry, tableLink, -1, SyncElementOperation.SyncOperationNone, sKeyString);
         return;
       }
 

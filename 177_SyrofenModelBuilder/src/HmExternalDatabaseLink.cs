@@ -737,13 +737,11 @@ namespace Syrofen.ModelBuilder
 					return new HmDBaseExternalDatabaseType(HmEnumExternalDatabaseTypes.ArcGISGeometricNetwork, null, null);
 				case "HmDAOExternalDatabaseType":
 					return new HmDAOExternalDatabaseType(HmEnumExternalDatabaseTypes.ArcGISGeometricNetwork, null, null, null);
-#if EC_STORAGE // EC sources wait for 017/019/020/021/068 (EC storage, not yet built)
 				case "HmOracleExternalDatabaseType":
 					return new HmOracleExternalDatabaseType(HmEnumExternalDatabaseTypes.ArcGISGeometricNetwork, null, null, null);
 				case "HmBentleyMapECExternalDatabaseType":
 					return new HmBentleyMapECExternalDatabaseType(null, HmEnumExternalDatabaseTypes.ArcGISGeometricNetwork, null,
 																						null, null);
-#endif
 				default:
 					throw new InvalidOperationException("Unable to create External Database Type for: " + name);
 			}

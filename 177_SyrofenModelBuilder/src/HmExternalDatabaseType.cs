@@ -85,7 +85,6 @@ namespace Syrofen.ModelBuilder
 
 			// Optional types are appended after the fixed list, so they appear last before the
 			// ArcGIS inserts. Those inserts use low indexes and are not affected by them.
-#if EC_STORAGE // EC sources wait for 017/019/020/021/068 (EC storage, not yet built)
 			if (HmBentleyMapECExternalDatabaseType.IsBentleyMapQueryAvailable())
 			{
 				availableDatabaseTypes.Add(new HmBentleyMapECExternalDatabaseType(
@@ -101,7 +100,6 @@ namespace Syrofen.ModelBuilder
 					TextManager.Current[labelPrefix + HmEnumExternalDatabaseTypes.Oracle],
 					"", ""));
 			}
-#endif
 
 			if (arcGisHelper != null)
 			{

@@ -733,7 +733,7 @@ namespace Syrofen.ModelBuilder
 
 			query.Tables.Add(tableClass.DisplayLabel + " t");
 
-			query.Columns.Add(new ECColumnDefinition("t", prop.Name + ".sdo_gtype", ECRelationalDataTypes.Integer));
+			query.Columns.Add(new ECColumnDefinition("t", prop.Name + ".sdo_gtype", ECRelationalDataTypes.RELDATATYPE_Integer));
 
 			query.RowSelectionData = new ECRowSelectionData();
 

@@ -133,7 +133,7 @@ namespace Syrofen.ModelBuilder {
 
                         // Reading ECStorage here builds the storage with m_Schema still null, so
                         // the storage supplies the schema rather than being given one.
-                        m_Schema = ECStorage.ECSchema;
+                        m_Schema = ((ECObjectToRelationalStorage)ECStorage).ECSchema;
 
                         // we need to keep a copy of the schema so that we an update what's in the shape file later 
                         m_SerializedOriginalSchema = new MemoryStream();
@@ -245,7 +245,7 @@ namespace Syrofen.ModelBuilder {
         }
 
         private void MarkStorageToRetrieveOnlyUserTables() {
-            IECFilterableSchemaStorage filterableStorage = this.ECStorage as IECFilterableSchemaStorage;
+            ECObjectToRelationalStorage filterableStorage = this.ECStorage as ECObjectToRelationalStorage;
             if (null != filterableStorage) {
                 // now constrain the query to get certain tables
                 // we can only get the ones the user has access

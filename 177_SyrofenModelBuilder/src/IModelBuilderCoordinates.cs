@@ -1,8 +1,6 @@
 namespace Syrofen.ModelBuilder
 {
-#if EC_STORAGE // EC geometry waits for 017 (not yet built)
   using Bentley.EngineeringContent.Geometry;
-#endif
   using Syrofen.Support.Support;
 
   /// <summary>
@@ -18,8 +16,6 @@ namespace Syrofen.ModelBuilder
 
     GeometryPoint ToPoint2D();
     GeometryPoint3D ToPoint3D();
-#if EC_STORAGE // EC geometry waits for 017 (not yet built)
     ECPointValue ToECPoint();
-#endif
   }
 }

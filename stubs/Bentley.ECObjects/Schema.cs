@@ -27,6 +27,8 @@ namespace Bentley.ECObjects.Schema
 
         /// <summary>The class of that name, looked up as the search type says; null when none.</summary>
         IECClass GetClass(string name, SchemaReferenceSearchType searchType);
+
+        string Description { get; set; }
     }
 
     /// <summary>Where a class is looked up: a schema keeps no references here, so every kind looks in the schema itself.</summary>
@@ -67,6 +69,12 @@ namespace Bentley.ECObjects.Schema
 
         /// <summary>The class's custom attributes.</summary>
         IList<IECInstance> GetCustomAttributes();
+
+        /// <summary>Whether the class derives from another.</summary>
+        bool HasBaseClasses { get; }
+
+        /// <summary>The class's properties, with those of its base classes when asked for.</summary>
+        IEnumerator<IECProperty> GetEnumerator(bool includeInherited);
     }
 
     public partial class ECSchema : IECSchema
@@ -204,7 +212,7 @@ namespace Bentley.ECObjects.Schema
         public string DisplayLabel { get; set; }
     }
 
-    public interface IECProperty : IExtensibleMetadata, IECNamed
+    public interface IECProperty : IExtensibleMetadata, IECNamed, Bentley.Collections.IExtendable
     {
         string Name { get; }
         IECClass ClassDefinition { get; }

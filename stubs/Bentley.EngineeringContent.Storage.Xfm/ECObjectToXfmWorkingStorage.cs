@@ -8,7 +8,7 @@ using Bentley.ECObjects.Schema;
 
 namespace Bentley.EngineeringContent.Storage.Xfm
 {
-    public class ECObjectToXfmWorkingStorage
+    public partial class ECObjectToXfmWorkingStorage
     {
         private static ECObjectToXfmWorkingStorage s_default;
 

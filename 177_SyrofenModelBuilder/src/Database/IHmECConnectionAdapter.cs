@@ -6,7 +6,7 @@ using Bentley.ECObjects.Schema;
 using Bentley.EngineeringContent.Storage;
 
 
-namespace Syrofen.ModelBuilder.Database
+namespace Syrofen.ModelBuilder
 {
 	/// <summary>
 	/// Disposable wrapper around an EC storage connection and the schema currently selected in it.

@@ -4,10 +4,8 @@ namespace Syrofen.ModelBuilder.Support
 
     using System;
 
-#if EC_STORAGE // EC geometry waits for 017 (not yet built)
     using Bentley.EngineeringContent.Geometry;
     using Bentley.Ogc.Geometry;
-#endif
     using Syrofen.Support.Support;
 
     #endregion
@@ -57,7 +55,6 @@ namespace Syrofen.ModelBuilder.Support
         {
         }
 
-#if EC_STORAGE // EC geometry waits for 017 (not yet built)
         /// <summary>
         /// This always marks the point as 3D, whatever the source point holds.
         /// </summary>
@@ -65,7 +62,6 @@ namespace Syrofen.ModelBuilder.Support
             : this(point.X, point.Y, point.Z)
         {
         }
-#endif
 
         #endregion Constructors 
 
@@ -160,12 +156,10 @@ namespace Syrofen.ModelBuilder.Support
             return new GeometryPoint3D(_X, _Y, _Z);
         }
 
-#if EC_STORAGE // EC geometry waits for 017 (not yet built)
         public ECPointValue ToECPoint()
         {
             return new ECPointValue(_X, _Y, _Z);
         }
-#endif
 
         public override string ToString()
         {
