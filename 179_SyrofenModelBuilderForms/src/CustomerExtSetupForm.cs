@@ -602,7 +602,6 @@ namespace Syrofen.ModelBuilder.Forms
             get { return m_customerExtDFormModel; }
         }
 
-#if EC_STORAGE // the Oracle connection form and the EC schema choice wait for 017/019/020/021/068
         public bool ShowOracleConnectionForm(HmOracleConnectionFormModel formModel)
         {
             HmOracleConnectionForm oracleConnectionForm = new HmOracleConnectionForm(formModel, ShouldManuallyLoadDlls);
@@ -630,7 +629,6 @@ namespace Syrofen.ModelBuilder.Forms
             }
             return false;
         }
-#endif
 
         public void StartAnimationForm(string task)
         {

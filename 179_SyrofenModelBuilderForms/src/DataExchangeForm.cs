@@ -1274,12 +1274,10 @@ namespace Syrofen.ModelBuilder.Forms {
 
         private bool ShouldFailSilently(IExternalDatabaseLink aextDBLink) {
             // An Oracle connection without a password is not offered a fix up.
-#if EC_STORAGE // the Oracle source waits for 017/019/020/021/068
             if (aextDBLink.ExternalDatabaseType is HmOracleExternalDatabaseType &&
                 String.IsNullOrEmpty(aextDBLink.Password)) {
                 return true;
             }
-#endif
 
             return false;
         }
@@ -1637,7 +1635,6 @@ namespace Syrofen.ModelBuilder.Forms {
 
         #region IModelBuilderUICallback Members
 
-#if EC_STORAGE // the Oracle connection form and the EC schema choice wait for 017/019/020/021/068
         public bool ShowOracleConnectionForm(HmOracleConnectionFormModel formModel) {
             HmOracleConnectionForm form = new HmOracleConnectionForm(formModel, ShouldManuallyLoadDlls);
             // Returns true only when the Oracle form is confirmed with OK.
@@ -1670,7 +1667,6 @@ namespace Syrofen.ModelBuilder.Forms {
                 return false;
             }
         }
-#endif
 
         public void StartAnimationForm(string task) {
             AnimationFormManager.Current.StartAnimation(task, this);

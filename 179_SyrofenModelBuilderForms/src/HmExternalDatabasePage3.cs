@@ -824,9 +824,7 @@ namespace Syrofen.ModelBuilder.Forms
 		/// </summary>
 		private void AdjustSizeOfListView()
 		{
-#if EC_STORAGE // the Oracle source waits for 017/019/020/021/068
 			if ( !( m_externalDatabaseLink.ExternalDatabaseType is HmOracleExternalDatabaseType ) )
-#endif
 			{
 				int listViewTop = m_listViewFieldLinks.Location.Y;
 				int sequenceGeneratorTop = m_comboBoxOracleSequenceGenerator.Location.Y;
@@ -1048,7 +1046,6 @@ namespace Syrofen.ModelBuilder.Forms
 		private void m_comboBoxOracleSequenceGenerator_Update()
 		{
 			bool visible = false;
-#if EC_STORAGE // the Oracle source waits for 017/019/020/021/068
 			if ( m_externalDatabaseLink.ExternalDatabaseType is HmOracleExternalDatabaseType )
 			{
 				HmOracleExternalDatabaseType oracleDatabase = ( HmOracleExternalDatabaseType ) m_externalDatabaseLink.ExternalDatabaseType;
@@ -1080,7 +1077,6 @@ namespace Syrofen.ModelBuilder.Forms
 				m_comboBoxOracleSequenceGenerator.EndUpdate();
 				visible = true;
 			}
-#endif
 
 			m_comboBoxOracleSequenceGenerator.Visible = visible;
 			m_labelOracleSequenceGenerator.Visible = visible;

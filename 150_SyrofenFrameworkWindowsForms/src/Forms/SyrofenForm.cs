@@ -407,6 +407,16 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 			}
 		}
 
+		/// <summary>
+		/// The OK button's handler of a dialog (179's CustomerExtSetupForm calls it): the dialog is
+		/// accepted and closed.
+		/// </summary>
+		protected virtual void OnButtonOK()
+		{
+			DialogResult = DialogResult.OK;
+			Close();
+		}
+
 		#endregion
 
 		#region Form Settings
