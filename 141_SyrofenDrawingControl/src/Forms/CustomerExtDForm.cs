@@ -19,6 +19,7 @@ using Syrofen.ModelBuilder;
 using Syrofen.ModelBuilder.Forms;
 using Syrofen.ModelBuilder.Support;
 using Syrofen.Domain;
+using FlexTableFormModel = Syrofen.Framework.Windows.Forms.Application.FlexTableFormModel;
 
 namespace Syrofen.Drawing.Control.Forms
 {
@@ -139,7 +140,7 @@ namespace Syrofen.Drawing.Control.Forms
 			// 40" when the table model holds 12 of 40 customers.
 			int visibleCustomerCount = m_tableModel.Count;
 			IDomainElementManager customers =
-				( (IDomainProject)m_applicationModel.ProjectManager.CurrentProject ).DomainDataSet.DomainElementManager( (int)ElementTypes.CustomerPoint );
+				( (IDomainProject)m_applicationModel.ProjectManager.CurrentProject ).DomainDataSet.DomainElementManager( (int)ElementTypes.Customer );
 			int customerCount = customers.Count;
 
 			statusBarPanel.Text = TextManager.Current["statusBarElementCount",
@@ -188,7 +189,7 @@ namespace Syrofen.Drawing.Control.Forms
 
 						featureManager.CenterOn(
 							(IDomainProject)m_applicationModel.ProjectManager.CurrentProject,
-							(int)ElementTypes.CustomerPoint, customerId,
+							(int)ElementTypes.Customer, customerId,
 							currentZoom );
 					}
 				}
@@ -390,7 +391,7 @@ namespace Syrofen.Drawing.Control.Forms
 					if(FormModel.LicensedFeatureSet.AllowCopyToClipboard(this))
 					{
 						// Column headers are copied together with the rows.
-						flexGridControlCustomers.CopyToClipboard(FlexGridControl.FlexGridControlCopyBehaviors.ColumnHeaders);
+						flexGridControlCustomers.CopyToClipboard(FlexGridControl.FlexGridControlCopyBehaviors.IncludeHeaders);
 					}
 					break;
 				case "Edit":
@@ -456,7 +457,7 @@ namespace Syrofen.Drawing.Control.Forms
 
 		private void HandleShowHelp(object sender, EventArgs e)
 		{
-			HtmlHelp.ShowHelp( this, HelpWindowType.View, "80004" );
+			HtmlHelp.ShowHelp( this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, "80004" );
 		}
 
 		#endregion
@@ -479,7 +480,7 @@ namespace Syrofen.Drawing.Control.Forms
 			// An empty selection means "all customers" rather than "none".
 			if ( selectedElements.Length == 0 )
 			{
-				IDomainElementManager customers = ( (IDomainProject)projectApplicationModel.ProjectManager.CurrentProject ).DomainDataSet.DomainElementManager( (int)ElementTypes.CustomerPoint );
+				IDomainElementManager customers = ( (IDomainProject)projectApplicationModel.ProjectManager.CurrentProject ).DomainDataSet.DomainElementManager( (int)ElementTypes.Customer );
 				foreach ( int elemId in customers.ElementIDs() )
 				{
 					list.Add( elemId );
@@ -491,7 +492,7 @@ namespace Syrofen.Drawing.Control.Forms
 				{
 					// Only customer points are kept; other selected element types are ignored, so
 					// a selection with no customers yields an empty list.
-					if ( selectedElements[i].ElementTypeID == (int)ElementTypes.CustomerPoint )
+					if ( selectedElements[i].ElementTypeID == (int)ElementTypes.Customer )
 					{
 						list.Add( selectedElements[i].ID );
 					}

@@ -87,11 +87,11 @@ namespace Syrofen.Drawing.Control.Support.Actions
                     IShowCustomerExtDForm showCustomerExtDForm = new ShowCustomerExtDTable();
 
                     //Get the selected elements from the map control.
-                    List<int> selectedElements = showCustomerExtDForm.GetSelectedElements(model);
+                    List<int> selectedElements = showCustomerExtDForm.GetSelectedElements((IDomainApplicationModel)model);
                     CustomerDBLink dbLink = new CustomerDBLink();
                     m_externalDatabaseLink = dbLink.ElementToDBLink(m_arcGisHelper, m_setupManager);
 
-                    CustomerExtDElementManager elementManager = new CustomerExtDElementManager(model);
+                    CustomerExtDElementManager elementManager = new CustomerExtDElementManager((IDomainApplicationModel)model);
 
                     // A false result means no customer data was found for the selection, so the
                     // user is offered the setup dialog instead of an empty table.
@@ -100,10 +100,10 @@ namespace Syrofen.Drawing.Control.Support.Actions
                         // The editor and table models share one element manager and title, so they
                         // show the same loaded rows.
                         CustomerExtDEditorModel editorModel =
-                            new CustomerExtDEditorModel(elementManager, TextManager.Current["DialogPreferences_customerextdform"], model);
+                            new CustomerExtDEditorModel(elementManager, TextManager.Current["DialogPreferences_customerextdform"], (IDomainApplicationModel)model);
 
                         CustomerExtDTableModel tableModel =
-                            new CustomerExtDTableModel(elementManager, TextManager.Current["DialogPreferences_customerextdform"], model);
+                            new CustomerExtDTableModel(elementManager, TextManager.Current["DialogPreferences_customerextdform"], (IDomainApplicationModel)model);
 
                         CustomerExtDFormModel formModel =
                             new CustomerExtDFormModel(model, editorModel, tableModel);
@@ -116,7 +116,7 @@ namespace Syrofen.Drawing.Control.Support.Actions
                         // Built before the question is asked, but shown only when the user answers
                         // Yes.
                         CustomerExtSetupForm customerExtSetupForm = new CustomerExtSetupForm(
-                            (project.ProjectManager as ProjectManager), showCustomerExtDForm, ArcGISHelper, shouldManuallyLoadBentleyDlls);
+                            (project.ProjectManager as IProjectManager), showCustomerExtDForm, ArcGISHelper, shouldManuallyLoadBentleyDlls);
 
                         if (MessageBoxLibrary.ShowQuestion(model.UserInterface.OwnerWindow,
                             TextManager.Current["hdwf.setupCustomerTable"], model.Description.Label) == DialogResult.Yes)
@@ -131,7 +131,7 @@ namespace Syrofen.Drawing.Control.Support.Actions
                     IShowCustomerExtDForm showCustomerExtDForm = new ShowCustomerExtDTable();
 
                     CustomerExtSetupForm customerExtSetupForm = new CustomerExtSetupForm(
-                        (project.ProjectManager as ProjectManager), showCustomerExtDForm, ArcGISHelper, shouldManuallyLoadBentleyDlls);
+                        (project.ProjectManager as IProjectManager), showCustomerExtDForm, ArcGISHelper, shouldManuallyLoadBentleyDlls);
 
                     if (MessageBoxLibrary.ShowQuestion(model.UserInterface.OwnerWindow,
                             TextManager.Current["hdwf.setupCustomerTable"], model.Description.Label) == DialogResult.Yes)

@@ -20,7 +20,6 @@ namespace Syrofen.Drawing.Control.Support.Actions
             return new ModelBuilderAction(this.QueryApplicationState, arcGisHelper);
         }
 
-#if CUSTOMER_EXT
         public virtual CustomerTableAction GetCustomerTableAction()
         {
             return new CustomerTableAction(QueryApplicationState);
@@ -30,6 +29,5 @@ namespace Syrofen.Drawing.Control.Support.Actions
         {
             return new CustomerTableAction(QueryApplicationState, arcGisHelper);
         }
-#endif
     }
 }
