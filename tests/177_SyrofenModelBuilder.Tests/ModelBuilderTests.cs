@@ -153,6 +153,39 @@ namespace Syrofen.ModelBuilder.Tests
         }
 
         /// <summary>
+        /// The EC sources in the list of source types: Oracle is offered where the application supports
+        /// it, the map EC source only where the CAD host has a map project open (none here). An Oracle
+        /// connection is tested by logging on, which fails: no Oracle client (tnsping) is installed here, and
+        /// the test says so.
+        /// </summary>
+        [Fact]
+        public void TheOracleSourceIsListedAndItsLogonIsRefusedWithoutAServer()
+        {
+            bool supportsOracle = HmExternalDatabaseType.ApplicationSupportsOracle;
+            HmExternalDatabaseType.ApplicationSupportsOracle = true;
+            try
+            {
+                IExternalDatabaseType[] types = HmExternalDatabaseType.AvailableExternalDatabaseTypes(null).Cast<IExternalDatabaseType>().ToArray();
+                Assert.DoesNotContain(types, t => t is HmBentleyMapECExternalDatabaseType);
+                HmOracleExternalDatabaseType oracle = Assert.IsType<HmOracleExternalDatabaseType>(types.Single(t => t.ID == HmEnumExternalDatabaseTypes.Oracle));
+
+                HmExternalDatabaseLink link = new HmExternalDatabaseLink(Model, m_directory, true, null);
+                link.ExternalDatabaseType = oracle;
+                link.UserName = "SCOTT";
+                link.Password = "TIGER";
+                Assert.False(oracle.TestConnection(link));
+
+                string error;
+                Assert.False(HmOracleExternalDatabaseType.TestConnection("SCOTT", "TIGER", "localhost:1521/" + Path.GetRandomFileName(), out error));
+                Assert.Equal("The Oracle client (" + (Environment.Is64BitProcess ? "64" : "32") + "-bit) is not installed, so no Oracle database can be reached.", error);
+            }
+            finally
+            {
+                HmExternalDatabaseType.ApplicationSupportsOracle = supportsOracle;
+            }
+        }
+
+        /// <summary>
         /// The field on the active scenario's Physical alternative.
         /// </summary>
         private IField Physical(IDomainElementManager manager, string name)
