@@ -45,5 +45,20 @@ namespace Bentley.EngineeringContent.Storage.Oracle.Tests
                 () => new ECOracleRelationalStorageSession("SCOTT", "TIGER", "ORCL_" + System.IO.Path.GetRandomFileName()));
             Assert.StartsWith("ORA-12541", refusal.Message);
         }
+
+        // The Oracle coordinate-system dictionary opens without work and offers no transformation
+        // factory; looking a system up runs a statement over its connection, which OCI refuses, and
+        // the refusal comes back as an ApplicationException with OCI's message.
+        [Fact]
+        public void OracleSpatialReferenceLookupIsRefusedWithoutAServer()
+        {
+            SRSOracleBOCIDictionary dictionary = new SRSOracleBOCIDictionary();
+            Assert.True(dictionary.Open("MDSYS"));
+            Assert.Null(dictionary.GetCoordinateTransformationFactory());
+
+            ApplicationException refusal = Assert.Throws<ApplicationException>(() => dictionary.GetWKTFromSRID("8307"));
+            Assert.StartsWith("ORA-12541", refusal.Message);
+            Assert.True(dictionary.Close());
+        }
     }
 }
