@@ -9,10 +9,12 @@ using Moq;
 using Syrofen.DesignStandards.Forms.Tests;
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
+using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Support.Support;
+using Syrofen.Support.User;
 using Xunit;
 
 namespace Syrofen.ModelBuilder.Forms.Tests
@@ -129,6 +131,47 @@ namespace Syrofen.ModelBuilder.Forms.Tests
             Assert.StartsWith("Model Builder Wizard - ", caption);
             Assert.Contains("Data source", labels);
             Assert.DoesNotContain("MBDataSourceTitle", labels);
+        }
+
+        /// <summary>
+        /// The customer extended-data setup (as 141's customer table action opens it) reads the setup
+        /// stored in the project: a shapefile of customer meters, its table and key field; OK accepts it.
+        /// </summary>
+        [Fact]
+        public void TheCustomerDataSetupOpensOnItsStoredTableAndOKAcceptsIt()
+        {
+            Syrofen.Shapefile.ShapefileDataSourceWriter writer = new Syrofen.Shapefile.ShapefileDataSourceWriter();
+            writer.CreateDataFile(Path.Combine(m_directory, "meters.shp"), new[] { new Syrofen.Shapefile.DBFFieldInfo("ACCOUNT", Syrofen.Shapefile.DBFFieldType.Text) { FieldLength = 20 } }, true, Syrofen.Shapefile.ShapeType.Point);
+            writer.AddRecordBegin();
+            writer.WriteFieldData("A-100", "ACCOUNT");
+            writer.WritePointGeometry(new GeometryPoint(5, 5));
+            writer.AddRecordEnd();
+            writer.Close();
+
+            CustomerExtSetupManager setup = ((DomainSettingsFile)((ProjectBase)m_model.ProjectManager.CurrentProject).LeadProjectFile).CustomerExtSetupManager;
+            setup.Add();
+            CustomerExtSetupElement stored = (CustomerExtSetupElement)setup.ElementAt(0);
+            stored.DatabaseTypeID = (int)HmEnumExternalDatabaseTypes.ArcGISGeodatabaseShapefiles;
+            stored.ExternalDatasource = m_directory;
+            stored.ArcGisDatasetName = "meters.shp";
+            stored.SelectedTableLabel = "meters";
+            stored.KeyField = "ACCOUNT";
+
+            string table = null;
+            object keyField = null;
+            WhenShown<CustomerExtSetupForm>(form =>
+            {
+                table = ((ComboBox)form.Controls.Find("comboBoxTable", true).Single()).Text;
+                keyField = ((ComboBox)form.Controls.Find("comboBoxKeyField", true).Single()).SelectedItem;
+                ((Button)form.Controls.Find("buttonOK", true).Single()).PerformClick();
+            });
+            CustomerExtSetupForm setupForm = new CustomerExtSetupForm(m_model.ProjectManager, null, null, false);
+            bool accepted = setupForm.ShowSetupDialog();
+
+            Assert.Empty(m_errors);
+            Assert.Contains("meters", table);
+            Assert.Equal("ACCOUNT", keyField);
+            Assert.True(accepted);
         }
 
         /// <summary>
