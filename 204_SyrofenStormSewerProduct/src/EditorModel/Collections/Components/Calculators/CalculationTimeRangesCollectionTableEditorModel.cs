@@ -52,7 +52,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Calculato
 		// field definitions
 		protected override void InitializeFieldDefinitions()
 		{
-			Support.IField field = null;
+			Support::IField field = null;
 
 			// Calculation Time Range Return Event ID
 			field = CollectionFieldListManager.Field(CommonFieldNames.CalculationTimeRangesCollection_ReturnEvent);

@@ -50,7 +50,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Calculato
 		// field definitions
 		protected override void InitializeFieldDefinitions()
 		{
-			Support.IField field = null;
+			Support::IField field = null;
 
 			// Return Event ID
 			field = CollectionFieldListManager.Field(CommonFieldNames.DetentionStorageEstimatesCollection_ReturnEvent);

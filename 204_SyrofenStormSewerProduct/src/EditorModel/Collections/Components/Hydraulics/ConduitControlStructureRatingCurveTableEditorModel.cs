@@ -24,7 +24,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydraulic
 		// field definitions
 		protected override void InitializeFieldDefinitions()
 		{
-			Support.IField field = null;
+			Support::IField field = null;
 
 			// depth
 			field = CollectionFieldListManager.Field(CommonFieldNames.OutletRatingCurve_CsDepth);
@@ -34,7 +34,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydraulic
 				this, 
 				field, 
 				field.Name, 
-				(field as Support.IEditField).DefaultValue, 
+				(field as Support::IEditField).DefaultValue, 
 				NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
 
 			// discharge
@@ -43,7 +43,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydraulic
 				this,
 				field,
 				field.Name,
-				(field as Support.IEditField).DefaultValue,
+				(field as Support::IEditField).DefaultValue,
 				NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
 		}
 		

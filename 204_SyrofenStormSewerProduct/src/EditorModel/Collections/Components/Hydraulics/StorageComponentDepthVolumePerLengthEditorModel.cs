@@ -23,7 +23,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydraulic
 		// field definitions
 		protected override void InitializeFieldDefinitions()
 		{
-			Support.IField field = null;
+			Support::IField field = null;
 
 			// depth
 			field = CollectionFieldListManager.Field(CommonFieldNames.DepthVolumePerLengthCurve_Depth);
@@ -33,7 +33,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydraulic
 				this, 
 				field, 
 				field.Name, 
-				(field as Support.IEditField).DefaultValue, 
+				(field as Support::IEditField).DefaultValue, 
 				NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
 
 			// volume per length
@@ -42,7 +42,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydraulic
 				this,
 				field,
 				field.Name,
-				(field as Support.IEditField).DefaultValue,
+				(field as Support::IEditField).DefaultValue,
 				NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
 		}
 		

@@ -24,7 +24,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydraulic
 		// field definitions
 		protected override void InitializeFieldDefinitions()
 		{
-			Support.IField field = null;
+			Support::IField field = null;
 
 			// level
 			field = CollectionFieldListManager.Field(CommonFieldNames.LevelWidthCurve_Level);
@@ -32,7 +32,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydraulic
 				this, 
 				field, 
 				field.Name, 
-				(field as Support.IEditField).DefaultValue, 
+				(field as Support::IEditField).DefaultValue, 
 				NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
 
 			// width
@@ -41,7 +41,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydraulic
 				this,
 				field,
 				field.Name,
-				(field as Support.IEditField).DefaultValue,
+				(field as Support::IEditField).DefaultValue,
 				NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
 
 			// Outer width is a third field, added in the same way as level and width.
@@ -50,7 +50,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydraulic
 				this,
 				field,
 				field.Name,
-				(field as Support.IEditField).DefaultValue,
+				(field as Support::IEditField).DefaultValue,
 				NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
 		}
 		
