@@ -75,6 +75,8 @@ namespace Syrofen.Support.Support
       // Field kinds the logical-control editors (217) build definitions for, which no schema here gives a field:
       // quantities with units and references to choices; numbered away from the end.
       Quantity = 355, ChoiceReference = 356,
+      // A label field (an element's label text), which the critical storm summary's sort (204) shows by its smart label as it does text.
+      Label = 99,
       };
 
    }

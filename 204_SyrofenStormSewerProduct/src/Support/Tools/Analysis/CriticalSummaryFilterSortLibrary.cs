@@ -10,6 +10,7 @@ using Syrofen.Framework.Manager;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
+using DataLibrary = Syrofen.Domain.DataObjects.DataLibrary;
 
 namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 {
@@ -166,7 +167,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 
 					// Enum sort fields get a computed string column holding the mapped text, so
 					// the sort goes by the text and not by the numeric value.
-					if (field.FieldDataType == FieldDataType.EnumChoice) // EnumSortContext
+					if (field.FieldDataType == FieldDataType.Enumerated) // EnumSortContext
 					{
 						dataTable.Columns.Add(field.Name  + "_EnumMap", typeof(string), EnumDataColumnExpression((IEnumSortContext)sortContextCollection[i]));
 					}
@@ -214,7 +215,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 			// The field's working unit is switched to its storage unit while the values are read,
 			// so the column holds storage-unit values. The finally block restores the caller's
 			// unit even if reading throws.
-			UnitConversionManager.UnitIndex workingIndex = UnitConversionManager.UnitIndex.Unassigned;
+			UnitConversionManager.UnitIndex workingIndex = UnitConversionManager.UnitIndex.None;
 
 			// Set the working units index to the storage units index.
 			if (field is IUnitizedField)
@@ -363,7 +364,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 									continue;
 
 								// NotEqualTo
-								case ComparisonOperator.NotEqual:
+								case ComparisonOperator.NotEqualTo:
 									sb.Append(string.Format(CultureInfo.InvariantCulture, "({0} < {1} OR {0} > {2})", context.Field.Name, filterLowerValue, filterUpperValue));
 									continue;
 
@@ -378,12 +379,12 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 									continue;
 
 								// LessThanOrEqual
-								case ComparisonOperator.LessThanOrEqual:
+								case ComparisonOperator.LessThanOrEqualTo:
 									sb.Append(string.Format(CultureInfo.InvariantCulture, "({0} <= {1})", context.Field.Name, filterUpperValue));
 									continue;
 
 								// GreaterThanOrEqual
-								case ComparisonOperator.GreaterThanOrEqual:
+								case ComparisonOperator.GreaterThanOrEqualTo:
 									sb.Append(string.Format(CultureInfo.InvariantCulture, "({0} >= {1})", context.Field.Name, filterLowerValue));
 									continue;
 
@@ -408,7 +409,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 							sb.Append(" ");
 							if (context.Field.FieldDataType == FieldDataType.Text || context.Field.FieldDataType == FieldDataType.LongText)
 							{
-								if (context.ComparisonOperator == ComparisonOperator.LikeEndingWith)
+								if (context.ComparisonOperator == ComparisonOperator.EndsWith)
 								{
 									sb.Append(DataLibrary.ComparisonOperatorText(context.ComparisonOperator));
 									sb.Append(" ");
@@ -416,7 +417,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 									// early.
 									sb.Append(string.Format(CultureInfo.InvariantCulture, "'*{0}'", saveValue.ToString().Replace("'", "''")));
 								}
-								else if (context.ComparisonOperator == ComparisonOperator.LikeContaining)
+								else if (context.ComparisonOperator == ComparisonOperator.Contains)
 								{
 									string inValueText = saveValue.ToString();
 									sb.Append("LIKE ");
@@ -494,7 +495,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 					}
 
 					IField field = context.Field ;
-					if (field.FieldDataType == FieldDataType.EnumChoice)
+					if (field.FieldDataType == FieldDataType.Enumerated)
 					{
 						// Enum fields sort on the companion _EnumMap column that
 						// AddDataColumnsFromFields creates.
