@@ -54,6 +54,8 @@ namespace Syrofen.Framework.Adapting
 		// No chart type of its own: the series the water curve plots (217) and the storm-sewer catalog
 		// report (202) draw themselves; numbered away from the end.
 		None = 21702,
+		// The second line series the critical storm analyzer (204) adds beside the mean line (its median), which its bar chart draws with a cursor of its own; numbered away from the end.
+		SecondaryLine = 21703,
 	}
 	
 	/// <summary>

@@ -1260,6 +1260,8 @@ namespace Syrofen.Framework.Support
         Decimal_3_FullPrecision = 20471, IntermediateCalculation = 20472,
         // A pond outlet rating curve's water surface elevations (204), shown beside FlowFineNoSep's flows; numbered away from the end.
         DistanceFineNoSep = 20473,
+        // The scenario wizard's (204) climate change percentages and storm durations, shown as plain numbers (general format); numbered away from the end.
+        Raw = 20474, RawThreeDecimals = 20475,
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);

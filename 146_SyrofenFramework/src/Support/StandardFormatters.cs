@@ -1423,6 +1423,8 @@ namespace Syrofen.Framework.Support {
             StormSewer(StandardNumericFormatters.Decimal_3_FullPrecision, Units.Unit.Feet, 3, Units.Unit.Meters),
             StormSewer(StandardNumericFormatters.IntermediateCalculation, Units.Unit.UnitlessUnit, 6, Units.Unit.UnitlessUnit, "g"),
             StormSewer(StandardNumericFormatters.DistanceFineNoSep, Units.Unit.Feet, 3, Units.Unit.Meters),
+            StormSewer(StandardNumericFormatters.Raw, Units.Unit.PercentPercent, 2, Units.Unit.PercentPercent, "g"),
+            StormSewer(StandardNumericFormatters.RawThreeDecimals, Units.Unit.Minutes, 3, Units.Unit.Minutes),
             StormSewer(StandardNumericFormatters.TriangleHeight, Units.Unit.Feet, 2, Units.Unit.Meters),
             StormSewer(StandardNumericFormatters.BottomRadius, Units.Unit.Feet, 2, Units.Unit.Meters),
             StormSewer(StandardNumericFormatters.PowerPipeExponent, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),

@@ -28,7 +28,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.SWMM
         /// <see cref="AquiferManagerReportFormModel"/> class.
         /// </summary>
         public AquiferManagerReportFormModel(IApplicationModel aapplicationmodel, IReportEditorModelEx areporteditormodel, string astringTitle)
-            : base("AquiferManagerReportFormModel", aapplicationmodel, (int)StormSewerDomainElementType.AquiferElement, -1, astringTitle)
+            : base("AquiferManagerReportFormModel", aapplicationmodel, (int)SupportElementType.AquifersElementManager, -1, astringTitle)
         {
             // The given editor model is used for both the report content and the element id.
             m_editormodelReport = areporteditormodel;
@@ -43,7 +43,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.SWMM
             // The "as" cast is not checked, so the application model must be a
             // DomainApplicationModel. The report editor model must also implement
             // IDomainElementEditorModel, or the cast to it throws.
-            return (DomainApplicationModel as DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor((int)StormSewerDomainElementType.AquiferElement,
+            return (DomainApplicationModel as DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor((int)SupportElementType.AquifersElementManager,
                                                                                                                              ((IDomainElementEditorModel)AquiferReportEditorModel).ElementId,
                                                                                                                              AquiferReportEditorModel,
                                                                                                                              true,

@@ -30,7 +30,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.SWMM
         /// <see cref="ControlSetManagerReportFormModel"/> class.
         /// </summary>
         public ControlSetManagerReportFormModel(IApplicationModel aapplicationmodel, IReportEditorModelEx areporteditormodel, string astringTitle)
-            : base("ControlSetManagerReportFormModel", aapplicationmodel, (int)StormSewerDomainElementType.ControlSetElement, -1, astringTitle)
+            : base("ControlSetManagerReportFormModel", aapplicationmodel, (int)SupportElementType.ControlSetElementManager, -1, astringTitle)
         {
             m_editormodelReport = areporteditormodel;
         }
@@ -43,7 +43,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.SWMM
         {
             // The supplied report editor model must also implement IDomainElementEditorModel, and
             // the application model must be a DomainApplicationModel.
-            return (DomainApplicationModel as DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor((int)StormSewerDomainElementType.ControlSetElement,
+            return (DomainApplicationModel as DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor((int)SupportElementType.ControlSetElementManager,
                                                                                                                              ((IDomainElementEditorModel)ControlSetReportEditorModel).ElementId,
                                                                                                                              ControlSetReportEditorModel,
                                                                                                                              true,

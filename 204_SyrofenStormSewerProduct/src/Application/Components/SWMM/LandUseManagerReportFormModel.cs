@@ -28,7 +28,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.SWMM
         /// <see cref="LandUseManagerReportFormModel"/> class.
         /// </summary>
         public LandUseManagerReportFormModel(IApplicationModel aapplicationmodel, IReportEditorModelEx areporteditormodel, string astringTitle)
-            : base("LandUseManagerReportFormModel", aapplicationmodel, (int)StormSewerDomainElementType.LandUseElement, -1, astringTitle)
+            : base("LandUseManagerReportFormModel", aapplicationmodel, (int)SupportElementType.LandUseElementManager, -1, astringTitle)
         {
             m_editormodelReport = areporteditormodel;
         }
@@ -41,7 +41,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.SWMM
         {
             // The supplied report editor model must implement IDomainElementEditorModel, and the
             // application model must be a DomainApplicationModel.
-            return (DomainApplicationModel as DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor((int)StormSewerDomainElementType.LandUseElement,
+            return (DomainApplicationModel as DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor((int)SupportElementType.LandUseElementManager,
                                                                                                                              ((IDomainElementEditorModel)LandUseReportEditorModel).ElementId,
                                                                                                                              LandUseReportEditorModel,
                                                                                                                              true,

@@ -206,7 +206,7 @@ namespace Syrofen.StormSewerProduct.UserControls.Tools.Analysis
 					// point does for bars.
 					lineStartXvalue += xIncrement;
 				}
-				else if ( currentSeriesModel.ChartType == ChartType.Line2 )
+				else if ( currentSeriesModel.ChartType == ChartType.SecondaryLine )
 				{
 					Series currentSeries = Chart.Series.Add( new Line() );
 					currentSeries.Marks.Visible = false;

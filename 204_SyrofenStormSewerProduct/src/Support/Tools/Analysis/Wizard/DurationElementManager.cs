@@ -123,7 +123,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
             // One duration is added per IDF row, in row order. Use starts as false.
             for (int i = 0; i < idfCollection.Count; i++)
             {
-                DurationElement newElement = (DurationElement)Add();
+                DurationElement newElement = (DurationElement)Add(new object[0]);
                 double duration = durationsField.GetDoubleValue(i);
                 newElement.Duration = duration;
             }

@@ -106,7 +106,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
             // Each IDF column gives one return period.
             for (int i = 0; i < fields.Count; i++)
             {
-                ReturnPeriodElement newElement = (ReturnPeriodElement)Add();
+                ReturnPeriodElement newElement = (ReturnPeriodElement)Add(new object[0]);
 
                 // A column that is not an IIDFUnitizedCollectionField leaves a null here, and the
                 // next line throws.
