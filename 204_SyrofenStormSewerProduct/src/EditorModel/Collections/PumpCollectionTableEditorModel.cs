@@ -3,7 +3,6 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Resources;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Domain.ModelingObjects.Dynamic;

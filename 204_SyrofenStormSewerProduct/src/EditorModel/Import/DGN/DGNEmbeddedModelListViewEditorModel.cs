@@ -16,7 +16,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Import.DGN
 		{
 			// Expects the name definition to sit at index 0 of FieldDefinitions by the time this
 			// runs.
-			this.ColumnDefinitions.Add(new ColumnDefinition(this.FieldDefinitions[0] , 25));
+			this.ColumnDefinitions.Add(new ColumnDefinition((IFieldDefinition)this.FieldDefinitions[0] , 25));
 		}
 
 		public string GetRowLabelAt(int aindex)
