@@ -1,6 +1,9 @@
 using System.Collections;
 using Moq;
+using System.Collections.Generic;
+using Syrofen.Framework.Adapting;
 using Syrofen.StormSewer.Support.StormEvents;
+using ReturnPeriodTableModel = Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard.ReturnPeriodTableModel;
 using ReturnPeriodElement = Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard.ReturnPeriodElement;
 using ReturnPeriodElementManager = Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard.ReturnPeriodElementManager;
 using Syrofen.Support.Support;
@@ -43,6 +46,26 @@ namespace Syrofen.StormSewerProduct.Tests
             Assert.Equal(25.0, ((ReturnPeriodElement)rows[1]).ReturnEvent);
             Assert.False(((ReturnPeriodElement)rows[1]).Use);
             Assert.Equal(2, reloads);
+        }
+    
+        [Fact]
+        public void CheckingAllUsesEveryReturnPeriodAndTheListRedrawsOnce()
+        {
+            ReturnPeriodElementManager periods = new ReturnPeriodElementManager();
+            periods.Load(Idf(2, 10));
+            periods.SettingsChanged = false;
+            List<ItemChangeType> changes = new List<ItemChangeType>();
+            using (ReturnPeriodTableModel table = new ReturnPeriodTableModel(periods, null))
+            {
+                table.ItemsChanged += (sender, e) => changes.Add(e.ItemChangeType);
+
+                table.CheckItems(true);
+
+                Assert.True(((ReturnPeriodElement)periods.Elements()[0]).Use);
+                Assert.True(((ReturnPeriodElement)periods.Elements()[1]).Use);
+                Assert.True(periods.SettingsChanged);
+                Assert.Equal(new[] { ItemChangeType.ItemsReset }, changes.ToArray());
+            }
         }
     }
 }

@@ -36,7 +36,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
 
       DurationManager.SettingsChanged = true;
 
-      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.GeneralChange, new ArrayList()));
+      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
     }
 
     public override void Dispose()
@@ -180,7 +180,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
 
     private void DurationTableModel_ManagerReloaded()
     {
-      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.GeneralChange, new ArrayList()));
+      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
     }
 
     private void InitializeColumnDefinitions()
@@ -217,7 +217,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
       base.HandleFormatChanged(aobject, afea);
       // The format change is followed by a general refresh because duration labels are formatted
       // values.
-      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.GeneralChange, new ArrayList()));
+      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 
     }
 

@@ -39,7 +39,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
       }
 
       ReturnPeriodManager.SettingsChanged = true;
-      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Entire, new ArrayList()));
+      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
     }
 
     public override void Dispose()
@@ -180,7 +180,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
 
     private void ReturnPeriodTableModel_ManagerReloaded()
     {
-      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Entire, new ArrayList()));
+      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
     }
     #endregion Private Methods
 
@@ -214,7 +214,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
     {
       base.HandleFormatChanged(aobject, afea);
       // A format change can alter how return periods display, so the whole list is redrawn.
-      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Entire,
+      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset,
         new ArrayList()));
     }
     #endregion Protected Methods
