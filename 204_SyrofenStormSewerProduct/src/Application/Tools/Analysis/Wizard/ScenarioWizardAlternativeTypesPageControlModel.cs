@@ -94,14 +94,14 @@ namespace Syrofen.StormSewerProduct.Application.Tools.Analysis.Wizard
 	        {
 	            engineeringLibrary =
 	                EngineeringLibraryService.EngineeringLibrary(new System.Guid(ScenarioWizard.ProfileLibrary),
-	                    ApplicationModel.Description.HmiProduct);
+	                    (HmiProductBeta)ApplicationModel.Description.HmiProduct);
 	        }
 
 	        // The group and library ids are read once. Because the model is cached, later changes
 	        // to them are not seen until it is disposed and rebuilt.
 	        return new StormEventProfileListViewModel(ApplicationModel,
                 ScenarioWizard.StormEventProfileManager.GetUniqueStormEventProfiles(engineeringLibrary,
-                                                                                    ApplicationModel.Description.HmiProduct),
+                                                                                    (HmiProductBeta)ApplicationModel.Description.HmiProduct),
 	            CurrentProject.NumericPresentationManager, ScenarioWizard.StormEventGroupID, ScenarioWizard.ProfileLibrary);
 	    }
 	}

@@ -36,7 +36,7 @@ namespace Syrofen.StormSewerProduct.Application.Tools.Analysis.Wizard
 						ReturnPeriodElement returnPeriod = (ReturnPeriodElement)ScenarioWizard.ReturnEventManager.Elements()[j];
 						if (returnPeriod.Use)
 						{
-							StormEventProfileElement eventProfileElement = (StormEventProfileElement)ScenarioWizard.StormEventProfileManager.Add();
+							StormEventProfileElement eventProfileElement = (StormEventProfileElement)ScenarioWizard.StormEventProfileManager.Add(new object[0]);
 							eventProfileElement.ReturnEvent = returnPeriod.ReturnPeriod;
 							eventProfileElement.ReturnPeriod = returnPeriod.ReturnEvent;
 							eventProfileElement.Duration = duration.Duration;
