@@ -1,3 +1,4 @@
+using Syrofen.Support.Support;
 namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
 {
     using System.Collections.Generic;
@@ -30,7 +31,7 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
             get
             {
                 // Any analysis type other than RENDATIA gets the flow title.
-                if (Options.CSAAnalysisType == CSA_AnalysisType.RENDATIA)
+                if (Options.CSAAnalysisType == CSAAnalysisType.RENDATIA)
                 {
                     return TextManager.Current["CriticalStormGraphTitle", NodeLabel];
                 }
