@@ -33,9 +33,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Statistics
             // The field definitions must already exist here, so the base constructor is expected
             // to have called InitializeFieldDefinitions before this body runs; the Value and
             // Duration labels depend on the selection.
-            FieldDefinitionNamed("Value").Label = StatisticsElementPropertyLibrary.GetDisplayLabel(
+            ((FieldDefinitionBase)FieldDefinitionNamed("Value")).Label = StatisticsElementPropertyLibrary.GetDisplayLabel(
                 StatsSelect, DomainDataSet);
-            FieldDefinitionNamed("Duration").Label = StatisticsElementPropertyLibrary.GetDurationLabel(StatsSelect);
+            ((FieldDefinitionBase)FieldDefinitionNamed("Duration")).Label = StatisticsElementPropertyLibrary.GetDurationLabel(StatsSelect);
 
             // Runs after the labels are set, so each column wraps a field definition that already
             // carries its final label.
