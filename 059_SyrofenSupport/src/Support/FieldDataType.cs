@@ -77,6 +77,8 @@ namespace Syrofen.Support.Support
       Quantity = 355, ChoiceReference = 356,
       // The result kind of a user-data-extension field that the InRoads drainage export (163) leaves out of its plain values; numbered away from the others.
       Result = 16301,
+      // A label field (an element's label text), which the critical storm summary's sort (204) shows by its smart label as it does text.
+      Label = 99,
       };
 
    }
