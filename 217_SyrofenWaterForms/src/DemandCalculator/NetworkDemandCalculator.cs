@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
@@ -64,7 +65,7 @@ namespace Syrofen.Water.DemandCalculator
 		/// The rows' flows as stored (cubic metres per second), each adjusted by the enabled adjustments
 		/// whose scope and key (pattern or unit demand) it falls in, in the adjustments' order; an
 		/// adjustment's value is as stored too (a flow to add, subtract or set, a factor to multiply or
-		/// divide by).
+		/// divide by). The adjustments (and their selection sets) are read once, before the rows.
 		/// </summary>
 		private double SumAdjusted(ICrossElementFieldListManager rows, string flowFieldName, string keyFieldName, ICollectionFieldListManager adjustments,
 			string scopeFieldName, string adjustmentKeyFieldName, string operationFieldName, string valueFieldName, string orderFieldName, string enabledFieldName)
@@ -74,30 +75,47 @@ namespace Syrofen.Water.DemandCalculator
 			IField keys = rows.Field(keyFieldName);
 			flows.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
 
-			int[] order = AdjustmentOrder(adjustments, orderFieldName);
+			List<Adjustment> enabled = new List<Adjustment>();
+			foreach (int adjustment in AdjustmentOrder(adjustments, orderFieldName))
+			{
+				object isEnabled = adjustments.Field(enabledFieldName).GetValue(adjustment);
+				if (isEnabled is bool && !(bool)isEnabled)
+					continue;
+				int scopeID = ToInt(adjustments.Field(scopeFieldName).GetValue(adjustment));
+				enabled.Add(new Adjustment
+				{
+					Scope = scopeID == 0 ? null : SelectionSet(scopeID),
+					Key = ToInt(adjustments.Field(adjustmentKeyFieldName).GetValue(adjustment)),
+					Operation = (AdjustmentOperation)ToInt(adjustments.Field(operationFieldName).GetValue(adjustment)),
+					Value = Convert.ToDouble(adjustments.Field(valueFieldName).GetValue(adjustment))
+				});
+			}
+
 			double total = 0.0;
 			for (int row = 0; row < rows.Count; row++)
 			{
 				double flow = flows.GetDoubleValue(row);
 				int elementID = ToInt(elementIDs.GetValue(row));
 				int key = ToInt(keys.GetValue(row));
-				foreach (int adjustment in order)
+				foreach (Adjustment adjustment in enabled)
 				{
-					object enabled = adjustments.Field(enabledFieldName).GetValue(adjustment);
-					if (enabled is bool && !(bool)enabled)
+					if (adjustment.Scope != null && !adjustment.Scope.Contains(elementID))
 						continue;
-					int scopeID = ToInt(adjustments.Field(scopeFieldName).GetValue(adjustment));
-					if (scopeID != 0 && !InSelectionSet(scopeID, elementID))
+					if (adjustment.Key != 0 && !(adjustment.Key == -1 ? key <= 0 : adjustment.Key == key))
 						continue;
-					int adjustmentKey = ToInt(adjustments.Field(adjustmentKeyFieldName).GetValue(adjustment));
-					if (adjustmentKey != 0 && !(adjustmentKey == -1 ? key <= 0 : adjustmentKey == key))
-						continue;
-					double value = Convert.ToDouble(adjustments.Field(valueFieldName).GetValue(adjustment));
-					flow = Apply((AdjustmentOperation)ToInt(adjustments.Field(operationFieldName).GetValue(adjustment)), flow, value);
+					flow = Apply(adjustment.Operation, flow, adjustment.Value);
 				}
 				total += flow;
 			}
 			return total;
+		}
+
+		private class Adjustment
+		{
+			public HmIDCollection Scope;
+			public int Key;
+			public AdjustmentOperation Operation;
+			public double Value;
 		}
 
 		private static int[] AdjustmentOrder(ICollectionFieldListManager adjustments, string orderFieldName)
@@ -115,10 +133,11 @@ namespace Syrofen.Water.DemandCalculator
 			return order;
 		}
 
-		private bool InSelectionSet(int selectionSetID, int elementID)
+		/// <summary>A selection set's elements; an empty set where it has none.</summary>
+		private HmIDCollection SelectionSet(int selectionSetID)
 		{
 			HmIDCollection ids = (HmIDCollection)m_domainDataSet.SelectionSetManager.SelectionSetField("SelectionSetElementIDs").GetValue(selectionSetID);
-			return ids != null && ids.Contains(elementID);
+			return ids ?? new HmIDCollection();
 		}
 
 		private static double Apply(AdjustmentOperation operation, double flow, double value)
