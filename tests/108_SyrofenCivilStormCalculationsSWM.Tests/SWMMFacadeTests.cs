@@ -44,30 +44,78 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain.Tests
             return Path.Combine(_Folder, Path.GetRandomFileName() + extension);
         }
 
-        [Fact]
-        public void RunsTheEngineThroughItsStepsAndReportsEachHour()
+        /// <summary>
+        /// An engine clock for the facade's progress and cancel rules: no engine runs here (the
+        /// stand-in makes no run), so these tests step the elapsed time themselves, one step of
+        /// stepDays at a time up to durationDays, then 0 as the engine does when the period is over.
+        /// </summary>
+        private class SteppingPuter : ISwmmPuter
         {
+            private readonly double _StepDays, _DurationDays;
+            private double _Elapsed;
+            public int Ends, Closes;
+
+            public SteppingPuter(double stepDays, double durationDays)
+            {
+                _StepDays = stepDays;
+                _DurationDays = durationDays;
+            }
+
+            public int Open(string inpFile, string rptFile, string outputFile) { return 0; }
+            public int Close() { Closes++; return 0; }
+            public int Start(bool flag) { _Elapsed = 0; return 0; }
+            public int End() { Ends++; return 0; }
+            public int Report() { return 0; }
+            public int Run(string inpFile, string rptFile, string outputFile) { return 0; }
+
+            public int Step(ref double time)
+            {
+                _Elapsed += _StepDays;
+                time = _Elapsed < _DurationDays - 1e-12 ? _Elapsed : 0.0;
+                return 0;
+            }
+        }
+
+        [Fact]
+        public void TheRunReachesTheEngineAndReportsItsError()
+        {
+            // The SWMM 5 engine is not present here: its stand-in opens the files and answers the
+            // start with SWMM's 401 (general system error), which the run reports.
             var facade = new SWMMFacadeAsProcess(new SwmmPuterBentley());
             var events = new List<string>();
+            SWMMFacade.SwmmEngineArgs finished = null;
+            facade.ProcessStarted += (s, e) => events.Add("started");
+            facade.ProcessUpdated += (s, e) => events.Add("updated");
+            facade.ProcessFinished += (s, e) => { events.Add("finished"); finished = (SWMMFacade.SwmmEngineArgs)e; };
+            string rpt = FileIn(".rpt");
+
+            var result = facade.ComputeSwmmFile(WriteInput("06:00:00"), rpt, FileIn(".out"),
+                SWMMFacade.UpdateTypeEnum.EveryHour, 0.25);
+
+            Assert.Equal(SWMMFacade.SWMMEngineResult.Error, result);
+            Assert.Equal(new[] { "started", "finished" }, events);
+            Assert.Equal(SWMMFacade.SWMMEngineResult.Error, finished.Result);
+            Assert.Equal(401, finished.ErrorCode);
+            Assert.Contains("ERROR 401", File.ReadAllText(rpt));
+        }
+
+        [Fact]
+        public void AnHourlyRunReportsOnceInEachHour()
+        {
+            var facade = new SWMMFacadeAsProcess(new SteppingPuter(1.0 / 1440, 0.25));
             var hours = new List<double>();
             var progress = new List<int>();
             var descriptions = new List<string>();
-            facade.ProcessStarted += (s, e) => events.Add("started");
             facade.ProcessUpdated += (s, e) =>
             {
                 hours.Add(((SWMMFacade.SwmmEngineArgs)e).CurrentTimeSpan.TotalHours);
                 progress.Add(facade.ProgressValue);
                 descriptions.Add(facade.ProgressDescription);
             };
-            facade.ProcessFinished += (s, e) => events.Add("finished " + ((SWMMFacade.SwmmEngineArgs)e).Result);
-            facade.ProcessFailed += (s, e) => events.Add("failed");
-            string rpt = FileIn(".rpt");
 
-            var result = facade.ComputeSwmmFile(WriteInput("06:00:00"), rpt, FileIn(".out"),
-                SWMMFacade.UpdateTypeEnum.EveryHour, 0.25);
+            var result = facade.ComputeSwmmFile("in.inp", "out.rpt", "out.out", SWMMFacade.UpdateTypeEnum.EveryHour, 0.25);
 
             Assert.Equal(SWMMFacade.SWMMEngineResult.Success, result);
-            Assert.Equal(new[] { "started", "finished Success" }, events);
             // One update in each hour of the six-hour period, at its first one-minute step.
             Assert.Equal(6, hours.Count);
             for (int hour = 0; hour < 6; hour++)
@@ -75,7 +123,6 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain.Tests
             Assert.Equal(0, progress[0]);
             Assert.Equal(83, progress[5]);
             Assert.Equal("Calculating Hour: 5", descriptions[5]);
-            Assert.True(File.Exists(rpt));
         }
 
         [Fact]
@@ -104,10 +151,10 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain.Tests
             int updates = 0;
             process.ProcessStarted += (s, e) => { };
             process.ProcessUpdated += (s, e) => { if (++updates == 10) process.CancelProcess(this, EventArgs.Empty); };
-            var facade = new SWMMFacadeWithProcess(new SwmmPuterBentley(), process, () => process.ProcessCancelled);
+            var puter = new SteppingPuter(1.0 / 1440, 0.25);
+            var facade = new SWMMFacadeWithProcess(puter, process, () => process.ProcessCancelled);
 
-            var result = facade.ComputeSwmmFile(WriteInput("06:00:00"), FileIn(".rpt"), FileIn(".out"),
-                SWMMFacade.UpdateTypeEnum.AllSteps, 0.25);
+            var result = facade.ComputeSwmmFile("in.inp", "out.rpt", "out.out", SWMMFacade.UpdateTypeEnum.AllSteps, 0.25);
 
             Assert.Equal(SWMMFacade.SWMMEngineResult.Cancelled, result);
             Assert.Equal("Calculating Hydrology Only", process.ProgressDescription);
@@ -115,10 +162,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain.Tests
             // (0 % at the first step, then 1 % to 9 %) and not each of the one-minute steps.
             Assert.Equal(10, updates);
             Assert.Equal(9, process.ProgressValue);
-            // The engine was ended and closed: a new run opens it again.
-            Assert.Equal(SWMMFacade.SWMMEngineResult.Success,
-                new SWMMFacadeWithProcess(new SwmmPuterBentley(), new SWMMProcess("swmm", "swmm", true), null).ComputeSwmmFile(
-                    WriteInput("00:10:00"), FileIn(".rpt"), FileIn(".out"), SWMMFacade.UpdateTypeEnum.AllSteps));
+            // The engine was ended and closed.
+            Assert.Equal(1, puter.Ends);
+            Assert.Equal(1, puter.Closes);
         }
     }
 }
