@@ -51,16 +51,16 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             double mannings = (double)CatchBasinData.GetValue("OnGradeType_ManningsN", catchBasinID);
             double slope = (double)CatchBasinData.GetValue("OnGradeType_LongitudinalSlope", catchBasinID);
 
-            InletGutterType gutType = (InletGutterType)CatchBasinData.GetValue("InletGutterType", catchBasinID);
+            InletGutterTypeEnum gutType = (InletGutterTypeEnum)CatchBasinData.GetValue("InletGutterType", catchBasinID);
 
 
             switch (gutType)
             {
-                case InletGutterType.Physical:
+                case InletGutterTypeEnum.UserDefined:
 
                     return GetDepthForCatchBasinGutter(slope, mannings);
 
-                case InletGutterType.Catalog:
+                case InletGutterTypeEnum.CatalogGutter:
 
                     int? catGutterID = (int?)CatchBasinData.GetValue("CatalogGutterType_CatalogGutterID", catchBasinID);
 
@@ -74,7 +74,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                     break;
             }
 
-            // NaN is returned for any gutter type other than Physical or Catalog, or for a catalog
+            // NaN is returned for any gutter type other than user defined or catalog, or for a catalog
             // gutter without an ID.
             return double.NaN;
         }
@@ -92,15 +92,15 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             double mannings = (double)CatchBasinData.GetValue("OnGradeType_ManningsN", catchBasinID);
             double slope = (double)CatchBasinData.GetValue("OnGradeType_LongitudinalSlope", catchBasinID);
 
-            InletGutterType gutType = (InletGutterType)CatchBasinData.GetValue("InletGutterType", catchBasinID);
+            InletGutterTypeEnum gutType = (InletGutterTypeEnum)CatchBasinData.GetValue("InletGutterType", catchBasinID);
 
                 switch (gutType)
                 {
-                    case InletGutterType.Physical:
+                    case InletGutterTypeEnum.UserDefined:
 
                         return GetSpreadForCatchBasinGutter(slope, mannings);
 
-                    case InletGutterType.Catalog:
+                    case InletGutterTypeEnum.CatalogGutter:
 
                         int? catGutterID = (int?)CatchBasinData.GetValue("CatalogGutterType_CatalogGutterID", catchBasinID);
 
@@ -126,23 +126,23 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
             switch (gutShape)
             {
-                case GutterShapeTypeEnum.Conventional:
+                case GutterShapeTypeEnum.ConventionalGutter:
 
                     // Catalog conventional gutters use the catalog's GutterDepression field as the
                     // depressed flag.
                     return GetConventionalGutterSpread(CatalogGutterData, catGutterID, "ConventionalGutterType_GutterDepression",
                         "ConventionalGutterType_RoadCrossSlope", "ConventionalGutterType_GutterWidth", "ConventionalGutterType_GutterCrossSlope", slope, mannings);
 
-                case GutterShapeTypeEnum.Parabolic:
+                case GutterShapeTypeEnum.ParabolicGutter:
 
                     return GetParabolicGutterSpread(CatalogGutterData, catGutterID, slope, mannings);
 
-                case GutterShapeTypeEnum.Trapezoidal:
+                case GutterShapeTypeEnum.TrapezoidalGutter:
 
                     return GetTrapezoidalGutterSpread(CatalogGutterData, catGutterID, "TrapezoidalGutterType_BottomWidth",
                         "GutterShapeType_RightSideSlope", "GutterShapeType_LeftSideSlope", slope, mannings);
 
-                case GutterShapeTypeEnum.VShaped:
+                case GutterShapeTypeEnum.VShapedGutter:
 
                     // V-shaped gutters share the conventional field set and add the curb cross
                     // slope.
@@ -150,7 +150,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                         "ConventionalGutterType_RoadCrossSlope", "ConventionalGutterType_GutterWidth", "ConventionalGutterType_GutterCrossSlope", "VShapedGutterType_CurbCrossSlope",
                         mannings, slope);
 
-                case GutterShapeTypeEnum.IrregularSection:
+                case GutterShapeTypeEnum.IrregularGutter:
 
                     return GetIrregularSectionSpread(CatalogGutterData, catGutterID, slope, mannings);
             }
@@ -169,29 +169,29 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
             switch (gutShape)
             {
-                case GutterShapeTypeEnum.Conventional:
+                case GutterShapeTypeEnum.ConventionalGutter:
 
                     // Physical gutters use the Physical_DepressedGutter field as the depressed
                     // flag.
                     return GetConventionalGutterSpread(CatchBasinData, _CurrentCatchBasinID, "Physical_DepressedGutter",
                         "Physical_RoadCrossSlope", "Physical_GutterWidth", "Physical_GutterCrossSlope", slope, mannings);
 
-                case GutterShapeTypeEnum.Parabolic:
+                case GutterShapeTypeEnum.ParabolicGutter:
 
                     return GetParabolicGutterSpread(CatchBasinData, _CurrentCatchBasinID, slope, mannings);
 
-                case GutterShapeTypeEnum.Trapezoidal:
+                case GutterShapeTypeEnum.TrapezoidalGutter:
 
                     return GetTrapezoidalGutterSpread(CatchBasinData, _CurrentCatchBasinID, "Physical_DitchBottomWidth",
                         "GutterShapeType_RightSideSlope", "GutterShapeType_LeftSideSlope", slope, mannings);
 
-                case GutterShapeTypeEnum.VShaped:
+                case GutterShapeTypeEnum.VShapedGutter:
 
                     return GetVShapedGutterSpread(CatchBasinData, _CurrentCatchBasinID, "Physical_DepressedGutter",
                         "Physical_RoadCrossSlope", "Physical_GutterWidth", "Physical_GutterCrossSlope", "VShapedGutterType_CurbCrossSlope",
                         mannings, slope);
 
-                case GutterShapeTypeEnum.IrregularSection:
+                case GutterShapeTypeEnum.IrregularGutter:
 
                     return GetIrregularSectionSpread(CatchBasinData, _CurrentCatchBasinID, slope, mannings);
             }
@@ -212,15 +212,15 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             double mannings = (double)CatchBasinData.GetValue("OnGradeType_ManningsN", catchBasinID);
             double slope = (double)CatchBasinData.GetValue("OnGradeType_LongitudinalSlope", catchBasinID);
 
-            InletGutterType gutType = (InletGutterType)CatchBasinData.GetValue("InletGutterType", catchBasinID);
+            InletGutterTypeEnum gutType = (InletGutterTypeEnum)CatchBasinData.GetValue("InletGutterType", catchBasinID);
 
             switch (gutType)
             {
-                case InletGutterType.Physical:
+                case InletGutterTypeEnum.UserDefined:
 
                     return GetSpreadForCatchBasinGutterOverTime(slope, mannings);
 
-                case InletGutterType.Catalog:
+                case InletGutterTypeEnum.CatalogGutter:
 
                     int? catGutterID = (int?)CatchBasinData.GetValue("CatalogGutterType_CatalogGutterID", catchBasinID);
 
@@ -242,27 +242,27 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
             switch (gutShape)
             {
-                case GutterShapeTypeEnum.Conventional:
+                case GutterShapeTypeEnum.ConventionalGutter:
 
                     return GetConventionalGutterSpreadsOverTime(CatalogGutterData, catGutterID, "ConventionalGutterType_GutterDepression",
                         "ConventionalGutterType_RoadCrossSlope", "ConventionalGutterType_GutterWidth", "ConventionalGutterType_GutterCrossSlope", slope, mannings);
 
-                case GutterShapeTypeEnum.Parabolic:
+                case GutterShapeTypeEnum.ParabolicGutter:
 
                     return GetParabolicGutterSpreadOverTime(CatalogGutterData, catGutterID, slope, mannings);
 
-                case GutterShapeTypeEnum.Trapezoidal:
+                case GutterShapeTypeEnum.TrapezoidalGutter:
 
                     return GetTrapezoidalGutterSpreadsOverTime(CatalogGutterData, catGutterID, "TrapezoidalGutterType_BottomWidth",
                         "GutterShapeType_RightSideSlope", "GutterShapeType_LeftSideSlope", slope, mannings);
 
-                case GutterShapeTypeEnum.VShaped:
+                case GutterShapeTypeEnum.VShapedGutter:
 
                     return GetVShapedGutterSpreadsOverTime(CatalogGutterData, catGutterID, "ConventionalGutterType_GutterDepression",
                         "ConventionalGutterType_RoadCrossSlope", "ConventionalGutterType_GutterWidth", "ConventionalGutterType_GutterCrossSlope", "VShapedGutterType_CurbCrossSlope",
                         mannings, slope);
 
-                case GutterShapeTypeEnum.IrregularSection:
+                case GutterShapeTypeEnum.IrregularGutter:
 
                     return GetIrregularSectionSpreadsOverTime(CatalogGutterData, catGutterID, slope, mannings);
             }
@@ -276,27 +276,27 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
             switch (gutShape)
             {
-                case GutterShapeTypeEnum.Conventional:
+                case GutterShapeTypeEnum.ConventionalGutter:
 
                     return GetConventionalGutterSpreadsOverTime(CatchBasinData, _CurrentCatchBasinID, "Physical_DepressedGutter",
                         "Physical_RoadCrossSlope", "Physical_GutterWidth", "Physical_GutterCrossSlope", slope, mannings);
 
-                case GutterShapeTypeEnum.Parabolic:
+                case GutterShapeTypeEnum.ParabolicGutter:
 
                     return GetParabolicGutterSpreadOverTime(CatchBasinData, _CurrentCatchBasinID, slope, mannings);
 
-                case GutterShapeTypeEnum.Trapezoidal:
+                case GutterShapeTypeEnum.TrapezoidalGutter:
 
                     return GetTrapezoidalGutterSpreadsOverTime(CatchBasinData, _CurrentCatchBasinID, "Physical_DitchBottomWidth",
                         "GutterShapeType_RightSideSlope", "GutterShapeType_LeftSideSlope", slope, mannings);
 
-                case GutterShapeTypeEnum.VShaped:
+                case GutterShapeTypeEnum.VShapedGutter:
 
                     return GetVShapedGutterSpreadsOverTime(CatchBasinData, _CurrentCatchBasinID, "Physical_DepressedGutter",
                         "Physical_RoadCrossSlope", "Physical_GutterWidth", "Physical_GutterCrossSlope", "VShapedGutterType_CurbCrossSlope",
                         mannings, slope);
 
-                case GutterShapeTypeEnum.IrregularSection:
+                case GutterShapeTypeEnum.IrregularGutter:
 
                     return GetIrregularSectionSpreadsOverTime(CatchBasinData, _CurrentCatchBasinID, slope, mannings);
             }
@@ -640,27 +640,27 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
             switch (gutShape)
             {
-                case GutterShapeTypeEnum.Conventional:
+                case GutterShapeTypeEnum.ConventionalGutter:
 
                     return GetConventionalGutterDepth(CatalogGutterData, catGutterID, "ConventionalGutterType_GutterDepression",
                         "ConventionalGutterType_RoadCrossSlope", "ConventionalGutterType_GutterWidth", "ConventionalGutterType_GutterCrossSlope", slope, mannings);
 
-                case GutterShapeTypeEnum.Parabolic:
+                case GutterShapeTypeEnum.ParabolicGutter:
 
                     return GetParabolicGutterDepth(CatalogGutterData, catGutterID, slope, mannings);
 
-                case GutterShapeTypeEnum.Trapezoidal:
+                case GutterShapeTypeEnum.TrapezoidalGutter:
 
                     return GetTrapezoidalGutterDepth(CatalogGutterData, catGutterID, "TrapezoidalGutterType_BottomWidth",
                         "GutterShapeType_RightSideSlope", "GutterShapeType_LeftSideSlope", slope, mannings);
 
-                case GutterShapeTypeEnum.VShaped:
+                case GutterShapeTypeEnum.VShapedGutter:
 
                     return GetVShapedGutterDepth(CatalogGutterData, catGutterID, "ConventionalGutterType_GutterDepression",
                         "ConventionalGutterType_RoadCrossSlope", "ConventionalGutterType_GutterWidth", "ConventionalGutterType_GutterCrossSlope", "VShapedGutterType_CurbCrossSlope",
                         mannings, slope);
 
-                case GutterShapeTypeEnum.IrregularSection:
+                case GutterShapeTypeEnum.IrregularGutter:
 
                     return GetIrregularSectionDepth(CatalogGutterData, catGutterID, slope, mannings);
             }
@@ -675,27 +675,27 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
             switch (gutShape)
             {
-                case GutterShapeTypeEnum.Conventional:
+                case GutterShapeTypeEnum.ConventionalGutter:
 
                     return GetConventionalGutterDepth(CatchBasinData, _CurrentCatchBasinID, "Physical_DepressedGutter",
                         "Physical_RoadCrossSlope", "Physical_GutterWidth", "Physical_GutterCrossSlope", slope, mannings);
 
-                case GutterShapeTypeEnum.Parabolic:
+                case GutterShapeTypeEnum.ParabolicGutter:
 
                     return GetParabolicGutterDepth(CatchBasinData, _CurrentCatchBasinID, slope, mannings);
 
-                case GutterShapeTypeEnum.Trapezoidal:
+                case GutterShapeTypeEnum.TrapezoidalGutter:
 
                     return GetTrapezoidalGutterDepth(CatchBasinData, _CurrentCatchBasinID, "Physical_DitchBottomWidth",
                         "GutterShapeType_RightSideSlope", "GutterShapeType_LeftSideSlope", slope, mannings);
 
-                case GutterShapeTypeEnum.VShaped:
+                case GutterShapeTypeEnum.VShapedGutter:
 
                     return GetVShapedGutterDepth(CatchBasinData, _CurrentCatchBasinID, "Physical_DepressedGutter",
                         "Physical_RoadCrossSlope", "Physical_GutterWidth", "Physical_GutterCrossSlope", "VShapedGutterType_CurbCrossSlope",
                         mannings, slope);
 
-                case GutterShapeTypeEnum.IrregularSection:
+                case GutterShapeTypeEnum.IrregularGutter:
 
                     return GetIrregularSectionDepth(CatchBasinData, _CurrentCatchBasinID, slope, mannings);
             }
@@ -716,15 +716,15 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             double mannings = (double)CatchBasinData.GetValue("OnGradeType_ManningsN", catchBasinID);
             double slope = (double)CatchBasinData.GetValue("OnGradeType_LongitudinalSlope", catchBasinID);
 
-            InletGutterType gutType = (InletGutterType)CatchBasinData.GetValue("InletGutterType", catchBasinID);
+            InletGutterTypeEnum gutType = (InletGutterTypeEnum)CatchBasinData.GetValue("InletGutterType", catchBasinID);
 
             switch (gutType)
             {
-                case InletGutterType.Physical:
+                case InletGutterTypeEnum.UserDefined:
 
                     return GetDepthForCatchBasinGutterOverTime(slope, mannings);
 
-                case InletGutterType.Catalog:
+                case InletGutterTypeEnum.CatalogGutter:
 
                     int? catGutterID = (int?)CatchBasinData.GetValue("CatalogGutterType_CatalogGutterID", catchBasinID);
 
@@ -746,27 +746,27 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
             switch (gutShape)
             {
-                case GutterShapeTypeEnum.Conventional:
+                case GutterShapeTypeEnum.ConventionalGutter:
 
                     return GetConventionalGutterDepthsOverTime(CatalogGutterData, catGutterID, "ConventionalGutterType_GutterDepression",
                         "ConventionalGutterType_RoadCrossSlope", "ConventionalGutterType_GutterWidth", "ConventionalGutterType_GutterCrossSlope", slope, mannings);
 
-                case GutterShapeTypeEnum.Parabolic:
+                case GutterShapeTypeEnum.ParabolicGutter:
 
                     return GetParabolicGutterDepthsOverTime(CatalogGutterData, catGutterID, slope, mannings);
 
-                case GutterShapeTypeEnum.Trapezoidal:
+                case GutterShapeTypeEnum.TrapezoidalGutter:
 
                     return GetTrapezoidalGutterDepthsOverTime(CatalogGutterData, catGutterID, "TrapezoidalGutterType_BottomWidth",
                         "GutterShapeType_RightSideSlope", "GutterShapeType_LeftSideSlope", slope, mannings);
 
-                case GutterShapeTypeEnum.VShaped:
+                case GutterShapeTypeEnum.VShapedGutter:
 
                     return GetVShapedGutterDepthsOverTime(CatalogGutterData, catGutterID, "ConventionalGutterType_GutterDepression",
                         "ConventionalGutterType_RoadCrossSlope", "ConventionalGutterType_GutterWidth", "ConventionalGutterType_GutterCrossSlope", "VShapedGutterType_CurbCrossSlope",
                         mannings, slope);
 
-                case GutterShapeTypeEnum.IrregularSection:
+                case GutterShapeTypeEnum.IrregularGutter:
 
                     return GetIrregularChannelDepthsOverTime(CatalogGutterData, catGutterID, slope, mannings);
             }
@@ -780,27 +780,27 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
             switch (gutShape)
             {
-                case GutterShapeTypeEnum.Conventional:
+                case GutterShapeTypeEnum.ConventionalGutter:
 
                     return GetConventionalGutterDepthsOverTime(CatchBasinData, _CurrentCatchBasinID, "Physical_DepressedGutter",
                         "Physical_RoadCrossSlope", "Physical_GutterWidth", "Physical_GutterCrossSlope", slope, mannings);
 
-                case GutterShapeTypeEnum.Parabolic:
+                case GutterShapeTypeEnum.ParabolicGutter:
 
                     return GetParabolicGutterDepthsOverTime(CatchBasinData, _CurrentCatchBasinID, slope, mannings);
 
-                case GutterShapeTypeEnum.Trapezoidal:
+                case GutterShapeTypeEnum.TrapezoidalGutter:
 
                     return GetTrapezoidalGutterDepthsOverTime(CatchBasinData, _CurrentCatchBasinID, "Physical_DitchBottomWidth",
                         "GutterShapeType_RightSideSlope", "GutterShapeType_LeftSideSlope", slope, mannings);
 
-                case GutterShapeTypeEnum.VShaped:
+                case GutterShapeTypeEnum.VShapedGutter:
 
                     return GetVShapedGutterDepthsOverTime(CatchBasinData, _CurrentCatchBasinID, "Physical_DepressedGutter",
                         "Physical_RoadCrossSlope", "Physical_GutterWidth", "Physical_GutterCrossSlope", "VShapedGutterType_CurbCrossSlope",
                         mannings, slope);
 
-                case GutterShapeTypeEnum.IrregularSection:
+                case GutterShapeTypeEnum.IrregularGutter:
 
                     return GetIrregularChannelDepthsOverTime(CatchBasinData, _CurrentCatchBasinID, slope, mannings);
             }
@@ -1086,28 +1086,28 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         {
             SwmmDataHelper.DataManager dataManager = new SwmmDataHelper.DataManager();
 
-            dataManager.AddEntry("InletGutterType", DomainElementType.CatchBasin, AlternativeType.Physical, false, DataChunkletType.Independent);
-            dataManager.AddEntry("GutterShape", DomainElementType.CatchBasin, AlternativeType.Physical, false, DataChunkletType.Dependent);
-            dataManager.AddEntry("Physical_MaximumGutterDepth", DomainElementType.CatchBasin, AlternativeType.Physical, false, DataChunkletType.Dependent);
+            dataManager.AddEntry("InletGutterType", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("GutterShape", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("Physical_MaximumGutterDepth", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
 
-            dataManager.AddEntry("GutterShapeType_LeftSideSlope", DomainElementType.CatchBasin, AlternativeType.Physical, false, DataChunkletType.Dependent);
-            dataManager.AddEntry("GutterShapeType_RightSideSlope", DomainElementType.CatchBasin, AlternativeType.Physical, false, DataChunkletType.Dependent);
-            dataManager.AddEntry("ParabolicGutterType_Height", DomainElementType.CatchBasin, AlternativeType.Physical, false, DataChunkletType.Dependent);
-            dataManager.AddEntry("ParabolicGutterType_Width", DomainElementType.CatchBasin, AlternativeType.Physical, false, DataChunkletType.Dependent);
+            dataManager.AddEntry("GutterShapeType_LeftSideSlope", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("GutterShapeType_RightSideSlope", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("ParabolicGutterType_Height", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("ParabolicGutterType_Width", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
 
-            dataManager.AddEntry("Physical_GutterManningsN", DomainElementType.CatchBasin, AlternativeType.Physical, false, DataChunkletType.Dependent);
-            dataManager.AddEntry("Physical_DitchBottomWidth", DomainElementType.CatchBasin, AlternativeType.Physical, false, DataChunkletType.Dependent);
-            dataManager.AddEntry("Physical_RoadCrossSlope", DomainElementType.CatchBasin, AlternativeType.Physical, false, DataChunkletType.Dependent);
-            dataManager.AddEntry("Physical_GutterCrossSlope", DomainElementType.CatchBasin, AlternativeType.Physical, false, DataChunkletType.Dependent);
-            dataManager.AddEntry("Physical_DepressedGutter", DomainElementType.CatchBasin, AlternativeType.Physical, false, DataChunkletType.Dependent);
-            dataManager.AddEntry("Physical_GutterWidth", DomainElementType.CatchBasin, AlternativeType.Physical, false, DataChunkletType.Dependent);
+            dataManager.AddEntry("Physical_GutterManningsN", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("Physical_DitchBottomWidth", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("Physical_RoadCrossSlope", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("Physical_GutterCrossSlope", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("Physical_DepressedGutter", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("Physical_GutterWidth", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
 
-            dataManager.AddEntry("CatalogGutterType_CatalogGutterID", DomainElementType.CatchBasin, AlternativeType.Physical, false, DataChunkletType.Dependent);
+            dataManager.AddEntry("CatalogGutterType_CatalogGutterID", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
 
-            dataManager.AddEntry("VShapedGutterType_CurbCrossSlope", DomainElementType.CatchBasin, AlternativeType.Physical, false, DataChunkletType.Dependent);
+            dataManager.AddEntry("VShapedGutterType_CurbCrossSlope", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
 
-            dataManager.AddEntry("OnGradeType_ManningsN", DomainElementType.CatchBasin, AlternativeType.Physical, false, DataChunkletType.Dependent);
-            dataManager.AddEntry("OnGradeType_LongitudinalSlope", DomainElementType.CatchBasin, AlternativeType.Physical, false, DataChunkletType.Dependent);
+            dataManager.AddEntry("OnGradeType_ManningsN", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("OnGradeType_LongitudinalSlope", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
 
             _CatchBasinData = SwmmDataHelper.Instance.GetDataChunk(dataManager);
         }
@@ -1134,20 +1134,20 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
             SwmmDataHelper.DataManager dataManager = new SwmmDataHelper.DataManager();
 
-            dataManager.AddEntry("CatalogGutter_ManningsN", SupportElementType.CatalogGutter, false, DataChunkletType.Dependent);
-            dataManager.AddEntry("GutterShape", SupportElementType.CatalogGutter, false, DataChunkletType.Dependent);
+            dataManager.AddEntry("CatalogGutter_ManningsN", SupportElementType.CatalogGutter, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("GutterShape", SupportElementType.CatalogGutter, false, DataChunkletType.Bulk);
 
-            dataManager.AddEntry("GutterShapeType_RightSideSlope", SupportElementType.CatalogGutter, false, DataChunkletType.Dependent);
-            dataManager.AddEntry("GutterShapeType_LeftSideSlope", SupportElementType.CatalogGutter, false, DataChunkletType.Dependent);
-            dataManager.AddEntry("VShapedGutterType_CurbCrossSlope", SupportElementType.CatalogGutter, false, DataChunkletType.Dependent);
-            dataManager.AddEntry("ConventionalGutterType_GutterDepression", SupportElementType.CatalogGutter, false, DataChunkletType.Dependent);
-            dataManager.AddEntry("ConventionalGutterType_GutterCrossSlope", SupportElementType.CatalogGutter, false, DataChunkletType.Dependent);
-            dataManager.AddEntry("ConventionalGutterType_RoadCrossSlope", SupportElementType.CatalogGutter, false, DataChunkletType.Dependent);
-            dataManager.AddEntry("ConventionalGutterType_GutterWidth", SupportElementType.CatalogGutter, false, DataChunkletType.Dependent);
-            dataManager.AddEntry("TrapezoidalGutterType_BottomWidth", SupportElementType.CatalogGutter, false, DataChunkletType.Dependent);
-            dataManager.AddEntry("IrregularGutterCrossSection", SupportElementType.CatalogGutter, false, DataChunkletType.Dependent);
-            dataManager.AddEntry("ParabolicGutterType_Height", SupportElementType.CatalogGutter, false, DataChunkletType.Dependent);
-            dataManager.AddEntry("ParabolicGutterType_Width", SupportElementType.CatalogGutter, false, DataChunkletType.Dependent);
+            dataManager.AddEntry("GutterShapeType_RightSideSlope", SupportElementType.CatalogGutter, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("GutterShapeType_LeftSideSlope", SupportElementType.CatalogGutter, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("VShapedGutterType_CurbCrossSlope", SupportElementType.CatalogGutter, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("ConventionalGutterType_GutterDepression", SupportElementType.CatalogGutter, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("ConventionalGutterType_GutterCrossSlope", SupportElementType.CatalogGutter, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("ConventionalGutterType_RoadCrossSlope", SupportElementType.CatalogGutter, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("ConventionalGutterType_GutterWidth", SupportElementType.CatalogGutter, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("TrapezoidalGutterType_BottomWidth", SupportElementType.CatalogGutter, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("IrregularGutterCrossSection", SupportElementType.CatalogGutter, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("ParabolicGutterType_Height", SupportElementType.CatalogGutter, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("ParabolicGutterType_Width", SupportElementType.CatalogGutter, false, DataChunkletType.Bulk);
 
             _CatalogGutterData = SwmmDataHelper.Instance.GetDataChunk(dataManager);
         }

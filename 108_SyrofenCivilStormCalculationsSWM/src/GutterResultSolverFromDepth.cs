@@ -65,7 +65,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             _CurrentLocalDepression = localDepression;
             _CurrentLocalDepressionWidth = depressionWidth;
 
-            if (domType == DomainElementType.GutterLink)
+            if (domType == DomainElementType.GutterLinkElementManager)
             {
                 return SolveForSpreadForGutterLink(elementID, scenarioID);
             }
@@ -81,7 +81,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
             switch (sectionType)
             {
-                case GutterLinkGutterType.NonUniformCatalogGutter:
+                case GutterLinkGutterType.CatalogGutter:
                     // A non-uniform catalog gutter without a catalog gutter assigned gives NaN
                     // rather than an exception.
                     int? catGutterId = (int?)GutterData.GetValue("CatalogGutterType_CatalogGutterID", gutterID);
@@ -91,13 +91,13 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                     }
                     return double.NaN;
 
-                case GutterLinkGutterType.GutterLinkGutter:
+                case GutterLinkGutterType.DerivedFromStartInlet:
                     // A gutter link of this type has no geometry of its own. It takes the gutter
                     // of the inlet at its start node.
                     var uniqueStartCb = (int)GutterData.GetValue("HMITopologyStartNodeID", gutterID);
                     return GetSpreadForStartCatchBasin(uniqueStartCb);
 
-                case GutterLinkGutterType.UniformCatalogGutter:
+                case GutterLinkGutterType.UserDefined:
                     // A uniform catalog gutter keeps its geometry on the gutter link record
                     // itself, under the same field names the inlet uses.
                     return GetSpreadForDomainElementGutter(GutterData, gutterID);
@@ -113,12 +113,12 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         /// </summary>
         private double GetSpreadForStartCatchBasin(int catchBasinID)
         {
-            var cbType = (InletGutterType)CatchBasinData.GetValue("InletGutterType", catchBasinID);
+            var cbType = (InletGutterTypeEnum)CatchBasinData.GetValue("InletGutterType", catchBasinID);
             switch (cbType)
             {
-                case InletGutterType.InletUniformCatalogGutter:
+                case InletGutterTypeEnum.UserDefined:
                     return GetSpreadForDomainElementGutter(CatchBasinData, catchBasinID);
-                case InletGutterType.InletNonUniformCatalogGutter:
+                case InletGutterTypeEnum.CatalogGutter:
                     int? catGutterId = (int?)CatchBasinData.GetValue("CatalogGutterType_CatalogGutterID", catchBasinID);
                     if (catGutterId != null)
                     {
@@ -139,27 +139,27 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             var shape = (GutterShapeTypeEnum)CatalogGutterData.GetValue("GutterShape", catGutterID);
             switch (shape)
             {
-                case GutterShapeTypeEnum.Conventional:
+                case GutterShapeTypeEnum.ConventionalGutter:
                     return GetConventionalGutterSpread(CatalogGutterData, catGutterID,
                                                   "ConventionalGutterType_GutterDepression",
                                                   "ConventionalGutterType_RoadCrossSlope",
                                                   "ConventionalGutterType_GutterWidth",
                                                   "ConventionalGutterType_GutterCrossSlope");
-                case GutterShapeTypeEnum.Parabolic:
+                case GutterShapeTypeEnum.ParabolicGutter:
                     return GetParabolicGutterSpread(CatalogGutterData, catGutterID);
-                case GutterShapeTypeEnum.Trapezoidal:
+                case GutterShapeTypeEnum.TrapezoidalGutter:
                     return GetTrapezoidalGutterSpread(CatalogGutterData, catGutterID,
                                                       "TrapezoidalGutterType_BottomWidth",
                                                       "GutterShapeType_RightSideSlope",
                                                       "GutterShapeType_LeftSideSlope");
-                case GutterShapeTypeEnum.VShaped:
+                case GutterShapeTypeEnum.VShapedGutter:
                     return GetVShapedGutterSpread(CatalogGutterData, catGutterID,
                                                   "ConventionalGutterType_GutterDepression",
                                                   "ConventionalGutterType_RoadCrossSlope",
                                                   "ConventionalGutterType_GutterWidth",
                                                   "ConventionalGutterType_GutterCrossSlope",
                                                   "VShapedGutterType_CurbCrossSlope");
-                case GutterShapeTypeEnum.Irregular:
+                case GutterShapeTypeEnum.IrregularGutter:
                     return GetIrregularGutterSpread(CatalogGutterData, catGutterID,
                                                     "IrregularGutterCrossSection",
                                                     "IrregularGutterCrossSection_Station",
@@ -179,27 +179,27 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             var shape = (GutterShapeTypeEnum)domainDataChunk.GetValue("GutterShape", elementID);
             switch (shape)
             {
-                case GutterShapeTypeEnum.Conventional:
+                case GutterShapeTypeEnum.ConventionalGutter:
                     return GetConventionalGutterSpread(domainDataChunk, elementID,
                                                        "Physical_DepressedGutter",
                                                        "Physical_RoadCrossSlope",
                                                        "Physical_GutterWidth",
                                                        "Physical_GutterCrossSlope");
-                case GutterShapeTypeEnum.Parabolic:
+                case GutterShapeTypeEnum.ParabolicGutter:
                     return GetParabolicGutterSpread(domainDataChunk, elementID);
-                case GutterShapeTypeEnum.Trapezoidal:
+                case GutterShapeTypeEnum.TrapezoidalGutter:
                     return GetTrapezoidalGutterSpread(domainDataChunk, elementID,
                                                       "Physical_DitchBottomWidth",
                                                       "GutterShapeType_RightSideSlope",
                                                       "GutterShapeType_LeftSideSlope");
-                case GutterShapeTypeEnum.VShaped:
+                case GutterShapeTypeEnum.VShapedGutter:
                     return GetVShapedGutterSpread(domainDataChunk, elementID,
                                                   "Physical_DepressedGutter",
                                                   "Physical_RoadCrossSlope",
                                                   "Physical_GutterWidth",
                                                   "Physical_GutterCrossSlope",
                                                   "VShapedGutterType_CurbCrossSlope");
-                case GutterShapeTypeEnum.Irregular:
+                case GutterShapeTypeEnum.IrregularGutter:
                     return GetIrregularGutterSpread(domainDataChunk, elementID,
                                                     "IrregularGutterCrossSection",
                                                     "IrregularGutterCrossSection_Station",
@@ -220,7 +220,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             _CurrentLocalDepression = localDepression;
             _CurrentLocalDepressionWidth = localDepressionWidth;
 
-            if (domType == DomainElementType.GutterLink)
+            if (domType == DomainElementType.GutterLinkElementManager)
             {
                 return SolveForGutterSpreadOverTime(elementID);
             }
@@ -234,7 +234,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
             switch (sectionType)
             {
-                case GutterLinkGutterType.NonUniformCatalogGutter:
+                case GutterLinkGutterType.CatalogGutter:
                     int? catGutterId = (int?)GutterData.GetValue("CatalogGutterType_CatalogGutterID", gutterID);
                     if (catGutterId != null)
                     {
@@ -243,12 +243,12 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                     // An empty array here plays the role that NaN plays in the single-depth path.
                     return new double[0];
 
-                case GutterLinkGutterType.GutterLinkGutter:
+                case GutterLinkGutterType.DerivedFromStartInlet:
                     // The gutter comes from the start inlet, the same as in the single-depth path.
                     var uniqueStartCb = (int)GutterData.GetValue("HMITopologyStartNodeID", gutterID);
                     return GetSpreadForStartCatchBasinOverTime(uniqueStartCb);
 
-                case GutterLinkGutterType.UniformCatalogGutter:
+                case GutterLinkGutterType.UserDefined:
                     return GetSpreadForDomainElementGutterOverTime(GutterData, gutterID);
 
                 default:
@@ -258,12 +258,12 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
         private double[] GetSpreadForStartCatchBasinOverTime(int catchBasinID)
         {
-            var cbType = (InletGutterType)CatchBasinData.GetValue("InletGutterType", catchBasinID);
+            var cbType = (InletGutterTypeEnum)CatchBasinData.GetValue("InletGutterType", catchBasinID);
             switch (cbType)
             {
-                case InletGutterType.InletUniformCatalogGutter:
+                case InletGutterTypeEnum.UserDefined:
                     return GetSpreadForDomainElementGutterOverTime(CatchBasinData, catchBasinID);
-                case InletGutterType.InletNonUniformCatalogGutter:
+                case InletGutterTypeEnum.CatalogGutter:
                     int? catGutterId = (int?)CatchBasinData.GetValue("CatalogGutterType_CatalogGutterID", catchBasinID);
                     if (catGutterId != null)
                     {
@@ -280,27 +280,27 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             var shape = (GutterShapeTypeEnum)CatalogGutterData.GetValue("GutterShape", catGutterID);
             switch (shape)
             {
-                case GutterShapeTypeEnum.Conventional:
+                case GutterShapeTypeEnum.ConventionalGutter:
                     return GetConventionalGutterSpreadsOverTime(CatalogGutterData, catGutterID,
                                                   "ConventionalGutterType_GutterDepression",
                                                   "ConventionalGutterType_RoadCrossSlope",
                                                   "ConventionalGutterType_GutterWidth",
                                                   "ConventionalGutterType_GutterCrossSlope");
-                case GutterShapeTypeEnum.Parabolic:
+                case GutterShapeTypeEnum.ParabolicGutter:
                     return GetParabolicGutterSpreadOverTime(CatalogGutterData, catGutterID);
-                case GutterShapeTypeEnum.Trapezoidal:
+                case GutterShapeTypeEnum.TrapezoidalGutter:
                     return GetTrapezoidalGutterSpreadsOverTime(CatalogGutterData, catGutterID,
                                                       "TrapezoidalGutterType_BottomWidth",
                                                       "GutterShapeType_RightSideSlope",
                                                       "GutterShapeType_LeftSideSlope");
-                case GutterShapeTypeEnum.VShaped:
+                case GutterShapeTypeEnum.VShapedGutter:
                     return GetVShapedGutterSpreadsOverTime(CatalogGutterData, catGutterID,
                                                   "ConventionalGutterType_GutterDepression",
                                                   "ConventionalGutterType_RoadCrossSlope",
                                                   "ConventionalGutterType_GutterWidth",
                                                   "ConventionalGutterType_GutterCrossSlope",
                                                   "VShapedGutterType_CurbCrossSlope");
-                case GutterShapeTypeEnum.Irregular:
+                case GutterShapeTypeEnum.IrregularGutter:
                     return GetIrregularGutterSpreadsOverTime(CatalogGutterData, catGutterID,
                                                     "IrregularGutterCrossSection",
                                                     "IrregularGutterCrossSection_Station",
@@ -319,27 +319,27 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             var shape = (GutterShapeTypeEnum)domainDataChunk.GetValue("GutterShape", elementID);
             switch (shape)
             {
-                case GutterShapeTypeEnum.Conventional:
+                case GutterShapeTypeEnum.ConventionalGutter:
                     return GetConventionalGutterSpreadsOverTime(domainDataChunk, elementID,
                                                        "Physical_DepressedGutter",
                                                        "Physical_RoadCrossSlope",
                                                        "Physical_GutterWidth",
                                                        "Physical_GutterCrossSlope");
-                case GutterShapeTypeEnum.Parabolic:
+                case GutterShapeTypeEnum.ParabolicGutter:
                     return GetParabolicGutterSpreadOverTime(domainDataChunk, elementID);
-                case GutterShapeTypeEnum.Trapezoidal:
+                case GutterShapeTypeEnum.TrapezoidalGutter:
                     return GetTrapezoidalGutterSpreadsOverTime(domainDataChunk, elementID,
                                                       "Physical_DitchBottomWidth",
                                                       "GutterShapeType_RightSideSlope",
                                                       "GutterShapeType_LeftSideSlope");
-                case GutterShapeTypeEnum.VShaped:
+                case GutterShapeTypeEnum.VShapedGutter:
                     return GetVShapedGutterSpreadsOverTime(domainDataChunk, elementID,
                                                   "Physical_DepressedGutter",
                                                   "Physical_RoadCrossSlope",
                                                   "Physical_GutterWidth",
                                                   "Physical_GutterCrossSlope",
                                                   "VShapedGutterType_CurbCrossSlope");
-                case GutterShapeTypeEnum.Irregular:
+                case GutterShapeTypeEnum.IrregularGutter:
                     return GetIrregularGutterSpreadsOverTime(domainDataChunk, elementID,
                                                     "IrregularGutterCrossSection",
                                                     "IrregularGutterCrossSection_Station",
@@ -705,30 +705,29 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         private void InitializeCatchBasinData()
         {
             var dataManager = new DataManager();
-            // Entries are read for the existing alternative of inlets. Only the gutter type entry
-            // uses the SWMM data chunklet type. The rest use the messages-only type.
-            dataManager.AddEntry("InletGutterType", DomainElementType.Inlet, AlternativeType.Existing, false, DataChunkletType.SwmmData);
-            dataManager.AddEntry("InletType", DomainElementType.Inlet, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("GutterShape", DomainElementType.Inlet, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("Physical_MaximumGutterDepth", DomainElementType.Inlet, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("GutterShapeType_LeftSideSlope", DomainElementType.Inlet, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("GutterShapeType_RightSideSlope", DomainElementType.Inlet, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("ParabolicGutterType_Height", DomainElementType.Inlet, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("ParabolicGutterType_Width", DomainElementType.Inlet, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("Physical_GutterManningsN", DomainElementType.Inlet, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("Physical_DitchBottomWidth", DomainElementType.Inlet, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("Physical_RoadCrossSlope", DomainElementType.Inlet, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("Physical_GutterCrossSlope", DomainElementType.Inlet, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("Physical_DepressedGutter", DomainElementType.Inlet, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("Physical_GutterWidth", DomainElementType.Inlet, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("CatalogGutterType_CatalogGutterID", DomainElementType.Inlet, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("VShapedGutterType_CurbCrossSlope", DomainElementType.Inlet, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("OnGradeType_ManningsN", DomainElementType.Inlet, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("OnGradeType_LongitudinalSlope", DomainElementType.Inlet, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("IrregularGutterCrossSection", DomainElementType.Inlet, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
+            // Entries are read for the physical alternative of inlets, all of them in bulk.
+            dataManager.AddEntry("InletGutterType", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("InletType", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("GutterShape", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("Physical_MaximumGutterDepth", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("GutterShapeType_LeftSideSlope", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("GutterShapeType_RightSideSlope", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("ParabolicGutterType_Height", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("ParabolicGutterType_Width", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("Physical_GutterManningsN", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("Physical_DitchBottomWidth", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("Physical_RoadCrossSlope", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("Physical_GutterCrossSlope", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("Physical_DepressedGutter", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("Physical_GutterWidth", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("CatalogGutterType_CatalogGutterID", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("VShapedGutterType_CurbCrossSlope", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("OnGradeType_ManningsN", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("OnGradeType_LongitudinalSlope", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("IrregularGutterCrossSection", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
             // The irregular section count must be loaded together with the collection, because the
             // point count is read from it.
-            dataManager.AddEntry("IrregularGutterCrossSectionCount", DomainElementType.Inlet, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
+            dataManager.AddEntry("IrregularGutterCrossSectionCount", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
             _CatchBasinData = SwmmDataHelper.Instance.GetDataChunk(dataManager);
         }
 
@@ -751,20 +750,20 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         {
             var dataManager = new DataManager();
             // Catalog gutters are support elements, so these entries take no alternative type.
-            dataManager.AddEntry("CatalogGutter_ManningsN", SupportElementType.CatalogGutter, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("GutterShape", SupportElementType.CatalogGutter, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("GutterShapeType_RightSideSlope", SupportElementType.CatalogGutter, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("GutterShapeType_LeftSideSlope", SupportElementType.CatalogGutter, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("VShapedGutterType_CurbCrossSlope", SupportElementType.CatalogGutter, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("ConventionalGutterType_GutterDepression", SupportElementType.CatalogGutter, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("ConventionalGutterType_GutterCrossSlope", SupportElementType.CatalogGutter, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("ConventionalGutterType_RoadCrossSlope", SupportElementType.CatalogGutter, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("ConventionalGutterType_GutterWidth", SupportElementType.CatalogGutter, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("TrapezoidalGutterType_BottomWidth", SupportElementType.CatalogGutter, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("ParabolicGutterType_Height", SupportElementType.CatalogGutter, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("ParabolicGutterType_Width", SupportElementType.CatalogGutter, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("IrregularGutterCrossSection", SupportElementType.CatalogGutter, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("IrregularGutterCrossSectionCount", SupportElementType.CatalogGutter, false, DataChunkletType.MessagesOnly);
+            dataManager.AddEntry("CatalogGutter_ManningsN", SupportElementType.CatalogGutter, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("GutterShape", SupportElementType.CatalogGutter, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("GutterShapeType_RightSideSlope", SupportElementType.CatalogGutter, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("GutterShapeType_LeftSideSlope", SupportElementType.CatalogGutter, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("VShapedGutterType_CurbCrossSlope", SupportElementType.CatalogGutter, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("ConventionalGutterType_GutterDepression", SupportElementType.CatalogGutter, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("ConventionalGutterType_GutterCrossSlope", SupportElementType.CatalogGutter, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("ConventionalGutterType_RoadCrossSlope", SupportElementType.CatalogGutter, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("ConventionalGutterType_GutterWidth", SupportElementType.CatalogGutter, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("TrapezoidalGutterType_BottomWidth", SupportElementType.CatalogGutter, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("ParabolicGutterType_Height", SupportElementType.CatalogGutter, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("ParabolicGutterType_Width", SupportElementType.CatalogGutter, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("IrregularGutterCrossSection", SupportElementType.CatalogGutter, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("IrregularGutterCrossSectionCount", SupportElementType.CatalogGutter, false, DataChunkletType.Bulk);
             _CatalogGutterData = SwmmDataHelper.Instance.GetDataChunk(dataManager);
         }
 
@@ -786,28 +785,28 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         private void InitializeGutterData()
         {
             var dataManager = new DataManager();
-            // The start node is read from the future alternative, while every other gutter link
-            // field is read from the existing alternative.
-            dataManager.AddEntry("HMITopologyStartNodeID", DomainElementType.GutterLink, AlternativeType.Future, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("GutterLinkGutterType", DomainElementType.GutterLink, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("GutterShape", DomainElementType.GutterLink, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
+            // The start node is read from the topology alternative, while every other gutter link
+            // field is read from the physical alternative.
+            dataManager.AddEntry("HMITopologyStartNodeID", DomainElementType.GutterLinkElementManager, AlternativeType.HMIDataSetTopologyAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("GutterLinkGutterType", DomainElementType.GutterLinkElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("GutterShape", DomainElementType.GutterLinkElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
             // Entries that pass a message key attach that message to invalid data for the field.
-            dataManager.AddEntry("Physical_MaximumGutterDepth", DomainElementType.GutterLink, AlternativeType.Existing, false, DataChunkletType.MessagesOnly, MessageKeys.GutterCalc_MaximumGutterDepth_InvalidData);
-            dataManager.AddEntry("GutterShapeType_LeftSideSlope", DomainElementType.GutterLink, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("GutterShapeType_RightSideSlope", DomainElementType.GutterLink, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("ParabolicGutterType_Height", DomainElementType.GutterLink, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("ParabolicGutterType_Width", DomainElementType.GutterLink, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("Physical_GutterManningsN", DomainElementType.GutterLink, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("Physical_DitchBottomWidth", DomainElementType.GutterLink, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("Physical_RoadCrossSlope", DomainElementType.GutterLink, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("Physical_GutterCrossSlope", DomainElementType.GutterLink, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("Physical_DepressedGutter", DomainElementType.GutterLink, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("Physical_GutterWidth", DomainElementType.GutterLink, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("CatalogGutterType_CatalogGutterID", DomainElementType.GutterLink, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("VShapedGutterType_CurbCrossSlope", DomainElementType.GutterLink, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
-            dataManager.AddEntry("IrregularGutterCrossSection", DomainElementType.GutterLink, AlternativeType.Existing, false, DataChunkletType.MessagesOnly);
+            dataManager.AddEntry("Physical_MaximumGutterDepth", DomainElementType.GutterLinkElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk, MessageKeys.GutterCalc_MaximumGutterDepth_InvalidData);
+            dataManager.AddEntry("GutterShapeType_LeftSideSlope", DomainElementType.GutterLinkElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("GutterShapeType_RightSideSlope", DomainElementType.GutterLinkElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("ParabolicGutterType_Height", DomainElementType.GutterLinkElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("ParabolicGutterType_Width", DomainElementType.GutterLinkElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("Physical_GutterManningsN", DomainElementType.GutterLinkElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("Physical_DitchBottomWidth", DomainElementType.GutterLinkElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("Physical_RoadCrossSlope", DomainElementType.GutterLinkElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("Physical_GutterCrossSlope", DomainElementType.GutterLinkElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("Physical_DepressedGutter", DomainElementType.GutterLinkElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("Physical_GutterWidth", DomainElementType.GutterLinkElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("CatalogGutterType_CatalogGutterID", DomainElementType.GutterLinkElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("VShapedGutterType_CurbCrossSlope", DomainElementType.GutterLinkElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("IrregularGutterCrossSection", DomainElementType.GutterLinkElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
             // The count entry also carries a message key for an invalid gutter cross section.
-            dataManager.AddEntry("IrregularGutterCrossSectionCount", DomainElementType.GutterLink, AlternativeType.Existing, false, DataChunkletType.MessagesOnly, MessageKeys.GutterCalc_GutterCrossSection_InvalidData);
+            dataManager.AddEntry("IrregularGutterCrossSectionCount", DomainElementType.GutterLinkElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk, MessageKeys.GutterCalc_GutterCrossSection_InvalidData);
             _GutterData = SwmmDataHelper.Instance.GetDataChunk(dataManager);
         }
         #endregion

@@ -3,17 +3,13 @@ using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
-using Syrofen.Domain.CivilStormSim;
 using Syrofen.Calculations.SWMM5;
 using Syrofen.Domain;
 using Syrofen.Support.User;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Utilities.GenericClosedConduit;
-using Syrofen.Support.UnitsConversion;
 
 
-using Syrofen.Utilities.ConduitIO;
 using Syrofen.Calculations.SWMMResultReader;
 using Syrofen.Calculations.SWMMResultReader.SW2Results;
 

@@ -3,13 +3,7 @@ using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Calculations.SWMMResultReader;
 using Syrofen.Calculations.SWMMResultReader.SW2Results;
-using Syrofen.Calculations.SWMMResultReader.DMWResults;
 using Syrofen.Domain.ModelingObjects.Dynamic;
-using Syrofen.Calculations.CivilStormSim;
-using Syrofen.Support.UnitsConversion;
-using Syrofen.CivilStorm.Calculations.Dynamic.ResultReader.OutApi;
-using Syrofen.CivilStorm.SWMMEngine.Calculations.Dynamic.ResultReader.ResultsDLL;
-using Syrofen.Calculations.CivilStormSim.ResultReaderSW;
 
 namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 {

@@ -26,7 +26,6 @@ using Syrofen.Garvivik.Validation;
 using Syrofen.Garvivik.Tools.SwmmInputBuilder;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.SwmmInputBuilder.SwmmInputFile;
 using Syrofen.LicensingFacade;
 
 using System.Collections.Generic;

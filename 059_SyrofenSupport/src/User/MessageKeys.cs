@@ -3851,6 +3851,10 @@ namespace Syrofen.Support.User
         HelpTankDepthTopOfTank = 20076330,
         HydraulicsValidationWwTotalVolume = 20076331,
         // Named by 076's SewerGEMS junction chamber validation (a negative transition length); no member above is it.
-        HC_ValidationCurrentValueInvalid = 76500
+        HC_ValidationCurrentValueInvalid = 76500,
+        // Named by 108's gutter spread solver (GutterResultSolverFromDepth) for a gutter link whose maximum depth or
+        // cross section cannot be used; no member above is either.
+        GutterCalc_MaximumGutterDepth_InvalidData = 20108001,
+        GutterCalc_GutterCrossSection_InvalidData = 20108002
     }
 }
