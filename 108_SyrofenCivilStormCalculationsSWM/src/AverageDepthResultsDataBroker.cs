@@ -25,7 +25,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                 if ( fieldTypeName == "AverageDepthResults_AverageDepth" )
                 {
                     int elementIndex = this.SWMMResultDataConnection.NodeIndex( elementID, scenarioID );
-                    return ( double )reader.NodeStatistics.GetResult( NodeStatistics.AvgDepth , elementIndex );
+                    return ( double )reader.NodeStatistics.GetResult( NodeStatistics.AverageDepth , elementIndex );
                 }
                 else
                 {

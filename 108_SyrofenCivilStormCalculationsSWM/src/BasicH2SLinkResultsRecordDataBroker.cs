@@ -44,7 +44,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                 //
                 // Read the depths:
                 //
-                var values =FloatArrayToDoubleArray( reader.DynamicResults.GetLinkValuesOverTime( index, SW2LinkResults.Depth ) );
+                var values =FloatArrayToDoubleArray( reader.DynamicResults.GetLinkValuesOverTime( index, SW2LinkResults.DepthIn ) );
                 //
                 // Get a constant value:
                 //
@@ -97,27 +97,27 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
         double LinkH2Sin( int timeStep, int elementIndex, ISW2ResultReader sw2reader )
         {
-            return sw2reader.LinkStatistics.GetResult( LinkStatistics.MaxH2Sin, elementIndex );
+            return sw2reader.LinkStatistics.GetResult( LinkStatistics.H2Sin, elementIndex );
         }
 
         double LinkH2Sout( int timeStep, int elementIndex, ISW2ResultReader sw2reader )
         {
-            return sw2reader.LinkStatistics.GetResult( LinkStatistics.MaxH2Sout, elementIndex );
+            return sw2reader.LinkStatistics.GetResult( LinkStatistics.H2Sout, elementIndex );
         }
 
         double LinkBODin( int timeStep, int elementIndex, ISW2ResultReader sw2reader )
         {
-            return sw2reader.LinkStatistics.GetResult( LinkStatistics.MaxBODin, elementIndex );
+            return sw2reader.LinkStatistics.GetResult( LinkStatistics.BODin, elementIndex );
         }
 
         double LinkBODout( int timeStep, int elementIndex, ISW2ResultReader sw2reader )
         {
-            return sw2reader.LinkStatistics.GetResult( LinkStatistics.MaxBODout, elementIndex );
+            return sw2reader.LinkStatistics.GetResult( LinkStatistics.BODout, elementIndex );
         }
 
         double LinkDetentionTime( int timeStep, int elementIndex, ISW2ResultReader sw2reader )
         {
-            return sw2reader.LinkStatistics.GetResult( LinkStatistics.Detention, elementIndex );
+            return sw2reader.LinkStatistics.GetResult( LinkStatistics.DetentionTime, elementIndex );
         }
 
         #endregion

@@ -117,18 +117,18 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         /// </summary>
         double NodeH2Sout( int timeStep, int elementIndex, ISW2ResultReader sw2reader )
         {
-            double result = sw2reader.NodeStatistics.GetResult( NodeStatistics.MaxH2Sout, elementIndex );
+            double result = sw2reader.NodeStatistics.GetResult( NodeStatistics.H2Sout, elementIndex );
             return result;
         }
 
         double NodeBODout( int timeStep, int elementIndex, ISW2ResultReader sw2reader )
         {
-            return sw2reader.NodeStatistics.GetResult( NodeStatistics.MaxBODout, elementIndex );
+            return sw2reader.NodeStatistics.GetResult( NodeStatistics.BODout, elementIndex );
         }
 
         double NodeDetentionTime( int timeStep, int elementIndex, ISW2ResultReader sw2reader )
         {
-            return sw2reader.NodeStatistics.GetResult( NodeStatistics.Detention, elementIndex );
+            return sw2reader.NodeStatistics.GetResult( NodeStatistics.DetentionTime, elementIndex );
         }
 
         #endregion

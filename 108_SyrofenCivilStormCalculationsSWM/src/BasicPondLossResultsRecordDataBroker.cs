@@ -109,7 +109,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
         double EvaporationLoss( int timeStep, int elementIndex, ISW2ResultReader sw2reader, int scenarioID )
         {
-            double result = sw2reader.DynamicResults.GetNodeValueAtTime( timeStep, elementIndex, SW2NodeResults.Evaporation );
+            double result = sw2reader.DynamicResults.GetNodeValueAtTime( timeStep, elementIndex, SW2NodeResults.EvaporationLoss );
             return result;
         }
 

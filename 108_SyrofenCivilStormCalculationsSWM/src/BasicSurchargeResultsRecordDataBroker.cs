@@ -94,13 +94,13 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
 		private object NodeSurcharge(int timeStep, int elementIndex, ISW2ResultReader sw2reader)
 		{
-			double surchargeValue = sw2reader.DynamicResults.GetNodeValueAtTime(timeStep, elementIndex, SW2NodeResults.Surcharge);
+			double surchargeValue = sw2reader.DynamicResults.GetNodeValueAtTime(timeStep, elementIndex, SW2NodeResults.IsSurcharged);
 			return CheckIsSurcharged(surchargeValue);
 		}
 
 		private object LinkSurcharge(int timeStep, int elementIndex, ISW2ResultReader sw2reader)
 		{
-			double surchargeValue = sw2reader.DynamicResults.GetLinkValueAtTime(timeStep,elementIndex,SW2LinkResults.Surcharge);
+			double surchargeValue = sw2reader.DynamicResults.GetLinkValueAtTime(timeStep,elementIndex,SW2LinkResults.IsSurcharged);
 			return CheckIsSurcharged(surchargeValue);
 		}
 
@@ -109,14 +109,14 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 			// An empty time step list gives -1 here, which is passed on to the reader as the step
 			// index.
 			int lastTimeStep = ResultDataConnection.TimeStepsInSeconds(scenarioID).Length-1;
-			double surchargeValue = sw2reader.DynamicResults.GetNodeValueAtTime(lastTimeStep,elementIndex,SW2NodeResults.MaxHaveBeenSurcharged);
+			double surchargeValue = sw2reader.DynamicResults.GetNodeValueAtTime(lastTimeStep,elementIndex,SW2NodeResults.IsEverSurcharged);
 			return CheckIsSurcharged(surchargeValue);
 		}
 
 		private object LinkEverSurcharge(int timeStep, int elementIndex, ISW2ResultReader sw2reader,int scenarioID)
 		{
 			int lastTimeStep = ResultDataConnection.TimeStepsInSeconds(scenarioID).Length-1;
-			double surchargeValue = sw2reader.DynamicResults.GetLinkValueAtTime(lastTimeStep,elementIndex, SW2LinkResults.MaxHaveBeenSurcharged);
+			double surchargeValue = sw2reader.DynamicResults.GetLinkValueAtTime(lastTimeStep,elementIndex, SW2LinkResults.IsEverSurcharged);
 			return CheckIsSurcharged(surchargeValue);
 		}
 

@@ -48,7 +48,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 		private double GetMaximumOutflowForNode(ISW2ResultReader reader, int elementID, int nodeIndex)
 		{
 			var typeID = (DomainElementType) ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
-			if (typeID == DomainElementType.StormOutfall || typeID == DomainElementType.StormStorage)
+			if (typeID == DomainElementType.OutfallElementManager || typeID == DomainElementType.PondElementManager)
 			{
 				return reader.StorageStatistics.GetResult(SW2StorageStatistics.MaxOutflow, nodeIndex);
 			}

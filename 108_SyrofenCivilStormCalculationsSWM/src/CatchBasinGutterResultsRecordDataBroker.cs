@@ -137,8 +137,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 			CivilStormDynamicEngine_SwmmRoutingMethodEnum routingMethod = GetCurrentRoutingMethod(scenarioID);
 			switch (routingMethod)
 			{
-				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.Nonspecified:
-				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.Static:
+				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType:
+				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.UniformFlowType:
 				{
 					var nodeType = GetNodeType(_SurfaceNodeID, scenarioID, reader);
 					if (nodeType == NodeType.Storage)
@@ -150,7 +150,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 						return GetSurfaceNodeDepthForNonDynamic(reader, scenarioID, timeStepIndex);
 					}
 				}
-				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.Dynamic:
+				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWaveType:
 				{
 					return GetSurfaceNodeDepthForDynamic(reader, scenarioID, timeStepIndex);
 				}
@@ -193,8 +193,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 			CivilStormDynamicEngine_SwmmRoutingMethodEnum routingMethod = GetCurrentRoutingMethod(scenarioID);
 			switch (routingMethod)
 			{
-				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.Nonspecified:
-				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.Static:
+				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType:
+				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.UniformFlowType:
 				{
 					var nodeType = GetNodeType(_SurfaceNodeID, scenarioID, reader);
 					if (nodeType == NodeType.Storage)
@@ -206,7 +206,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 						return GetSpreadForNonDynamic(reader, scenarioID, timeStepIndex);
 					}
 				}
-				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.Dynamic:
+				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWaveType:
 				{
 					return GetSpreadForDynamic(reader, scenarioID, timeStepIndex);
 				}
@@ -225,7 +225,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 			double depressionWidth, depressionHeight;
 			GetInletLocalDepressionData(_CatchBasinID, out depressionHeight, out depressionWidth);
 			var surfaceNodeDepth = GetSurfaceNodeDepthForDynamic(reader, scenarioID, timeStepIndex);
-			return GutterResultSolverFromDepth.SolveForSpread(_CatchBasinID, DomainElementType.CatchBasinWithGutter,
+			return GutterResultSolverFromDepth.SolveForSpread(_CatchBasinID, DomainElementType.CatchBasinElementManager,
 				scenarioID, surfaceNodeDepth, depressionHeight, depressionWidth);
 		}
 
@@ -323,8 +323,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 			CivilStormDynamicEngine_SwmmRoutingMethodEnum routingMethod = GetCurrentRoutingMethod(scenarioID);
 			switch (routingMethod)
 			{
-				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.Nonspecified:
-				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.Static:
+				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType:
+				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.UniformFlowType:
 				{
 					var nodeType = GetNodeType(_SurfaceNodeID, scenarioID, reader);
 					if (nodeType == NodeType.Storage)
@@ -336,7 +336,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 						return GetSurfaceNodeDepthsOverTimeForNonDynamic(reader, scenarioID);
 					}
 				}
-				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.Dynamic:
+				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWaveType:
 				{
 					return GetSurfaceNodeDepthsOverTimeForDynamic(reader, scenarioID);
 				}
@@ -388,8 +388,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 			CivilStormDynamicEngine_SwmmRoutingMethodEnum routingMethod = GetCurrentRoutingMethod(scenarioID);
 			switch (routingMethod)
 			{
-				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.Nonspecified:
-				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.Static:
+				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType:
+				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.UniformFlowType:
 				{
 					var nodeType = GetNodeType(_SurfaceNodeID, scenarioID, reader);
 					if (nodeType == NodeType.Storage)
@@ -401,7 +401,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 						return GetSpreadsOverTimeForNonDynamic(reader, scenarioID);
 					}
 				}
-				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.Dynamic:
+				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWaveType:
 				{
 					return GetSpreadsOverTimeForDynamic(reader, scenarioID);
 				}
@@ -421,7 +421,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 			// before solving for spread; zero entries stay zero.
 			if (depressionHeight != 0)
 				depths = depths.Select(depth => (depth == 0) ? 0 : depth - depressionHeight).ToArray();
-			return GutterResultSolverFromDepth.SolveForSpreadOverTime(_CatchBasinID, DomainElementType.CatchBasinWithGutter,
+			return GutterResultSolverFromDepth.SolveForSpreadOverTime(_CatchBasinID, DomainElementType.CatchBasinElementManager,
 				scenarioID, depths, depressionHeight, depressionWidth);
 		}
 

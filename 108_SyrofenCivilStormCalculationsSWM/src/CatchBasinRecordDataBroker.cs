@@ -192,7 +192,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             SWMMResultReader reader, ISW2ResultReader sw2reader)
         {
             const CivilStormDynamicEngine_SwmmRoutingMethodEnum DYNAMIC_WAVE =
-                CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWave;
+                CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWaveType;
 
             CivilStormDynamicEngine_SwmmRoutingMethodEnum routingMethodEnum = GetCurrentRoutingMethod(scenarioID);
             // The node inflow and gutter results are used only under dynamic wave routing. Every
@@ -403,7 +403,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             ISW2ResultReader sw2reader)
         {
             const CivilStormDynamicEngine_SwmmRoutingMethodEnum DYNAMIC_WAVE =
-                CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWave;
+                CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWaveType;
 
             CivilStormDynamicEngine_SwmmRoutingMethodEnum routingMethodEnum = GetCurrentRoutingMethod(scenarioID);
 

@@ -25,9 +25,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                     case "DepthStatisticResults_MaximumDepth":
                         // The statistic is a float widened to double, so callers can unbox it as a
                         // double.
-                        return (double)sw2Reader.NodeStatistics.GetResult(NodeStatistics.Max_Depth, sw2Index);
+                        return (double)sw2Reader.NodeStatistics.GetResult(NodeStatistics.MaxDepth, sw2Index);
                     case "DepthStatisticResults_TimeToMaximumDepth":
-                        return (double)sw2Reader.NodeStatistics.GetResult(NodeStatistics.Max_Depth_Occurence, 
+                        return (double)sw2Reader.NodeStatistics.GetResult(NodeStatistics.MaxDepthTime, 
                                                                         sw2Index);
                     default:
                         return double.NaN;

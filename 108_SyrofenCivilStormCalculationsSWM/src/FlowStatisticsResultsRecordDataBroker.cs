@@ -95,7 +95,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         case "FlowStatisticsResults_MaxFlow":
           ISW2ResultReader sw2reader = SWMMResultDataConnection.SWOutputReader( scenarioID );
           int index = SWMMResultDataConnection.CatchmentIndex( elementID, scenarioID );
-          return sw2reader.CatchmentStatistics.GetResult( CatchmentStatistics.MaxRunoff, index );
+          return sw2reader.CatchmentStatistics.GetResult( CatchmentStatistics.RunoffMaxFlow, index );
         case "FlowStatisticsResults_TimeToMaxFlow":
           // Returns a cached time if one exists, so the rise of the hydrograph is scanned only
           // once per scenario and element.
@@ -156,9 +156,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
       switch ( fieldTypeName )
       {
         case "FlowStatisticsResults_MaxFlow":
-          return sw2reader.LinkStatistics.GetResult( LinkStatistics.MaxFlow, index );
+          return sw2reader.LinkStatistics.GetResult( LinkStatistics.MaxLinkFlow, index );
         case "FlowStatisticsResults_TimeToMaxFlow":
-          return sw2reader.LinkStatistics.GetResult( LinkStatistics.TimeOfMaxFlow, index );
+          return sw2reader.LinkStatistics.GetResult( LinkStatistics.MaxLinkFlowTime, index );
         default:
           return double.NaN;
       }

@@ -43,9 +43,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             switch (fieldTypeName)
             {
                 case "OverflowStatistics_MaximumOverflow":
-                    return (double)sw2reader.NodeStatistics.GetResult(Syrofen.Calculations.SWMMResultReader.SW2Results.NodeStatistics.MaximumOverflow, nodeIndex);
+                    return (double)sw2reader.NodeStatistics.GetResult(Syrofen.Calculations.SWMMResultReader.SW2Results.NodeStatistics.MaxOverflow, nodeIndex);
                 case "OverflowStatistics_TimeToMaximumOverflow":
-                    return (double)sw2reader.NodeStatistics.GetResult(Syrofen.Calculations.SWMMResultReader.SW2Results.NodeStatistics.TimeOfMaximumOverflow, nodeIndex);
+                    return (double)sw2reader.NodeStatistics.GetResult(Syrofen.Calculations.SWMMResultReader.SW2Results.NodeStatistics.MaxOverflowTime, nodeIndex);
                 // Any field name other than the two above gives NaN.
                 default:
                     return double.NaN;

@@ -40,21 +40,21 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             switch (fieldName)
             {
                 case PumpStatResultFieldName.PumpStatResults_Utilized:
-                    return SW2PumpStatistics.PumpstatUtilized;
+                    return SW2PumpStatistics.TimeUtilized;
                 case PumpStatResultFieldName.PumpStatResults_NumberOfStartups:
-                    return SW2PumpStatistics.PumpstatNstart;
+                    return SW2PumpStatistics.StartUps;
                 case PumpStatResultFieldName.PumpStatResults_PumpedVolume:
-                    return SW2PumpStatistics.PumpstatVolume;
+                    return SW2PumpStatistics.TotalVolume;
                 case PumpStatResultFieldName.PumpStatResults_PowerUsage:
-                    return SW2PumpStatistics.PumpstatPower;
+                    return SW2PumpStatistics.PowerUsage;
                 case PumpStatResultFieldName.PumpStatResults_TimeBelowPumpCurve:
                     return SW2PumpStatistics.PumpstatLoff;
                 case PumpStatResultFieldName.PumpStatResults_TimeAbovePumpCurve:
                     return SW2PumpStatistics.PumpstatLongOff;
                 case PumpStatResultFieldName.PumpStatResults_MinimumFlow:
-                    return SW2PumpStatistics.PumpstatMinFlow;
+                    return SW2PumpStatistics.MinFlow;
                 case PumpStatResultFieldName.PumpStatResults_AverageFlow:
-                    return SW2PumpStatistics.PumpstatAvgFlow;
+                    return SW2PumpStatistics.AverageFlow;
                 default:
                     throw new ArgumentOutOfRangeException();
             }

@@ -122,13 +122,13 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         private double[] GetLinkRENDATIAInOverTimes(int linkIndex, ISW2ResultReader sw2reader)
         {
             return FloatArrayToDoubleArray(
-                sw2reader.DynamicResults.GetLinkValuesOverTime(linkIndex, SW2LinkResults.RENDATIA_InletNode));
+                sw2reader.DynamicResults.GetLinkValuesOverTime(linkIndex, SW2LinkResults.RENDATIAIn));
         }
 
         private double[] GetLinkRENDATIAOutOverTimes(int linkIndex, ISW2ResultReader sw2reader)
         {
             return FloatArrayToDoubleArray(
-                sw2reader.DynamicResults.GetLinkValuesOverTime(linkIndex, SW2LinkResults.RENDATIA_OutletNode));
+                sw2reader.DynamicResults.GetLinkValuesOverTime(linkIndex, SW2LinkResults.RENDATIAOut));
         }
 
         private double[] GetNodeHeadlossOverTimes(int nodeIndex, ISW2ResultReader sw2reader)

@@ -72,9 +72,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                     switch (fieldTypeName)
                     {
                         case "BoundingDepthResults_DepthIn":
-                            return sw2Reader.DynamicResults.GetLinkValueAtTime(timeStep, linkIndex, SW2LinkResults.Depth);
+                            return sw2Reader.DynamicResults.GetLinkValueAtTime(timeStep, linkIndex, SW2LinkResults.DepthIn);
                         case "BoundingDepthResults_DepthOut":
-                            return sw2Reader.DynamicResults.GetLinkValueAtTime(timeStep, linkIndex, SW2LinkResults.StopDepth);
+                            return sw2Reader.DynamicResults.GetLinkValueAtTime(timeStep, linkIndex, SW2LinkResults.DepthOut);
                         default:
                             return double.NaN;
                     }
@@ -94,10 +94,10 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                     var method = GetRoutingMethodForScenario(scenarioID);
                     switch (method)
                     {
-                        case CivilStormDynamicEngine_SwmmRoutingMethodEnum.Steady:
-                        case CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWave:
+                        case CivilStormDynamicEngine_SwmmRoutingMethodEnum.UniformFlowType:
+                        case CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType:
                             return GetUniformGutterResultAtTimeStep(elementID, timeStep, scenarioID, fieldTypeName, outputReader);
-                        case CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWave:
+                        case CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWaveType:
                             return GetDynamicGutterResultsAtTimeStep(elementID, timeStep, scenarioID, fieldTypeName);
                     }
                 }
@@ -179,10 +179,10 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                 var method = GetRoutingMethodForScenario(scenarioID);
                 switch (method)
                 {
-                    case CivilStormDynamicEngine_SwmmRoutingMethodEnum.Steady:
-                    case CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWave:
+                    case CivilStormDynamicEngine_SwmmRoutingMethodEnum.UniformFlowType:
+                    case CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType:
                         return GetUniformGutterResultOverTime(elementID, scenarioID, fieldTypeName, outputReader);
-                    case CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWave:
+                    case CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWaveType:
                         return GetDynamicGutterResultsOverTime(elementID, scenarioID, fieldTypeName);
                 }
             }
@@ -200,7 +200,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             switch (fieldTypeName)
             {
                 case "BoundingDepthResults_DepthIn":
-                    return sw2Reader.DynamicResults.GetLinkValueAtTime(timeStep, linkIndex, SW2LinkResults.Depth);
+                    return sw2Reader.DynamicResults.GetLinkValueAtTime(timeStep, linkIndex, SW2LinkResults.DepthIn);
                 case "BoundingDepthResults_DepthOut":
                     return GetGutterStopDepth(elementID, timeStep, scenarioID);
                 default:
@@ -217,7 +217,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             var elementType = (DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(stopNodeID);
             // Only a manhole stop node has a catch basin gutter depth; any other stop node type
             // gives NaN.
-            if (elementType == DomainElementType.Manhole)
+            if (elementType == DomainElementType.ManholeElementManager)
             {
                 var dataBroker = this.ResultDataConnection.ResultRecordDataBroker("CatchBasinGutterResults");
                 return (double)dataBroker.GetValue(stopNodeID, scenarioID, "CatchBasinGutterResults_Depth", timeStep);
@@ -386,7 +386,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             {
                 case "BoundingDepthResults_DepthIn":
                     return FloatArrayToDoubleArray(sw2Reader.DynamicResults.GetLinkValuesOverTime(linkIndex,
-                                                                                                  SW2LinkResults.Depth));
+                                                                                                  SW2LinkResults.DepthIn));
                 case "BoundingDepthResults_DepthOut":
                     return GetGutterStopDepthsOverTime(elementID, scenarioID);
                 default:
@@ -399,7 +399,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             StopNodeField.ActiveAlternativeID = GetTopAltID(scenarioID);
             var stopNodeID = (int)StopNodeField.GetValue(elementID);
             var elementType = (DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(stopNodeID);
-            if (elementType == DomainElementType.Manhole)
+            if (elementType == DomainElementType.ManholeElementManager)
             {
                 var dataBroker = this.ResultDataConnection.ResultRecordDataBroker("CatchBasinGutterResults");
                 return (double[])dataBroker.GetValuesOverTime(stopNodeID, scenarioID, "CatchBasinGutterResults_Depth");
@@ -477,28 +477,28 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
         private double[] GetLinkDepthInOverTimes(int linkIndex, int scenarioID, ISW2ResultReader sw2reader)
         {
-            return FloatArrayToDoubleArray(sw2reader.DynamicResults.GetLinkValuesOverTime(linkIndex, SW2LinkResults.Depth));
+            return FloatArrayToDoubleArray(sw2reader.DynamicResults.GetLinkValuesOverTime(linkIndex, SW2LinkResults.DepthIn));
         }
 
         private double[] GetLinkDepthOutOverTimes(int linkIndex, int scenarioID, ISW2ResultReader sw2reader)
         {
-            return FloatArrayToDoubleArray(sw2reader.DynamicResults.GetLinkValuesOverTime(linkIndex, SW2LinkResults.StopDepth));
+            return FloatArrayToDoubleArray(sw2reader.DynamicResults.GetLinkValuesOverTime(linkIndex, SW2LinkResults.DepthOut));
         }
 
         private double[] GetLinkRENDATIAInOverTimes(int linkIndex, int scenarioID, ISW2ResultReader sw2reader)
         {
-            return FloatArrayToDoubleArray(sw2reader.DynamicResults.GetLinkValuesOverTime(linkIndex, SW2LinkResults.RendatiaIn));
+            return FloatArrayToDoubleArray(sw2reader.DynamicResults.GetLinkValuesOverTime(linkIndex, SW2LinkResults.RENDATIAIn));
         }
 
         private double[] GetLinkRENDATIAOutOverTimes(int linkIndex, int scenarioID, ISW2ResultReader sw2reader)
         {
-            return FloatArrayToDoubleArray(sw2reader.DynamicResults.GetLinkValuesOverTime(linkIndex, SW2LinkResults.RendatiaOut));
+            return FloatArrayToDoubleArray(sw2reader.DynamicResults.GetLinkValuesOverTime(linkIndex, SW2LinkResults.RENDATIAOut));
         }
 
         private bool IsGutter(int elementID)
         {
             // Compares against the domain element type ID, without checking the SWMM mapping.
-            return ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.Gutter;
+            return ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GutterLinkElementManager;
         }
         #endregion
     }

@@ -33,9 +33,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
             DomainElementType DomainType = (DomainElementType)(ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID));
 
-            if (DomainType == DomainElementType.StormSewerHeadwall)
+            if (DomainType == DomainElementType.Headwall)
             {
-                IDomainElementManager manager = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.StormSewerHeadwall);
+                IDomainElementManager manager = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
 
                 Syrofen.Support.Support.IField headwallNetworkBoundaryTypeField = manager.ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
                 HeadwallNetworkBoundaryType headwallBoundaryType = (HeadwallNetworkBoundaryType)headwallNetworkBoundaryTypeField.GetValue(elementID);
@@ -118,7 +118,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         {
             int startNode = _BoundedResultHelper.GetStartNodeID(linkID, scenarioID);
             DomainElementType domainType = (DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(startNode);
-            if (domainType != DomainElementType.Pump)
+            if (domainType != DomainElementType.PumpElementManager)
             {
                 int linkindex;
                 // Only the start lookup applies the segmented ID; the stop lookup always uses the
@@ -153,7 +153,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         {
             int stopNode = _BoundedResultHelper.GetStopNodeID(linkID, scenarioID);
             DomainElementType domainType = (DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(stopNode);
-            if (domainType != DomainElementType.Pump)
+            if (domainType != DomainElementType.PumpElementManager)
             {
                 int linkindex = SWMMResultDataConnection.LinkIndex(linkID, scenarioID);
                 return sw2Reader.DynamicResults.GetLinkValueAtTime(timeStep, linkindex, SW2LinkResults.ConduitDownstreamHydraulicGradeElev);                
@@ -265,7 +265,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         {
             int startNode = _BoundedResultHelper.GetStartNodeID(linkID, scenarioID);
             DomainElementType domainType = (DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(startNode);
-            if (domainType != DomainElementType.Pump)
+            if (domainType != DomainElementType.PumpElementManager)
             {
                 int linkindex;
                 int id = IsConduitSegmented(linkID, scenarioID) ? -linkID : linkID;
@@ -296,7 +296,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         {
             int stopNode = _BoundedResultHelper.GetStopNodeID(linkID, scenarioID);
             DomainElementType domainType = (DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(stopNode);
-            if (domainType != DomainElementType.Pump)
+            if (domainType != DomainElementType.PumpElementManager)
             {
                 int linkindex;
                 linkindex = SWMMResultDataConnection.LinkIndex(linkID, scenarioID);

@@ -36,9 +36,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             {
                 int linkIndex = SWMMResultDataConnection.LinkIndex(elementID, scenarioID);
                 if (fieldTypeName == "BoundingVelocityResults_VelocityIn")
-                    return (double)sw2Reader.DynamicResults.GetLinkValueAtTime(timeStep, (int)linkIndex, SW2LinkResults.Velocity);
+                    return (double)sw2Reader.DynamicResults.GetLinkValueAtTime(timeStep, (int)linkIndex, SW2LinkResults.VelocityIn);
                 if (fieldTypeName == "BoundingVelocityResults_VelocityOut")
-                    return (double)sw2Reader.DynamicResults.GetLinkValueAtTime(timeStep, (int)linkIndex, SW2LinkResults.Velocity2);                
+                    return (double)sw2Reader.DynamicResults.GetLinkValueAtTime(timeStep, (int)linkIndex, SW2LinkResults.VelocityOut);                
             }
             else if (SWMMResultDataConnection.IsMappedNode(elementID, scenarioID))
             {
@@ -53,12 +53,12 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
         private double GetLinkVelocityInAtTime(ISW2ResultReader sw2Reader, int linkIndex, int timeStep)
         {
-            double velocity = sw2Reader.DynamicResults.GetLinkValueAtTime(timeStep, linkIndex, SW2LinkResults.Velocity);
+            double velocity = sw2Reader.DynamicResults.GetLinkValueAtTime(timeStep, linkIndex, SW2LinkResults.VelocityIn);
             return velocity;
         }
         private double GetLinkVelocityOutAtTime(ISW2ResultReader sw2Reader, int linkIndex, int timeStep)
         {
-            double velocity = sw2Reader.DynamicResults.GetLinkValueAtTime(timeStep, linkIndex, SW2LinkResults.Velocity2);
+            double velocity = sw2Reader.DynamicResults.GetLinkValueAtTime(timeStep, linkIndex, SW2LinkResults.VelocityOut);
             return velocity;
         }
         private double GetNodeVelocityInAtTime(Syrofen.Calculations.SWMMResultReader.SWMMResultReader reader, ISW2ResultReader sw2Reader, int nodeID, int scenarioID, int timeStep)
@@ -66,12 +66,12 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             var incomingLinks = GetMappedLinkedIndicesForNode(PipeDirectionEnum.Incoming, nodeID, scenarioID);
             // An incoming link feeds this node with its downstream-end velocity (Velocity2), but
             // only while its flow is not reversed.
-            double maxIncomingVelocity = GetMaxDirectionalVelocityForLinks(incomingLinks, sw2Reader, reader, SW2LinkResults.Velocity2, false, timeStep);
+            double maxIncomingVelocity = GetMaxDirectionalVelocityForLinks(incomingLinks, sw2Reader, reader, SW2LinkResults.VelocityOut, false, timeStep);
 
             var outgoingLinks = GetMappedLinkedIndicesForNode(PipeDirectionEnum.Outgoing, nodeID, scenarioID);
             // An outgoing link whose flow is reversed runs back into this node, so its
             // upstream-end velocity (Velocity) also counts as inflow here.
-            double maxOutgoingVelocity = GetMaxDirectionalVelocityForLinks(outgoingLinks, sw2Reader, reader, SW2LinkResults.Velocity, true, timeStep);
+            double maxOutgoingVelocity = GetMaxDirectionalVelocityForLinks(outgoingLinks, sw2Reader, reader, SW2LinkResults.VelocityIn, true, timeStep);
 
             // With no qualifying link on either side, both maxima are 0 from DefaultIfEmpty, so a
             // node with no mapped flowing links reports 0, not NaN.
@@ -82,10 +82,10 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             var incomingLinks = GetMappedLinkedIndicesForNode(PipeDirectionEnum.Incoming, nodeID, scenarioID);
             // For outflow the roles swap: a reversed incoming link carries water away from this
             // node at its downstream end.
-            double maxIncomingVelocity = GetMaxDirectionalVelocityForLinks(incomingLinks, sw2Reader, reader, SW2LinkResults.Velocity2, true, timeStep);
+            double maxIncomingVelocity = GetMaxDirectionalVelocityForLinks(incomingLinks, sw2Reader, reader, SW2LinkResults.VelocityOut, true, timeStep);
 
             var outgoingLinks = GetMappedLinkedIndicesForNode(PipeDirectionEnum.Outgoing, nodeID, scenarioID);
-            double maxOutgoingVelocity = GetMaxDirectionalVelocityForLinks(outgoingLinks, sw2Reader, reader, SW2LinkResults.Velocity, false, timeStep);
+            double maxOutgoingVelocity = GetMaxDirectionalVelocityForLinks(outgoingLinks, sw2Reader, reader, SW2LinkResults.VelocityIn, false, timeStep);
 
             return Math.Max(maxIncomingVelocity, maxOutgoingVelocity);
         }
@@ -119,9 +119,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             {
                 int linkIndex = SWMMResultDataConnection.LinkIndex(elementID, scenarioID);
                 if (fieldTypeName == "BoundingVelocityResults_VelocityIn")
-                    return FloatArrayToDoubleArray(sw2Reader.DynamicResults.GetLinkValuesOverTime(linkIndex, SW2LinkResults.Velocity));
+                    return FloatArrayToDoubleArray(sw2Reader.DynamicResults.GetLinkValuesOverTime(linkIndex, SW2LinkResults.VelocityIn));
                 if (fieldTypeName == "BoundingVelocityResults_VelocityOut")
-                    return FloatArrayToDoubleArray(sw2Reader.DynamicResults.GetLinkValuesOverTime(linkIndex, SW2LinkResults.Velocity2));                
+                    return FloatArrayToDoubleArray(sw2Reader.DynamicResults.GetLinkValuesOverTime(linkIndex, SW2LinkResults.VelocityOut));                
             }
             else if (SWMMResultDataConnection.IsMappedNode(elementID, scenarioID))
             {
@@ -197,11 +197,11 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         }
         private float[] GetLinkVelocitiesInOverTime(ISW2ResultReader sw2Reader, int linkIndex)
         {
-            return sw2Reader.DynamicResults.GetLinkValuesOverTime(linkIndex, SW2LinkResults.Velocity);
+            return sw2Reader.DynamicResults.GetLinkValuesOverTime(linkIndex, SW2LinkResults.VelocityIn);
         }
         private float[] GetLinkVelocitiesOutOverTime(ISW2ResultReader sw2Reader, int linkIndex)
         {
-            return sw2Reader.DynamicResults.GetLinkValuesOverTime(linkIndex, SW2LinkResults.Velocity2);
+            return sw2Reader.DynamicResults.GetLinkValuesOverTime(linkIndex, SW2LinkResults.VelocityOut);
         }
         private bool[] GetIsReversedOverTimeForLinkIndex(Syrofen.Calculations.SWMMResultReader.SWMMResultReader reader, int linkIndex)
         {

@@ -23,14 +23,14 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             DomainElementType elementType = GetDomainElementType(linkID, swmmResultDataConnection);
             switch (elementType)
             {
-                case DomainElementType.Conduit:
+                case DomainElementType.ConduitElementManager:
                     double rise = 0.0;
-                    ConduitElement conduit = (ConduitElement)swmmResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit).Element(linkID);
+                    ConduitElement conduit = (ConduitElement)swmmResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).Element(linkID);
                     // The conduit rise comes back through the out parameter; the 0.0 it starts
                     // with is what gets returned if the call leaves it unchanged.
                     GarvivikLibrary.GetRiseForClosedConduit(conduit, scenarioID, out rise);
                     return rise;
-                case DomainElementType.TrapezoidalChannel:
+                case DomainElementType.ChannelElementManager:
                     return GetRiseForChannel(linkID, scenarioID, swmmResultDataConnection);
                 default:
                     return double.NaN;
@@ -180,7 +180,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         {
             int boundingNodeID = boundingID;
             DomainElementType boundingIDType = (DomainElementType)swmmResultDataConnection.DomainDataSet.DomainElementTypeID(boundingID);
-            if (boundingIDType == DomainElementType.Outfall || (int)boundingIDType == 800)
+            if (boundingIDType == DomainElementType.OutfallElementManager || (int)boundingIDType == 800)
             {
                 Syrofen.Support.Support.IField field = swmmResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType",
                     (int)DomainFieldType.Text, (int)boundingIDType, boundaryConditionAltID);

@@ -121,7 +121,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         {
             DomainElementType elementType = (DomainElementType)base.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
 
-            return (elementType == DomainElementType.CatchBasin && !SWMMResultDataConnection.IsMappedLink(elementID, scenarioID) &&
+            return (elementType == DomainElementType.CatchBasinElementManager && !SWMMResultDataConnection.IsMappedLink(elementID, scenarioID) &&
                 SWMMResultDataConnection.HasElementCode(elementID, scenarioID));
         }
 

@@ -32,9 +32,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             // Both fields look up elements by the pond they drain. Links and headwalls are
             // separate element types, so each needs its own field instance for the pond outlet
             // queries.
-            _UpstreamPondField = resultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_UpstreamPondID", (int)AlternativeType.Physical, (int)DomainElementType.Link, 0);
+            _UpstreamPondField = resultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_UpstreamPondID", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.BaseLinkElementManager, 0);
             _HwUpstreamPondField = resultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_UpstreamPondID",
-                (int)AlternativeType.Physical, (int)LocalDomainElementType.Headwall, 0);
+                (int)AlternativeType.PhysicalAlternative, (int)LocalDomainElementType.Headwall, 0);
         }
 
         /// <summary>
@@ -66,7 +66,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             // The hydrograph fallback applies only to junctions, outfalls and headwalls. Every
             // other type without SWMM results ends as NaN.
             if ((domainElementType == DomainElementType.Junction 
-                || domainElementType == DomainElementType.Outfall 
+                || domainElementType == DomainElementType.OutfallElementManager 
                 || (int)domainElementType == (int)LocalDomainElementType.Headwall)
                 )
             {
@@ -197,11 +197,11 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             }
 
             DomainElementType domainElementType = (DomainElementType)(ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID));
-            if (domainElementType == DomainElementType.Outfall || (int)domainElementType == (int)LocalDomainElementType.Headwall)
+            if (domainElementType == DomainElementType.OutfallElementManager || (int)domainElementType == (int)LocalDomainElementType.Headwall)
                 return GetTotalOutflowForOutfall(elementID, scenarioID, timeStep, reader);
             if (domainElementType == DomainElementType.GradeCeiling)
                 return GetTotalOutflowForCatchBasin(elementID, scenarioID, timeStep, reader);
-            if (domainElementType == DomainElementType.WetWell)
+            if (domainElementType == DomainElementType.WetWellElementManager)
                 return GetTotalOutflowForWetWell(elementID, scenarioID, timeStep, reader);
             if (domainElementType == DomainElementType.MSFlowAdjustmentStructure) //pond is old style for MSFAS
                 return GetTotalOutflowForPond(elementID, scenarioID, timeStep, reader);
@@ -306,7 +306,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
         private List<int> GetAssociatedPondOutletsDownstreamLinkIndices(int pondID, int scenarioID)
         {
-            return GetPondDownstreamLink(pondID, DomainElementType.Link, scenarioID, _UpstreamPondField);
+            return GetPondDownstreamLink(pondID, DomainElementType.BaseLinkElementManager, scenarioID, _UpstreamPondField);
         }
 
         /// <summary>
@@ -317,7 +317,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         private List<int> GetPondDownstreamLink(int pondID, DomainElementType nodeType, int scenarioID, IAlternativeField upstreamPondIDField)
         {
             var manager = ResultDataConnection.DomainDataSet.DomainElementManager((int)nodeType);
-            int alternativeID = GetAlternativeIDFromScenarioID(scenarioID, AlternativeType.Physical);
+            int alternativeID = GetAlternativeIDFromScenarioID(scenarioID, AlternativeType.PhysicalAlternative);
             upstreamPondIDField.ActiveAlternativeID = alternativeID;
             var context = new FilterContext(upstreamPondIDField, ComparisonOperator.EqualTo, pondID);
             var filterContexts = new FilterContextCollection(1);
@@ -490,11 +490,11 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             }
 
             DomainElementType domainElementType = (DomainElementType)(ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID));
-            if (domainElementType == DomainElementType.Outfall || (int)domainElementType == (int)LocalDomainElementType.Headwall)
+            if (domainElementType == DomainElementType.OutfallElementManager || (int)domainElementType == (int)LocalDomainElementType.Headwall)
                 return GetTotalOutflowOverTimeForOutfall(elementID, scenarioID, reader);
             if (domainElementType == DomainElementType.GradeCeiling)
                 return TotalOutflowOverTimeForCatchBasin(elementID, scenarioID, reader);
-            if (domainElementType == DomainElementType.WetWell)
+            if (domainElementType == DomainElementType.WetWellElementManager)
                 return GetTotalOutflowOverTimeForWetWells(elementID, scenarioID, reader);
             if (domainElementType == DomainElementType.MSFlowAdjustmentStructure) //old MFAS defined with pond objects
                 return GetTotalOutflowOverTimeForPond(elementID, scenarioID, reader);

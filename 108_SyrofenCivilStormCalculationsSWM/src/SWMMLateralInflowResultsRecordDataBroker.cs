@@ -72,8 +72,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
       IField verticalHMIField = SWMMResultDataConnection.DomainDataSet.DomainElementManager(StormSewer.Domain.DomainElements.Vertical).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
       IField incomingLinkIDField = SWMMResultDataConnection.DomainDataSet.DomainElementManager(StormSewer.Domain.DomainElements.Vertical).DomainElementField("HMITopologyReferenceNodeLinkID", "HMIDataSetTopology");
 
-      FilterContext activeContext = new FilterContext(verticalHMIField, ComparisonOperator.Equal, true);
-      FilterContext siteDrainageConduitContext = new FilterContext(incomingLinkIDField, ComparisonOperator.Equal, conduitID);
+      FilterContext activeContext = new FilterContext(verticalHMIField, ComparisonOperator.EqualTo, true);
+      FilterContext siteDrainageConduitContext = new FilterContext(incomingLinkIDField, ComparisonOperator.EqualTo, conduitID);
       FilterContextCollection contexts = new FilterContextCollection(2);
       contexts.Add(activeContext);
       contexts.Add(siteDrainageConduitContext);

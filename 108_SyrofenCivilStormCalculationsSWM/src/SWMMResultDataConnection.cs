@@ -298,7 +298,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain {
 			// Catchment ids and calculation option ids are added to the base ids; result files are
 			// searched for each of these.
 			HmIDCollection resultConnectionIDs = base.ResultConnectionIDs() ;
-         resultConnectionIDs.AddRange( DomainDataSet.DomainElementManager(DomainElementType.StormCatchment).ElementIDs() );
+         resultConnectionIDs.AddRange( DomainDataSet.DomainElementManager(DomainElementType.CatchmentElementManager).ElementIDs() );
          resultConnectionIDs.AddRange( DomainDataSet.SupportElementManager(SupportElementType.CalcOpsBase).ElementIDs() );
 
 			return resultConnectionIDs ;
@@ -401,7 +401,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain {
             // once they are searched.
             DisposeLibrary.SafeDispose(ref resultsConnectionIDs);
             var scenarioIds = DomainDataSet.ScenarioManager.ElementIDs();
-            resultsConnectionIDs = DomainDataSet.DomainElementManager(DomainElementType.StormCatchment).ElementIDs();
+            resultsConnectionIDs = DomainDataSet.DomainElementManager(DomainElementType.CatchmentElementManager).ElementIDs();
             for (var i = 0; i < scenarioIds.Count; ++i) {
                int scenarioId = scenarioIds [i];
                for (var j = 0; j < resultsConnectionIDs.Count; ++j) {

@@ -38,48 +38,48 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             Syrofen.Calculations.SWMMResultReader.SWMMResultReader reader = SWMMResultDataConnection.OutputReader(scenarioID);
             if (reader.IsOpen())
             {
-                SWMMResultReader.SystemResultFacade systemResult  = reader.DynamicResults.SystemResult;
+                SystemResultFacade systemResult  = reader.DynamicResults.SystemResult;
                 #region case
                 switch (fieldTypeName)
                 {
                     case "HmiScenarioResultRecord_Temperature":
-                        return systemResult.GetResultAttributeValue(SWMMResultReader.SystemResultsType.Temperature, timeStep);
+                        return systemResult.GetResultAttributeValue(SystemResultsType.Temperature, timeStep);
 
                     case "HmiScenarioResultRecord_Runoff":
-                        return systemResult.GetResultAttributeValue(SWMMResultReader.SystemResultsType.Runoff, timeStep);
+                        return systemResult.GetResultAttributeValue(SystemResultsType.Runoff, timeStep);
 
                     case "HmiScenarioResultRecord_SnowDepth":
-                        return systemResult.GetResultAttributeValue(SWMMResultReader.SystemResultsType.SnowDepth, timeStep);
+                        return systemResult.GetResultAttributeValue(SystemResultsType.SnowDepth, timeStep);
 
                     case "HmiScenarioResultRecord_DryWeatherInflow":
-                        return systemResult.GetResultAttributeValue(SWMMResultReader.SystemResultsType.DryWeatherInflow, timeStep);
+                        return systemResult.GetResultAttributeValue(SystemResultsType.DW_Inflow, timeStep);
 
                     case "HmiScenarioResultRecord_GroundwaterInflow":
-                        return systemResult.GetResultAttributeValue(SWMMResultReader.SystemResultsType.GroundwaterInflow, timeStep);
+                        return systemResult.GetResultAttributeValue(SystemResultsType.GW_Inflow, timeStep);
 
                     case "HmiScenarioResultRecord_InfiltrationAndInflow":
-                        return systemResult.GetResultAttributeValue(SWMMResultReader.SystemResultsType.InfiltrationAndInflow, timeStep);
+                        return systemResult.GetResultAttributeValue(SystemResultsType.IandI_Inflow, timeStep);
 
                     case "HmiScenarioResultRecord_DirectInflow":
-                        return systemResult.GetResultAttributeValue(SWMMResultReader.SystemResultsType.DirectInflow, timeStep);
+                        return systemResult.GetResultAttributeValue(SystemResultsType.Direct_Inflow, timeStep);
 
                     case "HmiScenarioResultRecord_TotalInflow":
-                        return systemResult.GetResultAttributeValue(SWMMResultReader.SystemResultsType.TotalInflow, timeStep);
+                        return systemResult.GetResultAttributeValue(SystemResultsType.Total_Inflow, timeStep);
 
                     case "HmiScenarioResultRecord_Flooding":
-                        return systemResult.GetResultAttributeValue(SWMMResultReader.SystemResultsType.Flooding, timeStep);
+                        return systemResult.GetResultAttributeValue(SystemResultsType.Flooding, timeStep);
 
                     case "HmiScenarioResultRecord_Outflow":
-                        return systemResult.GetResultAttributeValue(SWMMResultReader.SystemResultsType.Outflow, timeStep);
+                        return systemResult.GetResultAttributeValue(SystemResultsType.Outflow, timeStep);
 
                     case "HmiScenarioResultRecord_PrecipitationIntensity":
-                        return systemResult.GetResultAttributeValue(SWMMResultReader.SystemResultsType.Precipitation, timeStep);
+                        return systemResult.GetResultAttributeValue(SystemResultsType.Rainfall, timeStep);
 
                     case "HmiScenarioResultRecord_LossesRate":
-                        return systemResult.GetResultAttributeValue(SWMMResultReader.SystemResultsType.Losses, timeStep);
+                        return systemResult.GetResultAttributeValue(SystemResultsType.Losses, timeStep);
 
                     case "HmiScenarioResultRecord_Storage":
-                        return systemResult.GetResultAttributeValue(SWMMResultReader.SystemResultsType.Storage, timeStep);
+                        return systemResult.GetResultAttributeValue(SystemResultsType.Storage, timeStep);
 
                     case "HmiScenarioResultRecord_RunCompleted":
                         // This is a constant placeholder and is not read from any output file.
@@ -157,129 +157,129 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                     #region RoutingTimeSummaryStats
                     case "SwmmSysStats_MinimumTimeStep":
                         return GetSw2SummarySection(scenarioID)
-                            .GetRoutingTimeStepSummaryResult(SW2Results.RoutingTimeStepSummaryResultsEnum.MinimumTimeStep);
+                            .GetRoutingTimeStepSummaryResult(SW2Results.RoutingTimeStepSummaryResultsEnum.MIN_TIME_STEP);
 
                     case "SwmmSysStats_AverageTimeStep":
                         return GetSw2SummarySection(scenarioID)
-                            .GetRoutingTimeStepSummaryResult(SW2Results.RoutingTimeStepSummaryResultsEnum.AverageTimeStep);
+                            .GetRoutingTimeStepSummaryResult(SW2Results.RoutingTimeStepSummaryResultsEnum.AVG_TIME_STEP);
 
                     case "SwmmSysStats_MaxTimeStep":
                         return GetSw2SummarySection(scenarioID)
-                            .GetRoutingTimeStepSummaryResult(SW2Results.RoutingTimeStepSummaryResultsEnum.MaximumTimeStep);
+                            .GetRoutingTimeStepSummaryResult(SW2Results.RoutingTimeStepSummaryResultsEnum.MAX_TIME_STEP);
 
                     case "SwmmSysStats_PercentSteadyState":
                         return GetSw2SummarySection(scenarioID)
-                            .GetRoutingTimeStepSummaryResult(SW2Results.RoutingTimeStepSummaryResultsEnum.PercentSteadyState);
+                            .GetRoutingTimeStepSummaryResult(SW2Results.RoutingTimeStepSummaryResultsEnum.PERCENT_STEADY_STATE);
 
                     case "SwmmSysStats_AverageIterationPerStep":
                         return GetSw2SummarySection(scenarioID)
-                            .GetRoutingTimeStepSummaryResult(SW2Results.RoutingTimeStepSummaryResultsEnum.AverageIterationPerStep);
+                            .GetRoutingTimeStepSummaryResult(SW2Results.RoutingTimeStepSummaryResultsEnum.AVG_ITER_PER_STEP);
 
                     case "SwmmSysStats_PercentNotConverging":
                         return GetSw2SummarySection(scenarioID)
-                            .GetRoutingTimeStepSummaryResult(SW2Results.RoutingTimeStepSummaryResultsEnum.PercentNotConverging);
+                            .GetRoutingTimeStepSummaryResult(SW2Results.RoutingTimeStepSummaryResultsEnum.PERCENT_NOT_CONVERGING);
                     #endregion
                     #region FlowContinuity
                     case "SwmmFlowRouting_DryWeatherInflow":
                         return GetSw2SummarySection(scenarioID)
-                            .GetFlowContiuitySummaryResult(SW2Results.FlowRoutingContinuityResultsEnum.DryWeatherInflow);
+                            .GetFlowContiuitySummaryResult(SW2Results.FlowRoutingContinuityResultsEnum.DRY_WEATHER_INFLOW);
 
                     case "SwmmFlowRouting_WetWeatherInflow":
                         return GetSw2SummarySection(scenarioID)
-                            .GetFlowContiuitySummaryResult(SW2Results.FlowRoutingContinuityResultsEnum.WetWeatherInflow);
+                            .GetFlowContiuitySummaryResult(SW2Results.FlowRoutingContinuityResultsEnum.WET_WEATHER_INFLOW);
 
                     case "SwmmFlowRouting_GroundwaterInflow":
                         return GetSw2SummarySection(scenarioID)
-                            .GetFlowContiuitySummaryResult(SW2Results.FlowRoutingContinuityResultsEnum.GroundwaterInflow);
+                            .GetFlowContiuitySummaryResult(SW2Results.FlowRoutingContinuityResultsEnum.GW_INFLOW);
 
                     case "SwmmFlowRouting_RDIIInflow":
                         return GetSw2SummarySection(scenarioID)
-                            .GetFlowContiuitySummaryResult(SW2Results.FlowRoutingContinuityResultsEnum.RDIIInflow);
+                            .GetFlowContiuitySummaryResult(SW2Results.FlowRoutingContinuityResultsEnum.RDII_INFLOW);
 
                     case "SwmmFlowRouting_ExtInflow":
                         return GetSw2SummarySection(scenarioID)
-                            .GetFlowContiuitySummaryResult(SW2Results.FlowRoutingContinuityResultsEnum.ExternalInflow);
+                            .GetFlowContiuitySummaryResult(SW2Results.FlowRoutingContinuityResultsEnum.EXT_INFLOW);
 
                     case "SwmmFlowRouting_ExtOutflow":
                         return GetSw2SummarySection(scenarioID)
-                            .GetFlowContiuitySummaryResult(SW2Results.FlowRoutingContinuityResultsEnum.ExternalOutflow);
+                            .GetFlowContiuitySummaryResult(SW2Results.FlowRoutingContinuityResultsEnum.EXT_OUTFLOW);
 
                     case "SwmmFlowRouting_FloodLoss":
                         return GetSw2SummarySection(scenarioID)
-                            .GetFlowContiuitySummaryResult(SW2Results.FlowRoutingContinuityResultsEnum.FloodLoss);
+                            .GetFlowContiuitySummaryResult(SW2Results.FlowRoutingContinuityResultsEnum.FLOOD_LOSS);
 
                     case "SwmmFlowRouting_EvapLoss":
                         return GetSw2SummarySection(scenarioID)
-                            .GetFlowContiuitySummaryResult(SW2Results.FlowRoutingContinuityResultsEnum.EvaporationLoss);
+                            .GetFlowContiuitySummaryResult(SW2Results.FlowRoutingContinuityResultsEnum.EVAP_LOSS);
 
                     case "SwmmFlowRouting_ExfilLoss":
                         return GetSw2SummarySection(scenarioID)
-                            .GetFlowContiuitySummaryResult(SW2Results.FlowRoutingContinuityResultsEnum.ExfiltrationLoss);
+                            .GetFlowContiuitySummaryResult(SW2Results.FlowRoutingContinuityResultsEnum.EXFIL_LOSS);
 
                     case "SwmmFlowRouting_InitialStoredVolume":
                         return GetSw2SummarySection(scenarioID)
-                            .GetFlowContiuitySummaryResult(SW2Results.FlowRoutingContinuityResultsEnum.InitialStoredVolume);
+                            .GetFlowContiuitySummaryResult(SW2Results.FlowRoutingContinuityResultsEnum.INIT_STORED_VOL);
 
                     case "SwmmFlowRouting_FinalStoredVolume":
                         return GetSw2SummarySection(scenarioID)
-                            .GetFlowContiuitySummaryResult(SW2Results.FlowRoutingContinuityResultsEnum.FinalStoredVolume);
+                            .GetFlowContiuitySummaryResult(SW2Results.FlowRoutingContinuityResultsEnum.FINAL_STORED_VOL);
 
                     case "SwmmFlowRouting_FlowContinuityError":
                         return GetSw2SummarySection(scenarioID)
-                            .GetFlowContiuitySummaryResult(SW2Results.FlowRoutingContinuityResultsEnum.FlowContinuityError);
+                            .GetFlowContiuitySummaryResult(SW2Results.FlowRoutingContinuityResultsEnum.CONT_ERROR);
                     #endregion
                     #region RnoffQuantityContinuity
                     case "SwmmRunoff_TotalCatchmentArea":
                         return GetSw2SummarySection(scenarioID)
-                            .GetRunoffQuantitySummaryResult(SW2Results.RunoffQuanitiyContinuityResultsEnum.TotalCatchmentArea);
+                            .GetRunoffQuantitySummaryResult(SW2Results.RunoffQuanitiyContinuityResultsEnum.TOTAL_AREA);
 
                     case "SwmmRunoff_InitialLIDStorage":
                         return GetSw2SummarySection(scenarioID)
-                            .GetRunoffQuantitySummaryResult(SW2Results.RunoffQuanitiyContinuityResultsEnum.InitialLIDStorage);
+                            .GetRunoffQuantitySummaryResult(SW2Results.RunoffQuanitiyContinuityResultsEnum.INIT_LID_STORAGE);
 
                     case "SwmmRunoff_InitialSnowCover":
                         return GetSw2SummarySection(scenarioID)
-                            .GetRunoffQuantitySummaryResult(SW2Results.RunoffQuanitiyContinuityResultsEnum.InitialSnowCover);
+                            .GetRunoffQuantitySummaryResult(SW2Results.RunoffQuanitiyContinuityResultsEnum.INIT_SNOW_COVER);
 
                     case "SwmmRunoff_TotalPrecipitation":
                         return GetSw2SummarySection(scenarioID)
-                            .GetRunoffQuantitySummaryResult(SW2Results.RunoffQuanitiyContinuityResultsEnum.TotalPrecipitation);
+                            .GetRunoffQuantitySummaryResult(SW2Results.RunoffQuanitiyContinuityResultsEnum.TOTAL_PRECIP);
 
                     case "SwmmRunoff_OutfallRunon":
                         return GetSw2SummarySection(scenarioID)
-                            .GetRunoffQuantitySummaryResult(SW2Results.RunoffQuanitiyContinuityResultsEnum.OutfallRunon);
+                            .GetRunoffQuantitySummaryResult(SW2Results.RunoffQuanitiyContinuityResultsEnum.OUTFALL_RUNON);
 
                     case "SwmmRunoff_EvapLoss":
                         return GetSw2SummarySection(scenarioID)
-                            .GetRunoffQuantitySummaryResult(SW2Results.RunoffQuanitiyContinuityResultsEnum.EvapLoss);
+                            .GetRunoffQuantitySummaryResult(SW2Results.RunoffQuanitiyContinuityResultsEnum.EVAP_LOSS);
 
                     case "SwmmRunoff_InfilLoss":
                         return GetSw2SummarySection(scenarioID)
-                            .GetRunoffQuantitySummaryResult(SW2Results.RunoffQuanitiyContinuityResultsEnum.InfilLoss);
+                            .GetRunoffQuantitySummaryResult(SW2Results.RunoffQuanitiyContinuityResultsEnum.INFIL_LOSS);
 
                     case "SwmmRunoff_SurfaceRunoff":
                         return GetSw2SummarySection(scenarioID)
-                            .GetRunoffQuantitySummaryResult(SW2Results.RunoffQuanitiyContinuityResultsEnum.SurfaceRunoff);
+                            .GetRunoffQuantitySummaryResult(SW2Results.RunoffQuanitiyContinuityResultsEnum.SURFACE_RUNOFF);
 
                     case "SwmmRunoff_LIDDrain":
                         return GetSw2SummarySection(scenarioID)
-                            .GetRunoffQuantitySummaryResult(SW2Results.RunoffQuanitiyContinuityResultsEnum.LIDDrain);
+                            .GetRunoffQuantitySummaryResult(SW2Results.RunoffQuanitiyContinuityResultsEnum.LID_DRAIN);
 
                     case "SwmmRunoff_SnowRemoved":
                         return GetSw2SummarySection(scenarioID)
-                            .GetRunoffQuantitySummaryResult(SW2Results.RunoffQuanitiyContinuityResultsEnum.SnowRemoved);
+                            .GetRunoffQuantitySummaryResult(SW2Results.RunoffQuanitiyContinuityResultsEnum.SNOW_REMOVED);
 
                     case "SwmmRunoff_FinalSnowCover":
                         return GetSw2SummarySection(scenarioID)
-                            .GetRunoffQuantitySummaryResult(SW2Results.RunoffQuanitiyContinuityResultsEnum.FinalSnowCover);
+                            .GetRunoffQuantitySummaryResult(SW2Results.RunoffQuanitiyContinuityResultsEnum.FINAL_SNOW_COVER);
 
                     case "SwmmRunoff_FinalStorage":
                         return GetSw2SummarySection(scenarioID)
-                            .GetRunoffQuantitySummaryResult(SW2Results.RunoffQuanitiyContinuityResultsEnum.FinalStorage);
+                            .GetRunoffQuantitySummaryResult(SW2Results.RunoffQuanitiyContinuityResultsEnum.FINAL_STORAGE);
 
                     case "SwmmRunoff_RunoffQuantityContinuity":
                         return GetSw2SummarySection(scenarioID)
-                            .GetRunoffQuantitySummaryResult(SW2Results.RunoffQuanitiyContinuityResultsEnum.RunoffQuantityContinuity);
+                            .GetRunoffQuantitySummaryResult(SW2Results.RunoffQuanitiyContinuityResultsEnum.CONT_ERROR);
                     #endregion
                     case "QualityResultsCollection":
                         return GetQualityCollection(scenarioID);
@@ -491,60 +491,60 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                 // Stays null for field names that are not matched below. That null is the signal
                 // to fall back to NaN values.
                 float[] doubleArray = null;
-                SWMMResultReader.SystemResultFacade systemResult = reader.DynamicResults.SystemResult;
+                SystemResultFacade systemResult = reader.DynamicResults.SystemResult;
                 #region case
                 switch (fieldTypeName)
                 {
                     case "HmiScenarioResultRecord_Temperature":
-                        doubleArray = systemResult.GetResultAttributeOverTime(SWMMResultReader.SystemResultsType.Temperature);
+                        doubleArray = systemResult.GetResultAttributeOverTime(SystemResultsType.Temperature);
                         break;
 
                     case "HmiScenarioResultRecord_Runoff":
-                        doubleArray = systemResult.GetResultAttributeOverTime(SWMMResultReader.SystemResultsType.Runoff);
+                        doubleArray = systemResult.GetResultAttributeOverTime(SystemResultsType.Runoff);
                         break;
 
                     case "HmiScenarioResultRecord_SnowDepth":
-                        doubleArray = systemResult.GetResultAttributeOverTime(SWMMResultReader.SystemResultsType.SnowDepth);
+                        doubleArray = systemResult.GetResultAttributeOverTime(SystemResultsType.SnowDepth);
                         break;
 
                     case "HmiScenarioResultRecord_DryWeatherInflow":
-                        doubleArray = systemResult.GetResultAttributeOverTime(SWMMResultReader.SystemResultsType.DryWeatherInflow);
+                        doubleArray = systemResult.GetResultAttributeOverTime(SystemResultsType.DW_Inflow);
                         break;
 
                     case "HmiScenarioResultRecord_GroundwaterInflow":
-                        doubleArray = systemResult.GetResultAttributeOverTime(SWMMResultReader.SystemResultsType.GroundwaterInflow);
+                        doubleArray = systemResult.GetResultAttributeOverTime(SystemResultsType.GW_Inflow);
                         break;
 
                     case "HmiScenarioResultRecord_InfiltrationAndInflow":
-                        doubleArray = systemResult.GetResultAttributeOverTime(SWMMResultReader.SystemResultsType.InfiltrationAndInflow);
+                        doubleArray = systemResult.GetResultAttributeOverTime(SystemResultsType.IandI_Inflow);
                         break;
 
                     case "HmiScenarioResultRecord_DirectInflow":
-                        doubleArray = systemResult.GetResultAttributeOverTime(SWMMResultReader.SystemResultsType.DirectInflow);
+                        doubleArray = systemResult.GetResultAttributeOverTime(SystemResultsType.Direct_Inflow);
                         break;
 
                     case "HmiScenarioResultRecord_TotalInflow":
-                        doubleArray = systemResult.GetResultAttributeOverTime(SWMMResultReader.SystemResultsType.TotalInflow);
+                        doubleArray = systemResult.GetResultAttributeOverTime(SystemResultsType.Total_Inflow);
                         break;
 
                     case "HmiScenarioResultRecord_Flooding":
-                        doubleArray = systemResult.GetResultAttributeOverTime(SWMMResultReader.SystemResultsType.Flooding);
+                        doubleArray = systemResult.GetResultAttributeOverTime(SystemResultsType.Flooding);
                         break;
 
                     case "HmiScenarioResultRecord_Outflow":
-                        doubleArray = systemResult.GetResultAttributeOverTime(SWMMResultReader.SystemResultsType.Outflow);
+                        doubleArray = systemResult.GetResultAttributeOverTime(SystemResultsType.Outflow);
                         break;
 
                     case "HmiScenarioResultRecord_PrecipitationIntensity":
-                        doubleArray = systemResult.GetResultAttributeOverTime(SWMMResultReader.SystemResultsType.Precipitation);
+                        doubleArray = systemResult.GetResultAttributeOverTime(SystemResultsType.Rainfall);
                         break;
 
                     case "HmiScenarioResultRecord_LossesRate":
-                        doubleArray = systemResult.GetResultAttributeOverTime(SWMMResultReader.SystemResultsType.Losses);
+                        doubleArray = systemResult.GetResultAttributeOverTime(SystemResultsType.Losses);
                         break;
 
                     case "HmiScenarioResultRecord_Storage":
-                        doubleArray = systemResult.GetResultAttributeOverTime(SWMMResultReader.SystemResultsType.Storage);
+                        doubleArray = systemResult.GetResultAttributeOverTime(SystemResultsType.Storage);
                         break;
                 }
                 #endregion

@@ -133,7 +133,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             IScenario scenario = (IScenario)SWMMResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
             // Both alternatives are needed: topology to find the end node, and capacity
             // constraints to redirect a boundary condition.
-            int linkAltID = scenario.AlternativeID(AlternativeType.ActiveTopology);
+            int linkAltID = scenario.AlternativeID(AlternativeType.HMIActiveTopologyAlternative);
             int capacityAltID = scenario.AlternativeID(AlternativeType.CapacityConstraintSet);
 
             int boundingNodeID = GetBoundingNodeID(linkID, linkAltID, capacityAltID, topologyField);
@@ -146,13 +146,13 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             DomainElementType type = GetDomainElementType(linkID);
             switch (type)
             {
-                case DomainElementType.ClosedConduit:
+                case DomainElementType.ConduitElementManager:
                     double rise = 0;
-                    ConduitElement linkElement = (ConduitElement)SWMMResultDataConnection.DomainDataSet.DomainElementManager(DomainElementType.ClosedConduit).Element(linkID);
+                    ConduitElement linkElement = (ConduitElement)SWMMResultDataConnection.DomainDataSet.DomainElementManager(DomainElementType.ConduitElementManager).Element(linkID);
                     GarvivikLibrary.GetRiseForClosedConduit(linkElement, scenarioID, out rise);
                     return rise;
 
-                case DomainElementType.Channel:
+                case DomainElementType.ChannelElementManager:
                     return GetRiseForChannel(linkID, scenarioID);
 
             }
@@ -196,7 +196,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         private double GetDepth(int linkID, int scenarioID, int timeStep, string topologyField, string invertField, double rise)
         {
             IScenario scenario = (IScenario)SWMMResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int topoAltID = scenario.AlternativeID(AlternativeType.ActiveTopology);
+            int topoAltID = scenario.AlternativeID(AlternativeType.HMIActiveTopologyAlternative);
             int capacityAltID = scenario.AlternativeID(AlternativeType.CapacityConstraintSet);
             int altID = scenario.AlternativeID(AlternativeType.BaseDesignFlow);
             int typeID = SWMMResultDataConnection.DomainDataSet.DomainElementTypeID(linkID);
@@ -220,7 +220,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         {
             // The end node is read from the topology field of the reference link, then passed
             // through the boundary-condition redirect.
-            IField topologyField = SWMMResultDataConnection.DomainDataSet.FieldManager.AlternativeField(fieldName, (int)AlternativeType.ActiveTopology, (int)DomainElementType.ReferenceLink, topoID);
+            IField topologyField = SWMMResultDataConnection.DomainDataSet.FieldManager.AlternativeField(fieldName, (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.BaseLinkElementManager, topoID);
             int boundingElementID = (int)topologyField.GetValue(linkID);
             return GetBoundingNodeID(boundingElementID, boundaryAltID);
         }
@@ -228,7 +228,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         private double GetRiseForChannel(int linkID, int scenarioID)
         {
             IScenario scenario = (IScenario)SWMMResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int topoAltID = scenario.AlternativeID(AlternativeType.ActiveTopology);
+            int topoAltID = scenario.AlternativeID(AlternativeType.HMIActiveTopologyAlternative);
             int capacityAltID = scenario.AlternativeID(AlternativeType.CapacityConstraintSet);
 
             int boundingNodeID = GetBoundingNodeID(linkID, topoAltID, capacityAltID, "HMITopologyStartNodeID");
@@ -237,7 +237,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             // The rise comes from a cross-section node at one end of the channel. The start node
             // is checked first. If it is not a cross-section node, the stop node is used without
             // checking its type.
-            if (GetDomainElementType(boundingNodeID) == DomainElementType.CrossSectionNode)
+            if (GetDomainElementType(boundingNodeID) == DomainElementType.CrossSectionNodeElementManager)
             {
                 channelID = boundingNodeID;
             }
@@ -248,7 +248,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             }
 
             double rise;
-            GarvivikLibrary.GetChannelRise(this.SWMMResultDataConnection.DomainDataSet.DomainElementManager(DomainElementType.CrossSectionNode), scenarioID, new int[] { channelID }, out rise);
+            GarvivikLibrary.GetChannelRise(this.SWMMResultDataConnection.DomainDataSet.DomainElementManager(DomainElementType.CrossSectionNodeElementManager), scenarioID, new int[] { channelID }, out rise);
             return rise;
         }
 
@@ -342,7 +342,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         private double[] GetHglsOverTime(int linkID, int scenarioID, string topologyField)
         {
             IScenario scenario = (IScenario)SWMMResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int topoAltID = scenario.AlternativeID(AlternativeType.ActiveTopology);
+            int topoAltID = scenario.AlternativeID(AlternativeType.HMIActiveTopologyAlternative);
             int capacityAltID = scenario.AlternativeID(AlternativeType.CapacityConstraintSet);
 
             int boundingNodeID = GetBoundingNodeID(linkID, topoAltID, capacityAltID, topologyField);
@@ -387,7 +387,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         private double[] GetDepthsOverTime(int linkID, int scenarioID, string topologyField, string invertField, double rise)
         {
             IScenario scenario = (IScenario)SWMMResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int topoAltID = scenario.AlternativeID(AlternativeType.ActiveTopology);
+            int topoAltID = scenario.AlternativeID(AlternativeType.HMIActiveTopologyAlternative);
             int capacityAltID = scenario.AlternativeID(AlternativeType.CapacityConstraintSet);
             int altID = scenario.AlternativeID(AlternativeType.BaseDesignFlow);
             int typeID = SWMMResultDataConnection.DomainDataSet.DomainElementTypeID(linkID);
@@ -555,7 +555,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
             double rendatia;
             double depth;
-            double rawVelocity = sw2Reader.DynamicResults.GetLinkValueAtTime(timeStep, linkIndex, SW2LinkResults.Velocity);
+            double rawVelocity = sw2Reader.DynamicResults.GetLinkValueAtTime(timeStep, linkIndex, SW2LinkResults.VelocityIn);
             GetRendatiaAndDepthForNode(startNodeIndex, timeStep, reader, out rendatia, out depth);
 
             double distanceFromStart = length + currentStation;
@@ -628,15 +628,15 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         private HmIDCollection GetActiveTapsForLink(int linkID, int scenarioID)
         {
             // Taps must be active and on current link.
-            int altID = GetAlternativeIDFromScenarioID(scenarioID, AlternativeType.Active);
-            IField linkField = SWMMResultDataConnection.DomainDataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", (int)AlternativeType.ActiveTopology, (int)DomainElementType.TapStructure);
-            IField isActiveField = SWMMResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.Active, (int)DomainElementType.TapStructure, altID);
-            FilterContext linkContext = new FilterContext(linkField, ComparisonOperator.Equal, linkID);
-            FilterContext activeContext = new FilterContext(isActiveField, ComparisonOperator.Equal, true);
+            int altID = GetAlternativeIDFromScenarioID(scenarioID, AlternativeType.HMIActiveTopologyAlternative);
+            IField linkField = SWMMResultDataConnection.DomainDataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.TapNodeElementManager);
+            IField isActiveField = SWMMResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.TapNodeElementManager, altID);
+            FilterContext linkContext = new FilterContext(linkField, ComparisonOperator.EqualTo, linkID);
+            FilterContext activeContext = new FilterContext(isActiveField, ComparisonOperator.EqualTo, true);
             FilterContextCollection filter = new FilterContextCollection(2);
             filter.Add(linkContext);
             filter.Add(activeContext);
-            return SWMMResultDataConnection.DomainDataSet.DomainElementManager(DomainElementType.TapStructure).SelectElementIDs(new SortContextCollection(), filter);
+            return SWMMResultDataConnection.DomainDataSet.DomainElementManager(DomainElementType.TapNodeElementManager).SelectElementIDs(new SortContextCollection(), filter);
         }
 
         private ICollectionFieldListManager GetEmpyCollection()
@@ -696,7 +696,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         {
             int topoAltID = GetAlternativeIDFromScenarioID(scenarioID, AlternativeType.BaseDesignFlow);
 
-            IAlternativeField lengthType = GetAlternativeField("Physical_IsUserDefinedLength", AlternativeType.BaseDesignFlow, DomainElementType.ReferenceLink, topoAltID);
+            IAlternativeField lengthType = GetAlternativeField("Physical_IsUserDefinedLength", AlternativeType.BaseDesignFlow, DomainElementType.BaseLinkElementManager, topoAltID);
             // A user-defined length takes priority over the scaled geometry length. The geometry
             // length is read from the scenario's geometry alternative, not its design-flow
             // alternative.
@@ -705,13 +705,13 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             IAlternativeField lengthField;
             if (isUserDefinedLength)
             {
-                lengthField = GetAlternativeField("Physical_UserDefinedLength", AlternativeType.BaseDesignFlow, DomainElementType.ReferenceLink, topoAltID);
+                lengthField = GetAlternativeField("Physical_UserDefinedLength", AlternativeType.BaseDesignFlow, DomainElementType.BaseLinkElementManager, topoAltID);
                 return (double)lengthField.GetValue(elementID);
             }
             else
             {
-                int alternativeID = GetAlternativeIDFromScenarioID(scenarioID, AlternativeType.Geometry);
-                lengthField = GetAlternativeField("HMIGeometryScaledLength", AlternativeType.Geometry, DomainElementType.ReferenceLink, alternativeID);
+                int alternativeID = GetAlternativeIDFromScenarioID(scenarioID, AlternativeType.HmiDataSetGeometryAlternative);
+                lengthField = GetAlternativeField("HMIGeometryScaledLength", AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.BaseLinkElementManager, alternativeID);
                 return (double)lengthField.GetValue(elementID);
             }
         }
@@ -802,7 +802,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             {
                 if (_DistanceFromEndPointField == null)
                 {
-                    _DistanceFromEndPointField = SWMMResultDataConnection.DomainDataSet.FieldManager.DomainElementField("HMIGeometryReferenceNodeDistanceFromEndPoint", (int)AlternativeType.Geometry, (int)DomainElementType.TapStructure);
+                    _DistanceFromEndPointField = SWMMResultDataConnection.DomainDataSet.FieldManager.DomainElementField("HMIGeometryReferenceNodeDistanceFromEndPoint", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.TapNodeElementManager);
                 }
                 return _DistanceFromEndPointField;
             }

@@ -35,13 +35,13 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             switch (fieldTypeName)
             {
                 case "StandardCatchbasinStatistics_MaximumCapturedFlow":
-                    return sw2reader.LinkStatistics.GetResult(LinkStatistics.MAX_FLOW, linkIndex);
+                    return sw2reader.LinkStatistics.GetResult(LinkStatistics.MaxLinkFlow, linkIndex);
                 case "StandardCatchbasinStatistics_TimeToMaximumCapturedFlow":
-                    return sw2reader.LinkStatistics.GetResult(LinkStatistics.TIME_MAX_FLOW, linkIndex);                
+                    return sw2reader.LinkStatistics.GetResult(LinkStatistics.MaxLinkFlowTime, linkIndex);                
                 case "StandardCatchbasinStatistics_MaximumInletFlow":
-                    return sw2reader.NodeStatistics.GetResult(NodeStatistics.MAX_INFLOW, catchbasinOutletIndex);
+                    return sw2reader.NodeStatistics.GetResult(NodeStatistics.MaxTotalInflow, catchbasinOutletIndex);
                 case "StandardCatchbasinStatistics_TimeToMaximumInletFlow":
-                    return sw2reader.NodeStatistics.GetResult(NodeStatistics.TIME_OF_MAX_INFLOW, catchbasinOutletIndex);
+                    return sw2reader.NodeStatistics.GetResult(NodeStatistics.MaxTotalInflowTime, catchbasinOutletIndex);
                 default:
                     return double.NaN;
             }
@@ -59,9 +59,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             switch (fieldTypeName)
             {
                 case "StandardCatchbasinStatistics_MaximumCapturedFlow":
-                    return sw2reader.NodeStatistics.GetResult(NodeStatistics.MAX_CAPTURED_INFLOW, nodeIndex);
+                    return sw2reader.NodeStatistics.GetResult(NodeStatistics.MaxCapturedFlow, nodeIndex);
                 case "StandardCatchbasinStatistics_TimeToMaximumCapturedFlow":
-                    return sw2reader.NodeStatistics.GetResult(NodeStatistics.TIME_MAX_CAPTURED_INFLOW, nodeIndex);                
+                    return sw2reader.NodeStatistics.GetResult(NodeStatistics.MaxCapturedFlowTime, nodeIndex);                
                 case "StandardCatchbasinStatistics_MaximumInletFlow":
                 case "StandardCatchbasinStatistics_TimeToMaximumInletFlow":
                     // Both inlet flow fields share one computation, which caches the peak and its

@@ -76,7 +76,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         /// </summary>
         private double RoadwayFlow(int timeStep, int elementIndex, ISW2ResultReader sw2reader)
         {
-            return sw2reader.DynamicResults.GetLinkValueAtTime(timeStep, elementIndex, SW2LinkResults.OVERTOP_ROADWAY_FLOW);
+            return sw2reader.DynamicResults.GetLinkValueAtTime(timeStep, elementIndex, SW2LinkResults.RoadwayOvertoppingFlow);
         }
 
         public StandardConduitRecordDataBroker(SWMMResultDataConnection resultDataConnection)

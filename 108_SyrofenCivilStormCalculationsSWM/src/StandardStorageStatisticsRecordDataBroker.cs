@@ -28,9 +28,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                 switch (fieldTypeName)
                 {
                     case StandardStorageNodeStatisticFieldName.StandardStorageNodeStatistics_MaximumStorage:
-                        return (double)reader.NodeStatistics.GetResult(NodeStatistics.MaximumStorage, nodeIndex);
+                        return (double)reader.NodeStatistics.GetResult(NodeStatistics.MaxVollume, nodeIndex);
                     case StandardStorageNodeStatisticFieldName.StandardStorageNodeStatistics_TimeToMaximumStorage:
-                        return (double)reader.NodeStatistics.GetResult(NodeStatistics.MaximumStorageOccuranceTime, nodeIndex);
+                        return (double)reader.NodeStatistics.GetResult(NodeStatistics.MaxVolumeTime, nodeIndex);
                 }
             }
             return Double.NaN;

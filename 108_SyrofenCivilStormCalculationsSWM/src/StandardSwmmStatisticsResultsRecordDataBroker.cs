@@ -69,9 +69,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             switch (fieldTypeName)
             {
                 case "StandardStatistics_MaximumRENDATIA":
-                    return sw2Reader.NodeStatistics.GetResult(NodeStatistics.MaximumRENDATIA, nodeIndex);
+                    return sw2Reader.NodeStatistics.GetResult(NodeStatistics.MaxRENDATIA, nodeIndex);
                 case "StandardStatistics_TimeToMaximumRENDATIA":
-                    return sw2Reader.NodeStatistics.GetResult(NodeStatistics.TimeOfMaximumRENDATIA, nodeIndex);
+                    return sw2Reader.NodeStatistics.GetResult(NodeStatistics.MaxRENDATIATime, nodeIndex);
                 default:
                     return double.NaN;
             }

@@ -26,13 +26,13 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                 switch (fieldTypeName)
                 {
                     case StorageUnitStatRecordName.StorageUnitStats_AverageVolume:
-                        return GetStatValue(nodeIndex, SW2StorageStatistics.StorageAverageVolume);
+                        return GetStatValue(nodeIndex, SW2StorageStatistics.AverageVolume);
                     case StorageUnitStatRecordName.StorageUnitStats_AveragePercentFull:
                         // Percent values are scaled by 100. Example: average volume 250 over full
                         // volume 1000 gives 25.
-                        return ComputePercentRatio(nodeIndex, SW2StorageStatistics.StorageAverageVolume, SW2StorageStatistics.StorageFullVolume);
+                        return ComputePercentRatio(nodeIndex, SW2StorageStatistics.AverageVolume, SW2StorageStatistics.FullVolume);
                     case StorageUnitStatRecordName.StorageUnitStats_MaximumPercentFull:
-                        return ComputePercentRatio(nodeIndex, SW2StorageStatistics.StorageMaximumVolume, SW2StorageStatistics.StorageFullVolume);
+                        return ComputePercentRatio(nodeIndex, SW2StorageStatistics.MaxStoredVolume, SW2StorageStatistics.FullVolume);
                     case StorageUnitStatRecordName.StorageUnitStats_EvaporationLossFraction:
                         return ComputePercentRatio(nodeIndex, SW2StorageStatistics.StorageEvaporationLossRatio, SW2StorageStatistics.StorageInflowRatio);
                     case StorageUnitStatRecordName.StorageUnitStats_ExfiltrationLossFraction:

@@ -33,7 +33,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain {
 			CivilStormDynamicEngine_SwmmRoutingMethodEnum routingMethod = GetCurrentRoutingMethod(scenarioID);
 			// Only dynamic routing uses the conveyance and outfall link sum; other methods read
 			// total inflow at the connecting link.
-			if (routingMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.Dynamic) {
+			if (routingMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWaveType) {
 				return GetDynamicTwoNodeSurfaceInflow(cbID, connLinkID, scenarioID, timeStep, reader);
 			}
 			else {
@@ -110,7 +110,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain {
 			var outFileReader = this.SWMMResultDataConnection.SWOutputReader(scenarioID);
 			int nodeIndex = this.SWMMResultDataConnection.NodeIndex(cbID, scenarioID);
 			float potentialSurfaceInflow = outFileReader.DynamicResults.GetNodeValueAtTime(timeStep, nodeIndex, Syrofen.Calculations.SWMMResultReader.SW2Results.SW2NodeResults.InflowFromSurface);
-			float eff = outFileReader.DynamicResults.GetNodeValueAtTime(timeStep, nodeIndex, Syrofen.Calculations.SWMMResultReader.SW2Results.SW2NodeResults.SurfaceEfficiency);
+			float eff = outFileReader.DynamicResults.GetNodeValueAtTime(timeStep, nodeIndex, Syrofen.Calculations.SWMMResultReader.SW2Results.SW2NodeResults.CaptureEfficiency);
 			return this.ComputeSurfaceInflow(eff, potentialSurfaceInflow);
 		}
 
@@ -201,7 +201,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain {
 			var outFileReader = this.SWMMResultDataConnection.SWOutputReader(scenarioID);
 			int nodeIndex = this.SWMMResultDataConnection.NodeIndex(cbID, scenarioID);
 			float[] potentialSurfaceInflow = outFileReader.DynamicResults.GetNodeValuesOverTime(nodeIndex, Syrofen.Calculations.SWMMResultReader.SW2Results.SW2NodeResults.InflowFromSurface);
-			float[] eff = outFileReader.DynamicResults.GetNodeValuesOverTime(nodeIndex, Syrofen.Calculations.SWMMResultReader.SW2Results.SW2NodeResults.SurfaceEfficiency);
+			float[] eff = outFileReader.DynamicResults.GetNodeValuesOverTime(nodeIndex, Syrofen.Calculations.SWMMResultReader.SW2Results.SW2NodeResults.CaptureEfficiency);
 			double[] values = new double[potentialSurfaceInflow.Length];
 			for (int i = 0; i < values.Length; i++) {
 				values[i] = this.ComputeSurfaceInflow(eff[i], potentialSurfaceInflow[i]);

@@ -32,7 +32,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             {
                 // The cast converts the link statistic into the double returned through object; a
                 // value exists only for the calculated bend angle field.
-                return (double)(sw2reader.LinkStatistics.GetResult(LinkStatistics.CalculatedBendAngleDegrees, index));
+                return (double)(sw2reader.LinkStatistics.GetResult(LinkStatistics.BendAngle, index));
             }
 
             return double.NaN;

@@ -38,10 +38,10 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                     // Routing methods not listed fall through and give NaN.
                     switch (routing)
                     {
-                        case CivilStormDynamicEngine_SwmmRoutingMethodEnum.SF:
-                        case CivilStormDynamicEngine_SwmmRoutingMethodEnum.KW:
+                        case CivilStormDynamicEngine_SwmmRoutingMethodEnum.UniformFlowType:
+                        case CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType:
                             return GetUniformValueAtTime(elementID, scenarioID, timeStep, fieldTypeName, reader);
-                        case CivilStormDynamicEngine_SwmmRoutingMethodEnum.DW:
+                        case CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWaveType:
                             // Under dynamic-wave routing the start value is read from link output
                             // and the stop value from the downstream catch basin.
                             return GetDynamicValueAtTime(elementID, scenarioID, timeStep, fieldTypeName);
@@ -90,7 +90,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             DomainElementType stopNodeDomainType = (DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(stopNode);
             // Spread is known only where the link ends at a catch basin; any other stop node gives
             // NaN.
-            if (stopNodeDomainType == DomainElementType.CatchBasin)
+            if (stopNodeDomainType == DomainElementType.CatchBasinElementManager)
             {
                 return (double)ResultDataConnection.ResultRecordDataBroker("CatchBasinGutterResults").GetValue(stopNode, scenarioID, "CatchBasinGutterResults_Spread", timeStep);
             }
@@ -132,7 +132,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
             // Spread is solved from the link depth as if the gutter fed a CurbInlet5 element, with
             // zero passed for the last two arguments.
-            return GutterSolver.SolveForSpread(elementID, DomainElementType.CurbInlet5, scenarioID, (double)depth, 0, 0);
+            return GutterSolver.SolveForSpread(elementID, DomainElementType.CatchBasinElementManager, scenarioID, (double)depth, 0, 0);
         }
 
         public override Array GetValuesOverTime(int elementID, int scenarioID, string fieldTypeName)
@@ -148,10 +148,10 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                     var routing = GetRoutingMethodForScenario(scenarioID);
                     switch (routing)
                     {
-                        case CivilStormDynamicEngine_SwmmRoutingMethodEnum.SF:
-                        case CivilStormDynamicEngine_SwmmRoutingMethodEnum.KW:
+                        case CivilStormDynamicEngine_SwmmRoutingMethodEnum.UniformFlowType:
+                        case CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType:
                             return GetUniformGutterResultOverTime(elementID, scenarioID, fieldTypeName, reader);
-                        case CivilStormDynamicEngine_SwmmRoutingMethodEnum.DW:
+                        case CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWaveType:
                             return GetDynamicSpreadsOverTime(elementID, scenarioID, fieldTypeName);
                     }
                 }
@@ -181,7 +181,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             StopNodeField.ActiveAlternativeID = GetTopAltID(scenarioID);
             int stopNode = (int)StopNodeField.GetValue(elementID);
             DomainElementType stopNodeDomainType = (DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(stopNode);
-            if (stopNodeDomainType == DomainElementType.CatchBasin)
+            if (stopNodeDomainType == DomainElementType.CatchBasinElementManager)
             {
                 return (double[])ResultDataConnection.ResultRecordDataBroker("CatchBasinGutterResults").GetValuesOverTime(stopNode, scenarioID, "CatchBasinGutterResults_Spread");
             }
@@ -207,7 +207,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             double[] depths = FloatArrayToDoubleArray(reader.DynamicResults.LinkResult.GetDepthOverTime(linkIndex));
             // Solves every time step's depth in one call, with the same CurbInlet5 type and zero
             // arguments as the single-step path.
-            return GutterSolver.SolveForSpreadOverTime(elementID, DomainElementType.CurbInlet5, scenarioID, depths, 0, 0);
+            return GutterSolver.SolveForSpreadOverTime(elementID, DomainElementType.CatchBasinElementManager, scenarioID, depths, 0, 0);
         }
 
         private Array GetSectionalValuesOverTime(int elementID, int scenarioID, string fieldTypeName)

@@ -39,15 +39,15 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             switch (fieldName)
             {
                 case CatchStatsRecordType.CatStatResults_TotalPrecipitation:
-                    return CatchmentStatistics.CatchTotalPrecipitationVolume;
+                    return CatchmentStatistics.TotalPrecipitation;
                 case CatchStatsRecordType.CatStatResults_RunoffCoefficient:
-                    return CatchmentStatistics.CatchRunoffRatio;
+                    return CatchmentStatistics.RunoffCoefficient;
                 case CatchStatsRecordType.CatStatResults_TotalEvaporation:
-                    return CatchmentStatistics.CatchTotalEvaporationLoss;
+                    return CatchmentStatistics.TotalEvap;
                 case CatchStatsRecordType.CatStatResults_TotalInfiltration:
-                    return CatchmentStatistics.CatchTotalInfiltrationLoss;
+                    return CatchmentStatistics.TotalInfiltration;
                 case CatchStatsRecordType.CatStatResults_TotalRunon:
-                    return CatchmentStatistics.CatchTotalRunonVolume;
+                    return CatchmentStatistics.TotalRunon;
                 default:
                     throw new ArgumentOutOfRangeException();
             }

@@ -71,29 +71,29 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             switch (fieldName)
             {
                 case "FlowClassificationResults_TimeSpentDry":
-                    return LinkStatistics.TimeSpentDry;
+                    return LinkStatistics.TimeFullyDry;
                 case "FlowClassificationResults_TimeStartSpendsDry":
-                    return LinkStatistics.TimeStartSpendsDry;
+                    return LinkStatistics.TimeUpstreamDry;
                 case "FlowClassificationResults_TimeStopEndsDry":
-                    return LinkStatistics.TimeStopEndsDry;
+                    return LinkStatistics.TimeDownstreamDry;
                 case "FlowClassificationResults_TimeSpentSubcrit":
-                    return LinkStatistics.TimeSpentSubcrit;
+                    return LinkStatistics.TimeSubCritical;
                 case "FlowClassificationResults_TimeSpentSuperCrit":
-                    return LinkStatistics.TimeSpentSuperCrit;
+                    return LinkStatistics.TimeSuperCritical;
                 case "FlowClassificationResults_TimeSpentStartCriticalDepth":
-                    return LinkStatistics.TimeSpentStartCriticalDepth;
+                    return LinkStatistics.TimeUpstreamCritical;
                 case "FlowClassificationResults_TimeSpentStopCriticalDepth":
-                    return LinkStatistics.TimeSpentStopCriticalDepth;
+                    return LinkStatistics.TimeDownstreamCritical;
                 case "FlowClassificationResults_TimeNormalFlowLimited":
-                    return LinkStatistics.TimeNormalFlowLimited;
+                    return LinkStatistics.TimeNormalFlow;
                 case "CulvertFlowClassificationResults_TimeSpentInletControl":
-                    return LinkStatistics.TimeSpentInletControl;
+                    return LinkStatistics.TimeInletControl;
                 case "RatioResults_AdjustedLengthActualLengthRatio":
-                    return LinkStatistics.AdjustedLengthActualLengthRatio;
+                    return LinkStatistics.AdjustedLengthToActual;
                 case "RatioResults_MaxFlowPipeFullRatio":
-                    return LinkStatistics.MaxFlowPipeFullRatio;
+                    return LinkStatistics.MaxFlowToFullFlow;
                 case "DepthRatioResults_MaxDepthRiseRatio":
-                    return LinkStatistics.MaxDepthRiseRatio;
+                    return LinkStatistics.MaxDepthToFullDepth;
                 default:
                     // Field names must match exactly, case included; any other name lands here and
                     // is turned into NaN by the caller's catch.

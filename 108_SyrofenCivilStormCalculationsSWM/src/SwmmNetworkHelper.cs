@@ -78,8 +78,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
       FilterContextCollection catchmentContext = new FilterContextCollection();
       IField isActive = siteDrainageManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
       IField outFlowValNodeID = siteDrainageManager.DomainElementField("Hydrologic_OutflowNode", "Hydrologic");
-      catchmentContext.Add(isActive, ComparisonOperator.Equal, true);
-      catchmentContext.Add(outFlowValNodeID, ComparisonOperator.Equal, nodeID);
+      catchmentContext.Add(isActive, ComparisonOperator.EqualTo, true);
+      catchmentContext.Add(outFlowValNodeID, ComparisonOperator.EqualTo, nodeID);
       HmIDCollection catchments = (HmIDCollection)siteDrainageManager.SelectElementIDs(new SortContextCollection(), catchmentContext);
 
 

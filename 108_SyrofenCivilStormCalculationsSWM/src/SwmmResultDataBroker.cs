@@ -60,7 +60,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         private bool ALinkIsSurchargedAtTime(ISW2ResultReader outputReader, int scenarioID, int timeStepIndex)
         {
             return _ResultDataConnection.LinkIndicesOfElementType
-                (scenarioID, DomainElementType.Conduit).Any(linkIndex => LinkIsSurchargedAtTime(outputReader, linkIndex, timeStepIndex));
+                (scenarioID, DomainElementType.ConduitElementManager).Any(linkIndex => LinkIsSurchargedAtTime(outputReader, linkIndex, timeStepIndex));
         }
 
         private bool LinkIsSurchargedAtTime(ISW2ResultReader outputReader, int linkIndex, int timeStepIndex)
@@ -109,7 +109,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                 && IsConduit(elementID) 
                 && ConduitIsSurchargedAtTime(sw2Reader, scenarioID, elementID, timeStepIndex))
             {
-                return new IUserNotification[]{GetNewNotif(MessageKeys.SWMMTimeStepLinkSurchargeWarning, scenarioID, timeStepIndex, elementID, (int)(DomainElementType.Conduit))};
+                return new IUserNotification[]{GetNewNotif(MessageKeys.SWMMTimeStepLinkSurchargeWarning, scenarioID, timeStepIndex, elementID, (int)(DomainElementType.ConduitElementManager))};
             }
 
             // The notification uses the node's real element type, because node types vary while
@@ -126,7 +126,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
         private bool IsConduit(int elementID)
         {
-            return DataSet.DomainElementTypeID(elementID) == (int)DomainElementType.Conduit;
+            return DataSet.DomainElementTypeID(elementID) == (int)DomainElementType.ConduitElementManager;
         }
 
         /// <summary>
@@ -264,12 +264,12 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
         private double TractiveStress(int timeStep, int elementIndex, ISW2ResultReader sw2reader)
         {
-            return sw2reader.DynamicResults.GetLinkValueAtTime(timeStep, elementIndex, SW2LinkResults.Tractive_stress);
+            return sw2reader.DynamicResults.GetLinkValueAtTime(timeStep, elementIndex, SW2LinkResults.TractiveStress);
         }
 
         private double HydraulicRadius(int timeStep, int elementIndex, ISW2ResultReader sw2reader)
         {
-            return sw2reader.DynamicResults.GetLinkValueAtTime(timeStep, elementIndex, SW2LinkResults.Tractive_hyd_rad);
+            return sw2reader.DynamicResults.GetLinkValueAtTime(timeStep, elementIndex, SW2LinkResults.HydraulicRadius);
         }
 
         /// <summary>
@@ -310,9 +310,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                 switch(fieldTypeName)
                 {
                     case "VelocityStatistics_MaxVelocity":
-                        return (double)sw2reader.LinkStatistics.GetResult(LinkStatistics.LinkMaxVelocity, elementIndex);
+                        return (double)sw2reader.LinkStatistics.GetResult(LinkStatistics.MaxLinkVelocity, elementIndex);
                     case "VelocityStatistics_TimeToMaxVelocity":
-                        return (double)sw2reader.LinkStatistics.GetResult(LinkStatistics.LinkMaxVTime, elementIndex);
+                        return (double)sw2reader.LinkStatistics.GetResult(LinkStatistics.MaxLinkVelocityTime, elementIndex);
                     default:
                         return double.NaN;
                 }

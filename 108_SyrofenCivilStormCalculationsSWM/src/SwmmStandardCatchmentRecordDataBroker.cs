@@ -198,7 +198,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                         SwmmSW2Res.SW2ResultReader sw2reader = SWMMResultDataConnection.SWOutputReader(scenarioID);
                         // The runoff volume field returns the catchment statistic MAX_RUNOFF from
                         // the statistics reader.
-                        return sw2reader.CatchmentStatistics.GetResult(SwmmSW2Res.CatchmentStatistics.MAX_RUNOFF, catchmentIndex);
+                        return sw2reader.CatchmentStatistics.GetResult(SwmmSW2Res.CatchmentStatistics.RunoffMaxFlow, catchmentIndex);
                     case "StandardCatchmentResults_TotalSurfaceRunoff":
                         return double.NaN;
                     default:
