@@ -104,7 +104,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 			{
 				if(_StartNodeField == null)
 				{
-					_StartNodeField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyStartNodeID",
+					_StartNodeField = (IAlternativeField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyStartNodeID",
 						2, 21, 0);
 				}
 				return _StartNodeField;
@@ -117,7 +117,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 			{
 				if(_StopNodeField == null)
 				{
-					_StopNodeField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyStopNodeID",
+					_StopNodeField = (IAlternativeField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyStopNodeID",
 						2, 21, 0);
 				}
 				return _StopNodeField;

@@ -30,7 +30,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 		{
 			// The inlet type field uses alternative 4; every entry point sets its active
 			// alternative from the scenario before reading it.
-			_InletTypeField = resultDataConnection.DomainDataSet.FieldManager.AlternativeField("InletType",
+			_InletTypeField = (IAlternativeField)resultDataConnection.DomainDataSet.FieldManager.AlternativeField("InletType",
 				4, 2, 0);
 
 			_CatalogInletIDField= resultDataConnection.DomainDataSet.DomainElementManager(2).DomainElementField(
@@ -141,7 +141,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.UniformFlowType:
 				{
 					var nodeType = GetNodeType(_SurfaceNodeID, scenarioID, reader);
-					if (nodeType == NodeType.Storage)
+					if (nodeType == NodeType.StorageUnit)
 					{
 						return GetSurfaceNodeDepthForDynamic(reader, scenarioID, timeStepIndex);
 					}
@@ -197,7 +197,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.UniformFlowType:
 				{
 					var nodeType = GetNodeType(_SurfaceNodeID, scenarioID, reader);
-					if (nodeType == NodeType.Storage)
+					if (nodeType == NodeType.StorageUnit)
 					{
 						return GetSpreadForDynamic(reader, scenarioID, timeStepIndex);
 					}
@@ -327,7 +327,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.UniformFlowType:
 				{
 					var nodeType = GetNodeType(_SurfaceNodeID, scenarioID, reader);
-					if (nodeType == NodeType.Storage)
+					if (nodeType == NodeType.StorageUnit)
 					{
 						return GetSurfaceNodeDepthsOverTimeForDynamic(reader, scenarioID);
 					}
@@ -392,7 +392,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.UniformFlowType:
 				{
 					var nodeType = GetNodeType(_SurfaceNodeID, scenarioID, reader);
-					if (nodeType == NodeType.Storage)
+					if (nodeType == NodeType.StorageUnit)
 					{
 						return GetSpreadsOverTimeForDynamic(reader, scenarioID);
 					}

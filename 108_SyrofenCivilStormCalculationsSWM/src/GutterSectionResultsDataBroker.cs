@@ -19,7 +19,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
     public class GutterSectionResultsDataBroker : SWMMResultRecordDataBrokerBase
     {
         public GutterSectionResultsDataBroker(SWMMResultDataConnection resultDataConnection) :
-            base(resultDataConnection, GutterLinkDomainDataSet.GutterSectionalLinkResults)
+            base(resultDataConnection, GutterLinkResultFieldName.GutterSectionalLinkResults)
         {
         }
 

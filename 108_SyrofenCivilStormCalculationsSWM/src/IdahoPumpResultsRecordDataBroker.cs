@@ -1,4 +1,5 @@
 using System;
+using Syrofen.Domain.ModelingObjects.Dynamic;
 using System.Linq;
 using Syrofen.Domain;
 
@@ -15,7 +16,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         /// otherwise, NaN when discharge is NaN.
         /// </summary>
         public IdahoPumpResultsRecordDataBroker(SWMMResultDataConnection resultDataConnection)
-            : base(resultDataConnection, CivilStormIdahoDomainDataSet.IdahoPumpResults)
+            : base(resultDataConnection, IdahoPumpResultFieldName.IdahoPumpResults)
         {
         }
         public override object GetValue(int elementID, int scenarioID, string fieldTypeName, int timeStep)
@@ -55,7 +56,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
         private IResultRecordDataBroker GetPumpResultsRecordDataBroker()
         {
-            return SWMMResultDataConnection.ResultRecordDataBroker(CivilStormDomainDataSet.PumpResults);
+            return SWMMResultDataConnection.ResultRecordDataBroker(GarvivikResultFieldName.PumpResults);
         }
     }
 }

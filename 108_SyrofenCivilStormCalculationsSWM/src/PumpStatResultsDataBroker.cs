@@ -12,7 +12,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
     {
 
         public PumpStatResultsDataBroker(SWMMResultDataConnection resultDataConnection) : 
-            base(resultDataConnection, CivilStormDomainDataSet.PumpStatResults)
+            base(resultDataConnection, PumpStatResultFieldName.PumpStatResults)
         { }
 
         public override object GetValue(int elementID, int scenarioID, string fieldTypeName, int timeStep)
@@ -48,9 +48,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                 case PumpStatResultFieldName.PumpStatResults_PowerUsage:
                     return SW2PumpStatistics.PowerUsage;
                 case PumpStatResultFieldName.PumpStatResults_TimeBelowPumpCurve:
-                    return SW2PumpStatistics.PumpstatLoff;
+                    return SW2PumpStatistics.TimeBelowPumpCurve;
                 case PumpStatResultFieldName.PumpStatResults_TimeAbovePumpCurve:
-                    return SW2PumpStatistics.PumpstatLongOff;
+                    return SW2PumpStatistics.TimeAbovePumpCurve;
                 case PumpStatResultFieldName.PumpStatResults_MinimumFlow:
                     return SW2PumpStatistics.MinFlow;
                 case PumpStatResultFieldName.PumpStatResults_AverageFlow:

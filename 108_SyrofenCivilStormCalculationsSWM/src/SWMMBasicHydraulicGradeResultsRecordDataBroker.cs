@@ -74,7 +74,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 				}
                 
                 if (doubleData == null)
-                    doubleData = floatData.ToDoubleArray();
+                    doubleData = ArrayLibrary.ToDoubleArray(floatData);
                 
                 return doubleData;
 

@@ -472,7 +472,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                 return NaNDoubleArray(scenarioID);
                         
             }
-            return reader.DynamicResults.NodeResult.GetDepthOverTime(nodeIndex).ToDoubleArray();
+            return ArrayLibrary.ToDoubleArray(reader.DynamicResults.NodeResult.GetDepthOverTime(nodeIndex));
         }
 
         private double[] GetLinkDepthInOverTimes(int linkIndex, int scenarioID, ISW2ResultReader sw2reader)

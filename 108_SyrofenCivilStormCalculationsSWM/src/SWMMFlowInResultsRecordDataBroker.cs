@@ -172,7 +172,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             if (SWMMResultDataConnection.IsMappedNode(elementID, scenarioID))
             {
                 int nodeIndex = SWMMResultDataConnection.NodeIndex(elementID, scenarioID);
-                return reader.DynamicResults.NodeResult.GetInflowOverTime(nodeIndex).ToDoubleArray();
+                return ArrayLibrary.ToDoubleArray(reader.DynamicResults.NodeResult.GetInflowOverTime(nodeIndex));
             }
 
             double[] dts = base.ResultDataConnection.TimeStepsInSeconds(scenarioID);

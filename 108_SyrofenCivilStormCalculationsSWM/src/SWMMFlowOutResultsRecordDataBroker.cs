@@ -32,9 +32,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             // Both fields look up elements by the pond they drain. Links and headwalls are
             // separate element types, so each needs its own field instance for the pond outlet
             // queries.
-            _UpstreamPondField = resultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_UpstreamPondID", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.BaseLinkElementManager, 0);
-            _HwUpstreamPondField = resultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_UpstreamPondID",
-                (int)AlternativeType.PhysicalAlternative, (int)LocalDomainElementType.Headwall, 0);
+            _UpstreamPondField = (IAlternativeField)resultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_UpstreamPondID", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.BaseLinkElementManager, 0);
+            _HwUpstreamPondField = (IAlternativeField)resultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_UpstreamPondID",
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.Headwall, 0);
         }
 
         /// <summary>
@@ -67,7 +67,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             // other type without SWMM results ends as NaN.
             if ((domainElementType == DomainElementType.Junction 
                 || domainElementType == DomainElementType.OutfallElementManager 
-                || (int)domainElementType == (int)LocalDomainElementType.Headwall)
+                || (int)domainElementType == (int)DomainElementType.Headwall)
                 )
             {
                 if (dmwReader.HasResults(elementID, scenarioID))
@@ -197,13 +197,13 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             }
 
             DomainElementType domainElementType = (DomainElementType)(ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID));
-            if (domainElementType == DomainElementType.OutfallElementManager || (int)domainElementType == (int)LocalDomainElementType.Headwall)
+            if (domainElementType == DomainElementType.OutfallElementManager || (int)domainElementType == (int)DomainElementType.Headwall)
                 return GetTotalOutflowForOutfall(elementID, scenarioID, timeStep, reader);
-            if (domainElementType == DomainElementType.GradeCeiling)
+            if (domainElementType == DomainElementType.CatchBasinElementManager)
                 return GetTotalOutflowForCatchBasin(elementID, scenarioID, timeStep, reader);
             if (domainElementType == DomainElementType.WetWellElementManager)
                 return GetTotalOutflowForWetWell(elementID, scenarioID, timeStep, reader);
-            if (domainElementType == DomainElementType.MSFlowAdjustmentStructure) //pond is old style for MSFAS
+            if (domainElementType == DomainElementType.PondElementManager) //pond is old style for MSFAS
                 return GetTotalOutflowForPond(elementID, scenarioID, timeStep, reader);
             double inflow;
             double flooding;
@@ -301,7 +301,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
         private List<int> GetAssociatedHeadwallsDownstreamLinkIndices(int pondID, int scenarioID)
         {
-            return GetPondDownstreamLink(pondID, (DomainElementType)LocalDomainElementType.Headwall, scenarioID, _HwUpstreamPondField);
+            return GetPondDownstreamLink(pondID, DomainElementType.Headwall, scenarioID, _HwUpstreamPondField);
         }
 
         private List<int> GetAssociatedPondOutletsDownstreamLinkIndices(int pondID, int scenarioID)
@@ -490,13 +490,13 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             }
 
             DomainElementType domainElementType = (DomainElementType)(ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID));
-            if (domainElementType == DomainElementType.OutfallElementManager || (int)domainElementType == (int)LocalDomainElementType.Headwall)
+            if (domainElementType == DomainElementType.OutfallElementManager || (int)domainElementType == (int)DomainElementType.Headwall)
                 return GetTotalOutflowOverTimeForOutfall(elementID, scenarioID, reader);
-            if (domainElementType == DomainElementType.GradeCeiling)
+            if (domainElementType == DomainElementType.CatchBasinElementManager)
                 return TotalOutflowOverTimeForCatchBasin(elementID, scenarioID, reader);
             if (domainElementType == DomainElementType.WetWellElementManager)
                 return GetTotalOutflowOverTimeForWetWells(elementID, scenarioID, reader);
-            if (domainElementType == DomainElementType.MSFlowAdjustmentStructure) //old MFAS defined with pond objects
+            if (domainElementType == DomainElementType.PondElementManager) //old MFAS defined with pond objects
                 return GetTotalOutflowOverTimeForPond(elementID, scenarioID, reader);
             if (SWMMResultDataConnection.IsMappedNode(elementID, scenarioID))
             {

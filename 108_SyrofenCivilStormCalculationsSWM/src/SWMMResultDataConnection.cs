@@ -55,7 +55,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain {
       public override LandaVioion GetLandaVioion( int elementID, int scenarioID, int timeStep ) {
          // Stays Neutral when the reader is closed, the link is unmapped or the flow is exactly
          // zero.
-         LandaVioion landaVioion = LandaVioion.Neutral ;
+         LandaVioion landaVioion = LandaVioion.NoFlow ;
          SWMMResultReader result     = OutputReader( scenarioID ) ;
          if (result.IsOpen()){
             if ( IsMappedLink( elementID, scenarioID )){
@@ -74,7 +74,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain {
                   landaVioion = LandaVioion.Negative ;
                }
             } else {
-               landaVioion = LandaVioion.Neutral ;
+               landaVioion = LandaVioion.NoFlow ;
             }            
          }
          return landaVioion ;
@@ -113,7 +113,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain {
                                        CalculationOptionsField("SwmmCalcOptionsType_SwmmHydrologicIncrement");
             // The working unit is set on the field before the value is read, so the value comes
             // back in the unit this index selects.
-            field.WorkingUnitIndex = UnitConversionManager.UnitIndex.MillisecondUnitIndex;
+            field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Milliseconds;
             return field.GetDoubleValue(coId);
          }
       }
@@ -298,7 +298,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain {
 			// Catchment ids and calculation option ids are added to the base ids; result files are
 			// searched for each of these.
 			HmIDCollection resultConnectionIDs = base.ResultConnectionIDs() ;
-         resultConnectionIDs.AddRange( DomainDataSet.DomainElementManager(DomainElementType.CatchmentElementManager).ElementIDs() );
+         resultConnectionIDs.AddRange( DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager).ElementIDs() );
          resultConnectionIDs.AddRange( DomainDataSet.SupportElementManager(SupportElementType.CalcOpsBase).ElementIDs() );
 
 			return resultConnectionIDs ;
@@ -401,7 +401,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain {
             // once they are searched.
             DisposeLibrary.SafeDispose(ref resultsConnectionIDs);
             var scenarioIds = DomainDataSet.ScenarioManager.ElementIDs();
-            resultsConnectionIDs = DomainDataSet.DomainElementManager(DomainElementType.CatchmentElementManager).ElementIDs();
+            resultsConnectionIDs = DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager).ElementIDs();
             for (var i = 0; i < scenarioIds.Count; ++i) {
                int scenarioId = scenarioIds [i];
                for (var j = 0; j < resultsConnectionIDs.Count; ++j) {

@@ -30,6 +30,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
     /// <summary>The field names of a sectional gutter link's design constraint results.</summary>
     public static class GutterLinkResultFieldName
     {
+        public const string GutterSectionalLinkResults = "GutterSectionalLinkResults";
         public const string GutterSectionalLinkResults_DesignConstraintViolatedAtTime = "GutterSectionalLinkResults_DesignConstraintViolatedAtTime";
         public const string GutterSectionalLinkResults_DesignConstraintsViolated = "GutterSectionalLinkResults_DesignConstraintsViolated";
     }
@@ -75,6 +76,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
     /// <summary>The field names of the pump statistics.</summary>
     public static class PumpStatResultFieldName
     {
+        public const string PumpStatResults = "PumpStatResults";
         public const string PumpStatResults_AverageFlow = "PumpStatResults_AverageFlow";
         public const string PumpStatResults_MinimumFlow = "PumpStatResults_MinimumFlow";
         public const string PumpStatResults_NumberOfStartups = "PumpStatResults_NumberOfStartups";
@@ -94,6 +96,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
     /// <summary>The field names of the pressure pump results.</summary>
     public static class IdahoPumpResultFieldName
     {
+        public const string IdahoPumpResults = "IdahoPumpResults";
         public const string IdahoPumpResults_ResultRelativeSpeed = "IdahoPumpResults_ResultRelativeSpeed";
     }
 

@@ -133,8 +133,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             IScenario scenario = (IScenario)SWMMResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
             // Both alternatives are needed: topology to find the end node, and capacity
             // constraints to redirect a boundary condition.
-            int linkAltID = scenario.AlternativeID(AlternativeType.HMIActiveTopologyAlternative);
-            int capacityAltID = scenario.AlternativeID(AlternativeType.CapacityConstraintSet);
+            int linkAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
+            int capacityAltID = scenario.AlternativeID((int)AlternativeType.CapacityConstraintSet);
 
             int boundingNodeID = GetBoundingNodeID(linkID, linkAltID, capacityAltID, topologyField);
 
@@ -148,7 +148,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             {
                 case DomainElementType.ConduitElementManager:
                     double rise = 0;
-                    ConduitElement linkElement = (ConduitElement)SWMMResultDataConnection.DomainDataSet.DomainElementManager(DomainElementType.ConduitElementManager).Element(linkID);
+                    ConduitElement linkElement = (ConduitElement)SWMMResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).Element(linkID);
                     GarvivikLibrary.GetRiseForClosedConduit(linkElement, scenarioID, out rise);
                     return rise;
 
@@ -196,9 +196,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         private double GetDepth(int linkID, int scenarioID, int timeStep, string topologyField, string invertField, double rise)
         {
             IScenario scenario = (IScenario)SWMMResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int topoAltID = scenario.AlternativeID(AlternativeType.HMIActiveTopologyAlternative);
-            int capacityAltID = scenario.AlternativeID(AlternativeType.CapacityConstraintSet);
-            int altID = scenario.AlternativeID(AlternativeType.BaseDesignFlow);
+            int topoAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
+            int capacityAltID = scenario.AlternativeID((int)AlternativeType.CapacityConstraintSet);
+            int altID = scenario.AlternativeID((int)AlternativeType.BaseDesignFlow);
             int typeID = SWMMResultDataConnection.DomainDataSet.DomainElementTypeID(linkID);
 
             int boundingNodeID = GetBoundingNodeID(linkID, topoAltID, capacityAltID, topologyField);
@@ -228,8 +228,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         private double GetRiseForChannel(int linkID, int scenarioID)
         {
             IScenario scenario = (IScenario)SWMMResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int topoAltID = scenario.AlternativeID(AlternativeType.HMIActiveTopologyAlternative);
-            int capacityAltID = scenario.AlternativeID(AlternativeType.CapacityConstraintSet);
+            int topoAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
+            int capacityAltID = scenario.AlternativeID((int)AlternativeType.CapacityConstraintSet);
 
             int boundingNodeID = GetBoundingNodeID(linkID, topoAltID, capacityAltID, "HMITopologyStartNodeID");
 
@@ -248,7 +248,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             }
 
             double rise;
-            GarvivikLibrary.GetChannelRise(this.SWMMResultDataConnection.DomainDataSet.DomainElementManager(DomainElementType.CrossSectionNodeElementManager), scenarioID, new int[] { channelID }, out rise);
+            GarvivikLibrary.GetChannelRise(this.SWMMResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.CrossSectionNodeElementManager), scenarioID, new int[] { channelID }, out rise);
             return rise;
         }
 
@@ -342,8 +342,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         private double[] GetHglsOverTime(int linkID, int scenarioID, string topologyField)
         {
             IScenario scenario = (IScenario)SWMMResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int topoAltID = scenario.AlternativeID(AlternativeType.HMIActiveTopologyAlternative);
-            int capacityAltID = scenario.AlternativeID(AlternativeType.CapacityConstraintSet);
+            int topoAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
+            int capacityAltID = scenario.AlternativeID((int)AlternativeType.CapacityConstraintSet);
 
             int boundingNodeID = GetBoundingNodeID(linkID, topoAltID, capacityAltID, topologyField);
 
@@ -387,9 +387,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         private double[] GetDepthsOverTime(int linkID, int scenarioID, string topologyField, string invertField, double rise)
         {
             IScenario scenario = (IScenario)SWMMResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int topoAltID = scenario.AlternativeID(AlternativeType.HMIActiveTopologyAlternative);
-            int capacityAltID = scenario.AlternativeID(AlternativeType.CapacityConstraintSet);
-            int altID = scenario.AlternativeID(AlternativeType.BaseDesignFlow);
+            int topoAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
+            int capacityAltID = scenario.AlternativeID((int)AlternativeType.CapacityConstraintSet);
+            int altID = scenario.AlternativeID((int)AlternativeType.BaseDesignFlow);
             int typeID = SWMMResultDataConnection.DomainDataSet.DomainElementTypeID(linkID);
 
             int boundingNodeID = GetBoundingNodeID(linkID, topoAltID, capacityAltID, topologyField);
@@ -636,7 +636,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             FilterContextCollection filter = new FilterContextCollection(2);
             filter.Add(linkContext);
             filter.Add(activeContext);
-            return SWMMResultDataConnection.DomainDataSet.DomainElementManager(DomainElementType.TapNodeElementManager).SelectElementIDs(new SortContextCollection(), filter);
+            return SWMMResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.TapNodeElementManager).SelectElementIDs(new SortContextCollection(), filter);
         }
 
         private ICollectionFieldListManager GetEmpyCollection()

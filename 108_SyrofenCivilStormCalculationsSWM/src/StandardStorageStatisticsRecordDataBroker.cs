@@ -1,4 +1,5 @@
 using System;
+using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Calculations.SWMMResultReader.SW2Results;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
@@ -14,7 +15,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         SWMMResultRecordDataBrokerBase
     {
         public StandardStorageStatisticsRecordDataBroker(SWMMResultDataConnection resultDataConnection) : 
-            base(resultDataConnection, CivilStormDomainDataSet.StandardStorageNodeStatistics)
+            base(resultDataConnection, GarvivikResultFieldName.StandardStorageNodeStatistics)
         { }
 
         public override object GetValue(int elementID, int scenarioID, string fieldTypeName, int timeStep)

@@ -1,4 +1,5 @@
 using System;
+using Syrofen.Calculations.HydrologyAndHydraulics.Library;
 using System.Collections;
 using Syrofen.Calculations.HandH.Library;
 using Syrofen.Calculations.HHSolver.Domain;
