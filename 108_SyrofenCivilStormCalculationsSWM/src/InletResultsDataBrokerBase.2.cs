@@ -73,19 +73,19 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                 .CalculationOptionsManager( "IxsalioProductEngine" )
                 .CalculationOptionsField( "SwmmRoutingMethod" );
 
-            // Alternative fields are read with the scenario's model configuration alternative made
+            // Alternative fields are read with the scenario's physical alternative made
             // active first. CanComputeEfficiency does this before every read.
             _InletLocationField = (IAlternativeField)resultDataConnection.DomainDataSet.FieldManager
-                .AlternativeField( "InletLocation", (int)AlternativeType.ModelConfiguration, 
-                (int)ModelingElementType.CatchBasin, 0 );
+                .AlternativeField( "InletLocation", (int)AlternativeType.PhysicalAlternative, 
+                (int)DomainElementType.CatchBasinElementManager, 0 );
 
             _InletTypeField = (IAlternativeField)resultDataConnection.DomainDataSet.FieldManager
-                .AlternativeField( "InletType", (int)AlternativeType.ModelConfiguration,
-                (int)ModelingElementType.CatchBasin, 0 );
+                .AlternativeField( "InletType", (int)AlternativeType.PhysicalAlternative,
+                (int)DomainElementType.CatchBasinElementManager, 0 );
 
             _CatalogInletType_InletIDField = (IAlternativeField)resultDataConnection.DomainDataSet.FieldManager
                 .AlternativeField( "CatalogInletType_InletID", 
-                (int)AlternativeType.ModelConfiguration, (int)ModelingElementType.CatchBasin, 0 );
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.CatchBasinElementManager, 0 );
 
             _CatalogInletTypeField = resultDataConnection.DomainDataSet
                 .SupportElementManager( (int)ModelingElementType.CustomGutter )
@@ -183,7 +183,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         protected bool CanComputeEfficiency( int scenarioID, int surfaceNodeID )
         {
             int modelConfigAlternativeID = GetAlternativeIDFromScenarioID( scenarioID,
-                 AlternativeType.ModelConfiguration );
+                 AlternativeType.PhysicalAlternative );
 
             // These fields are shared instance state. Setting the active alternative here changes
             // what later reads return until another call resets it.
