@@ -30,7 +30,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 		{
 			// The inlet type field uses alternative 4; every entry point sets its active
 			// alternative from the scenario before reading it.
-			_InletTypeField = resultDataConnection.DomainDataSet.FieldManager.AlternativeField("InletType",
+			_InletTypeField = (IAlternativeField)resultDataConnection.DomainDataSet.FieldManager.AlternativeField("InletType",
 				4, 2, 0);
 
 			_CatalogInletIDField= resultDataConnection.DomainDataSet.DomainElementManager(2).DomainElementField(
@@ -137,11 +137,11 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 			CivilStormDynamicEngine_SwmmRoutingMethodEnum routingMethod = GetCurrentRoutingMethod(scenarioID);
 			switch (routingMethod)
 			{
-				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.Nonspecified:
-				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.Static:
+				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType:
+				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.UniformFlowType:
 				{
 					var nodeType = GetNodeType(_SurfaceNodeID, scenarioID, reader);
-					if (nodeType == NodeType.Storage)
+					if (nodeType == NodeType.StorageUnit)
 					{
 						return GetSurfaceNodeDepthForDynamic(reader, scenarioID, timeStepIndex);
 					}
@@ -150,7 +150,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 						return GetSurfaceNodeDepthForNonDynamic(reader, scenarioID, timeStepIndex);
 					}
 				}
-				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.Dynamic:
+				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWaveType:
 				{
 					return GetSurfaceNodeDepthForDynamic(reader, scenarioID, timeStepIndex);
 				}
@@ -193,11 +193,11 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 			CivilStormDynamicEngine_SwmmRoutingMethodEnum routingMethod = GetCurrentRoutingMethod(scenarioID);
 			switch (routingMethod)
 			{
-				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.Nonspecified:
-				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.Static:
+				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType:
+				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.UniformFlowType:
 				{
 					var nodeType = GetNodeType(_SurfaceNodeID, scenarioID, reader);
-					if (nodeType == NodeType.Storage)
+					if (nodeType == NodeType.StorageUnit)
 					{
 						return GetSpreadForDynamic(reader, scenarioID, timeStepIndex);
 					}
@@ -206,7 +206,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 						return GetSpreadForNonDynamic(reader, scenarioID, timeStepIndex);
 					}
 				}
-				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.Dynamic:
+				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWaveType:
 				{
 					return GetSpreadForDynamic(reader, scenarioID, timeStepIndex);
 				}
@@ -225,7 +225,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 			double depressionWidth, depressionHeight;
 			GetInletLocalDepressionData(_CatchBasinID, out depressionHeight, out depressionWidth);
 			var surfaceNodeDepth = GetSurfaceNodeDepthForDynamic(reader, scenarioID, timeStepIndex);
-			return GutterResultSolverFromDepth.SolveForSpread(_CatchBasinID, DomainElementType.CatchBasinWithGutter,
+			return GutterResultSolverFromDepth.SolveForSpread(_CatchBasinID, DomainElementType.CatchBasinElementManager,
 				scenarioID, surfaceNodeDepth, depressionHeight, depressionWidth);
 		}
 
@@ -323,11 +323,11 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 			CivilStormDynamicEngine_SwmmRoutingMethodEnum routingMethod = GetCurrentRoutingMethod(scenarioID);
 			switch (routingMethod)
 			{
-				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.Nonspecified:
-				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.Static:
+				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType:
+				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.UniformFlowType:
 				{
 					var nodeType = GetNodeType(_SurfaceNodeID, scenarioID, reader);
-					if (nodeType == NodeType.Storage)
+					if (nodeType == NodeType.StorageUnit)
 					{
 						return GetSurfaceNodeDepthsOverTimeForDynamic(reader, scenarioID);
 					}
@@ -336,7 +336,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 						return GetSurfaceNodeDepthsOverTimeForNonDynamic(reader, scenarioID);
 					}
 				}
-				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.Dynamic:
+				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWaveType:
 				{
 					return GetSurfaceNodeDepthsOverTimeForDynamic(reader, scenarioID);
 				}
@@ -388,11 +388,11 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 			CivilStormDynamicEngine_SwmmRoutingMethodEnum routingMethod = GetCurrentRoutingMethod(scenarioID);
 			switch (routingMethod)
 			{
-				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.Nonspecified:
-				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.Static:
+				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType:
+				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.UniformFlowType:
 				{
 					var nodeType = GetNodeType(_SurfaceNodeID, scenarioID, reader);
-					if (nodeType == NodeType.Storage)
+					if (nodeType == NodeType.StorageUnit)
 					{
 						return GetSpreadsOverTimeForDynamic(reader, scenarioID);
 					}
@@ -401,7 +401,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 						return GetSpreadsOverTimeForNonDynamic(reader, scenarioID);
 					}
 				}
-				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.Dynamic:
+				case CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWaveType:
 				{
 					return GetSpreadsOverTimeForDynamic(reader, scenarioID);
 				}
@@ -421,7 +421,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 			// before solving for spread; zero entries stay zero.
 			if (depressionHeight != 0)
 				depths = depths.Select(depth => (depth == 0) ? 0 : depth - depressionHeight).ToArray();
-			return GutterResultSolverFromDepth.SolveForSpreadOverTime(_CatchBasinID, DomainElementType.CatchBasinWithGutter,
+			return GutterResultSolverFromDepth.SolveForSpreadOverTime(_CatchBasinID, DomainElementType.CatchBasinElementManager,
 				scenarioID, depths, depressionHeight, depressionWidth);
 		}
 

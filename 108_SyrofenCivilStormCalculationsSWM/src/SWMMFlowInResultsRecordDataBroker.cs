@@ -121,7 +121,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         {
             DomainElementType elementType = (DomainElementType)base.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
 
-            return (elementType == DomainElementType.CatchBasin && !SWMMResultDataConnection.IsMappedLink(elementID, scenarioID) &&
+            return (elementType == DomainElementType.CatchBasinElementManager && !SWMMResultDataConnection.IsMappedLink(elementID, scenarioID) &&
                 SWMMResultDataConnection.HasElementCode(elementID, scenarioID));
         }
 
@@ -172,7 +172,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             if (SWMMResultDataConnection.IsMappedNode(elementID, scenarioID))
             {
                 int nodeIndex = SWMMResultDataConnection.NodeIndex(elementID, scenarioID);
-                return reader.DynamicResults.NodeResult.GetInflowOverTime(nodeIndex).ToDoubleArray();
+                return ArrayLibrary.ToDoubleArray(reader.DynamicResults.NodeResult.GetInflowOverTime(nodeIndex));
             }
 
             double[] dts = base.ResultDataConnection.TimeStepsInSeconds(scenarioID);

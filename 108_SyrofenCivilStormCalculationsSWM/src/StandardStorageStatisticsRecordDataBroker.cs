@@ -1,4 +1,5 @@
 using System;
+using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Calculations.SWMMResultReader.SW2Results;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
@@ -14,7 +15,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         SWMMResultRecordDataBrokerBase
     {
         public StandardStorageStatisticsRecordDataBroker(SWMMResultDataConnection resultDataConnection) : 
-            base(resultDataConnection, CivilStormDomainDataSet.StandardStorageNodeStatistics)
+            base(resultDataConnection, GarvivikResultFieldName.StandardStorageNodeStatistics)
         { }
 
         public override object GetValue(int elementID, int scenarioID, string fieldTypeName, int timeStep)
@@ -28,9 +29,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                 switch (fieldTypeName)
                 {
                     case StandardStorageNodeStatisticFieldName.StandardStorageNodeStatistics_MaximumStorage:
-                        return (double)reader.NodeStatistics.GetResult(NodeStatistics.MaximumStorage, nodeIndex);
+                        return (double)reader.NodeStatistics.GetResult(NodeStatistics.MaxVollume, nodeIndex);
                     case StandardStorageNodeStatisticFieldName.StandardStorageNodeStatistics_TimeToMaximumStorage:
-                        return (double)reader.NodeStatistics.GetResult(NodeStatistics.MaximumStorageOccuranceTime, nodeIndex);
+                        return (double)reader.NodeStatistics.GetResult(NodeStatistics.MaxVolumeTime, nodeIndex);
                 }
             }
             return Double.NaN;
