@@ -24,5 +24,7 @@ namespace Syrofen.Framework.Adapting
         FilterSortChanged = 20470,
         // A change that names no items and carries no data (202's Chicago storm form leaves its graph as it is); numbered away from the end.
         Empty = 20471,
+        // A child of the listed items changed and the whole table is read again (202's multiple-elements editor model); numbered away from the end.
+        ChildItemChanged = 20472,
     }
 }

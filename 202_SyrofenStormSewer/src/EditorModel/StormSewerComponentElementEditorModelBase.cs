@@ -19,7 +19,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Library;
 
 using Syrofen.Framework;
-using Syrofen.StormSewer.Calculations;
 using Syrofen.Framework.Windows.Forms.Forms;
 
 using Syrofen.Support.User;
@@ -141,7 +140,7 @@ namespace Syrofen.StormSewer.EditorModel
         /// <param name="id"></param>
         protected override void InitializeNewElement(int id)
         {
-            IEditField labelField = this.Manager.ModelingElementField(ResourcePropertyName.Label) as IEditField;
+            IEditField labelField = this.Manager.ModelingElementField("Label") as IEditField;
             // The label comes from the localized type name plus the manager, so new elements get
             // labels generated against the existing elements. The cast with as would leave
             // labelField null if the field is not editable.

@@ -185,7 +185,7 @@ namespace Syrofen.StormSewer.Application.Editors
 
         #endregion
 
-        public int AddTc(TcMethodTypeEnum tcMethod)
+        public int AddTc(Syrofen.Domain.StormSewer.TcMethodTypeEnum tcMethod)
         {
             // Assumes the list is a TcDataListCollectionTableEditorModel, or the cast throws.
             return ((TcDataListCollectionTableEditorModel)TcDataList).AddTc(tcMethod);

@@ -116,7 +116,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 							// perpendicular orientation adds the datum and top elevations.
 							switch( orientation )
 							{
-								case OrificeOrientationEnum.VerticalOrificeType:
+								case OrificeOrientationEnum.ParallelOrificeType:
 									// do nothing
 									break;
 
@@ -259,7 +259,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 							OrificeOrientationEnum orientation = (OrificeOrientationEnum)orientFieldDef.GetValueAt( aintRow );
 							switch( orientation )
 							{
-								case OrificeOrientationEnum.VerticalOrificeType:
+								case OrificeOrientationEnum.ParallelOrificeType:
 									// do nothing
 									break;
 
@@ -340,7 +340,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 
 		public override CollectionType CollectionType
 		{
-			get { return CollectionType.Table; }
+			get { return CollectionType.Standard; }
 		}
 		# endregion collectionType
 
@@ -514,7 +514,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 		#region NewFactoryCoiceListElement
 		private object NewFactoryChoiceListElement( object aoKey, object aoValue )
 		{
-			return new DictionaryEntryEx( aoKey, aoValue, DictionaryEntryExStringType.NormalAlpha );
+			return new DictionaryEntryEx( aoKey, aoValue, DictionaryEntryExStringType.Key );
 		}
 		# endregion NewFactoryChoiceListElement
 		

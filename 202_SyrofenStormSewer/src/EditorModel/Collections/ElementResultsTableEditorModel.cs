@@ -74,7 +74,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             break;
 
           case FieldDataType.Referenced:
-            def = ChoiceFieldDefinitionFactory.New( field.Name , this , field , (field as IReferenceField).ReferencedElementManager , ElementIdentifierFormat.ShortLabelResId );
+            def = ChoiceFieldDefinitionFactory.New( field.Name , this , field , (field as IReferenceField).ReferencedElementManager , ElementIdentifierFormat.LabelOnly );
             break;
 
           case FieldDataType.Real:
@@ -83,7 +83,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             break;
 
           case FieldDataType.Text:
-          case FieldDataType.Object:
+          case FieldDataType.ObjectReference:
             def = new DomainFieldDefinition( this , field , field.Name , string.Empty );
             break;
 
@@ -95,7 +95,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 
         if ( def != null )
         {
-          def.ReadOnly = true;
+          ((FieldDefinitionBase)def).ReadOnly = true;
           FieldDefinitions.Add( def );
         }
       }

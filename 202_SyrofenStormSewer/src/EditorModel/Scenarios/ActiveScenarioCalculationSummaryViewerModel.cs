@@ -129,17 +129,17 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
                 currentResultAttribute = ResultAttributeNamed("HmiScenarioResultRecord_RunCompleted",
                                                               "HmiScenarioResultRecord");
                 FieldDefinitions.Add(
-                    new SummaryDateTimeFieldDefinition(this, currentResultAttribute, ScenarioManager, ActiveScenarioId));
+                    new SummaryDateTimeFieldDefinition(this, (IResultNonTimeVariantField)currentResultAttribute, ScenarioManager, ActiveScenarioId));
 
                 currentResultAttribute = ResultAttributeNamed("HmiScenarioResultRecord_ElapsedTime",
                                                               "HmiScenarioResultRecord");
                 FieldDefinitions.Add(
-                    new SummaryDateTimeFieldDefinition(this, currentResultAttribute, ScenarioManager, ActiveScenarioId));
+                    new SummaryDateTimeFieldDefinition(this, (IResultNonTimeVariantField)currentResultAttribute, ScenarioManager, ActiveScenarioId));
 
                 currentResultAttribute = ResultAttributeNamed("HmiScenarioResultRecord_TotalInflowVolume",
                                                               "HmiScenarioResultRecord");
                 FieldDefinitions.Add(
-                    new SummaryResultUnitizedFieldDefinition(this, currentResultAttribute, ScenarioManager,
+                    new SummaryResultUnitizedFieldDefinition(this, (IResultNonTimeVariantField)currentResultAttribute, ScenarioManager,
                                                              NumericPresentationManager[
                                                                  NumericFormatterLibrary.GetNumericFormatterName
                                                                      (StandardNumericFormatters.
@@ -149,7 +149,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
                 currentResultAttribute = ResultAttributeNamed("HmiScenarioResultRecord_TotalSystemOutflowVolume",
                                                               "HmiScenarioResultRecord");
                 FieldDefinitions.Add(
-                    new SummaryResultUnitizedFieldDefinition(this, currentResultAttribute, ScenarioManager,
+                    new SummaryResultUnitizedFieldDefinition(this, (IResultNonTimeVariantField)currentResultAttribute, ScenarioManager,
                                                              NumericPresentationManager[
                                                                  NumericFormatterLibrary.GetNumericFormatterName
                                                                      (StandardNumericFormatters.
@@ -159,7 +159,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
                 currentResultAttribute = ResultAttributeNamed("HmiScenarioResultRecord_TotalSystemOverflowVolume",
                                                               "HmiScenarioResultRecord");
                 FieldDefinitions.Add(
-                    new SummaryResultUnitizedFieldDefinition(this, currentResultAttribute, ScenarioManager,
+                    new SummaryResultUnitizedFieldDefinition(this, (IResultNonTimeVariantField)currentResultAttribute, ScenarioManager,
                                                              NumericPresentationManager[
                                                                  NumericFormatterLibrary.GetNumericFormatterName
                                                                      (StandardNumericFormatters.
@@ -169,7 +169,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
                 currentResultAttribute = ResultAttributeNamed("HmiScenarioResultRecord_TotalGutterVolumeChange",
                                                               "HmiScenarioResultRecord");
                 FieldDefinitions.Add(
-                    new SummaryResultUnitizedFieldDefinition(this, currentResultAttribute, ScenarioManager,
+                    new SummaryResultUnitizedFieldDefinition(this, (IResultNonTimeVariantField)currentResultAttribute, ScenarioManager,
                                                              NumericPresentationManager[
                                                                  NumericFormatterLibrary.GetNumericFormatterName
                                                                      (StandardNumericFormatters.
@@ -179,7 +179,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
                 currentResultAttribute = ResultAttributeNamed("HmiScenarioResultRecord_TotalSystemVolumeChange",
                                                               "HmiScenarioResultRecord");
                 FieldDefinitions.Add(
-                    new SummaryResultUnitizedFieldDefinition(this, currentResultAttribute, ScenarioManager,
+                    new SummaryResultUnitizedFieldDefinition(this, (IResultNonTimeVariantField)currentResultAttribute, ScenarioManager,
                                                              NumericPresentationManager[
                                                                  NumericFormatterLibrary.GetNumericFormatterName
                                                                      (StandardNumericFormatters.
@@ -191,7 +191,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
                 currentResultAttribute = ResultAttributeNamed("HmiScenarioResultRecord_ContinuityError",
                                                               "HmiScenarioResultRecord");
                 FieldDefinitions.Add(
-                    new SummaryResultUnitizedFieldDefinition(this, currentResultAttribute, ScenarioManager,
+                    new SummaryResultUnitizedFieldDefinition(this, (IResultNonTimeVariantField)currentResultAttribute, ScenarioManager,
                                                              NumericPresentationManager[
                                                                  NumericFormatterLibrary.GetNumericFormatterName
                                                                      (StandardNumericFormatters.
@@ -203,7 +203,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
                 currentResultAttribute = ResultAttributeNamed("HmiScenarioResultRecord_TotalInfiltrationVolume",
                                                               "HmiScenarioResultRecord");
                 FieldDefinitions.Add(
-                    new SummaryResultUnitizedFieldDefinition(this, currentResultAttribute, ScenarioManager,
+                    new SummaryResultUnitizedFieldDefinition(this, (IResultNonTimeVariantField)currentResultAttribute, ScenarioManager,
                                                              NumericPresentationManager[
                                                                  ((IDomainField)currentResultAttribute).FieldType.NumericFormatterName]
                                                              , null, ActiveScenarioId));
@@ -211,7 +211,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
                 currentResultAttribute = ResultAttributeNamed("HmiScenarioResultRecord_TotalNRIterations",
                                                               "HmiScenarioResultRecord");
                 FieldDefinitions.Add(
-                    new SummaryResultFieldDefinition(this, currentResultAttribute,
+                    new SummaryResultFieldDefinition(this, (IResultNonTimeVariantField)currentResultAttribute,
                                                      Manager.DomainDataSet.ScenarioManager, ActiveScenarioId, null));
 
                 // All fields are read-only; this view only displays results.
@@ -247,7 +247,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
         protected override IResultField ResultAttributeNamed(string astringResultFieldName, string astringEngineTypeName,
                                                              string astringRecordTypeName)
         {
-            return ScenarioManager.ResultField(astringResultFieldName, astringEngineTypeName);
+            return (IResultField)ScenarioManager.ResultField(astringResultFieldName, astringEngineTypeName);
         }
 
         #endregion //CalculationSummaryBase Overrides / Overloads

@@ -129,7 +129,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
                 currentResultAttribute = ResultAttributeNamed("StandardCatchmentResults_RunoffVolume",
                                                               "StandardCatchmentResults");
                 FieldDefinitions.Add(
-                    new UnitizedResultNonTimeVariantFieldDefinition(this, currentResultAttribute,
+                    new UnitizedResultNonTimeVariantFieldDefinition(this, (IResultNonTimeVariantField)currentResultAttribute,
                                                                     Manager.DomainDataSet.ScenarioManager,
                                                                     this.NumericPresentationManager[
                                                                         NumericFormatterLibrary.GetNumericFormatterName(
@@ -140,7 +140,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
                 currentResultAttribute = ResultAttributeNamed("FlowStatisticsResults_TimeToMaxFlow",
                                                               "FlowStatisticsResults");
                 FieldDefinitions.Add(
-                    new UnitizedResultNonTimeVariantFieldDefinition(this, currentResultAttribute,
+                    new UnitizedResultNonTimeVariantFieldDefinition(this, (IResultNonTimeVariantField)currentResultAttribute,
                                                                     Manager.DomainDataSet.ScenarioManager,
                                                                     this.NumericPresentationManager[
                                                                         NumericFormatterLibrary.GetNumericFormatterName(
@@ -149,7 +149,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
 
                 currentResultAttribute = ResultAttributeNamed("FlowStatisticsResults_MaxFlow", "FlowStatisticsResults");
                 FieldDefinitions.Add(
-                    new UnitizedResultNonTimeVariantFieldDefinition(this, currentResultAttribute,
+                    new UnitizedResultNonTimeVariantFieldDefinition(this, (IResultNonTimeVariantField)currentResultAttribute,
                                                                     Manager.DomainDataSet.ScenarioManager,
                                                                     this.NumericPresentationManager[
                                                                         NumericFormatterLibrary.GetNumericFormatterName(

@@ -8,13 +8,9 @@ using Syrofen.Domain.StormSewer;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Framework.Adapting;
 using DevExpress.XtraReports.UI;
-using SBM = Syrofen.StormSewer.Methods.StormSewerUndoManagerConstants.BatchMethod;
-using SSMC = Syrofen.StormSewer.Module.Constants.StormSewerManagerConstants;
-using TableValues = Syrofen.StormSewer.Module.Constants.StormSewerManagerConstants.TableValues;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.StormSewer.EditorModel.Collections;
-using StormSewerCollectionElements = Syrofen.StormSewer.Module.Constants.StormSewerManagerConstants.CollectionElements;
 using Syrofen.Framework.Application;
 using Syrofen.StormSewer.Support;
 using Syrofen.Framework.Windows.Forms.Steema.Components;
@@ -38,10 +34,10 @@ namespace Syrofen.StormSewer.EditorModel.Support
 
         public override IReportGenerator NewReportGenerator(int elementId)
         {
-            IReportGenerator engReport = new XtraReportGenerator(Name, SSMC.TextManager.Current["ReportTitle", SSMC.TextManager.Current[StandardSupportElementTypeName.GetStandardSupportElementTypeName(ElementTypeID)], ElementLabel], EngineeringReportType.Element, elementId);
+            IReportGenerator engReport = new XtraReportGenerator(Name, TextManager.Current["ReportTitle", TextManager.Current[StandardSupportElementTypeName.GetStandardSupportElementTypeName(ElementTypeID)], ElementLabel], 0, elementId);
 
             //Element Details
-            IReportSection reportSection = new XtraReportSection("ElementDetailsSection", SSMC.TextManager.Current["ElementDetailsSection"], engReport);
+            IReportSection reportSection = new XtraReportSection("ElementDetailsSection", TextManager.Current["ElementDetailsSection"], engReport);
             reportSection.FieldDefinitions.Add(FieldDefinitionNamed("ElementID"));
             reportSection.FieldDefinitions.Add(FieldDefinitionNamed("Label"));
             reportSection.FieldDefinitions.Add(FieldDefinitionNamed("Notes"));
@@ -52,7 +48,7 @@ namespace Syrofen.StormSewer.EditorModel.Support
             engReport.ReportSections.Add(new NullReportSection());
 
             //Unit Hydrograph
-            ITableReportSection collectionSection = new XtraReportCollectionSection("DimensionlessUnitHydrographCurve", SSMC.TextManager.Current["DimensionlessUnitHydrographCurve"], engReport, this.FieldDefinitionNamed("DimensionlessUnitHydrographCurve"));
+            ITableReportSection collectionSection = new XtraReportCollectionSection("DimensionlessUnitHydrographCurve", TextManager.Current["DimensionlessUnitHydrographCurve"], engReport, (ICollectionFieldDefinition)this.FieldDefinitionNamed("DimensionlessUnitHydrographCurve"));
             collectionSection.UseBorders = true;
             collectionSection.UseColumnWidthInCharacters = true;
             collectionSection.UseGroupHeader = true;
@@ -71,7 +67,7 @@ namespace Syrofen.StormSewer.EditorModel.Support
             CollectionElementTableEditorModelBase unitHydrographModel = (CollectionElementTableEditorModelBase)unitHydrographFD.GetValue(elementId);
 
             IGraphModel graphModel = unitHydrographModel.GraphModel();
-            IGraphReportSection graphSection = new XtraReportGraphSection("HydrographCollection", SSMC.TextManager.Current["DimensionlessUnitHydrographCurve"], engReport, ChartType.Lines, graphModel, false);
+            IGraphReportSection graphSection = new XtraReportGraphSection("HydrographCollection", TextManager.Current["DimensionlessUnitHydrographCurve"], engReport, ChartType.Line, graphModel, false);
             graphSection.GraphWidth = 600;
             graphSection.Scale = true;
             graphSection.UseLegends = false;
@@ -96,7 +92,7 @@ namespace Syrofen.StormSewer.EditorModel.Support
             // ElementID starts at 0 and is made read-only straight after being added. The index
             // Count - 1 is only correct because this definition is the last one added.
             this.FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, 0));
-            this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 
             field = this.ModelingElementField("Label");
             this.FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, (field as IEditField).DefaultValue));
@@ -121,7 +117,7 @@ namespace Syrofen.StormSewer.EditorModel.Support
             IEditField nameField = Manager.ModelingElementField("Label") as IEditField;
             // The default label comes from the localized type name and the manager, so each new
             // element gets a distinct untitled label within this manager.
-            nameField.SetValue(id, UntitledNameLibrary.NewElementLabel(SSMC.TextManager.Current[StandardSupportElementTypeName.GetStandardSupportElementTypeName(ElementTypeID)], Manager));
+            nameField.SetValue(id, UntitledNameLibrary.NewElementLabel(TextManager.Current[StandardSupportElementTypeName.GetStandardSupportElementTypeName(ElementTypeID)], Manager));
         }
 
         private void UnitHydrograph_GraphRefreshed(object chartControl)
@@ -196,7 +192,7 @@ namespace Syrofen.StormSewer.EditorModel.Support
         protected override void InitializeNewElement(int id)
         {
             //Add a label for the item.
-            string name = UntitledNameLibrary.NewElementLabel(SSMC.TextManager.Current[StandardSupportElementTypeName.GetStandardSupportElementTypeName(ElementTypeID)], Manager);
+            string name = UntitledNameLibrary.NewElementLabel(TextManager.Current[StandardSupportElementTypeName.GetStandardSupportElementTypeName(ElementTypeID)], Manager);
             IEditField undoField = Manager.ModelingElementField("Label") as IEditField;
             undoField.SetValue(id, name);
         }
@@ -237,7 +233,7 @@ namespace Syrofen.StormSewer.EditorModel.Support
             StormSewerCollectionElementTableEditorModelBase weirDepthTableModel = (StormSewerCollectionElementTableEditorModelBase)weirDepthTableFD.GetValue(elementId);
 
             IGraphModel graphModel = weirDepthTableModel.GraphModel();
-            IGraphReportSection graphSection = new XtraReportGraphSection(weirDepthTableFD.Name, weirDepthTableFD.Label, report, ChartType.Lines, graphModel, false);
+            IGraphReportSection graphSection = new XtraReportGraphSection(weirDepthTableFD.Name, weirDepthTableFD.Label, report, ChartType.Line, graphModel, false);
             // This graph is 400 wide, narrower than the 600 used for the unit hydrograph.
             graphSection.GraphWidth = 400;
             graphSection.Scale = true;
@@ -267,7 +263,7 @@ namespace Syrofen.StormSewer.EditorModel.Support
         protected override void InitializeNewElement(int id)
         {
             //Add a label for the item.
-            string name = UntitledNameLibrary.NewElementLabel(SSMC.TextManager.Current[StandardSupportElementTypeName.GetStandardSupportElementTypeName(ElementTypeID)], Manager);
+            string name = UntitledNameLibrary.NewElementLabel(TextManager.Current[StandardSupportElementTypeName.GetStandardSupportElementTypeName(ElementTypeID)], Manager);
             IEditField undoField = Manager.ModelingElementField("Label") as IEditField;
             undoField.SetValue(id, name);
         }
@@ -305,7 +301,7 @@ namespace Syrofen.StormSewer.EditorModel.Support
             StormSewerCollectionElementTableEditorModelBase weirDepthTableModel = (StormSewerCollectionElementTableEditorModelBase)weirDepthTableFD.GetValue(elementId);
 
             IGraphModel graphModel = weirDepthTableModel.GraphModel();
-            IGraphReportSection graphSection = new XtraReportGraphSection(weirDepthTableFD.Name, weirDepthTableFD.Label, report, ChartType.Lines, graphModel, false);
+            IGraphReportSection graphSection = new XtraReportGraphSection(weirDepthTableFD.Name, weirDepthTableFD.Label, report, ChartType.Line, graphModel, false);
             graphSection.GraphWidth = 400;
             graphSection.Scale = true;
             graphSection.UseLegends = false;
@@ -334,7 +330,7 @@ namespace Syrofen.StormSewer.EditorModel.Support
         protected override void InitializeNewElement(int id)
         {
             //Add a label for the item.
-            string name = UntitledNameLibrary.NewElementLabel(SSMC.TextManager.Current[StandardSupportElementTypeName.GetStandardSupportElementTypeName(ElementTypeID)], Manager);
+            string name = UntitledNameLibrary.NewElementLabel(TextManager.Current[StandardSupportElementTypeName.GetStandardSupportElementTypeName(ElementTypeID)], Manager);
             IEditField undoField = Manager.ModelingElementField("Label") as IEditField;
             undoField.SetValue(id, name);
         }
@@ -415,23 +411,23 @@ namespace Syrofen.StormSewer.EditorModel.Support
         {
             // The report title combines the localized type name with the label of the current
             // element.
-            IReportGenerator engReport = new XtraReportGenerator(Name, SSMC.TextManager.Current["ReportTitle", SSMC.TextManager.Current[StandardSupportElementTypeName.GetStandardSupportElementTypeName(ElementTypeID)], ElementLabel], EngineeringReportType.Element, elementId);
+            IReportGenerator engReport = new XtraReportGenerator(Name, TextManager.Current["ReportTitle", TextManager.Current[StandardSupportElementTypeName.GetStandardSupportElementTypeName(ElementTypeID)], ElementLabel], 0, elementId);
 
             //Element Details
-            IReportSection reportSection = new XtraReportSection("ElementDetailsSection", SSMC.TextManager.Current["ElementDetailsSection"], engReport);
+            IReportSection reportSection = new XtraReportSection("ElementDetailsSection", TextManager.Current["ElementDetailsSection"], engReport);
             reportSection.FieldDefinitions.Add(FieldDefinitionNamed("ElementID"));
             reportSection.FieldDefinitions.Add(FieldDefinitionNamed("Label"));
             reportSection.FieldDefinitions.Add(FieldDefinitionNamed("Notes"));
             engReport.ReportSections.Add(reportSection);
 
             // Section keyed by the model name, holding the loss type and the coefficient.
-            IReportSection reportSection2 = new XtraReportSection(this.Name, SSMC.TextManager.Current[this.Name], engReport);
+            IReportSection reportSection2 = new XtraReportSection(this.Name, TextManager.Current[this.Name], engReport);
             reportSection2.FieldDefinitions.Add(FieldDefinitionNamed("HmiMinorLossType"));
             reportSection2.FieldDefinitions.Add(FieldDefinitionNamed("HmiMinorLossCoefficient"));
             engReport.ReportSections.Add(reportSection2);
 
             //Last Import Details
-            IReportSection importReportSection = (IReportSection)new XtraReportCollectionSection("LibraryStatusSection", SSMC.TextManager.Current["LibraryStatusSection"], engReport, (SynchronizationDetails));
+            IReportSection importReportSection = (IReportSection)new XtraReportCollectionSection("LibraryStatusSection", TextManager.Current["LibraryStatusSection"], engReport, (SynchronizationDetails));
             ((ITableReportSection)importReportSection).DisplayGroupHeader = true;
             ((ITableReportSection)importReportSection).UseColumnWidthInCharacters = true;
             engReport.ReportSections.Add(importReportSection);
@@ -453,7 +449,7 @@ namespace Syrofen.StormSewer.EditorModel.Support
             IEditField field = EditableModelingElementField("Label");
             // Unlike the other editors, the default label text uses the localized model name
             // instead of the element type name.
-            field.SetValue(id, UntitledNameLibrary.NewElementLabel(SSMC.TextManager.Current[this.Name], Manager));
+            field.SetValue(id, UntitledNameLibrary.NewElementLabel(TextManager.Current[this.Name], Manager));
         }
 
         protected override void InitializeFieldDefinitions()
@@ -467,7 +463,7 @@ namespace Syrofen.StormSewer.EditorModel.Support
             this.FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, 0));
             // ElementID starts at 0 and is read-only. The index Count - 1 is only correct because
             // this definition is the last one added.
-            this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 
             field = ModelingElementField("Label");
             this.FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, (field as IEditField).DefaultValue));

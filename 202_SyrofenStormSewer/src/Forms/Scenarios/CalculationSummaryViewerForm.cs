@@ -17,7 +17,6 @@ using Syrofen.Framework.Windows;
 using Syrofen.StormSewer.Application;
 using Syrofen.StormSewer.Forms;
 
-using Syrofen.StormSewer.Calculations;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.LibraryObjects;

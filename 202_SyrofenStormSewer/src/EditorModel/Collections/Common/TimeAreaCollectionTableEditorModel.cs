@@ -74,9 +74,10 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Common
 
       base.ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("TimeAreaMethodCollection_Time"), 20));
       base.ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("TimeAreaMethodCollection_Area"), 20));
-      // The runoff coefficient column appears only for the modified rational method. The field is
-      // always defined, so its values are kept and sorted even when hidden.
-      if (((TimeAreaCollectionArgs)CollectionArguments).GetLossMethodTypeDelegate() == (int)HydrologicModelTypeEnum.ModifiedRationalMethod)
+      // The runoff coefficient column appears only for the runoff coefficient loss method (the
+      // catchment's LossMethodType that the delegate reads). The field is always defined, so its
+      // values are kept and sorted even when hidden.
+      if (((TimeAreaCollectionArgs)CollectionArguments).GetLossMethodTypeDelegate() == (int)Syrofen.Domain.StormSewer.LossMethodTypeEnum.RunoffCoefficient)
         base.ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("TimeAreaMethodCollection_RunoffCoefficient"), 20));
     }
 

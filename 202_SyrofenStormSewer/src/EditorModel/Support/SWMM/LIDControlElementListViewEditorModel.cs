@@ -1,3 +1,4 @@
+using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
@@ -14,6 +15,20 @@ namespace Syrofen.StormSewer.EditorModel.Support.SWMM
 	/// </summary>
 	public class LIDControlElementListViewEditorModel : LIDControlElementEditorModel
 	{
+		#region CtorDtor
+
+		/// <summary>
+		/// Opens the list on the element with the given id (as StormSewerEditorModelFactory
+		/// creates it for the LID control editor).
+		/// </summary>
+		public LIDControlElementListViewEditorModel(int id, string name, int elementTypeID, IModelingElementManager manager, NumericPresentationManager npm, SupportElementEventChannel channel, UndoManager undomanager, Syrofen.Framework.Application.IApplicationModel aapplicationmodel)
+			: base(name, elementTypeID, manager, npm, channel, undomanager, aapplicationmodel)
+		{
+			this.Position = InitializePositionFromID(id);
+		}
+
+		#endregion
+
 		#region Reporting and Printing
 
 		/// <summary>
@@ -29,7 +44,7 @@ namespace Syrofen.StormSewer.EditorModel.Support.SWMM
 			IReportGenerator pReportGenerator = new XtraReportGenerator(
 				Name,
 				TextManager.Current["ReportTitle", TextManager.Current["LIDControl"], ElementLabel],
-				ReportStyle.Columnar,
+				0,
 				elementId);
 
 			// The fixed section key "ElementDetailsSection" is used both as the key and for the
