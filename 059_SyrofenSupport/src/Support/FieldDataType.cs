@@ -79,6 +79,8 @@ namespace Syrofen.Support.Support
       Result = 16301,
       // A label field (an element's label text), which the critical storm summary's sort (204) shows by its smart label as it does text.
       Label = 99,
+      // The type the storm-sewer extreme flow setup collection field (202's EffSetupCollectionField), which wraps a stored collection field, reports; numbered away from the end.
+      AnyType = 20201,
       };
 
    }

@@ -4,6 +4,7 @@ using System.Linq;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer.Library;
 using Syrofen.Framework.Application;
+using Syrofen.StormSewer.Forms.Support;
 using Syrofen.Support.Support;
 
 namespace Syrofen.StormSewer.EditorModel.Support.ExtremeFlowFactors
