@@ -294,6 +294,7 @@ namespace Syrofen.Domain.StormSewer
 	{
 		UserDefined,
 		Advanced,
+		KirpichFPSandSI, // 202's composite Tc action sets it for the Rational method
 	}
 
 	public enum CNInputTypeEnum

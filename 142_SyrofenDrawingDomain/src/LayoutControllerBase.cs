@@ -867,6 +867,16 @@ namespace Syrofen.Drawing.Domain
             ElementSymbologyManagerCollection.UpdateTimeVariantSymbology(FeatureManager, DomainApplicationModel);
         }
 
+        /// <summary>
+        /// Called when a scenario's calculation has ended: the result symbology is drawn again
+        /// from the new results. 202's storm sewer layout controller adds the design-run fields.
+        /// </summary>
+        protected virtual void HandleComputed(int scenarioId, TimeStepIdentifier timeStepIdentifier)
+        {
+            UpdateNonTimeVariantResultsSymbology();
+            UpdateTimeVariantSymbology();
+        }
+
         protected virtual void UpdateFlowArrows(int scenarioId, int timeStep)
         {
             IScenario scenario = (IScenario)CurrentProject.DomainDataSet.ScenarioManager.Element(scenarioId);

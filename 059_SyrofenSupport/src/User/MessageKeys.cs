@@ -3851,6 +3851,8 @@ namespace Syrofen.Support.User
         HelpTankDepthTopOfTank = 20076330,
         HydraulicsValidationWwTotalVolume = 20076331,
         // Named by 076's SewerGEMS junction chamber validation (a negative transition length); no member above is it.
-        HC_ValidationCurrentValueInvalid = 76500
+        HC_ValidationCurrentValueInvalid = 76500,
+        // Named by 202's storm sewer parent form model: the notice that the calculation notification list was cut at 1000.
+        Report_User
     }
 }

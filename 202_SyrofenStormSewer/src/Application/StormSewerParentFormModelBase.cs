@@ -111,7 +111,7 @@ namespace Syrofen.StormSewer.Application
                     {
                         // Stops scanning levels at the first failure, but the whole step is still
                         // added below.
-                        if (stepNotifications[j].Level == NotificationLevel.Failure)
+                        if (stepNotifications[j].Level == NotificationLevel.FatalError)
                         {
                             allFailedDep = true;
                             break;
@@ -148,8 +148,8 @@ namespace Syrofen.StormSewer.Application
             if (!isTruncatedList)
             {
                 // Each subnetwork is read once per unique id found in the element results.
-                IResultField resultField = (this.CurrentProject as IDomainProject).DomainDataSet.FieldManager.ResultField("ElementResults_SubnetworkID", "GVFPressureEngine", "ElementResults");
-                int[] ids = resultField.GetUniqueValues() as int[];
+                IResultNonTimeVariantField resultField = (IResultNonTimeVariantField)(this.CurrentProject as IDomainProject).DomainDataSet.FieldManager.ResultField("ElementResults_SubnetworkID", "GVFPressureEngine", "ElementResults");
+                int[] ids = resultField.GetUniqueValues(scenarioId) as int[];
 
                 // The active subnetwork is a shared setting on the connection, so it is put back
                 // in the finally block.
@@ -193,7 +193,7 @@ namespace Syrofen.StormSewer.Application
                                     {
                                         for (int l = 0; l < stepNotifications.Length; l++)
                                         {
-                                            if (stepNotifications[l].Level == NotificationLevel.Failure)
+                                            if (stepNotifications[l].Level == NotificationLevel.FatalError)
                                             {
                                                 allFailedDep = true;
                                                 break;
@@ -242,7 +242,7 @@ namespace Syrofen.StormSewer.Application
             if (isTruncatedList)
             {
                 // A warning is appended to say the list was cut, with 1000 as its argument.
-                IUserNotification truncatedListNotification = new CalculationUserNotification(-1, NotificationLevel.Warning, MessageKeys.Report_User.ToString(), CalcSupportDomainMessages.IdahoCalcWarnings.ToString(CultureInfo.InvariantCulture), -1, string.Empty, scenarioId, new object[] { 1000 }, new Unit[] { Unit.None }, new string[] { string.Empty}, -1); 
+                IUserNotification truncatedListNotification = new CalculationUserNotification(-1, NotificationLevel.Warning, MessageKeys.Report_User.ToString(), SourceKeys.IdahoCalcWarnings.ToString(CultureInfo.InvariantCulture), -1, string.Empty, scenarioId, new object[] { 1000 }, new Unit[] { Unit.None }, new string[] { string.Empty}, -1); 
 
                 totalNotifications.Add(truncatedListNotification);
             }

@@ -294,8 +294,8 @@ namespace Syrofen.StormSewer.Support.Actions
 
             // The element type lookup runs twice. A non-conduit fails both comparisons and falls
             // through to null.
-            if (project.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementTypes.Conduit ||
-                project.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementTypes.Culvert)
+            if (project.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.ConduitElementManager ||
+                project.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.Culvert)
             {
                 // The cross-section feature is marked here when the action is created. The action
                 // marks it again when it runs.
@@ -358,7 +358,7 @@ namespace Syrofen.StormSewer.Support.Actions
         /// Products 9 and 15 get the node profile action. Every other product gets the node
         /// pressure profile.
         /// </summary>
-        public IAction<bool> GetCreateAndshowNodeProfileAction(int elementTypeID, int elementID, bool isTempProfile)
+        public Syrofen.Framework.Support.Actions.IAction<bool> GetCreateAndshowNodeProfileAction(int elementTypeID, int elementID, bool isTempProfile)
         {
             IApplicationModel appModel = QueryApplicationState.QueryApplicationModel<IApplicationModel>();
 

@@ -67,7 +67,7 @@ namespace Syrofen.StormSewer.Support.Actions.Collections
             IBindingFieldDefinition fieldDefinition = DomainEditorModel.FieldDefinitionNamed("Hydrologic_TimeOfConcentration") as IBindingFieldDefinition;
             // The result is converted to the display unit of the Tc field so the text written
             // below matches what the user sees.
-            field.WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(fieldDefinition.DisplayUnit);
+            ((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(((IUnitizedFieldDefinition)fieldDefinition).DisplayUnit);
             
             double tempValue = (double)field.GetValue(DomainEditorModel.ElementId, elementManager.DomainDataSet.ScenarioManager.ActiveScenarioID);
 
