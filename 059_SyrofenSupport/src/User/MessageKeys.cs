@@ -3855,6 +3855,8 @@ namespace Syrofen.Support.User
         // Named by 108's gutter spread solver (GutterResultSolverFromDepth) for a gutter link whose maximum depth or
         // cross section cannot be used; no member above is either.
         GutterCalc_MaximumGutterDepth_InvalidData = 20108001,
-        GutterCalc_GutterCrossSection_InvalidData = 20108002
+        GutterCalc_GutterCrossSection_InvalidData = 20108002,
+        // Named by 202's storm sewer parent form model: the notice that the calculation notification list was cut at 1000.
+        Report_User
     }
 }
