@@ -55,7 +55,11 @@ namespace Syrofen.Domain.LibraryObjects
         Filled3Quarters = 35,
         Filled5Eights = 36,
         Filled7Eights = 37,
-        SemiCircularChannel = 38
+        SemiCircularChannel = 38,
+        // The second box and basket handle variants that 202's catalog conduit list report names
+        // (another version); none plainly the same as a member above. Numbered away from the end.
+        Box2 = 20200,
+        BasketHandle2 = 20201
     }
 
     public enum CatalogConduit_DummyShapeType

@@ -151,7 +151,19 @@ public enum CatalogConduitShapeEnum
         FourSidedConElpBottom = 202016,
         SideConBottom = 202017,
         SideConTriangBottom = 202018,
-        TwoSidedConPowerArgborn = 202019
+        TwoSidedConPowerArgborn = 202019,
+        // Shapes 202's catalog conduit list report names (another version: the second and third
+        // variants of a shape, the equivalent hydraulic radius channel); none plainly the same as a member above.
+        Box2 = 202100,
+        BasketHandle2 = 202101,
+        BasketHandle3 = 202102,
+        Horseshoe2 = 202103,
+        Horseshoe3 = 202104,
+        SemiElliptical2 = 202105,
+        SemiElliptical3 = 202106,
+        HalfCircular2 = 202107,
+        HalfCircular3 = 202108,
+        EquivalentHydraulicRadius = 202109
 }
 
 /// <summary>

@@ -776,9 +776,9 @@ namespace Syrofen.StormSewer.EditorModel
 					// Built lazily on first use and cached; the labels keep the text that was
 					// current at that time.
 					m_dicRoughnessTypeToLabelMap = new Dictionary<CatalogConduit_ConduitRoughnessType, string>( 5 );
-					m_dicRoughnessTypeToLabelMap.Add( CatalogConduit_ConduitRoughnessType.BankChannel, TextManager.Current[ "catalogconduitroughnesstype_bankchannelroughness" ] );
-					m_dicRoughnessTypeToLabelMap.Add( CatalogConduit_ConduitRoughnessType.Constant, TextManager.Current[ "catalogconduitroughnesstype_constantroughness" ] );
-					m_dicRoughnessTypeToLabelMap.Add( CatalogConduit_ConduitRoughnessType.IrregularChannel, TextManager.Current[ "catalogconduitroughnesstype_horizontalsegment" ] );
+					m_dicRoughnessTypeToLabelMap.Add( CatalogConduit_ConduitRoughnessType.BankChannelRoughness, TextManager.Current[ "catalogconduitroughnesstype_bankchannelroughness" ] );
+					m_dicRoughnessTypeToLabelMap.Add( CatalogConduit_ConduitRoughnessType.ConstantRoughness, TextManager.Current[ "catalogconduitroughnesstype_constantroughness" ] );
+					m_dicRoughnessTypeToLabelMap.Add( CatalogConduit_ConduitRoughnessType.HorizontalSegment, TextManager.Current[ "catalogconduitroughnesstype_horizontalsegment" ] );
 					m_dicRoughnessTypeToLabelMap.Add( CatalogConduit_ConduitRoughnessType.RoughnessDepth, TextManager.Current[ "catalogconduitroughnesstype_roughnessdepth" ] );
 					m_dicRoughnessTypeToLabelMap.Add( CatalogConduit_ConduitRoughnessType.RoughnessFlow, TextManager.Current[ "catalogconduitroughnesstype_roughnessflow" ] );
 				}
@@ -813,11 +813,11 @@ namespace Syrofen.StormSewer.EditorModel
 			// Design availability is read-only for these fixed shapes and for irregular channels;
 			// every other shape leaves it editable.
 			if ( 
-				shape == CatalogConduitShapeEnum.Type_Ellipse ||
-				shape == CatalogConduitShapeEnum.Type_Circular ||
-				shape == CatalogConduitShapeEnum.Type_Horseshoe ||
-				shape == CatalogConduitShapeEnum.Type_Semicircular ||
-				shape == CatalogConduitShapeEnum.Type_EggStandard ||
+				shape == CatalogConduitShapeEnum.EllipticalPipe ||
+				shape == CatalogConduitShapeEnum.CircularPipe ||
+				shape == CatalogConduitShapeEnum.HorseshoePipe ||
+				shape == CatalogConduitShapeEnum.SemiCircularPipe ||
+				shape == CatalogConduitShapeEnum.EggPipe ||
 				shape == CatalogConduitShapeEnum.IrregularChannel
 				)
 			{
@@ -836,7 +836,7 @@ namespace Syrofen.StormSewer.EditorModel
 			SelectableCollectionElementTableEditorModelBase selectableCollection_stationElevation = ( SelectableCollectionElementTableEditorModelBase ) ( FieldDefinitionNamed( "IrregularChannelCollection" ) as IBindingFieldDefinition ).Value;
 			ICollectionFieldListManager collectionFieldListManager_stationElevation = selectableCollection_stationElevation.CollectionFieldListManager;
 			IUnitizedField unitizedField_stationOnStationElevation = ( IUnitizedField ) collectionFieldListManager_stationElevation.Field( "IrregularChannelCollection_Station" );
-			NumericFormatter numericFormatter_stationOnStationElevation = NumericPresentationManager[ unitizedField_stationOnStationElevation.FieldType.NumericFormatterName ];
+			NumericFormatter numericFormatter_stationOnStationElevation = NumericPresentationManager[ ( ( IDomainField ) unitizedField_stationOnStationElevation ).FieldType.NumericFormatterName ];
 			
 			// Changes WorkingUnitIndex on the shared station field, so GetValue below returns
 			// display-unit values. Because the field is shared, this also affects any other reader
@@ -904,7 +904,7 @@ namespace Syrofen.StormSewer.EditorModel
 					if ( station < leftbankstation_d || leftbankstation_d == 0.0 )
 					{
 						string str = numericFormatter_stationOnStationElevation.StringFromDoubleUnit( station, numericFormatter_stationOnStationElevation.DisplayUnit );
-						listAvailableIrregularLeftBankStations.Add( new DictionaryEntryEx( str + " " + numericFormatter_stationOnStationElevation.DisplayUnit.Label, numericFormatter_stationOnStationElevation.StringFromDoubleUnit( station, numericFormatter_stationOnStationElevation.DisplayUnit ), DictionaryEntryExStringType.Name ) );
+						listAvailableIrregularLeftBankStations.Add( new DictionaryEntryEx( str + " " + numericFormatter_stationOnStationElevation.DisplayUnit.Label, numericFormatter_stationOnStationElevation.StringFromDoubleUnit( station, numericFormatter_stationOnStationElevation.DisplayUnit ), DictionaryEntryExStringType.Key ) );
 					}
 				}
 			}
@@ -922,14 +922,14 @@ namespace Syrofen.StormSewer.EditorModel
 			// non-irregular roughness choices.
 			if ( shapeValue == null )
 			{
-				shapeValue = CatalogConduitShapeEnum.Type_Ellipse;
+				shapeValue = CatalogConduitShapeEnum.EllipticalPipe;
 			}
 
 			if ( ( CatalogConduitShapeEnum ) shapeValue == CatalogConduitShapeEnum.IrregularChannel )
 			{
-				roughnessList.Add( new DictionaryEntryEx( RoughnessTypeToLabelMap[ CatalogConduit_ConduitRoughnessType.BankChannel ], ( int ) CatalogConduit_ConduitRoughnessType.BankChannel ) );
-				roughnessList.Add( new DictionaryEntryEx( RoughnessTypeToLabelMap[ CatalogConduit_ConduitRoughnessType.Constant ], ( int ) CatalogConduit_ConduitRoughnessType.Constant ) );
-				roughnessList.Add( new DictionaryEntryEx( RoughnessTypeToLabelMap[ CatalogConduit_ConduitRoughnessType.IrregularChannel ], ( int ) CatalogConduit_ConduitRoughnessType.IrregularChannel ) );
+				roughnessList.Add( new DictionaryEntryEx( RoughnessTypeToLabelMap[ CatalogConduit_ConduitRoughnessType.BankChannelRoughness ], ( int ) CatalogConduit_ConduitRoughnessType.BankChannelRoughness ) );
+				roughnessList.Add( new DictionaryEntryEx( RoughnessTypeToLabelMap[ CatalogConduit_ConduitRoughnessType.ConstantRoughness ], ( int ) CatalogConduit_ConduitRoughnessType.ConstantRoughness ) );
+				roughnessList.Add( new DictionaryEntryEx( RoughnessTypeToLabelMap[ CatalogConduit_ConduitRoughnessType.HorizontalSegment ], ( int ) CatalogConduit_ConduitRoughnessType.HorizontalSegment ) );
 			
 				if ( ( this.Project.ProjectManager.ApplicationModel as Framework.Application.IApplicationModel ).Description.HmiProduct != 9 &&
 					( this.Project.ProjectManager.ApplicationModel as Framework.Application.IApplicationModel ).Description.HmiProduct != 15 )
@@ -950,33 +950,33 @@ namespace Syrofen.StormSewer.EditorModel
 				// Note that this choices callback writes to the field as a side effect.
 				if ( roughnessType.Value != null
 					&&
-					( CatalogConduit_ConduitRoughnessType ) roughnessType.Value != CatalogConduit_ConduitRoughnessType.BankChannel
+					( CatalogConduit_ConduitRoughnessType ) roughnessType.Value != CatalogConduit_ConduitRoughnessType.BankChannelRoughness
 					&&
-					( CatalogConduit_ConduitRoughnessType ) roughnessType.Value != CatalogConduit_ConduitRoughnessType.Constant
+					( CatalogConduit_ConduitRoughnessType ) roughnessType.Value != CatalogConduit_ConduitRoughnessType.ConstantRoughness
 					&&
-					( CatalogConduit_ConduitRoughnessType ) roughnessType.Value != CatalogConduit_ConduitRoughnessType.IrregularChannel
+					( CatalogConduit_ConduitRoughnessType ) roughnessType.Value != CatalogConduit_ConduitRoughnessType.HorizontalSegment
 					&&
 					( CatalogConduit_ConduitRoughnessType ) roughnessType.Value != CatalogConduit_ConduitRoughnessType.RoughnessDepth
 					&&
 					( CatalogConduit_ConduitRoughnessType ) roughnessType.Value != CatalogConduit_ConduitRoughnessType.RoughnessFlow )
 				{
-					roughnessType.Value = ( int ) CatalogConduit_ConduitRoughnessType.Constant;
+					roughnessType.Value = ( int ) CatalogConduit_ConduitRoughnessType.ConstantRoughness;
 				}
 			}
 			else
 			{
-				roughnessList.Add( new DictionaryEntryEx( RoughnessTypeToLabelMap[ CatalogConduit_ConduitRoughnessType.Constant ], ( int ) CatalogConduit_ConduitRoughnessType.Constant ) );
+				roughnessList.Add( new DictionaryEntryEx( RoughnessTypeToLabelMap[ CatalogConduit_ConduitRoughnessType.ConstantRoughness ], ( int ) CatalogConduit_ConduitRoughnessType.ConstantRoughness ) );
 
 				// For non-irregular shapes only Constant is listed, but stored Depth and Flow
 				// values are kept rather than reset; BankChannel and IrregularChannel are changed
 				// to Constant.
 				if ( roughnessType.Value != null
 					&&
-					( CatalogConduit_ConduitRoughnessType ) roughnessType.Value != CatalogConduit_ConduitRoughnessType.Constant &&
+					( CatalogConduit_ConduitRoughnessType ) roughnessType.Value != CatalogConduit_ConduitRoughnessType.ConstantRoughness &&
 					( CatalogConduit_ConduitRoughnessType ) roughnessType.Value != CatalogConduit_ConduitRoughnessType.RoughnessDepth &&
 					( CatalogConduit_ConduitRoughnessType ) roughnessType.Value != CatalogConduit_ConduitRoughnessType.RoughnessFlow )
 				{
-					roughnessType.Value = ( int ) CatalogConduit_ConduitRoughnessType.Constant;
+					roughnessType.Value = ( int ) CatalogConduit_ConduitRoughnessType.ConstantRoughness;
 				}
 
 			}
@@ -991,7 +991,7 @@ namespace Syrofen.StormSewer.EditorModel
 			SelectableCollectionElementTableEditorModelBase selectableCollection_stationElevation = ( SelectableCollectionElementTableEditorModelBase ) ( FieldDefinitionNamed( "IrregularChannelCollection" ) as IBindingFieldDefinition ).Value;
 			ICollectionFieldListManager collectionFieldListManager_stationElevation = selectableCollection_stationElevation.CollectionFieldListManager;
 			IUnitizedField unitizedField_stationOnStationElevation = ( IUnitizedField ) collectionFieldListManager_stationElevation.Field( "IrregularChannelCollection_Station" );
-			NumericFormatter numericFormatter_stationOnStationElevation = NumericPresentationManager[ unitizedField_stationOnStationElevation.FieldType.NumericFormatterName ];
+			NumericFormatter numericFormatter_stationOnStationElevation = NumericPresentationManager[ ( ( IDomainField ) unitizedField_stationOnStationElevation ).FieldType.NumericFormatterName ];
 			
 			unitizedField_stationOnStationElevation.WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor( numericFormatter_stationOnStationElevation.DisplayUnit );
 			Unit workingUnitStation = UnitConversionManager.Current.UnitAt( unitizedField_stationOnStationElevation.StorageUnitIndex );
@@ -1044,7 +1044,7 @@ namespace Syrofen.StormSewer.EditorModel
 					if ( station > rightbankstation_d )
 					{
 						string str = numericFormatter_stationOnStationElevation.StringFromDoubleUnit( station, numericFormatter_stationOnStationElevation.DisplayUnit );
-						listAvailableIrregularRightBankStations.Add( new DictionaryEntryEx( str + " " + numericFormatter_stationOnStationElevation.DisplayUnit.Label, numericFormatter_stationOnStationElevation.StringFromDoubleUnit( station, numericFormatter_stationOnStationElevation.DisplayUnit ), DictionaryEntryExStringType.Name ) );
+						listAvailableIrregularRightBankStations.Add( new DictionaryEntryEx( str + " " + numericFormatter_stationOnStationElevation.DisplayUnit.Label, numericFormatter_stationOnStationElevation.StringFromDoubleUnit( station, numericFormatter_stationOnStationElevation.DisplayUnit ), DictionaryEntryExStringType.Key ) );
 					}
 				}
 			}

@@ -10,7 +10,6 @@ using Syrofen.Framework.Manager;
 using Syrofen.StormSewer.EditorModel.Collections;
 using Syrofen.Support.Support;
 using Syrofen.Domain.StormSewer;
-using CatalogConduitShapeEnum = global::CatalogConduitShapeEnum;
 using CatalogConduitRoughnessTypeEnum = Syrofen.Domain.StormSewer.CatalogConduitRoughnessTypeEnum;
 using Syrofen.Framework.Application;
 
@@ -88,7 +87,7 @@ namespace Syrofen.StormSewer.EditorModel
             {
                 case CatalogConduitShapeEnum.Box:
                 case CatalogConduitShapeEnum.Box2:
-                case CatalogConduitShapeEnum.BasketHandle:
+                case CatalogConduitShapeEnum.BasketHandlePipe:
                 case CatalogConduitShapeEnum.BasketHandle2:
 				case CatalogConduitShapeEnum.Horseshoe2:
 				case CatalogConduitShapeEnum.SemiElliptical2:
@@ -100,7 +99,7 @@ namespace Syrofen.StormSewer.EditorModel
                     generalSection.FieldDefinitions.Add(FieldDefinitionNamed("CatalogConduitDiameter"));
                     break;
 
-                case CatalogConduitShapeEnum.TrapezoidalOpenChannel:
+                case CatalogConduitShapeEnum.TrapezoidalChannel:
                     generalSection.FieldDefinitions.Add(FieldDefinitionNamed("CatalogConduitRise"));
                     generalSection.FieldDefinitions.Add(FieldDefinitionNamed("TrapezoidalChannelType_BottomWidth"));
                     generalSection.FieldDefinitions.Add(FieldDefinitionNamed("TrapezoidalChannelType_LeftSideSlope"));
@@ -134,9 +133,9 @@ namespace Syrofen.StormSewer.EditorModel
 
                     break;
 
-                case CatalogConduitShapeEnum.HalfCircular:
+                case CatalogConduitShapeEnum.SemiCircularPipe:
 				case CatalogConduitShapeEnum.HalfCircular2:
-                case CatalogConduitShapeEnum.TriangularOpenChannel:
+                case CatalogConduitShapeEnum.TriangularChannel:
                 case CatalogConduitShapeEnum.BasketHandle3:
 				case CatalogConduitShapeEnum.HalfCircular3:
 				case CatalogConduitShapeEnum.Horseshoe3:
@@ -145,13 +144,13 @@ namespace Syrofen.StormSewer.EditorModel
                     break;
 
                 // RectangularRoundedChannel and RectangularTriangleChannel
-                case CatalogConduitShapeEnum.RectangularRoundedChannel:
+                case CatalogConduitShapeEnum.RectRoundChannel:
                     generalSection.FieldDefinitions.Add(FieldDefinitionNamed("CatalogConduitRise"));
                     generalSection.FieldDefinitions.Add(FieldDefinitionNamed("CatalogConduitSpan"));
                     generalSection.FieldDefinitions.Add(FieldDefinitionNamed("RectRoundChannelType_RectBottomRadius"));
                     break;
 
-                case CatalogConduitShapeEnum.RectangularTriangleChannel:
+                case CatalogConduitShapeEnum.RectTriangleChannel:
                     generalSection.FieldDefinitions.Add(FieldDefinitionNamed("CatalogConduitRise"));
                     generalSection.FieldDefinitions.Add(FieldDefinitionNamed("CatalogConduitSpan"));
                     generalSection.FieldDefinitions.Add(FieldDefinitionNamed("RectTriangleChannelType_RectTriangleTriangleHeight"));
@@ -252,7 +251,7 @@ namespace Syrofen.StormSewer.EditorModel
                     // and that section is still inserted.
                     switch (selectedFriction)
                     {
-                        case FrictionMethodTypeEnum.KozenyKarmanFormula:
+                        case FrictionMethodTypeEnum.DarcyWeisbach:
                             bankroughnessSection.FieldDefinitions.Add(FieldDefinitionNamed("IrregularChannelType_LeftBankStation"));
                             bankroughnessSection.FieldDefinitions.Add(FieldDefinitionNamed("BankChannelType_LeftDarcyWeisbachE"));
                             bankroughnessSection.FieldDefinitions.Add(FieldDefinitionNamed("IrregularChannelType_RightBankStation"));
@@ -266,14 +265,14 @@ namespace Syrofen.StormSewer.EditorModel
                             bankroughnessSection.FieldDefinitions.Add(FieldDefinitionNamed("BankChannelType_RightHazenWilliamsC"));
                             bankroughnessSection.FieldDefinitions.Add(FieldDefinitionNamed("BankChannelType_ChannelHazenWilliamsC"));
                             break;
-                        case FrictionMethodTypeEnum.KuttersFormula:
+                        case FrictionMethodTypeEnum.Kutter:
                             bankroughnessSection.FieldDefinitions.Add(FieldDefinitionNamed("IrregularChannelType_LeftBankStation"));
                             bankroughnessSection.FieldDefinitions.Add(FieldDefinitionNamed("BankChannelType_LeftKuttersN"));
                             bankroughnessSection.FieldDefinitions.Add(FieldDefinitionNamed("IrregularChannelType_RightBankStation"));
                             bankroughnessSection.FieldDefinitions.Add(FieldDefinitionNamed("BankChannelType_RightKuttersN"));
                             bankroughnessSection.FieldDefinitions.Add(FieldDefinitionNamed("BankChannelType_ChannelKuttersN"));
                             break;
-                        case FrictionMethodTypeEnum.ManningsFormula:
+                        case FrictionMethodTypeEnum.Manning:
                             bankroughnessSection.FieldDefinitions.Add(FieldDefinitionNamed("IrregularChannelType_LeftBankStation"));
                             bankroughnessSection.FieldDefinitions.Add(FieldDefinitionNamed("BankChannelType_LeftManningsN"));
                             bankroughnessSection.FieldDefinitions.Add(FieldDefinitionNamed("IrregularChannelType_RightBankStation"));
@@ -319,19 +318,19 @@ namespace Syrofen.StormSewer.EditorModel
             // Shapes without a case contribute only the common fields and the shape field.
             switch ((CatalogConduit_ConduitShapeType)shapeTypeBindingField.Value)
             {
-                case CatalogConduit_ConduitShapeType.Box:
+                case CatalogConduit_ConduitShapeType.BoxPipe:
                 case CatalogConduit_ConduitShapeType.Box2:
-                case CatalogConduit_ConduitShapeType.BasketHandle:
+                case CatalogConduit_ConduitShapeType.BasketHandlePipe:
                 case CatalogConduit_ConduitShapeType.BasketHandle2:
                     fieldDefinitionList.Add(FieldDefinitionNamed("CatalogConduitSpan"));
                     fieldDefinitionList.Add(FieldDefinitionNamed("CatalogConduitRise"));
                     break;
 
-                case CatalogConduit_ConduitShapeType.Circular:
+                case CatalogConduit_ConduitShapeType.CircularPipe:
                     fieldDefinitionList.Add(FieldDefinitionNamed("CatalogConduitDiameter"));
                     break;
 
-                case CatalogConduit_ConduitShapeType.TrapezoidalOpenChannel:
+                case CatalogConduit_ConduitShapeType.TrapezoidalChannel:
                     fieldDefinitionList.Add(FieldDefinitionNamed("CatalogConduitRise"));
                     fieldDefinitionList.Add(FieldDefinitionNamed("TrapezoidalChannelType_BottomWidth"));
                     fieldDefinitionList.Add(FieldDefinitionNamed("TrapezoidalChannelType_LeftSideSlope"));

@@ -25,7 +25,7 @@ namespace Syrofen.StormSewer.EditorModel
         /// </summary>
         private bool m_boolIsBatchImport = false;
 		public InletFormEditorModel(IModelingElementManager amanager, NumericPresentationManager anpm, SupportElementEventChannel achannel, UndoManager aundomanager, Framework.Application.IApplicationModel aapplicationModel) 
-			: base("InletFormEditorModel", ModelingElementType.Inlet, amanager, anpm, achannel, aundomanager, aapplicationModel)
+			: base("InletFormEditorModel", (int)SupportElementType.InletElementManager, amanager, anpm, achannel, aundomanager, aapplicationModel)
 		{
 		}
 
@@ -558,10 +558,10 @@ namespace Syrofen.StormSewer.EditorModel
         {
             IDomainFieldDefinition cellfd =
                 (IDomainFieldDefinition)FieldDefinitionNamed("CurbInletThroatType");
-            // Throat angle is editable only while the throat type is Percent. For every other
+            // Throat angle is editable only while the throat type is Inclined. For every other
             // throat type it is read-only. The cast assumes CurbInletThroatType always holds an
             // int for this id.
-            return !(((int)cellfd.GetValue(id) == (int)Hec22InletCurbInnerConfigurationType.Percent));
+            return !(((int)cellfd.GetValue(id) == (int)Syrofen.Domain.LibraryObjects.CurbInletThroatType.Inclined));
         }
 	}
 

@@ -10,7 +10,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Support.Support;
 
-using ExtremeFlowFactor = Syrofen.StormSewer.Library.ExtremeFlowFactor;
 using Syrofen.StormSewer.EditorModel.Support.ExtremeFlowFactors;
 
 namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary

@@ -8,7 +8,6 @@ using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.StormSewer.Application.Support;
-using Syrofen.StormSewer.Calculations;
 using Syrofen.StormSewer.Components.Editors;
 using Syrofen.StormSewer.EditorModel;
 using Syrofen.Support.Support;

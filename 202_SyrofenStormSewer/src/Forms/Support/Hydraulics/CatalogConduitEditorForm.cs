@@ -5,7 +5,6 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
    using Syrofen.Framework;
    using Syrofen.Framework.EditorModel;
    using Syrofen.Framework.Windows.Forms.Components;
-   using HG = Syrofen.Framework.Windows.Forms.Components.SyrofenGroupBox;
    using Syrofen.Framework.Application;
    using Syrofen.Framework.Adapting;
    using Syrofen.Framework.Support;

@@ -7,7 +7,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.StormSewer.Application;
 using Syrofen.StormSewer.Forms;
-using Syrofen.StormSewer.Forms.Support;
 
 namespace Syrofen.StormSewer.Support.Actions.Components
 {
