@@ -64,10 +64,10 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary {
             IBindingFieldDefinition availableShapeTypeBinding = BindingFieldDefinitionNamed("CatalogConduitShape");
             filteredFieldDefinitions.Add(availableShapeTypeBinding);
 
-            // OpenChannel shows the irregular channel collection and weighting method; every other
+            // IrregularChannel shows the irregular channel collection and weighting method; every other
             // shape counts as a pipe and shows class sizes instead.
             var conduitShapeType = (CatalogConduit_ConduitShapeType)availableShapeTypeBinding.Value;
-            if (conduitShapeType == CatalogConduit_ConduitShapeType.OpenChannel) {
+            if (conduitShapeType == CatalogConduit_ConduitShapeType.IrregularChannel) {
                 filteredFieldDefinitions.Add(FieldDefinitionNamed("IrregularChannelCollection"));
                 filteredFieldDefinitions.Add(FieldDefinitionNamed("OpenChannelWeightingMethod"));
             } else {
@@ -86,7 +86,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary {
             // in the bound value, so the filter has a side effect: building the field list can
             // change stored data, and with commit-on-set wired up that change is saved to the
             // library.
-            if (conduitShapeType != CatalogConduit_ConduitShapeType.OpenChannel && roughnessType != CatalogConduitRoughnessTypeEnum.Constant) {
+            if (conduitShapeType != CatalogConduit_ConduitShapeType.IrregularChannel && roughnessType != CatalogConduitRoughnessTypeEnum.Constant) {
                 roughnessType = CatalogConduitRoughnessTypeEnum.Constant;      // Force the constant for all pipes.
                 roughnessTypeBinding.Value = roughnessType;
                 return;                                                        // Don't show any other fields for pipes.
@@ -94,13 +94,13 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary {
 
             // Pipes that were already Constant reach here and also return without a roughness type
             // selector or roughness fields; only open channels show them.
-            if (conduitShapeType != CatalogConduit_ConduitShapeType.OpenChannel)
+            if (conduitShapeType != CatalogConduit_ConduitShapeType.IrregularChannel)
                 return;
 
             filteredFieldDefinitions.Add(FieldDefinitionNamed("CatalogConduitRoughnessType"));
 
             switch (roughnessType) {                                                          
-                case CatalogConduitRoughnessTypeEnum.Channel: {     // The user option for bank-type is Channel in the interface, but it is Bank in the LibrarySharedData.
+                case CatalogConduitRoughnessTypeEnum.BankChannel: {     // The user option for bank-type is Channel in the interface, but it is Bank in the LibrarySharedData.
                         // The friction method is read but not used to narrow the list; all four
                         // methods' bank values for channel, left and right are shown.
                         var frictionMethodProperty = (FrictionMethodTypeEnum)GetFrictionMethodValueForSelectedSolver();
@@ -127,7 +127,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary {
                         filteredFieldDefinitions.Add(FieldDefinitionNamed("ConstantRoughnessType_ManningsN"));
                         break;
                     }
-                case CatalogConduitRoughnessTypeEnum.DepthCurve: {
+                case CatalogConduitRoughnessTypeEnum.Depth: {
                         filteredFieldDefinitions.Add(FieldDefinitionNamed("RoughnessDepthCurve"));
                         break;
                     }

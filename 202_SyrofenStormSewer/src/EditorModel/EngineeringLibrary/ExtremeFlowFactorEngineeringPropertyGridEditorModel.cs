@@ -67,12 +67,12 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
             des.Add(sourceType);
             des.Add(eff_datatype);
 
-            // Table mode shows one table chosen by source type, with Discharge meaning the base
+            // Table mode shows one table chosen by source type, with BaseLoad meaning the base
             // load table and anything else meaning population; equation mode shows the cutoff, a
             // unit field and all coefficients.
-            if ((EffDataTypeEnum)eff_datatype.Value == EffDataTypeEnum.UsingTable)
+            if ((EffDataTypeEnum)eff_datatype.Value == EffDataTypeEnum.EffTableType)
             {
-                if ((EffSourceDataTypeEnum)sourceType.Value == EffSourceDataTypeEnum.Discharge)
+                if ((EffSourceDataTypeEnum)sourceType.Value == EffSourceDataTypeEnum.BaseLoad)
                 {
                     des.Add(FieldDefinitionNamed(ExtremeFlowFactorEditorModelBase.EffBaseLoadTable));
                 }
@@ -85,9 +85,9 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
             {
                 des.Add(FieldDefinitionNamed("ExtremeFlowFactor_CutOffValue"));
 
-                // A source type that is neither Discharge nor ContributingPopulation gets no unit
+                // A source type that is neither BaseLoad nor ContributingPopulation gets no unit
                 // field at all.
-                if ((EffSourceDataTypeEnum)sourceType.Value == EffSourceDataTypeEnum.Discharge)
+                if ((EffSourceDataTypeEnum)sourceType.Value == EffSourceDataTypeEnum.BaseLoad)
                 {
                     des.Add(FieldDefinitionNamed("ExtremeFlowFactor_FlowUnitID"));
                 }

@@ -31,7 +31,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 		#region constructors
 
         public FlowHeadlossCurveLibraryEditorModel(IModelingElementManager amanager, NumericPresentationManager anpm, DomainElementEventChannel achannel, UndoManager aundomanager, IDomainProject project, IApplicationModel aapplicationModel, bool isReadOnly)
-            : base("FlowHeadlossCurveLibraryEditorModel", HandClass.FlowHeadlossCurveLibraryItem, amanager, anpm, achannel, aundomanager, project)
+            : base("FlowHeadlossCurveLibraryEditorModel", (int)ModelingElementType.EngineeringLibrary, amanager, anpm, achannel, aundomanager, project)
         {
             m_boolIsReadOnly = isReadOnly;
             m_applicationModel = aapplicationModel;
@@ -218,7 +218,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
             // definition added in InitializeFlowHeadlossCurveFieldDefinitions.
             CollectionDomainFieldDefinition fd = (CollectionDomainFieldDefinition)FieldDefinitionNamed("GenericFlowHeadlossCurve");
 
-            GenericCollectionEditorFormModel formModel = new GenericCollectionEditorFormModel("GenericCollectionEditorFormModel", this, fd);
+            GenericCollectionEditorFormModel formModel = new GenericCollectionEditorFormModel("GenericCollectionEditorFormModel", this, fd, fd);
             formModel.SetHelpId("45009");
                         
             GenericCollectionEditorForm form = new GenericCollectionEditorForm(formModel, false, false);

@@ -62,20 +62,20 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
             FieldDefinitions.Add(NewGuidFieldDefinition());
             FieldDefinitions.Add(NewSourceFieldDefinition());
 
-            field = (IEditField)Manager.ModelingElementField(ModelingElementField.ElementID.ToString());
+            field = (IEditField)Manager.ModelingElementField(Syrofen.Water.Forms.Support.Components.LogicalControls.ModelingElementField.ElementID.ToString());
             field.Category = "GeneralCategory";
             // The element ID is shown under the general category but cannot be edited; it defaults
             // to 0.
             FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, 0));
             ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
-            field = (IEditField)Manager.ModelingElementField(ModelingElementField.Label.ToString());
+            field = (IEditField)Manager.ModelingElementField(Syrofen.Water.Forms.Support.Components.LogicalControls.ModelingElementField.Label.ToString());
             field.Category = "GeneralCategory";
             // The label is read-only here, so a library entry keeps the label it was created with.
             FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, field.DefaultValue));
             ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
-            field = (IEditField)Manager.ModelingElementField(ModelingElementField.Notes.ToString());
+            field = (IEditField)Manager.ModelingElementField(Syrofen.Water.Forms.Support.Components.LogicalControls.ModelingElementField.Notes.ToString());
             field.Category = "GeneralCategory";
             FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, field.DefaultValue));
 
