@@ -74,7 +74,7 @@ namespace Syrofen.StormSewer.EditorModel
             this.FieldDefinitions.Add(new DomainFieldDefinition(this, tField, tField.Name, 0));
             // The element id is assigned by the manager, so the definition just added is locked
             // against editing; the index is the last entry because Add appends.
-            this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 
             this.FieldDefinitions.Add(this.NewLabelFieldDefinition(this));
             this.FieldDefinitions.Add(NewNotesFieldDefinition(this));
@@ -83,7 +83,7 @@ namespace Syrofen.StormSewer.EditorModel
             this.FieldDefinitions.Add(new DomainFieldDefinition(this, tField, tField.Name, ((IEditField)tField).DefaultValue));
             // Adds a command beside the material field that opens the material library; a chosen
             // material also overwrites the four roughness fields below.
-            this.FieldDefinitions[this.FieldDefinitions.Count - 1].ExtraEditCommands.Add(
+            ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ExtraEditCommands.Add(
                 new CommandItem(TextManager.Current["SelectManningsN"],
                 new SimpleCommand(new CommandDelegate(SelectMaterial))));
 
@@ -94,7 +94,7 @@ namespace Syrofen.StormSewer.EditorModel
             IChoiceFieldDefinition choiceFieldDefinition = ChoiceFieldDefinitionFactory.New(tField.Name, this, (IEnumeratedField)tField);
             this.FieldDefinitions.Add(choiceFieldDefinition);
             // Hook up the choice field to the enumerated field, since code below expects the enumerated one.
-            this.FieldDefinitions[this.FieldDefinitions.Count - 1].ValueSet += 
+            ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ValueSet += 
                 CatalogGutterElementEditorModel_ValueSet;
             // Registered under the attribute name plus "Enumerated"; the ValueSet handler and the
             // list view's column both look it up by that exact name, so the suffix must stay in
@@ -232,10 +232,10 @@ namespace Syrofen.StormSewer.EditorModel
         private void CatalogGutterElementEditorModel_ValueSet(object sender, EventArgs e)
         {
             // Old
-            object v = FieldDefinitionNamed("GutterShape").GetValueAt(Position);
+            object v = ((FieldDefinitionBase)FieldDefinitionNamed("GutterShape")).GetValueAt(Position);
 
             // New
-            FieldDefinitionNamed("GutterShapeEnumerated").SetValueAt(Position, v);
+            ((FieldDefinitionBase)FieldDefinitionNamed("GutterShapeEnumerated")).SetValueAt(Position, v);
         }
 
         /// <summary>

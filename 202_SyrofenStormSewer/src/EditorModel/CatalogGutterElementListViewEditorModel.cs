@@ -49,7 +49,7 @@ namespace Syrofen.StormSewer.EditorModel
             // The initial sort is ascending on the first column, which is Label according to
             // InitializeColumnDefinitions.
             TableEditorSortContext sortContext = new TableEditorSortContext(
-                this.ColumnDefinitions[0], Syrofen.Support.Support.SortOrder.Ascending);
+                (ColumnDefinition)this.ColumnDefinitions[0], Syrofen.Support.Support.SortOrder.Ascending);
             this.SortContext = new TableEditorSortContext[] { sortContext };
 
             // Loads and sorts the ids before the position is looked up, so that
@@ -118,7 +118,7 @@ namespace Syrofen.StormSewer.EditorModel
                     // The graph uses whatever chart is set in TeeChart, which may be null if
                     // nobody assigned one.
                     irregularGutterGraphSection = new XtraReportGraphSection(Name, title, generator,
-                        ChartType.XY, this.TeeChart);
+                        ChartType.XYLine, this.TeeChart);
                     break;
                 case GutterShapeType.Parabolic:
                     sectionType.FieldDefinitions.Add(FieldDefinitionNamed("ParabolicGutterType_Height"));
