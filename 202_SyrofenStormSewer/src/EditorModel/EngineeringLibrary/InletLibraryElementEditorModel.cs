@@ -361,7 +361,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 			formModel.SetHelpId("70006");
 			// Both flags on the collection form are false for every collection dialog in this
 			// class.
-			Syrofen.Framework.Windows.Forms.Grid.Forms.GenericCollectionEditorForm form = new Syrofen.Framework.Windows.Forms.Grid.Forms.GenericCollectionEditorForm(formModel, false, false);
+			Syrofen.Drawing.Control.Forms.GenericCollectionEditorForm form = new Syrofen.Drawing.Control.Forms.GenericCollectionEditorForm(formModel, false, false);
 			FormLibrary.ShowDialog(form, AppModel.UserInterface.OwnerWindow, true);
 		}
 
@@ -398,7 +398,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 		{
 			// The reference is looked up on each call, so the read-only reference and source
 			// fields follow the current element ID.
-			return this.EngineeringLibrary.Element(base.ElementId);
+			return (Syrofen.Domain.IEngineeringReference)this.EngineeringLibrary.Element(base.ElementId);
 		}
 
 		/// <summary>
@@ -416,7 +416,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 			CollectionDomainFieldDefinition editFieldDef = (CollectionDomainFieldDefinition)this.FieldDefinitionNamed("InletInflowCaptureCurve");
             Syrofen.Drawing.Control.Application.GenericCollectionEditorFormModel formModel = new Syrofen.Drawing.Control.Application.GenericCollectionEditorFormModel("GenericCollectionEditorFormModel", this, editFieldDef, null );
             formModel.SetHelpId("50076");
-            Syrofen.Framework.Windows.Forms.Grid.Forms.GenericCollectionEditorForm form = new Syrofen.Framework.Windows.Forms.Grid.Forms.GenericCollectionEditorForm(formModel, false, false);
+            Syrofen.Drawing.Control.Forms.GenericCollectionEditorForm form = new Syrofen.Drawing.Control.Forms.GenericCollectionEditorForm(formModel, false, false);
 			FormLibrary.ShowDialog(form, m_ApplicationModel.UserInterface.OwnerWindow, true);
 		}
 
@@ -425,7 +425,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 			CollectionDomainFieldDefinition editFieldDef = (CollectionDomainFieldDefinition)this.FieldDefinitionNamed("DepthCapturedFlowCurve");
             Syrofen.Drawing.Control.Application.GenericCollectionEditorFormModel formModel = new Syrofen.Drawing.Control.Application.GenericCollectionEditorFormModel("GenericCollectionEditorFormModel", this, editFieldDef, null);
             formModel.SetHelpId("50077");
-			Syrofen.Framework.Windows.Forms.Grid.Forms.GenericCollectionEditorForm form = new Syrofen.Framework.Windows.Forms.Grid.Forms.GenericCollectionEditorForm(formModel, false, false);
+			Syrofen.Drawing.Control.Forms.GenericCollectionEditorForm form = new Syrofen.Drawing.Control.Forms.GenericCollectionEditorForm(formModel, false, false);
 			FormLibrary.ShowDialog(form, m_ApplicationModel.UserInterface.OwnerWindow, true);
 		}
 
@@ -435,7 +435,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 			CollectionDomainFieldDefinition editFieldDef = (CollectionDomainFieldDefinition)this.FieldDefinitionNamed("DesignLengthCollection");
             Syrofen.Drawing.Control.Application.GenericCollectionEditorFormModel formModel = new Syrofen.Drawing.Control.Application.GenericCollectionEditorFormModel("GenericCollectionEditorFormModel", this, editFieldDef, null);
             formModel.SetHelpId("70004");
-            Syrofen.Framework.Windows.Forms.Grid.Forms.GenericCollectionEditorForm form = new Syrofen.Framework.Windows.Forms.Grid.Forms.GenericCollectionEditorForm(formModel, false, false);
+            Syrofen.Drawing.Control.Forms.GenericCollectionEditorForm form = new Syrofen.Drawing.Control.Forms.GenericCollectionEditorForm(formModel, false, false);
 			FormLibrary.ShowDialog(form, m_ApplicationModel.UserInterface.OwnerWindow, true);
 		}
 

@@ -168,8 +168,8 @@ namespace Syrofen.StormSewer.EditorModel.Components.EngineeringLibraries.Hydraul
 				("GenericCollectionEditorFormModel", this, collectionFieldDefinition, null);
 			genericCollectionEditorFormModel.SetHelpId("60051");
 			
-			Syrofen.Framework.Windows.Forms.Grid.Forms.GenericCollectionEditorForm newCollectionEditorForm =
-				new Syrofen.Framework.Windows.Forms.Grid.Forms.GenericCollectionEditorForm(genericCollectionEditorFormModel, false, false);
+			Syrofen.Drawing.Control.Forms.GenericCollectionEditorForm newCollectionEditorForm =
+				new Syrofen.Drawing.Control.Forms.GenericCollectionEditorForm(genericCollectionEditorFormModel, false, false);
 
 			Syrofen.Framework.Windows.Forms.Library.FormLibrary.ShowDialog(newCollectionEditorForm
 				, this.ApplicationModel.UserInterface.OwnerWindow, true);
@@ -191,8 +191,8 @@ namespace Syrofen.StormSewer.EditorModel.Components.EngineeringLibraries.Hydraul
 				("GenericCollectionEditorFormModel", this, collectionFieldDefinition, null);
 			genericCollectionEditorFormModel.SetHelpId("60050");
 
-			Syrofen.Framework.Windows.Forms.Grid.Forms.GenericCollectionEditorForm newCollectionEditorForm =
-				new Syrofen.Framework.Windows.Forms.Grid.Forms.GenericCollectionEditorForm(genericCollectionEditorFormModel, false, false);
+			Syrofen.Drawing.Control.Forms.GenericCollectionEditorForm newCollectionEditorForm =
+				new Syrofen.Drawing.Control.Forms.GenericCollectionEditorForm(genericCollectionEditorFormModel, false, false);
 
 			Syrofen.Framework.Windows.Forms.Library.FormLibrary.ShowDialog(newCollectionEditorForm
 				, this.ApplicationModel.UserInterface.OwnerWindow, true);
