@@ -42,32 +42,32 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             IEditField field = null;
 
             field = CollectionFieldListManager.Field("IrregularChannelCollection_Station") as IEditField;
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, field.DefaultValue, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, field.DefaultValue, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
             field = CollectionFieldListManager.Field("IrregularChannelCollection_Elevation") as IEditField;
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, field.DefaultValue, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, field.DefaultValue, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
             field = CollectionFieldListManager.Field("IrregularChannelCollection_ManningsN") as IEditField;
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, field.DefaultValue, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, field.DefaultValue, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
             ((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["SelectMaterial"], new SimpleCommand(SelectMaterialManningsN)));
 
             field = CollectionFieldListManager.Field("IrregularChannelCollection_DarcyWeisbachE") as IEditField;
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, field.DefaultValue, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, field.DefaultValue, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
             ((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["SelectMaterial"], new SimpleCommand(SelectMaterialDarcyE)));
 
             field = CollectionFieldListManager.Field("IrregularChannelCollection_HazenWilliamsC") as IEditField;
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, field.DefaultValue, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, field.DefaultValue, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
             ((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["SelectMaterial"], new SimpleCommand(SelectMaterialHazenC)));
 
             field = CollectionFieldListManager.Field("IrregularChannelCollection_KuttersN") as IEditField;
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, field.DefaultValue, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, field.DefaultValue, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
             ((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["SelectMaterial"], new SimpleCommand(SelectMaterialKuttersN)));
         }
 
         protected override void InitializeRoughnessColumnDefinitions()
         {
             // An extra roughness column is shown only when the roughness type is Manning's n.
-            if (RoughnessType == (int)FrictionMethodEnum.ManningsN)
+            if (RoughnessType == (int)Syrofen.Domain.StormSewer.FrictionMethodTypeEnum.Manning)
                 ColumnDefinitions.Add(new ColumnDefinition(this.FieldDefinitionNamed(RoughnessColumnName), 12));
         }
 
@@ -127,7 +127,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
                 IList positions = new ArrayList(1);
                 positions.Add(Position);
                 // Listeners are told only the current row changed before the edit is committed.
-                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsChanged, positions));
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, positions));
                 Commit();
             }
             // The dialog is disposed whether or not a material was chosen.
@@ -152,7 +152,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 
                 IList positions = new ArrayList(1);
                 positions.Add(Position);
-                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsChanged, positions));
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, positions));
                 Commit();
             }
             materialForm.Dispose();
@@ -175,7 +175,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 
                 IList positions = new ArrayList(1);
                 positions.Add(Position);
-                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsChanged, positions));
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, positions));
                 Commit();
             }
             materialForm.Dispose();
@@ -198,7 +198,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 
                 IList positions = new ArrayList(1);
                 positions.Add(Position);
-                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsChanged, positions));
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, positions));
                 Commit();
             }
             materialForm.Dispose();
